@@ -2,7 +2,9 @@ using System;
 using System.Linq;
 using System.ComponentModel;
 using System.Drawing;
+using System.Data;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using C1.Win.C1TrueDBGrid;
 using C1.Win.C1TrueDBGrid.Util;
@@ -310,5 +312,243 @@ namespace NetFx.Tests
         }
 
         private class Holder { public DateTime When { get; set; } }
+    }
+
+    public class C1TrueDBGridJobTests
+    {
+        // The grid behind its licence check, the way 086's tests reach theirs: the public constructor runs on an
+        // uninitialized object and refuses after the field initializers and the base constructor (Frame: columns,
+        // splits, styles, views) ran; then Construct(), which the constructor calls after the check, finishes it.
+        internal static C1TrueDBGrid NewGrid(Form form)
+        {
+            var grid = (C1TrueDBGrid)FormatterServices.GetUninitializedObject(typeof(C1TrueDBGrid));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(C1TrueDBGrid).GetConstructor(Type.EmptyTypes).Invoke(grid, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(C1TrueDBGrid).GetMethod("Construct", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, null);
+            grid.Size = new Size(400, 250);
+            form.Controls.Add(grid);
+            return grid;
+        }
+
+        internal static DataTable Fruit()
+        {
+            var t = new DataTable("Fruit");
+            t.Columns.Add("Id", typeof(int));
+            t.Columns.Add("Name", typeof(string));
+            t.Columns.Add("Price", typeof(decimal));
+            t.Rows.Add(1, "Cherry", 3m);
+            t.Rows.Add(2, "Apple", 1m);
+            t.Rows.Add(3, "Banana", 2m);
+            return t;
+        }
+
+        [Fact]
+        public void BoundToADataTableTheGridShowsItsRows()
+        {
+            using (var form = new Form())
+            {
+                var grid = NewGrid(form);
+                form.Show();
+                grid.DataSource = Fruit();
+                Assert.Equal(3, grid.Columns.Count);
+                Assert.Equal(3, grid.RowCount);
+                Assert.Equal("Name", grid.Columns[1].Caption);
+                Assert.Equal("Apple", grid.Columns[1].CellText(1));
+                Assert.Equal("2", grid.Columns[0].CellText(1));
+            }
+        }
+
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        private static object Call(object o, string name, params object[] args)
+        {
+            try
+            {
+                return o.GetType().GetMethods(Any).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        private static string[] Names(C1TrueDBGrid grid, int col = 1)
+        {
+            return Enumerable.Range(0, grid.RowCount).Select(r => grid.Columns[col].CellText(r)).ToArray();
+        }
+
+        private static C1TrueDBGrid Bound(Form form, DataTable table = null)
+        {
+            var grid = NewGrid(form);
+            form.Show();
+            grid.DataSource = table ?? Fruit();
+            return grid;
+        }
+
+        [Fact]
+        public void TheHeadersDefaultActionSortsTheBoundRowsAndTurnsTheDirection()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                Call(grid.Splits[0], "SortOn", 1);
+                Assert.Equal(new[] { "Apple", "Banana", "Cherry" }, Names(grid));
+                Assert.Equal(SortDirEnum.Ascending, grid.Columns[1].SortDirection);
+                Call(grid.Splits[0], "SortOn", 1);
+                Assert.Equal(new[] { "Cherry", "Banana", "Apple" }, Names(grid));
+                // sorting by another column clears the first one's direction
+                Call(grid.Splits[0], "SortOn", 2);
+                Assert.Equal(SortDirEnum.None, grid.Columns[1].SortDirection);
+                Assert.Equal(new[] { "Apple", "Banana", "Cherry" }, Names(grid));
+            }
+        }
+
+        [Fact]
+        public void FilterBarTextHidesTheRowsThatDoNotBeginWithIt()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                grid.Columns[1].FilterText = "b";
+                Assert.Equal(1, (int)Call(grid, "getMaxViewRows"));
+                grid.Columns[1].FilterText = "";
+                Assert.Equal(3, (int)Call(grid, "getMaxViewRows"));
+                // a number column matches the whole text
+                grid.Columns[2].FilterText = "2";
+                Assert.Equal(1, (int)Call(grid, "getMaxViewRows"));
+            }
+        }
+
+        [Fact]
+        public void GroupingByAColumnPutsItsEqualValuesTogether()
+        {
+            var orders = new DataTable("Orders");
+            orders.Columns.Add("Customer", typeof(string));
+            orders.Columns.Add("Amount", typeof(decimal));
+            orders.Rows.Add("Bob", 80m);
+            orders.Rows.Add("Ann", 120m);
+            orders.Rows.Add("Bob", 20m);
+            orders.Rows.Add("Ann", 30m);
+            using (var form = new Form())
+            {
+                var grid = Bound(form, orders);
+                grid.DataView = DataViewEnum.GroupBy;
+                grid.GroupedColumns.Add(grid.Columns[0]);
+                Assert.Same(grid.Columns[0], grid.GroupedColumns[0]);
+                Assert.Equal(new[] { "Ann", "Ann", "Bob", "Bob" }, Names(grid, 0));
+                Assert.Equal("GroupByView", grid.Splits[0].GetType().Name);
+            }
+        }
+
+        [Fact]
+        public void ASecondSplitShowsTheSameRowsAndFollowsTheCurrentRow()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                // as the user drags the splitter down: a split row is inserted at half the height
+                typeof(C1TrueDBGrid).BaseType.GetField("m_insertingSplit", Any).SetValue(grid, true);
+                Call(grid, "resizeVerticalView", 0, grid.Height / 2);
+                typeof(C1TrueDBGrid).BaseType.GetField("m_insertingSplit", Any).SetValue(grid, false);
+                Assert.Equal(2, grid.Splits.Count);
+                Split top = grid.Splits[0], bottom = grid.Splits[1];
+                Assert.True(bottom.GetCellBounds(0, 0).Top > top.GetCellBounds(0, 0).Top);
+                Assert.Equal(top.DisplayColumns.Count, bottom.DisplayColumns.Count);
+                Assert.Equal("Banana", bottom.DisplayColumns[1].DataColumn.CellText(2));
+                grid.Row = 2;
+                Assert.Equal("Banana", grid.Columns[1].Text);
+            }
+        }
+
+        [Fact]
+        public void EditingACellWithValueItemsStoresTheValueOfTheTextTyped()
+        {
+            var t = Fruit();
+            t.Columns.Add("Grade", typeof(int));
+            foreach (DataRow r in t.Rows) r["Grade"] = 1;
+            using (var form = new Form())
+            {
+                var grid = Bound(form, t);
+                ValueItems vi = grid.Columns[3].ValueItems;
+                vi.Values.Add(new ValueItem("1", "Low"));
+                vi.Values.Add(new ValueItem("2", "High"));
+                vi.Translate = true;
+                Assert.Equal("Low", grid.Columns[3].CellText(0));
+
+                // the current cell edited in the grid's editor, then committed (as Enter does)
+                grid.Row = 1;
+                Split split = grid.Splits[0];
+                Call(split, "SetCurrentColumn", 3);
+                Assert.True((bool)Call(split, "BeginEdit", '\0', true, true));
+                Assert.Equal("Low", grid.Columns[3].Text);
+                Control editor = grid.Controls.Cast<Control>().Single(c => c is TextBox && c.Visible);
+                editor.Text = "High";
+                Call(split, "ExitEdit", true, true);
+                Assert.Equal(2, t.Rows[1]["Grade"]);
+                Assert.Equal("High", grid.Columns[3].CellText(1));
+            }
+        }
+
+        [Fact]
+        public void AStyleSetOnTheNormalStylePaintsTheCells()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                grid.Styles["Normal"].BackColor = Color.FromArgb(255, 200, 0);
+                Rectangle cell = grid.Splits[0].GetCellBounds(1, 1);
+                using (var bmp = new Bitmap(grid.Width, grid.Height))
+                {
+                    // as Windows asks the grid to paint
+                    using (var g = Graphics.FromImage(bmp))
+                        Call(grid, "OnPaint", new PaintEventArgs(g, grid.ClientRectangle));
+                    Assert.Equal(Color.FromArgb(255, 200, 0).ToArgb(), bmp.GetPixel(cell.X + cell.Width / 2, cell.Y + cell.Height / 2).ToArgb());
+                    // the heading keeps its own colour
+                    Rectangle head = grid.Splits[0].GetCellBounds(0, 1);
+                    Assert.NotEqual(Color.FromArgb(255, 200, 0).ToArgb(), bmp.GetPixel(head.X + head.Width / 2, 5).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
+        public void ASavedLayoutIsXmlThatAnotherGridLoadsBack()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                grid.Columns[1].Caption = "Fruit name";
+                grid.Splits[0].DisplayColumns[2].Width = 123;
+                grid.Styles["Normal"].ForeColor = Color.Navy;
+                var stream = new System.IO.MemoryStream();
+                grid.SaveLayout(stream);
+                var xml = System.Xml.Linq.XDocument.Parse(System.Text.Encoding.UTF8.GetString(stream.ToArray()).TrimStart('\uFEFF'));
+                Assert.Contains("Fruit name", xml.ToString());
+
+                var other = Bound(form);
+                other.LoadLayout(new System.IO.MemoryStream(stream.ToArray()));
+                Assert.Equal("Fruit name", other.Columns[1].Caption);
+                Assert.Equal(123, other.Splits[0].DisplayColumns[2].Width);
+                Assert.Equal(Color.Navy.ToArgb(), other.Styles["Normal"].ForeColor.ToArgb());
+                Assert.Equal("Apple", other.Columns[1].CellText(1));
+            }
+        }
+
+        [Fact]
+        public void ThePrintDocumentHoldsTheCaptionTheHeadersAndEveryRow()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                grid.Caption = "Fruit list";
+                grid.PrintInfo.ShowProgressForm = false;
+                var stream = new System.IO.MemoryStream();
+                Assert.True(grid.PrintInfo.SaveAs(stream, false));
+                var xml = System.Xml.Linq.XDocument.Parse(System.Text.Encoding.UTF8.GetString(stream.ToArray()).TrimStart('\uFEFF'));
+                var texts = xml.Descendants("RenderTable").Single().Element("Children").Elements("RenderText").Select(e => e.Attribute("Text").Value).ToArray();
+                Assert.Equal(new[] { "Id", "Name", "Price", "1", "Cherry", "3", "2", "Apple", "1", "3", "Banana", "2" }, texts);
+                // the grid's caption comes first, above the table
+                Assert.Equal("Fruit list", (string)xml.Descendants("Body").Single().Element("Children").Elements().First().Attribute("Text"));
+            }
+        }
     }
 }

@@ -247,33 +247,47 @@ namespace C1.Win.C1TrueDBGrid
 		[DefaultValue(false)]
 		public bool ScaleDropDownHeight { get; set; }
 
+		/// <summary>A column's own style, made on first use as a child of the grid's named style (Normal, Heading,
+		/// Footer...), so that a setting of the grid's style reaches the column unless the column sets its own.</summary>
+		private Style Own(ref Style style, Style gridStyle)
+		{
+			if (style == null && gridStyle != null)
+				style = Style.AddStyle(null, gridStyle);
+			return style;
+		}
+
+		private BaseGrid.Frame Grid
+		{
+			get { return m_view == null ? null : m_view.m_owner; }
+		}
+
 		public Style Style
 		{
-			get { return m_style; }
+			get { return Own(ref m_style, Grid == null ? null : Grid.m_styleNormal); }
 			set { m_style = value; Invalidate(); }
 		}
 
 		public Style HeadingStyle
 		{
-			get { return m_headingStyle; }
+			get { return Own(ref m_headingStyle, Grid == null ? null : Grid.m_styleHeading); }
 			set { m_headingStyle = value; Invalidate(); }
 		}
 
 		public Style FooterStyle
 		{
-			get { return m_footerStyle; }
+			get { return Own(ref m_footerStyle, Grid == null ? null : Grid.m_styleFooter); }
 			set { m_footerStyle = value; Invalidate(); }
 		}
 
 		public Style HeadingHotStyle
 		{
-			get { return m_headingHotStyle; }
+			get { return Own(ref m_headingHotStyle, Grid == null ? null : Grid.m_styleHeadingHot); }
 			set { m_headingHotStyle = value; }
 		}
 
 		public Style ColumnSelectorStyle
 		{
-			get { return m_columnSelectorStyle; }
+			get { return Own(ref m_columnSelectorStyle, Grid == null ? null : Grid.m_styleColumnSelector); }
 			set { m_columnSelectorStyle = value; }
 		}
 

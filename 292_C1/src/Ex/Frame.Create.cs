@@ -35,6 +35,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			m_styles = new StyleContext();
 			m_namedStyles = new GridStyleCollection(this);
 			initializeStyles();
+			m_blob = new Design.Blob(this);
 			_rowHeight = m_styleNormal.Font.Height + 2;
 			m_views = new ViewList(CreateView(), this);
 			_ambientVisualStyleMonitor = new C1.Util.Win.AmbientPropertyMonitor(this, "VisualStyle");
@@ -153,6 +154,8 @@ namespace C1.Win.C1TrueDBGrid
 			m_allowHorzSplit = false;
 			m_allowVertSplit = false;
 			m_multiSelect = MultiSelectEnum.Extended;
+			m_printInfo = new PrintInfo(this);
+			m_previewSettings = new PrintPreviewWinSettings();
 			Attach();
 		}
 	}

@@ -44,9 +44,17 @@ namespace C1.Win.C1TrueDBGrid.Util.Xml.Serialization
 			writer = new XmlTextWriter(stream, System.Text.Encoding.UTF8);
 			writer.Formatting = Formatting;
 			writer.WriteStartDocument();
-			object[] attrs = mi != null ? mi.GetCustomAttributes(true) : new object[0];
-			string name = mi != null ? mi.Name : o.GetType().Name;
-			WriteValue(writer, o, name, attrs, null, filter != null && filter.Length > 0 ? filter : null, namespaces);
+			Attribute[] only = filter != null && filter.Length > 0 ? filter : null;
+			if (mi != null)
+				WriteValue(writer, o, o.GetType().Name, mi.GetCustomAttributes(true), null, only, namespaces);
+			else
+			{
+				// the object itself: its members, those of the filter's attribute only
+				writer.WriteStartElement(o.GetType().Name);
+				WriteNamespaces(writer, namespaces);
+				WriteMembers(writer, o, only);
+				writer.WriteEndElement();
+			}
 			writer.WriteEndDocument();
 			writer.Flush();
 		}
@@ -104,7 +112,7 @@ namespace C1.Win.C1TrueDBGrid.Util.Xml.Serialization
 			if (o == null)
 				return;
 			Progress();
-			if (filter != null && !Array.Exists(filter, f => Array.Exists(attrs, a => a.GetType() == f.GetType())))
+			if (!Passes(filter, attrs))
 				return;
 			DesignerSerializationVisibilityAttribute dsv = Find<DesignerSerializationVisibilityAttribute>(attrs);
 			DesignerSerializationVisibility visibility = dsv != null ? dsv.Visibility
@@ -156,8 +164,14 @@ namespace C1.Win.C1TrueDBGrid.Util.Xml.Serialization
 			if (asText)
 				writer.WriteString(text);
 			else
-				WriteMembers(writer, o);
+				WriteMembers(writer, o, null);
 			writer.WriteEndElement();
+		}
+
+		/// <summary>Whether a member carries one of the filter's attributes (any member when there is no filter).</summary>
+		private static bool Passes(Attribute[] filter, object[] attrs)
+		{
+			return filter == null || Array.Exists(filter, f => Array.Exists(attrs, a => a.GetType() == f.GetType()));
 		}
 
 		private static void WriteNamespaces(XmlTextWriter writer, XmlSerializerNamespaces namespaces)
@@ -177,7 +191,7 @@ namespace C1.Win.C1TrueDBGrid.Util.Xml.Serialization
 				|| p.IsDefined(typeof(DesignerSerializationVisibilityAttribute), false)));
 		}
 
-		private void WriteMembers(XmlTextWriter writer, object o)
+		private void WriteMembers(XmlTextWriter writer, object o, Attribute[] filter)
 		{
 			Type t = o.GetType();
 			IMemberTypeEncoder encoder = o as IMemberTypeEncoder;
@@ -187,11 +201,11 @@ namespace C1.Win.C1TrueDBGrid.Util.Xml.Serialization
 			{
 				bool attributes = pass == 0;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public))
-					if (f.IsDefined(typeof(XmlAttributeAttribute), true) == attributes)
-						WriteValue(writer, f.GetValue(o), f.Name, f.GetCustomAttributes(true), attributes ? null : encoder, null, null);
+					if (f.IsDefined(typeof(XmlAttributeAttribute), true) == attributes && Passes(filter, f.GetCustomAttributes(true)))
+						WriteValue(writer, f.GetValue(o), f.Name, f.GetCustomAttributes(true), attributes ? null : encoder, filter, null);
 				foreach (PropertyInfo p in props)
 				{
-					if (p.IsDefined(typeof(XmlAttributeAttribute), true) != attributes || !p.CanRead)
+					if (p.IsDefined(typeof(XmlAttributeAttribute), true) != attributes || !p.CanRead || !Passes(filter, p.GetCustomAttributes(true)))
 						continue;
 					bool collection = !p.PropertyType.IsArray && typeof(ICollection).IsAssignableFrom(p.PropertyType);
 					if (!p.CanWrite && (attributes || !collection))
@@ -199,7 +213,7 @@ namespace C1.Win.C1TrueDBGrid.Util.Xml.Serialization
 					MethodInfo should = t.GetMethod("ShouldSerialize" + p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
 					if (should != null && !(bool)should.Invoke(o, null))
 						continue;
-					WriteValue(writer, p.GetValue(o, null), p.Name, p.GetCustomAttributes(true), attributes ? null : encoder, null, null);
+					WriteValue(writer, p.GetValue(o, null), p.Name, p.GetCustomAttributes(true), attributes ? null : encoder, filter, null);
 				}
 			}
 		}
@@ -232,7 +246,7 @@ namespace C1.Win.C1TrueDBGrid.Util.Xml.Serialization
 			{
 				if (o == null)
 					o = Activator.CreateInstance(type, true);
-				ReadItems(reader, elementType ?? typeof(object), (IList)o);
+				ReadItems(reader, elementType ?? ItemType(type), (IList)o);
 				return o;
 			}
 			if (TextConverter(type) != null || type == typeof(Image))
@@ -284,6 +298,13 @@ namespace C1.Win.C1TrueDBGrid.Util.Xml.Serialization
 			object value = Deserialize(reader, current, t, cet != null ? cet.CollectionElementType : null);
 			if (value != null)
 				Set(o, m, value);
+		}
+
+		/// <summary>A collection's item type: what its indexer gives (object when it is not typed).</summary>
+		private static Type ItemType(Type collection)
+		{
+			PropertyInfo indexer = collection.GetProperty("Item", new Type[] { typeof(int) });
+			return indexer != null ? indexer.PropertyType : typeof(object);
 		}
 
 		private MemberInfo Member(Type type, string name)

@@ -28,8 +28,9 @@ namespace C1.Win.C1TrueDBGrid
 			}
 		}
 
-		/// <summary>The split's rows.</summary>
+		/// <summary>The split's rows (their state at run time, no part of a layout).</summary>
 		[Browsable(false)]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public ViewRowList Rows
 		{
 			get { return m_rows; }

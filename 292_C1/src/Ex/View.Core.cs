@@ -123,6 +123,29 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				m_rowSelectionHandler = new RowSelectionHandler(this, m_owner.m_selRows);
 				m_colSelectionHandler = new ColumnSelectionHandler(this, m_owner.m_selCols);
 			}
+			// a split made like another (a split row or column added): its styles, heights and columns
+			m_styleNormal = other.m_styleNormal;
+			m_styleSelected = other.m_styleSelected;
+			m_styleCaption = other.m_styleCaption;
+			m_styleFooter = other.m_styleFooter;
+			m_styleInactive = other.m_styleInactive;
+			m_styleEvenRow = other.m_styleEvenRow;
+			m_styleOddRow = other.m_styleOddRow;
+			m_styleHighLightRow = other.m_styleHighLightRow;
+			m_styleRecordSelector = other.m_styleRecordSelector;
+			m_styleRowSelector = other.m_styleRowSelector;
+			m_captionHeight = other.m_captionHeight;
+			m_colHeaderHeight = other.m_colHeaderHeight;
+			m_colFooterHeight = other.m_colFooterHeight;
+			m_colHeaders = other.m_colHeaders;
+			m_colFooters = other.m_colFooters;
+			m_topRow = other.m_topRow;
+			m_currentRow = other.m_currentRow;
+			if (other.m_columns != null)
+			{
+				m_columns = new C1DisplayColumnCollection(this, other.m_columns);
+				m_currentColumn = other.m_currentColumn;
+			}
 		}
 	}
 }

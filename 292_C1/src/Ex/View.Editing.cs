@@ -30,7 +30,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			if (m_currentRow < 0 || m_currentColumn < 0 || m_currentColumn >= MaxCols || !CanEdit())
 				return false;
 			C1DisplayColumn dc = m_columns[m_currentColumn];
-			string text = key == '\0' ? Convert.ToString(GetData(m_currentRow, dc, -1)) : key.ToString();
+			string text = key != '\0' ? key.ToString()
+				: dc.DataColumn.ValueItems.Translate ? dc.DataColumn.CellText(m_currentRow) : Convert.ToString(GetData(m_currentRow, dc, -1));
 			if (m_editor == null)
 			{
 				if (_internalTextEditor == null)

@@ -17,13 +17,18 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			if (!e.ClipRectangle.IntersectsWith(m_clientRect))
 				return;
 			DrawCaption(e);
+			// the headers and footers clip the graphics to their area: each part starts from the paint's clip
+			System.Drawing.Drawing2D.GraphicsState state = e.Graphics.Save();
 			if (m_colHeaders)
 				DrawColumnHeaders(e);
+			e.Graphics.Restore(state);
 			DrawCells(e);
 			if (m_recordSelectorVisible)
 				DrawRecordSelectors(e);
+			state = e.Graphics.Save();
 			if (m_colFooters)
 				DrawColumnFooters(e);
+			e.Graphics.Restore(state);
 			DrawMarquee(e);
 			DrawBorders(e);
 		}
@@ -243,8 +248,18 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			return false;
 		}
 
+		/// <summary>Sorts the bound list by a column (the header's default action): ascending first, then each
+		/// press turns the direction; the other columns lose theirs.</summary>
 		internal virtual void SortOn(int col)
 		{
+			C1TrueDBGrid grid = m_owner as C1TrueDBGrid;
+			if (grid == null || col < 0 || col >= m_columns.Count || !grid.canSort())
+				return;
+			C1DataColumn dc = m_columns[col].DataColumn;
+			SortDirEnum next = dc.SortDirection == SortDirEnum.Ascending ? SortDirEnum.Descending : SortDirEnum.Ascending;
+			grid.clearColSortDirections();
+			dc.SortDirection = next;
+			grid.SortData(dc);
 		}
 
 		internal virtual void endHorizontalResizing()

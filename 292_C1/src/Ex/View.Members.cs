@@ -343,6 +343,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				m_rows.AddViewRow(new ViewRow());
 			if (m_currentRow >= nRows)
 				m_currentRow = nRows - 1;
+			else if (m_currentRow < 0 && nRows > 0)
+				m_currentRow = 0;
 			ResetTopBottomRow();
 		}
 

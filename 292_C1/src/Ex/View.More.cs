@@ -44,7 +44,9 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 
 		internal void SetCurrentRow(int row, bool refresh)
 		{
-			SetCurrentRow(row);
+			// the grid's current row (and the data's position) where the data has the row
+			if (m_owner == null || !m_owner.SetCurrentRow(row))
+				SetCurrentRow(row);
 			if (refresh)
 				Invalidate();
 		}

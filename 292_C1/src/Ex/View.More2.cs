@@ -43,7 +43,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				foreach (C1DataColumn dc in m_owner.m_gridColumns)
 				{
 					IC1ColumnFilter f = dc.ActiveFilter;
-					if (f != null && !f.Apply(m_owner.GetData(row, dc)))
+					if (f != null && !f.Apply(m_owner.GetData(row, dc))
+						|| !string.IsNullOrEmpty(dc.FilterText) && !FilterTextPasses(dc.FilterText, m_owner.GetData(row, dc)))
 					{
 						pass = false;
 						break;
@@ -64,6 +65,15 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				OnSize();
 		}
 
+		/// <summary>The filter bar's text: a text value begins with it, any other value reads as it (case ignored).</summary>
+		private static bool FilterTextPasses(string filterText, object value)
+		{
+			string text = value == null || value == DBNull.Value ? string.Empty : Convert.ToString(value, System.Globalization.CultureInfo.CurrentCulture);
+			if (value is string)
+				return text.StartsWith(filterText, StringComparison.CurrentCultureIgnoreCase);
+			return string.Equals(text, filterText, StringComparison.CurrentCultureIgnoreCase);
+		}
+
 		internal void OnFilterChanged(C1DataColumn dc, bool refresh)
 		{
 			OnFilterChanged(refresh, false);
@@ -76,7 +86,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		{
 			ModifiedCellData edit = m_owner.m_curCellModified;
 			if (commit && edit != null)
-				m_owner.SetData(edit.dc, edit.value ?? edit.text);
+				m_owner.SetData(edit.dc, edit.value ?? (edit.dc.ValueItems.Translate ? edit.dc.ValueItems.getValue(edit.text) : edit.text));
 			m_owner.m_curCellModified = null;
 			m_editActive = false;
 			if (hide && m_editor != null && m_editor.control != null)
