@@ -534,6 +534,86 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AChildGridShowsTheDetailRowsOfTheMastersCurrentRow()
+        {
+            var ds = new DataSet();
+            DataTable customers = ds.Tables.Add("Customers");
+            customers.Columns.Add("Id", typeof(int));
+            customers.Columns.Add("Name", typeof(string));
+            customers.Rows.Add(1, "Ann");
+            customers.Rows.Add(2, "Bob");
+            DataTable orders = ds.Tables.Add("Orders");
+            orders.Columns.Add("Customer", typeof(int));
+            orders.Columns.Add("Item", typeof(string));
+            orders.Rows.Add(1, "pen");
+            orders.Rows.Add(2, "ink");
+            orders.Rows.Add(2, "pad");
+            ds.Relations.Add("CustomerOrders", customers.Columns["Id"], orders.Columns["Customer"]);
+            using (var form = new Form())
+            {
+                var master = NewGrid(form);
+                var detail = NewGrid(form);
+                form.Show();
+                master.DataSource = ds;
+                master.DataMember = "Customers";
+                detail.DataSource = ds;
+                detail.DataMember = "Customers.CustomerOrders";
+                master.ChildGrid = detail;
+                Assert.False(detail.Visible);
+                Assert.Equal(new[] { "pen" }, Enumerable.Range(0, detail.RowCount).Select(r => detail.Columns[1].CellText(r)).ToArray());
+                master.Row = 1;
+                Assert.Equal(new[] { "ink", "pad" }, Enumerable.Range(0, detail.RowCount).Select(r => detail.Columns[1].CellText(r)).ToArray());
+            }
+        }
+
+        [Fact]
+        public void ThePropertyBagCannotBeSetAtRunTimeAndALayoutNeedsAFileName()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                typeof(C1TrueDBGrid).BaseType.GetField("m_initComplete", Any).SetValue(grid, true);
+                Assert.Throws<Exception>(() => grid.PropBag = "<Blob />");
+                Assert.Throws<Exception>(() => grid.SaveLayout(""));
+            }
+        }
+
+        [Fact]
+        public void AnEmptyGridPrintsNothingUnlessAskedTo()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form, Fruit().Clone());
+                grid.PrintInfo.ShowProgressForm = false;
+                Assert.False(grid.PrintInfo.SaveAs(new System.IO.MemoryStream(), false));
+                grid.PrintInfo.PrintEmptyGrid = true;
+                var stream = new System.IO.MemoryStream();
+                Assert.True(grid.PrintInfo.SaveAs(stream, false));
+                var xml = System.Xml.Linq.XDocument.Parse(System.Text.Encoding.UTF8.GetString(stream.ToArray()).TrimStart('\uFEFF'));
+                // the column headers only
+                Assert.Equal(new[] { "Id", "Name", "Price" }, xml.Descendants("RenderTable").Single().Element("Children").Elements("RenderText").Select(e => e.Attribute("Text").Value).ToArray());
+            }
+        }
+
+        [Fact]
+        public void ALayoutLeavesOutWhatEqualsItsDefaultUnlessAskedForDefaults()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                var brief = new System.IO.MemoryStream();
+                grid.SaveLayout(brief);
+                var full = new System.IO.MemoryStream();
+                grid.SaveLayout(full, true);
+                // what the brief layout writes, the full one writes too, and more
+                Func<System.IO.MemoryStream, string[]> names = m => System.Xml.Linq.XDocument.Parse(System.Text.Encoding.UTF8.GetString(m.ToArray()).TrimStart('\uFEFF'))
+                    .Root.Elements().Select(e => e.Name.LocalName).ToArray();
+                Assert.Subset(new System.Collections.Generic.HashSet<string>(names(full)), new System.Collections.Generic.HashSet<string>(names(brief)));
+                Assert.True(names(full).Length > names(brief).Length);
+            }
+        }
+
+        [Fact]
         public void ThePrintDocumentHoldsTheCaptionTheHeadersAndEveryRow()
         {
             using (var form = new Form())

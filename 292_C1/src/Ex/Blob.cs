@@ -3,8 +3,9 @@
 // Frame (PropBag, the selected style's colours). It holds the grid's columns, splits, named styles, split counts and
 // layout, and the attributes of every style of the style context. 292's Design/ContextWrapper.cs, which wrote the
 // style context for another version (StyleCollection, SellaRex, other border classes), stays out; the styles are
-// written here as "name(parent){Flag=value;...}". A bag is read into the owner's own collections: the serializer
-// fills their items in place and adds what the bag has more.
+// written here as "name(parent){Flag=value;...}". A bag's columns are read as new columns that take the place of the
+// grid's; its splits and named styles are read into the grid's own: the serializer fills their items in place and adds
+// what the bag has more.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -44,7 +45,22 @@ namespace C1.Win.C1TrueDBGrid.Design
 		[CollectionElementType(typeof(C1DataColumn))]
 		public C1DataColumnCollection DataCols
 		{
-			get { return m_owner.m_gridColumns; }
+			get { return m_loadedCols ?? m_owner.m_gridColumns; }
+		}
+
+		/// <summary>While a bag is read: its columns, read as new columns (a bound column's type is its data's).</summary>
+		private C1DataColumnCollection m_loadedCols;
+
+		/// <summary>The columns read take the place of the grid's (before the splits' display columns are read).</summary>
+		private void ApplyLoadedColumns()
+		{
+			C1DataColumnCollection cols = m_loadedCols;
+			m_loadedCols = null;
+			if (cols == null || cols.Count == 0)
+				return;
+			m_owner.m_gridColumns.Clear();
+			foreach (C1DataColumn dc in new ArrayList(cols))
+				m_owner.m_gridColumns.Add(dc);
 		}
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -52,7 +68,11 @@ namespace C1.Win.C1TrueDBGrid.Design
 		[TypeSerialization(TypeSerialization.Custom)]
 		public SplitCollection Splits
 		{
-			get { return m_owner.m_splits; }
+			get
+			{
+				ApplyLoadedColumns();
+				return m_owner.m_splits;
+			}
 		}
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -215,7 +235,9 @@ namespace C1.Win.C1TrueDBGrid.Design
 				reader.XmlResolver = null;
 				reader.WhitespaceHandling = System.Xml.WhitespaceHandling.None;
 				reader.MoveToContent();
+				m_loadedCols = new C1DataColumnCollection();
 				serializer.Deserialize(reader, this, typeof(Blob), null);
+				ApplyLoadedColumns();
 			}
 			foreach (Style s in m_owner.m_namedStyles)
 				if (s.m_owner == null)

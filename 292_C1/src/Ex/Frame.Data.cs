@@ -57,8 +57,12 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			m_displayBindingMember = member;
 			CurrencyManager cm = null;
 			if (dataSource != null && BindingContext != null)
-				cm = (CurrencyManager)BindingContext[dataSource, member.BindingPath];
+				cm = (CurrencyManager)BindingContext[dataSource, member.BindingMember];
+			CurrencyManager old = m_currencyManager;
 			BindToCurrencyManager(cm);
+			// another list (a new data member): its columns and rows
+			if (cm != null && cm != old && !m_initializing && !m_loadingLayout)
+				rebindData(m_holdFields);
 		}
 
 		private void BindToCurrencyManager(CurrencyManager cm)
