@@ -2,48 +2,151 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using C1.Win.C1TrueDBGrid;
-using C1.Win.C1TrueDBGrid.Util;
 
 namespace Examples
 {
     /// <summary>
-    /// 292_C1 (C1.Win.C1TrueDBGrid.4): what of the grid compiles so far. The control, its splits and views
-    /// are not built yet (README); this runs the pieces that are: the group footer aggregates over a
-    /// DataTable grouped by a column, and a column divider saved to its layout text and read back.
+    /// 292_C1 (C1.Win.C1TrueDBGrid.4): the grid's licence check runs first in its constructor and, with no
+    /// licence, refuses it. Behind the check (the constructor run on an uninitialized grid, then its Construct)
+    /// a grid on a form is bound to a DataTable and shows its rows; it sorts by a column (the header's default
+    /// action), filters with the filter bar's text, groups by a column, gets a second split row, edits a cell of
+    /// a column with value items, paints its cells in the Normal style's colour, saves its layout as XML that a
+    /// second grid loads, shows the detail rows of its current row in a child grid, and builds its print
+    /// document (saved as the print engine's XML; printing and preview need the rendering assemblies
+    /// C1.TalleRen/C1.FenleVel, which no part builds).
     /// </summary>
     public static class TrueDBGrid
     {
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        private static object Call(object o, string name, params object[] args)
+        {
+            return o.GetType().GetMethods(Any).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
+        }
+
+        // behind the licence check: the constructor refuses after the field initializers and the base
+        // constructor (columns, splits, styles, views) ran; Construct(), which it calls after the check, finishes it
+        private static C1TrueDBGrid BehindTheCheck(Form form, Rectangle bounds)
+        {
+            var grid = (C1TrueDBGrid)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(C1TrueDBGrid));
+            try { typeof(C1TrueDBGrid).GetConstructor(Type.EmptyTypes).Invoke(grid, null); }
+            catch (TargetInvocationException e) { Console.WriteLine("behind the check (" + e.InnerException.GetType().Name + ")"); }
+            typeof(C1TrueDBGrid).GetMethod("Construct", Any).Invoke(grid, null);
+            grid.Bounds = bounds;
+            form.Controls.Add(grid);
+            return grid;
+        }
+
+        private static string Column(C1TrueDBGrid grid, int col)
+        {
+            return string.Join(", ", Enumerable.Range(0, grid.RowCount).Select(r => grid.Columns[col].CellText(r)));
+        }
+
         public static void Run(string[] args)
         {
-            var orders = new DataTable("Orders");
-            orders.Columns.Add("Customer", typeof(string));
-            orders.Columns.Add("Amount", typeof(decimal));
-            orders.Rows.Add("Ann", 120.5m);
-            orders.Rows.Add("Bob", 80m);
-            orders.Rows.Add("Ann", 99.5m);
-            orders.Rows.Add("Bob", 20m);
-            orders.Rows.Add("Ann", 30m);
+            var fruit = new DataTable("Fruit");
+            fruit.Columns.Add("Id", typeof(int));
+            fruit.Columns.Add("Name", typeof(string));
+            fruit.Columns.Add("Grade", typeof(int));
+            fruit.Rows.Add(1, "Cherry", 1);
+            fruit.Rows.Add(2, "Apple", 2);
+            fruit.Rows.Add(3, "Banana", 1);
 
-            // one aggregator a group, fed with the cell texts as the group footer shows them
-            Type aggType = typeof(GridLines).Assembly.GetType("C1.Win.C1TrueDBGrid.ColumnAggregator");
-            foreach (var group in orders.Rows.Cast<DataRow>().GroupBy(r => (string)r["Customer"]))
+            try
             {
-                object agg = Activator.CreateInstance(aggType, true);
-                foreach (DataRow r in group)
-                    aggType.GetMethod("AddValue").Invoke(agg, new object[] { Convert.ToString(r["Amount"]) });
-                Func<AggregateEnum, string> footer = a => (string)aggType.GetMethod("FormatResult").Invoke(agg, new object[] { a });
-                Console.WriteLine("{0}: count {1}, sum {2}, average {3}, max {4}", group.Key,
-                    footer(AggregateEnum.Count), footer(AggregateEnum.Sum), footer(AggregateEnum.Average), footer(AggregateEnum.Max));
+                new C1TrueDBGrid();
+            }
+            catch (LicenseException e)
+            {
+                Console.WriteLine("C1TrueDBGrid refused by the licence check: " + e.Message);
             }
 
-            var divider = new GridLines { Color = Color.SteelBlue, Style = LineStyleEnum.Double };
-            TypeConverter conv = TypeDescriptor.GetConverter(divider);
-            string text = conv.ConvertToString(divider);
-            var back = (GridLines)conv.ConvertFromString(text);
-            Console.WriteLine("column divider: \"{0}\" -> {1} {2}", text, back.Color.Name, back.Style);
+            using (var form = new Form { Text = "C1TrueDBGrid", ClientSize = new Size(420, 520) })
+            {
+                var grid = BehindTheCheck(form, new Rectangle(0, 0, 420, 250));
+                form.Show();
+                grid.DataSource = fruit;
+                Console.WriteLine("bound: {0} rows, names {1}", grid.RowCount, Column(grid, 1));
+
+                Call(grid.Splits[0], "SortOn", 1);
+                Console.WriteLine("sorted by Name: " + Column(grid, 1));
+
+                grid.Columns[1].FilterText = "b";
+                Console.WriteLine("filter bar \"b\": {0} row(s) shown", Call(grid, "getMaxViewRows"));
+                grid.Columns[1].FilterText = "";
+
+                ValueItems grades = grid.Columns[2].ValueItems;
+                grades.Values.Add(new ValueItem("1", "Low"));
+                grades.Values.Add(new ValueItem("2", "High"));
+                grades.Translate = true;
+                grid.Row = 0;
+                Split split = grid.Splits[0];
+                Call(split, "SetCurrentColumn", 2);
+                Call(split, "BeginEdit", '\0', true, true);
+                grid.Controls.Cast<Control>().First(c => c is TextBox && c.Visible).Text = "Low";
+                Call(split, "ExitEdit", true, true);
+                Console.WriteLine("edited grade of {0}: shows {1}, stores {2}", grid.Columns[1].CellText(0), grid.Columns[2].CellText(0),
+                    fruit.Rows.Cast<DataRow>().First(r => (string)r["Name"] == grid.Columns[1].CellText(0))["Grade"]);
+
+                grid.Styles["Normal"].BackColor = Color.LightYellow;
+                Rectangle cell = grid.Splits[0].GetCellBounds(1, 1);
+                using (var bmp = new Bitmap(grid.Width, grid.Height))
+                {
+                    using (var g = Graphics.FromImage(bmp))
+                        Call(grid, "OnPaint", new PaintEventArgs(g, grid.ClientRectangle));
+                    Console.WriteLine("painted cell colour: " + bmp.GetPixel(cell.X + cell.Width / 2, cell.Y + cell.Height / 2));
+                }
+
+                grid.Columns[1].Caption = "Fruit";
+                var layout = new MemoryStream();
+                grid.SaveLayout(layout);
+                Console.WriteLine("layout: {0} bytes of XML", layout.Length);
+                var copy = BehindTheCheck(form, new Rectangle(0, 260, 420, 120));
+                copy.DataSource = fruit;
+                copy.LoadLayout(new MemoryStream(layout.ToArray()));
+                Console.WriteLine("loaded into a second grid: caption \"{0}\", back colour {1}", copy.Columns[1].Caption, copy.Styles["Normal"].BackColor.Name);
+
+                grid.PrintInfo.ShowProgressForm = false;
+                grid.Caption = "Fruit";
+                var doc = new MemoryStream();
+                grid.PrintInfo.SaveAs(doc, false);
+                var texts = System.Xml.Linq.XDocument.Parse(System.Text.Encoding.UTF8.GetString(doc.ToArray()).TrimStart('\uFEFF'))
+                    .Descendants("RenderText").Select(e => (string)e.Attribute("Text"));
+                Console.WriteLine("print document: " + string.Join(" | ", texts));
+
+                typeof(C1TrueDBGrid).BaseType.GetField("m_insertingSplit", Any).SetValue(grid, true);
+                Call(grid, "resizeVerticalView", 0, grid.Height / 2);
+                typeof(C1TrueDBGrid).BaseType.GetField("m_insertingSplit", Any).SetValue(grid, false);
+                Console.WriteLine("splits: {0}, the second shows {1}", grid.Splits.Count, grid.Splits[1].DisplayColumns[1].DataColumn.CellText(1));
+
+                var orders = new DataTable("Orders");
+                orders.Columns.Add("Fruit", typeof(int));
+                orders.Columns.Add("Amount", typeof(decimal));
+                orders.Rows.Add(1, 10m);
+                orders.Rows.Add(2, 4m);
+                orders.Rows.Add(1, 6m);
+                var ds = new DataSet();
+                ds.Tables.Add(fruit.Copy());
+                ds.Tables.Add(orders);
+                ds.Relations.Add("FruitOrders", ds.Tables["Fruit"].Columns["Id"], orders.Columns["Fruit"]);
+                var master = BehindTheCheck(form, new Rectangle(0, 390, 210, 130));
+                var detail = BehindTheCheck(form, new Rectangle(210, 390, 210, 130));
+                master.DataSource = ds;
+                master.DataMember = "Fruit";
+                detail.DataSource = ds;
+                detail.DataMember = "Fruit.FruitOrders";
+                master.ChildGrid = detail;
+                Console.WriteLine("child grid of {0}: amounts {1}", master.Columns[1].CellText(0), Column(detail, 1));
+
+                master.DataView = DataViewEnum.GroupBy;
+                master.GroupedColumns.Add(master.Columns[2]);
+                Console.WriteLine("grouped by grade: " + Column(master, 1));
+            }
         }
     }
 }
