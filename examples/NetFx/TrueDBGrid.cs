@@ -84,14 +84,18 @@ namespace Examples
                 grades.Values.Add(new ValueItem("1", "Low"));
                 grades.Values.Add(new ValueItem("2", "High"));
                 grades.Translate = true;
-                grid.Row = 0;
-                Split split = grid.Splits[0];
-                Call(split, "SetCurrentColumn", 2);
-                Call(split, "BeginEdit", '\0', true, true);
-                grid.Controls.Cast<Control>().First(c => c is TextBox && c.Visible).Text = "Low";
-                Call(split, "ExitEdit", true, true);
-                Console.WriteLine("edited grade of {0}: shows {1}, stores {2}", grid.Columns[1].CellText(0), grid.Columns[2].CellText(0),
-                    fruit.Rows.Cast<DataRow>().First(r => (string)r["Name"] == grid.Columns[1].CellText(0))["Grade"]);
+                // the keys as Windows hands them to the grid: right twice to the grade, F2 edits, Enter commits
+                // (the current row is Banana: the filter moved it off the hidden Apple)
+                Action<Control, Keys> key = (c, k) => c.GetType().GetMethod("OnKeyDown", Any).Invoke(c, new object[] { new KeyEventArgs(k) });
+                key(grid, Keys.Right);
+                key(grid, Keys.Right);
+                key(grid, Keys.F2);
+                Control editor = grid.Controls.Cast<Control>().First(c => c is TextBox && c.Visible);
+                editor.Text = "High";
+                key(editor, Keys.Enter);
+                string name = grid.Columns[1].Text;
+                Console.WriteLine("edited grade of {0}: shows {1}, stores {2}", name, grid.Columns[2].Text,
+                    fruit.Rows.Cast<DataRow>().First(r => (string)r["Name"] == name)["Grade"]);
 
                 grid.Styles["Normal"].BackColor = Color.LightYellow;
                 Rectangle cell = grid.Splits[0].GetCellBounds(1, 1);

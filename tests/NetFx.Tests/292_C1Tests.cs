@@ -475,17 +475,24 @@ namespace NetFx.Tests
                 vi.Translate = true;
                 Assert.Equal("Low", grid.Columns[3].CellText(0));
 
-                // the current cell edited in the grid's editor, then committed (as Enter does)
-                grid.Row = 1;
-                Split split = grid.Splits[0];
-                Call(split, "SetCurrentColumn", 3);
-                Assert.True((bool)Call(split, "BeginEdit", '\0', true, true));
+                // the keys: down to the second row, right to the grade, F2 edits, Enter in the editor commits
+                Action<Control, Keys> key = (c, k) => c.GetType().GetMethod("OnKeyDown", Any).Invoke(c, new object[] { new KeyEventArgs(k) });
+                key(grid, Keys.Down);
+                for (int i = 0; i < 3; i++)
+                    key(grid, Keys.Right);
+                key(grid, Keys.F2);
                 Assert.Equal("Low", grid.Columns[3].Text);
                 Control editor = grid.Controls.Cast<Control>().Single(c => c is TextBox && c.Visible);
                 editor.Text = "High";
-                Call(split, "ExitEdit", true, true);
+                key(editor, Keys.Enter);
+                Assert.False(editor.Visible);
                 Assert.Equal(2, t.Rows[1]["Grade"]);
                 Assert.Equal("High", grid.Columns[3].CellText(1));
+                // Escape drops what was typed
+                key(grid, Keys.F2);
+                editor.Text = "Low";
+                key(editor, Keys.Escape);
+                Assert.Equal(2, t.Rows[1]["Grade"]);
             }
         }
 

@@ -47,6 +47,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			m_owner.m_curCellModified = new ModifiedCellData(dc.DataColumn, text, null);
 			c.TextChanged -= OnEditorTextChanged;
 			c.TextChanged += OnEditorTextChanged;
+			c.KeyDown -= OnEditorKeyDown;
+			c.KeyDown += OnEditorKeyDown;
 			m_editActive = true;
 			if (show)
 			{
@@ -56,6 +58,17 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 					m_editor.SelectAll();
 			}
 			return true;
+		}
+
+		/// <summary>Enter, or a key that ends the edit by the editor's rule (Tab, the page keys, an arrow at the text's
+		/// end; Escape), ends it: Escape drops the text, the others keep it; the grid takes the focus back.</summary>
+		private void OnEditorKeyDown(object sender, KeyEventArgs e)
+		{
+			if (!m_editActive || m_editor == null || e.KeyCode != Keys.Enter && !m_editor.NormeRelKeyDownFinishEdit(e))
+				return;
+			ExitEdit(e.KeyCode != Keys.Escape, true);
+			m_owner.Focus();
+			e.Handled = true;
 		}
 
 		private void OnEditorTextChanged(object sender, EventArgs e)
@@ -201,6 +214,45 @@ namespace C1.Win.C1TrueDBGrid
 				line = (line + 1) % lines;
 			}
 			OnSize();
+		}
+	}
+}
+
+namespace C1.Win.C1TrueDBGrid.BaseGrid
+{
+	public abstract partial class Frame
+	{
+		/// <summary>The arrows, Enter and Escape are the grid's keys (they move the current cell and end an edit).</summary>
+		protected override bool IsInputKey(Keys keyData)
+		{
+			switch (keyData & Keys.KeyCode)
+			{
+				case Keys.Up:
+				case Keys.Down:
+				case Keys.Left:
+				case Keys.Right:
+				case Keys.Enter:
+				case Keys.Escape:
+					return true;
+			}
+			return base.IsInputKey(keyData);
+		}
+
+		/// <summary>A key the application does not handle goes to the current split.</summary>
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			base.OnKeyDown(e);
+			if (!e.Handled && m_views != null && m_views.CurrentView != null)
+				m_views.CurrentView.OnKeyDown(e);
+		}
+
+		/// <summary>A character typed on the grid starts editing the current cell with it.</summary>
+		protected override void OnKeyPress(KeyPressEventArgs e)
+		{
+			base.OnKeyPress(e);
+			View v = m_views == null ? null : m_views.CurrentView;
+			if (!e.Handled && v != null && !v.m_editActive && !char.IsControl(e.KeyChar))
+				e.Handled = v.BeginEdit(e.KeyChar, false, true);
 		}
 	}
 }
