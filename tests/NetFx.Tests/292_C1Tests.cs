@@ -330,15 +330,13 @@ namespace NetFx.Tests
             return grid;
         }
 
+        // Id, Name, Price: (1, Cherry, 3), (2, Apple, 1), (3, Banana, 2)
         internal static DataTable Fruit()
         {
             var t = new DataTable("Fruit");
-            t.Columns.Add("Id", typeof(int));
-            t.Columns.Add("Name", typeof(string));
-            t.Columns.Add("Price", typeof(decimal));
-            t.Rows.Add(1, "Cherry", 3m);
-            t.Rows.Add(2, "Apple", 1m);
-            t.Rows.Add(3, "Banana", 2m);
+            t.Columns.AddRange(new[] { new DataColumn("Id", typeof(int)), new DataColumn("Name", typeof(string)), new DataColumn("Price", typeof(decimal)) });
+            foreach (object[] row in new[] { new object[] { 1, "Cherry", 3m }, new object[] { 2, "Apple", 1m }, new object[] { 3, "Banana", 2m } })
+                t.Rows.Add(row);
             return t;
         }
 

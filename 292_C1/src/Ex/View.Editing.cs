@@ -225,17 +225,9 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		/// <summary>The arrows, Enter and Escape are the grid's keys (they move the current cell and end an edit).</summary>
 		protected override bool IsInputKey(Keys keyData)
 		{
-			switch (keyData & Keys.KeyCode)
-			{
-				case Keys.Up:
-				case Keys.Down:
-				case Keys.Left:
-				case Keys.Right:
-				case Keys.Enter:
-				case Keys.Escape:
-					return true;
-			}
-			return base.IsInputKey(keyData);
+			Keys k = keyData & Keys.KeyCode;
+			return k == Keys.Up || k == Keys.Down || k == Keys.Left || k == Keys.Right || k == Keys.Enter || k == Keys.Escape
+				|| base.IsInputKey(keyData);
 		}
 
 		/// <summary>A key the application does not handle goes to the current split.</summary>
