@@ -11,14 +11,15 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid {
 	using System.Collections;
 	using C1.Win.C1TrueDBGrid;
 	using C1.Win.C1TrueDBGrid.Util;
-	using C1.Win.C1TrueDBGrid.Probe;
 	using ArrayList = System.Collections.ArrayList;
 	using C1.Win.C1TrueDBGrid.Styles;
 
 	internal enum ResizeType {
 		None,
 		Horizontal,
-		Vertical
+		Vertical,
+		ColMoving,
+		Selecting
 	}
 
 	abstract public partial class Frame : Control, ISupportInitialize {
