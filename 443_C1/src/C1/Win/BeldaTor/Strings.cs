@@ -11,7 +11,7 @@ namespace C1.Win.BeldaTor
 	/// </summary>
 	[System.Reflection.Obfuscation(Exclude=true, ApplyToMembers=true)]
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-	internal static class Strings
+	internal static partial class Strings
 	{
 		/// <summary>
 		/// Null until assigned through ResourceManager; nothing in this class reads the field apart

@@ -1,0 +1,40 @@
+// Written from the callers (443's LineDef, Attributes' Borders and the serialization readers, Ex/Unit.cs): the messages
+// of the library's core that Strings.cs lacks, looked up through the localization's StringsManager as Strings.cs does.
+using System.Reflection;
+using C1.Win.Localization;
+
+namespace C1.Win.BeldaTor
+{
+	internal static partial class Strings
+	{
+		/// <summary>{0} is the input string, {1} the target type name.</summary>
+		public static string InvalidString
+		{
+			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "String [{0}] does not represent an instance of type [{1}]."); }
+		}
+
+		public static class LineDef
+		{
+			public static class Errors
+			{
+				/// <summary>{0} is the width given.</summary>
+				public static string WidthNotAbs
+				{
+					get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Line width is specified as [{0}] while it must be specified in absolute units."); }
+				}
+			}
+		}
+
+		public static class Style
+		{
+			public static class Errors
+			{
+				/// <summary>{0} is the radius given.</summary>
+				public static string RadiusNotAbs
+				{
+					get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "RadiusX or RadiusY is specified as [{0}] while it must be specified in absolute units."); }
+				}
+			}
+		}
+	}
+}
