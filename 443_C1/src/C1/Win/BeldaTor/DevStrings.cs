@@ -1,4 +1,4 @@
-// Written from its callers in this part (Serialization/TypeAliases.cs): the document library's developer messages,
+// Written from its callers in this part (Serialization/TypeAliases.cs, C1XmlNodeReader.cs, the written serializer): the document library's developer messages,
 // looked up by each getter through the localization's StringsManager as Strings.cs does; the texts are the library's
 // own (446_C1XamlDocument's Strings.TypeAliases states them). Only the members that built files call.
 using System.Reflection;
@@ -25,6 +25,54 @@ namespace C1.Win.BeldaTor
 		public static string TypeAlreadyAliased
 		{
 			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Alias [{0}] cannot be used for type [{1}] because this type already has a registered alias."); }
+		}
+
+		/// <summary>{0} is the type name, {1} the node.</summary>
+		public static string CanNotResolveType
+		{
+			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Type [{0}] specified for [{1}] cannot be resolved."); }
+		}
+
+		/// <summary>{0} is the type.</summary>
+		public static string ExpectedEnumerationType
+		{
+			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Type [{0}] is not enumeration."); }
+		}
+
+		/// <summary>{0} is the type.</summary>
+		public static string IC1SerializableNotSupported
+		{
+			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Type [{0}] does not support IC1Serializable interface."); }
+		}
+
+		/// <summary>{0} is the type.</summary>
+		public static string IListNotSupported
+		{
+			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Type [{0}] does not support IList interface."); }
+		}
+
+		/// <summary>{0} is the input string, {1} the target type.</summary>
+		public static string InvalidString
+		{
+			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "String [{0}] does not represent an instance of type [{1}]."); }
+		}
+
+		/// <summary>{0} is the node, {1} the error.</summary>
+		public static string ReadObjectError
+		{
+			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Exception during deserialize [{0}] node, error:\r\n{1}"); }
+		}
+
+		/// <summary>{0} is the node.</summary>
+		public static string TypeNameNotSpecified
+		{
+			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "[{0}] has no type specified."); }
+		}
+
+		/// <summary>{0} is the system type alias.</summary>
+		public static string UnknownType
+		{
+			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Unknown type [{0}]."); }
 		}
 	}
 }

@@ -1,5 +1,5 @@
-// Written from its callers in this part (LabeledValues.IndexOfValue): the document library's helper class, of which
-// only the member that built files call. The comparison is the library's own (446_C1XamlDocument's Utils states it).
+// Written from its callers in this part (LabeledValues.IndexOfValue, C1XmlWriter.WriteImage): the document library's
+// helper class, of which only the members that built files call. The comparison is the library's own (446_C1XamlDocument's Utils states it).
 namespace C1.Win.BeldaTor
 {
 	internal static class Utils
@@ -12,6 +12,27 @@ namespace C1.Win.BeldaTor
 			if (v1 != null && v2 != null)
 				return v1.Equals(v2);
 			return false;
+		}
+	
+		/// <summary>
+		/// Saves <paramref name="image"/> to <paramref name="stream"/> in <paramref name="format"/>, or as PNG when the
+		/// image's own format has no encoder (an image made in memory); returns the format written, or null when the
+		/// image cannot be saved.
+		/// </summary>
+		public static System.Drawing.Imaging.ImageFormat WriteImageToStream(System.Drawing.Image image, System.Drawing.Imaging.ImageFormat format, System.IO.Stream stream)
+		{
+			var fmt = format;
+			if (fmt == null || fmt.Guid == System.Drawing.Imaging.ImageFormat.MemoryBmp.Guid)
+				fmt = System.Drawing.Imaging.ImageFormat.Png;
+			try
+			{
+				image.Save(stream, fmt);
+				return fmt;
+			}
+			catch (System.Runtime.InteropServices.ExternalException)
+			{
+				return null;
+			}
 		}
 	}
 }
