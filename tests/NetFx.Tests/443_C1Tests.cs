@@ -76,5 +76,45 @@ namespace NetFx.Tests
             Assert.Throws<FormatException>(() => messages.Add("Page {1}", "3"));
             Assert.Equal(2, messages.Count);
         }
+        [Fact]
+        public void UnitsConvertBetweenTypesAndToPixels()
+        {
+            Assert.Equal(72, Unit.Convert(1, UnitTypeEnum.Inch, UnitTypeEnum.Point), 9);
+            Assert.Equal(1440, Unit.Convert(72, UnitTypeEnum.Point, UnitTypeEnum.Twip), 9);
+            Assert.Equal(300, Unit.Convert(25.4, UnitTypeEnum.Mm, UnitTypeEnum.Document), 9);
+            Assert.Equal(96, Unit.Convert(72, UnitTypeEnum.Point, UnitTypeEnum.Dip), 9);
+            // to and from device pixels at a resolution
+            Assert.Equal(150, Unit.Convert(1, UnitTypeEnum.Inch, 150.0), 9);
+            Assert.Equal(2.54, Unit.Convert(96, 96.0, UnitTypeEnum.Cm), 9);
+            Assert.Equal(2, new Unit(144, UnitTypeEnum.Point).Convert(UnitTypeEnum.Inch), 9);
+        }
+
+        [Fact]
+        public void UnitsParseTheirTextAndRefuseAnUnknownUnit()
+        {
+            Unit u = "2.5mm";
+            Assert.Equal(2.5, u.Value);
+            Assert.Equal(UnitTypeEnum.Mm, u.Units);
+            Assert.Equal("2.5mm", u.ToString());
+            Assert.Equal(UnitTypeEnum.Document, Unit.Parse("12").Units);
+            // equal lengths in different units are equal
+            Assert.Equal(new Unit(1, UnitTypeEnum.Inch), new Unit(72, UnitTypeEnum.Point));
+            Assert.True(Unit.LineWidth.IsAbs);
+            Assert.False(new Unit(double.PositiveInfinity, UnitTypeEnum.Mm).IsAbs);
+
+            Unit bad;
+            Assert.False(Unit.TryParse("3 furlongs", out bad));
+            var e = Assert.Throws<FormatException>(() => Unit.Parse("3 furlongs"));
+            Assert.Equal("String [3 furlongs] does not represent an instance of type [C1.Win.BeldaTor.Unit].", e.Message);
+        }
+
+        [Fact]
+        public void UnitThicknessOfOneLengthSetsEverySide()
+        {
+            var t = new UnitThickness("1cm");
+            Assert.Equal(new Unit(10, UnitTypeEnum.Mm), t.Bottom);
+            Assert.Equal(t.Left, t.Right);
+            Assert.Equal(Unit.Zero, UnitThickness.Empty.Top);
+        }
     }
 }
