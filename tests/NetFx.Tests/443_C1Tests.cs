@@ -116,5 +116,50 @@ namespace NetFx.Tests
             Assert.Equal(t.Left, t.Right);
             Assert.Equal(Unit.Zero, UnitThickness.Empty.Top);
         }
+        // a named item as the library's named objects (parameters, dictionary items) are
+        class Item : NamedObject
+        {
+            public int Value;
+            public override object CreateSame() { return new Item(); }
+            public override void AssignFrom(object source) { Value = ((Item)source).Value; }
+        }
+
+        [Fact]
+        public void NamedCollectionsKeepNamesUniqueAndItemsInOneOwner()
+        {
+            var items = new NamedCollection<Item>();
+            var a = new Item { Name = "a" };
+            items.Add(a);
+            items.Add(new Item());          // an unnamed item is allowed
+            items.Add(new Item());
+            var e = Assert.Throws<Exception>(() => items.Add(new Item { Name = "a" }));
+            Assert.Equal("Item with name [a] already exists.", e.Message);
+
+            var b = new Item { Name = "b" };
+            items.Add(b);
+            Assert.Throws<Exception>(() => b.Name = "a");   // a rename is checked by the owner
+            Assert.Equal("b", b.Name);
+            b.Name = "c";
+            Assert.Same(b, items["c"]);
+            Assert.Equal(-1, items.IndexOfName("b"));
+
+            var other = new NamedCollection<Item>();
+            e = Assert.Throws<Exception>(() => other.Add(a));
+            Assert.Equal("The added item already has the owner.", e.Message);
+            items.Remove(a);
+            other.Add(a);                   // removed, it is free again, and its name too
+            items.Add(new Item { Name = "a" });
+            Assert.Same(items, ((IOwnedObject)items["a"]).Owner);
+        }
+
+        [Fact]
+        public void AssigningANamedCollectionCopiesItsItemsWithTheirNames()
+        {
+            var items = new NamedCollection<Item> { new Item { Name = "x", Value = 7 } };
+            var copy = (NamedCollection<Item>)items.CreateSame();
+            copy.AssignFrom(items);
+            Assert.Equal(7, copy["x"].Value);
+            Assert.NotSame(items["x"], copy["x"]);
+        }
     }
 }

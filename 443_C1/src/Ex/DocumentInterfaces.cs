@@ -1,30 +1,11 @@
-// Written from the callers (443's C1Page, PageObject, Border, ImageAlign, Layout, RenderContentObject, the raster
-// filters; 078's DocumentObject, DocumentBody, DictionaryItem): the document library's small interfaces, members as
-// their callers use them.
+// Written from the callers (443's C1Page, Border, ImageAlign, Layout, RenderContentObject, the raster filters; 078's
+// DocumentObject, DocumentBody, DictionaryItem): the document library's interfaces over its document, styles and
+// drawing attributes, members as their callers use them.
 using System.ComponentModel;
 using System.Threading;
 
 namespace C1.Win.BeldaTor
 {
-    /// <summary>An object that can make an empty instance of its own type and copy another into itself.</summary>
-    [EditorBrowsable(EditorBrowsableState.Never)]
-    public interface ICloneableObject
-    {
-        object CreateSame();
-        void AssignFrom(object source);
-    }
-
-    public interface IC1KeyedItem<TKey>
-    {
-        TKey GetKey();
-    }
-
-    [EditorBrowsable(EditorBrowsableState.Never)]
-    public interface IPageObject : ICloneableObject
-    {
-        IPageObject Parent { get; }
-    }
-
     [EditorBrowsable(EditorBrowsableState.Never)]
     public interface IDocumentObjectOwner
     {
@@ -43,24 +24,6 @@ namespace C1.Win.BeldaTor
         Style GetAmbientParentStyle();
         Style Style { get; }
         Dictionary Dictionary { get; }
-    }
-
-    [EditorBrowsable(EditorBrowsableState.Never)]
-    public interface IOwnedObject
-    {
-        object Owner { get; set; }
-    }
-
-    [EditorBrowsable(EditorBrowsableState.Never)]
-    public interface INamedObject
-    {
-        string Name { get; set; }
-    }
-
-    [EditorBrowsable(EditorBrowsableState.Never)]
-    public interface INamedObjectOwner
-    {
-        void CheckName(INamedObject obj, string oldName, string newName);
     }
 
     /// <summary>A long operation's cancellation and progress report.</summary>

@@ -1,4 +1,4 @@
-// Written from its callers in this part (Serialization/TypeAliases.cs, C1XmlNodeReader.cs, the written serializer): the document library's developer messages,
+// Written from its callers in this part (Serialization/TypeAliases.cs, C1XmlNodeReader.cs, the written serializer and owned collections): the document library's developer messages,
 // looked up by each getter through the localization's StringsManager as Strings.cs does; the texts are the library's
 // own (446_C1XamlDocument's Strings.TypeAliases states them). Only the members that built files call.
 using System.Reflection;
@@ -73,6 +73,18 @@ namespace C1.Win.BeldaTor
 		public static string UnknownType
 		{
 			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Unknown type [{0}]."); }
+		}
+
+		/// <summary>An item put into a second owning collection.</summary>
+		public static string ItemAlreadyHasOwner
+		{
+			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "The added item already has the owner."); }
+		}
+
+		/// <summary>{0} is the name.</summary>
+		public static string NameAlreadyExists
+		{
+			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Item with name [{0}] already exists."); }
 		}
 	}
 }
