@@ -1,5 +1,5 @@
 // Written from the callers (443's C1XmlWriter overrides the primitives; the props tables of Parameter, Border, ImageAlign,
-// CornerRadius, EllipsePartShape and 078's link targets call the named writes): writes an object's properties, each
+// CornerRadius, EllipsePartShape, 078's link targets and 371's FlexReport and chart objects call the named writes): writes an object's properties, each
 // as a named element, skipping a value equal to its default where a default is given.
 using System;
 using System.Collections;
@@ -113,6 +113,92 @@ namespace C1.Win.BeldaTor.Serialization
                     WriteObject(alias, item, false, false);
             }
             WriteEndProp();
+        }
+
+        /// <summary>
+        /// Writes a collection; <paramref name="writeType"/> names the collection's type, and each item is written
+        /// with its type or alias; an item that cannot be written throws when <paramref name="throwIfCannotBeSerialized"/>
+        /// is set, else it is written as null.
+        /// </summary>
+        public void WriteCollection(string name, ICollection v, bool canBeReferenced, bool writeType, bool itemsCanBeReferenced, bool throwIfCannotBeSerialized)
+        {
+            if (v == null)
+            {
+                WriteStartProp(name, true, null, null, C1TypeNameEncodingMode.None, 0);
+                WriteEndProp();
+                return;
+            }
+            WriteStartProp(name, false, null, writeType ? v.GetType() : null, writeType ? C1TypeNameEncodingMode.FullName : C1TypeNameEncodingMode.None, canBeReferenced ? Serializer.GetRefId(v) : 0);
+            foreach (var item in v)
+            {
+                string alias = item == null ? null : Serializer.GetTypeAlias(item.GetType());
+                try
+                {
+                    if (string.IsNullOrEmpty(alias))
+                        WriteObject("Item", item, itemsCanBeReferenced, true);
+                    else
+                        WriteObject(alias, item, itemsCanBeReferenced, false);
+                }
+                catch (Exception) when (!throwIfCannotBeSerialized)
+                {
+                    WriteStartProp("Item", true, null, null, C1TypeNameEncodingMode.None, 0);
+                    WriteEndProp();
+                }
+            }
+            WriteEndProp();
+        }
+
+        public void WriteString(string name, string v, string dv)
+        {
+            if (v != dv)
+                WriteString(name, v);
+        }
+
+        public void WriteChar(string name, char v, char dv)
+        {
+            if (v == dv)
+                return;
+            WriteStartProp(name, false, null, null, C1TypeNameEncodingMode.None, 0);
+            WriteChar(v);
+            WriteEndProp();
+        }
+
+        public void WriteColor(string name, Color v)
+        {
+            WriteStartProp(name, false, null, null, C1TypeNameEncodingMode.None, 0);
+            WriteColor(v);
+            WriteEndProp();
+        }
+
+        public void WriteColor(string name, Color v, Color dv)
+        {
+            if (v != dv)
+                WriteColor(name, v);
+        }
+
+        /// <summary>Writes a value that is set; an unset one is left out.</summary>
+        public void WriteNullableColor(string name, Color? v)
+        {
+            if (v.HasValue)
+                WriteColor(name, v.Value);
+        }
+
+        public void WriteNullableEnum<T>(string name, T? v) where T : struct
+        {
+            if (v.HasValue)
+                WriteEnum(name, v.Value);
+        }
+
+        public void WriteNullableBool(string name, bool? v)
+        {
+            if (v.HasValue)
+                WriteBool(name, v.Value);
+        }
+
+        /// <summary>Writes whether the bits of <paramref name="mask"/> are set in <paramref name="flags"/>, unless that is the default.</summary>
+        public void WriteFlag(string name, int flags, int mask, bool dv)
+        {
+            WriteBool(name, (flags & mask) != 0, dv);
         }
 
         public void WriteString(string name, string v)
