@@ -1,4 +1,4 @@
-// Written from the callers (443's ImageAlign, Border, EllipsePartShape, Layout, the export filters; 078's
+// Written from the callers (443's ImageAlign, Border, EllipsePartShape, Layout, the export filters, C1Hyperlink; 078's
 // CompatibilityOptions): the document library's enumerations that no Windows Forms part holds.
 using System;
 
@@ -21,6 +21,10 @@ namespace C1.Win.BeldaTor
 
     /// <summary>The pages a page layout applies to.</summary>
     public enum PageLayoutKindEnum { Default = 0, FirstPage = 1, LastPage = 2, EvenPages = 3, OddPages = 4 }
+
+    /// <summary>A hyperlink's state, which picks the style it is drawn with.</summary>
+    [Flags]
+    public enum C1HyperlinkStateEnum { Normal = 0x0, Visited = 0x1, Hover = 0x2, Active = 0x4 }
 
     /// <summary>The document information fields an export writes.</summary>
     [Flags]
