@@ -161,5 +161,17 @@ namespace NetFx.Tests
             Assert.Equal(7, copy["x"].Value);
             Assert.NotSame(items["x"], copy["x"]);
         }
+        [Fact]
+        public void LengthsCompareWithATolerantAndTouchingRectanglesDoNotIntersect()
+        {
+            Assert.True(FC.EQ(1.0, 1.000001));
+            Assert.False(FC.L(1.0, 1.000001));
+            Assert.True(FC.LEQ(1.000001, 1.0));
+            var a = new C1.Win.Interop.Rect(0, 0, 10, 10);
+            Assert.False(FC.AreIntersecting(a, new C1.Win.Interop.Rect(10, 0, 5, 5)));   // only touches
+            Assert.True(FC.AreIntersecting(a, new C1.Win.Interop.Rect(9.9, 0, 5, 5)));
+            Assert.True(FC.Contains(a, new C1.Win.Interop.Rect(0, 0, 10.000001, 10)));   // equal within rounding
+            Assert.False(FC.Contains(a, new C1.Win.Interop.Point(10.1, 5)));
+        }
     }
 }
