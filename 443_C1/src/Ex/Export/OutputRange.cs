@@ -1,0 +1,52 @@
+// Written from the callers (443's export filters walk the pages of their range: GetPageCount, GetEnumerator, Contains;
+// Exporter starts with All): the pages an export takes, all of them or one run from a first to a last page.
+using System.Collections.Generic;
+
+namespace C1.Win.BeldaTor
+{
+    public class OutputRange
+    {
+        /// <summary>All pages.</summary>
+        public static readonly OutputRange All = new OutputRange();
+
+        readonly int _from;
+        readonly int _to;
+        readonly bool _all;
+
+        OutputRange()
+        {
+            _all = true;
+        }
+
+        /// <summary>The pages from <paramref name="fromPage"/> to <paramref name="toPage"/> (1-based, in either order).</summary>
+        public OutputRange(int fromPage, int toPage)
+        {
+            _from = System.Math.Min(fromPage, toPage);
+            _to = System.Math.Max(fromPage, toPage);
+        }
+
+        public OutputRangeType RangeType { get { return _all ? OutputRangeType.All : OutputRangeType.PageRange; } }
+
+        public bool Contains(int pageNumber)
+        {
+            return _all || (pageNumber >= _from && pageNumber <= _to);
+        }
+
+        /// <summary>The page numbers of the range within <paramref name="minPage"/>..<paramref name="maxPage"/>, in order.</summary>
+        public IEnumerator<int> GetEnumerator(int minPage, int maxPage)
+        {
+            int first = _all ? minPage : System.Math.Max(_from, minPage);
+            int last = _all ? maxPage : System.Math.Min(_to, maxPage);
+            for (int i = first; i <= last; i++)
+                yield return i;
+        }
+
+        /// <summary>How many pages of the range lie within <paramref name="minPage"/>..<paramref name="maxPage"/>.</summary>
+        public int GetPageCount(int minPage, int maxPage)
+        {
+            int first = _all ? minPage : System.Math.Max(_from, minPage);
+            int last = _all ? maxPage : System.Math.Min(_to, maxPage);
+            return System.Math.Max(0, last - first + 1);
+        }
+    }
+}
