@@ -173,5 +173,58 @@ namespace NetFx.Tests
             Assert.True(FC.Contains(a, new C1.Win.Interop.Rect(0, 0, 10.000001, 10)));   // equal within rounding
             Assert.False(FC.Contains(a, new C1.Win.Interop.Point(10.1, 5)));
         }
+        // an object that looks its images up in a document's dictionary, as outline nodes and styles do
+        class ImageUser : IDictionaryItemLinkOwner
+        {
+            public Dictionary Dictionary { get; set; }
+        }
+
+        static byte[] ImageFile(System.Drawing.Imaging.ImageFormat format)
+        {
+            using (var bmp = new System.Drawing.Bitmap(4, 3))
+            using (var ms = new System.IO.MemoryStream())
+            {
+                bmp.Save(ms, format);
+                return ms.ToArray();
+            }
+        }
+
+        [Fact]
+        public void ADocumentsDictionaryGivesItsImagesToTheLinksThatNameThem()
+        {
+            var doc = new BeldaTor();
+            Assert.Equal(UnitTypeEnum.Dip, doc.MeasurementUnits);
+            var logo = new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Png));
+            doc.Dictionary.Add(new DictionaryImage("logo", logo));
+            Assert.Same(doc, doc.Dictionary.Document);
+
+            var link = new DictionaryImageLink(new ImageUser { Dictionary = doc.Dictionary }) { ItemName = "logo" };
+            Assert.Same(logo, link.Data);
+            Assert.Same(doc, link.Document);
+            link.ItemName = "missing";
+            Assert.False(link.HasData);
+
+            Assert.Equal("logo1", doc.Dictionary.GetUniqueName("logo"));
+            Assert.Throws<Exception>(() => doc.Dictionary.Add(new DictionaryImage("logo")));
+            var e = Assert.Throws<Exception>(() => new DictionaryImage(""));
+            Assert.Equal("Name of [C1.Win.BeldaTor.DictionaryImage] can't be null or empty.", e.Message);
+
+            doc.MeasurementUnits = UnitTypeEnum.Mm;
+            doc.Clear();
+            Assert.Empty(doc.Dictionary);
+            Assert.Equal(UnitTypeEnum.Dip, doc.MeasurementUnits);
+        }
+
+        [Fact]
+        public void ImagesKnowTheirFormatFromTheirFilesHeader()
+        {
+            Assert.Equal(C1ImageFormat.Png, new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Png)).Format);
+            Assert.Equal(C1ImageFormat.Jpeg, new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Jpeg)).Format);
+            Assert.Equal(C1ImageFormat.Bmp, new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Bmp)).Format);
+            Assert.Equal(C1ImageFormat.Gif, new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Gif)).Format);
+            var junk = new C1Image(new byte[] { 1, 2, 3 });
+            Assert.Equal(C1ImageFormat.Unknown, junk.Format);
+            Assert.Equal(new byte[] { 1, 2, 3 }, junk.GetData().ToArray());
+        }
     }
 }

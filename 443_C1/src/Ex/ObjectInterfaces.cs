@@ -1,7 +1,9 @@
-// Written from the callers (443's C1Page, PageObject, Parameter, Layout; 078's DocumentObject, DictionaryItem, the
-// owned objects and collections in OwnedObjects.cs): the document library's interfaces of owned, named and cloneable
-// objects, members as their callers use them.
+// Written from the callers (443's C1Page, PageObject, Parameter, Layout, ImageAlign, Border, the export filters; 078's
+// DocumentObject, DictionaryItem, DocumentBody; the owned objects and collections in OwnedObjects.cs): the document
+// library's interfaces of owned, named and cloneable objects, of the objects that belong to a document or look up its
+// dictionary, of a long operation's context and of image alignment and lines, members as their callers use them.
 using System.ComponentModel;
+using System.Threading;
 
 namespace C1.Win.BeldaTor
 {
@@ -40,5 +42,45 @@ namespace C1.Win.BeldaTor
     public interface INamedObjectOwner
     {
         void CheckName(INamedObject obj, string oldName, string newName);
+    }
+
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public interface IDocumentObjectOwner
+    {
+        BeldaTor Document { get; }
+    }
+
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public interface IDictionaryItemLinkOwner
+    {
+        Dictionary Dictionary { get; }
+    }
+
+    /// <summary>A long operation's cancellation and progress report.</summary>
+    internal interface IExecutionContext
+    {
+        CancellationToken CancellationToken { get; }
+        bool OnLongOperation(double complete, bool canCancel);
+    }
+
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public interface IImageAlign
+    {
+        ImageAlignHorzEnum AlignHorz { get; set; }
+        ImageAlignVertEnum AlignVert { get; set; }
+        bool StretchHorz { get; set; }
+        bool StretchVert { get; set; }
+        bool KeepAspectRatio { get; set; }
+        bool TileHorz { get; set; }
+        bool TileVert { get; set; }
+        bool BestFit { get; set; }
+    }
+
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public interface ILine
+    {
+        DashStyle Style { get; set; }
+        double Width { get; set; }
+        System.Drawing.Color Color { get; set; }
     }
 }

@@ -1,5 +1,6 @@
-// Written from the callers (443's LineDef, Attributes' Borders and the serialization readers, Ex/Unit.cs): the messages
-// of the library's core that Strings.cs lacks, looked up through the localization's StringsManager as Strings.cs does.
+// Written from the callers (443's LineDef, Attributes' Borders and the serialization readers, Ex/Unit.cs, 078's
+// DictionaryItem): the messages of the library's core that Strings.cs lacks, looked up through the localization's
+// StringsManager as Strings.cs does.
 using System.Reflection;
 using C1.Win.Localization;
 
@@ -11,6 +12,12 @@ namespace C1.Win.BeldaTor
 		public static string InvalidString
 		{
 			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "String [{0}] does not represent an instance of type [{1}]."); }
+		}
+
+		/// <summary>{0} is the type of the item.</summary>
+		public static string NameCantBeNullOrEmpty
+		{
+			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Name of [{0}] can't be null or empty."); }
 		}
 
 		public static class LineDef
