@@ -5,10 +5,11 @@ using C1.Win.BeldaTor.Serialization;
 namespace Examples
 {
     /// <summary>
-    /// 443_C1 with 078_C1 (C1.Win.BeldaTor: the pieces of the document library that build without its core, which
-    /// stands in no Windows Forms part, so no document is rendered or exported here): the serializer's type aliases
+    /// 443_C1 with 078_C1 (C1.Win.BeldaTor: the pieces of the document library that build without the rest of its core,
+    /// which stands in no Windows Forms part, so no page is drawn or exported here): the serializer's type aliases
     /// registered, looked up and a used alias refused; a parameter's labeled values searched; the library's messages
-    /// collected.
+    /// collected; a document's lengths converted between its units; an image put in the document's dictionary by name
+    /// and found through a link that names it, its format read from the file, and a second item of that name refused.
     /// </summary>
     public static class BeldaTor
     {
@@ -37,6 +38,36 @@ namespace Examples
             messages.Add(MessageType.Warning, "Page {0} of {1} is empty", "3", "4");
             foreach (var m in messages)
                 Console.WriteLine("{0}: {1}", m.Type, m.Text);
+
+            var doc = new C1.Win.BeldaTor.BeldaTor { MeasurementUnits = UnitTypeEnum.Mm };
+            Unit margin = "0.5in";
+            Console.WriteLine("a margin of {0} is {1} mm in the document's units, {2} px at 96 dpi",
+                margin, margin.Convert(doc.MeasurementUnits), Unit.Convert(margin.Value, margin.Units, 96.0));
+
+            byte[] png;
+            using (var bmp = new System.Drawing.Bitmap(16, 8))
+            using (var ms = new System.IO.MemoryStream())
+            {
+                bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                png = ms.ToArray();
+            }
+            doc.Dictionary.Add(new DictionaryImage("logo", new C1Image(png)));
+            var link = new DictionaryImageLink(new ImageUser { Dictionary = doc.Dictionary }) { ItemName = "logo" };
+            Console.WriteLine("the link to \"logo\" finds a {0} image of {1} bytes", link.Data.Format, link.Data.Data.Length);
+            try
+            {
+                doc.Dictionary.Add(new DictionaryImage("logo"));
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("refused: " + e.Message + " (a free name: " + doc.Dictionary.GetUniqueName("logo") + ")");
+            }
+        }
+
+        // what looks its images up in the document's dictionary (an outline node, a style)
+        class ImageUser : IDictionaryItemLinkOwner
+        {
+            public Dictionary Dictionary { get; set; }
         }
     }
 }
