@@ -6,7 +6,7 @@ using System.ComponentModel;
 
 namespace C1.Win.BeldaTor
 {
-    public partial class BeldaTor : IDocumentObjectOwner
+    public partial class BeldaTor : IRenderObjectOwner
     {
         const UnitTypeEnum c_DefMeasurementUnits = UnitTypeEnum.Dip;
 

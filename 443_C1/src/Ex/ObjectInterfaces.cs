@@ -50,6 +50,11 @@ namespace C1.Win.BeldaTor
         BeldaTor Document { get; }
     }
 
+    /// <summary>An object that can own render objects (the document, its body, a section, a container, a page layout).</summary>
+    public interface IRenderObjectOwner : IDocumentObjectOwner
+    {
+    }
+
     [EditorBrowsable(EditorBrowsableState.Never)]
     public interface IDictionaryItemLinkOwner
     {

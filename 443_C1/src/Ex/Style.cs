@@ -1,0 +1,131 @@
+// Written from the callers (078's DocumentObject creates each object's style, clears it and copies it with
+// AssignNonInheritedFrom; IStyleOwner gives a style its ambient parent; 443's RtfFilter and C1DXTextLayout read the
+// properties below): a style holds only the values set on it; a value not set comes from the explicit parent style,
+// else, for the ambient (text) properties, from the style of the owner's container, else the default.
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Globalization;
+
+namespace C1.Win.BeldaTor
+{
+    public class Style
+    {
+        readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+        Style _parent;
+
+        /// <summary>The object whose style this is; its container gives the ambient values.</summary>
+        [Browsable(false)]
+        public IStyleOwner Owner { get; internal set; }
+
+        /// <summary>The style this one takes the values not set on it from, before the ambient ones.</summary>
+        public Style Parent
+        {
+            get { return _parent; }
+            set
+            {
+                for (var s = value; s != null; s = s._parent)
+                    if (s == this)
+                        throw new System.ArgumentException();
+                _parent = value;
+            }
+        }
+
+        /// <summary>Removes every value set on this style.</summary>
+        public void Clear()
+        {
+            _values.Clear();
+        }
+
+        /// <summary>Takes the values set on <paramref name="source"/> in place of its own; the parent is kept.</summary>
+        public void AssignNonInheritedFrom(Style source)
+        {
+            _values.Clear();
+            foreach (var kv in source._values)
+                _values.Add(kv.Key, kv.Value);
+        }
+
+        /// <summary>Whether a value of the property is set on this style.</summary>
+        public bool IsSet(string name)
+        {
+            return _values.ContainsKey(name);
+        }
+
+        T Get<T>(string name, bool ambient, T def)
+        {
+            object v;
+            for (var s = this; s != null; s = s._parent)
+                if (s._values.TryGetValue(name, out v))
+                    return (T)v;
+            if (ambient && Owner != null)
+            {
+                var ambientStyle = Owner.GetAmbientParentStyle();
+                if (ambientStyle != null && ambientStyle != this)
+                    return ambientStyle.Get(name, true, def);
+            }
+            return def;
+        }
+
+        void Set(string name, object value)
+        {
+            _values[name] = value;
+        }
+
+        /// <summary>The fill behind an object; not ambient: a container's back color shows through, it is not taken.</summary>
+        public Color BackColor
+        {
+            get { return Get("BackColor", false, Color.Transparent); }
+            set { Set("BackColor", value); }
+        }
+
+        public Color ForeColor
+        {
+            get { return Get("ForeColor", true, Color.Black); }
+            set { Set("ForeColor", value); }
+        }
+
+        public string FontName
+        {
+            get { return Get("FontName", true, "Arial"); }
+            set { Set("FontName", value); }
+        }
+
+        /// <summary>The font size in points.</summary>
+        public float FontSize
+        {
+            get { return Get("FontSize", true, 10f); }
+            set
+            {
+                if (value <= 0)
+                    throw new System.ArgumentOutOfRangeException("value");
+                Set("FontSize", value);
+            }
+        }
+
+        public CultureInfo Culture
+        {
+            get { return Get("Culture", true, CultureInfo.CurrentCulture); }
+            set { Set("Culture", value); }
+        }
+
+        public bool RightToLeft
+        {
+            get { return Get("RightToLeft", true, false); }
+            set { Set("RightToLeft", value); }
+        }
+
+        /// <summary>The object's rotation in degrees, counter-clockwise.</summary>
+        public float Rotation
+        {
+            get { return Get("Rotation", false, 0f); }
+            set { Set("Rotation", value); }
+        }
+
+        /// <summary>The angle of the object's text in degrees.</summary>
+        public float TextAngle
+        {
+            get { return Get("TextAngle", false, 0f); }
+            set { Set("TextAngle", value); }
+        }
+    }
+}
