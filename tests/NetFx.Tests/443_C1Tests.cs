@@ -226,5 +226,33 @@ namespace NetFx.Tests
             Assert.Equal(C1ImageFormat.Unknown, junk.Format);
             Assert.Equal(new byte[] { 1, 2, 3 }, junk.GetData().ToArray());
         }
+        [Fact]
+        public void PageSettingsFindThePaperOfASizeAndTurnThePage()
+        {
+            var ps = new C1PageSettings();
+            ps.PaperSize = System.Drawing.Printing.PaperKind.A4;
+            Assert.Equal(827, ps.Width.Convert(UnitTypeEnum.InHs), 6);
+            ps.LeftMargin = "2cm";
+
+            ps.Landscape = true;                  // the size and the margins turn with the page
+            Assert.Equal(1169, ps.Width.Convert(UnitTypeEnum.InHs), 6);
+            Assert.Equal(new Unit(2, UnitTypeEnum.Cm), ps.TopMargin);
+
+            ps.Width = new Unit(8.5, UnitTypeEnum.Inch);   // a letter page's width and height: portrait letter
+            ps.Height = new Unit(11, UnitTypeEnum.Inch);
+            Assert.Equal(System.Drawing.Printing.PaperKind.Letter, ps.PaperSize);
+            Assert.False(ps.Landscape);
+            ps.Height = new Unit(5, UnitTypeEnum.Inch);    // no such paper: custom, wider than high
+            Assert.Equal(System.Drawing.Printing.PaperKind.Custom, ps.PaperSize);
+            Assert.True(ps.Landscape);
+
+            var copy = ps.Clone();
+            Assert.True(copy.IsLayoutEqual(ps));
+            copy.RightMargin = "0.5in";
+            Assert.False(copy.IsLayoutEqual(ps));
+            var e = Assert.Throws<ArgumentException>(() => ps.Width = Unit.Zero);
+            Assert.Equal("Size in C1PageSettings can't be specified as [0doc], it should be specified in absolute units.", e.Message);
+            Assert.Throws<ArgumentException>(() => ps.PaperSize = System.Drawing.Printing.PaperKind.Quarto);
+        }
     }
 }

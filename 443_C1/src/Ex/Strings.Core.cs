@@ -1,6 +1,6 @@
 // Written from the callers (443's LineDef, Attributes' Borders and the serialization readers, Ex/Unit.cs, 078's
-// DictionaryItem): the messages of the library's core that Strings.cs lacks, looked up through the localization's
-// StringsManager as Strings.cs does.
+// DictionaryItem, Ex/C1PageSettings.cs): the messages of the library's core that Strings.cs lacks, looked up through
+// the localization's StringsManager as Strings.cs does.
 using System.Reflection;
 using C1.Win.Localization;
 
@@ -28,6 +28,30 @@ namespace C1.Win.BeldaTor
 				public static string WidthNotAbs
 				{
 					get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Line width is specified as [{0}] while it must be specified in absolute units."); }
+				}
+			}
+		}
+
+		public static class C1PageSettings
+		{
+			public static class Errors
+			{
+				/// <summary>{0} is the paper.</summary>
+				public static string InvalidPaperSize
+				{
+					get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Invalid paper size with code {0}."); }
+				}
+
+				/// <summary>{0} is the size given.</summary>
+				public static string InvalidSize
+				{
+					get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Size in C1PageSettings can't be specified as [{0}], it should be specified in absolute units."); }
+				}
+
+				/// <summary>{0} is the margin given.</summary>
+				public static string InvalidMarginSize
+				{
+					get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Size of margin in C1PageSettings can't be specified as [{0}], it should be specified in absolute units."); }
 				}
 			}
 		}

@@ -1,5 +1,6 @@
-// Written from its callers in this part (LabeledValues.IndexOfValue, C1XmlWriter.WriteImage): the document library's
-// helper class, of which only the members that built files call. The comparison is the library's own (446_C1XamlDocument's Utils states it).
+// Written from its callers (LabeledValues.IndexOfValue, C1XmlWriter.WriteImage; Swap: the written C1PageSettings and
+// 371's Layout): the document library's helper class, of which only the members that its callers use. The comparison
+// is the library's own (446_C1XamlDocument's Utils states it).
 namespace C1.Win.BeldaTor
 {
 	internal static class Utils
@@ -14,6 +15,14 @@ namespace C1.Win.BeldaTor
 			return false;
 		}
 	
+		/// <summary>Exchanges two values.</summary>
+		public static void Swap<T>(ref T a, ref T b)
+		{
+			T t = a;
+			a = b;
+			b = t;
+		}
+
 		/// <summary>
 		/// Saves <paramref name="image"/> to <paramref name="stream"/> in <paramref name="format"/>, or as PNG when the
 		/// image's own format has no encoder (an image made in memory); returns the format written, or null when the
