@@ -7,7 +7,7 @@ namespace C1.Win.Interop
     /// <summary>
     /// Provides quick access to all the colors and offers some helper methods.
     /// </summary>
-    public static class C1Colors
+    public static partial class C1Colors
     {
         /// <summary>
         /// Transparent
