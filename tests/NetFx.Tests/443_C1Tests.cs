@@ -254,5 +254,90 @@ namespace NetFx.Tests
             Assert.Equal("Size in C1PageSettings can't be specified as [0doc], it should be specified in absolute units.", e.Message);
             Assert.Throws<ArgumentException>(() => ps.PaperSize = System.Drawing.Printing.PaperKind.Quarto);
         }
+
+        // a document source as the library's sources (print documents, reports) derive from it
+        class Source : BeldaTorSource
+        {
+        }
+
+        static string Save(IC1Serializable obj, string name)
+        {
+            var sb = new System.Text.StringBuilder();
+            using (var xw = System.Xml.XmlWriter.Create(sb, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
+                new C1Serializer().Serialize(xw, obj, name, C1TypeNameEncodingMode.FullName);
+            return sb.ToString();
+        }
+
+        static void Load(string xml, IC1Serializable into)
+        {
+            var doc = XDocumentWrapper.FromBase64(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(xml)));
+            new C1Serializer().Deserialize(doc.Root.GetFirstChild(), into);
+        }
+
+        [Fact]
+        public void ASourcesParametersAreSavedAsXmlAndReadBack()
+        {
+            var source = new Source();
+            var p = new Parameter { Name = "Regions", Prompt = "Regions to show", DataType = ParameterType.Int32, MultiValue = true, Hidden = true };
+            source.Parameters.Add(p);
+            Assert.Same(source, p.DocumentSource);
+            p.Value = new object[] { 1, 2.5, "north", new DateTime(2024, 2, 29), System.Drawing.Color.FromArgb(128, 1, 2, 3), DashStyle.Dot };
+
+            string xml = Save(p, "Parameter");
+            Assert.Contains("<ParameterType>Int32</ParameterType>", xml);
+
+            var q = new Parameter();
+            Load(xml, q);
+            Assert.Equal("Regions", q.Name);
+            Assert.Equal("Regions to show", q.Prompt);
+            Assert.Equal(ParameterType.Int32, q.DataType);
+            Assert.True(q.MultiValue && q.Hidden && !q.Nullable);
+            Assert.Equal((object[])p.Value, (object[])q.Value);     // each value back with its type, the enum too
+
+            p.Value = "single";
+            Load(Save(p, "Parameter"), q = new Parameter());
+            Assert.Equal("single", q.Value);
+            Assert.Null(q.DocumentSource);
+        }
+
+        [Fact]
+        public void ABordersLinesAndCornersAreSavedAndReadBackIntoTheSameLines()
+        {
+            var b = new Border(1.5, System.Drawing.Color.Red, DashStyle.Solid);
+            b.Bottom.Color = System.Drawing.Color.FromArgb(40, 10, 20, 30);
+            b.Bottom.Style = DashStyle.DashDot;
+            b.CornerRadius = new CornerRadius(2, 3);
+
+            var c = new Border();
+            var left = c.Left;
+            Load(Save(b, "Border"), c);
+            Assert.Same(left, c.Left);                   // read into the border's own lines
+            Assert.Equal(1.5, c.Left.Width);
+            Assert.True(C1.Win.Interop.C1Colors.AreColorsEqual(System.Drawing.Color.Red, c.Top.Color));
+            Assert.Equal(DashStyle.DashDot, c.Bottom.Style);
+            Assert.Equal(System.Drawing.Color.FromArgb(40, 10, 20, 30).ToArgb(), c.Bottom.Color.ToArgb());
+            Assert.Equal(3, c.CornerRadius.BottomRightY);
+        }
+
+        [Fact]
+        public void ColorsAreWrittenAsNamesOrHexAndBadTextIsRefused()
+        {
+            Assert.Equal("Red", C1.Win.Interop.C1Colors.ColorToString(System.Drawing.Color.Red));
+            Assert.Equal("#800A141E", C1.Win.Interop.C1Colors.ColorToString(System.Drawing.Color.FromArgb(128, 10, 20, 30)));
+            System.Drawing.Color c;
+            Assert.True(C1.Win.Interop.C1Colors.TryColorFromString("#0A141E", out c));   // six digits: opaque
+            Assert.Equal(255, c.A);
+            Assert.True(C1.Win.Interop.C1Colors.TryColorFromString("control", out c));  // a system color, any case
+            Assert.True(c.IsSystemColor);
+            Assert.True(C1.Win.Interop.C1Colors.AreColorsEqual(C1.Win.Interop.C1Colors.Red, System.Drawing.Color.FromArgb(255, 0, 0)));
+            Assert.NotEqual(C1.Win.Interop.C1Colors.Red, System.Drawing.Color.FromArgb(255, 0, 0));
+            foreach (var bad in new[] { "", "#12345", "0A141E", "#GG141E", "Reddish", "1" })
+            {
+                Assert.False(C1.Win.Interop.C1Colors.TryColorFromString(bad, out c));
+                Assert.True(c.IsEmpty);
+            }
+            var e = Assert.Throws<Exception>(() => Load("<Line><Color>#GG</Color></Line>", new Line()));
+            Assert.Equal("String [#GG] does not represent an instance of type [System.Drawing.Color].", e.Message);
+        }
     }
 }

@@ -1,7 +1,7 @@
 // Written from the callers (443's C1Page, PageObject, Parameter, Layout, ImageAlign, Border, the export filters; 078's
 // DocumentObject, DictionaryItem, DocumentBody; the owned objects and collections in OwnedObjects.cs): the document
 // library's interfaces of owned, named and cloneable objects, of the objects that belong to a document or look up its
-// dictionary, of a long operation's context and of image alignment and lines, members as their callers use them.
+// dictionary, of a long operation's context and of image alignment, lines and borders, members as their callers use them.
 using System.ComponentModel;
 using System.Threading;
 
@@ -87,5 +87,15 @@ namespace C1.Win.BeldaTor
         DashStyle Style { get; set; }
         double Width { get; set; }
         System.Drawing.Color Color { get; set; }
+    }
+
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public interface IBorder
+    {
+        ILine Left { get; set; }
+        ILine Top { get; set; }
+        ILine Right { get; set; }
+        ILine Bottom { get; set; }
+        CornerRadius CornerRadius { get; set; }
     }
 }

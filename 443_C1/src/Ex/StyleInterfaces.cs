@@ -1,5 +1,5 @@
-// Written from the callers (078's DocumentObject, 443's Border): the interfaces of the objects that own a style and of
-// a border's four lines, members as their callers use them.
+// Written from the callers (078's DocumentObject): the interface of the objects that own a style, members as their
+// callers use it.
 using System.ComponentModel;
 
 namespace C1.Win.BeldaTor
@@ -10,15 +10,5 @@ namespace C1.Win.BeldaTor
         Style GetAmbientParentStyle();
         Style Style { get; }
         Dictionary Dictionary { get; }
-    }
-
-    [EditorBrowsable(EditorBrowsableState.Never)]
-    public interface IBorder
-    {
-        ILine Left { get; set; }
-        ILine Top { get; set; }
-        ILine Right { get; set; }
-        ILine Bottom { get; set; }
-        CornerRadius CornerRadius { get; set; }
     }
 }

@@ -51,6 +51,12 @@ namespace C1.Win.BeldaTor.Serialization
             return ReadObject(null, null, null, null);
         }
 
+        /// <summary>Reads into the existing <paramref name="v"/> (a border's line, an object's style).</summary>
+        public object ReadObject(object v)
+        {
+            return ReadObject(v, null, null, null);
+        }
+
         /// <summary>Reads into <paramref name="v"/>, or creates an object of <paramref name="type"/> or of the type its element names.</summary>
         public object ReadObject(object v, Type type)
         {

@@ -46,6 +46,12 @@ namespace C1.Win.BeldaTor.Serialization
             WriteObject(name, v, false, false);
         }
 
+        /// <summary>A value of any kind (a parameter's value): a serializable object with its type, else as below.</summary>
+        public void WriteObject(string name, object v)
+        {
+            WriteObject(name, v, false, true);
+        }
+
         /// <summary>
         /// Writes an object: a serializable object through its own Serialize (with a reference id if it can be
         /// referenced, with its type name if asked), an enum or a system value (string, numbers, bool, date, color,

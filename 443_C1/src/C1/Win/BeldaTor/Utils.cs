@@ -1,4 +1,4 @@
-// Written from its callers (LabeledValues.IndexOfValue, C1XmlWriter.WriteImage; Swap: the written C1PageSettings and
+// Written from its callers (LabeledValues.IndexOfValue, C1XmlWriter.WriteImage; GetFlag, SetFlag, IsNull: Parameter; Swap: the written C1PageSettings and
 // 371's Layout): the document library's helper class, of which only the members that its callers use. The comparison
 // is the library's own (446_C1XamlDocument's Utils states it).
 namespace C1.Win.BeldaTor
@@ -15,6 +15,27 @@ namespace C1.Win.BeldaTor
 			return false;
 		}
 	
+		/// <summary>Whether any bit of <paramref name="flagMask"/> is set in <paramref name="flags"/>.</summary>
+		public static bool GetFlag(int flags, int flagMask)
+		{
+			return (flags & flagMask) != 0;
+		}
+
+		/// <summary>Sets or clears the bits of <paramref name="flagMask"/> in <paramref name="flags"/>.</summary>
+		public static void SetFlag(ref int flags, int flagMask, bool value)
+		{
+			if (value)
+				flags |= flagMask;
+			else
+				flags &= ~flagMask;
+		}
+
+		/// <summary>Whether a value is missing: null or a database null.</summary>
+		public static bool IsNull(object v)
+		{
+			return v == null || v is System.DBNull;
+		}
+
 		/// <summary>Exchanges two values.</summary>
 		public static void Swap<T>(ref T a, ref T b)
 		{
