@@ -339,5 +339,67 @@ namespace NetFx.Tests
             var e = Assert.Throws<Exception>(() => Load("<Line><Color>#GG</Color></Line>", new Line()));
             Assert.Equal("String [#GG] does not represent an instance of type [System.Drawing.Color].", e.Message);
         }
+
+        [Fact]
+        public void LinkTargetsAreEncodedAsTextAndParsedBack()
+        {
+            var report = new SSRSReportLocation("http://reports/ReportServer", "/Sales/ByRegion");
+            var toReport = new C1LinkTarget(new SSRSOpenReportAction(report), "top");
+            string s = toReport.Encode();
+            Assert.StartsWith("CA:", s);
+            var back = (C1LinkTarget)C1LinkTargetBase.Parse(s);
+            Assert.Equal(toReport, back);               // the action's type by its alias, its location inside it
+            Assert.Equal("top", back.Bookmark);
+            var location = (SSRSReportLocation)((SSRSOpenReportAction)back.DocumentAction).Location;
+            Assert.Equal("http://reports/ReportServer/Sales/ByRegion", location.ToString());
+
+            var sort = new C1LinkTarget(new SSRSSortAction("col3", C1.Win.ImportServices.ReportExecution4.SortDirectionEnum.Descending), null);
+            Assert.Equal(sort, C1LinkTargetBase.Parse(sort.Encode()));
+            var page = new C1LinkTargetPage(new SSRSToggleItemAction("t1"), 4, new C1.Win.Interop.Rect(1, 2, 30.5, 40));
+            Assert.Equal(page, C1LinkTargetBase.Parse(page.Encode()));
+            var session = new C1LinkTarget(new SSRSOpenReportAction(new SSRSSessionReportLocation("http://r", "s42")), null);
+            Assert.Equal(session, C1LinkTargetBase.Parse(session.Encode()));
+            Assert.NotEqual(toReport, C1LinkTargetBase.Parse(session.Encode()));
+        }
+
+        [Fact]
+        public void ATextThatIsNoEncodedLinkTargetParsesAsNull()
+        {
+            Assert.Null(C1LinkTargetBase.Parse("http://example/"));
+            Assert.Null(C1LinkTargetBase.Parse("CA:not base64!"));
+            Assert.Null(C1LinkTargetBase.Parse("CA:" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("<LT type=\"NoSuchType\"/>"))));
+            // server and path compare without case; a drillthrough location is never a plain one
+            Assert.Equal(new SSRSReportLocation("HTTP://R", "/a"), new SSRSReportLocation("http://r", "/A"));
+            Assert.NotEqual<SSRSReportLocationBase>(new SSRSReportLocation("http://r", "/a"), new SSRSDrillthroughReportLocation("http://r", "/a", null));
+        }
+
+        [Fact]
+        public void ADocumentsRenderTreeGivesItsTextsTheAmbientStyleAndFindsObjectsByName()
+        {
+            var body = new DocumentBody();
+            body.Style.FontName = "Tahoma";
+            var section = new RenderSection { Name = "intro" };
+            body.Sections.Add(section);
+            var para = new RenderParagraph { Name = "p1" };
+            section.Paragraphs.Add(para);
+            var run = new ParagraphText { Text = "Hello" };
+            para.Content.Add(run);
+            para.Content.Add(new ParagraphText { Text = ", world" });
+            run.Hyperlink = new C1Hyperlink(new C1LinkTarget(null, "end"), "go to the end");
+
+            Assert.Equal("Hello, world", para.Text);
+            Assert.Equal("Tahoma", run.Style.FontName);      // ambient, from the body through the section and paragraph
+            para.Style.FontName = "Courier New";
+            Assert.Equal("Courier New", run.Style.FontName);
+            Assert.Equal(System.Drawing.Color.Transparent, run.Style.BackColor);   // not ambient
+            Assert.Same(para, body.FindChildObject("p1"));
+            Assert.Same(section, para.Parent);
+
+            var copy = (RenderParagraph)para.CreateSame();
+            copy.AssignFrom(para);
+            Assert.Equal("Hello, world", copy.Text);
+            Assert.NotSame(run.Hyperlink, ((ParagraphText)copy.Content[0]).Hyperlink);
+            Assert.Throws<Exception>(() => section.Paragraphs.Add(new RenderParagraph { Name = "p1" }));
+        }
     }
 }

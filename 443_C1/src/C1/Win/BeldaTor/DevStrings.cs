@@ -1,4 +1,4 @@
-// Written from its callers in this part (Serialization/TypeAliases.cs, C1XmlNodeReader.cs, the written serializer and owned collections): the document library's developer messages,
+// Written from its callers in this part (Serialization/TypeAliases.cs, C1XmlNodeReader.cs, Layout.cs, the written serializer and owned collections): the document library's developer messages,
 // looked up by each getter through the localization's StringsManager as Strings.cs does; the texts are the library's
 // own (446_C1XamlDocument's Strings.TypeAliases states them). Only the members that built files call.
 using System.Reflection;
@@ -13,6 +13,12 @@ namespace C1.Win.BeldaTor
 		public static string AliasAlreadyUsed
 		{
 			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Alias [{0}] cannot be used for type [{1}] because it is already used."); }
+		}
+
+		/// <summary>A page layout's header, footer or watermark that is owned already (Layout.cs).</summary>
+		public static string ObjectAlreadyAddedToDocument
+		{
+			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Object already added to the document."); }
 		}
 
 		/// <summary>{0} is the alias, {1} the id already taken.</summary>
