@@ -9,7 +9,9 @@ namespace Examples
     /// which stands in no Windows Forms part, so no page is drawn or exported here): the serializer's type aliases
     /// registered, looked up and a used alias refused; a parameter's labeled values searched; the library's messages
     /// collected; a document's lengths converted between its units; an image put in the document's dictionary by name
-    /// and found through a link that names it, its format read from the file, and a second item of that name refused.
+    /// and found through a link that names it, its format read from the file, and a second item of that name refused;
+    /// a document source's parameter saved as XML and read back; a render tree whose text takes its font from the body;
+    /// a hyperlink's target to a report on a report server encoded as text and parsed back.
     /// </summary>
     public static class BeldaTor
     {
@@ -62,6 +64,43 @@ namespace Examples
             {
                 Console.WriteLine("refused: " + e.Message + " (a free name: " + doc.Dictionary.GetUniqueName("logo") + ")");
             }
+            Serialization();
+        }
+
+        static void Serialization()
+        {
+            var source = new Source();
+            var p = new Parameter { Name = "Regions", Prompt = "Regions to show", DataType = ParameterType.Int32, MultiValue = true };
+            source.Parameters.Add(p);
+            p.Value = new object[] { 1, 3, 7 };
+            var sb = new System.Text.StringBuilder();
+            using (var xw = System.Xml.XmlWriter.Create(sb, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
+                new C1Serializer().Serialize(xw, p, "Parameter", C1TypeNameEncodingMode.FullName);
+            Console.WriteLine("parameter saved: " + sb);
+            var q = new Parameter();
+            var doc = XDocumentWrapper.FromBase64(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(sb.ToString())));
+            new C1Serializer().Deserialize(doc.Root.GetFirstChild(), q);
+            Console.WriteLine("read back: {0} ({1}, multi-value {2}) = {3}", q.Name, q.DataType, q.MultiValue, string.Join(", ", (object[])q.Value));
+
+            var body = new DocumentBody();
+            body.Style.FontName = "Tahoma";
+            var section = new RenderSection();
+            body.Sections.Add(section);
+            var para = new RenderParagraph { Name = "p1" };
+            section.Paragraphs.Add(para);
+            var run = new ParagraphText { Text = "Sales by region" };
+            para.Content.Add(run);
+            var target = new C1LinkTarget(new SSRSOpenReportAction(new SSRSReportLocation("http://reports/ReportServer", "/Sales/ByRegion")), null);
+            run.Hyperlink = new C1Hyperlink(target, "open the report");
+            Console.WriteLine("paragraph \"{0}\" in font {1} (from the body)", para.Text, run.Style.FontName);
+            string encoded = target.Encode();
+            var parsed = (C1LinkTarget)C1LinkTargetBase.Parse(encoded);
+            Console.WriteLine("its link target encoded ({0} chars) and parsed back: opens {1}, equal: {2}", encoded.Length,
+                ((SSRSOpenReportAction)parsed.DocumentAction).Location, parsed.Equals(target));
+        }
+
+        class Source : BeldaTorSource
+        {
         }
 
         // what looks its images up in the document's dictionary (an outline node, a style)
