@@ -1,5 +1,5 @@
 using C1.Win.Interop;
-namespace C1.Win.BeldaTor.Graphics
+namespace C1.Win.BeldaTor.Util
 {
 	/// <summary>
 	/// Describes an arc in a figure.

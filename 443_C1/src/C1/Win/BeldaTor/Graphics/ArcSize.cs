@@ -1,4 +1,4 @@
-namespace C1.Win.BeldaTor.Graphics
+namespace C1.Win.BeldaTor.Util
 {
 	/// <summary>
 	/// Describes whether an arc is small or large.

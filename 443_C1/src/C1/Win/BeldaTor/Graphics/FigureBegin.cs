@@ -1,4 +1,4 @@
-namespace C1.Win.BeldaTor.Graphics
+namespace C1.Win.BeldaTor.Util
 {
 	/// <summary>
 	/// Describes whether the start point of the figure should be hollow or filled.

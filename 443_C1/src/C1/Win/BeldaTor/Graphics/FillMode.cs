@@ -1,6 +1,6 @@
 using System.Linq;
 
-namespace C1.Win.BeldaTor.Graphics
+namespace C1.Win.BeldaTor.Util
 {
 	/// <summary>
 	/// Describes how the interior of a path is determined.

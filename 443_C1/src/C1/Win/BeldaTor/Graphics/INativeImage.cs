@@ -1,7 +1,7 @@
 using System;
 using C1.Win.Interop;
 
-namespace C1.Win.BeldaTor.Graphics
+namespace C1.Win.BeldaTor.Util
 {
     /// <summary>
     /// Multiple dispatch protocol - native image of <see cref="C1Image"/>.

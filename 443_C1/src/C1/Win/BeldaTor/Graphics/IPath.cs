@@ -1,6 +1,6 @@
 using System;
 
-namespace C1.Win.BeldaTor.Graphics
+namespace C1.Win.BeldaTor.Util
 {
     /// <summary>
     /// Multiple dispatch protocol - native object that implements <see cref="C1GraphicsPath"/>.

@@ -1,7 +1,7 @@
 using System;
 using C1.Win.Interop;
 
-namespace C1.Win.BeldaTor.Graphics
+namespace C1.Win.BeldaTor.Util
 {
 	/// <summary>
     /// Multiple dispatch protocol. Native object that implements a path sink of desired kind of graphics.
