@@ -5,10 +5,13 @@ using C1.Win.BeldaTor.Serialization;
 namespace Examples
 {
     /// <summary>
-    /// 443_C1 with 078_C1 (C1.Win.BeldaTor: the pieces of the document library that build without its core, which
-    /// stands in no Windows Forms part, so no document is rendered or exported here): the serializer's type aliases
+    /// 443_C1 with 078_C1 (C1.Win.BeldaTor: the pieces of the document library that build without the rest of its core,
+    /// which stands in no Windows Forms part, so no page is drawn or exported here): the serializer's type aliases
     /// registered, looked up and a used alias refused; a parameter's labeled values searched; the library's messages
-    /// collected.
+    /// collected; a document's lengths converted between its units; an image put in the document's dictionary by name
+    /// and found through a link that names it, its format read from the file, and a second item of that name refused;
+    /// a document source's parameter saved as XML and read back; a render tree whose text takes its font from the body;
+    /// a hyperlink's target to a report on a report server encoded as text and parsed back.
     /// </summary>
     public static class BeldaTor
     {
@@ -37,6 +40,73 @@ namespace Examples
             messages.Add(MessageType.Warning, "Page {0} of {1} is empty", "3", "4");
             foreach (var m in messages)
                 Console.WriteLine("{0}: {1}", m.Type, m.Text);
+
+            var doc = new C1.Win.BeldaTor.BeldaTor { MeasurementUnits = UnitTypeEnum.Mm };
+            Unit margin = "0.5in";
+            Console.WriteLine("a margin of {0} is {1} mm in the document's units, {2} px at 96 dpi",
+                margin, margin.Convert(doc.MeasurementUnits), Unit.Convert(margin.Value, margin.Units, 96.0));
+
+            byte[] png;
+            using (var bmp = new System.Drawing.Bitmap(16, 8))
+            using (var ms = new System.IO.MemoryStream())
+            {
+                bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                png = ms.ToArray();
+            }
+            doc.Dictionary.Add(new DictionaryImage("logo", new C1Image(png)));
+            var link = new DictionaryImageLink(new ImageUser { Dictionary = doc.Dictionary }) { ItemName = "logo" };
+            Console.WriteLine("the link to \"logo\" finds a {0} image of {1} bytes", link.Data.Format, link.Data.Data.Length);
+            try
+            {
+                doc.Dictionary.Add(new DictionaryImage("logo"));
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("refused: " + e.Message + " (a free name: " + doc.Dictionary.GetUniqueName("logo") + ")");
+            }
+            Serialization();
+        }
+
+        static void Serialization()
+        {
+            var source = new Source();
+            var p = new Parameter { Name = "Regions", Prompt = "Regions to show", DataType = ParameterType.Int32, MultiValue = true };
+            source.Parameters.Add(p);
+            p.Value = new object[] { 1, 3, 7 };
+            var sb = new System.Text.StringBuilder();
+            using (var xw = System.Xml.XmlWriter.Create(sb, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
+                new C1Serializer().Serialize(xw, p, "Parameter", C1TypeNameEncodingMode.FullName);
+            Console.WriteLine("parameter saved: " + sb);
+            var q = new Parameter();
+            var doc = XDocumentWrapper.FromBase64(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(sb.ToString())));
+            new C1Serializer().Deserialize(doc.Root.GetFirstChild(), q);
+            Console.WriteLine("read back: {0} ({1}, multi-value {2}) = {3}", q.Name, q.DataType, q.MultiValue, string.Join(", ", (object[])q.Value));
+
+            var body = new DocumentBody();
+            body.Style.FontName = "Tahoma";
+            var section = new RenderSection();
+            body.Sections.Add(section);
+            var para = new RenderParagraph { Name = "p1" };
+            section.Paragraphs.Add(para);
+            var run = new ParagraphText { Text = "Sales by region" };
+            para.Content.Add(run);
+            var target = new C1LinkTarget(new SSRSOpenReportAction(new SSRSReportLocation("http://reports/ReportServer", "/Sales/ByRegion")), null);
+            run.Hyperlink = new C1Hyperlink(target, "open the report");
+            Console.WriteLine("paragraph \"{0}\" in font {1} (from the body)", para.Text, run.Style.FontName);
+            string encoded = target.Encode();
+            var parsed = (C1LinkTarget)C1LinkTargetBase.Parse(encoded);
+            Console.WriteLine("its link target encoded ({0} chars) and parsed back: opens {1}, equal: {2}", encoded.Length,
+                ((SSRSOpenReportAction)parsed.DocumentAction).Location, parsed.Equals(target));
+        }
+
+        class Source : BeldaTorSource
+        {
+        }
+
+        // what looks its images up in the document's dictionary (an outline node, a style)
+        class ImageUser : IDictionaryItemLinkOwner
+        {
+            public Dictionary Dictionary { get; set; }
         }
     }
 }

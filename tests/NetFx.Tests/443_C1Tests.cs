@@ -76,5 +76,330 @@ namespace NetFx.Tests
             Assert.Throws<FormatException>(() => messages.Add("Page {1}", "3"));
             Assert.Equal(2, messages.Count);
         }
+        [Fact]
+        public void UnitsConvertBetweenTypesAndToPixels()
+        {
+            Assert.Equal(72, Unit.Convert(1, UnitTypeEnum.Inch, UnitTypeEnum.Point), 9);
+            Assert.Equal(1440, Unit.Convert(72, UnitTypeEnum.Point, UnitTypeEnum.Twip), 9);
+            Assert.Equal(300, Unit.Convert(25.4, UnitTypeEnum.Mm, UnitTypeEnum.Document), 9);
+            Assert.Equal(96, Unit.Convert(72, UnitTypeEnum.Point, UnitTypeEnum.Dip), 9);
+            // to and from device pixels at a resolution
+            Assert.Equal(150, Unit.Convert(1, UnitTypeEnum.Inch, 150.0), 9);
+            Assert.Equal(2.54, Unit.Convert(96, 96.0, UnitTypeEnum.Cm), 9);
+            Assert.Equal(2, new Unit(144, UnitTypeEnum.Point).Convert(UnitTypeEnum.Inch), 9);
+        }
+
+        [Fact]
+        public void UnitsParseTheirTextAndRefuseAnUnknownUnit()
+        {
+            Unit u = "2.5mm";
+            Assert.Equal(2.5, u.Value);
+            Assert.Equal(UnitTypeEnum.Mm, u.Units);
+            Assert.Equal("2.5mm", u.ToString());
+            Assert.Equal(UnitTypeEnum.Document, Unit.Parse("12").Units);
+            // equal lengths in different units are equal
+            Assert.Equal(new Unit(1, UnitTypeEnum.Inch), new Unit(72, UnitTypeEnum.Point));
+            Assert.True(Unit.LineWidth.IsAbs);
+            Assert.False(new Unit(double.PositiveInfinity, UnitTypeEnum.Mm).IsAbs);
+
+            Unit bad;
+            Assert.False(Unit.TryParse("3 furlongs", out bad));
+            var e = Assert.Throws<FormatException>(() => Unit.Parse("3 furlongs"));
+            Assert.Equal("String [3 furlongs] does not represent an instance of type [C1.Win.BeldaTor.Unit].", e.Message);
+        }
+
+        [Fact]
+        public void UnitThicknessOfOneLengthSetsEverySide()
+        {
+            var t = new UnitThickness("1cm");
+            Assert.Equal(new Unit(10, UnitTypeEnum.Mm), t.Bottom);
+            Assert.Equal(t.Left, t.Right);
+            Assert.Equal(Unit.Zero, UnitThickness.Empty.Top);
+        }
+        // a named item as the library's named objects (parameters, dictionary items) are
+        class Item : NamedObject
+        {
+            public int Value;
+            public override object CreateSame() { return new Item(); }
+            public override void AssignFrom(object source) { Value = ((Item)source).Value; }
+        }
+
+        [Fact]
+        public void NamedCollectionsKeepNamesUniqueAndItemsInOneOwner()
+        {
+            var items = new NamedCollection<Item>();
+            var a = new Item { Name = "a" };
+            items.Add(a);
+            items.Add(new Item());          // an unnamed item is allowed
+            items.Add(new Item());
+            var e = Assert.Throws<Exception>(() => items.Add(new Item { Name = "a" }));
+            Assert.Equal("Item with name [a] already exists.", e.Message);
+
+            var b = new Item { Name = "b" };
+            items.Add(b);
+            Assert.Throws<Exception>(() => b.Name = "a");   // a rename is checked by the owner
+            Assert.Equal("b", b.Name);
+            b.Name = "c";
+            Assert.Same(b, items["c"]);
+            Assert.Equal(-1, items.IndexOfName("b"));
+
+            var other = new NamedCollection<Item>();
+            e = Assert.Throws<Exception>(() => other.Add(a));
+            Assert.Equal("The added item already has the owner.", e.Message);
+            items.Remove(a);
+            other.Add(a);                   // removed, it is free again, and its name too
+            items.Add(new Item { Name = "a" });
+            Assert.Same(items, ((IOwnedObject)items["a"]).Owner);
+        }
+
+        [Fact]
+        public void AssigningANamedCollectionCopiesItsItemsWithTheirNames()
+        {
+            var items = new NamedCollection<Item> { new Item { Name = "x", Value = 7 } };
+            var copy = (NamedCollection<Item>)items.CreateSame();
+            copy.AssignFrom(items);
+            Assert.Equal(7, copy["x"].Value);
+            Assert.NotSame(items["x"], copy["x"]);
+        }
+        [Fact]
+        public void LengthsCompareWithATolerantAndTouchingRectanglesDoNotIntersect()
+        {
+            Assert.True(FC.EQ(1.0, 1.000001));
+            Assert.False(FC.L(1.0, 1.000001));
+            Assert.True(FC.LEQ(1.000001, 1.0));
+            var a = new C1.Win.Interop.Rect(0, 0, 10, 10);
+            Assert.False(FC.AreIntersecting(a, new C1.Win.Interop.Rect(10, 0, 5, 5)));   // only touches
+            Assert.True(FC.AreIntersecting(a, new C1.Win.Interop.Rect(9.9, 0, 5, 5)));
+            Assert.True(FC.Contains(a, new C1.Win.Interop.Rect(0, 0, 10.000001, 10)));   // equal within rounding
+            Assert.False(FC.Contains(a, new C1.Win.Interop.Point(10.1, 5)));
+        }
+        // an object that looks its images up in a document's dictionary, as outline nodes and styles do
+        class ImageUser : IDictionaryItemLinkOwner
+        {
+            public Dictionary Dictionary { get; set; }
+        }
+
+        static byte[] ImageFile(System.Drawing.Imaging.ImageFormat format)
+        {
+            using (var bmp = new System.Drawing.Bitmap(4, 3))
+            using (var ms = new System.IO.MemoryStream())
+            {
+                bmp.Save(ms, format);
+                return ms.ToArray();
+            }
+        }
+
+        [Fact]
+        public void ADocumentsDictionaryGivesItsImagesToTheLinksThatNameThem()
+        {
+            var doc = new BeldaTor();
+            Assert.Equal(UnitTypeEnum.Dip, doc.MeasurementUnits);
+            var logo = new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Png));
+            doc.Dictionary.Add(new DictionaryImage("logo", logo));
+            Assert.Same(doc, doc.Dictionary.Document);
+
+            var link = new DictionaryImageLink(new ImageUser { Dictionary = doc.Dictionary }) { ItemName = "logo" };
+            Assert.Same(logo, link.Data);
+            Assert.Same(doc, link.Document);
+            link.ItemName = "missing";
+            Assert.False(link.HasData);
+
+            Assert.Equal("logo1", doc.Dictionary.GetUniqueName("logo"));
+            Assert.Throws<Exception>(() => doc.Dictionary.Add(new DictionaryImage("logo")));
+            var e = Assert.Throws<Exception>(() => new DictionaryImage(""));
+            Assert.Equal("Name of [C1.Win.BeldaTor.DictionaryImage] can't be null or empty.", e.Message);
+
+            doc.MeasurementUnits = UnitTypeEnum.Mm;
+            doc.Clear();
+            Assert.Empty(doc.Dictionary);
+            Assert.Equal(UnitTypeEnum.Dip, doc.MeasurementUnits);
+        }
+
+        [Fact]
+        public void ImagesKnowTheirFormatFromTheirFilesHeader()
+        {
+            Assert.Equal(C1ImageFormat.Png, new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Png)).Format);
+            Assert.Equal(C1ImageFormat.Jpeg, new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Jpeg)).Format);
+            Assert.Equal(C1ImageFormat.Bmp, new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Bmp)).Format);
+            Assert.Equal(C1ImageFormat.Gif, new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Gif)).Format);
+            var junk = new C1Image(new byte[] { 1, 2, 3 });
+            Assert.Equal(C1ImageFormat.Unknown, junk.Format);
+            Assert.Equal(new byte[] { 1, 2, 3 }, junk.GetData().ToArray());
+        }
+        [Fact]
+        public void PageSettingsFindThePaperOfASizeAndTurnThePage()
+        {
+            var ps = new C1PageSettings();
+            ps.PaperSize = System.Drawing.Printing.PaperKind.A4;
+            Assert.Equal(827, ps.Width.Convert(UnitTypeEnum.InHs), 6);
+            ps.LeftMargin = "2cm";
+
+            ps.Landscape = true;                  // the size and the margins turn with the page
+            Assert.Equal(1169, ps.Width.Convert(UnitTypeEnum.InHs), 6);
+            Assert.Equal(new Unit(2, UnitTypeEnum.Cm), ps.TopMargin);
+
+            ps.Width = new Unit(8.5, UnitTypeEnum.Inch);   // a letter page's width and height: portrait letter
+            ps.Height = new Unit(11, UnitTypeEnum.Inch);
+            Assert.Equal(System.Drawing.Printing.PaperKind.Letter, ps.PaperSize);
+            Assert.False(ps.Landscape);
+            ps.Height = new Unit(5, UnitTypeEnum.Inch);    // no such paper: custom, wider than high
+            Assert.Equal(System.Drawing.Printing.PaperKind.Custom, ps.PaperSize);
+            Assert.True(ps.Landscape);
+
+            var copy = ps.Clone();
+            Assert.True(copy.IsLayoutEqual(ps));
+            copy.RightMargin = "0.5in";
+            Assert.False(copy.IsLayoutEqual(ps));
+            var e = Assert.Throws<ArgumentException>(() => ps.Width = Unit.Zero);
+            Assert.Equal("Size in C1PageSettings can't be specified as [0doc], it should be specified in absolute units.", e.Message);
+            Assert.Throws<ArgumentException>(() => ps.PaperSize = System.Drawing.Printing.PaperKind.Quarto);
+        }
+
+        // a document source as the library's sources (print documents, reports) derive from it
+        class Source : BeldaTorSource
+        {
+        }
+
+        static string Save(IC1Serializable obj, string name)
+        {
+            var sb = new System.Text.StringBuilder();
+            using (var xw = System.Xml.XmlWriter.Create(sb, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
+                new C1Serializer().Serialize(xw, obj, name, C1TypeNameEncodingMode.FullName);
+            return sb.ToString();
+        }
+
+        static void Load(string xml, IC1Serializable into)
+        {
+            var doc = XDocumentWrapper.FromBase64(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(xml)));
+            new C1Serializer().Deserialize(doc.Root.GetFirstChild(), into);
+        }
+
+        [Fact]
+        public void ASourcesParametersAreSavedAsXmlAndReadBack()
+        {
+            var source = new Source();
+            var p = new Parameter { Name = "Regions", Prompt = "Regions to show", DataType = ParameterType.Int32, MultiValue = true, Hidden = true };
+            source.Parameters.Add(p);
+            Assert.Same(source, p.DocumentSource);
+            p.Value = new object[] { 1, 2.5, "north", new DateTime(2024, 2, 29), System.Drawing.Color.FromArgb(128, 1, 2, 3), DashStyle.Dot };
+
+            string xml = Save(p, "Parameter");
+            Assert.Contains("<ParameterType>Int32</ParameterType>", xml);
+
+            var q = new Parameter();
+            Load(xml, q);
+            Assert.Equal("Regions", q.Name);
+            Assert.Equal("Regions to show", q.Prompt);
+            Assert.Equal(ParameterType.Int32, q.DataType);
+            Assert.True(q.MultiValue && q.Hidden && !q.Nullable);
+            Assert.Equal((object[])p.Value, (object[])q.Value);     // each value back with its type, the enum too
+
+            p.Value = "single";
+            Load(Save(p, "Parameter"), q = new Parameter());
+            Assert.Equal("single", q.Value);
+            Assert.Null(q.DocumentSource);
+        }
+
+        [Fact]
+        public void ABordersLinesAndCornersAreSavedAndReadBackIntoTheSameLines()
+        {
+            var b = new Border(1.5, System.Drawing.Color.Red, DashStyle.Solid);
+            b.Bottom.Color = System.Drawing.Color.FromArgb(40, 10, 20, 30);
+            b.Bottom.Style = DashStyle.DashDot;
+            b.CornerRadius = new CornerRadius(2, 3);
+
+            var c = new Border();
+            var left = c.Left;
+            Load(Save(b, "Border"), c);
+            Assert.Same(left, c.Left);                   // read into the border's own lines
+            Assert.Equal(1.5, c.Left.Width);
+            Assert.True(C1.Win.Interop.C1Colors.AreColorsEqual(System.Drawing.Color.Red, c.Top.Color));
+            Assert.Equal(DashStyle.DashDot, c.Bottom.Style);
+            Assert.Equal(System.Drawing.Color.FromArgb(40, 10, 20, 30).ToArgb(), c.Bottom.Color.ToArgb());
+            Assert.Equal(3, c.CornerRadius.BottomRightY);
+        }
+
+        [Fact]
+        public void ColorsAreWrittenAsNamesOrHexAndBadTextIsRefused()
+        {
+            Assert.Equal("Red", C1.Win.Interop.C1Colors.ColorToString(System.Drawing.Color.Red));
+            Assert.Equal("#800A141E", C1.Win.Interop.C1Colors.ColorToString(System.Drawing.Color.FromArgb(128, 10, 20, 30)));
+            System.Drawing.Color c;
+            Assert.True(C1.Win.Interop.C1Colors.TryColorFromString("#0A141E", out c));   // six digits: opaque
+            Assert.Equal(255, c.A);
+            Assert.True(C1.Win.Interop.C1Colors.TryColorFromString("control", out c));  // a system color, any case
+            Assert.True(c.IsSystemColor);
+            Assert.True(C1.Win.Interop.C1Colors.AreColorsEqual(C1.Win.Interop.C1Colors.Red, System.Drawing.Color.FromArgb(255, 0, 0)));
+            Assert.NotEqual(C1.Win.Interop.C1Colors.Red, System.Drawing.Color.FromArgb(255, 0, 0));
+            foreach (var bad in new[] { "", "#12345", "0A141E", "#GG141E", "Reddish", "1" })
+            {
+                Assert.False(C1.Win.Interop.C1Colors.TryColorFromString(bad, out c));
+                Assert.True(c.IsEmpty);
+            }
+            var e = Assert.Throws<Exception>(() => Load("<Line><Color>#GG</Color></Line>", new Line()));
+            Assert.Equal("String [#GG] does not represent an instance of type [System.Drawing.Color].", e.Message);
+        }
+
+        [Fact]
+        public void LinkTargetsAreEncodedAsTextAndParsedBack()
+        {
+            var report = new SSRSReportLocation("http://reports/ReportServer", "/Sales/ByRegion");
+            var toReport = new C1LinkTarget(new SSRSOpenReportAction(report), "top");
+            string s = toReport.Encode();
+            Assert.StartsWith("CA:", s);
+            var back = (C1LinkTarget)C1LinkTargetBase.Parse(s);
+            Assert.Equal(toReport, back);               // the action's type by its alias, its location inside it
+            Assert.Equal("top", back.Bookmark);
+            var location = (SSRSReportLocation)((SSRSOpenReportAction)back.DocumentAction).Location;
+            Assert.Equal("http://reports/ReportServer/Sales/ByRegion", location.ToString());
+
+            var sort = new C1LinkTarget(new SSRSSortAction("col3", C1.Win.ImportServices.ReportExecution4.SortDirectionEnum.Descending), null);
+            Assert.Equal(sort, C1LinkTargetBase.Parse(sort.Encode()));
+            var page = new C1LinkTargetPage(new SSRSToggleItemAction("t1"), 4, new C1.Win.Interop.Rect(1, 2, 30.5, 40));
+            Assert.Equal(page, C1LinkTargetBase.Parse(page.Encode()));
+            var session = new C1LinkTarget(new SSRSOpenReportAction(new SSRSSessionReportLocation("http://r", "s42")), null);
+            Assert.Equal(session, C1LinkTargetBase.Parse(session.Encode()));
+            Assert.NotEqual(toReport, C1LinkTargetBase.Parse(session.Encode()));
+        }
+
+        [Fact]
+        public void ATextThatIsNoEncodedLinkTargetParsesAsNull()
+        {
+            Assert.Null(C1LinkTargetBase.Parse("http://example/"));
+            Assert.Null(C1LinkTargetBase.Parse("CA:not base64!"));
+            Assert.Null(C1LinkTargetBase.Parse("CA:" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("<LT type=\"NoSuchType\"/>"))));
+            // server and path compare without case; a drillthrough location is never a plain one
+            Assert.Equal(new SSRSReportLocation("HTTP://R", "/a"), new SSRSReportLocation("http://r", "/A"));
+            Assert.NotEqual<SSRSReportLocationBase>(new SSRSReportLocation("http://r", "/a"), new SSRSDrillthroughReportLocation("http://r", "/a", null));
+        }
+
+        [Fact]
+        public void ADocumentsRenderTreeGivesItsTextsTheAmbientStyleAndFindsObjectsByName()
+        {
+            var body = new DocumentBody();
+            body.Style.FontName = "Tahoma";
+            var section = new RenderSection { Name = "intro" };
+            body.Sections.Add(section);
+            var para = new RenderParagraph { Name = "p1" };
+            section.Paragraphs.Add(para);
+            var run = new ParagraphText { Text = "Hello" };
+            para.Content.Add(run);
+            para.Content.Add(new ParagraphText { Text = ", world" });
+            run.Hyperlink = new C1Hyperlink(new C1LinkTarget(null, "end"), "go to the end");
+
+            Assert.Equal("Hello, world", para.Text);
+            Assert.Equal("Tahoma", run.Style.FontName);      // ambient, from the body through the section and paragraph
+            para.Style.FontName = "Courier New";
+            Assert.Equal("Courier New", run.Style.FontName);
+            Assert.Equal(System.Drawing.Color.Transparent, run.Style.BackColor);   // not ambient
+            Assert.Same(para, body.FindChildObject("p1"));
+            Assert.Same(section, para.Parent);
+
+            var copy = (RenderParagraph)para.CreateSame();
+            copy.AssignFrom(para);
+            Assert.Equal("Hello, world", copy.Text);
+            Assert.NotSame(run.Hyperlink, ((ParagraphText)copy.Content[0]).Hyperlink);
+            Assert.Throws<Exception>(() => section.Paragraphs.Add(new RenderParagraph { Name = "p1" }));
+        }
     }
 }
