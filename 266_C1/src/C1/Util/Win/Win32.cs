@@ -10,6 +10,10 @@ namespace C1.Util.Win
     /// </summary>
     internal static class Win32
     {
+        // the document library's file link (443's C1LinkTargetFile.Open) opens a file with its verb
+        [DllImport("shell32.dll", CharSet = CharSet.Auto)]
+        public static extern IntPtr ShellExecute(IntPtr hwnd, string lpOperation, string lpFile, string lpParameters, string lpDirectory, int nShowCmd);
+
         [StructLayout(LayoutKind.Sequential)]
         public struct RECT
         {
