@@ -90,7 +90,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorDeleted
 				|| e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
 			{
-				if (m_layout == LayoutEnum.None)
+				if (m_layout == LayoutEnum.None && !m_deserializing)
 					deriveLayout();
 				return;
 			}
@@ -257,7 +257,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		/// Writes a value to a cell: the column's property of the row's item, converted to the property's type
 		/// (an empty text is null); an unbound column's through UnboundColumnUpdated.
 		/// </summary>
-		private bool SetData(int row, C1DataColumn dc, object val)
+		internal bool SetData(int row, C1DataColumn dc, object val)
 		{
 			if (dc.IsUnboundColumn || dc.m_desc == null)
 			{

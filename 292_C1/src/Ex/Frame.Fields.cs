@@ -34,7 +34,10 @@ namespace C1.Win.C1TrueDBGrid
 	internal enum LayoutEnum
 	{
 		None,
-		Modified
+		Modified,
+		/// <summary>The designers' (133's) names: columns from the data source, or laid out by the user.</summary>
+		Normal = None,
+		UserDefined = Modified
 	}
 }
 

@@ -102,6 +102,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		/// <summary>The column whose filter cell is under a point, or -1 (the filter bar is the first band below the headers).</summary>
 		internal int PointInFilterBar(Point p)
 		{
+			if (m_owner is C1TrueDBGrid && !((C1TrueDBGrid)m_owner).FilterBar)
+				return -1;
 			Rectangle bar = new Rectangle(m_dataRect.X, m_headerRect.Bottom, m_dataRect.Width, RowHeight);
 			int col;
 			return bar.Contains(p) && ColumnAt(new Point(p.X, m_dataRect.Y), out col) ? col : -1;

@@ -114,7 +114,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		/// <summary>Whether the current cell can be edited: its column and style are not locked.</summary>
 		internal bool CanEdit()
 		{
-			if (m_currentColumn < 0 || m_currentColumn >= MaxCols)
+			if (!m_owner.AllowUpdate || m_currentColumn < 0 || m_currentColumn >= MaxCols)
 				return false;
 			C1DisplayColumn c = m_columns[m_currentColumn];
 			return c.Style == null || !c.Style.Locked;

@@ -1,0 +1,30 @@
+// Written from its caller (C1ColumnActionList's EditMask: [Editor(typeof(C1.Design.GaldaZoMaskUITypeEditor))]); the
+// mask picker form it names elsewhere (GaldaZoMaskPickerForm) stands in no part, so the mask is edited through the
+// editor Windows Forms gives MaskedTextBox.Mask.
+using System;
+using System.ComponentModel;
+using System.Drawing.Design;
+using System.Windows.Forms;
+
+namespace C1.Design
+{
+	/// <summary>Edits an input mask string in a modal mask dialog.</summary>
+	internal class GaldaZoMaskUITypeEditor : UITypeEditor
+	{
+		private static UITypeEditor MaskEditor
+		{
+			get { return TypeDescriptor.GetProperties(typeof(MaskedTextBox))["Mask"].GetEditor(typeof(UITypeEditor)) as UITypeEditor; }
+		}
+
+		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		{
+			return MaskEditor != null ? UITypeEditorEditStyle.Modal : UITypeEditorEditStyle.None;
+		}
+
+		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+		{
+			UITypeEditor editor = MaskEditor;
+			return editor == null ? value : editor.EditValue(context, provider, value);
+		}
+	}
+}
