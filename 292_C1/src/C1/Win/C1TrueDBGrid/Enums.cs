@@ -305,7 +305,7 @@ namespace C1.Win.C1TrueDBGrid
 		/// <summary>
 		/// Named by the grid's callers.
 		/// </summary>
-		NONE,
+		NONE = None,
 	}
 
 	/// <summary>
