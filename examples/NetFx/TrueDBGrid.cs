@@ -19,6 +19,8 @@ namespace Examples
     /// second grid loads, shows the detail rows of its current row in a child grid, and builds its print
     /// document (saved as the print engine's XML; printing and preview need the rendering assemblies
     /// C1.TalleRen/C1.FenleVel, which no part builds).
+    /// 133_C1WinC1TrueDBGrid (C1.Win.C1TrueDBGrid.4.Design): a design surface sites a grid behind the check; the
+    /// grid gets its designer, whose verbs clear and retrieve its fields and whose smart tag turns the filter bar on.
     /// </summary>
     public static class TrueDBGrid
     {
@@ -31,7 +33,7 @@ namespace Examples
 
         // behind the licence check: the constructor refuses after the field initializers and the base
         // constructor (columns, splits, styles, views) ran; Construct(), which it calls after the check, finishes it
-        private static C1TrueDBGrid BehindTheCheck(Form form, Rectangle bounds)
+        private static C1TrueDBGrid BehindTheCheck(Control form, Rectangle bounds)
         {
             var grid = (C1TrueDBGrid)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(C1TrueDBGrid));
             try { typeof(C1TrueDBGrid).GetConstructor(Type.EmptyTypes).Invoke(grid, null); }
@@ -150,6 +152,26 @@ namespace Examples
                 master.DataView = DataViewEnum.GroupBy;
                 master.GroupedColumns.Add(master.Columns[2]);
                 Console.WriteLine("grouped by grade: " + Column(master, 1));
+            }
+
+            using (var surface = new System.ComponentModel.Design.DesignSurface())
+            {
+                surface.BeginLoad(typeof(UserControl));
+                var host = (System.ComponentModel.Design.IDesignerHost)surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+                var grid = BehindTheCheck((Control)host.RootComponent, new Rectangle(0, 0, 400, 200));
+                host.Container.Add(grid, "grid1");
+                grid.DataSource = fruit;
+                var designer = (System.ComponentModel.Design.ComponentDesigner)host.GetDesigner(grid);
+                var verbs = designer.Verbs.Cast<System.ComponentModel.Design.DesignerVerb>().ToList();
+                Console.WriteLine("designer {0}, verbs: {1}", designer.GetType().Name, string.Join(", ", verbs.Select(v => v.Text)));
+                verbs.First(v => v.Text == "Clear Fields").Invoke();
+                Console.WriteLine("Clear Fields: {0} columns", grid.Columns.Count);
+                verbs.First(v => v.Text == "Retrieve Fields").Invoke();
+                Console.WriteLine("Retrieve Fields: " + string.Join(", ", grid.Columns.Cast<C1DataColumn>().Select(c => c.Caption)));
+                var tasks = designer.ActionLists[0];
+                Console.WriteLine("smart tag: " + string.Join(", ", tasks.GetSortedActionItems().Cast<System.ComponentModel.Design.DesignerActionItem>().Select(i => i.DisplayName)));
+                tasks.GetType().GetProperty("FilterBar").SetValue(tasks, true);
+                Console.WriteLine("Enable FilterBar from the smart tag: " + grid.FilterBar);
             }
         }
     }

@@ -149,5 +149,36 @@ namespace NetFx.Tests.TrueDBGridDesign
                 Assert.Equal(0, inFilterBar.Invoke(split, new object[] { below }));
             }
         }
+
+        sealed class EditorHost : ITypeDescriptorContext, System.Windows.Forms.Design.IWindowsFormsEditorService
+        {
+            public int Changes;
+            public object Instance { get; set; }
+            public IContainer Container => null;
+            public PropertyDescriptor PropertyDescriptor => null;
+            public bool OnComponentChanging() => true;
+            public void OnComponentChanged() { Changes++; }
+            public object GetService(Type t) => t == typeof(System.Windows.Forms.Design.IWindowsFormsEditorService) ? this : null;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.OK;
+        }
+
+        [Fact]
+        public void TheValueItemsEditorResolvesButItsFormsGridMeetsTheLicenceCheck()
+        {
+            using (var surface = new DesignSurface())
+            {
+                var grid = Sited(surface);
+                var items = grid.Columns[1].ValueItems;
+                var editor = (System.Drawing.Design.UITypeEditor)TypeDescriptor.GetEditor(items, typeof(System.Drawing.Design.UITypeEditor));
+                Assert.Equal("C1ValueItemUITypeEditor", editor.GetType().Name);
+                var host = new EditorHost { Instance = grid.Columns[1] };
+                Assert.Equal(System.Drawing.Design.UITypeEditorEditStyle.Modal, editor.GetEditStyle(host));
+                // the form lists the items on a grid of its own, whose constructor refuses without a licence
+                Assert.Throws<LicenseException>(() => editor.EditValue(host, host, items));
+                Assert.Equal(0, host.Changes);
+            }
+        }
     }
 }
