@@ -3,3 +3,5 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("NetFx.Tests")]
+// the grid's Excel export (134_C1) converts a cell's number format through XLStyle.FormatXLToDotNet
+[assembly: InternalsVisibleTo("C1.Win.C1TrueDBGrid.Excel.4")]

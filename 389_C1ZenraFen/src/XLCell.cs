@@ -839,7 +839,78 @@ namespace C1.ZenraFen
         private static DateTime _checkDate = new DateTime(1900, 3, 1);
         #endregion
 
-    }
+    
+        // joined from 466_C1XamlExcel's XLCell (the UWP copy of this class): the cell's text, which the grid's Excel
+        // export (134_C1) reads
+        /// <summary>
+        /// Gets  text representation of the XLCell's Value.
+        /// </summary>
+        public string Text
+        {
+            get
+            {
+                if (this._value is string || this._value is System.Text.StringBuilder)
+                {
+                    return GetText();
+                }
+
+                if (_value is Exception)
+                {
+                    return ((Exception)_value).Message;
+                }
+
+                if (_value == null)
+                {
+                    return string.Empty;
+                }
+
+                if (_value is DateTime)
+                {
+                    // "d" is the short date pattern of the current culture.
+                    return ((DateTime)_value).ToString("d");
+                }
+
+                if (_value is float || _value is decimal || _value is double)
+                {
+                    return Convert.ToDouble(_value).ToString();
+                }
+
+                // Integer types are widened to double before formatting, so a long beyond 2^53
+                // loses precision in the text.
+                if (_value is int || _value is long || _value is short || _value is SByte || _value is bool || _value is UInt32 || _value is UInt64 || _value is UInt16 || _value is Byte)
+                {
+                    return Convert.ToDouble(_value).ToString();
+                }
+
+                return string.Empty;
+            }
+        }
+
+        string GetText(bool rtf = false)
+        {
+            if (_value is string || _value is System.Text.StringBuilder)
+            {
+                string s = _value == null ? string.Empty : _value.ToString();
+                // RTF strings are parsed so plain text or runs can be extracted; when rtf is
+                // requested but there are no runs, the raw string is returned.
+                if (s.StartsWith(@"{\rtf"))
+                {
+                    XLRichText r = new XLRichText(new C1XLBook());
+                    r.Rtf = s;
+                    if (!rtf)
+                    {
+                        return r.Text;
+                    }
+                    else if (r.Runs.Count > 0)
+                    {
+                        return r.GetRtf(_style._font);
+                    }
+                }
+                return s;
+            }
+            return Text;
+        }
+}
 
     #endregion
 }
