@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -14,7 +15,7 @@ using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Documents;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Imaging;
-using C1.Xaml.Bitmap;
+using C1.Xaml.Imaging;
 using C1.Xaml.Word.Canvas;
 using C1.Xaml.Word.Objects;
 
@@ -645,7 +646,7 @@ namespace C1.Xaml.Word
 		{
 			_mainSection.Clear();
 			OpenXmlReader r = new OpenXmlReader(this);
-			using (C1.C1Zip.C1ZipFile zip = new C1.C1Zip.C1ZipFile(stream))
+			using (C1.Zip.C1ZipFile zip = new C1.Zip.C1ZipFile(stream))
 			{
 				r.Load(zip);
 			}
@@ -673,7 +674,7 @@ namespace C1.Xaml.Word
 		{
 			_mainSection.Clear();
 			OpenXmlReader r = new OpenXmlReader(this);
-			using (C1.C1Zip.C1ZipFile zip = new C1.C1Zip.C1ZipFile(stream))
+			using (C1.Zip.C1ZipFile zip = new C1.Zip.C1ZipFile(stream))
 			{
 				r.Load(zip);
 			}
@@ -786,7 +787,7 @@ namespace C1.Xaml.Word
 		{
 			BeforeWrite();
 			OpenXmlWriter w = new OpenXmlWriter(this);
-			C1.C1Zip.C1ZipFile zip = new C1.C1Zip.C1ZipFile(stream, true);
+			C1.Zip.C1ZipFile zip = new C1.Zip.C1ZipFile(stream, true);
 			w.Save(zip);
 			await stream.FlushAsync();
 		}
@@ -798,7 +799,7 @@ namespace C1.Xaml.Word
 		{
 			BeforeWrite();
 			OpenXmlWriter w = new OpenXmlWriter(this);
-			C1.C1Zip.C1ZipFile zip = new C1.C1Zip.C1ZipFile(stream, true);
+			C1.Zip.C1ZipFile zip = new C1.Zip.C1ZipFile(stream, true);
 			w.Save(zip);
 		}
 		/// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml;
-using C1.Xaml.Bitmap;
+using C1.Xaml.Imaging;
 using C1.Xaml.Word.Canvas;
 using C1.Xaml.Word.Objects;
 using Windows.Foundation;
@@ -44,7 +44,7 @@ namespace C1.Xaml.Word
         /// Package archive kept open for the whole load, so images and header/footer parts can be
         /// read later on demand from nested readers.
         /// </summary>
-        private C1.C1Zip.C1ZipFile _zip;
+        private C1.Zip.C1ZipFile _zip;
         private string _fontName;
         private System.Globalization.CultureInfo _ci;
         private ElbeLioDocument _document;
@@ -75,7 +75,7 @@ namespace C1.Xaml.Word
         // load docx document from file
         public async System.Threading.Tasks.Task Load(StorageFile file)
         {
-            C1.C1Zip.C1ZipFile zip = new C1.C1Zip.C1ZipFile();
+            C1.Zip.C1ZipFile zip = new C1.Zip.C1ZipFile();
             
             // Disposal closes the archive right after the synchronous Load returns, so nothing
             // read later may rely on _zip.
@@ -87,7 +87,7 @@ namespace C1.Xaml.Word
         }
 
         // load docx document from zip archive
-        public void Load(C1.C1Zip.C1ZipFile zip)
+        public void Load(C1.Zip.C1ZipFile zip)
         {
             List<string> types = new List<string>();
             _zip = zip;
@@ -184,7 +184,7 @@ namespace C1.Xaml.Word
         }
 
         #region ** zip
-        private static System.IO.Stream GetZipStream(C1.C1Zip.C1ZipFile zip, string name)
+        private static System.IO.Stream GetZipStream(C1.Zip.C1ZipFile zip, string name)
         {
             long length;
             return GetZipStream(zip, name, out length);
@@ -195,7 +195,7 @@ namespace C1.Xaml.Word
         /// archives differ in the separator they store. The out length is -1 when the entry is
         /// missing.
         /// </summary>
-        private static System.IO.Stream GetZipStream(C1.C1Zip.C1ZipFile zip, string name, out long length)
+        private static System.IO.Stream GetZipStream(C1.Zip.C1ZipFile zip, string name, out long length)
         {
             length = -1;
             var enr = zip.Entries[name.Replace('/', '\\')];

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
-using C1.C1Zip;
+using C1.Zip;
 using C1.Xaml.Word.Objects;
 using Color = Windows.UI.Color;
 using C1.Xaml.Word.Fields;

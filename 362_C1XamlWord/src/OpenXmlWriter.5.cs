@@ -670,7 +670,7 @@ namespace C1.Xaml.Word
             }
 
             writer.WriteStartElement("pict", _nsMain);
-            C1.Xaml.Bitmap.C1Bitmap image = picture.Image;
+            C1.Xaml.Imaging.C1Bitmap image = picture.Image;
             ImageFormat format = picture.ImageFormat;
             string relName = SaveImage(image, format);
             var type = ShapeType.PictureFrame;

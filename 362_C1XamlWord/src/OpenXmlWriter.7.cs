@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using C1.Xaml.Bitmap;
+using C1.Xaml.Imaging;
 using C1.Xaml.Word.Objects;
 using C1.Xaml.Word.Canvas;
 using C1.Xaml.Word.Fields;

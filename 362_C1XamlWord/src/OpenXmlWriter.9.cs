@@ -258,7 +258,7 @@ namespace C1.Xaml.Word {
 		/// Moves the stream to position before adding it, so by default the first three bytes are
 		/// left out of the entry.
 		/// </summary>
-		private static void AddEntry(C1.C1Zip.C1ZipFile zip, System.IO.Stream zs, string entryName, int position = 3) {
+		private static void AddEntry(C1.Zip.C1ZipFile zip, System.IO.Stream zs, string entryName, int position = 3) {
 			zs.Position = position;
 			zip.Entries.Add(zs, entryName);
 		}

@@ -8,8 +8,8 @@ using System.Threading.Tasks;
 using System.Xml;
 using Windows.Storage;
 using Windows.UI.Xaml.Media;
-using C1.C1Zip;
-using C1.Xaml.Bitmap;
+using C1.Zip;
+using C1.Xaml.Imaging;
 using C1.Xaml.Word.Canvas;
 using C1.Xaml.Word.Objects;
 

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using C1.Util;
-using C1.C1Zip;
+using C1.Zip;
 
 namespace C1.Xaml.Word
 {

@@ -1,4 +1,4 @@
-using C1.Xaml.Bitmap;
+using C1.Xaml.Imaging;
 using C1.Xaml.Word.Objects;
 using Windows.Foundation;
 using Windows.UI.Xaml.Media.Imaging;

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
-using C1.Xaml.Bitmap;
+using C1.Xaml.Imaging;
 using Windows.Foundation;
 using Windows.UI.Xaml.Media.Imaging;
 using System.Runtime.InteropServices.WindowsRuntime;
@@ -606,7 +606,7 @@ namespace C1.Xaml.Word.Objects
             var bmp = new C1Bitmap();
             // Assumes the WriteableBitmap buffer is 32-bit BGR to match the import format.
             var pixelBuffer = img.PixelBuffer.ToArray();
-            bmp.Import(pixelBuffer, img.PixelWidth, img.PixelHeight, C1.Xaml.Bitmap.PixelFormat.Bgr32);
+            bmp.Import(pixelBuffer, img.PixelWidth, img.PixelHeight, C1.Xaml.Imaging.PixelFormat.Bgr32);
             return bmp;
         }
 
@@ -640,12 +640,12 @@ namespace C1.Xaml.Word.Objects
         {
             switch (img.ContainerFormat)
             {
-                case C1.Xaml.Bitmap.ContainerFormat.Bmp:
+                case C1.Xaml.Imaging.ContainerFormat.Bmp:
                     return ImageFormat.Bmp;
-                case C1.Xaml.Bitmap.ContainerFormat.Gif:
+                case C1.Xaml.Imaging.ContainerFormat.Gif:
                     return ImageFormat.Gif;
-                case C1.Xaml.Bitmap.ContainerFormat.Jpeg:
-                case C1.Xaml.Bitmap.ContainerFormat.JpegXR:
+                case C1.Xaml.Imaging.ContainerFormat.Jpeg:
+                case C1.Xaml.Imaging.ContainerFormat.JpegXR:
                     return ImageFormat.Jpeg;
                 default:
                     return ImageFormat.Png;
@@ -658,18 +658,18 @@ namespace C1.Xaml.Word.Objects
             return format == ImageFormat.Unknown ? ImageFormat.Png : format;
         }
 
-        internal static C1.Xaml.Bitmap.ContainerFormat GetContainerFormat(ImageFormat imgf)
+        internal static C1.Xaml.Imaging.ContainerFormat GetContainerFormat(ImageFormat imgf)
         {
             switch (imgf)
             {
                 case ImageFormat.Bmp:
-                    return C1.Xaml.Bitmap.ContainerFormat.Bmp;
+                    return C1.Xaml.Imaging.ContainerFormat.Bmp;
                 case ImageFormat.Gif:
-                    return C1.Xaml.Bitmap.ContainerFormat.Gif;
+                    return C1.Xaml.Imaging.ContainerFormat.Gif;
                 case ImageFormat.Jpeg:
-                    return C1.Xaml.Bitmap.ContainerFormat.Jpeg;
+                    return C1.Xaml.Imaging.ContainerFormat.Jpeg;
                 default:
-                    return C1.Xaml.Bitmap.ContainerFormat.Png;
+                    return C1.Xaml.Imaging.ContainerFormat.Png;
             }
         }
 

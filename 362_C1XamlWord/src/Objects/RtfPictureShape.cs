@@ -68,7 +68,7 @@ namespace C1.Xaml.Word.Objects
         /// <param name="bmp">Bitmap.</param>
         /// <param name="width">Width.</param>
         /// <param name="height">Height.</param>
-        public RtfPictureShape(C1.Xaml.Bitmap.C1Bitmap bmp, float width = -1, float height = -1)
+        public RtfPictureShape(C1.Xaml.Imaging.C1Bitmap bmp, float width = -1, float height = -1)
             : this(null, bmp, width, height)
         {
         }
@@ -77,7 +77,7 @@ namespace C1.Xaml.Word.Objects
         /// The public constructor defaults to -1, so omitted sizes are never assigned and the
         /// picture falls back to the bitmap's size in points.
         /// </summary>
-        internal RtfPictureShape(RtfObject owner, C1.Xaml.Bitmap.C1Bitmap bmp, float width, float height)
+        internal RtfPictureShape(RtfObject owner, C1.Xaml.Imaging.C1Bitmap bmp, float width, float height)
             : this(owner)
         {
             if (bmp != null)

@@ -5,7 +5,7 @@ using System.IO;
 using Windows.UI;
 using C1.Xaml.Word.Reflector;
 using C1.Xaml.Word.Canvas;
-using C1.Xaml.Bitmap;
+using C1.Xaml.Imaging;
 using Windows.Foundation;
 
 namespace C1.Xaml.Word.Objects
