@@ -75,13 +75,10 @@ namespace C1.Xaml.Word
         // load docx document from file
         public async System.Threading.Tasks.Task Load(StorageFile file)
         {
-            C1.Zip.C1ZipFile zip = new C1.Zip.C1ZipFile();
-            
             // Disposal closes the archive right after the synchronous Load returns, so nothing
             // read later may rely on _zip.
-            using (zip)
+            using (C1.Zip.C1ZipFile zip = new C1.Zip.C1ZipFile(await System.IO.WindowsRuntimeStorageExtensions.OpenStreamForReadAsync(file)))
             {
-                await zip.OpenAsync(file);
                 this.Load(zip);
             }
         }
@@ -2324,7 +2321,7 @@ namespace C1.Xaml.Word
                                             for (int j = 0; j < table.Widths.Count; j++)
                                             {
                                                 RtfCell cell = table[i, j];
-                                                if ((cell != null) && cell.IsVisible && (cell.Merge == RtfMergeStyle.None) && (cell.Width == 0))
+                                                if ((cell != null) && cell.IsVisible && (cell.Merge == RtfMergeCellType.None) && (cell.Width == 0))
                                                 {
                                                     cell.Width = table.Widths[j];
                                                     change++;

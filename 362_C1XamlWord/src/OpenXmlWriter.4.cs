@@ -482,7 +482,7 @@ namespace C1.Xaml.Word
                     WriteHeaderFooter(writer, hf);
                     writer.Flush();
                     // The entry name uses a backslash separator inside the word folder.
-                    AddEntry(_zip, stream, "word\\" + filename, EntryPackingType.Deflated);
+                    AddEntry(_zip, stream, "word\\" + filename, 3);
                 }
             }
             finally

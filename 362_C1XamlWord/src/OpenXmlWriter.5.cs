@@ -200,7 +200,7 @@ namespace C1.Xaml.Word
                 WriteFont(writer, font, styleFont, isEastAsia, simple, defFont);
             }
 
-            if (str.Underline != RtfUnderlineType.None)
+            if (str.Underline != RtfUnderlineStyle.None)
             {
                 if (styleStr == null || styleStr.Underline != str.Underline)
                 {
@@ -555,7 +555,7 @@ namespace C1.Xaml.Word
             writer.WriteStartElement("sdtContent", _nsMain);
             // A TOC field opened inside the content is closed here with an end field character in
             // its own paragraph, after all sdt content.
-            WriteContent(writer, sdt);
+            WriteContent(writer, sdt, false);
             if (field != null)
             {
                 writer.WriteStartElement("p", _nsMain);
@@ -740,7 +740,7 @@ namespace C1.Xaml.Word
             writer.WriteAttributeString("id", string.Format("_x0000_s{0}", _imgId));
             writer.WriteAttributeString("type", "#_x0000_t" + ((int)type).ToString());
             StringBuilder sb = new StringBuilder();
-            if (shape != null && shape.Wrap != ShapeWrapType.None)
+            if (shape != null && shape.Wrap != ShapeWrapType.Default)
                 sb.Append("position:absolute;left:0;text-align:left;margin-left:-.3pt;margin-top:.3pt;");
             sb.AppendFormat("width:{0}pt;height:{1}pt;", ptWidth, ptHeight);
             if (shape != null)

@@ -265,7 +265,7 @@ namespace C1.Xaml.Word
                     // LineWidth is in EMUs, as the VML branch's division by 12700 per point also
                     // assumes, and it is written here unconverted.
                     writer.WriteAttributeString("w", shape.LineWidth.ToString());
-                    if (drawingShape.LineStyle != ShapeLineStyle.Single)
+                    if (drawingShape.LineStyle != ShapeLineStyle.Simple)
                     {
                         writer.WriteAttributeString("cmpd", GetShapeLineText(drawingShape.LineStyle));
                     }
@@ -280,7 +280,7 @@ namespace C1.Xaml.Word
                     }
 
                     // preset line dash
-                    if (drawingShape != null && drawingShape.DashedLineStyle != ShapeDashedLineStyle.None)
+                    if (drawingShape != null && drawingShape.DashedLineStyle != ShapeDashedLineStyle.Solid)
                     {
                         writer.WriteStartElement("prstDash", _nsMainDrawing);
                         writer.WriteAttributeString("val", GetShapeDashedLineText(drawingShape.DashedLineStyle));
@@ -334,7 +334,7 @@ namespace C1.Xaml.Word
                 {
                     writer.WriteAttributeString("rot", "0");
                     // Any flow other than Horizontal and TopToBottom is written as vert270.
-                    writer.WriteAttributeString("vert", shape.TextFlow == RtfTextFlow.Horizontal ? "horz" : shape.TextFlow == RtfTextFlow.TopToBottom ? "eaVert" : "vert270");
+                    writer.WriteAttributeString("vert", shape.TextFlow == RtfTextFlow.LeftToRight ? "horz" : shape.TextFlow == RtfTextFlow.TopToBottom ? "eaVert" : "vert270");
                     writer.WriteAttributeString("wrap", isWrapText ? "square" : "none");
                     writer.WriteAttributeString("lIns", PointToTwips(shape.TextLeft));
                     writer.WriteAttributeString("tIns", PointToTwips(shape.TextTop));

@@ -55,7 +55,7 @@ namespace C1.Xaml.Word
       if (table.Width >= 0)
       {
         writer.WriteStartElement("tblW", _nsMain);
-        writer.WriteAttributeString("w", "w", _nsMain, this.PointToTwips(table.Width));
+        writer.WriteAttributeString("w", "w", _nsMain, PointToTwips(table.Width));
         if (table.Width == 0)
           writer.WriteAttributeString("w", "type", _nsMain, "auto");
         writer.WriteEndElement();
@@ -157,7 +157,7 @@ namespace C1.Xaml.Word
       {
         float w = positions[i] - last;
         writer.WriteStartElement("gridCol", _nsMain);
-        writer.WriteAttributeString("w", "w", _nsMain, this.PointToTwips(w));
+        writer.WriteAttributeString("w", "w", _nsMain, PointToTwips(w));
         writer.WriteEndElement();
 
         last = positions[i];
@@ -214,7 +214,7 @@ namespace C1.Xaml.Word
         {
           writer.WriteStartElement("trHeight", _nsMain);
           // A nonzero height below 1 point is raised to 1 point before conversion to twips.
-          writer.WriteAttributeString("w", "val", _nsMain, this.PointToTwips(Math.Max(1, row.Height)));
+          writer.WriteAttributeString("w", "val", _nsMain, PointToTwips(Math.Max(1, row.Height)));
           writer.WriteEndElement();
         }
 
@@ -231,7 +231,7 @@ namespace C1.Xaml.Word
           writer.WriteEndElement();
           
           writer.WriteStartElement("wAfter", _nsMain);
-          writer.WriteAttributeString("w", "val", _nsMain, this.PointToTwips(w));
+          writer.WriteAttributeString("w", "val", _nsMain, PointToTwips(w));
           writer.WriteAttributeString("w", "type", _nsMain, "dxa");
           writer.WriteEndElement();
         }
@@ -293,7 +293,7 @@ namespace C1.Xaml.Word
       float cellWidth = cell.Width;
 
       writer.WriteStartElement("tcW", _nsMain);
-      writer.WriteAttributeString("w", "w", _nsMain, this.PointToTwips(cellWidth));
+      writer.WriteAttributeString("w", "w", _nsMain, PointToTwips(cellWidth));
       writer.WriteAttributeString("w", "type", _nsMain, "dxa");
       writer.WriteEndElement();
 
@@ -500,7 +500,7 @@ namespace C1.Xaml.Word
 
       writer.WriteAttributeString("w", "rsidR", _nsMain, last ? "003E491C" : "00000000");
       // Page breaks are the default, so a type element is written only for other break kinds.
-      if (section.SectionBreak != RtfSectionBreak.Page)
+      if (section.SectionBreak != RtfSectionBreak.Default)
       {
         writer.WriteStartElement("type", _nsMain);
         switch (section.SectionBreak)
@@ -555,12 +555,12 @@ namespace C1.Xaml.Word
       writer.WriteEndElement();
 
       writer.WriteStartElement("pgMar", _nsMain);
-      writer.WriteAttributeString("w", "top", _nsMain, this.PointToTwips(section.TopMargin));
-      writer.WriteAttributeString("w", "right", _nsMain, this.PointToTwips(section.RightMargin));
-      writer.WriteAttributeString("w", "bottom", _nsMain, this.PointToTwips(section.BottomMargin));
-      writer.WriteAttributeString("w", "left", _nsMain, this.PointToTwips(section.LeftMargin));
-      writer.WriteAttributeString("w", "header", _nsMain, this.PointToTwips(section.HeaderY));
-      writer.WriteAttributeString("w", "footer", _nsMain, this.PointToTwips(section.FooterY));
+      writer.WriteAttributeString("w", "top", _nsMain, PointToTwips(section.TopMargin));
+      writer.WriteAttributeString("w", "right", _nsMain, PointToTwips(section.RightMargin));
+      writer.WriteAttributeString("w", "bottom", _nsMain, PointToTwips(section.BottomMargin));
+      writer.WriteAttributeString("w", "left", _nsMain, PointToTwips(section.LeftMargin));
+      writer.WriteAttributeString("w", "header", _nsMain, PointToTwips(section.HeaderY));
+      writer.WriteAttributeString("w", "footer", _nsMain, PointToTwips(section.FooterY));
       writer.WriteAttributeString("w", "gutter", _nsMain, "0");
       writer.WriteEndElement();
 
@@ -575,7 +575,7 @@ namespace C1.Xaml.Word
       if (colCount > 0)
         writer.WriteAttributeString("w", "num", _nsMain, section.Columns.Count.ToString());
 
-      writer.WriteAttributeString("w", "space", _nsMain, this.PointToTwips(section.ColumnsX));
+      writer.WriteAttributeString("w", "space", _nsMain, PointToTwips(section.ColumnsX));
 
       // Per-column col elements are written only when at least one column has an explicit width;
       // -1 means the width is unset. The last column gets no space attribute.
@@ -595,9 +595,9 @@ namespace C1.Xaml.Word
           RtfColumn col = section.Columns[i];
           writer.WriteStartElement("col", _nsMain);
           if (col.Width != -1)
-            writer.WriteAttributeString("w", "w", _nsMain, this.PointToTwips(col.Width));
+            writer.WriteAttributeString("w", "w", _nsMain, PointToTwips(col.Width));
           if (i < colCount - 1)
-            writer.WriteAttributeString("w", "space", _nsMain, this.PointToTwips(col.RightSpacing));
+            writer.WriteAttributeString("w", "space", _nsMain, PointToTwips(col.RightSpacing));
           writer.WriteEndElement();
         }
       }
@@ -699,22 +699,22 @@ namespace C1.Xaml.Word
         writer.WriteStartElement(name, _nsMain);
 
         writer.WriteStartElement("top", _nsMain);
-        writer.WriteAttributeString("w", "w", _nsMain, this.PointToTwips(cell.TopPadding));
+        writer.WriteAttributeString("w", "w", _nsMain, PointToTwips(cell.TopPadding));
         writer.WriteAttributeString("w", "type", _nsMain, "dxa");
         writer.WriteEndElement();
 
         writer.WriteStartElement("left", _nsMain);
-        writer.WriteAttributeString("w", "w", _nsMain, this.PointToTwips(cell.LeftPadding));
+        writer.WriteAttributeString("w", "w", _nsMain, PointToTwips(cell.LeftPadding));
         writer.WriteAttributeString("w", "type", _nsMain, "dxa");
         writer.WriteEndElement();
 
         writer.WriteStartElement("bottom", _nsMain);
-        writer.WriteAttributeString("w", "w", _nsMain, this.PointToTwips(cell.BottomPadding));
+        writer.WriteAttributeString("w", "w", _nsMain, PointToTwips(cell.BottomPadding));
         writer.WriteAttributeString("w", "type", _nsMain, "dxa");
         writer.WriteEndElement();
 
         writer.WriteStartElement("right", _nsMain);
-        writer.WriteAttributeString("w", "w", _nsMain, this.PointToTwips(cell.RightPadding));
+        writer.WriteAttributeString("w", "w", _nsMain, PointToTwips(cell.RightPadding));
         writer.WriteAttributeString("w", "type", _nsMain, "dxa");
         writer.WriteEndElement();
 

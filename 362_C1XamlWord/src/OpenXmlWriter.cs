@@ -89,7 +89,7 @@ namespace C1.Xaml.Word
         {
             // The zip is opened from the storage file, and the whole package is then written
             // synchronously.
-            C1ZipFile zip = await C1ZipFile.OpenAsync(file);
+            C1ZipFile zip = new C1ZipFile(await file.OpenStreamForWriteAsync(), true);
             Save(zip);
         }
 

@@ -295,9 +295,115 @@ namespace C1.Xaml.Word.Canvas
         }
 
         /// <summary>
-        /// Gets or sets the shape's option flags (text fitting and wrapping).
+        /// Gets or sets the bounds of the shape in twips: the rectangle between its two points, whichever lies first.
+        /// Setting it puts the start at the top left corner and the end at the bottom right one.
         /// </summary>
+        public Rect Rectangle
+        {
+            get { return new Rect(Left, Top, Width, Height); }
+            set
+            {
+                _start = new Point(value.Left, value.Top);
+                _end = new Point(value.Right, value.Bottom);
+            }
+        }
+
+        /// <summary>Gets the left edge in twips.</summary>
+        public int Left
+        {
+            get { return (int)Math.Min(_start.X, _end.X); }
+        }
+
+        /// <summary>Gets the top edge in twips.</summary>
+        public int Top
+        {
+            get { return (int)Math.Min(_start.Y, _end.Y); }
+        }
+
+        /// <summary>Gets the right edge in twips.</summary>
+        public int Right
+        {
+            get { return (int)Math.Max(_start.X, _end.X); }
+        }
+
+        /// <summary>Gets the bottom edge in twips.</summary>
+        public int Bottom
+        {
+            get { return (int)Math.Max(_start.Y, _end.Y); }
+        }
+
+        /// <summary>Gets the width in twips.</summary>
+        public int Width
+        {
+            get { return Right - Left; }
+        }
+
+        /// <summary>Gets the height in twips.</summary>
+        public int Height
+        {
+            get { return Bottom - Top; }
+        }
+
+        /// <summary>Gets or sets the shape's option flags (text fitting and wrapping).</summary>
         internal ShapeFlags Options { get; set; }
+
+        /// <summary>Gets or sets the shape's id in its drawing.</summary>
+        internal int Id { get; set; }
+
+        /// <summary>Gets or sets the shape's rotation in degrees.</summary>
+        internal float Rotation { get; set; }
+
+        /// <summary>Gets or sets the outline's colour.</summary>
+        internal Color LineColor { get; set; } = Colors.Black;
+
+        /// <summary>Gets or sets the outline's width in twips (0: no outline).</summary>
+        internal int LineWidth { get; set; } = 15;
+
+        /// <summary>Gets or sets the outline's compound style (single, double...).</summary>
+        internal ShapeLineStyle LineStyle { get; set; }
+
+        /// <summary>Gets or sets the outline's dash pattern.</summary>
+        internal ShapeDashedLineStyle DashedLineStyle { get; set; }
+
+        /// <summary>Gets or sets how text wraps around the shape.</summary>
+        internal ShapeWrapType Wrap { get; set; }
+
+        /// <summary>Gets or sets whether the shape is before or behind the text.</summary>
+        internal ZIndexType ZIndex { get; set; }
+
+        /// <summary>Gets or sets whether the shape is hidden.</summary>
+        internal bool IsHidden { get; set; }
+
+        /// <summary>Gets or sets the hyperlink the shape opens.</summary>
+        internal string Hyperlink { get; set; }
+
+        /// <summary>Gets or sets a value of the caller's.</summary>
+        public object Tag { get; set; }
+
+        /// <summary>Gets or sets the shape's shadow (null: none).</summary>
+        internal ShapeEffect Shadow { get; set; }
+
+        /// <summary>Gets whether the shape has a shadow.</summary>
+        internal bool IsShadow
+        {
+            get { return Shadow != null; }
+        }
+
+        /// <summary>Gets or sets the shape's 3-D extrusion (null: none).</summary>
+        internal ShapeEffect Extrusion { get; set; }
+
+        /// <summary>Gets whether the shape has a 3-D extrusion.</summary>
+        internal bool IsExtrusion
+        {
+            get { return Extrusion != null; }
+        }
+
+        // The adjustments and text box settings of the shapes that have them (kept here, as the shapes' files name them).
+        internal int _arcSize;
+        internal float _adjust;
+        internal int _textLeft, _textTop, _textRight, _textBottom;
+        internal RtfTextFlow _textFlow;
+        internal TextBoxShape _nextTextBox;
 
         /// <summary>
         /// The kind of the shape, written as its type number.
@@ -308,6 +414,37 @@ namespace C1.Xaml.Word.Canvas
         /// How the shape is anchored.
         /// </summary>
         internal abstract AnchorType AnchorType { get; }
+    }
+
+    /// <summary>
+    /// A shadow or a 3-D extrusion of a shape: its kind, colour and offset in twips.
+    /// </summary>
+    internal class ShapeEffect
+    {
+        internal ShapeEffect(DrawingShape owner)
+        {
+            Owner = owner;
+            Color = Colors.Gray;
+            OffsetX = OffsetY = 25400 / 635;
+        }
+
+        internal DrawingShape Owner { get; private set; }
+
+        internal ShadowType Type { get; set; }
+
+        internal Color Color { get; set; }
+
+        internal int OffsetX { get; set; }
+
+        internal int OffsetY { get; set; }
+
+        /// <summary>Makes a copy of the effect for another shape.</summary>
+        internal ShapeEffect Clone(DrawingShape owner)
+        {
+            var effect = (ShapeEffect)MemberwiseClone();
+            effect.Owner = owner;
+            return effect;
+        }
     }
 
     /// <summary>
@@ -337,24 +474,27 @@ namespace C1.Xaml.Word.Canvas
         public FillType FillType { get; set; }
 
         /// <summary>
-        /// Gets or sets the fill's opacity, from 0 (transparent) to 1, kept in the colour's alpha.
+        /// Gets or sets the fill's opacity in the Office drawing format's units, from 0 (transparent) to 65536
+        /// (opaque), kept in the colour's alpha.
         /// </summary>
-        public double Opacity
+        public int Opacity
         {
-            get { return Color.A / 255.0; }
+            get { return (int)Math.Round(Color.A * 65536.0 / 255); }
             set
             {
-                var a = (byte)Math.Round(Math.Max(0, Math.Min(1, value)) * 255);
+                var a = (byte)Math.Round(Math.Max(0, Math.Min(65536, value)) * 255.0 / 65536);
                 Color = Color.FromArgb(a, Color.R, Color.G, Color.B);
             }
         }
 
         /// <summary>
-        /// Makes a copy of this fill for the same shape.
+        /// Makes a copy of this fill for another shape.
         /// </summary>
-        public DrawingFill Clone()
+        internal DrawingFill Clone(DrawingShape owner)
         {
-            return (DrawingFill)MemberwiseClone();
+            var fill = (DrawingFill)MemberwiseClone();
+            fill._owner = owner;
+            return fill;
         }
     }
 }

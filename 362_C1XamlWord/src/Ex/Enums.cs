@@ -6,13 +6,13 @@
 // \paperw/\paperh pair and ElbeLioDocument.GetPaperSizeInPoints map).
 namespace C1.Xaml.Word.Objects
 {
-    /// <summary>An object that can stand in a document's (or section's) content.</summary>
-    public interface IDocumentContent
+    /// <summary>An object that can stand in a document's (or section's) content (a content item).</summary>
+    public interface IDocumentContent : IContent
     {
     }
 
-    /// <summary>An object that can stand in a paragraph's content (a run of text, a break, a bookmark, a picture).</summary>
-    public interface IParagraphContent
+    /// <summary>An object that can stand in a paragraph's content (a run of text, a break, a bookmark, a field).</summary>
+    public interface IParagraphContent : IContent
     {
     }
 

@@ -139,6 +139,30 @@ namespace C1.Xaml.Word.Objects
             return true;
         }
 
+        // A collection has no XML or plain-text form of its own unless a subclass gives it one.
+        internal override void Read(System.Xml.XmlReader reader)
+        {
+        }
+
+        internal override void Write(System.Xml.XmlWriter writer)
+        {
+        }
+
+        internal override void Read(System.IO.TextReader reader)
+        {
+        }
+
+        internal override void Write(System.IO.TextWriter writer)
+        {
+        }
+
+        /// <summary>Prepares the items for writing (their fonts and colours join the document's tables).</summary>
+        internal override void BeforeWrite(ElbeLioDocument document)
+        {
+            foreach (RtfObject obj in _list)
+                obj.BeforeWrite(document);
+        }
+
         internal virtual void OnAdded(RtfObject obj)
         {
         }

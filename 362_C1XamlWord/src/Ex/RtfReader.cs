@@ -56,23 +56,23 @@ namespace C1.Xaml.Word
             set { _foreColor = value; }
         }
 
-        /// <summary>Gets whether the current element is a text of spaces only (the space that ends a control word).</summary>
+        /// <summary>Gets whether the current element is a lone space: the one that ends a control word, no text.</summary>
         public bool IsSpace
         {
             get
             {
                 var text = Element as RtfTextElement;
-                return text != null && text.Text.Length > 0 && text.Text.Trim(' ').Length == 0;
+                return text != null && text.Text == " ";
             }
         }
 
-        /// <summary>Gets whether the current element is text with something more than spaces.</summary>
+        /// <summary>Gets whether the current element is text (more than a control word's ending space).</summary>
         public bool IsTextContent
         {
             get
             {
                 var text = Element as RtfTextElement;
-                return text != null && text.Text.Trim(' ').Length > 0;
+                return text != null && text.Text.Length > 0 && text.Text != " ";
             }
         }
 
@@ -129,7 +129,7 @@ namespace C1.Xaml.Word
         /// Reads the next element. Returns false at the end of the stream.
         /// </summary>
         /// <param name="skipNewLines">Whether line breaks between elements are passed over.</param>
-        /// <param name="skipSpaces">Whether texts of spaces only are passed over.</param>
+        /// <param name="skipSpaces">Whether a lone space (a control word's ending space, which is no text) is passed over.</param>
         public bool Read(bool skipNewLines, bool skipSpaces)
         {
             while (true)
@@ -139,33 +139,18 @@ namespace C1.Xaml.Word
                     return false;
                 if (skipNewLines && element is RtfNewLineElement)
                     continue;
-                if (skipSpaces && element is RtfTextElement && ((RtfTextElement)element).Text.Trim(' ').Length == 0)
+                if (skipSpaces && element is RtfTextElement && ((RtfTextElement)element).Text == " ")
                     continue;
                 SetCurrent(element);
                 return true;
             }
         }
 
-        // The stack holds the open groups and at most one trailing element, as RtfWriter's does.
+        // The current element is the stack's only one; each element carries its depth from the tokenizer (a closing
+        // brace is its opening group element, with the depth where that group opened).
         void SetCurrent(RtfElement element)
         {
-            if (_stack.Count > 0)
-            {
-                var prev = _stack.Peek();
-                if (!(prev is RtfGroupElement) || ((RtfGroupElement)prev).Closed)
-                    _stack.Pop();
-            }
-            var group = element as RtfGroupElement;
-            if (group != null && group.Closed)
-            {
-                // the closing brace is the opening group element itself, marked closed
-                if (_stack.Count > 0 && _stack.Peek() == group)
-                    _stack.Pop();
-                _stack.Push(group);
-                return;
-            }
-            if (element.Depth == -1)
-                element.Depth = _stack.Count;
+            _stack.Clear();
             _stack.Push(element);
         }
 
@@ -365,11 +350,73 @@ namespace C1.Xaml.Word
             {
                 _unicodeSkip = (int)number;
             }
+            ApplyCharacterFormat(word, hasNumber, (int)number);
             // the space that ends the word is left for the text that follows it
             RtfElement element = hasNumber
                 ? (RtfElement)new RtfNumberElement(word, (int)number)
                 : new RtfNameElement(word);
             return Depthed(element);
+        }
+
+        // The character formatting in force follows the words as they are read (and each group restores the one
+        // around it): the text's font and colour, which RtfParagraphContent.ReadText gives a new run.
+        void ApplyCharacterFormat(string word, bool hasNumber, int number)
+        {
+            switch (word)
+            {
+                case "plain":
+                    _font = _document.DefaultFont;
+                    _foreColor = _document.DefaultForeColor;
+                    break;
+                case "f":
+                    if (hasNumber)
+                    {
+                        var fonts = _document.Inner.Fonts;
+                        var rtfFont = fonts != null ? fonts.GetFontByNumber(number) : null;
+                        if (rtfFont != null && rtfFont.Font != null)
+                        {
+                            var font = Font;
+                            _font = new Font(rtfFont.Font.Name, font.Size, font.Style) { GdiCharSet = rtfFont.CharSet };
+                        }
+                    }
+                    break;
+                case "fs":
+                    if (hasNumber && number > 0)
+                    {
+                        var font = Font;
+                        _font = new Font(font.Name, number / 2.0, font.Style)
+                        {
+                            GdiCharSet = font.GdiCharSet,
+                            GdiVerticalFont = font.GdiVerticalFont
+                        };
+                    }
+                    break;
+                case "b":
+                    SetStyle(RtfFontStyle.Bold, !hasNumber || number != 0);
+                    break;
+                case "i":
+                    SetStyle(RtfFontStyle.Italic, !hasNumber || number != 0);
+                    break;
+                case "strike":
+                    SetStyle(RtfFontStyle.Strikeout, !hasNumber || number != 0);
+                    break;
+                case "cf":
+                    if (hasNumber)
+                        _foreColor = number > 0 ? _document.GetColorByIndex(number - 1) : _document.DefaultForeColor;
+                    break;
+            }
+        }
+
+        void SetStyle(RtfFontStyle style, bool on)
+        {
+            var font = Font;
+            var newStyle = on ? font.Style | style : font.Style & ~style;
+            if (newStyle != font.Style)
+                _font = new Font(font.Name, font.Size, newStyle)
+                {
+                    GdiCharSet = font.GdiCharSet,
+                    GdiVerticalFont = font.GdiVerticalFont
+                };
         }
 
         string SpecialCharacter(string word, bool hasNumber, int number)

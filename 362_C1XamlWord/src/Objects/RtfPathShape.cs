@@ -10,7 +10,7 @@ namespace C1.Xaml.Word.Objects
         private bool _curve;
         private List<RtfPolyPath> _polyPath;
 
-        internal RtfPathShape(RtfObject owner) : base(owner, Canvas.ShapeType.None)
+        internal RtfPathShape(RtfObject owner) : base(owner, C1.Xaml.Word.Canvas.ShapeType.None)
         {
             _polyPath = new List<RtfPolyPath>();
         }
