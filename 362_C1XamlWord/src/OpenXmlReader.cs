@@ -3085,7 +3085,7 @@ namespace C1.Xaml.Word
                         switch (path)
                         {
                             case "body":
-                                DocxTest(reader.Depth == 2);
+                                DocxTest(reader.Depth <= 2);
                                 break;
                             case "sectPr":
                                 ReadSectionProperies(reader, section);

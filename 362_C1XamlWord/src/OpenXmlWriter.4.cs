@@ -5,7 +5,6 @@ using System.Xml;
 using C1.Zip;
 using C1.Xaml.Word.Objects;
 using Color = Windows.UI.Color;
-using C1.Xaml.Word.Fields;
 using System.Linq;
 
 namespace C1.Xaml.Word

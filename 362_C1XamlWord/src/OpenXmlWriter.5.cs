@@ -1,6 +1,5 @@
 using C1.Xaml.Word.Canvas;
 using C1.Xaml.Word.Objects;
-using C1.Xaml.Word.RtfBaseObjects;
 using System;
 using System.Collections.Generic;
 using System.Linq;

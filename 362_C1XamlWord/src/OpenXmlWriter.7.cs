@@ -5,7 +5,6 @@ using System.Text;
 using C1.Xaml.Imaging;
 using C1.Xaml.Word.Objects;
 using C1.Xaml.Word.Canvas;
-using C1.Xaml.Word.Fields;
 using System.Xml;
 using Windows.Graphics.Imaging;
 using Color = Windows.UI.Color;

@@ -113,7 +113,7 @@ namespace C1.Xaml.Word
             {
                 // Children sort by ZIndex first, then by their original child index. List.Sort is
                 // not stable, so this tiebreak keeps visual-tree order among equal ZIndex values.
-                int z = Canvas.GetZIndex(lhs.Key).CompareTo(Canvas.GetZIndex(rhs.Key));
+                int z = Windows.UI.Xaml.Controls.Canvas.GetZIndex(lhs.Key).CompareTo(Windows.UI.Xaml.Controls.Canvas.GetZIndex(rhs.Key));
                 if (z == 0)
                     z = lhs.Value.CompareTo(rhs.Value);
                 return z;

@@ -30,7 +30,7 @@ namespace C1.Xaml.Imaging
     /// <summary>
     /// A bitmap in memory: its size and its pixels as RGBA bytes, row by row, with the frames of an animation.
     /// </summary>
-    public class C1Bitmap
+    public partial class C1Bitmap
     {
         byte[] _data = new byte[0];
         int _updating;

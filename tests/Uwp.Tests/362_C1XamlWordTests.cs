@@ -1,11 +1,192 @@
+using System.IO;
+using System.Linq;
+using System.Text;
 using C1.Xaml.Word;
 using C1.Xaml.Word.Objects;
+using Windows.UI;
 using Xunit;
 
-// The document and its RTF/DOCX reader and writer are not built yet (362_C1XamlWord.csproj names the missing core):
-// these tests cover the built rules that the reader, the writer and the text drawing rest on.
+
+// The word document (ElbeLioDocument) built in code, saved as RTF and as DOCX and read back, through the document's
+// own Save/LoadFromRtf/LoadFromOpenXml; then the rules the reader and writer rest on. The document's licence check
+// (LicenseHelper.License) is compiled only where WPF is defined, as in the other C1.UWP libraries. The document and
+// its core build with -p:TryCore=1 (362_C1XamlWord.csproj) once C1.UWP (392) opens its internals to C1.UWP.Word;
+// until the build makes them the default, their tests stand under WORD_CORE.
 public class C1XamlWordTests
 {
+#if WORD_CORE
+    // Windows.UI.Colors is a WinRT class; its colours are made here as values
+    static readonly Color Red = Color.FromArgb(255, 255, 0, 0), Blue = Color.FromArgb(255, 0, 0, 255), Green = Color.FromArgb(255, 0, 128, 0);
+
+    static ElbeLioDocument SaveAndLoad(ElbeLioDocument doc, FileFormat format)
+    {
+        var stream = new MemoryStream();
+        doc.Save(stream, format);
+        var copy = new ElbeLioDocument();
+        var input = new MemoryStream(stream.ToArray());
+        if (format == FileFormat.Rtf)
+            copy.LoadFromRtf(input);
+        else
+            copy.LoadFromOpenXml(input);
+        return copy;
+    }
+
+    static RtfParagraph[] Paragraphs(ElbeLioDocument doc)
+    {
+        return doc.MainSection.Content.List.OfType<RtfParagraph>().ToArray();
+    }
+
+    static string Text(RtfParagraph p)
+    {
+        return string.Concat(p.Content.List.OfType<RtfString>().Select(s => s.Text));
+    }
+
+    // RTF: paragraphs with runs in their fonts and colours and an alignment come back from the file.
+    [Fact]
+    public void RtfKeepsParagraphsFontsAndColours()
+    {
+        var doc = new ElbeLioDocument();
+        doc.AddParagraph("Hello RTF", new Font("Arial", 14, RtfFontStyle.Bold), Red);
+        doc.AddParagraph("Second line", new Font("Times New Roman", 10, RtfFontStyle.Italic), Blue, RtfHorizontalAlignment.Center);
+
+        var copy = SaveAndLoad(doc, FileFormat.Rtf);
+        var paragraphs = Paragraphs(copy);
+
+        Assert.Equal(new[] { "Hello RTF", "Second line" }, paragraphs.Select(Text).Where(t => t.Length > 0).ToArray());
+        var first = paragraphs.First(p => Text(p) == "Hello RTF").Content.List.OfType<RtfString>().First();
+        Assert.Equal("Arial", first.Font.Name);
+        Assert.Equal(14, first.Font.Size);
+        Assert.True(first.Font.Bold);
+        Assert.Equal(Red, first.ForeColor);
+        var second = paragraphs.First(p => Text(p) == "Second line");
+        Assert.Equal(RtfHorizontalAlignment.Center, second.Alignment);
+        Assert.True(second.Content.List.OfType<RtfString>().First().Font.Italic);
+    }
+
+    // RTF: a table's rows, cells, their texts and a horizontal merge come back.
+    [Fact]
+    public void RtfKeepsATable()
+    {
+        var doc = new ElbeLioDocument();
+        var table = new RtfTable(2, 3);
+        for (int r = 0; r < 2; r++)
+            for (int c = 0; c < 3; c++)
+            {
+                var p = new RtfParagraph();
+                p.Add(new RtfString("R" + r + "C" + c));
+                table[r, c].Add(p);
+            }
+        table[1, 0].SetMerged(1, 2, true);
+        doc.Add(table);
+
+        var copy = SaveAndLoad(doc, FileFormat.Rtf);
+        var read = copy.MainSection.Content.List.OfType<RtfTable>().Single();
+
+        Assert.Equal(2, read.Rows.Count);
+        Assert.Equal(3, read.ColumnCount);
+        Assert.Equal("R0C2", Text(read[0, 2].Content.List.OfType<RtfParagraph>().Single()));
+        Assert.Equal(RtfMergeCellType.HorizontalFirst, read[1, 0].Merge);
+        Assert.False(read[1, 1].IsVisible);
+        Assert.Equal(2, read[1, 0].MergedColumns);
+        Assert.Equal(72, read[1, 0].Width, 1);
+    }
+
+    // DOCX: the same document saved as a Word package and read back.
+    [Fact]
+    public void DocxKeepsParagraphsAndTable()
+    {
+        var doc = new ElbeLioDocument();
+        doc.AddParagraph("Hello DOCX", new Font("Arial", 12, RtfFontStyle.Underline), Green);
+        var table = new RtfTable(1, 2);
+        table[0, 1].Add(new RtfParagraph());
+        ((RtfParagraph)table[0, 1].Content[0]).Add(new RtfString("cell"));
+        doc.Add(table);
+
+        var copy = SaveAndLoad(doc, FileFormat.OpenXml);
+
+        var run = Paragraphs(copy).SelectMany(p => p.Content.List.OfType<RtfString>()).First(s => s.Text == "Hello DOCX");
+        Assert.Equal("Arial", run.Font.Name);
+        Assert.Equal(Green, run.ForeColor);
+        var read = copy.MainSection.Content.List.OfType<RtfTable>().Single();
+        Assert.Equal(2, read.Rows[0].Cells.Count);
+        Assert.Equal("cell", Text(read[0, 1].Content.List.OfType<RtfParagraph>().Single()));
+    }
+
+    // RTF: a picture (PNG data in \pngblip) and the items of a numbered list come back.
+    [Fact]
+    public void RtfKeepsAPictureAndAList()
+    {
+        var doc = new ElbeLioDocument();
+        var bmp = new C1.Xaml.Imaging.C1Bitmap();
+        var pixels = new byte[3 * 2 * 4];
+        pixels[0] = 255; // blue first pixel
+        bmp.Import(pixels, 3, 2, C1.Xaml.Imaging.PixelFormat.Bgr32);
+        doc.AddPicture(bmp);
+        doc.AddListTexts(RtfListType.ArabicNumeral,
+            new System.Collections.Generic.KeyValuePair<int, string>(1, "first"),
+            new System.Collections.Generic.KeyValuePair<int, string>(1, "second"));
+
+        var copy = SaveAndLoad(doc, FileFormat.Rtf);
+
+        var picture = copy.MainSection.Content.List.OfType<RtfParagraph>().SelectMany(p => p.Content.List)
+            .Concat(copy.MainSection.Content.List).OfType<RtfPicture>().Single();
+        Assert.Equal(3, picture.Image.PixelWidth);
+        Assert.Equal(255, picture.Image.GetImageData()[2]);
+        // the reader joins a list's items into the paragraph of the first (RtfContent.Read at \pard)
+        var items = Paragraphs(copy).SelectMany(p => p.Content.List).ToArray();
+        Assert.Equal(2, items.OfType<RtfListText>().Count());
+        Assert.Equal(new[] { "first", "second" }, items.OfType<RtfString>().Select(r => r.Text).ToArray());
+    }
+
+    // The RTF reader's text: escaped braces and backslashes, \'hh in the ANSI code page, \uN with its fallback
+    // character skipped, \tab, and the space that ends a control word left out.
+    [Fact]
+    public void RtfTextEscapesAreDecoded()
+    {
+        var doc = new ElbeLioDocument();
+        doc.ParseRtfText(@"{\rtf1\ansi\pard\plain {\f0 a\{b\}c\\ caf\'e9 \u8364? x\tab y}\par}");
+        Assert.Equal("a{b}c\\ café € x\ty", Text(Paragraphs(doc).First(p => Text(p).Length > 0)));
+    }
+
+    // A control word's depth is the number of groups around it, and a closing brace reports the depth of its
+    // opening one; a repeated element comes back once.
+    [Fact]
+    public void RtfReaderDepthsAndRepeat()
+    {
+        var doc = new ElbeLioDocument();
+        var reader = new RtfReader(doc, new MemoryStream(Encoding.ASCII.GetBytes(@"{\rtf1{\b x}}")));
+        Assert.True(reader.Read());
+        Assert.Equal(0, reader.Depth);                       // {
+        Assert.True(reader.Read());
+        Assert.Equal("rtf", reader.Name);
+        Assert.Equal(1, reader.Depth);
+        reader.Read();                                       // {
+        reader.Read();
+        Assert.Equal("b", reader.Name);
+        Assert.Equal(2, reader.Depth);
+        reader.Repeat();
+        Assert.True(reader.Read());
+        Assert.Equal("b", reader.Name);
+        reader.Read();
+        Assert.Equal("x", reader.Value);
+        Assert.True(reader.Read());
+        Assert.True(reader.IsClosedGroup);
+        Assert.Equal(1, reader.Depth);
+        reader.Read();
+        Assert.Equal(0, reader.Depth);
+        Assert.False(reader.Read());
+        Assert.True(reader.IsEnd);
+    }
+
+    // A colour table with a group inside it is no RTF that the reader takes.
+    [Fact]
+    public void RtfWithABadColourTableIsRefused()
+    {
+        var doc = new ElbeLioDocument();
+        Assert.Throws<System.FormatException>(() => doc.ParseRtfText(@"{\rtf1{\colortbl;{\red1}}}"));
+    }
+
+#endif
     // The language table through which the document maps an RTF \lang code to a culture and back (16-bit codes,
     // names matched without regard to case; "not found" is an empty name or 0).
     [Fact]

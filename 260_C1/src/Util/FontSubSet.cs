@@ -1012,6 +1012,30 @@ namespace C1.Util
 			return gm;
 		}
 
+		/// <summary>
+		/// Measures a line of text in units of which <paramref name="unitsPerEm"/> make the font's size: the sum of
+		/// the glyphs' advances (a character the font lacks counts as half an em) by the font's height; a vertical
+		/// line is an em wide and an em per character high. The word library measures its runs with it.
+		/// </summary>
+		public void MeasureText(string text, bool vertical, out int width, out int height, int unitsPerEm)
+		{
+			text = text ?? string.Empty;
+			if (vertical)
+			{
+				width = unitsPerEm;
+				height = text.Length * unitsPerEm;
+				return;
+			}
+			long sum = 0;
+			foreach (char ch in text)
+			{
+				GlyphMetrics gm = GetMetrics(ch, false);
+				sum += gm.IsEmpty ? 500 : gm.Width;
+			}
+			width = (int)(sum * unitsPerEm / 1000);
+			height = Height * unitsPerEm / 1000;
+		}
+
 		public int GetCountMetrics(string text)
 		{
 			int count = 0;

@@ -354,7 +354,7 @@ namespace C1.Xaml.Word.Canvas
         internal float Rotation { get; set; }
 
         /// <summary>Gets or sets the outline's colour.</summary>
-        internal Color LineColor { get; set; } = Colors.Black;
+        internal Color LineColor { get; set; } = Color.FromArgb(255, 0, 0, 0);
 
         /// <summary>Gets or sets the outline's width in twips (0: no outline).</summary>
         internal int LineWidth { get; set; } = 15;
@@ -424,7 +424,7 @@ namespace C1.Xaml.Word.Canvas
         internal ShapeEffect(DrawingShape owner)
         {
             Owner = owner;
-            Color = Colors.Gray;
+            Color = Color.FromArgb(255, 128, 128, 128);
             OffsetX = OffsetY = 25400 / 635;
         }
 
@@ -458,7 +458,7 @@ namespace C1.Xaml.Word.Canvas
         {
             _owner = owner;
             FillType = FillType.Solid;
-            Color = Colors.White;
+            Color = Color.FromArgb(255, 255, 255, 255);
         }
 
         /// <summary>Gets the shape that this fill fills.</summary>

@@ -8,6 +8,38 @@ using System.Collections.Generic;
 namespace C1.Xaml.Word.Objects
 {
     /// <summary>
+    /// The base of the model's objects that have an RTF form only (fonts, styles, lists, columns, summary
+    /// information, headers and footers): their XML and plain-text forms are empty.
+    /// </summary>
+    public abstract class RtfModelObject : RtfObject
+    {
+        internal RtfModelObject()
+        {
+        }
+
+        internal RtfModelObject(RtfObject owner)
+            : base(owner)
+        {
+        }
+
+        internal override void Read(System.Xml.XmlReader reader)
+        {
+        }
+
+        internal override void Write(System.Xml.XmlWriter writer)
+        {
+        }
+
+        internal override void Read(System.IO.TextReader reader)
+        {
+        }
+
+        internal override void Write(System.IO.TextWriter writer)
+        {
+        }
+    }
+
+    /// <summary>
     /// An ordered collection of <see cref="RtfObject"/> items that owns its items.
     /// </summary>
     public abstract class RtfCollection : RtfObject, IEnumerable
@@ -154,6 +186,30 @@ namespace C1.Xaml.Word.Objects
 
         internal override void Write(System.IO.TextWriter writer)
         {
+        }
+
+        /// <summary>
+        /// Reads a table group whose entries are groups of their own ({\fonttbl{...}{...}}, {\stylesheet{...}}): at
+        /// each entry's opening brace <paramref name="readEntry"/> reads it to its end and gives the item to add.
+        /// </summary>
+        internal void ReadEntries(RtfReader reader, Func<RtfReader, RtfObject> readEntry)
+        {
+            int depth = reader.Depth;
+            while (reader.Read(true))
+            {
+                var group = reader.Element as RtfGroupElement;
+                if (group == null)
+                    continue;
+                if (group.Closed)
+                {
+                    if (depth > reader.Depth)
+                        return;
+                    continue;
+                }
+                var entry = readEntry(reader);
+                if (entry != null)
+                    Add(entry);
+            }
         }
 
         /// <summary>Prepares the items for writing (their fonts and colours join the document's tables).</summary>

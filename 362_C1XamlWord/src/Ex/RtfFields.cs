@@ -68,25 +68,13 @@ namespace C1.Xaml.Word.Objects
             get { return _content; }
         }
 
-        public RtfObject Current
-        {
-            get { return _content.Current; }
-        }
+        public RtfObject Current => _content.Current;
 
-        public int Count
-        {
-            get { return _content.Count; }
-        }
+        public int Count => _content.Count;
 
-        public void Add(RtfObject obj)
-        {
-            _content.Add(obj);
-        }
+        public void Add(RtfObject obj) => _content.Add(obj);
 
-        public System.Collections.IEnumerator GetEnumerator()
-        {
-            return _content.GetEnumerator();
-        }
+        public System.Collections.IEnumerator GetEnumerator() => _content.GetEnumerator();
 
         /// <summary>Gets whether a link is an absolute URI with a scheme (http://..., mailto:...).</summary>
         public static bool IsAbsoluteLink(string link)

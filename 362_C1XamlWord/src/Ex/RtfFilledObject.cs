@@ -138,6 +138,14 @@ namespace C1.Xaml.Word.Objects
             base.Write(writer);
         }
 
+        internal override void Read(System.IO.TextReader reader)
+        {
+        }
+
+        internal override void Write(System.IO.TextWriter writer)
+        {
+        }
+
         internal override void Reset()
         {
             base.Reset();

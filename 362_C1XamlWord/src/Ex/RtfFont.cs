@@ -14,7 +14,7 @@ namespace C1.Xaml.Word.Objects
     /// <summary>
     /// An entry of the document's font table.
     /// </summary>
-    public class RtfFont : RtfObject
+    public class RtfFont : RtfModelObject
     {
         string _name;
         string _falt;
@@ -267,17 +267,8 @@ namespace C1.Xaml.Word.Objects
             writer.WriteEndGroup();
         }
 
-        internal override void Read(XmlReader reader)
-        {
-        }
 
-        internal override void Write(XmlWriter writer)
-        {
-        }
 
-        internal override void Read(TextReader reader)
-        {
-        }
 
         internal override void Write(TextWriter writer)
         {
@@ -328,22 +319,12 @@ namespace C1.Xaml.Word.Objects
         /// <summary>Reads the font table group up to its end.</summary>
         internal override void Read(RtfReader reader)
         {
-            int depth = reader.Depth;
-            while (reader.Read(true))
+            ReadEntries(reader, r =>
             {
-                var group = reader.Element as RtfGroupElement;
-                if (group == null)
-                    continue;
-                if (group.Closed)
-                {
-                    if (depth > reader.Depth)
-                        return;
-                    continue;
-                }
                 var font = new RtfFont();
-                font.Read(reader);
-                Add(font);
-            }
+                font.Read(r);
+                return font;
+            });
         }
 
         internal override void Write(RtfWriter writer)

@@ -15,7 +15,7 @@ namespace C1.Xaml.Word.Objects
     /// <summary>
     /// The summary information of a document (the RTF \info group).
     /// </summary>
-    internal class RtfInfo : RtfObject, IC1WordInfo
+    internal class RtfInfo : RtfModelObject, IC1WordInfo
     {
         string _title, _subject, _author, _manager, _company, _operator, _comment;
         string[] _keywords;
@@ -147,21 +147,9 @@ namespace C1.Xaml.Word.Objects
             writer.WriteEndGroup();
         }
 
-        internal override void Read(XmlReader reader)
-        {
-        }
 
-        internal override void Write(XmlWriter writer)
-        {
-        }
 
-        internal override void Read(TextReader reader)
-        {
-        }
 
-        internal override void Write(TextWriter writer)
-        {
-        }
 
         internal override void Reset()
         {

@@ -265,7 +265,7 @@ namespace C1.Xaml.Word.Objects
     /// A level of a list: its number format, start, the text that its numbers are written with, the indents of its
     /// paragraphs and the font of its numbers.
     /// </summary>
-    public class RtfListLevel : RtfObject
+    public class RtfListLevel : RtfModelObject
     {
         string _text;
         string _numbers;
@@ -481,21 +481,9 @@ namespace C1.Xaml.Word.Objects
             writer.WriteEndGroup();
         }
 
-        internal override void Read(XmlReader reader)
-        {
-        }
 
-        internal override void Write(XmlWriter writer)
-        {
-        }
 
-        internal override void Read(TextReader reader)
-        {
-        }
 
-        internal override void Write(TextWriter writer)
-        {
-        }
 
         public override RtfObject Clone()
         {

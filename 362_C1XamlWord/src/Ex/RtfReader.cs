@@ -4,8 +4,8 @@
 // names with numbers, text, semicolons, new lines), the same depth rule (an element's depth is the number of
 // groups open around it; a closing brace reports the depth of its opening one), and text decoded as the writer
 // encodes it (\\ \{ \}, \'hh in the charset's code page, \uN with its \ucN fallback characters, \tab and the
-// typographic symbols). The space that ends a control word stays at the head of the next text, as RtfString and
-// RtfContent expect (a text of spaces only is IsSpace). Raw line breaks inside text are dropped (RTF ignores them).
+// typographic symbols). The space that ends a control word is part of the word (so a picture's hexadecimal data
+// reads clean); a text of spaces only is IsSpace. Raw line breaks inside text are dropped (RTF ignores them).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -56,23 +56,23 @@ namespace C1.Xaml.Word
             set { _foreColor = value; }
         }
 
-        /// <summary>Gets whether the current element is a lone space: the one that ends a control word, no text.</summary>
+        /// <summary>Gets whether the current element is a text of spaces only.</summary>
         public bool IsSpace
         {
             get
             {
                 var text = Element as RtfTextElement;
-                return text != null && text.Text == " ";
+                return text != null && text.Text.Length > 0 && text.Text.Trim(' ').Length == 0;
             }
         }
 
-        /// <summary>Gets whether the current element is text (more than a control word's ending space).</summary>
+        /// <summary>Gets whether the current element is text with more than spaces.</summary>
         public bool IsTextContent
         {
             get
             {
                 var text = Element as RtfTextElement;
-                return text != null && text.Text.Length > 0 && text.Text != " ";
+                return text != null && text.Text.Trim(' ').Length > 0;
             }
         }
 
@@ -129,7 +129,7 @@ namespace C1.Xaml.Word
         /// Reads the next element. Returns false at the end of the stream.
         /// </summary>
         /// <param name="skipNewLines">Whether line breaks between elements are passed over.</param>
-        /// <param name="skipSpaces">Whether a lone space (a control word's ending space, which is no text) is passed over.</param>
+        /// <param name="skipSpaces">Whether texts of spaces only are passed over.</param>
         public bool Read(bool skipNewLines, bool skipSpaces)
         {
             while (true)
@@ -139,7 +139,7 @@ namespace C1.Xaml.Word
                     return false;
                 if (skipNewLines && element is RtfNewLineElement)
                     continue;
-                if (skipSpaces && element is RtfTextElement && ((RtfTextElement)element).Text == " ")
+                if (skipSpaces && element is RtfTextElement && ((RtfTextElement)element).Text.Trim(' ').Length == 0)
                     continue;
                 SetCurrent(element);
                 return true;
@@ -351,7 +351,9 @@ namespace C1.Xaml.Word
                 _unicodeSkip = (int)number;
             }
             ApplyCharacterFormat(word, hasNumber, (int)number);
-            // the space that ends the word is left for the text that follows it
+            // the space that ends the word belongs to it
+            if (PeekByte() == ' ')
+                ReadByte();
             RtfElement element = hasNumber
                 ? (RtfElement)new RtfNumberElement(word, (int)number)
                 : new RtfNameElement(word);

@@ -163,15 +163,9 @@ namespace C1.Xaml.Word.Objects
         /// <summary>Gets the table of contents field that the section holds, if any.</summary>
         public RtfTocField TocField { get; set; }
 
-        public RtfObject Current
-        {
-            get { return _content.Current; }
-        }
+        public RtfObject Current => _content.Current;
 
-        public int Count
-        {
-            get { return _content.Count; }
-        }
+        public int Count => _content.Count;
 
         /// <summary>Adds an object at the end of the section's content.</summary>
         public virtual void Add(RtfObject obj)
@@ -193,10 +187,7 @@ namespace C1.Xaml.Word.Objects
             return _content.Contains(obj) || _header.Content.Contains(obj) || _footer.Content.Contains(obj);
         }
 
-        public IEnumerator GetEnumerator()
-        {
-            return _content.GetEnumerator();
-        }
+        public IEnumerator GetEnumerator() => _content.GetEnumerator();
 
         public override bool IsEmpty
         {
@@ -509,7 +500,7 @@ namespace C1.Xaml.Word.Objects
     /// <summary>
     /// The header or the footer of a section: a content of its own.
     /// </summary>
-    public abstract class RtfHeaderFooter : RtfObject, IRtfContent
+    public abstract class RtfHeaderFooter : RtfModelObject, IRtfContent
     {
         readonly RtfInnerContent _content;
 
@@ -525,25 +516,13 @@ namespace C1.Xaml.Word.Objects
             get { return _content; }
         }
 
-        public RtfObject Current
-        {
-            get { return _content.Current; }
-        }
+        public RtfObject Current => _content.Current;
 
-        public int Count
-        {
-            get { return _content.Count; }
-        }
+        public int Count => _content.Count;
 
-        public void Add(RtfObject obj)
-        {
-            _content.Add(obj);
-        }
+        public void Add(RtfObject obj) => _content.Add(obj);
 
-        public IEnumerator GetEnumerator()
-        {
-            return _content.GetEnumerator();
-        }
+        public IEnumerator GetEnumerator() => _content.GetEnumerator();
 
         /// <summary>The RTF word of the group.</summary>
         internal abstract string GroupName { get; }
@@ -576,17 +555,8 @@ namespace C1.Xaml.Word.Objects
             writer.WriteEndGroup();
         }
 
-        internal override void Read(XmlReader reader)
-        {
-        }
 
-        internal override void Write(XmlWriter writer)
-        {
-        }
 
-        internal override void Read(TextReader reader)
-        {
-        }
 
         internal override void Write(TextWriter writer)
         {
@@ -637,7 +607,7 @@ namespace C1.Xaml.Word.Objects
     /// <summary>
     /// A column of a section: its width (-1: shared equally) and the space at its right.
     /// </summary>
-    public class RtfColumn : RtfObject
+    public class RtfColumn : RtfModelObject
     {
         public RtfColumn()
         {
@@ -663,17 +633,8 @@ namespace C1.Xaml.Word.Objects
         {
         }
 
-        internal override void Read(XmlReader reader)
-        {
-        }
 
-        internal override void Write(XmlWriter writer)
-        {
-        }
 
-        internal override void Read(TextReader reader)
-        {
-        }
 
         internal override void Write(TextWriter writer)
         {

@@ -64,23 +64,13 @@ namespace C1.Xaml.Word.Objects
         /// <summary>Reads the style sheet group up to its end.</summary>
         internal override void Read(RtfReader reader)
         {
-            int depth = reader.Depth;
-            while (reader.Read(true))
+            ReadEntries(reader, r =>
             {
-                var group = reader.Element as RtfGroupElement;
-                if (group == null)
-                    continue;
-                if (group.Closed)
-                {
-                    if (depth > reader.Depth)
-                        break;
-                    continue;
-                }
                 // the style's first word tells its kind
-                if (!reader.Read(true, true))
-                    break;
+                if (!r.Read(true, true))
+                    return null;
                 RtfStyle style;
-                switch (reader.Name)
+                switch (r.Name)
                 {
                     case "cs":
                         style = new RtfCharacterStyle(this);
@@ -96,10 +86,10 @@ namespace C1.Xaml.Word.Objects
                         style = new RtfParagraphStyle(this);
                         break;
                 }
-                reader.Repeat();
-                style.Read(reader);
-                Add(style);
-            }
+                r.Repeat();
+                style.Read(r);
+                return style;
+            });
             // \sbasedonN names a style by its number: resolved once all are read
             foreach (RtfStyle style in List)
                 if (style.BaseId >= 0)
@@ -160,7 +150,7 @@ namespace C1.Xaml.Word.Objects
     /// <summary>
     /// A style: its name, title, priority and the style it is based on.
     /// </summary>
-    public abstract class RtfStyle : RtfObject
+    public abstract class RtfStyle : RtfModelObject
     {
         string _name;
         string _title;
@@ -276,17 +266,8 @@ namespace C1.Xaml.Word.Objects
             writer.WriteEndGroup();
         }
 
-        internal override void Read(XmlReader reader)
-        {
-        }
 
-        internal override void Write(XmlWriter writer)
-        {
-        }
 
-        internal override void Read(TextReader reader)
-        {
-        }
 
         internal override void Write(TextWriter writer)
         {

@@ -133,14 +133,7 @@ namespace C1.Xaml.Word.Objects
                         while (r + rows < _rows.Count && c < _rows[r + rows].Cells.Count && _rows[r + rows].Cells[c].ReadVerticalNext)
                             rows++;
                     if (rows > 1 || cols > 1)
-                    {
-                        // a horizontally merged cell is as wide as the cells it covers
-                        float width = 0;
-                        for (int i = 0; i < cols; i++)
-                            width += cells[c + i].Width;
                         cell.SetMerged(rows, cols, true);
-                        cell.Width = width;
-                    }
                 }
             }
         }
@@ -151,17 +144,8 @@ namespace C1.Xaml.Word.Objects
                 row.Write(writer);
         }
 
-        internal override void Read(XmlReader reader)
-        {
-        }
 
-        internal override void Write(XmlWriter writer)
-        {
-        }
 
-        internal override void Read(TextReader reader)
-        {
-        }
 
         internal override void Write(TextWriter writer)
         {
@@ -382,7 +366,7 @@ namespace C1.Xaml.Word.Objects
             float right = table != null ? table.Indent : 0;
             foreach (RtfCell cell in _cells)
             {
-                right += cell.ColumnWidth;
+                right += cell.Width;
                 cell.WriteDefinition(writer, right);
             }
             foreach (RtfCell cell in _cells)
@@ -390,17 +374,8 @@ namespace C1.Xaml.Word.Objects
             writer.WriteName("row");
         }
 
-        internal override void Read(XmlReader reader)
-        {
-        }
 
-        internal override void Write(XmlWriter writer)
-        {
-        }
 
-        internal override void Read(TextReader reader)
-        {
-        }
 
         internal override void Write(TextWriter writer)
         {
@@ -448,25 +423,13 @@ namespace C1.Xaml.Word.Objects
             get { return _content; }
         }
 
-        public RtfObject Current
-        {
-            get { return _content.Current; }
-        }
+        public RtfObject Current => _content.Current;
 
-        public int Count
-        {
-            get { return _content.Count; }
-        }
+        public int Count => _content.Count;
 
-        public void Add(RtfObject obj)
-        {
-            _content.Add(obj);
-        }
+        public void Add(RtfObject obj) => _content.Add(obj);
 
-        public IEnumerator GetEnumerator()
-        {
-            return _content.GetEnumerator();
-        }
+        public IEnumerator GetEnumerator() => _content.GetEnumerator();
 
         /// <summary>Gets the row of the cell.</summary>
         public RtfRow Row
@@ -490,7 +453,7 @@ namespace C1.Xaml.Word.Objects
             }
         }
 
-        /// <summary>Gets or sets the cell's width (of all the columns it spans when merged).</summary>
+        /// <summary>Gets or sets the width of the cell's column (a merge spans the widths of the cells it covers).</summary>
         public float Width { get; set; }
 
         /// <summary>Gets or sets the alignment of the cell's content.</summary>
@@ -593,24 +556,6 @@ namespace C1.Xaml.Word.Objects
 
         /// <summary>Gets whether the reader read the cell's content to its \cell.</summary>
         internal bool Completed { get; private set; }
-
-        // The width of the cell's own column: a merge's first cell has the width of all it spans.
-        internal float ColumnWidth
-        {
-            get
-            {
-                if (Merge == RtfMergeCellType.HorizontalFirst || Merge == RtfMergeCellType.BothFirst)
-                {
-                    float others = 0;
-                    var row = Row;
-                    if (row != null)
-                        for (int c = Index + 1; c < Index + MergedColumns && c < row.Cells.Count; c++)
-                            others += row.Cells[c].Width;
-                    return Math.Max(0, Width - others);
-                }
-                return Width;
-            }
-        }
 
         /// <summary>Reads the cell's definition from its first \cl word to its \cellx.</summary>
         internal override void Read(RtfReader reader)
@@ -822,17 +767,8 @@ namespace C1.Xaml.Word.Objects
             writer.WriteName("cell");
         }
 
-        internal override void Read(XmlReader reader)
-        {
-        }
 
-        internal override void Write(XmlWriter writer)
-        {
-        }
 
-        internal override void Read(TextReader reader)
-        {
-        }
 
         internal override void Write(TextWriter writer)
         {

@@ -3,7 +3,6 @@ using System.Text;
 using System.Xml;
 using System.IO;
 using Windows.UI;
-using C1.Xaml.Word.Reflector;
 using C1.Xaml.Word.Canvas;
 using C1.Xaml.Imaging;
 using Windows.Foundation;
