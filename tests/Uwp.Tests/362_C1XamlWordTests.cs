@@ -138,6 +138,31 @@ public class C1XamlWordTests
         Assert.Equal(new[] { "first", "second" }, items.OfType<RtfString>().Select(r => r.Text).ToArray());
     }
 
+    // RTF and DOCX: the page margins, a header and a second section come back.
+    [Fact]
+    public void PageSetupHeaderAndSectionsComeBack()
+    {
+        foreach (var format in new[] { FileFormat.Rtf, FileFormat.OpenXml })
+        {
+            var doc = new ElbeLioDocument();
+            doc.LeftMargin = 50;
+            doc.TopMargin = 40;
+            var head = new RtfParagraph();
+            head.Add(new RtfString("head"));
+            doc.MainSection.Header.Add(head);
+            doc.AddParagraph("body");
+            doc.Add(new RtfSection());
+            doc.AddParagraph("second section");
+
+            var copy = SaveAndLoad(doc, format);
+
+            Assert.Equal(50, copy.LeftMargin, 1);
+            Assert.Equal(40, copy.TopMargin, 1);
+            Assert.Equal(1, copy.MainSection.Header.Count);
+            Assert.Single(copy.MainSection.Content.List.OfType<RtfSection>());
+        }
+    }
+
     // The RTF reader's text: escaped braces and backslashes, \'hh in the ANSI code page, \uN with its fallback
     // character skipped, \tab, and the space that ends a control word left out.
     [Fact]
