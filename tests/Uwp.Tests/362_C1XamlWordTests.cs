@@ -163,6 +163,24 @@ public class C1XamlWordTests
         }
     }
 
+    // RTF as Word writes a table: each row's definition repeated in a group after its cells, before \row; the rows
+    // stay one table.
+    [Fact]
+    public void RtfReadsWordsRepeatedRowDefinitions()
+    {
+        const string row = @"\trowd\trgaph108\clbrdrt\brdrs\brdrw10 \cellx2000\clbrdrt\brdrs\brdrw10 \cellx4000";
+        var doc = new ElbeLioDocument();
+        doc.ParseRtfText(@"{\rtf1\ansi\deff0{\fonttbl{\f0\froman Times New Roman;}}" +
+            row + @"\pard\plain\intbl A1\cell B1\cell\pard\plain\intbl{" + row + @"\row}" +
+            row + @"\pard\plain\intbl A2\cell B2\cell\pard\plain\intbl{" + row + @"\row}\pard\plain After\par}");
+
+        var table = doc.MainSection.Content.List.OfType<RtfTable>().Single();
+        Assert.Equal(2, table.Rows.Count);
+        Assert.Equal("B2", Text(table[1, 1].Content.List.OfType<RtfParagraph>().Single()));
+        Assert.Equal(100, table[0, 0].Width, 1);    // \cellx2000: 2000 twips
+        Assert.Equal("After", Text(Paragraphs(doc).Last()));
+    }
+
     // The RTF reader's text: escaped braces and backslashes, \'hh in the ANSI code page, \uN with its fallback
     // character skipped, \tab, and the space that ends a control word left out.
     [Fact]

@@ -321,10 +321,50 @@ namespace C1.Xaml.Word.Objects
                 if ((name.StartsWith("cl", StringComparison.Ordinal) && name.Length > 2) || name == "cellx")
                 {
                     _cells.Read(reader);
+                    SkipRowEnd(reader);
                     return;
                 }
                 if (!ReadAttribure(reader))
                     RtfInnerDocument.RtfFormat(reader);
+            }
+            while (reader.Read(false));
+        }
+
+        // Word repeats a row's definition after its cells, before \row: \pard\plain\intbl{\trowd ... \cellxN\row}.
+        // That repeat is passed over, and the reader stops at the row's \row or at what follows.
+        static void SkipRowEnd(RtfReader reader)
+        {
+            do
+            {
+                if (reader.IsSpace || reader.ElementType == RtfElementType.NewLine)
+                    continue;
+                var group = reader.Element as RtfGroupElement;
+                if (group != null && !group.Closed)
+                {
+                    if (!reader.Read(true, true))
+                        return;
+                    if (reader.Name != "trowd")
+                    {
+                        reader.Repeat();
+                        return;
+                    }
+                    RtfContent.GroupIgnore(reader);
+                    continue;
+                }
+                switch (reader.Name)
+                {
+                    case "pard":
+                    case "plain":
+                    case "intbl":
+                    case "ltrpar":
+                    case "rtlpar":
+                        continue;
+                    case "row":
+                    case "nestrow":
+                        return;
+                }
+                reader.Repeat();
+                return;
             }
             while (reader.Read(false));
         }
