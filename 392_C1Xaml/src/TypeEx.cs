@@ -50,5 +50,7 @@ namespace C1.Xaml
             var ctor = type.GetConstructor(Type.EmptyTypes);
             return ctor != null ? ctor.Invoke(null) : null;
         }
+
+        public static Type[] GetInterfaces(Type type) { return type.GetInterfaces(); }
     }
 }

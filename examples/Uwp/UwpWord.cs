@@ -1,4 +1,3 @@
-#if WORD_CORE
 using System;
 using System.IO;
 using System.Linq;
@@ -12,7 +11,7 @@ namespace Examples
     /// The UWP word library (362_C1XamlWord, C1.UWP.Word): builds a document in code - a title, a paragraph of runs
     /// in two fonts and colours, a table with a merged cell and a hyperlink - saves it as RTF and as DOCX in args[0]
     /// (default: the temp folder) and reads both files back, printing what each holds. The document and its core
-    /// build with -p:TryCore=1 (see 362_C1XamlWord.csproj); until then this example stands under WORD_CORE.
+    /// are built by 362_C1XamlWord.csproj.
     /// </summary>
     public static class UwpWord
     {
@@ -89,4 +88,3 @@ namespace Examples
         }
     }
 }
-#endif

@@ -10,11 +10,9 @@ using Xunit;
 // The word document (ElbeLioDocument) built in code, saved as RTF and as DOCX and read back, through the document's
 // own Save/LoadFromRtf/LoadFromOpenXml; then the rules the reader and writer rest on. The document's licence check
 // (LicenseHelper.License) is compiled only where WPF is defined, as in the other C1.UWP libraries. The document and
-// its core build with -p:TryCore=1 (362_C1XamlWord.csproj) once C1.UWP (392) opens its internals to C1.UWP.Word;
-// until the build makes them the default, their tests stand under WORD_CORE.
+// its core build by default (362_C1XamlWord.csproj); C1.UWP (392) opens its internals to C1.UWP.Word.
 public class C1XamlWordTests
 {
-#if WORD_CORE
     // Windows.UI.Colors is a WinRT class; its colours are made here as values
     static readonly Color Red = Color.FromArgb(255, 255, 0, 0), Blue = Color.FromArgb(255, 0, 0, 255), Green = Color.FromArgb(255, 0, 128, 0);
 
@@ -229,7 +227,6 @@ public class C1XamlWordTests
         Assert.Throws<System.FormatException>(() => doc.ParseRtfText(@"{\rtf1{\colortbl;{\red1}}}"));
     }
 
-#endif
     // The language table through which the document maps an RTF \lang code to a culture and back (16-bit codes,
     // names matched without regard to case; "not found" is an empty name or 0).
     [Fact]

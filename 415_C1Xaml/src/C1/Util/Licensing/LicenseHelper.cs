@@ -13,5 +13,13 @@ namespace C1.Util.Licensing
         internal static void License(Type type, FrameworkElement instance)
         {
         }
+
+        /// <summary>
+        /// Calls compile away unless the WPF symbol is defined.
+        /// </summary>
+        [Conditional("WPF")]
+        internal static void License(Type type)
+        {
+        }
     }
 }
