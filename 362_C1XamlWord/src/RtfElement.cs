@@ -62,6 +62,9 @@ namespace C1.Xaml.Word {
 			set { _closed = value; }
 		}
 
+		// The name the Windows Forms model's files linked into this project (302, 018, 021) read it by.
+		internal bool Clossed { get { return _closed; } }
+
 		#endregion
 
 		#region Inherited

@@ -2,8 +2,14 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Word.Objects
+{
+    using C1RtfDocument = C1.Xaml.Word.ElbeLioDocument;
+#else
 namespace C1.C1Rtf.Objects
 {
+#endif
     /// <summary>
     /// Ordered child list that sets each item's owner and tracks the last item touched as Current.
     /// </summary>
@@ -128,6 +134,55 @@ namespace C1.C1Rtf.Objects
         }
 
         public abstract RtfCollection Clone(RtfObject owner);
+#if WINDOWS_UWP
+
+        /// <summary>Copies the collection for the same owner.</summary>
+        public override RtfObject Clone()
+        {
+            return Clone(Owner);
+        }
+
+        // A collection has no XML or plain-text form of its own unless a subclass gives it one.
+        internal override void Read(System.Xml.XmlReader reader)
+        {
+        }
+
+        internal override void Write(System.Xml.XmlWriter writer)
+        {
+        }
+
+        internal override void Read(System.IO.TextReader reader)
+        {
+        }
+
+        internal override void Write(System.IO.TextWriter writer)
+        {
+        }
+
+        /// <summary>
+        /// Reads a table group whose entries are groups of their own ({\fonttbl{...}{...}}, {\stylesheet{...}}): at
+        /// each entry's opening brace <paramref name="readEntry"/> reads it to its end and gives the item to add.
+        /// </summary>
+        internal void ReadEntries(RtfReader reader, Func<RtfReader, RtfObject> readEntry)
+        {
+            int depth = reader.Depth;
+            while (reader.Read(true))
+            {
+                var group = reader.Element as RtfGroupElement;
+                if (group == null)
+                    continue;
+                if (group.Closed)
+                {
+                    if (depth > reader.Depth)
+                        return;
+                    continue;
+                }
+                var entry = readEntry(reader);
+                if (entry != null)
+                    Add(entry);
+            }
+        }
+#endif
 
         #endregion
 

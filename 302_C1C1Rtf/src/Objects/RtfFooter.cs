@@ -1,7 +1,12 @@
 using System.Xml;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Word.Objects
+{
+#else
 namespace C1.C1Rtf.Objects
 {
+#endif
     /// <summary>The class represents an Footer RTF object. 
     /// The collection accepts text and advanced text objects (one line as paragraph).
     /// <example>

@@ -1,8 +1,14 @@
 using System.Collections;
 using System.Xml;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Word.Objects
+{
+    using C1RtfDocument = C1.Xaml.Word.ElbeLioDocument;
+#else
 namespace C1.C1Rtf.Objects
 {
+#endif
     /// <summary>The abstract class for <see cref="RtfHeader"/> and <see cref="RtfFooter"/> classes.</summary>
     public abstract class RtfHeaderFooter : RtfObject, IRtfContent
     {
@@ -129,6 +135,14 @@ namespace C1.C1Rtf.Objects
         { }
         internal override void Write(XmlWriter writer)
         { }
+#if WINDOWS_UWP
+        internal override void Read(System.IO.TextReader reader)
+        { }
+        internal override void Write(System.IO.TextWriter writer)
+        {
+            _content.Write(writer);
+        }
+#endif
         /// <summary>
         /// Clears the collected blocks as well as the base state, so the object can be reused.
         /// </summary>
