@@ -464,7 +464,10 @@ namespace C1.Xaml.Word.Objects
         internal override void Reset()
         {
             base.Reset();
-            Clear();
+            // the section's own lists (not the virtual Clear: the inner document's Clear resets it)
+            _content.Clear();
+            _header.Content.Clear();
+            _footer.Content.Clear();
             _columns.Clear();
             InitPage(PageSize);
         }

@@ -8,8 +8,13 @@ using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Word.Objects
+{
+#else
 namespace C1.ElbeLio.Objects
 {
+#endif
     /// <summary>
     /// Holds the document-properties group; string getters never return null and Keywords never
     /// returns a null array.
@@ -1229,6 +1234,36 @@ namespace C1.ElbeLio.Objects
             get;
             set;
         }
+#if WINDOWS_UWP
+
+        /// <summary>
+        /// The templates the DOCX numbering part writes (numbered from 1 where they have no number yet) and, by list
+        /// id, the template each list uses.
+        /// </summary>
+        internal ICollection<RtfListTemplate> GetActual(out SortedDictionary<int, RtfListTemplate> overrides)
+        {
+            overrides = new SortedDictionary<int, RtfListTemplate>();
+            var templates = new List<RtfListTemplate>();
+            int next = 1;
+            foreach (RtfObject obj in List)
+            {
+                var template = obj as RtfListTemplate;
+                if (template == null)
+                    continue;
+                if (template.NumId < 0)
+                    template.NumId = next;
+                next = Math.Max(next, template.NumId + 1);
+                templates.Add(template);
+                int listId = template.ListId > 0 ? template.ListId : template.Id;
+                if (listId > 0 && !overrides.ContainsKey(listId))
+                {
+                    template.ListId = listId;
+                    overrides.Add(listId, template);
+                }
+            }
+            return templates;
+        }
+#endif
 
         #region Reader and Writer
 
@@ -1406,6 +1441,17 @@ namespace C1.ElbeLio.Objects
             get;
             set;
         }
+#if WINDOWS_UWP
+
+        RtfListType? _listType;
+
+        /// <summary>Gets or sets the number format of the list (while none was set, its first level's).</summary>
+        public RtfListType ListType
+        {
+            get { return _listType ?? (Count > 0 ? ((RtfListLevel)List[0]).ListType : RtfListType.ArabicNumeral); }
+            set { _listType = value; }
+        }
+#endif
 
         #region Reader and Writer
 

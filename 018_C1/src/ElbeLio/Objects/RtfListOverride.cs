@@ -1,8 +1,13 @@
 using System;
 using System.Xml;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Word.Objects
+{
+#else
 namespace C1.ElbeLio.Objects
 {
+#endif
 	/// <summary>
 	/// One entry of the list override table, linking an ls number to a list id.
 	/// </summary>

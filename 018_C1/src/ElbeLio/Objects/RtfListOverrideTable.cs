@@ -1,8 +1,13 @@
 using System;
 using System.Xml;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Word.Objects
+{
+#else
 namespace C1.ElbeLio.Objects
 {
+#endif
 	/// <summary>
 	/// Holds the list overrides of a list table; each entry's position, counting from 1, is the ls
 	/// number written for it.
