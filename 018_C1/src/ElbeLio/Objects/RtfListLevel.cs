@@ -2,8 +2,13 @@ using System;
 using System.Text;
 using System.Xml;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Word.Objects
+{
+#else
 namespace C1.ElbeLio.Objects
 {
+#endif
 	/// <summary>
 	/// One level of a list template: label format, start number, indents and the label text
 	/// template with its number placeholders.

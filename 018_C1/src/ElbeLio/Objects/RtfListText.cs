@@ -2,13 +2,22 @@ using System;
 using System.Text;
 using System.Xml;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Word.Objects
+{
+#else
 namespace C1.ElbeLio.Objects
 {
+#endif
 	/// <summary>
 	/// Label paragraph of one list item; Fill computes its text from the items before it in the
 	/// same section.
 	/// </summary>
+#if WINDOWS_UWP
+	public class RtfListText : RtfParagraph, IParagraphContent
+#else
 	internal class RtfListText : RtfParagraph, IParagraphContent
+#endif
 	{
 		#region ** ctor
 
@@ -71,6 +80,28 @@ namespace C1.ElbeLio.Objects
 
 		#endregion
 
+#if WINDOWS_UWP
+		/// <summary>Gets the number format of the text's level (None when the document has no such level).</summary>
+		public RtfListType ListType
+		{
+			get
+			{
+				var level = GetListLevel();
+				return level != null ? level.ListType : RtfListType.None;
+			}
+		}
+
+		/// <summary>Fills the text; with <paramref name="fillStyle"/> its number takes the level's font.</summary>
+		internal void Fill(ElbeLioDocument document, bool fillStyle)
+		{
+			Fill(document);
+			var level = fillStyle ? GetListLevel(document) : null;
+			var number = Content.Count > 0 ? Content.List[0] as RtfString : null;
+			if (level != null && number != null)
+				number.Font = level.Text.Font;
+		}
+
+#endif
 		internal void Fill(ElbeLioDocument document = null)
 		{
 			if (document == null)
