@@ -1,14 +1,29 @@
 using System;
 using System.Collections;
+#if WINDOWS_UWP
+using Windows.UI;
+using RtfUnderlineEnum = C1.Xaml.Word.RtfUnderlineStyle;
+#else
 using System.Drawing;
+#endif
 using System.Xml;
 
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Word.Objects
+{
+    using C1RtfDocument = C1.Xaml.Word.ElbeLioDocument;
+#else
 namespace C1.C1Rtf.Objects
 {
+#endif
     /// <summary>This class is used for creating RTF-hyperlink elements. It is responsible for coverting instance of the <see cref="RtfHyperlink"/> object in the RTF-document.
     /// </summary>
+#if WINDOWS_UWP
+    public class RtfHyperlink : RtfField, IRtfContent, IParagraphContent
+#else
     public class RtfHyperlink : RtfField, IRtfContent
+#endif
     {
         /// <summary>
         /// When set, Write emits the \l switch so the target is treated as a bookmark within the
@@ -63,7 +78,11 @@ namespace C1.C1Rtf.Objects
         private void Init()
         {
             _underline = RtfUnderlineEnum.Single;
+#if WINDOWS_UWP
+            _backColor = Color.FromArgb(0, 255, 255, 255);
+#else
             _backColor = Color.FromArgb(System.Convert.ToInt32(0), 255, 255, 255);
+#endif
             _foreColor = Color.FromArgb(255, 0, 0, 255);
         }
         #region Public members
@@ -286,6 +305,21 @@ namespace C1.C1Rtf.Objects
 
             writer.WriteEndGroup();
         }
+#if WINDOWS_UWP
+        /// <summary>Gets or sets whether the link is added to the viewed links (DOCX w:history).</summary>
+        public bool History { get; set; }
+
+        internal override void Read(System.IO.TextReader reader)
+        {
+        }
+        internal override void Write(System.IO.TextWriter writer)
+        {
+            if (_content.Count == 0)
+                writer.Write(Target);
+            else
+                _content.Write(writer);
+        }
+#endif
         internal override void Read(XmlReader reader)
         { }
         internal override void Write(XmlWriter writer)
