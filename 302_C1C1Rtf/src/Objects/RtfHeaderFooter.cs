@@ -15,7 +15,11 @@ namespace C1.C1Rtf.Objects
         /// <summary>
         /// Created in the constructor and only ever cleared afterwards, so it is never null.
         /// </summary>
+#if WINDOWS_UWP
+        internal RtfInnerContent _content;	// Blocks of the Header or Footer object
+#else
         private RtfInnerContent _content;	// Blocks of the Header or Footer object
+#endif
         internal RtfHeaderFooter(RtfObject owner)
             : base(owner)
         {

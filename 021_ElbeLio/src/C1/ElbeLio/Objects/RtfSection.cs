@@ -1,18 +1,33 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+#if WINDOWS_UWP
+using Windows.Foundation;
+using SizeF = Windows.Foundation.Size;
+using RectangleF = Windows.Foundation.Rect;
+#else
 using System.Drawing;
 using System.Drawing.Printing;
+#endif
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Word.Objects
+{
+#else
 namespace C1.ElbeLio.Objects
 {
+#endif
     /// <summary>
     /// Represents a section non-inline document's content.
     /// </summary>
+#if WINDOWS_UWP
+	public class RtfSection : RtfBorderObject, IRtfContent, IEnumerable, IDocumentContent, IContent, IRtfTocField
+#else
 	public class RtfSection : RtfBorderObject, IRtfTokenHandler, IRtfContent, IEnumerable, IDocumentContent, IContent, IRtfElement
+#endif
 	{
         #region Fields
 
@@ -60,7 +75,11 @@ namespace C1.ElbeLio.Objects
         /// <param name="paperKind">Standard paper size.</param>
         public RtfSection(PaperKind paperKind)
         {
+#if WINDOWS_UWP
+            Initialize(ElbeLioDocument.GetPaperSizeInPoints(paperKind), true);
+#else
             Initialize(ElbeLioDocument.GetPageSize(paperKind), true);
+#endif
         }
 
 		internal RtfSection(RtfObject container)
@@ -141,8 +160,8 @@ namespace C1.ElbeLio.Objects
         {
             get
             {
-                float width = _pageSize.Width - _leftMargin - _rightMargin;
-                float height = _pageSize.Height - _topMargin - _bottomMargin;
+                float width = (float)(_pageSize.Width - _leftMargin - _rightMargin);
+                float height = (float)(_pageSize.Height - _topMargin - _bottomMargin);
                 return new RectangleF(_leftMargin, _topMargin, width, height);
             }
         }
@@ -280,6 +299,7 @@ namespace C1.ElbeLio.Objects
             set { _colsX = value; }
         }
 
+#if !WINDOWS_UWP
         internal IDocumentHost RootPart
         {
             get
@@ -293,6 +313,7 @@ namespace C1.ElbeLio.Objects
             }
         }
 
+#endif
         /// <summary>
         /// Removes all objects from the collection.
         /// </summary>
@@ -307,6 +328,10 @@ namespace C1.ElbeLio.Objects
 	    /// <param name="obj">An object that should be added to the collection.</param>
 	    public virtual void Add(RtfObject obj)
 	    {
+#if WINDOWS_UWP
+	        _content.Add(obj);
+	    }
+#else
 	        var document = Document;
 	        if (Owner != null && document._pageBreak)
 	        {
@@ -333,6 +358,7 @@ namespace C1.ElbeLio.Objects
 
             _content.Add(obj);
         }
+#endif
 
 	    /// <summary>
 		/// Determines whether the collection contains the specific object.
@@ -389,6 +415,305 @@ namespace C1.ElbeLio.Objects
 
         #region Internal Members
 
+#if WINDOWS_UWP
+        /// <summary>Gets or sets the space between columns.</summary>
+        public float ColumnsX
+        {
+            get { return _colsX; }
+            set { _colsX = value; }
+        }
+
+        /// <summary>Gets the table of contents field that the section holds, if any.</summary>
+        public RtfTocField TocField { get; set; }
+
+        /// <summary>Reads a section word; false for any other word.</summary>
+        internal virtual bool ReadAttribure(RtfReader reader)
+        {
+            var number = reader.Element as RtfNumberElement;
+            string name = reader.Name;
+            if (number != null)
+            {
+                float points = number.Number / 20f;
+                switch (name)
+                {
+                    case "paperw":
+                    case "pgwsxn":
+                        _pageSize = new Size(points, _pageSize.Height);
+                        return true;
+                    case "paperh":
+                    case "pghsxn":
+                        _pageSize = new Size(_pageSize.Width, points);
+                        return true;
+                    case "margl":
+                    case "marglsxn":
+                        _leftMargin = points;
+                        return true;
+                    case "margr":
+                    case "margrsxn":
+                        _rightMargin = points;
+                        return true;
+                    case "margt":
+                    case "margtsxn":
+                        _topMargin = points;
+                        return true;
+                    case "margb":
+                    case "margbsxn":
+                        _bottomMargin = points;
+                        return true;
+                    case "headery":
+                        _headerY = points;
+                        return true;
+                    case "footery":
+                        _footerY = points;
+                        return true;
+                    case "colsx":
+                        _colsX = points;
+                        return true;
+                    case "cols":
+                        _columns.Clear();
+                        for (int i = 0; i < number.Number && number.Number > 1; i++)
+                            _columns.Add(new RtfColumn());
+                        return true;
+                    case "colno":
+                        return true;
+                    case "colw":
+                        if (_columns.Count > 0)
+                            LastColumnToSet().WidthInternal = points;
+                        return true;
+                    case "colsr":
+                        if (_columns.Count > 0)
+                            LastColumnToSet().RightSpacing = points;
+                        return true;
+                }
+                return false;
+            }
+            switch (name)
+            {
+                case "sectd":
+                case "endnhere":
+                case "sectdefaultcl":
+                case "sbkpage":
+                    return true;
+                case "sbknone":
+                    _sectionBreak = RtfSectionBreak.None;
+                    return true;
+                case "sbkodd":
+                    _sectionBreak = RtfSectionBreak.Odd;
+                    return true;
+                case "sbkeven":
+                    _sectionBreak = RtfSectionBreak.Even;
+                    return true;
+                case "pgbrdrt":
+                case "pgbrdrl":
+                case "pgbrdrb":
+                case "pgbrdrr":
+                    ReadBorder(reader, name);
+                    return true;
+                case "header":
+                case "headerr":
+                case "headerl":
+                case "headerf":
+                    _header.Read(reader);
+                    return true;
+                case "footer":
+                case "footerr":
+                case "footerl":
+                case "footerf":
+                    _footer.Read(reader);
+                    return true;
+            }
+            return false;
+        }
+
+        // The column that a \colw or \colsr sets: the first whose width is still unset.
+        RtfColumn LastColumnToSet()
+        {
+            foreach (RtfColumn column in _columns)
+                if (column.Width < 0)
+                    return column;
+            return _columns[_columns.Count - 1];
+        }
+
+        /// <summary>
+        /// Reads the section's words and content up to the end of its group or to a \sect, which is given back for
+        /// the owner (a nested section ends there).
+        /// </summary>
+        internal override void Read(RtfReader reader)
+        {
+            int depth = reader.Depth;
+            RtfParagraphContent paragraphContent = null;
+            while (reader.Read(false))
+            {
+                if (reader.ElementType == RtfElementType.NameAttribure && reader.Name == "sect")
+                {
+                    if (!(this is RtfInnerDocument))
+                    {
+                        reader.Repeat();
+                        return;
+                    }
+                    // a new section follows in the document's content
+                    var section = new RtfSection(this);
+                    section.Read(reader);
+                    Add(section);
+                    paragraphContent = null;
+                    continue;
+                }
+                if (RtfContent.Read(reader, this, ref paragraphContent))
+                {
+                    if (depth > reader.Depth)
+                        return;
+                    continue;
+                }
+                switch (reader.ElementType)
+                {
+                    case RtfElementType.NameAttribure:
+                    case RtfElementType.NumberAttribure:
+                        if (!ReadAttribure(reader))
+                            RtfInnerDocument.RtfFormat(reader);
+                        break;
+                    case RtfElementType.OrdinaryGroup:
+                    case RtfElementType.SpecificGroup:
+                        var group = (RtfGroupElement)reader.Element;
+                        if (group.Closed && depth > reader.Depth)
+                            return;
+                        if (!group.Closed && reader.ElementType == RtfElementType.SpecificGroup)
+                            SkipUnknownGroup(reader);
+                        break;
+                }
+            }
+        }
+
+        // A {\* ...} group whose word this section does not read is passed over whole.
+        void SkipUnknownGroup(RtfReader reader)
+        {
+            if (!reader.Read(false))
+                return;
+            if (reader.ElementType == RtfElementType.NameAttribure || reader.ElementType == RtfElementType.NumberAttribure)
+            {
+                if (ReadAttribure(reader))
+                    return;
+                RtfContent.GroupIgnore(reader);
+                return;
+            }
+            reader.Repeat();
+        }
+
+        /// <summary>Writes the section's page setup words.</summary>
+        internal void WriteAttributes(RtfWriter writer, string suffix)
+        {
+            var size = PageSize;
+            writer.WriteNumber("pgw" + suffix, (float)size.Width);
+            writer.WriteNumber("pgh" + suffix, (float)size.Height);
+            writer.WriteNumber("margl" + suffix, _leftMargin);
+            writer.WriteNumber("margr" + suffix, _rightMargin);
+            writer.WriteNumber("margt" + suffix, _topMargin);
+            writer.WriteNumber("margb" + suffix, _bottomMargin);
+        }
+
+        internal void WriteSectionFormat(RtfWriter writer)
+        {
+            writer.WriteName("sectd");
+            switch (_sectionBreak)
+            {
+                case RtfSectionBreak.None:
+                    writer.WriteName("sbknone");
+                    break;
+                case RtfSectionBreak.Odd:
+                    writer.WriteName("sbkodd");
+                    break;
+                case RtfSectionBreak.Even:
+                    writer.WriteName("sbkeven");
+                    break;
+            }
+            WriteAttributes(writer, "sxn");
+            writer.WriteNumber("headery", _headerY);
+            writer.WriteNumber("footery", _footerY);
+            if (_columns.Count > 1)
+            {
+                writer.WriteNumber("cols", _columns.Count);
+                writer.WriteNumber("colsx", _colsX);
+                for (int i = 0; i < _columns.Count; i++)
+                {
+                    var column = _columns[i];
+                    if (column.Width < 0)
+                        continue;
+                    writer.WriteNumber("colno", i + 1);
+                    writer.WriteNumber("colw", column.Width);
+                    writer.WriteNumber("colsr", column.RightSpacing);
+                }
+            }
+            WriteBorder(writer, "pgbrdrt");
+            WriteBorder(writer, "pgbrdrl");
+            WriteBorder(writer, "pgbrdrb");
+            WriteBorder(writer, "pgbrdrr");
+            if (_header.Count > 0)
+                _header.Write(writer);
+            if (_footer.Count > 0)
+                _footer.Write(writer);
+        }
+
+        /// <summary>Writes \sect (a section in a document starts with it), the section's format and content.</summary>
+        internal override void Write(RtfWriter writer)
+        {
+            if (Owner != null)
+                writer.WriteName("sect");
+            WriteSectionFormat(writer);
+            writer.WriteSpace();
+            _content.Write(writer);
+        }
+
+        internal override void Read(XmlReader reader)
+        {
+        }
+
+        internal override void Write(XmlWriter writer)
+        {
+            _content.Write(writer);
+        }
+
+        internal override void Read(TextReader reader)
+        {
+            string line;
+            while ((line = reader.ReadLine()) != null)
+            {
+                var paragraph = new RtfParagraph(this);
+                paragraph.Add(new RtfString(line));
+                Add(paragraph);
+            }
+        }
+
+        internal override void Write(TextWriter writer)
+        {
+            _content.Write(writer);
+        }
+
+        internal override void BeforeWrite(ElbeLioDocument document)
+        {
+            base.BeforeWrite(document);
+            _header.BeforeWrite(document);
+            _footer.BeforeWrite(document);
+            foreach (RtfObject obj in _content)
+                obj.BeforeWrite(document);
+        }
+
+        public override RtfObject Clone()
+        {
+            var section = (RtfSection)base.Clone();
+            section._header = new RtfHeader(section);
+            foreach (RtfObject obj in _header.Content)
+                section._header.Add(obj.Clone());
+            section._footer = new RtfFooter(section);
+            foreach (RtfObject obj in _footer.Content)
+                section._footer.Add(obj.Clone());
+            section._columns = new RtfColumnCollection(section);
+            foreach (RtfColumn column in _columns)
+                section._columns.Add(column.Clone());
+            section._content = new RtfInnerContent(section);
+            foreach (RtfObject obj in _content)
+                section._content.Add(obj.Clone());
+            return section;
+        }
+#else
         bool IRtfTokenHandler.HandleToken(RtfReader reader)
         {
             return ApplyToken(reader);
@@ -644,6 +969,7 @@ namespace C1.ElbeLio.Objects
             _content.WriteText(stream);
         }
 
+#endif
         public override bool IsEmpty
         {
             get
@@ -658,6 +984,7 @@ namespace C1.ElbeLio.Objects
             Initialize(_pageSize, false);
 	    }
 
+#if !WINDOWS_UWP
 	    internal override void CollectColors(ElbeLioDocument ownerDocument)
 	    {
             base.CollectColors(ownerDocument);
@@ -673,6 +1000,7 @@ namespace C1.ElbeLio.Objects
             _columns.CollectColors(ownerDocument);
 	    }
 
+#endif
         #endregion
 	}
 }
