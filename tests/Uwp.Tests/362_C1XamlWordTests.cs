@@ -61,6 +61,23 @@ public class C1XamlWordTests
         Assert.True(second.Content.List.OfType<RtfString>().First().Font.Italic);
     }
 
+    // RTF: the style sheet (302's style classes, linked) comes back: the styles by name, and the table style's cell
+    // padding, written as the row's default padding (\trpaddl) and read into its cell.
+    [Fact]
+    public void RtfKeepsTheStyleSheet()
+    {
+        var doc = new ElbeLioDocument();
+        ((RtfTableStyle)doc.Inner.Styles["TableNormal"]).Cell.LeftPadding = 7;
+        doc.AddParagraph("styled", new Font("Arial", 10, RtfFontStyle.Regular), Red);
+
+        var copy = SaveAndLoad(doc, FileFormat.Rtf);
+
+        Assert.IsType<RtfParagraphStyle>(copy.Inner.Styles["Normal"]);
+        var table = Assert.IsType<RtfTableStyle>(copy.Inner.Styles["TableNormal"]);
+        Assert.Equal(7f, table.Cell.LeftPadding, 2);
+        Assert.Equal(5.4f, table.Cell.RightPadding, 2);
+    }
+
     // RTF: a table's rows, cells, their texts and a horizontal merge come back.
     [Fact]
     public void RtfKeepsATable()

@@ -1,10 +1,18 @@
 using System;
+#if !WINDOWS_UWP
 using System.Windows.Forms;
+#endif
 using System.Xml;
 using System.Globalization;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Word.Objects
+{
+    using C1RtfDocument = C1.Xaml.Word.ElbeLioDocument;
+#else
 namespace C1.C1Rtf.Objects
 {
+#endif
 	/// <summary>
 	/// C1RtfDocument中Styles的集合類
 	/// </summary>
@@ -40,6 +48,14 @@ namespace C1.C1Rtf.Objects
 		{
 			get
 			{
+#if WINDOWS_UWP
+				// UWP's DOCX reader names a style by its name (the styleId); the prefix and id still find it.
+				foreach (RtfStyle style in this)
+				{
+					if (style.Name == indexName)
+						return style;
+				}
+#endif
 				// Linear search over prefix plus id, so "s1" and "cs1" are told apart by prefix.
 				// Returns null when nothing matches, including on an empty collection.
 				foreach (RtfStyle style in this)
@@ -279,6 +295,30 @@ namespace C1.C1Rtf.Objects
 			_id = -1;
 		}
 		#endregion
+#if WINDOWS_UWP
+		string _title;
+
+		/// <summary>Gets or sets the style's display name (the name itself when none).</summary>
+		public string Title
+		{
+			get { return string.IsNullOrEmpty(_title) ? Name : _title; }
+			set { _title = value; }
+		}
+
+		/// <summary>Gets or sets the style's priority in the style lists.</summary>
+		public int Priority { get; set; }
+
+		/// <summary>Gets or sets the style this one is based on.</summary>
+		public RtfStyle BaseStyle { get; set; }
+
+		// A style has no plain-text form.
+		internal override void Read(System.IO.TextReader reader)
+		{
+		}
+		internal override void Write(System.IO.TextWriter writer)
+		{
+		}
+#endif
 		#region Properties to be overrided
 		/// <summary>
 		/// 獲取與當前相應的前綴
@@ -498,6 +538,20 @@ namespace C1.C1Rtf.Objects
 			writer.WriteSemicolon();
 			writer.WriteEndGroup();
 		}
+#if WINDOWS_UWP
+		/// <summary>Gets the run that holds the style's character format.</summary>
+		public RtfString String
+		{
+			get { return _str; }
+		}
+
+		/// <summary>Writes a reference to this style with its format, where a paragraph of this style begins.</summary>
+		internal void WriteToText(RtfWriter writer)
+		{
+			writer.WriteNumber(Prefix, Id < 0 ? 0 : Id);
+			WriteAttributes(writer);
+		}
+#endif
 		internal void WriteAttributes(RtfWriter writer)
 		{
 			this._paragraph.WriteFormat(writer);
@@ -562,6 +616,13 @@ namespace C1.C1Rtf.Objects
 				return _str;
 			}
 		}
+#if WINDOWS_UWP
+		/// <summary>Gets the run that holds the style's character format.</summary>
+		public RtfString String
+		{
+			get { return _str; }
+		}
+#endif
 		#endregion
 		#region Methods and Properties to be overrided
 		internal override string Prefix
@@ -711,6 +772,13 @@ namespace C1.C1Rtf.Objects
 				return _table;
 			}
 		}
+#if WINDOWS_UWP
+		/// <summary>Gets the cell that holds the style's cell format (padding).</summary>
+		public RtfCell Cell
+		{
+			get { return _table[0, 0]; }
+		}
+#endif
 		#endregion
 		#region Methods and Properties to be overrided
 		internal override string Prefix

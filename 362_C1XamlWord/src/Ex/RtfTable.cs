@@ -192,6 +192,52 @@ namespace C1.Xaml.Word.Objects
             WidthPercent = 100;
         }
 
+        /// <summary>Initializes a row with a number of empty cells (a table style's one-cell row).</summary>
+        internal RtfRow(RtfObject owner, int cells)
+            : this(owner)
+        {
+            for (int i = 0; i < cells; i++)
+                _cells.Add(new RtfCell(_cells));
+        }
+
+        /// <summary>
+        /// Writes the row's default cell paddings (\trpaddl, \trpaddt, \trpaddr, \trpaddb in twips), those of its
+        /// first cell: a table style's cell format.
+        /// </summary>
+        internal void WriteCellAttributes(RtfWriter writer)
+        {
+            if (_cells.Count == 0)
+                return;
+            var cell = (RtfCell)_cells.List[0];
+            WriteRowPadding(writer, "l", cell.LeftPadding);
+            WriteRowPadding(writer, "t", cell.TopPadding);
+            WriteRowPadding(writer, "r", cell.RightPadding);
+            WriteRowPadding(writer, "b", cell.BottomPadding);
+        }
+
+        static void WriteRowPadding(RtfWriter writer, string side, float padding)
+        {
+            if (padding <= 0)
+                return;
+            writer.WriteNumber("trpadd" + side, padding);
+            writer.WriteNumber("trpaddf" + side, 3);
+        }
+
+        // \trpaddl..b: every cell of the row takes the padding.
+        void ReadRowPadding(RtfNumberElement number, char side)
+        {
+            if (number == null)
+                return;
+            float padding = number.Number / 20f;
+            foreach (RtfCell cell in _cells)
+            {
+                if (side == 'l') cell.LeftPadding = padding;
+                else if (side == 't') cell.TopPadding = padding;
+                else if (side == 'r') cell.RightPadding = padding;
+                else cell.BottomPadding = padding;
+            }
+        }
+
         /// <summary>Gets the row's cells.</summary>
         public RtfCellCollection Cells
         {
@@ -273,6 +319,12 @@ namespace C1.Xaml.Word.Objects
                 case "trkeep":
                 case "trhdr":
                 case "tblrsid":
+                    return true;
+                case "trpaddl":
+                case "trpaddt":
+                case "trpaddr":
+                case "trpaddb":
+                    ReadRowPadding(number, reader.Name[6]);
                     return true;
                 case "trql":
                     Alignment = ContentAlignment.TopLeft;
