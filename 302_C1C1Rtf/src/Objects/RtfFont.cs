@@ -1,11 +1,22 @@
 using System;
 using System.Xml;
 using System.Text;
+#if WINDOWS_UWP
+using C1.Xaml.Word;
+using FontStyle = C1.Xaml.Word.RtfFontStyle;
+#else
 using System.Drawing;
+#endif
 using C1.Util;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Word.Objects
+{
+    using C1RtfDocument = C1.Xaml.Word.ElbeLioDocument;
+#else
 namespace C1.C1Rtf.Objects
 {
+#endif
     /// <summary>
     /// This object is used for describing font in the RTF document.
     /// <seealso cref="RtfString"/>
@@ -60,6 +71,12 @@ namespace C1.C1Rtf.Objects
             {
                 return _number;
             }
+#if WINDOWS_UWP
+            internal set
+            {
+                _number = value;
+            }
+#endif
         }
         /// <summary>Gets or sets the CharSet property of an RtfFont. This gets or sets a value indicating the native character set of the RtfFont.</summary>
         public int CharSet
@@ -133,7 +150,11 @@ namespace C1.C1Rtf.Objects
         public Font GetAproximateFont(float fontSize, FontStyle style)
         {
             SetFontMetrics(style);
+#if WINDOWS_UWP
+            return new Font(Name, fontSize, style) { GdiCharSet = _charSet };
+#else
             return new Font(Name, fontSize, style, GraphicsUnit.Point, _charSet);
+#endif
         }
         /// <summary>
         /// Only a font with the same face name may be attached. Any other font throws
@@ -224,7 +245,11 @@ namespace C1.C1Rtf.Objects
                             // final name and charset.
                             if (depth - 1 == reader.Depth && group.Clossed)
                             {
+#if WINDOWS_UWP
+                                Font = new Font(_fontName, 12f, FontStyle.Regular) { GdiCharSet = _charSet };
+#else
                                 Font = new Font(_fontName, 12f, FontStyle.Regular, GraphicsUnit.Point, _charSet);
+#endif
                                 // Recalculate panose and family after actual loading.
                                 SetFontMetrics(Font.Style);
                                 return;
@@ -302,7 +327,11 @@ namespace C1.C1Rtf.Objects
 
             // The family name is taken in the neutral language (0). An altNames element is emitted
             // only when it differs from the stored name.
+#if WINDOWS_UWP
+            string aleterName = Name;
+#else
             string aleterName = Font.FontFamily.GetName(0);
+#endif
             if (!aleterName.Equals(Name))
             {
                 writer.WriteStartElement("w", "altNames", wordNS);
@@ -316,7 +345,7 @@ namespace C1.C1Rtf.Objects
 
             writer.WriteStartElement("w", "charset", wordNS);
             // GdiCharSet is written as two hex digits; for example 204 becomes "CC".
-            writer.WriteAttributeString("w", "val", wordNS, this.Font.GdiCharSet.ToString("X2"));
+            writer.WriteAttributeString("w", "val", wordNS, ((int)this.Font.GdiCharSet).ToString("X2"));
             writer.WriteEndElement();
 
             writer.WriteStartElement("w", "family", wordNS);
@@ -330,6 +359,60 @@ namespace C1.C1Rtf.Objects
             writer.WriteEndElement();
         }
 
+#if WINDOWS_UWP
+        /// <summary>
+        /// Takes the pitch, the RTF family keyword, the panose string and, if still unset, the charset from the
+        /// face's TrueType tables (260's font reader), where it has them; else from well-known face names.
+        /// </summary>
+        private void SetFontMetrics(FontStyle fontStyle)
+        {
+            string name = _fontName ?? "";
+            FontSubSet fss = string.IsNullOrEmpty(name) ? null :
+                FontSubSet.GetFontSubSet(name, (fontStyle & FontStyle.Bold) != 0, (fontStyle & FontStyle.Italic) != 0) ??
+                FontSubSet.GetFontSubSet(name, false, false);
+            if (fss != null)
+            {
+                _fixedPitch = fss.IsFixedPitch;
+                _family = _fixedPitch ? "modern" : fss.IsSansSerif ? "swiss" : "roman";
+                var panose = fss.Panose;
+                _panose = panose != null && panose.Length > 0 ? BitConverter.ToString(panose).Replace("-", "") : "00000000000000000000";
+                return;
+            }
+            _fixedPitch = name.StartsWith("Courier", StringComparison.OrdinalIgnoreCase) ||
+                name.IndexOf("Mono", StringComparison.OrdinalIgnoreCase) >= 0 || name == "Consolas";
+            if (name.StartsWith("Times", StringComparison.OrdinalIgnoreCase) || name == "Cambria" || name == "Georgia")
+                _family = "roman";
+            else if (name == "Arial" || name == "Calibri" || name == "Verdana" || name == "Tahoma" || name == "Segoe UI")
+                _family = "swiss";
+            else if (_fixedPitch)
+                _family = "modern";
+            else if (name == "Symbol" || name.StartsWith("Wingdings", StringComparison.OrdinalIgnoreCase))
+                _family = "tech";
+            else
+                _family = "nil";
+            _panose = "00000000000000000000";
+        }
+
+        /// <summary>Gets the face name as the table gives it.</summary>
+        public string OriginalName
+        {
+            get { return string.IsNullOrEmpty(_fontName) ? Name : _fontName; }
+        }
+
+        /// <summary>Gets the face name under which a font stands in the table.</summary>
+        internal static string GetFontName(Font font)
+        {
+            return font != null ? font.Name : string.Empty;
+        }
+
+        internal override void Read(System.IO.TextReader reader)
+        {
+        }
+
+        internal override void Write(System.IO.TextWriter writer)
+        {
+        }
+#else
         /// <summary>
         /// Measures the face through GDI to derive the pitch, the RTF family keyword, the panose
         /// string and, if still unset, the charset.
@@ -436,6 +519,7 @@ namespace C1.C1Rtf.Objects
             return Win32.CreateFontIndirect(logFont);
         }
 
+#endif
         internal bool IsFixedPitch
         {
             get
@@ -483,12 +567,22 @@ namespace C1.C1Rtf.Objects
 
         internal static FontSubSet GetFontSubSet(Font font)
         {
+#if WINDOWS_UWP
+            if (font == null || string.IsNullOrEmpty(font.Name))
+                return null;
+            return FontSubSet.GetFontSubSet(font.Name, font.Bold, font.Italic) ?? FontSubSet.GetFontSubSet(font.Name, false, false);
+#else
             return FontSubSet.GetFontSubSet(new FontKey(font.Name, font.Bold, font.Italic));
+#endif
         }
 
         /// <summary>Defines an implicit conversion of an <see cref="C1.C1Rtf.Objects.RtfFont"/> to a <see cref="System.Drawing.Font"/>.</summary>
         /// <param name="rtfFont">The <see cref="C1.C1Rtf.Objects.RtfFont"/> that to convert.</param>
+#if WINDOWS_UWP
+        public static implicit operator Font(RtfFont rtfFont)
+#else
         public static implicit operator System.Drawing.Font(RtfFont rtfFont)
+#endif
         {
             return rtfFont.Font;
         }

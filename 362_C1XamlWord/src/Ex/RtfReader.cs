@@ -378,7 +378,7 @@ namespace C1.Xaml.Word
                         if (rtfFont != null && rtfFont.Font != null)
                         {
                             var font = Font;
-                            _font = new Font(rtfFont.Font.Name, font.Size, font.Style) { GdiCharSet = rtfFont.CharSet };
+                            _font = new Font(rtfFont.Font.Name, font.Size, font.Style) { GdiCharSet = (byte)rtfFont.CharSet };
                         }
                     }
                     break;
