@@ -78,6 +78,22 @@ public class C1XamlWordTests
         Assert.Equal(5.4f, table.Cell.RightPadding, 2);
     }
 
+    // RTF: the font table (302's RtfFont, linked) gives each entry's number, face name and character set; a text's
+    // \f word takes the entry's face.
+    [Fact]
+    public void RtfFontTableGivesNamesAndCharsets()
+    {
+        var doc = new ElbeLioDocument();
+        doc.ParseRtfText(@"{\rtf1{\fonttbl{\f0\fswiss\fcharset204 Arial;}{\f1\froman\fcharset0 Times New Roman;}}\f1 Hi\par}");
+
+        var fonts = doc.Inner.Fonts;
+        Assert.Equal("Arial", fonts.GetFontByNumber(0).Name);
+        Assert.Equal(204, fonts.GetFontByNumber(0).CharSet);
+        Assert.Equal("Times New Roman", fonts.GetFontByNumber(1).Name);
+        var run = Paragraphs(doc).SelectMany(p => p.Content.List.OfType<RtfString>()).First(r => r.Text == "Hi");
+        Assert.Equal("Times New Roman", run.Font.Name);
+    }
+
     // RTF: a table's rows, cells, their texts and a horizontal merge come back.
     [Fact]
     public void RtfKeepsATable()
