@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
-using C1.C1Zip;
+using C1.Zip;
 using C1.Xaml.Word.Objects;
 using Color = Windows.UI.Color;
-using C1.Xaml.Word.Fields;
 using System.Linq;
 
 namespace C1.Xaml.Word
@@ -482,7 +481,7 @@ namespace C1.Xaml.Word
                     WriteHeaderFooter(writer, hf);
                     writer.Flush();
                     // The entry name uses a backslash separator inside the word folder.
-                    AddEntry(_zip, stream, "word\\" + filename, EntryPackingType.Deflated);
+                    AddEntry(_zip, stream, "word\\" + filename, 3);
                 }
             }
             finally

@@ -1,6 +1,5 @@
 using C1.Xaml.Word.Canvas;
 using C1.Xaml.Word.Objects;
-using C1.Xaml.Word.RtfBaseObjects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -200,7 +199,7 @@ namespace C1.Xaml.Word
                 WriteFont(writer, font, styleFont, isEastAsia, simple, defFont);
             }
 
-            if (str.Underline != RtfUnderlineType.None)
+            if (str.Underline != RtfUnderlineStyle.None)
             {
                 if (styleStr == null || styleStr.Underline != str.Underline)
                 {
@@ -555,7 +554,7 @@ namespace C1.Xaml.Word
             writer.WriteStartElement("sdtContent", _nsMain);
             // A TOC field opened inside the content is closed here with an end field character in
             // its own paragraph, after all sdt content.
-            WriteContent(writer, sdt);
+            WriteContent(writer, sdt, false);
             if (field != null)
             {
                 writer.WriteStartElement("p", _nsMain);
@@ -670,7 +669,7 @@ namespace C1.Xaml.Word
             }
 
             writer.WriteStartElement("pict", _nsMain);
-            C1.Xaml.Bitmap.C1Bitmap image = picture.Image;
+            C1.Xaml.Imaging.C1Bitmap image = picture.Image;
             ImageFormat format = picture.ImageFormat;
             string relName = SaveImage(image, format);
             var type = ShapeType.PictureFrame;
@@ -740,7 +739,7 @@ namespace C1.Xaml.Word
             writer.WriteAttributeString("id", string.Format("_x0000_s{0}", _imgId));
             writer.WriteAttributeString("type", "#_x0000_t" + ((int)type).ToString());
             StringBuilder sb = new StringBuilder();
-            if (shape != null && shape.Wrap != ShapeWrapType.None)
+            if (shape != null && shape.Wrap != ShapeWrapType.Default)
                 sb.Append("position:absolute;left:0;text-align:left;margin-left:-.3pt;margin-top:.3pt;");
             sb.AppendFormat("width:{0}pt;height:{1}pt;", ptWidth, ptHeight);
             if (shape != null)

@@ -8,8 +8,8 @@ using System.Threading.Tasks;
 using System.Xml;
 using Windows.Storage;
 using Windows.UI.Xaml.Media;
-using C1.C1Zip;
-using C1.Xaml.Bitmap;
+using C1.Zip;
+using C1.Xaml.Imaging;
 using C1.Xaml.Word.Canvas;
 using C1.Xaml.Word.Objects;
 
@@ -89,7 +89,7 @@ namespace C1.Xaml.Word
         {
             // The zip is opened from the storage file, and the whole package is then written
             // synchronously.
-            C1ZipFile zip = await C1ZipFile.OpenAsync(file);
+            C1ZipFile zip = new C1ZipFile(await file.OpenStreamForWriteAsync(), true);
             Save(zip);
         }
 

@@ -1,15 +1,25 @@
 using System.Collections;
 using System.Xml;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Word.Objects
+{
+    using C1RtfDocument = C1.Xaml.Word.ElbeLioDocument;
+#else
 namespace C1.C1Rtf.Objects
 {
+#endif
     /// <summary>The abstract class for <see cref="RtfHeader"/> and <see cref="RtfFooter"/> classes.</summary>
     public abstract class RtfHeaderFooter : RtfObject, IRtfContent
     {
         /// <summary>
         /// Created in the constructor and only ever cleared afterwards, so it is never null.
         /// </summary>
+#if WINDOWS_UWP
+        internal RtfInnerContent _content;	// Blocks of the Header or Footer object
+#else
         private RtfInnerContent _content;	// Blocks of the Header or Footer object
+#endif
         internal RtfHeaderFooter(RtfObject owner)
             : base(owner)
         {
@@ -129,6 +139,14 @@ namespace C1.C1Rtf.Objects
         { }
         internal override void Write(XmlWriter writer)
         { }
+#if WINDOWS_UWP
+        internal override void Read(System.IO.TextReader reader)
+        { }
+        internal override void Write(System.IO.TextWriter writer)
+        {
+            _content.Write(writer);
+        }
+#endif
         /// <summary>
         /// Clears the collected blocks as well as the base state, so the object can be reused.
         /// </summary>
