@@ -401,5 +401,118 @@ namespace NetFx.Tests
             Assert.NotSame(run.Hyperlink, ((ParagraphText)copy.Content[0]).Hyperlink);
             Assert.Throws<Exception>(() => section.Paragraphs.Add(new RenderParagraph { Name = "p1" }));
         }
+    
+
+        // the shapes drawn through GDI+ (C1GdiGraphics) onto a bitmap, as the raster and metafile exports draw pages
+        static System.Drawing.Bitmap Draw(ShapeBase shape, C1Brush fill, DashStyle line)
+        {
+            var bmp = new System.Drawing.Bitmap(100, 100);
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            {
+                g.Clear(System.Drawing.Color.White);
+                using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g))
+                    shape.Draw(gdi, new C1.Win.Interop.Rect(0, 0, 100, 100), System.Drawing.Color.Blue, 2, line, fill);
+            }
+            return bmp;
+        }
+
+        static bool IsRed(System.Drawing.Color c) { return c.R > 200 && c.G < 60 && c.B < 60; }
+        static bool IsWhite(System.Drawing.Color c) { return c.R > 240 && c.G > 240 && c.B > 240; }
+
+        [Fact]
+        public void APieIsFilledOnlyInsideItsSweep()
+        {
+            // clockwise from the x axis with y down: 0..90 degrees is the lower right quarter
+            var pie = new PieShape { StartAngle = 0, SweepAngle = 90 };
+            using (var bmp = Draw(pie, new C1SolidBrush(System.Drawing.Color.Red), DashStyle.Solid))
+            {
+                Assert.True(IsRed(bmp.GetPixel(70, 70)));
+                Assert.True(IsWhite(bmp.GetPixel(30, 30)));
+                Assert.True(IsWhite(bmp.GetPixel(70, 30)));
+                Assert.True(IsWhite(bmp.GetPixel(30, 70)));
+            }
+            // a full sweep is the whole ellipse
+            pie.SweepAngle = 360;
+            using (var bmp = Draw(pie, new C1SolidBrush(System.Drawing.Color.Red), DashStyle.None))
+                Assert.True(IsRed(bmp.GetPixel(30, 30)) && IsRed(bmp.GetPixel(70, 70)) && IsWhite(bmp.GetPixel(2, 2)));
+        }
+
+        [Fact]
+        public void AnArcWithATransparentFillDrawsOnlyItsLine()
+        {
+            var arc = new ArcShape { StartAngle = 180, SweepAngle = 180 };  // the upper half
+            using (var bmp = Draw(arc, new C1SolidBrush(System.Drawing.Color.Transparent), DashStyle.Solid))
+            {
+                Assert.True(IsWhite(bmp.GetPixel(50, 50)));
+                var top = bmp.GetPixel(50, 1);
+                Assert.True(top.B > 150 && top.R < 150);        // the outline passes the top
+                Assert.True(IsWhite(bmp.GetPixel(50, 98)));      // not the bottom
+            }
+            using (var bmp = Draw(arc, new C1SolidBrush(System.Drawing.Color.Red), DashStyle.None))
+            {
+                Assert.True(IsRed(bmp.GetPixel(50, 30)));       // the fill is clipped to the half ellipse
+                Assert.True(IsWhite(bmp.GetPixel(50, 70)));
+            }
+        }
+
+        [Fact]
+        public void PointsByAngleFoldAnglesOntoTheEllipse()
+        {
+            var r = new C1.Win.Interop.Rect(0, 0, 200, 100);
+            var p = EllipsePartShape.GetPointsByAngle(r, -90);
+            Assert.Equal(100, p.X, 6); Assert.Equal(0, p.Y, 6);          // -90 is 270: the top
+            p = EllipsePartShape.GetPointsByAngle(r, 450);
+            Assert.Equal(100, p.X, 6); Assert.Equal(100, p.Y, 6);        // 450 is 90: the bottom
+            p = EllipsePartShape.GetPointsByAngle(r, 45);
+            Assert.Equal(100 + 44.72136, p.X, 4); Assert.Equal(50 + 44.72136, p.Y, 4);
+            p = EllipsePartShape.GetPointsByAngle(r, 180);
+            Assert.Equal(0, p.X, 6); Assert.Equal(50, p.Y, 6);
+            Assert.Equal(C1.Win.BeldaTor.Util.ArcSize.Large, EllipsePartShape.GetArcSegment(r, 0, -200).ArcSize);
+            Assert.Equal(C1.Win.BeldaTor.Util.SweepDirection.CounterClockwise, EllipsePartShape.GetArcSegment(r, 0, -200).SweepDirection);
+        }
+
+        [Fact]
+        public void AnArcsAnglesAreSavedReadBackAndCopied()
+        {
+            var arc = new ArcShape { StartAngle = 30, SweepAngle = 120, Closed = true };
+            string xml = Save(arc, "Shape");
+            var back = new ArcShape();
+            Load(xml, back);
+            Assert.Equal(30f, back.StartAngle);
+            Assert.Equal(120f, back.SweepAngle);
+            Assert.True(back.Closed);
+            Assert.DoesNotContain("SweepAngle", Save(new ArcShape(), "Shape"));   // defaults are not written
+
+            var pie = (PieShape)new PieShape().Clone();
+            pie.AssignFrom(arc);                 // angles from any part of an ellipse
+            Assert.Equal(120f, pie.SweepAngle);
+            Assert.Equal(ShapeType.Pie, pie.ShapeType);
+            string changed = null;
+            back.PropertyChanged += (s, e) => changed = e.PropertyName;
+            back.StartAngle = 30;
+            Assert.Null(changed);                // the same value raises nothing
+            back.StartAngle = 31;
+            Assert.Equal("StartAngle", changed);
+        }
+
+        [Fact]
+        public void AClipHoldsUntilDisposedAndRefusesARegionOfAnotherSurface()
+        {
+            using (var bmp = new System.Drawing.Bitmap(20, 20))
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g))
+            {
+                g.Clear(System.Drawing.Color.White);
+                using (gdi.SetClip(gdi.CreateClipRegion(new C1.Win.Interop.Rect(0, 0, 10, 20))))
+                    gdi.FillRectangle(System.Drawing.Color.Red, new C1.Win.Interop.Rect(0, 0, 20, 20));
+                Assert.True(IsRed(bmp.GetPixel(5, 5)));
+                Assert.True(IsWhite(bmp.GetPixel(15, 5)));
+                gdi.FillRectangle(System.Drawing.Color.Red, new C1.Win.Interop.Rect(0, 0, 20, 20));
+                Assert.True(IsRed(bmp.GetPixel(15, 5)));          // the clip is gone after dispose
+                Assert.Equal(96.0 / 300 * 600, gdi.ToPixelsX(600, UnitTypeEnum.Document), 3);
+                Assert.Throws<ArgumentException>(() => gdi.SetClip(null));
+                Assert.Throws<ArgumentNullException>(() => new C1.Win.BeldaTor.Util.C1GdiGraphics(null));
+            }
+        }
     }
 }

@@ -82,7 +82,7 @@ namespace C1.Win.BeldaTor
 			{
 				Point = GetPointsByAngle(bounds, startAngle + sweepAngle),
 				Size = new Interop.Size(bounds.Width / 2, bounds.Height / 2),
-				SweepDirection = sweepAngle > 0 ? SweepDirection.Clockwise : SweepDirection.Counterclockwise,
+				SweepDirection = sweepAngle > 0 ? SweepDirection.Clockwise : SweepDirection.CounterClockwise,
 				RotationAngle = 0.0f,
 				ArcSize = Math.Abs(sweepAngle) < 180 ? ArcSize.Small : ArcSize.Large
 			};
