@@ -514,5 +514,144 @@ namespace NetFx.Tests
                 Assert.Throws<ArgumentNullException>(() => new C1.Win.BeldaTor.Util.C1GdiGraphics(null));
             }
         }
+    
+
+        // a page holding the fragments that a section and its paragraph lay on it (document units: 1/96 inch)
+        static C1Page PageWithParagraph(out RenderContainerFragment sectionFragment, out RenderParagraphFragment paraFragment)
+        {
+            var body = new DocumentBody();
+            var section = new RenderSection();
+            body.Sections.Add(section);
+            section.Style.BackColor = System.Drawing.Color.LightGreen;
+            var para = new RenderParagraph();
+            section.Paragraphs.Add(para);
+            para.Content.Add(new ParagraphText { Text = "MMMM MMMM" });
+            para.Style.FontSize = 20;
+            para.Style.ForeColor = System.Drawing.Color.Black;
+
+            var page = new C1Page(new BeldaTor()) { FullWidth = 300, FullHeight = 200, Margins = new C1.Win.Interop.Thickness(20) };
+            sectionFragment = new RenderContainerFragment(section) { Bounds = new C1.Win.Interop.Rect(20, 20, 260, 160), ContentOffset = new C1.Win.Interop.Thickness(10) };
+            paraFragment = new RenderParagraphFragment(para) { Bounds = new C1.Win.Interop.Rect(0, 0, 240, 60) };
+            sectionFragment.ChildFragments.Add(paraFragment);
+            page.Fragments.Add(sectionFragment);
+            return page;
+        }
+
+        static System.Drawing.Bitmap DrawPage(C1Page page, IC1HighlightingManager highlights)
+        {
+            var bmp = new System.Drawing.Bitmap(300, 200);
+            bmp.SetResolution(96, 96);
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g))
+                page.Draw(gdi, new C1.Win.Interop.Point(0, 0), null, highlights, DrawAttrs.Whiten);
+            return bmp;
+        }
+
+        static int CountDark(System.Drawing.Bitmap bmp, int x0, int y0, int x1, int y1)
+        {
+            int n = 0;
+            for (int x = x0; x < x1; x++)
+                for (int y = y0; y < y1; y++)
+                {
+                    var c = bmp.GetPixel(x, y);
+                    if (c.R < 80 && c.G < 80 && c.B < 80) n++;
+                }
+            return n;
+        }
+
+        [Fact]
+        public void APageDrawsItsFragmentsBackgroundsAndText()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            using (var bmp = DrawPage(page, null))
+            {
+                Assert.True(IsWhite(bmp.GetPixel(5, 5)));                                   // the page, whitened
+                Assert.Equal(System.Drawing.Color.LightGreen.ToArgb(), bmp.GetPixel(25, 150).ToArgb());   // the section
+                Assert.True(CountDark(bmp, 30, 30, 270, 90) > 50);                          // the paragraph's text
+                Assert.Equal(0, CountDark(bmp, 30, 95, 270, 175));                          // nothing below it
+            }
+        }
+
+        class Highlights : IC1HighlightingManager
+        {
+            public System.Collections.Generic.IList<C1FragmentHighlight> GetFragmentHighlight(RenderFragment fragment)
+            {
+                return fragment is RenderParagraphFragment
+                    ? new[] { new C1FragmentHighlight(new C1TextRange(5, 4), new C1HighlightAttrs { BackColor = System.Drawing.Color.Yellow }) }
+                    : null;
+            }
+        }
+
+        [Fact]
+        public void AFoundTextsHighlightIsDrawnBehindItsCharactersOnly()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            using (var g0 = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)))
+            using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g0))
+            {
+                double start = pf.GetTextPositionBounds(gdi, 5, false).X, end = pf.GetTextPositionBounds(gdi, 9, false).X;
+                using (var bmp = DrawPage(page, new Highlights()))
+                {
+                    int yellowIn = 0, yellowBefore = 0;
+                    for (int x = 30; x < 270; x++)
+                    {
+                        var c = bmp.GetPixel(x, 32);
+                        bool yellow = c.R > 200 && c.G > 200 && c.B < 80;
+                        if (yellow && x > 30 + start + 1 && x < 30 + end - 1) yellowIn++;
+                        if (yellow && x < 30 + start - 1) yellowBefore++;
+                    }
+                    Assert.True(yellowIn > 10);
+                    Assert.Equal(0, yellowBefore);
+                }
+            }
+        }
+
+        [Fact]
+        public void AHitTestNamesThePageAreaAndTheInnermostFragment()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            var hit = page.HitTest(null, new C1.Win.Interop.Point(150, 5));
+            Assert.Equal(PageArea.MarginTop, hit.PageArea);
+            Assert.Null(hit.RenderFragment);
+            hit = page.HitTest(null, new C1.Win.Interop.Point(40, 40));
+            Assert.Equal(PageArea.PageBody, hit.PageArea);
+            Assert.Same(pf, hit.RenderFragment);
+            hit = page.HitTest(null, new C1.Win.Interop.Point(40, 150));
+            Assert.Same(sf, hit.RenderFragment);                       // in the section, below its paragraph
+            Assert.Equal(PageArea.MarginRightBottom, page.HitTest(null, new C1.Win.Interop.Point(290, 190)).PageArea);
+            Assert.Equal(PageArea.None, page.HitTest(null, new C1.Win.Interop.Point(400, 10)).PageArea);
+
+            Assert.Same(page, pf.Page);
+            Assert.Equal(new C1.Win.Interop.Rect(30, 30, 240, 60), pf.GetPageBounds());
+            double ox = -1, oy = -1;
+            page.EnumerateFragments<RenderParagraphFragment>((f, x, y) => { ox = x; oy = y; return true; });
+            Assert.Equal(30, ox); Assert.Equal(30, oy);                // the section's children area on the page
+        }
+
+        [Fact]
+        public void AParagraphWrapsAtWordEndsAndACopiedPageHasItsOwnFragments()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            using (var g0 = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)))
+            using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g0))
+            {
+                var first = pf.GetTextPositionBounds(gdi, 0, false);
+                var wide = pf.GetTextPositionBounds(gdi, 5, false);
+                Assert.True(wide.X > 0 && wide.Y == 0);                    // one line at 240 wide
+                pf.Bounds = new C1.Win.Interop.Rect(0, 0, 150, 60);
+                var wrapped = pf.GetTextPositionBounds(gdi, 5, false);
+                Assert.Equal(0, wrapped.X, 3);                              // the second word starts the second line
+                Assert.Equal(first.Height, wrapped.Y, 3);
+                Assert.Throws<ArgumentOutOfRangeException>(() => pf.GetTextPositionBounds(gdi, 10, false));
+            }
+
+            var copy = (C1Page)((ICloneableObject)page).CreateSame();
+            ((ICloneableObject)copy).AssignFrom(page);
+            var copiedSection = copy.Fragments[0];
+            Assert.NotSame(sf, copiedSection);
+            Assert.Same(copy, copiedSection.Page);
+            Assert.Equal(sf.Bounds, copiedSection.Bounds);
+            Assert.IsType<RenderParagraphFragment>(copiedSection.ChildFragments[0]);
+        }
     }
 }

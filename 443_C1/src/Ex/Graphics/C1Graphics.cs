@@ -52,7 +52,7 @@ namespace C1.Win.BeldaTor.Util
     }
 
     /// <summary>The GDI+ surface: draws through a System.Drawing.Graphics that the caller owns.</summary>
-    public class C1GdiGraphics : C1Graphics
+    public class C1GdiGraphics : C1Graphics, IC1TextMeasurementContext
     {
         readonly System.Drawing.Graphics _g;
 
@@ -69,6 +69,10 @@ namespace C1.Win.BeldaTor.Util
 
         public override double DpiX { get { return _g.DpiX; } }
         public override double DpiY { get { return _g.DpiY; } }
+
+        object IC1TextMeasurementContext.Handle { get { return _g; } }
+        double IC1TextMeasurementContext.ToPixels(double value) { return value * _g.DpiX / 1440; }
+        double IC1TextMeasurementContext.FromPixels(double value) { return value * 1440 / _g.DpiX; }
 
         static RectangleF R(Rect r) { return new RectangleF((float)r.X, (float)r.Y, (float)r.Width, (float)r.Height); }
 
