@@ -11,7 +11,9 @@ namespace Examples
     /// collected; a document's lengths converted between its units; an image put in the document's dictionary by name
     /// and found through a link that names it, its format read from the file, and a second item of that name refused;
     /// a document source's parameter saved as XML and read back; a render tree whose text takes its font from the body;
-    /// a hyperlink's target to a report on a report server encoded as text and parsed back.
+    /// a hyperlink's target to a report on a report server encoded as text and parsed back; a page on which the section
+    /// and its paragraph lay their fragments, drawn through GDI+ into a PNG with a found word highlighted, a pie shape
+    /// drawn beside it, and points of the page hit-tested.
     /// </summary>
     public static class BeldaTor
     {
@@ -97,6 +99,56 @@ namespace Examples
             var parsed = (C1LinkTarget)C1LinkTargetBase.Parse(encoded);
             Console.WriteLine("its link target encoded ({0} chars) and parsed back: opens {1}, equal: {2}", encoded.Length,
                 ((SSRSOpenReportAction)parsed.DocumentAction).Location, parsed.Equals(target));
+            Page(section, para);
+        }
+
+        static void Page(RenderSection section, RenderParagraph para)
+        {
+            section.Style.BackColor = System.Drawing.Color.Honeydew;
+            para.Style.FontSize = 16;
+            var page = new C1Page(new C1.Win.BeldaTor.BeldaTor()) { FullWidth = 400, FullHeight = 200, Margins = new C1.Win.Interop.Thickness(20) };
+            var sf = new RenderContainerFragment(section) { Bounds = new C1.Win.Interop.Rect(20, 20, 360, 160), ContentOffset = new C1.Win.Interop.Thickness(10) };
+            var pf = new RenderParagraphFragment(para) { Bounds = new C1.Win.Interop.Rect(0, 0, 200, 80) };
+            sf.ChildFragments.Add(pf);
+            page.Fragments.Add(sf);
+
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "beldator-page.png");
+            C1.Win.Interop.Rect caret;
+            using (var bmp = new System.Drawing.Bitmap(400, 200))
+            {
+                bmp.SetResolution(96, 96);
+                using (var g = System.Drawing.Graphics.FromImage(bmp))
+                using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g))
+                {
+                    page.Draw(gdi, new C1.Win.Interop.Point(0, 0), null, new FoundWord(para.Text.IndexOf("region"), "region".Length), DrawAttrs.Whiten);
+                    var pie = new PieShape { StartAngle = -90, SweepAngle = 270 };
+                    pie.Draw(gdi, new C1.Win.Interop.Rect(260, 50, 100, 100), System.Drawing.Color.Navy, 2, DashStyle.Solid, new C1SolidBrush(System.Drawing.Color.Orange));
+                    caret = pf.GetTextPositionBounds(gdi, para.Text.IndexOf("region"), false);
+                    Console.WriteLine("\"region\" starts {0:0.#} px into the paragraph's line {1}", caret.X, (int)(caret.Y / caret.Height) + 1);
+                }
+                bmp.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+                Console.WriteLine("page drawn to {0}: background at (25,150) {1}, highlight at the found word: {2}", file,
+                    bmp.GetPixel(25, 150), bmp.GetPixel(30 + (int)caret.X + 3, 33));
+            }
+            foreach (var pt in new[] { new C1.Win.Interop.Point(200, 5), new C1.Win.Interop.Point(40, 35), new C1.Win.Interop.Point(40, 150) })
+            {
+                var hit = page.HitTest(null, pt);
+                Console.WriteLine("point ({0},{1}): {2}, fragment {3}", pt.X, pt.Y, hit.PageArea,
+                    hit.RenderFragment == null ? "none" : hit.RenderFragment.GetType().Name);
+            }
+        }
+
+        // the highlight of a found word, as a viewer's search gives it
+        class FoundWord : IC1HighlightingManager
+        {
+            readonly C1TextRange _range;
+            public FoundWord(int start, int length) { _range = new C1TextRange(start, length); }
+            public System.Collections.Generic.IList<C1FragmentHighlight> GetFragmentHighlight(RenderFragment fragment)
+            {
+                return fragment is RenderParagraphFragment
+                    ? new[] { new C1FragmentHighlight(_range, new C1HighlightAttrs { BackColor = System.Drawing.Color.Yellow }) }
+                    : null;
+            }
         }
 
         class Source : BeldaTorSource

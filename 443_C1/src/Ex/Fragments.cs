@@ -326,11 +326,21 @@ namespace C1.Win.BeldaTor
             return lines;
         }
 
+        // typographic (no padding), counting the spaces at the end as the caret after them stands past them
+        static readonly StringFormat s_measureFormat = CreateMeasureFormat();
+
+        static StringFormat CreateMeasureFormat()
+        {
+            var f = (StringFormat)StringFormat.GenericTypographic.Clone();
+            f.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
+            return f;
+        }
+
         static double Measure(System.Drawing.Graphics g, Font font, string s)
         {
             if (s.Length == 0)
                 return 0;
-            return g.MeasureString(s, font, PointF.Empty, StringFormat.GenericTypographic).Width;
+            return g.MeasureString(s, font, PointF.Empty, s_measureFormat).Width;
         }
 
         /// <summary>
