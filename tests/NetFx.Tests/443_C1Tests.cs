@@ -653,5 +653,47 @@ namespace NetFx.Tests
             Assert.Equal(sf.Bounds, copiedSection.Bounds);
             Assert.IsType<RenderParagraphFragment>(copiedSection.ChildFragments[0]);
         }
+    
+
+        [Fact]
+        public void ADocumentsOutlineLeadsToPlacesAndFindsItsImagesInTheDictionary()
+        {
+            var doc = new BeldaTor();
+            doc.Dictionary.Add(new DictionaryImage("chapter", new C1Image(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A })));
+            var top = new OutlineNode("Sales", new C1LinkTarget(null, "sales"));
+            doc.Outlines.Add(top);
+            var child = new OutlineNode("North", new C1LinkTarget(null, "north")) { ImageName = "chapter" };
+            top.Children.Add(child);
+            Assert.Same(top, child.Parent);
+            Assert.NotNull(child.Image);                          // found by name in the document's dictionary
+
+            var copy = (OutlineNode)top.CreateSame();
+            copy.AssignFrom(top);
+            Assert.Equal("North", copy.Children[0].Caption);
+            Assert.NotSame(child, copy.Children[0]);              // children are copied, not shared
+        }
+
+        [Fact]
+        public void LineDefsRefuseARelativeWidthAndCompareByWidthAndStyle()
+        {
+            var a = new LineDef(new Unit(1, UnitTypeEnum.Point), System.Drawing.Color.Red, LineStyle.Dash);
+            var b = new LineDef(new Unit(1, UnitTypeEnum.Point), System.Drawing.Color.Red, LineStyle.Dash);
+            Assert.Equal(a, b);
+            Assert.Equal(a.GetHashCode(), b.GetHashCode());
+            Assert.True(a.IsSameStyle(new LineDef(new Unit(2, UnitTypeEnum.Point), System.Drawing.Color.Red, LineStyle.Dash)));
+            Assert.NotEqual(a, new LineDef(new Unit(2, UnitTypeEnum.Point), System.Drawing.Color.Red, LineStyle.Dash));
+            Assert.Throws<Exception>(() => new LineDef(new Unit(double.NaN, UnitTypeEnum.Point), System.Drawing.Color.Red));
+        }
+
+        [Fact]
+        public void APageCollectionFindsPagesByTheirIndex()
+        {
+            var doc = new BeldaTor();
+            var pages = new C1PageCollection();
+            for (int i = 0; i < 3; i++)
+                pages.Add(new C1Page(doc) { PageIndex = i, PageNo = i + 1 });
+            Assert.Equal(3, pages[2].PageNo);
+            Assert.Throws<ArgumentException>(() => pages.Add(new C1Page(doc) { PageIndex = 1 }));   // one page an index
+        }
     }
 }
