@@ -6,7 +6,7 @@ namespace Examples
 {
     /// <summary>
     /// 443_C1 with 078_C1 (C1.Win.BeldaTor: the pieces of the document library that build without the rest of its core,
-    /// which stands in no Windows Forms part, so no page is drawn or exported here): the serializer's type aliases
+    /// which stands in no Windows Forms part; no export filter builds yet): the serializer's type aliases
     /// registered, looked up and a used alias refused; a parameter's labeled values searched; the library's messages
     /// collected; a document's lengths converted between its units; an image put in the document's dictionary by name
     /// and found through a link that names it, its format read from the file, and a second item of that name refused;
