@@ -401,5 +401,299 @@ namespace NetFx.Tests
             Assert.NotSame(run.Hyperlink, ((ParagraphText)copy.Content[0]).Hyperlink);
             Assert.Throws<Exception>(() => section.Paragraphs.Add(new RenderParagraph { Name = "p1" }));
         }
+    
+
+        // the shapes drawn through GDI+ (C1GdiGraphics) onto a bitmap, as the raster and metafile exports draw pages
+        static System.Drawing.Bitmap Draw(ShapeBase shape, C1Brush fill, DashStyle line)
+        {
+            var bmp = new System.Drawing.Bitmap(100, 100);
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            {
+                g.Clear(System.Drawing.Color.White);
+                using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g))
+                    shape.Draw(gdi, new C1.Win.Interop.Rect(0, 0, 100, 100), System.Drawing.Color.Blue, 2, line, fill);
+            }
+            return bmp;
+        }
+
+        static bool IsRed(System.Drawing.Color c) { return c.R > 200 && c.G < 60 && c.B < 60; }
+        static bool IsWhite(System.Drawing.Color c) { return c.R > 240 && c.G > 240 && c.B > 240; }
+
+        [Fact]
+        public void APieIsFilledOnlyInsideItsSweep()
+        {
+            // clockwise from the x axis with y down: 0..90 degrees is the lower right quarter
+            var pie = new PieShape { StartAngle = 0, SweepAngle = 90 };
+            using (var bmp = Draw(pie, new C1SolidBrush(System.Drawing.Color.Red), DashStyle.Solid))
+            {
+                Assert.True(IsRed(bmp.GetPixel(70, 70)));
+                Assert.True(IsWhite(bmp.GetPixel(30, 30)));
+                Assert.True(IsWhite(bmp.GetPixel(70, 30)));
+                Assert.True(IsWhite(bmp.GetPixel(30, 70)));
+            }
+            // a full sweep is the whole ellipse
+            pie.SweepAngle = 360;
+            using (var bmp = Draw(pie, new C1SolidBrush(System.Drawing.Color.Red), DashStyle.None))
+                Assert.True(IsRed(bmp.GetPixel(30, 30)) && IsRed(bmp.GetPixel(70, 70)) && IsWhite(bmp.GetPixel(2, 2)));
+        }
+
+        [Fact]
+        public void AnArcWithATransparentFillDrawsOnlyItsLine()
+        {
+            var arc = new ArcShape { StartAngle = 180, SweepAngle = 180 };  // the upper half
+            using (var bmp = Draw(arc, new C1SolidBrush(System.Drawing.Color.Transparent), DashStyle.Solid))
+            {
+                Assert.True(IsWhite(bmp.GetPixel(50, 50)));
+                var top = bmp.GetPixel(50, 1);
+                Assert.True(top.B > 150 && top.R < 150);        // the outline passes the top
+                Assert.True(IsWhite(bmp.GetPixel(50, 98)));      // not the bottom
+            }
+            using (var bmp = Draw(arc, new C1SolidBrush(System.Drawing.Color.Red), DashStyle.None))
+            {
+                Assert.True(IsRed(bmp.GetPixel(50, 30)));       // the fill is clipped to the half ellipse
+                Assert.True(IsWhite(bmp.GetPixel(50, 70)));
+            }
+        }
+
+        [Fact]
+        public void PointsByAngleFoldAnglesOntoTheEllipse()
+        {
+            var r = new C1.Win.Interop.Rect(0, 0, 200, 100);
+            var p = EllipsePartShape.GetPointsByAngle(r, -90);
+            Assert.Equal(100, p.X, 6); Assert.Equal(0, p.Y, 6);          // -90 is 270: the top
+            p = EllipsePartShape.GetPointsByAngle(r, 450);
+            Assert.Equal(100, p.X, 6); Assert.Equal(100, p.Y, 6);        // 450 is 90: the bottom
+            p = EllipsePartShape.GetPointsByAngle(r, 45);
+            Assert.Equal(100 + 44.72136, p.X, 4); Assert.Equal(50 + 44.72136, p.Y, 4);
+            p = EllipsePartShape.GetPointsByAngle(r, 180);
+            Assert.Equal(0, p.X, 6); Assert.Equal(50, p.Y, 6);
+            Assert.Equal(C1.Win.BeldaTor.Util.ArcSize.Large, EllipsePartShape.GetArcSegment(r, 0, -200).ArcSize);
+            Assert.Equal(C1.Win.BeldaTor.Util.SweepDirection.CounterClockwise, EllipsePartShape.GetArcSegment(r, 0, -200).SweepDirection);
+        }
+
+        [Fact]
+        public void AnArcsAnglesAreSavedReadBackAndCopied()
+        {
+            var arc = new ArcShape { StartAngle = 30, SweepAngle = 120, Closed = true };
+            string xml = Save(arc, "Shape");
+            var back = new ArcShape();
+            Load(xml, back);
+            Assert.Equal(30f, back.StartAngle);
+            Assert.Equal(120f, back.SweepAngle);
+            Assert.True(back.Closed);
+            Assert.DoesNotContain("SweepAngle", Save(new ArcShape(), "Shape"));   // defaults are not written
+
+            var pie = (PieShape)new PieShape().Clone();
+            pie.AssignFrom(arc);                 // angles from any part of an ellipse
+            Assert.Equal(120f, pie.SweepAngle);
+            Assert.Equal(ShapeType.Pie, pie.ShapeType);
+            string changed = null;
+            back.PropertyChanged += (s, e) => changed = e.PropertyName;
+            back.StartAngle = 30;
+            Assert.Null(changed);                // the same value raises nothing
+            back.StartAngle = 31;
+            Assert.Equal("StartAngle", changed);
+        }
+
+        [Fact]
+        public void AClipHoldsUntilDisposedAndRefusesARegionOfAnotherSurface()
+        {
+            using (var bmp = new System.Drawing.Bitmap(20, 20))
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g))
+            {
+                g.Clear(System.Drawing.Color.White);
+                using (gdi.SetClip(gdi.CreateClipRegion(new C1.Win.Interop.Rect(0, 0, 10, 20))))
+                    gdi.FillRectangle(System.Drawing.Color.Red, new C1.Win.Interop.Rect(0, 0, 20, 20));
+                Assert.True(IsRed(bmp.GetPixel(5, 5)));
+                Assert.True(IsWhite(bmp.GetPixel(15, 5)));
+                gdi.FillRectangle(System.Drawing.Color.Red, new C1.Win.Interop.Rect(0, 0, 20, 20));
+                Assert.True(IsRed(bmp.GetPixel(15, 5)));          // the clip is gone after dispose
+                Assert.Equal(96.0 / 300 * 600, gdi.ToPixelsX(600, UnitTypeEnum.Document), 3);
+                Assert.Throws<ArgumentException>(() => gdi.SetClip(null));
+                Assert.Throws<ArgumentNullException>(() => new C1.Win.BeldaTor.Util.C1GdiGraphics(null));
+            }
+        }
+    
+
+        // a page holding the fragments that a section and its paragraph lay on it (document units: 1/96 inch)
+        static C1Page PageWithParagraph(out RenderContainerFragment sectionFragment, out RenderParagraphFragment paraFragment)
+        {
+            var body = new DocumentBody();
+            var section = new RenderSection();
+            body.Sections.Add(section);
+            section.Style.BackColor = System.Drawing.Color.LightGreen;
+            var para = new RenderParagraph();
+            section.Paragraphs.Add(para);
+            para.Content.Add(new ParagraphText { Text = "MMMM MMMM" });
+            para.Style.FontSize = 20;
+            para.Style.ForeColor = System.Drawing.Color.Black;
+
+            var page = new C1Page(new BeldaTor()) { FullWidth = 300, FullHeight = 200, Margins = new C1.Win.Interop.Thickness(20) };
+            sectionFragment = new RenderContainerFragment(section) { Bounds = new C1.Win.Interop.Rect(20, 20, 260, 160), ContentOffset = new C1.Win.Interop.Thickness(10) };
+            paraFragment = new RenderParagraphFragment(para) { Bounds = new C1.Win.Interop.Rect(0, 0, 240, 60) };
+            sectionFragment.ChildFragments.Add(paraFragment);
+            page.Fragments.Add(sectionFragment);
+            return page;
+        }
+
+        static System.Drawing.Bitmap DrawPage(C1Page page, IC1HighlightingManager highlights)
+        {
+            var bmp = new System.Drawing.Bitmap(300, 200);
+            bmp.SetResolution(96, 96);
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g))
+                page.Draw(gdi, new C1.Win.Interop.Point(0, 0), null, highlights, DrawAttrs.Whiten);
+            return bmp;
+        }
+
+        static int CountDark(System.Drawing.Bitmap bmp, int x0, int y0, int x1, int y1)
+        {
+            int n = 0;
+            for (int x = x0; x < x1; x++)
+                for (int y = y0; y < y1; y++)
+                {
+                    var c = bmp.GetPixel(x, y);
+                    if (c.R < 80 && c.G < 80 && c.B < 80) n++;
+                }
+            return n;
+        }
+
+        [Fact]
+        public void APageDrawsItsFragmentsBackgroundsAndText()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            using (var bmp = DrawPage(page, null))
+            {
+                Assert.True(IsWhite(bmp.GetPixel(5, 5)));                                   // the page, whitened
+                Assert.Equal(System.Drawing.Color.LightGreen.ToArgb(), bmp.GetPixel(25, 150).ToArgb());   // the section
+                Assert.True(CountDark(bmp, 30, 30, 270, 90) > 50);                          // the paragraph's text
+                Assert.Equal(0, CountDark(bmp, 30, 95, 270, 175));                          // nothing below it
+            }
+        }
+
+        class Highlights : IC1HighlightingManager
+        {
+            public System.Collections.Generic.IList<C1FragmentHighlight> GetFragmentHighlight(RenderFragment fragment)
+            {
+                return fragment is RenderParagraphFragment
+                    ? new[] { new C1FragmentHighlight(new C1TextRange(5, 4), new C1HighlightAttrs { BackColor = System.Drawing.Color.Yellow }) }
+                    : null;
+            }
+        }
+
+        [Fact]
+        public void AFoundTextsHighlightIsDrawnBehindItsCharactersOnly()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            using (var g0 = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)))
+            using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g0))
+            {
+                double start = pf.GetTextPositionBounds(gdi, 5, false).X, end = pf.GetTextPositionBounds(gdi, 9, false).X;
+                using (var bmp = DrawPage(page, new Highlights()))
+                {
+                    int yellowIn = 0, yellowBefore = 0;
+                    for (int x = 30; x < 270; x++)
+                    {
+                        var c = bmp.GetPixel(x, 32);
+                        bool yellow = c.R > 200 && c.G > 200 && c.B < 80;
+                        if (yellow && x > 30 + start + 1 && x < 30 + end - 1) yellowIn++;
+                        if (yellow && x < 30 + start - 1) yellowBefore++;
+                    }
+                    Assert.True(yellowIn > 10);
+                    Assert.Equal(0, yellowBefore);
+                }
+            }
+        }
+
+        [Fact]
+        public void AHitTestNamesThePageAreaAndTheInnermostFragment()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            var hit = page.HitTest(null, new C1.Win.Interop.Point(150, 5));
+            Assert.Equal(PageArea.MarginTop, hit.PageArea);
+            Assert.Null(hit.RenderFragment);
+            hit = page.HitTest(null, new C1.Win.Interop.Point(40, 40));
+            Assert.Equal(PageArea.PageBody, hit.PageArea);
+            Assert.Same(pf, hit.RenderFragment);
+            hit = page.HitTest(null, new C1.Win.Interop.Point(40, 150));
+            Assert.Same(sf, hit.RenderFragment);                       // in the section, below its paragraph
+            Assert.Equal(PageArea.MarginRightBottom, page.HitTest(null, new C1.Win.Interop.Point(290, 190)).PageArea);
+            Assert.Equal(PageArea.None, page.HitTest(null, new C1.Win.Interop.Point(400, 10)).PageArea);
+
+            Assert.Same(page, pf.Page);
+            Assert.Equal(new C1.Win.Interop.Rect(30, 30, 240, 60), pf.GetPageBounds());
+            double ox = -1, oy = -1;
+            page.EnumerateFragments<RenderParagraphFragment>((f, x, y) => { ox = x; oy = y; return true; });
+            Assert.Equal(30, ox); Assert.Equal(30, oy);                // the section's children area on the page
+        }
+
+        [Fact]
+        public void AParagraphWrapsAtWordEndsAndACopiedPageHasItsOwnFragments()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            using (var g0 = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)))
+            using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g0))
+            {
+                var first = pf.GetTextPositionBounds(gdi, 0, false);
+                var wide = pf.GetTextPositionBounds(gdi, 5, false);
+                Assert.True(wide.X > 0 && wide.Y == 0);                    // one line at 240 wide
+                pf.Bounds = new C1.Win.Interop.Rect(0, 0, 150, 60);
+                var wrapped = pf.GetTextPositionBounds(gdi, 5, false);
+                Assert.Equal(0, wrapped.X, 3);                              // the second word starts the second line
+                Assert.Equal(first.Height, wrapped.Y, 3);
+                Assert.Throws<ArgumentOutOfRangeException>(() => pf.GetTextPositionBounds(gdi, 10, false));
+            }
+
+            var copy = (C1Page)((ICloneableObject)page).CreateSame();
+            ((ICloneableObject)copy).AssignFrom(page);
+            var copiedSection = copy.Fragments[0];
+            Assert.NotSame(sf, copiedSection);
+            Assert.Same(copy, copiedSection.Page);
+            Assert.Equal(sf.Bounds, copiedSection.Bounds);
+            Assert.IsType<RenderParagraphFragment>(copiedSection.ChildFragments[0]);
+        }
+    
+
+        [Fact]
+        public void ADocumentsOutlineLeadsToPlacesAndFindsItsImagesInTheDictionary()
+        {
+            var doc = new BeldaTor();
+            doc.Dictionary.Add(new DictionaryImage("chapter", new C1Image(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A })));
+            var top = new OutlineNode("Sales", new C1LinkTarget(null, "sales"));
+            doc.Outlines.Add(top);
+            var child = new OutlineNode("North", new C1LinkTarget(null, "north")) { ImageName = "chapter" };
+            top.Children.Add(child);
+            Assert.Same(top, child.Parent);
+            Assert.NotNull(child.Image);                          // found by name in the document's dictionary
+
+            var copy = (OutlineNode)top.CreateSame();
+            copy.AssignFrom(top);
+            Assert.Equal("North", copy.Children[0].Caption);
+            Assert.NotSame(child, copy.Children[0]);              // children are copied, not shared
+        }
+
+        [Fact]
+        public void LineDefsRefuseARelativeWidthAndCompareByWidthAndStyle()
+        {
+            var a = new LineDef(new Unit(1, UnitTypeEnum.Point), System.Drawing.Color.Red, LineStyle.Dash);
+            var b = new LineDef(new Unit(1, UnitTypeEnum.Point), System.Drawing.Color.Red, LineStyle.Dash);
+            Assert.Equal(a, b);
+            Assert.Equal(a.GetHashCode(), b.GetHashCode());
+            Assert.True(a.IsSameStyle(new LineDef(new Unit(2, UnitTypeEnum.Point), System.Drawing.Color.Red, LineStyle.Dash)));
+            Assert.NotEqual(a, new LineDef(new Unit(2, UnitTypeEnum.Point), System.Drawing.Color.Red, LineStyle.Dash));
+            Assert.Throws<Exception>(() => new LineDef(new Unit(double.NaN, UnitTypeEnum.Point), System.Drawing.Color.Red));
+        }
+
+        [Fact]
+        public void APageCollectionFindsPagesByTheirIndex()
+        {
+            var doc = new BeldaTor();
+            var pages = new C1PageCollection();
+            for (int i = 0; i < 3; i++)
+                pages.Add(new C1Page(doc) { PageIndex = i, PageNo = i + 1 });
+            Assert.Equal(3, pages[2].PageNo);
+            Assert.Throws<ArgumentException>(() => pages.Add(new C1Page(doc) { PageIndex = 1 }));   // one page an index
+        }
     }
 }
