@@ -21,12 +21,10 @@ namespace Examples
                 warning.Page, error.Message, warning.Handled, fatal.Handled);
             var pageEvent = new ReportEventArgs(2);
             Console.WriteLine("page {0} event outside a section: section {1}", pageEvent.Page, pageEvent.Section);
-#if FLEXREPORT_SCRIPTING
             var link = new C1LinkTarget(new ExecuteScriptAction("Detail.Visible = Not Detail.Visible"), null);
             string s = link.Encode();
             var back = (ExecuteScriptAction)C1LinkTargetBase.Parse(s).DocumentAction;
             Console.WriteLine("script link saved as {0}... ({1} chars), read back: \"{2}\"", s.Substring(0, 12), s.Length, back.Script);
-#endif
         }
     }
 }

@@ -29,8 +29,6 @@ namespace NetFx.Tests.FlexReport
             Assert.Equal(SectionTypeEnum.PageFooter, new ReportEventArgs(2, SectionTypeEnum.PageFooter).Section);
         }
 
-        // ExecuteScriptAction (FlexReportScripting.cs) builds once 443 takes src/Ex/ForFlexReport.cs; then this #if goes.
-#if FLEXREPORT_SCRIPTING
         // A field's link that runs a script: the script action is saved in the link target's "CA:" text and read back.
         [Fact]
         public void ScriptActionLinkIsEncodedAndParsed()
@@ -55,6 +53,5 @@ namespace NetFx.Tests.FlexReport
             Assert.NotEqual(empty, action);
             Assert.Equal(0, action.GetHashCode());
         }
-#endif
     }
 }

@@ -5,7 +5,7 @@ using C1.Win.BeldaTor.Serialization;
 
 namespace C1.Win.BeldaTor
 {
-    public abstract class BeldaTorAction : IC1Serializable
+    public abstract partial class BeldaTorAction : IC1Serializable
     {
         /// <summary>The props table base of the actions' own tables.</summary>
         internal abstract class PropsTable<T> : C1PropsTable<T> where T : BeldaTorAction
