@@ -3,7 +3,8 @@ using C1.Xaml.Document.Serialization;
 namespace C1.Xaml.Document
 {
 	/// <summary>
-	/// An immutable color and position pair. Brushes replace stops rather than edit them.
+	/// A color and position pair. Brushes replace stops rather than edit them; only the library recolours the stops it
+	/// made itself (the internal setter).
 	/// </summary>
 	public class GradientStop : IC1Serializable
 	{
@@ -25,6 +26,16 @@ namespace C1.Xaml.Document
 		{
 			_position = position;
 			_color = color;
+		}
+
+		// Joined from 572's copy: the stop made from a System.Drawing colour (the PDF shadings build their stops so).
+		internal GradientStop(Windows.UI.Color color, double position) : this(position, color)
+		{
+		}
+
+		internal GradientStop(System.Drawing.Color color, double position)
+			: this(position, GrapeCity.Documents.Drawing.ColorExt.ToC1Color(color))
+		{
 		}
 
 		public override bool Equals(object obj)
@@ -50,6 +61,13 @@ namespace C1.Xaml.Document
 		public Windows.UI.Color Color
 		{
 			get { return _color; }
+			// Joined from 572's copy: the library itself may recolour the stops it made (a PDF shading's alpha).
+			internal set { _color = value; }
+		}
+
+		internal double Offset
+		{
+			get { return _position; }
 		}
 
 		void IC1Serializable.Serialize(C1WriterBase writer)

@@ -350,7 +350,7 @@ public class PdfReaderTests
         Assert.True(doc.DocumentInfo.ModifyDate.Value.IsString);
         // The catalog's page tree is reached through its reference; the inherited media box stands in the node.
         Assert.Equal("Pages", doc.PagesDict.Value["Type"]);
-        Assert.True(GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetRect(doc.PagesDict, "MediaBox", out var box));
+        Assert.True(GrapeCity.Documents.Pdf.IPdfDictHolderExt.TryGetRect(doc.PagesDict, "MediaBox", out var box));
         Assert.Equal(new System.Drawing.RectangleF(0, 0, 612, 792), box);
         var kids = (GrapeCity.Documents.Pdf.Spec.IPdfArrayHolder)doc.PagesDict.Value["Kids"];
         var page = GrapeCity.Documents.Pdf.Spec.IPdfArrayHolderExt.GetDict(kids, 0);
@@ -476,7 +476,7 @@ public class PdfReaderTests
         Assert.Equal("1.5", doc.PdfVersion);
         Assert.Equal("Packed", doc.DocumentInfo.Title);
         Assert.Equal("Catalog", doc.Root.Value["Type"]);
-        Assert.Equal(0, GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetInt(doc.PagesDict, "Count"));
+        Assert.Equal(0, GrapeCity.Documents.Pdf.IPdfDictHolderExt.GetInt(doc.PagesDict, "Count"));
     }
 
     [Fact]
@@ -646,11 +646,11 @@ public class PdfReaderTests
 
         Assert.Equal("1.2", parser.Version);
         Assert.Equal(3, parser.Objects.Count);
-        Assert.True(GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(parser.CatalogObject, "FDF", out var body));
-        Assert.Equal("form.pdf", GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetString(body, "F", (string)null));
+        Assert.True(GrapeCity.Documents.Pdf.IPdfDictHolderExt.TryGetDict(parser.CatalogObject, "FDF", out var body));
+        Assert.Equal("form.pdf", GrapeCity.Documents.Pdf.IPdfDictHolderExt.GetString(body, "F", (string)null));
         // The catalog's and the field's own references are replaced by their objects; the nested array keeps its one.
         var field = (GrapeCity.Documents.Pdf.Spec.PdfDict)parser.CatalogObject.Value["Info"];
-        Assert.Equal("Jane", GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetString(field, "V", (string)null));
+        Assert.Equal("Jane", GrapeCity.Documents.Pdf.IPdfDictHolderExt.GetString(field, "V", (string)null));
         Assert.IsType<GrapeCity.Documents.Pdf.Spec.PdfDict>(field["Kids"]);
         Assert.IsType<GrapeCity.Documents.Pdf.Spec.PdfRef>(((GrapeCity.Documents.Pdf.Spec.PdfArray)body.Value["Fields"])[0]);
 
@@ -707,9 +707,9 @@ public class PdfReaderTests
         var doc = Load(BuildPdf("1.7", "", 0, bodies.ToArray()));
 
         var page = GrapeCity.Documents.Pdf.Spec.IPdfArrayHolderExt.GetDict((GrapeCity.Documents.Pdf.Spec.IPdfArrayHolder)doc.PagesDict.Value["Kids"], 0);
-        GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(page, "Resources", out var resources);
-        GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(resources, "Font", out var fonts);
-        GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(fonts, "F1", out var font);
+        GrapeCity.Documents.Pdf.IPdfDictHolderExt.TryGetDict(page, "Resources", out var resources);
+        GrapeCity.Documents.Pdf.IPdfDictHolderExt.TryGetDict(resources, "Font", out var fonts);
+        GrapeCity.Documents.Pdf.IPdfDictHolderExt.TryGetDict(fonts, "F1", out var font);
         var parser = GrapeCity.Documents.Pdf.Text.CMap.CMapBase.Parser.Instance;
         var encoding = parser.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(doc.Parser, font.Value["Encoding"]);
         var unicode = parser.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(doc.Parser, font.Value["ToUnicode"]);

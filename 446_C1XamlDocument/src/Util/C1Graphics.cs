@@ -17,7 +17,7 @@ namespace C1.Xaml.Document.Util
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public abstract class C1Graphics : IC1TextMeasurementContext, IDisposable
+    public abstract partial class C1Graphics : IC1TextMeasurementContext, IDisposable
     {
         private LeftBorder _leftBorder;
         private TopBorder _topBorder;

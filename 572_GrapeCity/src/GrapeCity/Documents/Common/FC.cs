@@ -11,7 +11,7 @@ namespace GrapeCity.Documents.Common
     /// as equal; L and G need a larger one.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    internal static class FC
+    internal static partial class FC
     {
         public const double ComparePrecision = 6.660e-6;
         public const float FloatComparePrecision = 0.000666f;

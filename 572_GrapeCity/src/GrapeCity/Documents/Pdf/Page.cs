@@ -9,7 +9,6 @@ using System.Text;
 using GrapeCity.Documents.Drawing;
 using GrapeCity.Documents.Pdf.Annotations;
 using GrapeCity.Documents.Pdf.Articles;
-using GrapeCity.Documents.Pdf.AssociatedFiles;
 using GrapeCity.Documents.Pdf.Graphics;
 using GrapeCity.Documents.Pdf.Log;
 using GrapeCity.Documents.Pdf.Parser;
@@ -266,13 +265,13 @@ namespace GrapeCity.Documents.Pdf
                 switch (tabsOrder)
                 {
                     case "S":
-                        _annotationsTabsOrder = AnnotationsTabsOrder.StructureOrder;
+                        _annotationsTabsOrder = GrapeCity.Documents.Pdf.AnnotationsTabsOrder.StructureOrder;
                         break;
                     case "R":
-                        _annotationsTabsOrder = AnnotationsTabsOrder.RowOrder;
+                        _annotationsTabsOrder = GrapeCity.Documents.Pdf.AnnotationsTabsOrder.RowOrder;
                         break;
                     case "C":
-                        _annotationsTabsOrder = AnnotationsTabsOrder.ColumnOrder;
+                        _annotationsTabsOrder = GrapeCity.Documents.Pdf.AnnotationsTabsOrder.ColumnOrder;
                         break;
                 }
             }
@@ -484,7 +483,7 @@ namespace GrapeCity.Documents.Pdf
                 var processor = new ContentStreamRenderer(reader, matrix, ResourceDictionary, graphics,
                     renderingCache, strokeAdjustLineWidth, 
                     ignoreErrors ? ContentStreamErrorHandlingMode.Ignore : ContentStreamErrorHandlingMode.Throw, 
-                    srect);
+                    srect, false);
                 processor.Do();
             }
 

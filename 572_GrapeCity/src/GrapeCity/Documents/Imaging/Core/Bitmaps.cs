@@ -13,6 +13,44 @@ namespace GrapeCity.Documents.Imaging
     internal partial class GcBitmap
     {
         /// <summary>
+        /// A new bitmap of the given size with this one's pixels resampled: the nearest pixel, linear or cubic
+        /// interpolation, or the average of the pixels each new one covers (Downscale, for a smaller size; a larger
+        /// one is interpolated cubically). The result keeps the opacity and resolution.
+        /// </summary>
+        public unsafe GcBitmap Resize(int width, int height, InterpolationMode interpolationMode)
+        {
+            if (width <= 0 || height <= 0)
+                throw new ArgumentOutOfRangeException(width <= 0 ? nameof(width) : nameof(height));
+            int w = PixelWidth, h = PixelHeight;
+            var result = new GcBitmap(width, height, Opaque, DpiX, DpiY);
+            uint* src = DataPtr;
+            bool opaque = Opaque;
+            if (interpolationMode == InterpolationMode.Downscale && (width > w || height > h))
+                interpolationMode = InterpolationMode.Cubic;
+            BaseResizeMap map;
+            switch (interpolationMode)
+            {
+                case InterpolationMode.NearestNeighbor:
+                    map = opaque ? new NeighborOpaqueResizeMap(src, w, w, h, width, height) : (BaseResizeMap)new NeighborAlphaResizeMap(src, w, w, h, width, height);
+                    break;
+                case InterpolationMode.Linear:
+                    map = opaque ? new LinearOpaqueResizeMap(src, w, w, h, width, height) : (BaseResizeMap)new LinearAlphaResizeMap(src, w, w, h, width, height);
+                    break;
+                case InterpolationMode.Downscale:
+                    map = opaque ? new DownscaleOpaqueResizeMap(src, w, w, h, width, height) : (BaseResizeMap)new DownscaleAlphaResizeMap(src, w, w, h, width, height);
+                    break;
+                default:
+                    map = opaque ? new CubicOpaqueResizeMap(src, w, w, h, width, height) : (BaseResizeMap)new CubicAlphaResizeMap(src, w, w, h, width, height);
+                    break;
+            }
+            uint* dst = result.DataPtr;
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                    dst[y * width + x] = map.GetColor(x, y);
+            return result;
+        }
+
+        /// <summary>
         /// Allocates a new image of the given size, cleared to transparent black (opaque black when opaque), in
         /// a temporary file when the bitmap was made to store its pixels there.
         /// </summary>

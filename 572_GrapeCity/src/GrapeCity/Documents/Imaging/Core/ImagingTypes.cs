@@ -76,6 +76,17 @@ namespace GrapeCity.Documents.Imaging
     /// <summary>
     /// How a source is blended over a backdrop (the separable and non-separable blend modes).
     /// </summary>
+    /// <summary>
+    /// How a bitmap's pixels are sampled when it is resized.
+    /// </summary>
+    internal enum InterpolationMode
+    {
+        NearestNeighbor,
+        Linear,
+        Cubic,
+        Downscale,
+    }
+
     internal enum BlendMode
     {
         Normal,

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
-using B = GrapeCity.Documents.Pdf.Util.CoreBridge;
 
 namespace GrapeCity.Documents.Pdf.Annotations
 {

@@ -3,7 +3,6 @@ using GrapeCity.Documents.Pdf.Log;
 using GrapeCity.Documents.Pdf.Spec;
 using GrapeCity.Documents.Pdf.Text;
 using System.Collections.Generic;
-using B = GrapeCity.Documents.Pdf.Util.CoreBridge;
 
 namespace GrapeCity.Documents.Pdf.Annotations
 {

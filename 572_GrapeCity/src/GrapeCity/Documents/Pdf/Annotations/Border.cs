@@ -8,7 +8,6 @@ using GrapeCity.Documents.Pdf.Text;
 using System;
 using System.Drawing;
 using System.Linq;
-using B = GrapeCity.Documents.Pdf.Util.CoreBridge;
 using Document = C1.Xaml.Document;
 
 namespace GrapeCity.Documents.Pdf.Annotations

@@ -3,7 +3,6 @@ using C1.Xaml.Document;
 using C1.Xaml.Document.Util;
 using GrapeCity.Documents.Pdf.Text;
 using System.Drawing;
-using B = GrapeCity.Documents.Pdf.Util.CoreBridge;
 
 namespace GrapeCity.Documents.Pdf.Annotations
 {

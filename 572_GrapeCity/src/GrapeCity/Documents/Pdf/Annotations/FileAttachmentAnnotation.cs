@@ -7,7 +7,6 @@ using C1.Xaml.Document;
 using C1.Xaml.Document.Util;
 using System.Collections.Generic;
 using GrapeCity.Documents.Pdf;
-using B = GrapeCity.Documents.Pdf.Util.CoreBridge;
 
 namespace GrapeCity.Documents.Pdf.Annotations
 {

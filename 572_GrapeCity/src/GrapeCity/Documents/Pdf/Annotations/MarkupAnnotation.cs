@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Numerics;
-using GrapeCity.Documents.Pdf.Annotations.Appearance;
+using static GrapeCity.Documents.Pdf.Annotations.Appearance;
 using C1.Xaml.Document.Util;
 using C1.Xaml.Document;
 using GrapeCity.Documents.Pdf.Util;

@@ -1,4 +1,4 @@
-using GrapeCity.Documents.Pdf.Annotations.Appearance;
+using static GrapeCity.Documents.Pdf.Annotations.Appearance;
 using GrapeCity.Documents.Pdf.Spec;
 using GrapeCity.Documents.Pdf.Graphics;
 using System;

@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Numerics;
 using System.ComponentModel;
-using GrapeCity.Documents.Pdf.Annotations.Appearance;
+using static GrapeCity.Documents.Pdf.Annotations.Appearance;
 using C1.Xaml.Document.Util;
 using C1.Xaml.Document;
 using GrapeCity.Documents.Pdf.Util;

@@ -7,8 +7,77 @@ using System.IO;
 
 namespace GrapeCity.Documents.Common
 {
-    internal static class Util
+    internal static partial class Util
     {
+        /// <summary>
+        /// The code points of a UTF-16 string (a surrogate pair is one code point); null for a null string.
+        /// </summary>
+        public static int[] Utf16ToUtf32(string s)
+        {
+            if (s == null)
+                return null;
+            var result = new List<int>(s.Length);
+            for (int i = 0; i < s.Length; i++)
+            {
+                if (char.IsHighSurrogate(s[i]) && i + 1 < s.Length && char.IsLowSurrogate(s[i + 1]))
+                {
+                    result.Add(char.ConvertToUtf32(s[i], s[i + 1]));
+                    i++;
+                }
+                else
+                    result.Add(s[i]);
+            }
+            return result.ToArray();
+        }
+
+        /// <summary>
+        /// Whether the value is a number of any numeric type, and its value.
+        /// </summary>
+        public static bool TryAsNumber(object v, out double value)
+        {
+            switch (v)
+            {
+                case int i: value = i; return true;
+                case long l: value = l; return true;
+                case float f: value = f; return true;
+                case double d: value = d; return true;
+                case short sh: value = sh; return true;
+                case byte b: value = b; return true;
+                case uint ui: value = ui; return true;
+                case decimal m: value = (double)m; return true;
+                default: value = 0; return false;
+            }
+        }
+
+        /// <summary>
+        /// Two dictionaries hold the same keys with equal values (both null counts as equal).
+        /// </summary>
+        public static bool AreDictsEqual<TKey, TValue>(IDictionary<TKey, TValue> a, IDictionary<TKey, TValue> b,
+            Func<TKey, TKey, bool> keysEqual, Func<TValue, TValue, bool> valuesEqual)
+        {
+            if (ReferenceEquals(a, b))
+                return true;
+            if (a == null || b == null || a.Count != b.Count)
+                return false;
+            foreach (var ka in a)
+            {
+                bool found = false;
+                foreach (var kb in b)
+                {
+                    if (keysEqual(ka.Key, kb.Key))
+                    {
+                        if (!valuesEqual(ka.Value, kb.Value))
+                            return false;
+                        found = true;
+                        break;
+                    }
+                }
+                if (!found)
+                    return false;
+            }
+            return true;
+        }
+
         /// <summary>
         /// Reads count bytes from stream (fewer when it ends first).
         /// </summary>
@@ -104,6 +173,18 @@ namespace GrapeCity.Documents.Common
                 if (chars[i] > 127)
                     chars[i] = replacement;
             return new string(chars);
+        }
+
+        /// <summary>
+        /// Two byte arrays of the same length and content (both null counts as equal).
+        /// </summary>
+        public static bool AreBytesEqual(byte[] a, byte[] b)
+        {
+            if (ReferenceEquals(a, b))
+                return true;
+            if (a == null || b == null || a.Length != b.Length)
+                return false;
+            return AreBytesEqual(a, 0, b, 0, a.Length);
         }
 
         public static bool AreBytesEqual(byte[] a, int aOffset, byte[] b, int bOffset, int count)

@@ -8,8 +8,9 @@ using GrapeCity.Documents.Pdf.Log;
 using GrapeCity.Documents.Pdf.Parser;
 using GrapeCity.Documents.Pdf.Util;
 using GrapeCity.Documents.Pdf.Writer;
+using GrapeCity.Documents.Pdf.Spec;
 
-namespace GrapeCity.Documents.Pdf.Spec
+namespace GrapeCity.Documents.Pdf
 {
     internal static class IPdfDictHolderExt
     {
@@ -279,10 +280,10 @@ namespace GrapeCity.Documents.Pdf.Spec
             return value != null;
         }
 
-        public static bool TryGetNameArray(this IPdfDictHolder pdh, string key, out string[] value)
+        public static bool TryGetNameArray(this IPdfDictHolder pdh, string key, out string[] value, bool addWarning = true)
         {
             value = null;
-            if (pdh.TryGetArray(key, out var a))
+            if (pdh.TryGetArray(key, out var a, addWarning))
                 value = a.TryToNameArray();
             return value != null;
         }
@@ -320,6 +321,14 @@ namespace GrapeCity.Documents.Pdf.Spec
             float y1 = Math.Min(f[1], f[3]), y2 = Math.Max(f[1], f[3]);
             value = new RectangleF(x1, y1, x2 - x1, y2 - y1);
             return true;
+        }
+
+        /// <summary>
+        /// The rectangle entry; null when it is missing or no rectangle.
+        /// </summary>
+        public static RectangleF? GetRect(this IPdfDictHolder pdh, string key)
+        {
+            return pdh.TryGetRect(key, out RectangleF r) ? r : (RectangleF?)null;
         }
 
         public static RectangleF GetRect(this IPdfDictHolder pdh, string key, RectangleF defValue)
@@ -396,12 +405,141 @@ namespace GrapeCity.Documents.Pdf.Spec
                 pdh.Value[key] = new PdfArray(value);
         }
 
+        /// <summary>
+        /// The entry's value with references and indirect objects resolved (false when the key is missing or its
+        /// reference does not resolve).
+        /// </summary>
+        internal static bool TryGetRealValue(this IPdfDictHolder pdh, string key, out object value)
+        {
+            return TryResolve(pdh, key, out value);
+        }
+
+        /// <summary>
+        /// The entry as an array of resolved values: an array's items, or a single value as a one-item array. The
+        /// dictionaries are handed on as read (cloneDicts asks for copies that the caller may change; the values
+        /// read here are not shared with a writer, so they are handed on as they are).
+        /// </summary>
+        internal static bool TryGetRealValueArray(this IPdfDictHolder pdh, string key, out object[] value, bool cloneDicts = false)
+        {
+            value = null;
+            if (!TryResolve(pdh, key, out object v) || v == null)
+                return false;
+            if (v is IPdfArrayHolder pah)
+                value = pah.AsRealValueArray();
+            else
+                value = new[] { v };
+            return true;
+        }
+
+        /// <summary>
+        /// The entry as dictionaries: an array of dictionaries, or one dictionary as a one-item array.
+        /// </summary>
+        internal static bool TryGetDictArray(this IPdfDictHolder pdh, string key, out IPdfDictHolder[] value, bool addWarning = true)
+        {
+            value = null;
+            if (!TryResolve(pdh, key, out object v) || v == null)
+                return false;
+            if (PdfUtil.TryAsDict(v, out var single))
+            {
+                value = new[] { single };
+                return true;
+            }
+            if (v is IPdfArrayHolder pah)
+            {
+                var list = new List<IPdfDictHolder>();
+                for (int i = 0; i < pah.Value.Count; i++)
+                {
+                    if (pah.TryGetRealValue(i, out object item) && PdfUtil.TryAsDict(item, out var d))
+                        list.Add(d);
+                    else if (!(item is PdfNull) && item != null)
+                    {
+                        if (addWarning)
+                            GcPdfDocument.ParserLog?.AddItem(new LogEntryInvalidDictValueType(key, v, PdfTypeName.Dict));
+                        return false;
+                    }
+                    else
+                        list.Add(null);
+                }
+                value = list.ToArray();
+                return true;
+            }
+            if (addWarning)
+                GcPdfDocument.ParserLog?.AddItem(new LogEntryInvalidDictValueType(key, v, PdfTypeName.Array));
+            return false;
+        }
+
+        internal static bool TryGetBoolArray(this IPdfDictHolder pdh, string key, out bool[] value)
+        {
+            value = null;
+            if (!pdh.TryGetArray(key, out var pah, false))
+                return false;
+            value = pah.TryToBoolArray();
+            return value != null;
+        }
+
+        /// <summary>
+        /// A text string or a name (some writers give a name where the format asks for a string).
+        /// </summary>
+        internal static string GetStringOrName(this IPdfDictHolder pdh, string key)
+        {
+            if (!TryResolve(pdh, key, out object v))
+                return null;
+            if (PdfUtil.TryAsString(v, out PdfString s))
+                return s.ToString();
+            if (PdfUtil.TryAsName(v, out string name))
+                return name;
+            return null;
+        }
+
+        /// <summary>
+        /// A six-number matrix [a b c d e f]; null when the entry is missing or not six numbers.
+        /// </summary>
+        internal static System.Numerics.Matrix3x2? GetMatrix(this IPdfDictHolder pdh, string key)
+        {
+            if (pdh.TryGetFloatArray(key, out var m, false) && m.Length == 6)
+                return new System.Numerics.Matrix3x2(m[0], m[1], m[2], m[3], m[4], m[5]);
+            return null;
+        }
+
+        internal static System.Numerics.Matrix3x2 GetMatrix(this IPdfDictHolder pdh, string key, System.Numerics.Matrix3x2 defValue)
+        {
+            return pdh.GetMatrix(key) ?? defValue;
+        }
+
+        /// <summary>
+        /// A name entry as the enum member of that name; null when missing or not a member's name.
+        /// </summary>
+        internal static T? GetEnum<T>(this IPdfDictHolder pdh, string key) where T : struct, Enum
+        {
+            if (pdh.TryGetName(key, out string name, false) && Enum.TryParse(name, false, out T value))
+                return value;
+            return null;
+        }
+
+        internal static T GetEnum<T>(this IPdfDictHolder pdh, string key, T defValue) where T : struct, Enum
+        {
+            return pdh.GetEnum<T>(key) ?? defValue;
+        }
+
+        /// <summary>
+        /// A DeviceRGB colour given as three numbers from 0 to 1 (an outline item's C entry); the default when the
+        /// entry is missing or not three numbers.
+        /// </summary>
         internal static Color GetDeviceRGBColor(this IPdfDictHolder pdh, string key, Color defValue)
         {
             if (!pdh.TryGetFloatArray(key, out float[] c, false) || c.Length != 3)
                 return defValue;
             int B(float v) => (int)Math.Round(Math.Max(0f, Math.Min(1f, v)) * 255);
             return Color.FromArgb(B(c[0]), B(c[1]), B(c[2]));
+        }
+
+        /// <summary>
+        /// An array item parsed as the parser's object kind (the array counterpart of GetObject above).
+        /// </summary>
+        internal static TBase GetObject<TBase, TValue>(this IPdfArrayHolder pah, GcPdfDocument doc, int index,
+            PdfObjParser<TBase, TValue> parser) where TBase : class, IPdfIndirectSerializableObject
+        {
+            return pah.GetObject<TBase, TBase, TValue>(doc, index, parser);
         }
 
         public static void CopyToExcluding(this IPdfDictHolder pdh, ref PdfDict props, HashSet<string> knownProps)

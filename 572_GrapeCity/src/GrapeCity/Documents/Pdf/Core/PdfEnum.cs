@@ -45,6 +45,11 @@ namespace GrapeCity.Documents.Pdf
 
         public static implicit operator PdfEnum<T>(T value) => new PdfEnum<T>(value);
 
+        /// <summary>
+        /// The member; a name that is no member's gives the enum's default.
+        /// </summary>
+        public static explicit operator T(PdfEnum<T> value) => value._value;
+
         public static bool operator ==(PdfEnum<T> a, PdfEnum<T> b) => a.Equals(b);
 
         public static bool operator !=(PdfEnum<T> a, PdfEnum<T> b) => !a.Equals(b);

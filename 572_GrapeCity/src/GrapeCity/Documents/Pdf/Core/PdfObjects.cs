@@ -211,6 +211,11 @@ namespace GrapeCity.Documents.Pdf.Spec
 
         public GcPdfDocument Doc => _doc;
 
+        /// <summary>
+        /// The parser of the document the reference was read from.
+        /// </summary>
+        public PdfParser Parser => _doc?.Parser;
+
         public bool IsObjReferenced(PdfObjID objID)
         {
             return _refID == objID;
@@ -468,6 +473,15 @@ namespace GrapeCity.Documents.Pdf.Spec
 
         public PdfMemoryStream(int capacity) : base(capacity)
         {
+        }
+
+        /// <summary>
+        /// A read-only stream over data that is still encoded with the given image filter and its parameters.
+        /// </summary>
+        public PdfMemoryStream(byte[] data, string filterType, IPdfDictHolder decodeParams) : base(data, false)
+        {
+            FilterType = filterType;
+            DecodeParams = decodeParams;
         }
 
         public string FilterType { get; set; }

@@ -7,7 +7,7 @@ using GrapeCity.Documents.Pdf.Spec;
 
 namespace GrapeCity.Documents.Pdf.Util
 {
-    internal static class PdfUtil
+    internal static partial class PdfUtil
     {
         public static readonly byte[] HexDigitsUpper = GetByteString("0123456789ABCDEF");
 
@@ -111,7 +111,7 @@ namespace GrapeCity.Documents.Pdf.Util
             }
         }
 
-        public static bool TryAsInt(object v, out int value)
+        public static bool TryAsInt(this object v, out int value)
         {
             switch (v)
             {
@@ -127,7 +127,7 @@ namespace GrapeCity.Documents.Pdf.Util
             }
         }
 
-        public static bool TryAsFloat(object v, out float value)
+        public static bool TryAsFloat(this object v, out float value)
         {
             switch (v)
             {
@@ -143,14 +143,14 @@ namespace GrapeCity.Documents.Pdf.Util
             }
         }
 
-        public static bool TryAsFloat(object v, out float? value)
+        public static bool TryAsFloat(this object v, out float? value)
         {
             bool ok = TryAsFloat(v, out float f);
             value = ok ? f : (float?)null;
             return ok;
         }
 
-        public static bool TryAsBool(object v, out bool value)
+        public static bool TryAsBool(this object v, out bool value)
         {
             if (v is bool b)
             {
@@ -164,7 +164,7 @@ namespace GrapeCity.Documents.Pdf.Util
         /// <summary>
         /// PDF null gives a null value and counts as read.
         /// </summary>
-        public static bool TryAsBool(object v, out bool? value)
+        public static bool TryAsBool(this object v, out bool? value)
         {
             if (v is bool b)
             {
@@ -178,22 +178,84 @@ namespace GrapeCity.Documents.Pdf.Util
         /// <summary>
         /// Names are read as strings.
         /// </summary>
-        public static bool TryAsName(object v, out string value)
+        public static bool TryAsName(this object v, out string value)
         {
             value = v as string;
             return value != null;
         }
 
-        public static bool TryAsString(object v, out PdfString value)
+        public static bool TryAsString(this object v, out PdfString value)
         {
             value = v as PdfString;
             return value != null;
         }
 
-        public static bool TryAsDict(object v, out IPdfDictHolder value)
+        public static bool TryAsDict(this object v, out IPdfDictHolder value)
         {
             value = v as IPdfDictHolder;
             return value != null;
+        }
+
+        public static bool TryAsArray(this object v, out IPdfArrayHolder value)
+        {
+            value = v as IPdfArrayHolder;
+            return value != null;
+        }
+
+        /// <summary>
+        /// A value as a log message names it: its PDF type and, for a simple value, the value.
+        /// </summary>
+        public static string GetObjectDescription(object value)
+        {
+            switch (value)
+            {
+                case null:
+                    return "null";
+                case IPdfDictHolder d:
+                    return d.ObjID.IsEmpty() ? "Dictionary" : $"Dictionary {d.ObjID}";
+                case IPdfArrayHolder a:
+                    return a.ObjID.IsEmpty() ? $"Array [{a.Value.Count}]" : $"Array [{a.Value.Count}] {a.ObjID}";
+                case PdfString str:
+                    return $"String ({str})";
+                case string name:
+                    return $"Name /{name}";
+                default:
+                    return $"{value.GetType().Name} {value}";
+            }
+        }
+
+        /// <summary>
+        /// A new bitmap for a decoded image, at the images' 96 dpi.
+        /// </summary>
+        public static Imaging.GcBitmap CreateBitmap(int width, int height, bool opaque)
+        {
+            return new Imaging.GcBitmap(width, height, opaque);
+        }
+
+        /// <summary>
+        /// The drawing blend mode of a PDF blend mode (Compatible is Normal, ISO 32000-1, 11.3.5).
+        /// </summary>
+        public static Imaging.BlendMode PdfBlendModeToBlendMode(PdfBlendMode blendMode)
+        {
+            switch (blendMode)
+            {
+                case PdfBlendMode.Multiply: return Imaging.BlendMode.Multiply;
+                case PdfBlendMode.Screen: return Imaging.BlendMode.Screen;
+                case PdfBlendMode.Overlay: return Imaging.BlendMode.Overlay;
+                case PdfBlendMode.Darken: return Imaging.BlendMode.Darken;
+                case PdfBlendMode.Lighten: return Imaging.BlendMode.Lighten;
+                case PdfBlendMode.ColorDodge: return Imaging.BlendMode.ColorDodge;
+                case PdfBlendMode.ColorBurn: return Imaging.BlendMode.ColorBurn;
+                case PdfBlendMode.HardLight: return Imaging.BlendMode.HardLight;
+                case PdfBlendMode.SoftLight: return Imaging.BlendMode.SoftLight;
+                case PdfBlendMode.Difference: return Imaging.BlendMode.Difference;
+                case PdfBlendMode.Exclusion: return Imaging.BlendMode.Exclusion;
+                case PdfBlendMode.Hue: return Imaging.BlendMode.Hue;
+                case PdfBlendMode.Saturation: return Imaging.BlendMode.Saturation;
+                case PdfBlendMode.Color: return Imaging.BlendMode.Color;
+                case PdfBlendMode.Luminosity: return Imaging.BlendMode.Luminosity;
+                default: return Imaging.BlendMode.Normal;
+            }
         }
 
         /// <summary>

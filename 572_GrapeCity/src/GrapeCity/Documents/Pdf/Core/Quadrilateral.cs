@@ -31,5 +31,17 @@ namespace GrapeCity.Documents.Common
             : this(new PointF(r.Left, r.Bottom), new PointF(r.Left, r.Top), new PointF(r.Right, r.Top), new PointF(r.Right, r.Bottom))
         {
         }
+
+        /// <summary>
+        /// The smallest rectangle that holds the four points.
+        /// </summary>
+        public RectangleF ToRect()
+        {
+            float l = System.Math.Min(System.Math.Min(A.X, B.X), System.Math.Min(C.X, D.X));
+            float t = System.Math.Min(System.Math.Min(A.Y, B.Y), System.Math.Min(C.Y, D.Y));
+            float r = System.Math.Max(System.Math.Max(A.X, B.X), System.Math.Max(C.X, D.X));
+            float b = System.Math.Max(System.Math.Max(A.Y, B.Y), System.Math.Max(C.Y, D.Y));
+            return RectangleF.FromLTRB(l, t, r, b);
+        }
     }
 }

@@ -12,6 +12,7 @@ using C1.Xaml.Document.Util;
 using System;
 using System.Collections.Generic;
 using GrapeCity.Documents.Pdf.Structure;
+using Font = GrapeCity.Documents.Pdf.Text.Font;
 
 namespace GrapeCity.Documents.Pdf.Graphics
 {

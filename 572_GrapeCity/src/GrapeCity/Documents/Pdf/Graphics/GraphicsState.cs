@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Numerics;
 using GrapeCity.Documents.Drawing;
 using GrapeCity.Documents.Pdf.Graphics.ColorSpaces;
-using GrapeCity.Documents.Pdf.Graphics.ColorSpaces.ColorSpace;
+using static GrapeCity.Documents.Pdf.Graphics.ColorSpaces.ColorSpace;
 using GrapeCity.Documents.Pdf.Text;
 
 namespace GrapeCity.Documents.Pdf.Graphics

@@ -253,7 +253,7 @@ namespace GrapeCity.Documents.Pdf.Graphics
                 // dictionary or a wrong count is logged and leaves _font null.
                 if (arr.Value.Count == 2 &&
                     arr.TryGetRef(0, out var fontRef) &&
-                    arr.TryGetFloat(1, out var sz))
+                    arr.TryGetFloat(1, out float sz))
                 {
                     _font = new FontDef(PdfFont.Parser.Instance.Parse<PdfFont>(doc.Parser, (object) fontRef), sz);
                 }

@@ -7,6 +7,7 @@ namespace GrapeCity.Documents.Pdf.ImageDecoder
     using GrapeCity.Documents.Pdf.Graphics.Images;
     using GrapeCity.Documents.Pdf.Localization;
     using GrapeCity.Documents.Pdf.Spec;
+    using PdfUtil = GrapeCity.Documents.Pdf.Util.PdfUtil;
     using System;
     using System.Drawing;
     using System.Text;

@@ -30,7 +30,12 @@ namespace GrapeCity.Documents.Pdf.Parser
         /// <summary>
         /// Throw an exception.
         /// </summary>
-        ThrowException 
+        ThrowException,
+
+        /// <summary>
+        /// The name the page and the annotations give ThrowException.
+        /// </summary>
+        Throw = ThrowException
     }
 
     /// <summary>

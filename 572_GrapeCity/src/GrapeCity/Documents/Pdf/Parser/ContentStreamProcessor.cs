@@ -7,7 +7,6 @@ using GrapeCity.Documents.Drawing;
 using GrapeCity.Documents.Imaging;
 using GrapeCity.Documents.Pdf.Graphics;
 using GrapeCity.Documents.Pdf.Graphics.ColorSpaces;
-using GrapeCity.Documents.Pdf.Graphics.Functions;
 using GrapeCity.Documents.Pdf.Graphics.Images;
 using GrapeCity.Documents.Pdf.Graphics.Shadings;
 using GrapeCity.Documents.Pdf.Log;
@@ -684,7 +683,7 @@ namespace GrapeCity.Documents.Pdf.Parser
             }
             if (gsp.OverprintMode != null)
             {
-                m_CurrentGraphicsState.OverprintMode = (OverprintMode)gsp.OverprintMode;
+                m_CurrentGraphicsState.OverprintMode = (int)gsp.OverprintMode;
             }
             if (gsp.Font != null)
             {

@@ -33,8 +33,8 @@ namespace GrapeCity.Documents.Pdf.Parser
     public ContentStreamReader(
       GcPdfDocument doc,
       Stream stream,
-      bool parseInlineImages,
-      ResourceDictionary resourceDictionary ) : base( stream )
+      bool parseInlineImages = false,
+      ResourceDictionary resourceDictionary = null ) : base( stream )
     {
       _doc = doc;
       _parseInlineImages = parseInlineImages;

@@ -4,7 +4,7 @@ using GrapeCity.Documents.Pdf.Recognition.Core;
 
 namespace GrapeCity.Documents.Pdf.Recognition
 {
-	internal static class Util
+	internal static partial class Util
 	{
 		public const string c_UnknownChar = "?";
 

@@ -19,6 +19,9 @@ using GrapeCity.Documents.Pdf.Util;
 using GrapeCity.Documents.Pdf.Spec;
 using GrapeCity.Documents.Common;
 using C1.Xaml.Document;
+using FillMode = GrapeCity.Documents.Drawing.FillMode;
+using FigureEnd = GrapeCity.Documents.Drawing.FigureEnd;
+using FC = GrapeCity.Documents.Common.FC;
 
 namespace GrapeCity.Documents.Pdf.Renderer
 {
@@ -86,7 +89,7 @@ namespace GrapeCity.Documents.Pdf.Renderer
     /// </summary>
     private PathEx CreateGraphicsPath(C1Graphics graphics, Path path, FillRule fillRule)
     {
-      PathEx p = graphics.CreatePath();
+      PathEx p = new PathEx(graphics.CreatePath());
       p.SetFillMode(fillRule == FillRule.NonZero ? FillMode.Winding : FillMode.Alternate);
       foreach (SubPath sub in path.SubPaths)
       {

@@ -276,7 +276,7 @@ namespace GrapeCity.Documents.Pdf.Text
       /// <summary>
       /// xScale stretches only the horizontal extent. The vertical extent stays in plain em units.
       /// </summary>
-      protected static RectangleF GetGlyphRect(GlyphTable tbl, ushort glyphIndex, int unitsPerEm, float xScale)
+      protected static RectangleF GetGlyphRect(GlyphTable tbl, ushort glyphIndex, int unitsPerEm, float xScale = 1)
       {
         GlyphTable.Glyph glyph = tbl.Glyphs[glyphIndex];
         if (glyph == null)
@@ -372,7 +372,7 @@ namespace GrapeCity.Documents.Pdf.Text
           path.Dispose();
       }
 
-      protected void DrawGlyphs(ContentStreamRenderer csr, GrapeCity.Documents.Text.Font font, int length, float horzScale)
+      protected void DrawGlyphs(ContentStreamRenderer csr, GrapeCity.Documents.Text.Font font, int length, float horzScale = 1)
       {
         ContentStreamProcessor.GraphicsState gs = csr.CurrentGraphicsState;
         if (gs.TextRenderingMode == TextRenderingMode.Fill || gs.TextRenderingMode == TextRenderingMode.FillClip)

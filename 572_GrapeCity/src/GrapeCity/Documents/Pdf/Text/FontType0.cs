@@ -287,7 +287,7 @@ namespace GrapeCity.Documents.Pdf.Text
                     // Only text that is a single code point is mapped through cmap. Text that
                     // expands to several code points (for example from a ToUnicode sequence) falls
                     // back to glyph 0.
-                    var utf32 = Util.Utf16ToUtf32(rt.Text);
+                    var utf32 = Common.Util.Utf16ToUtf32(rt.Text);
                     if (utf32 != null && utf32.Length == 1)
                     {
                         rt.GlyphIndex = _fontTables.MapChar(utf32[0]);
@@ -805,7 +805,7 @@ namespace GrapeCity.Documents.Pdf.Text
         /// Gets the native font instance from the font.
         /// </summary>
         /// <returns></returns>
-        public override G.Text.Font CreateNativeFont()
+        public override GrapeCity.Documents.Text.Font CreateNativeFont()
         {
             return _descendantFont?.GetNativeFont();
         }

@@ -2,7 +2,7 @@ using GrapeCity.Documents.Common;
 using GrapeCity.Documents.Imaging;
 using Font = GrapeCity.Documents.Text.Font;
 using System.Collections.Generic;
-using FontStretch = GrapeCity.Documents.Text.FontStretch;
+using FontStretch = GrapeCity.Documents.Pdf.Text.FontStretch;
 using GrapeCity.Documents.Pdf.Spec;
 
 namespace GrapeCity.Documents.Pdf.Text
@@ -15,8 +15,8 @@ namespace GrapeCity.Documents.Pdf.Text
         /// <summary>
         /// fontText gives the characters in use, so a fallback font can be chosen that covers them.
         /// </summary>
-        Font GetSystemFont(
-            IList<Font> fonts,
+        GrapeCity.Documents.Text.Font GetSystemFont(
+            IList<GrapeCity.Documents.Text.Font> fonts,
             string fontFamily,
             FontWeight fontWeight,
             FontStretch fontStretch,

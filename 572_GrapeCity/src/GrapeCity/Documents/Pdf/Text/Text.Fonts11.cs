@@ -8,8 +8,8 @@ namespace GrapeCity.Documents.Pdf.Text
     {
         internal string FontName;
         internal string m_FontFamily;
-        internal System.Nullable<GrapeCity.Documents.Pdf.PdfEnum<GrapeCity.Documents.Pdf.FontStretch>> m_FontStretch;
-        internal System.Nullable<GrapeCity.Documents.Pdf.FontWeight> m_FontWeight;
+        internal System.Nullable<GrapeCity.Documents.Pdf.PdfEnum<GrapeCity.Documents.Pdf.Text.FontStretch>> m_FontStretch;
+        internal System.Nullable<GrapeCity.Documents.Pdf.Text.FontWeight> m_FontWeight;
         internal System.Nullable<GrapeCity.Documents.Pdf.FontDescriptorFlags> m_Flags;
         internal System.Nullable<System.Drawing.RectangleF> m_FontBBox;
         internal System.Nullable<float> m_ItalicAngle;
@@ -130,8 +130,8 @@ namespace GrapeCity.Documents.Pdf.Text
         }
 
         public string FontFamily => m_FontFamily;
-        public System.Nullable<GrapeCity.Documents.Pdf.PdfEnum<GrapeCity.Documents.Pdf.FontStretch>> FontStretch => m_FontStretch;
-        public System.Nullable<GrapeCity.Documents.Pdf.FontWeight> FontWeight => m_FontWeight;
+        public System.Nullable<GrapeCity.Documents.Pdf.PdfEnum<GrapeCity.Documents.Pdf.Text.FontStretch>> FontStretch => m_FontStretch;
+        public System.Nullable<GrapeCity.Documents.Pdf.Text.FontWeight> FontWeight => m_FontWeight;
         public System.Nullable<GrapeCity.Documents.Pdf.FontDescriptorFlags> Flags => m_Flags;
         public System.Nullable<System.Drawing.RectangleF> FontBBox => m_FontBBox;
         public System.Nullable<float> ItalicAngle => m_ItalicAngle;

@@ -95,7 +95,7 @@ namespace GrapeCity.Documents.Pdf.Writer
             // Both phase and pattern must match to skip; a null and an empty pattern are compared
             // by Util.AreListsEqual.
             if (CurrentGraphicsState.LineDashPhase == dashPhase &&
-                Util.AreListsEqual(CurrentGraphicsState.LineDashPattern, dashPattern)) return;
+                Common.Util.AreListsEqual(CurrentGraphicsState.LineDashPattern, dashPattern)) return;
             // The array is stored by reference, so a caller that later modifies it also changes
             // the cached value.
             CurrentGraphicsState.LineDashPattern = dashPattern;
@@ -156,8 +156,8 @@ namespace GrapeCity.Documents.Pdf.Writer
 
             CurrentGraphicsState.NonstrokeColor =
                 new ColorSpaces.Pattern.Color(patternName, pattern);
-            // The color object writes its own operators; opNonstrokingColor false is passed as is.
-            CurrentGraphicsState.NonstrokeColor.Write(this, resourceDictionary, opNonstrokingColor: false);
+            // The color object writes its own operators; stroke false selects the nonstroking ones.
+            CurrentGraphicsState.NonstrokeColor.Write(this, resourceDictionary, stroke: false);
         }
 
         public void OpSetNonstrokeColor(string patternName, Patterns.PatternBase pattern, Color underlying,
@@ -174,7 +174,7 @@ namespace GrapeCity.Documents.Pdf.Writer
             CurrentGraphicsState.NonstrokeColor = new ColorSpaces.UncoloredPattern.Color(ColorSpaces.ColorSpace.DeviceRGBUncoloredPattern,
                 patternName, pattern,
                 new ColorSpaces.DeviceRGB.Color(underlying));
-            CurrentGraphicsState.NonstrokeColor.Write(this, resourceDictionary, opNonstrokingColor: false);
+            CurrentGraphicsState.NonstrokeColor.Write(this, resourceDictionary, stroke: false);
         }
 
         public void OpSetTextFontAndSize(Font font, float fontSize, ResourceDictionary resourceDictionary)
@@ -262,7 +262,7 @@ namespace GrapeCity.Documents.Pdf.Writer
             if (b > 32)
                 WriteDelim();
             m_Stream.WriteByte((byte)b);
-            Util.CopyStream(stream, m_Stream, false);
+            Common.Util.CopyStream(stream, m_Stream, false);
             // The last byte is read again to decide whether the next token needs a separator; this
             // needs a seekable stream that is not empty, which the early return for an empty
             // stream ensures.
@@ -413,7 +413,7 @@ namespace GrapeCity.Documents.Pdf.Writer
             }
             else if (v is PdfString ps)
             {
-                WriteString(ps);
+                WriteString((System.Collections.Generic.IList<byte>)ps);
             }
             else if (v is System.Collections.IList l)
             {
@@ -431,7 +431,7 @@ namespace GrapeCity.Documents.Pdf.Writer
             {
                 Write(rect);
             }
-            else if (Util.TryAsNumber(v, out var d))
+            else if (Common.Util.TryAsNumber(v, out var d))
                 Write(d);
             else
                 throw new InvalidOperationException();
@@ -507,7 +507,7 @@ namespace GrapeCity.Documents.Pdf.Writer
             {
                 AddDictEntry(key, rect);
             }
-            else if (Util.TryAsNumber(v, out var d))
+            else if (Common.Util.TryAsNumber(v, out var d))
                 AddDictEntry(key, d);
             else
                 throw new InvalidOperationException();

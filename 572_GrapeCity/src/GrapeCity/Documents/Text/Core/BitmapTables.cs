@@ -31,6 +31,7 @@ namespace GrapeCity.Documents.Text
         cmap = 0x636D6170, // 'cmap'
         glyf = 0x676C7966, // 'glyf'
         post = 0x706F7374, // 'post'
+        CFF = 0x43464620, // 'CFF '
     }
 
     // Written from their callers (FontFileReader.EBDT.cs): the embedded bitmap tables' records as the OpenType

@@ -34,9 +34,73 @@ namespace GrapeCity.Documents.Text
     /// <summary>
     /// The font collection; the system collection takes its shared empty result from it.
     /// </summary>
+    /// <summary>
+    /// A family name of a font as its name table gives it in one of its languages.
+    /// </summary>
+    internal readonly struct FamilyName
+    {
+        public FamilyName(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+
+        public override string ToString() => Name;
+    }
+
     internal class FontCollection
     {
         internal static readonly Font[] EmptyFontArr = new Font[0];
+
+        private static SystemFontCollection s_systemFonts;
+
+        /// <summary>
+        /// The fonts installed on the machine (the TrueType/OpenType files and collections in the system's and the
+        /// user's font folders), read once; empty when SystemFontCollection.NoSystemFonts is set.
+        /// </summary>
+        public static SystemFontCollection SystemFonts
+        {
+            get
+            {
+                if (s_systemFonts == null)
+                {
+                    var fonts = new List<Font>();
+                    if (!SystemFontCollection.NoSystemFonts)
+                        foreach (var dir in FontFolders())
+                            foreach (var path in System.IO.Directory.EnumerateFiles(dir, "*.*", System.IO.SearchOption.AllDirectories))
+                            {
+                                string ext = System.IO.Path.GetExtension(path).ToLowerInvariant();
+                                if (ext != ".ttf" && ext != ".otf" && ext != ".ttc")
+                                    continue;
+                                try
+                                {
+                                    fonts.Add(Font.FromFile(path));
+                                }
+                                catch (Exception)
+                                {
+                                    // A file that is no font this engine reads is skipped.
+                                }
+                            }
+                    System.Threading.Interlocked.CompareExchange(ref s_systemFonts, new SystemFontCollection(fonts, new List<string>()), null);
+                }
+                return s_systemFonts;
+            }
+        }
+
+        private static IEnumerable<string> FontFolders()
+        {
+            var dirs = new List<string>
+            {
+                Environment.GetFolderPath(Environment.SpecialFolder.Fonts),
+                "/usr/share/fonts", "/usr/local/share/fonts",
+                System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".fonts"),
+                System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local/share/fonts"),
+            };
+            foreach (var dir in dirs)
+                if (!string.IsNullOrEmpty(dir) && System.IO.Directory.Exists(dir))
+                    yield return dir;
+        }
     }
 
     /// <summary>
@@ -148,6 +212,49 @@ namespace GrapeCity.Documents.Text
         public bool CanEmbed { get; private set; } = true;
 
         public bool IsFixedPitch { get; private set; }
+
+        /// <summary>
+        /// The family names the name table gives in all its languages (family and typographic family).
+        /// </summary>
+        public IList<FamilyName> LocalFamilyNames => _familyNames.ConvertAll(n => new FamilyName(n));
+
+        /// <summary>
+        /// The number of glyphs (maxp).
+        /// </summary>
+        public int NumGlyphs => TryGetTable("maxp", out int maxp, out int length) && length >= 6 ? ReadUInt16(_data, maxp + 4) : 0;
+
+        /// <summary>
+        /// The OS/2 weight class (100 to 900; 400 when the font has no OS/2 table).
+        /// </summary>
+        public int WeightClass { get; private set; } = 400;
+
+        /// <summary>
+        /// The OS/2 width class (1 to 9; 5, normal, when the font has no OS/2 table).
+        /// </summary>
+        public int WidthClass { get; private set; } = 5;
+
+        /// <summary>
+        /// The OS/2 fsSelection oblique bit.
+        /// </summary>
+        public bool FontOblique { get; private set; }
+
+        /// <summary>
+        /// The IBM family class (the high byte of FamilyClass) is one of the serif classes: oldstyle, transitional,
+        /// modern, Clarendon, slab or freeform serifs.
+        /// </summary>
+        public bool IsSerifFont
+        {
+            get
+            {
+                int cls = FamilyClass >> 8;
+                return cls >= 1 && cls <= 5 || cls == 7;
+            }
+        }
+
+        /// <summary>
+        /// The IBM family class is Scripts, or the PANOSE family kind is Latin hand written.
+        /// </summary>
+        public bool IsScriptFont => FamilyClass >> 8 == 10 || Panose[0] == 3;
 
         bool _noSubsetting;
 
@@ -322,7 +429,10 @@ namespace GrapeCity.Documents.Text
             FamilyClass = (short)ReadUInt16(data, os2 + 30);
             Panose = new byte[10];
             Array.Copy(data, os2 + 32, Panose, 0, 10);
+            WeightClass = ReadUInt16(data, os2 + 4);
+            WidthClass = ReadUInt16(data, os2 + 6);
             int fsSelection = ReadUInt16(data, os2 + 62);
+            FontOblique = (fsSelection & 0x200) != 0;
             // bit 0 italic, bit 5 bold, bit 9 oblique
             Flags = ((fsSelection & 0x20) != 0 ? FontFlags.Bold : 0) |
                     ((fsSelection & 0x201) != 0 ? FontFlags.Italic : 0);

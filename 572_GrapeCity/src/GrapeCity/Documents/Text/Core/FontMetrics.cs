@@ -96,6 +96,28 @@ namespace GrapeCity.Documents.Text
         /// </summary>
         public PostTable Post { get; private set; }
 
+        /// <summary>
+        /// The compact font program of an OpenType font with CFF outlines (its CFF table), null unless loaded and
+        /// present.
+        /// </summary>
+        public CffTable Cff { get; private set; }
+
+        /// <summary>
+        /// The glyph of a glyph name through the post table's names.
+        /// </summary>
+        public bool TryGetGlyphIndex(string glyphName, out ushort index)
+        {
+            if (Post != null)
+                return Post.TryGetGlyphIndex(glyphName, out index);
+            index = 0;
+            return false;
+        }
+
+        /// <summary>
+        /// The post table's name of a glyph; null when the font names none.
+        /// </summary>
+        public string GetGlyphName(int glyphIndex) => Post?.GetGlyphName(glyphIndex);
+
         internal void Load(TableTag[] tags)
         {
             var data = _data;
@@ -133,6 +155,14 @@ namespace GrapeCity.Documents.Text
                         if (_font.TryGetTable(TableTag.post, out int post, out int postLength))
                             Post = PostTable.Read(data, post, postLength);
                         break;
+                    case TableTag.CFF:
+                        if (_font.TryGetTable(TableTag.CFF, out int cff, out int cffLength))
+                        {
+                            var program = new byte[cffLength];
+                            Array.Copy(data, cff, program, 0, cffLength);
+                            Cff = new CffTable(program);
+                        }
+                        break;
                 }
             }
         }
@@ -146,6 +176,8 @@ namespace GrapeCity.Documents.Text
         /// <summary>
         /// The horizontal advance of a glyph in design units (hmtx; glyphs past the last metric take its advance).
         /// </summary>
+        public int GetGlyphWidth(int glyphIndex) => GetGlyphWidth((ushort)glyphIndex);
+
         public int GetGlyphWidth(ushort glyphIndex)
         {
             if (_hmtx < 0 || _numberOfHMetrics == 0)
@@ -231,6 +263,25 @@ namespace GrapeCity.Documents.Text
         /// The subtable for a platform and encoding (3,1 Windows Unicode; 3,0 Windows symbol; 1,0 Macintosh
         /// Roman), null when the font has none (or only one of a format not read: 0, 4, 6 and 12 are).
         /// </summary>
+        /// <summary>
+        /// The subtables of the formats read (0, 4, 6 and 12), in the table's order.
+        /// </summary>
+        public IEnumerable<CmapSubtable> Subtables
+        {
+            get
+            {
+                int count = Font.ReadUInt16(_data, _offset + 2);
+                for (int i = 0; i < count; i++)
+                {
+                    int rec = _offset + 4 + i * 8;
+                    int sub = _offset + (int)Font.ReadUInt32(_data, rec + 4);
+                    int format = Font.ReadUInt16(_data, sub);
+                    if (format == 0 || format == 4 || format == 6 || format == 12)
+                        yield return new CmapSubtable(_data, sub, format);
+                }
+            }
+        }
+
         public CmapSubtable FindSubtable(int platformId, int encodingId)
         {
             int count = Font.ReadUInt16(_data, _offset + 2);
@@ -355,6 +406,17 @@ namespace GrapeCity.Documents.Text
                     post._glyphs[name] = (ushort)g;
             }
             return post;
+        }
+
+        /// <summary>
+        /// The name of a glyph (the first name the table gives it); null for a glyph it names not.
+        /// </summary>
+        public string GetGlyphName(int glyphIndex)
+        {
+            foreach (var kv in _glyphs)
+                if (kv.Value == glyphIndex)
+                    return kv.Key;
+            return null;
         }
 
         public bool TryGetGlyphIndex(string glyphName, out ushort index)

@@ -84,7 +84,7 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
         {
             // The single operand is taken from the top of the stack minus stackOffset. A
             // non-numeric operand yields null.
-            if (PdfUtil.TryAsFloat(stack[stack.Count - stackOffset - 1], out var g))
+            if (PdfUtil.TryAsFloat(stack[stack.Count - stackOffset - 1], out float g))
             {
                 return new Color(this, g);
             }
@@ -201,9 +201,9 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
         {
             // Operands are popped in reverse order: blue is the topmost value, and red is the
             // third from the top.
-            if (PdfUtil.TryAsFloat(stack[stack.Count - stackOffset - 1], out var b)
-                && PdfUtil.TryAsFloat(stack[stack.Count - stackOffset - 2], out var g)
-                && PdfUtil.TryAsFloat(stack[stack.Count - stackOffset - 3], out var r))
+            if (PdfUtil.TryAsFloat(stack[stack.Count - stackOffset - 1], out float b)
+                && PdfUtil.TryAsFloat(stack[stack.Count - stackOffset - 2], out float g)
+                && PdfUtil.TryAsFloat(stack[stack.Count - stackOffset - 3], out float r))
             {
                 return new Color(this, r, g, b);
             }
@@ -317,9 +317,9 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
 
         internal override ColorSpace.ColorBase ReadColor(IList<object> stack, int stackOffset, IResourceProvider resourceProvider)
         {
-            if (PdfUtil.TryAsFloat(stack[stack.Count - stackOffset - 1], out var b)
-                && PdfUtil.TryAsFloat(stack[stack.Count - stackOffset - 2], out var g)
-                && PdfUtil.TryAsFloat(stack[stack.Count - stackOffset - 3], out var r))
+            if (PdfUtil.TryAsFloat(stack[stack.Count - stackOffset - 1], out float b)
+                && PdfUtil.TryAsFloat(stack[stack.Count - stackOffset - 2], out float g)
+                && PdfUtil.TryAsFloat(stack[stack.Count - stackOffset - 3], out float r))
             {
                 return new Color(this, r, g, b);
             }

@@ -171,10 +171,10 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
         {
             // Operands are pushed in C, M, Y, K order, so K is on top of the stack and is read
             // first, stackOffset positions below the top. Any non-numeric operand yields null.
-            if (stack[stack.Count - stackOffset - 1].TryAsFloat(out var k) &&
-                stack[stack.Count - stackOffset - 2].TryAsFloat(out var y) &&
-                stack[stack.Count - stackOffset - 3].TryAsFloat(out var m) &&
-                stack[stack.Count - stackOffset - 4].TryAsFloat(out var c))
+            if (stack[stack.Count - stackOffset - 1].TryAsFloat(out float k) &&
+                stack[stack.Count - stackOffset - 2].TryAsFloat(out float y) &&
+                stack[stack.Count - stackOffset - 3].TryAsFloat(out float m) &&
+                stack[stack.Count - stackOffset - 4].TryAsFloat(out float c))
             {
                 return new Color(c, m, y, k);
             }

@@ -79,7 +79,7 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
 
             public DeviceCMYK.Color ToCMYK()
             {
-                ToCMYK(R, G, B, out float c, out float m, out float y, out float k);
+                DeviceRGB.ToCMYK(R, G, B, out float c, out float m, out float y, out float k);
                 return new DeviceCMYK.Color(c, m, y, k);
             }
 

@@ -259,7 +259,7 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
 			IResourceProvider resourceProvider)
 		{
 			// The single tint is the top operand at the given offset from the end of the stack.
-			if (!stack[stack.Count - stackOffset - 1].TryAsFloat(out var v))
+			if (!stack[stack.Count - stackOffset - 1].TryAsFloat(out float v))
 				return null;
 			return new Color(this, new float[] { v });
 		}
@@ -464,7 +464,7 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
 			// 3 reads offsets -3, -2 and -1 from the end for indices 0, 1 and 2.
 			for (int i = count - 1; i >= 0; i--)
 			{
-				if (!stack[stack.Count - stackOffset - (count - i)].TryAsFloat(out var v))
+				if (!stack[stack.Count - stackOffset - (count - i)].TryAsFloat(out float v))
 					return null;
 				comps[i] = v;
 			}

@@ -15,7 +15,7 @@ namespace GrapeCity.Documents.Pdf.Graphics.Images
     /// Holds an image embedded directly in a content stream between the BI, ID and EI operators. It
     /// has no stream object of its own, so its data lives in memory and is written back inline.
     /// </summary>
-    internal class PdfInlineImage : IPdfImageEx
+    internal class PdfInlineImage : IPdfImageEx, ImageDecoder.IPdfImageDef
     {
         public readonly GcPdfDocument Doc;
         private int _width;
@@ -151,7 +151,7 @@ namespace GrapeCity.Documents.Pdf.Graphics.Images
                 w.WriteName("CS"); w.WriteObject(_colorSpaceValue); w.WriteCRLF();
             }
             w.WriteName("I"); w.WriteObject(_interpolate); w.WriteCRLF();
-            if (_imageFormat != ImageFilterType.None)
+            if (_imageFormat != ImageFilterType.Raw)
             {
                 // Only a single remaining filter is written, using its enum name as the PDF filter
                 // name.

@@ -4,11 +4,10 @@ using GrapeCity.Documents.Drawing;
 using GrapeCity.Documents.Drawing.Internal;
 #endif
 using GrapeCity.Documents.Common;
-using GrapeCity.Documents.Pdf.Common;
 using GrapeCity.Documents.Pdf.Graphics;
 using GrapeCity.Documents.Pdf.Parser;
 using GrapeCity.Documents.Pdf.Spec;
-using GrapeCity.Documents.Pdf.Text.Font;
+using static GrapeCity.Documents.Pdf.Text.Font;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,6 +1,6 @@
 using System.Drawing;
 using GrapeCity.Documents.Common;
-using GrapeCity.Documents.Pdf.Graphics.ColorSpaces.ColorSpace;
+using static GrapeCity.Documents.Pdf.Graphics.ColorSpaces.ColorSpace;
 
 namespace GrapeCity.Documents.Pdf.Recognition.Core
 {

@@ -3,7 +3,7 @@ using GrapeCity.Documents.Pdf.Graphics.ColorSpaces;
 using GrapeCity.Documents.Pdf.Text;
 using System.Drawing;
 using GrapeCity.Documents.Pdf.TextMap;
-using GrapeCity.Documents.Pdf.Graphics.ColorSpaces.ColorSpace;
+using static GrapeCity.Documents.Pdf.Graphics.ColorSpaces.ColorSpace;
 
 namespace GrapeCity.Documents.Pdf.Recognition.Core
 {
@@ -30,7 +30,7 @@ namespace GrapeCity.Documents.Pdf.Recognition.Core
       if ((Math.Abs(FontSizeY - other.FontSizeY) > coefPrecision * Math.Min(FontSizeY, other.FontSizeY))) return false;
       // Fill colour and alpha are compared only for modes that fill, so invisible fill differences
       // do not split runs.
-      if (RenderingMode == TextRenderingMode.FillText || RenderingMode == TextRenderingMode.FillClip || RenderingMode == TextRenderingMode.FillStroke || RenderingMode == TextRenderingMode.FillStrokeClip)
+      if (RenderingMode == TextRenderingMode.Fill || RenderingMode == TextRenderingMode.FillClip || RenderingMode == TextRenderingMode.FillStroke || RenderingMode == TextRenderingMode.FillStrokeClip)
       {
         if (NonstrokeAlpha != other.NonstrokeAlpha) return false;
         if (!NonstrokeColor.Equals(other.NonstrokeColor)) return false;

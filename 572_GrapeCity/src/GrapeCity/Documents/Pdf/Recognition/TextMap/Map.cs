@@ -1,4 +1,3 @@
-using GrapeCity.Documents.Pdf.Drawing;
 using GrapeCity.Documents.Pdf.Recognition.Core;
 using GrapeCity.Documents.Pdf.TextMap;
 using GrapeCity.Documents.Common;

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using GrapeCity.Documents.Pdf.TextMap;
 using GrapeCity.Documents.Pdf.Graphics;
 using GrapeCity.Documents.Pdf.Recognition.Core;
-using Ocl = GrapeCity.Documents.Common.Localization.OcString;
 using GrapeCity.Documents.Pdf.Utils;
 using ER=GrapeCity.Documents.Pdf.Recognition;
 using static GrapeCity.Documents.Drawing.Extensions;

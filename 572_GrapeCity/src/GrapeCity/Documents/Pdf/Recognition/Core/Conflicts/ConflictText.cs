@@ -1,4 +1,4 @@
-using GrapeCity.Documents.Pdf.Text.Font;
+using static GrapeCity.Documents.Pdf.Text.Font;
 
 namespace GrapeCity.Documents.Pdf.Recognition.Core.Conflicts
 {
