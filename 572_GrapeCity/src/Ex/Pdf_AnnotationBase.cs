@@ -121,7 +121,20 @@ namespace GrapeCity.Documents.Pdf.Annotations
 
         public AnnotationFlags Flags { get; set; }
 
-        public Color Color { get; set; }
+        /// <summary>The colour (C); the kinds set it without marking the appearance changed.</summary>
+        internal Color m_Color;
+
+        public Color Color
+        {
+            get => m_Color;
+            set
+            {
+                if (m_Color == value)
+                    return;
+                m_Color = value;
+                OnPropertyAffectingAppearanceChanged();
+            }
+        }
 
         public float Opacity { get; set; }
 
@@ -220,6 +233,34 @@ namespace GrapeCity.Documents.Pdf.Annotations
         }
 
         /// <summary>
+        /// Called when a property the annotation's own drawing shows changes: the annotation counts as changed, so
+        /// it is written again.
+        /// </summary>
+        internal void OnPropertyAffectingAppearanceChanged()
+        {
+            mi_PdfFlags |= c_flgChanged;
+        }
+
+        /// <summary>The border styles (S of a border style dictionary) and their names.</summary>
+        internal static readonly Util.EnumMap<BorderStyle> BorderStyleMap = new Util.EnumMap<BorderStyle>(BorderStyle.Unknown,
+            Tuple.Create(BorderStyle.Solid, (object)"S"), Tuple.Create(BorderStyle.Dashed, (object)"D"),
+            Tuple.Create(BorderStyle.Beveled, (object)"B"), Tuple.Create(BorderStyle.Inset, (object)"I"),
+            Tuple.Create(BorderStyle.Underline, (object)"U"));
+
+        /// <summary>A highlighting mode entry (H: N, I, O, P); a missing or unknown name gives the default.</summary>
+        internal static HighlightingMode ReadHighlightingMode(IPdfDictHolder pdh, string key, HighlightingMode defValue)
+        {
+            switch (pdh.GetName(key, null))
+            {
+                case "N": return HighlightingMode.None;
+                case "I": return HighlightingMode.Invert;
+                case "O": return HighlightingMode.Outline;
+                case "P": return HighlightingMode.Push;
+                default: return defValue;
+            }
+        }
+
+        /// <summary>
         /// Draws the annotation itself (when it has no appearance stream) with the page's matrices.
         /// </summary>
         internal virtual void Draw(C1Graphics graphics, Matrix3x2 m, Matrix3x2 mNoRotate)
@@ -238,6 +279,9 @@ namespace GrapeCity.Documents.Pdf.Annotations
             var mb = Page.MediaBox;
             return new RectangleF(r.X, mb.Bottom - (r.Bottom - mb.Top), r.Width, r.Height);
         }
+
+        /// <summary>A quadrilateral from the file's bottom-up space to the page's top-down space.</summary>
+        internal Quadrilateral Convert(Quadrilateral q) => Page == null ? q : Convert(q, Page.MediaBox);
 
         internal static PointF Convert(PointF p, RectangleF mediaBox) => new PointF(p.X, mediaBox.Bottom - (p.Y - mediaBox.Top));
 

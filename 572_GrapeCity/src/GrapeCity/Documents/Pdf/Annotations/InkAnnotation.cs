@@ -106,7 +106,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
 			var old = graphics.GetTransform();
 			graphics.SetTransform(m);
 
-			using (PathEx path = graphics.CreatePath())
+			using (PathEx path = new GrapeCity.Documents.Drawing.PathEx(graphics.CreatePath()))
 			{
 				foreach (PointF[] pp in _paths)
 				{
@@ -118,7 +118,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
 					{
 						path.BeginFigure(pp[0]);
 						path.AddLine(pp[1]);
-						path.EndFigure(FigureEnd.Open);
+						path.EndFigure(GrapeCity.Documents.Drawing.FigureEnd.Open);
 					}
 					else 
 					{
@@ -131,7 +131,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
 						{
 							path.AddBezier(pp1[i], pp1[i + 1], pp1[i + 2]);
 						}
-						path.EndFigure(FigureEnd.Open);
+						path.EndFigure(GrapeCity.Documents.Drawing.FigureEnd.Open);
 					}
 				}
 				path.Close();
@@ -161,7 +161,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
 			set 
 			{ 
 				Border.DashPattern = value;
-				Border.Style = value == null || value.Length == 0 ? BorderStyle.Solid : BorderStyle.Dash;
+				Border.Style = value == null || value.Length == 0 ? BorderStyle.Solid : BorderStyle.Dashed;
 			}
 		}
 

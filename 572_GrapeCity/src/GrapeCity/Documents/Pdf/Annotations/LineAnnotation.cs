@@ -119,7 +119,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
 
 		internal override void Draw(C1Graphics graphics, Matrix3x2 m, Matrix3x2 mNoRotate)
 		{
-			Windows.UI.Xaml.Media.Matrix old = graphics.Transform;
+			var old = graphics.Transform;
 
 			RectangleF lineRect = PdfUtil.GetEnclosingRectangle(new PointF[] { _start, _end });
 			PointF cnt = new PointF(lineRect.X + lineRect.Width / 2, lineRect.Y + lineRect.Height / 2);
@@ -272,10 +272,10 @@ namespace GrapeCity.Documents.Pdf.Annotations
 				PdfUtil.CheckPointInsideRect(ref r, endl2);
 				PdfUtil.CheckPointInsideRect(ref r, endl1);
 				r.Inflate(figSize, figSize);
-				textPath = graphics.CreatePath();
-				textPath.AddRect(r, FigureEnd.Closed);
-				textPath.AddRect(textRect, FigureEnd.Closed);
-				textPath.SetFillMode(FillMode.Alternate);
+				textPath = new GrapeCity.Documents.Drawing.PathEx(graphics.CreatePath());
+				textPath.AddRect(r, GrapeCity.Documents.Drawing.FigureEnd.Closed);
+				textPath.AddRect(textRect, GrapeCity.Documents.Drawing.FigureEnd.Closed);
+				textPath.SetFillMode(GrapeCity.Documents.Drawing.FillMode.Alternate);
 				textPath.Close();
 			}
 
@@ -340,7 +340,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
 					}
 					if (yOffset != 0)
 					{
-						using (PathEx path = graphics.CreatePath())
+						using (PathEx path = new GrapeCity.Documents.Drawing.PathEx(graphics.CreatePath()))
 						{
 							path.BeginFigure(p);
 							path.AddLine(new PointF(p.X, p.Y + yOffset));
@@ -348,7 +348,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
 							{
 								path.AddLine(new PointF(p.X + xOffset, p.Y + yOffset));
 							}
-							path.EndFigure(FigureEnd.Open);
+							path.EndFigure(GrapeCity.Documents.Drawing.FigureEnd.Open);
 							path.Close();
 							graphics.DrawPath(path, lineColor, lineWidth, dashPattern);
 						}
@@ -417,7 +417,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
 			set 
 			{ 
 				Border.DashPattern = value;
-				Border.Style = value == null || value.Length == 0 ? BorderStyle.Solid : BorderStyle.Dash;
+				Border.Style = value == null || value.Length == 0 ? BorderStyle.Solid : BorderStyle.Dashed;
 			}
 		}
 

@@ -102,16 +102,16 @@ namespace GrapeCity.Documents.Pdf.Annotations
 			// and returns before the rectangle is built.
 			if (style == BorderStyle.Underline)
 			{
-				using (var path = graphics.CreatePath())
+				using (var path = new GrapeCity.Documents.Drawing.PathEx(graphics.CreatePath()))
 				{
 					path.BeginFigure(m.Transform(r.Left, r.Bottom));
 					path.AddLine(m.Transform(r.Right, r.Bottom));
 					path.EndFigure(GrapeCity.Documents.Drawing.FigureEnd.Open);
-					graphics.DrawPath(path, Border.mi_Color, Border.mi_Width, DashStyle.Solid);
+					graphics.DrawPath(path, Border.mi_Color, Border.mi_Width, C1.Xaml.Document.DashStyle.Solid);
 				}
 				return;
 			}
-			using (var path = graphics.CreatePath())
+			using (var path = new GrapeCity.Documents.Drawing.PathEx(graphics.CreatePath()))
 			{
 				path.BeginFigure(m.Transform(r.Left, r.Top));
 				path.AddLine(m.Transform(r.Right, r.Top));
@@ -127,7 +127,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
 					return;
 				}
 
-				graphics.DrawPath(path, Border.mi_Color, Border.mi_Width, DashStyle.Solid);
+				graphics.DrawPath(path, Border.mi_Color, Border.mi_Width, C1.Xaml.Document.DashStyle.Solid);
 			}
 		}
 

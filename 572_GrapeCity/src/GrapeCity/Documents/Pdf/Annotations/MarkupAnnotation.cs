@@ -16,7 +16,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
     /// Base for markup annotations: author, rich text, creation date, subject, reply reference and
     /// the attached popup.
     /// </summary>
-    internal abstract class MarkupAnnotation : AnnotationBase
+    internal abstract partial class MarkupAnnotation : AnnotationBase
     {
         private String _userName;
         private String _richText;

@@ -70,7 +70,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
             // annotation coordinates, and then restored.
             var gm = graphics.GetTransform();
             graphics.SetTransform(m);
-            using (var path = graphics.CreatePath())
+            using (var path = new GrapeCity.Documents.Drawing.PathEx(graphics.CreatePath()))
             {
                 path.BeginFigure(Points[0]);
                 for (int i = 1; i < Points.Count; i++)

@@ -71,7 +71,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
       Color color = PdfUtil.GetColor(this.Opacity, this.Color);
       if (!color.IsVisible())
         return;
-      UwpMatrix transform = graphics.Transform;
+      var transform = graphics.Transform;
       for (int index = 0; index < this._area.Count; ++index)
       {
         PointF centerBefore;
@@ -107,7 +107,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
               // 20, amp = 1 and step = 2.5. The loop always adds at least one segment, and the
               // clip trims the overshoot past the right edge.
               float step = amplitude * 2.5f;
-              using (PathEx path = graphics.CreatePath())
+              using (PathEx path = new GrapeCity.Documents.Drawing.PathEx(graphics.CreatePath()))
               {
                 float x = (float) (-(double) size.Width / 2.0);
                 float y = (float) ((double) size.Height / 2.0 - (double) penWidth / 2.0);
@@ -122,7 +122,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
                   path.AddLine(new PointF(x, y));
                 }
                 while ((double) x < (double) size.Width / 2.0);
-                path.EndFigure(FigureEnd.Open);
+                path.EndFigure(GrapeCity.Documents.Drawing.FigureEnd.Open);
                 graphics.DrawPath(path, color, penWidth, C1.Xaml.Document.DashStyle.Solid);
               }
               graphics.PopClip(region);
@@ -131,7 +131,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
           // Highlight and any other type fill the quad with rounded ends that bulge out by half
           // the half-height.
           default:
-            using (PathEx path = graphics.CreatePath())
+            using (PathEx path = new GrapeCity.Documents.Drawing.PathEx(graphics.CreatePath()))
             {
               float halfWidth = size.Width / 2f;
               float halfHeight = size.Height / 2f;
@@ -139,7 +139,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
               path.AddQuadraticBezier(new PointF((float) (-(double) halfWidth - (double) halfHeight / 2.0), 0.0f), new PointF(-halfWidth, -halfHeight));
               path.AddLine(new PointF(halfWidth, -halfHeight));
               path.AddQuadraticBezier(new PointF((float) ((double) halfWidth + (double) halfHeight / 2.0), 0.0f), new PointF(halfWidth, halfHeight));
-              path.EndFigure(FigureEnd.Closed);
+              path.EndFigure(GrapeCity.Documents.Drawing.FigureEnd.Closed);
               path.Close();
               graphics.FillPath(path, color);
               break;

@@ -108,7 +108,7 @@ namespace GrapeCity.Documents.Pdf
     /// <summary>
     /// A PDF date ("D:YYYYMMDDHHmmSSOHH'mm'"), or the string as written when it is no valid date.
     /// </summary>
-    internal struct PdfDateTime
+    internal partial struct PdfDateTime
     {
         private readonly string _string;
         private readonly DateTimeOffset _value;
