@@ -7,6 +7,7 @@ using System.Drawing;
 using C1.Xaml.Document.Util;
 using GrapeCity.Documents.Drawing;
 using DocDashStyle = C1.Xaml.Document.DashStyle;
+using FigureEnd = GrapeCity.Documents.Drawing.FigureEnd;
 
 namespace GrapeCity.Documents.Pdf
 {
@@ -56,6 +57,94 @@ namespace GrapeCity.Documents.Pdf
         public static void DrawPath(this C1Graphics g, PathEx path, Color c, float lineWidth, DocDashStyle style)
             => g.DrawPath(path.Path, ToUI(c), lineWidth, style);
 
-        public static IClipRegion CreateClipRegion(this C1Graphics g, PathEx path) => g.CreateClipRegion(path.Path);
+        /// <summary>
+        /// A line through the points (a line or polyline annotation) with its line endings (ISO 32000-1, table 176)
+        /// at the first and the last point: the square, circle and diamond centred on the end, the arrows pointing
+        /// out of the line (R arrows into it), the butt across it and the slash at 30 degrees to the perpendicular;
+        /// closed shapes are filled with <paramref name="fill"/> and stroked with the line's colour. An ending's size
+        /// is six line widths (at least three units).
+        /// </summary>
+        public static void DrawPdfLine(this C1Graphics g, PointF[] pts, float lineWidth, Color color, float[] dash,
+            LineEndingStyle startStyle, LineEndingStyle endStyle, Color fill)
+        {
+            if (pts == null || pts.Length < 2)
+                return;
+            using (var path = new PathEx(g.CreatePath()))
+            {
+                path.BeginFigure(pts[0]);
+                for (int i = 1; i < pts.Length; i++)
+                    path.AddLine(pts[i]);
+                path.EndFigure(FigureEnd.Open);
+                path.Close();
+                g.DrawPath(path, color, lineWidth, dash);
+            }
+            DrawLineEnding(g, pts[0], pts[1], startStyle, lineWidth, color, fill);
+            DrawLineEnding(g, pts[pts.Length - 1], pts[pts.Length - 2], endStyle, lineWidth, color, fill);
+        }
+
+        // the ending at 'end' of the segment that comes from 'from'
+        private static void DrawLineEnding(C1Graphics g, PointF end, PointF from, LineEndingStyle style, float lw, Color color, Color fill)
+        {
+            if (style == LineEndingStyle.None)
+                return;
+            float dx = end.X - from.X, dy = end.Y - from.Y;
+            float len = (float)System.Math.Sqrt(dx * dx + dy * dy);
+            if (len == 0)
+                return;
+            dx /= len; dy /= len;                 // along the line, outwards
+            float nx = -dy, ny = dx;              // across it
+            float s = System.Math.Max(6 * lw, 3), h = s / 2;
+            PointF P(float along, float across) => new PointF(end.X + dx * along + nx * across, end.Y + dy * along + ny * across);
+            switch (style)
+            {
+                case LineEndingStyle.Square:
+                    Shape(g, true, color, fill, lw, P(h, h), P(h, -h), P(-h, -h), P(-h, h));
+                    break;
+                case LineEndingStyle.Circle:
+                    var r = new RectangleF(end.X - h, end.Y - h, s, s);
+                    if (fill.IsVisible())
+                        g.FillEllipse(r, fill);
+                    g.DrawEllipse(r, color, lw);
+                    break;
+                case LineEndingStyle.Diamond:
+                    Shape(g, true, color, fill, lw, P(h, 0), P(0, h), P(-h, 0), P(0, -h));
+                    break;
+                case LineEndingStyle.OpenArrow:
+                    Shape(g, false, color, fill, lw, P(-s, h), P(0, 0), P(-s, -h));
+                    break;
+                case LineEndingStyle.ClosedArrow:
+                    Shape(g, true, color, fill, lw, P(-s, h), P(0, 0), P(-s, -h));
+                    break;
+                case LineEndingStyle.ROpenArrow:
+                    Shape(g, false, color, fill, lw, P(0, h), P(-s, 0), P(0, -h));
+                    break;
+                case LineEndingStyle.RClosedArrow:
+                    Shape(g, true, color, fill, lw, P(0, h), P(-s, 0), P(0, -h));
+                    break;
+                case LineEndingStyle.Butt:
+                    g.DrawLine(P(0, h), P(0, -h), color, lw);
+                    break;
+                case LineEndingStyle.Slash:
+                    // 30 degrees off the perpendicular, towards the line's direction
+                    float t = h * 0.5f;
+                    g.DrawLine(P(t, h), P(-t, -h), color, lw);
+                    break;
+            }
+        }
+
+        private static void Shape(C1Graphics g, bool closed, Color color, Color fill, float lw, params PointF[] pts)
+        {
+            using (var path = new PathEx(g.CreatePath()))
+            {
+                path.BeginFigure(pts[0]);
+                for (int i = 1; i < pts.Length; i++)
+                    path.AddLine(pts[i]);
+                path.EndFigure(closed ? FigureEnd.Closed : FigureEnd.Open);
+                path.Close();
+                if (closed && fill.IsVisible())
+                    g.FillPath(path, fill);
+                g.DrawPath(path, color, lw, (float[])null);
+            }
+        }
     }
 }
