@@ -170,7 +170,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
             if (pdh.TryGetFloatArray("C", out var c, false))
                 Color = ColorFromArray(c);
             Opacity = pdh.GetFloat("CA", 1f);
-            StructParent = pdh.GetInt("StructParent");
+            StructParent = pdh.GetInt("StructParent", null);
             AppearanceState = pdh.GetName("AS", null);
             if (pdh.TryGetDict("AP", out var ap, false))
                 AppearanceStreams.Read(doc, ap);

@@ -256,7 +256,7 @@ namespace GrapeCity.Documents.Pdf
                 }
             }
 
-            _structParents = pdh.GetInt("StructParents");
+            _structParents = pdh.GetInt("StructParents", null);
 
             var tabsOrder = pdh.GetName("Tabs");
             if (!string.IsNullOrEmpty(tabsOrder))
@@ -283,7 +283,7 @@ namespace GrapeCity.Documents.Pdf
 
             _userUnit = pdh.GetFloat("UserUnit", 1);
 
-            _transitionDuration = pdh.GetFloat("Dur");
+            _transitionDuration = pdh.GetFloat("Dur", null);
 
             _transitionEffect = pdh.GetObject<TransitionEffect, TransitionEffect, IPdfDictHolder>(doc, "Trans", TransitionEffect.Parser.Instance);
 

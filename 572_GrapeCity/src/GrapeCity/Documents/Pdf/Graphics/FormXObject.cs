@@ -122,8 +122,8 @@ namespace GrapeCity.Documents.Pdf.Graphics
 			_bounds = pso.Value.GetRect("BBox", RectangleF.Empty);
 			_matrix = pso.Value.GetMatrix("Matrix", Matrix3x2.Identity);
 			_resourceDictionary = pso.Value.GetObject(pso.Doc, "Resources", ResourceDictionary.Parser.Instance);
-			_structParent = pso.GetInt("StructParent");
-			_structParents = pso.GetInt("StructParents");
+			_structParent = pso.GetInt("StructParent", null);
+			_structParents = pso.GetInt("StructParents", null);
 			// The callback stores the associated files only when the dictionary provides them.
 			AssociatedFiles.Read(pso.Doc, af_ => _associatedFiles = af_, pso);
 			_group = pso.Value.GetObject(pso.Doc, "Group", GroupAttributesDict.Parser.Instance);

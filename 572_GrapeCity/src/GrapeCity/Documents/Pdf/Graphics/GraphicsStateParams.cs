@@ -229,7 +229,7 @@ namespace GrapeCity.Documents.Pdf.Graphics
         /// </summary>
         private void Read(GcPdfDocument doc, IPdfDictHolder pdh)
         {
-            _lineWidth = pdh.GetFloat("LW");
+            _lineWidth = pdh.GetFloat("LW", null);
 
             // Casts any integer without a range check, so a value outside the enum survives until
             // it is looked up in GraphicsState.CreateGlyphStrokePen.
@@ -237,7 +237,7 @@ namespace GrapeCity.Documents.Pdf.Graphics
                 _lineCapStyle = (LineCapStyle) lc;
             if (pdh.TryGetInt("LJ", out var lj))
                 _lineJoinStyle = (LineJoinStyle) lj;
-            _miterLimit = pdh.GetFloat("ML");
+            _miterLimit = pdh.GetFloat("ML", null);
             if (pdh.TryGetArray("D", out var arr))
                 _dashPattern = PdfDashPattern.Parse(arr);
 
@@ -245,7 +245,7 @@ namespace GrapeCity.Documents.Pdf.Graphics
 
             _applyOverprint = pdh.GetBool("OP");
             _applyNonStrokeOverprint = pdh.GetBool("op");
-            _overprintMode = pdh.GetInt("OPM");
+            _overprintMode = pdh.GetInt("OPM", null);
 
             if (pdh.TryGetArray("Font", out arr))
             {
@@ -266,12 +266,12 @@ namespace GrapeCity.Documents.Pdf.Graphics
 
             _transferFunction = FunctionArray.Read(doc, pdh, "TR", "TR2");
 
-            _flatnessTolerance = pdh.GetFloat("FL");
-            _smoothnessTolerance = pdh.GetFloat("SM");
+            _flatnessTolerance = pdh.GetFloat("FL", null);
+            _smoothnessTolerance = pdh.GetFloat("SM", null);
             _automaticStrokeAdjustment = pdh.GetBool("SA");
             _blendMode = pdh.GetEnum<PdfBlendMode>("BM");
-            _alphaStroking = pdh.GetFloat("CA");
-            _alphaNonStroking = pdh.GetFloat("ca");
+            _alphaStroking = pdh.GetFloat("CA", null);
+            _alphaNonStroking = pdh.GetFloat("ca", null);
             _alphaIsShape = pdh.GetBool("AIS");
             _textKnockout = pdh.GetBool("TK");
             _softMask = pdh.GetObject(doc, "SMask", SoftMaskBase.Parser.Instance);

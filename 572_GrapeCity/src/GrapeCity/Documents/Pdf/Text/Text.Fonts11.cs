@@ -79,17 +79,17 @@ namespace GrapeCity.Documents.Pdf.Text
                 this.m_Flags = (FontDescriptorFlags)iFlags;
 
             this.m_FontBBox = pdh.GetRect("FontBBox");
-            this.m_ItalicAngle = pdh.GetFloat("ItalicAngle");
-            this.m_Ascent = pdh.GetFloat("Ascent");
-            this.m_Descent = pdh.GetFloat("Descent");
-            this.m_Leading = pdh.GetFloat("Leading");
-            this.m_CapHeight = pdh.GetFloat("CapHeight");
-            this.m_XHeight = pdh.GetFloat("XHeight");
-            this.m_StemV = pdh.GetFloat("StemV");
-            this.m_StemH = pdh.GetFloat("StemH");
-            this.m_AvgWidth = pdh.GetFloat("AvgWidth");
-            this.m_MaxWidth = pdh.GetFloat("MaxWidth");
-            this.MissingWidth = pdh.GetFloat("MissingWidth");
+            this.m_ItalicAngle = pdh.GetFloat("ItalicAngle", null);
+            this.m_Ascent = pdh.GetFloat("Ascent", null);
+            this.m_Descent = pdh.GetFloat("Descent", null);
+            this.m_Leading = pdh.GetFloat("Leading", null);
+            this.m_CapHeight = pdh.GetFloat("CapHeight", null);
+            this.m_XHeight = pdh.GetFloat("XHeight", null);
+            this.m_StemV = pdh.GetFloat("StemV", null);
+            this.m_StemH = pdh.GetFloat("StemH", null);
+            this.m_AvgWidth = pdh.GetFloat("AvgWidth", null);
+            this.m_MaxWidth = pdh.GetFloat("MaxWidth", null);
+            this.MissingWidth = pdh.GetFloat("MissingWidth", null);
             this.CharSet = pdh.GetString("CharSet");
 
             // Only one font file key is used; FontFile wins over FontFile2, and if neither exists

@@ -23,8 +23,8 @@ namespace GrapeCity.Documents.Pdf.Text
                 Encodings.Encoding.Parser.Instance);
             this.m_Descriptor = pdh.GetObject<FontDescriptor, FontDescriptor, IPdfDictHolder>(doc, "FontDescriptor",
                 FontDescriptor.Parser.Instance);
-            this.FirstChar = pdh.GetInt("FirstChar");
-            this.LastChar = pdh.GetInt("LastChar");
+            this.FirstChar = pdh.GetInt("FirstChar", null);
+            this.LastChar = pdh.GetInt("LastChar", null);
             // Widths are read only when FirstChar, LastChar and the array length agree; otherwise
             // the warning is logged and Widths stays null.
             if (pdh.TryGetArray("Widths", out var widths))

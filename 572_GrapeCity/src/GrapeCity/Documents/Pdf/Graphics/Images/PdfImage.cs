@@ -111,7 +111,7 @@ namespace GrapeCity.Documents.Pdf.Graphics.Images
 			pso.Value.TryGetFloatArray("Decode", out _decode, false);
 			pso.Value.TryGetFloatArray("Matte", out _matte, false);
 
-			m_StructParent = pso.GetInt("StructParent");
+			m_StructParent = pso.GetInt("StructParent", null);
 
 			// Callback assigns the field directly instead of going through the lazily creating
 			// property.
