@@ -316,15 +316,15 @@ namespace GrapeCity.Documents.Pdf.Annotations
         }
 
         /// <summary>
-        /// The annotation of the given Subtype; null for a kind this library does not read.
+        /// The annotation of the given Subtype; null for a kind this library does not read (among them, while their
+        /// files are out: Text and FileAttachment, which draw the standard icons whose artwork is in no part, and
+        /// Line, whose caption needs a text layout in no part; FreeText, Redact and Sound).
         /// </summary>
         internal static AnnotationBase Create(string subtype)
         {
             switch (subtype)
             {
-                case "Text": return new TextAnnotation();
                 case "Link": return new LinkAnnotation();
-                case "Line": return new LineAnnotation();
                 case "Square": return new SquareAnnotation();
                 case "Circle": return new CircleAnnotation();
                 case "Polygon": return new PolygonAnnotation();
@@ -336,7 +336,6 @@ namespace GrapeCity.Documents.Pdf.Annotations
                 case "Stamp": return new StampAnnotation();
                 case "Ink": return new InkAnnotation();
                 case "Popup": return new PopupAnnotation();
-                case "FileAttachment": return new FileAttachmentAnnotation();
                 case "Widget": return new WidgetAnnotation();
                 case "Watermark": return new WatermarkAnnotation();
                 default: return null;
