@@ -292,7 +292,7 @@ public class PdfReaderTests
     /// <summary>
     /// Writes the objects (bodies of "N 0 obj") with a classic cross-reference table; badOffsets shifts them.
     /// </summary>
-    static byte[] BuildPdf(string version, string trailerExtra, int badOffsets, params object[] bodies)
+    internal static byte[] BuildPdf(string version, string trailerExtra, int badOffsets, params object[] bodies)
     {
         var ms = new System.IO.MemoryStream();
         void W(string s) { var b = Encoding.Latin1.GetBytes(s); ms.Write(b, 0, b.Length); }
@@ -1702,5 +1702,53 @@ public class XmlExtTests
         Assert.Null(C1.Xaml.Document.XmlExt.SelectSingleNode(root, "s/q"));
         Assert.Equal("t", C1.Xaml.Document.XmlExt.FindByName(root.ChildNodes, "t").Name);
         Assert.Null(C1.Xaml.Document.XmlExt.FindByName(root.ChildNodes, "T"));   // names match case-sensitively
+    }
+}
+
+// The PDF library's page model: a loaded document's page with its boxes, resources (a standard 14 font) and content
+// stream, read into text through the content map and the recognizer (Page.GetText).
+public class PdfPageTests
+{
+    static GrapeCity.Documents.Pdf.GcPdfDocument LoadPage(string pageEntries, string content)
+    {
+        var pdf = PdfReaderTests.BuildPdf("1.7", "", 0,
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+            "<< /Type /Page /Parent 2 0 R /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R " + pageEntries + " >>",
+            "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>",
+            $"<< /Length {content.Length} >>\nstream\n{content}\nendstream");
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(pdf));
+        return doc;
+    }
+
+    [Fact]
+    public void ReadsAPagesSizeAndText()
+    {
+        var doc = LoadPage("", "BT /F1 12 Tf 72 720 Td (Hello World) Tj 0 -20 Td (Second line) Tj ET");
+
+        Assert.True(doc.Pages.Count == 1);
+        var page = doc.Pages[0];
+        // The media box is inherited from the page tree node.
+        Assert.Equal(new System.Drawing.SizeF(612, 792), page.Size);
+        var lines = page.GetText(false).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+        Assert.Equal(new[] { "Hello World", "Second line" }, lines.Select(l => l.Trim()).ToArray());
+    }
+
+    [Fact]
+    public void OptionalEntriesMissingReadAsAbsent()
+    {
+        // No crop box, rotation, user unit or structure parent: absent or their defaults; the size is the media box's.
+        var page = LoadPage("", "").Pages[0];
+        Assert.Null(page.CropBox);
+        Assert.Equal(0, page.Rotate);
+        Assert.Equal(1f, page.UserUnit);
+        Assert.Equal("", page.GetText(false).Trim());
+
+        // A crop box, when given, is the page's size.
+        page = LoadPage("/CropBox [10 20 310 420] /Rotate 90", "").Pages[0];
+        Assert.Equal(new System.Drawing.RectangleF(10, 20, 300, 400), page.CropBox.Value);
+        Assert.Equal(new System.Drawing.SizeF(300, 400), page.Size);
+        Assert.Equal(90, page.Rotate);
     }
 }

@@ -107,7 +107,7 @@ namespace GrapeCity.Documents.Pdf.ImageDecoder
                         componentCount = pa.NumberOfComponents;
                     }
 
-                    var res = PdfUtil.CreateBitmap(width, height, false);
+                    var res = GrapeCity.Documents.Pdf.Util.PdfUtil.CreateBitmap(width, height, false);
                     try
                     {
                         int[] cmpVals = new int[componentCount];
