@@ -1751,4 +1751,45 @@ public class PdfPageTests
         Assert.Equal(new System.Drawing.SizeF(300, 400), page.Size);
         Assert.Equal(90, page.Rotate);
     }
+
+    static GrapeCity.Documents.Pdf.Graphics.Images.PdfImageBase LoadImage(string imageDict, byte[] data)
+    {
+        var body = new List<byte>(Encoding.Latin1.GetBytes($"<< /Type /XObject /Subtype /Image {imageDict} /Length {data.Length} >>\nstream\n"));
+        body.AddRange(data);
+        body.AddRange(Encoding.Latin1.GetBytes("\nendstream"));
+        var pdf = PdfReaderTests.BuildPdf("1.7", "", 0,
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+            "<< /Type /Page /Parent 2 0 R /Resources << /XObject << /Im1 4 0 R >> >> /Contents 5 0 R >>",
+            body.ToArray(),
+            "<< /Length 27 >>\nstream\nq 8 0 0 8 0 0 cm /Im1 Do Q\nendstream");
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(pdf));
+        Assert.True(doc.Pages[0].ResourceDictionary.XObjects.TryGetResourceByName("Im1", out var xobj));
+        return (GrapeCity.Documents.Pdf.Graphics.Images.PdfImageBase)xobj;
+    }
+
+    [Fact]
+    public void DecodesAPagesJpegImage()
+    {
+        // An 8 x 8 orange JPEG (/DCTDecode, YCbCr) decodes to its colour.
+        var rgb = new byte[8 * 8 * 3];
+        for (int i = 0; i < rgb.Length; i += 3) { rgb[i] = 255; rgb[i + 1] = 128; rgb[i + 2] = 0; }
+        var jpeg = Sdcb.SimdCodecs.Jpeg.JpegEncoder.Encode(rgb, 8, 8, 3, null);
+        var image = LoadImage("/Width 8 /Height 8 /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /DCTDecode", jpeg);
+
+        var bmp = ((GrapeCity.Documents.Drawing.IImage)image).ToGcBitmap(out _);
+        Assert.Equal(8, bmp.PixelWidth);
+        uint c = bmp[4, 4];
+        Assert.InRange((int)(c >> 16 & 0xFF), 240, 255);
+        Assert.InRange((int)(c >> 8 & 0xFF), 113, 143);
+        Assert.InRange((int)(c & 0xFF), 0, 15);
+    }
+
+    [Fact]
+    public void RefusesACcittFaxImage()
+    {
+        var image = LoadImage("/Width 8 /Height 8 /ColorSpace /DeviceGray /BitsPerComponent 1 /Filter /CCITTFaxDecode /DecodeParms << /K -1 /Columns 8 >>", new byte[] { 0x26, 0xA0 });
+        Assert.Throws<NotSupportedException>(() => ((GrapeCity.Documents.Drawing.IImage)image).ToGcBitmap(out _));
+    }
 }

@@ -406,7 +406,9 @@ namespace GrapeCity.Documents.Pdf.Spec
             return _doc.Parser.GetObjectStream(this, EncryptionStreamType, decode);
         }
 
-        IPdfStream IPdfStreamProvider.GetPdfStream() => GetStream(false);
+        // The image decoders' stream: the general filters applied, the image filter (DCT, JBIG2, JPX, CCITT fax) named
+        // with its parameters and its data left for them.
+        IPdfStream IPdfStreamProvider.GetPdfStream() => GetStream(true);
 
         Stream IPdfStreamProvider.GetStream() => GetStream(true);
     }
