@@ -1787,9 +1787,33 @@ public class PdfPageTests
     }
 
     [Fact]
-    public void RefusesACcittFaxImage()
+    public void DecodesAPagesCcittFaxImage()
     {
-        var image = LoadImage("/Width 8 /Height 8 /ColorSpace /DeviceGray /BitsPerComponent 1 /Filter /CCITTFaxDecode /DecodeParms << /K -1 /Columns 8 >>", new byte[] { 0x26, 0xA0 });
-        Assert.Throws<NotSupportedException>(() => ((GrapeCity.Documents.Drawing.IImage)image).ToGcBitmap(out _));
+        // An 8 x 8 Group 4 fax image, its left half black (encoded here through the TIFF library).
+        var ms = new System.IO.MemoryStream();
+        using (var t = BitMiracle.LibTiff.Classic.Tiff.ClientOpen("g4", "w", ms, new BitMiracle.LibTiff.Classic.TiffStream()))
+        {
+            t.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGEWIDTH, 8);
+            t.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGELENGTH, 8);
+            t.SetField(BitMiracle.LibTiff.Classic.TiffTag.BITSPERSAMPLE, 1);
+            t.SetField(BitMiracle.LibTiff.Classic.TiffTag.ROWSPERSTRIP, 8);
+            t.SetField(BitMiracle.LibTiff.Classic.TiffTag.PHOTOMETRIC, BitMiracle.LibTiff.Classic.Photometric.MINISWHITE);
+            t.SetField(BitMiracle.LibTiff.Classic.TiffTag.COMPRESSION, BitMiracle.LibTiff.Classic.Compression.CCITTFAX4);
+            for (int y = 0; y < 8; y++) t.WriteScanline(new byte[] { 0xF0 }, y);
+        }
+        byte[] g4;
+        using (var t = BitMiracle.LibTiff.Classic.Tiff.ClientOpen("g4", "r", new System.IO.MemoryStream(ms.ToArray()), new BitMiracle.LibTiff.Classic.TiffStream()))
+        {
+            g4 = new byte[(int)t.RawStripSize(0)];
+            t.ReadRawStrip(0, g4, 0, g4.Length);
+        }
+        const string dict = "/Width 8 /Height 8 /ColorSpace /DeviceGray /BitsPerComponent 1 /Filter /CCITTFaxDecode /DecodeParms << /K -1 /Columns 8 >>";
+
+        var bmp = ((GrapeCity.Documents.Drawing.IImage)LoadImage(dict, g4)).ToGcBitmap(out _);
+        Assert.Equal(0xFF000000u, bmp[0, 3]);
+        Assert.Equal(0xFFFFFFFFu, bmp[7, 3]);
+
+        // Data that is no fax coding fails.
+        Assert.ThrowsAny<Exception>(() => ((GrapeCity.Documents.Drawing.IImage)LoadImage(dict, new byte[] { 0, 0, 0 })).ToGcBitmap(out _));
     }
 }
