@@ -1786,10 +1786,9 @@ public class PdfPageTests
         Assert.InRange((int)(c & 0xFF), 0, 15);
     }
 
-    [Fact]
-    public void DecodesAPagesCcittFaxImage()
+    // An 8 x 8 image, its left half black, in Group 4 (T.6) coding, encoded through the TIFF library.
+    static byte[] LeftHalfBlackG4()
     {
-        // An 8 x 8 Group 4 fax image, its left half black (encoded here through the TIFF library).
         var ms = new System.IO.MemoryStream();
         using (var t = BitMiracle.LibTiff.Classic.Tiff.ClientOpen("g4", "w", ms, new BitMiracle.LibTiff.Classic.TiffStream()))
         {
@@ -1807,6 +1806,34 @@ public class PdfPageTests
             g4 = new byte[(int)t.RawStripSize(0)];
             t.ReadRawStrip(0, g4, 0, g4.Length);
         }
+        return g4;
+    }
+
+    [Fact]
+    public void DecodesAPagesJbig2Image()
+    {
+        // A JBIG2 stream (PDF's embedded kind): a page information segment and an immediate lossless generic region
+        // coded with MMR (the same Group 4 coding), 8 x 8, its left half black.
+        byte[] mmr = LeftHalfBlackG4();
+        var seg = new List<byte>();
+        void U32(int v) { seg.Add((byte)(v >> 24)); seg.Add((byte)(v >> 16)); seg.Add((byte)(v >> 8)); seg.Add((byte)v); }
+        U32(0); seg.Add(48); seg.Add(0); seg.Add(1); U32(19);                    // page information
+        U32(8); U32(8); U32(0); U32(0); seg.Add(0); seg.Add(0); seg.Add(0);
+        U32(1); seg.Add(38); seg.Add(0); seg.Add(1); U32(18 + mmr.Length);       // immediate lossless generic region
+        U32(8); U32(8); U32(0); U32(0); seg.Add(0); seg.Add(1);                  // region at 0,0; MMR
+        seg.AddRange(mmr);
+
+        var image = LoadImage("/Width 8 /Height 8 /ColorSpace /DeviceGray /BitsPerComponent 1 /Filter /JBIG2Decode", seg.ToArray());
+        var bmp = ((GrapeCity.Documents.Drawing.IImage)image).ToGcBitmap(out _);
+        Assert.Equal(0xFF000000u, bmp[0, 3]);
+        Assert.Equal(0xFFFFFFFFu, bmp[7, 3]);
+    }
+
+    [Fact]
+    public void DecodesAPagesCcittFaxImage()
+    {
+        // An 8 x 8 Group 4 fax image, its left half black.
+        byte[] g4 = LeftHalfBlackG4();
         const string dict = "/Width 8 /Height 8 /ColorSpace /DeviceGray /BitsPerComponent 1 /Filter /CCITTFaxDecode /DecodeParms << /K -1 /Columns 8 >>";
 
         var bmp = ((GrapeCity.Documents.Drawing.IImage)LoadImage(dict, g4)).ToGcBitmap(out _);
