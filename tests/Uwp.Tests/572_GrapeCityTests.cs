@@ -292,7 +292,7 @@ public class PdfReaderTests
     /// <summary>
     /// Writes the objects (bodies of "N 0 obj") with a classic cross-reference table; badOffsets shifts them.
     /// </summary>
-    static byte[] BuildPdf(string version, string trailerExtra, int badOffsets, params object[] bodies)
+    internal static byte[] BuildPdf(string version, string trailerExtra, int badOffsets, params object[] bodies)
     {
         var ms = new System.IO.MemoryStream();
         void W(string s) { var b = Encoding.Latin1.GetBytes(s); ms.Write(b, 0, b.Length); }
@@ -350,7 +350,7 @@ public class PdfReaderTests
         Assert.True(doc.DocumentInfo.ModifyDate.Value.IsString);
         // The catalog's page tree is reached through its reference; the inherited media box stands in the node.
         Assert.Equal("Pages", doc.PagesDict.Value["Type"]);
-        Assert.True(GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetRect(doc.PagesDict, "MediaBox", out var box));
+        Assert.True(GrapeCity.Documents.Pdf.IPdfDictHolderExt.TryGetRect(doc.PagesDict, "MediaBox", out var box));
         Assert.Equal(new System.Drawing.RectangleF(0, 0, 612, 792), box);
         var kids = (GrapeCity.Documents.Pdf.Spec.IPdfArrayHolder)doc.PagesDict.Value["Kids"];
         var page = GrapeCity.Documents.Pdf.Spec.IPdfArrayHolderExt.GetDict(kids, 0);
@@ -476,7 +476,7 @@ public class PdfReaderTests
         Assert.Equal("1.5", doc.PdfVersion);
         Assert.Equal("Packed", doc.DocumentInfo.Title);
         Assert.Equal("Catalog", doc.Root.Value["Type"]);
-        Assert.Equal(0, GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetInt(doc.PagesDict, "Count"));
+        Assert.Equal(0, GrapeCity.Documents.Pdf.IPdfDictHolderExt.GetInt(doc.PagesDict, "Count"));
     }
 
     [Fact]
@@ -646,11 +646,11 @@ public class PdfReaderTests
 
         Assert.Equal("1.2", parser.Version);
         Assert.Equal(3, parser.Objects.Count);
-        Assert.True(GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(parser.CatalogObject, "FDF", out var body));
-        Assert.Equal("form.pdf", GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetString(body, "F", (string)null));
+        Assert.True(GrapeCity.Documents.Pdf.IPdfDictHolderExt.TryGetDict(parser.CatalogObject, "FDF", out var body));
+        Assert.Equal("form.pdf", GrapeCity.Documents.Pdf.IPdfDictHolderExt.GetString(body, "F", (string)null));
         // The catalog's and the field's own references are replaced by their objects; the nested array keeps its one.
         var field = (GrapeCity.Documents.Pdf.Spec.PdfDict)parser.CatalogObject.Value["Info"];
-        Assert.Equal("Jane", GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetString(field, "V", (string)null));
+        Assert.Equal("Jane", GrapeCity.Documents.Pdf.IPdfDictHolderExt.GetString(field, "V", (string)null));
         Assert.IsType<GrapeCity.Documents.Pdf.Spec.PdfDict>(field["Kids"]);
         Assert.IsType<GrapeCity.Documents.Pdf.Spec.PdfRef>(((GrapeCity.Documents.Pdf.Spec.PdfArray)body.Value["Fields"])[0]);
 
@@ -707,9 +707,9 @@ public class PdfReaderTests
         var doc = Load(BuildPdf("1.7", "", 0, bodies.ToArray()));
 
         var page = GrapeCity.Documents.Pdf.Spec.IPdfArrayHolderExt.GetDict((GrapeCity.Documents.Pdf.Spec.IPdfArrayHolder)doc.PagesDict.Value["Kids"], 0);
-        GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(page, "Resources", out var resources);
-        GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(resources, "Font", out var fonts);
-        GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(fonts, "F1", out var font);
+        GrapeCity.Documents.Pdf.IPdfDictHolderExt.TryGetDict(page, "Resources", out var resources);
+        GrapeCity.Documents.Pdf.IPdfDictHolderExt.TryGetDict(resources, "Font", out var fonts);
+        GrapeCity.Documents.Pdf.IPdfDictHolderExt.TryGetDict(fonts, "F1", out var font);
         var parser = GrapeCity.Documents.Pdf.Text.CMap.CMapBase.Parser.Instance;
         var encoding = parser.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(doc.Parser, font.Value["Encoding"]);
         var unicode = parser.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(doc.Parser, font.Value["ToUnicode"]);
@@ -1702,5 +1702,145 @@ public class XmlExtTests
         Assert.Null(C1.Xaml.Document.XmlExt.SelectSingleNode(root, "s/q"));
         Assert.Equal("t", C1.Xaml.Document.XmlExt.FindByName(root.ChildNodes, "t").Name);
         Assert.Null(C1.Xaml.Document.XmlExt.FindByName(root.ChildNodes, "T"));   // names match case-sensitively
+    }
+}
+
+// The PDF library's page model: a loaded document's page with its boxes, resources (a standard 14 font) and content
+// stream, read into text through the content map and the recognizer (Page.GetText).
+public class PdfPageTests
+{
+    static GrapeCity.Documents.Pdf.GcPdfDocument LoadPage(string pageEntries, string content)
+    {
+        var pdf = PdfReaderTests.BuildPdf("1.7", "", 0,
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+            "<< /Type /Page /Parent 2 0 R /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R " + pageEntries + " >>",
+            "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>",
+            $"<< /Length {content.Length} >>\nstream\n{content}\nendstream");
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(pdf));
+        return doc;
+    }
+
+    [Fact]
+    public void ReadsAPagesSizeAndText()
+    {
+        var doc = LoadPage("", "BT /F1 12 Tf 72 720 Td (Hello World) Tj 0 -20 Td (Second line) Tj ET");
+
+        Assert.True(doc.Pages.Count == 1);
+        var page = doc.Pages[0];
+        // The media box is inherited from the page tree node.
+        Assert.Equal(new System.Drawing.SizeF(612, 792), page.Size);
+        var lines = page.GetText(false).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+        Assert.Equal(new[] { "Hello World", "Second line" }, lines.Select(l => l.Trim()).ToArray());
+    }
+
+    [Fact]
+    public void OptionalEntriesMissingReadAsAbsent()
+    {
+        // No crop box, rotation, user unit or structure parent: absent or their defaults; the size is the media box's.
+        var page = LoadPage("", "").Pages[0];
+        Assert.Null(page.CropBox);
+        Assert.Equal(0, page.Rotate);
+        Assert.Equal(1f, page.UserUnit);
+        Assert.Equal("", page.GetText(false).Trim());
+
+        // A crop box, when given, is the page's size.
+        page = LoadPage("/CropBox [10 20 310 420] /Rotate 90", "").Pages[0];
+        Assert.Equal(new System.Drawing.RectangleF(10, 20, 300, 400), page.CropBox.Value);
+        Assert.Equal(new System.Drawing.SizeF(300, 400), page.Size);
+        Assert.Equal(90, page.Rotate);
+    }
+
+    static GrapeCity.Documents.Pdf.Graphics.Images.PdfImageBase LoadImage(string imageDict, byte[] data)
+    {
+        var body = new List<byte>(Encoding.Latin1.GetBytes($"<< /Type /XObject /Subtype /Image {imageDict} /Length {data.Length} >>\nstream\n"));
+        body.AddRange(data);
+        body.AddRange(Encoding.Latin1.GetBytes("\nendstream"));
+        var pdf = PdfReaderTests.BuildPdf("1.7", "", 0,
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+            "<< /Type /Page /Parent 2 0 R /Resources << /XObject << /Im1 4 0 R >> >> /Contents 5 0 R >>",
+            body.ToArray(),
+            "<< /Length 27 >>\nstream\nq 8 0 0 8 0 0 cm /Im1 Do Q\nendstream");
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(pdf));
+        Assert.True(doc.Pages[0].ResourceDictionary.XObjects.TryGetResourceByName("Im1", out var xobj));
+        return (GrapeCity.Documents.Pdf.Graphics.Images.PdfImageBase)xobj;
+    }
+
+    [Fact]
+    public void DecodesAPagesJpegImage()
+    {
+        // An 8 x 8 orange JPEG (/DCTDecode, YCbCr) decodes to its colour.
+        var rgb = new byte[8 * 8 * 3];
+        for (int i = 0; i < rgb.Length; i += 3) { rgb[i] = 255; rgb[i + 1] = 128; rgb[i + 2] = 0; }
+        var jpeg = Sdcb.SimdCodecs.Jpeg.JpegEncoder.Encode(rgb, 8, 8, 3, null);
+        var image = LoadImage("/Width 8 /Height 8 /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /DCTDecode", jpeg);
+
+        var bmp = ((GrapeCity.Documents.Drawing.IImage)image).ToGcBitmap(out _);
+        Assert.Equal(8, bmp.PixelWidth);
+        uint c = bmp[4, 4];
+        Assert.InRange((int)(c >> 16 & 0xFF), 240, 255);
+        Assert.InRange((int)(c >> 8 & 0xFF), 113, 143);
+        Assert.InRange((int)(c & 0xFF), 0, 15);
+    }
+
+    // An 8 x 8 image, its left half black, in Group 4 (T.6) coding, encoded through the TIFF library.
+    static byte[] LeftHalfBlackG4()
+    {
+        var ms = new System.IO.MemoryStream();
+        using (var t = BitMiracle.LibTiff.Classic.Tiff.ClientOpen("g4", "w", ms, new BitMiracle.LibTiff.Classic.TiffStream()))
+        {
+            t.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGEWIDTH, 8);
+            t.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGELENGTH, 8);
+            t.SetField(BitMiracle.LibTiff.Classic.TiffTag.BITSPERSAMPLE, 1);
+            t.SetField(BitMiracle.LibTiff.Classic.TiffTag.ROWSPERSTRIP, 8);
+            t.SetField(BitMiracle.LibTiff.Classic.TiffTag.PHOTOMETRIC, BitMiracle.LibTiff.Classic.Photometric.MINISWHITE);
+            t.SetField(BitMiracle.LibTiff.Classic.TiffTag.COMPRESSION, BitMiracle.LibTiff.Classic.Compression.CCITTFAX4);
+            for (int y = 0; y < 8; y++) t.WriteScanline(new byte[] { 0xF0 }, y);
+        }
+        byte[] g4;
+        using (var t = BitMiracle.LibTiff.Classic.Tiff.ClientOpen("g4", "r", new System.IO.MemoryStream(ms.ToArray()), new BitMiracle.LibTiff.Classic.TiffStream()))
+        {
+            g4 = new byte[(int)t.RawStripSize(0)];
+            t.ReadRawStrip(0, g4, 0, g4.Length);
+        }
+        return g4;
+    }
+
+    [Fact]
+    public void DecodesAPagesJbig2Image()
+    {
+        // A JBIG2 stream (PDF's embedded kind): a page information segment and an immediate lossless generic region
+        // coded with MMR (the same Group 4 coding), 8 x 8, its left half black.
+        byte[] mmr = LeftHalfBlackG4();
+        var seg = new List<byte>();
+        void U32(int v) { seg.Add((byte)(v >> 24)); seg.Add((byte)(v >> 16)); seg.Add((byte)(v >> 8)); seg.Add((byte)v); }
+        U32(0); seg.Add(48); seg.Add(0); seg.Add(1); U32(19);                    // page information
+        U32(8); U32(8); U32(0); U32(0); seg.Add(0); seg.Add(0); seg.Add(0);
+        U32(1); seg.Add(38); seg.Add(0); seg.Add(1); U32(18 + mmr.Length);       // immediate lossless generic region
+        U32(8); U32(8); U32(0); U32(0); seg.Add(0); seg.Add(1);                  // region at 0,0; MMR
+        seg.AddRange(mmr);
+
+        var image = LoadImage("/Width 8 /Height 8 /ColorSpace /DeviceGray /BitsPerComponent 1 /Filter /JBIG2Decode", seg.ToArray());
+        var bmp = ((GrapeCity.Documents.Drawing.IImage)image).ToGcBitmap(out _);
+        Assert.Equal(0xFF000000u, bmp[0, 3]);
+        Assert.Equal(0xFFFFFFFFu, bmp[7, 3]);
+    }
+
+    [Fact]
+    public void DecodesAPagesCcittFaxImage()
+    {
+        // An 8 x 8 Group 4 fax image, its left half black.
+        byte[] g4 = LeftHalfBlackG4();
+        const string dict = "/Width 8 /Height 8 /ColorSpace /DeviceGray /BitsPerComponent 1 /Filter /CCITTFaxDecode /DecodeParms << /K -1 /Columns 8 >>";
+
+        var bmp = ((GrapeCity.Documents.Drawing.IImage)LoadImage(dict, g4)).ToGcBitmap(out _);
+        Assert.Equal(0xFF000000u, bmp[0, 3]);
+        Assert.Equal(0xFFFFFFFFu, bmp[7, 3]);
+
+        // Data that is no fax coding fails.
+        Assert.ThrowsAny<Exception>(() => ((GrapeCity.Documents.Drawing.IImage)LoadImage(dict, new byte[] { 0, 0, 0 })).ToGcBitmap(out _));
     }
 }

@@ -8,8 +8,8 @@ namespace GrapeCity.Documents.Pdf.Text
     {
         internal string FontName;
         internal string m_FontFamily;
-        internal System.Nullable<GrapeCity.Documents.Pdf.PdfEnum<GrapeCity.Documents.Pdf.FontStretch>> m_FontStretch;
-        internal System.Nullable<GrapeCity.Documents.Pdf.FontWeight> m_FontWeight;
+        internal System.Nullable<GrapeCity.Documents.Pdf.PdfEnum<GrapeCity.Documents.Pdf.Text.FontStretch>> m_FontStretch;
+        internal System.Nullable<GrapeCity.Documents.Pdf.Text.FontWeight> m_FontWeight;
         internal System.Nullable<GrapeCity.Documents.Pdf.FontDescriptorFlags> m_Flags;
         internal System.Nullable<System.Drawing.RectangleF> m_FontBBox;
         internal System.Nullable<float> m_ItalicAngle;
@@ -79,17 +79,17 @@ namespace GrapeCity.Documents.Pdf.Text
                 this.m_Flags = (FontDescriptorFlags)iFlags;
 
             this.m_FontBBox = pdh.GetRect("FontBBox");
-            this.m_ItalicAngle = pdh.GetFloat("ItalicAngle");
-            this.m_Ascent = pdh.GetFloat("Ascent");
-            this.m_Descent = pdh.GetFloat("Descent");
-            this.m_Leading = pdh.GetFloat("Leading");
-            this.m_CapHeight = pdh.GetFloat("CapHeight");
-            this.m_XHeight = pdh.GetFloat("XHeight");
-            this.m_StemV = pdh.GetFloat("StemV");
-            this.m_StemH = pdh.GetFloat("StemH");
-            this.m_AvgWidth = pdh.GetFloat("AvgWidth");
-            this.m_MaxWidth = pdh.GetFloat("MaxWidth");
-            this.MissingWidth = pdh.GetFloat("MissingWidth");
+            this.m_ItalicAngle = pdh.GetFloat("ItalicAngle", null);
+            this.m_Ascent = pdh.GetFloat("Ascent", null);
+            this.m_Descent = pdh.GetFloat("Descent", null);
+            this.m_Leading = pdh.GetFloat("Leading", null);
+            this.m_CapHeight = pdh.GetFloat("CapHeight", null);
+            this.m_XHeight = pdh.GetFloat("XHeight", null);
+            this.m_StemV = pdh.GetFloat("StemV", null);
+            this.m_StemH = pdh.GetFloat("StemH", null);
+            this.m_AvgWidth = pdh.GetFloat("AvgWidth", null);
+            this.m_MaxWidth = pdh.GetFloat("MaxWidth", null);
+            this.MissingWidth = pdh.GetFloat("MissingWidth", null);
             this.CharSet = pdh.GetString("CharSet");
 
             // Only one font file key is used; FontFile wins over FontFile2, and if neither exists
@@ -130,8 +130,8 @@ namespace GrapeCity.Documents.Pdf.Text
         }
 
         public string FontFamily => m_FontFamily;
-        public System.Nullable<GrapeCity.Documents.Pdf.PdfEnum<GrapeCity.Documents.Pdf.FontStretch>> FontStretch => m_FontStretch;
-        public System.Nullable<GrapeCity.Documents.Pdf.FontWeight> FontWeight => m_FontWeight;
+        public System.Nullable<GrapeCity.Documents.Pdf.PdfEnum<GrapeCity.Documents.Pdf.Text.FontStretch>> FontStretch => m_FontStretch;
+        public System.Nullable<GrapeCity.Documents.Pdf.Text.FontWeight> FontWeight => m_FontWeight;
         public System.Nullable<GrapeCity.Documents.Pdf.FontDescriptorFlags> Flags => m_Flags;
         public System.Nullable<System.Drawing.RectangleF> FontBBox => m_FontBBox;
         public System.Nullable<float> ItalicAngle => m_ItalicAngle;
