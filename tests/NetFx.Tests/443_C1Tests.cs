@@ -404,7 +404,7 @@ namespace NetFx.Tests
     
 
         // the shapes drawn through GDI+ (C1GdiGraphics) onto a bitmap, as the raster and metafile exports draw pages
-        static System.Drawing.Bitmap Draw(ShapeBase shape, C1Brush fill, DashStyle line)
+        static System.Drawing.Bitmap Draw(C1.Win.BeldaTor.ShapeBase shape, C1Brush fill, DashStyle line)
         {
             var bmp = new System.Drawing.Bitmap(100, 100);
             using (var g = System.Drawing.Graphics.FromImage(bmp))
