@@ -6,14 +6,14 @@ namespace Examples
 {
     /// <summary>
     /// 443_C1 with 078_C1 (C1.Win.BeldaTor: the pieces of the document library that build without the rest of its core,
-    /// which stands in no Windows Forms part; no export filter builds yet): the serializer's type aliases
+    /// which stands in no Windows Forms part; of the export filters the raster images build): the serializer's type aliases
     /// registered, looked up and a used alias refused; a parameter's labeled values searched; the library's messages
     /// collected; a document's lengths converted between its units; an image put in the document's dictionary by name
     /// and found through a link that names it, its format read from the file, and a second item of that name refused;
     /// a document source's parameter saved as XML and read back; a render tree whose text takes its font from the body;
     /// a hyperlink's target to a report on a report server encoded as text and parsed back; a page on which the section
     /// and its paragraph lay their fragments, drawn through GDI+ into a PNG with a found word highlighted, a pie shape
-    /// drawn beside it, and points of the page hit-tested.
+    /// drawn beside it, the page exported as a PNG file through the export filter, and points of the page hit-tested.
     /// </summary>
     public static class BeldaTor
     {
@@ -130,6 +130,14 @@ namespace Examples
                 Console.WriteLine("page drawn to {0}: background at (25,150) {1}, highlight at the found word: {2}", file,
                     bmp.GetPixel(25, 150), bmp.GetPixel(30 + (int)caret.X + 3, 33));
             }
+            // the page exported as PNG through the raster export filter (its GDI+ path), a file a page beside the name given
+            var filter = C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.NewExporter();
+            filter.Document = page.Document;
+            filter.Pages = new[] { page };
+            filter.FileName = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "beldator-export.png");
+            filter.Export(null);
+            using (var exported = new System.Drawing.Bitmap(filter.OutputFiles[0]))
+                Console.WriteLine("exported as {0}: {1}x{2} px", filter.OutputFiles[0], exported.Width, exported.Height);
             foreach (var pt in new[] { new C1.Win.Interop.Point(200, 5), new C1.Win.Interop.Point(40, 35), new C1.Win.Interop.Point(40, 150) })
             {
                 var hit = page.HitTest(null, pt);

@@ -695,5 +695,107 @@ namespace NetFx.Tests
             Assert.Equal(3, pages[2].PageNo);
             Assert.Throws<ArgumentException>(() => pages.Add(new C1Page(doc) { PageIndex = 1 }));   // one page an index
         }
+
+        // the raster export's long operation context: cancels when asked to at a given progress
+        sealed class ExportContext : IExecutionContext
+        {
+            public double StopAt = 2;
+            public readonly System.Collections.Generic.List<double> Reports = new System.Collections.Generic.List<double>();
+            public System.Threading.CancellationToken CancellationToken { get { return System.Threading.CancellationToken.None; } }
+            public bool OnLongOperation(double complete, bool canCancel) { Reports.Add(complete); return complete < StopAt; }
+        }
+
+        static C1.Win.BeldaTor.Export.ExportFilter PngExport(int pageCount, out BeldaTor doc)
+        {
+            doc = new BeldaTor();
+            var pages = new System.Collections.Generic.List<C1Page>();
+            for (int i = 0; i < pageCount; i++)
+                pages.Add(PageWithParagraph(out var sf, out var pf));
+            var filter = C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.NewExporter();
+            filter.Document = doc;
+            filter.Pages = pages;
+            return filter;
+        }
+
+        static void InTempDir(Action<string> test)
+        {
+            var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "s443_" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(dir);
+            try { test(dir); }
+            finally { System.IO.Directory.Delete(dir, true); }
+        }
+
+        static string[] Names(System.Collections.Generic.IEnumerable<string> paths)
+        {
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(paths, System.IO.Path.GetFileName));
+        }
+
+        [Fact]
+        public void ADocumentsPagesAreExportedAsPngImages()
+        {
+            InTempDir(dir =>
+            {
+                var filter = PngExport(2, out var doc);
+                filter.FileName = System.IO.Path.Combine(dir, "doc.png");
+                var context = new ExportContext();
+                filter.Export(context);
+                Assert.Equal(new[] { 0.5, 1.0 }, context.Reports);
+                Assert.Equal(new[] { "doc_page1.png", "doc_page2.png" }, Names(filter.OutputFiles));
+                using (var bmp = new System.Drawing.Bitmap(filter.OutputFiles[1]))
+                {
+                    Assert.Equal(System.Drawing.Imaging.ImageFormat.Png.Guid, bmp.RawFormat.Guid);
+                    Assert.Equal((int)(Unit.Convert(300, doc.MeasurementUnits, bmp.HorizontalResolution) + 0.5), bmp.Width);
+                    var c = bmp.GetPixel(bmp.Width / 2, bmp.Height - bmp.Height / 6);   // the section's background
+                    Assert.True(c.G > 200 && c.R < 200 && c.B < 200);
+                    Assert.True(IsWhite(bmp.GetPixel(2, 2)));                          // the page is whitened
+                }
+            });
+        }
+
+        [Fact]
+        public void ARangeExportsOnlyItsPages()
+        {
+            InTempDir(dir =>
+            {
+                var filter = PngExport(3, out var doc);
+                filter.FileName = System.IO.Path.Combine(dir, "doc.png");
+                filter.Range = new OutputRange(2, 3);
+                filter.Export(null);
+                Assert.Equal(new[] { "doc_page2.png", "doc_page3.png" }, Names(filter.OutputFiles));
+                Assert.False(System.IO.File.Exists(System.IO.Path.Combine(dir, "doc_page1.png")));
+            });
+        }
+
+        [Fact]
+        public void ACancelledExportStopsAfterThePageItReported()
+        {
+            InTempDir(dir =>
+            {
+                var filter = PngExport(3, out var doc);
+                filter.FileName = System.IO.Path.Combine(dir, "doc.png");
+                var context = new ExportContext { StopAt = 0.5 };
+                Assert.Throws<OperationCanceledException>(() => filter.Export(context));
+                Assert.Equal(2, context.Reports.Count);                             // 1/3 goes on, 2/3 is refused
+                Assert.Equal(new[] { "doc_page1.png", "doc_page2.png" }, Names(filter.OutputFiles));
+                using (var bmp = new System.Drawing.Bitmap(filter.OutputFiles[1]))  // written whole and closed
+                    Assert.True(bmp.Width > 0);
+            });
+        }
+
+        [Fact]
+        public void JpegIsBufferedForGdiAndTheOptionsFormClampsTheResolution()
+        {
+            var jpeg = (C1.Win.BeldaTor.Export.RasterImageFilter)C1.Win.BeldaTor.Export.ExportProvider.JpegExportProvider.NewExporter();
+            var png = (C1.Win.BeldaTor.Export.RasterImageFilter)C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.NewExporter();
+            Assert.True(jpeg.IsGdiRandomAccessStreamRequired());                     // GDI+ seeks while writing JPEG
+            Assert.False(png.IsGdiRandomAccessStreamRequired());
+            Assert.True(C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.CanShowOptions);
+            using (var f = new C1.Win.BeldaTor.Export.RasterImageOptionsForm())
+            {
+                f.Resolution = 5000;
+                Assert.Equal(2400f, f.Resolution);
+            }
+            Assert.False(Utils.IsDXAvailable());                                       // GDI+ draws the pages here
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Written from its callers (LabeledValues.IndexOfValue, C1XmlWriter.WriteImage; GetFlag, SetFlag, IsNull: Parameter; Swap: the written C1PageSettings and
+// Written from its callers (ZeroPoint, CopyStream, IsDXAvailable: RasterImageFilter; LabeledValues.IndexOfValue, C1XmlWriter.WriteImage; GetFlag, SetFlag, IsNull: Parameter; Swap: the written C1PageSettings and
 // 371's Layout): the document library's helper class, of which only the members that its callers use. The comparison
 // is the library's own (446_C1XamlDocument's Utils states it).
 namespace C1.Win.BeldaTor
@@ -63,6 +63,31 @@ namespace C1.Win.BeldaTor
 			{
 				return null;
 			}
+		}
+
+		/// <summary>The origin, where the export filters draw a page.</summary>
+		public static readonly C1.Win.Interop.Point ZeroPoint = new C1.Win.Interop.Point(0.0, 0.0);
+
+		/// <summary>Copies what is left of <paramref name="src"/> to <paramref name="dst"/>.</summary>
+		public static void CopyStream(System.IO.Stream src, System.IO.Stream dst)
+		{
+			var buffer = new byte[81920];
+			int n;
+			while ((n = src.Read(buffer, 0, buffer.Length)) > 0)
+				dst.Write(buffer, 0, n);
+		}
+
+		/// <summary>
+		/// Whether Direct2D can draw the export: only in a build with the DX interop (C1_DX, C1.Util.DX, in no net48
+		/// part); otherwise the filters draw through GDI+.
+		/// </summary>
+		public static bool IsDXAvailable()
+		{
+#if C1_DX
+			return true;
+#else
+			return false;
+#endif
 		}
 	}
 }

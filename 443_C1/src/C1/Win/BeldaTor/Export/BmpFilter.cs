@@ -37,10 +37,12 @@ namespace C1.Win.BeldaTor.Export
             return ImageFormat.Bmp;
         }
 
+#if C1_DX
         internal override Guid GetFormatGuid()
         {
             return C1.Util.DX.WIC.ContainerFormatGuids.Bmp;
         }
+#endif
 
         /// <summary>
         /// Both GDI+ and WIC write BMP through a seekable buffer.

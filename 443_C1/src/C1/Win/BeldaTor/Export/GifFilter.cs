@@ -37,10 +37,12 @@ namespace C1.Win.BeldaTor.Export
             return ImageFormat.Gif;
         }
 
+#if C1_DX
         internal override Guid GetFormatGuid()
         {
             return C1.Util.DX.WIC.ContainerFormatGuids.Gif;
         }
+#endif
 
         /// <summary>
         /// Both GDI+ and WIC write GIF through a seekable buffer.

@@ -46,10 +46,12 @@ namespace C1.Win.BeldaTor.Export
             return ImageFormat.Jpeg;
         }
 
+#if C1_DX
         internal override Guid GetFormatGuid()
         {
             return C1.Util.DX.WIC.ContainerFormatGuids.Jpeg;
         }
+#endif
 
         internal override bool IsRandomAccessStreamRequired()
         {

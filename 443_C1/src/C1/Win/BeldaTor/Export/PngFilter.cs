@@ -37,10 +37,12 @@ namespace C1.Win.BeldaTor.Export
             return ImageFormat.Png;
         }
 
+#if C1_DX
         internal override Guid GetFormatGuid()
         {
             return C1.Util.DX.WIC.ContainerFormatGuids.Png;
         }
+#endif
 
         /// <summary>
         /// PNG is written directly to the output stream by both paths.

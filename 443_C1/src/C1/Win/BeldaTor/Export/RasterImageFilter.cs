@@ -5,9 +5,12 @@ using System.Drawing.Imaging;
 using System.IO;
 
 using C1.Win.BeldaTor.Util;
+using GraphicsHolder = C1.FenleVelClient.GraphicsHolder; // 104_C1
+#if C1_DX // the Direct2D/WIC branch: C1.Util.DX, in no net48 part
 using Dx = C1.Util.DX;
 using D2D = C1.Util.DX.Direct2D;
 using Wic = C1.Util.DX.WIC;
+#endif
 
 namespace C1.Win.BeldaTor.Export
 {
@@ -27,10 +30,12 @@ namespace C1.Win.BeldaTor.Export
         /// </summary>
         internal abstract ImageFormat GetImageFormat();
 
+#if C1_DX
         /// <summary>
         /// Returns the WIC container format of the output.
         /// </summary>
         internal abstract Guid GetFormatGuid();
+#endif
 
         /// <summary>
         /// Returns true if the encoder needs a seekable stream.
@@ -131,6 +136,7 @@ namespace C1.Win.BeldaTor.Export
             }
         }
 
+#if C1_DX
         /// <summary>
         /// Renders the pages with Direct2D and encodes them with WIC
         /// </summary>
@@ -249,6 +255,8 @@ namespace C1.Win.BeldaTor.Export
             }
         }
 
+#endif
+
         /// <summary>
         /// Returns true if the GDI+ encoder needs a seekable stream.
         /// </summary>
@@ -270,7 +278,11 @@ namespace C1.Win.BeldaTor.Export
             }
             else
             {
+#if C1_DX
                 DXExport(context);
+#else
+                GdiExport(context);
+#endif
             }
         }
 
