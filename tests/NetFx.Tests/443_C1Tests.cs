@@ -705,13 +705,13 @@ namespace NetFx.Tests
             public bool OnLongOperation(double complete, bool canCancel) { Reports.Add(complete); return complete < StopAt; }
         }
 
-        static C1.Win.BeldaTor.Export.ExportFilter PngExport(int pageCount, out BeldaTor doc)
+        static C1.Win.BeldaTor.Export.PngFilter PngExport(int pageCount, out BeldaTor doc)
         {
             doc = new BeldaTor();
             var pages = new System.Collections.Generic.List<C1Page>();
             for (int i = 0; i < pageCount; i++)
                 pages.Add(PageWithParagraph(out var sf, out var pf));
-            var filter = C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.NewExporter();
+            var filter = (C1.Win.BeldaTor.Export.PngFilter)C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.NewExporter();
             filter.Document = doc;
             filter.Pages = pages;
             return filter;
@@ -795,7 +795,7 @@ namespace NetFx.Tests
                 f.Resolution = 5000;
                 Assert.Equal(2400f, f.Resolution);
             }
-            Assert.False(Utils.IsDXAvailable());                                       // GDI+ draws the pages here
+            Assert.False(C1.Win.BeldaTor.Utils.IsDXAvailable());                                       // GDI+ draws the pages here
         }
     }
 }
