@@ -12,7 +12,7 @@ namespace C1.Xaml.PdfViewer
         /// </summary>
         private Dictionary<string, byte> mapping = new Dictionary<string, byte>();
 
-        private Encoding _encoding;
+        private System.Text.Encoding _encoding;
         private object encodingObject;
         private CMapTable cmap;
         private string _baseFont;
