@@ -16,7 +16,9 @@ namespace Examples
     /// a grid on a form is bound to a DataTable and shows its rows; it sorts by a column (the header's default
     /// action), filters with the filter bar's text, groups by a column, gets a second split row, edits a cell of
     /// a column with value items, paints its cells in the Normal style's colour, saves its layout as XML that a
-    /// second grid loads, shows the detail rows of its current row in a child grid, and builds its print
+    /// second grid loads, shows the detail rows of its current row in a child grid, shows a data set's relation
+    /// in its hierarchical view (a press on a row's expand icon opens its child rows as a band under it, a second
+    /// closes it), puts two splits side by side (each its own columns and scroll, over the same rows), and builds its print
     /// document (saved as the print engine's XML; printing and preview need the rendering assemblies
     /// C1.TalleRen/C1.FenleVel, which no part builds).
     /// 133_C1WinC1TrueDBGrid (C1.Win.C1TrueDBGrid.4.Design): a design surface sites a grid behind the check; the
@@ -68,7 +70,7 @@ namespace Examples
                 Console.WriteLine("C1TrueDBGrid refused by the licence check: " + e.Message);
             }
 
-            using (var form = new Form { Text = "C1TrueDBGrid", ClientSize = new Size(420, 520) })
+            using (var form = new Form { Text = "C1TrueDBGrid", ClientSize = new Size(420, 800) })
             {
                 var grid = BehindTheCheck(form, new Rectangle(0, 0, 420, 250));
                 form.Show();
@@ -152,6 +154,40 @@ namespace Examples
                 master.DataView = DataViewEnum.GroupBy;
                 master.GroupedColumns.Add(master.Columns[2]);
                 Console.WriteLine("grouped by grade: " + Column(master, 1));
+
+                // the hierarchical view of the same data set: a press on a fruit's expand icon (left of its first
+                // column, as the grid hands the press to its split) opens its orders as a band under it
+                var tree = BehindTheCheck(form, new Rectangle(0, 520, 420, 160));
+                tree.DataView = DataViewEnum.Hierarchical;
+                tree.DataSource = ds;
+                tree.DataMember = "Fruit";
+                Split h = tree.Splits[0];
+                Func<string> rows = () => string.Join(" / ", Enumerable.Range(0, h.Rows.Count)
+                    .Select(r => (string)Call(h, "GetBandText", r, 1) ?? tree.Columns[1].CellText(r)));
+                Rectangle first = h.GetCellBounds(0, 0);
+                var press = new MouseEventArgs(MouseButtons.Left, 1, first.X - 8, first.Y + first.Height / 2, 0);
+                Console.WriteLine("hierarchical: " + rows());
+                Call(tree, "doMouseDown", press);
+                Console.WriteLine("{0} expanded: {1}", tree.Columns[1].CellText(0), rows());
+                Call(tree, "doMouseDown", press);
+                Console.WriteLine("collapsed: " + rows());
+
+                // two splits side by side: each its own columns and horizontal scroll, over the same rows
+                var wide = BehindTheCheck(form, new Rectangle(0, 680, 420, 120));
+                wide.DataSource = fruit;
+                wide.InsertHorizontalSplit(1);
+                Split left = wide.Splits[0, 0], right = wide.Splits[0, 1];
+                left.SplitSizeMode = SizeModeEnum.Exact;
+                left.SplitSize = 150;
+                right.LeftCol = 2;
+                Console.WriteLine("side by side: {0} split row, {1} split columns; the left begins with {2} at x={3}, the right with {4} at x={5}",
+                    wide.Splits.RowCount, wide.Splits.ColCount, left.DisplayColumns[left.LeftCol].DataColumn.Caption, left.GetCellBounds(0, left.LeftCol).X,
+                    right.DisplayColumns[right.LeftCol].DataColumn.Caption, right.GetCellBounds(0, right.LeftCol).X);
+                right.FirstRow = 1;
+                Console.WriteLine("the right split scrolled to row 1: the left's first row is {0}", left.FirstRow);
+                wide.RemoveHorizontalSplit(1);
+                try { wide.RemoveHorizontalSplit(0); }
+                catch (InvalidOperationException e) { Console.WriteLine("{0} split left: {1}", wide.Splits.Count, e.Message); }
             }
 
             using (var surface = new System.ComponentModel.Design.DesignSurface())

@@ -541,19 +541,7 @@ namespace NetFx.Tests
         [Fact]
         public void AChildGridShowsTheDetailRowsOfTheMastersCurrentRow()
         {
-            var ds = new DataSet();
-            DataTable customers = ds.Tables.Add("Customers");
-            customers.Columns.Add("Id", typeof(int));
-            customers.Columns.Add("Name", typeof(string));
-            customers.Rows.Add(1, "Ann");
-            customers.Rows.Add(2, "Bob");
-            DataTable orders = ds.Tables.Add("Orders");
-            orders.Columns.Add("Customer", typeof(int));
-            orders.Columns.Add("Item", typeof(string));
-            orders.Rows.Add(1, "pen");
-            orders.Rows.Add(2, "ink");
-            orders.Rows.Add(2, "pad");
-            ds.Relations.Add("CustomerOrders", customers.Columns["Id"], orders.Columns["Customer"]);
+            var ds = CustomersAndOrders();
             using (var form = new Form())
             {
                 var master = NewGrid(form);
@@ -633,6 +621,160 @@ namespace NetFx.Tests
                 Assert.Equal(new[] { "Id", "Name", "Price", "1", "Cherry", "3", "2", "Apple", "1", "3", "Banana", "2" }, texts);
                 // the grid's caption comes first, above the table
                 Assert.Equal("Fruit list", (string)xml.Descendants("Body").Single().Element("Children").Elements().First().Attribute("Text"));
+            }
+        }
+
+        // Customers Ann (pen), Bob (ink, pad), Cy (no orders), related by CustomerOrders
+        private static DataSet CustomersAndOrders()
+        {
+            var ds = new DataSet();
+            DataTable customers = ds.Tables.Add("Customers");
+            customers.Columns.Add("Id", typeof(int));
+            customers.Columns.Add("Name", typeof(string));
+            customers.Rows.Add(1, "Ann");
+            customers.Rows.Add(2, "Bob");
+            customers.Rows.Add(3, "Cy");
+            DataTable orders = ds.Tables.Add("Orders");
+            orders.Columns.Add("Customer", typeof(int));
+            orders.Columns.Add("Item", typeof(string));
+            orders.Rows.Add(1, "pen");
+            orders.Rows.Add(2, "ink");
+            orders.Rows.Add(2, "pad");
+            ds.Relations.Add("CustomerOrders", customers.Columns["Id"], orders.Columns["Customer"]);
+            return ds;
+        }
+
+        private static C1TrueDBGrid Hierarchical(Form form)
+        {
+            var grid = NewGrid(form);
+            form.Show();
+            grid.DataView = DataViewEnum.Hierarchical;
+            grid.DataSource = CustomersAndOrders();
+            grid.DataMember = "Customers";
+            return grid;
+        }
+
+        // a left press on a master row's expand icon, left of its first column, as the grid hands it to its split
+        private static void PressExpander(C1TrueDBGrid grid, int row)
+        {
+            Rectangle cell = grid.Splits[0].GetCellBounds(row, 0);
+            Call(grid, "doMouseDown", new MouseEventArgs(MouseButtons.Left, 1, cell.X - 8, cell.Y + cell.Height / 2, 0));
+        }
+
+        [Fact]
+        public void AHierarchicalGridOpensAMasterRowsChildBandBelowItAndClosesIt()
+        {
+            using (var form = new Form())
+            {
+                var grid = Hierarchical(form);
+                Split split = grid.Splits[0];
+                Assert.Equal(3, split.Rows.Count);
+                // the child columns are not the master rows' own
+                Assert.False(split.DisplayColumns["Item"].Visible);
+                PressExpander(grid, 1);
+                // Bob's band: the child columns' captions, then his two orders, under him and before Cy
+                Assert.Equal(6, split.Rows.Count);
+                Assert.Equal(new[] { "Item", "ink", "pad" }, new[] { 2, 3, 4 }.Select(r => (string)Call(split, "GetBandText", r, 1)).ToArray());
+                Assert.Equal(new[] { 1, 1, 1, 2 }, new[] { 2, 3, 4, 5 }.Select(r => split.Rows[r].DataRowIndex).ToArray());
+                // the grid's rows are its view rows: Cy is now the sixth
+                Assert.Equal("Cy", grid.Columns[1].CellText(5));
+                Assert.True(split.GetCellBounds(5, 1).Y > split.GetCellBounds(4, 1).Y);
+                // painted: the band's header row in the Heading style, indented under the master's first column
+                grid.Styles["Heading"].BackColor = Color.FromArgb(0, 120, 255);
+                Rectangle header = split.GetCellBounds(2, 0);
+                using (var bmp = new Bitmap(grid.Width, grid.Height))
+                {
+                    using (var g = Graphics.FromImage(bmp))
+                        Call(grid, "OnPaint", new PaintEventArgs(g, grid.ClientRectangle));
+                    Assert.Equal(Color.FromArgb(0, 120, 255).ToArgb(), bmp.GetPixel(header.X + 16 + header.Width - 8, header.Y + 3).ToArgb());
+                }
+                PressExpander(grid, 1);
+                Assert.Equal(3, split.Rows.Count);
+                Assert.Equal(2, split.Rows[2].DataRowIndex);
+            }
+        }
+
+        [Fact]
+        public void ABandOpensOnlyOnARowWithChildrenAndClosesOnlyWhenOpen()
+        {
+            using (var form = new Form())
+            {
+                var grid = Hierarchical(form);
+                Split split = grid.Splits[0];
+                // closing a closed row and opening a row without children change nothing
+                Assert.False((bool)Call(split, "SetExpanded", 0, false, true));
+                Assert.False((bool)Call(split, "SetExpanded", 2, true, true));
+                Assert.Equal(3, split.Rows.Count);
+                // the arrow keys go from master to master over an open band
+                PressExpander(grid, 1);
+                grid.Row = 1;
+                typeof(Control).GetMethod("OnKeyDown", Any).Invoke(grid, new object[] { new KeyEventArgs(Keys.Down) });
+                Assert.Equal(5, grid.Row);
+                Assert.Equal("Cy", grid.Columns[1].Text);
+                // every band at once, and closed again
+                Assert.True((bool)Call(split, "CollapseBand", 0));
+                Assert.True((bool)Call(split, "ExpandBand", 0));
+                Assert.Equal(3 + 2 + 3, split.Rows.Count);
+                Assert.False((bool)Call(split, "ExpandBand", 1));
+            }
+        }
+
+        [Fact]
+        public void SplitsSideBySideHoldTheirOwnColumnsAndScrollApartOverTheSameRows()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                grid.InsertHorizontalSplit(1);
+                Assert.Equal(1, grid.Splits.RowCount);
+                Assert.Equal(2, grid.Splits.ColCount);
+                Split left = grid.Splits[0, 0], right = grid.Splits[0, 1];
+                // the left split 120 pixels wide; the right one begins after it and the gap
+                left.SplitSizeMode = SizeModeEnum.Exact;
+                left.SplitSize = 120;
+                right.DisplayColumns[0].Visible = false;
+                right.LeftCol = 2;
+                Assert.True(left.DisplayColumns[0].Visible);
+                Assert.Equal(0, left.LeftCol);
+                Assert.Equal(17, left.GetCellBounds(0, 0).X);
+                Assert.Equal(120 + 5 + 17, right.GetCellBounds(0, 2).X);
+                Assert.Equal(left.GetCellBounds(2, 0).Y, right.GetCellBounds(2, 2).Y);
+                // the rows are shared: scrolling one split scrolls its neighbour
+                right.FirstRow = 1;
+                Assert.Equal(1, left.FirstRow);
+                using (var bmp = new Bitmap(grid.Width, grid.Height))
+                {
+                    grid.Styles["Normal"].BackColor = Color.FromArgb(255, 200, 0);
+                    using (var g = Graphics.FromImage(bmp))
+                        Call(grid, "OnPaint", new PaintEventArgs(g, grid.ClientRectangle));
+                    // the left split's Name column, scrolled out of it, is not painted into the gap or the right split
+                    Rectangle name = left.GetCellBounds(1, 1);
+                    Assert.NotEqual(Color.FromArgb(255, 200, 0).ToArgb(), bmp.GetPixel(122, name.Y + 3).ToArgb());
+                    Rectangle price = right.GetCellBounds(1, 2);
+                    Assert.Equal(Color.FromArgb(255, 200, 0).ToArgb(), bmp.GetPixel(price.X + 4, price.Y + 3).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
+        public void RemovingSplitsKeepsTheLastOne()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                grid.InsertHorizontalSplit(0);
+                grid.InsertVerticalSplit(1);
+                Assert.Equal(4, grid.Splits.Count);
+                Assert.True(grid.Splits[1, 0].GetCellBounds(0, 0).Y > grid.Splits[0, 0].GetCellBounds(0, 0).Y);
+                grid.RemoveVerticalSplit(0);
+                grid.RemoveHorizontalSplit(1);
+                Assert.Single(grid.Splits);
+                Assert.Throws<InvalidOperationException>(() => grid.RemoveHorizontalSplit(0));
+                Assert.Throws<InvalidOperationException>(() => grid.RemoveVerticalSplit(0));
+                Assert.Throws<ArgumentOutOfRangeException>(() => grid.InsertHorizontalSplit(3));
+                // the one split left fills the grid again
+                Assert.Equal(17, grid.Splits[0].GetCellBounds(0, 0).X);
+                Assert.Equal("Banana", grid.Splits[0].DisplayColumns[1].DataColumn.CellText(2));
             }
         }
     }

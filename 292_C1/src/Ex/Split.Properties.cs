@@ -47,6 +47,8 @@ namespace C1.Win.C1TrueDBGrid
 					throw new ArgumentOutOfRangeException("value");
 				m_topRow = value;
 				Invalidate();
+				if (m_owner != null)
+					m_owner.m_views.SyncTopRow(this);
 			}
 		}
 

@@ -55,11 +55,11 @@ namespace C1.Win.C1TrueDBGrid
 	}
 
 	/// <summary>A split that shows a hierarchical (master-detail) data source.</summary>
-	internal class HierarchicalView : Split
+	internal partial class HierarchicalView : Split
 	{
 		internal HierarchicalView() { }
 		internal HierarchicalView(Frame frame) : base(frame) { }
-		internal HierarchicalView(View other) : base(other) { }
+		internal HierarchicalView(View other) : base(other) { CopyBands(other); }
 	}
 
 	/// <summary>A split that groups its rows by the grid's grouped columns.</summary>

@@ -27,8 +27,25 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		internal ViewRowList m_rows;
 		internal int m_currentColumn;
 		internal int m_currentRow = -1;
-		internal int m_colOffset;
-		internal int m_rowOffset;
+		/// <summary>How far the scrolled columns are moved left: the left column's position (its scroll state).</summary>
+		internal int m_colOffset
+		{
+			get
+			{
+				int left = m_leftCol > 0 ? nextColumn(Math.Max(m_leftCol, _frozenIndex + 1)) : -1;
+				return left < 0 ? 0 : Math.Max(0, m_columns[left].Left - GetLeftStartPos());
+			}
+		}
+
+		/// <summary>How far the rows are moved up: the top row's position (its scroll state).</summary>
+		internal int m_rowOffset
+		{
+			get
+			{
+				int top = GetTopRow();
+				return top <= 0 ? 0 : m_rows[top].Top;
+			}
+		}
 		internal int m_colTotalWidth;
 		internal int m_rowTotalHeight;
 		internal int _frozenIndex = -1;
@@ -141,6 +158,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			m_colFooters = other.m_colFooters;
 			m_topRow = other.m_topRow;
 			m_currentRow = other.m_currentRow;
+			_splitSize = other._splitSize;
+			_splitSizeMode = other._splitSizeMode;
 			if (other.m_columns != null)
 			{
 				m_columns = new C1DisplayColumnCollection(this, other.m_columns);

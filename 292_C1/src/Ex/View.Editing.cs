@@ -84,17 +84,23 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			{
 				case Keys.Up:
 					{
+						// the next row of another data row (a hierarchical split's band rows go with their master)
 						int r = PrevVisibleRow(m_currentRow);
+						while (r >= 0 && GetDataRowIndex(r) == GetDataRowIndex(m_currentRow))
+							r = PrevVisibleRow(r);
 						if (r >= 0)
-							m_owner.SetCurrentRow(r);
+							m_owner.SetCurrentRow(GetDataRowIndex(r));
 						e.Handled = true;
 						break;
 					}
 				case Keys.Down:
 					{
+						// the next row of another data row (a hierarchical split's band rows go with their master)
 						int r = NextVisibleRow(m_currentRow);
+						while (r >= 0 && GetDataRowIndex(r) == GetDataRowIndex(m_currentRow))
+							r = NextVisibleRow(r);
 						if (r >= 0)
-							m_owner.SetCurrentRow(r);
+							m_owner.SetCurrentRow(GetDataRowIndex(r));
 						e.Handled = true;
 						break;
 					}

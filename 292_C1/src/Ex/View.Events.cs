@@ -16,6 +16,10 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		{
 			if (!e.ClipRectangle.IntersectsWith(m_clientRect))
 				return;
+			// the split paints inside its own rectangle and leaves the graphics as it found them (a split beside or
+			// below it paints next)
+			System.Drawing.Drawing2D.GraphicsState whole = e.Graphics.Save();
+			e.Graphics.IntersectClip(m_clientRect);
 			DrawCaption(e);
 			// the headers and footers clip the graphics to their area: each part starts from the paint's clip
 			System.Drawing.Drawing2D.GraphicsState state = e.Graphics.Save();
@@ -31,20 +35,32 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			e.Graphics.Restore(state);
 			DrawMarquee(e);
 			DrawBorders(e);
+			e.Graphics.Restore(whole);
 		}
 
 		/// <summary>Draws the visible cells of the visible rows.</summary>
 		internal virtual void DrawCells(PaintEventArgs e)
 		{
+			// the cells stay in the split's data area (a split beside it, its footers and headers keep theirs)
+			System.Drawing.Drawing2D.GraphicsState state = e.Graphics.Save();
+			e.Graphics.IntersectClip(m_dataRect);
+			ComputePositions();
 			int bottom = GetBottomRow();
 			for (int row = GetTopRow(); row >= 0 && row <= bottom; row++)
 			{
 				if (!m_rows[row].Visible)
 					continue;
-				for (int col = GetLeftCol(true); col >= 0 && col <= GetRightCol(false); col++)
-					if (m_columns[col].Visible)
-						DrawCell(e, row, col);
+				DrawRow(e, row);
 			}
+			e.Graphics.Restore(state);
+		}
+
+		/// <summary>Draws a row's visible cells.</summary>
+		internal virtual void DrawRow(PaintEventArgs e, int row)
+		{
+			for (int col = GetLeftCol(true); col >= 0 && col <= GetRightCol(false); col++)
+				if (m_columns[col].Visible)
+					DrawCell(e, row, col);
 		}
 
 		/// <summary>Draws one cell in its style (the cell's condition styles and selection applied) and its lines.</summary>
@@ -74,7 +90,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				return;
 			m_owner.m_views.SetCurrentView(this);
 			if (row != m_currentRow)
-				m_owner.SetCurrentRow(row);
+				m_owner.SetCurrentRow(GetDataRowIndex(row));
 			SetCurrentColumn(col);
 		}
 
@@ -111,6 +127,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				return;
 			m_topRow = top;
 			Invalidate();
+			m_owner.m_views.SyncTopRow(this);
 		}
 
 		internal virtual void OnClick(Point p)
@@ -201,6 +218,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		{
 			m_topRow = Math.Max(0, newpos);
 			Invalidate();
+			m_owner.m_views.SyncTopRow(this);
 		}
 
 		internal virtual void ScrollHorizontal(ScrollEventArgs e)

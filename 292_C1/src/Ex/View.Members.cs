@@ -58,6 +58,15 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			m_headerRect = new Rectangle(r.X + selector, r.Y + caption, Math.Max(0, r.Width - selector), header);
 			m_dataRect = new Rectangle(r.X + selector, m_headerRect.Bottom, Math.Max(0, r.Width - selector), Math.Max(0, r.Height - caption - header - footer));
 			m_footerRect = new Rectangle(m_dataRect.X, m_dataRect.Bottom, m_dataRect.Width, footer);
+			ComputePositions();
+		}
+
+		/// <summary>Places the columns side by side and the rows one under another (131's layout).</summary>
+		internal void ComputePositions()
+		{
+			if (m_columns != null)
+				ComputeColumnPositions();
+			ComputeRowPositions();
 		}
 
 		/// <summary>The width of the record selectors (0 when hidden).</summary>
@@ -244,9 +253,11 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			int top = GetTopRow();
 			if (top < 0)
 				return -1;
-			int h = RowHeight;
-			int shown = h <= 0 ? 1 : (m_dataRect.Height + h - 1) / h;
-			return Math.Min(MaxRows - 1, top + Math.Max(1, shown) - 1);
+			// the rows that begin above the data area's bottom, by their laid-out positions
+			int limit = m_rowOffset + m_dataRect.Height, last = top;
+			for (int i = top + 1; i < MaxRows && m_rows[i].Top < limit; i++)
+				last = i;
+			return last;
 		}
 
 		/// <summary>Keeps the top row inside the rows, and the current row in view.</summary>
@@ -256,6 +267,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				m_topRow = Math.Max(0, MaxRows - 1);
 			if (m_currentRow >= 0 && m_currentRow < m_topRow)
 				m_topRow = m_currentRow;
+			ComputeRowPositions();
 		}
 
 		/// <summary>The first column shown (the first visible one at or after the scroll position).</summary>
@@ -288,11 +300,16 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			row = -1;
 			if (!m_dataRect.Contains(p) || RowHeight <= 0)
 				return false;
-			int r = GetTopRow() + (p.Y - m_dataRect.Y) / RowHeight;
-			if (r < 0 || r >= MaxRows)
-				return false;
-			row = r;
-			return true;
+			for (int r = GetTopRow(), bottom = GetBottomRow(); r >= 0 && r <= bottom; r++)
+			{
+				int y = GetRowTop(r);
+				if (m_rows[r].Visible && p.Y >= y && p.Y < y + GetRowHeight(r))
+				{
+					row = r;
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>The column under a point of the split.</summary>
@@ -356,7 +373,14 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			m_columns.Clear();
 			if (gridCols != null)
 				foreach (C1DataColumn dc in gridCols)
-					m_columns.Add(CreateDisplayColumn(dc));
+				{
+					// a child list's columns (level 1 and below) are not the rows' own: hidden (a hierarchical split
+					// shows them in its bands)
+					C1DisplayColumn c = CreateDisplayColumn(dc);
+					if (dc.Level > 0)
+						c.Visible = false;
+					m_columns.Add(c);
+				}
 			m_currentColumn = Math.Max(0, nextColumn(0));
 		}
 

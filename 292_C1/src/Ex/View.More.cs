@@ -44,8 +44,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 
 		internal void SetCurrentRow(int row, bool refresh)
 		{
-			// the grid's current row (and the data's position) where the data has the row
-			if (m_owner == null || !m_owner.SetCurrentRow(row))
+			// the grid's current row (and the data's position) where the data has the row (a view row's data row)
+			if (m_owner == null || !m_owner.SetCurrentRow(GetDataRowIndex(row)))
 				SetCurrentRow(row);
 			if (refresh)
 				Invalidate();
@@ -61,7 +61,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		internal void SetCurrentRowAndCol(int row, int col)
 		{
 			if (row != m_currentRow)
-				m_owner.SetCurrentRow(row);
+				m_owner.SetCurrentRow(GetDataRowIndex(row));
 			SetCurrentColumn(col);
 		}
 

@@ -97,7 +97,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		/// <summary>Whether a row is the add-new row (past the bound list's rows).</summary>
 		internal bool OnAddNewRow(int row)
 		{
-			return row >= 0 && row >= m_owner.getMaxRows();
+			return row >= 0 && GetDataRowIndex(row) >= m_owner.getMaxRows();
 		}
 
 		internal bool OnAddNewRow()

@@ -112,11 +112,142 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			ComputeViewSize(newRect);
 		}
 
-		/// <summary>Shares the data area's width among the split columns in proportion to their widths.</summary>
+		/// <summary>
+		/// Shares the data area's width among the split columns (less the gaps), by each column's SplitSizeMode:
+		/// an Exact split keeps SplitSize pixels, a NumberOfColumns split the width of its first SplitSize visible
+		/// columns (with the record selectors), and the Scalable splits share what is left in proportion to their
+		/// SplitSize; the last split column takes the rounding. (104's ViewList.AdjustViewWidths does the same for
+		/// the list.)
+		/// </summary>
 		internal void AdjustViewWidths()
 		{
-			Share(Splits.ColCount, Splits.RowCount, m_owner.m_dataRect.Width, (v, w) => { Rectangle r = v.ClientRect; r.Width = w; v.ClientRect = r; },
-				(i, j) => Splits.GetBaseView(j, i), v => v.ClientRect.Width);
+			int cols = Splits.ColCount, rows = Splits.RowCount;
+			if (cols == 0)
+				return;
+			int[] widths = new int[cols];
+			int left = m_owner.m_dataRect.Width - BorderThickness * (cols - 1), scalable = 0;
+			for (int i = 0; i < cols; i++)
+			{
+				View v = Splits.GetBaseView(0, i);
+				if (cols > 1 && v._splitSizeMode == SizeModeEnum.Exact)
+					widths[i] = v._splitSize;
+				else if (cols > 1 && v._splitSizeMode == SizeModeEnum.NumberOfColumns)
+					widths[i] = v.WidthOfColumns(v._splitSize);
+				else
+				{
+					scalable += Math.Max(0, v._splitSize);
+					continue;
+				}
+				left -= widths[i];
+			}
+			int running = Math.Max(0, left), lastScalable = -1;
+			for (int i = 0; i < cols; i++)
+			{
+				View v = Splits.GetBaseView(0, i);
+				if (cols == 1 || v._splitSizeMode == SizeModeEnum.Scalable)
+				{
+					widths[i] = scalable == 0 ? 0 : (int)((float)Math.Max(0, v._splitSize) / scalable * Math.Max(0, left) + 0.5f);
+					widths[i] = Math.Min(widths[i], running);
+					running -= widths[i];
+					lastScalable = i;
+				}
+			}
+			if (lastScalable >= 0)
+				widths[lastScalable] += running;
+			for (int i = 0; i < cols; i++)
+				SetHorzWidth(i, Math.Max(0, widths[i]));
+			ComputeViewSize(m_owner.m_dataRect);
+		}
+
+		/// <summary>Sets the width of the split column at idx.</summary>
+		internal void SetHorzWidth(int idx, int width)
+		{
+			for (int i = 0; i < Splits.RowCount; i++)
+			{
+				View v = Splits.GetBaseView(i, idx);
+				Rectangle r = v.ClientRect;
+				r.Width = width;
+				v.m_clientRect = r;
+			}
+		}
+
+		/// <summary>A split's size and size mode, which every split of its split column takes.</summary>
+		internal void SetSplitSize(View target, int size, SizeModeEnum mode)
+		{
+			for (int i = 0; i < Splits.RowCount; i++)
+				for (int j = 0; j < Splits.ColCount; j++)
+					if (Splits.GetBaseView(i, j) == target)
+					{
+						for (int k = 0; k < Splits.RowCount; k++)
+						{
+							View v = Splits.GetBaseView(k, j);
+							v._splitSize = size;
+							v._splitSizeMode = mode;
+						}
+						AdjustViewWidths();
+						OnSizeChanged();
+						return;
+					}
+		}
+
+		/// <summary>
+		/// Adds a split column at idx (104's InsertHorzView): in each split row, a copy of the split before it (of
+		/// the first, at 0) with its own columns and scroll position, showing the same rows.
+		/// </summary>
+		internal void InsertHorzView(int idx)
+		{
+			int cols = Splits.ColCount + 1, rows = Splits.RowCount;
+			idx = Math.Max(0, Math.Min(idx, cols - 1));
+			int reference = idx == 0 ? 0 : idx - 1;
+			for (int i = 0; i < rows; i++)
+			{
+				// the rows above already have their new split: the stride is the new column count
+				View src = Splits[cols * i + reference];
+				View v = m_owner.CreateView(src);
+				Splits.Insert(cols * i + idx, v);
+			}
+			Splits.m_colCount = cols;
+		}
+
+		/// <summary>Removes the split column at idx (104's RemoveHorzView); the current split moves to the first.</summary>
+		internal void RemoveHorzView(int idx)
+		{
+			if (Splits.ColCount < 2)
+				return;
+			Splits.m_colCount--;
+			bool current = false;
+			for (int i = 0; i < Splits.RowCount; i++)
+			{
+				int pos = Splits.m_colCount * i + idx;
+				View v = Splits[pos];
+				current |= v == m_currentView || v == m_capturedView;
+				Splits.RemoveAt(pos);
+			}
+			if (current)
+			{
+				m_capturedView = null;
+				m_currentView = Splits.GetBaseView(0, 0);
+			}
+		}
+
+		/// <summary>Splits in one split row share their rows: the others scroll to v's top row.</summary>
+		internal void SyncTopRow(View v)
+		{
+			for (int i = 0; i < Splits.RowCount; i++)
+				for (int j = 0; j < Splits.ColCount; j++)
+					if (Splits.GetBaseView(i, j) == v)
+					{
+						for (int k = 0; k < Splits.ColCount; k++)
+						{
+							View o = Splits.GetBaseView(i, k);
+							if (o != v && o.m_topRow != v.m_topRow)
+							{
+								o.m_topRow = v.m_topRow;
+								o.Invalidate();
+							}
+						}
+						return;
+					}
 		}
 
 		/// <summary>Shares the data area's height among the split rows in proportion to their heights.</summary>
