@@ -753,6 +753,13 @@ namespace NetFx.Tests
                     Rectangle price = right.GetCellBounds(1, 2);
                     Assert.Equal(Color.FromArgb(255, 200, 0).ToArgb(), bmp.GetPixel(price.X + 4, price.Y + 3).ToArgb());
                 }
+                // a saved layout brings both splits, their sizes and scroll positions (and the right split's own styles)
+                var stream = new System.IO.MemoryStream();
+                grid.SaveLayout(stream);
+                var other = Bound(form);
+                other.LoadLayout(new System.IO.MemoryStream(stream.ToArray()));
+                Assert.Equal(2, other.Splits.ColCount);
+                Assert.Equal(120 + 5 + 17, other.Splits[0, 1].GetCellBounds(0, 2).X);
             }
         }
 

@@ -136,8 +136,9 @@ namespace C1.Win.C1TrueDBGrid.Design
 					if (open < 0 || close < 0)
 						break;
 					string name = value.Substring(at, open - at), parentName = value.Substring(open + 1, close - open - 1);
-					BaseStyle parent = parentName.Length > 0 ? ctx.GetStyle(parentName) : null;
-					BaseStyle style = ctx.GetStyle(name) ?? ctx.AddStyle(name, parent);
+					// a style the loading grid lacks (another split's) is added
+					BaseStyle parent = parentName.Length > 0 && ctx.HasStyle(parentName) ? ctx.GetStyle(parentName) : null;
+					BaseStyle style = ctx.HasStyle(name) ? ctx.GetStyle(name) : ctx.AddStyle(name, parent);
 					if (parent != null && style.GetParent() != parent)
 						style.SetParent(parent, false);
 					at = close + 2;

@@ -120,7 +120,10 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 
 		internal void ComputeViewSize()
 		{
-			if (m_views != null)
+			// split columns share the width by their split sizes (a loaded layout's splits have no rectangles yet)
+			if (m_views != null && m_splits.ColCount > 1)
+				m_views.AdjustViewWidths();
+			else if (m_views != null)
 				m_views.ComputeViewSize(m_dataRect);
 		}
 
