@@ -1052,4 +1052,82 @@ namespace NetFx.Tests
             }
         }
     }
+    // the hyperlinks and anchors a page metafile's comments hold, as EmfHyperlinksAndAnchorsHelper reads them
+    public class PrintDocumentEmfHyperlinkTests
+    {
+        // a link comment's record (as HyperlinksHelper writes it: tag, rectangle, character count, the link in the
+        // serializer's XML form) is read back into the link, whose target is its page
+        [Fact]
+        public void ALinkRecordIsReadBackToItsTargetPage()
+        {
+            string xml = new C1.Util.Xml.Serialization.Serializer().Serialize(new C1Hyperlink { LinkTarget = new C1LinkTargetPage(3) },
+                (System.Reflection.MemberInfo)null, (System.Xml.Serialization.XmlSerializerNamespaces)null);
+            var ms = new System.IO.MemoryStream();
+            var bw = new System.IO.BinaryWriter(ms);
+            bw.Write(0x88880002); bw.Write(10); bw.Write(20); bw.Write(110); bw.Write(40);
+            bw.Write((uint)xml.Length);
+            bw.Write(System.Text.Encoding.Unicode.GetBytes(xml));
+            byte[] record = ms.ToArray();
+            var pin = System.Runtime.InteropServices.GCHandle.Alloc(record, System.Runtime.InteropServices.GCHandleType.Pinned);
+            try
+            {
+                IntPtr data = pin.AddrOfPinnedObject();
+                string text = EmfHyperlinksAndAnchorsHelper.ReadString(data, 24, BitConverter.ToInt32(record, 20));
+                Assert.Equal(xml, text);
+                Assert.Equal(0x88880002u, EmfHyperlinksAndAnchorsHelper.CreateBinaryReader(data, record.Length).ReadUInt32());
+                C1EmfHyperlink link = EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromBeginTag(text);
+                Assert.Equal(3, Assert.IsType<C1LinkTargetPage>(link.LinkTarget).PageNo);
+            }
+            finally { pin.Free(); }
+        }
+
+        // a PDF link tag leads to an anchor of the document when its target starts with '#', else to a file; a PDF name
+        // tag is an anchor; other tags are neither
+        [Fact]
+        public void PdfTagsGiveAnchorLinksFileLinksAndAnchors()
+        {
+            C1EmfHyperlink toAnchor = EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromLinkTag("%PDFLink|#Totals");
+            Assert.Equal("Totals", Assert.IsType<C1LinkTargetAnchor>(toAnchor.LinkTarget).AnchorName);
+            Assert.Equal("#Totals", toAnchor.PdfURL);
+            Assert.Equal("report.pdf", Assert.IsType<C1LinkTargetFile>(EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromLinkTag("%PDFLink|report.pdf").LinkTarget).FileName);
+            Assert.Null(EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromLinkTag("%PDFName|Totals"));
+            Assert.Equal("Totals", EmfHyperlinksAndAnchorsHelper.CreateEmfAnchorFromTag("%PDFName|Totals").Name);
+            Assert.Null(EmfHyperlinksAndAnchorsHelper.CreateEmfAnchorFromTag("%PDFLink|#Totals"));
+        }
+
+        // the n-th link comment is matched with the n-th hyperlink of the page's list (anchors between them not
+        // counted), the count moving on at each match; past the last, none
+        [Fact]
+        public void TheNthCommentFindsTheNthHyperlinkAndAnchor()
+        {
+            var first = new C1EmfHyperlink("#a");
+            var second = new C1EmfHyperlink(new C1LinkTargetPage(2));
+            var anchor = new C1EmfAnchor { Name = "a" };
+            var list = new System.Collections.ArrayList { first, anchor, second };
+            int links = 0, anchors = 0;
+            Assert.Same(first, EmfHyperlinksAndAnchorsHelper.FindNthHyperlink(list, ref links));
+            Assert.Same(second, EmfHyperlinksAndAnchorsHelper.FindNthHyperlink(list, ref links));
+            Assert.Null(EmfHyperlinksAndAnchorsHelper.FindNthHyperlink(list, ref links));
+            Assert.Equal(2, links);
+            Assert.Same(anchor, EmfHyperlinksAndAnchorsHelper.FindNthAnchor(list, ref anchors));
+            Assert.Null(EmfHyperlinksAndAnchorsHelper.FindNthAnchor(list, ref anchors));
+        }
+
+        // a link covers the rectangles of what was drawn while it was open: a point in its area between them is not on
+        // it, an empty rectangle adds nothing, and a new enumeration of the metafile starts its rectangles afresh
+        [Fact]
+        public void ALinkIsHitOnlyInItsRectangles()
+        {
+            var link = new C1EmfHyperlink("#a");
+            link.AddRect(new System.Drawing.Rectangle(0, 0, 10, 10));
+            link.AddRect(new System.Drawing.Rectangle(20, 0, 10, 10));
+            link.AddRect(System.Drawing.Rectangle.Empty);
+            Assert.Equal(new System.Drawing.Rectangle(0, 0, 30, 10), link.InternalArea);
+            Assert.True(link.ContainsPoint(new System.Drawing.Point(25, 5)));
+            Assert.False(link.ContainsPoint(new System.Drawing.Point(15, 5)));
+            link.AttachMetafile();
+            Assert.False(link.ContainsPoint(new System.Drawing.Point(5, 5)));
+            Assert.Empty(link.InternalRectangles);
+        }
+    }
 }
