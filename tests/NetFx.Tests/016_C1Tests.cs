@@ -1081,6 +1081,38 @@ namespace NetFx.Tests
             finally { pin.Free(); }
         }
 
+        // an anchor's comment (as HyperlinksHelper writes it) is read as its kind, name and rectangle, a link's end
+        // comment as the end; a GDI comment of another program, or one shorter than its byte count says, is no mark
+        [Fact]
+        public void CommentRecordsAreReadByTheirTags()
+        {
+            Func<byte[], System.Drawing.Imaging.EmfPlusRecordType, Tuple<bool, CommentRecordTypeEnum, string, System.Drawing.Rectangle>> parse = (data, type) =>
+            {
+                var pin = System.Runtime.InteropServices.GCHandle.Alloc(data, System.Runtime.InteropServices.GCHandleType.Pinned);
+                try
+                {
+                    CommentRecordTypeEnum kind; string text; System.Drawing.Rectangle rect;
+                    bool ok = EmfHyperlinksAndAnchorsHelper.ParseCommentRecord(pin.AddrOfPinnedObject(), data.Length, type, out kind, out text, out rect);
+                    return Tuple.Create(ok, kind, text, rect);
+                }
+                finally { pin.Free(); }
+            };
+            var ms = new System.IO.MemoryStream();
+            var bw = new System.IO.BinaryWriter(ms);
+            bw.Write(0x88880001); bw.Write(5); bw.Write(6); bw.Write(55); bw.Write(16);
+            bw.Write((uint)"%PDFName|Totals".Length); bw.Write(System.Text.Encoding.Unicode.GetBytes("%PDFName|Totals"));
+            var anchor = parse(ms.ToArray(), System.Drawing.Imaging.EmfPlusRecordType.Comment);
+            Assert.True(anchor.Item1);
+            Assert.Equal(CommentRecordTypeEnum.TalleRenAnchor, anchor.Item2);
+            Assert.Equal("Totals", EmfHyperlinksAndAnchorsHelper.CreateEmfAnchorFromTag(anchor.Item3).Name);
+            Assert.Equal(new System.Drawing.Rectangle(5, 6, 50, 10), anchor.Item4);
+            var end = parse(new byte[] { 4, 0, 0, 0, 3, 0, 0x88, 0x88 }, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment);
+            Assert.True(end.Item1);
+            Assert.Equal(CommentRecordTypeEnum.BeldaTorLinkEnd, end.Item2);
+            Assert.False(parse(new byte[] { 4, 0, 0, 0, 1, 2, 3, 4 }, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment).Item1);
+            Assert.False(parse(new byte[] { 40, 0, 0, 0, 3, 0, 0x88, 0x88 }, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment).Item1);
+        }
+
         // a PDF link tag leads to an anchor of the document when its target starts with '#', else to a file; a PDF name
         // tag is an anchor; other tags are neither
         [Fact]

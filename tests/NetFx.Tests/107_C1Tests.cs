@@ -260,4 +260,105 @@ namespace NetFx.Tests
             }
         }
     }
+    // the hyperlinks and anchors of a preview page, read from its metafile's records (Mono enumerates no EMF records: the
+    // tests hand the records to the page's record reader, the callback its metafile enumeration calls)
+    public class PrintPreviewPageHyperlinkTests
+    {
+        // a GDI comment record's data: its byte count, then the comment (the tag, and for a link's start or an anchor
+        // the rectangle and the text)
+        static byte[] Comment(uint tag, System.Drawing.Rectangle rect, string text)
+        {
+            var body = new System.IO.MemoryStream();
+            var bw = new System.IO.BinaryWriter(body);
+            bw.Write(tag);
+            if (text != null)
+            {
+                bw.Write(rect.Left); bw.Write(rect.Top); bw.Write(rect.Right); bw.Write(rect.Bottom);
+                bw.Write((uint)text.Length);
+                bw.Write(System.Text.Encoding.Unicode.GetBytes(text));
+            }
+            byte[] comment = body.ToArray();
+            var ms = new System.IO.MemoryStream();
+            new System.IO.BinaryWriter(ms).Write(comment.Length);
+            ms.Write(comment, 0, comment.Length);
+            return ms.ToArray();
+        }
+
+        // an ExtTextOutW record's data: its bounds (RECTL, right and bottom inclusive) first
+        static byte[] TextOut(int left, int top, int right, int bottom)
+        {
+            var ms = new System.IO.MemoryStream();
+            var bw = new System.IO.BinaryWriter(ms);
+            bw.Write(left); bw.Write(top); bw.Write(right); bw.Write(bottom);
+            bw.Write(new byte[60]);
+            return ms.ToArray();
+        }
+
+        static void Play(object collection, System.Drawing.Imaging.EmfPlusRecordType type, byte[] data)
+        {
+            var callback = collection.GetType().GetMethod("ParseHyperlinksCallback",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            var pin = System.Runtime.InteropServices.GCHandle.Alloc(data, System.Runtime.InteropServices.GCHandleType.Pinned);
+            try { Assert.True((bool)callback.Invoke(collection, new object[] { type, 0, data.Length, pin.AddrOfPinnedObject(), null })); }
+            finally { pin.Free(); }
+        }
+
+        // a link that the document wrote around a text (begin comment with the link to page 3, the text, the end
+        // comment) covers the text's bounds on the page; a click there finds it, and it leads to page 3
+        [Fact]
+        public void ALinkAroundATextLeadsToItsPage()
+        {
+            string xml = new C1.Util.Xml.Serialization.Serializer().Serialize(
+                new C1.C1PrintDocument.C1Hyperlink { LinkTarget = new C1.C1PrintDocument.C1LinkTargetPage(3) },
+                (System.Reflection.MemberInfo)null, (System.Xml.Serialization.XmlSerializerNamespaces)null);
+            var links = new HyperlinkCollection();
+            Play(links, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment, Comment(0x88880002, System.Drawing.Rectangle.Empty, xml));
+            Play(links, System.Drawing.Imaging.EmfPlusRecordType.EmfExtTextOutW, TextOut(10, 20, 109, 39));
+            Play(links, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment, Comment(0x88880003, System.Drawing.Rectangle.Empty, null));
+            Assert.Single(links);
+            Assert.Equal(new System.Drawing.Rectangle(10, 20, 100, 20), links[0].Area);
+            EmfHyperlinkItem hit = links.LinkAt(new System.Drawing.Point(50, 30));
+            Assert.Same(links, hit.Collection);
+            Assert.Equal(3, Assert.IsType<C1.C1PrintDocument.C1LinkTargetPage>(hit.LinkTarget).PageNo);
+            Assert.Null(links.LinkAt(new System.Drawing.Point(5, 5)));
+        }
+
+        // a link comment that carries its rectangle is complete at once; a link that ends before anything was drawn in
+        // it is dropped; comments of other programs are skipped
+        [Fact]
+        public void ALinkWithoutAreaIsDropped()
+        {
+            string xml = new C1.Util.Xml.Serialization.Serializer().Serialize(
+                new C1.C1PrintDocument.C1Hyperlink { LinkTarget = new C1.C1PrintDocument.C1LinkTargetFile("a.pdf") },
+                (System.Reflection.MemberInfo)null, (System.Xml.Serialization.XmlSerializerNamespaces)null);
+            var links = new HyperlinkCollection();
+            Play(links, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment, Comment(0x12345678, System.Drawing.Rectangle.Empty, null));
+            Play(links, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment, Comment(0x88880002, System.Drawing.Rectangle.Empty, xml));
+            Play(links, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment, Comment(0x88880003, System.Drawing.Rectangle.Empty, null));
+            Assert.Empty(links);
+        }
+
+        // the anchors of the pages keep their page's index as pages are removed: a removed page's anchors go, the later
+        // pages' anchors move down; an anchor is found by its name
+        [Fact]
+        public void AnchorsFollowTheirPagesAsPagesAreRemoved()
+        {
+            var anchors = new AnchorCollection();
+            anchors.AddAnchor(new EmfAnchorItem { Name = "Intro", Index = 0 });
+            anchors.AddAnchor(new EmfAnchorItem { Name = "Totals", Index = 2 });
+            anchors.AddAnchor(new EmfAnchorItem { Name = "Gone", Index = 1 });
+            anchors.RemovePage(1);
+            Assert.Null(anchors.FindByName("Gone"));
+            Assert.Equal(1, anchors.FindByName("Totals").Index);
+            Assert.Equal(0, anchors.FindByName("Intro").Index);
+        }
+
+        // a page of a bitmap has no hyperlinks to read
+        [Fact]
+        public void ABitmapPageHasNoHyperlinks()
+        {
+            using (var bmp = new System.Drawing.Bitmap(20, 20))
+                Assert.False(new PreviewPage(bmp).HasHyperlinksInfo);
+        }
+    }
 }

@@ -13,7 +13,7 @@ namespace C1.C1PrintDocument
 	/// Helper class for enumerating EMF-file and getting its hyperlinks and anchors
 	/// </summary>
 	[EditorBrowsable( EditorBrowsableState.Never )]
-	public class EmfHyperlinksAndAnchorsHelper
+	public partial class EmfHyperlinksAndAnchorsHelper
 	{
 
 		public static BinaryReader CreateBinaryReader( IntPtr data, int dataSize ) {

@@ -6,6 +6,11 @@ namespace C1.Win.C1PrintPreview {
         Normal = 0,
         Hot = 1,
         Visited = 2,
+        // the states in which the page hyperlinks (ClassPage.cs, another version's LinkState) read a metafile's
+        // records: outside a link, in a link, in a link that a begin comment opened (up to its end comment)
+        Idle = 3,
+        Hyperlink = 4,
+        Anchor = 5,
     }
 
     /// <summary>

@@ -10,7 +10,6 @@ using System.Runtime.CompilerServices;
 
 using Interop.Win32;
 using C1.Util;
-using C1.Util.Data;
 using C1.Util.Licensing;
 using C1.C1PrintDocument;
 using C1.C1PrintDocument.Util;
