@@ -1113,6 +1113,39 @@ namespace NetFx.Tests
             Assert.False(parse(new byte[] { 40, 0, 0, 0, 3, 0, 0x88, 0x88 }, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment).Item1);
         }
 
+        // the link and anchor comments that the hyperlink writer puts into a page's metafile (its record builders, which
+        // hand their bytes to GdiComment) are read back by the comment reader: the link's target page and rectangle,
+        // the anchor's name, the link's end
+        [Fact]
+        public void TheWritersLinkAndAnchorCommentsAreReadBack()
+        {
+            Func<string, object[], byte[]> build = (name, args) => (byte[])typeof(HyperlinksHelper).GetMethod(name,
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, args);
+            Func<byte[], Tuple<CommentRecordTypeEnum, string, System.Drawing.Rectangle>> read = data =>
+            {
+                var pin = System.Runtime.InteropServices.GCHandle.Alloc(data, System.Runtime.InteropServices.GCHandleType.Pinned);
+                try
+                {
+                    CommentRecordTypeEnum kind; string text; System.Drawing.Rectangle rect;
+                    Assert.True(EmfHyperlinksAndAnchorsHelper.ParseCommentRecord(pin.AddrOfPinnedObject(), data.Length,
+                        System.Drawing.Imaging.EmfPlusRecordType.Comment, out kind, out text, out rect));
+                    return Tuple.Create(kind, text, rect);
+                }
+                finally { pin.Free(); }
+            };
+            var link = new C1Hyperlink(new C1LinkTargetPage(3), "Go to the totals", null, null, null);
+            var begin = read(build("PrepareStartHyperlinkData", new object[] { link, new System.Drawing.Rectangle(10, 20, 100, 15), 96f, 96f }));
+            Assert.Equal(CommentRecordTypeEnum.HyperlinkAnchor, begin.Item1);
+            Assert.Equal(System.Drawing.Rectangle.FromLTRB(10, 20, 110, 35), begin.Item3);
+            C1EmfHyperlink back = EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromBeginTag(begin.Item2);
+            Assert.Equal(3, Assert.IsType<C1LinkTargetPage>(back.LinkTarget).PageNo);
+            Assert.Equal("Go to the totals", back.StatusText);
+            var anchor = read(build("PrepareAnchorData", new object[] { "Totals", new System.Drawing.Rectangle(0, 300, 50, 10) }));
+            Assert.Equal(CommentRecordTypeEnum.AnchorName, anchor.Item1);
+            Assert.Equal("Totals", EmfHyperlinksAndAnchorsHelper.CreateEmfAnchorFromTag(anchor.Item2).Name);
+            Assert.Equal(CommentRecordTypeEnum.HyperlinkEnd, read(build("PrepareEndHyperlinkData", new object[0])).Item1);
+        }
+
         // a PDF link tag leads to an anchor of the document when its target starts with '#', else to a file; a PDF name
         // tag is an anchor; other tags are neither
         [Fact]

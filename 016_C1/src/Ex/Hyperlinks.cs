@@ -2,7 +2,9 @@
 // part declares them: written from their callers that are built, the HTML exporter's styles (Export/HtmlWriter.cs,
 // HtmlStyle.cs), which write a link's visited and highlighted colours and underline as CSS classes, and the RTF
 // exporter (Export/RtfExportProvider.cs), which parses a hyperlink from the XML that the page metafile's comment holds
-// (the form HyperlinksHelper.cs writes it in, through 028's serializer) and names a shape by its target's PdfURL.
+// (the form HyperlinksHelper.cs writes it in, through 028's serializer) and names a shape by its target's PdfURL;
+// and the hyperlink writer HyperlinksHelper.cs, which copies a link (target, status text, user data, text attributes)
+// through its five-argument constructor before writing it.
 using System.Drawing;
 
 namespace C1.C1PrintDocument
@@ -31,6 +33,29 @@ namespace C1.C1PrintDocument
 		private C1LinkTarget linkTarget;
 		private C1HyperlinkAttrs visitedAttrs;
 		private C1HyperlinkAttrs highlightedAttrs;
+		private string statusText;
+		private object userData;
+
+		public C1Hyperlink()
+		{
+		}
+
+		/// <summary>A hyperlink of these parts (the hyperlink writer copies a link through it).</summary>
+		public C1Hyperlink(C1LinkTarget linkTarget, string statusText, object userData, C1HyperlinkAttrs visitedAttrs,
+			C1HyperlinkAttrs highlightedAttrs)
+		{
+			this.linkTarget = linkTarget;
+			this.statusText = statusText;
+			this.userData = userData;
+			this.visitedAttrs = visitedAttrs;
+			this.highlightedAttrs = highlightedAttrs;
+		}
+
+		/// <summary>The text shown in a status bar while the pointer is over the link.</summary>
+		public string StatusText { get { return statusText; } set { statusText = value; } }
+
+		/// <summary>Data of the user's own that the link carries.</summary>
+		public object UserData { get { return userData; } set { userData = value; } }
 
 		/// <summary>Where the link leads (serialized with its type's tag).</summary>
 		[C1.Util.Xml.Serialization.TypeSerialization(C1.Util.Xml.Serialization.TypeSerialization.Custom)]

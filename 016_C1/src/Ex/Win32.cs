@@ -3,7 +3,10 @@
 // and its resolution, a metafile's bits), GraphicsUtil (a printer's information context, the default printer, an
 // image's size, EMF+ to EMF) and C1MetafileInfo (the page size and resolution written into the metafile as a
 // comment; 019_C1 holds a later version under C1.FenleVel). No part declares them under the names FileUtil uses:
-// written from that caller. On Mono the user32/gdi32 entry points are missing, so a page metafile is made on Windows.
+// written from that caller; the gdi32 calls and LOGFONT of the hyperlink writer (HyperlinksHelper.cs: link and anchor
+// comments written into a page's metafile, a link's text drawn in a GDI font) and its metafile info written through a
+// device context, written from it. On Mono the user32/gdi32 entry points are missing, so a page metafile is made on
+// Windows.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -46,10 +49,79 @@ namespace C1.Win32
 		[DllImport("user32.dll")]
 		public static extern bool ShowWindow(IntPtr hWnd, int nCmdShow);
 
+		// what the hyperlink writer (C1PrintDocument/HyperlinksHelper.cs) calls: a comment record written into the
+		// metafile that a device context records, the device context's text and background state re-applied after
+		// it, and a link's text drawn and measured through GDI in a font of its own
+		[DllImport("gdi32.dll")]
+		public static extern bool GdiComment(IntPtr hdc, uint size, IntPtr data);
+
+		[DllImport("gdi32.dll")]
+		public static extern int GetTextColor(IntPtr hdc);
+
+		[DllImport("gdi32.dll")]
+		public static extern int SetTextColor(IntPtr hdc, int color);
+
+		[DllImport("gdi32.dll")]
+		public static extern int GetBkColor(IntPtr hdc);
+
+		[DllImport("gdi32.dll")]
+		public static extern int SetBkColor(IntPtr hdc, int color);
+
+		[DllImport("gdi32.dll")]
+		public static extern int GetBkMode(IntPtr hdc);
+
+		[DllImport("gdi32.dll")]
+		public static extern int SetBkMode(IntPtr hdc, int mode);
+
+		[DllImport("gdi32.dll")]
+		public static extern IntPtr SelectObject(IntPtr hdc, IntPtr obj);
+
+		[DllImport("gdi32.dll")]
+		public static extern IntPtr GetCurrentObject(IntPtr hdc, uint objectType);
+
+		[DllImport("gdi32.dll")]
+		public static extern bool DeleteObject(IntPtr obj);
+
+		[DllImport("gdi32.dll", CharSet = CharSet.Auto)]
+		public static extern IntPtr CreateFontIndirect([In, MarshalAs(UnmanagedType.LPStruct)] LOGFONT logFont);
+
+		// the clipping rectangle (left, top, right, bottom) and the character advances may be null
+		[DllImport("gdi32.dll", CharSet = CharSet.Auto)]
+		public static extern bool ExtTextOut(IntPtr hdc, int x, int y, uint options, int[] rect, string text, int count, int[] dx);
+
+		[DllImport("gdi32.dll", CharSet = CharSet.Auto)]
+		public static extern bool GetTextExtentPoint32(IntPtr hdc, string text, int count, ref Size size);
+
 		public static int RoundToInt(double value)
 		{
 			return (int)Math.Round(value, MidpointRounding.AwayFromZero);
 		}
+	}
+}
+
+namespace C1.Win32
+{
+	/// <summary>
+	/// A GDI font's description (Win32 LOGFONT), filled by Font.ToLogFont and handed to CreateFontIndirect.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+	internal class LOGFONT
+	{
+		public int lfHeight;
+		public int lfWidth;
+		public int lfEscapement;
+		public int lfOrientation;
+		public int lfWeight;
+		public byte lfItalic;
+		public byte lfUnderline;
+		public byte lfStrikeOut;
+		public byte lfCharSet;
+		public byte lfOutPrecision;
+		public byte lfClipPrecision;
+		public byte lfQuality;
+		public byte lfPitchAndFamily;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+		public string lfFaceName;
 	}
 }
 
@@ -175,9 +247,35 @@ namespace C1.C1PrintDocument.Util
 
 		public void WriteToMetafile(Graphics graphics)
 		{
-			string tag = string.Format(CultureInfo.InvariantCulture,
-				"<C1MetafileInfo w=\"{0}\" h=\"{1}\" dpiX=\"{2}\" dpiY=\"{3}\"/>", widthMm, heightMm, dpiX, dpiY);
-			graphics.AddMetafileComment(Encoding.UTF8.GetBytes(tag));
+			graphics.AddMetafileComment(Encoding.UTF8.GetBytes(Tag));
+		}
+
+		/// <summary>
+		/// Writes the info as a GDI comment into the metafile that the device context records (HyperlinksHelper's
+		/// WriteMetafileInfo); on Windows only.
+		/// </summary>
+		public void WriteToMetafile(IntPtr hdc)
+		{
+			byte[] buf = Encoding.UTF8.GetBytes(Tag);
+			GCHandle pin = GCHandle.Alloc(buf, GCHandleType.Pinned);
+			try
+			{
+				C1.Win32.NativeMethods.GdiComment(hdc, (uint)buf.Length, pin.AddrOfPinnedObject());
+			}
+			finally
+			{
+				pin.Free();
+			}
+		}
+
+		// the comment's text
+		private string Tag
+		{
+			get
+			{
+				return string.Format(CultureInfo.InvariantCulture,
+					"<C1MetafileInfo w=\"{0}\" h=\"{1}\" dpiX=\"{2}\" dpiY=\"{3}\"/>", widthMm, heightMm, dpiX, dpiY);
+			}
 		}
 	}
 }
