@@ -12,7 +12,10 @@ namespace Examples
     /// in a form: fits the page into the view (whole page, page width, actual size, a zoom factor of its own), pages
     /// through the document with the keys Page Down, Page Up, Ctrl+End and Ctrl+Home, finds texts down and up as the
     /// find dialog asks (the page of a match is shown and the match marked), and draws the view into a PNG (the file
-    /// named as the first argument).
+    /// named as the first argument). Then the pages' hyperlinks: a page metafile into which the document's hyperlink
+    /// writer drew a link's text (a link to page 3) is previewed as a PreviewPage, whose hyperlinks are read from the
+    /// metafile's comments and found at the text's place (Windows: the writer draws through gdi32, which Mono lacks, and the example says so), and the PDF
+    /// link tags of a report's metafile are read as their targets.
     /// </summary>
     public static class PrintPreviewPages
     {
@@ -70,6 +73,45 @@ namespace Examples
                     Console.WriteLine("page {0} in the view, its header marked as found, drawn into {1}", preview.StartPage + 1, args[0]);
                 }
                 form.Close();
+            }
+            ShowPageHyperlinks();
+        }
+
+        // a page metafile with a link drawn by the hyperlink writer, previewed as a page whose links are found by a point
+        static void ShowPageHyperlinks()
+        {
+            foreach (string tag in new[] { "%PDFLink|#Totals", "%PDFLink|http://example.com/report.pdf" })
+                Console.WriteLine("link tag {0}: leads to {1}", tag, PrintDoc.EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromLinkTag(tag).PdfURL);
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                // the writer draws through gdi32, which only Windows has
+                Console.WriteLine("page hyperlinks: the hyperlink writer draws through gdi32, which this platform lacks; on Windows the page is read here");
+                return;
+            }
+            System.Drawing.Imaging.Metafile mf;
+            using (var bmp = new Bitmap(1, 1))
+            using (var g0 = Graphics.FromImage(bmp))
+            {
+                IntPtr hdc = g0.GetHdc();
+                try { mf = new System.Drawing.Imaging.Metafile(new System.IO.MemoryStream(), hdc, System.Drawing.Imaging.EmfType.EmfOnly); }
+                finally { g0.ReleaseHdc(hdc); }
+            }
+            using (var g = Graphics.FromImage(mf))
+            using (var font = new Font("Arial", 12))
+            {
+                g.PageUnit = GraphicsUnit.Pixel;
+                var link = new PrintDoc.C1Hyperlink { LinkTarget = new PrintDoc.C1LinkTargetPage(3) };
+                SizeF size = PrintDoc.HyperlinksHelper.DrawHyperlinkText(g, "See the totals", font, Color.Blue, 10, 10, link);
+                Console.WriteLine("link text drawn into the page metafile: {0:0}x{1:0} pixels", size.Width, size.Height);
+            }
+            var page = new PreviewPage(mf);
+            Console.WriteLine("preview page has hyperlinks: {0}", page.HasHyperlinksInfo);
+            if (page.HasHyperlinksInfo)
+            {
+                EmfHyperlinkItem item = page.PageHyperlinks[0];
+                Rectangle area = item.Area;
+                EmfHyperlinkItem hit = page.PageHyperlinks.LinkAt(new Point(area.X + area.Width / 2, area.Y + area.Height / 2));
+                Console.WriteLine("link area {0}; a click in it leads to {1}", area, hit == null ? "nothing" : hit.PdfURL);
             }
         }
 
