@@ -1052,4 +1052,147 @@ namespace NetFx.Tests
             }
         }
     }
+    // the hyperlinks and anchors a page metafile's comments hold, as EmfHyperlinksAndAnchorsHelper reads them
+    public class PrintDocumentEmfHyperlinkTests
+    {
+        // a link comment's record (as HyperlinksHelper writes it: tag, rectangle, character count, the link in the
+        // serializer's XML form) is read back into the link, whose target is its page
+        [Fact]
+        public void ALinkRecordIsReadBackToItsTargetPage()
+        {
+            string xml = new C1.Util.Xml.Serialization.Serializer().Serialize(new C1Hyperlink { LinkTarget = new C1LinkTargetPage(3) },
+                (System.Reflection.MemberInfo)null, (System.Xml.Serialization.XmlSerializerNamespaces)null);
+            var ms = new System.IO.MemoryStream();
+            var bw = new System.IO.BinaryWriter(ms);
+            bw.Write(0x88880002); bw.Write(10); bw.Write(20); bw.Write(110); bw.Write(40);
+            bw.Write((uint)xml.Length);
+            bw.Write(System.Text.Encoding.Unicode.GetBytes(xml));
+            byte[] record = ms.ToArray();
+            var pin = System.Runtime.InteropServices.GCHandle.Alloc(record, System.Runtime.InteropServices.GCHandleType.Pinned);
+            try
+            {
+                IntPtr data = pin.AddrOfPinnedObject();
+                string text = EmfHyperlinksAndAnchorsHelper.ReadString(data, 24, BitConverter.ToInt32(record, 20));
+                Assert.Equal(xml, text);
+                Assert.Equal(0x88880002u, EmfHyperlinksAndAnchorsHelper.CreateBinaryReader(data, record.Length).ReadUInt32());
+                C1EmfHyperlink link = EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromBeginTag(text);
+                Assert.Equal(3, Assert.IsType<C1LinkTargetPage>(link.LinkTarget).PageNo);
+            }
+            finally { pin.Free(); }
+        }
+
+        // an anchor's comment (as HyperlinksHelper writes it) is read as its kind, name and rectangle, a link's end
+        // comment as the end; a GDI comment of another program, or one shorter than its byte count says, is no mark
+        [Fact]
+        public void CommentRecordsAreReadByTheirTags()
+        {
+            Func<byte[], System.Drawing.Imaging.EmfPlusRecordType, Tuple<bool, CommentRecordTypeEnum, string, System.Drawing.Rectangle>> parse = (data, type) =>
+            {
+                var pin = System.Runtime.InteropServices.GCHandle.Alloc(data, System.Runtime.InteropServices.GCHandleType.Pinned);
+                try
+                {
+                    CommentRecordTypeEnum kind; string text; System.Drawing.Rectangle rect;
+                    bool ok = EmfHyperlinksAndAnchorsHelper.ParseCommentRecord(pin.AddrOfPinnedObject(), data.Length, type, out kind, out text, out rect);
+                    return Tuple.Create(ok, kind, text, rect);
+                }
+                finally { pin.Free(); }
+            };
+            var ms = new System.IO.MemoryStream();
+            var bw = new System.IO.BinaryWriter(ms);
+            bw.Write(0x88880001); bw.Write(5); bw.Write(6); bw.Write(55); bw.Write(16);
+            bw.Write((uint)"%PDFName|Totals".Length); bw.Write(System.Text.Encoding.Unicode.GetBytes("%PDFName|Totals"));
+            var anchor = parse(ms.ToArray(), System.Drawing.Imaging.EmfPlusRecordType.Comment);
+            Assert.True(anchor.Item1);
+            Assert.Equal(CommentRecordTypeEnum.TalleRenAnchor, anchor.Item2);
+            Assert.Equal("Totals", EmfHyperlinksAndAnchorsHelper.CreateEmfAnchorFromTag(anchor.Item3).Name);
+            Assert.Equal(new System.Drawing.Rectangle(5, 6, 50, 10), anchor.Item4);
+            var end = parse(new byte[] { 4, 0, 0, 0, 3, 0, 0x88, 0x88 }, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment);
+            Assert.True(end.Item1);
+            Assert.Equal(CommentRecordTypeEnum.BeldaTorLinkEnd, end.Item2);
+            Assert.False(parse(new byte[] { 4, 0, 0, 0, 1, 2, 3, 4 }, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment).Item1);
+            Assert.False(parse(new byte[] { 40, 0, 0, 0, 3, 0, 0x88, 0x88 }, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment).Item1);
+        }
+
+        // the link and anchor comments that the hyperlink writer puts into a page's metafile (its record builders, which
+        // hand their bytes to GdiComment) are read back by the comment reader: the link's target page and rectangle,
+        // the anchor's name, the link's end
+        [Fact]
+        public void TheWritersLinkAndAnchorCommentsAreReadBack()
+        {
+            Func<string, object[], byte[]> build = (name, args) => (byte[])typeof(HyperlinksHelper).GetMethod(name,
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, args);
+            Func<byte[], Tuple<CommentRecordTypeEnum, string, System.Drawing.Rectangle>> read = data =>
+            {
+                var pin = System.Runtime.InteropServices.GCHandle.Alloc(data, System.Runtime.InteropServices.GCHandleType.Pinned);
+                try
+                {
+                    CommentRecordTypeEnum kind; string text; System.Drawing.Rectangle rect;
+                    Assert.True(EmfHyperlinksAndAnchorsHelper.ParseCommentRecord(pin.AddrOfPinnedObject(), data.Length,
+                        System.Drawing.Imaging.EmfPlusRecordType.Comment, out kind, out text, out rect));
+                    return Tuple.Create(kind, text, rect);
+                }
+                finally { pin.Free(); }
+            };
+            var link = new C1Hyperlink(new C1LinkTargetPage(3), "Go to the totals", null, null, null);
+            var begin = read(build("PrepareStartHyperlinkData", new object[] { link, new System.Drawing.Rectangle(10, 20, 100, 15), 96f, 96f }));
+            Assert.Equal(CommentRecordTypeEnum.HyperlinkAnchor, begin.Item1);
+            Assert.Equal(System.Drawing.Rectangle.FromLTRB(10, 20, 110, 35), begin.Item3);
+            C1EmfHyperlink back = EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromBeginTag(begin.Item2);
+            Assert.Equal(3, Assert.IsType<C1LinkTargetPage>(back.LinkTarget).PageNo);
+            Assert.Equal("Go to the totals", back.StatusText);
+            var anchor = read(build("PrepareAnchorData", new object[] { "Totals", new System.Drawing.Rectangle(0, 300, 50, 10) }));
+            Assert.Equal(CommentRecordTypeEnum.AnchorName, anchor.Item1);
+            Assert.Equal("Totals", EmfHyperlinksAndAnchorsHelper.CreateEmfAnchorFromTag(anchor.Item2).Name);
+            Assert.Equal(CommentRecordTypeEnum.HyperlinkEnd, read(build("PrepareEndHyperlinkData", new object[0])).Item1);
+        }
+
+        // a PDF link tag leads to an anchor of the document when its target starts with '#', else to a file; a PDF name
+        // tag is an anchor; other tags are neither
+        [Fact]
+        public void PdfTagsGiveAnchorLinksFileLinksAndAnchors()
+        {
+            C1EmfHyperlink toAnchor = EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromLinkTag("%PDFLink|#Totals");
+            Assert.Equal("Totals", Assert.IsType<C1LinkTargetAnchor>(toAnchor.LinkTarget).AnchorName);
+            Assert.Equal("#Totals", toAnchor.PdfURL);
+            Assert.Equal("report.pdf", Assert.IsType<C1LinkTargetFile>(EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromLinkTag("%PDFLink|report.pdf").LinkTarget).FileName);
+            Assert.Null(EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromLinkTag("%PDFName|Totals"));
+            Assert.Equal("Totals", EmfHyperlinksAndAnchorsHelper.CreateEmfAnchorFromTag("%PDFName|Totals").Name);
+            Assert.Null(EmfHyperlinksAndAnchorsHelper.CreateEmfAnchorFromTag("%PDFLink|#Totals"));
+        }
+
+        // the n-th link comment is matched with the n-th hyperlink of the page's list (anchors between them not
+        // counted), the count moving on at each match; past the last, none
+        [Fact]
+        public void TheNthCommentFindsTheNthHyperlinkAndAnchor()
+        {
+            var first = new C1EmfHyperlink("#a");
+            var second = new C1EmfHyperlink(new C1LinkTargetPage(2));
+            var anchor = new C1EmfAnchor { Name = "a" };
+            var list = new System.Collections.ArrayList { first, anchor, second };
+            int links = 0, anchors = 0;
+            Assert.Same(first, EmfHyperlinksAndAnchorsHelper.FindNthHyperlink(list, ref links));
+            Assert.Same(second, EmfHyperlinksAndAnchorsHelper.FindNthHyperlink(list, ref links));
+            Assert.Null(EmfHyperlinksAndAnchorsHelper.FindNthHyperlink(list, ref links));
+            Assert.Equal(2, links);
+            Assert.Same(anchor, EmfHyperlinksAndAnchorsHelper.FindNthAnchor(list, ref anchors));
+            Assert.Null(EmfHyperlinksAndAnchorsHelper.FindNthAnchor(list, ref anchors));
+        }
+
+        // a link covers the rectangles of what was drawn while it was open: a point in its area between them is not on
+        // it, an empty rectangle adds nothing, and a new enumeration of the metafile starts its rectangles afresh
+        [Fact]
+        public void ALinkIsHitOnlyInItsRectangles()
+        {
+            var link = new C1EmfHyperlink("#a");
+            link.AddRect(new System.Drawing.Rectangle(0, 0, 10, 10));
+            link.AddRect(new System.Drawing.Rectangle(20, 0, 10, 10));
+            link.AddRect(System.Drawing.Rectangle.Empty);
+            Assert.Equal(new System.Drawing.Rectangle(0, 0, 30, 10), link.InternalArea);
+            Assert.True(link.ContainsPoint(new System.Drawing.Point(25, 5)));
+            Assert.False(link.ContainsPoint(new System.Drawing.Point(15, 5)));
+            link.AttachMetafile();
+            Assert.False(link.ContainsPoint(new System.Drawing.Point(5, 5)));
+            Assert.Empty(link.InternalRectangles);
+        }
+    }
 }
