@@ -186,3 +186,27 @@ public class DxToolkitStyleTests
         Assert.Equal(0, resources.Count);
     }
 }
+
+// The viewer's tool menu items (C1.Xaml.FlexViewer.ToolMenuItem): the viewer binds each menu container's Visibility
+// and IsEnabled to its item one way and enables an item when the document supports its tool, so an item tells of a
+// change, and only of a real one.
+public class FlexViewerToolMenuItemTests
+{
+    [Fact]
+    public void AnItemTellsOfARealChangeOfItsStateOnly()
+    {
+        var item = new C1.Xaml.FlexViewer.ToolMenuItem("\uE7C3", C1.Xaml.FlexViewer.FlexViewerTool.Thumbnails, "Thumbnails");
+        var changed = new List<string>();
+        item.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+        item.IsEnabled = true;                                   // already enabled
+        item.Visibility = Windows.UI.Xaml.Visibility.Visible;    // already shown
+        Assert.Empty(changed);
+
+        item.IsEnabled = false;
+        item.IsEnabled = false;
+        item.Visibility = Windows.UI.Xaml.Visibility.Collapsed;
+        Assert.Equal(new[] { "IsEnabled", "Visibility" }, changed);
+        Assert.Equal(C1.Xaml.FlexViewer.FlexViewerTool.Thumbnails, item.Tool);
+    }
+}

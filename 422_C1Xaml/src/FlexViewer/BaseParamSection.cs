@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using Windows.Globalization.NumberFormatting;
 using Windows.UI.Xaml;
+using Style = Windows.UI.Xaml.Style;
 using Windows.UI.Xaml.Controls;
 using C1.Xaml.Document;
 
@@ -322,7 +323,7 @@ namespace C1.Xaml.FlexViewer
 
             switch (Parameter.DataType)
             {
-                case ParameterType.Bool:
+                case ParameterType.Boolean:
                     bool bv;
                     if (Boolean.TryParse(s, out bv))
                     {
@@ -331,7 +332,6 @@ namespace C1.Xaml.FlexViewer
                     }
                     return (string.Format(C1.Xaml.FlexViewer.Resources.C1_UWP_FlexViewer.ErrorParsingBool, s));
 
-                case ParameterType.Date:
                 case ParameterType.DateTime:
                 case ParameterType.Time:
                     DateTimeOffset dv;
@@ -353,7 +353,7 @@ namespace C1.Xaml.FlexViewer
                     }
                     return (string.Format(C1.Xaml.FlexViewer.Resources.C1_UWP_FlexViewer.ErrorParsingFloat, s));
 
-                case ParameterType.Int:
+                case ParameterType.Integer:
                     Int32 iv;
                     if (TryStringToInt32(s, out iv))
                     {
@@ -415,7 +415,7 @@ namespace C1.Xaml.FlexViewer
                 {
                     return (Convert.ToDouble(value));
                 }
-                if (_p.DataType == ParameterType.Int)
+                if (_p.DataType == ParameterType.Integer)
                 {
                     return (Convert.ToInt32(value));
                 }

@@ -17,7 +17,7 @@ using C1.Xaml;
 using C1.Xaml.Document;
 using C1.Xaml.DxToolkit;
 
-using C1ZipFile = C1.C1Zip.C1ZipFile;
+using C1ZipFile = C1.Zip.C1ZipFile;
 
 namespace C1.Xaml.FlexViewer
 {

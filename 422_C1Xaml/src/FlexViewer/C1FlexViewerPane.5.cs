@@ -1,4 +1,3 @@
-using C1.Xaml.Bitmap;
 using C1.Xaml.Document;
 using C1.Xaml.DxToolkit;
 using C1.Xaml.DxToolkit.Gestures;

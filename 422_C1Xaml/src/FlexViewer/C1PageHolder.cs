@@ -16,7 +16,7 @@ using Windows.UI;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Imaging;
 using C1.Xaml.FlexViewer.Resources;
-using C1.Xaml.Bitmap;
+using C1.Xaml.Imaging;
 
 namespace C1.Xaml.FlexViewer
 {

@@ -1,5 +1,6 @@
 using System;
 using Windows.UI.Xaml;
+using Style = Windows.UI.Xaml.Style;
 using Windows.UI.Xaml.Controls;
 using C1.Xaml.Document;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Windows.UI.Xaml;
+using Style = Windows.UI.Xaml.Style;
 using Windows.UI.Xaml.Controls;
 using C1.Xaml.Document;
 

@@ -74,9 +74,6 @@ namespace C1.Xaml.FlexViewer.Views
                         case C1.Xaml.Document.ParameterType.Boolean:
                             section = new BooleanParamSection();
                             break;
-                        case C1.Xaml.Document.ParameterType.Date:
-                            section = new DateParamSection();
-                            break;
                         case C1.Xaml.Document.ParameterType.DateTime:
                             section = new DateTimeParamSection();
                             break;
