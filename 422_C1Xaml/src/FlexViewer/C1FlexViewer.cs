@@ -12,7 +12,6 @@ namespace C1.Xaml.FlexViewer
     using Windows.UI.Xaml.Controls.Primitives;
     using Windows.UI.Xaml.Input;
     using Windows.UI.Xaml.Media;
-    using C1.LayoutHelpers;
     using C1.Xaml.FlexViewer.Resources;
     using C1.Xaml.FlexViewer.Views;
     using C1.Xaml.Document;

@@ -20,13 +20,10 @@ using Windows.UI.Xaml.Data;
 using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Animation;
-using C1.UWP;
 using C1.Util.DX;
 using C1.Xaml.Document;
-using C1.Xaml.Document.Commands;
 using C1.Xaml.Document.Util;
 using C1.Xaml.DxToolkit;
-using C1.Xaml.FlexViewer.Commands;
 using C1.Xaml.FlexViewer.Resources;
 
 namespace C1.Xaml.FlexViewer

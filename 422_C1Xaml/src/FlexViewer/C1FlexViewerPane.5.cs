@@ -1,11 +1,8 @@
 using C1.Xaml.Document;
 using C1.Xaml.DxToolkit;
-using C1.Xaml.DxToolkit.Gestures;
-using C1.Xaml.DxToolkit.WinRT;
 using C1.Xaml.Imaging;
 using C1.Xaml.Pdf;
 using C1.Util.DX;
-using C1.Util.WinRT;
 using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;

@@ -142,9 +142,7 @@ namespace C1.Xaml.FlexViewer
         private long _statusLastTick;
         private bool _emptyStatus;
         private bool _busy;
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         private bool _busySetting;
-#endif
         private bool _longOperationCanceled;
         private bool _statusVisible;
 
@@ -153,13 +151,11 @@ namespace C1.Xaml.FlexViewer
         /// property itself.
         /// </summary>
         public static readonly DependencyProperty BusyProperty = DependencyProperty.Register("Busy", typeof(bool), typeof(C1FlexViewerPane), new PropertyMetadata(false));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public bool Busy
         {
             get { return (bool)GetValue(BusyProperty); }
             set { SetValue(BusyProperty, value); }
         }
-#endif
 
         public event EventHandler BusyChanged;
 
@@ -169,13 +165,11 @@ namespace C1.Xaml.FlexViewer
         /// </summary>
         public static readonly DependencyProperty StatusTextProperty = DependencyProperty.Register(
             "StatusText", typeof(string), typeof(C1FlexViewerPane), new PropertyMetadata(null, StatusTextChanged));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public string StatusText
         {
             get { return (string)GetValue(StatusTextProperty); }
             set { SetValue(StatusTextProperty, value); }
         }
-#endif
         #endregion
 
         #region Chunking
@@ -209,14 +203,11 @@ namespace C1.Xaml.FlexViewer
 
         private bool _loadingPageSizeUpdated;
         private bool _paginated;
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         private bool _paginatedInternalChange;
-#endif
         private bool _paginatedSet;
         private bool _paramsPrepared;
         private bool _paramsValidated;
 
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         /// <summary>
         /// The literal 10 repeats def_PageRefreshRate, so changing one without the other gives two
         /// different defaults.
@@ -283,11 +274,9 @@ namespace C1.Xaml.FlexViewer
         {
             get { return (bool)GetValue(HasParametersProperty); }
         }
-#endif
 
         public event EventHandler<NeedParametersEventArgs> NeedParameters;
 
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         /// <summary>
         /// HasPages has only a getter, so callers can observe it but only the pane can set it.
         /// </summary>
@@ -308,7 +297,6 @@ namespace C1.Xaml.FlexViewer
         {
             get { return (bool)GetValue(HasWidePagesProperty); }
         }
-#endif
         #endregion
 
         #region Show text cursor over text areas
@@ -361,13 +349,11 @@ namespace C1.Xaml.FlexViewer
         public static readonly DependencyProperty LimitSearchToCurrentPageProperty = DependencyProperty.Register(
             "LimitSearchToCurrentPage", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(false, LimitSearchToCurrentPageChanged));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public bool LimitSearchToCurrentPage
         {
             get { return (bool)GetValue(LimitSearchToCurrentPageProperty); }
             set { SetValue(LimitSearchToCurrentPageProperty, value); }
         }
-#endif
 
         /// <summary>
         /// HasSelection is read-only for callers and changes only through SetValue inside the pane.
@@ -375,12 +361,10 @@ namespace C1.Xaml.FlexViewer
         public static readonly DependencyProperty HasSelectionProperty = DependencyProperty.Register(
             "HasSelection", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(false));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public bool HasSelection
         {
             get { return (bool)GetValue(HasSelectionProperty); }
         }
-#endif
         #endregion
 
         #region Rotation/Layout
@@ -451,24 +435,20 @@ namespace C1.Xaml.FlexViewer
         public static readonly DependencyProperty PageAreaPaddingProperty = DependencyProperty.Register(
             "PageAreaPadding", typeof(Thickness), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_PageAreaPadding, LayoutPropertyChanged));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public Thickness PageAreaPadding
         {
             get { return (Thickness)GetValue(PageAreaPaddingProperty); }
             set { SetValue(PageAreaPaddingProperty, value); }
         }
-#endif
 
         public static readonly DependencyProperty RotateViewProperty = DependencyProperty.Register(
             "RotateView", typeof(FlexViewerRotateView), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_RotateView, LayoutPropertyChanged));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public FlexViewerRotateView RotateView
         {
             get { return (FlexViewerRotateView)GetValue(RotateViewProperty); }
             set { SetValue(RotateViewProperty, value); }
         }
-#endif
 
         /// <summary>
         /// Identifies the NonPaginatedContentAlignment dependency property.
@@ -478,24 +458,20 @@ namespace C1.Xaml.FlexViewer
         public static readonly DependencyProperty NonPaginatedContentAlignmentProperty = DependencyProperty.Register(
             "NonPaginatedContentAlignment", typeof(FlexViewerContentAlignment), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_NonPaginatedContentAlignment, LayoutPropertyChanged));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public FlexViewerContentAlignment NonPaginatedContentAlignment
         {
             get { return (FlexViewerContentAlignment)GetValue(NonPaginatedContentAlignmentProperty); }
             set { SetValue(NonPaginatedContentAlignmentProperty, value); }
         }
-#endif
 
         public static readonly DependencyProperty ContinuousProperty = DependencyProperty.Register(
             "Continuous", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_Continuous, LayoutPropertyChanged));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public bool Continuous
         {
             get { return (bool)GetValue(ContinuousProperty); }
             set { SetValue(ContinuousProperty, value); }
         }
-#endif
 
         /// <summary>
         /// Registering with null metadata gives no change callback, so this flag is purely
@@ -503,12 +479,10 @@ namespace C1.Xaml.FlexViewer
         /// </summary>
         public static readonly DependencyProperty IsPageRowsApplicableProperty =
             DependencyProperty.Register("IsPageRowsApplicable", typeof(bool), typeof(C1FlexViewerPane), null);
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         internal bool IsPageRowsApplicable
         {
             get { return (bool)GetValue(IsPageRowsApplicableProperty); }
         }
-#endif
 
         /// <summary>
         /// WideLayout has its own change callback instead of the shared LayoutPropertyChanged
@@ -517,24 +491,20 @@ namespace C1.Xaml.FlexViewer
         public static readonly DependencyProperty WideLayoutProperty = DependencyProperty.Register(
             "WideLayout", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_WideLayout, WideLayoutChanged));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public bool WideLayout
         {
             get { return (bool)GetValue(WideLayoutProperty); }
             set { SetValue(WideLayoutProperty, value); }
         }
-#endif
 
         public static readonly DependencyProperty FacingPagesProperty = DependencyProperty.Register(
             "FacingPages", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_FacingPages, LayoutPropertyChanged));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public bool FacingPages
         {
             get { return (bool)GetValue(FacingPagesProperty); }
             set { SetValue(FacingPagesProperty, value); }
         }
-#endif
 
         /// <summary>
         /// The literal 1 repeats def_PageRows, and _rows also starts at 1. All three have to change
@@ -550,30 +520,24 @@ namespace C1.Xaml.FlexViewer
         /// </summary>
         public static readonly DependencyProperty IsOnePageRowLayoutProperty =
             DependencyProperty.Register("IsOnePageRowLayout", typeof(bool), typeof(C1FlexViewerPane), null);
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         internal bool IsOnePageRowLayout
         {
             get { return (bool)GetValue(IsOnePageRowLayoutProperty); }
         }
-#endif
 
         public static readonly DependencyProperty IsTwoPageRowsLayoutProperty =
             DependencyProperty.Register("IsTwoPageRowsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         internal bool IsTwoPageRowsLayout
         {
             get { return (bool)GetValue(IsTwoPageRowsLayoutProperty); }
         }
-#endif
 
         public static readonly DependencyProperty IsThreePageRowsLayoutProperty =
             DependencyProperty.Register("IsThreePageRowsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         internal bool IsThreePageRowsLayout
         {
             get { return (bool)GetValue(IsThreePageRowsLayoutProperty); }
         }
-#endif
 
         /// <summary>
         /// The literal 1 repeats def_PageColumns, and _cols also starts at 1. All three have to
@@ -585,39 +549,31 @@ namespace C1.Xaml.FlexViewer
 
         public static readonly DependencyProperty IsOnePageColumnLayoutProperty =
             DependencyProperty.Register("IsOnePageColumnLayout", typeof(bool), typeof(C1FlexViewerPane), null);
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         internal bool IsOnePageColumnLayout
         {
             get { return (bool)GetValue(IsOnePageColumnLayoutProperty); }
         }
-#endif
 
         public static readonly DependencyProperty IsTwoPageColumnsLayoutProperty =
             DependencyProperty.Register("IsTwoPageColumnsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         internal bool IsTwoPageColumnsLayout
         {
             get { return (bool)GetValue(IsTwoPageColumnsLayoutProperty); }
         }
-#endif
 
         public static readonly DependencyProperty IsFourPageColumnsLayoutProperty =
             DependencyProperty.Register("IsFourPageColumnsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         internal bool IsFourPageColumnsLayout
         {
             get { return (bool)GetValue(IsFourPageColumnsLayoutProperty); }
         }
-#endif
 
         public static readonly DependencyProperty IsEightPageColumnsLayoutProperty =
             DependencyProperty.Register("IsEightPageColumnsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         internal bool IsEightPageColumnsLayout
         {
             get { return (bool)GetValue(IsEightPageColumnsLayoutProperty); }
         }
-#endif
 
         /// <summary>
         /// LinkOverpan, PageOverpan, PageSpacing and LoadingPageSize have no change callback.
@@ -626,46 +582,38 @@ namespace C1.Xaml.FlexViewer
         public static readonly DependencyProperty LinkOverpanProperty = DependencyProperty.Register(
             "LinkOverpan", typeof(Thickness), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_LinkOverpan));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public Thickness LinkOverpan
         {
             get { return (Thickness)GetValue(LinkOverpanProperty); }
             set { SetValue(LinkOverpanProperty, value); }
         }
-#endif
 
         public static readonly DependencyProperty PageOverpanProperty = DependencyProperty.Register(
             "PageOverpan", typeof(Thickness), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_PageOverpan));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public Thickness PageOverpan
         {
             get { return (Thickness)GetValue(PageOverpanProperty); }
             set { SetValue(PageOverpanProperty, value); }
         }
-#endif
 
         public static readonly DependencyProperty PageSpacingProperty = DependencyProperty.Register(
             "PageSpacing", typeof(Size), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_PageSpacing));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public Size PageSpacing
         {
             get { return (Size)GetValue(PageSpacingProperty); }
             set { SetValue(PageSpacingProperty, value); }
         }
-#endif
 
         public static readonly DependencyProperty LoadingPageSizeProperty = DependencyProperty.Register(
             "LoadingPageSize", typeof(Size), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_LoadingPageSize));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public Size LoadingPageSize
         {
             get { return (Size)GetValue(LoadingPageSizeProperty); }
             set { SetValue(LoadingPageSizeProperty, value); }
         }
-#endif
         #endregion
 
         #region Navigation
@@ -694,12 +642,10 @@ namespace C1.Xaml.FlexViewer
         /// </summary>
         public static readonly DependencyProperty PageSetCountProperty =
             DependencyProperty.Register("PageSetCount", typeof(int), typeof(C1FlexViewerPane), null);
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         internal int PageSetCount
         {
             get { return (int)GetValue(PageSetCountProperty); }
         }
-#endif
 
         /// <summary>
         /// PageSetNumberChanged runs on every assignment that changes the value. Code that sets it
@@ -708,7 +654,6 @@ namespace C1.Xaml.FlexViewer
         public static readonly DependencyProperty PageSetNumberProperty = DependencyProperty.Register(
             "PageSetNumber", typeof(int), typeof(C1FlexViewerPane),
             new PropertyMetadata(0, PageSetNumberChanged));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         internal int PageSetNumber
         {
             get { return (int)GetValue(PageSetNumberProperty); }
@@ -717,16 +662,13 @@ namespace C1.Xaml.FlexViewer
                 SetValue(PageSetNumberProperty, value);
             }
         }
-#endif
 
         public static readonly DependencyProperty PageCountProperty =
             DependencyProperty.Register("PageCount", typeof(int), typeof(C1FlexViewerPane), null);
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public int PageCount
         {
             get { return (int)GetValue(PageCountProperty); }
         }
-#endif
 
         /// <summary>
         /// PageNumberChanged runs whenever the value changes. The default of 0 is the value before
@@ -735,7 +677,6 @@ namespace C1.Xaml.FlexViewer
         public static readonly DependencyProperty PageNumberProperty = DependencyProperty.Register(
             "PageNumber", typeof(int), typeof(C1FlexViewerPane),
             new PropertyMetadata(0, PageNumberChanged));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public int PageNumber
         {
             get { return (int)GetValue(PageNumberProperty); }
@@ -744,7 +685,6 @@ namespace C1.Xaml.FlexViewer
                 SetValue(PageNumberProperty, value);
             }
         }
-#endif
 
         /// <summary>
         /// The property default is true, as is the starting value of _pageHistoryTracking. Both
@@ -753,13 +693,11 @@ namespace C1.Xaml.FlexViewer
         public static readonly DependencyProperty PageHistoryTrackingProperty = DependencyProperty.Register(
             "PageHistoryTracking", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(true));
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public bool PageHistoryTracking
         {
             get { return (bool)GetValue(PageHistoryTrackingProperty); }
             set { SetValue(PageHistoryTrackingProperty, value); }
         }
-#endif
 
         /// <summary>
         /// Backward and forward availability are read-only flags that mirror the two history lists,
@@ -767,21 +705,17 @@ namespace C1.Xaml.FlexViewer
         /// </summary>
         public static readonly DependencyProperty HasBackwardHistoryProperty =
             DependencyProperty.Register("HasBackwardHistory", typeof(bool), typeof(C1FlexViewerPane), null);
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public bool HasBackwardHistory
         {
             get { return (bool)GetValue(HasBackwardHistoryProperty); }
         }
-#endif
 
         public static readonly DependencyProperty HasForwardHistoryProperty =
             DependencyProperty.Register("HasForwardHistory", typeof(bool), typeof(C1FlexViewerPane), null);
-#if PANE_V1 // an older copy of members that C1FlexViewerPane.2-.6.cs hold in full (two versions of the pane)
         public bool HasForwardHistory
         {
             get { return (bool)GetValue(HasForwardHistoryProperty); }
         }
-#endif
         #endregion
 
         #region Printing

@@ -3,7 +3,6 @@ using C1.Util.DX.DirectWrite;
 using C1.Util.DX.DXGI;
 using C1.Util.DX.Direct2D;
 using C1.Xaml.Document;
-using C1.Xaml.Document.UWP;
 using C1.Xaml.Document.Util;
 using System;
 using System.ComponentModel;
