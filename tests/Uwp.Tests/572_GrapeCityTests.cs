@@ -1844,3 +1844,65 @@ public class PdfPageTests
         Assert.ThrowsAny<Exception>(() => ((GrapeCity.Documents.Drawing.IImage)LoadImage(dict, new byte[] { 0, 0, 0 })).ToGcBitmap(out _));
     }
 }
+
+// The output intent (PDF/A, PDF/X): read from a file's catalog, made from an ICC profile, or the PDF/A default over
+// the library's sRGB profile.
+public class OutputIntentTests
+{
+    static readonly string Icc = Encoding.Latin1.GetString(DefaultProfile());
+
+    static byte[] DefaultProfile()
+    {
+        using var s = GrapeCity.Documents.Pdf.OutputIntent.CreateDefaultForPdfA().DestOutputProfile.GetMetadata();
+        var ms = new System.IO.MemoryStream();
+        s.CopyTo(ms);
+        return ms.ToArray();
+    }
+
+    [Fact]
+    public void ReadsTheCatalogsOutputIntentWithItsProfile()
+    {
+        var pdf = PdfReaderTests.BuildPdf("1.4", "", 0,
+            "<< /Type /Catalog /Pages 2 0 R /OutputIntents [4 0 R] >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+            "<< /Type /Page /Parent 2 0 R >>",
+            "<< /Type /OutputIntent /S /GTS_PDFA1 /OutputConditionIdentifier (sRGB IEC61966-2.1) /RegistryName (http://www.color.org) /Info (sRGB) /DestOutputProfile 5 0 R >>",
+            $"<< /N 3 /Length {Icc.Length} >>\nstream\n{Icc}\nendstream");
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(pdf));
+        var intents = (GrapeCity.Documents.Pdf.Spec.IPdfArrayHolder)doc.Root.Value["OutputIntents"];
+        var dict = GrapeCity.Documents.Pdf.Spec.IPdfArrayHolderExt.GetDict(intents, 0);
+        var oi = GrapeCity.Documents.Pdf.OutputIntent.Parser.Instance.Parse<GrapeCity.Documents.Pdf.OutputIntent>(doc.Parser, dict);
+
+        Assert.Equal(GrapeCity.Documents.Pdf.OutputIntent.GTS_PDFA1, oi.Subtype);
+        Assert.Equal("sRGB IEC61966-2.1", oi.OutputConditionIdentifier);
+        Assert.Equal("http://www.color.org", oi.RegistryName);
+        Assert.Null(oi.OutputCondition);
+        Assert.Equal(3, oi.DestOutputProfile.N);
+        var read = new System.IO.MemoryStream();
+        oi.DestOutputProfile.GetMetadata().CopyTo(read);
+        Assert.Equal(DefaultProfile(), read.ToArray());
+    }
+
+    [Fact]
+    public void MakesAnIntentFromAProfileAndRefusesOtherData()
+    {
+        // The PDF/A default: GTS_PDFA1 over the sRGB display profile (an RGB profile: three components).
+        var def = GrapeCity.Documents.Pdf.OutputIntent.CreateDefaultForPdfA();
+        Assert.Equal("GTS_PDFA1", def.Subtype);
+        Assert.Equal("sRGB", def.OutputConditionIdentifier);
+        var icc = DefaultProfile();
+        Assert.Equal("acsp", Encoding.ASCII.GetString(icc, 36, 4));
+        Assert.Equal(icc.Length, (icc[0] << 24) | (icc[1] << 16) | (icc[2] << 8) | icc[3]);
+
+        var oi = GrapeCity.Documents.Pdf.OutputIntent.Create("CGATS TR 001", "SWOP", "http://www.color.org", "press", new System.IO.MemoryStream(icc));
+        Assert.Equal(3, oi.DestOutputProfile.N);
+        Assert.Equal("SWOP", oi.OutputCondition);
+        // A grey profile has one component; data without the ICC signature and no data are refused.
+        var gray = (byte[])icc.Clone();
+        Encoding.ASCII.GetBytes("GRAY").CopyTo(gray, 16);
+        Assert.Equal(1, GrapeCity.Documents.Pdf.OutputIntent.Create("g", null, null, null, new System.IO.MemoryStream(gray)).DestOutputProfile.N);
+        Assert.Throws<ArgumentException>(() => GrapeCity.Documents.Pdf.OutputIntent.Create("x", null, null, null, new System.IO.MemoryStream(new byte[200])));
+        Assert.Throws<ArgumentNullException>(() => GrapeCity.Documents.Pdf.OutputIntent.Create("x", null, null, null, null));
+    }
+}

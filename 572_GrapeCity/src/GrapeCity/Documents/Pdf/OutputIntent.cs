@@ -30,7 +30,7 @@ namespace GrapeCity.Documents.Pdf
 
         static OutputIntent()
         {
-            using (Stream stm = Util.GetResourceStreamEndsWith(typeof(GcPdfDocument).GetTypeAssembly(), "sRGB.icm"))
+            using (Stream stm = Common.Util.GetResourceStreamEndsWith(typeof(GcPdfDocument).GetTypeAssembly(), "sRGB.icm"))
             {
                 byte[] data = new byte[stm.Length];
                 stm.Read(data, 0, data.Length);
