@@ -191,7 +191,9 @@ namespace C1.Xaml.Document
         Rectangle = 4,
         Ellipse = 5,
         Arc = 6,
-        Pie = 7
+        Pie = 7,
+        // The polygon (572's PolygonShape, Shapes.cs).
+        Polygon = 8
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]

@@ -1906,3 +1906,78 @@ public class OutputIntentTests
         Assert.Throws<ArgumentNullException>(() => GrapeCity.Documents.Pdf.OutputIntent.Create("x", null, null, null, null));
     }
 }
+
+// The document's shapes (572's Shapes.cs): a polygon keeps its points against a reference size and scales them to the
+// bounds it is drawn in; arcs and pies find their end points on the ellipse; shapes are saved as XML.
+public class ShapeTests
+{
+    static System.Xml.XmlElement Save(C1.Xaml.Document.Serialization.IC1Serializable shape)
+    {
+        var sw = new System.IO.StringWriter();
+        using (var w = System.Xml.XmlWriter.Create(sw))
+            new C1.Xaml.Document.Serialization.C1Serializer { Aliases = new C1.Xaml.Document.Serialization.TypeAliases() }.Serialize(w, shape, "Shape");
+        var xml = new System.Xml.XmlDocument();
+        xml.LoadXml(sw.ToString());
+        return xml.DocumentElement;
+    }
+
+    static Windows.Foundation.Point P(double x, double y) => new Windows.Foundation.Point(x, y);
+
+    [Fact]
+    public void APolygonScalesItsPointsToItsBoundsAndIsSaved()
+    {
+        var polygon = new C1.Xaml.Document.PolygonShape();
+        polygon.GetPoints(new Windows.Foundation.Rect(0, 0, 100, 50));
+        polygon.Points = new[] { P(0, 0), P(100, 0), P(50, 50) };
+        // Without an edit mode the points keep their size and only move with the bounds.
+        Assert.Equal(new[] { P(10, 20), P(110, 20), P(60, 70) }, polygon.GetPoints(new Windows.Foundation.Rect(10, 20, 200, 150)));
+
+        polygon.GetPoints(new Windows.Foundation.Rect(0, 0, 100, 50));
+        polygon.EditMode = C1.Xaml.Document.StretchEnum.Stretch;
+        // Stretched: each axis by its own factor (2 and 3); uniform: both by their mean (2.5).
+        Assert.Equal(new[] { P(10, 20), P(210, 20), P(110, 170) }, polygon.GetPoints(new Windows.Foundation.Rect(10, 20, 200, 150)));
+        polygon.GetPoints(new Windows.Foundation.Rect(0, 0, 100, 50));
+        polygon.EditMode = C1.Xaml.Document.StretchEnum.Uniform;
+        Assert.Equal(new[] { P(0, 0), P(250, 0), P(125, 125) }, polygon.GetPoints(new Windows.Foundation.Rect(0, 0, 200, 150)));
+        Assert.Equal(C1.Xaml.Document.ShapeType.Polygon, polygon.ShapeType);
+
+        // Saved: the points as they were stored, with their reference size and the mode.
+        polygon.GetPoints(new Windows.Foundation.Rect(0, 0, 100, 50));
+        var e = Save(polygon);
+        var items = e["Points"].ChildNodes.Cast<System.Xml.XmlElement>().ToList();
+        Assert.Equal(new[] { "0,0", "100,0", "50,50" }, items.Select(i => i.InnerText));
+        Assert.All(items, i => Assert.Equal("point", i.GetAttribute("sys")));
+        Assert.Equal("100,50", e["PointsBounds"].InnerText);
+        Assert.Equal("Uniform", e["EditMode"].InnerText);
+
+        var copy = new C1.Xaml.Document.PolygonShape();
+        copy.AssignFrom(polygon);
+        copy.GetPoints(new Windows.Foundation.Rect(0, 0, 200, 100));
+        Assert.Equal(new[] { P(0, 0), P(200, 0), P(100, 100) }, copy.Points);
+    }
+
+    [Fact]
+    public void ArcPointsLieOnTheEllipseAndAnglesAreSaved()
+    {
+        // A tall ellipse: at 0 degrees the right edge, at 90 the bottom, at 180 the left edge.
+        var tall = new Windows.Foundation.Rect(0, 0, 50, 100);
+        Assert.Equal(P(50, 50), C1.Xaml.Document.EllipsePartShape.GetPointsByAngle(tall, 0));
+        Assert.Equal(P(25, 100), C1.Xaml.Document.EllipsePartShape.GetPointsByAngle(tall, 90));
+        Assert.Equal(P(0, 50), C1.Xaml.Document.EllipsePartShape.GetPointsByAngle(tall, -180));
+        // 45 degrees on a 100 x 50 ellipse: x = ab / sqrt(b^2 + a^2) from the centre.
+        var p = C1.Xaml.Document.EllipsePartShape.GetPointsByAngle(new Windows.Foundation.Rect(0, 0, 100, 50), 45);
+        Assert.Equal(50 + 1250 / Math.Sqrt(3125), p.X, 6);
+        Assert.Equal(25 + 1250 / Math.Sqrt(3125), p.Y, 6);
+        var seg = C1.Xaml.Document.EllipsePartShape.GetArcSegment(tall, 0, 270);
+        Assert.Equal(C1.Xaml.Document.Util.ArcSize.Large, seg.ArcSize);
+        Assert.Equal(C1.Xaml.Document.Util.SweepDirection.CounterClockwise, C1.Xaml.Document.EllipsePartShape.GetArcSegment(tall, 0, -90).SweepDirection);
+
+        var arc = new C1.Xaml.Document.ArcShape { StartAngle = 30, SweepAngle = 90 };
+        var e = Save(arc);
+        Assert.Equal("30", e["StartAngle"].InnerText);
+        Assert.Equal("90", e["SweepAngle"].InnerText);
+        Assert.Null(e["Closed"]);
+        arc.Closed = true;
+        Assert.Equal("True", Save(arc)["Closed"].InnerText, ignoreCase: true);
+    }
+}

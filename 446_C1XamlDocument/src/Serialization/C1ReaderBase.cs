@@ -91,6 +91,13 @@ namespace C1.Xaml.Document.Serialization
             return p;
         }
 
+        /// <summary>A size written by <see cref="C1WriterBase.WriteSize"/> ("width,height").</summary>
+        public Size ReadSize()
+        {
+            var p = ReadPoint();
+            return new Size(p.X, p.Y);
+        }
+
         public CornerRadius ReadCornerRadius()
         {
             var s = ReadString();

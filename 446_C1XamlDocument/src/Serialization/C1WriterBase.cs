@@ -40,6 +40,7 @@ namespace C1.Xaml.Document.Serialization
             , { typeof(DateTime), new SysType(c_sysDateTime, WriteSysDateTime) }
             , { typeof(bool), new SysType(c_sysBoolean, WriteSysBool) }
             , { typeof(C1ImageHelper), new SysType(c_sysImage, WriteSysImage) }
+            , { typeof(Point), new SysType(c_sysPoint, WriteSysPoint) }
         };
 
         protected abstract void WriteStartProp(string name, bool isNull, string sys, Type type, C1TypeNameEncodingMode typeNameEncoding, int refId);
@@ -482,6 +483,21 @@ namespace C1.Xaml.Document.Serialization
                 WriteByte(name, v);
         }
 
+        /// <summary>
+        /// Writes a collection's items (each with its alias, or as an "Item" with its full type name or its
+        /// system type), the collection itself neither referenced nor typed (the polygon's points, Shapes.cs).
+        /// </summary>
+        public void WriteCollection(string name, ICollection v)
+        {
+            WriteCollection(name, v, false, false, false, true);
+        }
+
+        /// <summary>A size, as "width,height" (the polygon's reference size, Shapes.cs).</summary>
+        public void WriteSize(string name, Size v)
+        {
+            WritePoint(name, new Point(v.Width, v.Height));
+        }
+
         public void WritePoint(string name, Point v)
         {
             WriteStartProp(name, false, null, null, C1TypeNameEncodingMode.None, 0);
@@ -547,6 +563,7 @@ namespace C1.Xaml.Document.Serialization
         static void WriteSysDateTime(C1WriterBase w, object v) { w.WriteDateTime((DateTime)v); }
         static void WriteSysBool(C1WriterBase w, object v) { w.WriteBool((bool)v); }
         static void WriteSysImage(C1WriterBase w, object v) { w.WriteImage((C1ImageHelper)v); }
+        static void WriteSysPoint(C1WriterBase w, object v) { w.WritePoint((Point)v); }
         #endregion
     }
 }

@@ -22,6 +22,8 @@ namespace C1.Xaml.Document.Serialization
     internal const string c_sysImage = "image";
     internal const string c_sysDateTime = "datetime";
     internal const string c_sysBoolean = "bool";
+    // A point as a collection item (the polygon's points, Shapes.cs).
+    internal const string c_sysPoint = "point";
 
     // The elements of a dictionary's entries (C1WriterBase.WriteDictionary, C1ReaderBase.ReadDictionary).
     internal const string c_DictionaryItem = "Item";

@@ -409,6 +409,9 @@ namespace C1.Xaml.Document.Serialization
 					case c_sysBoolean:
 						return ReadBool();
 
+					case c_sysPoint:
+						return ReadPoint();
+
 					default:
 						throw new Exception(string.Format(Strings.Serializer.UnknownType, sys));
 				}

@@ -216,7 +216,7 @@ namespace C1.Xaml.Document
 			return s_PropsTable;
 		}
 
-		internal class PolygonPropsTable : TrianglePropsTable<PolygonShape>
+		internal class PolygonPropsTable : ShapeBase.PropsTable<PolygonShape>
 		{
 			private const string c_Points = "Points";
 			private const string c_PointsBounds = "PointsBounds";
@@ -425,7 +425,7 @@ namespace C1.Xaml.Document
 			var seg = new Util.ArcSegment();
 			seg.Point = GetPointsByAngle(bounds, endAngle);
 			seg.Size = new Size(bounds.Width / 2, bounds.Height / 2);
-			seg.SweepDirection = sweepAngle > 0 ? Util.SweepDirection.Clockwise : Util.SweepDirection.Counterclockwise;
+			seg.SweepDirection = sweepAngle > 0 ? Util.SweepDirection.Clockwise : Util.SweepDirection.CounterClockwise;
 			// Reuses the constant 0, so the ellipse axes stay aligned with the bounds.
 			seg.RotationAngle = c_DefStartAngle;
 			seg.ArcSize = Math.Abs(sweepAngle) < 180 ? Util.ArcSize.Small : Util.ArcSize.Large;
@@ -465,17 +465,10 @@ namespace C1.Xaml.Document
 
 			double aa;
 			double bb;
-			// Here aa is the larger half-axis, whichever side it lies on.
-			if (bounds.Width > bounds.Height)
-			{
-				aa = bounds.Width / 2;
-				bb = bounds.Height / 2;
-			}
-			else
-			{
-				aa = bounds.Height / 2;
-				bb = bounds.Width / 2;
-			}
+			// aa is the horizontal half-axis and bb the vertical one (joined from 446's copy: taking the larger as aa
+			// put the point off a tall ellipse).
+			aa = bounds.Width / 2;
+			bb = bounds.Height / 2;
 
 			var a2 = Math.Pow(aa, 2);
 			var b2 = Math.Pow(bb, 2);
@@ -575,7 +568,7 @@ namespace C1.Xaml.Document
 			public PropsTable()
 			{
 				RegisterProp(c_Closed
-					, (w, o) => { w.WriteBool(c_Closed, o._closed); }
+					, (w, o) => { w.WriteBool(c_Closed, o._closed, c_DefClosed); }
 					, (r, o) => { o._closed = r.ReadBool(); }
 				);
 			}
@@ -742,6 +735,10 @@ namespace C1.Xaml.Document
 		}
 	}
 }
+// The newer shapes' rotate-and-flip helper stays out of this build: it sets the newer C1Graphics' transform (a XAML
+// Matrix with Multiply and C1Graphics.GetRotatedMatrix), where this version's C1Graphics has its own Util.Matrix and
+// its shapes have no angle or flips; nothing here calls it.
+#if ROTATE_AND_FLIP
 namespace C1.Xaml.Document
 {
 	/// <summary>
@@ -861,3 +858,4 @@ namespace C1.Xaml.Document
 		}
 	}
 }
+#endif
