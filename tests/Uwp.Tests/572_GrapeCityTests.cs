@@ -1981,3 +1981,57 @@ public class ShapeTests
         Assert.Equal("True", Save(arc)["Closed"].InnerText, ignoreCase: true);
     }
 }
+
+// A redaction mark on a page (the page's Redact annotation): the areas to remove, the overlay that replaces them (fill,
+// text, its appearance string and justification) and the mark's colours; its rectangle follows its areas.
+public class RedactAnnotationTests
+{
+    [Fact]
+    public void ReadsARedactionMarkWithItsOverlay()
+    {
+        var pdf = PdfReaderTests.BuildPdf("1.7", "", 0,
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+            "<< /Type /Page /Parent 2 0 R /Annots [4 0 R] >>",
+            "<< /Type /Annot /Subtype /Redact /Rect [99 679 301 701] /QuadPoints [100 700 300 700 100 680 300 680]" +
+            " /IC [0 0 0] /OverlayText (REMOVED) /Repeat true /DA (/Helv 10 Tf 1 0 0 rg) /Q 1 /OC [1 0 0] >>");
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(pdf));
+
+        var mark = Assert.IsType<GrapeCity.Documents.Pdf.Annotations.RedactAnnotation>(Assert.Single(doc.Pages[0].Annotations));
+        // The area as the file gives it (x1 y1 x2 y2 x3 y3 x4 y4, upper pair first): corners in order around it.
+        var q = Assert.Single(mark.Area);
+        Assert.Equal(new[] { new System.Drawing.PointF(100, 700), new System.Drawing.PointF(300, 700), new System.Drawing.PointF(300, 680), new System.Drawing.PointF(100, 680) },
+            new[] { q.A, q.B, q.C, q.D });
+        Assert.Equal(System.Drawing.Color.FromArgb(255, 0, 0, 0), mark.OverlayFillColor);
+        Assert.Equal("REMOVED", mark.OverlayText);
+        Assert.True(mark.OverlayTextRepeat);
+        Assert.Equal(GrapeCity.Documents.Pdf.VariableTextJustification.Centered, mark.Justification);
+        Assert.Equal(System.Drawing.Color.FromArgb(255, 255, 0, 0), mark.MarkBorderColor);
+        Assert.Null(mark.MarkFillColor);
+        Assert.Equal("Helv", mark.OverlayAppearance.FontName);
+        Assert.Equal(10f, mark.OverlayAppearance.FontSize);
+        Assert.Equal(System.Drawing.Color.FromArgb(255, 255, 0, 0), mark.OverlayAppearance.ForeColor);
+
+        // A new area makes the rectangle the areas' bounds, grown by one unit for the border.
+        mark.Area.Add(new GrapeCity.Documents.Common.Quadrilateral(new System.Drawing.RectangleF(50, 200, 100, 10)));
+        Assert.Equal(System.Drawing.RectangleF.FromLTRB(49, 199, 301, 701), mark.Rect);
+    }
+
+    [Fact]
+    public void ReadsAppearanceStrings()
+    {
+        var da = new GrapeCity.Documents.Pdf.Annotations.DefaultAppearance(null);
+        // Grey and CMYK colours, a name straight after another token, the last operator of a kind winning.
+        da.SetText("0.5 g /F1 0 Tf 0 0 0 1 k/Cour 7.5 Tf");
+        Assert.Equal("Cour", da.FontName);
+        Assert.Equal(7.5f, da.FontSize);
+        Assert.Equal(System.Drawing.Color.FromArgb(255, 0, 0, 0), da.ForeColor);
+        da.SetText("/Helv Tf 0.5 g");   // a Tf without its size is passed over
+        Assert.Null(da.FontName);
+        Assert.Equal(System.Drawing.Color.FromArgb(255, 128, 128, 128), da.ForeColor);
+        da.SetText(null);
+        Assert.Null(da.Text);
+        Assert.Null(da.ForeColor);
+    }
+}

@@ -1,5 +1,5 @@
 // TryCore: the annotation kinds' reading and geometry helpers that no part holds, written from their callers
-// (Annotations/*.cs): a colour entry, a colour at an opacity, a dash pattern in line widths, quad points, a
+// (Annotations/*.cs): a colour entry (or null when missing), a colour at an opacity, a dash pattern in line widths, quad points, a
 // quadrilateral's centre, size and angle, a rectangle grown to hold points, a smooth curve through points, and a
 // PDF date compared with another.
 using System;
@@ -17,6 +17,10 @@ namespace GrapeCity.Documents.Pdf
         /// <summary>A colour array entry (none, grey, RGB or CMYK components); the default when it is missing.</summary>
         public static Color GetColor(this IPdfDictHolder pdh, string key, Color defValue = default)
             => pdh.TryGetFloatArray(key, out var c, false) ? AnnotationBase.ColorFromArray(c) : defValue;
+
+        /// <summary>A colour array entry, or null when it is missing (the redaction mark's optional colours).</summary>
+        public static Color? GetColor(this IPdfDictHolder pdh, string key)
+            => pdh.TryGetFloatArray(key, out var c, false) ? AnnotationBase.ColorFromArray(c) : (Color?)null;
 
         /// <summary>Whether anything drawn in the colour shows (it is not fully transparent).</summary>
         public static bool IsVisible(this Color c) => c.A != 0;

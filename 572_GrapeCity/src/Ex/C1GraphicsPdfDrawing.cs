@@ -2,10 +2,11 @@
 // ellipses and paths in System.Drawing colours and rectangles, dash patterns in line widths), handed to the built
 // document surface C1Graphics (446) in its own types. Written from their callers (Annotations/Border.cs,
 // CircleAnnotation.cs, SquareAnnotation.cs, InkAnnotation.cs, LinkAnnotation.cs, PolygonAnnotation.cs,
-// TextMarkupAnnotation.cs, LineAnnotation.cs).
+// TextMarkupAnnotation.cs, LineAnnotation.cs, RedactAnnotation.cs).
 using System.Drawing;
 using C1.Xaml.Document.Util;
 using GrapeCity.Documents.Drawing;
+using GrapeCity.Documents.Common;
 using DocDashStyle = C1.Xaml.Document.DashStyle;
 using FigureEnd = GrapeCity.Documents.Drawing.FigureEnd;
 
@@ -130,6 +131,32 @@ namespace GrapeCity.Documents.Pdf
                     g.DrawLine(P(t, h), P(-t, -h), color, lw);
                     break;
             }
+        }
+
+        /// <summary>A quadrilateral (a redaction mark's area) filled, its corners in the order A, B, C, D.</summary>
+        public static void FillPolygon(this C1Graphics g, Quadrilateral q, Color fill)
+        {
+            using (var path = QuadPath(g, q))
+                g.FillPath(path, fill);
+        }
+
+        /// <summary>A quadrilateral outlined with the pen's colour, width and dash style.</summary>
+        public static void DrawPolygon(this C1Graphics g, Quadrilateral q, Color color, float lineWidth, DocDashStyle style)
+        {
+            using (var path = QuadPath(g, q))
+                g.DrawPath(path, color, lineWidth, style);
+        }
+
+        private static PathEx QuadPath(C1Graphics g, Quadrilateral q)
+        {
+            var path = new PathEx(g.CreatePath());
+            path.BeginFigure(q.A);
+            path.AddLine(q.B);
+            path.AddLine(q.C);
+            path.AddLine(q.D);
+            path.EndFigure(FigureEnd.Closed);
+            path.Close();
+            return path;
         }
 
         private static void Shape(C1Graphics g, bool closed, Color color, Color fill, float lw, params PointF[] pts)

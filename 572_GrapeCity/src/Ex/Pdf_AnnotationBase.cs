@@ -73,7 +73,8 @@ namespace GrapeCity.Documents.Pdf.Annotations
             "CA",
         };
 
-        private RectangleF _rect;
+        // set by the redaction mark to its area's bounds (RedactAnnotation.cs)
+        private protected RectangleF _rect;
         private GcPdfDocument _doc;
         private PdfDict _unknownProps;
 
@@ -318,7 +319,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
         /// <summary>
         /// The annotation of the given Subtype; null for a kind this library does not read (among them, while their
         /// files are out: Text and FileAttachment, which draw the standard icons whose artwork is in no part, and
-        /// Line, whose caption needs a text layout in no part; FreeText, Redact and Sound).
+        /// Line, whose caption needs a text layout in no part; FreeText and Sound).
         /// </summary>
         internal static AnnotationBase Create(string subtype)
         {
@@ -338,6 +339,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
                 case "Popup": return new PopupAnnotation();
                 case "Widget": return new WidgetAnnotation();
                 case "Watermark": return new WatermarkAnnotation();
+                case "Redact": return new RedactAnnotation();
                 default: return null;
             }
         }

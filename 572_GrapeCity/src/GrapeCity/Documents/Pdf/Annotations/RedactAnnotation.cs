@@ -13,6 +13,7 @@ using GrapeCity.Documents.Pdf.Util;
 using GrapeCity.Documents.Common;
 using GrapeCity.Documents.Pdf.Parser;
 using GrapeCity.Documents.Drawing;
+using DashStyle = C1.Xaml.Document.DashStyle;
 
 namespace GrapeCity.Documents.Pdf.Annotations
 {
