@@ -2035,3 +2035,47 @@ public class RedactAnnotationTests
         Assert.Null(da.ForeColor);
     }
 }
+
+// Icon annotations on a page: a file attached with its embedded file, a sound with its samples.
+public class IconAnnotationTests
+{
+    [Fact]
+    public void ReadsAnAttachedFileAndASound()
+    {
+        var pdf = PdfReaderTests.BuildPdf("1.7", "", 0,
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+            "<< /Type /Page /Parent 2 0 R /Annots [4 0 R 6 0 R 8 0 R] >>",
+            "<< /Type /Annot /Subtype /FileAttachment /Rect [10 10 30 30] /Name /PushPin /Contents (notes) /FS << /Type /Filespec /F (notes.txt) /EF << /F 5 0 R >> >> >>",
+            "<< /Type /EmbeddedFile /Length 11 >>\nstream\nhello there\nendstream",
+            "<< /Type /Annot /Subtype /Sound /Rect [40 10 60 30] /Name /Mic /Sound 7 0 R >>",
+            "<< /Type /Sound /R 8000 /C 2 /B 16 /E /Signed /Length 4 >>\nstream\n\u0001\u0002\u0003\u0004\nendstream",
+            "<< /Type /Annot /Subtype /Sound /Rect [70 10 90 30] /Sound 9 0 R >>",
+            "<< /Type /Sound /C 1 /Length 2 >>\nstream\n\u0001\u0002\nendstream");
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(pdf));
+        var annots = doc.Pages[0].Annotations;
+        Assert.Equal(3, annots.Count);
+
+        var file = Assert.IsType<GrapeCity.Documents.Pdf.Annotations.FileAttachmentAnnotation>(annots[0]);
+        Assert.Equal(GrapeCity.Documents.Pdf.Annotations.FileAttachmentAnnotationIcon.PushPin, file.Icon);
+        Assert.Equal("notes", file.Contents);
+        Assert.Equal("notes.txt", file.File.File.FileName);
+        using (var r = new System.IO.StreamReader(file.File.GetStream()))
+            Assert.Equal("hello there", r.ReadToEnd());
+
+        var sound = Assert.IsType<GrapeCity.Documents.Pdf.Annotations.SoundAnnotation>(annots[1]);
+        Assert.Equal("Mic", sound.Icon);
+        Assert.Equal(8000f, sound.Sound.SamplingRate);
+        Assert.Equal((2, 16), (sound.Sound.Channels, sound.Sound.BitsPerSample));
+        Assert.Equal(GrapeCity.Documents.Pdf.Annotations.SoundEncoding.Signed, sound.Sound.Encoding);
+        var samples = new System.IO.MemoryStream();
+        sound.Sound.GetStream().CopyTo(samples);
+        Assert.Equal(new byte[] { 1, 2, 3, 4 }, samples.ToArray());
+
+        // No icon name: the speaker; a sound without its sampling rate is no sound.
+        var bare = Assert.IsType<GrapeCity.Documents.Pdf.Annotations.SoundAnnotation>(annots[2]);
+        Assert.Equal("Speaker", bare.Icon);
+        Assert.Null(bare.Sound);
+    }
+}

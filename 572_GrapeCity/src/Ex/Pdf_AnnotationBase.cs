@@ -318,8 +318,8 @@ namespace GrapeCity.Documents.Pdf.Annotations
 
         /// <summary>
         /// The annotation of the given Subtype; null for a kind this library does not read (among them, while their
-        /// files are out: Text and FileAttachment, which draw the standard icons whose artwork is in no part, and
-        /// Line, whose caption needs a text layout in no part; FreeText and Sound).
+        /// files are out: Text, whose icons have sizes of the artwork in no part, and Line, whose caption needs a text
+        /// layout in no part; FreeText).
         /// </summary>
         internal static AnnotationBase Create(string subtype)
         {
@@ -340,6 +340,8 @@ namespace GrapeCity.Documents.Pdf.Annotations
                 case "Widget": return new WidgetAnnotation();
                 case "Watermark": return new WatermarkAnnotation();
                 case "Redact": return new RedactAnnotation();
+                case "FileAttachment": return new FileAttachmentAnnotation();
+                case "Sound": return new SoundAnnotation();
                 default: return null;
             }
         }
