@@ -1844,3 +1844,238 @@ public class PdfPageTests
         Assert.ThrowsAny<Exception>(() => ((GrapeCity.Documents.Drawing.IImage)LoadImage(dict, new byte[] { 0, 0, 0 })).ToGcBitmap(out _));
     }
 }
+
+// The output intent (PDF/A, PDF/X): read from a file's catalog, made from an ICC profile, or the PDF/A default over
+// the library's sRGB profile.
+public class OutputIntentTests
+{
+    static readonly string Icc = Encoding.Latin1.GetString(DefaultProfile());
+
+    static byte[] DefaultProfile()
+    {
+        using var s = GrapeCity.Documents.Pdf.OutputIntent.CreateDefaultForPdfA().DestOutputProfile.GetMetadata();
+        var ms = new System.IO.MemoryStream();
+        s.CopyTo(ms);
+        return ms.ToArray();
+    }
+
+    [Fact]
+    public void ReadsTheCatalogsOutputIntentWithItsProfile()
+    {
+        var pdf = PdfReaderTests.BuildPdf("1.4", "", 0,
+            "<< /Type /Catalog /Pages 2 0 R /OutputIntents [4 0 R] >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+            "<< /Type /Page /Parent 2 0 R >>",
+            "<< /Type /OutputIntent /S /GTS_PDFA1 /OutputConditionIdentifier (sRGB IEC61966-2.1) /RegistryName (http://www.color.org) /Info (sRGB) /DestOutputProfile 5 0 R >>",
+            $"<< /N 3 /Length {Icc.Length} >>\nstream\n{Icc}\nendstream");
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(pdf));
+        var intents = (GrapeCity.Documents.Pdf.Spec.IPdfArrayHolder)doc.Root.Value["OutputIntents"];
+        var dict = GrapeCity.Documents.Pdf.Spec.IPdfArrayHolderExt.GetDict(intents, 0);
+        var oi = GrapeCity.Documents.Pdf.OutputIntent.Parser.Instance.Parse<GrapeCity.Documents.Pdf.OutputIntent>(doc.Parser, dict);
+
+        Assert.Equal(GrapeCity.Documents.Pdf.OutputIntent.GTS_PDFA1, oi.Subtype);
+        Assert.Equal("sRGB IEC61966-2.1", oi.OutputConditionIdentifier);
+        Assert.Equal("http://www.color.org", oi.RegistryName);
+        Assert.Null(oi.OutputCondition);
+        Assert.Equal(3, oi.DestOutputProfile.N);
+        var read = new System.IO.MemoryStream();
+        oi.DestOutputProfile.GetMetadata().CopyTo(read);
+        Assert.Equal(DefaultProfile(), read.ToArray());
+    }
+
+    [Fact]
+    public void MakesAnIntentFromAProfileAndRefusesOtherData()
+    {
+        // The PDF/A default: GTS_PDFA1 over the sRGB display profile (an RGB profile: three components).
+        var def = GrapeCity.Documents.Pdf.OutputIntent.CreateDefaultForPdfA();
+        Assert.Equal("GTS_PDFA1", def.Subtype);
+        Assert.Equal("sRGB", def.OutputConditionIdentifier);
+        var icc = DefaultProfile();
+        Assert.Equal("acsp", Encoding.ASCII.GetString(icc, 36, 4));
+        Assert.Equal(icc.Length, (icc[0] << 24) | (icc[1] << 16) | (icc[2] << 8) | icc[3]);
+
+        var oi = GrapeCity.Documents.Pdf.OutputIntent.Create("CGATS TR 001", "SWOP", "http://www.color.org", "press", new System.IO.MemoryStream(icc));
+        Assert.Equal(3, oi.DestOutputProfile.N);
+        Assert.Equal("SWOP", oi.OutputCondition);
+        // A grey profile has one component; data without the ICC signature and no data are refused.
+        var gray = (byte[])icc.Clone();
+        Encoding.ASCII.GetBytes("GRAY").CopyTo(gray, 16);
+        Assert.Equal(1, GrapeCity.Documents.Pdf.OutputIntent.Create("g", null, null, null, new System.IO.MemoryStream(gray)).DestOutputProfile.N);
+        Assert.Throws<ArgumentException>(() => GrapeCity.Documents.Pdf.OutputIntent.Create("x", null, null, null, new System.IO.MemoryStream(new byte[200])));
+        Assert.Throws<ArgumentNullException>(() => GrapeCity.Documents.Pdf.OutputIntent.Create("x", null, null, null, null));
+    }
+}
+
+// The document's shapes (572's Shapes.cs): a polygon keeps its points against a reference size and scales them to the
+// bounds it is drawn in; arcs and pies find their end points on the ellipse; shapes are saved as XML.
+public class ShapeTests
+{
+    static System.Xml.XmlElement Save(C1.Xaml.Document.Serialization.IC1Serializable shape)
+    {
+        var sw = new System.IO.StringWriter();
+        using (var w = System.Xml.XmlWriter.Create(sw))
+            new C1.Xaml.Document.Serialization.C1Serializer { Aliases = new C1.Xaml.Document.Serialization.TypeAliases() }.Serialize(w, shape, "Shape");
+        var xml = new System.Xml.XmlDocument();
+        xml.LoadXml(sw.ToString());
+        return xml.DocumentElement;
+    }
+
+    static Windows.Foundation.Point P(double x, double y) => new Windows.Foundation.Point(x, y);
+
+    [Fact]
+    public void APolygonScalesItsPointsToItsBoundsAndIsSaved()
+    {
+        var polygon = new C1.Xaml.Document.PolygonShape();
+        polygon.GetPoints(new Windows.Foundation.Rect(0, 0, 100, 50));
+        polygon.Points = new[] { P(0, 0), P(100, 0), P(50, 50) };
+        // Without an edit mode the points keep their size and only move with the bounds.
+        Assert.Equal(new[] { P(10, 20), P(110, 20), P(60, 70) }, polygon.GetPoints(new Windows.Foundation.Rect(10, 20, 200, 150)));
+
+        polygon.GetPoints(new Windows.Foundation.Rect(0, 0, 100, 50));
+        polygon.EditMode = C1.Xaml.Document.StretchEnum.Stretch;
+        // Stretched: each axis by its own factor (2 and 3); uniform: both by their mean (2.5).
+        Assert.Equal(new[] { P(10, 20), P(210, 20), P(110, 170) }, polygon.GetPoints(new Windows.Foundation.Rect(10, 20, 200, 150)));
+        polygon.GetPoints(new Windows.Foundation.Rect(0, 0, 100, 50));
+        polygon.EditMode = C1.Xaml.Document.StretchEnum.Uniform;
+        Assert.Equal(new[] { P(0, 0), P(250, 0), P(125, 125) }, polygon.GetPoints(new Windows.Foundation.Rect(0, 0, 200, 150)));
+        Assert.Equal(C1.Xaml.Document.ShapeType.Polygon, polygon.ShapeType);
+
+        // Saved: the points as they were stored, with their reference size and the mode.
+        polygon.GetPoints(new Windows.Foundation.Rect(0, 0, 100, 50));
+        var e = Save(polygon);
+        var items = e["Points"].ChildNodes.Cast<System.Xml.XmlElement>().ToList();
+        Assert.Equal(new[] { "0,0", "100,0", "50,50" }, items.Select(i => i.InnerText));
+        Assert.All(items, i => Assert.Equal("point", i.GetAttribute("sys")));
+        Assert.Equal("100,50", e["PointsBounds"].InnerText);
+        Assert.Equal("Uniform", e["EditMode"].InnerText);
+
+        var copy = new C1.Xaml.Document.PolygonShape();
+        copy.AssignFrom(polygon);
+        copy.GetPoints(new Windows.Foundation.Rect(0, 0, 200, 100));
+        Assert.Equal(new[] { P(0, 0), P(200, 0), P(100, 100) }, copy.Points);
+    }
+
+    [Fact]
+    public void ArcPointsLieOnTheEllipseAndAnglesAreSaved()
+    {
+        // A tall ellipse: at 0 degrees the right edge, at 90 the bottom, at 180 the left edge.
+        var tall = new Windows.Foundation.Rect(0, 0, 50, 100);
+        Assert.Equal(P(50, 50), C1.Xaml.Document.EllipsePartShape.GetPointsByAngle(tall, 0));
+        Assert.Equal(P(25, 100), C1.Xaml.Document.EllipsePartShape.GetPointsByAngle(tall, 90));
+        Assert.Equal(P(0, 50), C1.Xaml.Document.EllipsePartShape.GetPointsByAngle(tall, -180));
+        // 45 degrees on a 100 x 50 ellipse: x = ab / sqrt(b^2 + a^2) from the centre.
+        var p = C1.Xaml.Document.EllipsePartShape.GetPointsByAngle(new Windows.Foundation.Rect(0, 0, 100, 50), 45);
+        Assert.Equal(50 + 1250 / Math.Sqrt(3125), p.X, 6);
+        Assert.Equal(25 + 1250 / Math.Sqrt(3125), p.Y, 6);
+        var seg = C1.Xaml.Document.EllipsePartShape.GetArcSegment(tall, 0, 270);
+        Assert.Equal(C1.Xaml.Document.Util.ArcSize.Large, seg.ArcSize);
+        Assert.Equal(C1.Xaml.Document.Util.SweepDirection.CounterClockwise, C1.Xaml.Document.EllipsePartShape.GetArcSegment(tall, 0, -90).SweepDirection);
+
+        var arc = new C1.Xaml.Document.ArcShape { StartAngle = 30, SweepAngle = 90 };
+        var e = Save(arc);
+        Assert.Equal("30", e["StartAngle"].InnerText);
+        Assert.Equal("90", e["SweepAngle"].InnerText);
+        Assert.Null(e["Closed"]);
+        arc.Closed = true;
+        Assert.Equal("True", Save(arc)["Closed"].InnerText, ignoreCase: true);
+    }
+}
+
+// A redaction mark on a page (the page's Redact annotation): the areas to remove, the overlay that replaces them (fill,
+// text, its appearance string and justification) and the mark's colours; its rectangle follows its areas.
+public class RedactAnnotationTests
+{
+    [Fact]
+    public void ReadsARedactionMarkWithItsOverlay()
+    {
+        var pdf = PdfReaderTests.BuildPdf("1.7", "", 0,
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+            "<< /Type /Page /Parent 2 0 R /Annots [4 0 R] >>",
+            "<< /Type /Annot /Subtype /Redact /Rect [99 679 301 701] /QuadPoints [100 700 300 700 100 680 300 680]" +
+            " /IC [0 0 0] /OverlayText (REMOVED) /Repeat true /DA (/Helv 10 Tf 1 0 0 rg) /Q 1 /OC [1 0 0] >>");
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(pdf));
+
+        var mark = Assert.IsType<GrapeCity.Documents.Pdf.Annotations.RedactAnnotation>(Assert.Single(doc.Pages[0].Annotations));
+        // The area as the file gives it (x1 y1 x2 y2 x3 y3 x4 y4, upper pair first): corners in order around it.
+        var q = Assert.Single(mark.Area);
+        Assert.Equal(new[] { new System.Drawing.PointF(100, 700), new System.Drawing.PointF(300, 700), new System.Drawing.PointF(300, 680), new System.Drawing.PointF(100, 680) },
+            new[] { q.A, q.B, q.C, q.D });
+        Assert.Equal(System.Drawing.Color.FromArgb(255, 0, 0, 0), mark.OverlayFillColor);
+        Assert.Equal("REMOVED", mark.OverlayText);
+        Assert.True(mark.OverlayTextRepeat);
+        Assert.Equal(GrapeCity.Documents.Pdf.VariableTextJustification.Centered, mark.Justification);
+        Assert.Equal(System.Drawing.Color.FromArgb(255, 255, 0, 0), mark.MarkBorderColor);
+        Assert.Null(mark.MarkFillColor);
+        Assert.Equal("Helv", mark.OverlayAppearance.FontName);
+        Assert.Equal(10f, mark.OverlayAppearance.FontSize);
+        Assert.Equal(System.Drawing.Color.FromArgb(255, 255, 0, 0), mark.OverlayAppearance.ForeColor);
+
+        // A new area makes the rectangle the areas' bounds, grown by one unit for the border.
+        mark.Area.Add(new GrapeCity.Documents.Common.Quadrilateral(new System.Drawing.RectangleF(50, 200, 100, 10)));
+        Assert.Equal(System.Drawing.RectangleF.FromLTRB(49, 199, 301, 701), mark.Rect);
+    }
+
+    [Fact]
+    public void ReadsAppearanceStrings()
+    {
+        var da = new GrapeCity.Documents.Pdf.Annotations.DefaultAppearance(null);
+        // Grey and CMYK colours, a name straight after another token, the last operator of a kind winning.
+        da.SetText("0.5 g /F1 0 Tf 0 0 0 1 k/Cour 7.5 Tf");
+        Assert.Equal("Cour", da.FontName);
+        Assert.Equal(7.5f, da.FontSize);
+        Assert.Equal(System.Drawing.Color.FromArgb(255, 0, 0, 0), da.ForeColor);
+        da.SetText("/Helv Tf 0.5 g");   // a Tf without its size is passed over
+        Assert.Null(da.FontName);
+        Assert.Equal(System.Drawing.Color.FromArgb(255, 128, 128, 128), da.ForeColor);
+        da.SetText(null);
+        Assert.Null(da.Text);
+        Assert.Null(da.ForeColor);
+    }
+}
+
+// Icon annotations on a page: a file attached with its embedded file, a sound with its samples.
+public class IconAnnotationTests
+{
+    [Fact]
+    public void ReadsAnAttachedFileAndASound()
+    {
+        var pdf = PdfReaderTests.BuildPdf("1.7", "", 0,
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+            "<< /Type /Page /Parent 2 0 R /Annots [4 0 R 6 0 R 8 0 R] >>",
+            "<< /Type /Annot /Subtype /FileAttachment /Rect [10 10 30 30] /Name /PushPin /Contents (notes) /FS << /Type /Filespec /F (notes.txt) /EF << /F 5 0 R >> >> >>",
+            "<< /Type /EmbeddedFile /Length 11 >>\nstream\nhello there\nendstream",
+            "<< /Type /Annot /Subtype /Sound /Rect [40 10 60 30] /Name /Mic /Sound 7 0 R >>",
+            "<< /Type /Sound /R 8000 /C 2 /B 16 /E /Signed /Length 4 >>\nstream\n\u0001\u0002\u0003\u0004\nendstream",
+            "<< /Type /Annot /Subtype /Sound /Rect [70 10 90 30] /Sound 9 0 R >>",
+            "<< /Type /Sound /C 1 /Length 2 >>\nstream\n\u0001\u0002\nendstream");
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(pdf));
+        var annots = doc.Pages[0].Annotations;
+        Assert.Equal(3, annots.Count);
+
+        var file = Assert.IsType<GrapeCity.Documents.Pdf.Annotations.FileAttachmentAnnotation>(annots[0]);
+        Assert.Equal(GrapeCity.Documents.Pdf.Annotations.FileAttachmentAnnotationIcon.PushPin, file.Icon);
+        Assert.Equal("notes", file.Contents);
+        Assert.Equal("notes.txt", file.File.File.FileName);
+        using (var r = new System.IO.StreamReader(file.File.GetStream()))
+            Assert.Equal("hello there", r.ReadToEnd());
+
+        var sound = Assert.IsType<GrapeCity.Documents.Pdf.Annotations.SoundAnnotation>(annots[1]);
+        Assert.Equal("Mic", sound.Icon);
+        Assert.Equal(8000f, sound.Sound.SamplingRate);
+        Assert.Equal((2, 16), (sound.Sound.Channels, sound.Sound.BitsPerSample));
+        Assert.Equal(GrapeCity.Documents.Pdf.Annotations.SoundEncoding.Signed, sound.Sound.Encoding);
+        var samples = new System.IO.MemoryStream();
+        sound.Sound.GetStream().CopyTo(samples);
+        Assert.Equal(new byte[] { 1, 2, 3, 4 }, samples.ToArray());
+
+        // No icon name: the speaker; a sound without its sampling rate is no sound.
+        var bare = Assert.IsType<GrapeCity.Documents.Pdf.Annotations.SoundAnnotation>(annots[2]);
+        Assert.Equal("Speaker", bare.Icon);
+        Assert.Null(bare.Sound);
+    }
+}
