@@ -110,9 +110,7 @@ namespace C1.Xaml.FlexReport.Serialization
       s_Aliases.RegisterTypeAlias(typeof(FlexChart.TrendLine), "FlexChartTrendLine", 49);
 #endif
 
-#if POLYGON // the polygon shape stands only in 572's newer shape model (Shapes.cs), which 572 does not build
       s_Aliases.RegisterTypeAlias(typeof(PolygonShape), "Polygon", 50);
-#endif
     }
     #endregion
 
