@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using C1.Win.C1PrintPreview;
@@ -359,6 +360,161 @@ namespace NetFx.Tests
         {
             using (var bmp = new System.Drawing.Bitmap(20, 20))
                 Assert.False(new PreviewPage(bmp).HasHyperlinksInfo);
+        }
+    }
+
+    // the preview's history: each change of page, zoom, found text or document is kept as HistoryOptions allow, and
+    // Back/Forward return to the views kept
+    public class PrintPreviewHistoryTests
+    {
+        static C1.C1PrintDocument.C1PrintDocument Doc(int repeats) { return PrintPreviewControlTests.MakeDocument(repeats); }
+
+        [Fact]
+        public void BackAndForwardReturnToTheEarlierViews()
+        {
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            {
+                preview.StartPage = 2;
+                preview.ZoomFactor = 1.5;
+                preview.StartPage = 3;
+                Assert.Equal(4, preview.History.Count);
+                Assert.True(preview.GoBack());
+                Assert.Equal(2, preview.StartPage);
+                Assert.Equal(ZoomModeEnum.Custom, preview.ZoomMode);
+                Assert.True(preview.GoBack());
+                Assert.Equal(ZoomModeEnum.WholePage, preview.ZoomMode);
+                Assert.True(preview.GoBack());
+                Assert.Equal(0, preview.StartPage);
+                Assert.False(preview.GoBack());
+                Assert.True(preview.GoForward());
+                Assert.Equal(2, preview.StartPage);
+                // a new step drops the views after the current one
+                preview.StartPage = 1;
+                Assert.False(preview.CanGoForward);
+                Assert.Equal(3, preview.History.Count);
+            }
+        }
+
+        [Fact]
+        public void BackAndForwardReturnToTheVisitedDocuments()
+        {
+            var a = Doc(400);
+            var b = Doc(10);
+            using (var preview = PrintPreviewControlTests.MakePreview(a))
+            {
+                preview.StartPage = 2;
+                preview.Document = b;
+                Assert.Equal(2, preview.VisitedDocuments.Count);
+                Assert.True(preview.GoBack());
+                Assert.Same(a, preview.Document);
+                Assert.Equal(2, preview.StartPage);
+                Assert.Same(preview.VisitedDocuments[0], preview.CurrentVisitedDocument);
+                Assert.True(preview.GoForward());
+                Assert.Same(b, preview.Document);
+                Assert.Equal(1, preview.PageCount);
+            }
+        }
+
+        [Fact]
+        public void OnlyTheSavedActionsAreKept()
+        {
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            {
+                int changed = 0;
+                preview.HistoryOptions.Changed += delegate { changed++; };
+                preview.HistoryOptions.SavedActions = HistorySavedActionsEnum.All & ~HistorySavedActionsEnum.StartPageChange;
+                Assert.Equal(1, changed);
+                preview.StartPage = 2;
+                preview.ZoomMode = ZoomModeEnum.PageWidth;
+                Assert.True(preview.GoBack());
+                // the page change was not kept: back to the opened view's page and zoom
+                Assert.Equal(0, preview.StartPage);
+                Assert.Equal(ZoomModeEnum.WholePage, preview.ZoomMode);
+            }
+        }
+
+        [Fact]
+        public void FoundTextIsKeptAsOneStep()
+        {
+            using (var preview = PrintPreviewControlTests.MakePreview(PrintPreviewControlTests.MakeDocument(400, "Totals")))
+            {
+                // the first match is on the first page, the next on the last: each find is one step, not a page change
+                Assert.True(preview.FindText("Totals", false, true, true));
+                Assert.True(preview.FindText("Totals", false, true, true));
+                Assert.Equal(3, preview.StartPage);
+                Assert.Equal(HistorySavedActionsEnum.TextSearch, preview.History[preview.History.Count - 1].UserAction);
+                Assert.Equal(3, preview.History.Count);
+                preview.GoBack();
+                Assert.Equal(0, preview.StartPage);
+            }
+        }
+
+        [Fact]
+        public void HistoryKeepsAtMostMaxHistoryLengthItems()
+        {
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            {
+                preview.HistoryOptions.MaxHistoryLength = 1; // below 2: ignored
+                Assert.Equal(64, preview.HistoryOptions.MaxHistoryLength);
+                preview.HistoryOptions.MaxHistoryLength = 3;
+                preview.StartPage = 1;
+                preview.StartPage = 2;
+                preview.StartPage = 3;
+                Assert.Equal(3, preview.History.Count);
+                Assert.True(preview.GoBack());
+                Assert.True(preview.GoBack());
+                Assert.False(preview.GoBack());
+                Assert.Equal(1, preview.StartPage);
+                Assert.Throws<ArgumentOutOfRangeException>(() => preview.HistoryOptions.MaxVisitedDocuments = 1);
+            }
+        }
+
+        [Fact]
+        public void AnAddingHandlerMayCancelAnItemOrADocument()
+        {
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            {
+                preview.HistoryItemAdding += (s, e) => e.Cancel = e.HistoryItem.UserAction == HistorySavedActionsEnum.Zoom;
+                preview.VisitedDocumentAdding += (s, e) => e.Cancel = true;
+                preview.ZoomMode = ZoomModeEnum.ActualSize;
+                Assert.Single(preview.History.Cast<C1ViewHistoryItem>());
+                preview.Document = Doc(10);
+                Assert.Single(preview.VisitedDocuments.Cast<C1VisitedDocument>());
+                Assert.Null(preview.CurrentVisitedDocument);
+            }
+        }
+
+        [Fact]
+        public void TheOldestVisitedDocumentGoesWithItsViews()
+        {
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            {
+                preview.HistoryOptions.MaxVisitedDocuments = 2;
+                preview.StartPage = 3;
+                preview.Document = Doc(10);
+                preview.Document = Doc(20);
+                Assert.Equal(2, preview.VisitedDocuments.Count);
+                Assert.Equal(2, preview.History.Count);
+                Assert.True(preview.GoBack());
+                Assert.False(preview.CanGoBack);
+            }
+        }
+
+        [Fact]
+        public void ImagePagesAreKeptInAMemoryStreamAndReadBack()
+        {
+            using (var preview = new C1PrintPreview())
+            using (var bmp = new System.Drawing.Bitmap(40, 60))
+            {
+                preview.Pages.DoAddPage(bmp, null);
+                preview.Pages.DoAddPage(bmp, null);
+                var state = new MemoryPageState(preview);
+                state.Save2();
+                preview.Pages.Clear();
+                state.Load();
+                Assert.Equal(2, preview.Pages.Count);
+                Assert.Equal(new System.Drawing.Size(40, 60), preview.Pages[1].PageImage.Size);
+            }
         }
     }
 }

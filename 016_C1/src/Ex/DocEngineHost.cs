@@ -1,5 +1,6 @@
 // What the print document's file utility (C1PrintDocument/FileUtil.cs) and its print and export callers start the
-// engine through: C1DocEngine (a source tree and the pages rendered from it), PrintHelper and PrintPageRange (print
+// engine through: C1DocEngine (a source tree and the pages rendered from it; saved to and read from a stream and
+// cleared as the preview's visited documents ask, 107's BackStorage.cs), PrintHelper and PrintPageRange (print
 // the pages), the document's engine and metafile settings (C1PrintDocument: DocEngine, EmfType, UsePrinterDC), and
 // CancelledException. No part declares them: written from their callers (FileUtil.cs, Export/MetafileExporter.cs),
 // with only the members these call; the document's body of render objects, its style and page layout, and
@@ -70,6 +71,41 @@ namespace C1.C1PrintDocument
 				(System.Reflection.MemberInfo)null, (System.Xml.Serialization.XmlSerializerNamespaces)null);
 			System.IO.File.WriteAllText(fileName, xml, new System.Text.UTF8Encoding(false));
 			return true;
+		}
+
+		/// <summary>
+		/// Saves the document as Save(string) does, into the stream (the preview's visited documents kept in memory).
+		/// </summary>
+		public bool Save(System.IO.Stream stream)
+		{
+			if (sourceTree == null)
+				return false;
+			// the writer is flushed, not closed: the stream stays open for the caller to read back
+			System.Xml.XmlTextWriter writer;
+			new C1.Util.Xml.Serialization.Serializer().Serialize(stream, sourceTree,
+				(System.Reflection.MemberInfo)null, (System.Xml.Serialization.XmlSerializerNamespaces)null, out writer);
+			writer.Flush();
+			return true;
+		}
+
+		/// <summary>Reads a document that Save(string) wrote and lays out its pages.</summary>
+		public void Load(string fileName)
+		{
+			using (System.IO.FileStream stream = System.IO.File.OpenRead(fileName))
+				Load(stream);
+		}
+
+		/// <summary>Reads a document that Save(Stream) wrote and lays out its pages.</summary>
+		public void Load(System.IO.Stream stream)
+		{
+			SourceTree = (DrawelRoot)new C1.Util.Xml.Serialization.Serializer().Deserialize(stream, typeof(DrawelRoot));
+			Render();
+		}
+
+		/// <summary>Drops the document's drawels and pages.</summary>
+		public void Clear()
+		{
+			SourceTree = null;
 		}
 
 		void C1.Util.IOnLongOpInProgressProvider.OnLongOpInProgress(out bool cancel)

@@ -173,5 +173,25 @@ namespace C1.C1PrintDocument.Util
 			C1.Win32.NativeMethods.GetEnhMetaFileBits(hemf, size, bits);
 			File.WriteAllBytes(fileName, bits);
 		}
+
+		/// <summary>
+		/// The metafile's EMF records (the preview's saved page streams, BackStorage.cs).
+		/// </summary>
+		public static byte[] WriteMetafileToMemory(Metafile metafile)
+		{
+			IntPtr hemf = metafile.GetHenhmetafile();
+			uint size = C1.Win32.NativeMethods.GetEnhMetaFileBits(hemf, 0, null);
+			byte[] bits = new byte[size];
+			C1.Win32.NativeMethods.GetEnhMetaFileBits(hemf, size, bits);
+			return bits;
+		}
+
+		/// <summary>
+		/// A metafile of the EMF records that WriteMetafileToMemory gave.
+		/// </summary>
+		public static Metafile ReadMetafileFromMemory(byte[] bits)
+		{
+			return new Metafile(new MemoryStream(bits));
+		}
 	}
 }

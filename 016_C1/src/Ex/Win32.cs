@@ -129,6 +129,22 @@ namespace C1.C1PrintDocument.Util
 {
 	internal static class GraphicsUtil
 	{
+		/// <summary>
+		/// The image saved in the format into a new stream (as PNG when the format has no encoder, as an image drawn
+		/// in memory has not); the preview's saved page streams (BackStorage.cs) call it.
+		/// </summary>
+		public static System.IO.MemoryStream SaveImageToStream(Image image, ImageFormat format)
+		{
+			System.IO.MemoryStream stream = new System.IO.MemoryStream();
+			bool encoder = false;
+			foreach (ImageCodecInfo codec in ImageCodecInfo.GetImageEncoders())
+				if (codec.FormatID == format.Guid)
+					encoder = true;
+			image.Save(stream, encoder ? format : ImageFormat.Png);
+			stream.Position = 0;
+			return stream;
+		}
+
 		private static float screenDpiX, screenDpiY;
 
 		/// <summary>

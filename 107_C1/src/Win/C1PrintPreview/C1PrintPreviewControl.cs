@@ -4,7 +4,9 @@
 // zoom factor and zoom mode) and the preview pane of the report engine (378's FenleVelPane: a zoom factor set by hand
 // turns the mode to Custom; page width fits a page's width into the view, whole page fits its height too, with the
 // sides' padding). It shows the generated pages of the print document of 016_C1 one page at a time, and answers
-// the find dialog's requests (FindDialog, C1FindTextForm) by searching the pages' texts.
+// the find dialog's requests (FindDialog, C1FindTextForm) by searching the pages' texts. Its view history and
+// visited documents are in C1PrintPreviewHistory.cs: each change of page, zoom, found text or document is recorded
+// (as HistoryOptions.SavedActions allow) and Back/Forward return to it.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -41,7 +43,7 @@ namespace C1.Win.C1PrintPreview
 	/// computes from the size of the view.
 	/// </summary>
 	[Designer(typeof(PrintPreviewControlDesigner))]
-	public class C1PrintPreview : UserControl, ISupportInitialize
+	public partial class C1PrintPreview : UserControl, ISupportInitialize, IC1PrintPreview
 	{
 		// the pages are laid out at this resolution (pixels an inch) at zoom factor 1
 		private const float ScreenDpi = 96f;
@@ -66,6 +68,15 @@ namespace C1.Win.C1PrintPreview
 			AutoScroll = true;
 		}
 
+		/// <summary>
+		/// The preview as CommonAgent.NewC1PrintPreview(info) makes it (Backward.cs, a hidden overload). No caller says
+		/// what the info string holds (the print document's agent passes an "ispName" the same way): it is not read.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public C1PrintPreview(string info) : this()
+		{
+		}
+
 		public void BeginInit()
 		{
 			_inInit++;
@@ -74,7 +85,11 @@ namespace C1.Win.C1PrintPreview
 		public void EndInit()
 		{
 			if (_inInit > 0 && --_inInit == 0)
+			{
 				UpdatePreview();
+				if (_openPending && !DesignMode)
+					RecordOpen();
+			}
 		}
 
 		/// <summary>
@@ -86,10 +101,7 @@ namespace C1.Win.C1PrintPreview
 			get { return _document; }
 			set
 			{
-				_document = value;
-				_startPage = 0;
-				_found = null;
-				UpdatePreview();
+				OpenDocument(value);
 			}
 		}
 
@@ -99,7 +111,7 @@ namespace C1.Win.C1PrintPreview
 		[Browsable(false)]
 		public int PageCount
 		{
-			get { return _document == null ? 0 : _document.Pages.Count; }
+			get { return _document == null ? Pages.Count : _document.Pages.Count; }
 		}
 
 		/// <summary>
@@ -117,6 +129,7 @@ namespace C1.Win.C1PrintPreview
 				_startPage = page;
 				AutoScrollPosition = Point.Empty;
 				UpdatePreview();
+				SaveViewState(HistorySavedActionsEnum.StartPageChange, AutoScrollPosition, null, false);
 			}
 		}
 
@@ -128,6 +141,7 @@ namespace C1.Win.C1PrintPreview
 			{
 				_zoomMode = value;
 				UpdatePreview();
+				SaveViewState(HistorySavedActionsEnum.Zoom, AutoScrollPosition, null, false);
 			}
 		}
 
@@ -143,6 +157,7 @@ namespace C1.Win.C1PrintPreview
 				_zoomFactor = Math.Max(MinZoom, Math.Min(value, MaxZoom));
 				_zoomMode = ZoomModeEnum.Custom;
 				UpdatePreview();
+				SaveViewState(HistorySavedActionsEnum.Zoom, AutoScrollPosition, null, false);
 			}
 		}
 
@@ -182,6 +197,12 @@ namespace C1.Win.C1PrintPreview
 			{
 				if (PageCount == 0)
 					return SizeF.Empty;
+				if (_document == null)
+				{
+					// an image page: its physical size
+					Image image = Pages[_startPage].PageImage;
+					return new SizeF(image.Width / image.HorizontalResolution * ScreenDpi, image.Height / image.VerticalResolution * ScreenDpi);
+				}
 				UnitSize size = _document.PageLayout.PageSize;
 				return new SizeF((float)size.WidthUnit[UnitTypeEnum.Inch] * ScreenDpi, (float)size.HeightUnit[UnitTypeEnum.Inch] * ScreenDpi);
 			}
@@ -229,7 +250,7 @@ namespace C1.Win.C1PrintPreview
 		/// </summary>
 		public bool FindText(string text, bool matchCase, bool wholeWord, bool searchDown)
 		{
-			if (string.IsNullOrEmpty(text) || PageCount == 0)
+			if (string.IsNullOrEmpty(text) || _document == null || PageCount == 0)
 				return false;
 			string pattern = Regex.Escape(text);
 			if (wholeWord)
@@ -277,7 +298,16 @@ namespace C1.Win.C1PrintPreview
 				{
 					_found = runs[r];
 					_foundChar = m.Index;
-					StartPage = pages[r];
+					_historyLock++;
+					try
+					{
+						StartPage = pages[r];
+					}
+					finally
+					{
+						_historyLock--;
+					}
+					SaveViewState(HistorySavedActionsEnum.TextSearch, AutoScrollPosition, null, true);
 					Invalidate();
 					return true;
 				}
@@ -368,6 +398,12 @@ namespace C1.Win.C1PrintPreview
 			g.FillRectangle(Brushes.Gray, r.X + 3, r.Y + 3, r.Width, r.Height);
 			g.FillRectangle(Brushes.White, r);
 			g.DrawRectangle(Pens.Black, r.X, r.Y, r.Width, r.Height);
+			if (_document == null)
+			{
+				// an image page (a visited document's pages read back)
+				g.DrawImage(Pages[_startPage].PageImage, r);
+				return;
+			}
 			System.Drawing.Drawing2D.GraphicsState state = g.Save();
 			g.PageUnit = GraphicsUnit.Pixel;
 			g.SetClip(r);

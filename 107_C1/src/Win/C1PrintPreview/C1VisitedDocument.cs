@@ -1,3 +1,5 @@
+// FenleVelPane: the preview pane these files name is the control this part builds.
+using FenleVelPane = C1.Win.C1PrintPreview.C1PrintPreview;
 using System;
 using System.Windows.Forms;
 using System.Drawing.Imaging;

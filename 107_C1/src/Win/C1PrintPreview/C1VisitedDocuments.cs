@@ -1,6 +1,8 @@
+// FenleVelPane: the preview pane these files name is the control this part builds.
+using FenleVelPane = C1.Win.C1PrintPreview.C1PrintPreview;
 using System;
 using System.Collections;
-using C1.Win.C1PrintDocument;
+
 
 namespace C1.Win.C1PrintPreview
 {

@@ -13,14 +13,14 @@ namespace C1.Win.C1PrintPreview
 	{
 		internal static readonly object[,] actions =
 		{
-			{HistorySavedActionsEnum.None, ItemKind.Tertiary, true, PrintPreview.Util.Localization.C1Localizer.GetString("No actions are saved.")},
-			{HistorySavedActionsEnum.StartPageChange, ItemKind.Secondary, false, PrintPreview.Util.Localization.C1Localizer.GetString("Change of start page.")},
-			{HistorySavedActionsEnum.HyperlinkJump, ItemKind.Secondary, false, PrintPreview.Util.Localization.C1Localizer.GetString("Hyperlink jump.")},
-			{HistorySavedActionsEnum.Zoom, ItemKind.Secondary, false, PrintPreview.Util.Localization.C1Localizer.GetString("Zoom.")},
-			{HistorySavedActionsEnum.Scroll, ItemKind.Secondary, false, PrintPreview.Util.Localization.C1Localizer.GetString("Scroll.")},
-			{HistorySavedActionsEnum.TextSearch, ItemKind.Secondary, false, PrintPreview.Util.Localization.C1Localizer.GetString("Text search.")},
-			{HistorySavedActionsEnum.DocumentOpen, ItemKind.Secondary, false, PrintPreview.Util.Localization.C1Localizer.GetString("Open document.")},
-			{HistorySavedActionsEnum.All, ItemKind.Tertiary, true, PrintPreview.Util.Localization.C1Localizer.GetString("All actions are saved.")}
+			{HistorySavedActionsEnum.None, ExpressionKind.Third, true, PrintPreview.Util.Localization.C1Localizer.GetString("No actions are saved.")},
+			{HistorySavedActionsEnum.StartPageChange, ExpressionKind.Second, false, PrintPreview.Util.Localization.C1Localizer.GetString("Change of start page.")},
+			{HistorySavedActionsEnum.HyperlinkJump, ExpressionKind.Second, false, PrintPreview.Util.Localization.C1Localizer.GetString("Hyperlink jump.")},
+			{HistorySavedActionsEnum.Zoom, ExpressionKind.Second, false, PrintPreview.Util.Localization.C1Localizer.GetString("Zoom.")},
+			{HistorySavedActionsEnum.Scroll, ExpressionKind.Second, false, PrintPreview.Util.Localization.C1Localizer.GetString("Scroll.")},
+			{HistorySavedActionsEnum.TextSearch, ExpressionKind.Second, false, PrintPreview.Util.Localization.C1Localizer.GetString("Text search.")},
+			{HistorySavedActionsEnum.DocumentOpen, ExpressionKind.Second, false, PrintPreview.Util.Localization.C1Localizer.GetString("Open document.")},
+			{HistorySavedActionsEnum.All, ExpressionKind.Third, true, PrintPreview.Util.Localization.C1Localizer.GetString("All actions are saved.")}
 		};
 
 		public HistorySavedActionsEnumConverter()
@@ -32,7 +32,7 @@ namespace C1.Win.C1PrintPreview
 	/// <summary>
 	/// Options for the preview history.
 	/// </summary>
-	public class HistoryOptions : IComparerProvider
+	public class HistoryOptions : IComparerLocator
 	{
 		#region const
 
@@ -119,7 +119,7 @@ namespace C1.Win.C1PrintPreview
 		/// <summary>
 		/// The name is ignored, so the same validator is returned for every property.
 		/// </summary>
-		IValueComparer IComparerProvider.GetComparer(string name)
+		IValueComparer IComparerLocator.GetComparer(string name)
 		{ return savedActionsValidator; }
 
 		/// <summary>
@@ -182,7 +182,7 @@ namespace C1.Win.C1PrintPreview
 			{
 				// Only the validator decides here; there is no plain equality check. Changed is
 				// raised only when it accepts the value.
-				if (savedActionsValidator.Compare(m_savedActions, value))
+				if (savedActionsValidator.AreEqual(m_savedActions, value))
 				{
 					m_savedActions = value;
 					DoChanged();
