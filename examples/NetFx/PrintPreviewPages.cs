@@ -15,7 +15,8 @@ namespace Examples
     /// named as the first argument). Then the pages' hyperlinks: a page metafile into which the document's hyperlink
     /// writer drew a link's text (a link to page 3) is previewed as a PreviewPage, whose hyperlinks are read from the
     /// metafile's comments and found at the text's place (Windows: the writer draws through gdi32, which Mono lacks, and the example says so), and the PDF
-    /// link tags of a report's metafile are read as their targets.
+    /// link tags of a report's metafile are read as their targets. The view history: the steps are kept as HistoryOptions
+    /// say (zoom left out), a second document is opened, and Back/Forward return to the earlier views and documents.
     /// </summary>
     public static class PrintPreviewPages
     {
@@ -63,6 +64,8 @@ namespace Examples
                     Console.WriteLine("find \"{0}\" {1}: {2}, page {3}", find.Item1, find.Item2 ? "down" : "up", found ? "found" : "not found", preview.StartPage + 1);
                 }
 
+                ShowHistory(preview, doc);
+
                 if (args.Length > 0)
                 {
                     using (var bmp = new Bitmap(preview.Width, preview.Height))
@@ -75,6 +78,34 @@ namespace Examples
                 form.Close();
             }
             ShowPageHyperlinks();
+        }
+
+        // the preview's history: each page, zoom, found text and document kept as HistoryOptions allow; Back and
+        // Forward return to them, across the documents shown
+        static void ShowHistory(C1PrintPreview preview, PrintDoc.C1PrintDocument doc)
+        {
+            Console.WriteLine("history: {0} views kept of the steps above, at view {1}", preview.History.Count, preview.History.CurrentIndex + 1);
+            preview.HistoryOptions.SavedActions = HistorySavedActionsEnum.All & ~HistorySavedActionsEnum.Zoom;
+            preview.StartPage = 2;
+            preview.ZoomMode = ZoomModeEnum.PageWidth; // not kept: zoom is no saved action now
+            var other = new PrintDoc.C1PrintDocument();
+            other.Body.Children.Add(new PrintDoc.RenderText("A second document of one page."));
+            other.Generate();
+            preview.Document = other;
+            Console.WriteLine("opened a second document: {0} visited documents, {1} views", preview.VisitedDocuments.Count, preview.History.Count);
+            for (int i = 0; i < 3 && preview.CanGoBack; i++)
+            {
+                preview.GoBack();
+                Console.WriteLine("Back to the view kept by {0}: {1}, page {2} of {3}, zoom {4}",
+                    preview.History[preview.History.CurrentIndex].UserAction, preview.Document == doc ? "the report" : "the second document",
+                    preview.StartPage + 1, preview.PageCount, preview.ZoomMode);
+            }
+            while (preview.CanGoForward)
+                preview.GoForward();
+            Console.WriteLine("Forward to the end: {0}, page {1} of {2}", preview.Document == doc ? "the report" : "the second document",
+                preview.StartPage + 1, preview.PageCount);
+            preview.HistoryOptions.SavedActions = HistorySavedActionsEnum.All;
+            preview.GoBack();
         }
 
         // a page metafile with a link drawn by the hyperlink writer, previewed as a page whose links are found by a point
