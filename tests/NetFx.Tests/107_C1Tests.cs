@@ -450,6 +450,31 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AnEndedScrollKeepsItsView()
+        {
+            using (var form = new Form { ClientSize = new System.Drawing.Size(836, 600) })
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            {
+                form.Controls.Add(preview);
+                form.Show();
+                preview.ZoomMode = ZoomModeEnum.ActualSize;
+                preview.AutoScroll = true;
+                Application.DoEvents();
+                preview.AutoScrollPosition = new System.Drawing.Point(0, 200);
+                Assert.Equal(-200, preview.AutoScrollPosition.Y);
+                var onScroll = typeof(ScrollableControl).GetMethod("OnScroll", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                onScroll.Invoke(preview, new object[] { new ScrollEventArgs(ScrollEventType.EndScroll, 200, ScrollOrientation.VerticalScroll) });
+                var kept = preview.History[preview.History.Count - 1];
+                Assert.Equal(HistorySavedActionsEnum.Scroll, kept.UserAction);
+                Assert.Equal(200, kept.ViewState.TopLeft.Y);
+                preview.AutoScrollPosition = System.Drawing.Point.Empty;
+                preview.GoBack();
+                preview.GoForward();
+                Assert.Equal(-200, preview.AutoScrollPosition.Y);
+            }
+        }
+
+        [Fact]
         public void HistoryKeepsAtMostMaxHistoryLengthItems()
         {
             using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))

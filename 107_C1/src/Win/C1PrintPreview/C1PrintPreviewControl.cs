@@ -340,6 +340,16 @@ namespace C1.Win.C1PrintPreview
 			return base.ProcessCmdKey(ref msg, keyData);
 		}
 
+		/// <summary>
+		/// A scroll that ends keeps the view it ends at (the history's Scroll action).
+		/// </summary>
+		protected override void OnScroll(ScrollEventArgs se)
+		{
+			base.OnScroll(se);
+			if (se.Type == ScrollEventType.EndScroll)
+				SaveViewState(HistorySavedActionsEnum.Scroll, AutoScrollPosition, null, false);
+		}
+
 		protected override void OnResize(EventArgs e)
 		{
 			base.OnResize(e);

@@ -3,7 +3,6 @@ using FenleVelPane = C1.Win.C1PrintPreview.C1PrintPreview;
 using System;
 using System.Collections;
 
-
 namespace C1.Win.C1PrintPreview
 {
 	public class C1ViewHistory : CollectionBase
