@@ -797,5 +797,75 @@ namespace NetFx.Tests
             }
             Assert.False(C1.Win.BeldaTor.Utils.IsDXAvailable());                                       // GDI+ draws the pages here
         }
+    
+        // runs a poppler tool (pdftotext, pdfinfo) on the file and gives its output, or throws with its error
+        static string Poppler(string tool, string args)
+        {
+            var psi = new System.Diagnostics.ProcessStartInfo(tool, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            using (var p = System.Diagnostics.Process.Start(psi))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                string error = p.StandardError.ReadToEnd();
+                p.WaitForExit();
+                if (p.ExitCode != 0)
+                    throw new InvalidOperationException(tool + " failed: " + error);
+                return output;
+            }
+        }
+
+        static C1.Win.BeldaTor.Export.PdfFilter PdfExport(int pageCount, out BeldaTor doc)
+        {
+            doc = new BeldaTor();
+            var pages = new System.Collections.Generic.List<C1Page>();
+            for (int i = 0; i < pageCount; i++)
+                pages.Add(PageWithParagraph(out var sf, out var pf));
+            var filter = (C1.Win.BeldaTor.Export.PdfFilter)C1.Win.BeldaTor.Export.ExportProvider.PdfExportProvider.NewExporter();
+            filter.Document = doc;
+            filter.Pages = pages;
+            return filter;
+        }
+
+        [Fact]
+        public void ADocumentsPagesAreExportedAsPdfWithTheirTextAndInformation()
+        {
+            InTempDir(dir =>
+            {
+                var filter = PdfExport(2, out var doc);
+                doc.DocumentInfo.Title = "Export test";
+                doc.DocumentInfo.Keywords = new[] { "alpha\tbeta", " ", "gamma" };
+                filter.FileName = System.IO.Path.Combine(dir, "doc.pdf");
+                filter.Export(new ExportContext());
+                string file = filter.OutputFiles[0];
+                string info = Poppler("pdfinfo", "\"" + file + "\"");
+                Assert.Matches(@"Pages:\s+2", info);
+                Assert.Matches(@"Title:\s+Export test", info);
+                Assert.Matches(@"Keywords:\s+alpha, beta, gamma", info);     // split at tabs, blanks dropped
+                Assert.Matches(@"Page size:\s+225 x 150 pts", info);          // 300 x 200 pixels at 96 dpi
+                string text = Poppler("pdftotext", "-f 2 -l 2 \"" + file + "\" -");
+                Assert.Contains("MMMM MMMM", text);
+            });
+        }
+
+        [Fact]
+        public void APdfWithAUserPasswordIsEncryptedAndAnUnwrittenEncryptionIsRefused()
+        {
+            InTempDir(dir =>
+            {
+                var filter = PdfExport(1, out var doc);
+                filter.PdfSecurityOptions.UserPassword = "secret";
+                filter.PdfSecurityOptions.AllowPrint = false;
+                filter.FileName = System.IO.Path.Combine(dir, "locked.pdf");
+                filter.Export(null);
+                string file = filter.OutputFiles[0];
+                Assert.Throws<InvalidOperationException>(() => Poppler("pdftotext", "\"" + file + "\" -"));
+                Assert.Contains("MMMM MMMM", Poppler("pdftotext", "-upw secret \"" + file + "\" -"));
+                Assert.Matches(@"Encrypted:\s+yes.*print:\s*no", Poppler("pdfinfo", "-upw secret \"" + file + "\""));
+
+                var aes = PdfExport(1, out doc);
+                aes.PdfSecurityOptions.EncryptionType = C1.TorveRex.PdfEncryptionType.Aes128;
+                aes.FileName = System.IO.Path.Combine(dir, "aes.pdf");
+                Assert.Throws<NotSupportedException>(() => aes.Export(null));
+            });
+        }
     }
 }

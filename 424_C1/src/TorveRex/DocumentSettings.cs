@@ -67,6 +67,12 @@ namespace C1.TorveRex
 		string _password;
 		bool _allowEdit = true;
 		bool _allowPrint = true;
+		// written from 443's PdfFilter (the document library's PDF export): the owner password, the copy and note
+		// permissions, the encryption kind
+		string _ownerPassword;
+		bool _allowCopy = true;
+		bool _allowAnnots = true;
+		PdfEncryptionType _encryption = PdfEncryptionType.Standard128;
 		// the owner and user entries and the file key of the document being saved
 		byte[] _o, _u, _key;
 
@@ -79,8 +85,51 @@ namespace C1.TorveRex
 		/// <summary>Whether a reader may change the document (its content, notes, form fields, pages).</summary>
 		internal bool AllowEdit
 		{
-			get { return _allowEdit; }
-			set { _allowEdit = value; }
+			get { return _allowEdit && _allowAnnots; }
+			set { _allowEdit = _allowAnnots = value; }
+		}
+
+		/// <summary>The password the document opens with (as <see cref="Open"/>).</summary>
+		internal string UserPassword
+		{
+			get { return _password; }
+			set { _password = value; }
+		}
+
+		/// <summary>The password that lifts the permissions; with none, the open password stands for it.</summary>
+		internal string OwnerPassword
+		{
+			get { return _ownerPassword; }
+			set { _ownerPassword = value; }
+		}
+
+		/// <summary>Whether a reader may copy the text and images.</summary>
+		internal bool AllowCopyContent
+		{
+			get { return _allowCopy; }
+			set { _allowCopy = value; }
+		}
+
+		/// <summary>Whether a reader may add and change notes and fill in form fields.</summary>
+		internal bool AllowEditAnnotations
+		{
+			get { return _allowAnnots; }
+			set { _allowAnnots = value; }
+		}
+
+		/// <summary>
+		/// The encryption: Standard128 (RC4, 128-bit key, revision 3) when a password is set; NotPermit writes the file
+		/// unencrypted whatever the passwords. The 40-bit and AES handlers are not written.
+		/// </summary>
+		internal PdfEncryptionType Encryption
+		{
+			get { return _encryption; }
+			set
+			{
+				if (value != PdfEncryptionType.Standard128 && value != PdfEncryptionType.NotPermit)
+					throw new NotSupportedException("Only the 128-bit RC4 standard security handler is written (" + value + ").");
+				_encryption = value;
+			}
 		}
 
 		/// <summary>Whether a reader may print the document.</summary>
@@ -94,23 +143,28 @@ namespace C1.TorveRex
 		internal bool AllowEditContent
 		{
 			get { return _allowEdit; }
+			set { _allowEdit = value; }
 		}
 
 		internal bool IsEncrypted
 		{
-			get { return !string.IsNullOrEmpty(_password); }
+			get { return _encryption != PdfEncryptionType.NotPermit && !(string.IsNullOrEmpty(_password) && string.IsNullOrEmpty(_ownerPassword)); }
 		}
 
-		// the permission flags (P): bits 7, 8 and 13-32 set; copy and text extraction always allowed
+		// the permission flags (P): bits 7, 8 and 13-32 set; text extraction for accessibility always allowed
 		internal int Permissions
 		{
 			get
 			{
-				int p = unchecked((int)0xFFFFF0C0) | 16 | 512;
+				int p = unchecked((int)0xFFFFF0C0) | 512;
+				if (_allowCopy)
+					p |= 16;
 				if (_allowPrint)
 					p |= 4 | 2048;
 				if (_allowEdit)
-					p |= 8 | 32 | 256 | 1024;
+					p |= 8 | 1024;
+				if (_allowAnnots)
+					p |= 32 | 256;
 				return p;
 			}
 		}
@@ -131,7 +185,7 @@ namespace C1.TorveRex
 			using (MD5 md5 = MD5.Create())
 			{
 				// algorithm 3.3: the owner entry; with no owner password the open password stands for it
-				byte[] hash = md5.ComputeHash(pw);
+				byte[] hash = md5.ComputeHash(string.IsNullOrEmpty(_ownerPassword) ? pw : Pad(_ownerPassword));
 				for (int i = 0; i < 50; i++)
 					hash = md5.ComputeHash(hash, 0, KeyLength);
 				byte[] ownerKey = Sub(hash, KeyLength);

@@ -16,7 +16,9 @@ namespace C1.TorveRex
         internal int _order;           
         internal PdfPage _page;        
         internal PdfBookmark _parent;     
-        internal float _y;                
+        internal float _y;
+        // a named destination the bookmark goes to instead of a page (443's PdfFilter)
+        internal string _dest;                
 
         // specifies bookmark order within the PDF document
         // (to preserve original order after sorting)
@@ -152,9 +154,14 @@ namespace C1.TorveRex
             doc.AddDictEntry("Title", _text, true);
 
             // add destination (page and position)
+            if (_dest != null)
+                doc.AddDictEntry("Dest", _dest, true);
+            else
+            {
             int pageID = _page._objID;
             // XYZ with null left and zoom leaves those to the viewer and sets only the top to _y.
             doc.Write("/Dest [ {0} /XYZ null {1} null ]\r\n", doc.FmtReference(pageID), doc.FmtDouble(_y));
+            }
 
             // add internal bookmark links
             WriteInfo(doc, "Parent", BookmarkInfoEnum.Parent);

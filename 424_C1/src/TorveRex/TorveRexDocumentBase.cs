@@ -5,6 +5,9 @@
 // The drawing members (PageSize, NewPage, DrawImage, DrawMetafile, PageRectangle), the document information, the
 // security profile (the standard security handler, RC4 128-bit), font embedding, the outlines and Save(file) are
 // written from 109's PdfFilter (the report's PDF export) and 338's PdfPrintRenderer (NewPage, PageSize, DrawImage).
+// From 443's PdfFilter (the document library's PDF export, drawing through 443's TorveRexGraphics): Write outside Save
+// adds to the current page's content, the conformance level and font type set, bookmarks to named destinations, Clear,
+// and the page's font resources.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -360,6 +363,31 @@ namespace C1.TorveRex
 		internal PdfAConformanceLevel ConformanceLevel
 		{
 			get { return _conformanceLevel; }
+			set { _conformanceLevel = value; }
+		}
+
+		// the TrueType fonts embedded (Embedded) or not (TrueType, Standard)
+		internal FontTypeEnum FontType
+		{
+			set { EmbedFonts(value == FontTypeEnum.Embedded ? FontEmbedding.KeepSubset : FontEmbedding.None); }
+		}
+
+		// adds an outline entry at the level that goes to the named destination
+		internal void AddBookmark(string text, int level, string destination)
+		{
+			PdfBookmark bm = new PdfBookmark(text, level, null, 0);
+			bm._dest = destination;
+			_bookmarks.Add(bm);
+		}
+
+		// drops the pages, images, bookmarks, notes and fields drawn so far (the settings stay)
+		internal void Clear()
+		{
+			_pages.Clear();
+			_images.Clear();
+			_bookmarks.Clear();
+			_annots.Clear();
+			_acrofields.Clear();
 		}
 
 		internal bool IsCompressed
@@ -426,14 +454,18 @@ namespace C1.TorveRex
 			Write("/{0} {1}\r\n", key, value);
 		}
 
+		// while the file is saved, to the file; before, to the current page's content stream
 		internal void Write(string text)
 		{
-			_sw.Write(text);
+			if (_sw == null)
+				CurrentPage._content.Append(text);
+			else
+				_sw.Write(text);
 		}
 
 		internal void Write(string format, params object[] args)
 		{
-			_sw.Write(string.Format(CultureInfo.InvariantCulture, format, args));
+			Write(string.Format(CultureInfo.InvariantCulture, format, args));
 		}
 
 		// stream data follows the dictionary; objID is the object it belongs to
@@ -732,6 +764,15 @@ namespace C1.TorveRex
 					doc.Write(" /I{0} {1} 0 R", i, doc._images[i]._objID);
 			}
 			doc.Write(" >> ");
+			// the fonts written (the content selects them as /F<index>)
+			StringBuilder fonts = new StringBuilder();
+			for (int i = 0; i < doc._fonts.Count; i++)
+			{
+				if (doc._fonts[i]._used && doc._fonts[i]._objID > 0)
+					fonts.AppendFormat(" /F{0} {1} 0 R", i, doc._fonts[i]._objID);
+			}
+			if (fonts.Length > 0)
+				doc.Write("/Font <<" + fonts.ToString() + " >> ");
 			doc._graphicsStates.Write();
 			doc.Write(">>\r\n");
 			doc.EndDict();
@@ -756,7 +797,7 @@ namespace C1.TorveRex
 			_valid.Clear();
 			foreach (PdfBookmark bm in this)
 			{
-				if (bm.PageIndex >= 0)
+				if (bm.PageIndex >= 0 || bm._dest != null)
 					_valid.Add(bm);
 			}
 			if (_valid.Count == 0)

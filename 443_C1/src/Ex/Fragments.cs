@@ -376,17 +376,18 @@ namespace C1.Win.BeldaTor
 
         protected override void DrawContent(C1Graphics graphics, Rect boundsPx, UnitTypeEnum units, IC1HighlightingManager highlightingManager)
         {
-            var gdi = graphics as C1GdiGraphics;
+            // measured on the surface's own GDI+ graphics (a bitmap's, the screen's, or the PDF surface's 96-dpi one)
+            var tmc = graphics as IC1TextMeasurementContext;
+            var g = tmc == null ? null : tmc.Handle as System.Drawing.Graphics;
             string text = GetText();
-            if (gdi == null || text.Length == 0)
+            if (g == null || text.Length == 0)
                 return;
-            var g = gdi.Graphics;
             var content = GetContentBounds();
             double left = boundsPx.X + graphics.ToPixelsX(content.X, units), top = boundsPx.Y + graphics.ToPixelsY(content.Y, units);
             var highlights = highlightingManager == null ? null : highlightingManager.GetFragmentHighlight(this);
             var style = Paragraph.Style;
+            var foreColor = C1Colors.IsTransparent(style.ForeColor) ? Color.Black : style.ForeColor;
             using (var font = CreateFont())
-            using (var brush = new SolidBrush(C1Colors.IsTransparent(style.ForeColor) ? Color.Black : style.ForeColor))
             {
                 double lineHeight = font.GetHeight(g);
                 var lines = WrapLines(g, font, text, graphics.ToPixelsX(content.Width, units));
@@ -404,10 +405,9 @@ namespace C1.Win.BeldaTor
                             if (e <= s)
                                 continue;
                             double x1 = Measure(g, font, text.Substring(ls, s - ls)), x2 = Measure(g, font, text.Substring(ls, e - ls));
-                            using (var hb = new SolidBrush(h.Attrs.BackColor))
-                                g.FillRectangle(hb, (float)(left + x1), (float)y, (float)(x2 - x1), (float)lineHeight);
+                            graphics.FillRectangle(h.Attrs.BackColor, new Rect(left + x1, y, x2 - x1, lineHeight));
                         }
-                    g.DrawString(text.Substring(ls, ll), font, brush, new PointF((float)left, (float)y), StringFormat.GenericTypographic);
+                    graphics.DrawString(text.Substring(ls, ll), font, foreColor, left, y);
                 }
             }
         }

@@ -1,5 +1,5 @@
 // Written from the callers (443's HtmlFilter and PdfFilter write a document's outline: each node's caption, link
-// target and children): the document's outline, a tree of captions each leading to a place in the document, with an
+// target, children and level): the document's outline, a tree of captions each leading to a place in the document, with an
 // optional image named in the document's dictionary.
 using System.ComponentModel;
 
@@ -79,6 +79,18 @@ namespace C1.Win.BeldaTor
         public OutlineNode Parent
         {
             get { return (Owner as OutlineNodeCollection)?.Owner as OutlineNode; }
+        }
+
+        /// <summary>The node's depth in the outline: 0 at the top (the PDF export's bookmark level).</summary>
+        public int Level
+        {
+            get
+            {
+                int level = 0;
+                for (var p = Parent; p != null; p = p.Parent)
+                    level++;
+                return level;
+            }
         }
 
         /// <summary>The dictionary of the document the outline belongs to.</summary>

@@ -8,8 +8,8 @@ namespace C1.Win.BeldaTor.Export
 {
     public abstract class ExportProvider
     {
-#if TRYCORE // their filters are built with -p:TryCore=1 only
         public static readonly ExportProvider PdfExportProvider = new PdfExportProvider();
+#if TRYCORE // their filters are built with -p:TryCore=1 only
         public static readonly ExportProvider RtfExportProvider = new RtfExportProvider();
         public static readonly ExportProvider DocxExportProvider = new DocxExportProvider();
         public static readonly ExportProvider MetafileExportProvider = new MetafileExportProvider();

@@ -40,14 +40,31 @@ namespace C1.Win.BeldaTor.Util
         public abstract IDisposable SetClip(IClipRegion clipRegion);
 
         public abstract void FillRectangle(Color color, Rect bounds);
-        public abstract void FillRectangle(C1Brush brush, Rect bounds);
+        /// <summary>Fills the rectangle with the brush's solid colour; other brushes and transparent ones fill nothing.</summary>
+        public virtual void FillRectangle(C1Brush brush, Rect bounds)
+        {
+            var color = FillColor(brush);
+            if (color.HasValue)
+                FillRectangle(color.Value, bounds);
+        }
         public abstract void FillEllipse(C1Brush brush, Rect bounds);
         public abstract void DrawEllipse(Rect bounds, Color color, double lineWidth, DashStyle style);
         public abstract void DrawLine(double x1, double y1, double x2, double y2, Color color, double lineWidth, DashStyle style);
         public abstract void DrawPath(IPath path, Color color, double lineWidth, DashStyle style);
+        /// <summary>Draws one line of text with its top left at (x, y), typographic (no padding before the text).</summary>
+        public abstract void DrawString(string text, Font font, Color color, double x, double y);
 
         public virtual void Dispose()
         {
+        }
+
+        /// <summary>The solid color of a brush, or null where nothing is to be filled.</summary>
+        protected static Color? FillColor(C1Brush brush)
+        {
+            var solid = brush as C1SolidBrush;
+            if (solid == null || C1Colors.IsTransparent(solid.Color))
+                return null;
+            return solid.Color;
         }
     }
 
@@ -75,15 +92,6 @@ namespace C1.Win.BeldaTor.Util
         double IC1TextMeasurementContext.FromPixels(double value) { return value * 1440 / _g.DpiX; }
 
         static RectangleF R(Rect r) { return new RectangleF((float)r.X, (float)r.Y, (float)r.Width, (float)r.Height); }
-
-        /// <summary>The solid color of a brush, or null where nothing is to be filled.</summary>
-        static Color? FillColor(C1Brush brush)
-        {
-            var solid = brush as C1SolidBrush;
-            if (solid == null || C1Colors.IsTransparent(solid.Color))
-                return null;
-            return solid.Color;
-        }
 
         static Pen CreatePen(Color color, double lineWidth, DashStyle style)
         {
@@ -133,13 +141,6 @@ namespace C1.Win.BeldaTor.Util
                 _g.FillRectangle(b, R(bounds));
         }
 
-        public override void FillRectangle(C1Brush brush, Rect bounds)
-        {
-            var color = FillColor(brush);
-            if (color.HasValue)
-                FillRectangle(color.Value, bounds);
-        }
-
         public override void FillEllipse(C1Brush brush, Rect bounds)
         {
             var color = FillColor(brush);
@@ -176,6 +177,12 @@ namespace C1.Win.BeldaTor.Util
                 _g.DrawPath(pen, p.Path);
         }
 
+        public override void DrawString(string text, Font font, Color color, double x, double y)
+        {
+            using (var brush = new SolidBrush(color))
+                _g.DrawString(text, font, brush, new PointF((float)x, (float)y), StringFormat.GenericTypographic);
+        }
+
         sealed class Restore : IDisposable
         {
             System.Drawing.Graphics _g;
@@ -201,7 +208,8 @@ namespace C1.Win.BeldaTor.Util
             public void Dispose() { Region.Dispose(); }
         }
 
-        sealed class GdiPath : IPath
+        // also the path of the PDF surface (TorveRexGraphics), which writes its points as PDF path operators
+        internal sealed class GdiPath : IPath
         {
             public readonly GraphicsPath Path = new GraphicsPath(System.Drawing.Drawing2D.FillMode.Alternate);
             public IPathSink Open() { return new GdiPathSink(this); }

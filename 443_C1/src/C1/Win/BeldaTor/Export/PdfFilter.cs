@@ -95,18 +95,18 @@ namespace C1.Win.BeldaTor.Export
             {
                 // PDF/A takes precedence: when it is on, EmbedFonts is ignored here and only the
                 // conformance level is set.
-                _pdf.ConformanceLevel = PdfAConformanceLevel.PdfA1A;
+                _pdf.ConformanceLevel = PdfAConformanceLevel.PdfA1a;
             }
             else if (this.EmbedFonts == true)
             {
                 // Embedded TrueType fonts are requested only when PDF/A is off and EmbedFonts is
                 // true.
-                _pdf.FontType = FontTypeEnum.TrueTypeEmbedded;
+                _pdf.FontType = FontTypeEnum.Embedded;
             }
             // compression
             _pdf.Compression = this.UseCompression ? CompressionEnum.Default : CompressionEnum.None;
             // create PDF document info
-            PdfDocumentInfo pdfInfo = _pdf.DocumentInfo;
+            C1.TorveRex.DocumentInfo pdfInfo = _pdf.GetDocumentInfo();
             pdfInfo.Producer = "GrapeCity BraneLia";
             // apply document info fields
             DocumentInfo docInfo = this.DocumentInfo != null ?
@@ -151,7 +151,7 @@ namespace C1.Win.BeldaTor.Export
             // for example through CopyPropertiesFromOptionsForm or the designer.
             if (_pdfSecurityOptions != null)
             {
-                PdfSecurity security = _pdf.Security;
+                SecurityProfile security = _pdf.Security;
                 PdfSecurityOptions options = this.PdfSecurityOptions;
                 security.AllowCopyContent = options.AllowCopyContent;
                 security.AllowEditAnnotations = options.AllowEditAnnotations;
@@ -240,7 +240,7 @@ namespace C1.Win.BeldaTor.Export
             this._graphics.PageScale(sx, sy);
             this._graphics.Reset();
 
-            page.Draw(this._graphics, new C1.Win.Interop.Point(0, 0));
+            page.Draw(this._graphics, new C1.Win.Interop.Point(0, 0), default(C1.Win.Interop.Rect?), null, DrawAttrs.Default);
 
             this._pdf.Write("Q\r\n");
 

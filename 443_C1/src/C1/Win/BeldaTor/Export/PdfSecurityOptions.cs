@@ -22,7 +22,7 @@ namespace C1.Win.BeldaTor.Export
         /// <summary>
         /// Default encryption is the 128-bit standard type.
         /// </summary>
-        private PdfEncryptionType _pdfEncryptionType = PdfEncryptionType.Standart128;
+        private PdfEncryptionType _pdfEncryptionType = PdfEncryptionType.Standard128;
 
         /// <summary>
         /// Gets or sets a flag determining whether to allow coping document content into clipboard.
@@ -89,7 +89,7 @@ namespace C1.Win.BeldaTor.Export
                 // consumer reading this property always gets an encryption type.
                 var et = this._pdfEncryptionType;
                 //if try to set none encryption, means encryption not used change it to RC4
-                return et == PdfEncryptionType.None ? PdfEncryptionType.Standart128 : et;
+                return et == PdfEncryptionType.NotPermit ? PdfEncryptionType.Standard128 : et;
             }
             // The raw value, including None, is stored unchanged, and normalization happens only
             // on read.
