@@ -138,6 +138,24 @@ namespace Examples
             filter.Export(null);
             using (var exported = new System.Drawing.Bitmap(filter.OutputFiles[0]))
                 Console.WriteLine("exported as {0}: {1}x{2} px", filter.OutputFiles[0], exported.Width, exported.Height);
+            // the page exported as PDF through 014's document (text, fills and the section drawn as PDF operators)
+            page.Document.DocumentInfo.Title = "BeldaTor example";
+            var pdf = C1.Win.BeldaTor.Export.ExportProvider.PdfExportProvider.NewExporter();
+            pdf.Document = page.Document;
+            pdf.Pages = new[] { page };
+            pdf.FileName = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "beldator-export.pdf");
+            pdf.Export(null);
+            string pdfText = System.Text.Encoding.GetEncoding(28591).GetString(System.IO.File.ReadAllBytes(pdf.OutputFiles[0]));
+            Console.WriteLine("exported as {0}: {1} bytes, {2}, {3} page(s) (pdftotext reads its text back)", pdf.OutputFiles[0], pdfText.Length,
+                pdfText.Substring(0, 8), System.Text.RegularExpressions.Regex.Matches(pdfText, "/Type /Page\r\n").Count);
+            // and as HTML: one file, the page as SVG in a section
+            var html = C1.Win.BeldaTor.Export.ExportProvider.HtmlExportProvider.NewExporter();
+            html.Document = page.Document;
+            html.Pages = new[] { page };
+            html.FileName = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "beldator-export.html");
+            html.Export(null);
+            var svgTexts = System.Linq.Enumerable.Where(System.Xml.Linq.XDocument.Load(html.OutputFiles[0]).Descendants(), e => e.Name.LocalName == "text");
+            Console.WriteLine("exported as {0}: text \"{1}\"", html.OutputFiles[0], string.Join(" / ", System.Linq.Enumerable.Select(svgTexts, e => e.Value)));
             foreach (var pt in new[] { new C1.Win.Interop.Point(200, 5), new C1.Win.Interop.Point(40, 35), new C1.Win.Interop.Point(40, 150) })
             {
                 var hit = page.HitTest(null, pt);
@@ -161,6 +179,13 @@ namespace Examples
 
         class Source : BeldaTorSource
         {
+            public override BeldaTorSourceFeatures Features { get { return new Paginated(); } }
+        }
+
+        class Paginated : BeldaTorSourceFeatures
+        {
+            public override bool SupportsPaginated { get { return true; } }
+            public override bool SupportsNonPaginated { get { return false; } }
         }
 
         // what looks its images up in the document's dictionary (an outline node, a style)

@@ -258,6 +258,15 @@ namespace NetFx.Tests
         // a document source as the library's sources (print documents, reports) derive from it
         class Source : BeldaTorSource
         {
+            public bool NonPaginated = true;
+            public override BeldaTorSourceFeatures Features { get { return new SourceFeatures { NonPaginated = NonPaginated }; } }
+        }
+
+        class SourceFeatures : BeldaTorSourceFeatures
+        {
+            public bool NonPaginated;
+            public override bool SupportsPaginated { get { return true; } }
+            public override bool SupportsNonPaginated { get { return NonPaginated; } }
         }
 
         static string Save(IC1Serializable obj, string name)
@@ -865,6 +874,70 @@ namespace NetFx.Tests
                 aes.PdfSecurityOptions.EncryptionType = C1.TorveRex.PdfEncryptionType.Aes128;
                 aes.FileName = System.IO.Path.Combine(dir, "aes.pdf");
                 Assert.Throws<NotSupportedException>(() => aes.Export(null));
+            });
+        }
+
+        static C1.Win.BeldaTor.Export.HtmlFilter HtmlExport(int pageCount, string file)
+        {
+            var doc = new BeldaTor();
+            var pages = new System.Collections.Generic.List<C1Page>();
+            for (int i = 0; i < pageCount; i++)
+            {
+                pages.Add(PageWithParagraph(out var sf, out var pf));
+                pages[i].PageNo = i + 1;
+            }
+            var filter = (C1.Win.BeldaTor.Export.HtmlFilter)C1.Win.BeldaTor.Export.ExportProvider.HtmlExportProvider.NewExporter();
+            filter.Document = doc;
+            filter.Pages = pages;
+            filter.FileName = file;
+            return filter;
+        }
+
+        static System.Xml.Linq.XElement[] Elements(System.Xml.Linq.XDocument html, string name, string id = null)
+        {
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(html.Descendants(),
+                e => e.Name.LocalName == name && (id == null || (string)e.Attribute("id") == id)));
+        }
+
+        [Fact]
+        public void ADocumentsPagesAreExportedAsHtmlWithTheirTextAsSvg()
+        {
+            InTempDir(dir =>
+            {
+                var filter = HtmlExport(2, System.IO.Path.Combine(dir, "doc.html"));
+                filter.Export(null);
+                var html = System.Xml.Linq.XDocument.Load(filter.OutputFiles[0]);
+                var page2 = Elements(html, "section", "page2");
+                Assert.Single(page2);
+                Assert.Equal("width:300px;height:200px;", (string)page2[0].Attribute("style"));
+                var texts = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(page2[0].Descendants(), e => e.Name.LocalName == "text"));
+                Assert.Equal("MMMM MMMM", texts[0].Value);
+                Assert.Contains(page2[0].Descendants(), e => e.Name.LocalName == "rect" && (string)e.Attribute("fill") == "#90ee90");  // the section
+                Assert.Contains(Elements(html, "script"), e => ((string)e.Attribute("src")).StartsWith("data:text/javascript;base64,"));
+                Assert.Empty(Elements(html, "div", "navigator"));          // not paged, no outline: no side bar
+            });
+        }
+
+        [Fact]
+        public void AnHtmlExportOfAPagedOnlySourceHasPageNavigationAndContents()
+        {
+            InTempDir(dir =>
+            {
+                var filter = HtmlExport(2, System.IO.Path.Combine(dir, "doc.html"));
+                filter.DocumentSource = new Source { NonPaginated = false };     // paged whatever Paged says
+                filter.Document.Outlines.Add(new OutlineNode("Second page", new C1LinkTargetPage(null, 1, new C1.Win.Interop.Rect(0, 0, 10, 10))));
+                filter.Export(null);
+                var html = System.Xml.Linq.XDocument.Load(filter.OutputFiles[0]);
+                Assert.Single(Elements(html, "nav", "navPage"));
+                var entry = System.Linq.Enumerable.Single(Elements(html, "nav", "navToc")[0].Descendants(), e => e.Name.LocalName == "a");
+                Assert.Equal("Second page", entry.Value);
+                Assert.Equal("navigate(\"page2\")", (string)entry.Attribute("onclick"));
+                Assert.Contains(Elements(html, "style"), e => e.Value.Contains("url(data:image/gif;base64,"));   // one file: images inline
+
+                var noName = HtmlExport(1, null);
+                noName.SingleFile = false;
+                noName.Stream = new System.IO.MemoryStream();
+                Assert.Throws<Exception>(() => noName.Export(null));             // a folder of images needs a file name
             });
         }
     }

@@ -1,4 +1,5 @@
-// Written from the callers (443's Parameter.DocumentSource finds the source that owns its collection; 446's XAML
+// Written from the callers (443's Parameter.DocumentSource finds the source that owns its collection, HtmlFilter reads
+// its Features; 446's XAML
 // version keeps the same shape): the base of the document sources, here only the parameters a source owns. The rest
 // of the source (generating, the long operations, the pages) is unwritten.
 using System.ComponentModel;
@@ -21,11 +22,24 @@ namespace C1.Win.BeldaTor
             get { return _parameters; }
         }
 
+        /// <summary>What the source can do: show its document paginated, not paginated (HtmlFilter chooses by it).</summary>
+        public abstract BeldaTorSourceFeatures Features { get; }
+
         protected virtual ParameterCollection CreateParametersCollection()
         {
             var parameters = new ParameterCollection();
             parameters.Owner = this;
             return parameters;
         }
+    }
+
+    /// <summary>The features of a document source (the members its callers use; 446's XAML version has two more).</summary>
+    public abstract class BeldaTorSourceFeatures
+    {
+        /// <summary>Whether the source makes pages.</summary>
+        public abstract bool SupportsPaginated { get; }
+
+        /// <summary>Whether the source makes one continuous page.</summary>
+        public abstract bool SupportsNonPaginated { get; }
     }
 }

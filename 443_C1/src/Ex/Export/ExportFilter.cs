@@ -166,6 +166,9 @@ namespace C1.Win.BeldaTor.Export
         /// <summary>The document information written, in place of the document's own.</summary>
         public DocumentInfo DocumentInfo { get; set; }
 
+        /// <summary>The source the document comes from, when one exports it (HtmlFilter asks it which modes it has).</summary>
+        public BeldaTorSource DocumentSource { get; internal set; }
+
         /// <summary>The document whose pages are written; set by the document's source for the export.</summary>
         public BeldaTor Document { get; internal set; }
 

@@ -9,6 +9,7 @@ namespace C1.Win.BeldaTor.Export
     public abstract class ExportProvider
     {
         public static readonly ExportProvider PdfExportProvider = new PdfExportProvider();
+        public static readonly ExportProvider HtmlExportProvider = new HtmlExportProvider();
 #if TRYCORE // their filters are built with -p:TryCore=1 only
         public static readonly ExportProvider RtfExportProvider = new RtfExportProvider();
         public static readonly ExportProvider DocxExportProvider = new DocxExportProvider();

@@ -212,6 +212,33 @@ namespace C1.Win.BeldaTor.Util
         internal sealed class GdiPath : IPath
         {
             public readonly GraphicsPath Path = new GraphicsPath(System.Drawing.Drawing2D.FillMode.Alternate);
+
+            /// <summary>
+            /// The path's figures as the vector surfaces write them: 'M' (move to a point), 'L' (a line to it),
+            /// 'C' (a Bezier curve through two control points to the third), 'Z' (close the figure).
+            /// </summary>
+            internal static System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<char, PointF[]>> Segments(GraphicsPath path)
+            {
+                if (path.PointCount == 0)
+                    yield break;
+                var pts = path.PathPoints;
+                var types = path.PathTypes;
+                for (int i = 0; i < pts.Length; i++)
+                {
+                    int t = types[i] & 0x07;
+                    if (t == 0)
+                        yield return new System.Collections.Generic.KeyValuePair<char, PointF[]>('M', new[] { pts[i] });
+                    else if (t == 3 && i + 2 < pts.Length)
+                    {
+                        yield return new System.Collections.Generic.KeyValuePair<char, PointF[]>('C', new[] { pts[i], pts[i + 1], pts[i + 2] });
+                        i += 2;
+                    }
+                    else
+                        yield return new System.Collections.Generic.KeyValuePair<char, PointF[]>('L', new[] { pts[i] });
+                    if ((types[i] & 0x80) != 0)
+                        yield return new System.Collections.Generic.KeyValuePair<char, PointF[]>('Z', new PointF[0]);
+                }
+            }
             public IPathSink Open() { return new GdiPathSink(this); }
             public void Dispose() { Path.Dispose(); }
         }

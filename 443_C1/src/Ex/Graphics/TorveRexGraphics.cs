@@ -16,12 +16,9 @@ using DashStyle = C1.Win.BeldaTor.DashStyle;
 namespace C1.Win.BeldaTor.Util
 {
     /// <summary>A surface that draws into the current page of a PDF document.</summary>
-    internal sealed class TorveRexGraphics : C1Graphics, IC1TextMeasurementContext
+    internal sealed class TorveRexGraphics : VectorGraphics
     {
         readonly TorveRexDocument _pdf;
-        // text is measured (wrapped) at 96 dpi, the surface's resolution
-        readonly Bitmap _measureBitmap = new Bitmap(1, 1);
-        readonly System.Drawing.Graphics _measure;
         double _xScale = 1, _yScale = 1;
 
         public TorveRexGraphics(TorveRexDocument pdf)
@@ -29,13 +26,7 @@ namespace C1.Win.BeldaTor.Util
             if (pdf == null)
                 throw new ArgumentNullException(nameof(pdf));
             _pdf = pdf;
-            _measureBitmap.SetResolution(96, 96);
-            _measure = System.Drawing.Graphics.FromImage(_measureBitmap);
-            _measure.PageUnit = GraphicsUnit.Pixel;
         }
-
-        public override double DpiX { get { return 96; } }
-        public override double DpiY { get { return 96; } }
 
         /// <summary>The scale from the surface's pixels to points that the page's content applies (for information).</summary>
         public void PageScale(double sx, double sy)
@@ -51,10 +42,6 @@ namespace C1.Win.BeldaTor.Util
         }
 
         int _clipDepth;
-
-        object IC1TextMeasurementContext.Handle { get { return _measure; } }
-        double IC1TextMeasurementContext.ToPixels(double value) { return value * 96 / 1440; }
-        double IC1TextMeasurementContext.FromPixels(double value) { return value * 1440 / 96; }
 
         string F(double v) { return v.ToString("0.###", CultureInfo.InvariantCulture); }
         string X(double x) { return F(x); }
@@ -108,51 +95,22 @@ namespace C1.Win.BeldaTor.Util
         // the path's figures (lines and Bezier curves, as C1GdiGraphics builds them) as PDF path operators
         void WritePath(GraphicsPath path)
         {
-            if (path.PointCount == 0)
-                return;
-            var pts = path.PathPoints;
-            var types = path.PathTypes;
             var sb = new StringBuilder();
-            for (int i = 0; i < pts.Length; i++)
+            foreach (var s in C1GdiGraphics.GdiPath.Segments(path))
             {
-                int t = types[i] & 0x07;
-                if (t == 0)
-                    sb.Append(X(pts[i].X)).Append(' ').Append(Y(pts[i].Y)).Append(" m\r\n");
-                else if (t == 3 && i + 2 < pts.Length)
-                {
-                    Curve(sb, pts[i].X, pts[i].Y, pts[i + 1].X, pts[i + 1].Y, pts[i + 2].X, pts[i + 2].Y);
-                    i += 2;
-                }
+                var p = s.Value;
+                if (s.Key == 'M' || s.Key == 'L')
+                    sb.Append(X(p[0].X)).Append(' ').Append(Y(p[0].Y)).Append(s.Key == 'M' ? " m\r\n" : " l\r\n");
+                else if (s.Key == 'C')
+                    Curve(sb, p[0].X, p[0].Y, p[1].X, p[1].Y, p[2].X, p[2].Y);
                 else
-                    sb.Append(X(pts[i].X)).Append(' ').Append(Y(pts[i].Y)).Append(" l\r\n");
-                if ((types[i] & 0x80) != 0)
                     sb.Append("h\r\n");
             }
             Write(sb.ToString());
         }
 
-        static GraphicsPath PathOf(IPath path)
+        protected override void BeginClip(VectorClip c)
         {
-            var p = path as C1GdiGraphics.GdiPath;
-            if (p == null)
-                throw new ArgumentException("The path was not made by this graphics.", nameof(path));
-            return p.Path;
-        }
-
-        public override IPath CreatePath() { return new C1GdiGraphics.GdiPath(); }
-
-        public override IClipRegion CreateClipRegion(Rect bounds) { return new PdfClip(bounds, null); }
-
-        public override IClipRegion CreateClipRegion(IPath path)
-        {
-            return new PdfClip(default(Rect), (GraphicsPath)PathOf(path).Clone());
-        }
-
-        public override IDisposable SetClip(IClipRegion clipRegion)
-        {
-            var c = clipRegion as PdfClip;
-            if (c == null)
-                throw new ArgumentException("The clip region was not made by this graphics.", nameof(clipRegion));
             Write("q\r\n");
             if (c.Path == null)
             {
@@ -169,7 +127,15 @@ namespace C1.Win.BeldaTor.Util
                 Write(c.Path.FillMode == System.Drawing.Drawing2D.FillMode.Winding ? "W n\r\n" : "W* n\r\n");
             }
             _clipDepth++;
-            return new Restore(this, c);
+        }
+
+        protected override void EndClip()
+        {
+            if (_clipDepth > 0)
+            {
+                _clipDepth--;
+                Write("Q\r\n");
+            }
         }
 
         public override void FillRectangle(Color color, Rect bounds)
@@ -227,9 +193,7 @@ namespace C1.Win.BeldaTor.Util
             if (string.IsNullOrEmpty(text))
                 return;
             _pdf.SetFont(font);
-            double size = font.SizeInPoints * 96 / 72;
-            var ff = font.FontFamily;
-            double ascent = size * ff.GetCellAscent(font.Style) / ff.GetEmHeight(font.Style);
+            double size = SizePx(font), ascent = AscentPx(font);
             byte[] bytes = _pdf.TextToBytes(text.Replace('\t', ' '));
             var sb = new StringBuilder("BT\r\n");
             sb.Append(Rgb(color)).Append(" rg\r\n");
@@ -239,41 +203,6 @@ namespace C1.Win.BeldaTor.Util
                 sb.Append(b.ToString("X2"));
             sb.Append("> Tj\r\nET\r\n");
             Write(sb.ToString());
-        }
-
-        public override void Dispose()
-        {
-            _measure.Dispose();
-            _measureBitmap.Dispose();
-            base.Dispose();
-        }
-
-        sealed class PdfClip : IClipRegion
-        {
-            public readonly Rect Bounds;
-            public readonly GraphicsPath Path;
-            public PdfClip(Rect bounds, GraphicsPath path) { Bounds = bounds; Path = path; }
-            public void Dispose() { if (Path != null) Path.Dispose(); }
-        }
-
-        sealed class Restore : IDisposable
-        {
-            TorveRexGraphics _owner;
-            readonly PdfClip _clip;
-            public Restore(TorveRexGraphics owner, PdfClip clip) { _owner = owner; _clip = clip; }
-
-            public void Dispose()
-            {
-                if (_owner == null)
-                    return;
-                if (_owner._clipDepth > 0)
-                {
-                    _owner._clipDepth--;
-                    _owner.Write("Q\r\n");
-                }
-                _owner = null;
-                _clip.Dispose();
-            }
         }
     }
 }

@@ -1,4 +1,4 @@
-// Written from its callers in this part (Serialization/TypeAliases.cs, C1XmlNodeReader.cs, Layout.cs, the written serializer and owned collections): the document library's developer messages,
+// Written from its callers in this part (Serialization/TypeAliases.cs, C1XmlNodeReader.cs, Layout.cs, Export/HtmlFilter.cs, the written serializer and owned collections): the document library's developer messages,
 // looked up by each getter through the localization's StringsManager as Strings.cs does; the texts are the library's
 // own (446_C1XamlDocument's Strings.TypeAliases states them). Only the members that built files call.
 using System.Reflection;
@@ -31,6 +31,12 @@ namespace C1.Win.BeldaTor
 		public static string TypeAlreadyAliased
 		{
 			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Alias [{0}] cannot be used for type [{1}] because this type already has a registered alias."); }
+		}
+
+		/// <summary>HtmlFilter.Init: the images of an HTML export that is not one file go beside a named file.</summary>
+		public static string HtmlFilterFileNameIsEmpty
+		{
+			get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "The file name is empty: an HTML export that keeps its images in a folder needs the name of its file."); }
 		}
 
 		/// <summary>{0} is the type name, {1} the node.</summary>

@@ -1,4 +1,5 @@
-// Written from its callers (ZeroPoint, CopyStream, IsDXAvailable: RasterImageFilter; LabeledValues.IndexOfValue, C1XmlWriter.WriteImage; GetFlag, SetFlag, IsNull: Parameter; Swap: the written C1PageSettings and
+// Written from its callers (ZeroPoint, CopyStream, IsDXAvailable: RasterImageFilter; GetStringEmbeddedResource,
+// GetImageEmbeddedResource: HtmlFilter; LabeledValues.IndexOfValue, C1XmlWriter.WriteImage; GetFlag, SetFlag, IsNull: Parameter; Swap: the written C1PageSettings and
 // 371's Layout): the document library's helper class, of which only the members that its callers use. The comparison
 // is the library's own (446_C1XamlDocument's Utils states it).
 namespace C1.Win.BeldaTor
@@ -75,6 +76,33 @@ namespace C1.Win.BeldaTor
 			int n;
 			while ((n = src.Read(buffer, 0, buffer.Length)) > 0)
 				dst.Write(buffer, 0, n);
+		}
+
+		/// <summary>The text of a resource embedded in this assembly under its file name (UTF-8).</summary>
+		public static string GetStringEmbeddedResource(string name)
+		{
+			using (var s = OpenEmbeddedResource(name))
+			using (var r = new System.IO.StreamReader(s, System.Text.Encoding.UTF8))
+				return r.ReadToEnd();
+		}
+
+		/// <summary>The image of a resource embedded in this assembly under its file name.</summary>
+		public static System.Drawing.Image GetImageEmbeddedResource(string name)
+		{
+			// Image.FromStream needs its stream for the image's life: the bytes are copied to a stream the image keeps
+			var ms = new System.IO.MemoryStream();
+			using (var s = OpenEmbeddedResource(name))
+				CopyStream(s, ms);
+			ms.Position = 0;
+			return System.Drawing.Image.FromStream(ms);
+		}
+
+		static System.IO.Stream OpenEmbeddedResource(string name)
+		{
+			var s = typeof(Utils).Assembly.GetManifestResourceStream(name);
+			if (s == null)
+				throw new System.ArgumentException("No resource named " + name + " is embedded.", nameof(name));
+			return s;
 		}
 
 		/// <summary>
