@@ -940,5 +940,48 @@ namespace NetFx.Tests
                 Assert.Throws<Exception>(() => noName.Export(null));             // a folder of images needs a file name
             });
         }
+
+        [Fact]
+        public void TheSvgSurfaceClipsInAGroupAndRefusesARegionOfAnotherSurface()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            page.PageNo = 3;
+            var sb = new System.Text.StringBuilder();
+            using (var xw = System.Xml.XmlWriter.Create(sb, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
+            {
+                xw.WriteStartElement("svg");
+                using (var g = new C1.Win.BeldaTor.Util.C1HtmlGraphics(xw, page, "", true, false, false))
+                {
+                    using (g.SetClip(g.CreateClipRegion(new C1.Win.Interop.Rect(0, 0, 10, 20))))
+                        g.FillRectangle(System.Drawing.Color.Red, new C1.Win.Interop.Rect(0, 0, 20, 20));
+                    g.FillRectangle(System.Drawing.Color.Transparent, new C1.Win.Interop.Rect(0, 0, 20, 20));    // writes nothing
+                    using (var bmp = new System.Drawing.Bitmap(4, 4))
+                    using (var gg = System.Drawing.Graphics.FromImage(bmp))
+                    using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(gg))
+                        Assert.Throws<ArgumentException>(() => g.SetClip(gdi.CreateClipRegion(new C1.Win.Interop.Rect(0, 0, 1, 1))));
+                }
+                xw.WriteEndElement();
+            }
+            Assert.Equal("<svg><clipPath id=\"p3c1\"><rect x=\"0\" y=\"0\" width=\"10\" height=\"20\" /></clipPath>" +
+                "<g clip-path=\"url(#p3c1)\"><rect x=\"0\" y=\"0\" width=\"20\" height=\"20\" fill=\"#ff0000\" /></g></svg>", sb.ToString());
+            Assert.Equal("ab", C1.Win.BeldaTor.Util.C1HtmlGraphics.RemoveInvalidXmlChars("a\u0001b\uD800"));
+        }
+
+        sealed class ProgressExporter : C1.Win.BeldaTor.Export.Exporter
+        {
+            public override System.Threading.Tasks.Task ExportAsync(System.IO.Stream stream) { return System.Threading.Tasks.Task.FromResult(0); }
+            public override C1.Win.BeldaTor.Export.ExportProvider ExportProvider { get { return C1.Win.BeldaTor.Export.ExportProvider.PdfExportProvider; } }
+            public bool Report(double complete) { return OnLongOperation(complete, true); }
+        }
+
+        [Fact]
+        public void AnExportersProgressGoesOnUntilAHandlerCancels()
+        {
+            var exporter = new ProgressExporter();
+            Assert.True(exporter.Report(0.9));                                     // no handler: goes on
+            exporter.LongOperation += (s, e) => e.Cancel = e.Complete >= 0.5;
+            Assert.True(exporter.Report(0.25));
+            Assert.False(exporter.Report(0.5));
+        }
     }
 }

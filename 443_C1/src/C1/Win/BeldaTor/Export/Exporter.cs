@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
-using C1.Win.Drawing;
 
 namespace C1.Win.BeldaTor.Export
 {
