@@ -714,16 +714,25 @@ namespace NetFx.Tests
             public bool OnLongOperation(double complete, bool canCancel) { Reports.Add(complete); return complete < StopAt; }
         }
 
-        static C1.Win.BeldaTor.Export.PngFilter PngExport(int pageCount, out BeldaTor doc)
+        // the provider's filter over a new document with pageCount pages (numbered from 1)
+        static T NewExport<T>(C1.Win.BeldaTor.Export.ExportProvider provider, int pageCount, out BeldaTor doc) where T : C1.Win.BeldaTor.Export.ExportFilter
         {
             doc = new BeldaTor();
             var pages = new System.Collections.Generic.List<C1Page>();
             for (int i = 0; i < pageCount; i++)
+            {
                 pages.Add(PageWithParagraph(out var sf, out var pf));
-            var filter = (C1.Win.BeldaTor.Export.PngFilter)C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.NewExporter();
+                pages[i].PageNo = i + 1;
+            }
+            var filter = (T)provider.NewExporter();
             filter.Document = doc;
             filter.Pages = pages;
             return filter;
+        }
+
+        static C1.Win.BeldaTor.Export.PngFilter PngExport(int pageCount, out BeldaTor doc)
+        {
+            return NewExport<C1.Win.BeldaTor.Export.PngFilter>(C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider, pageCount, out doc);
         }
 
         static void InTempDir(Action<string> test)
@@ -824,14 +833,7 @@ namespace NetFx.Tests
 
         static C1.Win.BeldaTor.Export.PdfFilter PdfExport(int pageCount, out BeldaTor doc)
         {
-            doc = new BeldaTor();
-            var pages = new System.Collections.Generic.List<C1Page>();
-            for (int i = 0; i < pageCount; i++)
-                pages.Add(PageWithParagraph(out var sf, out var pf));
-            var filter = (C1.Win.BeldaTor.Export.PdfFilter)C1.Win.BeldaTor.Export.ExportProvider.PdfExportProvider.NewExporter();
-            filter.Document = doc;
-            filter.Pages = pages;
-            return filter;
+            return NewExport<C1.Win.BeldaTor.Export.PdfFilter>(C1.Win.BeldaTor.Export.ExportProvider.PdfExportProvider, pageCount, out doc);
         }
 
         [Fact]
@@ -879,16 +881,7 @@ namespace NetFx.Tests
 
         static C1.Win.BeldaTor.Export.HtmlFilter HtmlExport(int pageCount, string file)
         {
-            var doc = new BeldaTor();
-            var pages = new System.Collections.Generic.List<C1Page>();
-            for (int i = 0; i < pageCount; i++)
-            {
-                pages.Add(PageWithParagraph(out var sf, out var pf));
-                pages[i].PageNo = i + 1;
-            }
-            var filter = (C1.Win.BeldaTor.Export.HtmlFilter)C1.Win.BeldaTor.Export.ExportProvider.HtmlExportProvider.NewExporter();
-            filter.Document = doc;
-            filter.Pages = pages;
+            var filter = NewExport<C1.Win.BeldaTor.Export.HtmlFilter>(C1.Win.BeldaTor.Export.ExportProvider.HtmlExportProvider, pageCount, out var doc);
             filter.FileName = file;
             return filter;
         }
