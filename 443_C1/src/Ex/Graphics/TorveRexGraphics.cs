@@ -19,7 +19,6 @@ namespace C1.Win.BeldaTor.Util
     internal sealed class TorveRexGraphics : VectorGraphics
     {
         readonly TorveRexDocument _pdf;
-        double _xScale = 1, _yScale = 1;
 
         public TorveRexGraphics(TorveRexDocument pdf)
         {
@@ -28,11 +27,14 @@ namespace C1.Win.BeldaTor.Util
             _pdf = pdf;
         }
 
-        /// <summary>The scale from the surface's pixels to points that the page's content applies (for information).</summary>
+        /// <summary>
+        /// The scale from the surface's pixels to points that the page's content stream applies (PdfFilter writes it as
+        /// its "cm" operator, so the surface goes on drawing in pixels); a scale that is not positive would fold the page.
+        /// </summary>
         public void PageScale(double sx, double sy)
         {
-            _xScale = sx;
-            _yScale = sy;
+            if (!(sx > 0) || !(sy > 0))
+                throw new ArgumentOutOfRangeException(sx > 0 ? nameof(sy) : nameof(sx), "A page is scaled by a positive factor.");
         }
 
         /// <summary>Starts a page: no clip is open.</summary>
