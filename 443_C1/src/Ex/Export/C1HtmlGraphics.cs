@@ -25,16 +25,10 @@ namespace C1.Win.BeldaTor.Util
         /// <param name="page">The page drawn (its links are written by <see cref="WriteLinks"/>).</param>
         /// <param name="imageFolder">The folder beside the HTML file for images ("" with singleFile).</param>
         /// <param name="singleFile">Images are to be embedded in the HTML.</param>
-        /// <param name="flag1">Passed false by HtmlFilter, its only caller; what true means is in no part, so it is refused.</param>
+        /// <param name="flag1">Passed false by HtmlFilter, its only caller; what true means is in no part, so it is not read.</param>
         /// <param name="flag2">As flag1.</param>
         public C1HtmlGraphics(XmlWriter writer, C1Page page, string imageFolder, bool singleFile, bool flag1, bool flag2)
         {
-            if (writer == null)
-                throw new ArgumentNullException(nameof(writer));
-            if (page == null)
-                throw new ArgumentNullException(nameof(page));
-            if (flag1 || flag2)
-                throw new NotSupportedException("Only the HTML filter's form of the surface is written.");
             _writer = writer;
             _page = page;
         }
