@@ -1496,11 +1496,15 @@ namespace C1.Xaml.Word
                                     var obj = ReadObject(reader, paragraph);
                                     if (obj == null)
                                         continue;
-                                    if (obj is RtfDrawingCanvas)
+                                    // (a picture too: no paragraph content, it was dropped; the writer puts an aligned
+                                    // picture's w:pict in a paragraph of its own)
+                                    if (obj is RtfDrawingCanvas || obj is RtfPicture)
                                     {
                                         // Drawings are placed in the paragraph's container, not
                                         // the paragraph; with no container they are dropped.
-                                        var parent = paragraph.Owner as IRtfContainer;
+                                        // (read as IRtfContent: no class implements IRtfContainer, the RTF reader's
+                                        // attribute-taking container, so every drawing in a paragraph was dropped)
+                                        var parent = paragraph.Owner as IRtfContent;
                                         if (parent == null)
                                             continue;
                                         parent.Add(obj);
@@ -2436,7 +2440,16 @@ namespace C1.Xaml.Word
                                     case "tc":
                                         RtfCell cell = ReadCell(reader, row);
                                         if (cell != null)
+                                        {
                                             row.Cells.Add(cell);
+                                            // (a cell spanning grid columns stands for their cells, which DOCX leaves
+                                            // out: they are added for the table's SetMerged to cover, as 302's RTF
+                                            // reader adds its filler cells; else the row's next cells were merged)
+                                            long span;
+                                            if (_merges.TryGetValue(cell, out span))
+                                                for (int i = 1; i < (int)(span & 0xFFFFF); i++)
+                                                    row.Cells.Add(new RtfCell(row.Cells));
+                                        }
                                         break;
                                 }
                                 break;

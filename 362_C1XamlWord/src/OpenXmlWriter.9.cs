@@ -260,7 +260,8 @@ namespace C1.Xaml.Word {
 		/// </summary>
 		private static void AddEntry(C1.Zip.C1ZipFile zip, System.IO.Stream zs, string entryName, int position = 3) {
 			zs.Position = position;
-			zip.Entries.Add(zs, entryName);
+			// zip names part folders with "/" (403 turns only the platform's separator into it, and "\\" is none on Linux)
+			zip.Entries.Add(zs, entryName.Replace('\\', '/'));
 		}
 
 		/// <summary>

@@ -4,12 +4,14 @@ using System.Linq;
 using C1.Xaml.Word;
 using C1.Xaml.Word.Objects;
 using Color = Windows.UI.Color;
+using Point = Windows.Foundation.Point;
 
 namespace Examples
 {
     /// <summary>
     /// The UWP word library (362_C1XamlWord, C1.UWP.Word): builds a document in code - a title, a paragraph of runs
-    /// in two fonts and colours, a table with a merged cell and a hyperlink - saves it as RTF and as DOCX in args[0]
+    /// in two fonts and colours, a table with a merged cell, a hyperlink, a picture and a polyline and a curve drawn
+    /// on its canvas - saves it as RTF and as DOCX in args[0]
     /// (default: the temp folder) and reads both files back, printing what each holds. The document and its core
     /// are built by 362_C1XamlWord.csproj.
     /// </summary>
@@ -37,6 +39,13 @@ namespace Examples
             table[2, 0].SetMerged(1, 2, true);
             doc.Add(table);
             doc.AddLink("https://www.example.com/report");
+            // a picture (4x3 pixels) and a drawing on the document's canvas: a polyline and a Bezier curve
+            var bitmap = new C1.Xaml.Imaging.C1Bitmap();
+            bitmap.Import(new byte[4 * 3 * 4], 4, 3, C1.Xaml.Imaging.PixelFormat.Bgr32);
+            doc.AddPicture(bitmap);
+            var pen = new Pen(red, 1);
+            doc.DrawPolyline(pen, new[] { new Point(10, 10), new Point(60, 10), new Point(60, 40) });
+            doc.DrawBeziers(pen, new[] { new Point(10, 50), new Point(30, 90), new Point(50, 20), new Point(70, 60) });
 
             foreach (var format in new[] { FileFormat.Rtf, FileFormat.OpenXml })
             {
@@ -68,8 +77,8 @@ namespace Examples
                     if (run != null && run.Text.Length > 0)
                         Console.WriteLine("  run \"{0}\" {1} {2}pt{3} #{4:X2}{5:X2}{6:X2}", run.Text, run.Font.Name, run.Font.Size,
                             run.Font.Bold ? " bold" : run.Font.Italic ? " italic" : "", run.ForeColor.R, run.ForeColor.G, run.ForeColor.B);
-                    else if (item is RtfHyperlink)
-                        Console.WriteLine("  link {0}", ((RtfHyperlink)item).Target);
+                    else if (item is RtfHyperlink || item is RtfPicture || item is RtfDrawingCanvas)
+                        Print(item);
                 }
                 return;
             }
@@ -85,6 +94,12 @@ namespace Examples
             }
             if (obj is RtfHyperlink)
                 Console.WriteLine("  link {0}", ((RtfHyperlink)obj).Target);
+            if (obj is RtfPicture)
+                Console.WriteLine("  picture {0}x{1} pixels", ((RtfPicture)obj).Image.PixelWidth, ((RtfPicture)obj).Image.PixelHeight);
+            var canvas = obj as RtfDrawingCanvas;
+            if (canvas != null)
+                foreach (RtfShape shape in canvas.Shapes)
+                    Console.WriteLine("  shape {0} at {1} (twips)", shape.DrawingShape.GetType().Name, shape.DrawingShape.Rectangle);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using C1.Xaml.Word;
 using C1.Xaml.Word.Objects;
+using Windows.Foundation;
 using Windows.UI;
 using Xunit;
 
@@ -122,16 +123,23 @@ public class C1XamlWordTests
         Assert.Equal(72, read[1, 0].Width, 1);
     }
 
-    // DOCX: the same document saved as a Word package and read back.
+    // DOCX: the same document saved as a Word package and read back: runs, a table with a merge and a picture (the
+    // job of 021's DocxBodyWriter, another version of this OpenXmlWriter).
     [Fact]
-    public void DocxKeepsParagraphsAndTable()
+    public void DocxKeepsRunsTableAndPicture()
     {
         var doc = new ElbeLioDocument();
         doc.AddParagraph("Hello DOCX", new Font("Arial", 12, RtfFontStyle.Underline), Green);
-        var table = new RtfTable(1, 2);
-        table[0, 1].Add(new RtfParagraph());
-        ((RtfParagraph)table[0, 1].Content[0]).Add(new RtfString("cell"));
+        var table = new RtfTable(2, 3);
+        for (int c = 0; c < 3; c++)
+        {
+            table[1, c].Add(new RtfParagraph());
+            ((RtfParagraph)table[1, c].Content[0]).Add(new RtfString("cell" + c));
+        }
+        table[1, 0].SetMerged(1, 2, true);
         doc.Add(table);
+        // an aligned picture: the writer puts it in a paragraph of its own
+        doc.AddPicture(Bitmap(4, 3), RtfHorizontalAlignment.Center);
 
         var copy = SaveAndLoad(doc, FileFormat.OpenXml);
 
@@ -139,8 +147,63 @@ public class C1XamlWordTests
         Assert.Equal("Arial", run.Font.Name);
         Assert.Equal(Green, run.ForeColor);
         var read = copy.MainSection.Content.List.OfType<RtfTable>().Single();
-        Assert.Equal(2, read.Rows[0].Cells.Count);
-        Assert.Equal("cell", Text(read[0, 1].Content.List.OfType<RtfParagraph>().Single()));
+        Assert.Equal(3, read.Rows[1].Cells.Count);                  // a gridSpan of 2 and a cell after it
+        Assert.Equal(2, read[1, 0].MergedColumns);
+        Assert.False(read[1, 1].IsVisible);
+        Assert.Equal("cell2", Text(read[1, 2].Content.List.OfType<RtfParagraph>().Single()));
+        var picture = Pictures(copy).Single();
+        Assert.Equal(4, picture.Image.PixelWidth);
+        Assert.Equal(3, picture.Image.PixelHeight);
+    }
+
+    static C1.Xaml.Imaging.C1Bitmap Bitmap(int width, int height)
+    {
+        var bmp = new C1.Xaml.Imaging.C1Bitmap();
+        var pixels = new byte[width * height * 4];
+        pixels[0] = 255; // blue first pixel
+        bmp.Import(pixels, width, height, C1.Xaml.Imaging.PixelFormat.Bgr32);
+        return bmp;
+    }
+
+    static RtfPicture[] Pictures(ElbeLioDocument doc)
+    {
+        var list = doc.MainSection.Content.List;
+        return list.OfType<RtfParagraph>().SelectMany(p => p.Content.List).Concat(list).OfType<RtfPicture>().ToArray();
+    }
+
+    static RtfShape[] Shapes(ElbeLioDocument doc)
+    {
+        var list = doc.MainSection.Content.List;
+        return list.OfType<RtfParagraph>().SelectMany(p => p.Content.List).Concat(list).OfType<RtfDrawingCanvas>()
+            .SelectMany(c => c.Shapes.OfType<RtfShape>()).ToArray();
+    }
+
+    // A freehand path (RtfPathShape, of which 021's FreehandShape is another version) drawn on the document's canvas:
+    // its points become the shape's bounds and vertices (relative to its corner, in twentieths), a line step and a
+    // Bezier step in its segments; saved as RTF and DOCX, the vertices come back.
+    [Fact]
+    public void FreehandPathIsDrawnAndSaved()
+    {
+        foreach (var format in new[] { FileFormat.Rtf, FileFormat.OpenXml })
+        {
+            var doc = new ElbeLioDocument();
+            var pen = new Pen(Red, 1);
+            doc.BeginPath(pen, Red);
+            doc.DrawLine(pen, 10, 20, 50, 20);
+            doc.DrawBeziers(pen, new[] { new Point(50, 20), new Point(60, 40), new Point(40, 60), new Point(10, 60) });
+            doc.EndPath(false);
+
+            var shape = doc.CurrentCanvas.Shapes.OfType<RtfPathShape>().Single();   // beside the canvas's frame
+            Assert.True(shape.IsCurve);
+            Assert.Equal(new[] { 10f, 20f, 60f, 60f }, new[] { shape.Left, shape.Top, shape.Right, shape.Bottom });
+            Assert.Equal(5, shape.Verticies.GetLength(0));             // (50,20) once: a repeated point is dropped
+            Assert.Equal(800, shape.Verticies[1, 0]);                  // (50-10)*20
+            Assert.Equal(new[] { 0x4000, 0xAC00, 0x0001, 0xAD00, 0x2001, 0xAC00, 0x8000 }, shape.SegmentInfo);
+
+            var read = Shapes(SaveAndLoad(doc, format)).Single(s => s.Verticies != null);
+            Assert.Equal(5, read.Verticies.GetLength(0));
+            Assert.Equal(800, read.Verticies[1, 0]);
+        }
     }
 
     // RTF: a picture (PNG data in \pngblip) and the items of a numbered list come back.
@@ -167,6 +230,27 @@ public class C1XamlWordTests
         var items = Paragraphs(copy).SelectMany(p => p.Content.List).ToArray();
         Assert.Equal(2, items.OfType<RtfListText>().Count());
         Assert.Equal(new[] { "first", "second" }, items.OfType<RtfString>().Select(r => r.Text).ToArray());
+    }
+
+    // A fill after a path joins the path's shape when its points reach every edge of the shape's bounds (within the
+    // pen's width in pixels, at least 1); a smaller fill makes a polygon of its own. Beziers need 3n+1 points.
+    [Fact]
+    public void FillJoinsAPathThatItCovers()
+    {
+        var doc = new ElbeLioDocument();
+        var pen = new Pen(Red, 1);
+        doc.BeginPath(pen, Red);
+        doc.DrawPolygon(pen, new[] { new Point(10, 10), new Point(50, 10), new Point(50, 50), new Point(10, 50) });
+        doc.EndPath(true);
+        doc.FillPolygon(Blue, new[] { new Point(10.5, 10.5), new Point(49.5, 10.5), new Point(49.5, 49.5) });
+        var path = doc.CurrentCanvas.Shapes.OfType<RtfPathShape>().Single();
+        Assert.True(path.IsFilled);
+        Assert.Equal(Blue, path.FillColor);
+
+        doc.FillPolygon(Green, new[] { new Point(20, 20), new Point(30, 20), new Point(30, 30) });
+        Assert.Equal(3, doc.CurrentCanvas.Shapes.Count);           // the frame, the path, a new polygon
+        Assert.Equal(Blue, path.FillColor);
+        Assert.Throws<System.InvalidOperationException>(() => doc.DrawBeziers(pen, new[] { new Point(0, 0), new Point(1, 1) }));
     }
 
     // RTF and DOCX: the page margins, a header and a second section come back.

@@ -478,14 +478,23 @@ namespace C1.Xaml.Word
             }
         }
 
-        // Reads text up to the next brace, semicolon or control word, with the escaped and special characters in it.
+        // Reads text up to the next brace, ending semicolon or control word, with the escaped and special characters in it.
         RtfElement ReadText(StringBuilder sb)
         {
             while (true)
             {
                 int c = PeekByte();
-                if (c == -1 || c == '{' || c == '}' || c == ';')
+                if (c == -1 || c == '{' || c == '}')
                     break;
+                if (c == ';')
+                {
+                    // A semicolon that ends a text (before a brace, a control word, a line break or the end: a font's or
+                    // style's "Arial;}") is an element of its own; one inside a text stays in it (a shape property's
+                    // list "8;5;(0,0);...", which RtfParamCollection parses whole; keywords "a;b").
+                    int n = PeekSecond();
+                    if (n == -1 || n == '{' || n == '}' || n == '\\' || n == '\r' || n == '\n')
+                        break;
+                }
                 if (c == '\r' || c == '\n')
                 {
                     ReadByte();

@@ -597,7 +597,9 @@ namespace C1.Xaml.Word.Objects
             {
                 // An incoming shape with a non-empty rectangle widens the bounds instead of having
                 // them replaced. The points are then merged into its existing extent.
-                if (!shape.Rectangle.IsEmpty)
+                // (as System.Drawing's RectangleF.IsEmpty in 302's version: a zero width or height is empty; a Rect is
+                // empty only as Rect.Empty, so a new path's unset bounds at -1 twip were widened into)
+                if (shape.Rectangle.Width > 0 && shape.Rectangle.Height > 0)
                 {
                     l = shape.Left;
                     t = shape.Top;
