@@ -784,5 +784,36 @@ namespace NetFx.Tests
                 Assert.Equal("Banana", grid.Splits[0].DisplayColumns[1].DataColumn.CellText(2));
             }
         }
+
+        [Fact]
+        public void TheOffice2007ColorTableStartsBlueAndSwitchesItsSchemes()
+        {
+            // 131's Office 2007 colour tables (the ribbon look's), filled by the table's schemes
+            Type tableType = typeof(GridLines).Assembly.GetType("C1.Win.VisualStyles.Office2007ColorTable");
+            object table = Activator.CreateInstance(tableType, true);
+            Func<string, object> field = n => tableType.GetField(n).GetValue(table);
+            Func<object, string, object> of = (o, n) => o.GetType().GetField(n).GetValue(o);
+            Action<string> apply = n => tableType.GetMethod(n, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(table, null);
+
+            object button = field("SystemButton");
+            Assert.Equal(Color.FromArgb(0x65, 0x65, 0x65), of(of(button, "Default"), "DarkShade"));
+            apply("ApplyBlackScheme");
+            Assert.Equal(Color.FromArgb(0x81, 0x80, 0x80), of(of(field("SystemButton"), "Default"), "DarkShade"));
+            object top = of(field("ItemGroup"), "TopBackground");
+            Assert.NotNull(top);
+            Assert.False((bool)top.GetType().GetProperty("IsEmpty").GetValue(top));
+            apply("ApplyBlueScheme");
+            Assert.Equal(Color.FromArgb(0x65, 0x65, 0x65), of(of(field("SystemButton"), "Default"), "DarkShade"));
+        }
+
+        [Fact]
+        public void TheColorTablesReadSixHexDigitsAndRefuseFewer()
+        {
+            MethodInfo fromString = typeof(GridLines).Assembly.GetType("C1.Win.VisualStyles.HexColorConverter").GetMethod("FromString");
+            Assert.Equal(Color.FromArgb(242, 148, 54), fromString.Invoke(null, new object[] { "F29436" }));
+            Assert.Equal(Color.Empty, fromString.Invoke(null, new object[] { "" }));
+            var e = Assert.Throws<TargetInvocationException>(() => fromString.Invoke(null, new object[] { "F294" }));
+            Assert.IsType<ArgumentOutOfRangeException>(e.InnerException);
+        }
     }
 }
