@@ -5,8 +5,7 @@ using System.Windows.Forms.Design;
 using System.Windows.Forms;
 using System.Security.Permissions;
 
-using App.Grid.Styles;
-using Grid.Editing.Design;
+using C1.Win.C1TrueDBGrid.Designer;
 using C1.Win.C1TrueDBGrid;
 using C1.Win.C1TrueDBGrid.Styles;
 
@@ -60,14 +59,14 @@ namespace C1.Win.C1TrueDBGrid.Design
 			{
 				// Edits are copied back into the original Style, and only for the attributes the
 				// editor has flagged, so the same object is returned.
-				ctx.ApplyFrom(form.Style, form.Style.InnerStyle.GetFlags());
+				ctx._consumeAttrs(form.Style, form.Style.m_style.GetMask());
 
 				// From a designer action list the change is raised on the owning grid, since the
 				// list itself is not the component being changed.
-				GridDesignerActionListBase b = (context.Instance as GridDesignerActionListBase);
+				C1TrueDBGridBaseActionList b = (context.Instance as C1TrueDBGridBaseActionList);
 				if (b != null)
 				{
-					b.Owner.RaiseChanged();
+					b._relatedDesigner.OnChanged();
 				}
 				else
 				{
