@@ -120,7 +120,7 @@ namespace C1.Win.C1TrueDBGrid.Designer
 			styleEditor.Dispose();
 		}
 
-		[Editor(typeof(C1.Design.GaldaZoMaskUITypeEditor), typeof(UITypeEditor))]
+		[Editor(typeof(C1.Win.C1TrueDBGrid.Design.GaldaZoMaskUITypeEditor), typeof(UITypeEditor))]
 		public string InputMask
 		{
 			get

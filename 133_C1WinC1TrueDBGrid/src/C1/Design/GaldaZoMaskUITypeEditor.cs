@@ -1,4 +1,5 @@
-// Written from its caller (C1ColumnActionList's EditMask: [Editor(typeof(C1.Design.GaldaZoMaskUITypeEditor))]); the
+// Written from its callers (C1ColumnActionList's EditMask, and C1DataColumn.EditMask's Editor attribute, which names it
+// C1.Win.C1TrueDBGrid.Design.GaldaZoMaskUITypeEditor in this assembly: the action list points at that name); the
 // mask picker form it names elsewhere (GaldaZoMaskPickerForm) stands in no part, so the mask is edited through the
 // editor Windows Forms gives MaskedTextBox.Mask.
 using System;
@@ -6,7 +7,7 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using System.Windows.Forms;
 
-namespace C1.Design
+namespace C1.Win.C1TrueDBGrid.Design
 {
 	/// <summary>Edits an input mask string in a modal mask dialog.</summary>
 	internal class GaldaZoMaskUITypeEditor : UITypeEditor
