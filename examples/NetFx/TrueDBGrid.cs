@@ -22,7 +22,8 @@ namespace Examples
     /// document (saved as the print engine's XML; printing and preview need the rendering assemblies
     /// C1.TalleRen/C1.FenleVel, which no part builds).
     /// 133_C1WinC1TrueDBGrid (C1.Win.C1TrueDBGrid.4.Design): a design surface sites a grid behind the check; the
-    /// grid gets its designer, whose verbs clear and retrieve its fields and whose smart tag turns the filter bar on.
+    /// grid gets its designer, whose verbs clear and retrieve its fields and whose smart tag turns the filter bar on;
+    /// the property grid finds the editors of a style and of a column's edit mask.
     /// </summary>
     public static class TrueDBGrid
     {
@@ -208,6 +209,10 @@ namespace Examples
                 Console.WriteLine("smart tag: " + string.Join(", ", tasks.GetSortedActionItems().Cast<System.ComponentModel.Design.DesignerActionItem>().Select(i => i.DisplayName)));
                 tasks.GetType().GetProperty("FilterBar").SetValue(tasks, true);
                 Console.WriteLine("Enable FilterBar from the smart tag: " + grid.FilterBar);
+                // the property grid's editors: a style's (the style form) and a column's edit mask
+                Console.WriteLine("editors: CaptionStyle {0}, EditMask {1}",
+                    System.ComponentModel.TypeDescriptor.GetEditor(grid.CaptionStyle, typeof(System.Drawing.Design.UITypeEditor)).GetType().Name,
+                    System.ComponentModel.TypeDescriptor.GetProperties(grid.Columns[1])["EditMask"].GetEditor(typeof(System.Drawing.Design.UITypeEditor)).GetType().Name);
             }
         }
     }
