@@ -180,5 +180,41 @@ namespace NetFx.Tests.TrueDBGridDesign
                 Assert.Equal(0, host.Changes);
             }
         }
+
+        [Fact]
+        public void TheStylePropertysEditorEditsTheStyleInItsFormAndKeepsItOnCancel()
+        {
+            using (var surface = new DesignSurface())
+            {
+                var grid = Sited(surface);
+                Style style = grid.CaptionStyle;
+                var editor = (System.Drawing.Design.UITypeEditor)TypeDescriptor.GetEditor(style, typeof(System.Drawing.Design.UITypeEditor));
+                Assert.Equal("StyleUITypeEditor", editor.GetType().Name);
+                var host = new EditorHost { Instance = grid };
+                Assert.Equal(System.Drawing.Design.UITypeEditorEditStyle.Modal, editor.GetEditStyle(host));
+                Color before = style.BackColor;
+                AnswerStyleForm(Color.Orange, DialogResult.Cancel);
+                Assert.Same(style, editor.EditValue(host, host, style));
+                Assert.Equal(before, style.BackColor);
+                Assert.Equal(0, host.Changes);
+                AnswerStyleForm(Color.Orange, DialogResult.OK);
+                Assert.Same(style, editor.EditValue(host, host, style));
+                Assert.Equal(Color.Orange.ToArgb(), style.BackColor.ToArgb());
+                Assert.Equal(1, host.Changes);
+                // no context: the value comes back untouched, no form
+                Assert.Same(style, editor.EditValue(null, host, style));
+            }
+        }
+
+        [Fact]
+        public void AColumnsEditMaskResolvesItsMaskEditor()
+        {
+            using (var surface = new DesignSurface())
+            {
+                var grid = Sited(surface);
+                var editor = TypeDescriptor.GetProperties(grid.Columns[1])["EditMask"].GetEditor(typeof(System.Drawing.Design.UITypeEditor));
+                Assert.Equal("GaldaZoMaskUITypeEditor", editor.GetType().Name);
+            }
+        }
     }
 }
