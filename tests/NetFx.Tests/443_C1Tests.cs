@@ -715,7 +715,8 @@ namespace NetFx.Tests
         }
 
         // the provider's filter over a new document with pageCount pages (numbered from 1)
-        static T NewExport<T>(C1.Win.BeldaTor.Export.ExportProvider provider, int pageCount, out BeldaTor doc) where T : C1.Win.BeldaTor.Export.ExportFilter
+        // (T is not bound to ExportFilter by name: the full test build also sees the PDF engine stand-in's ExportFilter)
+        static T NewExport<T>(C1.Win.BeldaTor.Export.ExportProvider provider, int pageCount, out BeldaTor doc) where T : class
         {
             doc = new BeldaTor();
             var pages = new System.Collections.Generic.List<C1Page>();
@@ -724,10 +725,10 @@ namespace NetFx.Tests
                 pages.Add(PageWithParagraph(out var sf, out var pf));
                 pages[i].PageNo = i + 1;
             }
-            var filter = (T)provider.NewExporter();
+            var filter = provider.NewExporter();
             filter.Document = doc;
             filter.Pages = pages;
-            return filter;
+            return (T)(object)filter;
         }
 
         static C1.Win.BeldaTor.Export.PngFilter PngExport(int pageCount, out BeldaTor doc)
