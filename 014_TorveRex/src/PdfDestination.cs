@@ -23,7 +23,7 @@ internal class PdfDestination
       return null;
     }
     double number;
-    if (!ObjectConverter.y(items[index], out number))
+    if (!ObjectConverter.AsDouble(items[index], out number))
     {
       return null;
     }
@@ -35,7 +35,7 @@ internal class PdfDestination
     PdfObject pdfObject = value as PdfObject;
     if (pdfObject != null)
     {
-      value = pdfObject.bi_;
+      value = pdfObject.Value;
     }
     List<object> array = value as List<object>;
     if (array == null)
@@ -48,7 +48,7 @@ internal class PdfDestination
         {
           return null;
         }
-        name = PdfDocument.r(bytes);
+        name = PdfDocument.TextString(bytes);
       }
       else
       {
@@ -58,9 +58,9 @@ internal class PdfDestination
       {
         return null;
       }
-      if (document.brh != null)
+      if (document.NameTree != null)
       {
-        Dictionary<string, object> dests = document.brh.b("/Dests");
+        Dictionary<string, object> dests = document.NameTree.GetNameTree("/Dests");
         if (dests == null)
         {
           return null;
@@ -69,11 +69,11 @@ internal class PdfDestination
         {
           return null;
         }
-        array = (entry as List<object>) ?? (entry as PdfObject)?.p("/D") ?? (entry as PdfObject)?.bi_ as List<object>;
+        array = (entry as List<object>) ?? (entry as PdfObject)?.GetList("/D") ?? (entry as PdfObject)?.Value as List<object>;
       }
-      else if (document.bri != null)
+      else if (document.Dests != null)
       {
-        if (!document.bri.TryGetValue("/" + name, out object namedEntry))
+        if (!document.Dests.TryGetValue("/" + name, out object namedEntry))
         {
           return null;
         }
@@ -102,12 +102,12 @@ internal class PdfDestination
     if (pageReference == null)
     {
       int pageIndex = 0;
-      if (ObjectConverter.w(array[0], out pageIndex) && pageIndex >= 0 && document.brf.Count > pageIndex)
+      if (ObjectConverter.AsInt(array[0], out pageIndex) && pageIndex >= 0 && document.Pages.Count > pageIndex)
       {
-        page = document.brf[pageIndex];
+        page = document.Pages[pageIndex];
       }
     }
-    else if (!document.brg.TryGetValue(pageReference, out page))
+    else if (!document.PageMap.TryGetValue(pageReference, out page))
     {
       return null;
     }

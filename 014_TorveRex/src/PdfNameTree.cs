@@ -44,7 +44,7 @@ internal class PdfNameTree
     /// <param name="pending">Nodes that still have to be read.</param>
     private void AddPdfNodeNames(PdfObject pdfNameNode, System.Collections.Generic.Dictionary<string, object> foundNames, System.Collections.Generic.Stack<PdfObject> pending)
     {
-        System.Collections.Generic.List<object> kids = pdfNameNode.p("/Kids");
+        System.Collections.Generic.List<object> kids = pdfNameNode.GetList("/Kids");
         if (kids != null)
         {
             for (int i = kids.Count - 1; i >= 0; i--)
@@ -58,7 +58,7 @@ internal class PdfNameTree
         }
         else
         {
-            System.Collections.Generic.List<object> names = pdfNameNode.p("/Names");
+            System.Collections.Generic.List<object> names = pdfNameNode.GetList("/Names");
             if (names != null)
             {
                 for (int i = 0; i < names.Count; i++)
@@ -70,7 +70,7 @@ internal class PdfNameTree
                         byte[] nameBuf = names[i] as byte[];
                         if (nameBuf != null)
                         {
-                            name = PdfDocument.r(nameBuf);
+                            name = PdfDocument.TextString(nameBuf);
                         }
                     }
                     if (!string.IsNullOrEmpty(name))

@@ -50,29 +50,29 @@ internal class PdfOutlineItem : PdfObjectWrapper
         base.Source = pdfObj;
         visited.Add(pdfObj);
         this.m_children = new System.Collections.Generic.List<PdfOutlineItem>();
-        PdfObject child = base.Source.m("/First");
+        PdfObject child = base.Source.GetObjectReference("/First");
         while (child != null && visited.Add(child))
         {
             PdfOutlineItem temp = new PdfOutlineItem(child, visited);
             this.m_children.Add(temp);
             child = temp.Document;
         }
-        this.m_nextVal = base.Source.m("/Next");
-        object title = PdfObject.r(base.Source.l("/Title"));
-        this.m_title = title is byte[] ? PdfDocument.r(base.Document.ak((byte[])title, base.Source.be_, base.Source.bf_, base.Source.bfl)) : title as string;
-        if (base.Document.ap != null && this.m_title != null)
+        this.m_nextVal = base.Source.GetObjectReference("/Next");
+        object title = PdfObject.Unwrap(base.Source.GetObject("/Title"));
+        this.m_title = title is byte[] ? PdfDocument.TextString(base.Document.DecryptStringOrStreamByKey((byte[])title, base.Source.ObjectNumber, base.Source.GenerationNumber, base.Source.isEncrypted)) : title as string;
+        if (base.Document.Security != null && this.m_title != null)
         {
             this.m_title = this.m_title.Trim(new[] { '\uFEFF' });
         }
-        this.m_title = PdfDocument.n(this.m_title);
-        Dictionary<string, object> action = base.Source.n("/A");
+        this.m_title = PdfDocument.AsString(this.m_title);
+        Dictionary<string, object> action = base.Source.GetDictionary("/A");
         if (action != null)
         {
-            this.m_action = PdfAction.a(base.Document, action);
+            this.m_action = PdfAction.Create(base.Document, action);
         }
         else
         {
-            this.m_dest = PdfDestination.Resolve(base.Document, base.Source.l("/Dest"));
+            this.m_dest = PdfDestination.Resolve(base.Document, base.Source.GetObject("/Dest"));
         }
     }
 

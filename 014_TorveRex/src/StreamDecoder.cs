@@ -4,7 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Runtime.CompilerServices;
 using C1.Zip;
-using org.jpedal.jbig2;
+using JBig2Decoder.NETStandard;
 
 internal static class StreamDecoder
 {
@@ -14,11 +14,11 @@ internal static class StreamDecoder
     {
       using (MemoryStream compressedStream = new MemoryStream(data, 2, data.Length - 2))
       {
-        using (C1ZStreamReader zipReader = new C1ZStreamReader(compressedStream, false, false))
+        using (DeflateStream zipReader = new DeflateStream(compressedStream, CompressionMode.Decompress))
         {
           using (MemoryStream outputStream = new MemoryStream())
           {
-            ObjectConverter.s(zipReader, outputStream);
+            zipReader.CopyTo(outputStream);
             data = outputStream.ToArray();
           }
         }
@@ -51,7 +51,7 @@ internal static class StreamDecoder
     {
       if (imageParms == null)
       {
-        data = StreamDecoder.DecodeCcitt(streamObject.bi_ as Dictionary<string, object>, data);
+        data = StreamDecoder.DecodeCcitt(streamObject.Value as Dictionary<string, object>, data);
       }
       else
       {
@@ -60,26 +60,26 @@ internal static class StreamDecoder
     }
     else if (filter == "/DCTDecode")
     {
-      object colorSpaceValue = streamObject.l("/ColorSpace") ?? streamObject.l("/CS");
-      Dictionary<string, object> colorSpaces = streamObject.o("/ColorSpace");
+      object colorSpaceValue = streamObject.GetObject("/ColorSpace") ?? streamObject.GetObject("/CS");
+      Dictionary<string, object> colorSpaces = streamObject.FindResource("/ColorSpace");
       if (colorSpaceValue is string && colorSpaces != null)
       {
         colorSpaces.TryGetValue(colorSpaceValue as string, out colorSpaceValue);
       }
-      List<object> colorSpaceArray = PdfObject.q(colorSpaceValue);
-      if (streamObject.l("/SMask") != null && streamObject.u("/ColorSpace") == "/DeviceRGB")
+      List<object> colorSpaceArray = PdfObject.AsList(colorSpaceValue);
+      if (streamObject.GetObject("/SMask") != null && streamObject.GetName("/ColorSpace") == "/DeviceRGB")
       {
         JpegDecoder decoder = new JpegDecoder(new MemoryStream(data));
         AdobeColorSpace adobeColorSpace = AdobeColorSpace.g;
         DecodedImage2 image = decoder.b((byte colorSpace) => adobeColorSpace = (AdobeColorSpace) colorSpace);
         data = StreamDecoder.ToPixelBytes(adobeColorSpace, image);
       }
-      if ((colorSpaceArray != null && colorSpaceArray.Count >= 4 && colorSpaceArray[0].ToString() == "/Separation" || streamObject.u("/ColorSpace") == "/DeviceCMYK"))
+      if ((colorSpaceArray != null && colorSpaceArray.Count >= 4 && colorSpaceArray[0].ToString() == "/Separation" || streamObject.GetName("/ColorSpace") == "/DeviceCMYK"))
       {
         JpegDecoder cmykDecoder = new JpegDecoder(new MemoryStream(data));
         AdobeColorSpace cmykColorSpace = AdobeColorSpace.g;
         DecodedImage2 cmykImage = cmykDecoder.b((byte colorSpace) => cmykColorSpace = (AdobeColorSpace) colorSpace);
-        if (streamObject.u("/ColorSpace") == "/DeviceCMYK" && cmykColorSpace == AdobeColorSpace.g && streamObject.u("/Intent") == "/RelativeColorimetric")
+        if (streamObject.GetName("/ColorSpace") == "/DeviceCMYK" && cmykColorSpace == AdobeColorSpace.g && streamObject.GetName("/Intent") == "/RelativeColorimetric")
         {
           cmykColorSpace = AdobeColorSpace.a;
         }
@@ -102,7 +102,7 @@ internal static class StreamDecoder
     byte[] array;
     try
     {
-      JBIG2Decoder jBIG2Decoder = new JBIG2Decoder();
+      JBIG2StreamDecoder jBIG2Decoder = new JBIG2StreamDecoder();
       if (decodeParms != null)
       {
         object globals = null;
@@ -111,15 +111,16 @@ internal static class StreamDecoder
         {
           if (globals is PdfObject)
           {
-            jBIG2Decoder.GlobalData = (globals as PdfObject).v();
+            jBIG2Decoder.SetGlobalData((globals as PdfObject).GetDecodedBytes());
           }
           else if (globals is byte[])
           {
-            jBIG2Decoder.GlobalData = globals as byte[];
+            jBIG2Decoder.SetGlobalData(globals as byte[]);
           }
         }
       }
-      array = jBIG2Decoder.decodeJBIG2(data);
+      int width, height;
+      array = jBIG2Decoder.DecodeJBIG2(data, out width, out height);
     }
     catch (Exception)
     {
@@ -432,7 +433,7 @@ internal static class StreamDecoder
     {
       if (value is PdfObject)
       {
-        value = (value as PdfObject).bi_.ToString();
+        value = (value as PdfObject).Value.ToString();
       }
       width = int.Parse(value.ToString());
     }
@@ -440,7 +441,7 @@ internal static class StreamDecoder
     {
       if (value is PdfObject)
       {
-        value = (value as PdfObject).bi_.ToString();
+        value = (value as PdfObject).Value.ToString();
       }
       width = int.Parse(value.ToString());
     }
@@ -449,7 +450,7 @@ internal static class StreamDecoder
     {
       if (value is PdfObject)
       {
-        value = (value as PdfObject).bi_.ToString();
+        value = (value as PdfObject).Value.ToString();
       }
       height = int.Parse(value.ToString());
     }
@@ -457,7 +458,7 @@ internal static class StreamDecoder
     {
       if (value is PdfObject)
       {
-        value = (value as PdfObject).bi_.ToString();
+        value = (value as PdfObject).Value.ToString();
       }
       height = int.Parse(value.ToString());
     }
@@ -467,11 +468,11 @@ internal static class StreamDecoder
     Dictionary<string, object> decodeParms = null;
     if (parameters.TryGetValue("/DecodeParms", out value))
     {
-      decodeParms = PdfObject.r(value) as Dictionary<string, object>;
+      decodeParms = PdfObject.Unwrap(value) as Dictionary<string, object>;
     }
     else if (parameters.TryGetValue("/DP", out value))
     {
-      decodeParms = PdfObject.r(value) as Dictionary<string, object>;
+      decodeParms = PdfObject.Unwrap(value) as Dictionary<string, object>;
     }
     if (decodeParms == null && value is List<object>)
     {
@@ -495,7 +496,7 @@ internal static class StreamDecoder
       {
         if (value is PdfObject)
         {
-          int.TryParse((value as PdfObject).bi_.ToString(), out columns);
+          int.TryParse((value as PdfObject).Value.ToString(), out columns);
         }
         else
         {
@@ -506,7 +507,7 @@ internal static class StreamDecoder
       {
         if (value is PdfObject)
         {
-          int.TryParse((value as PdfObject).bi_.ToString(), out rows);
+          int.TryParse((value as PdfObject).Value.ToString(), out rows);
         }
         else
         {

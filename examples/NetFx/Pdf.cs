@@ -11,7 +11,7 @@ namespace Examples
 {
     /// <summary>
     /// 014_TorveRex: writes a PDF document with an image (deflated, with its alpha mask), a graphics state, bookmarks, notes (a text box in an embedded font subset, a rectangle) and form fields (text box, check box, radio buttons, combo and list box) on a page
-    /// through the document's writer classes into the folder given on the command line (else a temp folder), and reads it back with the reader's parser, the note's text through its font (text state, ToUnicode map); reads a TrueType font's glyph for a character, its width and outline through the reader's font file records.
+    /// through the document's writer classes into the folder given on the command line (else a temp folder), and reads it back with the reader's parser, with the obfuscated reader (PdfDocument: pages, outline with destinations, document information), the note's text through its font (text state, ToUnicode map); reads a TrueType font's glyph for a character, its width and outline through the reader's font file records.
     /// </summary>
     public static class Pdf
     {
@@ -20,7 +20,8 @@ namespace Examples
             string dir = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "pdf-example");
             Directory.CreateDirectory(dir);
             var doc = new TorveRexDocument();
-            var page = new PdfPage(doc);
+            // the writer's page (the obfuscated reader has a global PdfPage of its own)
+            var page = new C1.TorveRex.PdfPage(doc);
             doc._pages.Add(page);
 
             var bmp = new Bitmap(64, 48, PixelFormat.Format32bppArgb);
@@ -49,6 +50,9 @@ namespace Examples
             doc.AddField(list, new RectangleF(320, 520, 120, 60));
             doc.AddNote(new PdfSquareNote { Contents = "A rectangle note", Opacity = 100, Thickness = 2, FillColor = Color.LightGreen }, new RectangleF(72, 560, 120, 60));
 
+            doc._info.Title = "Sample";
+            doc._info.Author = "Examples";
+
             string path = Path.Combine(dir, "sample.pdf");
             using (var fs = File.Create(path))
                 doc.Save(fs);
@@ -64,6 +68,21 @@ namespace Examples
             var first = root.GetPdfObject("/Outlines").GetPdfObject("/First");
             Console.WriteLine("read back " + parser.Pages.Count + " page(s) with " + parser.Pages[0].GetList("/Annots").Count + " annotation(s), "
                 + root.GetPdfObject("/AcroForm").GetList("/Fields").Count + " field(s), first bookmark \"" + Encoding.ASCII.GetString((byte[])first.GetValue("/Title")) + "\"");
+
+            // the obfuscated reader (PdfDocument over PdfObject) reads it again: pages and their sizes, the outline with
+            // each item's target page and position, the document information
+            using (var fs = File.OpenRead(path))
+            {
+                var book = new PdfDocument(fs);
+                Console.WriteLine("reader: " + book.Pages.Count + " page(s), " + string.Join(", ", book.Pages.Select(p => p.Size.Width + " x " + p.Size.Height))
+                    + "; title \"" + book.GetInfo("/Title") + "\", author \"" + book.GetInfo("/Author") + "\"");
+                foreach (var item in book.Outlines)
+                {
+                    Console.WriteLine("  outline \"" + item.Title + "\" -> page " + (item.Destination.Page.Index + 1) + " at " + item.Destination.Top);
+                    foreach (var child in item.Children)
+                        Console.WriteLine("    outline \"" + child.Title + "\" -> page " + (child.Destination.Page.Index + 1) + " at " + child.Destination.Top);
+                }
+            }
 
             // the text note's text, read back from its appearance stream through the font it is shown in (the text state
             // reads the font's dictionary, embedded program and ToUnicode map)

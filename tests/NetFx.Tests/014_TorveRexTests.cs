@@ -8,12 +8,15 @@ using System.Text.RegularExpressions;
 using System.Linq;
 using C1.TorveRex;
 using C1.TorveRex.Reader;
-using PdfObject = C1.TorveRex.Reader.PdfObject;
-using Encoding = System.Text.Encoding;
 using Xunit;
 
 namespace NetFx.Tests
 {
+    // inside the namespace: the obfuscated reader's global PdfObject and PdfPage would otherwise be found first
+    using PdfObject = C1.TorveRex.Reader.PdfObject;
+    using PdfPage = C1.TorveRex.PdfPage;
+    using Encoding = System.Text.Encoding;
+
     public class TorveRexTests
     {
         // saves the document and checks the file's syntax: header, every cross-reference entry pointing at its object, trailer
@@ -712,6 +715,70 @@ namespace NetFx.Tests
             Assert.Equal(plain.Figures.Count + 1, acute.Figures.Count);
             Assert.Equal(C1.TorveRex.Reader.Font.Shape.C1FillRule.Nonzero, acute.FillRule);
             Assert.True(acute.Figures.Last().StartPoint.Y < -750);             // the accent stands above the cap height
+        }
+            // a document of two pages (the first draws an image, the second is A4 landscape) with an outline and information
+        static byte[] SavedBook(string password)
+        {
+            var doc = new TorveRexDocument();
+            doc.DrawImage(new Bitmap(4, 4), new RectangleF(72, 72, 100, 100));
+            doc.NewPage();
+            doc.PageSize = new SizeF(842, 595);
+            doc._bookmarks.Add(new PdfBookmark("Chapter (1)", 0, doc.Pages[0], 700));
+            doc._bookmarks.Add(new PdfBookmark("Section", 1, doc.Pages[0], 500));
+            doc._bookmarks.Add(new PdfBookmark("\u00c9t\u00e9 \u2013 2", 0, doc.Pages[1], 300));
+            doc._info.Title = "Annual report";
+            doc._info.Author = "Ann \u00c5berg";
+            if (password != null)
+                doc._security.Open(password);
+            Save(doc, out byte[] bytes);
+            return bytes;
+        }
+
+        [Fact]
+        public void ObfuscatedReaderReadsPagesOutlineAndInfo()
+        {
+            var reader = new PdfDocument(new MemoryStream(SavedBook(null)));
+            Assert.Equal(2, reader.Pages.Count);
+            Assert.Equal(612, reader.Pages[0].MediaBox.Width);
+            Assert.Equal(new SizeF(842, 595), reader.Pages[1].Size);
+            Assert.Contains("/I0 Do", Encoding.ASCII.GetString(reader.Pages[0].GetContents()));
+            Assert.Empty(reader.Pages[1].GetContents());
+            Assert.Equal(new[] { "Chapter (1)", "\u00c9t\u00e9 \u2013 2" }, reader.Outlines.Select(o => o.Title));
+            var first = reader.Outlines[0];
+            Assert.Equal("Section", Assert.Single(first.Children).Title);
+            Assert.Same(reader.Pages[0], first.Destination.Page);
+            Assert.Equal("/XYZ", first.Destination.DestinationType);
+            Assert.Equal(700, first.Destination.Top);
+            Assert.Null(first.Destination.Left);
+            Assert.Same(reader.Pages[1], reader.Outlines[1].Destination.Page);
+            Assert.Equal("Annual report", reader.GetInfo("/Title"));
+            Assert.Equal("Ann \u00c5berg", reader.GetInfo("/Author"));
+            Assert.Null(reader.GetInfo("/Keywords"));
+            Assert.Null(reader.Security);
+        }
+
+        [Fact]
+        public void EncryptedDocumentOpensOnlyWithItsPassword()
+        {
+            byte[] bytes = SavedBook("secret");
+            Assert.Throws<AppException>(() => new PdfDocument(new MemoryStream(bytes)));
+            Assert.Throws<AppException>(() => new PdfDocument(new MemoryStream(bytes), "wrong"));
+            var reader = new PdfDocument(new MemoryStream(bytes), "secret");
+            Assert.NotNull(reader.Security);
+            // strings and streams are decrypted with their object's key (the stream also inflated)
+            Assert.Equal("Chapter (1)", reader.Outlines[0].Title);
+            Assert.Equal("Ann \u00c5berg", reader.GetInfo("/Author"));
+            Assert.Contains("/I0 Do", Encoding.ASCII.GetString(reader.Pages[0].GetContents()));
+        }
+
+        [Fact]
+        public void StreamFiltersDecodeLzwAndAsciiHexAndRejectBadCodes()
+        {
+            // the PDF reference's LZW example (early change)
+            byte[] lzw = { 0x80, 0x0B, 0x60, 0x50, 0x22, 0x0C, 0x0C, 0x85, 0x01 };
+            Assert.Equal("-----A---B", Encoding.ASCII.GetString(StreamDecoder.DecodeStream(null, "/LZWDecode", null, lzw)));
+            Assert.Equal("Hi!", Encoding.ASCII.GetString(StreamDecoder.DecodeAsciiHex(Encoding.ASCII.GetBytes("48 69 21>"))));
+            Assert.Throws<AppException>(() => StreamDecoder.DecodeStream(null, "/LZWDecode", null, new byte[] { 0xFF, 0xFF }));
         }
     }
 }

@@ -155,13 +155,49 @@ namespace C1.TorveRex
 		// algorithm 3.1: the data encrypted with the key of its object (generation 0)
 		internal byte[] Encrypt(int objID, byte[] data)
 		{
-			byte[] key = new byte[KeyLength + 5];
-			Buffer.BlockCopy(_key, 0, key, 0, KeyLength);
-			key[KeyLength] = (byte)objID;
-			key[KeyLength + 1] = (byte)(objID >> 8);
-			key[KeyLength + 2] = (byte)(objID >> 16);
+			return Crypt(_key, objID, 0, data);
+		}
+
+		// algorithm 3.1 with a file key of any length and a generation: RC4 under the object's key, which both
+		// encrypts and decrypts (014's reader, PdfDocument, decrypts a saved file's strings and streams with it)
+		internal static byte[] Crypt(byte[] fileKey, int objID, int generation, byte[] data)
+		{
+			int n = fileKey.Length;
+			byte[] key = new byte[n + 5];
+			Buffer.BlockCopy(fileKey, 0, key, 0, n);
+			key[n] = (byte)objID;
+			key[n + 1] = (byte)(objID >> 8);
+			key[n + 2] = (byte)(objID >> 16);
+			key[n + 3] = (byte)generation;
+			key[n + 4] = (byte)(generation >> 8);
 			using (MD5 md5 = MD5.Create())
-				return Rc4(md5.ComputeHash(key), data);
+				return Rc4(Sub(md5.ComputeHash(key), Math.Min(n + 5, 16)), data);
+		}
+
+		// the reader's side of algorithms 3.2 and 3.5 (revisions 2 and 3): the file key that a password gives for a
+		// saved file's /O, /U, /P and first file identifier, or null when the password does not open it (its /U differs)
+		internal static byte[] OpenKey(string password, byte[] o, byte[] u, int permissions, byte[] fileID, int revision, int keyLength)
+		{
+			byte[] p = BitConverter.GetBytes(permissions);
+			if (!BitConverter.IsLittleEndian)
+				Array.Reverse(p);
+			using (MD5 md5 = MD5.Create())
+			{
+				byte[] hash = md5.ComputeHash(Concat(Pad(password), o, p, fileID));
+				if (revision >= 3)
+				{
+					for (int i = 0; i < 50; i++)
+						hash = md5.ComputeHash(hash, 0, keyLength);
+				}
+				byte[] key = Sub(hash, keyLength);
+				byte[] check = revision >= 3 ? Rc4Rounds(key, md5.ComputeHash(Concat(_pad, fileID))) : Rc4(key, _pad);
+				for (int i = 0; i < check.Length; i++)
+				{
+					if (u == null || i >= u.Length || u[i] != check[i])
+						return null;
+				}
+				return key;
+			}
 		}
 
 		// writes the encryption dictionary and gives its object, or 0 when the document is not encrypted

@@ -67,6 +67,37 @@ namespace C1.TorveRex.Reader
 		}
 
 		/// <summary>
+		/// Makes the value of an indirect reference 'n g R' when set (014's obfuscated reader, PdfDocument, reads
+		/// through this parser's tokens and cross-reference table with its own objects); else this parser's PdfObject.
+		/// </summary>
+		internal Func<int, int, object> ReferenceFactory;
+
+		/// <summary>
+		/// The file's bytes, as read by Parse.
+		/// </summary>
+		internal byte[] Data
+		{
+			get { return _data; }
+		}
+
+		/// <summary>
+		/// Where the next token is read.
+		/// </summary>
+		internal int Position
+		{
+			get { return _pos; }
+			set { _pos = value; }
+		}
+
+		/// <summary>
+		/// The file offset of each object number in use (from the cross-reference tables).
+		/// </summary>
+		internal Dictionary<int, long> Offsets
+		{
+			get { return _offsets; }
+		}
+
+		/// <summary>
 		/// The trailer's entries (/Root, /Info, /Size).
 		/// </summary>
 		internal Dictionary<string, object> Trailer
@@ -301,7 +332,7 @@ namespace C1.TorveRex.Reader
 				int before = _pos;
 				string gen = GetToken();
 				if (gen != null && IsInteger(gen) && GetToken() == "R")
-					return GetPdfObject(int.Parse(tok), int.Parse(gen));
+					return ReferenceFactory != null ? ReferenceFactory(int.Parse(tok), int.Parse(gen)) : GetPdfObject(int.Parse(tok), int.Parse(gen));
 				_pos = before;
 			}
 			else if (tok[0] == '/')

@@ -11,7 +11,7 @@ namespace C1.TorveRex.Reader
         /// <summary>
         /// The pdf object that we are wrapping.
         /// </summary>
-        private PdfObject m_pdfObj;
+        private global::PdfObject m_pdfObj;
 
         /// <summary>
         /// Gets the pdf document that the object belongs to.
@@ -20,14 +20,14 @@ namespace C1.TorveRex.Reader
         {
             get
             {
-                return this.Source != null ? this.Source.bk_ : null;
+                return this.Source != null ? this.Source.Reader : null;
             }
         }
 
         /// <summary>
         /// Gets or sets the pdf object that we are wrapping.
         /// </summary>
-        internal PdfObject Source
+        internal global::PdfObject Source
         {
             get
             {
