@@ -19,7 +19,7 @@ internal abstract class ColorSpace
   }
   public static ColorSpace FromPdfObject(object value)
   {
-    List<object> items = PdfObject.q(value);
+    List<object> items = PdfObject.AsList(value);
     if (items == null)
     {
       return null;
@@ -44,10 +44,10 @@ internal abstract class ColorSpace
       if (items.Count >= 4)
       {
         PdfObject functionObject = items[3] as PdfObject;
-        colorSpace.Transform = PdfFunction.Create(PdfObject.s(items[3]));
+        colorSpace.Transform = PdfFunction.Create(PdfObject.AsDictionary(items[3]));
         if (colorSpace.Transform is PdfSampledFunction && functionObject != null)
         {
-          ((PdfSampledFunction) colorSpace.Transform).ReadSamples(functionObject.v());
+          ((PdfSampledFunction) colorSpace.Transform).ReadSamples(functionObject.GetDecodedBytes());
         }
       }
     }
@@ -126,7 +126,7 @@ internal class DeviceNColorSpace : NamedColorSpace
 
   public static DeviceNColorSpace Create(List<object> items)
   {
-    List<object> names = PdfObject.q(items[1]);
+    List<object> names = PdfObject.AsList(items[1]);
     if (names == null || names.Count <= 0)
     {
       return null;

@@ -802,7 +802,7 @@ internal class PdfStitchingFunction : PdfFunction
             if (functionList == null && functionsObject is PdfObject)
             {
                 PdfObject reference = functionsObject as PdfObject;
-                if (reference.bi_ is global::System.Collections.Generic.Dictionary<string
+                if (reference.Value is global::System.Collections.Generic.Dictionary<string
                     , object>)
                 {
                     functionList = new global::System.Collections.Generic.List<object>();
@@ -810,17 +810,17 @@ internal class PdfStitchingFunction : PdfFunction
                 }
                 else
                 {
-                    if (reference.bi_ is PdfObject && (reference.bi_ as PdfObject).bi_ is global::System.Collections.Generic.Dictionary<string
+                    if (reference.Value is PdfObject && (reference.Value as PdfObject).Value is global::System.Collections.Generic.Dictionary<string
                         , object>)
                     {
                         functionList = new global::System.Collections.Generic.List<object>();
-                        functionList.Add((reference.bi_ as PdfObject));
+                        functionList.Add((reference.Value as PdfObject));
                     }
                     else
                     {
-                        if (reference.bi_ is global::System.Collections.Generic.List<object>)
+                        if (reference.Value is global::System.Collections.Generic.List<object>)
                         {
-                            functionList = reference.bi_ as global::System.Collections.Generic.List<object>;
+                            functionList = reference.Value as global::System.Collections.Generic.List<object>;
                         }
                     }
                 }
@@ -832,13 +832,13 @@ internal class PdfStitchingFunction : PdfFunction
                 {
                     if (functionList[index] is PdfObject)
                     {
-                        functions[index] = PdfFunction.Create((functionList[index] as PdfObject).bi_ as global::System.Collections.Generic.
+                        functions[index] = PdfFunction.Create((functionList[index] as PdfObject).Value as global::System.Collections.Generic.
                                  Dictionary<string
                             , object>);
 
                         if (functions[index] is PdfSampledFunction)
                         {
-                            ((functions[index] as PdfSampledFunction)).ReadSamples((functionList[index] as PdfObject).v());
+                            ((functions[index] as PdfSampledFunction)).ReadSamples((functionList[index] as PdfObject).GetDecodedBytes());
                         }
                     }
                 }
@@ -969,7 +969,7 @@ internal class PdfPostScriptFunction : PdfFunction
         }
         if (lengthObject is PdfObject)
         {
-            lengthObject = ((PdfObject)lengthObject).bi_;
+            lengthObject = ((PdfObject)lengthObject).Value;
         }
         if (!int.TryParse(lengthObject.ToString(), out length))
         {
@@ -1012,7 +1012,7 @@ internal class PdfPostScriptFunction : PdfFunction
     /// <param name="data"></param>
     public void LoadProgram(byte[] data)
     {
-        PostScriptCalculator.PostScriptParser parser = new PostScriptCalculator.PostScriptParser(new PostScriptCalculator.CharacterSource(TextEncodings.Latin1.GetChars(data)))
+        PostScriptCalculator.PostScriptParser parser = new PostScriptCalculator.PostScriptParser(new PostScriptCalculator.CharacterSource(System.Text.Encoding.GetEncoding(28591).GetChars(data)))
         ;
         program = parser.bq_;
         PostScriptCalculator.PostScriptExecutor executor = new PostScriptCalculator.PostScriptExecutor();

@@ -780,5 +780,72 @@ namespace NetFx.Tests
             Assert.Equal("Hi!", Encoding.ASCII.GetString(StreamDecoder.DecodeAsciiHex(Encoding.ASCII.GetBytes("48 69 21>"))));
             Assert.Throws<AppException>(() => StreamDecoder.DecodeStream(null, "/LZWDecode", null, new byte[] { 0xFF, 0xFF }));
         }
+            // a PDF of the given objects (numbered from 1, the first the catalog), with its cross-reference table
+        static byte[] HandPdf(params string[] objects)
+        {
+            var sb = new StringBuilder("%PDF-1.4\n");
+            var offsets = new System.Collections.Generic.List<int>();
+            for (int i = 0; i < objects.Length; i++)
+            {
+                offsets.Add(sb.Length);
+                sb.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
+            }
+            int xref = sb.Length;
+            sb.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
+            foreach (int o in offsets)
+                sb.Append(o.ToString("D10")).Append(" 00000 n \n");
+            sb.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            return Encoding.GetEncoding(28591).GetBytes(sb.ToString());
+        }
+
+        [Fact]
+        public void PageTreeInheritsBoxAndRotationAndSeparationInkConvertsThroughItsFunction()
+        {
+            var reader = new PdfDocument(new MemoryStream(HandPdf(
+                "<< /Type /Catalog /Pages 2 0 R /Names << /Dests 6 0 R >> >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 200 100] /Rotate -90 >>",
+                "<< /Type /Page /Parent 2 0 R /Resources << /ColorSpace << /Red [/Separation /Red /DeviceCMYK 4 0 R] >> >> /Contents 5 0 R >>",
+                "<< /FunctionType 2 /Domain [0 1] /Range [0 1 0 1 0 1 0 1] /C0 [0 0 0 0] /C1 [0 1 1 0] /N 1 >>",
+                // run-length data: copy 2 bytes, then the end
+                "<< /Length 99 /Filter /RunLengthDecode >>\nstream\n\u0001BT\u0080\nendstream",
+                "<< /Names [(chap) [3 0 R /Fit]] >>")));
+            var page = Assert.Single(reader.Pages);
+            Assert.Equal(270, page.Rotate);
+            Assert.Equal(200, page.MediaBox.Width);
+            Assert.Equal(new SizeF(100, 200), page.Size);
+            // a wrong /Length: the data runs up to 'endstream'
+            Assert.Equal("BT", Encoding.ASCII.GetString(page.GetContents()));
+            var spaces = (System.Collections.Generic.Dictionary<string, object>)page.Resources["/ColorSpace"];
+            var red = ColorSpace.FromPdfObject(spaces["/Red"]);
+            Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), red.ToColorFromValues(new[] { 1.0 }).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), red.ToColorFromValues(new[] { 0.0 }).ToArgb());
+            // a named destination of the catalog's name tree
+            var dest = PdfDestination.Resolve(reader, Encoding.ASCII.GetBytes("chap"));
+            Assert.Same(page, dest.Page);
+            Assert.Equal("/Fit", dest.DestinationType);
+            Assert.Null(PdfDestination.Resolve(reader, Encoding.ASCII.GetBytes("none")));
+        }
+
+        [Fact]
+        public void PostScriptFunctionProgramRunsOnTheCalculator()
+        {
+            var calc = new PostScriptCalculator.PostScriptExecutor();
+            var program = new PostScriptCalculator.PostScriptParser(new PostScriptCalculator.CharacterSource(
+                "{ dup 0.5 gt { 1 exch sub } { 2 mul } ifelse }".ToCharArray())).bq_;
+            foreach (var io in new[] { Tuple.Create(0.25, 0.5), Tuple.Create(0.75, 0.25) })
+            {
+                var stack = new System.Collections.Generic.Stack<double>(new[] { io.Item1 });
+                calc.Execute(program, stack);
+                Assert.Equal(io.Item2, Assert.Single(stack));
+            }
+            var f = (PdfPostScriptFunction)PdfFunction.Create(new System.Collections.Generic.Dictionary<string, object> {
+                { "/FunctionType", "4" }, { "/Length", "14" },
+                { "/Domain", new System.Collections.Generic.List<object> { "0", "1" } }, { "/Range", new System.Collections.Generic.List<object> { "0", "1" } } });
+            f.LoadProgram(Encoding.ASCII.GetBytes("{ 1 exch sub }"));
+            // two results for one output, an unknown operator, too few operands
+            Assert.Throws<AppException>(() => f.LoadProgram(Encoding.ASCII.GetBytes("{ dup }")));
+            Assert.Throws<AppException>(() => f.LoadProgram(Encoding.ASCII.GetBytes("{ 1 foo }")));
+            Assert.Throws<AppException>(() => f.LoadProgram(Encoding.ASCII.GetBytes("{ add }")));
+        }
     }
 }
