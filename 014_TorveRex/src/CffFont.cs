@@ -1,39 +1,46 @@
+using C1.TorveRex.Reader.Font;
+using C1.TorveRex.Reader.Font.OpenType;
+using C1.TorveRex.Reader.Font.Shape;
+
 internal class CffFont : FontProgram
 {
-    private gn cffData;
+    // the CFF program as 587's CFFTable reads it (its index, dictionaries, charset and Type 2 charstrings)
+    private CFFTable cffData;
+    private FontSourceReader source;
 
     public CffFont(byte[] data)
         : base(data)
     {
-        this.cffData = new gn();
-        this.cffData.Read(btv);
+        this.source = new FontSourceReader(data);
+        this.cffData = new CFFTable();
+        this.cffData.Parser(this.source);
     }
 
     public ushort GetGlyphIndex(string glyphName)
     {
-        return this.cffData.b(glyphName);
+        return this.cffData.GetGlyphId(glyphName);
     }
 
     public string GetGlyphName(ushort glyphIndex)
     {
-        return this.cffData.d(glyphIndex);
+        return this.cffData.GetGlyphName(glyphIndex);
     }
 
     public override GlyphOutline GetGlyphOutline(ushort glyphIndex, double size)
     {
-        return this.cffData.ch_.ct_.a(btv, glyphIndex).b;
+        return CffOutline.ToGlyphOutline(this.cffData.Top.CharStringIndex.GetGlyphOutlines(this.source, glyphIndex), size);
     }
 
     public bool IsCidKeyed
     {
         get
         {
-            return this.cffData.ci_;
+            return this.cffData.UsesCIDFontOperators;
         }
     }
 
     internal override double GetAdvanceWidth(ushort glyphIndex)
     {
-        return (double)this.cffData.f(glyphIndex) / 1000.0;
+        return (double)this.cffData.GetAdvancedWidth(glyphIndex) / 1000.0;
     }
 }

@@ -15,29 +15,29 @@ internal abstract class CidFont : PdfFontBase
         public HorizontalMetrics(PdfObject dictionary)
         {
             int dw;
-            if (dictionary.i("/DW", out dw))
+            if (dictionary.TryGetInt("/DW", out dw))
                 DefaultWidth = dw;
             
-            List<object> w = dictionary.p("/W");
+            List<object> w = dictionary.GetList("/W");
             if (w != null)
             {
                 Widths = new Dictionary<uint, double>();
                 WidthRanges = new List<WidthRange>();
                 for (int i = 0; i < w.Count; i++)
                 {
-                    uint n1 = (uint)ObjectConverter.v(w[i]);
+                    uint n1 = (uint)ObjectConverter.AsInt(w[i]);
                     i++;
-                    List<object> l = PdfObject.r(w[i]) as List<object>;
+                    List<object> l = PdfObject.Unwrap(w[i]) as List<object>;
                     if (l != null)
                     {
                         for (int j = 0; j < l.Count; j++)
-                            Widths[(uint)(n1 + j)] = ObjectConverter.x(l[j]);
+                            Widths[(uint)(n1 + j)] = ObjectConverter.AsDouble(l[j]);
                     }
                     else
                     {
-                        uint n2 = (uint)ObjectConverter.v(w[i]);
+                        uint n2 = (uint)ObjectConverter.AsInt(w[i]);
                         i++;
-                        double d = ObjectConverter.x(w[i]);
+                        double d = ObjectConverter.AsDouble(w[i]);
                         WidthRanges.Add(new WidthRange() { StartCid = n1, EndCid = n2, Width = d });
                     }
                 }
@@ -79,47 +79,47 @@ internal abstract class CidFont : PdfFontBase
 
         public VerticalMetrics(PdfObject dictionary)
         {
-            List<object> dw2 = dictionary.p("/DW2");
+            List<object> dw2 = dictionary.GetList("/DW2");
             if (dw2 != null && dw2.Count == 2)
             {
                 DefaultVertical = new GlyphMetrics()
                 {
                     a = 0,
-                    b = ObjectConverter.v(dw2[0]),
-                    c = ObjectConverter.v(dw2[1])
+                    b = ObjectConverter.AsInt(dw2[0]),
+                    c = ObjectConverter.AsInt(dw2[1])
                 };
             }
 
-            List<object> w2 = dictionary.p("/W2");
+            List<object> w2 = dictionary.GetList("/W2");
             if (w2 != null)
             {
                 VerticalByCid = new Dictionary<uint, GlyphMetrics>();
                 VerticalRanges = new List<VerticalWidthRange>();
                 for (int i = 0; i < w2.Count; i++)
                 {
-                    uint n1 = (uint)ObjectConverter.v(w2[i]);
+                    uint n1 = (uint)ObjectConverter.AsInt(w2[i]);
                     i++;
                     List<object> l = w2[i] as List<object>;
                     if (l == null)
                     {
-                        uint n2 = (uint)ObjectConverter.v(w2[i]);
+                        uint n2 = (uint)ObjectConverter.AsInt(w2[i]);
                         i++;
-                        int n3 = ObjectConverter.v(w2[i]);
+                        int n3 = ObjectConverter.AsInt(w2[i]);
                         i++;
-                        int n4 = ObjectConverter.v(w2[i]);
+                        int n4 = ObjectConverter.AsInt(w2[i]);
                         i++;
-                        int n5 = ObjectConverter.v(w2[i]);
+                        int n5 = ObjectConverter.AsInt(w2[i]);
                         VerticalRanges.Add(new VerticalWidthRange() { StartCid = n1, EndCid = n2, Metrics = new GlyphMetrics() { c = n3, a = n4, b = n5 } });
                     }
                     else
                     {
                         for (int j = 0; j < l.Count; j++)
                         {
-                            int n3 = ObjectConverter.v(l[j]);
+                            int n3 = ObjectConverter.AsInt(l[j]);
                             j++;
-                            int n4 = ObjectConverter.v(l[j]);
+                            int n4 = ObjectConverter.AsInt(l[j]);
                             j++;
-                            int n5 = ObjectConverter.v(l[j]);
+                            int n5 = ObjectConverter.AsInt(l[j]);
                             VerticalByCid.Add(n1, new GlyphMetrics() { c = n3, a = n4, b = n5 });
                             n1++;
                         }
@@ -131,11 +131,11 @@ internal abstract class CidFont : PdfFontBase
 
     public CidFont(PdfObject d) : base(d)
     {
-        Dictionary<string, object> systemInfo = d.n("/CIDSystemInfo");
+        Dictionary<string, object> systemInfo = d.GetDictionary("/CIDSystemInfo");
         if (systemInfo != null)
             SystemInfo.Load(systemInfo);
 
-        Descriptor = FontDescriptor.Create2(d.bk_, d.l("/FontDescriptor"));
+        Descriptor = FontDescriptor.Create2(d.Reader, d.GetObject("/FontDescriptor"));
         horizontal = new HorizontalMetrics(d);
         this.vertical = new VerticalMetrics(d);
     }
@@ -194,6 +194,18 @@ internal abstract class CidFont : PdfFontBase
     }
 
     public abstract bool MapCidToGid(uint cid, out ushort gid);
+
+    // a CIDFont shows no strings of its own: only as the descendant of a Type 0 font (CompositeFont), which decodes
+    // and measures them through its CMap and this font's widths
+    public override string DecodeBytes(byte[] source)
+    {
+        throw new System.NotSupportedException("A CIDFont is shown through its Type 0 font.");
+    }
+
+    public override void MeasureText(byte[] source, out double effectiveMeasurement, out int bytesCouldMeasured, out int bytesCouldBlank)
+    {
+        throw new System.NotSupportedException("A CIDFont is shown through its Type 0 font.");
+    }
 }
 
 internal class FontDescriptor
@@ -212,7 +224,7 @@ internal class FontDescriptor
 
         var attributes = value as System.Collections.Generic.Dictionary<string, object>;
         if (attributes != null)
-            return new FontDescriptor(new PdfObject(document, -1, -1) { bi_ = attributes });
+            return new FontDescriptor(new PdfObject(document, -1, -1) { Value = attributes });
 
         return null;
     }
@@ -239,12 +251,12 @@ internal class CidToGidFont : CidFont
     public CidToGidFont(PdfObject d)
         : base(d)
     {
-        object o = d.l("/CIDToGIDMap");
+        object o = d.GetObject("/CIDToGIDMap");
         if (o == null)
         {
-            var v = d.bi_ as System.Collections.Generic.List<object>;
+            var v = d.Value as System.Collections.Generic.List<object>;
             if (v != null && v[0] is PdfObject)
-                o = (v[0] as PdfObject).l("/CIDToGIDMap");
+                o = (v[0] as PdfObject).GetObject("/CIDToGIDMap");
         }
 
         if (o is string)
@@ -258,20 +270,20 @@ internal class CidToGidFont : CidFont
         {
             var r = o as PdfObject;
             if (r != null)
-                bytes = r.v();
+                bytes = r.GetDecodedBytes();
         }
 
         if (bytes != null && bytes.Length > 0 && bytes.Length % 2 == 0)
         {
             cidToGid = new ushort[bytes.Length / 2];
             for (int i = 0; i < cidToGid.Length; i++)
-                cidToGid[i] = ObjectConverter.h(bytes, i * 2);
+                cidToGid[i] = ObjectConverter.ToUInt16(bytes, i * 2);
         }
     }
 
     public override bool MapCidToGid(uint cid, out ushort gid)
     {
-        if (Descriptor != null && (Descriptor.FileKind == FontFileKind.e || Descriptor.FileKind == FontFileKind.c))
+        if (Descriptor != null && (Descriptor.FileKind == FontFileKind.TrueType || Descriptor.FileKind == FontFileKind.OpenType))
         {
             if (identityMap)
             {

@@ -13,11 +13,11 @@ internal class CidSystemInfo
     {
         object v;
         if (attributes.TryGetValue("/Registry", out v))
-            Registry = ObjectConverter.t(v);
+            Registry = ObjectConverter.ToText(v);
         if (attributes.TryGetValue("/Ordering", out v))
-            Ordering = ObjectConverter.t(v);
+            Ordering = ObjectConverter.ToText(v);
         if (attributes.TryGetValue("/Supplement", out v))
-            Supplement = ObjectConverter.v(v);
+            Supplement = ObjectConverter.AsInt(v);
     }
 
     public override bool Equals(object obj)
@@ -93,8 +93,8 @@ internal class CMap
 
         public CodespaceRange(byte[] low, byte[] high)
         {
-            Low = ObjectConverter.f(low);
-            High = ObjectConverter.f(high);
+            Low = ObjectConverter.ToCode(low);
+            High = ObjectConverter.ToCode(high);
         }
 
         int System.IComparable<CodespaceRange>.CompareTo(CodespaceRange other)
@@ -168,7 +168,7 @@ internal class CMap
 
         private void ReadAttributes(PdfObject obj)
         {
-            var attributes = obj.bj_;
+            var attributes = obj.Entries;
             if (attributes == null)
                 return;
 
@@ -183,7 +183,7 @@ internal class CMap
                 {
                     var infoObject = v as PdfObject;
                     if (infoObject != null)
-                        systemInfo = infoObject.bj_;
+                        systemInfo = infoObject.Entries;
                 }
 
                 if (systemInfo != null)
@@ -195,7 +195,7 @@ internal class CMap
 
             if (attributes.TryGetValue("/WMode", out v))
             {
-                Result.WMode = ObjectConverter.v(v);
+                Result.WMode = ObjectConverter.AsInt(v);
             }
 
             if (attributes.TryGetValue("/UseCMap", out v))
@@ -230,7 +230,7 @@ internal class CMap
 
                 case "/WMode":
                     {
-                        int n = ObjectConverter.v(value);
+                        int n = ObjectConverter.AsInt(value);
                         if (Result.WMode == null)
                             Result.WMode = n;
                         break;
@@ -270,10 +270,10 @@ internal class CMap
                 if ((codeToken is string) && (string)codeToken == "endbfchar")
                     break;
 
-                var u = ObjectConverter.f((byte[])codeToken);
+                var u = ObjectConverter.ToCode((byte[])codeToken);
                 var textToken = Lexer.m();
 
-                var s = new string(ObjectConverter.j((byte[])textToken));
+                var s = new string(ObjectConverter.ToChars((byte[])textToken));
                 Result.CharMap[u] = s;
             }
         }
@@ -286,18 +286,18 @@ internal class CMap
                 if ((o is string) && (string)o == "endbfrange")
                     break;
 
-                uint low = ObjectConverter.f((byte[])o);
-                uint high = ObjectConverter.f((byte[])Lexer.m());
+                uint low = ObjectConverter.ToCode((byte[])o);
+                uint high = ObjectConverter.ToCode((byte[])Lexer.m());
 
                 o = Lexer.m();
                 if (o is System.Collections.Generic.List<object>)
                 {
                     var list = (System.Collections.Generic.List<object>)o;
                     for (uint code = low; code <= high; code++)
-                        Result.CharMap.Add(code, new string(ObjectConverter.j((byte[])list[(int)(code - low)])));
+                        Result.CharMap.Add(code, new string(ObjectConverter.ToChars((byte[])list[(int)(code - low)])));
                 }
                 else
-                    Result.UnicodeRanges.Add(new UnicodeRange() { StartCode = low, EndCode = high, Chars = ObjectConverter.j((byte[])o) });
+                    Result.UnicodeRanges.Add(new UnicodeRange() { StartCode = low, EndCode = high, Chars = ObjectConverter.ToChars((byte[])o) });
             }
         }
 
@@ -309,18 +309,18 @@ internal class CMap
                 if ((o is string) && (string)o == "endcidrange")
                     break;
 
-                uint low = ObjectConverter.f((byte[])o);
-                uint high = ObjectConverter.f((byte[])Lexer.m());
+                uint low = ObjectConverter.ToCode((byte[])o);
+                uint high = ObjectConverter.ToCode((byte[])Lexer.m());
 
                 o = Lexer.m();
                 if (o is System.Collections.Generic.List<object>)
                 {
                     var list = (System.Collections.Generic.List<object>)o;
                     for (uint code = low; code <= high; code++)
-                        Result.cidByCode.Add(code, (uint)ObjectConverter.v(list[(int)(code - low)]));
+                        Result.cidByCode.Add(code, (uint)ObjectConverter.AsInt(list[(int)(code - low)]));
                 }
                 else
-                    Result.cidRanges.Add(new CidRange() { StartCode = low, EndCode = high, StartCid = (uint)ObjectConverter.v(o) });
+                    Result.cidRanges.Add(new CidRange() { StartCode = low, EndCode = high, StartCid = (uint)ObjectConverter.AsInt(o) });
             }
         }
 
@@ -332,8 +332,8 @@ internal class CMap
                 if ((o is string) && (string)o == "endcidchar")
                     break;
 
-                uint code = ObjectConverter.f((byte[])o);
-                uint cid = (uint)ObjectConverter.v(Lexer.m());
+                uint code = ObjectConverter.ToCode((byte[])o);
+                uint cid = (uint)ObjectConverter.AsInt(Lexer.m());
 
                 Result.cidByCode.Add(code, cid);
             }
@@ -347,8 +347,8 @@ internal class CMap
                 if ((o is string) && (string)o == "endnotdefchar")
                     break;
 
-                uint code = ObjectConverter.f((byte[])o);
-                uint cid = (uint)ObjectConverter.v(Lexer.m());
+                uint code = ObjectConverter.ToCode((byte[])o);
+                uint cid = (uint)ObjectConverter.AsInt(Lexer.m());
 
                 Result.notdefByCode.Add(code, cid);
             }
@@ -362,18 +362,18 @@ internal class CMap
                 if ((o is string) && (string)o == "endnotdefrange")
                     break;
 
-                uint low = ObjectConverter.f((byte[])o);
-                uint high = ObjectConverter.f((byte[])Lexer.m());
+                uint low = ObjectConverter.ToCode((byte[])o);
+                uint high = ObjectConverter.ToCode((byte[])Lexer.m());
 
                 o = Lexer.m();
                 if (o is System.Collections.Generic.List<object>)
                 {
                     var list = (System.Collections.Generic.List<object>)o;
                     for (uint code = low; code <= high; code++)
-                        Result.notdefByCode.Add(code, (uint)ObjectConverter.v(list[(int)(code - low)]));
+                        Result.notdefByCode.Add(code, (uint)ObjectConverter.AsInt(list[(int)(code - low)]));
                 }
                 else
-                    Result.notdefRanges.Add(new CidRange() { StartCode = low, EndCode = high, StartCid = (uint)ObjectConverter.v(o) });
+                    Result.notdefRanges.Add(new CidRange() { StartCode = low, EndCode = high, StartCid = (uint)ObjectConverter.AsInt(o) });
             }
         }
 
@@ -387,7 +387,7 @@ internal class CMap
             {
                 ReadAttributes(obj);
 
-                var raw = obj.v();
+                var raw = obj.GetDecodedBytes();
                 if (raw == null || raw.Length == 0)
                     return null;
 
@@ -469,7 +469,7 @@ internal class CMap
                 if (data.Length - position < i + 1)
                     return false;
 
-                code = ObjectConverter.g(data, position, i + 1);
+                code = ObjectConverter.ToCode(data, position, i + 1);
                 if (IsInRanges(CodespaceRanges[i], code))
                 {
                     position += i + 1;

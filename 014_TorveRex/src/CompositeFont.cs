@@ -13,7 +13,7 @@ internal class CompositeFont : PdfFontBase
     public CMap ToUnicode;
     public CompositeFont(PdfObject props) : base(props)
     {
-        var descendentFonts = props.GetArray("/DescendantFonts");
+        var descendentFonts = props.GetList("/DescendantFonts");
         if (descendentFonts != null)
         {
             // Only the first descendant is used. A non-CID font there makes the cast throw
@@ -24,8 +24,8 @@ internal class CompositeFont : PdfFontBase
                 var dictObj = descendentFonts[0] as Dictionary<string, object>;
                 if (dictObj != null)
                 {
-                    descendentFontObj = new PdfObject(this.FontDictionary.document_, -1, -1);
-                    descendentFontObj.dictionaryObject_ = dictObj;
+                    descendentFontObj = new PdfObject(this.FontDictionary.Reader, -1, -1);
+                    descendentFontObj.Value = dictObj;
                 }
             }
             if (descendentFontObj != null)
@@ -40,7 +40,7 @@ internal class CompositeFont : PdfFontBase
             throw new AppException(string.Format("Can not get descendant CID font for Type0 font [{0}].", BaseFontName));
         }
 
-        var encodingObj = props.Dumy("/Encoding");
+        var encodingObj = props.GetObject("/Encoding");
         if (encodingObj != null)
         {
             var nameObj = encodingObj as string;
@@ -61,7 +61,7 @@ internal class CompositeFont : PdfFontBase
         {
             throw new AppException(string.Format("Can not get /Encoding for Type0 font [{0}].", BaseFontName));
         }
-        var toUnicodeObj = props.Dumy("/ToUnicode") as PdfObject;
+        var toUnicodeObj = props.GetObject("/ToUnicode") as PdfObject;
         if (toUnicodeObj != null)
         {
             this.ToUnicode = CMap.Parse(toUnicodeObj);
@@ -108,7 +108,7 @@ internal class CompositeFont : PdfFontBase
         string unicodeCMapIdentifier;
         if (this.Encoding == null || !this.Encoding.IsStandard || this.Encoding.CMapName == "/Identity-H" || this.Encoding.CMapName == "/Identity-V")
         {
-            var collection = this.DescendantFont.SystemInfo.registry + "-" + this.DescendantFont.SystemInfo.ordering;
+            var collection = this.DescendantFont.SystemInfo.Registry + "-" + this.DescendantFont.SystemInfo.Ordering;
             // Only the four Adobe CJK collections have UCS2 CMaps here; any other collection gives
             // null.
             switch (collection)
@@ -126,12 +126,12 @@ internal class CompositeFont : PdfFontBase
         else
         {
             if (this.Encoding.SystemInfo == null
-                || string.IsNullOrEmpty(this.Encoding.SystemInfo.registry)
-                || string.IsNullOrEmpty(this.Encoding.SystemInfo.ordering))
+                || string.IsNullOrEmpty(this.Encoding.SystemInfo.Registry)
+                || string.IsNullOrEmpty(this.Encoding.SystemInfo.Ordering))
             {
                 return null;
             }
-            unicodeCMapIdentifier = string.Format("/{0}-{1}-UCS2", this.Encoding.SystemInfo.registry, this.Encoding.SystemInfo.ordering);
+            unicodeCMapIdentifier = string.Format("/{0}-{1}-UCS2", this.Encoding.SystemInfo.Registry, this.Encoding.SystemInfo.Ordering);
         }
         var ucs2CMap = CMap.GetStandard(unicodeCMapIdentifier);
         if (ucs2CMap == null || !ucs2CMap.TryGetUnicode(cid, out text))

@@ -64,14 +64,14 @@ internal class FontDescriptor2
             this.Weight = null;
         }
         this.Flags = (FontFlags)props.GetInt("/Flags");
-        this.BoundingBox = props.GetRect("/FontBBox");
-        this.ItalicAngle = props.GetReal("/ItalicAngle");
-        this.Ascent = props.GetRealOrNull("/Ascent");
-        this.Descent = props.GetRealOrNull("/Descent");
-        this.Leading = props.GetRealOrNull("/Leading");
-        this.CapHeight = props.GetRealOrNull("/CapHeight");
-        this.XHeight = props.GetRealOrNull("/XHeight");
-        this.MissingWidth = props.GetRealOrNull("/MissingWidth");
+        this.BoundingBox = props.GetRectOrNull("/FontBBox");
+        this.ItalicAngle = props.GetDouble("/ItalicAngle");
+        this.Ascent = props.GetDoubleOrNull("/Ascent");
+        this.Descent = props.GetDoubleOrNull("/Descent");
+        this.Leading = props.GetDoubleOrNull("/Leading");
+        this.CapHeight = props.GetDoubleOrNull("/CapHeight");
+        this.XHeight = props.GetDoubleOrNull("/XHeight");
+        this.MissingWidth = props.GetDoubleOrNull("/MissingWidth");
         this.CharSet = props.GetName("/CharSet");
     }
 
@@ -81,7 +81,7 @@ internal class FontDescriptor2
     /// </summary>
     private void LoadFontFile()
     {
-        this.fileData_ = Dictionary.GetStreamBytes("/FontFile");
+        this.fileData_ = Dictionary.GetBytes("/FontFile");
         if (this.fileData_ != null && this.fileData_.Length != 0)
         {
             // A Type1 program is kept only as raw bytes; no FontProgram is built for it.
@@ -89,17 +89,17 @@ internal class FontDescriptor2
             this.fontProgram_ = null;
             return;
         }
-        this.fileData_ = Dictionary.GetStreamBytes("/FontFile2");
+        this.fileData_ = Dictionary.GetBytes("/FontFile2");
         if (this.fileData_ != null && this.fileData_.Length != 0)
         {
             this.fileKind_ = FontFileKind.TrueType;
             this.fontProgram_ = new OpenTypeFont(this.fileData_);
             return;
         }
-        PdfObject fontFile3 = Dictionary.GetDict("/FontFile3");
+        PdfObject fontFile3 = Dictionary.GetObjectReference("/FontFile3");
         if (fontFile3 != null)
         {
-            this.fileData_ = fontFile3.GetBytes();
+            this.fileData_ = fontFile3.GetDecodedBytes();
             if (this.fileData_ != null && this.fileData_.Length != 0)
             {
                 switch (fontFile3.GetName("/Subtype"))
@@ -194,7 +194,7 @@ internal class FontDescriptor2
         {
             // dictionary can be converted to stream
             var dict = new PdfObject(document, -1, -1);
-            dict.dictionaryObject_ = dictionaryObj;
+            dict.Value = dictionaryObj;
             return new FontDescriptor2(dict);
         }
         return null;

@@ -1,3 +1,5 @@
+using C1.TorveRex.Reader.Font.OpenType;
+using C1FillRule = C1.TorveRex.Reader.Font.Shape.C1FillRule;
 internal class OpenTypeFont : FontProgram
 {
     private SfntHeader header;
@@ -8,23 +10,23 @@ internal class OpenTypeFont : FontProgram
 
     private CffFont cffTable = default(CffFont);
 
-    private iu headTable = default(iu);
+    private OpenTypeFotnHeaderTable headTable = default(OpenTypeFotnHeaderTable);
 
     private SfntFont cmapTable = default(SfntFont);
 
-    private iv hheaTable = default(iv);
+    private OpenTypeHorizontalHeaderTable hheaTable = default(OpenTypeHorizontalHeaderTable);
 
-    private iz maxpTable = default(iz);
+    private MaxpTable maxpTable = default(MaxpTable);
 
-    private iw hmtxTable = default(iw);
+    private OpenTypeHoriMetricsTable hmtxTable = default(OpenTypeHoriMetricsTable);
 
-    private je nameTable = default(je);
+    private NameTable nameTable = default(NameTable);
 
-    private jg postTable = default(jg);
+    private PostTable postTable = default(PostTable);
 
-    private ir glyfTable = default(ir);
+    private OpenTypeGlyphTable glyfTable = default(OpenTypeGlyphTable);
 
-    private iy locaTable = default(iy);
+    private OpenTypeIndexToLocationTable locaTable = default(OpenTypeIndexToLocationTable);
 
     private SfntHeader Header
     {
@@ -79,7 +81,7 @@ internal class OpenTypeFont : FontProgram
         }
     }
 
-    internal iu HeadTable
+    internal OpenTypeFotnHeaderTable HeadTable
     {
         get
         {
@@ -103,7 +105,7 @@ internal class OpenTypeFont : FontProgram
         }
     }
 
-    internal iv HheaTable
+    internal OpenTypeHorizontalHeaderTable HheaTable
     {
         get
         {
@@ -115,7 +117,7 @@ internal class OpenTypeFont : FontProgram
         }
     }
 
-    internal iz MaxpTable
+    internal MaxpTable MaxpTable
     {
         get
         {
@@ -127,7 +129,7 @@ internal class OpenTypeFont : FontProgram
         }
     }
 
-    internal iw HmtxTable
+    internal OpenTypeHoriMetricsTable HmtxTable
     {
         get
         {
@@ -139,7 +141,7 @@ internal class OpenTypeFont : FontProgram
         }
     }
 
-    internal je NameTable
+    internal NameTable NameTable
     {
         get
         {
@@ -151,7 +153,7 @@ internal class OpenTypeFont : FontProgram
         }
     }
 
-    internal jg PostTable
+    internal PostTable PostTable
     {
         get
         {
@@ -163,7 +165,7 @@ internal class OpenTypeFont : FontProgram
         }
     }
 
-    internal ir GlyfTable
+    internal OpenTypeGlyphTable GlyfTable
     {
         get
         {
@@ -175,7 +177,7 @@ internal class OpenTypeFont : FontProgram
         }
     }
 
-    internal iy LocaTable
+    internal OpenTypeIndexToLocationTable LocaTable
     {
         get
         {
@@ -217,7 +219,7 @@ internal class OpenTypeFont : FontProgram
     {
         if (this.FindTable("head") != null)
         {
-            headTable = new iu();
+            headTable = new OpenTypeFotnHeaderTable();
             headTable.Read(btv);
         }
     }
@@ -236,7 +238,7 @@ internal class OpenTypeFont : FontProgram
     {
         if (this.FindTable("hhea") != null)
         {
-            hheaTable = new iv();
+            hheaTable = new OpenTypeHorizontalHeaderTable();
             hheaTable.Read(btv);
         }
     }
@@ -245,7 +247,7 @@ internal class OpenTypeFont : FontProgram
     {
         if (this.FindTable("maxp") != null)
         {
-            maxpTable = new iz();
+            maxpTable = new MaxpTable();
             maxpTable.Read(btv);
         }
     }
@@ -254,9 +256,9 @@ internal class OpenTypeFont : FontProgram
     {
         if (this.HheaTable != null && this.MaxpTable != null && this.FindTable("hmtx") != null)
         {
-            hmtxTable = new iw();
+            hmtxTable = new OpenTypeHoriMetricsTable();
             hmtxTable.NumberOfHMetrics = hheaTable.NumberOfHMetrics;
-            hmtxTable.NumGlyphs = maxpTable.b;
+            hmtxTable.NumGlyphs = maxpTable.NumGlyphs;
             hmtxTable.Read(btv);
         }
     }
@@ -265,7 +267,7 @@ internal class OpenTypeFont : FontProgram
     {
         if (this.FindTable("name") != null)
         {
-            nameTable = je.a(btv);
+            nameTable = NameTable.CreateInstance(btv);
             if (nameTable != null)
             {
                 nameTable.Read(btv);
@@ -277,7 +279,7 @@ internal class OpenTypeFont : FontProgram
     {
         if (this.FindTable("post") != null)
         {
-            postTable = jg.b(btv);
+            postTable = PostTable.CreateInstance(btv);
             if (postTable != null)
             {
                 postTable.Read(btv);
@@ -289,8 +291,8 @@ internal class OpenTypeFont : FontProgram
     {
         if (this.MaxpTable != null && this.HeadTable != null && this.FindTable("loca") != null)
         {
-            locaTable = new iy();
-            locaTable.GlyphCount = maxpTable.b;
+            locaTable = new OpenTypeIndexToLocationTable();
+            locaTable.GlyphCount = maxpTable.NumGlyphs;
             locaTable.IndexToLocFormat = headTable.IndexToLocFormat;
             locaTable.Read(btv);
         }
@@ -301,16 +303,16 @@ internal class OpenTypeFont : FontProgram
         if (this.LocaTable != null && this.FindTable("glyf") != null)
         {
             TableRecord record = System.Linq.Enumerable.FirstOrDefault<TableRecord>(tables, (TableRecord x) => x.Tag == "glyf");
-            glyfTable = new ir(this.LocaTable, record, btv);
+            glyfTable = new OpenTypeGlyphTable(this.LocaTable, record, btv);
         }
     }
 
     public override GlyphOutline GetGlyphOutline(ushort glyphIndex, double size)
     {
-        ip glyph = this.GlyfTable.GetGlyph(glyphIndex);
+        OpenTypeGlyphDataBase glyph = this.GlyfTable.GetGlyph(glyphIndex);
         if (glyph != null)
         {
-            return glyph.GetTransformedOutline(size, headTable.UnitsPerEm, gd.b);
+            return glyph.GetTransformedOutline(size, headTable.UnitsPerEm, C1FillRule.Nonzero);
         }
         return new GlyphOutline();
     }
@@ -321,13 +323,13 @@ internal class OpenTypeFont : FontProgram
         if (this.LocaTable != null && this.HeadTable != null && this.FindTable("glyf") != null)
         {
             TableRecord record = System.Linq.Enumerable.FirstOrDefault<TableRecord>(tables, (TableRecord x) => x.Tag == "glyf");
-            glyfTable = new ir(locaTable, record, btv);
+            glyfTable = new OpenTypeGlyphTable(locaTable, record, btv);
             for (int index = 0; index < this.LocaTable.Offsets.Length - 1; index++)
             {
-                ip glyph = glyfTable.GetGlyph((ushort)index);
+                OpenTypeGlyphDataBase glyph = glyfTable.GetGlyph((ushort)index);
                 if (glyph != null)
                 {
-                    GlyphOutline outline = glyph.GetTransformedOutline(50.0, headTable.UnitsPerEm, gd.b);
+                    GlyphOutline outline = glyph.GetTransformedOutline(50.0, headTable.UnitsPerEm, C1FillRule.Nonzero);
                     outlines.Add(outline);
                 }
             }

@@ -18,8 +18,8 @@ internal abstract class SimpleFont : PdfFontBase
 
     public SimpleFont(PdfObject props) : base(props)
     {
-        Descriptor = FontDescriptor2.Create(props.document_, props.Dumy("/FontDescriptor"));
-        object encodingObj = props.Dumy("/Encoding");
+        Descriptor = FontDescriptor2.Create(props.Reader, props.GetObject("/FontDescriptor"));
+        object encodingObj = props.GetObject("/Encoding");
         if (encodingObj != null)
         {
             var encodingObjName = encodingObj as string;
@@ -43,23 +43,23 @@ internal abstract class SimpleFont : PdfFontBase
                     // StandardEncoding before the differences are applied.
                     if (Encoding == null)
                     {
-                        Encoding = StandardEncoding.instance_;
+                        Encoding = SymbolTables.Standard;
                     }
-                    var differences = encodingObjDict.GetArray("/Differences");
+                    var differences = encodingObjDict.GetList("/Differences");
                     if (differences != null && differences.Count > 0)
                     {
-                        Encoding = new DifferencesEncoding(Encoding, differences);
+                        Encoding = SymbolTables.WithDifferences(Encoding, differences);
                     }
                 }
             }
         }
-        var toUnicodeObj = props.Dumy("/ToUnicode") as PdfObject;
+        var toUnicodeObj = props.GetObject("/ToUnicode") as PdfObject;
         if (toUnicodeObj != null)
         {
             this.ToUnicode = CMap.Parse(toUnicodeObj);
         }
 
-        var widthsArray = props.GetArray("/Widths");
+        var widthsArray = props.GetList("/Widths");
         if (widthsArray != null)
         {
             int firstChar = props.GetInt("/FirstChar");
@@ -74,7 +74,7 @@ internal abstract class SimpleFont : PdfFontBase
                 {
                     continue;
                 }
-                this.Widths[code] = ObjectConverter.ReadNumericValue(widthsArray[iWidth]);
+                this.Widths[code] = ObjectConverter.AsDouble(widthsArray[iWidth]);
             }
         }
         // Must run after /Widths is read, because subclasses only fill in widths when none were
@@ -112,8 +112,8 @@ internal abstract class SimpleFont : PdfFontBase
     {
         switch (name)
         {
-            case "/MacRomanEncoding": return MacRomanEncoding.instance_;
-            case "/WinAnsiEncoding": return WinAnsiEncoding.instance_;
+            case "/MacRomanEncoding": return SymbolTables.MacRoman;
+            case "/WinAnsiEncoding": return SymbolTables.WinAnsi;
             default: return null;
         }
     }

@@ -88,7 +88,7 @@ internal class TrueTypeFont : SimpleFont
                 else
                 {
                     string glyphNameText;
-                    if (MacRomanEncoding.instance_.TryGetValue(code, out glyphNameText) && glyphNameText.Length == 1)
+                    if (SymbolTables.MacRoman.TryGetValue(code, out glyphNameText) && glyphNameText.Length == 1)
                     {
                         unicode = glyphNameText[0];
                     }

@@ -19,7 +19,7 @@ internal class Type1Font : SimpleFont
         }
         if (this.Encoding == null)
         {
-            this.Encoding = StandardEncoding.instance_;
+            this.Encoding = SymbolTables.Standard;
         }
         // Substring(1) removes the leading '/' of the name and assumes a non-empty BaseFontName.
         var metrics = CidDefinitions.FromFontName(this.BaseFontName.Substring(1));

@@ -11,7 +11,7 @@ namespace Examples
 {
     /// <summary>
     /// 014_TorveRex: writes a PDF document with an image (deflated, with its alpha mask), a graphics state, bookmarks, notes (a text box in an embedded font subset, a rectangle) and form fields (text box, check box, radio buttons, combo and list box) on a page
-    /// through the document's writer classes into the folder given on the command line (else a temp folder), and reads it back with the reader's parser, with the obfuscated reader (PdfDocument: pages, outline with destinations, document information), the note's text through its font (text state, ToUnicode map); reads a TrueType font's glyph for a character, its width and outline through the reader's font file records.
+    /// through the document's writer classes into the folder given on the command line (else a temp folder), and reads it back with the reader's parser, with the obfuscated reader (PdfDocument: pages, outline with destinations, document information, the note's text through its fonts), the note's text through its font (text state, ToUnicode map); reads a TrueType font's glyph for a character, its width and outline through the reader's font file records.
     /// </summary>
     public static class Pdf
     {
@@ -82,6 +82,17 @@ namespace Examples
                     foreach (var child in item.Children)
                         Console.WriteLine("    outline \"" + child.Title + "\" -> page " + (child.Destination.Page.Index + 1) + " at " + child.Destination.Top);
                 }
+                // the text note's appearance read through the reader's fonts (a Type 0 font: its Identity-H CMap, ToUnicode map and
+                // descendant TrueType font with the embedded program)
+                var freeText = book.Pages[0].Source.GetList("/Annots").Cast<global::PdfObject>().First(a => a.GetName("/Subtype") == "/FreeText");
+                var look = (global::PdfObject)freeText.GetDictionary("/AP")["/N"];
+                string shown = Encoding.GetEncoding(28591).GetString(look.GetDecodedBytes());
+                var fonts = global::PdfObject.AsDictionary(global::PdfObject.AsDictionary(look.GetObject("/Resources"))["/Font"]);
+                var noteFont = PdfFontBase.CreateFont((global::PdfObject)fonts[Regex.Match(shown, @"(/F\d+) [\d.]+ Tf").Groups[1].Value]);
+                var decoded = new StringBuilder();
+                foreach (Match m in Regex.Matches(shown, @"<([0-9A-Fa-f]+)> ?Tj"))
+                    decoded.Append(noteFont.DecodeBytes(Enumerable.Range(0, m.Groups[1].Value.Length / 2).Select(i => Convert.ToByte(m.Groups[1].Value.Substring(2 * i, 2), 16)).ToArray()));
+                Console.WriteLine("reader: note text through its " + noteFont.GetType().Name + " " + noteFont.BaseFontName + ": \"" + decoded + "\"");
             }
 
             // the text note's text, read back from its appearance stream through the font it is shown in (the text state

@@ -847,5 +847,52 @@ namespace NetFx.Tests
             Assert.Throws<AppException>(() => f.LoadProgram(Encoding.ASCII.GetBytes("{ 1 foo }")));
             Assert.Throws<AppException>(() => f.LoadProgram(Encoding.ASCII.GetBytes("{ add }")));
         }
+            // the font of a saved note's appearance, through the obfuscated reader: its object and the strings it shows
+        static PdfFontBase ReaderNoteFont(string text, bool embed, out byte[][] codes)
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.EmbedTrueTypeFonts = embed;
+            doc.AddNote(new PdfTextNote { Contents = text, Font = new Font("DejaVu Sans", 10f) }, new RectangleF(100, 600, 200, 50));
+            Save(doc, out byte[] bytes);
+            var reader = new PdfDocument(new MemoryStream(bytes));
+            var note = reader.Pages[0].Source.GetList("/Annots").Cast<global::PdfObject>().Single(a => a.GetName("/Subtype") == "/FreeText");
+            var view = (global::PdfObject)note.GetDictionary("/AP")["/N"];
+            string content = Encoding.GetEncoding(28591).GetString(view.GetDecodedBytes());
+            string fontId = Regex.Match(content, @"(/F\d+) [\d.]+ Tf").Groups[1].Value;
+            codes = Regex.Matches(content, @"<([0-9A-Fa-f]+)> ?Tj|\(([^)]*)\) ?Tj").Cast<Match>()
+                .Select(m => m.Groups[1].Success
+                    ? Enumerable.Range(0, m.Groups[1].Value.Length / 2).Select(i => Convert.ToByte(m.Groups[1].Value.Substring(2 * i, 2), 16)).ToArray()
+                    : Encoding.GetEncoding(28591).GetBytes(m.Groups[2].Value)).ToArray();
+            var fonts = view.GetDictionary("/Resources") ?? global::PdfObject.AsDictionary(view.GetObject("/Resources"));
+            var fontObject = (global::PdfObject)global::PdfObject.AsDictionary(fonts["/Font"])[fontId];
+            return PdfFontBase.CreateFont(fontObject);
+        }
+
+        [Fact]
+        public void ReaderFontsDecodeSavedTextThroughToUnicodeOrEncoding()
+        {
+            // embedded: a Type 0 font over the TrueType subset, Identity-H, with its ToUnicode map
+            var font = ReaderNoteFont("Hi!", true, out byte[][] codes);
+            var composite = Assert.IsType<CompositeFont>(font);
+            Assert.Equal("Hi!", string.Concat(codes.Select(c => composite.DecodeBytes(c))));
+            var descendant = Assert.IsType<CidToGidFont>(composite.DescendantFont);
+            Assert.Equal(FontFileKind.TrueType, descendant.Descriptor.FileKind);
+            var program = Assert.IsType<OpenTypeFont>(descendant.Descriptor.FontProgram);
+            // the subset's glyph of 'H': its advance width (about 0.75 em in DejaVu Sans) and outline
+            composite.Encoding.TryGetCid((uint)(codes[0][0] << 8 | codes[0][1]), out uint cid);
+            Assert.True(descendant.MapCidToGid(cid, out ushort gid));
+            Assert.InRange(program.GetAdvanceWidth(gid), 0.7, 0.8);
+            Assert.NotEmpty(program.GetGlyphOutline(gid, 10).Contours);
+            // the family from the base font name, its subset tag dropped, matched to an installed family
+            Assert.StartsWith("DejaVu", font.GetFontInfo().FontFamily);
+
+            // not embedded: a TrueType font in WinAnsiEncoding
+            font = ReaderNoteFont("H\u00e9", false, out codes);
+            var simple = Assert.IsType<TrueTypeFont>(font);
+            Assert.Equal("H\u00e9", simple.DecodeBytes(new byte[] { (byte)'H', 0xE9 }));
+            Assert.Equal("\u20ac", simple.DecodeBytes(new byte[] { 0x80 }));
+            Assert.True(simple.Widths['W'] > simple.Widths['i']);
+            Assert.Throws<NotSupportedException>(() => PdfFontBase.CreateFont(new global::PdfObject(null, -1, -1) { Value = new System.Collections.Generic.Dictionary<string, object> { { "/Subtype", "/Other" } } }));
+        }
     }
 }

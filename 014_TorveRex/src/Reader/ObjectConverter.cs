@@ -1,5 +1,6 @@
-// Written for this build from its callers (014's obfuscated reader: PdfObject in PdfStandardSecurity.cs, PdfDestination):
-// the converter of a parsed PDF value to a number. No part holds it. Values are those of PdfDocument's parser
+// Written for this build from its callers (014's obfuscated reader: PdfObject in PdfStandardSecurity.cs, PdfDestination,
+// the CID fonts and CMaps of Cid.cs and CidTypes.cs): the converter of a parsed PDF value to a number, of a string's
+// bytes to a character code, a glyph index or text. No part holds it. Values are those of PdfDocument's parser
 // (424's PdfParser): a number is its text, a boxed number where a caller made one, an indirect reference a PdfObject.
 using System;
 using System.Globalization;
@@ -77,5 +78,57 @@ internal static class ObjectConverter
         if (!AsInt(value, out number))
             throw new FormatException(string.Format("'{0}' is not an integer.", value));
         return number;
+    }
+    /// <summary>
+    /// A string's bytes as a big-endian character code (a CMap's code or range bound).
+    /// </summary>
+    public static uint ToCode(byte[] bytes)
+    {
+        return ToCode(bytes, 0, bytes.Length);
+    }
+
+    /// <summary>
+    /// count bytes of data from position as a big-endian character code.
+    /// </summary>
+    public static uint ToCode(byte[] data, int position, int count)
+    {
+        uint code = 0;
+        for (int i = 0; i < count; i++)
+            code = (code << 8) | data[position + i];
+        return code;
+    }
+
+    /// <summary>
+    /// The big-endian 16-bit number at the offset (a /CIDToGIDMap's glyph index).
+    /// </summary>
+    public static ushort ToUInt16(byte[] bytes, int offset)
+    {
+        return (ushort)((bytes[offset] << 8) | bytes[offset + 1]);
+    }
+
+    /// <summary>
+    /// A ToUnicode CMap's destination string: UTF-16BE code units (a single byte stands for itself).
+    /// </summary>
+    public static char[] ToChars(byte[] bytes)
+    {
+        if (bytes.Length == 1)
+            return new[] { (char)bytes[0] };
+        char[] chars = new char[bytes.Length / 2];
+        for (int i = 0; i < chars.Length; i++)
+            chars[i] = (char)((bytes[2 * i] << 8) | bytes[2 * i + 1]);
+        return chars;
+    }
+
+    /// <summary>
+    /// A string value as text (a PDF text string's bytes, or a name without its '/').
+    /// </summary>
+    public static string ToText(object value)
+    {
+        value = PdfObject.Unwrap(value);
+        byte[] bytes = value as byte[];
+        if (bytes != null)
+            return PdfDocument.TextString(bytes);
+        string text = value as string;
+        return text != null && text.StartsWith("/") ? text.Substring(1) : text;
     }
 }

@@ -73,6 +73,15 @@ namespace C1.TorveRex.Reader
 		internal Func<int, int, object> ReferenceFactory;
 
 		/// <summary>
+		/// Reads tokens and values from data that is no file (014's Tokenizer: a CMap program), from its start.
+		/// </summary>
+		internal void Open(byte[] data)
+		{
+			_data = data;
+			_pos = 0;
+		}
+
+		/// <summary>
 		/// The file's bytes, as read by Parse.
 		/// </summary>
 		internal byte[] Data
