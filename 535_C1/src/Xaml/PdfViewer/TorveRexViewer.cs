@@ -203,7 +203,7 @@ namespace C1.Xaml.PdfViewer
             _elementPageList.MaxZoom = FixedZooms.Max();
             // Only a plain numeric zoom is synced from Zoom; the fill and one-item zoom units are
             // left as ViewMode set them.
-            if (_elementPageList.Zoom.Type == C1ZoomUnitType.Value)
+            if (_elementPageList.Zoom.Type == C1ZoomUnitType.Fixed)
             {
                 if (_elementPageList.Zoom.Value != Zoom)
                 {
@@ -391,16 +391,16 @@ namespace C1.Xaml.PdfViewer
                             }
                             else
                             {
-                                FormField field = new FormField();
-                                field.Annotation = keyValue.Key;
-                                field.FieldControl = keyValue.Value;
-                                fields.Add(field);
+                                FormField @field = new FormField();
+                                @field.Annotation = keyValue.Key;
+                                @field.FieldControl = keyValue.Value;
+                                fields.Add(@field);
                             }
                         }
                     }
-                    foreach (var field in fields)
+                    foreach (var @field in fields)
                     {
-                       yield return field;
+                       yield return @field;
                     }
                 }
             }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using C1.Silverlight;
-using C1.Silverlight.Shapes;
 using Windows.ApplicationModel;
 using Windows.Foundation;
 using Windows.UI.Core;

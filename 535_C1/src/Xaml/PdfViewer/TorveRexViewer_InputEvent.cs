@@ -160,7 +160,7 @@ namespace C1.Xaml.PdfViewer
 
                 if (_dragHelper == null)
                 {
-                    _dragHelper = new C1DragHelper(ScrollPanel, C1DragHelperMode.All, 1);
+                    _dragHelper = new C1DragHelper(ScrollPanel, C1DragHelperMode.TranslateXY, 1);
                 }
                 _dragHelper.DragDelta += OnDragDelta;
                 _dragHelper.DragCompleted += OnDragCompleted;
@@ -169,7 +169,7 @@ namespace C1.Xaml.PdfViewer
 
                 if (_thumbStartDragHelper == null)
                 {
-                    _thumbStartDragHelper = new C1DragHelper(StartThumb, C1DragHelperMode.All, 1);
+                    _thumbStartDragHelper = new C1DragHelper(StartThumb, C1DragHelperMode.TranslateXY, 1);
                 }
                 _thumbStartDragHelper.DragStarting += OnDragStarting;
                 _thumbStartDragHelper.DragDelta += OnDragDelta;
@@ -177,7 +177,7 @@ namespace C1.Xaml.PdfViewer
 
                 if (_thumbEndDragHelper == null)
                 {
-                    _thumbEndDragHelper = new C1DragHelper(EndThumb, C1DragHelperMode.All, 1);
+                    _thumbEndDragHelper = new C1DragHelper(EndThumb, C1DragHelperMode.TranslateXY, 1);
                 }
                 _thumbEndDragHelper.DragStarting += OnDragStarting;
                 _thumbEndDragHelper.DragDelta += OnDragDelta;

@@ -24,6 +24,9 @@ namespace C1.Xaml.PdfViewer
         public List<CharObject> Chars { get { return chars; } }
         public Rect BoundingRect { get; set; }
 
+        /// <summary>The number of characters (TorveRexDocument selects a word by it).</summary>
+        public int Length { get { return chars.Count; } }
+
         internal void Add(CharObject charObject)
         {
             chars.Add(charObject);
