@@ -31,21 +31,10 @@ public class UwpPdfViewerDocumentTests
             "<< /Type /Annot /Subtype /Link /Rect [72 600 200 620] /A << /S /GoTo /D [5 0 R /Fit] >> >>",
             "<< /Type /Annot /Subtype /Link /Rect [72 560 200 580] /A << /S /URI /URI (https://example.org/doc) >> >>",
         };
-        var file = new StringBuilder("%PDF-1.4\n");
-        var offsets = new List<int>();
-        for (int n = 1; n <= bodies.Length; n++)
-        {
-            offsets.Add(file.Length);
-            file.Append(n).Append(" 0 obj\n").Append(bodies[n - 1]).Append("\nendobj\n");
-        }
-        int xref = file.Length;
-        file.Append("xref\n0 ").Append(bodies.Length + 1).Append("\n0000000000 65535 f \n");
-        offsets.ForEach(o => file.Append(o.ToString("D10")).Append(" 00000 n \n"));
-        file.Append("trailer\n<< /Size ").Append(bodies.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
-        return System.Text.Encoding.Latin1.GetBytes(file.ToString());
+        return UwpPdfFile.Write(bodies);
     }
 
-    static string Stream(string content) => "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream";
+    static string Stream(string content) => UwpPdfFile.Stream(content);
 
     static TorveRexDocument Open(out PdfParser parser, Action<int, double, bool, ViewMode?> goTo = null)
     {
@@ -155,4 +144,27 @@ public class UwpPdfViewerDocumentTests
         Assert.Equal(new Point(50, 330), ScrollViewerExtensions.GetScrollOffset(50, 300, 100, 200, new Rect(60, 510, 20, 20)));   // below it
         Assert.Equal(new Point(40, 280), ScrollViewerExtensions.GetScrollOffset(50, 300, 100, 200, new Rect(40, 280, 300, 50)));  // wider: its left edge
     }
+}
+
+// A PDF file of the given objects (numbered from 1, the first the catalog) with its cross-reference table; also used by
+// 291_C1XamlPdfTests.cs.
+static class UwpPdfFile
+{
+    public static byte[] Write(params string[] bodies)
+    {
+        var file = new StringBuilder("%PDF-1.4\n");
+        var offsets = new List<int>();
+        for (int n = 1; n <= bodies.Length; n++)
+        {
+            offsets.Add(file.Length);
+            file.Append(n).Append(" 0 obj\n").Append(bodies[n - 1]).Append("\nendobj\n");
+        }
+        int xref = file.Length;
+        file.Append("xref\n0 ").Append(bodies.Length + 1).Append("\n0000000000 65535 f \n");
+        offsets.ForEach(o => file.Append(o.ToString("D10")).Append(" 00000 n \n"));
+        file.Append("trailer\n<< /Size ").Append(bodies.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+        return System.Text.Encoding.Latin1.GetBytes(file.ToString());
+    }
+
+    public static string Stream(string content) => "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream";
 }

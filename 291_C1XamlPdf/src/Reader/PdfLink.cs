@@ -47,7 +47,7 @@ namespace C1.Xaml.Pdf.Reader
                     double value;
                     // Entries that fail to parse are left as 0, so the array keeps its length and
                     // stays aligned with the point pairs.
-                    if (Util.TryParseDouble(arr[i], out value))
+                    if (C1.Xaml.PdfViewer.Util.TryParseDouble(arr[i], out value))
                     {
                         _quadPoints[i] = value;
                     }
