@@ -1196,3 +1196,132 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    // the XLS export's workbook writer: a page's drawing (as FieldPainter hands it over from the page metafile) laid
+    // out into sheet cells by BookRenderer and saved as a BIFF8 workbook stream, read back record by record
+    public class PrintDocumentXlsTests
+    {
+        // the records of a BIFF8 stream: type, data (CONTINUE records kept as they are)
+        internal static System.Collections.Generic.List<Tuple<int, byte[]>> Records(byte[] stream)
+        {
+            var list = new System.Collections.Generic.List<Tuple<int, byte[]>>();
+            for (int pos = 0; pos + 4 <= stream.Length; )
+            {
+                int type = BitConverter.ToUInt16(stream, pos), len = BitConverter.ToUInt16(stream, pos + 2);
+                var data = new byte[len];
+                Array.Copy(stream, pos + 4, data, 0, len);
+                list.Add(Tuple.Create(type, data));
+                pos += 4 + len;
+            }
+            return list;
+        }
+
+        // a page as FieldPainter hands it over from the page metafile: a title, and a table ruled by lines
+        static C1.ZenraFen.BookRenderer DrawPage(bool detectValueTypes)
+        {
+            var book = new C1.ZenraFen.BookRenderer { DetectValueTypes = detectValueTypes };
+            var font = new System.Drawing.Font("Arial", 10);
+            book.AddText("Sales", font, System.Drawing.Brushes.Black, new System.Drawing.RectangleF(40, 20, 200, 20));
+            string[,] cells = { { "Item", "Qty" }, { "Apples", "12" }, { "Pears", "7" } };
+            for (int r = 0; r < 3; r++)
+                for (int c = 0; c < 2; c++)
+                    book.AddText(cells[r, c], font, System.Drawing.Brushes.Black, new System.Drawing.RectangleF(40 + c * 100, 60 + r * 20, 100, 20));
+            for (int r = 0; r <= 3; r++)
+                book.DrawLine(System.Drawing.Pens.Black, 40, 60 + r * 20, 240, 60 + r * 20);
+            for (int c = 0; c <= 2; c++)
+                book.DrawLine(System.Drawing.Pens.Black, 40 + c * 100, 60, 40 + c * 100, 120);
+            book.BuildSheet();
+            return book;
+        }
+
+        // the workbook stream SaveWorkbook writes into the compound file's "Workbook" stream (the compound file is
+        // made by ole32, on Windows only)
+        static byte[] WorkbookStream(C1.ZenraFen.BookRenderer book)
+        {
+            var wb = (C1.ZenraFen.Workbook)typeof(C1.ZenraFen.BookRenderer).GetField("_book",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(book);
+            var ms = new System.IO.MemoryStream();
+            wb.SaveTo(ms);
+            return ms.ToArray();
+        }
+
+        [Fact]
+        public void APageIsLaidOutIntoCellsAndWrittenAsABiff8Workbook()
+        {
+            byte[] data = WorkbookStream(DrawPage(true));
+            var records = Records(data);
+            Assert.Equal(0x0809, records[0].Item1);
+            Assert.Equal(5, BitConverter.ToUInt16(records[0].Item2, 2));          // the workbook globals
+            var sheetEntry = records.Single(r => r.Item1 == 0x0085);
+            Assert.Equal("Sheet1", System.Text.Encoding.Unicode.GetString(sheetEntry.Item2, 8, 12));
+            int offset = BitConverter.ToInt32(sheetEntry.Item2, 0);
+            Assert.Equal(0x0809, BitConverter.ToUInt16(data, offset));
+            Assert.Equal(0x10, BitConverter.ToUInt16(data, offset + 6));           // a worksheet starts there
+
+            // read back through the writer's own reader: the shared strings, then the sheet's cells
+            var back = new C1.ZenraFen.Workbook();
+            var stream = new System.IO.MemoryStream(data);
+            var reader = new C1.ZenraFen.BiffReader(stream);
+            do reader.ReadRecordHeader(); while (reader.RecordType != C1.ZenraFen.RecordType.SST);
+            back.SharedStrings.ReadFrom(reader);
+            Assert.Equal(new[] { "Sales", "Item", "Qty", "Apples", "Pears" }, back.SharedStrings.Cast<string>());
+            var sheet = new C1.ZenraFen.Sheet(back) { StreamOffset = (uint)offset };
+            sheet.Load(stream);
+            // the title in its own row, merged over the table's two columns; the table's cells below it, the
+            // quantities detected as numbers
+            Assert.Equal("Sales", sheet[0, 1].Value);
+            Assert.Equal(new object[] { "Item", "Qty", "Apples", 12.0, "Pears", 7.0 },
+                new[] { sheet[1, 1], sheet[1, 2], sheet[2, 1], sheet[2, 2], sheet[3, 1], sheet[3, 2] }.Select(c => c.Value));
+            var title = sheet.MergedCells.Cast<C1.ZenraFen.CellRange>().Single();
+            Assert.Equal(new[] { 0, 0, 1, 2 }, new[] { title.FirstRow, title.LastRow, title.FirstColumn, title.LastColumn });
+        }
+
+        // with value detection off a number's text stays text
+        [Fact]
+        public void WithoutValueDetectionNumbersStayText()
+        {
+            var records = Records(WorkbookStream(DrawPage(false)));
+            Assert.DoesNotContain(records, r => r.Item1 == 0x0203);                 // no NUMBER record
+            Assert.Equal(7, BitConverter.ToInt32(records.Single(r => r.Item1 == 0x00FC).Item2, 4));
+        }
+
+        // shared strings past one record's 8224 bytes continue in CONTINUE records, a string split there carrying
+        // its own options byte; the reader joins them
+        [Fact]
+        public void LongSharedStringsContinueInContinueRecords()
+        {
+            var sst = new C1.ZenraFen.SharedStringTable();
+            for (int i = 0; i < 600; i++)
+                sst.AddUnique("string number " + i.ToString("D4"));
+            var ms = new System.IO.MemoryStream();
+            var writer = new C1.ZenraFen.RecordWriter(ms);
+            sst.WriteTo(writer);
+            var records = Records(ms.ToArray());
+            Assert.Equal(0x00FC, records[0].Item1);
+            Assert.True(records.Count > 2 && records.Skip(1).All(r => r.Item1 == 0x003C));
+            Assert.True(records.All(r => r.Item2.Length <= 8224));
+
+            var back = new C1.ZenraFen.SharedStringTable();
+            var reader = new C1.ZenraFen.BiffReader(new System.IO.MemoryStream(ms.ToArray()));
+            reader.ReadRecordHeader();
+            back.ReadFrom(reader);
+            Assert.Equal(sst.Cast<string>(), back.Cast<string>());
+        }
+
+        // the exporter is one of the document's export providers, and refuses options out of their ranges
+        [Fact]
+        public void TheXlsExporterRefusesOptionsOutOfRange()
+        {
+            IExportProvider provider = ExportProviders.AvailableProviders[typeof(XlsExportProvider)];
+            Assert.Equal("xls", provider.DefaultExtension);
+            var exporter = (XlsExporter)provider.NewExporter();
+            Assert.Same(provider, exporter.ExportProvider);
+            Assert.Throws<ArgumentException>(() => exporter.FontDegree = 3f);
+            Assert.Throws<ArgumentException>(() => exporter.Tolerance = 11);
+            Assert.Equal(-1f, exporter.FontDegree);
+            Assert.Equal(4, exporter.Tolerance);
+        }
+    }
+}

@@ -21,7 +21,7 @@ namespace C1.C1PrintDocument.Export
 	/// </summary>
 	public static class ExportProviders
 	{
-		private static readonly ProviderList available = new ProviderList(new IExportProvider[] { new EmfExportProvider(), new HtmlExportProvider(), new C1dExportProvider(), new MetafilesToC1dExportProvider(), new RtfExportProvider() });
+		private static readonly ProviderList available = new ProviderList(new IExportProvider[] { new EmfExportProvider(), new HtmlExportProvider(), new C1dExportProvider(), new MetafilesToC1dExportProvider(), new RtfExportProvider(), new XlsExportProvider() });
 
 		public static ProviderList AvailableProviders
 		{

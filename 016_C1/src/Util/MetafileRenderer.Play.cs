@@ -28,5 +28,26 @@ namespace C1.Util
 				deviceHandle = System.IntPtr.Zero;
 			}
 		}
+
+		/// <summary>Whether a closed figure is an axis-aligned rectangle (four or five corner points, the fifth
+		/// closing it), and its bounds (FieldPainter draws such a figure as a rectangle).</summary>
+		protected static bool GetBoundsForLine(PointF[] pts, out RectangleF bounds)
+		{
+			bounds = RectangleF.Empty;
+			if (pts == null || pts.Length < 4 || pts.Length > 5 || (pts.Length == 5 && pts[4] != pts[0]))
+				return false;
+			for (int i = 0; i < 4; i++)
+			{
+				PointF a = pts[i], b = pts[(i + 1) % 4];
+				if (a.X != b.X && a.Y != b.Y)
+					return false;
+			}
+			float left = System.Math.Min(System.Math.Min(pts[0].X, pts[1].X), System.Math.Min(pts[2].X, pts[3].X));
+			float top = System.Math.Min(System.Math.Min(pts[0].Y, pts[1].Y), System.Math.Min(pts[2].Y, pts[3].Y));
+			float right = System.Math.Max(System.Math.Max(pts[0].X, pts[1].X), System.Math.Max(pts[2].X, pts[3].X));
+			float bottom = System.Math.Max(System.Math.Max(pts[0].Y, pts[1].Y), System.Math.Max(pts[2].Y, pts[3].Y));
+			bounds = RectangleF.FromLTRB(left, top, right, bottom);
+			return true;
+		}
 	}
 }

@@ -23,7 +23,7 @@ namespace C1.ZenraFen
 	/// <summary>
 	/// Collects drawing calls and lays them out as worksheet cells.
 	/// </summary>
-	class BookRenderer
+	partial class BookRenderer
 	{
 		internal delegate bool RecordCallback(BookRenderer book, FieldPainter meta, EmfPlusRecordType recordType, int flags, BinaryReader br);
 

@@ -3,7 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Drawing;
 using System.Drawing.Imaging;
-using C1.C1Zip;
+using C1.Zip;
 
 namespace C1.ZenraFen {
 	//
@@ -133,7 +133,7 @@ namespace C1.ZenraFen {
 								Workbook.Images.Add(image);
 								if (_currentShape is ImageShape) {
 									((ImageShape)_currentShape).Picture = image;
-									if (!Sheet.Outline.Contains(_currentShape)) {
+									if (!Sheet.Outline.ContainsShape(_currentShape)) {
 										Sheet.Outline.Add(_currentShape);
 									}
 								}
@@ -191,7 +191,7 @@ namespace C1.ZenraFen {
 									_currentShape.ShapeId = Sheet.Outline.Count;
 									Sheet.Outline.Add(_currentShape);
 									_currentShape.LayerLevel = col1;
-									_currentShape.AnchorRow = row1;
+									_currentShape.zOrder = row1;
 									_currentShape.StartPoint = new Point((int)dx1, (int)dy1);
 									int x = sheet.GetColumnPosition(col2) - sheet.GetColumnPosition(col1);
 									int y = sheet.GetRowPosition(row2) - sheet.GetRowPosition(row1);
@@ -320,7 +320,7 @@ namespace C1.ZenraFen {
 					Image image = null;
 					if (format == ImageFormat.Emf || format == ImageFormat.Wmf) {
 						if (compressed) {
-							InflateStream inflater = new InflateStream(imageStream);
+							C1ZStreamReader inflater = new C1ZStreamReader(imageStream);
 							image = Image.FromStream(inflater);
 						} else {
 							image = Image.FromStream(imageStream);
@@ -382,7 +382,7 @@ namespace C1.ZenraFen {
 						int dy2 = reader.ReadInt16();
 						if (_currentShape != null) {
 							_currentShape.LayerLevel = col1;
-							_currentShape.AnchorRow = row1;
+							_currentShape.zOrder = row1;
 							int x = ConvertWidth(sheet, col1, dx1);
 							int y = ConvertHeight(sheet, row1, dy1);
 							_currentShape.StartPoint = new Point(x, y);
@@ -443,7 +443,7 @@ namespace C1.ZenraFen {
 							length -= size;
 							remaining -= size;
 						}
-						if (_currentShape != null && !Sheet.Outline.Contains(_currentShape)) {
+						if (_currentShape != null && !Sheet.Outline.ContainsShape(_currentShape)) {
 							Sheet.Outline.Add(_currentShape);
 						}
 					} else if (type == 0xF00A) {

@@ -1,3 +1,6 @@
+using HorizontalAlign = C1.ZenraFen.VerticalAlignment;
+using VerticalAlign = C1.ZenraFen.HorizontalAlignment2;
+using BorderStyle = C1.ZenraFen.BorderWeight;
 using System;
 using System.Collections;
 using System.Drawing;

@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Drawing.Imaging;
-using C1.C1Zip;
+using C1.Zip;
 
 namespace C1.ZenraFen
 {
@@ -519,7 +519,7 @@ namespace C1.ZenraFen
         			{
         				using (MemoryStream compressedStream = new MemoryStream())
         				{
-        					using (CompressionStream compressor = new CompressionStream(compressedStream))
+        					using (C1ZStreamWriter compressor = new C1ZStreamWriter(compressedStream))
         					{
 	        					// For metafiles, the picture size reserves 33 extra bytes over the
 	        					// data for the metafile header written below. The compression
@@ -824,8 +824,8 @@ namespace C1.ZenraFen
             {
 	            int columnOffset;
             	int rowOffset;
-            	startColumn = (short)sheet.FindColumn(0, this.currentShape.StartPoint.X, out columnOffset);
-            	startRow = (short)sheet.FindRow(0, currentShape.StartPoint.Y, out rowOffset);
+            	startColumn = (short)sheet.GetColumnCount(0, this.currentShape.StartPoint.X, out columnOffset);
+            	startRow = (short)sheet.GetRowCount(0, currentShape.StartPoint.Y, out rowOffset);
             	startColumnOffset = ToColumnEmu(sheet, startColumn, columnOffset);
             	startRowOffset = ToRowEmu(sheet, startRow, rowOffset);
             	endX -= sheet.GetColumnPosition(startColumn);
@@ -834,8 +834,8 @@ namespace C1.ZenraFen
 
             int endColumnTwips;
             int endRowTwips;
-            short endColumn = (short)sheet.FindColumn(startColumn, endX, out endColumnTwips);
-            short endRow = (short)sheet.FindRow(startRow, endY, out endRowTwips);
+            short endColumn = (short)sheet.GetColumnCount(startColumn, endX, out endColumnTwips);
+            short endRow = (short)sheet.GetRowCount(startRow, endY, out endRowTwips);
             short endColumnOffset = ToColumnEmu(sheet, endColumn, endColumnTwips);
             short endRowOffset = ToRowEmu(sheet, endRow, endRowTwips);
         	

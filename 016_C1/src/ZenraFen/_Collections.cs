@@ -33,6 +33,7 @@ namespace C1.ZenraFen
 		// ** object model.
 
 		// forward.
+		public int Count { get { return ColumnCount; } }
 		public int ColumnCount
 		{
 			get { return columns.Count; }
