@@ -1,6 +1,10 @@
 using System;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
 	/// <summary>
 	/// Binary workbook record type codes, as found in each record header. The values must match the
@@ -186,6 +190,7 @@ namespace C1.ZenraFen
 	};
 
 
+#if !WINDOWS_UWP // the UWP workbook declares these in 466_C1XamlExcel/src/Types.cs
     public enum CompatibilityMode
     {
         Excel2003, Excel2007, NoLimits
@@ -240,8 +245,10 @@ namespace C1.ZenraFen
         All = 0xfc
     }
 #pragma warning restore 1591
+#endif
 
     internal delegate void BiffProgressEventHandler(object sender, BiffProgressEventArgs e);
+#if !WINDOWS_UWP
 
 #pragma warning disable 1591
     /// <summary>
@@ -266,4 +273,5 @@ namespace C1.ZenraFen
         Comment = 0x0003,
     }
 #pragma warning restore 1591
+#endif
 }

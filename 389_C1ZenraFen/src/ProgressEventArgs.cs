@@ -2,13 +2,18 @@
 // their callers (C1XLBook.OnProgress, C1XLBook.Biff_Progress, XLSheet): no part declared them.
 using System;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
     /// <summary>
     /// Represents the method that handles the <see cref="C1XLBook.Progress"/> event.
     /// </summary>
     public delegate void XLProgressEventHandler(object sender, XLProgressEventArgs e);
 
+#if !WINDOWS_UWP // the UWP workbook's is 466_C1XamlExcel/src/XLProgressEventArgs.cs
     /// <summary>
     /// Provides data for the <see cref="C1XLBook.Progress"/> event.
     /// </summary>
@@ -34,6 +39,7 @@ namespace C1.ZenraFen
         }
     }
 
+#endif
     /// <summary>
     /// Position of a binary reader or writer in its stream, and the stream's length (-1 when unknown).
     /// </summary>

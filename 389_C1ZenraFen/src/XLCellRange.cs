@@ -5,7 +5,11 @@ using System.Text;
 using System.Linq;
 #endif
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
     /// <summary>
     /// Simulates a range of cells, either within a single worksheet or 

@@ -1,6 +1,10 @@
 using System;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
     /// <summary>
     /// Represents a comment appearing on an <see cref="C1.ZenraFen.XLSheet"/>.

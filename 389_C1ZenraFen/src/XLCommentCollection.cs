@@ -3,7 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
     /// <summary>
     /// Defines a strongly typed collection of <see cref="C1.ZenraFen.XLComment"/> objects.

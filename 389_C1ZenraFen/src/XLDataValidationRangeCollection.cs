@@ -1,6 +1,10 @@
 using System.Text;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
     /// <summary>
     /// Defines a collection of range changes for the data validation.

@@ -3,7 +3,11 @@
 // formats store. Copies of some of them sit, internal, in parts 019_C1 and 108_C1.
 using System;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
     /// <summary>Absolute or relative reference to a row or column.</summary>
     public enum XLReferenceType : byte
@@ -245,6 +249,7 @@ namespace C1.ZenraFen
         Information = 2,
     }
 
+#if !WINDOWS_UWP // the UWP workbook declares it in 466_C1XamlExcel/src/Types.cs
     /// <summary>Input method editor mode of a data validation.</summary>
     public enum IMEModeType : byte
     {
@@ -260,6 +265,7 @@ namespace C1.ZenraFen
         FullHangul = 9,
         HalfHangul = 10,
     }
+#endif
 
     /// <summary>Type of a conditional formatting rule.</summary>
     public enum XLConditionalFormattingType : byte
@@ -375,7 +381,11 @@ namespace C1.ZenraFen
     }
 }
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel.Tokens
+#else
 namespace C1.ZenraFen.Tokens
+#endif
 {
     /// <summary>Formula token (ptg) identifiers; operands in their reference-class form.</summary>
     internal enum TokenType : byte

@@ -3,10 +3,18 @@
 // through BiffReader/BiffWriter, the outline and fit flags of WSBOOL, the even and first page headers
 // and footers (HEADERFOOTER) and the header and footer pictures.
 using System;
+#if WINDOWS_UWP
+using PaperKind = System.Int16; // UWP keeps the paper size as its number
+#else
 using System.Drawing.Printing;
+#endif
 using System.Text;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
     /// <summary>
     /// Defines the page settings that are used when printing a worksheet.

@@ -1,10 +1,19 @@
 using System;
 using System.Collections.Generic;
+#if WINDOWS_UWP
+using Font = C1.Xaml.Excel.XLFont; // the UWP workbook's font
+using Color = Windows.UI.Color;
+#else
 using System.Drawing;
+#endif
 using System.Globalization;
 using System.Text;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
 	internal class XLRichText
 	{
@@ -1501,7 +1510,11 @@ namespace C1.ZenraFen
 			{
 				Name = "Arial";
 				Size = 10;
+#if WINDOWS_UWP
+				Color = Windows.UI.Colors.Black; // the window text colour
+#else
 				Color = SystemColors.WindowText;
+#endif
 				Bold = false;
 				Italic = false;
 				Script = 0;
@@ -1510,6 +1523,7 @@ namespace C1.ZenraFen
 				CharSet = 0;
 			}
 
+#if !WINDOWS_UWP // in UWP the default font is an XLFont: the constructor below
 			public ExFont(Font defaultFont) : this()
 			{
 				Name = defaultFont.Name;
@@ -1520,6 +1534,7 @@ namespace C1.ZenraFen
 				Underline = defaultFont.Underline ? (byte)01 : (byte)00;
 				CharSet = defaultFont.GdiCharSet;
 			}
+#endif
 
 			public ExFont(XLFont xlf) : this()
 			{

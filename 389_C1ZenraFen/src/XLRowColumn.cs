@@ -5,7 +5,11 @@
 using System;
 using System.Collections.Generic;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
     /// <summary>
     /// Represents a row of a worksheet.

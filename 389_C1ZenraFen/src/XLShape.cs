@@ -3,7 +3,11 @@ using System.Collections;
 using System.Drawing;
 using System.Collections.Generic;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
 	#region Enums
 
@@ -77,6 +81,7 @@ namespace C1.ZenraFen
 
 	#endregion
 
+#if !WINDOWS_UWP // the UWP workbook's shape is 466_C1XamlExcel/src/XLShape.cs
 	#region XLShapeBase
 
 	/// <summary>
@@ -535,4 +540,5 @@ namespace C1.ZenraFen
 		#endregion Parse & Create Properties
 	}
 	#endregion
+#endif
 }

@@ -5,7 +5,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
     /// <summary>
     /// Represents the collection of <see cref="XLSheet"/> objects of a <see cref="C1XLBook"/>.

@@ -16,7 +16,7 @@ using C1.Xaml.Excel.Tokens;
 using System.Text;
 using System.Collections;
 using System.Threading.Tasks;
-using C1.Xaml.Bitmap;
+using C1.Xaml.Imaging;
 using System.Globalization;
 using Windows.Storage.Streams;
 using C1.Util.Licensing;

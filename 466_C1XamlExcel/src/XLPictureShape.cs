@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices.WindowsRuntime;
-using C1.Xaml.Bitmap;
+using C1.Xaml.Imaging;
 using Windows.Foundation;
 using Windows.UI.Xaml.Media.Imaging;
 using Windows.UI;
@@ -197,7 +197,7 @@ namespace C1.Xaml.Excel
         /// <param name="bmp">Image contents.</param>
         /// <param name="x">Left object border.</param>
         /// <param name="y">Top object border.</param>
-        public XLPictureShape(C1.Xaml.Bitmap.C1Bitmap bmp, int x, int y)
+        public XLPictureShape(C1.Xaml.Imaging.C1Bitmap bmp, int x, int y)
             :
             this(null, bmp, x, y, -1, -1)
         {
@@ -211,7 +211,7 @@ namespace C1.Xaml.Excel
         /// <param name="y">Top object border.</param>
         /// <param name="width">Object width.</param>
         /// <param name="height">Object height.</param>
-        public XLPictureShape(C1.Xaml.Bitmap.C1Bitmap bmp, int x, int y, int width, int height)
+        public XLPictureShape(C1.Xaml.Imaging.C1Bitmap bmp, int x, int y, int width, int height)
             :
             this(null, bmp, x, y, width, height)
         {
@@ -222,7 +222,7 @@ namespace C1.Xaml.Excel
         /// </summary>
         /// <param name="bmp">The image.</param>
         /// <param name="rc">Object boundaries.</param>
-        public XLPictureShape(C1.Xaml.Bitmap.C1Bitmap bmp, Rect rc)
+        public XLPictureShape(C1.Xaml.Imaging.C1Bitmap bmp, Rect rc)
             :
             this(null, bmp, rc.X, rc.Y, rc.Width, rc.Height)
         {
@@ -232,7 +232,7 @@ namespace C1.Xaml.Excel
         /// Initializes a new instance of the <see cref="XLPictureShape"/> class.
         /// </summary>
         /// <param name="bmp">Image contents.</param>
-        public XLPictureShape(C1.Xaml.Bitmap.C1Bitmap bmp)
+        public XLPictureShape(C1.Xaml.Imaging.C1Bitmap bmp)
             :
             this(null, bmp, 0, 0, -1, -1)
         {
@@ -246,7 +246,7 @@ namespace C1.Xaml.Excel
         /// <param name="align">The horizontal alignment characteristics that are applied to a image's presentation within a cell.</param>
         /// <param name="valign">The vertical alignment characteristics that are applied to a image's presentation within a cell.</param>
         /// <param name="scale">The type of scale to apply to the image.</param>
-        public XLPictureShape(C1.Xaml.Bitmap.C1Bitmap bmp, Size cellSize, HorizontalAlignment align, VerticalAlignment valign, ImageScaling scale)
+        public XLPictureShape(C1.Xaml.Imaging.C1Bitmap bmp, Size cellSize, HorizontalAlignment align, VerticalAlignment valign, ImageScaling scale)
             :
             this(null, bmp, 0, 0, -1, -1)
         {
@@ -323,7 +323,7 @@ namespace C1.Xaml.Excel
         /// <param name="y">Top object border.</param>
         /// <param name="width">Object width.</param>
         /// <param name="height">Object height.</param>
-        public XLPictureShape(XLSheet sheet, C1.Xaml.Bitmap.C1Bitmap bmp, double x, double y, double width, double height)
+        public XLPictureShape(XLSheet sheet, C1.Xaml.Imaging.C1Bitmap bmp, double x, double y, double width, double height)
             : this(sheet, bmp)
         {
             if (bmp != null)
@@ -372,7 +372,7 @@ namespace C1.Xaml.Excel
         /// </summary>
         /// <param name="sheet">Worksheet where the shape is hosted.</param>
         /// <param name="bmp">Image.</param>
-        internal XLPictureShape(XLSheet sheet, C1.Xaml.Bitmap.C1Bitmap bmp)
+        internal XLPictureShape(XLSheet sheet, C1.Xaml.Imaging.C1Bitmap bmp)
             : this(sheet)
         {
             _img = bmp;

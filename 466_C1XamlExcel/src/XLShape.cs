@@ -1,4 +1,4 @@
-using C1.UWP.Excel;
+
 using System;
 using System.Collections.Generic;
 using Windows.Foundation;

@@ -232,7 +232,7 @@ namespace C1.Xaml.Excel
         /// <summary>
         /// Gets or sets the background bitmap.
         /// </summary>
-        public C1.Xaml.Bitmap.C1Bitmap Background { get; set; }
+        public C1.Xaml.Imaging.C1Bitmap Background { get; set; }
 
         /// <summary>
         /// Gets the <see cref="XLRowCollection"/> for this <see cref="XLSheet"/>.

@@ -6,7 +6,11 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel.Tokens
+#else
 namespace C1.ZenraFen.Tokens
+#endif
 {
     /// <summary>
     /// Numbers of the built-in functions. IF doubles as SPECIAL (the optimized IF the parser

@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel.Tokens
+#else
 namespace C1.ZenraFen.Tokens
+#endif
 {
     /// <summary>
     /// Operand that refers to a defined name by its 1-based position in the book's named ranges.

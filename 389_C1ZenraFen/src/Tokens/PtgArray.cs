@@ -4,7 +4,11 @@ using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel.Tokens
+#else
 namespace C1.ZenraFen.Tokens
+#endif
 {
     internal abstract class OperandToken : Token
     { 

@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel.Tokens
+#else
 namespace C1.ZenraFen.Tokens
+#endif
 {
     /// <summary>
     /// Single-cell reference. In the file the column word holds the column in its low 14 bits, the

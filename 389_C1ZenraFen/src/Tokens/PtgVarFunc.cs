@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel.Tokens
+#else
 namespace C1.ZenraFen.Tokens
+#endif
 {
     /// <summary>
     /// Function token with a fixed argument count, so only the function index is stored after the

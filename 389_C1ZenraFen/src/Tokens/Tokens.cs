@@ -5,7 +5,11 @@ using System.IO;
 using Resources = System.Globalization.CultureInfo;
 
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel.Tokens
+#else
 namespace C1.ZenraFen.Tokens
+#endif
 {
 	#region ** binary tokens
 
