@@ -6,6 +6,7 @@ using System.Drawing;
 using C1.TorveRex;
 using C1.Win.Interop;
 using C1.TorveRex.Reader;
+using FillRule = C1.TorveRex.Reader.Font.Shape.C1FillRule;
 
 internal abstract class ContentStreamProcessor
 {
@@ -65,13 +66,13 @@ internal abstract class ContentStreamProcessor
         operators.Add("Tf", (p) =>
         {
             var size = p.PopNumber(); var name = p.PopString();
-            var fontObject = PdfDocument.o(((PdfObjectWrapper)p.Page).Source, name);
+            var fontObject = PdfDocument.GetFont(((PdfObjectWrapper)p.Page).Source, name);
             if (fontObject == null) return;
             PdfFontBase font;
-            if (!((PdfObjectWrapper)p.Page).Document.bre.TryGetValue(fontObject, out font))
+            if (!((PdfObjectWrapper)p.Page).Document.Fonts.TryGetValue(fontObject, out font))
             {
                 font = PdfFontBase.CreateFont(fontObject);
-                ((PdfObjectWrapper)p.Page).Document.bre.Add(fontObject, font);
+                ((PdfObjectWrapper)p.Page).Document.Fonts.Add(fontObject, font);
             }
             p.SetFont(font, size);
         });
@@ -115,23 +116,23 @@ internal abstract class ContentStreamProcessor
         operators.Add("CS", (p) =>
         {
             var name = p.PopString();
-            p.SetColorSpace(name, true, ref p.CurrentState.h);
+            p.SetColorSpace(name, true, ref p.CurrentState.StrokeColor);
         });
         operators.Add("cs", (p) =>
         {
             var name = p.PopString();
-            p.SetColorSpace(name, false, ref p.CurrentState.g);
+            p.SetColorSpace(name, false, ref p.CurrentState.FillColor);
         });
-        operators.Add("SC", (p) => p.SetColor(ref p.CurrentState.h));
-        operators.Add("SCN", (p) => p.SetColor(ref p.CurrentState.h));
-        operators.Add("sc", (p) => p.SetColor(ref p.CurrentState.g));
-        operators.Add("scn", (p) => p.SetColor(ref p.CurrentState.g));
-        operators.Add("G", (p) => p.SetDeviceGray(ref p.CurrentState.h));
-        operators.Add("g", (p) => p.SetDeviceGray(ref p.CurrentState.g));
-        operators.Add("RG", (p) => p.SetDeviceRgb(ref p.CurrentState.h));
-        operators.Add("rg", (p) => p.SetDeviceRgb(ref p.CurrentState.g));
-        operators.Add("K", (p) => p.SetDeviceCmyk(ref p.CurrentState.h));
-        operators.Add("k", (p) => p.SetDeviceCmyk(ref p.CurrentState.g));
+        operators.Add("SC", (p) => p.SetColor(ref p.CurrentState.StrokeColor));
+        operators.Add("SCN", (p) => p.SetColor(ref p.CurrentState.StrokeColor));
+        operators.Add("sc", (p) => p.SetColor(ref p.CurrentState.FillColor));
+        operators.Add("scn", (p) => p.SetColor(ref p.CurrentState.FillColor));
+        operators.Add("G", (p) => p.SetDeviceGray(ref p.CurrentState.StrokeColor));
+        operators.Add("g", (p) => p.SetDeviceGray(ref p.CurrentState.FillColor));
+        operators.Add("RG", (p) => p.SetDeviceRgb(ref p.CurrentState.StrokeColor));
+        operators.Add("rg", (p) => p.SetDeviceRgb(ref p.CurrentState.FillColor));
+        operators.Add("K", (p) => p.SetDeviceCmyk(ref p.CurrentState.StrokeColor));
+        operators.Add("k", (p) => p.SetDeviceCmyk(ref p.CurrentState.FillColor));
 
         // Shading Operator
         operators.Add("sh", (p) =>
@@ -183,21 +184,21 @@ internal abstract class ContentStreamProcessor
 
     private bool TryGetImageSize(PdfObject image, out int width, out int height)
     {
-        if (!image.i("/Width", out width) && !image.i("/W", out width))
+        if (!image.TryGetInt("/Width", out width) && !image.TryGetInt("/W", out width))
         {
             height = 0;
             return false;
         }
-        return image.i("/Height", out height) || image.i("/H", out height);
+        return image.TryGetInt("/Height", out height) || image.TryGetInt("/H", out height);
     }
 
     private DecodedImage DecodeSoftMask(PdfObject mask)
     {
-        if (mask.u("/Subtype") != "/Image")
+        if (mask.GetName("/Subtype") != "/Image")
         {
             return null;
         }
-        string filter = mask.u("/Filter");
+        string filter = mask.GetName("/Filter");
         if (filter != "/FlateDecode" && filter != "/CCITTFaxDecode" && filter != null)
         {
             return null;
@@ -208,7 +209,7 @@ internal abstract class ContentStreamProcessor
         {
             return null;
         }
-        var data = mask.v();
+        var data = mask.GetDecodedBytes();
         if (data == null || data.Length <= 0)
         {
             return null;
@@ -234,7 +235,7 @@ internal abstract class ContentStreamProcessor
         var document = ((PdfObjectWrapper)Page).Document;
         while (true)
         {
-            var token = document.ac(ContentReader);
+            var token = document.ReadContentValue(ContentReader);
             if (token == null)
             {
                 break;
@@ -271,7 +272,7 @@ internal abstract class ContentStreamProcessor
             case "/DeviceCMYK":
                 return AdobeColorSpace.f;
         }
-        var resources = ((PdfObjectWrapper)Page).Source.o("/ColorSpace");
+        var resources = ((PdfObjectWrapper)Page).Source.FindResource("/ColorSpace");
         if (resources == null)
         {
             return AdobeColorSpace.k;
@@ -281,7 +282,7 @@ internal abstract class ContentStreamProcessor
         {
             return AdobeColorSpace.k;
         }
-        var array = PdfObject.r(entry) as List<object>;
+        var array = PdfObject.Unwrap(entry) as List<object>;
         string family = null;
         if (array != null)
         {
@@ -306,7 +307,7 @@ internal abstract class ContentStreamProcessor
             case "/ICCBased":
                 if (array != null && array.Count > 1)
                 {
-                    switch (((PdfObject)array[1]).u("/N"))
+                    switch (((PdfObject)array[1]).GetName("/N"))
                     {
                         case "1":
                             return AdobeColorSpace.d;
@@ -449,12 +450,12 @@ internal abstract class ContentStreamProcessor
 
     protected int PopInt()
     {
-        return ObjectConverter.v(Operands.Pop());
+        return ObjectConverter.AsInt(Operands.Pop());
     }
 
     protected double PopNumber()
     {
-        return ObjectConverter.x(Operands.Pop());
+        return ObjectConverter.AsDouble(Operands.Pop());
     }
 
     protected bool TryPopNumber(out double value)
@@ -464,7 +465,7 @@ internal abstract class ContentStreamProcessor
         {
             return false;
         }
-        return ObjectConverter.y(Operands.Pop(), out value);
+        return ObjectConverter.AsDouble(Operands.Pop(), out value);
     }
 
     protected double[] PopNumberArray()
@@ -473,7 +474,7 @@ internal abstract class ContentStreamProcessor
         var result = new double[items.Count];
         for (int index = 0; index < result.Length; index++)
         {
-            result[index] = ObjectConverter.x(items[index]);
+            result[index] = ObjectConverter.AsDouble(items[index]);
         }
         return result;
     }
@@ -484,7 +485,7 @@ internal abstract class ContentStreamProcessor
         var result = new float[items.Count];
         for (int index = 0; index < result.Length; index++)
         {
-            result[index] = (float)ObjectConverter.x(items[index]);
+            result[index] = (float)ObjectConverter.AsDouble(items[index]);
         }
         return result;
     }
@@ -496,33 +497,33 @@ internal abstract class ContentStreamProcessor
 
     protected virtual void SetLineWidth(double width)
     {
-        CurrentState.bmf = width;
+        CurrentState.StrokeThickness = width;
     }
 
     protected virtual void SetLineCap(int cap)
     {
-        CurrentState.b = (LineCap)cap;
+        CurrentState.StrokeLineCap = (PenLineCap)cap;
     }
 
     protected virtual void SetLineJoin(int join)
     {
-        CurrentState.c = (LineJoin)join;
+        CurrentState.StrokeLineJoin = (PenLineJoin)join;
     }
 
     protected virtual void SetMiterLimit(double limit)
     {
-        CurrentState.d = limit;
+        CurrentState.StrokeMiterLimit = limit;
     }
 
     protected virtual void SetDashPattern(double phase, float[] dashes)
     {
-        CurrentState.e = phase;
-        CurrentState.f = dashes;
+        CurrentState.StrokeDashOffset = phase;
+        CurrentState.StrokeDashArray = new List<double>(Array.ConvertAll(dashes, dash => (double)dash));
     }
 
     protected virtual void ApplyExtGState(string name)
     {
-        var states = ((PdfObjectWrapper)Page).Source.o("/ExtGState");
+        var states = ((PdfObjectWrapper)Page).Source.FindResource("/ExtGState");
         if (states == null)
         {
             return;
@@ -540,7 +541,7 @@ internal abstract class ContentStreamProcessor
             {
                 return;
             }
-            parameters = stateObject.bj_;
+            parameters = stateObject.Entries;
             if (parameters == null)
             {
                 return;
@@ -551,24 +552,24 @@ internal abstract class ContentStreamProcessor
             switch (parameter.Key)
             {
                 case "/LW":
-                    SetLineWidth(ObjectConverter.x(parameter.Value));
+                    SetLineWidth(ObjectConverter.AsDouble(parameter.Value));
                     break;
                 case "/LC":
-                    SetLineCap(ObjectConverter.v(parameter.Value));
+                    SetLineCap(ObjectConverter.AsInt(parameter.Value));
                     break;
                 case "/LJ":
-                    SetLineJoin(ObjectConverter.v(parameter.Value));
+                    SetLineJoin(ObjectConverter.AsInt(parameter.Value));
                     break;
                 case "/ML":
-                    SetMiterLimit(ObjectConverter.x(parameter.Value));
+                    SetMiterLimit(ObjectConverter.AsDouble(parameter.Value));
                     break;
                 case "/CA":
-                    var strokeColor = CurrentState.h.b;
-                    CurrentState.h.b = C1Colors.FromArgb((byte)Math.Round(ObjectConverter.x(parameter.Value) * 255), strokeColor.R, strokeColor.G, strokeColor.B);
+                    var strokeColor = CurrentState.StrokeColor.Color;
+                    CurrentState.StrokeColor.Color = C1Colors.FromArgb((byte)Math.Round(ObjectConverter.AsDouble(parameter.Value) * 255), strokeColor.R, strokeColor.G, strokeColor.B);
                     break;
                 case "/ca":
-                    var fillColor = CurrentState.g.b;
-                    CurrentState.g.b = C1Colors.FromArgb((byte)Math.Round(ObjectConverter.x(parameter.Value) * 255), fillColor.R, fillColor.G, fillColor.B);
+                    var fillColor = CurrentState.FillColor.Color;
+                    CurrentState.FillColor.Color = C1Colors.FromArgb((byte)Math.Round(ObjectConverter.AsDouble(parameter.Value) * 255), fillColor.R, fillColor.G, fillColor.B);
                     break;
                 case "/BM":
                     break;
@@ -580,14 +581,14 @@ internal abstract class ContentStreamProcessor
 
     protected virtual void SaveState()
     {
-        StateStack.Push(CurrentState.a());
+        StateStack.Push(CurrentState.Clone());
     }
 
     protected virtual void RestoreState()
     {
-        int clipCount = CurrentState.k;
+        int clipCount = CurrentState.ClipCount;
         CurrentState = StateStack.Pop();
-        for (int index = CurrentState.k; index < clipCount; index++)
+        for (int index = CurrentState.ClipCount; index < clipCount; index++)
         {
             this.ReleaseClip();
         }
@@ -595,42 +596,42 @@ internal abstract class ContentStreamProcessor
 
     protected virtual void ConcatMatrix(Matrix matrix)
     {
-        CurrentState.i = matrix.Multiply(CurrentState.i);
+        CurrentState.Matrix = Util.AppendMatrix(matrix, CurrentState.Matrix);
     }
 
     protected virtual void MoveTo(double x, double y)
     {
-        CurrentPath.c(x, y);
+        CurrentPath.MoveTo(x, y);
     }
 
     protected virtual void LineTo(double x, double y)
     {
-        CurrentPath.d(x, y);
+        CurrentPath.LineTo(x, y);
     }
 
     protected virtual void CurveTo(double x1, double y1, double x2, double y2, double x3, double y3)
     {
-        CurrentPath.e(x1, y1, x2, y2, x3, y3);
+        CurrentPath.CurveTo(x1, y1, x2, y2, x3, y3);
     }
 
     protected virtual void CurveToV(double x2, double y2, double x3, double y3)
     {
-        CurrentPath.f(x2, y2, x3, y3);
+        CurrentPath.CurveTo(x2, y2, x3, y3);
     }
 
     protected virtual void CurveToY(double x1, double y1, double x3, double y3)
     {
-        CurrentPath.f(x1, y1, x3, y3);
+        CurrentPath.CurveTo(x1, y1, x3, y3);
     }
 
     protected virtual void ClosePath()
     {
-        CurrentPath.h();
+        CurrentPath.Close();
     }
 
     protected virtual void AppendRectangle(double x, double y, double width, double height)
     {
-        CurrentPath.i(x, y, width, height);
+        CurrentPath.AddRectangle(x, y, width, height);
     }
 
     protected virtual void FillPath(PathBuilder path, bool stroke, FillRule? fillRule)
@@ -640,57 +641,57 @@ internal abstract class ContentStreamProcessor
     protected virtual void Stroke()
     {
         FillPath(CurrentPath, true, null);
-        CurrentPath.b();
+        CurrentPath.Clear();
     }
 
     protected virtual void CloseAndStroke()
     {
         ClosePath();
         Stroke();
-        CurrentPath.b();
+        CurrentPath.Clear();
     }
 
     protected virtual void Fill()
     {
-        FillPath(CurrentPath, false, FillRule.b);
-        CurrentPath.b();
+        FillPath(CurrentPath, false, FillRule.Nonzero);
+        CurrentPath.Clear();
     }
 
     protected virtual void FillEvenOdd()
     {
-        FillPath(CurrentPath, false, FillRule.a);
-        CurrentPath.b();
+        FillPath(CurrentPath, false, FillRule.EvenOdd);
+        CurrentPath.Clear();
     }
 
     protected virtual void FillAndStroke()
     {
-        FillPath(CurrentPath, true, FillRule.b);
-        CurrentPath.b();
+        FillPath(CurrentPath, true, FillRule.Nonzero);
+        CurrentPath.Clear();
     }
 
     protected virtual void FillAndStrokeEvenOdd()
     {
-        FillPath(CurrentPath, true, FillRule.a);
-        CurrentPath.b();
+        FillPath(CurrentPath, true, FillRule.EvenOdd);
+        CurrentPath.Clear();
     }
 
     protected virtual void CloseFillAndStroke()
     {
         ClosePath();
-        FillPath(CurrentPath, true, FillRule.b);
-        CurrentPath.b();
+        FillPath(CurrentPath, true, FillRule.Nonzero);
+        CurrentPath.Clear();
     }
 
     protected virtual void CloseFillAndStrokeEvenOdd()
     {
         ClosePath();
-        FillPath(CurrentPath, true, FillRule.a);
-        CurrentPath.b();
+        FillPath(CurrentPath, true, FillRule.EvenOdd);
+        CurrentPath.Clear();
     }
 
     protected virtual void EndPath()
     {
-        CurrentPath.b();
+        CurrentPath.Clear();
     }
 
     protected virtual void ClipNonZero()
@@ -699,12 +700,12 @@ internal abstract class ContentStreamProcessor
         {
             return;
         }
-        if (CurrentPath.brl.Count <= 0)
+        if (CurrentPath.Figures.Count <= 0)
         {
             return;
         }
-        ClipPath(CurrentPath, FillRule.b);
-        CurrentState.k++;
+        ClipPath(CurrentPath, FillRule.Nonzero);
+        CurrentState.ClipCount++;
     }
 
     protected virtual void ClipEvenOdd()
@@ -713,18 +714,18 @@ internal abstract class ContentStreamProcessor
         {
             return;
         }
-        if (CurrentPath.brl.Count <= 0)
+        if (CurrentPath.Figures.Count <= 0)
         {
             return;
         }
-        ClipPath(CurrentPath, FillRule.a);
-        CurrentState.k++;
+        ClipPath(CurrentPath, FillRule.EvenOdd);
+        CurrentState.ClipCount++;
     }
 
     protected virtual void BeginText()
     {
-        CurrentState.j.j = Matrix.Identity;
-        CurrentState.j.k = Matrix.Identity;
+        CurrentState.TextState.Tm = Matrix.Identity;
+        CurrentState.TextState.Tlm = Matrix.Identity;
     }
 
     protected virtual void EndText()
@@ -733,38 +734,38 @@ internal abstract class ContentStreamProcessor
 
     protected virtual void SetCharSpacing(double spacing)
     {
-        CurrentState.j.bro = spacing;
+        CurrentState.TextState.Tc = spacing;
     }
 
     protected virtual void SetWordSpacing(double spacing)
     {
-        CurrentState.j.brp = spacing;
+        CurrentState.TextState.Tw = spacing;
     }
 
     protected virtual void SetHorizontalScale(double scale)
     {
-        CurrentState.j.brq = scale / 100;
+        CurrentState.TextState.Th = scale;
     }
 
     protected virtual void SetLeading(double leading)
     {
-        CurrentState.j.brr = leading;
+        CurrentState.TextState.Tl = leading;
     }
 
     protected virtual void SetFont(PdfFontBase font, double size)
     {
-        CurrentState.j.brt = size;
-        CurrentState.j.brs = font;
+        CurrentState.TextState.Tfs = size;
+        CurrentState.TextState.Tf = font;
     }
 
     protected virtual void SetRenderMode(int mode)
     {
-        CurrentState.j.h = (TextRenderMode)mode;
+        CurrentState.TextState.Tr = mode;
     }
 
     protected virtual void SetRise(double rise)
     {
-        CurrentState.j.i = rise;
+        CurrentState.TextState.Trise = rise;
     }
 
     protected virtual void MoveTextPosition(double tx, double ty)
@@ -772,8 +773,8 @@ internal abstract class ContentStreamProcessor
         var translation = Matrix.Identity;
         translation.OffsetX = tx;
         translation.OffsetY = ty;
-        CurrentState.j.j = translation.Multiply(CurrentState.j.k);
-        CurrentState.j.k = CurrentState.j.j;
+        CurrentState.TextState.Tm = Util.AppendMatrix(translation, CurrentState.TextState.Tlm);
+        CurrentState.TextState.Tlm = CurrentState.TextState.Tm;
     }
 
     protected virtual void MoveTextPositionAndSetLeading(double tx, double ty)
@@ -784,13 +785,13 @@ internal abstract class ContentStreamProcessor
 
     protected virtual void SetTextMatrix(Matrix matrix)
     {
-        CurrentState.j.j = matrix;
-        CurrentState.j.k = matrix;
+        CurrentState.TextState.Tm = matrix;
+        CurrentState.TextState.Tlm = matrix;
     }
 
     protected virtual void NextLine()
     {
-        MoveTextPosition(0, -CurrentState.j.brr);
+        MoveTextPosition(0, -CurrentState.TextState.Tl);
     }
 
     protected virtual void RenderText(byte[] text)
@@ -817,7 +818,6 @@ internal abstract class ContentStreamProcessor
 
     protected virtual void ShowTextArray(List<object> items)
     {
-        double adjustment;
         for (int index = 0; index < items.Count; index++)
         {
             var text = items[index] as byte[];
@@ -826,60 +826,59 @@ internal abstract class ContentStreamProcessor
                 RenderText(text);
                 continue;
             }
-            adjustment = -ObjectConverter.x(items[index]) * CurrentState.j.brt / 1000 * CurrentState.j.brq;
-            CurrentState.j.d(adjustment);
+            CurrentState.TextState.UpdateTm(ObjectConverter.AsDouble(items[index]));
         }
     }
 
     protected virtual void SetColorSpace(string name, bool stroking, ref ColorState color)
     {
-        color.a = GetColorSpace(name);
-        switch (color.a)
+        color.Space = GetColorSpace(name);
+        switch (color.Space)
         {
             case AdobeColorSpace.d:
             case AdobeColorSpace.e:
             case AdobeColorSpace.f:
             case AdobeColorSpace.h:
             case AdobeColorSpace.j:
-                color.b = C1Colors.FromArgb(color.b.A, 0, 0, 0);
+                color.Color = C1Colors.FromArgb(color.Color.A, 0, 0, 0);
                 break;
             case AdobeColorSpace.i:
                 if (stroking)
                 {
-                    color.b = C1Colors.FromArgb(0, 0, 0, 0);
+                    color.Color = C1Colors.FromArgb(0, 0, 0, 0);
                 }
                 else
                 {
-                    color.b = C1Colors.FromArgb(255, 0, 0, 0);
+                    color.Color = C1Colors.FromArgb(255, 0, 0, 0);
                 }
                 break;
             case AdobeColorSpace.k:
-                color.b = C1Colors.FromArgb(0, 0, 0, 0);
+                color.Color = C1Colors.FromArgb(0, 0, 0, 0);
                 break;
         }
     }
 
     protected virtual void SetColor(ref ColorState color)
     {
-        color.b = GetColor(color.b.A, color.a);
+        color.Color = GetColor(color.Color.A, color.Space);
     }
 
     protected virtual void SetDeviceGray(ref ColorState color)
     {
-        color.a = AdobeColorSpace.d;
-        color.b = GetColor(color.b.A, color.a);
+        color.Space = AdobeColorSpace.d;
+        color.Color = GetColor(color.Color.A, color.Space);
     }
 
     protected virtual void SetDeviceRgb(ref ColorState color)
     {
-        color.a = AdobeColorSpace.e;
-        color.b = GetColor(color.b.A, color.a);
+        color.Space = AdobeColorSpace.e;
+        color.Color = GetColor(color.Color.A, color.Space);
     }
 
     protected virtual void SetDeviceCmyk(ref ColorState color)
     {
-        color.a = AdobeColorSpace.f;
-        color.b = GetColor(color.b.A, color.a);
+        color.Space = AdobeColorSpace.f;
+        color.Color = GetColor(color.Color.A, color.Space);
     }
 
     protected virtual void PaintShading(string name)
@@ -888,7 +887,7 @@ internal abstract class ContentStreamProcessor
 
     protected virtual void BeginInlineImage()
     {
-        var image = ((PdfObjectWrapper)Page).Document.ah(ContentReader, ((PdfObjectWrapper)Page).Source);
+        var image = ((PdfObjectWrapper)Page).Document.ReadInlineImage(ContentReader, ((PdfObjectWrapper)Page).Source);
         if (image == null)
         {
             return;
@@ -898,7 +897,7 @@ internal abstract class ContentStreamProcessor
 
     protected virtual void PaintXObject()
     {
-        var xObjects = ((PdfObjectWrapper)Page).Source.o("/XObject");
+        var xObjects = ((PdfObjectWrapper)Page).Source.FindResource("/XObject");
         if (xObjects == null)
         {
             return;
@@ -918,12 +917,12 @@ internal abstract class ContentStreamProcessor
         {
             return;
         }
-        if (object.Equals(xObject.l("/Subtype"), "/Image"))
+        if (object.Equals(xObject.GetObject("/Subtype"), "/Image"))
         {
             DrawImage(xObject);
             return;
         }
-        if (object.Equals(xObject.l("/Subtype"), "/Form"))
+        if (object.Equals(xObject.GetObject("/Subtype"), "/Form"))
         {
             if (!activeForms.Add(xObject))
             {
@@ -946,34 +945,34 @@ internal abstract class ContentStreamProcessor
 
     protected virtual void DrawForm(PdfObject form)
     {
-        StateStack.Push(CurrentState.a());
+        StateStack.Push(CurrentState.Clone());
         int tilingType;
-        if (form.i("/TilingType", out tilingType) && tilingType == 3)
+        if (form.TryGetInt("/TilingType", out tilingType) && tilingType == 3)
         {
-            CurrentState.i = BaseMatrix;
+            CurrentState.Matrix = BaseMatrix;
         }
-        List<object> values = form.p("/Matrix");
+        List<object> values = form.GetList("/Matrix");
         if(values != null)
         {
-            CurrentState.i = new Matrix(ObjectConverter.x(values[0]), ObjectConverter.x(values[1]), ObjectConverter.x(values[2]), ObjectConverter.x(values[3]), ObjectConverter.x(values[4]), ObjectConverter.x(values[5])).Multiply(CurrentState.i);
+            CurrentState.Matrix = Util.AppendMatrix(new Matrix(ObjectConverter.AsDouble(values[0]), ObjectConverter.AsDouble(values[1]), ObjectConverter.AsDouble(values[2]), ObjectConverter.AsDouble(values[3]), ObjectConverter.AsDouble(values[4]), ObjectConverter.AsDouble(values[5])), CurrentState.Matrix);
         }
-        values = form.p("/BBox");
+        values = form.GetList("/BBox");
         if (values != null)
         {
-            ObjectConverter.x(values[0]);
-            ObjectConverter.x(values[1]);
-            ObjectConverter.x(values[2]);
-            ObjectConverter.x(values[3]);
+            ObjectConverter.AsDouble(values[0]);
+            ObjectConverter.AsDouble(values[1]);
+            ObjectConverter.AsDouble(values[2]);
+            ObjectConverter.AsDouble(values[3]);
         }
         var previousSource = ((PdfObjectWrapper)Page).Source;
-        var previousParent = form.bfq;
+        var previousParent = form.fallbackParent;
         var previousReader = ContentReader;
         ((PdfObjectWrapper)Page).Source = form;
-        form.bfq = previousSource;
-        var clipCount = CurrentState.k;
-        using (var stream = new MemoryStream(PdfDocument.ai(form)))
+        form.fallbackParent = previousSource;
+        var clipCount = CurrentState.ClipCount;
+        using (var stream = new MemoryStream(form.GetDecodedBytes()))
         {
-            using (var reader = new BinaryReader(stream, Encoding.Default))
+            using (var reader = new BinaryReader(stream, System.Text.Encoding.Default))
             {
                 ContentReader = reader;
 
@@ -981,13 +980,13 @@ internal abstract class ContentStreamProcessor
             }
         }
         ContentReader = previousReader;
-        form.bfq = previousParent;
+        form.fallbackParent = previousParent;
         ((PdfObjectWrapper)Page).Source = previousSource;
-        int addedClips = CurrentState.k - clipCount;
+        int addedClips = CurrentState.ClipCount - clipCount;
         for (int index = 0; index < addedClips; index++)
         {
             this.ReleaseClip();
-            CurrentState.k--;
+            CurrentState.ClipCount--;
         }
         CurrentState = StateStack.Pop();
     }
@@ -1001,49 +1000,49 @@ internal abstract class ContentStreamProcessor
             return null;
         }
         Color? maskColor = null;
-        if (object.Equals(image.l("/ImageMask") ?? image.l("/IM"), "true"))
+        if (object.Equals(image.GetObject("/ImageMask") ?? image.GetObject("/IM"), "true"))
         {
-            maskColor = CurrentState.g.b;
+            maskColor = CurrentState.FillColor.Color;
         }
         var result = CreateImage(width, height, maskColor);
         if (result == null)
         {
             return null;
         }
-        if (!PdfImageDecoder.TryDecodeImage(result, ((PdfObjectWrapper)Page).Source.o("/ColorSpace"), image))
+        if (!PdfImageDecoder.TryDecodeImage(result, ((PdfObjectWrapper)Page).Source.FindResource("/ColorSpace"), image))
         {
             result.Dispose();
             return null;
         }
         if (!maskColor.HasValue)
         {
-            var decode = image.l("/Decode") as List<object>;
-            if (decode != null && decode.Count == 2 && ObjectConverter.v(decode[0]) == 1 && ObjectConverter.v(decode[1]) == 0)
+            var decode = image.GetObject("/Decode") as List<object>;
+            if (decode != null && decode.Count == 2 && ObjectConverter.AsInt(decode[0]) == 1 && ObjectConverter.AsInt(decode[1]) == 0)
             {
-                result.bb();
+                result.Invert();
             }
         }
 
-        PdfObject mask = image.m("/SMask");
+        PdfObject mask = image.GetObjectReference("/SMask");
         if (mask != null)
         {
             using (var softMask = this.DecodeSoftMask(mask))
             {
                 if (softMask != null)
                 {
-                    result.ba(softMask);
+                    result.ApplyMask(softMask);
                 }
             }
         }
 
-        mask = image.m("/Mask");
+        mask = image.GetObjectReference("/Mask");
         if (mask != null && this.TryGetImageSize(mask, out width, out height))
         {
             using (var maskImage = CreateImage(width, height, null))
             {
-                if (maskImage != null && PdfImageDecoder.TryDecodeImage(maskImage, ((PdfObjectWrapper)Page).Source.o("/ColorSpace"), mask))
+                if (maskImage != null && PdfImageDecoder.TryDecodeImage(maskImage, ((PdfObjectWrapper)Page).Source.FindResource("/ColorSpace"), mask))
                 {
-                    result.ba(maskImage);
+                    result.ApplyMask(maskImage);
                 }
             }
         }
@@ -1061,41 +1060,41 @@ internal abstract class ContentStreamProcessor
     public Matrix GetGlyphMatrix()
     {
         var matrix = Matrix.Identity;
-        matrix.M11 = CurrentState.j.brt * CurrentState.j.brq;
-        matrix.M22 = CurrentState.j.brt;
-        matrix.OffsetY = CurrentState.j.i;
-        matrix = matrix.Multiply(CurrentState.j.j);
-        matrix = matrix.Multiply(CurrentState.i);
+        matrix.M11 = CurrentState.TextState.Tfs * CurrentState.TextState.Th / 100;
+        matrix.M22 = CurrentState.TextState.Tfs;
+        matrix.OffsetY = CurrentState.TextState.Trise;
+        matrix = Util.AppendMatrix(matrix, CurrentState.TextState.Tm);
+        matrix = Util.AppendMatrix(matrix, CurrentState.Matrix);
         return matrix;
     }
 
     public double MeasureText(byte[] text)
     {
-        PdfFontBase font = CurrentState.j.brs;
+        PdfFontBase font = CurrentState.TextState.Tf;
         if (font == null)
         {
-            PdfDocument.q("Font is not specified.");
+            PdfDocument.Throw("Font is not specified.");
         }
         double width;
         int charCount;
         int spaceCount;
         font.MeasureText(text, out width, out charCount, out spaceCount);
-        return width / 1000d + charCount * CurrentState.j.bro + spaceCount * CurrentState.j.brp;
+        return width / 1000d + charCount * CurrentState.TextState.Tc + spaceCount * CurrentState.TextState.Tw;
     }
 
     public void Process()
     {
         BaseMatrix = ContentStreamProcessor.CreateBaseMatrix(Page, TargetWidth, TargetHeight);
         CurrentState = new GraphicsState();
-        CurrentState.i = BaseMatrix;
+        CurrentState.Matrix = BaseMatrix;
         try
         {
-            ContentReader = ((PdfObjectWrapper)Page).Document.ag(((PdfObjectWrapper)Page).Source);
+            ContentReader = ((PdfObjectWrapper)Page).Document.GetContentReader(((PdfObjectWrapper)Page).Source);
             ParseContent();
         }
         finally
         {
-            for (int index = 0; index < CurrentState.k; index++)
+            for (int index = 0; index < CurrentState.ClipCount; index++)
             {
                 ReleaseClip();
             }
@@ -1105,7 +1104,7 @@ internal abstract class ContentStreamProcessor
 
     public AnnotationList GetAnnotations()
     {
-        List<object> items = ((PdfObjectWrapper)Page).Source.p("/Annots");
+        List<object> items = ((PdfObjectWrapper)Page).Source.GetList("/Annots");
         if (items == null || items.Count <= 0)
         {
             return null;
@@ -1116,7 +1115,7 @@ internal abstract class ContentStreamProcessor
             PdfObject annotationObject = item as PdfObject;
             if (annotationObject != null)
             {
-                Annotation annotation = Annotation.a(annotationObject);
+                Annotation annotation = Annotation.Create(annotationObject);
                 if (annotation != null)
                 {
                     annotations.Add(annotation);
@@ -1128,10 +1127,10 @@ internal abstract class ContentStreamProcessor
 
     public static Matrix CreateBaseMatrix(PdfPage page, double width, double height)
     {
-        var bounds = page.p;
+        var bounds = page.CropBox;
         double scaleX = width / 72d;
         double scaleY = height / 72d;
-        int rotation = (int)page.q % 360;
+        int rotation = (int)page.Rotate % 360;
         if (rotation < 0)
         {
             rotation += 360;

@@ -19,11 +19,11 @@ internal static class PdfImageDecoder
     {
         try
         {
-            byte[] da = pdfImage.v();
+            byte[] da = pdfImage.GetDecodedBytes();
 
             // Check the filters are supported
             bool supportedFilter = true;
-            string filterName = pdfImage.u("/Filter") ?? pdfImage.u("/F");
+            string filterName = pdfImage.GetName("/Filter") ?? pdfImage.GetName("/F");
 
             if (filterName != null)
             {
@@ -44,16 +44,16 @@ internal static class PdfImageDecoder
             }
             else
             {
-                object uncastFilters = pdfImage.l("/Filter") ?? pdfImage.l("/F");
+                object uncastFilters = pdfImage.GetObject("/Filter") ?? pdfImage.GetObject("/F");
                 object unpackedFilters = null;
 
                 if (uncastFilters != null && uncastFilters is PdfObject)
                 {
-                    unpackedFilters = (uncastFilters as PdfObject).bi_;
+                    unpackedFilters = (uncastFilters as PdfObject).Value;
                 }
                 else
                 {
-                    unpackedFilters = pdfImage.l("/Filter") ?? pdfImage.l("/F");
+                    unpackedFilters = pdfImage.GetObject("/Filter") ?? pdfImage.GetObject("/F");
                 }
 
                 System.Collections.Generic.List<object> filters = unpackedFilters as System.Collections.Generic.List<object>;
@@ -84,8 +84,8 @@ internal static class PdfImageDecoder
             if (supportedFilter)
             {
                 // Image parameters
-                int width = int.Parse(pdfImage.u("/Width") ?? pdfImage.u("/W"));
-                int height = int.Parse(pdfImage.u("/Height") ?? pdfImage.u("/H"));
+                int width = int.Parse(pdfImage.GetName("/Width") ?? pdfImage.GetName("/W"));
+                int height = int.Parse(pdfImage.GetName("/Height") ?? pdfImage.GetName("/H"));
 
                 // Load the image based on the filter.
                 if (DecodeFiltered(image, resources, pdfImage, da, filterName, width, height))
@@ -95,20 +95,20 @@ internal static class PdfImageDecoder
             }
 
             // Try to decode the image data directly.
-            if (image.ax(da))
+            if (image.Load(da))
             {
                 // .NET framework does not decode CMYK jpeg image correctly.
                 if (filterName == "/DCTDecode")
                 {
                     // We will check if the first pixel is a color. If it is then we may have a CMYK jpeg image. .NET draws
                     // black CMYK jpeg images as black with alpha = 0.
-                    System.Drawing.Color pixel1 = image.ay(0, 0);
+                    System.Drawing.Color pixel1 = image.GetPixel(0, 0);
                     if (s_details != null && pixel1.ToArgb() == 0)
                     {
-                        int width = int.Parse(pdfImage.u("/Width") ?? pdfImage.u("/W"));
-                        int height = int.Parse(pdfImage.u("/Height") ?? pdfImage.u("/H"));
-                        int detailsWidth = int.Parse(s_details.u("/Width") ?? s_details.u("/W"));
-                        int detailsHeight = int.Parse(s_details.u("/Height") ?? s_details.u("/H"));
+                        int width = int.Parse(pdfImage.GetName("/Width") ?? pdfImage.GetName("/W"));
+                        int height = int.Parse(pdfImage.GetName("/Height") ?? pdfImage.GetName("/H"));
+                        int detailsWidth = int.Parse(s_details.GetName("/Width") ?? s_details.GetName("/W"));
+                        int detailsHeight = int.Parse(s_details.GetName("/Height") ?? s_details.GetName("/H"));
 
                         // If the first part of the image is transparent and it has the same size
                         // as the previous non-transparent image then this image is rejected.
@@ -163,7 +163,7 @@ internal static class PdfImageDecoder
         }
 
         bool isDone = false;
-        bool imageMask = object.Equals(pdfImage.l("/ImageMask") ?? pdfImage.l("/IM"), "true");
+        bool imageMask = object.Equals(pdfImage.GetObject("/ImageMask") ?? pdfImage.GetObject("/IM"), "true");
 
         if (imageMask)
         {
@@ -172,12 +172,12 @@ internal static class PdfImageDecoder
         else
         {
             string cs = null;
-            object csValue = pdfImage.l("/ColorSpace") ?? pdfImage.l("/CS");
+            object csValue = pdfImage.GetObject("/ColorSpace") ?? pdfImage.GetObject("/CS");
             if (csValue is string && resources != null)
             {
                 object resolved = null;
                 resources.TryGetValue(csValue as string, out resolved);
-                System.Collections.Generic.List<object> csCol = PdfObject.q(resolved);
+                System.Collections.Generic.List<object> csCol = PdfObject.AsList(resolved);
                 if (csCol != null)
                 {
                     cs = csCol[0].ToString();
@@ -193,14 +193,14 @@ internal static class PdfImageDecoder
             }
             else
             {
-                System.Collections.Generic.List<object> cl = PdfObject.q(csValue);
+                System.Collections.Generic.List<object> cl = PdfObject.AsList(csValue);
                 if (cl != null)
                 {
                     cs = cl[0].ToString();
                 }
                 else if (csValue is PdfObject)
                 {
-                    cs = ((PdfObject)csValue).bi_ as string;
+                    cs = ((PdfObject)csValue).Value as string;
                 }
             }
             isDone = DecodeBitmaps(image, resources, pdfImage, da, filterName, width, height, cs, false);
@@ -246,7 +246,7 @@ internal static class PdfImageDecoder
         }
         else if (filterName == "/DCTDecode")
         {
-            isDone = image.ax(da);
+            isDone = image.Load(da);
         }
 
         return isDone;
@@ -277,7 +277,7 @@ internal static class PdfImageDecoder
                 // If the data is not a valid Bitmap then create it manually
                 if (filterName == "/DCTDecode")
                 {
-                    isDone = image.ax(da);
+                    isDone = image.Load(da);
                 }
                 else
                 {
@@ -310,18 +310,18 @@ internal static class PdfImageDecoder
                                       string filterName, int width, int height)
     {
         bool isDone = false;
-        object csValue = pdfImage.l("/ColorSpace") ?? pdfImage.l("/CS");
+        object csValue = pdfImage.GetObject("/ColorSpace") ?? pdfImage.GetObject("/CS");
 
-        System.Collections.Generic.List<object> csCol = PdfObject.q(csValue);
+        System.Collections.Generic.List<object> csCol = PdfObject.AsList(csValue);
         if (csCol == null && resources.TryGetValue(csValue.ToString(), out object temp))
         {
-            csCol = PdfObject.q(temp);
+            csCol = PdfObject.AsList(temp);
         }
         if (csCol != null)
         {
             if (csCol.Count == 2 && csCol[0].ToString() == "/ICCBased" && csCol[1] is PdfObject)
             {
-                object alternate = (csCol[1] as PdfObject).l("/Alternate");
+                object alternate = (csCol[1] as PdfObject).GetObject("/Alternate");
                 if (alternate != null)
                 {
                     return DecodeBitmaps(image, resources, pdfImage, da, filterName, width, height, alternate.ToString(), true);
@@ -351,7 +351,7 @@ internal static class PdfImageDecoder
     private static bool DrawRBGSimpleFlate(DecodedImage image, PdfObject pdfImage, int width, int height, byte[] da)
     {
         int bitsPerComponent;
-        if (!pdfImage.i("/BitsPerComponent", out bitsPerComponent) && !pdfImage.i("/BPC", out bitsPerComponent))
+        if (!pdfImage.TryGetInt("/BitsPerComponent", out bitsPerComponent) && !pdfImage.TryGetInt("/BPC", out bitsPerComponent))
         {
             return false;
         }
@@ -373,7 +373,7 @@ internal static class PdfImageDecoder
         }
 
         byte[] mask = null;
-        System.Collections.Generic.List<object> m = pdfImage.l("/Mask") as System.Collections.Generic.List<object>;
+        System.Collections.Generic.List<object> m = pdfImage.GetObject("/Mask") as System.Collections.Generic.List<object>;
         if (m != null && m.Count == 6)
         {
             mask = new byte[6];
@@ -441,7 +441,7 @@ internal static class PdfImageDecoder
                         }
                         byte alpha = Alpha(r, g, b1, mask);
 
-                        image.az(j, i1, C1.Win.Interop.C1Colors.FromArgb(alpha, r, g, b1));
+                        image.SetPixel(j, i1, C1.Win.Interop.C1Colors.FromArgb(alpha, r, g, b1));
                     }
 
                     // Move onto the next line. A line must start with a new byte.
@@ -465,7 +465,7 @@ internal static class PdfImageDecoder
                         byte b1 = da[daI8++];
                         byte alpha = Alpha(r, g, b1, mask);
 
-                        image.az(width8, height8, C1.Win.Interop.C1Colors.FromArgb(alpha, r, g, b1));
+                        image.SetPixel(width8, height8, C1.Win.Interop.C1Colors.FromArgb(alpha, r, g, b1));
                     }
                 }
                 break;
@@ -487,7 +487,7 @@ internal static class PdfImageDecoder
                         daI16 += 2;
                         byte alpha = Alpha(r, g, b1, mask);
 
-                        image.az(width16, height16, C1.Win.Interop.C1Colors.FromArgb(alpha, r, g, b1));
+                        image.SetPixel(width16, height16, C1.Win.Interop.C1Colors.FromArgb(alpha, r, g, b1));
                     }
                 }
                 break;
@@ -536,7 +536,7 @@ internal static class PdfImageDecoder
                 for (int k = 0; k < width; k++)
                 {
                     System.Drawing.Color color = CmykToRgb(da[i], da[i + 1], da[i + 2], da[i + 3]);
-                    image.az(k, j, color);
+                    image.SetPixel(k, j, color);
                     i += 4;
                 }
             }
@@ -591,12 +591,12 @@ internal static class PdfImageDecoder
     /// <returns>True if the image was drawn.</returns>
     private static bool DrawImageMask(DecodedImage image, PdfObject pdfImage, int width, int height, byte[] da)
     {
-        bool imageMask = object.Equals(pdfImage.l("/ImageMask") ?? pdfImage.l("/IM"), "true");
+        bool imageMask = object.Equals(pdfImage.GetObject("/ImageMask") ?? pdfImage.GetObject("/IM"), "true");
 
         // A pixel of 0 means paint the pixel with the current color.
         {
-            if (object.Equals(pdfImage.l("/BitsPerComponent") ?? pdfImage.l("/BPC"), "1") ||
-                (pdfImage.l("/Decode") == null & imageMask))
+            if (object.Equals(pdfImage.GetObject("/BitsPerComponent") ?? pdfImage.GetObject("/BPC"), "1") ||
+                (pdfImage.GetObject("/Decode") == null & imageMask))
             {
                 uint decode = 0;
                 System.Drawing.Color zero = C1.Win.Interop.C1Colors.Black;
@@ -604,10 +604,10 @@ internal static class PdfImageDecoder
                 if (imageMask)
                 {
                     System.Collections.Generic.List<object> col = null;
-                    object dec = pdfImage.l("/Decode");
+                    object dec = pdfImage.GetObject("/Decode");
                     if (dec != null)
                     {
-                        col = PdfObject.q(dec);
+                        col = PdfObject.AsList(dec);
                     }
 
                     if (col != null)
@@ -630,7 +630,7 @@ internal static class PdfImageDecoder
                 else
                 {
                     // Allow decoding of monochrome images.
-                    System.Collections.Generic.List<object> col = pdfImage.l("/Mask") as System.Collections.Generic.List<object>;
+                    System.Collections.Generic.List<object> col = pdfImage.GetObject("/Mask") as System.Collections.Generic.List<object>;
                     if (col != null && col.Count == 2 && col[0].ToString() == "1" && col[1].ToString() == "1")
                     {
                         zero = C1.Win.Interop.C1Colors.White;
@@ -639,7 +639,7 @@ internal static class PdfImageDecoder
                     else
                     {
                         // Check for a mask color indexed to black 
-                        col = PdfObject.q(pdfImage.l("/ColorSpace") ?? pdfImage.l("/CS"));
+                        col = PdfObject.AsList(pdfImage.GetObject("/ColorSpace") ?? pdfImage.GetObject("/CS"));
                         if (col != null && col.Count == 4 && object.Equals(col[0], "/Indexed") && object.Equals(col[1], "/DeviceRGB") && object.Equals(col[2], "1"))
                         {
                             byte[] da2 = col[3] as byte[];
@@ -648,7 +648,7 @@ internal static class PdfImageDecoder
                                 PdfObject paletteObject = col[3] as PdfObject;
                                 if (paletteObject != null)
                                 {
-                                    da2 = paletteObject.v();
+                                    da2 = paletteObject.GetDecodedBytes();
                                     if (da2 != null && da2.Length == 0)
                                     {
                                         // If there was an error in the filter the color table will be empty.
@@ -679,7 +679,7 @@ internal static class PdfImageDecoder
                             {
                                 // Get the current bit
                                 System.Drawing.Color color = ((temp >> (7 - k)) & 1) == 0 ? zero : one;
-                                image.az(i + k, j, color);
+                                image.SetPixel(i + k, j, color);
                             }
                         }
                     }
@@ -706,7 +706,7 @@ internal static class PdfImageDecoder
         if (da.Length == (width + restbits) * height / 8)
         {
             // Check if we have image mask around and jump to the function to do it.
-            if (object.Equals(pdfImage.l("/ImageMask") ?? pdfImage.l("/IM"), "true"))
+            if (object.Equals(pdfImage.GetObject("/ImageMask") ?? pdfImage.GetObject("/IM"), "true"))
             {
                 return DrawImageMask(image, pdfImage, width, height, da);
             }
@@ -721,8 +721,8 @@ internal static class PdfImageDecoder
             bool indexedRgb = false;
             byte[] buf = null;
 
-            object cs = pdfImage.l("/ColorSpace") ?? pdfImage.l("/CS");
-            System.Collections.Generic.List<object> col = PdfObject.q(cs);
+            object cs = pdfImage.GetObject("/ColorSpace") ?? pdfImage.GetObject("/CS");
+            System.Collections.Generic.List<object> col = PdfObject.AsList(cs);
             if (col != null && col.Count == 4 && object.Equals(col[0], "/Indexed") && object.Equals(col[1], "/DeviceRGB") && object.Equals(col[2], "1"))
             {
                 indexedRgb = true;
@@ -735,7 +735,7 @@ internal static class PdfImageDecoder
                     indexedGray = true;
                 }
             }
-            else if (cs != null && cs is PdfObject && object.Equals((cs as PdfObject).bi_, "/DeviceGray"))
+            else if (cs != null && cs is PdfObject && object.Equals((cs as PdfObject).Value, "/DeviceGray"))
             {
                 indexedGray = true;
             }
@@ -760,7 +760,7 @@ internal static class PdfImageDecoder
                             {
                                 color = curBit == 0 ? zero : one;
                             }
-                            image.az(j + k, i, color);
+                            image.SetPixel(j + k, i, color);
                         }
                     }
                 }
@@ -803,14 +803,14 @@ internal static class PdfImageDecoder
     /// <returns>True if the image transformation is possible with the size and bits per component.</returns>
     private static bool DrawSimpleFlateIndexed(DecodedImage image, System.Collections.Generic.Dictionary<string, object> resources, PdfObject pdfImage, int width, int height, byte[] da)
     {
-        object cs = pdfImage.l("/ColorSpace") ?? pdfImage.l("/CS");
+        object cs = pdfImage.GetObject("/ColorSpace") ?? pdfImage.GetObject("/CS");
         if (cs is string && resources != null)
         {
             resources.TryGetValue(cs as string, out cs);
         }
-        System.Collections.Generic.List<object> col = PdfObject.q(cs);
+        System.Collections.Generic.List<object> col = PdfObject.AsList(cs);
         int bitsPerComponent = 8;
-        string bpC = (pdfImage.l("/BitsPerComponent") ?? pdfImage.l("/BPC")) as string;
+        string bpC = (pdfImage.GetObject("/BitsPerComponent") ?? pdfImage.GetObject("/BPC")) as string;
         if (bpC != null)
         {
             bitsPerComponent = int.Parse(bpC);
@@ -825,7 +825,7 @@ internal static class PdfImageDecoder
             PdfObject lookupObject = col[3] as PdfObject;
             if (lookupObject != null)
             {
-                buf = lookupObject.v();
+                buf = lookupObject.GetDecodedBytes();
             }
             else
             {
@@ -842,7 +842,7 @@ internal static class PdfImageDecoder
                 if (iccProfile != null)
                 {
                     // Normal is to have another colorspace after /ICCBased
-                    System.Collections.Generic.List<object> icc = iccProfile.bi_ as System.Collections.Generic.List<object>;
+                    System.Collections.Generic.List<object> icc = iccProfile.Value as System.Collections.Generic.List<object>;
                     if (icc != null && icc.Count == 2 && icc[0] is string)
                     {
                         if (((string)icc[0]).Equals("/ICCBased"))
@@ -850,8 +850,8 @@ internal static class PdfImageDecoder
                             iccProfile = icc[1] as PdfObject;
                             if (iccProfile != null)
                             {
-                                baseN = iccProfile.l("/Alternate") as string;
-                                string numberOfComponents = iccProfile.l("/N") as string;
+                                baseN = iccProfile.GetObject("/Alternate") as string;
+                                string numberOfComponents = iccProfile.GetObject("/N") as string;
                                 if(string.IsNullOrEmpty(baseN) && !string.IsNullOrEmpty(numberOfComponents))
                                 {
                                     switch (int.Parse(numberOfComponents))
@@ -886,7 +886,7 @@ internal static class PdfImageDecoder
             byte[] transparent2 = null;
 
             // Set the transparency color if a Mask is specified.
-            System.Collections.Generic.List<object> transparent = pdfImage.l("/Mask") as System.Collections.Generic.List<object>;
+            System.Collections.Generic.List<object> transparent = pdfImage.GetObject("/Mask") as System.Collections.Generic.List<object>;
             if (transparent != null && transparent.Count == 2)
             {
                 transparent2 = new byte[2];
@@ -930,7 +930,7 @@ internal static class PdfImageDecoder
                         // Try to match one of the 4 color spaces.
                         color = GetColor(buf, baseN, index);
                     }
-                    image.az(j, i, color);
+                    image.SetPixel(j, i, color);
                 }
             }
 
@@ -974,15 +974,15 @@ internal static class PdfImageDecoder
     /// <returns>True if the image transformation is possible with the size and bits per component.</returns>
     private static bool DrawImageSeparation(DecodedImage image, System.Collections.Generic.Dictionary<string, object> resources, PdfObject pdfImage, int width, int height, byte[] da)
     {
-        object cs = pdfImage.l("/ColorSpace") ?? pdfImage.l("/CS");
+        object cs = pdfImage.GetObject("/ColorSpace") ?? pdfImage.GetObject("/CS");
         if (cs is string && resources != null)
         {
             resources.TryGetValue(cs as string, out cs);
         }
 
-        System.Collections.Generic.List<object> col = PdfObject.q(cs);
+        System.Collections.Generic.List<object> col = PdfObject.AsList(cs);
         int bitsPerComponent = 8;
-        string bpC = (pdfImage.l("/BitsPerComponent") ?? pdfImage.l("/BPC")) as string;
+        string bpC = (pdfImage.GetObject("/BitsPerComponent") ?? pdfImage.GetObject("/BPC")) as string;
         if (bpC != null)
         {
             bitsPerComponent = int.Parse(bpC);
@@ -1019,7 +1019,7 @@ internal static class PdfImageDecoder
                     }
 
                     System.Drawing.Color color = C1.Win.Interop.C1Colors.FromArgb(255, index, index, index);
-                    image.az(j, i, color);
+                    image.SetPixel(j, i, color);
                 }
             }
 
@@ -1071,7 +1071,7 @@ internal static class PdfImageDecoder
                 }
 
                 System.Drawing.Color color = C1.Win.Interop.C1Colors.FromArgb(alpha, red, green, blue);
-                image.az(j, i, color);
+                image.SetPixel(j, i, color);
             }
         }
 
@@ -1091,20 +1091,20 @@ internal static class PdfImageDecoder
     /// <returns>True if the image transformation is possible with the size and bits per component.</returns>
     public static bool DecodeGrayImage(DecodedImage image, PdfObject pdfImage, int width, int height, Stream da, bool useAlpha, bool isMask)
     {
-        object cs = pdfImage.l("/ColorSpace") ?? pdfImage.l("/CS");
+        object cs = pdfImage.GetObject("/ColorSpace") ?? pdfImage.GetObject("/CS");
         string csString = null;
         if (cs != null)
         {
             csString = cs as string;
             if (csString == null && cs is PdfObject)
             {
-                csString = ((PdfObject)cs).bi_ as string;
+                csString = ((PdfObject)cs).Value as string;
             }
         }
 
         // Number of bits per component
         int bitsPerComponent = 8;
-        string bpC = (pdfImage.l("/BitsPerComponent") ?? pdfImage.l("/BPC")) as string;
+        string bpC = (pdfImage.GetObject("/BitsPerComponent") ?? pdfImage.GetObject("/BPC")) as string;
         if (bpC != null)
         {
             bitsPerComponent = int.Parse(bpC);
@@ -1116,10 +1116,10 @@ internal static class PdfImageDecoder
 
             System.Collections.Generic.List<object> decodeList = null;
             System.Collections.Generic.List<byte> doInverse = null;
-            object ddDecode = pdfImage.l("/Decode");
+            object ddDecode = pdfImage.GetObject("/Decode");
             if (ddDecode != null)
             {
-                decodeList = PdfObject.q(ddDecode);
+                decodeList = PdfObject.AsList(ddDecode);
                 if (decodeList != null)
                 {
                     doInverse = new System.Collections.Generic.List<byte>();
@@ -1164,7 +1164,7 @@ internal static class PdfImageDecoder
                     // a - r - g - b
                     System.Drawing.Color color = useAlpha ? C1.Win.Interop.C1Colors.FromArgb(index, 255, 255, 255) : C1.Win.Interop.C1Colors.FromArgb(255, index, index, index);
 
-                    image.az(j, i, color);
+                    image.SetPixel(j, i, color);
                 }
             }
 

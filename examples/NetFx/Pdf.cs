@@ -11,7 +11,7 @@ namespace Examples
 {
     /// <summary>
     /// 014_TorveRex: writes a PDF document with an image (deflated, with its alpha mask), a graphics state, bookmarks, notes (a text box in an embedded font subset, a rectangle) and form fields (text box, check box, radio buttons, combo and list box) on a page
-    /// through the document's writer classes into the folder given on the command line (else a temp folder), and reads it back with the reader's parser, with the obfuscated reader (PdfDocument: pages, outline with destinations, document information, the note's text through its fonts), the note's text through its font (text state, ToUnicode map); reads a TrueType font's glyph for a character, its width and outline through the reader's font file records.
+    /// and two lines of text through the document's writer classes into the folder given on the command line (else a temp folder), and reads it back with the reader's parser, with the obfuscated reader (PdfDocument: pages, outline with destinations, document information, the note's text through its fonts, the page's text lines through its content stream processor), the note's text through its font (text state, ToUnicode map); reads a TrueType font's glyph for a character, its width and outline through the reader's font file records.
     /// </summary>
     public static class Pdf
     {
@@ -49,6 +49,14 @@ namespace Examples
             list.Items.AddRange(new[] { "Apple", "Pear", "Plum" });
             doc.AddField(list, new RectangleF(320, 520, 120, 60));
             doc.AddNote(new PdfSquareNote { Contents = "A rectangle note", Opacity = 100, Thickness = 2, FillColor = Color.LightGreen }, new RectangleF(72, 560, 120, 60));
+
+            // two lines of text on the page, shown as the document library's PDF surface (443's TorveRexGraphics) shows
+            // text: the document's font, then BT, Tf, Td, Tj and ET in the page's content stream
+            doc.SetFont(new Font("DejaVu Sans", 14f));
+            string[] lines = { "Sample document", "written and read back" };
+            for (int i = 0; i < lines.Length; i++)
+                doc.Write("BT\r\n" + doc._cmdFont + "72 " + (760 - 20 * i) + " Td\r\n<"
+                    + string.Concat(doc.TextToBytes(lines[i]).Select(b => b.ToString("X2"))) + "> Tj\r\nET\r\n");
 
             doc._info.Title = "Sample";
             doc._info.Author = "Examples";
@@ -93,6 +101,14 @@ namespace Examples
                 foreach (Match m in Regex.Matches(shown, @"<([0-9A-Fa-f]+)> ?Tj"))
                     decoded.Append(noteFont.DecodeBytes(Enumerable.Range(0, m.Groups[1].Value.Length / 2).Select(i => Convert.ToByte(m.Groups[1].Value.Substring(2 * i, 2), 16)).ToArray()));
                 Console.WriteLine("reader: note text through its " + noteFont.GetType().Name + " " + noteFont.BaseFontName + ": \"" + decoded + "\"");
+#if TORVEREX_CONTENT_STREAM
+                // the page's text, read back through the reader's content stream processor with its fonts and joined into
+                // lines by the text page
+                var pageText = PdfTextPageBuilder.Build(book.Pages[0]);
+                Console.WriteLine("reader: page 1 text, " + pageText.Lines.Count + " line(s):");
+                foreach (var line in pageText.Lines)
+                    Console.WriteLine("  \"" + line.Text + "\"");
+#endif
             }
 
             // the text note's text, read back from its appearance stream through the font it is shown in (the text state

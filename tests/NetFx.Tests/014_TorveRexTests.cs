@@ -894,5 +894,85 @@ namespace NetFx.Tests
             Assert.True(simple.Widths['W'] > simple.Widths['i']);
             Assert.Throws<NotSupportedException>(() => PdfFontBase.CreateFont(new global::PdfObject(null, -1, -1) { Value = new System.Collections.Generic.Dictionary<string, object> { { "/Subtype", "/Other" } } }));
         }
+    #if TORVEREX_CONTENT_STREAM
+        // the reader's text path (ContentStreamProcessor, PdfTextPageBuilder) builds once stubs/CSJ2K gives CSJ2K.J2kImage
+        // for net48 (PdfImageDecoder's JPEG 2000 branch); 014_TorveRex.csproj says so
+
+        // a string in the document's current font, as its content shows it (hex of the font's codes)
+        static string Hex(TorveRexDocument doc, string text)
+        {
+            return "<" + string.Concat(doc.TextToBytes(text).Select(b => b.ToString("X2"))) + ">";
+        }
+
+        // the text of the saved document's first page, read back through the obfuscated reader's content stream processor
+        static PdfTextPage ReadPageText(TorveRexDocument doc)
+        {
+            Save(doc, out byte[] bytes);
+            var reader = new PdfDocument(new MemoryStream(bytes));
+            return PdfTextPageBuilder.Build(reader.Pages[0]);
+        }
+
+        [Fact]
+        public void SavedTextLinesReadBackThroughTheContentStreamProcessor()
+        {
+            // two lines shown as the document library's PDF surface shows text (443's TorveRexGraphics.DrawString), in the
+            // embedded DejaVu Sans (a Type 0 font of two-byte codes with its ToUnicode map)
+            var doc = NewDoc(out PdfPage page);
+            doc.EmbedTrueTypeFonts = true;
+            doc.SetFont(new Font("DejaVu Sans", 12f));
+            doc.Write("BT\r\n" + doc._cmdFont + "72 700 Td\r\n" + Hex(doc, "Hello world") + " Tj\r\nET\r\n");
+            doc.Write("BT\r\n" + doc._cmdFont + "72 680 Td\r\n" + Hex(doc, "Second line.") + " Tj\r\nET\r\n");
+            var text = ReadPageText(doc);
+            Assert.Equal(new[] { "Hello world", "Second line." }, text.Lines.Select(l => l.Text));
+            Assert.Equal("Hello world Second line.", text.Text);
+            // the first line's box, on the page from its top (792 - 700 is the baseline), and the word at its right end
+            var box = text.Lines[0].BoundingRect;
+            Assert.Equal(72, box.Left, 3);
+            Assert.Equal("world", text.GetWordFromPosition(new C1.Win.Interop.Point(box.Right - 2, (box.Top + box.Bottom) / 2)).ToString());
+            Assert.InRange(box.Bottom, 92, 96);
+            Assert.True(text.Lines[1].BoundingRect.Top > text.Lines[0].BoundingRect.Bottom - 1);
+        }
+
+        [Fact]
+        public void TextArrayKerningWiderThanAUnitReadsAsASpace()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.EmbedTrueTypeFonts = false;
+            doc.SetFont(new Font("DejaVu Sans", 12f));
+            // -400/1000 of 12 points moves the next glyph 4.8 points on: a space; -20 moves it 0.24 points: none
+            doc.Write("BT\r\n" + doc._cmdFont + "72 700 Td\r\n[" + Hex(doc, "Hello") + " -400 " + Hex(doc, "world") + "] TJ\r\n");
+            doc.Write("0 -20 Td\r\n[" + Hex(doc, "ker") + " -20 " + Hex(doc, "ning") + "] TJ\r\nET\r\n");
+            var text = ReadPageText(doc);
+            Assert.Equal(new[] { "Hello world", "kerning" }, text.Lines.Select(l => l.Text));
+        }
+
+        [Fact]
+        public void TextMatrixLeadingAndNextLineOperatorsPlaceTheLines()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.EmbedTrueTypeFonts = false;
+            doc.SetFont(new Font("DejaVu Sans", 10f));
+            // Tm places the first line at (100, 500); TD moves 20 down and sets the leading that T* and ' then use;
+            // the last line is shown at twice the size by its text matrix
+            doc.Write("BT\r\n" + doc._cmdFont + "1 0 0 1 100 500 Tm\r\n" + Hex(doc, "A") + " Tj\r\n0 -20 TD\r\n" + Hex(doc, "B") + " Tj\r\n");
+            doc.Write("T*\r\n" + Hex(doc, "C") + " Tj\r\n" + Hex(doc, "D") + " '\r\n2 0 0 2 300 300 Tm\r\n" + Hex(doc, "E") + " Tj\r\nET\r\n");
+            var text = ReadPageText(doc);
+            Assert.Equal(new[] { "A", "B", "C", "D", "E" }, text.Lines.Select(l => l.Text));
+            var boxes = text.Lines.Select(l => l.BoundingRect).ToArray();
+            Assert.Equal(100, boxes[0].Left, 3);
+            Assert.Equal(20, boxes[1].Top - boxes[0].Top, 3);
+            Assert.Equal(20, boxes[2].Top - boxes[1].Top, 3);
+            Assert.Equal(20, boxes[3].Top - boxes[2].Top, 3);
+            Assert.Equal(300, boxes[4].Left, 3);
+            Assert.Equal(2 * boxes[0].Height, boxes[4].Height, 3);
+            // a font that no resource names stops the page
+            var bad = new PdfDocument(new MemoryStream(HandPdf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 100] /Contents 4 0 R >>",
+                "<< /Length 22 >>\nstream\nBT /F9 12 Tf (x) Tj ET\nendstream")));
+            Assert.Throws<AppException>(() => PdfTextPageBuilder.Build(bad.Pages[0]));
+        }
+#endif
     }
 }

@@ -360,4 +360,195 @@ internal class PdfDocument
         return AsString(text.TrimStart('\uFEFF'));
     }
     #endregion
+
+    #region content streams
+    // written from the calls of ContentStreamProcessor (its obfuscated bre, o, q, ag, ac, ah, mended to these names)
+    readonly Dictionary<PdfObject, PdfFontBase> _fonts = new Dictionary<PdfObject, PdfFontBase>();
+    readonly System.Runtime.CompilerServices.ConditionalWeakTable<Stream, C1.TorveRex.Reader.PdfParser> _contentParsers =
+        new System.Runtime.CompilerServices.ConditionalWeakTable<Stream, C1.TorveRex.Reader.PdfParser>();
+
+    /// <summary>
+    /// The fonts made for the document's font dictionaries, one for each (Tf makes it when first used).
+    /// </summary>
+    public Dictionary<PdfObject, PdfFontBase> Fonts
+    {
+        get { return _fonts; }
+    }
+
+    /// <summary>
+    /// The font dictionary of that resource name (as "/F1") in the resources of the page or form, or of the page tree
+    /// above it; null when there is none. A dictionary written in place is given as an object of its own.
+    /// </summary>
+    public static PdfObject GetFont(PdfObject source, string name)
+    {
+        Dictionary<string, object> fonts = source.FindResource("/Font");
+        object value;
+        if (fonts == null || name == null || !fonts.TryGetValue(name, out value))
+            return null;
+        PdfObject font = value as PdfObject;
+        if (font == null && value is Dictionary<string, object>)
+            font = new PdfObject { Value = value };
+        return font;
+    }
+
+    /// <summary>
+    /// Stops reading a content stream that cannot be read on.
+    /// </summary>
+    public static void Throw(string message)
+    {
+        throw new AppException(message);
+    }
+
+    /// <summary>
+    /// The content of a page: its content stream, or the streams of its array one after another (each ends a token),
+    /// decrypted and decoded; empty when it has none.
+    /// </summary>
+    public static byte[] GetContents(PdfObject source)
+    {
+        object contents = source.GetObject("/Contents");
+        List<object> parts = PdfObject.AsList(contents);
+        if (parts == null)
+        {
+            PdfObject single = contents as PdfObject;
+            return single != null ? single.GetDecodedBytes() : new byte[0];
+        }
+        List<byte> all = new List<byte>();
+        foreach (object part in parts)
+        {
+            PdfObject stream = part as PdfObject;
+            if (stream == null)
+                continue;
+            all.AddRange(stream.GetDecodedBytes());
+            all.Add((byte)'\n');
+        }
+        return all.ToArray();
+    }
+
+    /// <summary>
+    /// A reader of the page's or form's content, from its start.
+    /// </summary>
+    public BinaryReader GetContentReader(PdfObject source)
+    {
+        return new BinaryReader(new MemoryStream(GetContents(source), false), Encoding.Default);
+    }
+
+    // the parser of a content stream, over its bytes (424's PdfParser, making this document's objects for 'n g R')
+    C1.TorveRex.Reader.PdfParser GetContentParser(Stream stream)
+    {
+        C1.TorveRex.Reader.PdfParser parser;
+        if (!_contentParsers.TryGetValue(stream, out parser))
+        {
+            MemoryStream memory = stream as MemoryStream;
+            byte[] data;
+            if (memory != null)
+                data = memory.ToArray();
+            else
+            {
+                long at = stream.Position;
+                stream.Position = 0;
+                memory = new MemoryStream();
+                stream.CopyTo(memory);
+                stream.Position = at;
+                data = memory.ToArray();
+            }
+            parser = new C1.TorveRex.Reader.PdfParser();
+            parser.ReferenceFactory = (number, generation) => GetObject(number, generation);
+            parser.Open(data);
+            _contentParsers.Add(stream, parser);
+        }
+        return parser;
+    }
+
+    /// <summary>
+    /// The next value or operator of a content stream from the reader's position, which is left after it: an operator
+    /// or a number its text, a name its text with '/', a string its bytes, an array a List, a dictionary a Dictionary
+    /// (the word null too is given as its text); null at the end of the content.
+    /// </summary>
+    public object ReadContentValue(BinaryReader reader)
+    {
+        C1.TorveRex.Reader.PdfParser parser = GetContentParser(reader.BaseStream);
+        parser.Position = (int)reader.BaseStream.Position;
+        int at = parser.Position;
+        string token = parser.GetToken();
+        object value = token;
+        if (token != null && token != "null")
+        {
+            parser.Position = at;
+            value = parser.GetObject();
+        }
+        reader.BaseStream.Position = parser.Position;
+        return value;
+    }
+
+    // the abbreviations of an inline image's keys and filter names (PDF 1.7, tables 93 and 94)
+    static readonly Dictionary<string, string> InlineImageNames = new Dictionary<string, string>
+    {
+        { "/BPC", "/BitsPerComponent" }, { "/CS", "/ColorSpace" }, { "/D", "/Decode" }, { "/DP", "/DecodeParms" },
+        { "/F", "/Filter" }, { "/H", "/Height" }, { "/IM", "/ImageMask" }, { "/I", "/Interpolate" }, { "/W", "/Width" },
+        { "/AHx", "/ASCIIHexDecode" }, { "/A85", "/ASCII85Decode" }, { "/LZW", "/LZWDecode" }, { "/Fl", "/FlateDecode" },
+        { "/RL", "/RunLengthDecode" }, { "/CCF", "/CCITTFaxDecode" }, { "/DCT", "/DCTDecode" },
+        { "/G", "/DeviceGray" }, { "/RGB", "/DeviceRGB" }, { "/CMYK", "/DeviceCMYK" }
+    };
+
+    static object ExpandInlineImageName(object value)
+    {
+        string name = value as string;
+        string full;
+        if (name != null && InlineImageNames.TryGetValue(name, out full))
+            return full;
+        List<object> list = value as List<object>;
+        if (list != null)
+            return list.ConvertAll(ExpandInlineImageName);
+        return value;
+    }
+
+    /// <summary>
+    /// The inline image after a BI operator: its entries up to ID (abbreviated keys and names written out in full)
+    /// and its data up to the EI operator, as an image object of the page or form; null when the content ends first.
+    /// The reader is left after EI.
+    /// </summary>
+    public PdfObject ReadInlineImage(BinaryReader reader, PdfObject source)
+    {
+        Dictionary<string, object> entries = new Dictionary<string, object>();
+        while (true)
+        {
+            object key = ReadContentValue(reader);
+            if (key == null)
+                return null;
+            string name = key as string;
+            if (name == "ID")
+                break;
+            if (name == null || !name.StartsWith("/"))
+                continue;
+            entries[(string)ExpandInlineImageName(name)] = ExpandInlineImageName(ReadContentValue(reader));
+        }
+        byte[] data = GetContentParser(reader.BaseStream).Data;
+        // one white-space character follows ID; the data ends before white space, EI and white space (or the end)
+        int start = (int)reader.BaseStream.Position + 1;
+        int end = start;
+        while (end < data.Length)
+        {
+            if (IsWhite(data[end]) && end + 2 < data.Length && data[end + 1] == 'E' && data[end + 2] == 'I'
+                && (end + 3 == data.Length || IsWhite(data[end + 3])))
+                break;
+            end++;
+        }
+        if (end >= data.Length)
+            return null;
+        byte[] imageData = new byte[end - start];
+        Buffer.BlockCopy(data, start, imageData, 0, imageData.Length);
+        reader.BaseStream.Position = end + 3;
+        // the image's data is part of the (already decrypted) content stream
+        PdfObject image = new PdfObject(this, -1, 0) { Value = entries };
+        image.streamData = imageData;
+        image.isEncrypted = false;
+        image.fallbackParent = source;
+        return image;
+    }
+
+    static bool IsWhite(byte b)
+    {
+        return b == ' ' || b == '\r' || b == '\n' || b == '\t' || b == '\f' || b == 0;
+    }
+    #endregion
 }

@@ -106,22 +106,6 @@ internal class PdfPage : PdfObjectWrapper
     /// </summary>
     public byte[] GetContents()
     {
-        object contents = Source.GetObject("/Contents");
-        List<object> parts = PdfObject.AsList(contents);
-        if (parts == null)
-        {
-            PdfObject single = contents as PdfObject;
-            return single != null ? single.GetDecodedBytes() : new byte[0];
-        }
-        List<byte> all = new List<byte>();
-        foreach (object part in parts)
-        {
-            PdfObject stream = part as PdfObject;
-            if (stream == null)
-                continue;
-            all.AddRange(stream.GetDecodedBytes());
-            all.Add((byte)'\n');
-        }
-        return all.ToArray();
+        return PdfDocument.GetContents(Source);
     }
 }

@@ -17,6 +17,13 @@ namespace C1.TorveRex.Reader
         public List<Point> Path = new List<Point>();
         public List<CharObjectF> TextToPathForClipping = new List<CharObjectF>();
         public Matrix Matrix = Matrix.Identity;
+        // the members of 014's obfuscated reader's graphics state (ContentStreamProcessor), which this class lacked: the
+        // non-stroking and stroking colours with their colour spaces (black in DeviceGray at first), the text state and
+        // the number of clipping paths set since the state was saved
+        public global::ColorState FillColor = new global::ColorState(global::AdobeColorSpace.d, System.Drawing.Color.Black);
+        public global::ColorState StrokeColor = new global::ColorState(global::AdobeColorSpace.d, System.Drawing.Color.Black);
+        public TextState TextState = new TextState();
+        public int ClipCount;
         private ColorSpace _fillColorSpace;
         private ColorSpace _strokeColorSpace;
 
@@ -56,6 +63,8 @@ namespace C1.TorveRex.Reader
             GraphicsState gs = (GraphicsState)this.MemberwiseClone();
             gs.Path = new List<Point>(this.Path);
             gs.TextToPathForClipping = new List<CharObjectF>(this.TextToPathForClipping);
+            // the text state is part of the graphics state (q saves it, Q restores it)
+            gs.TextState = this.TextState.Clone();
             return gs;
         }
 

@@ -21,6 +21,8 @@ namespace C1.TorveRex.Reader
         public Matrix Tm;
         public Matrix Tlm;
         public double Th = 100;
+        // the font of 014's obfuscated reader that Tf selected (its ContentStreamProcessor shows text with it)
+        public global::PdfFontBase Tf;
 
         public double Offset;
 
