@@ -894,7 +894,8 @@ namespace NetFx.Tests
             Assert.True(simple.Widths['W'] > simple.Widths['i']);
             Assert.Throws<NotSupportedException>(() => PdfFontBase.CreateFont(new global::PdfObject(null, -1, -1) { Value = new System.Collections.Generic.Dictionary<string, object> { { "/Subtype", "/Other" } } }));
         }
-    #if TORVEREX_CONTENT_STREAM
+
+#if TORVEREX_CONTENT_STREAM
         // the reader's text path (ContentStreamProcessor, PdfTextPageBuilder) builds once stubs/CSJ2K gives CSJ2K.J2kImage
         // for net48 (PdfImageDecoder's JPEG 2000 branch); 014_TorveRex.csproj says so
 
@@ -972,6 +973,21 @@ namespace NetFx.Tests
                 "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 100] /Contents 4 0 R >>",
                 "<< /Length 22 >>\nstream\nBT /F9 12 Tf (x) Tj ET\nendstream")));
             Assert.Throws<AppException>(() => PdfTextPageBuilder.Build(bad.Pages[0]));
+        }
+
+        [Fact]
+        public void InlineImageDataIsReadPastUpToItsEndOperator()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.EmbedTrueTypeFonts = false;
+            doc.SetFont(new Font("DejaVu Sans", 12f));
+            // an inline image between the lines, whose data looks like a text operator: its abbreviated keys up to ID,
+            // the data up to EI, then the content goes on
+            doc.Write("BT\r\n" + doc._cmdFont + "72 700 Td\r\n" + Hex(doc, "Above") + " Tj\r\nET\r\n");
+            doc.Write("q 5 0 0 1 72 690 cm\r\nBI /W 5 /H 1 /CS /G /BPC 8 /F /AHx ID (Z)Tj EI Q\r\n");
+            doc.Write("BT\r\n" + doc._cmdFont + "72 670 Td\r\n" + Hex(doc, "Below") + " Tj\r\nET\r\n");
+            var text = ReadPageText(doc);
+            Assert.Equal(new[] { "Above", "Below" }, text.Lines.Select(l => l.Text));
         }
 #endif
     }
