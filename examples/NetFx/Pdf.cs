@@ -101,14 +101,12 @@ namespace Examples
                 foreach (Match m in Regex.Matches(shown, @"<([0-9A-Fa-f]+)> ?Tj"))
                     decoded.Append(noteFont.DecodeBytes(Enumerable.Range(0, m.Groups[1].Value.Length / 2).Select(i => Convert.ToByte(m.Groups[1].Value.Substring(2 * i, 2), 16)).ToArray()));
                 Console.WriteLine("reader: note text through its " + noteFont.GetType().Name + " " + noteFont.BaseFontName + ": \"" + decoded + "\"");
-#if TORVEREX_CONTENT_STREAM
                 // the page's text, read back through the reader's content stream processor with its fonts and joined into
                 // lines by the text page
                 var pageText = PdfTextPageBuilder.Build(book.Pages[0]);
                 Console.WriteLine("reader: page 1 text, " + pageText.Lines.Count + " line(s):");
                 foreach (var line in pageText.Lines)
                     Console.WriteLine("  \"" + line.Text + "\"");
-#endif
             }
 
             // the text note's text, read back from its appearance stream through the font it is shown in (the text state

@@ -1,7 +1,8 @@
 // Stand-in for the JPEG 2000 library CSJ2K (served by no registry): the one member that 175_C1's UWP viewer calls
 // (PdfImageDecoder.GetImageJPG2000, an image's /JPXDecode filter), J2kImage.FromBytes; the decoding is the package
 // Sdcb.SimdCodecs.Jpeg2000's, a JPEG
-// 2000 Part 1 decoder (codestream and JP2). It gives the caller's layout: one byte array a row, three bytes a pixel
+// 2000 Part 1 decoder (codestream and JP2), on the UWP target (net10.0-windows); net48 builds J2kImage.OpenJpeg.cs
+// instead, over OpenJPEG.net (PdfPig.Filters.Jpx.OpenJpeg). It gives the caller's layout: one byte array a row, three bytes a pixel
 // for one component (grey repeated) or three, four for four components.
 using System;
 using System.Threading;

@@ -895,9 +895,8 @@ namespace NetFx.Tests
             Assert.Throws<NotSupportedException>(() => PdfFontBase.CreateFont(new global::PdfObject(null, -1, -1) { Value = new System.Collections.Generic.Dictionary<string, object> { { "/Subtype", "/Other" } } }));
         }
 
-#if TORVEREX_CONTENT_STREAM
-        // the reader's text path (ContentStreamProcessor, PdfTextPageBuilder) builds once stubs/CSJ2K gives CSJ2K.J2kImage
-        // for net48 (PdfImageDecoder's JPEG 2000 branch); 014_TorveRex.csproj says so
+        // the reader's text path (ContentStreamProcessor, PdfTextPageBuilder), whose image decoder's JPEG 2000 branch
+        // decodes through stubs/CSJ2K's J2kImage (on net48 over OpenJPEG.net)
 
         // a string in the document's current font, as its content shows it (hex of the font's codes)
         static string Hex(TorveRexDocument doc, string text)
@@ -989,6 +988,63 @@ namespace NetFx.Tests
             var text = ReadPageText(doc);
             Assert.Equal(new[] { "Above", "Below" }, text.Lines.Select(l => l.Text));
         }
-#endif
+
+        // a viewer's side of the processor: each image that the page paints, decoded through PdfImageDecoder
+        class ImageCollector : ContentStreamProcessor
+        {
+            public readonly System.Collections.Generic.List<DecodedImage> Images = new System.Collections.Generic.List<DecodedImage>();
+
+            public ImageCollector(global::PdfPage page) : base(page, 72, 72) { }
+
+            protected override DecodedImage CreateImage(int width, int height, Color? maskColor)
+            {
+                return new DecodedImage(width, height);
+            }
+
+            protected override void DrawImage(global::PdfObject image)
+            {
+                var decoded = CreateImageFromDictionary(image);
+                if (decoded != null)
+                    Images.Add(decoded);
+            }
+        }
+
+        // a 4 x 2 RGB JPEG 2000 codestream (made by OpenJPEG's opj_compress, 2 resolutions, lossless):
+        // red, green, blue, white / black, (128, 64, 32), (10, 200, 100), yellow
+        const string Jpeg2000Rgb4x2 = "/0//UQAvAAAAAAAEAAAAAgAAAAAAAAAAAAAABAAAAAIAAAAAAAAAAAADBwEBBwEBBwEB/1IADAAAAAEBAQQEAAH/XAAHQEBISFD/ZAAl" +
+            "AAFDcmVhdGVkIGJ5IE9wZW5KUEVHIHZlcnNpb24gMi41LjD/kAAKAAAAAABWAAH/k8+0DAcM78+0DAb3r8+0DADMn8/ADj7QOPwAwAtX9gbiIwwx" +
+            "ns/ADn4Ac/MDCL/uAIq/A5Jgx9oHB84O/YEACXQvBDp/BFc0v//Z";
+
+        static System.Collections.Generic.List<DecodedImage> PaintedImages(byte[] imageData)
+        {
+            string data = Encoding.GetEncoding(28591).GetString(imageData);
+            var reader = new PdfDocument(new MemoryStream(HandPdf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 100] /Resources << /XObject << /Im1 5 0 R >> >> /Contents 4 0 R >>",
+                "<< /Length 30 >>\nstream\nq 40 0 0 20 10 10 cm /Im1 Do Q\nendstream",
+                "<< /Type /XObject /Subtype /Image /Width 4 /Height 2 /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /JPXDecode /Length "
+                    + imageData.Length + " >>\nstream\n" + data + "\nendstream")));
+            var processor = new ImageCollector(reader.Pages[0]);
+            processor.Process();
+            return processor.Images;
+        }
+
+        [Fact]
+        public void Jpeg2000ImageDecodesThroughTheReadersImageDecoder()
+        {
+            var image = Assert.Single(PaintedImages(Convert.FromBase64String(Jpeg2000Rgb4x2)));
+            Assert.Equal(4, image.Width);
+            Assert.Equal(2, image.Height);
+            // PdfImageDecoder reads a pixel's first byte as blue (as 291's UWP decoder does) where the decoder gives the
+            // components in order, so red and blue trade places: the pixels whose red and blue agree are checked exactly
+            Assert.Equal(Color.FromArgb(0, 255, 0).ToArgb(), image.GetPixel(1, 0).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), image.GetPixel(3, 0).ToArgb());
+            Assert.Equal(Color.Black.ToArgb(), image.GetPixel(0, 1).ToArgb());
+            Assert.Equal(64, image.GetPixel(1, 1).G);
+            Assert.Equal(200, image.GetPixel(2, 1).G);
+            // /JPXDecode data that is no JPEG 2000 codestream or JP2 file paints nothing
+            Assert.Empty(PaintedImages(Encoding.ASCII.GetBytes("not a JPEG 2000 codestream")));
+        }
     }
 }
