@@ -1,3 +1,4 @@
+extern alias P016_C1;
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -1263,8 +1264,8 @@ namespace NetFx.Tests
             // read back through the writer's own reader: the shared strings, then the sheet's cells
             var back = new C1.ZenraFen.Workbook();
             var stream = new System.IO.MemoryStream(data);
-            var reader = new C1.ZenraFen.BiffReader(stream);
-            do reader.ReadRecordHeader(); while (reader.RecordType != C1.ZenraFen.RecordType.SST);
+            var reader = new P016_C1::C1.ZenraFen.BiffReader(stream);
+            do reader.ReadRecordHeader(); while (reader.RecordType != P016_C1::C1.ZenraFen.RecordType.SST);
             back.SharedStrings.ReadFrom(reader);
             Assert.Equal(new[] { "Sales", "Item", "Qty", "Apples", "Pears" }, back.SharedStrings.Cast<string>());
             var sheet = new C1.ZenraFen.Sheet(back) { StreamOffset = (uint)offset };
@@ -1292,7 +1293,7 @@ namespace NetFx.Tests
         [Fact]
         public void LongSharedStringsContinueInContinueRecords()
         {
-            var sst = new C1.ZenraFen.SharedStringTable();
+            var sst = new P016_C1::C1.ZenraFen.SharedStringTable();
             for (int i = 0; i < 600; i++)
                 sst.AddUnique("string number " + i.ToString("D4"));
             var ms = new System.IO.MemoryStream();
@@ -1303,8 +1304,8 @@ namespace NetFx.Tests
             Assert.True(records.Count > 2 && records.Skip(1).All(r => r.Item1 == 0x003C));
             Assert.True(records.All(r => r.Item2.Length <= 8224));
 
-            var back = new C1.ZenraFen.SharedStringTable();
-            var reader = new C1.ZenraFen.BiffReader(new System.IO.MemoryStream(ms.ToArray()));
+            var back = new P016_C1::C1.ZenraFen.SharedStringTable();
+            var reader = new P016_C1::C1.ZenraFen.BiffReader(new System.IO.MemoryStream(ms.ToArray()));
             reader.ReadRecordHeader();
             back.ReadFrom(reader);
             Assert.Equal(sst.Cast<string>(), back.Cast<string>());

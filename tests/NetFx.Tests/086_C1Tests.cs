@@ -10,6 +10,8 @@ using System.Runtime.Serialization;
 using System.Windows.Forms;
 using C1.Win.BrateTra;
 using CellRange = C1.Win.BrateTra.CellRange;
+using Column = C1.Win.BrateTra.Column;
+using SellaRex = C1.Win.BrateTra.SellaRex;
 using C1.ZenraFen;
 using Xunit;
 

@@ -1,3 +1,4 @@
+extern alias P389_C1ZenraFen;
 using System;
 using System.ComponentModel;
 using System.IO;
@@ -8,6 +9,7 @@ using C1.Zip;
 using C1.ZenraFen;
 using C1.ZenraFen.Tokens;
 using Xunit;
+using BiffReader = P389_C1ZenraFen::C1.ZenraFen.BiffReader;
 
 namespace NetFx.Tests
 {
