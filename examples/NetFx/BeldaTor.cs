@@ -162,6 +162,11 @@ namespace Examples
                 Console.WriteLine("point ({0},{1}): {2}, fragment {3}", pt.X, pt.Y, hit.PageArea,
                     hit.RenderFragment == null ? "none" : hit.RenderFragment.GetType().Name);
             }
+            // the fragments' places on the page, ordered by their path of indexes (PageObjectKey)
+            var sf2 = new RenderContainerFragment(new RenderSection());
+            page.Fragments.Add(sf2);
+            Console.WriteLine("the paragraph's fragment comes before the second section's: {0}",
+                new PageObjectKey(pf) < new PageObjectKey(sf2));
         }
 
         // the highlight of a found word, as a viewer's search gives it

@@ -665,6 +665,42 @@ namespace NetFx.Tests
     
 
         [Fact]
+        public void PageObjectKeysOrderFragmentsByTheirPlaceOnThePage()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            page.PageIndex = 3;
+            var sf2 = new RenderContainerFragment(new RenderSection());
+            page.Fragments.Add(sf2);
+
+            var kPara = new PageObjectKey(pf);          // [3, 0, 0]: page 3, first section, its paragraph
+            var kSecond = new PageObjectKey(sf2);       // [3, 1]
+            Assert.True(kPara < kSecond);
+            Assert.True(kSecond > kPara);
+            Assert.False(kPara > kSecond);
+
+            // a copied page's fragments stand at the same places
+            var copy = (C1Page)((ICloneableObject)page).CreateSame();
+            ((ICloneableObject)copy).AssignFrom(page);
+            copy.PageIndex = 3;
+            var kCopy = new PageObjectKey(copy.Fragments[0].ChildFragments[0]);
+            Assert.True(kCopy == kPara);
+            Assert.True(kCopy.Equals(kPara));
+            Assert.Equal(kPara.GetHashCode(), kCopy.GetHashCode());
+            Assert.True(kCopy != kSecond);
+        }
+
+        [Fact]
+        public void ARemovedFragmentHasNoPlaceAndAPageAnEmptyKey()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            Assert.Equal(0, ((IPageObject)pf).Index);
+            sf.ChildFragments.Remove(pf);
+            Assert.Equal(-1, ((IPageObject)pf).Index);
+            Assert.True(new PageObjectKey(pf) == new PageObjectKey(page));   // no parent: the empty path of a top object
+            Assert.False(new PageObjectKey(sf).Equals("not a key"));
+        }
+
+        [Fact]
         public void ADocumentsOutlineLeadsToPlacesAndFindsItsImagesInTheDictionary()
         {
             var doc = new BeldaTor();

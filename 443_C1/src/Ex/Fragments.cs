@@ -188,6 +188,18 @@ namespace C1.Win.BeldaTor
         }
 
         IPageObject IPageObject.Parent { get { return _parent; } }
+        /// <summary>The place among the parent fragment's children or the page's fragments; -1 without a parent.</summary>
+        int IPageObject.Index
+        {
+            get
+            {
+                var pf = _parent as RenderFragment;
+                if (pf != null)
+                    return pf.HasChildFragments ? pf.ChildFragments.IndexOf(this) : -1;
+                var page = _parent as C1Page;
+                return page != null && page.HasFragments ? page.Fragments.IndexOf(this) : -1;
+            }
+        }
         object ICloneableObject.CreateSame() { return CreateSame(); }
         void ICloneableObject.AssignFrom(object source) { AssignFrom((RenderFragment)source); }
     }

@@ -24,6 +24,8 @@ namespace C1.Win.BeldaTor
     public interface IPageObject : ICloneableObject
     {
         IPageObject Parent { get; }
+        /// <summary>The object's place among its parent's children (PageObject.cs's PageObjectKey orders by it).</summary>
+        int Index { get; }
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]

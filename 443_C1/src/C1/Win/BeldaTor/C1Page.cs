@@ -388,6 +388,7 @@ namespace C1.Win.BeldaTor
 		public int PageCount { get { return _pageCount; } set { _pageCount = value; } }
 
 		IPageObject IPageObject.Parent { get { return null; } }
+		int IPageObject.Index { get { return PageIndex; } }
 
 		// ICloneable
 
