@@ -5,11 +5,27 @@ using System.Text;
 using C1.Zip;
 using System.Xml;
 using System.Globalization;
+#if WINDOWS_UWP
+using Color = Windows.UI.Color;
+using Image = C1.Xaml.Imaging.C1Bitmap;
+using Point = Windows.Foundation.Point;
+using C1.Xaml.Excel.Tokens;
+using C1.Xaml.Imaging;
+#else
 using System.Drawing;
+#endif
+#if !WINDOWS_UWP
 using C1.ZenraFen.Tokens;
+#endif
+#if !WINDOWS_UWP
 using C1.Win.Bitmap;
+#endif
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
     internal class OpenXmlReader
     {
@@ -881,7 +897,11 @@ namespace C1.ZenraFen
 
                                 if (fonts.Count == 0)
                                 {
+#if WINDOWS_UWP
+                                    _book.DefaultFont = font;
+#else
                                     _book.DefaultFont = font.Font;
+#endif
                                     _book._defaultFont = font;
                                 }
                                 
@@ -1239,7 +1259,11 @@ namespace C1.ZenraFen
                                     break;
                                 }
 
+#if WINDOWS_UWP
+                                Stack<Tokens.Token> stack = null;
+#else
                                 Stack<C1.ZenraFen.Tokens.Token> stack = null;
+#endif
                                 try
                                 {
                                     stack = BiffFormula.ToStack(_book, reader.Value, FormulaType.NamedRange);
@@ -1275,7 +1299,11 @@ namespace C1.ZenraFen
                                         
                                         if (hidden)
                                         {
+#if WINDOWS_UWP
+                                            namedRange.Options |= NamedRangeFlags.HiddenName;
+#else
                                             namedRange.Options |= XLNamedRange.NamedRangeFlags.HiddenName;
+#endif
                                         }
 
                                         if (comment.Length > 0)
@@ -2183,7 +2211,11 @@ namespace C1.ZenraFen
                                     switch (GetName(reader, "r"))
                                     {
                                         case "paperSize":
+#if WINDOWS_UWP
+                                            ps.PaperKind = (short)ToInteger(reader.Value);
+#else
                                             ps.PaperKind = (System.Drawing.Printing.PaperKind)ToInteger(reader.Value);
+#endif
                                             break;
                                         case "scale":
                                             ps.ScalingFactor = ToInteger(reader.Value);
@@ -4369,7 +4401,11 @@ namespace C1.ZenraFen
         {
             int level = reader.Depth;
             lineStyle = XLLineStyleEnum.None;
+#if WINDOWS_UWP
+            Color colorWindow = Windows.UI.Colors.White; // the window colour
+#else
             Color colorWindow = SystemColors.Window;
+#endif
             lineColor = Color.FromArgb(0, 255, 255, 255);
 
             bool empty = reader.IsEmptyElement;

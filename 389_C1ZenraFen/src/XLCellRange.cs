@@ -118,6 +118,14 @@ namespace C1.ZenraFen
         {
         }
 
+#if WINDOWS_UWP
+        // The UWP workbook's named ranges (466's NamedRange.cs) make a range over sheets with relative references.
+        internal XLCellRange(int sheetFrom, int sheetTo, int rowFrom, int rowTo, int colFrom, int colTo)
+            : this(sheetFrom, sheetTo, rowFrom, rowTo, colFrom, colTo,
+                XLReferenceType.Relative, XLReferenceType.Relative, XLReferenceType.Relative, XLReferenceType.Relative)
+        {
+        }
+#endif
 		/// <summary>
 		/// Creates an instance of <see cref="XLCellRange"/> class.
 		/// </summary>
@@ -576,7 +584,11 @@ namespace C1.ZenraFen
                             if (sb.Length > 0) sb.Append("\n");
                             XLStyle style = cell.Style;
                             Object o = cell.Value;
+#if WINDOWS_UWP
+                            if (o != null && !(o is XLShape) && !(o is C1.Xaml.Imaging.C1Bitmap))
+#else
                             if (o != null && !(o is XLShape) && !(o is System.Drawing.Image))
+#endif
                             {
                                 if (o is string)
                                     sb.Append(((string)o).Replace(System.Environment.NewLine, "\n"));

@@ -4,11 +4,20 @@
 // it. The XF record layout, the default palette and the default theme colors are the file formats'.
 using System;
 using System.Collections.Generic;
+#if WINDOWS_UWP
+using Color = Windows.UI.Color;
+using Font = C1.Xaml.Excel.XLFont; // the UWP workbook's font
+#else
 using System.Drawing;
+#endif
 using System.Globalization;
 using System.Text;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
     /// <summary>
     /// Represents the formatting of cells, rows and columns: font, number format, alignment,
@@ -144,8 +153,13 @@ namespace C1.ZenraFen
         /// <summary>Gets or sets the font of the style (null for the book's default font).</summary>
         public Font Font
         {
+#if WINDOWS_UWP // the UWP workbook's font is the XLFont itself, with its colour
+            get { return _font; }
+            set { _font = value; }
+#else
             get { return _font != null ? _font.Font : null; }
             set { _font = value != null ? XLFont.Create(value, IsTransparent(_foreColor) ? Color.Black : _foreColor) : null; }
+#endif
         }
 
         /// <summary>Gets or sets the color of the text.</summary>
@@ -276,7 +290,25 @@ namespace C1.ZenraFen
         internal bool IsStyleXF
         {
             get { return (_flags & 0x0004) != 0; }
+#if WINDOWS_UWP // the UWP book marks a cell's style as a cell XF when it takes it (C1XLBook.GetStyleIndex)
+            set { _flags = value ? _flags | 0x0004 : _flags & ~0x0004; }
+#endif
         }
+
+#if WINDOWS_UWP
+        // A leading apostrophe of a text (XLCell.SetValue): the XF's 123-prefix bit.
+        internal bool QuotePrefix
+        {
+            get { return (_flags & 0x0008) != 0; }
+            set { _flags = value ? _flags | 0x0008 : _flags & ~0x0008; }
+        }
+
+        // UWP colours carry no system-colour flag: a colour is the system colour whose value it has (C1XLBook.IndexFromColor).
+        internal static bool IsSysColor(Color color, Color sysColor)
+        {
+            return color == sysColor;
+        }
+#endif
 
         internal bool IsDateFormat
         {
@@ -530,7 +562,11 @@ namespace C1.ZenraFen
         // An automatic color: one of the system colors the automatic palette entries stand for.
         internal static bool IsAuto(Color color)
         {
+#if WINDOWS_UWP
+            return false; // a UWP colour carries no system-colour flag
+#else
             return color.IsSystemColor;
+#endif
         }
 
         internal static bool IsEqual(Color color, int r, int g, int b)
@@ -580,8 +616,16 @@ namespace C1.ZenraFen
                     return Color.FromArgb(255, (rgb >> 16) & 0xFF, (rgb >> 8) & 0xFF, rgb & 0xFF);
                 return Color.Transparent;
             }
+#if WINDOWS_UWP
+            // the named colours of Windows.UI.Colors
+            var known = typeof(Windows.UI.Colors).GetProperty(value, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.IgnoreCase);
+            if (known == null) return Color.Transparent;
+            Color named = (Color)known.GetValue(null);
+            return Color.FromArgb(255, named.R, named.G, named.B);
+#else
             Color named = Color.FromName(value);
             return named.IsKnownColor ? Color.FromArgb(255, named.R, named.G, named.B) : Color.Transparent;
+#endif
         }
 
         // A theme color of a color schema (light 1, dark 1, light 2, dark 2, accents, links).

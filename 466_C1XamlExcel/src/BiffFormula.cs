@@ -869,7 +869,7 @@ namespace C1.Xaml.Excel
 
 				List<int> addresses = new List<int>();
 				var fvt = new FunctionVariableToken(Book, "CHOOSE", count);
-				var skip = new AttributeToken(Book, TokenAttributes.Skip, count - 1);
+				var skip = new AttributeToken(Book, TokenAttributes.Goto, count - 1);
 
 				for (int i = 0; i < onTokenCount; ++i)
 				{

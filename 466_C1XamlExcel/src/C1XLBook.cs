@@ -1186,7 +1186,7 @@ namespace C1.Xaml.Excel
             _styles.Clear();
             // Formulas are filled only after all sheets exist, so cross-sheet references can
             // resolve.
-            _formulas.Fill();
+            _formulas.Fill(null);
             _loading = false;
             if (UseProgress)
                 OnProgress(100);
@@ -1223,7 +1223,7 @@ namespace C1.Xaml.Excel
             bool useProgress = UseProgress;
 
             bool has_visible = false;
-            foreach (var sh in Sheets)
+            foreach (XLSheet sh in Sheets)
             {
                 if (sh.Visible)
                 {
@@ -1558,7 +1558,7 @@ namespace C1.Xaml.Excel
                                             {
                                                 XLRichText rt = new XLRichText(this);
                                                 rt.Rtf = str;
-                                                if (rt.Aligment != XlHAlign.xlHAlignGeneral)
+                                                if (rt.Aligment != XLAlignHorzEnum.General)
                                                 {
                                                     if (c.Style == null)
                                                         c.Style = new XLStyle(this);
@@ -1727,7 +1727,7 @@ namespace C1.Xaml.Excel
             }
             // Formulas are refilled after saving so the book stays usable once the save tables
             // have been cleared.
-            _formulas.Fill();
+            _formulas.Fill(null);
             if (UseProgress)
                 OnProgress(100.0f);
         }

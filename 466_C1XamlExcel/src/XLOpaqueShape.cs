@@ -67,9 +67,8 @@ namespace C1.Xaml.Excel
             get
             {
                 var sType = ShapeType;
-                return sType == C1.Xaml.Excel.ShapeType.TextBox ||
-                       sType == C1.Xaml.Excel.ShapeType.TextShape ||
-                       sType == C1.Xaml.Excel.ShapeType.College;
+                // as the Windows Forms twin (389's XLPictureShape): the shape types TextShape and College stand in no part
+                return sType == C1.Xaml.Excel.ShapeType.TextBox;
             }
         }
 

@@ -795,7 +795,7 @@ namespace C1.Xaml.Excel
             C1Bitmap image = new C1Bitmap();
             var buffer = img.PixelBuffer.ToArray();
             // Assumes the pixel buffer is 32-bit premultiplied BGRA, as WriteableBitmap uses.
-            image.Import(buffer, img.PixelWidth, img.PixelHeight, PixelFormat.Format32bppPArgb);
+            image.Import(buffer, img.PixelWidth, img.PixelHeight, PixelFormat.Bgra32);
             return image;
         }
 

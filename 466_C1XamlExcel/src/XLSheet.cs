@@ -1137,7 +1137,7 @@ namespace C1.Xaml.Excel
             rowFrom = rowTo = colFrom = colTo = -1;
             if (book != null)
             {
-                foreach (var nr in book.NamedRanges)
+                foreach (XLNamedRange nr in book.NamedRanges)
                 {
                     if (nr.IsBuiltInName && nr._builtInName == BuiltInName.Print_Titles)
                     {
@@ -1239,7 +1239,7 @@ namespace C1.Xaml.Excel
         private void RemovePrintTitles()
         {
             var book = Book;
-            foreach (var nr in book.NamedRanges)
+            foreach (XLNamedRange nr in book.NamedRanges)
             {
                 if (nr.IsBuiltInName && nr._builtInName == BuiltInName.Print_Titles)
                 {

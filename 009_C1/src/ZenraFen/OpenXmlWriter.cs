@@ -4,12 +4,25 @@ using System.Text;
 using System.Xml;
 using System.IO;
 using C1.Zip;
+#if WINDOWS_UWP
+using Color = Windows.UI.Color;
+using Image = C1.Xaml.Imaging.C1Bitmap;
+using Point = Windows.Foundation.Point;
+using Rectangle = Windows.Foundation.Rect;
+#else
 using System.Drawing;
+#endif
 using System.Collections.ObjectModel;
+#if !WINDOWS_UWP
 using System.Drawing.Imaging;
+#endif
 using System.Globalization;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.Excel
+#else
 namespace C1.ZenraFen
+#endif
 {
     internal class OpenXmlWriter
     {
@@ -2276,7 +2289,11 @@ namespace C1.ZenraFen
                             // workbook. localSheetId is 0-based.
                             writer.WriteAttributeString("localSheetId", (range.TabSheet - 1).ToString());
                         }
+#if WINDOWS_UWP
+                        if ((range.Options & NamedRangeFlags.HiddenName) != 0)
+#else
                         if ((range.Options & XLNamedRange.NamedRangeFlags.HiddenName) != 0)
+#endif
                         {
                             writer.WriteAttributeString("hidden", "1");
                         }
@@ -3156,7 +3173,11 @@ namespace C1.ZenraFen
             {
                 writer.WriteStartElement("pageSetup");
                 // Letter is the default paper size, so paperSize is left out for it.
+#if WINDOWS_UWP
+                if (ps.PaperKind != 1) // Letter
+#else
                 if (ps.PaperKind != System.Drawing.Printing.PaperKind.Letter)
+#endif
                 {
                     writer.WriteAttributeString("paperSize", ((int)ps.PaperKind).ToString());
                 }
@@ -3421,6 +3442,36 @@ namespace C1.ZenraFen
         {
             return GetImageName(img.RawFormat);
         }
+#if WINDOWS_UWP
+        // UWP: the workbook's pictures are C1Bitmaps, whose files are PNG, JPEG, GIF or BMP (466's ImageFormat).
+        private static string GetImageName(ImageFormat format)
+        {
+            switch (GetRawFormat(format))
+            {
+                case ImageFormat.Png: return "png";
+                case ImageFormat.Gif: return "gif";
+                case ImageFormat.Jpeg: return "jpeg";
+                case ImageFormat.Bmp: return "bmp";
+                default: throw new ArgumentException();
+            }
+        }
+
+        /// <summary>A picture of no known file format is saved as PNG.</summary>
+        private static ImageFormat GetRawFormat(ImageFormat format)
+        {
+            return format == ImageFormat.Unknown ? ImageFormat.Png : format;
+        }
+
+        /// <summary>The picture's file in the format asked for (C1Bitmap keeps a loaded file as it is).</summary>
+        internal static byte[] ImageToBuffer(Image img, ImageFormat imgFormat)
+        {
+            using (MemoryStream ms = new MemoryStream())
+            {
+                img.Save(ms, img.ToContainerFormat(GetRawFormat(imgFormat)));
+                return ms.ToArray();
+            }
+        }
+#else
         private static string GetImageName(ImageFormat format)
         {
             format = GetRawFormat(format);
@@ -3513,6 +3564,7 @@ namespace C1.ZenraFen
             return buffer;
         }
 
+#endif
         /// <summary>
         /// Writes the DrawingML drawing for the sheet's picture shapes and returns its
         /// relationships. Each picture adds its hyperlink first, if it has one, and then its image,
@@ -3548,14 +3600,30 @@ namespace C1.ZenraFen
                 int maxCols = (sheet.Book != null) ? sheet.Book.MaxColumns - 1 : 18277;
                 int width = sheet.GetColumnWidth(xlshape.Column);
                 int height = sheet.GetRowHeight(xlshape.Row);
+#if WINDOWS_UWP
+                int x = (int)xlshape.EndPoint.X + width; // UWP points are in doubles
+#else
                 int x = xlshape.EndPoint.X + width;
+#endif
+#if WINDOWS_UWP
+                int y = (int)xlshape.EndPoint.Y + height;
+#else
                 int y = xlshape.EndPoint.Y + height;
+#endif
                 // Start and end points are in twips from the anchor cell. They are turned into a
                 // cell index plus the twips left over inside that cell, capped at the last row and
                 // column. The leftover twips are scaled to EMUs. For example, 100 twips is 63500
                 // EMUs.
+#if WINDOWS_UWP
+                int colFrom = Math.Min(sheet.GetColumnForWidth(0, (int)xlshape.StartPoint.X + width, out width), maxCols);
+#else
                 int colFrom = Math.Min(sheet.GetColumnForWidth(0, xlshape.StartPoint.X + width, out width), maxCols);
+#endif
+#if WINDOWS_UWP
+                int rowFrom = Math.Min(sheet.GetRowForHeight(0, (int)xlshape.StartPoint.Y + height, out height), maxRows);
+#else
                 int rowFrom = Math.Min(sheet.GetRowForHeight(0, xlshape.StartPoint.Y + height, out height), maxRows);
+#endif
                 int colFromOff = width;
                 int rowFromOff = height;
                 int xx = x - sheet.GetColumnWidth(colFrom);
@@ -4082,10 +4150,26 @@ namespace C1.ZenraFen
                     int maxCols = (sheet.Book != null) ? sheet.Book.MaxColumns - 1 : 32767;
                     int w = sheet.GetColumnWidth(dwg.TextBox.Column);
                     int h = sheet.GetRowHeight(dwg.TextBox.Row);
+#if WINDOWS_UWP
+                    int x = (int)p2.X + w; // UWP points are in doubles
+#else
                     int x = p2.X + w;
+#endif
+#if WINDOWS_UWP
+                    int y = (int)p2.Y + h;
+#else
                     int y = p2.Y + h;
+#endif
+#if WINDOWS_UWP
+                    ushort colFrom = (ushort)Math.Min(sheet.GetColumnForWidth(0, (int)p1.X + w, out w), maxCols);
+#else
                     ushort colFrom = (ushort)Math.Min(sheet.GetColumnForWidth(0, p1.X + w, out w), maxCols);
+#endif
+#if WINDOWS_UWP
+                    ushort rowFrom = (ushort)Math.Min(sheet.GetRowForHeight(0, (int)p1.Y + h, out h), maxRows);
+#else
                     ushort rowFrom = (ushort)Math.Min(sheet.GetRowForHeight(0, p1.Y + h, out h), maxRows);
+#endif
                     ushort colFromOff = (ushort)w;
                     ushort rowFromOff = (ushort)h;
                     ushort colTo = (ushort)Math.Min(sheet.GetColumnForWidth(0, x, out w), maxCols);

@@ -90,7 +90,7 @@ namespace C1.Xaml.Excel.Tokens
             if (SheetIndex >= 0)
             {
                 XLSheet sheet = Book.Sheets[SheetIndex];
-                sb.Append(XLCellRange.GetName(sheet.Name, true));
+                sb.Append(XLCellRange.GetName(sheet.Name));
                 sb.Append("!");
             }
             CellReference cr = new CellReference(Row, Column, RowRef, ColumnRef);
@@ -320,13 +320,13 @@ namespace C1.Xaml.Excel.Tokens
             StringBuilder sb = new StringBuilder();
             if (SheetIndex != -1)
             {
-                sb.Append(XLCellRange.GetName(Book.Sheets[SheetIndex].Name, true));
+                sb.Append(XLCellRange.GetName(Book.Sheets[SheetIndex].Name));
                 // The second sheet name is shown only for a span over several sheets, as in
                 // "S1:S3!A1:B2".
                 if (SheetIndexLast != SheetIndex)
                 {
                     sb.Append(":");
-                    sb.Append(XLCellRange.GetName(Book.Sheets[SheetIndexLast].Name, true));
+                    sb.Append(XLCellRange.GetName(Book.Sheets[SheetIndexLast].Name));
                 }
                 sb.Append("!");
             }
