@@ -149,29 +149,29 @@ namespace GrapeCity.Documents.Pdf
 
         private static PathEx QuadPath(C1Graphics g, Quadrilateral q)
         {
-            var path = new PathEx(g.CreatePath());
-            path.BeginFigure(q.A);
-            path.AddLine(q.B);
-            path.AddLine(q.C);
-            path.AddLine(q.D);
-            path.EndFigure(FigureEnd.Closed);
-            path.Close();
-            return path;
+            return Polyline(g, true, q.A, q.B, q.C, q.D);
         }
 
         private static void Shape(C1Graphics g, bool closed, Color color, Color fill, float lw, params PointF[] pts)
         {
-            using (var path = new PathEx(g.CreatePath()))
+            using (var path = Polyline(g, closed, pts))
             {
-                path.BeginFigure(pts[0]);
-                for (int i = 1; i < pts.Length; i++)
-                    path.AddLine(pts[i]);
-                path.EndFigure(closed ? FigureEnd.Closed : FigureEnd.Open);
-                path.Close();
                 if (closed && fill.IsVisible())
                     g.FillPath(path, fill);
                 g.DrawPath(path, color, lw, (float[])null);
             }
+        }
+
+        // a path of one figure through the points, closed or open
+        private static PathEx Polyline(C1Graphics g, bool closed, params PointF[] pts)
+        {
+            var path = new PathEx(g.CreatePath());
+            path.BeginFigure(pts[0]);
+            for (int i = 1; i < pts.Length; i++)
+                path.AddLine(pts[i]);
+            path.EndFigure(closed ? FigureEnd.Closed : FigureEnd.Open);
+            path.Close();
+            return path;
         }
     }
 }
