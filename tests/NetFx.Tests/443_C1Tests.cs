@@ -258,6 +258,15 @@ namespace NetFx.Tests
         // a document source as the library's sources (print documents, reports) derive from it
         class Source : BeldaTorSource
         {
+            public bool NonPaginated = true;
+            public override BeldaTorSourceFeatures Features { get { return new SourceFeatures { NonPaginated = NonPaginated }; } }
+        }
+
+        class SourceFeatures : BeldaTorSourceFeatures
+        {
+            public bool NonPaginated;
+            public override bool SupportsPaginated { get { return true; } }
+            public override bool SupportsNonPaginated { get { return NonPaginated; } }
         }
 
         static string Save(IC1Serializable obj, string name)
@@ -656,6 +665,42 @@ namespace NetFx.Tests
     
 
         [Fact]
+        public void PageObjectKeysOrderFragmentsByTheirPlaceOnThePage()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            page.PageIndex = 3;
+            var sf2 = new RenderContainerFragment(new RenderSection());
+            page.Fragments.Add(sf2);
+
+            var kPara = new PageObjectKey(pf);          // [3, 0, 0]: page 3, first section, its paragraph
+            var kSecond = new PageObjectKey(sf2);       // [3, 1]
+            Assert.True(kPara < kSecond);
+            Assert.True(kSecond > kPara);
+            Assert.False(kPara > kSecond);
+
+            // a copied page's fragments stand at the same places
+            var copy = (C1Page)((ICloneableObject)page).CreateSame();
+            ((ICloneableObject)copy).AssignFrom(page);
+            copy.PageIndex = 3;
+            var kCopy = new PageObjectKey(copy.Fragments[0].ChildFragments[0]);
+            Assert.True(kCopy == kPara);
+            Assert.True(kCopy.Equals(kPara));
+            Assert.Equal(kPara.GetHashCode(), kCopy.GetHashCode());
+            Assert.True(kCopy != kSecond);
+        }
+
+        [Fact]
+        public void ARemovedFragmentHasNoPlaceAndAPageAnEmptyKey()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            Assert.Equal(0, ((IPageObject)pf).Index);
+            sf.ChildFragments.Remove(pf);
+            Assert.Equal(-1, ((IPageObject)pf).Index);
+            Assert.True(new PageObjectKey(pf) == new PageObjectKey(page));   // no parent: the empty path of a top object
+            Assert.False(new PageObjectKey(sf).Equals("not a key"));
+        }
+
+        [Fact]
         public void ADocumentsOutlineLeadsToPlacesAndFindsItsImagesInTheDictionary()
         {
             var doc = new BeldaTor();
@@ -705,16 +750,26 @@ namespace NetFx.Tests
             public bool OnLongOperation(double complete, bool canCancel) { Reports.Add(complete); return complete < StopAt; }
         }
 
-        static C1.Win.BeldaTor.Export.PngFilter PngExport(int pageCount, out BeldaTor doc)
+        // the provider's filter over a new document with pageCount pages (numbered from 1)
+        // (T is not bound to ExportFilter by name: the full test build also sees the PDF engine stand-in's ExportFilter)
+        static T NewExport<T>(C1.Win.BeldaTor.Export.ExportProvider provider, int pageCount, out BeldaTor doc) where T : class
         {
             doc = new BeldaTor();
             var pages = new System.Collections.Generic.List<C1Page>();
             for (int i = 0; i < pageCount; i++)
+            {
                 pages.Add(PageWithParagraph(out var sf, out var pf));
-            var filter = (C1.Win.BeldaTor.Export.PngFilter)C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.NewExporter();
+                pages[i].PageNo = i + 1;
+            }
+            var filter = provider.NewExporter();
             filter.Document = doc;
             filter.Pages = pages;
-            return filter;
+            return (T)(object)filter;
+        }
+
+        static C1.Win.BeldaTor.Export.PngFilter PngExport(int pageCount, out BeldaTor doc)
+        {
+            return NewExport<C1.Win.BeldaTor.Export.PngFilter>(C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider, pageCount, out doc);
         }
 
         static void InTempDir(Action<string> test)
@@ -796,6 +851,167 @@ namespace NetFx.Tests
                 Assert.Equal(2400f, f.Resolution);
             }
             Assert.False(C1.Win.BeldaTor.Utils.IsDXAvailable());                                       // GDI+ draws the pages here
+        }
+    
+        // runs a poppler tool (pdftotext, pdfinfo) on the file and gives its output, or throws with its error
+        static string Poppler(string tool, string args)
+        {
+            var psi = new System.Diagnostics.ProcessStartInfo(tool, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            using (var p = System.Diagnostics.Process.Start(psi))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                string error = p.StandardError.ReadToEnd();
+                p.WaitForExit();
+                if (p.ExitCode != 0)
+                    throw new InvalidOperationException(tool + " failed: " + error);
+                return output;
+            }
+        }
+
+        static C1.Win.BeldaTor.Export.PdfFilter PdfExport(int pageCount, out BeldaTor doc)
+        {
+            return NewExport<C1.Win.BeldaTor.Export.PdfFilter>(C1.Win.BeldaTor.Export.ExportProvider.PdfExportProvider, pageCount, out doc);
+        }
+
+        [Fact]
+        public void ADocumentsPagesAreExportedAsPdfWithTheirTextAndInformation()
+        {
+            InTempDir(dir =>
+            {
+                var filter = PdfExport(2, out var doc);
+                doc.DocumentInfo.Title = "Export test";
+                doc.DocumentInfo.Keywords = new[] { "alpha\tbeta", " ", "gamma" };
+                filter.FileName = System.IO.Path.Combine(dir, "doc.pdf");
+                filter.Export(new ExportContext());
+                string file = filter.OutputFiles[0];
+                string info = Poppler("pdfinfo", "\"" + file + "\"");
+                Assert.Matches(@"Pages:\s+2", info);
+                Assert.Matches(@"Title:\s+Export test", info);
+                Assert.Matches(@"Keywords:\s+alpha, beta, gamma", info);     // split at tabs, blanks dropped
+                Assert.Matches(@"Page size:\s+225 x 150 pts", info);          // 300 x 200 pixels at 96 dpi
+                string text = Poppler("pdftotext", "-f 2 -l 2 \"" + file + "\" -");
+                Assert.Contains("MMMM MMMM", text);
+            });
+        }
+
+        [Fact]
+        public void APdfWithAUserPasswordIsEncryptedAndAnUnwrittenEncryptionIsRefused()
+        {
+            InTempDir(dir =>
+            {
+                var filter = PdfExport(1, out var doc);
+                filter.PdfSecurityOptions.UserPassword = "secret";
+                filter.PdfSecurityOptions.AllowPrint = false;
+                filter.FileName = System.IO.Path.Combine(dir, "locked.pdf");
+                filter.Export(null);
+                string file = filter.OutputFiles[0];
+                Assert.Throws<InvalidOperationException>(() => Poppler("pdftotext", "\"" + file + "\" -"));
+                Assert.Contains("MMMM MMMM", Poppler("pdftotext", "-upw secret \"" + file + "\" -"));
+                Assert.Matches(@"Encrypted:\s+yes.*print:\s*no", Poppler("pdfinfo", "-upw secret \"" + file + "\""));
+
+                var aes = PdfExport(1, out doc);
+                aes.PdfSecurityOptions.EncryptionType = C1.TorveRex.PdfEncryptionType.Aes128;
+                aes.FileName = System.IO.Path.Combine(dir, "aes.pdf");
+                Assert.Throws<NotSupportedException>(() => aes.Export(null));
+            });
+        }
+
+        static C1.Win.BeldaTor.Export.HtmlFilter HtmlExport(int pageCount, string file)
+        {
+            var filter = NewExport<C1.Win.BeldaTor.Export.HtmlFilter>(C1.Win.BeldaTor.Export.ExportProvider.HtmlExportProvider, pageCount, out var doc);
+            filter.FileName = file;
+            return filter;
+        }
+
+        static System.Xml.Linq.XElement[] Elements(System.Xml.Linq.XDocument html, string name, string id = null)
+        {
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(html.Descendants(),
+                e => e.Name.LocalName == name && (id == null || (string)e.Attribute("id") == id)));
+        }
+
+        [Fact]
+        public void ADocumentsPagesAreExportedAsHtmlWithTheirTextAsSvg()
+        {
+            InTempDir(dir =>
+            {
+                var filter = HtmlExport(2, System.IO.Path.Combine(dir, "doc.html"));
+                filter.Export(null);
+                var html = System.Xml.Linq.XDocument.Load(filter.OutputFiles[0]);
+                var page2 = Elements(html, "section", "page2");
+                Assert.Single(page2);
+                Assert.Equal("width:300px;height:200px;", (string)page2[0].Attribute("style"));
+                var texts = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(page2[0].Descendants(), e => e.Name.LocalName == "text"));
+                Assert.Equal("MMMM MMMM", texts[0].Value);
+                Assert.Contains(page2[0].Descendants(), e => e.Name.LocalName == "rect" && (string)e.Attribute("fill") == "#90ee90");  // the section
+                Assert.Contains(Elements(html, "script"), e => ((string)e.Attribute("src")).StartsWith("data:text/javascript;base64,"));
+                Assert.Empty(Elements(html, "div", "navigator"));          // not paged, no outline: no side bar
+            });
+        }
+
+        [Fact]
+        public void AnHtmlExportOfAPagedOnlySourceHasPageNavigationAndContents()
+        {
+            InTempDir(dir =>
+            {
+                var filter = HtmlExport(2, System.IO.Path.Combine(dir, "doc.html"));
+                filter.DocumentSource = new Source { NonPaginated = false };     // paged whatever Paged says
+                filter.Document.Outlines.Add(new OutlineNode("Second page", new C1LinkTargetPage(null, 1, new C1.Win.Interop.Rect(0, 0, 10, 10))));
+                filter.Export(null);
+                var html = System.Xml.Linq.XDocument.Load(filter.OutputFiles[0]);
+                Assert.Single(Elements(html, "nav", "navPage"));
+                var entry = System.Linq.Enumerable.Single(Elements(html, "nav", "navToc")[0].Descendants(), e => e.Name.LocalName == "a");
+                Assert.Equal("Second page", entry.Value);
+                Assert.Equal("navigate(\"page2\")", (string)entry.Attribute("onclick"));
+                Assert.Contains(Elements(html, "style"), e => e.Value.Contains("url(data:image/gif;base64,"));   // one file: images inline
+
+                var noName = HtmlExport(1, null);
+                noName.SingleFile = false;
+                noName.Stream = new System.IO.MemoryStream();
+                Assert.Throws<Exception>(() => noName.Export(null));             // a folder of images needs a file name
+            });
+        }
+
+        [Fact]
+        public void TheSvgSurfaceClipsInAGroupAndRefusesARegionOfAnotherSurface()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            page.PageNo = 3;
+            var sb = new System.Text.StringBuilder();
+            using (var xw = System.Xml.XmlWriter.Create(sb, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
+            {
+                xw.WriteStartElement("svg");
+                using (var g = new C1.Win.BeldaTor.Util.C1HtmlGraphics(xw, page, "", true, false, false))
+                {
+                    using (g.SetClip(g.CreateClipRegion(new C1.Win.Interop.Rect(0, 0, 10, 20))))
+                        g.FillRectangle(System.Drawing.Color.Red, new C1.Win.Interop.Rect(0, 0, 20, 20));
+                    g.FillRectangle(System.Drawing.Color.Transparent, new C1.Win.Interop.Rect(0, 0, 20, 20));    // writes nothing
+                    using (var bmp = new System.Drawing.Bitmap(4, 4))
+                    using (var gg = System.Drawing.Graphics.FromImage(bmp))
+                    using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(gg))
+                        Assert.Throws<ArgumentException>(() => g.SetClip(gdi.CreateClipRegion(new C1.Win.Interop.Rect(0, 0, 1, 1))));
+                }
+                xw.WriteEndElement();
+            }
+            Assert.Equal("<svg><clipPath id=\"p3c1\"><rect x=\"0\" y=\"0\" width=\"10\" height=\"20\" /></clipPath>" +
+                "<g clip-path=\"url(#p3c1)\"><rect x=\"0\" y=\"0\" width=\"20\" height=\"20\" fill=\"#ff0000\" /></g></svg>", sb.ToString());
+            Assert.Equal("ab", C1.Win.BeldaTor.Util.C1HtmlGraphics.RemoveInvalidXmlChars("a\u0001b\uD800"));
+        }
+
+        sealed class ProgressExporter : C1.Win.BeldaTor.Export.Exporter
+        {
+            public override System.Threading.Tasks.Task ExportAsync(System.IO.Stream stream) { return System.Threading.Tasks.Task.FromResult(0); }
+            public override C1.Win.BeldaTor.Export.ExportProvider ExportProvider { get { return C1.Win.BeldaTor.Export.ExportProvider.PdfExportProvider; } }
+            public bool Report(double complete) { return OnLongOperation(complete, true); }
+        }
+
+        [Fact]
+        public void AnExportersProgressGoesOnUntilAHandlerCancels()
+        {
+            var exporter = new ProgressExporter();
+            Assert.True(exporter.Report(0.9));                                     // no handler: goes on
+            exporter.LongOperation += (s, e) => e.Cancel = e.Complete >= 0.5;
+            Assert.True(exporter.Report(0.25));
+            Assert.False(exporter.Report(0.5));
         }
     }
 }

@@ -21,7 +21,7 @@ namespace C1.C1PrintDocument.Export
 	/// </summary>
 	public static class ExportProviders
 	{
-		private static readonly ProviderList available = new ProviderList(new IExportProvider[] { new EmfExportProvider(), new HtmlExportProvider(), new C1dExportProvider(), new MetafilesToC1dExportProvider(), new RtfExportProvider() });
+		private static readonly ProviderList available = new ProviderList(new IExportProvider[] { new EmfExportProvider(), new HtmlExportProvider(), new C1dExportProvider(), new MetafilesToC1dExportProvider(), new RtfExportProvider(), new XlsExportProvider() });
 
 		public static ProviderList AvailableProviders
 		{
@@ -172,6 +172,26 @@ namespace C1.C1PrintDocument.Util
 			byte[] bits = new byte[size];
 			C1.Win32.NativeMethods.GetEnhMetaFileBits(hemf, size, bits);
 			File.WriteAllBytes(fileName, bits);
+		}
+
+		/// <summary>
+		/// The metafile's EMF records (the preview's saved page streams, BackStorage.cs).
+		/// </summary>
+		public static byte[] WriteMetafileToMemory(Metafile metafile)
+		{
+			IntPtr hemf = metafile.GetHenhmetafile();
+			uint size = C1.Win32.NativeMethods.GetEnhMetaFileBits(hemf, 0, null);
+			byte[] bits = new byte[size];
+			C1.Win32.NativeMethods.GetEnhMetaFileBits(hemf, size, bits);
+			return bits;
+		}
+
+		/// <summary>
+		/// A metafile of the EMF records that WriteMetafileToMemory gave.
+		/// </summary>
+		public static Metafile ReadMetafileFromMemory(byte[] bits)
+		{
+			return new Metafile(new MemoryStream(bits));
 		}
 	}
 }
