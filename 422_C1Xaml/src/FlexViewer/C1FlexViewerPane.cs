@@ -142,7 +142,9 @@ namespace C1.Xaml.FlexViewer
         private long _statusLastTick;
         private bool _emptyStatus;
         private bool _busy;
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         private bool _busySetting;
+#endif
         private bool _longOperationCanceled;
         private bool _statusVisible;
 
@@ -150,12 +152,18 @@ namespace C1.Xaml.FlexViewer
         /// This property has no change callback, so BusyChanged is not raised by SetValue on this
         /// property itself.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty BusyProperty = DependencyProperty.Register("Busy", typeof(bool), typeof(C1FlexViewerPane), new PropertyMetadata(false));
+#else
+        public static readonly DependencyProperty BusyProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public bool Busy
         {
             get { return (bool)GetValue(BusyProperty); }
             set { SetValue(BusyProperty, value); }
         }
+#endif
 
         public event EventHandler BusyChanged;
 
@@ -163,13 +171,19 @@ namespace C1.Xaml.FlexViewer
         /// StatusTextChanged runs on every change of this property, including a change to null,
         /// which is also the default.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty StatusTextProperty = DependencyProperty.Register(
             "StatusText", typeof(string), typeof(C1FlexViewerPane), new PropertyMetadata(null, StatusTextChanged));
+#else
+        public static readonly DependencyProperty StatusTextProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public string StatusText
         {
             get { return (string)GetValue(StatusTextProperty); }
             set { SetValue(StatusTextProperty, value); }
         }
+#endif
         #endregion
 
         #region Chunking
@@ -203,11 +217,14 @@ namespace C1.Xaml.FlexViewer
 
         private bool _loadingPageSizeUpdated;
         private bool _paginated;
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         private bool _paginatedInternalChange;
+#endif
         private bool _paginatedSet;
         private bool _paramsPrepared;
         private bool _paramsValidated;
 
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         /// <summary>
         /// The literal 10 repeats def_PageRefreshRate, so changing one without the other gives two
         /// different defaults.
@@ -274,9 +291,11 @@ namespace C1.Xaml.FlexViewer
         {
             get { return (bool)GetValue(HasParametersProperty); }
         }
+#endif
 
         public event EventHandler<NeedParametersEventArgs> NeedParameters;
 
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         /// <summary>
         /// HasPages has only a getter, so callers can observe it but only the pane can set it.
         /// </summary>
@@ -297,6 +316,7 @@ namespace C1.Xaml.FlexViewer
         {
             get { return (bool)GetValue(HasWidePagesProperty); }
         }
+#endif
         #endregion
 
         #region Show text cursor over text areas
@@ -346,25 +366,37 @@ namespace C1.Xaml.FlexViewer
         /// LimitSearchToCurrentPageChanged runs on each change, and the starting value of
         /// _limitSearchToCurrentPage is false, matching the default.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty LimitSearchToCurrentPageProperty = DependencyProperty.Register(
             "LimitSearchToCurrentPage", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(false, LimitSearchToCurrentPageChanged));
+#else
+        public static readonly DependencyProperty LimitSearchToCurrentPageProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public bool LimitSearchToCurrentPage
         {
             get { return (bool)GetValue(LimitSearchToCurrentPageProperty); }
             set { SetValue(LimitSearchToCurrentPageProperty, value); }
         }
+#endif
 
         /// <summary>
         /// HasSelection is read-only for callers and changes only through SetValue inside the pane.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty HasSelectionProperty = DependencyProperty.Register(
             "HasSelection", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(false));
+#else
+        public static readonly DependencyProperty HasSelectionProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public bool HasSelection
         {
             get { return (bool)GetValue(HasSelectionProperty); }
         }
+#endif
         #endregion
 
         #region Rotation/Layout
@@ -432,188 +464,304 @@ namespace C1.Xaml.FlexViewer
         /// PageAreaPadding, RotateView, NonPaginatedContentAlignment, Continuous and FacingPages
         /// all share LayoutPropertyChanged, so that handler must work for any of these properties.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty PageAreaPaddingProperty = DependencyProperty.Register(
             "PageAreaPadding", typeof(Thickness), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_PageAreaPadding, LayoutPropertyChanged));
+#else
+        public static readonly DependencyProperty PageAreaPaddingProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public Thickness PageAreaPadding
         {
             get { return (Thickness)GetValue(PageAreaPaddingProperty); }
             set { SetValue(PageAreaPaddingProperty, value); }
         }
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty RotateViewProperty = DependencyProperty.Register(
             "RotateView", typeof(FlexViewerRotateView), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_RotateView, LayoutPropertyChanged));
+#else
+        public static readonly DependencyProperty RotateViewProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public FlexViewerRotateView RotateView
         {
             get { return (FlexViewerRotateView)GetValue(RotateViewProperty); }
             set { SetValue(RotateViewProperty, value); }
         }
+#endif
 
         /// <summary>
         /// Identifies the NonPaginatedContentAlignment dependency property.
         /// It specifies whether the content is centered horizontally when the Paginated
         /// property is set to false.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty NonPaginatedContentAlignmentProperty = DependencyProperty.Register(
             "NonPaginatedContentAlignment", typeof(FlexViewerContentAlignment), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_NonPaginatedContentAlignment, LayoutPropertyChanged));
+#else
+        public static readonly DependencyProperty NonPaginatedContentAlignmentProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public FlexViewerContentAlignment NonPaginatedContentAlignment
         {
             get { return (FlexViewerContentAlignment)GetValue(NonPaginatedContentAlignmentProperty); }
             set { SetValue(NonPaginatedContentAlignmentProperty, value); }
         }
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty ContinuousProperty = DependencyProperty.Register(
             "Continuous", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_Continuous, LayoutPropertyChanged));
+#else
+        public static readonly DependencyProperty ContinuousProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public bool Continuous
         {
             get { return (bool)GetValue(ContinuousProperty); }
             set { SetValue(ContinuousProperty, value); }
         }
+#endif
 
         /// <summary>
         /// Registering with null metadata gives no change callback, so this flag is purely
         /// informational and changing it has no side effects.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty IsPageRowsApplicableProperty =
             DependencyProperty.Register("IsPageRowsApplicable", typeof(bool), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty IsPageRowsApplicableProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         internal bool IsPageRowsApplicable
         {
             get { return (bool)GetValue(IsPageRowsApplicableProperty); }
         }
+#endif
 
         /// <summary>
         /// WideLayout has its own change callback instead of the shared LayoutPropertyChanged
         /// handler.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty WideLayoutProperty = DependencyProperty.Register(
             "WideLayout", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_WideLayout, WideLayoutChanged));
+#else
+        public static readonly DependencyProperty WideLayoutProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public bool WideLayout
         {
             get { return (bool)GetValue(WideLayoutProperty); }
             set { SetValue(WideLayoutProperty, value); }
         }
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty FacingPagesProperty = DependencyProperty.Register(
             "FacingPages", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_FacingPages, LayoutPropertyChanged));
+#else
+        public static readonly DependencyProperty FacingPagesProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public bool FacingPages
         {
             get { return (bool)GetValue(FacingPagesProperty); }
             set { SetValue(FacingPagesProperty, value); }
         }
+#endif
 
         /// <summary>
         /// The literal 1 repeats def_PageRows, and _rows also starts at 1. All three have to change
         /// together.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty PageRowsProperty = DependencyProperty.Register(
             "PageRows", typeof(int), typeof(C1FlexViewerPane),
             new PropertyMetadata(1, PageRowsChanged));
+#else
+        public static readonly DependencyProperty PageRowsProperty;
+#endif
 
         /// <summary>
         /// This is one of a set of mutually related layout flags. Nothing here keeps them
         /// consistent, so whichever code sets one has to keep the others in step.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty IsOnePageRowLayoutProperty =
             DependencyProperty.Register("IsOnePageRowLayout", typeof(bool), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty IsOnePageRowLayoutProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         internal bool IsOnePageRowLayout
         {
             get { return (bool)GetValue(IsOnePageRowLayoutProperty); }
         }
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty IsTwoPageRowsLayoutProperty =
             DependencyProperty.Register("IsTwoPageRowsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty IsTwoPageRowsLayoutProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         internal bool IsTwoPageRowsLayout
         {
             get { return (bool)GetValue(IsTwoPageRowsLayoutProperty); }
         }
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty IsThreePageRowsLayoutProperty =
             DependencyProperty.Register("IsThreePageRowsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty IsThreePageRowsLayoutProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         internal bool IsThreePageRowsLayout
         {
             get { return (bool)GetValue(IsThreePageRowsLayoutProperty); }
         }
+#endif
 
         /// <summary>
         /// The literal 1 repeats def_PageColumns, and _cols also starts at 1. All three have to
         /// change together.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty PageColumnsProperty = DependencyProperty.Register(
             "PageColumns", typeof(int), typeof(C1FlexViewerPane),
             new PropertyMetadata(1, PageColumnsChanged));
+#else
+        public static readonly DependencyProperty PageColumnsProperty;
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty IsOnePageColumnLayoutProperty =
             DependencyProperty.Register("IsOnePageColumnLayout", typeof(bool), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty IsOnePageColumnLayoutProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         internal bool IsOnePageColumnLayout
         {
             get { return (bool)GetValue(IsOnePageColumnLayoutProperty); }
         }
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty IsTwoPageColumnsLayoutProperty =
             DependencyProperty.Register("IsTwoPageColumnsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty IsTwoPageColumnsLayoutProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         internal bool IsTwoPageColumnsLayout
         {
             get { return (bool)GetValue(IsTwoPageColumnsLayoutProperty); }
         }
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty IsFourPageColumnsLayoutProperty =
             DependencyProperty.Register("IsFourPageColumnsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty IsFourPageColumnsLayoutProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         internal bool IsFourPageColumnsLayout
         {
             get { return (bool)GetValue(IsFourPageColumnsLayoutProperty); }
         }
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty IsEightPageColumnsLayoutProperty =
             DependencyProperty.Register("IsEightPageColumnsLayout", typeof(bool), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty IsEightPageColumnsLayoutProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         internal bool IsEightPageColumnsLayout
         {
             get { return (bool)GetValue(IsEightPageColumnsLayoutProperty); }
         }
+#endif
 
         /// <summary>
         /// LinkOverpan, PageOverpan, PageSpacing and LoadingPageSize have no change callback.
         /// Changing them does not by itself trigger a new layout.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty LinkOverpanProperty = DependencyProperty.Register(
             "LinkOverpan", typeof(Thickness), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_LinkOverpan));
+#else
+        public static readonly DependencyProperty LinkOverpanProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public Thickness LinkOverpan
         {
             get { return (Thickness)GetValue(LinkOverpanProperty); }
             set { SetValue(LinkOverpanProperty, value); }
         }
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty PageOverpanProperty = DependencyProperty.Register(
             "PageOverpan", typeof(Thickness), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_PageOverpan));
+#else
+        public static readonly DependencyProperty PageOverpanProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public Thickness PageOverpan
         {
             get { return (Thickness)GetValue(PageOverpanProperty); }
             set { SetValue(PageOverpanProperty, value); }
         }
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty PageSpacingProperty = DependencyProperty.Register(
             "PageSpacing", typeof(Size), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_PageSpacing));
+#else
+        public static readonly DependencyProperty PageSpacingProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public Size PageSpacing
         {
             get { return (Size)GetValue(PageSpacingProperty); }
             set { SetValue(PageSpacingProperty, value); }
         }
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty LoadingPageSizeProperty = DependencyProperty.Register(
             "LoadingPageSize", typeof(Size), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_LoadingPageSize));
+#else
+        public static readonly DependencyProperty LoadingPageSizeProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public Size LoadingPageSize
         {
             get { return (Size)GetValue(LoadingPageSizeProperty); }
             set { SetValue(LoadingPageSizeProperty, value); }
         }
+#endif
         #endregion
 
         #region Navigation
@@ -640,20 +788,31 @@ namespace C1.Xaml.FlexViewer
         /// <summary>
         /// PageSetCount has no callback and is exposed only through an internal getter.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty PageSetCountProperty =
             DependencyProperty.Register("PageSetCount", typeof(int), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty PageSetCountProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         internal int PageSetCount
         {
             get { return (int)GetValue(PageSetCountProperty); }
         }
+#endif
 
         /// <summary>
         /// PageSetNumberChanged runs on every assignment that changes the value. Code that sets it
         /// while handling a page index change must avoid feeding back into itself.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty PageSetNumberProperty = DependencyProperty.Register(
             "PageSetNumber", typeof(int), typeof(C1FlexViewerPane),
             new PropertyMetadata(0, PageSetNumberChanged));
+#else
+        public static readonly DependencyProperty PageSetNumberProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         internal int PageSetNumber
         {
             get { return (int)GetValue(PageSetNumberProperty); }
@@ -662,21 +821,33 @@ namespace C1.Xaml.FlexViewer
                 SetValue(PageSetNumberProperty, value);
             }
         }
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty PageCountProperty =
             DependencyProperty.Register("PageCount", typeof(int), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty PageCountProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public int PageCount
         {
             get { return (int)GetValue(PageCountProperty); }
         }
+#endif
 
         /// <summary>
         /// PageNumberChanged runs whenever the value changes. The default of 0 is the value before
         /// any document is shown.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty PageNumberProperty = DependencyProperty.Register(
             "PageNumber", typeof(int), typeof(C1FlexViewerPane),
             new PropertyMetadata(0, PageNumberChanged));
+#else
+        public static readonly DependencyProperty PageNumberProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public int PageNumber
         {
             get { return (int)GetValue(PageNumberProperty); }
@@ -685,41 +856,62 @@ namespace C1.Xaml.FlexViewer
                 SetValue(PageNumberProperty, value);
             }
         }
+#endif
 
         /// <summary>
         /// The property default is true, as is the starting value of _pageHistoryTracking. Both
         /// need to change together.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty PageHistoryTrackingProperty = DependencyProperty.Register(
             "PageHistoryTracking", typeof(bool), typeof(C1FlexViewerPane),
             new PropertyMetadata(true));
+#else
+        public static readonly DependencyProperty PageHistoryTrackingProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public bool PageHistoryTracking
         {
             get { return (bool)GetValue(PageHistoryTrackingProperty); }
             set { SetValue(PageHistoryTrackingProperty, value); }
         }
+#endif
 
         /// <summary>
         /// Backward and forward availability are read-only flags that mirror the two history lists,
         /// so they have to be updated whenever either list changes.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty HasBackwardHistoryProperty =
             DependencyProperty.Register("HasBackwardHistory", typeof(bool), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty HasBackwardHistoryProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public bool HasBackwardHistory
         {
             get { return (bool)GetValue(HasBackwardHistoryProperty); }
         }
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty HasForwardHistoryProperty =
             DependencyProperty.Register("HasForwardHistory", typeof(bool), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty HasForwardHistoryProperty;
+#endif
+#if FLEXVIEWER_PANE_A // repeated by the pane's second version (C1FlexViewerPane.2-.6), which registers the property in .2's static constructor
         public bool HasForwardHistory
         {
             get { return (bool)GetValue(HasForwardHistoryProperty); }
         }
+#endif
         #endregion
 
         #region Printing
+#if SSRS_PAGE_RANGE // unused here: the SSRS viewer's nested page range (540's C1SsrsViewer.CustomPageRange)
         private CustomPageRange _customPageRange;
+#endif
         private PrintDocumentSource _printDocSource;
         private bool _printAllPages;
         private bool _printingEnabled;
@@ -727,8 +919,12 @@ namespace C1.Xaml.FlexViewer
         /// <summary>
         /// PrintingEnabled can only be read from outside and has no change callback.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty PrintingEnabledProperty = DependencyProperty.Register(
             "PrintingEnabled", typeof(bool), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty PrintingEnabledProperty;
+#endif
         public bool PrintingEnabled
         {
             get { return (bool)GetValue(PrintingEnabledProperty); }
@@ -759,9 +955,13 @@ namespace C1.Xaml.FlexViewer
         /// default uses this same brush object. Changing the brush itself, rather than replacing
         /// it, would change it in all of those panes.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty PageBorderBrushProperty = DependencyProperty.Register(
             "PageBorderBrush", typeof(Brush), typeof(C1FlexViewerPane),
             new PropertyMetadata(new SolidColorBrush(def_PageBorderColor), PageBorderBrushChanged));
+#else
+        public static readonly DependencyProperty PageBorderBrushProperty;
+#endif
         public Brush PageBorderBrush
         {
             get { return (Brush)GetValue(PageBorderBrushProperty); }
@@ -772,9 +972,13 @@ namespace C1.Xaml.FlexViewer
         /// This default brush is shared by all panes that don't set the property, in the same way
         /// as the page border brush.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty PageAreaBackgroundProperty = DependencyProperty.Register(
             "PageAreaBackground", typeof(Brush), typeof(C1FlexViewerPane),
             new PropertyMetadata(new SolidColorBrush(def_PageAreaBackColor), PageAreaBackgroundChanged));
+#else
+        public static readonly DependencyProperty PageAreaBackgroundProperty;
+#endif
         public Brush PageAreaBackground
         {
             get { return (Brush)GetValue(PageAreaBackgroundProperty); }
@@ -785,9 +989,13 @@ namespace C1.Xaml.FlexViewer
         /// This default brush is shared by all panes that don't set the property, in the same way
         /// as the page border brush.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty PageBackgroundProperty = DependencyProperty.Register(
             "PageBackground", typeof(Brush), typeof(C1FlexViewerPane),
             new PropertyMetadata(new SolidColorBrush(def_PageFillColor), PageFillChanged));
+#else
+        public static readonly DependencyProperty PageBackgroundProperty;
+#endif
         public Brush PageBackground
         {
             get { return (Brush)GetValue(PageBackgroundProperty); }
@@ -799,72 +1007,104 @@ namespace C1.Xaml.FlexViewer
         /// default brush or a change callback. They stay unset until a style or caller supplies
         /// them.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty StatusBackgroundProperty = DependencyProperty.Register(
             "StatusBackground", typeof(Brush), typeof(C1FlexViewerPane),
             null);
+#else
+        public static readonly DependencyProperty StatusBackgroundProperty;
+#endif
         public Brush StatusBackground
         {
             get { return (Brush)GetValue(StatusBackgroundProperty); }
             set { SetValue(StatusBackgroundProperty, value); }
         }
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty StatusBorderBrushProperty = DependencyProperty.Register(
             "StatusBorderBrush", typeof(Brush), typeof(C1FlexViewerPane),
             null);
+#else
+        public static readonly DependencyProperty StatusBorderBrushProperty;
+#endif
         public Brush StatusBorderBrush
         {
             get { return (Brush)GetValue(StatusBorderBrushProperty); }
             set { SetValue(StatusBorderBrushProperty, value); }
         }
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty StatusForegroundProperty = DependencyProperty.Register(
             "StatusForeground", typeof(Brush), typeof(C1FlexViewerPane),
             null);
+#else
+        public static readonly DependencyProperty StatusForegroundProperty;
+#endif
         public Brush StatusForeground
         {
             get { return (Brush)GetValue(StatusForegroundProperty); }
             set { SetValue(StatusForegroundProperty, value); }
         }
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty ThumbnailPageNumBackgroundProperty = DependencyProperty.Register(
             "ThumbnailPageNumBackground", typeof(Brush), typeof(C1FlexViewerPane),
             null);
+#else
+        public static readonly DependencyProperty ThumbnailPageNumBackgroundProperty;
+#endif
         public Brush ThumbnailPageNumBackground
         {
             get { return (Brush)GetValue(ThumbnailPageNumBackgroundProperty); }
             set { SetValue(ThumbnailPageNumBackgroundProperty, value); }
         }
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty ThumbnailPageNumForegroundProperty = DependencyProperty.Register(
             "ThumbnailPageNumForeground", typeof(Brush), typeof(C1FlexViewerPane),
             null);
+#else
+        public static readonly DependencyProperty ThumbnailPageNumForegroundProperty;
+#endif
         public Brush ThumbnailPageNumForeground
         {
             get { return (Brush)GetValue(ThumbnailPageNumForegroundProperty); }
             set { SetValue(ThumbnailPageNumForegroundProperty, value); }
         }
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty ThumbnailSelectedBackgroundProperty = DependencyProperty.Register(
             "ThumbnailSelectedBackground", typeof(Brush), typeof(C1FlexViewerPane),
             null);
+#else
+        public static readonly DependencyProperty ThumbnailSelectedBackgroundProperty;
+#endif
         public Brush ThumbnailSelectedBackground
         {
             get { return (Brush)GetValue(ThumbnailSelectedBackgroundProperty); }
             set { SetValue(ThumbnailSelectedBackgroundProperty, value); }
         }
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty ThumbnailSelectedOverBackgroundProperty = DependencyProperty.Register(
             "ThumbnailSelectedOverBackground", typeof(Brush), typeof(C1FlexViewerPane),
             null);
+#else
+        public static readonly DependencyProperty ThumbnailSelectedOverBackgroundProperty;
+#endif
         public Brush ThumbnailSelectedOverBackground
         {
             get { return (Brush)GetValue(ThumbnailSelectedOverBackgroundProperty); }
             set { SetValue(ThumbnailSelectedOverBackgroundProperty, value); }
         }
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty ThumbnailOverBackgroundProperty = DependencyProperty.Register(
             "ThumbnailOverBackground", typeof(Brush), typeof(C1FlexViewerPane),
             null);
+#else
+        public static readonly DependencyProperty ThumbnailOverBackgroundProperty;
+#endif
         public Brush ThumbnailOverBackground
         {
             get { return (Brush)GetValue(ThumbnailOverBackgroundProperty); }
@@ -875,9 +1115,13 @@ namespace C1.Xaml.FlexViewer
         /// The default must be a float literal, so that the boxed default matches the float type
         /// the property is registered with.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty ThumbnailScaleProperty = DependencyProperty.Register(
             "ThumbnailScale", typeof(float), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_ThumbnailScale, ThumbnailScalePropertyChanged));
+#else
+        public static readonly DependencyProperty ThumbnailScaleProperty;
+#endif
         public float ThumbnailScale
         {
             get { return (float)GetValue(ThumbnailScaleProperty); }
@@ -903,9 +1147,13 @@ namespace C1.Xaml.FlexViewer
         /// <summary>
         /// ReportToolTipPropertyChanged runs on each change, including the change back to null.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty ReportToolTipProperty = DependencyProperty.Register(
             "ReportToolTip", typeof(string), typeof(C1FlexViewerPane),
             new PropertyMetadata(null, ReportToolTipPropertyChanged));
+#else
+        public static readonly DependencyProperty ReportToolTipProperty;
+#endif
 
         public string ReportToolTip
         {
@@ -937,34 +1185,54 @@ namespace C1.Xaml.FlexViewer
         /// <summary>
         /// Identifies the ZoomFactorProperty dependency property.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty ZoomFactorProperty = DependencyProperty.Register(
             "ZoomFactor", typeof(float), typeof(C1FlexViewerPane), 
             new PropertyMetadata(def_ZoomFactor, ZoomFactorChanged));
+#else
+        public static readonly DependencyProperty ZoomFactorProperty;
+#endif
 
         /// <summary>
         /// ZoomModePropertyChanged runs on each change. The internal flags such as
         /// _inUpdateZoomMode exist so the pane can tell its own changes apart from outside ones.
         /// </summary>
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty ZoomModeProperty = DependencyProperty.Register(
             "ZoomMode", typeof(FlexViewerZoomMode), typeof(C1FlexViewerPane),
             new PropertyMetadata(def_ZoomMode, ZoomModePropertyChanged));
+#else
+        public static readonly DependencyProperty ZoomModeProperty;
+#endif
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty IsActualSizeZoomModeProperty =
             DependencyProperty.Register("IsActualSizeZoomMode", typeof(bool), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty IsActualSizeZoomModeProperty;
+#endif
         internal bool IsActualSizeZoomMode
         {
             get { return (bool)GetValue(IsActualSizeZoomModeProperty); }
         }
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty IsPageWidthZoomModeProperty =
             DependencyProperty.Register("IsPageWidthZoomMode", typeof(bool), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty IsPageWidthZoomModeProperty;
+#endif
         internal bool IsPageWidthZoomMode
         {
             get { return (bool)GetValue(IsPageWidthZoomModeProperty); }
         }
 
+#if FLEXVIEWER_PANE_A // the second version registers it in C1FlexViewerPane.2.cs's static constructor
         public static readonly DependencyProperty IsWholePageZoomModeProperty =
             DependencyProperty.Register("IsWholePageZoomMode", typeof(bool), typeof(C1FlexViewerPane), null);
+#else
+        public static readonly DependencyProperty IsWholePageZoomModeProperty;
+#endif
         internal bool IsWholePageZoomMode
         {
             get { return (bool)GetValue(IsWholePageZoomModeProperty); }
