@@ -21,6 +21,55 @@ namespace C1.Xaml.Document
 			return FC.EQ(v.Left, 0.0) && FC.EQ(v.Top, 0.0) && FC.EQ(v.Right, 0.0) && FC.EQ(v.Bottom, 0.0);
 		}
 
+		// Joined from 572's copy of FC (the PDF text blocks' geometry): the overlap of two ranges and the point in a
+		// quadrilateral (even-odd ray casting).
+		private static void CheckPolyPoint(Point p, Point p1, Point p2, ref bool result)
+		{
+			if (((p1.Y >= p.Y) != (p2.Y >= p.Y)) &&
+				(p.X <= (p2.X - p1.X) * (p.Y - p1.Y) / (p2.Y - p1.Y) + p1.X))
+				result = !result;
+		}
+
+		/// <summary>The overlap of two ranges as a part of the longer one (0 when they do not overlap).</summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public static double GetIntersection(double min1, double max1, double min2, double max2)
+		{
+			if (min1 > max1) Utils.Swap(ref min1, ref max1);
+			if (min2 > max2) Utils.Swap(ref min2, ref max2);
+
+			if (LEQ(min1, min2))
+			{
+				if (GEQ(max1, max2)) return Math.Abs((max2 - min2) / (max1 - min1));
+				if (L(min2, max1)) return Math.Abs((min2 - max1) / Math.Max(max1 - min1, max2 - min2));
+				return 0;
+			}
+			else
+			{
+				if (GEQ(max2, max1)) return Math.Abs((max1 - min1) / (max2 - min2));
+				if (L(min1, max2)) return Math.Abs((min1 - max2) / Math.Max(max1 - min1, max2 - min2));
+				return 0;
+			}
+		}
+
+		/// <summary>Returns true if the quadrilateral contains the point.</summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public static bool Contains(C1TextBlockCoords c, Point p)
+		{
+			return Contains(c.TL, c.TR, c.BR, c.BL, p);
+		}
+
+		/// <summary>Returns true if the quadrilateral TL, TR, BR, BL contains the point.</summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public static bool Contains(Point TL, Point TR, Point BR, Point BL, Point p)
+		{
+			bool r = false;
+			CheckPolyPoint(p, TL, BL, ref r);
+			CheckPolyPoint(p, TR, TL, ref r);
+			CheckPolyPoint(p, BR, TR, ref r);
+			CheckPolyPoint(p, BL, BR, ref r);
+			return r;
+		}
+
 		/// <summary>Returns true if the first rectangle contains the position of another.</summary>
 		/// <param name="r1">Rect containing the supposed position.</param>
 		/// <param name="r2">Rect that supposedly belongs to the area of another.</param>

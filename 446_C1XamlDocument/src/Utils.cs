@@ -767,6 +767,14 @@ namespace C1.Xaml.Document
 		}
 
 		/// <summary>
+		/// The text around a found range (the PDF text blocks' search): the document library's rule, cut at line breaks.
+		/// </summary>
+		internal static void GetNearText(string text, int start, int length, out string nearText, out int positionInNearText)
+		{
+			GrapeCity.Documents.Common.Util.GetNearText(text, start, length, out nearText, out positionInNearText);
+		}
+
+		/// <summary>
 		/// Finds up to maxCount start positions, scanning forward from fromIdx or backward from
 		/// fromIdx over length characters. int.MaxValue means the whole string. Matches do not
 		/// overlap: searching "aaa" for "aa" gives one hit. A match rejected as a non-whole word

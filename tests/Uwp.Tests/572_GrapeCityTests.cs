@@ -2079,3 +2079,129 @@ public class IconAnnotationTests
         Assert.Null(bare.Sound);
     }
 }
+
+// The PDF page text map (C1.Xaml.Document.Pdf): the runs of text a page shows, as the font renderers hand them over
+// (characters with their advances in a block with its bounds), combined into lines, searched, hit tested and selected.
+public class PdfPageTextMapTests
+{
+    static C1.Xaml.Document.Pdf.PdfLTRTextBlock Run(string text, double x, double y, double charWidth = 10, double height = 10)
+    {
+        var block = new C1.Xaml.Document.Pdf.PdfLTRTextBlock { Text = text };
+        for (int i = 0; i < text.Length; i++)
+            block.Add(new C1.Xaml.Document.Pdf.PdfRectChar { Index = i, Length = 1, Size = charWidth });
+        block.SetBounds(new Windows.Foundation.Point(x, y), new Windows.Foundation.Point(x, y + height));
+        return block;
+    }
+
+    static C1.Xaml.Document.Pdf.PdfPageTextMap Page()
+    {
+        var map = new C1.Xaml.Document.Pdf.PdfPageTextMap();
+        map.AddTextBlock(Run("Hello", 0, 0));
+        map.AddTextBlock(Run("World", 60, 0));   // same line, a gap of 10: joined with a space
+        map.AddTextBlock(Run("Second", 0, 20));  // the next line: a block of its own
+        return map;
+    }
+
+    [Fact]
+    public void RunsOnOneLineAreJoinedAndTheNextLineIsABlockOfItsOwn()
+    {
+        var map = Page();
+        Assert.Equal(2, map.Count);
+        Assert.Equal("Hello World", map[0].Text);
+        Assert.Equal("Second", map[1].Text);
+        var bounds = map[0].GetCoords().GetBounds();
+        Assert.Equal(new Windows.Foundation.Rect(0, 0, 110, 10), bounds);
+    }
+
+    [Fact]
+    public void AGapNarrowerThanAPixelWidensTheCharacterInsteadOfAddingASpace()
+    {
+        var map = new C1.Xaml.Document.Pdf.PdfPageTextMap();
+        map.AddTextBlock(Run("ab", 0, 0));
+        map.AddTextBlock(Run("cd", 21, 0));
+        Assert.Single(map);
+        Assert.Equal("abcd", map[0].Text);
+        Assert.Equal(11, ((C1.Xaml.Document.Pdf.PdfLTRTextBlock)map[0])[1].Size);
+    }
+
+    [Fact]
+    public void FindTextGivesTheBlockRangeCaretsAndNearText()
+    {
+        var found = new List<C1.Xaml.Document.Pdf.PdfFoundPosition>();
+        Page().FindText(new C1.Xaml.Document.C1FindTextParams("world", false, false), found.Add);
+        var fp = Assert.Single(found);
+        Assert.Equal((0, 6, 5), (fp.BlockRange.BlockIndex, fp.BlockRange.StartIndex, fp.BlockRange.Length));
+        Assert.Equal(new Windows.Foundation.Point(60, 0), fp.Before.Min);
+        Assert.Equal(new Windows.Foundation.Point(110, 10), fp.After.Max);
+        Assert.Equal(("Hello World", 6), (fp.NearText, fp.PositionInNearText));
+
+        found.Clear();
+        Page().FindText(new C1.Xaml.Document.C1FindTextParams("world", false, true), found.Add);
+        Assert.Empty(found); // match case
+        Page().FindText(new C1.Xaml.Document.C1FindTextParams("Worl", true, true), found.Add);
+        Assert.Empty(found); // whole word
+    }
+
+    [Fact]
+    public void HitTestFindsTheCharacterAndItsSideOrTheNearestBlock()
+    {
+        var map = Page();
+        var hit = map.HitTest(63, 5);
+        Assert.True(hit.IsInside);
+        Assert.Equal((0, 6, false), (hit.Pos.BlockIndex, hit.Pos.CharIndex, hit.Pos.IsTrailing));
+        hit = map.HitTest(67, 5);
+        Assert.Equal((6, true), (hit.Pos.CharIndex, hit.Pos.IsTrailing));
+        Assert.Equal(70, hit.CaretCoords.Min.X);
+
+        // Past the end of the first line: its last character, trailing.
+        hit = map.HitTest(300, 5);
+        Assert.False(hit.IsInside);
+        Assert.Equal((0, 10, true), (hit.Pos.BlockIndex, hit.Pos.CharIndex, hit.Pos.IsTrailing));
+
+        Assert.Equal(-1, new C1.Xaml.Document.Pdf.PdfPageTextMap().HitTest(1, 1).Pos.BlockIndex);
+    }
+
+    [Fact]
+    public void WordsAndSelectionsAcrossBlocks()
+    {
+        var map = Page();
+        map.GetWord(new C1.Xaml.Document.Pdf.PdfPageTextMap.MapPos { BlockIndex = 0, CharIndex = 8 }, out int start, out int length, out _, out _);
+        Assert.Equal((6, 5), (start, length));
+
+        // The end before the start: swapped.
+        map.GetSelection(new C1.Xaml.Document.Pdf.PdfPageTextMap.MapPos { BlockIndex = 1, CharIndex = 2 },
+            new C1.Xaml.Document.Pdf.PdfPageTextMap.MapPos { BlockIndex = 0, CharIndex = 8 }, out var range, out string text);
+        Assert.Equal("rld\r\nSe", text);
+        Assert.Equal(2, range.Count);
+
+        map.GetSelection(out range, out text);
+        Assert.Equal("Hello World\r\nSecond", text);
+        new C1.Xaml.Document.Pdf.PdfPageTextMap().GetSelection(out range, out text);
+        Assert.Equal("", text);
+        Assert.Null(range);
+    }
+
+    [Fact]
+    public void RightToLeftAndCustomBlocks()
+    {
+        // Right to left: the first character is the rightmost.
+        var rtl = new C1.Xaml.Document.Pdf.PdfRTLTextBlock { Text = "abc" };
+        for (int i = 0; i < 3; i++)
+            rtl.Add(new C1.Xaml.Document.Pdf.PdfRectChar { Index = i, Length = 1, Size = 10 });
+        rtl.SetBounds(new Windows.Foundation.Point(100, 0), new Windows.Foundation.Point(100, 10));
+        var c = rtl.GetCoords(0, 1);
+        Assert.Equal((100d, 90d), (c.TL.X, c.TR.X));
+
+        // A rotated glyph run: hit tested inside its quadrilateral, by half characters.
+        var custom = new C1.Xaml.Document.Pdf.PdfCustomTextBlock { Text = "x" };
+        Windows.Foundation.Point P(double x, double y) => new Windows.Foundation.Point(x, y);
+        custom.Add(new C1.Xaml.Document.Pdf.PdfCustomChar { Index = 0, Length = 1, TL = P(10, 0), TM = P(15, 5), TR = P(20, 10), BR = P(10, 20), BM = P(5, 15), BL = P(0, 10) });
+        custom.Bounds = new C1.Xaml.Document.C1TextBlockCoords { TL = P(10, 0), TR = P(20, 10), BR = P(10, 20), BL = P(0, 10) };
+        var map = new C1.Xaml.Document.Pdf.PdfPageTextMap();
+        map.AddTextBlock(custom);
+        var hit = map.HitTest(12, 10);
+        Assert.True(hit.IsInside);
+        Assert.True(hit.Pos.IsTrailing);
+        Assert.False(map.HitTest(1, 1).IsInside);
+    }
+}

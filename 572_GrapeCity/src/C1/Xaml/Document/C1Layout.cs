@@ -203,6 +203,9 @@ namespace C1.Xaml.Document
         }
     }
 
+    // The newer text model's BeldaTorTextPosition, C1TextBlockRange and C1TextRange: 446's versions of them are
+    // built (their positions and fragments fit 446's bases); this file gives the caret and block coordinates.
+#if NEWER_TEXT_MODEL
     /// <summary>
     /// Specifies a single position within a document.
     /// </summary>
@@ -484,4 +487,5 @@ namespace C1.Xaml.Document
             get { return _startPosition + _length - 1; }
         }
     }
+#endif
 }
