@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
+#if WINDOWS_UWP
 using Windows.Foundation;
 using Windows.Storage;
 using Windows.UI;
@@ -18,8 +19,24 @@ using Windows.UI.Xaml.Media.Imaging;
 using C1.Xaml.Imaging;
 using C1.Xaml.Word.Canvas;
 using C1.Xaml.Word.Objects;
+using Real = System.Double;
+#else
+using System.Drawing;
+using Rect = System.Drawing.RectangleF;
+using Point = System.Drawing.PointF;
+using Size = System.Drawing.SizeF;
+using Colors = System.Drawing.Color;
+using C1.Win.Bitmap;
+using C1.ElbeLio.Canvas;
+using C1.ElbeLio.Objects;
+using Real = System.Single;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
 	/// <summary>
 	/// <para>The <see cref="ElbeLioDocument"/> class represents a <b>Rich Text Format</b> document.</para>
@@ -36,7 +53,7 @@ namespace C1.Xaml.Word
 	/// <para>The <c>WriteableBitmap</c> gives the foundation for generating various graphic formats using our isolated formats
 	/// <see cref="C1BitmapEncoder"/> and <see cref="C1BitmapDecoder"/> classes.</para>
 	/// </summary>
-	public class ElbeLioDocument : IRtfContent, System.Collections.IEnumerable
+	public partial class ElbeLioDocument : IRtfContent, System.Collections.IEnumerable
 	{
 		internal const string XmlNameSpace = "http://schemas.microsoft.com/office/word/2003/wordml";
 		internal const string XmlXNameSpace = "http://schemas.microsoft.com/office/word/2003/auxHint";
@@ -51,7 +68,7 @@ namespace C1.Xaml.Word
 		RtfSection _section;
 		Pen _pen;
 		Font _font;
-		Windows.UI.Color _color;
+		Color _color;
 		FillMode _fillMode;
 		bool _fullWrite;
 		bool _fullRead;
@@ -73,11 +90,11 @@ namespace C1.Xaml.Word
 		int _listId;
 		Rect _clipRect;
 
-		Windows.UI.Color _foreColor;
-		Windows.UI.Color _backColor;
+		Color _foreColor;
+		Color _backColor;
 		CultureInfo _defaultCulture;
 		Font _defaultFont;
-		Dictionary<string, Windows.UI.Color[]> _colorSchemas;
+		Dictionary<string, Color[]> _colorSchemas;
 
 		#region ** constructors
 
@@ -95,10 +112,12 @@ namespace C1.Xaml.Word
 		/// <param name="paperKind">Document size <see cref="PaperKind"/> flags kind of the paper for the document.</param>
 		public ElbeLioDocument(PaperKind paperKind)
 		{
+#if WINDOWS_UWP
 			C1.Util.Licensing.LicenseHelper.License(typeof(ElbeLioDocument));
+#endif
 			_defaultDocument = this;
 			_fitShapesToText = true;
-			_colorSchemas = new Dictionary<string, Windows.UI.Color[]>();
+			_colorSchemas = new Dictionary<string, Color[]>();
 			_xFactor = _yFactor = 1.0f;
 			_fullRead = _fullWrite = true;
 			_newDocument = _newPage = true;
@@ -360,7 +379,7 @@ namespace C1.Xaml.Word
 			get { return _pen; }
 		}
 		/// <summary>
-		/// Gets current <see cref="Windows.UI.Color"/> used for filling shapes and text.
+		/// Gets current <see cref="Color"/> used for filling shapes and text.
 		/// </summary>
 		[Browsable(false)]
 		public Color CurrentColor
@@ -454,12 +473,12 @@ namespace C1.Xaml.Word
 			get { return _fullWrite; }
 			set { _fullWrite = value; }
 		}
-		internal Windows.UI.Color DefaultForeColor
+		internal Color DefaultForeColor
 		{
 			get { return _foreColor; }
 			set { _foreColor = value; }
 		}
-		internal Windows.UI.Color DefaultBackColor
+		internal Color DefaultBackColor
 		{
 			get { return _backColor; }
 			set { _backColor = value; }
@@ -604,6 +623,7 @@ namespace C1.Xaml.Word
 					throw new NotSupportedException();
 			}
 		}
+#if WINDOWS_UWP
 		/// <summary>
 		/// Loads the RTF or OOXML formatted repor file from a specified <see cref="StorageFile"/>.
 		/// </summary>
@@ -624,6 +644,8 @@ namespace C1.Xaml.Word
 					throw new NotSupportedException();
 			}
 		}
+#endif
+#if WINDOWS_UWP
 		/// <summary>
 		/// Loads the OOXML formatted document report file <see cref="FileFormat.OpenXml"/> defined by <see cref="LoadAsync(Stream, FileFormat)"/> method asynchronously.
 		/// </summary>
@@ -636,6 +658,7 @@ namespace C1.Xaml.Word
 			OpenXmlReader r = new OpenXmlReader(this);
 			await r.Load(file);
 		}
+#endif
 		/// <summary>
 		/// Loads the OOXML formatted document report file <see cref="FileFormat.OpenXml"/> defined by <see cref="LoadAsync(Stream, FileFormat)"/> method asynchronously.
 		/// </summary>
@@ -652,6 +675,7 @@ namespace C1.Xaml.Word
 			}
 			await stream.FlushAsync();
 		}
+#if WINDOWS_UWP
 		/// <summary>
 		/// Loads the RTF formatted document report file <see cref="FileFormat.Rtf"/> defined by <see cref="LoadAsync(Stream, FileFormat)"/> method asynchronously.
 		/// </summary>
@@ -666,6 +690,7 @@ namespace C1.Xaml.Word
 				await filleStream.FlushAsync();
 			}
 		}
+#endif
 		/// <summary>
 		/// Loads the OOXML formatted document report file <see cref="FileFormat.OpenXml"/> from a specified stream.
 		/// </summary>
@@ -705,6 +730,7 @@ namespace C1.Xaml.Word
 				((RtfObject)_mainSection).Read(sr);
 			}
 		}
+#if WINDOWS_UWP
 		/// <summary>
 		/// Saves the RTF formatted document report file <see cref="SaveAsync"/> defined by <see cref="FileFormat.Rtf"/> or by <see cref="FileFormat.OpenXml"/> asynchronously.
 		/// </summary>
@@ -727,6 +753,7 @@ namespace C1.Xaml.Word
 					throw new NotSupportedException();
 			}
 		}
+#endif
 		/// <summary>
 		/// Saves the RTF formatted document report file <see cref="SaveAsync"/> defined by <see cref="FileFormat.Rtf"/> or by <see cref="FileFormat.OpenXml"/> asynchronously.
 		/// </summary>
@@ -767,6 +794,7 @@ namespace C1.Xaml.Word
 					break;
 			}
 		}
+#if WINDOWS_UWP
 		/// <summary>
 		/// Saves the document report file as OOXML formatted <see cref="FileFormat.OpenXml"/>.
 		/// </summary>
@@ -778,6 +806,7 @@ namespace C1.Xaml.Word
 			OpenXmlWriter w = new OpenXmlWriter(this);
 			await w.SaveAsync(file);
 		}
+#endif
 		/// <summary>
 		/// Saves the document report file as OOXML formatted <see cref="FileFormat.OpenXml"/> asynchronously.
 		/// </summary>
@@ -802,6 +831,7 @@ namespace C1.Xaml.Word
 			C1.Zip.C1ZipFile zip = new C1.Zip.C1ZipFile(stream, true);
 			w.Save(zip);
 		}
+#if WINDOWS_UWP
 		/// <summary>
 		/// Saves the document report file as RTF formatted <see cref="FileFormat.Rtf"/> .
 		/// </summary>
@@ -818,6 +848,7 @@ namespace C1.Xaml.Word
 				await filleStream.FlushAsync();
 			}
 		}
+#endif
 		/// <summary>
 		/// Saves the document report file as RTF formatted <see cref="FileFormat.Rtf"/>.
 		/// </summary>
@@ -1281,8 +1312,8 @@ namespace C1.Xaml.Word
 		/// </summary>
 		/// <param name="text">The string that will be added to the document with formatting and other properties.</param>
 		/// <param name="font">The <see cref="Font"/> object that will be added to the document with formatting and other properties.</param>
-		/// <param name="clr">The <see cref="Windows.UI.Color"/> object that will be added to the document with formatting and other properties.</param>
-		public RtfParagraph AddParagraph(string text, Font font, Windows.UI.Color clr)
+		/// <param name="clr">The <see cref="Color"/> object that will be added to the document with formatting and other properties.</param>
+		public RtfParagraph AddParagraph(string text, Font font, Color clr)
 		{
 			return AddParagraph(text, font, clr, _alignment);
 		}
@@ -1291,9 +1322,9 @@ namespace C1.Xaml.Word
 		/// </summary>
 		/// <param name="text">The string that will be added to the document with formatting and other properties.</param>
 		/// <param name="font">The <see cref="Font"/> object that will be added to the document with formatting and other properties.</param>
-		/// <param name="clr">The <see cref="Windows.UI.Color"/> object that will be added to the document with formatting and other properties.</param>
+		/// <param name="clr">The <see cref="Color"/> object that will be added to the document with formatting and other properties.</param>
 		/// <param name="align">The <see cref="RtfHorizontalAlignment"/> object that will be added to the document with formatting and other properties.</param>
-		public RtfParagraph AddParagraph(string text, Font font, Windows.UI.Color clr, RtfHorizontalAlignment align)
+		public RtfParagraph AddParagraph(string text, Font font, Color clr, RtfHorizontalAlignment align)
 		{
 			SetFont(font, false);
 			SetColor(clr);
@@ -1340,6 +1371,7 @@ namespace C1.Xaml.Word
 			return ps;
 		}
 
+#if WINDOWS_UWP
 		/// <summary>
 		/// Adds a specified <see cref="Windows.UI.Xaml.Media.Imaging.WriteableBitmap"/> object to the content of this document.
 		/// </summary>
@@ -1349,6 +1381,8 @@ namespace C1.Xaml.Word
 		{
 			return AddPicture(image, _alignment);
 		}
+#endif
+#if WINDOWS_UWP
 		/// <summary>
 		/// Adds a specified <see cref="Windows.UI.Xaml.Media.Imaging.WriteableBitmap"/> object with alignment to the content of this document.
 		/// </summary>
@@ -1362,6 +1396,8 @@ namespace C1.Xaml.Word
 			Add(p);
 			return p;
 		}
+#endif
+#if WINDOWS_UWP
 		/// <summary>
 		/// Adds a picture to the content of this document.
 		/// </summary>
@@ -1376,6 +1412,7 @@ namespace C1.Xaml.Word
 			Add(ps);
 			return ps;
 		}
+#endif
 
 		/// <summary>
 		/// Adds bookmark with specified name to name collections to this document.
@@ -1457,7 +1494,7 @@ namespace C1.Xaml.Word
 		public void ShapeRotation(float rotation)
 		{
 			if (_shape == null)
-				throw new InvalidOperationException(C1.Xaml.Word.Objects.Strings.Errors.NoSelectedShape);
+				throw new InvalidOperationException(Objects.Strings.Errors.NoSelectedShape);
 
 			float val = (float)(rotation * (Math.PI / 180));
 			_shape.Rotation = 187746.8f * val;
@@ -1469,7 +1506,7 @@ namespace C1.Xaml.Word
 		public void ShapeFillOpacity(int opacity)
 		{
 			if (_shape == null)
-				throw new InvalidOperationException(C1.Xaml.Word.Objects.Strings.Errors.NoSelectedShape);
+				throw new InvalidOperationException(Objects.Strings.Errors.NoSelectedShape);
 
 			_shape.FillOpacity = (int)(65536 * opacity / 100);
 		}
@@ -1480,14 +1517,14 @@ namespace C1.Xaml.Word
 		public void ShapeHyperlink(string source)
 		{
 			if (_shape == null)
-				throw new InvalidOperationException(C1.Xaml.Word.Objects.Strings.Errors.NoSelectedShape);
+				throw new InvalidOperationException(Objects.Strings.Errors.NoSelectedShape);
 
 			_shape.Hyperlink = source;
 		}
 		#endregion
 
 		#region ** shape path
-		internal void BeginPath(Pen pen, Windows.UI.Color clr)
+		internal void BeginPath(Pen pen, Color clr)
 		{
 			SetPen(pen);
 			SetColor(clr);
@@ -1521,8 +1558,8 @@ namespace C1.Xaml.Word
 		/// Draws a line from the specified <see cref="System.Windows.Point"/> object to the specified <see cref="System.Windows.Point"/> object.
 		/// </summary>
 		/// <param name="pen">The pen used for drawing lines and other shapes.</param>
-		/// <param name="pt1">The <see cref="Windows.Foundation.Point"/> that specifies the starting coordinate of the line.</param>
-		/// <param name="pt2">The <see cref="Windows.Foundation.Point"/> that specifies the ending coordinate of the line.</param>
+		/// <param name="pt1">The <see cref="Point"/> that specifies the starting coordinate of the line.</param>
+		/// <param name="pt2">The <see cref="Point"/> that specifies the ending coordinate of the line.</param>
 		public void DrawLine(Pen pen, Point pt1, Point pt2)
 		{
 			DrawLine(pen, pt1.X, pt1.Y, pt2.X, pt2.Y);
@@ -1564,7 +1601,7 @@ namespace C1.Xaml.Word
 		/// Draws a series of line segments that connect an array of points.
 		/// </summary>
 		/// <param name="pen">The pen used for drawing lines and other shapes.</param>
-		/// <param name="points">An array of <see cref="Windows.Foundation.Point"/> structures that represent the points to connect.</param>
+		/// <param name="points">An array of <see cref="Point"/> structures that represent the points to connect.</param>
 		public void DrawPolyline(Pen pen, Point[] points)
 		{
 			Pen pn = pen;
@@ -1594,7 +1631,7 @@ namespace C1.Xaml.Word
 		/// Draws a polygon defined by an array of points.
 		/// </summary>
 		/// <param name="pen">The pen used for drawing lines and other shapes.</param>
-		/// <param name="points">An array of <see cref="Windows.Foundation.Point"/> structures that represent the vertices of the polygon.</param>
+		/// <param name="points">An array of <see cref="Point"/> structures that represent the vertices of the polygon.</param>
 		public void DrawPolygon(Pen pen, Point[] points)
 		{
 			Pen pn = pen;
@@ -1624,9 +1661,9 @@ namespace C1.Xaml.Word
 		/// <summary>
 		/// Fills the interior of a polygon defined by an array of points.
 		/// </summary>
-		/// <param name="clr">The <see cref="Windows.UI.Color"/> of a specified color that fills the interior of a specified polygon.</param>
-		/// <param name="points">An array of <see cref="Windows.Foundation.Point"/> structures that represent the vertices of the polygon.</param>
-		public void FillPolygon(Windows.UI.Color clr, Point[] points)
+		/// <param name="clr">The <see cref="Color"/> of a specified color that fills the interior of a specified polygon.</param>
+		/// <param name="points">An array of <see cref="Point"/> structures that represent the vertices of the polygon.</param>
+		public void FillPolygon(Color clr, Point[] points)
 		{
 			if (clr.A == 0)
 				return;
@@ -1662,11 +1699,11 @@ namespace C1.Xaml.Word
 		/// Draws a series of Bezier splines defined by an array of points.
 		/// </summary>
 		/// <param name="pen">The pen used for drawing lines and other shapes.</param>
-		/// <param name="points">An array of <see cref="Windows.Foundation.Point"/> structures that represent the points of the Bezier splines.</param>
+		/// <param name="points">An array of <see cref="Point"/> structures that represent the points of the Bezier splines.</param>
 		public void DrawBeziers(Pen pen, Point[] points)
 		{
 			if (points.Length < 4 || points.Length % 3 != 1)
-				throw new InvalidOperationException(C1.Xaml.Word.Objects.Strings.Errors.BeziersRequires);
+				throw new InvalidOperationException(Objects.Strings.Errors.BeziersRequires);
 
 			Pen pn = pen;
 			if (pn == null || pn.Color.A == 0)
@@ -1696,12 +1733,12 @@ namespace C1.Xaml.Word
 		/// <summary>
 		/// Fills the interior of a closed curve defined by an array of points.
 		/// </summary>
-		/// <param name="clr">The <see cref="Windows.UI.Color"/> of a specified color that fills the interior of a specified closed curve.</param>
-		/// <param name="points">An array of <see cref="Windows.Foundation.Point"/> structures that represent the vertices of the closed curve.</param>
-		public void FillBeziers(Windows.UI.Color clr, Point[] points)
+		/// <param name="clr">The <see cref="Color"/> of a specified color that fills the interior of a specified closed curve.</param>
+		/// <param name="points">An array of <see cref="Point"/> structures that represent the vertices of the closed curve.</param>
+		public void FillBeziers(Color clr, Point[] points)
 		{
 			if (points.Length < 4 || points.Length % 3 != 1)
-				throw new InvalidOperationException(C1.Xaml.Word.Objects.Strings.Errors.BeziersRequires);
+				throw new InvalidOperationException(Objects.Strings.Errors.BeziersRequires);
 
 			if ((points[0].X != points[points.Length - 1].X) ||
 				(points[0].Y != points[points.Length - 1].Y))
@@ -1741,10 +1778,10 @@ namespace C1.Xaml.Word
 
 		#region ** path
 		/// <summary>
-		/// Draws the sequence of <see cref="Windows.Foundation.Point"/> structures specified by a points defined by an array of points, given the types with multiple of three points, and optionally connects the start and end points.
+		/// Draws the sequence of <see cref="Point"/> structures specified by a points defined by an array of points, given the types with multiple of three points, and optionally connects the start and end points.
 		/// </summary>
 		/// <param name="pen">The pen used for drawing lines and other shapes.</param>
-		/// <param name="points">The array of <see cref="Windows.Foundation.Point"/> structures that represent points defining the shape.</param>
+		/// <param name="points">The array of <see cref="Point"/> structures that represent points defining the shape.</param>
 		/// <param name="types"> The types defined by array of points.</param>
 		/// <param name="close">True indicates to draw a line from the last point to the first point. False indicates not to draw the line.</param>
 		public void DrawPath(Pen pen, Point[] points, byte[] types, bool close)
@@ -1762,11 +1799,11 @@ namespace C1.Xaml.Word
 		/// <summary>
 		/// Fills the interior of a sequence of <see cref="System.Windows.Point"/> structures specified by a points defined by an array of points, given the types with multiple of three points.
 		/// </summary>
-		/// <param name="clr">The <see cref="Windows.UI.Color"/> of a specified color that fills the interior of a sequence.</param>
-		/// <param name="points">The array of <see cref="Windows.Foundation.Point"/> structures that represent points defining the shape.</param>
+		/// <param name="clr">The <see cref="Color"/> of a specified color that fills the interior of a sequence.</param>
+		/// <param name="points">The array of <see cref="Point"/> structures that represent points defining the shape.</param>
 		/// <param name="types"> The types defined by array of points.</param>
 		/// <param name="winding">True to fill using winding; false to pass false for this parameter to fill using alternate.</param>
-		public void FillPath(Windows.UI.Color clr, Point[] points, byte[] types, bool winding)
+		public void FillPath(Color clr, Point[] points, byte[] types, bool winding)
 		{
 			if (clr.A == 0)
 				return;
@@ -1790,13 +1827,13 @@ namespace C1.Xaml.Word
 		/// <param name="height">The <b>height</b> of <b>RtfRectangle</b>.</param>
 		public void DrawRectangle(Pen pen, double x, double y, double width, double height)
 		{
-			DrawRectangle(pen, new Rect(x, y, width, height));
+			DrawRectangle(pen, new Rect((Real)(x), (Real)(y), (Real)(width), (Real)(height)));
 		}
 		/// <summary>
-		///  Draws a rectangle<see cref="RtfRectangle"/> specified by <see cref="Windows.Foundation.Rect"/>.
+		///  Draws a rectangle<see cref="RtfRectangle"/> specified by <see cref="Rect"/>.
 		/// </summary>
 		/// <param name="pen">The pen used for drawing lines and other shapes.</param>
-		/// <param name="rc">A specified <see cref="Windows.Foundation.Rect"/> structures.</param>
+		/// <param name="rc">A specified <see cref="Rect"/> structures.</param>
 		public void DrawRectangle(Pen pen, Rect rc)
 		{
 			Pen pn = pen;
@@ -1813,21 +1850,21 @@ namespace C1.Xaml.Word
 		/// <summary>
 		/// Fills a rectangle<see cref="RtfRectangle"/> specified by coordinates, width, and height with specified color.
 		/// </summary>
-		/// <param name="clr">The <see cref="Windows.UI.Color"/> of a specified color that fills the interior of a specified <see cref="Windows.Foundation.Rect"/>.</param>
+		/// <param name="clr">The <see cref="Color"/> of a specified color that fills the interior of a specified <see cref="Rect"/>.</param>
 		/// <param name="x">The <b>x</b>-coordinate of topleft corner of <b>RtfRectangle</b>.</param>
 		/// <param name="y">The <b>y</b>-coordinate of topleft corner of <b>RtfRectangle</b>.</param>
 		/// <param name="width">The <b>width</b> of <b>RtfRectangle</b>.</param>
 		/// <param name="height">The <b>height</b> of <b>RtfRectangle</b>.</param>
-		public void FillRectangle(Windows.UI.Color clr, double x, double y, double width, double height)
+		public void FillRectangle(Color clr, double x, double y, double width, double height)
 		{
-			FillRectangle(clr, new Rect(x, y, width, height));
+			FillRectangle(clr, new Rect((Real)(x), (Real)(y), (Real)(width), (Real)(height)));
 		}
 		/// <summary>
-		///  Fills a rectangle<see cref="RtfRectangle"/> specified by <see cref="Windows.Foundation.Rect"/> with specified color.
+		///  Fills a rectangle<see cref="RtfRectangle"/> specified by <see cref="Rect"/> with specified color.
 		/// </summary>
-		/// <param name="clr">The <see cref="Windows.UI.Color"/> of a specified color that fills the interior of a specified <see cref="Windows.Foundation.Rect"/>.</param>
-		/// <param name="rc">A specified <see cref="Windows.Foundation.Rect"/> structures.</param>
-		public void FillRectangle(Windows.UI.Color clr, Rect rc)
+		/// <param name="clr">The <see cref="Color"/> of a specified color that fills the interior of a specified <see cref="Rect"/>.</param>
+		/// <param name="rc">A specified <see cref="Rect"/> structures.</param>
+		public void FillRectangle(Color clr, Rect rc)
 		{
 			if (clr.A == 0)
 				return;
@@ -1848,11 +1885,11 @@ namespace C1.Xaml.Word
 		}
 
 		/// <summary>
-		/// Draws a rounded rectangle<see cref="RtfRectangle"/> specified by <see cref="Windows.Foundation.Rect"/> structure and corners diameter.
+		/// Draws a rounded rectangle<see cref="RtfRectangle"/> specified by <see cref="Rect"/> structure and corners diameter.
 		/// </summary>
 		/// <param name="pen">The pen used for drawing lines and other shapes.</param>
-		/// <param name="corners">The corners diameter to fill the interior of a specified <see cref="Windows.Foundation.Rect"/>.</param>
-		/// <param name="rc">A specified <see cref="Windows.Foundation.Rect"/> structures.</param>
+		/// <param name="corners">The corners diameter to fill the interior of a specified <see cref="Rect"/>.</param>
+		/// <param name="rc">A specified <see cref="Rect"/> structures.</param>
 		public void DrawRectangle(Pen pen, Rect rc, Size corners)
 		{
 			Pen pn = pen;
@@ -1868,12 +1905,12 @@ namespace C1.Xaml.Word
 			_shape.IsLine = true;
 		}
 		/// <summary>
-		/// Fills a rounded rectangle<see cref="RtfRectangle"/> specified by <see cref="Windows.Foundation.Rect"/> structure and corners diameter with specified color.
+		/// Fills a rounded rectangle<see cref="RtfRectangle"/> specified by <see cref="Rect"/> structure and corners diameter with specified color.
 		/// </summary>
-		/// <param name="clr">The <see cref="Windows.UI.Color"/> of a specified color that fills the interior of a specified <see cref="Windows.Foundation.Rect"/>.</param>
-		/// <param name="rc">A specified <see cref="Windows.Foundation.Rect"/> structures.</param>
-		/// <param name="corners">The corners diameter to fill the interior of a specified <see cref="Windows.Foundation.Rect"/>.</param>
-		public void FillRectangle(Windows.UI.Color clr, Rect rc, Size corners)
+		/// <param name="clr">The <see cref="Color"/> of a specified color that fills the interior of a specified <see cref="Rect"/>.</param>
+		/// <param name="rc">A specified <see cref="Rect"/> structures.</param>
+		/// <param name="corners">The corners diameter to fill the interior of a specified <see cref="Rect"/>.</param>
+		public void FillRectangle(Color clr, Rect rc, Size corners)
 		{
 			if (clr.A == 0)
 				return;
@@ -1906,13 +1943,13 @@ namespace C1.Xaml.Word
 		/// <param name="height">The height of the rectangle that defines <b>RtfEllipse</b>.</param>
 		public void DrawEllipse(Pen pen, double x, double y, double width, double height)
 		{
-			DrawEllipse(pen, new Rect(x, y, width, height));
+			DrawEllipse(pen, new Rect((Real)(x), (Real)(y), (Real)(width), (Real)(height)));
 		}
 		/// <summary>
-		/// Draws an ellipse<see cref="RtfEllipse"/> specified by a specified bounding rectangle <see cref="Windows.Foundation.Rect"/>.
+		/// Draws an ellipse<see cref="RtfEllipse"/> specified by a specified bounding rectangle <see cref="Rect"/>.
 		/// </summary>
 		/// <param name="pen">The pen used for drawing lines and other shapes.</param>
-		/// <param name="rc">A specified bounding <see cref="Windows.Foundation.Rect"/>.</param>
+		/// <param name="rc">A specified bounding <see cref="Rect"/>.</param>
 		public void DrawEllipse(Pen pen, Rect rc)
 		{
 			Pen pn = pen;
@@ -1929,21 +1966,21 @@ namespace C1.Xaml.Word
 		/// <summary>
 		/// Fills an ellipse<see cref="RtfEllipse"/> specified by a bounding rectangle specified by coordinates, width, and height with specified color.
 		/// </summary>
-		/// <param name="clr">The <see cref="Windows.UI.Color"/> of a specified color that fills the interior of a specified bounding rectangle <see cref="Windows.Foundation.Rect"/>.</param>
+		/// <param name="clr">The <see cref="Color"/> of a specified color that fills the interior of a specified bounding rectangle <see cref="Rect"/>.</param>
 		/// <param name="x">The <b>x</b>-coordinate of upper-left corner of the rectangle that defines <b>RtfEllipse</b>.</param>
 		/// <param name="y">The <b>y</b>-coordinate of upper-left corner of the rectangle that defines <b>RtfEllipse</b>.</param>
 		/// <param name="width">The width of the rectangle that defines <b>RtfEllipse</b>.</param>
 		/// <param name="height">The height of the rectangle that defines <b>RtfEllipse</b>.</param>
-		public void FillEllipse(Windows.UI.Color clr, double x, double y, double width, double height)
+		public void FillEllipse(Color clr, double x, double y, double width, double height)
 		{
-			FillEllipse(clr, new Rect(x, y, width, height));
+			FillEllipse(clr, new Rect((Real)(x), (Real)(y), (Real)(width), (Real)(height)));
 		}
 		/// <summary>
-		/// Fills an ellipse<see cref="RtfEllipse"/> specified by a specified bounding rectangle <see cref="Windows.Foundation.Rect"/> with specified color.
+		/// Fills an ellipse<see cref="RtfEllipse"/> specified by a specified bounding rectangle <see cref="Rect"/> with specified color.
 		/// </summary>
-		/// <param name="clr">The <see cref="Windows.UI.Color"/> of a specified color that fills the interior of a specified bounding rectangle <see cref="Windows.Foundation.Rect"/>.</param>
-		/// <param name="rc">A specified bounding <see cref="Windows.Foundation.Rect"/>.</param>
-		public void FillEllipse(Windows.UI.Color clr, Rect rc)
+		/// <param name="clr">The <see cref="Color"/> of a specified color that fills the interior of a specified bounding rectangle <see cref="Rect"/>.</param>
+		/// <param name="rc">A specified bounding <see cref="Rect"/>.</param>
+		public void FillEllipse(Color clr, Rect rc)
 		{
 			if (clr.A == 0)
 				return;
@@ -1962,7 +1999,7 @@ namespace C1.Xaml.Word
 		/// Draws a pie shape, <see cref="RtfArcShape"/>.
 		/// </summary>
 		/// <param name="pen">The pen used for drawing lines and other shapes.</param>
-		/// <param name="rc">A <see cref="Windows.Foundation.Rect"/> structure that defines the boundaries of the pie shape.</param>
+		/// <param name="rc">A <see cref="Rect"/> structure that defines the boundaries of the pie shape.</param>
 		/// <param name="startAngle">The angle measured in degrees clockwise from the x-axis to the starting point of the arc.</param>
 		/// <param name="sweepAngle">The angle measured in degrees clockwise from the <i>startAngle</i> parameter to ending point of the arc.</param>
 		public void DrawPie(Pen pen, Rect rc, float startAngle, float sweepAngle)
@@ -1981,11 +2018,11 @@ namespace C1.Xaml.Word
 		/// <summary>
 		/// Fills a pie shape, <see cref="RtfArcShape"/> with specified color.
 		/// </summary>
-		/// <param name="clr">The <see cref="Windows.UI.Color"/> of a specified color that fills the interior of a specified pie shape.</param>
-		/// <param name="rc">A <see cref="Windows.Foundation.Rect"/> structure that defines the boundaries of the pie shape.</param>
+		/// <param name="clr">The <see cref="Color"/> of a specified color that fills the interior of a specified pie shape.</param>
+		/// <param name="rc">A <see cref="Rect"/> structure that defines the boundaries of the pie shape.</param>
 		/// <param name="startAngle">The angle measured in degrees clockwise from the x-axis to the starting point of the arc.</param>
 		/// <param name="sweepAngle">The angle measured in degrees clockwise from the <i>startAngle</i> parameter to ending point of the arc.</param>
-		public void FillPie(Windows.UI.Color clr, Rect rc, float startAngle, float sweepAngle)
+		public void FillPie(Color clr, Rect rc, float startAngle, float sweepAngle)
 		{
 			if (clr.A == 0)
 				return;
@@ -2004,7 +2041,7 @@ namespace C1.Xaml.Word
 		/// Draws an arc representing a portion of an ellipse <see cref="RtfArcShape"/> specified by a specified pen.
 		/// </summary>
 		/// <param name="pen">The pen used for drawing lines and other shapes.</param>
-		/// <param name="rc">A <see cref="Windows.Foundation.Rect"/> structure that defines the boundaries of the pie shape.</param>
+		/// <param name="rc">A <see cref="Rect"/> structure that defines the boundaries of the pie shape.</param>
 		/// <param name="startAngle">The angle measured in degrees clockwise from the x-axis to the starting point of the arc.</param>
 		/// <param name="sweepAngle">The angle measured in degrees clockwise from the <i>startAngle</i> parameter to ending point of the arc.</param>
 		public void DrawArc(Pen pen, Rect rc, float startAngle, float sweepAngle)
@@ -2060,19 +2097,19 @@ namespace C1.Xaml.Word
 				double halfHeight = rc.Height / 2;
 				float yc = (float)(halfHeight * qt_PathKappa);
 
-				pnts.Add(new Point(left + right, top + halfHeight));
-				pnts.Add(new Point(left + right, top + halfHeight + yc));
-				pnts.Add(new Point(left + halfWidth + xc, top + bottom));
-				pnts.Add(new Point(left + halfWidth, top + bottom));
-				pnts.Add(new Point(left + halfWidth - xc, top + bottom));
-				pnts.Add(new Point(left, top + halfHeight + yc));
-				pnts.Add(new Point(left, top + halfHeight));
-				pnts.Add(new Point(left, top + halfHeight - yc));
-				pnts.Add(new Point(left + halfWidth - xc, top));
-				pnts.Add(new Point(left + halfWidth, top));
-				pnts.Add(new Point(left + halfWidth + xc, top));
-				pnts.Add(new Point(left + right, top + halfHeight - yc));
-				pnts.Add(new Point(left + right, top + halfHeight));
+				pnts.Add(new Point((Real)(left + right), (Real)(top + halfHeight)));
+				pnts.Add(new Point((Real)(left + right), (Real)(top + halfHeight + yc)));
+				pnts.Add(new Point((Real)(left + halfWidth + xc), (Real)(top + bottom)));
+				pnts.Add(new Point((Real)(left + halfWidth), (Real)(top + bottom)));
+				pnts.Add(new Point((Real)(left + halfWidth - xc), (Real)(top + bottom)));
+				pnts.Add(new Point((Real)(left), (Real)(top + halfHeight + yc)));
+				pnts.Add(new Point((Real)(left), (Real)(top + halfHeight)));
+				pnts.Add(new Point((Real)(left), (Real)(top + halfHeight - yc)));
+				pnts.Add(new Point((Real)(left + halfWidth - xc), (Real)(top)));
+				pnts.Add(new Point((Real)(left + halfWidth), (Real)(top)));
+				pnts.Add(new Point((Real)(left + halfWidth + xc), (Real)(top)));
+				pnts.Add(new Point((Real)(left + right), (Real)(top + halfHeight - yc)));
+				pnts.Add(new Point((Real)(left + right), (Real)(top + halfHeight)));
 			}
 			else
 			{
@@ -2085,7 +2122,7 @@ namespace C1.Xaml.Word
 				if (iterations == 0)
 				{
 					float startR = (float)(Math.PI * startAngle / 180);
-					pnts.Add(new Point(rc.X + a + a * (float)Math.Cos(startR), rc.Y + b - b * (float)Math.Sin(startR)));
+					pnts.Add(new Point((Real)(rc.X + a + a * (float)Math.Cos(startR)), (Real)(rc.Y + b - b * (float)Math.Sin(startR))));
 				}
 				else
 				{
@@ -2099,10 +2136,10 @@ namespace C1.Xaml.Word
 						float cosStopR = (float)Math.Cos(startR + sweepR);
 						float sinStopR = (float)Math.Sin(startR + sweepR);
 
-						Point p1 = new Point(rc.X + a + a * cosStartR,
-							rc.Y + b - b * sinStartR);
-						Point p4 = new Point(rc.X + a + a * cosStopR,
-							rc.Y + b - b * sinStopR);
+						Point p1 = new Point((Real)(rc.X + a + a * cosStartR),
+							(Real)(rc.Y + b - b * sinStartR));
+						Point p4 = new Point((Real)(rc.X + a + a * cosStopR),
+							(Real)(rc.Y + b - b * sinStopR));
 
 						double dx1 = -a * sinStartR;
 						double dy1 = -b * cosStartR;
@@ -2116,8 +2153,8 @@ namespace C1.Xaml.Word
 							pnts.Add(p1);
 
 						int sign = Math.Sign(sweepAngle);
-						pnts.Add(SetLength(p1, new Point(p1.X + sign * dx1, p1.Y + sign * dy1), kappa));
-						pnts.Add(SetLength(p4, new Point(p4.X - sign * dx2, p4.Y - sign * dy2), kappa));
+						pnts.Add(SetLength(p1, new Point((Real)(p1.X + sign * dx1), (Real)(p1.Y + sign * dy1)), kappa));
+						pnts.Add(SetLength(p4, new Point((Real)(p4.X - sign * dx2), (Real)(p4.Y - sign * dy2)), kappa));
 						pnts.Add(p4);
 					}
 				}
@@ -2132,23 +2169,24 @@ namespace C1.Xaml.Word
 			double dy = pt2.Y - pt1.Y;
 			float len = (float)Math.Sqrt(dx * dx + dy * dy);
 
-			var normalized = new Point(pt1.X + dx / len, pt1.Y + dy / len);
+			var normalized = new Point((Real)(pt1.X + dx / len), (Real)(pt1.Y + dy / len));
 
 			dx = normalized.X - pt1.X;
 			dy = normalized.Y - pt1.Y;
 			len = (float)Math.Sqrt(dx * dx + dy * dy) * kappa;
 
-			return new Point(pt1.X + dx * len, pt1.Y + dy * len);
+			return new Point((Real)(pt1.X + dx * len), (Real)(pt1.Y + dy * len));
 		}
 
 		#endregion
 
 		#region ** element
+#if WINDOWS_UWP
 		/// <summary>
 		/// Draws the specified <see cref="FrameworkElement"/> at the specified location, with a specified alignment and a specified <see cref="Stretch"/> mode.
 		/// </summary>
 		/// <param name="e">The <see cref="FrameworkElement"/> that will be added to the document.</param>
-		/// <param name="rc">The <see cref="Windows.Foundation.Rect"/> structure that specifies the bounds of the drawn <b>FrameworkElement</b>.</param>
+		/// <param name="rc">The <see cref="Rect"/> structure that specifies the bounds of the drawn <b>FrameworkElement</b>.</param>
 		/// <param name="align">A specified content alignment.</param>
 		/// <param name="stretch">A specified stretch mode.</param>
 		/// <returns>Task running asynchronously.</returns>
@@ -2157,30 +2195,36 @@ namespace C1.Xaml.Word
 			var content = GetContentRectangle(ToPoints(e.RenderSize), rc, align, stretch);
 			await DrawElementInternal(e, content, rc);
 		}
+#endif
 
+#if WINDOWS_UWP
 		/// <summary>
 		/// Draws the specified <see cref="FrameworkElement"/> using the specified bounding rectangle and clipping rectangle.
 		/// </summary>
 		/// <param name="e">The <see cref="FrameworkElement"/> that will be added to the document.</param>
-		/// <param name="rc"> The <see cref="Windows.Foundation.Rect"/> structure that specifies the bounding rectangle of the drawn <b>FrameworkElement</b>.</param>
-		/// <param name="rcClip">The <see cref="Windows.Foundation.Rect"/> structure that specifies the clipping rectangle of the drawn <b>FrameworkElement</b>.</param>
+		/// <param name="rc"> The <see cref="Rect"/> structure that specifies the bounding rectangle of the drawn <b>FrameworkElement</b>.</param>
+		/// <param name="rcClip">The <see cref="Rect"/> structure that specifies the clipping rectangle of the drawn <b>FrameworkElement</b>.</param>
 		/// <returns>Task running asynchronously.</returns>
 		public async Task DrawElement(FrameworkElement e, Rect rc, Rect rcClip)
 		{
 			await DrawElementInternal(e, rc, rcClip);
 		}
+#endif
 
+#if WINDOWS_UWP
 		/// <summary>
 		/// Draws the specified <see cref="FrameworkElement"/> at the specified location and with the specified size.
 		/// </summary>
 		/// <param name="e">The <see cref="FrameworkElement"/> that specifies the bounds of the drawn <b>FrameworkElement</b>.</param>
-		/// <param name="rc"> The <see cref="Windows.Foundation.Rect"/> structure that specifies the bounds of the drawn <b>FrameworkElement</b>.</param>
+		/// <param name="rc"> The <see cref="Rect"/> structure that specifies the bounds of the drawn <b>FrameworkElement</b>.</param>
 		/// <returns>Task running asynchronously.</returns>
 		public async Task DrawElement(FrameworkElement e, Rect rc)
 		{
 			await DrawElementInternal(e, rc, rc);
 		}
+#endif
 
+#if WINDOWS_UWP
 		private async Task DrawElementInternal(FrameworkElement e, Rect rc, Rect rcClip)
 		{
 			Size sz = ToPoints(e.RenderSize);
@@ -2208,12 +2252,16 @@ namespace C1.Xaml.Word
 				ResetClipRect();
 			}
 		}
+#endif
 
+#if WINDOWS_UWP
 		/// <summary>
 		/// Raised before a element is rendered.
 		/// </summary>
 		public event EventHandler<DrawingElementEventArgs> DrawingElement;
+#endif
 
+#if WINDOWS_UWP
 		/// <summary>
 		/// Raises the <see cref="DrawingElement"/> event.
 		/// </summary>
@@ -2223,6 +2271,7 @@ namespace C1.Xaml.Word
 			if (DrawingElement != null)
 				DrawingElement(this, e);
 		}
+#endif
 
 		#endregion
 
@@ -2318,6 +2367,7 @@ namespace C1.Xaml.Word
 			if (text == null)
 				text = string.Empty;
 
+#if WINDOWS_UWP
 			C1.Util.FontSubSet subSet = RtfFont.GetFontSubSet(font);
 			if (subSet == null)
 			{
@@ -2330,7 +2380,11 @@ namespace C1.Xaml.Word
 
 			int width, height;
 			subSet.MeasureText(text, font.GdiVerticalFont, out width, out height, 1000);
-			return new Size(width / 1000.0 * font.Size, height / 1000.0 * font.Size);
+			return new Size((Real)(width / 1000.0 * font.Size), (Real)(height / 1000.0 * font.Size));
+#else
+			// the Windows Forms build measures through GDI (368's ElbeLioDocument.w)
+			return w(text, font);
+#endif
 		}
 
 		/// <summary>
@@ -2347,9 +2401,9 @@ namespace C1.Xaml.Word
 				return MeasureText(text, font);
 
 			double lineHeight = font.Size;
-			Rect rc = new Rect(0, 0, width, int.MaxValue);
+			Rect rc = new Rect(0, 0, (Real)(width), int.MaxValue);
 			double height = BreakLines(text, font, rc, sf).Length * lineHeight + 0.5;
-			return new Size(width, height);
+			return new Size((Real)(width), (Real)(height));
 		}
 		/// <summary>
 		/// Measures the specified string drawn with the specified font and width.
@@ -2408,9 +2462,13 @@ namespace C1.Xaml.Word
 				double size = fnt.Size + (float)(2 * delta / text.Length);
 				byte charSet = fnt.GdiCharSet;
 				bool vertical = fnt.GdiVerticalFont;
-				fnt = new Font(fnt.Name, size, fnt.Style);
+#if WINDOWS_UWP
+				fnt = new Font(fnt.Name, (Real)(size), fnt.Style);
 				fnt.GdiVerticalFont = vertical;
 				fnt.GdiCharSet = charSet;
+#else
+				fnt = new Font(fnt.Name, (Real)(size), fnt.Style, GraphicsUnit.Point, charSet, vertical);
+#endif
 			}
 			return fnt;
 		}
@@ -2517,6 +2575,7 @@ namespace C1.Xaml.Word
 					paragraph.TextFlow = RtfTextFlow.TopToBottom;
 				}
 
+#if WINDOWS_UWP
 				switch (sf.LineAlignment)
 				{
 					case VerticalAlignment.Center:
@@ -2529,9 +2588,13 @@ namespace C1.Xaml.Word
 						paragraph.Alignment = RtfHorizontalAlignment.Justify;
 						break;
 				}
+#else
+				SetAlignment(paragraph, sf.LineAlignment);
+#endif
 			}
 			else
 			{
+#if WINDOWS_UWP
 				switch (sf.Alignment)
 				{
 					case HorizontalAlignment.Center:
@@ -2544,6 +2607,9 @@ namespace C1.Xaml.Word
 						paragraph.Alignment = RtfHorizontalAlignment.Justify;
 						break;
 				}
+#else
+				SetAlignment(paragraph, sf.Alignment);
+#endif
 			}
 
 			RtfString str = null;
@@ -2570,14 +2636,14 @@ namespace C1.Xaml.Word
 			public bool IsLineBreak;
 			public string Text;
 			public Font Font;
-			public Windows.UI.Color Color;
+			public Color Color;
 		}
 
 		struct RtfChunk
 		{
 			public string Text;
 			public Font Font;
-			public Windows.UI.Color Color;
+			public Color Color;
 			public double Width;
 		}
 
@@ -2625,7 +2691,7 @@ namespace C1.Xaml.Word
 		/// Draws a specified <b>String</b> using the specified font, color, and <see cref="RtfParagraph"/>.
 		/// </summary>
 		/// <param name="text">A specified <b>String</b>.</param>
-		/// <param name="rc">A bounding <see cref="Windows.Foundation.Rect"/> used for drawing text.</param>
+		/// <param name="rc">A bounding <see cref="Rect"/> used for drawing text.</param>
 		public void DrawString(string text, Rect rc)
 		{
 			DrawString(text, _font, _color, rc);
@@ -2635,9 +2701,9 @@ namespace C1.Xaml.Word
 		/// </summary>
 		/// <param name="text">A specified <b>String</b>.</param>
 		/// <param name="font">The <see cref="Font"/> that will be applied for drawing text.</param>
-		/// <param name="clr">The <see cref="Windows.UI.Color"/> object that will be applied for drawing text.</param>
-		/// <param name="rc">A bounding <see cref="Windows.Foundation.Rect"/> used for drawing text.</param>
-		public void DrawString(string text, Font font, Windows.UI.Color clr, Rect rc)
+		/// <param name="clr">The <see cref="Color"/> object that will be applied for drawing text.</param>
+		/// <param name="rc">A bounding <see cref="Rect"/> used for drawing text.</param>
+		public void DrawString(string text, Font font, Color clr, Rect rc)
 		{
 			StringFormat fmt = new StringFormat();
 			DrawString(text, font, clr, rc, fmt);
@@ -2647,10 +2713,10 @@ namespace C1.Xaml.Word
 		/// </summary>
 		/// <param name="text">A specified <b>String</b>.</param>
 		/// <param name="font">The <see cref="Font"/> that will be applied for drawing text.</param>
-		/// <param name="clr">The <see cref="Windows.UI.Color"/> object that will be applied for drawing text.</param>
-		/// <param name="rc">A bounding <see cref="Windows.Foundation.Rect"/> used for drawing text.</param>
+		/// <param name="clr">The <see cref="Color"/> object that will be applied for drawing text.</param>
+		/// <param name="rc">A bounding <see cref="Rect"/> used for drawing text.</param>
 		/// <param name="sf">A <see cref="StringFormat"/> object that represents attributes such as line alignment for a <see cref="System.Drawing.Graphics"/> object.</param>
-		public void DrawString(string text, Font font, Windows.UI.Color clr, Rect rc, StringFormat sf)
+		public void DrawString(string text, Font font, Color clr, Rect rc, StringFormat sf)
 		{
 			if (text == null || text.Length == 0)
 				return;
@@ -2663,7 +2729,7 @@ namespace C1.Xaml.Word
 		/// <summary>
 		/// Draws a specified <see cref="RtfParagraph"/> using the specified bounding rectangle and overlapping.
 		/// </summary>
-		/// <param name="rc">A bounding <see cref="Windows.Foundation.Rect"/> used for drawing paragraph.</param>
+		/// <param name="rc">A bounding <see cref="Rect"/> used for drawing paragraph.</param>
 		/// <param name="paragraph">A specified <see cref="RtfParagraph"/> to draw.</param>
 		/// <param name="overlapping">If set to true, this <see cref="RtfParagraph"/> may overlap other paragraph.</param>
 		public void DrawParagraph(Rect rc, RtfParagraph paragraph, bool overlapping = false)
@@ -2695,11 +2761,12 @@ namespace C1.Xaml.Word
 			_shape.TextBottom = 0;
 		}
 
+#if WINDOWS_UWP
 		/// <summary>
 		/// Draws a specified <b>TextBlock</b> using the specified font, color, <see cref="RtfParagraph"/>, and attributes.
 		/// </summary>
 		/// <param name="tb">A specified <b>TextBlock</b>.</param>
-		/// <param name="rc">A bounding <see cref="Windows.Foundation.Rect"/> used for drawing text.</param>
+		/// <param name="rc">A bounding <see cref="Rect"/> used for drawing text.</param>
 		/// <param name="overlapping">If set to true, this <see cref="RtfParagraph"/> may overlap other paragraph.</param>
 		public void DrawString(TextBlock tb, Rect rc, bool overlapping = false)
 		{
@@ -2726,7 +2793,9 @@ namespace C1.Xaml.Word
 
 			DrawString(tb, rc, sf, overlapping);
 		}
+#endif
 
+#if WINDOWS_UWP
 		private void DrawString(TextBlock tb, Rect rc, StringFormat fmt, bool overlapping = false)
 		{
 			if (rc.Width <= 0 || rc.Height <= 0)
@@ -2804,7 +2873,9 @@ namespace C1.Xaml.Word
 				pos.Y -= lineHeightData;
 			}
 		}
+#endif
 
+#if WINDOWS_UWP
 		static List<RtfRun> ConvertToRuns(TextBlock tb)
 		{
 			var inlines = tb.Inlines;
@@ -2857,43 +2928,48 @@ namespace C1.Xaml.Word
 
 			return inls;
 		}
+#endif
 		#endregion
 
 		#region ** image
 		/// <summary>
-		/// Draws a specified <b>C1Bitmap</b> image using the specified bounding <see cref="Windows.Foundation.Rect"/> used for drawing image.
+		/// Draws a specified <b>C1Bitmap</b> image using the specified bounding <see cref="Rect"/> used for drawing image.
 		/// </summary>
 		/// <param name="image">A specified <b>C1Bitmap</b> to draw.</param>
-		/// <param name="rc">A bounding <see cref="Windows.Foundation.Rect"/> used for drawing image.</param>
+		/// <param name="rc">A bounding <see cref="Rect"/> used for drawing image.</param>
 		public void DrawImage(C1Bitmap image, Rect rc)
 		{
 			DrawImage(image, rc, Rect.Empty);
 		}
+#if WINDOWS_UWP
 		/// <summary>
 		/// Draws a portion of a specified <b>WriteableBitmap</b> image at a specified location.
 		/// </summary>
 		/// <param name="image">A specified <b>WriteableBitmap</b> to draw.</param>
-		/// <param name="rcImage">A specified <see cref="Windows.Foundation.Rect"/> used for drawing image.</param>
-		/// <param name="rcClip">A <see cref="Windows.Foundation.Rect"/> structure from the clipping rectangle of the entire image to be drawn.</param>
+		/// <param name="rcImage">A specified <see cref="Rect"/> used for drawing image.</param>
+		/// <param name="rcClip">A <see cref="Rect"/> structure from the clipping rectangle of the entire image to be drawn.</param>
 		public void DrawImage(WriteableBitmap image, Rect rcImage, Rect rcClip)
 		{
 			DrawImage(RtfPicture.GetBitmap(image), rcImage, rcClip);
 		}
+#endif
+#if WINDOWS_UWP
 		/// <summary>
-		/// Draws a specified <b>WriteableBitmap</b> image using the specified <see cref="Windows.Foundation.Rect"/>.
+		/// Draws a specified <b>WriteableBitmap</b> image using the specified <see cref="Rect"/>.
 		/// </summary>
 		/// <param name="image">A specified <b>WriteableBitmap</b> to draw.</param>
-		/// <param name="rc">A <see cref="Windows.Foundation.Rect"/> structure from the clipping shape of the entire image to be drawn.</param>
+		/// <param name="rc">A <see cref="Rect"/> structure from the clipping shape of the entire image to be drawn.</param>
 		public void DrawImage(WriteableBitmap image, Rect rc)
 		{
 			DrawImage(image, rc, Rect.Empty);
 		}
+#endif
 		/// <summary>
 		/// Draws a portion of a specified <b>C1Bitmap</b> image at a specified location.
 		/// </summary>
 		/// <param name="image">A specified <b>C1Bitmap</b> to draw.</param>
-		/// <param name="rcImage">A specified <see cref="Windows.Foundation.Rect"/> used for drawing image.</param>
-		/// <param name="rcClip">A <see cref="Windows.Foundation.Rect"/> structure from the clipping rectangle of the entire image to be drawn.</param>
+		/// <param name="rcImage">A specified <see cref="Rect"/> used for drawing image.</param>
+		/// <param name="rcClip">A <see cref="Rect"/> structure from the clipping rectangle of the entire image to be drawn.</param>
 		public void DrawImage(C1Bitmap image, Rect rcImage, Rect rcClip)
 		{
 			C1Bitmap bm = image;
@@ -3148,7 +3224,11 @@ namespace C1.Xaml.Word
 			int len = text.Length;
 			bool needBreak = false;
 			bool wrap = (fmt.FormatFlags & StringFormatFlags.NoWrap) == 0;
+#if WINDOWS_UWP
 			double lineSpacing = fmt.GetLineSpacing(font.Size);
+#else
+			double lineSpacing = font.Size * 1.1; // System.Drawing's StringFormat has no line spacing: UWP's default
+#endif
 
 			for (int i = firstChar; i < len; i++)
 			{
@@ -3333,7 +3413,7 @@ namespace C1.Xaml.Word
 			bool wrap = (fmt.FormatFlags & StringFormatFlags.NoWrap) == 0;
 
 			// NOTE: imp to avoid characters truncated
-			rc.Width += 1.01;
+			rc.Width += (Real)1.01;
 
 			var words = BreakWords(runs);
 
@@ -3423,13 +3503,29 @@ namespace C1.Xaml.Word
 			return (text[index] >= 256) || (_breakChars.IndexOf(text[index]) > -1);
 		}
 
+#if !WINDOWS_UWP
+		// System.Drawing's StringFormat aligns by StringAlignment (near, centre, far) both ways
+		private static void SetAlignment(RtfParagraph paragraph, StringAlignment alignment)
+		{
+			if (alignment == StringAlignment.Center)
+				paragraph.Alignment = RtfHorizontalAlignment.Center;
+			else if (alignment == StringAlignment.Far)
+				paragraph.Alignment = RtfHorizontalAlignment.Right;
+		}
+
+#endif
 		private static Rect RectUnion(Rect rc1, Rect rc2)
 		{
 			Rect rc = rc1;
+#if WINDOWS_UWP
 			rc.Union(rc2);
+#else
+			rc = Rect.Union(rc, rc2);
+#endif
 			return rc;
 		}
 
+#if WINDOWS_UWP
 		private static Rect GetContentRectangle(Size sz, Rect rc, ContentAlignment align, Stretch stretch)
 		{
 			/// <see cref="https://msdn.microsoft.com/en-us/library/system.windows.media.stretch.aspx"/> for more info.
@@ -3490,25 +3586,26 @@ namespace C1.Xaml.Word
 
 			return content;
 		}
+#endif
 		#endregion
 
 		#region ** static methods
 		internal static void RtfTest(bool condition)
 		{
 			if (!condition)
-				throw new FormatException(C1.Xaml.Word.Objects.Strings.Errors.IncorrectRtf);
+				throw new FormatException(Objects.Strings.Errors.IncorrectRtf);
 		}
 
 		internal static void XmlTest(bool condition)
 		{
 			if (!condition)
-				throw new FormatException(C1.Xaml.Word.Objects.Strings.Errors.IncorrectXml);
+				throw new FormatException(Objects.Strings.Errors.IncorrectXml);
 		}
 
 		internal static void DocxTest(bool condition)
 		{
 			if (!condition)
-				throw new FormatException(C1.Xaml.Word.Objects.Strings.Errors.IncorrectDocx);
+				throw new FormatException(Objects.Strings.Errors.IncorrectDocx);
 		}
 
 		internal static bool IsWhiteSpace(char ch)
@@ -3682,81 +3779,81 @@ namespace C1.Xaml.Word
 			switch (paperKind)
 			{
 				case PaperKind.A2:
-					return new Size(1190.6, 1683.8);
+					return new Size((Real)(1190.6), (Real)(1683.8));
 				case PaperKind.A3:
-					return new Size(841.9, 1190.6);
+					return new Size((Real)(841.9), (Real)(1190.6));
 				case PaperKind.A3Extra:
-					return new Size(912.8, 1261.4);
+					return new Size((Real)(912.8), (Real)(1261.4));
 				case PaperKind.A3ExtraTransverse:
-					return new Size(912.8, 1261.4);
+					return new Size((Real)(912.8), (Real)(1261.4));
 				case PaperKind.A3Rotated:
-					return new Size(1190.6, 841.9);
+					return new Size((Real)(1190.6), (Real)(841.9));
 				case PaperKind.A3Transverse:
-					return new Size(841.9, 1190.6);
+					return new Size((Real)(841.9), (Real)(1190.6));
 				case PaperKind.A4:
-					return new Size(595.3, 841.9);
+					return new Size((Real)(595.3), (Real)(841.9));
 				case PaperKind.A4Extra:
-					return new Size(669, 912.8);
+					return new Size(669, (Real)(912.8));
 				case PaperKind.A4Plus:
-					return new Size(595.3, 935.4);
+					return new Size((Real)(595.3), (Real)(935.4));
 				case PaperKind.A4Rotated:
-					return new Size(841.9, 595.3);
+					return new Size((Real)(841.9), (Real)(595.3));
 				case PaperKind.A4Small:
-					return new Size(595.3, 841.9);
+					return new Size((Real)(595.3), (Real)(841.9));
 				case PaperKind.A4Transverse:
-					return new Size(595.3, 841.9);
+					return new Size((Real)(595.3), (Real)(841.9));
 				case PaperKind.A5:
-					return new Size(419.5, 595.3);
+					return new Size((Real)(419.5), (Real)(595.3));
 				case PaperKind.A5Extra:
-					return new Size(493.2, 666.1);
+					return new Size((Real)(493.2), (Real)(666.1));
 				case PaperKind.A5Rotated:
-					return new Size(595.3, 419.5);
+					return new Size((Real)(595.3), (Real)(419.5));
 				case PaperKind.A5Transverse:
-					return new Size(419.5, 595.3);
+					return new Size((Real)(419.5), (Real)(595.3));
 				case PaperKind.A6:
-					return new Size(297.6, 419.5);
+					return new Size((Real)(297.6), (Real)(419.5));
 				case PaperKind.A6Rotated:
-					return new Size(419.5, 297.6);
+					return new Size((Real)(419.5), (Real)(297.6));
 				case PaperKind.APlus:
-					return new Size(643.5, 1009.1);
+					return new Size((Real)(643.5), (Real)(1009.1));
 				case PaperKind.B4:
-					return new Size(708.7, 1000.6);
+					return new Size((Real)(708.7), (Real)(1000.6));
 				case PaperKind.B4Envelope:
-					return new Size(708.7, 1000.6);
+					return new Size((Real)(708.7), (Real)(1000.6));
 				case PaperKind.B4JisRotated:
-					return new Size(1031.8, 728.5);
+					return new Size((Real)(1031.8), (Real)(728.5));
 				case PaperKind.B5:
-					return new Size(498.9, 708.7);
+					return new Size((Real)(498.9), (Real)(708.7));
 				case PaperKind.B5Envelope:
-					return new Size(498.9, 708.7);
+					return new Size((Real)(498.9), (Real)(708.7));
 				case PaperKind.B5Extra:
-					return new Size(569.8, 782.4);
+					return new Size((Real)(569.8), (Real)(782.4));
 				case PaperKind.B5JisRotated:
-					return new Size(728.5, 515.9);
+					return new Size((Real)(728.5), (Real)(515.9));
 				case PaperKind.B5Transverse:
-					return new Size(515.9, 728.5);
+					return new Size((Real)(515.9), (Real)(728.5));
 				case PaperKind.B6Envelope:
-					return new Size(498.9, 354.3);
+					return new Size((Real)(498.9), (Real)(354.3));
 				case PaperKind.B6Jis:
-					return new Size(362.8, 515.9);
+					return new Size((Real)(362.8), (Real)(515.9));
 				case PaperKind.B6JisRotated:
-					return new Size(515.9, 362.8);
+					return new Size((Real)(515.9), (Real)(362.8));
 				case PaperKind.BPlus:
-					return new Size(864.6, 1380.5);
+					return new Size((Real)(864.6), (Real)(1380.5));
 				case PaperKind.C3Envelope:
-					return new Size(918.4, 1298.3);
+					return new Size((Real)(918.4), (Real)(1298.3));
 				case PaperKind.C4Envelope:
-					return new Size(649.1, 918.4);
+					return new Size((Real)(649.1), (Real)(918.4));
 				case PaperKind.C5Envelope:
-					return new Size(459.2, 649.1);
+					return new Size((Real)(459.2), (Real)(649.1));
 				case PaperKind.C65Envelope:
-					return new Size(323.1, 649.1);
+					return new Size((Real)(323.1), (Real)(649.1));
 				case PaperKind.C6Envelope:
-					return new Size(323.1, 459.2);
+					return new Size((Real)(323.1), (Real)(459.2));
 				case PaperKind.CSheet:
 					return new Size(1224, 1584);
 				case PaperKind.DLEnvelope:
-					return new Size(311.8, 623.6);
+					return new Size((Real)(311.8), (Real)(623.6));
 				case PaperKind.DSheet:
 					return new Size(1584, 2448);
 				case PaperKind.ESheet:
@@ -3770,39 +3867,39 @@ namespace C1.Xaml.Word
 				case PaperKind.GermanStandardFanfold:
 					return new Size(612, 864);
 				case PaperKind.InviteEnvelope:
-					return new Size(623.6, 623.6);
+					return new Size((Real)(623.6), (Real)(623.6));
 				case PaperKind.IsoB4:
-					return new Size(708.7, 1000.6);
+					return new Size((Real)(708.7), (Real)(1000.6));
 				case PaperKind.ItalyEnvelope:
-					return new Size(311.8, 652);
+					return new Size((Real)(311.8), 652);
 				case PaperKind.JapaneseDoublePostcard:
-					return new Size(566.9, 419.5);
+					return new Size((Real)(566.9), (Real)(419.5));
 				case PaperKind.JapaneseDoublePostcardRotated:
-					return new Size(419.5, 566.9);
+					return new Size((Real)(419.5), (Real)(566.9));
 				case PaperKind.JapanesePostcard:
-					return new Size(283.5, 419.5);
+					return new Size((Real)(283.5), (Real)(419.5));
 				case PaperKind.JapanesePostcardRotated:
-					return new Size(419.5, 283.5);
+					return new Size((Real)(419.5), (Real)(283.5));
 				case PaperKind.Ledger:
 					return new Size(1224, 792);
 				case PaperKind.Legal:
 					return new Size(612, 1008);
 				case PaperKind.LegalExtra:
-					return new Size(667.8, 1080);
+					return new Size((Real)(667.8), 1080);
 				case PaperKind.Letter:
 					return new Size(612, 792);
 				case PaperKind.LetterExtra:
-					return new Size(667.8, 864);
+					return new Size((Real)(667.8), 864);
 				case PaperKind.LetterExtraTransverse:
-					return new Size(667.8, 864);
+					return new Size((Real)(667.8), 864);
 				case PaperKind.LetterPlus:
-					return new Size(612, 933.1);
+					return new Size(612, (Real)(933.1));
 				case PaperKind.LetterRotated:
 					return new Size(792, 612);
 				case PaperKind.LetterSmall:
 					return new Size(612, 792);
 				case PaperKind.LetterTransverse:
-					return new Size(595.8, 792);
+					return new Size((Real)(595.8), 792);
 				case PaperKind.MonarchEnvelope:
 					return new Size(279, 540);
 				case PaperKind.Note:
@@ -3816,13 +3913,13 @@ namespace C1.Xaml.Word
 				case PaperKind.Number14Envelope:
 					return new Size(360, 828);
 				case PaperKind.Number9Envelope:
-					return new Size(243.7, 639);
+					return new Size((Real)(243.7), 639);
 				case PaperKind.PersonalEnvelope:
 					return new Size(261, 468);
 				case PaperKind.Prc16K:
-					return new Size(413.9, 609.4);
+					return new Size((Real)(413.9), (Real)(609.4));
 				case PaperKind.Prc16KRotated:
-					return new Size(413.9, 609.4);
+					return new Size((Real)(413.9), (Real)(609.4));
 				case PaperKind.Prc32K:
 					return new Size(275, 428);
 				case PaperKind.Prc32KBig:
@@ -3832,47 +3929,47 @@ namespace C1.Xaml.Word
 				case PaperKind.Prc32KRotated:
 					return new Size(275, 428);
 				case PaperKind.PrcEnvelopeNumber1:
-					return new Size(289.1, 467.7);
+					return new Size((Real)(289.1), (Real)(467.7));
 				case PaperKind.PrcEnvelopeNumber10:
-					return new Size(918.4, 1298.3);
+					return new Size((Real)(918.4), (Real)(1298.3));
 				case PaperKind.PrcEnvelopeNumber10Rotated:
-					return new Size(1298.3, 918.4);
+					return new Size((Real)(1298.3), (Real)(918.4));
 				case PaperKind.PrcEnvelopeNumber1Rotated:
-					return new Size(467.7, 289.1);
+					return new Size((Real)(467.7), (Real)(289.1));
 				case PaperKind.PrcEnvelopeNumber2:
-					return new Size(289.1, 498.9);
+					return new Size((Real)(289.1), (Real)(498.9));
 				case PaperKind.PrcEnvelopeNumber2Rotated:
-					return new Size(498.9, 289.1);
+					return new Size((Real)(498.9), (Real)(289.1));
 				case PaperKind.PrcEnvelopeNumber3:
-					return new Size(354.3, 498.9);
+					return new Size((Real)(354.3), (Real)(498.9));
 				case PaperKind.PrcEnvelopeNumber3Rotated:
-					return new Size(498.9, 354.3);
+					return new Size((Real)(498.9), (Real)(354.3));
 				case PaperKind.PrcEnvelopeNumber4:
-					return new Size(311.8, 589.6);
+					return new Size((Real)(311.8), (Real)(589.6));
 				case PaperKind.PrcEnvelopeNumber4Rotated:
-					return new Size(589.6, 311.8);
+					return new Size((Real)(589.6), (Real)(311.8));
 				case PaperKind.PrcEnvelopeNumber5:
-					return new Size(311.8, 623.6);
+					return new Size((Real)(311.8), (Real)(623.6));
 				case PaperKind.PrcEnvelopeNumber5Rotated:
-					return new Size(623.6, 311.8);
+					return new Size((Real)(623.6), (Real)(311.8));
 				case PaperKind.PrcEnvelopeNumber6:
-					return new Size(340.2, 652);
+					return new Size((Real)(340.2), 652);
 				case PaperKind.PrcEnvelopeNumber6Rotated:
-					return new Size(652, 340.2);
+					return new Size(652, (Real)(340.2));
 				case PaperKind.PrcEnvelopeNumber7:
-					return new Size(453.5, 652);
+					return new Size((Real)(453.5), 652);
 				case PaperKind.PrcEnvelopeNumber7Rotated:
-					return new Size(652, 453.5);
+					return new Size(652, (Real)(453.5));
 				case PaperKind.PrcEnvelopeNumber8:
-					return new Size(340.2, 875.9);
+					return new Size((Real)(340.2), (Real)(875.9));
 				case PaperKind.PrcEnvelopeNumber8Rotated:
-					return new Size(875.9, 340.2);
+					return new Size((Real)(875.9), (Real)(340.2));
 				case PaperKind.PrcEnvelopeNumber9:
-					return new Size(649.1, 918.4);
+					return new Size((Real)(649.1), (Real)(918.4));
 				case PaperKind.PrcEnvelopeNumber9Rotated:
-					return new Size(918.4, 649.1);
+					return new Size((Real)(918.4), (Real)(649.1));
 				case PaperKind.Quarto:
-					return new Size(609.4, 779.5);
+					return new Size((Real)(609.4), (Real)(779.5));
 				case PaperKind.Standard10x11:
 					return new Size(720, 792);
 				case PaperKind.Standard10x14:
@@ -3890,7 +3987,7 @@ namespace C1.Xaml.Word
 				case PaperKind.Tabloid:
 					return new Size(792, 1224);
 				case PaperKind.TabloidExtra:
-					return new Size(841.7, 1296);
+					return new Size((Real)(841.7), 1296);
 				case PaperKind.USStandardFanfold:
 					return new Size(1071, 792);
 			}
@@ -3920,6 +4017,7 @@ namespace C1.Xaml.Word
 		{
 			return pixels / 96.0 * 72.0;
 		}
+#if WINDOWS_UWP
 		/// <summary>
 		/// Converts a thickness in pixels to the equivalent thickness in points.
 		/// </summary>
@@ -3934,6 +4032,7 @@ namespace C1.Xaml.Word
 				Bottom = ToPoints(pixels.Bottom),
 			};
 		}
+#endif
 
 		/// <summary>
 		/// Converts a size in pixels to the equivalent size in points.
@@ -3941,7 +4040,7 @@ namespace C1.Xaml.Word
 		/// <param name="szPixels">Size to be converted.</param>
 		public static Size ToPoints(Size szPixels)
 		{
-			return new Size(ToPoints(szPixels.Width), ToPoints(szPixels.Height));
+			return new Size((Real)(ToPoints(szPixels.Width)), (Real)(ToPoints(szPixels.Height)));
 		}
 
 		/// <summary>
@@ -3950,7 +4049,7 @@ namespace C1.Xaml.Word
 		/// <param name="rcPixels">Rectangle to be converted.</param>
 		public static Rect ToPoints(Rect rcPixels)
 		{
-			return new Rect(ToPoints(rcPixels.X), ToPoints(rcPixels.Y), ToPoints(rcPixels.Width), ToPoints(rcPixels.Height));
+			return new Rect((Real)(ToPoints(rcPixels.X)), (Real)(ToPoints(rcPixels.Y)), (Real)(ToPoints(rcPixels.Width)), (Real)(ToPoints(rcPixels.Height)));
 		}
 
 		/// <summary>
@@ -3969,7 +4068,7 @@ namespace C1.Xaml.Word
 		/// <returns>The size converted to pixels.</returns>
 		public static Size ToPixels(Size szPoints)
 		{
-			return new Size(ToPixels(szPoints.Width), ToPixels(szPoints.Height));
+			return new Size((Real)(ToPixels(szPoints.Width)), (Real)(ToPixels(szPoints.Height)));
 		}
 
 		/// <summary>
@@ -3979,12 +4078,12 @@ namespace C1.Xaml.Word
 		/// <returns>The rectangle converted to pixels.</returns>
 		public static Rect ToPixels(Rect rcPoints)
 		{
-			return new Rect(ToPixels(rcPoints.X), ToPixels(rcPoints.Y), ToPixels(rcPoints.Width), ToPixels(rcPoints.Height));
+			return new Rect((Real)(ToPixels(rcPoints.X)), (Real)(ToPixels(rcPoints.Y)), (Real)(ToPixels(rcPoints.Width)), (Real)(ToPixels(rcPoints.Height)));
 		}
 		#endregion
 
 		#region ** private methods
-		internal int GetColorIndex(Windows.UI.Color clr)
+		internal int GetColorIndex(Color clr)
 		{
 			if (RtfColor.IsTransparent(clr))
 			{
@@ -4002,7 +4101,7 @@ namespace C1.Xaml.Word
 			return i;
 		}
 
-		internal Windows.UI.Color GetColorByIndex(int index)
+		internal Color GetColorByIndex(int index)
 		{
 			RtfColorCollection clrs = _mainSection.Colors;
 			if (index < clrs.Count)
@@ -4012,7 +4111,7 @@ namespace C1.Xaml.Word
 			return Color.FromArgb(255, 0, 0, 0);
 		}
 
-		internal Windows.UI.Color[] GetColorSchema(string schemaName)
+		internal Color[] GetColorSchema(string schemaName)
 		{
 			if (!string.IsNullOrEmpty(schemaName))
 			{
@@ -4060,7 +4159,7 @@ namespace C1.Xaml.Word
 
 		}
 
-		internal Windows.UI.Color GetColorByName(string colorName, string schemaName)
+		internal Color GetColorByName(string colorName, string schemaName)
 		{
 			int idx = GetColorIndex(colorName);
 			Color[] schema = GetColorSchema(schemaName);
@@ -4068,7 +4167,7 @@ namespace C1.Xaml.Word
 			return color;
 		}
 
-		internal void SetColorByName(string colorName, string schemaName, Windows.UI.Color clr)
+		internal void SetColorByName(string colorName, string schemaName, Color clr)
 		{
 			int idx = GetColorIndex(colorName);
 			Color[] schema = GetColorSchema(schemaName);
@@ -4079,12 +4178,12 @@ namespace C1.Xaml.Word
 			}
 		}
 
-		internal Windows.UI.Color GetThemeColor(int theme)
+		internal Color GetThemeColor(int theme)
 		{
 			return GetThemeColor(theme, GetColorSchema("Office"));
 		}
 
-		internal bool IsThemeColor(Windows.UI.Color clr, out int theme, out double tint)
+		internal bool IsThemeColor(Color clr, out int theme, out double tint)
 		{
 			tint = 0;
 			theme = 0;
@@ -4154,7 +4253,7 @@ namespace C1.Xaml.Word
 			return false;
 		}
 
-		internal static string GetColorName(Windows.UI.Color clr)
+		internal static string GetColorName(Color clr)
 		{
 			string color = GetColorText(clr);
 			switch (color)
@@ -4179,7 +4278,7 @@ namespace C1.Xaml.Word
 			}
 		}
 
-		internal static string GetColorText(Windows.UI.Color clr)
+		internal static string GetColorText(Color clr)
 		{
 			StringBuilder sb = new StringBuilder();
 			sb.AppendFormat("{0:X2}", clr.R);
@@ -4230,7 +4329,7 @@ namespace C1.Xaml.Word
 			}
 		}
 
-		internal static Windows.UI.Color GetThemeColor(int theme, Windows.UI.Color[] colors)
+		internal static Color GetThemeColor(int theme, Color[] colors)
 		{
 			Color clr;
 			if (theme >= 0 && theme < colors.Length)
@@ -4244,7 +4343,7 @@ namespace C1.Xaml.Word
 			return clr;
 		}
 
-		internal static Windows.UI.Color GetTintColor(Windows.UI.Color baseColor, double tint)
+		internal static Color GetTintColor(Color baseColor, double tint)
 		{
 			if (tint == 0 || double.IsNaN(tint)) return baseColor;
 
@@ -4318,7 +4417,7 @@ namespace C1.Xaml.Word
 			_pen = pen;
 		}
 
-		internal void SetColor(Windows.UI.Color clr)
+		internal void SetColor(Color clr)
 		{
 			_color = clr;
 			if (_color.A == 0)
@@ -4328,7 +4427,7 @@ namespace C1.Xaml.Word
 		}
 		#endregion
 
-		internal static Windows.UI.Color[] DefaultColorSchema = new Windows.UI.Color[]{ 
+		internal static Color[] DefaultColorSchema = new Color[]{ 
 				Color.FromArgb(255, 255, 255, 255),   //background 1
 				Color.FromArgb(255, 0, 0, 0),         //text       1
 				Color.FromArgb(255, 239, 239, 231),   //background 2

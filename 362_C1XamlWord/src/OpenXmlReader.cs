@@ -2,14 +2,31 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml;
+#if WINDOWS_UWP
 using C1.Xaml.Imaging;
 using C1.Xaml.Word.Canvas;
 using C1.Xaml.Word.Objects;
 using Windows.Foundation;
 using Windows.UI;
 using Windows.Storage;
+using Real = System.Double;
+#else
+using C1.Win.Bitmap;
+using C1.ElbeLio.Canvas;
+using C1.ElbeLio.Objects;
+using System.Drawing;
+using Rect = System.Drawing.RectangleF;
+using Point = System.Drawing.PointF;
+using Size = System.Drawing.SizeF;
+using Colors = System.Drawing.Color;
+using Real = System.Single;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     /// <summary>
     /// Reads a .docx package into the ElbeLioDocument given to the constructor. One instance holds
@@ -73,6 +90,7 @@ namespace C1.Xaml.Word
         }
 
         // load docx document from file
+#if WINDOWS_UWP
         public async System.Threading.Tasks.Task Load(StorageFile file)
         {
             // Disposal closes the archive right after the synchronous Load returns, so nothing
@@ -82,6 +100,7 @@ namespace C1.Xaml.Word
                 this.Load(zip);
             }
         }
+#endif
 
         // load docx document from zip archive
         public void Load(C1.Zip.C1ZipFile zip)
@@ -2817,7 +2836,7 @@ namespace C1.Xaml.Word
                                     }
                                 }
                                 // Width and height default to 0 when the attribute is missing.
-                                section.PageSize = new Size(w, h);
+                                section.PageSize = new Size((Real)(w), (Real)(h));
                                 break;
                             case "pgMar":
                                 while (reader.MoveToNextAttribute())

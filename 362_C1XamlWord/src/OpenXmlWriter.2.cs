@@ -2,16 +2,25 @@
 using System;
 using System.Resources;
 using System.Xml;
+#if WINDOWS_UWP
 using Windows.UI;
+#else
+using System.Drawing;
+using Colors = System.Drawing.Color;
+#endif
 #if WPF
 using Colors = System.Windows.Media.Colors;
 using Point = System.Windows.Point;
-#else
+#elif WINDOWS_UWP
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml;
 #endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     partial class OpenXmlWriter
     {

@@ -2,9 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
+#if WINDOWS_UWP
 using C1.Xaml.Word.Objects;
+#else
+using C1.ElbeLio.Objects;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     internal partial class OpenXmlWriter
     {

@@ -3,11 +3,20 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using C1.Zip;
+#if WINDOWS_UWP
 using C1.Xaml.Word.Objects;
 using Color = Windows.UI.Color;
+#else
+using C1.ElbeLio.Objects;
+using Color = System.Drawing.Color;
+#endif
 using System.Linq;
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
 	internal partial class OpenXmlWriter
 	{

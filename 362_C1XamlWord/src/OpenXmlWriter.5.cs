@@ -1,13 +1,30 @@
+#if WINDOWS_UWP
 using C1.Xaml.Word.Canvas;
 using C1.Xaml.Word.Objects;
+#else
+using C1.ElbeLio.Canvas;
+using C1.ElbeLio.Objects;
+#endif
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Xml;
+#if WINDOWS_UWP
 using Windows.Foundation;
+using Color = Windows.UI.Color;
+#else
+using System.Drawing;
+using Rect = System.Drawing.RectangleF;
+using Point = System.Drawing.PointF;
+using Size = System.Drawing.SizeF;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     internal partial class OpenXmlWriter
     {
@@ -484,7 +501,7 @@ namespace C1.Xaml.Word
                 if (!RtfColor.IsBlack(paragraph.ForeColor))
                 {
                     writer.WriteStartElement("rPr", _nsMain);
-                    writer.WriteAttributeString("w", "color", _nsMain, GetColorText(paragraph.ForeColor, Windows.UI.Color.FromArgb(255, 0, 0, 0)));
+                    writer.WriteAttributeString("w", "color", _nsMain, GetColorText(paragraph.ForeColor, Color.FromArgb(255, 0, 0, 0)));
                     writer.WriteEndElement();
                 }
             }
@@ -669,7 +686,7 @@ namespace C1.Xaml.Word
             }
 
             writer.WriteStartElement("pict", _nsMain);
-            C1.Xaml.Imaging.C1Bitmap image = picture.Image;
+            var image = picture.Image;
             ImageFormat format = picture.ImageFormat;
             string relName = SaveImage(image, format);
             var type = ShapeType.PictureFrame;

@@ -1,12 +1,28 @@
+#if WINDOWS_UWP
 using C1.Xaml.Word.Canvas;
 using C1.Xaml.Word.Objects;
+#else
+using C1.ElbeLio.Canvas;
+using C1.ElbeLio.Objects;
+#endif
 using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml;
+#if WINDOWS_UWP
 using Windows.Foundation;
+#else
+using System.Drawing;
+using Rect = System.Drawing.RectangleF;
+using Point = System.Drawing.PointF;
+using Size = System.Drawing.SizeF;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     internal partial class OpenXmlWriter
     {

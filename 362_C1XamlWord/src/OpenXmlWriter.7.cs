@@ -2,14 +2,29 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+#if WINDOWS_UWP
 using C1.Xaml.Imaging;
 using C1.Xaml.Word.Objects;
 using C1.Xaml.Word.Canvas;
+#else
+using C1.Win.Bitmap;
+using C1.ElbeLio.Objects;
+using C1.ElbeLio.Canvas;
+#endif
 using System.Xml;
+#if WINDOWS_UWP
 using Windows.Graphics.Imaging;
 using Color = Windows.UI.Color;
+using Point = Windows.Foundation.Point;
+#else
+using Color = System.Drawing.Color;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     internal partial class OpenXmlWriter
     {
@@ -186,7 +201,7 @@ namespace C1.Xaml.Word
                 // flips.
                 if (drawingShape is LineShape)
                 {
-                    Windows.Foundation.Point startPoint = ((LineShape)drawingShape).StartPoint;
+                    Point startPoint = ((LineShape)drawingShape).StartPoint;
                     if (startPoint.X > shape.Left)
                     {
                         flipHorizontal = true;
@@ -756,8 +771,8 @@ namespace C1.Xaml.Word
                     // height computed above are not used for it.
                     case ShapeType.Line: // line
                         tag = "line";
-                        Windows.Foundation.Point start = shape.DrawingShape.StartPoint;
-                        Windows.Foundation.Point end = shape.DrawingShape.EndPoint;
+                        Point start = shape.DrawingShape.StartPoint;
+                        Point end = shape.DrawingShape.EndPoint;
                         properites.Add("style", string.Format("position:{0}", "absolute"));
                         properites.Add("from", string.Format("{0},{1}", start.X, start.Y));
                         properites.Add("to", string.Format("{0},{1}", end.X, end.Y));

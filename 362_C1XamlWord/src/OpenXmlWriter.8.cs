@@ -3,14 +3,24 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
+#if WINDOWS_UWP
 using C1.Xaml.Word.Objects;
 using Windows.Storage;
 using Windows.Storage.Streams;
 using Windows.UI;
+#else
+using C1.ElbeLio.Objects;
+using System.Drawing;
+using Colors = System.Drawing.Color;
+#endif
 
 #endregion
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
   internal partial class OpenXmlWriter
   {

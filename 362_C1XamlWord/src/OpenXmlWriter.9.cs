@@ -1,4 +1,14 @@
-namespace C1.Xaml.Word {
+#if WINDOWS_UWP
+using Windows.UI;
+#else
+using System.Drawing;
+#endif
+#if WINDOWS_UWP
+namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
+{
 	internal partial class OpenXmlWriter {
 
 		#region ** Methods
@@ -9,8 +19,8 @@ namespace C1.Xaml.Word {
 		/// every edge side is written, as "nil" where no width applies; when false only sides with
 		/// a positive width appear.
 		/// </summary>
-		private void WriteBorders(System.Xml.XmlWriter writer, string name, C1.Xaml.Word.Objects.RtfBorderObject cbo, bool nil) {
-			C1.Xaml.Word.Objects.RtfCell cell = cbo as C1.Xaml.Word.Objects.RtfCell;
+		private void WriteBorders(System.Xml.XmlWriter writer, string name, Objects.RtfBorderObject cbo, bool nil) {
+			Objects.RtfCell cell = cbo as Objects.RtfCell;
 			if (!nil) {
 				// With nil false and no edge width on the object, nothing is written for a
 				// non-cell; a cell is skipped only when its row and table also have no edge width,
@@ -28,12 +38,12 @@ namespace C1.Xaml.Word {
 			}
 			writer.WriteStartElement(name, _nsMain);
 			float num;
-			C1.Xaml.Word.Objects.RtfBorderObject abo = cbo;
+			Objects.RtfBorderObject abo = cbo;
 			// A cell with no top width takes the row's top border, or the table's top border when
 			// the cell sits in the first row; cells in other rows keep their own zero width and
 			// write no top border.
 			if (abo.TopBorderWidth == 0.0f && cell != null) {
-				C1.Xaml.Word.Objects.RtfBorderObject rtfBO;
+				Objects.RtfBorderObject rtfBO;
 				if (!(cell.Row.TopBorderWidth > 0.0f)) {
 					rtfBO = ((cell.Row.Index == 0) ? (cell.Table) : abo);
 				}
@@ -54,7 +64,7 @@ namespace C1.Xaml.Word {
 					// 0.25 becomes ".25"... wait, 8 × 0.25 = 2 and is written as "2".
 					writer.WriteAttributeString("w", "space", _nsMain, ToText(8.0f * abo.TopSpace));
 					// A black colour is written as "auto" rather than as an explicit value.
-					writer.WriteAttributeString("w", "color", _nsMain, GetColorText(abo.TopBorderColor, Windows.UI.Color.FromArgb(255, 0, 0, 0)));
+					writer.WriteAttributeString("w", "color", _nsMain, GetColorText(abo.TopBorderColor, Color.FromArgb(255, 0, 0, 0)));
 				}
 				else {
 					writer.WriteAttributeString("w", "val", _nsMain, "nil");
@@ -65,7 +75,7 @@ namespace C1.Xaml.Word {
 			// does not leak into the bottom.
 			abo = cbo;
 			if (abo.BottomBorderWidth == 0.0f && cell != null) {
-				C1.Xaml.Word.Objects.RtfBorderObject rtfBO2;
+				Objects.RtfBorderObject rtfBO2;
 				if (!(cell.Row.BottomBorderWidth > 0.0f)) {
 					// The bottom falls back to the table only for a cell in the last row,
 					// mirroring the first-row rule for the top.
@@ -83,7 +93,7 @@ namespace C1.Xaml.Word {
 					writer.WriteAttributeString("w", "val", _nsMain, GetBorderStyleText(abo.BottomBorderStyle));
 					writer.WriteAttributeString("w", "sz", _nsMain, num.ToString(System.Globalization.CultureInfo.InvariantCulture));
 					writer.WriteAttributeString("w", "space", _nsMain, ToText(8.0f * abo.BottomSpace));
-					writer.WriteAttributeString("w", "color", _nsMain, GetColorText(abo.BottomBorderColor, Windows.UI.Color.FromArgb(255, 0, 0, 0)));
+					writer.WriteAttributeString("w", "color", _nsMain, GetColorText(abo.BottomBorderColor, Color.FromArgb(255, 0, 0, 0)));
 				}
 				else {
 					writer.WriteAttributeString("w", "val", _nsMain, "nil");
@@ -94,7 +104,7 @@ namespace C1.Xaml.Word {
 			// The left fallback applies only to the first cell of a row, and the right fallback
 			// only to the last, so inner cell edges never inherit the outer row or table edge.
 			if (abo.LeftBorderWidth == 0.0f && cell != null && cell.Index == 0) {
-				C1.Xaml.Word.Objects.RtfBorderObject rtfBO3;
+				Objects.RtfBorderObject rtfBO3;
 				if (!(cell.Row.LeftBorderWidth > 0.0f)) {
 					rtfBO3 = cell.Table;
 				}
@@ -110,7 +120,7 @@ namespace C1.Xaml.Word {
 					writer.WriteAttributeString("w", "val", _nsMain, GetBorderStyleText(abo.LeftBorderStyle));
 					writer.WriteAttributeString("w", "sz", _nsMain, num.ToString(System.Globalization.CultureInfo.InvariantCulture));
 					writer.WriteAttributeString("w", "space", _nsMain, ToText(8.0f * abo.LeftSpace));
-					writer.WriteAttributeString("w", "color", _nsMain, GetColorText(abo.LeftBorderColor, Windows.UI.Color.FromArgb(255, 0, 0, 0)));
+					writer.WriteAttributeString("w", "color", _nsMain, GetColorText(abo.LeftBorderColor, Color.FromArgb(255, 0, 0, 0)));
 				}
 				else {
 					writer.WriteAttributeString("w", "val", _nsMain, "nil");
@@ -119,7 +129,7 @@ namespace C1.Xaml.Word {
 			}
 			abo = cbo;
 			if (abo.RightBorderWidth == 0.0f && cell != null && cell.Index == cell.Row.Cells.Count - 1) {
-				C1.Xaml.Word.Objects.RtfBorderObject rtfBO4;
+				Objects.RtfBorderObject rtfBO4;
 				if (!(cell.Row.RightBorderWidth > 0.0f)) {
 					rtfBO4 = cell.Table;
 				}
@@ -135,14 +145,14 @@ namespace C1.Xaml.Word {
 					writer.WriteAttributeString("w", "val", _nsMain, GetBorderStyleText(abo.RightBorderStyle));
 					writer.WriteAttributeString("w", "sz", _nsMain, num.ToString(System.Globalization.CultureInfo.InvariantCulture));
 					writer.WriteAttributeString("w", "space", _nsMain, ToText(8.0f * abo.RightSpace));
-					writer.WriteAttributeString("w", "color", _nsMain, GetColorText(abo.RightBorderColor, Windows.UI.Color.FromArgb(255, 0, 0, 0)));
+					writer.WriteAttributeString("w", "color", _nsMain, GetColorText(abo.RightBorderColor, Color.FromArgb(255, 0, 0, 0)));
 				}
 				else {
 					writer.WriteAttributeString("w", "val", _nsMain, "nil");
 				}
 				writer.WriteEndElement();
 			}
-			C1.Xaml.Word.Objects.RtfBorderObject rtfBO5;
+			Objects.RtfBorderObject rtfBO5;
 			// Inner grid lines and diagonals fall back from the cell to the row and then the table
 			// without any position check; for a non-cell object the object itself is used.
 			if (!(cbo.HorizontalGridWidth > 0.0f)) {
@@ -167,10 +177,10 @@ namespace C1.Xaml.Word {
 				writer.WriteAttributeString("w", "sz", _nsMain, num.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				// Inner grid lines and diagonals are always written with zero spacing.
 				writer.WriteAttributeString("w", "space", _nsMain, "0");
-				writer.WriteAttributeString("w", "color", _nsMain, GetColorText(abo.HorizontalGridColor, Windows.UI.Color.FromArgb(255, 0, 0, 0)));
+				writer.WriteAttributeString("w", "color", _nsMain, GetColorText(abo.HorizontalGridColor, Color.FromArgb(255, 0, 0, 0)));
 				writer.WriteEndElement();
 			}
-			C1.Xaml.Word.Objects.RtfBorderObject rtfBO6;
+			Objects.RtfBorderObject rtfBO6;
 			if (!(cbo.VerticalGridWidth > 0.0f)) {
 				if (cell == null) {
 					rtfBO6 = cbo;
@@ -192,14 +202,14 @@ namespace C1.Xaml.Word {
 				writer.WriteAttributeString("w", "val", _nsMain, GetBorderStyleText(abo.VerticalGridStyle));
 				writer.WriteAttributeString("w", "sz", _nsMain, num.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				writer.WriteAttributeString("w", "space", _nsMain, "0");
-				writer.WriteAttributeString("w", "color", _nsMain, GetColorText(abo.VerticalGridColor, Windows.UI.Color.FromArgb(255, 0, 0, 0)));
+				writer.WriteAttributeString("w", "color", _nsMain, GetColorText(abo.VerticalGridColor, Color.FromArgb(255, 0, 0, 0)));
 				writer.WriteEndElement();
 			}
 			// Diagonals are looked at only when the object itself is a diagonal object, and each
 			// diagonal restarts from it.
-			if (cbo is C1.Xaml.Word.Objects.RtfDiagonalObject) {
-				C1.Xaml.Word.Objects.RtfDiagonalObject rtfDO = (C1.Xaml.Word.Objects.RtfDiagonalObject)cbo;
-				C1.Xaml.Word.Objects.RtfDiagonalObject rtfDiagonalObject;
+			if (cbo is Objects.RtfDiagonalObject) {
+				Objects.RtfDiagonalObject rtfDO = (Objects.RtfDiagonalObject)cbo;
+				Objects.RtfDiagonalObject rtfDiagonalObject;
 				if (!(rtfDO.ForwardDiagonalWidth > 0.0f)) {
 					if (cell == null) {
 						rtfDiagonalObject = rtfDO;
@@ -221,11 +231,11 @@ namespace C1.Xaml.Word {
 					writer.WriteAttributeString("w", "val", _nsMain, GetBorderStyleText(rtfDO.ForwardDiagonalStyle));
 					writer.WriteAttributeString("w", "sz", _nsMain, num.ToString(System.Globalization.CultureInfo.InvariantCulture));
 					writer.WriteAttributeString("w", "space", _nsMain, "0");
-					writer.WriteAttributeString("w", "color", _nsMain, GetColorText(rtfDO.ForwardDiagonalColor, Windows.UI.Color.FromArgb(255, 0, 0, 0)));
+					writer.WriteAttributeString("w", "color", _nsMain, GetColorText(rtfDO.ForwardDiagonalColor, Color.FromArgb(255, 0, 0, 0)));
 					writer.WriteEndElement();
 				}
-				rtfDO = (C1.Xaml.Word.Objects.RtfDiagonalObject)cbo;
-				C1.Xaml.Word.Objects.RtfDiagonalObject rtfDiagonalObject2;
+				rtfDO = (Objects.RtfDiagonalObject)cbo;
+				Objects.RtfDiagonalObject rtfDiagonalObject2;
 				if (!(rtfDO.BackwardDiagonalWidth > 0.0f)) {
 					if (cell == null) {
 						rtfDiagonalObject2 = rtfDO;
@@ -247,7 +257,7 @@ namespace C1.Xaml.Word {
 					writer.WriteAttributeString("w", "val", _nsMain, GetBorderStyleText(rtfDO.BackwardDiagonalStyle));
 					writer.WriteAttributeString("w", "sz", _nsMain, num.ToString(System.Globalization.CultureInfo.InvariantCulture));
 					writer.WriteAttributeString("w", "space", _nsMain, "0");
-					writer.WriteAttributeString("w", "color", _nsMain, GetColorText(rtfDO.BackwardDiagonalColor, Windows.UI.Color.FromArgb(255, 0, 0, 0)));
+					writer.WriteAttributeString("w", "color", _nsMain, GetColorText(rtfDO.BackwardDiagonalColor, Color.FromArgb(255, 0, 0, 0)));
 					writer.WriteEndElement();
 				}
 			}
@@ -267,46 +277,46 @@ namespace C1.Xaml.Word {
 		/// <summary>
 		/// Unknown styles map to an empty string, which callers must handle.
 		/// </summary>
-		private static string GetShapeLineText(C1.Xaml.Word.Canvas.ShapeLineStyle lineStyle) {
+		private static string GetShapeLineText(Canvas.ShapeLineStyle lineStyle) {
 			switch (lineStyle) {
-			case C1.Xaml.Word.Canvas.ShapeLineStyle.Simple:
+			case Canvas.ShapeLineStyle.Simple:
 				return "sng";
-			case C1.Xaml.Word.Canvas.ShapeLineStyle.Double:
+			case Canvas.ShapeLineStyle.Double:
 				return "dbl";
-			case C1.Xaml.Word.Canvas.ShapeLineStyle.ThickThin:
+			case Canvas.ShapeLineStyle.ThickThin:
 				return "thickThin";
-			case C1.Xaml.Word.Canvas.ShapeLineStyle.ThinThick:
+			case Canvas.ShapeLineStyle.ThinThick:
 				return "thinThick";
-			case C1.Xaml.Word.Canvas.ShapeLineStyle.Triple:
+			case Canvas.ShapeLineStyle.Triple:
 				return "tri";
 			default:
 				return string.Empty;
 			}
 		}
 
-		private static string GetShapeDashedLineText(C1.Xaml.Word.Canvas.ShapeDashedLineStyle lineStyle) {
+		private static string GetShapeDashedLineText(Canvas.ShapeDashedLineStyle lineStyle) {
 			switch (lineStyle) {
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.Solid:
+			case Canvas.ShapeDashedLineStyle.Solid:
 				return "solid";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.Dash:
+			case Canvas.ShapeDashedLineStyle.Dash:
 				return "sysDash";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.Dot:
+			case Canvas.ShapeDashedLineStyle.Dot:
 				return "sysDot";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.DashDot:
+			case Canvas.ShapeDashedLineStyle.DashDot:
 				return "sysDashDot";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.DashDotDot:
+			case Canvas.ShapeDashedLineStyle.DashDotDot:
 				return "sysDashDotDot";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.SquareDot:
+			case Canvas.ShapeDashedLineStyle.SquareDot:
 				return "dot";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.ShortDash:
+			case Canvas.ShapeDashedLineStyle.ShortDash:
 				return "dash";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.LongDash:
+			case Canvas.ShapeDashedLineStyle.LongDash:
 				return "lgDash";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.ShortDashDot:
+			case Canvas.ShapeDashedLineStyle.ShortDashDot:
 				return "dashDot";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.LongDashDot:
+			case Canvas.ShapeDashedLineStyle.LongDashDot:
 				return "lgDashDot";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.LongDashDotDot:
+			case Canvas.ShapeDashedLineStyle.LongDashDotDot:
 				return "lgDashDotDot";
 			default:
 				return string.Empty;
@@ -317,29 +327,29 @@ namespace C1.Xaml.Word {
 		/// Gives a dash pattern as alternating dash and gap lengths; solid and unknown styles give
 		/// an empty string, meaning no pattern.
 		/// </summary>
-		private static string GetShapeLineDashed(C1.Xaml.Word.Canvas.ShapeDashedLineStyle lineStyle) {
+		private static string GetShapeLineDashed(Canvas.ShapeDashedLineStyle lineStyle) {
 			switch (lineStyle) {
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.Solid:
+			case Canvas.ShapeDashedLineStyle.Solid:
 				return string.Empty;
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.Dash:
+			case Canvas.ShapeDashedLineStyle.Dash:
 				return "3 1";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.Dot:
+			case Canvas.ShapeDashedLineStyle.Dot:
 				return "1 1";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.DashDot:
+			case Canvas.ShapeDashedLineStyle.DashDot:
 				return "3 1 1 1";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.DashDotDot:
+			case Canvas.ShapeDashedLineStyle.DashDotDot:
 				return "3 1 1 1 1 1";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.SquareDot:
+			case Canvas.ShapeDashedLineStyle.SquareDot:
 				return "2 2";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.ShortDash:
+			case Canvas.ShapeDashedLineStyle.ShortDash:
 				return "2 1";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.LongDash:
+			case Canvas.ShapeDashedLineStyle.LongDash:
 				return "4 1";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.ShortDashDot:
+			case Canvas.ShapeDashedLineStyle.ShortDashDot:
 				return "2 1 1 1";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.LongDashDot:
+			case Canvas.ShapeDashedLineStyle.LongDashDot:
 				return "4 1 1 1";
-			case C1.Xaml.Word.Canvas.ShapeDashedLineStyle.LongDashDotDot:
+			case Canvas.ShapeDashedLineStyle.LongDashDotDot:
 				return "4 1 1 1 1 1";
 			default:
 				return string.Empty;
@@ -601,35 +611,35 @@ namespace C1.Xaml.Word {
 			return "clear";
 		}
 
-		private static string GetWrapText(C1.Xaml.Word.Canvas.ShapeWrapType wrapType) {
+		private static string GetWrapText(Canvas.ShapeWrapType wrapType) {
 			switch (wrapType) {
-			case C1.Xaml.Word.Canvas.ShapeWrapType.Around:
+			case Canvas.ShapeWrapType.Around:
 				return "square";
-			case C1.Xaml.Word.Canvas.ShapeWrapType.Through:
+			case Canvas.ShapeWrapType.Through:
 				return "through";
-			case C1.Xaml.Word.Canvas.ShapeWrapType.Tight:
+			case Canvas.ShapeWrapType.Tight:
 				return "tight";
 			default:
 				return "default";
 			}
 		}
 
-		private static string GetFillTypeText(C1.Xaml.Word.Canvas.FillType fillType) {
+		private static string GetFillTypeText(Canvas.FillType fillType) {
 			switch (fillType) {
-			case C1.Xaml.Word.Canvas.FillType.Picture:
+			case Canvas.FillType.Picture:
 				return "frame";
-			case C1.Xaml.Word.Canvas.FillType.ShadeScale:
+			case Canvas.FillType.ShadeScale:
 				return "gradient";
-			case C1.Xaml.Word.Canvas.FillType.Solid:
+			case Canvas.FillType.Solid:
 				return "solid";
-			case C1.Xaml.Word.Canvas.FillType.Background:
+			case Canvas.FillType.Background:
 			default:
 				// Background and any other value use the lower-cased enum name.
 				return fillType.ToString().ToLower();
 			}
 		}
 
-		private static string GetColorText(Windows.UI.Color clr, Windows.UI.Color clrAuto) {
+		private static string GetColorText(Color clr, Color clrAuto) {
 			if (clr.A == clrAuto.A && clr.B == clrAuto.B && clr.G == clrAuto.G && clr.R == clrAuto.R) {
 				return "auto";
 			}
@@ -686,7 +696,7 @@ namespace C1.Xaml.Word {
 		/// png.
 		/// </summary>
 		private static string GetImageExt(ImageFormat format) {
-			format = C1.Xaml.Word.Objects.RtfPicture.GetBaseImageFormat(format);
+			format = Objects.RtfPicture.GetBaseImageFormat(format);
 			if (format == ImageFormat.Jpeg) {
 				return "jpeg";
 			}

@@ -6,14 +6,26 @@ using System.Text;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Xml;
+#if WINDOWS_UWP
 using Windows.Storage;
 using Windows.UI.Xaml.Media;
+#endif
 using C1.Zip;
+#if WINDOWS_UWP
 using C1.Xaml.Imaging;
 using C1.Xaml.Word.Canvas;
 using C1.Xaml.Word.Objects;
+#else
+using C1.Win.Bitmap;
+using C1.ElbeLio.Canvas;
+using C1.ElbeLio.Objects;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     internal partial class OpenXmlWriter
     {
@@ -85,6 +97,7 @@ namespace C1.Xaml.Word
             _imgId = 0x401;
         }
 
+#if WINDOWS_UWP
         internal async Task SaveAsync(StorageFile file)
         {
             // The zip is opened from the storage file, and the whole package is then written
@@ -92,6 +105,7 @@ namespace C1.Xaml.Word
             C1ZipFile zip = new C1ZipFile(await file.OpenStreamForWriteAsync(), true);
             Save(zip);
         }
+#endif
 
         #region building document
         internal void Save(C1ZipFile zip)

@@ -1,4 +1,9 @@
-namespace C1.Xaml.Word {
+#if WINDOWS_UWP
+namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
+{
 	internal abstract class RtfElement {
 		private int _depth;
 

@@ -1,4 +1,8 @@
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     /// <summary>
     /// Kinds of cell merge: the First values mark the cell that opens a merged range, and the

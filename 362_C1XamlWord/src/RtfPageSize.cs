@@ -1,6 +1,19 @@
+#if WINDOWS_UWP
 using Windows.Foundation;
+using Real = System.Double;
+#else
+using System.Drawing;
+using Rect = System.Drawing.RectangleF;
+using Point = System.Drawing.PointF;
+using Size = System.Drawing.SizeF;
+using Real = System.Single;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     /// <summary>
     /// Page sizes as width by height in points, 72 points to the inch; for example Letter is 8.5 in
@@ -20,10 +33,10 @@ namespace C1.Xaml.Word
 		public readonly static Size Letter = new Size(612, 792);
 		public readonly static Size A0 = new Size(2380, 3368);
 		public readonly static Size A1 = new Size(1684, 2380);
-		public readonly static Size A2 = new Size(1190.55, 1684);
-		public readonly static Size A3 = new Size(842, 1190.55);
-		public readonly static Size A4 = new Size(595.35, 842);
-		public readonly static Size A5 = new Size(421, 595.35);
+		public readonly static Size A2 = new Size((Real)(1190.55), 1684);
+		public readonly static Size A3 = new Size(842, (Real)(1190.55));
+		public readonly static Size A4 = new Size((Real)(595.35), 842);
+		public readonly static Size A5 = new Size(421, (Real)(595.35));
 		public readonly static Size A6 = new Size(297, 421);
 		public readonly static Size A7 = new Size(210, 297);
 		public readonly static Size A8 = new Size(148, 210);

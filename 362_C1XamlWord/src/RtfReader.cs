@@ -1,14 +1,27 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+#if WINDOWS_UWP
 using Windows.Foundation;
 using Windows.UI.Text;
 using Windows.UI;
 using C1.Xaml;
 using C1.Xaml.Word;
+#else
+using System.Drawing;
+using Rect = System.Drawing.RectangleF;
+using Point = System.Drawing.PointF;
+using Size = System.Drawing.SizeF;
+using Colors = System.Drawing.Color;
+using C1.ElbeLio;
+#endif
 
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     /// <summary>
     /// This element holds a bare markup name.
@@ -71,7 +84,7 @@ namespace C1.Xaml.Word
     abstract class RtfElementFormater : IDisposable
     {
         protected Stack<Font> _fontStack;
-        protected Stack<Windows.UI.Color> _foreStack;
+        protected Stack<Color> _foreStack;
         protected Stack<RtfElement> _stack;
         protected ElbeLioDocument _document;
         protected int _charSet;
@@ -80,7 +93,7 @@ namespace C1.Xaml.Word
         {
             _document = document;
             _stack = new Stack<RtfElement>();
-            _foreStack = new Stack<Windows.UI.Color>();
+            _foreStack = new Stack<Color>();
             _fontStack = new Stack<Font>();
         }
 

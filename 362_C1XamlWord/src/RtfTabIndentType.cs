@@ -1,4 +1,8 @@
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     /// <summary>
     /// Tab stop kinds, where Clear is zero and removes a stop instead of setting one.

@@ -1,4 +1,8 @@
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     /// <summary>
     /// Indicates which text flow setting is applied.

@@ -1,9 +1,15 @@
 using System;
 using System.Linq;
 using System.Text;
+#if WINDOWS_UWP
 using C1.Util;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     /// <summary>
     /// Streams RTF tokens as ASCII bytes and tracks open groups on the inherited element stack, so

@@ -1,7 +1,20 @@
 using System;
+#if WINDOWS_UWP
 using Windows.Foundation;
+using Real = System.Double;
+#else
+using System.Drawing;
+using Rect = System.Drawing.RectangleF;
+using Point = System.Drawing.PointF;
+using Size = System.Drawing.SizeF;
+using Real = System.Single;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     internal class SLRect
     {
@@ -14,10 +27,10 @@ namespace C1.Xaml.Word
             double left = Math.Min(rc1.X, rc2.X);
             double top = Math.Min(rc1.Y, rc2.Y);
             return new Rect(
-                left,
-                top,
-                Math.Max(rc1.Right, rc2.Right) - left,
-                Math.Max(rc1.Bottom, rc2.Bottom) - top);
+                (Real)(left),
+                (Real)(top),
+                (Real)(Math.Max(rc1.Right, rc2.Right) - left),
+                (Real)(Math.Max(rc1.Bottom, rc2.Bottom) - top));
         }
 
         public static Rect Intersect(Rect rc1, Rect rc2)
@@ -37,7 +50,7 @@ namespace C1.Xaml.Word
         {
             // The totals cx and cy are split between both sides, so each edge moves by half. A
             // 10x10 rect with cx 4 becomes 14 wide and starts 2 further left.
-            return new Rect(rc.X - cx / 2, rc.Y - cy / 2, rc.Width + cx, rc.Height + cy);
+            return new Rect((Real)(rc.X - cx / 2), (Real)(rc.Y - cy / 2), (Real)(rc.Width + cx), (Real)(rc.Height + cy));
         }
     }
 }

@@ -1,5 +1,9 @@
 using System.Drawing;
+using System.IO;
+using System.Linq;
+using C1.ElbeLio;
 using C1.ElbeLio.Canvas;
+using C1.ElbeLio.Objects;
 using Xunit;
 
 namespace NetFx.Tests
@@ -63,6 +67,113 @@ namespace NetFx.Tests
             Assert.True(shorter.Rectangle.Height > 0);
             // an explicit size is kept, zero included
             Assert.Equal(new Size(0, 40), new TextBoxShape("Hello", 0, 0, 0, 40).Rectangle.Size);
+        }
+    }
+
+    // The Windows Forms word document (C1.ElbeLio's ElbeLioDocument, built from 362's model files) made in code,
+    // saved as RTF and DOCX through its own Save and read back through LoadFromRtf/LoadFromOpenXml.
+    public class ElbeLioDocumentTests
+    {
+        static ElbeLioDocument SaveAndLoad(ElbeLioDocument doc, FileFormat format)
+        {
+            var stream = new MemoryStream();
+            doc.Save(stream, format);
+            var copy = new ElbeLioDocument();
+            var input = new MemoryStream(stream.ToArray());
+            if (format == FileFormat.Rtf)
+                copy.LoadFromRtf(input);
+            else
+                copy.LoadFromOpenXml(input);
+            return copy;
+        }
+
+        static RtfParagraph[] Paragraphs(ElbeLioDocument doc)
+        {
+            return doc.MainSection.Content.Cast<RtfObject>().OfType<RtfParagraph>().ToArray();
+        }
+
+        static string Text(RtfParagraph p)
+        {
+            return string.Concat(p.Content.Cast<RtfObject>().OfType<RtfString>().Select(s => s.Text));
+        }
+
+        [Fact]
+        public void RtfKeepsParagraphsFontsColoursAndAlignment()
+        {
+            var doc = new ElbeLioDocument();
+            doc.AddParagraph("Hello RTF", new Font("DejaVu Sans", 14, FontStyle.Bold), Color.FromArgb(255, 255, 0, 0));
+            doc.AddParagraph("Second line", new Font("DejaVu Serif", 10, FontStyle.Italic), Color.FromArgb(255, 0, 0, 255), RtfHorizontalAlignment.Center);
+
+            var paragraphs = Paragraphs(SaveAndLoad(doc, FileFormat.Rtf));
+
+            Assert.Equal(new[] { "Hello RTF", "Second line" }, paragraphs.Select(Text).Where(t => t.Length > 0).ToArray());
+            var first = paragraphs.First(p => Text(p) == "Hello RTF").Content.Cast<RtfObject>().OfType<RtfString>().First();
+            Assert.Equal("DejaVu Sans", first.Font.Name);
+            Assert.Equal(14, first.Font.Size);
+            Assert.True(first.Font.Bold);
+            Assert.Equal(Color.FromArgb(255, 255, 0, 0).ToArgb(), first.ForeColor.ToArgb());
+            var second = paragraphs.First(p => Text(p) == "Second line");
+            Assert.Equal(RtfHorizontalAlignment.Center, second.Alignment);
+            Assert.True(second.Content.Cast<RtfObject>().OfType<RtfString>().First().Font.Italic);
+        }
+
+        [Fact]
+        public void DocxKeepsRunsAMergedTableAndAPicture()
+        {
+            var doc = new ElbeLioDocument();
+            doc.AddParagraph("Hello DOCX", new Font("DejaVu Sans", 12, FontStyle.Underline), Color.FromArgb(255, 0, 128, 0));
+            var table = new RtfTable(2, 3);
+            for (int c = 0; c < 3; c++)
+            {
+                table[1, c].Add(new RtfParagraph());
+                ((RtfParagraph)table[1, c].Content[0]).Add(new RtfString("cell" + c));
+            }
+            table[1, 0].SetMerged(1, 2, true);
+            doc.Add(table);
+            var bmp = new C1.Win.Bitmap.C1Bitmap();
+            using (var gdi = new Bitmap(4, 3))
+            using (var png = new MemoryStream())
+            {
+                gdi.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                png.Position = 0;
+                bmp.Load(png);
+            }
+            doc.AddPicture(bmp, RtfHorizontalAlignment.Center);
+
+            var copy = SaveAndLoad(doc, FileFormat.OpenXml);
+
+            var run = Paragraphs(copy).SelectMany(p => p.Content.Cast<RtfObject>().OfType<RtfString>()).First(s => s.Text == "Hello DOCX");
+            Assert.Equal("DejaVu Sans", run.Font.Name);
+            Assert.Equal(RtfUnderlineStyle.Single, run.Underline);
+            var read = copy.MainSection.Content.Cast<RtfObject>().OfType<RtfTable>().Single();
+            Assert.Equal(3, read.Rows[1].Cells.Count);
+            Assert.Equal(2, read[1, 0].MergedColumns);
+            Assert.False(read[1, 1].IsVisible);
+            Assert.Equal("cell2", Text(read[1, 2].Content.Cast<RtfObject>().OfType<RtfParagraph>().Single()));
+            var list = copy.MainSection.Content.Cast<RtfObject>();
+            var picture = list.OfType<RtfParagraph>().SelectMany(p => p.Content.Cast<RtfObject>()).Concat(list).OfType<RtfPicture>().Single();
+            Assert.Equal(4, picture.Image.PixelWidth);
+            Assert.Equal(3, picture.Image.PixelHeight);
+        }
+
+        // a shape of the Windows Forms canvas (368's EllipseShape) put on the document's canvas and saved as RTF
+        [Fact]
+        public void CanvasShapeIsSavedAndReadBack()
+        {
+            var doc = new ElbeLioDocument();
+            doc.AddShape(new EllipseShape(100, 200, 1540, 920));
+
+            var list = SaveAndLoad(doc, FileFormat.Rtf).MainSection.Content.Cast<RtfObject>();
+            var shape = list.OfType<RtfParagraph>().SelectMany(p => p.Content.Cast<RtfObject>()).Concat(list).OfType<RtfDrawingCanvas>()
+                .SelectMany(c => c.Shapes.OfType<RtfShape>()).Single(s => s.DrawingShape is EllipseShape);
+            Assert.Equal(new Rectangle(100, 200, 1440, 720), shape.DrawingShape.Rectangle);
+        }
+
+        [Fact]
+        public void RtfWithABadColourTableIsRefused()
+        {
+            var doc = new ElbeLioDocument();
+            Assert.Throws<System.FormatException>(() => doc.ParseRtfText(@"{\rtf1{\colortbl;{\red1}}}"));
         }
     }
 }

@@ -6,6 +6,10 @@ using System.Collections.Generic;
 namespace C1.Xaml.Word.Objects
 {
     using C1RtfDocument = C1.Xaml.Word.ElbeLioDocument;
+#elif ELBELIO
+namespace C1.ElbeLio.Objects
+{
+    using C1RtfDocument = C1.ElbeLio.ElbeLioDocument;
 #else
 namespace C1.C1Rtf.Objects
 {
@@ -134,7 +138,7 @@ namespace C1.C1Rtf.Objects
         }
 
         public abstract RtfCollection Clone(RtfObject owner);
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
 
         /// <summary>Copies the collection for the same owner.</summary>
         public override RtfObject Clone()

@@ -7,12 +7,18 @@ using FontStyle = C1.Xaml.Word.RtfFontStyle;
 #else
 using System.Drawing;
 #endif
+#if !ELBELIO // the Windows Forms word library C1.ElbeLio measures through GDI and holds no font subset
 using C1.Util;
+#endif
 
 #if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
 {
     using C1RtfDocument = C1.Xaml.Word.ElbeLioDocument;
+#elif ELBELIO
+namespace C1.ElbeLio.Objects
+{
+    using C1RtfDocument = C1.ElbeLio.ElbeLioDocument;
 #else
 namespace C1.C1Rtf.Objects
 {
@@ -34,16 +40,20 @@ namespace C1.C1Rtf.Objects
 
         private string _falt;
 
+#if !ELBELIO
         private FontSubSet _fss;
+#endif
         /// <summary>Initialize a new instance of RtfFont with the specified Font. </summary>
         /// <param name="font">The <see cref="System.Drawing.Font">Font</see> of the new RtfFont.</param>
         public RtfFont(Font font)
         {
+#if !ELBELIO
             // test existance
             if (_fss == null)
             {
                 _fss = GetFontSubSet(font);
             }
+#endif
 
             // The name must be stored before SetFontMetrics runs, because the metrics are measured
             // from a font created from _fontName.
@@ -54,6 +64,7 @@ namespace C1.C1Rtf.Objects
         internal RtfFont()
         {
         }
+#if !ELBELIO
         /// <summary>
         /// The chained constructor has already measured metrics and looked up a subset, so the
         /// supplied subset overwrites that lookup.
@@ -63,6 +74,7 @@ namespace C1.C1Rtf.Objects
         {
             _fss = fss;
         }
+#endif
 
         /// <summary>Gets the Number of an RtfFont. </summary>
         public int Number
@@ -71,7 +83,7 @@ namespace C1.C1Rtf.Objects
             {
                 return _number;
             }
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
             internal set
             {
                 _number = value;
@@ -359,7 +371,7 @@ namespace C1.C1Rtf.Objects
             writer.WriteEndElement();
         }
 
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO // C1.ElbeLio: from the face names (gdi32's outline metrics are no part of the build)
         /// <summary>
         /// Takes the pitch, the RTF family keyword, the panose string and, if still unset, the charset from the
         /// face's TrueType tables (260's font reader), where it has them; else from well-known face names.
@@ -367,6 +379,7 @@ namespace C1.C1Rtf.Objects
         private void SetFontMetrics(FontStyle fontStyle)
         {
             string name = _fontName ?? "";
+#if WINDOWS_UWP
             FontSubSet fss = string.IsNullOrEmpty(name) ? null :
                 FontSubSet.GetFontSubSet(name, (fontStyle & FontStyle.Bold) != 0, (fontStyle & FontStyle.Italic) != 0) ??
                 FontSubSet.GetFontSubSet(name, false, false);
@@ -378,6 +391,7 @@ namespace C1.C1Rtf.Objects
                 _panose = panose != null && panose.Length > 0 ? BitConverter.ToString(panose).Replace("-", "") : "00000000000000000000";
                 return;
             }
+#endif
             _fixedPitch = name.StartsWith("Courier", StringComparison.OrdinalIgnoreCase) ||
                 name.IndexOf("Mono", StringComparison.OrdinalIgnoreCase) >= 0 || name == "Consolas";
             if (name.StartsWith("Times", StringComparison.OrdinalIgnoreCase) || name == "Cambria" || name == "Georgia")
@@ -393,6 +407,8 @@ namespace C1.C1Rtf.Objects
             _panose = "00000000000000000000";
         }
 
+#endif
+#if WINDOWS_UWP || ELBELIO
         /// <summary>Gets the face name as the table gives it.</summary>
         public string OriginalName
         {
@@ -412,7 +428,8 @@ namespace C1.C1Rtf.Objects
         internal override void Write(System.IO.TextWriter writer)
         {
         }
-#else
+#endif
+#if !WINDOWS_UWP && !ELBELIO
         /// <summary>
         /// Measures the face through GDI to derive the pitch, the RTF family keyword, the panose
         /// string and, if still unset, the charset.
@@ -565,6 +582,7 @@ namespace C1.C1Rtf.Objects
             }
         }
 
+#if !ELBELIO
         internal static FontSubSet GetFontSubSet(Font font)
         {
 #if WINDOWS_UWP
@@ -575,6 +593,7 @@ namespace C1.C1Rtf.Objects
             return FontSubSet.GetFontSubSet(new FontKey(font.Name, font.Bold, font.Italic));
 #endif
         }
+#endif
 
         /// <summary>Defines an implicit conversion of an <see cref="C1.C1Rtf.Objects.RtfFont"/> to a <see cref="System.Drawing.Font"/>.</summary>
         /// <param name="rtfFont">The <see cref="C1.C1Rtf.Objects.RtfFont"/> that to convert.</param>

@@ -3,6 +3,9 @@ using System.Xml;
 #if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
 {
+#elif ELBELIO
+namespace C1.ElbeLio.Objects
+{
 #else
 namespace C1.C1Rtf.Objects
 {

@@ -5,6 +5,10 @@ using System.Xml;
 namespace C1.Xaml.Word.Objects
 {
     using C1RtfDocument = C1.Xaml.Word.ElbeLioDocument;
+#elif ELBELIO
+namespace C1.ElbeLio.Objects
+{
+    using C1RtfDocument = C1.ElbeLio.ElbeLioDocument;
 #else
 namespace C1.C1Rtf.Objects
 {
@@ -15,7 +19,7 @@ namespace C1.C1Rtf.Objects
         /// <summary>
         /// Created in the constructor and only ever cleared afterwards, so it is never null.
         /// </summary>
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
         internal RtfInnerContent _content;	// Blocks of the Header or Footer object
 #else
         private RtfInnerContent _content;	// Blocks of the Header or Footer object
@@ -139,7 +143,7 @@ namespace C1.C1Rtf.Objects
         { }
         internal override void Write(XmlWriter writer)
         { }
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
         internal override void Read(System.IO.TextReader reader)
         { }
         internal override void Write(System.IO.TextWriter writer)

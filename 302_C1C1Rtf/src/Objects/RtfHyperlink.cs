@@ -3,6 +3,9 @@ using System.Collections;
 #if WINDOWS_UWP
 using Windows.UI;
 using RtfUnderlineEnum = C1.Xaml.Word.RtfUnderlineStyle;
+#elif ELBELIO
+using System.Drawing;
+using RtfUnderlineEnum = C1.ElbeLio.RtfUnderlineStyle;
 #else
 using System.Drawing;
 #endif
@@ -13,13 +16,17 @@ using System.Xml;
 namespace C1.Xaml.Word.Objects
 {
     using C1RtfDocument = C1.Xaml.Word.ElbeLioDocument;
+#elif ELBELIO
+namespace C1.ElbeLio.Objects
+{
+    using C1RtfDocument = C1.ElbeLio.ElbeLioDocument;
 #else
 namespace C1.C1Rtf.Objects
 {
 #endif
     /// <summary>This class is used for creating RTF-hyperlink elements. It is responsible for coverting instance of the <see cref="RtfHyperlink"/> object in the RTF-document.
     /// </summary>
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
     public class RtfHyperlink : RtfField, IRtfContent, IParagraphContent
 #else
     public class RtfHyperlink : RtfField, IRtfContent
@@ -78,7 +85,7 @@ namespace C1.C1Rtf.Objects
         private void Init()
         {
             _underline = RtfUnderlineEnum.Single;
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
             _backColor = Color.FromArgb(0, 255, 255, 255);
 #else
             _backColor = Color.FromArgb(System.Convert.ToInt32(0), 255, 255, 255);
@@ -305,7 +312,7 @@ namespace C1.C1Rtf.Objects
 
             writer.WriteEndGroup();
         }
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
         /// <summary>Gets or sets whether the link is added to the viewed links (DOCX w:history).</summary>
         public bool History { get; set; }
 

@@ -9,6 +9,10 @@ using System.Globalization;
 namespace C1.Xaml.Word.Objects
 {
     using C1RtfDocument = C1.Xaml.Word.ElbeLioDocument;
+#elif ELBELIO
+namespace C1.ElbeLio.Objects
+{
+    using C1RtfDocument = C1.ElbeLio.ElbeLioDocument;
 #else
 namespace C1.C1Rtf.Objects
 {
@@ -48,7 +52,7 @@ namespace C1.C1Rtf.Objects
 		{
 			get
 			{
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
 				// UWP's DOCX reader names a style by its name (the styleId); the prefix and id still find it.
 				foreach (RtfStyle style in this)
 				{
@@ -295,7 +299,7 @@ namespace C1.C1Rtf.Objects
 			_id = -1;
 		}
 		#endregion
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
 		string _title;
 
 		/// <summary>Gets or sets the style's display name (the name itself when none).</summary>
@@ -538,7 +542,7 @@ namespace C1.C1Rtf.Objects
 			writer.WriteSemicolon();
 			writer.WriteEndGroup();
 		}
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
 		/// <summary>Gets the run that holds the style's character format.</summary>
 		public RtfString String
 		{
@@ -616,7 +620,7 @@ namespace C1.C1Rtf.Objects
 				return _str;
 			}
 		}
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
 		/// <summary>Gets the run that holds the style's character format.</summary>
 		public RtfString String
 		{
@@ -772,7 +776,7 @@ namespace C1.C1Rtf.Objects
 				return _table;
 			}
 		}
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
 		/// <summary>Gets the cell that holds the style's cell format (padding).</summary>
 		public RtfCell Cell
 		{

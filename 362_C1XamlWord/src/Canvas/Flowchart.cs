@@ -1,10 +1,26 @@
+#if WINDOWS_UWP
 using C1.Xaml.Word.Objects;
+#else
+using C1.ElbeLio.Objects;
+#endif
 using System;
 using System.Collections;
+#if WINDOWS_UWP
 using Windows.Foundation;
 using Windows.UI;
+#else
+using System.Drawing;
+using Rect = System.Drawing.Rectangle;
+using Point = System.Drawing.Point;
+using Size = System.Drawing.SizeF;
+using Colors = System.Drawing.Color;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Canvas
+#else
+namespace C1.ElbeLio.Canvas
+#endif
 {
     /// <summary>
     /// Represents UpArrow shape.

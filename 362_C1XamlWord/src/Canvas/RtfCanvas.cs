@@ -1,4 +1,14 @@
+#if WINDOWS_UWP
+using Windows.Foundation;
+using Windows.UI;
+#else
+using System.Drawing;
+#endif
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Canvas
+#else
+namespace C1.ElbeLio.Canvas
+#endif
 {
     /// <summary>
     /// Blank action button shape. Every shape below follows the same pattern: only the shape type
@@ -15,7 +25,7 @@ namespace C1.Xaml.Word.Canvas
         /// <summary>
         /// Point coordinates are cut to whole numbers by the int cast, for example 10.7 becomes 10.
         /// </summary>
-        public ActionButtonBlankShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+        public ActionButtonBlankShape(Point pt1, Point pt2)
             : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y) { }
 
         public ActionButtonBlankShape(int x1, int y1, int x2, int y2) : this(null, x1, y1, x2, y2) { }
@@ -27,8 +37,8 @@ namespace C1.Xaml.Word.Canvas
         {
             // The start and end points are the two opposite corners of the box that holds the
             // shape.
-            StartPoint = new Windows.Foundation.Point(x1, y1);
-            EndPoint = new Windows.Foundation.Point(x2, y2);
+            StartPoint = new Point(x1, y1);
+            EndPoint = new Point(x2, y2);
         }
 
         /// <summary>
@@ -56,15 +66,15 @@ namespace C1.Xaml.Word.Canvas
     {
         public ActionButtonHomeShape() : this(null, 0, 0, -1, -1) { }
 
-        public ActionButtonHomeShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+        public ActionButtonHomeShape(Point pt1, Point pt2)
             : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y) { }
 
         public ActionButtonHomeShape(int x1, int y1, int x2, int y2) : this(null, x1, y1, x2, y2) { }
 
         public ActionButtonHomeShape(IShapeContainer container, int x1, int y1, int x2, int y2) : base(container)
         {
-            StartPoint = new Windows.Foundation.Point(x1, y1);
-            EndPoint = new Windows.Foundation.Point(x2, y2);
+            StartPoint = new Point(x1, y1);
+            EndPoint = new Point(x2, y2);
         }
 
         internal override ShapeType ShapeType
@@ -85,15 +95,15 @@ namespace C1.Xaml.Word.Canvas
     {
         public ActionButtonHelpShape() : this(null, 0, 0, -1, -1) { }
 
-        public ActionButtonHelpShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+        public ActionButtonHelpShape(Point pt1, Point pt2)
             : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y) { }
 
         public ActionButtonHelpShape(int x1, int y1, int x2, int y2) : this(null, x1, y1, x2, y2) { }
 
         public ActionButtonHelpShape(IShapeContainer container, int x1, int y1, int x2, int y2) : base(container)
         {
-            StartPoint = new Windows.Foundation.Point(x1, y1);
-            EndPoint = new Windows.Foundation.Point(x2, y2);
+            StartPoint = new Point(x1, y1);
+            EndPoint = new Point(x2, y2);
         }
 
         internal override ShapeType ShapeType
@@ -114,7 +124,7 @@ namespace C1.Xaml.Word.Canvas
     {
         public ActionButtonInformationShape() : this(null, 0, 0, -1, -1) { }
 
-        public ActionButtonInformationShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+        public ActionButtonInformationShape(Point pt1, Point pt2)
             : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y) { }
 
         public ActionButtonInformationShape(int x1, int y1, int x2, int y2) : this(null, x1, y1, x2, y2) { }
@@ -122,8 +132,8 @@ namespace C1.Xaml.Word.Canvas
         public ActionButtonInformationShape(IShapeContainer container, int x1, int y1, int x2, int y2)
             : base(container)
         {
-            StartPoint = new Windows.Foundation.Point(x1, y1);
-            EndPoint = new Windows.Foundation.Point(x2, y2);
+            StartPoint = new Point(x1, y1);
+            EndPoint = new Point(x2, y2);
         }
 
         internal override ShapeType ShapeType
@@ -144,7 +154,7 @@ namespace C1.Xaml.Word.Canvas
     {
         public ActionButtonForwardNextShape() : this(null, 0, 0, -1, -1) { }
 
-        public ActionButtonForwardNextShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+        public ActionButtonForwardNextShape(Point pt1, Point pt2)
             : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y) { }
 
         public ActionButtonForwardNextShape(int x1, int y1, int x2, int y2) : this(null, x1, y1, x2, y2) { }
@@ -152,8 +162,8 @@ namespace C1.Xaml.Word.Canvas
         public ActionButtonForwardNextShape(IShapeContainer container, int x1, int y1, int x2, int y2)
             : base(container)
         {
-            StartPoint = new Windows.Foundation.Point(x1, y1);
-            EndPoint = new Windows.Foundation.Point(x2, y2);
+            StartPoint = new Point(x1, y1);
+            EndPoint = new Point(x2, y2);
         }
 
         internal override ShapeType ShapeType
@@ -174,7 +184,7 @@ namespace C1.Xaml.Word.Canvas
     {
         public ActionButtonBackPreviousShape() : this(null, 0, 0, -1, -1) { }
 
-        public ActionButtonBackPreviousShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+        public ActionButtonBackPreviousShape(Point pt1, Point pt2)
             : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y) { }
 
         public ActionButtonBackPreviousShape(int x1, int y1, int x2, int y2) : this(null, x1, y1, x2, y2) { }
@@ -182,8 +192,8 @@ namespace C1.Xaml.Word.Canvas
         public ActionButtonBackPreviousShape(IShapeContainer container, int x1, int y1, int x2, int y2)
             : base(container)
         {
-            StartPoint = new Windows.Foundation.Point(x1, y1);
-            EndPoint = new Windows.Foundation.Point(x2, y2);
+            StartPoint = new Point(x1, y1);
+            EndPoint = new Point(x2, y2);
         }
 
         internal override ShapeType ShapeType
@@ -204,15 +214,15 @@ namespace C1.Xaml.Word.Canvas
     {
         public ActionButtonEndShape() : this(null, 0, 0, -1, -1) { }
 
-        public ActionButtonEndShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+        public ActionButtonEndShape(Point pt1, Point pt2)
             : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y) { }
 
         public ActionButtonEndShape(int x1, int y1, int x2, int y2) : this(null, x1, y1, x2, y2) { }
 
         public ActionButtonEndShape(IShapeContainer container, int x1, int y1, int x2, int y2) : base(container)
         {
-            StartPoint = new Windows.Foundation.Point(x1, y1);
-            EndPoint = new Windows.Foundation.Point(x2, y2);
+            StartPoint = new Point(x1, y1);
+            EndPoint = new Point(x2, y2);
         }
 
         internal override ShapeType ShapeType
@@ -233,7 +243,7 @@ namespace C1.Xaml.Word.Canvas
     {
         public ActionButtonBeginningShape() : this(null, 0, 0, -1, -1) { }
 
-        public ActionButtonBeginningShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+        public ActionButtonBeginningShape(Point pt1, Point pt2)
             : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y) { }
 
         public ActionButtonBeginningShape(int x1, int y1, int x2, int y2) : this(null, x1, y1, x2, y2) { }
@@ -241,8 +251,8 @@ namespace C1.Xaml.Word.Canvas
         public ActionButtonBeginningShape(IShapeContainer container, int x1, int y1, int x2, int y2)
             : base(container)
         {
-            StartPoint = new Windows.Foundation.Point(x1, y1);
-            EndPoint = new Windows.Foundation.Point(x2, y2);
+            StartPoint = new Point(x1, y1);
+            EndPoint = new Point(x2, y2);
         }
 
         internal override ShapeType ShapeType
@@ -263,15 +273,15 @@ namespace C1.Xaml.Word.Canvas
     {
         public ActionButtonReturnShape() : this(null, 0, 0, -1, -1) { }
 
-        public ActionButtonReturnShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+        public ActionButtonReturnShape(Point pt1, Point pt2)
             : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y) { }
 
         public ActionButtonReturnShape(int x1, int y1, int x2, int y2) : this(null, x1, y1, x2, y2) { }
 
         public ActionButtonReturnShape(IShapeContainer container, int x1, int y1, int x2, int y2) : base(container)
         {
-            StartPoint = new Windows.Foundation.Point(x1, y1);
-            EndPoint = new Windows.Foundation.Point(x2, y2);
+            StartPoint = new Point(x1, y1);
+            EndPoint = new Point(x2, y2);
         }
 
         internal override ShapeType ShapeType
@@ -292,15 +302,15 @@ namespace C1.Xaml.Word.Canvas
     {
         public ActionButtonDocumentShape() : this(null, 0, 0, -1, -1) { }
 
-        public ActionButtonDocumentShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+        public ActionButtonDocumentShape(Point pt1, Point pt2)
             : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y) { }
 
         public ActionButtonDocumentShape(int x1, int y1, int x2, int y2) : this(null, x1, y1, x2, y2) { }
 
         public ActionButtonDocumentShape(IShapeContainer container, int x1, int y1, int x2, int y2) : base(container)
         {
-            StartPoint = new Windows.Foundation.Point(x1, y1);
-            EndPoint = new Windows.Foundation.Point(x2, y2);
+            StartPoint = new Point(x1, y1);
+            EndPoint = new Point(x2, y2);
         }
 
         internal override ShapeType ShapeType
@@ -321,15 +331,15 @@ namespace C1.Xaml.Word.Canvas
     {
         public ActionButtonSoundShape() : this(null, 0, 0, -1, -1) { }
 
-        public ActionButtonSoundShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+        public ActionButtonSoundShape(Point pt1, Point pt2)
             : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y) { }
 
         public ActionButtonSoundShape(int x1, int y1, int x2, int y2) : this(null, x1, y1, x2, y2) { }
 
         public ActionButtonSoundShape(IShapeContainer container, int x1, int y1, int x2, int y2) : base(container)
         {
-            StartPoint = new Windows.Foundation.Point(x1, y1);
-            EndPoint = new Windows.Foundation.Point(x2, y2);
+            StartPoint = new Point(x1, y1);
+            EndPoint = new Point(x2, y2);
         }
 
         internal override ShapeType ShapeType
@@ -350,15 +360,15 @@ namespace C1.Xaml.Word.Canvas
     {
         public ActionButtonMovieShape() : this(null, 0, 0, -1, -1) { }
 
-        public ActionButtonMovieShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+        public ActionButtonMovieShape(Point pt1, Point pt2)
             : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y) { }
 
         public ActionButtonMovieShape(int x1, int y1, int x2, int y2) : this(null, x1, y1, x2, y2) { }
 
         public ActionButtonMovieShape(IShapeContainer container, int x1, int y1, int x2, int y2) : base(container)
         {
-            StartPoint = new Windows.Foundation.Point(x1, y1);
-            EndPoint = new Windows.Foundation.Point(x2, y2);
+            StartPoint = new Point(x1, y1);
+            EndPoint = new Point(x2, y2);
         }
 
         internal override ShapeType ShapeType
@@ -382,15 +392,15 @@ namespace C1.Xaml.Word.Canvas
         /// </summary>
         public LeftArrowShape() : this(null, 0, 0, -1, -1) { }
 
-        public LeftArrowShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+        public LeftArrowShape(Point pt1, Point pt2)
             : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y) { }
 
         public LeftArrowShape(int x1, int y1, int x2, int y2) : this(null, x1, y1, x2, y2) { }
 
         public LeftArrowShape(IShapeContainer container, int x1, int y1, int x2, int y2) : base(container)
         {
-            StartPoint = new Windows.Foundation.Point(x1, y1);
-            EndPoint = new Windows.Foundation.Point(x2, y2);
+            StartPoint = new Point(x1, y1);
+            EndPoint = new Point(x2, y2);
         }
 
         internal override ShapeType ShapeType
@@ -415,15 +425,15 @@ namespace C1.Xaml.Word.Canvas
         /// </summary>
         public DownArrowShape() : this(null, 0, 0, -1, -1) { }
 
-        public DownArrowShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+        public DownArrowShape(Point pt1, Point pt2)
             : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y) { }
 
         public DownArrowShape(int x1, int y1, int x2, int y2) : this(null, x1, y1, x2, y2) { }
 
         public DownArrowShape(IShapeContainer container, int x1, int y1, int x2, int y2) : base(container)
         {
-            StartPoint = new Windows.Foundation.Point(x1, y1);
-            EndPoint = new Windows.Foundation.Point(x2, y2);
+            StartPoint = new Point(x1, y1);
+            EndPoint = new Point(x2, y2);
         }
 
         internal override ShapeType ShapeType

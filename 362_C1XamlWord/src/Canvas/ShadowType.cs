@@ -1,4 +1,8 @@
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Canvas
+#else
+namespace C1.ElbeLio.Canvas
+#endif
 {
     /// <summary>
     /// Specifies the shadow subtype that is supported for PowerPoint 95 shadow settings.

@@ -1,6 +1,17 @@
+#if WINDOWS_UWP
 using Windows.Foundation;
+#else
+using System.Drawing;
+using Rect = System.Drawing.Rectangle;
+using Point = System.Drawing.Point;
+using Size = System.Drawing.SizeF;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Canvas
+#else
+namespace C1.ElbeLio.Canvas
+#endif
 {
     /// <summary>
     /// Represents a Graphics FlowChartProcess shape.

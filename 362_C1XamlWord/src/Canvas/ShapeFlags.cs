@@ -1,6 +1,10 @@
 using System;
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Canvas
+#else
+namespace C1.ElbeLio.Canvas
+#endif
 {
     /// <summary>
     /// Bit flags kept in 16 bits, so any mix can be stored, for example FlipHorizontal | Shadow =

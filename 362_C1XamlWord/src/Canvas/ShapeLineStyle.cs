@@ -1,4 +1,8 @@
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Canvas
+#else
+namespace C1.ElbeLio.Canvas
+#endif
 {
     /// <summary>
     /// An enumeration that indicates the type of the shape line style.

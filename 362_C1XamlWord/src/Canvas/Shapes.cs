@@ -1,7 +1,18 @@
 using System;
+#if WINDOWS_UWP
 using Windows.Foundation;
+#else
+using System.Drawing;
+using Rect = System.Drawing.Rectangle;
+using Point = System.Drawing.Point;
+using Size = System.Drawing.SizeF;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Canvas
+#else
+namespace C1.ElbeLio.Canvas
+#endif
 {
     /// <summary>
     /// Rounded rectangle shape class.
@@ -66,6 +77,7 @@ namespace C1.Xaml.Word.Canvas
             get { return AnchorType.Default; }
         }
     }
+#if WINDOWS_UWP // the Windows Forms build has 368's
     /// <summary>
     /// Ellipse shape class.
     /// </summary>
@@ -390,6 +402,7 @@ namespace C1.Xaml.Word.Canvas
             get { return AnchorType.Default; }
         }
     }
+#endif
     /// <summary>
     /// PlusShape shape class.
     /// </summary>
@@ -443,6 +456,7 @@ namespace C1.Xaml.Word.Canvas
             get { return AnchorType.Default; }
         }
     }
+#if WINDOWS_UWP // the Windows Forms build has 368's
     /// <summary>
     /// StarShape shape class.
     /// </summary>
@@ -723,6 +737,7 @@ namespace C1.Xaml.Word.Canvas
             get { return AnchorType.Default; }
         }
     }
+#endif
     /// <summary>
     /// ArcShape shape class.
     /// </summary>
@@ -787,6 +802,7 @@ namespace C1.Xaml.Word.Canvas
             get { return AnchorType.Default; }
         }
     }
+#if WINDOWS_UWP // the Windows Forms build has 368's
     /// <summary>
     /// PlaqueShape shape class.
     /// </summary>
@@ -1268,4 +1284,5 @@ namespace C1.Xaml.Word.Canvas
             get { return AnchorType.Default; }
         }
     }
+#endif
 }

@@ -4,12 +4,26 @@
 // DOCX reader and writer. ShapeType holds the shape type numbers of the Office drawing format (the "spt" value
 // that the readers cast to it, e.g. "_x0000_t202" for a text box); coordinates are in twips.
 using System;
+#if WINDOWS_UWP
 using Windows.Foundation;
 using Windows.UI;
 using C1.Xaml.Imaging;
 using C1.Xaml.Word.Objects;
+#else
+using System.Drawing;
+using Rect = System.Drawing.Rectangle;
+using Point = System.Drawing.Point;
+using Size = System.Drawing.SizeF;
+using Colors = System.Drawing.Color;
+using C1.Win.Bitmap;
+using C1.ElbeLio.Objects;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Canvas
+#else
+namespace C1.ElbeLio.Canvas
+#endif
 {
     /// <summary>
     /// An object that holds drawing shapes (a document's shape, a canvas).

@@ -4,7 +4,11 @@
 // formats (ImageFormat) of RtfPicture (\pngblip, \jpegblip, \dibitmap); the cell alignment (ContentAlignment)
 // of PictureShape and the DOCX reader; and the paper sizes (PaperKind, the Windows DMPAPER numbers that the RTF
 // \paperw/\paperh pair and ElbeLioDocument.GetPaperSizeInPoints map).
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>An object that can stand in a document's (or section's) content (a content item).</summary>
     public interface IDocumentContent : IContent
@@ -22,7 +26,11 @@ namespace C1.Xaml.Word.Objects
     }
 }
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     /// <summary>The file formats that a document loads and saves.</summary>
     public enum FileFormat
@@ -43,6 +51,7 @@ namespace C1.Xaml.Word
         Png
     }
 
+#if WINDOWS_UWP // the Windows Forms build has System.Drawing's
     /// <summary>The alignment of a content within its cell.</summary>
     public enum ContentAlignment
     {
@@ -56,7 +65,9 @@ namespace C1.Xaml.Word
         BottomCenter = 0x200,
         BottomRight = 0x400
     }
+#endif
 
+#if WINDOWS_UWP // the Windows Forms build has System.Drawing's
     /// <summary>The standard paper sizes (the Windows DMPAPER numbers).</summary>
     public enum PaperKind
     {
@@ -178,10 +189,16 @@ namespace C1.Xaml.Word
         PrcEnvelopeNumber9Rotated = 117,
         PrcEnvelopeNumber10Rotated = 118,
     }
+#endif
 }
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
+#if WINDOWS_UWP // the Windows Forms build has System.Drawing.Drawing2D's
     /// <summary>How a closed path of the drawing canvas is filled.</summary>
     public enum FillMode
     {
@@ -190,6 +207,7 @@ namespace C1.Xaml.Word
         /// <summary>Non-zero winding rule.</summary>
         Winding
     }
+#endif
 
     /// <summary>
     /// The summary information of a document (the RTF \info group, the DOCX core and app properties), kept by the

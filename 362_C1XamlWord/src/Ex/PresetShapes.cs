@@ -3,9 +3,20 @@
 // shape type number it reads. No UWP part declares them (types.tsv); each is its shape type number on one of two
 // bases written here, a shape (a line or connector leaves its fill unset) or a text effect (a text box), whose other
 // members the shape's RtfShape reads and writes.
+#if WINDOWS_UWP
 using Windows.Foundation;
+#else
+using System.Drawing;
+using Rect = System.Drawing.Rectangle;
+using Point = System.Drawing.Point;
+using Size = System.Drawing.SizeF;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Canvas
+#else
+namespace C1.ElbeLio.Canvas
+#endif
 {
     /// <summary>A preset shape of a fixed shape type (a line or connector is one whose fill stays unset).</summary>
     public abstract class PresetShape : FilledShape
@@ -88,11 +99,13 @@ namespace C1.Xaml.Word.Canvas
     {
         public CurvedConnector5Shape() : base(ShapeType.CurvedConnector5) { }
     }
+#if WINDOWS_UWP // the Windows Forms build has 368's
     /// <summary>The Line shape.</summary>
     public class LineShape : PresetShape
     {
         public LineShape() : base(ShapeType.Line) { }
     }
+#endif
     /// <summary>The StraightConnector1 shape.</summary>
     public class StraightConnector1Shape : PresetShape
     {
@@ -203,36 +216,48 @@ namespace C1.Xaml.Word.Canvas
     {
         public TextButtonPourShape() : base(ShapeType.TextButtonPour) { }
     }
+#if WINDOWS_UWP // the Windows Forms build has 368's
     /// <summary>The TextCanDown shape.</summary>
     public class TextCanDownShape : PresetTextShape
     {
         public TextCanDownShape() : base(ShapeType.TextCanDown) { }
     }
+#endif
+#if WINDOWS_UWP // the Windows Forms build has 368's
     /// <summary>The TextCanUp shape.</summary>
     public class TextCanUpShape : PresetTextShape
     {
         public TextCanUpShape() : base(ShapeType.TextCanUp) { }
     }
+#endif
+#if WINDOWS_UWP // the Windows Forms build has 368's
     /// <summary>The TextCascadeDown shape.</summary>
     public class TextCascadeDownShape : PresetTextShape
     {
         public TextCascadeDownShape() : base(ShapeType.TextCascadeDown) { }
     }
+#endif
+#if WINDOWS_UWP // the Windows Forms build has 368's
     /// <summary>The TextCascadeUp shape.</summary>
     public class TextCascadeUpShape : PresetTextShape
     {
         public TextCascadeUpShape() : base(ShapeType.TextCascadeUp) { }
     }
+#endif
+#if WINDOWS_UWP // the Windows Forms build has 368's
     /// <summary>The TextCurveDown shape.</summary>
     public class TextCurveDownShape : PresetTextShape
     {
         public TextCurveDownShape() : base(ShapeType.TextCurveDown) { }
     }
+#endif
+#if WINDOWS_UWP // the Windows Forms build has 368's
     /// <summary>The TextCurveUp shape.</summary>
     public class TextCurveUpShape : PresetTextShape
     {
         public TextCurveUpShape() : base(ShapeType.TextCurveUp) { }
     }
+#endif
     /// <summary>The TextDeflateBottom shape.</summary>
     public class TextDeflateBottomShape : PresetTextShape
     {
@@ -303,24 +328,32 @@ namespace C1.Xaml.Word.Canvas
     {
         public TextSlantUpShape() : base(ShapeType.TextSlantUp) { }
     }
+#if WINDOWS_UWP // the Windows Forms build has 368's
     /// <summary>The TextWave1 shape.</summary>
     public class TextWave1Shape : PresetTextShape
     {
         public TextWave1Shape() : base(ShapeType.TextWave1) { }
     }
+#endif
+#if WINDOWS_UWP // the Windows Forms build has 368's
     /// <summary>The TextWave2 shape.</summary>
     public class TextWave2Shape : PresetTextShape
     {
         public TextWave2Shape() : base(ShapeType.TextWave2) { }
     }
+#endif
+#if WINDOWS_UWP // the Windows Forms build has 368's
     /// <summary>The TextWave3 shape.</summary>
     public class TextWave3Shape : PresetTextShape
     {
         public TextWave3Shape() : base(ShapeType.TextWave3) { }
     }
+#endif
+#if WINDOWS_UWP // the Windows Forms build has 368's
     /// <summary>The TextWave4 shape.</summary>
     public class TextWave4Shape : PresetTextShape
     {
         public TextWave4Shape() : base(ShapeType.TextWave4) { }
     }
+#endif
 }

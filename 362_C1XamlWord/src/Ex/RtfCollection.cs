@@ -4,7 +4,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// The base of the model's objects that have an RTF form only (fonts, styles, lists, columns, summary

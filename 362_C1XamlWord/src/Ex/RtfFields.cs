@@ -9,9 +9,18 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
+#if WINDOWS_UWP
 using Windows.UI;
+#else
+using System.Drawing;
+using Colors = System.Drawing.Color;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// A field that shows a value: its instruction's first word names it, its result is the value's text.

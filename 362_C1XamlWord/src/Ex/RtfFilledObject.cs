@@ -6,9 +6,18 @@
 // and the \bg... pattern words, each with the prefix of its owner ("" for a paragraph, "cl" for a cell, "tr" for a
 // row).
 using System;
+#if WINDOWS_UWP
 using Windows.UI;
+#else
+using System.Drawing;
+using Colors = System.Drawing.Color;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// The base of the objects that have a background fill under their borders.

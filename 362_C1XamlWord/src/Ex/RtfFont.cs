@@ -5,9 +5,15 @@
 using System;
 using System.IO;
 using System.Xml;
+#if WINDOWS_UWP
 using C1.Util;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// The document's font table.

@@ -4,7 +4,11 @@
 // RtfString.Read asks TextLength, the text box shape takes one as its content (so it is an RtfInnerContent).
 using System;
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// The items of a paragraph: runs of text (<see cref="RtfString"/>), breaks, bookmarks, pictures, fields.

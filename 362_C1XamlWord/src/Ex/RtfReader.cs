@@ -10,9 +10,20 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+#if WINDOWS_UWP
 using Windows.UI;
+using Real = System.Double;
+#else
+using System.Drawing;
+using Colors = System.Drawing.Color;
+using Real = System.Single;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word
+#else
+namespace C1.ElbeLio
+#endif
 {
     internal class RtfReader : RtfElementFormater
     {
@@ -378,7 +389,11 @@ namespace C1.Xaml.Word
                         if (rtfFont != null && rtfFont.Font != null)
                         {
                             var font = Font;
+#if WINDOWS_UWP
                             _font = new Font(rtfFont.Font.Name, font.Size, font.Style) { GdiCharSet = (byte)rtfFont.CharSet };
+#else
+                            _font = new Font(rtfFont.Font.Name, font.Size, font.Style, GraphicsUnit.Point, (byte)rtfFont.CharSet);
+#endif
                         }
                     }
                     break;
@@ -386,11 +401,15 @@ namespace C1.Xaml.Word
                     if (hasNumber && number > 0)
                     {
                         var font = Font;
-                        _font = new Font(font.Name, number / 2.0, font.Style)
+#if WINDOWS_UWP
+                        _font = new Font(font.Name, (Real)(number / 2.0), font.Style)
                         {
                             GdiCharSet = font.GdiCharSet,
                             GdiVerticalFont = font.GdiVerticalFont
                         };
+#else
+                        _font = new Font(font.Name, (Real)(number / 2.0), font.Style, GraphicsUnit.Point, font.GdiCharSet, font.GdiVerticalFont);
+#endif
                     }
                     break;
                 case "b":
@@ -414,11 +433,15 @@ namespace C1.Xaml.Word
             var font = Font;
             var newStyle = on ? font.Style | style : font.Style & ~style;
             if (newStyle != font.Style)
+#if WINDOWS_UWP
                 _font = new Font(font.Name, font.Size, newStyle)
                 {
                     GdiCharSet = font.GdiCharSet,
                     GdiVerticalFont = font.GdiVerticalFont
                 };
+#else
+                _font = new Font(font.Name, font.Size, newStyle, GraphicsUnit.Point, font.GdiCharSet, font.GdiVerticalFont);
+#endif
         }
 
         string SpecialCharacter(string word, bool hasNumber, int number)

@@ -9,9 +9,18 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
+#if WINDOWS_UWP
 using Windows.UI;
+#else
+using System.Drawing;
+using Colors = System.Drawing.Color;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// A table: rows of cells.

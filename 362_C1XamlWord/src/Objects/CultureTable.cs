@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     // Store culture infomation:
     //  - Name: language and region. Example: English(US), Vietnamese(VN)

@@ -1,6 +1,10 @@
 using System.Collections;
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// Defines methods to support the creation of a copy of a RTF object.

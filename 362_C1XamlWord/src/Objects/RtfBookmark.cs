@@ -4,7 +4,11 @@ using System.Xml;
 using System.Collections;
 using System.Collections.Generic;
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// The collection of the bookmarks.

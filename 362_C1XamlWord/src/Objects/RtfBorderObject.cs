@@ -1,7 +1,16 @@
 using System;
+#if WINDOWS_UWP
 using Windows.UI;
+#else
+using System.Drawing;
+using Colors = System.Drawing.Color;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// Represents a <see cref="T:C1.Xaml.Word.Objects.RtfObject"/> that contains border.

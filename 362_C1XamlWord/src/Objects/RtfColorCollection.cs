@@ -1,7 +1,16 @@
 using System;
+#if WINDOWS_UWP
 using Windows.UI;
+#else
+using System.Drawing;
+using Colors = System.Drawing.Color;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// The collection where contained <see cref="RtfColor"/> objects.
@@ -254,7 +263,7 @@ namespace C1.Xaml.Word.Objects
         /// Gets a value indicating whether this <see cref="RtfColor"/> is transparent.
         /// </summary>
         /// <param name="clr">The color value.</param>
-        /// <returns>True if <see cref="Windows.UI.Color.A"/> is 0 equal; otherwise, false.</returns>
+        /// <returns>True if <see cref="Color.A"/> is 0 equal; otherwise, false.</returns>
         public static bool IsTransparent(Color clr)
         {
             if (clr.A == 0)
@@ -353,11 +362,11 @@ namespace C1.Xaml.Word.Objects
                 g = (byte)Math.Round(g * tmp);
                 b = (byte)Math.Round(b * tmp);
             }
-            return Windows.UI.Color.FromArgb(a, r, g, b);
+            return Color.FromArgb(a, r, g, b);
         }
 
         /// <summary>
-        /// Defines an implicit conversion of a <see cref="RtfColor"/> to a <see cref="Windows.UI.Color"/> value.
+        /// Defines an implicit conversion of a <see cref="RtfColor"/> to a <see cref="Color"/> value.
         /// </summary>
         /// <param name="color">The <see cref="RtfColor"/> value to convert.</param>
         /// <returns>The <see cref="RtfColor.Color"/> value of the source.</returns>

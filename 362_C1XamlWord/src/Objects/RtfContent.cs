@@ -3,7 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// Defines a content as RTF format.

@@ -1,7 +1,11 @@
 using System;
 using System.Xml;
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// High-Level strcuture of Rich Text Format (RFT) standard.

@@ -1,12 +1,29 @@
+#if WINDOWS_UWP
 using C1.Xaml.Word.Canvas;
+using Real = System.Double;
+#else
+using C1.ElbeLio.Canvas;
+using Real = System.Single;
+#endif
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Xml;
+#if WINDOWS_UWP
 using Windows.Foundation;
+#else
+using System.Drawing;
+using Rect = System.Drawing.RectangleF;
+using Point = System.Drawing.PointF;
+using Size = System.Drawing.SizeF;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// RTF object that represents a drawing canvas.
@@ -667,7 +684,7 @@ namespace C1.Xaml.Word.Objects
                 {
                     curveCount++;
                 }
-                pts[i] = new Point((double)polyPath[i].X, (double)polyPath[i].Y);
+                pts[i] = new Point((Real)((double)polyPath[i].X), (Real)((double)polyPath[i].Y));
             }
             shape =  GetPolyShape(shape, pts);
             var segments = new List<int>();
@@ -796,7 +813,7 @@ namespace C1.Xaml.Word.Objects
             var pts = new List<Point>();
             // A pie starts and ends at the centre. The closing point added after the loop returns
             // to it.
-            pts.Add(new Point(cx, cy));
+            pts.Add(new Point((Real)(cx), (Real)(cy)));
             var segments = new List<int>();
             segments.Add(0x4000);
             segments.Add(0xAC00);
@@ -814,7 +831,7 @@ namespace C1.Xaml.Word.Objects
                     t = end;
                     finish = true;
                 }
-                pts.Add(new Point(cx + (float)(rx * Math.Cos(t)), cy + (float)(ry * Math.Sin(t) * key)));
+                pts.Add(new Point((Real)(cx + (float)(rx * Math.Cos(t))), (Real)(cy + (float)(ry * Math.Sin(t) * key))));
                 // A curve entry pair is added once for every three edge points. The last pair is
                 // then rewritten as a line entry, so the edge ends with a straight step whatever
                 // the sample count.
@@ -828,7 +845,7 @@ namespace C1.Xaml.Word.Objects
             }
             segments[segments.Count - 2] = 0xAC00;
             segments[segments.Count - 1] = 0x0001;
-            pts.Add(new Point(cx, cy));
+            pts.Add(new Point((Real)(cx), (Real)(cy)));
             segments.Add(0xAC00);
             segments.Add(0x6001);
             segments.Add(0x8000);
@@ -854,8 +871,8 @@ namespace C1.Xaml.Word.Objects
             }
             float key = clockwise ? 1 : -1;
 
-            var pt1 = new Point(cx + (float)(rx * Math.Cos(startAngle)), cy + (float)(ry * Math.Sin(startAngle) * key));
-            var pt2 = new Point(cx + (float)(rx * Math.Cos(end)), cy + (float)(ry * Math.Sin(end) * key));
+            var pt1 = new Point((Real)(cx + (float)(rx * Math.Cos(startAngle))), (Real)(cy + (float)(ry * Math.Sin(startAngle) * key)));
+            var pt2 = new Point((Real)(cx + (float)(rx * Math.Cos(end))), (Real)(cy + (float)(ry * Math.Sin(end) * key)));
             // The arc's rectangle is the box spanned by its two end points only, not the full
             // ellipse. For example, a quarter arc from 0° to 90° on a 100×100 rect centred at
             // 50,50 spans 50,50 to 100,100.

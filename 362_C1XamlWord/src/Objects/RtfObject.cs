@@ -1,9 +1,18 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
+#if WINDOWS_UWP
 using Windows.UI;
+#else
+using System.Drawing;
+using Colors = System.Drawing.Color;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// Represents a basic document object (<see cref="T:C1.Xaml.Word.Objects.RtfParagraph"/>, <see cref="T:C1.Xaml.Word.Objects.RtfCell"/>, <see cref="T:C1.Xaml.Word.Objects.RtfRow"/>, <see cref="T:C1.Xaml.Word.Objects.RtfPicture"/> and so on). Represents a base class for all objects.
@@ -291,7 +300,11 @@ namespace C1.Xaml.Word.Objects
                 for (RtfObject rtfObject = this.Owner; rtfObject != null; rtfObject = rtfObject.Owner)
                 {
                     Type type1 = rtfObject.GetType();
+#if WINDOWS_UWP
                     if (TypeEx.GetInterfaces(type1).Contains(type) || type1 == type)
+#else
+                    if (type1.GetInterfaces().Contains(type) || type1 == type)
+#endif
                         return rtfObject;
                 }
             }

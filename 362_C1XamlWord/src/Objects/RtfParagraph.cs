@@ -1,12 +1,21 @@
 using System;
+#if WINDOWS_UWP
 using Windows.UI;
+#else
+using System.Drawing;
+using Colors = System.Drawing.Color;
+#endif
 using System.Collections.Generic;
 using System.Text;
 using System.Globalization;
 using System.IO;
 using System.Xml;
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
 	/// <summary>
 	/// Provides information about paragraph in RTF document.

@@ -1,14 +1,28 @@
 using System;
+#if WINDOWS_UWP
 using C1.Xaml.Word;
 using C1.Xaml.Word.Canvas;
 using Windows.Foundation;
 using Windows.UI;
+#else
+using C1.ElbeLio;
+using C1.ElbeLio.Canvas;
+using System.Drawing;
+using Rect = System.Drawing.RectangleF;
+using Point = System.Drawing.PointF;
+using Size = System.Drawing.SizeF;
+using Colors = System.Drawing.Color;
+#endif
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using System.Xml;
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
 	/// <summary>
 	/// Shape properties are stored by name. _hash maps each name to its position in _list.

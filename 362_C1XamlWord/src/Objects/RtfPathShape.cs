@@ -1,16 +1,31 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+#if WINDOWS_UWP
 using Windows.Foundation;
+#else
+using System.Drawing;
+using Rect = System.Drawing.RectangleF;
+using Point = System.Drawing.PointF;
+using Size = System.Drawing.SizeF;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     internal class RtfPathShape : RtfShape
     {
         private bool _curve;
         private List<RtfPolyPath> _polyPath;
 
+#if WINDOWS_UWP
         internal RtfPathShape(RtfObject owner) : base(owner, C1.Xaml.Word.Canvas.ShapeType.None)
+#else
+        internal RtfPathShape(RtfObject owner) : base(owner, C1.ElbeLio.Canvas.ShapeType.None)
+#endif
         {
             _polyPath = new List<RtfPolyPath>();
         }

@@ -1,12 +1,26 @@
 using System;
 using System.IO;
 using System.Text;
+#if WINDOWS_UWP
 using C1.Xaml.Imaging;
 using Windows.Foundation;
 using Windows.UI.Xaml.Media.Imaging;
 using System.Runtime.InteropServices.WindowsRuntime;
+using ContainerFormat = C1.Xaml.Imaging.ContainerFormat;
+#else
+using C1.Win.Bitmap;
+using System.Drawing;
+using Rect = System.Drawing.RectangleF;
+using Point = System.Drawing.PointF;
+using Size = System.Drawing.SizeF;
+using ContainerFormat = System.Drawing.Imaging.ImageFormat; // its Bmp, Gif, Jpeg, Png
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// Represents picture.
@@ -30,6 +44,7 @@ namespace C1.Xaml.Word.Objects
         //-----------------------------------------------------------------------
         #region ** ctor
 
+#if WINDOWS_UWP
         /// <summary>
         /// Initializes a new instance of the <see cref="RtfPicture"/> class.
         /// </summary>
@@ -39,7 +54,9 @@ namespace C1.Xaml.Word.Objects
             : this(null, img, imgf)
         {
         }
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Initializes a new instance of the <see cref="RtfPicture"/> class.
         /// </summary>
@@ -54,6 +71,7 @@ namespace C1.Xaml.Word.Objects
             _imgf = imgf;
             _image = GetBitmap(img);
         }
+#endif
 
         /// <summary>
         /// Initializes a new instance of the <see cref="RtfPicture"/> class.
@@ -597,6 +615,7 @@ namespace C1.Xaml.Word.Objects
         //-----------------------------------------------------------------------
         #region ** internal members
 
+#if WINDOWS_UWP
         internal static C1Bitmap GetBitmap(WriteableBitmap img)
         {
             if (img == null)
@@ -609,7 +628,9 @@ namespace C1.Xaml.Word.Objects
             bmp.Import(pixelBuffer, img.PixelWidth, img.PixelHeight, C1.Xaml.Imaging.PixelFormat.Bgr32);
             return bmp;
         }
+#endif
 
+#if WINDOWS_UWP
         internal static Size GetImageSizeInPoints(WriteableBitmap img)
         {
             double dpiX = 96, dpiY = 96;
@@ -618,6 +639,7 @@ namespace C1.Xaml.Word.Objects
             double h = Math.Round((float)img.PixelHeight * 72 / dpiY, 4);
             return new Size(w, h);
         }
+#endif
 
         internal static Size GetImageSizeInPoints(C1Bitmap bmp)
         {
@@ -636,6 +658,7 @@ namespace C1.Xaml.Word.Objects
             return new Size(w, h);
         }
 
+#if WINDOWS_UWP
         internal static ImageFormat GetBaseImageFormat(C1Bitmap img)
         {
             switch (img.ContainerFormat)
@@ -652,24 +675,32 @@ namespace C1.Xaml.Word.Objects
             }
         }
 
+#else
+        // The Windows Forms bitmap (C1.Win.Bitmap) keeps no container format: a picture is written as PNG.
+        internal static ImageFormat GetBaseImageFormat(C1Bitmap img)
+        {
+            return ImageFormat.Png;
+        }
+
+#endif
         internal static ImageFormat GetBaseImageFormat(ImageFormat format)
         {
             // Unknown is treated as Png, matching the fallback used when encoding.
             return format == ImageFormat.Unknown ? ImageFormat.Png : format;
         }
 
-        internal static C1.Xaml.Imaging.ContainerFormat GetContainerFormat(ImageFormat imgf)
+        internal static ContainerFormat GetContainerFormat(ImageFormat imgf)
         {
             switch (imgf)
             {
                 case ImageFormat.Bmp:
-                    return C1.Xaml.Imaging.ContainerFormat.Bmp;
+                    return ContainerFormat.Bmp;
                 case ImageFormat.Gif:
-                    return C1.Xaml.Imaging.ContainerFormat.Gif;
+                    return ContainerFormat.Gif;
                 case ImageFormat.Jpeg:
-                    return C1.Xaml.Imaging.ContainerFormat.Jpeg;
+                    return ContainerFormat.Jpeg;
                 default:
-                    return C1.Xaml.Imaging.ContainerFormat.Png;
+                    return ContainerFormat.Png;
             }
         }
 
@@ -677,7 +708,12 @@ namespace C1.Xaml.Word.Objects
         {
             using (var m = new MemoryStream())
             {
+#if WINDOWS_UWP
                 img.Save(m, GetContainerFormat(imgFormat));
+#else
+                using (var gdi = img.ToGdiBitmap())
+                    gdi.Save(m, GetContainerFormat(imgFormat));
+#endif
                 byte[] imageBytes = m.ToArray();
                 return imageBytes;
             }
@@ -701,7 +737,12 @@ namespace C1.Xaml.Word.Objects
 
         internal static void SaveImage(Stream stream, C1Bitmap img, ImageFormat imgf)
         {
+#if WINDOWS_UWP
             img.Save(stream, GetContainerFormat(imgf));
+#else
+            using (var gdi = img.ToGdiBitmap())
+                gdi.Save(stream, GetContainerFormat(imgf));
+#endif
             stream.Flush();
         }
 

@@ -1,7 +1,17 @@
+#if WINDOWS_UWP
 using C1.Xaml.Word.Canvas;
 using Windows.UI.Xaml.Media.Imaging;
+using C1.Xaml.Imaging;
+#else
+using C1.ElbeLio.Canvas;
+using C1.Win.Bitmap;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// Represents picture shape.
@@ -18,6 +28,7 @@ namespace C1.Xaml.Word.Objects
 		//-----------------------------------------------------------------------
 		#region ** ctor
 
+#if WINDOWS_UWP
 		/// <summary>
 		/// Initializes a new instance of the <see cref="RtfPictureShape"/> class.
 		/// </summary>
@@ -28,7 +39,9 @@ namespace C1.Xaml.Word.Objects
             : this(null, img, width, height)
         {
         }
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Shared by both public image constructors; a null image leaves the shape empty, with
         /// Picture null after Init.
@@ -51,6 +64,7 @@ namespace C1.Xaml.Word.Objects
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Every constructor ends up here, so each shape starts as a picture frame with no picture
@@ -68,7 +82,7 @@ namespace C1.Xaml.Word.Objects
         /// <param name="bmp">Bitmap.</param>
         /// <param name="width">Width.</param>
         /// <param name="height">Height.</param>
-        public RtfPictureShape(C1.Xaml.Imaging.C1Bitmap bmp, float width = -1, float height = -1)
+        public RtfPictureShape(C1Bitmap bmp, float width = -1, float height = -1)
             : this(null, bmp, width, height)
         {
         }
@@ -77,7 +91,7 @@ namespace C1.Xaml.Word.Objects
         /// The public constructor defaults to -1, so omitted sizes are never assigned and the
         /// picture falls back to the bitmap's size in points.
         /// </summary>
-        internal RtfPictureShape(RtfObject owner, C1.Xaml.Imaging.C1Bitmap bmp, float width, float height)
+        internal RtfPictureShape(RtfObject owner, C1Bitmap bmp, float width, float height)
             : this(owner)
         {
             if (bmp != null)

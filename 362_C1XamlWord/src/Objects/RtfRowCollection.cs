@@ -2,7 +2,11 @@ using System;
 using System.IO;
 using System.Xml;
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// Represents row collection.

@@ -1,8 +1,20 @@
 using System;
+#if WINDOWS_UWP
 using C1.Xaml.Word;
 using Windows.Foundation;
+#else
+using C1.ElbeLio;
+using System.Drawing;
+using Rect = System.Drawing.RectangleF;
+using Point = System.Drawing.PointF;
+using Size = System.Drawing.SizeF;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     public class RtfSdtContent : RtfInnerContent, IDocumentContent, IRtfTocField{
         private RtfHorizontalAlignment _align;

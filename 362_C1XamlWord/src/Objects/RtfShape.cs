@@ -2,12 +2,31 @@ using System;
 using System.Text;
 using System.Xml;
 using System.IO;
+#if WINDOWS_UWP
 using Windows.UI;
 using C1.Xaml.Word.Canvas;
 using C1.Xaml.Imaging;
 using Windows.Foundation;
+using Real = System.Double;
+using ShapeRect = Windows.Foundation.Rect;
+#else
+using System.Drawing;
+using Colors = System.Drawing.Color;
+using C1.ElbeLio.Canvas;
+using C1.Win.Bitmap;
+using Rect = System.Drawing.RectangleF;
+using Point = System.Drawing.PointF;
+using Size = System.Drawing.SizeF;
+using Real = System.Single;
+using ShapeRect = System.Drawing.Rectangle;
+using C1.C1Rtf.Canvas; // 302's shapes (TextCanUpShape, TextCanDownShape) keep the older naming
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
 	/// <summary>
 	/// Represents shape, that included in <see cref="RtfDocument"/> or <see cref="RtfInnerDocument"/>. It's a pseudo object.
@@ -880,7 +899,7 @@ namespace C1.Xaml.Word.Objects
 			{
 				// The new value is rounded to a whole twentieth before it is stored. Setting 10.03
 				// stores 201.
-				_shape.Rectangle = new Rect((int)Math.Round(value * 20f), (double)_shape.Top, (double)_shape.Width, (double)_shape.Height);
+				_shape.Rectangle = new ShapeRect((int)Math.Round(value * 20f), _shape.Top, _shape.Width, _shape.Height);
 			}
 		}
 
@@ -892,7 +911,7 @@ namespace C1.Xaml.Word.Objects
 			}
 			set
 			{
-				_shape.Rectangle = new Rect((double)_shape.Left, (int)Math.Round(value * 20f), (double)_shape.Width, (double)_shape.Height);
+				_shape.Rectangle = new ShapeRect(_shape.Left, (int)Math.Round(value * 20f), _shape.Width, _shape.Height);
 			}
 		}
 
@@ -906,7 +925,7 @@ namespace C1.Xaml.Word.Objects
 			{
 				// Right is stored as a width, so setting Right keeps Left fixed. With Left at 200,
 				// setting Right to 30 gives a width of 600 - 200 = 400.
-				_shape.Rectangle = new Rect((double)_shape.Left, (double)_shape.Top, (int)Math.Round(value * 20f) - _shape.Left, (double)_shape.Height);
+				_shape.Rectangle = new ShapeRect(_shape.Left, _shape.Top, (int)Math.Round(value * 20f) - _shape.Left, _shape.Height);
 			}
 		}
 
@@ -920,7 +939,7 @@ namespace C1.Xaml.Word.Objects
 			{
 				// Bottom keeps Top fixed and changes the height, in the same way that Right
 				// changes the width.
-				_shape.Rectangle = new Rect((double)_shape.Left, (double)_shape.Top, (double)_shape.Width, (int)Math.Round(value * 20f) - _shape.Top);
+				_shape.Rectangle = new ShapeRect(_shape.Left, _shape.Top, _shape.Width, (int)Math.Round(value * 20f) - _shape.Top);
 			}
 		}
 
@@ -932,7 +951,7 @@ namespace C1.Xaml.Word.Objects
 			}
 			set
 			{
-				_shape.Rectangle = new Rect((double)_shape.Left, (double)_shape.Top, (int)Math.Round(value * 20f), (double)_shape.Height);
+				_shape.Rectangle = new ShapeRect(_shape.Left, _shape.Top, (int)Math.Round(value * 20f), _shape.Height);
 			}
 		}
 
@@ -944,7 +963,7 @@ namespace C1.Xaml.Word.Objects
 			}
 			set
 			{
-				_shape.Rectangle = new Rect((double)_shape.Left, (double)_shape.Top, (double)_shape.Width, (int)Math.Round(value * 20f));
+				_shape.Rectangle = new ShapeRect(_shape.Left, _shape.Top, _shape.Width, (int)Math.Round(value * 20f));
 			}
 		}
 
@@ -960,7 +979,7 @@ namespace C1.Xaml.Word.Objects
 			}
 			set
 			{
-				_shape.Rectangle = new Rect((int)Math.Round(value.Left * 20d), (int)Math.Round(value.Top * 20d), (int)Math.Round(value.Width * 20d), (int)Math.Round(value.Height * 20d));
+				_shape.Rectangle = new ShapeRect((int)Math.Round(value.Left * 20d), (int)Math.Round(value.Top * 20d), (int)Math.Round(value.Width * 20d), (int)Math.Round(value.Height * 20d));
 			}
 		}
 
@@ -1016,7 +1035,19 @@ namespace C1.Xaml.Word.Objects
 				if (_picture == null && _shape is PictureShape
 					&& (_shape as PictureShape).Image != null)
 				{
+#if WINDOWS_UWP
 					_picture = new RtfPicture(this, (_shape as PictureShape).Image);
+#else
+					// the Windows Forms picture shape keeps a GDI+ image: the picture takes it as a bitmap
+					var bmp = new C1Bitmap();
+					using (var ms = new MemoryStream())
+					{
+						(_shape as PictureShape).Image.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+						ms.Position = 0;
+						bmp.Load(ms);
+					}
+					_picture = new RtfPicture(this, bmp);
+#endif
 				}
 
 				return _picture;

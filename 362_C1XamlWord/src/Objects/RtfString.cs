@@ -4,11 +4,19 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml;
+#if WINDOWS_UWP
 using Windows.UI.Xaml.Media;
 using RctColor = Windows.UI.Color;
 using RctText = Windows.UI.Xaml.Documents.Run;
+#else
+using RctColor = System.Drawing.Color;
+#endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
     /// <summary>
     /// ElbeLioDocument에 쓰거나C1WordDocument에서 읽을 수 있는 형식이 있는 문자열을 나타냅니다.
@@ -202,11 +210,15 @@ namespace C1.Xaml.Word.Objects
                 // their encoding.
                 if (font.Size != _fontSize || font.Style != _fontStyle)
                 {
+#if WINDOWS_UWP
                     font = new Font(name, _fontSize, _fontStyle)
                     {
                         GdiCharSet = font.GdiCharSet,
                         GdiVerticalFont = font.GdiVerticalFont
                     };
+#else
+                    font = new Font(name, _fontSize, _fontStyle, GraphicsUnit.Point, font.GdiCharSet, font.GdiVerticalFont);
+#endif
                 }
             }
 

@@ -1,7 +1,11 @@
 using System.Resources;
 using System.Globalization;
 
+#if WINDOWS_UWP
 namespace C1.Xaml.Word.Objects
+#else
+namespace C1.ElbeLio.Objects
+#endif
 {
 #pragma warning disable 1591
     /// <summary>

@@ -1234,7 +1234,7 @@ namespace C1.ElbeLio.Objects
             get;
             set;
         }
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
 
         /// <summary>
         /// The templates the DOCX numbering part writes (numbered from 1 where they have no number yet) and, by list
@@ -1441,7 +1441,7 @@ namespace C1.ElbeLio.Objects
             get;
             set;
         }
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
 
         RtfListType? _listType;
 

@@ -13,7 +13,7 @@ namespace C1.ElbeLio.Objects
 	/// Label paragraph of one list item; Fill computes its text from the items before it in the
 	/// same section.
 	/// </summary>
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
 	public class RtfListText : RtfParagraph, IParagraphContent
 #else
 	internal class RtfListText : RtfParagraph, IParagraphContent
@@ -80,7 +80,7 @@ namespace C1.ElbeLio.Objects
 
 		#endregion
 
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
 		/// <summary>Gets the number format of the text's level (None when the document has no such level).</summary>
 		public RtfListType ListType
 		{

@@ -23,7 +23,7 @@ namespace C1.ElbeLio.Objects
     /// <summary>
     /// Represents a section non-inline document's content.
     /// </summary>
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
 	public class RtfSection : RtfBorderObject, IRtfContent, IEnumerable, IDocumentContent, IContent, IRtfTocField
 #else
 	public class RtfSection : RtfBorderObject, IRtfTokenHandler, IRtfContent, IEnumerable, IDocumentContent, IContent, IRtfElement
@@ -75,7 +75,7 @@ namespace C1.ElbeLio.Objects
         /// <param name="paperKind">Standard paper size.</param>
         public RtfSection(PaperKind paperKind)
         {
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
             Initialize(ElbeLioDocument.GetPaperSizeInPoints(paperKind), true);
 #else
             Initialize(ElbeLioDocument.GetPageSize(paperKind), true);
@@ -299,7 +299,7 @@ namespace C1.ElbeLio.Objects
             set { _colsX = value; }
         }
 
-#if !WINDOWS_UWP
+#if !WINDOWS_UWP && !ELBELIO
         internal IDocumentHost RootPart
         {
             get
@@ -328,7 +328,7 @@ namespace C1.ElbeLio.Objects
 	    /// <param name="obj">An object that should be added to the collection.</param>
 	    public virtual void Add(RtfObject obj)
 	    {
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
 	        _content.Add(obj);
 	    }
 #else
@@ -415,7 +415,7 @@ namespace C1.ElbeLio.Objects
 
         #region Internal Members
 
-#if WINDOWS_UWP
+#if WINDOWS_UWP || ELBELIO
         /// <summary>Gets or sets the space between columns.</summary>
         public float ColumnsX
         {
@@ -438,11 +438,11 @@ namespace C1.ElbeLio.Objects
                 {
                     case "paperw":
                     case "pgwsxn":
-                        _pageSize = new Size(points, _pageSize.Height);
+                        _pageSize = new SizeF(points, _pageSize.Height);
                         return true;
                     case "paperh":
                     case "pghsxn":
-                        _pageSize = new Size(_pageSize.Width, points);
+                        _pageSize = new SizeF(_pageSize.Width, points);
                         return true;
                     case "margl":
                     case "marglsxn":
@@ -984,7 +984,7 @@ namespace C1.ElbeLio.Objects
             Initialize(_pageSize, false);
 	    }
 
-#if !WINDOWS_UWP
+#if !WINDOWS_UWP && !ELBELIO
 	    internal override void CollectColors(ElbeLioDocument ownerDocument)
 	    {
             base.CollectColors(ownerDocument);
