@@ -1,6 +1,10 @@
 using System;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	/// <summary>
 	/// Internal facade over the generated resource class. Every getter reads the resource on each

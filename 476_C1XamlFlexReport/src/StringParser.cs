@@ -5,7 +5,11 @@ using System.Linq;
 using System.Text;
 
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	/// <summary>
 	/// Hidden from editor completion. These methods scan expression text and treat everything
@@ -81,7 +85,11 @@ namespace C1.Xaml.FlexReport
 					// the one just after the '['.
 					if (i >= s.Length)
 						return -1;
+#if WINFORMS
+					else if (i - i1 - 1 == ident.Length && C1.Win.BeldaTor.Utils.Compare(s, i1 + 1, ident, 0, ident.Length, prms.IgnoreCase) == 0)
+#else
 					else if (i - i1 - 1 == ident.Length && C1.Xaml.Document.Utils.Compare(s, i1 + 1, ident, 0, ident.Length, prms.IgnoreCase) == 0)
+#endif
 						return i1 + 1;
 				}
 				else if (IsIdentStartChar(s[i]))
@@ -91,7 +99,11 @@ namespace C1.Xaml.FlexReport
 						i++;
 					// Whole-word match only: with ident "Qty", "Qty2" is not matched because the
 					// full run of identifier characters is taken first.
+#if WINFORMS
+					if (i - i1 == ident.Length && C1.Win.BeldaTor.Utils.Compare(s, i1, ident, 0, ident.Length, prms.IgnoreCase) == 0)
+#else
 					if (i - i1 == ident.Length && C1.Xaml.Document.Utils.Compare(s, i1, ident, 0, ident.Length, prms.IgnoreCase) == 0)
+#endif
 						return i1;
 				}
 			}
@@ -142,7 +154,11 @@ namespace C1.Xaml.FlexReport
 						res.Append(s.Substring(i1));
 						break;
 					}
+#if WINFORMS
+					else if (i - i1 - 1 == ident.Length && C1.Win.BeldaTor.Utils.Compare(s, i1 + 1, ident, 0, ident.Length, prms.IgnoreCase) == 0)
+#else
 					else if (i - i1 - 1 == ident.Length && C1.Xaml.Document.Utils.Compare(s, i1 + 1, ident, 0, ident.Length, prms.IgnoreCase) == 0)
+#endif
 					{
 						// The brackets are replaced together with the name, so "[Old Name]"
 						// becomes newStr alone. newStr must carry its own brackets if it needs
@@ -160,7 +176,11 @@ namespace C1.Xaml.FlexReport
 					int i1 = i;
 					while (i < s.Length && IsIdentChar(s[i]))
 						i++;
+#if WINFORMS
+					if (i - i1 == ident.Length && C1.Win.BeldaTor.Utils.Compare(s, i1, ident, 0, ident.Length, prms.IgnoreCase) == 0)
+#else
 					if (i - i1 == ident.Length && C1.Xaml.Document.Utils.Compare(s, i1, ident, 0, ident.Length, prms.IgnoreCase) == 0)
+#endif
 						res.Append(newStr);
 					else
 						res.Append(s, i1, i - i1);
@@ -208,7 +228,11 @@ namespace C1.Xaml.FlexReport
 				{
 					quote = s[i];
 				}
+#if WINFORMS
+				else if (C1.Win.BeldaTor.Utils.Compare(s, i, oldStr, 0, oldStr.Length, prms.IgnoreCase) == 0)
+#else
 				else if (C1.Xaml.Document.Utils.Compare(s, i, oldStr, 0, oldStr.Length, prms.IgnoreCase) == 0)
+#endif
 				{
 					res.Append(newStr);
 					i += oldStr.Length;
@@ -247,7 +271,11 @@ namespace C1.Xaml.FlexReport
 				{
 					quote = s[i];
 				}
+#if WINFORMS
+				else if (C1.Win.BeldaTor.Utils.Compare(s, i, str, 0, str.Length, prms.IgnoreCase) == 0)
+#else
 				else if (C1.Xaml.Document.Utils.Compare(s, i, str, 0, str.Length, prms.IgnoreCase) == 0)
+#endif
 				{
 					return i;
 				}

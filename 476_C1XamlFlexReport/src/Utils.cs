@@ -1,16 +1,30 @@
+#if WINFORMS
+using C1.Win.BeldaTor;
+#else
 using C1.Xaml.Document;
+#endif
 using System;
 using System.Globalization;
 using System.Reflection;
+#if WINFORMS
+using Color = System.Drawing.Color;
+using Colors = System.Drawing.Color;
+#else
 using Windows.UI;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	/// <summary>
 	/// Conversions between report settings and document types. Lengths are in twips, 1440 per inch.
 	/// </summary>
 	internal static partial class Utils
 	{
+#if !WINFORMS // not yet in the Windows Forms build: the library's image helper (C1ImageHelper)
 		//Returns embedded image resource.
 		public static C1ImageHelper GetImageEmbeddedResource(string imageName)
 		{
@@ -23,12 +37,14 @@ namespace C1.Xaml.FlexReport
 			return C1ImageHelper.FromStream(ms);
 		}
 
+#endif
 		public static double FromTwips(double valueTw, double dpi)
 		{
 			// 720 twips at 96 dpi gives 720 / 1440 * 96 = 48 pixels.
 			return valueTw / 1440d * dpi;
 		}
 
+#if !WINFORMS
 		public static Windows.Foundation.Size GetImageSize(C1ImageHelper image)
 		{
 			// The result is in twips: an image 96 pixels wide at 96 dpi is 1440 twips wide.
@@ -36,6 +52,7 @@ namespace C1.Xaml.FlexReport
 		}
 
 		// compatibility conversions:
+#endif
 		public static void PictureAlignToDocAlign(PictureAlignEnum pa, out ImageAlignHorzEnum h, out ImageAlignVertEnum v)
 		{
 			// Each of the nine values maps to a horizontal and a vertical part. Any other value
@@ -82,6 +99,7 @@ namespace C1.Xaml.FlexReport
 					throw new InvalidOperationException();
 			}
 		}
+#if !WINFORMS // not yet in the Windows Forms build: the library's text alignments (AlignHorzEnum, AlignVertEnum)
 		public static void FieldAlignEnumToDocAlign(FieldAlignEnum align, object value, out AlignHorzEnum horz, out AlignVertEnum vert)
 		{
 			switch (align)
@@ -148,6 +166,7 @@ namespace C1.Xaml.FlexReport
 					throw new InvalidOperationException();
 			}
 		}
+#endif
 #if BARCODE // the bar code field's alignment: the document library keeps BarcodeAlign internal, with other names
 		public static void PictureAlignToBarCodeAlign(PictureAlignEnum pa, out BarcodeAlign h, out BarcodeAlign v)
 		{

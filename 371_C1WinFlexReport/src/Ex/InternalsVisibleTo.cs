@@ -1,3 +1,3 @@
-// The tests and the example make the report's event data through its internal constructors, as the report does.
+// The tests and the example reach the report's internal script engine, as 476's (the same engine on UWP) do.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("NetFx.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Examples")]

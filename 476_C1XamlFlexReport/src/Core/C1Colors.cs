@@ -3,9 +3,18 @@
 // assemblies it names; this one serves the report engine. Only the members the callers use.
 using System;
 using System.Reflection;
+#if WINFORMS
+using Color = System.Drawing.Color;
+using Colors = System.Drawing.Color;
+#else
 using Windows.UI;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     internal static class C1Colors
     {

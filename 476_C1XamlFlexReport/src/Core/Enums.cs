@@ -1,7 +1,11 @@
 // Written from its callers: the enums that the report engine's files use and no file of this part declares. The
 // members and values of the report enums that the older report engine (155_C1, C1.TalleRen) also has are taken
 // from there; the others hold only the members that the callers name.
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>Alignment of a picture within its field or section.</summary>
     public enum PictureAlignEnum

@@ -1,6 +1,10 @@
 // Written from its callers: the facade the report engine's messages come from (Strings.Name), over the
 // generated resource classes of this part; the Localization alias some files use names the same class.
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     using R = C1.Silverlight.FlexReport.Resources;
 
@@ -101,10 +105,18 @@ namespace C1.Xaml.FlexReport
     }
 }
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Localization
+#else
 namespace C1.Xaml.FlexReport.Localization
+#endif
 {
     /// <summary>The same messages under the Localization namespace.</summary>
+#if WINFORMS
+    internal class Strings : C1.Win.FlexReport.Strings
+#else
     internal class Strings : C1.Xaml.FlexReport.Strings
+#endif
     {
     }
 }

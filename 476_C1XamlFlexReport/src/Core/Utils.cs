@@ -4,9 +4,20 @@
 using System;
 using System.IO;
 using System.Reflection;
+#if WINFORMS
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+#else
 using Windows.Foundation;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     internal static partial class Utils
     {
@@ -28,22 +39,38 @@ namespace C1.Xaml.FlexReport
 
         public static bool IsNull(object v)
         {
+#if WINFORMS
+            return C1.Win.BeldaTor.Utils.IsNull(v);
+#else
             return C1.Xaml.Document.Utils.IsNull(v);
+#endif
         }
 
         public static bool AreObjectsEqual(object v1, object v2)
         {
+#if WINFORMS
+            return C1.Win.BeldaTor.Utils.AreObjectsEqual(v1, v2);
+#else
             return C1.Xaml.Document.Utils.AreObjectsEqual(v1, v2);
+#endif
         }
 
         public static void CopyStream(Stream src, Stream dst)
         {
+#if WINFORMS
+            C1.Win.BeldaTor.Utils.CopyStream(src, dst);
+#else
             C1.Xaml.Document.Utils.CopyStream(src, dst);
+#endif
         }
 
         public static Type GetInterface(Type type, string interfaceName, bool ignoreCase)
         {
+#if WINFORMS
+            return C1.Win.BeldaTor.Utils.GetInterface(type, interfaceName, ignoreCase);
+#else
             return C1.Xaml.Document.Utils.GetInterface(type, interfaceName, ignoreCase);
+#endif
         }
 
         /// <summary>The constructor without parameters, public or not (null if none).</summary>
@@ -54,7 +81,11 @@ namespace C1.Xaml.FlexReport
 
         // The document library keeps its formatter internal and grants this assembly no InternalsVisibleTo: it is
         // reached by reflection.
+#if WINFORMS
+        private static readonly MethodInfo s_FormatValue = typeof(C1.Win.BeldaTor.Utils).GetMethod("FormatValueTalleRen",
+#else
         private static readonly MethodInfo s_FormatValue = typeof(C1.Xaml.Document.Utils).GetMethod("FormatValueTalleRen",
+#endif
             BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null,
             new[] { typeof(string), typeof(System.Globalization.CultureInfo), typeof(object) }, null);
 

@@ -2,7 +2,11 @@ using System;
 using System.Collections;
 using System.Globalization;
 
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
 	/// <summary>
 	/// Represents an exception that is thrown when a syntax error occurs during the
@@ -183,7 +187,11 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 			// ToString output.
 			if (o is DateTime)
 			{
+#if WINFORMS
+				return C1.Win.FlexReport.Utils.FormatValueTalleRen("Short Date", Culture, o);
+#else
 				return C1.Xaml.FlexReport.Utils.FormatValueTalleRen("Short Date", Culture, o);
+#endif
 			}
 			else
 			{
@@ -494,13 +502,29 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 					switch (ParmCnt)
 					{
 						case 1:
+#if WINFORMS
+							return C1.Win.FlexReport.Utils.FormatValueTalleRen(string.Empty, m_Script.Culture, Parm(0));
+#else
 							return C1.Xaml.FlexReport.Utils.FormatValueTalleRen(string.Empty, m_Script.Culture, Parm(0));
+#endif
 						case 2:
+#if WINFORMS
+							return C1.Win.FlexReport.Utils.FormatValueTalleRen(ParmStr(1), m_Script.Culture, Parm(0));
+#else
 							return C1.Xaml.FlexReport.Utils.FormatValueTalleRen(ParmStr(1), m_Script.Culture, Parm(0));
+#endif
 						case 3:
+#if WINFORMS
+							return C1.Win.FlexReport.Utils.FormatValueTalleRen(ParmStr(1), m_Script.Culture, Parm(0));
+#else
 							return C1.Xaml.FlexReport.Utils.FormatValueTalleRen(ParmStr(1), m_Script.Culture, Parm(0));
+#endif
 						case 4:
+#if WINFORMS
+							return C1.Win.FlexReport.Utils.FormatValueTalleRen(ParmStr(1), m_Script.Culture, Parm(0));
+#else
 							return C1.Xaml.FlexReport.Utils.FormatValueTalleRen(ParmStr(1), m_Script.Culture, Parm(0));
+#endif
 					}
 					break;
 				case TKID.FORMATCURRENCY:
@@ -601,9 +625,17 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 					// Returns -1/0 rather than bool to match the other VB-style predicates.
 					return m_Script.TryToDateTime(Parm(0), out dtEmpty) ? -1 : 0;
 				case TKID.ISEMPTY:
+#if WINFORMS
+					return (C1.Win.BeldaTor.Utils.IsNull(Parm(0))) ? -1 : 0;
+#else
 					return (Document.Utils.IsNull(Parm(0))) ? -1 : 0;
+#endif
 				case TKID.ISNULL:
+#if WINFORMS
+					return C1.Win.BeldaTor.Utils.IsNull(Parm(0)) ? -1 : 0;
+#else
 					return Document.Utils.IsNull(Parm(0)) ? -1 : 0;
+#endif
 				case TKID.ISNUMERIC:
 					double dTmp;
 					return m_Script.TryToDbl(Parm(0), false, out dTmp) ? -1 : 0;

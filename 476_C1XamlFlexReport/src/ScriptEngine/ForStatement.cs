@@ -1,6 +1,10 @@
 using System;
 
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
     internal class ForStatement : Statement
     {

@@ -1,7 +1,11 @@
 using System.Collections;
 
 
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
     internal class ProcedureStatement : Statement
     {

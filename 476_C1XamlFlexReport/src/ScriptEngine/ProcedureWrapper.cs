@@ -1,6 +1,10 @@
 #pragma warning disable 1591
 
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine {
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine {
+#endif
 using System.Collections;
 
 internal class ProcedureWrapper {

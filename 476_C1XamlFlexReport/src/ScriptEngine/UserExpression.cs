@@ -2,11 +2,25 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+using Color = System.Drawing.Color;
+using Colors = System.Drawing.Color;
+#else
 using C1.Xaml.Document;
 using Windows.Foundation;
 using Windows.UI;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
     /// <summary>
     /// Expression whose token literal holds a host object; the parameter list is a chain of member
@@ -57,10 +71,18 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                     }
                     // Members declared on the runtime type are tried first so a hiding member in a
                     // derived class wins over the base one.
+#if WINFORMS
+                    pi = C1.Win.FlexReport.Utils.GetProperty(objType, itemName, c_BindFlags | BindingFlags.DeclaredOnly, null, parmTypes);
+#else
                     pi = C1.Xaml.FlexReport.Utils.GetProperty(objType, itemName, c_BindFlags | BindingFlags.DeclaredOnly, null, parmTypes);
+#endif
                     if (pi == null)
                     {
+#if WINFORMS
+                        pi = C1.Win.FlexReport.Utils.GetProperty(objType, itemName, c_BindFlags, null, parmTypes);
+#else
                         pi = C1.Xaml.FlexReport.Utils.GetProperty(objType, itemName, c_BindFlags, null, parmTypes);
+#endif
                     }
                     if (pi != null)
                     {
@@ -76,10 +98,18 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                     else
                     {
                         MethodInfo mi;
+#if WINFORMS
+                        mi = C1.Win.FlexReport.Utils.GetMethod(objType, itemName, c_BindFlags | BindingFlags.DeclaredOnly, parmTypes);
+#else
                         mi = C1.Xaml.FlexReport.Utils.GetMethod(objType, itemName, c_BindFlags | BindingFlags.DeclaredOnly, parmTypes);
+#endif
                         if (mi == null)
                         {
+#if WINFORMS
+                            mi = C1.Win.FlexReport.Utils.GetMethod(objType, itemName, c_BindFlags, parmTypes);
+#else
                             mi = C1.Xaml.FlexReport.Utils.GetMethod(objType, itemName, c_BindFlags, parmTypes);
+#endif
                         }
                         // No exact signature match: fall back to the single method by name and
                         // convert each argument to its parameter type. This throws when args is
@@ -142,10 +172,18 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                                         parmTypes[i] = typeof(int);
                                     }
                                 }
+#if WINFORMS
+                                pi = C1.Win.FlexReport.Utils.GetProperty(objType, "Item", c_BindFlags | BindingFlags.DeclaredOnly, null, parmTypes);
+#else
                                 pi = C1.Xaml.FlexReport.Utils.GetProperty(objType, "Item", c_BindFlags | BindingFlags.DeclaredOnly, null, parmTypes);
+#endif
                                 if (pi == null)
                                 {
+#if WINFORMS
+                                    pi = C1.Win.FlexReport.Utils.GetProperty(objType, "Item", c_BindFlags, null, parmTypes);
+#else
                                     pi = C1.Xaml.FlexReport.Utils.GetProperty(objType, "Item", c_BindFlags, null, parmTypes);
+#endif
                                 }
                                 if (pi != null)
                                 {
@@ -184,7 +222,11 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                             parmTypes[i] = args[i].GetType();
                         }
                         MethodInfo mi;
+#if WINFORMS
+                        mi = C1.Win.FlexReport.Utils.GetMethod(objType, "Value", c_BindFlags, parmTypes);
+#else
                         mi = C1.Xaml.FlexReport.Utils.GetMethod(objType, "Value", c_BindFlags, parmTypes);
+#endif
                         if (mi != null)
                         {
                             obj = mi.Invoke(obj, args);
@@ -200,7 +242,11 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                                 parmTypes[i] = args[i].GetType();
                             }
                         }
+#if WINFORMS
+                        mi = C1.Win.FlexReport.Utils.GetMethod(objType, "Value", c_BindFlags, parmTypes);
+#else
                         mi = C1.Xaml.FlexReport.Utils.GetMethod(objType, "Value", c_BindFlags, parmTypes);
+#endif
                         if (mi != null)
                         {
                             obj = mi.Invoke(obj, args);
@@ -330,7 +376,11 @@ namespace C1.Xaml.FlexReport.ScriptEngine
             }
             else
             {
+#if WINFORMS
+                if (C1.Win.BeldaTor.Utils.IsNull(value))
+#else
                 if (C1.Xaml.Document.Utils.IsNull(value))
+#endif
                 {
                     pi.SetValue(obj, value, null);
                     return;
@@ -340,13 +390,21 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                     pi.SetValue(obj, value, null);
                     return;
                 }
+#if WINFORMS
+                else if (C1.Win.BeldaTor.Utils.IsEnum(pi.PropertyType))
+#else
                 else if (C1.Xaml.Document.Utils.IsEnum(pi.PropertyType))
+#endif
                 {
                     double val;
                     string name;
                     // Numeric values are parsed by their integer text so Enum.Parse maps them to
                     // the underlying value; e.g. 2.9 parses as "2".
+#if WINFORMS
+                    if (C1.Win.BeldaTor.Utils.TryAsNumber(value, out val))
+#else
                     if (C1.Xaml.Document.Utils.TryAsNumber(value, out val))
+#endif
                     {
                         name = ((int)val).ToString();
                     }
@@ -372,7 +430,11 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                 }
 
                 //default op is to just try it
+#if WINFORMS
+                Type iScriptValue = C1.Win.BeldaTor.Utils.GetInterface(pi.PropertyType, typeof(IScriptValue).Name, false);
+#else
                 Type iScriptValue = C1.Xaml.Document.Utils.GetInterface(pi.PropertyType, typeof(IScriptValue).Name, false);
+#endif
                 // Properties holding an IScriptValue are updated in place through that value,
                 // never replaced.
                 if (iScriptValue == typeof(IScriptValue))
@@ -461,12 +523,20 @@ namespace C1.Xaml.FlexReport.ScriptEngine
         {
             object obj = this.UserObject;
 
+#if WINFORMS
+            if (C1.Win.BeldaTor.Utils.IsNull(obj))
+#else
             if (C1.Xaml.Document.Utils.IsNull(obj))
+#endif
                 return null;
 
             Type objType = obj.GetType();
 
+#if WINFORMS
+            if (obj is string || C1.Win.BeldaTor.Utils.IsValueType(objType))
+#else
             if (obj is string || C1.Xaml.Document.Utils.IsValueType(objType))
+#endif
             {
                 return obj;
             }
@@ -506,7 +576,11 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 
                 objType = obj.GetType();
 
+#if WINFORMS
+                if (obj is string || C1.Win.BeldaTor.Utils.IsValueType(objType))
+#else
                 if (obj is string || C1.Xaml.Document.Utils.IsValueType(objType))
+#endif
                 {
                     return obj;
                 }
@@ -525,7 +599,11 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                         return GetObjectValue(pi.GetValue(obj, null));
                     }
 
+#if WINFORMS
+                    MethodInfo mi = C1.Win.FlexReport.Utils.GetMethod(objType, "Value", BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic, new Type[0]);
+#else
                     MethodInfo mi = C1.Xaml.FlexReport.Utils.GetMethod(objType, "Value", BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic, new Type[0]);
+#endif
                     if (mi != null)
                     {
                         return GetObjectValue(mi.Invoke(obj, null));

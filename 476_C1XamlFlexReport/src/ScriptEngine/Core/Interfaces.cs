@@ -1,6 +1,10 @@
 // Written from their callers: the interfaces through which the script engine reads and assigns the report's values
 // (split from src/Core/Interfaces.cs, whose other interfaces belong to the report's layout).
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>A value the script engine can read.</summary>
     public interface IReadonlyScriptValue

@@ -1,6 +1,10 @@
 // A script's text with its module name. Taken from the older report engine's script engine (155_C1,
 // C1.TalleRen.Util.ScriptEngine.Script).
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
     internal class Script
     {

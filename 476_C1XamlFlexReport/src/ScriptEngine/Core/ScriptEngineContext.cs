@@ -4,7 +4,11 @@
 using System;
 using System.Globalization;
 
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
     internal abstract class ScriptEngineContext
     {

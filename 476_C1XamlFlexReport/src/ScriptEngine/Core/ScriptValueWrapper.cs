@@ -1,6 +1,10 @@
 // A script variable (a named value, optionally constant). Taken from the older report engine's script engine (155_C1,
 // C1.TalleRen.Util.ScriptEngine.ScriptValueWrapper); UserExpression reads and sets such variables.
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
 	internal class ScriptValueWrapper
 	{

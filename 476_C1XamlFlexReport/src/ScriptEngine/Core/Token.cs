@@ -7,7 +7,11 @@ using System;
 using System.Collections;
 using System.Globalization;
 
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
 	/// <summary>
 	/// Members within one declaration line share an operator or token family; TKTYPE groups these

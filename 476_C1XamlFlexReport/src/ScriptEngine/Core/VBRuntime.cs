@@ -6,7 +6,11 @@ using System.Globalization;
 using System.Threading;
 using VB = Microsoft.VisualBasic;
 
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
     internal static class VBCulture
     {

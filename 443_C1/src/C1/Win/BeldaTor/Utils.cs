@@ -3,7 +3,7 @@
 // is the library's own (446_C1XamlDocument's Utils states it).
 namespace C1.Win.BeldaTor
 {
-	internal static class Utils
+	internal static partial class Utils
 	{
 		/// <summary>Two nulls are equal; a null and a value are not; two values compare by Equals.</summary>
 		public static bool AreObjectsEqual(object v1, object v2)
