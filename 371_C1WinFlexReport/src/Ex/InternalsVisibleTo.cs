@@ -1,3 +1,4 @@
-// The tests and the example reach the report's internal script engine, as 476's (the same engine on UWP) do.
+// The tests and the example make the report's event data through its internal constructors, as the report does, and
+// reach its internal script engine (linked from 476, whose tests reach it the same way).
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("NetFx.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Examples")]
