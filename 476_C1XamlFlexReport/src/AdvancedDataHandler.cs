@@ -1,12 +1,22 @@
 using System;
 using System.Collections.Generic;
 
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.FlexReport.DataAccessEngine;
+using C1.Win.FlexReport.ScriptEngine;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.FlexReport.DataAccessEngine;
 using C1.Xaml.FlexReport.ScriptEngine;
+#endif
 using Math = System.Math;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	/// <summary>
 	/// Wraps a raw DataHandler and exposes a filtered, optionally capped and sorted view of its

@@ -1,11 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.ScriptEngine;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.ScriptEngine;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	/// <summary>
 	/// Represents the collection of allowed values for a report parameter that are
@@ -45,12 +55,20 @@ namespace C1.Xaml.FlexReport
 				return true;
 
 			// An empty value is kept only when the parameter is nullable.
+#if WINFORMS
+			if (C1.Win.BeldaTor.Utils.IsEmpty(value))
+#else
 			if (C1.Xaml.Document.Utils.IsEmpty(value))
+#endif
 				return rp.Nullable;
 
 			// Text parameters that disallow blanks drop values whose string form is empty, e.g. an
 			// empty string or a value formatting to "".
+#if WINFORMS
+			if (rp.DataType == C1.Win.BeldaTor.ParameterType.String && !rp.AllowBlank &&
+#else
 			if (rp.DataType == C1.Xaml.Document.ParameterType.String && !rp.AllowBlank &&
+#endif
 				string.IsNullOrEmpty(rp.ParentReport.ScriptContext.ValueToString(value)))
 			{
 				return false;

@@ -1,7 +1,15 @@
 using System.Linq;
+#if WINFORMS
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	/// <summary>
 	/// Represents the collection of allowed values for a report parameter that are

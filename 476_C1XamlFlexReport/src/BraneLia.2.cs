@@ -2,17 +2,36 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.BeldaTor.Util;
+using C1.Win.FlexReport.Rendering;
+using FC = C1.Win.FlexReport.Rendering.FC;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.Document.Util;
 using C1.Xaml.FlexReport.Rendering;
 using FC = C1.Xaml.FlexReport.Rendering.FC;
+#endif
 
+#if WINFORMS
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+#else
 using Windows.Foundation;
+#endif
 
 using Math = System.Math;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     partial class BraneLia : IRepeatedFooter
     {
@@ -898,7 +917,11 @@ namespace C1.Xaml.FlexReport
 
         #endregion
 
+#if WINFORMS
+        void InitializeRendering(C1.Win.BeldaTor.IExecutionContext context)
+#else
         void InitializeRendering(Document.IExecutionContext context)
+#endif
         {
             // The content is cleared under the same lock readers of it use.
             lock (_contentSyncObject)

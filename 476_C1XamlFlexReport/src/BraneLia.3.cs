@@ -1,5 +1,17 @@
 using System;
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+using C1.Win.FlexReport.Rendering;
+    using FC = C1.Win.FlexReport.Rendering.FC;
+using C1.Win.FlexReport.ScriptEngine;
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.BeldaTor.Util;
+#else
 using Windows.Foundation;
 using Windows.UI.Core;
 using Windows.UI.Popups;
@@ -10,8 +22,13 @@ using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.Document.Util;
 using Windows.UI.Xaml;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Represents a report designed by using the <see cref="FlexReportDesigner"/> and provides API for rendering it.
@@ -310,7 +327,11 @@ namespace C1.Xaml.FlexReport
                     page.Y = 0;
                     page.PageNo = builtContent.PageNo;
                     page.PageCount = builtContent.PageCount;
+#if WINFORMS
+                    page.Margins = new C1.Win.Interop.Thickness(0, 0, 0, 0);
+#else
                     page.Margins = new Windows.UI.Xaml.Thickness(0, 0, 0, 0);
+#endif
 
                     currentSection = new RenderSection();
                     _renderContent.Document.Body.Sections.Add(currentSection);

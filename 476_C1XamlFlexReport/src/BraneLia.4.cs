@@ -3,6 +3,15 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.BeldaTor.Util;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.FlexReport.ScriptEngine;
+using C1.Win.FlexReport.Serialization;
+using Script = C1.Win.FlexReport.ScriptEngine.Script;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.Document.Util;
@@ -11,8 +20,13 @@ using C1.Xaml.FlexReport.ScriptEngine;
 using C1.Xaml.FlexReport.Serialization;
 using Script = C1.Xaml.FlexReport.ScriptEngine.Script;
 using Windows.Storage;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	partial class BraneLia
 	{
@@ -431,7 +445,11 @@ namespace C1.Xaml.FlexReport
 		internal BeldaTor RenderDocument { get { return MasterReport._renderContent.Document; } }
         internal List<C1Page> RenderPages { get { return MasterReport._renderContent.Pages; } }
 
+#if WINFORMS
+		internal C1.Win.FlexReport.ScriptEngine.ScriptEngine ScriptEngine { get { return _scriptEngine; } }
+#else
 		internal C1.Xaml.FlexReport.ScriptEngine.ScriptEngine ScriptEngine { get { return _scriptEngine; } }
+#endif
 
 		internal ReportScriptContext ScriptContext { get { return _scriptContext; } }
 
@@ -648,7 +666,11 @@ namespace C1.Xaml.FlexReport
 		}
 
 
+#if WINFORMS
+		protected override C1.Win.BeldaTor.ParameterCollection CreateParametersCollection()
+#else
 		protected override C1.Xaml.Document.ParameterCollection CreateParametersCollection()
+#endif
 		{
 			ReportParameterCollection result = new ReportParameterCollection();
 			result.Owner = this;
@@ -659,7 +681,11 @@ namespace C1.Xaml.FlexReport
 		{
 			base.Init();
 
+#if WINFORMS
+			_scriptEngine = new C1.Win.FlexReport.ScriptEngine.ScriptEngine();
+#else
 			_scriptEngine = new C1.Xaml.FlexReport.ScriptEngine.ScriptEngine();
+#endif
 
 			_scriptContext = new ReportScriptContext(this);
 
@@ -799,9 +825,17 @@ namespace C1.Xaml.FlexReport
 
         private string GetReportParameterDisplayText(object value, ParameterType parameterType, bool checkNull)
         {
+#if WINFORMS
+            if (checkNull && C1.Win.BeldaTor.Utils.IsNull(value))
+#else
             if (checkNull && C1.Xaml.Document.Utils.IsNull(value))
+#endif
             {
+#if WINFORMS
+                return C1.Win.BeldaTor.Strings.Parameter.Null;
+#else
                 return C1.Xaml.Document.Strings.Parameter.Null;
+#endif
             }
 
             switch (parameterType)
@@ -817,6 +851,7 @@ namespace C1.Xaml.FlexReport
             }
         }
 
+#if !WINFORMS // 371's BraneLia.cs
         internal override void InternalValidateParameters(List<ParameterValidationError> errors, IExecutionContext context)
         {
             // Each parameter's dependencies are queued ahead of it. Their errors are then already
@@ -870,20 +905,36 @@ namespace C1.Xaml.FlexReport
 
                     // An empty value on a non-nullable parameter is reported, and the remaining
                     // checks are skipped.
+#if WINFORMS
+                    if (C1.Win.BeldaTor.Utils.IsEmpty(p.Value) && !p.Nullable)
+#else
                     if (C1.Xaml.Document.Utils.IsEmpty(p.Value) && !p.Nullable)
+#endif
                     {
+#if WINFORMS
+                        ParameterValidationError pve = new ParameterValidationError(p, p.Value, string.Format(C1.Win.BeldaTor.Strings.Parameter.ParameterCanNotBeNull, p.Name));
+#else
                         ParameterValidationError pve = new ParameterValidationError(p, p.Value, string.Format(C1.Xaml.Document.Strings.Parameter.ParameterCanNotBeNull, p.Name));
+#endif
                         errors.Add(pve);
                         continue;
                     }
 
                     // This applies only to a single non-empty string value whose display text is
                     // empty.
+#if WINFORMS
+                    if (p.DataType == ParameterType.String && !p.AllowBlank && arr == null && !C1.Win.BeldaTor.Utils.IsEmpty(p.Value))
+#else
                     if (p.DataType == ParameterType.String && !p.AllowBlank && arr == null && !C1.Xaml.Document.Utils.IsEmpty(p.Value))
+#endif
                     {
                         if (string.IsNullOrEmpty(GetReportParameterDisplayText(p.Value, p.DataType, false)))
                         {
+#if WINFORMS
+                            ParameterValidationError pve = new ParameterValidationError(p, p.Value, string.Format(C1.Win.BeldaTor.Strings.Parameter.ParameterCanNotBeEmpty, p.Name));
+#else
                             ParameterValidationError pve = new ParameterValidationError(p, p.Value, string.Format(C1.Xaml.Document.Strings.Parameter.ParameterCanNotBeEmpty, p.Name));
+#endif
                             errors.Add(pve);
                             continue;
                         }
@@ -898,9 +949,17 @@ namespace C1.Xaml.FlexReport
                             {
                                 // An empty value on a nullable parameter passes even when it is
                                 // not among the allowed values.
+#if WINFORMS
+                                if (C1.Win.BeldaTor.Utils.IsEmpty(p.Value) && p.Nullable)
+#else
                                 if (C1.Xaml.Document.Utils.IsEmpty(p.Value) && p.Nullable)
+#endif
                                 {
+#if WINFORMS
+                                    p.DisplayText = C1.Win.BeldaTor.Strings.Parameter.Null;
+#else
                                     p.DisplayText = C1.Xaml.Document.Strings.Parameter.Null;
+#endif
                                 }
                                 else
                                 {
@@ -985,12 +1044,15 @@ namespace C1.Xaml.FlexReport
                 }
             }
         }
+#endif
 
+#if !WINFORMS // 371's BraneLia.cs
         internal void BeginGenerate()
         {
             // Each generation starts uncancelled.
             _cancel = false;
         }
+#endif
         #endregion
     }
 }

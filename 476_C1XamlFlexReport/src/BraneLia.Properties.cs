@@ -5,10 +5,18 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+#if WINFORMS
+using C1.Win.BeldaTor;
+#else
 using Windows.Storage;
 using C1.Xaml.Document;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     public partial class BraneLia
     {

@@ -9,12 +9,23 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Xml;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Export;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.Serialization;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Export;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     public partial class BraneLia
     {

@@ -1,4 +1,8 @@
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     using System;
     using System.Collections.Generic;
@@ -9,6 +13,19 @@ namespace C1.Xaml.FlexReport
     using System.IO;
     using System.Net;
     using System.Text.RegularExpressions;
+#if WINFORMS
+    using C1.Win.Interop;
+    using Point = C1.Win.Interop.Point;
+    using Size = C1.Win.Interop.Size;
+    using Rect = C1.Win.Interop.Rect;
+    using C1.Win.BeldaTor;
+    using C1.Win.BeldaTor.Serialization;
+    using C1.Win.BeldaTor.Util;
+    using C1.Win.FlexReport.Rendering;
+    using FC = C1.Win.FlexReport.Rendering.FC;
+    using C1.Win.FlexReport.ScriptEngine;
+    using Style = C1.Win.BeldaTor.Style;
+#else
     using Windows.Foundation;
     using Windows.UI.Xaml;
     using Windows.UI.Xaml.Media;
@@ -21,6 +38,7 @@ namespace C1.Xaml.FlexReport
     using FC = C1.Xaml.FlexReport.Rendering.FC;
     using C1.Xaml.FlexReport.ScriptEngine;
     using Style = C1.Xaml.Document.Style;
+#endif
 
     /// <summary>
     /// Describes a report.
@@ -425,7 +443,11 @@ namespace C1.Xaml.FlexReport
 
         #region  ** observable document object support
 
+#if WINFORMS
+        internal C1.Win.BeldaTor.DictionaryImage GetDictionaryImage(string prefix)
+#else
         internal C1.Xaml.Document.DictionaryImage GetDictionaryImage(string prefix)
+#endif
         {
             // The unique name stops the new image from colliding with existing entries in the
             // document dictionary.

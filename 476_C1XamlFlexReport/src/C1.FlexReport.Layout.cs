@@ -1,9 +1,18 @@
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.FlexReport.Rendering;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.FlexReport.Rendering;
+#endif
 using System;
 using System.Collections.Generic;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
   partial class BraneLia
   {
@@ -167,7 +176,11 @@ namespace C1.Xaml.FlexReport
       {
         Document = new BeldaTor();
         Document.MeasurementUnits = UnitTypeEnum.InHs;
+#if WINFORMS
+        C1.Win.BeldaTor.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
+#else
         Document.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
+#endif
         
         Pages = new List<C1Page>();
         Dirty = true;
@@ -182,7 +195,11 @@ namespace C1.Xaml.FlexReport
       {
         Document.Clear();
         Document.MeasurementUnits = UnitTypeEnum.InHs;
+#if WINFORMS
+        C1.Win.BeldaTor.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
+#else
         Document.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
+#endif
         Pages.Clear();
         Dirty = true;
       }

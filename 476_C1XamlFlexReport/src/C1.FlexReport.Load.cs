@@ -3,15 +3,25 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using System.Threading.Tasks;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.BeldaTor.Serialization;
+#else
 using Windows.Storage;
 using Windows.UI.Xaml.Markup;
 using C1.Xaml.Document;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml;
 using C1.Xaml.Document.Serialization;
+#endif
 using System.IO.Compression;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
   partial class BraneLia
   {

@@ -1,8 +1,17 @@
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.FlexReport.Rendering;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.FlexReport.Rendering;
+#endif
 using System.Threading;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
   partial class BraneLia
   {

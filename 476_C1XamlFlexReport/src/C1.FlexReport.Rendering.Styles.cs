@@ -1,11 +1,22 @@
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.FlexReport.Rendering;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml;
+#endif
 using System.Collections.Generic;
+#if !WINFORMS
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Media;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
   partial class BraneLia
   {

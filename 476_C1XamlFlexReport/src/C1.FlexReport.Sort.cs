@@ -1,10 +1,20 @@
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.FlexReport;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.BeldaTor;
+#else
 using C1.Xaml.FlexReport;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml;
 using C1.Xaml.Document;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
   partial class BraneLia
   {

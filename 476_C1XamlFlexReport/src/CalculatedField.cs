@@ -1,8 +1,17 @@
 using System;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Represents the calculated field (binding).

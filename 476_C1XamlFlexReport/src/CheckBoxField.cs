@@ -2,15 +2,32 @@
 using System;
 using System.ComponentModel;
 
+#if WINFORMS
+using C1.Win.FlexReport.Rendering;
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+using C1.Win.BeldaTor;
+using Color = System.Drawing.Color;
+using Colors = System.Drawing.Color;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.BeldaTor.Util;
+#else
 using C1.Xaml.FlexReport.Rendering;
 using Windows.Foundation;
 using C1.Xaml.Document;
 using Windows.UI;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.Document.Util;
+#endif
 #endregion
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// The field that represents a check box.
@@ -202,7 +219,11 @@ namespace C1.Xaml.FlexReport
                 get;
                 set;
             }
+#if WINFORMS
+            public C1.Win.BeldaTor.C1Image Image
+#else
             public C1.Xaml.Document.C1Image Image
+#endif
             {
                 get;
                 set;
@@ -244,8 +265,16 @@ namespace C1.Xaml.FlexReport
         CheckMark _checkMark;
         PictureAlignEnum _checkAlign;
 
+#if WINFORMS
+        C1.Win.FlexReport.Rendering.StyleCache m_StyleCacheCheckMark;
+#else
         C1.Xaml.FlexReport.Rendering.StyleCache m_StyleCacheCheckMark;
+#endif
+#if WINFORMS
+        C1.Win.FlexReport.Rendering.StyleCache m_StyleCacheText;
+#else
         C1.Xaml.FlexReport.Rendering.StyleCache m_StyleCacheText;
+#endif
 
         ResImage _checkedImage;
         ResImage _uncheckedImage;
@@ -283,7 +312,11 @@ namespace C1.Xaml.FlexReport
         #endregion Static
 
         #region Private virtual
+#if WINFORMS
+        internal override C1.Win.BeldaTor.Serialization.IC1PropsTable GetPropsTable()
+#else
         internal override C1.Xaml.Document.Serialization.IC1PropsTable GetPropsTable()
+#endif
         {
             return s_PropsTable;
         }
@@ -437,8 +470,16 @@ namespace C1.Xaml.FlexReport
 
         private void GetContentAutoSize(double? width, double? height, out double autoWidth, out double autoHeight)
         {
+#if WINFORMS
+            Size checkMarkSize = C1.Win.FlexReport.Utils.ZeroSize;
+#else
             Size checkMarkSize = C1.Xaml.FlexReport.Utils.ZeroSize;
+#endif
+#if WINFORMS
+            Size textSize = C1.Win.FlexReport.Utils.ZeroSize;
+#else
             Size textSize = C1.Xaml.FlexReport.Utils.ZeroSize;
+#endif
 
             var measurementContext = ParentReport.MeasureContext;
             // The same width and height limits are passed to both the check mark and the text
@@ -446,7 +487,11 @@ namespace C1.Xaml.FlexReport
             GetCheckMarkSize(measurementContext, CheckState, width, height, ParentReport.RenderDocument.Dictionary, ref checkMarkSize);
             GetTextSize(measurementContext, width, height, ref textSize, TextAngle, LineSpacing);
 
+#if WINFORMS
+            Size retSize = C1.Win.FlexReport.Utils.ZeroSize;
+#else
             Size retSize = C1.Xaml.FlexReport.Utils.ZeroSize;
+#endif
 
             switch (_checkAlign)
             {
@@ -481,7 +526,11 @@ namespace C1.Xaml.FlexReport
             autoWidth = width.HasValue ? width.Value : retSize.Width;
             autoHeight = height.HasValue ? height.Value : retSize.Height;
         }
+#if WINFORMS
+        private void GetTextSize(C1.Win.BeldaTor.Util.IC1TextMeasurementContext textMeasurementContext, string text, FontHolder font, double? width, double? height, ref Size size, float textAngle, double lineSpacing)
+#else
         private void GetTextSize(C1.Xaml.Document.Util.IC1TextMeasurementContext textMeasurementContext, string text, FontHolder font, double? width, double? height, ref Size size, float textAngle, double lineSpacing)
+#endif
         {
             C1TextLayout layout = textMeasurementContext.TextLayout;
             layout.Clear();
@@ -510,22 +559,38 @@ namespace C1.Xaml.FlexReport
             size.Width = width.HasValue ? width.Value : textMeasurementContext.FromPixelsX(layout.Width, UnitTypeEnum.Document);
             size.Height = height.HasValue ? height.Value : textMeasurementContext.FromPixelsY(layout.Height, UnitTypeEnum.Document);
         }
+#if WINFORMS
+        private void GetTextSize(C1.Win.BeldaTor.Util.IC1TextMeasurementContext textMeasurementContext, double? width, double? height, ref Size size, float textAngle, double lineSpacing)
+#else
         private void GetTextSize(C1.Xaml.Document.Util.IC1TextMeasurementContext textMeasurementContext, double? width, double? height, ref Size size, float textAngle, double lineSpacing)
+#endif
         {
             GetTextSize(textMeasurementContext, Text.Value, this.Font, width, height, ref size, textAngle, lineSpacing);
         }
 
+#if WINFORMS
+        private void GetCheckMarkSymbolSize(C1.Win.BeldaTor.Util.IC1TextMeasurementContext measurementContext, int checkState, double? width, double? height, ref Size size)
+#else
         private void GetCheckMarkSymbolSize(C1.Xaml.Document.Util.IC1TextMeasurementContext measurementContext, int checkState, double? width, double? height, ref Size size)
+#endif
         {
             string text = GetCheckMarkSymbol(checkState);
             // Symbols are measured unrotated and at single spacing (100), whatever the field's own
             // angle and line spacing are.
             GetTextSize(measurementContext, text, CheckMark.Font, width, height, ref size, 0, 100);
         }
+#if WINFORMS
+        private void GetCheckMarkImageSize(int checkState, double? width, double? height, C1.Win.BeldaTor.Dictionary dictionary, ref Size size)
+#else
         private void GetCheckMarkImageSize(int checkState, double? width, double? height, C1.Xaml.Document.Dictionary dictionary, ref Size size)
+#endif
         {
             ResImage image = GetCheckMarkImage(checkState, dictionary);
+#if WINFORMS
+            Size imageSize = C1.Win.FlexReport.Utils.ZeroSize;
+#else
             Size imageSize = C1.Xaml.FlexReport.Utils.ZeroSize;
+#endif
             if (image != null)
                 imageSize = image.Size;
 
@@ -535,7 +600,11 @@ namespace C1.Xaml.FlexReport
             size.Height = height.HasValue ? height.Value : imageSize.Height;
         }
 
+#if WINFORMS
+        private C1.Win.FlexReport.Rendering.ImageBrick BuildImageCheckMarkBrick(CheckBoxBrick ownerBrick)
+#else
         private C1.Xaml.FlexReport.Rendering.ImageBrick BuildImageCheckMarkBrick(CheckBoxBrick ownerBrick)
+#endif
         {
             ImageBrick brick;
             brick = new ImageBrick(this);
@@ -576,7 +645,11 @@ namespace C1.Xaml.FlexReport
 
             return brick;
         }
+#if WINFORMS
+        private ResImage GetCheckMarkImage(ResImage standardImage, PictureHolder customImagePictureHolder, C1.Win.BeldaTor.Dictionary dictionary, ref ResImage image)
+#else
         private ResImage GetCheckMarkImage(ResImage standardImage, PictureHolder customImagePictureHolder, C1.Xaml.Document.Dictionary dictionary, ref ResImage image)
+#endif
         {
             // Each state's image is resolved once and then kept in its field until AfterRender or
             // the matching Reset*Image clears it. For symbol styles no image is made, so the field
@@ -597,14 +670,22 @@ namespace C1.Xaml.FlexReport
                     // picture can depend on the current data. Unlike a standard picture, it is not
                     // added to the dictionary here; the brick builder adds it.
                     customImagePictureHolder.CalculateValue(this.ParentReport, dictionary);
+#if WINFORMS
+                    image = new ResImage() {ImageName = customImagePictureHolder.ImageName, Image = new C1.Win.BeldaTor.C1Image(customImagePictureHolder.Image), Size = Utils.GetImageSize(customImagePictureHolder.Image)};
+#else
                     image = new ResImage() {ImageName = customImagePictureHolder.ImageName, Image = new C1.Xaml.Document.C1Image(customImagePictureHolder.Image), Size = Utils.GetImageSize(customImagePictureHolder.Image)};
+#endif
                 }
             }
 
             return image;
         }
 
+#if WINFORMS
+        private C1.Win.FlexReport.Rendering.TextBrick BuildTextCheckMarkBrick(CheckBoxBrick ownerBrick)
+#else
         private C1.Xaml.FlexReport.Rendering.TextBrick BuildTextCheckMarkBrick(CheckBoxBrick ownerBrick)
+#endif
         {
             TextBrick brick;
             brick = new TextBrick(this);
@@ -652,7 +733,11 @@ namespace C1.Xaml.FlexReport
             return null;
         }
 
+#if WINFORMS
+        private C1.Win.FlexReport.Rendering.TextBrick BuildTextBrick(CheckBoxBrick ownerBrick)
+#else
         private C1.Xaml.FlexReport.Rendering.TextBrick BuildTextBrick(CheckBoxBrick ownerBrick)
+#endif
         {
             TextBrick brick;
             brick = new TextBrick(this);
@@ -721,9 +806,17 @@ namespace C1.Xaml.FlexReport
 
             return retSymbol;
         }
+#if WINFORMS
+        internal void GetCheckMarkSize(C1.Win.BeldaTor.Util.IC1TextMeasurementContext measurementContext, int checkState, double? width, double? height, C1.Win.BeldaTor.Dictionary dictionary, ref Size size)
+#else
         internal void GetCheckMarkSize(C1.Xaml.Document.Util.IC1TextMeasurementContext measurementContext, int checkState, double? width, double? height, C1.Xaml.Document.Dictionary dictionary, ref Size size)
+#endif
         {
+#if WINFORMS
+            size = C1.Win.FlexReport.Utils.ZeroSize;
+#else
             size = C1.Xaml.FlexReport.Utils.ZeroSize;
+#endif
             switch (CheckMark.Style)
             {
                 case CheckMarkStyle.CheckBox:
@@ -738,7 +831,11 @@ namespace C1.Xaml.FlexReport
                     break;
             }
         }
+#if WINFORMS
+        internal ResImage GetCheckMarkImage(int checkState, C1.Win.BeldaTor.Dictionary dictionary)
+#else
         internal ResImage GetCheckMarkImage(int checkState, C1.Xaml.Document.Dictionary dictionary)
+#endif
         {
             switch (checkState)
             {
@@ -760,8 +857,16 @@ namespace C1.Xaml.FlexReport
 
             // Both caches exist only between BeforeRender and AfterRender. Code that uses them
             // outside that span must check for null, as ResetStyle does.
+#if WINFORMS
+            m_StyleCacheCheckMark = new C1.Win.FlexReport.Rendering.StyleCache(ParentReport.RenderDocument.Style.Children);
+#else
             m_StyleCacheCheckMark = new C1.Xaml.FlexReport.Rendering.StyleCache(ParentReport.RenderDocument.Style.Children);
+#endif
+#if WINFORMS
+            m_StyleCacheText = new C1.Win.FlexReport.Rendering.StyleCache(ParentReport.RenderDocument.Style.Children);
+#else
             m_StyleCacheText = new C1.Xaml.FlexReport.Rendering.StyleCache(ParentReport.RenderDocument.Style.Children);
+#endif
         }
         internal override void AfterRender()
         {
@@ -859,7 +964,11 @@ namespace C1.Xaml.FlexReport
 
             brick.Bounds = m_RenderBounds;
 
+#if WINFORMS
+            Size checkMarkSize = C1.Win.FlexReport.Utils.ZeroSize;
+#else
             Size checkMarkSize = C1.Xaml.FlexReport.Utils.ZeroSize;
+#endif
             // The check mark is measured with no width or height limit, which gives its natural
             // size. GetBounds then clamps that size to the inner area.
             GetCheckMarkSize(ParentReport.MeasureContext, CheckState, null, null, ParentReport.RenderDocument.Dictionary, ref checkMarkSize);
@@ -947,8 +1056,16 @@ namespace C1.Xaml.FlexReport
         {
             // Check mark can't be greater than its bounds, if they are specified.
             checkMarkSize = new Size(Math.Min(checkMarkSize.Width, bounds.Width), Math.Min(checkMarkSize.Height, bounds.Height));
+#if WINFORMS
+            checkMarkBounds = C1.Win.FlexReport.Utils.ZeroRect;
+#else
             checkMarkBounds = C1.Xaml.FlexReport.Utils.ZeroRect;
+#endif
+#if WINFORMS
+            textBounds = C1.Win.FlexReport.Utils.ZeroRect;
+#else
             textBounds = C1.Xaml.FlexReport.Utils.ZeroRect;
+#endif
 
             PictureAlignEnum rtlAlign = CheckAlign;
 

@@ -1,13 +1,26 @@
 using System.ComponentModel;
+#if WINFORMS
+using C1.Win.BeldaTor.Util;
+using Font = C1.Win.BeldaTor.Util.Font;
+#else
 using C1.Xaml.Document.Util;
 using Font = C1.Xaml.Document.Util.Font;
+#endif
 
+#if !WINFORMS
 using Windows.UI.Xaml;
+#endif
 using System.Linq.Expressions;
 
+#if WINFORMS
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.Serialization;
+namespace C1.Win.FlexReport
+#else
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Serialization;
 namespace C1.Xaml.FlexReport
+#endif
 {
 	/// <summary>
 	/// Renders checkbox in Glyph or Image style

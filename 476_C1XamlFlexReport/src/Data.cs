@@ -1,9 +1,18 @@
+#if WINFORMS
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.ScriptEngine;
+#else
 using C1.Xaml.Document.Serialization;
 using Windows.UI.Xaml;
 using C1.Xaml.FlexReport.ScriptEngine;
+#endif
 using System;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     #region SubreportParameterValue
 
@@ -11,7 +20,11 @@ namespace C1.Xaml.FlexReport
     /// Defines a value of a <see cref="SubreportParameter"/>.
     /// </summary>
     /// <include file='help.xml' path='FlexReport/SubreportParameterValue/class/*' />
+#if WINFORMS
+    public class SubreportParameterValue : C1.Win.BeldaTor.NamedObject, IC1Serializable, IScriptContextProvider
+#else
     public class SubreportParameterValue : C1.Xaml.Document.NamedObject, IC1Serializable, IScriptContextProvider
+#endif
     {
         #region Fields
 

@@ -1,6 +1,10 @@
 using System;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// The exception that is thrown when data access fails.

@@ -2,8 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
+#if WINFORMS
+using C1.Win.FlexReport.ScriptEngine;
+#else
 using C1.Xaml.FlexReport.ScriptEngine;
+#endif
 
+#if !WINFORMS
 using winRT = global::Windows.UI;
 using wucp = global::Windows.UI.ViewManagement;
 using wux = global::Windows.UI.Xaml;
@@ -11,8 +16,13 @@ using wuxc = global::Windows.UI.Xaml.Controls;
 using wuxd = global::Windows.UI.Xaml.Documents;
 using wuxi = global::Windows.UI.Xaml.Input;
 using wuxm = global::Windows.UI.Xaml.Media;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// This collection is a special collection that allows fileds without indices.

@@ -1,9 +1,18 @@
 using System;
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.FlexReport.ScriptEngine;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.FlexReport.ScriptEngine;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Saves the cursor position when created and restores it on Dispose. Use it in a using block

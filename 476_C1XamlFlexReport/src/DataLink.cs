@@ -1,4 +1,8 @@
+#if WINFORMS
+using C1.Win.BeldaTor;
+#else
 using C1.Xaml.Document;
+#endif
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,10 +11,16 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+#if !WINFORMS
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Interop;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// abstract base class for report data link completes the main work of reading, inserting, modifying,

@@ -1,6 +1,10 @@
 using System.Collections.Generic;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// The base class for data scopes. A data scope is a place where to look for binding context objects.

@@ -3,7 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Linq;
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	/// <summary>
 	/// Represents a data source of report.
@@ -13,9 +17,17 @@ namespace C1.Xaml.FlexReport
 
 		public const IsolationLevel c_DefIsolationLevel = IsolationLevel.ReadCommitted;
 		
+#if WINFORMS
+		const DataProvider c_DefDataProvider = C1.Win.FlexReport.DataProvider.Auto;
+#else
 		const DataProvider c_DefDataProvider = C1.Xaml.FlexReport.DataProvider.Auto;
+#endif
 		const int c_DefCommandTimeout = -1;
+#if WINFORMS
+		const RecordSourceType c_DefRecordSourceType = C1.Win.FlexReport.RecordSourceType.Auto;
+#else
 		const RecordSourceType c_DefRecordSourceType = C1.Xaml.FlexReport.RecordSourceType.Auto;
+#endif
 		const FilterExpressionSyntax c_DefFilterSyntax = FilterExpressionSyntax.DataView;
 		const int c_DefMaxRecords = 0;
 		const bool c_DefEncloseParameterValues = true;
@@ -88,7 +100,11 @@ namespace C1.Xaml.FlexReport
 			_calculatedFields = new CalculatedFieldCollection(this);
 		}		
 
+#if WINFORMS
+        internal override C1.Win.BeldaTor.Serialization.IC1PropsTable GetPropsTable()
+#else
         internal override C1.Xaml.Document.Serialization.IC1PropsTable GetPropsTable()
+#endif
         {
             return s_PropsTable;
         }

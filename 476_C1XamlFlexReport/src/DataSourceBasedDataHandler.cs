@@ -1,4 +1,8 @@
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Defines the methods and properties of the DataSourceBased DataHandler.

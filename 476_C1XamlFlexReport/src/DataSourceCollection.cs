@@ -1,7 +1,15 @@
 using System;
+#if WINFORMS
+using C1.Win.BeldaTor;
+#else
 using C1.Xaml.Document;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
   /// <summary>
   /// Represents a strongly-typed collection of <see cref="DataSource"/> objects.

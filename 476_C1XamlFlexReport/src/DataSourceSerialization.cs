@@ -1,6 +1,14 @@
+#if WINFORMS
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document.Serialization;
+#endif
 using System.Data;
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Represents a data source of report.

@@ -1,6 +1,10 @@
 using System.Collections.Generic;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
   class EmptyDataHandler: DataHandler
   {

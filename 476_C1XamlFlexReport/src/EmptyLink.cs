@@ -1,6 +1,10 @@
 using System.ComponentModel;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Provides the empty data link.

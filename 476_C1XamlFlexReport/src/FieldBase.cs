@@ -1,5 +1,16 @@
 using System;
 using System.ComponentModel;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using Style = C1.Win.BeldaTor.Style;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.Rendering;
+using FC = C1.Win.FlexReport.Rendering.FC;
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+#else
 using C1.Xaml.Document;
 using Style = C1.Xaml.Document.Style;
 using C1.Xaml.Document.Serialization;
@@ -7,8 +18,13 @@ using C1.Xaml.FlexReport.Rendering;
 using FC = C1.Xaml.FlexReport.Rendering.FC;
 using Windows.Foundation;
 using Windows.UI.Xaml;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Base class for <see cref="Field"/>, <see cref="Image"/> and <see cref="Barcode"/>.
@@ -416,7 +432,11 @@ namespace C1.Xaml.FlexReport
 
 #if BARCODE // the bar code field's measuring: the document library's bar code options are not built for UWP
         internal void GetBarcodeAutoSize(string text, BarCodeEnum barCode,
+#if WINFORMS
+            C1.Win.BeldaTor.Util.C1TextFormat tf, BarcodeOptions options, double? width, double? height, out double autoWidth, out double autoHeight)
+#else
             Document.Util.C1TextFormat tf, BarcodeOptions options, double? width, double? height, out double autoWidth, out double autoHeight)
+#endif
         {
             // A width or height that is given is returned unchanged; only the missing dimension
             // comes from measurement. If measuring throws, the missing dimension falls back to the
@@ -425,7 +445,11 @@ namespace C1.Xaml.FlexReport
                 tf, UnitTypeEnum.Pixel, false, ActualRightToLeft);
             try
             {
+#if WINFORMS
+                barcodeRenderer.GetSize(text, C1.Win.BeldaTor.Utils.BarCodeEnumToCodeType(barCode), out autoWidth, out autoHeight);
+#else
                 barcodeRenderer.GetSize(text, C1.Xaml.Document.Utils.BarCodeEnumToCodeType(barCode), out autoWidth, out autoHeight);
+#endif
                 // The measured size gets one extra unit before unit conversion.
                 autoWidth = width.HasValue ? width.Value : Unit.Convert(autoWidth + 1, UnitTypeEnum.Display, UnitTypeEnum.Pixel);
                 autoHeight = height.HasValue ? height.Value : Unit.Convert(autoHeight + 1, UnitTypeEnum.Display, UnitTypeEnum.Pixel);
@@ -440,20 +464,40 @@ namespace C1.Xaml.FlexReport
 #endif
 
         // get Document.Util.C1TextFormat instance to pass to Document.Util.C1TextMeasurement methods.
+#if WINFORMS
+        internal static C1.Win.BeldaTor.Util.C1TextFormat GetMeasurementTextFormat(BraneLia parentReport,
+#else
         internal static Document.Util.C1TextFormat GetMeasurementTextFormat(BraneLia parentReport,
+#endif
             FontHolder fontHolder, bool? rightToLeft = null)
         {
             // Only bold and italic are carried over from the font. Stretch is always Normal, and
             // the culture comes from the report.
+#if WINFORMS
+            C1.Win.BeldaTor.Util.C1TextFormat tf = default(C1.Win.BeldaTor.Util.C1TextFormat);
+#else
             Document.Util.C1TextFormat tf = default(Document.Util.C1TextFormat);
+#endif
 
             var font = fontHolder.Font;
             tf.FontName = font.Name;
             tf.FontSize = font.Size;
+#if WINFORMS
+            tf.FontWeight = font.Bold ? C1.Win.BeldaTor.C1FontWeight.Bold : C1.Win.BeldaTor.C1FontWeight.Normal;
+#else
             tf.FontWeight = font.Bold ? Document.C1FontWeight.Bold : Document.C1FontWeight.Normal;
+#endif
+#if WINFORMS
+            tf.FontStyle = font.Italic ? C1.Win.BeldaTor.C1FontStyle.Italic : C1.Win.BeldaTor.C1FontStyle.Normal;
+#else
             tf.FontStyle = font.Italic ? Document.C1FontStyle.Italic : Document.C1FontStyle.Normal;
+#endif
 #if FONTSTRETCH // the document library's text format has no stretch: it measures normal stretch
+#if WINFORMS
+            tf.FontStretch = C1.Win.BeldaTor.C1FontStretch.Normal;
+#else
             tf.FontStretch = Document.C1FontStretch.Normal;
+#endif
 #endif
             tf.Culture = parentReport.ActualCulture;
             // May be null in the static overload. The instance overload always passes the resolved
@@ -462,13 +506,21 @@ namespace C1.Xaml.FlexReport
 
             return tf;
         }
+#if WINFORMS
+        internal C1.Win.BeldaTor.Util.C1TextFormat GetMeasurementTextFormat(FontHolder fontHolder)
+#else
         internal Document.Util.C1TextFormat GetMeasurementTextFormat(FontHolder fontHolder)
+#endif
         {
             return FieldBase.GetMeasurementTextFormat(this.ParentReport, fontHolder, ActualRightToLeft);
         }
 
         // StyleKey used for Field and Barcode
+#if WINFORMS
+        internal class StyleKey : C1.Win.FlexReport.Rendering.StyleKey
+#else
         internal class StyleKey : C1.Xaml.FlexReport.Rendering.StyleKey
+#endif
         {
             /// <summary>
             /// Adds margins and direction to the rendering key, so fields that differ only in these
@@ -485,9 +537,21 @@ namespace C1.Xaml.FlexReport
 
                 // Margins are compared with the FC.EQ tolerance, not exact equality. The base part
                 // of the key must also match.
+#if WINFORMS
+                return base.Equals(obj) && C1.Win.FlexReport.Rendering.FC.EQ(this.MarginLeft, other.MarginLeft) && 
+#else
                 return base.Equals(obj) && C1.Xaml.FlexReport.Rendering.FC.EQ(this.MarginLeft, other.MarginLeft) && 
+#endif
+#if WINFORMS
+                    C1.Win.FlexReport.Rendering.FC.EQ(this.MarginTop, other.MarginTop) && C1.Win.FlexReport.Rendering.FC.EQ(this.MarginRight, other.MarginRight) && 
+#else
                     C1.Xaml.FlexReport.Rendering.FC.EQ(this.MarginTop, other.MarginTop) && C1.Xaml.FlexReport.Rendering.FC.EQ(this.MarginRight, other.MarginRight) && 
+#endif
+#if WINFORMS
+                    C1.Win.FlexReport.Rendering.FC.EQ(this.MarginBottom, other.MarginBottom) && this.RightToLeft == other.RightToLeft;
+#else
                     C1.Xaml.FlexReport.Rendering.FC.EQ(this.MarginBottom, other.MarginBottom) && this.RightToLeft == other.RightToLeft;
+#endif
             }
             public override int GetHashCode()
             {
@@ -500,8 +564,16 @@ namespace C1.Xaml.FlexReport
                 base.BuildStyle(style);
                 // Padding is set only when some margin is non-zero. Otherwise the padding built by
                 // the base key is left as is.
+#if WINFORMS
+                if (!C1.Win.FlexReport.Rendering.FC.EQ(this.MarginLeft, 0.0) || !C1.Win.FlexReport.Rendering.FC.EQ(this.MarginTop, 0.0) || 
+#else
                 if (!C1.Xaml.FlexReport.Rendering.FC.EQ(this.MarginLeft, 0.0) || !C1.Xaml.FlexReport.Rendering.FC.EQ(this.MarginTop, 0.0) || 
+#endif
+#if WINFORMS
+                    !C1.Win.FlexReport.Rendering.FC.EQ(this.MarginRight, 0.0) || !C1.Win.FlexReport.Rendering.FC.EQ(this.MarginBottom, 0.0))
+#else
                     !C1.Xaml.FlexReport.Rendering.FC.EQ(this.MarginRight, 0.0) || !C1.Xaml.FlexReport.Rendering.FC.EQ(this.MarginBottom, 0.0))
+#endif
                 {
                     style.Padding = new Thickness(this.MarginLeft, this.MarginTop, this.MarginRight, this.MarginBottom);
                 }
@@ -730,8 +802,16 @@ namespace C1.Xaml.FlexReport
             {
                 // Compared with tolerance. Changing all four values raises a single notification,
                 // unlike setting Left, Top, Width and Height one by one.
+#if WINFORMS
+                if (C1.Win.FlexReport.Rendering.FC.EQ(this._left, value.X) && C1.Win.FlexReport.Rendering.FC.EQ(this._top, value.Y) && 
+#else
                 if (C1.Xaml.FlexReport.Rendering.FC.EQ(this._left, value.X) && C1.Xaml.FlexReport.Rendering.FC.EQ(this._top, value.Y) && 
+#endif
+#if WINFORMS
+                    C1.Win.FlexReport.Rendering.FC.EQ(this._width, value.Width) && C1.Win.FlexReport.Rendering.FC.EQ(this._height, value.Height))
+#else
                     C1.Xaml.FlexReport.Rendering.FC.EQ(this._width, value.Width) && C1.Xaml.FlexReport.Rendering.FC.EQ(this._height, value.Height))
+#endif
                 {
                     return;
                 }
@@ -1279,7 +1359,11 @@ namespace C1.Xaml.FlexReport
                 var mreport = ParentReport?.MasterReport;
                 // Returns -1 unless the master report is generating or updating. A field with no
                 // report, or whose report has no master, also gets -1.
+#if WINFORMS
+                if (mreport == null || (mreport.BusyState != C1.Win.BeldaTor.BeldaTorSourceBusyState.Generating))
+#else
                 if (mreport == null || (mreport.BusyState != Document.BeldaTorSourceBusyState.Generating))
+#endif
                     return -1;
                 return this.m_RenderBounds.Left;
             }
@@ -1292,7 +1376,11 @@ namespace C1.Xaml.FlexReport
             get
             {
                 var mreport = ParentReport?.MasterReport;
+#if WINFORMS
+                if (mreport == null || (mreport.BusyState != C1.Win.BeldaTor.BeldaTorSourceBusyState.Generating))
+#else
                 if (mreport == null || (mreport.BusyState != Document.BeldaTorSourceBusyState.Generating))
+#endif
                     return -1;
                 return this.m_RenderBounds.Top;
             }
@@ -1305,7 +1393,11 @@ namespace C1.Xaml.FlexReport
             get
             {
                 var mreport = ParentReport?.MasterReport;
+#if WINFORMS
+                if (mreport == null || (mreport.BusyState != C1.Win.BeldaTor.BeldaTorSourceBusyState.Generating))
+#else
                 if (mreport == null || (mreport.BusyState != Document.BeldaTorSourceBusyState.Generating))
+#endif
                     return -1;
                 return this.m_RenderBounds.Width;
             }
@@ -1318,7 +1410,11 @@ namespace C1.Xaml.FlexReport
             get
             {
                 var mreport = ParentReport?.MasterReport;
+#if WINFORMS
+                if (mreport == null || (mreport.BusyState != C1.Win.BeldaTor.BeldaTorSourceBusyState.Generating))
+#else
                 if (mreport == null || (mreport.BusyState != Document.BeldaTorSourceBusyState.Generating))
+#endif
                     return -1;
                 return this.m_RenderBounds.Height;
             }

@@ -1,11 +1,20 @@
 using System;
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+#else
 using Windows.UI.Xaml;
 using C1.Xaml;
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Represents the base collection of <see cref="Field"/> objects.
@@ -80,7 +89,11 @@ namespace C1.Xaml.FlexReport
         /// The added field.
         /// </returns>
         [Obsolete]
+#if WINFORMS
+        public Field Add(string name, string text, C1.Win.Interop.Rect rc)
+#else
         public Field Add(string name, string text, Windows.Foundation.Rect rc)
+#endif
         {
             return Add(name, text, rc.Left, rc.Top, rc.Width, rc.Height);
         }

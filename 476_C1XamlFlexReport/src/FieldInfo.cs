@@ -1,7 +1,11 @@
 using System;
 using System.ComponentModel;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
   /// <summary>
   /// Provides information about a database field.

@@ -1,10 +1,18 @@
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     using System;
     using System.ComponentModel;
     using System.IO;
+#if WINFORMS
+    using C1.Win.BeldaTor;
+#else
     using C1.Xaml.Document;
     using Windows.Storage;
+#endif
 
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class FileNameParser : ResourceNameParser

@@ -1,4 +1,8 @@
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	using System;
 	using System.Collections.Generic;
@@ -31,7 +35,11 @@ namespace C1.Xaml.FlexReport
 			this._fieldNames = this._recordset.GetFieldNames();
 			this._fieldTypes = this._recordset.GetFieldTypes();
 
+#if WINFORMS
+			List<C1.Win.FlexReport.DataField> fields = new List<C1.Win.FlexReport.DataField>();
+#else
 			List<C1.Xaml.FlexReport.DataField> fields = new List<C1.Xaml.FlexReport.DataField>();
+#endif
 
 			for (int i = 0; i < this._fieldNames.Length; i++)
 			{
@@ -138,7 +146,11 @@ namespace C1.Xaml.FlexReport
 		/// <summary>
 		/// Represents a recordset field.
 		/// </summary>
+#if WINFORMS
+		private class DataField : C1.Win.FlexReport.DataField
+#else
 		private class DataField : C1.Xaml.FlexReport.DataField
+#endif
 		{
 			/// <summary>
 			/// The data handler to which this DataField belongs.

@@ -1,6 +1,10 @@
 using System;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	/// <summary>
 	/// Bit flags that combine, for example Bold | Italic = 3.
@@ -63,12 +67,24 @@ namespace C1.Xaml.FlexReport
 		/// </summary>
 		// The document library's font holds the same four values; the style keys and measurements of the fields
 		// use one or the other.
+#if WINFORMS
+		public static implicit operator C1.Win.BeldaTor.Util.Font(Font f)
+#else
 		public static implicit operator C1.Xaml.Document.Util.Font(Font f)
+#endif
 		{
+#if WINFORMS
+			return f == null ? null : new C1.Win.BeldaTor.Util.Font(f.Name, f.Size, (C1.Win.BeldaTor.Util.FontStyle)(int)f.Style, f.GdiCharSet);
+#else
 			return f == null ? null : new C1.Xaml.Document.Util.Font(f.Name, f.Size, (C1.Xaml.Document.Util.FontStyle)(int)f.Style, f.GdiCharSet);
+#endif
 		}
 
+#if WINFORMS
+		public static implicit operator Font(C1.Win.BeldaTor.Util.Font f)
+#else
 		public static implicit operator Font(C1.Xaml.Document.Util.Font f)
+#endif
 		{
 			return f == null ? null : new Font(f.Name, f.Size, (FontStyle)(int)f.Style, f.GdiCharSet);
 		}

@@ -1,15 +1,30 @@
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
+#endif
 using System;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using G = System.Collections.Generic;
+#if WINFORMS
+using C1.Win.FlexReport.ScriptEngine;
+using C1.Win.FlexReport;
+#else
 using C1.Xaml.FlexReport.ScriptEngine;
 using C1.Xaml;
 using C1.Xaml.FlexReport;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
+#if !WINFORMS // 371's GroupPageInfo.cs
     internal class GroupPageInfo
     {
         // Fragments rendered for the current group
@@ -56,6 +71,7 @@ namespace C1.Xaml.FlexReport
             return LastFragment.Page.PageIndex - FirstFragment.Page.PageIndex + 1;
         }
     }
+#endif
 
     public class Group : ReportObject, IScriptContextProvider
     {

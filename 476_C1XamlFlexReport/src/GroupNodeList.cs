@@ -1,7 +1,15 @@
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.FlexReport.ScriptEngine;
+#else
 using C1.Xaml.FlexReport.ScriptEngine;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
   class GroupNodeList: List<GroupNode>, IGroupNodeList
   {

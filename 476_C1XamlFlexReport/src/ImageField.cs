@@ -1,6 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+#if WINFORMS
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+using Color = System.Drawing.Color;
+using Colors = System.Drawing.Color;
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.Rendering;
+#else
 using Windows.Foundation;
 using Windows.UI;
 using Windows.UI.Text;
@@ -8,8 +19,13 @@ using Windows.UI.Xaml.Media;
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Rendering;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Defines a simple field.
@@ -124,7 +140,11 @@ namespace C1.Xaml.FlexReport
         /// </summary>
         void GetContentAutoSize(double? width, double? height, out double autoWidth, out double autoHeight)
         {
+#if WINFORMS
+            Size size = C1.Win.FlexReport.Utils.ZeroSize;
+#else
             Size size = C1.Xaml.FlexReport.Utils.ZeroSize;
+#endif
 
             if (!width.HasValue || !height.HasValue)
             {

@@ -1,4 +1,8 @@
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Defines the methods and properties of the ListBased DataHandler.
@@ -110,7 +114,11 @@ namespace C1.Xaml.FlexReport
         /// <summary>
         /// abstract class that ListBasedDataField class belongs.
         /// </summary>
+#if WINFORMS
+        protected abstract class DataField : C1.Win.FlexReport.DataField
+#else
         protected abstract class DataField : C1.Xaml.FlexReport.DataField
+#endif
         {
             private ListBasedDataHandler _dataHandler;
 

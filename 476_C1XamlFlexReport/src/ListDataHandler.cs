@@ -1,4 +1,8 @@
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	using System;
 	using System.Collections;
@@ -37,7 +41,11 @@ namespace C1.Xaml.FlexReport
 			}
 			else
 			{
+#if WINFORMS
+				List<C1.Win.FlexReport.DataField> fields = new List<C1.Win.FlexReport.DataField>();
+#else
 				List<C1.Xaml.FlexReport.DataField> fields = new List<C1.Xaml.FlexReport.DataField>();
+#endif
 
 				for (int i = 0; i < this._properties.Length; i++)
 				{
@@ -56,7 +64,11 @@ namespace C1.Xaml.FlexReport
 		internal static PropertyInfo[] GetProperties(IList list)
 		{
 			// Utils.IsNull decides what counts as a missing first element.
+#if WINFORMS
+			if (list.Count <= 0 || C1.Win.BeldaTor.Utils.IsNull(list[0]))
+#else
 			if (list.Count <= 0 || C1.Xaml.Document.Utils.IsNull(list[0]))
+#endif
 			{
 				return null;
 			}

@@ -1,15 +1,32 @@
 using System;
 
+#if WINFORMS
+using C1.Win.BeldaTor.Util;
+using C1.Win.BeldaTor;
+#else
 using C1.Xaml.Document.Util;
 using C1.Xaml.Document;
+#endif
 
 using System.ComponentModel;
 using System.Linq;
+#if WINFORMS
+using C1.Win.FlexReport.Rendering;
+#else
 using C1.Xaml.FlexReport.Rendering;
+#endif
 
+#if WINFORMS
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Represents a field in the BraneLia control that is used to display paragraph items, such as the <see cref="ParagraphText"/>.
@@ -72,7 +89,11 @@ namespace C1.Xaml.FlexReport
         /// Each text item is given the new color and its cached style is reset, so the field color
         /// reaches pieces already built.
         /// </summary>
+#if WINFORMS
+        internal override void SetForeColor(System.Drawing.Color value)
+#else
         internal override void SetForeColor(Windows.UI.Color value)
+#endif
         {
             foreach (var item in Content)
             {

@@ -4,6 +4,16 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml;
+#if WINFORMS
+using Color = System.Drawing.Color;
+using Colors = System.Drawing.Color;
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.BeldaTor.Util;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.FlexReport.ScriptEngine;
+using C1.Win.FlexReport.Serialization;
+#else
 using Windows.Storage;
 using Windows.Storage.Streams;
 using Windows.UI;
@@ -14,8 +24,13 @@ using C1.Xaml.Document.Util;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml.FlexReport.ScriptEngine;
 using C1.Xaml.FlexReport.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Defines the base class that may be used in paragraph fields.

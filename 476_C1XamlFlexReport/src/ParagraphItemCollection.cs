@@ -1,7 +1,15 @@
+#if WINFORMS
+using C1.Win.FlexReport.Rendering;
+#else
 using C1.Xaml.FlexReport.Rendering;
+#endif
 using System;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Represents a collection of paragraph items.

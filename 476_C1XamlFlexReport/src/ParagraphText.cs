@@ -1,3 +1,14 @@
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.BeldaTor.Util;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.FlexReport.ScriptEngine;
+using C1.Win.FlexReport.Serialization;
+using Color = System.Drawing.Color;
+using Colors = System.Drawing.Color;
+namespace C1.Win.FlexReport
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.Document.Util;
@@ -6,6 +17,7 @@ using C1.Xaml.FlexReport.ScriptEngine;
 using C1.Xaml.FlexReport.Serialization;
 using Windows.UI;
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// A text that can be added to an <see cref="Section"/> or a <see cref="ParagraphField"/>.
@@ -405,9 +417,17 @@ namespace C1.Xaml.FlexReport
         {
 
             public Color ForeColor;
+#if WINFORMS
+            public C1.Win.BeldaTor.Util.Font Font;
+#else
             public C1.Xaml.Document.Util.Font Font;
+#endif
 
+#if WINFORMS
+            public override void BuildStyle(C1.Win.BeldaTor.Style style)
+#else
             public override void BuildStyle(C1.Xaml.Document.Style style)
+#endif
             {
                 base.BuildStyle(style);
                 style.ForeColor = ForeColor;

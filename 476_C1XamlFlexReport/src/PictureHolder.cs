@@ -1,15 +1,24 @@
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     using System;
     using System.ComponentModel;
     using System.IO;
     using System.Runtime.InteropServices.WindowsRuntime;
     using System.Threading.Tasks;
+#if WINFORMS
+    using C1.Win.BeldaTor;
+    using C1.Win.BeldaTor.Serialization;
+#else
     using C1.Xaml.Document;
     using C1.Xaml.Document.Serialization;
     using Windows.Graphics.Imaging;
     using Windows.Storage;
     using Windows.UI.Xaml.Media.Imaging;
+#endif
 
     /// <summary>
     /// Internal object. Represents a picture that could be static, returned by script expression
@@ -463,7 +472,11 @@ namespace C1.Xaml.FlexReport
 
         void IC1Serializable.Serialize(C1WriterBase writer)
         {
+#if WINFORMS
+            var rs = (C1.Win.FlexReport.Serialization.TalleRenSerializer) writer.Serializer;
+#else
             var rs = (C1.Xaml.FlexReport.Serialization.TalleRenSerializer) writer.Serializer;
+#endif
             // Images given directly are always embedded. File, URL and unparsed sources are
             // embedded only when the serializer's EmbedImages is set and they have loaded;
             // otherwise only their text is written.

@@ -1,16 +1,32 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+#if WINFORMS
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Represents an action which renders a report.
     /// </summary>
+#if WINFORMS
+    public class RenderReportAction : C1.Win.BeldaTor.BeldaTorAction
+#else
     public class RenderReportAction : Document.BeldaTorAction
+#endif
     {
+#if WINFORMS
+        private class PropsTable : C1.Win.BeldaTor.BeldaTorAction.PropsTable<RenderReportAction>
+#else
         private class PropsTable : Document.BeldaTorAction.PropsTable<RenderReportAction>
+#endif
         {
             private const string c_ReportTemplate = "RT";
             private const string c_ParameterValues = "PV";
@@ -127,7 +143,11 @@ namespace C1.Xaml.FlexReport
                         return false;
 
                     // Values are compared with AreObjectsEqual, not by reference.
+#if WINFORMS
+                    if (!C1.Win.BeldaTor.Utils.AreObjectsEqual(pair.Value, anotherValue))
+#else
                     if (!Document.Utils.AreObjectsEqual(pair.Value, anotherValue))
+#endif
                         return false;
                 }
             }

@@ -1,8 +1,16 @@
 using System;
 using C1.Silverlight.FlexReport.Resources;
+#if WINFORMS
+using C1.Win.BeldaTor;
+#else
 using C1.Xaml.Document;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Contains parameters for TalleRen events.
@@ -133,7 +141,11 @@ namespace C1.Xaml.FlexReport
             _script = script;
         }
 
+#if WINFORMS
+        internal override C1.Win.BeldaTor.Serialization.IC1PropsTable GetPropsTable()
+#else
         internal override Document.Serialization.IC1PropsTable GetPropsTable()
+#endif
         {
             return s_PropsTable;
         }

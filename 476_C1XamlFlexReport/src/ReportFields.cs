@@ -1,6 +1,10 @@
 using System.Collections.Generic;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Holds the report's fields and keeps each field's ParentReport in step with its membership in

@@ -1,8 +1,20 @@
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+#else
 using C1.Xaml.Document.Serialization;
 using Windows.Foundation;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Ordered list of report objects whose order can be changed in place, either by swapping two

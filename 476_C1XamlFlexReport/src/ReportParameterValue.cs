@@ -1,6 +1,10 @@
 using System;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     using Document.Serialization;
     using ScriptEngine;
@@ -9,7 +13,11 @@ namespace C1.Xaml.FlexReport
     ///   Defines <see cref="ReportParameterValue"/> object. 
     ///   This object exposes in a report definition the value of a report parameter.
     /// </summary>
+#if WINFORMS
+    public class ReportParameterValue : C1.Win.BeldaTor.NamedObject, IC1Serializable, IScriptContextProvider
+#else
     public class ReportParameterValue : Document.NamedObject, IC1Serializable, IScriptContextProvider
+#endif
     {
         #region Fields
 
@@ -177,14 +185,22 @@ namespace C1.Xaml.FlexReport
 
         #region IC1Serializable
 
+#if WINFORMS
+        void C1.Win.BeldaTor.Serialization.IC1Serializable.Serialize(C1.Win.BeldaTor.Serialization.C1WriterBase writer)
+#else
         void C1.Xaml.Document.Serialization.IC1Serializable.Serialize(C1.Xaml.Document.Serialization.C1WriterBase writer)
+#endif
         {
             // An empty or null name is not written. When loaded, the name then keeps its default.
             writer.WriteIfNotNullOrEmpty(c_Name, Name);
             if (_value.ShouldSerialize(null)) writer.WriteObject(c_Value, _value, false, false);
         }
 
+#if WINFORMS
+        void C1.Win.BeldaTor.Serialization.IC1Serializable.Deserialize(C1.Win.BeldaTor.Serialization.C1ReaderBase reader)
+#else
         void C1.Xaml.Document.Serialization.IC1Serializable.Deserialize(C1.Xaml.Document.Serialization.C1ReaderBase reader)
+#endif
         {
             // Unknown property names are skipped, so newer files with extra keys still load.
             while (reader.ReadProp())
@@ -203,7 +219,11 @@ namespace C1.Xaml.FlexReport
             }
         }
 
+#if WINFORMS
+        void C1.Win.BeldaTor.Serialization.IC1Serializable.ReadProp(C1.Win.BeldaTor.Serialization.C1ReaderBase reader)
+#else
         void C1.Xaml.Document.Serialization.IC1Serializable.ReadProp(C1.Xaml.Document.Serialization.C1ReaderBase reader)
+#endif
         {
         }
         #endregion

@@ -1,10 +1,18 @@
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     using Document.Serialization;
     /// <summary>
     /// Defines the owner of a <see cref="ReportParameterValues"/> collection.
     /// </summary>
+#if WINFORMS
+    public interface IReportParameterValuesOwner : C1.Win.BeldaTor.INamedObjectCollectionOwner
+#else
     public interface IReportParameterValuesOwner : Document.INamedObjectCollectionOwner
+#endif
     {
         BraneLia Report { get; }
     }

@@ -1,9 +1,15 @@
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     using System;
     using System.ComponentModel;
     using System.IO;
+#if !WINFORMS
     using Windows.Storage;
+#endif
 
     [EditorBrowsable(EditorBrowsableState.Never)]
     public abstract class ResourceNameParser : IDisposable

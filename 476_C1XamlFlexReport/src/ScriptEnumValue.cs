@@ -1,8 +1,17 @@
 using System;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	/// <summary>
 	/// Provides for definition of property values based on script expressions.
@@ -33,11 +42,19 @@ namespace C1.Xaml.FlexReport
 				{
 					return val;
 				}
+#if WINFORMS
+				throw new Exception(string.Format(C1.Win.BeldaTor.Strings.InvalidString, str, typeof(T)));
+#else
 				throw new Exception(string.Format(C1.Xaml.Document.Strings.InvalidString, str, typeof(T)));
+#endif
 			}
 
 			double num;
+#if WINFORMS
+			if (C1.Win.BeldaTor.Utils.TryAsNumber(value, out num))
+#else
 			if (C1.Xaml.Document.Utils.TryAsNumber(value, out num))
+#endif
 			{
 				// Casting truncates toward zero, so 2.9 becomes 2. The result must be a declared
 				// member, so combined flag values that are not declared individually are rejected.
@@ -48,7 +65,11 @@ namespace C1.Xaml.FlexReport
 				}
 			}
 
+#if WINFORMS
+			throw new Exception(string.Format(C1.Win.FlexReport.Strings.InvalidValue, C1.Win.BeldaTor.Utils.ValueToString(value), typeof(T)));
+#else
 			throw new Exception(string.Format(C1.Xaml.FlexReport.Strings.InvalidValue, C1.Xaml.Document.Utils.ValueToString(value), typeof(T)));
+#endif
 		}
 
 		internal override bool ShouldSerializeValue(T defValue)
@@ -79,7 +100,11 @@ namespace C1.Xaml.FlexReport
 			// Null and empty text are rejected first, because StartsWith would throw on null.
 			if (string.IsNullOrEmpty(value))
 			{
+#if WINFORMS
+				throw new Exception(string.Format(C1.Win.BeldaTor.Strings.InvalidString, value, typeof(T)));
+#else
 				throw new Exception(string.Format(C1.Xaml.Document.Strings.InvalidString, value, typeof(T)));
+#endif
 			}
 
 			if (value.StartsWith(s_ExpressionPrefix))
@@ -93,7 +118,11 @@ namespace C1.Xaml.FlexReport
 				{
 					return new ScriptEnumValue<T> { Value = val };
 				}
+#if WINFORMS
+				throw new Exception(string.Format(C1.Win.BeldaTor.Strings.InvalidString, value, typeof(T)));
+#else
 				throw new Exception(string.Format(C1.Xaml.Document.Strings.InvalidString, value, typeof(T)));
+#endif
 			}
 		}
 

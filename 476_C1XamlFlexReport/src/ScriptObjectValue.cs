@@ -1,9 +1,18 @@
 using System;
 using System.Globalization;
+#if WINFORMS
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.ScriptEngine;
+#else
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.ScriptEngine;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	/// <summary>
 	/// Holds either a literal object or a script expression.
@@ -27,7 +36,11 @@ namespace C1.Xaml.FlexReport
 
 		internal override bool ShouldSerializeValue(object defValue)
 		{
+#if WINFORMS
+			return !C1.Win.BeldaTor.Utils.AreObjectsEqual(_value, defValue);
+#else
 			return !Document.Utils.AreObjectsEqual(_value, defValue);
+#endif
 		}
 
 		internal override void SerializeValue(C1WriterBase writer)

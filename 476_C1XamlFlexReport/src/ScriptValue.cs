@@ -1,10 +1,20 @@
 using System;
 using System.Linq;
+#if WINFORMS
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.BeldaTor;
+using C1.Win.FlexReport.ScriptEngine;
+#else
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.Document;
 using C1.Xaml.FlexReport.ScriptEngine;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	/// <summary>
 	/// Represents an object that provides values to some option in the report,
@@ -109,7 +119,11 @@ namespace C1.Xaml.FlexReport
 		/// <summary>
 		/// Gets a compiled expression.
 		/// </summary>
+#if WINFORMS
+		internal C1.Win.FlexReport.ScriptEngine.Expression CompiledExpression
+#else
 		internal C1.Xaml.FlexReport.ScriptEngine.Expression CompiledExpression
+#endif
 		{
 			// Throws NullReferenceException if called before the expression has been compiled.
 			get { return _compiledExpression.Expression; }

@@ -1,13 +1,28 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+using Strings = C1.Win.FlexReport.Localization.Strings;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Rendering;
 using Windows.Foundation;
 using Strings = C1.Xaml.FlexReport.Localization.Strings;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	/// <summary>
 	/// The <see cref="Section"/> class represents header, footer, page header,

@@ -1,13 +1,26 @@
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using Color = System.Drawing.Color;
+using Colors = System.Drawing.Color;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.FlexReport.Serialization;
+#else
 using C1.Xaml.Document;
 using Windows.UI;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml.FlexReport.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Provides a field class capable of exporting shapes during the rendering process.

@@ -1,7 +1,16 @@
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
   /// <summary>
   /// Represents a sorting rule.

@@ -1,16 +1,35 @@
 using System;
+#if WINFORMS
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document.Serialization;
+#endif
 using System.ComponentModel;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.BeldaTor.Util;
+using C1.Win.FlexReport.Serialization;
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+#else
 using Windows.UI.Xaml;
 using C1.Xaml.Document;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml.Document.Util;
 using C1.Xaml.FlexReport.Serialization;
 using Windows.Foundation;
+#endif
 using System.Linq;
 using System.Runtime.InteropServices.ComTypes;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Class presenting the subreport field.

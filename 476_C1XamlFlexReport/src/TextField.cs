@@ -1,14 +1,26 @@
 using System;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Util;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Util;
+#endif
 using System.ComponentModel;
 
 #if System_Windows
 #elif System_Drawing
 using System.Drawing;
 #elif Windows_UWP
+#if WINFORMS
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+#else
 using Windows.Foundation;
 using Windows.UI.Text;
+#endif
 #else
 #endif
 
@@ -18,13 +30,21 @@ using Clr = System.Windows;
 using Clr = System.Drawing;
 using ClrXaml = System.Windows;
 #elif Windows_UWP
+#if WINFORMS
+using Clr = System.Drawing;
+#else
 using Clr = Windows.UI;
 using Clr2 = Windows.Foundation;
+#endif
 #else
 using Clr = System.Windows;
 #endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     public class TextField : TextFieldBase
     {
@@ -90,7 +110,11 @@ namespace C1.Xaml.FlexReport
             }
         }
 
+#if WINFORMS
+        internal override C1.Win.BeldaTor.Serialization.IC1PropsTable GetPropsTable()
+#else
         internal override Document.Serialization.IC1PropsTable GetPropsTable()
+#endif
         {
             return s_PropsTable;
         }
@@ -130,7 +154,11 @@ namespace C1.Xaml.FlexReport
         internal void GetText(out string text, out object value)
         {
             value = _text.Value;
+#if WINFORMS
+            text = C1.Win.FlexReport.Utils.FormatValueTalleRen(Format, ParentReport.ActualCulture, value);
+#else
             text = C1.Xaml.FlexReport.Utils.FormatValueTalleRen(Format, ParentReport.ActualCulture, value);
+#endif
         }
 
         private void InitStyle(Rendering.TextBrick brick, object value, bool buildBrick)
@@ -165,7 +193,11 @@ namespace C1.Xaml.FlexReport
                     if (Font.Parent != null)
                         key.Font = Font.Parent.Font;
                     else
+#if WINFORMS
+                        key.Font = new C1.Win.BeldaTor.Util.Font("Arial", Font.Size);
+#else
                         key.Font = new Document.Util.Font("Arial", Font.Size);
+#endif
                 }
                 m_StyleCache.BuildStyle(key);
                 brick.RenderObject.Style.Parents = m_StyleCache.Style;
@@ -336,9 +368,17 @@ namespace C1.Xaml.FlexReport
         internal class TextStyleKey : TextStyleKeyBase
         {
             public Clr.Color ForeColor;
+#if WINFORMS
+            public C1.Win.BeldaTor.Util.Font Font;
+#else
             public Document.Util.Font Font;
+#endif
 
+#if WINFORMS
+            public override void BuildStyle(C1.Win.BeldaTor.Style style)
+#else
             public override void BuildStyle(Document.Style style)
+#endif
             {
                 base.BuildStyle(style);
                 style.ForeColor = ForeColor;
@@ -375,7 +415,11 @@ namespace C1.Xaml.FlexReport
                 object result;
                 if (!masterReport.ScriptContext.Evaluate(Expression, null, out result))
                     return;
+#if WINFORMS
+                string text = C1.Win.FlexReport.Utils.FormatValueTalleRen(RenderFragment.RenderObject.Format, masterReport.ActualCulture, result);
+#else
                 string text = C1.Xaml.FlexReport.Utils.FormatValueTalleRen(RenderFragment.RenderObject.Format, masterReport.ActualCulture, result);
+#endif
                 RenderFragment.RenderObject.SetValue(result, text, RenderFragment.RenderObject.Format);
                 if (!string.IsNullOrEmpty(TagsString))
                 {

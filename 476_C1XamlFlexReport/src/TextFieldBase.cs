@@ -1,6 +1,12 @@
+#if WINFORMS
+using Clr = System.Drawing;
+using C1.Win.BeldaTor;
+using C1.Win.FlexReport.Serialization;
+#else
 using Clr = Windows.UI;
 using C1.Xaml.Document;
 using C1.Xaml.FlexReport.Serialization;
+#endif
 using System.ComponentModel;
 
 #if Flexy
@@ -14,7 +20,11 @@ using C1.WPF;
 using Clr2 = System.Windows.Media;
 #endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     public  abstract class TextFieldBase : FieldBase
     {
@@ -257,15 +267,27 @@ namespace C1.Xaml.FlexReport
         #region TextStyleKey
         internal class TextStyleKeyBase : StyleKey
         {
+#if WINFORMS
+            public C1.Win.BeldaTor.AlignHorzEnum HorzAlign;
+#else
             public Document.AlignHorzEnum HorzAlign;
+#endif
+#if WINFORMS
+            public C1.Win.BeldaTor.AlignVertEnum VertAlign;
+#else
             public Document.AlignVertEnum VertAlign;
+#endif
             public float TextAngle;
             public double LineSpacing;
             public bool WordWrap;
             public WritingMode WritingMode;
             public TextFitMode TextFitMode;
 
+#if WINFORMS
+            public override void BuildStyle(C1.Win.BeldaTor.Style style)
+#else
             public override void BuildStyle(Document.Style style)
+#endif
             {
                 base.BuildStyle(style);
                 style.TextAlignHorz = HorzAlign;

@@ -1,11 +1,17 @@
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     using System;
     using System.ComponentModel;
     using System.IO;
     using System.Net;
     using System.Net.Http;
+#if !WINFORMS
     using Windows.Storage;
+#endif
 
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class UrlParser : ResourceNameParser

@@ -45,10 +45,18 @@ namespace C1.Xaml.FlexReport
 		}
 
 #if !WINFORMS
+#if WINFORMS
+		public static C1.Win.Interop.Size GetImageSize(C1ImageHelper image)
+#else
 		public static Windows.Foundation.Size GetImageSize(C1ImageHelper image)
+#endif
 		{
 			// The result is in twips: an image 96 pixels wide at 96 dpi is 1440 twips wide.
+#if WINFORMS
+			return new C1.Win.Interop.Size(image.Width / image.HorizontalResolution * 1440d, image.Height / image.VerticalResolution * 1440d);
+#else
 			return new Windows.Foundation.Size(image.Width / image.HorizontalResolution * 1440d, image.Height / image.VerticalResolution * 1440d);
+#endif
 		}
 
 		// compatibility conversions:
@@ -107,7 +115,11 @@ namespace C1.Xaml.FlexReport
 				case FieldAlignEnum.General:
 					// General right-aligns numeric values and left-aligns everything else, always
 					// at the top.
+#if WINFORMS
+					horz = C1.Win.BeldaTor.Utils.IsNumber(value) ? AlignHorzEnum.Far : AlignHorzEnum.Near;
+#else
 					horz = C1.Xaml.Document.Utils.IsNumber(value) ? AlignHorzEnum.Far : AlignHorzEnum.Near;
+#endif
 					vert = AlignVertEnum.Top;
 					return;
 

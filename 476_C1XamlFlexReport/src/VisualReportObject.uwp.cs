@@ -1,12 +1,25 @@
 using System;
 using System.ComponentModel;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.FlexReport.ScriptEngine;
+using Color = System.Drawing.Color;
+using Colors = System.Drawing.Color;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml.FlexReport.ScriptEngine;
 using Windows.UI;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Represents a visual report object.
@@ -262,7 +275,11 @@ namespace C1.Xaml.FlexReport
         /// <summary>
         /// Gets or sets the border style and color.
         /// </summary>
+#if WINFORMS
+        public C1.Win.BeldaTor.Border Border
+#else
         public C1.Xaml.Document.Border Border
+#endif
         {
             get
             {

@@ -58,43 +58,6 @@ namespace C1.Win.BeldaTor
 			return true;
 		}
 
-		/// <summary>A number of a value: numbers, chars, booleans (true is -1), "true"/"false" and numeric text.</summary>
-		internal static bool TryCastNumber(object o, CultureInfo cultureInfo, bool nullAsZero, out double value)
-		{
-			if (IsNull(o))
-			{
-				value = 0.0;
-				return nullAsZero;
-			}
-			if (TryAsNumber(o, out value))
-				return true;
-			if (o is char)
-			{
-				value = (char)o;
-				return true;
-			}
-			if (o is bool)
-			{
-				value = ((bool)o) ? -1 : 0;
-				return true;
-			}
-			string s = o as string;
-			if (!string.IsNullOrEmpty(s))
-			{
-				if (cultureInfo.CompareInfo.Compare(s, "true", CompareOptions.IgnoreCase) == 0)
-				{
-					value = -1;
-					return true;
-				}
-				if (cultureInfo.CompareInfo.Compare(s, "false", CompareOptions.IgnoreCase) == 0)
-				{
-					value = 0;
-					return true;
-				}
-			}
-			return double.TryParse(o.ToString(), NumberStyles.Any, cultureInfo, out value);
-		}
-
 		/// <summary>
 		/// Formats a value with a report (Basic-like) format: the date part names, string sections and case marks,
 		/// the '@' character mask, the named formats; the rest goes to the Visual Basic runtime's Format (the format
@@ -177,8 +140,9 @@ namespace C1.Win.BeldaTor
 				fmt = "True;False";
 			if (fmt.IndexOf(';') > 0 && val is bool)
 				val = ((bool)val) ? 1 : -1;
+			// a number kept as text takes a number format
 			double dval;
-			if (fmt.IndexOf("#") > -1 && val is string && TryCastNumber((string)val, cultureInfo, false, out dval))
+			if (fmt.IndexOf("#") > -1 && val is string && double.TryParse((string)val, NumberStyles.Any, cultureInfo, out dval))
 				val = dval;
 			try
 			{

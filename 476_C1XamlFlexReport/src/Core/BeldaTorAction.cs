@@ -4,9 +4,17 @@
 // and not this class; it stands here until that project builds the newer source. Only the members the callers use.
 using System;
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.BeldaTor
+#else
 namespace C1.Xaml.Document
+#endif
 {
     /// <summary>An action a document source executes, saved with the link that starts it.</summary>
     public abstract class BeldaTorAction : IC1Serializable
@@ -51,7 +59,11 @@ namespace C1.Xaml.Document
     }
 }
 
+#if WINFORMS
+namespace C1.Win.BeldaTor
+#else
 namespace C1.Xaml.Document
+#endif
 {
     /// <summary>The owner of a named object collection (document library; see the note at the top).</summary>
     public interface INamedObjectCollectionOwner

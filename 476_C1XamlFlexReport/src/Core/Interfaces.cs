@@ -1,10 +1,19 @@
 // Written from their callers: the report engine's interfaces that its files implement and call and that no file of
 // this part declares (only the members the callers use).
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.FlexReport.Rendering;
+using C1.Win.FlexReport.ScriptEngine;
+#else
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml.FlexReport.ScriptEngine;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>An object whose script values are evaluated in the context it supplies.</summary>
     internal interface IScriptContextProvider

@@ -5,9 +5,17 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+#if WINFORMS
+using System.Xml;
+#else
 using Windows.Data.Xml.Dom;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>The kind of data link a data source uses.</summary>
     public enum DataProvider
@@ -165,7 +173,11 @@ namespace C1.Xaml.FlexReport
     }
 }
 
+#if WINFORMS
+namespace C1.Win.FlexReport.DataAccessEngine
+#else
 namespace C1.Xaml.FlexReport.DataAccessEngine
+#endif
 {
     /// <summary>
     /// A small in-memory table: typed columns and rows of values, each value converted to its column's type with
@@ -269,7 +281,11 @@ namespace C1.Xaml.FlexReport.DataAccessEngine
     }
 }
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>A context a program hands in to resolve names in report scripts before the report's own.</summary>
     public interface IReportScriptContext
@@ -281,16 +297,29 @@ namespace C1.Xaml.FlexReport
     }
 }
 
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
     /// <summary>Creates an aggregate (Sum, Avg, ...) bound to a script context.</summary>
     internal delegate ScriptAggregate CreateScriptAggregate(ReportScriptContextBase scriptContext);
 }
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
+#if WINFORMS
+    using C1.Win.BeldaTor;
+    using C1.Win.BeldaTor.Serialization;
+#else
     using C1.Xaml.Document;
     using C1.Xaml.Document.Serialization;
+#endif
 
     /// <summary>
     /// The saved properties of a document parameter (its name, type, prompt, flags and value), which the report
@@ -312,7 +341,11 @@ namespace C1.Xaml.FlexReport
     }
 }
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     using System.Reflection;
 

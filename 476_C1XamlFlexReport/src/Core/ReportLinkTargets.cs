@@ -1,10 +1,19 @@
 // Written from their caller (TalleRenSerializer's alias table, which names them so that a saved report definition
 // can name them): the report's link targets, a bookmark in the report, a URL and a script run when the link is
 // followed. They stand in no part. Each keeps the one value its kind needs and saves it under the serializer.
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>A link target of a report: one text value, saved with the link.</summary>
     public abstract class ReportLinkTargetBase : C1LinkTargetBase, IC1Serializable

@@ -5,13 +5,28 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.FlexReport.ScriptEngine;
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml.FlexReport.ScriptEngine;
 using Windows.Foundation;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>How an object is split across pages or columns.</summary>
     public enum SplitBehavior
@@ -342,6 +357,7 @@ namespace C1.Xaml.FlexReport
         void IC1Serializable.ReadProp(C1ReaderBase reader) { }
     }
 
+#if !WINFORMS // the Windows Forms report builds 371's Layout.cs
     /// <summary>
     /// The page and column layout of a report, in twips: the column width, the margins, the number of columns and
     /// how they fill, the paper, the orientation and on which pages the page header and footer print.
@@ -500,7 +516,9 @@ namespace C1.Xaml.FlexReport
         void IC1Serializable.Deserialize(C1ReaderBase reader) { s_PropsTable.Deserialize(reader, this); }
         void IC1Serializable.ReadProp(C1ReaderBase reader) { }
     }
+#endif
 
+#if !WINFORMS // 371's Watermark.cs
     /// <summary>
     /// A picture drawn behind (watermark) or over (overlay) the content of each page.
     /// </summary>
@@ -602,6 +620,7 @@ namespace C1.Xaml.FlexReport
         void IC1Serializable.Deserialize(C1ReaderBase reader) { s_PropsTable.Deserialize(reader, this); }
         void IC1Serializable.ReadProp(C1ReaderBase reader) { }
     }
+#endif
 
     /// <summary>
     /// The hyperlink of a field or paragraph item: an address (a script value, so it may be an expression) that

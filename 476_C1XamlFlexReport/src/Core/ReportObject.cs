@@ -3,10 +3,19 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// The base class of the objects a report definition is made of: a name, the report it belongs to, a table of

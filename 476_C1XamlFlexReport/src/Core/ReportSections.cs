@@ -4,12 +4,26 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Rendering;
 using Windows.Foundation;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// The sections of a report, indexed by <see cref="SectionTypeEnum"/>: the detail, report header and footer,
@@ -471,7 +485,11 @@ namespace C1.Xaml.FlexReport
     }
 }
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// The legacy all-purpose field (added by <see cref="FieldCollection"/>'s obsolete Add): a text field whose

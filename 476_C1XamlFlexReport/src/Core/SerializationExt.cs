@@ -2,9 +2,17 @@
 // items' default handling, an object read without a target), over the overloads the document library's reader
 // and writer have. Like C1WriterReaderExt in Serialization/TalleRenSerializer.cs, they extend the library's classes.
 using System.Collections;
+#if WINFORMS
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     internal static class C1WriterReaderDefaults
     {

@@ -105,18 +105,12 @@ namespace C1.Xaml.FlexReport
     }
 }
 
-#if WINFORMS
-namespace C1.Win.FlexReport.Localization
-#else
+#if !WINFORMS // the Windows Forms report's files name C1.Win.Localization as Localization
 namespace C1.Xaml.FlexReport.Localization
-#endif
 {
     /// <summary>The same messages under the Localization namespace.</summary>
-#if WINFORMS
-    internal class Strings : C1.Win.FlexReport.Strings
-#else
     internal class Strings : C1.Xaml.FlexReport.Strings
-#endif
     {
     }
 }
+#endif

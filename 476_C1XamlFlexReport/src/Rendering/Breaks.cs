@@ -1,8 +1,21 @@
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+using Color = System.Drawing.Color;
+using Colors = System.Drawing.Color;
+#else
 using Windows.Foundation;
 using Windows.UI;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+#else
 namespace C1.Xaml.FlexReport.Rendering
+#endif
 {
     /// <summary>
     /// A forced break at Position; Before tells whether it comes before or after the element.

@@ -1,7 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+#else
 namespace C1.Xaml.FlexReport.Rendering
+#endif
 {
     /// <summary>
     /// Rows of bricks forming a matrix of shared layout information.

@@ -1,6 +1,10 @@
 using System;
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+#else
 namespace C1.Xaml.FlexReport.Rendering
+#endif
 {
     /// <summary>
     /// Cannot be split vertically; VFindSplitPositionContent returns null so the box moves whole.
@@ -42,15 +46,31 @@ namespace C1.Xaml.FlexReport.Rendering
             }
         }
 
+#if WINFORMS
+        public new C1.Win.BeldaTor.RenderArea RenderObject
+#else
         public new Document.RenderArea RenderObject
+#endif
         {
+#if WINFORMS
+            get { return (C1.Win.BeldaTor.RenderArea)base.RenderObject; }
+#else
             get { return (Document.RenderArea)base.RenderObject; }
+#endif
             set { base.RenderObject = value; }
         }
 
+#if WINFORMS
+        public new C1.Win.BeldaTor.RenderAreaFragment RenderFragment
+#else
         public new Document.RenderAreaFragment RenderFragment
+#endif
         {
+#if WINFORMS
+            get { return (C1.Win.BeldaTor.RenderAreaFragment) base.RenderFragment; }
+#else
             get { return (Document.RenderAreaFragment) base.RenderFragment; }
+#endif
             set { base.RenderFragment = value; }
         }
 

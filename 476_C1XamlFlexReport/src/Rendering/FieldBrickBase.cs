@@ -1,8 +1,19 @@
 using System;
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+#else
 using Windows.Foundation;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+#else
 namespace C1.Xaml.FlexReport.Rendering
+#endif
 {
     // A base class for FieldBricks.
     // It holds a reference to a field, but doesn't use it in Brickk level code,
@@ -86,7 +97,11 @@ namespace C1.Xaml.FlexReport.Rendering
             // the new fragment 44.
             csp.Position = csp.ContentSplitPosition + nearOffset;
             csp.NewFragmentSize = csp.Position;
+#if WINFORMS
+            if (bordersSplitMode != C1.Win.BeldaTor.BordersSplitMode.None && rsp.Break == null)
+#else
             if (bordersSplitMode != Document.BordersSplitMode.None && rsp.Break == null)
+#endif
                 csp.NewFragmentSize += farOffset;
             return csp;
         }

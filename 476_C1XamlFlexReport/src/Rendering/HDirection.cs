@@ -1,7 +1,19 @@
+#if WINFORMS
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+using C1.Win.BeldaTor;
+#else
 using Windows.Foundation;
 using C1.Xaml.Document;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+#else
 namespace C1.Xaml.FlexReport.Rendering
+#endif
 {
 	/// <summary>
 	/// Horizontal axis: near is left and far is right.

@@ -1,4 +1,8 @@
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+#else
 namespace C1.Xaml.FlexReport.Rendering
+#endif
 {
     /// <summary>
     /// An image field's brick on a report page; it can be split across both vertical and horizontal
@@ -24,7 +28,11 @@ namespace C1.Xaml.FlexReport.Rendering
         {
             var newFieldBrick = new ImageBrick(this.Field);
             newFieldBrick.RenderObject = RenderObject;
+#if WINFORMS
+            newFieldBrick.RenderFragment = new C1.Win.BeldaTor.RenderImageFragment(newFieldBrick.RenderObject);
+#else
             newFieldBrick.RenderFragment = new C1.Xaml.Document.RenderImageFragment(newFieldBrick.RenderObject);
+#endif
             // The horizontal flag is carried over so a piece already cut horizontally keeps its
             // offset.
             newFieldBrick.HUseContentOffset = this.HUseContentOffset;
@@ -45,7 +53,11 @@ namespace C1.Xaml.FlexReport.Rendering
             var newFieldBrick = new ImageBrick(this.Field);
             // The new piece shares the same render object, but it gets its own fragment.
             newFieldBrick.RenderObject = RenderObject;
+#if WINFORMS
+            newFieldBrick.RenderFragment = new C1.Win.BeldaTor.RenderImageFragment(newFieldBrick.RenderObject);
+#else
             newFieldBrick.RenderFragment = new C1.Xaml.Document.RenderImageFragment(newFieldBrick.RenderObject);
+#endif
             // The vertical flag is carried over so a piece already cut vertically keeps its
             // offset.
             newFieldBrick.VUseContentOffset = this.VUseContentOffset;
@@ -63,11 +75,19 @@ namespace C1.Xaml.FlexReport.Rendering
         #endregion
 
         #region object model
+#if WINFORMS
+        public new C1.Win.BeldaTor.RenderImage RenderObject
+#else
         public new Document.RenderImage RenderObject
+#endif
         {
             get
             {
+#if WINFORMS
+                return (C1.Win.BeldaTor.RenderImage)base.RenderObject;
+#else
                 return (Document.RenderImage)base.RenderObject;
+#endif
             }
             set
             {
@@ -75,11 +95,19 @@ namespace C1.Xaml.FlexReport.Rendering
             }
         }
 
+#if WINFORMS
+        public new C1.Win.BeldaTor.RenderImageFragment RenderFragment
+#else
         public new Document.RenderImageFragment RenderFragment
+#endif
         {
             get
             {
+#if WINFORMS
+                return (C1.Win.BeldaTor.RenderImageFragment)base.RenderFragment;
+#else
                 return (Document.RenderImageFragment)base.RenderFragment;
+#endif
             }
             set
             {

@@ -1,9 +1,18 @@
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Util;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Util;
+#endif
 using System;
 using System.Collections.ObjectModel;
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+#else
 namespace C1.Xaml.FlexReport.Rendering
+#endif
 {
 	internal struct RequestedSplitPosition
 	{

@@ -1,9 +1,24 @@
+#if WINFORMS
+using C1.Win.BeldaTor;
+#else
 using C1.Xaml.Document;
+#endif
 using System.Collections.Generic;
 using System.Linq;
+#if WINFORMS
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+#else
 using Windows.Foundation;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+#else
 namespace C1.Xaml.FlexReport.Rendering
+#endif
 {
 	class SectionBrick : VertStackPanelBrickBase, IExVertStackPanelItem
 	{

@@ -1,4 +1,8 @@
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+#else
 namespace C1.Xaml.FlexReport.Rendering
+#endif
 {
     internal abstract class SectionBrickBase : BrickBase
     {

@@ -1,10 +1,22 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+#if WINFORMS
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+using C1.Win.BeldaTor;
+#else
 using Windows.Foundation;
 using C1.Xaml.Document;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+#else
 namespace C1.Xaml.FlexReport.Rendering
+#endif
 {
     using FSplitPosition = FieldBrickBase.FieldSplitPositionBase;
 

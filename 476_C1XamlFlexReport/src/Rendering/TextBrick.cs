@@ -1,8 +1,17 @@
 using System;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Util;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Util;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+#else
 namespace C1.Xaml.FlexReport.Rendering
+#endif
 {
 	/// <ignore />
 	internal class TextBrick : FieldBrickBase

@@ -1,6 +1,15 @@
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+namespace C1.Win.FlexReport.Rendering
+#else
 using C1.Xaml.Document;
 using Windows.Foundation;
 namespace C1.Xaml.FlexReport.Rendering
+#endif
 {
 	/// <summary>
 	/// Maps the direction-neutral near/far accessors to top/bottom, Y and Height, so shared

@@ -1,8 +1,19 @@
 using System.Collections.Generic;
 using System.Linq;
+#if WINFORMS
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+#else
 using Windows.Foundation;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+#else
 namespace C1.Xaml.FlexReport.Rendering
+#endif
 {
     /// <summary>
     /// Stacks child bricks top to bottom; Y of each child is relative to the inner area below
@@ -70,7 +81,11 @@ namespace C1.Xaml.FlexReport.Rendering
 
             var b = (VertStackPanelBrickBase) CreateSame();
             b.RenderObject = RenderObject;
+#if WINFORMS
+            b.RenderFragment = new C1.Win.BeldaTor.RenderAreaFragment(b.RenderObject);
+#else
             b.RenderFragment = new Document.RenderAreaFragment(b.RenderObject);
+#endif
             b.SplitVertBehavior = SplitVertBehavior;
             b.ForcePageBreak = ForcePageBreak;
             b.IsTopEdge = IsTopEdge;
@@ -113,7 +128,11 @@ namespace C1.Xaml.FlexReport.Rendering
             // Bottom border space is reserved on the upper piece only when borders repeat at a
             // split; the lower piece gets TopOffset likewise.
             offset += TopOffset;
+#if WINFORMS
+            if (RenderObject.BordersSplitVertMode != C1.Win.BeldaTor.BordersSplitMode.None)
+#else
             if (RenderObject.BordersSplitVertMode != Document.BordersSplitMode.None)
+#endif
             {
                 offset += BottomOffset;
             }
@@ -125,7 +144,11 @@ namespace C1.Xaml.FlexReport.Rendering
                 child.Y = offset;
                 offset += child.Height;
             }
+#if WINFORMS
+            if (RenderObject.BordersSplitVertMode != C1.Win.BeldaTor.BordersSplitMode.None)
+#else
             if (RenderObject.BordersSplitVertMode != Document.BordersSplitMode.None)
+#endif
             {
                 offset += TopOffset;
             }
@@ -205,7 +228,11 @@ namespace C1.Xaml.FlexReport.Rendering
                 Break = rsp.Break,
                 AfterPosition = rsp.AfterPosition,
             };
+#if WINFORMS
+            if (RenderObject.BordersSplitVertMode != C1.Win.BeldaTor.BordersSplitMode.None)
+#else
             if (RenderObject.BordersSplitVertMode != Document.BordersSplitMode.None)
+#endif
             {
                 modRsp.AfterPosition -= BottomOffset;
             }

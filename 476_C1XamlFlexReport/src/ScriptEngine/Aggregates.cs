@@ -7,7 +7,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
     /// <summary>The base of the aggregates: the walk over a data scope's records, and the result of the values.</summary>
     internal abstract class ScriptAggregate

@@ -2,13 +2,25 @@
 #pragma warning disable 1591
 #pragma warning disable 649
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering {
+#else
 namespace C1.Xaml.FlexReport.Rendering {
+#endif
 
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+using C1.Win.BeldaTor;
+#else
 using Windows.Foundation;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using C1.Xaml.Document;
+#endif
 
 internal abstract class ContainerBrickBase : BrickBase {
     public new RenderArea RenderObject {
@@ -372,10 +384,18 @@ internal abstract class ExVertStackPanelBrickBase : ContainerBrickBase {
 
 // The chart field's brick needs the document library's chart render objects (RenderFlexChart), which no UWP project builds.
 #if FLEXCHART
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering {
+#else
 namespace C1.Xaml.FlexReport.Rendering {
+#endif
 
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.BeldaTor;
+#else
 using C1.Xaml.Document;
+#endif
 
 internal class FlexChartBrick : FieldBrickBase {
 
@@ -432,10 +452,18 @@ internal class FlexChartBrick : FieldBrickBase {
 }
 #endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering {
+#else
 namespace C1.Xaml.FlexReport.Rendering {
+#endif
 
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.BeldaTor;
+#else
 using C1.Xaml.Document;
+#endif
 
     internal class HideDuplicatesBrick : FieldBrickBase {
         public HideDuplicatesBrick(FieldBase field)
@@ -472,10 +500,18 @@ using C1.Xaml.Document;
     }
 }
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering {
+#else
 namespace C1.Xaml.FlexReport.Rendering {
+#endif
 
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.BeldaTor;
+#else
 using C1.Xaml.Document;
+#endif
 
 internal class SubreportContentBrick : ExVertStackPanelBrickBase {
     public readonly BrickCollection<BrickBase> Bricks = new BrickCollection<BrickBase>();
@@ -519,11 +555,23 @@ internal class SubreportContentBrick : ExVertStackPanelBrickBase {
 }
 }
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering {
+#else
 namespace C1.Xaml.FlexReport.Rendering {
+#endif
 
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+using C1.Win.BeldaTor;
+#else
 using Windows.Foundation;
 using C1.Xaml.Document;
+#endif
 
 internal class VertStackPanelBrick : VertStackPanelBrickBase {
     public BrickCollection<BrickBase> Bricks;

@@ -1,7 +1,11 @@
 #nullable enable
 #pragma warning disable CS0419
 
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
   /// <summary>
   /// Class <c>CustomScriptContext</c> implements a context that can be used to extend script functionality.

@@ -1,10 +1,18 @@
 using System;
+#if WINFORMS
+using C1.Win.BeldaTor;
+#else
 using C1.Xaml.Document;
+#endif
 
 #nullable enable
 #pragma warning disable CS0419
 
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
   /// <summary>
   /// Class <c>ReportScriptContext</c> implements script context for the report.

@@ -1,10 +1,18 @@
+#if WINFORMS
+using C1.Win.FlexReport.ScriptEngine;
+#else
 using C1.Xaml.FlexReport.ScriptEngine;
+#endif
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
     internal abstract class ReportScriptContextBase : ScriptEngineContext
     {

@@ -1,6 +1,10 @@
 using System;
 
+#if WINFORMS
+namespace C1.Win.FlexReport.ScriptEngine
+#else
 namespace C1.Xaml.FlexReport.ScriptEngine
+#endif
 {
     /// <summary>
     /// Base for group helper functions: picks a group scope, optionally named by an argument, and

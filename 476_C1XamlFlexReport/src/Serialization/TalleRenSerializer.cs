@@ -6,13 +6,22 @@ using System.Reflection;
 #if FLEXCHART
 using DorviRo;
 #endif
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
+#endif
 
 #nullable enable
 #pragma warning disable CS0419
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Serialization
+#else
 namespace C1.Xaml.FlexReport.Serialization
+#endif
 {
   /// <summary>
   /// Serializer for report definitions; every instance shares one static alias table, so aliases
@@ -65,8 +74,16 @@ namespace C1.Xaml.FlexReport.Serialization
       s_Aliases.RegisterTypeAlias(typeof(C1LinearBrush), "Linear", 16);
       s_Aliases.RegisterTypeAlias(typeof(C1RadialBrush), "Radial", 17);
       s_Aliases.RegisterTypeAlias(typeof(GradientStop), "GradientStop", 18);
+#if WINFORMS
+      s_Aliases.RegisterTypeAlias(typeof(C1.Win.BeldaTor.Line), "Line", 19);
+#else
       s_Aliases.RegisterTypeAlias(typeof(C1.Xaml.Document.Line), "Line", 19);
+#endif
+#if WINFORMS
+      s_Aliases.RegisterTypeAlias(typeof(C1.Win.BeldaTor.Border), "Border", 20);
+#else
       s_Aliases.RegisterTypeAlias(typeof(C1.Xaml.Document.Border), "Border", 20);
+#endif
 
 #if BARCODE // the bar code field and its options need the bar code engine, in no part
       s_Aliases.RegisterTypeAlias(typeof(BarCodeField), "BarCodeField", 21);
@@ -207,9 +224,17 @@ namespace C1.Xaml.FlexReport.Serialization
     /// </summary>
     public abstract class LineSerializer : IC1Serializable
     {
+#if WINFORMS
+      public C1.Win.BeldaTor.Line Line;
+#else
       public C1.Xaml.Document.Line Line;
+#endif
 
+#if WINFORMS
+      internal abstract C1.Win.BeldaTor.Line.PropsTable GetPropsTable();
+#else
       internal abstract C1.Xaml.Document.Line.PropsTable GetPropsTable();
+#endif
 
       public void Serialize (C1WriterBase writer)
       {
