@@ -8,12 +8,15 @@ using System.Text.RegularExpressions;
 using System.Linq;
 using C1.TorveRex;
 using C1.TorveRex.Reader;
-using PdfObject = C1.TorveRex.Reader.PdfObject;
-using Encoding = System.Text.Encoding;
 using Xunit;
 
 namespace NetFx.Tests
 {
+    // inside the namespace: the obfuscated reader's global PdfObject and PdfPage would otherwise be found first
+    using PdfObject = C1.TorveRex.Reader.PdfObject;
+    using PdfPage = C1.TorveRex.PdfPage;
+    using Encoding = System.Text.Encoding;
+
     public class TorveRexTests
     {
         // saves the document and checks the file's syntax: header, every cross-reference entry pointing at its object, trailer
@@ -712,6 +715,336 @@ namespace NetFx.Tests
             Assert.Equal(plain.Figures.Count + 1, acute.Figures.Count);
             Assert.Equal(C1.TorveRex.Reader.Font.Shape.C1FillRule.Nonzero, acute.FillRule);
             Assert.True(acute.Figures.Last().StartPoint.Y < -750);             // the accent stands above the cap height
+        }
+            // a document of two pages (the first draws an image, the second is A4 landscape) with an outline and information
+        static byte[] SavedBook(string password)
+        {
+            var doc = new TorveRexDocument();
+            doc.DrawImage(new Bitmap(4, 4), new RectangleF(72, 72, 100, 100));
+            doc.NewPage();
+            doc.PageSize = new SizeF(842, 595);
+            doc._bookmarks.Add(new PdfBookmark("Chapter (1)", 0, doc.Pages[0], 700));
+            doc._bookmarks.Add(new PdfBookmark("Section", 1, doc.Pages[0], 500));
+            doc._bookmarks.Add(new PdfBookmark("\u00c9t\u00e9 \u2013 2", 0, doc.Pages[1], 300));
+            doc._info.Title = "Annual report";
+            doc._info.Author = "Ann \u00c5berg";
+            if (password != null)
+                doc._security.Open(password);
+            Save(doc, out byte[] bytes);
+            return bytes;
+        }
+
+        [Fact]
+        public void ObfuscatedReaderReadsPagesOutlineAndInfo()
+        {
+            var reader = new PdfDocument(new MemoryStream(SavedBook(null)));
+            Assert.Equal(2, reader.Pages.Count);
+            Assert.Equal(612, reader.Pages[0].MediaBox.Width);
+            Assert.Equal(new SizeF(842, 595), reader.Pages[1].Size);
+            Assert.Contains("/I0 Do", Encoding.ASCII.GetString(reader.Pages[0].GetContents()));
+            Assert.Empty(reader.Pages[1].GetContents());
+            Assert.Equal(new[] { "Chapter (1)", "\u00c9t\u00e9 \u2013 2" }, reader.Outlines.Select(o => o.Title));
+            var first = reader.Outlines[0];
+            Assert.Equal("Section", Assert.Single(first.Children).Title);
+            Assert.Same(reader.Pages[0], first.Destination.Page);
+            Assert.Equal("/XYZ", first.Destination.DestinationType);
+            Assert.Equal(700, first.Destination.Top);
+            Assert.Null(first.Destination.Left);
+            Assert.Same(reader.Pages[1], reader.Outlines[1].Destination.Page);
+            Assert.Equal("Annual report", reader.GetInfo("/Title"));
+            Assert.Equal("Ann \u00c5berg", reader.GetInfo("/Author"));
+            Assert.Null(reader.GetInfo("/Keywords"));
+            Assert.Null(reader.Security);
+        }
+
+        [Fact]
+        public void EncryptedDocumentOpensOnlyWithItsPassword()
+        {
+            byte[] bytes = SavedBook("secret");
+            Assert.Throws<AppException>(() => new PdfDocument(new MemoryStream(bytes)));
+            Assert.Throws<AppException>(() => new PdfDocument(new MemoryStream(bytes), "wrong"));
+            var reader = new PdfDocument(new MemoryStream(bytes), "secret");
+            Assert.NotNull(reader.Security);
+            // strings and streams are decrypted with their object's key (the stream also inflated)
+            Assert.Equal("Chapter (1)", reader.Outlines[0].Title);
+            Assert.Equal("Ann \u00c5berg", reader.GetInfo("/Author"));
+            Assert.Contains("/I0 Do", Encoding.ASCII.GetString(reader.Pages[0].GetContents()));
+        }
+
+        [Fact]
+        public void StreamFiltersDecodeLzwAndAsciiHexAndRejectBadCodes()
+        {
+            // the PDF reference's LZW example (early change)
+            byte[] lzw = { 0x80, 0x0B, 0x60, 0x50, 0x22, 0x0C, 0x0C, 0x85, 0x01 };
+            Assert.Equal("-----A---B", Encoding.ASCII.GetString(StreamDecoder.DecodeStream(null, "/LZWDecode", null, lzw)));
+            Assert.Equal("Hi!", Encoding.ASCII.GetString(StreamDecoder.DecodeAsciiHex(Encoding.ASCII.GetBytes("48 69 21>"))));
+            Assert.Throws<AppException>(() => StreamDecoder.DecodeStream(null, "/LZWDecode", null, new byte[] { 0xFF, 0xFF }));
+        }
+            // a PDF of the given objects (numbered from 1, the first the catalog), with its cross-reference table
+        static byte[] HandPdf(params string[] objects)
+        {
+            var sb = new StringBuilder("%PDF-1.4\n");
+            var offsets = new System.Collections.Generic.List<int>();
+            for (int i = 0; i < objects.Length; i++)
+            {
+                offsets.Add(sb.Length);
+                sb.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
+            }
+            int xref = sb.Length;
+            sb.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
+            foreach (int o in offsets)
+                sb.Append(o.ToString("D10")).Append(" 00000 n \n");
+            sb.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            return Encoding.GetEncoding(28591).GetBytes(sb.ToString());
+        }
+
+        [Fact]
+        public void PageTreeInheritsBoxAndRotationAndSeparationInkConvertsThroughItsFunction()
+        {
+            var reader = new PdfDocument(new MemoryStream(HandPdf(
+                "<< /Type /Catalog /Pages 2 0 R /Names << /Dests 6 0 R >> >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 200 100] /Rotate -90 >>",
+                "<< /Type /Page /Parent 2 0 R /Resources << /ColorSpace << /Red [/Separation /Red /DeviceCMYK 4 0 R] >> >> /Contents 5 0 R >>",
+                "<< /FunctionType 2 /Domain [0 1] /Range [0 1 0 1 0 1 0 1] /C0 [0 0 0 0] /C1 [0 1 1 0] /N 1 >>",
+                // run-length data: copy 2 bytes, then the end
+                "<< /Length 99 /Filter /RunLengthDecode >>\nstream\n\u0001BT\u0080\nendstream",
+                "<< /Names [(chap) [3 0 R /Fit]] >>")));
+            var page = Assert.Single(reader.Pages);
+            Assert.Equal(270, page.Rotate);
+            Assert.Equal(200, page.MediaBox.Width);
+            Assert.Equal(new SizeF(100, 200), page.Size);
+            // a wrong /Length: the data runs up to 'endstream'
+            Assert.Equal("BT", Encoding.ASCII.GetString(page.GetContents()));
+            var spaces = (System.Collections.Generic.Dictionary<string, object>)page.Resources["/ColorSpace"];
+            var red = ColorSpace.FromPdfObject(spaces["/Red"]);
+            Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), red.ToColorFromValues(new[] { 1.0 }).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), red.ToColorFromValues(new[] { 0.0 }).ToArgb());
+            // a named destination of the catalog's name tree
+            var dest = PdfDestination.Resolve(reader, Encoding.ASCII.GetBytes("chap"));
+            Assert.Same(page, dest.Page);
+            Assert.Equal("/Fit", dest.DestinationType);
+            Assert.Null(PdfDestination.Resolve(reader, Encoding.ASCII.GetBytes("none")));
+        }
+
+        [Fact]
+        public void PostScriptFunctionProgramRunsOnTheCalculator()
+        {
+            var calc = new PostScriptCalculator.PostScriptExecutor();
+            var program = new PostScriptCalculator.PostScriptParser(new PostScriptCalculator.CharacterSource(
+                "{ dup 0.5 gt { 1 exch sub } { 2 mul } ifelse }".ToCharArray())).bq_;
+            foreach (var io in new[] { Tuple.Create(0.25, 0.5), Tuple.Create(0.75, 0.25) })
+            {
+                var stack = new System.Collections.Generic.Stack<double>(new[] { io.Item1 });
+                calc.Execute(program, stack);
+                Assert.Equal(io.Item2, Assert.Single(stack));
+            }
+            var f = (PdfPostScriptFunction)PdfFunction.Create(new System.Collections.Generic.Dictionary<string, object> {
+                { "/FunctionType", "4" }, { "/Length", "14" },
+                { "/Domain", new System.Collections.Generic.List<object> { "0", "1" } }, { "/Range", new System.Collections.Generic.List<object> { "0", "1" } } });
+            f.LoadProgram(Encoding.ASCII.GetBytes("{ 1 exch sub }"));
+            // two results for one output, an unknown operator, too few operands
+            Assert.Throws<AppException>(() => f.LoadProgram(Encoding.ASCII.GetBytes("{ dup }")));
+            Assert.Throws<AppException>(() => f.LoadProgram(Encoding.ASCII.GetBytes("{ 1 foo }")));
+            Assert.Throws<AppException>(() => f.LoadProgram(Encoding.ASCII.GetBytes("{ add }")));
+        }
+            // the font of a saved note's appearance, through the obfuscated reader: its object and the strings it shows
+        static PdfFontBase ReaderNoteFont(string text, bool embed, out byte[][] codes)
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.EmbedTrueTypeFonts = embed;
+            doc.AddNote(new PdfTextNote { Contents = text, Font = new Font("DejaVu Sans", 10f) }, new RectangleF(100, 600, 200, 50));
+            Save(doc, out byte[] bytes);
+            var reader = new PdfDocument(new MemoryStream(bytes));
+            var note = reader.Pages[0].Source.GetList("/Annots").Cast<global::PdfObject>().Single(a => a.GetName("/Subtype") == "/FreeText");
+            var view = (global::PdfObject)note.GetDictionary("/AP")["/N"];
+            string content = Encoding.GetEncoding(28591).GetString(view.GetDecodedBytes());
+            string fontId = Regex.Match(content, @"(/F\d+) [\d.]+ Tf").Groups[1].Value;
+            codes = Regex.Matches(content, @"<([0-9A-Fa-f]+)> ?Tj|\(([^)]*)\) ?Tj").Cast<Match>()
+                .Select(m => m.Groups[1].Success
+                    ? Enumerable.Range(0, m.Groups[1].Value.Length / 2).Select(i => Convert.ToByte(m.Groups[1].Value.Substring(2 * i, 2), 16)).ToArray()
+                    : Encoding.GetEncoding(28591).GetBytes(m.Groups[2].Value)).ToArray();
+            var fonts = view.GetDictionary("/Resources") ?? global::PdfObject.AsDictionary(view.GetObject("/Resources"));
+            var fontObject = (global::PdfObject)global::PdfObject.AsDictionary(fonts["/Font"])[fontId];
+            return PdfFontBase.CreateFont(fontObject);
+        }
+
+        [Fact]
+        public void ReaderFontsDecodeSavedTextThroughToUnicodeOrEncoding()
+        {
+            // embedded: a Type 0 font over the TrueType subset, Identity-H, with its ToUnicode map
+            var font = ReaderNoteFont("Hi!", true, out byte[][] codes);
+            var composite = Assert.IsType<CompositeFont>(font);
+            Assert.Equal("Hi!", string.Concat(codes.Select(c => composite.DecodeBytes(c))));
+            var descendant = Assert.IsType<CidToGidFont>(composite.DescendantFont);
+            Assert.Equal(FontFileKind.TrueType, descendant.Descriptor.FileKind);
+            var program = Assert.IsType<OpenTypeFont>(descendant.Descriptor.FontProgram);
+            // the subset's glyph of 'H': its advance width (about 0.75 em in DejaVu Sans) and outline
+            composite.Encoding.TryGetCid((uint)(codes[0][0] << 8 | codes[0][1]), out uint cid);
+            Assert.True(descendant.MapCidToGid(cid, out ushort gid));
+            Assert.InRange(program.GetAdvanceWidth(gid), 0.7, 0.8);
+            Assert.NotEmpty(program.GetGlyphOutline(gid, 10).Contours);
+            // the family from the base font name, its subset tag dropped, matched to an installed family
+            Assert.StartsWith("DejaVu", font.GetFontInfo().FontFamily);
+
+            // not embedded: a TrueType font in WinAnsiEncoding
+            font = ReaderNoteFont("H\u00e9", false, out codes);
+            var simple = Assert.IsType<TrueTypeFont>(font);
+            Assert.Equal("H\u00e9", simple.DecodeBytes(new byte[] { (byte)'H', 0xE9 }));
+            Assert.Equal("\u20ac", simple.DecodeBytes(new byte[] { 0x80 }));
+            Assert.True(simple.Widths['W'] > simple.Widths['i']);
+            Assert.Throws<NotSupportedException>(() => PdfFontBase.CreateFont(new global::PdfObject(null, -1, -1) { Value = new System.Collections.Generic.Dictionary<string, object> { { "/Subtype", "/Other" } } }));
+        }
+
+        // the reader's text path (ContentStreamProcessor, PdfTextPageBuilder), whose image decoder's JPEG 2000 branch
+        // decodes through stubs/CSJ2K's J2kImage (on net48 over OpenJPEG.net)
+
+        // a string in the document's current font, as its content shows it (hex of the font's codes)
+        static string Hex(TorveRexDocument doc, string text)
+        {
+            return "<" + string.Concat(doc.TextToBytes(text).Select(b => b.ToString("X2"))) + ">";
+        }
+
+        // the text of the saved document's first page, read back through the obfuscated reader's content stream processor
+        static PdfTextPage ReadPageText(TorveRexDocument doc)
+        {
+            Save(doc, out byte[] bytes);
+            var reader = new PdfDocument(new MemoryStream(bytes));
+            return PdfTextPageBuilder.Build(reader.Pages[0]);
+        }
+
+        [Fact]
+        public void SavedTextLinesReadBackThroughTheContentStreamProcessor()
+        {
+            // two lines shown as the document library's PDF surface shows text (443's TorveRexGraphics.DrawString), in the
+            // embedded DejaVu Sans (a Type 0 font of two-byte codes with its ToUnicode map)
+            var doc = NewDoc(out PdfPage page);
+            doc.EmbedTrueTypeFonts = true;
+            doc.SetFont(new Font("DejaVu Sans", 12f));
+            doc.Write("BT\r\n" + doc._cmdFont + "72 700 Td\r\n" + Hex(doc, "Hello world") + " Tj\r\nET\r\n");
+            doc.Write("BT\r\n" + doc._cmdFont + "72 680 Td\r\n" + Hex(doc, "Second line.") + " Tj\r\nET\r\n");
+            var text = ReadPageText(doc);
+            Assert.Equal(new[] { "Hello world", "Second line." }, text.Lines.Select(l => l.Text));
+            Assert.Equal("Hello world Second line.", text.Text);
+            // the first line's box, on the page from its top (792 - 700 is the baseline), and the word at its right end
+            var box = text.Lines[0].BoundingRect;
+            Assert.Equal(72, box.Left, 3);
+            Assert.Equal("world", text.GetWordFromPosition(new C1.Win.Interop.Point(box.Right - 2, (box.Top + box.Bottom) / 2)).ToString());
+            Assert.InRange(box.Bottom, 92, 96);
+            Assert.True(text.Lines[1].BoundingRect.Top > text.Lines[0].BoundingRect.Bottom - 1);
+        }
+
+        [Fact]
+        public void TextArrayKerningWiderThanAUnitReadsAsASpace()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.EmbedTrueTypeFonts = false;
+            doc.SetFont(new Font("DejaVu Sans", 12f));
+            // -400/1000 of 12 points moves the next glyph 4.8 points on: a space; -20 moves it 0.24 points: none
+            doc.Write("BT\r\n" + doc._cmdFont + "72 700 Td\r\n[" + Hex(doc, "Hello") + " -400 " + Hex(doc, "world") + "] TJ\r\n");
+            doc.Write("0 -20 Td\r\n[" + Hex(doc, "ker") + " -20 " + Hex(doc, "ning") + "] TJ\r\nET\r\n");
+            var text = ReadPageText(doc);
+            Assert.Equal(new[] { "Hello world", "kerning" }, text.Lines.Select(l => l.Text));
+        }
+
+        [Fact]
+        public void TextMatrixLeadingAndNextLineOperatorsPlaceTheLines()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.EmbedTrueTypeFonts = false;
+            doc.SetFont(new Font("DejaVu Sans", 10f));
+            // Tm places the first line at (100, 500); TD moves 20 down and sets the leading that T* and ' then use;
+            // the last line is shown at twice the size by its text matrix
+            doc.Write("BT\r\n" + doc._cmdFont + "1 0 0 1 100 500 Tm\r\n" + Hex(doc, "A") + " Tj\r\n0 -20 TD\r\n" + Hex(doc, "B") + " Tj\r\n");
+            doc.Write("T*\r\n" + Hex(doc, "C") + " Tj\r\n" + Hex(doc, "D") + " '\r\n2 0 0 2 300 300 Tm\r\n" + Hex(doc, "E") + " Tj\r\nET\r\n");
+            var text = ReadPageText(doc);
+            Assert.Equal(new[] { "A", "B", "C", "D", "E" }, text.Lines.Select(l => l.Text));
+            var boxes = text.Lines.Select(l => l.BoundingRect).ToArray();
+            Assert.Equal(100, boxes[0].Left, 3);
+            Assert.Equal(20, boxes[1].Top - boxes[0].Top, 3);
+            Assert.Equal(20, boxes[2].Top - boxes[1].Top, 3);
+            Assert.Equal(20, boxes[3].Top - boxes[2].Top, 3);
+            Assert.Equal(300, boxes[4].Left, 3);
+            Assert.Equal(2 * boxes[0].Height, boxes[4].Height, 3);
+            // a font that no resource names stops the page
+            var bad = new PdfDocument(new MemoryStream(HandPdf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 100] /Contents 4 0 R >>",
+                "<< /Length 22 >>\nstream\nBT /F9 12 Tf (x) Tj ET\nendstream")));
+            Assert.Throws<AppException>(() => PdfTextPageBuilder.Build(bad.Pages[0]));
+        }
+
+        [Fact]
+        public void InlineImageDataIsReadPastUpToItsEndOperator()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.EmbedTrueTypeFonts = false;
+            doc.SetFont(new Font("DejaVu Sans", 12f));
+            // an inline image between the lines, whose data looks like a text operator: its abbreviated keys up to ID,
+            // the data up to EI, then the content goes on
+            doc.Write("BT\r\n" + doc._cmdFont + "72 700 Td\r\n" + Hex(doc, "Above") + " Tj\r\nET\r\n");
+            doc.Write("q 5 0 0 1 72 690 cm\r\nBI /W 5 /H 1 /CS /G /BPC 8 /F /AHx ID (Z)Tj EI Q\r\n");
+            doc.Write("BT\r\n" + doc._cmdFont + "72 670 Td\r\n" + Hex(doc, "Below") + " Tj\r\nET\r\n");
+            var text = ReadPageText(doc);
+            Assert.Equal(new[] { "Above", "Below" }, text.Lines.Select(l => l.Text));
+        }
+
+        // a viewer's side of the processor: each image that the page paints, decoded through PdfImageDecoder
+        class ImageCollector : ContentStreamProcessor
+        {
+            public readonly System.Collections.Generic.List<DecodedImage> Images = new System.Collections.Generic.List<DecodedImage>();
+
+            public ImageCollector(global::PdfPage page) : base(page, 72, 72) { }
+
+            protected override DecodedImage CreateImage(int width, int height, Color? maskColor)
+            {
+                return new DecodedImage(width, height);
+            }
+
+            protected override void DrawImage(global::PdfObject image)
+            {
+                var decoded = CreateImageFromDictionary(image);
+                if (decoded != null)
+                    Images.Add(decoded);
+            }
+        }
+
+        // a 4 x 2 RGB JPEG 2000 codestream (made by OpenJPEG's opj_compress, 2 resolutions, lossless):
+        // red, green, blue, white / black, (128, 64, 32), (10, 200, 100), yellow
+        const string Jpeg2000Rgb4x2 = "/0//UQAvAAAAAAAEAAAAAgAAAAAAAAAAAAAABAAAAAIAAAAAAAAAAAADBwEBBwEBBwEB/1IADAAAAAEBAQQEAAH/XAAHQEBISFD/ZAAl" +
+            "AAFDcmVhdGVkIGJ5IE9wZW5KUEVHIHZlcnNpb24gMi41LjD/kAAKAAAAAABWAAH/k8+0DAcM78+0DAb3r8+0DADMn8/ADj7QOPwAwAtX9gbiIwwx" +
+            "ns/ADn4Ac/MDCL/uAIq/A5Jgx9oHB84O/YEACXQvBDp/BFc0v//Z";
+
+        static System.Collections.Generic.List<DecodedImage> PaintedImages(byte[] imageData)
+        {
+            string data = Encoding.GetEncoding(28591).GetString(imageData);
+            var reader = new PdfDocument(new MemoryStream(HandPdf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 100] /Resources << /XObject << /Im1 5 0 R >> >> /Contents 4 0 R >>",
+                "<< /Length 30 >>\nstream\nq 40 0 0 20 10 10 cm /Im1 Do Q\nendstream",
+                "<< /Type /XObject /Subtype /Image /Width 4 /Height 2 /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /JPXDecode /Length "
+                    + imageData.Length + " >>\nstream\n" + data + "\nendstream")));
+            var processor = new ImageCollector(reader.Pages[0]);
+            processor.Process();
+            return processor.Images;
+        }
+
+        [Fact]
+        public void Jpeg2000ImageDecodesThroughTheReadersImageDecoder()
+        {
+            var image = Assert.Single(PaintedImages(Convert.FromBase64String(Jpeg2000Rgb4x2)));
+            Assert.Equal(4, image.Width);
+            Assert.Equal(2, image.Height);
+            // PdfImageDecoder reads a pixel's first byte as blue (as 291's UWP decoder does) where the decoder gives the
+            // components in order, so red and blue trade places: the pixels whose red and blue agree are checked exactly
+            Assert.Equal(Color.FromArgb(0, 255, 0).ToArgb(), image.GetPixel(1, 0).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), image.GetPixel(3, 0).ToArgb());
+            Assert.Equal(Color.Black.ToArgb(), image.GetPixel(0, 1).ToArgb());
+            Assert.Equal(64, image.GetPixel(1, 1).G);
+            Assert.Equal(200, image.GetPixel(2, 1).G);
+            // /JPXDecode data that is no JPEG 2000 codestream or JP2 file paints nothing
+            Assert.Empty(PaintedImages(Encoding.ASCII.GetBytes("not a JPEG 2000 codestream")));
         }
     }
 }

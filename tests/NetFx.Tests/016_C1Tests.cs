@@ -1,3 +1,4 @@
+extern alias P016_C1;
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -1050,6 +1051,278 @@ namespace NetFx.Tests
                 float dpi = C1.C1PrintDocument.Util.GraphicsUtil.ScreenDpiX;
                 Assert.Equal(box.Width * 1440f / dpi, images[0].RectAll.Width, 0);
             }
+        }
+    }
+    // the hyperlinks and anchors a page metafile's comments hold, as EmfHyperlinksAndAnchorsHelper reads them
+    public class PrintDocumentEmfHyperlinkTests
+    {
+        // a link comment's record (as HyperlinksHelper writes it: tag, rectangle, character count, the link in the
+        // serializer's XML form) is read back into the link, whose target is its page
+        [Fact]
+        public void ALinkRecordIsReadBackToItsTargetPage()
+        {
+            string xml = new C1.Util.Xml.Serialization.Serializer().Serialize(new C1Hyperlink { LinkTarget = new C1LinkTargetPage(3) },
+                (System.Reflection.MemberInfo)null, (System.Xml.Serialization.XmlSerializerNamespaces)null);
+            var ms = new System.IO.MemoryStream();
+            var bw = new System.IO.BinaryWriter(ms);
+            bw.Write(0x88880002); bw.Write(10); bw.Write(20); bw.Write(110); bw.Write(40);
+            bw.Write((uint)xml.Length);
+            bw.Write(System.Text.Encoding.Unicode.GetBytes(xml));
+            byte[] record = ms.ToArray();
+            var pin = System.Runtime.InteropServices.GCHandle.Alloc(record, System.Runtime.InteropServices.GCHandleType.Pinned);
+            try
+            {
+                IntPtr data = pin.AddrOfPinnedObject();
+                string text = EmfHyperlinksAndAnchorsHelper.ReadString(data, 24, BitConverter.ToInt32(record, 20));
+                Assert.Equal(xml, text);
+                Assert.Equal(0x88880002u, EmfHyperlinksAndAnchorsHelper.CreateBinaryReader(data, record.Length).ReadUInt32());
+                C1EmfHyperlink link = EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromBeginTag(text);
+                Assert.Equal(3, Assert.IsType<C1LinkTargetPage>(link.LinkTarget).PageNo);
+            }
+            finally { pin.Free(); }
+        }
+
+        // an anchor's comment (as HyperlinksHelper writes it) is read as its kind, name and rectangle, a link's end
+        // comment as the end; a GDI comment of another program, or one shorter than its byte count says, is no mark
+        [Fact]
+        public void CommentRecordsAreReadByTheirTags()
+        {
+            Func<byte[], System.Drawing.Imaging.EmfPlusRecordType, Tuple<bool, CommentRecordTypeEnum, string, System.Drawing.Rectangle>> parse = (data, type) =>
+            {
+                var pin = System.Runtime.InteropServices.GCHandle.Alloc(data, System.Runtime.InteropServices.GCHandleType.Pinned);
+                try
+                {
+                    CommentRecordTypeEnum kind; string text; System.Drawing.Rectangle rect;
+                    bool ok = EmfHyperlinksAndAnchorsHelper.ParseCommentRecord(pin.AddrOfPinnedObject(), data.Length, type, out kind, out text, out rect);
+                    return Tuple.Create(ok, kind, text, rect);
+                }
+                finally { pin.Free(); }
+            };
+            var ms = new System.IO.MemoryStream();
+            var bw = new System.IO.BinaryWriter(ms);
+            bw.Write(0x88880001); bw.Write(5); bw.Write(6); bw.Write(55); bw.Write(16);
+            bw.Write((uint)"%PDFName|Totals".Length); bw.Write(System.Text.Encoding.Unicode.GetBytes("%PDFName|Totals"));
+            var anchor = parse(ms.ToArray(), System.Drawing.Imaging.EmfPlusRecordType.Comment);
+            Assert.True(anchor.Item1);
+            Assert.Equal(CommentRecordTypeEnum.TalleRenAnchor, anchor.Item2);
+            Assert.Equal("Totals", EmfHyperlinksAndAnchorsHelper.CreateEmfAnchorFromTag(anchor.Item3).Name);
+            Assert.Equal(new System.Drawing.Rectangle(5, 6, 50, 10), anchor.Item4);
+            var end = parse(new byte[] { 4, 0, 0, 0, 3, 0, 0x88, 0x88 }, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment);
+            Assert.True(end.Item1);
+            Assert.Equal(CommentRecordTypeEnum.BeldaTorLinkEnd, end.Item2);
+            Assert.False(parse(new byte[] { 4, 0, 0, 0, 1, 2, 3, 4 }, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment).Item1);
+            Assert.False(parse(new byte[] { 40, 0, 0, 0, 3, 0, 0x88, 0x88 }, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment).Item1);
+        }
+
+        // the link and anchor comments that the hyperlink writer puts into a page's metafile (its record builders, which
+        // hand their bytes to GdiComment) are read back by the comment reader: the link's target page and rectangle,
+        // the anchor's name, the link's end
+        [Fact]
+        public void TheWritersLinkAndAnchorCommentsAreReadBack()
+        {
+            Func<string, object[], byte[]> build = (name, args) => (byte[])typeof(HyperlinksHelper).GetMethod(name,
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, args);
+            Func<byte[], Tuple<CommentRecordTypeEnum, string, System.Drawing.Rectangle>> read = data =>
+            {
+                var pin = System.Runtime.InteropServices.GCHandle.Alloc(data, System.Runtime.InteropServices.GCHandleType.Pinned);
+                try
+                {
+                    CommentRecordTypeEnum kind; string text; System.Drawing.Rectangle rect;
+                    Assert.True(EmfHyperlinksAndAnchorsHelper.ParseCommentRecord(pin.AddrOfPinnedObject(), data.Length,
+                        System.Drawing.Imaging.EmfPlusRecordType.Comment, out kind, out text, out rect));
+                    return Tuple.Create(kind, text, rect);
+                }
+                finally { pin.Free(); }
+            };
+            var link = new C1Hyperlink(new C1LinkTargetPage(3), "Go to the totals", null, null, null);
+            var begin = read(build("PrepareStartHyperlinkData", new object[] { link, new System.Drawing.Rectangle(10, 20, 100, 15), 96f, 96f }));
+            Assert.Equal(CommentRecordTypeEnum.HyperlinkAnchor, begin.Item1);
+            Assert.Equal(System.Drawing.Rectangle.FromLTRB(10, 20, 110, 35), begin.Item3);
+            C1EmfHyperlink back = EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromBeginTag(begin.Item2);
+            Assert.Equal(3, Assert.IsType<C1LinkTargetPage>(back.LinkTarget).PageNo);
+            Assert.Equal("Go to the totals", back.StatusText);
+            var anchor = read(build("PrepareAnchorData", new object[] { "Totals", new System.Drawing.Rectangle(0, 300, 50, 10) }));
+            Assert.Equal(CommentRecordTypeEnum.AnchorName, anchor.Item1);
+            Assert.Equal("Totals", EmfHyperlinksAndAnchorsHelper.CreateEmfAnchorFromTag(anchor.Item2).Name);
+            Assert.Equal(CommentRecordTypeEnum.HyperlinkEnd, read(build("PrepareEndHyperlinkData", new object[0])).Item1);
+        }
+
+        // a PDF link tag leads to an anchor of the document when its target starts with '#', else to a file; a PDF name
+        // tag is an anchor; other tags are neither
+        [Fact]
+        public void PdfTagsGiveAnchorLinksFileLinksAndAnchors()
+        {
+            C1EmfHyperlink toAnchor = EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromLinkTag("%PDFLink|#Totals");
+            Assert.Equal("Totals", Assert.IsType<C1LinkTargetAnchor>(toAnchor.LinkTarget).AnchorName);
+            Assert.Equal("#Totals", toAnchor.PdfURL);
+            Assert.Equal("report.pdf", Assert.IsType<C1LinkTargetFile>(EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromLinkTag("%PDFLink|report.pdf").LinkTarget).FileName);
+            Assert.Null(EmfHyperlinksAndAnchorsHelper.CreateEmfHyperlinkFromLinkTag("%PDFName|Totals"));
+            Assert.Equal("Totals", EmfHyperlinksAndAnchorsHelper.CreateEmfAnchorFromTag("%PDFName|Totals").Name);
+            Assert.Null(EmfHyperlinksAndAnchorsHelper.CreateEmfAnchorFromTag("%PDFLink|#Totals"));
+        }
+
+        // the n-th link comment is matched with the n-th hyperlink of the page's list (anchors between them not
+        // counted), the count moving on at each match; past the last, none
+        [Fact]
+        public void TheNthCommentFindsTheNthHyperlinkAndAnchor()
+        {
+            var first = new C1EmfHyperlink("#a");
+            var second = new C1EmfHyperlink(new C1LinkTargetPage(2));
+            var anchor = new C1EmfAnchor { Name = "a" };
+            var list = new System.Collections.ArrayList { first, anchor, second };
+            int links = 0, anchors = 0;
+            Assert.Same(first, EmfHyperlinksAndAnchorsHelper.FindNthHyperlink(list, ref links));
+            Assert.Same(second, EmfHyperlinksAndAnchorsHelper.FindNthHyperlink(list, ref links));
+            Assert.Null(EmfHyperlinksAndAnchorsHelper.FindNthHyperlink(list, ref links));
+            Assert.Equal(2, links);
+            Assert.Same(anchor, EmfHyperlinksAndAnchorsHelper.FindNthAnchor(list, ref anchors));
+            Assert.Null(EmfHyperlinksAndAnchorsHelper.FindNthAnchor(list, ref anchors));
+        }
+
+        // a link covers the rectangles of what was drawn while it was open: a point in its area between them is not on
+        // it, an empty rectangle adds nothing, and a new enumeration of the metafile starts its rectangles afresh
+        [Fact]
+        public void ALinkIsHitOnlyInItsRectangles()
+        {
+            var link = new C1EmfHyperlink("#a");
+            link.AddRect(new System.Drawing.Rectangle(0, 0, 10, 10));
+            link.AddRect(new System.Drawing.Rectangle(20, 0, 10, 10));
+            link.AddRect(System.Drawing.Rectangle.Empty);
+            Assert.Equal(new System.Drawing.Rectangle(0, 0, 30, 10), link.InternalArea);
+            Assert.True(link.ContainsPoint(new System.Drawing.Point(25, 5)));
+            Assert.False(link.ContainsPoint(new System.Drawing.Point(15, 5)));
+            link.AttachMetafile();
+            Assert.False(link.ContainsPoint(new System.Drawing.Point(5, 5)));
+            Assert.Empty(link.InternalRectangles);
+        }
+    }
+}
+
+namespace NetFx.Tests
+{
+    // the XLS export's workbook writer: a page's drawing (as FieldPainter hands it over from the page metafile) laid
+    // out into sheet cells by BookRenderer and saved as a BIFF8 workbook stream, read back record by record
+    public class PrintDocumentXlsTests
+    {
+        // the records of a BIFF8 stream: type, data (CONTINUE records kept as they are)
+        internal static System.Collections.Generic.List<Tuple<int, byte[]>> Records(byte[] stream)
+        {
+            var list = new System.Collections.Generic.List<Tuple<int, byte[]>>();
+            for (int pos = 0; pos + 4 <= stream.Length; )
+            {
+                int type = BitConverter.ToUInt16(stream, pos), len = BitConverter.ToUInt16(stream, pos + 2);
+                var data = new byte[len];
+                Array.Copy(stream, pos + 4, data, 0, len);
+                list.Add(Tuple.Create(type, data));
+                pos += 4 + len;
+            }
+            return list;
+        }
+
+        // a page as FieldPainter hands it over from the page metafile: a title, and a table ruled by lines
+        static C1.ZenraFen.BookRenderer DrawPage(bool detectValueTypes)
+        {
+            var book = new C1.ZenraFen.BookRenderer { DetectValueTypes = detectValueTypes };
+            var font = new System.Drawing.Font("Arial", 10);
+            book.AddText("Sales", font, System.Drawing.Brushes.Black, new System.Drawing.RectangleF(40, 20, 200, 20));
+            string[,] cells = { { "Item", "Qty" }, { "Apples", "12" }, { "Pears", "7" } };
+            for (int r = 0; r < 3; r++)
+                for (int c = 0; c < 2; c++)
+                    book.AddText(cells[r, c], font, System.Drawing.Brushes.Black, new System.Drawing.RectangleF(40 + c * 100, 60 + r * 20, 100, 20));
+            for (int r = 0; r <= 3; r++)
+                book.DrawLine(System.Drawing.Pens.Black, 40, 60 + r * 20, 240, 60 + r * 20);
+            for (int c = 0; c <= 2; c++)
+                book.DrawLine(System.Drawing.Pens.Black, 40 + c * 100, 60, 40 + c * 100, 120);
+            book.BuildSheet();
+            return book;
+        }
+
+        // the workbook stream SaveWorkbook writes into the compound file's "Workbook" stream (the compound file is
+        // made by ole32, on Windows only)
+        static byte[] WorkbookStream(C1.ZenraFen.BookRenderer book)
+        {
+            var wb = (C1.ZenraFen.Workbook)typeof(C1.ZenraFen.BookRenderer).GetField("_book",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(book);
+            var ms = new System.IO.MemoryStream();
+            wb.SaveTo(ms);
+            return ms.ToArray();
+        }
+
+        [Fact]
+        public void APageIsLaidOutIntoCellsAndWrittenAsABiff8Workbook()
+        {
+            byte[] data = WorkbookStream(DrawPage(true));
+            var records = Records(data);
+            Assert.Equal(0x0809, records[0].Item1);
+            Assert.Equal(5, BitConverter.ToUInt16(records[0].Item2, 2));          // the workbook globals
+            var sheetEntry = records.Single(r => r.Item1 == 0x0085);
+            Assert.Equal("Sheet1", System.Text.Encoding.Unicode.GetString(sheetEntry.Item2, 8, 12));
+            int offset = BitConverter.ToInt32(sheetEntry.Item2, 0);
+            Assert.Equal(0x0809, BitConverter.ToUInt16(data, offset));
+            Assert.Equal(0x10, BitConverter.ToUInt16(data, offset + 6));           // a worksheet starts there
+
+            // read back through the writer's own reader: the shared strings, then the sheet's cells
+            var back = new C1.ZenraFen.Workbook();
+            var stream = new System.IO.MemoryStream(data);
+            var reader = new P016_C1::C1.ZenraFen.BiffReader(stream);
+            do reader.ReadRecordHeader(); while (reader.RecordType != P016_C1::C1.ZenraFen.RecordType.SST);
+            back.SharedStrings.ReadFrom(reader);
+            Assert.Equal(new[] { "Sales", "Item", "Qty", "Apples", "Pears" }, back.SharedStrings.Cast<string>());
+            var sheet = new C1.ZenraFen.Sheet(back) { StreamOffset = (uint)offset };
+            sheet.Load(stream);
+            // the title in its own row, merged over the table's two columns; the table's cells below it, the
+            // quantities detected as numbers
+            Assert.Equal("Sales", sheet[0, 1].Value);
+            Assert.Equal(new object[] { "Item", "Qty", "Apples", 12.0, "Pears", 7.0 },
+                new[] { sheet[1, 1], sheet[1, 2], sheet[2, 1], sheet[2, 2], sheet[3, 1], sheet[3, 2] }.Select(c => c.Value));
+            var title = sheet.MergedCells.Cast<C1.ZenraFen.CellRange>().Single();
+            Assert.Equal(new[] { 0, 0, 1, 2 }, new[] { title.FirstRow, title.LastRow, title.FirstColumn, title.LastColumn });
+        }
+
+        // with value detection off a number's text stays text
+        [Fact]
+        public void WithoutValueDetectionNumbersStayText()
+        {
+            var records = Records(WorkbookStream(DrawPage(false)));
+            Assert.DoesNotContain(records, r => r.Item1 == 0x0203);                 // no NUMBER record
+            Assert.Equal(7, BitConverter.ToInt32(records.Single(r => r.Item1 == 0x00FC).Item2, 4));
+        }
+
+        // shared strings past one record's 8224 bytes continue in CONTINUE records, a string split there carrying
+        // its own options byte; the reader joins them
+        [Fact]
+        public void LongSharedStringsContinueInContinueRecords()
+        {
+            var sst = new P016_C1::C1.ZenraFen.SharedStringTable();
+            for (int i = 0; i < 600; i++)
+                sst.AddUnique("string number " + i.ToString("D4"));
+            var ms = new System.IO.MemoryStream();
+            var writer = new C1.ZenraFen.RecordWriter(ms);
+            sst.WriteTo(writer);
+            var records = Records(ms.ToArray());
+            Assert.Equal(0x00FC, records[0].Item1);
+            Assert.True(records.Count > 2 && records.Skip(1).All(r => r.Item1 == 0x003C));
+            Assert.True(records.All(r => r.Item2.Length <= 8224));
+
+            var back = new P016_C1::C1.ZenraFen.SharedStringTable();
+            var reader = new P016_C1::C1.ZenraFen.BiffReader(new System.IO.MemoryStream(ms.ToArray()));
+            reader.ReadRecordHeader();
+            back.ReadFrom(reader);
+            Assert.Equal(sst.Cast<string>(), back.Cast<string>());
+        }
+
+        // the exporter is one of the document's export providers, and refuses options out of their ranges
+        [Fact]
+        public void TheXlsExporterRefusesOptionsOutOfRange()
+        {
+            IExportProvider provider = ExportProviders.AvailableProviders[typeof(XlsExportProvider)];
+            Assert.Equal("xls", provider.DefaultExtension);
+            var exporter = (XlsExporter)provider.NewExporter();
+            Assert.Same(provider, exporter.ExportProvider);
+            Assert.Throws<ArgumentException>(() => exporter.FontDegree = 3f);
+            Assert.Throws<ArgumentException>(() => exporter.Tolerance = 11);
+            Assert.Equal(-1f, exporter.FontDegree);
+            Assert.Equal(4, exporter.Tolerance);
         }
     }
 }

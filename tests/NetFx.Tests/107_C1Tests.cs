@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using C1.Win.C1PrintPreview;
@@ -257,6 +258,287 @@ namespace NetFx.Tests
                 Assert.False(preview.FindText("quart", false, true, true));
                 Assert.Equal(1, preview.StartPage);
                 Assert.True(preview.FindText("quart", false, false, true));
+            }
+        }
+    }
+    // the hyperlinks and anchors of a preview page, read from its metafile's records (Mono enumerates no EMF records: the
+    // tests hand the records to the page's record reader, the callback its metafile enumeration calls)
+    public class PrintPreviewPageHyperlinkTests
+    {
+        // a GDI comment record's data: its byte count, then the comment (the tag, and for a link's start or an anchor
+        // the rectangle and the text)
+        static byte[] Comment(uint tag, System.Drawing.Rectangle rect, string text)
+        {
+            var body = new System.IO.MemoryStream();
+            var bw = new System.IO.BinaryWriter(body);
+            bw.Write(tag);
+            if (text != null)
+            {
+                bw.Write(rect.Left); bw.Write(rect.Top); bw.Write(rect.Right); bw.Write(rect.Bottom);
+                bw.Write((uint)text.Length);
+                bw.Write(System.Text.Encoding.Unicode.GetBytes(text));
+            }
+            byte[] comment = body.ToArray();
+            var ms = new System.IO.MemoryStream();
+            new System.IO.BinaryWriter(ms).Write(comment.Length);
+            ms.Write(comment, 0, comment.Length);
+            return ms.ToArray();
+        }
+
+        // an ExtTextOutW record's data: its bounds (RECTL, right and bottom inclusive) first
+        static byte[] TextOut(int left, int top, int right, int bottom)
+        {
+            var ms = new System.IO.MemoryStream();
+            var bw = new System.IO.BinaryWriter(ms);
+            bw.Write(left); bw.Write(top); bw.Write(right); bw.Write(bottom);
+            bw.Write(new byte[60]);
+            return ms.ToArray();
+        }
+
+        static void Play(object collection, System.Drawing.Imaging.EmfPlusRecordType type, byte[] data)
+        {
+            var callback = collection.GetType().GetMethod("ParseHyperlinksCallback",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            var pin = System.Runtime.InteropServices.GCHandle.Alloc(data, System.Runtime.InteropServices.GCHandleType.Pinned);
+            try { Assert.True((bool)callback.Invoke(collection, new object[] { type, 0, data.Length, pin.AddrOfPinnedObject(), null })); }
+            finally { pin.Free(); }
+        }
+
+        // a link that the document wrote around a text (begin comment with the link to page 3, the text, the end
+        // comment) covers the text's bounds on the page; a click there finds it, and it leads to page 3
+        [Fact]
+        public void ALinkAroundATextLeadsToItsPage()
+        {
+            string xml = new C1.Util.Xml.Serialization.Serializer().Serialize(
+                new C1.C1PrintDocument.C1Hyperlink { LinkTarget = new C1.C1PrintDocument.C1LinkTargetPage(3) },
+                (System.Reflection.MemberInfo)null, (System.Xml.Serialization.XmlSerializerNamespaces)null);
+            var links = new HyperlinkCollection();
+            Play(links, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment, Comment(0x88880002, System.Drawing.Rectangle.Empty, xml));
+            Play(links, System.Drawing.Imaging.EmfPlusRecordType.EmfExtTextOutW, TextOut(10, 20, 109, 39));
+            Play(links, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment, Comment(0x88880003, System.Drawing.Rectangle.Empty, null));
+            Assert.Single(links);
+            Assert.Equal(new System.Drawing.Rectangle(10, 20, 100, 20), links[0].Area);
+            EmfHyperlinkItem hit = links.LinkAt(new System.Drawing.Point(50, 30));
+            Assert.Same(links, hit.Collection);
+            Assert.Equal(3, Assert.IsType<C1.C1PrintDocument.C1LinkTargetPage>(hit.LinkTarget).PageNo);
+            Assert.Null(links.LinkAt(new System.Drawing.Point(5, 5)));
+        }
+
+        // a link comment that carries its rectangle is complete at once; a link that ends before anything was drawn in
+        // it is dropped; comments of other programs are skipped
+        [Fact]
+        public void ALinkWithoutAreaIsDropped()
+        {
+            string xml = new C1.Util.Xml.Serialization.Serializer().Serialize(
+                new C1.C1PrintDocument.C1Hyperlink { LinkTarget = new C1.C1PrintDocument.C1LinkTargetFile("a.pdf") },
+                (System.Reflection.MemberInfo)null, (System.Xml.Serialization.XmlSerializerNamespaces)null);
+            var links = new HyperlinkCollection();
+            Play(links, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment, Comment(0x12345678, System.Drawing.Rectangle.Empty, null));
+            Play(links, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment, Comment(0x88880002, System.Drawing.Rectangle.Empty, xml));
+            Play(links, System.Drawing.Imaging.EmfPlusRecordType.EmfGdiComment, Comment(0x88880003, System.Drawing.Rectangle.Empty, null));
+            Assert.Empty(links);
+        }
+
+        // the anchors of the pages keep their page's index as pages are removed: a removed page's anchors go, the later
+        // pages' anchors move down; an anchor is found by its name
+        [Fact]
+        public void AnchorsFollowTheirPagesAsPagesAreRemoved()
+        {
+            var anchors = new AnchorCollection();
+            anchors.AddAnchor(new EmfAnchorItem { Name = "Intro", Index = 0 });
+            anchors.AddAnchor(new EmfAnchorItem { Name = "Totals", Index = 2 });
+            anchors.AddAnchor(new EmfAnchorItem { Name = "Gone", Index = 1 });
+            anchors.RemovePage(1);
+            Assert.Null(anchors.FindByName("Gone"));
+            Assert.Equal(1, anchors.FindByName("Totals").Index);
+            Assert.Equal(0, anchors.FindByName("Intro").Index);
+        }
+
+        // a page of a bitmap has no hyperlinks to read
+        [Fact]
+        public void ABitmapPageHasNoHyperlinks()
+        {
+            using (var bmp = new System.Drawing.Bitmap(20, 20))
+                Assert.False(new PreviewPage(bmp).HasHyperlinksInfo);
+        }
+    }
+
+    // the preview's history: each change of page, zoom, found text or document is kept as HistoryOptions allow, and
+    // Back/Forward return to the views kept
+    public class PrintPreviewHistoryTests
+    {
+        static C1.C1PrintDocument.C1PrintDocument Doc(int repeats) { return PrintPreviewControlTests.MakeDocument(repeats); }
+
+        [Fact]
+        public void BackAndForwardReturnToTheEarlierViews()
+        {
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            {
+                preview.StartPage = 2;
+                preview.ZoomFactor = 1.5;
+                preview.StartPage = 3;
+                Assert.Equal(4, preview.History.Count);
+                Assert.True(preview.GoBack());
+                Assert.Equal(2, preview.StartPage);
+                Assert.Equal(ZoomModeEnum.Custom, preview.ZoomMode);
+                Assert.True(preview.GoBack());
+                Assert.Equal(ZoomModeEnum.WholePage, preview.ZoomMode);
+                Assert.True(preview.GoBack());
+                Assert.Equal(0, preview.StartPage);
+                Assert.False(preview.GoBack());
+                Assert.True(preview.GoForward());
+                Assert.Equal(2, preview.StartPage);
+                // a new step drops the views after the current one
+                preview.StartPage = 1;
+                Assert.False(preview.CanGoForward);
+                Assert.Equal(3, preview.History.Count);
+            }
+        }
+
+        [Fact]
+        public void BackAndForwardReturnToTheVisitedDocuments()
+        {
+            var a = Doc(400);
+            var b = Doc(10);
+            using (var preview = PrintPreviewControlTests.MakePreview(a))
+            {
+                preview.StartPage = 2;
+                preview.Document = b;
+                Assert.Equal(2, preview.VisitedDocuments.Count);
+                Assert.True(preview.GoBack());
+                Assert.Same(a, preview.Document);
+                Assert.Equal(2, preview.StartPage);
+                Assert.Same(preview.VisitedDocuments[0], preview.CurrentVisitedDocument);
+                Assert.True(preview.GoForward());
+                Assert.Same(b, preview.Document);
+                Assert.Equal(1, preview.PageCount);
+            }
+        }
+
+        [Fact]
+        public void OnlyTheSavedActionsAreKept()
+        {
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            {
+                int changed = 0;
+                preview.HistoryOptions.Changed += delegate { changed++; };
+                preview.HistoryOptions.SavedActions = HistorySavedActionsEnum.All & ~HistorySavedActionsEnum.StartPageChange;
+                Assert.Equal(1, changed);
+                preview.StartPage = 2;
+                preview.ZoomMode = ZoomModeEnum.PageWidth;
+                Assert.True(preview.GoBack());
+                // the page change was not kept: back to the opened view's page and zoom
+                Assert.Equal(0, preview.StartPage);
+                Assert.Equal(ZoomModeEnum.WholePage, preview.ZoomMode);
+            }
+        }
+
+        [Fact]
+        public void FoundTextIsKeptAsOneStep()
+        {
+            using (var preview = PrintPreviewControlTests.MakePreview(PrintPreviewControlTests.MakeDocument(400, "Totals")))
+            {
+                // the first match is on the first page, the next on the last: each find is one step, not a page change
+                Assert.True(preview.FindText("Totals", false, true, true));
+                Assert.True(preview.FindText("Totals", false, true, true));
+                Assert.Equal(3, preview.StartPage);
+                Assert.Equal(HistorySavedActionsEnum.TextSearch, preview.History[preview.History.Count - 1].UserAction);
+                Assert.Equal(3, preview.History.Count);
+                preview.GoBack();
+                Assert.Equal(0, preview.StartPage);
+            }
+        }
+
+        [Fact]
+        public void AnEndedScrollKeepsItsView()
+        {
+            using (var form = new Form { ClientSize = new System.Drawing.Size(836, 600) })
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            {
+                form.Controls.Add(preview);
+                form.Show();
+                preview.ZoomMode = ZoomModeEnum.ActualSize;
+                preview.AutoScroll = true;
+                Application.DoEvents();
+                preview.AutoScrollPosition = new System.Drawing.Point(0, 200);
+                Assert.Equal(-200, preview.AutoScrollPosition.Y);
+                var onScroll = typeof(ScrollableControl).GetMethod("OnScroll", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                onScroll.Invoke(preview, new object[] { new ScrollEventArgs(ScrollEventType.EndScroll, 200, ScrollOrientation.VerticalScroll) });
+                var kept = preview.History[preview.History.Count - 1];
+                Assert.Equal(HistorySavedActionsEnum.Scroll, kept.UserAction);
+                Assert.Equal(200, kept.ViewState.TopLeft.Y);
+                preview.AutoScrollPosition = System.Drawing.Point.Empty;
+                preview.GoBack();
+                preview.GoForward();
+                Assert.Equal(-200, preview.AutoScrollPosition.Y);
+            }
+        }
+
+        [Fact]
+        public void HistoryKeepsAtMostMaxHistoryLengthItems()
+        {
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            {
+                preview.HistoryOptions.MaxHistoryLength = 1; // below 2: ignored
+                Assert.Equal(64, preview.HistoryOptions.MaxHistoryLength);
+                preview.HistoryOptions.MaxHistoryLength = 3;
+                preview.StartPage = 1;
+                preview.StartPage = 2;
+                preview.StartPage = 3;
+                Assert.Equal(3, preview.History.Count);
+                Assert.True(preview.GoBack());
+                Assert.True(preview.GoBack());
+                Assert.False(preview.GoBack());
+                Assert.Equal(1, preview.StartPage);
+                Assert.Throws<ArgumentOutOfRangeException>(() => preview.HistoryOptions.MaxVisitedDocuments = 1);
+            }
+        }
+
+        [Fact]
+        public void AnAddingHandlerMayCancelAnItemOrADocument()
+        {
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            {
+                preview.HistoryItemAdding += (s, e) => e.Cancel = e.HistoryItem.UserAction == HistorySavedActionsEnum.Zoom;
+                preview.VisitedDocumentAdding += (s, e) => e.Cancel = true;
+                preview.ZoomMode = ZoomModeEnum.ActualSize;
+                Assert.Single(preview.History.Cast<C1ViewHistoryItem>());
+                preview.Document = Doc(10);
+                Assert.Single(preview.VisitedDocuments.Cast<C1VisitedDocument>());
+                Assert.Null(preview.CurrentVisitedDocument);
+            }
+        }
+
+        [Fact]
+        public void TheOldestVisitedDocumentGoesWithItsViews()
+        {
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            {
+                preview.HistoryOptions.MaxVisitedDocuments = 2;
+                preview.StartPage = 3;
+                preview.Document = Doc(10);
+                preview.Document = Doc(20);
+                Assert.Equal(2, preview.VisitedDocuments.Count);
+                Assert.Equal(2, preview.History.Count);
+                Assert.True(preview.GoBack());
+                Assert.False(preview.CanGoBack);
+            }
+        }
+
+        [Fact]
+        public void ImagePagesAreKeptInAMemoryStreamAndReadBack()
+        {
+            using (var preview = new C1PrintPreview())
+            using (var bmp = new System.Drawing.Bitmap(40, 60))
+            {
+                preview.Pages.DoAddPage(bmp, null);
+                preview.Pages.DoAddPage(bmp, null);
+                var state = new MemoryPageState(preview);
+                state.Save2();
+                preview.Pages.Clear();
+                state.Load();
+                Assert.Equal(2, preview.Pages.Count);
+                Assert.Equal(new System.Drawing.Size(40, 60), preview.Pages[1].PageImage.Size);
             }
         }
     }
