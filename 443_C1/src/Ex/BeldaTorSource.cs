@@ -8,11 +8,11 @@ namespace C1.Win.BeldaTor
 {
     public abstract partial class BeldaTorSource : Component
     {
-        readonly ParameterCollection _parameters;
+        ParameterCollection _parameters;
 
         protected BeldaTorSource()
         {
-            _parameters = CreateParametersCollection();
+            Init();
         }
 
         /// <summary>The parameters of the source's document; each parameter's DocumentSource is this source.</summary>
@@ -41,5 +41,11 @@ namespace C1.Win.BeldaTor
 
         /// <summary>Whether the source makes one continuous page.</summary>
         public abstract bool SupportsNonPaginated { get; }
+
+        /// <summary>Whether the text of the paginated document can be searched.</summary>
+        public virtual bool SupportsTextSearchInPaginatedMode { get { return false; } }
+
+        /// <summary>Whether the text of the paginated document can be selected.</summary>
+        public virtual bool SupportsTextSelectionInPaginatedMode { get { return false; } }
     }
 }

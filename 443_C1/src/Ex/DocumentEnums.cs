@@ -1,5 +1,6 @@
 // Written from the callers (443's ImageAlign, Border, EllipsePartShape, Layout, the export filters, C1Hyperlink; 078's
-// CompatibilityOptions): the document library's enumerations that no Windows Forms part holds.
+// CompatibilityOptions; 371's and 476's report fields, the text and split members): the document library's
+// enumerations that no Windows Forms part holds.
 using System;
 
 namespace C1.Win.BeldaTor
@@ -33,4 +34,19 @@ namespace C1.Win.BeldaTor
         None = 0, Title = 1, Author = 2, Operator = 4, Manager = 8, Company = 16, Subject = 32, Comment = 64,
         CreationTime = 128, RevisionTime = 256, Creator = 512, Keywords = 1024, Producer = 2048, All = 4095
     }
+
+    /// <summary>The horizontal alignment of text.</summary>
+    public enum AlignHorzEnum { Near = 0, Center = 1, Far = 2, Justify = 3 }
+
+    /// <summary>The vertical alignment of text.</summary>
+    public enum AlignVertEnum { Top = 0, Center = 1, Bottom = 2 }
+
+    /// <summary>How an object's borders are drawn where it is split across pages (None: not repeated at the split).</summary>
+    public enum BordersSplitMode { None = 0 }
+
+    /// <summary>The direction text runs in.</summary>
+    public enum WritingMode { Horizontal = 0, VerticalRightToLeft = 1 }
+
+    /// <summary>The device text is measured on.</summary>
+    public enum MeasurementDevice { Screen = 0, Printer = 1 }
 }

@@ -80,7 +80,11 @@ namespace C1.Xaml.FlexReport
     /// <summary>How text that does not fit its field is fitted.</summary>
     public enum TextFitMode
     {
-        None
+        None,
+#if WINFORMS
+        /// <summary>The text is squeezed to fit (the default of 371's text fields).</summary>
+        Squeeze,
+#endif
     }
 
     /// <summary>How report parameters are passed to a data source's query.</summary>

@@ -45,6 +45,9 @@ namespace C1.Win.BeldaTor.Export
         {
         }
 
+        /// <summary>Whether the source shows the options dialog before it exports.</summary>
+        public bool ShowOptions { get; set; }
+
         /// <summary>Shows the format's options dialog; the settings change only when it is closed with OK.</summary>
         public bool ShowOptionsDialog()
         {
