@@ -1,5 +1,4 @@
 using C1.Win.BeldaTor;
-using C1.Win.BeldaTor.Documents;
 
 namespace C1.Win.FlexReport
 {

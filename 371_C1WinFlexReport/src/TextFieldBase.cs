@@ -2,11 +2,9 @@ using System;
 using System.Drawing;
 using C1.Win.BeldaTor;
 using System.ComponentModel;
-using C1.Win.FlexReport.Base;
 using C1.Win.BeldaTor.Serialization;
 using C1.Win.FlexReport.Serialization;
 using System.Reflection;
-using C1.Win.BeldaTor.Documents;
 using C1.Win.Localization;
 using C1.Win.Interop;
 

@@ -11,6 +11,8 @@ using C1.Win.FlexReport.Rendering;
 using C1.Win.FlexReport.ScriptEngine;
 using C1.Win.FlexReport.Serialization;
 using Script = C1.Win.FlexReport.ScriptEngine.Script;
+// on Windows Forms a report's base folder is a path
+using StorageFolder = System.String;
 #else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
@@ -442,7 +444,11 @@ namespace C1.Xaml.FlexReport
 			return new TextBrick(field) { RenderObject = para, RenderFragment = new RenderParagraphFragment(para) };
 		}
 
+#if WINFORMS
+		internal C1.Win.BeldaTor.BeldaTor RenderDocument { get { return MasterReport._renderContent.Document; } }
+#else
 		internal BeldaTor RenderDocument { get { return MasterReport._renderContent.Document; } }
+#endif
         internal List<C1Page> RenderPages { get { return MasterReport._renderContent.Pages; } }
 
 #if WINFORMS

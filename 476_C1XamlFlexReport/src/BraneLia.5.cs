@@ -33,6 +33,7 @@ namespace C1.Xaml.FlexReport
             RepeatForColumn
         }
 
+#if !WINFORMS // Windows Forms reads a file's list through 371's GetReportList(string fileName)
         /// <summary>
         /// Retrieves the list of reports contained in a report definition file.
         /// </summary>
@@ -45,5 +46,6 @@ namespace C1.Xaml.FlexReport
                 return GetReportList(stream);
             }
         }
+#endif
     }
 }

@@ -23,6 +23,8 @@ namespace C1.Xaml.FlexReport
     using C1.Win.BeldaTor.Util;
     using C1.Win.FlexReport.Rendering;
     using FC = C1.Win.FlexReport.Rendering.FC;
+    // on Windows Forms a report's base folder is a path
+    using StorageFolder = System.String;
     using C1.Win.FlexReport.ScriptEngine;
     using Style = C1.Win.BeldaTor.Style;
 #else

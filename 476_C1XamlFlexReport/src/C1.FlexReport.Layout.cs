@@ -163,7 +163,11 @@ namespace C1.Xaml.FlexReport
       /// <summary>
       /// BeldaTor, showing the current state of the report.
       /// </summary>
+#if WINFORMS
+      public C1.Win.BeldaTor.BeldaTor Document;
+#else
       public BeldaTor Document;
+#endif
 
       public List<C1Page> Pages;
 

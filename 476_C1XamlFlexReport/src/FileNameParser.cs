@@ -21,7 +21,9 @@ namespace C1.Xaml.FlexReport
         private const string c_SpecFolderBasePath = "BasePath";
         private const string c_SpecFolderSystemDefault = "SystemDefault";
         private string _fileName;
+#if !WINFORMS
         private StorageFile _storageFile;
+#endif
         private Stream _stream;
 
         private FileNameParser()
@@ -48,6 +50,61 @@ namespace C1.Xaml.FlexReport
             get { return _fileName; }
         }
 
+#if WINFORMS
+        /// <summary>
+        /// Resolves "?(specialfolder.Name)rest", case-insensitive, to a path: SystemDefault is the current folder,
+        /// BasePath the given folder, else the report default, else the current folder. Null when the name is
+        /// unknown, the closing ')' is missing or nothing follows it.
+        /// </summary>
+        public static string ReplaceSpecialFolderTags(string input, string basePath)
+        {
+            if (string.IsNullOrEmpty(input))
+                return null;
+            var specIdx = input.IndexOf(specFolderStr, StringComparison.OrdinalIgnoreCase);
+            if (specIdx < 0)
+                return null;
+            var specEnd = input.IndexOf(')', specIdx + specFolderStr.Length);
+            if (specEnd < 0)
+                return null;
+            var spName = input.Substring(specIdx + specFolderStr.Length, specEnd - specIdx - specFolderStr.Length);
+            var enh = input.Substring(specEnd + 1).TrimStart('\\', '/');
+            if (string.IsNullOrEmpty(enh))
+                return null;
+            if (string.Compare(spName, c_SpecFolderSystemDefault, StringComparison.OrdinalIgnoreCase) == 0)
+                return Path.Combine(Environment.CurrentDirectory, enh);
+            if (string.Compare(spName, c_SpecFolderBasePath, StringComparison.OrdinalIgnoreCase) == 0)
+                return Path.Combine(basePath ?? BraneLia.DefaultBasePath ?? Environment.CurrentDirectory, enh);
+            return null;
+        }
+
+        /// <summary>Opens a file named by a special-folder tag, an absolute path or a path relative to the base folder; null when none exists.</summary>
+        public static FileNameParser Open(string location, string basePath, bool openStream = true)
+        {
+            if (string.IsNullOrEmpty(location))
+                return null;
+            string path = null;
+            if (location.IndexOf(specFolderStr, StringComparison.OrdinalIgnoreCase) >= 0)
+                path = ReplaceSpecialFolderTags(location, basePath);
+            else if (Path.IsPathRooted(location))
+                path = location;
+            else
+            {
+                try { path = Path.Combine(basePath ?? BraneLia.DefaultBasePath ?? Environment.CurrentDirectory, location); }
+                catch (ArgumentException) { return null; }
+            }
+            if (path == null || !File.Exists(path))
+                return null;
+            try
+            {
+                Stream stream = openStream ? File.OpenRead(path) : null;
+                return new FileNameParser { _fileName = location, _stream = stream };
+            }
+            catch (IOException)
+            {
+                return null;
+            }
+        }
+#else
         public StorageFile StorageFile
         {
             get { return _storageFile; }
@@ -160,5 +217,6 @@ namespace C1.Xaml.FlexReport
                 return null;
             }
         }
+#endif
     }
 }

@@ -12,6 +12,8 @@ namespace C1.Xaml.FlexReport
 #if WINFORMS
     using C1.Win.BeldaTor;
     using C1.Win.BeldaTor.Serialization;
+    // on Windows Forms a report's base folder is a path
+    using StorageFolder = System.String;
 #else
     using C1.Xaml.Document;
     using C1.Xaml.Document.Serialization;

@@ -6,7 +6,11 @@ namespace C1.Win.FlexReport
 namespace C1.Xaml.FlexReport
 #endif
 {
+#if WINFORMS
+    using C1.Win.BeldaTor.Serialization;
+#else
     using Document.Serialization;
+#endif
     using ScriptEngine;
 
     /// <summary>

@@ -9,6 +9,9 @@ namespace C1.Xaml.FlexReport
     using System.IO;
 #if !WINFORMS
     using Windows.Storage;
+#else
+    // on Windows Forms a report's base folder is a path
+    using StorageFolder = System.String;
 #endif
 
     [EditorBrowsable(EditorBrowsableState.Never)]

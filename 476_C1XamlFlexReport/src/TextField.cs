@@ -11,6 +11,11 @@ using System.ComponentModel;
 #if System_Windows
 #elif System_Drawing
 using System.Drawing;
+#elif WINFORMS
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
 #elif Windows_UWP
 #if WINFORMS
 using C1.Win.Interop;
@@ -29,6 +34,8 @@ using Clr = System.Windows;
 #elif System_Drawing
 using Clr = System.Drawing;
 using ClrXaml = System.Windows;
+#elif WINFORMS
+using Clr = System.Drawing;
 #elif Windows_UWP
 #if WINFORMS
 using Clr = System.Drawing;

@@ -10,6 +10,7 @@ using System.Drawing;
 using C1.Win.BeldaTor.Util;
 using C1.Win.Interop;
 using Point = C1.Win.Interop.Point;
+using Font = System.Drawing.Font;
 
 namespace C1.Win.BeldaTor
 {

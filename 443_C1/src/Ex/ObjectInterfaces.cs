@@ -40,6 +40,12 @@ namespace C1.Win.BeldaTor
         string Name { get; set; }
     }
 
+    /// <summary>The owner of a collection of named objects (476's report parameter values name their owner by it).</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public interface INamedObjectCollectionOwner
+    {
+    }
+
     [EditorBrowsable(EditorBrowsableState.Never)]
     public interface INamedObjectOwner
     {

@@ -192,7 +192,7 @@ namespace C1.Win.BeldaTor.Util
         }
 
         /// <summary>A text element on the line's baseline, the font's ascent below its top, spaces kept.</summary>
-        public override void DrawString(string text, Font font, Color color, double x, double y)
+        public override void DrawString(string text, System.Drawing.Font font, Color color, double x, double y)
         {
             text = RemoveInvalidXmlChars(text);
             if (text.Length == 0)

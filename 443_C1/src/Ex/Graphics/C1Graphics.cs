@@ -52,7 +52,7 @@ namespace C1.Win.BeldaTor.Util
         public abstract void DrawLine(double x1, double y1, double x2, double y2, Color color, double lineWidth, DashStyle style);
         public abstract void DrawPath(IPath path, Color color, double lineWidth, DashStyle style);
         /// <summary>Draws one line of text with its top left at (x, y), typographic (no padding before the text).</summary>
-        public abstract void DrawString(string text, Font font, Color color, double x, double y);
+        public abstract void DrawString(string text, System.Drawing.Font font, Color color, double x, double y);
 
         public virtual void Dispose()
         {
@@ -177,7 +177,7 @@ namespace C1.Win.BeldaTor.Util
                 _g.DrawPath(pen, p.Path);
         }
 
-        public override void DrawString(string text, Font font, Color color, double x, double y)
+        public override void DrawString(string text, System.Drawing.Font font, Color color, double x, double y)
         {
             using (var brush = new SolidBrush(color))
                 _g.DrawString(text, font, brush, new PointF((float)x, (float)y), StringFormat.GenericTypographic);

@@ -190,7 +190,7 @@ namespace C1.Win.BeldaTor.Util
         /// Shows the text with its top left at (x, y): the document's font (a standard PDF font by its name, else the
         /// TrueType font) at the font's size in pixels, placed on the baseline the font's ascent below y.
         /// </summary>
-        public override void DrawString(string text, Font font, Color color, double x, double y)
+        public override void DrawString(string text, System.Drawing.Font font, Color color, double x, double y)
         {
             if (string.IsNullOrEmpty(text))
                 return;

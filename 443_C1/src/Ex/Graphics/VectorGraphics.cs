@@ -29,13 +29,13 @@ namespace C1.Win.BeldaTor.Util
         double IC1TextMeasurementContext.FromPixels(double value) { return value * 1440 / 96; }
 
         /// <summary>The font's size in pixels.</summary>
-        protected static double SizePx(Font font)
+        protected static double SizePx(System.Drawing.Font font)
         {
             return font.SizeInPoints * 96 / 72;
         }
 
         /// <summary>The font's ascent in pixels: the baseline of a line lies this far below its top.</summary>
-        protected static double AscentPx(Font font)
+        protected static double AscentPx(System.Drawing.Font font)
         {
             var ff = font.FontFamily;
             return SizePx(font) * ff.GetCellAscent(font.Style) / ff.GetEmHeight(font.Style);
