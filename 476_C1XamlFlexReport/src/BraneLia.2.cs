@@ -8,6 +8,8 @@ using C1.Win.BeldaTor.Serialization;
 using C1.Win.BeldaTor.Util;
 using C1.Win.FlexReport.Rendering;
 using FC = C1.Win.FlexReport.Rendering.FC;
+// text is measured through GDI+ on Windows Forms
+using C1DXTextMeasurementContext = C1.Win.BeldaTor.Util.C1GdiTextMeasurementContext;
 #else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;

@@ -13,6 +13,8 @@ using C1.Win.FlexReport.Serialization;
 using Script = C1.Win.FlexReport.ScriptEngine.Script;
 // on Windows Forms a report's base folder is a path
 using StorageFolder = System.String;
+// text is measured through GDI+ on Windows Forms
+using C1DXTextMeasurementContext = C1.Win.BeldaTor.Util.C1GdiTextMeasurementContext;
 #else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;

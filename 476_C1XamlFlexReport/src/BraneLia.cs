@@ -25,6 +25,8 @@ namespace C1.Xaml.FlexReport
     using FC = C1.Win.FlexReport.Rendering.FC;
     // on Windows Forms a report's base folder is a path
     using StorageFolder = System.String;
+    // text is measured through GDI+ on Windows Forms
+    using C1DXTextMeasurementContext = C1.Win.BeldaTor.Util.C1GdiTextMeasurementContext;
     using C1.Win.FlexReport.ScriptEngine;
     using Style = C1.Win.BeldaTor.Style;
 #else

@@ -13,6 +13,8 @@ using C1.Win.BeldaTor.Util;
 using C1.Win.FlexReport.Rendering;
 using C1.Win.FlexReport.ScriptEngine;
 using C1.Win.FlexReport.Serialization;
+// the library's paragraph runs
+using RenderParagraphObject = C1.Win.BeldaTor.ParagraphObject;
 #else
 using Windows.Storage;
 using Windows.Storage.Streams;

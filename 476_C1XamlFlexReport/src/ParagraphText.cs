@@ -7,6 +7,8 @@ using C1.Win.FlexReport.ScriptEngine;
 using C1.Win.FlexReport.Serialization;
 using Color = System.Drawing.Color;
 using Colors = System.Drawing.Color;
+// the library's paragraph runs
+using RenderParagraphObject = C1.Win.BeldaTor.ParagraphObject;
 namespace C1.Win.FlexReport
 #else
 using C1.Xaml.Document;

@@ -14,6 +14,8 @@ namespace C1.Xaml.FlexReport
     using C1.Win.BeldaTor.Serialization;
     // on Windows Forms a report's base folder is a path
     using StorageFolder = System.String;
+    // and a picture is a GDI+ image (Image.FromStream reads it)
+    using C1ImageHelper = System.Drawing.Image;
 #else
     using C1.Xaml.Document;
     using C1.Xaml.Document.Serialization;
@@ -52,6 +54,7 @@ namespace C1.Xaml.FlexReport
             public int Height;
         }
 
+#if !WINFORMS // a WinRT bitmap (Windows Forms hands in an Image)
         private static C1ImageHelper WriteWriteableBitmapToImage(WriteableBitmap wb, Guid encoderId)
         {
             // Copies the bitmap's raw pixels out first, so the task below never reads the
@@ -93,6 +96,7 @@ namespace C1.Xaml.FlexReport
             task.Wait();
             return task.Result;
         }
+#endif
 
 
         /// <summary>
@@ -381,6 +385,7 @@ namespace C1.Xaml.FlexReport
             if (i != null)
                 return new PictureHolder() { _image = i, _type = PictureHolderType.Image };
 
+#if !WINFORMS
             var wb = value as WriteableBitmap;
             if (wb != null)
             {
@@ -388,6 +393,7 @@ namespace C1.Xaml.FlexReport
                 return imghlp == null ? new PictureHolder() :
                     new PictureHolder() {_image = imghlp, _type = PictureHolderType.Image};
             }
+#endif
 
             var str = value as string;
             if (!string.IsNullOrEmpty(str))

@@ -84,3 +84,33 @@ namespace C1.Win.BeldaTor.Util
         }
     }
 }
+
+namespace C1.Win.BeldaTor.Util
+{
+    /// <summary>
+    /// The context a report measures its text through when no surface is at hand: a GDI+ graphics of a 1x1 bitmap at
+    /// 96 dpi (the screen's logical resolution), disposed with the context.
+    /// </summary>
+    public sealed class C1GdiTextMeasurementContext : IC1TextMeasurementContext, IDisposable
+    {
+        System.Drawing.Bitmap _bitmap = new System.Drawing.Bitmap(1, 1);
+        System.Drawing.Graphics _g;
+
+        public C1GdiTextMeasurementContext()
+        {
+            _bitmap.SetResolution(96, 96);
+            _g = System.Drawing.Graphics.FromImage(_bitmap);
+            _g.PageUnit = System.Drawing.GraphicsUnit.Pixel;
+        }
+
+        public object Handle { get { return _g; } }
+        public double ToPixels(double value) { return value * 96 / 1440; }
+        public double FromPixels(double value) { return value * 1440 / 96; }
+
+        public void Dispose()
+        {
+            if (_g != null) { _g.Dispose(); _g = null; }
+            if (_bitmap != null) { _bitmap.Dispose(); _bitmap = null; }
+        }
+    }
+}

@@ -54,6 +54,11 @@ namespace C1.Win.BeldaTor.Util
         /// <summary>Draws one line of text with its top left at (x, y), typographic (no padding before the text).</summary>
         public abstract void DrawString(string text, System.Drawing.Font font, Color color, double x, double y);
 
+        /// <summary>Draws a picture stretched into bounds (pixels); a surface that keeps no pictures leaves it out.</summary>
+        public virtual void DrawImage(Image image, Rect bounds)
+        {
+        }
+
         public virtual void Dispose()
         {
         }
@@ -181,6 +186,11 @@ namespace C1.Win.BeldaTor.Util
         {
             using (var brush = new SolidBrush(color))
                 _g.DrawString(text, font, brush, new PointF((float)x, (float)y), StringFormat.GenericTypographic);
+        }
+
+        public override void DrawImage(Image image, Rect bounds)
+        {
+            _g.DrawImage(image, R(bounds));
         }
 
         sealed class Restore : IDisposable

@@ -1,0 +1,277 @@
+// Written from the callers (476's report bricks, linked into 371 under WINFORMS: StackPanelBrick and CheckBoxBrick
+// lay fields in a RenderArea, ImageBrick a RenderImage, ShapeBrick a RenderShape, TextBrick and the field values a
+// RenderValue; the second pass of a paragraph value fills a RenderParagraphValue and tags it with a SpecialInfo; the
+// style cache keeps its styles in a StyleCollection): the render objects a report lays on its pages, their fragments
+// and what they draw. 572's XAML library (C1.Xaml.Document) holds the same classes over Windows types.
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Drawing;
+using C1.Win.BeldaTor.Util;
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Font = System.Drawing.Font;
+
+namespace C1.Win.BeldaTor
+{
+    /// <summary>Extra data a render object carries for a later pass (a page number tag, say).</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class SpecialInfo
+    {
+    }
+
+    /// <summary>A container of render objects laid at their own places.</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class RenderArea : RenderObject, IRenderObjectOwner
+    {
+        RenderObjectCollection _children;
+
+        public override object CreateSame() { return new RenderArea(); }
+
+        public override bool HasChildObjects { get { return _children != null && _children.Count > 0; } }
+
+        public override RenderObjectCollection ChildObjects { get { return Children; } }
+
+        public RenderObjectCollection Children
+        {
+            get
+            {
+                if (_children == null)
+                    _children = new RenderObjectCollection { Owner = this };
+                return _children;
+            }
+        }
+    }
+
+    /// <summary>A render area's fragment: its background and its children's fragments.</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class RenderAreaFragment : RenderContainerFragment
+    {
+        public RenderAreaFragment(RenderArea renderObject) : base(renderObject) { }
+
+        public override RenderFragment CreateSame() { return new RenderAreaFragment(RenderObject); }
+
+        public new RenderArea RenderObject { get { return (RenderArea)base.RenderObject; } }
+    }
+
+    /// <summary>A picture.</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class RenderImage : RenderObject
+    {
+        public override object CreateSame() { return new RenderImage(); }
+
+        /// <summary>The picture drawn (GDI+).</summary>
+        public Image Image { get; set; }
+
+        /// <summary>Whether the picture keeps its aspect ratio when it is stretched to the bounds.</summary>
+        public bool KeepAspectRatio { get; set; }
+
+        public override void AssignFrom(object source)
+        {
+            base.AssignFrom(source);
+            var ri = source as RenderImage;
+            if (ri != null)
+            {
+                Image = ri.Image;
+                KeepAspectRatio = ri.KeepAspectRatio;
+            }
+        }
+    }
+
+    /// <summary>A picture's fragment: the picture stretched into the children area (keeping its aspect ratio if asked).</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class RenderImageFragment : RenderFragment
+    {
+        public RenderImageFragment(RenderImage renderObject) : base(renderObject) { }
+
+        public override RenderFragment CreateSame() { return new RenderImageFragment(RenderObject); }
+
+        public new RenderImage RenderObject { get { return (RenderImage)base.RenderObject; } }
+
+        protected override void DrawContent(C1Graphics graphics, Rect boundsPx, UnitTypeEnum units, IC1HighlightingManager highlightingManager)
+        {
+            var image = RenderObject.Image;
+            if (image == null)
+                return;
+            var c = graphics.ToPixels(GetContentBounds(), units);
+            var r = new Rect(boundsPx.X + c.X, boundsPx.Y + c.Y, c.Width, c.Height);
+            if (RenderObject.KeepAspectRatio && image.Width > 0 && image.Height > 0)
+            {
+                double k = Math.Min(r.Width / image.Width, r.Height / image.Height);
+                r = new Rect(r.X + (r.Width - image.Width * k) / 2, r.Y + (r.Height - image.Height * k) / 2, image.Width * k, image.Height * k);
+            }
+            graphics.DrawImage(image, r);
+        }
+    }
+
+    /// <summary>A shape (line, rectangle, ellipse, ...) with its outline and fill.</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class RenderShape : RenderObject
+    {
+        public override object CreateSame() { return new RenderShape(); }
+
+        public ShapeBase Shape { get; set; }
+
+        public override void AssignFrom(object source)
+        {
+            base.AssignFrom(source);
+            var rs = source as RenderShape;
+            if (rs != null)
+                Shape = rs.Shape;
+        }
+    }
+
+    /// <summary>A shape's fragment: the shape drawn into the children area with the style's line and background.</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class RenderShapeFragment : RenderFragment
+    {
+        public RenderShapeFragment(RenderShape renderObject) : base(renderObject) { }
+
+        public override RenderFragment CreateSame() { return new RenderShapeFragment(RenderObject); }
+
+        public new RenderShape RenderObject { get { return (RenderShape)base.RenderObject; } }
+
+        protected override void DrawContent(C1Graphics graphics, Rect boundsPx, UnitTypeEnum units, IC1HighlightingManager highlightingManager)
+        {
+            var shape = RenderObject.Shape;
+            if (shape == null)
+                return;
+            var c = graphics.ToPixels(GetContentBounds(), units);
+            var style = RenderObject.Style;
+            var color = C1Colors.IsTransparent(style.ForeColor) ? Color.Black : style.ForeColor;
+            shape.Draw(graphics, new Rect(boundsPx.X + c.X, boundsPx.Y + c.Y, c.Width, c.Height), color, 1, DashStyle.Solid, null);
+        }
+    }
+
+    /// <summary>A render object showing a text.</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public abstract class RenderTextBase : RenderObject
+    {
+        /// <summary>The text shown.</summary>
+        public abstract string Text { get; }
+    }
+
+    /// <summary>A value shown as text; a later pass may set it (a page number) through its <see cref="SpecialInfo"/>.</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class RenderValue : RenderTextBase
+    {
+        string _text;
+
+        public override object CreateSame() { return new RenderValue(); }
+
+        public override string Text { get { return _text ?? string.Empty; } }
+
+        /// <summary>Sets the text shown.</summary>
+        public void SetValue(string text) { _text = text; }
+
+        public SpecialInfo SpecialInfo { get; set; }
+
+        public override void AssignFrom(object source)
+        {
+            base.AssignFrom(source);
+            var rv = source as RenderValue;
+            if (rv != null)
+            {
+                _text = rv._text;
+                SpecialInfo = rv.SpecialInfo;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The part of a text laid on a page (a text split across pages has one fragment a page, each with the first
+    /// character and length of its part): drawn in the object's font and colour, wrapped to the children area.
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public abstract class RenderTextFragment : RenderFragment
+    {
+        protected RenderTextFragment(RenderTextBase renderObject) : base(renderObject)
+        {
+            Length = -1;
+        }
+
+        public new RenderTextBase RenderObject { get { return (RenderTextBase)base.RenderObject; } }
+
+        /// <summary>The index of the fragment's first character in the object's text.</summary>
+        public int FirstCharIndex { get; set; }
+
+        /// <summary>The number of characters; -1 for the rest of the text.</summary>
+        public int Length { get; set; }
+
+        public virtual bool HasText()
+        {
+            var text = RenderObject.Text;
+            return Length != 0 && !string.IsNullOrEmpty(text) && FirstCharIndex < text.Length;
+        }
+
+        public virtual string GetText()
+        {
+            if (!HasText())
+                return string.Empty;
+            var text = RenderObject.Text;
+            int len = Length < 0 ? text.Length - FirstCharIndex : Math.Min(Length, text.Length - FirstCharIndex);
+            return text.Substring(FirstCharIndex, len);
+        }
+
+        public override void AssignFrom(RenderFragment source)
+        {
+            base.AssignFrom(source);
+            var tf = source as RenderTextFragment;
+            if (tf != null)
+            {
+                FirstCharIndex = tf.FirstCharIndex;
+                Length = tf.Length;
+            }
+        }
+
+        internal Font CreateFont()
+        {
+            var style = RenderObject.Style;
+            return new Font(string.IsNullOrEmpty(style.FontName) ? "Arial" : style.FontName, style.FontSize > 0 ? style.FontSize : 10f, GraphicsUnit.Point);
+        }
+
+        protected override void DrawContent(C1Graphics graphics, Rect boundsPx, UnitTypeEnum units, IC1HighlightingManager highlightingManager)
+        {
+            var tmc = graphics as IC1TextMeasurementContext;
+            var g = tmc == null ? null : tmc.Handle as System.Drawing.Graphics;
+            string text = GetText();
+            if (g == null || text.Length == 0)
+                return;
+            var content = GetContentBounds();
+            double left = boundsPx.X + graphics.ToPixelsX(content.X, units), top = boundsPx.Y + graphics.ToPixelsY(content.Y, units);
+            var style = RenderObject.Style;
+            var foreColor = C1Colors.IsTransparent(style.ForeColor) ? Color.Black : style.ForeColor;
+            using (var font = CreateFont())
+            {
+                double lineHeight = font.GetHeight(g);
+                var lines = RenderParagraphFragment.WrapLines(g, font, text, graphics.ToPixelsX(content.Width, units));
+                for (int i = 0; i < lines.Count; i++)
+                    graphics.DrawString(text.Substring(lines[i].Key, lines[i].Value), font, foreColor, left, top + i * lineHeight);
+            }
+        }
+    }
+
+    /// <summary>A value's fragment.</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class RenderValueFragment : RenderTextFragment
+    {
+        public RenderValueFragment(RenderValue renderObject) : base(renderObject) { }
+
+        public new RenderValue RenderObject { get { return (RenderValue)base.RenderObject; } }
+
+        public override RenderFragment CreateSame() { return new RenderValueFragment(RenderObject); }
+    }
+
+    /// <summary>A run of a paragraph whose text a later pass sets (a page number in a paragraph field).</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class RenderParagraphValue : ParagraphText
+    {
+        public SpecialInfo SpecialInfo { get; set; }
+    }
+
+    /// <summary>Styles kept together, owned by a style that is their ambient parent.</summary>
+    public class StyleCollection : Collection<Style>
+    {
+        public Style Owner { get; internal set; }
+    }
+}
