@@ -103,7 +103,7 @@ namespace C1.Win.FlexReport
 
 		#region import from layout file
 
-		internal override void Import(Serialization.XmlNodeWrapperBase node)
+		internal override void Import(C1.Win.BeldaTor.Serialization.XmlNodeWrapperBase node)
 		{
 			_name = Legacy.Utils.ReadString(node, "Name", null);
 

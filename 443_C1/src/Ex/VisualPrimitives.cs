@@ -58,17 +58,23 @@ namespace C1.Win.BeldaTor
         internal const double c_DefWidth = 0;
         internal static readonly Color c_DefColor = C1Colors.Black;
 
-        sealed class Props : PropsTable<Line>
+        /// <summary>A line's saved values, each left out when it is the table's default (a derived table, say a report
+        /// field's, gives its own defaults).</summary>
+        internal class PropsTable : PropsTable<Line>
         {
-            public Props()
+            public PropsTable()
             {
-                RegisterProp("Style", (w, o) => w.WriteEnum("Style", o._style, c_DefStyle), (r, o) => o._style = r.ReadEnum<DashStyle>());
-                RegisterProp("Width", (w, o) => w.WriteDouble("Width", o._width, c_DefWidth), (r, o) => o._width = r.ReadDouble());
-                RegisterProp("Color", (w, o) => w.WriteColor("Color", o._color, c_DefColor), (r, o) => o._color = r.ReadColor());
+                RegisterProp("Style", (w, o) => w.WriteEnum("Style", o._style, GetDefStyle()), (r, o) => o._style = r.ReadEnum<DashStyle>());
+                RegisterProp("Width", (w, o) => w.WriteDouble("Width", o._width, GetDefWidth()), (r, o) => o._width = r.ReadDouble());
+                RegisterProp("Color", (w, o) => w.WriteColor("Color", o._color, GetDefColor()), (r, o) => o._color = r.ReadColor());
             }
+
+            public virtual DashStyle GetDefStyle() { return c_DefStyle; }
+            public virtual double GetDefWidth() { return c_DefWidth; }
+            public virtual Color GetDefColor() { return c_DefColor; }
         }
 
-        static readonly Props s_props = new Props();
+        static readonly PropsTable s_props = new PropsTable();
 
         DashStyle _style = c_DefStyle;
         double _width = c_DefWidth;

@@ -60,6 +60,7 @@ namespace C1.Xaml.FlexReport
         int Count { get; }
     }
 
+#if !WINFORMS // Windows Forms reads definitions through the library's wrappers (C1.Win.BeldaTor.Serialization)
     /// <summary>A node of an XML report definition.</summary>
     internal abstract class XmlNodeWrapperBase
     {
@@ -171,6 +172,7 @@ namespace C1.Xaml.FlexReport
             }
         }
     }
+#endif
 }
 
 #if WINFORMS

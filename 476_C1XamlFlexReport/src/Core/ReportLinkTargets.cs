@@ -24,6 +24,24 @@ namespace C1.Xaml.FlexReport
 
         internal abstract string PropName { get; }
 
+#if WINFORMS
+        // the library's link targets are saved through a props table: this kind's one value under its name
+        private sealed class Props : PropsTable<ReportLinkTargetBase>
+        {
+            public Props(string name)
+            {
+                RegisterProp(name, (w, o) => w.WriteIfNotNullOrEmpty(name, o._value), (r, o) => o._value = r.ReadString());
+            }
+        }
+
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, Props> s_props = new System.Collections.Concurrent.ConcurrentDictionary<string, Props>();
+
+        internal override IC1PropsTable GetPropsTable()
+        {
+            return s_props.GetOrAdd(PropName, n => new Props(n));
+        }
+#endif
+
         void IC1Serializable.Serialize(C1WriterBase writer) { writer.WriteIfNotNullOrEmpty(PropName, _value); }
 
         void IC1Serializable.Deserialize(C1ReaderBase reader)

@@ -14,6 +14,8 @@ using C1.Win.Interop;
 using Point = C1.Win.Interop.Point;
 using Size = C1.Win.Interop.Size;
 using Rect = C1.Win.Interop.Rect;
+// a report's fonts are GDI+ fonts on Windows Forms
+using Font = System.Drawing.Font;
 #else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;

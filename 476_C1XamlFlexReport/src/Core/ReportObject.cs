@@ -57,6 +57,13 @@ namespace C1.Xaml.FlexReport
         /// <summary>The table of the properties the object saves.</summary>
         internal abstract IC1PropsTable GetPropsTable();
 
+#if WINFORMS
+        /// <summary>Reads the object from a C1Report (legacy) definition's node; each kind reads what it has.</summary>
+        internal virtual void Import(C1.Win.BeldaTor.Serialization.XmlNodeWrapperBase node)
+        {
+        }
+#endif
+
         /// <summary>Marks the report definition as changed.</summary>
         public virtual void OnPropertyChanged()
         {

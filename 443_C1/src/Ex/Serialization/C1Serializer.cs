@@ -31,6 +31,7 @@ namespace C1.Win.BeldaTor.Serialization
                 throw new ArgumentNullException("rootObject");
             Reset();
             RootObject = rootObject;
+            InitSerialize();
             new C1XmlWriter(this, xmlWriter).WriteRootObject(name, rootObject, typeNameEncoding);
         }
 
@@ -44,7 +45,24 @@ namespace C1.Win.BeldaTor.Serialization
                 throw new ArgumentNullException("node");
             Reset();
             RootObject = rootObject;
+            InitDeserialize();
             new C1XmlNodeReader(this, node).ReadRootObject();
+        }
+
+        /// <summary>Called before an object tree is written (a derived serializer resets its own counters).</summary>
+        internal virtual void InitSerialize()
+        {
+        }
+
+        /// <summary>Called before an object tree is read.</summary>
+        internal virtual void InitDeserialize()
+        {
+        }
+
+        /// <summary>Loads an assembly a type name names (a derived serializer may find it elsewhere).</summary>
+        internal virtual Assembly LoadAssembly(string assemblyName)
+        {
+            return Assembly.Load(assemblyName);
         }
 
         void Reset()
@@ -75,7 +93,7 @@ namespace C1.Win.BeldaTor.Serialization
             return FindType(typeName.Substring(pos + 1).Trim(), typeName.Substring(0, pos).Trim());
         }
 
-        static Type FindType(string fullName, string assemblyName)
+        Type FindType(string fullName, string assemblyName)
         {
             foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
             {
@@ -89,7 +107,7 @@ namespace C1.Win.BeldaTor.Serialization
                 return Type.GetType(fullName);
             try
             {
-                return Assembly.Load(assemblyName).GetType(fullName);
+                return LoadAssembly(assemblyName).GetType(fullName);
             }
             catch (System.IO.IOException)
             {

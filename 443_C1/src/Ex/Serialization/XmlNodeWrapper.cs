@@ -1,6 +1,9 @@
 // Written from the callers (443's C1XmlNodeReader walks elements through it; 078's C1LinkTarget.Parse reads an encoded
-// target through XDocumentWrapper.FromBase64): an XML element as the library's reader sees it, over System.Xml.Linq.
+// target through XDocumentWrapper.FromBase64; 371's BraneLia finds a file's reports by element paths and 476's
+// BraneLia reads a definition from a stream, a string or a file): an XML element as the library's reader sees it, over
+// System.Xml.Linq, and the document it is in.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -20,10 +23,58 @@ namespace C1.Win.BeldaTor.Serialization
         public abstract XmlNodeWrapperBase GetFirstChild();
         /// <summary>The next sibling element, or null.</summary>
         public abstract XmlNodeWrapperBase GetNextSibling();
+
+        /// <summary>The elements at a path of child element names ("Reports/Report/Name"), in document order.</summary>
+        public IList<XmlNodeWrapperBase> SelectNodes(string path)
+        {
+            var level = new List<XmlNodeWrapperBase> { this };
+            foreach (var name in path.Split('/'))
+            {
+                var next = new List<XmlNodeWrapperBase>();
+                foreach (var n in level)
+                    for (var c = n.GetFirstChild(); c != null; c = c.GetNextSibling())
+                        if (c.GetName() == name)
+                            next.Add(c);
+                level = next;
+            }
+            return level;
+        }
+
+        /// <summary>The first element at a path of child element names, or null.</summary>
+        public XmlNodeWrapperBase SelectSingleNode(string path)
+        {
+            var nodes = SelectNodes(path);
+            return nodes.Count == 0 ? null : nodes[0];
+        }
+    }
+
+    /// <summary>An XML document: its document node and the file it was read from, if any.</summary>
+    public abstract class XmlDocumentWrapperBase
+    {
+        /// <summary>The document node (its first child is the root element).</summary>
+        public abstract XmlNodeWrapperBase Root { get; }
+
+        /// <summary>The file the document was read from, or null.</summary>
+        public string FileName { get; protected set; }
+
+        /// <summary>Where the document came from (its file name), for messages.</summary>
+        public string BaseURI { get { return FileName ?? string.Empty; } }
+    }
+
+    /// <summary>An XML document read with System.Xml's DOM, read into System.Xml.Linq.</summary>
+    public static class XmlDocumentWrapper
+    {
+        public static XmlDocumentWrapperBase FromXmlDocument(System.Xml.XmlDocument doc)
+        {
+            if (doc == null)
+                throw new ArgumentNullException("doc");
+            using (var reader = new System.Xml.XmlNodeReader(doc))
+                return XDocumentWrapper.FromXDocument(XDocument.Load(reader));
+        }
     }
 
     /// <summary>An XML document read into System.Xml.Linq; <see cref="Root"/> is the document node.</summary>
-    internal sealed class XDocumentWrapper
+    public sealed class XDocumentWrapper : XmlDocumentWrapperBase
     {
         readonly XDocument _doc;
 
@@ -32,13 +83,36 @@ namespace C1.Win.BeldaTor.Serialization
             _doc = doc;
         }
 
+        public static XDocumentWrapper FromXDocument(XDocument doc)
+        {
+            if (doc == null)
+                throw new ArgumentNullException("doc");
+            return new XDocumentWrapper(doc);
+        }
+
+        /// <summary>Reads the document from the stream's current position.</summary>
+        public static XDocumentWrapper FromStream(Stream stream)
+        {
+            return new XDocumentWrapper(XDocument.Load(stream));
+        }
+
+        public static XDocumentWrapper FromString(string s)
+        {
+            return new XDocumentWrapper(XDocument.Parse(s));
+        }
+
+        public static XDocumentWrapper FromFile(string fileName)
+        {
+            return new XDocumentWrapper(XDocument.Load(fileName)) { FileName = fileName };
+        }
+
         public static XDocumentWrapper FromBase64(string s)
         {
             using (var ms = new MemoryStream(Convert.FromBase64String(s)))
                 return new XDocumentWrapper(XDocument.Load(ms));
         }
 
-        public XmlNodeWrapperBase Root { get { return new Node(_doc); } }
+        public override XmlNodeWrapperBase Root { get { return new Node(_doc); } }
 
         sealed class Node : XmlNodeWrapperBase
         {
