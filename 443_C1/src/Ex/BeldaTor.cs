@@ -14,9 +14,34 @@ namespace C1.Win.BeldaTor
         DocumentInfo _documentInfo = new DocumentInfo();
         UnitTypeEnum _measurementUnits = c_DefMeasurementUnits;
 
+        DocumentBody _body;
+        Style _style;
+
         public BeldaTor()
         {
             _dictionary = new Dictionary { Document = this };
+        }
+
+        /// <summary>The document's render tree: its sections.</summary>
+        public DocumentBody Body
+        {
+            get
+            {
+                if (_body == null)
+                    _body = new DocumentBody { Owner = this };
+                return _body;
+            }
+        }
+
+        /// <summary>The document's root style: the ambient parent of its objects' styles and of the styles kept in its children.</summary>
+        public Style Style
+        {
+            get
+            {
+                if (_style == null)
+                    _style = new Style();
+                return _style;
+            }
         }
 
         /// <summary>The units of the lengths of the document's pages and fragments; device independent pixels by default.</summary>
@@ -40,6 +65,8 @@ namespace C1.Win.BeldaTor
         public virtual void Clear()
         {
             _dictionary.Clear();
+            if (_body != null)
+                _body.Sections.Clear();
             _documentInfo = new DocumentInfo();
             _measurementUnits = c_DefMeasurementUnits;
         }

@@ -47,6 +47,9 @@ namespace C1.Win.BeldaTor
     /// <summary>The direction text runs in.</summary>
     public enum WritingMode { Horizontal = 0, VerticalRightToLeft = 1 }
 
+    /// <summary>A break before or after an object (the report's ForcePageBreakEnum has the same values).</summary>
+    public enum LayoutBreak { None = 0, Before = 1, After = 2, BeforeAndAfter = 3, PageBefore = 0x0101, PageAfter = 0x0102, PageBeforeAndAfter = 0x0103 }
+
     /// <summary>The device text is measured on.</summary>
     public enum MeasurementDevice { Screen = 0, Printer = 1 }
 }

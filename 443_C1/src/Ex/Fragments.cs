@@ -74,10 +74,32 @@ namespace C1.Win.BeldaTor
         {
             _bounds = source._bounds;
             _contentOffset = source._contentOffset;
+            _edgeFlags = source._edgeFlags;
+            BackgroundOffset = source.BackgroundOffset;
             RenderFragmentCollection.Assign(this, source._children, ref _children);
         }
 
         public RenderObject RenderObject { get { return _renderObject; } }
+
+        // which sides of the object this fragment holds (a fragment of an object split across pages holds some of them;
+        // the borders are drawn only on the object's own edges)
+        const int c_flgLeftEdge = 1, c_flgTopEdge = 2, c_flgRightEdge = 4, c_flgBottomEdge = 8;
+        int _edgeFlags = c_flgLeftEdge | c_flgTopEdge | c_flgRightEdge | c_flgBottomEdge;
+
+        /// <summary>The edge bits (left 1, top 2, right 4, bottom 8); all four by default.</summary>
+        public int EdgeFlags { get { return _edgeFlags; } set { _edgeFlags = value; } }
+
+        bool GetEdge(int flag) { return (_edgeFlags & flag) != 0; }
+        void SetEdge(int flag, bool value) { _edgeFlags = value ? _edgeFlags | flag : _edgeFlags & ~flag; }
+
+        public bool IsLeftEdge { get { return GetEdge(c_flgLeftEdge); } set { SetEdge(c_flgLeftEdge, value); } }
+        public bool IsTopEdge { get { return GetEdge(c_flgTopEdge); } set { SetEdge(c_flgTopEdge, value); } }
+        public bool IsRightEdge { get { return GetEdge(c_flgRightEdge); } set { SetEdge(c_flgRightEdge, value); } }
+        public bool IsBottomEdge { get { return GetEdge(c_flgBottomEdge); } set { SetEdge(c_flgBottomEdge, value); } }
+
+        /// <summary>Where the background is drawn, relative to the bounds (a fragment of a split object draws its part).</summary>
+        public Thickness BackgroundOffset { get; set; }
+
         public BeldaTor Document { get { return _renderObject == null ? null : _renderObject.Document; } }
 
         /// <summary>The bounds in document units, relative to the parent's children area.</summary>
@@ -251,6 +273,25 @@ namespace C1.Win.BeldaTor
             base.ClearItems();
         }
 
+        /// <summary>The first fragment, depth first, whose object has the bookmark; null if none.</summary>
+        public RenderFragment FindBookmark(string bookmark)
+        {
+            if (string.IsNullOrEmpty(bookmark))
+                return null;
+            foreach (var f in this)
+            {
+                if (f.RenderObject != null && f.RenderObject.Bookmark == bookmark)
+                    return f;
+                if (f.HasChildFragments)
+                {
+                    var found = f.ChildFragments.FindBookmark(bookmark);
+                    if (found != null)
+                        return found;
+                }
+            }
+            return null;
+        }
+
         /// <summary>Makes dst hold copies of src's fragments, owned by owner; a null src leaves dst null.</summary>
         internal static void Assign(IPageObject owner, RenderFragmentCollection src, ref RenderFragmentCollection dst)
         {
@@ -286,7 +327,7 @@ namespace C1.Win.BeldaTor
     /// A paragraph's fragment: its text in the paragraph's font, wrapped at word ends to the children area's width and
     /// drawn line by line; highlights given as C1TextRange are drawn behind their characters.
     /// </summary>
-    public class RenderParagraphFragment : RenderFragment
+    public class RenderParagraphFragment : RenderTextFragment
     {
         public RenderParagraphFragment(RenderParagraph paragraph) : base(paragraph)
         {
@@ -295,8 +336,6 @@ namespace C1.Win.BeldaTor
         public RenderParagraph Paragraph { get { return (RenderParagraph)RenderObject; } }
 
         public override RenderFragment CreateSame() { return new RenderParagraphFragment(Paragraph); }
-
-        public string GetText() { return Paragraph.Text ?? string.Empty; }
 
         Font CreateFont()
         {

@@ -12,6 +12,24 @@ namespace C1.Win.BeldaTor
     {
         C1Hyperlink _hyperlink;
 
+        /// <summary>How the borders are drawn where the object is split across pages vertically.</summary>
+        public BordersSplitMode BordersSplitVertMode { get; set; }
+
+        /// <summary>How the borders are drawn where the object is split across pages horizontally.</summary>
+        public BordersSplitMode BordersSplitHorzMode { get; set; }
+
+        /// <summary>The name links find the object by (its fragments carry it).</summary>
+        public string Bookmark { get; set; }
+
+        /// <summary>The page or column break before or after the object.</summary>
+        public LayoutBreak LayoutBreak { get; set; }
+
+        /// <summary>The drawing order among siblings: higher is drawn later.</summary>
+        public int ZOrder { get; set; }
+
+        /// <summary>Data the creator keeps with the object.</summary>
+        public object Tag { get; set; }
+
         /// <summary>Only an owner that can own render objects is accepted.</summary>
         protected override void SetOwner(object value)
         {
@@ -87,6 +105,12 @@ namespace C1.Win.BeldaTor
             if (ro != null)
             {
                 _hyperlink = ro._hyperlink == null ? null : ro._hyperlink.Clone();
+                BordersSplitVertMode = ro.BordersSplitVertMode;
+                BordersSplitHorzMode = ro.BordersSplitHorzMode;
+                Bookmark = ro.Bookmark;
+                LayoutBreak = ro.LayoutBreak;
+                ZOrder = ro.ZOrder;
+                Tag = ro.Tag;
             }
         }
     }
@@ -98,7 +122,7 @@ namespace C1.Win.BeldaTor
     }
 
     /// <summary>A paragraph: runs of text and inline objects (<see cref="ParagraphObject"/>).</summary>
-    public class RenderParagraph : RenderObject, IDocumentObjectOwner
+    public class RenderParagraph : RenderTextBase, IDocumentObjectOwner
     {
         ParagraphObjectCollection _content;
 
@@ -136,7 +160,7 @@ namespace C1.Win.BeldaTor
         }
 
         /// <summary>The paragraph's text: its runs' text, an inline object counting as one character.</summary>
-        public string Text
+        public override string Text
         {
             get
             {

@@ -63,6 +63,9 @@ namespace C1.Win.BeldaTor
         /// <summary>The picture drawn (GDI+).</summary>
         public Image Image { get; set; }
 
+        /// <summary>The name of the picture in the document's dictionary, when it is kept there.</summary>
+        public string ImageName { get; set; }
+
         /// <summary>Whether the picture keeps its aspect ratio when it is stretched to the bounds.</summary>
         public bool KeepAspectRatio { get; set; }
 
@@ -73,6 +76,7 @@ namespace C1.Win.BeldaTor
             if (ri != null)
             {
                 Image = ri.Image;
+                ImageName = ri.ImageName;
                 KeepAspectRatio = ri.KeepAspectRatio;
             }
         }
@@ -155,14 +159,43 @@ namespace C1.Win.BeldaTor
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class RenderValue : RenderTextBase
     {
+        object _value;
+        string _format;
         string _text;
 
         public override object CreateSame() { return new RenderValue(); }
 
         public override string Text { get { return _text ?? string.Empty; } }
 
-        /// <summary>Sets the text shown.</summary>
-        public void SetValue(string text) { _text = text; }
+        /// <summary>The value shown; setting it formats the text with <see cref="Format"/> in the style's culture.</summary>
+        public object Value
+        {
+            get { return _value; }
+            set
+            {
+                _value = value;
+                _text = Utils.FormatValueTalleRen(_format, Style.Culture, _value);
+            }
+        }
+
+        /// <summary>The report format the value is shown in.</summary>
+        public string Format
+        {
+            get { return _format; }
+            set
+            {
+                _format = value;
+                _text = Utils.FormatValueTalleRen(_format, Style.Culture, _value);
+            }
+        }
+
+        /// <summary>Sets the value, its text as given (not formatted again) and the format.</summary>
+        public void SetValue(object value, string text, string format)
+        {
+            _value = value;
+            _text = text;
+            _format = format;
+        }
 
         public SpecialInfo SpecialInfo { get; set; }
 
@@ -172,6 +205,8 @@ namespace C1.Win.BeldaTor
             var rv = source as RenderValue;
             if (rv != null)
             {
+                _value = rv._value;
+                _format = rv._format;
                 _text = rv._text;
                 SpecialInfo = rv.SpecialInfo;
             }
@@ -191,6 +226,39 @@ namespace C1.Win.BeldaTor
         }
 
         public new RenderTextBase RenderObject { get { return (RenderTextBase)base.RenderObject; } }
+
+        /// <summary>Whether the text's lines are vertical (set when the text is measured for a split).</summary>
+        public bool VerticalLines { get; set; }
+
+        /// <summary>
+        /// Fills the layout with the fragment's text and the object's style, to be measured in widthPx/heightPx (pixels
+        /// of the context; none where null).
+        /// </summary>
+        public void BuildTextLayout(IC1TextMeasurementContext context, C1TextLayout layout, double? widthPx, double? heightPx,
+            IC1HighlightingManager hm, bool measureOnly, UnitTypeEnum units)
+        {
+            layout.Clear();
+            layout.MaxWidth = widthPx;
+            layout.MaxHeight = heightPx;
+            var style = RenderObject.Style;
+            layout.TextAlign = style.TextAlignHorz;
+            layout.LinesAlign = style.TextAlignVert;
+            layout.WritingMode = style.WritingMode;
+            layout.WordWrap = style.WordWrap;
+            layout.RightToLeft = style.RightToLeft;
+            layout.LineSpacing = style.LineSpacing / 100;
+            layout.TextAngle = style.Rotation;
+            layout.AddText(GetText(), new C1TextFormat
+            {
+                FontName = style.FontName,
+                FontSize = style.FontSize,
+                FontWeight = style.FontWeight,
+                FontStyle = style.FontStyle,
+                Culture = style.Culture,
+                RightToLeft = style.RightToLeft,
+                ForeColor = style.ForeColor,
+            });
+        }
 
         /// <summary>The index of the fragment's first character in the object's text.</summary>
         public int FirstCharIndex { get; set; }
@@ -221,6 +289,7 @@ namespace C1.Win.BeldaTor
             {
                 FirstCharIndex = tf.FirstCharIndex;
                 Length = tf.Length;
+                VerticalLines = tf.VerticalLines;
             }
         }
 
@@ -267,11 +336,30 @@ namespace C1.Win.BeldaTor
     public class RenderParagraphValue : ParagraphText
     {
         public SpecialInfo SpecialInfo { get; set; }
+
+        /// <summary>The report format of the value.</summary>
+        public string Format { get; set; }
+
+        /// <summary>The value shown.</summary>
+        public object Value { get; private set; }
+
+        /// <summary>Sets the value, the run's text as given and the format.</summary>
+        public void SetValue(object value, string text, string format)
+        {
+            Value = value;
+            Text = text;
+            Format = format;
+        }
     }
 
-    /// <summary>Styles kept together, owned by a style that is their ambient parent.</summary>
-    public class StyleCollection : Collection<Style>
+    /// <summary>Styles kept together, owned by a style that is their ambient parent (a style made with the collection
+    /// as its owner takes its ambient values from that style).</summary>
+    public class StyleCollection : Collection<Style>, IStyleOwner
     {
         public Style Owner { get; internal set; }
+
+        Style IStyleOwner.GetAmbientParentStyle() { return Owner; }
+        Style IStyleOwner.Style { get { return Owner; } }
+        Dictionary IStyleOwner.Dictionary { get { return Owner != null && Owner.Owner != null ? Owner.Owner.Dictionary : null; } }
     }
 }

@@ -127,5 +127,126 @@ namespace C1.Win.BeldaTor
             get { return Get("TextAngle", false, 0f); }
             set { Set("TextAngle", value); }
         }
+
+        // written from 476's report bricks and style keys (the XAML library's style, 446, has the same members)
+
+        /// <summary>The parent style (the XAML library's name for <see cref="Parent"/>).</summary>
+        public Style Parents
+        {
+            get { return Parent; }
+            set { Parent = value; }
+        }
+
+        StyleCollection _children;
+
+        /// <summary>Styles whose ambient values come from this one.</summary>
+        public StyleCollection Children
+        {
+            get
+            {
+                if (_children == null)
+                    _children = new StyleCollection { Owner = this };
+                return _children;
+            }
+        }
+
+        public C1FontWeight FontWeight
+        {
+            get { return Get("FontWeight", true, C1FontWeight.Normal); }
+            set { Set("FontWeight", value); }
+        }
+
+        public C1FontStyle FontStyle
+        {
+            get { return Get("FontStyle", true, C1FontStyle.Normal); }
+            set { Set("FontStyle", value); }
+        }
+
+        public C1TextDecoration TextDecoration
+        {
+            get { return Get("TextDecoration", true, C1TextDecoration.None); }
+            set { Set("TextDecoration", value); }
+        }
+
+        public AlignHorzEnum TextAlignHorz
+        {
+            get { return Get("TextAlignHorz", true, AlignHorzEnum.Near); }
+            set { Set("TextAlignHorz", value); }
+        }
+
+        public AlignVertEnum TextAlignVert
+        {
+            get { return Get("TextAlignVert", true, AlignVertEnum.Top); }
+            set { Set("TextAlignVert", value); }
+        }
+
+        /// <summary>The line spacing in percent of the font's line height.</summary>
+        public float LineSpacing
+        {
+            get { return Get("LineSpacing", true, 100f); }
+            set { Set("LineSpacing", value); }
+        }
+
+        public bool WordWrap
+        {
+            get { return Get("WordWrap", true, true); }
+            set { Set("WordWrap", value); }
+        }
+
+        public WritingMode WritingMode
+        {
+            get { return Get("WritingMode", true, WritingMode.Horizontal); }
+            set { Set("WritingMode", value); }
+        }
+
+        /// <summary>The space between the borders and the content, in document units.</summary>
+        public C1.Win.Interop.Thickness Padding
+        {
+            get { return Get("Padding", false, default(C1.Win.Interop.Thickness)); }
+            set { Set("Padding", value); }
+        }
+
+        /// <summary>The fill behind the object when it is not a plain colour (a plain one is <see cref="BackColor"/>).</summary>
+        public C1Brush Brush
+        {
+            get { return Get<C1Brush>("Brush", false, null); }
+            set { Set("Brush", value); }
+        }
+
+        /// <summary>The borders; an empty border when none is set.</summary>
+        public IBorder Borders
+        {
+            get { return GetBorder(); }
+            set { Set("Borders", value); }
+        }
+
+        internal Border GetBorder()
+        {
+            return Get<Border>("Borders", false, null) ?? new Border();
+        }
+
+        public IImageAlign ImageAlign
+        {
+            get { return Get<IImageAlign>("ImageAlign", false, null) ?? new ImageAlign(); }
+            set { Set("ImageAlign", value); }
+        }
+
+        public ILine ShapeLine
+        {
+            get { return Get<ILine>("ShapeLine", false, null) ?? new Line(); }
+            set { Set("ShapeLine", value); }
+        }
+
+        public C1Brush ShapeFillBrush
+        {
+            get { return Get<C1Brush>("ShapeFillBrush", false, null); }
+            set { Set("ShapeFillBrush", value); }
+        }
+
+        public Color ShapeFillColor
+        {
+            get { return Get("ShapeFillColor", false, Color.Transparent); }
+            set { Set("ShapeFillColor", value); }
+        }
     }
 }

@@ -6,17 +6,24 @@
 using System;
 using System.Globalization;
 
-namespace C1.Win.BeldaTor.Util
+namespace C1.Win.BeldaTor
 {
-    /// <summary>The style bits of a document font.</summary>
-    [Flags]
-    public enum FontStyle { Regular = 0, Bold = 1, Italic = 2, Underline = 4, Strikeout = 8 }
-
     public enum C1FontWeight { Normal = 400, Bold = 700 }
 
     public enum C1FontStyle { Normal = 0, Italic = 1 }
 
     public enum C1FontStretch { Undefined = 0, Normal = 5 }
+
+    /// <summary>The lines drawn with a text.</summary>
+    [Flags]
+    public enum C1TextDecoration { None = 0, Underline = 1, Strikeout = 2 }
+}
+
+namespace C1.Win.BeldaTor.Util
+{
+    /// <summary>The style bits of a document font.</summary>
+    [Flags]
+    public enum FontStyle { Regular = 0, Bold = 1, Italic = 2, Underline = 4, Strikeout = 8 }
 
     /// <summary>A document font; fonts are equal when their four values are.</summary>
     public class Font : IEquatable<Font>

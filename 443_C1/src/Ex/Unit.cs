@@ -24,6 +24,10 @@ namespace C1.Win.BeldaTor
         Cm = 8,
         /// <summary>Device independent pixels, 1/96 of an inch.</summary>
         Dip = 9,
+        /// <summary>The report's name of <see cref="Dip"/> (a pixel at 96 dpi).</summary>
+        Pixel = Dip,
+        /// <summary>The report's name of <see cref="Mm"/>.</summary>
+        Millimeter = Mm,
     }
 
     /// <summary>A length: a value in a unit type.</summary>

@@ -142,6 +142,12 @@ namespace C1.Win.BeldaTor
             set { if (_style != value) { _style = value; OnPropertyChanged("Style"); } }
         }
 
+        /// <summary>The width drawn: none for a line with no dash style.</summary>
+        public double ActualWidth
+        {
+            get { return _style == DashStyle.None ? 0 : _width; }
+        }
+
         [DefaultValue(c_DefWidth)]
         public double Width
         {

@@ -10,7 +10,7 @@ namespace C1.Win.BeldaTor
         /// Reports <paramref name="complete"/> (0 to 1); throws OperationCanceledException when the context's token is
         /// cancelled or its handler refuses to go on. A null context reports nothing.
         /// </summary>
-        public static void LongOperationThrowIfCancelled(IExecutionContext context, double complete)
+        public static void LongOperationThrowIfCancelled(this IExecutionContext context, double complete)
         {
             if (context == null)
                 return;

@@ -40,8 +40,29 @@ namespace C1.Win.BeldaTor.Serialization
         public abstract byte ReadByte();
         public abstract DateTime ReadDateTime();
         public abstract object ReadObject(object v, Type type, string fallbackTypeName, ReadUnknownObjectDelegate readUnknownObject);
-        public abstract IList ReadCollection(IList v, Type type, ReadUnknownObjectDelegate readUnknownItem);
-        public abstract IDictionary ReadDictionary(IDictionary v, Type type, ReadUnknownObjectDelegate readUnknownItem);
+        public abstract IList ReadCollection(IList v, Type type = null, ReadUnknownObjectDelegate readUnknownObjectHandler = null);
+        public abstract IDictionary ReadDictionary(IDictionary v, Type type, ReadUnknownObjectDelegate readUnknownItem = null);
+
+        /// <summary>Reads a brush (of the type the element names) and moves the change handler from the old brush to it.</summary>
+        public void ReadBrush(ref C1Brush brush, System.ComponentModel.PropertyChangedEventHandler pceh)
+        {
+            var v = ReadObject(null, null) as C1Brush;
+            if (brush != null && pceh != null)
+                brush.PropertyChanged -= pceh;
+            brush = v;
+            if (brush != null && pceh != null)
+                brush.PropertyChanged += pceh;
+        }
+
+        /// <summary>Reads a type by its alias or name; a name that resolves to no type throws.</summary>
+        public Type ReadType()
+        {
+            var s = ReadString();
+            var t = Serializer.ResolveType(s);
+            if (t == null)
+                throw new Exception(string.Format("String [{0}] does not represent an instance of type [{1}].", s, typeof(Type).Name));
+            return t;
+        }
 
         public string PropName { get { return m_PropName; } }
 

@@ -24,6 +24,15 @@ namespace C1.Win.BeldaTor.Serialization
         /// <summary>The object written or read at the root.</summary>
         public IC1Serializable RootObject { get; set; }
 
+        /// <summary>The folder relative file names in the saved objects are resolved against (a report's base path).</summary>
+        public string BasePath { get; set; }
+
+        /// <summary>Writes <paramref name="rootObject"/> as the element <paramref name="name"/>, without its type.</summary>
+        public void Serialize(System.Xml.XmlWriter xmlWriter, IC1Serializable rootObject, string name)
+        {
+            Serialize(xmlWriter, rootObject, name, C1TypeNameEncodingMode.None);
+        }
+
         /// <summary>Writes <paramref name="rootObject"/> as the element <paramref name="name"/>.</summary>
         public void Serialize(System.Xml.XmlWriter xmlWriter, IC1Serializable rootObject, string name, C1TypeNameEncodingMode typeNameEncoding)
         {

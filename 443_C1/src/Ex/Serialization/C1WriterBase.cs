@@ -100,6 +100,74 @@ namespace C1.Win.BeldaTor.Serialization
             WriteEndProp();
         }
 
+        /// <summary>As the four-argument form; a value that cannot be written throws either way.</summary>
+        public void WriteObject(string name, object v, bool canBeReferenced, bool writeType, bool throwExceptionIfCanNotBeSerialized)
+        {
+            WriteObject(name, v, canBeReferenced, writeType);
+        }
+
+        public void WriteImage(string name, Image v)
+        {
+            WriteStartProp(name, false, null, null, C1TypeNameEncodingMode.None, 0);
+            WriteImage(v);
+            WriteEndProp();
+        }
+
+        /// <summary>Writes the bytes as base64 text; nothing when there are none.</summary>
+        public void WriteBytesIfNotEmpty(string name, byte[] v)
+        {
+            if (v == null || v.Length == 0)
+                return;
+            WriteStartProp(name, false, null, null, C1TypeNameEncodingMode.None, 0);
+            WriteString(Convert.ToBase64String(v));
+            WriteEndProp();
+        }
+
+        /// <summary>Writes a dictionary as its entries' keys and values, alternating, each with its type (ReadDictionary reads it).</summary>
+        public void WriteDictionary(string name, IDictionary v)
+        {
+            if (v == null)
+            {
+                WriteStartProp(name, true, null, null, C1TypeNameEncodingMode.None, 0);
+                WriteEndProp();
+                return;
+            }
+            WriteStartProp(name, false, null, null, C1TypeNameEncodingMode.None, 0);
+            foreach (DictionaryEntry e in v)
+            {
+                WriteObject("Key", e.Key, false, true);
+                WriteObject("Value", e.Value, false, true);
+            }
+            WriteEndProp();
+        }
+
+        public void WriteCultureInfo(string name, CultureInfo v)
+        {
+            WriteStartProp(name, v == null, null, null, C1TypeNameEncodingMode.None, 0);
+            if (v != null)
+                WriteCultureInfo(v);
+            WriteEndProp();
+        }
+
+        /// <summary>Writes a brush with its type; a solid brush of the default colour is left out.</summary>
+        public void WriteBrush(string name, C1Brush v, Color dv)
+        {
+            var sb = v as C1SolidBrush;
+            if (sb != null && sb.Color.ToArgb() == dv.ToArgb())
+                return;
+            WriteObject(name, v, false, true);
+        }
+
+        /// <summary>Writes a type by its alias or full name, unless it is the default.</summary>
+        public void WriteType(string name, Type v, Type dv)
+        {
+            if (v == dv)
+                return;
+            WriteStartProp(name, false, null, null, C1TypeNameEncodingMode.None, 0);
+            WriteString(v == null ? string.Empty : Serializer.EncodeTypeName(v, C1TypeNameEncodingMode.AssemblyName));
+            WriteEndProp();
+        }
+
         /// <summary>Writes a collection's items as nested elements, each with its type (or its alias as the element name).</summary>
         public void WriteCollection(string name, ICollection v)
         {

@@ -627,9 +627,9 @@ namespace C1.Win.BeldaTor.Serialization
 		/// </summary>
 		/// <param name="v">The collection to initialize, or null.</param>
 		/// <param name="type">The intial collection type, or null.</param>
-		/// <param name="readUnknownItem">The delegate to read an unknown item.</param>
+		/// <param name="readUnknownObjectHandler">The delegate to read an unknown item.</param>
 		/// <returns>A serialized collection.</returns>
-		public override System.Collections.IList ReadCollection(System.Collections.IList v, Type type, ReadUnknownObjectDelegate readUnknownItem)
+		public override System.Collections.IList ReadCollection(System.Collections.IList v, Type type = null, ReadUnknownObjectDelegate readUnknownObjectHandler = null)
 		{
 			if (GetAttr(c_NullAttrName) == c_True)
 			{
@@ -671,7 +671,7 @@ namespace C1.Win.BeldaTor.Serialization
 						string propName = _currentPos.Node.GetName();
 						// The element name of each item is passed as the fallback type name, so an
 						// item node may be named after its type and skip the type attribute.
-						object item = ReadObject(null, null, propName, readUnknownItem);
+						object item = ReadObject(null, null, propName, readUnknownObjectHandler);
 
 						if (sc != null)
 						{
@@ -697,9 +697,9 @@ namespace C1.Win.BeldaTor.Serialization
 		/// </summary>
 		/// <param name="v">The dictionary to initialize, or null.</param>
 		/// <param name="type">The intial dictionary type, or null.</param>
-		/// <param name="readUnknownItem">The delegate to read an unknown item.</param>
+		/// <param name="readUnknownObjectHandler">The delegate to read an unknown item.</param>
 		/// <returns>A serialized dictionary.</returns>
-		public override System.Collections.IDictionary ReadDictionary(System.Collections.IDictionary v, Type type, ReadUnknownObjectDelegate readUnknownItem)
+		public override System.Collections.IDictionary ReadDictionary(System.Collections.IDictionary v, Type type, ReadUnknownObjectDelegate readUnknownItem = null)
 		{
 			if (GetAttr(c_NullAttrName) == c_True)
 			{
