@@ -494,7 +494,7 @@ namespace C1.Win.FlexReport
 		{
 			using (MemoryStream ms = new MemoryStream(template))
 			{
-				XmlDocumentWrapperBase doc = this.CreateXmlDocumentWrapper(ms);
+				XmlDocumentWrapperBase doc = CreateXmlDocumentWrapper(ms);
 
 				//selecto the Reports node:
 				XmlNodeWrapperBase reportsNode = doc.Root.SelectSingleNode("Reports");

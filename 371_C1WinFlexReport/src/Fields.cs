@@ -284,9 +284,9 @@ namespace C1.Win.FlexReport
 					// Count rescans the whole main list on each call, and so does the indexer. A
 					// loop that uses both costs about O(n²) in the main list's size.
 					int n = 0;
-					foreach (var field in report.FieldList)
+					foreach (var @field in report.FieldList)
 					{
-						if (IsFieldBelongsToCollection(field))
+						if (IsFieldBelongsToCollection(@field))
 						{
 							n++;
 						}

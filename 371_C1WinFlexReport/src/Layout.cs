@@ -13,7 +13,6 @@ namespace C1.Win.FlexReport
 	using C1.Win.Interop;
 	using C1.Util.Win;
 	using Size = C1.Win.Interop.Size;
-	using Utils = C1.Win.FlexReport.Legacy.Utils;
 
 	/// <summary>
 	/// Holds page and column layout settings.
@@ -897,7 +896,7 @@ namespace C1.Win.FlexReport
 			{
 				case PictureShowEnum.AllButFirstPage: _owner.Watermark._visibility = WatermarkVisibility.AllButFirstPage; break;
 				case PictureShowEnum.FirstPage:       _owner.Watermark._visibility = WatermarkVisibility.FirstPage; break;
-				case PictureShowEnum.NoPages:         _owner.Watermark._visibility = WatermarkVisibility.Hidden; break;
+				case PictureShowEnum.NoPages:         _owner.Watermark._visibility = WatermarkVisibility.Hide; break;
 				default:                              _owner.Watermark._visibility = WatermarkVisibility.AllPages; break;
 			}
 		}

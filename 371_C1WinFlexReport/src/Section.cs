@@ -393,7 +393,7 @@ namespace C1.Win.FlexReport
 			}
 			else if (UseColumnLayout)
 			{
-				sectionBrick.ColumnLayout = (ParentReport.Layout.ColumnLayout == LayoutColumnLayout.Vertical) ?
+				sectionBrick.ColumnLayout = (ParentReport.Layout.ColumnLayout == ColumnLayoutEnum.Down) ?
 						C1.Win.FlexReport.Rendering.ColumnLayout.Vertical : C1.Win.FlexReport.Rendering.ColumnLayout.Horizontal;
 			}
 			else

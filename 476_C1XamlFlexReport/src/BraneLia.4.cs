@@ -15,6 +15,8 @@ using Script = C1.Win.FlexReport.ScriptEngine.Script;
 using StorageFolder = System.String;
 // text is measured through GDI+ on Windows Forms
 using C1DXTextMeasurementContext = C1.Win.BeldaTor.Util.C1GdiTextMeasurementContext;
+// a paragraph's run of text is the library's ParagraphText
+using RenderParagraphText = C1.Win.BeldaTor.ParagraphText;
 #else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;

@@ -9,6 +9,8 @@ using System.Reflection;
 #if WINFORMS
 using Color = System.Drawing.Color;
 using Colors = System.Drawing.Color;
+// a picture is a GDI+ image on Windows Forms
+using C1ImageHelper = System.Drawing.Image;
 #else
 using Windows.UI;
 #endif
@@ -24,27 +26,29 @@ namespace C1.Xaml.FlexReport
 	/// </summary>
 	internal static partial class Utils
 	{
-#if !WINFORMS // not yet in the Windows Forms build: the library's image helper (C1ImageHelper)
 		//Returns embedded image resource.
 		public static C1ImageHelper GetImageEmbeddedResource(string imageName)
 		{
 			// The resource is looked up in the assembly that defines BraneLia, with the name
 			// prefixed by "C1.Xaml.FlexReport.Resources.".
 			var ms = new System.IO.MemoryStream();
-			using (var s = typeof(Utils).GetTypeInfo().Assembly.GetManifestResourceStream("C1.Xaml.FlexReport.Resources." + imageName))
+			using (var s = typeof(Utils).GetTypeInfo().Assembly.GetManifestResourceStream(
+#if WINFORMS
+                "C1.Win.FlexReport.Resources." + imageName))
+#else
+                "C1.Xaml.FlexReport.Resources." + imageName))
+#endif
 				s.CopyTo(ms);
 			ms.Position = 0;
 			return C1ImageHelper.FromStream(ms);
 		}
 
-#endif
 		public static double FromTwips(double valueTw, double dpi)
 		{
 			// 720 twips at 96 dpi gives 720 / 1440 * 96 = 48 pixels.
 			return valueTw / 1440d * dpi;
 		}
 
-#if !WINFORMS
 #if WINFORMS
 		public static C1.Win.Interop.Size GetImageSize(C1ImageHelper image)
 #else
@@ -60,7 +64,6 @@ namespace C1.Xaml.FlexReport
 		}
 
 		// compatibility conversions:
-#endif
 		public static void PictureAlignToDocAlign(PictureAlignEnum pa, out ImageAlignHorzEnum h, out ImageAlignVertEnum v)
 		{
 			// Each of the nine values maps to a horizontal and a vertical part. Any other value
@@ -107,7 +110,6 @@ namespace C1.Xaml.FlexReport
 					throw new InvalidOperationException();
 			}
 		}
-#if !WINFORMS // not yet in the Windows Forms build: the library's text alignments (AlignHorzEnum, AlignVertEnum)
 		public static void FieldAlignEnumToDocAlign(FieldAlignEnum align, object value, out AlignHorzEnum horz, out AlignVertEnum vert)
 		{
 			switch (align)
@@ -178,7 +180,6 @@ namespace C1.Xaml.FlexReport
 					throw new InvalidOperationException();
 			}
 		}
-#endif
 #if BARCODE // the bar code field's alignment: the document library keeps BarcodeAlign internal, with other names
 		public static void PictureAlignToBarCodeAlign(PictureAlignEnum pa, out BarcodeAlign h, out BarcodeAlign v)
 		{

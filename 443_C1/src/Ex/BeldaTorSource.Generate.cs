@@ -18,6 +18,51 @@ namespace C1.Win.BeldaTor
         Ready,
         Generating,
         Exporting,
+        Printing,
+        /// <summary>Before the generation proper (the report's data is opened).</summary>
+        Preparing,
+        /// <summary>The report's names of the generating and printing states.</summary>
+        Rendering = Generating,
+        Render = Generating,
+        Print = Printing,
+    }
+
+    /// <summary>How serious a logged event of an operation is.</summary>
+    public enum LogEntrySeverity
+    {
+        Info,
+        Warning,
+        Error,
+    }
+
+    /// <summary>A logged event of an operation: its severity, its message and the exception, if any.</summary>
+    public class LogEntry
+    {
+        public LogEntry(LogEntrySeverity severity, string message, Exception exception)
+        {
+            Severity = severity;
+            Message = message;
+            Exception = exception;
+        }
+
+        public LogEntrySeverity Severity { get; private set; }
+        public string Message { get; private set; }
+        public Exception Exception { get; private set; }
+
+        public override string ToString() { return Severity + ": " + Message; }
+    }
+
+    /// <summary>The pages that were added: the first one's index and their number.</summary>
+    public class PagesLoadedEventArgs : EventArgs
+    {
+        public PagesLoadedEventArgs(int startIndex, int count)
+        {
+            StartIndex = startIndex;
+            Count = count;
+        }
+
+        public int StartIndex { get; private set; }
+        public int Count { get; private set; }
     }
 
     /// <summary>An asynchronous operation of a document source with its progress (the shape of WinRT's interface of that name).</summary>
@@ -53,32 +98,77 @@ namespace C1.Win.BeldaTor
         public BeldaTorSourceException(string message, Exception innerException) : base(message, innerException) { }
     }
 
-    partial class BeldaTorSource : IExecutionContext
+    partial class BeldaTorSource : IExecutionContext, IC1PageOwner
     {
         readonly object _syncObject = new object();
         BeldaTorSourceBusyState _busyState;
         int _pageCount;
         bool _dirty = true;
         CancellationTokenSource _cancel = new CancellationTokenSource();
-        readonly List<Exception> _log = new List<Exception>();
+        readonly List<LogEntry> _log = new List<LogEntry>();
+        bool _paginated;
 
         /// <summary>Sets the source's state to its defaults; the constructor calls it first.</summary>
         protected virtual void Init()
         {
             _parameters = CreateParametersCollection();
             _busyState = BeldaTorSourceBusyState.Ready;
+            _paginated = GetDefPaginated();
+        }
+
+        internal virtual bool GetDefPaginated()
+        {
+            return true;
+        }
+
+        /// <summary>Whether the document is generated as pages (else as one continuous page).</summary>
+        public bool Paginated
+        {
+            get { return _paginated; }
+            set { _paginated = value; }
+        }
+
+        /// <summary>Logs an event of the running operation; the message is formatted with the arguments.</summary>
+        internal void AddToLog(LogEntrySeverity severity, string message, params object[] args)
+        {
+            _log.Add(new LogEntry(severity, args == null || args.Length == 0 ? message : string.Format(message, args), null));
+        }
+
+        internal void AddToLog(Exception ex)
+        {
+            _log.Add(new LogEntry(ex is OperationCanceledException ? LogEntrySeverity.Warning : LogEntrySeverity.Error, ex.Message, ex));
+        }
+
+        /// <summary>Sets the page count to none, raising PageCountChanged if there were pages.</summary>
+        internal void ResetPageCount()
+        {
+            SetPageCount(0);
+        }
+
+        /// <summary>Raises PageCountChanged (after PageCount was changed directly).</summary>
+        internal void FirePageCountChanged()
+        {
+            OnPageCountChanged();
+        }
+
+        public event EventHandler<PagesLoadedEventArgs> PagesLoaded;
+
+        protected virtual void OnPagesLoaded(int startIndex, int count)
+        {
+            var h = PagesLoaded;
+            if (h != null) h(this, new PagesLoadedEventArgs(startIndex, count));
         }
 
         internal object SyncObject { get { return _syncObject; } }
 
-        /// <summary>The errors of the last operation (a cancelled generation is logged, not thrown).</summary>
-        public IList<Exception> Log { get { return _log; } }
+        /// <summary>The events of the last operation (a cancelled generation is logged, not thrown).</summary>
+        public IList<LogEntry> Log { get { return _log; } }
 
         public event LongOperationEventHandler LongOperation;
         public event EventHandler PageCountChanged;
         public event EventHandler BusyStateChanged;
-        public event AsyncCompletedEventHandler GenerateCompleted;
-        public event AsyncCompletedEventHandler ExportCompleted;
+        public event EventHandler<AsyncCompletedEventArgs> GenerateCompleted;
+        public event EventHandler<AsyncCompletedEventArgs> ExportCompleted;
 
         /// <summary>Raises LongOperation; false when a handler cancels an operation that can be cancelled.</summary>
         protected internal virtual bool OnLongOperation(double complete, bool canCancel)
@@ -243,7 +333,7 @@ namespace C1.Win.BeldaTor
             catch (Exception ex)
             {
                 error = ex;
-                _log.Add(ex);
+                AddToLog(ex);
                 if (!(ex is OperationCanceledException)) throw;
             }
             finally
@@ -294,7 +384,7 @@ namespace C1.Win.BeldaTor
             catch (Exception ex)
             {
                 error = ex;
-                _log.Add(ex);
+                AddToLog(ex);
                 throw;
             }
             finally

@@ -50,6 +50,9 @@ namespace C1.Win.BeldaTor
     /// <summary>A break before or after an object (the report's ForcePageBreakEnum has the same values).</summary>
     public enum LayoutBreak { None = 0, Before = 1, After = 2, BeforeAndAfter = 3, PageBefore = 0x0101, PageAfter = 0x0102, PageBeforeAndAfter = 0x0103 }
 
+    /// <summary>How text that does not fit its bounds is fitted (None: clipped; Squeeze: drawn narrower).</summary>
+    public enum TextFitMode { None = 0, Squeeze = 1 }
+
     /// <summary>The device text is measured on.</summary>
     public enum MeasurementDevice { Screen = 0, Printer = 1 }
 }

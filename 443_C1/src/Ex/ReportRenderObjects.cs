@@ -54,6 +54,17 @@ namespace C1.Win.BeldaTor
         public new RenderArea RenderObject { get { return (RenderArea)base.RenderObject; } }
     }
 
+    /// <summary>A section's fragment on a page: the section's background and the fragments laid in it.</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class RenderSectionFragment : RenderContainerFragment
+    {
+        public RenderSectionFragment(RenderSection renderObject) : base(renderObject) { }
+
+        public override RenderFragment CreateSame() { return new RenderSectionFragment(RenderObject); }
+
+        public new RenderSection RenderObject { get { return (RenderSection)base.RenderObject; } }
+    }
+
     /// <summary>A picture.</summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class RenderImage : RenderObject

@@ -187,6 +187,12 @@ namespace C1.Win.BeldaTor
             set { Set("LineSpacing", value); }
         }
 
+        public TextFitMode TextFitMode
+        {
+            get { return Get("TextFitMode", true, TextFitMode.None); }
+            set { Set("TextFitMode", value); }
+        }
+
         public bool WordWrap
         {
             get { return Get("WordWrap", true, true); }

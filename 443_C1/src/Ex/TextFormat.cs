@@ -38,6 +38,12 @@ namespace C1.Win.BeldaTor.Util
 
         public Font(string name, float size) : this(name, size, FontStyle.Regular, 1) { }
 
+        /// <summary>The document font of a GDI+ font (its name, size in points, style and character set).</summary>
+        public static implicit operator Font(System.Drawing.Font f)
+        {
+            return f == null ? null : new Font(f.Name, f.SizeInPoints, (FontStyle)(int)f.Style, f.GdiCharSet);
+        }
+
         public string Name { get; private set; }
         public float Size { get; private set; }
         public FontStyle Style { get; private set; }

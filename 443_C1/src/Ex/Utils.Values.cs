@@ -163,5 +163,40 @@ namespace C1.Win.BeldaTor
 				return fmt;
 			}
 		}
+	
+		// written from 476's report objects (parameter checks, messages, field alignment) and 371's BraneLia
+
+		/// <summary>Null, or an array with no elements.</summary>
+		public static bool IsEmpty(object v)
+		{
+			if (v == null)
+				return true;
+			var array = v as Array;
+			return array != null && array.GetLength(0) <= 0;
+		}
+
+		/// <summary>A value with its type for messages: "5(System.Int32)", or "NULL".</summary>
+		internal static string ValueToString(object value)
+		{
+			if (value == null)
+				return "NULL";
+			return string.Format("{0}({1})", value, value.GetType().FullName);
+		}
+
+		/// <summary>The same culture: the same object (both null too) or the same name.</summary>
+		public static bool IsCulturesSame(CultureInfo v1, CultureInfo v2)
+		{
+			if (ReferenceEquals(v1, v2))
+				return true;
+			if (v1 == null || v2 == null)
+				return false;
+			return v1.Name == v2.Name;
+		}
+
+		public static bool IsNumber(object obj)
+		{
+			return obj is byte || obj is sbyte || obj is short || obj is int || obj is long ||
+				obj is ushort || obj is uint || obj is ulong || obj is decimal || obj is float || obj is double;
+		}
 	}
 }

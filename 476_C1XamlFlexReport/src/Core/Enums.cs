@@ -77,15 +77,13 @@ namespace C1.Xaml.FlexReport
         None, CanGrow, CanShrink, GrowAndShrink
     }
 
+#if !WINFORMS // Windows Forms: the document library's (443), which the style keeps
     /// <summary>How text that does not fit its field is fitted.</summary>
     public enum TextFitMode
     {
-        None,
-#if WINFORMS
-        /// <summary>The text is squeezed to fit (the default of 371's text fields).</summary>
-        Squeeze,
-#endif
+        None
     }
+#endif
 
     /// <summary>How report parameters are passed to a data source's query.</summary>
     public enum ParameterPassingMode

@@ -16,6 +16,7 @@ using Size = C1.Win.Interop.Size;
 using Rect = C1.Win.Interop.Rect;
 // a report's fonts are GDI+ fonts on Windows Forms
 using Font = System.Drawing.Font;
+using FontStyle = System.Drawing.FontStyle;
 #else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
@@ -52,6 +53,7 @@ namespace C1.Xaml.FlexReport
         Page,
     }
 
+#if !WINFORMS // Windows Forms: in C1.Win.FlexReport.Rendering (below), where 371's Section names it
     /// <summary>How the detail rows fill the columns of a page (the bricks' view of <see cref="ColumnLayoutEnum"/>).</summary>
     internal enum ColumnLayout
     {
@@ -61,6 +63,7 @@ namespace C1.Xaml.FlexReport
         RowWise = Across,
         ColWise = Down,
     }
+#endif
 
     /// <summary>How the report's columns are filled.</summary>
     public enum ColumnLayoutEnum
@@ -108,6 +111,13 @@ namespace C1.Xaml.FlexReport
         {
             _parent = parent;
         }
+
+#if WINFORMS
+        /// <summary>A holder with no parent (371's watermark and check mark hold their own fonts).</summary>
+        internal FontHolder()
+        {
+        }
+#endif
 
         internal FontHolder(FontHolder parent, Font font)
         {
@@ -270,7 +280,11 @@ namespace C1.Xaml.FlexReport
                     default: break;
                 }
             }
+#if WINFORMS
+            _font = new Font(name, size, style, System.Drawing.GraphicsUnit.Point, charSet);
+#else
             _font = new Font(name, size, style, charSet);
+#endif
         }
 
         void IC1Serializable.ReadProp(C1ReaderBase reader)
@@ -724,3 +738,21 @@ namespace C1.Xaml.FlexReport
         void IC1Serializable.ReadProp(C1ReaderBase reader) { }
     }
 }
+
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+{
+    /// <summary>How the detail rows fill the columns of a page (the bricks' view of <see cref="ColumnLayoutEnum"/>);
+    /// 371's Section names the directions Vertical and Horizontal.</summary>
+    internal enum ColumnLayout
+    {
+        None,
+        Across,
+        Down,
+        RowWise = Across,
+        ColWise = Down,
+        Horizontal = Across,
+        Vertical = Down,
+    }
+}
+#endif

@@ -58,6 +58,9 @@ namespace C1.Xaml.FlexReport
         internal abstract IC1PropsTable GetPropsTable();
 
 #if WINFORMS
+        /// <summary>The text a C1Report (legacy) definition keeps with the object (its Tag element).</summary>
+        internal string _tag;
+
         /// <summary>Reads the object from a C1Report (legacy) definition's node; each kind reads what it has.</summary>
         internal virtual void Import(C1.Win.BeldaTor.Serialization.XmlNodeWrapperBase node)
         {
