@@ -10,6 +10,7 @@ using C1.Win.BeldaTor.Serialization;
 using C1.Win.BeldaTor.Util;
 using C1.Win.FlexReport.Rendering;
 using FC = C1.Win.FlexReport.Rendering.FC;
+using Font = System.Drawing.Font;
 using C1.Win.FlexReport.Serialization;
 using C1.Win.Interop;
 using C1.Win.Localization;

@@ -842,7 +842,7 @@ namespace C1.Xaml.FlexReport
 #endif
             {
 #if WINFORMS
-                return C1.Win.BeldaTor.Strings.Parameter.Null;
+                return C1.Win.BeldaTor.Strings.Null;
 #else
                 return C1.Xaml.Document.Strings.Parameter.Null;
 #endif
@@ -854,8 +854,10 @@ namespace C1.Xaml.FlexReport
                     // "d" and "T" are the standard short date and long time formats, applied in
                     // the script culture.
                     return ScriptEngineContext.ValueToString(value, ScriptContext.Culture, "d");
+#if !WINFORMS // the Windows Forms library's parameters have no time-only type
                 case ParameterType.Time:
                     return ScriptEngineContext.ValueToString(value, ScriptContext.Culture, "T");
+#endif
                 default:
                     return ScriptEngineContext.ValueToString(value, ScriptContext.Culture);
             }

@@ -31,6 +31,7 @@ namespace C1.Xaml.FlexReport
     {
         private C1PageSettings _pageSettings;
 
+#if !WINFORMS // Windows Forms: 371's BraneLia.cs and BraneLia.2.cs hold these; only the props table is shared
         #region document source
 
         /// <summary>Gets what the report supports (paginated and non-paginated output, text search).</summary>
@@ -146,8 +147,10 @@ namespace C1.Xaml.FlexReport
 
         #endregion
 
+#endif
         #region serialization
 
+#if !WINFORMS
         void IC1Serializable.Serialize(C1WriterBase writer)
         {
             GetPropsTable().Serialize(writer, this);
@@ -165,6 +168,7 @@ namespace C1.Xaml.FlexReport
             ReadProp(reader);
         }
 
+#endif
         internal partial class PropsTable<T>
         {
             private const string c_Name = "Name";
@@ -229,6 +233,7 @@ namespace C1.Xaml.FlexReport
 
         #endregion
 
+#if !WINFORMS
         #region loading and saving
 
         private const string c_ReportElement = "Report";
@@ -350,5 +355,6 @@ namespace C1.Xaml.FlexReport
         }
 
         #endregion
+#endif
     }
 }

@@ -178,13 +178,13 @@ namespace C1.Xaml.FlexReport
 
       public Content()
       {
-        Document = new BeldaTor();
-        Document.MeasurementUnits = UnitTypeEnum.InHs;
 #if WINFORMS
-        C1.Win.BeldaTor.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
+        Document = new C1.Win.BeldaTor.BeldaTor();
 #else
-        Document.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
+        Document = new BeldaTor();
 #endif
+        Document.MeasurementUnits = UnitTypeEnum.InHs;
+        Document.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
         
         Pages = new List<C1Page>();
         Dirty = true;
@@ -199,11 +199,7 @@ namespace C1.Xaml.FlexReport
       {
         Document.Clear();
         Document.MeasurementUnits = UnitTypeEnum.InHs;
-#if WINFORMS
-        C1.Win.BeldaTor.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
-#else
         Document.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
-#endif
         Pages.Clear();
         Dirty = true;
       }

@@ -11,6 +11,8 @@ using Rect = C1.Win.Interop.Rect;
 using C1.Win.BeldaTor;
 using Color = System.Drawing.Color;
 using Colors = System.Drawing.Color;
+// a picture is a GDI+ image on Windows Forms
+using C1ImageHelper = System.Drawing.Image;
 using C1.Win.BeldaTor.Serialization;
 using C1.Win.BeldaTor.Util;
 #else

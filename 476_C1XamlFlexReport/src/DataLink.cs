@@ -207,16 +207,25 @@ namespace C1.Xaml.FlexReport
                 case ParameterType.Boolean:
                     return false;
                 case ParameterType.DateTime:
+#if !WINFORMS // the Windows Forms library's parameters have no time-only type
                 case ParameterType.Time:
+#endif
                     // DateTime.Now is read on every call, so each defaulted date can differ
                     // slightly.
                     return DateTime.Now;
                 // The boxed type chosen here (double, int, string) decides which branch of
                 // ParameterValueToString formats the default.
+#if WINFORMS // the Windows Forms library names its number types
+                case ParameterType.Double:
+                    return 0.0;
+                case ParameterType.Int32:
+                    return 0;
+#else
                 case ParameterType.Float:
                     return 0.0;
                 case ParameterType.Integer:
                     return 0;
+#endif
                 case ParameterType.String:
                     return string.Empty;
                 default:

@@ -127,7 +127,12 @@ namespace C1.Xaml.FlexReport
 
         internal override C1TextFormat? GetTextFormat()
         {
+#if WINFORMS
+            // 371's FieldBase names the direction; a paragraph run takes the report's
+            return FieldBase.GetMeasurementTextFormat(ParentReport, Font, null);
+#else
             return FieldBase.GetMeasurementTextFormat(ParentReport, Font);
+#endif
         }
 
         private void InitStyle()

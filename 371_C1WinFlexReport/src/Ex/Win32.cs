@@ -8,15 +8,15 @@ namespace C1.Win.FlexReport
 {
     internal static class Win32
     {
-        const int LOCALE_SABBREVCTRYNAME = 0x7;
-        const int LOCALE_IPAPERSIZE = 0x100A;
+        const uint LOCALE_SABBREVCTRYNAME = 0x7;
+        const uint LOCALE_IPAPERSIZE = 0x100A;
 
         /// <summary>
         /// Writes the locale's value into the buffer and returns its length with the terminator, or 0 when the locale
         /// or the value is unknown: the paper size ("1" letter for the United States and Canada and the other
         /// non-metric regions, else "9" A4) and the country's three-letter Windows abbreviation.
         /// </summary>
-        public static int GetLocaleInfoEx(string localeName, int lcType, StringBuilder buffer, int size)
+        public static int GetLocaleInfoEx(string localeName, uint lcType, StringBuilder buffer, int size)
         {
             RegionInfo region;
             try

@@ -16,6 +16,10 @@ namespace C1.Win.BeldaTor
 
         DocumentBody _body;
         Style _style;
+        readonly CompatibilityOptions _compatibilityOptions = new CompatibilityOptions();
+
+        /// <summary>How the document's objects are laid out as older versions did (the borders' placement).</summary>
+        public CompatibilityOptions CompatibilityOptions { get { return _compatibilityOptions; } }
 
         public BeldaTor()
         {

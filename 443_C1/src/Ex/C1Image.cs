@@ -35,6 +35,29 @@ namespace C1.Win.BeldaTor
             _format = DetectFormat(_data.GetBuffer(), (int)_data.Length);
         }
 
+        /// <summary>A GDI+ image kept as PNG bytes (a report's picture).</summary>
+        public C1Image(System.Drawing.Image image)
+            : this(ToPng(image))
+        {
+        }
+
+        static byte[] ToPng(System.Drawing.Image image)
+        {
+            if (image == null)
+                throw new ArgumentNullException("image");
+            using (var ms = new MemoryStream())
+            {
+                image.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                return ms.ToArray();
+            }
+        }
+
+        /// <summary>The image decoded by GDI+ (the caller disposes it).</summary>
+        public System.Drawing.Image ToGdiImage()
+        {
+            return System.Drawing.Image.FromStream(GetData());
+        }
+
         public C1Image(byte[] data)
             : this(new MemoryStream(data ?? throw new ArgumentNullException("data"), false))
         {

@@ -14,6 +14,20 @@ using Font = System.Drawing.Font;
 
 namespace C1.Win.BeldaTor
 {
+    /// <summary>Rectangle helpers of the report's layout.</summary>
+    public static class RectExtensions
+    {
+        /// <summary>Grows a rectangle by the given amount on each side (negative amounts shrink it), never below an empty size.</summary>
+        public static void Inflate(ref this Rect rect, double left, double top, double right, double bottom)
+        {
+            if (rect.IsEmpty)
+                return;
+            double width = rect.Width + left + right;
+            double height = rect.Height + top + bottom;
+            rect = new Rect(rect.X - left, rect.Y - top, width > 0 ? width : 0, height > 0 ? height : 0);
+        }
+    }
+
     /// <summary>Extra data a render object carries for a later pass (a page number tag, say).</summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class SpecialInfo
@@ -71,8 +85,8 @@ namespace C1.Win.BeldaTor
     {
         public override object CreateSame() { return new RenderImage(); }
 
-        /// <summary>The picture drawn (GDI+).</summary>
-        public Image Image { get; set; }
+        /// <summary>The picture drawn.</summary>
+        public C1Image Image { get; set; }
 
         /// <summary>The name of the picture in the document's dictionary, when it is kept there.</summary>
         public string ImageName { get; set; }
@@ -105,9 +119,14 @@ namespace C1.Win.BeldaTor
 
         protected override void DrawContent(C1Graphics graphics, Rect boundsPx, UnitTypeEnum units, IC1HighlightingManager highlightingManager)
         {
-            var image = RenderObject.Image;
-            if (image == null)
+            if (RenderObject.Image == null)
                 return;
+            using (var image = RenderObject.Image.ToGdiImage())
+                DrawImage(graphics, boundsPx, units, image);
+        }
+
+        void DrawImage(C1Graphics graphics, Rect boundsPx, UnitTypeEnum units, Image image)
+        {
             var c = graphics.ToPixels(GetContentBounds(), units);
             var r = new Rect(boundsPx.X + c.X, boundsPx.Y + c.Y, c.Width, c.Height);
             if (RenderObject.KeepAspectRatio && image.Width > 0 && image.Height > 0)
@@ -238,8 +257,8 @@ namespace C1.Win.BeldaTor
 
         public new RenderTextBase RenderObject { get { return (RenderTextBase)base.RenderObject; } }
 
-        /// <summary>Whether the text's lines are vertical (set when the text is measured for a split).</summary>
-        public bool VerticalLines { get; set; }
+        /// <summary>Whether the text's lines are vertical (set when the text is measured for a split); null until then.</summary>
+        public bool? VerticalLines { get; set; }
 
         /// <summary>
         /// Fills the layout with the fragment's text and the object's style, to be measured in widthPx/heightPx (pixels

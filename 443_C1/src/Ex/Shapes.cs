@@ -10,7 +10,7 @@ using C1.Win.Interop;
 namespace C1.Win.BeldaTor
 {
     /// <summary>The base of the shapes drawn in a rectangle.</summary>
-    public abstract class ShapeBase : IC1Serializable, INotifyPropertyChanged, ICloneableObject
+    public abstract partial class ShapeBase : IC1Serializable, INotifyPropertyChanged, ICloneableObject
     {
         internal class PropsTable<T> : C1PropsTable<T> where T : ShapeBase
         {

@@ -26,6 +26,14 @@ namespace C1.Xaml.FlexReport
         {
             return c.A == 0;
         }
+#if WINFORMS
+
+        /// <summary>Whether a colour shows (371's legacy import widens a visible border to a pixel).</summary>
+        public static bool IsVisible(Color c)
+        {
+            return c.A != 0;
+        }
+#endif
 
         public static bool AreColorsEqual(Color a, Color b)
         {

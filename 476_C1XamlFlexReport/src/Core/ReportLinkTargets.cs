@@ -64,6 +64,11 @@ namespace C1.Xaml.FlexReport
     public class ReportLinkTargetUrl : ReportLinkTargetBase
     {
         internal override string PropName { get { return "Url"; } }
+#if WINFORMS
+
+        /// <summary>The URL as a script value (a hyperlink's address).</summary>
+        public ScriptStringValue Url { get; internal set; }
+#endif
     }
 
     /// <summary>A script run when the link is followed.</summary>

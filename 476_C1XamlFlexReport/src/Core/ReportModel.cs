@@ -655,6 +655,15 @@ namespace C1.Xaml.FlexReport
         }
 
         internal IScriptContextProvider Owner { get; set; }
+#if WINFORMS
+
+        /// <summary>The link's target as a URL whose value or expression is the hyperlink's address (371's legacy
+        /// import sets a C1Report link through it).</summary>
+        public ReportLinkTargetBase LinkTarget
+        {
+            get { return new ReportLinkTargetUrl { Url = _address }; }
+        }
+#endif
 
         /// <summary>Gets or sets the address (a URL or a bookmark, with "#").</summary>
         public ScriptStringValue Address

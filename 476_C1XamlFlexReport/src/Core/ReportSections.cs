@@ -253,6 +253,23 @@ namespace C1.Xaml.FlexReport
         {
             InternalAdd(subSection);
         }
+#if WINFORMS
+
+        /// <summary>A name no subsection of the collection has ("SubSection1", "SubSection2", ...; 371's legacy import names the first one so).</summary>
+        internal string GetUniqueName()
+        {
+            for (int n = 1; ; n++)
+            {
+                string name = "SubSection" + n;
+                bool used = false;
+                foreach (var s in Items)
+                    if (string.Equals(s.Name, name, System.StringComparison.OrdinalIgnoreCase))
+                        used = true;
+                if (!used)
+                    return name;
+            }
+        }
+#endif
 
     }
 
@@ -266,7 +283,14 @@ namespace C1.Xaml.FlexReport
         private const bool c_DefVisible = true;
 
         private Section _section;
+#if WINFORMS
+        // 371's legacy import sets the first subsection's height, split behavior and auto height from the section's
+        internal double _height = c_DefHeight;
+        internal SplitBehavior _splitBehavior;
+        internal AutoSizeBehavior _autoHeight;
+#else
         private double _height = c_DefHeight;
+#endif
         private bool _visible = c_DefVisible;
         private bool _printAtPageBottom;
         private double _renderHeight;

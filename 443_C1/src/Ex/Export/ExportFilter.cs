@@ -175,6 +175,9 @@ namespace C1.Win.BeldaTor.Export
         /// <summary>The document whose pages are written; set by the document's source for the export.</summary>
         public BeldaTor Document { get; internal set; }
 
+        /// <summary>The page settings of the source's document (a report's layout), set by the source for the export.</summary>
+        public C1PageSettings PageSettings { get; set; }
+
         /// <summary>The pages written; set by the document's source for the export.</summary>
         public IList<C1Page> Pages { get; internal set; }
 

@@ -19,6 +19,7 @@ namespace C1.Win.BeldaTor.Export
         public static readonly ExportProvider PngExportProvider = new PngExportProvider();
         public static readonly ExportProvider JpegExportProvider = new JpegExportProvider();
         public static readonly ExportProvider GifExportProvider = new GifExportProvider();
+        public static readonly ExportProvider TiffExportProvider = new TiffExportProvider();
 
         /// <summary>The format's name as shown to the user.</summary>
         public abstract string FormatName { get; }

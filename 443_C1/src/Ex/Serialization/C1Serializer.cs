@@ -24,6 +24,9 @@ namespace C1.Win.BeldaTor.Serialization
         /// <summary>The object written or read at the root.</summary>
         public IC1Serializable RootObject { get; set; }
 
+        /// <summary>The format version of the objects read or written (a report definition's).</summary>
+        public C1FormatVersion FormatVersion { get; set; }
+
         /// <summary>The folder relative file names in the saved objects are resolved against (a report's base path).</summary>
         public string BasePath { get; set; }
 

@@ -194,6 +194,12 @@ namespace C1.Win.BeldaTor.Serialization
         /// with its type or alias; an item that cannot be written throws when <paramref name="throwIfCannotBeSerialized"/>
         /// is set, else it is written as null.
         /// </summary>
+        /// <summary>As the six-argument form: a type is written where its encoding is not None.</summary>
+        public void WriteCollection(string name, ICollection v, bool canBeReferenced, C1TypeNameEncodingMode typeNameEncoding, bool itemsCanBeReferenced, C1TypeNameEncodingMode itemsTypeNameEncoding, bool throwIfCannotBeSerialized)
+        {
+            WriteCollection(name, v, canBeReferenced, typeNameEncoding != C1TypeNameEncodingMode.None, itemsCanBeReferenced, throwIfCannotBeSerialized);
+        }
+
         public void WriteCollection(string name, ICollection v, bool canBeReferenced, bool writeType, bool itemsCanBeReferenced, bool throwIfCannotBeSerialized)
         {
             if (v == null)
