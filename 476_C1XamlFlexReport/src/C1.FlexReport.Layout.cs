@@ -183,7 +183,12 @@ namespace C1.Xaml.FlexReport
 #else
         Document = new BeldaTor();
 #endif
+#if WINFORMS
+        // the report lays its pages out in twips (BraneLia.MeasurementUnits)
+        Document.MeasurementUnits = UnitTypeEnum.Twip;
+#else
         Document.MeasurementUnits = UnitTypeEnum.InHs;
+#endif
         Document.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
         
         Pages = new List<C1Page>();
@@ -198,7 +203,12 @@ namespace C1.Xaml.FlexReport
       public void Clear()
       {
         Document.Clear();
+#if WINFORMS
+        // the report lays its pages out in twips (BraneLia.MeasurementUnits)
+        Document.MeasurementUnits = UnitTypeEnum.Twip;
+#else
         Document.MeasurementUnits = UnitTypeEnum.InHs;
+#endif
         Document.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
         Pages.Clear();
         Dirty = true;

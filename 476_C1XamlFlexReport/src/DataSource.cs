@@ -165,6 +165,10 @@ namespace C1.Xaml.FlexReport
 				return;
 			}
 		
+#if WINFORMS
+			if (dataObject is System.Data.DataTable)
+				dataObject = new DataTableRecordset((System.Data.DataTable)dataObject);
+#endif
 			if (dataObject is IBraneLiaRecordset)
 			{
 				dataObject = new FlexReportRecordsetDataHandler(this, (IBraneLiaRecordset)dataObject);
@@ -257,6 +261,9 @@ namespace C1.Xaml.FlexReport
 			// recordset so the next Open goes back to the provider.
 			if (value != null && 
 				!(value is IBraneLiaRecordset) &&
+#if WINFORMS // a Windows Forms report also reads a DataTable
+				!(value is System.Data.DataTable) &&
+#endif
 				!(value is System.Collections.IList))				
 				throw new ArgumentException();
 

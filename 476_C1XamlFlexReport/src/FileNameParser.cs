@@ -58,24 +58,20 @@ namespace C1.Xaml.FlexReport
         /// </summary>
         public static string ReplaceSpecialFolderTags(string input, string basePath)
         {
-            if (string.IsNullOrEmpty(input))
+            var m = string.IsNullOrEmpty(input) ? null : s_specialFolderTag.Match(input);
+            if (m == null || !m.Success)
                 return null;
-            var specIdx = input.IndexOf(specFolderStr, StringComparison.OrdinalIgnoreCase);
-            if (specIdx < 0)
-                return null;
-            var specEnd = input.IndexOf(')', specIdx + specFolderStr.Length);
-            if (specEnd < 0)
-                return null;
-            var spName = input.Substring(specIdx + specFolderStr.Length, specEnd - specIdx - specFolderStr.Length);
-            var enh = input.Substring(specEnd + 1).TrimStart('\\', '/');
-            if (string.IsNullOrEmpty(enh))
-                return null;
-            if (string.Compare(spName, c_SpecFolderSystemDefault, StringComparison.OrdinalIgnoreCase) == 0)
-                return Path.Combine(Environment.CurrentDirectory, enh);
-            if (string.Compare(spName, c_SpecFolderBasePath, StringComparison.OrdinalIgnoreCase) == 0)
-                return Path.Combine(basePath ?? BraneLia.DefaultBasePath ?? Environment.CurrentDirectory, enh);
+            string name = m.Groups[1].Value, rest = m.Groups[2].Value;
+            if (string.Compare(name, c_SpecFolderSystemDefault, StringComparison.OrdinalIgnoreCase) == 0)
+                return Path.Combine(Environment.CurrentDirectory, rest);
+            if (string.Compare(name, c_SpecFolderBasePath, StringComparison.OrdinalIgnoreCase) == 0)
+                return Path.Combine(basePath ?? BraneLia.DefaultBasePath ?? Environment.CurrentDirectory, rest);
             return null;
         }
+
+        // "?(specialfolder.Name)rest": the name, then what follows a separator after ')'
+        private static readonly System.Text.RegularExpressions.Regex s_specialFolderTag = new System.Text.RegularExpressions.Regex(
+            @"\?\(specialfolder\.([^)]*)\)[\\/]?(.+)$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
         /// <summary>Opens a file named by a special-folder tag, an absolute path or a path relative to the base folder; null when none exists.</summary>
         public static FileNameParser Open(string location, string basePath, bool openStream = true)

@@ -337,13 +337,6 @@ namespace C1.Win.BeldaTor
 
         public override RenderFragment CreateSame() { return new RenderParagraphFragment(Paragraph); }
 
-        Font CreateFont()
-        {
-            var style = Paragraph.Style;
-            float size = style.FontSize > 0 ? style.FontSize : 10f;
-            return new Font(string.IsNullOrEmpty(style.FontName) ? "Arial" : style.FontName, size, GraphicsUnit.Point);
-        }
-
         /// <summary>The lines (start, length) of the text wrapped to widthPx, measured on g.</summary>
         internal static List<KeyValuePair<int, int>> WrapLines(System.Drawing.Graphics g, Font font, string text, double widthPx)
         {
@@ -388,7 +381,7 @@ namespace C1.Win.BeldaTor
             return f;
         }
 
-        static double Measure(System.Drawing.Graphics g, Font font, string s)
+        internal static double Measure(System.Drawing.Graphics g, Font font, string s)
         {
             if (s.Length == 0)
                 return 0;
@@ -423,44 +416,6 @@ namespace C1.Win.BeldaTor
                 double x = li < 0 ? 0 : Measure(g, font, text.Substring(lines[li].Key, Math.Max(0, index - lines[li].Key)));
                 double y = Math.Max(li, 0) * lineHeight;
                 return new Rect(Unit.Convert(x, g.DpiX, units), Unit.Convert(y, g.DpiY, units), 0, Unit.Convert(lineHeight, g.DpiY, units));
-            }
-        }
-
-        protected override void DrawContent(C1Graphics graphics, Rect boundsPx, UnitTypeEnum units, IC1HighlightingManager highlightingManager)
-        {
-            // measured on the surface's own GDI+ graphics (a bitmap's, the screen's, or the PDF surface's 96-dpi one)
-            var tmc = graphics as IC1TextMeasurementContext;
-            var g = tmc == null ? null : tmc.Handle as System.Drawing.Graphics;
-            string text = GetText();
-            if (g == null || text.Length == 0)
-                return;
-            var content = GetContentBounds();
-            double left = boundsPx.X + graphics.ToPixelsX(content.X, units), top = boundsPx.Y + graphics.ToPixelsY(content.Y, units);
-            var highlights = highlightingManager == null ? null : highlightingManager.GetFragmentHighlight(this);
-            var style = Paragraph.Style;
-            var foreColor = C1Colors.IsTransparent(style.ForeColor) ? Color.Black : style.ForeColor;
-            using (var font = CreateFont())
-            {
-                double lineHeight = font.GetHeight(g);
-                var lines = WrapLines(g, font, text, graphics.ToPixelsX(content.Width, units));
-                for (int i = 0; i < lines.Count; i++)
-                {
-                    double y = top + i * lineHeight;
-                    int ls = lines[i].Key, ll = lines[i].Value;
-                    if (highlights != null)
-                        foreach (var h in highlights)
-                        {
-                            if (!(h.Range is C1TextRange))
-                                continue;
-                            var tr = (C1TextRange)h.Range;
-                            int s = Math.Max(ls, tr.StartPosition), e = Math.Min(ls + ll, tr.StartPosition + tr.Length);
-                            if (e <= s)
-                                continue;
-                            double x1 = Measure(g, font, text.Substring(ls, s - ls)), x2 = Measure(g, font, text.Substring(ls, e - ls));
-                            graphics.FillRectangle(h.Attrs.BackColor, new Rect(left + x1, y, x2 - x1, lineHeight));
-                        }
-                    graphics.DrawString(text.Substring(ls, ll), font, foreColor, left, y);
-                }
             }
         }
     }

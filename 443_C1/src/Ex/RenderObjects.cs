@@ -178,6 +178,22 @@ namespace C1.Win.BeldaTor
     public class RenderSection : RenderContentObject
     {
         PageLayouts _pageLayouts;
+        RenderObjectCollection _children;
+
+        /// <summary>The render objects laid in the section at their own places (a report's sections and fields).</summary>
+        public RenderObjectCollection Children
+        {
+            get
+            {
+                if (_children == null)
+                    _children = new RenderObjectCollection { Owner = this };
+                return _children;
+            }
+        }
+
+        public override bool HasChildObjects { get { return _children != null && _children.Count > 0; } }
+
+        public override RenderObjectCollection ChildObjects { get { return Children; } }
 
         public override object CreateSame()
         {

@@ -329,8 +329,10 @@ namespace C1.Win.BeldaTor
             return new Font(string.IsNullOrEmpty(style.FontName) ? "Arial" : style.FontName, style.FontSize > 0 ? style.FontSize : 10f, GraphicsUnit.Point);
         }
 
+        /// <summary>Draws the text line by line in the object's font and colour, with the highlights (C1TextRange) behind their characters.</summary>
         protected override void DrawContent(C1Graphics graphics, Rect boundsPx, UnitTypeEnum units, IC1HighlightingManager highlightingManager)
         {
+            // measured on the surface's own GDI+ graphics (a bitmap's, the screen's, or the PDF surface's 96-dpi one)
             var tmc = graphics as IC1TextMeasurementContext;
             var g = tmc == null ? null : tmc.Handle as System.Drawing.Graphics;
             string text = GetText();
@@ -338,6 +340,7 @@ namespace C1.Win.BeldaTor
                 return;
             var content = GetContentBounds();
             double left = boundsPx.X + graphics.ToPixelsX(content.X, units), top = boundsPx.Y + graphics.ToPixelsY(content.Y, units);
+            var highlights = highlightingManager == null ? null : highlightingManager.GetFragmentHighlight(this);
             var style = RenderObject.Style;
             var foreColor = C1Colors.IsTransparent(style.ForeColor) ? Color.Black : style.ForeColor;
             using (var font = CreateFont())
@@ -345,7 +348,23 @@ namespace C1.Win.BeldaTor
                 double lineHeight = font.GetHeight(g);
                 var lines = RenderParagraphFragment.WrapLines(g, font, text, graphics.ToPixelsX(content.Width, units));
                 for (int i = 0; i < lines.Count; i++)
-                    graphics.DrawString(text.Substring(lines[i].Key, lines[i].Value), font, foreColor, left, top + i * lineHeight);
+                {
+                    double y = top + i * lineHeight;
+                    int ls = lines[i].Key, ll = lines[i].Value;
+                    if (highlights != null)
+                        foreach (var h in highlights)
+                        {
+                            if (!(h.Range is C1TextRange))
+                                continue;
+                            var tr = (C1TextRange)h.Range;
+                            int s = Math.Max(ls, tr.StartPosition), e = Math.Min(ls + ll, tr.StartPosition + tr.Length);
+                            if (e <= s)
+                                continue;
+                            double x1 = RenderParagraphFragment.Measure(g, font, text.Substring(ls, s - ls)), x2 = RenderParagraphFragment.Measure(g, font, text.Substring(ls, e - ls));
+                            graphics.FillRectangle(h.Attrs.BackColor, new Rect(left + x1, y, x2 - x1, lineHeight));
+                        }
+                    graphics.DrawString(text.Substring(ls, ll), font, foreColor, left, y);
+                }
             }
         }
     }

@@ -53,17 +53,6 @@ namespace C1.Xaml.FlexReport
         Page,
     }
 
-#if !WINFORMS // Windows Forms: in C1.Win.FlexReport.Rendering (below), where 371's Section names it
-    /// <summary>How the detail rows fill the columns of a page (the bricks' view of <see cref="ColumnLayoutEnum"/>).</summary>
-    internal enum ColumnLayout
-    {
-        None,
-        Across,
-        Down,
-        RowWise = Across,
-        ColWise = Down,
-    }
-#endif
 
     /// <summary>How the report's columns are filled.</summary>
     public enum ColumnLayoutEnum
@@ -748,11 +737,14 @@ namespace C1.Xaml.FlexReport
     }
 }
 
+// on Windows Forms in C1.Win.FlexReport.Rendering, where 371's Section names it
 #if WINFORMS
 namespace C1.Win.FlexReport.Rendering
+#else
+namespace C1.Xaml.FlexReport
+#endif
 {
-    /// <summary>How the detail rows fill the columns of a page (the bricks' view of <see cref="ColumnLayoutEnum"/>);
-    /// 371's Section names the directions Vertical and Horizontal.</summary>
+    /// <summary>How the detail rows fill the columns of a page (the bricks' view of <see cref="ColumnLayoutEnum"/>).</summary>
     internal enum ColumnLayout
     {
         None,
@@ -760,8 +752,10 @@ namespace C1.Win.FlexReport.Rendering
         Down,
         RowWise = Across,
         ColWise = Down,
+#if WINFORMS
+        // 371's Section names the directions so
         Horizontal = Across,
         Vertical = Down,
+#endif
     }
 }
-#endif

@@ -359,6 +359,23 @@ namespace C1.Xaml.FlexReport
             get { return _section == null ? -1 : _section.SubSections.IndexOf(this); }
         }
 
+#if WINFORMS
+        // 371's sections prepare their subsections for a render; a subsection prepares its fields (their style caches)
+        internal override void BeforeRender()
+        {
+            base.BeforeRender();
+            foreach (var f in GetFields())
+                f.BeforeRender();
+        }
+
+        internal override void AfterRender()
+        {
+            base.AfterRender();
+            foreach (var f in GetFields())
+                f.AfterRender();
+        }
+
+#endif
         /// <summary>The visible fields placed in this subsection, in z-order.</summary>
         internal IEnumerable<FieldBase> GetFields()
         {
