@@ -1,6 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Export;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.BeldaTor.Util;
+using C1.Win.Interop;
 using C1.Win.FlexReport;
 using C1.Win.FlexReport.ScriptEngine;
 using Xunit;
@@ -131,4 +137,163 @@ namespace NetFx.Tests.FlexReport
             Assert.ThrowsAny<Exception>(() => engine.Evaluate("1 + * 2"));
         }
     }
+
+    // The document core the report stands on (443's src/Ex, written for the report): a source's generation and
+    // export, the text layout that splits a field's text across pages, the definition file's paths.
+    public class FlexReportCoreTests
+    {
+        // a source as the report is one: its generation lays a value on a letter page, in twips
+        class OneValueSource : BeldaTorSource
+        {
+            readonly BeldaTor _doc = new BeldaTor { MeasurementUnits = UnitTypeEnum.Twip };
+            C1Page _page;
+
+            public override BeldaTorSourceFeatures Features { get { return null; } }
+            public override BeldaTor Document { get { return _doc; } }
+            public override C1Page GetLoadedPage(int pageIndex) { return pageIndex == 0 ? _page : null; }
+
+            internal override void InternalGenerate(IExecutionContext context)
+            {
+                var value = new RenderValue();
+                value.Style.FontSize = 20;
+                value.Format = "#,##0.00";
+                value.Value = 1234.5;
+                _page = new C1Page(_doc) { FullWidth = 12240, FullHeight = 15840 };
+                var fragment = new RenderValueFragment(value) { Bounds = new Rect(1440, 1440, 4000, 600) };
+                _page.Fragments.Add(fragment);
+                PageCount = 1;
+            }
+        }
+
+        // A source generates its pages, then exports them through the PNG and PDF filters; the source is ready again.
+        [Fact]
+        public void SourceGeneratesAndExportsItsPages()
+        {
+            var source = new OneValueSource();
+            Exception completed = new Exception("not raised");
+            source.GenerateCompleted += (s, e) => completed = e.Error;
+            source.Generate();
+            Assert.Null(completed);
+            Assert.Equal(1, source.PageCount);
+            Assert.Equal(BeldaTorSourceBusyState.Ready, source.BusyState);
+            string dir = Path.Combine(Path.GetTempPath(), "s371f_core");
+            Directory.CreateDirectory(dir);
+            var png = new PngFilter { FileName = Path.Combine(dir, "value.png") };
+            source.Export(png);
+            using (var bmp = new System.Drawing.Bitmap(png.OutputFiles[0]))
+                Assert.Equal(816, bmp.Width); // 8.5in at 96 dpi
+            var pdf = new PdfFilter { FileName = Path.Combine(dir, "value.pdf") };
+            source.Export(pdf);
+            Assert.Contains("1,234.50", File.ReadAllText(pdf.FileName) + PdfText(pdf.FileName));
+        }
+
+        static string PdfText(string file)
+        {
+            try
+            {
+                var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + file + "\" -") { RedirectStandardOutput = true, UseShellExecute = false });
+                string text = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return text;
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                return string.Empty;
+            }
+        }
+
+        // A generation a handler cancels is logged, not thrown, and leaves no pages.
+        [Fact]
+        public void CancelledGenerationIsLogged()
+        {
+            var source = new OneValueSource();
+            source.LongOperation += (s, e) => e.Cancel = true;
+            source.Generate();
+            Assert.Equal(0, source.PageCount);
+            Assert.Single(source.Log);
+            Assert.IsType<OperationCanceledException>(source.Log[0].Exception);
+        }
+
+        // A field's text wraps to its width and splits at a line boundary that leaves the orphan minimum on each side.
+        [Fact]
+        public void TextSplitsAtALineLeavingOrphans()
+        {
+            using (var context = new C1GdiTextMeasurementContext())
+            {
+                var layout = context.TextLayout;
+                Assert.Same(layout, context.TextLayout);
+                layout.Clear();
+                layout.MaxWidth = context.ToPixelsX(1, UnitTypeEnum.Inch);
+                layout.AddText("one two three four five six seven eight nine ten", new C1TextFormat { FontName = "Arial", FontSize = 10 });
+                layout.MeasureAutoSize();
+                int lines = layout.Lines.Count;
+                Assert.True(lines >= 4, lines.ToString());
+                Assert.True(layout.Width <= layout.MaxWidth.Value + 1);
+                double lineHeight = layout.Lines[0].Height;
+
+                C1TextLayout.SplitPositionInfo spi;
+                Assert.True(layout.GetSplitPosition(lineHeight * 2.5, 2, out spi));
+                Assert.Equal(2 * lineHeight, spi.Before.Size, 3);
+                Assert.Equal(spi.Before.Length, spi.After.FirstCharIndex);
+                Assert.Equal(layout.GetText().Length, spi.Before.Length + spi.After.Length);
+                // one line fits above the position, fewer than two orphans
+                Assert.False(layout.GetSplitPosition(lineHeight * 1.5, 2, out spi));
+            }
+        }
+
+        // A definition file's reports are found by their element path; a version that is not "format assembly" is refused.
+        [Fact]
+        public void DefinitionPathsAndVersions()
+        {
+            var doc = XDocumentWrapper.FromString("<Reports><FormatVersion>1.0 1.0.0.0</FormatVersion><Report><Name>A</Name></Report><Report><Name>B</Name></Report></Reports>");
+            var names = doc.Root.SelectNodes("Reports/Report/Name");
+            Assert.Equal(new[] { "A", "B" }, new[] { names[0].GetInnerText(), names[1].GetInnerText() });
+            Assert.Null(doc.Root.SelectSingleNode("Reports/Group"));
+            var version = C1FormatVersion.Parse(doc.Root.SelectSingleNode("Reports/FormatVersion").GetInnerText(), false);
+            Assert.Equal(new Version(1, 0), version.FormatVersion);
+            Assert.Null(C1FormatVersion.Parse("1.0", false));
+            Assert.Throws<FormatException>(() => C1FormatVersion.Parse("x y", true));
+        }
+    }
+
+#if TRYREPORT // the report itself builds with -p:TryReport=1 once the bar code and chart engines and the RTF, DOCX, metafile, XLS and XLSX exporters stand in a part
+    // A report: a definition loaded from XML, bound to a DataTable, generated into pages and exported to PNG and PDF.
+    public class FlexReportJobTests
+    {
+        const string Definition = "<Reports><FormatVersion>1.0 1.0.0.0</FormatVersion><Report><Name>Orders</Name>" +
+            "<DataSourceName>Main</DataSourceName><DataSources><DataSource><Name>Main</Name></DataSource></DataSources>" +
+            "<Sections><Section><Name>Detail</Name><SubSections><SubSection><Height>300</Height></SubSection></SubSections><Type>Detail</Type></Section>" +
+            "<Section><Name>Header</Name><SubSections><SubSection /></SubSections><Type>Header</Type></Section>" +
+            "<Section><Name>Footer</Name><SubSections><SubSection /></SubSections><Type>Footer</Type></Section>" +
+            "<Section><Name>PageHeader</Name><SubSections><SubSection /></SubSections><Type>PageHeader</Type></Section>" +
+            "<Section><Name>PageFooter</Name><SubSections><SubSection /></SubSections><Type>PageFooter</Type></Section></Sections>" +
+            "<Fields type=\"C1.Win.FlexReport.ReportFields\">" +
+            "<Field><Name>fName</Name><Section>Detail</Section><Left>0</Left><Top>0</Top><Width>2000</Width><Height>300</Height><Text><Expression>Name</Expression></Text></Field>" +
+            "<Field><Name>fPrice</Name><Section>Detail</Section><Left>2100</Left><Top>0</Top><Width>1500</Width><Height>300</Height><Text><Expression>Price</Expression></Text></Field>" +
+            "</Fields></Report></Reports>";
+
+        [Fact]
+        public void ReportIsLoadedBoundGeneratedAndExported()
+        {
+            var table = new System.Data.DataTable("Orders");
+            table.Columns.Add("Name", typeof(string));
+            table.Columns.Add("Price", typeof(double));
+            table.Rows.Add("Apple", 1.5);
+            table.Rows.Add("Pear", 2.25);
+            var report = new BraneLia();
+            report.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(Definition)), "Orders");
+            report.DataSource.SetRecordset(table);
+            report.Render();
+            Assert.Equal(1, report.PageCount);
+            string dir = Path.Combine(Path.GetTempPath(), "s371f_report");
+            Directory.CreateDirectory(dir);
+            var png = new PngFilter { FileName = Path.Combine(dir, "orders.png") };
+            report.RenderToFilter(png);
+            Assert.True(File.Exists(png.OutputFiles[0]));
+            var pdf = new PdfFilter { FileName = Path.Combine(dir, "orders.pdf") };
+            report.RenderToFilter(pdf);
+            Assert.True(new FileInfo(pdf.FileName).Length > 0);
+        }
+    }
+#endif
 }
