@@ -163,58 +163,41 @@ namespace C1.Win.BeldaTor.Util
         {
             public Piece Before, After;
 
+            /// <summary>A run of whole lines: its size along the lines' flow (pixels), first character and length.</summary>
             public struct Piece
             {
-                /// <summary>Height of the lines (width for vertical lines), in pixels.</summary>
                 public double Size;
-                /// <summary>Index of the first character, from the start of the text.</summary>
                 public int FirstCharIndex;
-                /// <summary>Number of characters.</summary>
                 public int Length;
             }
         }
 
         /// <summary>
-        /// Finds the last line boundary at or before <paramref name="pos"/> (pixels along the lines' flow) that leaves
-        /// at least <paramref name="minOrphanLines"/> lines on each side (one at least); false if there is none. Uses the
+        /// The split at the last line boundary at or before <paramref name="pos"/> (pixels along the lines' flow) that
+        /// keeps <paramref name="minOrphanLines"/> lines (one at least) on each side; false if no boundary does. Uses the
         /// lines MeasureAutoSize found.
         /// </summary>
         public bool GetSplitPosition(double pos, int minOrphanLines, out SplitPositionInfo spi)
         {
             spi = new SplitPositionInfo();
-            int minLines = Math.Max(1, minOrphanLines);
-            int found = -1;
-            double size = 0, foundSize = 0;
-            for (int i = 0; i < Lines.Count; i++)
+            int keep = Math.Max(1, minOrphanLines), n = Lines.Count;
+            // sizes and character counts of the first k lines, k = 0..n
+            var size = new double[n + 1];
+            var chars = new int[n + 1];
+            for (int k = 0; k < n; k++)
             {
-                size += Lines[i].Height;
-                int before = i + 1;
-                if (FC.G(size, pos))
-                    break;
-                if (before >= minLines && Lines.Count - before >= minLines)
-                {
-                    found = before;
-                    foundSize = size;
-                }
+                size[k + 1] = size[k] + Lines[k].Height;
+                chars[k + 1] = chars[k] + Lines[k].Length;
             }
-            if (found < 0)
-                return false;
-            int chars = 0, total = 0;
-            double totalSize = 0;
-            for (int i = 0; i < Lines.Count; i++)
+            for (int k = n - keep; k >= keep; k--)
             {
-                if (i < found)
-                    chars += Lines[i].Length;
-                total += Lines[i].Length;
-                totalSize += Lines[i].Height;
+                if (FC.G(size[k], pos))
+                    continue;
+                spi.Before = new SplitPositionInfo.Piece { Size = size[k], FirstCharIndex = 0, Length = chars[k] };
+                spi.After = new SplitPositionInfo.Piece { Size = size[n] - size[k], FirstCharIndex = chars[k], Length = chars[n] - chars[k] };
+                return true;
             }
-            spi.Before.Size = foundSize;
-            spi.Before.FirstCharIndex = 0;
-            spi.Before.Length = chars;
-            spi.After.Size = totalSize - foundSize;
-            spi.After.FirstCharIndex = chars;
-            spi.After.Length = total - chars;
-            return true;
+            return false;
         }
     }
 
