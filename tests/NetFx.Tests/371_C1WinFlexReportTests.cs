@@ -184,10 +184,10 @@ namespace NetFx.Tests.FlexReport
                 Assert.Equal(816, bmp.Width); // 8.5in at 96 dpi
             var pdf = new PdfFilter { FileName = Path.Combine(dir, "value.pdf") };
             source.Export(pdf);
-            Assert.Contains("1,234.50", File.ReadAllText(pdf.FileName) + PdfText(pdf.FileName));
+            Assert.Contains("1,234.50", PdfTextOf(pdf.FileName));
         }
 
-        static string PdfText(string file)
+        internal static string PdfTextOf(string file)
         {
             try
             {
@@ -292,7 +292,40 @@ namespace NetFx.Tests.FlexReport
             Assert.True(File.Exists(png.OutputFiles[0]));
             var pdf = new PdfFilter { FileName = Path.Combine(dir, "orders.pdf") };
             report.RenderToFilter(pdf);
-            Assert.True(new FileInfo(pdf.FileName).Length > 0);
+            Assert.Contains("Pear", FlexReportCoreTests.PdfTextOf(pdf.FileName));
+        }
+
+        // A report built in code: rows grouped by category with each group's total, a page header, and a page footer
+        // numbering the pages "Page n of m" (the second pass fills the count in).
+        [Fact]
+        public void GroupsTotalsAndPageNumbers()
+        {
+            var table = new System.Data.DataTable("Orders");
+            table.Columns.Add("Category", typeof(string));
+            table.Columns.Add("Name", typeof(string));
+            table.Columns.Add("Price", typeof(double));
+            for (int i = 0; i < 120; i++)
+                table.Rows.Add(i % 2 == 0 ? "Fruit" : "Veg", "Item" + i, 1.0 + i);
+            var report = new BraneLia { ReportName = "Orders" };
+            report.DataSource.SetRecordset(table);
+            var group = new Group { Name = "byCategory", GroupBy = "Category", Sort = SortEnum.Ascending };
+            report.Groups.Add(group);
+            group.SectionHeader.Visible = group.SectionFooter.Visible = true;
+            group.SectionHeader.Height = group.SectionFooter.Height = report.Sections.PageFooter.Height = report.Sections.Detail.Height = 300;
+            group.SectionHeader.Fields.Add("header", "=Category", 0, 0, 3000, 300);
+            group.SectionFooter.Fields.Add("total", "=\"Total \" & Sum(Price)", 0, 0, 3000, 300);
+            report.Sections.PageFooter.Visible = true;
+            report.Sections.PageFooter.Fields.Add("page", "=\"Page \" & [Page] & \" of \" & [Pages]", 0, 0, 3000, 300);
+            report.Sections.Detail.Fields.Add("name", "=Name", 0, 0, 2000, 300);
+            report.Render();
+            Assert.True(report.PageCount > 1);
+            var pdf = new PdfFilter { FileName = Path.Combine(Path.GetTempPath(), "s371f_report", "groups.pdf") };
+            Directory.CreateDirectory(Path.GetDirectoryName(pdf.FileName));
+            report.RenderToFilter(pdf);
+            string text = FlexReportCoreTests.PdfTextOf(pdf.FileName);
+            Assert.Contains("Total 3600", text); // 1 + 3 + ... + 119
+            Assert.Contains("Total 3660", text); // 2 + 4 + ... + 120
+            Assert.Contains("Page 2 of " + report.PageCount, text);
         }
     }
 #endif
