@@ -1,12 +1,22 @@
 using System;
 using System.IO;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.ScriptEngine;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.ScriptEngine;
 using Windows.ApplicationModel.Core;
 using Windows.Storage;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Represents BraneLia.
@@ -23,6 +33,7 @@ namespace C1.Xaml.FlexReport
             RepeatForColumn
         }
 
+#if !WINFORMS // Windows Forms reads a file's list through 371's GetReportList(string fileName)
         /// <summary>
         /// Retrieves the list of reports contained in a report definition file.
         /// </summary>
@@ -35,5 +46,6 @@ namespace C1.Xaml.FlexReport
                 return GetReportList(stream);
             }
         }
+#endif
     }
 }

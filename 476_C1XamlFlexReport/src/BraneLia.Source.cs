@@ -9,17 +9,29 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Xml;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Export;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.Serialization;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Export;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     public partial class BraneLia
     {
         private C1PageSettings _pageSettings;
 
+#if !WINFORMS // Windows Forms: 371's BraneLia.cs and BraneLia.2.cs hold these; only the props table is shared
         #region document source
 
         /// <summary>Gets what the report supports (paginated and non-paginated output, text search).</summary>
@@ -135,8 +147,10 @@ namespace C1.Xaml.FlexReport
 
         #endregion
 
+#endif
         #region serialization
 
+#if !WINFORMS
         void IC1Serializable.Serialize(C1WriterBase writer)
         {
             GetPropsTable().Serialize(writer, this);
@@ -154,6 +168,7 @@ namespace C1.Xaml.FlexReport
             ReadProp(reader);
         }
 
+#endif
         internal partial class PropsTable<T>
         {
             private const string c_Name = "Name";
@@ -218,6 +233,7 @@ namespace C1.Xaml.FlexReport
 
         #endregion
 
+#if !WINFORMS
         #region loading and saving
 
         private const string c_ReportElement = "Report";
@@ -339,5 +355,6 @@ namespace C1.Xaml.FlexReport
         }
 
         #endregion
+#endif
     }
 }

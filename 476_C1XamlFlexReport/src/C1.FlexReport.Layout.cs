@@ -1,9 +1,18 @@
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.FlexReport.Rendering;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.FlexReport.Rendering;
+#endif
 using System;
 using System.Collections.Generic;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
   partial class BraneLia
   {
@@ -154,7 +163,11 @@ namespace C1.Xaml.FlexReport
       /// <summary>
       /// BeldaTor, showing the current state of the report.
       /// </summary>
+#if WINFORMS
+      public C1.Win.BeldaTor.BeldaTor Document;
+#else
       public BeldaTor Document;
+#endif
 
       public List<C1Page> Pages;
 
@@ -165,8 +178,17 @@ namespace C1.Xaml.FlexReport
 
       public Content()
       {
+#if WINFORMS
+        Document = new C1.Win.BeldaTor.BeldaTor();
+#else
         Document = new BeldaTor();
+#endif
+#if WINFORMS
+        // the report lays its pages out in twips (BraneLia.MeasurementUnits)
+        Document.MeasurementUnits = UnitTypeEnum.Twip;
+#else
         Document.MeasurementUnits = UnitTypeEnum.InHs;
+#endif
         Document.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
         
         Pages = new List<C1Page>();
@@ -181,7 +203,12 @@ namespace C1.Xaml.FlexReport
       public void Clear()
       {
         Document.Clear();
+#if WINFORMS
+        // the report lays its pages out in twips (BraneLia.MeasurementUnits)
+        Document.MeasurementUnits = UnitTypeEnum.Twip;
+#else
         Document.MeasurementUnits = UnitTypeEnum.InHs;
+#endif
         Document.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
         Pages.Clear();
         Dirty = true;

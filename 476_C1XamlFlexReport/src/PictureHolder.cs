@@ -1,15 +1,28 @@
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     using System;
     using System.ComponentModel;
     using System.IO;
     using System.Runtime.InteropServices.WindowsRuntime;
     using System.Threading.Tasks;
+#if WINFORMS
+    using C1.Win.BeldaTor;
+    using C1.Win.BeldaTor.Serialization;
+    // on Windows Forms a report's base folder is a path
+    using StorageFolder = System.String;
+    // and a picture is a GDI+ image (Image.FromStream reads it)
+    using C1ImageHelper = System.Drawing.Image;
+#else
     using C1.Xaml.Document;
     using C1.Xaml.Document.Serialization;
     using Windows.Graphics.Imaging;
     using Windows.Storage;
     using Windows.UI.Xaml.Media.Imaging;
+#endif
 
     /// <summary>
     /// Internal object. Represents a picture that could be static, returned by script expression
@@ -41,6 +54,7 @@ namespace C1.Xaml.FlexReport
             public int Height;
         }
 
+#if !WINFORMS // a WinRT bitmap (Windows Forms hands in an Image)
         private static C1ImageHelper WriteWriteableBitmapToImage(WriteableBitmap wb, Guid encoderId)
         {
             // Copies the bitmap's raw pixels out first, so the task below never reads the
@@ -82,6 +96,7 @@ namespace C1.Xaml.FlexReport
             task.Wait();
             return task.Result;
         }
+#endif
 
 
         /// <summary>
@@ -370,6 +385,7 @@ namespace C1.Xaml.FlexReport
             if (i != null)
                 return new PictureHolder() { _image = i, _type = PictureHolderType.Image };
 
+#if !WINFORMS
             var wb = value as WriteableBitmap;
             if (wb != null)
             {
@@ -377,6 +393,7 @@ namespace C1.Xaml.FlexReport
                 return imghlp == null ? new PictureHolder() :
                     new PictureHolder() {_image = imghlp, _type = PictureHolderType.Image};
             }
+#endif
 
             var str = value as string;
             if (!string.IsNullOrEmpty(str))
@@ -463,7 +480,11 @@ namespace C1.Xaml.FlexReport
 
         void IC1Serializable.Serialize(C1WriterBase writer)
         {
+#if WINFORMS
+            var rs = (C1.Win.FlexReport.Serialization.TalleRenSerializer) writer.Serializer;
+#else
             var rs = (C1.Xaml.FlexReport.Serialization.TalleRenSerializer) writer.Serializer;
+#endif
             // Images given directly are always embedded. File, URL and unparsed sources are
             // embedded only when the serializer's EmbedImages is set and they have loaded;
             // otherwise only their text is written.

@@ -1,10 +1,25 @@
+#if WINFORMS
+using C1.Win.BeldaTor;
+#else
 using C1.Xaml.Document;
+#endif
 using System;
 using System.Globalization;
 using System.Reflection;
+#if WINFORMS
+using Color = System.Drawing.Color;
+using Colors = System.Drawing.Color;
+// a picture is a GDI+ image on Windows Forms
+using C1ImageHelper = System.Drawing.Image;
+#else
 using Windows.UI;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	/// <summary>
 	/// Conversions between report settings and document types. Lengths are in twips, 1440 per inch.
@@ -17,7 +32,12 @@ namespace C1.Xaml.FlexReport
 			// The resource is looked up in the assembly that defines BraneLia, with the name
 			// prefixed by "C1.Xaml.FlexReport.Resources.".
 			var ms = new System.IO.MemoryStream();
-			using (var s = typeof(Utils).GetTypeInfo().Assembly.GetManifestResourceStream("C1.Xaml.FlexReport.Resources." + imageName))
+			using (var s = typeof(Utils).GetTypeInfo().Assembly.GetManifestResourceStream(
+#if WINFORMS
+                "C1.Win.FlexReport.Resources." + imageName))
+#else
+                "C1.Xaml.FlexReport.Resources." + imageName))
+#endif
 				s.CopyTo(ms);
 			ms.Position = 0;
 			return C1ImageHelper.FromStream(ms);
@@ -29,10 +49,18 @@ namespace C1.Xaml.FlexReport
 			return valueTw / 1440d * dpi;
 		}
 
+#if WINFORMS
+		public static C1.Win.Interop.Size GetImageSize(C1ImageHelper image)
+#else
 		public static Windows.Foundation.Size GetImageSize(C1ImageHelper image)
+#endif
 		{
 			// The result is in twips: an image 96 pixels wide at 96 dpi is 1440 twips wide.
+#if WINFORMS
+			return new C1.Win.Interop.Size(image.Width / image.HorizontalResolution * 1440d, image.Height / image.VerticalResolution * 1440d);
+#else
 			return new Windows.Foundation.Size(image.Width / image.HorizontalResolution * 1440d, image.Height / image.VerticalResolution * 1440d);
+#endif
 		}
 
 		// compatibility conversions:
@@ -89,7 +117,11 @@ namespace C1.Xaml.FlexReport
 				case FieldAlignEnum.General:
 					// General right-aligns numeric values and left-aligns everything else, always
 					// at the top.
+#if WINFORMS
+					horz = C1.Win.BeldaTor.Utils.IsNumber(value) ? AlignHorzEnum.Far : AlignHorzEnum.Near;
+#else
 					horz = C1.Xaml.Document.Utils.IsNumber(value) ? AlignHorzEnum.Far : AlignHorzEnum.Near;
+#endif
 					vert = AlignVertEnum.Top;
 					return;
 

@@ -45,6 +45,9 @@ namespace C1.Win.BeldaTor.Export
         {
         }
 
+        /// <summary>Whether the source shows the options dialog before it exports.</summary>
+        public bool ShowOptions { get; set; }
+
         /// <summary>Shows the format's options dialog; the settings change only when it is closed with OK.</summary>
         public bool ShowOptionsDialog()
         {
@@ -171,6 +174,9 @@ namespace C1.Win.BeldaTor.Export
 
         /// <summary>The document whose pages are written; set by the document's source for the export.</summary>
         public BeldaTor Document { get; internal set; }
+
+        /// <summary>The page settings of the source's document (a report's layout), set by the source for the export.</summary>
+        public C1PageSettings PageSettings { get; set; }
 
         /// <summary>The pages written; set by the document's source for the export.</summary>
         public IList<C1Page> Pages { get; internal set; }
