@@ -1,3 +1,4 @@
+extern alias P302_C1C1Rtf;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -5,6 +6,8 @@ using C1.ElbeLio;
 using C1.ElbeLio.Canvas;
 using C1.ElbeLio.Objects;
 using Xunit;
+// 155's engine holds an internal C1.ElbeLio.FileFormat of its own (019's file)
+using FileFormat = P302_C1C1Rtf::C1.ElbeLio.FileFormat;
 
 namespace NetFx.Tests
 {
