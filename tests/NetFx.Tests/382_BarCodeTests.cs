@@ -173,5 +173,85 @@ namespace NetFx.Tests
             var code = new MicroPdfBarcode { Value = text };
             Assert.Equal(error, Assert.Throws<BarCodeException>(() => code.Measure()).ErrorCode);
         }
+    
+
+        // Draws text through the facade as a caller does: the engine set, its symbol drawn with the caption below on
+        // a bitmap of its measured size (a quiet zone of 10 pixels around it).
+        static Bitmap DrawEngine(BarEngine engine, string text)
+        {
+            using (var probe = new Bitmap(1, 1))
+            using (var pg = Graphics.FromImage(probe))
+            {
+                var size = engine.CalculateSize2(new BarCodeDrawingDevice(pg, BarCodeDirection.LeftToRight, new Rect(0, 0, 1, 1), Color.Transparent, Color.Black, SystemFonts.DefaultFont), text);
+                var bitmap = new Bitmap((int)size.Width + 20, (int)size.Height + 20);
+                using (var g = Graphics.FromImage(bitmap))
+                {
+                    var bounds = new Rect(0, 0, bitmap.Width, bitmap.Height);
+                    using (var device = new BarCodeDrawingDevice(g, BarCodeDirection.LeftToRight, bounds, Color.White, Color.Black, SystemFonts.DefaultFont))
+                        engine.DrawEx(device, new Rect(10, 10, size.Width, size.Height), text);
+                }
+                return bitmap;
+            }
+        }
+
+        static ZXing.Result Read(Bitmap bitmap, ZXing.BarcodeFormat format)
+        {
+            var reader = new ZXing.BarcodeReader();
+            reader.Options.PossibleFormats = new[] { format };
+            reader.Options.TryHarder = true;
+            return reader.Decode(bitmap);
+        }
+
+        [Fact]
+        public void BarEngineDrawsDataBarThroughThisPartsEngine()
+        {
+            var engine = new BarEngine { CodeType = (BarStyle)CodeType.RSS14, BarWidth = 2 };
+            Assert.Equal("(01)00123456789012", engine.GetCaption("0012345678901"));
+            using (var bitmap = DrawEngine(engine, "0012345678901"))
+            {
+                var result = Read(bitmap, ZXing.BarcodeFormat.RSS_14);
+                Assert.NotNull(result);
+                Assert.Equal("00123456789012", result.Text);
+            }
+        }
+
+        [Theory]
+        [InlineData(CodeType.Code_128auto, "ABC-123 xyz", ZXing.BarcodeFormat.CODE_128)]
+        [InlineData(CodeType.Code39, "C1 BARCODE", ZXing.BarcodeFormat.CODE_39)]
+        [InlineData(CodeType.EAN_13, "590123412345", ZXing.BarcodeFormat.EAN_13)]
+        [InlineData(CodeType.QRCode, "https://example.org/?q=1", ZXing.BarcodeFormat.QR_CODE)]
+        [InlineData(CodeType.Pdf417, "PDF417 through the facade", ZXing.BarcodeFormat.PDF_417)]
+        public void BarEngineEncodesOtherSymbologiesThroughZXing(CodeType type, string text, ZXing.BarcodeFormat format)
+        {
+            var engine = new BarEngine { CodeType = (BarStyle)type, BarWidth = 3 };
+            using (var bitmap = DrawEngine(engine, text))
+            {
+                var result = Read(bitmap, format);
+                Assert.NotNull(result);
+                Assert.StartsWith(text, result.Text);
+            }
+        }
+
+        [Fact]
+        public void QRCodeOptionsSetTheEngineAndAHigherErrorLevelMakesALargerSymbol()
+        {
+            var engine = new BarEngine { CodeType = (BarStyle)CodeType.QRCode, BarWidth = 1, CaptionPos = BarCodeCaptionPosition.None };
+            var low = engine.CalculateSize2(null, "HELLO WORLD 12345");
+            new QRCodeOptions { ErrorLevel = QRCodeErrorLevel.High }.UpdateBarEngine(engine);
+            var high = engine.CalculateSize2(null, "HELLO WORLD 12345");
+            Assert.True(high.Width > low.Width);
+        }
+
+        [Theory]
+        [InlineData(CodeType.EAN_13, "ABCDEFGHIJKL")]
+        [InlineData(CodeType.Code25intlv, "12345")]
+        [InlineData(CodeType.Code_128_C, "12AB")]
+        [InlineData(CodeType.PostNet, "12345")]
+        [InlineData(CodeType.Code39, "")]
+        public void BarEngineRefusesTextOrSymbologyItCannotEncode(CodeType type, string text)
+        {
+            var engine = new BarEngine { CodeType = (BarStyle)type };
+            Assert.Throws<BarCodeException>(() => engine.GetCaption(text));
+        }
     }
 }
