@@ -1013,5 +1013,40 @@ namespace NetFx.Tests
             Assert.True(exporter.Report(0.25));
             Assert.False(exporter.Report(0.5));
         }
+    
+
+        class ChangeCounter : C1.BarCode.INotify
+        {
+            public int Count;
+            public void ChangeValue(object sender) { Count++; }
+        }
+
+        [Fact]
+        public void BarcodeOptionsAreSavedAndReadBackWithTheirSymbologysOptions()
+        {
+            var o = new BarcodeOptions();
+            Assert.False(o.ShouldSerialize());
+            var owner = new ChangeCounter();
+            o.Notify = owner;
+            o.CaptionPosition = C1.BarCode.BarCodeCaptionPosition.Above;
+            o.BarCodeDirection = C1.BarCode.BarCodeDirection.TopToBottom;
+            o.QRCode.ErrorLevel = C1.BarCode.QRCodeErrorLevel.High;       // a nested option reports through its owner
+            o.PDF417.Column = 5;
+            o.SizeOptions.SizeMode = BarcodeSizeMode.Scale;
+            Assert.Equal(5, owner.Count);
+            Assert.True(o.ShouldSerialize());
+
+            var q = new BarcodeOptions();
+            Load(Save(o, "BarcodeOptions"), q);
+            Assert.Equal(C1.BarCode.BarCodeCaptionPosition.Above, q.CaptionPosition);
+            Assert.True(q.IsVertical);
+            Assert.Equal(C1.BarCode.QRCodeErrorLevel.High, q.QRCode.ErrorLevel);
+            Assert.Equal(5, q.PDF417.Column);
+            Assert.Equal(BarcodeSizeMode.Scale, q.SizeOptions.SizeMode);
+
+            q.Reset();
+            Assert.False(q.ShouldSerialize());
+            Assert.Equal(C1.BarCode.BarCodeCaptionPosition.Below, q.CaptionPosition);
+        }
     }
 }

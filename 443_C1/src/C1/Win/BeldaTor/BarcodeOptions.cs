@@ -37,8 +37,8 @@ namespace C1.Win.BeldaTor
 
 		const double c_DefNarrowBarWidth = 15;
 		const C1.BarCode.TextAlignment c_DefTextAlign = C1.BarCode.TextAlignment.Center;
-		const C1.BarCode.BarCodeDirection c_DefBarcodeDirection = C1.BarCode.BarCodeDirection.Normal;
-		const C1.BarCode.BarCodeCaptionPosition c_DefCaptionPosition = C1.BarCode.BarCodeCaptionPosition.Bottom;
+		const C1.BarCode.BarCodeDirection c_DefBarcodeDirection = C1.BarCode.BarCodeDirection.LeftToRight;
+		const C1.BarCode.BarCodeCaptionPosition c_DefCaptionPosition = C1.BarCode.BarCodeCaptionPosition.Below;
 		const bool c_DefCaptionGrouping = true;
 		const bool c_DefCheckSumEnabled = true;
 
@@ -47,7 +47,7 @@ namespace C1.Win.BeldaTor
 		C1.BarCode.TextAlignment _textAlign = c_DefTextAlign;
 		string _supplementNumber = string.Empty;
 		C1.BarCode.BarCodeDirection _barcodeDirection;
-		C1.BarCode.BarCodeCaptionPosition _captionPosition;
+		C1.BarCode.BarCodeCaptionPosition _captionPosition = c_DefCaptionPosition;
 		BarcodeSizeOptions _sizeOptions;
 		C1.BarCode.QRCodeOptions _qrCodeOptions;
 		C1.BarCode.Code49Options _code49Options;
@@ -63,12 +63,12 @@ namespace C1.Win.BeldaTor
 		#region ** internal
 
 		/// <summary>
-		/// Bootleg and Vertical are the two directions treated as vertical. Every other direction
+		/// TopToBottom and BottomToTop are the two directions treated as vertical. Every other direction
 		/// counts as horizontal.
 		/// </summary>
 		internal bool IsVertical
 		{
-			get { return this.BarCodeDirection == C1.BarCode.BarCodeDirection.Bootleg || this.BarCodeDirection == C1.BarCode.BarCodeDirection.Vertical; }
+			get { return this.BarCodeDirection == C1.BarCode.BarCodeDirection.TopToBottom || this.BarCodeDirection == C1.BarCode.BarCodeDirection.BottomToTop; }
 		}
 
 
