@@ -318,7 +318,7 @@ namespace C1.Win.DxToolkit
                 {
                     // width holds paddingX here when it was undefined; adding maxWidth gives the
                     // measured outer width.
-                    width += maxWidth;
+                    if (!widthDefined) width += maxWidth;
                     if (alignH == DxAlignment.Spread)
                     {
                         // X fix...
@@ -578,7 +578,7 @@ namespace C1.Win.DxToolkit
             {
                 // height holds paddingY here when it was undefined; adding maxHeight gives the
                 // measured outer height.
-                height += maxHeight;
+                if (!heightDefined) height += maxHeight;
                 if (_alignV == DxAlignment.Spread)
                 {
                     // Y fix...
