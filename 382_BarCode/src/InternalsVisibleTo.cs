@@ -6,3 +6,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("Examples")]
 [assembly: InternalsVisibleTo("C1.Win.BeldaTor")]
 [assembly: InternalsVisibleTo("C1.TalleRen.4")]
+[assembly: InternalsVisibleTo("C1.Web.Api.BarCode")]

@@ -102,9 +102,9 @@ namespace C1.Win.BarCode
         if (object.ReferenceEquals(this._quietZone, (object) value))
           return;
         if (this._quietZone != null)
-          this._quietZone.SetNotify((C1.BarCode.INotify) null);
+          this._quietZone.SetChangeListener((C1.BarCode.INotify) null);
         this._quietZone = value ?? new C1.BarCode.QuietZone(0.0, 0.0, 0.0, 0.0);
-        this._quietZone.SetNotify((C1.BarCode.INotify) this);
+        this._quietZone.SetChangeListener((C1.BarCode.INotify) this);
         this.OnOptionsChanged();
         this.Refresh();
       }
@@ -595,11 +595,11 @@ namespace C1.Win.BarCode
     {
       switch (symbology)
       {
-        case C1.BarCode.CodeType.UPCA:
-        case C1.BarCode.CodeType.UPCE:
-        case C1.BarCode.CodeType.EAN13:
-        case C1.BarCode.CodeType.EAN8:
-        case C1.BarCode.CodeType.ISBN:
+        case C1.BarCode.CodeType.UPC_A:
+        case C1.BarCode.CodeType.UPC_E0:
+        case C1.BarCode.CodeType.UPC_E1:
+        case C1.BarCode.CodeType.EAN_13:
+        case C1.BarCode.CodeType.EAN_8:
           return true;
         default:
           return false;
