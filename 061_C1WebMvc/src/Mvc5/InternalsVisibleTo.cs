@@ -11,3 +11,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Web.Mvc.Scaffolder")]
 // the Web API 2 data engine service (045): its licence detector and check run on this assembly's licensing
 [assembly: InternalsVisibleTo("C1.Web.Api.DataEngine")]
+// the Web API 2 bar code service (044): its licence detector and check run on this assembly's licensing
+[assembly: InternalsVisibleTo("C1.Web.Api.BarCode")]

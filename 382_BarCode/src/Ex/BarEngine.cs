@@ -34,11 +34,19 @@ namespace C1.BarCode
         public double FixedModuleSize;
         public int Brisaren28Dpi = 96;
         public int Brisaren28ModuleSize;
+        public int Brisaren28BarAdjust;
+        /// <summary>The text's fixed length: a shorter text is padded with leading zeros (0: as given).</summary>
+        public int FixLength;
+        /// <summary>The white margins around the symbol; 044's control lays them out around the bounds it gives.</summary>
+        public QuietZone QuietZone;
 
         // ** the caption
         public TextAlignment TextAlign = TextAlignment.Center;
         public BarCodeCaptionPosition CaptionPos = BarCodeCaptionPosition.Below;
         public bool CaptionGrouping = true;
+        /// <summary>The caption drawn instead of this symbol's own: a composite's 2D component, drawn on top, carries
+        /// the caption of the linear symbol under it.</summary>
+        public string CompositeCaptionLabel;
 
         // ** per symbology
         public int PDF417Col = -1;
@@ -59,6 +67,10 @@ namespace C1.BarCode
         public int QRErrorLevel;
         public Encoding QRCodeEncoding;
         public int Code49Group;
+        /// <summary>Interleaved 2 of 5: bearer bars along the top and bottom of the bars, in their colour and thickness.</summary>
+        public bool Code25IntlvBearBar;
+        public int Code25IntlvLineStrokeThickness = 1;
+        public Color Code25IntlvLineStroke = Color.Black;
         public bool Code49Grouping;
         public int RSSRowCount = 2;
         public DataMatrixEccMode DataMatrixEccMode = DataMatrixEccMode.ECC200;
@@ -145,13 +157,20 @@ namespace C1.BarCode
         public void DrawEx(IDrawingDevice device, Rect bounds, string text)
         {
             BarCodeBase code = CreateCode(text);
-            string caption = CaptionPos == BarCodeCaptionPosition.None ? null : GetCaption(code);
+            string caption = CaptionPos == BarCodeCaptionPosition.None ? null : CompositeCaptionLabel ?? GetCaption(code);
             double captionHeight = caption == null ? 0 : device.MeasureString(caption).Height;
             if (bounds.Height > 0 && BarEngine.IsBarBarcode((CodeType)CodeType))
                 code.v = new Size(code.v.Width, Math.Max(1, bounds.Height - captionHeight));
             Size size = code.Measure();
             double y = CaptionPos == BarCodeCaptionPosition.Above ? bounds.Y + captionHeight : bounds.Y;
             code.Render(device, Color.Black, new Point(bounds.X, y));
+            if (Code25IntlvBearBar && CodeType == (BarStyle)BarCode.CodeType.Code25intlv && Code25IntlvLineStrokeThickness > 0)
+            {
+                // the bearer bars lie over the ends of the bars, as thick as the stroke, across the symbol's width
+                int t = Code25IntlvLineStrokeThickness;
+                device.DrawRectangle(new Rect(bounds.X, y + t / 2.0, size.Width, 0), t, Code25IntlvLineStroke);
+                device.DrawRectangle(new Rect(bounds.X, y + size.Height - t / 2.0, size.Width, 0), t, Code25IntlvLineStroke);
+            }
             if (caption != null)
             {
                 double width = Math.Max(size.Width, bounds.Width);
@@ -164,6 +183,40 @@ namespace C1.BarCode
                 double captionY = CaptionPos == BarCodeCaptionPosition.Above ? bounds.Y : y + size.Height;
                 device.DrawString(caption, new Point(x, captionY));
             }
+        }
+
+        /// <summary>The size of the symbol of <paramref name="text"/> with its caption (044's control's name; the
+        /// size it would fit is not needed: the symbol takes its own size from its module); empty for no text, which
+        /// the control draws as a blank image.</summary>
+        public Size CalculateSize(IDrawingDevice device, string text, Size originalSize)
+        {
+            return string.IsNullOrEmpty(text) ? new Size() : CalculateSize2(device, text);
+        }
+
+        /// <summary>Lays out a GS1 composite symbol: <paramref name="engines"/>[0] draws the 2D component of
+        /// <paramref name="texts"/>[0] over the linear symbol of <paramref name="texts"/>[1] drawn by
+        /// <paramref name="engines"/>[1], both at the linear symbol's module. Gives each one's rectangle in
+        /// <paramref name="subRects"/> (the caption's height added to the top one when the caption is above, to the
+        /// bottom one when below) and returns the size of the whole.</summary>
+        public static Size CalculateCompositeBarcodeSize(IDrawingDevice device, Rect bounds, BarCodeCaptionPosition captionPos,
+            float captionHeight, BarCodeDirection direction, BarEngine[] engines, string[] texts, bool measureOnly,
+            out Rect[] subRects, out double moduleSize)
+        {
+            BarEngine main = engines[engines.Length - 1];
+            moduleSize = main.IsAutoModuleSize ? main.BarWidth : main.FixedModuleSize;
+            subRects = new Rect[engines.Length];
+            double y = bounds.Y, width = 0;
+            for (int i = 0; i < engines.Length; i++)
+            {
+                Size size = engines[i].CreateCode(texts[i]).Measure();
+                double height = size.Height;
+                if (i == 0 && captionPos == BarCodeCaptionPosition.Above || i == engines.Length - 1 && captionPos == BarCodeCaptionPosition.Below)
+                    height += captionHeight;
+                subRects[i] = new Rect(bounds.X, y, size.Width, height);
+                y += height;
+                width = Math.Max(width, size.Width);
+            }
+            return new Size(width, y - bounds.Y);
         }
 
         /// <summary>The caption of <paramref name="text"/>: the human readable text of its symbol.</summary>
@@ -227,7 +280,7 @@ namespace C1.BarCode
                 code.q = code.r = Math.Max(1, (int)Math.Round(module * 25400 / 250.0));
             }
             code.v = new Size(-1, BarHeight > 0 ? BarHeight : -1);
-            code.Value = text;
+            code.Value = FixLength > 0 && text != null && text.Length < FixLength ? text.PadLeft(FixLength, '0') : text;
             return code;
         }
 

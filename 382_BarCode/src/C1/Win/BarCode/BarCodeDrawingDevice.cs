@@ -34,6 +34,18 @@ namespace C1.Win.BarCode
             _graphics.MultiplyTransform(Transform);
         }
 
+        /// <summary>As above; the caption's alignment is the engine's (BarEngine.TextAlign), which places it.</summary>
+        public BarCodeDrawingDevice(Graphics graphics, BarCodeDirection direction, Rect bounds, Color backColor, Color foreColor, Font font, TextAlignment alignment)
+            : this(graphics, direction, bounds, backColor, foreColor, font)
+        {
+        }
+
+        /// <summary>A device that measures text in font on graphics (the control sizes its image with it).</summary>
+        public BarCodeDrawingDevice(Graphics graphics, Font font, TextAlignment alignment)
+            : this(graphics, BarCodeDirection.LeftToRight, new Rect(0, 0, 0, 0), Color.Transparent, Color.Black, font)
+        {
+        }
+
         public Size MeasureString(string s)
         {
             SizeF size = _graphics.MeasureString(s, _font);
