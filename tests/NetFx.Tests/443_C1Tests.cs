@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using C1.Win.BeldaTor;
 using C1.Win.BeldaTor.Serialization;
 using Xunit;
@@ -1047,6 +1048,107 @@ namespace NetFx.Tests
             q.Reset();
             Assert.False(q.ShouldSerialize());
             Assert.Equal(C1.BarCode.BarCodeCaptionPosition.Below, q.CaptionPosition);
+        }
+
+        // RTF and DOCX export (RtfFilter over the word library C1.ElbeLio, 362's net48 target), read back through its reader
+
+        // a page with a title paragraph and, below it, an area of four values laid in two rows and two columns
+        static C1Page PageWithTitleAndGrid()
+        {
+            var page = PageWithParagraph(out var sectionFragment, out var paraFragment);
+            sectionFragment.RenderObject.Style.BackColor = System.Drawing.Color.Transparent;   // no box around the section
+            var area = new RenderArea();
+            var areaFragment = new RenderAreaFragment(area) { Bounds = new C1.Win.Interop.Rect(0, 70, 240, 60) };
+            string[] texts = { "Name", "Qty", "Apples", "12" };
+            for (int i = 0; i < 4; i++)
+            {
+                var value = new RenderValue();
+                value.SetValue(texts[i], texts[i], null);
+                areaFragment.ChildFragments.Add(new RenderValueFragment(value) { Bounds = new C1.Win.Interop.Rect(i % 2 * 120, i / 2 * 30, 120, 30) });
+            }
+            sectionFragment.ChildFragments.Add(areaFragment);
+            page.PageNo = 1;
+            return page;
+        }
+
+        static C1.ElbeLio.ElbeLioDocument ExportAndRead(bool docx, bool paged, out byte[] bytes)
+        {
+            var provider = docx ? C1.Win.BeldaTor.Export.ExportProvider.DocxExportProvider : C1.Win.BeldaTor.Export.ExportProvider.RtfExportProvider;
+            var filter = (C1.Win.BeldaTor.Export.RtfFilter)provider.NewExporter();
+            filter.Paged = paged;
+            filter.Document = new BeldaTor();
+            filter.Pages = new[] { PageWithTitleAndGrid() };
+            var stream = new System.IO.MemoryStream();
+            filter.Stream = stream;
+            filter.Export(null);
+            bytes = stream.ToArray();
+            var copy = new C1.ElbeLio.ElbeLioDocument();
+            if (docx)
+                copy.LoadFromOpenXml(new System.IO.MemoryStream(bytes));
+            else
+                copy.LoadFromRtf(new System.IO.MemoryStream(bytes));
+            return copy;
+        }
+
+        static string CellText(C1.ElbeLio.Objects.RtfCell cell)
+        {
+            return string.Concat(System.Linq.Enumerable.Select(System.Linq.Enumerable.SelectMany(
+                System.Linq.Enumerable.OfType<C1.ElbeLio.Objects.RtfParagraph>(cell.Content.Cast<C1.ElbeLio.Objects.RtfObject>()),
+                p => System.Linq.Enumerable.OfType<C1.ElbeLio.Objects.RtfString>(p.Content.Cast<C1.ElbeLio.Objects.RtfObject>())), s => s.Text));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AFlowingExportWritesTheTitleAsAParagraphAndTheGridAsATable(bool docx)
+        {
+            var copy = ExportAndRead(docx, false, out var bytes);
+            Assert.Equal(docx ? "PK" : "{\\rtf", System.Text.Encoding.ASCII.GetString(bytes, 0, docx ? 2 : 5));
+            var content = System.Linq.Enumerable.ToList(copy.MainSection.Content.Cast<C1.ElbeLio.Objects.RtfObject>());
+            var title = System.Linq.Enumerable.Select(System.Linq.Enumerable.OfType<C1.ElbeLio.Objects.RtfParagraph>(content),
+                p => string.Concat(System.Linq.Enumerable.Select(System.Linq.Enumerable.OfType<C1.ElbeLio.Objects.RtfString>(p.Content.Cast<C1.ElbeLio.Objects.RtfObject>()), r => r.Text)));
+            Assert.Contains("MMMM MMMM", title);
+            var table = System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<C1.ElbeLio.Objects.RtfTable>(content));
+            Assert.Equal(2, table.Rows.Count);
+            Assert.Equal(2, table.Rows[0].Cells.Count);
+            Assert.Equal("Name", CellText(table[0, 0]));
+            Assert.Equal("Qty", CellText(table[0, 1]));
+            Assert.Equal("Apples", CellText(table[1, 0]));
+            Assert.Equal("12", CellText(table[1, 1]));
+        }
+
+        [Fact]
+        public void APagedRtfExportDrawsThePageOnOneCanvasWithEachText()
+        {
+            var copy = ExportAndRead(false, true, out var bytes);
+            var rtf = System.Text.Encoding.ASCII.GetString(bytes);
+            foreach (var text in new[] { "MMMM MMMM", "Name", "Qty", "Apples", "12" })
+                Assert.Contains(text, rtf);
+            var content = System.Linq.Enumerable.ToList(copy.MainSection.Content.Cast<C1.ElbeLio.Objects.RtfObject>());
+            var canvas = Assert.Single(content.OfType<C1.ElbeLio.Objects.RtfDrawingCanvas>());
+            Assert.True(canvas.Shapes.Cast<object>().Count() >= 5);                   // a shape for each text at least
+        }
+
+        [Fact]
+        public void OnlyLeavesFillingAGridBecomeATableAndStackedChildrenKeepTheGapsAboveThem()
+        {
+            var page = PageWithTitleAndGrid();
+            var root = C1.Win.BeldaTor.Export.BeldaTorConverter.Convert(null, page).Root;
+            var section = Assert.Single(root.Children);
+            Assert.True(section.Flow);
+            Assert.Equal(2, section.Children.Count);
+            Assert.Equal(10, section.Children[1].Bounds.Top, 3);                     // 70 from the top, 60 below the title
+            var table = Assert.IsType<C1.Win.BeldaTor.Export.Table>(Assert.Single(section.Children[1].Children));
+            Assert.Equal(new[] { 120.0, 120.0 }, table.ColumnWidths);
+            Assert.Equal("Apples", ((RenderValue)table.GetCell(1, 0).Children[0].Object).Text);
+
+            var area = (RenderContainerFragment)page.Fragments[0].ChildFragments[1];
+            area.ChildFragments.RemoveAt(3);                                           // three values fill no grid
+            var rows = C1.Win.BeldaTor.Export.BeldaTorConverter.Convert(null, page).Root.Children[0].Children[1];
+            Assert.Equal(3, rows.Children.Count);
+            Assert.All(rows.Children, e => Assert.Equal(C1.Win.BeldaTor.Export.ElemType.Value, e.Type));
+            Assert.False(rows.Flow);                                                   // two of them side by side
+            Assert.Equal(new C1.Win.Interop.Rect(10, 20, 110, 30), C1.Win.BeldaTor.Export.BeldaTorConverter.Inflate(new C1.Win.Interop.Rect(10, 20, 120, 40), -10, -10));
         }
     }
 }

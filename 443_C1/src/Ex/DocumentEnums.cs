@@ -18,7 +18,7 @@ namespace C1.Win.BeldaTor
     /// <summary>Which pages an export or print takes.</summary>
     public enum OutputRangeType { All = 0, PageList = 1, PageRange = 2 }
 
-    public enum ShapeType { None = 0, Line = 1, IsoscelesTriangle = 2, RightTriangle = 3, Rectangle = 4, Ellipse = 5, Arc = 6, Pie = 7 }
+    public enum ShapeType { None = 0, Line = 1, IsoscelesTriangle = 2, RightTriangle = 3, Rectangle = 4, Ellipse = 5, Arc = 6, Pie = 7, Polygon = 8 }
 
     /// <summary>The pages a page layout applies to.</summary>
     public enum PageLayoutKindEnum { Default = 0, FirstPage = 1, LastPage = 2, EvenPages = 3, OddPages = 4 }
@@ -36,7 +36,7 @@ namespace C1.Win.BeldaTor
     }
 
     /// <summary>The horizontal alignment of text.</summary>
-    public enum AlignHorzEnum { Near = 0, Center = 1, Far = 2, Justify = 3 }
+    public enum AlignHorzEnum { Near = 0, Center = 1, Far = 2, Justify = 3, JustifyChars = 4 }
 
     /// <summary>The vertical alignment of text.</summary>
     public enum AlignVertEnum { Top = 0, Center = 1, Bottom = 2 }
@@ -45,13 +45,17 @@ namespace C1.Win.BeldaTor
     public enum BordersSplitMode { None = 0 }
 
     /// <summary>The direction text runs in.</summary>
-    public enum WritingMode { Horizontal = 0, VerticalRightToLeft = 1 }
+    public enum WritingMode { Horizontal = 0, VerticalRightToLeft = 1, VerticalLeftToRight = 2 }
 
     /// <summary>A break before or after an object (the report's ForcePageBreakEnum has the same values).</summary>
     public enum LayoutBreak { None = 0, Before = 1, After = 2, BeforeAndAfter = 3, PageBefore = 0x0101, PageAfter = 0x0102, PageBeforeAndAfter = 0x0103 }
 
-    /// <summary>How text that does not fit its bounds is fitted (None: clipped; Squeeze: drawn narrower).</summary>
-    public enum TextFitMode { None = 0, Squeeze = 1 }
+    /// <summary>How text that does not fit its bounds is fitted (None: clipped; Squeeze: drawn narrower; the RTF export
+    /// also sizes the font or the character spacing to the width).</summary>
+    public enum TextFitMode { None = 0, Squeeze = 1, AutoFontSize = 2, AutoCharSpacing = 3 }
+
+    /// <summary>Whether text is raised or lowered from its line.</summary>
+    public enum TextPositionEnum { Normal = 0, Superscript = 1, Subscript = 2 }
 
     /// <summary>The device text is measured on.</summary>
     public enum MeasurementDevice { Screen = 0, Printer = 1 }

@@ -98,6 +98,9 @@ namespace C1.Win.BeldaTor
             set { _hyperlink = value; }
         }
 
+        /// <summary>Where the object was placed and its size (a <see cref="C1Position"/>), or null.</summary>
+        public C1PositionBase Position { get; set; }
+
         public override void AssignFrom(object source)
         {
             base.AssignFrom(source);
@@ -111,6 +114,7 @@ namespace C1.Win.BeldaTor
                 LayoutBreak = ro.LayoutBreak;
                 ZOrder = ro.ZOrder;
                 Tag = ro.Tag;
+                Position = ro.Position == null ? null : ro.Position.Clone();
             }
         }
     }

@@ -34,6 +34,16 @@ namespace C1.Win.BeldaTor
     {
     }
 
+    /// <summary>
+    /// The page numbering tags of a rendered value (the report's second pass sets them when the value's expression reads
+    /// the page number or count); the RTF export writes them as page fields.
+    /// </summary>
+    public class PageNumberingInfo : SpecialInfo
+    {
+        /// <summary>The tags, as the report's script context's PrepareForSecondPass returned them.</summary>
+        public string FormatString;
+    }
+
     /// <summary>A container of render objects laid at their own places.</summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class RenderArea : RenderObject, IRenderObjectOwner
@@ -146,6 +156,23 @@ namespace C1.Win.BeldaTor
 
         public ShapeBase Shape { get; set; }
 
+        /// <summary>The kind of <see cref="Shape"/> (the most derived one it is).</summary>
+        public ShapeType ShapeType
+        {
+            get
+            {
+                if (Shape is PieShape) return ShapeType.Pie;
+                if (Shape is ArcShape) return ShapeType.Arc;
+                if (Shape is EllipseShape) return ShapeType.Ellipse;
+                if (Shape is LineShape) return ShapeType.Line;
+                if (Shape is IsoscelesTriangleShape) return ShapeType.IsoscelesTriangle;
+                if (Shape is RightTriangleShape) return ShapeType.RightTriangle;
+                if (Shape is RectangleShape) return ShapeType.Rectangle;
+                if (Shape is PolygonShape) return ShapeType.Polygon;
+                return ShapeType.None;
+            }
+        }
+
         public override void AssignFrom(object source)
         {
             base.AssignFrom(source);
@@ -183,6 +210,26 @@ namespace C1.Win.BeldaTor
     {
         /// <summary>The text shown.</summary>
         public abstract string Text { get; }
+    }
+
+    /// <summary>An RTF text (written into the RTF and DOCX exports as it is).</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class RenderRtf : RenderTextBase
+    {
+        public override object CreateSame() { return new RenderRtf(); }
+
+        /// <summary>The RTF text.</summary>
+        public string Rtf { get; set; }
+
+        public override string Text { get { return Rtf ?? string.Empty; } }
+
+        public override void AssignFrom(object source)
+        {
+            base.AssignFrom(source);
+            var rr = source as RenderRtf;
+            if (rr != null)
+                Rtf = rr.Rtf;
+        }
     }
 
     /// <summary>A value shown as text; a later pass may set it (a page number) through its <see cref="SpecialInfo"/>.</summary>

@@ -254,5 +254,74 @@ namespace C1.Win.BeldaTor
             get { return Get("ShapeFillColor", false, Color.Transparent); }
             set { Set("ShapeFillColor", value); }
         }
+
+        /// <summary>Whether the text is raised or lowered (ambient).</summary>
+        public TextPositionEnum TextPosition
+        {
+            get { return Get("TextPosition", true, TextPositionEnum.Normal); }
+            set { Set("TextPosition", value); }
+        }
+
+        /// <summary>The indent of a paragraph's first line, in document units (ambient).</summary>
+        public double TextIndent
+        {
+            get { return Get("TextIndent", true, 0d); }
+            set { Set("TextIndent", value); }
+        }
+
+        /// <summary>The space around the object, outside its borders, in document units.</summary>
+        public C1.Win.Interop.Thickness Spacing
+        {
+            get { return Get("Spacing", false, default(C1.Win.Interop.Thickness)); }
+            set { Set("Spacing", value); }
+        }
+
+        /// <summary>The picture behind the object, or null.</summary>
+        public C1Image BackgroundImage
+        {
+            get { return Get<C1Image>("BackgroundImage", false, null); }
+            set { Set("BackgroundImage", value); }
+        }
+
+        /// <summary>The name the background picture is known by in the document's dictionary.</summary>
+        public string BackgroundImageName
+        {
+            get { return Get<string>("BackgroundImageName", false, null); }
+            set { Set("BackgroundImageName", value); }
+        }
+
+        public IImageAlign BackgroundImageAlign
+        {
+            get { return Get<IImageAlign>("BackgroundImageAlign", false, null) ?? new ImageAlign(); }
+            set { Set("BackgroundImageAlign", value); }
+        }
+
+        /// <summary>How a hyperlink's text looks before it is visited (ambient).</summary>
+        public C1HyperlinkAttrs HyperlinkAttrs
+        {
+            get { return Get("HyperlinkAttrs", true, C1HyperlinkAttrs.NormalDefault); }
+            set { Set("HyperlinkAttrs", value); }
+        }
+
+        /// <summary>How a hyperlink's text looks while it is clicked (ambient).</summary>
+        public C1HyperlinkAttrs ActiveHyperlinkAttrs
+        {
+            get { return Get("ActiveHyperlinkAttrs", true, C1HyperlinkAttrs.HoverDefault); }
+            set { Set("ActiveHyperlinkAttrs", value); }
+        }
+
+        /// <summary>How a hyperlink's text looks under the mouse (ambient).</summary>
+        public C1HyperlinkAttrs HoverHyperlinkAttrs
+        {
+            get { return Get("HoverHyperlinkAttrs", true, C1HyperlinkAttrs.HoverDefault); }
+            set { Set("HoverHyperlinkAttrs", value); }
+        }
+
+        /// <summary>How a visited hyperlink's text looks (ambient).</summary>
+        public C1HyperlinkAttrs VisitedHyperlinkAttrs
+        {
+            get { return Get("VisitedHyperlinkAttrs", true, C1HyperlinkAttrs.VisitedDefault); }
+            set { Set("VisitedHyperlinkAttrs", value); }
+        }
     }
 }

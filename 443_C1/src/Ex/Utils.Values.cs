@@ -11,6 +11,12 @@ namespace C1.Win.BeldaTor
 {
 	internal static partial class Utils
 	{
+		/// <summary>A length in pixels at the resolution dpi, in twips (1/1440 inch).</summary>
+		public static double ToTwips(double value, double dpi)
+		{
+			return value * 1440 / dpi;
+		}
+
 		/// <summary>Compares parts of two strings in the current culture.</summary>
 		public static int Compare(string strA, int indexA, string strB, int indexB, int length, bool ignoreCase)
 		{

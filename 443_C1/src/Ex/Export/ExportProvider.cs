@@ -10,9 +10,9 @@ namespace C1.Win.BeldaTor.Export
     {
         public static readonly ExportProvider PdfExportProvider = new PdfExportProvider();
         public static readonly ExportProvider HtmlExportProvider = new HtmlExportProvider();
-#if TRYCORE // their filters are built with -p:TryCore=1 only
         public static readonly ExportProvider RtfExportProvider = new RtfExportProvider();
         public static readonly ExportProvider DocxExportProvider = new DocxExportProvider();
+#if TRYCORE // its filter is built with -p:TryCore=1 only
         public static readonly ExportProvider MetafileExportProvider = new MetafileExportProvider();
 #endif
         public static readonly ExportProvider BmpExportProvider = new BmpExportProvider();

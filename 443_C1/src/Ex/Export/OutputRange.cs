@@ -23,7 +23,13 @@ namespace C1.Win.BeldaTor
         {
             _from = System.Math.Min(fromPage, toPage);
             _to = System.Math.Max(fromPage, toPage);
+            _inverted = fromPage > toPage;
         }
+
+        readonly bool _inverted;
+
+        /// <summary>Whether the range was given last page first (the pages are then written from the last).</summary>
+        public bool Inverted { get { return _inverted; } }
 
         public OutputRangeType RangeType { get { return _all ? OutputRangeType.All : OutputRangeType.PageRange; } }
 

@@ -11,7 +11,7 @@ namespace C1.Win.BeldaTor.Util
 {
     internal abstract class VectorGraphics : C1Graphics, IC1TextMeasurementContext
     {
-        readonly Bitmap _measureBitmap = new Bitmap(1, 1);
+        readonly System.Drawing.Bitmap _measureBitmap = new System.Drawing.Bitmap(1, 1);
         readonly System.Drawing.Graphics _measure;
 
         protected VectorGraphics()

@@ -87,7 +87,7 @@ namespace C1.Win.BeldaTor.Export
                 // 849.6 becomes 850.
                 var width = (int)(Unit.Convert(page.FullWidth, Document.MeasurementUnits, dpiX) + 0.5);
                 var height = (int)(Unit.Convert(page.FullHeight, Document.MeasurementUnits, dpiY) + 0.5);
-                using (var bitmap = new Bitmap(width, height))
+                using (var bitmap = new System.Drawing.Bitmap(width, height))
                 {
                     bitmap.SetResolution(dpiX, dpiY);
                     using (var g = Graphics.FromImage(bitmap))

@@ -219,7 +219,7 @@ namespace C1.Win.BeldaTor.Export
             }
             // This is set after all content is built. The getter forces true for RTF output.
             _doc.ShapesWord2007Compatible = this.ShapesWord2007Compatible;
-            return this.OpenXml ? ElbeLio.FileFormat.Docx : ElbeLio.FileFormat.Rtf;
+            return this.OpenXml ? ElbeLio.FileFormat.OpenXml : ElbeLio.FileFormat.Rtf;
         }
 
         private static float GetPixelValue(double value)
@@ -400,22 +400,22 @@ namespace C1.Win.BeldaTor.Export
                 {
                 case '\x01':
                     RtfPageField rtffld1 = new RtfPageField();
-                    rtffld1.ValueText = pageno.ToString();
+                    rtffld1.Value = pageno.ToString();
                     al.Add(rtffld1);
                     continue;
                 case '\x02':
                     RtfNumPagesField rtffld2 = new RtfNumPagesField();
-                    rtffld2.ValueText = count.ToString();
+                    rtffld2.Value = count.ToString();
                     al.Add(rtffld2);
                     continue;
                 case '\x03':
                     RtfDateField rtffld3 = new RtfDateField();
-                    rtffld3.ValueText = DateTime.Now.ToShortDateString();
+                    rtffld3.Value = DateTime.Now.ToShortDateString();
                     al.Add(rtffld3);
                     continue;
                 case '\x04':
                     RtfTimeField rtffld4 = new RtfTimeField();
-                    rtffld4.ValueText = DateTime.Now.ToShortTimeString();
+                    rtffld4.Value = DateTime.Now.ToShortTimeString();
                     al.Add(rtffld4);
                     continue;
                 case '\r':
@@ -497,12 +497,12 @@ namespace C1.Win.BeldaTor.Export
                 {
                     case TextFitMode.AutoFontSize:
                         {
-                            rtfs.Font = _doc.MeasureFontSize(text, font, width);
+                            rtfs.Font = ElbeLioDocument.MeasureFontSize(text, font, width);
                             break;
                         }
                     case TextFitMode.AutoCharSpacing:
                         {
-                            rtfs.Expand = _doc.MeasureExpand(text, font, width);
+                            rtfs.Expand = ElbeLioDocument.MeasureExpand(text, font, width);
                             break;
                         }
                     default:
@@ -514,12 +514,12 @@ namespace C1.Win.BeldaTor.Export
                 {
                     case TextFitMode.AutoFontSize:
                         {
-                            rtfs.Font = _doc.MeasureFontSize(text, font, width);
+                            rtfs.Font = ElbeLioDocument.MeasureFontSize(text, font, width);
                             break;
                         }
                     case TextFitMode.AutoCharSpacing:
                         {
-                            rtfs.Expand = _doc.MeasureExpand(text, font, width);
+                            rtfs.Expand = ElbeLioDocument.MeasureExpand(text, font, width);
                             break;
                         }
                     default:
@@ -602,7 +602,7 @@ namespace C1.Win.BeldaTor.Export
                             ((RtfString)item).ForeColor = lstyle.ForeColor;
                     }
                     if (lstyle.Underline.Value && !paragraph.Font.Underline)
-                        paragraph.Font = new Font(paragraph.Font, FontStyle.Underline);
+                        paragraph.Font = new Font(paragraph.Font, System.Drawing.FontStyle.Underline);
                 }
             }
             if (ro.Position is C1Position)
@@ -703,7 +703,7 @@ namespace C1.Win.BeldaTor.Export
                     break;
                 case AlignHorzEnum.Justify:
                 case AlignHorzEnum.JustifyChars:
-                    paragraph.Alignment = RtfHorizontalAlignment.Justified;
+                    paragraph.Alignment = RtfHorizontalAlignment.Justify;
                     break;
             }
             // Unset or non-positive indent and line spacing keep the paragraph's current values,
@@ -959,7 +959,7 @@ namespace C1.Win.BeldaTor.Export
         private RtfPicture GetRtfPicture(RtfCell cell, C1Image image, IImageAlign ia, RectangleF rc)
         {
             var photo = Image.FromStream(image.GetData());
-            var picture = new RtfPicture(_content.Current, photo);
+            var picture = new RtfPicture(_content.Current, GetBitmap(photo));
             if (!rc.IsEmpty)
             {
                 picture.Width = (float)rc.Width;
@@ -1247,7 +1247,7 @@ namespace C1.Win.BeldaTor.Export
                 case DashStyle.Dot:
                     return ShapeDashedLineStyle.Dot;
                 default:
-                    return ShapeDashedLineStyle.None;
+                    return ShapeDashedLineStyle.Solid;
             }
         }
 
@@ -1319,7 +1319,7 @@ namespace C1.Win.BeldaTor.Export
             if (ls != null && ls.Style != DashStyle.None && !IsColorTransparent(ls.Color) && ls.Width > 0)
             {
                 shape.LineColor = ls.Color;
-                shape.LineStyle = ShapeLineStyle.Single;
+                shape.LineStyle = ShapeLineStyle.Simple;
                 shape.DashedLineStyle = GetDashedLineStyle(ls.Style);
                 shape.LineWidth = (int)Math.Round(PointToTwips * GetRtfValue(ls.Width, 1));
                 // Half the stroke width is kept so that AreaExport can shift inner content inside
@@ -1373,7 +1373,7 @@ namespace C1.Win.BeldaTor.Export
                 if (ro is RenderValue)
                 {
                     int tlines = GetTextLines(((RenderValue)ro).Text);
-                    SizeF sz = _doc.MeasureString(((RenderValue)ro).Text, GetFontByStyle(ro.Style));
+                    SizeF sz = ElbeLioDocument.MeasureString(((RenderValue)ro).Text, GetFontByStyle(ro.Style));
                     // Vertical centering gap in the text box's internal units: the shape height
                     // scaled by 32.5, minus 650 per text line times the measured line height,
                     // minus the top and bottom margins, clamped at zero. Centered text gets half
@@ -1445,15 +1445,15 @@ namespace C1.Win.BeldaTor.Export
         private RtfBorderStyle DashStyleToRtfBorderStyle(DashStyle dashStyle)
         {
             if (dashStyle == DashStyle.Dash)
-                return RtfBorderStyle.Dash;
+                return RtfBorderStyle.Dashed;
             if (dashStyle == DashStyle.DashDot)
-                return RtfBorderStyle.DashDot;
+                return RtfBorderStyle.DotDash;
             if (dashStyle == DashStyle.DashDotDot)
-                return RtfBorderStyle.DashDotDot;
+                return RtfBorderStyle.DotDotDash;
             if (dashStyle == DashStyle.Dot)
-                return RtfBorderStyle.Dot;
+                return RtfBorderStyle.Dotted;
             if (dashStyle == DashStyle.None)
-                return RtfBorderStyle.None;
+                return RtfBorderStyle.Undefined;
             return RtfBorderStyle.Single;
         }
 
@@ -1576,7 +1576,7 @@ namespace C1.Win.BeldaTor.Export
                 {
                     // add empty section only if current not empty
                     osec = new RtfSection();
-                    osec.SectionBreak = RtfSectionBreak.Inherit;
+                    osec.SectionBreak = RtfSectionBreak.None;
                     body.CurrentSection.Columns.Clone(osec);
                     _content.Add(osec);
                 }
@@ -1755,8 +1755,8 @@ namespace C1.Win.BeldaTor.Export
                 }
                 else
                 {
-                    width = GetPixelValue(photo.Width);
-                    height = GetPixelValue(photo.Height);
+                    width = GetPixelValue(photo.PixelWidth);
+                    height = GetPixelValue(photo.PixelHeight);
                 }
             }
             else
@@ -1818,11 +1818,11 @@ namespace C1.Win.BeldaTor.Export
                     }
                     tbs.TextFlow = paragraph.TextFlow;
                 }
-                if (rp.Style.RightToLeft && paragraph.Alignment == RtfHorizontalAlignment.Default)
+                if (rp.Style.RightToLeft && paragraph.Alignment == RtfHorizontalAlignment.Undefined)
                 {
                     paragraph.Alignment = RtfHorizontalAlignment.Right;
                 }
-                foreach (RenderParagraphObject rpo in rp.Content)
+                foreach (ParagraphObject rpo in rp.Content)
                 {
                     var pc = paragraph.Content;
                     var rtfl = GetRtfHyperlink(rpo.Style, rpo.Hyperlink);
@@ -1831,7 +1831,7 @@ namespace C1.Win.BeldaTor.Export
                         paragraph.Add(rtfl);
                         pc = rtfl.Content;
                     }
-                    if (rpo is RenderParagraphValue || rpo is RenderParagraphText)
+                    if (rpo is RenderParagraphValue || rpo is ParagraphText)
                     {
                         C1Hyperlink hlink;
                         Style rpostyle;
@@ -1844,9 +1844,9 @@ namespace C1.Win.BeldaTor.Export
                         }
                         else
                         {
-                            hlink = ((RenderParagraphText)rpo).Hyperlink;
-                            rpostyle = ((RenderParagraphText)rpo).Style;
-                            rportext = ((RenderParagraphText)rpo).Text;
+                            hlink = ((ParagraphText)rpo).Hyperlink;
+                            rpostyle = ((ParagraphText)rpo).Style;
+                            rportext = ((ParagraphText)rpo).Text;
                         }
                         if (!String.IsNullOrEmpty(rportext))
                         {
@@ -2762,7 +2762,7 @@ namespace C1.Win.BeldaTor.Export
                     {
                         if (cell.RowSpan > 1 || cell.ColSpan > 1)
                         {
-                            table.Rows[r].Cells[c].SetMerged(cell.RowSpan, cell.ColSpan);
+                            table.Rows[r].Cells[c].SetMerged(cell.RowSpan, cell.ColSpan, true);
                         }
                     }
                     this._content = replace ? table.Rows[row].Cells[col].Content : table.Rows[r].Cells[c].Content;
@@ -2792,7 +2792,7 @@ namespace C1.Win.BeldaTor.Export
 
         private void ExportAsImage(Elem elem)
         {
-            var ps = new PictureShape(GetBitmap(GetFragmentImage(elem.Fragment, new Interop.Point(96, 96))), elem.Bounds.ToRectangle());
+            var ps = new PictureShape(GetBitmap(GetFragmentImage(elem.Fragment, new Interop.Point(96, 96))), Rectangle.Round(elem.Bounds.ToRectangleF()));
             FillShape(ps, elem.Object.Style);
             _doc.CurrentCanvas.AddShape(ps);
         }
@@ -2891,7 +2891,7 @@ namespace C1.Win.BeldaTor.Export
             }
             {
                 string text = value.Text;
-                PageNumberingInfo pnumber = elem.Object.SpecialInfo as PageNumberingInfo;
+                PageNumberingInfo pnumber = value.SpecialInfo as PageNumberingInfo;
                 // Page-numbering objects export their format string, so tokens such as "[PageNo]"
                 // become live fields.
                 if (pnumber != null && !string.IsNullOrEmpty(pnumber.FormatString))
@@ -2978,11 +2978,11 @@ namespace C1.Win.BeldaTor.Export
             {
                 tbs.TextFlow = paragraph.TextFlow;
             }
-            if (rp.Style.RightToLeft && paragraph.Alignment == RtfHorizontalAlignment.Default)
+            if (rp.Style.RightToLeft && paragraph.Alignment == RtfHorizontalAlignment.Undefined)
             {
                 paragraph.Alignment = RtfHorizontalAlignment.Right;
             }
-            foreach (RenderParagraphObject pv in rp.Content)
+            foreach (ParagraphObject pv in rp.Content)
             {
                 var pc = paragraph.Content;
                 var hlink = GetRtfHyperlink(pv.Style, pv.Hyperlink);
@@ -2991,8 +2991,8 @@ namespace C1.Win.BeldaTor.Export
                     paragraph.Add(hlink);
                     pc = hlink.Content;
                 }
-                PageNumberingInfo pnumber = pv.SpecialInfo as PageNumberingInfo;
-                if (pv is RenderParagraphValue || pv is RenderParagraphText)
+                PageNumberingInfo pnumber = (pv as RenderParagraphValue)?.SpecialInfo as PageNumberingInfo;
+                if (pv is RenderParagraphValue || pv is ParagraphText)
                 {
                     C1Hyperlink lnk;
                     string text = string.Empty;
@@ -3005,9 +3005,9 @@ namespace C1.Win.BeldaTor.Export
                     }
                     else
                     {
-                        lnk = ((RenderParagraphText)pv).Hyperlink;
-                        s = ((RenderParagraphText)pv).Style;
-                        text = ((RenderParagraphText)pv).Text;
+                        lnk = ((ParagraphText)pv).Hyperlink;
+                        s = ((ParagraphText)pv).Style;
+                        text = ((ParagraphText)pv).Text;
                     }
                     if (pnumber != null && !string.IsNullOrEmpty(pnumber.FormatString))
                         text = pnumber.FormatString;
@@ -3045,7 +3045,7 @@ namespace C1.Win.BeldaTor.Export
                     return RtfHorizontalAlignment.Right;
                 case AlignHorzEnum.Justify:
                 case AlignHorzEnum.JustifyChars:
-                    return RtfHorizontalAlignment.Justified;
+                    return RtfHorizontalAlignment.Justify;
                 default:
                     return RtfHorizontalAlignment.Left;
             }
@@ -3112,7 +3112,7 @@ namespace C1.Win.BeldaTor.Export
                 {
                     var ps = new PictureShape(GetBitmap(ri.Image));
                     ps.ZIndex = (ZIndexType)(-2);
-                    ps.Wrap = ShapeWrapType.Behind;
+                    ps.Wrap = ShapeWrapType.Through;
                     ps.IsWrapText = true;
                     _doc.CurrentCanvas.AddShape(ps);
                 }
@@ -3120,7 +3120,7 @@ namespace C1.Win.BeldaTor.Export
                 {
                     var picture = GetRtfPicture(ri.Image, elem.Object.Style);
                     var rs = new RtfPictureShape(picture.Image, -1, -1);
-                    rs.DrawingShape.Wrap = ShapeWrapType.Behind;
+                    rs.DrawingShape.Wrap = ShapeWrapType.Through;
                     rs.DrawingShape.ZIndex = (ZIndexType)(-2);
                     if (picture.Alignment == RtfHorizontalAlignment.Center)
                     {
@@ -3359,7 +3359,7 @@ namespace C1.Win.BeldaTor.Export
         {
             get
             {
-                return this._openXml ? Export.ExportProvider.DocxExportProvider : Export.ExportProvider.RtfExportProvider;
+                return this._openXml ? C1.Win.BeldaTor.Export.ExportProvider.DocxExportProvider : C1.Win.BeldaTor.Export.ExportProvider.RtfExportProvider;
             }
         }
     }
