@@ -265,7 +265,7 @@ namespace C1.Win.FlexReport
 		{
 			// The 1x1 bitmap exists only to supply a screen-compatible Graphics whose DPI and HDC
 			// act as the metafile reference device.
-			using (Bitmap bmp = new Bitmap(1, 1))
+			using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(1, 1))
 			using (Graphics gr = Graphics.FromImage(bmp))
 			{
 				return GetPageImage(pageIndex, gr);

@@ -2,16 +2,12 @@
 // keeps when its expression reads the page number or count, so that the pass that numbers the pages can format it
 // again. It stands in no part; only the member the callers set.
 #if WINFORMS
-using C1.Win.BeldaTor;
+// Windows Forms: the class is the document library's C1.Win.BeldaTor.PageNumberingInfo (443), which its RTF and DOCX
+// export reads; the report's files (namespace C1.Win.FlexReport, using C1.Win.BeldaTor) find it there.
 #else
 using C1.Xaml.Document;
-#endif
 
-#if WINFORMS
-namespace C1.Win.FlexReport
-#else
 namespace C1.Xaml.FlexReport
-#endif
 {
     /// <summary>The page numbering tags of a rendered value (the tags the first pass found in its expression).</summary>
     internal class PageNumberingInfo : SpecialInfo
@@ -20,3 +16,4 @@ namespace C1.Xaml.FlexReport
         public string FormatString;
     }
 }
+#endif

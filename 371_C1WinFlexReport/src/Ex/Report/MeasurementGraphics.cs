@@ -12,9 +12,9 @@ namespace C1.Win.FlexReport
     /// <summary>A GDI+ graphics to measure on, with its resolution; disposes what it made.</summary>
     internal sealed class GraphicsHolder : IDisposable
     {
-        Bitmap _bitmap;
+        System.Drawing.Bitmap _bitmap;
 
-        GraphicsHolder(Graphics graphics, Bitmap bitmap)
+        GraphicsHolder(Graphics graphics, System.Drawing.Bitmap bitmap)
         {
             Graphics = graphics;
             _bitmap = bitmap;
@@ -52,7 +52,7 @@ namespace C1.Win.FlexReport
             }
             actualDevice = MeasurementDevice.Screen;
             actualPrinterName = null;
-            var bmp = new Bitmap(1, 1);
+            var bmp = new System.Drawing.Bitmap(1, 1);
             bmp.SetResolution(96, 96);
             return new GraphicsHolder(Graphics.FromImage(bmp), bmp);
         }
