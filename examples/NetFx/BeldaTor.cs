@@ -156,6 +156,28 @@ namespace Examples
             html.Export(null);
             var svgTexts = System.Linq.Enumerable.Where(System.Xml.Linq.XDocument.Load(html.OutputFiles[0]).Descendants(), e => e.Name.LocalName == "text");
             Console.WriteLine("exported as {0}: text \"{1}\"", html.OutputFiles[0], string.Join(" / ", System.Linq.Enumerable.Select(svgTexts, e => e.Value)));
+            // as RTF (the page kept: its objects at their places on a drawing canvas) and as DOCX (flowing: paragraphs, and a
+            // table for the section's background), through the word library C1.ElbeLio, whose reader reads each back
+            foreach (var docx in new[] { false, true })
+            {
+                var provider = docx ? C1.Win.BeldaTor.Export.ExportProvider.DocxExportProvider : C1.Win.BeldaTor.Export.ExportProvider.RtfExportProvider;
+                var word = (C1.Win.BeldaTor.Export.RtfFilter)provider.NewExporter();
+                word.Paged = !docx;
+                word.Document = page.Document;
+                word.Pages = new[] { page };
+                word.FileName = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "beldator-export." + provider.DefaultExtension);
+                word.Export(null);
+                var copy = new C1.ElbeLio.ElbeLioDocument();
+                using (var input = System.IO.File.OpenRead(word.OutputFiles[0]))
+                {
+                    if (docx)
+                        copy.LoadFromOpenXml(input);
+                    else
+                        copy.LoadFromRtf(input);
+                }
+                Console.WriteLine("exported as {0} ({1}); read back it holds: {2}", word.OutputFiles[0], docx ? "flowing" : "paged",
+                    string.Join(", ", System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<object>(copy.MainSection.Content), o => o.GetType().Name)));
+            }
             foreach (var pt in new[] { new C1.Win.Interop.Point(200, 5), new C1.Win.Interop.Point(40, 35), new C1.Win.Interop.Point(40, 150) })
             {
                 var hit = page.HitTest(null, pt);
