@@ -487,6 +487,9 @@ namespace C1.ElbeLio.Canvas
         /// <summary>Gets or sets the kind of fill.</summary>
         public FillType FillType { get; set; }
 
+        /// <summary>Gets or sets the name of the fill's picture (the Office drawing format's fillBlipName).</summary>
+        public string Title { get; set; }
+
         /// <summary>
         /// Gets or sets the fill's opacity in the Office drawing format's units, from 0 (transparent) to 65536
         /// (opaque), kept in the colour's alpha.
