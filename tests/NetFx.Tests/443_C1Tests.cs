@@ -1150,5 +1150,101 @@ namespace NetFx.Tests
             Assert.False(rows.Flow);                                                   // two of them side by side
             Assert.Equal(new C1.Win.Interop.Rect(10, 20, 110, 30), C1.Win.BeldaTor.Export.BeldaTorConverter.Inflate(new C1.Win.Interop.Rect(10, 20, 120, 40), -10, -10));
         }
+    
+
+        // the bar code renderer (BarcodeExRenderer over 382's BarEngine) draws on a GDI+ page surface at 96 dpi; the
+        // page is saved as PNG and read back, as the raster export does. No Windows Forms render object creates the
+        // renderer, so the test creates it as such an object would (its options, caption format and document units).
+        static System.Drawing.Bitmap DrawBarcode(BarcodeOptions options, string text, C1.BarCode.CodeType type, C1.Win.Interop.Rect area, int width = 400, int height = 200)
+        {
+            var bmp = new System.Drawing.Bitmap(width, height);
+            bmp.SetResolution(96, 96);
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            {
+                g.Clear(System.Drawing.Color.White);
+                using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g))
+                {
+                    var format = new C1.Win.BeldaTor.Util.C1TextFormat { FontName = "Arial", FontSize = 9, ForeColor = System.Drawing.Color.Black };
+                    var renderer = new BarcodeExRenderer(gdi, options, format, UnitTypeEnum.Twip, false, false);
+                    renderer.Draw(area, text, type, BarcodeAlign.Near, BarcodeAlign.Near, null);
+                }
+            }
+            var png = new System.IO.MemoryStream();
+            bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            bmp.Dispose();
+            png.Position = 0;
+            return new System.Drawing.Bitmap(png);
+        }
+
+        static string Decode(System.Drawing.Bitmap bmp)
+        {
+            var reader = new ZXing.BarcodeReader();
+            reader.Options.TryHarder = true;
+            var result = reader.Decode(bmp);
+            return result == null ? null : result.Text;
+        }
+
+        [Fact]
+        public void BarcodeRendererDrawsBarsThatDecodeBack()
+        {
+            using (var bmp = DrawBarcode(new BarcodeOptions(), "C1-4432", C1.BarCode.CodeType.Code_128auto, new C1.Win.Interop.Rect(10, 10, 380, 180)))
+            {
+                Assert.Contains(Enumerable.Range(0, bmp.Width), x => bmp.GetPixel(x, 30).GetBrightness() < 0.5f);
+                Assert.Equal("C1-4432", Decode(bmp));
+            }
+        }
+
+        [Fact]
+        public void BarcodeRendererTurnsAVerticalCode()
+        {
+            var options = new BarcodeOptions { BarCodeDirection = C1.BarCode.BarCodeDirection.TopToBottom };
+            using (var bmp = DrawBarcode(options, "VERT-1", C1.BarCode.CodeType.Code_128auto, new C1.Win.Interop.Rect(10, 10, 180, 380), 200, 400))
+            {
+                // the bars run across the page: a column crosses them, a row along a bar does not
+                Assert.Equal("VERT-1", Decode(bmp));
+                int dark = Enumerable.Range(0, bmp.Height).Count(y => bmp.GetPixel(30, y).GetBrightness() < 0.5f);
+                Assert.InRange(dark, 20, bmp.Height);
+            }
+        }
+
+        [Fact]
+        public void BarcodeRendererWritesItsMessageWhereTheCodeDoesNotFit()
+        {
+            // Normal size mode: a code wider than its area is not drawn; the area shows the message in red
+            using (var bmp = DrawBarcode(new BarcodeOptions(), "A LONG TEXT THAT NEEDS ROOM", C1.BarCode.CodeType.Code_128auto, new C1.Win.Interop.Rect(0, 0, 60, 60), 60, 60))
+            {
+                Assert.Null(Decode(bmp));
+                Assert.Contains(Enumerable.Range(0, 60).SelectMany(x => Enumerable.Range(0, 60).Select(y => bmp.GetPixel(x, y))), c => IsRed(c));
+            }
+            // a text the symbology cannot encode gives the engine's message, as text blocks the viewer hit-tests
+            using (var ctx = new C1.Win.BeldaTor.Util.C1GdiTextMeasurementContext())
+            {
+                var renderer = new BarcodeExRenderer(ctx, new BarcodeOptions(), new C1.Win.BeldaTor.Util.C1TextFormat { FontSize = 9 }, UnitTypeEnum.Twip, false, false);
+                using (var blocks = renderer.GetTextBlocks(300, 100, "ABC", C1.BarCode.CodeType.EAN_13, BarcodeAlign.Near, BarcodeAlign.Near))
+                {
+                    Assert.Single(blocks);
+                    Assert.False(string.IsNullOrEmpty(blocks.GetTextBlocks()[0]));
+                    var hti = blocks.HitTest(150, 50);
+                    Assert.True(hti.Hti.IsText);
+                }
+            }
+        }
+
+        [Fact]
+        public void BarcodeRendererGivesTheCaptionAsATextBlock()
+        {
+            using (var ctx = new C1.Win.BeldaTor.Util.C1GdiTextMeasurementContext())
+            {
+                var renderer = new BarcodeExRenderer(ctx, new BarcodeOptions(), new C1.Win.BeldaTor.Util.C1TextFormat { FontSize = 9 }, UnitTypeEnum.Twip, false, false);
+                double w, h;
+                renderer.GetSize("12345", C1.BarCode.CodeType.Code39, out w, out h);
+                Assert.True(w > 20 && h > 10);
+                using (var blocks = renderer.GetTextBlocks(w, h, "12345", C1.BarCode.CodeType.Code39, BarcodeAlign.Near, BarcodeAlign.Near))
+                {
+                    Assert.Contains("12345", blocks.GetTextBlocks()[0]);
+                    Assert.True(blocks[0].Y > h / 2);                      // the caption lies below the bars
+                }
+            }
+        }
     }
 }

@@ -62,6 +62,8 @@ namespace C1.BarCode
         cbsCCA = 1002,
         /// <summary>The 2D component CC-B of a GS1 composite symbol.</summary>
         cbsCCB = 1003,
+        /// <summary>The 2D component CC-C of a GS1 composite symbol (with GS1-128).</summary>
+        cbsCCC = 1004,
     }
 
     /// <summary>The 2D component stacked over a linear GS1 symbol.</summary>
@@ -70,6 +72,7 @@ namespace C1.BarCode
         None,
         CCA,
         CCB,
+        CCC,
     }
 
     /// <summary>Where the caption (the encoded text) is drawn.</summary>

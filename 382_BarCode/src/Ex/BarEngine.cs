@@ -31,6 +31,9 @@ namespace C1.BarCode
         public float NWRatio = 2;
         public double BarHeight = -1;
         public bool IsAutoModuleSize = true;
+        /// <summary>Set by a report's bar code renderer (443's BarcodeExRenderer): the module is always its
+        /// FixedModuleSize, which the report computes from its units, whatever IsAutoModuleSize says.</summary>
+        public bool UsedFromReports;
         public double FixedModuleSize;
         public int Brisaren28Dpi = 96;
         public int Brisaren28ModuleSize;
@@ -272,7 +275,7 @@ namespace C1.BarCode
             }
             if (GS1CompositeType != GS1CompositeType.None && GS1CompositeColumn != 0)
                 code.ae = GS1CompositeColumn;
-            double module = IsAutoModuleSize ? BarWidth : FixedModuleSize;
+            double module = IsAutoModuleSize && !UsedFromReports ? BarWidth : FixedModuleSize;
             if (module > 0)
             {
                 // 382's engines take the module width in micrometres at a resolution: at module * 25400/250 dpi

@@ -5,6 +5,9 @@ using System;
 
 namespace C1.Win.BeldaTor
 {
+    /// <summary>Where a bar code sits in its area along one axis (BarcodeExRenderer).</summary>
+    internal enum BarcodeAlign { Near = 0, Center = 1, Far = 2 }
+
     public enum ImageAlignHorzEnum { Left = 0, Center = 1, Right = 2 }
 
     public enum ImageAlignVertEnum { Top = 0, Center = 1, Bottom = 2 }

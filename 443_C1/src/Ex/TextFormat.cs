@@ -75,9 +75,33 @@ namespace C1.Win.BeldaTor.Util
         public override string ToString() { return Name + ", " + Size + "pt, " + Style; }
     }
 
-    /// <summary>How a text is measured: its font, culture and direction.</summary>
-    public struct C1TextFormat
+    /// <summary>A text's format as the text layout reads it: its font and colour (BarcodeExRenderer's caption format).</summary>
+    public interface IC1TextFormat
     {
+        string FontName { get; }
+        float FontSize { get; }
+        C1FontWeight FontWeight { get; }
+        C1FontStyle FontStyle { get; }
+        CultureInfo Culture { get; }
+        System.Drawing.Color ForeColor { get; }
+    }
+
+    /// <summary>How a text is measured: its font, culture and direction.</summary>
+    public struct C1TextFormat : IC1TextFormat
+    {
+        /// <summary>The colour behind the text (transparent: none), its brush and its lines (the bar code's error message sets them).</summary>
+        public System.Drawing.Color BackColor { get; set; }
+        public C1Brush Brush { get; set; }
+        public C1TextDecoration TextDecoration { get; set; }
+
+        /// <summary>A format with the font and colour of another.</summary>
+        public static C1TextFormat From(IC1TextFormat format)
+        {
+            if (format is C1TextFormat)
+                return (C1TextFormat)format;
+            return new C1TextFormat { FontName = format.FontName, FontSize = format.FontSize, FontWeight = format.FontWeight, FontStyle = format.FontStyle, Culture = format.Culture, ForeColor = format.ForeColor };
+        }
+
         public string FontName { get; set; }
         public float FontSize { get; set; }
         public C1FontWeight FontWeight { get; set; }

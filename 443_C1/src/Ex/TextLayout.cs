@@ -22,8 +22,10 @@ namespace C1.Win.BeldaTor.Util
         Horizontal = 1,
     }
 
-    public class C1TextLayout
+    public class C1TextLayout : IDisposable
     {
+        /// <summary>The highlighted ranges (C1FragmentHighlight with a C1TextBlockRange) drawn with their colours; null for none.</summary>
+        public IList<C1FragmentHighlight> Highlight;
         public AlignHorzEnum TextAlign;
         public AlignVertEnum LinesAlign;
         public WritingMode WritingMode;
@@ -79,6 +81,12 @@ namespace C1.Win.BeldaTor.Util
         public void AddText(string text, C1TextFormat? format)
         {
             _runs.Add(new KeyValuePair<string, C1TextFormat?>(text ?? string.Empty, format));
+        }
+
+        /// <summary>Adds a run of text in the font and colour of a format (the default font when null).</summary>
+        public void AddText(string text, IC1TextFormat format)
+        {
+            AddText(text, format == null ? (C1TextFormat?)null : C1TextFormat.From(format));
         }
 
         /// <summary>The whole text.</summary>
@@ -158,6 +166,205 @@ namespace C1.Win.BeldaTor.Util
             }
         }
 
+        /// <summary>Lays the text out in lines for drawing and hit-testing (the lines and size of MeasureAutoSize).</summary>
+        public void MeasureLayout()
+        {
+            MeasureAutoSize();
+        }
+
+        /// <summary>Measures the text and draws it with the top left of its box at (x, y).</summary>
+        public void MeasureAndDraw(C1Graphics graphics, double x, double y)
+        {
+            MeasureLayout();
+            Draw(graphics, x, y);
+        }
+
+        /// <summary>Removes the text and the highlight.</summary>
+        public void Dispose()
+        {
+            Clear();
+            Highlight = null;
+        }
+
+        // the box the lines are aligned in: the maximum size where given, else the measured one (unturned)
+        void GetBox(out double boxWidth, out double boxHeight, out double textHeight)
+        {
+            textHeight = 0;
+            double w = 0;
+            foreach (var l in Lines)
+            {
+                textHeight += l.Height;
+                w = Math.Max(w, l.Width);
+            }
+            boxWidth = MaxWidth.HasValue ? MaxWidth.Value : w;
+            boxHeight = MaxHeight.HasValue ? MaxHeight.Value : textHeight;
+        }
+
+        double LineX(Line line, double boxWidth)
+        {
+            var align = TextAlign;
+            if (RightToLeft && align == AlignHorzEnum.Near) align = AlignHorzEnum.Far;
+            switch (align)
+            {
+                case AlignHorzEnum.Center: return (boxWidth - line.Width) / 2;
+                case AlignHorzEnum.Far: return boxWidth - line.Width;
+                default: return 0;
+            }
+        }
+
+        double LinesY(double boxHeight, double textHeight)
+        {
+            switch (LinesAlign)
+            {
+                case AlignVertEnum.Center: return (boxHeight - textHeight) / 2;
+                case AlignVertEnum.Bottom: return boxHeight - textHeight;
+                default: return 0;
+            }
+        }
+
+        static double MeasureWidth(Graphics g, System.Drawing.Font font, string text)
+        {
+            return text.Length == 0 ? 0 : g.MeasureString(text, font, PointF.Empty, StringFormat.GenericTypographic).Width;
+        }
+
+        /// <summary>
+        /// Draws the measured lines (MeasureLayout) with the top left of the layout's box at (x, y), each line aligned in
+        /// the box, in the first run's colour; highlighted characters on their highlight's colours. A turned text (TextAngle,
+        /// counter-clockwise) turns around the box's top left, on a GDI+ surface.
+        /// </summary>
+        public void Draw(C1Graphics graphics, double x, double y)
+        {
+            string text = GetText();
+            if (text.Length == 0 || Lines.Count == 0)
+                return;
+            var g = MeasureGraphics();
+            var first = _runs[0].Value;
+            var color = first.HasValue && first.Value.ForeColor.A != 0 ? first.Value.ForeColor : Color.Black;
+            double boxWidth, boxHeight, textHeight;
+            GetBox(out boxWidth, out boxHeight, out textHeight);
+            var gdi = graphics as C1GdiGraphics;
+            System.Drawing.Drawing2D.GraphicsState state = null;
+            double ox = x, oy = y;
+            if (TextAngle % 360 != 0 && gdi != null)
+            {
+                // the turned box's bounds (Width, Height) have their top left at (x, y): the unturned box is placed in them
+                state = gdi.Graphics.Save();
+                gdi.Graphics.TranslateTransform((float)(x + Width / 2), (float)(y + Height / 2));
+                gdi.Graphics.RotateTransform(-TextAngle);
+                ox = -boxWidth / 2;
+                oy = -boxHeight / 2;
+            }
+            try
+            {
+                using (var font = CreateFont())
+                {
+                    double ly = oy + LinesY(boxHeight, textHeight);
+                    foreach (var line in Lines)
+                    {
+                        string s = text.Substring(line.FirstCharIndex, line.Length).TrimEnd('\r', '\n');
+                        double lx = ox + LineX(line, boxWidth);
+                        graphics.DrawString(s, font, color, lx, ly);
+                        DrawHighlight(graphics, g, font, s, line.FirstCharIndex, lx, ly, line.Height);
+                        ly += line.Height;
+                    }
+                }
+            }
+            finally
+            {
+                if (state != null)
+                    gdi.Graphics.Restore(state);
+            }
+        }
+
+        void DrawHighlight(C1Graphics graphics, Graphics g, System.Drawing.Font font, string s, int start, double lx, double ly, double height)
+        {
+            if (Highlight == null)
+                return;
+            foreach (var h in Highlight)
+            {
+                var ranges = h.Range as C1.Win.BeldaTor.C1TextBlockRange;
+                if (ranges == null)
+                    continue;
+                foreach (var r in ranges)
+                {
+                    int a = Math.Max(r.StartPosition, start) - start;
+                    int b = (int)Math.Min((long)r.StartPosition + r.Length, (long)start + s.Length) - start;
+                    if (b <= a)
+                        continue;
+                    double x0 = lx + MeasureWidth(g, font, s.Substring(0, a));
+                    double w = MeasureWidth(g, font, s.Substring(a, b - a));
+                    if (h.Attrs.BackColor.A != 0)
+                        graphics.FillRectangle(h.Attrs.BackColor, new Rect(x0, ly, w, height));
+                    graphics.DrawString(s.Substring(a, b - a), font, h.Attrs.ForeColor.A != 0 ? h.Attrs.ForeColor : Color.Black, x0, ly);
+                }
+            }
+        }
+
+        /// <summary>What a point of the layout (pixels from its box's top left) hits: a character and the caret's places beside it.</summary>
+        public struct HitTestInfo
+        {
+            /// <summary>The character hit, from the start of the text, and its length (1; 0 in an empty text).</summary>
+            public int StartPosition;
+            public int Length;
+            /// <summary>The character's box.</summary>
+            public Rect Bounds;
+            /// <summary>The point is on the character's trailing half (the caret goes after it).</summary>
+            public bool IsTrailingHit;
+            /// <summary>The point is within the text's lines.</summary>
+            public bool IsInside;
+            public bool IsText;
+            /// <summary>The caret before and after the character (zero-width boxes as high as its line).</summary>
+            public Rect CaretCoordsBefore;
+            public Rect CaretCoordsAfter;
+
+            public int TextPosition { get { return IsTrailingHit ? StartPosition + 1 : StartPosition; } }
+        }
+
+        /// <summary>The character nearest a point (pixels from the box's top left) of the measured lines (MeasureLayout).</summary>
+        public HitTestInfo HitTest(double x, double y)
+        {
+            var hti = new HitTestInfo();
+            string text = GetText();
+            if (Lines.Count == 0)
+                return hti;
+            var g = MeasureGraphics();
+            double boxWidth, boxHeight, textHeight;
+            GetBox(out boxWidth, out boxHeight, out textHeight);
+            double ly = LinesY(boxHeight, textHeight);
+            int li = 0;
+            while (li < Lines.Count - 1 && y >= ly + Lines[li].Height)
+                ly += Lines[li++].Height;
+            var line = Lines[li];
+            string s = text.Substring(line.FirstCharIndex, line.Length).TrimEnd('\r', '\n');
+            double lx = LineX(line, boxWidth);
+            hti.IsInside = y >= LinesY(boxHeight, textHeight) && y < LinesY(boxHeight, textHeight) + textHeight && x >= lx && x < lx + line.Width;
+            using (var font = CreateFont())
+            {
+                int n = s.Length;
+                int c = Math.Max(0, n - 1);
+                double left = lx + MeasureWidth(g, font, s.Substring(0, c)), right = lx + line.Width;
+                for (int i = 0; i < n; i++)
+                {
+                    double r = lx + MeasureWidth(g, font, s.Substring(0, i + 1));
+                    if (x < r)
+                    {
+                        c = i;
+                        left = lx + MeasureWidth(g, font, s.Substring(0, i));
+                        right = r;
+                        break;
+                    }
+                }
+                hti.StartPosition = line.FirstCharIndex + c;
+                hti.Length = n == 0 ? 0 : 1;
+                hti.IsText = n > 0;
+                hti.IsTrailingHit = n > 0 && x >= (left + right) / 2;
+                hti.Bounds = new Rect(left, ly, right - left, line.Height);
+                hti.CaretCoordsBefore = new Rect(left, ly, 0, line.Height);
+                hti.CaretCoordsAfter = new Rect(right, ly, 0, line.Height);
+            }
+            return hti;
+        }
+
         /// <summary>Where a measured text splits: the lines before and the lines after a position.</summary>
         public struct SplitPositionInfo
         {
@@ -216,6 +423,12 @@ namespace C1.Win.BeldaTor.Util
         public static double ToPixelsY(this IC1TextMeasurementContext context, double value, UnitTypeEnum units) { return Unit.Convert(value, units, Dpi(context)); }
         public static double FromPixelsX(this IC1TextMeasurementContext context, double value, UnitTypeEnum units) { return Unit.Convert(value, Dpi(context), units); }
         public static double FromPixelsY(this IC1TextMeasurementContext context, double value, UnitTypeEnum units) { return Unit.Convert(value, Dpi(context), units); }
+
+        /// <summary>A new layout of its own on the context (the caller disposes it).</summary>
+        public static C1TextLayout CreateTextLayout(this IC1TextMeasurementContext context)
+        {
+            return new C1TextLayout(context);
+        }
 
         extension(IC1TextMeasurementContext context)
         {

@@ -5,6 +5,7 @@
 // declares another IC1TextMeasurementContext in C1.Win.BeldaTor (it is built only with -p:TryCore=1); its callers
 // (C1FreeLayoutDocumentRange, C1DXTextLayout*, TorveRexGraphics) name the one of C1.Win.BeldaTor.Util.
 using System;
+using System.Collections.Generic;
 using C1.Win.BeldaTor.Util;
 using C1.Win.Interop;
 
@@ -41,6 +42,20 @@ namespace C1.Win.BeldaTor
     }
 
     /// <summary>A span of characters: a start and a length; EndPosition is the last character in it.</summary>
+    /// <summary>The ranges of characters of one text block that a highlight covers (a bar code's caption, BarcodeExRenderer).</summary>
+    public class C1TextBlockRange : IEnumerable<C1TextRange>
+    {
+        public static readonly C1TextBlockRange Full = new C1TextBlockRange(C1TextRange.Full);
+
+        readonly IList<C1TextRange> _textRanges;
+
+        public C1TextBlockRange() { _textRanges = new List<C1TextRange>(); }
+        public C1TextBlockRange(params C1TextRange[] textRanges) { _textRanges = textRanges; }
+
+        public IEnumerator<C1TextRange> GetEnumerator() { return _textRanges.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+
     public struct C1TextRange
     {
         public static readonly C1TextRange Full = new C1TextRange(0, int.MaxValue);

@@ -9,9 +9,22 @@ using C1.Win.Interop;
 using Point = C1.Win.Interop.Point;
 using Size = C1.Win.Interop.Size;
 using DashStyle = C1.Win.BeldaTor.DashStyle;
+using Matrix = C1.Win.Interop.Matrix;
 
 namespace C1.Win.BeldaTor.Util
 {
+    /// <summary>How a surface smooths the edges it draws (Invalid: not known).</summary>
+    public enum SmoothingMode { Invalid = -1, Default = 0, HighSpeed = 1, HighQuality = 2, None = 3, AntiAlias = 4 }
+
+    /// <summary>The points a transform (014's C1.Win.Interop.Matrix: row vectors, OffsetX/OffsetY the translation) moves.</summary>
+    internal static class MatrixExt
+    {
+        public static Point Transform(this Matrix m, double x, double y)
+        {
+            return new Point(x * m.M11 + y * m.M21 + m.OffsetX, x * m.M12 + y * m.M22 + m.OffsetY);
+        }
+    }
+
     /// <summary>A clip region made by a graphics surface for its own SetClip.</summary>
     public interface IClipRegion : IDisposable
     {
@@ -33,6 +46,36 @@ namespace C1.Win.BeldaTor.Util
             return new Rect(ToPixelsX(rect.X, units), ToPixelsY(rect.Y, units), ToPixelsX(rect.Width, units), ToPixelsY(rect.Height, units));
         }
 
+        /// <summary>A turn by <paramref name="angle"/> degrees (clockwise on a page, whose y runs down) around (cx, cy).</summary>
+        internal static Matrix GetRotatedMatrix(float angle, double cx, double cy)
+        {
+            double a = angle * Math.PI / 180;
+            double cos = Math.Cos(a), sin = Math.Sin(a);
+            // quarter turns exactly, so turned boxes keep whole coordinates
+            if (angle % 90 == 0)
+            {
+                cos = Math.Round(cos);
+                sin = Math.Round(sin);
+            }
+            return new Matrix(cos, sin, -sin, cos, cx - cx * cos + cy * sin, cy - cx * sin - cy * cos);
+        }
+
+        /// <summary>The surface's smoothing; a surface that does not smooth gives Invalid and ignores the setting.</summary>
+        public virtual SmoothingMode GetSmoothingMode() { return SmoothingMode.Invalid; }
+        public virtual void SetSmoothingMode(SmoothingMode mode) { }
+
+        /// <summary>The text layout the surface measures and draws its text with, made once and reused.</summary>
+        public C1TextLayout TextLayout
+        {
+            get
+            {
+                var context = this as IC1TextMeasurementContext;
+                if (context == null)
+                    throw new NotSupportedException("This surface measures no text.");
+                return context.TextLayout;
+            }
+        }
+
         public abstract IPath CreatePath();
         public abstract IClipRegion CreateClipRegion(Rect bounds);
         public abstract IClipRegion CreateClipRegion(IPath path);
@@ -47,6 +90,23 @@ namespace C1.Win.BeldaTor.Util
             if (color.HasValue)
                 FillRectangle(color.Value, bounds);
         }
+        /// <summary>Fills the path's area with the brush: through a clip to the path on surfaces that do not fill paths.</summary>
+        public virtual void FillPath(C1Brush brush, IPath path)
+        {
+            using (var region = CreateClipRegion(path))
+            using (SetClip(region))
+                FillRectangle(brush, new Rect(-1e6, -1e6, 2e6, 2e6));
+        }
+
+        /// <summary>Strokes the rectangle's four sides.</summary>
+        public virtual void DrawRectangle(Rect bounds, Color color, double lineWidth, DashStyle style)
+        {
+            DrawLine(bounds.Left, bounds.Top, bounds.Right, bounds.Top, color, lineWidth, style);
+            DrawLine(bounds.Right, bounds.Top, bounds.Right, bounds.Bottom, color, lineWidth, style);
+            DrawLine(bounds.Right, bounds.Bottom, bounds.Left, bounds.Bottom, color, lineWidth, style);
+            DrawLine(bounds.Left, bounds.Bottom, bounds.Left, bounds.Top, color, lineWidth, style);
+        }
+
         public abstract void FillEllipse(C1Brush brush, Rect bounds);
         public abstract void DrawEllipse(Rect bounds, Color color, double lineWidth, DashStyle style);
         public abstract void DrawLine(double x1, double y1, double x2, double y2, Color color, double lineWidth, DashStyle style);
@@ -84,7 +144,7 @@ namespace C1.Win.BeldaTor.Util
                 throw new ArgumentNullException(nameof(graphics));
             _g = graphics;
             _g.PageUnit = GraphicsUnit.Pixel;
-            _g.SmoothingMode = SmoothingMode.AntiAlias;
+            _g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
         }
 
         public System.Drawing.Graphics Graphics { get { return _g; } }
@@ -110,6 +170,34 @@ namespace C1.Win.BeldaTor.Util
                 default: pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid; break;
             }
             return pen;
+        }
+
+        public override SmoothingMode GetSmoothingMode() { return (SmoothingMode)(int)_g.SmoothingMode; }
+
+        public override void SetSmoothingMode(SmoothingMode mode)
+        {
+            if (mode != SmoothingMode.Invalid)
+                _g.SmoothingMode = (System.Drawing.Drawing2D.SmoothingMode)(int)mode;
+        }
+
+        public override void FillPath(C1Brush brush, IPath path)
+        {
+            var color = FillColor(brush);
+            var p = path as GdiPath;
+            if (p == null)
+                throw new ArgumentException("The path was not made by this graphics.", nameof(path));
+            if (!color.HasValue)
+                return;
+            using (var b = new SolidBrush(color.Value))
+                _g.FillPath(b, p.Path);
+        }
+
+        public override void DrawRectangle(Rect bounds, Color color, double lineWidth, DashStyle style)
+        {
+            if (style == DashStyle.None)
+                return;
+            using (var pen = CreatePen(color, lineWidth, style))
+                _g.DrawRectangle(pen, (float)bounds.X, (float)bounds.Y, (float)bounds.Width, (float)bounds.Height);
         }
 
         public override IPath CreatePath() { return new GdiPath(); }

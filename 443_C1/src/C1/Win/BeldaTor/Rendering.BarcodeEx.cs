@@ -202,7 +202,7 @@ namespace C1.Win.BeldaTor
 						{
 							// This changes the shared engine's CodeType; GetBarEngine sets it
 							// again on the next call, so it must run before any later measurement.
-							engine.CodeType = _options.SupplementNumber.Length == 2 ? BarStyle.UpcSupplement2 : BarStyle.UpcSupplement5;
+							engine.CodeType = _options.SupplementNumber.Length == 2 ? BarStyle.Supplement_2_Digits : BarStyle.Supplement_5_Digits;
 							engine.DrawEx(device, new Rect(offs.X + metrics.SupplementBarcodeX, offs.Y, metrics.SupplementBarcodeWidth, metrics.Height), _options.SupplementNumber);
 						}
 					}
@@ -331,11 +331,11 @@ namespace C1.Win.BeldaTor
 				{
 					moduleSize = 60;
 				}
-				else if (codeType == CodeType.RssLimited)
+				else if (codeType == CodeType.RSSLimited)
 				{
 					moduleSize = 45;
 				}
-				else if (codeType == CodeType.Pdf417 || codeType == CodeType.MicroPdf417)
+				else if (codeType == CodeType.Pdf417 || codeType == CodeType.MicroPDF417)
 				{
 					moduleSize = 30;
 				}
@@ -358,12 +358,12 @@ namespace C1.Win.BeldaTor
 
 			switch (_options.GS1Composite.Type)
 			{
-				case GS1CompositeType.CompositeComponent_CC_A:
-					_barEngineDependent.CodeType = BarStyle.GS1Composite2dCodeA;
+				case GS1CompositeType.CCA:
+					_barEngineDependent.CodeType = BarStyle.cbsCCA;
 					break;
 
-				case GS1CompositeType.CompositeComponent_CC_C:
-					_barEngineDependent.CodeType = BarStyle.GS1Composite2dCodeC;
+				case GS1CompositeType.CCC:
+					_barEngineDependent.CodeType = BarStyle.cbsCCC;
 					break;
 			}
 
@@ -387,8 +387,8 @@ namespace C1.Win.BeldaTor
 			_barEngine.FixedModuleSize = (float)GetModuleSize(codeType);
 			// Brisaren28 takes an integer module size, so fractional pixel values are truncated.
 			_barEngine.Brisaren28ModuleSize = (int)_barEngine.FixedModuleSize;
-			_barEngine.GS1CompositeType = BarEngine.IsCompositeBarcode(codeType, _options.GS1Composite) ? GS1CompositeType.CompositeComponent_CC_A : GS1CompositeType.None;
-			_barEngine.CodeType = codeType;
+			_barEngine.GS1CompositeType = BarEngine.IsCompositeBarcode(codeType, _options.GS1Composite) ? GS1CompositeType.CCA : GS1CompositeType.None;
+			_barEngine.CodeType = (BarStyle)codeType;
 			_barEngine.TextAlign = _options.TextAlign;
 			_barEngine.CaptionPos = _options.CaptionPosition;
 			_barEngine.CaptionGrouping = _options.CaptionGrouping;
@@ -563,7 +563,7 @@ namespace C1.Win.BeldaTor
 
 					if (BarEngine.ContainsSupplementBarcode(codeType, _options.SupplementNumber))
 					{
-						engine.CodeType = _options.SupplementNumber.Length == 2 ? BarStyle.UpcSupplement2 : BarStyle.UpcSupplement5;
+						engine.CodeType = _options.SupplementNumber.Length == 2 ? BarStyle.Supplement_2_Digits : BarStyle.Supplement_5_Digits;
 						Size supplementSize = engine.CalculateSize2(device, _options.SupplementNumber);
 						// The spacing is rounded up to whole pixels, and the supplement starts
 						// after the main width plus this gap.
@@ -718,15 +718,15 @@ namespace C1.Win.BeldaTor
 				// angles.
 				switch (owner._options.BarCodeDirection)
 				{
-					case BarCodeDirection.Bottom:
+					case BarCodeDirection.BottomToTop:
 						m_Matrix = C1.Win.BeldaTor.Util.C1Graphics.GetRotatedMatrix(270f, center.X, center.Y);
 						break;
 
-					case BarCodeDirection.Left:
+					case BarCodeDirection.RightToLeft:
 						m_Matrix = C1.Win.BeldaTor.Util.C1Graphics.GetRotatedMatrix(180f, center.X, center.Y);
 						break;
 
-					case BarCodeDirection.Right:
+					case BarCodeDirection.TopToBottom:
 						m_Matrix = C1.Win.BeldaTor.Util.C1Graphics.GetRotatedMatrix(90f, center.X, center.Y);
 						break;
 
@@ -761,15 +761,15 @@ namespace C1.Win.BeldaTor
 				pt = m_Matrix.Transform(pt.X, pt.Y);
 				switch (m_Owner._options.BarCodeDirection)
 				{
-					case BarCodeDirection.Bottom:
+					case BarCodeDirection.BottomToTop:
 						tl.TextAngle = 90;
 						break;
 
-					case BarCodeDirection.Left:
+					case BarCodeDirection.RightToLeft:
 						tl.TextAngle = 180;
 						break;
 
-					case BarCodeDirection.Right:
+					case BarCodeDirection.TopToBottom:
 						tl.TextAngle = 270;
 						break;
 				}
@@ -778,16 +778,16 @@ namespace C1.Win.BeldaTor
 				// box; these shifts move it back to the top-left that the text layout draws from.
 				switch (m_Owner._options.BarCodeDirection)
 				{
-					case BarCodeDirection.Bottom:
+					case BarCodeDirection.BottomToTop:
 						pt.Y -= tl.Height;
 						break;
 
-					case BarCodeDirection.Left:
+					case BarCodeDirection.RightToLeft:
 						pt.X -= tl.Width;
 						pt.Y -= tl.Height;
 						break;
 
-					case BarCodeDirection.Right:
+					case BarCodeDirection.TopToBottom:
 						pt.X -= tl.Width;
 						break;
 				}
