@@ -1246,5 +1246,30 @@ namespace NetFx.Tests
                 }
             }
         }
+
+        [Fact]
+        public void APageWithABarCodeIsExportedAsPngThatDecodesBack()
+        {
+            InTempDir(dir =>
+            {
+                // a report's document: in twips, as the bar code's default sizes are
+                var doc = new BeldaTor { MeasurementUnits = UnitTypeEnum.Twip };
+                var page = new C1Page(doc) { FullWidth = 6000, FullHeight = 3000, PageNo = 1 };
+                var barcode = new RenderBarCode { Text = "PAGE-443", BarCodeType = BarCodeEnum.Code_128auto };
+                page.Fragments.Add(new RenderBarCodeFragment(barcode) { Bounds = new C1.Win.Interop.Rect(300, 300, 5400, 2400) });
+                var filter = (C1.Win.BeldaTor.Export.PngFilter)C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.NewExporter();
+                filter.Document = doc;
+                filter.Pages = new System.Collections.Generic.List<C1Page> { page };
+                filter.FileName = System.IO.Path.Combine(dir, "code.png");
+                filter.Export(null);
+                using (var bmp = new System.Drawing.Bitmap(filter.OutputFiles[0]))
+                {
+                    Assert.Contains(Enumerable.Range(0, bmp.Width), x => bmp.GetPixel(x, bmp.Height / 4).GetBrightness() < 0.5f);
+                    Assert.Equal("PAGE-443", Decode(bmp));
+                }
+            });
+            Assert.Equal(C1.BarCode.CodeType.Code_93, Utils.BarCodeEnumToCodeType(BarCodeEnum.Code93));
+            Assert.Equal(C1.BarCode.CodeType.RSSLimited, Utils.BarCodeEnumToCodeType(BarCodeEnum.RSSLimited));
+        }
     }
 }
