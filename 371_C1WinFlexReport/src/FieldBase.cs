@@ -407,7 +407,7 @@ namespace C1.Win.FlexReport
 			var barcode = new BarcodeExRenderer(ParentReport.MeasureContext, options, tf, UnitTypeEnum.Twip, false, ActualRightToLeft);
 			try
 			{
-				barcode.GetSize(text, Utils.BarCodeEnumToCodeType(barCode), out autoWidth, out autoHeight);
+				barcode.GetSize(text, C1.Win.BeldaTor.Utils.BarCodeEnumToCodeType(barCode), out autoWidth, out autoHeight);
 				autoWidth = (width != null) ? (double)width : Unit.Convert(autoWidth + 1, UnitTypeEnum.Pixel, UnitTypeEnum.Twip);
 				autoHeight = (height != null) ? (double)height : Unit.Convert(autoHeight + 1, UnitTypeEnum.Pixel, UnitTypeEnum.Twip);
 			}

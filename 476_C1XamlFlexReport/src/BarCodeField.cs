@@ -1,5 +1,16 @@
 using System;
 using System.ComponentModel;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.FlexReport.Serialization;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.BeldaTor.Util;
+using C1.Win.Interop;
+using Color = System.Drawing.Color;
+using BarcodeOptions = C1.Win.BeldaTor.BarcodeOptions;
+using BarCodeEnum = C1.Win.BeldaTor.BarCodeEnum;
+#else
 using Windows.UI;
 using C1.Xaml.Document;
 using C1.Xaml.FlexReport.Rendering;
@@ -9,15 +20,25 @@ using C1.Xaml.Document.Util;
 using Windows.Foundation;
 using BarcodeOptions = C1.Xaml.Document.BarcodeOptions;
 using BarCodeEnum = C1.Xaml.Document.BarCodeEnum;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// Reprents a field with barcode.
     /// </summary>
     public class BarCodeField : FieldBase, C1.BarCode.INotify
     {
+#if WINFORMS
+        // the document library's Code 39 (no BarCodeEnum names Barcode39)
+        private const BarCodeEnum c_DefBarCode = BarCodeEnum.Code39;
+#else
         private const BarCodeEnum c_DefBarCode = BarCodeEnum.Barcode39;
+#endif
         private const PictureAlignEnum c_DefAlign = PictureAlignEnum.LeftTop;
         private static readonly Color c_DefForeColor = C1Colors.Black;
         /// <summary>
@@ -310,7 +331,11 @@ namespace C1.Xaml.FlexReport
         internal class BarCodeStyleKey : StyleKey
         {
             public PictureAlignEnum Align;
+#if WINFORMS
+            public C1.Win.BeldaTor.Util.Font Font;
+#else
             public C1.Xaml.Document.Util.Font Font;
+#endif
             public Color ForeColor;
 
             public override void BuildStyle(Style style)
@@ -320,7 +345,12 @@ namespace C1.Xaml.FlexReport
                 ImageAlignHorzEnum horz;
                 ImageAlignVertEnum vert;
                 Utils.PictureAlignToDocAlign(Align, out horz, out vert);
+#if WINFORMS
+                // the document library's image alignment takes its stretch, aspect and tile flags too (all off)
+                style.ImageAlign = new ImageAlign(horz, vert, false, false, false, false, false);
+#else
                 style.ImageAlign = new ImageAlign(horz, vert);
+#endif
                 style.ForeColor = ForeColor;
 
                 StyleKeyBase.ApplyFont(Font, style);

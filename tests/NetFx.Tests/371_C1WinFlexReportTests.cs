@@ -256,7 +256,7 @@ namespace NetFx.Tests.FlexReport
         }
     }
 
-#if TRYREPORT // the report itself builds with -p:TryReport=1 once the bar code and chart engines and the RTF, DOCX, metafile, XLS and XLSX exporters stand in a part
+#if TRYREPORT // the report itself builds with -p:TryReport=1 once the chart engine and the metafile, XLS and XLSX exporters stand in a part
     // A report: a definition loaded from XML, bound to a DataTable, generated into pages and exported to PNG and PDF.
     public class FlexReportJobTests
     {
@@ -326,6 +326,35 @@ namespace NetFx.Tests.FlexReport
             Assert.Contains("Total 3600", text); // 1 + 3 + ... + 119
             Assert.Contains("Total 3660", text); // 2 + 4 + ... + 120
             Assert.Contains("Page 2 of " + report.PageCount, text);
+        }
+
+        // A bar code field: each row's name drawn as a Code 128 symbol (443's RenderBarCode through BarcodeExRenderer over
+        // 382's engine), exported to PNG and read back by ZXing.
+        [Fact]
+        public void BarCodeFieldDrawsEachRowsSymbol()
+        {
+            var table = new System.Data.DataTable("Codes");
+            table.Columns.Add("Name", typeof(string));
+            table.Rows.Add("FR-371");
+            var report = new BraneLia { ReportName = "Codes" };
+            report.DataSource.SetRecordset(table);
+            report.Sections.Detail.Height = 1600;
+            var field = new BarCodeField { Name = "code", BarCode = C1.Win.BeldaTor.BarCodeEnum.Code_128auto, Left = 0, Top = 0, Width = 6000, Height = 1500 };
+            field.Text.Expression = "Name";
+            report.Sections.Detail.Fields.Add(field);
+            report.Render();
+            string dir = Path.Combine(Path.GetTempPath(), "s371f_report");
+            Directory.CreateDirectory(dir);
+            var png = new PngFilter { FileName = Path.Combine(dir, "codes.png") };
+            report.RenderToFilter(png);
+            using (var bmp = new System.Drawing.Bitmap(png.OutputFiles[0]))
+            {
+                var reader = new ZXing.BarcodeReader();
+                reader.Options.TryHarder = true;
+                var result = reader.Decode(bmp);
+                Assert.NotNull(result);
+                Assert.Equal("FR-371", result.Text);
+            }
         }
     }
 #endif

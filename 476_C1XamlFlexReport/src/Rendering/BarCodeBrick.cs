@@ -1,7 +1,16 @@
+#if !WINFORMS
 using Windows.Foundation;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+#else
 namespace C1.Xaml.FlexReport.Rendering
+#endif
 {
+#if WINFORMS
+    using Document = C1.Win.BeldaTor;
+#endif
     /// <summary>
     /// Bar code that can be cut at any position in both directions; pieces show parts of one image
     /// through content offsets.
