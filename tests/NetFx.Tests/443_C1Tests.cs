@@ -1268,8 +1268,8 @@ namespace NetFx.Tests
                     Assert.Equal("PAGE-443", Decode(bmp));
                 }
             });
-            Assert.Equal(C1.BarCode.CodeType.Code_93, Utils.BarCodeEnumToCodeType(BarCodeEnum.Code93));
-            Assert.Equal(C1.BarCode.CodeType.RSSLimited, Utils.BarCodeEnumToCodeType(BarCodeEnum.RSSLimited));
+            Assert.Equal(C1.BarCode.CodeType.Code_93, C1.Win.BeldaTor.Utils.BarCodeEnumToCodeType(BarCodeEnum.Code93));
+            Assert.Equal(C1.BarCode.CodeType.RSSLimited, C1.Win.BeldaTor.Utils.BarCodeEnumToCodeType(BarCodeEnum.RSSLimited));
         }
     }
 }
