@@ -1,22 +1,27 @@
 using System;
 using System.Globalization;
 using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Export;
 using C1.Win.FlexReport;
 using C1.Win.FlexReport.ScriptEngine;
 
 namespace Examples
 {
     /// <summary>
-    /// 371_C1WinFlexReport (C1.Win.FlexReport.4: only the report's event data builds; the report class and its object
-    /// model need the report engine, in no Windows Forms part): a script error's data as the report raises it, handled
-    /// by default when it is not fatal; a page event outside any section; with 443's ForFlexReport.cs in its build, a
-    /// field link that runs a script, encoded as "CA:" text and parsed back; the report's script engine (linked from
-    /// 476) evaluating a field's expressions over a record and running a global script's function.
+    /// 371_C1WinFlexReport (C1.Win.FlexReport.4, built by 476's project): a report of orders bound to a DataTable,
+    /// grouped by category with each group's total and "Page n of m" footers, generated and exported to PDF and PNG;
+    /// the formats the report lists, XLSX (the workbook library's licence check refuses here) and the metafile (Mono
+    /// has no GetEnhMetaFileBits); a script error's data as the report raises it, handled by default when it is not
+    /// fatal; a page event outside any section; a field link that runs a script, encoded as "CA:" text and parsed
+    /// back; the report's script engine evaluating a field's expressions over a record and running a global script's
+    /// function.
     /// </summary>
     public static class FlexReport
     {
         public static void Run(string[] args)
         {
+            RunReport();
+
             var error = new InvalidOperationException("Field1.Text: unknown name 'Qty'");
             var warning = new ReportErrorEventArgs(1, error, false);
             var fatal = new ReportErrorEventArgs(1, error, true);
@@ -33,6 +38,58 @@ namespace Examples
             engine.Execute(new Script("Function Discounted(ByVal p)\nDiscounted = p * 0.8\nEnd Function", "Report.GlobalScripts", true));
             foreach (var expr in new[] { "Product & \" x \" & Qty", "Format(Price * Qty, \"#,##0.00\")", "IIf(Qty > 10, \"bulk\", \"single\")", "Discounted(Price)" })
                 Console.WriteLine("{0} = {1}", expr, engine.Evaluate(expr));
+        }
+
+        // A report built in code over a DataTable: generated, exported, and offered in each format it lists.
+        private static void RunReport()
+        {
+            var table = new System.Data.DataTable("Orders");
+            table.Columns.Add("Category", typeof(string));
+            table.Columns.Add("Product", typeof(string));
+            table.Columns.Add("Price", typeof(double));
+            for (int i = 0; i < 60; i++)
+                table.Rows.Add(i % 3 == 0 ? "Beverages" : "Condiments", "Product " + i, 2.5 * (i + 1));
+            var report = new BraneLia { ReportName = "Orders" };
+            report.DataSource.SetRecordset(table);
+            var group = new Group { Name = "byCategory", GroupBy = "Category", Sort = SortEnum.Ascending };
+            report.Groups.Add(group);
+            group.SectionHeader.Visible = group.SectionFooter.Visible = report.Sections.PageFooter.Visible = true;
+            group.SectionHeader.Height = group.SectionFooter.Height = report.Sections.PageFooter.Height = report.Sections.Detail.Height = 300;
+            group.SectionHeader.Fields.Add("category", "=Category", 0, 0, 3000, 300);
+            report.Sections.Detail.Fields.Add("product", "=Product", 300, 0, 2500, 300);
+            report.Sections.Detail.Fields.Add("price", "=Format(Price, \"0.00\")", 3000, 0, 1500, 300);
+            group.SectionFooter.Fields.Add("total", "=\"Total \" & Format(Sum(Price), \"0.00\")", 0, 0, 4500, 300);
+            report.Sections.PageFooter.Fields.Add("page", "=\"Page \" & [Page] & \" of \" & [Pages]", 0, 0, 3000, 300);
+            report.Render();
+            Console.WriteLine("report \"{0}\": {1} records, {2} pages", report.ReportName, table.Rows.Count, report.PageCount);
+
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "FlexReportExample");
+            System.IO.Directory.CreateDirectory(dir);
+            var pdf = new PdfFilter { FileName = System.IO.Path.Combine(dir, "orders.pdf") };
+            report.RenderToFilter(pdf);
+            var png = new PngFilter { FileName = System.IO.Path.Combine(dir, "orders.png") };
+            report.RenderToFilter(png);
+            Console.WriteLine("exported: {0} ({1} bytes); {2} PNG page(s), first {3}", pdf.FileName,
+                new System.IO.FileInfo(pdf.FileName).Length, png.OutputFiles.Count, png.OutputFiles[0]);
+
+            Console.Write("formats:");
+            foreach (var p in report.SupportedExportProviders)
+                Console.Write(" {0}", p.DefaultExtension);
+            Console.WriteLine();
+            foreach (var provider in new[] { ExportProvider.XlsxExportProvider, ExportProvider.MetafileExportProvider })
+            {
+                var filter = provider.NewExporter();
+                filter.FileName = System.IO.Path.Combine(dir, "orders." + provider.DefaultExtension);
+                try
+                {
+                    report.RenderToFilter(filter);
+                    Console.WriteLine("{0}: {1}", provider.FormatName, filter.FileName);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("{0}: refused ({1}: {2})", provider.FormatName, e.GetType().Name, e.Message);
+                }
+            }
         }
 
         // The current record's fields, as the report's script context hands them to the engine.

@@ -256,11 +256,10 @@ namespace NetFx.Tests.FlexReport
         }
     }
 
-#if TRYREPORT // the report itself builds with -p:TryReport=1 once the chart engine and the metafile, XLS and XLSX exporters stand in a part
     // A report: a definition loaded from XML, bound to a DataTable, generated into pages and exported to PNG and PDF.
     public class FlexReportJobTests
     {
-        const string Definition = "<Reports><FormatVersion>1.0 1.0.0.0</FormatVersion><Report><Name>Orders</Name>" +
+        internal const string Definition = "<Reports><FormatVersion>1.0 1.0.0.0</FormatVersion><Report><Name>Orders</Name>" +
             "<DataSourceName>Main</DataSourceName><DataSources><DataSource><Name>Main</Name></DataSource></DataSources>" +
             "<Sections><Section><Name>Detail</Name><SubSections><SubSection><Height>300</Height></SubSection></SubSections><Type>Detail</Type></Section>" +
             "<Section><Name>Header</Name><SubSections><SubSection /></SubSections><Type>Header</Type></Section>" +
@@ -272,14 +271,20 @@ namespace NetFx.Tests.FlexReport
             "<Field><Name>fPrice</Name><Section>Detail</Section><Left>2100</Left><Top>0</Top><Width>1500</Width><Height>300</Height><Text><Expression>Price</Expression></Text></Field>" +
             "</Fields></Report></Reports>";
 
-        [Fact]
-        public void ReportIsLoadedBoundGeneratedAndExported()
+        internal static System.Data.DataTable OrdersTable()
         {
             var table = new System.Data.DataTable("Orders");
             table.Columns.Add("Name", typeof(string));
             table.Columns.Add("Price", typeof(double));
             table.Rows.Add("Apple", 1.5);
             table.Rows.Add("Pear", 2.25);
+            return table;
+        }
+
+        [Fact]
+        public void ReportIsLoadedBoundGeneratedAndExported()
+        {
+            var table = OrdersTable();
             var report = new BraneLia();
             report.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(Definition)), "Orders");
             report.DataSource.SetRecordset(table);
@@ -357,5 +362,89 @@ namespace NetFx.Tests.FlexReport
             }
         }
     }
-#endif
+    // The report's other export formats that BraneLia lists: XLS and XLSX (written over the workbook library C1.ZenraFen)
+    // and the metafile (443's MetafileFilter).
+    public class FlexReportExportFormatTests
+    {
+        static BraneLia OrdersReport()
+        {
+            var report = new BraneLia();
+            report.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(FlexReportJobTests.Definition)), "Orders");
+            report.DataSource.SetRecordset(FlexReportJobTests.OrdersTable());
+            report.Render();
+            return report;
+        }
+
+        static string OutPath(string name)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "s371f_report");
+            Directory.CreateDirectory(dir);
+            string path = Path.Combine(dir, name);
+            File.Delete(path);
+            return path;
+        }
+
+        [Fact]
+        public void ExcelAndMetafileFormatsAreListedWithTheirFilters()
+        {
+            var providers = new BraneLia().SupportedExportProviders;
+            Assert.Contains(ExportProvider.XlsExportProvider, providers);
+            Assert.Contains(ExportProvider.XlsxExportProvider, providers);
+            Assert.Contains(ExportProvider.MetafileExportProvider, providers);
+            Assert.Equal("xls", ExportProvider.XlsExportProvider.DefaultExtension);
+            Assert.Equal("xlsx", ExportProvider.XlsxExportProvider.DefaultExtension);
+            var xls = (XlsFilter)ExportProvider.XlsExportProvider.NewExporter();
+            var xlsx = (XlsFilter)ExportProvider.XlsxExportProvider.NewExporter();
+            Assert.False(xls.OpenXml);
+            Assert.True(xlsx.OpenXml);
+            Assert.Same(ExportProvider.XlsxExportProvider, xlsx.ExportProvider);
+            Assert.IsType<MetafileFilter>(ExportProvider.MetafileExportProvider.NewExporter());
+        }
+
+        // The export makes its workbook first: the workbook's licence check refuses here, before any file is written.
+        [Fact]
+        public void ExcelExportStopsAtTheWorkbooksLicenceCheck()
+        {
+            var report = OrdersReport();
+            string file = OutPath("orders.xlsx");
+            var filter = (XlsFilter)ExportProvider.XlsxExportProvider.NewExporter();
+            filter.FileName = file;
+            Assert.Throws<System.ComponentModel.LicenseException>(() => report.RenderToFilter(filter));
+            Assert.False(File.Exists(file));
+            Assert.False(report.IsBusy);
+        }
+
+        // Each page recorded as an EMF (a file a page here, in place of the default zip). Mono's GDI+ records the page
+        // but has no GetEnhMetaFileBits to give its bytes: there the export refuses with NotSupportedException and
+        // writes nothing.
+        [Fact]
+        public void MetafileExportWritesEachPageOrRefusesWithoutGdi()
+        {
+            var report = OrdersReport();
+            string file = OutPath("orders.emf"), page1 = OutPath("orders_page1.emf");
+            var filter = new MetafileFilter { FileName = file, UseZipForMultipleFiles = false };
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                var e = Assert.Throws<NotSupportedException>(() => report.RenderToFilter(filter));
+                Assert.IsType<EntryPointNotFoundException>(e.InnerException);
+                Assert.False(File.Exists(page1));
+                return;
+            }
+            report.RenderToFilter(filter);
+            byte[] data = File.ReadAllBytes(page1);
+            Assert.Equal(" EMF", System.Text.Encoding.ASCII.GetString(data, 40, 4));
+        }
+
+        // A legacy (C1Report) definition's chart field: the chart field is not built, so the import refuses.
+        [Fact]
+        public void LegacyChartFieldIsRefused()
+        {
+            const string legacy = "<Reports><Report><Name>Old</Name><Fields><Field><Name>chart1</Name>" +
+                "<CustomField><Type>C1.C1Report.CustomFields.Chart</Type></CustomField></Field></Fields></Report></Reports>";
+            var report = new BraneLia();
+            var e = Record.Exception(() => report.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(legacy)), "Old"));
+            Assert.NotNull(e);
+            Assert.IsType<NotSupportedException>(e.GetBaseException());
+        }
+    }
 }

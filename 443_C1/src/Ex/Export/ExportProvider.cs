@@ -1,5 +1,5 @@
 // Written from the callers (443's export providers in PngFilter, BmpFilter, GifFilter, JpegFilter, MetafileFilter,
-// PdfExportProvider, RtfExportProvider, DocxExportProvider and the filters' ExportProvider properties; 371's
+// PdfExportProvider, RtfExportProvider, DocxExportProvider, MetafileExportProvider and the filters' ExportProvider properties; 371's
 // FlexReport lists them as its supported formats): an export format, its name and file extension, the filter that
 // writes it and its options dialog, with one shared instance a format.
 using System;
@@ -12,9 +12,7 @@ namespace C1.Win.BeldaTor.Export
         public static readonly ExportProvider HtmlExportProvider = new HtmlExportProvider();
         public static readonly ExportProvider RtfExportProvider = new RtfExportProvider();
         public static readonly ExportProvider DocxExportProvider = new DocxExportProvider();
-#if TRYCORE // its filter is built with -p:TryCore=1 only
         public static readonly ExportProvider MetafileExportProvider = new MetafileExportProvider();
-#endif
         public static readonly ExportProvider BmpExportProvider = new BmpExportProvider();
         public static readonly ExportProvider PngExportProvider = new PngExportProvider();
         public static readonly ExportProvider JpegExportProvider = new JpegExportProvider();

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 
 using C1.Win.BeldaTor.Util;
+using GraphicsHolder = C1.FenleVelClient.GraphicsHolder; // 104_C1, as RasterImageFilter
 
 namespace C1.Win.BeldaTor.Export
 {
