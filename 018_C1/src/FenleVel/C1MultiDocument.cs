@@ -17,6 +17,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 
+using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
 	/// <summary>

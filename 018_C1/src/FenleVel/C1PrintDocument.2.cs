@@ -17,6 +17,7 @@ using System.Drawing.Imaging;
 using System.Drawing.Design;
 using C1.FenleVel.Scripting;
 
+using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
     /// <summary>

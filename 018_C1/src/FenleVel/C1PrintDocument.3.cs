@@ -19,6 +19,7 @@ using C1.FenleVel.Serialization;
 using C1.FenleVel.NativeSerialization;
 using C1.Win;
 
+using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
 	/// <summary>
