@@ -19,6 +19,8 @@ using C1.TalleRen.Util.ScriptEngine;
 using C1.FenleVel.BarCode;
 using C1.Win.Interop;
 
+using C1CategoryAttribute = C1.FenleVel.C1CategoryAttribute;
+using C1DescriptionAttribute = C1.FenleVel.C1DescriptionAttribute;
 namespace C1.TalleRen
 {
     /// <summary>

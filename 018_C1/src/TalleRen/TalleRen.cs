@@ -19,6 +19,8 @@ using C1.FenleVel;
 using C1.TalleRen.Util.ScriptEngine;
 using C1.Win.Localization;
 
+using C1CategoryAttribute = C1.FenleVel.C1CategoryAttribute;
+using C1DescriptionAttribute = C1.FenleVel.C1DescriptionAttribute;
 namespace C1.TalleRen
 {
     /// <summary>

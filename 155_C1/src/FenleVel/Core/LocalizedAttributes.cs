@@ -19,6 +19,12 @@ namespace C1.FenleVel
         {
         }
 
+        /// <summary>The name is the key in the given string table (018's report classes name TalleRenStrings).</summary>
+        public C1CategoryAttribute(Type stringsType, string name)
+            : base(stringsType, name, name)
+        {
+        }
+
         public C1CategoryAttribute(Type stringsType, string key, string name)
             : base(stringsType, key, name)
         {

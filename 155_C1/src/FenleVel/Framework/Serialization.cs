@@ -61,11 +61,32 @@ namespace C1.FenleVel.Serialization
     {
         private readonly string _itemName;
         private readonly Type _itemType;
+        private readonly bool _flatten;
+        private readonly bool _asProperties;
 
         public C1CollectionSerializationAttribute(string itemName, Type itemType)
         {
             _itemName = itemName;
             _itemType = itemType;
+        }
+
+        /// <summary>The print document's form (its tables' rows and columns): whether the items stand in
+        /// the owner's element with no element of the collection's own, and whether they are written as
+        /// the owner's properties.</summary>
+        public C1CollectionSerializationAttribute(bool flatten, bool asProperties)
+        {
+            _flatten = flatten;
+            _asProperties = asProperties;
+        }
+
+        public bool Flatten
+        {
+            get { return _flatten; }
+        }
+
+        public bool AsProperties
+        {
+            get { return _asProperties; }
         }
 
         public string ItemName
