@@ -13,7 +13,7 @@ namespace C1.FenleVel
     /// streams and what the brush serializer reads from brushes and matrices. Written from the
     /// engine's callers (members they call only).
     /// </summary>
-    internal static class GraphicsUtils
+    internal static partial class GraphicsUtils
     {
         /// <summary>
         /// The RDL text of a colour, which <see cref="TryParseRdlColor"/> reads back.

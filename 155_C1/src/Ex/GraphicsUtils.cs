@@ -1,0 +1,58 @@
+// GraphicsUtils' members that only the engine's files call (the rest is src/FenleVel/Core/GraphicsUtils.cs):
+// written from their callers (the exporters, the anchors, the measuring of pages). Compiled only with -p:TryCore=1.
+using System.Drawing;
+
+namespace C1.FenleVel
+{
+    internal static partial class GraphicsUtils
+    {
+        private static float s_screenDpiX;
+        private static float s_screenDpiY;
+
+        /// <summary>The screen's horizontal resolution (read once from the desktop's graphics; 96 where there is
+        /// no display).</summary>
+        public static float ScreenDpiX
+        {
+            get
+            {
+                EnsureScreenDpi();
+                return s_screenDpiX;
+            }
+        }
+
+        /// <summary>The screen's vertical resolution.</summary>
+        public static float ScreenDpiY
+        {
+            get
+            {
+                EnsureScreenDpi();
+                return s_screenDpiY;
+            }
+        }
+
+        private static void EnsureScreenDpi()
+        {
+            if (s_screenDpiX > 0)
+                return;
+            try
+            {
+                using (Graphics g = Graphics.FromHwnd(System.IntPtr.Zero))
+                {
+                    s_screenDpiY = g.DpiY;
+                    s_screenDpiX = g.DpiX;
+                }
+            }
+            catch (System.Exception)
+            {
+                s_screenDpiY = 96;
+                s_screenDpiX = 96;
+            }
+        }
+
+        /// <summary>Whether a colour paints nothing: unset or fully transparent.</summary>
+        public static bool IsColorEmpty(Color color)
+        {
+            return color.IsEmpty || color.A == 0;
+        }
+    }
+}
