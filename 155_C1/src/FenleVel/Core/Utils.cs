@@ -14,7 +14,7 @@ namespace C1.FenleVel
     /// serialized objects store in attributes, and the zlib compression of stored binary data.
     /// Written from the engine's callers (members they call only).
     /// </summary>
-    internal static class Utils
+    internal static partial class Utils
     {
         private static readonly NumberFormatInfo s_floatFormatInfo = CreateFloatFormatInfo();
 

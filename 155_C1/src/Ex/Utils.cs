@@ -1,0 +1,256 @@
+// C1.FenleVel.Utils' members that only the engine's files call (the rest is src/FenleVel/Core/Utils.cs): unit
+// conversion and rounding of the layout's lengths, the colour tests, byte flags, value conversions of the
+// expression evaluators, and the document a print document, report or exporter's document stands for. Written
+// from their callers (the fragments, text layout, exporters, LengthExp, the RDL script engine). Compiled only
+// with -p:TryCore=1.
+using System;
+using System.Collections.Specialized;
+using System.Drawing;
+using System.Globalization;
+
+namespace C1.FenleVel
+{
+    internal static partial class Utils
+    {
+        public static readonly Color TransparentColor = Color.Transparent;
+        public static readonly Color WhiteColor = Color.White;
+        public static readonly Color BlackColor = Color.Black;
+
+        #region units
+
+        /// <summary>
+        /// The length of one inch in <paramref name="unit"/>; a pixel's size is the resolution <paramref name="dpi"/>.
+        /// Document units are the engine's 1/300 inch, Default stands for them; Display is 1/75 inch. The units
+        /// that take a font (Em, Ex, LineSpacing) have no fixed size and throw.
+        /// </summary>
+        private static double PerInch(UnitTypeEnum unit, double dpi)
+        {
+            if (unit == UnitTypeEnum.Pixel)
+            {
+                if (dpi <= 0)
+                    throw new ArgumentOutOfRangeException("dpi");
+                return dpi;
+            }
+            double[] fixedSizes = { 300, 300, 1, 25.4, 6, double.NaN, 72, 1440, 100, 75, 2.54 };
+            int i = (int)unit;
+            if (i < 0 || i >= fixedSizes.Length)
+                throw new ArgumentException(unit.ToString(), "unit");
+            return fixedSizes[i];
+        }
+
+        /// <summary>A length in <paramref name="from"/> units at <paramref name="fromDpi"/> as a length in
+        /// <paramref name="to"/> units at <paramref name="toDpi"/> (a resolution is read only for pixels).</summary>
+        public static double ConvertUnits(double value, UnitTypeEnum from, UnitTypeEnum to, float fromDpi, float toDpi)
+        {
+            if (from == to && (from != UnitTypeEnum.Pixel || fromDpi == toDpi))
+                return value;
+            return value / PerInch(from, fromDpi) * PerInch(to, toDpi);
+        }
+
+        /// <summary>A length converted at one resolution on both sides.</summary>
+        public static double ConvertUnits(double value, UnitTypeEnum from, UnitTypeEnum to, float dpi)
+        {
+            return ConvertUnits(value, from, to, dpi, dpi);
+        }
+
+        /// <summary>A length converted between units with no pixels.</summary>
+        public static double ConvertUnits(double value, UnitTypeEnum from, UnitTypeEnum to)
+        {
+            return ConvertUnits(value, from, to, 0f, 0f);
+        }
+
+        public static PointD ConvertUnits(PointD value, UnitTypeEnum from, UnitTypeEnum to, float fromDpiX, float fromDpiY, float toDpiX, float toDpiY)
+        {
+            return new PointD(ConvertUnits(value.X, from, to, fromDpiX, toDpiX), ConvertUnits(value.Y, from, to, fromDpiY, toDpiY));
+        }
+
+        /// <summary>The name the text layout uses for converting a point.</summary>
+        public static PointD ConvertPoint(PointD value, UnitTypeEnum from, UnitTypeEnum to, float fromDpiX, float fromDpiY, float toDpiX, float toDpiY)
+        {
+            return ConvertUnits(value, from, to, fromDpiX, fromDpiY, toDpiX, toDpiY);
+        }
+
+        public static SizeD ConvertUnits(SizeD value, UnitTypeEnum from, UnitTypeEnum to, float fromDpiX, float fromDpiY, float toDpiX, float toDpiY)
+        {
+            return new SizeD(ConvertUnits(value.Width, from, to, fromDpiX, toDpiX), ConvertUnits(value.Height, from, to, fromDpiY, toDpiY));
+        }
+
+        public static RectangleD ConvertUnits(RectangleD value, UnitTypeEnum from, UnitTypeEnum to, float fromDpiX, float fromDpiY, float toDpiX, float toDpiY)
+        {
+            return new RectangleD(
+                ConvertUnits(new PointD(value.X, value.Y), from, to, fromDpiX, fromDpiY, toDpiX, toDpiY),
+                ConvertUnits(new SizeD(value.Width, value.Height), from, to, fromDpiX, fromDpiY, toDpiX, toDpiY));
+        }
+
+        /// <summary>A rectangle converted at one horizontal and one vertical resolution on both sides.</summary>
+        public static RectangleD ConvertUnits(RectangleD value, UnitTypeEnum from, UnitTypeEnum to, float dpiX, float dpiY)
+        {
+            return ConvertUnits(value, from, to, dpiX, dpiY, dpiX, dpiY);
+        }
+
+        public static SizeD ConvertUnits(SizeD value, UnitTypeEnum from, UnitTypeEnum to, float dpiX, float dpiY)
+        {
+            return ConvertUnits(value, from, to, dpiX, dpiY, dpiX, dpiY);
+        }
+
+        /// <summary>The nearest whole number (halves to even, as Math.Round).</summary>
+        public static int Round(double value)
+        {
+            return (int)Math.Round(value);
+        }
+
+        public static Point Round(PointD value)
+        {
+            return new Point(Round(value.X), Round(value.Y));
+        }
+
+        public static Size Round(SizeD value)
+        {
+            return new Size(Round(value.Width), Round(value.Height));
+        }
+
+        /// <summary>The rectangle whose edges are the rounded edges (so neighbours stay adjacent).</summary>
+        public static Rectangle Round(RectangleD value)
+        {
+            int left = Round(value.Left);
+            int top = Round(value.Top);
+            return new Rectangle(left, top, Round(value.Right) - left, Round(value.Bottom) - top);
+        }
+
+        public static RectangleD RectangleDFromCorners(double left, double top, double right, double bottom)
+        {
+            return new RectangleD(left, top, right - left, bottom - top);
+        }
+
+        /// <summary>An angle in degrees brought into [0, 360).</summary>
+        public static float NormalizeAngle(float angle)
+        {
+            float a = angle % 360f;
+            return a < 0 ? a + 360f : a;
+        }
+
+        #endregion
+
+        #region colours
+
+        /// <summary>Whether the colour is unset.</summary>
+        public static bool IsColorEmpty(Color color)
+        {
+            return color.IsEmpty;
+        }
+
+        /// <summary>Whether the colour paints nothing (unset colours included).</summary>
+        public static bool IsColorTransparent(Color color)
+        {
+            return color.A == 0;
+        }
+
+        public static bool IsColorWhite(Color color)
+        {
+            return color.ToArgb() == WhiteColor.ToArgb();
+        }
+
+        public static bool IsColorBlack(Color color)
+        {
+            return color.ToArgb() == BlackColor.ToArgb();
+        }
+
+        /// <summary>Equal by their ARGB value (a named and an unnamed colour alike), an unset colour only to an
+        /// unset one.</summary>
+        public static bool IsColorEquals(Color a, Color b)
+        {
+            return a.IsEmpty == b.IsEmpty && a.ToArgb() == b.ToArgb();
+        }
+
+        #endregion
+
+        #region flags
+
+        public static bool HasFlag(int flags, int flag)
+        {
+            return (flags & flag) == flag;
+        }
+
+        public static bool HasByteFlag(byte flags, int flag)
+        {
+            return (flags & flag) == flag;
+        }
+
+        public static void SetByteFlag(ref byte flags, int flag, bool value)
+        {
+            flags = value ? (byte)(flags | flag) : (byte)(flags & ~flag);
+        }
+
+        #endregion
+
+        #region values
+
+        /// <summary>Whether the evaluators take the value as a number (the CLR numeric types; text is no
+        /// number).</summary>
+        public static bool IsNumericValue(object value)
+        {
+            return IsNumber(value);
+        }
+
+        /// <summary>The value as a double: numbers and booleans converted, text parsed as invariant text, null
+        /// and DBNull as 0.</summary>
+        public static double ToDoubleValue(object value)
+        {
+            if (value == null || value is DBNull)
+                return 0;
+            return Convert.ToDouble(value, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The value as invariant text for messages; null as an empty string.</summary>
+        public static string ObjToString(object value)
+        {
+            return value == null ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        public static string EmptyIfNull(string s)
+        {
+            return s ?? string.Empty;
+        }
+
+        public static bool TryParseInt(string s, out int value)
+        {
+            return int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
+        }
+
+        public static string[] StringCollectionToArray(StringCollection strings)
+        {
+            if (strings == null)
+                return null;
+            string[] result = new string[strings.Count];
+            strings.CopyTo(result, 0);
+            return result;
+        }
+
+        #endregion
+
+        #region documents
+
+        /// <summary>The print document that <paramref name="document"/> is or that a report renders into;
+        /// null for anything else.</summary>
+        public static C1PrintDocument AsC1PrintDocument(object document)
+        {
+            C1PrintDocument doc = document as C1PrintDocument;
+            if (doc != null)
+                return doc;
+            C1.TalleRen.TalleRen report = document as C1.TalleRen.TalleRen;
+            return report == null ? null : report.BeldaTor;
+        }
+
+        public static bool IsC1PrintDocument(object document)
+        {
+            return AsC1PrintDocument(document) != null;
+        }
+
+        public static bool IsC1PrintDocumentType(Type type)
+        {
+            return type != null && (typeof(C1PrintDocument).IsAssignableFrom(type) || typeof(C1.TalleRen.TalleRen).IsAssignableFrom(type));
+        }
+
+        #endregion
+    }
+}
