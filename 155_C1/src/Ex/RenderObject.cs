@@ -1,0 +1,612 @@
+// In no part: the newer engine's bases of every render object and of the fragments a render object lays out
+// into, written from their derived classes (015, 017, 019, 519 and 155's RenderArea, RenderTable, RenderField,
+// RenderBarCode, RenderSection, RenderRdlChart, RenderInputBase, the text and field fragments ...) and their
+// callers: the members the derived classes override and call, with the behaviour of a plain object (no children,
+// no content). Compiled only with -p:TryCore=1.
+using System;
+using System.Drawing;
+using C1.FenleVel.DataBinding;
+using C1.FenleVel.NativeSerialization;
+using C1.FenleVel.Scripting;
+
+namespace C1.FenleVel
+{
+    /// <summary>The base of the objects a document's body holds: its owner document, its parent, its name, its
+    /// size and its split rules, which each kind of object sets through the GetDefault... calls.</summary>
+    public abstract partial class RenderObject : IStyleOwner
+    {
+        private C1PrintDocument _document;
+        private RenderObject _parent;
+        private string _name;
+        private int _flags;
+        private Unit _width;
+        private Unit _height;
+        private SplitBehaviorEnum _splitHorzBehavior;
+        private SplitBehaviorEnum _splitVertBehavior;
+        private Unit _x;
+        private Unit _y;
+        private int _zOrder;
+        private Style _style;
+        private RenderFragmentCollection _fragments;
+        private FragmentResolvedInfo _resolvedInfo;
+
+        // property ids of the native form (C1WriterBase), below those of the derived classes (1000 and up)
+        private const int FieldName = 1;
+        private const int FieldFlags = 2;
+        private const int FieldSplitHorz = 3;
+        private const int FieldSplitVert = 4;
+
+        protected RenderObject(C1PrintDocument document)
+        {
+            _document = document;
+            _flags = GetDefaultFlags();
+            _x = Unit.Auto;
+            _y = Unit.Auto;
+            _width = GetDefaultWidth();
+            _height = GetDefaultHeight();
+            _splitHorzBehavior = GetDefaultSplitHorzBehavior();
+            _splitVertBehavior = GetDefaultSplitVertBehavior();
+            InitRenderObject();
+        }
+
+        /// <summary>The document the object belongs to (its parent's when it was made without one).</summary>
+        public C1PrintDocument Document
+        {
+            get { return _document ?? (_parent != null ? _parent.Document : null); }
+        }
+
+        /// <summary>The object that holds this one, or null at the top of the body.</summary>
+        public RenderObject Parent
+        {
+            get { return _parent; }
+        }
+
+        /// <summary>The object's name, unique among its siblings where the document looks objects up.</summary>
+        public string Name
+        {
+            get { return _name; }
+            set { _name = value; }
+        }
+
+        public Unit Width
+        {
+            get { return _width; }
+            set { _width = value; }
+        }
+
+        public Unit Height
+        {
+            get { return _height; }
+            set { _height = value; }
+        }
+
+        /// <summary>The object's left, auto where the layout places it after its previous sibling.</summary>
+        public Unit X
+        {
+            get { return _x; }
+            set { _x = value; }
+        }
+
+        /// <summary>The object's top, auto where the layout places it below its previous sibling.</summary>
+        public Unit Y
+        {
+            get { return _y; }
+            set { _y = value; }
+        }
+
+        /// <summary>The drawing order among siblings that overlap: a higher one is drawn over a lower one.</summary>
+        public int ZOrder
+        {
+            get { return _zOrder; }
+            set { _zOrder = value; }
+        }
+
+        /// <summary>The object's own style, made on first use; its unset properties come from the parent.</summary>
+        public Style Style
+        {
+            get
+            {
+                if (_style == null)
+                    _style = new Style(this);
+                return _style;
+            }
+        }
+
+        public bool HasStyle
+        {
+            get { return _style != null; }
+        }
+
+        /// <summary>The fragments the layout made of the object, one for each piece on a page.</summary>
+        public RenderFragmentCollection Fragments
+        {
+            get
+            {
+                if (_fragments == null)
+                    _fragments = new RenderFragmentCollection(this);
+                return _fragments;
+            }
+        }
+
+        public bool HasFragments
+        {
+            get { return _fragments != null && _fragments.Count > 0; }
+        }
+
+        /// <summary>The first of the object's fragments, or null before the layout.</summary>
+        public RenderFragment FirstFragment
+        {
+            get { return HasFragments ? _fragments[0] : null; }
+        }
+
+        /// <summary>What the layout resolved of the object's position and size, kept while it lays it out.</summary>
+        internal FragmentResolvedInfo ResolvedInfo
+        {
+            get { return _resolvedInfo; }
+            set { _resolvedInfo = value; }
+        }
+
+        public SplitBehaviorEnum SplitHorzBehavior
+        {
+            get { return _splitHorzBehavior; }
+            set { SetSplitHorzBehavior(value); }
+        }
+
+        public SplitBehaviorEnum SplitVertBehavior
+        {
+            get { return _splitVertBehavior; }
+            set { SetSplitVertBehavior(value); }
+        }
+
+        /// <summary>The object's bit flags (their first values from GetDefaultFlags).</summary>
+        internal int Flags
+        {
+            get { return _flags; }
+            set { _flags = value; }
+        }
+
+        /// <summary>Called once at the end of the constructor: a derived class makes its parts here.</summary>
+        protected virtual void InitRenderObject()
+        {
+        }
+
+        protected virtual int GetDefaultFlags()
+        {
+            return 0;
+        }
+
+        protected virtual Unit GetDefaultWidth()
+        {
+            return Unit.Auto;
+        }
+
+        protected virtual Unit GetDefaultHeight()
+        {
+            return Unit.Auto;
+        }
+
+        protected virtual SplitBehaviorEnum GetDefaultSplitHorzBehavior()
+        {
+            return SplitBehaviorEnum.Never;
+        }
+
+        protected virtual SplitBehaviorEnum GetDefaultSplitVertBehavior()
+        {
+            return SplitBehaviorEnum.SplitIfNeeded;
+        }
+
+        protected virtual void SetSplitHorzBehavior(SplitBehaviorEnum value)
+        {
+            _splitHorzBehavior = value;
+        }
+
+        protected virtual void SetSplitVertBehavior(SplitBehaviorEnum value)
+        {
+            _splitVertBehavior = value;
+        }
+
+        /// <summary>The height the object takes once laid out; a plain object takes what it was given.</summary>
+        internal virtual Unit GetActualHeight()
+        {
+            return _height;
+        }
+
+        /// <summary>A new empty object of this one's kind in the same document.</summary>
+        protected virtual RenderObject CreateSame()
+        {
+            RenderObject result = (RenderObject)Activator.CreateInstance(GetType(), true);
+            result._document = _document;
+            return result;
+        }
+
+        /// <summary>A copy of this object made through CreateSame and AssignFrom.</summary>
+        public RenderObject Clone()
+        {
+            RenderObject result = CreateSame();
+            result.AssignFrom(this, true, GetAssignChildren(), true, true, true, true);
+            return result;
+        }
+
+        /// <summary>Whether Clone copies the children too.</summary>
+        protected virtual bool GetAssignChildren()
+        {
+            return true;
+        }
+
+        /// <summary>Takes the other object's properties; the flags choose which groups of them.</summary>
+        public virtual void AssignFrom(RenderObject source, bool assignDataBinding, bool assignChildren, bool assignAnchors, bool assignHyperlink, bool assignName, bool assignStyle)
+        {
+            if (source == null)
+                throw new ArgumentNullException("source");
+            if (assignName)
+                _name = source._name;
+            _flags = source._flags;
+            _x = source._x;
+            _y = source._y;
+            _zOrder = source._zOrder;
+            _width = source._width;
+            _height = source._height;
+            _splitHorzBehavior = source._splitHorzBehavior;
+            _splitVertBehavior = source._splitVertBehavior;
+        }
+
+        /// <summary>Whether the layout makes a copy of the object for each data record even without a data
+        /// binding of its own.</summary>
+        internal virtual bool ForceCopyCreation
+        {
+            get { return false; }
+        }
+
+        public virtual DataBindingModeEnum DataBindingMode
+        {
+            get { return default(DataBindingModeEnum); }
+        }
+
+        /// <summary>The data binding a child takes from this object (a table gives its rows' and columns').</summary>
+        protected virtual C1DataBinding GetDataBindingForChild(RenderObject child)
+        {
+            return null;
+        }
+
+        /// <summary>A value of an inherited style property that this object gives its child, or null when it
+        /// gives none and the child looks further up.</summary>
+        protected virtual object GetAmbientPropValueForChild(RenderObject roChild, int propKey)
+        {
+            return null;
+        }
+
+        /// <summary>A value of a not inherited style property that this object sets on its child.</summary>
+        protected virtual object GetNonAmbientPropValueForChild(RenderObject roChild, int propKey)
+        {
+            return null;
+        }
+
+        protected internal virtual void OnChildAdd(RenderObject child)
+        {
+            if (child == null)
+                throw new ArgumentNullException("child");
+            child._parent = this;
+        }
+
+        protected internal virtual void OnChildRemove(RenderObject child)
+        {
+            if (child != null && child._parent == this)
+                child._parent = null;
+        }
+
+        /// <summary>How many fragments the layout expects from the object, for its progress.</summary>
+        protected internal virtual int GetApproximateCountOfFragmentsToProcess()
+        {
+            return 1;
+        }
+
+        /// <summary>Makes the object's fragment: the one CreateFragment gives, with its resolved info.</summary>
+        internal virtual RenderFragment InternalBuildFragment()
+        {
+            return CreateFragment();
+        }
+
+        internal abstract RenderFragment CreateFragment();
+
+        internal virtual FragmentResolvedInfo CreateResolvedInfo()
+        {
+            return new FragmentResolvedInfo(null);
+        }
+
+        /// <summary>The page the object's script context sees; a plain object asks its parent.</summary>
+        internal virtual C1Page IScriptContext_Page()
+        {
+            return _parent != null ? _parent.IScriptContext_Page() : null;
+        }
+
+        /// <summary>Adds the fonts the object draws with to the document's set; a plain object draws none.</summary>
+        internal virtual void GetFonts(C1PrintDocument.UniqueFonts fonts)
+        {
+        }
+
+        protected virtual void InternalResetLayoutDimensions(RefDim dimensions)
+        {
+        }
+
+        protected virtual void InternalClearCalculatedValues(bool clearDataBindingDependent)
+        {
+        }
+
+        protected virtual void InternalClearTemporaryInfo()
+        {
+        }
+
+        protected virtual void InternalResolveCalculatedValues()
+        {
+        }
+
+        protected virtual void InternalResolveStyles()
+        {
+        }
+
+        protected virtual void InternalResolvingFinished()
+        {
+        }
+
+        #region IStyleOwner: the style chain runs through the parents up to the document
+        object IStyleOwner.GetProp(int propKey, IScriptContext context)
+        {
+            return null;
+        }
+
+        object IStyleOwner.GetAmbientPropValue(int propKey, IScriptContext context)
+        {
+            return _parent != null ? _parent.GetAmbientPropValueForChild(this, propKey) : null;
+        }
+
+        object IStyleOwner.GetNonAmbientPropValue(int propKey, IScriptContext context)
+        {
+            return _parent != null ? _parent.GetNonAmbientPropValueForChild(this, propKey) : null;
+        }
+
+        IStyleOwner IStyleOwner.AmbientParent
+        {
+            get { return _parent != null ? (IStyleOwner)_parent : Document; }
+        }
+
+        Dictionary IStyleOwner.Dictionary
+        {
+            get { return Document != null ? ((IStyleOwner)Document).Dictionary : null; }
+        }
+
+        EmbeddedFontCollection IStyleOwner.EmbeddedFonts
+        {
+            get { return Document != null ? ((IStyleOwner)Document).EmbeddedFonts : null; }
+        }
+        #endregion
+
+        /// <summary>Writes the object's properties in the native form.</summary>
+        internal virtual void NS_Serialize(C1WriterBase writer)
+        {
+            if (_name != null)
+                writer.WriteStringProp(FieldName, _name);
+            writer.WriteIntProp(FieldFlags, _flags, GetDefaultFlags());
+            writer.WriteEnumProp(FieldSplitHorz, (long)_splitHorzBehavior, (long)GetDefaultSplitHorzBehavior());
+            writer.WriteEnumProp(FieldSplitVert, (long)_splitVertBehavior, (long)GetDefaultSplitVertBehavior());
+        }
+
+        /// <summary>Reads the property the reader stands on (its PropId).</summary>
+        internal virtual void NS_DeserializeProp(C1ReaderBase reader)
+        {
+            switch (reader.PropId)
+            {
+                case FieldName:
+                    _name = reader.ReadString();
+                    break;
+                case FieldFlags:
+                    _flags = reader.ReadInt();
+                    break;
+                case FieldSplitHorz:
+                    _splitHorzBehavior = (SplitBehaviorEnum)reader.ReadInt();
+                    break;
+                case FieldSplitVert:
+                    _splitVertBehavior = (SplitBehaviorEnum)reader.ReadInt();
+                    break;
+            }
+        }
+    }
+
+    /// <summary>A piece of a render object laid out on a page: the object it came from, the part of the
+    /// object's content it shows, and the drawing and splitting the layout calls.</summary>
+    public abstract partial class RenderFragment
+    {
+        private RenderObject _renderObject;
+        private RenderFragment _parent;
+        private RenderFragmentCollection _children;
+        private RectangleD _bounds;
+        private OffsetsD _borderOffsets;
+        private OffsetsD _contentOffsets;
+        private PageAreaBase _pageArea;
+        private int _pageIndex = -1;
+
+        internal RenderFragment()
+        {
+        }
+
+        internal RenderFragment(RenderObject ro)
+        {
+            _renderObject = ro;
+        }
+
+        /// <summary>The object this fragment shows.</summary>
+        public RenderObject RenderObject
+        {
+            get { return _renderObject; }
+        }
+
+        /// <summary>The document of the fragment's object.</summary>
+        public C1PrintDocument Document
+        {
+            get { return _renderObject != null ? _renderObject.Document : null; }
+        }
+
+        /// <summary>The fragment that holds this one, or null for a fragment placed on a page area.</summary>
+        public RenderFragment Parent
+        {
+            get { return _parent; }
+        }
+
+        /// <summary>The fragments of the object's children laid out within this one.</summary>
+        public RenderFragmentCollection Children
+        {
+            get
+            {
+                if (_children == null)
+                    _children = new RenderFragmentCollection(this);
+                return _children;
+            }
+        }
+
+        public bool HasChildren
+        {
+            get { return _children != null && _children.Count > 0; }
+        }
+
+        /// <summary>Adds a child fragment and makes this one its parent.</summary>
+        internal void AddChild(RenderFragment child)
+        {
+            if (child == null)
+                throw new ArgumentNullException("child");
+            child._parent = this;
+            Children.Add(child);
+        }
+
+        /// <summary>The fragment's place and size within its parent (or its page area), in the document's units.</summary>
+        public RectangleD Bounds
+        {
+            get { return _bounds; }
+            internal set { _bounds = value; }
+        }
+
+        /// <summary>The space between the bounds and the inside of the border.</summary>
+        public OffsetsD BorderOffsets
+        {
+            get { return _borderOffsets; }
+            internal set { _borderOffsets = value; }
+        }
+
+        /// <summary>The space between the bounds and the content (border and padding).</summary>
+        public OffsetsD ContentOffsets
+        {
+            get { return _contentOffsets; }
+            internal set { _contentOffsets = value; }
+        }
+
+        /// <summary>The page area the fragment was placed on.</summary>
+        internal PageAreaBase PageArea
+        {
+            get { return _pageArea != null ? _pageArea : (_parent != null ? _parent.PageArea : null); }
+            set { _pageArea = value; }
+        }
+
+        /// <summary>The index of the page the fragment is on, or -1 before it is placed.</summary>
+        public int PageIndex
+        {
+            get { return _pageIndex >= 0 || _parent == null ? _pageIndex : _parent.PageIndex; }
+            internal set { _pageIndex = value; }
+        }
+
+        /// <summary>A new fragment of this one's kind for the same object.</summary>
+        protected virtual RenderFragment CreateSame()
+        {
+            RenderFragment result = (RenderFragment)Activator.CreateInstance(GetType(), true);
+            result._renderObject = _renderObject;
+            return result;
+        }
+
+        public virtual void AssignFrom(RenderFragment source)
+        {
+            if (source == null)
+                throw new ArgumentNullException("source");
+            _renderObject = source._renderObject;
+            _bounds = source._bounds;
+            _borderOffsets = source._borderOffsets;
+            _contentOffsets = source._contentOffsets;
+        }
+
+        protected virtual DrawingFlagsEnum GetDrawingFlags(bool renderInputControls)
+        {
+            return DrawingFlagsEnum.None;
+        }
+
+        protected virtual void InternalDraw(Graphics graphics, Rectangle clipRect, Rectangle drawRect, bool renderInputControls, bool renderChildren, bool writeMetafileComments)
+        {
+            InternalDraw(graphics, clipRect, drawRect, renderInputControls, renderChildren);
+        }
+
+        protected virtual void InternalDraw(Graphics graphics, Rectangle clipRect, Rectangle drawRect, bool renderInputControls, bool renderChildren)
+        {
+        }
+
+        /// <summary>The hyperlink at a point of the fragment; a plain fragment has none.</summary>
+        public virtual C1HyperlinkInfo FindHyperlink(PointD pt)
+        {
+            return null;
+        }
+
+        /// <summary>Adds the fragment's hyperlinks to the collection; a plain fragment has none.</summary>
+        public virtual void GetHyperlinks(C1HyperlinkInfoCollection hyperlinks)
+        {
+        }
+
+        /// <summary>The content's own size when the fragment's size is auto; a plain fragment has none.</summary>
+        protected internal virtual void GetContentAutoSize(ref double width, ref double height)
+        {
+            width = 0;
+            height = 0;
+        }
+
+        protected internal virtual void GetContentAutoWidth(double height, ref double width)
+        {
+            width = 0;
+        }
+
+        protected internal virtual void GetContentAutoHeight(double width, ref double height)
+        {
+            height = 0;
+        }
+
+        protected internal virtual void CalcLength(RefDim dim)
+        {
+        }
+
+        protected virtual void ResolveChildrenLayout(LengthBase width, LengthBase height)
+        {
+        }
+
+        protected virtual SplitParams CreateSplitParams()
+        {
+            return new SplitParams();
+        }
+
+        /// <summary>Whether the content can be split where the params say; a plain fragment's content can be
+        /// split anywhere.</summary>
+        protected virtual bool FindVertSplitPosContent(SplitParams p)
+        {
+            return true;
+        }
+
+        protected virtual bool FindHorzSplitPosContent(SplitParams p)
+        {
+            return true;
+        }
+
+        protected virtual void SplitVertContent(RenderFragment newFragment, SplitParams p)
+        {
+        }
+
+        protected virtual void SplitHorzContent(RenderFragment newFragment, SplitParams p)
+        {
+        }
+
+        /// <summary>Adds the positions where the content may be split vertically; a plain fragment adds none.</summary>
+        protected virtual void GetVertSplits(System.Collections.Generic.List<double> splits)
+        {
+        }
+    }
+}
