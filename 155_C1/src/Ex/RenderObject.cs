@@ -13,7 +13,7 @@ namespace C1.FenleVel
 {
     /// <summary>The base of the objects a document's body holds: its owner document, its parent, its name, its
     /// size and its split rules, which each kind of object sets through the GetDefault... calls.</summary>
-    public abstract partial class RenderObject : IStyleOwner
+    public abstract partial class RenderObject : IStyleOwner, ICollectionOwner, IOwnedCollectionItem
     {
         private C1PrintDocument _document;
         private RenderObject _parent;
@@ -29,6 +29,13 @@ namespace C1.FenleVel
         private Style _style;
         private RenderFragmentCollection _fragments;
         private FragmentResolvedInfo _resolvedInfo;
+        private object _owner;
+        private RenderObjectCollection _children;
+        private RenderObjectList _copies;
+        private VisibilityEnum _visibility = VisibilityEnum.Visible;
+        private StackingRulesEnum _stacking = StackingRulesEnum.BlockTopToBottom;
+        private C1DataBinding _dataBinding;
+        private TableCell _tableCell;
 
         // property ids of the native form (C1WriterBase), below those of the derived classes (1000 and up)
         private const int FieldName = 1;
@@ -59,6 +66,74 @@ namespace C1.FenleVel
         public RenderObject Parent
         {
             get { return _parent; }
+        }
+
+        /// <summary>The collection (or the document's header or footer slot) that holds the object.</summary>
+        public object Owner
+        {
+            get { return _owner; }
+            set { _owner = value; }
+        }
+
+        /// <summary>The objects this one holds, laid out within it by its Stacking rule.</summary>
+        public RenderObjectCollection Children
+        {
+            get
+            {
+                if (_children == null)
+                    _children = new RenderObjectCollection(this);
+                return _children;
+            }
+        }
+
+        public bool HasChildren
+        {
+            get { return _children != null && _children.Count > 0; }
+        }
+
+        /// <summary>How the children are placed: in a column, in a row, or inline.</summary>
+        public StackingRulesEnum Stacking
+        {
+            get { return _stacking; }
+            set { _stacking = value; }
+        }
+
+        public VisibilityEnum Visibility
+        {
+            get { return _visibility; }
+            set { _visibility = value; }
+        }
+
+        /// <summary>The object's data binding, made on first use: with a data source set, the layout repeats
+        /// the object for each record.</summary>
+        public C1DataBinding DataBinding
+        {
+            get
+            {
+                if (_dataBinding == null)
+                    _dataBinding = new C1DataBinding();
+                return _dataBinding;
+            }
+        }
+
+        /// <summary>The copies the layout made of the object for its data records, or null when it made none.</summary>
+        public RenderObjectList Copies
+        {
+            get { return _copies; }
+            internal set { _copies = value; }
+        }
+
+        /// <summary>The table cell the object is the content of, or null.</summary>
+        internal TableCell TableCellInt
+        {
+            get { return _tableCell; }
+            set { _tableCell = value; }
+        }
+
+        /// <summary>Gives a deserialized object its document.</summary>
+        internal void NS_SetOwner(C1PrintDocument document)
+        {
+            _document = document;
         }
 
         /// <summary>The object's name, unique among its siblings where the document looks objects up.</summary>
@@ -248,6 +323,14 @@ namespace C1.FenleVel
             _height = source._height;
             _splitHorzBehavior = source._splitHorzBehavior;
             _splitVertBehavior = source._splitVertBehavior;
+            _visibility = source._visibility;
+            _stacking = source._stacking;
+            if (assignChildren && source.HasChildren)
+            {
+                Children.Clear();
+                foreach (RenderObject child in source.Children)
+                    Children.Add(child.Clone());
+            }
         }
 
         /// <summary>Whether the layout makes a copy of the object for each data record even without a data
@@ -347,6 +430,52 @@ namespace C1.FenleVel
         protected virtual void InternalResolvingFinished()
         {
         }
+
+        #region ICollectionOwner: the children collection tells its owner of each change
+        void ICollectionOwner.OnClear(object sender)
+        {
+            if (sender == _children)
+                foreach (RenderObject child in _children)
+                    OnChildRemove(child);
+        }
+
+        void ICollectionOwner.OnClearComplete(object sender)
+        {
+        }
+
+        void ICollectionOwner.OnInsert(object sender, int index, object item)
+        {
+        }
+
+        void ICollectionOwner.OnInsertComplete(object sender, int index, object item)
+        {
+            if (sender == _children)
+                OnChildAdd((RenderObject)item);
+        }
+
+        void ICollectionOwner.OnRemove(object sender, int index, object item)
+        {
+        }
+
+        void ICollectionOwner.OnRemoveComplete(object sender, int index, object item)
+        {
+            if (sender == _children)
+                OnChildRemove((RenderObject)item);
+        }
+
+        void ICollectionOwner.OnSet(object sender, int index, object oldValue, object newValue)
+        {
+        }
+
+        void ICollectionOwner.OnSetComplete(object sender, int index, object oldValue, object newValue)
+        {
+            if (sender == _children)
+            {
+                OnChildRemove((RenderObject)oldValue);
+                OnChildAdd((RenderObject)newValue);
+            }
+        }
+        #endregion
 
         #region IStyleOwner: the style chain runs through the parents up to the document
         object IStyleOwner.GetProp(int propKey, IScriptContext context)
@@ -607,6 +736,46 @@ namespace C1.FenleVel
         /// <summary>Adds the positions where the content may be split vertically; a plain fragment adds none.</summary>
         protected virtual void GetVertSplits(System.Collections.Generic.List<double> splits)
         {
+        }
+    }
+
+    /// <summary>The children of a render object: adding one makes the owner its parent, removing one clears it.</summary>
+    public class RenderObjectCollection : OwnedCollection
+    {
+        internal RenderObjectCollection(RenderObject owner)
+            : base(owner)
+        {
+        }
+
+        protected internal override Type GetItemType()
+        {
+            return typeof(RenderObject);
+        }
+
+        public RenderObject this[int index]
+        {
+            get { return (RenderObject)GetByIndex(index); }
+            set { SetByIndex(index, value); }
+        }
+
+        public int Add(RenderObject ro)
+        {
+            return base.Add(ro);
+        }
+
+        public void Insert(int index, RenderObject ro)
+        {
+            base.Insert(index, ro);
+        }
+
+        public void Remove(RenderObject ro)
+        {
+            base.Remove(ro);
+        }
+
+        public int IndexOf(RenderObject ro)
+        {
+            return base.IndexOf(ro);
         }
     }
 }

@@ -10,6 +10,7 @@ using C1.FenleVel.Text;
 using System.Windows;
 using C1.FenleVel.Scripting;
 using C1.FenleVel.NativeSerialization;
+using SectionTypeEnum = C1.TalleRen.SectionTypeEnum;
 
 namespace C1.FenleVel {
 	/// <summary>

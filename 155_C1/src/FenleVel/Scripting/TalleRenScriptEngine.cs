@@ -6,6 +6,7 @@ using C1.FenleVel.DataBinding;
 using C1.TalleRen.Util.ScriptEngine;
 #endif
 using System.Reflection;
+using SectionTypeEnum = C1.TalleRen.SectionTypeEnum;
 
 namespace C1.FenleVel.Scripting {
 	[System.Reflection.Obfuscation(Exclude=true), SmartAssembly.Attributes.DoNotObfuscate]

@@ -4,6 +4,7 @@ using SmartAssembly.Attributes;
 using C1.FenleVel.Import;
 using C1.FenleVel.DataBinding;
 using C1.FenleVel.Localization;
+using SectionTypeEnum = C1.TalleRen.SectionTypeEnum;
 
 namespace C1.FenleVel.Scripting.TalleRenScript.Wrappers
 {
