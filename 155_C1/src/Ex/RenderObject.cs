@@ -36,6 +36,7 @@ namespace C1.FenleVel
         private StackingRulesEnum _stacking = StackingRulesEnum.BlockTopToBottom;
         private C1DataBinding _dataBinding;
         private TableCell _tableCell;
+        private C1Hyperlink _hyperlink;
 
         // property ids of the native form (C1WriterBase), below those of the derived classes (1000 and up)
         private const int FieldName = 1;
@@ -121,6 +122,13 @@ namespace C1.FenleVel
         {
             get { return _copies; }
             internal set { _copies = value; }
+        }
+
+        /// <summary>The object's hyperlink, or null.</summary>
+        public C1Hyperlink Hyperlink
+        {
+            get { return _hyperlink; }
+            set { _hyperlink = value; }
         }
 
         /// <summary>The table cell the object is the content of, or null.</summary>
@@ -325,6 +333,8 @@ namespace C1.FenleVel
             _splitVertBehavior = source._splitVertBehavior;
             _visibility = source._visibility;
             _stacking = source._stacking;
+            if (assignHyperlink)
+                _hyperlink = source._hyperlink;
             if (assignChildren && source.HasChildren)
             {
                 Children.Clear();
