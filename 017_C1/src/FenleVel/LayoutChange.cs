@@ -141,6 +141,7 @@ namespace C1.FenleVel
 		}
 	}
 
+#if !TRYCORE // the older copies: 155's src/FenleVel/Framework/Collections.cs builds NamedCollection and NamedCollectionItem with these members joined
 	/// <summary>
 	/// Defines the base class for any collection with indexed and named items.
 	/// </summary>
@@ -366,6 +367,7 @@ namespace C1.FenleVel
 
 		#endregion
 	}
+#endif
 
 	/// <summary>
 	/// Defines a strongly typed collection of <see cref="OutlineNode"/> items.

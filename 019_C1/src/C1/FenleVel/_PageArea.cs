@@ -87,6 +87,7 @@ namespace C1.FenleVel
         #endregion IC1NativeSerializable
     }
 
+#if !TRYCORE // the shorter copies: 519's PageArea.cs builds PageArea, ChildPageArea and PageColumn under TryCore
     [EditorBrowsable(EditorBrowsableState.Never)]
     public abstract class PageArea : PageAreaBase
     {
@@ -227,4 +228,5 @@ namespace C1.FenleVel
             }
         }
     }
+#endif
 }

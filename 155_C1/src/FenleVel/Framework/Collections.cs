@@ -170,6 +170,17 @@ namespace C1.FenleVel
             return List.Add(item);
         }
 
+        /// <summary>The typed collections' Add and Remove (017's) go through these.</summary>
+        protected int AddInt(object item)
+        {
+            return List.Add(item);
+        }
+
+        protected void RemoveInt(object item)
+        {
+            Remove(item);
+        }
+
         public void Insert(int index, object item)
         {
             List.Insert(index, item);

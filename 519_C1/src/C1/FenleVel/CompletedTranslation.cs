@@ -462,6 +462,7 @@ internal class OverlaySection : PageOverlayBase
 
 namespace C1.FenleVel
 {
+#if !TRYCORE // the shorter copy: 017's EmbeddedFont.cs builds EmbeddedFont under TryCore
 	[C1ClassSerialization(true)]
 	public class EmbeddedFont : IC1NativeSerializable, IC1SerializableObject
 	{
@@ -917,4 +918,5 @@ namespace C1.FenleVel
 			NS_Deserialize(reader);
 		}
 	}
+#endif
 }
