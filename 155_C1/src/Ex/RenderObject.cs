@@ -37,6 +37,11 @@ namespace C1.FenleVel
         private C1DataBinding _dataBinding;
         private TableCell _tableCell;
         private C1Hyperlink _hyperlink;
+        private object _userData;
+        private RenderObject _original;
+        private RenderObject _keepTogether;
+        private BreakEnum _breakBefore;
+        private BreakEnum _breakAfter;
 
         // property ids of the native form (C1WriterBase), below those of the derived classes (1000 and up)
         private const int FieldName = 1;
@@ -129,6 +134,46 @@ namespace C1.FenleVel
         {
             get { return _hyperlink; }
             set { _hyperlink = value; }
+        }
+
+        /// <summary>Data of the program's own that the object carries.</summary>
+        public object UserData
+        {
+            get { return _userData; }
+            set { _userData = value; }
+        }
+
+        /// <summary>The object this one is a copy of (Clone, the data binding's copies), or null.</summary>
+        public RenderObject Original
+        {
+            get { return _original; }
+        }
+
+        /// <summary>An object the layout keeps on the same page as this one, or null.</summary>
+        public RenderObject KeepTogether
+        {
+            get { return _keepTogether; }
+            set { _keepTogether = value; }
+        }
+
+        /// <summary>The break (page, column, line) the layout makes before the object.</summary>
+        public BreakEnum BreakBefore
+        {
+            get { return _breakBefore; }
+            set { _breakBefore = value; }
+        }
+
+        /// <summary>The break the layout makes after the object.</summary>
+        public BreakEnum BreakAfter
+        {
+            get { return _breakAfter; }
+            set { _breakAfter = value; }
+        }
+
+        /// <summary>The object's main fragment: the first of those the layout made.</summary>
+        internal RenderFragment MainFragment
+        {
+            get { return FirstFragment; }
         }
 
         /// <summary>The table cell the object is the content of, or null.</summary>
@@ -307,6 +352,7 @@ namespace C1.FenleVel
         {
             RenderObject result = CreateSame();
             result.AssignFrom(this, true, GetAssignChildren(), true, true, true, true);
+            result._original = _original ?? this;
             return result;
         }
 
@@ -335,6 +381,9 @@ namespace C1.FenleVel
             _stacking = source._stacking;
             if (assignHyperlink)
                 _hyperlink = source._hyperlink;
+            _userData = source._userData;
+            _breakBefore = source._breakBefore;
+            _breakAfter = source._breakAfter;
             if (assignChildren && source.HasChildren)
             {
                 Children.Clear();
@@ -396,10 +445,36 @@ namespace C1.FenleVel
         /// <summary>Makes the object's fragment: the one CreateFragment gives, with its resolved info.</summary>
         internal virtual RenderFragment InternalBuildFragment()
         {
-            return CreateFragment();
+            RenderFragment result = CreateFragment();
+            BuildMainFragmentProcessChildren(result);
+            return result;
         }
 
-        internal abstract RenderFragment CreateFragment();
+        /// <summary>A new empty fragment of the object's kind; a kind that builds its fragments in
+        /// InternalBuildFragment itself has none.</summary>
+        internal virtual RenderFragment CreateFragment()
+        {
+            throw new NotSupportedException(string.Format("{0} builds its fragments itself.", GetType().Name));
+        }
+
+        /// <summary>Records <paramref name="mainFragment"/> as a fragment of the object and builds within it a
+        /// fragment of each visible child.</summary>
+        internal void BuildMainFragmentProcessChildren(RenderFragment mainFragment)
+        {
+            if (mainFragment == null)
+                throw new ArgumentNullException("mainFragment");
+            Fragments.Add(mainFragment);
+            if (!HasChildren)
+                return;
+            foreach (RenderObject child in _children)
+            {
+                if (child.Visibility == VisibilityEnum.Collapse)
+                    continue;
+                RenderFragment childFragment = child.InternalBuildFragment();
+                if (childFragment != null)
+                    mainFragment.AddChild(childFragment);
+            }
+        }
 
         internal virtual FragmentResolvedInfo CreateResolvedInfo()
         {
@@ -620,6 +695,42 @@ namespace C1.FenleVel
         {
             get { return _bounds; }
             internal set { _bounds = value; }
+        }
+
+        /// <summary>The fragment's bounds on its page: its bounds moved by the places of its parents.</summary>
+        public RectangleD BoundsOnPage
+        {
+            get
+            {
+                if (_parent == null)
+                    return _bounds;
+                RectangleD parent = _parent.BoundsOnPage;
+                return new RectangleD(parent.X + _bounds.X, parent.Y + _bounds.Y, _bounds.Width, _bounds.Height);
+            }
+        }
+
+        /// <summary>Sets a resolved dimension of the fragment's bounds (its left, top, width or height).</summary>
+        internal void ResolveLength(RefDim dim, double value)
+        {
+            switch (dim)
+            {
+                case RefDim.Left:
+                case RefDim.RelLeft:
+                    _bounds.X = value;
+                    break;
+                case RefDim.Top:
+                case RefDim.RelTop:
+                    _bounds.Y = value;
+                    break;
+                case RefDim.Width:
+                    _bounds.Width = value;
+                    break;
+                case RefDim.Height:
+                    _bounds.Height = value;
+                    break;
+                default:
+                    throw new ArgumentOutOfRangeException("dim");
+            }
         }
 
         /// <summary>The space between the bounds and the inside of the border.</summary>
