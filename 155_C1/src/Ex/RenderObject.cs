@@ -38,6 +38,7 @@ namespace C1.FenleVel
         private TableCell _tableCell;
         private C1Hyperlink _hyperlink;
         private object _userData;
+        private C1AnchorCollection _anchors;
         private RenderObject _original;
         private RenderObject _keepTogether;
         private BreakEnum _breakBefore;
@@ -134,6 +135,22 @@ namespace C1.FenleVel
         {
             get { return _hyperlink; }
             set { _hyperlink = value; }
+        }
+
+        /// <summary>The object's named anchors, made on first use.</summary>
+        public C1AnchorCollection Anchors
+        {
+            get
+            {
+                if (_anchors == null)
+                    _anchors = new C1AnchorCollection(this);
+                return _anchors;
+            }
+        }
+
+        public bool HasAnchors
+        {
+            get { return _anchors != null && _anchors.Count > 0; }
         }
 
         /// <summary>Data of the program's own that the object carries.</summary>
@@ -382,6 +399,12 @@ namespace C1.FenleVel
             if (assignHyperlink)
                 _hyperlink = source._hyperlink;
             _userData = source._userData;
+            if (assignAnchors && source.HasAnchors)
+            {
+                Anchors.Clear();
+                foreach (C1Anchor anchor in source._anchors)
+                    Anchors.Add((C1Anchor)anchor.Clone());
+            }
             _breakBefore = source._breakBefore;
             _breakAfter = source._breakAfter;
             if (assignChildren && source.HasChildren)
