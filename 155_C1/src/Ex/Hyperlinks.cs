@@ -5,6 +5,7 @@
 // XLS, HTML) that read it back. Compiled only with -p:TryCore=1.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Text;
 using C1.FenleVel.Scripting;
 
@@ -369,6 +370,85 @@ namespace C1.FenleVel
         public override string ToString()
         {
             return _linkTarget != null ? _linkTarget.URL : string.Empty;
+        }
+    }
+
+    /// <summary>How a hyperlink's text is drawn in one of its states (019's C1HyperlinkAttrs is the base):
+    /// background and text colours and the underline. An empty colour takes the value of the attributes it is
+    /// resolved against (the normal state's, then the text's own).</summary>
+    public class C1HyperlinkTextAttrs : C1HyperlinkAttrs
+    {
+        private Color _backColor = Color.Empty;
+        private Color _foreColor = Color.Empty;
+        private bool _underline;
+
+        /// <summary>The normal state: blue, underlined text.</summary>
+        public static C1HyperlinkTextAttrs NormalDefault
+        {
+            get { return new C1HyperlinkTextAttrs(Color.Empty, Color.Blue, true); }
+        }
+
+        /// <summary>A visited link: purple, underlined text.</summary>
+        public static C1HyperlinkTextAttrs VisitedDefault
+        {
+            get { return new C1HyperlinkTextAttrs(Color.Empty, Color.Purple, true); }
+        }
+
+        /// <summary>The mouse over a link: red, underlined text.</summary>
+        public static C1HyperlinkTextAttrs HoverDefault
+        {
+            get { return new C1HyperlinkTextAttrs(Color.Empty, Color.Red, true); }
+        }
+
+        public C1HyperlinkTextAttrs()
+        {
+        }
+
+        public C1HyperlinkTextAttrs(Color backColor, Color foreColor, bool underline)
+        {
+            _backColor = backColor;
+            _foreColor = foreColor;
+            _underline = underline;
+        }
+
+        public Color BackColor
+        {
+            get { return _backColor; }
+            set { _backColor = value; }
+        }
+
+        public Color ForeColor
+        {
+            get { return _foreColor; }
+            set { _foreColor = value; }
+        }
+
+        public bool Underline
+        {
+            get { return _underline; }
+            set { _underline = value; }
+        }
+
+        protected override bool IsDefault()
+        {
+            return _backColor.IsEmpty && _foreColor.IsEmpty && !_underline;
+        }
+
+        /// <summary>These attributes with their empty colours taken from <paramref name="src"/>.</summary>
+        internal override C1HyperlinkAttrs ResolveAttributes(C1HyperlinkAttrs src)
+        {
+            C1HyperlinkTextAttrs other = src as C1HyperlinkTextAttrs;
+            if (other == null || (!_backColor.IsEmpty && !_foreColor.IsEmpty))
+                return this;
+            return new C1HyperlinkTextAttrs(
+                _backColor.IsEmpty ? other._backColor : _backColor,
+                _foreColor.IsEmpty ? other._foreColor : _foreColor,
+                _underline);
+        }
+
+        public override string ToString()
+        {
+            return string.Format("{0}; {1}{2}", _foreColor.Name, _backColor.Name, _underline ? "; underline" : string.Empty);
         }
     }
 }
