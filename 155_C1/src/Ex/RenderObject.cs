@@ -373,6 +373,38 @@ namespace C1.FenleVel
             return result;
         }
 
+        /// <summary>A copy of the object for one record of its data binding: made like Clone, with this object as
+        /// its original, and kept in Copies.</summary>
+        protected virtual RenderObject CreateDataBindingCopy(OutlineNode parentOutline)
+        {
+            RenderObject copy = CreateSame();
+            copy.AssignFrom(this, false, GetAssignChildren(), true, true, true, true);
+            copy._original = this;
+            if (_copies == null)
+                _copies = new RenderObjectList();
+            _copies.Add(copy);
+            return copy;
+        }
+
+        /// <summary>Resolves the data bindings of the object's subtree; a plain object is not repeated and stands
+        /// for itself (the table and the report, which repeat their parts, override this).</summary>
+        internal virtual RenderObject ResolveDataBinding(RenderObject copiesParent, OutlineNode parentOutline)
+        {
+            ResolveChildrenDataBinding(this, parentOutline);
+            return this;
+        }
+
+        /// <summary>Resolves the data bindings of the children in turn.</summary>
+        protected virtual void ResolveChildrenDataBinding(RenderObject copiesParent, OutlineNode parentOutline)
+        {
+            if (!HasChildren)
+                return;
+            // a child's resolving may add its copies to this object's children: walk the children there were
+            System.Collections.ArrayList children = new System.Collections.ArrayList(_children);
+            foreach (RenderObject child in children)
+                child.ResolveDataBinding(copiesParent, parentOutline);
+        }
+
         /// <summary>Whether Clone copies the children too.</summary>
         protected virtual bool GetAssignChildren()
         {
@@ -730,6 +762,15 @@ namespace C1.FenleVel
                 RectangleD parent = _parent.BoundsOnPage;
                 return new RectangleD(parent.X + _bounds.X, parent.Y + _bounds.Y, _bounds.Width, _bounds.Height);
             }
+        }
+
+        /// <summary>Where the fragment shows an anchor: a plain fragment shows its object's anchors at its own
+        /// bounds on the page.</summary>
+        public virtual void GetAnchorRect(C1Anchor anchor, ref RectangleD anchorRect, ref bool anchorVisible)
+        {
+            anchorVisible = _renderObject != null && _renderObject.HasAnchors && _renderObject.Anchors.Contains(anchor);
+            if (anchorVisible)
+                anchorRect = BoundsOnPage;
         }
 
         /// <summary>Sets a resolved dimension of the fragment's bounds (its left, top, width or height).</summary>
