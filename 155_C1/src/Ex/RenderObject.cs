@@ -30,6 +30,8 @@ namespace C1.FenleVel
         private RenderFragmentCollection _fragments;
         private FragmentResolvedInfo _resolvedInfo;
         private object _owner;
+        private int _id = System.Threading.Interlocked.Increment(ref s_lastId);
+        private static int s_lastId;
         private RenderObjectCollection _children;
         private RenderObjectList _copies;
         private VisibilityEnum _visibility = VisibilityEnum.Visible;
@@ -73,6 +75,14 @@ namespace C1.FenleVel
         public RenderObject Parent
         {
             get { return _parent; }
+        }
+
+        /// <summary>The object's id, unique among the objects made in the process (script expressions and the
+        /// fragments' lookup find objects by it).</summary>
+        public int Id
+        {
+            get { return _id; }
+            internal set { _id = value; }
         }
 
         /// <summary>The collection (or the document's header or footer slot) that holds the object.</summary>
@@ -682,7 +692,7 @@ namespace C1.FenleVel
 
     /// <summary>A piece of a render object laid out on a page: the object it came from, the part of the
     /// object's content it shows, and the drawing and splitting the layout calls.</summary>
-    public abstract partial class RenderFragment
+    public abstract partial class RenderFragment : IRenderObjectLookup
     {
         private RenderObject _renderObject;
         private RenderFragment _parent;
@@ -772,6 +782,55 @@ namespace C1.FenleVel
             if (anchorVisible)
                 anchorRect = BoundsOnPage;
         }
+
+        #region IRenderObjectLookup: the fragments' tree, searched by object name or id
+        IRenderObjectLookup IRenderObjectLookup.ParentLink
+        {
+            get { return _parent; }
+        }
+
+        IRenderObjectLookup IRenderObjectLookup.ChildLink
+        {
+            get { return HasChildren ? _children[0] : null; }
+        }
+
+        IRenderObjectLookup IRenderObjectLookup.SiblingLink
+        {
+            get
+            {
+                if (_parent == null)
+                    return null;
+                int index = _parent._children.IndexOf(this);
+                return index >= 0 && index + 1 < _parent._children.Count ? _parent._children[index + 1] : null;
+            }
+        }
+
+        IRenderObjectLookup IRenderObjectLookup.FindByName(string text)
+        {
+            return Find(f => f._renderObject != null && string.Compare(f._renderObject.Name, text, StringComparison.OrdinalIgnoreCase) == 0);
+        }
+
+        IRenderObjectLookup IRenderObjectLookup.FindById(int id)
+        {
+            return Find(f => f._renderObject != null && f._renderObject.Id == id);
+        }
+
+        /// <summary>The first fragment of the subtree (this one first, then its children's in order) that
+        /// matches.</summary>
+        private RenderFragment Find(Predicate<RenderFragment> match)
+        {
+            if (match(this))
+                return this;
+            if (HasChildren)
+                foreach (RenderFragment child in _children)
+                {
+                    RenderFragment found = child.Find(match);
+                    if (found != null)
+                        return found;
+                }
+            return null;
+        }
+        #endregion
 
         /// <summary>Sets a resolved dimension of the fragment's bounds (its left, top, width or height).</summary>
         internal void ResolveLength(RefDim dim, double value)
