@@ -3,6 +3,9 @@ using System.ComponentModel;
 using System.Drawing;
 using C1.FenleVel;
 using ZenraFen;
+// the newer Excel book's names for the alignment enums 389 builds as ...Enum
+using XLAlignHorz = C1.ZenraFen.XLAlignHorzEnum;
+using XLAlignVert = C1.ZenraFen.XLAlignVertEnum;
 
 /// <summary>
 /// A positioned spreadsheet cell with value, text and formatting, used when exporting.

@@ -17,6 +17,10 @@ namespace C1.FenleVel.Export
     using C1.Win;
     using C1.Win.Pdf;
     using C1.FenleVel.Export.Xls;
+    // the newer Excel book's names for the line style and alignment enums 389 builds as ...Enum
+    using XLLineStyle = C1.ZenraFen.XLLineStyleEnum;
+    using XLAlignHorz = C1.ZenraFen.XLAlignHorzEnum;
+    using XLAlignVert = C1.ZenraFen.XLAlignVertEnum;
 
     #region Exporter
     /// <summary>Represents a Microsoft Excel book file exporter.</summary>
