@@ -45,6 +45,8 @@ namespace C1.FenleVel
         private RenderObject _keepTogether;
         private BreakEnum _breakBefore;
         private BreakEnum _breakAfter;
+        private LayoutChangeBase _layoutChangeBefore;
+        private LayoutChangeBase _layoutChangeAfter;
 
         // property ids of the native form (C1WriterBase), below those of the derived classes (1000 and up)
         private const int FieldName = 1;
@@ -197,10 +199,40 @@ namespace C1.FenleVel
             set { _breakAfter = value; }
         }
 
+        /// <summary>The change of page layout (new page settings or columns) the layout makes before the object.</summary>
+        public LayoutChangeBase LayoutChangeBefore
+        {
+            get { return _layoutChangeBefore; }
+            set { _layoutChangeBefore = value; }
+        }
+
+        /// <summary>The change of page layout the layout makes after the object.</summary>
+        public LayoutChangeBase LayoutChangeAfter
+        {
+            get { return _layoutChangeAfter; }
+            set { _layoutChangeAfter = value; }
+        }
+
+        /// <summary>How many objects the object's subtree holds (the object itself not counted).</summary>
+        internal int GetOwnedObjectCount()
+        {
+            int count = 0;
+            if (HasChildren)
+                foreach (RenderObject child in _children)
+                    count += 1 + child.GetOwnedObjectCount();
+            return count;
+        }
+
         /// <summary>The object's main fragment: the first of those the layout made.</summary>
         internal RenderFragment MainFragment
         {
             get { return FirstFragment; }
+        }
+
+        /// <summary>The table cell the object is the content of, or null.</summary>
+        public TableCell TableCell
+        {
+            get { return _tableCell; }
         }
 
         /// <summary>The table cell the object is the content of, or null.</summary>
@@ -292,6 +324,17 @@ namespace C1.FenleVel
         public RenderFragment FirstFragment
         {
             get { return HasFragments ? _fragments[0] : null; }
+        }
+
+        /// <summary>The resolved info, made (CreateResolvedInfo) when the layout first asks for it.</summary>
+        internal FragmentResolvedInfo InternalResolvedInfo
+        {
+            get
+            {
+                if (_resolvedInfo == null)
+                    _resolvedInfo = CreateResolvedInfo();
+                return _resolvedInfo;
+            }
         }
 
         /// <summary>What the layout resolved of the object's position and size, kept while it lays it out.</summary>
