@@ -134,6 +134,18 @@ namespace C1.FenleVel
         #region colours
 
         /// <summary>Whether the colour is unset.</summary>
+        /// <summary>A WPF colour as a GDI+ one (the engine's WPF flavour keeps its colours as WPF's).</summary>
+        public static Color FromWpfColor(System.Windows.Media.Color color)
+        {
+            return Color.FromArgb(color.A, color.R, color.G, color.B);
+        }
+
+        /// <summary>A GDI+ colour as a WPF one.</summary>
+        public static System.Windows.Media.Color ToWpfColor(Color color)
+        {
+            return System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B);
+        }
+
         public static bool IsColorEmpty(Color color)
         {
             return color.IsEmpty;
