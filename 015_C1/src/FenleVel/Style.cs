@@ -20,7 +20,7 @@ namespace C1.FenleVel
 	/// </summary>
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	[C1ClassSerialization(true)]
-	public class Style : IDictionaryItemLinkOwner
+	public partial class Style : IDictionaryItemLinkOwner
 	{
 		/// <summary>
 		/// This also serves as the FontName default and as the name of the default Font in
