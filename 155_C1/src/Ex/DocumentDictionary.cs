@@ -245,10 +245,11 @@ namespace C1.FenleVel
             set { Data = value; }
         }
 
-        /// <summary>The image when it is a metafile, else null.</summary>
+        /// <summary>The image when it is a metafile, else null; setting it sets the image.</summary>
         public Metafile Metafile
         {
             get { return Image as Metafile; }
+            set { Image = value; }
         }
 
         /// <summary>The image the link stands for now, taken for drawing.</summary>
