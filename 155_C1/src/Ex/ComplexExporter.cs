@@ -1,36 +1,20 @@
-// In no part: the base of the exporters that write a generated document page by page or object by object
-// (015's HtmlExporter, 155's PdfExporter, 519's RtfExporter and XlsExporter), over the colleague's Exporter
-// (src/Ex/Export.cs), written from the members these exporters call and override. Compiled only with -p:TryCore=1.
+// In no part: the bases of the exporters that write a generated document page by page (PagesExporter: 155's
+// PdfExporter) or page by page and object by object (ComplexExporter: 015's HtmlExporter, 519's RtfExporter and
+// XlsExporter), over the colleague's Exporter (src/Ex/Export.cs), written from the members these exporters call
+// and override. Compiled only with -p:TryCore=1.
 using System;
 using System.Drawing.Imaging;
 
 namespace C1.FenleVel.Export
 {
-    /// <summary>An exporter of a C1PrintDocument's pages: the document, the page being written, the units the
-    /// output measures in, and the walk over the pages in the output range (EnumeratePages, ProcessPage).</summary>
-    public abstract class ComplexExporter : Exporter
+    /// <summary>An exporter of a C1PrintDocument's pages: the document, the page being written and the walk over
+    /// the pages in the output range (EnumeratePages, ProcessPage).</summary>
+    public abstract class PagesExporter : Exporter
     {
         /// <summary>The print document exported (the document or the one a report renders), set as an export
         /// starts.</summary>
         internal C1PrintDocument _printDocument;
-        private bool _paginated = true;
-        private bool _fixedPositioning;
         private int _pageIndex;
-        private int _currentPage;
-
-        /// <summary>Whether the output keeps the document's pages (else the objects flow as one).</summary>
-        public bool Paginated
-        {
-            get { return _paginated; }
-            set { _paginated = value; }
-        }
-
-        /// <summary>Whether objects keep their places on the page (absolute positions) in the output.</summary>
-        public bool FixedPositioning
-        {
-            get { return _fixedPositioning; }
-            set { _fixedPositioning = value; }
-        }
 
         /// <summary>The index of the page being written.</summary>
         protected int PageIndex
@@ -39,63 +23,10 @@ namespace C1.FenleVel.Export
             set { _pageIndex = value; }
         }
 
-        /// <summary>The page being written, counted from the first page of the output (0).</summary>
-        protected int CurrentPage
-        {
-            get { return _currentPage; }
-            set { _currentPage = value; }
-        }
-
         /// <summary>The number of pages of the document.</summary>
         protected int PageCount
         {
             get { return _printDocument != null ? _printDocument.Pages.Count : 0; }
-        }
-
-        /// <summary>The units the document's lengths come in: the engine's document units.</summary>
-        internal virtual UnitTypeEnum UnitType
-        {
-            get { return UnitTypeEnum.Document; }
-        }
-
-        /// <summary>The units the output writes lengths in: points.</summary>
-        internal virtual UnitTypeEnum ExportUnit
-        {
-            get { return UnitTypeEnum.Point; }
-        }
-
-        /// <summary>A length of the document (in UnitType) in the output's units.</summary>
-        protected double GetUnitValue(double value)
-        {
-            return Utils.ConvertUnits(value, UnitType, ExportUnit);
-        }
-
-        /// <summary>An object's coordinate in the output's units: its own when it is an absolute length, else
-        /// <paramref name="resolvedValue"/> (where the layout put it, in UnitType).</summary>
-        protected double GetDocumentUnitValue(Unit value, double resolvedValue)
-        {
-            LengthAbs length = value.AsUnit as LengthAbs;
-            if (length != null && length.Units != UnitTypeEnum.Pixel && length.Units != UnitTypeEnum.Default
-                && length.Units != UnitTypeEnum.Em && length.Units != UnitTypeEnum.Ex)
-                return Utils.ConvertUnits(length.Value, length.Units, ExportUnit);
-            return GetUnitValue(resolvedValue);
-        }
-
-        /// <summary>Whether an object has a fragment on the page being written.</summary>
-        protected bool InPage(RenderObject ro)
-        {
-            if (ro == null || !ro.HasFragments)
-                return false;
-            foreach (RenderFragment fragment in ro.Fragments)
-                if (fragment.PageIndex == _pageIndex)
-                    return true;
-            return false;
-        }
-
-        /// <summary>The address a hyperlink writes in the output: its target's.</summary>
-        internal virtual string BuildLinkURL(C1Hyperlink hlink)
-        {
-            return hlink != null && hlink.LinkTarget != null ? hlink.LinkTarget.URL : string.Empty;
         }
 
         protected override void Clear()
@@ -103,7 +34,6 @@ namespace C1.FenleVel.Export
             base.Clear();
             _printDocument = Utils.AsC1PrintDocument(Document);
             _pageIndex = 0;
-            _currentPage = 0;
         }
 
         /// <summary>Sets up how a page is drawn into its metafile; the exporters that draw pages override it.</summary>
@@ -143,6 +73,87 @@ namespace C1.FenleVel.Export
                         m_LongOperation(this, new LongOperationEventArgs((double)(i + 1) / count));
                 }
             }
+        }
+    }
+
+    /// <summary>An exporter that writes the document's objects as well as its pages: the units the output
+    /// measures in, the objects on the page being written, hyperlink addresses.</summary>
+    public abstract class ComplexExporter : PagesExporter
+    {
+        private bool _paginated = true;
+        private bool _fixedPositioning;
+        private int _currentPage;
+
+        /// <summary>Whether the output keeps the document's pages (else the objects flow as one).</summary>
+        public bool Paginated
+        {
+            get { return _paginated; }
+            set { _paginated = value; }
+        }
+
+        /// <summary>Whether objects keep their places on the page (absolute positions) in the output.</summary>
+        public bool FixedPositioning
+        {
+            get { return _fixedPositioning; }
+            set { _fixedPositioning = value; }
+        }
+
+        /// <summary>The page being written, counted from the first page of the output (0).</summary>
+        protected int CurrentPage
+        {
+            get { return _currentPage; }
+            set { _currentPage = value; }
+        }
+        /// <summary>The units the document's lengths come in: the engine's document units.</summary>
+        internal virtual UnitTypeEnum UnitType
+        {
+            get { return UnitTypeEnum.Document; }
+        }
+
+        /// <summary>The units the output writes lengths in: points.</summary>
+        internal virtual UnitTypeEnum ExportUnit
+        {
+            get { return UnitTypeEnum.Point; }
+        }
+
+        /// <summary>A length of the document (in UnitType) in the output's units.</summary>
+        protected double GetUnitValue(double value)
+        {
+            return Utils.ConvertUnits(value, UnitType, ExportUnit);
+        }
+
+        /// <summary>An object's coordinate in the output's units: its own when it is an absolute length, else
+        /// <paramref name="resolvedValue"/> (where the layout put it, in UnitType).</summary>
+        protected double GetDocumentUnitValue(Unit value, double resolvedValue)
+        {
+            LengthAbs length = value.AsUnit as LengthAbs;
+            if (length != null && length.Units != UnitTypeEnum.Pixel && length.Units != UnitTypeEnum.Default
+                && length.Units != UnitTypeEnum.Em && length.Units != UnitTypeEnum.Ex)
+                return Utils.ConvertUnits(length.Value, length.Units, ExportUnit);
+            return GetUnitValue(resolvedValue);
+        }
+
+        /// <summary>Whether an object has a fragment on the page being written.</summary>
+        protected bool InPage(RenderObject ro)
+        {
+            if (ro == null || !ro.HasFragments)
+                return false;
+            foreach (RenderFragment fragment in ro.Fragments)
+                if (fragment.PageIndex == PageIndex)
+                    return true;
+            return false;
+        }
+
+        /// <summary>The address a hyperlink writes in the output: its target's.</summary>
+        internal virtual string BuildLinkURL(C1Hyperlink hlink)
+        {
+            return hlink != null && hlink.LinkTarget != null ? hlink.LinkTarget.URL : string.Empty;
+        }
+
+        protected override void Clear()
+        {
+            base.Clear();
+            _currentPage = 0;
         }
     }
 }
