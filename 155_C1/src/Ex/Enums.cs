@@ -68,4 +68,15 @@ namespace C1.FenleVel
         Error = 1,
     }
 
+    /// <summary>What a document is busy with (the older object model's values; Idle and None, the newer
+    /// engine's names for not busy, stand for Ready).</summary>
+    public enum BusyStateEnum
+    {
+        Ready,
+        Generating,
+        Saving,
+        Loading,
+        Idle = Ready,
+        None = Ready,
+    }
 }

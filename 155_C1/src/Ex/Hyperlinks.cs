@@ -11,14 +11,15 @@ using C1.FenleVel.Scripting;
 
 namespace C1.FenleVel
 {
-    /// <summary>The states a hyperlink is drawn in (each with its own attributes).</summary>
+    /// <summary>The states a hyperlink is drawn in (each with its own attributes), valued as in the older object
+    /// model.</summary>
     [Flags]
     public enum C1HyperlinkStateEnum
     {
         Normal = 0,
-        Active = 1,
-        Visited = 2,
-        Hover = 4,
+        Visited = 1,
+        Hover = 2,
+        Active = 4,
     }
 
     /// <summary>Where a hyperlink leads. A target is stored in a metafile comment as fields: its kind first,
