@@ -1,5 +1,6 @@
 // In no part: the state flags of 519's styled controls (StyledControl, the styled radio button and combo box),
-// written from the controls that set them and the drawers (Drawers.cs) that map them to visual-style states.
+// written from the controls that set them and the drawers (Drawers.cs) that map them to visual-style states; the
+// XPS writer's border shapes.
 // Compiled only with -p:TryCore=1.
 using System;
 
@@ -85,4 +86,20 @@ internal enum RadioState
     CheckedHot = 6,
     CheckedPressed = 7,
     CheckedDisabled = 8,
+}
+
+/// <summary>The outline the XPS writer (519's XPS_RenderFragment.cs) draws for a fragment's borders: none, the
+/// full rectangle, a half (one side open), or a corner (two adjacent sides).</summary>
+internal enum BorderShape
+{
+    None,
+    Full,
+    HalfTop,
+    HalfRight,
+    HalfBottom,
+    HalfLeft,
+    TopLeft,
+    TopRight,
+    BottomRight,
+    BottomLeft,
 }

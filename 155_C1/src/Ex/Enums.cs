@@ -79,4 +79,24 @@ namespace C1.FenleVel
         Idle = Ready,
         None = Ready,
     }
+
+    /// <summary>Where a document's (or multi-document item's) generation is.</summary>
+    public enum GenerationStateEnum
+    {
+        NotStarted,
+        PrepareParameters,
+        FirstPass,
+        SecondPass,
+    }
+
+    /// <summary>Where a table group's page breaks go: none, before it, after it, both, or between its
+    /// instances (the RDL group's PageBreak locations).</summary>
+    public enum GroupPageBreakBehavior
+    {
+        None,
+        Start,
+        End,
+        StartAndEnd,
+        Between,
+    }
 }
