@@ -38,7 +38,7 @@ internal abstract partial class TextLayoutBase : IDisposable
 	internal const int FlagReserved4096 = 4096;
 	internal const byte FlagReservedByte = 1;
 
-	protected static Utils.PrecisionComparer FloatComparer = new Utils.PrecisionComparer(0.01f);
+	protected internal static Utils.PrecisionComparer FloatComparer = new Utils.PrecisionComparer(0.01f);
 	protected static byte[] PathTypes = new byte[] { (byte)PathPointType.Start,
 		(byte)PathPointType.Line, (byte)PathPointType.Line, (byte)PathPointType.Line };
 

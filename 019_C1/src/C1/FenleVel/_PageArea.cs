@@ -13,7 +13,7 @@ namespace C1.FenleVel
     public abstract class PageAreaBase : IC1NativeSerializable
     {
         [System.Xml.Serialization.XmlAttribute("Bounds")]
-        RectangleD m_Bounds;
+        protected internal RectangleD m_Bounds;
 
         /// <summary>
         /// Tag 1 identifies Bounds in the native stream. It must stay stable for existing files to
