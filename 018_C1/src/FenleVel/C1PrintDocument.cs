@@ -27,6 +27,7 @@ using C1.FenleVel.DBFont;
 using System.Collections.Generic;
 using C1.FenleVel.Data;
 using System.Collections;
+using Strings = C1.FenleVel.Localization.Strings;
 
 namespace C1.FenleVel
 {
