@@ -11,7 +11,6 @@ using System.Drawing.Design;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using DesignPaths = C1.Win.C1TrueDBGrid.Design.Paths;
 using System.Security;
 using C1.Win.C1TrueDBGrid.Design;
 using C1.Win.C1TrueDBGrid.Util;
@@ -21,13 +20,8 @@ using SR = C1.Win.C1TrueDBGrid.Util.Xml.Serialization;
 using C1.Util;
 using C1.Util.Localization;
 using C1.Win.C1TrueDBGrid.BaseGrid;
-using IScrollView = C1.Win.C1TrueDBGrid.Util.IScrollView;
-using C1.Win.C1TrueDBGrid.Util.XmlSerializers;
 using C1.Win.Localization;
-using C1.Win.C1Themes.Localization;
 using C1.Win.C1Themes.Serialization;
-using C1.Win.C1ThemesConditions.Serialization;
-using C1.Win.C1ThemesMapping.Serialization;
 using Strings = C1.Win.C1TrueDBGrid.Localization.Strings;
 
 using C1.Win.C1Themes;
@@ -137,7 +131,7 @@ namespace C1.Win.C1TrueDBGrid {
 		[Editor(typeof(System.Drawing.Design.ImageEditor), typeof(UITypeEditor))]
 		[Localizable(true)]
 		public Image PictureCurrentRow {
-			get { return Glyphs[Graphics.GlyphType.CurrentRow];  }
+			get { return Glyphs[GlyphType.CurrentRow];  }
 			set { Glyphs[GlyphType.CurrentRow] = value; }
 		}
 
@@ -165,7 +159,7 @@ namespace C1.Win.C1TrueDBGrid {
 		[Editor(typeof(System.Drawing.Design.ImageEditor), typeof(UITypeEditor))]
 		[Localizable(true)]
 		public Image PictureModifiedRow {
-            get { return Glyphs[Graphics.GlyphType.ModifiedRow]; }
+            get { return Glyphs[GlyphType.ModifiedRow]; }
 			set { Glyphs[GlyphType.ModifiedRow] = value; }
 		}
 
@@ -192,7 +186,7 @@ namespace C1.Win.C1TrueDBGrid {
 		[Editor(typeof(System.Drawing.Design.ImageEditor), typeof(UITypeEditor))]
 		[Localizable(true)]
 		public Image PictureAddnewRow {
-		    get { return Glyphs[Graphics.GlyphType.AddNewRow]; }
+		    get { return Glyphs[GlyphType.AddNewRow]; }
 			set { Glyphs[GlyphType.AddNewRow] = value; }
 		}
 
@@ -220,7 +214,7 @@ namespace C1.Win.C1TrueDBGrid {
 		[Editor(typeof(System.Drawing.Design.ImageEditor), typeof(UITypeEditor))]
 		[Localizable(true)]
 		public Image PictureFilterBar {
-			get {return Glyphs[Graphics.GlyphType.FilterBar];}
+			get {return Glyphs[GlyphType.FilterBar];}
 			set {Glyphs[GlyphType.FilterBar] = value;}
 		}
 
@@ -234,7 +228,7 @@ namespace C1.Win.C1TrueDBGrid {
 		[Editor(typeof(System.Drawing.Design.ImageEditor), typeof(UITypeEditor))]
 		[Localizable(true)]
 		public Image PictureStandardRow {
-			get {return Glyphs[Graphics.GlyphType.StandardRow];}
+			get {return Glyphs[GlyphType.StandardRow];}
 			set {Glyphs[GlyphType.StandardRow] = value;}
 		}
 
@@ -248,7 +242,7 @@ namespace C1.Win.C1TrueDBGrid {
 		[Editor(typeof(System.Drawing.Design.ImageEditor), typeof(UITypeEditor))]
 		[Localizable(true)]
 		public Image PictureHeaderRow {
-			get {return Glyphs[Graphics.GlyphType.HeaderRow];}
+			get {return Glyphs[GlyphType.HeaderRow];}
 			set {Glyphs[GlyphType.HeaderRow] = value;}
 		}
 
@@ -262,7 +256,7 @@ namespace C1.Win.C1TrueDBGrid {
 		[Editor(typeof(System.Drawing.Design.ImageEditor), typeof(UITypeEditor))]
 		[Localizable(true)]
 		public Image PictureFooterRow {
-			get {return Glyphs[Graphics.GlyphType.FooterRow];}
+			get {return Glyphs[GlyphType.FooterRow];}
 			set {Glyphs[GlyphType.FooterRow] = value;}
 		}
 

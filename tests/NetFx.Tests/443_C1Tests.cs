@@ -76,5 +76,726 @@ namespace NetFx.Tests
             Assert.Throws<FormatException>(() => messages.Add("Page {1}", "3"));
             Assert.Equal(2, messages.Count);
         }
+        [Fact]
+        public void UnitsConvertBetweenTypesAndToPixels()
+        {
+            Assert.Equal(72, Unit.Convert(1, UnitTypeEnum.Inch, UnitTypeEnum.Point), 9);
+            Assert.Equal(1440, Unit.Convert(72, UnitTypeEnum.Point, UnitTypeEnum.Twip), 9);
+            Assert.Equal(300, Unit.Convert(25.4, UnitTypeEnum.Mm, UnitTypeEnum.Document), 9);
+            Assert.Equal(96, Unit.Convert(72, UnitTypeEnum.Point, UnitTypeEnum.Dip), 9);
+            // to and from device pixels at a resolution
+            Assert.Equal(150, Unit.Convert(1, UnitTypeEnum.Inch, 150.0), 9);
+            Assert.Equal(2.54, Unit.Convert(96, 96.0, UnitTypeEnum.Cm), 9);
+            Assert.Equal(2, new Unit(144, UnitTypeEnum.Point).Convert(UnitTypeEnum.Inch), 9);
+        }
+
+        [Fact]
+        public void UnitsParseTheirTextAndRefuseAnUnknownUnit()
+        {
+            Unit u = "2.5mm";
+            Assert.Equal(2.5, u.Value);
+            Assert.Equal(UnitTypeEnum.Mm, u.Units);
+            Assert.Equal("2.5mm", u.ToString());
+            Assert.Equal(UnitTypeEnum.Document, Unit.Parse("12").Units);
+            // equal lengths in different units are equal
+            Assert.Equal(new Unit(1, UnitTypeEnum.Inch), new Unit(72, UnitTypeEnum.Point));
+            Assert.True(Unit.LineWidth.IsAbs);
+            Assert.False(new Unit(double.PositiveInfinity, UnitTypeEnum.Mm).IsAbs);
+
+            Unit bad;
+            Assert.False(Unit.TryParse("3 furlongs", out bad));
+            var e = Assert.Throws<FormatException>(() => Unit.Parse("3 furlongs"));
+            Assert.Equal("String [3 furlongs] does not represent an instance of type [C1.Win.BeldaTor.Unit].", e.Message);
+        }
+
+        [Fact]
+        public void UnitThicknessOfOneLengthSetsEverySide()
+        {
+            var t = new UnitThickness("1cm");
+            Assert.Equal(new Unit(10, UnitTypeEnum.Mm), t.Bottom);
+            Assert.Equal(t.Left, t.Right);
+            Assert.Equal(Unit.Zero, UnitThickness.Empty.Top);
+        }
+        // a named item as the library's named objects (parameters, dictionary items) are
+        class Item : NamedObject
+        {
+            public int Value;
+            public override object CreateSame() { return new Item(); }
+            public override void AssignFrom(object source) { Value = ((Item)source).Value; }
+        }
+
+        [Fact]
+        public void NamedCollectionsKeepNamesUniqueAndItemsInOneOwner()
+        {
+            var items = new NamedCollection<Item>();
+            var a = new Item { Name = "a" };
+            items.Add(a);
+            items.Add(new Item());          // an unnamed item is allowed
+            items.Add(new Item());
+            var e = Assert.Throws<Exception>(() => items.Add(new Item { Name = "a" }));
+            Assert.Equal("Item with name [a] already exists.", e.Message);
+
+            var b = new Item { Name = "b" };
+            items.Add(b);
+            Assert.Throws<Exception>(() => b.Name = "a");   // a rename is checked by the owner
+            Assert.Equal("b", b.Name);
+            b.Name = "c";
+            Assert.Same(b, items["c"]);
+            Assert.Equal(-1, items.IndexOfName("b"));
+
+            var other = new NamedCollection<Item>();
+            e = Assert.Throws<Exception>(() => other.Add(a));
+            Assert.Equal("The added item already has the owner.", e.Message);
+            items.Remove(a);
+            other.Add(a);                   // removed, it is free again, and its name too
+            items.Add(new Item { Name = "a" });
+            Assert.Same(items, ((IOwnedObject)items["a"]).Owner);
+        }
+
+        [Fact]
+        public void AssigningANamedCollectionCopiesItsItemsWithTheirNames()
+        {
+            var items = new NamedCollection<Item> { new Item { Name = "x", Value = 7 } };
+            var copy = (NamedCollection<Item>)items.CreateSame();
+            copy.AssignFrom(items);
+            Assert.Equal(7, copy["x"].Value);
+            Assert.NotSame(items["x"], copy["x"]);
+        }
+        [Fact]
+        public void LengthsCompareWithATolerantAndTouchingRectanglesDoNotIntersect()
+        {
+            Assert.True(FC.EQ(1.0, 1.000001));
+            Assert.False(FC.L(1.0, 1.000001));
+            Assert.True(FC.LEQ(1.000001, 1.0));
+            var a = new C1.Win.Interop.Rect(0, 0, 10, 10);
+            Assert.False(FC.AreIntersecting(a, new C1.Win.Interop.Rect(10, 0, 5, 5)));   // only touches
+            Assert.True(FC.AreIntersecting(a, new C1.Win.Interop.Rect(9.9, 0, 5, 5)));
+            Assert.True(FC.Contains(a, new C1.Win.Interop.Rect(0, 0, 10.000001, 10)));   // equal within rounding
+            Assert.False(FC.Contains(a, new C1.Win.Interop.Point(10.1, 5)));
+        }
+        // an object that looks its images up in a document's dictionary, as outline nodes and styles do
+        class ImageUser : IDictionaryItemLinkOwner
+        {
+            public Dictionary Dictionary { get; set; }
+        }
+
+        static byte[] ImageFile(System.Drawing.Imaging.ImageFormat format)
+        {
+            using (var bmp = new System.Drawing.Bitmap(4, 3))
+            using (var ms = new System.IO.MemoryStream())
+            {
+                bmp.Save(ms, format);
+                return ms.ToArray();
+            }
+        }
+
+        [Fact]
+        public void ADocumentsDictionaryGivesItsImagesToTheLinksThatNameThem()
+        {
+            var doc = new BeldaTor();
+            Assert.Equal(UnitTypeEnum.Dip, doc.MeasurementUnits);
+            var logo = new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Png));
+            doc.Dictionary.Add(new DictionaryImage("logo", logo));
+            Assert.Same(doc, doc.Dictionary.Document);
+
+            var link = new DictionaryImageLink(new ImageUser { Dictionary = doc.Dictionary }) { ItemName = "logo" };
+            Assert.Same(logo, link.Data);
+            Assert.Same(doc, link.Document);
+            link.ItemName = "missing";
+            Assert.False(link.HasData);
+
+            Assert.Equal("logo1", doc.Dictionary.GetUniqueName("logo"));
+            Assert.Throws<Exception>(() => doc.Dictionary.Add(new DictionaryImage("logo")));
+            var e = Assert.Throws<Exception>(() => new DictionaryImage(""));
+            Assert.Equal("Name of [C1.Win.BeldaTor.DictionaryImage] can't be null or empty.", e.Message);
+
+            doc.MeasurementUnits = UnitTypeEnum.Mm;
+            doc.Clear();
+            Assert.Empty(doc.Dictionary);
+            Assert.Equal(UnitTypeEnum.Dip, doc.MeasurementUnits);
+        }
+
+        [Fact]
+        public void ImagesKnowTheirFormatFromTheirFilesHeader()
+        {
+            Assert.Equal(C1ImageFormat.Png, new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Png)).Format);
+            Assert.Equal(C1ImageFormat.Jpeg, new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Jpeg)).Format);
+            Assert.Equal(C1ImageFormat.Bmp, new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Bmp)).Format);
+            Assert.Equal(C1ImageFormat.Gif, new C1Image(ImageFile(System.Drawing.Imaging.ImageFormat.Gif)).Format);
+            var junk = new C1Image(new byte[] { 1, 2, 3 });
+            Assert.Equal(C1ImageFormat.Unknown, junk.Format);
+            Assert.Equal(new byte[] { 1, 2, 3 }, junk.GetData().ToArray());
+        }
+        [Fact]
+        public void PageSettingsFindThePaperOfASizeAndTurnThePage()
+        {
+            var ps = new C1PageSettings();
+            ps.PaperSize = System.Drawing.Printing.PaperKind.A4;
+            Assert.Equal(827, ps.Width.Convert(UnitTypeEnum.InHs), 6);
+            ps.LeftMargin = "2cm";
+
+            ps.Landscape = true;                  // the size and the margins turn with the page
+            Assert.Equal(1169, ps.Width.Convert(UnitTypeEnum.InHs), 6);
+            Assert.Equal(new Unit(2, UnitTypeEnum.Cm), ps.TopMargin);
+
+            ps.Width = new Unit(8.5, UnitTypeEnum.Inch);   // a letter page's width and height: portrait letter
+            ps.Height = new Unit(11, UnitTypeEnum.Inch);
+            Assert.Equal(System.Drawing.Printing.PaperKind.Letter, ps.PaperSize);
+            Assert.False(ps.Landscape);
+            ps.Height = new Unit(5, UnitTypeEnum.Inch);    // no such paper: custom, wider than high
+            Assert.Equal(System.Drawing.Printing.PaperKind.Custom, ps.PaperSize);
+            Assert.True(ps.Landscape);
+
+            var copy = ps.Clone();
+            Assert.True(copy.IsLayoutEqual(ps));
+            copy.RightMargin = "0.5in";
+            Assert.False(copy.IsLayoutEqual(ps));
+            var e = Assert.Throws<ArgumentException>(() => ps.Width = Unit.Zero);
+            Assert.Equal("Size in C1PageSettings can't be specified as [0doc], it should be specified in absolute units.", e.Message);
+            Assert.Throws<ArgumentException>(() => ps.PaperSize = System.Drawing.Printing.PaperKind.Quarto);
+        }
+
+        // a document source as the library's sources (print documents, reports) derive from it
+        class Source : BeldaTorSource
+        {
+        }
+
+        static string Save(IC1Serializable obj, string name)
+        {
+            var sb = new System.Text.StringBuilder();
+            using (var xw = System.Xml.XmlWriter.Create(sb, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
+                new C1Serializer().Serialize(xw, obj, name, C1TypeNameEncodingMode.FullName);
+            return sb.ToString();
+        }
+
+        static void Load(string xml, IC1Serializable into)
+        {
+            var doc = XDocumentWrapper.FromBase64(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(xml)));
+            new C1Serializer().Deserialize(doc.Root.GetFirstChild(), into);
+        }
+
+        [Fact]
+        public void ASourcesParametersAreSavedAsXmlAndReadBack()
+        {
+            var source = new Source();
+            var p = new Parameter { Name = "Regions", Prompt = "Regions to show", DataType = ParameterType.Int32, MultiValue = true, Hidden = true };
+            source.Parameters.Add(p);
+            Assert.Same(source, p.DocumentSource);
+            p.Value = new object[] { 1, 2.5, "north", new DateTime(2024, 2, 29), System.Drawing.Color.FromArgb(128, 1, 2, 3), DashStyle.Dot };
+
+            string xml = Save(p, "Parameter");
+            Assert.Contains("<ParameterType>Int32</ParameterType>", xml);
+
+            var q = new Parameter();
+            Load(xml, q);
+            Assert.Equal("Regions", q.Name);
+            Assert.Equal("Regions to show", q.Prompt);
+            Assert.Equal(ParameterType.Int32, q.DataType);
+            Assert.True(q.MultiValue && q.Hidden && !q.Nullable);
+            Assert.Equal((object[])p.Value, (object[])q.Value);     // each value back with its type, the enum too
+
+            p.Value = "single";
+            Load(Save(p, "Parameter"), q = new Parameter());
+            Assert.Equal("single", q.Value);
+            Assert.Null(q.DocumentSource);
+        }
+
+        [Fact]
+        public void ABordersLinesAndCornersAreSavedAndReadBackIntoTheSameLines()
+        {
+            var b = new Border(1.5, System.Drawing.Color.Red, DashStyle.Solid);
+            b.Bottom.Color = System.Drawing.Color.FromArgb(40, 10, 20, 30);
+            b.Bottom.Style = DashStyle.DashDot;
+            b.CornerRadius = new CornerRadius(2, 3);
+
+            var c = new Border();
+            var left = c.Left;
+            Load(Save(b, "Border"), c);
+            Assert.Same(left, c.Left);                   // read into the border's own lines
+            Assert.Equal(1.5, c.Left.Width);
+            Assert.True(C1.Win.Interop.C1Colors.AreColorsEqual(System.Drawing.Color.Red, c.Top.Color));
+            Assert.Equal(DashStyle.DashDot, c.Bottom.Style);
+            Assert.Equal(System.Drawing.Color.FromArgb(40, 10, 20, 30).ToArgb(), c.Bottom.Color.ToArgb());
+            Assert.Equal(3, c.CornerRadius.BottomRightY);
+        }
+
+        [Fact]
+        public void ColorsAreWrittenAsNamesOrHexAndBadTextIsRefused()
+        {
+            Assert.Equal("Red", C1.Win.Interop.C1Colors.ColorToString(System.Drawing.Color.Red));
+            Assert.Equal("#800A141E", C1.Win.Interop.C1Colors.ColorToString(System.Drawing.Color.FromArgb(128, 10, 20, 30)));
+            System.Drawing.Color c;
+            Assert.True(C1.Win.Interop.C1Colors.TryColorFromString("#0A141E", out c));   // six digits: opaque
+            Assert.Equal(255, c.A);
+            Assert.True(C1.Win.Interop.C1Colors.TryColorFromString("control", out c));  // a system color, any case
+            Assert.True(c.IsSystemColor);
+            Assert.True(C1.Win.Interop.C1Colors.AreColorsEqual(C1.Win.Interop.C1Colors.Red, System.Drawing.Color.FromArgb(255, 0, 0)));
+            Assert.NotEqual(C1.Win.Interop.C1Colors.Red, System.Drawing.Color.FromArgb(255, 0, 0));
+            foreach (var bad in new[] { "", "#12345", "0A141E", "#GG141E", "Reddish", "1" })
+            {
+                Assert.False(C1.Win.Interop.C1Colors.TryColorFromString(bad, out c));
+                Assert.True(c.IsEmpty);
+            }
+            var e = Assert.Throws<Exception>(() => Load("<Line><Color>#GG</Color></Line>", new Line()));
+            Assert.Equal("String [#GG] does not represent an instance of type [System.Drawing.Color].", e.Message);
+        }
+
+        [Fact]
+        public void LinkTargetsAreEncodedAsTextAndParsedBack()
+        {
+            var report = new SSRSReportLocation("http://reports/ReportServer", "/Sales/ByRegion");
+            var toReport = new C1LinkTarget(new SSRSOpenReportAction(report), "top");
+            string s = toReport.Encode();
+            Assert.StartsWith("CA:", s);
+            var back = (C1LinkTarget)C1LinkTargetBase.Parse(s);
+            Assert.Equal(toReport, back);               // the action's type by its alias, its location inside it
+            Assert.Equal("top", back.Bookmark);
+            var location = (SSRSReportLocation)((SSRSOpenReportAction)back.DocumentAction).Location;
+            Assert.Equal("http://reports/ReportServer/Sales/ByRegion", location.ToString());
+
+            var sort = new C1LinkTarget(new SSRSSortAction("col3", C1.Win.ImportServices.ReportExecution4.SortDirectionEnum.Descending), null);
+            Assert.Equal(sort, C1LinkTargetBase.Parse(sort.Encode()));
+            var page = new C1LinkTargetPage(new SSRSToggleItemAction("t1"), 4, new C1.Win.Interop.Rect(1, 2, 30.5, 40));
+            Assert.Equal(page, C1LinkTargetBase.Parse(page.Encode()));
+            var session = new C1LinkTarget(new SSRSOpenReportAction(new SSRSSessionReportLocation("http://r", "s42")), null);
+            Assert.Equal(session, C1LinkTargetBase.Parse(session.Encode()));
+            Assert.NotEqual(toReport, C1LinkTargetBase.Parse(session.Encode()));
+        }
+
+        [Fact]
+        public void ATextThatIsNoEncodedLinkTargetParsesAsNull()
+        {
+            Assert.Null(C1LinkTargetBase.Parse("http://example/"));
+            Assert.Null(C1LinkTargetBase.Parse("CA:not base64!"));
+            Assert.Null(C1LinkTargetBase.Parse("CA:" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("<LT type=\"NoSuchType\"/>"))));
+            // server and path compare without case; a drillthrough location is never a plain one
+            Assert.Equal(new SSRSReportLocation("HTTP://R", "/a"), new SSRSReportLocation("http://r", "/A"));
+            Assert.NotEqual<SSRSReportLocationBase>(new SSRSReportLocation("http://r", "/a"), new SSRSDrillthroughReportLocation("http://r", "/a", null));
+        }
+
+        [Fact]
+        public void ADocumentsRenderTreeGivesItsTextsTheAmbientStyleAndFindsObjectsByName()
+        {
+            var body = new DocumentBody();
+            body.Style.FontName = "Tahoma";
+            var section = new RenderSection { Name = "intro" };
+            body.Sections.Add(section);
+            var para = new RenderParagraph { Name = "p1" };
+            section.Paragraphs.Add(para);
+            var run = new ParagraphText { Text = "Hello" };
+            para.Content.Add(run);
+            para.Content.Add(new ParagraphText { Text = ", world" });
+            run.Hyperlink = new C1Hyperlink(new C1LinkTarget(null, "end"), "go to the end");
+
+            Assert.Equal("Hello, world", para.Text);
+            Assert.Equal("Tahoma", run.Style.FontName);      // ambient, from the body through the section and paragraph
+            para.Style.FontName = "Courier New";
+            Assert.Equal("Courier New", run.Style.FontName);
+            Assert.Equal(System.Drawing.Color.Transparent, run.Style.BackColor);   // not ambient
+            Assert.Same(para, body.FindChildObject("p1"));
+            Assert.Same(section, para.Parent);
+
+            var copy = (RenderParagraph)para.CreateSame();
+            copy.AssignFrom(para);
+            Assert.Equal("Hello, world", copy.Text);
+            Assert.NotSame(run.Hyperlink, ((ParagraphText)copy.Content[0]).Hyperlink);
+            Assert.Throws<Exception>(() => section.Paragraphs.Add(new RenderParagraph { Name = "p1" }));
+        }
+    
+
+        // the shapes drawn through GDI+ (C1GdiGraphics) onto a bitmap, as the raster and metafile exports draw pages
+        static System.Drawing.Bitmap Draw(C1.Win.BeldaTor.ShapeBase shape, C1Brush fill, DashStyle line)
+        {
+            var bmp = new System.Drawing.Bitmap(100, 100);
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            {
+                g.Clear(System.Drawing.Color.White);
+                using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g))
+                    shape.Draw(gdi, new C1.Win.Interop.Rect(0, 0, 100, 100), System.Drawing.Color.Blue, 2, line, fill);
+            }
+            return bmp;
+        }
+
+        static bool IsRed(System.Drawing.Color c) { return c.R > 200 && c.G < 60 && c.B < 60; }
+        static bool IsWhite(System.Drawing.Color c) { return c.R > 240 && c.G > 240 && c.B > 240; }
+
+        [Fact]
+        public void APieIsFilledOnlyInsideItsSweep()
+        {
+            // clockwise from the x axis with y down: 0..90 degrees is the lower right quarter
+            var pie = new PieShape { StartAngle = 0, SweepAngle = 90 };
+            using (var bmp = Draw(pie, new C1SolidBrush(System.Drawing.Color.Red), DashStyle.Solid))
+            {
+                Assert.True(IsRed(bmp.GetPixel(70, 70)));
+                Assert.True(IsWhite(bmp.GetPixel(30, 30)));
+                Assert.True(IsWhite(bmp.GetPixel(70, 30)));
+                Assert.True(IsWhite(bmp.GetPixel(30, 70)));
+            }
+            // a full sweep is the whole ellipse
+            pie.SweepAngle = 360;
+            using (var bmp = Draw(pie, new C1SolidBrush(System.Drawing.Color.Red), DashStyle.None))
+                Assert.True(IsRed(bmp.GetPixel(30, 30)) && IsRed(bmp.GetPixel(70, 70)) && IsWhite(bmp.GetPixel(2, 2)));
+        }
+
+        [Fact]
+        public void AnArcWithATransparentFillDrawsOnlyItsLine()
+        {
+            var arc = new ArcShape { StartAngle = 180, SweepAngle = 180 };  // the upper half
+            using (var bmp = Draw(arc, new C1SolidBrush(System.Drawing.Color.Transparent), DashStyle.Solid))
+            {
+                Assert.True(IsWhite(bmp.GetPixel(50, 50)));
+                var top = bmp.GetPixel(50, 1);
+                Assert.True(top.B > 150 && top.R < 150);        // the outline passes the top
+                Assert.True(IsWhite(bmp.GetPixel(50, 98)));      // not the bottom
+            }
+            using (var bmp = Draw(arc, new C1SolidBrush(System.Drawing.Color.Red), DashStyle.None))
+            {
+                Assert.True(IsRed(bmp.GetPixel(50, 30)));       // the fill is clipped to the half ellipse
+                Assert.True(IsWhite(bmp.GetPixel(50, 70)));
+            }
+        }
+
+        [Fact]
+        public void PointsByAngleFoldAnglesOntoTheEllipse()
+        {
+            var r = new C1.Win.Interop.Rect(0, 0, 200, 100);
+            var p = EllipsePartShape.GetPointsByAngle(r, -90);
+            Assert.Equal(100, p.X, 6); Assert.Equal(0, p.Y, 6);          // -90 is 270: the top
+            p = EllipsePartShape.GetPointsByAngle(r, 450);
+            Assert.Equal(100, p.X, 6); Assert.Equal(100, p.Y, 6);        // 450 is 90: the bottom
+            p = EllipsePartShape.GetPointsByAngle(r, 45);
+            Assert.Equal(100 + 44.72136, p.X, 4); Assert.Equal(50 + 44.72136, p.Y, 4);
+            p = EllipsePartShape.GetPointsByAngle(r, 180);
+            Assert.Equal(0, p.X, 6); Assert.Equal(50, p.Y, 6);
+            Assert.Equal(C1.Win.BeldaTor.Util.ArcSize.Large, EllipsePartShape.GetArcSegment(r, 0, -200).ArcSize);
+            Assert.Equal(C1.Win.BeldaTor.Util.SweepDirection.CounterClockwise, EllipsePartShape.GetArcSegment(r, 0, -200).SweepDirection);
+        }
+
+        [Fact]
+        public void AnArcsAnglesAreSavedReadBackAndCopied()
+        {
+            var arc = new ArcShape { StartAngle = 30, SweepAngle = 120, Closed = true };
+            string xml = Save(arc, "Shape");
+            var back = new ArcShape();
+            Load(xml, back);
+            Assert.Equal(30f, back.StartAngle);
+            Assert.Equal(120f, back.SweepAngle);
+            Assert.True(back.Closed);
+            Assert.DoesNotContain("SweepAngle", Save(new ArcShape(), "Shape"));   // defaults are not written
+
+            var pie = (PieShape)new PieShape().Clone();
+            pie.AssignFrom(arc);                 // angles from any part of an ellipse
+            Assert.Equal(120f, pie.SweepAngle);
+            Assert.Equal(ShapeType.Pie, pie.ShapeType);
+            string changed = null;
+            back.PropertyChanged += (s, e) => changed = e.PropertyName;
+            back.StartAngle = 30;
+            Assert.Null(changed);                // the same value raises nothing
+            back.StartAngle = 31;
+            Assert.Equal("StartAngle", changed);
+        }
+
+        [Fact]
+        public void AClipHoldsUntilDisposedAndRefusesARegionOfAnotherSurface()
+        {
+            using (var bmp = new System.Drawing.Bitmap(20, 20))
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g))
+            {
+                g.Clear(System.Drawing.Color.White);
+                using (gdi.SetClip(gdi.CreateClipRegion(new C1.Win.Interop.Rect(0, 0, 10, 20))))
+                    gdi.FillRectangle(System.Drawing.Color.Red, new C1.Win.Interop.Rect(0, 0, 20, 20));
+                Assert.True(IsRed(bmp.GetPixel(5, 5)));
+                Assert.True(IsWhite(bmp.GetPixel(15, 5)));
+                gdi.FillRectangle(System.Drawing.Color.Red, new C1.Win.Interop.Rect(0, 0, 20, 20));
+                Assert.True(IsRed(bmp.GetPixel(15, 5)));          // the clip is gone after dispose
+                Assert.Equal(96.0 / 300 * 600, gdi.ToPixelsX(600, UnitTypeEnum.Document), 3);
+                Assert.Throws<ArgumentException>(() => gdi.SetClip(null));
+                Assert.Throws<ArgumentNullException>(() => new C1.Win.BeldaTor.Util.C1GdiGraphics(null));
+            }
+        }
+    
+
+        // a page holding the fragments that a section and its paragraph lay on it (document units: 1/96 inch)
+        static C1Page PageWithParagraph(out RenderContainerFragment sectionFragment, out RenderParagraphFragment paraFragment)
+        {
+            var body = new DocumentBody();
+            var section = new RenderSection();
+            body.Sections.Add(section);
+            section.Style.BackColor = System.Drawing.Color.LightGreen;
+            var para = new RenderParagraph();
+            section.Paragraphs.Add(para);
+            para.Content.Add(new ParagraphText { Text = "MMMM MMMM" });
+            para.Style.FontSize = 20;
+            para.Style.ForeColor = System.Drawing.Color.Black;
+
+            var page = new C1Page(new BeldaTor()) { FullWidth = 300, FullHeight = 200, Margins = new C1.Win.Interop.Thickness(20) };
+            sectionFragment = new RenderContainerFragment(section) { Bounds = new C1.Win.Interop.Rect(20, 20, 260, 160), ContentOffset = new C1.Win.Interop.Thickness(10) };
+            paraFragment = new RenderParagraphFragment(para) { Bounds = new C1.Win.Interop.Rect(0, 0, 240, 60) };
+            sectionFragment.ChildFragments.Add(paraFragment);
+            page.Fragments.Add(sectionFragment);
+            return page;
+        }
+
+        static System.Drawing.Bitmap DrawPage(C1Page page, IC1HighlightingManager highlights)
+        {
+            var bmp = new System.Drawing.Bitmap(300, 200);
+            bmp.SetResolution(96, 96);
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g))
+                page.Draw(gdi, new C1.Win.Interop.Point(0, 0), null, highlights, DrawAttrs.Whiten);
+            return bmp;
+        }
+
+        static int CountDark(System.Drawing.Bitmap bmp, int x0, int y0, int x1, int y1)
+        {
+            int n = 0;
+            for (int x = x0; x < x1; x++)
+                for (int y = y0; y < y1; y++)
+                {
+                    var c = bmp.GetPixel(x, y);
+                    if (c.R < 80 && c.G < 80 && c.B < 80) n++;
+                }
+            return n;
+        }
+
+        [Fact]
+        public void APageDrawsItsFragmentsBackgroundsAndText()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            using (var bmp = DrawPage(page, null))
+            {
+                Assert.True(IsWhite(bmp.GetPixel(5, 5)));                                   // the page, whitened
+                Assert.Equal(System.Drawing.Color.LightGreen.ToArgb(), bmp.GetPixel(25, 150).ToArgb());   // the section
+                Assert.True(CountDark(bmp, 30, 30, 270, 90) > 50);                          // the paragraph's text
+                Assert.Equal(0, CountDark(bmp, 30, 95, 270, 175));                          // nothing below it
+            }
+        }
+
+        class Highlights : IC1HighlightingManager
+        {
+            public System.Collections.Generic.IList<C1FragmentHighlight> GetFragmentHighlight(RenderFragment fragment)
+            {
+                return fragment is RenderParagraphFragment
+                    ? new[] { new C1FragmentHighlight(new C1TextRange(5, 4), new C1HighlightAttrs { BackColor = System.Drawing.Color.Yellow }) }
+                    : null;
+            }
+        }
+
+        [Fact]
+        public void AFoundTextsHighlightIsDrawnBehindItsCharactersOnly()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            using (var g0 = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)))
+            using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g0))
+            {
+                double start = pf.GetTextPositionBounds(gdi, 5, false).X, end = pf.GetTextPositionBounds(gdi, 9, false).X;
+                using (var bmp = DrawPage(page, new Highlights()))
+                {
+                    int yellowIn = 0, yellowBefore = 0;
+                    for (int x = 30; x < 270; x++)
+                    {
+                        var c = bmp.GetPixel(x, 32);
+                        bool yellow = c.R > 200 && c.G > 200 && c.B < 80;
+                        if (yellow && x > 30 + start + 1 && x < 30 + end - 1) yellowIn++;
+                        if (yellow && x < 30 + start - 1) yellowBefore++;
+                    }
+                    Assert.True(yellowIn > 10);
+                    Assert.Equal(0, yellowBefore);
+                }
+            }
+        }
+
+        [Fact]
+        public void AHitTestNamesThePageAreaAndTheInnermostFragment()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            var hit = page.HitTest(null, new C1.Win.Interop.Point(150, 5));
+            Assert.Equal(PageArea.MarginTop, hit.PageArea);
+            Assert.Null(hit.RenderFragment);
+            hit = page.HitTest(null, new C1.Win.Interop.Point(40, 40));
+            Assert.Equal(PageArea.PageBody, hit.PageArea);
+            Assert.Same(pf, hit.RenderFragment);
+            hit = page.HitTest(null, new C1.Win.Interop.Point(40, 150));
+            Assert.Same(sf, hit.RenderFragment);                       // in the section, below its paragraph
+            Assert.Equal(PageArea.MarginRightBottom, page.HitTest(null, new C1.Win.Interop.Point(290, 190)).PageArea);
+            Assert.Equal(PageArea.None, page.HitTest(null, new C1.Win.Interop.Point(400, 10)).PageArea);
+
+            Assert.Same(page, pf.Page);
+            Assert.Equal(new C1.Win.Interop.Rect(30, 30, 240, 60), pf.GetPageBounds());
+            double ox = -1, oy = -1;
+            page.EnumerateFragments<RenderParagraphFragment>((f, x, y) => { ox = x; oy = y; return true; });
+            Assert.Equal(30, ox); Assert.Equal(30, oy);                // the section's children area on the page
+        }
+
+        [Fact]
+        public void AParagraphWrapsAtWordEndsAndACopiedPageHasItsOwnFragments()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            using (var g0 = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)))
+            using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g0))
+            {
+                var first = pf.GetTextPositionBounds(gdi, 0, false);
+                var wide = pf.GetTextPositionBounds(gdi, 5, false);
+                Assert.True(wide.X > 0 && wide.Y == 0);                    // one line at 240 wide
+                pf.Bounds = new C1.Win.Interop.Rect(0, 0, 150, 60);
+                var wrapped = pf.GetTextPositionBounds(gdi, 5, false);
+                Assert.Equal(0, wrapped.X, 3);                              // the second word starts the second line
+                Assert.Equal(first.Height, wrapped.Y, 3);
+                Assert.Throws<ArgumentOutOfRangeException>(() => pf.GetTextPositionBounds(gdi, 10, false));
+            }
+
+            var copy = (C1Page)((ICloneableObject)page).CreateSame();
+            ((ICloneableObject)copy).AssignFrom(page);
+            var copiedSection = copy.Fragments[0];
+            Assert.NotSame(sf, copiedSection);
+            Assert.Same(copy, copiedSection.Page);
+            Assert.Equal(sf.Bounds, copiedSection.Bounds);
+            Assert.IsType<RenderParagraphFragment>(copiedSection.ChildFragments[0]);
+        }
+    
+
+        [Fact]
+        public void ADocumentsOutlineLeadsToPlacesAndFindsItsImagesInTheDictionary()
+        {
+            var doc = new BeldaTor();
+            doc.Dictionary.Add(new DictionaryImage("chapter", new C1Image(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A })));
+            var top = new OutlineNode("Sales", new C1LinkTarget(null, "sales"));
+            doc.Outlines.Add(top);
+            var child = new OutlineNode("North", new C1LinkTarget(null, "north")) { ImageName = "chapter" };
+            top.Children.Add(child);
+            Assert.Same(top, child.Parent);
+            Assert.NotNull(child.Image);                          // found by name in the document's dictionary
+
+            var copy = (OutlineNode)top.CreateSame();
+            copy.AssignFrom(top);
+            Assert.Equal("North", copy.Children[0].Caption);
+            Assert.NotSame(child, copy.Children[0]);              // children are copied, not shared
+        }
+
+        [Fact]
+        public void LineDefsRefuseARelativeWidthAndCompareByWidthAndStyle()
+        {
+            var a = new LineDef(new Unit(1, UnitTypeEnum.Point), System.Drawing.Color.Red, LineStyle.Dash);
+            var b = new LineDef(new Unit(1, UnitTypeEnum.Point), System.Drawing.Color.Red, LineStyle.Dash);
+            Assert.Equal(a, b);
+            Assert.Equal(a.GetHashCode(), b.GetHashCode());
+            Assert.True(a.IsSameStyle(new LineDef(new Unit(2, UnitTypeEnum.Point), System.Drawing.Color.Red, LineStyle.Dash)));
+            Assert.NotEqual(a, new LineDef(new Unit(2, UnitTypeEnum.Point), System.Drawing.Color.Red, LineStyle.Dash));
+            Assert.Throws<Exception>(() => new LineDef(new Unit(double.NaN, UnitTypeEnum.Point), System.Drawing.Color.Red));
+        }
+
+        [Fact]
+        public void APageCollectionFindsPagesByTheirIndex()
+        {
+            var doc = new BeldaTor();
+            var pages = new C1PageCollection();
+            for (int i = 0; i < 3; i++)
+                pages.Add(new C1Page(doc) { PageIndex = i, PageNo = i + 1 });
+            Assert.Equal(3, pages[2].PageNo);
+            Assert.Throws<ArgumentException>(() => pages.Add(new C1Page(doc) { PageIndex = 1 }));   // one page an index
+        }
+
+        // the raster export's long operation context: cancels when asked to at a given progress
+        sealed class ExportContext : IExecutionContext
+        {
+            public double StopAt = 2;
+            public readonly System.Collections.Generic.List<double> Reports = new System.Collections.Generic.List<double>();
+            public System.Threading.CancellationToken CancellationToken { get { return System.Threading.CancellationToken.None; } }
+            public bool OnLongOperation(double complete, bool canCancel) { Reports.Add(complete); return complete < StopAt; }
+        }
+
+        static C1.Win.BeldaTor.Export.PngFilter PngExport(int pageCount, out BeldaTor doc)
+        {
+            doc = new BeldaTor();
+            var pages = new System.Collections.Generic.List<C1Page>();
+            for (int i = 0; i < pageCount; i++)
+                pages.Add(PageWithParagraph(out var sf, out var pf));
+            var filter = (C1.Win.BeldaTor.Export.PngFilter)C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.NewExporter();
+            filter.Document = doc;
+            filter.Pages = pages;
+            return filter;
+        }
+
+        static void InTempDir(Action<string> test)
+        {
+            var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "s443_" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(dir);
+            try { test(dir); }
+            finally { System.IO.Directory.Delete(dir, true); }
+        }
+
+        static string[] Names(System.Collections.Generic.IEnumerable<string> paths)
+        {
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(paths, System.IO.Path.GetFileName));
+        }
+
+        [Fact]
+        public void ADocumentsPagesAreExportedAsPngImages()
+        {
+            InTempDir(dir =>
+            {
+                var filter = PngExport(2, out var doc);
+                filter.FileName = System.IO.Path.Combine(dir, "doc.png");
+                var context = new ExportContext();
+                filter.Export(context);
+                Assert.Equal(new[] { 0.5, 1.0 }, context.Reports);
+                Assert.Equal(new[] { "doc_page1.png", "doc_page2.png" }, Names(filter.OutputFiles));
+                using (var bmp = new System.Drawing.Bitmap(filter.OutputFiles[1]))
+                {
+                    Assert.Equal(System.Drawing.Imaging.ImageFormat.Png.Guid, bmp.RawFormat.Guid);
+                    Assert.Equal((int)(Unit.Convert(300, doc.MeasurementUnits, bmp.HorizontalResolution) + 0.5), bmp.Width);
+                    var c = bmp.GetPixel(bmp.Width / 2, bmp.Height - bmp.Height / 6);   // the section's background
+                    Assert.True(c.G > 200 && c.R < 200 && c.B < 200);
+                    Assert.True(IsWhite(bmp.GetPixel(2, 2)));                          // the page is whitened
+                }
+            });
+        }
+
+        [Fact]
+        public void ARangeExportsOnlyItsPages()
+        {
+            InTempDir(dir =>
+            {
+                var filter = PngExport(3, out var doc);
+                filter.FileName = System.IO.Path.Combine(dir, "doc.png");
+                filter.Range = new OutputRange(2, 3);
+                filter.Export(null);
+                Assert.Equal(new[] { "doc_page2.png", "doc_page3.png" }, Names(filter.OutputFiles));
+                Assert.False(System.IO.File.Exists(System.IO.Path.Combine(dir, "doc_page1.png")));
+            });
+        }
+
+        [Fact]
+        public void ACancelledExportStopsAfterThePageItReported()
+        {
+            InTempDir(dir =>
+            {
+                var filter = PngExport(3, out var doc);
+                filter.FileName = System.IO.Path.Combine(dir, "doc.png");
+                var context = new ExportContext { StopAt = 0.5 };
+                Assert.Throws<OperationCanceledException>(() => filter.Export(context));
+                Assert.Equal(2, context.Reports.Count);                             // 1/3 goes on, 2/3 is refused
+                Assert.Equal(new[] { "doc_page1.png", "doc_page2.png" }, Names(filter.OutputFiles));
+                using (var bmp = new System.Drawing.Bitmap(filter.OutputFiles[1]))  // written whole and closed
+                    Assert.True(bmp.Width > 0);
+            });
+        }
+
+        [Fact]
+        public void JpegIsBufferedForGdiAndTheOptionsFormClampsTheResolution()
+        {
+            var jpeg = (C1.Win.BeldaTor.Export.RasterImageFilter)C1.Win.BeldaTor.Export.ExportProvider.JpegExportProvider.NewExporter();
+            var png = (C1.Win.BeldaTor.Export.RasterImageFilter)C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.NewExporter();
+            Assert.True(jpeg.IsGdiRandomAccessStreamRequired());                     // GDI+ seeks while writing JPEG
+            Assert.False(png.IsGdiRandomAccessStreamRequired());
+            Assert.True(C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.CanShowOptions);
+            using (var f = new C1.Win.BeldaTor.Export.RasterImageOptionsForm())
+            {
+                f.Resolution = 5000;
+                Assert.Equal(2400f, f.Resolution);
+            }
+            Assert.False(C1.Win.BeldaTor.Utils.IsDXAvailable());                                       // GDI+ draws the pages here
+        }
     }
 }

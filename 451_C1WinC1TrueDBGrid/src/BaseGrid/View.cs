@@ -136,7 +136,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				// draw style according to flags
 				style.Draw(g, r, dc.m_dataCol.Caption, hotheader, down,
 					dc.Frozen ? _frozenHeaderRect : m_headerRect, 
-					(~flags) & (Styles.DrawCellFlags.Background | Styles.DrawCellFlags.Border | Styles.DrawCellFlags.Foreground)); // invert flags
+					(~flags) & (Styles.DrawCellFlags.Background | Styles.DrawCellFlags.Border | Styles.DrawCellFlags.Content)); // invert flags
 			}
 			else
 				// always call Draw even when renderer is null since
@@ -378,7 +378,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				m = MarqueeEnum.DottedCellBorder;
 
 			using (Style style = GetSellaRex(m_currentRow, m_columns[m_currentColumn], false))
-			using (Pen mPen = new Pen(style.MarqueeBorderColor, 1.0f))
+			using (Pen mPen = new Pen(style.ForeColor, 1.0f))
 			using (Pen marqPen = new Pen(style.ForeColor, 1.0f))
 			{
 				if (m == MarqueeEnum.DottedCellBorder || m == MarqueeEnum.SolidCellBorder)
@@ -720,8 +720,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			string val, bool button, bool buttonText, bool buttonAlways, bool buttonCustomStyle, bool activecell,
 			 Image buttonPicture, bool cellError, Color buttonPictureBackColor,
 			C1.Framework.Stretch buttonStretch = Framework.Stretch.Fill,
-			C1.Framework.Stretch buttonPictureStretch = Framework.Stretch.Normal,
-			C1.Framework.ImageAlignment buttonPictureAlignment = Framework.ImageAlignment.TopCenter,
+			C1.Framework.Stretch buttonPictureStretch = Framework.Stretch.None,
+			C1.Framework.ImageAlignment buttonPictureAlignment = Framework.ImageAlignment.CenterTop,
 			bool alwaysCanEdit = false)
 		{
 			bool paintMarquee = false;
@@ -753,7 +753,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			// The button takes one scroll-bar width from the right of the cell. r shrinks by that
 			// amount and is returned as the text area.
 			rc.Width = SystemInformation.VerticalScrollBarWidth;
-			if (buttonStretch == Framework.Stretch.Normal)
+			if (buttonStretch == Framework.Stretch.None)
 				rc.Height = Math.Min(SystemInformation.HorizontalScrollBarHeight, r.Height);
 			r.Width -= SystemInformation.VerticalScrollBarWidth;
 			rc.X = r.Right;
@@ -877,7 +877,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				case Framework.Stretch.Fill:
 					picRect = destRect;	
 					break;
-				case Framework.Stretch.Normal:
+				case Framework.Stretch.None:
 					picRect.Width = buttonPicture.Width;	
 					picRect.Height = buttonPicture.Height;
 					GetAlignedImageRectangle(destRect, ref picRect, buttonPictureAlignment);
@@ -920,31 +920,31 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			// up or left.
 			switch (alignnent)
 			{
-				case Framework.ImageAlignment.MiddleLeft:
+				case Framework.ImageAlignment.LeftCenter:
 					picture.Y += diffH / 2;
 					break;
-				case Framework.ImageAlignment.BottomLeft:
+				case Framework.ImageAlignment.LeftBottom:
 					picture.Y += diffH;
 					break;
-				case Framework.ImageAlignment.TopCenter:
+				case Framework.ImageAlignment.CenterTop:
 					picture.X += diffW / 2;
 					break;
-				case Framework.ImageAlignment.MiddleCenter:
+				case Framework.ImageAlignment.CenterCenter:
 					picture.X += diffW / 2;
 					picture.Y += diffH / 2;
 					break;
-				case Framework.ImageAlignment.BottomCenter:
+				case Framework.ImageAlignment.CenterBottom:
 					picture.X += diffW / 2;
 					picture.Y += diffH;
 					break;
-				case Framework.ImageAlignment.TopRight:
+				case Framework.ImageAlignment.RightTop:
 					picture.X += diffW;
 					break;
-				case Framework.ImageAlignment.MiddleRight:
+				case Framework.ImageAlignment.RightCenter:
 					picture.X += diffW;
 					picture.Y += diffH / 2;
 					break;
-				case Framework.ImageAlignment.BottomRight:
+				case Framework.ImageAlignment.RightBottom:
 					picture.X += diffW;
 					picture.Y += diffH;
 					break;

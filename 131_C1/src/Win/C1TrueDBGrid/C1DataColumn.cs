@@ -10,7 +10,6 @@ using System.Xml.Serialization;
 using C1.Win.C1TrueDBGrid.BaseGrid;
 using C1.Win.C1TrueDBGrid.Util;
 using C1.Util.Localization;
-using C1.Design;
 
 namespace C1.Win.C1TrueDBGrid
 {
@@ -1017,7 +1016,7 @@ namespace C1.Win.C1TrueDBGrid
 		/// </para>
 		///</remarks>
 		[XmlAttribute, DefaultValue(""), C1Description("Sets or retrieves the input edit mask for a column.")]
-		[Editor(typeof(GaldaZoMaskUITypeEditor), typeof(UITypeEditor))]
+		[Editor("C1.Win.C1TrueDBGrid.Design.GaldaZoMaskUITypeEditor, C1.Win.C1TrueDBGrid.4.Design", typeof(UITypeEditor))]
 		public string EditMask
 		{
 			get { return this.m_editMask; }	
@@ -1131,8 +1130,8 @@ namespace C1.Win.C1TrueDBGrid
 			{
 				// Builds the full filter lists on every read, so the cost grows with the number of
 				// rows.
-				SortedList values = new SortedList();
-				SortedList displayValues = new SortedList();
+				var values = new System.Collections.Generic.SortedList<object, string>();
+				var displayValues = new System.Collections.Generic.SortedList<object, string>();
 				this.m_owner.m_views.CurrentView.FillFilterLists(this, values, displayValues);
 				return values.Count;
 			}
@@ -1851,6 +1850,12 @@ namespace C1.Win.C1TrueDBGrid
 		internal bool IsUnboundColumn
 		{
 			get { return this.DataField.Length == 0; }
+		}
+
+		/// <summary>Whether the column shows its values translated through its value items.</summary>
+		internal bool IsTranslated
+		{
+			get { return this.m_valueItems != null && this.m_valueItems.Translate; }
 		}
 	}
 }

@@ -316,7 +316,7 @@ namespace C1.Win.C1TrueDBGrid
             // 40-pixel cell with a 13-pixel font gives 40 / 15 = 2 rows. NoWrap forces a single
             // row, and a cell shorter than one row still gets one row.
             int rows_count = cellRect.Height / (style.Font.Height + 2);
-            if (style.Wrap == Styles.WrapMode.NoWrap)
+            if (style.Wrap == TextWrapping.NoWrap)
                 rows_count = 1;
             if (rows_count < 1) rows_count = 1;
 
@@ -431,7 +431,7 @@ namespace C1.Win.C1TrueDBGrid
             return p;
         }
 
-        internal int drawRadioInternal(Graphics g, string val, /* boundaries for drawing */ Rectangle cellRect, /* style for override color*/ Styles.Style style, bool useXpTheme )
+        internal int drawRadioInternal(Graphics g, string val, /* boundaries for drawing */ Rectangle cellRect, /* style for override color*/ Style style, bool useXpTheme )
         {
             int rowIdx = -1;
             // With no items there is nothing to lay out, so the raw value is drawn as text. The
@@ -860,6 +860,16 @@ namespace C1.Win.C1TrueDBGrid
 
                 CallRepaintHandler();
             }
+        }
+
+        /// <summary>
+        /// The rows a combo drop-down of the items shows: the rows asked for (or MaxComboItems when none are), never
+        /// more than there are items.
+        /// </summary>
+        internal int GetComboBoxDisplayRows(int rows)
+        {
+            int max = rows > 0 ? rows : MaxComboItems;
+            return Math.Max(1, Math.Min(max, Values.Count));
         }
 
         /// <summary>

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Numerics;
-using GrapeCity.Documents.Pdf.Annotations.Appearance;
+using static GrapeCity.Documents.Pdf.Annotations.Appearance;
 using C1.Xaml.Document.Util;
 using C1.Xaml.Document;
 using GrapeCity.Documents.Pdf.Util;
@@ -16,7 +16,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
     /// Base for markup annotations: author, rich text, creation date, subject, reply reference and
     /// the attached popup.
     /// </summary>
-    internal abstract class MarkupAnnotation : AnnotationBase
+    internal abstract partial class MarkupAnnotation : AnnotationBase
     {
         private String _userName;
         private String _richText;

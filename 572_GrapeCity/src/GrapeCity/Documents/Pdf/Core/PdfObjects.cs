@@ -211,6 +211,11 @@ namespace GrapeCity.Documents.Pdf.Spec
 
         public GcPdfDocument Doc => _doc;
 
+        /// <summary>
+        /// The parser of the document the reference was read from.
+        /// </summary>
+        public PdfParser Parser => _doc?.Parser;
+
         public bool IsObjReferenced(PdfObjID objID)
         {
             return _refID == objID;
@@ -401,7 +406,9 @@ namespace GrapeCity.Documents.Pdf.Spec
             return _doc.Parser.GetObjectStream(this, EncryptionStreamType, decode);
         }
 
-        IPdfStream IPdfStreamProvider.GetPdfStream() => GetStream(false);
+        // The image decoders' stream: the general filters applied, the image filter (DCT, JBIG2, JPX, CCITT fax) named
+        // with its parameters and its data left for them.
+        IPdfStream IPdfStreamProvider.GetPdfStream() => GetStream(true);
 
         Stream IPdfStreamProvider.GetStream() => GetStream(true);
     }
@@ -468,6 +475,15 @@ namespace GrapeCity.Documents.Pdf.Spec
 
         public PdfMemoryStream(int capacity) : base(capacity)
         {
+        }
+
+        /// <summary>
+        /// A read-only stream over data that is still encoded with the given image filter and its parameters.
+        /// </summary>
+        public PdfMemoryStream(byte[] data, string filterType, IPdfDictHolder decodeParams) : base(data, false)
+        {
+            FilterType = filterType;
+            DecodeParams = decodeParams;
         }
 
         public string FilterType { get; set; }
