@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using C1.FenleVel;
-using C1.FenleVel.GraphicsUtils;
+using static C1.FenleVel.GraphicsUtils;
 using C1.Util.Win;
 
 /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.FenleVel;
-using C1.FenleVel.GraphicsUtils;
+using static C1.FenleVel.GraphicsUtils;
 using C1.Util.Win;
 
 /// <summary>

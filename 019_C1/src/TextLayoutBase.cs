@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 
 using C1.FenleVel;
-using C1.FenleVel.GraphicsUtils;
+using static C1.FenleVel.GraphicsUtils;
 using C1.FenleVel.Scripting;
 
 internal abstract class TextLayoutBase : IDisposable

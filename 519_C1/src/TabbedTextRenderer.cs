@@ -5,7 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Text;
 using C1.Util.Win;
 using C1.FenleVel;
-using C1.FenleVel.GraphicsUtils;
+using static C1.FenleVel.GraphicsUtils;
 
 using Attrs = C1.FenleVel.Style.v;
 

@@ -4,7 +4,7 @@ using System.Text;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using C1.FenleVel;
-using C1.FenleVel.GraphicsUtils;
+using static C1.FenleVel.GraphicsUtils;
 using C1.FenleVel.Scripting;
 
 #region TextLayoutBase class
