@@ -64,3 +64,20 @@ namespace C1.FenleVel.Serialization
         public string Name { get { return _name; } }
     }
 }
+
+namespace C1.FenleVel.Serialization
+{
+    /// <summary>Marks a member whose value is written only when its type can be serialized (a data source
+    /// or user data of any type).</summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false)]
+    public sealed class C1CheckSerializableAttribute : Attribute
+    {
+    }
+
+    /// <summary>Marks a member whose reading may fail without failing the document's load (the member keeps
+    /// its value).</summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false)]
+    public sealed class C1IgnoreDeserializeErrorAttribute : Attribute
+    {
+    }
+}

@@ -554,7 +554,7 @@ namespace C1.FenleVel.Serialization
 namespace C1.FenleVel
 {
     /// <summary>The base of the serializers: what an object being read is told of.</summary>
-    public abstract class SerializerBase
+    public abstract partial class SerializerBase
     {
     }
 
