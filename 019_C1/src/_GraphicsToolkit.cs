@@ -4,7 +4,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using C1.FenleVel;
-using C1.FenleVel.Utils;
+using static C1.FenleVel.Utils;
 
 /// <summary>
 /// The position of a fragment along one axis: a local Offset, plus the AbsolutePosition accumulated

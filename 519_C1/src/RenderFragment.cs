@@ -91,7 +91,7 @@ class FragmentLayoutList : List<FragmentLayoutInfo>
 		}
 	}
 	//---------------------------------------------------------------------
-	public bool FindIndex(Utils.PrecisionComparer cmpF, double pos, out int index)
+	public bool FindIndex(Utils.FC cmpF, double pos, out int index)
 	{
 		if (Count == 0)
 		{
@@ -103,7 +103,7 @@ class FragmentLayoutList : List<FragmentLayoutInfo>
 		do 
 		{
 			index = (r - l) / 2 + l;
-			if (cmpF.IsEqual(this[index].Position, pos))
+			if (cmpF.EQ(this[index].Position, pos))
 			{
 				return true;
 			}

@@ -38,7 +38,7 @@ internal abstract partial class TextLayoutBase : IDisposable
 	internal const int FlagReserved4096 = 4096;
 	internal const byte FlagReservedByte = 1;
 
-	protected internal static Utils.PrecisionComparer FloatComparer = new Utils.PrecisionComparer(0.01f);
+	protected internal static Utils.FC FloatComparer = new Utils.FC(0.01f);
 	protected static byte[] PathTypes = new byte[] { (byte)PathPointType.Start,
 		(byte)PathPointType.Line, (byte)PathPointType.Line, (byte)PathPointType.Line };
 
@@ -257,9 +257,9 @@ internal abstract partial class TextLayoutBase : IDisposable
 		Direction2 direction = Direction;
 		if (direction == Direction2.Auto2)
 		{
-			if (FloatComparer.IsEqual(this.AngleDegrees, 0d) || FloatComparer.IsEqual(this.AngleDegrees, 180d))
+			if (FloatComparer.EQ(this.AngleDegrees, 0d) || FloatComparer.EQ(this.AngleDegrees, 180d))
 				direction = Direction2.Horizontal;
-			else if (FloatComparer.IsEqual(this.AngleDegrees, 90d) || FloatComparer.IsEqual(this.AngleDegrees, 270d))
+			else if (FloatComparer.EQ(this.AngleDegrees, 90d) || FloatComparer.EQ(this.AngleDegrees, 270d))
 				direction = Direction2.Vertical;
 			else if (innerRect && isWrapping)
 				direction = System.Math.Abs(this.CosAngle) > System.Math.Abs(this.SinAngle) ? Direction2.Horizontal : Direction2.Vertical;
@@ -532,12 +532,12 @@ internal abstract partial class TextLayoutBase : IDisposable
 
 	internal static bool IsZeroAngle(float angleZoom)
 	{
-		return FloatComparer.IsEqual(Utils.NormalizeAngle(angleZoom), 0f);
+		return FloatComparer.EQ(Utils.NormalizeAngle(angleZoom), 0f);
 	}
 
 	internal static bool IsRightAngle(float angleZoom)
 	{
-		return FloatComparer.IsEqual(Utils.NormalizeAngle(angleZoom), 90f);
+		return FloatComparer.EQ(Utils.NormalizeAngle(angleZoom), 90f);
 	}
 
 	// spreads the difference between val and elCharIndex over the corrections
@@ -743,7 +743,7 @@ internal abstract partial class TextLayoutBase : IDisposable
 	{
 		if (clipRectangle.IsEmpty) return false;
 		// arbitrarily rotated text is always clipped
-		return !FloatComparer.IsEqual(this.AngleDegrees, 0d) && !FloatComparer.IsEqual(this.AngleDegrees, 90d)
+		return !FloatComparer.EQ(this.AngleDegrees, 0d) && !FloatComparer.EQ(this.AngleDegrees, 90d)
 			|| NeedsClipping(start, length, clipRectangle, defaultDpiX, defaultDpiY);
 	}
 
@@ -826,8 +826,8 @@ internal abstract partial class TextLayoutBase : IDisposable
 		lineIndex = -1;
 		// Axis-aligned rectangles exist only at multiples of 90 degrees. Any other angle yields
 		// Empty.
-		if (!FloatComparer.IsEqual(this.AngleDegrees, 0d) && !FloatComparer.IsEqual(this.AngleDegrees, 90d) &&
-			!FloatComparer.IsEqual(this.AngleDegrees, 180d) && !FloatComparer.IsEqual(this.AngleDegrees, 270d))
+		if (!FloatComparer.EQ(this.AngleDegrees, 0d) && !FloatComparer.EQ(this.AngleDegrees, 90d) &&
+			!FloatComparer.EQ(this.AngleDegrees, 180d) && !FloatComparer.EQ(this.AngleDegrees, 270d))
 			return RectangleD.Empty;
 
 		PointD[] mLayouts = GetCharCornersAt(start, out lineIndex);
@@ -939,8 +939,8 @@ internal abstract partial class TextLayoutBase : IDisposable
 
 	public RectangleD[] GetCharRects(int start, int length)
 	{
-		if (!FloatComparer.IsEqual(this.AngleDegrees, 0d) && !FloatComparer.IsEqual(this.AngleDegrees, 90d) &&
-			!FloatComparer.IsEqual(this.AngleDegrees, 180d) && !FloatComparer.IsEqual(this.AngleDegrees, 270d))
+		if (!FloatComparer.EQ(this.AngleDegrees, 0d) && !FloatComparer.EQ(this.AngleDegrees, 90d) &&
+			!FloatComparer.EQ(this.AngleDegrees, 180d) && !FloatComparer.EQ(this.AngleDegrees, 270d))
 			return new RectangleD[0];
 
 		if (start + length > this.PlainText.Length)
@@ -1198,7 +1198,7 @@ internal abstract partial class TextLayoutBase : IDisposable
 		private set { Utils.SetFlag(ref Flags, FlagBreakAtEnd, value); }
 	}
 
-	public static Utils.PrecisionComparer Comparer
+	public static Utils.FC Comparer
 	{
 		get { return FloatComparer; }
 	}

@@ -421,7 +421,7 @@ namespace C1.FenleVel
 			_resolvedUnit = value;
 			// Set compare precision
 			if (_resolvedUnit == UnitTypeEnum.Pixel)
-				_fc.ComparePrecision = Utils.s_comparePrecisions[8] * this.CreationDpi;
+				_fc.ComparePrecision = Utils.s_comparePrecisions[(int)UnitTypeEnum.Inch] * this.CreationDpi;
 			else
 				_fc.ComparePrecision = Utils.s_comparePrecisions[(int)_resolvedUnit];
 		}

@@ -767,6 +767,12 @@ namespace C1.FenleVel
             get { return _renderObject != null ? _renderObject.Document : null; }
         }
 
+        /// <summary>The document's comparer of lengths (its tolerance set by the document's unit).</summary>
+        internal Utils.FC FC
+        {
+            get { return Document.FC; }
+        }
+
         /// <summary>The fragment that holds this one, or null for a fragment placed on a page area.</summary>
         public RenderFragment Parent
         {

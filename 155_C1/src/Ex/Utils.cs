@@ -264,5 +264,76 @@ namespace C1.FenleVel
         }
 
         #endregion
+
+        /// <summary>The tolerance lengths in each unit are compared with (indexed by UnitTypeEnum): a hundredth of a
+        /// millimetre (1/2540 inch) in that unit; the units with no fixed size (Pixel, Em, Ex, LineSpacing) have none
+        /// (NaN: a pixel's is the inch's times the resolution).</summary>
+        internal static readonly double[] s_comparePrecisions = CreateComparePrecisions();
+
+        private static double[] CreateComparePrecisions()
+        {
+            UnitTypeEnum[] units = (UnitTypeEnum[])Enum.GetValues(typeof(UnitTypeEnum));
+            double[] precisions = new double[units.Length];
+            foreach (UnitTypeEnum unit in units)
+            {
+                int i = (int)unit;
+                bool fixedSize = i <= (int)UnitTypeEnum.Cm && unit != UnitTypeEnum.Pixel;
+                precisions[i] = fixedSize ? PerInch(unit, 0) / 2540.0 : double.NaN;
+            }
+            return precisions;
+        }
+
+        /// <summary>Compares lengths and angles within a tolerance: values closer than it are equal (015's
+        /// text and page areas, 019's document, 519's text layout and fragments, 155's RDL layout).</summary>
+        public class FC
+        {
+            private double _epsilon;
+
+            /// <summary>A comparer with the engine's default tolerance (0.001); a document sets its own by its
+            /// unit (<see cref="ComparePrecision"/>).</summary>
+            public FC()
+                : this(0.001)
+            {
+            }
+
+            public FC(double epsilon)
+            {
+                ComparePrecision = epsilon;
+            }
+
+            /// <summary>The tolerance: values closer than it are equal.</summary>
+            public double ComparePrecision
+            {
+                get { return _epsilon; }
+                set
+                {
+                    if (value < 0 || double.IsNaN(value))
+                        throw new System.ArgumentOutOfRangeException(nameof(value));
+                    _epsilon = value;
+                }
+            }
+
+            /// <summary>a equals b within the tolerance.</summary>
+            public bool EQ(double a, double b) => System.Math.Abs(a - b) <= _epsilon;
+
+            /// <summary>a is less than b by more than the tolerance.</summary>
+            public bool L(double a, double b) => a < b - _epsilon;
+
+            /// <summary>a is greater than b by more than the tolerance.</summary>
+            public bool G(double a, double b) => a > b + _epsilon;
+
+            /// <summary>a is less than b or equal to it within the tolerance.</summary>
+            public bool LEQ(double a, double b) => a <= b + _epsilon;
+
+            /// <summary>a is greater than b or equal to it within the tolerance.</summary>
+            public bool GEQ(double a, double b) => a >= b - _epsilon;
+
+            /// <summary>Whether the pieces [min1, max1] and [min2, max2] share more than the tolerance (pieces
+            /// that only touch do not intersect).</summary>
+            public bool IsPiecesIntersect(double min1, double max1, double min2, double max2)
+            {
+                return L(min1, max2) && L(min2, max1);
+            }
+        }
     }
 }

@@ -7,7 +7,7 @@ using System.Xml;
 using C1.FenleVel;
 using C1.FenleVel.Localization;
 using C1.FenleVel.Serialization;
-using C1.FenleVel.Utils;
+using static C1.FenleVel.Utils;
 
 namespace C1.FendaRio
 {

@@ -433,7 +433,7 @@ namespace C1.FenleVel
         };
 
         private UsageInfo _usageInfo;
-        private Utils.FC _fontCache;
+        private Utils.FC _fc;
         private DocumentBuilder _documentBuilder;
         private PageBuilder _pageBuilder;
         private LayoutProcessor _layoutProcessor;

@@ -1,5 +1,5 @@
 using C1.FenleVel;
-using C1.FenleVel.Utils;
+using static C1.FenleVel.Utils;
 using System.Collections.Generic;
 
 namespace C1.FendaRio.Rdl2008

@@ -8,7 +8,7 @@ namespace C1.FendaRio.Rdl2008
 	using C1.FendaRio.Rdl2008.Scripting;
 	using C1.FenleVel;
 	using C1.FenleVel.Serialization;
-	using C1.FenleVel.Utils;
+	using static C1.FenleVel.Utils;
 using SmartAssembly.Attributes;
 
 	public abstract partial class ReportItem : ReportElement, IOwnedCollectionItem, ICollectionOwner, IStyleOwner, IActionInfoOwner, IC1SerializableObject

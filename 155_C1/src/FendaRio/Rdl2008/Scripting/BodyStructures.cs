@@ -3,7 +3,7 @@ using C1.FendaRio.Rdl2008;
 using C1.TalleRen;
 using System.Collections.Generic;
 using C1.FenleVel;
-using C1.FenleVel.Localization.Strings;
+using static C1.FenleVel.Localization.Strings;
 
 namespace C1.FendaRio.Rdl2008.Scripting
 {

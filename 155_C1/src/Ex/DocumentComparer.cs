@@ -1,0 +1,13 @@
+// C1PrintDocument.FC, in no part: the document's comparer of lengths, which its halves create and tune (018's
+// SetResolvedUnit) and the page areas, fragments and RDL layout compare by. Compiled only with -p:TryCore=1.
+namespace C1.FenleVel
+{
+    public partial class C1PrintDocument
+    {
+        /// <summary>Compares lengths in the document's resolved unit within its tolerance.</summary>
+        internal Utils.FC FC
+        {
+            get { return _fc; }
+        }
+    }
+}
