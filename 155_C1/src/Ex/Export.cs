@@ -7,7 +7,7 @@ using System.IO;
 using System.Windows.Forms;
 using C1.Win;
 
-namespace C1.FenleVel.Export
+namespace C1.FenleVel
 {
     /// <summary>The pages an export or print covers: all, a list of page numbers, or a range.</summary>
     public class OutputRange
@@ -76,7 +76,36 @@ namespace C1.FenleVel.Export
             }
         }
     }
+}
 
+namespace C1.FenleVel
+{
+    /// <summary>The document properties an export format keeps (flags).</summary>
+    [Flags]
+    public enum DocumentInfoFields
+    {
+        None = 0,
+        Title = 0x1,
+        Author = 0x2,
+        Operator = 0x4,
+        Manager = 0x8,
+        Company = 0x10,
+        Subject = 0x20,
+        Comment = 0x40,
+        CreationTime = 0x80,
+        RevisionTime = 0x100,
+        Creator = 0x200,
+        Keywords = 0x400,
+        Producer = 0x800,
+        All = 0xfff,
+    }
+
+    /// <summary>Handles a multi-document's pages being added or changed.</summary>
+    public delegate void PagesEventHandler(object sender, PagesEventArgs e);
+}
+
+namespace C1.FenleVel.Export
+{
     /// <summary>Describes one export format and makes its exporters.</summary>
     public abstract class ExportProvider
     {
@@ -116,6 +145,9 @@ namespace C1.FenleVel.Export
         public virtual int PreferredOrdinal { get { return 1000; } }
 
         public virtual bool PreviewOutputFileByDefault { get { return false; } }
+
+        /// <summary>The document properties (title, author ...) the format keeps: none by default.</summary>
+        public virtual DocumentInfoFields SupportedDocumentInfoFields { get { return DocumentInfoFields.None; } }
 
         /// <summary>Whether the document is generated before an export of this format starts.</summary>
         protected internal virtual bool ShouldEnsureGeneratedDocument { get { return true; } }

@@ -13,7 +13,7 @@ namespace C1.FenleVel
 {
     /// <summary>The base of the objects a document's body holds: its owner document, its parent, its name, its
     /// size and its split rules, which each kind of object sets through the GetDefault... calls.</summary>
-    public abstract partial class RenderObject : IStyleOwner, ICollectionOwner, IOwnedCollectionItem
+    public abstract partial class RenderObject : IStyleOwner, ICollectionOwner, IOwnedCollectionItem, IResolvedInfoOwner
     {
         private C1PrintDocument _document;
         private RenderObject _parent;

@@ -13,7 +13,7 @@ namespace C1.FendaRio.Rdl2008
     /// </summary>
     /// <exclude/>
     [C1ClassSerialization(true)]
-    public class ChartDataPoint : IOwnedCollectionItem, IActionOwner, IScriptHostOwner, IStyleOwner, ICollectionOwner
+    public class ChartDataPoint : IOwnedCollectionItem, IActionInfoOwner, IScriptHostOwner, IStyleOwner, ICollectionOwner
     {
         /// <summary>
         /// Set through IOwnedCollectionItem.Owner when the point is placed in a collection; it

@@ -12,7 +12,7 @@ namespace C1.FendaRio.Rdl2008
     /// </summary>
     /// <exclude/>
     [C1ClassSerialization(true)]
-    public class ChartEmptyPoints : IScriptHostOwner, ICollectionOwner, IStyleOwner, IActionOwner
+    public class ChartEmptyPoints : IScriptHostOwner, ICollectionOwner, IStyleOwner, IActionInfoOwner
     {
         static readonly RdlString _toolTipDefault = RdlString.Empty;
 

@@ -12,7 +12,7 @@ namespace C1.FendaRio.Rdl2008
     /// Defines a single strip line.
     /// </summary>
     [C1ClassSerialization(true)]
-    public class ChartStripLine : IOwnedCollectionItem, IStyleOwner, IScriptHostOwner, IActionOwner
+    public class ChartStripLine : IOwnedCollectionItem, IStyleOwner, IScriptHostOwner, IActionInfoOwner
     {
         #region fields
 

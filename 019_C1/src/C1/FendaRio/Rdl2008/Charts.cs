@@ -905,7 +905,7 @@ namespace C1.FendaRio.Rdl2008
     /// </summary>
     /// <exclude/>
     [C1ClassSerialization(supportsEmit: true)]
-    public class ChartTitle : NamedCollectionItem, IScriptHostOwner, IActionOwner, IStyleOwner
+    public class ChartTitle : NamedCollectionItem, IScriptHostOwner, IActionInfoOwner, IStyleOwner
     {
         [XmlElement("Caption")]
         private RdlString _caption = DefaultCaption;

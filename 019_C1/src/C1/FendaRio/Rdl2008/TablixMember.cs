@@ -677,7 +677,7 @@ namespace C1.FendaRio.Rdl2008
     /// Specifies the data label of a data point in a chart.
     /// </summary>
     [C1ClassSerialization(true)]
-    public class ChartDataLabel : IStyleOwner, IScriptHostOwner, IActionOwner
+    public class ChartDataLabel : IStyleOwner, IScriptHostOwner, IActionInfoOwner
     {
         /// <summary>
         /// Defaults are shared static instances; the ShouldSerialize checks compare against them
@@ -1051,7 +1051,7 @@ namespace C1.FendaRio.Rdl2008
     }
 
     [C1ClassSerialization(true)]
-    public class ChartItemInLegend : IScriptHostOwner, IActionOwner
+    public class ChartItemInLegend : IScriptHostOwner, IActionInfoOwner
     {
         private static readonly RdlString _dLegendText = RdlString.Empty;
         private static readonly RdlString _dToolTip = RdlString.Empty;
