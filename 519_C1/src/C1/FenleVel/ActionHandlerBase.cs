@@ -20,7 +20,7 @@ namespace C1.FenleVel
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal const int DefaultVersion = 1;
 
-		internal virtual void NS_Serialize(NativeSerializationWriter a) { }
+		internal virtual void NS_Serialize(NativeWriter a) { }
 		/// <summary>
 		/// Reads properties until the reader is exhausted. Subclasses handle their ids in
 		/// NS_DeserializeProp and leave unknown ones to the base.
@@ -33,7 +33,7 @@ namespace C1.FenleVel
 
 		#endregion
 
-		void IC1NativeSerializable.Serialize(NativeSerializationWriter a) { NS_Serialize(a); }
+		void IC1NativeSerializable.Serialize(NativeWriter a) { NS_Serialize(a); }
 		void IC1NativeSerializable.Deserialize(NativeReader a) { NS_Deserialize(a); }
 
 		internal string ToSerializedString()

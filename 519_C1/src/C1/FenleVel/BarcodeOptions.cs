@@ -42,7 +42,7 @@ namespace C1.FenleVel
             /// The base writes nothing. Derived classes call it first so that any fields added to
             /// the base later are written before their own.
             /// </summary>
-            public virtual void Serialize(NativeSerializationWriter writer)
+            public virtual void Serialize(NativeWriter writer)
             {
             }
 
@@ -79,7 +79,7 @@ namespace C1.FenleVel
             /// falls back to when reset. If a default changes, change both together so that saved
             /// files still load to the same values.
             /// </summary>
-            public override void Serialize(NativeSerializationWriter writer)
+            public override void Serialize(NativeWriter writer)
             {
                 base.Serialize(writer);
                 // Keys 1001 to 1005 must stay in step with the cases in DeserializeItem below.
@@ -132,7 +132,7 @@ namespace C1.FenleVel
             {
             }
 
-            public override void Serialize(NativeSerializationWriter writer)
+            public override void Serialize(NativeWriter writer)
             {
                 base.Serialize(writer);
                 // Keys 1001 and 1002 are local to this block and do not clash with the same
@@ -172,7 +172,7 @@ namespace C1.FenleVel
             {
             }
 
-            public override void Serialize(NativeSerializationWriter writer)
+            public override void Serialize(NativeWriter writer)
             {
                 base.Serialize(writer);
                 writer.m_f(1001, Options4.Column);
@@ -223,7 +223,7 @@ namespace C1.FenleVel
             {
             }
 
-            public override void Serialize(NativeSerializationWriter writer)
+            public override void Serialize(NativeWriter writer)
             {
                 base.Serialize(writer);
                 // Enum fields are stored as integers, and Encoding goes through its own write
@@ -282,7 +282,7 @@ namespace C1.FenleVel
             {
             }
 
-            public override void Serialize(NativeSerializationWriter writer)
+            public override void Serialize(NativeWriter writer)
             {
                 base.Serialize(writer);
                 writer.m_f(1001, Options6.RowCount);
@@ -319,7 +319,7 @@ namespace C1.FenleVel
             {
             }
 
-            public override void Serialize(NativeSerializationWriter writer)
+            public override void Serialize(NativeWriter writer)
             {
                 base.Serialize(writer);
                 writer.m_m(1001, (int)Options7.EccMode);
@@ -381,7 +381,7 @@ namespace C1.FenleVel
             {
             }
 
-            public override void Serialize(NativeSerializationWriter writer)
+            public override void Serialize(NativeWriter writer)
             {
                 base.Serialize(writer);
                 // CompactionMode and Version are saved as enum integers. FileID, SegmentCount and
@@ -431,7 +431,7 @@ namespace C1.FenleVel
             {
             }
 
-            public override void Serialize(NativeSerializationWriter writer)
+            public override void Serialize(NativeWriter writer)
             {
                 base.Serialize(writer);
                 writer.m_m(1001, (int)Options9.Type);
@@ -685,7 +685,7 @@ namespace C1.FenleVel
         /// dispatches on the key of each item. Each write passes the value to compare against, so
         /// that a value equal to it can be left out.
         /// </summary>
-        internal void WriteOptions(NativeSerializationWriter writer)
+        internal void WriteOptions(NativeWriter writer)
         {
             writer.m_l(4, _checkSumEnabled, true);
             writer.m_l(2, _captionGrouping, true);
@@ -1221,7 +1221,7 @@ namespace C1.FenleVel
 			}
 		}
 
-		void IC1NativeSerializable.Serialize(NativeSerializationWriter writer)
+		void IC1NativeSerializable.Serialize(NativeWriter writer)
 		{
 			WriteOptions(writer);
 		}

@@ -67,7 +67,7 @@ namespace C1.FenleVel
         /// uses its own key, and the reader dispatches on the key rather than on position. Keys
         /// that are not recognized are skipped silently.
         /// </summary>
-        internal virtual void NS_Serialize(NativeSerializationWriter helper)
+        internal virtual void NS_Serialize(NativeWriter helper)
         {
             helper.NS_WriteObject(SERP_PAGESETTINGS, m_PageSettings, false, false);
             helper.NS_WriteCollection(SERP_COLUMNS, m_Columns, PlainListSerializer.Instance, false);
@@ -643,7 +643,7 @@ namespace C1.FenleVel
 
         #region IC1NativeSerializable Members
 
-        void IC1NativeSerializable.Serialize(NativeSerializationWriter serializationHelper)
+        void IC1NativeSerializable.Serialize(NativeWriter serializationHelper)
         {
             NS_Serialize(serializationHelper);
         }
@@ -714,7 +714,7 @@ namespace C1.FenleVel
         /// All five layouts and the five flags are written by key. Each bool is passed its default,
         /// presumably so the writer can omit it when unchanged.
         /// </summary>
-        internal virtual void NS_Serialize(NativeSerializationWriter helper)
+        internal virtual void NS_Serialize(NativeWriter helper)
         {
             helper.NS_WriteObject(SERP_FIRSTPAGE, m_FirstPage, false, false);
             helper.NS_WriteObject(SERP_EVENPAGES, m_EvenPages, false, false);
@@ -1209,7 +1209,7 @@ namespace C1.FenleVel
 
         #region IC1NativeSerializable Members
 
-        void IC1NativeSerializable.Serialize(NativeSerializationWriter serializationHelper)
+        void IC1NativeSerializable.Serialize(NativeWriter serializationHelper)
         {
             NS_Serialize(serializationHelper);
         }

@@ -555,7 +555,7 @@ namespace C1.FenleVel
 			AssignFromSubSet(fontSubSet);
 		}
 
-		internal virtual void NS_Serialize(NativeSerializationWriter writer)
+		internal virtual void NS_Serialize(NativeWriter writer)
 		{
 			writer.Write(1, _fontName);
 			writer.Write(2, _charSet);
@@ -908,7 +908,7 @@ namespace C1.FenleVel
 			}
 		}
 
-		void IC1NativeSerializable.Serialize(NativeSerializationWriter writer)
+		void IC1NativeSerializable.Serialize(NativeWriter writer)
 		{
 			NS_Serialize(writer);
 		}

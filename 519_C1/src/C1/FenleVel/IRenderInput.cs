@@ -40,7 +40,7 @@ namespace C1.FenleVel
 		internal const int LinkTargetTag = 1001;
 		private const int PID_LINKTARGET = 1001;
 
-		internal override void NS_Serialize(NativeSerializationWriter sw)
+		internal override void NS_Serialize(NativeWriter sw)
 		{
 			base.NS_Serialize(sw);
 			sw.SerializeObject(PID_LINKTARGET, _linkTarget, false, true);
@@ -191,7 +191,7 @@ namespace C1.FenleVel
 		internal const int FileNameTag = 1001;
 		private const int PID_FILENAME = 1001;
 
-        internal override void NS_Serialize(NativeSerializationWriter sw)
+        internal override void NS_Serialize(NativeWriter sw)
         {
 			base.NS_Serialize(sw);
 			sw.Serialize(PID_FILENAME, _fileName);
@@ -289,7 +289,7 @@ namespace C1.FenleVel
 			}
 		}
 
-		internal override void NS_Serialize(NativeSerializationWriter sw)
+		internal override void NS_Serialize(NativeWriter sw)
 		{
 			base.NS_Serialize(sw);
 			sw.Serialize(PID_EXPORTPROVIDER, (_exportProvider == null) ? null : _exportProvider.GetType().Name);
@@ -418,7 +418,7 @@ namespace C1.FenleVel
 		internal const int PrinterNameTag = 1001;
 		private const int PID_PRINTERNAME = 1001;
 
-		internal override void NS_Serialize(NativeSerializationWriter sw)
+		internal override void NS_Serialize(NativeWriter sw)
 		{
 			base.NS_Serialize(sw);
 			sw.Serialize(PID_PRINTERNAME, _printerName);
@@ -511,7 +511,7 @@ namespace C1.FenleVel
 		private const int PID_FACING = 1002;
 		private const int PID_CONTINUOUS = 1003;
 
-        internal override void NS_Serialize(NativeSerializationWriter sw)
+        internal override void NS_Serialize(NativeWriter sw)
         {
 			base.NS_Serialize(sw);
 			// Booleans are written only when true (non-default).
@@ -651,7 +651,7 @@ namespace C1.FenleVel
 		private const int PID_USERACTION = 1;
 		private const int PID_ACTIONHANDLER = 2;
 
-		internal virtual void NS_Serialize(NativeSerializationWriter sw)
+		internal virtual void NS_Serialize(NativeWriter sw)
 		{
 			// The user action is written only when it differs from 0.
 			sw.Serialize(PID_USERACTION, (int)_userAction, 0);
@@ -743,7 +743,7 @@ namespace C1.FenleVel
 
 		#region ** IC1NativeSerializable
 
-		void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(NativeSerializationWriter sw)
+		void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter sw)
 		{
 			NS_Serialize(sw);
 		}
@@ -902,7 +902,7 @@ namespace C1.FenleVel
 		/// </summary>
 		private const int PID_ACTIONS = 1004;
 
-		internal override void NS_Serialize(NativeSerializationWriter sw)
+		internal override void NS_Serialize(NativeWriter sw)
 		{
 			base.NS_Serialize(sw);
 
@@ -1442,7 +1442,7 @@ namespace C1.FenleVel
 		private const int PID_TEXT = 2001;
 		private const int PID_TEXTALIGN = 2002;
 
-		internal override void NS_Serialize(NativeSerializationWriter sw)
+		internal override void NS_Serialize(NativeWriter sw)
 		{
 			base.NS_Serialize(sw);
 			sw.Serialize(PID_TEXT, _text);
@@ -1655,7 +1655,7 @@ namespace C1.FenleVel
 		private const int PID_CHECKMARKSTYLE = 3001;
 		private const int PID_CHECKALIGN = 3002;
 
-		internal override void NS_Serialize(NativeSerializationWriter sw)
+		internal override void NS_Serialize(NativeWriter sw)
 		{
 			base.NS_Serialize(sw);
 			// Written only when it differs from 0, the default enum value.
@@ -1915,7 +1915,7 @@ namespace C1.FenleVel
 		/// User data is written with its runtime type so it can be restored without a known target
 		/// type.
 		/// </summary>
-		internal virtual void NS_Serialize(NativeSerializationWriter sw)
+		internal virtual void NS_Serialize(NativeWriter sw)
 		{
 			sw.Serialize(PID_ITEMTEXT, _text);
 			sw.SerializeObject(PID_USERDATA, _userData, false, false);
@@ -2028,7 +2028,7 @@ namespace C1.FenleVel
 
 		#region ** IC1NativeSerializable
 
-		void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(NativeSerializationWriter sw)
+		void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter sw)
 		{
 			NS_Serialize(sw);
 		}

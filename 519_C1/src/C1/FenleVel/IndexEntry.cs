@@ -50,7 +50,7 @@ namespace C1.FenleVel
 			Utils.SetByteFlag(ref _sf, ItalicFlag, italic);
 		}
 
-		internal virtual void NS_Serialize(NativeSerializationWriter context)
+		internal virtual void NS_Serialize(NativeWriter context)
 		{
 			// The target is written before the flags byte, and the reader expects that same order.
 			context.WriteObject(_target, false, true);
@@ -135,7 +135,7 @@ namespace C1.FenleVel
 			return Clone();
 		}
 
-		void NativeSerialization.IC1NativeSerializable.Serialize(NativeSerializationWriter context)
+		void NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter context)
 		{
 			NS_Serialize(context);
 		}
@@ -202,7 +202,7 @@ namespace C1.FenleVel
 		/// Empty lists are omitted (allowEmpty: false), so a reloaded entry keeps those fields null
 		/// and Has* reports false.
 		/// </summary>
-		internal virtual void NS_Serialize(NativeSerializationWriter context)
+		internal virtual void NS_Serialize(NativeWriter context)
 		{
 			context.Write(NP1Caption, _caption);
 			context.WriteList(NP2Occurrences, _occurrences, ListSerializer.Instance, allowEmpty: false);
@@ -621,7 +621,7 @@ namespace C1.FenleVel
 			return Clone();
 		}
 
-		void NativeSerialization.IC1NativeSerializable.Serialize(NativeSerializationWriter context)
+		void NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter context)
 		{
 			NS_Serialize(context);
 		}

@@ -68,7 +68,7 @@ namespace C1.FenleVel
 			m_parent = parent;
 		}
 		//---------------------------------------------------------------------
-		internal override void NS_Serialize(NativeSerializationWriter s)
+		internal override void NS_Serialize(NativeWriter s)
 		{
 			base.NS_Serialize(s);
 		}
@@ -182,7 +182,7 @@ namespace C1.FenleVel
 			_body = new PageAreaBody(this);
 		}
 		//---------------------------------------------------------------------
-		internal override void NS_Serialize(NativeSerializationWriter s)
+		internal override void NS_Serialize(NativeWriter s)
 		{
 			base.NS_Serialize(s);
 			s.SerializeVerEx(NSP_HEADER, _header, true, false);

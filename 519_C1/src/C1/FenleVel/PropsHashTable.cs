@@ -44,7 +44,7 @@ namespace C1.FenleVel
 				return true; // flags.
 		}
 
-		internal virtual void NS_Serialize(NativeSerializationWriter ns)
+		internal virtual void NS_Serialize(NativeWriter ns)
 		{
 			if (_flags.ShouldSerialize())
 				ns.Write(FieldFlags, _flags);
@@ -256,7 +256,7 @@ namespace C1.FenleVel
 
 		#region IC1NativeSerializable Members
 
-		void IC1NativeSerializable.Serialize(NativeSerializationWriter ns)
+		void IC1NativeSerializable.Serialize(NativeWriter ns)
 		{
 			NS_Serialize(ns);
 		}

@@ -49,7 +49,7 @@ namespace C1.FenleVel
 		#endregion
 
 		#region NativeSerialization
-		internal override void NS_Serialize(NativeSerializationWriter ns)
+		internal override void NS_Serialize(NativeWriter ns)
 		{
 			base.NS_Serialize(ns);
 

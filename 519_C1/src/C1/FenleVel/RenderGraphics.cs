@@ -92,7 +92,7 @@ namespace C1.FenleVel
 			}
 		}
 
-		internal override void NS_Serialize(NativeSerializationWriter context)
+		internal override void NS_Serialize(NativeWriter context)
 		{
 			base.NS_Serialize(context);
 			// The EmfType is written before the content; the reader matches each value by its id,

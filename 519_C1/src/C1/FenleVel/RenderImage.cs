@@ -121,7 +121,7 @@ namespace C1.FenleVel
 
         #region Serialization
 
-        internal override void NS_Serialize(NativeSerializationWriter context)
+        internal override void NS_Serialize(NativeWriter context)
         {
             base.NS_Serialize(context);
             // The image link is written only when it has something to save; an empty link is left

@@ -121,7 +121,7 @@ namespace C1.FenleVel
 		const int CdRI_PageRangeFormat = 2014;
 		const int CdRI_RunInDelimiter = 2015;
 
-		internal override void NS_Serialize(NativeSerializationWriter a)
+		internal override void NS_Serialize(NativeWriter a)
 		{
 			base.NS_Serialize(a);
 

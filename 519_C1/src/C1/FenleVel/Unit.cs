@@ -625,7 +625,7 @@ namespace C1.FenleVel
 
         #endregion
 
-        void IC1NativeSerializable.Serialize ( NativeSerializationWriter a )
+        void IC1NativeSerializable.Serialize ( NativeWriter a )
         {
             // Only the length object is written; the predefined instances are not distinguished
             // from equal values.

@@ -150,7 +150,7 @@ namespace C1.FenleVel
         static UnitPoint InternalEmpty = new UnitPoint(Unit.Empty, Unit.Empty);
         #endregion
 
-        void IC1NativeSerializable.Serialize ( NativeSerializationWriter a )
+        void IC1NativeSerializable.Serialize ( NativeWriter a )
         {
             // X is written before Y, and Deserialize must read them back in the same order.
             a.WriteValue<Unit>(_x);

@@ -46,7 +46,7 @@ namespace C1.FenleVel
         {
         }
         //---------------------------------------------------------------------
-        internal virtual void NS_Serialize(NativeSerializationWriter s)
+        internal virtual void NS_Serialize(NativeWriter s)
         {
             s.SerializeV(NSP_GeneratedDateTime, _generatedDateTime);
             s.SerializeV(NSP_PrintedDateTime, _printedDateTime);
@@ -181,7 +181,7 @@ namespace C1.FenleVel
         }
         //---------------------------------------------------------------------
         #region IC1NativeSerializable
-        void IC1NativeSerializable.Serialize(NativeSerializationWriter s)
+        void IC1NativeSerializable.Serialize(NativeWriter s)
         {
             NS_Serialize(s);
         }

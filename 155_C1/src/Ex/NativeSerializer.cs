@@ -1,0 +1,40 @@
+// In no part: the bases of the newer generation's binary (native) serialization that 019's NativeWriter and
+// NativeReader and its type serializers (019's TalleRenSerializers: strings, versions, fonts, brushes, lists,
+// owned collections, the document) stand on. Written from them. Compiled only with -p:TryCore=1.
+using System;
+using System.IO;
+
+namespace C1.FenleVel.NativeSerialization
+{
+    /// <summary>The stream a native writer or reader works on.</summary>
+    internal abstract class NativeSerializer
+    {
+        private readonly Stream _stream;
+
+        protected NativeSerializer(Stream stream)
+        {
+            if (stream == null)
+                throw new ArgumentNullException(nameof(stream));
+            _stream = stream;
+        }
+
+        /// <summary>The stream written or read.</summary>
+        public Stream Stream
+        {
+            get { return _stream; }
+        }
+    }
+}
+
+/// <summary>How values of one type are written and read back by the native serialization: each kind of value
+/// (a string collection, a brush, a list ...) has its serializer, which the writer and reader call.</summary>
+internal abstract class SerializeContext
+{
+    /// <summary>Writes <paramref name="value"/>; <paramref name="forceNoReference"/> writes it in full even where
+    /// a reference to an object written before would do.</summary>
+    public abstract void Write(NativeWriter writer, object value, bool forceNoReference);
+
+    /// <summary>Reads a value of type <paramref name="t"/> (into <paramref name="value"/> where it is already
+    /// there) and hands it to the reader's context as property <paramref name="index"/>.</summary>
+    public abstract void Read(NativeReader reader, Type t, int index, ref object value);
+}
