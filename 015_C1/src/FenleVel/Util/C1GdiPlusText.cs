@@ -1687,7 +1687,7 @@ namespace C1.FenleVel.Util
 			}
 		}
 
-		protected override void InternalDraw(Win.GraphicsUtils.GdiDc dc, int X, int Y, System.Drawing.Rectangle clip)
+		protected override void InternalDraw(GraphicsUtils.GdiDc dc, int X, int Y, System.Drawing.Rectangle clip)
 		{
 			// drawing on a GDI device context is not supported
 		}

@@ -6,7 +6,7 @@ namespace C1.FenleVel
     /// <summary>
     /// A point in document units (doubles). Written from the engine's callers.
     /// </summary>
-    public struct PointD
+    public partial struct PointD
     {
         public static readonly PointD Empty = new PointD(0, 0);
 
@@ -135,7 +135,7 @@ namespace C1.FenleVel
     /// <summary>
     /// A rectangle in document units (doubles): location and size. Written from the engine's callers.
     /// </summary>
-    public struct RectangleD
+    public partial struct RectangleD
     {
         public static readonly RectangleD Empty = new RectangleD(0, 0, 0, 0);
 
