@@ -238,6 +238,22 @@ namespace C1.FenleVel
             return result;
         }
 
+        /// <summary>Whether a collection and an array hold the same strings in the same order (null counts as
+        /// empty).</summary>
+        public static bool CompareStringCollectionAndArray(StringCollection strings, string[] array)
+        {
+            int count = strings == null ? 0 : strings.Count;
+            int length = array == null ? 0 : array.Length;
+            if (count != length)
+                return false;
+            for (int i = 0; i < count; i++)
+            {
+                if (!string.Equals(strings[i], array[i], StringComparison.Ordinal))
+                    return false;
+            }
+            return true;
+        }
+
         #endregion
 
         #region documents
