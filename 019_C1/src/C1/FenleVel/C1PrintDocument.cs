@@ -106,7 +106,7 @@ namespace C1.FenleVel
         /// The base types for render objects, fragments and pages that take part in object and page
         /// serialization.
         /// </summary>
-        private static Type[] s_renderTypes = new Type[]
+        private static Type[] s_SerializeProgressTypes = new Type[]
 		{
 			typeof(RenderObject), typeof(RenderFragment), typeof(C1Page)
 		};
@@ -282,14 +282,14 @@ namespace C1.FenleVel
         /// Static state shared by every document in the process. The shared graphics is created
         /// lazily, and s_sharedGraphicsCreated records whether that has already been attempted.
         /// </summary>
-        private static string s_defaultPrinterName;
-        private static MeasurementDeviceEnum s_defaultCreationDevice = MeasurementDeviceEnum.Printer;
-        private static GraphicsHolder s_sharedGraphics;
+        private static string s_MeasurementPrinterName;
+        private static MeasurementDeviceEnum s_MeasurementDevice = MeasurementDeviceEnum.Printer;
+        private static GraphicsHolder s_MeasurementGraphicsHolder;
         /// <summary>
         /// When true, a printer is tried before other devices when a measurement graphics is
         /// created.
         /// </summary>
-        private static bool s_tryPrinterFirst = true;
+        private static bool s_UsePrinterForDefaultPageSettings = true;
         private static bool s_sharedGraphicsCreated = false;
 
         /// <summary>
@@ -304,9 +304,9 @@ namespace C1.FenleVel
         /// and printer name are saved.
         /// </summary>
         private bool _creationDeviceSet;
-        private GraphicsHolder _measureGraphics;
-        private MeasurementDeviceEnum _measureDevice;
-        private string _measurePrinterName;
+        private GraphicsHolder _creationGraphicsHolder;
+        private MeasurementDeviceEnum _actualCreationDevice;
+        private string _actualCreationPrinterName;
 
         /// <summary>
         /// Kept out of type serialization; the XML element is still written.
@@ -575,7 +575,7 @@ namespace C1.FenleVel
             // The measurement graphics must exist before its DPI is read; the value stored is the
             // DPI of the device used for measuring now, not the _creationDpi that was loaded.
             EnsureMeasureGraphicsCreated();
-            writer.WriteSingleField(c_PropCreationDpi, _measureGraphics.DpiX);
+            writer.WriteSingleField(c_PropCreationDpi, _creationGraphicsHolder.DpiX);
             writer.WriteLongField(c_PropCreationDevice, (int)_creationDevice);
             writer.WriteStringField(c_PropCreationPrinterName, _creationPrinterName);
             writer.WriteObjectListField(c_PropDocumentFonts, _documentFonts, PlainOwnedCollectionSerializer.Instance, false);
@@ -889,7 +889,7 @@ namespace C1.FenleVel
 			get
 			{
 				EnsureMeasureGraphicsCreated();
-				return _measureGraphics.DpiX;
+				return _creationGraphicsHolder.DpiX;
 			}
 			set
 			{
@@ -938,10 +938,10 @@ namespace C1.FenleVel
 		{
 			_creationDeviceSet = false;
 
-			if (_measureGraphics != null)
+			if (_creationGraphicsHolder != null)
 			{
-				_measureGraphics.Dispose();
-				_measureGraphics = null;
+				_creationGraphicsHolder.Dispose();
+				_creationGraphicsHolder = null;
 			}
 
 			// force default creation

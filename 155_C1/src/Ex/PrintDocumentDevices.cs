@@ -1,0 +1,189 @@
+// C1PrintDocument's choice of devices (the process-wide measurement device and a document's creation device)
+// and its state checks, in none of its halves: what 018's properties (MeasurementDevice, MeasurementPrinterName,
+// MeasurementDpi, CreationDpi, CreationGraphics, ActualCreationDevice ...), its deserialization, StartDoc/EndDoc
+// methods and the report script's wrapper (155's TalleRen.cs: CreationGraphicsHolder) call. Written from them, as
+// their documentation says: the default printer first, then any installed printer that gives a device context,
+// then the screen. Compiled only with -p:TryCore=1.
+using System;
+using System.Drawing.Printing;
+using Strings = C1.FenleVel.Localization.Strings;
+
+namespace C1.FenleVel
+{
+    public partial class C1PrintDocument
+    {
+        /// <summary>The Graphics the document is created (measured) with; setting it disposes the one before.</summary>
+        internal GraphicsHolder CreationGraphicsHolder
+        {
+            get
+            {
+                InitCreationGraphics();
+                return _creationGraphicsHolder;
+            }
+            set
+            {
+                if (value == null)
+                    throw new ArgumentNullException(nameof(value));
+                CheckCreationPropertyChange();
+                if (_creationGraphicsHolder != null && !ReferenceEquals(_creationGraphicsHolder, value))
+                    _creationGraphicsHolder.Dispose();
+                _creationGraphicsHolder = value;
+            }
+        }
+
+        /// <summary>Chooses the measurement device of the process once, on first use.</summary>
+        private static void EnsureMeasurementDeviceCreated()
+        {
+            lock (typeof(C1PrintDocument))
+            {
+                if (s_MeasurementGraphicsHolder == null)
+                    SelectBestMeasurementDevice(true, out s_MeasurementDevice, out s_MeasurementPrinterName, out s_MeasurementGraphicsHolder);
+            }
+        }
+
+        /// <summary>Makes the measurement Graphics for the device and printer set (the screen where the printer
+        /// gives no device context).</summary>
+        private static void InitMeasurementDevice()
+        {
+            lock (typeof(C1PrintDocument))
+            {
+                GraphicsHolder holder = null;
+                if (s_MeasurementDevice == MeasurementDeviceEnum.Printer)
+                {
+                    string printerName = string.IsNullOrEmpty(s_MeasurementPrinterName) ? GetDefaultPrinterName() : s_MeasurementPrinterName;
+                    holder = FromPrinter(printerName);
+                    if (holder != null)
+                        s_MeasurementPrinterName = printerName;
+                }
+                if (holder == null)
+                {
+                    holder = GraphicsHolder.FromScreen();
+                    s_MeasurementDevice = MeasurementDeviceEnum.Screen;
+                    s_MeasurementPrinterName = null;
+                }
+                if (s_MeasurementGraphicsHolder != null)
+                    s_MeasurementGraphicsHolder.Dispose();
+                s_MeasurementGraphicsHolder = holder;
+            }
+        }
+
+        /// <summary>The best measurement device: the default printer, else any printer giving a device context,
+        /// else the screen. On the <paramref name="initial"/> choice printers are tried only where
+        /// UsePrinterForDefaultPageSettings says so.</summary>
+        private static void SelectBestMeasurementDevice(bool initial, out MeasurementDeviceEnum device, out string printerName, out GraphicsHolder holder)
+        {
+            if (!initial || s_UsePrinterForDefaultPageSettings)
+            {
+                printerName = GetDefaultPrinterName();
+                holder = FromPrinter(printerName);
+                if (holder == null)
+                {
+                    float dpi;
+                    IntPtr dc;
+                    PrinterUtil.FindBestPrinter(0f, out dpi, out dc, out printerName);
+                    if (dc != IntPtr.Zero)
+                        holder = GraphicsHolder.FromDC(dc);
+                }
+                if (holder != null)
+                {
+                    device = MeasurementDeviceEnum.Printer;
+                    return;
+                }
+            }
+            device = MeasurementDeviceEnum.Screen;
+            printerName = null;
+            holder = GraphicsHolder.FromScreen();
+        }
+
+        /// <summary>A holder on a printer's information context, or null where there is none.</summary>
+        private static GraphicsHolder FromPrinter(string printerName)
+        {
+            if (string.IsNullOrEmpty(printerName))
+                return null;
+            IntPtr ic = PrinterUtil.CreatePrinterIC(printerName);
+            return ic == IntPtr.Zero ? null : GraphicsHolder.FromDC(ic);
+        }
+
+        /// <summary>The current user's default printer, or null.</summary>
+        private static string GetDefaultPrinterName()
+        {
+            try
+            {
+                PrinterSettings settings = new PrinterSettings();
+                return settings.IsDefaultPrinter && !string.IsNullOrEmpty(settings.PrinterName) ? settings.PrinterName : null;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>Makes the document's creation Graphics on first use: on the measurement device.</summary>
+        private void InitCreationGraphics()
+        {
+            if (_creationGraphicsHolder != null)
+                return;
+            EnsureMeasurementDeviceCreated();
+            GraphicsHolder holder = null;
+            if (s_MeasurementDevice == MeasurementDeviceEnum.Printer)
+                holder = FromPrinter(s_MeasurementPrinterName);
+            if (holder != null)
+            {
+                _creationDevice = MeasurementDeviceEnum.Printer;
+                _creationPrinterName = s_MeasurementPrinterName;
+                _actualCreationDevice = MeasurementDeviceEnum.Printer;
+                _actualCreationPrinterName = s_MeasurementPrinterName;
+            }
+            else
+            {
+                holder = GraphicsHolder.FromScreen();
+                _creationDevice = MeasurementDeviceEnum.Screen;
+                _actualCreationDevice = MeasurementDeviceEnum.Screen;
+                _actualCreationPrinterName = null;
+            }
+            _creationGraphicsHolder = holder;
+        }
+
+        /// <summary>After a load: the creation Graphics for the resolution the document was made at (where a
+        /// device gives it), else the default one.</summary>
+        private void InitCreationGraphicsAfterDeserialization()
+        {
+            float dpi = _deserializedCreationDpi;
+            _deserializedCreationDpi = 0;
+            if (dpi > 0)
+            {
+                try
+                {
+                    CreationDpi = dpi;
+                    return;
+                }
+                catch (Exception)
+                {
+                    // no device gives that resolution: the default device below
+                }
+            }
+            InitCreationGraphics();
+        }
+
+        /// <summary>The creation device cannot change while the document generates.</summary>
+        private void CheckCreationPropertyChange()
+        {
+            if (IsGenerating)
+                throw new InvalidOperationException(Strings.C1PrintDocument.Errors.CreationPropertyCanNotBeChanged);
+        }
+
+        /// <summary>Refuses to start a generation while one runs.</summary>
+        private void CheckNotGenerating()
+        {
+            if (IsGenerating)
+                throw new InvalidOperationException(Strings.C1PrintDocument.Errors.GenerationAlreadyStarted);
+        }
+
+        /// <summary>Refuses what only a StartDoc/EndDoc generation may do.</summary>
+        private void CheckStartEndDocMode()
+        {
+            if (!IsGenerating || !IsStartEndDocMode)
+                throw new InvalidOperationException(Strings.C1PrintDocument.Errors.StartEndDocMode);
+        }
+    }
+}
