@@ -1,0 +1,82 @@
+// C1PrintDocument's raisers of its page and forms-style events and its progress and page lookups, in none of its
+// halves: 018's page collection callbacks, page count update, FormsStyle setter, saving (progress over the pages'
+// fragments) and PageAsMetafile call them; its events (PageAdded, PageDeleted, PagesClear, BeforePagesClear,
+// FormsStyleChanged, LongOperation) hold the handlers. Written from them, as 018's own OnDefaultUnitChanged and
+// GeneratingComplete are. Compiled only with -p:TryCore=1.
+using System;
+
+namespace C1.FenleVel
+{
+    public partial class C1PrintDocument
+    {
+        /// <summary>Raises PageAdded for a page added to the document.</summary>
+        protected virtual void OnPageAdded(C1Page page)
+        {
+            if (_pageAdded != null)
+                _pageAdded(this, new PageEventArgs(page));
+        }
+
+        /// <summary>Raises PageDeleted for a page taken out of the document.</summary>
+        protected virtual void OnPageDeleted(C1Page page)
+        {
+            if (_pageDeleted != null)
+                _pageDeleted(this, new PageEventArgs(page));
+        }
+
+        /// <summary>Raises BeforePagesClear: the pages are about to be removed.</summary>
+        protected virtual void OnBeforePagesClear()
+        {
+            if (_beforePagesClear != null)
+                _beforePagesClear(this, EventArgs.Empty);
+        }
+
+        /// <summary>Raises PagesClear: all pages were removed.</summary>
+        protected virtual void OnPagesClear()
+        {
+            if (_pagesClear != null)
+                _pagesClear(this, EventArgs.Empty);
+        }
+
+        protected virtual void OnFormsStyleChanged()
+        {
+            if (_formsStyleChanged != null)
+                _formsStyleChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>Starts a stage of the generation's progress with <paramref name="max"/> steps.</summary>
+        private void InitProgress(ProgressStageEnum stage, int max)
+        {
+            _progressStage = stage;
+            _progressCur = 0;
+            _progressMax = Math.Max(0, max);
+        }
+
+        /// <summary>Tells the LongOperation handlers how far the generation is (GeneratingComplete).</summary>
+        private void GenerateProgressEvent(bool canCancel)
+        {
+            OnLongOperation(GeneratingComplete, canCancel);
+        }
+
+        /// <summary>The page whose number (C1Page.PageNo) is <paramref name="pageNo"/>, or null.</summary>
+        private C1Page FindPageByPageNo(int pageNo)
+        {
+            foreach (C1Page page in _pages)
+            {
+                if (page.PageNo == pageNo)
+                    return page;
+            }
+            return null;
+        }
+
+        /// <summary>Adds the fragments of a tree (every level) to <paramref name="count"/>.</summary>
+        private static void CalcFragments(RenderFragmentCollection fragments, ref int count)
+        {
+            foreach (RenderFragment fragment in fragments)
+            {
+                count++;
+                if (fragment.HasChildren)
+                    CalcFragments(fragment.Children, ref count);
+            }
+        }
+    }
+}
