@@ -187,3 +187,79 @@ namespace C1.FenleVel
         }
     }
 }
+
+namespace C1.FenleVel
+{
+    public partial class C1PrintDocument
+    {
+        /// <summary>The device the document is created (measured) on; setting it (while the document does not
+        /// generate) makes the creation Graphics anew on that device.</summary>
+        public MeasurementDeviceEnum CreationDevice
+        {
+            get
+            {
+                InitCreationGraphics();
+                return _creationDevice;
+            }
+            set
+            {
+                CheckCreationPropertyChange();
+                _creationDevice = value;
+                _creationDeviceSet = true;
+                RecreateCreationGraphics();
+            }
+        }
+
+        /// <summary>The printer the document is created on where CreationDevice is a printer (the default
+        /// printer where it is empty).</summary>
+        public string CreationPrinterName
+        {
+            get
+            {
+                InitCreationGraphics();
+                return _creationPrinterName ?? string.Empty;
+            }
+            set
+            {
+                CheckCreationPropertyChange();
+                _creationPrinterName = string.IsNullOrEmpty(value) ? null : value;
+                _creationDeviceSet = true;
+                if (_creationDevice == MeasurementDeviceEnum.Printer)
+                    RecreateCreationGraphics();
+            }
+        }
+
+        /// <summary>The script engine of the document's script language (018's CreateScriptEngine makes it).</summary>
+        internal Scripting.ScriptEngineBase ScriptEngine
+        {
+            get { return _scriptEngine; }
+        }
+
+        /// <summary>The creation Graphics on the chosen device (the screen where the printer gives no device
+        /// context).</summary>
+        private void RecreateCreationGraphics()
+        {
+            GraphicsHolder holder = null;
+            string printerName = null;
+            if (_creationDevice == MeasurementDeviceEnum.Printer)
+            {
+                printerName = _creationPrinterName ?? GetDefaultPrinterName();
+                holder = FromPrinter(printerName);
+            }
+            if (holder != null)
+            {
+                _actualCreationDevice = MeasurementDeviceEnum.Printer;
+                _actualCreationPrinterName = printerName;
+            }
+            else
+            {
+                holder = GraphicsHolder.FromScreen();
+                _actualCreationDevice = MeasurementDeviceEnum.Screen;
+                _actualCreationPrinterName = null;
+            }
+            if (_creationGraphicsHolder != null)
+                _creationGraphicsHolder.Dispose();
+            _creationGraphicsHolder = holder;
+        }
+    }
+}
