@@ -133,7 +133,7 @@ internal static class AutoSizeHelper
 			{
 				if ((self.FC.EQ(maxHeight, 0)) || (self.FC.EQ(maxWidth, 0)))
 				{
-					self.Document.GenerateError(GenerateErrorEnum.CyclicReference, self, Strings.RenderArea.Errors.CantResolveAutoDimension);
+					self.Document.AddWarning(GenerateErrorEnum.CyclicReference, self, Strings.RenderArea.Errors.CantResolveAutoDimension);
 				}
 				else
 				{

@@ -27,7 +27,7 @@ namespace C1.FenleVel
 			LengthBase prefHeight = DocumentTitle.Control.ActualHeight.AsUnit;
 			if (!prefHeight.IsAbs && !prefHeight.IsAuto)
 			{
-				Document.Generated(GenerateErrorEnum.ResolvingDimension, DocumentTitle.Control, string.Format(Strings.PageAreaTitle.Errors.Height, prefHeight));
+				Document.AddWarning(GenerateErrorEnum.ResolvingDimension, DocumentTitle.Control, string.Format(Strings.PageAreaTitle.Errors.Height, prefHeight));
 				prefHeight = LengthBase.Auto;
 			}
 

@@ -74,7 +74,7 @@ namespace C1.FenleVel
 				if (spacing == null)
 				{
 					spacing = PageColumnDef.DefSpacing;
-					Document.Generated(GenerateErrorEnum.ResolvingDimension, column, string.Format(Strings.PageArea.Errors.ColumnSpacingNotAbs, def.Spacing, PageColumnDef.DefSpacing));
+					Document.AddWarning(GenerateErrorEnum.ResolvingDimension, column, string.Format(Strings.PageArea.Errors.ColumnSpacingNotAbs, def.Spacing, PageColumnDef.DefSpacing));
 				}
 				spacings[i] = Document.GetLengthAbsValue(spacing, Document.Style);
 
@@ -95,7 +95,7 @@ namespace C1.FenleVel
 				{
 					if (!width.IsAuto)
 					{
-						Document.Generated(GenerateErrorEnum.ResolvingDimension, column, string.Format(Strings.PageArea.Errors.ColumnWidth, width));
+						Document.AddWarning(GenerateErrorEnum.ResolvingDimension, column, string.Format(Strings.PageArea.Errors.ColumnWidth, width));
 						// and recover: Auto;
 					}
 					autoWidthCount ++;

@@ -1,7 +1,8 @@
 // C1PrintDocument's raisers of its page and forms-style events and its progress and page lookups, in none of its
 // halves: 018's page collection callbacks, page count update, FormsStyle setter, saving (progress over the pages'
 // fragments) and PageAsMetafile call them; its events (PageAdded, PageDeleted, PagesClear, BeforePagesClear,
-// FormsStyleChanged, LongOperation) hold the handlers. Written from them, as 018's own OnDefaultUnitChanged and
+// FormsStyleChanged, LongOperation) hold the handlers; the generation's warnings (015's page areas and tables,
+// 017's script manager, 019/519's layout helpers) go to its Warnings. Written from them, as 018's own OnDefaultUnitChanged and
 // GeneratingComplete are. Compiled only with -p:TryCore=1.
 using System;
 
@@ -77,6 +78,13 @@ namespace C1.FenleVel
                 if (fragment.HasChildren)
                     CalcFragments(fragment.Children, ref count);
             }
+        }
+
+        /// <summary>Adds a warning of the generation to the document's Warnings: its kind, the object it is
+        /// about (a render object, a fragment, a page column or none) and what went wrong.</summary>
+        internal void AddWarning(GenerateErrorEnum code, object source, string description)
+        {
+            _warnings.Add(new Warning(code, description, source));
         }
     }
 }

@@ -173,7 +173,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 	{
 		newPageArea = null;
 		done = false;
-		Document.AddGenerateError(GenerateErrorEnum.LayoutChange, null, Strings.DocumentTitle.Errors.DoLayoutChange);
+		Document.AddWarning(GenerateErrorEnum.LayoutChange, null, Strings.DocumentTitle.Errors.DoLayoutChange);
 	}
 
 	PageArea ILayoutHost.GetPageArea(ResolvedPage page)

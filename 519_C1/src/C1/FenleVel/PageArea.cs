@@ -261,7 +261,7 @@ namespace C1.FenleVel
 					if (spacing == null)
 					{
 						spacing = PageColumnDef.c_DefSpacing;
-						Document.GenerateError(GenerateErrorEnum.ResolvingDimension, null,
+						Document.AddWarning(GenerateErrorEnum.ResolvingDimension, null,
 							String.Format(Strings.PageArea.Errors.ColumnSpacingNotAbs, defCol.Spacing, PageColumnDef.c_DefSpacing));
 					}
 					info.Spacing = Document.GetLengthAbsValue(spacing, Document.Style, Page);
@@ -280,7 +280,7 @@ namespace C1.FenleVel
 					else
 					{
 						if (!w.IsAuto)
-							Document.GenerateError(GenerateErrorEnum.ResolvingDimension, null,
+							Document.AddWarning(GenerateErrorEnum.ResolvingDimension, null,
 								String.Format(Strings.PageArea.Errors.ColumnWidth, w));
 						// double.MaxValue marks a column whose width is still unresolved; non-auto
 						// relative widths are treated as auto after reporting an error.

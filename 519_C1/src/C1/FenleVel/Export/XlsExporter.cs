@@ -883,7 +883,7 @@ namespace C1.FenleVel.Export
             return sb.ToString();
         }
 
-        private ZenraFen.XLLineStyle TranslateLine(LineDef source)
+        private XLLineStyle TranslateLine(LineDef source)
         {
             int width = (int)W2Twips(source.Width, -1);
             if (width == 0)
@@ -1650,7 +1650,7 @@ namespace C1.FenleVel.Export
         {
             if (leftLine != null && leftLine.Width != Unit.Empty)
             {
-                ZenraFen.XLLineStyle line = TranslateLine(leftLine);
+                XLLineStyle line = TranslateLine(leftLine);
                 // Each table grid line is applied to both opposite sides, but only where a side
                 // has no border yet or has a transparent colour. The left line also sets the right
                 // side, and the top line sets the bottom.
@@ -1670,7 +1670,7 @@ namespace C1.FenleVel.Export
 
             if (topLine != null && topLine.Width != Unit.Empty)
             {
-                ZenraFen.XLLineStyle line = TranslateLine(topLine);
+                XLLineStyle line = TranslateLine(topLine);
                 if (style.BorderTop == XLLineStyle.None
                     || Utils.IsColorTransparent(style.BorderColorTop))
                 {
@@ -2333,7 +2333,7 @@ namespace C1.FenleVel.Export
             return style;
         }
 
-        private ZenraFen.XLLineStyle TranslateLine(ElbeLio.RtfBorderStyle src, float borderWidth)
+        private XLLineStyle TranslateLine(ElbeLio.RtfBorderStyle src, float borderWidth)
         {
             // The border width is in points: width * 20 gives twips. The twip limits then pick
             // Thin up to 20, Medium between 20 and 40, and Thick from 40.
@@ -2341,34 +2341,34 @@ namespace C1.FenleVel.Export
             switch (src)
             {
                 case ElbeLio.RtfBorderStyle.None:
-                    return ZenraFen.XLLineStyle.None;
+                    return XLLineStyle.None;
                 case ElbeLio.RtfBorderStyle.Double:
-                    return ZenraFen.XLLineStyle.Double;
+                    return XLLineStyle.Double;
                 case ElbeLio.RtfBorderStyle.Dashed:
                     if (width <= TwipPerPixel)
-                        return ZenraFen.XLLineStyle.Dashed;
+                        return XLLineStyle.Dashed;
                     else
-                        return ZenraFen.XLLineStyle.MediumDashed;
+                        return XLLineStyle.MediumDashed;
                 case ElbeLio.RtfBorderStyle.DashDot:
                     if (width <= TwipPerPixel)
-                        return ZenraFen.XLLineStyle.ThinDashDotted;
+                        return XLLineStyle.ThinDashDotted;
                     else
-                        return ZenraFen.XLLineStyle.MediumDashDotted;
+                        return XLLineStyle.MediumDashDotted;
                 case ElbeLio.RtfBorderStyle.DashDotDot:
                     if (width <= TwipPerPixel)
-                        return ZenraFen.XLLineStyle.ThinDashDotDotted;
+                        return XLLineStyle.ThinDashDotDotted;
                     else
-                        return ZenraFen.XLLineStyle.MediumDashDotDotted;
+                        return XLLineStyle.MediumDashDotDotted;
                 case ElbeLio.RtfBorderStyle.Dot:
-                    return ZenraFen.XLLineStyle.Dotted;
+                    return XLLineStyle.Dotted;
                 case ElbeLio.RtfBorderStyle.Groove:
-                    return ZenraFen.XLLineStyle.Hair;
+                    return XLLineStyle.Hair;
                 default:
                     if (width <= TwipPerPixel)
-                        return ZenraFen.XLLineStyle.Thin;
+                        return XLLineStyle.Thin;
                     else if (width >= TwipPerPixel * 2)
-                        return ZenraFen.XLLineStyle.Thick;
-                    return ZenraFen.XLLineStyle.Medium;
+                        return XLLineStyle.Thick;
+                    return XLLineStyle.Medium;
             }
         }
 
