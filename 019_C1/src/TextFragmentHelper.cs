@@ -10,13 +10,13 @@ internal static class TextFragmentHelper
         {
             // Height follows the text only when the adjusted font angle is zero, so rotated text
             // never counts as auto height.
-            if (TextLayoutBase.IsZeroAngle(TextLayoutBase.AdjustAngle(Fragment.RenderObject.Style.GetFontAngle(Fragment), state.IsRendering)))
+            if (TextLayoutBase.IsZeroAngle(TextLayoutBase.AdjustAngle(Fragment.RenderObject.Style.GetTextAngle(Fragment), state.IsRendering)))
             {
                 // With a fixed height and any alignment other than Top, only Justify lets the text
                 // decide the height. Auto height, or Top alignment, always gives true.
-                if (!Fragment.RenderObject.Height.IsAuto && Fragment.RenderObject.Style.GetAlignVert(Fragment) != global::C1.FenleVel.AlignVertEnum.Top)
+                if (!Fragment.RenderObject.Height.IsAuto && Fragment.RenderObject.Style.GetTextAlignVert(Fragment) != global::C1.FenleVel.AlignVertEnum.Top)
                 {
-                    return Fragment.RenderObject.Style.GetAlignVert(Fragment) == global::C1.FenleVel.AlignVertEnum.Justify;
+                    return Fragment.RenderObject.Style.GetTextAlignVert(Fragment) == global::C1.FenleVel.AlignVertEnum.Justify;
                 }
                 return true;
             }
@@ -34,11 +34,11 @@ internal static class TextFragmentHelper
         TextFragmentState state = Fragment as TextFragmentState;
         if (state.TextLength != 0)
         {
-            if (TextLayoutBase.IsRightAngle(TextLayoutBase.AdjustAngle(Fragment.RenderObject.Style.GetFontAngle(Fragment), state.IsRendering)))
+            if (TextLayoutBase.IsRightAngle(TextLayoutBase.AdjustAngle(Fragment.RenderObject.Style.GetTextAngle(Fragment), state.IsRendering)))
             {
-                if (!Fragment.RenderObject.Width.IsAuto && Fragment.RenderObject.Style.GetAlignVert(Fragment) != global::C1.FenleVel.AlignVertEnum.Top)
+                if (!Fragment.RenderObject.Width.IsAuto && Fragment.RenderObject.Style.GetTextAlignVert(Fragment) != global::C1.FenleVel.AlignVertEnum.Top)
                 {
-                    return Fragment.RenderObject.Style.GetAlignVert(Fragment) == global::C1.FenleVel.AlignVertEnum.Justify;
+                    return Fragment.RenderObject.Style.GetTextAlignVert(Fragment) == global::C1.FenleVel.AlignVertEnum.Justify;
                 }
                 return true;
             }
@@ -167,7 +167,7 @@ internal static class TextFragmentHelper
             height = 0.0;
         }
         TextFragmentState state = Fragment as TextFragmentState;
-        return TextFragmentHelper.IsHorizontalIntersectFirst(Fragment.RenderObject.Style.GetFontAngle(Fragment), state.IsRendering, isWidthAuto, width, isHeightAuto, height);
+        return TextFragmentHelper.IsHorizontalIntersectFirst(Fragment.RenderObject.Style.GetTextAngle(Fragment), state.IsRendering, isWidthAuto, width, isHeightAuto, height);
     }
 
     /// <summary>
@@ -318,7 +318,7 @@ internal static class TextFragmentHelper
                 return false;
             }
             // Minimum lines kept together on each side of the split; 0 turns the rule off.
-            int minLines = Fragment.RenderObject.Style.GetFormattingNotLessLinesCount(Fragment);
+            int minLines = Fragment.RenderObject.Style.GetMinOrphanLines(Fragment);
             if (minLines != 0)
             {
                 // Fewer than minLines lines fit, so nothing is placed before the split.
@@ -378,7 +378,7 @@ internal static class TextFragmentHelper
             {
                 return false;
             }
-            int minLines = Fragment.RenderObject.Style.GetFormattingNotLessLinesCount(Fragment);
+            int minLines = Fragment.RenderObject.Style.GetMinOrphanLines(Fragment);
             if (minLines != 0)
             {
                 if (layout.LineCount < minLines)

@@ -589,6 +589,15 @@ namespace C1.FenleVel
             return new FragmentResolvedInfo(null);
         }
 
+        /// <summary>The data binding the object's expressions read fields from: its own where it has a data
+        /// source, else its parent's (null where no object up the tree is bound).</summary>
+        internal virtual C1DataBinding GetActiveDataBinding()
+        {
+            if (_dataBinding != null && _dataBinding.DataSource != null)
+                return _dataBinding;
+            return _parent != null ? _parent.GetActiveDataBinding() : null;
+        }
+
         /// <summary>The page the object's script context sees; a plain object asks its parent.</summary>
         internal virtual C1Page IScriptContext_Page()
         {
@@ -735,7 +744,7 @@ namespace C1.FenleVel
 
     /// <summary>A piece of a render object laid out on a page: the object it came from, the part of the
     /// object's content it shows, and the drawing and splitting the layout calls.</summary>
-    public abstract partial class RenderFragment : IRenderObjectLookup
+    public abstract partial class RenderFragment : IRenderObjectLookup, IScriptContext
     {
         private RenderObject _renderObject;
         private RenderFragment _parent;
@@ -771,6 +780,40 @@ namespace C1.FenleVel
         internal Utils.FC FC
         {
             get { return Document.FC; }
+        }
+
+        /// <summary>The page the fragment is on (null before it is placed).</summary>
+        public C1Page Page
+        {
+            get
+            {
+                C1PrintDocument document = Document;
+                int index = PageIndex;
+                if (document == null || index < 0 || index >= document.Pages.Count)
+                    return null;
+                return document.Pages[index];
+            }
+        }
+
+        /// <summary>The data binding the fragment's expressions read fields from (its object's).</summary>
+        public C1DataBinding GetActiveDataBinding()
+        {
+            return _renderObject != null ? _renderObject.GetActiveDataBinding() : null;
+        }
+
+        C1Hyperlink IScriptContext.Hyperlink
+        {
+            get { return _renderObject != null ? _renderObject.Hyperlink : null; }
+        }
+
+        /// <summary>Where the fragment's hyperlink leads (the [HyperlinkPageNo] tags read it).</summary>
+        C1LinkTarget IScriptContext.LinkTarget
+        {
+            get
+            {
+                C1Hyperlink hyperlink = _renderObject != null ? _renderObject.Hyperlink : null;
+                return hyperlink != null ? hyperlink.LinkTarget : null;
+            }
         }
 
         /// <summary>The fragment that holds this one, or null for a fragment placed on a page area.</summary>

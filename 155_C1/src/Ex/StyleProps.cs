@@ -2,6 +2,9 @@
 // style cache and text boxes, 155's FendaRio Utils.SetStyleProp, the HTML exporter), over 015's Style, whose own
 // ids are its c_prop constants. The newer background-image properties (clip, repeat, resize) have no property in
 // 015's Style and are not named here. Compiled only with -p:TryCore=1.
+using System.Drawing;
+using C1.FenleVel.Scripting;
+
 namespace C1.FenleVel
 {
     public partial class Style
@@ -26,5 +29,37 @@ namespace C1.FenleVel
             public const int BackgroundImageAlignHorz = c_propBackgroundImageAlignAlignHorz;
             public const int BackgroundImageAlignVert = c_propBackgroundImageAlignAlignVert;
         }
+
+        public Color GetBackColor(IScriptContext context) { return BackColor; }
+
+        public Color GetTextColor(IScriptContext context) { return TextColor; }
+
+        public Brush GetBrush(IScriptContext context) { return Brush; }
+
+        public float GetTextAngle(IScriptContext context) { return TextAngle; }
+
+        public AlignHorzEnum GetTextAlignHorz(IScriptContext context) { return TextAlignHorz; }
+
+        public AlignVertEnum GetTextAlignVert(IScriptContext context) { return TextAlignVert; }
+
+        public bool GetWordWrap(IScriptContext context) { return WordWrap; }
+
+        public TextPositionEnum GetTextPosition(IScriptContext context) { return TextPosition; }
+
+        public Unit GetTextIndent(IScriptContext context) { return TextIndent; }
+
+        public int GetMinOrphanLines(IScriptContext context) { return MinOrphanLines; }
+
+        public IImageAlign GetImageAlign(IScriptContext context) { return ImageAlign; }
+
+        public C1HyperlinkAttrs GetHyperlinkAttrs(IScriptContext context) { return HyperlinkAttrs; }
+
+        public LineDef GetBorderLeft(IScriptContext context) { return Borders.Left; }
+
+        public LineDef GetBorderTop(IScriptContext context) { return Borders.Top; }
+
+        public LineDef GetBorderRight(IScriptContext context) { return Borders.Right; }
+
+        public LineDef GetBorderBottom(IScriptContext context) { return Borders.Bottom; }
     }
 }
