@@ -14,7 +14,7 @@ using GraphicsUtils = C1.FenleVel.GraphicsUtils;
 /// Owns one GDI font handle for a set of font settings. FontFactory reference-counts it so unused
 /// handles can be evicted.
 /// </summary>
-internal class FontHolder
+internal class CachedFontItem
 {
   private int m_usedCount;
   private TextPositionEnum m_textPosition;
@@ -31,7 +31,7 @@ internal class FontHolder
   private int m_hashCode;
   private IntPtr m_fontHandle;
 
-  public FontHolder(Font font, string name, byte gdiCharSet, float rotateAngle, TextPositionEnum textPosition, bool underline, float fontScale, float fontScaleForRemoteDevice, bool gdiSimulation)
+  public CachedFontItem(Font font, string name, byte gdiCharSet, float rotateAngle, TextPositionEnum textPosition, bool underline, float fontScale, float fontScaleForRemoteDevice, bool gdiSimulation)
   {
     m_usedCount = 0;
 
@@ -62,7 +62,7 @@ internal class FontHolder
   /// <summary>
   /// Frees the handle if DeleteHandle was never called, which also suppresses this.
   /// </summary>
-  ~FontHolder()
+  ~CachedFontItem()
   {
     DeleteHandle();
   }
@@ -121,7 +121,7 @@ internal class FontHolder
 
   public override bool Equals(object obj)
   {
-    FontHolder item = obj as FontHolder;
+    CachedFontItem item = obj as CachedFontItem;
     if (item != null)
     {
       return m_textPosition == item.m_textPosition 
@@ -136,7 +136,7 @@ internal class FontHolder
         && m_fontScaleForRemoteDevice == item.m_fontScaleForRemoteDevice 
         && m_gdiSimulation == item.m_gdiSimulation;
     }
-    // Anything that isn't a FontHolder falls back to reference equality.
+    // Anything that isn't a CachedFontItem falls back to reference equality.
     return base.Equals(obj);
   }
 
@@ -240,7 +240,7 @@ internal class FontHolder
 /// <summary>
 /// Each thread has its own list, so a handle created on one thread is never returned to another.
 /// </summary>
-internal class FontFactory : List<FontHolder>, IDisposable
+internal class FontFactory : List<CachedFontItem>, IDisposable
 {
   #region ** fields
   /// <summary>
@@ -268,18 +268,18 @@ internal class FontFactory : List<FontHolder>, IDisposable
     GC.SuppressFinalize(this);
   }
 
-  public static FontHolder GetFont(Font font, string name, byte gdiCharSet, float rotateAngle, TextPositionEnum textPosition, bool underline, float fontScale, float fontScaleForRemoteDevice, bool gdiSimulation)
+  public static CachedFontItem GetFont(Font font, string name, byte gdiCharSet, float rotateAngle, TextPositionEnum textPosition, bool underline, float fontScale, float fontScaleForRemoteDevice, bool gdiSimulation)
   {
     // The angle is normalized before hashing so it matches the normalized angle stored in
-    // FontHolder.
+    // CachedFontItem.
     rotateAngle = Utils.NormalizeAngle(rotateAngle);
     // Underline is folded into the style just as the constructor does, or the Style comparison
     // would miss.
     FontStyle style = underline ? font.Style | FontStyle.Underline : font.Style;
 
-    int hashCodeLookup = FontHolder.ComputeHash(textPosition, rotateAngle, name, font.Size, style, font.Unit, gdiCharSet, font.GdiVerticalFont, fontScale, fontScaleForRemoteDevice, gdiSimulation);
+    int hashCodeLookup = CachedFontItem.ComputeHash(textPosition, rotateAngle, name, font.Size, style, font.Unit, gdiCharSet, font.GdiVerticalFont, fontScale, fontScaleForRemoteDevice, gdiSimulation);
 
-    foreach (FontHolder itemX in Instance)
+    foreach (CachedFontItem itemX in Instance)
     {
       if (itemX.Hash == hashCodeLookup
         && itemX.Position == textPosition
@@ -316,7 +316,7 @@ internal class FontFactory : List<FontHolder>, IDisposable
       }
     }
 
-    FontHolder item = new FontHolder(font, name, gdiCharSet, rotateAngle, textPosition, underline, fontScale, fontScaleForRemoteDevice, gdiSimulation);
+    CachedFontItem item = new CachedFontItem(font, name, gdiCharSet, rotateAngle, textPosition, underline, fontScale, fontScaleForRemoteDevice, gdiSimulation);
     Instance.Add(item);
     // A new entry starts with one reference, owned by the caller.
     item.AddRef();

@@ -1130,7 +1130,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
   }
 
   internal FontHandle CreateFontHandle(IntPtr hdc, FontRun se, float angle, bool useScriptPosition, bool underline, float fsx, float fsy, bool vertical) {
-    FontHolder f = FontFactory.m_a(se.Font, se.Text, se.CharSet, angle, useScriptPosition ? ((TextLayoutBase.TextItem)se).Style : TextPositionEnum.Normal, underline, fsx, fsy, vertical);
+    CachedFontItem f = FontFactory.m_a(se.Font, se.Text, se.CharSet, angle, useScriptPosition ? ((TextLayoutBase.TextItem)se).Style : TextPositionEnum.Normal, underline, fsx, fsy, vertical);
     // Length is the horizontal scale in percent. At 100 the holder's own font is used; otherwise a
     // copy is built with a widened lfWidth.
     if (((TextLayoutBase.TextItem)se).Length == 100f) {
@@ -1290,10 +1290,10 @@ internal class TabbedTextRenderer : LayoutBase<int> {
   /// so Dispose must run once the font is deselected.
   /// </summary>
   internal struct FontHandle : IDisposable {
-    private FontHolder holder;
+    private CachedFontItem holder;
     private IntPtr handle;
 
-    public FontHandle(FontHolder f) {
+    public FontHandle(CachedFontItem f) {
       holder = f;
       handle = IntPtr.Zero;
     }
