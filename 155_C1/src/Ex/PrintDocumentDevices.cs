@@ -229,6 +229,21 @@ namespace C1.FenleVel
             }
         }
 
+        private static bool s_warningsEnabled = true;
+
+        /// <summary>Whether the process runs with a user to show dialogs to (019's field, read once).</summary>
+        internal static bool IsUserInteractive
+        {
+            get { return s_userInteractive; }
+        }
+
+        /// <summary>Whether the engine's warning dialogs are shown (on by default).</summary>
+        public static bool WarningsEnabled
+        {
+            get { return s_warningsEnabled; }
+            set { s_warningsEnabled = value; }
+        }
+
         /// <summary>The script engine of the document's script language (018's CreateScriptEngine makes it).</summary>
         internal Scripting.ScriptEngineBase ScriptEngine
         {
