@@ -1,14 +1,43 @@
 // RenderAreaFragment, in no part of this engine: the fragment a RenderArea (and 519's RenderIndex) lays out into,
-// the base of 155's RenderSectionFragment. Written from its callers. Compiled only with -p:TryCore=1.
+// the base of 155's RenderSectionFragment, and RenderImageFragment, a RenderImage's. Written from their callers. Compiled only with -p:TryCore=1.
 namespace C1.FenleVel
 {
     /// <summary>The part of an area (a container of other objects) placed on one page: its children's fragments
     /// are its children.</summary>
     public class RenderAreaFragment : RenderFragment
     {
+        /// <summary>For copies (RenderFragment.CreateSame makes one of the same kind).</summary>
+        internal RenderAreaFragment()
+        {
+        }
+
         internal RenderAreaFragment(RenderObject ro)
             : base(ro)
         {
+        }
+    }
+}
+
+namespace C1.FenleVel
+{
+    /// <summary>The part of a RenderImage placed on a page: the renderers (519's ImageFragmentRenderer, the
+    /// exporters, the image collector) draw its object's picture into its bounds. Written from its callers.</summary>
+    public class RenderImageFragment : RenderFragment
+    {
+        /// <summary>For copies (RenderFragment.CreateSame makes one of the same kind).</summary>
+        internal RenderImageFragment()
+        {
+        }
+
+        internal RenderImageFragment(RenderObject ro)
+            : base(ro)
+        {
+        }
+
+        /// <summary>The image object the fragment shows.</summary>
+        public new RenderImage RenderObject
+        {
+            get { return (RenderImage)base.RenderObject; }
         }
     }
 }
