@@ -276,7 +276,7 @@ namespace C1.FenleVel
 			base.InternalResolveCalculatedValues();
 		}
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		protected override RenderTextFragmentBase CreateFragment()
+		internal override RenderFragment CreateFragment()
 		{
 			return new RenderParagraphFragment(this);
 		}
