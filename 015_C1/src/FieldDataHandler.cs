@@ -5,6 +5,7 @@ using System.Text;
 using System.Globalization;
 using C1.FenleVel;
 using C1.FenleVel.DataBinding;
+using Strings = C1.FenleVel.Localization.Strings;
 
 #region DataSetHandler
 internal class DataSetHandler : DataHandlerBase

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using C1.FenleVel;
 using System.Xml.Serialization;
 using C1.FenleVel.Serialization;
+using Strings = C1.FenleVel.Localization.Strings;
 
 namespace C1.FenleVel
 {

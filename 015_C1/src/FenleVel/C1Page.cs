@@ -13,6 +13,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 #endif
 using C1.FenleVel.Serialization;
+using Strings = C1.FenleVel.Localization.Strings;
 
 namespace C1.FenleVel
 {

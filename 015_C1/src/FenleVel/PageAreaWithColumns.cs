@@ -1,5 +1,6 @@
 using System.Xml.Serialization;
 using C1.FenleVel.Serialization;
+using Strings = C1.FenleVel.Localization.Strings;
 
 namespace C1.FenleVel
 {

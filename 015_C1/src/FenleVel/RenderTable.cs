@@ -1,3 +1,4 @@
+using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
 	using System;

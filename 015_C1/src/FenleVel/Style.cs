@@ -12,6 +12,7 @@ using System.Collections.Generic;
 
 using C1.FenleVel.Serialization;
 using C1.FenleVel.Internals;
+using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
 	#region Style

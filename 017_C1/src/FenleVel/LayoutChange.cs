@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using System.Collections;
 
 using C1.FenleVel.Serialization;
+using Strings = C1.FenleVel.Localization.Strings;
 
 namespace C1.FenleVel
 {

@@ -10,6 +10,7 @@ using System.Xml.Serialization;
 
 using C1.FenleVel.Scripting;
 using C1.FenleVel.Serialization;
+using Strings = C1.FenleVel.Localization.Strings;
 
 namespace C1.FenleVel
 {
