@@ -6,7 +6,7 @@ using System.ComponentModel;
 
 namespace C1.FenleVel
 {
-	using Strings = System.Strings;
+	using Strings = C1.FenleVel.Localization.Strings;
 
 	/// <summary>
 	/// Base of every length kind. The factory methods below hand out shared predefined instances

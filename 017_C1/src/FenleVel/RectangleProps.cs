@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using C1.FenleVel.Serialization;
-using Strings = C1.FenleVel.Strings.RenderObject;
+using Strings = C1.FenleVel.Localization.Strings.RenderObject;
 
 namespace C1.FenleVel
 {

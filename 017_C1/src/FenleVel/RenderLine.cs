@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.ComponentModel;
 using C1.FenleVel.Scripting;
-using Strings = C1.FenleVel.Strings.RenderObject;
+using Strings = C1.FenleVel.Localization.Strings.RenderObject;
 
 namespace C1.FenleVel
 {

@@ -361,7 +361,7 @@ namespace C1.TalleRen
 			set
 			{
 				if (value <= 0)
-					throw new System.ArgumentException(C1.FenleVel.Strings.Layout.Errors.InvalidColumnCount);
+					throw new System.ArgumentException(C1.FenleVel.Localization.Strings.Layout.Errors.InvalidColumnCount);
 				if (_columns != value)
 				{
 					// set value

@@ -1102,7 +1102,7 @@ namespace C1.TalleRen
 						return s;
 					}
 				}
-				throw new ArgumentException(string.Format(C1.FenleVel.Strings.SectionCollection.Errors.SectionNotFound, name));
+				throw new ArgumentException(string.Format(C1.FenleVel.Localization.Strings.SectionCollection.Errors.SectionNotFound, name));
 			}
 		}
 

@@ -1135,7 +1135,7 @@ namespace C1.FenleVel
 				string ext = System.IO.Path.GetExtension(fileName).Substring(1);
 				exportProvider = ExportProviders.RegisteredProviders[ext];
 				if (exportProvider == null)
-					throw new Exception(String.Format(C1.FenleVel.Strings.C1PrintDocument.Errors.CantDetermineExportProvider, ext));
+					throw new Exception(String.Format(C1.FenleVel.Localization.Strings.C1PrintDocument.Errors.CantDetermineExportProvider, ext));
 			}
 			// The document is regenerated only if dirty, so the export reflects the current items.
 			Generate();

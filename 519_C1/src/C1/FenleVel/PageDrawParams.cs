@@ -3,7 +3,7 @@ using System.Drawing.Drawing2D;
 using System.Diagnostics.CodeAnalysis;
 
 using psvr = C1.FenleVel.PreviewService;
-using sr = C1.FenleVel.Strings;
+using sr = C1.FenleVel.Localization.Strings;
 using C1.FenleVel.Serialization;
 
 namespace C1.FenleVel
