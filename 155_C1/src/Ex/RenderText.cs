@@ -810,3 +810,33 @@ namespace C1.FenleVel
         }
     }
 }
+
+namespace C1.FenleVel
+{
+    /// <summary>Where a text fragment splits (017's text fragments make it, FieldSplitParams copies it): how
+    /// many of its characters fit, whether all did, and whether the rest starts a new paragraph.</summary>
+    public class TextSplitParams : SplitParams, ITextSplitParams
+    {
+        public TextSplitParams()
+        {
+        }
+
+        public bool AllCharsFitted { get; set; }
+
+        public int FittedCharCount { get; set; }
+
+        public bool IsNewParagraph { get; set; }
+
+        public override void AssignFrom(SplitParams source)
+        {
+            base.AssignFrom(source);
+            ITextSplitParams text = source as ITextSplitParams;
+            if (text != null)
+            {
+                AllCharsFitted = text.AllCharsFitted;
+                FittedCharCount = text.FittedCharCount;
+                IsNewParagraph = text.IsNewParagraph;
+            }
+        }
+    }
+}
