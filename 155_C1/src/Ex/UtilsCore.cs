@@ -1,0 +1,182 @@
+// In no part: helpers of the engine's Utils and GraphicsUtils that its core calls, written from their callers:
+// 017's UserCellGroup (CutPartOfRect), LengthBase (Compare, GetComparePrecisionForUnit), LayoutChange
+// (EmptyTypeArray), 019's LineDef (ColorToString, ArrayToString), 018's document (FindType, GetVirtualProgress),
+// 155's RenderFieldOw (GetApproximateCountOfFragmentsToProcess), 015's RenderRoundRectangle (CreateRoundRectPath)
+// and BarCodeUtils (GetImageSize). Compiled only with -p:TryCore=1.
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+using System.Globalization;
+using System.Text;
+
+namespace C1.FenleVel
+{
+    internal static partial class Utils
+    {
+        /// <summary>An empty type list (a parameterless constructor's signature).</summary>
+        public static readonly Type[] EmptyTypeArray = new Type[0];
+
+        /// <summary>Cuts a deleted band of columns (<paramref name="colCount"/> from <paramref name="col"/>) and of
+        /// rows out of a cell range: the part before the band stays, the part after it moves back by the band's
+        /// size; false when nothing of the range is left.</summary>
+        public static bool CutPartOfRect(ref Rectangle range, int col, int colCount, int row, int rowCount)
+        {
+            int left, width, top, height;
+            CutBand(range.Left, range.Width, col, colCount, out left, out width);
+            CutBand(range.Top, range.Height, row, rowCount, out top, out height);
+            range = new Rectangle(left, top, width, height);
+            return width > 0 && height > 0;
+        }
+
+        private static void CutBand(int start, int length, int bandStart, int bandLength, out int newStart, out int newLength)
+        {
+            newStart = start;
+            newLength = length;
+            if (bandLength <= 0)
+                return;
+            int end = start + length;
+            int bandEnd = bandStart + bandLength;
+            int overlap = Math.Max(0, Math.Min(end, bandEnd) - Math.Max(start, bandStart));
+            newLength = length - overlap;
+            if (start >= bandEnd)
+                newStart = start - bandLength;
+            else if (start >= bandStart)
+                newStart = bandStart;
+        }
+
+        /// <summary>-1, 0 or 1 as <paramref name="a"/> is less than, within <paramref name="precision"/> of, or
+        /// greater than <paramref name="b"/>.</summary>
+        public static int Compare(double a, double b, double precision)
+        {
+            if (Math.Abs(a - b) <= precision)
+                return 0;
+            return a < b ? -1 : 1;
+        }
+
+        /// <summary>The tolerance lengths of a unit are compared with: a hundredth of a millimetre in that unit
+        /// for the fixed-size units, 0 for those whose size depends on a font or device.</summary>
+        public static double GetComparePrecisionForUnit(UnitTypeEnum unit)
+        {
+            int i = (int)unit;
+            if (i < 0 || i >= s_comparePrecisions.Length || double.IsNaN(s_comparePrecisions[i]))
+                return 0;
+            return s_comparePrecisions[i];
+        }
+
+        /// <summary>A colour as text a type converter reads back (named colours by name, others as
+        /// "R, G, B" or "A, R, G, B").</summary>
+        public static string ColorToString(Color color, ITypeDescriptorContext context)
+        {
+            TypeConverter converter = TypeDescriptor.GetConverter(typeof(Color));
+            return converter.ConvertToString(context, CultureInfo.InvariantCulture, color);
+        }
+
+        /// <summary>The items of an array joined by <paramref name="separator"/> (invariant culture); empty for
+        /// none.</summary>
+        public static string ArrayToString(Array items, char separator)
+        {
+            if (items == null)
+                return string.Empty;
+            StringBuilder sb = new StringBuilder();
+            foreach (object item in items)
+            {
+                if (sb.Length > 0)
+                    sb.Append(separator);
+                IFormattable formattable = item as IFormattable;
+                sb.Append(formattable != null ? formattable.ToString(null, CultureInfo.InvariantCulture) : Convert.ToString(item, CultureInfo.InvariantCulture));
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>The type of an assembly-qualified or plain name, looked up in the loaded assemblies when the
+        /// name does not say its assembly; null when there is none.</summary>
+        public static Type FindType(string typeName)
+        {
+            if (string.IsNullOrEmpty(typeName))
+                return null;
+            Type type = Type.GetType(typeName, false);
+            if (type != null)
+                return type;
+            foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                type = assembly.GetType(typeName, false);
+                if (type != null)
+                    return type;
+            }
+            return null;
+        }
+
+        /// <summary>A progress fraction (0 to 1) for work whose total is not known: it grows with the items
+        /// done and nears 1 without reaching it (half at 50 items).</summary>
+        public static double GetVirtualProgress(int itemsDone)
+        {
+            if (itemsDone <= 0)
+                return 0;
+            return itemsDone / (itemsDone + 50.0);
+        }
+
+        /// <summary>How many more fragments an object needs, from the characters of its text, the characters
+        /// its fragments so far hold and their count (at least 1).</summary>
+        public static int GetApproximateCountOfFragmentsToProcess(int totalLength, int processedLength, int fragmentCount)
+        {
+            if (processedLength <= 0 || fragmentCount <= 0)
+                return 1;
+            int remaining = totalLength - processedLength;
+            if (remaining <= 0)
+                return 1;
+            double perFragment = (double)processedLength / fragmentCount;
+            return Math.Max(1, (int)Math.Ceiling(remaining / perFragment));
+        }
+    }
+
+    internal static partial class GraphicsUtils
+    {
+        /// <summary>A rectangle's outline with its corners rounded by ellipses of <paramref name="ellipseSize"/>
+        /// (at most the rectangle's size); a plain rectangle for an empty size.</summary>
+        public static GraphicsPath CreateRoundRectPath(Rectangle rect, Size ellipseSize)
+        {
+            GraphicsPath path = new GraphicsPath();
+            int ew = Math.Min(Math.Abs(ellipseSize.Width), rect.Width);
+            int eh = Math.Min(Math.Abs(ellipseSize.Height), rect.Height);
+            if (ew <= 0 || eh <= 0)
+            {
+                path.AddRectangle(rect);
+                return path;
+            }
+            path.AddArc(rect.Left, rect.Top, ew, eh, 180, 90);
+            path.AddArc(rect.Right - ew, rect.Top, ew, eh, 270, 90);
+            path.AddArc(rect.Right - ew, rect.Bottom - eh, ew, eh, 0, 90);
+            path.AddArc(rect.Left, rect.Bottom - eh, ew, eh, 90, 90);
+            path.CloseFigure();
+            return path;
+        }
+
+        /// <summary>An image's size in <paramref name="unit"/>: a metafile's from its header (its frame at its
+        /// own resolution), a bitmap's from its pixels and resolution; the dpi given converts to pixels (the
+        /// image's own resolution when 0).</summary>
+        public static SizeF GetImageSize(Image image, UnitTypeEnum unit, float dpiX, float dpiY)
+        {
+            Metafile metafile = image as Metafile;
+            if (metafile != null)
+                return GetMetafileSize(metafile, unit, dpiX, dpiY);
+            float resX = image.HorizontalResolution > 0 ? image.HorizontalResolution : 96f;
+            float resY = image.VerticalResolution > 0 ? image.VerticalResolution : 96f;
+            return new SizeF(
+                (float)Utils.ConvertUnits(image.Width, UnitTypeEnum.Pixel, unit, resX, dpiX > 0 ? dpiX : resX),
+                (float)Utils.ConvertUnits(image.Height, UnitTypeEnum.Pixel, unit, resY, dpiY > 0 ? dpiY : resY));
+        }
+
+        /// <summary>A metafile's size in <paramref name="unit"/> from its header.</summary>
+        public static SizeF GetMetafileSize(Metafile metafile, UnitTypeEnum unit, float dpiX, float dpiY)
+        {
+            MetafileHeader header = metafile.GetMetafileHeader();
+            float resX = header.DpiX > 0 ? header.DpiX : 96f;
+            float resY = header.DpiY > 0 ? header.DpiY : 96f;
+            return new SizeF(
+                (float)Utils.ConvertUnits(header.Bounds.Width, UnitTypeEnum.Pixel, unit, resX, dpiX > 0 ? dpiX : resX),
+                (float)Utils.ConvertUnits(header.Bounds.Height, UnitTypeEnum.Pixel, unit, resY, dpiY > 0 ? dpiY : resY));
+        }
+    }
+}
