@@ -41,3 +41,30 @@ namespace C1.FenleVel
         }
     }
 }
+
+namespace C1.FenleVel
+{
+    /// <summary>The fragment of a RenderEmpty: a space with no content of its own (a break, a spacer, a field's
+    /// border box).</summary>
+    public class RenderEmptyFragment : RenderFragment
+    {
+        internal RenderEmptyFragment()
+        {
+        }
+
+        internal RenderEmptyFragment(RenderObject ro)
+            : base(ro)
+        {
+        }
+
+        protected override RenderFragment CreateSame()
+        {
+            return new RenderEmptyFragment();
+        }
+
+        protected override DrawingFlagsEnum GetDrawingFlags(bool renderInputControls)
+        {
+            return base.GetDrawingFlags(renderInputControls) | DrawingFlagsEnum.ContentIsEmpty;
+        }
+    }
+}
