@@ -362,11 +362,11 @@ namespace C1.FenleVel
 				// The print document is created once and reused.
 				if (_printDoc == null)
 				{
-					_printDoc = new PrintDoc(this);
+					_printDoc = new PrintDocumentSource(this);
 				}
 				// Properties are copied from this document on every get, so the returned object
 				// reflects current settings.
-				_printDoc.CopyPropertiesFromBeldaTor();
+				_printDoc.Refresh();
 				return _printDoc;
 			}
 		}

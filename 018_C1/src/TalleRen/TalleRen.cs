@@ -2297,7 +2297,7 @@ namespace C1.TalleRen
         {
             get
             {
-                _printDoc.CopyPropertiesFromBeldaTor();
+                _printDoc.Refresh();
                 return _printDoc;
             }
         }

@@ -5,7 +5,7 @@ using C1.FenleVel;
 
 namespace C1.TalleRen
 {
-	internal class PrintDoc : PrintDocumentBase
+	internal class PrintDoc : PreviewPrintDocument
 	{
 		TalleRen _owner;
 
@@ -27,24 +27,24 @@ namespace C1.TalleRen
 				(int)Utils.Round(Layout._marginBottom / 14.4));
 		}
 
-		protected override C1.FenleVel.C1PrintDocument BeldaTor
+		protected override C1.FenleVel.C1PrintDocument Document
 		{
 			get { return Owner._layout._doc; }
 		}
 
-		protected override bool IsBeldaTorDirty()
+		protected override bool IsRebuildRequired()
 		{
 			return Owner.IsReportOrAnySubReportDirty();
 		}
 
-		protected override void GenerateBeldaTor()
+		protected override void RebuildPages()
 		{
 			Owner.Render();
 		}
 
 		// called when the C1Documnet is modified
 		// (Preview becomes dirty at all too).
-		public override bool CopyPropertiesToBeldaTor()
+		public override bool IsOutdated()
 		{
 			// Starts from the layout's own dirty flag. A true result means the layout changed and
 			// the document must be regenerated.
@@ -96,7 +96,7 @@ namespace C1.TalleRen
 			return dirty;
 		}
 
-		public override void CopyPropertiesFromBeldaTor()
+		public override void Refresh()
 		{
 			DocumentName = Owner.ReportName;
 			// A standard size is looked up by kind among the printer's sizes. If there is no
