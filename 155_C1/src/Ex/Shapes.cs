@@ -73,6 +73,21 @@ namespace C1.FenleVel
         {
         }
 
+        /// <summary>A shape's resolved info also says whether its lengths are resolved or being resolved.</summary>
+        internal override FragmentResolvedInfo CreateResolvedInfo()
+        {
+            return new ShapeResolvedInfo(this);
+        }
+
+        /// <summary>Resetting the layout's dimensions makes the shape's lengths resolve again.</summary>
+        protected override void InternalResetLayoutDimensions(RefDim dimensions)
+        {
+            base.InternalResetLayoutDimensions(dimensions);
+            ShapeResolvedInfo info = InternalResolvedInfo as ShapeResolvedInfo;
+            if (info != null)
+                info.IsShapeResolved = false;
+        }
+
         public override void AssignFrom(RenderObject source, bool assignDataBinding, bool assignChildren, bool assignAnchors, bool assignHyperlink, bool assignName, bool assignStyle)
         {
             base.AssignFrom(source, assignDataBinding, assignChildren, assignAnchors, assignHyperlink, assignName, assignStyle);
@@ -137,10 +152,14 @@ namespace C1.FenleVel
 
         protected abstract bool IsShapeEmpty();
 
+        /// <summary>Once the fragment's size is laid out, the shape resolves again against it.</summary>
         protected override void ResolveChildrenLayout(LengthBase width, LengthBase height)
         {
             base.ResolveChildrenLayout(width, height);
-            ResolveShape();
+            ShapeResolvedInfo info = base.RenderObject != null ? base.RenderObject.InternalResolvedInfo as ShapeResolvedInfo : null;
+            if (info != null)
+                info.IsShapeResolved = false;
+            ResolveForAutoSize();
         }
 
         /// <summary>The auto size is the shape's extent.</summary>
@@ -164,10 +183,34 @@ namespace C1.FenleVel
             GetMaxWidthHeight(out w, out height);
         }
 
-        /// <summary>Resolves the shape before its extent gives the auto size.</summary>
+        /// <summary>Resolves the shape once (ShapeResolvedInfo tells whether it is): a resolve asked for while
+        /// the shape's own lengths are being resolved (they refer back to the fragment's auto size) is a cyclic
+        /// reference, and the shape resolves as unresolved (ResolveShapeCyclicReference) for it.</summary>
         private void ResolveForAutoSize()
         {
-            ResolveShape();
+            ShapeResolvedInfo info = base.RenderObject != null ? base.RenderObject.InternalResolvedInfo as ShapeResolvedInfo : null;
+            if (info == null)
+            {
+                ResolveShape();
+                return;
+            }
+            if (info.IsShapeResolved)
+                return;
+            if (info.IsShapeResolving)
+            {
+                ResolveShapeCyclicReference();
+                return;
+            }
+            info.IsShapeResolving = true;
+            try
+            {
+                ResolveShape();
+                info.IsShapeResolved = true;
+            }
+            finally
+            {
+                info.IsShapeResolving = false;
+            }
         }
 
         protected override DrawingFlagsEnum GetDrawingFlags(bool renderInputControls)
