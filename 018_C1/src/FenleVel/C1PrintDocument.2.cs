@@ -874,12 +874,12 @@ namespace C1.FenleVel
             switch (flowAlign)
             {
                 case FlowAlignEnum.Center:
-                    if (FC.LT(objectSize, parentAreaSize))
+                    if (FC.L(objectSize, parentAreaSize))
                         coord -= (parentAreaSize - objectSize) / 2.0;
                     break;
 
                 case FlowAlignEnum.Far:
-                    if (FC.LT(objectSize, parentAreaSize))
+                    if (FC.L(objectSize, parentAreaSize))
                         coord -= (parentAreaSize - objectSize);
                     break;
             }

@@ -574,7 +574,7 @@ namespace C1.FenleVel
             writer.WriteObjectValueField(c_PropSystemInfo, systemInfo, false, false);
             // The measurement graphics must exist before its DPI is read; the value stored is the
             // DPI of the device used for measuring now, not the _creationDpi that was loaded.
-            EnsureMeasureGraphicsCreated();
+            InitCreationGraphics();
             writer.WriteSingleField(c_PropCreationDpi, _creationGraphicsHolder.DpiX);
             writer.WriteLongField(c_PropCreationDevice, (int)_creationDevice);
             writer.WriteStringField(c_PropCreationPrinterName, _creationPrinterName);
@@ -888,7 +888,7 @@ namespace C1.FenleVel
 			// set does not return the stored value.
 			get
 			{
-				EnsureMeasureGraphicsCreated();
+				InitCreationGraphics();
 				return _creationGraphicsHolder.DpiX;
 			}
 			set
@@ -903,7 +903,7 @@ namespace C1.FenleVel
 			// it is returned.
 			get
 			{
-				EnsureMeasureGraphicsCreated();
+				InitCreationGraphics();
 				return _creationDevice;
 			}
 			set
@@ -916,7 +916,7 @@ namespace C1.FenleVel
 		{
 			get
 			{
-				EnsureMeasureGraphicsCreated();
+				InitCreationGraphics();
 				return _creationPrinterName;
 			}
 			set
@@ -945,7 +945,7 @@ namespace C1.FenleVel
 			}
 
 			// force default creation
-			EnsureMeasureGraphicsCreated();
+			InitCreationGraphics();
 		}
 		internal bool ShouldSerializeCreationPrinterName()
 		{

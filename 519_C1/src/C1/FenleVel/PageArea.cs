@@ -295,16 +295,16 @@ namespace C1.FenleVel
 				while (noResolvableCols > 0)
 				{
 					double avgLength;
-					if (Document.CmpF.IsGreater(sumSpacing, bodyWidth))
+					if (Document.FC.G(sumSpacing, bodyWidth))
 						avgLength = 0;
 					else
 						avgLength = (bodyWidth - sumSpacing) / noResolvableCols;
 					for (int i = 0; i < colInfos.Count; i++)
 					{
-						bool noResolved = Document.CmpF.IsEqual(colInfos[i].Width, double.MaxValue);
+						bool noResolved = Document.FC.EQ(colInfos[i].Width, double.MaxValue);
 						// Zero-width columns, and unresolved columns that would get zero width,
 						// are removed together with their spacing.
-						if (Document.CmpF.IsEqual(colInfos[i].Width, 0) || (noResolved && Document.CmpF.IsEqual(avgLength, 0)))
+						if (Document.FC.EQ(colInfos[i].Width, 0) || (noResolved && Document.FC.EQ(avgLength, 0)))
 						{
 							sumSpacing -= colInfos[i].Spacing;
 							if (noResolved)
