@@ -1,6 +1,6 @@
 // In no part: helpers of the engine's Utils and GraphicsUtils that its core calls, written from their callers:
 // 017's UserCellGroup (CutPartOfRect), LengthBase (Compare, GetComparePrecisionForUnit), LayoutChange
-// (EmptyTypeArray), 019's LineDef (ColorToString, ArrayToString), 018's document (FindType, GetVirtualProgress),
+// (EmptyTypeArray), 519's LengthExp (TryParseDouble), 155's TalleRen script engine (BracketEqual), 019's LineDef (ColorToString, ArrayToString), 018's document (FindType, GetVirtualProgress),
 // 155's RenderFieldOw (GetApproximateCountOfFragmentsToProcess), 015's RenderRoundRectangle (CreateRoundRectPath)
 // and BarCodeUtils (GetImageSize). Compiled only with -p:TryCore=1.
 using System;
@@ -106,6 +106,26 @@ namespace C1.FenleVel
                     return type;
             }
             return null;
+        }
+
+        /// <summary>Whether two names are the same, case aside, either written in brackets or not ("[Order ID]"
+        /// is "order id"), as a report's expressions name its fields, sections and groups.</summary>
+        public static bool BracketEqual(string a, string b)
+        {
+            return string.Equals(StripBrackets(a), StripBrackets(b), StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static string StripBrackets(string s)
+        {
+            if (s != null && s.Length >= 2 && s[0] == '[' && s[s.Length - 1] == ']')
+                return s.Substring(1, s.Length - 2);
+            return s;
+        }
+
+        /// <summary>Reads a number written with the invariant format (a '.' decimal point).</summary>
+        public static bool TryParseDouble(string s, out double value)
+        {
+            return double.TryParse(s, NumberStyles.Float, FloatFormatInfo, out value);
         }
 
         /// <summary>A progress fraction (0 to 1) for work whose total is not known: it grows with the items

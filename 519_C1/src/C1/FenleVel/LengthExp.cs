@@ -1706,13 +1706,13 @@ namespace C1.FenleVel
                     if (oper != null)
                     {
                         if (oper.OperandCount == 1)
-                            stack.Push(String.Format(Utils.NumberFormat, "{0}{1}", oper.Ident, stack.Pop()));
+                            stack.Push(String.Format(Utils.FloatFormatInfo, "{0}{1}", oper.Ident, stack.Pop()));
                         else
                         {
                             object operand2 = stack.Pop();
                             object operand1 = stack.Pop();
 
-                            stack.Push(String.Format(Utils.NumberFormat, "{0} {1} {2}", operand1, oper.Ident, operand2));
+                            stack.Push(String.Format(Utils.FloatFormatInfo, "{0} {1} {2}", operand1, oper.Ident, operand2));
                         }
                     }
                     else
@@ -1728,7 +1728,7 @@ namespace C1.FenleVel
                             for (int i = 0; i < func.OperandCount; i++)
                             {
                                 sb.Insert(0, ',');
-                                sb.Insert(0, String.Format(Utils.NumberFormat, "{0}", stack.Pop()));
+                                sb.Insert(0, String.Format(Utils.FloatFormatInfo, "{0}", stack.Pop()));
                             }
 
                             if (sb.Length > 0)
@@ -1738,15 +1738,15 @@ namespace C1.FenleVel
                         }
                         else if (el == OpBracket.Instance)
                         {
-                            stack.Push("(" + String.Format(Utils.NumberFormat, "{0}", stack.Pop()) + ")");
+                            stack.Push("(" + String.Format(Utils.FloatFormatInfo, "{0}", stack.Pop()) + ")");
                         }
                         else stack.Push(el);
                     }
                 }
 
                 // Exactly one value is expected to remain. Numbers are formatted with
-                // Utils.NumberFormat so that the text reads back through Compile.
-                return String.Format(Utils.NumberFormat, "{0}", stack.Pop());
+                // Utils.FloatFormatInfo so that the text reads back through Compile.
+                return String.Format(Utils.FloatFormatInfo, "{0}", stack.Pop());
             }
 
             /// <summary>
