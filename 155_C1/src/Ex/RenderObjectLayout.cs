@@ -1,0 +1,48 @@
+// In no part: members of the render object's base the layout and its callers use, written from them (155's
+// RenderFieldOw, 015's AreaUtils, 519's RenderArea, RenderIndex, Layout.RenderImage and AutoSizeHelper):
+// the last fragment, whether the object is bound to data, whether its generation reports progress, and the
+// reset of its resolved layout (with its children's). Compiled only with -p:TryCore=1.
+namespace C1.FenleVel
+{
+    public abstract partial class RenderObject
+    {
+        private bool _fireProgressEvent;
+
+        /// <summary>The last of the object's fragments, or null before the layout.</summary>
+        public RenderFragment LastFragment
+        {
+            get { return HasFragments ? Fragments[Fragments.Count - 1] : null; }
+        }
+
+        /// <summary>Whether the object is bound to data (its data binding has a source).</summary>
+        public bool DataBindingDefined
+        {
+            get { return _dataBinding != null && _dataBinding.Defined; }
+        }
+
+        /// <summary>Whether the layout reports progress (the document's LongOperation) while it lays the object out
+        /// (a long index, a large image).</summary>
+        internal bool FireProgressEvent
+        {
+            get { return _fireProgressEvent; }
+            set { _fireProgressEvent = value; }
+        }
+
+        /// <summary>The layout dimensions a reset drops: the position and size the layout resolved (the style's
+        /// spacing, borders and padding stay).</summary>
+        internal const RefDim LayoutDimensions = RefDim.Coord | RefDim.Width | RefDim.Height | RefDim.AutoWidth | RefDim.AutoHeight;
+
+        /// <summary>Forgets the position and size the layout resolved for the object and its children, so that
+        /// they are laid out again (a parent's auto size changed under them).</summary>
+        internal void ResetLayoutDimensions()
+        {
+            FragmentResolvedInfo info = ResolvedInfo;
+            if (info != null)
+                info.ResetDim(LayoutDimensions);
+            InternalResetLayoutDimensions(LayoutDimensions);
+            if (HasChildren)
+                foreach (RenderObject child in Children)
+                    child.ResetLayoutDimensions();
+        }
+    }
+}
