@@ -848,7 +848,7 @@ namespace C1.FenleVel
             InitProgress(ProgressStageEnum.UpdatePageCount, _pages.Count - _resetPageIndex);
 
             C1Page firstPage = _pages[_resetPageIndex];
-            int totalPages = firstPage.PageCountInt + _pages.Count - _resetPageIndex - 1;
+            int totalPages = firstPage.PageCount + _pages.Count - _resetPageIndex - 1;
 
             for (int i = _resetPageIndex; i < _pages.Count; i++)
             {

@@ -18,6 +18,19 @@ namespace C1.FenleVel
         }
 
         /// <summary>Raises PageDeleted for a page taken out of the document.</summary>
+        /// <summary>Raises PageChanged for a page already generated whose number, count or settings changed.</summary>
+        protected internal virtual void OnPageChanged(C1Page page)
+        {
+            if (_pageChanged != null)
+                _pageChanged(this, new PageEventArgs(page));
+        }
+
+        /// <summary>A page tells the document of its change (015's C1Page's setters).</summary>
+        internal void OnPageChangedInt(C1Page page)
+        {
+            OnPageChanged(page);
+        }
+
         protected virtual void OnPageDeleted(C1Page page)
         {
             if (_pageDeleted != null)

@@ -190,7 +190,7 @@ namespace C1.FenleVel
             C1Page page = Doc.Pages[itemPageIndex];
             int pageNo = GetPageNo(page);
             if( pageNo != int.MinValue ) return pageNo;
-            return page.PageNoInt;
+            return page.PageNo;
         }
 
 		public override ResolvedPage GetResolvedPage(int itemPageIndex)

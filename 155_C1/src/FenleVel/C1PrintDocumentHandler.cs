@@ -54,7 +54,7 @@ namespace C1.FenleVel
             int pageNo = 1;
             for (int i = 0; i < doc.Pages.Count; ++i)
             {
-                if (doc.Pages[i].PageNoInt != pageNo || doc.Pages[i].PageCountInt != doc.Pages.Count)
+                if (doc.Pages[i].PageNo != pageNo || doc.Pages[i].PageCount != doc.Pages.Count)
                     return true;
                 ++pageNo;
             }
