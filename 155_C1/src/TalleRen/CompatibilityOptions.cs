@@ -88,7 +88,7 @@ namespace C1.TalleRen
         /// <summary>
         /// Gets or sets a value indicating whether to use the old method of type conversion in report script functions CStr, CDbl and CDate.
         /// </summary>
-        [DefaultValue(TalleRen.CompatibilityOptions.c_DefOldTypesConversion)]
+        [DefaultValue(CompatibilityOptions.c_DefOldTypesConversion)]
         [C1Description("CompatibilityOptions.OldTypesConversion", "Gets or sets a value indicating whether to use the old method of type conversion in report script functions CStr, CDbl and CDate.")]
         public bool OldTypesConversion
         {
@@ -99,7 +99,7 @@ namespace C1.TalleRen
         /// <summary>
         /// Indicates whether to stretch barcodes as images.
         /// </summary>
-        [DefaultValue(TalleRen.CompatibilityOptions.c_DefStretchBarCodesAsImages)]
+        [DefaultValue(CompatibilityOptions.c_DefStretchBarCodesAsImages)]
         [C1Description("CompatibilityOptions.StretchBarCodesAsImages", "Indicates whether to stretch barcodes as images.")]
         public bool StretchBarCodesAsImages
         {
@@ -110,7 +110,7 @@ namespace C1.TalleRen
         /// <summary>
         /// Indicates whether GDI functions should be used to draw lines when rendering for output to PDF.
         /// </summary>
-        [DefaultValue(TalleRen.CompatibilityOptions.c_DefUseGdiLinesInPdfExport)]
+        [DefaultValue(CompatibilityOptions.c_DefUseGdiLinesInPdfExport)]
         [C1Description("CompatibilityOptions.UseGdiLinesInPdfExport", "Indicates whether GDI functions should be used to draw lines when rendering for output to PDF.")]
         public bool UseGdiLinesInPdfExport
         {
@@ -121,7 +121,7 @@ namespace C1.TalleRen
         /// <summary>
         /// Indicates whether to use the old version of text filter (TextFilterClassic).
         /// </summary>
-        [DefaultValue(TalleRen.CompatibilityOptions.c_DefUseTextFilterClassic)]
+        [DefaultValue(CompatibilityOptions.c_DefUseTextFilterClassic)]
         [C1Description("CompatibilityOptions.UseTextFilterClassic", "Indicates whether to use the old version of text filter (TextFilterClassic).")]
         public bool UseTextFilterClassic
         {
@@ -132,7 +132,7 @@ namespace C1.TalleRen
         /// <summary>
         /// Indicates whether invisible fields should be ignored when calculating the heights of CanGrow/CanShrink sections.
         /// </summary>
-        [DefaultValue(TalleRen.CompatibilityOptions.c_DefIgnoreInvisibleFieldsInGrowShrinkSections)]
+        [DefaultValue(CompatibilityOptions.c_DefIgnoreInvisibleFieldsInGrowShrinkSections)]
         [C1Description("CompatibilityOptions.IgnoreInvisibleFieldsInGrowShrinkSections", "Indicates whether invisible fields should be ignored when calculating the heights of CanGrow/CanShrink sections.")]
         public bool IgnoreInvisibleFieldsInGrowShrinkSections
         {
