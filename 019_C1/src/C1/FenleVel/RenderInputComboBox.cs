@@ -10,7 +10,7 @@ using System.Xml.Serialization;
 
 using C1.Util;
 using C1.FenleVel.Serialization;
-using C1.Util.Win.Win32;
+using static C1.Util.Win.Win32;
 using C1.FenleVel.Scripting;
 
 namespace C1.FenleVel

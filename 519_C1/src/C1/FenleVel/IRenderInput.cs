@@ -11,7 +11,7 @@ using System.Xml.Serialization;
 using C1.FenleVel;
 using C1.FenleVel.Scripting;
 using C1.Framework;
-using C1.Util.Win.Win32;
+using static C1.Util.Win.Win32;
 using C1.FenleVel.Localization;
 
 namespace C1.FenleVel
