@@ -1179,7 +1179,7 @@ namespace C1.FenleVel
 			// Check in owner's "local" style
 			if (_owner != null)
 			{
-				value = _owner.GetProp(propKey);
+				value = _owner.GetProp(propKey, null);
 				if (value != null)
 					return value;
 			}
@@ -1202,7 +1202,7 @@ namespace C1.FenleVel
 				if (_owner != null)
 				{
 					// Try owner's own value
-					value = _owner.GetAmbientPropValue(propKey);
+					value = _owner.GetAmbientPropValue(propKey, null);
 					if (value != null)
 						return value;
 
@@ -1224,7 +1224,7 @@ namespace C1.FenleVel
 				}
 				if (_owner != null)
 				{
-					value = _owner.GetNonAmbientPropValue(propKey);
+					value = _owner.GetNonAmbientPropValue(propKey, null);
 					if (value != null)
 						return value;
 				}

@@ -575,17 +575,17 @@ namespace C1.FenleVel
 
 		#region ** IStyleOwner implementation
 
-		object IStyleOwner.GetProp(int propKey)
+		object IStyleOwner.GetProp(int propKey, C1.FenleVel.Scripting.IScriptContext context)
 		{
 			return null;
 		}
 
-		object IStyleOwner.GetAmbientPropValue(int propKey)
+		object IStyleOwner.GetAmbientPropValue(int propKey, C1.FenleVel.Scripting.IScriptContext context)
 		{
 			object val;
 
 			// look up Cell
-			val = Table.UserCellGroups.GetPropValueNoDefTable(_row, _col, propKey);
+			val = Table.UserCellGroups.GetPropValueNoDefTable(_row, _col, propKey, context);
 			if (val != null)
 				return val;
 
@@ -622,7 +622,7 @@ namespace C1.FenleVel
 			return null;
 		}
 
-		object IStyleOwner.GetNonAmbientPropValue(int propKey)
+		object IStyleOwner.GetNonAmbientPropValue(int propKey, C1.FenleVel.Scripting.IScriptContext context)
 		{
 			return null;
 		}
@@ -630,6 +630,11 @@ namespace C1.FenleVel
 		Style IStyleOwner.Style
 		{
 			get { return Style; }
+		}
+
+		bool IStyleOwner.HasStyle
+		{
+			get { return _style != null; }
 		}
 
 		IStyleOwner IStyleOwner.AmbientParent

@@ -1,5 +1,5 @@
 // In no part: members of the render object's base the layout and its callers use, written from them (155's
-// RenderFieldOw, 015's AreaUtils, 519's RenderArea, RenderIndex, Layout.RenderImage and AutoSizeHelper):
+// RenderFieldOw, 015's AreaUtils and TableCell (AssignFrom, Clone), 519's RenderArea, RenderIndex, Layout.RenderImage and AutoSizeHelper):
 // the last fragment, whether the object is bound to data, whether its generation reports progress, and the
 // reset of its resolved layout (with its children's). Compiled only with -p:TryCore=1.
 namespace C1.FenleVel
@@ -7,6 +7,22 @@ namespace C1.FenleVel
     public abstract partial class RenderObject
     {
         private bool _fireProgressEvent;
+
+        /// <summary>Copies another object's properties, its data binding, anchors, hyperlink, name and style (its
+        /// children where the kind copies them): a cell's content changing kind keeps its settings.</summary>
+        public void AssignFrom(RenderObject source)
+        {
+            AssignFrom(source, true, GetAssignChildren(), true, true, true, true);
+        }
+
+        /// <summary>A copy of the object made through CreateSame, with what the flags say copied (name and style
+        /// always); a table's cells copy their content with it.</summary>
+        public RenderObject Clone(bool assignDataBinding, bool assignChildren, bool assignAnchors, bool assignHyperlink)
+        {
+            RenderObject result = CreateSame();
+            result.AssignFrom(this, assignDataBinding, assignChildren, assignAnchors, assignHyperlink, true, true);
+            return result;
+        }
 
         /// <summary>The last of the object's fragments, or null before the layout.</summary>
         public RenderFragment LastFragment
