@@ -22,8 +22,112 @@ namespace C1.FenleVel
         NoBreak,
     }
 
+    /// <summary>The two styles of a table's row, column or group (its cells' content's and the cells' own), made
+    /// on first use; their unset values come from the table's.</summary>
+    internal sealed class TableElementStyles : IStyleOwner
+    {
+        private readonly Func<RenderTable> _table;
+        private Style _style;
+        private Style _sellaRex;
+
+        public TableElementStyles(Func<RenderTable> table)
+        {
+            _table = table;
+        }
+
+        public Style Style
+        {
+            get
+            {
+                if (_style == null)
+                    _style = Style.CreateInlineStyle(this);
+                return _style;
+            }
+        }
+
+        public Style SellaRex
+        {
+            get
+            {
+                if (_sellaRex == null)
+                    _sellaRex = Style.CreateInlineStyle(this);
+                return _sellaRex;
+            }
+        }
+
+        public void GetFonts(C1PrintDocument.UniqueFonts fonts)
+        {
+            if (_style != null)
+                fonts.AddStyle(_style);
+            if (_sellaRex != null)
+                fonts.AddStyle(_sellaRex);
+        }
+
+        public void AssignFrom(TableElementStyles source)
+        {
+            if (source._style != null)
+                Style.AssignNonInheritedFrom(source._style);
+            else
+                _style = null;
+            if (source._sellaRex != null)
+                SellaRex.AssignNonInheritedFrom(source._sellaRex);
+            else
+                _sellaRex = null;
+        }
+
+        #region IStyleOwner: the styles look up into the table's
+        object IStyleOwner.GetProp(int propKey, IScriptContext context)
+        {
+            return null;
+        }
+
+        object IStyleOwner.GetAmbientPropValue(int propKey, IScriptContext context)
+        {
+            return null;
+        }
+
+        object IStyleOwner.GetNonAmbientPropValue(int propKey, IScriptContext context)
+        {
+            return null;
+        }
+
+        Style IStyleOwner.Style
+        {
+            get { return Style; }
+        }
+
+        bool IStyleOwner.HasStyle
+        {
+            get { return _style != null; }
+        }
+
+        IStyleOwner IStyleOwner.AmbientParent
+        {
+            get { return _table(); }
+        }
+
+        Dictionary IStyleOwner.Dictionary
+        {
+            get
+            {
+                RenderTable table = _table();
+                return table != null ? ((IStyleOwner)table).Dictionary : null;
+            }
+        }
+
+        EmbeddedFontCollection IStyleOwner.EmbeddedFonts
+        {
+            get
+            {
+                RenderTable table = _table();
+                return table != null ? ((IStyleOwner)table).EmbeddedFonts : null;
+            }
+        }
+        #endregion
+    }
+
     /// <summary>A row or a column of a table: its size, visibility, page break rule and styles.</summary>
-    public abstract class TableVector : IStyleOwner
+    public abstract class TableVector
     {
         private TableVectorCollection _owner;
         private int _ordinal;
@@ -31,13 +135,13 @@ namespace C1.FenleVel
         private bool _visible = true;
         private PageBreakBehaviorEnum _pageBreakBehavior;
         private TableSizingModeEnum _sizingMode;
-        private Style _style;
-        private Style _sellaRex;
+        private readonly TableElementStyles _styles;
 
         internal TableVector(TableVectorCollection owner, int ordinal)
         {
             _owner = owner;
             _ordinal = ordinal;
+            _styles = new TableElementStyles(() => Table);
         }
 
         public TableVectorCollection Owner
@@ -86,23 +190,13 @@ namespace C1.FenleVel
         /// <summary>The style of the vector's cells' content.</summary>
         public Style Style
         {
-            get
-            {
-                if (_style == null)
-                    _style = Style.CreateInlineStyle(this);
-                return _style;
-            }
+            get { return _styles.Style; }
         }
 
         /// <summary>The style of the vector's cells themselves (borders, back colour).</summary>
         public Style SellaRex
         {
-            get
-            {
-                if (_sellaRex == null)
-                    _sellaRex = Style.CreateInlineStyle(this);
-                return _sellaRex;
-            }
+            get { return _styles.SellaRex; }
         }
 
         /// <summary>The cell of the vector at <paramref name="index"/> across it, made when there is none.</summary>
@@ -110,10 +204,7 @@ namespace C1.FenleVel
 
         internal void GetFonts(C1PrintDocument.UniqueFonts fonts)
         {
-            if (_style != null)
-                fonts.AddStyle(_style);
-            if (_sellaRex != null)
-                fonts.AddStyle(_sellaRex);
+            _styles.GetFonts(fonts);
         }
 
         public void AssignFrom(TableVector source)
@@ -122,57 +213,8 @@ namespace C1.FenleVel
             _visible = source._visible;
             _pageBreakBehavior = source._pageBreakBehavior;
             _sizingMode = source._sizingMode;
-            if (source._style != null)
-                Style.AssignNonInheritedFrom(source._style);
-            else
-                _style = null;
-            if (source._sellaRex != null)
-                SellaRex.AssignNonInheritedFrom(source._sellaRex);
-            else
-                _sellaRex = null;
+            _styles.AssignFrom(source._styles);
         }
-
-        #region IStyleOwner: the vector's styles look up into the table's
-        object IStyleOwner.GetProp(int propKey, IScriptContext context)
-        {
-            return null;
-        }
-
-        object IStyleOwner.GetAmbientPropValue(int propKey, IScriptContext context)
-        {
-            return null;
-        }
-
-        object IStyleOwner.GetNonAmbientPropValue(int propKey, IScriptContext context)
-        {
-            return null;
-        }
-
-        Style IStyleOwner.Style
-        {
-            get { return Style; }
-        }
-
-        bool IStyleOwner.HasStyle
-        {
-            get { return _style != null; }
-        }
-
-        IStyleOwner IStyleOwner.AmbientParent
-        {
-            get { return Table; }
-        }
-
-        Dictionary IStyleOwner.Dictionary
-        {
-            get { return Table != null ? ((IStyleOwner)Table).Dictionary : null; }
-        }
-
-        EmbeddedFontCollection IStyleOwner.EmbeddedFonts
-        {
-            get { return Table != null ? ((IStyleOwner)Table).EmbeddedFonts : null; }
-        }
-        #endregion
     }
 
     public class TableRow : TableVector
@@ -555,13 +597,12 @@ namespace C1.FenleVel
 
     /// <summary>A run of a table's rows or columns (Position to LastPosition) with its own styles and data
     /// binding: with a data source the layout repeats the run for each record. Groups nest.</summary>
-    public class TableVectorGroup : IStyleOwner
+    public class TableVectorGroup
     {
         private TableVectorGroupCollection _owner;
         private int _position;
         private int _count;
-        private Style _style;
-        private Style _sellaRex;
+        private readonly TableElementStyles _styles;
         private C1DataBinding _dataBinding;
         private GroupPageBreakBehavior _pageBreakBehavior;
         private int[] _spanVectors;
@@ -574,6 +615,7 @@ namespace C1.FenleVel
             _owner = owner;
             _position = position;
             _count = count;
+            _styles = new TableElementStyles(() => Table);
         }
 
         public TableVectorGroupCollection Owner
@@ -605,22 +647,12 @@ namespace C1.FenleVel
 
         public Style Style
         {
-            get
-            {
-                if (_style == null)
-                    _style = Style.CreateInlineStyle(this);
-                return _style;
-            }
+            get { return _styles.Style; }
         }
 
         public Style SellaRex
         {
-            get
-            {
-                if (_sellaRex == null)
-                    _sellaRex = Style.CreateInlineStyle(this);
-                return _sellaRex;
-            }
+            get { return _styles.SellaRex; }
         }
 
         /// <summary>The group's data binding, made on first use.</summary>
@@ -715,10 +747,7 @@ namespace C1.FenleVel
 
         internal void GetFonts(C1PrintDocument.UniqueFonts fonts)
         {
-            if (_style != null)
-                fonts.AddStyle(_style);
-            if (_sellaRex != null)
-                fonts.AddStyle(_sellaRex);
+            _styles.GetFonts(fonts);
         }
 
         public void AssignFrom(TableVectorGroup source)
@@ -729,57 +758,8 @@ namespace C1.FenleVel
             _minVectorsAfter = source._minVectorsAfter;
             _spanVectors = source._spanVectors != null ? (int[])source._spanVectors.Clone() : null;
             _dataBinding = source._dataBinding;
-            if (source._style != null)
-                Style.AssignNonInheritedFrom(source._style);
-            else
-                _style = null;
-            if (source._sellaRex != null)
-                SellaRex.AssignNonInheritedFrom(source._sellaRex);
-            else
-                _sellaRex = null;
+            _styles.AssignFrom(source._styles);
         }
-
-        #region IStyleOwner: the group's styles look up into the table's
-        object IStyleOwner.GetProp(int propKey, IScriptContext context)
-        {
-            return null;
-        }
-
-        object IStyleOwner.GetAmbientPropValue(int propKey, IScriptContext context)
-        {
-            return null;
-        }
-
-        object IStyleOwner.GetNonAmbientPropValue(int propKey, IScriptContext context)
-        {
-            return null;
-        }
-
-        Style IStyleOwner.Style
-        {
-            get { return Style; }
-        }
-
-        bool IStyleOwner.HasStyle
-        {
-            get { return _style != null; }
-        }
-
-        IStyleOwner IStyleOwner.AmbientParent
-        {
-            get { return Table; }
-        }
-
-        Dictionary IStyleOwner.Dictionary
-        {
-            get { return Table != null ? ((IStyleOwner)Table).Dictionary : null; }
-        }
-
-        EmbeddedFontCollection IStyleOwner.EmbeddedFonts
-        {
-            get { return Table != null ? ((IStyleOwner)Table).EmbeddedFonts : null; }
-        }
-        #endregion
     }
 
     /// <summary>The groups of a table's rows or columns, outer groups before the groups they hold; lookups by
