@@ -38,6 +38,16 @@ namespace C1.FenleVel
 
         public float GetTextAngle(IScriptContext context) { return TextAngle; }
 
+        public LineDef GetShapeLine(IScriptContext context) { return ShapeLine; }
+
+        public bool GetFontUnderline(IScriptContext context) { return FontUnderline; }
+
+        /// <summary>Whether the style is saved: it has values of its own or styles that take it as parent.</summary>
+        internal bool ShouldSerialize()
+        {
+            return !IsEmpty() || ChildCount > 0;
+        }
+
         public AlignHorzEnum GetTextAlignHorz(IScriptContext context) { return TextAlignHorz; }
 
         public AlignVertEnum GetTextAlignVert(IScriptContext context) { return TextAlignVert; }
