@@ -481,6 +481,8 @@ namespace C1.FenleVel
             _splitVertBehavior = source._splitVertBehavior;
             _visibility = source._visibility;
             _stacking = source._stacking;
+            _clip = source._clip;
+            _fireProgressEvent = source._fireProgressEvent;
             if (assignHyperlink)
                 _hyperlink = source._hyperlink;
             _userData = source._userData;

@@ -7,6 +7,15 @@ namespace C1.FenleVel
     public abstract partial class RenderObject
     {
         private bool _fireProgressEvent;
+        private bool _clip = true;
+
+        /// <summary>Whether the object's content is clipped to its bounds when drawn (the default) or may draw
+        /// outside them.</summary>
+        public bool Clip
+        {
+            get { return _clip; }
+            set { _clip = value; }
+        }
 
         /// <summary>Copies another object's properties, its data binding, anchors, hyperlink, name and style (its
         /// children where the kind copies them): a cell's content changing kind keeps its settings.</summary>
