@@ -479,12 +479,12 @@ namespace C1.FenleVel
             return FormatVersion;
         }
 
-        void NativeSerialization.IC1NativeSerializable.Serialize(NativeSerialization.C1WriterBase writer)
+        void NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter writer)
         {
             NS_Serialize(writer);
         }
 
-        void NativeSerialization.IC1NativeSerializable.Deserialize(NativeSerialization.C1ReaderBase reader)
+        void NativeSerialization.IC1NativeSerializable.Deserialize(NativeReader reader)
         {
             NS_Deserialize(reader);
         }
