@@ -8,7 +8,6 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using C1.Util;
 using C1.FenleVel;
-using C1.TalleRen.Design;
 using C1.TalleRen.Util;
 using System.Collections.Generic;
 
@@ -23,7 +22,7 @@ namespace C1.TalleRen
 	/// </remarks>
 	[ ClassInterface(ClassInterfaceType.AutoDual),
 	  TypeConverter( typeof(ExpandableObjectConverter) ),
-	  EditorAttribute( typeof(LayoutEditor), typeof(System.Drawing.Design.UITypeEditor) ),
+	  EditorAttribute("C1.TalleRen.Design.LayoutEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(System.Drawing.Design.UITypeEditor)),
 	  DefaultProperty("Width"),
 	  Guid("8F88A544-0027-4aa2-A8FE-93E45949DF4E")
 	]
@@ -235,7 +234,7 @@ namespace C1.TalleRen
 		/// <value>A <see cref="System.Double"/> value indicating the page width of this 
 		/// <see cref="Layout"/> object.</value>
 		[DefaultValue(9360.0)]
-		[TypeConverter(typeof(PageUnitConverter))]
+		[TypeConverter("C1.TalleRen.Design.PageUnitConverter, " + AssemblyNames.AsmName_TalleRen_4_Design)]
 		public double Width
 		{
 			get { return _width; }
@@ -260,7 +259,7 @@ namespace C1.TalleRen
 		/// <remarks>The value of this property is in twips; a twip is a specific distance
 		/// defined in terms of a real unit. It is 1/1440 of an inch.</remarks>
 		[DefaultValue(1440.0)]
-		[TypeConverter(typeof(PageUnitConverter))]
+		[TypeConverter("C1.TalleRen.Design.PageUnitConverter, " + AssemblyNames.AsmName_TalleRen_4_Design)]
 		public double MarginLeft
 		{
 			get { return _marginLeft; }
@@ -286,7 +285,7 @@ namespace C1.TalleRen
 		/// <remarks>The value of this property is in twips; a twip is a specific distance
 		/// defined in terms of a real unit. It is 1/1440 of an inch.</remarks>
 		[DefaultValue(1440.0)]
-		[TypeConverter(typeof(PageUnitConverter))]
+		[TypeConverter("C1.TalleRen.Design.PageUnitConverter, " + AssemblyNames.AsmName_TalleRen_4_Design)]
 		public double MarginRight 
 		{
 			get { return _marginRight; }
@@ -310,7 +309,7 @@ namespace C1.TalleRen
 		/// <remarks>The value of this property is in twips; a twip is a specific distance
 		/// defined in terms of a real unit. It is 1/1440 of an inch.</remarks>
 		[DefaultValue(1440.0)]
-		[TypeConverter(typeof(PageUnitConverter))]
+		[TypeConverter("C1.TalleRen.Design.PageUnitConverter, " + AssemblyNames.AsmName_TalleRen_4_Design)]
 		public double MarginTop 
 		{
 			get { return _marginTop; }
@@ -334,7 +333,7 @@ namespace C1.TalleRen
 		/// defined in terms of a real unit. It is 1/1440 of an inch.
 		/// </remarks>
 		[DefaultValue(1440.0)]
-		[TypeConverter(typeof(PageUnitConverter))]
+		[TypeConverter("C1.TalleRen.Design.PageUnitConverter, " + AssemblyNames.AsmName_TalleRen_4_Design)]
 		public double MarginBottom 
 		{
 			get { return _marginBottom; }
@@ -422,7 +421,7 @@ namespace C1.TalleRen
 		/// </summary>
 		/// <value>A <see cref="System.Double"/> value indicating the page width of this
 		/// <see cref="Layout"/> object.</value>
-		[TypeConverter(typeof(PageUnitConverter))]
+		[TypeConverter("C1.TalleRen.Design.PageUnitConverter, " + AssemblyNames.AsmName_TalleRen_4_Design)]
 		[DefaultValue(0.0)]
 		public double CustomWidth 
 		{
@@ -446,7 +445,7 @@ namespace C1.TalleRen
 		/// </summary>
 		/// <value>A <see cref="System.Double"/> value indicating the page height of this
 		/// <see cref="Layout"/> object.</value>
-		[TypeConverter(typeof(PageUnitConverter))]
+		[TypeConverter("C1.TalleRen.Design.PageUnitConverter, " + AssemblyNames.AsmName_TalleRen_4_Design)]
 		[DefaultValue(0.0)]
 		public double CustomHeight 
 		{
@@ -533,7 +532,7 @@ namespace C1.TalleRen
 		/// </summary>
 		/// <value>An <see cref="System.Object"/> value indicating the source or field name for 
 		/// the background picture of this <see cref="Layout"/> object.</value>
-		[Editor(typeof(PictureHolderEditor), typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("C1.TalleRen.Design.PictureHolderEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(System.Drawing.Design.UITypeEditor))]
 		[DefaultValue(null)]
 		public object Picture
 		{
@@ -552,7 +551,7 @@ namespace C1.TalleRen
 		/// <value>A <see cref="PictureAlignEnum"/> value indicating the alignment of the background picture 
 		/// for this <see cref="Layout"/> object.</value>
 		[DefaultValue(PictureAlignEnum.CenterMiddle)]
-		[Editor(typeof(PictureAlignEditor), typeof(System.Drawing.Design.UITypeEditor))]
+		[Editor("C1.TalleRen.Design.PictureAlignEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(System.Drawing.Design.UITypeEditor))]
 		public PictureAlignEnum PictureAlign
 		{
 			get { return _picAlign; }
@@ -632,7 +631,7 @@ namespace C1.TalleRen
 		/// </summary>
 		/// <value>A <see cref="System.Double"/> value indicating the horizontal spacing 
 		/// between labels.</value>
-		[TypeConverter(typeof(PageUnitConverter))]
+		[TypeConverter("C1.TalleRen.Design.PageUnitConverter, " + AssemblyNames.AsmName_TalleRen_4_Design)]
 		[DefaultValue(0.0)]
 		public double LabelSpacingX
 		{
@@ -655,7 +654,7 @@ namespace C1.TalleRen
 		/// <value>A <see cref="System.Double"/> value indicating the vertical spacing 
 		/// between labels.</value>
 		[DefaultValue(0.0)]
-		[TypeConverter(typeof(PageUnitConverter))]
+		[TypeConverter("C1.TalleRen.Design.PageUnitConverter, " + AssemblyNames.AsmName_TalleRen_4_Design)]
 		public double LabelSpacingY
 		{
 			get { return _labelSpacingY; }
