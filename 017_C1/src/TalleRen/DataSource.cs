@@ -9,7 +9,6 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Globalization;
 using System.Text.RegularExpressions;
-using C1.TalleRen.Design;
 using C1.TalleRen.Util;
 using C1.FenleVel;
 using C1.FenleVel.DataBinding;
@@ -25,7 +24,7 @@ namespace C1.TalleRen
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	[DefaultProperty("RecordSource")]
 	[Guid("DA6B4F3C-B1B9-4c7a-9B27-15BD05EBE019")]
-	[Editor(typeof(DataSourceEditor), typeof(UITypeEditor))]
+	[Editor("C1.TalleRen.Design.DataSourceEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(UITypeEditor))]
 	[ClassInterface(ClassInterfaceType.AutoDual)]
 	public class DataSource
 	{
@@ -945,7 +944,7 @@ namespace C1.TalleRen
 		/// in the report.
 		/// </summary>
 		[C1Description( typeof(TalleRenStrings), "DataSource.Filter", "Gets or sets the expression used to filter which data rows are included in the report." )]
-		[Editor(typeof(ExpressionEditor), typeof(UITypeEditor))]
+		[Editor("C1.TalleRen.Design.ExpressionEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(UITypeEditor))]
 		[DefaultValue(null)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public string Filter

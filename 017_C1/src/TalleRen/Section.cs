@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using C1.FenleVel;
 using C1.FenleVel.Localization;
-using C1.TalleRen.Design;
 using System.Windows.Forms;
 
 namespace C1.TalleRen
@@ -189,7 +188,7 @@ namespace C1.TalleRen
 		/// </summary>
 		[C1Category(typeof(TalleRenStrings), "Layout")]
 		[DefaultValue(0.0)]
-		[TypeConverter(typeof(C1.TalleRen.Design.PageUnitConverter))]
+		[TypeConverter("C1.TalleRen.Design.PageUnitConverter, " + AssemblyNames.AsmName_TalleRen_4_Design)]
 		public double Height
 		{
 			get
@@ -366,7 +365,7 @@ namespace C1.TalleRen
 		/// </summary>
 		[C1Category(typeof(TalleRenStrings), "Script")]
 		[DefaultValue(null)]
-		[Editor(typeof(StatementEditor), typeof(UITypeEditor))]
+		[Editor("C1.TalleRen.Design.StatementEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(UITypeEditor))]
 		public string OnFormat
 		{
 			get
@@ -391,7 +390,7 @@ namespace C1.TalleRen
 		/// </summary>
 		[C1Category(typeof(TalleRenStrings), "Script")]
 		[DefaultValue(null)]
-		[Editor(typeof(StatementEditor), typeof(UITypeEditor))]
+		[Editor("C1.TalleRen.Design.StatementEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(UITypeEditor))]
 		public string OnPrint
 		{
 			get

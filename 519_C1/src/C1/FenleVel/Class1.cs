@@ -504,7 +504,7 @@ namespace C1.FenleVel
         /// Gets or sets <see cref="C1.FenleVel.C1PageSettings"/> associated with the current page layout.
         /// </summary>
         [XmlElement("PageSettings")]
-        [Editor(typeof(C1PageSettingsEditor), typeof(UITypeEditor))]
+        [Editor("C1.FenleVel.Design.C1PageSettingsEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(UITypeEditor))]
         [C1Description("PageLayout.PageSettings", "C1PageSettings associated with the current page layout.")]
         public C1PageSettings PageSettings
         {
@@ -932,7 +932,7 @@ namespace C1.FenleVel
         [TypeConverter(typeof(ExpandableObjectConverter))]
         [DefaultValue((string)null)]
         [C1OpenXmlSerialization("documentpagelayouts/firstpage.xml")]
-        [Editor(typeof(PageLayoutEditor), typeof(UITypeEditor))]
+        [Editor("C1.FenleVel.Design.PageLayoutEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(UITypeEditor))]
         [C1Description("PageLayout.FirstPage", "Layout used for the first page of the current document.")]
         public PageLayout FirstPage
         {
@@ -959,7 +959,7 @@ namespace C1.FenleVel
         [TypeConverter(typeof(ExpandableObjectConverter))]
         [DefaultValue((string)null)]
         [C1OpenXmlSerialization("documentpagelayouts/lastpage.xml")]
-        [Editor(typeof(PageLayoutEditor), typeof(UITypeEditor))]
+        [Editor("C1.FenleVel.Design.PageLayoutEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(UITypeEditor))]
         [C1Description("PageLayout.LastPage", "Layout used for the last page of the current document.")]
         public PageLayout LastPage
         {
@@ -982,7 +982,7 @@ namespace C1.FenleVel
         [TypeConverter(typeof(ExpandableObjectConverter))]
         [DefaultValue((string)null)]
         [C1OpenXmlSerialization("documentpagelayouts/evenpages.xml")]
-        [Editor(typeof(PageLayoutEditor), typeof(UITypeEditor))]
+        [Editor("C1.FenleVel.Design.PageLayoutEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(UITypeEditor))]
         [C1Description("PageLayout.EvenPages", "Layout used for even pages of the current document.")]
         public PageLayout EvenPages
         {
@@ -1005,7 +1005,7 @@ namespace C1.FenleVel
         [TypeConverter(typeof(ExpandableObjectConverter))]
         [DefaultValue((string)null)]
         [C1OpenXmlSerialization("documentpagelayouts/oddpages.xml")]
-        [Editor(typeof(PageLayoutEditor), typeof(UITypeEditor))]
+        [Editor("C1.FenleVel.Design.PageLayoutEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(UITypeEditor))]
         [C1Description("PageLayout.OddPages", "Layout used for odd pages of the current document.")]
         public PageLayout OddPages
         {
@@ -1029,7 +1029,7 @@ namespace C1.FenleVel
         [DefaultValue((string)null)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         [C1OpenXmlSerialization("documentpagelayouts/default.xml")]
-        [Editor(typeof(PageLayoutEditor), typeof(UITypeEditor))]
+        [Editor("C1.FenleVel.Design.PageLayoutEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(UITypeEditor))]
         [C1Description("PageLayout.Default", "Default layout for the current document.")]
         public PageLayout Default
         {
