@@ -54,9 +54,9 @@ namespace C1.FenleVel
         private string _errorScript;
         private ScriptEngineBase _scriptEngine;
 
-        private bool _addNagWatermark;
-        private bool _doNotResetPageSettingsToDefault;
-        private bool _doNotUpdatePageCount;
+        internal bool _addNagWatermark;
+        internal bool _doNotResetPageSettingsToDefault;
+        internal bool _doNotUpdatePageCount;
         private bool _processLastPageLayout;
         private bool _maxPossiblePages;
         private bool _cancel;

@@ -16,9 +16,9 @@ namespace C1.TalleRen.Util
     public class PictureHolder
 	{
 		#region Fields
-        private string          _fieldName; // field with picture name
+        internal string          _fieldName; // field with picture name
         private string          _url;       // picture loaded from URL
-		private System.Drawing.Image _image;     // picture (if not bound to data field)
+		internal System.Drawing.Image _image;     // picture (if not bound to data field)
 
         private static readonly object s_lock = new object();
         private static bool s_disconnected = false; // if true, disable internet/network locations for images
