@@ -23,7 +23,7 @@ namespace C1.FenleVel
     /// </para>
     /// </summary>
     [C1ClassSerialization(true)]
-    public class C1Page : IOwnedCollectionItem, ICollectionOwner, IDocumentLocation
+    public partial class C1Page : IOwnedCollectionItem, ICollectionOwner, IDocumentLocation
     {
         // Containing PageCollection
         [C1ParentReference] private C1PageCollection _owner = null;
