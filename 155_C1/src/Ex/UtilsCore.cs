@@ -1,8 +1,9 @@
 // In no part: helpers of the engine's Utils and GraphicsUtils that its core calls, written from their callers:
 // 017's UserCellGroup (CutPartOfRect), LengthBase (Compare, GetComparePrecisionForUnit), LayoutChange
-// (EmptyTypeArray), 519's LengthExp (TryParseDouble), 155's TalleRen script engine (BracketEqual), 019's LineDef (ColorToString, ArrayToString), 018's document (FindType, GetVirtualProgress),
-// 155's RenderFieldOw (GetApproximateCountOfFragmentsToProcess), 015's RenderRoundRectangle (CreateRoundRectPath)
-// and BarCodeUtils (GetImageSize). Compiled only with -p:TryCore=1.
+// (EmptyTypeArray) and LinkTargets (IsUrlString), 519's LengthExp (TryParseDouble), 155's TalleRen script engine
+// (BracketEqual), 019's LineDef (ColorToString, StringToColor, ArrayToString), 018's document (FindType,
+// GetVirtualProgress), 155's RenderFieldOw (GetApproximateCountOfFragmentsToProcess), 015's RenderRoundRectangle
+// (CreateRoundRectPath) and BarCodeUtils (GetImageSize). Compiled only with -p:TryCore=1.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -71,6 +72,26 @@ namespace C1.FenleVel
         {
             TypeConverter converter = TypeDescriptor.GetConverter(typeof(Color));
             return converter.ConvertToString(context, CultureInfo.InvariantCulture, color);
+        }
+
+        /// <summary>Reads a colour written by ColorToString (a name or "R, G, B" / "A, R, G, B"); throws on text that
+        /// is no colour.</summary>
+        public static void StringToColor(string s, out Color color)
+        {
+            TypeConverter converter = TypeDescriptor.GetConverter(typeof(Color));
+            color = (Color)converter.ConvertFromInvariantString(s.Trim());
+        }
+
+        /// <summary>Whether a link's file name is an address on the web (a scheme other than file, such as http://,
+        /// ftp:// or mailto:, or a name starting "www.") rather than a local or network file.</summary>
+        public static bool IsUrlString(string s)
+        {
+            if (string.IsNullOrEmpty(s))
+                return false;
+            if (s.StartsWith("www.", StringComparison.OrdinalIgnoreCase))
+                return true;
+            Uri uri;
+            return Uri.TryCreate(s, UriKind.Absolute, out uri) && uri.Scheme != Uri.UriSchemeFile && !uri.IsUnc;
         }
 
         /// <summary>The items of an array joined by <paramref name="separator"/> (invariant culture); empty for
