@@ -1,7 +1,7 @@
 // In no part: helpers of the engine's Utils and GraphicsUtils that its core calls, written from their callers:
 // 017's UserCellGroup (CutPartOfRect), LengthBase (Compare, GetComparePrecisionForUnit), LayoutChange
 // (EmptyTypeArray) and LinkTargets (IsUrlString), 519's LengthExp (TryParseDouble), 155's TalleRen script engine
-// (BracketEqual), 019's LineDef (ColorToString, StringToColor, ArrayToString), 018's document (FindType,
+// (BracketEqual) and RenderFieldOw (LoadImage, LoadFromByteArray), 155's TextFilter (IsPiecesIntersect), 019's LineDef (ColorToString, StringToColor, ArrayToString), 018's document (FindType,
 // GetVirtualProgress), 155's RenderFieldOw (GetApproximateCountOfFragmentsToProcess), 015's RenderRoundRectangle
 // (CreateRoundRectPath) and BarCodeUtils (GetImageSize). Compiled only with -p:TryCore=1.
 using System;
@@ -92,6 +92,59 @@ namespace C1.FenleVel
                 return true;
             Uri uri;
             return Uri.TryCreate(s, UriKind.Absolute, out uri) && uri.Scheme != Uri.UriSchemeFile && !uri.IsUnc;
+        }
+
+        /// <summary>Whether the open ranges (a1, a2) and (b1, b2) overlap.</summary>
+        public static bool IsPiecesIntersect(double a1, double a2, double b1, double b2)
+        {
+            return a1 < b2 && b1 < a2;
+        }
+
+        /// <summary>An image read from a file: the name as given, else relative to <paramref name="directory"/> (the
+        /// document's); null when there is no such file or it is no image. The file is read whole, so it stays
+        /// free.</summary>
+        public static Image LoadImage(string fileName, string directory)
+        {
+            if (string.IsNullOrEmpty(fileName))
+                return null;
+            string path = fileName;
+            try
+            {
+                if (!System.IO.File.Exists(path) && !string.IsNullOrEmpty(directory) && !System.IO.Path.IsPathRooted(fileName))
+                    path = System.IO.Path.Combine(directory, fileName);
+                if (!System.IO.File.Exists(path))
+                    return null;
+                return LoadFromByteArray(System.IO.File.ReadAllBytes(path));
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
+            catch (System.IO.IOException)
+            {
+                return null;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>An image from its bytes (a picture field's data); null for bytes that are no image.</summary>
+        public static Image LoadFromByteArray(byte[] data)
+        {
+            if (data == null || data.Length == 0)
+                return null;
+            try
+            {
+                using (System.IO.MemoryStream stream = new System.IO.MemoryStream(data))
+                using (Image image = Image.FromStream(stream))
+                    return image is Metafile ? (Image)new Metafile(new System.IO.MemoryStream(data)) : new Bitmap(image);
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
         }
 
         /// <summary>The items of an array joined by <paramref name="separator"/> (invariant culture); empty for
