@@ -229,6 +229,7 @@ namespace C1.TalleRen.Util.ScriptEngine
 
 	//-----------------------------------------------------------------------------
 	// Enumerations
+#if !TRYCORE // the token enums the engine calls are TkTypes.cs's (an older TKID/TKTYPE)
 	internal enum TKTYPE
 	{
 		NONE,
@@ -410,6 +411,7 @@ namespace C1.TalleRen.Util.ScriptEngine
 		BYREF,
 		BYVAL
 	}
+#endif
 
 	//-----------------------------------------------------------------------------
 	// helper class used to describe tokens
