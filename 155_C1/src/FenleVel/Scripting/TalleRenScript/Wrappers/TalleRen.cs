@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using System.Reflection;
 using System.Drawing;
 using C1.TalleRen;
+using FontHolder = C1.TalleRen.Util.FontHolder;
 using C1.FenleVel.Export;
 using System.Collections;
 
