@@ -31,6 +31,13 @@ namespace C1.TalleRen
             internal set { _owner = value; }
         }
 
+        /// <summary>Tells the owner field that a property of its shape changed (the report becomes dirty).</summary>
+        protected void OnPropertyChanged()
+        {
+            if (_owner != null)
+                _owner.OnPropertyChanged();
+        }
+
         /// <summary>The kind of the shape.</summary>
         public abstract ShapeType ShapeType { get; }
 
