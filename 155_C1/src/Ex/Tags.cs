@@ -1,7 +1,8 @@
 // In no part: the document's tags (named values its texts show through [tag] expressions), written from their
 // callers: 019's system tags (TagSys.cs: the page tags over TagPage, the usage tags over TagUsageInfo) and
 // their collections, the RDL importer's report parameters (Tag), the script engines' tag lookup, the tags
-// input form, the TalleRen wrappers' imported-data tags (C1PrintDocument.GetTagValue/SetTagValue).
+// input form, the TalleRen wrappers' imported-data tags (C1PrintDocument.GetTagValue/SetTagValue), 015's script
+// expressions (a tag's value on a page, DependsOnPage).
 // Compiled only with -p:TryCore=1.
 using System;
 using C1.FenleVel.Scripting;
@@ -32,6 +33,24 @@ namespace C1.FenleVel
 
         /// <summary>The tag's value.</summary>
         public abstract object Value { get; set; }
+
+        /// <summary>Whether the tag's value is a property of the page the text is on.</summary>
+        internal virtual bool DependsOnPage
+        {
+            get { return false; }
+        }
+
+        /// <summary>The tag's value on a page (null: no page yet): a page tag's property of it, another tag's
+        /// value.</summary>
+        internal object GetPageValue(C1Page page)
+        {
+            return ValueOnPage(page);
+        }
+
+        internal virtual object ValueOnPage(C1Page page)
+        {
+            return Value;
+        }
 
         /// <summary>The tag's value in a script context (a page, a hyperlink); false with what it depends on
         /// when the context cannot give it.</summary>
@@ -127,7 +146,17 @@ namespace C1.FenleVel
         {
         }
 
-        protected abstract object GetPageValue(C1Page page);
+        protected new abstract object GetPageValue(C1Page page);
+
+        internal override bool DependsOnPage
+        {
+            get { return true; }
+        }
+
+        internal override object ValueOnPage(C1Page page)
+        {
+            return page != null ? GetPageValue(page) : null;
+        }
 
         /// <summary>The page's value; without a page (before the layout places the text) it depends on the page.</summary>
         internal override bool GetValue(IScriptContext context, out object result, out DependenciesEnum dependencies)
