@@ -68,3 +68,25 @@ namespace C1.FenleVel
         }
     }
 }
+
+namespace C1.FenleVel
+{
+    /// <summary>What the layout resolved of an area (519's RenderArea makes it): besides a plain object's, whether
+    /// its children are being laid out, whether a child asked for the area's own auto size meanwhile, and whether
+    /// its width and height are auto (015's AreaUtils reads these while it sizes the area to its children).</summary>
+    internal class AreaResolvedInfo : FragmentResolvedInfo, IAreaResolvedInfo
+    {
+        internal AreaResolvedInfo(IResolvedInfoOwner owner)
+            : base(owner)
+        {
+        }
+
+        public bool IsChildrenProcessing { get; set; }
+
+        public bool AutoSizeRequested { get; set; }
+
+        public bool AutoHeightResolved { get; set; }
+
+        public bool AutoWidthResolved { get; set; }
+    }
+}

@@ -214,7 +214,7 @@ namespace C1.FenleVel
 		#region ** resolved info
 		internal AreaResolvedInfo ResolvedInfo
 		{
-			get { return (AreaResolvedInfo)Reference; }
+			get { return (AreaResolvedInfo)base.ResolvedInfo; }
 		}
 		#endregion
 	}
