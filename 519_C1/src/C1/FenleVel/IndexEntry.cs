@@ -479,7 +479,7 @@ namespace C1.FenleVel
 			get
 			{
 				if (_style == null)
-					_style = Style.Create(this);
+					_style = Style.CreateInlineStyle(this);
 				return _style;
 			}
 		}
@@ -492,7 +492,7 @@ namespace C1.FenleVel
 			get
 			{
 				if (_seeAlsoStyle == null)
-					_seeAlsoStyle = Style.Create(this);
+					_seeAlsoStyle = Style.CreateInlineStyle(this);
 				return _seeAlsoStyle;
 			}
 		}
