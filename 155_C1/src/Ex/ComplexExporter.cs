@@ -43,7 +43,7 @@ namespace C1.FenleVel.Export
 
         /// <summary>Takes the picture of one page (in the output range): the exporters that write page images
         /// override it.</summary>
-        protected virtual void ProcessPage(Metafile pageImage, C1MetafileInfo metafileInfo, int pageNo, bool firstPage)
+        protected override void ProcessPage(Metafile pageImage, C1MetafileInfo metafileInfo, int pageNo, bool firstPage)
         {
         }
 
@@ -78,7 +78,7 @@ namespace C1.FenleVel.Export
 
     /// <summary>An exporter that writes the document's objects as well as its pages: the units the output
     /// measures in, the objects on the page being written, hyperlink addresses.</summary>
-    public abstract class ComplexExporter : PagesExporter
+    public abstract partial class ComplexExporter : PagesExporter
     {
         private bool _paginated = true;
         private bool _fixedPositioning;

@@ -107,7 +107,7 @@ namespace C1.FenleVel
 namespace C1.FenleVel.Export
 {
     /// <summary>Describes one export format and makes its exporters.</summary>
-    public abstract class ExportProvider
+    public abstract partial class ExportProvider
     {
         /// <summary>The format's name, shown in the Save As dialog.</summary>
         public abstract string FormatName { get; }
@@ -201,7 +201,7 @@ namespace C1.FenleVel.Export
     }
 
     /// <summary>The export formats the engine knows.</summary>
-    public static class ExportProviders
+    public static partial class ExportProviders
     {
         public static readonly C1dExportProvider C1dExportProvider = new C1dExportProvider();
         public static readonly C1dbExportProvider C1dbExportProvider = new C1dbExportProvider();
@@ -228,6 +228,10 @@ namespace C1.FenleVel.Export
                     c.Add(XlsExportProvider);
                     c.Add(XlsxExportProvider);
                     c.Add(XpsExportProvider);
+                    c.Add(PdfExportProvider);
+                    c.Add(HtmlExportProvider);
+                    c.Add(RtfExportProvider);
+                    c.Add(DocxExportProvider);
                     foreach (Type t in typeof(TalleRenExportProvider).Assembly.GetTypes())
                         if (!t.IsAbstract && typeof(TalleRenExportProvider).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
                             c.Add((ExportProvider)Activator.CreateInstance(t));
@@ -239,7 +243,7 @@ namespace C1.FenleVel.Export
     }
 
     /// <summary>Exports a document to a file or stream in one format.</summary>
-    public abstract class Exporter
+    public abstract partial class Exporter
     {
         private object _document;
         private OutputRange _range = OutputRange.All;

@@ -81,7 +81,7 @@ namespace C1.FendaRio.Rdl2008
 		/// The static defaults are initialized before any instance exists, so instance field
 		/// initializers above them can use them despite the textual order.
 		/// </summary>
-		private static readonly RdlEnum<TriState> c_DefVisible = Enums.TriState.Auto;
+		private static readonly RdlEnum<TriState> c_DefVisible = TriState.Auto;
 
 		[Obfuscation(Exclude = true, ApplyToMembers = false)]
 		private bool ShouldSerializeVisible()
@@ -153,7 +153,7 @@ namespace C1.FendaRio.Rdl2008
 		[XmlElement("Margin")]
 		[TypeConverter(typeof(RdlEnum<TriState>.TypeConverter))]
 		private RdlEnum<TriState> _margin = c_DefMargin;
-		private static readonly RdlEnum<TriState> c_DefMargin = Enums.TriState.Auto;
+		private static readonly RdlEnum<TriState> c_DefMargin = TriState.Auto;
 
 		[Obfuscation(Exclude = true, ApplyToMembers = false)]
 		private bool ShouldSerializeMargin()

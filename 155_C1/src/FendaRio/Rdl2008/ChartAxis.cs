@@ -363,7 +363,7 @@ namespace C1.FendaRio.Rdl2008
         private static readonly RdlInt c_DefCollapsibleSpaceThreshold = new RdlInt(25);
         private static readonly RdlInt c_DefMaxNumberOfBreaks = new RdlInt(2);
         private static readonly RdlFloat c_DefSpacing = new RdlFloat(1.5f);
-        private static readonly RdlEnum<TriState> c_DefIncludeZero = Enums.TriState.Auto;
+        private static readonly RdlEnum<TriState> c_DefIncludeZero = TriState.Auto;
 
         #endregion
     }
@@ -662,7 +662,7 @@ namespace C1.FendaRio.Rdl2008
         #region Constant
 
         // DefaultValue
-        private static readonly RdlEnum<TriState> c_DefEnabled = Enums.TriState.Auto;
+        private static readonly RdlEnum<TriState> c_DefEnabled = TriState.Auto;
         /// <summary>
         /// These defaults are used both when evaluating the settings and when deciding what to
         /// save.
@@ -1036,7 +1036,7 @@ namespace C1.FendaRio.Rdl2008
         #region Constant
 
         // DefaultValue
-        private static readonly RdlEnum<TriState> c_DefEnabled = Enums.TriState.Auto;
+        private static readonly RdlEnum<TriState> c_DefEnabled = TriState.Auto;
         /// <summary>
         /// The defaults are Outside placement, a length of 1, an interval of 0 and an offset of 0.
         /// </summary>

@@ -74,39 +74,39 @@ namespace C1.FendaRio.Rdl2008
 		{
 			// An unset value or one that evaluates to nothing falls back to 0, so a missing value
 			// and a real zero cannot be told apart from the result.
-			return RdlReportScriptEngine.GetDateTimeOrDouble(this, _x, context, _host, (int)PropId.X, 0);
+			return RdlReportScriptEngine.GetDateTimeOrDouble(this, _x, context, _host, ChartDataPointValuesHostBase.c_X, 0);
 		}
 		internal double GetY(Scripting.IScriptContext context)
 		{
-			return RdlReportScriptEngine.GetFloat(this, _y, context, _host, (int)PropId.Y, 0);
+			return RdlReportScriptEngine.GetFloat(this, _y, context, _host, ChartDataPointValuesHostBase.c_Y, 0);
 		}
 		internal double GetSize(Scripting.IScriptContext context)
 		{
-			return RdlReportScriptEngine.GetFloat(this, _size, context, _host, (int)PropId.Size, 0);
+			return RdlReportScriptEngine.GetFloat(this, _size, context, _host, ChartDataPointValuesHostBase.c_Size, 0);
 		}
 		internal double GetHigh(Scripting.IScriptContext context)
 		{
-			return RdlReportScriptEngine.GetFloat(this, _high, context, _host, (int)PropId.High, 0);
+			return RdlReportScriptEngine.GetFloat(this, _high, context, _host, ChartDataPointValuesHostBase.c_High, 0);
 		}
 		internal double GetLow(Scripting.IScriptContext context)
 		{
-			return RdlReportScriptEngine.GetFloat(this, _low, context, _host, (int)PropId.Low, 0);
+			return RdlReportScriptEngine.GetFloat(this, _low, context, _host, ChartDataPointValuesHostBase.c_Low, 0);
 		}
 		internal double GetStart(Scripting.IScriptContext context)
 		{
-			return RdlReportScriptEngine.GetFloat(this, _start, context, _host, (int)PropId.Start, 0);
+			return RdlReportScriptEngine.GetFloat(this, _start, context, _host, ChartDataPointValuesHostBase.c_Start, 0);
 		}
 		internal double GetEnd(Scripting.IScriptContext context)
 		{
-			return RdlReportScriptEngine.GetFloat(this, _end, context, _host, (int)PropId.End, 0);
+			return RdlReportScriptEngine.GetFloat(this, _end, context, _host, ChartDataPointValuesHostBase.c_End, 0);
 		}
 		internal double GetMean(Scripting.IScriptContext context)
 		{
-			return RdlReportScriptEngine.GetFloat(this, _mean, context, _host, (int)PropId.Mean, 0);
+			return RdlReportScriptEngine.GetFloat(this, _mean, context, _host, ChartDataPointValuesHostBase.c_Mean, 0);
 		}
 		internal double GetMedian(Scripting.IScriptContext context)
 		{
-			return RdlReportScriptEngine.GetFloat(this, _median, context, _host, (int)PropId.Median, 0);
+			return RdlReportScriptEngine.GetFloat(this, _median, context, _host, ChartDataPointValuesHostBase.c_Median, 0);
 		}
 		#endregion
 

@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using C1.FendaRio.Rdl2008.Scripting;
 using C1.FenleVel;
 using C1.FenleVel.Serialization;
-using C1.FendaRio.Rdl2008.Enums;
 
 namespace C1.FendaRio.Rdl2008
 {
@@ -82,7 +81,7 @@ namespace C1.FendaRio.Rdl2008
 		static readonly RdlBool c_DefEquallySpacedItems = RdlBool.False;
 		[XmlElement("EquallySpacedItems")]
 		RdlBool _equallySpacedItems = c_DefEquallySpacedItems;
-		static readonly RdlEnum<TriState> c_DefReversed = Enums.TriState.Auto;
+		static readonly RdlEnum<TriState> c_DefReversed = TriState.Auto;
 		[XmlElement("Reversed"), TypeConverter(typeof(RdlEnum<TriState>.TypeConverter))]
 		RdlEnum<TriState> _reversed = c_DefReversed;
 		/// <summary>

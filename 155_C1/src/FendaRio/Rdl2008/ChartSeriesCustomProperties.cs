@@ -591,8 +591,8 @@ namespace C1.FendaRio.Rdl2008
             internal override void SetSeriesProps(Series ccs, IScriptContext context)
             {
                 base.SetSeriesProps(ccs, context);
-                SetInt(context, ccs, "PixelPointDepth", Owner._pixelPointDepth, CP.PixelPointDepth);
-                SetInt(context, ccs, "PixelPointGapDepth", Owner._pixelPointGapDepth, CP.PixelPointGapDepth);
+                SetInt(context, ccs, "PixelPointDepth", Owner._pixelPointDepth, ChartSeriesCustomPropertiesHostBase.c_PixelPointDepth);
+                SetInt(context, ccs, "PixelPointGapDepth", Owner._pixelPointGapDepth, ChartSeriesCustomPropertiesHostBase.c_PixelPointGapDepth);
             }
 
             public RdlInt PixelPointDepth
@@ -649,9 +649,9 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, CP.EmptyPointValue);
-                this.SetEnum(context, ccs, "LabelStyle", Owner._labelStyle, CP.LabelStyle);
-                SetBool(context, ccs, "ShowMarkerLines", Owner._showMarkerLines, CP.ShowMarkerLines);
+                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, ChartSeriesCustomPropertiesHostBase.c_EmptyPointValue);
+                this.SetEnum(context, ccs, "LabelStyle", Owner._labelStyle, ChartSeriesCustomPropertiesHostBase.c_LabelStyle);
+                SetBool(context, ccs, "ShowMarkerLines", Owner._showMarkerLines, ChartSeriesCustomPropertiesHostBase.c_ShowMarkerLines);
             }
 
             /// <summary>Indicates that series data point has empty value (<see langword="null" />). See <see cref="ChartSeriesEmptyPointValue"/>.</summary>
@@ -711,7 +711,7 @@ namespace C1.FendaRio.Rdl2008
             internal override void SetSeriesProps(Series ccs, IScriptContext context)
             {
                 base.SetSeriesProps(ccs, context);
-                SetFloat(context, ccs, "LineTension", Owner._lineTension, CP.LineTension);
+                SetFloat(context, ccs, "LineTension", Owner._lineTension, ChartSeriesCustomPropertiesHostBase.c_LineTension);
             }
 
             public RdlFloat LineTension
@@ -774,11 +774,11 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "DrawingStyle", Owner._drawingStyle, CP.DrawingStyle);
-                SetInt(context, ccs, "MaxPixelPointWidth", Owner._maxPixelPointWidth, CP.MaxPixelPointWidth);
-                SetInt(context, ccs, "MinPixelPointWidth", Owner._minPixelPointWidth, CP.MinPixelPointWidth);
-                SetInt(context, ccs, "PixelPointWidth", Owner._pixelPointWidth, CP.PixelPointWidth);
-                SetFloat(context, ccs, "PointWidth", Owner._pointWidth, CP.PointWidth);
+                this.SetEnum(context, ccs, "DrawingStyle", Owner._drawingStyle, ChartSeriesCustomPropertiesHostBase.c_DrawingStyle);
+                SetInt(context, ccs, "MaxPixelPointWidth", Owner._maxPixelPointWidth, ChartSeriesCustomPropertiesHostBase.c_MaxPixelPointWidth);
+                SetInt(context, ccs, "MinPixelPointWidth", Owner._minPixelPointWidth, ChartSeriesCustomPropertiesHostBase.c_MinPixelPointWidth);
+                SetInt(context, ccs, "PixelPointWidth", Owner._pixelPointWidth, ChartSeriesCustomPropertiesHostBase.c_PixelPointWidth);
+                SetFloat(context, ccs, "PointWidth", Owner._pointWidth, ChartSeriesCustomPropertiesHostBase.c_PointWidth);
             }
 
 
@@ -856,7 +856,7 @@ namespace C1.FendaRio.Rdl2008
             /// The column, bar, range-column, error-bar and box-plot views all default
             /// DrawSideBySide to TriState.Auto, and all of them share _drawSideBySide.
             /// </summary>
-            static readonly RdlEnum<TriState> c_DefDrawSideBySide = Enums.TriState.Auto;
+            static readonly RdlEnum<TriState> c_DefDrawSideBySide = TriState.Auto;
 
             /// <summary>If set to <see langword="true" /> indicates that [draw chart bars or columns side by side.</summary>
             /// <remarks>If the Style is set to Normal or not specified, in cases where several plots are to draw at the same category value, they will be drawn side by side. Otherwise, each series at the same category value is drawn overlapped. The value of this property has no effect on the Stacked and Stacked100 styles. On those styles this property is always considered False.</remarks>
@@ -895,9 +895,9 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "DrawSideBySide", Owner._drawSideBySide, CP.DrawSideBySide);
-                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, CP.EmptyPointValue);
-                this.SetEnum(context, ccs, "LabelStyle", Owner._labelStyle, CP.LabelStyle);
+                this.SetEnum(context, ccs, "DrawSideBySide", Owner._drawSideBySide, ChartSeriesCustomPropertiesHostBase.c_DrawSideBySide);
+                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, ChartSeriesCustomPropertiesHostBase.c_EmptyPointValue);
+                this.SetEnum(context, ccs, "LabelStyle", Owner._labelStyle, ChartSeriesCustomPropertiesHostBase.c_LabelStyle);
             }
 
             static readonly RdlEnum<ChartDataLabelPosition> c_DefLabelStyle = new RdlEnum<ChartDataLabelPosition>(ChartDataLabelPosition.Auto);
@@ -998,7 +998,7 @@ namespace C1.FendaRio.Rdl2008
             internal override void SetSeriesProps(Series ccs, IScriptContext context)
             {
                 base.SetSeriesProps(ccs, context);
-                SetString(context, ccs, "StackedGroupName", Owner._stackedGroupName, CP.StackedGroupName);
+                SetString(context, ccs, "StackedGroupName", Owner._stackedGroupName, ChartSeriesCustomPropertiesHostBase.c_StackedGroupName);
             }
 
             /// <summary>Indicates that series is in the same stacked group in a Stacked or Stacked100 chart. See Remarks.</summary>
@@ -1042,7 +1042,7 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "BarLabelStyle", Owner._barLabelStyle, CP.BarLabelStyle);
+                this.SetEnum(context, ccs, "BarLabelStyle", Owner._barLabelStyle, ChartSeriesCustomPropertiesHostBase.c_BarLabelStyle);
             }
 
             /// <summary>
@@ -1075,7 +1075,7 @@ namespace C1.FendaRio.Rdl2008
 
             static readonly RdlEnum<ChartBarLabelStyle> c_DefBarLabelStyle = new RdlEnum<ChartBarLabelStyle>(ChartBarLabelStyle.Outside);
 
-            static readonly RdlEnum<TriState> c_DefDrawSideBySide = Enums.TriState.Auto;
+            static readonly RdlEnum<TriState> c_DefDrawSideBySide = TriState.Auto;
 
             static readonly RdlEnum<ChartSeriesEmptyPointValue> c_DefEmptyPointValue = new RdlEnum<ChartSeriesEmptyPointValue>(ChartSeriesEmptyPointValue.Average);
 
@@ -1092,8 +1092,8 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "DrawSideBySide", Owner._drawSideBySide, CP.DrawSideBySide);
-                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, CP.EmptyPointValue);
+                this.SetEnum(context, ccs, "DrawSideBySide", Owner._drawSideBySide, ChartSeriesCustomPropertiesHostBase.c_DrawSideBySide);
+                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, ChartSeriesCustomPropertiesHostBase.c_EmptyPointValue);
             }
 
             /// <summary>If set to <see langword="true" /> indicates that [draw chart bars or columns side by side.</summary>
@@ -1145,7 +1145,7 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                SetString(context, ccs, "StackedGroupName", Owner._stackedGroupName, CP.StackedGroupName);
+                SetString(context, ccs, "StackedGroupName", Owner._stackedGroupName, ChartSeriesCustomPropertiesHostBase.c_StackedGroupName);
             }
 
             /// <summary>Indicates that series is in the same stacked group in a Stacked or Stacked100 chart. See Remarks.</summary>
@@ -1195,9 +1195,9 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, CP.EmptyPointValue);
-                this.SetEnum(context, ccs, "LabelStyle", Owner._labelStyle, CP.LabelStyle);
-                SetBool(context, ccs, "ShowMarkerLines", Owner._showMarkerLines, CP.ShowMarkerLines);
+                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, ChartSeriesCustomPropertiesHostBase.c_EmptyPointValue);
+                this.SetEnum(context, ccs, "LabelStyle", Owner._labelStyle, ChartSeriesCustomPropertiesHostBase.c_LabelStyle);
+                SetBool(context, ccs, "ShowMarkerLines", Owner._showMarkerLines, ChartSeriesCustomPropertiesHostBase.c_ShowMarkerLines);
             }
 
             /// <summary>Indicates that series data point has empty value (<see langword="null" />). See <see cref="ChartSeriesEmptyPointValue"/>.</summary>
@@ -1254,7 +1254,7 @@ namespace C1.FendaRio.Rdl2008
             internal override void SetSeriesProps(Series ccs, IScriptContext context)
             {
                 base.SetSeriesProps(ccs, context);
-                SetFloat(context, ccs, "LineTension", Owner._lineTension, CP.LineTension);
+                SetFloat(context, ccs, "LineTension", Owner._lineTension, ChartSeriesCustomPropertiesHostBase.c_LineTension);
             }
 
             public RdlFloat LineTension
@@ -1345,26 +1345,26 @@ namespace C1.FendaRio.Rdl2008
                 base.SetSeriesProps(ccs, context);
 
                 //if in script this properties calculated as True... CollectedThreshold we need to set
-                if (RdlReportScriptEngine.GetEnum(Owner, Owner._collectedStyle, context, Owner._host, CP.CollectedStyle, (ChartCollectedStyle)c_DefCollectedStyle) == ChartCollectedStyle.SingleSlice)
+                if (RdlReportScriptEngine.GetEnum(Owner, Owner._collectedStyle, context, Owner._host, ChartSeriesCustomPropertiesHostBase.c_CollectedStyle, (ChartCollectedStyle)c_DefCollectedStyle) == ChartCollectedStyle.SingleSlice)
                 {
                     // This passes the CollectedThreshold property rather than the raw field, so an
                     // unset threshold still reaches the engine as the default 5. With
                     // CollectedThresholdUsePercent at its default of true, that is read as 5
                     // percent of the series total.
-                    SetFloat(context, ccs, "CollectedThreshold", this.CollectedThreshold, CP.CollectedThreshold);
-                    SetBool(context, ccs, "CollectedThresholdUsePercent", Owner._collectedThresholdUsePercent, CP.CollectedThresholdUsePercent);
-                    SetBool(context, ccs, "CollectedSliceExploded", Owner._collectedSliceExploded, CP.CollectedSliceExploded);
-                    SetColor(context, ccs, "CollectedColor", Owner._collectedColor, CP.CollectedColor);
+                    SetFloat(context, ccs, "CollectedThreshold", this.CollectedThreshold, ChartSeriesCustomPropertiesHostBase.c_CollectedThreshold);
+                    SetBool(context, ccs, "CollectedThresholdUsePercent", Owner._collectedThresholdUsePercent, ChartSeriesCustomPropertiesHostBase.c_CollectedThresholdUsePercent);
+                    SetBool(context, ccs, "CollectedSliceExploded", Owner._collectedSliceExploded, ChartSeriesCustomPropertiesHostBase.c_CollectedSliceExploded);
+                    SetColor(context, ccs, "CollectedColor", Owner._collectedColor, ChartSeriesCustomPropertiesHostBase.c_CollectedColor);
                     // The labels and legend flags are evaluated here, not just forwarded, because
                     // their results decide which of the two branches below writes each key. Both
                     // flags default to false when unset.
-                    bool chartShowLabels = RdlReportScriptEngine.GetBool(Owner, Owner._collectedChartShowLabels, context, Owner._host, CP.CollectedChartShowLabels, (bool)c_DefCollectedChartShowLabels);
-                    bool chartShowLegend = RdlReportScriptEngine.GetBool(Owner, Owner._collectedChartShowLegend, context, Owner._host, CP.CollectedChartShowLegend, (bool)c_DefCollectedChartShowLegend);
+                    bool chartShowLabels = RdlReportScriptEngine.GetBool(Owner, Owner._collectedChartShowLabels, context, Owner._host, ChartSeriesCustomPropertiesHostBase.c_CollectedChartShowLabels, (bool)c_DefCollectedChartShowLabels);
+                    bool chartShowLegend = RdlReportScriptEngine.GetBool(Owner, Owner._collectedChartShowLegend, context, Owner._host, ChartSeriesCustomPropertiesHostBase.c_CollectedChartShowLegend, (bool)c_DefCollectedChartShowLegend);
                     if (chartShowLabels)
                     {
                         // This passes the property, not the field, so an unset label still reaches
                         // the engine as the default "Other".
-                        SetString(context, ccs, "CollectedLabel", this.CollectedLabel, CP.CollectedLabel);
+                        SetString(context, ccs, "CollectedLabel", this.CollectedLabel, ChartSeriesCustomPropertiesHostBase.c_CollectedLabel);
                     }
                     else
                     {
@@ -1377,7 +1377,7 @@ namespace C1.FendaRio.Rdl2008
                     {
                         // This passes the property, not the field, so an unset legend text still
                         // reaches the engine as the default "Other".
-                        SetString(context, ccs, "CollectedLegendText", this.CollectedLegendText, CP.CollectedLegendText);
+                        SetString(context, ccs, "CollectedLegendText", this.CollectedLegendText, ChartSeriesCustomPropertiesHostBase.c_CollectedLegendText);
                     }
                     else
                     {
@@ -1386,18 +1386,18 @@ namespace C1.FendaRio.Rdl2008
                         // text.
                         ccs["CollectedLegendText"] = "";
                     }
-                    SetString(context, ccs, "CollectedToolTip", Owner._collectedToolTip, CP.CollectedToolTip);
+                    SetString(context, ccs, "CollectedToolTip", Owner._collectedToolTip, ChartSeriesCustomPropertiesHostBase.c_CollectedToolTip);
                 }
                 // From here on, the keys are written for every pie or doughnut series, whatever
                 // the collected style is.
-                SetInt(context, ccs, "3DLabelLineSize", Owner._3DLabelLineSize, CP.ThreeDLabelLineSize);
-                SetInt(context, ccs, "LabelsHorizontalLineSize", Owner._labelsHorizontalLineSize, CP.LabelsHorizontalLineSize);
-                SetInt(context, ccs, "LabelsRadialLineSize", Owner._labelsRadialLineSize, CP.LabelsRadialLineSize);
-                SetInt(context, ccs, "MinimumRelativePieSize", Owner._minimumRelativePieSize, CP.MinimumRelativePieSize);
-                this.SetEnum(context, ccs, "PieDrawingStyle", Owner._pieDrawingStyle, CP.PieDrawingStyle);
-                this.SetEnum(context, ccs, "PieLabelStyle", Owner._pieLabelStyle, CP.PieLabelStyle);
-                SetColor(context, ccs, "PieLineColor", Owner._pieLineColor, CP.PieLineColor);
-                SetInt(context, ccs, "PieStartAngle", Owner._pieStartAngle, CP.PieStartAngle);
+                SetInt(context, ccs, "3DLabelLineSize", Owner._3DLabelLineSize, ChartSeriesCustomPropertiesHostBase.c_3DLabelLineSize);
+                SetInt(context, ccs, "LabelsHorizontalLineSize", Owner._labelsHorizontalLineSize, ChartSeriesCustomPropertiesHostBase.c_LabelsHorizontalLineSize);
+                SetInt(context, ccs, "LabelsRadialLineSize", Owner._labelsRadialLineSize, ChartSeriesCustomPropertiesHostBase.c_LabelsRadialLineSize);
+                SetInt(context, ccs, "MinimumRelativePieSize", Owner._minimumRelativePieSize, ChartSeriesCustomPropertiesHostBase.c_MinimumRelativePieSize);
+                this.SetEnum(context, ccs, "PieDrawingStyle", Owner._pieDrawingStyle, ChartSeriesCustomPropertiesHostBase.c_PieDrawingStyle);
+                this.SetEnum(context, ccs, "PieLabelStyle", Owner._pieLabelStyle, ChartSeriesCustomPropertiesHostBase.c_PieLabelStyle);
+                SetColor(context, ccs, "PieLineColor", Owner._pieLineColor, ChartSeriesCustomPropertiesHostBase.c_PieLineColor);
+                SetInt(context, ccs, "PieStartAngle", Owner._pieStartAngle, ChartSeriesCustomPropertiesHostBase.c_PieStartAngle);
             }
 
             public RdlInt ThreeDLabelLineSize
@@ -1639,7 +1639,7 @@ namespace C1.FendaRio.Rdl2008
             internal override void SetSeriesProps(Series ccs, IScriptContext context)
             {
                 base.SetSeriesProps(ccs, context);
-                SetInt(context, ccs, "DoughnutRadius", Owner._doughnutRadius, CP.DoughnutRadius);
+                SetInt(context, ccs, "DoughnutRadius", Owner._doughnutRadius, ChartSeriesCustomPropertiesHostBase.c_DoughnutRadius);
             }
 
             public RdlInt DoughnutRadius
@@ -1672,7 +1672,7 @@ namespace C1.FendaRio.Rdl2008
             internal override void SetSeriesProps(Series ccs, IScriptContext context)
             {
                 base.SetSeriesProps(ccs, context);
-                SetColor(context, ccs, "CalloutLineColor", Owner._calloutLineColor, CP.CalloutLineColor);
+                SetColor(context, ccs, "CalloutLineColor", Owner._calloutLineColor, ChartSeriesCustomPropertiesHostBase.c_CalloutLineColor);
             }
 
             public RdlColor CalloutLineColor
@@ -1727,16 +1727,16 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "Funnel3DDrawingStyle", Owner._funnel3DDrawingStyle, CP.Funnel3DDrawingStyle);
-                SetInt(context, ccs, "Funnel3DRotationAngle", Owner._funnel3DRotationAngle, CP.Funnel3DRotationAngle);
-                this.SetEnum(context, ccs, "FunnelInsideLabelAlignment", Owner._funnelInsideLabelAlignment, CP.FunnelInsideLabelAlignment);
-                this.SetEnum(context, ccs, "FunnelLabelStyle", Owner._funnelLabelStyle, CP.FunnelLabelStyle);
-                SetInt(context, ccs, "FunnelMinPointHeight", Owner._funnelMinPointHeight, CP.FunnelMinPointHeight);
-                SetInt(context, ccs, "FunnelNeckHeight", Owner._funnelNeckHeight, CP.FunnelNeckHeight);
-                SetInt(context, ccs, "FunnelNeckWidth", Owner._funnelNeckWidth, CP.FunnelNeckWidth);
-                this.SetEnum(context, ccs, "FunnelOutsideLabelPlacement", Owner._funnelOutsideLabelPlacement, CP.FunnelOutsideLabelPlacement);
-                SetInt(context, ccs, "FunnelPointGap", Owner._funnelPointGap, CP.FunnelPointGap);
-                this.SetEnum(context, ccs, "FunnelStyle", Owner._funnelStyle, CP.FunnelStyle);
+                this.SetEnum(context, ccs, "Funnel3DDrawingStyle", Owner._funnel3DDrawingStyle, ChartSeriesCustomPropertiesHostBase.c_Funnel3DDrawingStyle);
+                SetInt(context, ccs, "Funnel3DRotationAngle", Owner._funnel3DRotationAngle, ChartSeriesCustomPropertiesHostBase.c_Funnel3DRotationAngle);
+                this.SetEnum(context, ccs, "FunnelInsideLabelAlignment", Owner._funnelInsideLabelAlignment, ChartSeriesCustomPropertiesHostBase.c_FunnelInsideLabelAlignment);
+                this.SetEnum(context, ccs, "FunnelLabelStyle", Owner._funnelLabelStyle, ChartSeriesCustomPropertiesHostBase.c_FunnelLabelStyle);
+                SetInt(context, ccs, "FunnelMinPointHeight", Owner._funnelMinPointHeight, ChartSeriesCustomPropertiesHostBase.c_FunnelMinPointHeight);
+                SetInt(context, ccs, "FunnelNeckHeight", Owner._funnelNeckHeight, ChartSeriesCustomPropertiesHostBase.c_FunnelNeckHeight);
+                SetInt(context, ccs, "FunnelNeckWidth", Owner._funnelNeckWidth, ChartSeriesCustomPropertiesHostBase.c_FunnelNeckWidth);
+                this.SetEnum(context, ccs, "FunnelOutsideLabelPlacement", Owner._funnelOutsideLabelPlacement, ChartSeriesCustomPropertiesHostBase.c_FunnelOutsideLabelPlacement);
+                SetInt(context, ccs, "FunnelPointGap", Owner._funnelPointGap, ChartSeriesCustomPropertiesHostBase.c_FunnelPointGap);
+                this.SetEnum(context, ccs, "FunnelStyle", Owner._funnelStyle, ChartSeriesCustomPropertiesHostBase.c_FunnelStyle);
             }
 
             public RdlEnum<ChartFunnelPyramid3DDrawingStyle> ThreeDDrawingStyle
@@ -1892,14 +1892,14 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "Pyramid3DDrawingStyle", Owner._pyramid3DDrawingStyle, CP.Pyramid3DDrawingStyle);
-                SetInt(context, ccs, "Pyramid3DRotationAngle", Owner._pyramid3DRotationAngle, CP.Pyramid3DRotationAngle);
-                this.SetEnum(context, ccs, "PyramidInsideLabelAlignment", Owner._pyramidInsideLabelAlignment, CP.PyramidInsideLabelAlignment);
-                this.SetEnum(context, ccs, "PyramidLabelStyle", Owner._pyramidLabelStyle, CP.PyramidLabelStyle);
-                SetInt(context, ccs, "PyramidMinPointHeight", Owner._pyramidMinPointHeight, CP.PyramidMinPointHeight);
-                this.SetEnum(context, ccs, "PyramidOutsideLabelPlacement", Owner._pyramidOutsideLabelPlacement, CP.PyramidOutsideLabelPlacement);
-                SetInt(context, ccs, "PyramidPointGap", Owner._pyramidPointGap, CP.PyramidPointGap);
-                this.SetEnum(context, ccs, "PyramidValueType", Owner._pyramidValueType, CP.PyramidValueType);
+                this.SetEnum(context, ccs, "Pyramid3DDrawingStyle", Owner._pyramid3DDrawingStyle, ChartSeriesCustomPropertiesHostBase.c_Pyramid3DDrawingStyle);
+                SetInt(context, ccs, "Pyramid3DRotationAngle", Owner._pyramid3DRotationAngle, ChartSeriesCustomPropertiesHostBase.c_Pyramid3DRotationAngle);
+                this.SetEnum(context, ccs, "PyramidInsideLabelAlignment", Owner._pyramidInsideLabelAlignment, ChartSeriesCustomPropertiesHostBase.c_PyramidInsideLabelAlignment);
+                this.SetEnum(context, ccs, "PyramidLabelStyle", Owner._pyramidLabelStyle, ChartSeriesCustomPropertiesHostBase.c_PyramidLabelStyle);
+                SetInt(context, ccs, "PyramidMinPointHeight", Owner._pyramidMinPointHeight, ChartSeriesCustomPropertiesHostBase.c_PyramidMinPointHeight);
+                this.SetEnum(context, ccs, "PyramidOutsideLabelPlacement", Owner._pyramidOutsideLabelPlacement, ChartSeriesCustomPropertiesHostBase.c_PyramidOutsideLabelPlacement);
+                SetInt(context, ccs, "PyramidPointGap", Owner._pyramidPointGap, ChartSeriesCustomPropertiesHostBase.c_PyramidPointGap);
+                this.SetEnum(context, ccs, "PyramidValueType", Owner._pyramidValueType, ChartSeriesCustomPropertiesHostBase.c_PyramidValueType);
             }
 
             public RdlEnum<ChartFunnelPyramid3DDrawingStyle> ThreeDDrawingStyle
@@ -2019,8 +2019,8 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, CP.EmptyPointValue);
-                this.SetEnum(context, ccs, "LabelStyle", Owner._labelStyle, CP.LabelStyle);
+                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, ChartSeriesCustomPropertiesHostBase.c_EmptyPointValue);
+                this.SetEnum(context, ccs, "LabelStyle", Owner._labelStyle, ChartSeriesCustomPropertiesHostBase.c_LabelStyle);
             }
 
             /// <summary>Indicates that series data point has empty value (<see langword="null" />). See <see cref="ChartSeriesEmptyPointValue"/>.</summary>
@@ -2068,7 +2068,7 @@ namespace C1.FendaRio.Rdl2008
             internal override void SetSeriesProps(Series ccs, IScriptContext context)
             {
                 base.SetSeriesProps(ccs, context);
-                SetFloat(context, ccs, "LineTension", Owner._lineTension, CP.LineTension);
+                SetFloat(context, ccs, "LineTension", Owner._lineTension, ChartSeriesCustomPropertiesHostBase.c_LineTension);
             }
 
             public RdlFloat LineTension
@@ -2108,10 +2108,10 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                SetInt(context, ccs, "MaxPixelPointWidth", Owner._maxPixelPointWidth, CP.MaxPixelPointWidth);
-                SetInt(context, ccs, "MinPixelPointWidth", Owner._minPixelPointWidth, CP.MinPixelPointWidth);
-                SetInt(context, ccs, "PixelPointWidth", Owner._pixelPointWidth, CP.PixelPointWidth);
-                SetFloat(context, ccs, "PointWidth", Owner._pointWidth, CP.PointWidth);
+                SetInt(context, ccs, "MaxPixelPointWidth", Owner._maxPixelPointWidth, ChartSeriesCustomPropertiesHostBase.c_MaxPixelPointWidth);
+                SetInt(context, ccs, "MinPixelPointWidth", Owner._minPixelPointWidth, ChartSeriesCustomPropertiesHostBase.c_MinPixelPointWidth);
+                SetInt(context, ccs, "PixelPointWidth", Owner._pixelPointWidth, ChartSeriesCustomPropertiesHostBase.c_PixelPointWidth);
+                SetFloat(context, ccs, "PointWidth", Owner._pointWidth, ChartSeriesCustomPropertiesHostBase.c_PointWidth);
             }
 
 
@@ -2175,7 +2175,7 @@ namespace C1.FendaRio.Rdl2008
 
             static readonly RdlEnum<ChartSeriesDrawingStyle> c_DefDrawingStyle = new RdlEnum<ChartSeriesDrawingStyle>(ChartSeriesDrawingStyle.Default);
 
-            static readonly RdlEnum<TriState> c_DefDrawSideBySide = Enums.TriState.Auto;
+            static readonly RdlEnum<TriState> c_DefDrawSideBySide = TriState.Auto;
 
             /// <summary>
             /// Range columns report Zero for an unset empty-point value, unlike plain columns,
@@ -2187,9 +2187,9 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "DrawingStyle", Owner._drawingStyle, CP.DrawingStyle);
-                this.SetEnum(context, ccs, "DrawSideBySide", Owner._drawSideBySide, CP.DrawSideBySide);
-                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, CP.EmptyPointValue);
+                this.SetEnum(context, ccs, "DrawingStyle", Owner._drawingStyle, ChartSeriesCustomPropertiesHostBase.c_DrawingStyle);
+                this.SetEnum(context, ccs, "DrawSideBySide", Owner._drawSideBySide, ChartSeriesCustomPropertiesHostBase.c_DrawSideBySide);
+                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, ChartSeriesCustomPropertiesHostBase.c_EmptyPointValue);
             }
 
             /// <summary>How to draw chart bars or columns. See <see cref="ChartSeriesDrawingStyle"/>.</summary>
@@ -2252,7 +2252,7 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "BarLabelStyle", Owner._barLabelStyle, CP.BarLabelStyle);
+                this.SetEnum(context, ccs, "BarLabelStyle", Owner._barLabelStyle, ChartSeriesCustomPropertiesHostBase.c_BarLabelStyle);
             }
 
             /// <summary>Sets how within a vertical bar data values is displayed with regard to the bar. See <see cref="ChartBarLabelStyle"/>.</summary>
@@ -2291,9 +2291,9 @@ namespace C1.FendaRio.Rdl2008
             internal override void SetSeriesProps(Series ccs, IScriptContext context)
             {
                 base.SetSeriesProps(ccs, context);
-                this.SetEnum(context, ccs, "LabelValueType", Owner._labelValueType, CP.LabelValueType);
-                this.SetEnum(context, ccs, "OpenCloseStyle", Owner._openCloseStyle, CP.OpenCloseStyle);
-                this.SetEnum(context, ccs, "ShowOpenClose", Owner._showOpenClose, CP.ShowOpenClose);
+                this.SetEnum(context, ccs, "LabelValueType", Owner._labelValueType, ChartSeriesCustomPropertiesHostBase.c_LabelValueType);
+                this.SetEnum(context, ccs, "OpenCloseStyle", Owner._openCloseStyle, ChartSeriesCustomPropertiesHostBase.c_OpenCloseStyle);
+                this.SetEnum(context, ccs, "ShowOpenClose", Owner._showOpenClose, ChartSeriesCustomPropertiesHostBase.c_ShowOpenClose);
             }
 
             /// <summary>Sets the value that the combo stick should display. See <see cref="ChartLabelValueType"/>.</summary>
@@ -2362,9 +2362,9 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "LabelValueType", Owner._labelValueType, CP.LabelValueType);
-                SetColor(context, ccs, "PriceDownColor", Owner._priceDownColor, CP.PriceDownColor);
-                SetColor(context, ccs, "PriceUpColor", Owner._priceUpColor, CP.PriceUpColor);
+                this.SetEnum(context, ccs, "LabelValueType", Owner._labelValueType, ChartSeriesCustomPropertiesHostBase.c_LabelValueType);
+                SetColor(context, ccs, "PriceDownColor", Owner._priceDownColor, ChartSeriesCustomPropertiesHostBase.c_PriceDownColor);
+                SetColor(context, ccs, "PriceUpColor", Owner._priceUpColor, ChartSeriesCustomPropertiesHostBase.c_PriceUpColor);
             }
 
             /// <summary>Sets the value that the combo stick should display. See <see cref="ChartLabelValueType"/>.</summary>
@@ -2418,7 +2418,7 @@ namespace C1.FendaRio.Rdl2008
             {
             }
 
-            static readonly RdlEnum<TriState> c_DefDrawSideBySide = Enums.TriState.Auto;
+            static readonly RdlEnum<TriState> c_DefDrawSideBySide = TriState.Auto;
 
             static readonly RdlEnum<ChartErrorBarCenterMarkerStyle> c_DefErrorBarCenterMarkerStyle = new RdlEnum<ChartErrorBarCenterMarkerStyle>(ChartErrorBarCenterMarkerStyle.Line);
 
@@ -2436,11 +2436,11 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "DrawSideBySide", Owner._drawSideBySide, CP.DrawSideBySide);
-                this.SetEnum(context, ccs, "ErrorBarCenterMarkerStyle", Owner._errorBarCenterMarkerStyle, CP.ErrorBarCenterMarkerStyle);
-                SetString(context, ccs, "ErrorBarSeries", Owner._errorBarSeries, CP.ErrorBarSeries);
-                this.SetEnum(context, ccs, "ErrorBarStyle", Owner._errorBarStyle, CP.ErrorBarStyle);
-                this.SetEnum(context, ccs, "ErrorBarType", Owner._errorBarType, CP.ErrorBarType);
+                this.SetEnum(context, ccs, "DrawSideBySide", Owner._drawSideBySide, ChartSeriesCustomPropertiesHostBase.c_DrawSideBySide);
+                this.SetEnum(context, ccs, "ErrorBarCenterMarkerStyle", Owner._errorBarCenterMarkerStyle, ChartSeriesCustomPropertiesHostBase.c_ErrorBarCenterMarkerStyle);
+                SetString(context, ccs, "ErrorBarSeries", Owner._errorBarSeries, ChartSeriesCustomPropertiesHostBase.c_ErrorBarSeries);
+                this.SetEnum(context, ccs, "ErrorBarStyle", Owner._errorBarStyle, ChartSeriesCustomPropertiesHostBase.c_ErrorBarStyle);
+                this.SetEnum(context, ccs, "ErrorBarType", Owner._errorBarType, ChartSeriesCustomPropertiesHostBase.c_ErrorBarType);
             }
 
 
@@ -2486,7 +2486,7 @@ namespace C1.FendaRio.Rdl2008
             {
             }
 
-            static readonly RdlEnum<TriState> c_DefDrawSideBySide = Enums.TriState.Auto;
+            static readonly RdlEnum<TriState> c_DefDrawSideBySide = TriState.Auto;
 
             /// <summary>
             /// In the box plot, the box defaults to the 25th percentile and the whiskers to the
@@ -2512,13 +2512,13 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "DrawSideBySide", Owner._drawSideBySide, CP.DrawSideBySide);
-                SetInt(context, ccs, "BoxPlotPercentile", Owner._boxPlotPercentile, CP.BoxPlotPercentile);
-                SetString(context, ccs, "BoxPlotSeries", Owner._boxPlotSeries, CP.BoxPlotSeries);
-                SetBool(context, ccs, "BoxPlotShowAverage", Owner._boxPlotShowAverage, CP.BoxPlotShowAverage);
-                SetBool(context, ccs, "BoxPlotShowMedian", Owner._boxPlotShowMedian, CP.BoxPlotShowMedian);
-                SetBool(context, ccs, "BoxPlotShowUnusualValues", Owner._boxPlotShowUnusualValues, CP.BoxPlotShowUnusualValues);
-                SetInt(context, ccs, "BoxPlotWhiskerPercentile", Owner._boxPlotWhiskerPercentile, CP.BoxPlotWhiskerPercentile);
+                this.SetEnum(context, ccs, "DrawSideBySide", Owner._drawSideBySide, ChartSeriesCustomPropertiesHostBase.c_DrawSideBySide);
+                SetInt(context, ccs, "BoxPlotPercentile", Owner._boxPlotPercentile, ChartSeriesCustomPropertiesHostBase.c_BoxPlotPercentile);
+                SetString(context, ccs, "BoxPlotSeries", Owner._boxPlotSeries, ChartSeriesCustomPropertiesHostBase.c_BoxPlotSeries);
+                SetBool(context, ccs, "BoxPlotShowAverage", Owner._boxPlotShowAverage, ChartSeriesCustomPropertiesHostBase.c_BoxPlotShowAverage);
+                SetBool(context, ccs, "BoxPlotShowMedian", Owner._boxPlotShowMedian, ChartSeriesCustomPropertiesHostBase.c_BoxPlotShowMedian);
+                SetBool(context, ccs, "BoxPlotShowUnusualValues", Owner._boxPlotShowUnusualValues, ChartSeriesCustomPropertiesHostBase.c_BoxPlotShowUnusualValues);
+                SetInt(context, ccs, "BoxPlotWhiskerPercentile", Owner._boxPlotWhiskerPercentile, ChartSeriesCustomPropertiesHostBase.c_BoxPlotWhiskerPercentile);
             }
 
             /// <summary>If set to <see langword="true" /> indicates that [draw chart bars or columns side by side.</summary>
@@ -2632,8 +2632,8 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, CP.EmptyPointValue);
-                this.SetEnum(context, ccs, "LabelStyle", Owner._labelStyle, CP.LabelStyle);
+                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, ChartSeriesCustomPropertiesHostBase.c_EmptyPointValue);
+                this.SetEnum(context, ccs, "LabelStyle", Owner._labelStyle, ChartSeriesCustomPropertiesHostBase.c_LabelStyle);
             }
 
             /// <summary>Indicates that series data point has empty value (<see langword="null" />). See <see cref="ChartSeriesEmptyPointValue"/>.</summary>
@@ -2689,11 +2689,11 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                SetInt(context, ccs, "BubbleMaxSize", Owner._bubbleMaxSize, CP.BubbleMaxSize);
-                SetInt(context, ccs, "BubbleMinSize", Owner._bubbleMinSize, CP.BubbleMinSize);
-                SetInt(context, ccs, "BubbleScaleMax", Owner._bubbleScaleMax, CP.BubbleScaleMax);
-                SetInt(context, ccs, "BubbleScaleMin", Owner._bubbleScaleMin, CP.BubbleScaleMin);
-                SetBool(context, ccs, "BubbleUseSizeForLabel", Owner._bubbleUseSizeForLabel, CP.BubbleUseSizeForLabel);
+                SetInt(context, ccs, "BubbleMaxSize", Owner._bubbleMaxSize, ChartSeriesCustomPropertiesHostBase.c_BubbleMaxSize);
+                SetInt(context, ccs, "BubbleMinSize", Owner._bubbleMinSize, ChartSeriesCustomPropertiesHostBase.c_BubbleMinSize);
+                SetInt(context, ccs, "BubbleScaleMax", Owner._bubbleScaleMax, ChartSeriesCustomPropertiesHostBase.c_BubbleScaleMax);
+                SetInt(context, ccs, "BubbleScaleMin", Owner._bubbleScaleMin, ChartSeriesCustomPropertiesHostBase.c_BubbleScaleMin);
+                SetBool(context, ccs, "BubbleUseSizeForLabel", Owner._bubbleUseSizeForLabel, ChartSeriesCustomPropertiesHostBase.c_BubbleUseSizeForLabel);
             }
 
             public RdlInt MaxSize
@@ -2754,11 +2754,11 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, CP.EmptyPointValue);
-                this.SetEnum(context, ccs, "LabelStyle", Owner._labelStyle, CP.LabelStyle);
+                this.SetEnum(context, ccs, "EmptyPointValue", Owner._emptyPointValue, ChartSeriesCustomPropertiesHostBase.c_EmptyPointValue);
+                this.SetEnum(context, ccs, "LabelStyle", Owner._labelStyle, ChartSeriesCustomPropertiesHostBase.c_LabelStyle);
 
-                this.SetEnum(context, ccs, "AreaDrawingStyle", Owner._areaDrawingStyle, CP.AreaDrawingStyle);
-                this.SetEnum(context, ccs, "CircularLabelsStyle", Owner._circularLabelsStyle, CP.CircularLabelsStyle);
+                this.SetEnum(context, ccs, "AreaDrawingStyle", Owner._areaDrawingStyle, ChartSeriesCustomPropertiesHostBase.c_AreaDrawingStyle);
+                this.SetEnum(context, ccs, "CircularLabelsStyle", Owner._circularLabelsStyle, ChartSeriesCustomPropertiesHostBase.c_CircularLabelsStyle);
             }
 
             /// <summary>Indicates that series data point has empty value (<see langword="null" />). See <see cref="ChartSeriesEmptyPointValue"/>.</summary>
@@ -2817,7 +2817,7 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "PolarDrawingStyle", Owner._polarDrawingStyle, CP.PolarDrawingStyle);
+                this.SetEnum(context, ccs, "PolarDrawingStyle", Owner._polarDrawingStyle, ChartSeriesCustomPropertiesHostBase.c_PolarDrawingStyle);
             }
 
             public RdlEnum<ChartPolarDrawingStyle> PolarDrawingStyle
@@ -2843,7 +2843,7 @@ namespace C1.FendaRio.Rdl2008
             {
                 base.SetSeriesProps(ccs, context);
 
-                this.SetEnum(context, ccs, "RadarDrawingStyle", Owner._radarDrawingStyle, CP.RadarDrawingStyle);
+                this.SetEnum(context, ccs, "RadarDrawingStyle", Owner._radarDrawingStyle, ChartSeriesCustomPropertiesHostBase.c_RadarDrawingStyle);
             }
 
             public RdlEnum<ChartRadarDrawingStyle> RadarDrawingStyle
@@ -2856,21 +2856,21 @@ namespace C1.FendaRio.Rdl2008
         #endregion
 
         #region properties
-        /// <summary>Gets column or bar (<see cref="CP.BarLabelStyle" />) data point properties.</summary>
+        /// <summary>Gets column or bar (<see cref="ChartSeriesCustomPropertiesHostBase.c_BarLabelStyle" />) data point properties.</summary>
         /// <value> The bar.</value>
         public ColumnProps Column
         {
             get { return _column; }
         }
 
-        /// <summary>Gets stacked column <see cref="CP.ShowColumnAs">ShowColumnAs</see> data point properties.</summary>
+        /// <summary>Gets stacked column <see cref="ChartSeriesCustomPropertiesHostBase.c_ShowColumnAs">ShowColumnAs</see> data point properties.</summary>
         /// <value> The columnstacked.</value>
         public ColumnStackedProps ColumnStacked
         {
             get { return _columnStacked; }
         }
 
-        /// <summary>Gets percent stacked column <see cref="CP.ShowColumnAs">ShowColumnAs</see> data point properties.</summary>
+        /// <summary>Gets percent stacked column <see cref="ChartSeriesCustomPropertiesHostBase.c_ShowColumnAs">ShowColumnAs</see> data point properties.</summary>
         /// <value> The columnpercentstacked.</value>
         public ColumnPercentStackedProps ColumnPercentStacked
         {

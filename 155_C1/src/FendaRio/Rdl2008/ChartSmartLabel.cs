@@ -213,57 +213,57 @@ namespace C1.FendaRio.Rdl2008
         {
             // The index must match this property's entry in ChartSmartLabelExpression. The wrong
             // index would read another property's compiled expression.
-            return RdlReportScriptEngine.GetBool(this, _disabled, context, _host, (int)ChartSmartLabelExpression.Disabled, c_DefDisabled);
+            return RdlReportScriptEngine.GetBool(this, _disabled, context, _host, ChartSmartLabelHostBase.c_Disabled, c_DefDisabled);
         }
         internal ChartLabelOutsidePlotAreaStyle GetAllowOutSidePlotArea(IScriptContext context)
         {
             // The default wrapper is cast to the plain enum so the engine receives a typed
             // fallback. The same pattern is used for every enum getter.
-            return RdlReportScriptEngine.GetEnum(this, _allowOutSidePlotArea, context, _host, (int)ChartSmartLabelExpression.AllowOutSidePlotArea, (ChartLabelOutsidePlotAreaStyle)c_DefAllowOutSidePlotArea);
+            return RdlReportScriptEngine.GetEnum(this, _allowOutSidePlotArea, context, _host, ChartSmartLabelHostBase.c_AllowOutSidePlotArea, (ChartLabelOutsidePlotAreaStyle)c_DefAllowOutSidePlotArea);
         }
         internal Color GetCalloutBackColor(IScriptContext context)
         {
-            return RdlReportScriptEngine.GetColor(this, _calloutBackColor, context, _host, (int)ChartSmartLabelExpression.CalloutBackColor, c_DefCalloutBackColor);
+            return RdlReportScriptEngine.GetColor(this, _calloutBackColor, context, _host, ChartSmartLabelHostBase.c_CalloutBackColor, c_DefCalloutBackColor);
         }
         internal ChartLineAnchor GetCalloutLineAnchor(IScriptContext context)
         {
-            return RdlReportScriptEngine.GetEnum(this, _calloutLineAnchor, context, _host, (int)ChartSmartLabelExpression.CalloutLineAnchor, (ChartLineAnchor)c_DefCalloutLineAnchor);
+            return RdlReportScriptEngine.GetEnum(this, _calloutLineAnchor, context, _host, ChartSmartLabelHostBase.c_CalloutLineAnchor, (ChartLineAnchor)c_DefCalloutLineAnchor);
         }
         internal Color GetCalloutLineColor(IScriptContext context)
         {
-            return RdlReportScriptEngine.GetColor(this, _calloutLineColor, context, _host, (int)ChartSmartLabelExpression.CalloutLineColor, c_DefCalloutLineColor);
+            return RdlReportScriptEngine.GetColor(this, _calloutLineColor, context, _host, ChartSmartLabelHostBase.c_CalloutLineColor, c_DefCalloutLineColor);
         }
         internal BorderStyle GetCalloutLineStyle(IScriptContext context)
         {
-            return RdlReportScriptEngine.GetEnum(this, _calloutLineStyle, context, _host, (int)ChartSmartLabelExpression.CalloutLineStyle, (BorderStyle)c_DefCalloutLineStyle);
+            return RdlReportScriptEngine.GetEnum(this, _calloutLineStyle, context, _host, ChartSmartLabelHostBase.c_CalloutLineStyle, (BorderStyle)c_DefCalloutLineStyle);
         }
         internal ReportSize GetCalloutLineWidth(IScriptContext context)
         {
             // Sizes come back as ReportSize. With no usable value, the fallback is 0.75 point for
             // the callout line width.
-            return RdlReportScriptEngine.GetReportSize(this, _calloutLineWidth, context, _host, (int)ChartSmartLabelExpression.CalloutLineWidth, c_DefCalloutLineWidth);
+            return RdlReportScriptEngine.GetReportSize(this, _calloutLineWidth, context, _host, ChartSmartLabelHostBase.c_CalloutLineWidth, c_DefCalloutLineWidth);
         }
         internal ChartCalloutStyle GetCalloutStyle(IScriptContext context)
         {
-            return RdlReportScriptEngine.GetEnum(this, _calloutStyle, context, _host, (int)ChartSmartLabelExpression.CalloutStyle, (ChartCalloutStyle)c_DefCalloutStyle);
+            return RdlReportScriptEngine.GetEnum(this, _calloutStyle, context, _host, ChartSmartLabelHostBase.c_CalloutStyle, (ChartCalloutStyle)c_DefCalloutStyle);
         }
         internal bool GetShowOverlapped(IScriptContext context)
         {
-            return RdlReportScriptEngine.GetBool(this, _showOverlapped, context, _host, (int)ChartSmartLabelExpression.ShowOverlapped, c_DefShowOverlapped);
+            return RdlReportScriptEngine.GetBool(this, _showOverlapped, context, _host, ChartSmartLabelHostBase.c_ShowOverlapped, c_DefShowOverlapped);
         }
         internal bool GetMarkerOverlapping(IScriptContext context)
         {
-            return RdlReportScriptEngine.GetBool(this, _markerOverlapping, context, _host, (int)ChartSmartLabelExpression.MarkerOverlapping, c_DefMarkerOverlapping);
+            return RdlReportScriptEngine.GetBool(this, _markerOverlapping, context, _host, ChartSmartLabelHostBase.c_MarkerOverlapping, c_DefMarkerOverlapping);
         }
         internal ReportSize GetMaxMovingDistance(IScriptContext context)
         {
             // With no usable value, the fallback maximum distance is 23 points and the minimum
             // distance is 0 points.
-            return RdlReportScriptEngine.GetReportSize(this, _maxMovingDistance, context, _host, (int)ChartSmartLabelExpression.MaxMovingDistance, c_DefMaxMovingDistance);
+            return RdlReportScriptEngine.GetReportSize(this, _maxMovingDistance, context, _host, ChartSmartLabelHostBase.c_MaxMovingDistance, c_DefMaxMovingDistance);
         }
         internal ReportSize GetMinMovingDistance(IScriptContext context)
         {
-            return RdlReportScriptEngine.GetReportSize(this, _minMovingDistance, context, _host, (int)ChartSmartLabelExpression.MinMovingDistance, c_DefMinMovingDistance);
+            return RdlReportScriptEngine.GetReportSize(this, _minMovingDistance, context, _host, ChartSmartLabelHostBase.c_MinMovingDistance, c_DefMinMovingDistance);
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ using System.ComponentModel;
 
 namespace C1.FendaRio.Rdl2008
 {
+#if !TRYCORE // ChartLegendTitle, ChartLegend, ChartLegends: 155's ChartLegendTitle.cs and ChartLegend.cs build them under TryCore
     [C1ClassSerialization(true)]
     public class ChartLegendTitle : IScriptHostOwner, IStyleOwner
     {
@@ -827,6 +828,7 @@ namespace C1.FendaRio.Rdl2008
         }
         #endregion
     }
+#endif
 
     /// <summary>
     /// A named plot area of a chart with its own category and value axes, 3D settings, alignment
@@ -956,19 +958,19 @@ namespace C1.FendaRio.Rdl2008
         /// Indices 0 to 2 are this class's expression slots on ChartAreaHostBase; each must stay
         /// unique within the class.
         /// </summary>
-        internal bool EvaluateHidden(RenderContext context)
+        internal bool GetHidden(IScriptContext context)
         {
-            return ExpressionResolver.EvaluateBool(this, _hidden, context, _host, 0, DefaultHidden);
+            return RdlReportScriptEngine.GetBool(this, _hidden, context, _host, 0, DefaultHidden);
         }
 
-        internal ChartAlignOrientation EvaluateAlignOrientation(RenderContext context)
+        internal ChartAlignOrientation GetAlignOrientation(IScriptContext context)
         {
-            return ExpressionResolver.EvaluateEnum(this, _alignOrientation, context, _host, 1, DefaultAlignOrientation);
+            return RdlReportScriptEngine.GetEnum(this, _alignOrientation, context, _host, 1, DefaultAlignOrientation);
         }
 
-        internal bool EvaluateEquallySizedAxesFont(RenderContext context)
+        internal bool GetEquallySizedAxesFont(IScriptContext context)
         {
-            return ExpressionResolver.EvaluateBool(this, _equallySizedAxesFont, context, _host, 2, DefaultEquallySizedAxesFont);
+            return RdlReportScriptEngine.GetBool(this, _equallySizedAxesFont, context, _host, 2, DefaultEquallySizedAxesFont);
         }
         #endregion
         #region Public
@@ -993,8 +995,8 @@ namespace C1.FendaRio.Rdl2008
                 _alignType.AssignFrom(src._alignType);
                 _alignWithChartArea = src._alignWithChartArea;
                 // CopyInto may create, replace or clear each position through the ref.
-                ChartElementPosition.CopyInto(src._customPosition, ref _customPosition);
-                ChartElementPosition.CopyInto(src._innerPlotPosition, ref _innerPlotPosition);
+                ChartElementPosition.Assign(src._customPosition, ref _customPosition);
+                ChartElementPosition.Assign(src._innerPlotPosition, ref _innerPlotPosition);
                 _equallySizedAxesFont = src._equallySizedAxesFont;
             }
         }
@@ -1232,7 +1234,7 @@ namespace C1.FendaRio.Rdl2008
         /// <summary>
         /// Adds each area in collection order for expression host setup.
         /// </summary>
-        internal void CollectHostOwners(List<IScriptHostOwner> owners)
+        internal void AddScriptHostOwners(List<IScriptHostOwner> owners)
         {
             foreach (ChartArea item in this)
             {

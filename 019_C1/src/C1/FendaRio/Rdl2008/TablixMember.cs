@@ -12,7 +12,7 @@ namespace C1.FendaRio.Rdl2008
     /// <b>ChartMember</b> represents a member of a chart hierarchy.
     /// </summary>
     [C1ClassSerialization(true)]
-    public class ChartMember : IOwnedCollectionItem, ICollectionOwner, INamedItem, IScriptHostOwner
+    public class ChartMember : IOwnedCollectionItem, ICollectionOwner, IDataObject, IScriptHostOwner
     {
         const DataElementOutput c_defDataElementOutput = DataElementOutput.Auto;
 
@@ -61,8 +61,8 @@ namespace C1.FendaRio.Rdl2008
         [C1TypeSerialization(C1TypeSerializationEnum.None)]
         private CustomPropertiesData SerializeCustomProperties
         {
-            get { return _customProperties.Serialize(); }
-            set { _customProperties.Deserialize(value); }
+            get { return _customProperties.GetSerializeData(); }
+            set { _customProperties.SetSerializeData(value); }
         }
         private bool ShouldSerializeCustomProperties() { return _customProperties.ShouldSerialize(); }
 
@@ -88,11 +88,11 @@ namespace C1.FendaRio.Rdl2008
 
         #endregion
 
-        internal string EvaluateLabel(RenderContext context)
+        internal string GetLabel(IScriptContext context)
         {
             // Null default: when the label is unset or evaluates to null, the result is an empty
             // string rather than null.
-            var value = ExpressionEvaluator.Evaluate(this, _label, context, _host, _labelIndex, null);
+            var value = RdlReportScriptEngine.GetObject(this, _label, context, _host, _labelIndex, null);
             return value != null ? value.ToString() : string.Empty;
         }
         /// <summary>
@@ -245,8 +245,8 @@ namespace C1.FendaRio.Rdl2008
         /// A member's name is its group's name, so two members with same-named groups report the
         /// same name.
         /// </summary>
-        string INamedItem.Name => _group?.Name;
-        ItemKind INamedItem.DataType => ItemKind.Chart;
+        string IDataObject.ScopeName => _group?.Name;
+        ScopeTypeEnum IDataObject.ScopeType => ScopeTypeEnum.Group;
         #endregion
 
         #region IScriptHostOwner
@@ -265,7 +265,7 @@ namespace C1.FendaRio.Rdl2008
         {
             List<IScriptHostOwner> children = new List<IScriptHostOwner>();
             children.Add(_group);
-            _sortExpressions._AddHosts(children);
+            foreach (SortExpression s in _sortExpressions) children.Add(s);
             foreach (ChartMember item in _members)
                 children.Add(item);
 
@@ -383,7 +383,7 @@ namespace C1.FendaRio.Rdl2008
         }
 
         #region Initialize
-        internal void CollectScriptHosts(List<IScriptHostOwner> children)
+        internal void AddScriptHostOwners(List<IScriptHostOwner> children)
         {
             _members.CollectScriptHosts(children);
         }
@@ -450,6 +450,7 @@ namespace C1.FendaRio.Rdl2008
         #endregion
     }
 
+#if !TRYCORE // ChartDataPointValues, ChartDataLabel, ChartMarker, ChartItemInLegend, ChartCustomProperties: 155's ChartDataPointValues.cs and ChartDataLabel.cs build them under TryCore
     /// <summary>
     /// <b>ChartDataPointValues</b> represents the values of a chart data point.
     /// </summary>
@@ -1336,4 +1337,5 @@ namespace C1.FendaRio.Rdl2008
         #endregion
     }
     #endregion
+#endif
 }
