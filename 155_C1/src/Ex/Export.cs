@@ -425,7 +425,7 @@ namespace C1.FenleVel.Export
     }
 
     /// <summary>The base of the formats' options forms: the provider whose format it sets up.</summary>
-    public class ExportOptionsFormBase : Form
+    public partial class ExportOptionsFormBase : Form
     {
         private ExportProvider _exportProvider;
 

@@ -299,12 +299,12 @@ namespace C1.TalleRen
 				{
 					switch (shape.LineSlant)
 					{
-						case LineSlantEnum.None:
+						case LineSlantEnum.NoSlant:
 							if (width < 20d || height < 20d)
 								drawBorder = false;
 							break;
-						case LineSlantEnum.Forward:
-						case LineSlantEnum.Backward:
+						case LineSlantEnum.Up:
+						case LineSlantEnum.Down:
 							if (width > 20d && height > 20d)
 								drawBorder = false;
 							break;
@@ -319,7 +319,7 @@ namespace C1.TalleRen
 				{
 					// normal line fields have no shape while larger line fields,
 					// will use rectangle shape to draw a border in layout page.
-					if (((LineShape)field.Shape).LineSlant != LineSlantEnum.None)
+					if (((LineShape)field.Shape).LineSlant != LineSlantEnum.NoSlant)
 					{
 						// A wider-than-tall line is drawn as a top border; otherwise it is drawn
 						// as a left border.
@@ -349,7 +349,7 @@ namespace C1.TalleRen
 			{
 				LineShape lshape = field.Shape as LineShape;
 				// Slanted lines never get a background fill.
-				if (lshape == null || lshape.LineSlant == LineSlantEnum.None)
+				if (lshape == null || lshape.LineSlant == LineSlantEnum.NoSlant)
 					style = this.Combine(style, baseStyle, string.Format("background:{0};", EncodeColor(field.BackColor)));
 			}
 

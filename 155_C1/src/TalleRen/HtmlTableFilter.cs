@@ -443,7 +443,7 @@ namespace C1.TalleRen
 			{
 				string side = string.Empty;
 				if (field.Shape != null && field.ShapeType == ShapeType.Line
-					&& ((LineShape)field.Shape).LineSlant != LineSlantEnum.None)
+					&& ((LineShape)field.Shape).LineSlant != LineSlantEnum.NoSlant)
 				{
 					// A line that is only nominally slanted but thin in one direction becomes a
 					// top border when wide and a left border when tall.
