@@ -10,7 +10,7 @@ using C1.Win;
 namespace C1.FenleVel
 {
     /// <summary>The pages an export or print covers: all, a list of page numbers, or a range.</summary>
-    public class OutputRange
+    public partial class OutputRange
     {
         /// <summary>Every page.</summary>
         public static readonly OutputRange All = new OutputRange();

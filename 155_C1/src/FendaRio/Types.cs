@@ -126,32 +126,32 @@ namespace C1.FendaRio
         /// </summary>
         public override string ToString()
         {
-            return _value.ToString(Utils.FloatFormatInfo) + ReportSizeTypeToString(_units);
+            return _value.ToString(C1.FenleVel.Utils.FloatFormatInfo) + ReportSizeTypeToString(_units);
         }
 
         public double ToCentimeters()
         {
-            return Utils.ConvertUnits(_value, ReportSizeTypeToUnit(_units), UnitTypeEnum.Cm);
+            return C1.FenleVel.Utils.ConvertUnits(_value, ReportSizeTypeToUnit(_units), UnitTypeEnum.Cm);
         }
 
         public double ToInches()
         {
-            return Utils.ConvertUnits(_value, ReportSizeTypeToUnit(_units), UnitTypeEnum.Inch);
+            return C1.FenleVel.Utils.ConvertUnits(_value, ReportSizeTypeToUnit(_units), UnitTypeEnum.Inch);
         }
 
         public double ToMillimeters()
         {
-            return Utils.ConvertUnits(_value, ReportSizeTypeToUnit(_units), UnitTypeEnum.Mm);
+            return C1.FenleVel.Utils.ConvertUnits(_value, ReportSizeTypeToUnit(_units), UnitTypeEnum.Mm);
         }
 
         public double ToPoints()
         {
-            return Utils.ConvertUnits(_value, ReportSizeTypeToUnit(_units), UnitTypeEnum.Point);
+            return C1.FenleVel.Utils.ConvertUnits(_value, ReportSizeTypeToUnit(_units), UnitTypeEnum.Point);
         }
 
         public double ToDoc()
         {
-            return Utils.ConvertUnits(_value, ReportSizeTypeToUnit(_units), UnitTypeEnum.Document);
+            return C1.FenleVel.Utils.ConvertUnits(_value, ReportSizeTypeToUnit(_units), UnitTypeEnum.Document);
         }
 
         public Unit ToUnit()
@@ -165,7 +165,7 @@ namespace C1.FendaRio
         /// </summary>
         public int ToPixels(float dpi)
         {
-            return Utils.Round(Utils.ConvertUnits(_value, ReportSizeTypeToUnit(_units), UnitTypeEnum.Pixel, 0f, dpi));
+            return C1.FenleVel.Utils.Round(C1.FenleVel.Utils.ConvertUnits(_value, ReportSizeTypeToUnit(_units), UnitTypeEnum.Pixel, 0f, dpi));
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -176,7 +176,7 @@ namespace C1.FendaRio
 
         public double Convert(UnitTypeEnum toUnits)
         {
-            return Utils.ConvertUnits(_value, ReportSizeTypeToUnit(_units), toUnits);
+            return C1.FenleVel.Utils.ConvertUnits(_value, ReportSizeTypeToUnit(_units), toUnits);
         }
 
         /// <summary>

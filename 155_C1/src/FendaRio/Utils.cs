@@ -11,7 +11,7 @@ namespace C1.FendaRio
     /// Converts property values to and from their text form, using a fixed lookup of supported CLR
     /// types.
     /// </summary>
-    internal static class Utils
+    internal static partial class Utils
     {
         private static readonly Dictionary<Type, TypeRec> s_TypesInfo;
 

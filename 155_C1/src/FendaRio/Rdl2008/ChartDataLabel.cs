@@ -147,7 +147,7 @@ namespace C1.FendaRio.Rdl2008
 		{
 			// The label is evaluated as an object and only then formatted with the caller's format
 			// string, so numeric or date results keep their type until formatting.
-			return Utils.Format(Scripting.RdlReportScriptEngine.GetObject(this, _label, context, _host, 1, c_DefLabel), format);
+			return C1.FendaRio.Utils.Format(Scripting.RdlReportScriptEngine.GetObject(this, _label, context, _host, 1, c_DefLabel), format);
 		}
 
 		internal bool GetVisible(Scripting.IScriptContext context)
@@ -622,7 +622,7 @@ namespace C1.FendaRio.Rdl2008
 			/// </summary>
 			internal string RS(object value)
 			{
-				return Utils.ObjToRdlString(value);
+				return C1.FendaRio.Utils.ObjToRdlString(value);
 			}
 
 			internal void SetString(Scripting.IScriptContext context, System.Windows.Forms.DataVisualization.Charting.DataPointCustomProperties ccs, string propName, RdlString propValue, int propHostIndex)

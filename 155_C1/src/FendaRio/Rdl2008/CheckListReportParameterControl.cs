@@ -66,7 +66,7 @@ namespace C1.FendaRio.Rdl2008
             // values are dropped.
             foreach (object v in checkedValues)
                 for (int i = 0; i < m_clbValue.Items.Count; i++)
-                    if (Utils.CompareObjects((m_clbValue.Items[i] as ComboItem).Value, v) == 0)
+                    if (C1.FenleVel.Utils.CompareObjects((m_clbValue.Items[i] as ComboItem).Value, v) == 0)
                     {
                         m_clbValue.SetItemCheckState(i, CheckState.Checked);
                         break;
@@ -94,7 +94,7 @@ namespace C1.FendaRio.Rdl2008
                 values = new object[] { Parameter.Value };
             for (int j = 0; j < values.Length; j++)
                 for (int i = 0; i < m_clbValue.Items.Count; i++)
-                    if (Utils.IsObjectsEquals((m_clbValue.Items[i] as ComboItem).Value, values[j]))
+                    if (C1.FendaRio.Utils.IsObjectsEquals((m_clbValue.Items[i] as ComboItem).Value, values[j]))
                         m_clbValue.SetItemCheckState(i, CheckState.Checked);
         }
 

@@ -63,7 +63,7 @@ namespace C1.FendaRio.Rdl2008
             if (v != null)
             {
                 for (int i = 0; i < m_cbValue.Items.Count; i++)
-                    if (Utils.CompareObjects((m_cbValue.Items[i] as ComboItem).Value, v) == 0)
+                    if (C1.FenleVel.Utils.CompareObjects((m_cbValue.Items[i] as ComboItem).Value, v) == 0)
                     {
                         m_cbValue.SelectedIndex = i;
                         break;

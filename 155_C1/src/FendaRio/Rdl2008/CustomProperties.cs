@@ -377,7 +377,7 @@ namespace C1.FendaRio.Rdl2008
 				object val = p.FieldInfo.GetValue(this);
 				// Only values that differ from the default are written, so a property at its
 				// default never appears in the data.
-				if (!Utils.IsObjectsEquals(val, p.DefaultValue))
+				if (!C1.FendaRio.Utils.IsObjectsEquals(val, p.DefaultValue))
 				{
 					data.Add(p.Name, p.TypeConverter.ConvertToString(val));
 				}

@@ -277,7 +277,7 @@ namespace C1.FendaRio.Rdl2008
 				do
 				{
 					index = ( last - start ) / 2 + start;
-					int c = Utils.CompareObjects( this[ index ].Value, value );
+					int c = C1.FenleVel.Utils.CompareObjects( this[ index ].Value, value );
 					// Negating the comparison lets one search serve descending lists, whose items
 					// run from largest to smallest.
 					if ( SortDirection == SortDirection.Descending )
@@ -405,7 +405,7 @@ namespace C1.FendaRio.Rdl2008
 			}
 			public bool IsValuesEqual( object[] values )
 			{
-				return Utils.IsListsEqual( Values, values );
+				return C1.FendaRio.Utils.IsListsEqual( Values, values );
 			}
 		}
 
@@ -734,7 +734,7 @@ namespace C1.FendaRio.Rdl2008
 					// group keep a null RecursiveParent.
 					foreach ( GroupLink groupLink in groupLinks )
 					{
-						if ( Utils.CompareObjects( groupLink.Values[ 0 ], value ) == 0 )
+						if ( C1.FenleVel.Utils.CompareObjects( groupLink.Values[ 0 ], value ) == 0 )
 						{
 							groupLink.DataNode.AddRecursiveChildren( dataHolder.Nodes[ scriptContext.Position ] );
 							dataHolder.Nodes[ scriptContext.Position ].RecursiveParent = groupLink.DataNode;

@@ -38,8 +38,8 @@ namespace C1.FendaRio.Rdl2008
         {
             object v = Parameter.Value;
             // A null or non-numeric value leaves the text as it was.
-            if (Utils.IsNumber(v))
-                m_tbValue.Text = Utils.AsNumber(v).ToString();
+            if (C1.FenleVel.Utils.IsNumber(v))
+                m_tbValue.Text = C1.FenleVel.Utils.AsNumber(v).ToString();
         }
 
         internal override void InternalCopyValueFromControl()

@@ -37,8 +37,8 @@ namespace C1.FendaRio.Rdl2008
         internal override void InternalCopyValueToControl()
         {
             object v = Parameter.Value;
-            if (Utils.IsNumber(v))
-                m_nudValue.Value = (int)Utils.AsNumber(v);
+            if (C1.FenleVel.Utils.IsNumber(v))
+                m_nudValue.Value = (int)C1.FenleVel.Utils.AsNumber(v);
         }
 
         internal override void InternalCopyValueFromControl()

@@ -267,8 +267,8 @@ namespace C1.FendaRio.Rdl2008
 		{
 			// Scales the device pixel size to screen DPI, e.g. 600px at 600 DPI becomes 96px at 96
 			// DPI, so the chart layout matches what it looks like on screen.
-			int width = Utils.Round(Utils.ConvertUnits(drawParams.DrawInnerPx.Width, UnitTypeEnum.Pixel, UnitTypeEnum.Pixel, graphics.DpiX, GraphicsUtils.ScreenDpiX));
-			int height = Utils.Round(Utils.ConvertUnits(drawParams.DrawInnerPx.Height, UnitTypeEnum.Pixel, UnitTypeEnum.Pixel, graphics.DpiY, GraphicsUtils.ScreenDpiY));
+			int width = C1.FenleVel.Utils.Round(C1.FenleVel.Utils.ConvertUnits(drawParams.DrawInnerPx.Width, UnitTypeEnum.Pixel, UnitTypeEnum.Pixel, graphics.DpiX, GraphicsUtils.ScreenDpiX));
+			int height = C1.FenleVel.Utils.Round(C1.FenleVel.Utils.ConvertUnits(drawParams.DrawInnerPx.Height, UnitTypeEnum.Pixel, UnitTypeEnum.Pixel, graphics.DpiY, GraphicsUtils.ScreenDpiY));
 
 			Image img = RenderObject.BuildChartImage(width, height);
 

@@ -16,8 +16,8 @@ namespace C1.FendaRio.Rdl2008
 	{
 		static ReportParameterControl()
 		{
-			s_SuccessImage = Utils.GetResourceImage("Success.png");
-			s_FailedImage = Utils.GetResourceImage("Failed.png");
+			s_SuccessImage = C1.FendaRio.Utils.GetResourceImage("Success.png");
+			s_FailedImage = C1.FendaRio.Utils.GetResourceImage("Failed.png");
 		}
 
 		public ReportParameterControl()

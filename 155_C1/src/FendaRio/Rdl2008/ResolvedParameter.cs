@@ -62,7 +62,7 @@ namespace C1.FendaRio.Rdl2008
 			{
 				for ( int i = 0; i < _validValues.Length; i++ )
 				{
-					if ( Utils.IsObjectsEquals( _validValues[ i ], value ) )
+					if ( C1.FendaRio.Utils.IsObjectsEquals( _validValues[ i ], value ) )
 						return _validValuesLabels[ i ];
 				}
 			}
@@ -79,7 +79,7 @@ namespace C1.FendaRio.Rdl2008
 			// _validValues must be set through SetValidValues first.
 			for ( int i = 0; i < _validValues.Length; i++ )
 			{
-				if ( Utils.IsObjectsEquals( _validValues[ i ], value ) )
+				if ( C1.FendaRio.Utils.IsObjectsEquals( _validValues[ i ], value ) )
 					return i;
 			}
 			return -1;

@@ -125,10 +125,10 @@ namespace C1.FendaRio.Rdl2008
 				}
 				else
 				{
-					_dataType = Utils.GetObjDataType(value.Value);
+					_dataType = C1.FendaRio.Utils.GetObjDataType(value.Value);
 					// A null result becomes an empty string, so the first-character check below is
 					// safe.
-					_text = Utils.ObjToRdlString(value.Value);
+					_text = C1.FendaRio.Utils.ObjToRdlString(value.Value);
 					if (_text == null)
 					{
 						_text = string.Empty;
@@ -178,7 +178,7 @@ namespace C1.FendaRio.Rdl2008
 				{
 					// Constant mode, and Auto text without a leading "=", are parsed as a literal
 					// of the stored data type.
-					_value = new RdlObject(false, Utils.RdlStringToObj(_text, _dataType), null);
+					_value = new RdlObject(false, C1.FendaRio.Utils.RdlStringToObj(_text, _dataType), null);
 				}
 			}
 

@@ -735,7 +735,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return true;
 			}
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(string).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(string).Name);
 			return false;
 		}
 
@@ -777,7 +777,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return true;
 			}
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(string).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(string).Name);
 			return false;
 		}
 
@@ -819,7 +819,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return true;
 			}
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(Color).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(Color).Name);
 			return false;
 		}
 
@@ -862,7 +862,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				return true;
 			}
 
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(bool).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(bool).Name);
 			return false;
 		}
 
@@ -904,7 +904,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return true;
 			}
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(int).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(int).Name);
 			return false;
 		}
 
@@ -946,7 +946,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return true;
 			}
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(int).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(int).Name);
 			return false;
 		}
 		
@@ -987,7 +987,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return true;
 			}
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(T).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(T).Name);
 			return false;
 		}
 
@@ -1028,7 +1028,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return true;
 			}
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(ReportSize).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(ReportSize).Name);
 			return false;
 		}
 
@@ -1089,9 +1089,9 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				res = (bool)value;
 				return true;
 			}
-			if (Utils.IsNumber(value))
+			if (C1.FenleVel.Utils.IsNumber(value))
 			{
-				res = ((int)Utils.AsNumber(value) != 0);
+				res = ((int)C1.FenleVel.Utils.AsNumber(value) != 0);
 				return true;
 			}
 			string str = value.ToString();
@@ -1121,12 +1121,12 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				res = 0;
 				return true;
 			}
-			if (Utils.IsNumber(value))
+			if (C1.FenleVel.Utils.IsNumber(value))
 			{
-				res = (int)Utils.AsNumber(value);
+				res = (int)C1.FenleVel.Utils.AsNumber(value);
 				return true;
 			}
-			if (!Int32.TryParse(value.ToString(), NumberStyles.Any, Utils.FloatFormatInfo, out res))
+			if (!Int32.TryParse(value.ToString(), NumberStyles.Any, C1.FenleVel.Utils.FloatFormatInfo, out res))
 			{
 				return false;
 			}
@@ -1140,9 +1140,9 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				res = 0;
 				return true;
 			}
-			if (Utils.IsNumber(value))
+			if (C1.FenleVel.Utils.IsNumber(value))
 			{
-				res = Utils.AsNumber(value);
+				res = C1.FenleVel.Utils.AsNumber(value);
 				return true;
 			}
 			
@@ -1158,7 +1158,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				return true;
 			}
 
-			if (!Double.TryParse(str, NumberStyles.Any, Utils.FloatFormatInfo, out res))
+			if (!Double.TryParse(str, NumberStyles.Any, C1.FenleVel.Utils.FloatFormatInfo, out res))
 			{
 				return false;
 			}
@@ -1172,9 +1172,9 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				res = 0;
 				return true;
 			}
-			if (Utils.IsNumber(value))
+			if (C1.FenleVel.Utils.IsNumber(value))
 			{
-				res = Utils.AsNumber(value);
+				res = C1.FenleVel.Utils.AsNumber(value);
 				return true;
 			}
 			if (value is DateTime)
@@ -1195,7 +1195,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				return true;
 			}
 
-			if (Double.TryParse(str, NumberStyles.Any, Utils.FloatFormatInfo, out res))
+			if (Double.TryParse(str, NumberStyles.Any, C1.FenleVel.Utils.FloatFormatInfo, out res))
 			{
 				return true;
 			}

@@ -21,6 +21,7 @@ namespace C1.FenleVel.Export
     using XLLineStyle = C1.ZenraFen.XLLineStyleEnum;
     using XLAlignHorz = C1.ZenraFen.XLAlignHorzEnum;
     using XLAlignVert = C1.ZenraFen.XLAlignVertEnum;
+    using LongOperationEventArgs = C1.FenleVel.LongOperationEventArgs;
 
     #region Exporter
     /// <summary>Represents a Microsoft Excel book file exporter.</summary>
