@@ -1,5 +1,4 @@
 using C1.FenleVel;
-using C1.FendaRio.Data;
 
 namespace C1.FendaRio
 {

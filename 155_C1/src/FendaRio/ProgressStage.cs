@@ -1,7 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using C1.FendaRio.Data;
-using C1.FendaRio.Serializer;
 using C1.FenleVel;
 
 namespace C1.FendaRio

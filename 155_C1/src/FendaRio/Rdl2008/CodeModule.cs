@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Drawing.Design;
 
 using C1.FenleVel;
-using C1.FendaRio.Rdl2008.Common;
 using C1.FendaRio.Rdl2008.Scripting;
 using C1.FenleVel.Serialization;
 

@@ -70,7 +70,7 @@ namespace C1.FendaRio.Rdl2008
         /// </summary>
         string GetNoRowsMessage()
         {
-            return RdlReportScriptEngine.GetString(this, _noRowsMessage, CurrentContext, _host);
+            return RdlReportScriptEngine.GetString(this, _noRowsMessage, CurrentContext, _host, DataRegionHostBase.c_NoRowsMessage, null);
         }
 
         #endregion

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using C1.FendaRio.Rdl2008.Common;
 using C1.FendaRio.Rdl2008.Scripting;
 using C1.FenleVel;
 using C1.FendaRio.Rdl2008;

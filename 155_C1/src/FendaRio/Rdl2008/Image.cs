@@ -64,7 +64,7 @@ namespace C1.FendaRio.Rdl2008
             RenderImage ri = new RenderImage(Doc);
             // A null value or a value of the wrong type for the source leaves the picture empty,
             // but it still gets its style and box.
-            object data = RdlReportScriptEngine.GetObject(this, _value, CurrentContext, _host);
+            object data = RdlReportScriptEngine.GetObject(this, _value, CurrentContext, _host, ImageHostBase.c_Value, null);
             if (data != null)
             {
                 switch (_source)

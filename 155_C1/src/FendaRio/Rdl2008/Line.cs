@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using C1.FenleVel;
-using C1.FendaRio.Rdl2008.Serialization;
 using C1.FendaRio.Rdl2008.Scripting;
 
 namespace C1.FendaRio.Rdl2008

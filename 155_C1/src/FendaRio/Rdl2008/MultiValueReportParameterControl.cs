@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using C1.FendaRio.Rdl2008.Common;
 using C1.FendaRio.Rdl2008.Scripting;
 using C1.FenleVel;
 using C1.FendaRio.Rdl2008;
@@ -56,29 +55,29 @@ namespace C1.FendaRio.Rdl2008
                 return null;
             switch (ParameterDef.DataType)
             {
-                case C1.FendaRio.Rdl2008.Common.DataType.Boolean:
+                case C1.FendaRio.DataType.Boolean:
                     bool b = false;
                     if (RdlReportScriptEngine.ToBool(s, ref b))
                         v = b;
                     break;
-                case C1.FendaRio.Rdl2008.Common.DataType.DateTime:
+                case C1.FendaRio.DataType.DateTime:
                     // The start value is discarded; v is set only when parsing succeeds.
                     DateTime dt = DateTime.Now;
                     if (RdlReportScriptEngine.ToDateTime(s, ref dt))
                         v = dt;
                     break;
-                case C1.FendaRio.Rdl2008.Common.DataType.Float:
+                case C1.FendaRio.DataType.Float:
                     double d = 0;
                     if (RdlReportScriptEngine.ToFloat(s, ref d))
                         v = d;
                     break;
-                case C1.FendaRio.Rdl2008.Common.DataType.Integer:
+                case C1.FendaRio.DataType.Integer:
                     int i = 0;
                     if (RdlReportScriptEngine.ToInt(s, ref i))
                         v = i;
                     break;
                 // A data type not listed leaves v null and is reported as invalid.
-                case C1.FendaRio.Rdl2008.Common.DataType.String:
+                case C1.FendaRio.DataType.String:
                     v = s;
                     break;
             }
@@ -144,11 +143,11 @@ namespace C1.FendaRio.Rdl2008
                 return;
             switch (ParameterDef.DataType)
             {
-                case C1.FendaRio.Rdl2008.Common.DataType.Integer:
+                case C1.FendaRio.DataType.Integer:
                     if (e.KeyChar >= '0' && e.KeyChar <= '9')
                         return;
                     break;
-                case C1.FendaRio.Rdl2008.Common.DataType.Float:
+                case C1.FendaRio.DataType.Float:
                     // Separators may be longer than one character; IndexOf accepts any character
                     // from them. No minus sign can be typed for Float or Integer.
                     if (System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.IndexOf(e.KeyChar) != -1 ||

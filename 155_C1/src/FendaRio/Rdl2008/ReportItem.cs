@@ -129,12 +129,12 @@ using SmartAssembly.Attributes;
 
 		internal string GetDocumentMapLabel(string defaultValue)
 		{
-			return RdlReportScriptEngine.GetString(this, _documentMapLabel, CurrentContext, _host, (int)ContextProperty.DocumentMapLabel, defaultValue);
+			return RdlReportScriptEngine.GetString(this, _documentMapLabel, CurrentContext, _host, ReportItemHostBase.c_DocumentMapLabel, defaultValue);
 		}
 
 		internal string GetBookMark(string defaultValue)
 		{
-			return RdlReportScriptEngine.GetString(this, _bookmark, CurrentContext, _host, (int)ContextProperty.Bookmark, defaultValue);
+			return RdlReportScriptEngine.GetString(this, _bookmark, CurrentContext, _host, ReportItemHostBase.c_Bookmark, defaultValue);
 		}
 
 		internal double ToRU(ReportSize size)
@@ -979,17 +979,17 @@ using SmartAssembly.Attributes;
 
 		internal string GetCaption(IScriptContext context)
 		{
-			return RdlReportScriptEngine.GetString(this, _caption, context, _host, (int)ContextProperty.Caption, c_DefCaption);
+			return RdlReportScriptEngine.GetString(this, _caption, context, _host, ChartAxisTitleHostBase.c_Caption, c_DefCaption);
 		}
 
 		internal ChartAxisTitlePosition GetPosition(IScriptContext context)
 		{
-			return RdlReportScriptEngine.GetEnum(this, _position, context, _host, (int)ContextProperty.Position, (ChartAxisTitlePosition)c_DefPosition);
+			return RdlReportScriptEngine.GetEnum(this, _position, context, _host, ChartAxisTitleHostBase.c_Position, (ChartAxisTitlePosition)c_DefPosition);
 		}
 
 		internal ChartTextOrientation GetTextOrientation(IScriptContext context)
 		{
-			return RdlReportScriptEngine.GetEnum(this, _textOrientation, context, _host, (int)ContextProperty.TextOrientation, (ChartTextOrientation)c_DefTextOrientation);
+			return RdlReportScriptEngine.GetEnum(this, _textOrientation, context, _host, ChartAxisTitleHostBase.c_TextOrientation, (ChartTextOrientation)c_DefTextOrientation);
 		}
 
 		public void AssignFrom(ChartAxisTitle source)

@@ -348,8 +348,8 @@ namespace C1.FendaRio.Rdl2008
 
 		private ReportParameterResolvedInfo _reportParameterRI;
 
-		private static readonly Image s_SuccessImage;
-		private static readonly Image s_FailedImage;
+		private static readonly System.Drawing.Image s_SuccessImage;
+		private static readonly System.Drawing.Image s_FailedImage;
 	}
 #pragma warning restore CS0618 // Type or member is obsolete
 }

@@ -34,7 +34,7 @@ namespace C1.FendaRio.Rdl2008
 		/// </summary>
 		internal bool GetValue( IScriptContext context, out object v )
 		{
-			return RdlReportScriptEngine.GetObject( this, _value, context, _host, AllowImplicitProperty.Value, out v );
+			return RdlReportScriptEngine.GetObject( this, _value, context, _host, SortExpressionHostBase.c_Value, out v );
 		}
 
 		/// <summary>

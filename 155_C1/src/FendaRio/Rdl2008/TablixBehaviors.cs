@@ -42,7 +42,7 @@ namespace C1.FendaRio.Rdl2008
 		{
 			// Only AutoSize images get a growable height; every other sizing mode, or a null row
 			// height, takes the fixed-height default path.
-			if (rowHeight == null || ((Image)reportItem).Sizing != C1.FendaRio.Rdl2008.Image.ImageSizingEnum.AutoSize)
+			if (rowHeight == null || ((Image)reportItem).Sizing != ImageSizing.AutoSize)
 			{
 				base.Do(reportItem, renderResult, rowHeight);
 				return;

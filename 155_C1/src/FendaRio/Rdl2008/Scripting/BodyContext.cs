@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using C1.TalleRen;
 using C1.FenleVel;
 using static C1.FenleVel.Localization.Strings;
+using FendaRioReportStrings = C1.FenleVel.Localization.Strings.FendaRioReportStrings;
 
 namespace C1.FendaRio.Rdl2008.Scripting
 {
@@ -690,7 +691,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 
             // A recursive aggregate needs a single scope data node, so it cannot use the combined
             // records of two data nodes.
-            if (recursive == AggregateRecursive.None)
+            if (recursive == AggregateRecursive.Simple)
             {
                 context = new DataAggregateContext(this, aggregate, dataSet, records);
             }
@@ -718,7 +719,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 
             if (!GetScope(scope, out records, out dataSet, out scopeDataNode, out curDataNode)) return null;
 
-            if (recursive == AggregateRecursive.None)
+            if (recursive == AggregateRecursive.Simple)
             {
                 return records.Count;
             }

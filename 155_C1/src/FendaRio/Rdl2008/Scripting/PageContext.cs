@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using System.Windows.Controls;
 using C1.FenleVel;
 using C1.TalleRen;
 using C1.FenleVel.Localization;
@@ -195,7 +194,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				}
 				// A recursive aggregate walks the node and its recursive children; a plain one
 				// uses only the node's own records.
-				if (recursive == AggregateRecursive.None)
+				if (recursive == AggregateRecursive.Simple)
 				{
 					ctx = new DataAggregateContext(this, aggregate, node.DataSet, node.Records);
 				}
@@ -223,7 +222,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return null;
 			}
-			if (recursive == AggregateRecursive.None)
+			if (recursive == AggregateRecursive.Simple)
 			{
 				// Only the node's own records are counted; GetCountRows also adds the recursive
 				// children, e.g. 3 own records plus children holding 2 and 4 give 9.

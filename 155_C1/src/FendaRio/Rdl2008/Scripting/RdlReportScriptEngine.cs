@@ -14,7 +14,6 @@ using System.CodeDom.Compiler;
 
 using C1.FenleVel;
 using C1.TalleRen;
-using C1.TalleRen.Data;
 using Microsoft.VisualBasic;
 
 using C1.FenleVel.Localization;
@@ -573,7 +572,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 					else
 					{
 						string fieldName			= "_" + Char.ToLower(curr.Name[0]) + curr.Name.Substring(1);
-						FieldInfo field				= ownerType.GetField(fieldName, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
+						System.Reflection.FieldInfo field				= ownerType.GetField(fieldName, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
 						if (field != null)
 						{
 							RdlProp rp				= field.GetValue(hostOwner) as RdlProp;

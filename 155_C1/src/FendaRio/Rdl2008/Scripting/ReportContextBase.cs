@@ -2,7 +2,6 @@
 
 using System;
 using System.Windows;
-using System.Windows.Controls;
 using C1.FenleVel;
 using C1.TalleRen;
 using C1.FenleVel.Localization;

@@ -1,7 +1,6 @@
 #pragma warning disable 1591
 
 using System.Windows;
-using System.Windows.Controls;
 using C1.FenleVel;
 using C1.TalleRen;
 using C1.FenleVel.Localization;
