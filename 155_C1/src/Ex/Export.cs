@@ -200,8 +200,9 @@ namespace C1.FenleVel.Export
         }
     }
 
-    /// <summary>The export formats the engine knows.</summary>
-    public static partial class ExportProviders
+    /// <summary>The export formats the engine knows (a collection of them: RegisteredProviders is the one the
+    /// documents share).</summary>
+    public partial class ExportProviders : ExportProviderCollection
     {
         public static readonly C1dExportProvider C1dExportProvider = new C1dExportProvider();
         public static readonly C1dbExportProvider C1dbExportProvider = new C1dbExportProvider();
@@ -211,16 +212,16 @@ namespace C1.FenleVel.Export
         public static readonly XlsxExportProvider XlsxExportProvider = new XlsxExportProvider();
         public static readonly XpsExportProvider XpsExportProvider = new XpsExportProvider();
 
-        private static ExportProviderCollection _registered;
+        private static ExportProviders _registered;
 
         /// <summary>Every provider above and the report's formats, in PreferredOrdinal order.</summary>
-        public static ExportProviderCollection RegisteredProviders
+        public static ExportProviders RegisteredProviders
         {
             get
             {
                 if (_registered == null)
                 {
-                    ExportProviderCollection c = new ExportProviderCollection();
+                    ExportProviders c = new ExportProviders();
                     c.Add(C1dExportProvider);
                     c.Add(C1dbExportProvider);
                     c.Add(C1dxExportProvider);

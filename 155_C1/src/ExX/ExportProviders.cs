@@ -162,7 +162,7 @@ namespace C1.FenleVel.Export
         }
     }
 
-    public static partial class ExportProviders
+    public partial class ExportProviders
     {
         public static readonly PdfExportProvider PdfExportProvider = new PdfExportProvider();
         public static readonly HtmlExportProvider HtmlExportProvider = new HtmlExportProvider();

@@ -17,7 +17,7 @@ namespace C1.FendaRio.Rdl2008
 	public class RenderRdlChart : RenderObject, System.IDisposable
 	{
 		private byte[] _chartData;
-		private Image _cachedImage;
+		private System.Drawing.Image _cachedImage;
 		/// <summary>
 		/// Holds the stream behind _cachedImage; GDI+ needs that stream for as long as the image
 		/// exists, so both are disposed together.
@@ -176,7 +176,7 @@ namespace C1.FendaRio.Rdl2008
 			DisposeCachedImage();
 		}
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		public Image BuildChartImage(int width, int height)
+		public System.Drawing.Image BuildChartImage(int width, int height)
 		{
 			if (!HasChartData) return null;
 			// The cache holds one size only; a request at a new size replaces the cached image.
@@ -208,7 +208,7 @@ namespace C1.FendaRio.Rdl2008
 						// The stream is rewound so that Image.FromStream reads from the start.
 						_cachedImageStream.Seek(0, SeekOrigin.Begin);
 
-						_cachedImage = Image.FromStream(_cachedImageStream);
+						_cachedImage = System.Drawing.Image.FromStream(_cachedImageStream);
 						_cachedImageWidth = width;
 						_cachedImageHeight = height;
                         return _cachedImage;
@@ -270,7 +270,7 @@ namespace C1.FendaRio.Rdl2008
 			int width = C1.FenleVel.Utils.Round(C1.FenleVel.Utils.ConvertUnits(drawParams.DrawInnerPx.Width, UnitTypeEnum.Pixel, UnitTypeEnum.Pixel, graphics.DpiX, GraphicsUtils.ScreenDpiX));
 			int height = C1.FenleVel.Utils.Round(C1.FenleVel.Utils.ConvertUnits(drawParams.DrawInnerPx.Height, UnitTypeEnum.Pixel, UnitTypeEnum.Pixel, graphics.DpiY, GraphicsUtils.ScreenDpiY));
 
-			Image img = RenderObject.BuildChartImage(width, height);
+			System.Drawing.Image img = RenderObject.BuildChartImage(width, height);
 
 			if (img != null)
 				ImageUtils.Draw(this, img, graphics, drawParams.ContentClip, drawParams.DrawInnerPx, Document != null && Document.EmfType == EmfType.EmfOnly, false);
