@@ -175,7 +175,7 @@ namespace C1.TalleRen
 					// An empty field still produces output when it has a visible background or a
 					// border. It is drawn to a bitmap of its pixel size, at least 1x1.
 					if (!field.BackColor.IsColorTransparent() 
-						|| field.BorderStyle != BorderStyleEnum.None)
+						|| field.BorderStyle != BorderStyleEnum.Transparent)
 					{
 						if (rc.Width <= 0)
 						{
@@ -197,7 +197,7 @@ namespace C1.TalleRen
 							{
 								using (var backBrush = new SolidBrush(field.BackColor.FromWpfColor()))
 									g.FillRectangle(backBrush, 0, 0, wid, hei);
-								if (field.BorderStyle != BorderStyleEnum.None)
+								if (field.BorderStyle != BorderStyleEnum.Transparent)
 								{
 									using (var borderPen = new Pen(field.BorderColor.FromWpfColor(), 1))
 									{

@@ -61,7 +61,7 @@ namespace C1.TalleRen
 				sw.WriteLine(@"{\sp{\sn fFilled}{\sv 0}}");
 			}
 			// line color and style
-			if (field.BorderStyle != BorderStyleEnum.None)
+			if (field.BorderStyle != BorderStyleEnum.Transparent)
 			{
 				sw.WriteLine(@"{\sp{\sn fLine}{\sv 1}}");
 				sw.WriteLine(@"{{\sp{{\sn lineColor}}{{\sv {0}}}}}",
@@ -113,7 +113,7 @@ namespace C1.TalleRen
 						break;
 					case ShapeType.Line:
 						LineShape ls = (LineShape)field.Shape;
-						if (ls.LineSlant == LineSlantEnum.None)
+						if (ls.LineSlant == LineSlantEnum.NoSlant)
 							shapeType = 0;
 						else
 						{

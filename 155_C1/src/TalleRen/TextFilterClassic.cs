@@ -58,7 +58,7 @@ namespace C1.TalleRen
 			// their value.
 			if (field.RTF)
 				text = RtfUtil.RtfToPlainText(text);
-			if (field.CheckBox != CheckBoxEnum.None && field.Value is bool)
+			if (field.CheckBox != CheckBoxEnum.NoCheckBox && field.Value is bool)
 				text = field.Value.ToString();
 			_pageBuffer.Add(field, rc.X, rc.Y, text);
 		}
