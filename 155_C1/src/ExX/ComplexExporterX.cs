@@ -76,6 +76,23 @@ namespace C1.FenleVel.Export
             sb.Replace(open + "PrintedDateTime" + close, DateTime.Now.ToString(CultureInfo.CurrentCulture));
         }
 
+        /// <summary>How a hyperlink in <paramref name="style"/> shows in <paramref name="state"/>: the style's
+        /// active, hover or visited attributes when the state has that flag and the style sets them (in that order),
+        /// else its normal HyperlinkAttrs; null when the style sets none.</summary>
+        protected internal C1HyperlinkAttrs GetHyperlinkAttrs(Style style, C1.FenleVel.Scripting.IScriptContext context, C1HyperlinkStateEnum state)
+        {
+            if (style == null)
+                return null;
+            C1HyperlinkAttrs attrs = null;
+            if ((state & C1HyperlinkStateEnum.Active) != 0)
+                attrs = style.ActiveHyperlinkAttrs;
+            if (attrs == null && (state & C1HyperlinkStateEnum.Hover) != 0)
+                attrs = style.HoverHyperlinkAttrs;
+            if (attrs == null && (state & C1HyperlinkStateEnum.Visited) != 0)
+                attrs = style.VisitedHyperlinkAttrs;
+            return attrs ?? style.HyperlinkAttrs;
+        }
+
         /// <summary>The name of the bookmark at the start of a page written: from the number the document gives
         /// the page (what a link to the page knows of it), or, for a page with no number, its place in the output.</summary>
         protected internal static string GetNewPageBookmark(int pageNo, int pageIndex)

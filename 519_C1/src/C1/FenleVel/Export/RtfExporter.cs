@@ -393,7 +393,7 @@ namespace C1.FenleVel.Export
 
 					if (null != hyperlink)
 					{
-						C1HyperlinkAttrs attribs = GetHyperlinkAttributes(textStyle, context, hyperlink.State);
+						C1HyperlinkAttrs attribs = GetHyperlinkAttrs(textStyle, context, hyperlink.State);
 						if (attribs is C1HyperlinkTextAttrs)
 						{
 							rtfStr.ForeColor = Utils.FromWpfColor(((C1HyperlinkTextAttrs)attribs).ForeColor);
@@ -443,7 +443,7 @@ namespace C1.FenleVel.Export
 				RtfString rtfStr = ConvertStyleToRtf(curStr.ToString(), textStyle, context);
 				if (null != hyperlink)
 				{
-					C1HyperlinkAttrs attribs = GetHyperlinkAttributes(textStyle, context, hyperlink.State);
+					C1HyperlinkAttrs attribs = GetHyperlinkAttrs(textStyle, context, hyperlink.State);
 					if (attribs is C1HyperlinkTextAttrs)
 					{
 						rtfStr.ForeColor = Utils.FromWpfColor(((C1HyperlinkTextAttrs)attribs).ForeColor);
@@ -582,7 +582,7 @@ namespace C1.FenleVel.Export
 
 			if (null != r.Hyperlink)
 			{
-				C1HyperlinkAttrs attribs = GetHyperlinkAttributes(r.Style, r.FirstFragment, r.Hyperlink.State);
+				C1HyperlinkAttrs attribs = GetHyperlinkAttrs(r.Style, r.FirstFragment, r.Hyperlink.State);
 				if (attribs is C1HyperlinkTextAttrs)
 				{
 					foreach (RtfObject child in res.Content)
