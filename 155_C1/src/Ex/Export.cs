@@ -10,7 +10,7 @@ using C1.Win;
 namespace C1.FenleVel
 {
     /// <summary>The pages an export or print covers: all, a list of page numbers, or a range.</summary>
-    public class OutputRange
+    public partial class OutputRange
     {
         /// <summary>Every page.</summary>
         public static readonly OutputRange All = new OutputRange();
@@ -107,7 +107,7 @@ namespace C1.FenleVel
 namespace C1.FenleVel.Export
 {
     /// <summary>Describes one export format and makes its exporters.</summary>
-    public abstract class ExportProvider
+    public abstract partial class ExportProvider
     {
         /// <summary>The format's name, shown in the Save As dialog.</summary>
         public abstract string FormatName { get; }
@@ -200,8 +200,9 @@ namespace C1.FenleVel.Export
         }
     }
 
-    /// <summary>The export formats the engine knows.</summary>
-    public static class ExportProviders
+    /// <summary>The export formats the engine knows (a collection of them: RegisteredProviders is the one the
+    /// documents share).</summary>
+    public partial class ExportProviders : ExportProviderCollection
     {
         public static readonly C1dExportProvider C1dExportProvider = new C1dExportProvider();
         public static readonly C1dbExportProvider C1dbExportProvider = new C1dbExportProvider();
@@ -211,16 +212,16 @@ namespace C1.FenleVel.Export
         public static readonly XlsxExportProvider XlsxExportProvider = new XlsxExportProvider();
         public static readonly XpsExportProvider XpsExportProvider = new XpsExportProvider();
 
-        private static ExportProviderCollection _registered;
+        private static ExportProviders _registered;
 
         /// <summary>Every provider above and the report's formats, in PreferredOrdinal order.</summary>
-        public static ExportProviderCollection RegisteredProviders
+        public static ExportProviders RegisteredProviders
         {
             get
             {
                 if (_registered == null)
                 {
-                    ExportProviderCollection c = new ExportProviderCollection();
+                    ExportProviders c = new ExportProviders();
                     c.Add(C1dExportProvider);
                     c.Add(C1dbExportProvider);
                     c.Add(C1dxExportProvider);
@@ -228,6 +229,10 @@ namespace C1.FenleVel.Export
                     c.Add(XlsExportProvider);
                     c.Add(XlsxExportProvider);
                     c.Add(XpsExportProvider);
+                    c.Add(PdfExportProvider);
+                    c.Add(HtmlExportProvider);
+                    c.Add(RtfExportProvider);
+                    c.Add(DocxExportProvider);
                     foreach (Type t in typeof(TalleRenExportProvider).Assembly.GetTypes())
                         if (!t.IsAbstract && typeof(TalleRenExportProvider).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
                             c.Add((ExportProvider)Activator.CreateInstance(t));
@@ -239,7 +244,7 @@ namespace C1.FenleVel.Export
     }
 
     /// <summary>Exports a document to a file or stream in one format.</summary>
-    public abstract class Exporter
+    public abstract partial class Exporter
     {
         private object _document;
         private OutputRange _range = OutputRange.All;
@@ -421,7 +426,7 @@ namespace C1.FenleVel.Export
     }
 
     /// <summary>The base of the formats' options forms: the provider whose format it sets up.</summary>
-    public class ExportOptionsFormBase : Form
+    public partial class ExportOptionsFormBase : Form
     {
         private ExportProvider _exportProvider;
 

@@ -16,8 +16,8 @@ namespace C1.FendaRio.Rdl2008
 	{
 		static ReportParameterControl()
 		{
-			s_SuccessImage = Utils.GetResourceImage("Success.png");
-			s_FailedImage = Utils.GetResourceImage("Failed.png");
+			s_SuccessImage = C1.FendaRio.Utils.GetResourceImage("Success.png");
+			s_FailedImage = C1.FendaRio.Utils.GetResourceImage("Failed.png");
 		}
 
 		public ReportParameterControl()
@@ -348,8 +348,8 @@ namespace C1.FendaRio.Rdl2008
 
 		private ReportParameterResolvedInfo _reportParameterRI;
 
-		private static readonly Image s_SuccessImage;
-		private static readonly Image s_FailedImage;
+		private static readonly System.Drawing.Image s_SuccessImage;
+		private static readonly System.Drawing.Image s_FailedImage;
 	}
 #pragma warning restore CS0618 // Type or member is obsolete
 }

@@ -14,7 +14,6 @@ using System.CodeDom.Compiler;
 
 using C1.FenleVel;
 using C1.TalleRen;
-using C1.TalleRen.Data;
 using Microsoft.VisualBasic;
 
 using C1.FenleVel.Localization;
@@ -573,7 +572,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 					else
 					{
 						string fieldName			= "_" + Char.ToLower(curr.Name[0]) + curr.Name.Substring(1);
-						FieldInfo field				= ownerType.GetField(fieldName, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
+						System.Reflection.FieldInfo field				= ownerType.GetField(fieldName, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
 						if (field != null)
 						{
 							RdlProp rp				= field.GetValue(hostOwner) as RdlProp;
@@ -735,7 +734,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return true;
 			}
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(string).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(string).Name);
 			return false;
 		}
 
@@ -777,7 +776,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return true;
 			}
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(string).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(string).Name);
 			return false;
 		}
 
@@ -819,7 +818,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return true;
 			}
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(Color).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(Color).Name);
 			return false;
 		}
 
@@ -862,7 +861,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				return true;
 			}
 
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(bool).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(bool).Name);
 			return false;
 		}
 
@@ -904,7 +903,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return true;
 			}
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(int).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(int).Name);
 			return false;
 		}
 
@@ -946,7 +945,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return true;
 			}
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(int).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(int).Name);
 			return false;
 		}
 		
@@ -987,7 +986,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return true;
 			}
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(T).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(T).Name);
 			return false;
 		}
 
@@ -1028,7 +1027,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				return true;
 			}
-			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, Utils.ObjToString(val), typeof(ReportSize).Name);
+			context.Report.AddWarning(currentObject, C1.FenleVel.Localization.Strings.FendaRioReportStrings.RdlReportScriptEngine.Errors.ValueConvertError, C1.FenleVel.Utils.ObjToString(val), typeof(ReportSize).Name);
 			return false;
 		}
 
@@ -1089,9 +1088,9 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				res = (bool)value;
 				return true;
 			}
-			if (Utils.IsNumber(value))
+			if (C1.FenleVel.Utils.IsNumber(value))
 			{
-				res = ((int)Utils.AsNumber(value) != 0);
+				res = ((int)C1.FenleVel.Utils.AsNumber(value) != 0);
 				return true;
 			}
 			string str = value.ToString();
@@ -1121,12 +1120,12 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				res = 0;
 				return true;
 			}
-			if (Utils.IsNumber(value))
+			if (C1.FenleVel.Utils.IsNumber(value))
 			{
-				res = (int)Utils.AsNumber(value);
+				res = (int)C1.FenleVel.Utils.AsNumber(value);
 				return true;
 			}
-			if (!Int32.TryParse(value.ToString(), NumberStyles.Any, Utils.FloatFormatInfo, out res))
+			if (!Int32.TryParse(value.ToString(), NumberStyles.Any, C1.FenleVel.Utils.FloatFormatInfo, out res))
 			{
 				return false;
 			}
@@ -1140,9 +1139,9 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				res = 0;
 				return true;
 			}
-			if (Utils.IsNumber(value))
+			if (C1.FenleVel.Utils.IsNumber(value))
 			{
-				res = Utils.AsNumber(value);
+				res = C1.FenleVel.Utils.AsNumber(value);
 				return true;
 			}
 			
@@ -1158,7 +1157,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				return true;
 			}
 
-			if (!Double.TryParse(str, NumberStyles.Any, Utils.FloatFormatInfo, out res))
+			if (!Double.TryParse(str, NumberStyles.Any, C1.FenleVel.Utils.FloatFormatInfo, out res))
 			{
 				return false;
 			}
@@ -1172,9 +1171,9 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				res = 0;
 				return true;
 			}
-			if (Utils.IsNumber(value))
+			if (C1.FenleVel.Utils.IsNumber(value))
 			{
-				res = Utils.AsNumber(value);
+				res = C1.FenleVel.Utils.AsNumber(value);
 				return true;
 			}
 			if (value is DateTime)
@@ -1195,7 +1194,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				return true;
 			}
 
-			if (Double.TryParse(str, NumberStyles.Any, Utils.FloatFormatInfo, out res))
+			if (Double.TryParse(str, NumberStyles.Any, C1.FenleVel.Utils.FloatFormatInfo, out res))
 			{
 				return true;
 			}
