@@ -30,12 +30,12 @@ namespace C1.Util.Win
                 this.bottom = bottom;
             }
 
-            public Rectangle ToRectangle()
+            public System.Drawing.Rectangle ToRectangle()
             {
-                return Rectangle.FromLTRB(left, top, right, bottom);
+                return System.Drawing.Rectangle.FromLTRB(left, top, right, bottom);
             }
 
-            public void CopyFrom(Rectangle r)
+            public void CopyFrom(System.Drawing.Rectangle r)
             {
                 left = r.Left;
                 top = r.Top;
@@ -43,7 +43,19 @@ namespace C1.Util.Win
                 bottom = r.Bottom;
             }
 
-            public static explicit operator RECT(Rectangle r)
+            public RECT(System.Drawing.Rectangle r) : this(r.Left, r.Top, r.Right, r.Bottom)
+            {
+            }
+
+            public void Inflate(int dx, int dy)
+            {
+                left -= dx;
+                top -= dy;
+                right += dx;
+                bottom += dy;
+            }
+
+            public static explicit operator RECT(System.Drawing.Rectangle r)
             {
                 return new RECT(r.Left, r.Top, r.Right, r.Bottom);
             }
@@ -122,5 +134,429 @@ namespace C1.Util.Win
 
         [DllImport("kernel32.dll")]
         public static extern short SetThreadUILanguage(short langId);
+
+        // ---- the report engine's GDI drawing and measuring (C1.TalleRen.4's fonts, pens, text, printers) ----
+
+        public const int WS_EX_TRANSPARENT = 0x20;
+        public const int EM_SETPASSWORDCHAR = 0xCC;
+        public const int NULL_BRUSH = 5;
+        public const int PS_SOLID = 0, PS_DASH = 1, PS_DOT = 2, PS_DASHDOT = 3, PS_DASHDOTDOT = 4, PS_USERSTYLE = 7;
+        public const int PS_ENDCAP_SQUARE = 0x100, PS_ENDCAP_FLAT = 0x200, PS_JOIN_MITER = 0x2000, PS_GEOMETRIC = 0x10000;
+
+        /// <summary>Window messages sent by the engine's controls.</summary>
+        public enum MessageBoxEnum
+        {
+            WM_NCACTIVATE = 0x86,
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct POINT
+        {
+            public int x;
+            public int y;
+
+            public void CopyFrom(Point p)
+            {
+                x = p.X;
+                y = p.Y;
+            }
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct SIZE
+        {
+            public int cx;
+            public int cy;
+        }
+
+        /// <summary>A GDI logical font; a class, since callers fill it in place (Font.ToLogFont).</summary>
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        public class LOGFONT
+        {
+            public int lfHeight;
+            public int lfWidth;
+            public int lfEscapement;
+            public int lfOrientation;
+            public int lfWeight;
+            public byte lfItalic;
+            public byte lfUnderline;
+            public byte lfStrikeOut;
+            public byte lfCharSet;
+            public byte lfOutPrecision;
+            public byte lfClipPrecision;
+            public byte lfQuality;
+            public byte lfPitchAndFamily;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+            public string lfFaceName;
+        }
+
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        public struct TEXTMETRIC
+        {
+            public int tmHeight;
+            public int tmAscent;
+            public int tmDescent;
+            public int tmInternalLeading;
+            public int tmExternalLeading;
+            public int tmAveCharWidth;
+            public int tmMaxCharWidth;
+            public int tmWeight;
+            public int tmOverhang;
+            public int tmDigitizedAspectX;
+            public int tmDigitizedAspectY;
+            public char tmFirstChar;
+            public char tmLastChar;
+            public char tmDefaultChar;
+            public char tmBreakChar;
+            public byte tmItalic;
+            public byte tmUnderlined;
+            public byte tmStruckOut;
+            public byte tmPitchAndFamily;
+            public byte tmCharSet;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct PANOSE
+        {
+            public byte bFamilyType, bSerifStyle, bWeight, bProportion, bContrast, bStrokeVariation, bArmStyle, bLetterform, bMidline, bXHeight;
+        }
+
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        public struct OUTLINETEXTMETRIC
+        {
+            public uint otmSize;
+            public TEXTMETRIC otmTextMetrics;
+            public byte otmFiller;
+            public PANOSE otmPanoseNumber;
+            public uint otmfsSelection;
+            public uint otmfsType;
+            public int otmsCharSlopeRise;
+            public int otmsCharSlopeRun;
+            public int otmItalicAngle;
+            public uint otmEMSquare;
+            public int otmAscent;
+            public int otmDescent;
+            public uint otmLineGap;
+            public uint otmsCapEmHeight;
+            public uint otmsXHeight;
+            public RECT otmrcFontBox;
+            public int otmMacAscent;
+            public int otmMacDescent;
+            public uint otmMacLineGap;
+            public uint otmusMinimumPPEM;
+            public POINT otmptSubscriptSize;
+            public POINT otmptSubscriptOffset;
+            public POINT otmptSuperscriptSize;
+            public POINT otmptSuperscriptOffset;
+            public uint otmsStrikeoutSize;
+            public int otmsStrikeoutPosition;
+            public int otmsUnderscoreSize;
+            public int otmsUnderscorePosition;
+            public IntPtr otmpFamilyName;
+            public IntPtr otmpFaceName;
+            public IntPtr otmpStyleName;
+            public IntPtr otmpFullName;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct LOGBRUSH
+        {
+            public int lbStyle;
+            public int lbColor;
+            public IntPtr lbHatch;
+        }
+
+        /// <summary>The printer's record at level 2 (GetPrinter); a class for Marshal.PtrToStructure.</summary>
+        [StructLayout(LayoutKind.Sequential)]
+        public class PRINTER_INFO_2
+        {
+            public IntPtr pServerName;
+            public IntPtr pPrinterName;
+            public IntPtr pShareName;
+            public IntPtr pPortName;
+            public IntPtr pDriverName;
+            public IntPtr pComment;
+            public IntPtr pLocation;
+            public IntPtr pDevMode;
+            public IntPtr pSepFile;
+            public IntPtr pPrintProcessor;
+            public IntPtr pDatatype;
+            public IntPtr pParameters;
+            public IntPtr pSecurityDescriptor;
+            public uint Attributes;
+            public uint Priority;
+            public uint DefaultPriority;
+            public uint StartTime;
+            public uint UntilTime;
+            public uint Status;
+            public uint cJobs;
+            public uint AveragePPM;
+        }
+
+        /// <summary>The printer's device mode, up to the fields the engine reads; a class for Marshal.PtrToStructure.</summary>
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        public class DEVMODE
+        {
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+            public string dmDeviceName;
+            public short dmSpecVersion;
+            public short dmDriverVersion;
+            public short dmSize;
+            public short dmDriverExtra;
+            public int dmFields;
+            public short dmOrientation;
+            public short dmPaperSize;
+            public short dmPaperLength;
+            public short dmPaperWidth;
+            public short dmScale;
+            public short dmCopies;
+            public short dmDefaultSource;
+            public short dmPrintQuality;
+            public short dmColor;
+            public short dmDuplex;
+            public short dmYResolution;
+            public short dmTTOption;
+            public short dmCollate;
+        }
+
+        /// <summary>A COLORREF (0x00BBGGRR) of a colour.</summary>
+        public static int ColorToWin32(Color color)
+        {
+            return ColorTranslator.ToWin32(color);
+        }
+
+        // printer drivers and some GDI calls leave the FPU control word changed: it is set back to the runtime's
+        private const uint _MCW_EM = 0x0008001F, _MCW_RC = 0x00000300, _CW_DEFAULT = 0x0009001F;
+
+        [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)]
+        private static extern uint _controlfp(uint newControl, uint mask);
+
+        /// <summary>Sets the FPU's exception masks and rounding back to the defaults.</summary>
+        public static void FixFPU()
+        {
+            _controlfp(_CW_DEFAULT, _MCW_EM | _MCW_RC);
+        }
+
+        /// <summary>A scope around a call that may change the FPU state: the state is set back when it ends.</summary>
+        public sealed class FixFpu : IDisposable
+        {
+            public void Dispose()
+            {
+                FixFPU();
+            }
+        }
+
+        private const int HORZRES = 8, VERTRES = 10, DESKTOPVERTRES = 117, DESKTOPHORZRES = 118;
+
+        /// <summary>
+        /// The screen's scaling: its physical pixels over the pixels the process sees (1 when not virtualized),
+        /// for the screen holding the rectangle (the primary one for an empty rectangle).
+        /// </summary>
+        public static void ScreenScalingFactor(System.Drawing.Rectangle bounds, out float scaleX, out float scaleY)
+        {
+            scaleX = scaleY = 1f;
+            IntPtr hdc = bounds.IsEmpty
+                ? GetDC(IntPtr.Zero)
+                : CreateDC("DISPLAY", System.Windows.Forms.Screen.FromRectangle(bounds).DeviceName, null, IntPtr.Zero);
+            if (hdc == IntPtr.Zero)
+                return;
+            try
+            {
+                int horz = GetDeviceCaps(hdc, HORZRES), vert = GetDeviceCaps(hdc, VERTRES);
+                if (horz > 0)
+                    scaleX = GetDeviceCaps(hdc, DESKTOPHORZRES) / (float)horz;
+                if (vert > 0)
+                    scaleY = GetDeviceCaps(hdc, DESKTOPVERTRES) / (float)vert;
+                if (scaleX <= 0)
+                    scaleX = 1f;
+                if (scaleY <= 0)
+                    scaleY = 1f;
+            }
+            finally
+            {
+                if (bounds.IsEmpty)
+                    ReleaseDC(IntPtr.Zero, hdc);
+                else
+                    DeleteDC(hdc);
+            }
+        }
+
+        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
+        public static extern IntPtr CreateDC(string driver, string device, string output, IntPtr initData);
+
+        [DllImport("gdi32.dll", CharSet = CharSet.Unicode)]
+        public static extern IntPtr CreateIC(string driver, string device, IntPtr output, IntPtr initData);
+
+        [DllImport("user32.dll")]
+        public static extern IntPtr GetDC(IntPtr hWnd);
+
+        [DllImport("user32.dll")]
+        public static extern int GetSysColor(int index);
+
+        [DllImport("gdi32.dll")]
+        public static extern IntPtr SelectObject(IntPtr hdc, IntPtr obj);
+
+        [DllImport("gdi32.dll")]
+        public static extern bool DeleteObject(IntPtr obj);
+
+        [DllImport("gdi32.dll")]
+        public static extern IntPtr GetStockObject(int obj);
+
+        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
+        public static extern IntPtr CreateFontIndirect([In] LOGFONT lf);
+
+        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
+        public static extern bool GetTextMetrics(IntPtr hdc, ref TEXTMETRIC tm);
+
+        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
+        public static extern uint GetOutlineTextMetrics(IntPtr hdc, uint cbData, ref OUTLINETEXTMETRIC otm);
+
+        /// <summary>The outline metrics of the font selected into the DC (the record's size is set here).</summary>
+        public static uint GetOutlineTextMetrics(IntPtr hdc, ref OUTLINETEXTMETRIC otm)
+        {
+            otm.otmSize = (uint)Marshal.SizeOf(typeof(OUTLINETEXTMETRIC));
+            return GetOutlineTextMetrics(hdc, otm.otmSize, ref otm);
+        }
+
+        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
+        public static extern bool GetTextExtentPoint32(IntPtr hdc, string text, int count, ref Size size);
+
+        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
+        public static extern unsafe bool GetTextExtentExPoint(IntPtr hdc, string text, int count, int maxExtent, int* fit, int* dx, ref Size size);
+
+        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
+        public static extern unsafe bool ExtTextOut(IntPtr hdc, int x, int y, uint options, RECT* rect, string text, int count, int* dx);
+
+        [DllImport("user32.dll", CharSet = CharSet.Auto)]
+        public static extern int DrawText(IntPtr hdc, string text, int count, ref RECT rect, uint format);
+
+        [DllImport("gdi32.dll")]
+        public static extern int SetTextColor(IntPtr hdc, int color);
+
+        [DllImport("gdi32.dll")]
+        public static extern int GetTextColor(IntPtr hdc);
+
+        [DllImport("gdi32.dll")]
+        public static extern int SetBkMode(IntPtr hdc, int mode);
+
+        [DllImport("gdi32.dll")]
+        public static extern bool GdiComment(IntPtr hdc, uint size, byte[] data);
+
+        [DllImport("gdi32.dll")]
+        public static extern bool GdiComment(IntPtr hdc, uint size, IntPtr data);
+
+        [DllImport("gdi32.dll")]
+        public static extern IntPtr CreatePen(int style, int width, int color);
+
+        [DllImport("gdi32.dll")]
+        public static extern IntPtr ExtCreatePen(int style, int width, ref LOGBRUSH brush, int styleCount, int[] styles);
+
+        [DllImport("gdi32.dll")]
+        public static extern IntPtr ExtCreatePen(int style, int width, ref LOGBRUSH brush, int styleCount, IntPtr styles);
+
+        [DllImport("gdi32.dll")]
+        public static extern IntPtr CreateSolidBrush(int color);
+
+        [DllImport("gdi32.dll")]
+        private static extern bool MoveToEx(IntPtr hdc, int x, int y, IntPtr oldPoint);
+
+        /// <summary>Moves the DC's current position.</summary>
+        public static bool MoveTo(IntPtr hdc, int x, int y)
+        {
+            return MoveToEx(hdc, x, y, IntPtr.Zero);
+        }
+
+        [DllImport("gdi32.dll")]
+        public static extern bool LineTo(IntPtr hdc, int x, int y);
+
+        [DllImport("gdi32.dll")]
+        public static extern bool Rectangle(IntPtr hdc, int left, int top, int right, int bottom);
+
+        [DllImport("gdi32.dll")]
+        public static extern bool Ellipse(IntPtr hdc, int left, int top, int right, int bottom);
+
+        [DllImport("gdi32.dll")]
+        public static extern bool Polygon(IntPtr hdc, POINT[] points, int count);
+
+        [DllImport("gdi32.dll")]
+        public static extern bool StrokePath(IntPtr hdc);
+
+        [DllImport("user32.dll")]
+        public static extern int FillRect(IntPtr hdc, ref RECT rect, IntPtr brush);
+
+        [DllImport("user32.dll")]
+        public static extern bool DrawFrameControl(IntPtr hdc, ref RECT rect, uint type, uint state);
+
+        [DllImport("gdi32.dll")]
+        public static extern bool PlayEnhMetaFile(IntPtr hdc, IntPtr hemf, ref RECT rect);
+
+        [DllImport("gdi32.dll")]
+        public static extern bool DeleteEnhMetaFile(IntPtr hemf);
+
+        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
+        public static extern int AddFontResource(string fileName);
+
+        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
+        public static extern bool RemoveFontResource(string fileName);
+
+        [DllImport("gdi32.dll")]
+        public static extern IntPtr AddFontMemResourceEx(IntPtr font, int size, IntPtr reserved, ref int fontCount);
+
+        [DllImport("gdi32.dll")]
+        public static extern bool RemoveFontMemResourceEx(IntPtr handle);
+
+        [DllImport("winspool.drv", CharSet = CharSet.Auto, SetLastError = true)]
+        public static extern bool EnumPrinters(int flags, string name, int level, IntPtr printerEnum, int size, out int needed, out int returned);
+
+        [DllImport("winspool.drv", CharSet = CharSet.Auto, SetLastError = true)]
+        public static extern bool OpenPrinter(string printerName, ref IntPtr printer, IntPtr defaults);
+
+        [DllImport("winspool.drv", SetLastError = true)]
+        public static extern bool ClosePrinter(IntPtr printer);
+
+        [DllImport("winspool.drv", CharSet = CharSet.Auto, SetLastError = true)]
+        public static extern bool GetPrinter(IntPtr printer, int level, IntPtr info, int size, ref int needed);
+
+        [DllImport("winspool.drv", CharSet = CharSet.Auto)]
+        public static extern int DocumentProperties(IntPtr hwnd, IntPtr printer, string deviceName, IntPtr devModeOutput, IntPtr devModeInput, int mode);
+
+        [DllImport("winspool.drv", CharSet = CharSet.Auto)]
+        public static extern int DeviceCapabilities(string device, string port, ushort capability, IntPtr output, IntPtr devMode);
+
+        [DllImport("winspool.drv", CharSet = CharSet.Auto, EntryPoint = "GetDefaultPrinter")]
+        private static extern bool GetDefaultPrinterNative(System.Text.StringBuilder buffer, ref int size);
+
+        /// <summary>The name of the default printer, or null when there is none.</summary>
+        public static string GetDefaultPrinter()
+        {
+            int size = 0;
+            GetDefaultPrinterNative(null, ref size);
+            if (size <= 0)
+                return null;
+            var buffer = new System.Text.StringBuilder(size);
+            return GetDefaultPrinterNative(buffer, ref size) ? buffer.ToString() : null;
+        }
+
+        /// <summary>GDI+'s private font collections (the engine's embedded fonts).</summary>
+        public static class Gdip
+        {
+            [DllImport("gdiplus.dll")]
+            public static extern int GdipNewPrivateFontCollection(out IntPtr fontCollection);
+
+            [DllImport("gdiplus.dll")]
+            public static extern int GdipDeletePrivateFontCollection(out IntPtr fontCollection);
+
+            [DllImport("gdiplus.dll")]
+            public static extern int GdipPrivateAddMemoryFont(HandleRef fontCollection, HandleRef memory, int length);
+
+            [DllImport("gdiplus.dll")]
+            public static extern int GdipGetFontCollectionFamilyCount(HandleRef fontCollection, out int numFound);
+
+            [DllImport("gdiplus.dll")]
+            public static extern int GdipGetFontCollectionFamilyList(HandleRef fontCollection, int numSought, IntPtr[] families, out int numFound);
+
+            [DllImport("gdiplus.dll")]
+            public static extern int GdipCloneFontFamily(HandleRef family, out IntPtr clone);
+        }
     }
 }
