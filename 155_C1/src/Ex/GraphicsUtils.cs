@@ -6,6 +6,13 @@ namespace C1.FenleVel
 {
     internal static partial class GraphicsUtils
     {
+        /// <summary>The colour as GDI draws it (a COLORREF has no alpha: 019's LineDef makes its GDI and GDI+ pens
+        /// of it alike).</summary>
+        public static Color ColorToWin32(Color color)
+        {
+            return ColorTranslator.FromWin32(ColorTranslator.ToWin32(color));
+        }
+
         private static float s_screenDpiX;
         private static float s_screenDpiY;
 

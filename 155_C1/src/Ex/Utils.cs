@@ -133,19 +133,32 @@ namespace C1.FenleVel
 
         #region colours
 
-        /// <summary>Whether the colour is unset.</summary>
         /// <summary>A WPF colour as a GDI+ one (the engine's WPF flavour keeps its colours as WPF's).</summary>
-        public static Color FromWpfColor(System.Windows.Media.Color color)
+        public static Color FromWpfColor(this System.Windows.Media.Color color)
         {
             return Color.FromArgb(color.A, color.R, color.G, color.B);
         }
 
+        /// <summary>A colour the GDI+ flavour's classes (018's fields, 015's styles) already keep as GDI+'s:
+        /// the engine's WPF-flavoured code converts it all the same, and it stays as it is.</summary>
+        public static Color FromWpfColor(this Color color)
+        {
+            return color;
+        }
+
         /// <summary>A GDI+ colour as a WPF one.</summary>
-        public static System.Windows.Media.Color ToWpfColor(Color color)
+        public static System.Windows.Media.Color ToWpfColor(this Color color)
         {
             return System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B);
         }
 
+        /// <summary>A colour the WPF flavour's classes already keep as WPF's stays as it is.</summary>
+        public static System.Windows.Media.Color ToWpfColor(this System.Windows.Media.Color color)
+        {
+            return color;
+        }
+
+        /// <summary>Whether the colour is unset.</summary>
         public static bool IsColorEmpty(Color color)
         {
             return color.IsEmpty;
