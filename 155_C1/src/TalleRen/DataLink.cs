@@ -15,6 +15,7 @@ using Microsoft.Win32;
 
 using C1.FenleVel.DataBinding;
 using C1.TalleRen.Util;
+using DataSet = System.Data.DataSet; // the ADO.NET set of tables (C1.FenleVel.DataBinding has a DataSet too)
 
 namespace C1.TalleRen
 {
