@@ -15,6 +15,7 @@ using C1.FenleVel.DataBinding;
 using C1.FenleVel.Localization;
 using System.Data.OleDb;
 using Microsoft.Win32;
+using DataSet = System.Data.DataSet; // the ADO.NET set of tables (C1.FenleVel.DataBinding has a DataSet too)
 
 namespace C1.TalleRen
 {

@@ -1,7 +1,7 @@
 // In no part: helpers of the engine's Utils and GraphicsUtils that its core calls, written from their callers:
 // 017's UserCellGroup (CutPartOfRect), LengthBase (Compare, GetComparePrecisionForUnit), LayoutChange
 // (EmptyTypeArray) and LinkTargets (IsUrlString), 519's LengthExp (TryParseDouble), 155's TalleRen script engine
-// (BracketEqual) and RenderFieldOw (LoadImage, LoadFromByteArray), 155's TextFilter (IsPiecesIntersect), 019's LineDef (ColorToString, StringToColor, ArrayToString), 018's document (FindType,
+// (BracketEqual), 015's DataSetHandler (IdName) and RenderFieldOw (LoadImage, LoadFromByteArray), 155's TextFilter (IsPiecesIntersect), 019's LineDef (ColorToString, StringToColor, ArrayToString), 018's document (FindType,
 // GetVirtualProgress), 155's RenderFieldOw (GetApproximateCountOfFragmentsToProcess), 015's RenderRoundRectangle
 // (CreateRoundRectPath) and BarCodeUtils (GetImageSize). Compiled only with -p:TryCore=1.
 using System;
@@ -187,6 +187,13 @@ namespace C1.FenleVel
         public static bool BracketEqual(string a, string b)
         {
             return string.Equals(StripBrackets(a), StripBrackets(b), StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>A column name as a DataView's sort or filter names it: in brackets, a closing bracket escaped
+        /// ("Unit]Price" is "[Unit\]Price]"); 015's DataSetHandler sorts by it.</summary>
+        public static string IdName(string name)
+        {
+            return "[" + (name ?? string.Empty).Replace("\\", "\\\\").Replace("]", "\\]") + "]";
         }
 
         private static string StripBrackets(string s)
