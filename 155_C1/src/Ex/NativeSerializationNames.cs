@@ -1,6 +1,7 @@
 // In no part: the names the engine's other recoveries of the native serialization give 019's NativeWriter and
-// NativeReader (519's input controls, print and export actions, page layouts, index and areas: Serialize/
-// Deserialize..., NS_WriteBool/NS_ReadObject, Write/Read/ReadObject), as extension methods over 019's field
+// NativeReader (519's input controls, print and export actions, page layouts, index, areas and resolved pages:
+// Serialize/Deserialize..., SerializeV/SerializeVerEx/DeserializeWithVer, NS_WriteBool/NS_ReadObject,
+// Write/Read/ReadObject), as extension methods over 019's field
 // writers and readers: the same ids, the same skipping of default and empty values. The names that are
 // properties (currentPID, Context) and the obfuscated ones stay unjoined. Compiled only with -p:TryCore=1.
 using System;
@@ -77,6 +78,27 @@ internal static class NativeWriterNames
         writer.WriteObjectListField(fieldId, value, context, writeType);
     }
 
+    /// <summary>An object field (with its type where asked), skipped when null.</summary>
+    public static void SerializeVerEx(this NativeWriter writer, int fieldId, object value, bool writeType, bool writeNull)
+    {
+        writer.WriteObjectFlagsIfPresent(fieldId, value, writeType, writeNull);
+    }
+
+    public static void SerializeV(this NativeWriter writer, int fieldId, double value)
+    {
+        writer.WriteDoubleField(fieldId, value);
+    }
+
+    public static void SerializeV(this NativeWriter writer, int fieldId, DateTime value)
+    {
+        writer.WriteDateTimeField(fieldId, value);
+    }
+
+    public static void SerializeV(this NativeWriter writer, int fieldId, string value)
+    {
+        writer.WriteStringField(fieldId, value);
+    }
+
     public static void NS_WriteBool(this NativeWriter writer, int fieldId, bool value, bool ignoreValue)
     {
         writer.WriteBooleanIfChanged(fieldId, value, ignoreValue);
@@ -119,6 +141,11 @@ internal static class NativeReaderNames
 
     /// <summary>An object (read into <paramref name="value"/> where the kind fills one in place).</summary>
     public static object DeserializeObject(this NativeReader reader, object value, SerializeContext context, Type knownType)
+    {
+        return reader.ReadObjectWithContext(value, context, knownType);
+    }
+
+    public static object DeserializeWithVer(this NativeReader reader, object value, SerializeContext context, Type knownType)
     {
         return reader.ReadObjectWithContext(value, context, knownType);
     }
