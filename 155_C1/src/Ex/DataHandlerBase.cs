@@ -1,7 +1,9 @@
 // In no part: the base of the data handlers over a table of rows (015's DataSetHandler and ChainedDataHandler in
 // FieldDataHandler.cs) and a handler's saved position (DataHandlerPosition: 017's ScriptManagerBase and 155's
 // RenderSection save and restore it around aggregates and page sections). Written from them and from
-// IDataHandler (155), which the handlers implement for 019's C1DataBinding. Compiled only with -p:TryCore=1.
+// IDataHandler (155), which the handlers implement for 019's C1DataBinding; and IDBDataHandler, the script
+// context of a data set's field expressions (015's DataSetFieldScriptExpression, 155's NetScriptEngine, 519's
+// ScriptTagEvaluator). Compiled only with -p:TryCore=1.
 using System;
 using System.Data;
 using C1.FenleVel.Scripting;
@@ -34,6 +36,15 @@ namespace C1.FenleVel.DataBinding
         {
             return _position;
         }
+    }
+
+    /// <summary>A data handler over a data set's rows, as the script expressions over the set's fields see it
+    /// (015's DataSetFieldScriptExpression: the set, its document, a field's value in the current row).</summary>
+    public interface IDBDataHandler : IScriptContext
+    {
+        DataSet DataSet { get; }
+
+        object GetFieldValue(string fieldName);
     }
 
     /// <summary>
