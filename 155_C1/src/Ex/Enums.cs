@@ -99,4 +99,12 @@ namespace C1.FenleVel
         StartAndEnd,
         Between,
     }
+
+    /// <summary>How a text's lines wrap (519's TextLayoutBase finds its wrap positions by it; the style's
+    /// GetWordWrapMode gives it): at the word boundaries, or anywhere within a word too long for the line.</summary>
+    public enum WordWrapMode
+    {
+        Normal,
+        BreakWord,
+    }
 }
