@@ -82,15 +82,15 @@ namespace C1.FenleVel.DataBinding
         {
         }
 
-        /// <summary>Moves to the row after the current one (the kinds set the position before it first).</summary>
+        /// <summary>Starts the walk: the kinds set the position before their first row (the walk then reads each
+        /// row after a MoveNext, as 017's aggregates do).</summary>
         protected virtual void InternalBeginDataEnumeration()
         {
-            _position++;
         }
 
+        /// <summary>Goes back before the first row (the kinds set the position).</summary>
         protected virtual void InternalFirst()
         {
-            _position++;
         }
 
         /// <summary>The first row the handler may stand on.</summary>
@@ -302,15 +302,21 @@ namespace C1.FenleVel.DataBinding
         private sealed class GroupDataHandler : DataHandlerBase
         {
             private readonly DataHandlerBase _group;
-            private readonly int _first;
-            private readonly int _end;
+            private int _first;
+            private int _end;
 
             public GroupDataHandler(C1DataBinding owner, DataHandlerBase group)
                 : base(owner)
             {
                 _group = group;
-                _first = Math.Max(group.Position, group.FirstRow);
-                _end = _first < group.EndRow ? group.GroupEnd(_first) : _first;
+                TakeGroup();
+            }
+
+            /// <summary>Takes the rows of the group the grouped handler stands in now.</summary>
+            private void TakeGroup()
+            {
+                _first = Math.Max(_group.Position, _group.FirstRow);
+                _end = _first < _group.EndRow ? _group.GroupEnd(_first) : _first;
                 SetPosition(_first - 1);
             }
 
@@ -336,12 +342,12 @@ namespace C1.FenleVel.DataBinding
 
             protected override void InternalBeginDataEnumeration()
             {
-                SetPosition(_first);
+                TakeGroup();
             }
 
             protected override void InternalFirst()
             {
-                SetPosition(_first);
+                SetPosition(_first - 1);
             }
 
             public override IDataHandler CopyFor(C1DataBinding binding)
