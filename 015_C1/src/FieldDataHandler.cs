@@ -26,7 +26,7 @@ internal class DataSetHandler : DataHandlerBase
 	}
 	private DataTable CreateTable()
 	{
-		var source = (C1.FenleVel.DataBinding.DataSet)Owner.CalculatedDataSource;
+		var source = (C1.FenleVel.DataBinding.DataSet)Owner.ResolvedValue;
 		DataTable dt = null;
 		if (source.Query.DataSource == null)
 		{
@@ -168,7 +168,7 @@ internal class DataSetHandler : DataHandlerBase
 		{
 			// The filter is applied again each time enumeration starts, so a changed RowFilter
 			// takes effect.
-			table.DefaultView.RowFilter = ((C1.FenleVel.DataBinding.DataSet)Owner.CalculatedDataSource).RowFilter;
+			table.DefaultView.RowFilter = ((C1.FenleVel.DataBinding.DataSet)Owner.ResolvedValue).RowFilter;
 		}
 
 		// Position -1 is before the first row; the base class then moves forward to it.

@@ -48,24 +48,53 @@ namespace C1.FenleVel.DataBinding
     }
 
     /// <summary>An expression rows are sorted by, with the direction.</summary>
-    public class SortExpression : Expression
+    public class SortExpression : IOwnedCollectionItem, ICloneable
     {
+        private Expression _expression = new Expression();
         private SortDirectionEnum _direction = SortDirectionEnum.Ascending;
+        private object _owner;
 
         public SortExpression()
         {
         }
 
         public SortExpression(string text, SortDirectionEnum direction)
-            : base(text)
         {
+            _expression.Text = text;
             _direction = direction;
+        }
+
+        /// <summary>The expression sorted by.</summary>
+        public Expression Expression
+        {
+            get { return _expression; }
+        }
+
+        /// <summary>The text of the expression sorted by.</summary>
+        public string ExpressionText
+        {
+            get { return _expression.Text; }
+            set { _expression.Text = value; }
         }
 
         public SortDirectionEnum Direction
         {
             get { return _direction; }
             set { _direction = value; }
+        }
+
+        object IOwnedCollectionItem.Owner
+        {
+            get { return _owner; }
+            set { _owner = value; }
+        }
+
+        public object Clone()
+        {
+            SortExpression result = (SortExpression)MemberwiseClone();
+            result._expression = (Expression)_expression.Clone();
+            result._owner = null;
+            return result;
         }
     }
 

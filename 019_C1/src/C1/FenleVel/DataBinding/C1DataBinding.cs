@@ -218,7 +218,7 @@ namespace C1.FenleVel.DataBinding
 			{
 				// With the TalleRen script language a DataSet gets the report-specific handler.
 				var isReportLanguage = db.Document.ScriptingOptions.Language == ScriptLanguageEnum.TalleRen;
-				return isReportLanguage ? (IDataHandler)new ReportDataSetHandler(db) : new DataHandlerDataSet(db);
+				return isReportLanguage ? (IDataHandler)new ReportDataSetHandler(db) : new DataSetHandler(db);
 			}
 			if (source is BindingSource)
 				return new DataHandlerBindingSource(db);
