@@ -125,7 +125,8 @@ namespace C1.FenleVel.DataBinding
             set { _connectString = value; }
         }
 
-        /// <summary>Whether the connection logs on with the Windows account (a report's data source says so).</summary>
+        /// <summary>Whether the connection logs on with the Windows account (a report's data source says so): see
+        /// GetConnectionString.</summary>
         public bool IntegratedSecurity
         {
             get { return _integratedSecurity; }
@@ -157,8 +158,24 @@ namespace C1.FenleVel.DataBinding
             if (factory == null)
                 return null;
             DbConnection connection = factory.CreateConnection();
-            connection.ConnectionString = _connectString;
+            connection.ConnectionString = GetConnectionString();
             return connection;
+        }
+
+        /// <summary>The connection string, asking for the Windows account's logon (Integrated Security=SSPI) where
+        /// the data source says so and the string names no logon of its own (SQL and OLE DB providers).</summary>
+        internal string GetConnectionString()
+        {
+            if (!_integratedSecurity || string.IsNullOrEmpty(_connectString)
+                || (_dataProvider != DataProviderEnum.SQL && _dataProvider != DataProviderEnum.OLEDB))
+                return _connectString;
+            var builder = new DbConnectionStringBuilder();
+            builder.ConnectionString = _connectString;
+            foreach (string key in new[] { "Integrated Security", "Trusted_Connection", "User ID", "UID", "Password", "PWD" })
+                if (builder.ContainsKey(key))
+                    return _connectString;
+            builder["Integrated Security"] = "SSPI";
+            return builder.ConnectionString;
         }
 
         /// <summary>An adapter of the provider that fills tables through the command.</summary>
