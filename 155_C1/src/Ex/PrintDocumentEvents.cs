@@ -1,7 +1,8 @@
 // C1PrintDocument's raisers of its page and forms-style events and its progress and page lookups, in none of its
 // halves: 018's page collection callbacks, page count update, FormsStyle setter, saving (progress over the pages'
 // fragments) and PageAsMetafile call them; its events (PageAdded, PageDeleted, PagesClear, BeforePagesClear,
-// FormsStyleChanged, LongOperation) hold the handlers; the generation's warnings (015's page areas and tables,
+// FormsStyleChanged, LongOperation) hold the handlers; the progress stage's steps (015's RenderTable adds to them)
+// and the printer's paper size (519's pages); the generation's warnings (015's page areas and tables,
 // 017's script manager, 019/519's layout helpers) go to its Warnings. Written from them, as 018's own OnDefaultUnitChanged and
 // GeneratingComplete are. Compiled only with -p:TryCore=1.
 using System;
@@ -63,6 +64,41 @@ namespace C1.FenleVel
             _progressStage = stage;
             _progressCur = 0;
             _progressMax = Math.Max(0, max);
+        }
+
+        /// <summary>The steps of the generation's current progress stage: a table's data binding adds the copies
+        /// its rows and columns make (015's RenderTable).</summary>
+        internal int ProgressMax
+        {
+            get { return _progressMax; }
+            set { _progressMax = Math.Max(0, value); }
+        }
+
+        /// <summary>The paper size of the printer the document is made for (the creation printer's, else the
+        /// default printer's, else the locale's default paper; 018's UpdatePrinterPaperSize), in resolved units:
+        /// 519's pages that use the printer's paper take it. Read once.</summary>
+        internal double PrinterPaperWidth
+        {
+            get
+            {
+                EnsurePrinterPaperSize();
+                return _printerPaperWidth;
+            }
+        }
+
+        internal double PrinterPaperHeight
+        {
+            get
+            {
+                EnsurePrinterPaperSize();
+                return _printerPaperHeight;
+            }
+        }
+
+        private void EnsurePrinterPaperSize()
+        {
+            if (_printerPaperWidth <= 0 || _printerPaperHeight <= 0)
+                UpdatePrinterPaperSize();
         }
 
         /// <summary>Tells the LongOperation handlers how far the generation is (GeneratingComplete).</summary>
