@@ -1,7 +1,7 @@
 // C1PrintDocument's choice of devices (the process-wide measurement device and a document's creation device)
 // and its state checks, in none of its halves: what 018's properties (MeasurementDevice, MeasurementPrinterName,
 // MeasurementDpi, CreationDpi, CreationGraphics, ActualCreationDevice ...), its deserialization, StartDoc/EndDoc
-// methods and the report script's wrapper (155's TalleRen.cs: CreationGraphicsHolder) call. Written from them, as
+// methods and the report script's wrapper (155's TalleRen.cs: CreationGraphicsHolder; 018's report: SetCreationDevice) call. Written from them, as
 // their documentation says: the default printer first, then any installed printer that gives a device context,
 // then the screen. Compiled only with -p:TryCore=1.
 using System;
@@ -227,6 +227,18 @@ namespace C1.FenleVel
                 if (_creationDevice == MeasurementDeviceEnum.Printer)
                     RecreateCreationGraphics();
             }
+        }
+
+        /// <summary>Sets the device and the printer the document is created on together (the creation Graphics
+        /// made once; the printer's paper size read anew): 018's report sets them so.</summary>
+        public void SetCreationDevice(MeasurementDeviceEnum creationDevice, string creationPrinterName)
+        {
+            CheckCreationPropertyChange();
+            _creationDevice = creationDevice;
+            _creationPrinterName = string.IsNullOrEmpty(creationPrinterName) ? null : creationPrinterName;
+            _creationDeviceSet = true;
+            _printerPaperWidth = _printerPaperHeight = 0;
+            RecreateCreationGraphics();
         }
 
         private static bool s_warningsEnabled = true;
