@@ -7,6 +7,8 @@ using C1.Win;
 using C1.FenleVel;
 using C1.FenleVel.Serialization;
 using C1.FenleVel.Localization;
+using LongOperationEventArgs = C1.FenleVel.LongOperationEventArgs; // the document's (C1.Win has one too)
+using LongOperationEventHandler = C1.FenleVel.LongOperationEventHandler;
 
 [C1ClassSerialization(true)]
 internal abstract class DocumentHandler : IDisposable

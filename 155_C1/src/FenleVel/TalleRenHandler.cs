@@ -4,6 +4,7 @@ using C1.FenleVel.Serialization;
 using C1.TalleRen;
 using C1.FendaRio;
 using C1.FendaRio.Rdl2008;
+using Field = C1.TalleRen.Field; // the report's fields (an RDL report has Fields too)
 
 namespace C1.FenleVel
 {

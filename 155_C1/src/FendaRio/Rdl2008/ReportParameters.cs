@@ -12,6 +12,7 @@ using System.Xml.Serialization;
 using C1.FendaRio.Rdl2008.Scripting;
 using C1.FenleVel.Serialization;
 using C1.Win.Localization;
+using Strings = C1.FenleVel.Localization.Strings; // the engine's texts (C1.Win.Localization has Strings too)
 
 namespace C1.FendaRio.Rdl2008
 {
