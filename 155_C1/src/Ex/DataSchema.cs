@@ -271,6 +271,7 @@ namespace C1.FenleVel.DataBinding
     {
         private readonly Query _query;
         private readonly DataSetFieldCollection _fields;
+        private readonly ExpressionCollection _filters = new ExpressionCollection(null);
         private string _rowFilter;
         private int _maxRecords = -1;
 
@@ -289,6 +290,12 @@ namespace C1.FenleVel.DataBinding
         public DataSetFieldCollection Fields
         {
             get { return _fields; }
+        }
+
+        /// <summary>The expressions the set's rows are filtered by (an RDL data set's Filters).</summary>
+        public ExpressionCollection Filters
+        {
+            get { return _filters; }
         }
 
         /// <summary>The filter the loaded rows are shown through (a DataView row filter), or null.</summary>
@@ -320,6 +327,7 @@ namespace C1.FenleVel.DataBinding
             _query.AssignFrom(ds._query);
             _rowFilter = ds._rowFilter;
             _maxRecords = ds._maxRecords;
+            _filters.AssignFrom(ds._filters);
             _fields.Clear();
             foreach (DataSetField field in ds._fields)
                 _fields.Add(field.Clone());
