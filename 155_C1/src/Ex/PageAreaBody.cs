@@ -1,7 +1,7 @@
 // In no part: the body of a resolved page (the area between its header and footer) and its columns, as 519's
 // ResolvedPage lays them out and 519's PageColumn, 018's document and 519's page arrangers read them (Body[0],
-// ColumnCount, a column's index and parent); and 519's names of PageAreaBase's bounds and temporary info
-// (_SetBounds, ResetTemporaryInfo), joined to 019's SetBounds and ClearTemporaryInfo. Compiled only with
+// ColumnCount, a column's index and parent); and 519's and 015's names of PageAreaBase's bounds and temporary
+// info (_SetBounds, InternalSetBounds, ResetTemporaryInfo), joined to 019's SetBounds and ClearTemporaryInfo. Compiled only with
 // -p:TryCore=1.
 namespace C1.FenleVel
 {
@@ -73,6 +73,12 @@ namespace C1.FenleVel
         public static void _SetBounds(this PageAreaBase area, double x, double y, double width, double height)
         {
             area.SetBounds(x, y, width, height);
+        }
+
+        /// <summary>015's name (its columns laid out by PageAreaWithColumns).</summary>
+        public static void InternalSetBounds(this PageAreaBase area, RectangleD bounds)
+        {
+            area.SetBounds(bounds.X, bounds.Y, bounds.Width, bounds.Height);
         }
 
         public static void _SetColumns(this PageAreaBody body, PageColumn[] columns)
