@@ -452,4 +452,16 @@ namespace C1.FenleVel
             return string.Format("{0}; {1}{2}", _foreColor.Name, _backColor.Name, _underline ? "; underline" : string.Empty);
         }
     }
+
+    /// <summary>519's text layout's name of the hyperlink attributes' layering (TextLayoutBase's
+    /// MergeHyperlinkAttrs: active over hover over visited over the normal ones).</summary>
+    internal static class C1HyperlinkAttrsNames
+    {
+        /// <summary>The attributes with what they leave empty taken from <paramref name="src"/> (themselves where
+        /// there is none).</summary>
+        public static C1HyperlinkAttrs CloneAndUpdate(this C1HyperlinkAttrs attrs, C1HyperlinkAttrs src)
+        {
+            return attrs.ResolveAttributes(src);
+        }
+    }
 }

@@ -34,6 +34,9 @@ namespace C1.FenleVel
 
         public Color GetTextColor(IScriptContext context) { return TextColor; }
 
+        /// <summary>The text colour in a context under 519's name (its input controls, the XLS exporter).</summary>
+        public Color GetColor(IScriptContext context) { return GetTextColor(context); }
+
         public Brush GetBrush(IScriptContext context) { return Brush; }
 
         public float GetTextAngle(IScriptContext context) { return TextAngle; }
