@@ -234,7 +234,7 @@ namespace C1.FenleVel
 		{
 			// Each text piece is registered under its own font, since the pieces may use different
 			// fonts; the rendered text is used so computed values are counted.
-			if (this.Document.FontHandling != FontHandlingEnum.NoFontHandling && this.HasContent)
+			if (this.Document.FontHandling != FontHandling.None && this.HasContent)
 			{
 				foreach (ParagraphObject po in this.Content)
 				{

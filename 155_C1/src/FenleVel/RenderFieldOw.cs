@@ -462,7 +462,7 @@ namespace C1.FenleVel
 
 		protected override void InternalResolvingFinished()
 		{
-			if (Document.FontHandling != FontHandlingEnum.None)
+			if (Document.FontHandling != FontHandling.None)
 			{
 				if (ContentType == ContentTypeEnum.Text || ContentType == ContentTypeEnum.CheckBox)
 				{
