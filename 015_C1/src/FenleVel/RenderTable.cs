@@ -1185,7 +1185,7 @@ namespace C1.FenleVel
 								ResetLinkedAggregates(col.Group.DataBinding, renderObjects);
 							first = false;
 
-							OutlineNode outline = col.Group.DataBinding.GenerateOutline(parentOutline);
+							OutlineNode outline = col.Group.DataBinding.CreateOutline(parentOutline);
 
 							int start1 = CurrentCol;
 							WriteColVectors(row, col.Children, (outline == null) ? parentOutline : outline);
@@ -1251,7 +1251,7 @@ namespace C1.FenleVel
 								ResetLinkedAggregates(row.Group.DataBinding, renderObjects);
 							first = false;
 
-							OutlineNode outline = row.Group.DataBinding.GenerateOutline(parentOutline);
+							OutlineNode outline = row.Group.DataBinding.CreateOutline(parentOutline);
 
 							int start1 = CurrentRow;
 							WriteRowVectors(row.Children, (outline == null) ? parentOutline : outline);

@@ -656,8 +656,8 @@ namespace C1.FenleVel
 					{
 						if (ro.DataBindingDefined)
 						{
-							ro.DataBinding.Initialize();
-							DataSet ds = ro.DataBinding.CalculatedDataSource as DataSet;
+							ro.DataBinding.EnsureDataHandler();
+							DataSet ds = ro.DataBinding.ResolvedValue as DataSet;
 							if (ds != null)
 							{
 								ds.RowFilter = strText;

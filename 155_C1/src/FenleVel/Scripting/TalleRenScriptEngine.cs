@@ -362,7 +362,7 @@ namespace C1.FenleVel.Scripting {
 				GetParams(CurrentContext, out db, out report);
 				if (db != null)
 				{
-					db.Initialize();// to retrieve data from the database if needed
+					db.EnsureDataHandler();// to retrieve data from the database if needed
 					for (int ifld=0; ifld<db.Fields.Count; ifld++)
 					{
 						if (Utils.BracketEqual(db.Fields[ifld].Name, name))
