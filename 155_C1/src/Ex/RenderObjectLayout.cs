@@ -1,6 +1,7 @@
 // In no part: members of the render object's base the layout and its callers use, written from them (155's
 // RenderFieldOw, 015's AreaUtils and TableCell (AssignFrom, Clone), 519's RenderArea, RenderIndex, Layout.RenderImage and AutoSizeHelper):
-// the last fragment, whether the object is bound to data, whether its generation reports progress, and the
+// the last fragment, whether the object is bound to data and the binding its data comes from (015's script
+// expressions), whether its generation reports progress, and the
 // reset of its resolved layout (with its children's). Compiled only with -p:TryCore=1.
 namespace C1.FenleVel
 {
@@ -43,6 +44,16 @@ namespace C1.FenleVel
         public bool DataBindingDefined
         {
             get { return _dataBinding != null && _dataBinding.Defined; }
+        }
+
+        /// <summary>The data binding the object's data comes from: its own where it is bound, else its nearest
+        /// bound parent's; null where none is (015's script expressions read their fields through it).</summary>
+        internal DataBinding.C1DataBinding FindDataBinding()
+        {
+            for (RenderObject ro = this; ro != null; ro = ro.Parent)
+                if (ro.DataBindingDefined)
+                    return ro.DataBinding;
+            return null;
         }
 
         /// <summary>Whether the layout reports progress (the document's LongOperation) while it lays the object out
