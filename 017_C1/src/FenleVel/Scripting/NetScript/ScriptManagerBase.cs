@@ -9,6 +9,7 @@ using System.CodeDom.Compiler;
 using System.CodeDom;
 using C1.FenleVel.DataBinding.Aggregate;
 using Microsoft.VisualBasic;
+using Strings = C1.FenleVel.Localization.Strings; // the engine's texts (Microsoft.VisualBasic has a Strings module)
 
 namespace C1.FenleVel.Scripting.NetScript
 {
