@@ -1,5 +1,5 @@
 // GraphicsUtils' members that only the engine's files call (the rest is src/FenleVel/Core/GraphicsUtils.cs):
-// written from their callers (the exporters, the anchors, the measuring of pages). Compiled only with -p:TryCore=1.
+// written from their callers (the exporters, the anchors, the measuring of pages, the GDI text's logical fonts). Compiled only with -p:TryCore=1.
 using System.Drawing;
 
 namespace C1.FenleVel
@@ -11,6 +11,19 @@ namespace C1.FenleVel
         public static Color ColorToWin32(Color color)
         {
             return ColorTranslator.FromWin32(ColorTranslator.ToWin32(color));
+        }
+
+        /// <summary>Fills a GDI logical font with the font's (its height in the screen's pixels): 015's GDI+ text
+        /// and 519's themed drawers measure and draw through it.</summary>
+        public static void ToLogFont(Font font, C1.Util.Win.Win32.LOGFONT logFont)
+        {
+            font.ToLogFont(logFont);
+        }
+
+        /// <summary>019's hyperlink writer's name of ToLogFont.</summary>
+        public static void ToLOGFONT(Font font, C1.Util.Win.Win32.LOGFONT logFont)
+        {
+            ToLogFont(font, logFont);
         }
 
         private static float s_screenDpiX;

@@ -1,5 +1,5 @@
 // In no part: helpers of the engine's Utils and GraphicsUtils that its core calls, written from their callers:
-// 017's UserCellGroup (CutPartOfRect), LengthBase (Compare, GetComparePrecisionForUnit), LayoutChange
+// 017's UserCellGroup (CutPartOfRect), LengthBase (Compare, GetComparePrecisionForUnit), 155's TextFilter (TwipsFC), LayoutChange
 // (EmptyTypeArray) and LinkTargets (IsUrlString), 519's LengthExp (TryParseDouble), 155's TalleRen script engine
 // (BracketEqual), 015's DataSetHandler (IdName) and RenderFieldOw (LoadImage, LoadFromByteArray), 155's TextFilter (IsPiecesIntersect), 019's LineDef (ColorToString, StringToColor, ArrayToString), 018's document (FindType,
 // GetVirtualProgress), 155's RenderFieldOw (GetApproximateCountOfFragmentsToProcess), 015's RenderRoundRectangle
@@ -54,6 +54,14 @@ namespace C1.FenleVel
             if (Math.Abs(a - b) <= precision)
                 return 0;
             return a < b ? -1 : 1;
+        }
+
+        private static FC s_twipsFC;
+
+        /// <summary>A comparer of lengths in twips (155's text filter lays a report's fields out in them).</summary>
+        public static FC TwipsFC
+        {
+            get { return s_twipsFC ?? (s_twipsFC = new FC(GetComparePrecisionForUnit(UnitTypeEnum.Twip))); }
         }
 
         /// <summary>The tolerance lengths of a unit are compared with: a hundredth of a millimetre in that unit
