@@ -5,7 +5,7 @@ namespace C1.FenleVel.DataBinding
     /// <summary>
     /// The data-binding helpers of the engine. Written from the engine's callers (members they call only).
     /// </summary>
-    internal static class DatabindingUtils
+    internal static partial class DatabindingUtils
     {
         /// <summary>
         /// True for a missing value of a report's data: null or a database null.

@@ -143,7 +143,7 @@ namespace C1.FenleVel.Scripting.TalleRenScript.Wrappers
 			{
 				if (_renderArea.DataBindingDefined && 
 					_renderArea.DataBinding.Sorting.Defined)
-					return _renderArea.DataBinding.Sorting.Expressions[0].Direction == SortDirectionEnum.ASC ? 
+					return _renderArea.DataBinding.Sorting.Expressions[0].Direction == SortDirectionEnum.Ascending ? 
 						SortEnum.Ascending : 
 						SortEnum.Descending;
 				return SortEnum.NoSort;
@@ -160,8 +160,8 @@ namespace C1.FenleVel.Scripting.TalleRenScript.Wrappers
 					case SortEnum.Ascending:
 					case SortEnum.Descending:
 						SortDirectionEnum direction = value == SortEnum.Ascending ?
-							SortDirectionEnum.ASC :
-							SortDirectionEnum.DESC;
+							SortDirectionEnum.Ascending :
+							SortDirectionEnum.Descending;
 
 						if (_renderArea.DataBinding.Sorting.Defined)
 							_renderArea.DataBinding.Sorting.Expressions[0].Direction = direction;
