@@ -1252,7 +1252,7 @@ namespace C1.FenleVel.Import
             LoadPageBreak(node, "PageBreak", area);
 
             bool keepTogether = GetBool(node, "KeepTogether", false);
-            area.SplitVertBehavior = keepTogether ? SplitBehaviorEnum.KeepTogether : SplitBehaviorEnum.Default;
+            area.SplitVertBehavior = keepTogether ? SplitBehaviorEnum.SplitIfLarge : SplitBehaviorEnum.SplitIfNeeded;
             area.BordersSplitVertMode = GetBool(node, "OmitBorderOnPageBreak", false) ? BordersSplitMode.Omit : BordersSplitMode.Draw;
 
             return area;
@@ -2196,7 +2196,7 @@ namespace C1.FenleVel.Import
             // to false, so an unmarked text box is at least its designed height.
             ro.Height = BuildSize(ro.Height.AsUnit, canGrow, canShrink);
             bool keepTogether = GetBool(node, "KeepTogether", false);
-            ro.SplitVertBehavior = keepTogether ? SplitBehaviorEnum.KeepTogether : SplitBehaviorEnum.Default;
+            ro.SplitVertBehavior = keepTogether ? SplitBehaviorEnum.SplitIfLarge : SplitBehaviorEnum.SplitIfNeeded;
         }
 
         private void LoadTextBoxParagraphProps(RenderTextBase rt, XmlNode node)
