@@ -901,8 +901,8 @@ namespace C1.FendaRio.Rdl2008
     {
       switch (writingMode)
       {
-      case WritingMode.LR_TB:
-      case WritingMode.RL_TB:
+      case WritingMode.Default:
+      case WritingMode.Horizontal:
         return;
       case WritingMode.Vertical:
         SetStyleProp(style, C1.FenleVel.Style.StyleProps.TextAngle, 270f);

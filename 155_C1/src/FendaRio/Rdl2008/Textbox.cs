@@ -256,8 +256,8 @@ namespace C1.FendaRio.Rdl2008
       // other mode leaves the area's default stacking.
       switch (writingMode)
       {
-        case WritingMode.LrTb:
-        case WritingMode.RlTb:
+        case WritingMode.Default:
+        case WritingMode.Horizontal:
           renderTextbox.Stacking = C1.FenleVel.StackingRulesEnum.BlockTopToBottom;
           break;
         case WritingMode.Vertical:
@@ -321,8 +321,8 @@ namespace C1.FendaRio.Rdl2008
 
         switch (writingMode)
         {
-          case WritingMode.LrTb:
-          case WritingMode.RlTb:
+          case WritingMode.Default:
+          case WritingMode.Horizontal:
             renderTextbox.Children.Add(renderParagraph);
             break;
           // Inserting at the front reverses paragraph order, so with left-to-right stacking the
