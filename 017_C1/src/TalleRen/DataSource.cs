@@ -332,7 +332,7 @@ namespace C1.TalleRen
 
 			if ( sortCol == null ||
 				sortCol.Length == 0 ||
-				g.Sort == SortEnum.None )
+				g.Sort == SortEnum.NoSort )
 				return null;
 
 			string[] fieldNames = resourceRecordset.GetFieldNames();

@@ -953,7 +953,7 @@ namespace C1.FenleVel
                         // stacking shifts x, and left-to-right stacking shifts y.
                         switch (this.Stacking)
                         {
-                            case StackingRulesEnum.BlockUpToDown:
+                            case StackingRulesEnum.BlockTopToBottom:
                                 // CorrectCoord undoes the centre or far alignment offset, so that
                                 // generation starts from the unaligned origin of the area.
                                 CorrectCoord(rfAutoPositioned, ref x, rfAutoPositioned.Bounds.Width, rfAutoPositioned.PageArea.Bounds.Width);

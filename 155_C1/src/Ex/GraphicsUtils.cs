@@ -26,6 +26,74 @@ namespace C1.FenleVel
             ToLogFont(font, logFont);
         }
 
+        /// <summary>A GDI font of the font at the graphics' resolution (the caller deletes it): 155's text filter
+        /// reads a report font's metrics through it.</summary>
+        public static System.IntPtr CreateFontHandle(Font font, Graphics graphics)
+        {
+            var logFont = new C1.Util.Win.Win32.LOGFONT();
+            font.ToLogFont(logFont, graphics);
+            return C1.Util.Win.Win32.CreateFontIndirect(logFont);
+        }
+
+        /// <summary>The encoder of an image format (the XPS writer's images), or null.</summary>
+        public static System.Drawing.Imaging.ImageCodecInfo FindImageCodecInfo(System.Drawing.Imaging.ImageFormat format)
+        {
+            foreach (System.Drawing.Imaging.ImageCodecInfo codec in System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders())
+                if (codec.FormatID == format.Guid)
+                    return codec;
+            return null;
+        }
+
+        private static float s_realDpiX;
+        private static float s_realDpiY;
+
+        /// <summary>The screen's resolution in its physical pixels: the one the process sees times the screen's
+        /// scaling (the same where the display is not scaled); 015's pages tell a metafile made for another
+        /// device by it.</summary>
+        public static float RealDpiX
+        {
+            get
+            {
+                EnsureRealDpi();
+                return s_realDpiX;
+            }
+        }
+
+        public static float RealDpiY
+        {
+            get
+            {
+                EnsureRealDpi();
+                return s_realDpiY;
+            }
+        }
+
+        private static void EnsureRealDpi()
+        {
+            if (s_realDpiX > 0)
+                return;
+            float scaleX = 1f, scaleY = 1f;
+            try
+            {
+                C1.Util.Win.Win32.ScreenScalingFactor(Rectangle.Empty, out scaleX, out scaleY);
+            }
+            catch (System.DllNotFoundException)
+            {
+            }
+            catch (System.EntryPointNotFoundException)
+            {
+            }
+            s_realDpiY = ScreenDpiY * scaleY;
+            s_realDpiX = ScreenDpiX * scaleX;
+        }
+
+        /// <summary>Whether a resolution is the screen's (519's metafile information tells the screen's pages from
+        /// a printer's by it).</summary>
+        public static bool IsScreenResolution(float dpiX, float dpiY)
+        {
+            return (int)dpiX == (int)RealDpiX && (int)dpiY == (int)RealDpiY;
+        }
+
         private static float s_screenDpiX;
         private static float s_screenDpiY;
 

@@ -1,7 +1,8 @@
 // In no part: helpers of the engine's Utils and GraphicsUtils that its core calls, written from their callers:
 // 017's UserCellGroup (CutPartOfRect), LengthBase (Compare, GetComparePrecisionForUnit), 155's TextFilter (TwipsFC), LayoutChange
 // (EmptyTypeArray) and LinkTargets (IsUrlString), 519's LengthExp (TryParseDouble), 155's TalleRen script engine
-// (BracketEqual), 015's DataSetHandler (IdName) and RenderFieldOw (LoadImage, LoadFromByteArray), 155's TextFilter (IsPiecesIntersect), 019's LineDef (ColorToString, StringToColor, ArrayToString), 018's document (FindType,
+// (BracketEqual), 015's DataSetHandler (IdName) and RenderFieldOw (LoadImage, LoadFromByteArray), 155's TextFilter (IsPiecesIntersect), 019's LineDef (ColorToString, StringToColor, ArrayToString, StringToFloatArray, IsEqual), 519's pages (Swap),
+// 519's document handler (CopyStream), 019's GDI fonts (RoundAngle), 155's TalleRen utilities (ContainsCJK), 018's document (FindType,
 // GetVirtualProgress), 155's RenderFieldOw (GetApproximateCountOfFragmentsToProcess), 015's RenderRoundRectangle
 // (CreateRoundRectPath) and BarCodeUtils (GetImageSize). Compiled only with -p:TryCore=1.
 using System;
@@ -170,6 +171,67 @@ namespace C1.FenleVel
                 sb.Append(formattable != null ? formattable.ToString(null, CultureInfo.InvariantCulture) : Convert.ToString(item, CultureInfo.InvariantCulture));
             }
             return sb.ToString();
+        }
+
+        /// <summary>The numbers of a text ArrayToString wrote (invariant culture); null for an empty text.</summary>
+        public static float[] StringToFloatArray(string s, char separator)
+        {
+            if (string.IsNullOrEmpty(s))
+                return null;
+            string[] parts = s.Split(separator);
+            float[] result = new float[parts.Length];
+            for (int i = 0; i < parts.Length; i++)
+                result[i] = float.Parse(parts[i].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture);
+            return result;
+        }
+
+        /// <summary>Whether two arrays hold the same numbers (both null, or of one length and equal item by item).</summary>
+        public static bool IsEqual(float[] a, float[] b)
+        {
+            if (a == null || b == null)
+                return a == b;
+            if (a.Length != b.Length)
+                return false;
+            for (int i = 0; i < a.Length; i++)
+                if (a[i] != b[i])
+                    return false;
+            return true;
+        }
+
+        public static void Swap<T>(ref T a, ref T b)
+        {
+            T t = a;
+            a = b;
+            b = t;
+        }
+
+        /// <summary>Copies the rest of <paramref name="from"/> into <paramref name="to"/>.</summary>
+        public static void CopyStream(System.IO.Stream from, System.IO.Stream to)
+        {
+            from.CopyTo(to);
+        }
+
+        /// <summary>An angle as a GDI font takes it: in [0, 360), to a tenth of a degree (its escapement's unit).</summary>
+        public static float RoundAngle(float angle)
+        {
+            float a = (float)(Math.Round(NormalizeAngle(angle) * 10f) / 10.0);
+            return a >= 360f ? 0f : a;
+        }
+
+        /// <summary>Whether the text holds Chinese, Japanese or Korean characters (ideographs, kana, hangul, their
+        /// punctuation and full-width forms), which a report's vertical text writes top to bottom.</summary>
+        public static bool ContainsCJK(string text)
+        {
+            if (text == null)
+                return false;
+            foreach (char c in text)
+            {
+                if ((c >= '\u3000' && c <= '\u30FF') || (c >= '\u3400' && c <= '\u4DBF') || (c >= '\u4E00' && c <= '\u9FFF')
+                    || (c >= '\u1100' && c <= '\u11FF') || (c >= '\uAC00' && c <= '\uD7AF') || (c >= '\uF900' && c <= '\uFAFF')
+                    || (c >= '\uFF00' && c <= '\uFFEF'))
+                    return true;
+            }
+            return false;
         }
 
         /// <summary>The type of an assembly-qualified or plain name, looked up in the loaded assemblies when the

@@ -117,7 +117,7 @@ namespace C1.FendaRio.Rdl2008
 	{
 		public override SizeD Do(ReportItem reportItem, RenderResult renderResult)
 		{
-			if (renderResult.VertSizing == SizingFlags.FixedSize)
+			if (renderResult.VertSizing == SizingFlags.None)
 			{
 				return base.Do(reportItem, renderResult);
 			}

@@ -309,7 +309,7 @@ namespace C1.FendaRio.Rdl2008
         }
 
         TextAlign textAlign;
-        TextDirection direction = TextDirection.Ltr;
+        TextDirection direction = TextDirection.LTR;
         GetTextAlignDirection(paragraph.Style, firstParagraphValue, out direction, out textAlign);
         // Create StyleRec
         var styleRenderParagraph = new ParagraphStyleRec(paragraph, CurrentContext, textAlign);
