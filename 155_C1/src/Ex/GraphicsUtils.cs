@@ -35,6 +35,21 @@ namespace C1.FenleVel
             return C1.Util.Win.Win32.CreateFontIndirect(logFont);
         }
 
+        /// <summary>Whether a gradient brush has preset interpolation colours (GDI+ refuses to give them where it
+        /// has none): 019's brush serializer writes them only then.</summary>
+        public static bool IsBlendConfigured(System.Drawing.Drawing2D.LinearGradientBrush brush)
+        {
+            try
+            {
+                System.Drawing.Drawing2D.ColorBlend blend = brush.InterpolationColors;
+                return blend != null && blend.Colors != null && blend.Colors.Length >= 2;
+            }
+            catch (System.ArgumentException)
+            {
+                return false;
+            }
+        }
+
         /// <summary>The encoder of an image format (the XPS writer's images), or null.</summary>
         public static System.Drawing.Imaging.ImageCodecInfo FindImageCodecInfo(System.Drawing.Imaging.ImageFormat format)
         {

@@ -2,7 +2,7 @@
 // 017's UserCellGroup (CutPartOfRect), LengthBase (Compare, GetComparePrecisionForUnit), 155's TextFilter (TwipsFC), LayoutChange
 // (EmptyTypeArray) and LinkTargets (IsUrlString), 519's LengthExp (TryParseDouble), 155's TalleRen script engine
 // (BracketEqual), 015's DataSetHandler (IdName) and RenderFieldOw (LoadImage, LoadFromByteArray), 155's TextFilter (IsPiecesIntersect), 019's LineDef (ColorToString, StringToColor, ArrayToString, StringToFloatArray, IsEqual), 519's pages (Swap),
-// 519's document handler (CopyStream), 019's GDI fonts (RoundAngle), 155's TalleRen utilities (ContainsCJK), 018's document (FindType,
+// 519's document handler (CopyStream), 019's GDI fonts (RoundAngle), 155's TalleRen utilities (ContainsCJK), the C1d and XLS exporters (CloneC1PrintDocument), 018's document (FindType,
 // GetVirtualProgress), 155's RenderFieldOw (GetApproximateCountOfFragmentsToProcess), 015's RenderRoundRectangle
 // (CreateRoundRectPath) and BarCodeUtils (GetImageSize). Compiled only with -p:TryCore=1.
 using System;
@@ -171,6 +171,26 @@ namespace C1.FenleVel
                 sb.Append(formattable != null ? formattable.ToString(null, CultureInfo.InvariantCulture) : Convert.ToString(item, CultureInfo.InvariantCulture));
             }
             return sb.ToString();
+        }
+
+        /// <summary>A copy of the document made through its binary form (saved to memory and loaded into a new
+        /// document): the C1d exporter and the XLS exporter change their copy's page settings.</summary>
+        public static C1PrintDocument CloneC1PrintDocument(C1PrintDocument document)
+        {
+            using (var stream = new System.IO.MemoryStream())
+            {
+                document.Save(stream);
+                stream.Position = 0;
+                var copy = new C1PrintDocument();
+                copy.Load(stream);
+                return copy;
+            }
+        }
+
+        /// <summary>519's XLS exporter's name of CloneC1PrintDocument.</summary>
+        public static C1PrintDocument ClonePrintDocument(C1PrintDocument document)
+        {
+            return CloneC1PrintDocument(document);
         }
 
         /// <summary>The numbers of a text ArrayToString wrote (invariant culture); null for an empty text.</summary>
