@@ -152,9 +152,13 @@ namespace C1.FenleVel.DataBinding
         }
     }
 
-    /// <summary>A binding's list of expressions of one use (grouping, sorting): defined once it has one.</summary>
-    public abstract class BindingExpressions<TCollection> where TCollection : OwnedCollection
+    /// <summary>A binding's list of expressions of one use (grouping, sorting): defined once it has one; 019's
+    /// binding saves it in its binary form (the expressions as a list field).</summary>
+    public abstract class BindingExpressions<TCollection> : C1.FenleVel.NativeSerialization.IC1NativeSerializable
+        where TCollection : OwnedCollection
     {
+        private const int FieldExpressions = 1;
+
         private readonly C1DataBinding _owner;
         private readonly TCollection _expressions;
 
@@ -187,6 +191,22 @@ namespace C1.FenleVel.DataBinding
         public void AssignFrom(BindingExpressions<TCollection> source)
         {
             _expressions.AssignFrom(source._expressions);
+        }
+
+        void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter writer)
+        {
+            writer.WriteObjectListField(FieldExpressions, _expressions, PlainOwnedCollectionSerializer.Instance, false);
+        }
+
+        /// <summary>Reads the fields as 019's binding reads its own (a flag before each, the field's id as the
+        /// reader's FormatVersion).</summary>
+        void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Deserialize(NativeReader reader)
+        {
+            while (reader.ReadBoolean())
+            {
+                if (reader.FormatVersion == FieldExpressions)
+                    reader.ReadObjectWithContext(_expressions, PlainOwnedCollectionSerializer.Instance, null);
+            }
         }
     }
 

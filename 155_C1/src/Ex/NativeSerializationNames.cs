@@ -78,6 +78,24 @@ internal static class NativeWriterNames
         writer.WriteObjectListField(fieldId, value, context, writeType);
     }
 
+    /// <summary>019's binding's shorter forms: a serializable object's field without its type, a list field
+    /// without the items' types.</summary>
+    public static void WriteObjectValueField(this NativeWriter writer, int fieldId, C1.FenleVel.NativeSerialization.IC1NativeSerializable value)
+    {
+        writer.WriteObjectValueField(fieldId, value, false, false);
+    }
+
+    public static void WriteObjectListField(this NativeWriter writer, int fieldId, IList value, SerializeContext context)
+    {
+        writer.WriteObjectListField(fieldId, value, context, false);
+    }
+
+    /// <summary>An object field of any type (written with it), skipped when null.</summary>
+    public static void WriteObjectFlagsIfPresent(this NativeWriter writer, int fieldId, object value)
+    {
+        writer.WriteObjectFlagsIfPresent(fieldId, value, true, false);
+    }
+
     /// <summary>An object field (with its type where asked), skipped when null.</summary>
     public static void SerializeVerEx(this NativeWriter writer, int fieldId, object value, bool writeType, bool writeNull)
     {
@@ -143,6 +161,17 @@ internal static class NativeReaderNames
     public static object DeserializeObject(this NativeReader reader, object value, SerializeContext context, Type knownType)
     {
         return reader.ReadObjectWithContext(value, context, knownType);
+    }
+
+    /// <summary>019's binding's shorter forms: an object read (in place where it is there) of any type.</summary>
+    public static object ReadObjectWithContext(this NativeReader reader, object value)
+    {
+        return reader.ReadObjectWithContext(value, null, null);
+    }
+
+    public static object ReadObjectWithContext(this NativeReader reader, object value, SerializeContext context)
+    {
+        return reader.ReadObjectWithContext(value, context, null);
     }
 
     public static object DeserializeWithVer(this NativeReader reader, object value, SerializeContext context, Type knownType)
