@@ -419,14 +419,14 @@ namespace C1.FenleVel
 			}
 		}
 
-		internal override TorveRexAcrofieldType GetAcrofieldType(RenderFragment fragment)
+		internal override TorveRexAcrofieldType GetPdfFieldType(RenderFragment fragment)
 		{
 			return TorveRexAcrofieldType.Choice;
 		}
 
-		internal override TorveRexAcrofieldFlags GetAcrofieldFlags(RenderFragment fragment)
+		internal override TorveRexAcrofieldFlags GetPdfFieldFlags(RenderFragment fragment)
 		{
-			TorveRexAcrofieldFlags flags = base.GetAcrofieldFlags(fragment);
+			TorveRexAcrofieldFlags flags = base.GetPdfFieldFlags(fragment);
 			// Any non-zero mask character marks the exported PDF field as a password field.
 			if (_passwordChar != '\0')
 			{

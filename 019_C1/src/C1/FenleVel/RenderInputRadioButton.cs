@@ -370,14 +370,14 @@ namespace C1.FenleVel
 			return "True";
 		}
 
-		internal override TorveRexAcrofieldType GetAcrofieldType(RenderFragment fragment)
+		internal override TorveRexAcrofieldType GetPdfFieldType(RenderFragment fragment)
 		{
 			return TorveRexAcrofieldType.Button;
 		}
 
-		internal override TorveRexAcrofieldFlags GetAcrofieldFlags(RenderFragment fragment)
+		internal override TorveRexAcrofieldFlags GetPdfFieldFlags(RenderFragment fragment)
 		{
-			return base.GetAcrofieldFlags(fragment);
+			return base.GetPdfFieldFlags(fragment);
 		}
 
 		internal override int GetGroupIndexValue(RenderFragment fragment)

@@ -265,14 +265,14 @@ namespace C1.FenleVel
 			}
 		}
 
-		internal override TorveRexAcrofieldType GetAcrofieldType(RenderFragment fragment)
+		internal override TorveRexAcrofieldType GetPdfFieldType(RenderFragment fragment)
 		{
 			return TorveRexAcrofieldType.Text;
 		}
 
-		internal override TorveRexAcrofieldFlags GetAcrofieldFlags(RenderFragment fragment)
+		internal override TorveRexAcrofieldFlags GetPdfFieldFlags(RenderFragment fragment)
 		{
-			TorveRexAcrofieldFlags flags = base.GetAcrofieldFlags(fragment);
+			TorveRexAcrofieldFlags flags = base.GetPdfFieldFlags(fragment);
 			// Any non-zero mask character exports the field with the PDF password flag.
 			if (_passwordChar != '\0')
 			{
