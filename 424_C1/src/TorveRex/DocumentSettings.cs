@@ -67,6 +67,12 @@ namespace C1.TorveRex
 		string _password;
 		bool _allowEdit = true;
 		bool _allowPrint = true;
+		// written from 443's PdfFilter (the document library's PDF export): the owner password, the copy and note
+		// permissions, the encryption kind
+		string _ownerPassword;
+		bool _allowCopy = true;
+		bool _allowAnnots = true;
+		PdfEncryptionType _encryption = PdfEncryptionType.Standard128;
 		// the owner and user entries and the file key of the document being saved
 		byte[] _o, _u, _key;
 
@@ -79,8 +85,51 @@ namespace C1.TorveRex
 		/// <summary>Whether a reader may change the document (its content, notes, form fields, pages).</summary>
 		internal bool AllowEdit
 		{
-			get { return _allowEdit; }
-			set { _allowEdit = value; }
+			get { return _allowEdit && _allowAnnots; }
+			set { _allowEdit = _allowAnnots = value; }
+		}
+
+		/// <summary>The password the document opens with (as <see cref="Open"/>).</summary>
+		internal string UserPassword
+		{
+			get { return _password; }
+			set { _password = value; }
+		}
+
+		/// <summary>The password that lifts the permissions; with none, the open password stands for it.</summary>
+		internal string OwnerPassword
+		{
+			get { return _ownerPassword; }
+			set { _ownerPassword = value; }
+		}
+
+		/// <summary>Whether a reader may copy the text and images.</summary>
+		internal bool AllowCopyContent
+		{
+			get { return _allowCopy; }
+			set { _allowCopy = value; }
+		}
+
+		/// <summary>Whether a reader may add and change notes and fill in form fields.</summary>
+		internal bool AllowEditAnnotations
+		{
+			get { return _allowAnnots; }
+			set { _allowAnnots = value; }
+		}
+
+		/// <summary>
+		/// The encryption: Standard128 (RC4, 128-bit key, revision 3) when a password is set; NotPermit writes the file
+		/// unencrypted whatever the passwords. The 40-bit and AES handlers are not written.
+		/// </summary>
+		internal PdfEncryptionType Encryption
+		{
+			get { return _encryption; }
+			set
+			{
+				if (value != PdfEncryptionType.Standard128 && value != PdfEncryptionType.NotPermit)
+					throw new NotSupportedException("Only the 128-bit RC4 standard security handler is written (" + value + ").");
+				_encryption = value;
+			}
 		}
 
 		/// <summary>Whether a reader may print the document.</summary>
@@ -94,23 +143,28 @@ namespace C1.TorveRex
 		internal bool AllowEditContent
 		{
 			get { return _allowEdit; }
+			set { _allowEdit = value; }
 		}
 
 		internal bool IsEncrypted
 		{
-			get { return !string.IsNullOrEmpty(_password); }
+			get { return _encryption != PdfEncryptionType.NotPermit && !(string.IsNullOrEmpty(_password) && string.IsNullOrEmpty(_ownerPassword)); }
 		}
 
-		// the permission flags (P): bits 7, 8 and 13-32 set; copy and text extraction always allowed
+		// the permission flags (P): bits 7, 8 and 13-32 set; text extraction for accessibility always allowed
 		internal int Permissions
 		{
 			get
 			{
-				int p = unchecked((int)0xFFFFF0C0) | 16 | 512;
+				int p = unchecked((int)0xFFFFF0C0) | 512;
+				if (_allowCopy)
+					p |= 16;
 				if (_allowPrint)
 					p |= 4 | 2048;
 				if (_allowEdit)
-					p |= 8 | 32 | 256 | 1024;
+					p |= 8 | 1024;
+				if (_allowAnnots)
+					p |= 32 | 256;
 				return p;
 			}
 		}
@@ -131,7 +185,7 @@ namespace C1.TorveRex
 			using (MD5 md5 = MD5.Create())
 			{
 				// algorithm 3.3: the owner entry; with no owner password the open password stands for it
-				byte[] hash = md5.ComputeHash(pw);
+				byte[] hash = md5.ComputeHash(string.IsNullOrEmpty(_ownerPassword) ? pw : Pad(_ownerPassword));
 				for (int i = 0; i < 50; i++)
 					hash = md5.ComputeHash(hash, 0, KeyLength);
 				byte[] ownerKey = Sub(hash, KeyLength);
@@ -155,13 +209,49 @@ namespace C1.TorveRex
 		// algorithm 3.1: the data encrypted with the key of its object (generation 0)
 		internal byte[] Encrypt(int objID, byte[] data)
 		{
-			byte[] key = new byte[KeyLength + 5];
-			Buffer.BlockCopy(_key, 0, key, 0, KeyLength);
-			key[KeyLength] = (byte)objID;
-			key[KeyLength + 1] = (byte)(objID >> 8);
-			key[KeyLength + 2] = (byte)(objID >> 16);
+			return Crypt(_key, objID, 0, data);
+		}
+
+		// algorithm 3.1 with a file key of any length and a generation: RC4 under the object's key, which both
+		// encrypts and decrypts (014's reader, PdfDocument, decrypts a saved file's strings and streams with it)
+		internal static byte[] Crypt(byte[] fileKey, int objID, int generation, byte[] data)
+		{
+			int n = fileKey.Length;
+			byte[] key = new byte[n + 5];
+			Buffer.BlockCopy(fileKey, 0, key, 0, n);
+			key[n] = (byte)objID;
+			key[n + 1] = (byte)(objID >> 8);
+			key[n + 2] = (byte)(objID >> 16);
+			key[n + 3] = (byte)generation;
+			key[n + 4] = (byte)(generation >> 8);
 			using (MD5 md5 = MD5.Create())
-				return Rc4(md5.ComputeHash(key), data);
+				return Rc4(Sub(md5.ComputeHash(key), Math.Min(n + 5, 16)), data);
+		}
+
+		// the reader's side of algorithms 3.2 and 3.5 (revisions 2 and 3): the file key that a password gives for a
+		// saved file's /O, /U, /P and first file identifier, or null when the password does not open it (its /U differs)
+		internal static byte[] OpenKey(string password, byte[] o, byte[] u, int permissions, byte[] fileID, int revision, int keyLength)
+		{
+			byte[] p = BitConverter.GetBytes(permissions);
+			if (!BitConverter.IsLittleEndian)
+				Array.Reverse(p);
+			using (MD5 md5 = MD5.Create())
+			{
+				byte[] hash = md5.ComputeHash(Concat(Pad(password), o, p, fileID));
+				if (revision >= 3)
+				{
+					for (int i = 0; i < 50; i++)
+						hash = md5.ComputeHash(hash, 0, keyLength);
+				}
+				byte[] key = Sub(hash, keyLength);
+				byte[] check = revision >= 3 ? Rc4Rounds(key, md5.ComputeHash(Concat(_pad, fileID))) : Rc4(key, _pad);
+				for (int i = 0; i < check.Length; i++)
+				{
+					if (u == null || i >= u.Length || u[i] != check[i])
+						return null;
+				}
+				return key;
+			}
 		}
 
 		// writes the encryption dictionary and gives its object, or 0 when the document is not encrypted

@@ -2,10 +2,11 @@
 // ellipses and paths in System.Drawing colours and rectangles, dash patterns in line widths), handed to the built
 // document surface C1Graphics (446) in its own types. Written from their callers (Annotations/Border.cs,
 // CircleAnnotation.cs, SquareAnnotation.cs, InkAnnotation.cs, LinkAnnotation.cs, PolygonAnnotation.cs,
-// TextMarkupAnnotation.cs, LineAnnotation.cs).
+// TextMarkupAnnotation.cs, LineAnnotation.cs, RedactAnnotation.cs).
 using System.Drawing;
 using C1.Xaml.Document.Util;
 using GrapeCity.Documents.Drawing;
+using GrapeCity.Documents.Common;
 using DocDashStyle = C1.Xaml.Document.DashStyle;
 using FigureEnd = GrapeCity.Documents.Drawing.FigureEnd;
 
@@ -132,19 +133,45 @@ namespace GrapeCity.Documents.Pdf
             }
         }
 
+        /// <summary>A quadrilateral (a redaction mark's area) filled, its corners in the order A, B, C, D.</summary>
+        public static void FillPolygon(this C1Graphics g, Quadrilateral q, Color fill)
+        {
+            using (var path = QuadPath(g, q))
+                g.FillPath(path, fill);
+        }
+
+        /// <summary>A quadrilateral outlined with the pen's colour, width and dash style.</summary>
+        public static void DrawPolygon(this C1Graphics g, Quadrilateral q, Color color, float lineWidth, DocDashStyle style)
+        {
+            using (var path = QuadPath(g, q))
+                g.DrawPath(path, color, lineWidth, style);
+        }
+
+        private static PathEx QuadPath(C1Graphics g, Quadrilateral q)
+        {
+            return Polyline(g, true, q.A, q.B, q.C, q.D);
+        }
+
         private static void Shape(C1Graphics g, bool closed, Color color, Color fill, float lw, params PointF[] pts)
         {
-            using (var path = new PathEx(g.CreatePath()))
+            using (var path = Polyline(g, closed, pts))
             {
-                path.BeginFigure(pts[0]);
-                for (int i = 1; i < pts.Length; i++)
-                    path.AddLine(pts[i]);
-                path.EndFigure(closed ? FigureEnd.Closed : FigureEnd.Open);
-                path.Close();
                 if (closed && fill.IsVisible())
                     g.FillPath(path, fill);
                 g.DrawPath(path, color, lw, (float[])null);
             }
+        }
+
+        // a path of one figure through the points, closed or open
+        private static PathEx Polyline(C1Graphics g, bool closed, params PointF[] pts)
+        {
+            var path = new PathEx(g.CreatePath());
+            path.BeginFigure(pts[0]);
+            for (int i = 1; i < pts.Length; i++)
+                path.AddLine(pts[i]);
+            path.EndFigure(closed ? FigureEnd.Closed : FigureEnd.Open);
+            path.Close();
+            return path;
         }
     }
 }
