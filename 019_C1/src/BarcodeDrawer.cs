@@ -1,5 +1,6 @@
 using C1.BarCode;
 using C1.FenleVel;
+using C1.FenleVel.BarCode;
 using C1.FenleVel.Localization;
 using C1.Util.Win;
 using System;
@@ -11,16 +12,16 @@ using System.Linq;
 /// Measures, scales, aligns and draws one barcode into a box on a given Graphics; it reports
 /// failures by painting an error box there instead of throwing.
 /// </summary>
-class BarcodeDrawer
+class BarcodeExRenderer
 {
     static readonly Font DefaultBarcodeErrorFont = new Font(FontFamily.GenericSerif, 12);
     static readonly Brush s_inkBrush = Brushes.Red;
     static readonly Brush s_paperBrush = Brushes.White;
     static readonly StringFormat s_sf;
     /// <summary>
-    /// Initializes the <see cref="BarcodeDrawer"/> class.
+    /// Initializes the <see cref="BarcodeExRenderer"/> class.
     /// </summary>
-    static BarcodeDrawer()
+    static BarcodeExRenderer()
     {
         // GenericTypographic drops the default padding, so the error text starts at the box edge,
         // is centered vertically and ends in an ellipsis when it does not fit.
@@ -33,7 +34,7 @@ class BarcodeDrawer
     //--------------------------------------------------------------------
     #region ** fields
 
-    BarcodeContext CreateArgs;
+    IBarcodeExRendererOwner CreateArgs;
     Graphics _graph;
 
     /// <summary>
@@ -54,14 +55,14 @@ class BarcodeDrawer
 
     public C1.BarCode.CodeType Symbology
     {
-        get { return CreateArgs.CodeType; }
+        get { return CreateArgs.CodeStyle; }
     }
     #endregion
 
     //--------------------------------------------------------------------
     #region ** ctor
 
-    public BarcodeDrawer(BarcodeContext args, Graphics graph)
+    public BarcodeExRenderer(IBarcodeExRendererOwner args, Graphics graph)
     {
         CreateArgs = args;
         _graph = graph;
@@ -75,7 +76,7 @@ class BarcodeDrawer
         // The engine always measures the unrotated symbol; for vertical directions the width and
         // height are swapped to give the on-page footprint.
         C1.Win.Interop.Size sz = MeasureBarcode(data).Extent;
-        if (Options.BarDirection == BarCodeDirection.Vertical || Options.BarDirection == BarCodeDirection.VerticalUpsideDown)
+        if (Options.BarDirection == BarCodeDirection.TopToBottom || Options.BarDirection == BarCodeDirection.BottomToTop)
         {
             return new C1.Win.Interop.Size(sz.Height, sz.Width);
         }
@@ -152,7 +153,7 @@ class BarcodeDrawer
 
                 // The gap is converted with DpiX because it is a horizontal distance. For example,
                 // 150 twips at 96 dpi gives 10 pixels.
-                double gap = Math.Ceiling(BarcodeDrawer.TwipsToDevice(Options.SizeOptions.SupplementSpacing, _graph.DpiX));
+                double gap = Math.Ceiling(BarcodeExRenderer.TwipsToDevice(Options.SizeOptions.SupplementSpacing, _graph.DpiX));
                 infoPresenter.Extent.Width += supplementSize.Width + gap;
 
                 infoPresenter.SupplementX = infoPresenter.BaseWidth + gap;
@@ -186,11 +187,11 @@ class BarcodeDrawer
         {
             res = 60;
         }
-        else if (Symbology == CodeType.RSS_STACK)
+        else if (Symbology == CodeType.RSS14Stacked)
         {
             res = 45;
         }
-        else if (Symbology == CodeType.PDF417 || Symbology == CodeType.MicroPDF417)
+        else if (Symbology == CodeType.Pdf417 || Symbology == CodeType.MicroPDF417)
         {
             res = 30;
         }
@@ -209,11 +210,11 @@ class BarcodeDrawer
 
         switch (Options.GS1Composite.Type)
         {
-            case GS1CompositeType.GS1CompositeCcA:
-                engine.CodeType = BarStyle.Gs1CompositeCcA;
+            case GS1CompositeType.CCA:
+                engine.CodeType = BarStyle.cbsCCA;
                 break;
-            case GS1CompositeType.GS1CompositeCcC:
-                engine.CodeType = BarStyle.Gs1CompositeCcC;
+            case GS1CompositeType.CCB:
+                engine.CodeType = BarStyle.cbsCCB;
                 break;
         }
         // The composite band width is tied to the column count of the linear symbology it sits on.
@@ -241,8 +242,8 @@ class BarcodeDrawer
         engine.Brisaren28ModuleSize = (int)engine.FixedModuleSize;
         var engine2 = engine;
 
-        engine.GS1CompositeType = BarEngine.IsCompositeBarcode(Symbology, Options.GS1Composite) ? GS1CompositeType.GS1Composite : GS1CompositeType.None;
-        engine2.CodeType = Symbology;
+        engine.GS1CompositeType = BarEngine.IsCompositeBarcode(Symbology, Options.GS1Composite) ? GS1CompositeType.CCA : GS1CompositeType.None;
+        engine2.CodeType = (BarStyle)Symbology;
         engine2.TextAlign = Options.TextAlign;
         engine2.CaptionPos = Options.CaptionPosition;
         engine2.CaptionGrouping = Options.CaptionGrouping;
@@ -285,13 +286,13 @@ class BarcodeDrawer
     /// Despite the name, this is also used for Y: it aligns a span of measureWidth inside [x,
     /// x+width]. For example, x=10, width=100, measure=40 and Center give 40.
     /// </summary>
-    double CalcXOffset(double x, double width, double measureWidth, Alignment align)
+    double CalcXOffset(double x, double width, double measureWidth, BarcodeAlign align)
     {
         switch (align)
         {
-            case Alignment.Center:
+            case BarcodeAlign.Center:
                 return x + (width - measureWidth) / 2;
-            case Alignment.Far:
+            case BarcodeAlign.Far:
                 return x + (width - measureWidth);
             default:
                 break;
@@ -299,7 +300,7 @@ class BarcodeDrawer
         return x;
     }
 
-    void CalcPoint(C1.Win.Interop.Rect bounds, BarcodeMetrics presenter, Alignment horzAlign, Alignment vertAlign, bool swapSize, out C1.Win.Interop.Point topLeft, out C1.Win.Interop.Point center)
+    void CalcPoint(C1.Win.Interop.Rect bounds, BarcodeMetrics presenter, BarcodeAlign horzAlign, BarcodeAlign vertAlign, bool swapSize, out C1.Win.Interop.Point topLeft, out C1.Win.Interop.Point center)
     {
         // Alignment is computed on the rotated footprint. The top-left corner is then recomputed
         // from the unrotated extent around the same center, so rotating about that center lands
@@ -365,14 +366,14 @@ class BarcodeDrawer
     /// All errors, including invalid data, are caught and drawn as an error box over the bounds;
     /// this method does not throw.
     /// </summary>
-    public void Draw(C1.Win.Interop.Rect bounds, string data, Alignment horzAlign, Alignment vertAlign)
+    public void Draw(C1.Win.Interop.Rect bounds, string data, BarcodeAlign horzAlign, BarcodeAlign vertAlign)
     {
         try
         {
             C1.Win.Interop.Size realBounds;
             // realBounds is the box as the unrotated symbol sees it, with width and height swapped
             // for vertical directions.
-            if (Options.BarDirection == BarCodeDirection.Vertical || Options.BarDirection == BarCodeDirection.VerticalUpsideDown)
+            if (Options.BarDirection == BarCodeDirection.TopToBottom || Options.BarDirection == BarCodeDirection.BottomToTop)
             {
                 realBounds = new C1.Win.Interop.Size(bounds.Height, bounds.Width);
             }
@@ -396,7 +397,7 @@ class BarcodeDrawer
                     case BarcodeSizeMode.Normal:
                         if (presenter.Extent.Width > realBounds.Width || presenter.Extent.Height > realBounds.Height)
                         {
-                            DrawError(_graph, bounds, string.Format(C1.FenleVel.Localization.Strings.BarCodeStrings.AreaTooSmall, data));
+                            DrawErrorMessage(_graph, bounds, string.Format(C1.FenleVel.Localization.Strings.BarCodeStrings.AreaTooSmall, data));
                             return;
                         }
                         break;
@@ -410,13 +411,13 @@ class BarcodeDrawer
                         // overflow after scaling is tolerated.
                         if ((int)presenter.Extent.Width > (int)realBounds.Width)
                         {
-                            DrawError(_graph, bounds, string.Format(C1.FenleVel.Localization.Strings.BarCodeStrings.AreaTooSmall, data));
+                            DrawErrorMessage(_graph, bounds, string.Format(C1.FenleVel.Localization.Strings.BarCodeStrings.AreaTooSmall, data));
                             return;
                         }
                         break;
                 }
                 C1.Win.Interop.Point p, center;
-                CalcPoint(bounds, presenter, horzAlign, vertAlign, Options.BarDirection == BarCodeDirection.Vertical || Options.BarDirection == BarCodeDirection.VerticalUpsideDown, out p, out center);
+                CalcPoint(bounds, presenter, horzAlign, vertAlign, Options.BarDirection == BarCodeDirection.TopToBottom || Options.BarDirection == BarCodeDirection.BottomToTop, out p, out center);
 
                 BarEngine linearEngine = CreateEngine();
                 linearEngine.CaptionPos = BarCodeCaptionPosition.None;
@@ -469,7 +470,7 @@ class BarcodeDrawer
                     case BarcodeSizeMode.Normal:
                         if (presenter.Extent.Width > realBounds.Width || presenter.Extent.Height > realBounds.Height)
                         {
-                            DrawError(_graph, bounds, string.Format(C1.FenleVel.Localization.Strings.BarCodeStrings.AreaTooSmall, data));
+                            DrawErrorMessage(_graph, bounds, string.Format(C1.FenleVel.Localization.Strings.BarCodeStrings.AreaTooSmall, data));
                             return;
                         }
                         break;
@@ -481,7 +482,7 @@ class BarcodeDrawer
                         {
                             if ((int)presenter.Extent.Width > (int)realBounds.Width)
                             {
-                                DrawError(_graph, bounds, string.Format(C1.FenleVel.Localization.Strings.BarCodeStrings.AreaTooSmall, data));
+                                DrawErrorMessage(_graph, bounds, string.Format(C1.FenleVel.Localization.Strings.BarCodeStrings.AreaTooSmall, data));
                                 return;
                             }
 
@@ -494,7 +495,7 @@ class BarcodeDrawer
                             // Matrix symbols skip the width check after scaling.
                             if (!BarEngine.IsMatrixBarcode(Symbology) && (int)presenter.Extent.Width > (int)realBounds.Width)
                             {
-                                DrawError(_graph, bounds, string.Format(C1.FenleVel.Localization.Strings.BarCodeStrings.AreaTooSmall, data));
+                                DrawErrorMessage(_graph, bounds, string.Format(C1.FenleVel.Localization.Strings.BarCodeStrings.AreaTooSmall, data));
                                 return;
                             }
                         }
@@ -502,7 +503,7 @@ class BarcodeDrawer
                 }
 
                 C1.Win.Interop.Point p, center;
-                CalcPoint(bounds, presenter, horzAlign, vertAlign, Options.BarDirection == BarCodeDirection.Vertical || Options.BarDirection == BarCodeDirection.VerticalUpsideDown, out p, out center);
+                CalcPoint(bounds, presenter, horzAlign, vertAlign, Options.BarDirection == BarCodeDirection.TopToBottom || Options.BarDirection == BarCodeDirection.BottomToTop, out p, out center);
 
                 // CreateEngine is called again here to reset the settings left on the shared
                 // engine by measuring, including the CodeType changed for the add-on.
@@ -526,14 +527,14 @@ class BarcodeDrawer
             // Only a BarCodeException message is shown as it is; any other exception becomes the
             // generic invalid-data text.
             string msg = e is BarCodeException ? e.Message : C1.FenleVel.Localization.Strings.BarCodeStrings.BarCodeErrorInvalidData;
-            DrawError(_graph, bounds, msg);
+            DrawErrorMessage(_graph, bounds, msg);
         }
     }
 
     /// <summary>
     /// Fills the narrow area.
     /// </summary>
-    public static void DrawError(Graphics graph, C1.Win.Interop.Rect narrow, string message)
+    public static void DrawErrorMessage(Graphics graph, C1.Win.Interop.Rect narrow, string message)
     {
         RectangleF bounds = narrow.ToRectangleF();
         graph.FillRectangle(s_paperBrush, bounds);
@@ -585,7 +586,7 @@ class BarcodeDrawer
 
     private abstract class DeviceBase : IDrawingDevice
     {
-        protected BarcodeDrawer m_Owner;
+        protected BarcodeExRenderer m_Owner;
 
         public abstract void FillRectangle(C1.Win.Interop.Rect bounds);
         public abstract void DrawRectangle(C1.Win.Interop.Rect bounds, int strokeThickness, Color stroke);
@@ -593,7 +594,7 @@ class BarcodeDrawer
         public abstract void FillPolygon(C1.Win.Interop.Point[] bounds);
         public abstract void DrawEllipse(C1.Win.Interop.Point center, double rx, double ry, double width);
 
-        public DeviceBase(BarcodeDrawer owner)
+        public DeviceBase(BarcodeExRenderer owner)
         {
             m_Owner = owner;
         }
@@ -609,7 +610,7 @@ class BarcodeDrawer
             graph.PageUnit = GraphicsUnit.Pixel;
             C1.Win.Interop.Size size = (C1.Win.Interop.Size)graph.MeasureString(text, m_Owner.CreateArgs.Font, int.MaxValue, StringFormat.GenericTypographic);
             Win32.LOGFONT logFont = new Win32.LOGFONT();
-            GraphicsUtils.v(m_Owner.CreateArgs.Font, logFont, graph);
+            GraphicsUtils.ToLogFont(m_Owner.CreateArgs.Font, logFont);
             // Every GDI handle acquired here is released in reverse order before the page unit is
             // restored.
             IntPtr hdc = graph.GetHdc();
@@ -631,7 +632,7 @@ class BarcodeDrawer
     /// </summary>
     private class MeasureDevice : DeviceBase
     {
-        public MeasureDevice(BarcodeDrawer owner) : base(owner)
+        public MeasureDevice(BarcodeExRenderer owner) : base(owner)
         {
         }
 
@@ -666,24 +667,24 @@ class BarcodeDrawer
         Matrix _oldTransform;
         Matrix _transform;
 
-        public DrawDevice(BarcodeDrawer owner, C1.Win.Interop.Point center) : base(owner)
+        public DrawDevice(BarcodeExRenderer owner, C1.Win.Interop.Point center) : base(owner)
         {
             _foreBrush = new SolidBrush(m_Owner.CreateArgs.ForeColor);
-            if (m_Owner.Options.BarDirection != BarCodeDirection.None)
+            if (m_Owner.Options.BarDirection != BarCodeDirection.LeftToRight)
             {
                 PointF pivot = new PointF((float)center.X, (float)center.Y);
                 _transform = new Matrix();
                 switch (m_Owner.Options.BarDirection)
                 {
-                    case BarCodeDirection.VerticalUpsideDown:
+                    case BarCodeDirection.BottomToTop:
                         // VerticalUpsideDown rotates by 270 degrees and Vertical by 90 degrees
                         // about the pivot.
                         _transform.RotateAt(270f, pivot);
                         break;
-                    case BarCodeDirection.UpsideDown:
+                    case BarCodeDirection.RightToLeft:
                         _transform.RotateAt(180f, pivot);
                         break;
-                    case BarCodeDirection.Vertical:
+                    case BarCodeDirection.TopToBottom:
                         _transform.RotateAt(90f, pivot);
                         break;
                 }

@@ -1,10 +1,10 @@
 using System;
 using System.Xml.Serialization;
-using C1.FenleVel.Data;
 using System.ComponentModel;
 using C1.FenleVel.Localization;
 using C1.FenleVel.Scripting;
 using C1.TalleRen;
+using C1.Win.C1BarCode;
 
 namespace C1.FenleVel
 {

@@ -473,7 +473,7 @@ namespace C1.FenleVel
 		[DefaultValue(TextAlignment.Center)]
         private TextAlignment _textAlign = TextAlignment.Center;
 		[XmlAttribute("BarDirection")]
-		[DefaultValue(BarCodeDirection.Left2Right)]
+		[DefaultValue(BarCodeDirection.LeftToRight)]
         private BarCodeDirection _barDirection;
 		[XmlAttribute("CaptionPosition")]
 		[DefaultValue(BarCodeCaptionPosition.Below)]
@@ -668,7 +668,7 @@ namespace C1.FenleVel
             // ResetSupplementNumber stores an empty string, not null, so later comparisons see a
             // non-null value.
             ResetSupplementNumber();
-            _barDirection = BarCodeDirection.Left2Right;
+            _barDirection = BarCodeDirection.LeftToRight;
             _captionPosition = BarCodeCaptionPosition.Below;
             _sizeOptions.Reset();
             _qrCode.Reset();
@@ -788,9 +788,9 @@ namespace C1.FenleVel
         {
             get
             {
-                if (BarDirection != BarCodeDirection.BottomUp)
+                if (BarDirection != BarCodeDirection.BottomToTop)
                 {
-                    return BarDirection == BarCodeDirection.TopDown;
+                    return BarDirection == BarCodeDirection.TopToBottom;
                 }
                 return true;
             }
@@ -984,7 +984,7 @@ namespace C1.FenleVel
 		/// </summary>
 		[C1Description("BarcodeOptions.BarDirection", "Gets or sets the barcode's direction.")]
 		[C1Category("Appearance")]
-		[DefaultValue(BarCodeDirection.Left2Right)]
+		[DefaultValue(BarCodeDirection.LeftToRight)]
 		public BarCodeDirection BarDirection
 		{
 			get

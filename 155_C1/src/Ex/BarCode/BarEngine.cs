@@ -1,0 +1,227 @@
+// In no part: the bar engine of C1.BarCode, the facade its callers drive (019's BarcodeDrawer, the report field's
+// barcode renderer; the option classes of 044/552 set it through UpdateBarEngine, 044's control the same way). It
+// holds a symbol's settings, picks 382_BarCode's engine for the symbology and measures and draws the symbol with
+// its caption on an IDrawingDevice. Built here over 382's engines: the GS1 DataBar family (RSS14, truncated,
+// stacked, expanded), Data Matrix (ECC 200) and the Japan Post customer code; a symbology whose engine stands in no
+// part is refused with a BarCodeException, which the callers show as the barcode's error box. Compiled only with
+// -p:TryCore=1.
+using System;
+using System.Drawing;
+using System.Text;
+using Point = C1.Win.Interop.Point;
+using Rect = C1.Win.Interop.Rect;
+using Size = C1.Win.Interop.Size;
+
+namespace C1.BarCode
+{
+    internal class BarEngine
+    {
+        // ** the symbol
+        public BarStyle CodeType = BarStyle.None;
+        public GS1CompositeType GS1CompositeType = GS1CompositeType.None;
+        public int GS1CompositeColumn;
+        public bool CheckSumEnabled = true;
+
+        // ** the size: module width, wide-to-narrow ratio and bar height in device units
+        public float BarWidth;
+        public float NWRatio = 2;
+        public double BarHeight = -1;
+        public bool IsAutoModuleSize = true;
+        public float FixedModuleSize;
+        public int Brisaren28Dpi = 96;
+        public int Brisaren28ModuleSize;
+
+        // ** the caption
+        public TextAlignment TextAlign = TextAlignment.Center;
+        public BarCodeCaptionPosition CaptionPos = BarCodeCaptionPosition.Below;
+        public bool CaptionGrouping = true;
+
+        // ** per symbology
+        public int PDF417Col = -1;
+        public int PDF417Row = -1;
+        public int PDF417ErrorLevel = -1;
+        public int PDF417Type;
+        public MicroPDF417SymbolCompactionMode MicroPDF417CompactionMode;
+        public Encoding MicroPDF417Encoding;
+        public int MicroPDF417FileID;
+        public int MicroPDF417SegmentCount;
+        public int MicroPDF417SegmentIndex;
+        public MicroPDF417SymbolVersion MicroPDF417Version;
+        public int QRCodeModel = (int)BarCode.QRCodeModel.Model2;
+        public int QRCodeMask = (int)BarCode.QRCodeMask.Auto;
+        public int QRVersion = -1;
+        public bool QRConnection;
+        public int QRConnectionNo;
+        public int QRErrorLevel;
+        public Encoding QRCodeEncoding;
+        public int Code49Group;
+        public bool Code49Grouping;
+        public int RSSRowCount = 2;
+        public DataMatrixEccMode DataMatrixEccMode = DataMatrixEccMode.ECC200;
+        public DataMatrixEcc200SymbolSize DataMatrixEcc200SymbolSize = DataMatrixEcc200SymbolSize.SquareAuto;
+        public DataMatrixEcc200EncodingMode DataMatrixEcc200EncodingMode = DataMatrixEcc200EncodingMode.Auto;
+        public DataMatrixEcc000_140SymbolSize DataMatrixEcc000_140SymbolSize = DataMatrixEcc000_140SymbolSize.Auto;
+        public bool DataMatrixStructuredAppend;
+        public int DataMatrixStructureNumber;
+        public byte DataMatrixFileIdentifier;
+        public Encoding DataMatrixEncoding;
+
+        #region ** kinds of symbologies
+
+        /// <summary>A linear GS1 symbol with a 2D component over it: a composite type, its text, and a linear
+        /// symbology that takes one (the DataBar family).</summary>
+        public static bool IsCompositeBarcode(CodeType codeType, GS1CompositeOptions options)
+        {
+            return options != null && options.Type != GS1CompositeType.None && !string.IsNullOrEmpty(options.Value)
+                && GS1CompositeOptions.GetCompositeColumn(codeType) != 0;
+        }
+
+        /// <summary>A 2D matrix symbol (square modules in both directions).</summary>
+        public static bool IsMatrixBarcode(CodeType codeType)
+        {
+            return codeType == BarCode.CodeType.QRCode || codeType == BarCode.CodeType.DataMatrix;
+        }
+
+        /// <summary>A DataBar symbol stacked in rows that are read in any direction.</summary>
+        public static bool IsRssStackedBarcode(CodeType codeType)
+        {
+            return codeType == BarCode.CodeType.RSS14StackedOmnidirectional || codeType == BarCode.CodeType.RSSExpandedStacked;
+        }
+
+        /// <summary>A one-row symbol of bars, whose bars may take any height: neither matrix nor stacked.</summary>
+        public static bool IsBarBarcode(CodeType codeType)
+        {
+            switch (codeType)
+            {
+                case BarCode.CodeType.None:
+                case BarCode.CodeType.QRCode:
+                case BarCode.CodeType.DataMatrix:
+                case BarCode.CodeType.Pdf417:
+                case BarCode.CodeType.MicroPDF417:
+                case BarCode.CodeType.Code49:
+                case BarCode.CodeType.RSS14Stacked:
+                case BarCode.CodeType.RSS14StackedOmnidirectional:
+                case BarCode.CodeType.RSSExpandedStacked:
+                    return false;
+            }
+            return true;
+        }
+
+        /// <summary>An EAN-13 or UPC symbol with a 2 or 5 digit add-on beside it.</summary>
+        public static bool ContainsSupplementBarcode(CodeType codeType, string supplement)
+        {
+            if (string.IsNullOrEmpty(supplement))
+                return false;
+            switch (codeType)
+            {
+                case BarCode.CodeType.EAN_13:
+                case BarCode.CodeType.UPC_A:
+                case BarCode.CodeType.UPC_E0:
+                case BarCode.CodeType.UPC_E1:
+                    return true;
+            }
+            return false;
+        }
+        #endregion
+
+        #region ** measuring and drawing
+
+        /// <summary>The size of the symbol of <paramref name="text"/> with its caption, in device units.</summary>
+        public Size CalculateSize2(IDrawingDevice device, string text)
+        {
+            BarCodeBase code = CreateCode(text);
+            Size size = code.Measure();
+            if (CaptionPos != BarCodeCaptionPosition.None)
+                size.Height += device.MeasureString(GetCaption(code)).Height;
+            return size;
+        }
+
+        /// <summary>Draws the symbol of <paramref name="text"/> at the top left of <paramref name="bounds"/>, its
+        /// caption above or below it aligned by TextAlign; a bar symbol's bars fill the height the caption leaves.</summary>
+        public void DrawEx(IDrawingDevice device, Rect bounds, string text)
+        {
+            BarCodeBase code = CreateCode(text);
+            string caption = CaptionPos == BarCodeCaptionPosition.None ? null : GetCaption(code);
+            double captionHeight = caption == null ? 0 : device.MeasureString(caption).Height;
+            if (bounds.Height > 0 && BarEngine.IsBarBarcode((CodeType)CodeType))
+                code.v = new Size(code.v.Width, Math.Max(1, bounds.Height - captionHeight));
+            Size size = code.Measure();
+            double y = CaptionPos == BarCodeCaptionPosition.Above ? bounds.Y + captionHeight : bounds.Y;
+            code.Render(device, Color.Black, new Point(bounds.X, y));
+            if (caption != null)
+            {
+                double width = Math.Max(size.Width, bounds.Width);
+                double captionWidth = device.MeasureString(caption).Width;
+                double x = bounds.X;
+                if (TextAlign == TextAlignment.Center)
+                    x += Math.Max(0, width - captionWidth) / 2;
+                else if (TextAlign == TextAlignment.Right)
+                    x += Math.Max(0, width - captionWidth);
+                double captionY = CaptionPos == BarCodeCaptionPosition.Above ? bounds.Y : y + size.Height;
+                device.DrawString(caption, new Point(x, captionY));
+            }
+        }
+
+        /// <summary>The caption of <paramref name="text"/>: the human readable text of its symbol.</summary>
+        public string GetCaption(string text)
+        {
+            return GetCaption(CreateCode(text));
+        }
+
+        string GetCaption(BarCodeBase code)
+        {
+            code.ConvertCode();
+            return code.DisplayText ?? string.Empty;
+        }
+
+        /// <summary>The engine of the symbology, set from this engine's settings and given the text.</summary>
+        BarCodeBase CreateCode(string text)
+        {
+            BarCodeBase code;
+            switch (CodeType)
+            {
+                case (BarStyle)BarCode.CodeType.RSS14:
+                    code = new DataBarBase();
+                    break;
+                case (BarStyle)BarCode.CodeType.RSS14Truncated:
+                    code = new DataBarOmnidirectional();
+                    break;
+                case (BarStyle)BarCode.CodeType.RSS14Stacked:
+                case (BarStyle)BarCode.CodeType.RSS14StackedOmnidirectional:
+                    code = new DataBarStacked();
+                    break;
+                case (BarStyle)BarCode.CodeType.RSSExpanded:
+                    code = new DataBarExpanded();
+                    break;
+                case (BarStyle)BarCode.CodeType.JapanesePostal:
+                    code = new MicroPdfBarcode();
+                    break;
+                case (BarStyle)BarCode.CodeType.DataMatrix:
+                    DataMatrixEncoder dm = new DataMatrixEncoder();
+                    dm.EccMode = DataMatrixEccMode;
+                    dm.SymbolSize2 = DataMatrixEcc200SymbolSize;
+                    dm.Ecc200EncodingMode = DataMatrixEcc200EncodingMode;
+                    dm.Ecc000To140SymbolSize = DataMatrixEcc000_140SymbolSize;
+                    if (DataMatrixEncoding != null)
+                        dm.Encoding = DataMatrixEncoding;
+                    code = dm;
+                    break;
+                default:
+                    throw new BarCodeException(string.Format("The bar code type {0} is not supported by this engine.", CodeType));
+            }
+            if (GS1CompositeType != GS1CompositeType.None && GS1CompositeColumn != 0)
+                code.ae = GS1CompositeColumn;
+            float module = IsAutoModuleSize ? BarWidth : FixedModuleSize;
+            if (module > 0)
+            {
+                // 382's engines take the module width in micrometres at a resolution: at module * 25400/250 dpi
+                // their 250 um minimum is the module in device units.
+                code.q = code.r = Math.Max(1, (int)Math.Round(module * 25400 / 250.0));
+            }
+            code.v = new Size(-1, BarHeight > 0 ? BarHeight : -1);
+            code.Value = text;
+            return code;
+        }
+        #endregion
+    }
+}
