@@ -2,7 +2,7 @@ using System.Drawing;
 
 namespace C1.FenleVel
 {
-	internal static class BarCodeUtils
+	internal static partial class BarCodeUtils
 	{
 		public static double GetContentAutoWidth(RenderFragment rf, Image image, double height)
 		{

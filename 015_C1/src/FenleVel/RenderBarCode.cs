@@ -36,6 +36,7 @@ namespace C1.FenleVel
         /// Constructs the BarCode object render.
         /// </summary>
         public RenderBarCode()
+            : this((C1PrintDocument)null)
         {
         }
 
@@ -99,7 +100,7 @@ namespace C1.FenleVel
         {
             // Skip evaluation when a calculated text is already stored, so a value resolved
             // earlier or read back through CVText is kept and the script is not run again.
-            if (HasCalculatedValues && CalculatedValues.GetPropIndex(RenderBarCode.c_flgCVText) != -1)
+            if (HasCalculatedValue(RenderBarCode.c_flgCVText))
                 return;
             string res;
             DependenciesEnum dependencies;
@@ -107,14 +108,15 @@ namespace C1.FenleVel
 
             // Expressions are evaluated in the context of Original when this object is a copy, so
             // data references resolve against the source object; otherwise against this object.
-            bool dependsOnData = Document.ScriptEngine.Format(Text, (Original != null) ? Original : this, out res, out dependencies, out success);
+            bool hasExpressions;
+            success = Document.ScriptEngine.Format(Text, (Original != null) ? Original : this, false, out res, out dependencies, out hasExpressions);
             // On a failed evaluation nothing is stored, so no calculated text exists and the next
             // resolve tries again.
             if (!success)
                 return;
             // The data-dependency flag is stored with the result, taken only from the
             // DependsOnData bit of the reported dependencies.
-            CalculatedValues.SetPropValue(RenderBarCode.c_flgCVText, res, (dependencies & DependenciesEnum.DependsOnData) != 0);
+            SetCalculatedValue(RenderBarCode.c_flgCVText, res, (dependencies & DependenciesEnum.DependsOnData) != 0);
         }
 
         internal override RenderFragment InternalBuildFragment()

@@ -139,6 +139,16 @@ namespace C1.TalleRen
             get { return Utils.GetFlag(_flags, c_flgIgnoreInvisibleFieldsInGrowShrinkSections); }
             set { Utils.SetFlag(ref _flags, c_flgIgnoreInvisibleFieldsInGrowShrinkSections, value); }
         }
+
+        /// <summary>
+        /// Indicates whether bar codes are drawn by the older bar code engine (the symbologies it knows only) instead of the newer one.
+        /// </summary>
+        [DefaultValue(CompatibilityOptions.c_DefUseCompatibleBarcode)]
+        public bool UseCompatibleBarcode
+        {
+            get { return Utils.GetFlag(_flags, c_flgUseCompatibleBarcode); }
+            set { Utils.SetFlag(ref _flags, c_flgUseCompatibleBarcode, value); }
+        }
         #endregion
     }
 

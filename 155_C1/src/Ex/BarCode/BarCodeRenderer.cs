@@ -129,7 +129,7 @@ namespace C1.FenleVel.BarCode
         {
             C1BarCode bc = new C1BarCode();
             bc.BarWidth = 1;
-            bc.CodeType = CodeType;
+            bc.CodeType = (C1.Win.C1BarCode.CodeTypeEnum)CodeType;
             bc.ShowText = ShowText;
             bc.ForeColor = ForeColor;
             bc.Text = Text ?? string.Empty;

@@ -27,7 +27,7 @@ namespace C1.BarCode
         public float NWRatio = 2;
         public double BarHeight = -1;
         public bool IsAutoModuleSize = true;
-        public float FixedModuleSize;
+        public double FixedModuleSize;
         public int Brisaren28Dpi = 96;
         public int Brisaren28ModuleSize;
 
@@ -211,7 +211,7 @@ namespace C1.BarCode
             }
             if (GS1CompositeType != GS1CompositeType.None && GS1CompositeColumn != 0)
                 code.ae = GS1CompositeColumn;
-            float module = IsAutoModuleSize ? BarWidth : FixedModuleSize;
+            double module = IsAutoModuleSize ? BarWidth : FixedModuleSize;
             if (module > 0)
             {
                 // 382's engines take the module width in micrometres at a resolution: at module * 25400/250 dpi

@@ -768,7 +768,7 @@ namespace C1.FenleVel
         /// The owner to notify. Clone does not copy it, so a clone reports to no one until this is
         /// set.
         /// </summary>
-        internal INotify Notifier
+        internal INotify Notify
         {
             get
             {
