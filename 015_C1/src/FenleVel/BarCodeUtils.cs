@@ -16,8 +16,8 @@ namespace C1.FenleVel
 
 			// With proportions kept and auto width, the width is scaled to the given height.
 			// Example: a 100x50 image at height 25 gives width 50.
-			if ((bool)rf.RenderObject.Style.GetPropValue(StylePropEnum.PreserveImageProportions) &&
-				(bool)rf.RenderObject.Style.GetPropValue(StylePropEnum.WidthAuto))
+			if (rf.RenderObject.Style.ImageAlign.KeepAspectRatio &&
+				rf.RenderObject.Width.IsAuto)
 			{
 				size.Width *= (float)(height / size.Height);
 			}
@@ -32,8 +32,8 @@ namespace C1.FenleVel
 
 			SizeF size = GraphicsUtils.GetImageSize(image, rf.Document.ResolvedUnit, rf.Document.CreationDpi, rf.Document.CreationDpi);
 
-			if ((bool)rf.RenderObject.Style.GetPropValue(StylePropEnum.PreserveImageProportions) &&
-				(bool)rf.RenderObject.Style.GetPropValue(StylePropEnum.HeightAuto))
+			if (rf.RenderObject.Style.ImageAlign.KeepAspectRatio &&
+				rf.RenderObject.Height.IsAuto)
 			{
 				size.Height *= (float)(width / size.Width);
 			}

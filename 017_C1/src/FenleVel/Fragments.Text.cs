@@ -71,12 +71,12 @@ namespace C1.FenleVel
 				bc.CodeType = (C1.Win.C1BarCode.CodeTypeEnum)((int)this.RenderObject.BarCodeType - 1);  // cast to C1.Win.C1BarCode.CodeTypeEnum. Matching enums should have adequate data order.
 				string s;
 				object val;
-				if (this.RenderObject.GetCalculatedValue(RenderObject.DataFieldConsts.Dummy, out val))
+				if (this.RenderObject.GetCalculatedValue(RenderBarCode.c_flgCVText, out val))
 					s = (string)val;
 				else
 					s = this.RenderObject.Text;
-				bc.Text = Document.ScriptEngine.Format(s, this);
-				Color cor = (Color)this.RenderObject.Style.GetPropValue(StyleNameEnum.BarCodeColor, this);
+				bc.Text = Document.ScriptEngine.Format(s, this, true);
+				Color cor = this.RenderObject.Style.TextColor;
 				// Black is drawn as a near-black colour instead of pure black, so the stored style
 				// colour is never passed to the barcode as exact black.
 				if (cor == Utils.BlackColor)

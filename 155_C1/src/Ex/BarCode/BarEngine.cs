@@ -207,7 +207,8 @@ namespace C1.BarCode
                     code = dm;
                     break;
                 default:
-                    throw new BarCodeException(string.Format("The bar code type {0} is not supported by this engine.", CodeType));
+                    throw new BarCodeException(string.Format("The bar code type {0} is not supported by this engine.",
+                        (int)CodeType < (int)BarStyle.Supplement_2_Digits ? ((CodeType)CodeType).ToString() : CodeType.ToString()));
             }
             if (GS1CompositeType != GS1CompositeType.None && GS1CompositeColumn != 0)
                 code.ae = GS1CompositeColumn;
