@@ -4,3 +4,4 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("NetFx.Tests")]
 [assembly: InternalsVisibleTo("Examples")]
+[assembly: InternalsVisibleTo("C1.TalleRen.4")]
