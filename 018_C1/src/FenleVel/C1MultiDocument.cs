@@ -886,7 +886,7 @@ namespace C1.FenleVel
 			if (!GetPage(pageIndex, out itemIndex, out itemPageIndex))
                 return null;
 
-			return GetItem(itemIndex).PageAsMetafile(itemPageIndex, pdp);
+			return GetItem(itemIndex).GetPageMetafile(itemPageIndex, pdp);
 		}
 
 		/// <summary>
@@ -933,7 +933,7 @@ namespace C1.FenleVel
                 return false;
 
 			C1MultiDocumentItem item = GetItem(itemIndex);
-			pageNo = item.GetPageNo(itemPageIndex);
+			pageNo = item.ResolvePageNumber(itemPageIndex);
 
 			return true;
 		}
@@ -952,7 +952,7 @@ namespace C1.FenleVel
                 return false;
 
 			C1MultiDocumentItem item = GetItem(itemIndex);
-			pageNo = item.GetPageNo(itemPageNo);
+			pageNo = item.ResolvePageNumber(itemPageNo);
 			resolvedPage = item.GetResolvedPage(itemPageNo);
 
 			return true;
@@ -994,7 +994,7 @@ namespace C1.FenleVel
 			if (!GetPage(pageIndex, out itemIndex, out itemPageIndex))
                 return null;
 
-			return GetItem(itemIndex).GetPageHyperlinks(itemPageIndex, dpiX, dpiY);
+			return GetItem(itemIndex).GetHyperlinks(itemPageIndex, dpiX, dpiY);
 		}
 
 		#endregion
@@ -1017,7 +1017,7 @@ namespace C1.FenleVel
 			foreach (C1MultiDocumentItem item in _items)
 				if (item.PageCount > 0)
 				{
-					C1AnchorInfo ai = item.FindAnchor(anchorName);
+					C1AnchorInfo ai = item.FindAnchorInfo(anchorName);
 					if (ai != null)
 						return ai;
 				}

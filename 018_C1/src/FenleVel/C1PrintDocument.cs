@@ -588,16 +588,16 @@ namespace C1.FenleVel
 			_pages = new C1.FenleVel.C1PageCollection(this);
 			// current pg layout
 			_currentPageLayout = new PageLayout();
-			_currentPageLayout.SetDocument(this);
+			_currentPageLayout.AttachToDocument(this);
 			// saved current pg layout
 			_savedCurrentPageLayout = new PageLayout();
-			_savedCurrentPageLayout.SetDocument(this);
+			_savedCurrentPageLayout.AttachToDocument(this);
 			// render pg layout
 			_renderObjectPageLayout = new PageLayout();
-			_renderObjectPageLayout.SetDocument(this);
+			_renderObjectPageLayout.AttachToDocument(this);
 			// user page layout
 			_userPageLayout = new PageLayout();
-			_userPageLayout.SetDocument(this);
+			_userPageLayout.AttachToDocument(this);
 			// page layout stack
 			_renderObjectPageLayoutsStack = new Hashtable();
 			// other

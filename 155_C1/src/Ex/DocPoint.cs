@@ -43,6 +43,27 @@ namespace C1.FenleVel
         }
 
         /// <summary>The height of the column under the point (0 when the point is past it).</summary>
+        /// <summary>519's page arrangers' names of the column, the position and the page.</summary>
+        internal PageColumn p_a
+        {
+            get { return _column; }
+        }
+
+        internal double p_b
+        {
+            get { return _x; }
+        }
+
+        internal double p_c
+        {
+            get { return _y; }
+        }
+
+        internal C1Page p_f
+        {
+            get { return Page; }
+        }
+
         public double AvailHeight
         {
             get { return _column == null ? 0 : System.Math.Max(0, _column.Bounds.Bottom - _y); }

@@ -434,10 +434,18 @@ namespace C1.FenleVel
 
         private UsageInfo _usageInfo;
         private Utils.FC _fc;
+#if !TRYCORE // declared only, of types no part holds (area L)
         private DocumentBuilder _documentBuilder;
+#endif
+#if !TRYCORE // declared only, of types no part holds (area L)
         private PageBuilder _pageBuilder;
+#endif
+#if !TRYCORE // declared only, of types no part holds (area L)
         private LayoutProcessor _layoutProcessor;
+#endif
+#if !TRYCORE // declared only, of types no part holds (area L)
         private LayoutState _layoutState;
+#endif
         private bool _inInit;
         private bool _needsReflow;
 
@@ -470,10 +478,14 @@ namespace C1.FenleVel
         private int _updateLevel;
         private int _pagesBeforeUpdate;
         private C1Page _lastPage;
+#if !TRYCORE // declared only, of types no part holds (area L)
         private GenerateInfo _generateInfo;
+#endif
         private int _currentPageIndex;
         private int _pageColumnIndex;
+#if !TRYCORE // declared only, of types no part holds (area L)
         private LayoutInfo _layoutInfo;
+#endif
         private double _currentY;
         private ScriptingOptions _scriptingOptions;
         private CompatibilityOptions _compatibilityOptions;
@@ -481,7 +493,9 @@ namespace C1.FenleVel
         private C1DataSchema _dataSchema;
         private double _progressStart;
         private double _progressRange;
+#if !TRYCORE // declared only, of types no part holds (area L)
         private TextMeasurer _textMeasurer;
+#endif
 
         private EventHandler _cleared;
         private EventHandler _pagesChanged;
@@ -508,8 +522,12 @@ namespace C1.FenleVel
         internal bool _isEvaluation;
         internal bool _isGenerating;
         internal bool _isResolving;
+#if !TRYCORE // declared only, of types no part holds (area L)
         private ScriptContextHolder _scriptContext;
+#endif
+#if !TRYCORE // declared only, of types no part holds (area L)
         private FontResolver _fontResolver;
+#endif
 
         #region ** Serialization of RenderObject & C1Page collections
 

@@ -1253,7 +1253,7 @@ namespace C1.FenleVel.Import
 
             bool keepTogether = GetBool(node, "KeepTogether", false);
             area.SplitVertBehavior = keepTogether ? SplitBehaviorEnum.SplitIfLarge : SplitBehaviorEnum.SplitIfNeeded;
-            area.BordersSplitVertMode = GetBool(node, "OmitBorderOnPageBreak", false) ? BordersSplitMode.Omit : BordersSplitMode.Draw;
+            area.BordersSplitVertMode = GetBool(node, "OmitBorderOnPageBreak", false) ? BordersSplitMode.None : BordersSplitMode.Square;
 
             return area;
         }

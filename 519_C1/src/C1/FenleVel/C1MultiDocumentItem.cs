@@ -13,7 +13,7 @@ namespace C1.FenleVel
   /// Represents an item in <see cref="C1MultiDocumentItemCollection"/> collection.
   /// </summary>
   [C1ClassSerialization(true)]
-  public class C1MultiDocumentItem : IOwnedCollectionItem, IDisposable
+  public partial class C1MultiDocumentItem : IOwnedCollectionItem, IDisposable
   {
     private const NestedOutlinesMode OutlinesMode = NestedOutlinesMode.AddChildren;
 
@@ -381,7 +381,7 @@ namespace C1.FenleVel
         // temporary file is deleted rather than orphaned.
         ResetDocument();
 
-        _docHandler = new DocumentHandlerLazy(this);
+        _docHandler = new C1PrintDocumentHandler(this);
         _docHandler.LoadDocument(doc, DocumentLoader.Default);
         return;
       }

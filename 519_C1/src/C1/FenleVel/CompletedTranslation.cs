@@ -210,11 +210,11 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		}
 	}
 
-	ILayoutHost IRenderObjectContainer.LayoutHost
+	IDocumentPart IRenderObjectContainer.DocumentPart
 	{
 		get
 		{
-			return this;
+			return null;
 		}
 	}
 
@@ -226,7 +226,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		}
 	}
 
-	int IRenderObjectContainer.ObjectCount
+	int IRenderObjectContainer.RenderObjectCount
 	{
 		get
 		{
@@ -250,7 +250,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		}
 	}
 
-	int IRenderObjectContainer.IndexOf(RenderObject renderObject)
+	int IRenderObjectContainer.IndexOfRenderObject(RenderObject renderObject)
 	{
 		// Identity comparison, so only the exact section object instance has index zero.
 		if ((object)SectionObject != (object)renderObject)
@@ -260,7 +260,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		return 0;
 	}
 
-	void IRenderObjectContainer.OnObjectNameChanged(RenderObject renderObject, string name)
+	void IRenderObjectContainer.CheckRenderObjectName(RenderObject renderObject, string name)
 	{
 	}
 

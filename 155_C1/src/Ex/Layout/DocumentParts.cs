@@ -1,0 +1,681 @@
+// In no part under C1.FenleVel (the classic engine's C1.FenleVelClient.DocumentBody and BordersSplitMode are other
+// full names): the parts of a document that hold its render objects (the body, the header and footer titles, the
+// watermark and overlay layers), the body's block flow, the requests and actions of a layout change and the split
+// mode of borders, written from their callers (018's C1PrintDocument halves, 015's C1Page and PageAreaTitle,
+// 519's PageArranger, PageLayout and FragmentLayoutInfo, 017's SplitParams, the XPS border shapes).
+// Compiled only with -p:TryCore=1.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace C1.FenleVel
+{
+    /// <summary>How the borders of an object split over pages: left out, drawn square, or rounded.</summary>
+    public enum BordersSplitMode
+    {
+        None,
+        Square,
+        Round,
+    }
+
+    /// <summary>A change of layout a fragment asks its host for (a new page, column or page layout).</summary>
+    internal class LayoutRequest
+    {
+        /// <summary>The change asked for; null asks for none.</summary>
+        public LayoutChangeBase Change { get; set; }
+    }
+
+    /// <summary>The page breaks and layout changes to do before or after a fragment.</summary>
+    internal class PageActions
+    {
+        public bool NewPage;
+        public bool NewColumn;
+        public LayoutChangeBase LayoutChange;
+
+        public bool IsEmpty
+        {
+            get { return !NewPage && !NewColumn && LayoutChange == null; }
+        }
+    }
+
+    /// <summary>The positions (in resolved units) where a fragment splits, in one direction.</summary>
+    internal class SplitCollection : List<double>
+    {
+    }
+
+    /// <summary>What a split of nested fragments shares: the fragment the split started from.</summary>
+    public class SplitContext
+    {
+        internal RenderFragment TopFragment;
+    }
+
+    /// <summary>The base of the parts of a document that hold render objects: each object they hold has the
+    /// part as its owner, and scripts find the objects by index.</summary>
+    internal abstract class DocumentPartBase : IRenderObjectContainer
+    {
+        private readonly C1PrintDocument _document;
+        private ResolvedPage _currentPage;
+
+        protected DocumentPartBase(C1PrintDocument document)
+        {
+            _document = document;
+        }
+
+        public C1PrintDocument Document
+        {
+            get { return _document; }
+        }
+
+        /// <summary>The page the part is being laid out on.</summary>
+        public ResolvedPage CurrentPage
+        {
+            get { return _currentPage; }
+            set { _currentPage = value; }
+        }
+
+        /// <summary>The objects of the part, in order.</summary>
+        protected abstract IList<RenderObject> Objects { get; }
+
+        internal virtual void ClearTemporaryInfo()
+        {
+            _currentPage = null;
+        }
+
+        RenderObject IRenderObjectContainer.RenderObject
+        {
+            get { return null; }
+        }
+
+        int IRenderObjectContainer.RenderObjectCount
+        {
+            get { return Objects.Count; }
+        }
+
+        RenderObject IRenderObjectContainer.this[int index]
+        {
+            get { return index >= 0 && index < Objects.Count ? Objects[index] : null; }
+        }
+
+        int IRenderObjectContainer.IndexOfRenderObject(RenderObject ro)
+        {
+            return Objects.IndexOf(ro);
+        }
+
+        void IRenderObjectContainer.CheckRenderObjectName(RenderObject ro, string newName)
+        {
+            foreach (RenderObject other in Objects)
+                if (other != ro && other != null && string.Compare(other.Name, newName, StringComparison.OrdinalIgnoreCase) == 0)
+                    throw new ArgumentException(string.Format("An object named '{0}' already stands in this part of the document.", newName));
+        }
+
+        IDocumentPart IRenderObjectContainer.DocumentPart
+        {
+            get { return this as IDocumentPart; }
+        }
+    }
+
+    /// <summary>A page title of the document (its header or footer): the current page layout's header or
+    /// footer object, laid out in the page's header or footer area.</summary>
+    internal abstract class DocumentTitle : DocumentPartBase
+    {
+        private RenderFragment _fragment;
+
+        protected DocumentTitle(C1PrintDocument document)
+            : base(document)
+        {
+        }
+
+        /// <summary>The object the current page layout gives the title (null where it has none).</summary>
+        public abstract RenderObject Control { get; }
+
+        /// <summary>The area of the page the title takes.</summary>
+        public abstract PageAreaBase GetPagePart(C1Page page);
+
+        /// <summary>The title object's fragment, built on first use.</summary>
+        public RenderFragment RenderObject
+        {
+            get
+            {
+                RenderObject ro = Control;
+                if (ro == null)
+                    return null;
+                if (_fragment == null || _fragment.RenderObject != ro)
+                {
+                    ro.Owner = this;
+                    _fragment = ro.InternalBuildFragment();
+                }
+                return _fragment;
+            }
+        }
+
+        protected override IList<RenderObject> Objects
+        {
+            get { return Control == null ? new RenderObject[0] : new[] { Control }; }
+        }
+
+        internal override void ClearTemporaryInfo()
+        {
+            base.ClearTemporaryInfo();
+            _fragment = null;
+        }
+    }
+
+    internal class DocumentHeader : DocumentTitle
+    {
+        public DocumentHeader(C1PrintDocument document)
+            : base(document)
+        {
+        }
+
+        public override RenderObject Control
+        {
+            get { return Document.CurrentPageLayout != null ? Document.CurrentPageLayout.PageHeader : null; }
+        }
+
+        public override PageAreaBase GetPagePart(C1Page page)
+        {
+            return page.ResolvedPage.Header;
+        }
+    }
+
+    internal class DocumentFooter : DocumentTitle
+    {
+        public DocumentFooter(C1PrintDocument document)
+            : base(document)
+        {
+        }
+
+        public override RenderObject Control
+        {
+            get { return Document.CurrentPageLayout != null ? Document.CurrentPageLayout.PageFooter : null; }
+        }
+
+        public override PageAreaBase GetPagePart(C1Page page)
+        {
+            return page.ResolvedPage.Footer;
+        }
+    }
+
+    /// <summary>A layer over or under each page (the watermark, the overlay): the current page layout's object,
+    /// laid out over the whole page.</summary>
+    internal abstract class DocumentLayer : DocumentPartBase
+    {
+        protected DocumentLayer(C1PrintDocument document)
+            : base(document)
+        {
+        }
+
+        /// <summary>The object the current page layout gives the layer (null where it has none).</summary>
+        public abstract RenderObject Content { get; }
+
+        /// <summary>A fragment of the layer's object, made anew for each page.</summary>
+        public RenderFragment BuildFragmentOfContent()
+        {
+            RenderObject ro = Content;
+            if (ro == null)
+                return null;
+            ro.Owner = this;
+            return ro.InternalBuildFragment();
+        }
+
+        protected override IList<RenderObject> Objects
+        {
+            get { return Content == null ? new RenderObject[0] : new[] { Content }; }
+        }
+    }
+
+    internal class DocumentWatermark : DocumentLayer
+    {
+        public DocumentWatermark(C1PrintDocument document)
+            : base(document)
+        {
+        }
+
+        public override RenderObject Content
+        {
+            get { return Document.CurrentPageLayout != null ? Document.CurrentPageLayout.Watermark : null; }
+        }
+    }
+
+    internal class DocumentOverlay : DocumentLayer
+    {
+        public DocumentOverlay(C1PrintDocument document)
+            : base(document)
+        {
+        }
+
+        public override RenderObject Content
+        {
+            get { return Document.CurrentPageLayout != null ? Document.CurrentPageLayout.Overlay : null; }
+        }
+    }
+
+    /// <summary>The document's body: its top-level render objects, laid out in block flow from page to page
+    /// (top to bottom or left to right by the document's stacking rule), and the point where the next block
+    /// goes.</summary>
+    public class DocumentBody : ICollectionOwner
+    {
+        private readonly C1PrintDocument _document;
+        private RenderObjectCollection _children;
+        private DocPoint _curDocPoint;
+        private RenderGraphics _blockGraphics;
+        private RenderGraphics _directGraphics;
+
+        internal DocumentBody(C1PrintDocument document)
+        {
+            _document = document;
+        }
+
+        public C1PrintDocument Document
+        {
+            get { return _document; }
+        }
+
+        public StackingRulesEnum Stacking
+        {
+            get { return _document.Stacking; }
+        }
+
+        public bool HasChildren
+        {
+            get { return _children != null && _children.Count > 0; }
+        }
+
+        /// <summary>The body's objects; made on first use, so HasChildren asks without making it.</summary>
+        public RenderObjectCollection Children
+        {
+            get
+            {
+                if (_children == null)
+                    _children = new RenderObjectCollection(this);
+                return _children;
+            }
+        }
+
+        /// <summary>Where the next block of the flow goes (null while the document is not generating).</summary>
+        internal DocPoint CurDocPoint
+        {
+            get { return _curDocPoint; }
+            set { _curDocPoint = value; }
+        }
+
+        internal RenderGraphics CurrentBlockRenderGraphics
+        {
+            get { return _blockGraphics; }
+        }
+
+        internal Graphics CurrentBlockGraphics
+        {
+            get { return _blockGraphics != null ? _blockGraphics.Graphics : null; }
+        }
+
+        internal RenderGraphics CurrentDirectRenderGraphics
+        {
+            get { return _directGraphics; }
+        }
+
+        internal Graphics CurrentDirectGraphics
+        {
+            get { return _directGraphics != null ? _directGraphics.Graphics : null; }
+        }
+
+        internal void Clear()
+        {
+            if (_children != null)
+            {
+                _children.Clear();
+                _children = null;
+            }
+            ClearTemporaryInfo();
+        }
+
+        internal void ClearTemporaryInfo()
+        {
+            _curDocPoint = null;
+            _blockGraphics = null;
+            _directGraphics = null;
+        }
+
+        /// <summary>Adds the object to the body and lays it out at the current point of the flow.</summary>
+        internal void RenderBlock(RenderObject ro)
+        {
+            if (ro == null)
+                throw new ArgumentNullException("ro");
+            Children.Add(ro);
+            if (_curDocPoint == null)
+            {
+                PageAreaBase area;
+                new LayoutPageArranger(PageDirectionEnum.Default, null).Arrange(this, null, out area);
+                if (area == null)
+                    return;
+                MoveTo(area);
+            }
+            Generate(_curDocPoint, new List<RenderObject> { ro });
+        }
+
+        /// <summary>Lays the objects out one after the other from <paramref name="pos"/> on: a page or column break
+        /// an object asks for before or after it is made by the page arrangers, and an object that does not fit in
+        /// the rest of the current column goes on to the next column or page, unless it already starts one. The
+        /// point after the last object is the body's current point.</summary>
+        internal void Generate(DocPoint pos, List<RenderObject> objects)
+        {
+            if (pos == null)
+                throw new ArgumentNullException("pos");
+            _curDocPoint = pos;
+            foreach (RenderObject ro in objects)
+            {
+                if (_document.p_m)
+                    break;
+                if (ro.Visibility == VisibilityEnum.Collapse)
+                    continue;
+                if (!AtColumnStart)
+                    DoLayoutChange(ro.LayoutChangeBefore, ro);
+                RenderFragment rf = ro.FirstFragment ?? ro.InternalBuildFragment();
+                if (rf == null)
+                    continue;
+                double width = rf.Bounds.Width, height = rf.Bounds.Height;
+                bool vertical = Stacking != StackingRulesEnum.BlockLeftToRight;
+                double needed = vertical ? height : width;
+                double avail = vertical ? _curDocPoint.AvailHeight : _curDocPoint.AvailWidth;
+                if (needed > avail && !AtColumnStart && !Arrange(new ColumnArranger(), _curDocPoint.Column))
+                    break;
+                PlaceFragment(rf, _curDocPoint.Column, _curDocPoint.X, _curDocPoint.Y, width, height);
+                if (vertical)
+                    _curDocPoint.Y += height;
+                else
+                    _curDocPoint.X += width;
+                DoLayoutChange(ro.LayoutChangeAfter, ro);
+            }
+        }
+
+        /// <summary>Whether the current point is at the start of its column (nothing placed in it yet).</summary>
+        private bool AtColumnStart
+        {
+            get
+            {
+                PageColumn column = _curDocPoint.Column;
+                return Stacking != StackingRulesEnum.BlockLeftToRight
+                    ? _curDocPoint.Y <= column.Bounds.Top
+                    : _curDocPoint.X <= column.Bounds.Left;
+            }
+        }
+
+        /// <summary>Makes the page or column break a layout change asks for.</summary>
+        private void DoLayoutChange(LayoutChangeBase change, RenderObject ro)
+        {
+            if (change is LayoutChangeNewPage)
+                Arrange(new RenderedPageArranger(PageDirectionEnum.Default, null, ro), _curDocPoint.Column);
+            else if (change is LayoutChangeNewColumn)
+                Arrange(new ColumnArranger(), _curDocPoint.Column);
+        }
+
+        /// <summary>Moves the flow to the area the arranger gives (false where it gives none: generation stops).</summary>
+        private bool Arrange(PageArranger arranger, PageAreaBase from)
+        {
+            PageAreaBase area;
+            arranger.Arrange(this, from, out area);
+            if (area == null)
+                return false;
+            MoveTo(area);
+            return true;
+        }
+
+        private void MoveTo(PageAreaBase area)
+        {
+            PageColumn column = (PageColumn)area;
+            _curDocPoint = new DocPoint(column, column.Bounds.Left, column.Bounds.Top);
+        }
+
+        /// <summary>Places the fragment and its children on the area, the children relative to their parent.</summary>
+        private static void PlaceFragment(RenderFragment rf, PageAreaBase area, double x, double y, double width, double height)
+        {
+            rf.PageArea = area;
+            if (rf.Parent == null)
+            {
+                rf.Bounds = new RectangleD(x, y, width, height);
+                area.Page.Fragments.Add(rf);
+            }
+            FragmentResolvedInfo info = rf.RenderObject.ResolvedInfo;
+            info.SetLeftTop(area, x, y);
+            info.SetRightBottom(area, x + width, y + height);
+            if (rf.HasChildren)
+                foreach (RenderFragment child in rf.Children)
+                    PlaceFragment(child, area, x + child.Bounds.Left, y + child.Bounds.Top, child.Bounds.Width, child.Bounds.Height);
+        }
+
+        #region the page arrangers' steps (519's PageArranger calls them by these names)
+        /// <summary>The current point of the flow.</summary>
+        internal DocPoint p_g
+        {
+            get { return _curDocPoint; }
+        }
+
+        /// <summary>Goes on with an empty page: its areas laid out anew where the page layout may have changed
+        /// (<paramref name="relayout"/>), and the flow at the start of its first column.</summary>
+        internal void m_ai(C1Page page, bool relayout)
+        {
+            if (relayout)
+            {
+                PageLayout layout = _document.CurrentPageLayout;
+                page.PrepareForReresolving(layout != null ? layout.PageSettings : null);
+                page.Resolve();
+            }
+            MoveTo(page.ResolvedPage.Body[0]);
+        }
+
+        /// <summary>Adds a page after <paramref name="fromPage"/> (the last page where null), below it or to its right
+        /// by <paramref name="direction"/>, of the current page layout's settings; no page is added past the
+        /// document's MaxPages (its p_m is then set).</summary>
+        internal void m_aj(PageDirectionEnum direction, C1Page fromPage, out C1Page page)
+        {
+            C1PageCollection pages = _document.Pages;
+            if (_document.MaxPages > 0 && pages.Count >= _document.MaxPages)
+            {
+                _document.p_m = true;
+                page = pages.Count > 0 ? pages[pages.Count - 1] : null;
+                return;
+            }
+            if (fromPage == null && pages.Count > 0)
+                fromPage = pages[pages.Count - 1];
+            int x = 0, y = 0;
+            if (fromPage != null)
+            {
+                if (direction == PageDirectionEnum.Horizontal)
+                {
+                    x = fromPage.X + 1;
+                    y = fromPage.Y;
+                }
+                else
+                {
+                    x = fromPage.X;
+                    y = fromPage.Y + 1;
+                }
+            }
+            PageLayout layout = _document.CurrentPageLayout;
+            C1PageSettings settings = layout != null && layout.PageSettings != null ? layout.PageSettings : new C1PageSettings();
+            page = new C1Page(x, y, settings, pages.Count + 1, 0);
+            pages.Add(page);
+            page.Resolve();
+            _document.LastAddedPage = page;
+        }
+
+        /// <summary>The column after <paramref name="column"/> on its page, else the first column of a new page.</summary>
+        internal void m_ak(PageColumn column, out PageColumn next)
+        {
+            if (column == null && _curDocPoint != null)
+                column = _curDocPoint.Column;
+            if (column != null)
+            {
+                PageAreaBody body = column.Page.ResolvedPage.Body;
+                for (int i = 0; i < body.ColumnCount - 1; i++)
+                    if (body[i] == column)
+                    {
+                        next = body[i + 1];
+                        return;
+                    }
+            }
+            C1Page page;
+            m_aj(PageDirectionEnum.Default, column != null ? column.Page : null, out page);
+            next = _document.p_m ? null : page.ResolvedPage.Body[0];
+        }
+        #endregion
+
+        #region ICollectionOwner: each object put in the body has the body as its owner and the body's document
+        void ICollectionOwner.OnClear(object sender)
+        {
+        }
+
+        void ICollectionOwner.OnClearComplete(object sender)
+        {
+        }
+
+        void ICollectionOwner.OnInsert(object sender, int index, object item)
+        {
+            RenderObject ro = (RenderObject)item;
+            ro.NS_SetOwner(_document);
+            ro.Owner = this;
+        }
+
+        void ICollectionOwner.OnInsertComplete(object sender, int index, object item)
+        {
+        }
+
+        void ICollectionOwner.OnRemove(object sender, int index, object item)
+        {
+        }
+
+        void ICollectionOwner.OnRemoveComplete(object sender, int index, object item)
+        {
+            ((RenderObject)item).Owner = null;
+        }
+
+        void ICollectionOwner.OnSet(object sender, int index, object oldValue, object newValue)
+        {
+        }
+
+        void ICollectionOwner.OnSetComplete(object sender, int index, object oldValue, object newValue)
+        {
+            ((RenderObject)oldValue).Owner = null;
+            ((RenderObject)newValue).NS_SetOwner(_document);
+            ((RenderObject)newValue).Owner = this;
+        }
+        #endregion
+    }
+
+    public partial class C1PrintDocument
+    {
+        private DocumentHeader _header;
+        private DocumentFooter _footer;
+        private DocumentOverlay _overlay;
+        private DocumentWatermark _waterMark;
+
+        internal DocumentHeader Header
+        {
+            get { return _header; }
+        }
+
+        internal DocumentFooter Footer
+        {
+            get { return _footer; }
+        }
+
+        internal DocumentWatermark WaterMark
+        {
+            get { return _waterMark; }
+        }
+
+        internal DocumentOverlay Overlay
+        {
+            get { return _overlay; }
+        }
+
+        /// <summary>The owners 519's PageLayout gives its header, footer, watermark and overlay objects.</summary>
+        internal object HeaderOwner
+        {
+            get { return _header; }
+        }
+
+        internal object FooterOwner
+        {
+            get { return _footer; }
+        }
+
+        internal object WatermarkOwner
+        {
+            get { return _waterMark; }
+        }
+
+        internal object OverlayOwner
+        {
+            get { return _overlay; }
+        }
+
+        private bool _generationStopped;
+
+        /// <summary>Set where the body's flow may add no more pages (MaxPages reached): the page arrangers then
+        /// give no area.</summary>
+        internal bool p_m
+        {
+            get { return _generationStopped || Cancel; }
+            set { _generationStopped = value; }
+        }
+
+        /// <summary>The document's comparer of resolved lengths (519's page arrangers).</summary>
+        internal Utils.FC p_h
+        {
+            get { return _fc; }
+        }
+
+        /// <summary>Makes <paramref name="layout"/> (the default layout where null) the layout of the pages the
+        /// flow adds next; <paramref name="ro"/> is the object whose layout change asked for it.</summary>
+        internal void m_ca(PageLayout layout, RenderObject ro)
+        {
+            if (layout == null)
+                layout = PageLayouts.Default;
+            if (layout != null && layout != _currentPageLayout)
+                _currentPageLayout.AssignFrom(layout);
+        }
+
+        /// <summary>Takes the page layout the object's layout change before it names, where it names one.</summary>
+        internal void m_bz(RenderObject ro)
+        {
+            LayoutChangeNewPage change = ro != null ? ro.LayoutChangeBefore as LayoutChangeNewPage : null;
+            if (change != null)
+                m_ca(null, ro);
+        }
+
+        /// <summary>The page the body's flow added last (reported by OnPageAdded after a regeneration).</summary>
+        internal C1Page LastAddedPage
+        {
+            get { return _lastAddedPage; }
+            set { _lastAddedPage = value; }
+        }
+    }
+
+    public abstract partial class RenderObject
+    {
+        /// <summary>The part of the document (body, title, layer) or the object that holds this one.</summary>
+        internal IRenderObjectContainer OwnerInt
+        {
+            get { return Owner as IRenderObjectContainer; }
+        }
+
+        /// <summary>The part of the document the object's top-level ancestor stands in (null while in none).</summary>
+        internal object DocumentPart
+        {
+            get
+            {
+                RenderObject ro = this;
+                while (ro.Parent != null)
+                    ro = ro.Parent;
+                return ro.Owner is DocumentBody || ro.Owner is DocumentPartBase ? ro.Owner : null;
+            }
+        }
+
+        /// <summary>How the object's borders split where a page break cuts it across (horizontally) or down
+        /// (vertically).</summary>
+        public BordersSplitMode BordersSplitHorzMode { get; set; }
+
+        public BordersSplitMode BordersSplitVertMode { get; set; }
+    }
+}
