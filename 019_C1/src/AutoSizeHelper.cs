@@ -80,9 +80,9 @@ internal static class AutoSizeHelper
 				myResolver.Height = 0;
 			else
 				self.ResolveLength(RefDim.Height, height);
-			myResolver.AddX = 0;
-			myResolver.AddY = 0;
-			myResolver.LinesSpanPx = 0;
+			myResolver.CurPoint.X = 0;
+			myResolver.CurPoint.Y = 0;
+			myResolver.MaxHeight = 0;
 			maxBoxRight = 0;
 			maxBoxBottom = 0;
 			double maxWidth = 0;
@@ -100,10 +100,10 @@ internal static class AutoSizeHelper
 				FragmentResolvedInfo frag = curFrag.RenderObject.InternalResolvedInfo;
 				// Flow position is saved before the child so that a child asking for the auto size
 				// can be rolled back as if it had not been placed.
-				double curX = myResolver.AddX,
-					   curY = myResolver.AddY,
-					   curLinesSpanPx = myResolver.LinesSpanPx;
-				curFrag.ResolveDimensions();
+				double curX = myResolver.CurPoint.X,
+					   curY = myResolver.CurPoint.Y,
+					   curLinesSpanPx = myResolver.MaxHeight;
+				curFrag.ResolveLayout();
 				// Such a child does not count towards the extent; its size is kept only as a
 				// fallback, and every child collected so far is undone.
 				if (iSelf.AutoSizeRequested)
@@ -112,13 +112,13 @@ internal static class AutoSizeHelper
 					// reset & resolve auto sized fragments
 					maxWidth = Math.Max(maxWidth, frag.Width);
 					maxHeight = Math.Max(maxHeight, frag.Height);
-					myResolver.AddX = curX;
-					myResolver.AddY = curY;
-					myResolver.LinesSpanPx = curLinesSpanPx;
+					myResolver.CurPoint.X = curX;
+					myResolver.CurPoint.Y = curY;
+					myResolver.MaxHeight = curLinesSpanPx;
 					autoSizedBoxes.Add(curFrag);
 					foreach (RenderFragment child in autoSizedBoxes)
 					{
-						child.RenderObject.UndoAutoSizeResolve();
+						child.RenderObject.ResetLayoutDimensions();
 					}
 					continue;
 				}
@@ -157,16 +157,16 @@ internal static class AutoSizeHelper
 			// last phase of AutoSize resolve
 			foreach (RenderFragment child in self.Children)
 			{
-				child.RenderObject.UndoAutoSizeResolve();
+				child.RenderObject.ResetLayoutDimensions();
 			}
-			myResolver.AddX = 0;
-			myResolver.AddY = 0;
-			myResolver.LinesSpanPx = 0;
+			myResolver.CurPoint.X = 0;
+			myResolver.CurPoint.Y = 0;
+			myResolver.MaxHeight = 0;
 			maxBoxRight = 0;
 			maxBoxBottom = 0;
 			foreach (RenderFragment child in self.Children)
 			{
-				child.ResolveDimensions();
+				child.ResolveLayout();
 				maxBoxRight = Math.Max(maxBoxRight, child.RenderObject.InternalResolvedInfo.RelRight);
 				maxBoxBottom = Math.Max(maxBoxBottom, child.RenderObject.InternalResolvedInfo.RelBottom);
 			}

@@ -63,9 +63,9 @@ internal static class ImageLayoutHelper {
       } else {
         rf.ResolveLength(RefDim.Height, height);
       }
-      info.CurrentPos.X = 0;
-      info.CurrentPos.Y = 0;
-      info.CurrentLineHeight = 0;
+      info.CurPoint.X = 0;
+      info.CurPoint.Y = 0;
+      info.MaxHeight = 0;
       contentWidth = 0;
       contentHeight = 0;
       double requestedWidth = 0;
@@ -79,24 +79,24 @@ internal static class ImageLayoutHelper {
         }
         RenderFragment child = rf.Children[i];
         FragmentResolvedInfo childInfo = child.RenderObject.ResolvedInfo;
-        double savedX = info.CurrentPos.X;
-        double savedY = info.CurrentPos.Y;
-        double savedLineHeight = info.CurrentLineHeight;
-        child.PerformLayout();
+        double savedX = info.CurPoint.X;
+        double savedY = info.CurPoint.Y;
+        double savedLineHeight = info.MaxHeight;
+        child.ResolveLayout();
         // A child that asked for the parent's auto size gets its flow position rolled back and
         // adds nothing to the content extent; its size is kept only as a fallback.
         if(state.AutoSizeRequested) {
           state.AutoSizeRequested = false;
           requestedWidth = Math.Max(requestedWidth, childInfo.Width);
           requestedHeight = Math.Max(requestedHeight, childInfo.Height);
-          info.CurrentPos.X = savedX;
-          info.CurrentPos.Y = savedY;
-          info.CurrentLineHeight = savedLineHeight;
+          info.CurPoint.X = savedX;
+          info.CurPoint.Y = savedY;
+          info.MaxHeight = savedLineHeight;
           requesters.Add(child);
           // Every requester so far is reset so all of them are laid out again once the parent size
           // is known.
           foreach(RenderFragment requester in requesters) {
-            requester.RenderObject.ResetResolvedInfo();
+            requester.RenderObject.ResetLayoutDimensions();
           }
           continue;
         }
@@ -127,15 +127,15 @@ internal static class ImageLayoutHelper {
     // the auto dimensions are recomputed from the new extents.
     if(requesters.Count > 0) {
       foreach(RenderFragment child in rf.Children) {
-        child.RenderObject.ResetResolvedInfo();
+        child.RenderObject.ResetLayoutDimensions();
       }
-      info.CurrentPos.X = 0;
-      info.CurrentPos.Y = 0;
-      info.CurrentLineHeight = 0;
+      info.CurPoint.X = 0;
+      info.CurPoint.Y = 0;
+      info.MaxHeight = 0;
       contentWidth = 0;
       contentHeight = 0;
       foreach(RenderFragment child in rf.Children) {
-        child.PerformLayout();
+        child.ResolveLayout();
         contentWidth = Math.Max(contentWidth, child.RenderObject.ResolvedInfo.RelRight);
         contentHeight = Math.Max(contentHeight, child.RenderObject.ResolvedInfo.RelBottom);
       }

@@ -66,12 +66,12 @@ class FragmentLayoutList : List<FragmentLayoutInfo>
 			RenderFragment frag = info.Fragment;
 			// Position is the offset plus the origins and top bounds accumulated up the parent
 			// chain, giving a position in the root's coordinates.
-			info.Position = info.Offset + frag.OriginY;
+			info.Position = info.Offset + frag.OffsetY;
 			while (frag.Parent != null)
 			{
 				info.Position += frag.Bounds.Top;
 				frag = frag.Parent;
-				info.Position += frag.OriginY;
+				info.Position += frag.OffsetY;
 			}
 		}
 	}
@@ -81,12 +81,12 @@ class FragmentLayoutList : List<FragmentLayoutInfo>
 		foreach (FragmentLayoutInfo info in this)
 		{
 			RenderFragment frag = info.Fragment;
-			info.Position = info.Offset + frag.OriginX;
+			info.Position = info.Offset + frag.OffsetX;
 			while (frag.Parent != null)
 			{
 				info.Position += frag.Bounds.Left;
 				frag = frag.Parent;
-				info.Position += frag.OriginX;
+				info.Position += frag.OffsetX;
 			}
 		}
 	}

@@ -141,28 +141,28 @@ namespace C1.FenleVel
             }
         }
 
-        private void ProcessDocumentTitle(DocumentTitle documentTitle, RenderFragment titleFragment)
+        private void ProcessDocumentTitle(HeaderFooterSectionBase documentTitle, RenderFragment titleFragment)
         {
             if (titleFragment == null)
                 return;
-            PageAreaBase pagePart = documentTitle.GetPagePart(this);
+            PageAreaBase pagePart = documentTitle.GetPageArea(this);
             FragmentResolvedInfo fragmentResolvedInfo = titleFragment.RenderObject.ResolvedInfo;
             fragmentResolvedInfo.SetLeftTop(pagePart, pagePart.Bounds.Left, pagePart.Bounds.Top);
             fragmentResolvedInfo.SetRightBottom(pagePart, pagePart.Bounds.Right, pagePart.Bounds.Bottom);
             fragmentResolvedInfo.Width = pagePart.Bounds.Width;
             fragmentResolvedInfo.Height = pagePart.Bounds.Height;
-            documentTitle.CurrentPage = ResolvedPage;
-            titleFragment.Resolve();
+            documentTitle.ResolvedPage = ResolvedPage;
+            titleFragment.ResolveLayout();
         }
 
-        private void ProcessDocumentLayer(DocumentLayer documentLayer)
+        private void ProcessDocumentLayer(PageOverlayBase documentLayer)
         {
-            RenderObject ro = documentLayer.Content;
+            RenderObject ro = documentLayer.SectionObject;
             if (ro == null)
                 return;
-            RenderFragment rf = documentLayer.BuildFragmentOfContent();
-            documentLayer.CurrentPage = ResolvedPage;
-            rf.Resolve();
+            RenderFragment rf = documentLayer.CreateFragment();
+            documentLayer.ResolvedPage = ResolvedPage;
+            rf.ResolveLayout();
         }
 
         #endregion
@@ -181,7 +181,7 @@ namespace C1.FenleVel
                 _resolvedPage = new ResolvedPage(this);
             RenderFragment headerFragment;
             RenderFragment footerFragment;
-            _resolvedPage.Resolve(out headerFragment, out footerFragment);
+            _resolvedPage.ResolvePageLayout(out headerFragment, out footerFragment);
             ProcessDocumentTitle(Document.Header, headerFragment);
             ProcessDocumentTitle(Document.Footer, footerFragment);
             ProcessDocumentLayer(Document.WaterMark);

@@ -1083,10 +1083,10 @@ namespace C1.FenleVel
             _pageLayouts.ClearTemporaryInfo();
 
             _body.ClearTemporaryInfo();
-            _header.ClearTemporaryInfo();
-            _footer.ClearTemporaryInfo();
-            _overlay.ClearTemporaryInfo();
-            _waterMark.ClearTemporaryInfo();
+            _header.ResetState();
+            _footer.ResetState();
+            _overlay.ResetState();
+            _waterMark.ResetState();
 
             _dataSchema.ClearTemporaryInfo();
         }

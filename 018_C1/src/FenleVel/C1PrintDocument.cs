@@ -580,10 +580,10 @@ namespace C1.FenleVel
 			// progress monit objects
 			_progressObjs = new C1.FenleVel.C1PrintDocument.ProgressObjectInfoCollection();
 			// header, footer, water mark
-			_header = new C1.FenleVel.DocumentHeader(this);
-			_footer = new C1.FenleVel.DocumentFooter(this);
-			_overlay = new C1.FenleVel.DocumentOverlay(this);
-			_waterMark = new C1.FenleVel.DocumentWatermark(this);
+			_header = new HeaderSection(this);
+			_footer = new FooterSection(this);
+			_overlay = new OverlaySection(this);
+			_waterMark = new WatermarkSection(this);
 			// pages
 			_pages = new C1.FenleVel.C1PageCollection(this);
 			// current pg layout

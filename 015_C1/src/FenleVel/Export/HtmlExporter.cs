@@ -2828,9 +2828,9 @@ namespace C1.FenleVel.Export
                         // Headers, body and footers are exported in that order whatever their
                         // order in page.Fragments. This keeps the field list, and so the output,
                         // in reading order.
-                        if (ro == _doc.PageLayout.PageHeader || ro.OwnerInt is DocumentHeader)
+                        if (ro == _doc.PageLayout.PageHeader || ro.OwnerInt is HeaderSection)
                             headerFragments.Add(rf);
-                        else if (ro == _doc.PageLayout.PageFooter || ro.OwnerInt is DocumentFooter)
+                        else if (ro == _doc.PageLayout.PageFooter || ro.OwnerInt is FooterSection)
                             footerFragments.Add(rf);
                         else bodyFragments.Add(rf);
                     }

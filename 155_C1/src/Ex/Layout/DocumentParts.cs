@@ -1,6 +1,6 @@
 // In no part under C1.FenleVel (the classic engine's C1.FenleVelClient.DocumentBody and BordersSplitMode are other
-// full names): the parts of a document that hold its render objects (the body, the header and footer titles, the
-// watermark and overlay layers), the body's block flow, the requests and actions of a layout change and the split
+// full names): the parts of a document that hold its render objects (the body; the header, footer, watermark and
+// overlay are 519's page sections), the body's block flow, the requests and actions of a layout change and the split
 // mode of borders, written from their callers (018's C1PrintDocument halves, 015's C1Page and PageAreaTitle,
 // 519's PageArranger, PageLayout and FragmentLayoutInfo, 017's SplitParams, the XPS border shapes).
 // Compiled only with -p:TryCore=1.
@@ -47,207 +47,6 @@ namespace C1.FenleVel
     public class SplitContext
     {
         internal RenderFragment TopFragment;
-    }
-
-    /// <summary>The base of the parts of a document that hold render objects: each object they hold has the
-    /// part as its owner, and scripts find the objects by index.</summary>
-    internal abstract class DocumentPartBase : IRenderObjectContainer
-    {
-        private readonly C1PrintDocument _document;
-        private ResolvedPage _currentPage;
-
-        protected DocumentPartBase(C1PrintDocument document)
-        {
-            _document = document;
-        }
-
-        public C1PrintDocument Document
-        {
-            get { return _document; }
-        }
-
-        /// <summary>The page the part is being laid out on.</summary>
-        public ResolvedPage CurrentPage
-        {
-            get { return _currentPage; }
-            set { _currentPage = value; }
-        }
-
-        /// <summary>The objects of the part, in order.</summary>
-        protected abstract IList<RenderObject> Objects { get; }
-
-        internal virtual void ClearTemporaryInfo()
-        {
-            _currentPage = null;
-        }
-
-        RenderObject IRenderObjectContainer.RenderObject
-        {
-            get { return null; }
-        }
-
-        int IRenderObjectContainer.RenderObjectCount
-        {
-            get { return Objects.Count; }
-        }
-
-        RenderObject IRenderObjectContainer.this[int index]
-        {
-            get { return index >= 0 && index < Objects.Count ? Objects[index] : null; }
-        }
-
-        int IRenderObjectContainer.IndexOfRenderObject(RenderObject ro)
-        {
-            return Objects.IndexOf(ro);
-        }
-
-        void IRenderObjectContainer.CheckRenderObjectName(RenderObject ro, string newName)
-        {
-            foreach (RenderObject other in Objects)
-                if (other != ro && other != null && string.Compare(other.Name, newName, StringComparison.OrdinalIgnoreCase) == 0)
-                    throw new ArgumentException(string.Format("An object named '{0}' already stands in this part of the document.", newName));
-        }
-
-        IDocumentPart IRenderObjectContainer.DocumentPart
-        {
-            get { return this as IDocumentPart; }
-        }
-    }
-
-    /// <summary>A page title of the document (its header or footer): the current page layout's header or
-    /// footer object, laid out in the page's header or footer area.</summary>
-    internal abstract class DocumentTitle : DocumentPartBase
-    {
-        private RenderFragment _fragment;
-
-        protected DocumentTitle(C1PrintDocument document)
-            : base(document)
-        {
-        }
-
-        /// <summary>The object the current page layout gives the title (null where it has none).</summary>
-        public abstract RenderObject Control { get; }
-
-        /// <summary>The area of the page the title takes.</summary>
-        public abstract PageAreaBase GetPagePart(C1Page page);
-
-        /// <summary>The title object's fragment, built on first use.</summary>
-        public RenderFragment RenderObject
-        {
-            get
-            {
-                RenderObject ro = Control;
-                if (ro == null)
-                    return null;
-                if (_fragment == null || _fragment.RenderObject != ro)
-                {
-                    ro.Owner = this;
-                    _fragment = ro.InternalBuildFragment();
-                }
-                return _fragment;
-            }
-        }
-
-        protected override IList<RenderObject> Objects
-        {
-            get { return Control == null ? new RenderObject[0] : new[] { Control }; }
-        }
-
-        internal override void ClearTemporaryInfo()
-        {
-            base.ClearTemporaryInfo();
-            _fragment = null;
-        }
-    }
-
-    internal class DocumentHeader : DocumentTitle
-    {
-        public DocumentHeader(C1PrintDocument document)
-            : base(document)
-        {
-        }
-
-        public override RenderObject Control
-        {
-            get { return Document.CurrentPageLayout != null ? Document.CurrentPageLayout.PageHeader : null; }
-        }
-
-        public override PageAreaBase GetPagePart(C1Page page)
-        {
-            return page.ResolvedPage.Header;
-        }
-    }
-
-    internal class DocumentFooter : DocumentTitle
-    {
-        public DocumentFooter(C1PrintDocument document)
-            : base(document)
-        {
-        }
-
-        public override RenderObject Control
-        {
-            get { return Document.CurrentPageLayout != null ? Document.CurrentPageLayout.PageFooter : null; }
-        }
-
-        public override PageAreaBase GetPagePart(C1Page page)
-        {
-            return page.ResolvedPage.Footer;
-        }
-    }
-
-    /// <summary>A layer over or under each page (the watermark, the overlay): the current page layout's object,
-    /// laid out over the whole page.</summary>
-    internal abstract class DocumentLayer : DocumentPartBase
-    {
-        protected DocumentLayer(C1PrintDocument document)
-            : base(document)
-        {
-        }
-
-        /// <summary>The object the current page layout gives the layer (null where it has none).</summary>
-        public abstract RenderObject Content { get; }
-
-        /// <summary>A fragment of the layer's object, made anew for each page.</summary>
-        public RenderFragment BuildFragmentOfContent()
-        {
-            RenderObject ro = Content;
-            if (ro == null)
-                return null;
-            ro.Owner = this;
-            return ro.InternalBuildFragment();
-        }
-
-        protected override IList<RenderObject> Objects
-        {
-            get { return Content == null ? new RenderObject[0] : new[] { Content }; }
-        }
-    }
-
-    internal class DocumentWatermark : DocumentLayer
-    {
-        public DocumentWatermark(C1PrintDocument document)
-            : base(document)
-        {
-        }
-
-        public override RenderObject Content
-        {
-            get { return Document.CurrentPageLayout != null ? Document.CurrentPageLayout.Watermark : null; }
-        }
-    }
-
-    internal class DocumentOverlay : DocumentLayer
-    {
-        public DocumentOverlay(C1PrintDocument document)
-            : base(document)
-        {
-        }
-
-        public override RenderObject Content
-        {
-            get { return Document.CurrentPageLayout != null ? Document.CurrentPageLayout.Overlay : null; }
-        }
     }
 
     /// <summary>The document's body: its top-level render objects, laid out in block flow from page to page
@@ -564,29 +363,42 @@ namespace C1.FenleVel
 
     public partial class C1PrintDocument
     {
-        private DocumentHeader _header;
-        private DocumentFooter _footer;
-        private DocumentOverlay _overlay;
-        private DocumentWatermark _waterMark;
+        /// <summary>The page header, footer, overlay and watermark: 519's page sections (each lays the current page
+        /// layout's object out on each page).</summary>
+        private HeaderSection _header;
+        private FooterSection _footer;
+        private OverlaySection _overlay;
+        private WatermarkSection _waterMark;
 
-        internal DocumentHeader Header
+        internal HeaderSection Header
         {
             get { return _header; }
         }
 
-        internal DocumentFooter Footer
+        internal FooterSection Footer
         {
             get { return _footer; }
         }
 
-        internal DocumentWatermark WaterMark
+        internal WatermarkSection WaterMark
         {
             get { return _waterMark; }
         }
 
-        internal DocumentOverlay Overlay
+        internal OverlaySection Overlay
         {
             get { return _overlay; }
+        }
+
+        /// <summary>The sections 519's ResolvedPage measures its header and footer areas by.</summary>
+        internal HeaderSection CurrentPageHeader
+        {
+            get { return _header; }
+        }
+
+        internal FooterSection CurrentPageFooter
+        {
+            get { return _footer; }
         }
 
         /// <summary>The owners 519's PageLayout gives its header, footer, watermark and overlay objects.</summary>
@@ -668,7 +480,7 @@ namespace C1.FenleVel
                 RenderObject ro = this;
                 while (ro.Parent != null)
                     ro = ro.Parent;
-                return ro.Owner is DocumentBody || ro.Owner is DocumentPartBase ? ro.Owner : null;
+                return ro.Owner is DocumentBody || ro.Owner is PageSectionBase ? ro.Owner : null;
             }
         }
 

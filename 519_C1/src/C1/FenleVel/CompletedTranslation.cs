@@ -70,12 +70,12 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 	internal void PlaceFragment(RenderFragment fragment, PageAreaBase pageArea, double x, double y, double width, double height)
 	{
 		FragmentResolvedInfo info = fragment.RenderObject.ResolvedInfo;
-		fragment.RenderObject.Fragments.AddFragment(fragment);
+		fragment.RenderObject.Fragments.Add(fragment);
 		fragment.PageArea = pageArea;
 		if (fragment.Parent == null)
 		{
 			fragment.Bounds = new RectangleD(x, y, width, height);
-			fragment.PageArea.Page.Fragments.AddFragment(fragment);
+			fragment.PageArea.Page.Fragments.Add(fragment);
 		}
 		// Resolved info is recorded for every fragment, root or child, so lookups by object can
 		// find its page area and corners.
@@ -116,7 +116,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		{
 			return null;
 		}
-		RenderObject copy = sectionObject.CloneObject(null, null);
+		RenderObject copy = sectionObject.Clone();
 		copy.PrepareLayout();
 		// The copy is detached from its layout owner after preparation.
 		copy.LayoutOwner = null;
@@ -310,7 +310,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		{
 			return null;
 		}
-		if (sectionObject.ObjectId != id)
+		if (sectionObject.Id != id)
 		{
 			return null;
 		}

@@ -1,0 +1,172 @@
+// In no part under C1.FenleVel: a fragment's layout (its size from its object's width and height, absolute or from
+// its content, then its children's) and its drawing with its children, written from their callers (015's C1Page,
+// AreaUtils and HTML exporter, 155's report Layout and section fragments, 019's AutoSizeHelper and 519's image
+// layout, whose other names for the same steps, ResolveDimensions and PerformLayout, are pointed here; the RTF and
+// XLS exporters). Compiled only with -p:TryCore=1.
+using System.Drawing;
+
+namespace C1.FenleVel
+{
+    public abstract partial class RenderFragment
+    {
+        /// <summary>Resolves the fragment's size: an absolute width or height of its object in the document's
+        /// resolved units, an auto one from its content (the other dimension given); then lays its children out
+        /// within it.</summary>
+        internal void ResolveLayout()
+        {
+            RenderObject ro = RenderObject;
+            C1PrintDocument doc = Document;
+            Unit w = ro.Width, h = ro.Height;
+            double width = Bounds.Width, height = Bounds.Height;
+            if (w.IsAbs)
+                width = doc.ToRU(w.Value, w.Units);
+            if (h.IsAbs)
+                height = doc.ToRU(h.Value, h.Units);
+            if (w.IsAuto && h.IsAuto)
+                GetContentAutoSize(ref width, ref height);
+            else if (w.IsAuto)
+                GetContentAutoWidth(height, ref width);
+            else if (h.IsAuto)
+                GetContentAutoHeight(width, ref height);
+            ResolveLength(RefDim.Width, width);
+            ResolveLength(RefDim.Height, height);
+            ResolveChildrenLayout(w.AsUnit, h.AsUnit);
+        }
+
+        /// <summary>Resolves a dimension of the fragment from a length: an absolute one in the document's resolved
+        /// units, an auto size from the content (the other dimension given); a length that refers to other objects
+        /// or is an expression is the fragment's own calculation.</summary>
+        internal void ResolveLength(RefDim dim, LengthBase length)
+        {
+            LengthAbs abs = length as LengthAbs;
+            if (abs != null)
+            {
+                ResolveLength(dim, Document.ToRU(abs.Value, abs.Units));
+                return;
+            }
+            if (length != null && length.IsAuto && (dim == RefDim.Width || dim == RefDim.Height))
+            {
+                double width = Bounds.Width, height = Bounds.Height;
+                if (dim == RefDim.Width)
+                {
+                    GetContentAutoWidth(height, ref width);
+                    ResolveLength(dim, width);
+                }
+                else
+                {
+                    GetContentAutoHeight(width, ref height);
+                    ResolveLength(dim, height);
+                }
+                return;
+            }
+            CalcLength(dim);
+        }
+
+        private double _offsetX;
+        private double _offsetY;
+
+        /// <summary>How far the fragment is shifted from its bounds' place (an alignment within its area).</summary>
+        internal double OffsetX
+        {
+            get { return _offsetX; }
+        }
+
+        internal double OffsetY
+        {
+            get { return _offsetY; }
+        }
+
+        internal void SetOffset(double x, double y)
+        {
+            _offsetX = x;
+            _offsetY = y;
+        }
+
+        /// <summary>Where the children's bounds start within the fragment: its shift and the space its border and
+        /// padding take.</summary>
+        internal double ChildOffsetX
+        {
+            get { return _offsetX + ContentOffsets.Left; }
+        }
+
+        internal double ChildOffsetY
+        {
+            get { return _offsetY + ContentOffsets.Top; }
+        }
+
+        /// <summary>Ends the fragment's placing: it takes the index of the page its area is on.</summary>
+        internal void ResolvingFinished()
+        {
+            PageAreaBase area = PageArea;
+            if (area != null && area.Page != null)
+                PageIndex = area.Page.Index;
+        }
+
+        /// <summary>Takes the fragment off its object and page area (the page is being laid out anew).</summary>
+        internal void DetachFromRenderObject()
+        {
+            if (RenderObject != null && RenderObject.HasFragments)
+                RenderObject.Fragments.Remove(this);
+            PageArea = null;
+            PageIndex = -1;
+        }
+
+        /// <summary>Draws the fragment and its children at their bounds.</summary>
+        public void Draw(Graphics graphics, bool renderInputControls)
+        {
+            Draw(graphics, Rectangle.Empty, renderInputControls);
+        }
+
+        /// <summary>Draws the fragment and its children at their bounds, within <paramref name="clipRect"/> (in
+        /// the graphics' pixels; empty for no clip).</summary>
+        public void Draw(Graphics graphics, Rectangle clipRect, bool renderInputControls)
+        {
+            Rectangle drawRect = Document.FromRU(Bounds, graphics.DpiX, graphics.DpiY, true);
+            Draw(graphics, drawRect, clipRect, renderInputControls, true, false);
+        }
+
+        public void Draw(Graphics graphics, Rectangle drawRect, Rectangle clipRect, bool renderInputControls, bool renderChildren)
+        {
+            Draw(graphics, drawRect, clipRect, renderInputControls, renderChildren, false);
+        }
+
+        /// <summary>Draws the fragment into <paramref name="drawRect"/> (pixels of the graphics), then each child at
+        /// its place within it where <paramref name="renderChildren"/>; nothing outside a non-empty clip.</summary>
+        public void Draw(Graphics graphics, Rectangle drawRect, Rectangle clipRect, bool renderInputControls, bool renderChildren, bool writeMetafileComments)
+        {
+            if (!clipRect.IsEmpty && !clipRect.IntersectsWith(drawRect))
+                return;
+            InternalDraw(graphics, clipRect, drawRect, renderInputControls, renderChildren, writeMetafileComments);
+            if (!renderChildren || !HasChildren)
+                return;
+            C1PrintDocument doc = Document;
+            foreach (RenderFragment child in Children)
+            {
+                Rectangle childRect = doc.FromRU(child.Bounds, graphics.DpiX, graphics.DpiY, true);
+                childRect.Offset(drawRect.X, drawRect.Y);
+                child.Draw(graphics, childRect, clipRect, renderInputControls, true, writeMetafileComments);
+            }
+        }
+    }
+
+    public abstract partial class RenderObject
+    {
+        /// <summary>The host that lays the object out (a page section for its header or footer object; null while
+        /// the document's body lays it out).</summary>
+        internal ILayoutHost LayoutOwner { get; set; }
+
+        /// <summary>Builds the object's main fragment and lays it out.</summary>
+        internal void PrepareLayout()
+        {
+            RenderFragment rf = InternalBuildFragment();
+            if (rf != null)
+                rf.ResolveLayout();
+        }
+
+        /// <summary>Ends the object's placing (its own finishing steps).</summary>
+        internal void ResolvingFinished()
+        {
+            InternalResolvingFinished();
+        }
+    }
+}
