@@ -106,7 +106,7 @@ internal abstract class DocumentHandler : IDisposable
     // turned off while the multi-document drives it.
     doc.PageFinalizer = MultiDocument.Finalizer;
     doc.DoEvents = false;
-    doc.MultiDocumentHandler = this;
+    doc.DocHandler = this;
     return doc;
   }
 

@@ -14,7 +14,7 @@ namespace C1.FenleVel
 	using C1.FenleVel.DataBinding;
 	using C1.FenleVel.Serialization;
 
-	public class RenderTable : RenderObject
+	public partial class RenderTable : RenderObject
 	{
 		#region constants
 		internal const int c_flgVertPageHeaderOnFirstPage	= 0x010;

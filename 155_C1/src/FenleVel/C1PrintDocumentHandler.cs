@@ -86,19 +86,19 @@ namespace C1.FenleVel
         private int GetMultiDocumentPageNo(int itemPageIndex)
         {
             if (Owner.PageNumberingChange != null)
-                return Owner.GetMultiDocumentPageNo(itemPageIndex);
+                return Owner.GetPageNumber(itemPageIndex);
             if (_docPageNumberingChanged)
                 return int.MinValue;
-            return Owner.GetMultiDocumentPageNo(itemPageIndex);
+            return Owner.GetPageNumber(itemPageIndex);
         }
 
         private int GetMultiDocumentPageCount()
         {
             if (Owner.PageNumberingChange != null)
-                return Owner.GetMultiDocumentPageCount();
+                return Owner.GetLastPageNumber();
             if (_docPageNumberingChanged)
                 return int.MinValue;
-            return Owner.GetMultiDocumentPageCount();
+            return Owner.GetLastPageNumber();
         }
 
         protected override void InternalPrepare()

@@ -167,7 +167,7 @@ namespace C1.FenleVel
             m_Report.LongOperation += ReportLongOperation;
             m_Report.PagesAdded += ReportPagesAdded;
             // The report numbers its pages starting from this item's place in the multi-document.
-            m_Report.StartPageNo = Owner.GetMultiDocumentPageNo(0);
+            m_Report.StartPageNo = Owner.GetPageNumber(0);
 
             MultiDocument.OnItemLoaded(Owner, m_Report);
 
@@ -201,7 +201,7 @@ namespace C1.FenleVel
             PrepareReport(m_Report);
             // The total is known only after every item's first pass, so it is set here for the
             // second pass.
-            m_Report.PageCount = Owner.GetMultiDocumentPageCount();
+            m_Report.PageCount = Owner.GetLastPageNumber();
             m_Report.LongOperation += ReportLongOperation;
             try
             {

@@ -387,6 +387,13 @@ namespace C1.FenleVel
         }
     }
 
+    public partial class C1PrintDocument
+    {
+        /// <summary>The handler of the multi-document item the document is generated or loaded for (null for a
+        /// document of its own): its links to anchors resolve over the whole multi-document.</summary>
+        internal DocumentHandler DocHandler { get; set; }
+    }
+
     /// <summary>The generation steps 018's multi-document takes each item through, by its handler.</summary>
     public partial class C1MultiDocumentItem
     {

@@ -1970,7 +1970,7 @@ namespace C1.FenleVel.Export
 
                     if (doScaling)
                     {
-                        tbl.AdjustFragment(col, row, cell.SpanCols, cell.SpanRows, ref tblFr, ref tblFrBounds);
+                        tbl.GetCellFragment(col, row, cell.SpanCols, cell.SpanRows, ref tblFr, ref tblFrBounds);
                     }
 
                     Style cs = tbl.GetStyleForCell(row, col);
@@ -2014,7 +2014,7 @@ namespace C1.FenleVel.Export
                     {
                         if (doScaling)
                         {
-                            tbl.AdjustFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
+                            tbl.GetCellFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
                         }
                         SetRangeBgColor(countCache, i, j, vg.Style, tblFr);
                     }
@@ -2029,7 +2029,7 @@ namespace C1.FenleVel.Export
                     {
                         if (doScaling)
                         {
-                            tbl.AdjustFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
+                            tbl.GetCellFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
                         }
                         SetRangeBgColor(countCache, i, j, vg.Style, tblFr);
                     }
@@ -2046,7 +2046,7 @@ namespace C1.FenleVel.Export
                         {
                             if (doScaling)
                             {
-                                tbl.AdjustFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
+                                tbl.GetCellFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
                             }
                             SetRangeBgColor(countCache, i, j, g.Style, tblFr);
                         }
