@@ -903,7 +903,7 @@ namespace C1.FenleVel
 
                 // Nothing needs redoing when the current layout takes no fields from the LastPage
                 // layout and both header and footer are already printed on the last page.
-                if (!_currentPageLayout.HasFieldsFrom(PageLayouts.LastPage) &&
+                if (!_currentPageLayout.SharesObjectWith(PageLayouts.LastPage) &&
                     (PageLayouts.PrintFooterOnLastPage && PageLayouts.PrintHeaderOnLastPage))
                     return;
 

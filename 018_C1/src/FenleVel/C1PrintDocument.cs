@@ -507,7 +507,7 @@ namespace C1.FenleVel
 			if (loeh != null)
 			{
 				// even parts
-				int evenParts = _pageLayouts.GetRenderObjectCount();
+				int evenParts = _pageLayouts.CountOwnedObjects();
 				// body
 				if (_body.HasChildren)
 					foreach (RenderObject ro in _body.Children)

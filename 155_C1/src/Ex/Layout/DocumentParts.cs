@@ -443,9 +443,32 @@ namespace C1.FenleVel
         internal void m_ca(PageLayout layout, RenderObject ro)
         {
             if (layout == null)
-                layout = PageLayouts.Default;
-            if (layout != null && layout != _currentPageLayout)
-                _currentPageLayout.AssignFrom(layout);
+            {
+                RebuildCurrentPageLayout();
+                return;
+            }
+            if (layout == _currentPageLayout)
+                return;
+            _currentPageLayout.Clear();
+            _currentPageLayout.MergeFrom(PageLayouts.Default);
+            _currentPageLayout.MergeFrom(layout);
+        }
+
+        /// <summary>Makes the current page layout the one the document's page layouts give the page laid out next
+        /// (the last page while it is laid out anew): the last page's, the first page's, the even or odd pages',
+        /// each over the default layout.</summary>
+        private void RebuildCurrentPageLayout()
+        {
+            DocumentPageLayouts layouts = PageLayouts;
+            int pageNo = _processLastPageLayout ? Pages.Count : Pages.Count + 1;
+            PageLayout layout = _processLastPageLayout ? layouts.LastPage : null;
+            if (layout == null && pageNo == 1)
+                layout = layouts.FirstPage;
+            if (layout == null)
+                layout = pageNo % 2 == 0 ? layouts.EvenPages : layouts.OddPages;
+            _currentPageLayout.Clear();
+            _currentPageLayout.MergeFrom(layouts.Default);
+            _currentPageLayout.MergeFrom(layout);
         }
 
         /// <summary>Takes the page layout the object's layout change before it names, where it names one.</summary>

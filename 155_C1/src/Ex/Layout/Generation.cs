@@ -87,6 +87,24 @@ namespace C1.FenleVel
                 _body.CurDocPoint = new DocPoint((PageColumn)area, area.Bounds.Left, area.Bounds.Top);
         }
 
+        /// <summary>The objects the document's generation reports progress by, cleared with each generation.</summary>
+        internal sealed class ProgressObjectInfoCollection : List<RenderObject>
+        {
+        }
+
+        private ProgressObjectInfoCollection _progressObjs;
+
+        /// <summary>The objects the generation added beside the body's (made on first use).</summary>
+        internal System.Collections.ArrayList AdditionalObjects
+        {
+            get
+            {
+                if (_additionalObjects == null)
+                    _additionalObjects = new System.Collections.ArrayList();
+                return _additionalObjects;
+            }
+        }
+
         /// <summary>Adds the first page of the current page layout and sets the flow at its top (false where the
         /// document may have no page).</summary>
         private bool StartFlow()

@@ -660,7 +660,7 @@ namespace C1.FenleVel
     #region DocumentPageLayouts
 
     [C1ClassSerialization(true)]
-    public class DocumentPageLayouts : IEnumerable, IC1NativeSerializable
+    public partial class DocumentPageLayouts : IEnumerable, IC1NativeSerializable
     {
         [EditorBrowsable(EditorBrowsableState.Never)]
         internal const int FirstPageKey = 1;

@@ -4390,8 +4390,8 @@ namespace C1.FenleVel.Export
                                 RenderObject o = fr.RenderObject;
                                 if (o != printDocument.PageLayout.PageHeader
                                     && o != printDocument.PageLayout.PageFooter
-                                    && !(o._layer is HeaderSection)
-                                    && !(o._layer is FooterSection))
+                                    && !(o.Owner is HeaderSection)
+                                    && !(o.Owner is FooterSection))
                                 {
                                     RectangleD frBounds = fr.Bounds;
 
@@ -4447,9 +4447,9 @@ namespace C1.FenleVel.Export
                         }
 
                         if (o == printDocument.PageLayout.PageHeader
-                            || o._layer is HeaderSection
+                            || o.Owner is HeaderSection
                             || o == printDocument.PageLayout.PageFooter
-                            || o._layer is FooterSection)
+                            || o.Owner is FooterSection)
                             continue;
 
                         // Fitted objects, and objects that cannot be laid out as cells, are
