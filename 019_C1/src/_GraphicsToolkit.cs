@@ -87,12 +87,12 @@ internal class FragmentPositionList : List<FragmentPosition>
         foreach (FragmentPosition entry in this)
         {
             RenderFragment current = entry.Fragment;
-            entry.AbsolutePosition = entry.Offset + current.RelativePosTop;
+            entry.AbsolutePosition = entry.Offset + current.OffsetY;
             while (current.Parent != null)
             {
                 entry.AbsolutePosition += current.Bounds.Top;
                 current = current.Parent;
-                entry.AbsolutePosition += current.RelativePosTop;
+                entry.AbsolutePosition += current.OffsetY;
             }
         }
     }
@@ -106,12 +106,12 @@ internal class FragmentPositionList : List<FragmentPosition>
         foreach (FragmentPosition entry in this)
         {
             RenderFragment current = entry.Fragment;
-            entry.AbsolutePosition = entry.Offset + current.RelativePosLeft;
+            entry.AbsolutePosition = entry.Offset + current.OffsetX;
             while (current.Parent != null)
             {
                 entry.AbsolutePosition += current.Bounds.Left;
                 current = current.Parent;
-                entry.AbsolutePosition += current.RelativePosLeft;
+                entry.AbsolutePosition += current.OffsetX;
             }
         }
     }

@@ -21,8 +21,7 @@ namespace C1.FenleVel
             RenderObject ro = rf.RenderObject;
             if (ro != null)
             {
-                if (ro.MainFragmentInt == rf)
-                    ro.MainFragmentInt = null;
+                // the object's main fragment is the first of its fragments: removing rf clears it
                 ro.Fragments.Remove(rf);
             }
             if (rf.HasChildren)

@@ -52,7 +52,7 @@ namespace C1.FenleVel
     /// <summary>The document's body: its top-level render objects, laid out in block flow from page to page
     /// (top to bottom or left to right by the document's stacking rule), and the point where the next block
     /// goes.</summary>
-    public class DocumentBody : ICollectionOwner
+    public class DocumentBody : ICollectionOwner, IRenderObjectContainer
     {
         private readonly C1PrintDocument _document;
         private RenderObjectCollection _children;
@@ -319,6 +319,49 @@ namespace C1.FenleVel
         }
         #endregion
 
+        /// <summary>Refuses a name another object of the collection has (case ignored).</summary>
+        internal static void CheckName(RenderObjectCollection objects, RenderObject ro, string newName)
+        {
+            if (string.IsNullOrEmpty(newName))
+                return;
+            for (int i = 0; i < objects.Count; i++)
+                if (objects[i] != ro && string.Compare(objects[i].Name, newName, StringComparison.OrdinalIgnoreCase) == 0)
+                    throw new ArgumentException(string.Format("An object named '{0}' already stands beside this one.", newName));
+        }
+
+        #region IRenderObjectContainer: the body's objects
+        RenderObject IRenderObjectContainer.RenderObject
+        {
+            get { return null; }
+        }
+
+        int IRenderObjectContainer.RenderObjectCount
+        {
+            get { return HasChildren ? _children.Count : 0; }
+        }
+
+        RenderObject IRenderObjectContainer.this[int index]
+        {
+            get { return Children[index]; }
+        }
+
+        int IRenderObjectContainer.IndexOfRenderObject(RenderObject ro)
+        {
+            return HasChildren ? _children.IndexOf(ro) : -1;
+        }
+
+        void IRenderObjectContainer.CheckRenderObjectName(RenderObject ro, string newName)
+        {
+            if (HasChildren)
+                CheckName(_children, ro, newName);
+        }
+
+        IDocumentPart IRenderObjectContainer.DocumentPart
+        {
+            get { return null; }
+        }
+        #endregion
+
         #region ICollectionOwner: each object put in the body has the body as its owner and the body's document
         void ICollectionOwner.OnClear(object sender)
         {
@@ -487,12 +530,55 @@ namespace C1.FenleVel
         }
     }
 
-    public abstract partial class RenderObject
+    public abstract partial class RenderObject : IRenderObjectContainer
     {
-        /// <summary>The part of the document (body, title, layer) or the object that holds this one.</summary>
+        #region IRenderObjectContainer: the object's children
+        RenderObject IRenderObjectContainer.RenderObject
+        {
+            get { return this; }
+        }
+
+        int IRenderObjectContainer.RenderObjectCount
+        {
+            get { return HasChildren ? Children.Count : 0; }
+        }
+
+        RenderObject IRenderObjectContainer.this[int index]
+        {
+            get { return Children[index]; }
+        }
+
+        int IRenderObjectContainer.IndexOfRenderObject(RenderObject ro)
+        {
+            return HasChildren ? Children.IndexOf(ro) : -1;
+        }
+
+        void IRenderObjectContainer.CheckRenderObjectName(RenderObject ro, string newName)
+        {
+            if (HasChildren)
+                DocumentBody.CheckName(Children, ro, newName);
+        }
+
+        IDocumentPart IRenderObjectContainer.DocumentPart
+        {
+            get { return null; }
+        }
+        #endregion
+
+        /// <summary>What holds this object: its parent, else the part of the document (the body, a page section).</summary>
         internal IRenderObjectContainer OwnerInt
         {
-            get { return Owner as IRenderObjectContainer; }
+            get { return Parent != null ? Parent : Owner as IRenderObjectContainer; }
+        }
+
+        /// <summary>The object's place among those its owner holds (-1 where it has no owner).</summary>
+        internal int IndexInOwner
+        {
+            get
+            {
+                IRenderObjectContainer owner = OwnerInt;
+                return owner != null ? owner.IndexOfRenderObject(this) : -1;
+            }
         }
 
         /// <summary>The part of the document the object's top-level ancestor stands in (null while in none).</summary>

@@ -94,8 +94,69 @@ namespace C1.FenleVel
             get { return _offsetY + ContentOffsets.Top; }
         }
 
+        /// <summary>How deep the fragment stands in its page's fragment tree (0 for a fragment placed on the page).</summary>
+        internal int Level
+        {
+            get
+            {
+                int level = 0;
+                for (RenderFragment f = Parent; f != null; f = f.Parent)
+                    level++;
+                return level;
+            }
+        }
+
+        /// <summary>The fragment's place among its object's fragments (-1 where it is not one of them).</summary>
+        internal int IndexInRenderObject
+        {
+            get { return RenderObject != null && RenderObject.HasFragments ? RenderObject.Fragments.IndexOf(this) : -1; }
+        }
+
+        /// <summary>The index of the page column the fragment stands in (-1 outside the page's body columns).</summary>
+        internal int ColumnIndex
+        {
+            get
+            {
+                PageColumn column = PageArea as PageColumn;
+                if (column == null || column.Page == null || column.Page.ResolvedPage == null)
+                    return -1;
+                PageAreaBody body = column.Page.ResolvedPage.Body;
+                for (int i = 0; i < body.ColumnCount; i++)
+                    if (body[i] == column)
+                        return i;
+                return -1;
+            }
+        }
+
+        /// <summary>The widths of the fragment's border (set, the padding inside it stays).</summary>
+        internal OffsetsD Borders
+        {
+            get { return BorderOffsets; }
+            set
+            {
+                OffsetsD padding = Padding;
+                BorderOffsets = value;
+                ContentOffsets = new OffsetsD(value.Left + padding.Left, value.Top + padding.Top, value.Right + padding.Right, value.Bottom + padding.Bottom);
+            }
+        }
+
+        /// <summary>The space between the border and the content.</summary>
+        internal OffsetsD Padding
+        {
+            get
+            {
+                OffsetsD b = BorderOffsets, c = ContentOffsets;
+                return new OffsetsD(c.Left - b.Left, c.Top - b.Top, c.Right - b.Right, c.Bottom - b.Bottom);
+            }
+            set
+            {
+                OffsetsD b = BorderOffsets;
+                ContentOffsets = new OffsetsD(b.Left + value.Left, b.Top + value.Top, b.Right + value.Right, b.Bottom + value.Bottom);
+            }
+        }
+
         /// <summary>Ends the fragment's placing: it takes the index of the page its area is on.</summary>
-        internal void ResolvingFinished()
+        public virtual void ResolvingFinished()
         {
             PageAreaBase area = PageArea;
             if (area != null && area.Page != null)

@@ -1345,11 +1345,11 @@ namespace C1.FenleVel.Export
 							row.Height = -1f;
 							foreach (RenderTableFragment rtft in r.Fragments)
 							{
-								for (int j = 0; j < rtft.RowIndices.Length; ++j)
+								for (int j = 0; j < rtft.RowsOrdinals.Length; ++j)
 								{
-									if (ri == rtft.RowIndices[j])
+									if (ri == rtft.RowsOrdinals[j])
 									{
-										h = (float)Convert(rtft.RowHeights[j]);
+										h = (float)Convert(rtft.RowsSizes[j]);
 										break;
 									}
 								}
@@ -1380,11 +1380,11 @@ namespace C1.FenleVel.Export
 								cell.Width = -1f;
 								foreach (RenderTableFragment rtft in r.Fragments)
 								{
-									for (int j = 0; j < rtft.ColIndices.Length; ++j)
+									for (int j = 0; j < rtft.ColsOrdinals.Length; ++j)
 									{
-										if (ci == rtft.ColIndices[j])
+										if (ci == rtft.ColsOrdinals[j])
 										{
-											w = (float)Convert(rtft.ColWidths[j]);
+											w = (float)Convert(rtft.ColsSizes[j]);
 											break;
 										}
 									}
@@ -1894,7 +1894,7 @@ namespace C1.FenleVel.Export
 				return;
 			}
 
-			if (!isHeaderFooter && null != r.Fragments && !(r.OwnerSection is HeaderFooterSectionBase))
+			if (!isHeaderFooter && null != r.Fragments && !(r.Owner is HeaderFooterSectionBase))
 			{
 				foreach (RenderFragment fragment in r.Fragments)
 					AddPageBookmark(_content, fragment.PageIndex);
@@ -2275,7 +2275,7 @@ namespace C1.FenleVel.Export
 						{
 							RenderObject r = fr.RenderObject;
 							if (r != document.PageLayout.PageHeader && r != document.PageLayout.PageFooter
-								&& !(r.OwnerSection is HeaderSection) && !(r.OwnerSection is FooterSection))
+								&& !(r.Owner is HeaderSection) && !(r.Owner is FooterSection))
 							{
 								if (ShouldRenderAsImage(fr) || !IsSupportedRenderObject(r))
 									_renderedFragments.Add(fr);

@@ -1892,8 +1892,8 @@ namespace C1.FenleVel.Export
                     {
                         // On a sheet per page, only the rows and columns shown on the current page
                         // are exported.
-                        rows = rf._rowIndexes;
-                        cols = rf._colIndexes;
+                        rows = rf.RowsOrdinals;
+                        cols = rf.ColsOrdinals;
                         break;
                     }
                 }
