@@ -1425,7 +1425,7 @@ namespace C1.FenleVel.Export
 									SetBordersToFilled(cell, sellaRex, rtfi);
 									written = true;
 								}
-								RenderObject rendered = r.CellObject(ri, ci);
+								RenderObject rendered = r.GetCellRenderObject(ri, ci);
 								if (null != rendered && !(rendered is C1.FenleVel.RenderTable))
 								{
 									sellaRex = rendered.Style;

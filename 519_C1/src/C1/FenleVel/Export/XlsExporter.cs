@@ -1973,7 +1973,7 @@ namespace C1.FenleVel.Export
                         tbl.GetCellFragment(col, row, cell.SpanCols, cell.SpanRows, ref tblFr, ref tblFrBounds);
                     }
 
-                    Style cs = tbl.GetStyleForCell(row, col);
+                    Style cs = tbl.GetSellaRex(row, col);
 
                     _outStyle = GetStyle(cs, tblFr, _outStyle, false);
 
@@ -1987,7 +1987,7 @@ namespace C1.FenleVel.Export
                         bgDone = true;
                     }
 
-                    RenderObject ro = tbl.GetTableCell(row, col);
+                    RenderObject ro = tbl.GetCellRenderObject(row, col);
                     if (ro != null && !(ro is RenderTable))
                         cs = ro.Style;
 
@@ -3357,7 +3357,7 @@ namespace C1.FenleVel.Export
                     TableRow row = tbl.Rows[r];
                     for (int c = 0; c < tbl.Cols.Count; c++)
                     {
-                        RenderObject cell2 = tbl.GetTableCell(r, c);
+                        RenderObject cell2 = tbl.GetCellRenderObject(r, c);
                         if (cell2 != null && !(cell2 is RenderTable))
                             GetTableRowColFromRenderObject(cell2, true);
                         else if (cell2 == null)
