@@ -86,7 +86,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
             }
             x0 = x2;
             x1 = GetTabPosition(ti);
-            align = TabStops[ti].p_b;
+            align = TabStops[ti].Alignment2;
             x2 = x1;
             w = 0;
             i += 1;
@@ -191,7 +191,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
   }
 
   int GetTabPosition(int i) {
-    return ToPixels(TabStops[i].p_a); 
+    return ToPixels(TabStops[i].Position2); 
   }
 
   string GetLineText(TextLine rt) {
@@ -282,13 +282,13 @@ internal class TabbedTextRenderer : LayoutBase<int> {
             if (leaders == null) {
               leaders = new List<TabLeader>();
             }
-            leaders.Add(new TabLeader(i, TabStops[ti].p_c));
+            leaders.Add(new TabLeader(i, TabStops[ti].FillChar2));
           }
 
           wi = i;
           x0 = x1;
           x2 = GetTabPosition(ti);
-          align = TabStops[ti].p_b;
+          align = TabStops[ti].Alignment2;
           x1 = x2;
           x3 = 0;
           continue;
