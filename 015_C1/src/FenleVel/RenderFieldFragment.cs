@@ -372,7 +372,7 @@ namespace C1.FenleVel
         /// GDI device-context path. It draws only text, check box and rich text; all other content
         /// is drawn through the Graphics overload.
         /// </summary>
-        protected override void InternalDraw(GraphicsUtils.GdiDc dc, System.Drawing.Rectangle clipRect, System.Drawing.Rectangle drawRect, bool renderInputControls, bool renderChildren)
+        private protected override void InternalDraw(GraphicsUtils.GdiDc dc, System.Drawing.Rectangle clipRect, System.Drawing.Rectangle drawRect, bool renderInputControls, bool renderChildren)
         {
             switch (this.ContentType)
             {

@@ -3,7 +3,7 @@ namespace C1.FenleVel {
 	using System.ComponentModel;
 	using System.Collections.Generic;
 	using System.Drawing.Drawing2D;
-	using Resources = Strings.ResolvedInfo;
+	using Resources = C1.FenleVel.Localization.Strings.ResolvedInfo;
 
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 	public class FragmentResolvedInfo {

@@ -295,7 +295,7 @@ namespace C1.FenleVel
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		protected override void InternalDraw(GraphicsUtils.GdiDc dc, Rectangle clipRect, Rectangle drawRect, bool renderInputControls, bool renderChildren, bool writeMetafileComments)
+		private protected override void InternalDraw(GraphicsUtils.GdiDc dc, Rectangle clipRect, Rectangle drawRect, bool renderInputControls, bool renderChildren, bool writeMetafileComments)
 		{
     		// Must run before drawing because BuildC1Text reads IsLinesVertical to choose the
     		// lines direction.

@@ -172,6 +172,17 @@ namespace C1.FenleVel
             PageIndex = -1;
         }
 
+        /// <summary>Draws the fragment's content through a GDI device context (the text fragments' path; a
+        /// fragment without one draws nothing there).</summary>
+        private protected virtual void InternalDraw(GraphicsUtils.GdiDc dc, Rectangle clipRect, Rectangle drawRect, bool renderInputControls, bool renderChildren)
+        {
+        }
+
+        private protected virtual void InternalDraw(GraphicsUtils.GdiDc dc, Rectangle clipRect, Rectangle drawRect, bool renderInputControls, bool renderChildren, bool writeMetafileComments)
+        {
+            InternalDraw(dc, clipRect, drawRect, renderInputControls, renderChildren);
+        }
+
         /// <summary>Draws the fragment and its children at their bounds.</summary>
         public void Draw(Graphics graphics, bool renderInputControls)
         {

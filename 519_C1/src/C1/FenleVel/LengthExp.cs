@@ -78,7 +78,7 @@ namespace C1.FenleVel
         /// True if any element is the string "auto" in any letter case, or is a LengthBase or Unit
         /// that reports IsAuto.
         /// </summary>
-        internal override bool ContainsAuto
+        internal override bool DependsOnAuto
         {
             get
             {

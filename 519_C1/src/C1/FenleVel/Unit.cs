@@ -196,7 +196,7 @@ namespace C1.FenleVel
         /// Reads the raw field rather than AsUnit, so on a default-initialized struct with no
         /// length assigned this dereferences null.
         /// </summary>
-        internal bool HasPoints => _unit.ContainsAuto;
+        internal bool HasPoints => _unit.DependsOnAuto;
 
         /// <summary>
         /// Returns string that represents the <see cref="Unit"/>.
