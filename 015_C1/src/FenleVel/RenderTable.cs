@@ -848,7 +848,7 @@ namespace C1.FenleVel
 			// Estimates the remaining page count as main-fragment rows divided by the average rows
 			// per fragment, rounded up. For example, 100 rows with an average of 30 per fragment
 			// gives 4.
-			int countOfFragmetsToProcess = ((RenderTableFragment)MainFragmentInt).RowsOrdinals.Length;
+			int countOfFragmetsToProcess = ((RenderTableFragment)MainFragment).RowsOrdinals.Length;
 
 			// No fragments yet, or fragments with no rows: return 1, which also avoids dividing by
 			// zero.

@@ -227,6 +227,15 @@ namespace C1.FenleVel
         /// the document's body lays it out).</summary>
         internal ILayoutHost LayoutOwner { get; set; }
 
+        /// <summary>Readies a fragment the object has just made: the object's resolved info made for its layout, the
+        /// fragment not yet on a page nor shifted.</summary>
+        internal void InitFragment(RenderFragment fragment)
+        {
+            _ = InternalResolvedInfo;
+            fragment.PageIndex = -1;
+            fragment.SetOffset(0, 0);
+        }
+
         /// <summary>Builds the object's main fragment and lays it out.</summary>
         internal void PrepareLayout()
         {

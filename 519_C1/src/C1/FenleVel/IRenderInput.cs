@@ -1243,7 +1243,7 @@ namespace C1.FenleVel
 		internal override RenderFragment CreateFragment()
 		{
 			RenderFragment frag = new RenderInputFragment(this);
-			InternalInitFragment(frag);
+			InitFragment(frag);
 			return frag;
 		}
 
