@@ -35,6 +35,17 @@ namespace C1.FenleVel
             return GetLengthAbsValue(length, font, defaultUnit, resolvedUnit, dpi);
         }
 
+        /// <summary>Converts a region in the resolved unit, in place, to <paramref name="to"/> units (pixels at
+        /// <paramref name="dpiX"/>, <paramref name="dpiY"/>): a hyperlink's area on a page of a multi-document.</summary>
+        internal void FromRU(Region region, UnitTypeEnum to, float dpiX, float dpiY)
+        {
+            using (System.Drawing.Drawing2D.Matrix scale = new System.Drawing.Drawing2D.Matrix())
+            {
+                scale.Scale((float)FromRU(1d, to, dpiX), (float)FromRU(1d, to, dpiY));
+                region.Transform(scale);
+            }
+        }
+
         private static double FontSize(Font font)
         {
             return font != null ? font.SizeInPoints : 10d;
