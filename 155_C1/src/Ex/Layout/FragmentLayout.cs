@@ -183,6 +183,18 @@ namespace C1.FenleVel
             InternalDraw(dc, clipRect, drawRect, renderInputControls, renderChildren);
         }
 
+        /// <summary>Fills the fragment's rectangle with its style's back colour (a transparent one draws nothing).</summary>
+        protected virtual void DrawBackground(Graphics graphics, Rectangle backgroundRect)
+        {
+            if (backgroundRect.IsEmpty || RenderObject == null || RenderObject.Style == null)
+                return;
+            Color back = RenderObject.Style.GetBackColor(this);
+            if (back.A == 0)
+                return;
+            using (SolidBrush brush = new SolidBrush(back))
+                graphics.FillRectangle(brush, backgroundRect);
+        }
+
         /// <summary>Draws the fragment and its children at their bounds.</summary>
         public void Draw(Graphics graphics, bool renderInputControls)
         {
@@ -208,6 +220,7 @@ namespace C1.FenleVel
         {
             if (!clipRect.IsEmpty && !clipRect.IntersectsWith(drawRect))
                 return;
+            DrawBackground(graphics, drawRect);
             InternalDraw(graphics, clipRect, drawRect, renderInputControls, renderChildren, writeMetafileComments);
             if (!renderChildren || !HasChildren)
                 return;
