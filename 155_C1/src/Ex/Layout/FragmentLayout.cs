@@ -10,26 +10,42 @@ namespace C1.FenleVel
     public abstract partial class RenderFragment
     {
         /// <summary>Resolves the fragment's size: an absolute width or height of its object in the document's
-        /// resolved units, an auto one from its content (the other dimension given); then lays its children out
-        /// within it.</summary>
+        /// resolved units, else one its resolved info already holds (a header's width set by its page), else an
+        /// auto one from its content (the other dimension given); records it in the object's resolved info and lays
+        /// the children out within it.</summary>
         internal void ResolveLayout()
         {
             RenderObject ro = RenderObject;
             C1PrintDocument doc = Document;
+            FragmentResolvedInfo info = ro.InternalResolvedInfo;
             Unit w = ro.Width, h = ro.Height;
             double width = Bounds.Width, height = Bounds.Height;
+            bool widthKnown = true, heightKnown = true;
             if (w.IsAbs)
                 width = doc.ToRU(w.Value, w.Units);
+            else if (info != null && info.HasDim(RefDim.Width))
+                width = info.GetDim(RefDim.Width);
+            else
+                widthKnown = false;
             if (h.IsAbs)
                 height = doc.ToRU(h.Value, h.Units);
-            if (w.IsAuto && h.IsAuto)
+            else if (info != null && info.HasDim(RefDim.Height))
+                height = info.GetDim(RefDim.Height);
+            else
+                heightKnown = false;
+            if (!widthKnown && !heightKnown)
                 GetContentAutoSize(ref width, ref height);
-            else if (w.IsAuto)
+            else if (!widthKnown)
                 GetContentAutoWidth(height, ref width);
-            else if (h.IsAuto)
+            else if (!heightKnown)
                 GetContentAutoHeight(width, ref height);
             ResolveLength(RefDim.Width, width);
             ResolveLength(RefDim.Height, height);
+            if (info != null)
+            {
+                info.SetDim(RefDim.Width, width);
+                info.SetDim(RefDim.Height, height);
+            }
             ResolveChildrenLayout(w.AsUnit, h.AsUnit);
         }
 
@@ -125,6 +141,39 @@ namespace C1.FenleVel
                     if (body[i] == column)
                         return i;
                 return -1;
+            }
+        }
+
+        /// <summary>Whether the fragment draws its top and bottom border: always on the object's first (top) and
+        /// last (bottom) fragment, on a side a page break cut only where the object's vertical split mode keeps
+        /// borders there.</summary>
+        internal bool DrawTop
+        {
+            get { return IndexInRenderObject <= 0 || RenderObject.BordersSplitVertMode != BordersSplitMode.None; }
+        }
+
+        internal bool DrawBottom
+        {
+            get { return IsLastFragment || RenderObject.BordersSplitVertMode != BordersSplitMode.None; }
+        }
+
+        /// <summary>Likewise the left and right border by the object's horizontal split mode.</summary>
+        internal bool DrawLeft
+        {
+            get { return IndexInRenderObject <= 0 || RenderObject.BordersSplitHorzMode != BordersSplitMode.None; }
+        }
+
+        internal bool DrawRight
+        {
+            get { return IsLastFragment || RenderObject.BordersSplitHorzMode != BordersSplitMode.None; }
+        }
+
+        private bool IsLastFragment
+        {
+            get
+            {
+                int index = IndexInRenderObject;
+                return index < 0 || index == RenderObject.Fragments.Count - 1;
             }
         }
 

@@ -341,11 +341,11 @@ namespace C1.FenleVel
 			if (renFrag == null)
 				return 0;
 			frag.ResolvedPage = this;
-			FragmentResolvedInfo info = renFrag.RenderObject.PrimFragInfo;
+			FragmentResolvedInfo info = renFrag.RenderObject.InternalResolvedInfo;
 			// The width is fixed before re-rendering so that the height is measured at the given
 			// width.
 			info.SetDim(RefDim.Width, width);
-			renFrag.ReRenderObject();
+			renFrag.ResolveLayout();
 			return info.GetDim(RefDim.Height);
 		}
 		//---------------------------------------------------------------------
