@@ -172,8 +172,13 @@ namespace C1.FenleVel
                 RenderFragment rf = ro.FirstFragment ?? ro.InternalBuildFragment();
                 if (rf == null)
                     continue;
-                double width = rf.Bounds.Width, height = rf.Bounds.Height;
                 bool vertical = Stacking != StackingRulesEnum.BlockLeftToRight;
+                // a block without a width of its own spans the rest of its column across the flow
+                FragmentResolvedInfo info = ro.InternalResolvedInfo;
+                if (vertical && !ro.Width.IsAbs && info != null && !info.HasDim(RefDim.Width))
+                    info.SetDim(RefDim.Width, _curDocPoint.AvailWidth);
+                rf.ResolveLayout();
+                double width = rf.Bounds.Width, height = rf.Bounds.Height;
                 double needed = vertical ? height : width;
                 double avail = vertical ? _curDocPoint.AvailHeight : _curDocPoint.AvailWidth;
                 if (needed > avail && !AtColumnStart && !Arrange(new ColumnArranger(), _curDocPoint.Column))
@@ -240,6 +245,7 @@ namespace C1.FenleVel
             if (rf.HasChildren)
                 foreach (RenderFragment child in rf.Children)
                     PlaceFragment(child, area, x + child.Bounds.Left, y + child.Bounds.Top, child.Bounds.Width, child.Bounds.Height);
+            rf.ResolvingFinished();
         }
 
         #region the page arrangers' steps (519's PageArranger calls them by these names)
