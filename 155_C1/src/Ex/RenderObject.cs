@@ -1078,7 +1078,7 @@ namespace C1.FenleVel
     }
 
     /// <summary>The children of a render object: adding one makes the owner its parent, removing one clears it.</summary>
-    public class RenderObjectCollection : OwnedCollection
+    public partial class RenderObjectCollection : OwnedCollection
     {
         internal RenderObjectCollection(ICollectionOwner owner)
             : base(owner)

@@ -536,6 +536,34 @@ namespace C1.FenleVel
         }
     }
 
+    public partial class RenderObjectCollection
+    {
+        /// <summary>The object (in the collection or below it, depth first) that has the anchor named
+        /// <paramref name="anchorName"/>, and the anchor; null where none has it.</summary>
+        internal RenderObject FindByAnchorName(string anchorName, out C1Anchor anchor)
+        {
+            for (int i = 0; i < Count; i++)
+            {
+                RenderObject ro = this[i];
+                if (ro.HasAnchors)
+                    foreach (C1Anchor a in ro.Anchors)
+                        if (a.Name == anchorName)
+                        {
+                            anchor = a;
+                            return ro;
+                        }
+                if (ro.HasChildren)
+                {
+                    RenderObject found = ro.Children.FindByAnchorName(anchorName, out anchor);
+                    if (found != null)
+                        return found;
+                }
+            }
+            anchor = null;
+            return null;
+        }
+    }
+
     public abstract partial class RenderObject : IRenderObjectContainer
     {
         #region IRenderObjectContainer: the object's children
