@@ -108,7 +108,7 @@ internal static class ImageLayoutHelper {
       // on either axis means the size cannot be resolved and is reported as a cyclic reference.
       if(!hasResolvedChild) {
         if(rf.FC.EQ(requestedHeight, 0) || rf.FC.EQ(requestedWidth, 0)) {
-          rf.Document.AddError(GenerateErrorEnum.CyclicReference, rf, Strings.RenderArea.Errors.CantResolveAutoDimension);
+          rf.Document.AddWarning(GenerateErrorEnum.CyclicReference, rf, Strings.RenderArea.Errors.CantResolveAutoDimension);
         } else {
           contentWidth = requestedWidth;
           contentHeight = requestedHeight;
