@@ -903,7 +903,7 @@ namespace C1.FenleVel
 
                 // Nothing needs redoing when the current layout takes no fields from the LastPage
                 // layout and both header and footer are already printed on the last page.
-                if (!_currentPageLayout.HasFieldsFrom(PageLayouts.LastPage) &&
+                if (!_currentPageLayout.SharesObjectWith(PageLayouts.LastPage) &&
                     (PageLayouts.PrintFooterOnLastPage && PageLayouts.PrintHeaderOnLastPage))
                     return;
 
@@ -1083,10 +1083,10 @@ namespace C1.FenleVel
             _pageLayouts.ClearTemporaryInfo();
 
             _body.ClearTemporaryInfo();
-            _header.ClearTemporaryInfo();
-            _footer.ClearTemporaryInfo();
-            _overlay.ClearTemporaryInfo();
-            _waterMark.ClearTemporaryInfo();
+            _header.ResetState();
+            _footer.ResetState();
+            _overlay.ResetState();
+            _waterMark.ResetState();
 
             _dataSchema.ClearTemporaryInfo();
         }

@@ -507,7 +507,7 @@ namespace C1.FenleVel
 			if (loeh != null)
 			{
 				// even parts
-				int evenParts = _pageLayouts.GetRenderObjectCount();
+				int evenParts = _pageLayouts.CountOwnedObjects();
 				// body
 				if (_body.HasChildren)
 					foreach (RenderObject ro in _body.Children)
@@ -580,24 +580,24 @@ namespace C1.FenleVel
 			// progress monit objects
 			_progressObjs = new C1.FenleVel.C1PrintDocument.ProgressObjectInfoCollection();
 			// header, footer, water mark
-			_header = new C1.FenleVel.DocumentHeader(this);
-			_footer = new C1.FenleVel.DocumentFooter(this);
-			_overlay = new C1.FenleVel.DocumentOverlay(this);
-			_waterMark = new C1.FenleVel.DocumentWatermark(this);
+			_header = new HeaderSection(this);
+			_footer = new FooterSection(this);
+			_overlay = new OverlaySection(this);
+			_waterMark = new WatermarkSection(this);
 			// pages
 			_pages = new C1.FenleVel.C1PageCollection(this);
 			// current pg layout
 			_currentPageLayout = new PageLayout();
-			_currentPageLayout.SetDocument(this);
+			_currentPageLayout.AttachToDocument(this);
 			// saved current pg layout
 			_savedCurrentPageLayout = new PageLayout();
-			_savedCurrentPageLayout.SetDocument(this);
+			_savedCurrentPageLayout.AttachToDocument(this);
 			// render pg layout
 			_renderObjectPageLayout = new PageLayout();
-			_renderObjectPageLayout.SetDocument(this);
+			_renderObjectPageLayout.AttachToDocument(this);
 			// user page layout
 			_userPageLayout = new PageLayout();
-			_userPageLayout.SetDocument(this);
+			_userPageLayout.AttachToDocument(this);
 			// page layout stack
 			_renderObjectPageLayoutsStack = new Hashtable();
 			// other

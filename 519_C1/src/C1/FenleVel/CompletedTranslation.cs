@@ -70,12 +70,12 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 	internal void PlaceFragment(RenderFragment fragment, PageAreaBase pageArea, double x, double y, double width, double height)
 	{
 		FragmentResolvedInfo info = fragment.RenderObject.ResolvedInfo;
-		fragment.RenderObject.Fragments.AddFragment(fragment);
+		fragment.RenderObject.Fragments.Add(fragment);
 		fragment.PageArea = pageArea;
 		if (fragment.Parent == null)
 		{
 			fragment.Bounds = new RectangleD(x, y, width, height);
-			fragment.PageArea.Page.Fragments.AddFragment(fragment);
+			fragment.PageArea.Page.Fragments.Add(fragment);
 		}
 		// Resolved info is recorded for every fragment, root or child, so lookups by object can
 		// find its page area and corners.
@@ -116,7 +116,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		{
 			return null;
 		}
-		RenderObject copy = sectionObject.CloneObject(null, null);
+		RenderObject copy = sectionObject.Clone();
 		copy.PrepareLayout();
 		// The copy is detached from its layout owner after preparation.
 		copy.LayoutOwner = null;
@@ -210,11 +210,11 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		}
 	}
 
-	ILayoutHost IRenderObjectContainer.LayoutHost
+	IDocumentPart IRenderObjectContainer.DocumentPart
 	{
 		get
 		{
-			return this;
+			return null;
 		}
 	}
 
@@ -226,7 +226,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		}
 	}
 
-	int IRenderObjectContainer.ObjectCount
+	int IRenderObjectContainer.RenderObjectCount
 	{
 		get
 		{
@@ -250,7 +250,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		}
 	}
 
-	int IRenderObjectContainer.IndexOf(RenderObject renderObject)
+	int IRenderObjectContainer.IndexOfRenderObject(RenderObject renderObject)
 	{
 		// Identity comparison, so only the exact section object instance has index zero.
 		if ((object)SectionObject != (object)renderObject)
@@ -260,7 +260,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		return 0;
 	}
 
-	void IRenderObjectContainer.OnObjectNameChanged(RenderObject renderObject, string name)
+	void IRenderObjectContainer.CheckRenderObjectName(RenderObject renderObject, string name)
 	{
 	}
 
@@ -310,7 +310,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		{
 			return null;
 		}
-		if (sectionObject.ObjectId != id)
+		if (sectionObject.Id != id)
 		{
 			return null;
 		}

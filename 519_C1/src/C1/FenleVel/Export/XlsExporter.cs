@@ -1892,8 +1892,8 @@ namespace C1.FenleVel.Export
                     {
                         // On a sheet per page, only the rows and columns shown on the current page
                         // are exported.
-                        rows = rf._rowIndexes;
-                        cols = rf._colIndexes;
+                        rows = rf.RowsOrdinals;
+                        cols = rf.ColsOrdinals;
                         break;
                     }
                 }
@@ -1970,10 +1970,10 @@ namespace C1.FenleVel.Export
 
                     if (doScaling)
                     {
-                        tbl.AdjustFragment(col, row, cell.SpanCols, cell.SpanRows, ref tblFr, ref tblFrBounds);
+                        tbl.GetCellFragment(col, row, cell.SpanCols, cell.SpanRows, ref tblFr, ref tblFrBounds);
                     }
 
-                    Style cs = tbl.GetStyleForCell(row, col);
+                    Style cs = tbl.GetSellaRex(row, col);
 
                     _outStyle = GetStyle(cs, tblFr, _outStyle, false);
 
@@ -1987,7 +1987,7 @@ namespace C1.FenleVel.Export
                         bgDone = true;
                     }
 
-                    RenderObject ro = tbl.GetTableCell(row, col);
+                    RenderObject ro = tbl.GetCellRenderObject(row, col);
                     if (ro != null && !(ro is RenderTable))
                         cs = ro.Style;
 
@@ -2014,7 +2014,7 @@ namespace C1.FenleVel.Export
                     {
                         if (doScaling)
                         {
-                            tbl.AdjustFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
+                            tbl.GetCellFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
                         }
                         SetRangeBgColor(countCache, i, j, vg.Style, tblFr);
                     }
@@ -2029,7 +2029,7 @@ namespace C1.FenleVel.Export
                     {
                         if (doScaling)
                         {
-                            tbl.AdjustFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
+                            tbl.GetCellFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
                         }
                         SetRangeBgColor(countCache, i, j, vg.Style, tblFr);
                     }
@@ -2046,7 +2046,7 @@ namespace C1.FenleVel.Export
                         {
                             if (doScaling)
                             {
-                                tbl.AdjustFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
+                                tbl.GetCellFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
                             }
                             SetRangeBgColor(countCache, i, j, g.Style, tblFr);
                         }
@@ -3357,7 +3357,7 @@ namespace C1.FenleVel.Export
                     TableRow row = tbl.Rows[r];
                     for (int c = 0; c < tbl.Cols.Count; c++)
                     {
-                        RenderObject cell2 = tbl.GetTableCell(r, c);
+                        RenderObject cell2 = tbl.GetCellRenderObject(r, c);
                         if (cell2 != null && !(cell2 is RenderTable))
                             GetTableRowColFromRenderObject(cell2, true);
                         else if (cell2 == null)
@@ -4390,8 +4390,8 @@ namespace C1.FenleVel.Export
                                 RenderObject o = fr.RenderObject;
                                 if (o != printDocument.PageLayout.PageHeader
                                     && o != printDocument.PageLayout.PageFooter
-                                    && !(o._layer is HeaderSection)
-                                    && !(o._layer is FooterSection))
+                                    && !(o.Owner is HeaderSection)
+                                    && !(o.Owner is FooterSection))
                                 {
                                     RectangleD frBounds = fr.Bounds;
 
@@ -4447,9 +4447,9 @@ namespace C1.FenleVel.Export
                         }
 
                         if (o == printDocument.PageLayout.PageHeader
-                            || o._layer is HeaderSection
+                            || o.Owner is HeaderSection
                             || o == printDocument.PageLayout.PageFooter
-                            || o._layer is FooterSection)
+                            || o.Owner is FooterSection)
                             continue;
 
                         // Fitted objects, and objects that cannot be laid out as cells, are

@@ -1,0 +1,315 @@
+// In no part under C1.FenleVel: a fragment's layout (its size from its object's width and height, absolute or from
+// its content, then its children's) and its drawing with its children, written from their callers (015's C1Page,
+// AreaUtils and HTML exporter, 155's report Layout and section fragments, 019's AutoSizeHelper and 519's image
+// layout, whose other names for the same steps, ResolveDimensions and PerformLayout, are pointed here; the RTF and
+// XLS exporters). Compiled only with -p:TryCore=1.
+using System.Drawing;
+
+namespace C1.FenleVel
+{
+    public abstract partial class RenderFragment
+    {
+        /// <summary>Resolves the fragment's size: an absolute width or height of its object in the document's
+        /// resolved units, else one its resolved info already holds (a header's width set by its page), else an
+        /// auto one from its content (the other dimension given); records it in the object's resolved info and lays
+        /// the children out within it.</summary>
+        internal void ResolveLayout()
+        {
+            RenderObject ro = RenderObject;
+            C1PrintDocument doc = Document;
+            FragmentResolvedInfo info = ro.InternalResolvedInfo;
+            Unit w = ro.Width, h = ro.Height;
+            double width = Bounds.Width, height = Bounds.Height;
+            bool widthKnown = true, heightKnown = true;
+            if (w.IsAbs)
+                width = doc.ToRU(w.Value, w.Units);
+            else if (info != null && info.HasDim(RefDim.Width))
+                width = info.GetDim(RefDim.Width);
+            else
+                widthKnown = false;
+            if (h.IsAbs)
+                height = doc.ToRU(h.Value, h.Units);
+            else if (info != null && info.HasDim(RefDim.Height))
+                height = info.GetDim(RefDim.Height);
+            else
+                heightKnown = false;
+            if (!widthKnown && !heightKnown)
+                GetContentAutoSize(ref width, ref height);
+            else if (!widthKnown)
+                GetContentAutoWidth(height, ref width);
+            else if (!heightKnown)
+                GetContentAutoHeight(width, ref height);
+            ResolveLength(RefDim.Width, width);
+            ResolveLength(RefDim.Height, height);
+            if (info != null)
+            {
+                info.SetDim(RefDim.Width, width);
+                info.SetDim(RefDim.Height, height);
+            }
+            ResolveChildrenLayout(w.AsUnit, h.AsUnit);
+        }
+
+        /// <summary>Resolves a dimension of the fragment from a length: an absolute one in the document's resolved
+        /// units, an auto size from the content (the other dimension given); a length that refers to other objects
+        /// or is an expression is the fragment's own calculation.</summary>
+        internal void ResolveLength(RefDim dim, LengthBase length)
+        {
+            LengthAbs abs = length as LengthAbs;
+            if (abs != null)
+            {
+                ResolveLength(dim, Document.ToRU(abs.Value, abs.Units));
+                return;
+            }
+            if (length != null && length.IsAuto && (dim == RefDim.Width || dim == RefDim.Height))
+            {
+                double width = Bounds.Width, height = Bounds.Height;
+                if (dim == RefDim.Width)
+                {
+                    GetContentAutoWidth(height, ref width);
+                    ResolveLength(dim, width);
+                }
+                else
+                {
+                    GetContentAutoHeight(width, ref height);
+                    ResolveLength(dim, height);
+                }
+                return;
+            }
+            CalcLength(dim);
+        }
+
+        private double _offsetX;
+        private double _offsetY;
+
+        /// <summary>How far the fragment is shifted from its bounds' place (an alignment within its area).</summary>
+        internal double OffsetX
+        {
+            get { return _offsetX; }
+        }
+
+        internal double OffsetY
+        {
+            get { return _offsetY; }
+        }
+
+        internal void SetOffset(double x, double y)
+        {
+            _offsetX = x;
+            _offsetY = y;
+        }
+
+        /// <summary>Where the children's bounds start within the fragment: its shift and the space its border and
+        /// padding take.</summary>
+        internal double ChildOffsetX
+        {
+            get { return _offsetX + ContentOffsets.Left; }
+        }
+
+        internal double ChildOffsetY
+        {
+            get { return _offsetY + ContentOffsets.Top; }
+        }
+
+        /// <summary>How deep the fragment stands in its page's fragment tree (0 for a fragment placed on the page).</summary>
+        internal int Level
+        {
+            get
+            {
+                int level = 0;
+                for (RenderFragment f = Parent; f != null; f = f.Parent)
+                    level++;
+                return level;
+            }
+        }
+
+        /// <summary>The fragment's place among its object's fragments (-1 where it is not one of them).</summary>
+        internal int IndexInRenderObject
+        {
+            get { return RenderObject != null && RenderObject.HasFragments ? RenderObject.Fragments.IndexOf(this) : -1; }
+        }
+
+        /// <summary>The index of the page column the fragment stands in (-1 outside the page's body columns).</summary>
+        internal int ColumnIndex
+        {
+            get
+            {
+                PageColumn column = PageArea as PageColumn;
+                if (column == null || column.Page == null || column.Page.ResolvedPage == null)
+                    return -1;
+                PageAreaBody body = column.Page.ResolvedPage.Body;
+                for (int i = 0; i < body.ColumnCount; i++)
+                    if (body[i] == column)
+                        return i;
+                return -1;
+            }
+        }
+
+        /// <summary>Whether the fragment draws its top and bottom border: always on the object's first (top) and
+        /// last (bottom) fragment, on a side a page break cut only where the object's vertical split mode keeps
+        /// borders there.</summary>
+        internal bool DrawTop
+        {
+            get { return IndexInRenderObject <= 0 || RenderObject.BordersSplitVertMode != BordersSplitMode.None; }
+        }
+
+        internal bool DrawBottom
+        {
+            get { return IsLastFragment || RenderObject.BordersSplitVertMode != BordersSplitMode.None; }
+        }
+
+        /// <summary>Likewise the left and right border by the object's horizontal split mode.</summary>
+        internal bool DrawLeft
+        {
+            get { return IndexInRenderObject <= 0 || RenderObject.BordersSplitHorzMode != BordersSplitMode.None; }
+        }
+
+        internal bool DrawRight
+        {
+            get { return IsLastFragment || RenderObject.BordersSplitHorzMode != BordersSplitMode.None; }
+        }
+
+        private bool IsLastFragment
+        {
+            get
+            {
+                int index = IndexInRenderObject;
+                return index < 0 || index == RenderObject.Fragments.Count - 1;
+            }
+        }
+
+        /// <summary>The widths of the fragment's border (set, the padding inside it stays).</summary>
+        internal OffsetsD Borders
+        {
+            get { return BorderOffsets; }
+            set
+            {
+                OffsetsD padding = Padding;
+                BorderOffsets = value;
+                ContentOffsets = new OffsetsD(value.Left + padding.Left, value.Top + padding.Top, value.Right + padding.Right, value.Bottom + padding.Bottom);
+            }
+        }
+
+        /// <summary>The space between the border and the content.</summary>
+        internal OffsetsD Padding
+        {
+            get
+            {
+                OffsetsD b = BorderOffsets, c = ContentOffsets;
+                return new OffsetsD(c.Left - b.Left, c.Top - b.Top, c.Right - b.Right, c.Bottom - b.Bottom);
+            }
+            set
+            {
+                OffsetsD b = BorderOffsets;
+                ContentOffsets = new OffsetsD(b.Left + value.Left, b.Top + value.Top, b.Right + value.Right, b.Bottom + value.Bottom);
+            }
+        }
+
+        /// <summary>Ends the fragment's placing: it takes the index of the page its area is on.</summary>
+        public virtual void ResolvingFinished()
+        {
+            PageAreaBase area = PageArea;
+            if (area != null && area.Page != null)
+                PageIndex = area.Page.Index;
+        }
+
+        /// <summary>Takes the fragment off its object and page area (the page is being laid out anew).</summary>
+        internal void DetachFromRenderObject()
+        {
+            if (RenderObject != null && RenderObject.HasFragments)
+                RenderObject.Fragments.Remove(this);
+            PageArea = null;
+            PageIndex = -1;
+        }
+
+        /// <summary>Draws the fragment's content through a GDI device context (the text fragments' path; a
+        /// fragment without one draws nothing there).</summary>
+        private protected virtual void InternalDraw(GraphicsUtils.GdiDc dc, Rectangle clipRect, Rectangle drawRect, bool renderInputControls, bool renderChildren)
+        {
+        }
+
+        private protected virtual void InternalDraw(GraphicsUtils.GdiDc dc, Rectangle clipRect, Rectangle drawRect, bool renderInputControls, bool renderChildren, bool writeMetafileComments)
+        {
+            InternalDraw(dc, clipRect, drawRect, renderInputControls, renderChildren);
+        }
+
+        /// <summary>Fills the fragment's rectangle with its style's back colour (a transparent one draws nothing).</summary>
+        protected virtual void DrawBackground(Graphics graphics, Rectangle backgroundRect)
+        {
+            if (backgroundRect.IsEmpty || RenderObject == null || RenderObject.Style == null)
+                return;
+            Color back = RenderObject.Style.GetBackColor(this);
+            if (back.A == 0)
+                return;
+            using (SolidBrush brush = new SolidBrush(back))
+                graphics.FillRectangle(brush, backgroundRect);
+        }
+
+        /// <summary>Draws the fragment and its children at their bounds.</summary>
+        public void Draw(Graphics graphics, bool renderInputControls)
+        {
+            Draw(graphics, Rectangle.Empty, renderInputControls);
+        }
+
+        /// <summary>Draws the fragment and its children at their bounds, within <paramref name="clipRect"/> (in
+        /// the graphics' pixels; empty for no clip).</summary>
+        public void Draw(Graphics graphics, Rectangle clipRect, bool renderInputControls)
+        {
+            Rectangle drawRect = Document.FromRU(Bounds, graphics.DpiX, graphics.DpiY, true);
+            Draw(graphics, drawRect, clipRect, renderInputControls, true, false);
+        }
+
+        public void Draw(Graphics graphics, Rectangle drawRect, Rectangle clipRect, bool renderInputControls, bool renderChildren)
+        {
+            Draw(graphics, drawRect, clipRect, renderInputControls, renderChildren, false);
+        }
+
+        /// <summary>Draws the fragment into <paramref name="drawRect"/> (pixels of the graphics), then each child at
+        /// its place within it where <paramref name="renderChildren"/>; nothing outside a non-empty clip.</summary>
+        public void Draw(Graphics graphics, Rectangle drawRect, Rectangle clipRect, bool renderInputControls, bool renderChildren, bool writeMetafileComments)
+        {
+            if (!clipRect.IsEmpty && !clipRect.IntersectsWith(drawRect))
+                return;
+            DrawBackground(graphics, drawRect);
+            InternalDraw(graphics, clipRect, drawRect, renderInputControls, renderChildren, writeMetafileComments);
+            if (!renderChildren || !HasChildren)
+                return;
+            C1PrintDocument doc = Document;
+            foreach (RenderFragment child in Children)
+            {
+                Rectangle childRect = doc.FromRU(child.Bounds, graphics.DpiX, graphics.DpiY, true);
+                childRect.Offset(drawRect.X, drawRect.Y);
+                child.Draw(graphics, childRect, clipRect, renderInputControls, true, writeMetafileComments);
+            }
+        }
+    }
+
+    public abstract partial class RenderObject
+    {
+        /// <summary>The host that lays the object out (a page section for its header or footer object; null while
+        /// the document's body lays it out).</summary>
+        internal ILayoutHost LayoutOwner { get; set; }
+
+        /// <summary>Readies a fragment the object has just made: the object's resolved info made for its layout, the
+        /// fragment not yet on a page nor shifted.</summary>
+        internal void InitFragment(RenderFragment fragment)
+        {
+            _ = InternalResolvedInfo;
+            fragment.PageIndex = -1;
+            fragment.SetOffset(0, 0);
+        }
+
+        /// <summary>Builds the object's main fragment and lays it out.</summary>
+        internal void PrepareLayout()
+        {
+            RenderFragment rf = InternalBuildFragment();
+            if (rf != null)
+                rf.ResolveLayout();
+        }
+
+        /// <summary>Ends the object's placing (its own finishing steps).</summary>
+        internal void ResolvingFinished()
+        {
+            InternalResolvingFinished();
+        }
+    }
+}
