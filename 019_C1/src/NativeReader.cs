@@ -12,7 +12,7 @@ using C1.FenleVel.NativeSerialization;
 /// Mirrors NativeWriter. Each Read method consumes exactly the bytes that the matching Write method
 /// produced.
 /// </summary>
-abstract class NativeReader : NativeSerializer
+abstract partial class NativeReader : NativeSerializer
 {
 	public NativeReader(Stream stream)
 		: base(stream)

@@ -5,7 +5,11 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
+#if TRYCORE
+using C1.TorveRex;
+#else
 using C1.WPF.Pdf;
+#endif
 using C1.Util.Win;
 
 namespace C1.FenleVel

@@ -6,7 +6,11 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.Security.Cryptography;
 
+#if TRYCORE
+using C1.TorveRex;
+#else
 using C1.WPF.Pdf;
+#endif
 using C1.FenleVel;
 using C1.Util;
 

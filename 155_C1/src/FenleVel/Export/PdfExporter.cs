@@ -4,7 +4,11 @@ using System.IO;
 using System.Windows.Forms;
 using C1.FenleVel;
 using C1.FenleVel.Localization;
+#if TRYCORE
+using PDF = C1.TorveRex;
+#else
 using PDF = C1.WPF.Pdf;
+#endif
 
 #if WPF
 using C1.WPF.Document;

@@ -181,6 +181,11 @@ namespace C1.FenleVel
             Remove(item);
         }
 
+        protected void InsertInt(int index, object item)
+        {
+            List.Insert(index, item);
+        }
+
         public void Insert(int index, object item)
         {
             List.Insert(index, item);

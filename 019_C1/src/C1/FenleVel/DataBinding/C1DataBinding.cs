@@ -18,6 +18,9 @@ using System.Drawing.Design;
 
 namespace C1.FenleVel.DataBinding
 {
+#if TRYCORE
+	using BindingOwner = IDataBindingOwner;
+#endif
 	/// <summary>
 	/// Represents a data source and its related settings.
 	/// </summary>
