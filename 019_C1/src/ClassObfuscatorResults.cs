@@ -290,7 +290,19 @@ internal enum RenderFlags
     Bit5 = 32,
     Bit6 = 64,
     Bit7 = 128,
-    Bit8 = 256
+    Bit8 = 256,
+    // the names the form fields and their renderers give the bits, in order (a: no flag; by the frame
+    // states FormsRendererBase maps them to: c pushed, d hot, e inactive, h checked, j indeterminate)
+    a = None,
+    b = Bit0,
+    c = Bit1,
+    d = Bit2,
+    e = Bit3,
+    f = Bit4,
+    g = Bit5,
+    h = Bit6,
+    i = Bit7,
+    j = Bit8
 }
 
 /// <summary>

@@ -7,6 +7,9 @@ using C1.FenleVel;
 using C1.FenleVel.NativeSerialization;
 using C1.FenleVel.Util;
 using C1.Util;
+#if TRYCORE
+using OwnedCollectionBase = C1.FenleVel.OwnedCollection;
+#endif
 
 /// <summary>
 /// Writes the item count and then each string in order. On read the target collection is cleared

@@ -1,5 +1,8 @@
 using System;
 using C1.FenleVel.Localization;
+#if TRYCORE
+using OwnedCollectionBase = C1.FenleVel.OwnedCollection;
+#endif
 
 namespace C1.FenleVel
 {

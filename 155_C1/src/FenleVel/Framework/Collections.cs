@@ -186,6 +186,12 @@ namespace C1.FenleVel
             List.Insert(index, item);
         }
 
+        /// <summary>Appends a read item as it is, without the checks and owner notices (019's native reading).</summary>
+        internal void AddToInnerList(object item)
+        {
+            InnerList.Add(item);
+        }
+
         public void Insert(int index, object item)
         {
             List.Insert(index, item);
