@@ -9,6 +9,7 @@ using C1.FenleVel.Util;
 using C1.Util;
 #if TRYCORE
 using OwnedCollectionBase = C1.FenleVel.OwnedCollection;
+using CodeRange = C1.FenleVel.C1FontSubSet.CodeRange;
 #endif
 
 /// <summary>

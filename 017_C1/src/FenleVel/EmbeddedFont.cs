@@ -777,10 +777,16 @@ namespace C1.FenleVel
 		{
 		}
 
-		void C1.FenleVel.Serialization.IC1SerializableObject.AfterDeserialization()
+		void C1.FenleVel.Serialization.IC1SerializableObject.AfterDeserialization(SerializerBase serializer)
 		{
 			// Loaded fonts are installed into GDI as soon as deserialization finishes.
 			s_GdiFontCollection.InstallFont(this);
+		}
+
+		string C1.FenleVel.Serialization.IC1SerializableObject.Text
+		{
+			get { return null; }
+			set { }
 		}
 		#endregion
 

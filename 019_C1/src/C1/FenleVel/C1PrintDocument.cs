@@ -226,7 +226,11 @@ namespace C1.FenleVel
             new SerializerBase.Alias(typeof(DocumentFontCollection), "DocumentFontCollection", 106),
             new SerializerBase.Alias(typeof(EmbeddedFont), "EmbeddedFont", 124),
             new SerializerBase.Alias(typeof(EmbeddedFontCollection), "EmbeddedFontCollection", 125),
+#if TRYCORE
+            new SerializerBase.Alias(typeof(C1FontSubSet.CodeRange), "Range", 126),
+#else
             new SerializerBase.Alias(typeof(C1.Util.CodeRange), "Range", 126),
+#endif
             new SerializerBase.Alias(typeof(LayoutChangeNewPage), "LayoutChangeNewPage", 107),
             new SerializerBase.Alias(typeof(LayoutChangeNewColumn), "LayoutChangeNewColumn", 108),
             new SerializerBase.Alias(typeof(LayoutChangeNewLine), "LayoutChangeNewLine", 109),
