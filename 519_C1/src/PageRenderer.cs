@@ -6,12 +6,15 @@ using C1.FenleVel.Export.Xps;
 using C1.FenleVel.Util;
 using System.Drawing;
 using System.Globalization;
+#if TRYCORE
+using Visibility = C1.FenleVel.VisibilityEnum;
+#endif
 
 /// <summary>
 /// Writes one document page into the package: its fonts, images, anchors and a scaled canvas
 /// holding the fragment content.
 /// </summary>
-class PageRenderer
+partial class PageRenderer
 {
     private XpsC1Doc XpsC1Doc;
     private C1Page C1Page;

@@ -19,7 +19,7 @@ namespace C1.FenleVel
 	/// Installing into GDI is shared across instances and reference-counted.
 	/// </summary>
 	[C1.FenleVel.Serialization.C1ClassSerialization(true)]
-	public class EmbeddedFont : C1.FenleVel.Serialization.IC1SerializableObject, IDisposable
+	public partial class EmbeddedFont : C1.FenleVel.Serialization.IC1SerializableObject, IDisposable
 	{
 		/// <summary>
 		/// Font should be bolded for optimal display.

@@ -14,7 +14,7 @@ namespace C1.FenleVel
 	/// Embedded fonts, kept unique by font name, character set, bold and italic; adding a duplicate
 	/// of that key throws.
 	/// </summary>
-	public class EmbeddedFontCollection : CollectionBase
+	public partial class EmbeddedFontCollection : CollectionBase
 	{
 		private void ThrowIfFontContainsInCollection(string fontName, byte charSet, bool bold, bool italic)
 		{

@@ -7,6 +7,10 @@ using C1.FenleVel;
 
 namespace C1.FenleVel.Export
 {
+#if TRYCORE
+    // the engine's long operation (C1.FenleVel's, which the document and exporters raise), not C1.Win's
+    using Win = C1.FenleVel;
+#endif
     public class XpsExportProvider : ExportProvider
     {
         /// <summary>
@@ -206,6 +210,10 @@ namespace C1.FenleVel.Export
 
 namespace C1.FenleVel.Export.Xps
 {
+#if TRYCORE
+    // the engine's long operation (C1.FenleVel's, which the document and exporters raise), not C1.Win's
+    using Win = C1.FenleVel;
+#endif
     /// <summary>
     /// Intermediary class providing a way to export a C1PrintDocument as an XPS Document.
     /// </summary>
