@@ -222,8 +222,13 @@ namespace C1.TalleRen
 				prefs.HideToolBar = options.HideToolBar;
 				// The local enums are cast to the PDF library's enums, so both must keep the same
 				// member order and values.
+#if TRYCORE
+				prefs.PageLayout = (C1.TorveRex.PageLayoutEnum)options.PageLayout;
+				prefs.PageMode = (C1.TorveRex.PageModeEnum)options.PageMode;
+#else
 				prefs.PageLayout = (C1.WPF.Pdf.PageLayoutEnum)options.PageLayout;
 				prefs.PageMode = (C1.WPF.Pdf.PageModeEnum)options.PageMode;
+#endif
 			}
 
 			// page size in points

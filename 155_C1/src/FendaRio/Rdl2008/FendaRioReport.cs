@@ -3,7 +3,9 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
+#if !TRYCORE
 using C1.WPF.TalleRen;
+#endif
 using C1.FenleVel;
 using C1.FenleVel.Serialization;
 using C1.FenleVel.Localization;

@@ -157,7 +157,7 @@ namespace C1.FenleVel.Export
             }
         }
 
-        private bool PdfCallback(C1.WPF.Pdf.TorveRexDocument doc, C1.WPF.Pdf.PdfMetafileConverter meta, System.Drawing.Imaging.EmfPlusRecordType recordType, int flags, BinaryReader br)
+        private bool PdfCallback(PDF.TorveRexDocument doc, PDF.PdfMetafileConverter meta, System.Drawing.Imaging.EmfPlusRecordType recordType, int flags, BinaryReader br)
         {
             PdfExportUtils.PdfExportProcessGdiComment(doc, meta, recordType, flags, br, _formFields, _metafileHorizontalResolution,
                 _metafileVerticalResolution, _metafileInfo, Utils.AsC1PrintDocument(this.Document), this._security.AllowCopyContent,
