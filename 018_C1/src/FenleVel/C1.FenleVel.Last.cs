@@ -283,6 +283,15 @@ namespace C1.FenleVel {
 
         #region IC1NativeSerializable
 
+#if TRYCORE
+        void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter writer) {
+            C1.FenleVel.NativeSerialization.NativeFormAdapter.Write(writer, NS_Serialize);
+        }
+
+        void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Deserialize(NativeReader reader) {
+            C1.FenleVel.NativeSerialization.NativeFormAdapter.Read(reader, NS_Deserialize);
+        }
+#else
         void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(C1.FenleVel.NativeSerialization.C1WriterBase writer) {
             NS_Serialize(writer);
         }
@@ -290,6 +299,7 @@ namespace C1.FenleVel {
         void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Deserialize(C1.FenleVel.NativeSerialization.C1ReaderBase reader) {
             NS_Deserialize(reader);
         }
+#endif
 
         #endregion
     }
@@ -531,6 +541,15 @@ namespace C1.FenleVel {
 
         #region IC1NativeSerializable
 
+#if TRYCORE
+        void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter writer) {
+            C1.FenleVel.NativeSerialization.NativeFormAdapter.Write(writer, NS_Serialize);
+        }
+
+        void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Deserialize(NativeReader reader) {
+            C1.FenleVel.NativeSerialization.NativeFormAdapter.Read(reader, NS_Deserialize);
+        }
+#else
         void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(C1.FenleVel.NativeSerialization.C1WriterBase writer) {
             NS_Serialize(writer);
         }
@@ -538,6 +557,7 @@ namespace C1.FenleVel {
         void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Deserialize(C1.FenleVel.NativeSerialization.C1ReaderBase reader) {
             NS_Deserialize(reader);
         }
+#endif
 
         #endregion
     }

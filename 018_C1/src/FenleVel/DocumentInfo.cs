@@ -630,19 +630,33 @@ namespace C1.FenleVel
 		/// This forwards to the virtual method so that overrides in derived classes are used
 		/// through the interface as well.
 		/// </summary>
+#if TRYCORE
+		void IC1NativeSerializable.Serialize(NativeWriter writer)
+		{
+			NativeFormAdapter.Write(writer, this.NS_Serialize);
+		}
+#else
 		void IC1NativeSerializable.Serialize(C1WriterBase writer)
 		{
 			this.NS_Serialize(writer);
 		}
+#endif
 
 		/// <summary>
 		/// This forwards to the virtual method so that overrides in derived classes are used
 		/// through the interface as well.
 		/// </summary>
+#if TRYCORE
+		void IC1NativeSerializable.Deserialize(NativeReader reader)
+		{
+			NativeFormAdapter.Read(reader, this.NS_Deserialize);
+		}
+#else
 		void IC1NativeSerializable.Deserialize(C1ReaderBase reader)
 		{
 			this.NS_Deserialize(reader);
 		}
+#endif
 
 		#endregion
 
