@@ -99,6 +99,9 @@ namespace C1.FenleVel {
     using Strings = C1.FenleVel.Localization.Strings;
     using System.Reflection;
     using System.Xml.Serialization;
+#if TRYCORE
+    using C1.FenleVel.NativeSerialization;
+#endif
 
     #region CompatibilityOptions
 
@@ -284,13 +287,8 @@ namespace C1.FenleVel {
         #region IC1NativeSerializable
 
 #if TRYCORE
-        void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter writer) {
-            C1.FenleVel.NativeSerialization.NativeFormAdapter.Write(writer, NS_Serialize);
-        }
-
-        void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Deserialize(NativeReader reader) {
-            C1.FenleVel.NativeSerialization.NativeFormAdapter.Read(reader, NS_Deserialize);
-        }
+        void IC1NativeSerializable.Serialize(NativeWriter w) { NativeFormAdapter.Write(w, NS_Serialize); }
+        void IC1NativeSerializable.Deserialize(NativeReader r) { NativeFormAdapter.Read(r, NS_Deserialize); }
 #else
         void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(C1.FenleVel.NativeSerialization.C1WriterBase writer) {
             NS_Serialize(writer);
@@ -542,13 +540,8 @@ namespace C1.FenleVel {
         #region IC1NativeSerializable
 
 #if TRYCORE
-        void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter writer) {
-            C1.FenleVel.NativeSerialization.NativeFormAdapter.Write(writer, NS_Serialize);
-        }
-
-        void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Deserialize(NativeReader reader) {
-            C1.FenleVel.NativeSerialization.NativeFormAdapter.Read(reader, NS_Deserialize);
-        }
+        void IC1NativeSerializable.Serialize(NativeWriter w) { NativeFormAdapter.Write(w, NS_Serialize); }
+        void IC1NativeSerializable.Deserialize(NativeReader r) { NativeFormAdapter.Read(r, NS_Deserialize); }
 #else
         void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(C1.FenleVel.NativeSerialization.C1WriterBase writer) {
             NS_Serialize(writer);
