@@ -407,6 +407,34 @@ namespace C1.FenleVel.Serialization
 
         #endregion
 
+#if TRYCORE
+        #region documents
+
+        // a document of the C1d form is its XML (the document side of SerializerBase: src/Ex/Native)
+        protected override void WriteDocument(Stream stream, object o)
+        {
+            if (Format != BeldaTorFormatEnum.C1d)
+                base.WriteDocument(stream, o);
+            else
+                Serialize(stream, o);
+        }
+
+        protected override void ReadDocument(Stream stream, object o)
+        {
+            if (Format != BeldaTorFormatEnum.C1d)
+                base.ReadDocument(stream, o);
+            else
+                Deserialize(stream, o);
+        }
+
+        protected override void OnTypeAliasRegistered(Type type, string name)
+        {
+            RegisterTypeAlias(type, name);
+        }
+
+        #endregion
+
+#endif
         #region reading
 
         /// <summary>Reads the XML of the stream into the given object (the root element's content).</summary>
