@@ -114,6 +114,18 @@ internal static class NativeWriterObfuscatedNames
         writer.WriteImageIfPresent(fieldId, value);
     }
 
+    /// <summary>An object in sequence (no id), with its type where asked (519's index entry occurrence).</summary>
+    public static void WriteObject(this NativeWriter writer, object value, bool writeType, bool writeNull)
+    {
+        writer.WriteObjectValue(value, writeType, writeNull);
+    }
+
+    /// <summary>A byte in sequence (no id).</summary>
+    public static void Write(this NativeWriter writer, byte value)
+    {
+        writer.WriteByte(value);
+    }
+
     /// <summary>A value of a serializable structure, in place (no id: read back in order by ReadValue).</summary>
     public static void WriteValue<T>(this NativeWriter writer, T value) where T : IC1NativeSerializable
     {

@@ -3,6 +3,10 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using C1.FenleVel.Serialization;
+#if TRYCORE
+// the see-also entries are other entries of the index, written as references: 019's list of inline references
+using IndexEntryListSerializer = InlineListSerializer;
+#endif
 
 namespace C1.FenleVel
 {
