@@ -432,28 +432,6 @@ internal class BorderGeometry
     }
 }
 
-/// <summary>Widths of a box's four sides in pixels.</summary>
-internal struct OffsetsI
-{
-    public int Left;
-    public int Top;
-    public int Right;
-    public int Bottom;
-
-    public OffsetsI(int left, int top, int right, int bottom)
-    {
-        Left = left;
-        Top = top;
-        Right = right;
-        Bottom = bottom;
-    }
-
-    public bool IsEmpty
-    {
-        get { return Left == 0 && Top == 0 && Right == 0 && Bottom == 0; }
-    }
-}
-
 /// <summary>An image part of the package, with what its markup needs: its type, size and resolution.</summary>
 internal class PageObject
 {
@@ -477,4 +455,29 @@ internal class PageObject
     public float DpiX { get; private set; }
 
     public float DpiY { get; private set; }
+}
+
+namespace C1.FenleVel
+{
+    /// <summary>Widths of a box's four sides in pixels.</summary>
+    public struct OffsetsI
+    {
+        public int Left;
+        public int Top;
+        public int Right;
+        public int Bottom;
+
+        public OffsetsI(int left, int top, int right, int bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+
+        public bool IsEmpty
+        {
+            get { return Left == 0 && Top == 0 && Right == 0 && Bottom == 0; }
+        }
+    }
 }

@@ -113,29 +113,29 @@ internal partial class PageRenderer
     }
 }
 
-/// <summary>A fragment's areas in pixels at a resolution: its bounds, the border band (its widths), the area
-/// inside the border (padding), the content (inner) area and where the content is drawn, the background, and the
-/// clip of the content.</summary>
-internal struct DrawParams
-{
-    public Rectangle BoundsPx;
-    public Rectangle SpacingPx;
-    public Rectangle BordersPx;
-    public OffsetsI BordersOffsetsPx;
-    public Rectangle PaddingPx;
-    public Rectangle InnerPx;
-    public Rectangle DrawInnerPx;
-    public Rectangle BackgroundPx;
-    public Rectangle ContentClip;
-
-    internal static Rectangle Deflate(Rectangle r, OffsetsI o)
-    {
-        return new Rectangle(r.X + o.Left, r.Y + o.Top, Math.Max(0, r.Width - o.Left - o.Right), Math.Max(0, r.Height - o.Top - o.Bottom));
-    }
-}
-
 namespace C1.FenleVel
 {
+    /// <summary>A fragment's areas in pixels at a resolution: its bounds, the border band (its widths), the area
+    /// inside the border (padding), the content (inner) area and where the content is drawn, the background, and the
+    /// clip of the content.</summary>
+    public struct DrawParams
+    {
+        public Rectangle BoundsPx;
+        public Rectangle SpacingPx;
+        public Rectangle BordersPx;
+        public OffsetsI BordersOffsetsPx;
+        public Rectangle PaddingPx;
+        public Rectangle InnerPx;
+        public Rectangle DrawInnerPx;
+        public Rectangle BackgroundPx;
+        public Rectangle ContentClip;
+
+        internal static Rectangle Deflate(Rectangle r, OffsetsI o)
+        {
+            return new Rectangle(r.X + o.Left, r.Y + o.Top, Math.Max(0, r.Width - o.Left - o.Right), Math.Max(0, r.Height - o.Top - o.Bottom));
+        }
+    }
+
     /// <summary>How a box's borders are drawn where the box is split between pages or columns.</summary>
     public enum BordersSplitMode
     {
