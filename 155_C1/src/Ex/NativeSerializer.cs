@@ -6,16 +6,48 @@ using System.IO;
 
 namespace C1.FenleVel.NativeSerialization
 {
-    /// <summary>The stream a native writer or reader works on.</summary>
-    internal abstract class NativeSerializer
+    /// <summary>The stream a native writer or reader works on; made without one, the document serializer of the
+    /// binary (C1db) form (018's C1PrintDocument.CreateSerializerStatic), over the binary writer and reader
+    /// (src/Ex/Native/BinaryNativeSerialization.cs).</summary>
+    internal class NativeSerializer : SerializerBase
     {
         private readonly Stream _stream;
+
+        public NativeSerializer()
+        {
+        }
 
         protected NativeSerializer(Stream stream)
         {
             if (stream == null)
                 throw new ArgumentNullException(nameof(stream));
             _stream = stream;
+        }
+
+        /// <summary>A document (an IC1NativeSerializable object) in the C1db form: the object with its type.</summary>
+        protected override void WriteDocument(Stream stream, object o)
+        {
+            if (Format != BeldaTorFormatEnum.C1db || !(o is IC1NativeSerializable))
+            {
+                base.WriteDocument(stream, o);
+                return;
+            }
+            BinaryNativeWriter writer = new BinaryNativeWriter(stream);
+            writer.WriteObjectValue((IC1NativeSerializable)o, true, false);
+            writer.Flush();
+        }
+
+        protected override void ReadDocument(Stream stream, object o)
+        {
+            if (Format != BeldaTorFormatEnum.C1db || !(o is IC1NativeSerializable))
+            {
+                base.ReadDocument(stream, o);
+                return;
+            }
+            BinaryNativeReader reader = new BinaryNativeReader(stream);
+            reader.Context.TalleRen = o as C1PrintDocument;
+            reader.ReadObjectWithContext(o, null, o.GetType());
+            FormatVersion = reader.Context.FormatVersion;
         }
 
         /// <summary>The stream written or read.</summary>

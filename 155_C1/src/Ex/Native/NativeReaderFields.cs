@@ -120,6 +120,13 @@ internal static class NativeReaderObfuscatedNames
         return reader.ReadObjectWithContext(value, null, null);
     }
 
+    /// <summary>A reference (to an object written in full elsewhere), handed to <paramref name="deliver"/> once
+    /// its object is read (519's areas: their header rows and columns).</summary>
+    public static void ReadObject(this NativeReader reader, Action<object> deliver)
+    {
+        reader.ReadItems(new ChildCollection(deliver));
+    }
+
     /// <summary>A value of a serializable structure, read in place.</summary>
     public static void ReadValue<T>(this NativeReader reader, ref T value) where T : IC1NativeSerializable
     {
@@ -162,9 +169,16 @@ internal class NativeReaderContext
     /// keeps nothing), so that a later reference to it finds it.</summary>
     public void SetPropValue(int index, object value)
     {
-        if (index >= 0)
-            _objects[index] = value;
+        if (index < 0)
+            return;
+        _objects[index] = value;
+        Action<int, object> registered = Registered;
+        if (registered != null)
+            registered(index, value);
     }
+
+    /// <summary>Told of each object kept under its id (a reader delivers the references that waited for it).</summary>
+    public event Action<int, object> Registered;
 
     /// <summary>The object read under <paramref name="index"/>, null when none was.</summary>
     public object GetPropValue(int index)

@@ -1,5 +1,5 @@
 // In no part: the names 519's XPS page and fragment renderers give Style's values in a context (the obfuscated
-// m_ce: the shape's line, m_cd: its fill colour, m_cc: its fill brush, m_ac: the image alignment; and the
+// m_p: a property's value, m_ce: the shape's line, m_cd: its fill colour, m_cc: its fill brush, m_ac: the image alignment; and the
 // border's GetIsBorderSpecified, GetBorderLineDef, GetBorderRadiusX/Y), over the values Style has. Compiled only
 // with -p:TryCore=1.
 using System.Drawing;
@@ -9,6 +9,12 @@ namespace C1.FenleVel
 {
     internal static class StyleXpsNames
     {
+        /// <summary>A property's value (its default where the style has none), as a context sees it.</summary>
+        public static object m_p(this Style style, int propKey, IScriptContext context)
+        {
+            return style.GetPropValue(propKey);
+        }
+
         public static LineDef m_ce(this Style style, IScriptContext context)
         {
             return style.GetShapeLine(context);
