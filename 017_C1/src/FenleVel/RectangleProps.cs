@@ -9,7 +9,7 @@ namespace C1.FenleVel
 	/// <summary>
 	/// Defines rectangular area in a render document.
 	/// </summary>
-	public class RectangleProps : ShapeProps
+	public partial class RectangleProps : ShapeProps
 	{
 		#region ** fields
 

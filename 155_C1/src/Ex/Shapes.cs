@@ -231,7 +231,7 @@ namespace C1.FenleVel
     }
 
     /// <summary>The points of a line or polygon: as set (lengths) and as resolved in the fragment.</summary>
-    public abstract class LinePropsBase : ShapeProps
+    public abstract partial class LinePropsBase : ShapeProps
     {
         private UnitPoint[] _points;
         private PointD[] _resolvedPoints;
