@@ -208,6 +208,13 @@ namespace C1.FenleVel
             return dp;
         }
 
+        /// <summary>Draws the fragment through GDI+ in <paramref name="bounds"/> (519's renderers' fallback for what
+        /// has no markup), clipped to <paramref name="clip"/> where that is not empty.</summary>
+        internal void m_w(Graphics graphics, Rectangle bounds, Rectangle clip, bool renderInputControls, bool renderChildren, IntPtr dc)
+        {
+            InternalDraw(graphics, clip.IsEmpty ? bounds : clip, bounds, renderInputControls, renderChildren, false);
+        }
+
         internal DrawParams m_k(Rectangle bounds, Rectangle clip, float dpiX, float dpiY, bool renderInputControls, bool renderChildren, IntPtr dc)
         {
             return GetContentDrawRects(bounds, clip, dpiX, dpiY, renderInputControls, renderChildren, dc);
