@@ -99,6 +99,9 @@ namespace C1.FenleVel {
     using Strings = C1.FenleVel.Localization.Strings;
     using System.Reflection;
     using System.Xml.Serialization;
+#if TRYCORE
+    using C1.FenleVel.NativeSerialization;
+#endif
 
     #region CompatibilityOptions
 
@@ -283,6 +286,10 @@ namespace C1.FenleVel {
 
         #region IC1NativeSerializable
 
+#if TRYCORE
+        void IC1NativeSerializable.Serialize(NativeWriter w) { NativeFormAdapter.Write(w, NS_Serialize); }
+        void IC1NativeSerializable.Deserialize(NativeReader r) { NativeFormAdapter.Read(r, NS_Deserialize); }
+#else
         void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(C1.FenleVel.NativeSerialization.C1WriterBase writer) {
             NS_Serialize(writer);
         }
@@ -290,6 +297,7 @@ namespace C1.FenleVel {
         void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Deserialize(C1.FenleVel.NativeSerialization.C1ReaderBase reader) {
             NS_Deserialize(reader);
         }
+#endif
 
         #endregion
     }
@@ -531,6 +539,10 @@ namespace C1.FenleVel {
 
         #region IC1NativeSerializable
 
+#if TRYCORE
+        void IC1NativeSerializable.Serialize(NativeWriter w) { NativeFormAdapter.Write(w, NS_Serialize); }
+        void IC1NativeSerializable.Deserialize(NativeReader r) { NativeFormAdapter.Read(r, NS_Deserialize); }
+#else
         void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(C1.FenleVel.NativeSerialization.C1WriterBase writer) {
             NS_Serialize(writer);
         }
@@ -538,6 +550,7 @@ namespace C1.FenleVel {
         void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Deserialize(C1.FenleVel.NativeSerialization.C1ReaderBase reader) {
             NS_Deserialize(reader);
         }
+#endif
 
         #endregion
     }

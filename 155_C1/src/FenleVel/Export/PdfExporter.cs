@@ -4,7 +4,11 @@ using System.IO;
 using System.Windows.Forms;
 using C1.FenleVel;
 using C1.FenleVel.Localization;
+#if TRYCORE
+using PDF = C1.TorveRex;
+#else
 using PDF = C1.WPF.Pdf;
+#endif
 
 #if WPF
 using C1.WPF.Document;
@@ -153,7 +157,7 @@ namespace C1.FenleVel.Export
             }
         }
 
-        private bool PdfCallback(C1.WPF.Pdf.TorveRexDocument doc, C1.WPF.Pdf.PdfMetafileConverter meta, System.Drawing.Imaging.EmfPlusRecordType recordType, int flags, BinaryReader br)
+        private bool PdfCallback(PDF.TorveRexDocument doc, PDF.PdfMetafileConverter meta, System.Drawing.Imaging.EmfPlusRecordType recordType, int flags, BinaryReader br)
         {
             PdfExportUtils.PdfExportProcessGdiComment(doc, meta, recordType, flags, br, _formFields, _metafileHorizontalResolution,
                 _metafileVerticalResolution, _metafileInfo, Utils.AsC1PrintDocument(this.Document), this._security.AllowCopyContent,
