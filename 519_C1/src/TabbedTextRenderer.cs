@@ -7,7 +7,8 @@ using C1.Util.Win;
 using C1.FenleVel;
 using static C1.FenleVel.GraphicsUtils;
 
-using Attrs = C1.FenleVel.Style.v;
+using Attrs = C1.FenleVel.Style.FontRef;
+using ObjectSource = C1.FenleVel.Util.IC1TextInlineObject;
 
 internal class TabbedTextRenderer : LayoutBase<int> {
   internal const float ScriptSizeFactor = 1.5f;
@@ -86,7 +87,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
             }
             x0 = x2;
             x1 = GetTabPosition(ti);
-            align = TabStops[ti].p_b;
+            align = TabStops[ti].Alignment2;
             x2 = x1;
             w = 0;
             i += 1;
@@ -191,7 +192,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
   }
 
   int GetTabPosition(int i) {
-    return ToPixels(TabStops[i].p_a); 
+    return ToPixels(TabStops[i].Position2); 
   }
 
   string GetLineText(TextLine rt) {
@@ -282,13 +283,13 @@ internal class TabbedTextRenderer : LayoutBase<int> {
             if (leaders == null) {
               leaders = new List<TabLeader>();
             }
-            leaders.Add(new TabLeader(i, TabStops[ti].p_c));
+            leaders.Add(new TabLeader(i, TabStops[ti].FillChar2));
           }
 
           wi = i;
           x0 = x1;
           x2 = GetTabPosition(ti);
-          align = TabStops[ti].p_b;
+          align = TabStops[ti].Alignment2;
           x1 = x2;
           x3 = 0;
           continue;
@@ -643,15 +644,15 @@ internal class TabbedTextRenderer : LayoutBase<int> {
       }
 
       if (Utils.IsColorEmpty(foreColor)) {
-        foreColor = Utils.FromWpfColor(run.Item.Style.m_af(ScriptContext));
+        foreColor = Utils.FromWpfColor(run.Item.Style.GetTextColor(ScriptContext));
       }
 
       // The background is drawn only when a run's style differs from the block style, so the block
       // background is not painted a second time.
       if (Utils.IsColorEmpty(backColor) && !ReferenceEquals(run.Item.Style, Style)) {
-        backColor = Utils.FromWpfColor(run.Item.Style.m_ag(ScriptContext));
+        backColor = Utils.FromWpfColor(run.Item.Style.GetBackColor(ScriptContext));
         if (Utils.IsColorEmpty(backColor)) {
-          SolidBrush brush = run.Item.Style.m_p(28, ScriptContext) as SolidBrush;
+          SolidBrush brush = run.Item.Style.GetBrush(ScriptContext) as SolidBrush;
           if (brush != null) {
             backColor = brush.Color;
           }
@@ -662,10 +663,10 @@ internal class TabbedTextRenderer : LayoutBase<int> {
       // ref, so one link can span several lines.
       if (BreakAtEnd && !ReferenceEquals(run.Item.Hyperlink, hyperlink)) {
         if (hyperlink != null) {
-          HyperlinkDrawer.m_q(hdc);
+          GdiHyperlinkWriter.WriteEndMarkerToHdc(hdc);
         }
         if (run.Item.Hyperlink != null) {
-          HyperlinkDrawer.m_o(hdc, run.Item.Hyperlink, run.Item.LinkTarget, Rectangle.Empty);
+          GdiHyperlinkWriter.WriteHyperlinkComment(hdc, run.Item.Hyperlink, run.Item.LinkTarget, Rectangle.Empty);
         }
         hyperlink = run.Item.Hyperlink;
       }
@@ -893,7 +894,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
       int[] widths = MeasureAllChars();
       // Lines are wrapped only when the style allows it and the text is not left-anchored (auto
       // width). Otherwise lines split only at hard breaks.
-      if (LeftAnchored || !CurrentStyle.m_al(ScriptContext)) {
+      if (LeftAnchored || !CurrentStyle.GetWordWrap(ScriptContext)) {
         SplitIntoLines();
       } else {
         WrapLines(widths);
@@ -1094,7 +1095,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
       DrawLine(dc.Dc, i, dpiX, dpiY, left, top, clipRect, ref hyperlink);
     }
     if (BreakAtEnd && hyperlink != null) {
-      HyperlinkDrawer.m_q(dc.Dc);
+      GdiHyperlinkWriter.WriteEndMarkerToHdc(dc.Dc);
     }
   }
 
@@ -1130,15 +1131,15 @@ internal class TabbedTextRenderer : LayoutBase<int> {
   }
 
   internal FontHandle CreateFontHandle(IntPtr hdc, FontRun se, float angle, bool useScriptPosition, bool underline, float fsx, float fsy, bool vertical) {
-    CachedFontItem f = FontFactory.m_a(se.Font, se.Text, se.CharSet, angle, useScriptPosition ? ((TextLayoutBase.TextItem)se).Style : TextPositionEnum.Normal, underline, fsx, fsy, vertical);
+    CachedFontItem f = FontFactory.GetFont(se.Font, se.Text, se.CharSet, angle, useScriptPosition ? ((TextLayoutBase.TextItem)se).Style : TextPositionEnum.Normal, underline, fsx, fsy, vertical);
     // Length is the horizontal scale in percent. At 100 the holder's own font is used; otherwise a
     // copy is built with a widened lfWidth.
     if (((TextLayoutBase.TextItem)se).Length == 100f) {
       return new FontHandle(f);
     }
 
-    Win32.LOGFONT lf = f.m_a(underline);
-    f.m_c();
+    Win32.LOGFONT lf = f.ToLogFont(underline);
+    f.Release();
     // For example, an average width of 8 px at 150% gives lfWidth 12.
     lf.lfWidth = Utils.Round(se.ToPixelWidth(this, fsx) * ((TextLayoutBase.TextItem)se).Length / 100f);
     return new FontHandle(Win32.CreateFontIndirect(lf));
@@ -1197,7 +1198,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
       // Clip is effectively unbounded, so DrawText never clips a run that is rendered alone.
       Rectangle clip = new Rectangle(-1073741824, -1073741824, int.MaxValue, int.MaxValue);
       if (run is TextRun) {
-        ((TextRun)run).DrawText(this, text, hdc, dpiX, dpiY, clip, p1, p2, p3, p4, ref widths, start, Utils.FromWpfColor(run.Item.Style.m_af(ScriptContext)), false, leaders);
+        ((TextRun)run).DrawText(this, text, hdc, dpiX, dpiY, clip, p1, p2, p3, p4, ref widths, start, Utils.FromWpfColor(run.Item.Style.GetTextColor(ScriptContext)), false, leaders);
       } else {
         ((GraphicRun)run).DrawGraphic(this, hdc, dpiX, dpiY, clip, p1, p2, p3, p4);
       }
@@ -1305,7 +1306,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
 
     public void Dispose() {
       if (holder != null) {
-        holder.m_c();
+        holder.Release();
         holder = null;
       }
 
@@ -1320,7 +1321,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
         if (handle != IntPtr.Zero) {
           return handle;
         }
-        return holder.p_b;
+        return holder.Handle;
       }
     }
   }
@@ -1588,7 +1589,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
 
     internal void GetText(TabbedTextRenderer gr, string avy, out string os, out double[] om) {
       os = avy.Substring(Offset, 1);
-      om = new double[] { gr.ToFontPercent(base.p_a.p_b, ((TextLayoutBase.LayoutItem)base.p_a).Style.m_at(gr.ScriptContext).p_a.SizeInPoints) };
+      om = new double[] { gr.ToFontPercent(base.p_a.p_b, ((TextLayoutBase.LayoutItem)base.p_a).Style.GetFont().Font.SizeInPoints) };
     }
 
     public int Width {
@@ -1611,7 +1612,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
 
     public FontRun(TabbedTextRenderer gr, Style s, int iv, int ew, string hz, int ia, C1Hyperlink ib, C1LinkTarget t) :
       base(gr, s, iv, ew, ib, t) {
-      font = s.m_as(gr.ScriptContext, out ownsFont);
+      font = s.GetFont(out ownsFont);
 
       if (string.IsNullOrEmpty(hz)) {
         fontName = font.Name;
@@ -1624,7 +1625,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
     }
 
     void LoadMetrics(TabbedTextRenderer gr) {
-      LengthAbs fq = ((TextLayoutBase.LayoutItem)this).Style.m_p(64, gr.ScriptContext) as LengthAbs;
+      LengthAbs fq = ((TextLayoutBase.LayoutItem)this).Style.GetPropValue(C1.FenleVel.Style.c_propCharSpacing) as LengthAbs;
       if (fq == null || fq.IsEmpty) {
         p_g = 0;
       } else {
@@ -1765,7 +1766,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
     public override void ApplyTo(TextLayoutBase brh) {
       base.ApplyTo(brh);
 
-      SizeD sizeInLP = ((TextLayoutBase.FieldItem)this).Style.gtt();
+      SizeD sizeInLP = ((TextLayoutBase.FieldItem)this).Style.GetSize();
       p_b = Utils.Round(Utils.ConvertUnits(sizeInLP.Width, UnitTypeEnum.Document,
         UnitTypeEnum.Pixel, 0f, brh.CreationDpi));
       p_a = Utils.Round(Utils.ConvertUnits(sizeInLP.Height, UnitTypeEnum.Document,

@@ -1,4 +1,5 @@
 using System;
+using ObjectSource = C1.FenleVel.Util.IC1TextInlineObject;
 using System.Collections.Generic;
 using System.Text;
 using System.Drawing;
@@ -137,7 +138,7 @@ internal abstract partial class TextLayoutBase : IDisposable
 		if (char.IsSurrogatePair(model, position))
 		{
 			charInput = 2;
-			charset = 30;
+			charset = C1.FenleVel.Util.C1UnicodeBreakInfo.BC_ID;
 			return;
 		}
 
@@ -146,12 +147,12 @@ internal abstract partial class TextLayoutBase : IDisposable
 		if (c >= 0x3040 && c < 0x30A0 && position < model.Length - 1 && model[position + 1] == 0x309A)
 		{
 			charInput = 2;
-			charset = CharClassTable.Classes[c];
+			charset = C1.FenleVel.Util.C1UnicodeBreakInfo.UnicodeBreakClasses[c];
 			return;
 		}
 
 		charInput = 1;
-		charset = CharClassTable.Classes[model[position]];
+		charset = C1.FenleVel.Util.C1UnicodeBreakInfo.UnicodeBreakClasses[model[position]];
 	}
 	#endregion Character classes
 
@@ -178,16 +179,16 @@ internal abstract partial class TextLayoutBase : IDisposable
 					int pos1 = pos;
 					pos = start;
 					byte charset;
-					byte nextCharset = 9;
-					byte lastCharset = 9;
-					WordWrapRuleEnum rule;
+					byte nextCharset = C1.FenleVel.Util.C1UnicodeBreakInfo.BC_SP;
+					byte lastCharset = C1.FenleVel.Util.C1UnicodeBreakInfo.BC_SP;
+					C1.FenleVel.Util.C1BreakOpportunityEnum rule;
 					int lastWordPos = -1; // position of the last character of the last word
 					int lastMatchPos = -1; // position of the last breaking variant
 					while (pos <= pos1)
 					{
 						int charInput;
 						GetCharClass(text, pos, out charInput, out charset);
-						if (charset == 9)
+						if (charset == C1.FenleVel.Util.C1UnicodeBreakInfo.BC_SP)
 						{
 							if (charInput == 1 && text[pos] == SpaceCharacter)
 								lastMatchPos = pos;
@@ -199,9 +200,9 @@ internal abstract partial class TextLayoutBase : IDisposable
 								// Always breaks between the two classes. Inside breaks only when
 								// the previous scanned character was non-blank and pos is not the
 								// first character.
-								rule = CharClassTable.WrapRules[lastCharset, charset];
-								if (rule == WordWrapRuleEnum.Always ||
-									rule == WordWrapRuleEnum.Inside && pos != 0 && nextCharset == 9)
+								rule = C1.FenleVel.Util.C1UnicodeBreakInfo.BreakOpMatrix[lastCharset, charset];
+								if (rule == C1.FenleVel.Util.C1BreakOpportunityEnum.Direct ||
+									rule == C1.FenleVel.Util.C1BreakOpportunityEnum.Indirect && pos != 0 && nextCharset == C1.FenleVel.Util.C1UnicodeBreakInfo.BC_SP)
 									lastMatchPos = lastWordPos;
 							}
 							lastWordPos = pos + charInput - 1;
@@ -672,7 +673,7 @@ internal abstract partial class TextLayoutBase : IDisposable
 		}
 		else
 		{
-			using (Style.Variant style = eStyle.GetVariant(this.ScriptContext))
+			using (Style.FontRef style = eStyle.GetFont())
 			{
 				IEnumerable<C1PrintDocument.FontFragment> fragments = doc.GetFontFragments(trimmedText, string.IsNullOrEmpty(fontFamilyName) ? style.Font.Name : fontFamilyName, style.Font.Bold, style.Font.Italic, !onExport && doc.BusyState == BusyStateEnum.Generating);
 				int position = this.Builder.Length;

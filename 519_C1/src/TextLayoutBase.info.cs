@@ -1,4 +1,5 @@
 using System;
+using ObjectSource = C1.FenleVel.Util.IC1TextInlineObject;
 using System.Collections.Generic;
 using C1.FenleVel;
 
@@ -117,7 +118,7 @@ partial class TextLayoutBase
 		#region Abstract Methods and Properties
 		public abstract string Text { get; }
 		public abstract System.Drawing.FontStyle FontStyle { get; }
-		public abstract Style.Variant CreateFont();
+		public abstract Style.FontRef CreateFont();
 		#endregion Abstract Methods and Properties
 
 		#region protected
