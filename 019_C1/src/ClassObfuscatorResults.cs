@@ -290,7 +290,19 @@ internal enum RenderFlags
     Bit5 = 32,
     Bit6 = 64,
     Bit7 = 128,
-    Bit8 = 256
+    Bit8 = 256,
+    // the names the input controls and their renderers give the bits (a: none, b: focused, c: pressed,
+    // d: hot, e: disabled, g: the default button, h: checked)
+    a = None,
+    b = Bit0,
+    c = Bit1,
+    d = Bit2,
+    e = Bit3,
+    f = Bit4,
+    g = Bit5,
+    h = Bit6,
+    i = Bit7,
+    j = Bit8
 }
 
 /// <summary>

@@ -527,9 +527,9 @@ internal abstract class FormsRendererBase
 		{
 			cs.FillRect(bounds, backColor);
 		}
-		else if (VisualStyleHelper.al_)
+		else if (VisualStyleRenderer.IsVisualStylesEnabled)
 		{
-			VisualStyleHelper.h(dummy, cs.Dc, bounds);
+			VisualStyleRenderer.DrawParentBackground(dummy, cs.Dc, bounds);
 		}
 		else
 		{
@@ -589,9 +589,9 @@ internal abstract class FormsRendererBase
 		{
 			cs.FillRect(bounds, backColor);
 		}
-		else if (VisualStyleHelper.al_)
+		else if (VisualStyleRenderer.IsVisualStylesEnabled)
 		{
-			VisualStyleHelper.h(dummy, cs.Dc, bounds);
+			VisualStyleRenderer.DrawParentBackground(dummy, cs.Dc, bounds);
 		}
 		else
 		{

@@ -8,12 +8,12 @@ using C1.FenleVel;
 internal class XpRendererBase : ClassicRendererBase, IDisposable
 {
 	// Визуальные стили системы
-	private VisualStyleHelper visualStyles;
+	private VisualStyleRenderer visualStyles;
 
 	// Конструктор
 	public XpRendererBase()
 	{
-		this.visualStyles = new VisualStyleHelper();
+		this.visualStyles = new VisualStyleRenderer();
 		// The static SystemEvents event holds a reference to this instance, so it stays reachable
 		// and the finalizer cannot run until Dispose removes the handler. Call Dispose to release
 		// it.
@@ -35,7 +35,7 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 		lock (FormsRendererBase.XpRenderer)
 		{
 			((IDisposable)this.visualStyles).Dispose();
-			this.visualStyles = new VisualStyleHelper();
+			this.visualStyles = new VisualStyleRenderer();
 		}
 	}
 
@@ -50,46 +50,46 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 	}
 
 	// Определяет визуальный стиль текстового элемента
-	private static BorderStyle GetEditState(RenderFlags options)
+	private static EditState GetEditState(RenderFlags options)
 	{
-		// The first flag that is set wins. Options with both b and e give BorderStyle.e, and
-		// options with no listed flag give BorderStyle.a.
+		// The first flag that is set wins. Options with both b and e give EditState.Focused, and
+		// options with no listed flag give EditState.Normal.
 		if ((options & RenderFlags.b) != 0)
 		{
-			return BorderStyle.e;
+			return EditState.Focused;
 		}
 		if ((options & RenderFlags.e) != 0)
 		{
-			return BorderStyle.d;
+			return EditState.Disabled;
 		}
 		if ((options & RenderFlags.d) != 0)
 		{
-			return BorderStyle.b;
+			return EditState.Hot;
 		}
 		if ((options & RenderFlags.f) != 0)
 		{
-			return BorderStyle.f;
+			return EditState.ReadOnly;
 		}
-		return BorderStyle.a;
+		return EditState.Normal;
 	}
 
 	// Определяет визуальный стиль поля со списком
-	private static ListState GetComboState(RenderFlags options)
+	private static ComboBoxState GetComboState(RenderFlags options)
 	{
 		// Unlike the edit state, flags b and f are not checked here.
 		if ((options & RenderFlags.e) != 0)
 		{
-			return ListState.d;
+			return ComboBoxState.Disabled;
 		}
 		if ((options & RenderFlags.c) != 0)
 		{
-			return ListState.c;
+			return ComboBoxState.Pressed;
 		}
 		if ((options & RenderFlags.d) != 0)
 		{
-			return ListState.b;
+			return ComboBoxState.Hot;
 		}
-		return ListState.a;
+		return ComboBoxState.Normal;
 	}
 
 	// Определяет визуальный стиль кнопки
@@ -97,25 +97,25 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 	{
 		if ((options & RenderFlags.e) != 0)
 		{
-			return ButtonState.d;
+			return ButtonState.Disabled;
 		}
 		if ((options & RenderFlags.c) != 0)
 		{
-			return ButtonState.c;
+			return ButtonState.Pressed;
 		}
 		if ((options & RenderFlags.d) != 0)
 		{
-			return ButtonState.b;
+			return ButtonState.Hot;
 		}
 		if ((options & RenderFlags.g) != 0)
 		{
-			return ButtonState.e;
+			return ButtonState.Defaulted;
 		}
-		return ButtonState.a;
+		return ButtonState.Normal;
 	}
 
 	// Возвращает значение в зависимости от состояния
-	private static ButtonPartState SelectPartState(RenderFlags options, ButtonPartState value1, ButtonPartState value2, ButtonPartState value3)
+	private static CheckBoxState SelectPartState(RenderFlags options, CheckBoxState value1, CheckBoxState value2, CheckBoxState value3)
 	{
 		// Flag h takes precedence over i. If neither is set, value3 is returned.
 		if ((options & RenderFlags.h) != 0)
@@ -130,27 +130,27 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 	}
 
 	// Определяет визуальный стиль флажка
-	private static ButtonPartState GetCheckBoxState(RenderFlags options)
+	private static CheckBoxState GetCheckBoxState(RenderFlags options)
 	{
 		// The outer flag picks the group of three states, and h or i picks within it. For example,
-		// e with h gives ButtonPartState.h, and e alone gives ButtonPartState.l.
+		// e with h gives CheckBoxState.CheckedDisabled, and e alone gives CheckBoxState.UncheckedDisabled.
 		if ((options & RenderFlags.e) != 0)
 		{
-			return SelectPartState(options, ButtonPartState.h, ButtonPartState.d, ButtonPartState.l);
+			return SelectPartState(options, CheckBoxState.CheckedDisabled, CheckBoxState.MixedDisabled, CheckBoxState.UncheckedDisabled);
 		}
 		if ((options & RenderFlags.c) != 0)
 		{
-			return SelectPartState(options, ButtonPartState.g, ButtonPartState.c, ButtonPartState.k);
+			return SelectPartState(options, CheckBoxState.CheckedPressed, CheckBoxState.MixedPressed, CheckBoxState.UncheckedPressed);
 		}
 		if ((options & RenderFlags.d) != 0)
 		{
-			return SelectPartState(options, ButtonPartState.f, ButtonPartState.b, ButtonPartState.j);
+			return SelectPartState(options, CheckBoxState.CheckedHot, CheckBoxState.MixedHot, CheckBoxState.UncheckedHot);
 		}
-		return SelectPartState(options, ButtonPartState.e, ButtonPartState.a, ButtonPartState.i);
+		return SelectPartState(options, CheckBoxState.CheckedNormal, CheckBoxState.MixedNormal, CheckBoxState.UncheckedNormal);
 	}
 
 	// Возвращает значение в зависимости от состояния
-	private static RadioButtonState SelectRadioState(RenderFlags options, RadioButtonState value1, RadioButtonState value2)
+	private static RadioState SelectRadioState(RenderFlags options, RadioState value1, RadioState value2)
 	{
 		// Only flag h is checked. Flag i does not affect radio buttons.
 		if ((options & RenderFlags.h) != 0)
@@ -161,21 +161,21 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 	}
 
 	// Определяет визуальный стиль кнопки радиогруппы
-	private static RadioButtonState GetRadioButtonState(RenderFlags options)
+	private static RadioState GetRadioButtonState(RenderFlags options)
 	{
 		if ((options & RenderFlags.e) != 0)
 		{
-			return SelectRadioState(options, RadioButtonState.h, RadioButtonState.d);
+			return SelectRadioState(options, RadioState.CheckedDisabled, RadioState.UncheckedDisabled);
 		}
 		if ((options & RenderFlags.c) != 0)
 		{
-			return SelectRadioState(options, RadioButtonState.g, RadioButtonState.c);
+			return SelectRadioState(options, RadioState.CheckedPressed, RadioState.UncheckedPressed);
 		}
 		if ((options & RenderFlags.d) != 0)
 		{
-			return SelectRadioState(options, RadioButtonState.f, RadioButtonState.b);
+			return SelectRadioState(options, RadioState.CheckedHot, RadioState.UncheckedHot);
 		}
-		return SelectRadioState(options, RadioButtonState.e, RadioButtonState.a);
+		return SelectRadioState(options, RadioState.CheckedNormal, RadioState.UncheckedNormal);
 	}
 
 	// Рисует текст
@@ -198,7 +198,7 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 		// applied and restored around a plain DrawText call.
 		if (C1.FenleVel.Utils.IsColorEmpty(foreColor))
 		{
-			this.visualStyles.g(iClass, hdc, iPart, iState, text, (int)uFormat, rect.ToRectangle());
+			this.visualStyles.DrawText(iClass, hdc, iPart, iState, text, (int)uFormat, rect.ToRectangle());
 		}
 		else
 		{
@@ -235,7 +235,7 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 	// Возвращает размер клиентской области элемента по размеру всего элемента
 	public override Rectangle GetScaledInset(Rectangle bounds, double resolution)
 	{
-		if (VisualStyleHelper.al_)
+		if (VisualStyleRenderer.IsVisualStylesEnabled)
 		{
 			// Получаем контекст экрана
 			nint dC = C1.Util.Win.Win32.GetDC(IntPtr.Zero);
@@ -243,7 +243,7 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 			try
 			{
 				// Получаем клиентскую область по стилю поля ввода
-				Rectangle contentRect = this.visualStyles.d(C1.Util.Win.CLASSES.EDIT, dC, 1, 1, bounds);
+				Rectangle contentRect = this.visualStyles.GetContentRectangle(C1.Util.Win.CLASSES.EDIT, dC, 1, 1, bounds);
 				// Возвращаем размер клиентской области
 				return new Rectangle(bounds.Left + C1.FenleVel.Utils.Round((float)(contentRect.Left - bounds.Left) * resolution), bounds.Top + C1.FenleVel.Utils.Round((float)(contentRect.Top - bounds.Top) * resolution), bounds.Width - C1.FenleVel.Utils.Round((float)(bounds.Width - contentRect.Width) * resolution), bounds.Height - C1.FenleVel.Utils.Round((float)(bounds.Height - contentRect.Height) * resolution));
 			}
@@ -261,16 +261,16 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 	{
 		// The part number must match the one used by the matching Draw method: 1 for EDIT and
 		// COMBOBOX, 3 for the check box and 2 for the radio button in the BUTTON class.
-		if (this.visualStyles.l(1, (int)GetEditState(options), C1.Util.Win.CLASSES.EDIT))
+		if (this.visualStyles.IsBackgroundPartiallyTransparent(1, (int)GetEditState(options), C1.Util.Win.CLASSES.EDIT))
 		{
-			VisualStyleHelper.h(hwnd, dc.Dc, bounds);
+			VisualStyleRenderer.DrawParentBackground(hwnd, dc.Dc, bounds);
 		}
 	}
 
 	// Рисует фон поля ввода
 	protected override void DrawBackground(nint hwnd, GraphicsUtils.GdiDc dc, Rectangle bounds, RenderFlags options, Color foreColor, Color backColor, bool hasContent)
 	{
-		if (VisualStyleHelper.al_)
+		if (VisualStyleRenderer.IsVisualStylesEnabled)
 		{
 			int num = (int)GetEditState(options);
 			// Without content, only a fill is drawn, and only when foreColor is set. With an empty
@@ -279,13 +279,13 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 			{
 				if (C1.FenleVel.Utils.IsColorEmpty(foreColor))
 				{
-					this.visualStyles.e(C1.Util.Win.CLASSES.EDIT, dc.Dc, 1, num, bounds);
+					this.visualStyles.DrawBackgroundHandle(C1.Util.Win.CLASSES.EDIT, dc.Dc, 1, num, bounds);
 					return;
 				}
-				Rectangle contentRect = this.visualStyles.d(C1.Util.Win.CLASSES.EDIT, dc.Dc, 1, num, bounds);
+				Rectangle contentRect = this.visualStyles.GetContentRectangle(C1.Util.Win.CLASSES.EDIT, dc.Dc, 1, num, bounds);
 				dc.FillRect(contentRect, foreColor);
 				dc.SetClipRegion(contentRect, 4);
-				this.visualStyles.e(C1.Util.Win.CLASSES.EDIT, dc.Dc, 1, num, bounds);
+				this.visualStyles.DrawBackgroundHandle(C1.Util.Win.CLASSES.EDIT, dc.Dc, 1, num, bounds);
 			}
 			else if (!C1.FenleVel.Utils.IsColorEmpty(foreColor))
 			{
@@ -301,19 +301,19 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 	// Подготавливает фон под полем со списком
 	protected override void PrepareButtonFrame(nint hwnd, GraphicsUtils.GdiDc dc, Rectangle bounds, RenderFlags options)
 	{
-		if (this.visualStyles.l(1, (int)GetComboState(options), C1.Util.Win.CLASSES.COMBOBOX))
+		if (this.visualStyles.IsBackgroundPartiallyTransparent(1, (int)GetComboState(options), C1.Util.Win.CLASSES.COMBOBOX))
 		{
-			VisualStyleHelper.h(hwnd, dc.Dc, bounds);
+			VisualStyleRenderer.DrawParentBackground(hwnd, dc.Dc, bounds);
 		}
 	}
 
 	// Рисует фон поля со списком
 	protected override void DrawButtonFrame(nint hwnd, GraphicsUtils.GdiDc dc, Rectangle bounds, RenderFlags options)
 	{
-		if (VisualStyleHelper.al_)
+		if (VisualStyleRenderer.IsVisualStylesEnabled)
 		{
 			int num = (int)GetComboState(options);
-			this.visualStyles.e(C1.Util.Win.CLASSES.COMBOBOX, dc.Dc, 1, num, bounds);
+			this.visualStyles.DrawBackgroundHandle(C1.Util.Win.CLASSES.COMBOBOX, dc.Dc, 1, num, bounds);
 		}
 		else
 		{
@@ -324,16 +324,16 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 	// Подготавливает фон под полем ввода
 	protected override void PrepareButtonLabel(nint hwnd, GraphicsUtils.GdiDc dc, Rectangle bounds, RenderFlags options)
 	{
-		if (this.visualStyles.l(1, (int)GetEditState(options), C1.Util.Win.CLASSES.EDIT))
+		if (this.visualStyles.IsBackgroundPartiallyTransparent(1, (int)GetEditState(options), C1.Util.Win.CLASSES.EDIT))
 		{
-			VisualStyleHelper.h(hwnd, dc.Dc, bounds);
+			VisualStyleRenderer.DrawParentBackground(hwnd, dc.Dc, bounds);
 		}
 	}
 
 	// Рисует поле ввода с текстом
 	protected override void DrawButtonLabel(nint hwnd, GraphicsUtils.GdiDc dc, Rectangle bounds, RenderFlags options, Color foreColor, Color backColor, string text, Font font, Rectangle rectangle, bool isFocused, bool hasContent)
 	{
-		if (VisualStyleHelper.al_)
+		if (VisualStyleRenderer.IsVisualStylesEnabled)
 		{
 			int num = (int)GetEditState(options);
 			// When focused with flag b, the highlight, focus rectangle and text are drawn before
@@ -350,7 +350,7 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 			{
 				if (C1.FenleVel.Utils.IsColorEmpty(foreColor))
 				{
-					this.visualStyles.e(C1.Util.Win.CLASSES.EDIT, dc.Dc, 1, num, bounds);
+					this.visualStyles.DrawBackgroundHandle(C1.Util.Win.CLASSES.EDIT, dc.Dc, 1, num, bounds);
 					if (isFocused && (options & RenderFlags.b) == 0)
 					{
 						DrawThemedText(dc.Dc, rectangle, text, font, backColor, 4u, C1.Util.Win.CLASSES.EDIT, 1, (int)GetEditState(options), options);
@@ -359,7 +359,7 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 				}
 				// The custom colour fills the area returned for the themed content before the
 				// themed frame is drawn over bounds.
-				Rectangle contentRect = this.visualStyles.d(C1.Util.Win.CLASSES.EDIT, dc.Dc, 1, num, bounds);
+				Rectangle contentRect = this.visualStyles.GetContentRectangle(C1.Util.Win.CLASSES.EDIT, dc.Dc, 1, num, bounds);
 				dc.FillRect(contentRect, foreColor);
 				if (isFocused)
 				{
@@ -369,7 +369,7 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 					}
 					dc.SetClipRegion(contentRect, 4);
 				}
-				this.visualStyles.e(C1.Util.Win.CLASSES.EDIT, dc.Dc, 1, num, bounds);
+				this.visualStyles.DrawBackgroundHandle(C1.Util.Win.CLASSES.EDIT, dc.Dc, 1, num, bounds);
 				return;
 			}
 			if (!C1.FenleVel.Utils.IsColorEmpty(foreColor))
@@ -386,19 +386,19 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 	// Подготавливает фон под кнопкой
 	protected override void PreparePushButton(nint hwnd, GraphicsUtils.GdiDc dc, Rectangle bounds, RenderFlags options)
 	{
-		if (this.visualStyles.l(1, (int)GetButtonState(options), C1.Util.Win.CLASSES.BUTTON))
+		if (this.visualStyles.IsBackgroundPartiallyTransparent(1, (int)GetButtonState(options), C1.Util.Win.CLASSES.BUTTON))
 		{
-			VisualStyleHelper.h(hwnd, dc.Dc, bounds);
+			VisualStyleRenderer.DrawParentBackground(hwnd, dc.Dc, bounds);
 		}
 	}
 
 	// Рисует кнопку с текстом
 	protected override void DrawPushButton(nint hwnd, GraphicsUtils.GdiDc dc, Rectangle bounds, RenderFlags options, Color foreColor, Color backColor, string text, Font font, ContentAlignment textAlign)
 	{
-		if (VisualStyleHelper.al_)
+		if (VisualStyleRenderer.IsVisualStylesEnabled)
 		{
 			int num = (int)GetButtonState(options);
-			Rectangle rectangle = this.visualStyles.d(C1.Util.Win.CLASSES.BUTTON, dc.Dc, 1, num, bounds);
+			Rectangle rectangle = this.visualStyles.GetContentRectangle(C1.Util.Win.CLASSES.BUTTON, dc.Dc, 1, num, bounds);
 			if (!C1.FenleVel.Utils.IsColorEmpty(foreColor))
 			{
 				dc.FillRect(rectangle, foreColor);
@@ -415,7 +415,7 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 			}
 			// With a custom colour the themed button is drawn after the fill and text. Without
 			// one, it is drawn first so the text below lands on top of it.
-			this.visualStyles.e(C1.Util.Win.CLASSES.BUTTON, dc.Dc, 1, num, bounds);
+			this.visualStyles.DrawBackgroundHandle(C1.Util.Win.CLASSES.BUTTON, dc.Dc, 1, num, bounds);
 			if (C1.FenleVel.Utils.IsColorEmpty(foreColor))
 			{
 				rectangle.Inflate(-1, -1);
@@ -435,16 +435,16 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 	// Подготавливает фон под флажком
 	protected override void PrepareCheckBox(nint hwnd, GraphicsUtils.GdiDc dc, Rectangle bounds, RenderFlags options)
 	{
-		if (this.visualStyles.l(3, (int)GetCheckBoxState(options), C1.Util.Win.CLASSES.BUTTON))
+		if (this.visualStyles.IsBackgroundPartiallyTransparent(3, (int)GetCheckBoxState(options), C1.Util.Win.CLASSES.BUTTON))
 		{
-			VisualStyleHelper.h(hwnd, dc.Dc, bounds);
+			VisualStyleRenderer.DrawParentBackground(hwnd, dc.Dc, bounds);
 		}
 	}
 
 	// Рисует текст флажка
 	protected override void DrawCheckBoxCaption(nint hwnd, GraphicsUtils.GdiDc dc, Rectangle bounds, RenderFlags options, Color foreColor, string text, Font font, ContentAlignment textAlign)
 	{
-		if (VisualStyleHelper.al_)
+		if (VisualStyleRenderer.IsVisualStylesEnabled)
 		{
 			DrawThemedText(dc.Dc, bounds, text, font, foreColor, 16u | FormsRendererBase.GetTextAlignFlags(textAlign), C1.Util.Win.CLASSES.BUTTON, 3, (int)GetCheckBoxState(options), options);
 		}
@@ -457,9 +457,9 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 	// Рисует флажок
 	protected override void DrawCheckBoxBody(nint hwnd, GraphicsUtils.GdiDc dc, Rectangle bounds, RenderFlags options)
 	{
-		if (VisualStyleHelper.al_)
+		if (VisualStyleRenderer.IsVisualStylesEnabled)
 		{
-			this.visualStyles.e(C1.Util.Win.CLASSES.BUTTON, dc.Dc, 3, (int)GetCheckBoxState(options), bounds);
+			this.visualStyles.DrawBackgroundHandle(C1.Util.Win.CLASSES.BUTTON, dc.Dc, 3, (int)GetCheckBoxState(options), bounds);
 		}
 		else
 		{
@@ -470,16 +470,16 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 	// Подготавливает фон под кнопкой радиогруппы
 	protected override void PrepareRadioButton(nint hwnd, GraphicsUtils.GdiDc dc, Rectangle bounds, RenderFlags options)
 	{
-		if (this.visualStyles.l(2, (int)GetRadioButtonState(options), C1.Util.Win.CLASSES.BUTTON))
+		if (this.visualStyles.IsBackgroundPartiallyTransparent(2, (int)GetRadioButtonState(options), C1.Util.Win.CLASSES.BUTTON))
 		{
-			VisualStyleHelper.h(hwnd, dc.Dc, bounds);
+			VisualStyleRenderer.DrawParentBackground(hwnd, dc.Dc, bounds);
 		}
 	}
 
 	// Рисует текст кнопки радиогруппы
 	protected override void DrawRadioButtonCaption(nint hwnd, GraphicsUtils.GdiDc dc, Rectangle bounds, RenderFlags options, Color foreColor, string text, Font font, ContentAlignment textAlign)
 	{
-		if (VisualStyleHelper.al_)
+		if (VisualStyleRenderer.IsVisualStylesEnabled)
 		{
 			DrawThemedText(dc.Dc, bounds, text, font, foreColor, 16u | FormsRendererBase.GetTextAlignFlags(textAlign), C1.Util.Win.CLASSES.BUTTON, 2, (int)GetRadioButtonState(options), options);
 		}
@@ -492,9 +492,9 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 	// Рисует индикатор
 	protected override void DrawRadioButtonBody(nint hwnd, GraphicsUtils.GdiDc dc, Rectangle bounds, RenderFlags options)
 	{
-		if (VisualStyleHelper.al_)
+		if (VisualStyleRenderer.IsVisualStylesEnabled)
 		{
-			this.visualStyles.e(C1.Util.Win.CLASSES.BUTTON, dc.Dc, 2, (int)GetRadioButtonState(options), bounds);
+			this.visualStyles.DrawBackgroundHandle(C1.Util.Win.CLASSES.BUTTON, dc.Dc, 2, (int)GetRadioButtonState(options), bounds);
 		}
 		else
 		{
