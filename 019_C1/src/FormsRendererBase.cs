@@ -474,7 +474,7 @@ internal abstract class FormsRendererBase
 		Win32.RECT rect = new Win32.RECT(bounds);
 		// Draws a one-pixel frame in ButtonTextColor, then fills the area inside it; the diagonals
 		// are drawn after the fill so they stay visible.
-		cs.f(rect, ButtonTextColor);
+		cs.FrameRect(rect.ToRectangle(), ButtonTextColor);
 		rect.Inflate(-1, -1);
 		Color backColor;
 		if ((flags & RenderFlags.e) != 0)
@@ -493,7 +493,7 @@ internal abstract class FormsRendererBase
 		{
 			backColor = SystemColors.Window;
 		}
-		cs.e(rect, backColor);
+		cs.FillRect(rect.ToRectangle(), backColor);
 		Color lineColor;
 		if ((flags & RenderFlags.e) != 0)
 		{

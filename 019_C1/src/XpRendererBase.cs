@@ -187,7 +187,7 @@ internal class XpRendererBase : ClassicRendererBase, IDisposable
 			return;
 		}
 		C1.Util.Win.Win32.LOGFONT lpLogFont = new C1.Util.Win.Win32.LOGFONT();
-		GraphicsUtils.w(font, lpLogFont);
+		GraphicsUtils.ToLogFont(font, lpLogFont);
 		nint hfont = C1.Util.Win.Win32.CreateFontIndirect(lpLogFont);
 		nint value = C1.Util.Win.Win32.SelectObject(hdc, hfont);
 		// Background mode 1 is TRANSPARENT, so text is drawn without filling its cell. The earlier

@@ -11,7 +11,7 @@ namespace C1.FenleVel
     {
         /// <summary>A device context to paint on: the given Graphics (its handle taken only when a caller asks
         /// for <see cref="Dc"/>), or a Graphics made over a given handle. The painting goes through GDI+.</summary>
-        public sealed class GdiDc : IDisposable
+        public sealed partial class GdiDc : IDisposable
         {
             private Graphics _graphics;
             private readonly bool _ownsGraphics;
