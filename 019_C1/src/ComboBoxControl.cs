@@ -67,7 +67,7 @@ internal class ComboBoxControl : TextBoxHost
 
     /// <summary>
     /// The button and the drop-down form are created before the base sets up the text box, because
-    /// ArrangeTextBox and OnEnabledChanged dereference both.
+    /// OnLayoutChanged and OnEnabledChanged dereference both.
     /// </summary>
     protected override void InitializeTextBox()
     {
@@ -108,13 +108,13 @@ internal class ComboBoxControl : TextBoxHost
         }
     }
 
-    protected override void ArrangeTextBox()
+    protected override void OnLayoutChanged()
     {
         Rectangle rect;
         Rectangle rectangle;
         this.ComputeLayoutRects(out rectangle, out rect);
         this.dropDownButton.SetBounds(rect.X, rect.Y, rect.Width, rect.Height);
-        this.TextBox.d(rectangle, base.Scale);
+        this.TextBox.SetBounds(rectangle, base.Scale);
         // Row height depends on the font and on Scale, so it is measured again on every re-layout.
         this.ItemList.ItemHeight = this.ItemList.GetItemHeight();
         this.Refresh();
@@ -153,7 +153,7 @@ internal class ComboBoxControl : TextBoxHost
         this.ComputeLayoutRects(out rect, out rectangle);
         // Default colors are passed as Color.Empty so the renderer can use the colors of the
         // current forms style.
-        this.Renderer.PaintButtonLabel(base.Handle, e.Graphics, base.ClientRectangle, this.PaintFlags, (this.BackColor == Control.DefaultBackColor) ? Color.Empty : this.BackColor, (this.ForeColor == Control.DefaultForeColor) ? Color.Empty : this.ForeColor, this.SelectedText, this.Font, rect, this.dropStyle == ComboBoxStyle.DropDownList, base.Scale, base.DrawBorder);
+        this.Renderer.PaintButtonLabel(base.Handle, e.Graphics, base.ClientRectangle, this.VisualState, (this.BackColor == Control.DefaultBackColor) ? Color.Empty : this.BackColor, (this.ForeColor == Control.DefaultForeColor) ? Color.Empty : this.ForeColor, this.SelectedText, this.Font, rect, this.dropStyle == ComboBoxStyle.DropDownList, base.Scale, base.DrawBorder);
     }
 
     protected override void OnBackColorChanged(EventArgs e)
@@ -584,7 +584,7 @@ internal class ComboBoxControl : TextBoxHost
                 {
                     flags |= RenderFlags.c;
                 }
-                if (ControlUtils.IsCursorOver(this))
+                if (ControlUtils.IsMouseOver(this))
                 {
                     flags |= RenderFlags.d;
                 }

@@ -117,7 +117,7 @@ internal class ScalableBaseControl : Control
     protected void OnChildMouseLeave(object sender, EventArgs e)
     {
         // Leaving a child counts as leaving only when the cursor is outside the whole control.
-        if (!ControlUtils.IsCursorOver(this))
+        if (!ControlUtils.IsMouseOver(this))
         {
             this.mouseOutside = true;
             this.OnMouseLeave(e);
@@ -145,7 +145,7 @@ internal class ScalableBaseControl : Control
     {
         // Moving onto a child raises Leave on this control while the cursor is still inside its
         // bounds, so that case is ignored.
-        if (!ControlUtils.IsCursorOver(this))
+        if (!ControlUtils.IsMouseOver(this))
         {
             this.mouseOutside = true;
             base.OnMouseLeave(e);
@@ -201,7 +201,7 @@ internal class ScalableBaseControl : Control
             {
                 flags |= RenderFlags.e;
             }
-            if (ControlUtils.IsCursorOver(this))
+            if (ControlUtils.IsMouseOver(this))
             {
                 flags |= RenderFlags.d;
             }

@@ -3,13 +3,14 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
 using C1.FenleVel;
+using CTextEditor = C1.FenleVel.Internal.InnerTextBox;
 
 /// <summary>
 /// Hosts a CTextEditor child and exposes its text as the value through IValueProvider. The host
 /// paints only the frame, and the child fills the area inside it.
 /// </summary>
 [ToolboxItem(false)]
-internal class TextBoxHost : CPreviewEditorForm, IValueProvider, IScalableControl
+internal class TextBoxHost : ScalableBaseControl, IValueProvider, IScalableControl
 {
     private CTextEditor _textEditor;
     private bool _isCustomized, _drawBorder;
@@ -18,17 +19,17 @@ internal class TextBoxHost : CPreviewEditorForm, IValueProvider, IScalableContro
     public TextBoxHost()
         : base()
     {
-        // Initialization has to run before arranging, because ArrangeTextBox lays out _textEditor,
+        // Initialization has to run before arranging, because OnLayoutChanged lays out _textEditor,
         // which does not exist until InitializeTextBox creates it.
         InitializeTextBox();
-        ArrangeTextBox();
+        OnLayoutChanged();
     }
 
     protected virtual void InitializeTextBox()
     {
         // _InitFormCore is paired with _ResumeLayout in the finally block, so layout resumes even
         // if the setup throws.
-        _InitFormCore();
+        BeginUpdate();
 
         try
         {
@@ -42,7 +43,8 @@ internal class TextBoxHost : CPreviewEditorForm, IValueProvider, IScalableContro
             _textEditor.BackColor = this.BackColor;
             _textEditor.ForeColor = this.ForeColor;
 
-            AddControl(_textEditor);
+            Controls.Add(_textEditor);
+            SubscribeChildEvents(_textEditor);
 
             BackColor = SystemColors.Window;
             TabStop = true;
@@ -54,7 +56,7 @@ internal class TextBoxHost : CPreviewEditorForm, IValueProvider, IScalableContro
         }
         finally
         {
-            _ResumeLayout();
+            EndUpdate();
         }
     }
 
@@ -70,18 +72,18 @@ internal class TextBoxHost : CPreviewEditorForm, IValueProvider, IScalableContro
     protected override void OnKeyDown(KeyEventArgs e)
     {
         base.OnKeyDown(e);
-        _ProcessKey(e);
+        ProcessKeyCommand(e);
     }
 
     protected void TextBoxKeyDown(object sender, KeyEventArgs e)
     {
-        _ProcessKey(e);
+        ProcessKeyCommand(e);
     }
 
     protected void TextBoxTextChanged(object sender, EventArgs e)
     {
         // Text changes during initialization do not raise ValueChanged.
-        if (IsInitializing)
+        if (IsPressed)
             return;
         RaiseValueChanged();
     }
@@ -109,7 +111,8 @@ internal class TextBoxHost : CPreviewEditorForm, IValueProvider, IScalableContro
 
         if (_textEditor != null)
         {
-            RemoveControl(_textEditor);
+            UnsubscribeChildEvents(_textEditor);
+            Controls.Remove(_textEditor);
 
             _textEditor.KeyDown -= new KeyEventHandler(this.TextBoxKeyDown);
             _textEditor.KeyUp -= new KeyEventHandler(this.TextBoxTextChanged);
@@ -121,7 +124,7 @@ internal class TextBoxHost : CPreviewEditorForm, IValueProvider, IScalableContro
     protected override void OnFontChanged(EventArgs e)
     {
         // Font changes during initialization are not forwarded to the editor.
-        if (IsInitializing)
+        if (IsPressed)
             return;
 
         _textEditor.Font = Font;
@@ -130,7 +133,7 @@ internal class TextBoxHost : CPreviewEditorForm, IValueProvider, IScalableContro
 
     protected override void OnForeColorChanged(EventArgs e)
     {
-        if (IsInitializing)
+        if (IsPressed)
             return;
 
         _textEditor.ForeColor = ForeColor;
@@ -157,36 +160,36 @@ internal class TextBoxHost : CPreviewEditorForm, IValueProvider, IScalableContro
     {
         // Default colors are passed as Color.Empty so the painter applies its own defaults instead
         // of the stock control colors.
-        Painter.PaintFrame(Handle, e.Graphics, ClientRectangle, PaintFlags,
+        Renderer.PaintBackground(Handle, e.Graphics, ClientRectangle, VisualState,
             BackColor == Control.DefaultBackColor ? Color.Empty : BackColor,
             ForeColor == Control.DefaultForeColor ? Color.Empty : ForeColor,
-            ScaleFactor, DrawBorder);
+            Scale, DrawBorder);
     }
 
-    protected override void ArrangeTextBox()
+    protected override void OnLayoutChanged()
     {
         Rectangle rect;
 
         // With a border, the editor is placed inside the painter's client area so it does not
         // cover the frame.
         if (_drawBorder)
-            rect = Painter.GetClientArea(ClientRectangle, ScaleFactor);
+            rect = Renderer.GetScaledInset(ClientRectangle, Scale);
         else
             rect = ClientRectangle;
 
-        _textEditor._PerformLayout(rect, ScaleFactor);
+        _textEditor.SetBounds(rect, Scale);
 
         Refresh();
     }
 
-    protected override RenderFlags PaintFlags
+    protected override RenderFlags VisualState
     {
         get
         {
-            RenderFlags states = base.PaintFlags;
+            RenderFlags states = base.VisualState;
             // The ReadOnly flag is added so the frame is drawn in its read-only state.
             if (IsReadOnly)
-                states |= RenderFlags.ReadOnly;
+                states |= RenderFlags.f;
             return states;
         }
     }
@@ -231,8 +234,8 @@ internal class TextBoxHost : CPreviewEditorForm, IValueProvider, IScalableContro
 
     public char PasswordChar
     {
-        get { return _textEditor.PasswordCharacter; }
-        set { _textEditor.PasswordCharacter = value; }
+        get { return _textEditor.PasswordChar; }
+        set { _textEditor.PasswordChar = value; }
     }
 
     public bool IsCustomized
@@ -244,7 +247,7 @@ internal class TextBoxHost : CPreviewEditorForm, IValueProvider, IScalableContro
     public bool DrawBorder
     {
         get { return _drawBorder; }
-        // The setter does not rearrange. The new value takes effect on the next ArrangeTextBox.
+        // The setter does not rearrange. The new value takes effect on the next OnLayoutChanged.
         set { _drawBorder = value; }
     }
 
