@@ -402,7 +402,7 @@ namespace C1.FenleVel
 			if (c != null)
 			{
 				c.DrawBorder = this.BorderVisible;
-				c.DropDownStyle = _dropDownStyle;
+				c.DropStyle = _dropDownStyle;
 				c.PasswordChar = _passwordChar;
 				// The control's list is cleared first so items from an earlier initialization
 				// don't pile up.
@@ -474,15 +474,15 @@ namespace C1.FenleVel
 		/// </summary>
 		public override void GetAutoSize(IScriptContext context, ref int width, ref int height)
 		{
-			using (Style.StyleFontHandle font = this.Style.GetFont(context))
+			using (Style.FontRef font = this.Style.GetFont(context))
 			{
 				// The width is the widest of Text and every item; the height comes from Text
 				// alone. For example, Text 40 wide with items 60 and 30 wide gives a width of 60.
-				Size desiredSize = ComboBoxControl.CalcDesiredSize(this.Text, (Font)font, this.BorderVisible);
+				Size desiredSize = ComboBoxControl.MeasureTextSize(this.Text, (Font)font, this.BorderVisible);
 
 				for (int i = 0; i < this.Items.Count; i++)
 				{
-					Size desiredItemSize = ComboBoxControl.CalcDesiredSize(this.Items[i].Text, (Font)font, this.BorderVisible);
+					Size desiredItemSize = ComboBoxControl.MeasureTextSize(this.Items[i].Text, (Font)font, this.BorderVisible);
 					desiredSize.Width = Math.Max(desiredSize.Width, desiredItemSize.Width);
 				}
 				height = desiredSize.Height;

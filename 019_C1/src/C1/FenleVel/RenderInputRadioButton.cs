@@ -391,7 +391,7 @@ namespace C1.FenleVel
 		/// </summary>
 		public override void GetAutoSize(IScriptContext context, ref int width, ref int height)
 		{
-			using (Style.StyleFontHandle font = this.Style.GetFont(context))
+			using (Style.FontRef font = this.Style.GetFont(context))
 			{
 				// The size depends on both the text alignment and the check mark position, so
 				// changing CheckAlign can change the auto size.

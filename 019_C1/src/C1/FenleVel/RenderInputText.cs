@@ -305,7 +305,7 @@ namespace C1.FenleVel
 		/// </summary>
 		public override void GetAutoSize(IScriptContext context, ref int width, ref int height)
 		{
-			using (Style.StyleFontHandle font = this.Style.GetFont(context))
+			using (Style.FontRef font = this.Style.GetFont(context))
 			{
 				// The size is measured from the current Text and font, so an empty text box gets
 				// only the size that CalcDesiredSize returns for "".

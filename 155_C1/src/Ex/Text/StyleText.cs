@@ -3,7 +3,7 @@
 // blanks count in a line's extent (MeasureTrailingSpaces), whether a paragraph's last line and the lines that
 // end at a line break are justified (JustifyLastLine, JustifyEndOfLines), the wrap rule (the Unicode rule:
 // 015's Style has no break-anywhere setting), right-to-left reading (015's Style has none: left to right),
-// the angle, the characters' horizontal scale in percent (CharWidth), the hyperlink states' attributes.
+// the angle, the characters' horizontal scale in percent (CharWidth), the hyperlink states' attributes, the font (019's input fields).
 // Written from those callers. Compiled only with -p:TryCore=1.
 using C1.FenleVel.Scripting;
 
@@ -38,5 +38,8 @@ namespace C1.FenleVel
         public C1HyperlinkAttrs GetHyperlinkAttrsHover(IScriptContext context) { return _hoverHyperlinkAttrs; }
 
         public C1HyperlinkAttrs GetHyperlinkAttrsActive(IScriptContext context) { return _activeHyperlinkAttrs; }
+
+        /// <summary>The style's font (disposed with the reference where the style made it).</summary>
+        internal FontRef GetFont(IScriptContext context) { return GetFont(); }
     }
 }

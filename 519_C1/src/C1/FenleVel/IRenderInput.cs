@@ -1231,7 +1231,7 @@ namespace C1.FenleVel
 			// falls back to white for general input controls.
 			control.Font = (Font)Style.GetFont(context);
 			control.ForeColor = Utils.FromWpfColor(Style.GetColor(context));
-			Color color = Utils.FromWpfColor(Style.GetBackgroundColor(context));
+			Color color = Utils.FromWpfColor(Style.GetBackColor(context));
 			control.BackColor = (Utils.IsColorEmpty(color)) ? Color.White : color;
 			control.Cursor = Cursor;
 			
@@ -1410,7 +1410,7 @@ namespace C1.FenleVel
 		{
 			// The style font is disposed once the size has been measured. The size comes from the
 			// button text and font only.
-			using (Style.StyleFont font = Style.GetFont(context))
+			using (Style.FontRef font = Style.GetFont(context))
 			{
 				Size size = ButtonControl.GetAutoSize(Text, (Font)font);
 				width = size.Width;
@@ -1876,7 +1876,7 @@ namespace C1.FenleVel
 		}
 		public override void GetAutoSize(IScriptContext context, ref int width, ref int height)
 		{
-			using (Style.StyleFont font = Style.GetFont(context))
+			using (Style.FontRef font = Style.GetFont(context))
 			{
 				// The size depends on the text, font and both the text and check alignments.
 				Size size = CheckBoxControl.GetAutoSize(Text, (Font)font, TextAlign, _checkAlign);
