@@ -11,7 +11,6 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 
 using C1.FenleVel.Serialization;
-using C1.FenleVel.Internals;
 using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
@@ -129,11 +128,11 @@ namespace C1.FenleVel
 		/// </summary>
 		private int					_childCount;
 
-		private PropsHashtable		_props;
+		private StylePropsHashtable	_props;
 
 		internal Style()
 		{
-			_props = new PropsHashtable();
+			_props = new StylePropsHashtable();
 		}
 
 		/// <summary>
@@ -1470,7 +1469,7 @@ namespace C1.FenleVel
 		{
 			List<int> keys = new List<int>();
 			List<object> values = new List<object>();
-			BitVector128 newKeys = new BitVector128();
+			PropFlags newKeys = new PropFlags();
 
 			// Copy non inherited properties
 			if (source.Keys != null)
