@@ -30,7 +30,7 @@ internal abstract class ShapeFragmentRenderer : FragmentRenderer
 
 	protected double GetLineWidth()
 	{
-		return context.p_b.m_a(fragment.RenderObject.Style.m_ce(fragment).Width);
+		return context.p_b.m_a(fragment.RenderObject.Style.GetShapeLine(fragment).Width);
 	}
 
 	protected void DrawShape(System.Drawing.Rectangle bounds, PointD[] points, bool closed)
@@ -41,7 +41,7 @@ internal abstract class ShapeFragmentRenderer : FragmentRenderer
 		if (closed)
 		{
 			System.Drawing.Color fillColor = fragment.RenderObject.Style.m_cd(fragment);
-			LineDef ld = fragment.RenderObject.Style.m_ce(fragment);
+			LineDef ld = fragment.RenderObject.Style.GetShapeLine(fragment);
 			// A solid fill colour takes precedence over a brush.
 			if (!Utils.IsColorEmpty(fillColor))
 			{
@@ -72,7 +72,7 @@ internal abstract class ShapeFragmentRenderer : FragmentRenderer
 		{
 			return;
 		}
-		LineDef lineDef = fragment.RenderObject.Style.m_ce(fragment);
+		LineDef lineDef = fragment.RenderObject.Style.GetShapeLine(fragment);
 		// Reached for open shapes and for closed shapes with no fill.
 		context.m_m(points, closed, lineDef.Color, GetLineWidth(), SvgRenderContext.LineCap.Flat, RenderUtils.DashPatternString(lineDef));
 	}

@@ -89,7 +89,7 @@ namespace C1.FenleVel
 							using (Matrix m = new Matrix(1, 0, 0, 1, shapeParams.ShadowParams.Dx, shapeParams.ShadowParams.Dy))
 							{
 								shadowPath.Transform(m);
-								using (SolidBrush shadowBrush = new SolidBrush(GraphicsUtils.ConvertColor(shapeParams.ShadowParams.Color)))
+								using (SolidBrush shadowBrush = new SolidBrush(Utils.FromWpfColor(shapeParams.ShadowParams.Color)))
 								{
 									g.FillPath(shadowBrush, shadowPath);
 								}
