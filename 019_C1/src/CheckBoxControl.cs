@@ -10,7 +10,7 @@ using C1.FenleVel;
 /// the checked state.
 /// </summary>
 [ToolboxItem(false)]
-internal class CheckBoxControl : RadioButton, IValueProvider, IScalableControl
+internal class RadioButtonControl : RadioButton, IValueProvider, IScalableControl
 {
     private int updateCount;
 
@@ -26,7 +26,7 @@ internal class CheckBoxControl : RadioButton, IValueProvider, IScalableControl
 
     private int selectedIndex = -1;
 
-    public CheckBoxControl()
+    public RadioButtonControl()
     {
         base.SetStyle(ControlStyles.UserPaint, true);
         base.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
@@ -145,7 +145,7 @@ internal class CheckBoxControl : RadioButton, IValueProvider, IScalableControl
             {
                 flags |= RenderFlags.b;
             }
-            if (ControlUtils.IsCursorOver(this))
+            if (ControlUtils.IsMouseOver(this))
             {
                 flags |= RenderFlags.d;
             }

@@ -5,6 +5,7 @@ using C1.Util.Win;
 using Microsoft.Win32;
 using System.Diagnostics.CodeAnalysis;
 
+#if !TRYCORE // a copy of 019's XpRendererBase (taken), over 519's names of the renderers and states
 //------------------------------------------------------------------------------
 internal class ThemedGdiRenderer : RendererBase, System.IDisposable
 //------------------------------------------------------------------------------
@@ -530,6 +531,7 @@ internal class ThemedGdiRenderer : RendererBase, System.IDisposable
 		visualStyles.DrawBackgroundHandle(CLASSES.BUTTON, b.Dc, 2, (int)GetRadioState(d), c);
 	}
 }
+#endif
 
 
 //------------------------------------------------------------------------------
@@ -623,10 +625,10 @@ internal class ButtonControl : Button, C1.FenleVel.IScalableControl
 	{
 		// A default back or fore color is passed as Color.Empty, so the renderer uses theme
 		// colors. Only explicitly set colors override the theme.
-		Renderer.DrawButton(Handle,
+		Renderer.PaintPushButton(Handle,
 			e.Graphics,
 			ClientRectangle,
-			ControlState,
+			ControlState.ToRenderFlags(),
 			BackColor == DefaultBackColor ? System.Drawing.Color.Empty : (Color)BackColor,
 			ForeColor == DefaultForeColor ? System.Drawing.Color.Empty : (Color)ForeColor,
 			Text,
@@ -644,11 +646,11 @@ internal class ButtonControl : Button, C1.FenleVel.IScalableControl
 	}
 
 	//-------------------------------------------------------------------------
-	protected StyleRenderer Renderer
+	protected FormsRendererBase Renderer
 	{
 		get
 		{
-            return StyleRenderer.FromFormsStyle(this.formsStyle);
+            return FormsRendererBase.GetRenderer(this.formsStyle);
 		}
 	}
 	//-------------------------------------------------------------------------
@@ -830,10 +832,10 @@ internal class CheckBoxControl : CheckBox, C1.FenleVel.IValueProvider, C1.FenleV
 	{
 		// Parent.BackColor is read on every paint, so the control must have a parent by the time
 		// it is painted.
-		Renderer.DrawCheckBox(Handle,
+		Renderer.PaintCheckBox(Handle,
 			e.Graphics,
 			ClientRectangle,
-			ControlState,
+			ControlState.ToRenderFlags(),
 			BackColor == DefaultBackColor ? System.Drawing.Color.Empty : (Color)BackColor,
 			ForeColor == DefaultForeColor ? System.Drawing.Color.Empty : (Color)ForeColor,
 			Text,
@@ -874,11 +876,11 @@ internal class CheckBoxControl : CheckBox, C1.FenleVel.IValueProvider, C1.FenleV
     }
 
 	//-------------------------------------------------------------------------
-	protected StyleRenderer Renderer
+	protected FormsRendererBase Renderer
 	{
 		get
 		{
-            return StyleRenderer.FromFormsStyle(this.formsStyle);
+            return FormsRendererBase.GetRenderer(this.formsStyle);
 		}
 	}
 	//-------------------------------------------------------------------------

@@ -123,7 +123,7 @@ namespace C1.FenleVel
 		/// Initializes a new instance of the <see cref="RenderInputComboBox"/> class.
 		/// </summary>
 		public RenderInputComboBox()
-			: this(null)
+			: this((C1PrintDocument)null)
 		{
 		}
 
@@ -132,7 +132,7 @@ namespace C1.FenleVel
 		/// </summary>
 		/// <param name="items">The items of the combo box.</param>
 		public RenderInputComboBox(params string[] items)
-			: this(null, items)
+			: this((C1PrintDocument)null, items)
 		{
 		}
 

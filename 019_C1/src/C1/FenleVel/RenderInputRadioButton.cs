@@ -53,7 +53,7 @@ namespace C1.FenleVel
 		/// Initializes a new instance of the <see cref="RenderInputRadioButton"/> class.
 		/// </summary>
 		public RenderInputRadioButton()
-			: this(null)
+			: this((C1PrintDocument)null)
 		{
 		}
 
@@ -62,7 +62,7 @@ namespace C1.FenleVel
 		/// </summary>
 		/// <param name="text">The text of the radio button.</param>
 		public RenderInputRadioButton(string text)
-			: this(null, text)
+			: this((C1PrintDocument)null, text)
 		{
 		}
 
@@ -72,7 +72,7 @@ namespace C1.FenleVel
 		/// <param name="name">The name of the radio button.</param>
 		/// <param name="text">The text of the radio button.</param>
 		public RenderInputRadioButton(string name, string text)
-			: this(null, name, text)
+			: this((C1PrintDocument)null, name, text)
 		{
 		}
 
@@ -83,7 +83,7 @@ namespace C1.FenleVel
 		/// <param name="text">The text of the radio button.</param>
 		/// <param name="groupIndex">The group index of the radio button.</param>
 		public RenderInputRadioButton(string name, string text, int groupIndex)
-			: this(null, name, text, groupIndex)
+			: this((C1PrintDocument)null, name, text, groupIndex)
 		{
 		}
 
@@ -93,7 +93,7 @@ namespace C1.FenleVel
 		/// <param name="text">The text of the radio button.</param>
 		/// <param name="groupIndex">The group index of the radio button.</param>
 		public RenderInputRadioButton(string text, int groupIndex)
-			: this(null, text, groupIndex)
+			: this((C1PrintDocument)null, text, groupIndex)
 		{
 		}
 
@@ -336,7 +336,7 @@ namespace C1.FenleVel
 		/// </summary>
 		protected override Type GetControlType()
 		{
-			return typeof(CheckBoxControl);
+			return typeof(RadioButtonControl);
 		}
 
 		/// <summary>
@@ -347,13 +347,13 @@ namespace C1.FenleVel
 		protected override void InitControl(Control control, IScriptContext context)
 		{
 			base.InitControl(control, context);
-			CheckBoxControl c = control as CheckBoxControl;
+			RadioButtonControl c = control as RadioButtonControl;
 			if (c != null)
 			{
-				c.ReadOnly = this.ReadOnly;
+				c.AutoCheckSuppressed = this.ReadOnly;
 				c.Checked = this.Checked;
 				c.CheckAlign = _checkAlign;
-				c.GroupIndex = _groupIndex;
+				c.SelectedIndex = _groupIndex;
 			}
 		}
 
@@ -395,7 +395,7 @@ namespace C1.FenleVel
 			{
 				// The size depends on both the text alignment and the check mark position, so
 				// changing CheckAlign can change the auto size.
-				Size desiredSize = CheckBoxControl.CalcDesiredSize(this.Text, (Font)font, this.TextAlign, _checkAlign);
+				Size desiredSize = RadioButtonControl.MeasureRadioSize(this.Text, (Font)font, this.TextAlign, _checkAlign);
 				width = desiredSize.Width;
 				height = desiredSize.Height;
 			}

@@ -52,7 +52,7 @@ namespace C1.FenleVel
 		/// Initializes a new instance of the <see cref="RenderInputText"/> class.
 		/// </summary>
 		public RenderInputText()
-			: this(null)
+			: this((C1PrintDocument)null)
 		{
 		}
 
@@ -61,7 +61,7 @@ namespace C1.FenleVel
 		/// </summary>
 		/// <param name="text">Text.</param>
 		public RenderInputText(string text)
-			: this(null, text)
+			: this((C1PrintDocument)null, text)
 		{
 		}
 
@@ -309,7 +309,7 @@ namespace C1.FenleVel
 			{
 				// The size is measured from the current Text and font, so an empty text box gets
 				// only the size that CalcDesiredSize returns for "".
-				Size desiredSize = TextBoxControl.CalcDesiredSize(this.Text, (Font)font, this.BorderVisible);
+				Size desiredSize = TextBoxControl.MeasureTextBox(this.Text, (Font)font, this.BorderVisible);
 				width = desiredSize.Width;
 				height = desiredSize.Height;
 			}

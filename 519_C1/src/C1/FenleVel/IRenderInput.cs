@@ -1412,7 +1412,7 @@ namespace C1.FenleVel
 			// button text and font only.
 			using (Style.FontRef font = Style.GetFont(context))
 			{
-				Size size = ButtonControl.GetAutoSize(Text, (Font)font);
+				Size size = ButtonControl.MeasureTextSize(Text, (Font)font);
 				width = size.Width;
 				height = size.Height;
 			}
@@ -1850,7 +1850,7 @@ namespace C1.FenleVel
 			CheckBoxControl cb = control as CheckBoxControl;
 			if (cb != null)
 			{
-				cb.ReadOnly = ReadOnly;
+				cb.SuppressClickToggle = ReadOnly;
 				cb.Checked = Checked;
 				cb.CheckAlign = _checkAlign;
                 cb.CheckMarkStyle = _checkMarkStyle;
@@ -1879,7 +1879,7 @@ namespace C1.FenleVel
 			using (Style.FontRef font = Style.GetFont(context))
 			{
 				// The size depends on the text, font and both the text and check alignments.
-				Size size = CheckBoxControl.GetAutoSize(Text, (Font)font, TextAlign, _checkAlign);
+				Size size = CheckBoxControl.MeasureTextSize(Text, (Font)font, TextAlign, _checkAlign);
 				width = size.Width;
 				height = size.Height;
 			}
