@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.Drawing;
 using System.ComponentModel;
 using C1.FenleVel.Serialization;
-using C1.Util.Internal;
 
 namespace C1.FenleVel
 {

@@ -310,7 +310,7 @@ namespace C1.TalleRen
                     else
                     {
                         // NOTE: overloaded FindLineBreak(string, wwr, from, ref to)
-                        C1TextBase.FindLineBreak(fsr.Text, WordWrapMode.Normal, from, ref pos);
+                        TextLayoutBase.FindWrapPosition(fsr.Text, WordWrapMode.Normal, from, ref pos);
                         end = pos;
                     }
                 }

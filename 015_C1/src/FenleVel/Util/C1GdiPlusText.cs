@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using C1.FenleVel.Util.Win;
 using WinWin32 = C1.Util.Win.Win32;
 
 namespace C1.FenleVel.Util
@@ -1622,11 +1621,11 @@ namespace C1.FenleVel.Util
 							// handle change in hyperlink (end+start)
 							if (priorHyperlink != null)
 							{
-								HyperlinksHelper.EndWriteHyperlinkToMetafile(graphics);
+								GdiHyperlinkWriter.WriteEndMarker(graphics);
 							}
 							if (range.Item.Hyperlink != null)
 							{
-								HyperlinksHelper.BeginWriteHyperlinkToMetafile(graphics, range.Item.Hyperlink, System.Drawing.Rectangle.Empty);
+								GdiHyperlinkWriter.DrawHyperlinkToHdc(graphics, range.Item.Hyperlink, null, System.Drawing.Rectangle.Empty);
 							}
 							priorHyperlink = range.Item.Hyperlink;
 						}
@@ -1682,7 +1681,7 @@ namespace C1.FenleVel.Util
                 }
                 if (priorHyperlinkRef != null)
                 {
-                    HyperlinksHelper.EndWriteHyperlinkToMetafile(graphics);
+                    GdiHyperlinkWriter.WriteEndMarker(graphics);
                 }
 			}
 		}
