@@ -72,6 +72,7 @@ namespace C1.FenleVel
 
 	internal interface IRenderTextFragment
 	{
+		bool VerticalText { get; }
 		int FirstCharIndex { get; set; }
 		int Length { get; set; }
 		bool IsNewParagraph { get; set; }

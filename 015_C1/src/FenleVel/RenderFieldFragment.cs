@@ -66,6 +66,8 @@ namespace C1.FenleVel
             }
         }
 
+        bool IRenderTextFragment.VerticalText { get { return false; } }
+
         bool IRenderTextFragment.IsLinesVertical
         {
             get

@@ -21,8 +21,7 @@ namespace C1.FenleVel
 
         private static bool IsVerticalText(RenderFragment fragment)
         {
-            RenderTextBase text = fragment.RenderObject as RenderTextBase;
-            return text != null && text.IsVerticalText();
+            return ((IRenderTextFragment)fragment).VerticalText;
         }
 
         private static bool HasText(RenderFragment fragment)
