@@ -75,7 +75,7 @@ namespace C1.FenleVel
 					s = (string)val;
 				else
 					s = this.RenderObject.Text;
-				bc.Text = Document.ScriptEngine.Format(s, this);
+				bc.Text = Document.ScriptEngine.Format(s, this, true);
 				Color cor = (Color)this.RenderObject.Style.GetPropValue(StyleNameEnum.BarCodeColor, this);
 				// Black is drawn as a near-black colour instead of pure black, so the stored style
 				// colour is never passed to the barcode as exact black.
@@ -410,8 +410,8 @@ namespace C1.FenleVel
                 return null;
 			// Char regions come relative to the text layout; moving by DrawInner and clipping to
 			// the inner area drops parts of characters outside the fragment.
-			reg.Translate(DrawInner.Left, DrawInner.Top);
-			reg.Intersect(new RectangleF(0, 0, InnerWidth, InnerHeight));
+			reg.Translate((float)DrawInner.Left, (float)DrawInner.Top);
+			reg.Intersect(new RectangleF(0, 0, (float)InnerWidth, (float)InnerHeight));
             return reg;
 		}
 
@@ -453,7 +453,7 @@ namespace C1.FenleVel
                     // areas of other fragments are placed using this fragment's parent chain.
                     do
                     {
-                        area.Region.Translate(rf.Bounds.Left + rf.InnerLeft, rf.Bounds.Top + rf.InnerTop);
+                        area.Region.Translate((float)(rf.Bounds.Left + rf.InnerLeft), (float)(rf.Bounds.Top + rf.InnerTop));
                         rf = rf.Parent;
                     } while (rf != null);
                     hi.Areas.Add(area);
@@ -707,7 +707,7 @@ namespace C1.FenleVel
 
             // Formatting runs after the substring is taken, so script expansion applies only to
             // this fragment's slice of the text.
-            string formattedText = Document.ScriptEngine.Format(renderedText, this);
+            string formattedText = Document.ScriptEngine.Format(renderedText, this, true);
             C1LinkTarget linkTarget = RenderObject.GetLinkTarget(this);
             c1Text.AddText(Document, formattedText, RenderObject.Style, null, int.MinValue, RenderObject.Hyperlink, linkTarget, drawing);
 		}
@@ -855,7 +855,7 @@ namespace C1.FenleVel
 				// from and length count characters of the rendered text; the formatted result may
 				// differ in length.
 				string text = pt.GetRenderedText().Substring(from, length);
-				text = Document.ScriptEngine.Format(text, new ParagraphObject.ScriptContext(pt, this));
+				text = Document.ScriptEngine.Format(text, new ParagraphObject.ScriptContext(pt, this), true);
                 c1Text.AddText(Document, text, obj.Style, null, int.MinValue, obj.Hyperlink, linkTarget, drawing);
 				return;
 			}
@@ -949,7 +949,7 @@ namespace C1.FenleVel
 				Dictionary<RenderFragment, C1TextBase> c1Texts = new Dictionary<RenderFragment, C1TextBase>();
 				try
 				{
-					foreach (var o in RenderObject.Content)
+					foreach (ParagraphObject o in RenderObject.Content)
 					{
 						int charCount;
 						ParagraphText pt = o as ParagraphText;
@@ -986,7 +986,7 @@ namespace C1.FenleVel
 				try
 				{
 					int pos = 0;
-					foreach (var o in RenderObject.Content)
+					foreach (ParagraphObject o in RenderObject.Content)
 					{
 						int charCount;
 						ParagraphText pt2 = o as ParagraphText;
