@@ -3,7 +3,9 @@
 // blanks count in a line's extent (MeasureTrailingSpaces), whether a paragraph's last line and the lines that
 // end at a line break are justified (JustifyLastLine, JustifyEndOfLines), the wrap rule (the Unicode rule:
 // 015's Style has no break-anywhere setting), right-to-left reading (015's Style has none: left to right),
-// the angle, the characters' horizontal scale in percent (CharWidth), the hyperlink states' attributes, the font (019's input fields).
+// the angle, the characters' horizontal scale in percent (CharWidth), the hyperlink states' attributes; the font
+// (019's input fields), the paddings and spacings as absolute lengths (519's RTF exporter), the flow alignments
+// (018's document), whether a shape is filled (017's polygon).
 // Written from those callers. Compiled only with -p:TryCore=1.
 using C1.FenleVel.Scripting;
 
@@ -41,5 +43,33 @@ namespace C1.FenleVel
 
         /// <summary>The style's font (disposed with the reference where the style made it).</summary>
         internal FontRef GetFont(IScriptContext context) { return GetFont(); }
+
+        /// <summary>A padding or spacing as an absolute length: its value where it is one, else none (a length
+        /// only the layout resolves, against a box, counts as none here).</summary>
+        private LengthAbs GetAbsLength(int propKey)
+        {
+            LengthAbs length = GetPropValue(propKey) as LengthAbs;
+            return length ?? new LengthAbs(0, UnitTypeEnum.Point);
+        }
+
+        public LengthAbs GetPaddingLeft(IScriptContext context) { return GetAbsLength(c_propPaddingLeft); }
+
+        public LengthAbs GetPaddingTop(IScriptContext context) { return GetAbsLength(c_propPaddingTop); }
+
+        public LengthAbs GetPaddingRight(IScriptContext context) { return GetAbsLength(c_propPaddingRight); }
+
+        public LengthAbs GetPaddingBottom(IScriptContext context) { return GetAbsLength(c_propPaddingBottom); }
+
+        /// <summary>The space before the object (its top margin).</summary>
+        public LengthAbs GetSpacingTop(IScriptContext context) { return GetAbsLength(c_propSpacingTop); }
+
+        public LengthAbs GetSpacingBottom(IScriptContext context) { return GetAbsLength(c_propSpacingBottom); }
+
+        public FlowAlignEnum GetFlowAlign(IScriptContext context) { return FlowAlign; }
+
+        public FlowAlignEnum GetFlowAlignChildren(IScriptContext context) { return FlowAlignChildren; }
+
+        /// <summary>Whether a shape is filled (a fill colour or brush is set).</summary>
+        public bool IsHasShapeFill(IScriptContext context) { return IsShapeFillDefined(); }
     }
 }

@@ -155,7 +155,7 @@ namespace C1.FenleVel
             if (_control != null)
             {
                 // The capture takes the element's rotation angle from its style.
-                var image = GraphicsUtils.CaptureFromControl(_control, IntPtr.Zero, Style._GetRotationAngle(this), true, true);
+                var image = GraphicsUtils.CaptureFromControl(_control, IntPtr.Zero, Style.GetTextAngle(this), true, true);
                 if (image != null)
                     _imageLink.Image = image;
             }

@@ -461,7 +461,7 @@ namespace C1.FenleVel.Export
 		{
 			C1.Util.Font font = _rtf.CurrentFont;
 			if (null != style)
-				font = TorveRexDocument.ToFont(style.GetFontInfo(context).Font, 1.0f);
+				font = TorveRexDocument.ToFont(style.GetFont(context).Font, 1.0f);
 			RtfString res = new RtfString(str, font);
 
 			if (null != style && null != context)

@@ -1054,7 +1054,7 @@ namespace C1.FenleVel.Export
 
             style.WordWrap = s.GetWordWrap(sc);
 
-            style.Rotation = GetRotation(s.GetRotation(sc));
+            style.Rotation = GetRotation(s.GetTextAngle(sc));
 
             if (border)
                 SetBordersStyle(style, s, sc);
