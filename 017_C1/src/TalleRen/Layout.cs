@@ -1877,12 +1877,12 @@ namespace C1.TalleRen
 				}
 				public void ToStyle(Style style)
 				{
-					if (BorderStyle != BorderStyleEnum.None)
-						style.SetAllBorders(TalleRenUtils.BorderToLineDef(BorderWidthTw, BorderColor, BorderStyle));
-					if (PaddingLeft > 0) style.PaddingLeft = new C1.FenleVel.LengthAbs(PaddingLeft, UnitTypeEnum.Twip);
-					if (PaddingTop > 0) style.PaddingTop = new C1.FenleVel.LengthAbs(PaddingTop, UnitTypeEnum.Twip);;
-					if (PaddingRight > 0) style.PaddingRight = new C1.FenleVel.LengthAbs(PaddingRight, UnitTypeEnum.Twip);;
-					if (PaddingBottom > 0) style.PaddingBottom = new C1.FenleVel.LengthAbs(PaddingBottom, UnitTypeEnum.Twip);;
+					if (BorderStyle != BorderStyleEnum.Transparent)
+						style.Borders.All = TalleRenUtils.BorderToLineDef(BorderWidthTw, BorderColor.ToWpfColor(), BorderStyle, false);
+					if (PaddingLeft > 0) style.Padding.Left = new Unit(PaddingLeft, UnitTypeEnum.Twip);
+					if (PaddingTop > 0) style.Padding.Top = new Unit(PaddingTop, UnitTypeEnum.Twip);
+					if (PaddingRight > 0) style.Padding.Right = new Unit(PaddingRight, UnitTypeEnum.Twip);
+					if (PaddingBottom > 0) style.Padding.Bottom = new Unit(PaddingBottom, UnitTypeEnum.Twip);
 				}
 			}
 			internal struct TextStyleProps
