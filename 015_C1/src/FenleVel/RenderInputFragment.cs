@@ -57,13 +57,13 @@ namespace C1.FenleVel
 					bw.Write(bounds.Right);
 					bw.Write(bounds.Bottom);
 
-					bw.Write((int)RenderObject.AcrofieldInfoGetFieldType(this));
+					bw.Write((int)RenderObject.GetPdfFieldType(this));
 
-					bw.Write((int)RenderObject.AcrofieldInfoGetFlags(this));
+					bw.Write((int)RenderObject.GetPdfFieldFlags(this));
 					bw.Write((int)Document.FormsStyle);
 
-					bw.Write(ColorUtil.ColorToWinColor(RenderObject.Style.BackColor).ToArgb());
-					bw.Write(ColorUtil.ColorToWinColor(RenderObject.Style.TextColor).ToArgb());
+					bw.Write(Utils.FromWpfColor(RenderObject.Style.BackColor).ToArgb());
+					bw.Write(Utils.FromWpfColor(RenderObject.Style.TextColor).ToArgb());
 
 					WriteString(bw, RenderObject.Style.FontName);
 					bw.Write(RenderObject.Style.FontSize);
@@ -87,15 +87,15 @@ namespace C1.FenleVel
 					}
 					bw.Write((int)fs);
 
-					bw.Write((int)RenderObject.AcrofieldInfoGetValueAlingment(this));
+					bw.Write((int)RenderObject.GetTextAlignment(this));
 
 					// Maximum length is always written as zero here.
 					bw.Write(0);//Max Length;
-					bw.Write(RenderObject.AcrofieldInfoGetGroupIndex(this));
+					bw.Write(RenderObject.GetGroupIndexValue(this));
 
-					WriteString(bw, RenderObject.AcrofieldInfoGetValue(this));
+					WriteString(bw, RenderObject.GetFieldValue(this));
 					WriteString(bw, RenderObject.ToolTip);
-					WriteString(bw, RenderObject.AcrofieldInfoGetOtherInfo(this));
+					WriteString(bw, RenderObject.GetItemsText(this));
 					WriteString(bw, RenderObject.Name);
 
 					// Without input actions an empty string is written, keeping the record layout
@@ -130,7 +130,7 @@ namespace C1.FenleVel
 		{
 			int w = 0;
 			int h = 0;
-			RenderObject.GetAutoSize(ref w, ref h);
+			RenderObject.GetAutoSize(this, ref w, ref h);
 			width = Utils.ConvertUnits(w, UnitTypeEnum.Pixel, Document.ResolvedUnit, GraphicsUtils.ScreenDpiX, Document.CreationDpi);
 			height = Utils.ConvertUnits(h, UnitTypeEnum.Pixel, Document.ResolvedUnit, GraphicsUtils.ScreenDpiY, Document.CreationDpi);
 		}
@@ -179,7 +179,7 @@ namespace C1.FenleVel
                 graphics.ReleaseHdc();
             }
 
-            using (System.Windows.Forms.Control ctrl = RenderObject.CreateControl())
+            using (System.Windows.Forms.Control ctrl = RenderObject.CreateControl(this))
             {
                 if (ctrl is IScalableControl)
                 {

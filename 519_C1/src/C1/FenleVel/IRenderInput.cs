@@ -864,7 +864,7 @@ namespace C1.FenleVel
 	/// <summary>
 	/// Provides base functionality for render input objects.
 	/// </summary>
-	public abstract class RenderInputBase : RenderObject, IValueProvider
+	public abstract partial class RenderInputBase : RenderObject, IValueProvider
 	{
 		#region ** internal constants
 
