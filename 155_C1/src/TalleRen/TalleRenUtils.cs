@@ -23,7 +23,7 @@ namespace C1.TalleRen
         /// </summary>
         internal static C1.FenleVel.LineDef BorderToLineDef(double borderWidthTw, System.Windows.Media.Color borderColor, BorderStyleEnum borderStyle, bool useStandardPenStyles)
         {
-            if (borderWidthTw <= 0 || borderStyle == BorderStyleEnum.None)
+            if (borderWidthTw <= 0 || borderStyle == BorderStyleEnum.Transparent)
                 return null;
 
             switch (borderStyle)
@@ -32,32 +32,32 @@ namespace C1.TalleRen
                     // With standard pen styles the system dash pattern is used; otherwise a fixed
                     // pattern of dash and gap lengths, which a pen scales by its width.
                     if (useStandardPenStyles)
-                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), borderColor, System.Drawing.Drawing2D.DashStyle.Dash);
+                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), C1.FenleVel.Utils.FromWpfColor(borderColor), System.Drawing.Drawing2D.DashStyle.Dash);
                     else
-                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), borderColor, new float[] { 8.0f, 8.0f });
+                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), C1.FenleVel.Utils.FromWpfColor(borderColor), new float[] { 8.0f, 8.0f });
 
                 case BorderStyleEnum.DashDot:
                     if (useStandardPenStyles)
-                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), borderColor, System.Drawing.Drawing2D.DashStyle.DashDot);
+                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), C1.FenleVel.Utils.FromWpfColor(borderColor), System.Drawing.Drawing2D.DashStyle.DashDot);
                     else
-                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), borderColor, new float[] { 8.0f, 8.0f, 1.0f, 8.0f });
+                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), C1.FenleVel.Utils.FromWpfColor(borderColor), new float[] { 8.0f, 8.0f, 1.0f, 8.0f });
 
                 case BorderStyleEnum.DashDotDot:
                     if (useStandardPenStyles)
-                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), borderColor, System.Drawing.Drawing2D.DashStyle.DashDotDot);
+                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), C1.FenleVel.Utils.FromWpfColor(borderColor), System.Drawing.Drawing2D.DashStyle.DashDotDot);
                     else
-                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), borderColor, new float[] { 8.0f, 8.0f, 1.0f, 8.0f, 1.0f, 8.0f });
+                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), C1.FenleVel.Utils.FromWpfColor(borderColor), new float[] { 8.0f, 8.0f, 1.0f, 8.0f, 1.0f, 8.0f });
 
                 case BorderStyleEnum.Dot:
                     if (useStandardPenStyles)
-                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), borderColor, System.Drawing.Drawing2D.DashStyle.Dot);
+                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), C1.FenleVel.Utils.FromWpfColor(borderColor), System.Drawing.Drawing2D.DashStyle.Dot);
                     else
-                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), borderColor, new float[] { 1.0f, 6.0f });
+                        return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), C1.FenleVel.Utils.FromWpfColor(borderColor), new float[] { 1.0f, 6.0f });
 
                 // Any style not listed falls back to a solid line.
                 case BorderStyleEnum.Solid:
                 default:
-                    return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), borderColor);
+                    return new C1.FenleVel.LineDef(new C1.FenleVel.Unit(borderWidthTw, C1.FenleVel.UnitTypeEnum.Twip), C1.FenleVel.Utils.FromWpfColor(borderColor));
             }
         }
 
