@@ -2621,7 +2621,7 @@ namespace C1.FenleVel
 				}
 			}
 		}
-		private class BordersTemp : StyleTempObject, IBorders
+		private partial class BordersTemp : StyleTempObject, IBorders
 		{
 			private int		_left;
 			private int		_top;
@@ -2796,7 +2796,7 @@ namespace C1.FenleVel
 				}
 			}
 		}
-		private class GridLinesTemp : StyleTempObject, IGridLines
+		private partial class GridLinesTemp : StyleTempObject, IGridLines
 		{
 			private int		_left;
 			private int		_top;
