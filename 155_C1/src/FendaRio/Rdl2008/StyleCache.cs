@@ -142,7 +142,7 @@ namespace C1.FendaRio.Rdl2008
     {
       base.InitStyle(style);
 
-      style.BackColor = C1.FenleVel.Utils.ToWpfColor(BackgroundColor);
+      style.BackColor = C1.FenleVel.Utils.FromWpfColor(BackgroundColor);
       // An undefined image leaves every background-image property at its default, so tiling and
       // position are only set when there is an image.
       if (BackgroundImage.Defined)
@@ -417,7 +417,7 @@ namespace C1.FendaRio.Rdl2008
       base.InitStyle(style);
 
       style.Font = Utils.CreateFont(Font);
-      style.TextColor = C1.FenleVel.Utils.ToWpfColor(Color);
+      style.TextColor = C1.FenleVel.Utils.FromWpfColor(Color);
       Utils.SetTextAlign(style, TextAlign);
       Utils.SetStyleSize(style, C1.FenleVel.Style.StyleProps.PaddingLeft, Padding.Left);
       Utils.SetStyleSize(style, C1.FenleVel.Style.StyleProps.PaddingTop, Padding.Top);
@@ -759,7 +759,7 @@ namespace C1.FendaRio.Rdl2008
         break;
       }
 
-      return new C1.FenleVel.LineDef(width.ToUnit(), C1.FenleVel.Utils.ToWpfColor(color), ds);
+      return new C1.FenleVel.LineDef(width.ToUnit(), C1.FenleVel.Utils.FromWpfColor(color), ds);
     }
 
     public static System.Drawing.Font CreateFont(FontRec font)

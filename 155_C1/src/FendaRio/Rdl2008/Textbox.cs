@@ -453,7 +453,7 @@ namespace C1.FendaRio.Rdl2008
       public override void InitStyle(C1.FenleVel.Style style)
       {
         style.Font = Utils.CreateFont(Font);
-        style.TextColor = C1.FenleVel.Utils.ToWpfColor(Color);
+        style.TextColor = C1.FenleVel.Utils.FromWpfColor(Color);
       }
 
       #endregion Overrides

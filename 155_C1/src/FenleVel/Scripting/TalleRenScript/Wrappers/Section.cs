@@ -244,18 +244,18 @@ namespace C1.FenleVel.Scripting.TalleRenScript.Wrappers
 		{
 			get
 			{
-				return _renderSection.Style.GetBackColor(null);
+				return C1.FenleVel.Utils.ToWpfColor(_renderSection.Style.GetBackColor(null));
 			}
 			set
 			{
-				_renderSection.Style.BackColor = value;
+				_renderSection.Style.BackColor = C1.FenleVel.Utils.FromWpfColor(value);
 
 				RenderSection ars = AdditionalSection;
 				if (ars != null)
-					ars.Style.BackColor = value;
+					ars.Style.BackColor = C1.FenleVel.Utils.FromWpfColor(value);
 
 				if (_renderFragment != null)
-					_renderFragment.RenderObject.Style.BackColor = value;
+					_renderFragment.RenderObject.Style.BackColor = C1.FenleVel.Utils.FromWpfColor(value);
 			}
 		}
 	}
