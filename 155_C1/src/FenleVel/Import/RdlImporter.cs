@@ -1442,13 +1442,13 @@ namespace C1.FenleVel.Import
             {
                 return null;
             }
-            Color color = GetColor(border.Color, Utils.BlackColor);
+            Color color = GetColor(border.Color, Utils.BlackColor.ToWpfColor());
             // "Double" has no matching dash style and is drawn as a single solid line.
             DashStyle dashStyle = (DashStyle)GetEnum(border.Style, DashStyle.Solid,
                 "Dotted", DashStyle.Dot, "Dashed", DashStyle.Dash, "Solid", DashStyle.Solid,
                 "Double", DashStyle.Solid, "DashDot", DashStyle.DashDot, "DashDotDot", DashStyle.DashDotDot);
             // A border without a width is drawn 1 pt wide.
-            return new LineDef(GetSize(border.Width, new LengthAbs(1.0, UnitTypeEnum.Point)), color, dashStyle);
+            return new LineDef(GetSize(border.Width, new LengthAbs(1.0, UnitTypeEnum.Point)), color.FromWpfColor(), dashStyle);
         }
 
         private void SetBorder(Style style, int styleProp, Border border)
@@ -1494,17 +1494,17 @@ namespace C1.FenleVel.Import
             // With a hatch set, only the plain background colour is used.
             if (backgroundHatchType != null && backgroundHatchType != "Default" && backgroundHatchType != "None")
             {
-                SetStyleColor(style, StylePropBackColor, styleNode, "BackgroundColor", Utils.TransparentColor);
+                SetStyleColor(style, StylePropBackColor, styleNode, "BackgroundColor", Utils.TransparentColor.ToWpfColor());
                 return;
             }
             string backgroundGradientType = GetString(styleNode, "BackgroundGradientType", null);
             if (backgroundGradientType != null && backgroundGradientType != "Default" && backgroundGradientType != "None")
             {
-                Color backgroundColor = GetColor(styleNode, "BackgroundColor", Utils.TransparentColor);
-                Color backgroundGradientEndColor = GetColor(styleNode, "BackgroundGradientEndColor", Utils.TransparentColor);
+                Color backgroundColor = GetColor(styleNode, "BackgroundColor", Utils.TransparentColor.ToWpfColor());
+                Color backgroundGradientEndColor = GetColor(styleNode, "BackgroundGradientEndColor", Utils.TransparentColor.ToWpfColor());
                 // A gradient between two transparent colours would draw nothing, so no brush is
                 // set.
-                if (Utils.IsColorTransparent(backgroundColor) && Utils.IsColorTransparent(backgroundGradientEndColor))
+                if (Utils.IsColorTransparent(backgroundColor.FromWpfColor()) && Utils.IsColorTransparent(backgroundGradientEndColor.FromWpfColor()))
                 {
                     return;
                 }
@@ -1516,7 +1516,7 @@ namespace C1.FenleVel.Import
                     new LinearGradientBrush(backgroundColor, backgroundGradientEndColor, angle));
                 return;
             }
-            SetStyleColor(style, StylePropBackColor, styleNode, "BackgroundColor", Utils.TransparentColor);
+            SetStyleColor(style, StylePropBackColor, styleNode, "BackgroundColor", Utils.TransparentColor.ToWpfColor());
         }
 
         private void LoadBackgroundImage(Style style, XmlNode styleNode)
@@ -1757,7 +1757,7 @@ namespace C1.FenleVel.Import
             LoadBackground(style, prop);
             LoadBackgroundImage(style, prop);
             LoadFont(style, prop);
-            SetStyleColor(style, StylePropForeColor, prop, "Color", Utils.BlackColor);
+            SetStyleColor(style, StylePropForeColor, prop, "Color", Utils.BlackColor.ToWpfColor());
             SetStyleProp(style, StylePropPaddingLeft, GetSize(prop, "PaddingLeft", null));
             SetStyleProp(style, StylePropPaddingTop, GetSize(prop, "PaddingTop", null));
             SetStyleProp(style, StylePropPaddingRight, GetSize(prop, "PaddingRight", null));
