@@ -143,7 +143,7 @@ namespace C1.FenleVel
 		internal Style(IStyleOwner owner) : this()
 		{
 			_owner = owner;
-			_owner.Style.Children.Add(this);
+			_owner.Style.Children.AppendInner(this);
 			Parent =  _owner.Style;
 			AmbientParent = _owner.Style;
 		}
@@ -172,7 +172,7 @@ namespace C1.FenleVel
 				string s = _props.Values[index] as string;
 				if (s == null)
 					return;
-				SetPropValue(c_propFont, EmbeddedFontCollection.BuildFont(_owner.EmbeddedFonts, s, null, null));
+				SetPropValue(c_propFont, EmbeddedFontCollection.ParseFont(_owner.EmbeddedFonts, s, null, null));
 			}
 		}
 
@@ -1337,7 +1337,7 @@ namespace C1.FenleVel
 				created = true;
 				// This needs an owner. An inline style without one fails here whenever a separate
 				// font part is set.
-				return EmbeddedFontCollection.BuildFont(_owner.EmbeddedFonts, name, size, fontStyle, GraphicsUnit.Point);
+				return EmbeddedFontCollection.CreateFont(_owner.EmbeddedFonts, name, size, fontStyle, GraphicsUnit.Point);
 			}
 			else
 				return itemFont;
@@ -1570,7 +1570,7 @@ namespace C1.FenleVel
 				StyleCollection styleCollection = (StyleCollection)GetPropValue(c_propChildren, null);
 				if (styleCollection == null)
 				{
-					styleCollection = new StyleCollection(_owner);
+					styleCollection = new StyleCollection(this);
 					SetPropValue(c_propChildren, styleCollection);
 				}
 				return styleCollection;
