@@ -238,7 +238,7 @@ internal class ImageCollector
 
 	private void CollectStyleImage(Style style, IScriptContext scriptContext, int pageIndex)
 	{
-		DictionaryImageLink dictionaryImageLink = (DictionaryImageLink)style.m_p(26, scriptContext);
+		DictionaryImageLink dictionaryImageLink = (DictionaryImageLink)style.GetPropValue(Style.c_propBackgroundImage);
 		if (dictionaryImageLink != null)
 		{
 			AddImage(dictionaryImageLink.Image, dictionaryImageLink.ItemName, pageIndex);

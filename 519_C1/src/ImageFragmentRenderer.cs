@@ -11,7 +11,7 @@ internal class ImageFragmentRenderer : FragmentRenderer
 	{
 		RenderImageFragment renderImageFragment = (RenderImageFragment)fragment;
 		// Alignment is resolved against the fragment so that scripted style values apply.
-		ImageAlign imageAlign = renderImageFragment.RenderObject.Style.m_ac(renderImageFragment);
+		ImageAlign imageAlign = renderImageFragment.RenderObject.Style.GetFullLightWeightImageAlign(renderImageFragment);
 		context.m_m(bounds, renderImageFragment.RenderObject.Image, renderImageFragment.RenderObject.ImageName, imageAlign, null);
 		// Children of an image are rendered without a canvas.
 		RenderChildrenEmpty(bounds);

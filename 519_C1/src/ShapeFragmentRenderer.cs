@@ -40,7 +40,7 @@ internal abstract class ShapeFragmentRenderer : FragmentRenderer
 		bool flag = false;
 		if (closed)
 		{
-			System.Drawing.Color fillColor = fragment.RenderObject.Style.m_cd(fragment);
+			System.Drawing.Color fillColor = fragment.RenderObject.Style.GetShapeFillColor(fragment);
 			LineDef ld = fragment.RenderObject.Style.GetShapeLine(fragment);
 			// A solid fill colour takes precedence over a brush.
 			if (!Utils.IsColorEmpty(fillColor))
@@ -50,7 +50,7 @@ internal abstract class ShapeFragmentRenderer : FragmentRenderer
 			}
 			else
 			{
-				Brush brush = fragment.RenderObject.Style.m_cc(fragment);
+				Brush brush = fragment.RenderObject.Style.GetShapeFillBrush(fragment);
 				if (brush != null)
 				{
 					if (brush is LinearGradientBrush linearGradientBrush)

@@ -5,8 +5,10 @@
 // 015's Style has no break-anywhere setting), right-to-left reading (015's Style has none: left to right),
 // the angle, the characters' horizontal scale in percent (CharWidth), the hyperlink states' attributes; the font
 // (019's input fields), the paddings and spacings as absolute lengths (519's RTF exporter), the flow alignments
-// (018's document), whether a shape is filled (017's polygon).
+// (018's document), the shape's fill (017's polygon, 519's shape drawer), the image and background image
+// alignments as values and the background image (519's image drawer, XLS exporter and barcode helper).
 // Written from those callers. Compiled only with -p:TryCore=1.
+using System.Drawing;
 using C1.FenleVel.Scripting;
 
 namespace C1.FenleVel
@@ -71,5 +73,29 @@ namespace C1.FenleVel
 
         /// <summary>Whether a shape is filled (a fill colour or brush is set).</summary>
         public bool IsHasShapeFill(IScriptContext context) { return IsShapeFillDefined(); }
+
+        public Color GetShapeFillColor(IScriptContext context) { return ShapeFillColor; }
+
+        public Brush GetShapeFillBrush(IScriptContext context) { return ShapeFillBrush; }
+
+        /// <summary>The image alignment as a value (a copy of the style's settings, which later changes to the
+        /// style do not touch).</summary>
+        internal ImageAlign GetFullLightWeightImageAlign(IScriptContext context) { return ToImageAlign(ImageAlign); }
+
+        /// <summary>The background image's alignment as a value.</summary>
+        internal ImageAlign GetBackgroundImageLayout(IScriptContext context) { return ToImageAlign(BackgroundImageAlign); }
+
+        private static ImageAlign ToImageAlign(IImageAlign align)
+        {
+            return new ImageAlign(align.AlignHorz, align.AlignVert, align.StretchHorz, align.StretchVert,
+                align.KeepAspectRatio, align.TileHorz, align.TileVert);
+        }
+
+        /// <summary>The background image held for drawing (its Image null where the style has none).</summary>
+        internal DictionaryImageLink.ImageLinkData GetBackgroundImage(IScriptContext context)
+        {
+            DictionaryImageLink link = GetPropValue(c_propBackgroundImage) as DictionaryImageLink;
+            return link != null ? link.GetRef() : new DictionaryImageLink.ImageLinkData(null);
+        }
     }
 }

@@ -1034,7 +1034,7 @@ namespace C1.FenleVel.Export
                 }
             }
 
-            switch (s.GetAlignHorz(sc))
+            switch (s.GetTextAlignHorz(sc))
             {
                 case AlignHorzEnum.Left: style.AlignHorz = XLAlignHorz.Left; break;
                 case AlignHorzEnum.Center: style.AlignHorz = XLAlignHorz.Center; break;
@@ -1043,7 +1043,7 @@ namespace C1.FenleVel.Export
                 default: style.AlignHorz = XLAlignHorz.Left; break;
             }
 
-            switch (s.GetAlignVert(sc))
+            switch (s.GetTextAlignVert(sc))
             {
                 case AlignVertEnum.Top: style.AlignVert = XLAlignVert.Top; break;
                 case AlignVertEnum.Center: style.AlignVert = XLAlignVert.Center; break;
