@@ -140,6 +140,8 @@ namespace C1.FenleVel.Util
             renderer.ScriptContext = Context as IScriptContext;
             renderer.HorzAlignment = HorzAlign;
             renderer.VertAlignment = VertAlign;
+            // vertical text: turned a further 270 degrees, in a vertical font
+            renderer.Flipped = VerticalText;
             switch (LinesDirection)
             {
                 case LinesDirectionEnum.Vertical:
