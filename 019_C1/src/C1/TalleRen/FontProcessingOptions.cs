@@ -6,7 +6,7 @@ namespace C1.TalleRen
     /// <summary>
     /// Makes embedding actual fonts the default handling for report export.
     /// </summary>
-    internal override FenleVel.FontHandling DefaultFontHandling
+    internal override FenleVel.FontHandling DefFontHandling
     {
       get
       {
