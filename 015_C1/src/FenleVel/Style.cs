@@ -11,7 +11,6 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 
 using C1.FenleVel.Serialization;
-using C1.FenleVel.Internals;
 using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
@@ -129,11 +128,11 @@ namespace C1.FenleVel
 		/// </summary>
 		private int					_childCount;
 
-		private PropsHashtable		_props;
+		private StylePropsHashtable	_props;
 
 		internal Style()
 		{
-			_props = new PropsHashtable();
+			_props = new StylePropsHashtable();
 		}
 
 		/// <summary>
@@ -144,7 +143,7 @@ namespace C1.FenleVel
 		internal Style(IStyleOwner owner) : this()
 		{
 			_owner = owner;
-			_owner.Style.Children.Add(this);
+			_owner.Style.Children.AppendInner(this);
 			Parent =  _owner.Style;
 			AmbientParent = _owner.Style;
 		}
@@ -173,7 +172,7 @@ namespace C1.FenleVel
 				string s = _props.Values[index] as string;
 				if (s == null)
 					return;
-				SetPropValue(c_propFont, EmbeddedFontCollection.BuildFont(_owner.EmbeddedFonts, s, null, null));
+				SetPropValue(c_propFont, EmbeddedFontCollection.ParseFont(_owner.EmbeddedFonts, s, null, null));
 			}
 		}
 
@@ -1338,7 +1337,7 @@ namespace C1.FenleVel
 				created = true;
 				// This needs an owner. An inline style without one fails here whenever a separate
 				// font part is set.
-				return EmbeddedFontCollection.BuildFont(_owner.EmbeddedFonts, name, size, fontStyle, GraphicsUnit.Point);
+				return EmbeddedFontCollection.CreateFont(_owner.EmbeddedFonts, name, size, fontStyle, GraphicsUnit.Point);
 			}
 			else
 				return itemFont;
@@ -1470,7 +1469,7 @@ namespace C1.FenleVel
 		{
 			List<int> keys = new List<int>();
 			List<object> values = new List<object>();
-			BitVector128 newKeys = new BitVector128();
+			PropFlags newKeys = new PropFlags();
 
 			// Copy non inherited properties
 			if (source.Keys != null)
@@ -1571,7 +1570,7 @@ namespace C1.FenleVel
 				StyleCollection styleCollection = (StyleCollection)GetPropValue(c_propChildren, null);
 				if (styleCollection == null)
 				{
-					styleCollection = new StyleCollection(_owner);
+					styleCollection = new StyleCollection(this);
 					SetPropValue(c_propChildren, styleCollection);
 				}
 				return styleCollection;
@@ -2622,7 +2621,7 @@ namespace C1.FenleVel
 				}
 			}
 		}
-		private class BordersTemp : StyleTempObject, IBorders
+		private partial class BordersTemp : StyleTempObject, IBorders
 		{
 			private int		_left;
 			private int		_top;
@@ -2797,7 +2796,7 @@ namespace C1.FenleVel
 				}
 			}
 		}
-		private class GridLinesTemp : StyleTempObject, IGridLines
+		private partial class GridLinesTemp : StyleTempObject, IGridLines
 		{
 			private int		_left;
 			private int		_top;

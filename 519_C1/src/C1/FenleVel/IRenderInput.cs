@@ -864,7 +864,7 @@ namespace C1.FenleVel
 	/// <summary>
 	/// Provides base functionality for render input objects.
 	/// </summary>
-	public abstract class RenderInputBase : RenderObject, IValueProvider
+	public abstract partial class RenderInputBase : RenderObject, IValueProvider
 	{
 		#region ** internal constants
 
@@ -1231,7 +1231,7 @@ namespace C1.FenleVel
 			// falls back to white for general input controls.
 			control.Font = (Font)Style.GetFont(context);
 			control.ForeColor = Utils.FromWpfColor(Style.GetColor(context));
-			Color color = Utils.FromWpfColor(Style.GetBackgroundColor(context));
+			Color color = Utils.FromWpfColor(Style.GetBackColor(context));
 			control.BackColor = (Utils.IsColorEmpty(color)) ? Color.White : color;
 			control.Cursor = Cursor;
 			
@@ -1410,9 +1410,9 @@ namespace C1.FenleVel
 		{
 			// The style font is disposed once the size has been measured. The size comes from the
 			// button text and font only.
-			using (Style.StyleFont font = Style.GetFont(context))
+			using (Style.FontRef font = Style.GetFont(context))
 			{
-				Size size = ButtonControl.GetAutoSize(Text, (Font)font);
+				Size size = ButtonControl.MeasureTextSize(Text, (Font)font);
 				width = size.Width;
 				height = size.Height;
 			}
@@ -1850,7 +1850,7 @@ namespace C1.FenleVel
 			CheckBoxControl cb = control as CheckBoxControl;
 			if (cb != null)
 			{
-				cb.ReadOnly = ReadOnly;
+				cb.SuppressClickToggle = ReadOnly;
 				cb.Checked = Checked;
 				cb.CheckAlign = _checkAlign;
                 cb.CheckMarkStyle = _checkMarkStyle;
@@ -1876,10 +1876,10 @@ namespace C1.FenleVel
 		}
 		public override void GetAutoSize(IScriptContext context, ref int width, ref int height)
 		{
-			using (Style.StyleFont font = Style.GetFont(context))
+			using (Style.FontRef font = Style.GetFont(context))
 			{
 				// The size depends on the text, font and both the text and check alignments.
-				Size size = CheckBoxControl.GetAutoSize(Text, (Font)font, TextAlign, _checkAlign);
+				Size size = CheckBoxControl.MeasureTextSize(Text, (Font)font, TextAlign, _checkAlign);
 				width = size.Width;
 				height = size.Height;
 			}
