@@ -136,38 +136,6 @@ namespace C1.FenleVel
         }
     }
 
-    /// <summary>How a box's borders are drawn where the box is split between pages or columns.</summary>
-    public enum BordersSplitMode
-    {
-        /// <summary>The borders at the split are not drawn.</summary>
-        None,
-        /// <summary>The borders are drawn at the split, with square corners.</summary>
-        Square,
-        /// <summary>The borders are drawn at the split, with the box's rounded corners.</summary>
-        Round,
-    }
-
-    public abstract partial class RenderObject
-    {
-        private BordersSplitMode _bordersSplitHorzMode = BordersSplitMode.None;
-        private BordersSplitMode _bordersSplitVertMode = BordersSplitMode.None;
-
-        /// <summary>How the borders are drawn where the object is split horizontally (between pages).</summary>
-        public BordersSplitMode BordersSplitHorzMode
-        {
-            get { return _bordersSplitHorzMode; }
-            set { _bordersSplitHorzMode = value; }
-        }
-
-        /// <summary>How the borders are drawn where the object is split vertically (between columns or
-        /// horizontal pages).</summary>
-        public BordersSplitMode BordersSplitVertMode
-        {
-            get { return _bordersSplitVertMode; }
-            set { _bordersSplitVertMode = value; }
-        }
-    }
-
     public abstract partial class RenderFragment
     {
         private OffsetsI ToPixels(OffsetsD offsets, float dpiX, float dpiY)
