@@ -3,6 +3,21 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.BeldaTor.Util;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.FlexReport.ScriptEngine;
+using C1.Win.FlexReport.Serialization;
+using Script = C1.Win.FlexReport.ScriptEngine.Script;
+// on Windows Forms a report's base folder is a path
+using StorageFolder = System.String;
+// text is measured through GDI+ on Windows Forms
+using C1DXTextMeasurementContext = C1.Win.BeldaTor.Util.C1GdiTextMeasurementContext;
+// a paragraph's run of text is the library's ParagraphText
+using RenderParagraphText = C1.Win.BeldaTor.ParagraphText;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.Document.Util;
@@ -11,8 +26,13 @@ using C1.Xaml.FlexReport.ScriptEngine;
 using C1.Xaml.FlexReport.Serialization;
 using Script = C1.Xaml.FlexReport.ScriptEngine.Script;
 using Windows.Storage;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
 	partial class BraneLia
 	{
@@ -428,10 +448,18 @@ namespace C1.Xaml.FlexReport
 			return new TextBrick(field) { RenderObject = para, RenderFragment = new RenderParagraphFragment(para) };
 		}
 
+#if WINFORMS
+		internal C1.Win.BeldaTor.BeldaTor RenderDocument { get { return MasterReport._renderContent.Document; } }
+#else
 		internal BeldaTor RenderDocument { get { return MasterReport._renderContent.Document; } }
+#endif
         internal List<C1Page> RenderPages { get { return MasterReport._renderContent.Pages; } }
 
+#if WINFORMS
+		internal C1.Win.FlexReport.ScriptEngine.ScriptEngine ScriptEngine { get { return _scriptEngine; } }
+#else
 		internal C1.Xaml.FlexReport.ScriptEngine.ScriptEngine ScriptEngine { get { return _scriptEngine; } }
+#endif
 
 		internal ReportScriptContext ScriptContext { get { return _scriptContext; } }
 
@@ -648,7 +676,11 @@ namespace C1.Xaml.FlexReport
 		}
 
 
+#if WINFORMS
+		protected override C1.Win.BeldaTor.ParameterCollection CreateParametersCollection()
+#else
 		protected override C1.Xaml.Document.ParameterCollection CreateParametersCollection()
+#endif
 		{
 			ReportParameterCollection result = new ReportParameterCollection();
 			result.Owner = this;
@@ -659,7 +691,11 @@ namespace C1.Xaml.FlexReport
 		{
 			base.Init();
 
+#if WINFORMS
+			_scriptEngine = new C1.Win.FlexReport.ScriptEngine.ScriptEngine();
+#else
 			_scriptEngine = new C1.Xaml.FlexReport.ScriptEngine.ScriptEngine();
+#endif
 
 			_scriptContext = new ReportScriptContext(this);
 
@@ -799,9 +835,17 @@ namespace C1.Xaml.FlexReport
 
         private string GetReportParameterDisplayText(object value, ParameterType parameterType, bool checkNull)
         {
+#if WINFORMS
+            if (checkNull && C1.Win.BeldaTor.Utils.IsNull(value))
+#else
             if (checkNull && C1.Xaml.Document.Utils.IsNull(value))
+#endif
             {
+#if WINFORMS
+                return C1.Win.BeldaTor.Strings.Null;
+#else
                 return C1.Xaml.Document.Strings.Parameter.Null;
+#endif
             }
 
             switch (parameterType)
@@ -810,13 +854,16 @@ namespace C1.Xaml.FlexReport
                     // "d" and "T" are the standard short date and long time formats, applied in
                     // the script culture.
                     return ScriptEngineContext.ValueToString(value, ScriptContext.Culture, "d");
+#if !WINFORMS // the Windows Forms library's parameters have no time-only type
                 case ParameterType.Time:
                     return ScriptEngineContext.ValueToString(value, ScriptContext.Culture, "T");
+#endif
                 default:
                     return ScriptEngineContext.ValueToString(value, ScriptContext.Culture);
             }
         }
 
+#if !WINFORMS // 371's BraneLia.cs
         internal override void InternalValidateParameters(List<ParameterValidationError> errors, IExecutionContext context)
         {
             // Each parameter's dependencies are queued ahead of it. Their errors are then already
@@ -870,20 +917,36 @@ namespace C1.Xaml.FlexReport
 
                     // An empty value on a non-nullable parameter is reported, and the remaining
                     // checks are skipped.
+#if WINFORMS
+                    if (C1.Win.BeldaTor.Utils.IsEmpty(p.Value) && !p.Nullable)
+#else
                     if (C1.Xaml.Document.Utils.IsEmpty(p.Value) && !p.Nullable)
+#endif
                     {
+#if WINFORMS
+                        ParameterValidationError pve = new ParameterValidationError(p, p.Value, string.Format(C1.Win.BeldaTor.Strings.Parameter.ParameterCanNotBeNull, p.Name));
+#else
                         ParameterValidationError pve = new ParameterValidationError(p, p.Value, string.Format(C1.Xaml.Document.Strings.Parameter.ParameterCanNotBeNull, p.Name));
+#endif
                         errors.Add(pve);
                         continue;
                     }
 
                     // This applies only to a single non-empty string value whose display text is
                     // empty.
+#if WINFORMS
+                    if (p.DataType == ParameterType.String && !p.AllowBlank && arr == null && !C1.Win.BeldaTor.Utils.IsEmpty(p.Value))
+#else
                     if (p.DataType == ParameterType.String && !p.AllowBlank && arr == null && !C1.Xaml.Document.Utils.IsEmpty(p.Value))
+#endif
                     {
                         if (string.IsNullOrEmpty(GetReportParameterDisplayText(p.Value, p.DataType, false)))
                         {
+#if WINFORMS
+                            ParameterValidationError pve = new ParameterValidationError(p, p.Value, string.Format(C1.Win.BeldaTor.Strings.Parameter.ParameterCanNotBeEmpty, p.Name));
+#else
                             ParameterValidationError pve = new ParameterValidationError(p, p.Value, string.Format(C1.Xaml.Document.Strings.Parameter.ParameterCanNotBeEmpty, p.Name));
+#endif
                             errors.Add(pve);
                             continue;
                         }
@@ -898,9 +961,17 @@ namespace C1.Xaml.FlexReport
                             {
                                 // An empty value on a nullable parameter passes even when it is
                                 // not among the allowed values.
+#if WINFORMS
+                                if (C1.Win.BeldaTor.Utils.IsEmpty(p.Value) && p.Nullable)
+#else
                                 if (C1.Xaml.Document.Utils.IsEmpty(p.Value) && p.Nullable)
+#endif
                                 {
+#if WINFORMS
+                                    p.DisplayText = C1.Win.BeldaTor.Strings.Parameter.Null;
+#else
                                     p.DisplayText = C1.Xaml.Document.Strings.Parameter.Null;
+#endif
                                 }
                                 else
                                 {
@@ -985,12 +1056,15 @@ namespace C1.Xaml.FlexReport
                 }
             }
         }
+#endif
 
+#if !WINFORMS // 371's BraneLia.cs
         internal void BeginGenerate()
         {
             // Each generation starts uncancelled.
             _cancel = false;
         }
+#endif
         #endregion
     }
 }

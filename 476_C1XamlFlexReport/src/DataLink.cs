@@ -1,4 +1,8 @@
+#if WINFORMS
+using C1.Win.BeldaTor;
+#else
 using C1.Xaml.Document;
+#endif
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,10 +11,16 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+#if !WINFORMS
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Interop;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// abstract base class for report data link completes the main work of reading, inserting, modifying,
@@ -197,16 +207,25 @@ namespace C1.Xaml.FlexReport
                 case ParameterType.Boolean:
                     return false;
                 case ParameterType.DateTime:
+#if !WINFORMS // the Windows Forms library's parameters have no time-only type
                 case ParameterType.Time:
+#endif
                     // DateTime.Now is read on every call, so each defaulted date can differ
                     // slightly.
                     return DateTime.Now;
                 // The boxed type chosen here (double, int, string) decides which branch of
                 // ParameterValueToString formats the default.
+#if WINFORMS // the Windows Forms library names its number types
+                case ParameterType.Double:
+                    return 0.0;
+                case ParameterType.Int32:
+                    return 0;
+#else
                 case ParameterType.Float:
                     return 0.0;
                 case ParameterType.Integer:
                     return 0;
+#endif
                 case ParameterType.String:
                     return string.Empty;
                 default:

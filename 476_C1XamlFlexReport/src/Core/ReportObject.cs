@@ -3,10 +3,19 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// The base class of the objects a report definition is made of: a name, the report it belongs to, a table of
@@ -47,6 +56,16 @@ namespace C1.Xaml.FlexReport
 
         /// <summary>The table of the properties the object saves.</summary>
         internal abstract IC1PropsTable GetPropsTable();
+
+#if WINFORMS
+        /// <summary>The text a C1Report (legacy) definition keeps with the object (its Tag element).</summary>
+        internal string _tag;
+
+        /// <summary>Reads the object from a C1Report (legacy) definition's node; each kind reads what it has.</summary>
+        internal virtual void Import(C1.Win.BeldaTor.Serialization.XmlNodeWrapperBase node)
+        {
+        }
+#endif
 
         /// <summary>Marks the report definition as changed.</summary>
         public virtual void OnPropertyChanged()

@@ -1,6 +1,10 @@
 // Written from its callers: the facade the report engine's messages come from (Strings.Name), over the
 // generated resource classes of this part; the Localization alias some files use names the same class.
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     using R = C1.Silverlight.FlexReport.Resources;
 
@@ -101,6 +105,7 @@ namespace C1.Xaml.FlexReport
     }
 }
 
+#if !WINFORMS // the Windows Forms report's files name C1.Win.Localization as Localization
 namespace C1.Xaml.FlexReport.Localization
 {
     /// <summary>The same messages under the Localization namespace.</summary>
@@ -108,3 +113,4 @@ namespace C1.Xaml.FlexReport.Localization
     {
     }
 }
+#endif
