@@ -15,17 +15,17 @@ namespace C1.FenleVel.Export
     using C1.FenleVel.Scripting;
     using ZenraFen;
     using C1.Win;
-    using C1.Win.Pdf;
     using C1.FenleVel.Export.Xls;
     // the newer Excel book's names for the line style and alignment enums 389 builds as ...Enum
     using XLLineStyle = C1.ZenraFen.XLLineStyleEnum;
     using XLAlignHorz = C1.ZenraFen.XLAlignHorzEnum;
     using XLAlignVert = C1.ZenraFen.XLAlignVertEnum;
+    using XLPattern = C1.ZenraFen.XLPatternEnum;
     using LongOperationEventArgs = C1.FenleVel.LongOperationEventArgs;
 
     #region Exporter
     /// <summary>Represents a Microsoft Excel book file exporter.</summary>
-    public class XlsExporter : ComplexExporter
+    public partial class XlsExporter : ComplexExporter
     {
         #region Constants
 
@@ -1000,7 +1000,7 @@ namespace C1.FenleVel.Export
             else
                 style = new ZenraFen.XLStyle(_xlsBook);
 
-            System.Drawing.Font f = s.GetFont(sc).RealFont;
+            System.Drawing.Font f = s.Font;
             style.ForeColor = Utils.FromWpfColor(s.GetColor(sc));
             // A style passed in keeps its font unless this style's font differs. A new style
             // always gets a font.
@@ -1011,8 +1011,8 @@ namespace C1.FenleVel.Export
                 int size = Math.Max((int)(f.Size + _fontScaling), 1);
                 XLFontScript script = XLFontScript.None;
                 XLUnderlineStyle u = f.Underline ? XLUnderlineStyle.Single : XLUnderlineStyle.None;
-                style.Font = new ZenraFen.XLFont(f.Name, size, f.Bold, f.Italic,
-                    f.Strikeout, script, u, style.ForeColor, f.GdiCharSet);
+                // 389's book keeps a cell's font as a GDI+ font (its colour is the style's ForeColor)
+                style.Font = new System.Drawing.Font(f.FontFamily, size, f.Style, GraphicsUnit.Point, f.GdiCharSet);
             }
             System.Drawing.Color bgColor = s.GetBackColor(sc);
             if (!Utils.IsColorEmpty(bgColor))
@@ -1034,7 +1034,7 @@ namespace C1.FenleVel.Export
                 }
             }
 
-            switch (s.GetAlignHorz(sc))
+            switch (s.GetTextAlignHorz(sc))
             {
                 case AlignHorzEnum.Left: style.AlignHorz = XLAlignHorz.Left; break;
                 case AlignHorzEnum.Center: style.AlignHorz = XLAlignHorz.Center; break;
@@ -1043,7 +1043,7 @@ namespace C1.FenleVel.Export
                 default: style.AlignHorz = XLAlignHorz.Left; break;
             }
 
-            switch (s.GetAlignVert(sc))
+            switch (s.GetTextAlignVert(sc))
             {
                 case AlignVertEnum.Top: style.AlignVert = XLAlignVert.Top; break;
                 case AlignVertEnum.Center: style.AlignVert = XLAlignVert.Center; break;
@@ -1054,7 +1054,7 @@ namespace C1.FenleVel.Export
 
             style.WordWrap = s.GetWordWrap(sc);
 
-            style.Rotation = GetRotation(s.GetRotation(sc));
+            style.Rotation = GetRotation(s.GetTextAngle(sc));
 
             if (border)
                 SetBordersStyle(style, s, sc);
@@ -1258,7 +1258,7 @@ namespace C1.FenleVel.Export
                             System.Drawing.Image img = ((ParagraphImage)po).Image;
                             cell.Value = img;
 
-                            System.Drawing.Font font = TorveRexDocument.FromFont(_outStyle.Font);
+                            System.Drawing.Font font = _outStyle.Font;
                             System.Drawing.SizeF spaceSize = CellGrid.MeasureString(" ", font);
 
                             System.Drawing.SizeF textSize = new System.Drawing.SizeF();
@@ -1367,11 +1367,10 @@ namespace C1.FenleVel.Export
                     _outStyle.ForeColor = Utils.FromWpfColor(((C1HyperlinkTextAttrs)attrs).ForeColor);
                     // Underline is applied again only when the font already has one. Because
                     // XLFont is immutable, a new font is built.
-                    if (((C1HyperlinkTextAttrs)attrs).Underline && _outStyle.Font.Underline != XLUnderlineStyle.None)
+                    if (((C1HyperlinkTextAttrs)attrs).Underline && _outStyle.Font.Underline)
                     {
-                        ZenraFen.XLFont old = _outStyle.Font;
-                        XLUnderlineStyle u = XLUnderlineStyle.Single;
-                        _outStyle.Font = new ZenraFen.XLFont(old.FontName, old.FontSize, old.Bold, old.Italic, old.Strikeout, old.Script, u, old.Color, old.CharSet);
+                        System.Drawing.Font old = _outStyle.Font;
+                        _outStyle.Font = new System.Drawing.Font(old, old.Style | FontStyle.Underline);
                     }
                 }
             }
@@ -1493,7 +1492,7 @@ namespace C1.FenleVel.Export
                         System.Drawing.Image img = ((RenderImage)(ro)).Image;
                         if (img != null)
                         {
-                            System.Drawing.SizeF size = TorveRexDocument.GetImageSizeInPoints(img);
+                            System.Drawing.SizeF size = GraphicsUtils.GetImageSize(img, UnitTypeEnum.Point, 0f, 0f);
                             System.Drawing.Size imgSize = new System.Drawing.Size((int)Math.Round(size.Width * 20), (int)Math.Round(size.Height * 20));
 
                             // draw image smaller the cell - reset width and height to the image size
@@ -2119,7 +2118,7 @@ namespace C1.FenleVel.Export
 
         private void BuildBodyAsWord(RenderObject rb)
         {
-            if (rb == null || rb.Visibility != Visibility.Visible)
+            if (rb == null || rb.Visibility != VisibilityEnum.Visible)
             {
                 return;
             }
@@ -2175,7 +2174,7 @@ namespace C1.FenleVel.Export
                 int tocPageNo = 1 + tocPageIndex;
                 // For printed pages the page number comes from the document, so page bookmarks
                 // match the preview numbering.
-                if (_printDocument != null && tocPageIndex < numPagesPrinted)
+                if (_printDocument != null && tocPageIndex < _printDocument.Pages.Count)
                     tocPageNo = _printDocument.Pages[tocPageIndex].PageNo;
 
                 String key = GetNewPageBookmark(tocPageNo, _pageCount);
@@ -3222,9 +3221,9 @@ namespace C1.FenleVel.Export
                 else if (lowerFormat.IndexOf("currency") > -1)
                     format = BuildCurrencyFormat(System.Globalization.NumberFormatInfo.CurrentInfo);
                 else if (lowerFormat.IndexOf("long date") > -1)
-                    format = ZenraFen.XLStyle.FormatDotNetToXL(System.Globalization.DateTimeFormatInfo.CurrentInfo.LongDatePattern, typeof(DateTime));
+                    format = ZenraFen.XLStyle.FormatDotNetToXL(System.Globalization.DateTimeFormatInfo.CurrentInfo.LongDatePattern);
                 else if (lowerFormat.IndexOf("date") > -1)
-                    format = ZenraFen.XLStyle.FormatDotNetToXL(System.Globalization.DateTimeFormatInfo.CurrentInfo.ShortDatePattern, typeof(DateTime));
+                    format = ZenraFen.XLStyle.FormatDotNetToXL(System.Globalization.DateTimeFormatInfo.CurrentInfo.ShortDatePattern);
                 else if (lowerFormat.IndexOf("#") == -1 && lowerFormat.IndexOf("0") == -1 &&
                     lowerFormat.IndexOf("mm") == -1)
                 {
@@ -3294,7 +3293,7 @@ namespace C1.FenleVel.Export
 
         private void GetTableRowColFromRenderObject(RenderObject ro, bool addEmpty = false)
         {
-            if (ro == null || ro.Visibility != Visibility.Visible)
+            if (ro == null || ro.Visibility != VisibilityEnum.Visible)
             {
                 return;
             }
@@ -3308,8 +3307,8 @@ namespace C1.FenleVel.Export
             }
             bool breakBefore, breakAfter;
             TableCell cell = GetParentCell(ro);
-            breakBefore = cell == null && ro.BreakBefore != BreakVariant.None;
-            breakAfter = cell == null && ro.BreakAfter != BreakVariant.None;
+            breakBefore = cell == null && ro.BreakBefore != BreakEnum.None;
+            breakAfter = cell == null && ro.BreakAfter != BreakEnum.None;
 
             if (ro is RenderArea)
             {
@@ -3455,24 +3454,24 @@ namespace C1.FenleVel.Export
                     {
                         case ImageAlignHorzEnum.Center:
                             if (footer)
-                                _xlsSheet.PrintSettings.FooterPictureCenter = ((RenderImage)ro).Image;
+                                _xlsSheet.PrintSettings.FooterPictureCenter = new ZenraFen.XLPictureShape(((RenderImage)ro).Image);
                             else
-                                _xlsSheet.PrintSettings.HeaderPictureCenter = ((RenderImage)ro).Image;
+                                _xlsSheet.PrintSettings.HeaderPictureCenter = new ZenraFen.XLPictureShape(((RenderImage)ro).Image);
                             return;
 
                         case ImageAlignHorzEnum.Right:
                             if (footer)
-                                _xlsSheet.PrintSettings.FooterPictureRight = ((RenderImage)ro).Image;
+                                _xlsSheet.PrintSettings.FooterPictureRight = new ZenraFen.XLPictureShape(((RenderImage)ro).Image);
                             else
-                                _xlsSheet.PrintSettings.HeaderPictureRight = ((RenderImage)ro).Image;
+                                _xlsSheet.PrintSettings.HeaderPictureRight = new ZenraFen.XLPictureShape(((RenderImage)ro).Image);
                             return;
                     }
                 }
 
                 if (footer)
-                    _xlsSheet.PrintSettings.FooterPictureLeft = ((RenderImage)ro).Image;
+                    _xlsSheet.PrintSettings.FooterPictureLeft = new ZenraFen.XLPictureShape(((RenderImage)ro).Image);
                 else
-                    _xlsSheet.PrintSettings.HeaderPictureLeft = ((RenderImage)ro).Image;
+                    _xlsSheet.PrintSettings.HeaderPictureLeft = new ZenraFen.XLPictureShape(((RenderImage)ro).Image);
             }
         }
 
@@ -3549,7 +3548,7 @@ namespace C1.FenleVel.Export
                 DrawFragment(g2, fr, new RectangleD(0, 0, iw, ih));
             }
 
-            _xlsSheet.PrintSettings.HeaderPictureCenter = bmp;
+            _xlsSheet.PrintSettings.HeaderPictureCenter = new ZenraFen.XLPictureShape(bmp);
         }
 
         private void CorrectColWidths(List<int> widthArray, int width, int dim)
@@ -3972,7 +3971,7 @@ namespace C1.FenleVel.Export
                                         }
                                     }
 
-                                    ZenraFen.XLPictureShape p = new ZenraFen.XLPictureShape(ToGcImage(img), newHorCorrection, newVertCorrection, toWidth, toHeight);
+                                    ZenraFen.XLPictureShape p = new ZenraFen.XLPictureShape(ToGcImage(img), new Rectangle(newHorCorrection, newVertCorrection, toWidth, toHeight));
                                     p.Column = c.Column;
                                     p.Row = c.Row;
                                     p.Hyperlink = c.Hyperlink;
@@ -4131,37 +4130,25 @@ namespace C1.FenleVel.Export
             }
         }
 
-        internal static GrapeCity.Documents.Drawing.Image ToGcImage(object img)
+        // 389's book takes its pictures as GDI+ images (the newer book's were GrapeCity images made through
+        // SvgRendering): an image as it is, else one read from bytes, a stream or a file.
+        internal static Image ToGcImage(object img)
         {
-            var xlImg = img as GrapeCity.Documents.Drawing.Image;
-            if (xlImg != null)
-                return xlImg;
-
             var baseImg = img as Image;
             if (baseImg != null)
-            {
-                using (var ms = new MemoryStream())
-                {
-                    baseImg.Save(ms, ImageFormat.Png);
-                    return C1.Util.SvgRendering.ToImage(ms.ToArray());
-                }
-            }
-
-            var ximg = img as GrapeCity.Documents.Drawing.IImage;
-            if (ximg != null)
-                return C1.Util.SvgRendering.ToImage(ximg);
+                return baseImg;
 
             var buff = img as byte[];
             if (buff != null && buff.Length > 0)
-                return C1.Util.SvgRendering.ToImage(buff);
+                return Image.FromStream(new MemoryStream(buff));
 
             var stream = img as Stream;
             if (stream != null)
-                return C1.Util.SvgRendering.ToImage(stream);
+                return Image.FromStream(stream);
 
             var url = img as string;
             if (url != null)
-                return C1.Util.SvgRendering.ToImage(url);
+                return Utils.LoadImage(url, null);
 
             return null;
         }
@@ -4225,7 +4212,7 @@ namespace C1.FenleVel.Export
 
         private void SetBookPageParams(ZenraFen.XLSheet xlsSheet, C1.FenleVel.C1PageSettings ps)
         {
-            xlsSheet.PrintSettings.PaperKind = (short)ps.PaperKind;
+            xlsSheet.PrintSettings.PaperKind = (System.Drawing.Printing.PaperKind)ps.PaperKind;
             xlsSheet.PrintSettings.Landscape = ps.Landscape;
             _page_width_tw = (int)Math.Round(1.0 * W2Twips(ps.Width, 0));
             _page_height_tw = (int)Math.Round(1.0 * W2Twips(ps.Height, 0));
@@ -4274,7 +4261,7 @@ namespace C1.FenleVel.Export
                 if (!_pagePerSheet &&
                     printDocument.Pages.Count > 1 &&
                     printDocument.Reflowable &&
-                    printDocument.DocumentOrigin != DocumentOriginEnum.TalleRen)
+                    printDocument.Origin != DocumentOriginEnum.TalleRen)
                 {
                     tmpDoc = printDocument;
                     printDocument = Utils.ClonePrintDocument(printDocument);
