@@ -65,7 +65,7 @@ namespace C1.TalleRen
 		private C1.ZenraFen.XLPictureShape BuildPictureShape(Image img, Field field, Size cellSize)
 		{
 			ContentAlignment alignment = ContentAlignment.TopLeft;
-			C1.ZenraFen.ImageScaling scale = C1.ZenraFen.ImageScaling.Clip;
+			C1.Framework.ImageScaling scale = C1.Framework.ImageScaling.Clip;
 			if (field.BarCode == BarCodeEnum.None)
 			{
 				switch (field.PictureAlign)
@@ -78,16 +78,16 @@ namespace C1.TalleRen
 					case PictureAlignEnum.RightBottom:	alignment = ContentAlignment.BottomRight;	break;
 					case PictureAlignEnum.RightMiddle:	alignment = ContentAlignment.MiddleRight;	break;
 					case PictureAlignEnum.RightTop:		alignment = ContentAlignment.TopRight;		break;
-					case PictureAlignEnum.Stretch:		scale = C1.ZenraFen.ImageScaling.Stretch;		break;
-					case PictureAlignEnum.Zoom:			scale = C1.ZenraFen.ImageScaling.Scale;		break;
+					case PictureAlignEnum.Stretch:		scale = C1.Framework.ImageScaling.Stretch;		break;
+					case PictureAlignEnum.Zoom:			scale = C1.Framework.ImageScaling.Scale;		break;
 				}
 				switch (field.PictureScale)
 				{
-					case PictureScaleEnum.Stretch:		scale = C1.ZenraFen.ImageScaling.Stretch;		break;
-					case PictureScaleEnum.Scale:		scale = C1.ZenraFen.ImageScaling.Scale;		break;
+					case PictureScaleEnum.Stretch:		scale = C1.Framework.ImageScaling.Stretch;		break;
+					case PictureScaleEnum.Scale:		scale = C1.Framework.ImageScaling.Scale;		break;
 				}
 			}
-			return new C1.ZenraFen.XLPictureShape(img, cellSize, alignment, scale);
+			return C1.FenleVel.Export.Xls.XlsPictures.InCell(img, cellSize, alignment, scale);
 		}
 		// merges a cell with adjacent empty cells if necessary
 		private void MergeCell(int row, int col, Rectangle rc)
@@ -220,7 +220,7 @@ namespace C1.TalleRen
 			else if (s.IndexOf("long time") > -1) fmt = "T";
 			else if (s.IndexOf("time") > -1) fmt = "t";
 			else if (s.IndexOf("number") > -1) fmt = string.Empty;
-			return C1.ZenraFen.XLStyle.FormatDotNetToXL(fmt, dataType);
+			return C1.ZenraFen.XLStyle.FormatDotNetToXL(fmt);
 		}
 
 		// determines the existing column offsets so they can be used to set column widths
@@ -365,7 +365,7 @@ namespace C1.TalleRen
 			_styles = new Hashtable();
 			_mergeCells = new Hashtable();
 			_book = new C1.ZenraFen.C1XLBook();
-			_book.CompatibilityMode = OpenXml ? C1.ZenraFen.CompatibilityMode.Excel2007 : C1.ZenraFen.CompatibilityMode.Biff8;
+			_book.CompatibilityMode = OpenXml ? C1.ZenraFen.CompatibilityMode.Excel2007 : C1.ZenraFen.CompatibilityMode.Excel2003;
 			_sheet = _book.Sheets[0];
 			// Only when a sheet name is given and the file exists is the workbook loaded, so the
 			// report is added as a new sheet. A sheet with the same name is replaced. If loading
@@ -378,7 +378,7 @@ namespace C1.TalleRen
 					_book.Load(_fileName);
 					if (_book.Sheets.Contains(_sheetName))
 					{
-						_book.Sheets.Remove(_sheetName);
+						_book.Sheets.Remove(_book.Sheets[_sheetName]);
 					}
 					_sheet = _book.Sheets.Add();
 				}

@@ -858,21 +858,21 @@ namespace C1.FenleVel.Export
 
         private void GetGridLines(Style style, out LineDef left, out LineDef top, out LineDef right, out LineDef bottom, out LineDef vert, out LineDef horz)
         {
-            left = (LineDef)style.GetPropValueNoDef(StylePropEnum.GridLinesLeftLine);
-            top = (LineDef)style.GetPropValueNoDef(StylePropEnum.GridLinesTopLine);
-            right = (LineDef)style.GetPropValueNoDef(StylePropEnum.GridLinesRightLine);
-            bottom = (LineDef)style.GetPropValueNoDef(StylePropEnum.GridLinesBottomLine);
-            vert = (LineDef)style.GetPropValueNoDef(StylePropEnum.GridLinesVerticalLine);
-            horz = (LineDef)style.GetPropValueNoDef(StylePropEnum.GridLinesHorizontalLine);
+            left = (LineDef)style.GetPropValueNoDef(Style.c_propGridLineLeft);
+            top = (LineDef)style.GetPropValueNoDef(Style.c_propGridLineTop);
+            right = (LineDef)style.GetPropValueNoDef(Style.c_propGridLineRight);
+            bottom = (LineDef)style.GetPropValueNoDef(Style.c_propGridLineBottom);
+            vert = (LineDef)style.GetPropValueNoDef(Style.c_propGridLineVert);
+            horz = (LineDef)style.GetPropValueNoDef(Style.c_propGridLineHorz);
 
             if (left == null)
-                left = (LineDef)style.GetPropValueNoDef(StylePropEnum.BordersLeftLine);
+                left = (LineDef)style.GetPropValueNoDef(Style.c_propBorderLeft);
             if (top == null)
-                top = (LineDef)style.GetPropValueNoDef(StylePropEnum.BordersTopLine);
+                top = (LineDef)style.GetPropValueNoDef(Style.c_propBorderTop);
             if (right == null)
-                right = (LineDef)style.GetPropValueNoDef(StylePropEnum.BordersRightLine);
+                right = (LineDef)style.GetPropValueNoDef(Style.c_propBorderRight);
             if (bottom == null)
-                bottom = (LineDef)style.GetPropValueNoDef(StylePropEnum.BordersBottomLine);
+                bottom = (LineDef)style.GetPropValueNoDef(Style.c_propBorderBottom);
         }
 
         private bool IsGridLines(Style style)

@@ -1,0 +1,81 @@
+// In no part: a picture placed in a cell by alignment and scaling, which the report's XLS filter (155's
+// TalleRen/XlsFilter.cs) asks of the Excel book's XLPictureShape(image, cellSize, alignment, scale); 389's book
+// (C1.ZenraFen) has only XLPictureShape(image, rectangle), so the placement is done here: the picture keeps its
+// size in twips (Clip), fills the cell (Stretch) or fits it keeping its proportions (Scale), is aligned in the cell,
+// and under Clip what falls outside the cell is cut off the image. Compiled only with -p:TryCore=1.
+using System;
+using System.Drawing;
+using ImageScaling = C1.Framework.ImageScaling;
+using XLPictureShape = C1.ZenraFen.XLPictureShape;
+
+namespace C1.FenleVel.Export.Xls
+{
+    internal static class XlsPictures
+    {
+        private const int TwipsPerInch = 1440;
+
+        /// <summary>A picture of <paramref name="image"/> in a cell of <paramref name="cellSize"/> twips.</summary>
+        internal static XLPictureShape InCell(Image image, Size cellSize, ContentAlignment alignment, ImageScaling scale)
+        {
+            if (image == null)
+                throw new ArgumentNullException("image");
+            float dpiX = image.HorizontalResolution > 0 ? image.HorizontalResolution : 96f;
+            float dpiY = image.VerticalResolution > 0 ? image.VerticalResolution : 96f;
+            Size size = new Size((int)Math.Round(image.Width * TwipsPerInch / dpiX), (int)Math.Round(image.Height * TwipsPerInch / dpiY));
+            switch (scale)
+            {
+                case ImageScaling.Stretch:
+                    size = cellSize;
+                    break;
+                case ImageScaling.Scale:
+                    if (size.Width > 0 && size.Height > 0)
+                    {
+                        double k = Math.Min((double)cellSize.Width / size.Width, (double)cellSize.Height / size.Height);
+                        size = new Size((int)Math.Round(size.Width * k), (int)Math.Round(size.Height * k));
+                    }
+                    break;
+            }
+
+            Rectangle rc = new Rectangle(Point.Empty, size);
+            switch (alignment)
+            {
+                case ContentAlignment.TopCenter: case ContentAlignment.MiddleCenter: case ContentAlignment.BottomCenter:
+                    rc.X = (cellSize.Width - size.Width) / 2;
+                    break;
+                case ContentAlignment.TopRight: case ContentAlignment.MiddleRight: case ContentAlignment.BottomRight:
+                    rc.X = cellSize.Width - size.Width;
+                    break;
+            }
+            switch (alignment)
+            {
+                case ContentAlignment.MiddleLeft: case ContentAlignment.MiddleCenter: case ContentAlignment.MiddleRight:
+                    rc.Y = (cellSize.Height - size.Height) / 2;
+                    break;
+                case ContentAlignment.BottomLeft: case ContentAlignment.BottomCenter: case ContentAlignment.BottomRight:
+                    rc.Y = cellSize.Height - size.Height;
+                    break;
+            }
+
+            if (scale == ImageScaling.Clip && rc.Width > 0 && rc.Height > 0)
+            {
+                Rectangle visible = Rectangle.Intersect(rc, new Rectangle(Point.Empty, cellSize));
+                if (visible != rc && visible.Width > 0 && visible.Height > 0)
+                {
+                    // the part of the image inside the cell, in the image's pixels
+                    Rectangle src = new Rectangle(
+                        (int)((long)(visible.X - rc.X) * image.Width / rc.Width),
+                        (int)((long)(visible.Y - rc.Y) * image.Height / rc.Height),
+                        Math.Max(1, (int)((long)visible.Width * image.Width / rc.Width)),
+                        Math.Max(1, (int)((long)visible.Height * image.Height / rc.Height)));
+                    Bitmap part = new Bitmap(src.Width, src.Height);
+                    part.SetResolution(dpiX, dpiY);
+                    using (Graphics g = Graphics.FromImage(part))
+                        g.DrawImage(image, new Rectangle(Point.Empty, src.Size), src, GraphicsUnit.Pixel);
+                    image = part;
+                    rc = visible;
+                }
+            }
+            return new XLPictureShape(image, rc);
+        }
+    }
+}
