@@ -3,7 +3,7 @@ using System.IO;
 using System.Drawing;
 using System.Drawing.Imaging;
 
-using C1.C1Zip;
+using C1.Zip;
 
 namespace C1.TalleRen
 {
@@ -83,7 +83,7 @@ namespace C1.TalleRen
 
 						stream.Flush();
 
-						using (Stream w = zip.OpenWriter(fileName, System.DateTime.Now, true))
+						using (Stream w = zip.Entries.OpenWriter(fileName, System.DateTime.Now, true))
 						{
 							// GetBuffer may be longer than the data, so only stream.Length bytes
 							// are written.

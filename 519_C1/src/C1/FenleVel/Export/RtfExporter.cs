@@ -18,7 +18,7 @@ namespace C1.FenleVel.Export
 	/// <summary>
 	/// Provides exporting functionality for Rich Text Format (RTF) files.
 	/// </summary>
-	public class RtfExporter : ComplexExporter
+	public partial class RtfExporter : ComplexExporter
 	{
 		const uint HyperlinkGroupStart = 2290614274u;
 		const uint HyperlinkGroupEnd = 2290614275u;
