@@ -804,7 +804,7 @@ namespace C1.FenleVel.Export
 			if (null == style)
 				return res;
 
-			ImageAlign ia = style.GetImageAlign(context);
+			IImageAlign ia = style.GetImageAlign(context);
 			switch (ia.AlignHorz)
 			{
 				case ImageAlignHorzEnum.Center:
@@ -1283,7 +1283,7 @@ namespace C1.FenleVel.Export
 			SetBordersToFilled(rtfTable, r.Style, rtfi);
 			try
 			{
-				LineDef borderLeftStyle = r.Style.LeftBorder(rtfi);
+				LineDef borderLeftStyle = r.Style.GetBorderLeft(rtfi);
 				Unit width;
 				if (null != borderLeftStyle)
 				{
@@ -1294,7 +1294,7 @@ namespace C1.FenleVel.Export
 						ls = (float)Convert(borderLeftStyle.Width, 0) / 2;
 				}
 
-				borderLeftStyle = r.Style.TopBorder(rtfi);
+				borderLeftStyle = r.Style.GetBorderTop(rtfi);
 				if (null != borderLeftStyle)
 				{
 					width = borderLeftStyle.Width;
@@ -1302,7 +1302,7 @@ namespace C1.FenleVel.Export
 						ts = (float)Convert(borderLeftStyle.Width, 0) / 2;
 				}
 
-				borderLeftStyle = r.Style.RightBorder(rtfi);
+				borderLeftStyle = r.Style.GetBorderRight(rtfi);
 				if (null != borderLeftStyle)
 				{
 					width = borderLeftStyle.Width;
@@ -1310,7 +1310,7 @@ namespace C1.FenleVel.Export
 						rs = (float)Convert(borderLeftStyle.Width, 0) / 2;
 				}
 
-				borderLeftStyle = r.Style.BottomBorder(rtfi);
+				borderLeftStyle = r.Style.GetBorderBottom(rtfi);
 				if (null != borderLeftStyle)
 				{
 					width = borderLeftStyle.Width;
