@@ -387,7 +387,7 @@ namespace C1.FenleVel
 			{
 				// Setting false selects ExportSimple, so the getter reports false for any handling
 				// other than EmbedFonts.
-				this.FontHandling = (value) ? FontHandling.EmbedFonts : FontHandling.ExportSimple;
+				this.FontHandling = (value) ? FontHandling.EmbedFonts : FontHandling.None;
 			}
 		}
 

@@ -317,7 +317,7 @@ namespace C1.FenleVel.Export
 					try
 					{
 						_hyperlink = C1Hyperlink.FromString(url);
-						doc.Hyperlink = ExtractUrl(_hyperlink);
+						doc.Hyperlink = GetLinkTarget(_hyperlink);
 					}
 					catch
 					{
@@ -378,7 +378,7 @@ namespace C1.FenleVel.Export
 			strb.Replace(replPrintedDateTime, "\u0003" + " " + "\u0004");
 			strb.Replace(replPageCount, "\u0002");
 			strb.Replace(replPageNo, "\u0001");
-			ProcessHyperlinkText(strb, hyperlink);
+			ReplaceFields(strb, hyperlink);
 
 			StringBuilder curStr = new StringBuilder();
 
@@ -990,7 +990,7 @@ namespace C1.FenleVel.Export
 			if (null == hyperlink)
 				return null;
 
-			string link = ExtractUrl(hyperlink);
+			string link = GetLinkTarget(hyperlink);
 			if (null != link && link.Length > 0)
 			{
 				C1HyperlinkTextAttrs attribs = style.GetHyperlinkAttrs(context) as C1HyperlinkTextAttrs;
@@ -1417,7 +1417,7 @@ namespace C1.FenleVel.Export
 							}
 							else
 							{
-								Style sellaRex = r.SellaRex(ri, ci);
+								Style sellaRex = r.GetSellaRex(ri, ci);
 								SetStyleToRtf(cell, sellaRex, rtfi);
 								bool written = false;
 								if (ComplexExporter.IsComplexSellaRex(sellaRex, rtfi) || IsComplexStyle(sellaRex, rtfi))
