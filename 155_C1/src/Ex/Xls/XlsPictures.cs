@@ -36,25 +36,11 @@ namespace C1.FenleVel.Export.Xls
                     break;
             }
 
-            Rectangle rc = new Rectangle(Point.Empty, size);
-            switch (alignment)
-            {
-                case ContentAlignment.TopCenter: case ContentAlignment.MiddleCenter: case ContentAlignment.BottomCenter:
-                    rc.X = (cellSize.Width - size.Width) / 2;
-                    break;
-                case ContentAlignment.TopRight: case ContentAlignment.MiddleRight: case ContentAlignment.BottomRight:
-                    rc.X = cellSize.Width - size.Width;
-                    break;
-            }
-            switch (alignment)
-            {
-                case ContentAlignment.MiddleLeft: case ContentAlignment.MiddleCenter: case ContentAlignment.MiddleRight:
-                    rc.Y = (cellSize.Height - size.Height) / 2;
-                    break;
-                case ContentAlignment.BottomLeft: case ContentAlignment.BottomCenter: case ContentAlignment.BottomRight:
-                    rc.Y = cellSize.Height - size.Height;
-                    break;
-            }
+            // ContentAlignment's flags: the centre column 0x222, the right one 0x444, the middle row 0x070, the bottom 0x700
+            Rectangle rc = new Rectangle(
+                Place(cellSize.Width, size.Width, alignment, 0x222, 0x444),
+                Place(cellSize.Height, size.Height, alignment, 0x070, 0x700),
+                size.Width, size.Height);
 
             if (scale == ImageScaling.Clip && rc.Width > 0 && rc.Height > 0)
             {
@@ -76,6 +62,16 @@ namespace C1.FenleVel.Export.Xls
                 }
             }
             return new XLPictureShape(image, rc);
+        }
+
+        /// <summary>Where a picture of <paramref name="size"/> starts in a cell of <paramref name="cell"/> along one
+        /// axis: centred, at the far end, else at the start.</summary>
+        private static int Place(int cell, int size, ContentAlignment alignment, int centerFlags, int farFlags)
+        {
+            int flags = (int)alignment;
+            if ((flags & centerFlags) != 0)
+                return (cell - size) / 2;
+            return (flags & farFlags) != 0 ? cell - size : 0;
         }
     }
 }
