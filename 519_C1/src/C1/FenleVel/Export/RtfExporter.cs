@@ -18,7 +18,7 @@ namespace C1.FenleVel.Export
 	/// <summary>
 	/// Provides exporting functionality for Rich Text Format (RTF) files.
 	/// </summary>
-	public class RtfExporter : ComplexExporter
+	public partial class RtfExporter : ComplexExporter
 	{
 		const uint HyperlinkGroupStart = 2290614274u;
 		const uint HyperlinkGroupEnd = 2290614275u;
@@ -317,7 +317,7 @@ namespace C1.FenleVel.Export
 					try
 					{
 						_hyperlink = C1Hyperlink.FromString(url);
-						doc.Hyperlink = ExtractUrl(_hyperlink);
+						doc.Hyperlink = GetLinkTarget(_hyperlink);
 					}
 					catch
 					{
@@ -378,7 +378,7 @@ namespace C1.FenleVel.Export
 			strb.Replace(replPrintedDateTime, "\u0003" + " " + "\u0004");
 			strb.Replace(replPageCount, "\u0002");
 			strb.Replace(replPageNo, "\u0001");
-			ProcessHyperlinkText(strb, hyperlink);
+			ReplaceFields(strb, hyperlink);
 
 			StringBuilder curStr = new StringBuilder();
 
@@ -804,7 +804,7 @@ namespace C1.FenleVel.Export
 			if (null == style)
 				return res;
 
-			ImageAlign ia = style.GetImageAlign(context);
+			IImageAlign ia = style.GetImageAlign(context);
 			switch (ia.AlignHorz)
 			{
 				case ImageAlignHorzEnum.Center:
@@ -990,7 +990,7 @@ namespace C1.FenleVel.Export
 			if (null == hyperlink)
 				return null;
 
-			string link = ExtractUrl(hyperlink);
+			string link = GetLinkTarget(hyperlink);
 			if (null != link && link.Length > 0)
 			{
 				C1HyperlinkTextAttrs attribs = style.GetHyperlinkAttrs(context) as C1HyperlinkTextAttrs;
@@ -1283,7 +1283,7 @@ namespace C1.FenleVel.Export
 			SetBordersToFilled(rtfTable, r.Style, rtfi);
 			try
 			{
-				LineDef borderLeftStyle = r.Style.LeftBorder(rtfi);
+				LineDef borderLeftStyle = r.Style.GetBorderLeft(rtfi);
 				Unit width;
 				if (null != borderLeftStyle)
 				{
@@ -1294,7 +1294,7 @@ namespace C1.FenleVel.Export
 						ls = (float)Convert(borderLeftStyle.Width, 0) / 2;
 				}
 
-				borderLeftStyle = r.Style.TopBorder(rtfi);
+				borderLeftStyle = r.Style.GetBorderTop(rtfi);
 				if (null != borderLeftStyle)
 				{
 					width = borderLeftStyle.Width;
@@ -1302,7 +1302,7 @@ namespace C1.FenleVel.Export
 						ts = (float)Convert(borderLeftStyle.Width, 0) / 2;
 				}
 
-				borderLeftStyle = r.Style.RightBorder(rtfi);
+				borderLeftStyle = r.Style.GetBorderRight(rtfi);
 				if (null != borderLeftStyle)
 				{
 					width = borderLeftStyle.Width;
@@ -1310,7 +1310,7 @@ namespace C1.FenleVel.Export
 						rs = (float)Convert(borderLeftStyle.Width, 0) / 2;
 				}
 
-				borderLeftStyle = r.Style.BottomBorder(rtfi);
+				borderLeftStyle = r.Style.GetBorderBottom(rtfi);
 				if (null != borderLeftStyle)
 				{
 					width = borderLeftStyle.Width;
@@ -1417,7 +1417,7 @@ namespace C1.FenleVel.Export
 							}
 							else
 							{
-								Style sellaRex = r.SellaRex(ri, ci);
+								Style sellaRex = r.GetSellaRex(ri, ci);
 								SetStyleToRtf(cell, sellaRex, rtfi);
 								bool written = false;
 								if (ComplexExporter.IsComplexSellaRex(sellaRex, rtfi) || IsComplexStyle(sellaRex, rtfi))
