@@ -5,3 +5,4 @@
 // part: the tests and the example start it as that class would.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("NetFx.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Examples")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.TalleRen.4")]
