@@ -7,18 +7,18 @@ using System.Collections;
 using System.Collections.Generic;
 using C1.Win;
 using C1.FenleVel.Scripting;
-using ElbeLio;
-using ElbeLio.Objects;
-using C1.Win.Pdf;
-using ElbeLioDocument = C1.Win.Word.ElbeLioDocument;
-using ContentAlignment = C1.Util.ContentAlignment;
+using C1.ElbeLio;
+using C1.ElbeLio.Objects;
+using C1.TorveRex;
+using ElbeLioDocument = C1.ElbeLio.ElbeLioDocument;
+using ContentAlignment = System.Drawing.ContentAlignment;
 
 namespace C1.FenleVel.Export
 {
 	/// <summary>
 	/// Provides exporting functionality for Rich Text Format (RTF) files.
 	/// </summary>
-	public class RtfExporter : ComplexExporter
+	public partial class RtfExporter : ComplexExporter
 	{
 		const uint HyperlinkGroupStart = 2290614274u;
 		const uint HyperlinkGroupEnd = 2290614275u;
@@ -398,7 +398,7 @@ namespace C1.FenleVel.Export
 						{
 							rtfStr.ForeColor = Utils.FromWpfColor(((C1HyperlinkTextAttrs)attribs).ForeColor);
 							if (((C1HyperlinkTextAttrs)attribs).Underline && !rtfStr.Font.Underline)
-								rtfStr.Font = new C1.Util.Font(rtfStr.Font, C1.Util.FontStyle.Underline);
+								rtfStr.Font = new Font(rtfStr.Font, FontStyle.Underline);
 						}
 					}
 
@@ -409,25 +409,25 @@ namespace C1.FenleVel.Export
 				if (strb[i] == '\u0001') // page field
 				{
 					RtfPageField field = new RtfPageField();
-					field.ValueText = rPage.ToString();
+					field.Value = rPage.ToString();
 					res.Add(field);
 				}
 				else if (strb[i] == '\u0002') // numpages field
 				{
 					RtfNumPagesField field = new RtfNumPagesField();
-					field.ValueText = rPagecount.ToString();
+					field.Value = rPagecount.ToString();
 					res.Add(field);
 				}
 				else if (strb[i] == '\u0003') // date field
 				{
 					RtfDateField field = new RtfDateField();
-					field.ValueText = DateTime.Now.ToShortDateString();
+					field.Value = DateTime.Now.ToShortDateString();
 					res.Add(field);
 				}
 				else if (strb[i] == '\u0004') // time field
 				{
 					RtfTimeField field = new RtfTimeField();
-					field.ValueText = DateTime.Now.ToShortTimeString();
+					field.Value = DateTime.Now.ToShortTimeString();
 					res.Add(field);
 				}
 				else if (strb[i] == '\r')
@@ -448,7 +448,7 @@ namespace C1.FenleVel.Export
 					{
 						rtfStr.ForeColor = Utils.FromWpfColor(((C1HyperlinkTextAttrs)attribs).ForeColor);
 						if (((C1HyperlinkTextAttrs)attribs).Underline && !rtfStr.Font.Underline)
-							rtfStr.Font = new C1.Util.Font(rtfStr.Font, C1.Util.FontStyle.Underline);
+							rtfStr.Font = new Font(rtfStr.Font, FontStyle.Underline);
 					}
 				}
 
@@ -459,9 +459,9 @@ namespace C1.FenleVel.Export
 
 		RtfString ConvertStyleToRtf(string str, Style style, IScriptContext context)
 		{
-			C1.Util.Font font = _rtf.CurrentFont;
+			Font font = _rtf.CurrentFont;
 			if (null != style)
-				font = TorveRexDocument.ToFont(style.GetFont(context).Font, 1.0f);
+				font = style.GetFont(context).Font;
 			RtfString res = new RtfString(str, font);
 
 			if (null != style && null != context)
@@ -541,8 +541,8 @@ namespace C1.FenleVel.Export
 				{
 					// A row only moves left, so the smallest positive X among the objects sharing
 					// the cell wins.
-					if (cell.Row.Left == 0 || x < cell.Row.Left)
-						cell.Row.Left = (float)x;
+					if (cell.Table.Indent == 0 || x < cell.Table.Indent)
+						cell.Table.Indent = (float)x;
 				}
 			}
 			if (!r.Height.IsAuto)
@@ -591,7 +591,7 @@ namespace C1.FenleVel.Export
 							((RtfString)child).ForeColor = Utils.FromWpfColor(((C1HyperlinkTextAttrs)attribs).ForeColor);
 					}
 					if (((C1HyperlinkTextAttrs)attribs).Underline && !res.Font.Underline)
-						res.Font = new C1.Util.Font(res.Font, C1.Util.FontStyle.Underline);
+						res.Font = new Font(res.Font, FontStyle.Underline);
 				}
 			}
 
@@ -694,9 +694,9 @@ namespace C1.FenleVel.Export
 			SetStyleToRtf(paragraph, style, context);
 			// Angles within 0.5 degrees of 90 or 270 are treated as vertical text.
 			if (Math.Abs(style.GetTextAngle(context) - 90) < 0.5)
-				paragraph.TextFlow = RtfTextFlow.Downward;
+				paragraph.TextFlow = RtfTextFlow.TopToBottom;
 			else if (Math.Abs(style.GetTextAngle(context) - 270) < 0.5)
-				paragraph.TextFlow = RtfTextFlow.Upward;
+				paragraph.TextFlow = RtfTextFlow.BottomToTop;
 
 			paragraph.WordWrap = style.GetWordWrap(context);
 
@@ -804,7 +804,7 @@ namespace C1.FenleVel.Export
 			if (null == style)
 				return res;
 
-			ImageAlign ia = style.GetImageAlign(context);
+			IImageAlign ia = style.GetImageAlign(context);
 			switch (ia.AlignHorz)
 			{
 				case ImageAlignHorzEnum.Center:
@@ -1121,7 +1121,7 @@ namespace C1.FenleVel.Export
 				// A width of -1 marks a missing width and is skipped. Sides that already have a
 				// border style keep it.
 				float w = (float)Convert(horz.Width, -1);
-				if (0 <= w && filled.LeftBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.LeftBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (horz.Color.A > 0)
 					{
@@ -1130,7 +1130,7 @@ namespace C1.FenleVel.Export
 						filled.LeftBorderWidth = w;
 					}
 				}
-				if (0 <= w && filled.RightBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.RightBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (horz.Color.A > 0)
 					{
@@ -1143,7 +1143,7 @@ namespace C1.FenleVel.Export
 			if (null != vert) // vertical border
 			{
 				float w = (float)Convert(vert.Width, -1);
-				if (0 <= w && filled.TopBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.TopBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (vert.Color.A > 0)
 					{
@@ -1152,7 +1152,7 @@ namespace C1.FenleVel.Export
 						filled.TopBorderWidth = w;
 					}
 				}
-				if (0 <= w && filled.BottomBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.BottomBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (vert.Color.A > 0)
 					{
@@ -1200,7 +1200,7 @@ namespace C1.FenleVel.Export
 			if (null != l) // left border
 			{
 				float w = (float)Convert(l.Width, -1);
-				if (0 <= w && filled.LeftBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.LeftBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (l.Color.A > 0)
 					{
@@ -1213,7 +1213,7 @@ namespace C1.FenleVel.Export
 			if (null != t) // top border
 			{
 				float w = (float)Convert(t.Width, -1);
-				if (0 <= w && filled.TopBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.TopBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (t.Color.A > 0)
 					{
@@ -1226,7 +1226,7 @@ namespace C1.FenleVel.Export
 			if (null != r) // right border
 			{
 				float w = (float)Convert(r.Width, -1);
-				if (0 <= w && filled.RightBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.RightBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (r.Color.A > 0)
 					{
@@ -1239,7 +1239,7 @@ namespace C1.FenleVel.Export
 			if (null != b) // bottom border
 			{
 				float w = (float)Convert(b.Width, -1);
-				if (0 <= w && filled.BottomBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.BottomBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (b.Color.A > 0)
 					{
@@ -1400,7 +1400,7 @@ namespace C1.FenleVel.Export
 						if (cell.IsVisible)
 						{
 							TableCell tableCell = r.Cells[ri, ci];
-							cell.SetMerged(tableCell.SpanRows, tableCell.SpanCols);
+							cell.SetMerged(tableCell.SpanRows, tableCell.SpanCols, true);
 							r.GetCellFragment(ci, ri, tableCell.SpanCols, tableCell.SpanRows, ref rtfi, ref bounds);
 
 							// A visible cell with no width is absorbed by widening the merge of
@@ -1412,12 +1412,12 @@ namespace C1.FenleVel.Export
 								{
 									RtfCell prevCell = row.Cells[ci - 1];
 									if (prevCell.IsVisible && ci + prevCell.MergedColumns < colCount)
-										prevCell.SetMerged(prevCell.MergedRows, prevCell.MergedColumns + 1);
+										prevCell.SetMerged(prevCell.MergedRows, prevCell.MergedColumns + 1, true);
 								}
 							}
 							else
 							{
-								Style sellaRex = r.SellaRex(ri, ci);
+								Style sellaRex = r.GetSellaRex(ri, ci);
 								SetStyleToRtf(cell, sellaRex, rtfi);
 								bool written = false;
 								if (ComplexExporter.IsComplexSellaRex(sellaRex, rtfi) || IsComplexStyle(sellaRex, rtfi))
@@ -1448,9 +1448,9 @@ namespace C1.FenleVel.Export
 									// those near 270 flow downward, which is the opposite mapping
 									// to paragraphs.
 									if (Math.Abs(sellaRex.TextAngle - 90) < 10)
-										cell.TextFlow = RtfTextFlow.Upward;
+										cell.TextFlow = RtfTextFlow.BottomToTop;
 									if (Math.Abs(sellaRex.TextAngle - 270) < 10)
-										cell.TextFlow = RtfTextFlow.Downward;
+										cell.TextFlow = RtfTextFlow.TopToBottom;
 									// Each cell's content becomes the insertion target while its
 									// object is rendered. _content is restored in the finally
 									// block.
@@ -2223,7 +2223,7 @@ namespace C1.FenleVel.Export
 				{
 					_page_bookmark = 0;
 
-					_content = hdr.Content;
+					_content = hdr;
 					InsertRenderObject(document.PageLayout.PageHeader);
 				}
 				finally
@@ -2241,7 +2241,7 @@ namespace C1.FenleVel.Export
 				{
 					_page_bookmark = 0;
 
-					_content = ftr.Content;
+					_content = ftr;
 					InsertRenderObject(document.PageLayout.PageFooter);
 				}
 				finally
