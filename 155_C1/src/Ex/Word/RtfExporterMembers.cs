@@ -58,21 +58,12 @@ namespace C1.FenleVel.Export
             return GetUnitValue(unit, value);
         }
 
-        /// <summary>Where an object lies on the page being written, in points: its fragment there (else its
-        /// first); empty when it was not laid out.</summary>
+        /// <summary>Where an object lies on the page being written (_page_bookmark), in points; empty when it has
+        /// no fragment there (015's RTF exporter's GetRenderBounds).</summary>
         RectangleD ConvertToRectangleD(RenderObject r)
         {
-            if (r == null || !r.HasFragments)
-                return RectangleD.Empty;
-            RenderFragment fragment = r.FirstFragment;
-            foreach (RenderFragment f in r.Fragments)
-                if (f.PageIndex == _page_bookmark)
-                {
-                    fragment = f;
-                    break;
-                }
-            RectangleD b = fragment.Bounds;
-            return new RectangleD(GetUnitValue(b.X), GetUnitValue(b.Y), GetUnitValue(b.Width), GetUnitValue(b.Height));
+            PageIndex = _page_bookmark;
+            return GetRenderBounds(r);
         }
 
         /// <summary>The address a hyperlink leads to in the word document ("#" and a bookmark for an anchor or

@@ -1660,7 +1660,7 @@ namespace C1.FenleVel.Export
 				cell = ((RtfObject)_content).CellOwner;
 
 			paragraph = RenderParagraphComplex(cell, r);
-			if (null == r.Ref)
+			if (null == r.TableCell)
 				SetStyleToFilled(paragraph, r.Style, context);
 			object calculatedValue;
 
@@ -1847,7 +1847,7 @@ namespace C1.FenleVel.Export
 			_paragraph = null;
 
 			SetStyleToFilled(rich.MainSection, style, context);
-			_rtf.Merging(rich, _content, 0);
+			_rtf.Merging(rich, _content);
 		}
 
 		void InsertRenderObject(RenderObject r)
@@ -2088,7 +2088,7 @@ namespace C1.FenleVel.Export
 					_drawingCanvas = _rtf.CurrentCanvas;
 					_drawingCanvas.HorizontalPositionRelation = RtfCanvasRelationEnum.Page;
 					_drawingCanvas.VerticalPositionRelation = RtfCanvasRelationEnum.Page;
-					_drawingCanvas.CanvasFlow = behind ? RtfCanvasFlowEnum.Behind : RtfCanvasFlowEnum.InFront;
+					_drawingCanvas.CanvasFlow = RtfCanvasFlowEnum.Default;
 					_drawingCanvas.IsBehindDocument = behind;
 					_drawingCanvas.Left = bounds.Left;
 					_drawingCanvas.Right = bounds.Right;
