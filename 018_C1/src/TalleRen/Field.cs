@@ -427,10 +427,10 @@ namespace C1.TalleRen
 
 			// apply styles
 			Layout.ShapeStyleProps sp = new Layout.ShapeStyleProps();
-			sp.LineColor = _borderColor;
+			sp.LineColor = _borderColor.ToWpfColor();
 			sp.LineStyle = _borderStyle;
 			sp.LineWidthTw = lineWidthTw;
-			sp.BackColor = _backColor;
+			sp.BackColor = _backColor.ToWpfColor();
 			layout._styleCache.SetStyle(rs, this, sp);
 
 			// render
@@ -475,8 +475,8 @@ namespace C1.TalleRen
 			// apply styles
 			Layout.BarCodeStyleProps sp = new Layout.BarCodeStyleProps();
 			FillPaddingBorder(lineWidthTw, rbcf, out sp.PaddingBorder);
-			sp.ForeColor = _foreColor;
-			sp.BackColor = _backColor;
+			sp.ForeColor = _foreColor.ToWpfColor();
+			sp.BackColor = _backColor.ToWpfColor();
 			sp.PictureAlign = _picAlign;
 			// The new engine always uses Clip scaling, whatever PictureScale is; Hide only
 			// suppresses the human-readable text.
@@ -527,8 +527,8 @@ namespace C1.TalleRen
 			// apply styles
 			Layout.BarCodeStyleProps sp = new Layout.BarCodeStyleProps();
 			FillPaddingBorder(lineWidthTw, rbcf, out sp.PaddingBorder);
-			sp.ForeColor = _foreColor;
-			sp.BackColor = _backColor;
+			sp.ForeColor = _foreColor.ToWpfColor();
+			sp.BackColor = _backColor.ToWpfColor();
 			sp.PictureAlign = _picAlign;
 			sp.PictureScale = _picScale;
 			sp.RotationAngle = _textAngle;
@@ -566,7 +566,7 @@ namespace C1.TalleRen
 			// apply styles
 			Layout.ImageStyleProps isp = new Layout.ImageStyleProps();
 			FillPaddingBorder(lineWidthTw, rif, out isp.PaddingBorder);
-			isp.BackColor = _backColor;
+			isp.BackColor = _backColor.ToWpfColor();
 			isp.PictureAlign = _picAlign;
 			isp.PictureScale = _picScale;
 			layout._styleCache.SetStyle(ri, this, isp);
@@ -616,7 +616,7 @@ namespace C1.TalleRen
 				// apply styles
 				Layout.RtfStyleProps s = new Layout.RtfStyleProps();
 				FillPaddingBorder(lineWidthTw, rf, out s.PaddingBorder);
-				s.BackColor = _backColor;
+				s.BackColor = _backColor.ToWpfColor();
 				layout._styleCache.SetStyle(ro, this, s);
 			}
 			else
@@ -639,10 +639,10 @@ namespace C1.TalleRen
 
 				// apply styles
 				FillPaddingBorder(lineWidthTw, rf, out ts.PaddingBorder);
-				ts.BackColor = _backColor;
+				ts.BackColor = _backColor.ToWpfColor();
 				ts.WordWrap = _wordWrap;
 				ts.Font = this._font.Font;
-				ts.TextColor = this._foreColor;
+				ts.TextColor = this._foreColor.ToWpfColor();
 				ts.LineSpacing = this._lineSpacing;
 				ts.RightToLeft = this.ActualRightToLeft;
 				layout._styleCache.SetStyle(ro, this, ts);
@@ -849,7 +849,7 @@ namespace C1.TalleRen
 			paddingBorder.PaddingTop = _marginTop;
 			paddingBorder.PaddingRight = _marginRight;
 			paddingBorder.PaddingBottom = _marginBottom;
-			paddingBorder.BorderColor = _borderColor;
+			paddingBorder.BorderColor = _borderColor.ToWpfColor();
 			paddingBorder.BorderStyle = _borderStyle;
 			paddingBorder.BorderWidthTw = borderWidthTw;
 			if (BorderStyle != BorderStyleEnum.Transparent)

@@ -1,7 +1,7 @@
 // In no part: the ids of the style's properties under the names the newer engine's callers give them (the RDL
 // style cache and text boxes, 155's FendaRio Utils.SetStyleProp, the HTML exporter), over 015's Style, whose own
-// ids are its c_prop constants. The newer background-image properties (clip, repeat, resize) have no property in
-// 015's Style and are not named here. Compiled only with -p:TryCore=1.
+// ids are its c_prop constants. The newer background-image tiling flags the RDL style cache sets are 015's image
+// alignment flags (repeat: tile, resize: stretch); the clip flag has no property in 015's Style and is not named. Compiled only with -p:TryCore=1.
 using System.Drawing;
 using C1.FenleVel.Scripting;
 
@@ -28,6 +28,14 @@ namespace C1.FenleVel
             public const int BackgroundImage = c_propBackgroundImage;
             public const int BackgroundImageAlignHorz = c_propBackgroundImageAlignAlignHorz;
             public const int BackgroundImageAlignVert = c_propBackgroundImageAlignAlignVert;
+            /// <summary>The background image repeats across (015's TileHorz).</summary>
+            public const int BackgroundImageRepeatHorz = c_propBackgroundImageAlignTileHorz;
+            /// <summary>The background image repeats down (015's TileVert).</summary>
+            public const int BackgroundImageRepeatVert = c_propBackgroundImageAlignTileVert;
+            /// <summary>The background image is resized to the area's height (015's StretchVert).</summary>
+            public const int BackgroundImageResize = c_propBackgroundImageAlignStretchVert;
+            /// <summary>The background image is resized to the area's width (015's StretchHorz).</summary>
+            public const int BackgroundImageResizeHorz = c_propBackgroundImageAlignStretchHorz;
         }
 
         public Color GetBackColor(IScriptContext context) { return BackColor; }

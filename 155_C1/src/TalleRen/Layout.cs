@@ -134,7 +134,7 @@ namespace C1.TalleRen
 
             public void ToStyle(Field field, Style style)
             {
-                if (BorderStyle != BorderStyleEnum.None)
+                if (BorderStyle != BorderStyleEnum.Transparent)
                     style.SetAllBorders(TalleRenUtils.BorderToLineDef(BorderWidthTw, BorderColor, BorderStyle, field._ownerReport.CompatibilityOptions.UseStandardPenStyles));
                 if (PaddingLeft > 0) style.SetPropValue(PropDefs.PaddingLeft, new LengthAbs(PaddingLeft, UnitTypeEnum.Twip));
                 if (PaddingTop > 0) style.SetPropValue(PropDefs.PaddingTop, new LengthAbs(PaddingTop, UnitTypeEnum.Twip));
@@ -172,8 +172,8 @@ namespace C1.TalleRen
             public void ToStyle(Field field, Style style)
             {
                 PaddingBorder.ToStyle(field, style);
-                style.BackColor = BackColor;
-                style.TextColor = TextColor;
+                style.BackColor = BackColor.FromWpfColor();
+                style.TextColor = TextColor.FromWpfColor();
                 style.WordWrap = WordWrap;
                 style.Font = Font;
                 style.LineSpacing = (float)LineSpacing;
@@ -202,7 +202,7 @@ namespace C1.TalleRen
             public void ToStyle(Field field, Style style)
             {
                 PaddingBorder.ToStyle(field, style);
-                style.BackColor = BackColor;
+                style.BackColor = BackColor.FromWpfColor();
             }
         }
 
@@ -247,7 +247,7 @@ namespace C1.TalleRen
             public void ToStyle(Field field, Style style)
             {
                 PaddingBorder.ToStyle(field, style);
-                style.BackColor = BackColor;
+                style.BackColor = BackColor.FromWpfColor();
                 TalleRenUtils.PicturePropsToImageAlign(PictureAlign, PictureScale, style);
             }
         }
@@ -276,8 +276,8 @@ namespace C1.TalleRen
             public void ToStyle(Field field, Style style)
             {
                 PaddingBorder.ToStyle(field, style);
-                style.BackColor = BackColor;
-                style.TextColor = ForeColor;
+                style.BackColor = BackColor.FromWpfColor();
+                style.TextColor = ForeColor.FromWpfColor();
                 style.TextAngle = RotationAngle;
                 TalleRenUtils.PicturePropsToImageAlign(PictureAlign, PictureScale, style);
                 style.Font = field.Font.Font;
@@ -303,9 +303,9 @@ namespace C1.TalleRen
 
             public void ToStyle(Field field, Style style)
             {
-                if (LineStyle != BorderStyleEnum.None)
+                if (LineStyle != BorderStyleEnum.Transparent)
                     style.ShapeLine = TalleRenUtils.BorderToLineDef(LineWidthTw, LineColor, LineStyle, field._ownerReport.CompatibilityOptions.UseStandardPenStyles);
-                if (!(Utils.IsColorTransparent(BackColor))) style.ShapeFillColor = BackColor;
+                if (!(Utils.IsColorTransparent(BackColor.FromWpfColor()))) style.ShapeFillColor = BackColor.FromWpfColor();
             }
         }
 
@@ -325,7 +325,7 @@ namespace C1.TalleRen
 
             public void ToStyle(Style style)
             {
-                style.BackColor = BackColor;
+                style.BackColor = BackColor.FromWpfColor();
             }
         }
 

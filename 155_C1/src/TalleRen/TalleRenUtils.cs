@@ -324,13 +324,19 @@ namespace C1.TalleRen
         /// </summary>
         internal static void PicturePropsToImageAlign(PictureAlignEnum pictureAlign, PictureScaleEnum pictureScale, C1.FenleVel.RenderObject ro)
         {
-            PicturePropsToImageAlign(pictureAlign, pictureScale, ro.Style,
-                12, 13, 14,
-                15, 16, 17, 18);
+            PicturePropsToImageAlign(pictureAlign, pictureScale, ro.Style);
 
             C1.FenleVel.RenderField renderField = ro as C1.FenleVel.RenderField;
             if (renderField != null)
                 renderField.HidePicture = (pictureScale == PictureScaleEnum.Hide);
+        }
+
+        /// <summary>The style's own image alignment keys (015's Style numbers them 15 to 21).</summary>
+        internal static void PicturePropsToImageAlign(PictureAlignEnum pictureAlign, PictureScaleEnum pictureScale, C1.FenleVel.Style style)
+        {
+            PicturePropsToImageAlign(pictureAlign, pictureScale, style,
+                C1.FenleVel.Style.c_propImageAlignAlignHorz, C1.FenleVel.Style.c_propImageAlignAlignVert, C1.FenleVel.Style.c_propImageAlignStretchHorz,
+                C1.FenleVel.Style.c_propImageAlignStretchVert, C1.FenleVel.Style.c_propImageAlignKeepAspectRatio, C1.FenleVel.Style.c_propImageAlignTileHorz, C1.FenleVel.Style.c_propImageAlignTileVert);
         }
 
         /// <summary>

@@ -2,8 +2,8 @@
 // -p:TryCore=1.
 //   SurrogateKind: what 019's SurrogateClassifier.ClassifySurrogate makes of a UTF-16 code unit (the text
 //   layout's line breaking keeps a surrogate pair together).
-//   INotify: the change notification between 519's barcode options and their nested option blocks (a block
-//   tells its owner, which tells its own owner: BarcodeOptions.Notifier, SetNotify, ChangeValue).
+//   (INotify, the change notification between 519's barcode options and their nested option blocks, is 382's
+//   C1.BarCode.INotify, which the options of C1.BarCode take.)
 
 /// <summary>Whether a UTF-16 code unit is a whole character or one half of a surrogate pair.</summary>
 internal enum SurrogateKind
@@ -11,13 +11,4 @@ internal enum SurrogateKind
     NotSurrogate,
     HighSurrogate,
     LowSurrogate,
-}
-
-namespace C1.FenleVel
-{
-    /// <summary>An owner told that a part of it (<paramref name="sender"/>) changed.</summary>
-    internal interface INotify
-    {
-        void ChangeValue(object sender);
-    }
 }
