@@ -582,6 +582,12 @@ namespace C1.FenleVel
             {
                 get { return _object.Hyperlink != null ? _object.Hyperlink.LinkTarget : null; }
             }
+
+            /// <summary>The context the paragraph's expressions are calculated in: its fragment (NetScriptEngine).</summary>
+            internal IScriptContext Context
+            {
+                get { return _fragment; }
+            }
         }
     }
 

@@ -91,7 +91,7 @@ namespace C1.FenleVel.Scripting {
 			var taggedDocument = context.Document;
 			// System tags are looked up before user tags, so a user tag with the same name as a
 			// system tag is never reached here.
-			var tag = taggedDocument.SystemTags[expressionText];
+			TagBase tag = taggedDocument.SystemTags[expressionText];
 			if (tag == null)
 				tag = taggedDocument.Tags[expressionText];
 			if (tag != null)
