@@ -45,7 +45,7 @@ namespace C1.FenleVel
 		//--------------------------------------------------------------------
 		// internals
 
-		protected override Type GetItemType()
+		protected internal override Type GetItemType()
 		{
 			return typeof (IndexEntry);
 		}

@@ -385,7 +385,7 @@ namespace C1.FenleVel
 		/// <summary>
 		/// Gets the most generic type of <see cref="NamedCollectionItem">items</see> allowed for this collection.
 		/// </summary>
-		protected override Type GetItemType()
+		protected internal override Type GetItemType()
 		{
 			return typeof(OutlineNode);
 		}

@@ -218,6 +218,12 @@ namespace C1.FenleVel
 				return _style != null;
 			}
 		}
+#if TRYCORE
+		bool IStyleOwner.HasStyle
+		{
+			get { return HasStyle; }
+		}
+#endif
 		internal bool HasSellaRex
 		{
 			get
@@ -312,10 +318,12 @@ namespace C1.FenleVel
 			get { return Table.Document; }
 		}
 
+#if !TRYCORE // the engine's IScriptContext (155's) has no such member and nothing reads it
 		bool IScriptContext.SubstituteDependedValues
 		{
 			get { return false; }
 		}
+#endif
 
 		C1Page IScriptContext.Page
 		{

@@ -673,7 +673,7 @@ namespace C1.FenleVel
 				// kept as InnerException. Other exceptions pass through unchanged.
 				throw new Exception(Strings.C1MultiDocument.InvalidC1MDXFormat, exc);
 			}
-			catch (C1.C1Zip.ZipFileException exc)
+			catch (C1.Zip.ZipFileException exc)
 			{
 				throw new Exception(Strings.C1MultiDocument.InvalidC1MDXFormat, exc);
 			}
@@ -698,7 +698,7 @@ namespace C1.FenleVel
 			{
 				throw new Exception(Strings.C1MultiDocument.InvalidC1MDXFormat, exc);
 			}
-			catch (C1.C1Zip.ZipFileException exc)
+			catch (C1.Zip.ZipFileException exc)
 			{
 				throw new Exception(Strings.C1MultiDocument.InvalidC1MDXFormat, exc);
 			}

@@ -739,13 +739,13 @@ namespace C1.FenleVel
 
                     if (devmodeOrientation)
                     {
-                        _printerPaperWidth = GetLengthAbsValue(pap.Height.AsUnit, Style, this);
-                        _printerPaperHeight = GetLengthAbsValue(pap.Width.AsUnit, Style, this);
+                        _printerPaperWidth = GetLengthAbsValue((LengthAbs)pap.Height.AsUnit, Style, this);
+                        _printerPaperHeight = GetLengthAbsValue((LengthAbs)pap.Width.AsUnit, Style, this);
                     }
                     else
                     {
-                        _printerPaperWidth = GetLengthAbsValue(pap.Width.AsUnit, Style, this);
-                        _printerPaperHeight = GetLengthAbsValue(pap.Height.AsUnit, Style, this);
+                        _printerPaperWidth = GetLengthAbsValue((LengthAbs)pap.Width.AsUnit, Style, this);
+                        _printerPaperHeight = GetLengthAbsValue((LengthAbs)pap.Height.AsUnit, Style, this);
                     }
                 }
             }
@@ -779,13 +779,13 @@ namespace C1.FenleVel
 
                             if (printerSettings.DefaultPageSettings.Landscape)
                             {
-                                _printerPaperWidth = GetLengthAbsValue(pap.Height.AsUnit, Style, this);
-                                _printerPaperHeight = GetLengthAbsValue(pap.Width.AsUnit, Style, this);
+                                _printerPaperWidth = GetLengthAbsValue((LengthAbs)pap.Height.AsUnit, Style, this);
+                                _printerPaperHeight = GetLengthAbsValue((LengthAbs)pap.Width.AsUnit, Style, this);
                             }
                             else
                             {
-                                _printerPaperWidth = GetLengthAbsValue(pap.Width.AsUnit, Style, this);
-                                _printerPaperHeight = GetLengthAbsValue(pap.Height.AsUnit, Style, this);
+                                _printerPaperWidth = GetLengthAbsValue((LengthAbs)pap.Width.AsUnit, Style, this);
+                                _printerPaperHeight = GetLengthAbsValue((LengthAbs)pap.Height.AsUnit, Style, this);
                             }
                         }
 

@@ -711,7 +711,7 @@ namespace C1.FenleVel
 			if (s.FormatVersion == null)
 			{
 				if (e is XmlException ||
-					e is C1.C1Zip.ZipFileException ||
+					e is C1.Zip.ZipFileException ||
 					e is C1.FenleVel.Serialization.ZipStructureException)
 					switch (format)
 					{

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 
 using C1.C1Zip;
+using C1.Zip;
 
 namespace C1.TalleRen
 {

@@ -1,19 +1,11 @@
 // What 519's text layouts (TextLayoutBase and its GDI tab layout TabbedTextRenderer) take of the core beyond what
-// stands: a pixel point as a document point, an absolute length (a character spacing) in the resolved unit.
-// Written from those callers. Compiled only with -p:TryCore=1.
+// stands: an absolute length (a character spacing) in the resolved unit.
+// (A pixel point as a document point is GeometryConversions.cs'.) Written from those callers. Compiled only with -p:TryCore=1.
 using System.Drawing;
 using C1.FenleVel.Scripting;
 
 namespace C1.FenleVel
 {
-    public partial struct PointD
-    {
-        public static explicit operator PointD(Point value)
-        {
-            return new PointD(value.X, value.Y);
-        }
-    }
-
     public partial class C1PrintDocument
     {
         /// <summary>An absolute length (in <paramref name="defaultUnit"/> where it names none) in

@@ -26,6 +26,22 @@ namespace C1.FenleVel.Serialization
             _serialize = serialize;
         }
 
+        /// <summary>The newer engine's form (its index entries, layout changes, charts, field fragments): the class
+        /// is serialized; its members as properties, its reader emitted, or it is a document's root object.</summary>
+        public C1ClassSerializationAttribute(bool asProperties = false, bool supportsEmit = false, bool isRootObject = false)
+        {
+            _serialize = true;
+            AsProperties = asProperties;
+            SupportsEmit = supportsEmit;
+            IsRootObject = isRootObject;
+        }
+
+        public bool AsProperties { get; private set; }
+
+        public bool SupportsEmit { get; private set; }
+
+        public bool IsRootObject { get; private set; }
+
         public bool Serialize
         {
             get { return _serialize; }

@@ -13,14 +13,14 @@ namespace C1.FenleVel
 		/// Initializes a new <see cref="RenderEmpty"/> instance with <see cref="RenderObject.Width"/> and
 		/// <see cref="RenderObject.Height"/> set to <see cref="Unit.Empty"/>.
 		/// </summary>
-		public RenderEmpty() : this(null) { }
+		public RenderEmpty() : this((C1PrintDocument)null) { }
 
 		/// <summary>
 		/// Initializes a new <see cref="RenderEmpty"/> instance with <see cref="RenderObject.Width"/> and
 		/// <see cref="RenderObject.Height"/> set to the specified values.
 		/// </summary>
 		public RenderEmpty(Unit width, Unit height)
-			: this(null)
+			: this((C1PrintDocument)null)
 		{
 			// Width and height may be Unit.Empty, which leaves the default size.
 			this.Width = width;
@@ -32,7 +32,7 @@ namespace C1.FenleVel
 		/// <see cref="Unit.Empty"/> and <see cref="RenderObject.Height"/> set to specified values.
 		/// </summary>
 		public RenderEmpty(Unit height)
-			: this(null)
+			: this((C1PrintDocument)null)
 		{
 			this.Height = height;
 		}
@@ -50,7 +50,7 @@ namespace C1.FenleVel
 		/// Initializes a new <see cref="RenderEmpty"/> instance with specified <see cref="BreakEnum"/> value.
 		/// </summary>
 		/// <param name="brk">One of those <see cref="BreakEnum"/> values.</param>
-		public RenderEmpty(BreakEnum brk) : this(null)
+		public RenderEmpty(BreakEnum brk) : this((C1PrintDocument)null)
 		{
 			this.BreakAfter = brk;
 		}
