@@ -30,13 +30,13 @@ internal class DataSetHandler : DataHandlerBase
 		DataTable dt = null;
 		if (source.Query.DataSource == null)
 		{
-			Owner.Owner.RenderErrorList.Add(GenerateErrorEnum.DataBinding, Owner.Owner.onError, Strings.DataHandlerDataSetSimple.Errors.DataSourceNotDefined);
+			Owner.Owner.GetDocument().AddWarning(GenerateErrorEnum.DataBinding, Owner.Owner.GetDocumentLocation(), Strings.DataHandlerDataSetSimple.Errors.DataSourceNotDefined);
 			return CreateEmptyTable();
 		}
 
 		if (source.Query.DataSource.ConnectionProperties.DataProvider == DataProviderEnum.XmlFile)
 		{
-			dt = source.Query.LoadXmlTable(Owner.Owner.RenderErrorList);
+			dt = source.Query.LoadXmlTable(Owner.Owner);
 			if (dt == null) return CreateEmptyTable();
 		}
 		else
@@ -60,7 +60,7 @@ internal class DataSetHandler : DataHandlerBase
 				if (currentdt != null) currentdt.Dispose();
 				da.Dispose();
 				command.Dispose();
-				Owner.Owner.RenderErrorList.Add(GenerateErrorEnum.DataBinding, Owner.Owner.onError, string.Format(Strings.DataHandlerDataSet.Errors.FillDataTable, source.Query.CommandText, e.Message));
+				Owner.Owner.GetDocument().AddWarning(GenerateErrorEnum.DataBinding, Owner.Owner.GetDocumentLocation(), string.Format(Strings.DataHandlerDataSet.Errors.FillDataTable, source.Query.CommandText, e.Message));
 				return CreateEmptyTable();
 			}
 		}

@@ -474,7 +474,7 @@ namespace C1.FenleVel.DataBinding
     }
 
     /// <summary>What a data set reads: a command of a data source and its parameters.</summary>
-    public class Query
+    public partial class Query
     {
         private readonly DataSet _owner;
         private DataSource _dataSource;
