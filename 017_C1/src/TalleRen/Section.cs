@@ -475,7 +475,7 @@ namespace C1.TalleRen
 					
 					oldHeight = f._heightCG;
 
-					if (f._anchor != AnchorEnum.None)
+					if (f._anchor != AnchorEnum.Top)
 						haveAnchors = true;
 
 					if (f.CanGrow || f.CanShrink)
@@ -589,7 +589,7 @@ namespace C1.TalleRen
 							// together. Downward wrapped text is kept together only if a field it
 							// overlaps was resized.
 							if (f.WordWrap
-								&& f.TextDirection == FlowDirectionEnum.Downward)
+								&& f.TextDirection == TextDirectionEnum.Normal)
 							{
 								double fieldPos = f.RenderTop;
 								double fieldBot = fieldPos + f.RenderHeight;
@@ -639,7 +639,7 @@ namespace C1.TalleRen
 				// column; group sections span all columns unless the layout snakes horizontally.
 				if (_index >= 1 && _index <= 4) // header, footer, page header, page footer
 					r.Width *= layout.Columns;
-				else if (layout.ColumnLayout != ColumnLayoutEnum.SnakeHorizontal && _index >= 5) // group-hdr/ftr sections
+				else if (layout.ColumnLayout != ColumnLayoutEnum.Across && _index >= 5) // group-hdr/ftr sections
 					r.Width *= layout.Columns;
 			}
 
@@ -672,9 +672,9 @@ namespace C1.TalleRen
 			// A white background is drawn as transparent, so the default colour paints nothing
 			// over the page.
 			if (this._backColor == Utils.WhiteColor)
-				p.BackColor = Utils.TransparentColor;
+				p.BackColor = Utils.TransparentColor.ToWpfColor();
 			else
-				p.BackColor = this._backColor;
+				p.BackColor = this._backColor.ToWpfColor();
 
 			layout._styleCache.SetStyle(a, this, p);
 

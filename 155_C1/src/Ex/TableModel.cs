@@ -127,7 +127,7 @@ namespace C1.FenleVel
     }
 
     /// <summary>A row or a column of a table: its size, visibility, page break rule and styles.</summary>
-    public abstract class TableVector
+    public abstract partial class TableVector
     {
         private TableVectorCollection _owner;
         private int _ordinal;
