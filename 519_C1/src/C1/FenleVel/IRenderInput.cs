@@ -120,7 +120,7 @@ namespace C1.FenleVel
 				// A file target with an empty PdfURL gets no hyperlink action and drops to the
 				// base action.
 				if (!string.IsNullOrEmpty(targetFileName))
-					return new TorveRex.PdfPushButton.Action(TorveRex.ButtonAction.FollowHyperlink, targetFileName);
+					return new TorveRex.PdfPushButton.Action(TorveRex.ButtonAction.OpenFile, targetFileName);
 			}
 			else
 			{
@@ -161,7 +161,7 @@ namespace C1.FenleVel
 					{
 						destinationPageNum = Math.Max(1, destinationPageNum);
 						destinationPageNum = Math.Min(destinationPageNum, pageCount);
-						return new TorveRex.PdfPushButton.Action(TorveRex.ButtonAction.JumpToDestination, destinationPageNum.ToString());
+						return new TorveRex.PdfPushButton.Action(TorveRex.ButtonAction.GotoPage, destinationPageNum.ToString());
 					}
 				}
 			}
