@@ -1,7 +1,7 @@
 // C1PrintDocument's raisers of its page and forms-style events and its progress and page lookups, in none of its
 // halves: 018's page collection callbacks, page count update, FormsStyle setter, saving (progress over the pages'
 // fragments) and PageAsMetafile call them; its events (PageAdded, PageDeleted, PagesClear, BeforePagesClear,
-// FormsStyleChanged, LongOperation) hold the handlers; the progress stage's steps (015's RenderTable adds to them)
+// FormsStyleChanged, InputValueChanged, LongOperation) hold the handlers; the progress stage's steps (015's RenderTable adds to them)
 // and the printer's paper size (519's pages); the generation's warnings (015's page areas and tables,
 // 017's script manager, 019/519's layout helpers) go to its Warnings. Written from them, as 018's own OnDefaultUnitChanged and
 // GeneratingComplete are. Compiled only with -p:TryCore=1.
@@ -56,6 +56,14 @@ namespace C1.FenleVel
         {
             if (_formsStyleChanged != null)
                 _formsStyleChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>Raises InputValueChanged for an input object whose value the user changed (519's
+        /// RenderInputBase.OnValueChanged).</summary>
+        protected internal virtual void OnInputValueChanged(RenderInputBase renderObject)
+        {
+            if (_inputValueChanged != null)
+                _inputValueChanged(this, new InputValueChangedEventArgs(renderObject));
         }
 
         /// <summary>Starts a stage of the generation's progress with <paramref name="max"/> steps.</summary>

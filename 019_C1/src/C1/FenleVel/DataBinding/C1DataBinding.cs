@@ -198,7 +198,7 @@ namespace C1.FenleVel.DataBinding
 			var expression = (Expression)_dataSource;
 			object value;
 			DependenciesEnum dependencies;
-			var resolved = _owner.eu().gj.b(expression.Text, this, out value, out dependencies);
+			var resolved = _owner.eu().ScriptEngine.Calculate(expression.Text, this, out value, out dependencies);
 			if (resolved)
 				_resolvedValue = value;
 			else
@@ -305,7 +305,7 @@ namespace C1.FenleVel.DataBinding
 				return null;
 			DependenciesEnum dependencies;
 			string text; bool isConstant;
-			if (!_owner.eu().gj.e(_outlineText, this, false, out text, out dependencies, out isConstant))
+			if (!_owner.eu().ScriptEngine.Format(_outlineText, this, false, out text, out dependencies, out isConstant))
 			{
 				this.Owner.eu().bp(GenerateErrorEnum.DataBinding, _owner.ew(), String.Format(Strings.C1DataBinding.Errors.InvalidOutlineExpression, _outlineText));
 				text = _outlineText;
@@ -313,7 +313,7 @@ namespace C1.FenleVel.DataBinding
 			if (String.IsNullOrEmpty(text))
 				return null;
 			var node = new OutlineNode(text);
-			node.h = true;
+			node.Generated = true;
 			// An explicit ParentOutline overrides the parent passed in. With no parent at all, the
 			// node goes at the document's top level.
 			if (_parentOutline != null)
