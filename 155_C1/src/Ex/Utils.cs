@@ -165,12 +165,12 @@ namespace C1.FenleVel
         }
 
         /// <summary>Whether the colour paints nothing (unset colours included).</summary>
-        public static bool IsColorTransparent(Color color)
+        public static bool IsColorTransparent(this Color color)
         {
             return color.A == 0;
         }
 
-        public static bool IsColorWhite(Color color)
+        public static bool IsColorWhite(this Color color)
         {
             return color.ToArgb() == WhiteColor.ToArgb();
         }

@@ -780,8 +780,8 @@ namespace C1.FendaRio.Rdl2008
       // Bold and Bolder both map to Bold. Lighter weights stay regular.
       switch (font.Weight)
       {
-      case FontWeight.FontWeightBold:
-      case FontWeight.FontWeightBolder:
+      case FontWeight.Bold:
+      case FontWeight.ExtraBold:
         pfs |= System.Drawing.FontStyle.Bold;
         break;
       }
