@@ -115,7 +115,7 @@ namespace C1.FenleVel
 					try
 					{
 						g.SetClip(path, CombineMode.Intersect);
-						GraphicsUtils.FillRect(g, Style, shapeParams.Context, 0x34, 0x33, pathX, pathY, pathRight - pathX, pathBottom - pathY);
+						GraphicsUtils.FillRect(g, Style, shapeParams.Context, Style.c_propShapeFillColor, Style.c_propShapeFillBrush, pathX, pathY, pathRight - pathX, pathBottom - pathY);
 					}
 					finally
 					{

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using C1.FenleVel.Serialization;
 using C1.FenleVel.Scripting;
 using System.Drawing;
+using AnchorEnum = C1.TalleRen.AnchorEnum;
 
 namespace C1.FenleVel
 {
@@ -63,7 +64,7 @@ namespace C1.FenleVel
 				// Only fields with absolute X, Y, Width and Height and no anchor take part.
 				// Anchored fields are placed after the new height is known.
 				foreach (RenderFieldFragment rf in Children)
-					if (rf.RenderObject.X.IsAbs && rf.RenderObject.Y.IsAbs && rf.RenderObject.Height.IsAbs && rf.RenderObject.Width.IsAbs && rf.RenderObject.Anchor == AnchorEnum.None)
+					if (rf.RenderObject.X.IsAbs && rf.RenderObject.Y.IsAbs && rf.RenderObject.Height.IsAbs && rf.RenderObject.Width.IsAbs && rf.RenderObject.Anchor == AnchorEnum.Top)
 					{
 						res.Add(rf);
 
@@ -169,7 +170,7 @@ namespace C1.FenleVel
 
 					// Adjust positions of the anchored fields so that they fit the new bounds - works both for shrink and grow
 					foreach (RenderFieldFragment ff in Children)
-						if (ff.RenderObject.Y.IsAbs && ff.RenderObject.Height.IsAbs && ff.RenderObject.Anchor != AnchorEnum.None)
+						if (ff.RenderObject.Y.IsAbs && ff.RenderObject.Height.IsAbs && ff.RenderObject.Anchor != AnchorEnum.Top)
 						{
 							var ri = ff.RenderObject.ResolvedInfo;
 							double y = doc.GetLengthAbsValue((LengthAbs)ff.RenderObject.Y.AsUnit, ff.RenderObject.Style, this);
@@ -181,7 +182,7 @@ namespace C1.FenleVel
 							// give a top of 100.
 							switch (ff.RenderObject.Anchor)
 							{
-								case AnchorEnum.None:
+								case AnchorEnum.Top:
 									break;
 								case AnchorEnum.Bottom:
 									{
