@@ -160,7 +160,7 @@ namespace C1.TalleRen
 		{
 			DataProvider dp = dlp.DataProvider;
 
-			if (dp == DataProvider.Default)
+			if (dp == DataProvider.Auto)
 				dp = GetDataProviderForConnectionString(dlp.ConnectionString);
 
 			switch (dp)

@@ -547,11 +547,11 @@ namespace C1.TalleRen
 			// only when ColumnLayout is non-zero.
 			if (layout.Columns > 1)
 			{
-				if (section.Type >= SectionTypeEnum.Section && section.Type <= SectionTypeEnum.SectionFooter)
+				if (section.Type >= SectionTypeEnum.Header && section.Type <= SectionTypeEnum.PageFooter)
 				{
 					width *= layout.Columns;
 				}
-				else if (section.Type >= SectionTypeEnum.GroupLeft && layout.ColumnLayout != 0)
+				else if (section.Type >= SectionTypeEnum.GroupHeader1 && layout.ColumnLayout != 0)
 				{
 					width *= layout.Columns;
 				}

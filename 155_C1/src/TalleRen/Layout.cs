@@ -2049,7 +2049,7 @@ namespace C1.TalleRen
             else if (_isRenderingPageHdrFtr)
                 left = true;
             else
-                left = s.Type != SectionTypeEnum.Detail && s.Type <= SectionTypeEnum.Detail5;
+                left = s.Type != SectionTypeEnum.Detail && s.Type <= SectionTypeEnum.PageFooter;
             x = left ? _marginLeft : _currX;
 		}
         #endregion
@@ -2254,7 +2254,7 @@ namespace C1.TalleRen
             bool hasColumnBreak = _columnLayout == ColumnLayoutEnum.Down;
             if (_currCol >= _columns || (flags & (int)Section.BreakFlags.Always) != 0)
                 hasColumnBreak = false;
-            if (_currSection > SectionTypeEnum.Detail && _currSection <= SectionTypeEnum.Detail5)
+            if (_currSection > SectionTypeEnum.Detail && _currSection <= SectionTypeEnum.PageFooter)
                 hasColumnBreak = false;
             
             if (isPaged && !hasColumnBreak)
