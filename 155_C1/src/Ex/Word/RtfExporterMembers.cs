@@ -25,16 +25,6 @@ namespace C1.FenleVel.Export
             }
         }
 
-        /// <summary>The information (title, author ...) of the document exported; null without one.</summary>
-        DocumentInfo DocumentInfo
-        {
-            get
-            {
-                C1PrintDocument document = Utils.AsC1PrintDocument(Document);
-                return document != null ? document.DocumentInfo : null;
-            }
-        }
-
         /// <summary>A length in points: its own when it is an absolute length (not auto, not relative to a font
         /// or a parent), else <paramref name="defaultValue"/> as it is.</summary>
         double Convert(Unit value, double defaultValue)
