@@ -503,7 +503,7 @@ namespace C1.FenleVel
 												break;
 											}
 
-										case PdfFieldType.TextBox:
+										case PdfFieldType.Text:
 											{
 												PdfTextBox textbox = new PdfTextBox();
 												if (border != 0)
@@ -523,7 +523,7 @@ namespace C1.FenleVel
 												break;
 											}
 
-										case PdfFieldType.ComboBox:
+										case PdfFieldType.Combo:
 											{
 												PdfComboBox combo = new PdfComboBox();
 												if (border != 0)
@@ -629,7 +629,7 @@ namespace C1.FenleVel
 				}
 				// Actions are built with the next PDF page as the current one; each valid action
 				// is also recorded in the caller's pending list.
-				var pdfButtonAction = ia.ActionHandler.ToPdfAction(doc.CurrentPage + 1, int.MaxValue);
+				var pdfButtonAction = ia.ActionHandler.ToPdfAction(doc.Pages.IndexOf(doc.CurrentPage) + 1, int.MaxValue);
 				if (pdfButtonAction != null)
 				{
 					if(pendingPdfPushButtonActions == null)
@@ -706,7 +706,7 @@ namespace C1.FenleVel
 			int lastPageNo = pageCount;
 			// An out-of-range page number falls back to the PDF's current page, 1-based.
 			if ((pageNo < firstPageNo) || (pageNo > lastPageNo))
-				pageNo = doc.CurrentPage + 1;
+				pageNo = doc.Pages.IndexOf(doc.CurrentPage) + 1;
 			if (hlink.LinkTarget is C1LinkTargetPage)
 			{
 				C1LinkTargetPage ltp = (C1LinkTargetPage)hlink.LinkTarget;

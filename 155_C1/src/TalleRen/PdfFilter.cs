@@ -8,6 +8,8 @@ using System.Security.Cryptography;
 
 #if TRYCORE
 using C1.TorveRex;
+using PdfSecurity = C1.TorveRex.SecurityProfile;
+using PdfDocumentInfo = C1.TorveRex.DocumentInfo;
 #else
 using C1.WPF.Pdf;
 #endif

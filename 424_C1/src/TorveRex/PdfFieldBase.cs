@@ -314,6 +314,19 @@ namespace C1.TorveRex
                 _cmd = cmd;
             }
 
+            // what the action does (155's PDF export bounds a GotoPage action's page by the pages written)
+            public ButtonAction ActionType
+            {
+                get { return _actionType; }
+            }
+
+            // the page number (from 1) a GotoPage action goes to: its command
+            public int PageNo
+            {
+                get { int page; int.TryParse(_cmd, out page); return page; }
+                set { _cmd = value.ToString(); }
+            }
+
             // the objects the action writes: the action, and the file specification of an OpenFile action
             internal int GetObjectCount(TorveRexDocumentBase doc)
             {
@@ -401,6 +414,23 @@ namespace C1.TorveRex
             public List<Action> GotFocus { get { return _gotFocus; } }
             /// <summary>Gets the actions started when the button loses the focus.</summary>
             public List<Action> LostFocus { get { return _lostFocus; } }
+
+            // the actions run on the state change (155's PDF export adds an input control's actions by its user action)
+            public List<Action> this[ButtonStateChange stateChange]
+            {
+                get
+                {
+                    switch (stateChange)
+                    {
+                        case ButtonStateChange.Pressed: return _pressed;
+                        case ButtonStateChange.MouseEnter: return _mouseEnter;
+                        case ButtonStateChange.MouseLeave: return _mouseLeave;
+                        case ButtonStateChange.GotFocus: return _gotFocus;
+                        case ButtonStateChange.LostFocus: return _lostFocus;
+                        default: return _released;
+                    }
+                }
+            }
 
             /// <summary>
             /// Enumerates the lists of actions: released, pressed, mouse enter, mouse leave, got focus, lost focus.

@@ -398,6 +398,7 @@ namespace C1.TorveRex
 		internal ImageQualityEnum ImageQuality
 		{
 			get { return _imageQuality; }
+			set { _imageQuality = value; }
 		}
 
 		internal bool SaveAllImagesAsJpeg
@@ -557,6 +558,15 @@ namespace C1.TorveRex
 			return sb.Append('>').ToString();
 		}
 
+		// the catalog's entries of a derived document (its viewer preferences), and the page's annotations it adds (links)
+		internal virtual void WriteCatalogEntries()
+		{
+		}
+
+		internal virtual void AppendPageAnnots(PdfPage page, StringBuilder annots)
+		{
+		}
+
 		// ** compression
 
 		// deflates data for /FlateDecode (zlib format: header, deflate data, Adler-32), or returns it as it is
@@ -657,6 +667,7 @@ namespace C1.TorveRex
 			}
 			if (_acrofields.Count > 0)
 				AddDictEntry("AcroForm", FmtReference(_acrofields._objID));
+			WriteCatalogEntries();
 			EndDict();
 			EndObj();
 
@@ -689,7 +700,7 @@ namespace C1.TorveRex
 	/// <summary>
 	/// The PDF document.
 	/// </summary>
-	internal class TorveRexDocument : TorveRexDocumentBase
+	internal partial class TorveRexDocument : TorveRexDocumentBase
 	{
 		internal TorveRexDocument()
 		{
@@ -754,6 +765,7 @@ namespace C1.TorveRex
 				if (af._page == this)
 					annots.Append(doc.FmtReference(af._objID)).Append(' ');
 			}
+			doc.AppendPageAnnots(this, annots);
 			if (annots.Length > 0)
 				doc.AddDictEntry("Annots", "[" + annots.ToString().TrimEnd() + "]");
 			doc.Write("/Resources << /ProcSet [/PDF /ImageC /ImageB] /XObject <<");

@@ -40,6 +40,17 @@ namespace C1.Util
         }
 
         /// <summary>The context's handle, taken on first use and released by Dispose.</summary>
+        // a device context the caller owns (and releases), at its resolution: the reference the PDF document draws a
+        // page's metafile against (155's report PDF filter)
+        public ReferenceDC(IntPtr hdc, PointF dpi)
+        {
+            _hdc = hdc;
+            Dpi = dpi;
+        }
+
+        // the resolution given with the caller's device context (empty for the context made here)
+        public PointF Dpi { get; private set; }
+
         public IntPtr Hdc
         {
             get

@@ -13,7 +13,7 @@ using PDF = C1.WPF.Pdf;
 #if WPF
 using C1.WPF.Document;
 using C1.WPF.Document.Export;
-#else
+#elif !TRYCORE
 using C1.Win.Document;
 using C1.Win.Document.Export;
 #endif
