@@ -585,7 +585,7 @@ namespace C1.FenleVel
 			InputActionCollection ivl;
 			try
 			{
-				ivl = InputActionCollection.DecodeFromString(actions);
+				ivl = InputActionCollection.FromSerializedString(actions);
 			}
 			catch
 			{
