@@ -4,7 +4,7 @@
 // Compiled only with -p:TryCore=1.
 namespace C1.FenleVel
 {
-    public class RenderTableFragment : RenderFragment
+    public partial class RenderTableFragment : RenderFragment
     {
         private int[] _rowsOrdinals = new int[0];
         private int[] _colsOrdinals = new int[0];

@@ -59,9 +59,9 @@ namespace C1.FenleVel
         }
             /// <summary>
         /// The image encoded in the given format, or null when it cannot be saved in it (as a
-        /// memory bitmap's own raw format).
+        /// memory bitmap's own raw format); with <paramref name="exThrow"/> the failure is thrown instead.
         /// </summary>
-        public static MemoryStream SaveImageToStream(Image image, ImageFormat format)
+        public static MemoryStream SaveImageToStream(Image image, ImageFormat format, bool exThrow = false)
         {
             MemoryStream ms = new MemoryStream();
             try
@@ -71,6 +71,8 @@ namespace C1.FenleVel
             catch (Exception)
             {
                 ms.Dispose();
+                if (exThrow)
+                    throw;
                 return null;
             }
             ms.Position = 0;

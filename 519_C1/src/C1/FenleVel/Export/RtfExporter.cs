@@ -799,7 +799,7 @@ namespace C1.FenleVel.Export
 
 		RtfPicture RenderImage(Image img, Style style, IScriptContext context)
 		{
-			RtfPicture res = new RtfPicture(_content.Current, XlsExporter.ToGcImage(img));
+			RtfPicture res = new RtfPicture(_content.Current, ToBitmap(XlsExporter.ToGcImage(img)));
 
 			if (null == style)
 				return res;
@@ -888,7 +888,7 @@ namespace C1.FenleVel.Export
 
 		RtfPicture RenderImage(RtfCell cell, Image img, IImageAlign align, RectangleD complexBounds)
 		{
-			RtfPicture res = new RtfPicture(_content.Current, XlsExporter.ToGcImage(img));
+			RtfPicture res = new RtfPicture(_content.Current, ToBitmap(XlsExporter.ToGcImage(img)));
 
 			if (!complexBounds.IsEmpty)
 			{
@@ -2102,7 +2102,7 @@ namespace C1.FenleVel.Export
 				}
 				else
 				{
-					RtfPicture img = new RtfPicture(XlsExporter.ToGcImage(metafile));
+					RtfPicture img = new RtfPicture(ToBitmap(XlsExporter.ToGcImage(metafile)));
 					img.Height = bounds.Height;
 					img.Width = bounds.Width;
 					_content.Add(img);
@@ -2192,7 +2192,7 @@ namespace C1.FenleVel.Export
 										column.RightSpacing = l - lastRight;
 									}
 									column = new RtfColumn();
-									column.Width = (float)Convert((Unit)ps.Bounds.Width, -1);
+									column.WidthInternal = (float)Convert((Unit)ps.Bounds.Width, -1);
 									RectangleD bound = ps.Bounds;
 									lastRight = (float)Convert((Unit)bound.Right, 0);
 									section_B.Columns.Add(column);

@@ -2208,47 +2208,47 @@ namespace C1.FenleVel.Export
                 ElbeLio.Objects.RtfCell c = (ElbeLio.Objects.RtfCell)bo;
                 switch (c.Alignment)
                 {
-                    case (C1.Util.ContentAlignment.TopLeft):
+                    case (System.Drawing.ContentAlignment.TopLeft):
                         style.AlignHorz = XLAlignHorz.Left;
                         style.AlignVert = XLAlignVert.Top;
                         break;
 
-                    case (C1.Util.ContentAlignment.TopCenter):
+                    case (System.Drawing.ContentAlignment.TopCenter):
                         style.AlignHorz = XLAlignHorz.Center;
                         style.AlignVert = XLAlignVert.Top;
                         break;
 
-                    case (C1.Util.ContentAlignment.TopRight):
+                    case (System.Drawing.ContentAlignment.TopRight):
                         style.AlignHorz = XLAlignHorz.Right;
                         style.AlignVert = XLAlignVert.Top;
                         break;
 
-                    case (C1.Util.ContentAlignment.MiddleLeft):
+                    case (System.Drawing.ContentAlignment.MiddleLeft):
                         style.AlignHorz = XLAlignHorz.Left;
                         style.AlignVert = XLAlignVert.Center;
                         break;
 
-                    case (C1.Util.ContentAlignment.MiddleCenter):
+                    case (System.Drawing.ContentAlignment.MiddleCenter):
                         style.AlignHorz = XLAlignHorz.Center;
                         style.AlignVert = XLAlignVert.Center;
                         break;
 
-                    case (C1.Util.ContentAlignment.MiddleRight):
+                    case (System.Drawing.ContentAlignment.MiddleRight):
                         style.AlignHorz = XLAlignHorz.Right;
                         style.AlignVert = XLAlignVert.Center;
                         break;
 
-                    case (C1.Util.ContentAlignment.BottomLeft):
+                    case (System.Drawing.ContentAlignment.BottomLeft):
                         style.AlignHorz = XLAlignHorz.Left;
                         style.AlignVert = XLAlignVert.Bottom;
                         break;
 
-                    case (C1.Util.ContentAlignment.BottomCenter):
+                    case (System.Drawing.ContentAlignment.BottomCenter):
                         style.AlignHorz = XLAlignHorz.Center;
                         style.AlignVert = XLAlignVert.Bottom;
                         break;
 
-                    case (C1.Util.ContentAlignment.BottomRight):
+                    case (System.Drawing.ContentAlignment.BottomRight):
                         style.AlignHorz = XLAlignHorz.Right;
                         style.AlignVert = XLAlignVert.Bottom;
                         break;
@@ -2261,13 +2261,13 @@ namespace C1.FenleVel.Export
 
                 switch (c.TextFlow)
                 {
-                    case ElbeLio.RtfTextFlow.RotatedTextFlow:
+                    case ElbeLio.RtfTextFlow.TopToBottom:
                         style.Rotation = GetRotation(90);
                         break;
-                    case ElbeLio.RtfTextFlow.RotatedFarEastTextFlow:
+                    case ElbeLio.RtfTextFlow.BottomToTop:
                         style.Rotation = GetRotation(270);
                         break;
-                    case ElbeLio.RtfTextFlow.HorizontalTextFlow:
+                    case ElbeLio.RtfTextFlow.LeftToRight:
                     default:
                         style.Rotation = 0;
                         break;
@@ -2291,12 +2291,11 @@ namespace C1.FenleVel.Export
 
             if (!changed || (str.Font != null && !str.Font.Equals(style.Font)))
             {
-                C1.Util.Font f = str.Font;
+                System.Drawing.Font f = str.Font;
                 int size = Math.Max((int)(str.Font.Size + _fontScaling), 1);
                 XLFontScript script = XLFontScript.None;
                 XLUnderlineStyle u = f.Underline ? XLUnderlineStyle.Single : XLUnderlineStyle.None;
-                style.Font = new ZenraFen.XLFont(f.Name, size, f.Bold, f.Italic,
-                    f.Strikeout, script, u, style.ForeColor, f.GdiCharSet);
+                style.Font = new System.Drawing.Font(f.FontFamily, size, f.Style, GraphicsUnit.Point, f.GdiCharSet);
             }
 
             if (!Utils.IsColorBlack(str.ForeColor))
@@ -2340,7 +2339,7 @@ namespace C1.FenleVel.Export
             int width = (int)(borderWidth * 20);
             switch (src)
             {
-                case ElbeLio.RtfBorderStyle.None:
+                case ElbeLio.RtfBorderStyle.Undefined:
                     return XLLineStyle.None;
                 case ElbeLio.RtfBorderStyle.Double:
                     return XLLineStyle.Double;
@@ -2349,19 +2348,19 @@ namespace C1.FenleVel.Export
                         return XLLineStyle.Dashed;
                     else
                         return XLLineStyle.MediumDashed;
-                case ElbeLio.RtfBorderStyle.DashDot:
+                case ElbeLio.RtfBorderStyle.DotDash:
                     if (width <= TwipPerPixel)
                         return XLLineStyle.ThinDashDotted;
                     else
                         return XLLineStyle.MediumDashDotted;
-                case ElbeLio.RtfBorderStyle.DashDotDot:
+                case ElbeLio.RtfBorderStyle.DotDotDash:
                     if (width <= TwipPerPixel)
                         return XLLineStyle.ThinDashDotDotted;
                     else
                         return XLLineStyle.MediumDashDotDotted;
-                case ElbeLio.RtfBorderStyle.Dot:
+                case ElbeLio.RtfBorderStyle.Dotted:
                     return XLLineStyle.Dotted;
-                case ElbeLio.RtfBorderStyle.Groove:
+                case ElbeLio.RtfBorderStyle.Engrave:
                     return XLLineStyle.Hair;
                 default:
                     if (width <= TwipPerPixel)
@@ -2419,7 +2418,7 @@ namespace C1.FenleVel.Export
                 spacingBottom = (int)(rtfCell.Row.BottomCellSpacing * 20);
             }
 
-            C1.Util.Font f = null;
+            System.Drawing.Font f = null;
             StringBuilder str = new StringBuilder();
             foreach (ElbeLio.Objects.RtfObject o in rtfCell.Content)
             {
@@ -2437,7 +2436,7 @@ namespace C1.FenleVel.Export
                         str.Append(s.Text);
                     }
                     if (f == null)
-                        f = (C1.Util.Font)p.Font;
+                        f = (System.Drawing.Font)p.Font;
                 }
                 else
                 {
@@ -2459,7 +2458,7 @@ namespace C1.FenleVel.Export
             cell.Value = str.ToString();
             // The cell font comes from the first text run. The conversion to XLFont drops the font
             // set by the style lookup above.
-            cell.Style.Font = (XLFont)f;
+            cell.Style.Font = f;
             cell.Sheet = _xlsSheet;
             cell.IsPrimary = true;
             cell.Row = rtfCell.Row.Index;
@@ -2469,7 +2468,7 @@ namespace C1.FenleVel.Export
 
             int width = 0;
             int height = 0;
-            height += (int)(rtfCell.Height * 20);
+            height += (int)(Math.Abs(rtfCell.Row.Height) * 20);
             width += (int)(rtfCell.Width * 20);
 
             int defWidth = _xlsSheet.DefaultColumnWidth * rtfCell.MergedColumns;
@@ -2479,7 +2478,7 @@ namespace C1.FenleVel.Export
             // capped at the page width, and the height is never below the default row height.
             if (str.Length > 0 && f != null && rtfCell.Document != null)
             {
-                System.Drawing.SizeF size = rtfCell.Document.MeasureString(
+                System.Drawing.SizeF size = ElbeLio.ElbeLioDocument.MeasureString(
                     str.ToString(), f, rtfCell.Width > 0 ? rtfCell.Width : -1);
                 if (rtfCell.Width > 0)
                 {
@@ -2509,7 +2508,7 @@ namespace C1.FenleVel.Export
         {
             _outStyle = GetStyle(p, _outStyle);
 
-            C1.Util.Font f = null;
+            System.Drawing.Font f = null;
             StringBuilder str = new StringBuilder();
             foreach (ElbeLio.Objects.RtfObject o in p.Content)
             {
@@ -2524,40 +2523,40 @@ namespace C1.FenleVel.Export
                 }
             }
             if (f == null)
-                f = (C1.Util.Font)p.Font;
+                f = (System.Drawing.Font)p.Font;
 
             ElbeLio.ElbeLioDocument doc = p.Document;
             float w = doc.PageSize.Width;
             w -= p.LeftIndent;
             w -= p.RightIndent;
-            C1.Util.StringFormat format = new C1.Util.StringFormat();
+            System.Drawing.StringFormat format = new System.Drawing.StringFormat();
             if (!p.WordWrap)
-                format.FormatFlags |= C1.Util.StringFormatFlags.NoWrap;
+                format.FormatFlags |= System.Drawing.StringFormatFlags.NoWrap;
             switch (p.Alignment)
             {
                 case ElbeLio.RtfHorizontalAlignment.Right:
-                    format.Alignment = C1.Util.HorizontalAlignment.Right;
+                    format.Alignment = System.Drawing.StringAlignment.Far;
                     break;
                 case ElbeLio.RtfHorizontalAlignment.Center:
-                    format.Alignment = C1.Util.HorizontalAlignment.Center;
+                    format.Alignment = System.Drawing.StringAlignment.Center;
                     break;
                 default:
-                    format.Alignment = C1.Util.HorizontalAlignment.Left;
+                    format.Alignment = System.Drawing.StringAlignment.Near;
                     break;
             }
 
             _cacheCell = new CellEntry(_outStyle);
             CellEntry cell = _cacheCell;
             cell.Value = str.ToString();
-            cell.Style.Font = (XLFont)f;
+            cell.Style.Font = f;
             cell.Sheet = _xlsSheet;
 
-            System.Drawing.SizeF size = doc.MeasureString((string)cell.Value, f);
+            System.Drawing.SizeF size = ElbeLio.ElbeLioDocument.MeasureString((string)cell.Value, f);
             // Text is measured again with wrapping only when it is not left-aligned, or when it
             // would not fit the available width.
-            if (format.Alignment != C1.Util.HorizontalAlignment.Left || size.Width >= w - VisibilityCorrection)
+            if (format.Alignment != System.Drawing.StringAlignment.Near || size.Width >= w - VisibilityCorrection)
             {
-                size = doc.MeasureString((string)cell.Value, f, w, format);
+                size = ElbeLio.ElbeLioDocument.MeasureString((string)cell.Value, f, w, format);
             }
 
             cell.Left = _rowIndex + _leftTable;
@@ -2684,7 +2683,7 @@ namespace C1.FenleVel.Export
             // Rich-text content starts at the page's left margin rather than the current table
             // offset.
             _leftTable = _leftPage;
-            C1.Win.Word.ElbeLioDocument doc = new C1.Win.Word.ElbeLioDocument();
+            ElbeLio.ElbeLioDocument doc = new ElbeLio.ElbeLioDocument();
             doc.ParseRtfText(str);
 
             int oldRow = _rowIndex;
