@@ -30,12 +30,12 @@ namespace C1.FenleVel
         }
 
         /// <summary>Whether the fragment shows some row and some column of the cell's span.</summary>
-        private static bool Shows(RenderTableFragment fragment, int col, int row, int spanCols, int spanRows)
+        internal static bool Shows(RenderTableFragment fragment, int col, int row, int spanCols, int spanRows)
         {
             return Overlaps(fragment.RowsOrdinals, row, Math.Max(1, spanRows)) && Overlaps(fragment.ColsOrdinals, col, Math.Max(1, spanCols));
         }
 
-        private static bool Overlaps(int[] ordinals, int first, int count)
+        internal static bool Overlaps(int[] ordinals, int first, int count)
         {
             foreach (int ordinal in ordinals)
                 if (ordinal >= first && ordinal < first + count)

@@ -1,7 +1,8 @@
 // In no part: the table elements a table's fragment shows, under the obfuscated names its callers use (519's
 // ImageCollector gathers the background images of each layer): p_e the rows, p_f the columns, p_g the cells,
 // p_h the row groups, p_i the column groups, p_j the user cell groups, each one the fragment shows at least a
-// part of (a cell or group by any of the rows and columns it spans). Compiled only with -p:TryCore=1.
+// part of (a cell or group by any of the rows and columns it spans, as RenderTable.Shows
+// tells). Compiled only with -p:TryCore=1.
 using System;
 using System.Collections;
 using System.Linq;
@@ -28,20 +29,20 @@ namespace C1.FenleVel
             get
             {
                 return Shown(RenderObject != null ? RenderObject.Cells : null,
-                    o => ShowsCells(((TableCell)o).Row, ((TableCell)o).SpanRows, ((TableCell)o).Col, ((TableCell)o).SpanCols));
+                    o => RenderTable.Shows(this, ((TableCell)o).Col, ((TableCell)o).Row, ((TableCell)o).SpanCols, ((TableCell)o).SpanRows));
             }
         }
 
         /// <summary>The row groups the fragment shows a row of.</summary>
         internal ArrayList p_h
         {
-            get { return Shown(RenderObject != null ? RenderObject.RowGroups : null, o => ShowsAny(RowsOrdinals, ((TableVectorGroup)o).Position, ((TableVectorGroup)o).Count)); }
+            get { return Shown(RenderObject != null ? RenderObject.RowGroups : null, o => RenderTable.Overlaps(RowsOrdinals, ((TableVectorGroup)o).Position, Math.Max(1, ((TableVectorGroup)o).Count))); }
         }
 
         /// <summary>The column groups the fragment shows a column of.</summary>
         internal ArrayList p_i
         {
-            get { return Shown(RenderObject != null ? RenderObject.ColGroups : null, o => ShowsAny(ColsOrdinals, ((TableVectorGroup)o).Position, ((TableVectorGroup)o).Count)); }
+            get { return Shown(RenderObject != null ? RenderObject.ColGroups : null, o => RenderTable.Overlaps(ColsOrdinals, ((TableVectorGroup)o).Position, Math.Max(1, ((TableVectorGroup)o).Count))); }
         }
 
         /// <summary>The user cell groups with a range the fragment shows a cell of (a range's X and Width are
@@ -51,7 +52,7 @@ namespace C1.FenleVel
             get
             {
                 return Shown(RenderObject != null ? RenderObject.UserCellGroups : null,
-                    o => ((UserCellGroup)o).Ranges.Any(r => ShowsCells(r.Y, r.Height, r.X, r.Width)));
+                    o => ((UserCellGroup)o).Ranges.Any(r => RenderTable.Shows(this, r.X, r.Y, r.Width, r.Height)));
             }
         }
 
@@ -76,23 +77,6 @@ namespace C1.FenleVel
                         list.Add(vector);
                 }
             return list;
-        }
-
-        /// <summary>Whether the fragment shows a cell of the range of rows and columns.</summary>
-        private bool ShowsCells(int row, int rowCount, int col, int colCount)
-        {
-            return ShowsAny(RowsOrdinals, row, rowCount) && ShowsAny(ColsOrdinals, col, colCount);
-        }
-
-        /// <summary>Whether one of <paramref name="ordinals"/> lies in the run of <paramref name="count"/> from
-        /// <paramref name="first"/> (a run of less than one is one).</summary>
-        private static bool ShowsAny(int[] ordinals, int first, int count)
-        {
-            int last = first + Math.Max(count, 1) - 1;
-            foreach (int ordinal in ordinals)
-                if (ordinal >= first && ordinal <= last)
-                    return true;
-            return false;
         }
     }
 }
