@@ -246,7 +246,9 @@ internal interface IPageLayout
     /// <summary>
     /// split reports whether newArea was produced. Read newArea only when split is true.
     /// </summary>
+#if !TRYCORE // its type is an obfuscated name of no part; nothing implements or calls this interface
     void SplitArea(kn item, C1.FenleVel.PageAreaBase area, out C1.FenleVel.PageAreaBase newArea, out bool split);
+#endif
 		
     C1.FenleVel.PageArea CreatePageArea(C1.FenleVel.ResolvedPage page);
 		
@@ -339,7 +341,9 @@ internal interface IFragmentSplitter
     int SplitWidth { get; set; }
     void SplitHorizontally(C1.FenleVel.RenderFragment fragment, C1.FenleVel.SplitParams splitParams);
     void SplitVertically(C1.FenleVel.RenderFragment fragment, C1.FenleVel.SplitParams splitParams);
+#if !TRYCORE // its type is an obfuscated name of no part; nothing implements or calls this interface
     lt GetSplitResult();
+#endif
 }
 
 internal interface IAutoFit

@@ -10,6 +10,10 @@ using System.Drawing;
 using System.Drawing.Text;
 using System.Linq;
 using System.IO;
+#if TRYCORE
+// C1.Util.FontKey (a font's name, bold and italic as a dictionary key) is 260's, a UWP assembly; the same key here
+using FontKey = System.Tuple<string, bool, bool>;
+#endif
 
 /// <summary>
 /// Fonts loaded from embedded data, keyed by name, bold and italic. Nothing here removes an entry,

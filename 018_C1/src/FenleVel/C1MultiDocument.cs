@@ -7,8 +7,6 @@ using C1.FenleVel.Serialization;
 using System.IO;
 using C1.FenleVel.Export;
 using C1.FenleVel.Forms;
-using C1.FenleVel.Serialization.OpenXML;
-using C1.FenleVel.Rdf;
 using System.Drawing.Printing;
 using System.Drawing.Design;
 using System.Windows.Forms.Design;
@@ -524,9 +522,9 @@ namespace C1.FenleVel
 		/// The document's own aliases are registered before those of C1PrintDocument, so one
 		/// serializer can read and write both the container and the embedded documents.
 		/// </summary>
-		internal static C1MultiDocumentSerializer CreateSerializer()
+		internal static MultiDocumentSerializer CreateSerializer()
 		{
-			C1MultiDocumentSerializer serializer = new C1MultiDocumentSerializer();
+			MultiDocumentSerializer serializer = new MultiDocumentSerializer();
 
 			foreach (SerializerBase.Alias alias in s_Aliases)
 				serializer.RegisterTypeAlias(alias.Type, alias.Name, alias.Id);
@@ -665,7 +663,7 @@ namespace C1.FenleVel
 				// Clear runs first, so a load that fails midway leaves a cleared or partly filled
 				// document, not the previous one.
 				Clear();
-				CreateSerializer().LoadReport(stream, this);
+				CreateSerializer().DeserializeC1dx(stream, this);
 			}
 			catch (ZipStructureException exc)
 			{
@@ -692,7 +690,7 @@ namespace C1.FenleVel
 			try
 			{
 				Clear();
-				CreateSerializer().LoadReport(fileName, this);
+				CreateSerializer().DeserializeC1dx(fileName, this);
 			}
 			catch (ZipStructureException exc)
 			{
@@ -714,7 +712,7 @@ namespace C1.FenleVel
 		/// <param name="stream">Stream to save document to.</param>
 		public void Save(Stream stream)
 		{
-			CreateSerializer().SaveReport(stream, this);
+			CreateSerializer().SerializeC1dx(stream, this);
 		}
 
 		/// <summary>
@@ -723,7 +721,7 @@ namespace C1.FenleVel
 		/// <param name="fileName">File name to save document to.</param>
 		public void Save(string fileName)
 		{
-			CreateSerializer().SaveReport(fileName, this);
+			CreateSerializer().SerializeC1dx(fileName, this);
 		}
 
 		#endregion

@@ -14,7 +14,6 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
 using C1.TorveRex;
-using C1.FenleVel.Compatibility;
 using C1.Framework;
 using C1.FenleVel.NativeSerialization;
 using C1.FenleVel.Serialization;
@@ -23,9 +22,7 @@ using Microsoft.VisualBasic;
 using C1.FenleVel.Scripting;
 using C1.FenleVel.DataBinding;
 using C1.Win.Localization;
-using C1.FenleVel.DBFont;
 using System.Collections.Generic;
-using C1.FenleVel.Data;
 using System.Collections;
 using Strings = C1.FenleVel.Localization.Strings;
 

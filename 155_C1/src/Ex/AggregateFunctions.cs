@@ -1,4 +1,4 @@
-// In no part: the aggregate functions of the document's scripts (C1.FenleVel.DataBinding.Aggregate: Sum, Avg,
+// In no part: the aggregate functions of the document's scripts (C1.FenleVel.DataBinding.AggregateFunctions: Sum, Avg,
 // Min, Max, Count, CountDistinct, StDev, StDevP, Var, VarP, First, Last), as 017's ScriptManagerBase runs them
 // over a data handler's rows or groups: reset, then each row's value, then the result. Written from it.
 // Compiled only with -p:TryCore=1.
@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 
-namespace C1.FenleVel.DataBinding.Aggregate
+namespace C1.FenleVel.DataBinding.AggregateFunctions
 {
     /// <summary>An aggregate function over a run of values.</summary>
     internal abstract class AggFuncBase

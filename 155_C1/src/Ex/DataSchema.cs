@@ -11,7 +11,7 @@ using System.Data.Common;
 namespace C1.FenleVel.DataBinding
 {
     /// <summary>The data sources and data sets of a document.</summary>
-    public class C1DataSchema : ICollectionOwner
+    public partial class C1DataSchema : ICollectionOwner
     {
         private readonly C1PrintDocument _owner;
         private readonly DataSourceCollection _dataSources;

@@ -13,11 +13,8 @@ namespace C1.FenleVel
             return new PointD(value.X, value.Y);
         }
 
-        /// <summary>A pixel point as a double one (519's tab text renderer's pixel positions).</summary>
-        public static explicit operator PointD(Point value)
-        {
-            return new PointD(value.X, value.Y);
-        }
+        // a pixel point as a double one (519's tab text renderer's pixel positions): the implicit conversion in
+        // Native/XpsPageParts.cs
     }
 
     public partial struct RectangleD

@@ -1,7 +1,6 @@
 namespace C1.FenleVel
 {
   using System.Windows;
-  using C1.WPF;
 
   struct ProgressRange
   {

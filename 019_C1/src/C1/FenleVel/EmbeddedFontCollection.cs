@@ -25,6 +25,7 @@ namespace C1.FenleVel
 			}
 		}
 
+#if !TRYCORE // no caller; C1.Util.FontSubSet (the PDF writer's font reader) is built by no net48 project
 		internal EmbeddedFont FindBySubSet(FontSubSet fontSubSet)
 		{
 			foreach (EmbeddedFont fnt in this)
@@ -34,6 +35,7 @@ namespace C1.FenleVel
 			}
 			return null;
 		}
+#endif
 
 		internal void RemoveEmptyFonts()
 		{
@@ -196,11 +198,19 @@ namespace C1.FenleVel
 
 		public int Add(Font font)
 		{
+#if TRYCORE // the engine's C1FontSubSet: the face's bold and italic, as the new EmbeddedFont records them
+			C1FontSubSet fontSubSet = new C1FontSubSet(font);
+#else
 			FontSubSet fontSubSet = FontSubSet.GetFontSubSet(font.Name, font.Bold, font.Italic);
+#endif
 			// The duplicate check uses the core bold and italic flags from the font subset, not
 			// font.Bold and font.Italic. A style that maps to the same core font as an existing
 			// entry therefore counts as a duplicate.
+#if TRYCORE
+			ThrowIfFontContainsInCollection(font.Name, font.GdiCharSet, fontSubSet.IsBold, fontSubSet.IsItalic);
+#else
 			ThrowIfFontContainsInCollection(font.Name, font.GdiCharSet, fontSubSet.CoreFontBold, fontSubSet.CoreFontItalic);
+#endif
 			return InnerList.Add(new EmbeddedFont(font));
 		}
 

@@ -109,9 +109,9 @@ namespace C1.FenleVel
 		private const int PK_PageJoinersManager2 = 1001;
 		private const int PK_Values = 1002;
 
-		internal override bool ShouldSerialize()
+		internal override bool ShouldSerializeProps()
 		{
-			return base.ShouldSerialize() || _pageJoinersManager.ShouldSerialize();
+			return base.ShouldSerializeProps() || _pageJoinersManager.ShouldSerialize();
 		}
 		internal override void NS_Serialize(NativeWriter context)
 		{

@@ -1,6 +1,5 @@
 using C1.FenleVel.Localization;
 using C1.FenleVel.Scripting;
-using mf;
 using System;
 using System.ComponentModel;
 
@@ -67,7 +66,7 @@ namespace C1.FenleVel
 				DependenciesEnum depInfo;
 				// The value is resolved against the document's own script context, which has no
 				// specific page or hyperlink, so tags that need those fail here and report why.
-				if (GetValue(document.gj.dx_, out resStr, out depInfo))
+				if (GetValue(document, out resStr, out depInfo))
 				{
 					return resStr;
 				}

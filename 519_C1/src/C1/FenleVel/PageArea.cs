@@ -8,7 +8,6 @@ using System.Drawing.Drawing2D;
 
 using C1.FenleVel.Localization;
 using C1.FenleVel.NativeSerialization;
-using C1.FenleVel.Meta;
 using C1.FenleVel.Serialization;
 #endregion // using directives
 

@@ -2,7 +2,6 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.Diagnostics.CodeAnalysis;
 
-using psvr = C1.FenleVel.PreviewService;
 using sr = C1.FenleVel.Localization.Strings;
 using C1.FenleVel.Serialization;
 

@@ -7,7 +7,7 @@ using System.Text;
 using System.Collections.Generic;
 using System.CodeDom.Compiler;
 using System.CodeDom;
-using C1.FenleVel.DataBinding.Aggregate;
+using C1.FenleVel.DataBinding.AggregateFunctions;
 using Microsoft.VisualBasic;
 using Strings = C1.FenleVel.Localization.Strings; // the engine's texts (Microsoft.VisualBasic has a Strings module)
 
