@@ -66,10 +66,10 @@ namespace C1.FenleVel
 
     /// <summary>A change of page numbering at the start of a multi-document's item: the number set, or
     /// increased.</summary>
-    public class PageNumberingChange
+    public partial class PageNumberingChange
     {
-        private readonly PageNumberingChangeModeEnum _mode;
-        private readonly int _value;
+        private PageNumberingChangeModeEnum _mode;
+        private int _value;
 
         public PageNumberingChange(PageNumberingChangeModeEnum mode, int value)
         {
@@ -99,7 +99,7 @@ namespace C1.FenleVel
 
     /// <summary>The conditions a document was made under (screens, resolutions, the measurement device, the
     /// versions, the culture and system), taken from the running machine by <see cref="Initialize"/>.</summary>
-    internal class SystemInfo
+    internal partial class SystemInfo
     {
         private int _screenCount;
         private float _logicalDpiX;

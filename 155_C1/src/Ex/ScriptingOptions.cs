@@ -10,7 +10,7 @@ using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
     /// <summary>The scripting settings of a document.</summary>
-    public class ScriptingOptions
+    public partial class ScriptingOptions
     {
         private static readonly string[] s_defaultExternalAssemblies = { "System.dll", "System.Drawing.dll" };
         private static readonly string[] s_defaultNamespaces = { "System", "System.Collections", "System.Drawing", "Microsoft.VisualBasic" };

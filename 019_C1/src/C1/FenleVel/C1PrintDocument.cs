@@ -675,9 +675,11 @@ namespace C1.FenleVel
             // Post-load steps run in this order: general deserialization fix-ups, then owner links
             // for child objects, then a format upgrade based on the version stored in the reader
             // context. The upgrade therefore sees a fully linked object tree.
-            OnDeserialized();
-            RestoreObjectOwners();
-            UpgradeFormat(reader.Context.FormatVersion);
+            // (the steps of 018's XML load, AfterDeserialization: the measuring graphics, the script engine, the
+            // reflowable flag by the format version; the owned collections read set their items' owners)
+            InitCreationGraphicsAfterDeserialization();
+            CreateScriptEngine();
+            FixReflowableFlag(reader.Context.FormatVersion);
         }
 
         /// <summary>
@@ -844,8 +846,8 @@ namespace C1.FenleVel
 		private bool SerializeReflowable
 		{
 			// Slot 4 of the shared flag storage; no other flag may use the same slot.
-			get { return GetVar(4); }
-			set { SetVar(4, value); }
+			get { return GetFlag(4); }
+			set { SetFlag(4, value); }
 		}
 
 		#region ** Serize methods
