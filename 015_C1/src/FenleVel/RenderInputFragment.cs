@@ -100,7 +100,7 @@ namespace C1.FenleVel
 
 					// Without input actions an empty string is written, keeping the record layout
 					// the same length pattern.
-					WriteString(bw, (RenderObject.HasInputActions ? RenderObject.InputActions.EncodeToString() : null));
+					WriteString(bw, (RenderObject.HasInputActions ? RenderObject.InputActions.ToSerializedString() : null));
 				}
 
 				// ToArray is called after the BinaryWriter is disposed so its buffered writes are

@@ -22,7 +22,7 @@ namespace C1.FenleVel
         void IC1NativeSerializable.Serialize(NativeWriter writer) { NS_Serialize(writer); }
 
         void IC1NativeSerializable.Deserialize(NativeReader reader) { NS_Deserialize(reader); }
-        internal string SerializeToString2() { return C1PrintDocument.u(BeldaTorFormatEnum.C1d).SerializeToString(this, BeldaTorFormatEnum.C1d); }
+        internal string SerializeToString2() { return C1PrintDocument.CreateSerializerStatic(BeldaTorFormatEnum.C1d).SerializeToString(this, BeldaTorFormatEnum.C1d); }
 
         /// <summary>
         /// The base handler produces no push-button action; derived handlers override this.
@@ -32,6 +32,6 @@ namespace C1.FenleVel
         /// <summary>
         /// Returns null when the loaded object is not an ActionHandlerBase.
         /// </summary>
-        internal static ActionHandlerBase DeserializeFromString2(string text) { return C1PrintDocument.u(BeldaTorFormatEnum.C1d).DeserializeFromString(text, null) as ActionHandlerBase; }
+        internal static ActionHandlerBase DeserializeFromString2(string text) { return C1PrintDocument.CreateSerializerStatic(BeldaTorFormatEnum.C1d).DeserializeFromString(text, null) as ActionHandlerBase; }
     }
 }

@@ -842,7 +842,7 @@ namespace C1.FenleVel
 		{
 			// Uses the C1d persistence format for both directions. FromSerializedString returns
 			// null if the result is not an InputActionCollection.
-			return C1PrintDocument.InternalCreateDocumentPersistence(BeldaTorFormatEnum.C1d).SerializeToString(this, BeldaTorFormatEnum.C1d);
+			return C1PrintDocument.CreateSerializerStatic(BeldaTorFormatEnum.C1d).SerializeToString(this, BeldaTorFormatEnum.C1d);
 		}
 
 		/// <summary>
@@ -852,7 +852,7 @@ namespace C1.FenleVel
 		/// <returns>Deserialized collection.</returns>
 		internal static InputActionCollection FromSerializedString(string str)
 		{
-			return C1PrintDocument.InternalCreateDocumentPersistence(BeldaTorFormatEnum.C1d).DeserializeFromString(str, typeof(InputActionCollection)) as InputActionCollection;
+			return C1PrintDocument.CreateSerializerStatic(BeldaTorFormatEnum.C1d).DeserializeFromString(str, typeof(InputActionCollection)) as InputActionCollection;
 		}
 		#endregion ** internal members
 	}

@@ -115,7 +115,7 @@ namespace C1.FenleVel
                     string s = el as string;
                     LengthRef.UnitRefElem[] res = null;
                     DimensionEnum unit = DimensionEnum.Default;
-                    if (IsLengthRef(s, false, ref res, ref unit))
+                    if (LengthBase.ParseLengthRef(s, false, ref res, ref unit))
                         return true;
 
                     if (el is LengthRef)

@@ -392,7 +392,7 @@ namespace C1.FenleVel
 			if (Document.CompatibilityOptions.HeaderFooterWidthAsTotalColumnWidth)
 				width = bodyWidth;
 			// the whole page area
-			_SetBounds(l, t, width, _fullHeight - t - b);
+			this._SetBounds(l, t, width, _fullHeight - t - b);
 			// get the header area
 			_header._SetBounds(l, t, width, 0);
 			// get the footer area
@@ -405,7 +405,7 @@ namespace C1.FenleVel
 			double hHeight = _CalcHeaderFooterHeight(width, Document.CurrentPageHeader, out rfHeader);
 			double fHeight = _CalcHeaderFooterHeight(width, Document.CurrentPageFooter, out rfFooter);
 			// get the whole page area
-			_SetBounds(l, t, width, _fullHeight - t - b);
+			this._SetBounds(l, t, width, _fullHeight - t - b);
 			// get the header area
 			_header._SetBounds(l, t, width, hHeight);
 			// get the footer area

@@ -332,7 +332,7 @@ namespace C1.FenleVel
 			// possible after layout begins.
 			_ReleaseGraphics();
 			RenderFragment frag = new RenderGraphicsFragment(this);
-			_CloneProps(frag);
+			InitFragment(frag);
 			return frag;
 		}
 

@@ -226,7 +226,7 @@ namespace C1.FenleVel
             // Makes sure a control-backed image is captured before layout uses it.
             _LoadImage();
             RenderFragment frag = new RenderImageFragment(this);
-            _CloneProps(frag);
+            InitFragment(frag);
             return frag;
         }
 

@@ -1159,7 +1159,7 @@ namespace C1.FenleVel
 			// calls reuse the built areas.
 			if (!HasChildren) CreateIndex();
 			RenderFragment fragment = new RenderAreaFragment(this);
-			CreateFragmentPriv(fragment);
+			InitFragment(fragment);
 			return fragment;
 		}
 	}
