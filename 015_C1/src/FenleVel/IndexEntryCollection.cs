@@ -31,7 +31,7 @@ namespace C1.FenleVel
 			base.OnSetComplete(index, oldValue, newValue);
 			// Every entry stored through the indexer gets its style initialized. A null value
 			// fails the cast here.
-			RenderIndex.InitIndexEntryStyle((IndexEntry)newValue);
+			RenderIndex.LinkEntryStyles((IndexEntry)newValue);
 		}
 
 		protected override void OnInsertComplete(int index, object value)
@@ -39,7 +39,7 @@ namespace C1.FenleVel
 			base.OnInsertComplete (index, value);
 			// Inserted entries, including those added with Add, get their style set up in the same
 			// way.
-			RenderIndex.InitIndexEntryStyle((IndexEntry)value);
+			RenderIndex.LinkEntryStyles((IndexEntry)value);
 		}
 	
 		//--------------------------------------------------------------------
@@ -109,6 +109,12 @@ namespace C1.FenleVel
 		internal IndexEntryStyles(ICollectionOwner owner)
 			: base(owner)
 		{
+		}
+
+		// (joined from 519's copy, IndexEntryStyles.cs: the style at a position, without adding levels)
+		internal Style GetStyleAt(int index)
+		{
+			return (Style)GetByIndex(index);
 		}
 
 		/// <summary>

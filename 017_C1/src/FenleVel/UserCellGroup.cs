@@ -454,7 +454,7 @@ namespace C1.FenleVel
             }
         }
 
-		internal object GetPropValueNoDefTable(int row, int col, int propKey, IScriptContext context)
+		internal object GetPropValueNoDefTable(int row, int col, int propKey, IScriptContext context = null)
         {
 			// Groups are checked in list order and the first group whose style yields a non-null
 			// value wins, so earlier groups take precedence for overlapping cells.
@@ -462,7 +462,7 @@ namespace C1.FenleVel
             {
 				if(ucg.ContainsCell(row, col))
                 {
-					object ret = ucg.Style.GetPropValueNoDefTable(propKey, context);
+					object ret = ucg.Style.GetPropValueNoDefTable(propKey);
 					if(ret != null)
 						return ret;
                 }
@@ -470,13 +470,13 @@ namespace C1.FenleVel
 			return null;
         }
 
-		internal object GetPropValueNoDefTableFromSellaRex(int row, int col, int propKey, IScriptContext context)
+		internal object GetPropValueNoDefTableFromSellaRex(int row, int col, int propKey, IScriptContext context = null)
         {
 			foreach(UserCellGroup ucg in InnerList)
             {
 				if(ucg.ContainsCell(row, col))
                 {
-					object ret = ucg.SellaRex.GetPropValueNoDefTable(propKey, context);
+					object ret = ucg.SellaRex.GetPropValueNoDefTable(propKey);
 					if(ret != null)
 						return ret;
                 }

@@ -1560,7 +1560,7 @@ namespace C1.FenleVel
 			{
 				// Only a Font stored directly on this style is taken; inherited or default values
 				// are not collected.
-				Font fnt = style.GetPropValueNoDef(c_pidUsageInfo, null) as Font;
+				Font fnt = style.GetPropValueNoDef(c_pidUsageInfo) as Font;
 				if (fnt != null)
 				{
 					AddFont(fnt);
