@@ -27,7 +27,7 @@ namespace C1.TalleRen
 	[Guid("DA6B4F3C-B1B9-4c7a-9B27-15BD05EBE019")]
 	[Editor("C1.TalleRen.Design.DataSourceEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(UITypeEditor))]
 	[ClassInterface(ClassInterfaceType.AutoDual)]
-	public class DataSource
+	public partial class DataSource
 	{
 		private string _conn;
 		private string _rs;
@@ -290,21 +290,13 @@ namespace C1.TalleRen
 		/// Recordsets set from Open pass clearWhenDone true, so Close later drops them. Recordsets
 		/// assigned by the user pass false and survive Close.
 		/// </summary>
-		private void SetRecordset( object ds, bool clearWhenDone )
+		internal void SetRecordset( object ds, string recordSource, bool clearWhenDone )
 		{
 			_clearWhenDone = clearWhenDone;
 
 			if ( ds is ITalleRenRecordset )
 			{
 				_recordset = (ITalleRenRecordset) ds;
-				return;
-			}
-
-			// check for standard resource sources
-			object source = RecordsetWrapper.GetValidSource( ds );
-			if ( source != null )
-			{
-				_recordset = new RecordsetWrapper( source, _maxRecords );
 				return;
 			}
 
@@ -316,7 +308,8 @@ namespace C1.TalleRen
 				return;
 			}
 
-			throw new Exception( String.Format( TalleRenStrings.DataSource.ObjectCannotUsed, ds ) );
+			// check for standard resource sources (the newer wrapper refuses any other object)
+			_recordset = new RecordsetWrapper( ds, recordSource, _maxRecords );
 		}
 
 		/// <summary>
@@ -567,6 +560,14 @@ namespace C1.TalleRen
 
 		internal void Open( bool quiet )
 		{
+			OpenStart( quiet );
+			OpenFinish();
+		}
+
+		/// <summary>Resolves the query's parameters (prompting unless quiet); OpenFinish then fetches its data.</summary>
+		private void OpenStart( bool quiet )
+		{
+			_openPending = false;
 			_cancel = false;
 			_rsParm = null;
 
@@ -615,15 +616,24 @@ namespace C1.TalleRen
 				}
 			}
 
+			_openPending = true;
+		}
+
+		/// <summary>Opens the recordset of the query that OpenStart resolved (nothing when it resolved none).</summary>
+		internal void OpenFinish()
+		{
+			if ( !_openPending )
+				return;
+			_openPending = false;
 			try
 			{
 				// try an external recordset first, fall back to the recordset wrapper
 				ITalleRenRecordset recordset = GetExternalRecordSet( _conn, _rsParm );
 				if ( recordset == null )
-					recordset = new RecordsetWrapper( _rsParm, obj, _maxRecords, _timeOut );
+					recordset = new RecordsetWrapper( GetDataObject( _rsParm ), _rsParm, _maxRecords );
 
 				// The recordset is marked clearWhenDone, so Close releases it after the run.
-				SetRecordset( recordset, true );
+				SetRecordset( recordset, _rsParm, true );
 			}
 			catch ( Exception e )
 			{
@@ -679,7 +689,7 @@ namespace C1.TalleRen
 		{
 			// Only recordsets created by Open are cleared. A user-assigned recordset stays set.
 			if ( _clearWhenDone && Recordset != null )
-				SetRecordset( null, false );
+				SetRecordset( null, null, false );
 		}
 
 		internal bool HasData()
@@ -865,7 +875,7 @@ namespace C1.TalleRen
 				// Relative paths are resolved against PictureHolder._path. If no file exists, conn
 				// is tried as an assembly display name. Null is returned when both fail.
 				if ( !System.IO.Path.IsPathRooted(file) )
-					file = PictureHolder._path + file;
+					file = PictureHolder.GetDefaultPath() + file;
 				file = file.Replace('/', '\\');
 
 				if ( System.IO.File.Exists( file ) )
@@ -1006,7 +1016,7 @@ namespace C1.TalleRen
 					if ( _ownerReport.IsBusy )
 						throw new Exception( TalleRenStrings.DataSource.CannotChangeSataSource );
 
-					SetRecordset( value, false );
+					SetRecordset( value, _rs, false );
 					
 					_sourceChanged = true;
 					_ownerReport.IsDirty = true;

@@ -41,7 +41,7 @@ namespace C1.TalleRen
 	/// </summary>
 	[Guid("4DF89463-AA4C-4188-ABA7-417BA511F74B")]
 	[ClassInterface(ClassInterfaceType.AutoDual)]
-	public class Section
+	public partial class Section
 	{
 		// extra page-break flag passed to the layout
 		private const int DependingOnSectionLayout = 512;
@@ -658,7 +658,15 @@ namespace C1.TalleRen
 
 		private C1.FenleVel.RenderArea RenderRenderArea(Layout layout, RectangleD bounds, string anchorName)
 		{
-			C1.FenleVel.RenderArea a = new C1.FenleVel.RenderArea(layout._doc);
+			C1.FenleVel.RenderArea a;
+			RenderFragment f;
+			RenderRenderArea(layout, bounds, anchorName, out a, out f);
+			return a;
+		}
+
+		internal void RenderRenderArea(Layout layout, RectangleD bounds, string anchorName, out C1.FenleVel.RenderArea a, out RenderFragment f)
+		{
+			a = new C1.FenleVel.RenderArea(layout._doc);
 			a.SplitVertBehavior = SplitBehaviorEnum.Never;
 			a.SplitHorzBehavior = SplitBehaviorEnum.Never;
 
@@ -678,9 +686,8 @@ namespace C1.TalleRen
 
 			layout._styleCache.SetStyle(a, this, p);
 
-			layout.RenderDirect(bounds, a);
-
-			return a;
+			f = a.InternalBuildFragment();
+			layout.RenderDirect(null, a, f, bounds);
 		}
 
 		private OutlineNode GetLastNode(OutlineNodeCollection outlines)
@@ -718,7 +725,7 @@ namespace C1.TalleRen
 			if (node.Level < level)
 				return node.Children[node.Children.Add(caption, null)];
 			else
-				return node.Owner[node.Owner.Add(caption, null)];
+				{ OutlineNodeCollection owner = (OutlineNodeCollection)node.Owner; return owner[owner.Add(caption, null)]; }
 		}
 
 		internal void Render(bool keepPage, Group ownerGroup)
@@ -924,7 +931,7 @@ namespace C1.TalleRen
 					int colBefore = layout._currCol;
 
 					// render the field [group hdr/ftr pageCount]
-					f.Render(x, y);
+					f.Render(layout, x, y);
 					if (_ownerReport.Cancel)
 						return;
 

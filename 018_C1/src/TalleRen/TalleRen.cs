@@ -1649,7 +1649,7 @@ namespace C1.TalleRen
         [SmartAssembly.Attributes.DoNotObfuscate]
         internal bool ShouldSerializeCreationDevice()
         {
-            return _layout._doc.CreationDevice != MeasurementDeviceEnum.UndefinedValue;
+            return _layout._doc.CreationDevice != c_DefCreationDevice;
         }
 
         [Obfuscation(Exclude = true)]

@@ -136,10 +136,10 @@ namespace C1.TalleRen
             {
                 if (BorderStyle != BorderStyleEnum.Transparent)
                     style.SetAllBorders(TalleRenUtils.BorderToLineDef(BorderWidthTw, BorderColor, BorderStyle, field._ownerReport.CompatibilityOptions.UseStandardPenStyles));
-                if (PaddingLeft > 0) style.SetPropValue(PropDefs.PaddingLeft, new LengthAbs(PaddingLeft, UnitTypeEnum.Twip));
-                if (PaddingTop > 0) style.SetPropValue(PropDefs.PaddingTop, new LengthAbs(PaddingTop, UnitTypeEnum.Twip));
-                if (PaddingRight > 0) style.SetPropValue(PropDefs.PaddingRight, new LengthAbs(PaddingRight, UnitTypeEnum.Twip));
-                if (PaddingBottom > 0) style.SetPropValue(PropDefs.PaddingBottom, new LengthAbs(PaddingBottom, UnitTypeEnum.Twip));
+                if (PaddingLeft > 0) style.SetPropValue(Style.StyleProps.PaddingLeft, new LengthAbs(PaddingLeft, UnitTypeEnum.Twip));
+                if (PaddingTop > 0) style.SetPropValue(Style.StyleProps.PaddingTop, new LengthAbs(PaddingTop, UnitTypeEnum.Twip));
+                if (PaddingRight > 0) style.SetPropValue(Style.StyleProps.PaddingRight, new LengthAbs(PaddingRight, UnitTypeEnum.Twip));
+                if (PaddingBottom > 0) style.SetPropValue(Style.StyleProps.PaddingBottom, new LengthAbs(PaddingBottom, UnitTypeEnum.Twip));
             }
         }
 
@@ -1722,7 +1722,7 @@ namespace C1.TalleRen
                         // SavePageImage. A new metafile is recorded with the old content copied in
                         // first, and the overlays are drawn on top.
                         ri = (RenderImage)_doc.Pages[_currPage - 1].Fragments[0].RenderObject;
-                        using (Metafile mf = (Metafile)ri.GetImage().Image)
+                        using (Metafile mf = (Metafile)ri.GetImageLinkData().Image)
                         {
                             // WARNING: we cannot use _doc.CreationDpi etc. because these methods create an attached page.
                             // Instead we should use these properties directly.
@@ -1873,7 +1873,7 @@ namespace C1.TalleRen
                 // With the default printer as the creation device, the printer's paper overrides
                 // the computed size. Any exception while querying printers is ignored and the
                 // earlier size is kept.
-                if (_ownerReport.CreationDevice == DocumentCreationDevice.DefaultPrinter
+                if (_ownerReport.CreationDevice == MeasurementDeviceEnum.Printer
                     && PrinterSettings.InstalledPrinters.Count > 0)
                 {
                     // set printer paper

@@ -263,17 +263,17 @@ namespace C1.FendaRio.Rdl2008
 			return ret;
 		}
 
-		protected override void InternalDraw(System.Drawing.Graphics graphics, DrawParams drawParams)
+		protected override void InternalDraw(System.Drawing.Graphics graphics, System.Drawing.Rectangle clipRect, System.Drawing.Rectangle drawRect, bool renderInputControls, bool renderChildren)
 		{
 			// Scales the device pixel size to screen DPI, e.g. 600px at 600 DPI becomes 96px at 96
 			// DPI, so the chart layout matches what it looks like on screen.
-			int width = C1.FenleVel.Utils.Round(C1.FenleVel.Utils.ConvertUnits(drawParams.DrawInnerPx.Width, UnitTypeEnum.Pixel, UnitTypeEnum.Pixel, graphics.DpiX, GraphicsUtils.ScreenDpiX));
-			int height = C1.FenleVel.Utils.Round(C1.FenleVel.Utils.ConvertUnits(drawParams.DrawInnerPx.Height, UnitTypeEnum.Pixel, UnitTypeEnum.Pixel, graphics.DpiY, GraphicsUtils.ScreenDpiY));
+			int width = C1.FenleVel.Utils.Round(C1.FenleVel.Utils.ConvertUnits(drawRect.Width, UnitTypeEnum.Pixel, UnitTypeEnum.Pixel, graphics.DpiX, GraphicsUtils.ScreenDpiX));
+			int height = C1.FenleVel.Utils.Round(C1.FenleVel.Utils.ConvertUnits(drawRect.Height, UnitTypeEnum.Pixel, UnitTypeEnum.Pixel, graphics.DpiY, GraphicsUtils.ScreenDpiY));
 
 			System.Drawing.Image img = RenderObject.BuildChartImage(width, height);
 
 			if (img != null)
-				ImageUtils.Draw(this, img, graphics, drawParams.ContentClip, drawParams.DrawInnerPx, Document != null && Document.EmfType == EmfType.EmfOnly, false);
+				ImageUtils.Draw(this, img, graphics, clipRect, drawRect, Document != null && Document.EmfType == EmfType.EmfOnly);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]

@@ -8,6 +8,8 @@ namespace C1.FendaRio.Rdl2008
 		AnalysisServices = 0,
 		SQLServer,
 		Teradata,
-		Oracle
+		Oracle,
+		/// <summary>Access takes a multi-value parameter's text as it is (no quote escaping).</summary>
+		Access
 	}
 }

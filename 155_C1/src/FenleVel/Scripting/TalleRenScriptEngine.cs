@@ -7,6 +7,7 @@ using C1.TalleRen.Util.ScriptEngine;
 #endif
 using System.Reflection;
 using SectionTypeEnum = C1.TalleRen.SectionTypeEnum;
+using Field = C1.FenleVel.Scripting.TalleRenScript.Wrappers.Field;
 
 namespace C1.FenleVel.Scripting {
 	[System.Reflection.Obfuscation(Exclude=true), SmartAssembly.Attributes.DoNotObfuscate]

@@ -213,7 +213,7 @@ namespace C1.FenleVel.Scripting.TalleRenScript.Wrappers
         {
             // The assertion only fires in debug builds; in a release build a null document throws
             // in the constructor instead.
-            Debug.Assert(document != null);
+            System.Diagnostics.Debug.Assert(document != null);
             TalleRen report = new TalleRen(document);
 
             // PageHeader is accepted here as well, unlike in ParseRenderReport, because the
@@ -256,7 +256,7 @@ namespace C1.FenleVel.Scripting.TalleRenScript.Wrappers
         {
             // The assertion only fires in debug builds; in a release build a null render report
             // throws in the constructor when it reads Style.
-            Debug.Assert(renderReport != null, "Must have a render report");
+            System.Diagnostics.Debug.Assert(renderReport != null, "Must have a render report");
 
             // create a new Report object
             TalleRen report = new TalleRen(renderReport, parentReport);
