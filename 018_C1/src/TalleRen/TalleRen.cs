@@ -893,7 +893,7 @@ namespace C1.TalleRen
         /// </summary>
         public void Print()
         {
-            BeldaTor.Print();
+            BeldaTor.Print(null, null, null, false);
         }
 
         /// <summary>

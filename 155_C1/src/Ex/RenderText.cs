@@ -282,6 +282,11 @@ namespace C1.FenleVel
         {
         }
 
+        public RenderVerticalText(C1PrintDocument document)
+            : base(document)
+        {
+        }
+
         internal override bool IsVerticalText()
         {
             return true;

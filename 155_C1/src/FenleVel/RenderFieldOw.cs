@@ -17,6 +17,7 @@ using C1.FenleVel.DataBinding;
 using C1.FenleVel.Scripting;
 using C1.FenleVel.Serialization;
 using C1.TalleRen;
+using ScriptEngine = C1.TalleRen.Util.ScriptEngine.ScriptEngine;
 
 
 namespace C1.FenleVel

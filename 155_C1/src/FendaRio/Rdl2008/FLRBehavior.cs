@@ -41,7 +41,7 @@ namespace C1.FendaRio.Rdl2008
 		{
 			// Only Clip sizing uses the image's own size; an image that is absent gives a size of
 			// zero.
-			if (((Image)reportItem).Sizing != ImageSizingEnum.Clip)
+			if (((Image)reportItem).Sizing != ImageSizing.Clip)
 			{
 				return base.Do(reportItem, renderResult);
 			}
@@ -53,7 +53,8 @@ namespace C1.FendaRio.Rdl2008
 			}
 			else
 			{
-				bestImageSize = (SizeD)C1.FenleVel.GraphicsUtils.GetImageSize(ri.Image, C1.FenleVel.UnitTypeEnum.Document, 0f, 0f);
+				System.Drawing.SizeF imageSize = C1.FenleVel.GraphicsUtils.GetImageSize(ri.Image, C1.FenleVel.UnitTypeEnum.Document, 0f, 0f);
+				bestImageSize = new SizeD(imageSize.Width, imageSize.Height);
 			}
 			ri.Width = new Unit(bestImageSize.Width, UnitTypeEnum.Document);
 			ri.Height = new Unit(bestImageSize.Height, UnitTypeEnum.Document);

@@ -684,7 +684,7 @@ namespace C1.FendaRio.Rdl2008
             renderer.Table.SplitHorzBehavior = SplitBehaviorEnum.SplitIfNeeded;
             renderer.Table.SplitVertBehavior = KeepTogether ? SplitBehaviorEnum.SplitIfLarge : SplitBehaviorEnum.SplitIfNeeded;
 
-            Style parents = StyleCache.GetStyle(new ReportItemBackgroundStyleRec(Style, CurrentContext));
+            C1.FenleVel.Style parents = StyleCache.GetStyle(new ReportItemBackgroundStyleRec(Style, CurrentContext));
             renderer.Table.Style.Parents = parents;
 
             RenderResult result = new RenderResult(renderer.Table, SizingFlags.CanGrowShrink, TablixBehavior.Tablix, FLRBehavior.Tablix);

@@ -301,8 +301,8 @@ namespace C1.FendaRio.Rdl2008
           }
 
           // Create StyleRec.
-          TextRunStyleRec styleRec = new TextRunStyleRec(textRun.Style, CurrentContext);
-          C1.FenleVel.Style style = StyleCache.GetStyle(styleRec);
+          TextRunStyleRec runStyleRec = new TextRunStyleRec(textRun.Style, CurrentContext);
+          C1.FenleVel.Style style = StyleCache.GetStyle(runStyleRec);
           paragraphText.Style.Parents = style;
 
           renderParagraph.Content.Add(paragraphText);
