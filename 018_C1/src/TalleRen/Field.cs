@@ -1045,7 +1045,7 @@ namespace C1.TalleRen
 			var renderer = new BarcodeExRenderer(this, g);
 			BarcodeAlign horzAlign, vertAlign;
 			PictureAlignToBarcodeAlign(PictureAlign, out horzAlign, out vertAlign);
-			renderer.Draw((Rect)rc, text, horzAlign, vertAlign);
+			renderer.Draw(new Rect(rc.X, rc.Y, rc.Width, rc.Height), text, horzAlign, vertAlign);
 		}
 
 		/// <summary>
@@ -1085,7 +1085,7 @@ namespace C1.TalleRen
 			if (!BarCodeUtils.IsBarcodeSupportedByOldEngine(this.BarCode))
 			{
 				BarcodeExRenderer.DrawErrorMessage(
-					g, (Rect)rc, string.Format(BarCodeStrings.BarCodeNotSupported, this.BarCode));
+					g, new Rect(rc.X, rc.Y, rc.Width, rc.Height), string.Format(BarCodeStrings.BarCodeNotSupported, this.BarCode));
 				return;
 			}
 

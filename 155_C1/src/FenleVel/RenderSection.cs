@@ -6,7 +6,6 @@ using C1.FenleVel.Util;
 using C1.FenleVel.Localization;
 using C1.FenleVel.Serialization;
 using System.Xml.Serialization;
-using C1.FenleVel.Text;
 using System.Windows;
 using C1.FenleVel.Scripting;
 using C1.FenleVel.NativeSerialization;

@@ -1125,7 +1125,7 @@ namespace C1.FendaRio.Rdl2008
 		/// Renders a page section's items into one page's header or footer area. Nothing is done
 		/// when the area is missing, has no fragments, or the section has no items.
 		/// </summary>
-		private void ResolvePageSection(RenderArea container, PageSection pageSection, DocumentPart documentPart, PageArea pageArea)
+		private void ResolvePageSection(RenderArea container, PageSection pageSection, PageSectionBase documentPart, PageArea pageArea)
 		{
 			if (container == null)
 			{
