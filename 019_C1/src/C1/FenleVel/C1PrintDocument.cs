@@ -264,7 +264,7 @@ namespace C1.FenleVel
             new SerializerBase.Alias(typeof(RenderVerticalParagraphFragment), "RenderVerticalParagraphFragment", 140),
             new SerializerBase.Alias(typeof(C1.FendaRio.Rdl2008.RenderRdlChart), "RenderRdlChart", 141),
             new SerializerBase.Alias(typeof(C1.FendaRio.Rdl2008.RenderRdlChartFragment), "RenderRdlChartFragment", 142),
-            new SerializerBase.Alias(typeof(FendaRioPrintDocument), "FendaRioPrintDocument", 143),
+            new SerializerBase.Alias(typeof(C1.FendaRio.Rdl2008.FendaRioPrintDocument), "FendaRioPrintDocument", 143),
             new SerializerBase.Alias(typeof(C1AnchorInfo), "C1AnchorInfo", 144),
             new SerializerBase.Alias(typeof(C1AnchorInfoCollection), "C1AnchorInfoCollection", 145),
             new SerializerBase.Alias(typeof(DocumentLocation), "DocumentLocation", 146),

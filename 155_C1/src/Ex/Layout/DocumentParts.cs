@@ -300,6 +300,7 @@ namespace C1.FenleVel
             C1PageSettings settings = layout != null && layout.PageSettings != null ? layout.PageSettings : new C1PageSettings();
             page = new C1Page(x, y, settings, pages.Count + 1, 0);
             pages.Add(page);
+            _document.ConfigurePage(page);
             page.Resolve();
             _document.LastAddedPage = page;
         }

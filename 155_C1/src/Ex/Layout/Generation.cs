@@ -27,6 +27,7 @@ namespace C1.FenleVel
                         objects.Add(ro);
                     _body.Generate(_body.CurDocPoint, objects);
                 }
+                FinishGeneration();
             }
             finally
             {
@@ -67,6 +68,7 @@ namespace C1.FenleVel
         public void EndDoc()
         {
             CheckStartEndDocMode();
+            FinishGeneration();
             SetBusyState(BusyStateEnum.None);
         }
 
