@@ -305,7 +305,7 @@ namespace C1.FenleVel
             switch (ContentType)
             {
                 case RenderField.ContentTypeEnum.SubReport:
-                    AreaUtils.CalcLength((IAreaFragment)this, dim);
+                    AreaUtils.CalcLength(this, dim);
                     break;
                 default:
                     base.CalcLength(dim);
@@ -322,7 +322,7 @@ namespace C1.FenleVel
             switch (ContentType)
             {
                 case RenderField.ContentTypeEnum.SubReport:
-                    AreaUtils.ResolveChildrenLayout((IAreaFragment)this, width, height);
+                    AreaUtils.ResolveChildrenLayout(this, width, height);
                     break;
                 default:
                     base.ResolveChildrenLayout(width, height);
@@ -402,7 +402,7 @@ namespace C1.FenleVel
                 {
                     // The line width is converted to whole device pixels at the DPI of the target
                     // Graphics. A width that rounds to zero or below draws nothing.
-                    int nPen = this.Document.FromRU(this.Document.GetLengthAbsValue((LengthAbs)lineDef.Width.AsUnit, this.RenderObject.Style), graphics.DpiX, false);
+                    int nPen = this.Document.FromRU(this.Document.GetLengthAbsValue((LengthAbs)lineDef.Width.AsUnit, this.RenderObject.Style, this), graphics.DpiX, false);
                     if (nPen <= 0)
                         return;
                     switch (this.RenderObject.LineSlant)

@@ -16,7 +16,7 @@ namespace C1.FenleVel.Scripting
 			#region protected properties
 			protected abstract C1PrintDocument Document {get; }
 			protected abstract RenderObject RenderObject { get; }
-			protected abstract C1.FenleVel.Page Page { get; }
+			protected abstract C1Page Page { get; }
 
 			protected int PageNo
 			{

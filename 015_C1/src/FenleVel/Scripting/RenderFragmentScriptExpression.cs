@@ -158,7 +158,7 @@ namespace C1.FenleVel.Scripting
 			}
 
 
-			protected override Page Page
+			protected override C1Page Page
 			{
 				get 
 				{

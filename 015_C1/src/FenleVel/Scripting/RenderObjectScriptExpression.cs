@@ -189,7 +189,7 @@ namespace C1.FenleVel.Scripting
 				get { return Context; }
 			}
 
-			protected override Page Page
+			protected override C1Page Page
 			{
 				get 
 				{
