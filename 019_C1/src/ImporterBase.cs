@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using C1.Win.TalleRen;
 using C1.FenleVel;
 
 /// <summary>
