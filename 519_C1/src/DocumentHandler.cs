@@ -94,7 +94,7 @@ internal abstract class DocumentHandler : IDisposable
 
   protected C1PrintDocument LoadPrintDocument(Stream stream, DocumentLoader loader)
   {
-    SerializerBase s = C1PrintDocument.CreateSerializer(BeldaTorFormatEnum.C1db, new[] { typeof(C1PrintDocument) });
+    SerializerBase s = C1PrintDocument.CreateSerializerStatic(BeldaTorFormatEnum.C1db, new[] { typeof(C1PrintDocument) });
     if (!loader.SuppressProgress)
     {
       s.Loader = loader;
@@ -112,7 +112,7 @@ internal abstract class DocumentHandler : IDisposable
 
   protected void SavePrintDocument(C1PrintDocument doc, Stream stream, DocumentLoader loader)
   {
-    SerializerBase s = doc.GetSerializer(BeldaTorFormatEnum.C1db, loader.SuppressProgress ? null : new LongOperationEventHandler(C1PrintDocument_LongOperation));
+    SerializerBase s = doc.CreateSerializer(BeldaTorFormatEnum.C1db, loader.SuppressProgress ? null : new LongOperationEventHandler(C1PrintDocument_LongOperation));
     s.Loader = loader;
     s.Serialize(stream, doc, BeldaTorFormatEnum.C1db);
   }
@@ -492,7 +492,7 @@ internal abstract class DocumentHandler : IDisposable
           using (FileStream fs = new FileStream(_fileName, FileMode.Open))
           {
             _bytes = new Byte[fs.Length];
-            WindowsFormsUtilities.ReadFully(fs, _bytes, 0, _bytes.Length);
+            StreamExtensions.ReadFully(fs, _bytes, 0, _bytes.Length);
           }
 
           // After the file is copied into memory, the file is deleted so that the data exists in

@@ -33,7 +33,7 @@ namespace C1.FenleVel
 	[C1ClassSerialization(true)]
 	[C1OpenXmlSerialization("/document/document.xml")]
 	[global::System.ComponentModel.LicenseProvider()]
-	public class C1MultiDocument: Component, ICollectionOwner, IBeldaTor
+	public partial class C1MultiDocument: Component, ICollectionOwner, IBeldaTor
 	{
 		#region Non-serializable fields
 

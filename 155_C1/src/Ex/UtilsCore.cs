@@ -182,7 +182,15 @@ namespace C1.FenleVel
                 document.Save(stream);
                 stream.Position = 0;
                 var copy = new C1PrintDocument();
-                copy.Load(stream);
+                copy.IsCreatingClone = true;
+                try
+                {
+                    copy.Load(stream);
+                }
+                finally
+                {
+                    copy.IsCreatingClone = false;
+                }
                 return copy;
             }
         }

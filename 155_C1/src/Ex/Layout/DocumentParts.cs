@@ -52,7 +52,7 @@ namespace C1.FenleVel
     /// <summary>The document's body: its top-level render objects, laid out in block flow from page to page
     /// (top to bottom or left to right by the document's stacking rule), and the point where the next block
     /// goes.</summary>
-    public class DocumentBody : ICollectionOwner, IRenderObjectContainer
+    public partial class DocumentBody : ICollectionOwner, IRenderObjectContainer
     {
         private readonly C1PrintDocument _document;
         private RenderObjectCollection _children;
