@@ -501,6 +501,10 @@ namespace C1.FenleVel
             {
                 return _documentLocation;
             }
+            internal set
+            {
+                _documentLocation = value;
+            }
         }
 
         #endregion

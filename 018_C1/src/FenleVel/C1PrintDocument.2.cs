@@ -714,7 +714,7 @@ namespace C1.FenleVel
                 printerName = Win32.GetDefaultPrinter();
             }
 
-            if (printerName != null && printerName.Length > 0 && PrinterUtil.GetPrinterParams(printerName, ref useDevmode,
+            if (printerName != null && printerName.Length > 0 && PrinterUtil.ReadPrinterDefaults(printerName, ref useDevmode,
                 ref devmodeKind, ref devmodeLength, ref devmodeWidth, ref devmodeOrientation, ref printerResolutionKind, ref printerResolutionX,
                 ref printerResolutionY, ref printerDefaultPaperSource, ref printerPaperSources))
             {
@@ -868,7 +868,7 @@ namespace C1.FenleVel
         {
             FlowAlignEnum flowAlign = rf.RenderObject.Style.GetFlowAlign(rf);
 
-            if (flowAlign == FlowAlignEnum.User)
+            if (flowAlign == FlowAlignEnum.Default)
                 flowAlign = Style.GetFlowAlignChildren(rf);
 
             switch (flowAlign)

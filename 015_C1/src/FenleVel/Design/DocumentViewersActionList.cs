@@ -40,7 +40,7 @@ namespace C1.FenleVel.Design
     /// <summary>
     /// Constructs the action list
     /// </summary>
-    public DocumentViewersActionList(C1PrintDocument document)
+    public DocumentViewersActionList(IComponent document)
       : base(document)
     {
     }
