@@ -7,6 +7,8 @@ using System.Runtime.CompilerServices;
 
 // internal, so that the assemblies with a LicenseInfo of their own do not meet this one: only the extension sees it
 [assembly: InternalsVisibleTo("C1.VisualStudio.WindowsForms.LandeRoChecker")]
+// the newer report engine (155_C1 behind TryCore) reads the result of its document's and report's checks
+[assembly: InternalsVisibleTo("C1.TalleRen.4")]
 
 namespace C1.Util.Licensing
 {
@@ -21,6 +23,9 @@ namespace C1.Util.Licensing
 
 		/// <summary>Always false: this stand-in holds no licence.</summary>
 		public bool IsValid { get { return false; } }
+
+		/// <summary>Without a licence a component runs as an evaluation copy.</summary>
+		public bool IsEvaluation { get { return true; } }
 
 		/// <summary>No evaluation start is recorded, so all the evaluation time counts as spent.</summary>
 		public int EvaluationDaysElapsed { get { return int.MaxValue; } }
