@@ -592,7 +592,9 @@ abstract class NativeWriter : NativeSerializer
 	{
 		if (value != null && value.ShouldSerialize())
 		{
-			WriteObjectValueField(fieldId, value, true, false);
+			// a style is no IC1NativeSerializable: it is written as an object through its type's serializer
+			WriteInt32(fieldId);
+			WriteObjectValue((object)value, true, false);
 		}
 	}
 

@@ -198,7 +198,7 @@ partial class PageRenderer
             // across pages gets a single target.
             if (fragment == fragment.RenderObject.FirstFragment)
             {
-                string anchorName = RenderUtils.EncodeName(fragment.RenderObject.GetAnchorReference(anchor));
+                string anchorName = RenderUtils.EncodeName(fragment.RenderObject.GetAnchorName(anchor));
                 if (!anchorDictionary.ContainsKey(anchorName))
                 {
                     // An anchor already registered on an earlier page is skipped; the Add into the

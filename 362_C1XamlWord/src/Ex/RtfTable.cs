@@ -278,6 +278,12 @@ namespace C1.ElbeLio.Objects
         /// <summary>Gets or sets the space below the row's cells.</summary>
         public float BottomCellSpacing { get; set; }
 
+        /// <summary>Gets or sets the space left of the row's cells.</summary>
+        public float LeftCellSpacing { get; set; }
+
+        /// <summary>Gets or sets the space right of the row's cells.</summary>
+        public float RightCellSpacing { get; set; }
+
         /// <summary>Gets or sets the row's width as a percentage of the table's.</summary>
         public float WidthPercent { get; set; }
 
@@ -355,6 +361,14 @@ namespace C1.ElbeLio.Objects
                 case "trspdb":
                     if (number != null)
                         BottomCellSpacing = number.Number / 20f;
+                    return true;
+                case "trspdl":
+                    if (number != null)
+                        LeftCellSpacing = number.Number / 20f;
+                    return true;
+                case "trspdr":
+                    if (number != null)
+                        RightCellSpacing = number.Number / 20f;
                     return true;
                 case "trbrdrt":
                 case "trbrdrl":
@@ -456,6 +470,10 @@ namespace C1.ElbeLio.Objects
                 writer.WriteNumber("trspdt", TopCellSpacing);
             if (BottomCellSpacing > 0)
                 writer.WriteNumber("trspdb", BottomCellSpacing);
+            if (LeftCellSpacing > 0)
+                writer.WriteNumber("trspdl", LeftCellSpacing);
+            if (RightCellSpacing > 0)
+                writer.WriteNumber("trspdr", RightCellSpacing);
             WriteBorder(writer, "trbrdrt");
             WriteBorder(writer, "trbrdrl");
             WriteBorder(writer, "trbrdrb");

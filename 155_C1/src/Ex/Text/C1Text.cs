@@ -14,6 +14,12 @@ namespace C1.FenleVel.Util
     {
         private TabbedTextRenderer _renderer;
 
+        /// <summary>The layout the last measure made (null before one), which the XPS writer draws.</summary>
+        internal TextLayoutBase Layout
+        {
+            get { return _renderer; }
+        }
+
         #region nested types
 
         /// <summary>A run of text in one style and font (a name and a GDI character set where given).</summary>

@@ -163,9 +163,14 @@ namespace C1.FenleVel.Export
 			TorveRexDocument.GetImageSizeInPoints(pageImage);
 
 			bounds = new RectangleF(bounds.Location, _rtf.PageSize);
+#if !TRYCORE
 			_rtf.CustomCallback = new ElbeLioDocument.MetafileCallback(CustomMetafileCallback);
 			_rtf.ParseEmfPlus = ParseEmfPlus;
 			_rtf.DrawMetafile(pageImage, bounds);
+#else
+			// no EMF reader in the word model here: the page image is drawn as a picture
+			_rtf.DrawImage(ToBitmap(XlsExporter.ToGcImage(pageImage)), bounds);
+#endif
 		}
 
 		/// <summary>
@@ -296,6 +301,7 @@ namespace C1.FenleVel.Export
 			}
 		}
 
+#if !TRYCORE
 		bool CustomMetafileCallback(ElbeLioDocument doc, RtfMetafileConverter converter, EmfPlusRecordType recordType, int flags, System.IO.BinaryReader binaryData)
 		{
 			// Check Hyperlink.
@@ -337,6 +343,7 @@ namespace C1.FenleVel.Export
 			// Returning true lets the converter go on processing the record in the usual way.
 			return true;
 		}
+#endif
 
 		RtfObject[] RenderText(string text, Style textStyle, IScriptContext context, C1Hyperlink hyperlink)
 		{
@@ -2082,6 +2089,7 @@ namespace C1.FenleVel.Export
 
 				SizeF px = new SizeF(bounds.Width * destDpiX / mfHorRes, bounds.Height * destDpiY / mfVertRes);
 
+#if !TRYCORE
 				if (UseDrawingCanvas)
 				{
 					_rtf.MetafileToCanvas(metafile, bounds, bounds.Size, px, false);
@@ -2101,6 +2109,7 @@ namespace C1.FenleVel.Export
 					}
 				}
 				else
+#endif
 				{
 					RtfPicture img = new RtfPicture(ToBitmap(XlsExporter.ToGcImage(metafile)));
 					img.Height = bounds.Height;
