@@ -1,7 +1,7 @@
 // In no part: the ids of the style's properties under the names the newer engine's callers give them (the RDL
 // style cache and text boxes, 155's FendaRio Utils.SetStyleProp, the HTML exporter), over 015's Style, whose own
 // ids are its c_prop constants. The newer background-image tiling flags the RDL style cache sets are 015's image
-// alignment flags (repeat: tile, resize: stretch); the clip flag has no property in 015's Style and is not named. Compiled only with -p:TryCore=1.
+// alignment flags (repeat: tile, resize: stretch); the clip flag has no property in 015's Style (BackgroundImageClip, a key Utils.SetStyleProp skips). Compiled only with -p:TryCore=1.
 using System.Drawing;
 using C1.FenleVel.Scripting;
 
@@ -36,6 +36,9 @@ namespace C1.FenleVel
             public const int BackgroundImageResize = c_propBackgroundImageAlignStretchVert;
             /// <summary>The background image is resized to the area's width (015's StretchHorz).</summary>
             public const int BackgroundImageResizeHorz = c_propBackgroundImageAlignStretchHorz;
+            /// <summary>The background image is clipped to the area (RDL's Clip): 015's Style has no key for it (its
+            /// background image is drawn within the object's area), so Utils.SetStyleProp sets nothing for it.</summary>
+            public const int BackgroundImageClip = -1;
         }
 
         public Color GetBackColor(IScriptContext context) { return BackColor; }

@@ -2,10 +2,10 @@
 // AggregateFuncEnum) stands for, written from its caller (155's TalleRenScriptEngine.Engine.GetObject). The script
 // engine calls its Value method with the argument unevaluated ("Sum(Freight)"); it is evaluated on each row of the
 // data binding's handler (each group where the binding is grouped) through the aggregate functions of
-// C1.FenleVel.DataBinding.Aggregate, the handler's position kept, as 017's ScriptManagerBase.CalculateAggregate
+// C1.FenleVel.DataBinding.AggregateFunctions, the handler's position kept, as 017's ScriptManagerBase.CalculateAggregate
 // does. Compiled only with -p:TryCore=1.
 using C1.FenleVel.DataBinding;
-using C1.FenleVel.DataBinding.Aggregate;
+using C1.FenleVel.DataBinding.AggregateFunctions;
 using Expression = C1.TalleRen.Util.ScriptEngine.Expression;
 
 namespace C1.FenleVel.Scripting

@@ -810,6 +810,8 @@ namespace C1.FendaRio.Rdl2008
     /// </summary>
     public static void SetStyleProp(C1.FenleVel.Style style, int styleProp, object value)
     {
+      if (styleProp < 0) // a property the style has no key for (StyleProps.BackgroundImageClip)
+        return;
       if (value == null)
       {
         if (style.GetDefaultPropValue(styleProp) != null)

@@ -72,7 +72,7 @@ namespace C1.FenleVel.Scripting.TalleRenScript.Wrappers
         {
             _renderReport = renderReport;
             _parentReport = parentReport;
-            _font = new FontHolder(renderReport.Style, null);
+            _font = renderReport.Style.CreateFontHolder();
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace C1.FenleVel.Scripting.TalleRenScript.Wrappers
             : this()
         {
             _document = document;
-            _font = new FontHolder(document.Style, null);
+            _font = document.Style.CreateFontHolder();
         }
         #endregion
 
