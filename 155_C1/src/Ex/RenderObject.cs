@@ -577,13 +577,7 @@ namespace C1.FenleVel
             if (!HasChildren)
                 return;
             foreach (RenderObject child in _children)
-            {
-                if (child.Visibility == VisibilityEnum.Collapse)
-                    continue;
-                RenderFragment childFragment = child.InternalBuildFragment();
-                if (childFragment != null)
-                    mainFragment.AddChild(childFragment);
-            }
+                BuildMainFragmenForChild(mainFragment, child);
         }
 
         internal virtual FragmentResolvedInfo CreateResolvedInfo()

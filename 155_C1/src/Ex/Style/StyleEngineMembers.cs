@@ -3,8 +3,9 @@
 // the script expressions the RDL importer gives a property or the background image (155's RdlImporter),
 // the margins the index sets on its entries' paragraphs (519's RenderIndex: 015's spacing keys), the clearing of
 // calculated values (519's RenderIndex and IndexEntry, 018's document), the style as the owner of the report
-// script's default font (155's TalleRen script wrapper), and a render object's resolving of a copy's styles from
-// its original's (519's RenderIndex and IndexEntry). Compiled only with -p:TryCore=1.
+// script's default font (155's TalleRen script wrapper); a render object's resolving of a copy's styles from
+// its original's (519's RenderIndex and IndexEntry), its hidden test (155's RenderField), the fragment of a table
+// cell's object and the data-binding copy placed in a cell (015's RenderTable). Compiled only with -p:TryCore=1.
 using System.Collections.Generic;
 using C1.TalleRen.Util;
 
@@ -60,6 +61,13 @@ namespace C1.FenleVel
         {
             get { return GetPropExpr(c_propBackgroundImage); }
             set { SetPropExpr(c_propBackgroundImage, value); }
+        }
+
+        /// <summary>The font size as a script expression (an RDL FontSize whose value is an expression).</summary>
+        public string FontSizeExpr
+        {
+            get { return GetPropExpr(c_propFontSize); }
+            set { SetPropExpr(c_propFontSize, value); }
         }
 
         /// <summary>Sets the spacing (the margins around the object) on the sides given; a null side keeps its
@@ -126,6 +134,36 @@ namespace C1.FenleVel
             if (source == null || dest == null || ReferenceEquals(source, dest))
                 return;
             dest.AssignResolvedFrom(source);
+        }
+
+        /// <summary>Whether the object is not shown (hidden, or collapsed out of the flow).</summary>
+        internal bool IsHidden()
+        {
+            return Visibility != VisibilityEnum.Visible;
+        }
+
+        /// <summary>Builds within <paramref name="mainFragment"/> a fragment of <paramref name="child"/> (a child or a
+        /// table cell's object), unless the child is collapsed.</summary>
+        internal void BuildMainFragmenForChild(RenderFragment mainFragment, RenderObject child)
+        {
+            if (child.Visibility == VisibilityEnum.Collapse)
+                return;
+            RenderFragment childFragment = child.InternalBuildFragment();
+            if (childFragment != null)
+                mainFragment.AddChild(childFragment);
+        }
+
+        /// <summary>Makes a data-binding copy of the object (kept in its Copies) and places it: in
+        /// <paramref name="cell"/> where one is given (a table's cell repeated for a record), else among the children
+        /// of <paramref name="copiesParent"/>.</summary>
+        internal RenderObject AddDataBindingCopy(RenderObject copiesParent, TableCell cell, OutlineNode parentOutline)
+        {
+            RenderObject copy = CreateDataBindingCopy(parentOutline);
+            if (cell != null)
+                cell.RenderObject = copy;
+            else if (copiesParent != null)
+                copiesParent.Children.Add(copy);
+            return copy;
         }
     }
 }
