@@ -24,6 +24,9 @@ namespace C1.Util.Licensing
 		/// <summary>Always false: this stand-in holds no licence.</summary>
 		public bool IsValid { get { return false; } }
 
+		/// <summary>Whether the component should show its evaluation notice: always, with no licence.</summary>
+		public bool ShouldNag { get { return true; } }
+
 		/// <summary>Without a licence a component runs as an evaluation copy.</summary>
 		public bool IsEvaluation { get { return true; } }
 
