@@ -11,7 +11,7 @@ namespace C1.FenleVel
 	/// to represent a range of cells combined with <b>SpanCols</b> and <b>SpanRows</b> properties.
 	/// </summary>
 	[C1ClassSerialization(true)]
-	public class TableCell : IComparable, IStyleOwner, IDocumentLocation
+	public partial class TableCell : IComparable, IStyleOwner, IDocumentLocation
 	{
 		#region Members
 

@@ -15,7 +15,7 @@ using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
     [C1ClassSerializationAttribute(true)]
-    public class UserCellGroup : IStyleOwner, IDocumentLocation, IScriptContext
+    public partial class UserCellGroup : IStyleOwner, IDocumentLocation, IScriptContext
     {
 		[C1ParentReference]
 		private UserCellGroupCollection _owner;

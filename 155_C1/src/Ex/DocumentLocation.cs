@@ -11,6 +11,12 @@ namespace C1.FenleVel
         /// <summary>The place's rectangle on the page, in LocationUnit at LocationDpi.</summary>
         RectangleD Location { get; }
 
+        /// <summary>The index of the place's page in its document, -1 where it is on no page.</summary>
+        int PageIndex { get; }
+
+        /// <summary>The number of the place's page, -1 where it is on no page.</summary>
+        int PageNo { get; }
+
         /// <summary>A text naming the place (for warnings and the outline).</summary>
         string Description { get; }
 
