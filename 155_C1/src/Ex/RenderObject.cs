@@ -537,6 +537,8 @@ namespace C1.FenleVel
         {
             if (child == null)
                 throw new ArgumentNullException("child");
+            if (child is RenderTocItem && !(this is RenderToc))
+                throw new ArgumentException(string.Format(C1.FenleVel.Localization.Strings.RenderTocItem.Errors.InvalidParent, GetType().Name));
             child._parent = this;
         }
 

@@ -2,7 +2,8 @@
 // C1PrintDocument.cs names in its native aliases (46, 47, 90), and whose rules 155's Strings carry
 // (RenderToc.Errors.InvalidChild, RenderTocItem.Errors.InvalidParent). Written from those callers after the classic
 // engine's model (104's RenderToc: an area holding only TOC items; an item a paragraph with a level), over this
-// engine's RenderArea, RenderParagraph and their fragments. Compiled only with -p:TryCore=1.
+// engine's RenderArea, RenderParagraph and their fragments; RenderObject.OnChildAdd (src/Ex) refuses a TOC item
+// under any other parent. Compiled only with -p:TryCore=1.
 using System;
 using C1.FenleVel.Localization;
 
@@ -55,7 +56,12 @@ namespace C1.FenleVel
         }
 
         public RenderTocItem(RenderToc renderToc)
-            : base(renderToc == null ? null : renderToc.Document)
+            : this(renderToc == null ? null : renderToc.Document)
+        {
+        }
+
+        internal RenderTocItem(C1PrintDocument document)
+            : base(document)
         {
         }
 
@@ -79,7 +85,7 @@ namespace C1.FenleVel
 
         protected override RenderObject CreateSame()
         {
-            RenderTocItem result = new RenderTocItem();
+            RenderTocItem result = new RenderTocItem(Document);
             result._level = _level;
             return result;
         }
