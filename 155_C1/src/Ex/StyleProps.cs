@@ -74,7 +74,12 @@ namespace C1.FenleVel
 
         public int GetMinOrphanLines(IScriptContext context) { return MinOrphanLines; }
 
-        public IImageAlign GetImageAlign(IScriptContext context) { return ImageAlign; }
+        /// <summary>The style's image alignment as a value (the callers change their copy, not the style).</summary>
+        public ImageAlign GetImageAlign(IScriptContext context)
+        {
+            IImageAlign a = ImageAlign;
+            return new ImageAlign(a.AlignHorz, a.AlignVert, a.StretchHorz, a.StretchVert, a.KeepAspectRatio, a.TileHorz, a.TileVert);
+        }
 
         public C1HyperlinkAttrs GetHyperlinkAttrs(IScriptContext context) { return HyperlinkAttrs; }
 

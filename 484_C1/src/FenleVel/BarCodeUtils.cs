@@ -17,7 +17,7 @@ namespace C1.FenleVel
 	/// Bridges the legacy barcode type enumeration and render fragments to the barcode renderer,
 	/// and converts its measured sizes into document and device units.
 	/// </summary>
-	internal static class BarCodeUtils
+	internal static partial class BarCodeUtils
 	{
 		/// <summary>
 		/// Filled once in the static constructor and only read afterwards; a legacy type missing
@@ -241,7 +241,7 @@ namespace C1.FenleVel
 		{
 			// NoBarCode counts as supported even though it has no mapping, so it must not be
 			// passed to the conversion.
-			return barcodeType == BarCodeEnum.NoBarCode || s_InternalCodeTypeMap.ContainsKey(barcodeType);
+			return barcodeType == BarCodeEnum.None || s_InternalCodeTypeMap.ContainsKey(barcodeType);
 		}
 
 		public static BarcodeAlign ImageAlignVertToBarcodeAlign(ImageAlignVertEnum ia)

@@ -11,7 +11,7 @@ using System.Runtime.InteropServices;
 
 namespace C1.FenleVel
 {
-    internal class C1FontSubSet
+    internal partial class C1FontSubSet
     {
         /// <summary>A range of character codes, both ends in it.</summary>
         public class CodeRange
