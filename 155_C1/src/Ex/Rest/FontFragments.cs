@@ -29,8 +29,10 @@ namespace C1.FenleVel
                     FontStyle style = (bold ? FontStyle.Bold : FontStyle.Regular) | (italic ? FontStyle.Italic : FontStyle.Regular);
                     try
                     {
+                        // a family that is not installed comes back as another (GDI+ substitutes): none read then
                         using (var font = new Font(familyName, 10f, style))
-                            fss = new C1FontSubSet(font);
+                            fss = string.Equals(font.Name, familyName, StringComparison.OrdinalIgnoreCase)
+                                ? new C1FontSubSet(font) : new C1FontSubSet(new byte[0]);
                     }
                     catch (ArgumentException)
                     {
