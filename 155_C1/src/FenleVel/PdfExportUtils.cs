@@ -163,6 +163,7 @@ namespace C1.FenleVel
 
 	internal static class PdfExportUtils
 	{
+#if !TRYCORE // no EMF record playback in 014's TorveRexDocument (DrawMetafile draws the page as a picture): 108's PdfMetafileConverter is not built
 		internal static void PdfExportProcessGdiComment(TorveRexDocument doc, PdfMetafileConverter meta,
 			EmfPlusRecordType recordType, int flags, BinaryReader br, 
 			bool formFields, float metafileHorizontalResolution, float metafileVerticalResolution, 
@@ -577,6 +578,7 @@ namespace C1.FenleVel
 					}
 			}
 		}
+#endif
 
 		private static void AddPushButtonActions(PdfPushButton button, string actions, TorveRexDocument doc, ref List<PdfPushButton.Action> pendingPdfPushButtonActions)
 		{

@@ -574,7 +574,7 @@ namespace C1.FenleVel
             // License validation runs before any document state exists. The evaluation flag is set
             // first so that InitDocument can already use it.
             var license = ProviderInfo.Validate(typeof(C1PrintDocument), this);
-            _isEvaluation = license.IsEvaluation;
+            _isEvaluation = license == null || !license.IsValid || license.ShouldNag;
             InitDocument();
         }
 

@@ -480,7 +480,11 @@ namespace C1.FendaRio.Rdl2008
 			: this(false)
 		{
 			// The parameterless constructor checks the license against the WPF provider.
+#if TRYCORE // the WPF provider (src/WPF/TalleRen/ProviderInfoWPF.cs) retries against the WPF viewer BeldaTorViewer, out of the engine
+			ProviderInfo.Validate(typeof(FendaRioReport), this); // as 018's TalleRen() checks
+#else
 			ProviderInfoWPF.Validate(typeof(FendaRioReport), this);
+#endif
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]

@@ -157,6 +157,7 @@ namespace C1.FenleVel.Export
             }
         }
 
+#if !TRYCORE // the EMF record callback of the metafile converter (not built under TryCore, see PdfExportUtils)
         private bool PdfCallback(PDF.TorveRexDocument doc, PDF.PdfMetafileConverter meta, System.Drawing.Imaging.EmfPlusRecordType recordType, int flags, BinaryReader br)
         {
             PdfExportUtils.PdfExportProcessGdiComment(doc, meta, recordType, flags, br, _formFields, _metafileHorizontalResolution,
@@ -164,6 +165,7 @@ namespace C1.FenleVel.Export
                 PageCount, _pageNo, ref _pendingLinks, ref _pendingPdfPushButtonActions, ref _fonts);
             return true;
         }
+#endif
         protected override void PreparePageDrawParams(ref PageDrawParams pdp)
         {
             base.PreparePageDrawParams(ref pdp);
@@ -195,7 +197,9 @@ namespace C1.FenleVel.Export
             _pageNo = pageNo;
 
             System.Drawing.RectangleF rect = _torveRexDoc.PageRectangle;
+#if !TRYCORE // 014's DrawMetafile plays no EMF records back (no record callback): links and form fields are not read from the page
             _torveRexDoc.CustomCallback = new PDF.TorveRexDocument.MetafileCallback(PdfCallback);
+#endif
             _torveRexDoc.DrawMetafile(pageImage, rect, rect, (pageImage.GetMetafileHeader().Type != System.Drawing.Imaging.MetafileType.Emf), System.Drawing.GraphicsUnit.Pixel);
         }
 
