@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using C1.Win.BeldaTor;
 using C1.Win.BeldaTor.Serialization;
 using Xunit;
@@ -1047,6 +1048,228 @@ namespace NetFx.Tests
             q.Reset();
             Assert.False(q.ShouldSerialize());
             Assert.Equal(C1.BarCode.BarCodeCaptionPosition.Below, q.CaptionPosition);
+        }
+
+        // RTF and DOCX export (RtfFilter over the word library C1.ElbeLio, 362's net48 target), read back through its reader
+
+        // a page with a title paragraph and, below it, an area of four values laid in two rows and two columns
+        static C1Page PageWithTitleAndGrid()
+        {
+            var page = PageWithParagraph(out var sectionFragment, out var paraFragment);
+            sectionFragment.RenderObject.Style.BackColor = System.Drawing.Color.Transparent;   // no box around the section
+            var area = new RenderArea();
+            var areaFragment = new RenderAreaFragment(area) { Bounds = new C1.Win.Interop.Rect(0, 70, 240, 60) };
+            string[] texts = { "Name", "Qty", "Apples", "12" };
+            for (int i = 0; i < 4; i++)
+            {
+                var value = new RenderValue();
+                value.SetValue(texts[i], texts[i], null);
+                areaFragment.ChildFragments.Add(new RenderValueFragment(value) { Bounds = new C1.Win.Interop.Rect(i % 2 * 120, i / 2 * 30, 120, 30) });
+            }
+            sectionFragment.ChildFragments.Add(areaFragment);
+            page.PageNo = 1;
+            return page;
+        }
+
+        static C1.ElbeLio.ElbeLioDocument ExportAndRead(bool docx, bool paged, out byte[] bytes)
+        {
+            var provider = docx ? C1.Win.BeldaTor.Export.ExportProvider.DocxExportProvider : C1.Win.BeldaTor.Export.ExportProvider.RtfExportProvider;
+            var filter = (C1.Win.BeldaTor.Export.RtfFilter)provider.NewExporter();
+            filter.Paged = paged;
+            filter.Document = new BeldaTor();
+            filter.Pages = new[] { PageWithTitleAndGrid() };
+            var stream = new System.IO.MemoryStream();
+            filter.Stream = stream;
+            filter.Export(null);
+            bytes = stream.ToArray();
+            var copy = new C1.ElbeLio.ElbeLioDocument();
+            if (docx)
+                copy.LoadFromOpenXml(new System.IO.MemoryStream(bytes));
+            else
+                copy.LoadFromRtf(new System.IO.MemoryStream(bytes));
+            return copy;
+        }
+
+        static string CellText(C1.ElbeLio.Objects.RtfCell cell)
+        {
+            return string.Concat(System.Linq.Enumerable.Select(System.Linq.Enumerable.SelectMany(
+                System.Linq.Enumerable.OfType<C1.ElbeLio.Objects.RtfParagraph>(cell.Content.Cast<C1.ElbeLio.Objects.RtfObject>()),
+                p => System.Linq.Enumerable.OfType<C1.ElbeLio.Objects.RtfString>(p.Content.Cast<C1.ElbeLio.Objects.RtfObject>())), s => s.Text));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AFlowingExportWritesTheTitleAsAParagraphAndTheGridAsATable(bool docx)
+        {
+            var copy = ExportAndRead(docx, false, out var bytes);
+            Assert.Equal(docx ? "PK" : "{\\rtf", System.Text.Encoding.ASCII.GetString(bytes, 0, docx ? 2 : 5));
+            var content = System.Linq.Enumerable.ToList(copy.MainSection.Content.Cast<C1.ElbeLio.Objects.RtfObject>());
+            var title = System.Linq.Enumerable.Select(System.Linq.Enumerable.OfType<C1.ElbeLio.Objects.RtfParagraph>(content),
+                p => string.Concat(System.Linq.Enumerable.Select(System.Linq.Enumerable.OfType<C1.ElbeLio.Objects.RtfString>(p.Content.Cast<C1.ElbeLio.Objects.RtfObject>()), r => r.Text)));
+            Assert.Contains("MMMM MMMM", title);
+            var table = System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<C1.ElbeLio.Objects.RtfTable>(content));
+            Assert.Equal(2, table.Rows.Count);
+            Assert.Equal(2, table.Rows[0].Cells.Count);
+            Assert.Equal("Name", CellText(table[0, 0]));
+            Assert.Equal("Qty", CellText(table[0, 1]));
+            Assert.Equal("Apples", CellText(table[1, 0]));
+            Assert.Equal("12", CellText(table[1, 1]));
+        }
+
+        [Fact]
+        public void APagedRtfExportDrawsThePageOnOneCanvasWithEachText()
+        {
+            var copy = ExportAndRead(false, true, out var bytes);
+            var rtf = System.Text.Encoding.ASCII.GetString(bytes);
+            foreach (var text in new[] { "MMMM MMMM", "Name", "Qty", "Apples", "12" })
+                Assert.Contains(text, rtf);
+            var content = System.Linq.Enumerable.ToList(copy.MainSection.Content.Cast<C1.ElbeLio.Objects.RtfObject>());
+            var canvas = Assert.Single(content.OfType<C1.ElbeLio.Objects.RtfDrawingCanvas>());
+            Assert.True(canvas.Shapes.Cast<object>().Count() >= 5);                   // a shape for each text at least
+        }
+
+        [Fact]
+        public void OnlyLeavesFillingAGridBecomeATableAndStackedChildrenKeepTheGapsAboveThem()
+        {
+            var page = PageWithTitleAndGrid();
+            var root = C1.Win.BeldaTor.Export.BeldaTorConverter.Convert(null, page).Root;
+            var section = Assert.Single(root.Children);
+            Assert.True(section.Flow);
+            Assert.Equal(2, section.Children.Count);
+            Assert.Equal(10, section.Children[1].Bounds.Top, 3);                     // 70 from the top, 60 below the title
+            var table = Assert.IsType<C1.Win.BeldaTor.Export.Table>(Assert.Single(section.Children[1].Children));
+            Assert.Equal(new[] { 120.0, 120.0 }, table.ColumnWidths);
+            Assert.Equal("Apples", ((RenderValue)table.GetCell(1, 0).Children[0].Object).Text);
+
+            var area = (RenderContainerFragment)page.Fragments[0].ChildFragments[1];
+            area.ChildFragments.RemoveAt(3);                                           // three values fill no grid
+            var rows = C1.Win.BeldaTor.Export.BeldaTorConverter.Convert(null, page).Root.Children[0].Children[1];
+            Assert.Equal(3, rows.Children.Count);
+            Assert.All(rows.Children, e => Assert.Equal(C1.Win.BeldaTor.Export.ElemType.Value, e.Type));
+            Assert.False(rows.Flow);                                                   // two of them side by side
+            Assert.Equal(new C1.Win.Interop.Rect(10, 20, 110, 30), C1.Win.BeldaTor.Export.BeldaTorConverter.Inflate(new C1.Win.Interop.Rect(10, 20, 120, 40), -10, -10));
+        }
+    
+
+        // the bar code renderer (BarcodeExRenderer over 382's BarEngine) draws on a GDI+ page surface at 96 dpi; the
+        // page is saved as PNG and read back, as the raster export does. No Windows Forms render object creates the
+        // renderer, so the test creates it as such an object would (its options, caption format and document units).
+        static System.Drawing.Bitmap DrawBarcode(BarcodeOptions options, string text, C1.BarCode.CodeType type, C1.Win.Interop.Rect area, int width = 400, int height = 200)
+        {
+            var bmp = new System.Drawing.Bitmap(width, height);
+            bmp.SetResolution(96, 96);
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            {
+                g.Clear(System.Drawing.Color.White);
+                using (var gdi = new C1.Win.BeldaTor.Util.C1GdiGraphics(g))
+                {
+                    var format = new C1.Win.BeldaTor.Util.C1TextFormat { FontName = "Arial", FontSize = 9, ForeColor = System.Drawing.Color.Black };
+                    var renderer = new BarcodeExRenderer(gdi, options, format, UnitTypeEnum.Twip, false, false);
+                    renderer.Draw(area, text, type, BarcodeAlign.Near, BarcodeAlign.Near, null);
+                }
+            }
+            var png = new System.IO.MemoryStream();
+            bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            bmp.Dispose();
+            png.Position = 0;
+            return new System.Drawing.Bitmap(png);
+        }
+
+        static string Decode(System.Drawing.Bitmap bmp)
+        {
+            var reader = new ZXing.BarcodeReader();
+            reader.Options.TryHarder = true;
+            var result = reader.Decode(bmp);
+            return result == null ? null : result.Text;
+        }
+
+        [Fact]
+        public void BarcodeRendererDrawsBarsThatDecodeBack()
+        {
+            using (var bmp = DrawBarcode(new BarcodeOptions(), "C1-4432", C1.BarCode.CodeType.Code_128auto, new C1.Win.Interop.Rect(10, 10, 380, 180)))
+            {
+                Assert.Contains(Enumerable.Range(0, bmp.Width), x => bmp.GetPixel(x, 30).GetBrightness() < 0.5f);
+                Assert.Equal("C1-4432", Decode(bmp));
+            }
+        }
+
+        [Fact]
+        public void BarcodeRendererTurnsAVerticalCode()
+        {
+            var options = new BarcodeOptions { BarCodeDirection = C1.BarCode.BarCodeDirection.TopToBottom };
+            using (var bmp = DrawBarcode(options, "VERT-1", C1.BarCode.CodeType.Code_128auto, new C1.Win.Interop.Rect(10, 10, 180, 380), 200, 400))
+            {
+                // the bars run across the page: a column crosses them, a row along a bar does not
+                Assert.Equal("VERT-1", Decode(bmp));
+                int dark = Enumerable.Range(0, bmp.Height).Count(y => bmp.GetPixel(30, y).GetBrightness() < 0.5f);
+                Assert.InRange(dark, 20, bmp.Height);
+            }
+        }
+
+        [Fact]
+        public void BarcodeRendererWritesItsMessageWhereTheCodeDoesNotFit()
+        {
+            // Normal size mode: a code wider than its area is not drawn; the area shows the message in red
+            using (var bmp = DrawBarcode(new BarcodeOptions(), "A LONG TEXT THAT NEEDS ROOM", C1.BarCode.CodeType.Code_128auto, new C1.Win.Interop.Rect(0, 0, 60, 60), 60, 60))
+            {
+                Assert.Null(Decode(bmp));
+                Assert.Contains(Enumerable.Range(0, 60).SelectMany(x => Enumerable.Range(0, 60).Select(y => bmp.GetPixel(x, y))), c => IsRed(c));
+            }
+            // a text the symbology cannot encode gives the engine's message, as text blocks the viewer hit-tests
+            using (var ctx = new C1.Win.BeldaTor.Util.C1GdiTextMeasurementContext())
+            {
+                var renderer = new BarcodeExRenderer(ctx, new BarcodeOptions(), new C1.Win.BeldaTor.Util.C1TextFormat { FontSize = 9 }, UnitTypeEnum.Twip, false, false);
+                using (var blocks = renderer.GetTextBlocks(300, 100, "ABC", C1.BarCode.CodeType.EAN_13, BarcodeAlign.Near, BarcodeAlign.Near))
+                {
+                    Assert.Single(blocks);
+                    Assert.False(string.IsNullOrEmpty(blocks.GetTextBlocks()[0]));
+                    var hti = blocks.HitTest(150, 50);
+                    Assert.True(hti.Hti.IsText);
+                }
+            }
+        }
+
+        [Fact]
+        public void BarcodeRendererGivesTheCaptionAsATextBlock()
+        {
+            using (var ctx = new C1.Win.BeldaTor.Util.C1GdiTextMeasurementContext())
+            {
+                var renderer = new BarcodeExRenderer(ctx, new BarcodeOptions(), new C1.Win.BeldaTor.Util.C1TextFormat { FontSize = 9 }, UnitTypeEnum.Twip, false, false);
+                double w, h;
+                renderer.GetSize("12345", C1.BarCode.CodeType.Code39, out w, out h);
+                Assert.True(w > 20 && h > 10);
+                using (var blocks = renderer.GetTextBlocks(w, h, "12345", C1.BarCode.CodeType.Code39, BarcodeAlign.Near, BarcodeAlign.Near))
+                {
+                    Assert.Contains("12345", blocks.GetTextBlocks()[0]);
+                    Assert.True(blocks[0].Y > h / 2);                      // the caption lies below the bars
+                }
+            }
+        }
+
+        [Fact]
+        public void APageWithABarCodeIsExportedAsPngThatDecodesBack()
+        {
+            InTempDir(dir =>
+            {
+                // a report's document: in twips, as the bar code's default sizes are
+                var doc = new BeldaTor { MeasurementUnits = UnitTypeEnum.Twip };
+                var page = new C1Page(doc) { FullWidth = 6000, FullHeight = 3000, PageNo = 1 };
+                var barcode = new RenderBarCode { Text = "PAGE-443", BarCodeType = BarCodeEnum.Code_128auto };
+                page.Fragments.Add(new RenderBarCodeFragment(barcode) { Bounds = new C1.Win.Interop.Rect(300, 300, 5400, 2400) });
+                var filter = (C1.Win.BeldaTor.Export.PngFilter)C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.NewExporter();
+                filter.Document = doc;
+                filter.Pages = new System.Collections.Generic.List<C1Page> { page };
+                filter.FileName = System.IO.Path.Combine(dir, "code.png");
+                filter.Export(null);
+                using (var bmp = new System.Drawing.Bitmap(filter.OutputFiles[0]))
+                {
+                    Assert.Contains(Enumerable.Range(0, bmp.Width), x => bmp.GetPixel(x, bmp.Height / 4).GetBrightness() < 0.5f);
+                    Assert.Equal("PAGE-443", Decode(bmp));
+                }
+            });
+            Assert.Equal(C1.BarCode.CodeType.Code_93, C1.Win.BeldaTor.Utils.BarCodeEnumToCodeType(BarCodeEnum.Code93));
+            Assert.Equal(C1.BarCode.CodeType.RSSLimited, C1.Win.BeldaTor.Utils.BarCodeEnumToCodeType(BarCodeEnum.RSSLimited));
         }
     }
 }
