@@ -11,7 +11,8 @@ namespace C1.FenleVel
 {
     public partial class C1PrintDocument
     {
-        private XpsDocument _fixedDocumentPackage;
+        // typed as its interface: a field of a ReachFramework type would stop the document's loading where WPF is absent
+        private IDisposable _fixedDocumentPackage;
         private string _fixedDocumentFile;
 
         /// <summary>The document's pages as a WPF fixed document sequence (the document is generated first where
@@ -31,8 +32,9 @@ namespace C1.FenleVel
                 using (Export.Xps.XpsC1Doc xps = new Export.Xps.XpsC1Doc(this, fileName))
                     xps.Commit();
                 _fixedDocumentFile = fileName;
-                _fixedDocumentPackage = new XpsDocument(fileName, FileAccess.Read);
-                return _fixedDocumentPackage.GetFixedDocumentSequence();
+                XpsDocument package = new XpsDocument(fileName, FileAccess.Read);
+                _fixedDocumentPackage = package;
+                return package.GetFixedDocumentSequence();
             }
         }
 
@@ -41,7 +43,7 @@ namespace C1.FenleVel
         {
             if (_fixedDocumentPackage != null)
             {
-                _fixedDocumentPackage.Close();
+                _fixedDocumentPackage.Dispose();
                 _fixedDocumentPackage = null;
             }
             if (_fixedDocumentFile != null)
