@@ -176,7 +176,7 @@ namespace NetFx.Tests
         [Fact]
         public void MaxRecordsLimitsTheRecordsAndAListSourcePicksItsTable()
         {
-            var ds = new DataSet();
+            var ds = new System.Data.DataSet();
             ds.Tables.Add(Orders());
             var rs = new C1.TalleRen.RecordsetWrapper(ds, "Orders", 2);
             Assert.Equal(2, rs.GetRecordCount());
@@ -733,7 +733,7 @@ namespace NetFx.Tests
 
         private static void Load(byte[] data, C1.FenleVel.DocumentInfo into)
         {
-            ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)into).Deserialize(
+            into.NS_Deserialize(
                 new C1.FenleVel.NativeSerialization.C1ReaderBase(new MemoryStream(data)));
         }
 
@@ -744,7 +744,7 @@ namespace NetFx.Tests
             info.CreationTime = new DateTime(2024, 5, 6, 7, 8, 9, DateTimeKind.Utc);
             info.SetKeywordsAsText("orders  2024");
             info.UserData["Region"] = "North";
-            byte[] data = Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)info).Serialize(w));
+            byte[] data = Save(w => info.NS_Serialize(w));
 
             var copy = new C1.FenleVel.DocumentInfo();
             Load(data, copy);
@@ -760,7 +760,7 @@ namespace NetFx.Tests
 
             // the default creator and the empty texts are not written: a changed creator makes the data longer
             info.Creator = "Report Designer";
-            byte[] withCreator = Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)info).Serialize(w));
+            byte[] withCreator = Save(w => info.NS_Serialize(w));
             Assert.True(withCreator.Length > data.Length);
             Load(withCreator, copy);
             Assert.Equal("Report Designer", copy.Creator);
@@ -771,13 +771,13 @@ namespace NetFx.Tests
         {
             var compat = new C1.FenleVel.CompatibilityOptions();
             Assert.True(compat.KeepImages);
-            Assert.Empty(Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)compat).Serialize(w)));
+            Assert.Empty(Save(w => compat.NS_Serialize(w)));
             compat.WhiteRtfBackground = true;
             compat.KeepImages = false;
             compat.BordersMode = C1.FenleVel.BordersModeEnum.Rdl;
             var compatRead = new C1.FenleVel.CompatibilityOptions();
-            var data = Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)compat).Serialize(w));
-            ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)compatRead).Deserialize(
+            var data = Save(w => compat.NS_Serialize(w));
+            compatRead.NS_Deserialize(
                 new C1.FenleVel.NativeSerialization.C1ReaderBase(new MemoryStream(data)));
             Assert.True(compatRead.WhiteRtfBackground);
             Assert.False(compatRead.KeepImages);
@@ -791,8 +791,8 @@ namespace NetFx.Tests
                 UseOldSubstitutionAlgorithm = true,
             };
             var fontsRead = new C1.FenleVel.FontProcessingOptions();
-            data = Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)fonts).Serialize(w));
-            ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)fontsRead).Deserialize(
+            data = Save(w => fonts.NS_Serialize(w));
+            fontsRead.NS_Deserialize(
                 new C1.FenleVel.NativeSerialization.C1ReaderBase(new MemoryStream(data)));
             Assert.Equal(C1.FenleVel.FontHandling.EmbedActualFonts, fontsRead.FontHandling);
             Assert.Equal("DejaVu Sans", fontsRead.SubstitutionFallbackFontName);

@@ -13,6 +13,8 @@ using Command = C1.Win.CalviNix.CalviNix;
 
 namespace NetFx.Tests
 {
+    // C1.TalleRen.4 shows its internal global VisualStyleRenderer to the tests
+    using VisualStyleRenderer = C1.Win.CalviNix.VisualStyleRenderer;
     public class CalviNixTests
     {
         [Theory]

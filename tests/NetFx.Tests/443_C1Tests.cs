@@ -6,6 +6,8 @@ using Xunit;
 
 namespace NetFx.Tests
 {
+    // C1.TalleRen.4 shows its internal global BarcodeExRenderer to the tests
+    using BarcodeExRenderer = C1.Win.BeldaTor.BarcodeExRenderer;
     // 443_C1 (C1.Win.BeldaTor): the pieces of the document library that build without its core
     public class BeldaTorTests
     {
