@@ -10,6 +10,8 @@ using C1.Win.CalviNix;
 
 namespace Examples
 {
+    // C1.TalleRen.4 shows its internal global VisualStyleRenderer to the examples
+    using VisualStyleRenderer = C1.Win.CalviNix.VisualStyleRenderer;
     /// <summary>
     /// 322_C1 (C1.Win.CalviNix.4): the command bars, docking tabs, outlook bar, nav bar, topic bar and radial menu.
     /// Each control meets its licence check when it is created; with no licence to be had the check refuses it, and

@@ -128,10 +128,10 @@ namespace Examples
             var info = new C1.FenleVel.DocumentInfo { Title = "Orders", Author = "Ana", CreationTime = DateTime.Today };
             info.SetKeywordsAsText("orders 2024");
             var bin = new MemoryStream();
-            ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)info).Serialize(new C1.FenleVel.NativeSerialization.C1WriterBase(bin));
+            info.NS_Serialize(new C1.FenleVel.NativeSerialization.C1WriterBase(bin));
             var infoRead = new C1.FenleVel.DocumentInfo();
             bin.Position = 0;
-            ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)infoRead).Deserialize(new C1.FenleVel.NativeSerialization.C1ReaderBase(bin));
+            infoRead.NS_Deserialize(new C1.FenleVel.NativeSerialization.C1ReaderBase(bin));
             Console.WriteLine("document info ({0} bytes): {1} by {2}, {3:d}, keywords: {4}", bin.Length, infoRead.Title,
                 infoRead.Author, infoRead.CreationTime, infoRead.GetKeywordsAsText());
         }

@@ -9,6 +9,8 @@ using C1.Win.TalleRen.Util.Styles;
 
 namespace Examples
 {
+    // C1.TalleRen.4 shows its internal global StyleContext to the examples
+    using StyleContext = C1.Win.TalleRen.Util.Styles.StyleContext;
     /// <summary>
     /// The classic report engine's script engine (108_C1, C1.Win.TalleRen): a report's VBScript-like
     /// statements run and its field expressions evaluate over the values of one record; a field's value is drawn
