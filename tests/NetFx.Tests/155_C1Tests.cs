@@ -815,4 +815,129 @@ namespace NetFx.Tests
             Assert.Equal("kept too", info.Subject);
         }
     }
+
+    // C1.FenleVel.C1PrintDocument built in code (issue 19's print-document jobs over 155's engine). The document's
+    // licence check refuses: the document is made behind it (its field initializers run, then InitDocument, which
+    // the constructor calls after the check). Mono has no printer: the screen is the measurement device.
+    public class PrintDocumentGenerationTests
+    {
+        internal static C1.FenleVel.C1PrintDocument NewDocument()
+        {
+            C1.FenleVel.C1PrintDocument.UsePrinterForDefaultPageSettings = false;
+            var t = typeof(C1.FenleVel.C1PrintDocument);
+            var doc = (C1.FenleVel.C1PrintDocument)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(t);
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => t.GetConstructor(Type.EmptyTypes).Invoke(doc, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            t.GetMethod("InitDocument", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(doc, null);
+            return doc;
+        }
+
+        static Bitmap Picture()
+        {
+            var bmp = new Bitmap(200, 100);
+            using (var g = Graphics.FromImage(bmp))
+                g.Clear(Color.Red);
+            return bmp;
+        }
+
+        [Fact]
+        public void ImagesWithAStyleFlowOntoASecondLandscapePage()
+        {
+            var doc = NewDocument();
+            doc.PageLayout.PageSettings.Landscape = true;
+            doc.PageLayout.PageSettings.LeftMargin = "1in";
+            doc.PageLayout.PageSettings.TopMargin = "0.5in";
+            for (int i = 0; i < 5; i++)
+            {
+                var image = new C1.FenleVel.RenderImage(Picture()) { Width = "3in", Height = "2in" };
+                image.Style.BackColor = Color.Yellow;
+                doc.Body.Children.Add(image);
+            }
+            doc.Generate();
+
+            Assert.Equal(2, doc.Pages.Count);
+            var page = doc.Pages[0];
+            Assert.True(page.ResolvedPage.FullWidth > page.ResolvedPage.FullHeight);
+            Assert.Equal(3, page.Fragments.Count);
+            Assert.Equal(2, doc.Pages[1].Fragments.Count);
+            Assert.Same(doc.Body.Children[3], doc.Pages[1].Fragments[0].RenderObject);
+            // the first object stands at the margins (the resolved unit is 1/300 inch)
+            Assert.Equal(300, page.Fragments[0].Bounds.X, 3);
+            Assert.Equal(150, page.Fragments[0].Bounds.Y, 3);
+
+            // the page drawn at 96 dpi: the style's back colour inside the object, white in the margin
+            using (var bmp = new Bitmap(1100, 850))
+            {
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.White);
+                    page.Draw(g, false);
+                }
+                Assert.Equal(Color.Yellow.ToArgb(), bmp.GetPixel(200, 100).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(50, 20).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void StartDocAddsBlocksAndPagesWhereTheFlowStands()
+        {
+            var doc = NewDocument();
+            doc.StartDoc();
+            for (int i = 0; i < 3; i++)
+                doc.RenderBlock(new C1.FenleVel.RenderImage(Picture()) { Height = "4in" });
+            doc.NewPage();
+            doc.RenderBlock(new C1.FenleVel.RenderImage(Picture()));
+            doc.EndDoc();
+            Assert.Equal(3, doc.Pages.Count);
+        }
+
+        [Fact]
+        public void GeneratingWhileGeneratingIsRefused()
+        {
+            var doc = NewDocument();
+            doc.Body.Children.Add(new C1.FenleVel.RenderImage(Picture()));
+            Exception inner = null;
+            doc.BusyStateChanged += (s, e) =>
+            {
+                if (doc.BusyState == C1.FenleVel.BusyStateEnum.Generating)
+                    inner = Record.Exception(() => doc.Generate());
+            };
+            doc.Generate();
+            Assert.IsType<InvalidOperationException>(inner);
+            Assert.Equal(1, doc.Pages.Count);
+        }
+
+        [Fact]
+        public void RenderBlockOutsideStartDocIsRefused()
+        {
+            var doc = NewDocument();
+            Assert.Throws<InvalidOperationException>(() => doc.RenderBlock(new C1.FenleVel.RenderImage(Picture())));
+        }
+
+        [Fact]
+        public void TheExportFormatsAreRegisteredAndTheNativeOneWritesTheDocument()
+        {
+            var providers = C1.FenleVel.Export.ExportProviders.RegisteredProviders;
+            foreach (var ext in new[] { "pdf", "rtf", "docx", "xls", "xlsx", "html", "c1d", "c1db", "c1dx" })
+                Assert.NotNull(providers[ext]);
+
+            var doc = NewDocument();
+            doc.Body.Children.Add(new C1.FenleVel.RenderImage(Picture()));
+            var exporter = C1.FenleVel.Export.ExportProviders.C1dExportProvider.NewExporter();
+            exporter.Document = doc;
+            exporter.ShowOptions = false;
+            string file = Path.Combine(Path.GetTempPath(), "s155_doc_" + Guid.NewGuid().ToString("N") + ".c1d");
+            try
+            {
+                Assert.True(exporter.Export(file));
+                var xml = new System.Xml.XmlDocument();
+                xml.Load(file);
+                Assert.Equal("C1PrintDocument", xml.DocumentElement.Name);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
 }

@@ -233,9 +233,14 @@ namespace C1.FenleVel.Export
                     c.Add(HtmlExportProvider);
                     c.Add(RtfExportProvider);
                     c.Add(DocxExportProvider);
-                    foreach (Type t in typeof(TalleRenExportProvider).Assembly.GetTypes())
-                        if (!t.IsAbstract && typeof(TalleRenExportProvider).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
-                            c.Add((ExportProvider)Activator.CreateInstance(t));
+                    // the report's formats by name (a scan of the assembly's types fails where a WPF-typed field cannot load)
+                    foreach (ExportProvider p in new ExportProvider[] { new ReportHTMLDrillDownExportProvider(), new ReportHTMLPagedExportProvider(),
+                        new ReportHTMLExportProvider(), new ReportPDFEmbedFontsExportProvider(), new ReportPDFExportProvider(),
+                        new ReportPDFProtectedExportProvider(), new ReportPDFPrintUtilExportProvider(), new ReportRTFExportProvider(),
+                        new ReportRTFLabelsExportProvider(), new ReportTextExportProvider(), new ReportTextSinglePageExportProvider(),
+                        new ReportMetafileExportProvider(), new ReportExcelExportProvider(), new ReportOpenXmlExportProvider(),
+                        new ReportTIFFExportProvider() })
+                        c.Add(p);
                     _registered = c;
                 }
                 return _registered;

@@ -16,10 +16,14 @@ namespace C1.FenleVel
         private readonly bool _ownsGraphics;
         private Bitmap _bitmap;
         private IntPtr _dc;
+        // read once: the Graphics answers nothing while a caller holds its device context (a page's metafile)
+        private readonly float _dpiX, _dpiY;
 
         private GraphicsHolder(Graphics graphics, bool ownsGraphics, Bitmap bitmap, IntPtr dc)
         {
             _graphics = graphics;
+            _dpiX = graphics.DpiX;
+            _dpiY = graphics.DpiY;
             _ownsGraphics = ownsGraphics;
             _bitmap = bitmap;
             _dc = dc;
@@ -75,12 +79,12 @@ namespace C1.FenleVel
 
         public float DpiX
         {
-            get { return Graphics.DpiX; }
+            get { return _dpiX; }
         }
 
         public float DpiY
         {
-            get { return Graphics.DpiY; }
+            get { return _dpiY; }
         }
 
         public void Dispose()

@@ -155,20 +155,21 @@ namespace C1.FenleVel
                 Paper paper = PaperByKind(value);
                 if (paper != null)
                 {
-                    _width = paper.Width;
-                    _height = paper.Height;
+                    _width = _landscape ? paper.Height : paper.Width;
+                    _height = _landscape ? paper.Width : paper.Height;
                 }
             }
         }
 
-        /// <summary>The paper's width in portrait.</summary>
+        /// <summary>The page's width as it is turned (the paper's height in landscape): the page areas (519's
+        /// ResolvePageLayout) lay out over Width and Height.</summary>
         public Unit Width
         {
             get { return _width; }
             set { _width = value; }
         }
 
-        /// <summary>The paper's height in portrait.</summary>
+        /// <summary>The page's height as it is turned.</summary>
         public Unit Height
         {
             get { return _height; }
@@ -178,7 +179,17 @@ namespace C1.FenleVel
         public bool Landscape
         {
             get { return _landscape; }
-            set { _landscape = value; }
+            set
+            {
+                // turning the page swaps its width and height
+                if (value != _landscape)
+                {
+                    Unit w = _width;
+                    _width = _height;
+                    _height = w;
+                }
+                _landscape = value;
+            }
         }
 
         public Unit LeftMargin
@@ -246,9 +257,9 @@ namespace C1.FenleVel
                 throw new ArgumentNullException("pageSettings");
             PaperSize paper = pageSettings.PaperSize;
             _paperKind = paper.Kind;
-            _width = new Unit(paper.Width, UnitTypeEnum.InHs);
-            _height = new Unit(paper.Height, UnitTypeEnum.InHs);
             _landscape = pageSettings.Landscape;
+            _width = new Unit(_landscape ? paper.Height : paper.Width, UnitTypeEnum.InHs);
+            _height = new Unit(_landscape ? paper.Width : paper.Height, UnitTypeEnum.InHs);
             Margins margins = pageSettings.Margins;
             _leftMargin = new Unit(margins.Left, UnitTypeEnum.InHs);
             _topMargin = new Unit(margins.Top, UnitTypeEnum.InHs);
@@ -261,8 +272,9 @@ namespace C1.FenleVel
         public PageSettings ToPageSettings(C1PrintDocument document, PrinterSettings printerSettings)
         {
             PageSettings result = printerSettings != null ? new PageSettings(printerSettings) : new PageSettings();
-            int width = ToHundredths(_width, "Width");
-            int height = ToHundredths(_height, "Height");
+            // the framework's paper is given in portrait
+            int width = ToHundredths(_landscape ? _height : _width, "Width");
+            int height = ToHundredths(_landscape ? _width : _height, "Height");
             Paper known = PaperByKind(_paperKind);
             result.PaperSize = known != null
                 ? new PaperSize(_paperKind.ToString(), width, height) { RawKind = (int)_paperKind }

@@ -94,6 +94,16 @@ namespace C1.FenleVel
             set { _owner = value; }
         }
 
+        // the collection that holds the object (set by the collection after its owner, the body or the parent
+        // object, set Owner to itself)
+        private object _collection;
+
+        object IOwnedCollectionItem.Owner
+        {
+            get { return _collection; }
+            set { _collection = value; }
+        }
+
         /// <summary>The objects this one holds, laid out within it by its Stacking rule.</summary>
         public RenderObjectCollection Children
         {
@@ -294,7 +304,7 @@ namespace C1.FenleVel
             get
             {
                 if (_style == null)
-                    _style = new Style(this);
+                    _style = Style.CreateInlineStyle(this);
                 return _style;
             }
         }
@@ -340,7 +350,7 @@ namespace C1.FenleVel
         /// <summary>What the layout resolved of the object's position and size, kept while it lays it out.</summary>
         internal FragmentResolvedInfo ResolvedInfo
         {
-            get { return _resolvedInfo; }
+            get { return InternalResolvedInfo; }
             set { _resolvedInfo = value; }
         }
 

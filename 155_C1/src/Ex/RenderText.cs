@@ -362,7 +362,7 @@ namespace C1.FenleVel
             get
             {
                 if (_style == null)
-                    _style = new Style(this);
+                    _style = Style.CreateInlineStyle(this);
                 return _style;
             }
         }

@@ -17,7 +17,7 @@ namespace C1.FenleVel
         }
 
         /// <summary>Sets the paper to a page of the given width and height as laid out: the settings keep the
-        /// paper in portrait (a page wider than tall is that paper in landscape), of the standard kind of that
+        /// page as turned (a page wider than tall is its paper in landscape), of the standard kind of that
         /// size where there is one, else a custom paper.</summary>
         internal static void SetPaperSizes(this C1PageSettings settings, Unit width, Unit height)
         {
@@ -35,10 +35,10 @@ namespace C1.FenleVel
                     break;
                 }
             }
-            settings.PaperKind = kind;
-            settings.Width = portraitWidth;
-            settings.Height = portraitHeight;
             settings.Landscape = landscape;
+            settings.PaperKind = kind;
+            settings.Width = width;
+            settings.Height = height;
         }
     }
 }
