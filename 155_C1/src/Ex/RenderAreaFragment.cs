@@ -4,8 +4,29 @@ namespace C1.FenleVel
 {
     /// <summary>The part of an area (a container of other objects) placed on one page: its children's fragments
     /// are its children.</summary>
-    public class RenderAreaFragment : RenderFragment
+    public class RenderAreaFragment : RenderFragment, IAreaFragment
     {
+        // an area sized by its children (015's AreaUtils: an auto width or height is the children's extent)
+        protected override void ResolveChildrenLayout(LengthBase width, LengthBase height)
+        {
+            AreaUtils.ResolveChildrenLayout(this, width, height);
+        }
+
+        protected internal override void CalcLength(RefDim dim)
+        {
+            AreaUtils.CalcLength(this, dim);
+        }
+
+        void IAreaFragment.BaseCalcLength(RefDim dim)
+        {
+            base.CalcLength(dim);
+        }
+
+        void IAreaFragment.BaseResolveChildrenLayout(LengthBase width, LengthBase height)
+        {
+            base.ResolveChildrenLayout(width, height);
+        }
+
         /// <summary>For copies (RenderFragment.CreateSame makes one of the same kind).</summary>
         internal RenderAreaFragment()
         {

@@ -1048,8 +1048,17 @@ namespace C1.FenleVel
         {
         }
 
+        /// <summary>Lays the children out in the fragment (each placed where the object's flow stands, from its
+        /// content's top left corner on).</summary>
         protected virtual void ResolveChildrenLayout(LengthBase width, LengthBase height)
         {
+            if (!HasChildren)
+                return;
+            FragmentResolvedInfo info = RenderObject.InternalResolvedInfo;
+            info.CurPoint = PointD.Empty;
+            info.MaxHeight = 0;
+            foreach (RenderFragment child in Children)
+                child.ResolveLayout();
         }
 
         protected virtual SplitParams CreateSplitParams()

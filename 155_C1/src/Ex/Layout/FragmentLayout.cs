@@ -18,6 +18,7 @@ namespace C1.FenleVel
             RenderObject ro = RenderObject;
             C1PrintDocument doc = Document;
             FragmentResolvedInfo info = ro.InternalResolvedInfo;
+            ResolveOffsets(ro, info);
             Unit w = ro.Width, h = ro.Height;
             double width = Bounds.Width, height = Bounds.Height;
             bool widthKnown = true, heightKnown = true;
@@ -25,7 +26,7 @@ namespace C1.FenleVel
                 width = doc.ToRU(w.Value, w.Units);
             else if (info != null && info.HasDim(RefDim.Width))
                 width = info.GetDim(RefDim.Width);
-            else
+            else if (!SpanParentWidth(ref width))
                 widthKnown = false;
             if (h.IsAbs)
                 height = doc.ToRU(h.Value, h.Units);
@@ -41,12 +42,104 @@ namespace C1.FenleVel
                 GetContentAutoHeight(width, ref height);
             ResolveLength(RefDim.Width, width);
             ResolveLength(RefDim.Height, height);
+            // an auto size of an object with children is left to its children's layout (015's AreaUtils)
+            if (info != null && (widthKnown || !HasChildren))
+                info.SetDim(RefDim.Width, width);
+            if (info != null && (heightKnown || !HasChildren))
+                info.SetDim(RefDim.Height, height);
+            ResolveChildrenLayout(w.AsUnit, h.AsUnit);
+            if (info != null && HasChildren)
+            {
+                if (info.HasDim(RefDim.Width))
+                    width = info.GetDim(RefDim.Width);
+                else
+                    info.SetDim(RefDim.Width, width);
+                if (info.HasDim(RefDim.Height))
+                    height = info.GetDim(RefDim.Height);
+                else
+                    info.SetDim(RefDim.Height, height);
+                ResolveLength(RefDim.Width, width);
+                ResolveLength(RefDim.Height, height);
+            }
+            if (Parent != null)
+                PlaceInParent(ro, info, width, height);
+            // a top-level object of a page section, given its place by the page (015's C1Page.ProcessDocumentTitle; the page lays out a copy of the section's object):
+            // the section (519's PageSectionBase, its layout host) places it on the page
+            ILayoutHost host = ro.LayoutOwner ?? (ro.Original ?? ro).DocumentPart as ILayoutHost;
+            if (Parent == null && PageArea == null && host != null && info != null && info.HasDim(RefDim.Left) && info.HasDim(RefDim.Top))
+                host.ResolveFragment(this);
+        }
+
+        /// <summary>Resolves the space around the content, the style's spacing, border widths and padding (absolute
+        /// lengths), into the resolved info (015's AreaUtils and the auto sizes read its offsets) and the
+        /// fragment's border and content offsets.</summary>
+        private void ResolveOffsets(RenderObject ro, FragmentResolvedInfo info)
+        {
+            C1PrintDocument doc = Document;
+            Style style = ro.Style;
+            IOffsets spacing = style.Spacing, padding = style.Padding;
+            IBorders borders = style.Borders;
+            System.Func<Unit, double> ru = u => u.IsAbs ? doc.ToRU(u.Value, u.Units) : 0;
+            System.Func<LineDef, double> line = l => l == null || l.IsEmpty() ? 0 : ru(l.Width);
+            double[] s = { ru(spacing.Left), ru(spacing.Top), ru(spacing.Right), ru(spacing.Bottom) };
+            double[] b = { line(borders.Left), line(borders.Top), line(borders.Right), line(borders.Bottom) };
+            double[] p = { ru(padding.Left), ru(padding.Top), ru(padding.Right), ru(padding.Bottom) };
             if (info != null)
             {
-                info.SetDim(RefDim.Width, width);
-                info.SetDim(RefDim.Height, height);
+                RefDim[] dims = { RefDim.SpacingLeft, RefDim.SpacingTop, RefDim.SpacingRight, RefDim.SpacingBottom,
+                    RefDim.BorderLeft, RefDim.BorderTop, RefDim.BorderRight, RefDim.BorderBottom,
+                    RefDim.PaddingLeft, RefDim.PaddingTop, RefDim.PaddingRight, RefDim.PaddingBottom };
+                for (int i = 0; i < 4; i++)
+                {
+                    info.SetDim(dims[i], s[i]);
+                    info.SetDim(dims[4 + i], b[i]);
+                    info.SetDim(dims[8 + i], p[i]);
+                }
             }
-            ResolveChildrenLayout(w.AsUnit, h.AsUnit);
+            BorderOffsets = new OffsetsD(s[0] + b[0], s[1] + b[1], s[2] + b[2], s[3] + b[3]);
+            ContentOffsets = new OffsetsD(s[0] + b[0] + p[0], s[1] + b[1] + p[1], s[2] + b[2] + p[2], s[3] + b[3] + p[3]);
+        }
+
+        /// <summary>A child without a width of its own in a parent that stacks its children top to bottom spans
+        /// the parent's content width (as the body's blocks span their column), where that width is known.</summary>
+        private bool SpanParentWidth(ref double width)
+        {
+            if (Parent == null || Parent.RenderObject.Stacking == StackingRulesEnum.BlockLeftToRight)
+                return false;
+            IAreaResolvedInfo area = Parent.RenderObject.InternalResolvedInfo as IAreaResolvedInfo;
+            if (area != null && area.AutoWidthResolved)
+                return false;
+            OffsetsD offsets = Parent.ContentOffsets;
+            width = System.Math.Max(0, Parent.Bounds.Width - offsets.Left - offsets.Right);
+            return true;
+        }
+
+        /// <summary>Puts a child at its X and Y where they are absolute, else where its parent's flow stands (the
+        /// parent's resolved CurPoint), which then moves past it: down where the parent stacks top to bottom,
+        /// right where it stacks left to right. The bounds are relative to the parent's content.</summary>
+        private void PlaceInParent(RenderObject ro, FragmentResolvedInfo info, double width, double height)
+        {
+            C1PrintDocument doc = Document;
+            RenderObject parent = Parent.RenderObject;
+            FragmentResolvedInfo flow = parent.InternalResolvedInfo;
+            Unit ux = ro.X, uy = ro.Y;
+            double x = ux.IsAbs ? doc.ToRU(ux.Value, ux.Units) : flow.CurPoint.X;
+            double y = uy.IsAbs ? doc.ToRU(uy.Value, uy.Units) : flow.CurPoint.Y;
+            Bounds = new RectangleD(x, y, width, height);
+            if (info != null)
+            {
+                info.RelLeft = x;
+                info.RelTop = y;
+            }
+            if (ux.IsAbs || uy.IsAbs)
+                return;
+            if (parent.Stacking == StackingRulesEnum.BlockLeftToRight)
+            {
+                flow.CurPoint.X = x + width;
+                flow.MaxHeight = System.Math.Max(flow.MaxHeight, height);
+            }
+            else
+                flow.CurPoint.Y = y + height;
         }
 
         /// <summary>Resolves a dimension of the fragment from a length: an absolute one in the document's resolved
