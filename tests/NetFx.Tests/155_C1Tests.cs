@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Text;
 using C1.FendaRio.Rdl2008;
 using C1.FenleVel.Serialization;
@@ -851,6 +852,7 @@ namespace NetFx.Tests
             {
                 var image = new C1.FenleVel.RenderImage(Picture()) { Width = "3in", Height = "2in" };
                 image.Style.BackColor = Color.Yellow;
+                image.Style.Borders.All = new C1.FenleVel.LineDef("2pt", Color.Blue);
                 doc.Body.Children.Add(image);
             }
             doc.Generate();
@@ -865,7 +867,9 @@ namespace NetFx.Tests
             Assert.Equal(300, page.Fragments[0].Bounds.X, 3);
             Assert.Equal(150, page.Fragments[0].Bounds.Y, 3);
 
-            // the page drawn at 96 dpi: the style's back colour inside the object, white in the margin
+            // the page drawn at 96 dpi: the picture kept in proportion at the top of the 3 x 2 inch box (288 x 192
+            // pixels from 96, 48), the style's back colour below it, the border's blue at the box's left edge,
+            // white in the margin
             using (var bmp = new Bitmap(1100, 850))
             {
                 using (var g = Graphics.FromImage(bmp))
@@ -873,9 +877,81 @@ namespace NetFx.Tests
                     g.Clear(Color.White);
                     page.Draw(g, false);
                 }
-                Assert.Equal(Color.Yellow.ToArgb(), bmp.GetPixel(200, 100).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(200, 100).ToArgb());
+                Assert.Equal(Color.Yellow.ToArgb(), bmp.GetPixel(200, 225).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel(97, 150).ToArgb());
                 Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(50, 20).ToArgb());
             }
+        }
+
+        [Fact]
+        public void ATableWithAHeaderRowSplitsBetweenRowsOntoTheNextPage()
+        {
+            var doc = NewDocument();
+            var table = new C1.FenleVel.RenderTable(doc);
+            for (int r = 0; r < 12; r++)
+                for (int c = 0; c < 2; c++)
+                    table.Cells[r, c].RenderObject = new C1.FenleVel.RenderImage(Picture()) { Height = "1in" };
+            table.Rows[0].Style.BackColor = Color.LightGray;
+            table.Cols[0].Width = "2in";
+            doc.Body.Children.Add(table);
+            doc.Generate();
+
+            // A4 with one-inch margins leaves 9.69 inches: nine rows, then three on the second page
+            Assert.Equal(2, doc.Pages.Count);
+            Assert.Equal(2, table.Fragments.Count);
+            var first = (C1.FenleVel.RenderTableFragment)table.Fragments[0];
+            var rest = (C1.FenleVel.RenderTableFragment)table.Fragments[1];
+            Assert.Equal(Enumerable.Range(0, 9), first.RowsOrdinals);
+            Assert.Equal(new[] { 9, 10, 11 }, rest.RowsOrdinals);
+            Assert.Equal(2700, first.Bounds.Height, 3);
+            Assert.Equal(900, rest.Bounds.Height, 3);
+            Assert.Equal(1, rest.PageIndex);
+            // the second column takes the width the first one leaves
+            Assert.Equal(600, first.ColsSizes[0], 3);
+            Assert.Equal(first.Bounds.Width - 600, first.ColsSizes[1], 3);
+            Assert.Equal(18, first.Children.Count);
+            Assert.Equal(300, rest.Children[2].Bounds.Y, 3);
+        }
+
+        [Fact]
+        public void PageHeaderAndFooterStandOnEveryPage()
+        {
+            var doc = NewDocument();
+            doc.PageLayout.PageHeader = new C1.FenleVel.RenderImage(Picture()) { Height = "0.5in" };
+            doc.PageLayout.PageFooter = new C1.FenleVel.RenderRectangle("1in", "0.3in");
+            for (int i = 0; i < 6; i++)
+                doc.Body.Children.Add(new C1.FenleVel.RenderImage(Picture()) { Height = "2in" });
+            doc.Generate();
+
+            Assert.Equal(2, doc.Pages.Count);
+            foreach (C1.FenleVel.C1Page page in doc.Pages)
+            {
+                var header = page.Fragments.Cast<C1.FenleVel.RenderFragment>().Single(f => f is C1.FenleVel.RenderImageFragment && f.Bounds.Height == 150);
+                Assert.Equal(300, header.Bounds.Y, 3);
+                var footer = page.Fragments.Cast<C1.FenleVel.RenderFragment>().OfType<C1.FenleVel.RenderRectangleFragment>().Single();
+                Assert.Equal(page.ResolvedPage.FullHeight - 300 - 90, footer.Bounds.Y, 3);
+                // the body begins below the header
+                Assert.Equal(450, page.Fragments.Cast<C1.FenleVel.RenderFragment>().Where(f => f.Bounds.Height == 600).Min(f => f.Bounds.Y), 3);
+            }
+        }
+
+        [Fact]
+        public void AnAreaThatDoesNotFitMovesWholeToTheNextPage()
+        {
+            var doc = NewDocument();
+            doc.Body.Children.Add(new C1.FenleVel.RenderImage(Picture()) { Height = "7in" });
+            var area = new C1.FenleVel.RenderArea { SplitVertBehavior = C1.FenleVel.SplitBehaviorEnum.Never };
+            for (int i = 0; i < 3; i++)
+                area.Children.Add(new C1.FenleVel.RenderImage(Picture()) { Height = "1in" });
+            doc.Body.Children.Add(area);
+            doc.Generate();
+
+            Assert.Equal(2, doc.Pages.Count);
+            var fragment = Assert.Single(area.Fragments.Cast<C1.FenleVel.RenderFragment>());
+            Assert.Equal(1, fragment.PageIndex);
+            Assert.Equal(900, fragment.Bounds.Height, 3);       // sized by its children, stacked top to bottom
+            Assert.Equal(new[] { 0.0, 300, 600 }, fragment.Children.Cast<C1.FenleVel.RenderFragment>().Select(f => f.Bounds.Y));
         }
 
         [Fact]

@@ -55,6 +55,18 @@ namespace C1.FenleVel
         {
         }
 
+        /// <summary>Draws the object's picture in the fragment's content box as the style's image alignment places
+        /// it (519's ImageFragmentRenderer does the same on its writer).</summary>
+        protected override void InternalDraw(System.Drawing.Graphics graphics, System.Drawing.Rectangle clipRect, System.Drawing.Rectangle drawRect, bool renderInputControls, bool renderChildren)
+        {
+            System.Drawing.Image image = RenderObject.Image;
+            if (image == null)
+                return;
+            System.Drawing.Rectangle content = ContentRectangle(graphics, drawRect);
+            GraphicsUtils.DrawImage(graphics, image, content, clipRect.IsEmpty ? content : clipRect,
+                RenderObject.Style.GetFullLightWeightImageAlign(this), null, true);
+        }
+
         /// <summary>The image object the fragment shows.</summary>
         public new RenderImage RenderObject
         {

@@ -101,6 +101,131 @@ namespace C1.FenleVel
             return true;
         }
 
+        /// <summary>Lays the cells' objects out in the table's grid: a column of an absolute width keeps it, the
+        /// others share the rest of the table's content width; each object takes its columns' width, a row is as
+        /// high as its absolute height or its tallest cell of one row, a cell spanning rows as high as them all; an
+        /// auto-sized table is as high as its rows.</summary>
+        protected override void ResolveChildrenLayout(LengthBase width, LengthBase height)
+        {
+            RenderTable table = RenderObject;
+            C1PrintDocument doc = Document;
+            int[] rows = RowsOrdinals, cols = ColsOrdinals;
+            double inner = System.Math.Max(0, Bounds.Width - ContentOffsets.Left - ContentOffsets.Right);
+            double[] colW = new double[cols.Length], rowH = new double[rows.Length];
+            double fixedW = 0;
+            int autoCols = 0;
+            for (int c = 0; c < cols.Length; c++)
+            {
+                TableCol col = table.Cols.FindCol(cols[c]);
+                if (col != null && col.Width.IsAbs)
+                    fixedW += colW[c] = doc.ToRU(col.Width.Value, col.Width.Units);
+                else
+                    autoCols++;
+            }
+            for (int c = 0; c < cols.Length; c++)
+                if (colW[c] == 0 && autoCols > 0)
+                    colW[c] = System.Math.Max(0, inner - fixedW) / autoCols;
+            for (int r = 0; r < rows.Length; r++)
+            {
+                TableRow row = table.Rows.FindRow(rows[r]);
+                if (row != null && row.Height.IsAbs)
+                    rowH[r] = doc.ToRU(row.Height.Value, row.Height.Units);
+            }
+            if (HasChildren)
+            {
+                foreach (RenderFragment child in Children)
+                {
+                    TableCell cell = child.RenderObject.TableCell;
+                    int c = cell != null ? System.Array.IndexOf(cols, cell.Col) : -1;
+                    int r = cell != null ? System.Array.IndexOf(rows, cell.Row) : -1;
+                    if (c < 0 || r < 0)
+                        continue;
+                    double w = 0;
+                    for (int i = c; i < cols.Length && i < c + System.Math.Max(1, cell.SpanCols); i++)
+                        w += colW[i];
+                    if (!child.RenderObject.Width.IsAbs)
+                        child.RenderObject.InternalResolvedInfo.SetDim(RefDim.Width, w);
+                    child.ResolveLayout();
+                    TableRow row = table.Rows.FindRow(rows[r]);
+                    if (cell.SpanRows <= 1 && (row == null || !row.Height.IsAbs))
+                        rowH[r] = System.Math.Max(rowH[r], child.Bounds.Height);
+                }
+                foreach (RenderFragment child in Children)
+                {
+                    TableCell cell = child.RenderObject.TableCell;
+                    int c = cell != null ? System.Array.IndexOf(cols, cell.Col) : -1;
+                    int r = cell != null ? System.Array.IndexOf(rows, cell.Row) : -1;
+                    if (c < 0 || r < 0)
+                        continue;
+                    double x = 0, y = 0, w = 0, h = 0;
+                    for (int i = 0; i < c; i++)
+                        x += colW[i];
+                    for (int i = 0; i < r; i++)
+                        y += rowH[i];
+                    for (int i = c; i < cols.Length && i < c + System.Math.Max(1, cell.SpanCols); i++)
+                        w += colW[i];
+                    for (int i = r; i < rows.Length && i < r + System.Math.Max(1, cell.SpanRows); i++)
+                        h += rowH[i];
+                    child.Bounds = new RectangleD(x, y, child.RenderObject.Width.IsAbs ? child.Bounds.Width : w, h);
+                    FragmentResolvedInfo ci = child.RenderObject.InternalResolvedInfo;
+                    ci.RelLeft = x;
+                    ci.RelTop = y;
+                }
+            }
+            ColsSizes = colW;
+            RowsSizes = rowH;
+            FragmentResolvedInfo info = table.InternalResolvedInfo;
+            if (!info.HasDim(RefDim.Height))
+            {
+                double total = 0;
+                foreach (double h in rowH)
+                    total += h;
+                info.SetDim(RefDim.Height, total + ContentOffsets.Top + ContentOffsets.Bottom);
+            }
+        }
+
+        /// <summary>Splits the laid-out table between rows where it is higher than <paramref name="avail"/>: this
+        /// fragment keeps the rows that fit (at least one at the start of a column), a new fragment of the table,
+        /// returned, the rest with their cells. Null where nothing is split off: all rows fit, or none fits away
+        /// from a column's start (the table then goes on to the next column whole).</summary>
+        internal RenderTableFragment SplitRows(double avail, bool atColumnStart)
+        {
+            int[] rows = RowsOrdinals;
+            double[] sizes = RowsSizes;
+            if (sizes == null || rows.Length < 2)
+                return null;
+            int n = 0;
+            double y = ContentOffsets.Top;
+            while (n < rows.Length && y + sizes[n] + ContentOffsets.Bottom <= avail)
+                y += sizes[n++];
+            if (n == 0 && atColumnStart)
+                n = 1;
+            if (n == 0 || n >= rows.Length)
+                return null;
+            RenderTable table = RenderObject;
+            RenderTableFragment tail = new RenderTableFragment(table);
+            table.InitFragment(tail);
+            tail.ColsOrdinals = ColsOrdinals;
+            tail.RowsOrdinals = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(rows, n));
+            RowsOrdinals = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(rows, n));
+            if (HasChildren)
+                foreach (RenderFragment child in System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<RenderFragment>(Children)))
+                {
+                    TableCell cell = child.RenderObject.TableCell;
+                    if (cell != null && System.Array.IndexOf(RowsOrdinals, cell.Row) < 0)
+                    {
+                        ((System.Collections.IList)Children).Remove(child);
+                        tail.AddChild(child);
+                    }
+                }
+            // this fragment laid out again over its rows; the table's height left for the rest's layout
+            FragmentResolvedInfo info = table.InternalResolvedInfo;
+            info.ResetDim(RefDim.Height);
+            ResolveLayout();
+            info.ResetDim(RefDim.Height);
+            return tail;
+        }
+
         protected override RenderFragment CreateSame()
         {
             return new RenderTableFragment();

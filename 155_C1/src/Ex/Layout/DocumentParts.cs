@@ -181,6 +181,20 @@ namespace C1.FenleVel
                 double width = rf.Bounds.Width, height = rf.Bounds.Height;
                 double needed = vertical ? height : width;
                 double avail = vertical ? _curDocPoint.AvailHeight : _curDocPoint.AvailWidth;
+                // a table that may split puts the rows that fit here and goes on with the rest in the next column
+                RenderTableFragment tail;
+                while (vertical && needed > avail && rf is RenderTableFragment && ro.SplitVertBehavior != SplitBehaviorEnum.Never
+                    && (tail = ((RenderTableFragment)rf).SplitRows(avail, AtColumnStart)) != null)
+                {
+                    PlaceFragment(rf, _curDocPoint.Column, _curDocPoint.X, _curDocPoint.Y, rf.Bounds.Width, rf.Bounds.Height);
+                    if (!Arrange(new ColumnArranger(), _curDocPoint.Column))
+                        return;
+                    rf = tail;
+                    rf.ResolveLayout();
+                    width = rf.Bounds.Width;
+                    height = needed = rf.Bounds.Height;
+                    avail = _curDocPoint.AvailHeight;
+                }
                 if (needed > avail && !AtColumnStart && !Arrange(new ColumnArranger(), _curDocPoint.Column))
                     break;
                 PlaceFragment(rf, _curDocPoint.Column, _curDocPoint.X, _curDocPoint.Y, width, height);
@@ -234,6 +248,9 @@ namespace C1.FenleVel
         private static void PlaceFragment(RenderFragment rf, PageAreaBase area, double x, double y, double width, double height)
         {
             rf.PageArea = area;
+            // a fragment its object built itself (015's RenderTable) or split off is recorded as the object's here
+            if (rf.RenderObject.Fragments.IndexOf(rf) < 0)
+                rf.RenderObject.Fragments.Add(rf);
             if (rf.Parent == null)
             {
                 rf.Bounds = new RectangleD(x, y, width, height);

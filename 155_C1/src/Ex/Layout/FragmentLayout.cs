@@ -337,6 +337,44 @@ namespace C1.FenleVel
                 graphics.FillRectangle(brush, backgroundRect);
         }
 
+        /// <summary>The box inside the border and padding of a fragment drawn into <paramref name="drawRect"/>.</summary>
+        internal Rectangle ContentRectangle(Graphics graphics, Rectangle drawRect)
+        {
+            OffsetsD c = ContentOffsets;
+            C1PrintDocument doc = Document;
+            int l = doc.FromRU(c.Left, graphics.DpiX, true), t = doc.FromRU(c.Top, graphics.DpiY, true);
+            int r = doc.FromRU(c.Right, graphics.DpiX, true), b = doc.FromRU(c.Bottom, graphics.DpiY, true);
+            return Rectangle.FromLTRB(drawRect.Left + l, drawRect.Top + t, drawRect.Right - r, drawRect.Bottom - b);
+        }
+
+        /// <summary>Draws the style's border lines inside the fragment's spacing, each as wide as its line (a side
+        /// a page break cut is left out as DrawTop ... tell).</summary>
+        protected virtual void DrawBorders(Graphics graphics, Rectangle drawRect)
+        {
+            if (RenderObject == null)
+                return;
+            IBorders borders = RenderObject.Style.Borders;
+            OffsetsD b = BorderOffsets;
+            C1PrintDocument doc = Document;
+            RectangleF box = new RectangleF(drawRect.Left, drawRect.Top, drawRect.Width, drawRect.Height);
+            DrawBorder(graphics, borders.Left, DrawLeft, doc, graphics.DpiX, w => new[] { new PointF(box.Left + doc.FromRU(b.Left, graphics.DpiX, false) - w / 2, box.Top), new PointF(box.Left + doc.FromRU(b.Left, graphics.DpiX, false) - w / 2, box.Bottom) });
+            DrawBorder(graphics, borders.Right, DrawRight, doc, graphics.DpiX, w => new[] { new PointF(box.Right - doc.FromRU(b.Right, graphics.DpiX, false) + w / 2, box.Top), new PointF(box.Right - doc.FromRU(b.Right, graphics.DpiX, false) + w / 2, box.Bottom) });
+            DrawBorder(graphics, borders.Top, DrawTop, doc, graphics.DpiY, w => new[] { new PointF(box.Left, box.Top + doc.FromRU(b.Top, graphics.DpiY, false) - w / 2), new PointF(box.Right, box.Top + doc.FromRU(b.Top, graphics.DpiY, false) - w / 2) });
+            DrawBorder(graphics, borders.Bottom, DrawBottom, doc, graphics.DpiY, w => new[] { new PointF(box.Left, box.Bottom - doc.FromRU(b.Bottom, graphics.DpiY, false) + w / 2), new PointF(box.Right, box.Bottom - doc.FromRU(b.Bottom, graphics.DpiY, false) + w / 2) });
+        }
+
+        private static void DrawBorder(Graphics graphics, LineDef line, bool draw, C1PrintDocument doc, float dpi, System.Func<float, PointF[]> ends)
+        {
+            if (!draw || line == null || line.IsEmpty() || !line.Width.IsAbs)
+                return;
+            float width = doc.FromRU(doc.ToRU(line.Width.Value, line.Width.Units), dpi, false);
+            if (width <= 0)
+                return;
+            PointF[] p = ends(width);
+            using (Pen pen = new Pen(line.Color, width) { DashStyle = line.DashStyle })
+                graphics.DrawLine(pen, p[0], p[1]);
+        }
+
         /// <summary>Draws the fragment and its children at their bounds.</summary>
         public void Draw(Graphics graphics, bool renderInputControls)
         {
@@ -363,6 +401,7 @@ namespace C1.FenleVel
             if (!clipRect.IsEmpty && !clipRect.IntersectsWith(drawRect))
                 return;
             DrawBackground(graphics, drawRect);
+            DrawBorders(graphics, drawRect);
             InternalDraw(graphics, clipRect, drawRect, renderInputControls, renderChildren, writeMetafileComments);
             if (!renderChildren || !HasChildren)
                 return;
