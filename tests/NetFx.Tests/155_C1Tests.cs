@@ -955,6 +955,34 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TheC1dFormKeepsTheBodyAndRegeneratesTheSamePages()
+        {
+            var doc = NewDocument();
+            for (int i = 0; i < 4; i++)
+                doc.Body.Children.Add(new C1.FenleVel.RenderArea { Name = "box" + i, Width = "3in", Height = "3in" });
+            var outer = new C1.FenleVel.RenderArea();
+            outer.Children.Add(new C1.FenleVel.RenderArea { Height = "1in" });
+            doc.Body.Children.Add(outer);
+            doc.Generate();
+            Assert.Equal(2, doc.Pages.Count);
+
+            var stream = new MemoryStream();
+            doc.Save(stream, C1.FenleVel.BeldaTorFormatEnum.C1d);
+            var read = NewDocument();
+            read.Load(new MemoryStream(stream.ToArray()), C1.FenleVel.BeldaTorFormatEnum.C1d);
+
+            Assert.Equal(5, read.Body.Children.Count);
+            Assert.Equal("box0", read.Body.Children[0].Name);
+            Assert.Equal("3in", read.Body.Children[0].Height.ToString());
+            Assert.Single(read.Body.Children[4].Children.Cast<C1.FenleVel.RenderObject>());
+            Assert.Same(read.Body, read.Body.Children[0].Owner);
+            // the C1d form keeps the document's objects, not its pages: they are generated again
+            Assert.Equal(0, read.Pages.Count);
+            read.Generate();
+            Assert.Equal(2, read.Pages.Count);
+        }
+
+        [Fact]
         public void StartDocAddsBlocksAndPagesWhereTheFlowStands()
         {
             var doc = NewDocument();

@@ -105,6 +105,8 @@ namespace C1.FenleVel
         }
 
         /// <summary>The objects this one holds, laid out within it by its Stacking rule.</summary>
+        [System.Xml.Serialization.XmlElement("Children")]
+        [C1.FenleVel.Serialization.C1TypeSerialization(C1.FenleVel.Serialization.C1TypeSerializationEnum.Content)]
         public RenderObjectCollection Children
         {
             get
@@ -259,18 +261,21 @@ namespace C1.FenleVel
         }
 
         /// <summary>The object's name, unique among its siblings where the document looks objects up.</summary>
+        [System.Xml.Serialization.XmlAttribute("Name")]
         public string Name
         {
             get { return _name; }
             set { _name = value; }
         }
 
+        [System.Xml.Serialization.XmlAttribute("Width")]
         public Unit Width
         {
             get { return _width; }
             set { _width = value; }
         }
 
+        [System.Xml.Serialization.XmlAttribute("Height")]
         public Unit Height
         {
             get { return _height; }
@@ -278,6 +283,7 @@ namespace C1.FenleVel
         }
 
         /// <summary>The object's left, auto where the layout places it after its previous sibling.</summary>
+        [System.Xml.Serialization.XmlAttribute("X")]
         public Unit X
         {
             get { return _x; }
@@ -285,6 +291,7 @@ namespace C1.FenleVel
         }
 
         /// <summary>The object's top, auto where the layout places it below its previous sibling.</summary>
+        [System.Xml.Serialization.XmlAttribute("Y")]
         public Unit Y
         {
             get { return _y; }
@@ -296,6 +303,12 @@ namespace C1.FenleVel
         {
             get { return _zOrder; }
             set { _zOrder = value; }
+        }
+
+        // the C1d form (155's XML serializer) writes the children only where there are any
+        private bool ShouldSerializeChildren()
+        {
+            return HasChildren;
         }
 
         /// <summary>The object's own style, made on first use; its unset properties come from the parent.</summary>

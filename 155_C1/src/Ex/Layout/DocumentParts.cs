@@ -80,7 +80,10 @@ namespace C1.FenleVel
             get { return _children != null && _children.Count > 0; }
         }
 
-        /// <summary>The body's objects; made on first use, so HasChildren asks without making it.</summary>
+        /// <summary>The body's objects; made on first use, so HasChildren asks without making it. The C1d form
+        /// (155's XML serializer) writes them and reads them back into this collection, each by its type's alias.</summary>
+        [System.Xml.Serialization.XmlElement("Children")]
+        [C1.FenleVel.Serialization.C1TypeSerialization(C1.FenleVel.Serialization.C1TypeSerializationEnum.Content)]
         public RenderObjectCollection Children
         {
             get
