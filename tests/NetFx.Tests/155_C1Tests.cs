@@ -885,7 +885,7 @@ namespace NetFx.Tests
         }
 
         [Fact]
-        public void ATableWithAHeaderRowSplitsBetweenRowsOntoTheNextPage()
+        public void ATableSplitsBetweenRowsOntoTheNextPageAndShadesItsFirstRow()
         {
             var doc = NewDocument();
             var table = new C1.FenleVel.RenderTable(doc);
@@ -912,6 +912,20 @@ namespace NetFx.Tests
             Assert.Equal(first.Bounds.Width - 600, first.ColsSizes[1], 3);
             Assert.Equal(18, first.Children.Count);
             Assert.Equal(300, rest.Children[2].Bounds.Y, 3);
+
+            // drawn at 96 dpi: right of the 2 x 1 inch picture in the second column, the first row's shade; the
+            // second row is not shaded
+            using (var bmp = new Bitmap(800, 1100))
+            {
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.White);
+                    doc.Pages[0].Draw(g, false);
+                }
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(96 + 192 + 96, 144).ToArgb());
+                Assert.Equal(Color.LightGray.ToArgb(), bmp.GetPixel(528, 144).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(528, 240).ToArgb());
+            }
         }
 
         [Fact]

@@ -226,6 +226,44 @@ namespace C1.FenleVel
             return tail;
         }
 
+        /// <summary>Fills the rows and columns the fragment shows with their styles' back colours (a row's over a
+        /// column's), before the cells' objects draw over them.</summary>
+        protected override void InternalDraw(System.Drawing.Graphics graphics, System.Drawing.Rectangle clipRect, System.Drawing.Rectangle drawRect, bool renderInputControls, bool renderChildren)
+        {
+            if (_rowsSizes == null || _colsSizes == null)
+                return;
+            RenderTable table = RenderObject;
+            C1PrintDocument doc = Document;
+            System.Drawing.Rectangle content = ContentRectangle(graphics, drawRect);
+            double total = 0, pos = 0;
+            foreach (double w in _colsSizes)
+                total += w;
+            for (int c = 0; c < _colsOrdinals.Length && c < _colsSizes.Length; pos += _colsSizes[c++])
+            {
+                TableCol col = table.Cols.FindCol(_colsOrdinals[c]);
+                if (col != null)
+                    FillBack(graphics, doc, col.Style.BackColor, content, pos, 0, _colsSizes[c], double.NaN);
+            }
+            pos = 0;
+            for (int r = 0; r < _rowsOrdinals.Length && r < _rowsSizes.Length; pos += _rowsSizes[r++])
+            {
+                TableRow row = table.Rows.FindRow(_rowsOrdinals[r]);
+                if (row != null)
+                    FillBack(graphics, doc, row.Style.BackColor, content, 0, pos, total, _rowsSizes[r]);
+            }
+        }
+
+        private static void FillBack(System.Drawing.Graphics graphics, C1PrintDocument doc, System.Drawing.Color color, System.Drawing.Rectangle content, double x, double y, double width, double height)
+        {
+            if (color.A == 0)
+                return;
+            int left = content.Left + doc.FromRU(x, graphics.DpiX, true), top = content.Top + doc.FromRU(y, graphics.DpiY, true);
+            int w = doc.FromRU(width, graphics.DpiX, false);
+            int h = double.IsNaN(height) ? content.Height : doc.FromRU(height, graphics.DpiY, false);
+            using (var brush = new System.Drawing.SolidBrush(color))
+                graphics.FillRectangle(brush, left, top, w, h);
+        }
+
         protected override RenderFragment CreateSame()
         {
             return new RenderTableFragment();
