@@ -1015,14 +1015,26 @@ namespace NetFx.Tests
             var doc = NewDocument();
             doc.Body.Children.Add(new C1.FenleVel.RenderImage(Picture()));
             Exception inner = null;
-            doc.BusyStateChanged += (s, e) =>
-            {
-                if (doc.BusyState == C1.FenleVel.BusyStateEnum.Generating)
-                    inner = Record.Exception(() => doc.Generate());
-            };
+            doc.PageAdded += (s, e) => inner = Record.Exception(() => doc.Generate());
             doc.Generate();
             Assert.IsType<InvalidOperationException>(inner);
             Assert.Equal(1, doc.Pages.Count);
+        }
+
+        [Fact]
+        public void PageAddedTellsOfEachPageOnceInOrder()
+        {
+            var doc = NewDocument();
+            for (int i = 0; i < 7; i++)
+                doc.Body.Children.Add(new C1.FenleVel.RenderImage(Picture()) { Height = "3in" });
+            var told = new System.Collections.Generic.List<int>();
+            doc.PageAdded += (s, e) => told.Add(e.Page.PageNo);
+            doc.Generate();
+            Assert.Equal(3, doc.Pages.Count);
+            Assert.Equal(new[] { 1, 2, 3 }, told);
+            told.Clear();
+            doc.Generate();                         // generated anew: the same pages again
+            Assert.Equal(new[] { 1, 2, 3 }, told);
         }
 
         [Fact]

@@ -18,6 +18,13 @@ namespace C1.FenleVel
                 _pageAdded(this, new PageEventArgs(page));
         }
 
+        /// <summary>The generation tells of a page it completed (each as the flow leaves it, the last when the
+        /// generation ends): PageAdded.</summary>
+        internal void OnPageCompleted(C1Page page)
+        {
+            OnPageAdded(page);
+        }
+
         /// <summary>Raises PageDeleted for a page taken out of the document.</summary>
         /// <summary>Raises PageChanged for a page already generated whose number, count or settings changed.</summary>
         protected internal virtual void OnPageChanged(C1Page page)

@@ -316,6 +316,9 @@ namespace C1.FenleVel
                     y = fromPage.Y + 1;
                 }
             }
+            // the page the flow leaves is complete: PageAdded tells of it before the next one is made
+            if (pages.Count > 0)
+                _document.OnPageCompleted(pages[pages.Count - 1]);
             PageLayout layout = _document.CurrentPageLayout;
             C1PageSettings settings = layout != null && layout.PageSettings != null ? layout.PageSettings : new C1PageSettings();
             page = new C1Page(x, y, settings, pages.Count + 1, 0);

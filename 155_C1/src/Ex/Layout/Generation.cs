@@ -27,6 +27,7 @@ namespace C1.FenleVel
                         objects.Add(ro);
                     _body.Generate(_body.CurDocPoint, objects);
                 }
+                OnPageCompleted(Pages[Pages.Count - 1]);
                 FinishGeneration();
             }
             finally
@@ -68,6 +69,8 @@ namespace C1.FenleVel
         public void EndDoc()
         {
             CheckStartEndDocMode();
+            if (Pages.Count > 0)
+                OnPageCompleted(Pages[Pages.Count - 1]);
             FinishGeneration();
             SetBusyState(BusyStateEnum.None);
         }
