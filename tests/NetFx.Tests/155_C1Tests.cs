@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Text;
 using C1.FendaRio.Rdl2008;
 using C1.FenleVel.Serialization;
@@ -813,6 +814,260 @@ namespace NetFx.Tests
             Assert.Equal("Bruno", info.Author);
             Assert.Equal("kept", info.Title);
             Assert.Equal("kept too", info.Subject);
+        }
+    }
+
+    // C1.FenleVel.C1PrintDocument built in code (issue 19's print-document jobs over 155's engine). The document's
+    // licence check refuses: the document is made behind it (its field initializers run, then InitDocument, which
+    // the constructor calls after the check). Mono has no printer: the screen is the measurement device.
+    public class PrintDocumentGenerationTests
+    {
+        internal static C1.FenleVel.C1PrintDocument NewDocument()
+        {
+            C1.FenleVel.C1PrintDocument.UsePrinterForDefaultPageSettings = false;
+            var t = typeof(C1.FenleVel.C1PrintDocument);
+            var doc = (C1.FenleVel.C1PrintDocument)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(t);
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => t.GetConstructor(Type.EmptyTypes).Invoke(doc, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            t.GetMethod("InitDocument", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(doc, null);
+            return doc;
+        }
+
+        static Bitmap Picture()
+        {
+            var bmp = new Bitmap(200, 100);
+            using (var g = Graphics.FromImage(bmp))
+                g.Clear(Color.Red);
+            return bmp;
+        }
+
+        [Fact]
+        public void ImagesWithAStyleFlowOntoASecondLandscapePage()
+        {
+            var doc = NewDocument();
+            doc.PageLayout.PageSettings.Landscape = true;
+            doc.PageLayout.PageSettings.LeftMargin = "1in";
+            doc.PageLayout.PageSettings.TopMargin = "0.5in";
+            for (int i = 0; i < 5; i++)
+            {
+                var image = new C1.FenleVel.RenderImage(Picture()) { Width = "3in", Height = "2in" };
+                image.Style.BackColor = Color.Yellow;
+                image.Style.Borders.All = new C1.FenleVel.LineDef("2pt", Color.Blue);
+                doc.Body.Children.Add(image);
+            }
+            doc.Generate();
+
+            Assert.Equal(2, doc.Pages.Count);
+            var page = doc.Pages[0];
+            Assert.True(page.ResolvedPage.FullWidth > page.ResolvedPage.FullHeight);
+            Assert.Equal(3, page.Fragments.Count);
+            Assert.Equal(2, doc.Pages[1].Fragments.Count);
+            Assert.Same(doc.Body.Children[3], doc.Pages[1].Fragments[0].RenderObject);
+            // the first object stands at the margins (the resolved unit is 1/300 inch)
+            Assert.Equal(300, page.Fragments[0].Bounds.X, 3);
+            Assert.Equal(150, page.Fragments[0].Bounds.Y, 3);
+
+            // the page drawn at 96 dpi: the picture kept in proportion at the top of the 3 x 2 inch box (288 x 192
+            // pixels from 96, 48), the style's back colour below it, the border's blue at the box's left edge,
+            // white in the margin
+            using (var bmp = new Bitmap(1100, 850))
+            {
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.White);
+                    page.Draw(g, false);
+                }
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(200, 100).ToArgb());
+                Assert.Equal(Color.Yellow.ToArgb(), bmp.GetPixel(200, 225).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel(97, 150).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(50, 20).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void ATableSplitsBetweenRowsOntoTheNextPageAndShadesItsFirstRow()
+        {
+            var doc = NewDocument();
+            var table = new C1.FenleVel.RenderTable(doc);
+            for (int r = 0; r < 12; r++)
+                for (int c = 0; c < 2; c++)
+                    table.Cells[r, c].RenderObject = new C1.FenleVel.RenderImage(Picture()) { Height = "1in" };
+            table.Rows[0].Style.BackColor = Color.LightGray;
+            table.Cols[0].Width = "2in";
+            doc.Body.Children.Add(table);
+            doc.Generate();
+
+            // A4 with one-inch margins leaves 9.69 inches: nine rows, then three on the second page
+            Assert.Equal(2, doc.Pages.Count);
+            Assert.Equal(2, table.Fragments.Count);
+            var first = (C1.FenleVel.RenderTableFragment)table.Fragments[0];
+            var rest = (C1.FenleVel.RenderTableFragment)table.Fragments[1];
+            Assert.Equal(Enumerable.Range(0, 9), first.RowsOrdinals);
+            Assert.Equal(new[] { 9, 10, 11 }, rest.RowsOrdinals);
+            Assert.Equal(2700, first.Bounds.Height, 3);
+            Assert.Equal(900, rest.Bounds.Height, 3);
+            Assert.Equal(1, rest.PageIndex);
+            // the second column takes the width the first one leaves
+            Assert.Equal(600, first.ColsSizes[0], 3);
+            Assert.Equal(first.Bounds.Width - 600, first.ColsSizes[1], 3);
+            Assert.Equal(18, first.Children.Count);
+            Assert.Equal(300, rest.Children[2].Bounds.Y, 3);
+
+            // drawn at 96 dpi: right of the 2 x 1 inch picture in the second column, the first row's shade; the
+            // second row is not shaded
+            using (var bmp = new Bitmap(800, 1100))
+            {
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.White);
+                    doc.Pages[0].Draw(g, false);
+                }
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(96 + 192 + 96, 144).ToArgb());
+                Assert.Equal(Color.LightGray.ToArgb(), bmp.GetPixel(528, 144).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(528, 240).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void PageHeaderAndFooterStandOnEveryPage()
+        {
+            var doc = NewDocument();
+            doc.PageLayout.PageHeader = new C1.FenleVel.RenderImage(Picture()) { Height = "0.5in" };
+            doc.PageLayout.PageFooter = new C1.FenleVel.RenderRectangle("1in", "0.3in");
+            for (int i = 0; i < 6; i++)
+                doc.Body.Children.Add(new C1.FenleVel.RenderImage(Picture()) { Height = "2in" });
+            doc.Generate();
+
+            Assert.Equal(2, doc.Pages.Count);
+            foreach (C1.FenleVel.C1Page page in doc.Pages)
+            {
+                var header = page.Fragments.Cast<C1.FenleVel.RenderFragment>().Single(f => f is C1.FenleVel.RenderImageFragment && f.Bounds.Height == 150);
+                Assert.Equal(300, header.Bounds.Y, 3);
+                var footer = page.Fragments.Cast<C1.FenleVel.RenderFragment>().OfType<C1.FenleVel.RenderRectangleFragment>().Single();
+                Assert.Equal(page.ResolvedPage.FullHeight - 300 - 90, footer.Bounds.Y, 3);
+                // the body begins below the header
+                Assert.Equal(450, page.Fragments.Cast<C1.FenleVel.RenderFragment>().Where(f => f.Bounds.Height == 600).Min(f => f.Bounds.Y), 3);
+            }
+        }
+
+        [Fact]
+        public void AnAreaThatDoesNotFitMovesWholeToTheNextPage()
+        {
+            var doc = NewDocument();
+            doc.Body.Children.Add(new C1.FenleVel.RenderImage(Picture()) { Height = "7in" });
+            var area = new C1.FenleVel.RenderArea { SplitVertBehavior = C1.FenleVel.SplitBehaviorEnum.Never };
+            for (int i = 0; i < 3; i++)
+                area.Children.Add(new C1.FenleVel.RenderImage(Picture()) { Height = "1in" });
+            doc.Body.Children.Add(area);
+            doc.Generate();
+
+            Assert.Equal(2, doc.Pages.Count);
+            var fragment = Assert.Single(area.Fragments.Cast<C1.FenleVel.RenderFragment>());
+            Assert.Equal(1, fragment.PageIndex);
+            Assert.Equal(900, fragment.Bounds.Height, 3);       // sized by its children, stacked top to bottom
+            Assert.Equal(new[] { 0.0, 300, 600 }, fragment.Children.Cast<C1.FenleVel.RenderFragment>().Select(f => f.Bounds.Y));
+        }
+
+        [Fact]
+        public void TheC1dFormKeepsTheBodyAndRegeneratesTheSamePages()
+        {
+            var doc = NewDocument();
+            for (int i = 0; i < 4; i++)
+                doc.Body.Children.Add(new C1.FenleVel.RenderArea { Name = "box" + i, Width = "3in", Height = "3in" });
+            var outer = new C1.FenleVel.RenderArea();
+            outer.Children.Add(new C1.FenleVel.RenderArea { Height = "1in" });
+            doc.Body.Children.Add(outer);
+            doc.Generate();
+            Assert.Equal(2, doc.Pages.Count);
+
+            var stream = new MemoryStream();
+            doc.Save(stream, C1.FenleVel.BeldaTorFormatEnum.C1d);
+            var read = NewDocument();
+            read.Load(new MemoryStream(stream.ToArray()), C1.FenleVel.BeldaTorFormatEnum.C1d);
+
+            Assert.Equal(5, read.Body.Children.Count);
+            Assert.Equal("box0", read.Body.Children[0].Name);
+            Assert.Equal("3in", read.Body.Children[0].Height.ToString());
+            Assert.Single(read.Body.Children[4].Children.Cast<C1.FenleVel.RenderObject>());
+            Assert.Same(read.Body, read.Body.Children[0].Owner);
+            // the C1d form keeps the document's objects, not its pages: they are generated again
+            Assert.Equal(0, read.Pages.Count);
+            read.Generate();
+            Assert.Equal(2, read.Pages.Count);
+        }
+
+        [Fact]
+        public void StartDocAddsBlocksAndPagesWhereTheFlowStands()
+        {
+            var doc = NewDocument();
+            doc.StartDoc();
+            for (int i = 0; i < 3; i++)
+                doc.RenderBlock(new C1.FenleVel.RenderImage(Picture()) { Height = "4in" });
+            doc.NewPage();
+            doc.RenderBlock(new C1.FenleVel.RenderImage(Picture()));
+            doc.EndDoc();
+            Assert.Equal(3, doc.Pages.Count);
+        }
+
+        [Fact]
+        public void GeneratingWhileGeneratingIsRefused()
+        {
+            var doc = NewDocument();
+            doc.Body.Children.Add(new C1.FenleVel.RenderImage(Picture()));
+            Exception inner = null;
+            doc.PageAdded += (s, e) => inner = Record.Exception(() => doc.Generate());
+            doc.Generate();
+            Assert.IsType<InvalidOperationException>(inner);
+            Assert.Equal(1, doc.Pages.Count);
+        }
+
+        [Fact]
+        public void PageAddedTellsOfEachPageOnceInOrder()
+        {
+            var doc = NewDocument();
+            for (int i = 0; i < 7; i++)
+                doc.Body.Children.Add(new C1.FenleVel.RenderImage(Picture()) { Height = "3in" });
+            var told = new System.Collections.Generic.List<int>();
+            doc.PageAdded += (s, e) => told.Add(e.Page.PageNo);
+            doc.Generate();
+            Assert.Equal(3, doc.Pages.Count);
+            Assert.Equal(new[] { 1, 2, 3 }, told);
+            told.Clear();
+            doc.Generate();                         // generated anew: the same pages again
+            Assert.Equal(new[] { 1, 2, 3 }, told);
+        }
+
+        [Fact]
+        public void RenderBlockOutsideStartDocIsRefused()
+        {
+            var doc = NewDocument();
+            Assert.Throws<InvalidOperationException>(() => doc.RenderBlock(new C1.FenleVel.RenderImage(Picture())));
+        }
+
+        [Fact]
+        public void TheExportFormatsAreRegisteredAndTheNativeOneWritesTheDocument()
+        {
+            var providers = C1.FenleVel.Export.ExportProviders.RegisteredProviders;
+            foreach (var ext in new[] { "pdf", "rtf", "docx", "xls", "xlsx", "html", "c1d", "c1db", "c1dx" })
+                Assert.NotNull(providers[ext]);
+
+            var doc = NewDocument();
+            doc.Body.Children.Add(new C1.FenleVel.RenderImage(Picture()));
+            var exporter = C1.FenleVel.Export.ExportProviders.C1dExportProvider.NewExporter();
+            exporter.Document = doc;
+            exporter.ShowOptions = false;
+            string file = Path.Combine(Path.GetTempPath(), "s155_doc_" + Guid.NewGuid().ToString("N") + ".c1d");
+            try
+            {
+                Assert.True(exporter.Export(file));
+                var xml = new System.Xml.XmlDocument();
+                xml.Load(file);
+                Assert.Equal("C1PrintDocument", xml.DocumentElement.Name);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }

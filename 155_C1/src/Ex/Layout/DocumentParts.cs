@@ -80,7 +80,10 @@ namespace C1.FenleVel
             get { return _children != null && _children.Count > 0; }
         }
 
-        /// <summary>The body's objects; made on first use, so HasChildren asks without making it.</summary>
+        /// <summary>The body's objects; made on first use, so HasChildren asks without making it. The C1d form
+        /// (155's XML serializer) writes them and reads them back into this collection, each by its type's alias.</summary>
+        [System.Xml.Serialization.XmlElement("Children")]
+        [C1.FenleVel.Serialization.C1TypeSerialization(C1.FenleVel.Serialization.C1TypeSerializationEnum.Content)]
         public RenderObjectCollection Children
         {
             get
@@ -181,6 +184,20 @@ namespace C1.FenleVel
                 double width = rf.Bounds.Width, height = rf.Bounds.Height;
                 double needed = vertical ? height : width;
                 double avail = vertical ? _curDocPoint.AvailHeight : _curDocPoint.AvailWidth;
+                // a table that may split puts the rows that fit here and goes on with the rest in the next column
+                RenderTableFragment tail;
+                while (vertical && needed > avail && rf is RenderTableFragment && ro.SplitVertBehavior != SplitBehaviorEnum.Never
+                    && (tail = ((RenderTableFragment)rf).SplitRows(avail, AtColumnStart)) != null)
+                {
+                    PlaceFragment(rf, _curDocPoint.Column, _curDocPoint.X, _curDocPoint.Y, rf.Bounds.Width, rf.Bounds.Height);
+                    if (!Arrange(new ColumnArranger(), _curDocPoint.Column))
+                        return;
+                    rf = tail;
+                    rf.ResolveLayout();
+                    width = rf.Bounds.Width;
+                    height = needed = rf.Bounds.Height;
+                    avail = _curDocPoint.AvailHeight;
+                }
                 if (needed > avail && !AtColumnStart && !Arrange(new ColumnArranger(), _curDocPoint.Column))
                     break;
                 PlaceFragment(rf, _curDocPoint.Column, _curDocPoint.X, _curDocPoint.Y, width, height);
@@ -234,6 +251,9 @@ namespace C1.FenleVel
         private static void PlaceFragment(RenderFragment rf, PageAreaBase area, double x, double y, double width, double height)
         {
             rf.PageArea = area;
+            // a fragment its object built itself (015's RenderTable) or split off is recorded as the object's here
+            if (rf.RenderObject.Fragments.IndexOf(rf) < 0)
+                rf.RenderObject.Fragments.Add(rf);
             if (rf.Parent == null)
             {
                 rf.Bounds = new RectangleD(x, y, width, height);
@@ -296,6 +316,9 @@ namespace C1.FenleVel
                     y = fromPage.Y + 1;
                 }
             }
+            // the page the flow leaves is complete: PageAdded tells of it before the next one is made
+            if (pages.Count > 0)
+                _document.OnPageCompleted(pages[pages.Count - 1]);
             PageLayout layout = _document.CurrentPageLayout;
             C1PageSettings settings = layout != null && layout.PageSettings != null ? layout.PageSettings : new C1PageSettings();
             page = new C1Page(x, y, settings, pages.Count + 1, 0);

@@ -18,6 +18,7 @@ namespace C1.FenleVel
             RenderObject ro = RenderObject;
             C1PrintDocument doc = Document;
             FragmentResolvedInfo info = ro.InternalResolvedInfo;
+            ResolveOffsets(ro, info);
             Unit w = ro.Width, h = ro.Height;
             double width = Bounds.Width, height = Bounds.Height;
             bool widthKnown = true, heightKnown = true;
@@ -25,7 +26,7 @@ namespace C1.FenleVel
                 width = doc.ToRU(w.Value, w.Units);
             else if (info != null && info.HasDim(RefDim.Width))
                 width = info.GetDim(RefDim.Width);
-            else
+            else if (!SpanParentWidth(ref width))
                 widthKnown = false;
             if (h.IsAbs)
                 height = doc.ToRU(h.Value, h.Units);
@@ -41,12 +42,104 @@ namespace C1.FenleVel
                 GetContentAutoHeight(width, ref height);
             ResolveLength(RefDim.Width, width);
             ResolveLength(RefDim.Height, height);
+            // an auto size of an object with children is left to its children's layout (015's AreaUtils)
+            if (info != null && (widthKnown || !HasChildren))
+                info.SetDim(RefDim.Width, width);
+            if (info != null && (heightKnown || !HasChildren))
+                info.SetDim(RefDim.Height, height);
+            ResolveChildrenLayout(w.AsUnit, h.AsUnit);
+            if (info != null && HasChildren)
+            {
+                if (info.HasDim(RefDim.Width))
+                    width = info.GetDim(RefDim.Width);
+                else
+                    info.SetDim(RefDim.Width, width);
+                if (info.HasDim(RefDim.Height))
+                    height = info.GetDim(RefDim.Height);
+                else
+                    info.SetDim(RefDim.Height, height);
+                ResolveLength(RefDim.Width, width);
+                ResolveLength(RefDim.Height, height);
+            }
+            if (Parent != null)
+                PlaceInParent(ro, info, width, height);
+            // a top-level object of a page section, given its place by the page (015's C1Page.ProcessDocumentTitle; the page lays out a copy of the section's object):
+            // the section (519's PageSectionBase, its layout host) places it on the page
+            ILayoutHost host = ro.LayoutOwner ?? (ro.Original ?? ro).DocumentPart as ILayoutHost;
+            if (Parent == null && PageArea == null && host != null && info != null && info.HasDim(RefDim.Left) && info.HasDim(RefDim.Top))
+                host.ResolveFragment(this);
+        }
+
+        /// <summary>Resolves the space around the content, the style's spacing, border widths and padding (absolute
+        /// lengths), into the resolved info (015's AreaUtils and the auto sizes read its offsets) and the
+        /// fragment's border and content offsets.</summary>
+        private void ResolveOffsets(RenderObject ro, FragmentResolvedInfo info)
+        {
+            C1PrintDocument doc = Document;
+            Style style = ro.Style;
+            IOffsets spacing = style.Spacing, padding = style.Padding;
+            IBorders borders = style.Borders;
+            System.Func<Unit, double> ru = u => u.IsAbs ? doc.ToRU(u.Value, u.Units) : 0;
+            System.Func<LineDef, double> line = l => l == null || l.IsEmpty() ? 0 : ru(l.Width);
+            double[] s = { ru(spacing.Left), ru(spacing.Top), ru(spacing.Right), ru(spacing.Bottom) };
+            double[] b = { line(borders.Left), line(borders.Top), line(borders.Right), line(borders.Bottom) };
+            double[] p = { ru(padding.Left), ru(padding.Top), ru(padding.Right), ru(padding.Bottom) };
             if (info != null)
             {
-                info.SetDim(RefDim.Width, width);
-                info.SetDim(RefDim.Height, height);
+                RefDim[] dims = { RefDim.SpacingLeft, RefDim.SpacingTop, RefDim.SpacingRight, RefDim.SpacingBottom,
+                    RefDim.BorderLeft, RefDim.BorderTop, RefDim.BorderRight, RefDim.BorderBottom,
+                    RefDim.PaddingLeft, RefDim.PaddingTop, RefDim.PaddingRight, RefDim.PaddingBottom };
+                for (int i = 0; i < 4; i++)
+                {
+                    info.SetDim(dims[i], s[i]);
+                    info.SetDim(dims[4 + i], b[i]);
+                    info.SetDim(dims[8 + i], p[i]);
+                }
             }
-            ResolveChildrenLayout(w.AsUnit, h.AsUnit);
+            BorderOffsets = new OffsetsD(s[0] + b[0], s[1] + b[1], s[2] + b[2], s[3] + b[3]);
+            ContentOffsets = new OffsetsD(s[0] + b[0] + p[0], s[1] + b[1] + p[1], s[2] + b[2] + p[2], s[3] + b[3] + p[3]);
+        }
+
+        /// <summary>A child without a width of its own in a parent that stacks its children top to bottom spans
+        /// the parent's content width (as the body's blocks span their column), where that width is known.</summary>
+        private bool SpanParentWidth(ref double width)
+        {
+            if (Parent == null || Parent.RenderObject.Stacking == StackingRulesEnum.BlockLeftToRight)
+                return false;
+            IAreaResolvedInfo area = Parent.RenderObject.InternalResolvedInfo as IAreaResolvedInfo;
+            if (area != null && area.AutoWidthResolved)
+                return false;
+            OffsetsD offsets = Parent.ContentOffsets;
+            width = System.Math.Max(0, Parent.Bounds.Width - offsets.Left - offsets.Right);
+            return true;
+        }
+
+        /// <summary>Puts a child at its X and Y where they are absolute, else where its parent's flow stands (the
+        /// parent's resolved CurPoint), which then moves past it: down where the parent stacks top to bottom,
+        /// right where it stacks left to right. The bounds are relative to the parent's content.</summary>
+        private void PlaceInParent(RenderObject ro, FragmentResolvedInfo info, double width, double height)
+        {
+            C1PrintDocument doc = Document;
+            RenderObject parent = Parent.RenderObject;
+            FragmentResolvedInfo flow = parent.InternalResolvedInfo;
+            Unit ux = ro.X, uy = ro.Y;
+            double x = ux.IsAbs ? doc.ToRU(ux.Value, ux.Units) : flow.CurPoint.X;
+            double y = uy.IsAbs ? doc.ToRU(uy.Value, uy.Units) : flow.CurPoint.Y;
+            Bounds = new RectangleD(x, y, width, height);
+            if (info != null)
+            {
+                info.RelLeft = x;
+                info.RelTop = y;
+            }
+            if (ux.IsAbs || uy.IsAbs)
+                return;
+            if (parent.Stacking == StackingRulesEnum.BlockLeftToRight)
+            {
+                flow.CurPoint.X = x + width;
+                flow.MaxHeight = System.Math.Max(flow.MaxHeight, height);
+            }
+            else
+                flow.CurPoint.Y = y + height;
         }
 
         /// <summary>Resolves a dimension of the fragment from a length: an absolute one in the document's resolved
@@ -244,6 +337,44 @@ namespace C1.FenleVel
                 graphics.FillRectangle(brush, backgroundRect);
         }
 
+        /// <summary>The box inside the border and padding of a fragment drawn into <paramref name="drawRect"/>.</summary>
+        internal Rectangle ContentRectangle(Graphics graphics, Rectangle drawRect)
+        {
+            OffsetsD c = ContentOffsets;
+            C1PrintDocument doc = Document;
+            int l = doc.FromRU(c.Left, graphics.DpiX, true), t = doc.FromRU(c.Top, graphics.DpiY, true);
+            int r = doc.FromRU(c.Right, graphics.DpiX, true), b = doc.FromRU(c.Bottom, graphics.DpiY, true);
+            return Rectangle.FromLTRB(drawRect.Left + l, drawRect.Top + t, drawRect.Right - r, drawRect.Bottom - b);
+        }
+
+        /// <summary>Draws the style's border lines inside the fragment's spacing, each as wide as its line (a side
+        /// a page break cut is left out as DrawTop ... tell).</summary>
+        protected virtual void DrawBorders(Graphics graphics, Rectangle drawRect)
+        {
+            if (RenderObject == null)
+                return;
+            IBorders borders = RenderObject.Style.Borders;
+            OffsetsD b = BorderOffsets;
+            C1PrintDocument doc = Document;
+            RectangleF box = new RectangleF(drawRect.Left, drawRect.Top, drawRect.Width, drawRect.Height);
+            DrawBorder(graphics, borders.Left, DrawLeft, doc, graphics.DpiX, w => new[] { new PointF(box.Left + doc.FromRU(b.Left, graphics.DpiX, false) - w / 2, box.Top), new PointF(box.Left + doc.FromRU(b.Left, graphics.DpiX, false) - w / 2, box.Bottom) });
+            DrawBorder(graphics, borders.Right, DrawRight, doc, graphics.DpiX, w => new[] { new PointF(box.Right - doc.FromRU(b.Right, graphics.DpiX, false) + w / 2, box.Top), new PointF(box.Right - doc.FromRU(b.Right, graphics.DpiX, false) + w / 2, box.Bottom) });
+            DrawBorder(graphics, borders.Top, DrawTop, doc, graphics.DpiY, w => new[] { new PointF(box.Left, box.Top + doc.FromRU(b.Top, graphics.DpiY, false) - w / 2), new PointF(box.Right, box.Top + doc.FromRU(b.Top, graphics.DpiY, false) - w / 2) });
+            DrawBorder(graphics, borders.Bottom, DrawBottom, doc, graphics.DpiY, w => new[] { new PointF(box.Left, box.Bottom - doc.FromRU(b.Bottom, graphics.DpiY, false) + w / 2), new PointF(box.Right, box.Bottom - doc.FromRU(b.Bottom, graphics.DpiY, false) + w / 2) });
+        }
+
+        private static void DrawBorder(Graphics graphics, LineDef line, bool draw, C1PrintDocument doc, float dpi, System.Func<float, PointF[]> ends)
+        {
+            if (!draw || line == null || line.IsEmpty() || !line.Width.IsAbs)
+                return;
+            float width = doc.FromRU(doc.ToRU(line.Width.Value, line.Width.Units), dpi, false);
+            if (width <= 0)
+                return;
+            PointF[] p = ends(width);
+            using (Pen pen = new Pen(line.Color, width) { DashStyle = line.DashStyle })
+                graphics.DrawLine(pen, p[0], p[1]);
+        }
+
         /// <summary>Draws the fragment and its children at their bounds.</summary>
         public void Draw(Graphics graphics, bool renderInputControls)
         {
@@ -270,6 +401,7 @@ namespace C1.FenleVel
             if (!clipRect.IsEmpty && !clipRect.IntersectsWith(drawRect))
                 return;
             DrawBackground(graphics, drawRect);
+            DrawBorders(graphics, drawRect);
             InternalDraw(graphics, clipRect, drawRect, renderInputControls, renderChildren, writeMetafileComments);
             if (!renderChildren || !HasChildren)
                 return;
