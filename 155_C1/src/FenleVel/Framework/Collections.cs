@@ -222,11 +222,21 @@ namespace C1.FenleVel
         }
 
         /// <summary>
-        /// Adds an item read by the serializer, with the same checks and notifications as <see cref="Add"/>.
+        /// Appends an item read by the serializer, which has set the item's parent reference (this collection): the
+        /// item registers itself once read (RDL report items add themselves to their report in AfterDeserialization),
+        /// so the owner's insert notices are not raised again; the item's type is checked.
         /// </summary>
         internal virtual int AddWhenDeserialize(object item)
         {
-            return Add(item);
+            Type itemType = GetItemType();
+            if (itemType != null && !itemType.IsInstanceOfType(item))
+                throw new Exception(string.Format("Item of type [{0}] can't be added to the collection, item must be derived from [{1}].",
+                    item == null ? "null" : item.GetType().FullName, itemType.FullName));
+            int index = InnerList.Add(item);
+            IOwnedCollectionItem owned = item as IOwnedCollectionItem;
+            if (owned != null && owned.Owner == null)
+                owned.Owner = this;
+            return index;
         }
 
         /// <summary>
@@ -353,6 +363,15 @@ namespace C1.FenleVel
             if (item != null && !string.IsNullOrEmpty(item.Name) && FindByName(item.Name) != null)
                 throw new Exception(string.Format("An item with the name \"{0}\" already exists.", item.Name));
             base.OnInsert(index, value);
+        }
+
+        /// <summary>A read item is refused when its name is taken, as <see cref="OnInsert"/> refuses it.</summary>
+        internal override int AddWhenDeserialize(object item)
+        {
+            NamedCollectionItem named = item as NamedCollectionItem;
+            if (named != null && !string.IsNullOrEmpty(named.Name) && FindByName(named.Name) != null)
+                throw new Exception(string.Format("An item with the name \"{0}\" already exists.", named.Name));
+            return base.AddWhenDeserialize(item);
         }
 
         public NamedCollectionItem this[int index]
