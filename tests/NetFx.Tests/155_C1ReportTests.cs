@@ -1,0 +1,175 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Text;
+using System.Xml;
+using C1.FendaRio.Rdl2008;
+using C1.FenleVel;
+using C1.TalleRen;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // the report side of C1.TalleRen.4 (155_C1 with 015/017/018/019/519's files): the TalleRen component's definition,
+    // data, groups, scripts, pages and export; the RDL 2008 report; a custom field (020) in a report
+    [Collection("C1PrintDocument")]
+    public class TalleRenReportTests
+    {
+        internal const string Definition = @"<Reports><Report>
+  <Name>Products</Name>
+  <Layout><Width>9000</Width><Orientation>1</Orientation></Layout>
+  <Groups><Group><Name>ByCategory</Name><GroupBy>Category</GroupBy><Sort>1</Sort></Group></Groups>
+  <Sections>
+    <Section><Name>Detail</Name><Type>0</Type><Height>300</Height></Section>
+    <Section><Name>Header</Name><Type>1</Type><Height>500</Height></Section>
+    <Section><Name>Footer</Name><Type>2</Type><Height>300</Height></Section>
+    <Section><Name>PageHeader</Name><Type>3</Type><Height>0</Height><Visible>0</Visible></Section>
+    <Section><Name>PageFooter</Name><Type>4</Type><Height>300</Height></Section>
+    <Section><Name>CategoryHeader</Name><Type>5</Type><Height>400</Height></Section>
+    <Section><Name>CategoryFooter</Name><Type>6</Type><Height>300</Height></Section>
+  </Sections>
+  <Fields>
+    <Field><Name>fTitle</Name><Section>1</Section><Text>Product list</Text><Left>0</Left><Top>0</Top><Width>6000</Width><Height>400</Height></Field>
+    <Field><Name>fCategory</Name><Section>5</Section><Text>Category</Text><Calculated>-1</Calculated><Left>0</Left><Top>0</Top><Width>4000</Width><Height>300</Height></Field>
+    <Field><Name>fProduct</Name><Section>0</Section><Text>Product</Text><Calculated>-1</Calculated><Left>200</Left><Top>0</Top><Width>3000</Width><Height>300</Height></Field>
+    <Field><Name>fAmount</Name><Section>0</Section><Text>Price * Qty</Text><Calculated>-1</Calculated><Format>0.00</Format><Left>3500</Left><Top>0</Top><Width>2000</Width><Height>300</Height></Field>
+    <Field><Name>fSum</Name><Section>6</Section><Text>Sum(Price * Qty)</Text><Calculated>-1</Calculated><Left>3500</Left><Top>0</Top><Width>2000</Width><Height>300</Height></Field>
+    <Field><Name>fPage</Name><Section>4</Section><Text>""Page "" &amp; Page &amp; "" of "" &amp; Pages</Text><Calculated>-1</Calculated><Left>0</Left><Top>0</Top><Width>4000</Width><Height>300</Height></Field>
+  </Fields>
+</Report></Reports>";
+
+        // the component as its constructor makes it once the licence check has passed
+        internal static TalleRen NewReport()
+        {
+            C1PrintDocument.UsePrinterForDefaultPageSettings = false;
+            var r = (TalleRen)FormatterServices.GetUninitializedObject(typeof(TalleRen));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(TalleRen).GetConstructor(Type.EmptyTypes).Invoke(r, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(TalleRen).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(r, null);
+            return r;
+        }
+
+        internal static XmlDocument Doc(string xml)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(xml);
+            return doc;
+        }
+
+        internal static DataTable Products()
+        {
+            var t = new DataTable("Products");
+            t.Columns.Add("Category", typeof(string));
+            t.Columns.Add("Product", typeof(string));
+            t.Columns.Add("Price", typeof(double));
+            t.Columns.Add("Qty", typeof(int));
+            t.Rows.Add("Drinks", "Chai", 18.0, 2);
+            t.Rows.Add("Sauces", "Aniseed Syrup", 10.0, 3);
+            t.Rows.Add("Drinks", "Chang", 19.0, 1);
+            t.Rows.Add("Sauces", "Cajun Seasoning", 22.0, 1);
+            return t;
+        }
+
+        [Fact]
+        public void ADefinitionLoadsBindsGroupsEvaluatesRendersAndExportsPdf()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "products");
+            Assert.Equal("Products", r.ReportName);
+            Assert.Equal(6, r.Fields.Count);
+            r.DataSource.Recordset = Products();
+            r.Render();
+            Assert.True(r.GetPageCount() >= 1);
+            Assert.Equal(r.GetPageCount(), r.BeldaTor.Pages.Count);
+
+            var ms = new MemoryStream();
+            r.RenderToStream(ms, FileFormatEnum.PDF);
+            Assert.StartsWith("%PDF", Encoding.ASCII.GetString(ms.ToArray(), 0, 4));
+        }
+
+        [Fact]
+        public void ScriptsEvaluateAndAMissingFieldIsAnError()
+        {
+            var r = NewReport();
+            Assert.Equal(7.0, Convert.ToDouble(r.Evaluate("1 + 2 * 3")));
+            Assert.Equal("yes", r.Evaluate("IIf(3 > 2, \"yes\", \"no\")"));
+            Assert.NotNull(r.ParseExpression("1 +* ("));
+            Assert.Null(r.ParseExpression("Len(\"abc\") * 2"));
+            // errors ignored: the expression's text stands for its value; else the error is thrown
+            Assert.Equal("NoSuchField + 1", r.Evaluate("NoSuchField + 1"));
+            r.IgnoreScriptErrors = false;
+            Assert.ThrowsAny<Exception>(() => r.Evaluate("NoSuchField + 1"));
+        }
+
+        [Fact]
+        public void ABadDefinitionIsRefused()
+        {
+            var r = NewReport();
+            var e = Assert.Throws<ArgumentException>(() => r.Load(Doc(Definition), "Orders"));
+            Assert.Contains("Orders", e.Message);
+            Assert.Throws<ArgumentException>(() => r.Load(Doc("<Reports/>"), "Products"));
+            Assert.Null(TalleRen.GetReportList(Doc("<Reports/>")));
+            Assert.Equal(new[] { "Products" }, TalleRen.GetReportList(Doc(Definition)));
+        }
+    }
+
+    // an RDL 2008 report read by FendaRioReport (C1.FendaRio.Rdl2008)
+    [Collection("C1PrintDocument")]
+    public class FendaRioReportTests
+    {
+        internal const string Rdl = @"<?xml version=""1.0"" encoding=""utf-8""?>
+<Report xmlns=""http://schemas.microsoft.com/sqlserver/reporting/2008/01/reportdefinition"">
+  <Body>
+    <ReportItems>
+      <Textbox Name=""Title"">
+        <Paragraphs><Paragraph><TextRuns><TextRun><Value>Hello RDL</Value></TextRun></TextRuns></Paragraph></Paragraphs>
+        <Top>0in</Top><Left>0in</Left><Height>0.5in</Height><Width>3in</Width>
+      </Textbox>
+      <Textbox Name=""Sum"">
+        <Paragraphs><Paragraph><TextRuns><TextRun><Value>=1+2</Value></TextRun></TextRuns></Paragraph></Paragraphs>
+        <Top>0.6in</Top><Left>0in</Left><Height>0.5in</Height><Width>3in</Width>
+      </Textbox>
+    </ReportItems>
+    <Height>2in</Height>
+  </Body>
+  <Width>6.5in</Width>
+  <Page><PageHeight>11in</PageHeight><PageWidth>8.5in</PageWidth></Page>
+</Report>";
+
+        // the report's initialization runs in the constructor it chains to before its licence check refuses
+        internal static FendaRioReport NewReport()
+        {
+            C1PrintDocument.UsePrinterForDefaultPageSettings = false;
+            var r = (FendaRioReport)FormatterServices.GetUninitializedObject(typeof(FendaRioReport));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(FendaRioReport).GetConstructor(Type.EmptyTypes).Invoke(r, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            return r;
+        }
+
+        [Fact]
+        public void AnRdlReportIsImported()
+        {
+            var r = NewReport();
+            r.Load(new MemoryStream(Encoding.UTF8.GetBytes(Rdl)));
+            Assert.Equal(2, r.Body.ReportItems.Count);
+            var title = Assert.IsType<Textbox>(r.Body.ReportItems[0]);
+            Assert.Equal("Title", title.Name);
+            Assert.Equal("Hello RDL", title.Paragraphs[0].TextRuns[0].Value.ToString());
+            var sum = ((Textbox)r.Body.ReportItems[1]).Paragraphs[0].TextRuns[0].Value;
+            Assert.True(sum.IsExpression);
+            Assert.Equal("=1+2", sum.ToString());
+        }
+
+        [Fact]
+        public void AReportOfAnotherNamespaceIsRefused()
+        {
+            var r = NewReport();
+            string other = Rdl.Replace("2008/01/reportdefinition", "1999/01/reportdefinition");
+            var e = Assert.ThrowsAny<Exception>(() => r.Load(new MemoryStream(Encoding.UTF8.GetBytes(other))));
+            Assert.Contains("1999", e.Message);
+        }
+    }
+}
