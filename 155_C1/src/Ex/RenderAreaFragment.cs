@@ -4,8 +4,29 @@ namespace C1.FenleVel
 {
     /// <summary>The part of an area (a container of other objects) placed on one page: its children's fragments
     /// are its children.</summary>
-    public class RenderAreaFragment : RenderFragment
+    public class RenderAreaFragment : RenderFragment, IAreaFragment
     {
+        // an area sized by its children (015's AreaUtils: an auto width or height is the children's extent)
+        protected override void ResolveChildrenLayout(LengthBase width, LengthBase height)
+        {
+            AreaUtils.ResolveChildrenLayout(this, width, height);
+        }
+
+        protected internal override void CalcLength(RefDim dim)
+        {
+            AreaUtils.CalcLength(this, dim);
+        }
+
+        void IAreaFragment.BaseCalcLength(RefDim dim)
+        {
+            base.CalcLength(dim);
+        }
+
+        void IAreaFragment.BaseResolveChildrenLayout(LengthBase width, LengthBase height)
+        {
+            base.ResolveChildrenLayout(width, height);
+        }
+
         /// <summary>For copies (RenderFragment.CreateSame makes one of the same kind).</summary>
         internal RenderAreaFragment()
         {
@@ -32,6 +53,18 @@ namespace C1.FenleVel
         internal RenderImageFragment(RenderObject ro)
             : base(ro)
         {
+        }
+
+        /// <summary>Draws the object's picture in the fragment's content box as the style's image alignment places
+        /// it (519's ImageFragmentRenderer does the same on its writer).</summary>
+        protected override void InternalDraw(System.Drawing.Graphics graphics, System.Drawing.Rectangle clipRect, System.Drawing.Rectangle drawRect, bool renderInputControls, bool renderChildren)
+        {
+            System.Drawing.Image image = RenderObject.Image;
+            if (image == null)
+                return;
+            System.Drawing.Rectangle content = ContentRectangle(graphics, drawRect);
+            GraphicsUtils.DrawImage(graphics, image, content, clipRect.IsEmpty ? content : clipRect,
+                RenderObject.Style.GetFullLightWeightImageAlign(this), null, true);
         }
 
         /// <summary>The image object the fragment shows.</summary>

@@ -94,7 +94,19 @@ namespace C1.FenleVel
             set { _owner = value; }
         }
 
+        // the collection that holds the object (set by the collection after its owner, the body or the parent
+        // object, set Owner to itself)
+        private object _collection;
+
+        object IOwnedCollectionItem.Owner
+        {
+            get { return _collection; }
+            set { _collection = value; }
+        }
+
         /// <summary>The objects this one holds, laid out within it by its Stacking rule.</summary>
+        [System.Xml.Serialization.XmlElement("Children")]
+        [C1.FenleVel.Serialization.C1TypeSerialization(C1.FenleVel.Serialization.C1TypeSerializationEnum.Content)]
         public RenderObjectCollection Children
         {
             get
@@ -249,18 +261,21 @@ namespace C1.FenleVel
         }
 
         /// <summary>The object's name, unique among its siblings where the document looks objects up.</summary>
+        [System.Xml.Serialization.XmlAttribute("Name")]
         public string Name
         {
             get { return _name; }
             set { _name = value; }
         }
 
+        [System.Xml.Serialization.XmlAttribute("Width")]
         public Unit Width
         {
             get { return _width; }
             set { _width = value; }
         }
 
+        [System.Xml.Serialization.XmlAttribute("Height")]
         public Unit Height
         {
             get { return _height; }
@@ -268,6 +283,7 @@ namespace C1.FenleVel
         }
 
         /// <summary>The object's left, auto where the layout places it after its previous sibling.</summary>
+        [System.Xml.Serialization.XmlAttribute("X")]
         public Unit X
         {
             get { return _x; }
@@ -275,6 +291,7 @@ namespace C1.FenleVel
         }
 
         /// <summary>The object's top, auto where the layout places it below its previous sibling.</summary>
+        [System.Xml.Serialization.XmlAttribute("Y")]
         public Unit Y
         {
             get { return _y; }
@@ -288,13 +305,19 @@ namespace C1.FenleVel
             set { _zOrder = value; }
         }
 
+        // the C1d form (155's XML serializer) writes the children only where there are any
+        private bool ShouldSerializeChildren()
+        {
+            return HasChildren;
+        }
+
         /// <summary>The object's own style, made on first use; its unset properties come from the parent.</summary>
         public Style Style
         {
             get
             {
                 if (_style == null)
-                    _style = new Style(this);
+                    _style = Style.CreateInlineStyle(this);
                 return _style;
             }
         }
@@ -340,7 +363,7 @@ namespace C1.FenleVel
         /// <summary>What the layout resolved of the object's position and size, kept while it lays it out.</summary>
         internal FragmentResolvedInfo ResolvedInfo
         {
-            get { return _resolvedInfo; }
+            get { return InternalResolvedInfo; }
             set { _resolvedInfo = value; }
         }
 
@@ -1038,8 +1061,17 @@ namespace C1.FenleVel
         {
         }
 
+        /// <summary>Lays the children out in the fragment (each placed where the object's flow stands, from its
+        /// content's top left corner on).</summary>
         protected virtual void ResolveChildrenLayout(LengthBase width, LengthBase height)
         {
+            if (!HasChildren)
+                return;
+            FragmentResolvedInfo info = RenderObject.InternalResolvedInfo;
+            info.CurPoint = PointD.Empty;
+            info.MaxHeight = 0;
+            foreach (RenderFragment child in Children)
+                child.ResolveLayout();
         }
 
         protected virtual SplitParams CreateSplitParams()
