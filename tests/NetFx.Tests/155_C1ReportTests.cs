@@ -73,8 +73,15 @@ namespace NetFx.Tests
             return t;
         }
 
+        internal static string Export(TalleRen r, FileFormatEnum format)
+        {
+            var ms = new MemoryStream();
+            r.RenderToStream(ms, format);
+            return Encoding.UTF8.GetString(ms.ToArray());
+        }
+
         [Fact]
-        public void ADefinitionLoadsBindsGroupsEvaluatesRendersAndExportsPdf()
+        public void ADefinitionLoadsBindsGroupsEvaluatesRendersAndExports()
         {
             var r = NewReport();
             r.Load(Doc(Definition), "products");
@@ -82,12 +89,22 @@ namespace NetFx.Tests
             Assert.Equal(6, r.Fields.Count);
             r.DataSource.Recordset = Products();
             r.Render();
-            Assert.True(r.GetPageCount() >= 1);
-            Assert.Equal(r.GetPageCount(), r.BeldaTor.Pages.Count);
+            Assert.Equal(1, r.GetPageCount());
+            Assert.Equal(1, r.BeldaTor.Pages.Count);
 
-            var ms = new MemoryStream();
-            r.RenderToStream(ms, FileFormatEnum.PDF);
-            Assert.StartsWith("%PDF", Encoding.ASCII.GetString(ms.ToArray(), 0, 4));
+            // the classic text filter (the other one measures through gdi32, which Mono lacks): groups sorted, each
+            // record's amount, each group's sum, the page count
+            r.CompatibilityOptions.UseTextFilterClassic = true;
+            string[] lines = Export(r, FileFormatEnum.Text).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            var text = Array.ConvertAll(lines, l => System.Text.RegularExpressions.Regex.Replace(l.Trim(), " +", " "));
+            int drinks = Array.IndexOf(text, "Drinks"), sauces = Array.IndexOf(text, "Sauces");
+            Assert.True(drinks >= 0 && sauces > drinks);
+            Assert.Equal(new[] { "Chai 36.00", "Chang 19.00", "55" }, new[] { text[drinks + 1], text[drinks + 2], text[drinks + 3] });
+            Assert.Equal(new[] { "Aniseed Syrup 30.00", "Cajun Seasoning 22.00", "52" }, new[] { text[sauces + 1], text[sauces + 2], text[sauces + 3] });
+            Assert.Contains("Page 1 of 1", text);
+
+            Assert.Contains("Cajun Seasoning", Export(r, FileFormatEnum.HTML));
+            Assert.StartsWith("{\\rtf1", Export(r, FileFormatEnum.RTF).TrimStart('\uFEFF'));
         }
 
         [Fact]
