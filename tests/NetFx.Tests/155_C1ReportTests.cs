@@ -107,6 +107,49 @@ namespace NetFx.Tests
             Assert.StartsWith("{\\rtf1", Export(r, FileFormatEnum.RTF).TrimStart('\uFEFF'));
         }
 
+        private static RenderText FindText(RenderObjectCollection objects, string text)
+        {
+            foreach (RenderObject o in objects)
+            {
+                var found = o is RenderText t && t.Text == text ? t : FindText(o.Children, text);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void ACustomFieldIsDrawnInAReport()
+        {
+            // the custom fields' library (020) loaded as a program using it has it (the report finds the field's
+            // assembly by its lower-cased name, which a case-sensitive file system does not match)
+            Assembly fields = Assembly.Load("C1.TalleRen.CustomFields");
+            string def = Definition.Replace("<Field><Name>fPage</Name>",
+                "<Field><Name>fVert</Name><Section>1</Section><Text>Vertical</Text><Left>7000</Left><Top>0</Top><Width>400</Width><Height>1500</Height>" +
+                "<CustomField asm=\"C1.TalleRen.CustomFields\" class=\"C1.TalleRen.CustomFields.VerticalText\" /></Field><Field><Name>fPage</Name>");
+            var r = NewReport();
+            r.Load(Doc(def), "Products");
+            C1.TalleRen.Field f = r.Fields["fVert"];
+            Assert.Same(fields.GetType("C1.TalleRen.CustomFields.VerticalText"), f.GetType());
+            Assert.Equal(TextDirectionEnum.Down, f.TextDirection);
+
+            r.DataSource.Recordset = Products();
+            r.Render();
+            RenderText drawn = FindText(r.BeldaTor.Body.Children, "Vertical");
+            Assert.NotNull(drawn);
+            Assert.Equal(270f, drawn.Style.TextAngle);
+            Assert.Equal(0f, FindText(r.BeldaTor.Body.Children, "Product list").Style.TextAngle);
+        }
+
+        [Fact]
+        public void ACustomFieldOfAnUnknownClassIsRefused()
+        {
+            string def = Definition.Replace("<Field><Name>fPage</Name>",
+                "<Field><Name>fX</Name><Section>1</Section><CustomField asm=\"C1.TalleRen.CustomFields\" class=\"C1.TalleRen.CustomFields.NoSuchField\" /></Field><Field><Name>fPage</Name>");
+            var e = Assert.ThrowsAny<Exception>(() => NewReport().Load(Doc(def), "Products"));
+            Assert.Contains("NoSuchField", e.Message);
+        }
+
         [Fact]
         public void ScriptsEvaluateAndAMissingFieldIsAnError()
         {
