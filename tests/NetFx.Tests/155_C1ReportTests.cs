@@ -107,6 +107,38 @@ namespace NetFx.Tests
             Assert.StartsWith("{\\rtf1", Export(r, FileFormatEnum.RTF).TrimStart('\uFEFF'));
         }
 
+        [Fact]
+        public void AReportReadsSqliteThroughItsConnectionStringAndSql()
+        {
+            // the report's data source opens ODBC connection strings (the SQLite ODBC driver of Debian's libsqliteodbc)
+            string db = Path.Combine(Path.GetTempPath(), "s155_report_" + Guid.NewGuid().ToString("N") + ".db");
+            string conn = "Driver=SQLite3;Database=" + db;
+            using (var c = new System.Data.Odbc.OdbcConnection(conn))
+            {
+                c.Open();
+                var cmd = c.CreateCommand();
+                cmd.CommandText = "CREATE TABLE Products(Category TEXT, Product TEXT, Price REAL, Qty INTEGER);" +
+                    "INSERT INTO Products VALUES('Drinks','Chai',18,2),('Sauces','Aniseed Syrup',10,3),('Drinks','Chang',19,1),('Sauces','Cajun Seasoning',22,1);";
+                cmd.ExecuteNonQuery();
+            }
+            try
+            {
+                var r = NewReport();
+                r.Load(Doc(Definition), "Products");
+                r.DataSource.DataProvider = DataProvider.ODBC;
+                r.DataSource.ConnectionString = conn;
+                r.DataSource.RecordSource = "SELECT * FROM Products WHERE Price > 15";
+                r.Render();
+                Assert.NotNull(FindText(r.BeldaTor.Body.Children, "Cajun Seasoning"));
+                Assert.NotNull(FindText(r.BeldaTor.Body.Children, "55"));
+                Assert.Null(FindText(r.BeldaTor.Body.Children, "Aniseed Syrup"));
+            }
+            finally
+            {
+                File.Delete(db);
+            }
+        }
+
         private static RenderText FindText(RenderObjectCollection objects, string text)
         {
             foreach (RenderObject o in objects)
