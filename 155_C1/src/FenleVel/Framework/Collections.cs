@@ -222,21 +222,28 @@ namespace C1.FenleVel
         }
 
         /// <summary>
-        /// Appends an item read by the serializer, which has set the item's parent reference (this collection): the
-        /// item registers itself once read (RDL report items add themselves to their report in AfterDeserialization),
-        /// so the owner's insert notices are not raised again; the item's type is checked.
+        /// Adds an item read by the serializer, which has set the item's parent reference (this collection) already:
+        /// with the checks and owner notices of <see cref="Add"/>; an item that registers itself once read (an
+        /// <see cref="IC1SerializableObject"/>: an RDL report item adds itself to its report in AfterDeserialization) is
+        /// appended without the owner's insert notices, its type checked.
         /// </summary>
         internal virtual int AddWhenDeserialize(object item)
         {
-            Type itemType = GetItemType();
-            if (itemType != null && !itemType.IsInstanceOfType(item))
-                throw new Exception(string.Format("Item of type [{0}] can't be added to the collection, item must be derived from [{1}].",
-                    item == null ? "null" : item.GetType().FullName, itemType.FullName));
-            int index = InnerList.Add(item);
             IOwnedCollectionItem owned = item as IOwnedCollectionItem;
-            if (owned != null && owned.Owner == null)
-                owned.Owner = this;
-            return index;
+            if (item is IC1SerializableObject)
+            {
+                Type itemType = GetItemType();
+                if (itemType != null && !itemType.IsInstanceOfType(item))
+                    throw new Exception(string.Format("Item of type [{0}] can't be added to the collection, item must be derived from [{1}].",
+                        item.GetType().FullName, itemType.FullName));
+                int index = InnerList.Add(item);
+                if (owned != null && owned.Owner == null)
+                    owned.Owner = this;
+                return index;
+            }
+            if (owned != null && owned.Owner == this)
+                owned.Owner = null;
+            return Add(item);
         }
 
         /// <summary>
