@@ -197,6 +197,26 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AFieldNamingAMissingColumnReadsItEmptyOrFailsTheRender()
+        {
+            string def = Definition.Replace("<Text>Price * Qty</Text>", "<Text>Cost * Qty</Text>");
+            var r = NewReport();
+            r.Load(Doc(def), "Products");
+            r.DataSource.Recordset = Products();
+            r.Render();
+            // script errors ignored: the unknown name is an empty variable (0 in the product)
+            Assert.NotNull(FindText(r.BeldaTor.Body.Children, "0.00"));
+            Assert.Null(FindText(r.BeldaTor.Body.Children, "36.00"));
+
+            r = NewReport();
+            r.Load(Doc(def), "Products");
+            r.DataSource.Recordset = Products();
+            r.IgnoreScriptErrors = false;
+            var e = Assert.Throws<ArgumentException>(() => r.Render());
+            Assert.Contains("'cost' used without being initialized", e.Message);
+        }
+
+        [Fact]
         public void ABadDefinitionIsRefused()
         {
             var r = NewReport();
