@@ -217,6 +217,25 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ALongReportBreaksIntoPagesEachWithItsFooter()
+        {
+            var data = Products();
+            for (int i = 0; i < 120; i++)
+                data.Rows.Add(i % 2 == 0 ? "Drinks" : "Sauces", "P" + i, 1.0, 1);
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            r.DataSource.Recordset = data;
+            r.Render();
+            int pages = r.GetPageCount();
+            Assert.True(pages > 1);
+            for (int p = 1; p <= pages; p++)
+                Assert.NotNull(FindText(r.BeldaTor.Body.Children, "Page " + p + " of " + pages));
+            // each group's sum over all its records, across the pages
+            Assert.NotNull(FindText(r.BeldaTor.Body.Children, "115"));
+            Assert.NotNull(FindText(r.BeldaTor.Body.Children, "112"));
+        }
+
+        [Fact]
         public void ABadDefinitionIsRefused()
         {
             var r = NewReport();
