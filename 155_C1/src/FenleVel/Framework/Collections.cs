@@ -222,10 +222,27 @@ namespace C1.FenleVel
         }
 
         /// <summary>
-        /// Adds an item read by the serializer, with the same checks and notifications as <see cref="Add"/>.
+        /// Adds an item read by the serializer, which has set the item's parent reference (this collection) already:
+        /// with the checks and owner notices of <see cref="Add"/>; an item that registers itself once read (an
+        /// <see cref="IC1SerializableObject"/>: an RDL report item adds itself to its report in AfterDeserialization) is
+        /// appended without the owner's insert notices, its type checked.
         /// </summary>
         internal virtual int AddWhenDeserialize(object item)
         {
+            IOwnedCollectionItem owned = item as IOwnedCollectionItem;
+            if (item is IC1SerializableObject)
+            {
+                Type itemType = GetItemType();
+                if (itemType != null && !itemType.IsInstanceOfType(item))
+                    throw new Exception(string.Format("Item of type [{0}] can't be added to the collection, item must be derived from [{1}].",
+                        item.GetType().FullName, itemType.FullName));
+                int index = InnerList.Add(item);
+                if (owned != null && owned.Owner == null)
+                    owned.Owner = this;
+                return index;
+            }
+            if (owned != null && owned.Owner == this)
+                owned.Owner = null;
             return Add(item);
         }
 
@@ -353,6 +370,15 @@ namespace C1.FenleVel
             if (item != null && !string.IsNullOrEmpty(item.Name) && FindByName(item.Name) != null)
                 throw new Exception(string.Format("An item with the name \"{0}\" already exists.", item.Name));
             base.OnInsert(index, value);
+        }
+
+        /// <summary>A read item is refused when its name is taken, as <see cref="OnInsert"/> refuses it.</summary>
+        internal override int AddWhenDeserialize(object item)
+        {
+            NamedCollectionItem named = item as NamedCollectionItem;
+            if (named != null && !string.IsNullOrEmpty(named.Name) && FindByName(named.Name) != null)
+                throw new Exception(string.Format("An item with the name \"{0}\" already exists.", named.Name));
+            return base.AddWhenDeserialize(item);
         }
 
         public NamedCollectionItem this[int index]
