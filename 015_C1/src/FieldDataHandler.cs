@@ -5,6 +5,7 @@ using System.Text;
 using System.Globalization;
 using C1.FenleVel;
 using C1.FenleVel.DataBinding;
+using Strings = C1.FenleVel.Localization.Strings;
 
 #region DataSetHandler
 internal class DataSetHandler : DataHandlerBase
@@ -25,17 +26,17 @@ internal class DataSetHandler : DataHandlerBase
 	}
 	private DataTable CreateTable()
 	{
-		var source = (C1.FenleVel.DataBinding.DataSet)Owner.CalculatedDataSource;
+		var source = (C1.FenleVel.DataBinding.DataSet)Owner.ResolvedValue;
 		DataTable dt = null;
 		if (source.Query.DataSource == null)
 		{
-			Owner.Owner.RenderErrorList.Add(GenerateErrorEnum.DataBinding, Owner.Owner.onError, Strings.DataHandlerDataSetSimple.Errors.DataSourceNotDefined);
+			Owner.Owner.GetDocument().AddWarning(GenerateErrorEnum.DataBinding, Owner.Owner.GetDocumentLocation(), Strings.DataHandlerDataSetSimple.Errors.DataSourceNotDefined);
 			return CreateEmptyTable();
 		}
 
 		if (source.Query.DataSource.ConnectionProperties.DataProvider == DataProviderEnum.XmlFile)
 		{
-			dt = source.Query.LoadXmlTable(Owner.Owner.RenderErrorList);
+			dt = source.Query.LoadXmlTable(Owner.Owner);
 			if (dt == null) return CreateEmptyTable();
 		}
 		else
@@ -59,7 +60,7 @@ internal class DataSetHandler : DataHandlerBase
 				if (currentdt != null) currentdt.Dispose();
 				da.Dispose();
 				command.Dispose();
-				Owner.Owner.RenderErrorList.Add(GenerateErrorEnum.DataBinding, Owner.Owner.onError, string.Format(Strings.DataHandlerDataSet.Errors.FillDataTable, source.Query.CommandText, e.Message));
+				Owner.Owner.GetDocument().AddWarning(GenerateErrorEnum.DataBinding, Owner.Owner.GetDocumentLocation(), string.Format(Strings.DataHandlerDataSet.Errors.FillDataTable, source.Query.CommandText, e.Message));
 				return CreateEmptyTable();
 			}
 		}
@@ -167,7 +168,7 @@ internal class DataSetHandler : DataHandlerBase
 		{
 			// The filter is applied again each time enumeration starts, so a changed RowFilter
 			// takes effect.
-			table.DefaultView.RowFilter = ((C1.FenleVel.DataBinding.DataSet)Owner.CalculatedDataSource).RowFilter;
+			table.DefaultView.RowFilter = ((C1.FenleVel.DataBinding.DataSet)Owner.ResolvedValue).RowFilter;
 		}
 
 		// Position -1 is before the first row; the base class then moves forward to it.

@@ -7,6 +7,8 @@ using C1.Win;
 using C1.FenleVel;
 using C1.FenleVel.Serialization;
 using C1.FenleVel.Localization;
+using LongOperationEventArgs = C1.FenleVel.LongOperationEventArgs; // the document's (C1.Win has one too)
+using LongOperationEventHandler = C1.FenleVel.LongOperationEventHandler;
 
 [C1ClassSerialization(true)]
 internal abstract class DocumentHandler : IDisposable
@@ -92,7 +94,7 @@ internal abstract class DocumentHandler : IDisposable
 
   protected C1PrintDocument LoadPrintDocument(Stream stream, DocumentLoader loader)
   {
-    SerializerBase s = C1PrintDocument.CreateSerializer(BeldaTorFormatEnum.C1db, new[] { typeof(C1PrintDocument) });
+    SerializerBase s = C1PrintDocument.CreateSerializerStatic(BeldaTorFormatEnum.C1db, new[] { typeof(C1PrintDocument) });
     if (!loader.SuppressProgress)
     {
       s.Loader = loader;
@@ -104,13 +106,13 @@ internal abstract class DocumentHandler : IDisposable
     // turned off while the multi-document drives it.
     doc.PageFinalizer = MultiDocument.Finalizer;
     doc.DoEvents = false;
-    doc.MultiDocumentHandler = this;
+    doc.DocHandler = this;
     return doc;
   }
 
   protected void SavePrintDocument(C1PrintDocument doc, Stream stream, DocumentLoader loader)
   {
-    SerializerBase s = doc.GetSerializer(BeldaTorFormatEnum.C1db, loader.SuppressProgress ? null : new LongOperationEventHandler(C1PrintDocument_LongOperation));
+    SerializerBase s = doc.CreateSerializer(BeldaTorFormatEnum.C1db, loader.SuppressProgress ? null : new LongOperationEventHandler(C1PrintDocument_LongOperation));
     s.Loader = loader;
     s.Serialize(stream, doc, BeldaTorFormatEnum.C1db);
   }
@@ -490,7 +492,7 @@ internal abstract class DocumentHandler : IDisposable
           using (FileStream fs = new FileStream(_fileName, FileMode.Open))
           {
             _bytes = new Byte[fs.Length];
-            WindowsFormsUtilities.ReadFully(fs, _bytes, 0, _bytes.Length);
+            StreamExtensions.ReadFully(fs, _bytes, 0, _bytes.Length);
           }
 
           // After the file is copied into memory, the file is deleted so that the data exists in

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.Drawing;
 using System.ComponentModel;
 using C1.FenleVel.Serialization;
-using C1.Util.Internal;
 
 namespace C1.FenleVel
 {
@@ -234,7 +233,7 @@ namespace C1.FenleVel
 		{
 			// Each text piece is registered under its own font, since the pieces may use different
 			// fonts; the rendered text is used so computed values are counted.
-			if (this.Document.FontHandling != FontHandlingEnum.NoFontHandling && this.HasContent)
+			if (this.Document.FontHandling != FontHandling.None && this.HasContent)
 			{
 				foreach (ParagraphObject po in this.Content)
 				{
@@ -276,7 +275,7 @@ namespace C1.FenleVel
 			base.InternalResolveCalculatedValues();
 		}
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		protected override RenderTextFragmentBase CreateFragment()
+		internal override RenderFragment CreateFragment()
 		{
 			return new RenderParagraphFragment(this);
 		}

@@ -1,3 +1,4 @@
+using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
 	using System;
@@ -18,7 +19,7 @@ namespace C1.FenleVel
 	/// Installing into GDI is shared across instances and reference-counted.
 	/// </summary>
 	[C1.FenleVel.Serialization.C1ClassSerialization(true)]
-	public class EmbeddedFont : C1.FenleVel.Serialization.IC1SerializableObject, IDisposable
+	public partial class EmbeddedFont : C1.FenleVel.Serialization.IC1SerializableObject, IDisposable
 	{
 		/// <summary>
 		/// Font should be bolded for optimal display.
@@ -776,10 +777,16 @@ namespace C1.FenleVel
 		{
 		}
 
-		void C1.FenleVel.Serialization.IC1SerializableObject.AfterDeserialization()
+		void C1.FenleVel.Serialization.IC1SerializableObject.AfterDeserialization(SerializerBase serializer)
 		{
 			// Loaded fonts are installed into GDI as soon as deserialization finishes.
 			s_GdiFontCollection.InstallFont(this);
+		}
+
+		string C1.FenleVel.Serialization.IC1SerializableObject.Text
+		{
+			get { return null; }
+			set { }
 		}
 		#endregion
 

@@ -64,19 +64,21 @@ namespace C1.FenleVel
 			using (C1.Win.C1BarCode.C1BarCode bc = new C1.Win.C1BarCode.C1BarCode())
 			{
 				bc.ShowText = this.RenderObject.ShowText;
+#if !TRYCORE
 				bc.SizeMode = System.Windows.Forms.PictureBoxSizeMode.CenterImage;
+#endif
 				// The cast relies on the two enums listing the same barcode types in the same
 				// order, with this enum starting one value higher; reordering either enum silently
 				// selects a different symbology.
 				bc.CodeType = (C1.Win.C1BarCode.CodeTypeEnum)((int)this.RenderObject.BarCodeType - 1);  // cast to C1.Win.C1BarCode.CodeTypeEnum. Matching enums should have adequate data order.
 				string s;
 				object val;
-				if (this.RenderObject.GetCalculatedValue(RenderObject.DataFieldConsts.Dummy, out val))
+				if (this.RenderObject.GetCalculatedValue(RenderBarCode.c_flgCVText, out val))
 					s = (string)val;
 				else
 					s = this.RenderObject.Text;
-				bc.Text = Document.ScriptEngine.Format(s, this);
-				Color cor = (Color)this.RenderObject.Style.GetPropValue(StyleNameEnum.BarCodeColor, this);
+				bc.Text = Document.ScriptEngine.Format(s, this, true);
+				Color cor = this.RenderObject.Style.TextColor;
 				// Black is drawn as a near-black colour instead of pure black, so the stored style
 				// colour is never passed to the barcode as exact black.
 				if (cor == Utils.BlackColor)
@@ -295,7 +297,7 @@ namespace C1.FenleVel
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		protected override void InternalDraw(GraphicsUtils.GdiDc dc, Rectangle clipRect, Rectangle drawRect, bool renderInputControls, bool renderChildren, bool writeMetafileComments)
+		private protected override void InternalDraw(GraphicsUtils.GdiDc dc, Rectangle clipRect, Rectangle drawRect, bool renderInputControls, bool renderChildren, bool writeMetafileComments)
 		{
     		// Must run before drawing because BuildC1Text reads IsLinesVertical to choose the
     		// lines direction.
@@ -410,8 +412,8 @@ namespace C1.FenleVel
                 return null;
 			// Char regions come relative to the text layout; moving by DrawInner and clipping to
 			// the inner area drops parts of characters outside the fragment.
-			reg.Translate(DrawInner.Left, DrawInner.Top);
-			reg.Intersect(new RectangleF(0, 0, InnerWidth, InnerHeight));
+			reg.Translate((float)DrawInner.Left, (float)DrawInner.Top);
+			reg.Intersect(new RectangleF(0, 0, (float)InnerWidth, (float)InnerHeight));
             return reg;
 		}
 
@@ -453,7 +455,7 @@ namespace C1.FenleVel
                     // areas of other fragments are placed using this fragment's parent chain.
                     do
                     {
-                        area.Region.Translate(rf.Bounds.Left + rf.InnerLeft, rf.Bounds.Top + rf.InnerTop);
+                        area.Region.Translate((float)(rf.Bounds.Left + rf.InnerLeft), (float)(rf.Bounds.Top + rf.InnerTop));
                         rf = rf.Parent;
                     } while (rf != null);
                     hi.Areas.Add(area);
@@ -707,7 +709,7 @@ namespace C1.FenleVel
 
             // Formatting runs after the substring is taken, so script expansion applies only to
             // this fragment's slice of the text.
-            string formattedText = Document.ScriptEngine.Format(renderedText, this);
+            string formattedText = Document.ScriptEngine.Format(renderedText, this, true);
             C1LinkTarget linkTarget = RenderObject.GetLinkTarget(this);
             c1Text.AddText(Document, formattedText, RenderObject.Style, null, int.MinValue, RenderObject.Hyperlink, linkTarget, drawing);
 		}
@@ -855,7 +857,7 @@ namespace C1.FenleVel
 				// from and length count characters of the rendered text; the formatted result may
 				// differ in length.
 				string text = pt.GetRenderedText().Substring(from, length);
-				text = Document.ScriptEngine.Format(text, new ParagraphObject.ScriptContext(pt, this));
+				text = Document.ScriptEngine.Format(text, new ParagraphObject.ScriptContext(pt, this), true);
                 c1Text.AddText(Document, text, obj.Style, null, int.MinValue, obj.Hyperlink, linkTarget, drawing);
 				return;
 			}
@@ -949,7 +951,7 @@ namespace C1.FenleVel
 				Dictionary<RenderFragment, C1TextBase> c1Texts = new Dictionary<RenderFragment, C1TextBase>();
 				try
 				{
-					foreach (var o in RenderObject.Content)
+					foreach (ParagraphObject o in RenderObject.Content)
 					{
 						int charCount;
 						ParagraphText pt = o as ParagraphText;
@@ -986,7 +988,7 @@ namespace C1.FenleVel
 				try
 				{
 					int pos = 0;
-					foreach (var o in RenderObject.Content)
+					foreach (ParagraphObject o in RenderObject.Content)
 					{
 						int charCount;
 						ParagraphText pt2 = o as ParagraphText;

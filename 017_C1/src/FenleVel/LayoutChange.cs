@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using System.Collections;
 
 using C1.FenleVel.Serialization;
+using Strings = C1.FenleVel.Localization.Strings;
 
 namespace C1.FenleVel
 {
@@ -141,6 +142,7 @@ namespace C1.FenleVel
 		}
 	}
 
+#if !TRYCORE // the older copies: 155's src/FenleVel/Framework/Collections.cs builds NamedCollection and NamedCollectionItem with these members joined
 	/// <summary>
 	/// Defines the base class for any collection with indexed and named items.
 	/// </summary>
@@ -366,6 +368,7 @@ namespace C1.FenleVel
 
 		#endregion
 	}
+#endif
 
 	/// <summary>
 	/// Defines a strongly typed collection of <see cref="OutlineNode"/> items.
@@ -382,7 +385,7 @@ namespace C1.FenleVel
 		/// <summary>
 		/// Gets the most generic type of <see cref="NamedCollectionItem">items</see> allowed for this collection.
 		/// </summary>
-		protected override Type GetItemType()
+		protected internal override Type GetItemType()
 		{
 			return typeof(OutlineNode);
 		}

@@ -89,7 +89,7 @@ namespace C1.FenleVel
 							using (Matrix m = new Matrix(1, 0, 0, 1, shapeParams.ShadowParams.Dx, shapeParams.ShadowParams.Dy))
 							{
 								shadowPath.Transform(m);
-								using (SolidBrush shadowBrush = new SolidBrush(GraphicsUtils.ConvertColor(shapeParams.ShadowParams.Color)))
+								using (SolidBrush shadowBrush = new SolidBrush(Utils.FromWpfColor(shapeParams.ShadowParams.Color)))
 								{
 									g.FillPath(shadowBrush, shadowPath);
 								}
@@ -115,7 +115,7 @@ namespace C1.FenleVel
 					try
 					{
 						g.SetClip(path, CombineMode.Intersect);
-						GraphicsUtils.FillRect(g, Style, shapeParams.Context, 0x34, 0x33, pathX, pathY, pathRight - pathX, pathBottom - pathY);
+						GraphicsUtils.FillRect(g, Style, shapeParams.Context, Style.c_propShapeFillColor, Style.c_propShapeFillBrush, pathX, pathY, pathRight - pathX, pathBottom - pathY);
 					}
 					finally
 					{

@@ -10,11 +10,12 @@ using System.Xml.Serialization;
 
 using C1.FenleVel.Scripting;
 using C1.FenleVel.Serialization;
+using Strings = C1.FenleVel.Localization.Strings;
 
 namespace C1.FenleVel
 {
     [C1ClassSerializationAttribute(true)]
-    public class UserCellGroup : IStyleOwner, IDocumentLocation, IScriptContext
+    public partial class UserCellGroup : IStyleOwner, IDocumentLocation, IScriptContext
     {
 		[C1ParentReference]
 		private UserCellGroupCollection _owner;
@@ -217,6 +218,12 @@ namespace C1.FenleVel
 				return _style != null;
 			}
 		}
+#if TRYCORE
+		bool IStyleOwner.HasStyle
+		{
+			get { return HasStyle; }
+		}
+#endif
 		internal bool HasSellaRex
 		{
 			get
@@ -311,10 +318,12 @@ namespace C1.FenleVel
 			get { return Table.Document; }
 		}
 
+#if !TRYCORE // the engine's IScriptContext (155's) has no such member and nothing reads it
 		bool IScriptContext.SubstituteDependedValues
 		{
 			get { return false; }
 		}
+#endif
 
 		C1Page IScriptContext.Page
 		{
@@ -445,7 +454,7 @@ namespace C1.FenleVel
             }
         }
 
-		internal object GetPropValueNoDefTable(int row, int col, int propKey, IScriptContext context)
+		internal object GetPropValueNoDefTable(int row, int col, int propKey, IScriptContext context = null)
         {
 			// Groups are checked in list order and the first group whose style yields a non-null
 			// value wins, so earlier groups take precedence for overlapping cells.
@@ -453,7 +462,7 @@ namespace C1.FenleVel
             {
 				if(ucg.ContainsCell(row, col))
                 {
-					object ret = ucg.Style.GetPropValueNoDefTable(propKey, context);
+					object ret = ucg.Style.GetPropValueNoDefTable(propKey);
 					if(ret != null)
 						return ret;
                 }
@@ -461,13 +470,13 @@ namespace C1.FenleVel
 			return null;
         }
 
-		internal object GetPropValueNoDefTableFromSellaRex(int row, int col, int propKey, IScriptContext context)
+		internal object GetPropValueNoDefTableFromSellaRex(int row, int col, int propKey, IScriptContext context = null)
         {
 			foreach(UserCellGroup ucg in InnerList)
             {
 				if(ucg.ContainsCell(row, col))
                 {
-					object ret = ucg.SellaRex.GetPropValueNoDefTable(propKey, context);
+					object ret = ucg.SellaRex.GetPropValueNoDefTable(propKey);
 					if(ret != null)
 						return ret;
                 }

@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using C1.FenleVel;
 using C1.FenleVel.Localization;
-using C1.TalleRen.Design;
 using System.Windows.Forms;
 
 namespace C1.TalleRen
@@ -42,7 +41,7 @@ namespace C1.TalleRen
 	/// </summary>
 	[Guid("4DF89463-AA4C-4188-ABA7-417BA511F74B")]
 	[ClassInterface(ClassInterfaceType.AutoDual)]
-	public class Section
+	public partial class Section
 	{
 		// extra page-break flag passed to the layout
 		private const int DependingOnSectionLayout = 512;
@@ -189,7 +188,7 @@ namespace C1.TalleRen
 		/// </summary>
 		[C1Category(typeof(TalleRenStrings), "Layout")]
 		[DefaultValue(0.0)]
-		[TypeConverter(typeof(C1.TalleRen.Design.PageUnitConverter))]
+		[TypeConverter("C1.TalleRen.Design.PageUnitConverter, " + AssemblyNames.AsmName_TalleRen_4_Design)]
 		public double Height
 		{
 			get
@@ -366,7 +365,7 @@ namespace C1.TalleRen
 		/// </summary>
 		[C1Category(typeof(TalleRenStrings), "Script")]
 		[DefaultValue(null)]
-		[Editor(typeof(StatementEditor), typeof(UITypeEditor))]
+		[Editor("C1.TalleRen.Design.StatementEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(UITypeEditor))]
 		public string OnFormat
 		{
 			get
@@ -391,7 +390,7 @@ namespace C1.TalleRen
 		/// </summary>
 		[C1Category(typeof(TalleRenStrings), "Script")]
 		[DefaultValue(null)]
-		[Editor(typeof(StatementEditor), typeof(UITypeEditor))]
+		[Editor("C1.TalleRen.Design.StatementEditor, " + AssemblyNames.AsmName_TalleRen_4_Design, typeof(UITypeEditor))]
 		public string OnPrint
 		{
 			get
@@ -476,7 +475,7 @@ namespace C1.TalleRen
 					
 					oldHeight = f._heightCG;
 
-					if (f._anchor != AnchorEnum.None)
+					if (f._anchor != AnchorEnum.Top)
 						haveAnchors = true;
 
 					if (f.CanGrow || f.CanShrink)
@@ -590,7 +589,7 @@ namespace C1.TalleRen
 							// together. Downward wrapped text is kept together only if a field it
 							// overlaps was resized.
 							if (f.WordWrap
-								&& f.TextDirection == FlowDirectionEnum.Downward)
+								&& f.TextDirection == TextDirectionEnum.Normal)
 							{
 								double fieldPos = f.RenderTop;
 								double fieldBot = fieldPos + f.RenderHeight;
@@ -640,7 +639,7 @@ namespace C1.TalleRen
 				// column; group sections span all columns unless the layout snakes horizontally.
 				if (_index >= 1 && _index <= 4) // header, footer, page header, page footer
 					r.Width *= layout.Columns;
-				else if (layout.ColumnLayout != ColumnLayoutEnum.SnakeHorizontal && _index >= 5) // group-hdr/ftr sections
+				else if (layout.ColumnLayout != ColumnLayoutEnum.Across && _index >= 5) // group-hdr/ftr sections
 					r.Width *= layout.Columns;
 			}
 
@@ -659,7 +658,15 @@ namespace C1.TalleRen
 
 		private C1.FenleVel.RenderArea RenderRenderArea(Layout layout, RectangleD bounds, string anchorName)
 		{
-			C1.FenleVel.RenderArea a = new C1.FenleVel.RenderArea(layout._doc);
+			C1.FenleVel.RenderArea a;
+			RenderFragment f;
+			RenderRenderArea(layout, bounds, anchorName, out a, out f);
+			return a;
+		}
+
+		internal void RenderRenderArea(Layout layout, RectangleD bounds, string anchorName, out C1.FenleVel.RenderArea a, out RenderFragment f)
+		{
+			a = new C1.FenleVel.RenderArea(layout._doc);
 			a.SplitVertBehavior = SplitBehaviorEnum.Never;
 			a.SplitHorzBehavior = SplitBehaviorEnum.Never;
 
@@ -673,15 +680,14 @@ namespace C1.TalleRen
 			// A white background is drawn as transparent, so the default colour paints nothing
 			// over the page.
 			if (this._backColor == Utils.WhiteColor)
-				p.BackColor = Utils.TransparentColor;
+				p.BackColor = Utils.TransparentColor.ToWpfColor();
 			else
-				p.BackColor = this._backColor;
+				p.BackColor = this._backColor.ToWpfColor();
 
 			layout._styleCache.SetStyle(a, this, p);
 
-			layout.RenderDirect(bounds, a);
-
-			return a;
+			f = a.InternalBuildFragment();
+			layout.RenderDirect(null, a, f, bounds);
 		}
 
 		private OutlineNode GetLastNode(OutlineNodeCollection outlines)
@@ -719,7 +725,7 @@ namespace C1.TalleRen
 			if (node.Level < level)
 				return node.Children[node.Children.Add(caption, null)];
 			else
-				return node.Owner[node.Owner.Add(caption, null)];
+				{ OutlineNodeCollection owner = (OutlineNodeCollection)node.Owner; return owner[owner.Add(caption, null)]; }
 		}
 
 		internal void Render(bool keepPage, Group ownerGroup)
@@ -925,7 +931,7 @@ namespace C1.TalleRen
 					int colBefore = layout._currCol;
 
 					// render the field [group hdr/ftr pageCount]
-					f.Render(x, y);
+					f.Render(layout, x, y);
 					if (_ownerReport.Cancel)
 						return;
 
@@ -1102,7 +1108,7 @@ namespace C1.TalleRen
 						return s;
 					}
 				}
-				throw new ArgumentException(string.Format(C1.FenleVel.Strings.SectionCollection.Errors.SectionNotFound, name));
+				throw new ArgumentException(string.Format(C1.FenleVel.Localization.Strings.SectionCollection.Errors.SectionNotFound, name));
 			}
 		}
 

@@ -19,6 +19,7 @@ using C1.FenleVel.Serialization;
 using C1.FenleVel.NativeSerialization;
 using C1.Win;
 
+using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
 	/// <summary>
@@ -361,11 +362,11 @@ namespace C1.FenleVel
 				// The print document is created once and reused.
 				if (_printDoc == null)
 				{
-					_printDoc = new PrintDoc(this);
+					_printDoc = new PrintDocumentSource(this);
 				}
 				// Properties are copied from this document on every get, so the returned object
 				// reflects current settings.
-				_printDoc.CopyPropertiesFromBeldaTor();
+				_printDoc.Refresh();
 				return _printDoc;
 			}
 		}
@@ -386,7 +387,7 @@ namespace C1.FenleVel
 			{
 				// Setting false selects ExportSimple, so the getter reports false for any handling
 				// other than EmbedFonts.
-				this.FontHandling = (value) ? FontHandling.EmbedFonts : FontHandling.ExportSimple;
+				this.FontHandling = (value) ? FontHandling.EmbedFonts : FontHandling.None;
 			}
 		}
 
@@ -1559,7 +1560,7 @@ namespace C1.FenleVel
 			{
 				// Only a Font stored directly on this style is taken; inherited or default values
 				// are not collected.
-				Font fnt = style.GetPropValueNoDef(c_pidUsageInfo, null) as Font;
+				Font fnt = style.GetPropValueNoDef(c_pidUsageInfo) as Font;
 				if (fnt != null)
 				{
 					AddFont(fnt);

@@ -17,6 +17,7 @@ using C1.FenleVel.DataBinding;
 using C1.FenleVel.Scripting;
 using C1.FenleVel.Serialization;
 using C1.TalleRen;
+using ScriptEngine = C1.TalleRen.Util.ScriptEngine.ScriptEngine;
 
 
 namespace C1.FenleVel
@@ -462,7 +463,7 @@ namespace C1.FenleVel
 
 		protected override void InternalResolvingFinished()
 		{
-			if (Document.FontHandling != FontHandlingEnum.None)
+			if (Document.FontHandling != FontHandling.None)
 			{
 				if (ContentType == ContentTypeEnum.Text || ContentType == ContentTypeEnum.CheckBox)
 				{
@@ -656,8 +657,8 @@ namespace C1.FenleVel
 					{
 						if (ro.DataBindingDefined)
 						{
-							ro.DataBinding.Initialize();
-							DataSet ds = ro.DataBinding.CalculatedDataSource as DataSet;
+							ro.DataBinding.EnsureDataHandler();
+							DataSet ds = ro.DataBinding.ResolvedValue as DataSet;
 							if (ds != null)
 							{
 								ds.RowFilter = strText;

@@ -13,7 +13,7 @@ namespace C1.FenleVel
     public abstract class PageAreaBase : IC1NativeSerializable
     {
         [System.Xml.Serialization.XmlAttribute("Bounds")]
-        RectangleD m_Bounds;
+        protected internal RectangleD m_Bounds;
 
         /// <summary>
         /// Tag 1 identifies Bounds in the native stream. It must stay stable for existing files to
@@ -87,6 +87,7 @@ namespace C1.FenleVel
         #endregion IC1NativeSerializable
     }
 
+#if !TRYCORE // the shorter copies: 519's PageArea.cs builds PageArea, ChildPageArea and PageColumn under TryCore
     [EditorBrowsable(EditorBrowsableState.Never)]
     public abstract class PageArea : PageAreaBase
     {
@@ -227,4 +228,5 @@ namespace C1.FenleVel
             }
         }
     }
+#endif
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using C1.FendaRio.Rdl2008.Common;
 using C1.FendaRio.Rdl2008.Scripting;
 using C1.FenleVel;
 using C1.FendaRio.Rdl2008;
@@ -66,7 +65,7 @@ namespace C1.FendaRio.Rdl2008
             // values are dropped.
             foreach (object v in checkedValues)
                 for (int i = 0; i < m_clbValue.Items.Count; i++)
-                    if (Utils.CompareObjects((m_clbValue.Items[i] as ComboItem).Value, v) == 0)
+                    if (C1.FenleVel.Utils.CompareObjects((m_clbValue.Items[i] as ComboItem).Value, v) == 0)
                     {
                         m_clbValue.SetItemCheckState(i, CheckState.Checked);
                         break;
@@ -94,7 +93,7 @@ namespace C1.FendaRio.Rdl2008
                 values = new object[] { Parameter.Value };
             for (int j = 0; j < values.Length; j++)
                 for (int i = 0; i < m_clbValue.Items.Count; i++)
-                    if (Utils.IsObjectsEquals((m_clbValue.Items[i] as ComboItem).Value, values[j]))
+                    if (C1.FendaRio.Utils.IsObjectsEquals((m_clbValue.Items[i] as ComboItem).Value, values[j]))
                         m_clbValue.SetItemCheckState(i, CheckState.Checked);
         }
 

@@ -3,7 +3,9 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
+#if !TRYCORE
 using C1.WPF.TalleRen;
+#endif
 using C1.FenleVel;
 using C1.FenleVel.Serialization;
 using C1.FenleVel.Localization;
@@ -478,7 +480,11 @@ namespace C1.FendaRio.Rdl2008
 			: this(false)
 		{
 			// The parameterless constructor checks the license against the WPF provider.
+#if TRYCORE // the WPF provider (src/WPF/TalleRen/ProviderInfoWPF.cs) retries against the WPF viewer BeldaTorViewer, out of the engine
+			ProviderInfo.Validate(typeof(FendaRioReport), this); // as 018's TalleRen() checks
+#else
 			ProviderInfoWPF.Validate(typeof(FendaRioReport), this);
+#endif
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -1123,7 +1129,7 @@ namespace C1.FendaRio.Rdl2008
 		/// Renders a page section's items into one page's header or footer area. Nothing is done
 		/// when the area is missing, has no fragments, or the section has no items.
 		/// </summary>
-		private void ResolvePageSection(RenderArea container, PageSection pageSection, DocumentPart documentPart, PageArea pageArea)
+		private void ResolvePageSection(RenderArea container, PageSection pageSection, PageSectionBase documentPart, PageArea pageArea)
 		{
 			if (container == null)
 			{

@@ -4,12 +4,16 @@ using System.IO;
 using System.Windows.Forms;
 using C1.FenleVel;
 using C1.FenleVel.Localization;
+#if TRYCORE
+using PDF = C1.TorveRex;
+#else
 using PDF = C1.WPF.Pdf;
+#endif
 
 #if WPF
 using C1.WPF.Document;
 using C1.WPF.Document.Export;
-#else
+#elif !TRYCORE
 using C1.Win.Document;
 using C1.Win.Document.Export;
 #endif
@@ -153,13 +157,15 @@ namespace C1.FenleVel.Export
             }
         }
 
-        private bool PdfCallback(C1.WPF.Pdf.TorveRexDocument doc, C1.WPF.Pdf.PdfMetafileConverter meta, System.Drawing.Imaging.EmfPlusRecordType recordType, int flags, BinaryReader br)
+#if !TRYCORE // the EMF record callback of the metafile converter (not built under TryCore, see PdfExportUtils)
+        private bool PdfCallback(PDF.TorveRexDocument doc, PDF.PdfMetafileConverter meta, System.Drawing.Imaging.EmfPlusRecordType recordType, int flags, BinaryReader br)
         {
             PdfExportUtils.PdfExportProcessGdiComment(doc, meta, recordType, flags, br, _formFields, _metafileHorizontalResolution,
                 _metafileVerticalResolution, _metafileInfo, Utils.AsC1PrintDocument(this.Document), this._security.AllowCopyContent,
                 PageCount, _pageNo, ref _pendingLinks, ref _pendingPdfPushButtonActions, ref _fonts);
             return true;
         }
+#endif
         protected override void PreparePageDrawParams(ref PageDrawParams pdp)
         {
             base.PreparePageDrawParams(ref pdp);
@@ -191,7 +197,9 @@ namespace C1.FenleVel.Export
             _pageNo = pageNo;
 
             System.Drawing.RectangleF rect = _torveRexDoc.PageRectangle;
+#if !TRYCORE // 014's DrawMetafile plays no EMF records back (no record callback): links and form fields are not read from the page
             _torveRexDoc.CustomCallback = new PDF.TorveRexDocument.MetafileCallback(PdfCallback);
+#endif
             _torveRexDoc.DrawMetafile(pageImage, rect, rect, (pageImage.GetMetafileHeader().Type != System.Drawing.Imaging.MetafileType.Emf), System.Drawing.GraphicsUnit.Pixel);
         }
 

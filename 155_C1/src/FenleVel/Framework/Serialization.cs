@@ -26,6 +26,22 @@ namespace C1.FenleVel.Serialization
             _serialize = serialize;
         }
 
+        /// <summary>The newer engine's form (its index entries, layout changes, charts, field fragments): the class
+        /// is serialized; its members as properties, its reader emitted, or it is a document's root object.</summary>
+        public C1ClassSerializationAttribute(bool asProperties = false, bool supportsEmit = false, bool isRootObject = false)
+        {
+            _serialize = true;
+            AsProperties = asProperties;
+            SupportsEmit = supportsEmit;
+            IsRootObject = isRootObject;
+        }
+
+        public bool AsProperties { get; private set; }
+
+        public bool SupportsEmit { get; private set; }
+
+        public bool IsRootObject { get; private set; }
+
         public bool Serialize
         {
             get { return _serialize; }
@@ -61,11 +77,32 @@ namespace C1.FenleVel.Serialization
     {
         private readonly string _itemName;
         private readonly Type _itemType;
+        private readonly bool _flatten;
+        private readonly bool _asProperties;
 
         public C1CollectionSerializationAttribute(string itemName, Type itemType)
         {
             _itemName = itemName;
             _itemType = itemType;
+        }
+
+        /// <summary>The print document's form (its tables' rows and columns): whether the items stand in
+        /// the owner's element with no element of the collection's own, and whether they are written as
+        /// the owner's properties.</summary>
+        public C1CollectionSerializationAttribute(bool flatten, bool asProperties)
+        {
+            _flatten = flatten;
+            _asProperties = asProperties;
+        }
+
+        public bool Flatten
+        {
+            get { return _flatten; }
+        }
+
+        public bool AsProperties
+        {
+            get { return _asProperties; }
         }
 
         public string ItemName
@@ -386,6 +423,34 @@ namespace C1.FenleVel.Serialization
 
         #endregion
 
+#if TRYCORE
+        #region documents
+
+        // a document of the C1d form is its XML (the document side of SerializerBase: src/Ex/Native)
+        protected override void WriteDocument(Stream stream, object o)
+        {
+            if (Format != BeldaTorFormatEnum.C1d)
+                base.WriteDocument(stream, o);
+            else
+                Serialize(stream, o);
+        }
+
+        protected override void ReadDocument(Stream stream, object o)
+        {
+            if (Format != BeldaTorFormatEnum.C1d)
+                base.ReadDocument(stream, o);
+            else
+                Deserialize(stream, o);
+        }
+
+        protected override void OnTypeAliasRegistered(Type type, string name)
+        {
+            RegisterTypeAlias(type, name);
+        }
+
+        #endregion
+
+#endif
         #region reading
 
         /// <summary>Reads the XML of the stream into the given object (the root element's content).</summary>
@@ -533,7 +598,7 @@ namespace C1.FenleVel.Serialization
 namespace C1.FenleVel
 {
     /// <summary>The base of the serializers: what an object being read is told of.</summary>
-    public abstract class SerializerBase
+    public abstract partial class SerializerBase
     {
     }
 

@@ -6,6 +6,8 @@ using C1.FenleVel.DataBinding;
 using C1.TalleRen.Util.ScriptEngine;
 #endif
 using System.Reflection;
+using SectionTypeEnum = C1.TalleRen.SectionTypeEnum;
+using Field = C1.FenleVel.Scripting.TalleRenScript.Wrappers.Field;
 
 namespace C1.FenleVel.Scripting {
 	[System.Reflection.Obfuscation(Exclude=true), SmartAssembly.Attributes.DoNotObfuscate]
@@ -361,7 +363,7 @@ namespace C1.FenleVel.Scripting {
 				GetParams(CurrentContext, out db, out report);
 				if (db != null)
 				{
-					db.Initialize();// to retrieve data from the database if needed
+					db.EnsureDataHandler();// to retrieve data from the database if needed
 					for (int ifld=0; ifld<db.Fields.Count; ifld++)
 					{
 						if (Utils.BracketEqual(db.Fields[ifld].Name, name))

@@ -3,6 +3,10 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using C1.FenleVel.Serialization;
+#if TRYCORE
+// the see-also entries are other entries of the index, written as references: 019's list of inline references
+using IndexEntryListSerializer = InlineListSerializer;
+#endif
 
 namespace C1.FenleVel
 {
@@ -50,7 +54,7 @@ namespace C1.FenleVel
 			Utils.SetByteFlag(ref _sf, ItalicFlag, italic);
 		}
 
-		internal virtual void NS_Serialize(NativeSerializationWriter context)
+		internal virtual void NS_Serialize(NativeWriter context)
 		{
 			// The target is written before the flags byte, and the reader expects that same order.
 			context.WriteObject(_target, false, true);
@@ -135,7 +139,7 @@ namespace C1.FenleVel
 			return Clone();
 		}
 
-		void NativeSerialization.IC1NativeSerializable.Serialize(NativeSerializationWriter context)
+		void NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter context)
 		{
 			NS_Serialize(context);
 		}
@@ -202,7 +206,7 @@ namespace C1.FenleVel
 		/// Empty lists are omitted (allowEmpty: false), so a reloaded entry keeps those fields null
 		/// and Has* reports false.
 		/// </summary>
-		internal virtual void NS_Serialize(NativeSerializationWriter context)
+		internal virtual void NS_Serialize(NativeWriter context)
 		{
 			context.Write(NP1Caption, _caption);
 			context.WriteList(NP2Occurrences, _occurrences, ListSerializer.Instance, allowEmpty: false);
@@ -479,7 +483,7 @@ namespace C1.FenleVel
 			get
 			{
 				if (_style == null)
-					_style = Style.Create(this);
+					_style = Style.CreateInlineStyle(this);
 				return _style;
 			}
 		}
@@ -492,7 +496,7 @@ namespace C1.FenleVel
 			get
 			{
 				if (_seeAlsoStyle == null)
-					_seeAlsoStyle = Style.Create(this);
+					_seeAlsoStyle = Style.CreateInlineStyle(this);
 				return _seeAlsoStyle;
 			}
 		}
@@ -621,7 +625,7 @@ namespace C1.FenleVel
 			return Clone();
 		}
 
-		void NativeSerialization.IC1NativeSerializable.Serialize(NativeSerializationWriter context)
+		void NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter context)
 		{
 			NS_Serialize(context);
 		}

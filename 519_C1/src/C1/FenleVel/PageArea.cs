@@ -8,7 +8,6 @@ using System.Drawing.Drawing2D;
 
 using C1.FenleVel.Localization;
 using C1.FenleVel.NativeSerialization;
-using C1.FenleVel.Meta;
 using C1.FenleVel.Serialization;
 #endregion // using directives
 
@@ -68,7 +67,7 @@ namespace C1.FenleVel
 			m_parent = parent;
 		}
 		//---------------------------------------------------------------------
-		internal override void NS_Serialize(NativeSerializationWriter s)
+		internal override void NS_Serialize(NativeWriter s)
 		{
 			base.NS_Serialize(s);
 		}
@@ -182,7 +181,7 @@ namespace C1.FenleVel
 			_body = new PageAreaBody(this);
 		}
 		//---------------------------------------------------------------------
-		internal override void NS_Serialize(NativeSerializationWriter s)
+		internal override void NS_Serialize(NativeWriter s)
 		{
 			base.NS_Serialize(s);
 			s.SerializeVerEx(NSP_HEADER, _header, true, false);
@@ -261,7 +260,7 @@ namespace C1.FenleVel
 					if (spacing == null)
 					{
 						spacing = PageColumnDef.c_DefSpacing;
-						Document.GenerateError(GenerateErrorEnum.ResolvingDimension, null,
+						Document.AddWarning(GenerateErrorEnum.ResolvingDimension, null,
 							String.Format(Strings.PageArea.Errors.ColumnSpacingNotAbs, defCol.Spacing, PageColumnDef.c_DefSpacing));
 					}
 					info.Spacing = Document.GetLengthAbsValue(spacing, Document.Style, Page);
@@ -280,7 +279,7 @@ namespace C1.FenleVel
 					else
 					{
 						if (!w.IsAuto)
-							Document.GenerateError(GenerateErrorEnum.ResolvingDimension, null,
+							Document.AddWarning(GenerateErrorEnum.ResolvingDimension, null,
 								String.Format(Strings.PageArea.Errors.ColumnWidth, w));
 						// double.MaxValue marks a column whose width is still unresolved; non-auto
 						// relative widths are treated as auto after reporting an error.
@@ -295,16 +294,16 @@ namespace C1.FenleVel
 				while (noResolvableCols > 0)
 				{
 					double avgLength;
-					if (Document.CmpF.IsGreater(sumSpacing, bodyWidth))
+					if (Document.FC.G(sumSpacing, bodyWidth))
 						avgLength = 0;
 					else
 						avgLength = (bodyWidth - sumSpacing) / noResolvableCols;
 					for (int i = 0; i < colInfos.Count; i++)
 					{
-						bool noResolved = Document.CmpF.IsEqual(colInfos[i].Width, double.MaxValue);
+						bool noResolved = Document.FC.EQ(colInfos[i].Width, double.MaxValue);
 						// Zero-width columns, and unresolved columns that would get zero width,
 						// are removed together with their spacing.
-						if (Document.CmpF.IsEqual(colInfos[i].Width, 0) || (noResolved && Document.CmpF.IsEqual(avgLength, 0)))
+						if (Document.FC.EQ(colInfos[i].Width, 0) || (noResolved && Document.FC.EQ(avgLength, 0)))
 						{
 							sumSpacing -= colInfos[i].Spacing;
 							if (noResolved)
@@ -341,11 +340,11 @@ namespace C1.FenleVel
 			if (renFrag == null)
 				return 0;
 			frag.ResolvedPage = this;
-			FragmentResolvedInfo info = renFrag.RenderObject.PrimFragInfo;
+			FragmentResolvedInfo info = renFrag.RenderObject.InternalResolvedInfo;
 			// The width is fixed before re-rendering so that the height is measured at the given
 			// width.
 			info.SetDim(RefDim.Width, width);
-			renFrag.ReRenderObject();
+			renFrag.ResolveLayout();
 			return info.GetDim(RefDim.Height);
 		}
 		//---------------------------------------------------------------------
@@ -393,7 +392,7 @@ namespace C1.FenleVel
 			if (Document.CompatibilityOptions.HeaderFooterWidthAsTotalColumnWidth)
 				width = bodyWidth;
 			// the whole page area
-			_SetBounds(l, t, width, _fullHeight - t - b);
+			this._SetBounds(l, t, width, _fullHeight - t - b);
 			// get the header area
 			_header._SetBounds(l, t, width, 0);
 			// get the footer area
@@ -406,7 +405,7 @@ namespace C1.FenleVel
 			double hHeight = _CalcHeaderFooterHeight(width, Document.CurrentPageHeader, out rfHeader);
 			double fHeight = _CalcHeaderFooterHeight(width, Document.CurrentPageFooter, out rfFooter);
 			// get the whole page area
-			_SetBounds(l, t, width, _fullHeight - t - b);
+			this._SetBounds(l, t, width, _fullHeight - t - b);
 			// get the header area
 			_header._SetBounds(l, t, width, hHeight);
 			// get the footer area

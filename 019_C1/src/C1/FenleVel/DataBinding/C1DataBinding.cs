@@ -18,6 +18,9 @@ using System.Drawing.Design;
 
 namespace C1.FenleVel.DataBinding
 {
+#if TRYCORE
+	using BindingOwner = IDataBindingOwner;
+#endif
 	/// <summary>
 	/// Represents a data source and its related settings.
 	/// </summary>
@@ -195,7 +198,7 @@ namespace C1.FenleVel.DataBinding
 			var expression = (Expression)_dataSource;
 			object value;
 			DependenciesEnum dependencies;
-			var resolved = _owner.eu().gj.b(expression.Text, this, out value, out dependencies);
+			var resolved = _owner.eu().ScriptEngine.Calculate(expression.Text, this, out value, out dependencies);
 			if (resolved)
 				_resolvedValue = value;
 			else
@@ -218,7 +221,7 @@ namespace C1.FenleVel.DataBinding
 			{
 				// With the TalleRen script language a DataSet gets the report-specific handler.
 				var isReportLanguage = db.Document.ScriptingOptions.Language == ScriptLanguageEnum.TalleRen;
-				return isReportLanguage ? (IDataHandler)new ReportDataSetHandler(db) : new DataHandlerDataSet(db);
+				return isReportLanguage ? (IDataHandler)new ReportDataSetHandler(db) : new DataSetHandler(db);
 			}
 			if (source is BindingSource)
 				return new DataHandlerBindingSource(db);
@@ -302,7 +305,7 @@ namespace C1.FenleVel.DataBinding
 				return null;
 			DependenciesEnum dependencies;
 			string text; bool isConstant;
-			if (!_owner.eu().gj.e(_outlineText, this, false, out text, out dependencies, out isConstant))
+			if (!_owner.eu().ScriptEngine.Format(_outlineText, this, false, out text, out dependencies, out isConstant))
 			{
 				this.Owner.eu().bp(GenerateErrorEnum.DataBinding, _owner.ew(), String.Format(Strings.C1DataBinding.Errors.InvalidOutlineExpression, _outlineText));
 				text = _outlineText;
@@ -310,7 +313,7 @@ namespace C1.FenleVel.DataBinding
 			if (String.IsNullOrEmpty(text))
 				return null;
 			var node = new OutlineNode(text);
-			node.h = true;
+			node.Generated = true;
 			// An explicit ParentOutline overrides the parent passed in. With no parent at all, the
 			// node goes at the document's top level.
 			if (_parentOutline != null)

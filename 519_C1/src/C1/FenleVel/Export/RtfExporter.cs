@@ -7,18 +7,18 @@ using System.Collections;
 using System.Collections.Generic;
 using C1.Win;
 using C1.FenleVel.Scripting;
-using ElbeLio;
-using ElbeLio.Objects;
-using C1.Win.Pdf;
-using ElbeLioDocument = C1.Win.Word.ElbeLioDocument;
-using ContentAlignment = C1.Util.ContentAlignment;
+using C1.ElbeLio;
+using C1.ElbeLio.Objects;
+using C1.TorveRex;
+using ElbeLioDocument = C1.ElbeLio.ElbeLioDocument;
+using ContentAlignment = System.Drawing.ContentAlignment;
 
 namespace C1.FenleVel.Export
 {
 	/// <summary>
 	/// Provides exporting functionality for Rich Text Format (RTF) files.
 	/// </summary>
-	public class RtfExporter : ComplexExporter
+	public partial class RtfExporter : ComplexExporter
 	{
 		const uint HyperlinkGroupStart = 2290614274u;
 		const uint HyperlinkGroupEnd = 2290614275u;
@@ -163,9 +163,14 @@ namespace C1.FenleVel.Export
 			TorveRexDocument.GetImageSizeInPoints(pageImage);
 
 			bounds = new RectangleF(bounds.Location, _rtf.PageSize);
+#if !TRYCORE
 			_rtf.CustomCallback = new ElbeLioDocument.MetafileCallback(CustomMetafileCallback);
 			_rtf.ParseEmfPlus = ParseEmfPlus;
 			_rtf.DrawMetafile(pageImage, bounds);
+#else
+			// no EMF reader in the word model here: the page image is drawn as a picture
+			_rtf.DrawImage(ToBitmap(XlsExporter.ToGcImage(pageImage)), bounds);
+#endif
 		}
 
 		/// <summary>
@@ -296,6 +301,7 @@ namespace C1.FenleVel.Export
 			}
 		}
 
+#if !TRYCORE
 		bool CustomMetafileCallback(ElbeLioDocument doc, RtfMetafileConverter converter, EmfPlusRecordType recordType, int flags, System.IO.BinaryReader binaryData)
 		{
 			// Check Hyperlink.
@@ -317,7 +323,7 @@ namespace C1.FenleVel.Export
 					try
 					{
 						_hyperlink = C1Hyperlink.FromString(url);
-						doc.Hyperlink = ExtractUrl(_hyperlink);
+						doc.Hyperlink = GetLinkTarget(_hyperlink);
 					}
 					catch
 					{
@@ -337,6 +343,7 @@ namespace C1.FenleVel.Export
 			// Returning true lets the converter go on processing the record in the usual way.
 			return true;
 		}
+#endif
 
 		RtfObject[] RenderText(string text, Style textStyle, IScriptContext context, C1Hyperlink hyperlink)
 		{
@@ -378,7 +385,7 @@ namespace C1.FenleVel.Export
 			strb.Replace(replPrintedDateTime, "\u0003" + " " + "\u0004");
 			strb.Replace(replPageCount, "\u0002");
 			strb.Replace(replPageNo, "\u0001");
-			ProcessHyperlinkText(strb, hyperlink);
+			ReplaceFields(strb, hyperlink);
 
 			StringBuilder curStr = new StringBuilder();
 
@@ -393,12 +400,12 @@ namespace C1.FenleVel.Export
 
 					if (null != hyperlink)
 					{
-						C1HyperlinkAttrs attribs = GetHyperlinkAttributes(textStyle, context, hyperlink.State);
+						C1HyperlinkAttrs attribs = GetHyperlinkAttrs(textStyle, context, hyperlink.State);
 						if (attribs is C1HyperlinkTextAttrs)
 						{
 							rtfStr.ForeColor = Utils.FromWpfColor(((C1HyperlinkTextAttrs)attribs).ForeColor);
 							if (((C1HyperlinkTextAttrs)attribs).Underline && !rtfStr.Font.Underline)
-								rtfStr.Font = new C1.Util.Font(rtfStr.Font, C1.Util.FontStyle.Underline);
+								rtfStr.Font = new Font(rtfStr.Font, FontStyle.Underline);
 						}
 					}
 
@@ -409,25 +416,25 @@ namespace C1.FenleVel.Export
 				if (strb[i] == '\u0001') // page field
 				{
 					RtfPageField field = new RtfPageField();
-					field.ValueText = rPage.ToString();
+					field.Value = rPage.ToString();
 					res.Add(field);
 				}
 				else if (strb[i] == '\u0002') // numpages field
 				{
 					RtfNumPagesField field = new RtfNumPagesField();
-					field.ValueText = rPagecount.ToString();
+					field.Value = rPagecount.ToString();
 					res.Add(field);
 				}
 				else if (strb[i] == '\u0003') // date field
 				{
 					RtfDateField field = new RtfDateField();
-					field.ValueText = DateTime.Now.ToShortDateString();
+					field.Value = DateTime.Now.ToShortDateString();
 					res.Add(field);
 				}
 				else if (strb[i] == '\u0004') // time field
 				{
 					RtfTimeField field = new RtfTimeField();
-					field.ValueText = DateTime.Now.ToShortTimeString();
+					field.Value = DateTime.Now.ToShortTimeString();
 					res.Add(field);
 				}
 				else if (strb[i] == '\r')
@@ -443,12 +450,12 @@ namespace C1.FenleVel.Export
 				RtfString rtfStr = ConvertStyleToRtf(curStr.ToString(), textStyle, context);
 				if (null != hyperlink)
 				{
-					C1HyperlinkAttrs attribs = GetHyperlinkAttributes(textStyle, context, hyperlink.State);
+					C1HyperlinkAttrs attribs = GetHyperlinkAttrs(textStyle, context, hyperlink.State);
 					if (attribs is C1HyperlinkTextAttrs)
 					{
 						rtfStr.ForeColor = Utils.FromWpfColor(((C1HyperlinkTextAttrs)attribs).ForeColor);
 						if (((C1HyperlinkTextAttrs)attribs).Underline && !rtfStr.Font.Underline)
-							rtfStr.Font = new C1.Util.Font(rtfStr.Font, C1.Util.FontStyle.Underline);
+							rtfStr.Font = new Font(rtfStr.Font, FontStyle.Underline);
 					}
 				}
 
@@ -459,9 +466,9 @@ namespace C1.FenleVel.Export
 
 		RtfString ConvertStyleToRtf(string str, Style style, IScriptContext context)
 		{
-			C1.Util.Font font = _rtf.CurrentFont;
+			Font font = _rtf.CurrentFont;
 			if (null != style)
-				font = TorveRexDocument.ToFont(style.GetFontInfo(context).Font, 1.0f);
+				font = style.GetFont(context).Font;
 			RtfString res = new RtfString(str, font);
 
 			if (null != style && null != context)
@@ -541,8 +548,8 @@ namespace C1.FenleVel.Export
 				{
 					// A row only moves left, so the smallest positive X among the objects sharing
 					// the cell wins.
-					if (cell.Row.Left == 0 || x < cell.Row.Left)
-						cell.Row.Left = (float)x;
+					if (cell.Table.Indent == 0 || x < cell.Table.Indent)
+						cell.Table.Indent = (float)x;
 				}
 			}
 			if (!r.Height.IsAuto)
@@ -582,7 +589,7 @@ namespace C1.FenleVel.Export
 
 			if (null != r.Hyperlink)
 			{
-				C1HyperlinkAttrs attribs = GetHyperlinkAttributes(r.Style, r.FirstFragment, r.Hyperlink.State);
+				C1HyperlinkAttrs attribs = GetHyperlinkAttrs(r.Style, r.FirstFragment, r.Hyperlink.State);
 				if (attribs is C1HyperlinkTextAttrs)
 				{
 					foreach (RtfObject child in res.Content)
@@ -591,7 +598,7 @@ namespace C1.FenleVel.Export
 							((RtfString)child).ForeColor = Utils.FromWpfColor(((C1HyperlinkTextAttrs)attribs).ForeColor);
 					}
 					if (((C1HyperlinkTextAttrs)attribs).Underline && !res.Font.Underline)
-						res.Font = new C1.Util.Font(res.Font, C1.Util.FontStyle.Underline);
+						res.Font = new Font(res.Font, FontStyle.Underline);
 				}
 			}
 
@@ -694,9 +701,9 @@ namespace C1.FenleVel.Export
 			SetStyleToRtf(paragraph, style, context);
 			// Angles within 0.5 degrees of 90 or 270 are treated as vertical text.
 			if (Math.Abs(style.GetTextAngle(context) - 90) < 0.5)
-				paragraph.TextFlow = RtfTextFlow.Downward;
+				paragraph.TextFlow = RtfTextFlow.TopToBottom;
 			else if (Math.Abs(style.GetTextAngle(context) - 270) < 0.5)
-				paragraph.TextFlow = RtfTextFlow.Upward;
+				paragraph.TextFlow = RtfTextFlow.BottomToTop;
 
 			paragraph.WordWrap = style.GetWordWrap(context);
 
@@ -799,12 +806,12 @@ namespace C1.FenleVel.Export
 
 		RtfPicture RenderImage(Image img, Style style, IScriptContext context)
 		{
-			RtfPicture res = new RtfPicture(_content.Current, XlsExporter.ToGcImage(img));
+			RtfPicture res = new RtfPicture(_content.Current, ToBitmap(XlsExporter.ToGcImage(img)));
 
 			if (null == style)
 				return res;
 
-			ImageAlign ia = style.GetImageAlign(context);
+			IImageAlign ia = style.GetImageAlign(context);
 			switch (ia.AlignHorz)
 			{
 				case ImageAlignHorzEnum.Center:
@@ -888,7 +895,7 @@ namespace C1.FenleVel.Export
 
 		RtfPicture RenderImage(RtfCell cell, Image img, IImageAlign align, RectangleD complexBounds)
 		{
-			RtfPicture res = new RtfPicture(_content.Current, XlsExporter.ToGcImage(img));
+			RtfPicture res = new RtfPicture(_content.Current, ToBitmap(XlsExporter.ToGcImage(img)));
 
 			if (!complexBounds.IsEmpty)
 			{
@@ -990,7 +997,7 @@ namespace C1.FenleVel.Export
 			if (null == hyperlink)
 				return null;
 
-			string link = ExtractUrl(hyperlink);
+			string link = GetLinkTarget(hyperlink);
 			if (null != link && link.Length > 0)
 			{
 				C1HyperlinkTextAttrs attribs = style.GetHyperlinkAttrs(context) as C1HyperlinkTextAttrs;
@@ -1121,7 +1128,7 @@ namespace C1.FenleVel.Export
 				// A width of -1 marks a missing width and is skipped. Sides that already have a
 				// border style keep it.
 				float w = (float)Convert(horz.Width, -1);
-				if (0 <= w && filled.LeftBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.LeftBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (horz.Color.A > 0)
 					{
@@ -1130,7 +1137,7 @@ namespace C1.FenleVel.Export
 						filled.LeftBorderWidth = w;
 					}
 				}
-				if (0 <= w && filled.RightBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.RightBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (horz.Color.A > 0)
 					{
@@ -1143,7 +1150,7 @@ namespace C1.FenleVel.Export
 			if (null != vert) // vertical border
 			{
 				float w = (float)Convert(vert.Width, -1);
-				if (0 <= w && filled.TopBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.TopBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (vert.Color.A > 0)
 					{
@@ -1152,7 +1159,7 @@ namespace C1.FenleVel.Export
 						filled.TopBorderWidth = w;
 					}
 				}
-				if (0 <= w && filled.BottomBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.BottomBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (vert.Color.A > 0)
 					{
@@ -1200,7 +1207,7 @@ namespace C1.FenleVel.Export
 			if (null != l) // left border
 			{
 				float w = (float)Convert(l.Width, -1);
-				if (0 <= w && filled.LeftBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.LeftBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (l.Color.A > 0)
 					{
@@ -1213,7 +1220,7 @@ namespace C1.FenleVel.Export
 			if (null != t) // top border
 			{
 				float w = (float)Convert(t.Width, -1);
-				if (0 <= w && filled.TopBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.TopBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (t.Color.A > 0)
 					{
@@ -1226,7 +1233,7 @@ namespace C1.FenleVel.Export
 			if (null != r) // right border
 			{
 				float w = (float)Convert(r.Width, -1);
-				if (0 <= w && filled.RightBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.RightBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (r.Color.A > 0)
 					{
@@ -1239,7 +1246,7 @@ namespace C1.FenleVel.Export
 			if (null != b) // bottom border
 			{
 				float w = (float)Convert(b.Width, -1);
-				if (0 <= w && filled.BottomBorderStyle == RtfBorderStyle.None)
+				if (0 <= w && filled.BottomBorderStyle == RtfBorderStyle.Undefined)
 				{
 					if (b.Color.A > 0)
 					{
@@ -1283,7 +1290,7 @@ namespace C1.FenleVel.Export
 			SetBordersToFilled(rtfTable, r.Style, rtfi);
 			try
 			{
-				LineDef borderLeftStyle = r.Style.LeftBorder(rtfi);
+				LineDef borderLeftStyle = r.Style.GetBorderLeft(rtfi);
 				Unit width;
 				if (null != borderLeftStyle)
 				{
@@ -1294,7 +1301,7 @@ namespace C1.FenleVel.Export
 						ls = (float)Convert(borderLeftStyle.Width, 0) / 2;
 				}
 
-				borderLeftStyle = r.Style.TopBorder(rtfi);
+				borderLeftStyle = r.Style.GetBorderTop(rtfi);
 				if (null != borderLeftStyle)
 				{
 					width = borderLeftStyle.Width;
@@ -1302,7 +1309,7 @@ namespace C1.FenleVel.Export
 						ts = (float)Convert(borderLeftStyle.Width, 0) / 2;
 				}
 
-				borderLeftStyle = r.Style.RightBorder(rtfi);
+				borderLeftStyle = r.Style.GetBorderRight(rtfi);
 				if (null != borderLeftStyle)
 				{
 					width = borderLeftStyle.Width;
@@ -1310,7 +1317,7 @@ namespace C1.FenleVel.Export
 						rs = (float)Convert(borderLeftStyle.Width, 0) / 2;
 				}
 
-				borderLeftStyle = r.Style.BottomBorder(rtfi);
+				borderLeftStyle = r.Style.GetBorderBottom(rtfi);
 				if (null != borderLeftStyle)
 				{
 					width = borderLeftStyle.Width;
@@ -1345,11 +1352,11 @@ namespace C1.FenleVel.Export
 							row.Height = -1f;
 							foreach (RenderTableFragment rtft in r.Fragments)
 							{
-								for (int j = 0; j < rtft.RowIndices.Length; ++j)
+								for (int j = 0; j < rtft.RowsOrdinals.Length; ++j)
 								{
-									if (ri == rtft.RowIndices[j])
+									if (ri == rtft.RowsOrdinals[j])
 									{
-										h = (float)Convert(rtft.RowHeights[j]);
+										h = (float)Convert(rtft.RowsSizes[j]);
 										break;
 									}
 								}
@@ -1380,11 +1387,11 @@ namespace C1.FenleVel.Export
 								cell.Width = -1f;
 								foreach (RenderTableFragment rtft in r.Fragments)
 								{
-									for (int j = 0; j < rtft.ColIndices.Length; ++j)
+									for (int j = 0; j < rtft.ColsOrdinals.Length; ++j)
 									{
-										if (ci == rtft.ColIndices[j])
+										if (ci == rtft.ColsOrdinals[j])
 										{
-											w = (float)Convert(rtft.ColWidths[j]);
+											w = (float)Convert(rtft.ColsSizes[j]);
 											break;
 										}
 									}
@@ -1400,7 +1407,7 @@ namespace C1.FenleVel.Export
 						if (cell.IsVisible)
 						{
 							TableCell tableCell = r.Cells[ri, ci];
-							cell.SetMerged(tableCell.SpanRows, tableCell.SpanCols);
+							cell.SetMerged(tableCell.SpanRows, tableCell.SpanCols, true);
 							r.GetCellFragment(ci, ri, tableCell.SpanCols, tableCell.SpanRows, ref rtfi, ref bounds);
 
 							// A visible cell with no width is absorbed by widening the merge of
@@ -1412,12 +1419,12 @@ namespace C1.FenleVel.Export
 								{
 									RtfCell prevCell = row.Cells[ci - 1];
 									if (prevCell.IsVisible && ci + prevCell.MergedColumns < colCount)
-										prevCell.SetMerged(prevCell.MergedRows, prevCell.MergedColumns + 1);
+										prevCell.SetMerged(prevCell.MergedRows, prevCell.MergedColumns + 1, true);
 								}
 							}
 							else
 							{
-								Style sellaRex = r.SellaRex(ri, ci);
+								Style sellaRex = r.GetSellaRex(ri, ci);
 								SetStyleToRtf(cell, sellaRex, rtfi);
 								bool written = false;
 								if (ComplexExporter.IsComplexSellaRex(sellaRex, rtfi) || IsComplexStyle(sellaRex, rtfi))
@@ -1425,7 +1432,7 @@ namespace C1.FenleVel.Export
 									SetBordersToFilled(cell, sellaRex, rtfi);
 									written = true;
 								}
-								RenderObject rendered = r.CellObject(ri, ci);
+								RenderObject rendered = r.GetCellRenderObject(ri, ci);
 								if (null != rendered && !(rendered is C1.FenleVel.RenderTable))
 								{
 									sellaRex = rendered.Style;
@@ -1448,9 +1455,9 @@ namespace C1.FenleVel.Export
 									// those near 270 flow downward, which is the opposite mapping
 									// to paragraphs.
 									if (Math.Abs(sellaRex.TextAngle - 90) < 10)
-										cell.TextFlow = RtfTextFlow.Upward;
+										cell.TextFlow = RtfTextFlow.BottomToTop;
 									if (Math.Abs(sellaRex.TextAngle - 270) < 10)
-										cell.TextFlow = RtfTextFlow.Downward;
+										cell.TextFlow = RtfTextFlow.TopToBottom;
 									// Each cell's content becomes the insertion target while its
 									// object is rendered. _content is restored in the finally
 									// block.
@@ -1660,7 +1667,7 @@ namespace C1.FenleVel.Export
 				cell = ((RtfObject)_content).CellOwner;
 
 			paragraph = RenderParagraphComplex(cell, r);
-			if (null == r.Ref)
+			if (null == r.TableCell)
 				SetStyleToFilled(paragraph, r.Style, context);
 			object calculatedValue;
 
@@ -1847,7 +1854,7 @@ namespace C1.FenleVel.Export
 			_paragraph = null;
 
 			SetStyleToFilled(rich.MainSection, style, context);
-			_rtf.Merging(rich, _content, 0);
+			_rtf.Merging(rich, _content);
 		}
 
 		void InsertRenderObject(RenderObject r)
@@ -1894,7 +1901,7 @@ namespace C1.FenleVel.Export
 				return;
 			}
 
-			if (!isHeaderFooter && null != r.Fragments && !(r.OwnerSection is HeaderFooterSectionBase))
+			if (!isHeaderFooter && null != r.Fragments && !(r.Owner is HeaderFooterSectionBase))
 			{
 				foreach (RenderFragment fragment in r.Fragments)
 					AddPageBookmark(_content, fragment.PageIndex);
@@ -2082,13 +2089,14 @@ namespace C1.FenleVel.Export
 
 				SizeF px = new SizeF(bounds.Width * destDpiX / mfHorRes, bounds.Height * destDpiY / mfVertRes);
 
+#if !TRYCORE
 				if (UseDrawingCanvas)
 				{
 					_rtf.MetafileToCanvas(metafile, bounds, bounds.Size, px, false);
 					_drawingCanvas = _rtf.CurrentCanvas;
 					_drawingCanvas.HorizontalPositionRelation = RtfCanvasRelationEnum.Page;
 					_drawingCanvas.VerticalPositionRelation = RtfCanvasRelationEnum.Page;
-					_drawingCanvas.CanvasFlow = behind ? RtfCanvasFlowEnum.Behind : RtfCanvasFlowEnum.InFront;
+					_drawingCanvas.CanvasFlow = RtfCanvasFlowEnum.Default;
 					_drawingCanvas.IsBehindDocument = behind;
 					_drawingCanvas.Left = bounds.Left;
 					_drawingCanvas.Right = bounds.Right;
@@ -2101,8 +2109,9 @@ namespace C1.FenleVel.Export
 					}
 				}
 				else
+#endif
 				{
-					RtfPicture img = new RtfPicture(XlsExporter.ToGcImage(metafile));
+					RtfPicture img = new RtfPicture(ToBitmap(XlsExporter.ToGcImage(metafile)));
 					img.Height = bounds.Height;
 					img.Width = bounds.Width;
 					_content.Add(img);
@@ -2192,7 +2201,7 @@ namespace C1.FenleVel.Export
 										column.RightSpacing = l - lastRight;
 									}
 									column = new RtfColumn();
-									column.Width = (float)Convert((Unit)ps.Bounds.Width, -1);
+									column.WidthInternal = (float)Convert((Unit)ps.Bounds.Width, -1);
 									RectangleD bound = ps.Bounds;
 									lastRight = (float)Convert((Unit)bound.Right, 0);
 									section_B.Columns.Add(column);
@@ -2223,7 +2232,7 @@ namespace C1.FenleVel.Export
 				{
 					_page_bookmark = 0;
 
-					_content = hdr.Content;
+					_content = hdr;
 					InsertRenderObject(document.PageLayout.PageHeader);
 				}
 				finally
@@ -2241,7 +2250,7 @@ namespace C1.FenleVel.Export
 				{
 					_page_bookmark = 0;
 
-					_content = ftr.Content;
+					_content = ftr;
 					InsertRenderObject(document.PageLayout.PageFooter);
 				}
 				finally
@@ -2275,7 +2284,7 @@ namespace C1.FenleVel.Export
 						{
 							RenderObject r = fr.RenderObject;
 							if (r != document.PageLayout.PageHeader && r != document.PageLayout.PageFooter
-								&& !(r.OwnerSection is HeaderSection) && !(r.OwnerSection is FooterSection))
+								&& !(r.Owner is HeaderSection) && !(r.Owner is FooterSection))
 							{
 								if (ShouldRenderAsImage(fr) || !IsSupportedRenderObject(r))
 									_renderedFragments.Add(fr);

@@ -15,12 +15,17 @@ namespace C1.FenleVel.Export
     using C1.FenleVel.Scripting;
     using ZenraFen;
     using C1.Win;
-    using C1.Win.Pdf;
     using C1.FenleVel.Export.Xls;
+    // the newer Excel book's names for the line style and alignment enums 389 builds as ...Enum
+    using XLLineStyle = C1.ZenraFen.XLLineStyleEnum;
+    using XLAlignHorz = C1.ZenraFen.XLAlignHorzEnum;
+    using XLAlignVert = C1.ZenraFen.XLAlignVertEnum;
+    using XLPattern = C1.ZenraFen.XLPatternEnum;
+    using LongOperationEventArgs = C1.FenleVel.LongOperationEventArgs;
 
     #region Exporter
     /// <summary>Represents a Microsoft Excel book file exporter.</summary>
-    public class XlsExporter : ComplexExporter
+    public partial class XlsExporter : ComplexExporter
     {
         #region Constants
 
@@ -879,7 +884,7 @@ namespace C1.FenleVel.Export
             return sb.ToString();
         }
 
-        private ZenraFen.XLLineStyle TranslateLine(LineDef source)
+        private XLLineStyle TranslateLine(LineDef source)
         {
             int width = (int)W2Twips(source.Width, -1);
             if (width == 0)
@@ -995,7 +1000,7 @@ namespace C1.FenleVel.Export
             else
                 style = new ZenraFen.XLStyle(_xlsBook);
 
-            System.Drawing.Font f = s.GetFont(sc).RealFont;
+            System.Drawing.Font f = s.Font;
             style.ForeColor = Utils.FromWpfColor(s.GetColor(sc));
             // A style passed in keeps its font unless this style's font differs. A new style
             // always gets a font.
@@ -1006,8 +1011,8 @@ namespace C1.FenleVel.Export
                 int size = Math.Max((int)(f.Size + _fontScaling), 1);
                 XLFontScript script = XLFontScript.None;
                 XLUnderlineStyle u = f.Underline ? XLUnderlineStyle.Single : XLUnderlineStyle.None;
-                style.Font = new ZenraFen.XLFont(f.Name, size, f.Bold, f.Italic,
-                    f.Strikeout, script, u, style.ForeColor, f.GdiCharSet);
+                // 389's book keeps a cell's font as a GDI+ font (its colour is the style's ForeColor)
+                style.Font = new System.Drawing.Font(f.FontFamily, size, f.Style, GraphicsUnit.Point, f.GdiCharSet);
             }
             System.Drawing.Color bgColor = s.GetBackColor(sc);
             if (!Utils.IsColorEmpty(bgColor))
@@ -1029,7 +1034,7 @@ namespace C1.FenleVel.Export
                 }
             }
 
-            switch (s.GetAlignHorz(sc))
+            switch (s.GetTextAlignHorz(sc))
             {
                 case AlignHorzEnum.Left: style.AlignHorz = XLAlignHorz.Left; break;
                 case AlignHorzEnum.Center: style.AlignHorz = XLAlignHorz.Center; break;
@@ -1038,7 +1043,7 @@ namespace C1.FenleVel.Export
                 default: style.AlignHorz = XLAlignHorz.Left; break;
             }
 
-            switch (s.GetAlignVert(sc))
+            switch (s.GetTextAlignVert(sc))
             {
                 case AlignVertEnum.Top: style.AlignVert = XLAlignVert.Top; break;
                 case AlignVertEnum.Center: style.AlignVert = XLAlignVert.Center; break;
@@ -1049,7 +1054,7 @@ namespace C1.FenleVel.Export
 
             style.WordWrap = s.GetWordWrap(sc);
 
-            style.Rotation = GetRotation(s.GetRotation(sc));
+            style.Rotation = GetRotation(s.GetTextAngle(sc));
 
             if (border)
                 SetBordersStyle(style, s, sc);
@@ -1253,7 +1258,7 @@ namespace C1.FenleVel.Export
                             System.Drawing.Image img = ((ParagraphImage)po).Image;
                             cell.Value = img;
 
-                            System.Drawing.Font font = TorveRexDocument.FromFont(_outStyle.Font);
+                            System.Drawing.Font font = _outStyle.Font;
                             System.Drawing.SizeF spaceSize = CellGrid.MeasureString(" ", font);
 
                             System.Drawing.SizeF textSize = new System.Drawing.SizeF();
@@ -1362,11 +1367,10 @@ namespace C1.FenleVel.Export
                     _outStyle.ForeColor = Utils.FromWpfColor(((C1HyperlinkTextAttrs)attrs).ForeColor);
                     // Underline is applied again only when the font already has one. Because
                     // XLFont is immutable, a new font is built.
-                    if (((C1HyperlinkTextAttrs)attrs).Underline && _outStyle.Font.Underline != XLUnderlineStyle.None)
+                    if (((C1HyperlinkTextAttrs)attrs).Underline && _outStyle.Font.Underline)
                     {
-                        ZenraFen.XLFont old = _outStyle.Font;
-                        XLUnderlineStyle u = XLUnderlineStyle.Single;
-                        _outStyle.Font = new ZenraFen.XLFont(old.FontName, old.FontSize, old.Bold, old.Italic, old.Strikeout, old.Script, u, old.Color, old.CharSet);
+                        System.Drawing.Font old = _outStyle.Font;
+                        _outStyle.Font = new System.Drawing.Font(old, old.Style | FontStyle.Underline);
                     }
                 }
             }
@@ -1488,7 +1492,7 @@ namespace C1.FenleVel.Export
                         System.Drawing.Image img = ((RenderImage)(ro)).Image;
                         if (img != null)
                         {
-                            System.Drawing.SizeF size = TorveRexDocument.GetImageSizeInPoints(img);
+                            System.Drawing.SizeF size = GraphicsUtils.GetImageSize(img, UnitTypeEnum.Point, 0f, 0f);
                             System.Drawing.Size imgSize = new System.Drawing.Size((int)Math.Round(size.Width * 20), (int)Math.Round(size.Height * 20));
 
                             // draw image smaller the cell - reset width and height to the image size
@@ -1646,7 +1650,7 @@ namespace C1.FenleVel.Export
         {
             if (leftLine != null && leftLine.Width != Unit.Empty)
             {
-                ZenraFen.XLLineStyle line = TranslateLine(leftLine);
+                XLLineStyle line = TranslateLine(leftLine);
                 // Each table grid line is applied to both opposite sides, but only where a side
                 // has no border yet or has a transparent colour. The left line also sets the right
                 // side, and the top line sets the bottom.
@@ -1666,7 +1670,7 @@ namespace C1.FenleVel.Export
 
             if (topLine != null && topLine.Width != Unit.Empty)
             {
-                ZenraFen.XLLineStyle line = TranslateLine(topLine);
+                XLLineStyle line = TranslateLine(topLine);
                 if (style.BorderTop == XLLineStyle.None
                     || Utils.IsColorTransparent(style.BorderColorTop))
                 {
@@ -1887,8 +1891,8 @@ namespace C1.FenleVel.Export
                     {
                         // On a sheet per page, only the rows and columns shown on the current page
                         // are exported.
-                        rows = rf._rowIndexes;
-                        cols = rf._colIndexes;
+                        rows = rf.RowsOrdinals;
+                        cols = rf.ColsOrdinals;
                         break;
                     }
                 }
@@ -1965,10 +1969,10 @@ namespace C1.FenleVel.Export
 
                     if (doScaling)
                     {
-                        tbl.AdjustFragment(col, row, cell.SpanCols, cell.SpanRows, ref tblFr, ref tblFrBounds);
+                        tbl.GetCellFragment(col, row, cell.SpanCols, cell.SpanRows, ref tblFr, ref tblFrBounds);
                     }
 
-                    Style cs = tbl.GetStyleForCell(row, col);
+                    Style cs = tbl.GetSellaRex(row, col);
 
                     _outStyle = GetStyle(cs, tblFr, _outStyle, false);
 
@@ -1982,7 +1986,7 @@ namespace C1.FenleVel.Export
                         bgDone = true;
                     }
 
-                    RenderObject ro = tbl.GetTableCell(row, col);
+                    RenderObject ro = tbl.GetCellRenderObject(row, col);
                     if (ro != null && !(ro is RenderTable))
                         cs = ro.Style;
 
@@ -2009,7 +2013,7 @@ namespace C1.FenleVel.Export
                     {
                         if (doScaling)
                         {
-                            tbl.AdjustFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
+                            tbl.GetCellFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
                         }
                         SetRangeBgColor(countCache, i, j, vg.Style, tblFr);
                     }
@@ -2024,7 +2028,7 @@ namespace C1.FenleVel.Export
                     {
                         if (doScaling)
                         {
-                            tbl.AdjustFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
+                            tbl.GetCellFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
                         }
                         SetRangeBgColor(countCache, i, j, vg.Style, tblFr);
                     }
@@ -2041,7 +2045,7 @@ namespace C1.FenleVel.Export
                         {
                             if (doScaling)
                             {
-                                tbl.AdjustFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
+                                tbl.GetCellFragment(j, i, 1, 1, ref tblFr, ref tblFrBounds);
                             }
                             SetRangeBgColor(countCache, i, j, g.Style, tblFr);
                         }
@@ -2114,7 +2118,7 @@ namespace C1.FenleVel.Export
 
         private void BuildBodyAsWord(RenderObject rb)
         {
-            if (rb == null || rb.Visibility != Visibility.Visible)
+            if (rb == null || rb.Visibility != VisibilityEnum.Visible)
             {
                 return;
             }
@@ -2170,7 +2174,7 @@ namespace C1.FenleVel.Export
                 int tocPageNo = 1 + tocPageIndex;
                 // For printed pages the page number comes from the document, so page bookmarks
                 // match the preview numbering.
-                if (_printDocument != null && tocPageIndex < numPagesPrinted)
+                if (_printDocument != null && tocPageIndex < _printDocument.Pages.Count)
                     tocPageNo = _printDocument.Pages[tocPageIndex].PageNo;
 
                 String key = GetNewPageBookmark(tocPageNo, _pageCount);
@@ -2204,47 +2208,47 @@ namespace C1.FenleVel.Export
                 ElbeLio.Objects.RtfCell c = (ElbeLio.Objects.RtfCell)bo;
                 switch (c.Alignment)
                 {
-                    case (C1.Util.ContentAlignment.TopLeft):
+                    case (System.Drawing.ContentAlignment.TopLeft):
                         style.AlignHorz = XLAlignHorz.Left;
                         style.AlignVert = XLAlignVert.Top;
                         break;
 
-                    case (C1.Util.ContentAlignment.TopCenter):
+                    case (System.Drawing.ContentAlignment.TopCenter):
                         style.AlignHorz = XLAlignHorz.Center;
                         style.AlignVert = XLAlignVert.Top;
                         break;
 
-                    case (C1.Util.ContentAlignment.TopRight):
+                    case (System.Drawing.ContentAlignment.TopRight):
                         style.AlignHorz = XLAlignHorz.Right;
                         style.AlignVert = XLAlignVert.Top;
                         break;
 
-                    case (C1.Util.ContentAlignment.MiddleLeft):
+                    case (System.Drawing.ContentAlignment.MiddleLeft):
                         style.AlignHorz = XLAlignHorz.Left;
                         style.AlignVert = XLAlignVert.Center;
                         break;
 
-                    case (C1.Util.ContentAlignment.MiddleCenter):
+                    case (System.Drawing.ContentAlignment.MiddleCenter):
                         style.AlignHorz = XLAlignHorz.Center;
                         style.AlignVert = XLAlignVert.Center;
                         break;
 
-                    case (C1.Util.ContentAlignment.MiddleRight):
+                    case (System.Drawing.ContentAlignment.MiddleRight):
                         style.AlignHorz = XLAlignHorz.Right;
                         style.AlignVert = XLAlignVert.Center;
                         break;
 
-                    case (C1.Util.ContentAlignment.BottomLeft):
+                    case (System.Drawing.ContentAlignment.BottomLeft):
                         style.AlignHorz = XLAlignHorz.Left;
                         style.AlignVert = XLAlignVert.Bottom;
                         break;
 
-                    case (C1.Util.ContentAlignment.BottomCenter):
+                    case (System.Drawing.ContentAlignment.BottomCenter):
                         style.AlignHorz = XLAlignHorz.Center;
                         style.AlignVert = XLAlignVert.Bottom;
                         break;
 
-                    case (C1.Util.ContentAlignment.BottomRight):
+                    case (System.Drawing.ContentAlignment.BottomRight):
                         style.AlignHorz = XLAlignHorz.Right;
                         style.AlignVert = XLAlignVert.Bottom;
                         break;
@@ -2257,13 +2261,13 @@ namespace C1.FenleVel.Export
 
                 switch (c.TextFlow)
                 {
-                    case ElbeLio.RtfTextFlow.RotatedTextFlow:
+                    case ElbeLio.RtfTextFlow.TopToBottom:
                         style.Rotation = GetRotation(90);
                         break;
-                    case ElbeLio.RtfTextFlow.RotatedFarEastTextFlow:
+                    case ElbeLio.RtfTextFlow.BottomToTop:
                         style.Rotation = GetRotation(270);
                         break;
-                    case ElbeLio.RtfTextFlow.HorizontalTextFlow:
+                    case ElbeLio.RtfTextFlow.LeftToRight:
                     default:
                         style.Rotation = 0;
                         break;
@@ -2287,12 +2291,11 @@ namespace C1.FenleVel.Export
 
             if (!changed || (str.Font != null && !str.Font.Equals(style.Font)))
             {
-                C1.Util.Font f = str.Font;
+                System.Drawing.Font f = str.Font;
                 int size = Math.Max((int)(str.Font.Size + _fontScaling), 1);
                 XLFontScript script = XLFontScript.None;
                 XLUnderlineStyle u = f.Underline ? XLUnderlineStyle.Single : XLUnderlineStyle.None;
-                style.Font = new ZenraFen.XLFont(f.Name, size, f.Bold, f.Italic,
-                    f.Strikeout, script, u, style.ForeColor, f.GdiCharSet);
+                style.Font = new System.Drawing.Font(f.FontFamily, size, f.Style, GraphicsUnit.Point, f.GdiCharSet);
             }
 
             if (!Utils.IsColorBlack(str.ForeColor))
@@ -2329,42 +2332,42 @@ namespace C1.FenleVel.Export
             return style;
         }
 
-        private ZenraFen.XLLineStyle TranslateLine(ElbeLio.RtfBorderStyle src, float borderWidth)
+        private XLLineStyle TranslateLine(ElbeLio.RtfBorderStyle src, float borderWidth)
         {
             // The border width is in points: width * 20 gives twips. The twip limits then pick
             // Thin up to 20, Medium between 20 and 40, and Thick from 40.
             int width = (int)(borderWidth * 20);
             switch (src)
             {
-                case ElbeLio.RtfBorderStyle.None:
-                    return ZenraFen.XLLineStyle.None;
+                case ElbeLio.RtfBorderStyle.Undefined:
+                    return XLLineStyle.None;
                 case ElbeLio.RtfBorderStyle.Double:
-                    return ZenraFen.XLLineStyle.Double;
+                    return XLLineStyle.Double;
                 case ElbeLio.RtfBorderStyle.Dashed:
                     if (width <= TwipPerPixel)
-                        return ZenraFen.XLLineStyle.Dashed;
+                        return XLLineStyle.Dashed;
                     else
-                        return ZenraFen.XLLineStyle.MediumDashed;
-                case ElbeLio.RtfBorderStyle.DashDot:
+                        return XLLineStyle.MediumDashed;
+                case ElbeLio.RtfBorderStyle.DotDash:
                     if (width <= TwipPerPixel)
-                        return ZenraFen.XLLineStyle.ThinDashDotted;
+                        return XLLineStyle.ThinDashDotted;
                     else
-                        return ZenraFen.XLLineStyle.MediumDashDotted;
-                case ElbeLio.RtfBorderStyle.DashDotDot:
+                        return XLLineStyle.MediumDashDotted;
+                case ElbeLio.RtfBorderStyle.DotDotDash:
                     if (width <= TwipPerPixel)
-                        return ZenraFen.XLLineStyle.ThinDashDotDotted;
+                        return XLLineStyle.ThinDashDotDotted;
                     else
-                        return ZenraFen.XLLineStyle.MediumDashDotDotted;
-                case ElbeLio.RtfBorderStyle.Dot:
-                    return ZenraFen.XLLineStyle.Dotted;
-                case ElbeLio.RtfBorderStyle.Groove:
-                    return ZenraFen.XLLineStyle.Hair;
+                        return XLLineStyle.MediumDashDotDotted;
+                case ElbeLio.RtfBorderStyle.Dotted:
+                    return XLLineStyle.Dotted;
+                case ElbeLio.RtfBorderStyle.Engrave:
+                    return XLLineStyle.Hair;
                 default:
                     if (width <= TwipPerPixel)
-                        return ZenraFen.XLLineStyle.Thin;
+                        return XLLineStyle.Thin;
                     else if (width >= TwipPerPixel * 2)
-                        return ZenraFen.XLLineStyle.Thick;
-                    return ZenraFen.XLLineStyle.Medium;
+                        return XLLineStyle.Thick;
+                    return XLLineStyle.Medium;
             }
         }
 
@@ -2415,7 +2418,7 @@ namespace C1.FenleVel.Export
                 spacingBottom = (int)(rtfCell.Row.BottomCellSpacing * 20);
             }
 
-            C1.Util.Font f = null;
+            System.Drawing.Font f = null;
             StringBuilder str = new StringBuilder();
             foreach (ElbeLio.Objects.RtfObject o in rtfCell.Content)
             {
@@ -2433,7 +2436,7 @@ namespace C1.FenleVel.Export
                         str.Append(s.Text);
                     }
                     if (f == null)
-                        f = (C1.Util.Font)p.Font;
+                        f = (System.Drawing.Font)p.Font;
                 }
                 else
                 {
@@ -2455,7 +2458,7 @@ namespace C1.FenleVel.Export
             cell.Value = str.ToString();
             // The cell font comes from the first text run. The conversion to XLFont drops the font
             // set by the style lookup above.
-            cell.Style.Font = (XLFont)f;
+            cell.Style.Font = f;
             cell.Sheet = _xlsSheet;
             cell.IsPrimary = true;
             cell.Row = rtfCell.Row.Index;
@@ -2465,7 +2468,7 @@ namespace C1.FenleVel.Export
 
             int width = 0;
             int height = 0;
-            height += (int)(rtfCell.Height * 20);
+            height += (int)(Math.Abs(rtfCell.Row.Height) * 20);
             width += (int)(rtfCell.Width * 20);
 
             int defWidth = _xlsSheet.DefaultColumnWidth * rtfCell.MergedColumns;
@@ -2475,7 +2478,7 @@ namespace C1.FenleVel.Export
             // capped at the page width, and the height is never below the default row height.
             if (str.Length > 0 && f != null && rtfCell.Document != null)
             {
-                System.Drawing.SizeF size = rtfCell.Document.MeasureString(
+                System.Drawing.SizeF size = ElbeLio.ElbeLioDocument.MeasureString(
                     str.ToString(), f, rtfCell.Width > 0 ? rtfCell.Width : -1);
                 if (rtfCell.Width > 0)
                 {
@@ -2505,7 +2508,7 @@ namespace C1.FenleVel.Export
         {
             _outStyle = GetStyle(p, _outStyle);
 
-            C1.Util.Font f = null;
+            System.Drawing.Font f = null;
             StringBuilder str = new StringBuilder();
             foreach (ElbeLio.Objects.RtfObject o in p.Content)
             {
@@ -2520,40 +2523,40 @@ namespace C1.FenleVel.Export
                 }
             }
             if (f == null)
-                f = (C1.Util.Font)p.Font;
+                f = (System.Drawing.Font)p.Font;
 
             ElbeLio.ElbeLioDocument doc = p.Document;
             float w = doc.PageSize.Width;
             w -= p.LeftIndent;
             w -= p.RightIndent;
-            C1.Util.StringFormat format = new C1.Util.StringFormat();
+            System.Drawing.StringFormat format = new System.Drawing.StringFormat();
             if (!p.WordWrap)
-                format.FormatFlags |= C1.Util.StringFormatFlags.NoWrap;
+                format.FormatFlags |= System.Drawing.StringFormatFlags.NoWrap;
             switch (p.Alignment)
             {
                 case ElbeLio.RtfHorizontalAlignment.Right:
-                    format.Alignment = C1.Util.HorizontalAlignment.Right;
+                    format.Alignment = System.Drawing.StringAlignment.Far;
                     break;
                 case ElbeLio.RtfHorizontalAlignment.Center:
-                    format.Alignment = C1.Util.HorizontalAlignment.Center;
+                    format.Alignment = System.Drawing.StringAlignment.Center;
                     break;
                 default:
-                    format.Alignment = C1.Util.HorizontalAlignment.Left;
+                    format.Alignment = System.Drawing.StringAlignment.Near;
                     break;
             }
 
             _cacheCell = new CellEntry(_outStyle);
             CellEntry cell = _cacheCell;
             cell.Value = str.ToString();
-            cell.Style.Font = (XLFont)f;
+            cell.Style.Font = f;
             cell.Sheet = _xlsSheet;
 
-            System.Drawing.SizeF size = doc.MeasureString((string)cell.Value, f);
+            System.Drawing.SizeF size = ElbeLio.ElbeLioDocument.MeasureString((string)cell.Value, f);
             // Text is measured again with wrapping only when it is not left-aligned, or when it
             // would not fit the available width.
-            if (format.Alignment != C1.Util.HorizontalAlignment.Left || size.Width >= w - VisibilityCorrection)
+            if (format.Alignment != System.Drawing.StringAlignment.Near || size.Width >= w - VisibilityCorrection)
             {
-                size = doc.MeasureString((string)cell.Value, f, w, format);
+                size = ElbeLio.ElbeLioDocument.MeasureString((string)cell.Value, f, w, format);
             }
 
             cell.Left = _rowIndex + _leftTable;
@@ -2680,7 +2683,7 @@ namespace C1.FenleVel.Export
             // Rich-text content starts at the page's left margin rather than the current table
             // offset.
             _leftTable = _leftPage;
-            C1.Win.Word.ElbeLioDocument doc = new C1.Win.Word.ElbeLioDocument();
+            ElbeLio.ElbeLioDocument doc = new ElbeLio.ElbeLioDocument();
             doc.ParseRtfText(str);
 
             int oldRow = _rowIndex;
@@ -3217,9 +3220,9 @@ namespace C1.FenleVel.Export
                 else if (lowerFormat.IndexOf("currency") > -1)
                     format = BuildCurrencyFormat(System.Globalization.NumberFormatInfo.CurrentInfo);
                 else if (lowerFormat.IndexOf("long date") > -1)
-                    format = ZenraFen.XLStyle.FormatDotNetToXL(System.Globalization.DateTimeFormatInfo.CurrentInfo.LongDatePattern, typeof(DateTime));
+                    format = ZenraFen.XLStyle.FormatDotNetToXL(System.Globalization.DateTimeFormatInfo.CurrentInfo.LongDatePattern);
                 else if (lowerFormat.IndexOf("date") > -1)
-                    format = ZenraFen.XLStyle.FormatDotNetToXL(System.Globalization.DateTimeFormatInfo.CurrentInfo.ShortDatePattern, typeof(DateTime));
+                    format = ZenraFen.XLStyle.FormatDotNetToXL(System.Globalization.DateTimeFormatInfo.CurrentInfo.ShortDatePattern);
                 else if (lowerFormat.IndexOf("#") == -1 && lowerFormat.IndexOf("0") == -1 &&
                     lowerFormat.IndexOf("mm") == -1)
                 {
@@ -3289,7 +3292,7 @@ namespace C1.FenleVel.Export
 
         private void GetTableRowColFromRenderObject(RenderObject ro, bool addEmpty = false)
         {
-            if (ro == null || ro.Visibility != Visibility.Visible)
+            if (ro == null || ro.Visibility != VisibilityEnum.Visible)
             {
                 return;
             }
@@ -3303,8 +3306,8 @@ namespace C1.FenleVel.Export
             }
             bool breakBefore, breakAfter;
             TableCell cell = GetParentCell(ro);
-            breakBefore = cell == null && ro.BreakBefore != BreakVariant.None;
-            breakAfter = cell == null && ro.BreakAfter != BreakVariant.None;
+            breakBefore = cell == null && ro.BreakBefore != BreakEnum.None;
+            breakAfter = cell == null && ro.BreakAfter != BreakEnum.None;
 
             if (ro is RenderArea)
             {
@@ -3352,7 +3355,7 @@ namespace C1.FenleVel.Export
                     TableRow row = tbl.Rows[r];
                     for (int c = 0; c < tbl.Cols.Count; c++)
                     {
-                        RenderObject cell2 = tbl.GetTableCell(r, c);
+                        RenderObject cell2 = tbl.GetCellRenderObject(r, c);
                         if (cell2 != null && !(cell2 is RenderTable))
                             GetTableRowColFromRenderObject(cell2, true);
                         else if (cell2 == null)
@@ -3450,24 +3453,24 @@ namespace C1.FenleVel.Export
                     {
                         case ImageAlignHorzEnum.Center:
                             if (footer)
-                                _xlsSheet.PrintSettings.FooterPictureCenter = ((RenderImage)ro).Image;
+                                _xlsSheet.PrintSettings.FooterPictureCenter = new ZenraFen.XLPictureShape(((RenderImage)ro).Image);
                             else
-                                _xlsSheet.PrintSettings.HeaderPictureCenter = ((RenderImage)ro).Image;
+                                _xlsSheet.PrintSettings.HeaderPictureCenter = new ZenraFen.XLPictureShape(((RenderImage)ro).Image);
                             return;
 
                         case ImageAlignHorzEnum.Right:
                             if (footer)
-                                _xlsSheet.PrintSettings.FooterPictureRight = ((RenderImage)ro).Image;
+                                _xlsSheet.PrintSettings.FooterPictureRight = new ZenraFen.XLPictureShape(((RenderImage)ro).Image);
                             else
-                                _xlsSheet.PrintSettings.HeaderPictureRight = ((RenderImage)ro).Image;
+                                _xlsSheet.PrintSettings.HeaderPictureRight = new ZenraFen.XLPictureShape(((RenderImage)ro).Image);
                             return;
                     }
                 }
 
                 if (footer)
-                    _xlsSheet.PrintSettings.FooterPictureLeft = ((RenderImage)ro).Image;
+                    _xlsSheet.PrintSettings.FooterPictureLeft = new ZenraFen.XLPictureShape(((RenderImage)ro).Image);
                 else
-                    _xlsSheet.PrintSettings.HeaderPictureLeft = ((RenderImage)ro).Image;
+                    _xlsSheet.PrintSettings.HeaderPictureLeft = new ZenraFen.XLPictureShape(((RenderImage)ro).Image);
             }
         }
 
@@ -3544,7 +3547,7 @@ namespace C1.FenleVel.Export
                 DrawFragment(g2, fr, new RectangleD(0, 0, iw, ih));
             }
 
-            _xlsSheet.PrintSettings.HeaderPictureCenter = bmp;
+            _xlsSheet.PrintSettings.HeaderPictureCenter = new ZenraFen.XLPictureShape(bmp);
         }
 
         private void CorrectColWidths(List<int> widthArray, int width, int dim)
@@ -3967,7 +3970,7 @@ namespace C1.FenleVel.Export
                                         }
                                     }
 
-                                    ZenraFen.XLPictureShape p = new ZenraFen.XLPictureShape(ToGcImage(img), newHorCorrection, newVertCorrection, toWidth, toHeight);
+                                    ZenraFen.XLPictureShape p = new ZenraFen.XLPictureShape(ToGcImage(img), new Rectangle(newHorCorrection, newVertCorrection, toWidth, toHeight));
                                     p.Column = c.Column;
                                     p.Row = c.Row;
                                     p.Hyperlink = c.Hyperlink;
@@ -4126,37 +4129,25 @@ namespace C1.FenleVel.Export
             }
         }
 
-        internal static GrapeCity.Documents.Drawing.Image ToGcImage(object img)
+        // 389's book takes its pictures as GDI+ images (the newer book's were GrapeCity images made through
+        // SvgRendering): an image as it is, else one read from bytes, a stream or a file.
+        internal static Image ToGcImage(object img)
         {
-            var xlImg = img as GrapeCity.Documents.Drawing.Image;
-            if (xlImg != null)
-                return xlImg;
-
             var baseImg = img as Image;
             if (baseImg != null)
-            {
-                using (var ms = new MemoryStream())
-                {
-                    baseImg.Save(ms, ImageFormat.Png);
-                    return C1.Util.SvgRendering.ToImage(ms.ToArray());
-                }
-            }
-
-            var ximg = img as GrapeCity.Documents.Drawing.IImage;
-            if (ximg != null)
-                return C1.Util.SvgRendering.ToImage(ximg);
+                return baseImg;
 
             var buff = img as byte[];
             if (buff != null && buff.Length > 0)
-                return C1.Util.SvgRendering.ToImage(buff);
+                return Image.FromStream(new MemoryStream(buff));
 
             var stream = img as Stream;
             if (stream != null)
-                return C1.Util.SvgRendering.ToImage(stream);
+                return Image.FromStream(stream);
 
             var url = img as string;
             if (url != null)
-                return C1.Util.SvgRendering.ToImage(url);
+                return Utils.LoadImage(url, null);
 
             return null;
         }
@@ -4220,7 +4211,7 @@ namespace C1.FenleVel.Export
 
         private void SetBookPageParams(ZenraFen.XLSheet xlsSheet, C1.FenleVel.C1PageSettings ps)
         {
-            xlsSheet.PrintSettings.PaperKind = (short)ps.PaperKind;
+            xlsSheet.PrintSettings.PaperKind = (System.Drawing.Printing.PaperKind)ps.PaperKind;
             xlsSheet.PrintSettings.Landscape = ps.Landscape;
             _page_width_tw = (int)Math.Round(1.0 * W2Twips(ps.Width, 0));
             _page_height_tw = (int)Math.Round(1.0 * W2Twips(ps.Height, 0));
@@ -4269,7 +4260,7 @@ namespace C1.FenleVel.Export
                 if (!_pagePerSheet &&
                     printDocument.Pages.Count > 1 &&
                     printDocument.Reflowable &&
-                    printDocument.DocumentOrigin != DocumentOriginEnum.TalleRen)
+                    printDocument.Origin != DocumentOriginEnum.TalleRen)
                 {
                     tmpDoc = printDocument;
                     printDocument = Utils.ClonePrintDocument(printDocument);
@@ -4385,8 +4376,8 @@ namespace C1.FenleVel.Export
                                 RenderObject o = fr.RenderObject;
                                 if (o != printDocument.PageLayout.PageHeader
                                     && o != printDocument.PageLayout.PageFooter
-                                    && !(o._layer is HeaderSection)
-                                    && !(o._layer is FooterSection))
+                                    && !(o.Owner is HeaderSection)
+                                    && !(o.Owner is FooterSection))
                                 {
                                     RectangleD frBounds = fr.Bounds;
 
@@ -4442,9 +4433,9 @@ namespace C1.FenleVel.Export
                         }
 
                         if (o == printDocument.PageLayout.PageHeader
-                            || o._layer is HeaderSection
+                            || o.Owner is HeaderSection
                             || o == printDocument.PageLayout.PageFooter
-                            || o._layer is FooterSection)
+                            || o.Owner is FooterSection)
                             continue;
 
                         // Fitted objects, and objects that cannot be laid out as cells, are

@@ -1,0 +1,306 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Text;
+using System.Xml;
+using C1.FendaRio.Rdl2008;
+using C1.FenleVel;
+using C1.TalleRen;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // the report side of C1.TalleRen.4 (155_C1 with 015/017/018/019/519's files): the TalleRen component's definition,
+    // data, groups, scripts, pages and export; the RDL 2008 report; a custom field (020) in a report
+    [Collection("C1PrintDocument")]
+    public class TalleRenReportTests
+    {
+        internal const string Definition = @"<Reports><Report>
+  <Name>Products</Name>
+  <Layout><Width>9000</Width><Orientation>1</Orientation></Layout>
+  <Groups><Group><Name>ByCategory</Name><GroupBy>Category</GroupBy><Sort>1</Sort></Group></Groups>
+  <Sections>
+    <Section><Name>Detail</Name><Type>0</Type><Height>300</Height></Section>
+    <Section><Name>Header</Name><Type>1</Type><Height>500</Height></Section>
+    <Section><Name>Footer</Name><Type>2</Type><Height>300</Height></Section>
+    <Section><Name>PageHeader</Name><Type>3</Type><Height>0</Height><Visible>0</Visible></Section>
+    <Section><Name>PageFooter</Name><Type>4</Type><Height>300</Height></Section>
+    <Section><Name>CategoryHeader</Name><Type>5</Type><Height>400</Height></Section>
+    <Section><Name>CategoryFooter</Name><Type>6</Type><Height>300</Height></Section>
+  </Sections>
+  <Fields>
+    <Field><Name>fTitle</Name><Section>1</Section><Text>Product list</Text><Left>0</Left><Top>0</Top><Width>6000</Width><Height>400</Height></Field>
+    <Field><Name>fCategory</Name><Section>5</Section><Text>Category</Text><Calculated>-1</Calculated><Left>0</Left><Top>0</Top><Width>4000</Width><Height>300</Height></Field>
+    <Field><Name>fProduct</Name><Section>0</Section><Text>Product</Text><Calculated>-1</Calculated><Left>200</Left><Top>0</Top><Width>3000</Width><Height>300</Height></Field>
+    <Field><Name>fAmount</Name><Section>0</Section><Text>Price * Qty</Text><Calculated>-1</Calculated><Format>0.00</Format><Left>3500</Left><Top>0</Top><Width>2000</Width><Height>300</Height></Field>
+    <Field><Name>fSum</Name><Section>6</Section><Text>Sum(Price * Qty)</Text><Calculated>-1</Calculated><Left>3500</Left><Top>0</Top><Width>2000</Width><Height>300</Height></Field>
+    <Field><Name>fPage</Name><Section>4</Section><Text>""Page "" &amp; Page &amp; "" of "" &amp; Pages</Text><Calculated>-1</Calculated><Left>0</Left><Top>0</Top><Width>4000</Width><Height>300</Height></Field>
+  </Fields>
+</Report></Reports>";
+
+        // the component as its constructor makes it once the licence check has passed
+        internal static TalleRen NewReport()
+        {
+            C1PrintDocument.UsePrinterForDefaultPageSettings = false;
+            var r = (TalleRen)FormatterServices.GetUninitializedObject(typeof(TalleRen));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(TalleRen).GetConstructor(Type.EmptyTypes).Invoke(r, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(TalleRen).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(r, null);
+            return r;
+        }
+
+        internal static XmlDocument Doc(string xml)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(xml);
+            return doc;
+        }
+
+        internal static DataTable Products()
+        {
+            var t = new DataTable("Products");
+            t.Columns.Add("Category", typeof(string));
+            t.Columns.Add("Product", typeof(string));
+            t.Columns.Add("Price", typeof(double));
+            t.Columns.Add("Qty", typeof(int));
+            t.Rows.Add("Drinks", "Chai", 18.0, 2);
+            t.Rows.Add("Sauces", "Aniseed Syrup", 10.0, 3);
+            t.Rows.Add("Drinks", "Chang", 19.0, 1);
+            t.Rows.Add("Sauces", "Cajun Seasoning", 22.0, 1);
+            return t;
+        }
+
+        internal static string Export(TalleRen r, FileFormatEnum format)
+        {
+            var ms = new MemoryStream();
+            r.RenderToStream(ms, format);
+            return Encoding.UTF8.GetString(ms.ToArray());
+        }
+
+        [Fact]
+        public void ADefinitionLoadsBindsGroupsEvaluatesRendersAndExports()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "products");
+            Assert.Equal("Products", r.ReportName);
+            Assert.Equal(6, r.Fields.Count);
+            r.DataSource.Recordset = Products();
+            r.Render();
+            Assert.Equal(1, r.GetPageCount());
+            Assert.Equal(1, r.BeldaTor.Pages.Count);
+
+            // the classic text filter (the other one measures through gdi32, which Mono lacks): groups sorted, each
+            // record's amount, each group's sum, the page count
+            r.CompatibilityOptions.UseTextFilterClassic = true;
+            string[] lines = Export(r, FileFormatEnum.Text).Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            var text = Array.ConvertAll(lines, l => System.Text.RegularExpressions.Regex.Replace(l.Trim(), " +", " "));
+            int drinks = Array.IndexOf(text, "Drinks"), sauces = Array.IndexOf(text, "Sauces");
+            Assert.True(drinks >= 0 && sauces > drinks);
+            Assert.Equal(new[] { "Chai 36.00", "Chang 19.00", "55" }, new[] { text[drinks + 1], text[drinks + 2], text[drinks + 3] });
+            Assert.Equal(new[] { "Aniseed Syrup 30.00", "Cajun Seasoning 22.00", "52" }, new[] { text[sauces + 1], text[sauces + 2], text[sauces + 3] });
+            Assert.Contains("Page 1 of 1", text);
+
+            Assert.Contains("Cajun Seasoning", Export(r, FileFormatEnum.HTML));
+            Assert.StartsWith("{\\rtf1", Export(r, FileFormatEnum.RTF).TrimStart('\uFEFF'));
+        }
+
+        [Fact]
+        public void AReportReadsSqliteThroughItsConnectionStringAndSql()
+        {
+            // the report's data source opens ODBC connection strings (the SQLite ODBC driver of Debian's libsqliteodbc)
+            string db = Path.Combine(Path.GetTempPath(), "s155_report_" + Guid.NewGuid().ToString("N") + ".db");
+            string conn = "Driver=SQLite3;Database=" + db;
+            using (var c = new System.Data.Odbc.OdbcConnection(conn))
+            {
+                c.Open();
+                var cmd = c.CreateCommand();
+                cmd.CommandText = "CREATE TABLE Products(Category TEXT, Product TEXT, Price REAL, Qty INTEGER);" +
+                    "INSERT INTO Products VALUES('Drinks','Chai',18,2),('Sauces','Aniseed Syrup',10,3),('Drinks','Chang',19,1),('Sauces','Cajun Seasoning',22,1);";
+                cmd.ExecuteNonQuery();
+            }
+            try
+            {
+                var r = NewReport();
+                r.Load(Doc(Definition), "Products");
+                r.DataSource.DataProvider = DataProvider.ODBC;
+                r.DataSource.ConnectionString = conn;
+                r.DataSource.RecordSource = "SELECT * FROM Products WHERE Price > 15";
+                r.Render();
+                Assert.NotNull(FindText(r.BeldaTor.Body.Children, "Cajun Seasoning"));
+                Assert.NotNull(FindText(r.BeldaTor.Body.Children, "55"));
+                Assert.Null(FindText(r.BeldaTor.Body.Children, "Aniseed Syrup"));
+            }
+            finally
+            {
+                File.Delete(db);
+            }
+        }
+
+        private static RenderText FindText(RenderObjectCollection objects, string text)
+        {
+            foreach (RenderObject o in objects)
+            {
+                var found = o is RenderText t && t.Text == text ? t : FindText(o.Children, text);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void ACustomFieldIsDrawnInAReport()
+        {
+            // the custom fields' library (020) loaded as a program using it has it (the report finds the field's
+            // assembly by its lower-cased name, which a case-sensitive file system does not match)
+            Assembly fields = Assembly.Load("C1.TalleRen.CustomFields");
+            string def = Definition.Replace("<Field><Name>fPage</Name>",
+                "<Field><Name>fVert</Name><Section>1</Section><Text>Vertical</Text><Left>7000</Left><Top>0</Top><Width>400</Width><Height>1500</Height>" +
+                "<CustomField asm=\"C1.TalleRen.CustomFields\" class=\"C1.TalleRen.CustomFields.VerticalText\" /></Field><Field><Name>fPage</Name>");
+            var r = NewReport();
+            r.Load(Doc(def), "Products");
+            C1.TalleRen.Field f = r.Fields["fVert"];
+            Assert.Same(fields.GetType("C1.TalleRen.CustomFields.VerticalText"), f.GetType());
+            Assert.Equal(TextDirectionEnum.Down, f.TextDirection);
+
+            r.DataSource.Recordset = Products();
+            r.Render();
+            RenderText drawn = FindText(r.BeldaTor.Body.Children, "Vertical");
+            Assert.NotNull(drawn);
+            Assert.Equal(270f, drawn.Style.TextAngle);
+            Assert.Equal(0f, FindText(r.BeldaTor.Body.Children, "Product list").Style.TextAngle);
+        }
+
+        [Fact]
+        public void ACustomFieldOfAnUnknownClassIsRefused()
+        {
+            string def = Definition.Replace("<Field><Name>fPage</Name>",
+                "<Field><Name>fX</Name><Section>1</Section><CustomField asm=\"C1.TalleRen.CustomFields\" class=\"C1.TalleRen.CustomFields.NoSuchField\" /></Field><Field><Name>fPage</Name>");
+            var e = Assert.ThrowsAny<Exception>(() => NewReport().Load(Doc(def), "Products"));
+            Assert.Contains("NoSuchField", e.Message);
+        }
+
+        [Fact]
+        public void ScriptsEvaluateAndAMissingFieldIsAnError()
+        {
+            var r = NewReport();
+            Assert.Equal(7.0, Convert.ToDouble(r.Evaluate("1 + 2 * 3")));
+            Assert.Equal("yes", r.Evaluate("IIf(3 > 2, \"yes\", \"no\")"));
+            Assert.NotNull(r.ParseExpression("1 +* ("));
+            Assert.Null(r.ParseExpression("Len(\"abc\") * 2"));
+            // errors ignored: the expression's text stands for its value; else the error is thrown
+            Assert.Equal("NoSuchField + 1", r.Evaluate("NoSuchField + 1"));
+            r.IgnoreScriptErrors = false;
+            Assert.ThrowsAny<Exception>(() => r.Evaluate("NoSuchField + 1"));
+        }
+
+        [Fact]
+        public void AFieldNamingAMissingColumnReadsItEmptyOrFailsTheRender()
+        {
+            string def = Definition.Replace("<Text>Price * Qty</Text>", "<Text>Cost * Qty</Text>");
+            var r = NewReport();
+            r.Load(Doc(def), "Products");
+            r.DataSource.Recordset = Products();
+            r.Render();
+            // script errors ignored: the unknown name is an empty variable (0 in the product)
+            Assert.NotNull(FindText(r.BeldaTor.Body.Children, "0.00"));
+            Assert.Null(FindText(r.BeldaTor.Body.Children, "36.00"));
+
+            r = NewReport();
+            r.Load(Doc(def), "Products");
+            r.DataSource.Recordset = Products();
+            r.IgnoreScriptErrors = false;
+            var e = Assert.Throws<ArgumentException>(() => r.Render());
+            Assert.Contains("'cost' used without being initialized", e.Message);
+        }
+
+        [Fact]
+        public void ALongReportBreaksIntoPagesEachWithItsFooter()
+        {
+            var data = Products();
+            for (int i = 0; i < 120; i++)
+                data.Rows.Add(i % 2 == 0 ? "Drinks" : "Sauces", "P" + i, 1.0, 1);
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            r.DataSource.Recordset = data;
+            r.Render();
+            int pages = r.GetPageCount();
+            Assert.True(pages > 1);
+            for (int p = 1; p <= pages; p++)
+                Assert.NotNull(FindText(r.BeldaTor.Body.Children, "Page " + p + " of " + pages));
+            // each group's sum over all its records, across the pages
+            Assert.NotNull(FindText(r.BeldaTor.Body.Children, "115"));
+            Assert.NotNull(FindText(r.BeldaTor.Body.Children, "112"));
+        }
+
+        [Fact]
+        public void ABadDefinitionIsRefused()
+        {
+            var r = NewReport();
+            var e = Assert.Throws<ArgumentException>(() => r.Load(Doc(Definition), "Orders"));
+            Assert.Contains("Orders", e.Message);
+            Assert.Throws<ArgumentException>(() => r.Load(Doc("<Reports/>"), "Products"));
+            Assert.Null(TalleRen.GetReportList(Doc("<Reports/>")));
+            Assert.Equal(new[] { "Products" }, TalleRen.GetReportList(Doc(Definition)));
+        }
+    }
+
+    // an RDL 2008 report read by FendaRioReport (C1.FendaRio.Rdl2008)
+    [Collection("C1PrintDocument")]
+    public class FendaRioReportTests
+    {
+        internal const string Rdl = @"<?xml version=""1.0"" encoding=""utf-8""?>
+<Report xmlns=""http://schemas.microsoft.com/sqlserver/reporting/2008/01/reportdefinition"">
+  <Body>
+    <ReportItems>
+      <Textbox Name=""Title"">
+        <Paragraphs><Paragraph><TextRuns><TextRun><Value>Hello RDL</Value></TextRun></TextRuns></Paragraph></Paragraphs>
+        <Top>0in</Top><Left>0in</Left><Height>0.5in</Height><Width>3in</Width>
+      </Textbox>
+      <Textbox Name=""Sum"">
+        <Paragraphs><Paragraph><TextRuns><TextRun><Value>=1+2</Value></TextRun></TextRuns></Paragraph></Paragraphs>
+        <Top>0.6in</Top><Left>0in</Left><Height>0.5in</Height><Width>3in</Width>
+      </Textbox>
+    </ReportItems>
+    <Height>2in</Height>
+  </Body>
+  <Width>6.5in</Width>
+  <Page><PageHeight>11in</PageHeight><PageWidth>8.5in</PageWidth></Page>
+</Report>";
+
+        // the report's initialization runs in the constructor it chains to before its licence check refuses
+        internal static FendaRioReport NewReport()
+        {
+            C1PrintDocument.UsePrinterForDefaultPageSettings = false;
+            var r = (FendaRioReport)FormatterServices.GetUninitializedObject(typeof(FendaRioReport));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(FendaRioReport).GetConstructor(Type.EmptyTypes).Invoke(r, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            return r;
+        }
+
+        [Fact]
+        public void AnRdlReportIsImported()
+        {
+            var r = NewReport();
+            r.Load(new MemoryStream(Encoding.UTF8.GetBytes(Rdl)));
+            Assert.Equal(2, r.Body.ReportItems.Count);
+            var title = Assert.IsType<Textbox>(r.Body.ReportItems[0]);
+            Assert.Equal("Title", title.Name);
+            Assert.Equal("Hello RDL", title.Paragraphs[0].TextRuns[0].Value.ToString());
+            var sum = ((Textbox)r.Body.ReportItems[1]).Paragraphs[0].TextRuns[0].Value;
+            Assert.True(sum.IsExpression);
+            Assert.Equal("=1+2", sum.ToString());
+        }
+
+        [Fact]
+        public void AReportOfAnotherNamespaceIsRefused()
+        {
+            var r = NewReport();
+            string other = Rdl.Replace("2008/01/reportdefinition", "1999/01/reportdefinition");
+            var e = Assert.ThrowsAny<Exception>(() => r.Load(new MemoryStream(Encoding.UTF8.GetBytes(other))));
+            Assert.Contains("1999", e.Message);
+        }
+    }
+}
