@@ -7,8 +7,6 @@ using System.Runtime.CompilerServices;
 
 // internal, so that the assemblies with a LicenseInfo of their own do not meet this one: only the extension sees it
 [assembly: InternalsVisibleTo("C1.VisualStudio.WindowsForms.LandeRoChecker")]
-// the newer report engine (155_C1 behind TryCore) reads the result of its document's and report's checks
-[assembly: InternalsVisibleTo("C1.TalleRen.4")]
 
 namespace C1.Util.Licensing
 {
@@ -23,12 +21,6 @@ namespace C1.Util.Licensing
 
 		/// <summary>Always false: this stand-in holds no licence.</summary>
 		public bool IsValid { get { return false; } }
-
-		/// <summary>Whether the component should show its evaluation notice: always, with no licence.</summary>
-		public bool ShouldNag { get { return true; } }
-
-		/// <summary>Without a licence a component runs as an evaluation copy.</summary>
-		public bool IsEvaluation { get { return true; } }
 
 		/// <summary>No evaluation start is recorded, so all the evaluation time counts as spent.</summary>
 		public int EvaluationDaysElapsed { get { return int.MaxValue; } }

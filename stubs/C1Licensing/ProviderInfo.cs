@@ -13,17 +13,6 @@ namespace C1.Util.Licensing
 		/// <summary>Checks the licence of a component; with no licence to be had, always refuses.</summary>
 		public static License Validate(Type type, object instance)
 		{
-			return Refuse(type, instance);
-		}
-
-		/// <summary>Checks the licence of a component (the flag asks for a nag screen); always refuses.</summary>
-		internal static LicenseInfo Validate(Type type, object instance, bool showNag)
-		{
-			return Refuse(type, instance);
-		}
-
-		private static LicenseInfo Refuse(Type type, object instance)
-		{
 			throw new LicenseException(type, instance, "No valid licence was found for " + type.FullName + ".");
 		}
 
