@@ -73,6 +73,11 @@ namespace C1.FenleVel
             IOwnedCollectionItem item = value as IOwnedCollectionItem;
             if (item != null && item.Owner != null)
                 throw new Exception("The added item already has the owner.");
+            CheckItemType(value);
+        }
+
+        private void CheckItemType(object value)
+        {
             Type itemType = GetItemType();
             if (itemType != null && !itemType.IsInstanceOfType(value))
                 throw new Exception(string.Format("Item of type [{0}] can't be added to the collection, item must be derived from [{1}].",
@@ -232,10 +237,7 @@ namespace C1.FenleVel
             IOwnedCollectionItem owned = item as IOwnedCollectionItem;
             if (item is IC1SerializableObject)
             {
-                Type itemType = GetItemType();
-                if (itemType != null && !itemType.IsInstanceOfType(item))
-                    throw new Exception(string.Format("Item of type [{0}] can't be added to the collection, item must be derived from [{1}].",
-                        item.GetType().FullName, itemType.FullName));
+                CheckItemType(item);
                 int index = InnerList.Add(item);
                 if (owned != null && owned.Owner == null)
                     owned.Owner = this;
@@ -366,19 +368,22 @@ namespace C1.FenleVel
 
         protected override void OnInsert(int index, object value)
         {
-            NamedCollectionItem item = value as NamedCollectionItem;
-            if (item != null && !string.IsNullOrEmpty(item.Name) && FindByName(item.Name) != null)
-                throw new Exception(string.Format("An item with the name \"{0}\" already exists.", item.Name));
+            CheckNameFree(value);
             base.OnInsert(index, value);
         }
 
         /// <summary>A read item is refused when its name is taken, as <see cref="OnInsert"/> refuses it.</summary>
         internal override int AddWhenDeserialize(object item)
         {
-            NamedCollectionItem named = item as NamedCollectionItem;
-            if (named != null && !string.IsNullOrEmpty(named.Name) && FindByName(named.Name) != null)
-                throw new Exception(string.Format("An item with the name \"{0}\" already exists.", named.Name));
+            CheckNameFree(item);
             return base.AddWhenDeserialize(item);
+        }
+
+        private void CheckNameFree(object value)
+        {
+            NamedCollectionItem item = value as NamedCollectionItem;
+            if (item != null && !string.IsNullOrEmpty(item.Name) && FindByName(item.Name) != null)
+                throw new Exception(string.Format("An item with the name \"{0}\" already exists.", item.Name));
         }
 
         public NamedCollectionItem this[int index]
