@@ -1,5 +1,5 @@
 // Written from the newer report engine's PDF export (155_C1's PdfExporter, PdfExportUtils and the report's PdfFilter,
-// built behind TryCore as C1.TalleRen.4): the document members they name that 424's written TorveRexDocumentBase has
+// built as C1.TalleRen.4): the document members they name that 424's written TorveRexDocumentBase has
 // not, over what it writes: the document information and security it saves, its outlines (a bookmark to a page at a
 // height), named targets on a page and link annotations to them or to a URI, the viewer preferences in the catalog,
 // text drawn on the current page, a page's metafile drawn from a source rectangle, and the reference device context

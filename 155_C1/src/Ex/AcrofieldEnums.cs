@@ -2,7 +2,7 @@
 // 519's and 019's input controls), as their fragments write them into the page's metafile comment for the PDF
 // exporter (015's RenderInputFragment writes them as integers; the exporters read them as the PDF writer's field
 // types, numbered alike: 019's and 260's PdfFieldType, 019's PdfAcrofieldFlags). The recoveries name some kinds
-// differently: Unknown is None, Button is PushButton, Choice is Combo. Compiled only with -p:TryCore=1.
+// differently: Unknown is None, Button is PushButton, Choice is Combo.
 using System;
 
 namespace C1.FenleVel

@@ -1,7 +1,6 @@
 // In no part: the aggregate functions of the document's scripts (C1.FenleVel.DataBinding.AggregateFunctions: Sum, Avg,
 // Min, Max, Count, CountDistinct, StDev, StDevP, Var, VarP, First, Last), as 017's ScriptManagerBase runs them
 // over a data handler's rows or groups: reset, then each row's value, then the result. Written from it.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -2,7 +2,6 @@
 // (519's DocumentHandler gathering a document's anchors, the RTF and XLS exporters' bookmarks) and the document's
 // element count its layout's progress is measured by (519's RenderIndex adds to it). An anchor's name may hold
 // expressions ([...] tags): the name is the text those give in the object's or fragment's context.
-// Compiled only with -p:TryCore=1.
 namespace C1.FenleVel
 {
     public abstract partial class RenderObject

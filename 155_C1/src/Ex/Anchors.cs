@@ -1,7 +1,6 @@
 // In no part under C1.FenleVel: the named anchors of a render object (the targets of C1LinkTargetAnchor), written
 // from their callers: the RDL and report importers that add them, the preview's anchor infos (019's C1AnchorInfo),
 // the page renderers and exporters that walk them, and the metafile comment parser ("%PDFName|name").
-// Compiled only with -p:TryCore=1.
 using System;
 
 namespace C1.FenleVel

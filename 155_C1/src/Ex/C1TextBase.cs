@@ -5,7 +5,7 @@
 // direction, indent, tab positions) and the results a measure leaves (fitted size, characters and lines); it splits
 // the text into lines at line breaks, cuts the lines into ranges by item, resolves the alignments along and across
 // the lines from the text's angle, and finds characters' points, rectangles and regions. The derived class
-// measures (InternalMeasure), wraps, draws and gives a character's corners. Compiled only with -p:TryCore=1.
+// measures (InternalMeasure), wraps, draws and gives a character's corners.
 using System;
 using System.Collections;
 using System.Collections.Generic;

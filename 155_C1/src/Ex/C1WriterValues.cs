@@ -1,6 +1,6 @@
 // In no part: the values 155's report field (RenderFieldOw: its border colour, a WPF colour, and its line width)
 // writes to and reads from the C1WriterBase/C1ReaderBase form, over their property writers: a colour as its ARGB
-// number, a double as its 64 bits (as a date is written as its binary long). Compiled only with -p:TryCore=1.
+// number, a double as its 64 bits (as a date is written as its binary long).
 using System;
 
 namespace C1.FenleVel.NativeSerialization

@@ -1,7 +1,6 @@
 // In no part: the state flags of 519's styled controls (StyledControl, the styled radio button and combo box),
 // written from the controls that set them and the drawers (Drawers.cs) that map them to visual-style states; the
 // XPS writer's border shapes.
-// Compiled only with -p:TryCore=1.
 using System;
 
 /// <summary>What a styled control is doing now, as flags the drawers read.</summary>

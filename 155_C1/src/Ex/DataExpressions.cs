@@ -2,7 +2,6 @@
 // collections, Grouping and Sorting): the text of a script expression a binding filters, groups or sorts its rows
 // by, or takes its data from. Written from their callers (019's C1DataBinding and C1PrintDocument's aliases, 155's
 // and 017's RdlImporter, 017's ScriptManagerBase, 015's DataSetHandler, 155's Group wrapper).
-// Compiled only with -p:TryCore=1.
 using System;
 
 namespace C1.FenleVel.DataBinding

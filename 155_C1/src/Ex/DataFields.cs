@@ -2,7 +2,6 @@
 // fields, generated from its data or given by hand, and the fields a data set's script objects see; a field's
 // value is its owner's (the binding reads it from its data handler's current row). Written from their callers
 // (019's C1DataBinding, 015's DataSetFieldScriptExpression and RenderObjectScriptExpression, 155's DbField).
-// Compiled only with -p:TryCore=1.
 namespace C1.FenleVel.DataBinding
 {
     /// <summary>A named field of a binding; its value comes from the collection's owner.</summary>

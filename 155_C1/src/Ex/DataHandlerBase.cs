@@ -3,7 +3,7 @@
 // RenderSection save and restore it around aggregates and page sections). Written from them and from
 // IDataHandler (155), which the handlers implement for 019's C1DataBinding; and IDBDataHandler, the script
 // context of a data set's field expressions (015's DataSetFieldScriptExpression, 155's NetScriptEngine, 519's
-// ScriptTagEvaluator). Compiled only with -p:TryCore=1.
+// ScriptTagEvaluator).
 using System;
 using System.Data;
 using C1.FenleVel.Scripting;

@@ -3,7 +3,7 @@
 // creates, clears and saves it; 155's RdlImporter, which fills it from a report's data sources, data sets, queries
 // and fields; 017's ScriptManagerBase, which finds a data set by name or index; 015's DataSetHandler
 // (FieldDataHandler.cs), which loads a data set's rows through its query; 015's DataSetFieldScriptExpression,
-// which walks from a data set up to its document). Compiled only with -p:TryCore=1.
+// which walks from a data set up to its document).
 using System;
 using System.Data;
 using System.Data.Common;

@@ -1,6 +1,6 @@
 // DatabindingUtils' readers of XML data files, in no part: a report's data source over an XML file (017's
 // DataSource) and its data links (155's DataLink) read the file's schema, or its schema and data, into an ADO.NET
-// set of tables. Written from them. Compiled only with -p:TryCore=1.
+// set of tables. Written from them.
 namespace C1.FenleVel.DataBinding
 {
     internal static partial class DatabindingUtils

@@ -1,7 +1,6 @@
 // In no part: a point of the document's block flow (C1.FenleVel.DocPoint): the page column content goes into and
 // the position in it, where the body's generation starts again (018's C1PrintDocument builds one from a column
 // and a position, moves it to a new page's first column and reports the room left under and beside it).
-// Compiled only with -p:TryCore=1.
 namespace C1.FenleVel
 {
     /// <summary>A position in a page column of the block flow.</summary>

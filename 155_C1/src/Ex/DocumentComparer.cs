@@ -1,5 +1,5 @@
 // C1PrintDocument.FC, in no part: the document's comparer of lengths, which its halves create and tune (018's
-// SetResolvedUnit) and the page areas, fragments and RDL layout compare by. Compiled only with -p:TryCore=1.
+// SetResolvedUnit) and the page areas, fragments and RDL layout compare by.
 namespace C1.FenleVel
 {
     public partial class C1PrintDocument

@@ -2,7 +2,7 @@
 // style's background image and a render image hold (017's DictionaryIconLink derives from the link base), written
 // from their callers: the print document that makes its dictionary, 015's Style (its background image),
 // 519's RenderImage and image collector, the RDL importer and report images that add named images, the XLS
-// exporter that takes a style's background image. Compiled only with -p:TryCore=1.
+// exporter that takes a style's background image.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;

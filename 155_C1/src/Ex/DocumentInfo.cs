@@ -1,6 +1,6 @@
 // In no part of this engine: what C1PrintDocument (018's and 019's halves) and C1MultiDocumentItem (519) record
 // of a document: where it came from, how it was made, the format version it is written in, the machine it was
-// made on, and a change of page numbering. Written from their callers. Compiled only with -p:TryCore=1.
+// made on, and a change of page numbering. Written from their callers.
 using System;
 using System.Windows.Forms;
 

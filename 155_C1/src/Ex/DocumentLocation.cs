@@ -1,5 +1,5 @@
 // In no part: written from its implementers (015's C1Page and TableCell, 017's UserCellGroup) and callers
-// (the outline, the link targets, the generation warnings). Compiled only with -p:TryCore=1.
+// (the outline, the link targets, the generation warnings).
 namespace C1.FenleVel
 {
     /// <summary>A place in a generated document: a page and a rectangle on it.</summary>

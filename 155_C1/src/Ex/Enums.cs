@@ -1,5 +1,5 @@
 // The core's enums that only the engine's files name (dropped from Core/Enums.cs while nothing compiled called
-// them; written from their callers there). Compiled only with -p:TryCore=1.
+// them; written from their callers there).
 using System;
 
 namespace C1.FenleVel

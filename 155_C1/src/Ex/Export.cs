@@ -1,5 +1,5 @@
 // The export framework's bases, in no part: written from their callers (the engine's providers and exporters
-// in 155/519/015 Export, C1MultiDocument's Export and the options forms). Compiled only with -p:TryCore=1.
+// in 155/519/015 Export, C1MultiDocument's Export and the options forms).
 using System;
 using System.Collections;
 using System.Collections.Generic;

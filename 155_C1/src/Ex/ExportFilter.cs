@@ -1,7 +1,7 @@
 // C1.TalleRen.ExportFilter, in no part: the base of the report's export filters (155's PdfFilter, RtfFilter,
 // TextFilter, XlsFilter, MetafileFilter, TiffFilter, HtmlFilter), written from the filters' overrides and from
 // the report's calls (TalleRen.RenderToFilter and RenderReport, Layout, Section, Field, the TalleRen exporters).
-// 109's C1.Win.TalleRen.ExportFilter is the classic engine's, over its own TalleRen. Compiled only with -p:TryCore=1.
+// 109's C1.Win.TalleRen.ExportFilter is the classic engine's, over its own TalleRen.
 using System;
 using System.Drawing;
 

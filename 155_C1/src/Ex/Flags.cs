@@ -1,7 +1,6 @@
 // In no part: the bit flags of render objects and fragments (GetFlag/SetFlag over the object's Flags, the
 // fragment's own), written from their callers (015's RenderTable and RenderFieldFragment, 017's text fragments,
 // 519's input controls, RenderIndex and RenderGraphics, 155's RenderFieldCp and RenderSection).
-// Compiled only with -p:TryCore=1.
 namespace C1.FenleVel
 {
     public abstract partial class RenderObject

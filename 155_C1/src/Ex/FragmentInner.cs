@@ -1,6 +1,5 @@
 // In no part: a fragment's inner area (inside its border and padding), written from its callers (017's text
 // fragments, 015's BarCodeUtils and C1Page, 018's document, the fragments' lookup, the HTML exporter).
-// Compiled only with -p:TryCore=1.
 namespace C1.FenleVel
 {
     public abstract partial class RenderFragment

@@ -1,5 +1,5 @@
 // GraphicsUtils.GdiDc, in no part: the GDI device context over a GDI+ Graphics that the form-field renderers,
-// the line drawers and the text fragments paint through. Written from its callers. Compiled only with -p:TryCore=1.
+// the line drawers and the text fragments paint through. Written from its callers.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

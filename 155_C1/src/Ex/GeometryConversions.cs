@@ -1,7 +1,7 @@
 // What the text layout (015's C1GdiPlusText) and the drawing of shapes take of the core's value types and of
 // GraphicsUtils beyond 155's src/FenleVel/Core: GDI+'s float point and rectangle as the double ones, a tolerant
 // intersection, a pixel rectangle in other units, a box filled with a style's brush or back colour. Written from
-// their callers. Compiled only with -p:TryCore=1.
+// their callers.
 using System.Drawing;
 
 namespace C1.FenleVel

@@ -1,8 +1,7 @@
 // GraphicsHolder, in no part of this engine: a Graphics to measure with and what it was made on, released
 // together: the screen, a small bitmap, a device context (a printer's information context, which the holder
 // deletes) or a caller's Graphics (kept). Written from its callers (018's C1PrintDocument and TalleRen Field, the
-// report filters, the metafile reader, the RTF exporter, the report script's wrapper). Compiled only with
-// -p:TryCore=1.
+// report filters, the metafile reader, the RTF exporter, the report script's wrapper).
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;

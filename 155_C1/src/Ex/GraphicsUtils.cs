@@ -1,5 +1,5 @@
 // GraphicsUtils' members that only the engine's files call (the rest is src/FenleVel/Core/GraphicsUtils.cs):
-// written from their callers (the exporters, the anchors, the measuring of pages, the GDI text's logical fonts). Compiled only with -p:TryCore=1.
+// written from their callers (the exporters, the anchors, the measuring of pages, the GDI text's logical fonts).
 using System.Drawing;
 
 namespace C1.FenleVel

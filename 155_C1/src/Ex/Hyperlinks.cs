@@ -2,7 +2,7 @@
 // LinkTargets.cs holds the file, page and document-location targets that derive from it), with the anchor target,
 // written from their callers: the render objects and fragments, the hyperlink info of the preview, the GDI
 // metafile writer (019's GdiHyperlinkWriter) that stores a hyperlink as a comment, and the exporters (PDF, RTF,
-// XLS, HTML) that read it back. Compiled only with -p:TryCore=1.
+// XLS, HTML) that read it back.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,7 +1,7 @@
 // In no part: drawing an image into a box by an image alignment (the style's ImageAlign: where in the box,
 // stretched either way, keeping its aspect ratio, tiled), written from its callers (015's image helpers of the
 // barcode and field fragments, 015's RenderInputFragment, 018's Field, 519's barcode layout, 019's barcode
-// helper). Compiled only with -p:TryCore=1.
+// helper).
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -1,7 +1,7 @@
 // In no part: the image helpers of the fragments that show an image (017's barcode fragment, 015's and 017's
 // field fragments when their content is an image): the content's auto size by the image and the style, and its
 // drawing by the style's image alignment. The rules are those of 015's BarCodeUtils (an image fragment's), which
-// they call. Compiled only with -p:TryCore=1.
+// they call.
 using System.Drawing;
 
 namespace C1.FenleVel

@@ -1,7 +1,6 @@
 // In no part under C1.FenleVel: the layout's view of the part of the document it lays out (a page header, footer
 // or overlay section, 519's PageSectionBase) and the lookup tree that script expressions search for objects by
 // name or id (the section and each fragment), written from their implementers and callers.
-// Compiled only with -p:TryCore=1.
 namespace C1.FenleVel
 {
     /// <summary>What hosts the layout of a run of fragments: its state, the areas and pages it places them on

@@ -1,7 +1,7 @@
 // In no part: the names 015's shapes, field fragments, exporters and 155's field give 019's LineDef drawing (DrawLine,
 // DrawRectangle, DrawEllipse, DrawPath, DrawPie, DrawArc, CreatePen, IsEmpty), as extension methods over 019's
 // (DrawGraphicsLine..., CreateLinePen, HasNoColor): the line's own colours unless others are given, a background
-// line under the styled one. Compiled only with -p:TryCore=1.
+// line under the styled one.
 using System.Drawing;
 using System.Drawing.Drawing2D;
 

@@ -2,7 +2,7 @@
 // CreateDataHandler: a binding source, a list source, a list, any enumerable, and an expression whose value is
 // one of these): each takes the source's items into a table (a column for each property of the items, the
 // columns of a row view's table, one column "Value" for items without properties) and walks it as 015's
-// DataSetHandler walks a data set's (DataHandlerBase). Compiled only with -p:TryCore=1.
+// DataSetHandler walks a data set's (DataHandlerBase).
 using System;
 using System.Collections;
 using System.ComponentModel;

@@ -3,7 +3,7 @@
 // Serialize/Deserialize..., SerializeV/SerializeVerEx/DeserializeWithVer, NS_WriteBool/NS_ReadObject,
 // Write/Read/ReadObject), as extension methods over 019's field
 // writers and readers: the same ids, the same skipping of default and empty values. The names that are
-// properties (currentPID, Context) and the obfuscated ones stay unjoined. Compiled only with -p:TryCore=1.
+// properties (currentPID, Context) and the obfuscated ones stay unjoined.
 using System;
 using System.Collections;
 using C1.FenleVel;

@@ -1,6 +1,6 @@
 // In no part: the bases of the newer generation's binary (native) serialization that 019's NativeWriter and
 // NativeReader and its type serializers (019's TalleRenSerializers: strings, versions, fonts, brushes, lists,
-// owned collections, the document) stand on. Written from them. Compiled only with -p:TryCore=1.
+// owned collections, the document) stand on. Written from them.
 using System;
 using System.IO;
 

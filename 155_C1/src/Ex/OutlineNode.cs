@@ -1,7 +1,7 @@
 // In no part under C1.FenleVel: a node of a document's outline tree (017's OutlineNodeCollection holds them),
 // written from its callers: the document and multi-document (their Outlines, MakeOutlines, the generated nodes
 // the data binding adds and the document deletes), the report's outline levels, the table's data-bound groups
-// and the exporters and page renderers that walk the tree. Compiled only with -p:TryCore=1.
+// and the exporters and page renderers that walk the tree.
 using System;
 using System.Drawing;
 

@@ -1,8 +1,7 @@
 // In no part: the body of a resolved page (the area between its header and footer) and its columns, as 519's
 // ResolvedPage lays them out and 519's PageColumn, 018's document and 519's page arrangers read them (Body[0],
 // ColumnCount, a column's index and parent); and 519's and 015's names of PageAreaBase's bounds and temporary
-// info (_SetBounds, InternalSetBounds, ResetTemporaryInfo), joined to 019's SetBounds and ClearTemporaryInfo. Compiled only with
-// -p:TryCore=1.
+// info (_SetBounds, InternalSetBounds, ResetTemporaryInfo), joined to 019's SetBounds and ClearTemporaryInfo.
 namespace C1.FenleVel
 {
     /// <summary>The body area of a resolved page: the columns content flows through, left to right.</summary>

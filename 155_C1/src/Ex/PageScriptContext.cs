@@ -1,6 +1,6 @@
 // In no part: a page as the context of the expressions and lengths resolved for it (519's PageArea resolves the
 // page's margins and columns with the page as the context: its document, itself as the page, no data, no
-// hyperlink). 015's C1Page is made partial for it. Compiled only with -p:TryCore=1.
+// hyperlink). 015's C1Page is made partial for it.
 using C1.FenleVel.DataBinding;
 using C1.FenleVel.Scripting;
 

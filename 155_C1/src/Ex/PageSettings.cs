@@ -1,7 +1,7 @@
 // In no part under C1.FenleVel: the page settings of a page layout and of the document's pages, written from
 // their callers: the page (015's C1Page), the page layout (519's Class1.cs) that owns them, the document's default
 // settings and the printer's paper query (018's C1PrintDocument), the RDL importer's page size and the exporters
-// (XLS paper kind). Compiled only with -p:TryCore=1.
+// (XLS paper kind).
 using System;
 using System.Drawing.Printing;
 using System.Globalization;

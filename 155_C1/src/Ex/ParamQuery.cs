@@ -4,7 +4,7 @@
 //   PARAMETERS [Start Date] DateTime 1/1/1994, [Country] Text 'UK' "UK|USA"; SELECT ... WHERE d > [Start Date]
 // Each declaration is a name, a type, a default value and a list of choices (155's ReportParameter reads them);
 // the parameters are asked for in 155's ReportParameterDialog (the report's InitializeParametersDialog event
-// first), then each [Name] of the statement is replaced by its value. Compiled only with -p:TryCore=1.
+// first), then each [Name] of the statement is replaced by its value.
 using System;
 using System.Collections;
 using System.Collections.Generic;

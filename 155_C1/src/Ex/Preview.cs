@@ -1,5 +1,5 @@
 // In no part: written from their implementers and callers (018's C1PrintDocument and C1MultiDocument, 019's
-// C1AnchorInfo, the multi-document items and the outline/link targets). Compiled only with -p:TryCore=1.
+// C1AnchorInfo, the multi-document items and the outline/link targets).
 using System;
 using System.Drawing.Imaging;
 

@@ -3,7 +3,7 @@
 // MeasurementDpi, CreationDpi, CreationGraphics, ActualCreationDevice ...), its deserialization, StartDoc/EndDoc
 // methods and the report script's wrapper (155's TalleRen.cs: CreationGraphicsHolder; 018's report: SetCreationDevice) call. Written from them, as
 // their documentation says: the default printer first, then any installed printer that gives a device context,
-// then the screen. Compiled only with -p:TryCore=1.
+// then the screen.
 using System;
 using System.Drawing.Printing;
 using Strings = C1.FenleVel.Localization.Strings;

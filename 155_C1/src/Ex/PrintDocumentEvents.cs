@@ -4,7 +4,7 @@
 // FormsStyleChanged, InputValueChanged, LongOperation) hold the handlers; the progress stage's steps (015's RenderTable adds to them)
 // and the printer's paper size (519's pages); the generation's warnings (015's page areas and tables,
 // 017's script manager, 019/519's layout helpers) go to its Warnings. Written from them, as 018's own OnDefaultUnitChanged and
-// GeneratingComplete are. Compiled only with -p:TryCore=1.
+// GeneratingComplete are.
 using System;
 
 namespace C1.FenleVel

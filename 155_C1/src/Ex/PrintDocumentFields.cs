@@ -2,7 +2,7 @@
 // and write and that neither they nor 019's half declare: the scripts, the flags, the page layouts of a
 // generation, its progress, the printer's paper size, the events' handlers, the settings that live for the
 // process. The behaviour is 018's (its properties, SetPropertiesToDefault, the generation and printing code).
-// Written from those callers. Compiled only with -p:TryCore=1.
+// Written from those callers.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 // C1PrintDocument's collecting of the fonts its text uses, in none of its halves: as the text objects are laid out
 // (015's paragraph, 155's field) their text and font go to the document's EmbeddedFonts, as FontHandling says.
-// Written from them. Compiled only with -p:TryCore=1.
+// Written from them.
 using System.Drawing;
 
 namespace C1.FenleVel

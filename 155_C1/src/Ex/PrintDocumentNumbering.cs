@@ -1,6 +1,6 @@
 // C1PrintDocument's change of page numbering at a page, in none of its halves: the TalleRen scripts set the current
 // page's number (155's TalleRen script engine's Page field, 018's report's Page setter), the pages after it go on
-// from it. Written from them. Compiled only with -p:TryCore=1.
+// from it. Written from them.
 namespace C1.FenleVel
 {
     public partial class C1PrintDocument

@@ -1,7 +1,7 @@
 // In no part: C1PrintDocument's print document field (018's Document makes it) and the document as a location
 // (the IDocumentLocation members the chosen interface adds to 018's half). The field holds 019's PrintDocumentSource
 // (the Windows Forms print document over a C1PrintDocument, over 019's PreviewPrintDocument), which 155's
-// C1.FenleVel.PrintDoc is under another recovery. Compiled only with -p:TryCore=1.
+// C1.FenleVel.PrintDoc is under another recovery.
 namespace C1.FenleVel
 {
     public partial class C1PrintDocument

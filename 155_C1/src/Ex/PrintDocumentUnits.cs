@@ -2,7 +2,6 @@
 // the creation resolution) and other units or device pixels, in none of its halves: the pages (C1Page's
 // drawing and metafiles), the fragments' drawing (lines, round rectangles, field borders), the barcode sizes,
 // the column widths of page areas and the exporters (HTML, RTF, XLS, XPS) call them. Written from them.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Drawing;
 

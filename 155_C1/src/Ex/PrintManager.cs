@@ -2,7 +2,7 @@
 // C1PrintDocument.Print and C1MultiDocument.Print and Export): C1PrintManager prints a document's or a
 // multi-document's pages of a range on a printer, each page with its own page settings, and reports its progress
 // (LongOperation, cancellable); ProgressForm runs a print or an export while it shows that progress with a Cancel
-// button. Compiled only with -p:TryCore=1.
+// button.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,6 +1,5 @@
 // In no part: the printing helpers the document, the multi-document and 019's PreviewPrintDocument call
 // (PrintingUtil: the printer's physical offset, the page settings' paper matched to the printer's papers).
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Drawing;
 using System.Drawing.Printing;

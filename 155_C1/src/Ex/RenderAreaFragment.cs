@@ -1,5 +1,5 @@
 // RenderAreaFragment, in no part of this engine: the fragment a RenderArea (and 519's RenderIndex) lays out into,
-// the base of 155's RenderSectionFragment, and RenderImageFragment, a RenderImage's. Written from their callers. Compiled only with -p:TryCore=1.
+// the base of 155's RenderSectionFragment, and RenderImageFragment, a RenderImage's. Written from their callers.
 namespace C1.FenleVel
 {
     /// <summary>The part of an area (a container of other objects) placed on one page: its children's fragments

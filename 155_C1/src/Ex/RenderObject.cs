@@ -2,7 +2,7 @@
 // into, written from their derived classes (015, 017, 019, 519 and 155's RenderArea, RenderTable, RenderField,
 // RenderBarCode, RenderSection, RenderRdlChart, RenderInputBase, the text and field fragments ...) and their
 // callers: the members the derived classes override and call, with the behaviour of a plain object (no children,
-// no content). Compiled only with -p:TryCore=1.
+// no content).
 using System;
 using System.Drawing;
 using C1.FenleVel.DataBinding;

@@ -2,7 +2,7 @@
 // RenderFieldOw, 015's AreaUtils and TableCell (AssignFrom, Clone), 519's RenderArea, RenderIndex, Layout.RenderImage and AutoSizeHelper):
 // the last fragment, whether the object is bound to data and the binding its data comes from (015's script
 // expressions), whether its generation reports progress, and the
-// reset of its resolved layout (with its children's). Compiled only with -p:TryCore=1.
+// reset of its resolved layout (with its children's).
 namespace C1.FenleVel
 {
     public abstract partial class RenderObject

@@ -1,7 +1,7 @@
 // In no part: a render object's own properties in 019's binary form (NativeWriter/NativeReader), the base 519's
 // render objects (RenderArea, RenderImage, RenderGraphics, the input controls ...) override and call, written from
 // them beside the C1WriterBase form 155's objects use: the same field ids and defaults; 019's reader gives the
-// current field's id as its FormatVersion, as 019's document reads it. Compiled only with -p:TryCore=1.
+// current field's id as its FormatVersion, as 019's document reads it.
 namespace C1.FenleVel
 {
     public abstract partial class RenderObject

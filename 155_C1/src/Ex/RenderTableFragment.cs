@@ -1,7 +1,6 @@
 // In no part: a table's fragment (the rows and columns of a RenderTable laid out on one page), written from its
 // callers (015's RenderTable, TableCell, 017's UserCellGroup, the HTML exporter): the ordinals of the rows and
 // columns the fragment shows, their sizes, and where a run of rows or columns or a cell range lies within it.
-// Compiled only with -p:TryCore=1.
 namespace C1.FenleVel
 {
     public partial class RenderTableFragment : RenderFragment

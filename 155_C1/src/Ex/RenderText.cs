@@ -3,7 +3,6 @@
 // text boxes): RenderTextBase (the base of RenderText and RenderParagraph), RenderText, the vertical flavours the
 // fragments name, and a paragraph's content (ParagraphObject, ParagraphText, ParagraphImage and their collection);
 // a render object's calculated values (the text with its expressions resolved) and its script context.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

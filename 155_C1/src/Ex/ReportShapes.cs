@@ -2,7 +2,7 @@
 // triangle, arc, pie and line shapes, 019's LineShapeBase), written from their callers (018's Field and
 // TalleRen, which make a shape by its ShapeType, clone it, own it and load its saved properties): a shape
 // makes the document's render shape for its field's bounds (Render) and draws itself in the designer
-// (DrawDesign). Compiled only with -p:TryCore=1.
+// (DrawDesign).
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -1,7 +1,7 @@
 // ScriptingOptions, in no part of this engine: a document's scripting settings (its language, the assemblies its
 // scripts reference and the namespaces they import), which the document (018/019's C1PrintDocument) creates,
 // resets and saves, and the script managers (015's ScriptExpressionBase, 017's ScriptManagerBase) compile by.
-// Written from them. Compiled only with -p:TryCore=1.
+// Written from them.
 using System;
 using System.Collections.Specialized;
 using C1.FenleVel.Scripting;

@@ -1,5 +1,5 @@
 // In no part: the serialization marks the engine's classes carry, written from where they stand (015, 017,
-// 019, 519 and 155's object model). Compiled only with -p:TryCore=1.
+// 019, 519 and 155's object model).
 using System;
 
 namespace C1.FenleVel.Serialization

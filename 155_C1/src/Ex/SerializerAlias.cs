@@ -1,6 +1,6 @@
 // SerializerBase.Alias, in no part of this engine: a saveable type with its name and numeric id in saved documents,
 // the entries of C1PrintDocument's and C1MultiDocument's alias tables (019's C1PrintDocument.cs, 018's
-// C1MultiDocument.cs), which the serializers register. Compiled only with -p:TryCore=1.
+// C1MultiDocument.cs), which the serializers register.
 using System;
 
 namespace C1.FenleVel

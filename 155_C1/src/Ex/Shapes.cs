@@ -3,7 +3,7 @@
 // RenderArc and their fragments, 017's RenderLineBase, RenderLine, RenderPolygon, LineProps and RectangleProps,
 // the HTML exporter's polygons. RenderShapeBase holds the shape's properties (made by each kind's CreateProps)
 // and draws it with the style's shape line; RenderShapeFragment resolves the shape's lengths when the layout
-// sizes the fragment and takes its auto size from the shape. Compiled only with -p:TryCore=1.
+// sizes the fragment and takes its auto size from the shape.
 using System;
 using System.Drawing;
 using C1.FenleVel.Scripting;

@@ -1,6 +1,5 @@
 // In no part: written from its implementers (018's C1PrintDocument, 017's UserCellGroup, 519's IndexEntry,
 // 155's report utilities) and its caller, the style (015's Style.cs) that reads its owner's properties.
-// Compiled only with -p:TryCore=1.
 using C1.FenleVel.Scripting;
 
 namespace C1.FenleVel

@@ -1,7 +1,7 @@
 // In no part: the ids of the style's properties under the names the newer engine's callers give them (the RDL
 // style cache and text boxes, 155's FendaRio Utils.SetStyleProp, the HTML exporter), over 015's Style, whose own
 // ids are its c_prop constants. The newer background-image tiling flags the RDL style cache sets are 015's image
-// alignment flags (repeat: tile, resize: stretch); the clip flag has no property in 015's Style (BackgroundImageClip, a key Utils.SetStyleProp skips). Compiled only with -p:TryCore=1.
+// alignment flags (repeat: tile, resize: stretch); the clip flag has no property in 015's Style (BackgroundImageClip, a key Utils.SetStyleProp skips).
 using System.Drawing;
 using C1.FenleVel.Scripting;
 

@@ -1,6 +1,5 @@
 // TabPosition and TabPositionCollection, in no part of this engine: a text field's tab stops (155's RenderField,
-// the field and text fragments hand them to the text layout), written from their callers. Compiled only with
-// -p:TryCore=1.
+// the field and text fragments hand them to the text layout), written from their callers.
 using System.Collections.ObjectModel;
 
 namespace C1.FenleVel

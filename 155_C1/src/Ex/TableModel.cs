@@ -4,7 +4,6 @@
 // collections, made on first use by ordinal), its cells (TableCellCollection, kept in row then column order),
 // its row and column groups (TableVectorGroup: a run of vectors with a style and a data binding, nested, and
 // their collection), the table's resolved layout state (TableResolvedInfo) and the vectors' page break rule.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@
 // their collections, the RDL importer's report parameters (Tag), the script engines' tag lookup, the tags
 // input form, the TalleRen wrappers' imported-data tags (C1PrintDocument.GetTagValue/SetTagValue), 015's script
 // expressions (a tag's value on a page, DependsOnPage).
-// Compiled only with -p:TryCore=1.
 using System;
 using C1.FenleVel.Scripting;
 

@@ -3,7 +3,6 @@
 // importer of TalleRen reports (C1.FenleVel.Import.TalleRenImporter), written from them: keep together and page
 // breaks against split behaviour and layout changes, the watermark's picture alignment and scale read back from
 // its style, the text direction as a text angle; and the new-page layout change the page breaks use.
-// Compiled only with -p:TryCore=1.
 using C1.TalleRen;
 
 namespace C1.FenleVel

@@ -1,7 +1,6 @@
 // In no part: what an imported TalleRen report's data source script wrapper (155's Wrappers/DataSource: its
 // DataProvider, ConnectionString and RecordSource setters) asks of the importer: the document data set the report
-// reads from set to the report's provider, connection and record source. Written from it. Compiled only with
-// -p:TryCore=1.
+// reads from set to the report's provider, connection and record source. Written from it.
 using System;
 using C1.FenleVel.DataBinding;
 

@@ -1,8 +1,7 @@
 // C1.FenleVel.Utils' members that only the engine's files call (the rest is src/FenleVel/Core/Utils.cs): unit
 // conversion and rounding of the layout's lengths, the colour tests, byte flags, value conversions of the
 // expression evaluators, and the document a print document, report or exporter's document stands for. Written
-// from their callers (the fragments, text layout, exporters, LengthExp, the RDL script engine). Compiled only
-// with -p:TryCore=1.
+// from their callers (the fragments, text layout, exporters, LengthExp, the RDL script engine).
 using System;
 using System.Collections.Specialized;
 using System.Drawing;

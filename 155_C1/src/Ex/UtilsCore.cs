@@ -4,7 +4,7 @@
 // (BracketEqual), 015's DataSetHandler (IdName) and RenderFieldOw (LoadImage, LoadFromByteArray), 155's TextFilter (IsPiecesIntersect), 019's LineDef (ColorToString, StringToColor, ArrayToString, StringToFloatArray, IsEqual), 519's pages (Swap),
 // 519's document handler (CopyStream), 019's GDI fonts (RoundAngle), 155's TalleRen utilities (ContainsCJK), the C1d and XLS exporters (CloneC1PrintDocument), 018's document (FindType,
 // GetVirtualProgress), 155's RenderFieldOw (GetApproximateCountOfFragmentsToProcess), 015's RenderRoundRectangle
-// (CreateRoundRectPath) and BarCodeUtils (GetImageSize). Compiled only with -p:TryCore=1.
+// (CreateRoundRectPath) and BarCodeUtils (GetImageSize).
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -2,7 +2,7 @@
 // and 015's Style (its views of the style's properties: ImageAlign, BackgroundImageAlign, Padding, Spacing) give
 // them, written from them and their callers (the image fragments, the barcode, the RTF and XLS exporters); the
 // owner a fragment's resolved info reads its document from (017's FragmentResolvedInfo, over the render objects);
-// the owner of an RDL action (155's ActionInfo; 019's files call it IActionOwner). Compiled only with -p:TryCore=1.
+// the owner of an RDL action (155's ActionInfo; 019's files call it IActionOwner).
 namespace C1.FenleVel
 {
     /// <summary>A picture's alignment in its box: where it sits, whether it is stretched (keeping its aspect

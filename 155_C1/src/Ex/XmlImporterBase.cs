@@ -1,6 +1,6 @@
 // In no part: the base of 155's RDL importer (src/FenleVel/Import/RdlImporter.cs) under the names the importer
 // calls, over 019's XmlImporter (the XML loading, namespace-prefixed XPath selection and node paths) and
-// ImporterBase (the document and the messages). Compiled only with -p:TryCore=1.
+// ImporterBase (the document and the messages).
 using System;
 using System.Xml;
 

@@ -2,8 +2,7 @@
 // RtfExporter, 015's HtmlExporter and 155's XlsxExportProvider: the Open XML switch (XLSX for the Excel exporter,
 // DOCX for the RTF one); lengths in the output's units (GetUnitValue of a Unit or of a length in a unit) and in
 // twips (the Excel book's unit); an object's bounds on the page being written; the page tags of a text put in
-// (TextReplaces); the names of the pages' bookmarks; whether a drawn picture is empty. Compiled only with
-// -p:TryCore=1.
+// (TextReplaces); the names of the pages' bookmarks; whether a drawn picture is empty.
 using System;
 using System.Drawing;
 using System.Globalization;

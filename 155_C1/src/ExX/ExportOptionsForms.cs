@@ -4,7 +4,6 @@
 // (DefaultOptionsFormClass), and, for the base's buttons and the preview check box, from 155's
 // ReportHtmlOptionsForm, which places them. ExportOptionsFormBase's other half is src/Ex/Export.cs. 155's
 // PdfOptionsForm is not here: it edits the PDF writer's PdfViewerPreferences, which no part declares.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -2,7 +2,7 @@
 // TextFilterClassic), written from their calls. The filters write through StreamWriter while the report runs; the
 // text is held until Close, where the layout's overlay replacements (the page counts and the style sheet known only
 // at the end of the report: Layout.OverlayReplacements) are put in for their keys, and the result goes to the file
-// or the stream in Encoding. Compiled only with -p:TryCore=1.
+// or the stream in Encoding.
 using System;
 using System.Collections;
 using System.IO;

@@ -1,7 +1,6 @@
 // C1.FendaRio.Utils' other half (src/FendaRio/Utils.cs is the first), written from the RDL report's callers:
 // value equality of parameter values and group keys (ResolvedParameter, CheckListReportParameterControl,
 // CustomProperties, DataRuntime's group links) and the parameter panel's icons (ReportParameterControl).
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Drawing;
 using System.IO;

@@ -8,7 +8,6 @@
 // the header shows it). The text is held by ExportStream and written when the report ends, with the layout's
 // overlay replacements (the page counts, HtmlTableFilter's style sheet). 108's HtmlFilter is the classic engine's
 // (C1.Win.TalleRen, over its own TalleRen). Utils.HtmlEncode (StyleSheet.EncodeString's) is here too.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -2,7 +2,6 @@
 // it): the <table> element of the report's table-based HTML export, written from 155's HtmlTableFilter (Rows,
 // CellSpacing, CellPadding, Width, Attributes, RenderControl), in the manner of its row and cell
 // (HtmlTableRow.cs, HtmlControl.cs: attributes through System.Web.UI's storage, an empty value dropped).
-// Compiled only with -p:TryCore=1.
 using System.Collections.Generic;
 
 namespace C1.TalleRen

@@ -1,5 +1,5 @@
 // OutputRange's page count (src/Ex/Export.cs is the class's other half), written from 015's HtmlExporter, which
-// writes at most that many pages (Math.Min of the document's and the range's). Compiled only with -p:TryCore=1.
+// writes at most that many pages (Math.Min of the document's and the range's).
 using System;
 
 namespace C1.FenleVel

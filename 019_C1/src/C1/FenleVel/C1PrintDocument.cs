@@ -22,7 +22,7 @@ namespace C1.FenleVel
     /// <summary>
 	/// Represents a document that can be previewed, printed or exported to an external format. 
 	/// </summary>
-#if !TRYCORE // 018's C1PrintDocument.cs, the other half of the class in the TryCore build, carries these
+#if !TRYCORE // 018's C1PrintDocument.cs, the other half of the class in the engine's build, carries these
 	[ToolboxBitmap(typeof(C1PrintDocument), "C1PrintDocument.png")]
     [LicenseProvider()]
     [C1OpenXmlSerialization("/document/document.xml")]

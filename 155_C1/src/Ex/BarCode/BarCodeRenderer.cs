@@ -3,7 +3,7 @@
 // barcode in a box) drive: a text in one of the older symbologies (C1.Win.C1BarCode.CodeTypeEnum), its size in
 // 1/300 inch and its drawing at a place, turned by an angle. The bars are those of 617's older bar code control
 // C1.Win.C1BarCode.C1BarCode (which 017's barcode fragment draws through too), so its licence check applies; the
-// symbologies that control has no encoder for measure as nothing. Compiled only with -p:TryCore=1.
+// symbologies that control has no encoder for measure as nothing.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -3,7 +3,7 @@
 // a text (with expressions), a symbology of the report's BarCodeEnum and the barcode options. The fragment is the
 // owner its barcode renderer reads (019's BarcodeExRenderer: options, the style's font and text colour, the text, the
 // symbology as C1.BarCode's CodeType by 484's map) and sizes and draws the barcode through it, aligned by the style's
-// image alignment. Modelled on 015's RenderBarCode and 017's RenderBarCodeFragment. Compiled only with -p:TryCore=1.
+// image alignment. Modelled on 015's RenderBarCode and 017's RenderBarCodeFragment.
 using System.Drawing;
 using C1.BarCode;
 using C1.FenleVel.BarCode;

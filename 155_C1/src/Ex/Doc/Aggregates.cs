@@ -6,7 +6,6 @@
 // before a generation. An aggregate's value is its function (015's AggregateFuncEnum) over the expression's value
 // at each row (or group) of its binding, as 017's script aggregates compute theirs, kept until it is reset.
 // The aggregate functions themselves are C1.FenleVel.DataBinding.AggregateFunctions (src/Ex/AggregateFunctions.cs).
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Collections.ObjectModel;
 using C1.FenleVel.DataBinding.AggregateFunctions;

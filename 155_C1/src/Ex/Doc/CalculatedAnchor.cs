@@ -1,7 +1,7 @@
 // In no part: RenderObject.CalculatedAnchor, which 019's document registers under its alias 89: one of an object's
 // anchors with its name as the layout calculated it (the [...] expressions of the name resolved in the object's or
 // fragment's context), kept with the generated document so that a loaded one finds its anchors by the names the
-// pages show. Written from that caller and AnchorNames.cs's ResolveAnchorName. Compiled only with -p:TryCore=1.
+// pages show. Written from that caller and AnchorNames.cs's ResolveAnchorName.
 namespace C1.FenleVel
 {
     public abstract partial class RenderObject

@@ -1,7 +1,7 @@
 // In no part: the picture of a Windows Forms control that 015's input fragment (GetWindowImage, the form field drawn
 // as the control looks) and 519's RenderImage (CaptureFromControl, an image object showing a control, turned by its
 // style's text angle) draw. The control paints itself (WM_PRINT, through Control.DrawToBitmap) into a bitmap of its
-// size at the reference device's resolution. Written from those callers. Compiled only with -p:TryCore=1.
+// size at the reference device's resolution. Written from those callers.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

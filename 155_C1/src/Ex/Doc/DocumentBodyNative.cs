@@ -1,8 +1,8 @@
-// In no part: the binary form (019's NativeWriter/NativeReader: TryCore's IC1NativeSerializable) of the document's
+// In no part: the binary form (019's NativeWriter/NativeReader: the core's IC1NativeSerializable) of the document's
 // body, which 019's C1PrintDocument.NS_Serialize writes as an object value (WriteObjectValueIfPresent) and
 // NS_DeserializeProp reads back into the document's own body (ReadObjectWithContext(_body, ...)): its top-level
 // render objects, each with its type (they are of many kinds), read back into the body's collection so that the
-// body stays their owner. Written from those callers. Compiled only with -p:TryCore=1.
+// body stays their owner. Written from those callers.
 using System.IO;
 using C1.FenleVel.NativeSerialization;
 

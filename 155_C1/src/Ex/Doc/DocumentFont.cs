@@ -1,7 +1,6 @@
 // In no part: DocumentFont, the item of C1PrintDocument.DocumentFonts (Ex/Native/DocumentFontCollection.cs) that
 // 019's C1PrintDocument.cs names in its native aliases (105): a font, given by its face and style, that the
-// document's rendering uses beside those its text names. Written from those callers. Compiled only with
-// -p:TryCore=1.
+// document's rendering uses beside those its text names. Written from those callers.
 using System.Drawing;
 
 namespace C1.FenleVel

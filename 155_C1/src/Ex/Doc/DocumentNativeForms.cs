@@ -1,8 +1,8 @@
-// The binary form (019's NativeWriter/NativeReader: TryCore's IC1NativeSerializable) of the document's parts that
+// The binary form (019's NativeWriter/NativeReader: the core's IC1NativeSerializable) of the document's parts that
 // 019's C1PrintDocument.NS_Serialize writes and NS_DeserializeProp reads back: the system information of the
 // machine that saved the document, the page numbering change, the scripting options. Each writes its values as
 // numbered fields and reads them back in any order (an unknown field is an error of the reader). Written from those
-// callers. Compiled only with -p:TryCore=1.
+// callers.
 using System.Drawing;
 using C1.FenleVel.NativeSerialization;
 using C1.FenleVel.Scripting;

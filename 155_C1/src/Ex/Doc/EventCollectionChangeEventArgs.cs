@@ -1,6 +1,6 @@
 // The arguments of 015's EventCollectionChangeEventHandler (Delegates.cs): what changed in an event collection (the
 // kind of change of 015's EventCollectionChangeTypeEnum, the old and new item, the position), as the classic
-// engine's C1.FenleVelClient.EventCollection raises them. Compiled only with -p:TryCore=1.
+// engine's C1.FenleVelClient.EventCollection raises them.
 using System;
 
 namespace C1.FenleVel

@@ -1,7 +1,7 @@
 // In no part under C1.FenleVel (the classic engine's C1.FenleVelClient.LayoutChangeNoBreak is another class): the
 // layout change that sets the page layout of what follows without a page break. 019's document names it in its
 // serialization aliases; 155's report script wrappers (Section.cs) read the page header of the layout it carries.
-// Written from those callers over 519's PageLayout (Class1.cs). Compiled only with -p:TryCore=1.
+// Written from those callers over 519's PageLayout (Class1.cs).
 namespace C1.FenleVel
 {
     public class LayoutChangeNoBreak : LayoutChangeBase

@@ -2,7 +2,7 @@
 // target 019's document names in its serialization aliases: a target the program handles itself (the viewer
 // leaves the jump to the program's hyperlink handler: no address, no page), and an anchor in another document
 // file. Written from those callers over src/Ex/Hyperlinks.cs' C1LinkTarget and C1LinkTargetAnchor, as the classic
-// engine has them. Compiled only with -p:TryCore=1.
+// engine has them.
 using System.Text;
 using C1.FenleVel.Scripting;
 

@@ -5,7 +5,7 @@
 // page count without being generated, so that the next item starts after them: 018's first pass reads the next
 // item's first page index back from that count); SerializerBase.Loader (the load or save a serializer works for:
 // the handler's progress event scales the serializer's progress into the load's part of the multi-document's).
-// Written from those callers. Compiled only with -p:TryCore=1.
+// Written from those callers.
 using System;
 
 namespace C1.FenleVel

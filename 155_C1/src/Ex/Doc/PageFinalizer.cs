@@ -1,7 +1,7 @@
 // In no part: 519's DocumentHandler.LoadPrintDocument ties each document a multi-document loads to the
 // multi-document's shared page finalizer (doc.PageFinalizer = MultiDocument.Finalizer). No part reads it yet; the
 // finalizer is the multi-document's one object that its documents share, and names the multi-document they belong
-// to. Written from that caller. Compiled only with -p:TryCore=1.
+// to. Written from that caller.
 namespace C1.FenleVel
 {
     /// <summary>The object a multi-document's documents share for the last pass over their pages.</summary>

@@ -2,7 +2,7 @@
 // which property keys hold a value that depends on the data (ClearDataIndependentValues keeps those), and
 // the tolerance of the calculation; written in the binary form. A struct: the table's field is never assigned, so
 // its default (no data-dependent keys, tolerance 0) is the state a new table starts from. Written from those
-// callers. Compiled only with -p:TryCore=1.
+// callers.
 using System.Collections.Generic;
 using C1.FenleVel.NativeSerialization;
 

@@ -1,6 +1,6 @@
 // In no part: C1PrintDocument.FixedDocumentSequence, which 155's TalleRen and FendaRioReport hand on (and 155's
 // WPF viewer shows): the document's pages as WPF fixed pages, made by 519's XPS export (XpsC1Doc) into a temporary
-// package that stays open while the sequence is read. Written from those callers. Compiled only with -p:TryCore=1
+// package that stays open while the sequence is read. Written from those callers
 // (over PresentationFramework, which TryCore.props references for it).
 using System;
 using System.IO;

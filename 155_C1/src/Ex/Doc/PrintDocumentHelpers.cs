@@ -1,7 +1,6 @@
 // In no part: C1PrintDocument's members that 017's page layout dimensions (1.cs: GetOffset), 519's RenderGraphics
 // (GetReferenceGraphicsPool, a reference Graphics for an object that has no document) and 519's XPS exporter
-// (PropertyChanged, after it changed the document's font handling) call. Written from those callers. Compiled only
-// with -p:TryCore=1.
+// (PropertyChanged, after it changed the document's font handling) call. Written from those callers.
 using System;
 
 namespace C1.FenleVel

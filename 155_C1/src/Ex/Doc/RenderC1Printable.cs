@@ -1,7 +1,7 @@
 // In no part: RenderC1Printable and its fragment, which 019's C1PrintDocument.cs names in its native aliases (86,
 // 87) and whose rule 155's Strings carry (RenderC1Printable.Errors.NoIC1Printable): an object that shows a
 // component implementing 015's IC1Printable by the picture the component gives (C1PrintableGetImage), over this
-// engine's RenderImage (519) and its fragment. Written from those callers. Compiled only with -p:TryCore=1.
+// engine's RenderImage (519) and its fragment. Written from those callers.
 using System;
 using C1.FenleVel.Localization;
 

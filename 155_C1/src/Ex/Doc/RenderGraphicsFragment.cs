@@ -2,7 +2,7 @@
 // Graphics), which RenderGraphics.CreateFragment makes and 019's document names in its serialization aliases.
 // Drawn as the object's metafile: stretched over the fragment where the drawing's size is the object's
 // (GraphicsSizeEqualToObjectSize), else at its own size from the fragment's top left, clipped to the fragment.
-// Written from those callers. Compiled only with -p:TryCore=1.
+// Written from those callers.
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;

@@ -3,7 +3,7 @@
 // object is set into the slot, NS_ClearReferences(cloneRO, cloneOwners) and NS_Dispose when the layouts let their
 // objects go; and C1PrintDocument.IsCreatingClone, which the default page layout reads while a document is being
 // copied (Utils.CloneC1PrintDocument sets it on the copy while it loads). The work of the hooks is not shown by any
-// version: each does the smallest thing its name and callers imply. Compiled only with -p:TryCore=1.
+// version: each does the smallest thing its name and callers imply.
 using System;
 
 namespace C1.FenleVel

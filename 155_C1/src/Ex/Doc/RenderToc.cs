@@ -3,7 +3,7 @@
 // (RenderToc.Errors.InvalidChild, RenderTocItem.Errors.InvalidParent). Written from those callers after the classic
 // engine's model (104's RenderToc: an area holding only TOC items; an item a paragraph with a level), over this
 // engine's RenderArea, RenderParagraph and their fragments; RenderObject.OnChildAdd (src/Ex) refuses a TOC item
-// under any other parent. Compiled only with -p:TryCore=1.
+// under any other parent.
 using System;
 using C1.FenleVel.Localization;
 

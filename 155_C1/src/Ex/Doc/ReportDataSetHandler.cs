@@ -3,8 +3,7 @@
 // It reads the rows as 015's DataSetHandler does and is also the script context of the data set's fields
 // (IDBDataHandler: 015's DataSetFieldScriptExpression, 155's NetScriptEngine, 519's ScriptTagEvaluator), where a
 // report names a field as its scripts do, with or without brackets ("[Unit Price]"), case ignored (Utils.
-// BracketEqual, as 155's TalleRenScriptEngine finds a binding's fields). Written from those callers. Compiled only
-// with -p:TryCore=1.
+// BracketEqual, as 155's TalleRenScriptEngine finds a binding's fields). Written from those callers.
 using System.Data;
 using C1.FenleVel;
 using C1.FenleVel.DataBinding;

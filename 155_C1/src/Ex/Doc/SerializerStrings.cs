@@ -2,7 +2,6 @@
 // input actions (IRenderInput.cs: InputActionCollection.ToSerializedString/FromSerializedString) and 019's push-button
 // action handlers (ActionHandlerBase.SerializeToString2/DeserializeFromString2) keep their state in, in the C1d
 // (XML) form. A text form is the text itself; another form is carried in base 64. Written from those callers.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.IO;
 using System.Text;

@@ -2,7 +2,7 @@
 // (a.Write(id, unit, default) and a.Read(ref unit)): the length's text ("0.25in"), which Unit's string
 // constructor reads back; nothing is written where it equals the default, and the reader then keeps the value it
 // has. Without this overload the writer took Unit's conversion to a number, which throws for a length with units.
-// Written from those callers. Compiled only with -p:TryCore=1.
+// Written from those callers.
 using C1.FenleVel;
 using C1.FenleVel.NativeSerialization;
 

@@ -5,7 +5,7 @@
 // page lookups), adding the generation protocol (prepare, parameters, first and second pass, finish) under the
 // names 155's handlers override; DocumentData (a handler's stored data as a part of the multi-document's file),
 // DocumentLoader (the progress range a load or save reports into) and the item's generation steps as 018 names
-// them. Compiled only with -p:TryCore=1.
+// them.
 using System;
 using System.IO;
 using System.Drawing.Imaging;

@@ -3,7 +3,6 @@
 // overlay are 519's page sections), the body's block flow, the requests and actions of a layout change and the split
 // mode of borders, written from their callers (018's C1PrintDocument halves, 015's C1Page and PageAreaTitle,
 // 519's PageArranger, PageLayout and FragmentLayoutInfo, 017's SplitParams, the XPS border shapes).
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

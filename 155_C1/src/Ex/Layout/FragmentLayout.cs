@@ -2,7 +2,7 @@
 // its content, then its children's) and its drawing with its children, written from their callers (015's C1Page,
 // AreaUtils and HTML exporter, 155's report Layout and section fragments, 019's AutoSizeHelper and 519's image
 // layout, whose other names for the same steps, ResolveDimensions and PerformLayout, are pointed here; the RTF and
-// XLS exporters). Compiled only with -p:TryCore=1.
+// XLS exporters).
 using System.Drawing;
 
 namespace C1.FenleVel

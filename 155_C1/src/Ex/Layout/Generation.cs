@@ -1,7 +1,6 @@
 // In no part under C1.FenleVel: the document's generation, written from its callers (155's report Layout and
 // multi-document handler, 018's document halves): Generate (the body's objects laid out on pages anew), Reflow,
 // the StartDoc ... EndDoc mode (RenderBlock, NewPage, ResumeDoc) and what a regeneration clears on each object.
-// Compiled only with -p:TryCore=1.
 using System.Collections.Generic;
 
 namespace C1.FenleVel

@@ -1,7 +1,6 @@
 // In no part under C1.FenleVel: an absolute length's value in the resolved unit (the font-relative units by a font
 // or a style's font), and a fragment's length resolved for a dimension (the shapes' points and bounds), written
 // from their callers (018's document, 015's line, rectangle and round-rectangle fragments).
-// Compiled only with -p:TryCore=1.
 using System.Drawing;
 using C1.FenleVel.Scripting;
 

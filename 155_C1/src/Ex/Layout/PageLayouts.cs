@@ -1,5 +1,5 @@
 // In no part under C1.FenleVel: what a generation clears in the document's page layouts and on an object laid out
-// anew, written from 018's document halves. Compiled only with -p:TryCore=1.
+// anew, written from 018's document halves.
 namespace C1.FenleVel
 {
     public partial class DocumentPageLayouts

@@ -1,6 +1,6 @@
 // In no part under C1.FenleVel: a page's count set by a report's layout once all pages stand (155's report Layout
 // and RDL report), without the page-changed notice PageCount raises; a page drawn into a metafile by 519's page
-// drawing parameters (the multi-document handlers, the PDF filter, the document). Compiled only with -p:TryCore=1.
+// drawing parameters (the multi-document handlers, the PDF filter, the document).
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;

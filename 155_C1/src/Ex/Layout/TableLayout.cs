@@ -1,6 +1,5 @@
 // In no part under C1.FenleVel: the fragment of a table that shows a cell (a table split over pages has one
 // fragment a page), written from the RTF and XLS exporters (the XLS exporter's AdjustFragment is pointed here).
-// Compiled only with -p:TryCore=1.
 using System;
 
 namespace C1.FenleVel

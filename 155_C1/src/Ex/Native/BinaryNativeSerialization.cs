@@ -4,7 +4,6 @@
 // reference to one written before, or a reference ahead), its type where marked, its id, then what its
 // serializer or its own Serialize writes, closed (for an IC1NativeSerializable object) by the terminator, the
 // field id 0 that ends its fields. A reference to an object not read yet is delivered once it is read.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 // In no part: 019's data binding's obfuscated names of its owner's members (BindingOwner is 015's
 // IDataBindingOwner, named by alias in 019's C1DataBinding.cs): eu (GetDocument), ev (GetParentDataBinding), ew
-// (GetDocumentLocation); and of the document's warning list (bp: AddWarning). Compiled only with -p:TryCore=1.
+// (GetDocumentLocation); and of the document's warning list (bp: AddWarning).
 namespace C1.FenleVel.DataBinding
 {
     internal static class BindingOwnerNames

@@ -3,7 +3,7 @@
 // table's embedding type), its weight and slant, and the code ranges the document's text needs. Written from
 // 017's EmbeddedFont and 019's native serializers (CodeRange, saved under the alias "Range"). The output keeps
 // every glyph of the font (the code ranges say which characters the text needs; the data is the whole font, which
-// covers them). Compiled only with -p:TryCore=1.
+// covers them).
 using System;
 using System.Drawing;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 // In no part: where 019's NativeReader.ReadItems delivers a reference it reads (019's data binding: its data set,
 // its parent outline): the referenced object is handed to the callback as soon as the reading has it, which may
 // be after the reference itself is read (an object written later in the stream). Written from its callers.
-// Compiled only with -p:TryCore=1.
 using System;
 
 /// <summary>The receiver of the object a reference names, told of it once it is read.</summary>

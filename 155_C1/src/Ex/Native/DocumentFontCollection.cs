@@ -1,6 +1,6 @@
 // In no part: C1PrintDocument.DocumentFonts (018's halves make, clear and show it; 019's native half writes and
 // reads it as a plain owned collection, under its alias 106): the fonts, beside those its text uses, that the
-// document's rendering is given. Written from its callers. Compiled only with -p:TryCore=1.
+// document's rendering is given. Written from its callers.
 namespace C1.FenleVel
 {
     /// <summary>The additional fonts a document's rendering uses, owned by the document.</summary>

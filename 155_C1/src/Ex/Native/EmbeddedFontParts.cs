@@ -1,8 +1,7 @@
 // In no part: what 519's recoveries take of 017's EmbeddedFont and 019's EmbeddedFontCollection beside their own
 // members: 018's RemoveFontsWithoutFontData, the loaded font data (FontData; 519's SerializationPostProcessor installs it), the style of the face
 // (Style), the data to embed (BuildFontData: the XPS package's fonts), and a match of a face by its name in any
-// case and any character set (MatchEmbeddedFontNameCaseInsensitively: the XPS page's fonts). Compiled only with
-// -p:TryCore=1.
+// case and any character set (MatchEmbeddedFontNameCaseInsensitively: the XPS page's fonts).
 using System;
 using System.Collections;
 using System.Drawing;

@@ -3,7 +3,7 @@
 // the order of the licensing library's own types (GrapeCity.Common's ActivationState, LicenseDialogKind and
 // LicenseDialogWebLinkTarget, which 012, 158 and others carry): sa, the state of a licence; se, the kind of
 // dialog a state shows; sf, the link the dialog's body offers; rv, the product a licence is for. The licence
-// checks themselves are not here. Compiled only with -p:TryCore=1.
+// checks themselves are not here.
 namespace GrapeCity.Common
 {
     /// <summary>The state of a licence: none (a), invalid (b), product activated (c), product expired (d), trial

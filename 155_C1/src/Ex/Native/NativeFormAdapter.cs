@@ -1,8 +1,8 @@
 // In no part: how 018's options and document information (DocumentInfo, CompatibilityOptions,
 // FontProcessingOptions), whose properties are written in the property form of 155's C1WriterBase/C1ReaderBase
 // (the default build's IC1NativeSerializable), take part in the engine's binary form over 019's NativeWriter and
-// NativeReader (TryCore's IC1NativeSerializable): their properties as that form writes them, carried as one byte
-// array. Compiled only with -p:TryCore=1.
+// NativeReader (the core's IC1NativeSerializable): their properties as that form writes them, carried as one byte
+// array.
 using System;
 using System.IO;
 

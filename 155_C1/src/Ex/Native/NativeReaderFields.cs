@@ -3,7 +3,7 @@
 // current field's id; NextProp, ReadNextPID, NS_ReadProp, Enter, ContinueReading and ygh for the step to the next
 // field; Context/DocSerializer/formatVersion for the context; EndObject for the terminator; 519's typed reads jxol,
 // oox, lwdr, vvby, pvlo, gunl, m_a, qggh). Written from their callers (019's TalleRenSerializers, 519's barcode
-// options, inputs, index, page areas, units). Compiled only with -p:TryCore=1.
+// options, inputs, index, page areas, units).
 using System;
 using System.Collections.Generic;
 using System.Drawing;

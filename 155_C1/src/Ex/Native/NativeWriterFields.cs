@@ -2,7 +2,6 @@
 // m_* pairs of NativeReader's jxol, oox, lwdr, vvby, pvlo, gunl, m_a, qggh; the inputs' SerializeObject, the index's
 // WriteList, the page layouts' NS_WriteCollection, the pictures' WriteObjectAsOle/WriteObjectSimple, the units'
 // WriteValue), as extension methods over 019's: the same ids, the same skipping of default and empty values.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Collections;
 using System.Drawing;

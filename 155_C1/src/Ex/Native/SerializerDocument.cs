@@ -3,7 +3,7 @@
 // document written to or read from a file or stream in a format, the types' aliases and the root type (the
 // "magic" information) registered for the reading, the format version read, the progress of a long save or load.
 // The writing and reading of a document's content is the derived serializer's (155's XML Serializer writes and
-// reads the C1d form); a serializer of no document form refuses. Compiled only with -p:TryCore=1.
+// reads the C1d form); a serializer of no document form refuses.
 using System;
 using System.Collections.Generic;
 using System.IO;

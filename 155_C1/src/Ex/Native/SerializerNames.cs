@@ -1,7 +1,7 @@
 // In no part: the names 019's native type serializers (TalleRenSerializers.cs) give members of the collections and
 // helpers they fill: a fragment list's AddToInnerList (015's RenderFragmentCollection keeps fragments as they are
 // read, in their saved order), a sorted list's AddItem (017's FastList), and GraphicsUtils.GetRadian (a gradient
-// brush's angle from its saved transform). Compiled only with -p:TryCore=1.
+// brush's angle from its saved transform).
 using System;
 using System.Collections;
 using C1.FenleVel.Util;

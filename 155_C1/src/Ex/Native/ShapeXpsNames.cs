@@ -1,6 +1,6 @@
 // In no part: the names 519's XPS shape renderers give the shapes' resolved geometry: a line's or polygon's points
 // (LinePropsBase.p_b) and a rectangle's bounds (RectangleProps.p_a), in render units within the fragment (the
-// shape classes are partial). Compiled only with -p:TryCore=1.
+// shape classes are partial).
 namespace C1.FenleVel
 {
     public abstract partial class LinePropsBase

@@ -1,5 +1,4 @@
-// In no part: small types the engine's recoveries name, written from their callers. Compiled only with
-// -p:TryCore=1.
+// In no part: small types the engine's recoveries name, written from their callers.
 //   SurrogateKind: what 019's SurrogateClassifier.ClassifySurrogate makes of a UTF-16 code unit (the text
 //   layout's line breaking keeps a surrogate pair together).
 //   (INotify, the change notification between 519's barcode options and their nested option blocks, is 382's

@@ -3,7 +3,6 @@
 // lengths and enumerations as values; lines, pictures, hyperlink looks and brushes as objects with their type;
 // a font as its invariant text, which the style makes a font again once it has its owner, as for the XML form).
 // Each hands what it read to the reading context under the property's index, as 019's type serializers do.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Drawing;
 

@@ -1,7 +1,6 @@
 // In no part: the names 519's XPS page and fragment renderers give Style's values in a context (the obfuscated
 // m_p: a property's value, m_ce: the shape's line, m_cd: its fill colour, m_cc: its fill brush, m_ac: the image alignment; and the
-// border's GetIsBorderSpecified, GetBorderLineDef, GetBorderRadiusX/Y), over the values Style has. Compiled only
-// with -p:TryCore=1.
+// border's GetIsBorderSpecified, GetBorderLineDef, GetBorderRadiusX/Y), over the values Style has.
 using System.Drawing;
 using C1.FenleVel.Scripting;
 

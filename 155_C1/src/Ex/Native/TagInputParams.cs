@@ -2,7 +2,6 @@
 // (Tag.GetTagInputParams) make the input control, show the tag's value in it, check the entered value and give it
 // back to the tag: a text box for text, a number box (with its range) for numbers, a date box (with its range) for
 // dates, a check box for yes/no; a tag of another type has none and is not asked for. Written from the form.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Globalization;
 using System.Windows.Forms;

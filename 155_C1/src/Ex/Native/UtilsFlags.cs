@@ -1,5 +1,5 @@
 // In no part: Utils.SetFlag over a byte of flags (017's EmbeddedFont, 019's index entry occurrences keep their
-// flags in a byte; Utils has the int form). Compiled only with -p:TryCore=1.
+// flags in a byte; Utils has the int form).
 namespace C1.FenleVel
 {
     internal static partial class Utils

@@ -4,7 +4,7 @@
 // (a page's fragments: backgrounds and borders of boxes, and what has no markup of its own, text and pictures
 // among them, painted through GDI+ into a picture the page shows). Beside them the values they pass: BorderGeometry
 // (a box's rounded corners), OffsetsI (a border's widths in pixels), DrawParams (a fragment's areas in pixels) and
-// PageObject (an image part of the package). Written from their callers. Compiled only with -p:TryCore=1.
+// PageObject (an image part of the package). Written from their callers.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

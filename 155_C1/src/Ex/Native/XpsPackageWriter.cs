@@ -2,7 +2,7 @@
 // (PageRenderer) write through: one fixed document in one sequence, a fixed page at a time (its markup through
 // XmlWriter), the fonts and images as the page's resources (written once, related again from later pages), the
 // outline as the document structure, the core properties. Over WPF's System.Windows.Xps.Packaging
-// (ReachFramework). Written from its callers. Compiled only with -p:TryCore=1.
+// (ReachFramework). Written from its callers.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

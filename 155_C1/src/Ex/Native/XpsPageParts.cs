@@ -4,7 +4,7 @@
 // resolution; m_a/m_b: a length or a render-unit value in its pixels; m_d: fragments written; m_f: a box's
 // corners), DrawParams (a fragment's areas in pixels: RenderFragment.GetDrawParams, GetContentDrawRects/m_k),
 // the split modes of borders (BordersSplitMode, RenderObject.BordersSplitHorzMode/VertMode) and the conversions
-// of GDI+'s integer point and rectangle to the core's. Written from their callers. Compiled only with -p:TryCore=1.
+// of GDI+'s integer point and rectangle to the core's. Written from their callers.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

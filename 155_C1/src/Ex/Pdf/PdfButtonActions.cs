@@ -3,7 +3,7 @@
 // which do not name the PDF writer. A link goes to a page (a page jump, relative to the current page and bounded by
 // the page count; the exporter bounds it again by the pages written) or opens its URL or file; the viewer's commands
 // are the named menu actions (print, save, open, page setup, back and forward, the page view); reflowing the
-// document has no PDF counterpart. Compiled only with -p:TryCore=1.
+// document has no PDF counterpart.
 using System;
 using C1.TorveRex;
 

@@ -1,6 +1,5 @@
 // Written from 155's PdfExporter (AddOutlines of a multi-document: the outline's targets as page locations) and the
-// report's PdfFilter (a page's metafile made EMF-only before the PDF document draws it). Compiled only with
-// -p:TryCore=1.
+// report's PdfFilter (a page's metafile made EMF-only before the PDF document draws it).
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;

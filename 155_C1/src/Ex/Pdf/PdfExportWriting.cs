@@ -1,6 +1,5 @@
 // Written from 155's PdfExporter (InternalExport): the exporter's viewer preferences (C1.FenleVel.Export's, src/Ex/Rest)
-// copied into the PDF document's (014's C1.TorveRex.PdfViewerPreferences, which the catalog writes). Compiled only
-// with -p:TryCore=1.
+// copied into the PDF document's (014's C1.TorveRex.PdfViewerPreferences, which the catalog writes).
 namespace C1.FenleVel.Export
 {
     internal static class PdfExportWriting

@@ -3,7 +3,6 @@
 // 155's PdfExporter, which fills it and reads it back (CopyPropertiesToOptionsForm / CopyPropertiesFromOptionsForm):
 // PDF/A, compression, font embedding, form fields, the security (encryption, passwords, permissions) and the viewer
 // preferences, edited in 155's PdfViewerPreferencesForm. Over the options forms' base (src/ExX/ExportOptionsForms.cs).
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Windows.Forms;
 using C1.TorveRex;

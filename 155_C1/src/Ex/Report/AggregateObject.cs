@@ -3,7 +3,7 @@
 // engine calls its Value method with the argument unevaluated ("Sum(Freight)"); it is evaluated on each row of the
 // data binding's handler (each group where the binding is grouped) through the aggregate functions of
 // C1.FenleVel.DataBinding.AggregateFunctions, the handler's position kept, as 017's ScriptManagerBase.CalculateAggregate
-// does. Compiled only with -p:TryCore=1.
+// does.
 using C1.FenleVel.DataBinding;
 using C1.FenleVel.DataBinding.AggregateFunctions;
 using Expression = C1.TalleRen.Util.ScriptEngine.Expression;

@@ -1,7 +1,7 @@
 // In no part: an object measured outside the page flow, written from its caller (155's RDL FLRBehavior: a text
 // box's height at its width, a tablix's size): InternalCalcSize builds the object's main fragment with the given
 // width and height (Auto: from the content) and lays it out, giving its size in the document's resolved units;
-// ClearAfterCalcSize drops what the measuring made. Compiled only with -p:TryCore=1.
+// ClearAfterCalcSize drops what the measuring made.
 namespace C1.FenleVel
 {
     public abstract partial class RenderObject

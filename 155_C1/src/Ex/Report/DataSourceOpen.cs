@@ -1,7 +1,6 @@
 // In no part: the newer report DataSource's members that 017's older one lacks, written from their callers (018's
 // TalleRen and Field: OpenStart/OpenFinish around the report's start; 155's DataLinkParams: DataProvider and
 // IsolationLevel, persisted by 018's xszDataSourceProps). The data is fetched through 155's data links.
-// Compiled only with -p:TryCore=1.
 using System.ComponentModel;
 using System.Data;
 

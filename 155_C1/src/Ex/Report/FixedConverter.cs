@@ -1,6 +1,5 @@
 // In no part: the RDL report's comparer of lengths in document units (C1.FendaRio.FixedConverter, which 155's
 // FendaRioReport names FC), written from its caller (a report's page size matched to a predefined paper).
-// Compiled only with -p:TryCore=1.
 namespace C1.FendaRio
 {
     internal static class FixedConverter

@@ -1,7 +1,6 @@
 // In no part: a metafile written into a stream as an EMF, written from its caller (155's report persister,
 // TblPersister.SaveImage, embeds a field's metafile picture in the report's XML). The metafile is played into a
 // new one recorded on the stream (over the screen's device context), so the picture itself stays usable.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;

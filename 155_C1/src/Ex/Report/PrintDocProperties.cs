@@ -1,6 +1,6 @@
 // In no part: the report's print document handing its settings to the report, written from its caller (155's
 // report Layout.UpdateFromPrintDoc): the print document's name, margins, orientation and paper are copied into the
-// report's layout, as PrintDoc.IsOutdated does before a preview. Compiled only with -p:TryCore=1.
+// report's layout, as PrintDoc.IsOutdated does before a preview.
 using System;
 using System.Drawing.Printing;
 

@@ -1,7 +1,7 @@
 // In no part: members of the document's classes that the RDL report side calls and 015's classes lack, written
 // from their callers: C1Page.ID (155's FendaRioReport and FendaRioPrintDocument key their per-page header and
 // footer records by it) and RenderTable's split settings (155's Tablix renderer: RowsSplitBehavior,
-// ColsSplitBehavior, SuppressReresolvingHorz). Compiled only with -p:TryCore=1.
+// ColsSplitBehavior, SuppressReresolvingHorz).
 using System.ComponentModel;
 using System.Threading;
 

@@ -1,6 +1,6 @@
 // In no part: the helpers 155's report Layout calls on the document's style and page settings under the newer
 // engine's names (Style.SetAllBorders: the field's borders; C1PageSettings.SetPaperSizes: the report's page size
-// in InitDoc), written from their callers over the members that stand. Compiled only with -p:TryCore=1.
+// in InitDoc), written from their callers over the members that stand.
 using System.Drawing.Printing;
 
 namespace C1.FenleVel

@@ -1,6 +1,6 @@
 // In no part: a byte array in the C1WriterBase/C1ReaderBase form, written from its caller (155's RDL chart,
 // RenderRdlChart, keeps its chart's data so): the bytes as one base-64 text property, none written for a null
-// array. Compiled only with -p:TryCore=1.
+// array.
 using System;
 
 namespace C1.FenleVel.NativeSerialization

@@ -2,7 +2,6 @@
 // Field and FieldCollection), written from their callers: 155's wrapper TalleRen (ParseRenderField, FieldsComparer,
 // Fields, FieldList), wrapper Section (Fields) and TalleRenScriptEngine (the fields' fragments, lookup by name).
 // As the wrapper Section does, every change is mirrored to the page-header twin and to the rendered fragment.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 // In no part: the newer report Section's members that 017's older one lacks, written from their callers (155's
 // report Layout: BreakFlags in NewPage, PrintAtPageBottom in GetSectionPrintAtPageBottom; 018's TalleRen: Cleanup
-// after a run; 018's xszSectionProps persists PrintAtPageBottom). Compiled only with -p:TryCore=1.
+// after a run; 018's xszSectionProps persists PrintAtPageBottom).
 using System;
 using System.ComponentModel;
 

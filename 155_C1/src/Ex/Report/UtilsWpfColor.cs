@@ -1,5 +1,5 @@
 // In no part: the WPF flavour of Utils.IsColorEmpty, written from its caller (155's report field, RenderField,
-// which keeps its border colour as a WPF colour: no border where none is set). Compiled only with -p:TryCore=1.
+// which keeps its border colour as a WPF colour: no border where none is set).
 namespace C1.FenleVel
 {
     internal static partial class Utils

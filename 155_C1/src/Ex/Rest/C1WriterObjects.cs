@@ -4,7 +4,6 @@
 // expression text or an image). A value is written in place, as a tag of its kind and its data, inside one byte
 // array property (WriteByteArrayProp); this form keeps no table of shared objects, so an object that could be
 // referenced is written where it stands too. The kinds those callers hold: text, image (as PNG), tab position.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Collections;
 using System.Drawing;

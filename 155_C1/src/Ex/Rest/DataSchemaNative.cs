@@ -1,8 +1,8 @@
-// In no part: the binary form (019's NativeWriter/NativeReader: TryCore's IC1NativeSerializable) of the document's
+// In no part: the binary form (019's NativeWriter/NativeReader: the core's IC1NativeSerializable) of the document's
 // data schema, written from its caller (019's C1PrintDocument.NS_Serialize writes it as an object value,
 // NS_DeserializeProp reads it back into the document's schema): the data sources (name, provider, connection
 // string, integrated security, transaction) and the data sets (name, query over a data source by name, parameters,
-// fields, filters, row filter, most records), each list as one field of its own. Compiled only with -p:TryCore=1.
+// fields, filters, row filter, most records), each list as one field of its own.
 using System.IO;
 using System.Text;
 using C1.FenleVel.NativeSerialization;

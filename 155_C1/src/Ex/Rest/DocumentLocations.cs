@@ -3,7 +3,7 @@
 // the callers that hand them on as a location (the report's sections and the RDL tablix as outline locations and
 // warning sources, 015's table, 519's index). A render object is where its first fragment is; a row or column is
 // the first of the table's fragments that shows it, as 015's TableCell finds its cells (RenderTable.
-// GetCellRangeBounds). Compiled only with -p:TryCore=1.
+// GetCellRangeBounds).
 using Strings = C1.FenleVel.Localization.Strings;
 
 namespace C1.FenleVel

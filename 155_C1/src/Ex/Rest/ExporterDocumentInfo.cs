@@ -1,6 +1,6 @@
 // In no part: the document information an exporter writes into its file (155's PdfExporter sets the PDF document's
 // author, creator, producer, subject, title and keywords from it), written from that caller over Exporter (Ex's
-// Export.cs, partial). Compiled only with -p:TryCore=1.
+// Export.cs, partial).
 namespace C1.FenleVel.Export
 {
     public abstract partial class Exporter

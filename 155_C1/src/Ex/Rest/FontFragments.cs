@@ -3,7 +3,7 @@
 // has its glyphs: the wanted one where it has them, else the first installed font of a list of wide-coverage
 // fonts that has them), and the font's character map it reads (C1FontSubSet's IsInvalid, FontFamilyName, HasGlyph:
 // the TrueType cmap table, formats 4 and 12). A font whose data the GDI does not give (no such font, or no GDI on
-// this system) is invalid: the caller keeps the wanted font for the whole text. Compiled only with -p:TryCore=1.
+// this system) is invalid: the caller keeps the wanted font for the whole text.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,7 +1,6 @@
 // In no part: GraphicsUtils.AlignImage and its result ImageAlignInfo, where a picture of a given size sits in a box
 // by an image alignment, written from its caller (484's BarCodeUtils.Draw, which draws the bars itself at the
 // offsets, after turning off the stretch it could not honour). It places as Ex's DrawImage does (PlaceImage).
-// Compiled only with -p:TryCore=1.
 using System.Drawing;
 
 namespace C1.FenleVel

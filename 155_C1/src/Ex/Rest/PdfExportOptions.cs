@@ -1,7 +1,7 @@
 // In no part under C1.FenleVel.Export (016's PdfSecurity is the older C1.C1PrintDocument.Export's, over another PDF
 // writer): the PDF exporter's security and viewer preferences, written from their callers (155's PdfExporter: its
 // Security and ViewerPreferences, copied to and from its options form; the viewer preferences form). The security
-// goes into the PDF document's standard security handler (014's SecurityProfile). Compiled only with -p:TryCore=1.
+// goes into the PDF document's standard security handler (014's SecurityProfile).
 using C1.TorveRex;
 
 namespace C1.FenleVel.Export

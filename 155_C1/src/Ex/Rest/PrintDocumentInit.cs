@@ -1,6 +1,5 @@
 // In no part: C1PrintDocument's BeginInit and EndInit (ISupportInitialize, which 018's half implements by calling
-// them; 018's TalleRen brackets a report's document setup with them), over 019's field _inInit. Compiled only with
-// -p:TryCore=1.
+// them; 018's TalleRen brackets a report's document setup with them), over 019's field _inInit.
 namespace C1.FenleVel
 {
     public partial class C1PrintDocument

@@ -1,7 +1,7 @@
 // In no part: a document's parameters, the user tags shown in the tags input dialog, written from their caller,
 // 155's C1PrintDocumentHandler (a multi-document item asks them once, before generating, and sets them again on
 // the regenerated document): HasEditableTags, GetParameters (the dialog, 519's TagsInputFormBase.DoEditTags, then the
-// edited values by tag name; null when the user cancels), SetParameters. Compiled only with -p:TryCore=1.
+// edited values by tag name; null when the user cancels), SetParameters.
 using System.Collections.Generic;
 using C1.FenleVel.Forms;
 

@@ -1,7 +1,7 @@
 // In no part: a data set's query over an XML file (a data source whose provider is XmlFile), written from its
 // caller, 015's DataSetHandler: the file the connection string names is read (its schema and rows), and the table
 // the command text names is taken (the file's first table where it names none). An error is the document's data
-// binding warning (Query is partial in Ex's DataSchema.cs). Compiled only with -p:TryCore=1.
+// binding warning (Query is partial in Ex's DataSchema.cs).
 using System;
 
 namespace C1.FenleVel.DataBinding

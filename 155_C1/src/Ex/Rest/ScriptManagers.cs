@@ -7,7 +7,6 @@
 // is not there yet leaves the value uncalculated with its dependencies (the caller tries again later); a script
 // that does not compile or throws is recorded once as wrong (NetScriptEngine.AddWrongScript: a warning of the
 // document) and not run again. 015's ScriptExpressionBase family is the older VB-only recovery of these.
-// Compiled only with -p:TryCore=1.
 using System;
 using System.CodeDom;
 using System.ComponentModel;

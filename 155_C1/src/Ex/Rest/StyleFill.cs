@@ -1,7 +1,6 @@
 // In no part: GraphicsUtils' fill of a shape's box by the style's properties named by id (015's ellipse, pie, arc,
 // rectangle and round rectangle pass ShapeFillColor and ShapeFillBrush, 55 and 54; 017's polygon the same with a
-// context), written from those callers beside Ex's FillRect by the style's back colour. Compiled only with
-// -p:TryCore=1.
+// context), written from those callers beside Ex's FillRect by the style's back colour.
 using System.Drawing;
 using C1.FenleVel.Scripting;
 

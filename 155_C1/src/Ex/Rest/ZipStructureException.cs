@@ -1,7 +1,6 @@
 // In no part under this full name (104's and 132's are C1.FenleVelClient.Serialization's, the older client's): the
 // error of a document or multi-document package whose zip structure is not the document's, which 018's
 // C1PrintDocument (ThrowDeserializeError) and C1MultiDocument (Load) catch and report as the wrong format.
-// Compiled only with -p:TryCore=1.
 using System;
 
 namespace C1.FenleVel.Serialization

@@ -3,7 +3,7 @@
 // piece lies on the top edge when its page stands in the first row (C1Page.Y) of the pages the object's pieces are
 // on and it is the object's first piece on that page (a later piece on the same page continues below, in another
 // column); likewise on the left edge by the first column of pages (C1Page.X). A piece not placed on a page counts
-// where it is the object's first. Compiled only with -p:TryCore=1.
+// where it is the object's first.
 namespace C1.FenleVel
 {
     public abstract partial class RenderFragment

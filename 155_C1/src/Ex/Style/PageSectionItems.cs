@@ -2,7 +2,7 @@
 // was laid out (155's FendaRioReport.ResolvePageSection): each child of the area that has no fragment yet gets one
 // within the area's fragment on the page, laid out by its own size and placed at its X and Y (an absolute place in
 // the document's resolved units; a place relative to other items starts at the area's corner), the page section
-// as its layout host. An extension over 519's RenderArea (not partial). Compiled only with -p:TryCore=1.
+// as its layout host. An extension over 519's RenderArea (not partial).
 namespace C1.FenleVel
 {
     internal static class PageSectionItems

@@ -5,7 +5,7 @@
 // calculated values (519's RenderIndex and IndexEntry, 018's document), the style as the owner of the report
 // script's default font (155's TalleRen script wrapper); a render object's resolving of a copy's styles from
 // its original's (519's RenderIndex and IndexEntry), its hidden test (155's RenderField), the fragment of a table
-// cell's object and the data-binding copy placed in a cell (015's RenderTable). Compiled only with -p:TryCore=1.
+// cell's object and the data-binding copy placed in a cell (015's RenderTable).
 using System.Collections.Generic;
 using C1.TalleRen.Util;
 

@@ -2,7 +2,7 @@
 // 155's TalleRen fields, 015's and 155's field fragments, their PDF export, the HTML, XLS and RTF exporters): the
 // text is held by a RichEdit control (System.Windows.Forms.RichTextBox), which lays it out in twips and draws it
 // on a device context (EM_FORMATRANGE, through 266's Win32.SendMessage), from a character on; plain text is made
-// RTF first (CheckRtf). Written from its callers. Compiled only with -p:TryCore=1.
+// RTF first (CheckRtf). Written from its callers.
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;

@@ -3,7 +3,7 @@
 // 519's GDI tab layout TabbedTextRenderer (its lines wrapped at tab stops and word breaks, measured and drawn in
 // device pixels through GDI): the text's items, style, alignments, direction, tab stops and indent are handed to a
 // TabbedTextRenderer, laid out there, and its lines, runs, fitted characters and lines and size are this text's.
-// Written from its callers. Compiled only with -p:TryCore=1.
+// Written from its callers.
 using System;
 using System.Drawing;
 using C1.FenleVel.Scripting;

@@ -2,7 +2,7 @@
 // text, combo box, check box and radio button fields, raised ones for buttons), the renderer 019's
 // FormsRendererBase hands out for the classic style and the base of its Acrobat and visual-style renderers
 // (019's AcrobatRenderer, XpRendererBase: the latter falls back to it where no theme is active). Written from
-// those callers, over GraphicsUtils.GdiDc (GDI+). Compiled only with -p:TryCore=1.
+// those callers, over GraphicsUtils.GdiDc (GDI+).
 using System;
 using System.Drawing;
 using C1.FenleVel;

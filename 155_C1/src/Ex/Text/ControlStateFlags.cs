@@ -1,7 +1,7 @@
 // A styled control's state (ControlState: 519's button and check box controls) as the flags the form-field
 // renderers draw by (019's RenderFlags: b focused, c pressed, d hot, e disabled, f read-only, g the default button,
 // h checked; a check box in the third state sets i, which the visual-style renderer reads as mixed, and j, which
-// the classic and Acrobat renderers do). Written from those callers. Compiled only with -p:TryCore=1.
+// the classic and Acrobat renderers do). Written from those callers.
 internal static class ControlStateFlags
 {
     public static RenderFlags ToRenderFlags(this ControlState state)

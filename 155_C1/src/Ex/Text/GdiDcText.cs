@@ -1,5 +1,5 @@
 // GraphicsUtils.GdiDc's text placement on a native device context (019's XpRendererBase and 519's ThemedGdiRenderer
-// place a themed caption with it before the theme draws it): written from that caller. Compiled only with -p:TryCore=1.
+// place a themed caption with it before the theme draws it): written from that caller.
 using System;
 using C1.Util.Win;
 

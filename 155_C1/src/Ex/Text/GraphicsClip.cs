@@ -1,5 +1,5 @@
 // GraphicsClip, in no part: a graphics' clip narrowed to a rectangle for a using block and given back at its end
-// (519's TextLayoutBase draws its lines within it). Written from that caller. Compiled only with -p:TryCore=1.
+// (519's TextLayoutBase draws its lines within it). Written from that caller.
 using System;
 using System.Drawing;
 

@@ -2,7 +2,7 @@
 // its metafile record; 019's text, combo box and radio button fields override it): its value (a text field's
 // text; a field with no text value, its checked state), the other information (a list's items, joined by \x01),
 // whether it draws a border of its own, its checked state as text, its radio group. The defaults of 519's
-// RenderInputBase (made partial). Written from those callers. Compiled only with -p:TryCore=1.
+// RenderInputBase (made partial). Written from those callers.
 namespace C1.FenleVel
 {
     public abstract partial class RenderInputBase

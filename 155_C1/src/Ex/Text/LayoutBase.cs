@@ -4,7 +4,6 @@
 // with its indent; bb: the widest line; bc: the tallest line; bd: the lines' summed advances; be: the margin
 // a rotated line's corners stick out; bf: the room left across the lines), the text items' font metrics (a),
 // the inline objects' sizes (b), the lines' sizes and centres (c) and the runs' offsets in their line (d, e, f).
-// Compiled only with -p:TryCore=1.
 using ObjectSource = C1.FenleVel.Util.IC1TextInlineObject;
 using C1.FenleVel;
 

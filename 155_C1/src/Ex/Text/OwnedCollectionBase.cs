@@ -2,7 +2,7 @@
 // whose items belong to an owner, which (where it is an ICollectionOwner) hears of every change; the base of 019's
 // StyleCollection (a style's child styles: 015's Style registers itself with its owner's style, counts and walks
 // them) and the collections the native readers refill (519's and 019's serializers add the items read straight to
-// the list). Written from those callers. Compiled only with -p:TryCore=1.
+// the list). Written from those callers.
 using System.Collections;
 
 namespace C1.FenleVel

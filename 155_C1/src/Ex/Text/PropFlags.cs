@@ -2,7 +2,7 @@
 // style's and the calculated values' tables; 015's Style rebuilds it when it copies another style's values): 128
 // bits, one an id; an id outside them is taken as maybe held, so the table looks it up among its keys. Its binary
 // form is its two halves. StylePropsHashtable: the style's table of values (015's Style). Written from those
-// callers. Compiled only with -p:TryCore=1.
+// callers.
 using C1.FenleVel.NativeSerialization;
 
 namespace C1.FenleVel

@@ -1,6 +1,6 @@
 // GraphicsUtils.WPFTryParseRdlColor: an RDL colour (a name, "#RRGGBB" or "#AARRGGBB") read as the WPF colour the
 // engine's WPF flavour keeps (155's RDL importer), by the rules of GraphicsUtils.TryParseRdlColor. Written from
-// that caller. Compiled only with -p:TryCore=1.
+// that caller.
 namespace C1.FenleVel
 {
     internal static partial class GraphicsUtils

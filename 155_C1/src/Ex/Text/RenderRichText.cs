@@ -2,7 +2,7 @@
 // C1.FenleVelClient's): rich text (RTF) as a render object of the document (018's TalleRen fields make it for their
 // RTF text; the HTML, RTF and XLS exporters read its RTF; 019's document names it in its alias table). Its fragments
 // lay out, draw and split their part of the text (a first character and a length) through 155's RichTextUtils over
-// the C1RichText the object makes. Written from those callers. Compiled only with -p:TryCore=1.
+// the C1RichText the object makes. Written from those callers.
 using System.Collections.Generic;
 using System.Drawing;
 using C1.FenleVel.Scripting;

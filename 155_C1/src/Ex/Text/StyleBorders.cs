@@ -1,7 +1,6 @@
 // A style's borders and grid lines (015's Style.BordersTemp and GridLinesTemp, made partial): whether each value
 // is set in this style (not inherited from a parent), and its reset (the style's value deleted, so the inherited
 // one shows again), as IBorders and IGridLines declare them (019's Borders and GridLines values give them too).
-// Compiled only with -p:TryCore=1.
 namespace C1.FenleVel
 {
     public partial class Style

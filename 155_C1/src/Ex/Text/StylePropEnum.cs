@@ -1,7 +1,7 @@
 // StylePropEnum, in no part: the ids of the style's properties under the newer engine's names that 155's RDL
 // text box and 015's HTML exporter pass to Style.GetPropValueNoDef and the RDL style setters, over 015's Style's
 // c_prop ids (its Spacing is the newer Margin, its TextIndent the newer TextIndentPos, its GridLine... and Border...
-// the newer GridLines...Line and Borders...Line). Written from those callers. Compiled only with -p:TryCore=1.
+// the newer GridLines...Line and Borders...Line). Written from those callers.
 namespace C1.FenleVel
 {
     internal static class StylePropEnum

@@ -7,7 +7,7 @@
 // (019's input fields), the paddings and spacings as absolute lengths (519's RTF exporter), the flow alignments
 // (018's document), the shape's fill (017's polygon, 519's shape drawer), the image and background image
 // alignments as values and the background image (519's image drawer, XLS exporter and barcode helper).
-// Written from those callers. Compiled only with -p:TryCore=1.
+// Written from those callers.
 using System.Drawing;
 using C1.FenleVel.Scripting;
 

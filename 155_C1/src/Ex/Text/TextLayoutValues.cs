@@ -1,6 +1,6 @@
 // What 519's text layouts (TextLayoutBase and its GDI tab layout TabbedTextRenderer) take of the core beyond what
 // stands: an absolute length (a character spacing) in the resolved unit.
-// (A pixel point as a document point is GeometryConversions.cs'.) Written from those callers. Compiled only with -p:TryCore=1.
+// (A pixel point as a document point is GeometryConversions.cs'.) Written from those callers.
 using System.Drawing;
 using C1.FenleVel.Scripting;
 

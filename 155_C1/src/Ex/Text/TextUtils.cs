@@ -4,7 +4,6 @@
 // resolved once, its drawing, and its splits between lines (keeping the style's orphan lines together), the rest
 // of the text passed to the next fragment. Written from its callers; the rules are those of 019's
 // TextFragmentHelper and 519's FragmentLayout2 (other recoveries of it over names this build does not declare).
-// Compiled only with -p:TryCore=1.
 using System;
 using System.Drawing;
 using C1.FenleVel.Util;

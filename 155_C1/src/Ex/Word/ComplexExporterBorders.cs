@@ -1,7 +1,7 @@
 // In no part: ComplexExporter's border tests that 519's RtfExporter calls (GetBorders, HasComplexBorders,
 // IsComplexSellaRex) and a style's outer lines (LeftBorder ... BottomBorder: its grid line on that side where it
 // has one, else its border), written from the exporter's calls; 015's RTF exporter reads the same lines
-// (GetGridLines, IsGridLines). Compiled only with -p:TryCore=1.
+// (GetGridLines, IsGridLines).
 using C1.FenleVel.Scripting;
 
 namespace C1.FenleVel.Export

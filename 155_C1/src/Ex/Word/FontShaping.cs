@@ -1,6 +1,5 @@
 // C1.Util.FontShaping, in no part: the text direction test that 155's RTF label filter (and its XLS filter, and
-// 271's FontSubSet) call, written from those callers: whether a text is written right to left. Compiled only with
-// -p:TryCore=1.
+// 271's FontSubSet) call, written from those callers: whether a text is written right to left.
 namespace C1.Util
 {
     internal static class FontShaping

@@ -3,7 +3,7 @@
 // and page fields are taken from) and the document's page count, lengths in the output's points (Convert, as
 // 015's RTF exporter's GetUnitValue(unit, default)), an object's bounds on its page, hyperlink addresses and the
 // [HyperlinkPageNo] tag of a text, which fragments the page itself draws (the watermark) or the exporter draws as a
-// picture (the overlay), which objects are complex, the document's information. Compiled only with -p:TryCore=1.
+// picture (the overlay), which objects are complex, the document's information.
 using System;
 using System.Globalization;
 using System.Text;

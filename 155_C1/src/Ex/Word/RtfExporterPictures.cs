@@ -1,6 +1,6 @@
 // In no part: the RTF exporter's (519's RtfExporter, partial) pictures over 362's word model, whose RtfPicture
 // holds a C1Bitmap: a GDI+ image (a render image's picture, a page's metafile drawn as a picture) is taken into one
-// through PNG, as 362's picture shape does with its GDI+ image. Compiled only with -p:TryCore=1.
+// through PNG, as 362's picture shape does with its GDI+ image.
 using System.Drawing;
 using System.IO;
 using C1.Win.Bitmap;

@@ -1,7 +1,7 @@
 // In no part: the saving of a word document (C1.ElbeLio's ElbeLioDocument, 362's net48 target) that 519's
 // RtfExporter calls: to an RTF stream, to a DOCX file, to a file in the format its extension names. The model's own
 // SaveToRtf(Stream)/SaveToOpenXml(Stream) are internal to C1.ElbeLio; these go through its public
-// Save(Stream, FileFormat). Compiled only with -p:TryCore=1.
+// Save(Stream, FileFormat).
 using System;
 using System.IO;
 using C1.ElbeLio;

@@ -1,6 +1,6 @@
 // In no part: RtfRow.Calculate(document), which 519's RtfExporter calls before it gives a cell the width of the
 // object it holds (C1.ElbeLio's RtfRow, 362's net48 target, has no such member): the row's cells fitted to the
-// width of the document's page between its margins, less the table's indent. Compiled only with -p:TryCore=1.
+// width of the document's page between its margins, less the table's indent.
 using C1.ElbeLio;
 using C1.ElbeLio.Objects;
 

@@ -2,7 +2,7 @@
 // ImageCollector gathers the background images of each layer): p_e the rows, p_f the columns, p_g the cells,
 // p_h the row groups, p_i the column groups, p_j the user cell groups, each one the fragment shows at least a
 // part of (a cell or group by any of the rows and columns it spans, as RenderTable.Shows
-// tells). Compiled only with -p:TryCore=1.
+// tells).
 using System;
 using System.Collections;
 using System.Linq;

@@ -3,7 +3,7 @@
 // table's context), then the content fragments of the cell's object, then the cell's borders (one rectangle where
 // the four sides are alike, else a line a side); last the table's grid lines (its style's inner lines between the
 // rows and columns it shows, its outer lines around them). Positions are pixels at the given resolution in the
-// caller's frame (the fragment's areas in <c>dp</c>). Compiled only with -p:TryCore=1.
+// caller's frame (the fragment's areas in <c>dp</c>).
 using System.Collections.Generic;
 using System.Drawing;
 using C1.FenleVel.Scripting;

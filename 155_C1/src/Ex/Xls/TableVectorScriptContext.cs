@@ -1,7 +1,7 @@
 // In no part: a table's row or column as a script context (the XLS exporter takes a row's and a column's style
 // and borders in it, as it does a user cell group's): its document is its table's, its data binding that of the
 // innermost bound group of its rows or columns holding it, else its table's (as UserCellGroup's); it has no page,
-// hyperlink or link target of its own. Compiled only with -p:TryCore=1.
+// hyperlink or link target of its own.
 using C1.FenleVel.DataBinding;
 using C1.FenleVel.Scripting;
 

@@ -2,7 +2,7 @@
 // the obfuscated name it calls (m_c): the fragment's GDI text (C1Text over 519's TabbedTextRenderer) built for
 // drawing and measured in the fragment's content area, its layout handed to the caller, who disposes it. Where the
 // document renders its text through GDI+ (C1GdiPlusText, no TextLayoutBase) there is none: null, which the XPS
-// writer draws as nothing. Compiled only with -p:TryCore=1.
+// writer draws as nothing.
 using C1.FenleVel.Util;
 
 namespace C1.FenleVel

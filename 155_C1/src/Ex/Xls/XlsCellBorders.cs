@@ -3,8 +3,7 @@
 // borders, so those stay null), the choice between filling only a cell's empty sides and overwriting them (a line
 // drawn in a see-through colour fills only the sides no other line holds), and which fragments are drawn as
 // pictures rather than placed in cells (an image fitted to its bounds: stretched out of its proportions or tiled,
-// which a cell's picture, placed at its own size or scaled keeping its proportions, cannot show). Compiled only
-// with -p:TryCore=1.
+// which a cell's picture, placed at its own size or scaled keeping its proportions, cannot show).
 using C1.FenleVel.Scripting;
 
 namespace C1.FenleVel.Export

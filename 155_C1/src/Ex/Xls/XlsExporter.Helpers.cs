@@ -1,8 +1,7 @@
 // In no part: helpers of the XLS exporter (519's XlsExporter, made partial) that its file calls and lacks, written
 // from their callers: whether a table cell's own style paints a background (then it, not the style of the object
 // in the cell, gives the cell's look) and the grid lines a table draws between its cells (applied to each cell's
-// sides: the vertical line to its left and right, the horizontal one to its top and bottom). Compiled only with
-// -p:TryCore=1.
+// sides: the vertical line to its left and right, the horizontal one to its top and bottom).
 using C1.FenleVel.Scripting;
 
 namespace C1.FenleVel.Export

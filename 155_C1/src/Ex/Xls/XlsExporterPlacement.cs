@@ -3,7 +3,6 @@
 // relative to the table, in twips; empty when no fragment of the table shows the cell, and the cell then falls back
 // to its TableCell.Bounds and its rows' and columns' sizes) and whether a page fragment is the page header's image
 // (the export loop makes it the sheet's header picture instead of skipping it with the rest of the header).
-// Compiled only with -p:TryCore=1.
 namespace C1.FenleVel.Export
 {
     public partial class XlsExporter

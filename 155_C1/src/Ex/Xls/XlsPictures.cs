@@ -2,7 +2,7 @@
 // TalleRen/XlsFilter.cs) asks of the Excel book's XLPictureShape(image, cellSize, alignment, scale); 389's book
 // (C1.ZenraFen) has only XLPictureShape(image, rectangle), so the placement is done here: the picture keeps its
 // size in twips (Clip), fills the cell (Stretch) or fits it keeping its proportions (Scale), is aligned in the cell,
-// and under Clip what falls outside the cell is cut off the image. Compiled only with -p:TryCore=1.
+// and under Clip what falls outside the cell is cut off the image.
 using System;
 using System.Drawing;
 using ImageScaling = C1.Framework.ImageScaling;

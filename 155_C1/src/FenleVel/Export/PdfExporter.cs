@@ -157,7 +157,7 @@ namespace C1.FenleVel.Export
             }
         }
 
-#if !TRYCORE // the EMF record callback of the metafile converter (not built under TryCore, see PdfExportUtils)
+#if !TRYCORE // the EMF record callback of the metafile converter (not built, see PdfExportUtils)
         private bool PdfCallback(PDF.TorveRexDocument doc, PDF.PdfMetafileConverter meta, System.Drawing.Imaging.EmfPlusRecordType recordType, int flags, BinaryReader br)
         {
             PdfExportUtils.PdfExportProcessGdiComment(doc, meta, recordType, flags, br, _formFields, _metafileHorizontalResolution,
