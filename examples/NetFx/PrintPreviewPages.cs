@@ -17,6 +17,7 @@ namespace Examples
     /// metafile's comments and found at the text's place (Windows: the writer draws through gdi32, which Mono lacks, and the example says so), and the PDF
     /// link tags of a report's metafile are read as their targets. The view history: the steps are kept as HistoryOptions
     /// say (zoom left out), a second document is opened, and Back/Forward return to the earlier views and documents.
+    /// The preview prints pages 2 to 3 on the default printer (into NAME.ps with a file name).
     /// </summary>
     public static class PrintPreviewPages
     {
@@ -75,9 +76,33 @@ namespace Examples
                     }
                     Console.WriteLine("page {0} in the view, its header marked as found, drawn into {1}", preview.StartPage + 1, args[0]);
                 }
+                Print(preview, args);
                 form.Close();
             }
             ShowPageHyperlinks();
+        }
+
+        // the preview's Print: the document's pages on the default printer (the CUPS queue .ci/run adds), or, with a
+        // file name, into NAME.ps as the printer's PostScript; pages 2 to 3 only as a page range
+        static void Print(C1PrintPreview preview, string[] args)
+        {
+            if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count == 0)
+            {
+                Console.WriteLine("print: no printer is installed");
+                return;
+            }
+            var settings = preview.PrinterSettings;
+            if (args.Length > 0)
+            {
+                settings.PrintToFile = true;
+                settings.PrintFileName = System.IO.Path.ChangeExtension(args[0], ".ps");
+            }
+            settings.PrintRange = System.Drawing.Printing.PrintRange.SomePages;
+            settings.FromPage = 2;
+            settings.ToPage = 3;
+            preview.Print();
+            Console.WriteLine("printed pages 2 to 3 of {0} on {1}{2}", preview.PageCount, settings.PrinterName,
+                settings.PrintToFile ? " into " + settings.PrintFileName : "");
         }
 
         // the preview's history: each page, zoom, found text and document kept as HistoryOptions allow; Back and

@@ -170,6 +170,48 @@ namespace NetFx.Tests
             return preview;
         }
 
+        // the pages in a PostScript file that the printer's driver wrote (Mono prints to a file through cairo)
+        internal static int PrintedPages(string path)
+        {
+            return System.IO.File.ReadAllLines(path).Count(l => l.StartsWith("%%Page: "));
+        }
+
+        internal static System.Drawing.Printing.PrinterSettings ToFile(string path)
+        {
+            return new System.Drawing.Printing.PrinterSettings { PrintToFile = true, PrintFileName = path };
+        }
+
+        // the preview prints its document's pages on the installed printer (CUPS's PDF queue: .ci/run), here into a
+        // file; a page range prints only its pages
+        [Fact]
+        public void PrintsTheDocumentsPagesAndAPageRange()
+        {
+            string path = System.IO.Path.GetTempFileName();
+            try
+            {
+                using (var preview = MakePreview(MakeDocument(400)))
+                {
+                    preview.PrinterSettings = ToFile(path);
+                    preview.Print();
+                    Assert.Equal(4, PrintedPages(path));
+                    // the pages' text is drawn: its font is embedded
+                    Assert.Contains(System.IO.File.ReadAllLines(path), l => l.StartsWith("/FontName "));
+
+                    preview.PrinterSettings.PrintRange = System.Drawing.Printing.PrintRange.SomePages;
+                    preview.PrinterSettings.FromPage = 2;
+                    preview.PrinterSettings.ToPage = 3;
+                    preview.Print();
+                    Assert.Equal(2, PrintedPages(path));
+                }
+                using (var empty = new C1PrintPreview())
+                    Assert.Throws<InvalidOperationException>(() => empty.Print());
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+        }
+
         [Fact]
         public void PagesThroughTheDocumentWithinItsPages()
         {

@@ -6,11 +6,13 @@
 // sides' padding). It shows the generated pages of the print document of 016_C1 one page at a time, and answers
 // the find dialog's requests (FindDialog, C1FindTextForm) by searching the pages' texts. Its view history and
 // visited documents are in C1PrintPreviewHistory.cs: each change of page, zoom, found text or document is recorded
-// (as HistoryOptions.SavedActions allow) and Back/Forward return to it.
+// (as HistoryOptions.SavedActions allow) and Back/Forward return to it. Print (the toolbar's Print and the printer
+// settings that the preview's strings name) prints the document's pages through 016's PrintHelper.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Drawing.Printing;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using C1.C1PrintDocument;
@@ -60,6 +62,7 @@ namespace C1.Win.C1PrintPreview
 		// the text found last: its text drawel and the match's first character (no drawel before a find)
 		private Render.TextDrawel _found;
 		private int _foundChar = -1;
+		private PrinterSettings _printerSettings;
 
 		public C1PrintPreview()
 		{
@@ -322,6 +325,37 @@ namespace C1.Win.C1PrintPreview
 		public int FoundPage
 		{
 			get { return _found == null ? -1 : _found.Page.PageId; }
+		}
+
+		/// <summary>
+		/// The printer the document is printed on, with the pages to print (the default printer, all pages, until set).
+		/// </summary>
+		[Browsable(false)]
+		public PrinterSettings PrinterSettings
+		{
+			get
+			{
+				if (_printerSettings == null)
+					_printerSettings = new PrinterSettings();
+				return _printerSettings;
+			}
+			set { _printerSettings = value; }
+		}
+
+		/// <summary>
+		/// Prints the document's generated pages (the printer settings' range, if it names some pages) on the printer
+		/// of PrinterSettings.
+		/// </summary>
+		public void Print()
+		{
+			if (_document == null)
+				throw new InvalidOperationException("The preview shows no print document.");
+			if (PageCount == 0)
+				return;
+			PrintHelper helper = new PrintHelper(_document.DocEngine);
+			helper.PrinterSettings = PrinterSettings;
+			helper.PageRange = new PrintPageRange(PrinterSettings);
+			helper.Print();
 		}
 
 		/// <summary>
