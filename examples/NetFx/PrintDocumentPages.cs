@@ -14,7 +14,8 @@ namespace Examples
     /// on each of its pages, an image, a page break that starts a new section - and prints each page's drawels with
     /// their positions (in inches); reads a text file into a document and lays it out; draws the first page into a PNG
     /// (the file named as the first argument). Then builds a C1PrintDocument of render objects (a page header, a title, a long text, a
-    /// table with a right-aligned style and a bordered cell, an image) and generates its pages through the engine, and
+    /// table with a right-aligned style and a bordered cell, an image), generates its pages through the engine and
+    /// prints them on the default printer (into NAME.ps with a file name), and
     /// a form of input controls (a text, a check box, an accept button) that the document lists and the page draws as
     /// the controls look (NAME-form.png beside the first argument's file).
     /// </summary>
@@ -104,6 +105,21 @@ namespace Examples
             {
                 var texts = page.Layers.Cast<Render.Layer>().SelectMany(l => l.Drawels.Cast<Render.Drawel>()).OfType<Render.TextDrawel>().ToList();
                 Console.WriteLine("  page {0}: {1} texts, first {2}", page.PageId + 1, texts.Count, texts.Count == 0 ? "" : Show(texts[0]));
+            }
+            // printed through its engine's PrintHelper on the default printer (the CUPS queue of .ci/run), or, with a
+            // file name, into NAME.ps as the printer's PostScript
+            if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count == 0)
+                Console.WriteLine("print: no printer is installed");
+            else
+            {
+                var printer = new System.Drawing.Printing.PrinterSettings();
+                if (args.Length > 0)
+                {
+                    printer.PrintToFile = true;
+                    printer.PrintFileName = System.IO.Path.ChangeExtension(args[0], ".ps");
+                }
+                new C1.C1PrintDocument.PrintHelper(pd.DocEngine) { PrinterSettings = printer }.Print();
+                Console.WriteLine("printed {0} pages on {1}{2}", pd.Pages.Count, printer.PrinterName, printer.PrintToFile ? " into " + printer.PrintFileName : "");
             }
 
             // a form of input controls: generated into a page, listed by the document, drawn as their controls look

@@ -511,6 +511,49 @@ namespace NetFx.Tests
             Assert.Contains(last, d => d.Source is DrawelImage);
         }
 
+        // the document's pages print through its engine's PrintHelper on the installed printer (CUPS: .ci/run), here
+        // into a file (Mono writes PostScript through cairo): all pages, or the printer settings' range within them
+        [Fact]
+        public void TheDocumentsPagesPrintOnThePrinterWithinTheRange()
+        {
+            var doc = new C1PrintDocument();
+            doc.Body.Children.Add(new RenderText(string.Join(" ", Enumerable.Range(0, 2500).Select(i => "w" + i))));
+            doc.Generate();
+            int n = doc.Pages.Count;
+            Assert.True(n >= 3, "pages: " + n);
+            string path = System.IO.Path.GetTempFileName();
+            try
+            {
+                var settings = new System.Drawing.Printing.PrinterSettings { PrintToFile = true, PrintFileName = path };
+                new PrintHelper(doc.DocEngine) { PrinterSettings = settings }.Print();
+                Assert.Equal(n, PrintedPages(path));
+                // the pages' text is drawn: its font is embedded
+                Assert.Contains(System.IO.File.ReadAllLines(path), l => l.StartsWith("/FontName "));
+
+                // from page 2 to a page past the end: the rest of the pages
+                settings.PrintRange = System.Drawing.Printing.PrintRange.SomePages;
+                settings.FromPage = 2;
+                settings.ToPage = n + 5;
+                new PrintHelper(doc.DocEngine) { PrinterSettings = settings, PageRange = new PrintPageRange(settings) }.Print();
+                Assert.Equal(n - 1, PrintedPages(path));
+
+                // a range that starts after the last page prints nothing
+                System.IO.File.WriteAllText(path, "");
+                settings.FromPage = n + 1;
+                new PrintHelper(doc.DocEngine) { PrinterSettings = settings, PageRange = new PrintPageRange(settings) }.Print();
+                Assert.Equal(0, PrintedPages(path));
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+        }
+
+        static int PrintedPages(string path)
+        {
+            return System.IO.File.ReadAllLines(path).Count(l => l.StartsWith("%%Page: "));
+        }
+
         // what a cell's style does not set comes from its row's, the table's and the document's style; padding and
         // borders are each element's own
         [Fact]
