@@ -525,7 +525,7 @@ namespace NetFx.Tests
             try
             {
                 var settings = new System.Drawing.Printing.PrinterSettings { PrintToFile = true, PrintFileName = path };
-                new PrintHelper(doc.DocEngine) { PrinterSettings = settings }.Print();
+                new C1.C1PrintDocument.PrintHelper(doc.DocEngine) { PrinterSettings = settings }.Print();
                 Assert.Equal(n, PrintedPages(path));
                 // the pages' text is drawn: its font is embedded
                 Assert.Contains(System.IO.File.ReadAllLines(path), l => l.StartsWith("/FontName "));
@@ -534,13 +534,13 @@ namespace NetFx.Tests
                 settings.PrintRange = System.Drawing.Printing.PrintRange.SomePages;
                 settings.FromPage = 2;
                 settings.ToPage = n + 5;
-                new PrintHelper(doc.DocEngine) { PrinterSettings = settings, PageRange = new PrintPageRange(settings) }.Print();
+                new C1.C1PrintDocument.PrintHelper(doc.DocEngine) { PrinterSettings = settings, PageRange = new C1.C1PrintDocument.PrintPageRange(settings) }.Print();
                 Assert.Equal(n - 1, PrintedPages(path));
 
                 // a range that starts after the last page prints nothing
                 System.IO.File.WriteAllText(path, "");
                 settings.FromPage = n + 1;
-                new PrintHelper(doc.DocEngine) { PrinterSettings = settings, PageRange = new PrintPageRange(settings) }.Print();
+                new C1.C1PrintDocument.PrintHelper(doc.DocEngine) { PrinterSettings = settings, PageRange = new C1.C1PrintDocument.PrintPageRange(settings) }.Print();
                 Assert.Equal(0, PrintedPages(path));
             }
             finally
