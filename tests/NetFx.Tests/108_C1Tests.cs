@@ -483,6 +483,8 @@ namespace NetFx.Tests
         public void PagesCarryTheirFieldsAndThePageCountIsDrawnOverEachPage()
         {
             var r = LongReport();
+            // the report states its paper (else it takes the printer's default paper, which is A4 on Mono's CUPS queue)
+            r.Layout.PaperSize = System.Drawing.Printing.PaperKind.Letter;
             r.Render();
             Assert.True(r.PageImages.Count > 2);
             // a Letter page at 96 dpi; the first page's title (1 inch down) and, above the bottom margin, its
@@ -586,6 +588,7 @@ namespace NetFx.Tests
         public void PdfExportWritesAPageForEachReportPageAndTheTitle()
         {
             var r = LongReport();
+            r.Layout.PaperSize = System.Drawing.Printing.PaperKind.Letter;
             r.ReportInfo.Author = "Sales";
             var pdf = new System.IO.MemoryStream();
             r.RenderToStream(pdf, FileFormatEnum.PDF);
