@@ -197,11 +197,11 @@ namespace C1.FenleVel.DataBinding
             writer.WriteObjectListField(FieldExpressions, _expressions, PlainOwnedCollectionSerializer.Instance, false);
         }
 
-        /// <summary>Reads the fields as 019's binding reads its own (a flag before each, the field's id as the
+        /// <summary>Reads the fields as 019's binding reads its own (each field's id stepped to by NextProp, as the
         /// reader's FormatVersion).</summary>
         void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Deserialize(NativeReader reader)
         {
-            while (reader.ReadBoolean())
+            while (reader.NextProp())
             {
                 if (reader.FormatVersion == FieldExpressions)
                     reader.ReadObjectWithContext(_expressions, PlainOwnedCollectionSerializer.Instance, null);

@@ -123,7 +123,7 @@ namespace C1.FenleVel
 
     /// <summary>A link to data that is either the link's own or a named item of its owner's dictionary: naming
     /// an item drops the own data, setting own data drops the name.</summary>
-    public abstract class DictionaryItemLink
+    public abstract partial class DictionaryItemLink
     {
         private IDictionaryItemLinkOwner _owner;
         private string _itemName;

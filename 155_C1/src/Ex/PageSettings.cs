@@ -9,7 +9,7 @@ using System.Globalization;
 namespace C1.FenleVel
 {
     /// <summary>A page's paper (its kind, or a custom size), its orientation and its margins.</summary>
-    public class C1PageSettings : ICloneable
+    public partial class C1PageSettings : ICloneable
     {
         /// <summary>A paper the settings know by its kind: its name and its size in portrait.</summary>
         public class Paper

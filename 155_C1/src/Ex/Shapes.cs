@@ -11,7 +11,7 @@ using C1.FenleVel.Scripting;
 namespace C1.FenleVel
 {
     /// <summary>The base of the shapes (lines, polygons, rectangles, ellipses ...).</summary>
-    public abstract class RenderShapeBase : RenderObject
+    public abstract partial class RenderShapeBase : RenderObject
     {
         /// <summary>The background a pen draws its gaps with when it has none (dashed lines).</summary>
         internal static readonly Color c_TransparentColor = Color.Transparent;

@@ -16,7 +16,7 @@ namespace C1.FenleVel
         /// property list with a false marker; each true marker must be followed by one property
         /// that an override of NS_DeserializeProp consumes.
         /// </summary>
-        internal virtual void NS_Deserialize(NativeReader reader) { while (reader.ReadBoolean()) { NS_DeserializeProp(reader); } }
+        internal virtual void NS_Deserialize(NativeReader reader) { while (reader.NextProp()) { NS_DeserializeProp(reader); } }
         internal virtual void NS_DeserializeProp(NativeReader reader) { }
 
         void IC1NativeSerializable.Serialize(NativeWriter writer) { NS_Serialize(writer); }

@@ -650,7 +650,7 @@ namespace C1.FenleVel
             writer.WriteObjectFlagsIfPresent(c_PropUserData, _userData, false, false);
             // Pages are written after the body, layouts and dictionary, so references from pages
             // to those objects can be resolved when the file is read.
-            writer.WriteObjectListField(c_PropPages, _pages, FastListSerializer.Instance, false);
+            writer.WriteObjectListField(c_PropPages, _pages, ListSerializer.Instance, false);
             writer.WriteObjectValueIfPresent(c_PropDataSchema, _dataSchema, false, false);
             if (_scriptingOptions.ShouldSerialize())
                 writer.WriteObjectValueField(c_PropScriptingOptions, _scriptingOptions, false, false);
@@ -670,7 +670,7 @@ namespace C1.FenleVel
         /// </summary>
         internal virtual void NS_Deserialize(NativeReader reader)
         {
-            while (reader.ReadBoolean())
+            while (reader.NextProp())
                 NS_DeserializeProp(reader);
             // Post-load steps run in this order: general deserialization fix-ups, then owner links
             // for child objects, then a format upgrade based on the version stored in the reader
@@ -812,7 +812,7 @@ namespace C1.FenleVel
                     _userData = reader.ReadObjectWithContext(null, null, null);
                     return;
                 case c_PropPages:
-                    reader.ReadObjectWithContext(_pages, FastListSerializer.Instance, null);
+                    reader.ReadObjectWithContext(_pages, ListSerializer.Instance, null);
                     return;
                 case c_PropDataSchema:
                     reader.ReadObjectWithContext(_dataSchema, null, null);

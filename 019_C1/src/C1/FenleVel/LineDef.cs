@@ -97,7 +97,7 @@ namespace C1.FenleVel
 		internal virtual void NS_Deserialize(NativeReader ins)
 		{
 			// Reads one tagged property per iteration for as long as the leading flag reads true.
-			while (ins.ReadBoolean())
+			while (ins.NextProp())
 			{
 				NS_DeserializeProp(ins);
 			}

@@ -41,7 +41,7 @@ namespace C1.FenleVel
         {
             // Reads properties until the reader returns false. Each property is handled by
             // NS_DeserializeProp, and unrecognized ones are left unread by this class.
-            while (_sContext.ReadBoolean())
+            while (_sContext.NextProp())
                 NS_DeserializeProp(_sContext);
         }
 

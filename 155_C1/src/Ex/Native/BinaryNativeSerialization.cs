@@ -168,7 +168,9 @@ internal sealed class BinaryNativeWriter : NativeWriter
         }
         bool isNew;
         int id = IdOf(value, out isNew);
-        if (_written.Contains(id) && !value.GetType().IsValueType)
+        // an object written before is a reference; one handed to a serializer is written through it (019's
+        // document hands itself to PrintDocumentSerializer for its pages' fragments)
+        if (_written.Contains(id) && context == null && !value.GetType().IsValueType)
         {
             _out.Write(NativeMark.Reference);
             _out.Write(id);

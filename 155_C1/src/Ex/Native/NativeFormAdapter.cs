@@ -20,12 +20,14 @@ namespace C1.FenleVel.NativeSerialization
             }
         }
 
-        /// <summary>Reads back what <see cref="Write"/> wrote into an object's properties.</summary>
+        /// <summary>Reads back what <see cref="Write"/> wrote into an object's properties, and the terminator
+        /// that closes the object (the binary writer's WriteSerializable writes it after Serialize).</summary>
         public static void Read(NativeReader reader, Action<C1ReaderBase> deserialize)
         {
             byte[] data = reader.ReadByteArray() ?? new byte[0];
             using (MemoryStream stream = new MemoryStream(data, false))
                 deserialize(new C1ReaderBase(stream));
+            reader.ReadTerminator();
         }
     }
 }

@@ -24,10 +24,12 @@ abstract partial class NativeReader
     private int _propId = EndOfFields;
     private NativeReaderContext _context;
 
-    /// <summary>Steps to the next field of the object being read; false (the terminator read) after its last.</summary>
+    /// <summary>Steps to the next field of the object being read; false (the terminator read) after its last.
+    /// 019's deserializers read the id as the reader's FormatVersion: it is set with it.</summary>
     public bool NextProp()
     {
         _propId = ReadInt32();
+        FormatVersion = _propId;
         return _propId != EndOfFields;
     }
 

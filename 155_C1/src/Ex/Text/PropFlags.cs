@@ -60,6 +60,7 @@ namespace C1.FenleVel
         {
             _low = reader.ReadUInt64();
             _high = reader.ReadUInt64();
+            reader.ReadTerminator();
         }
     }
 

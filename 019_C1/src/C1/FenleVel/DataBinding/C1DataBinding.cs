@@ -80,7 +80,7 @@ namespace C1.FenleVel.DataBinding
 		internal virtual void NS_Deserialize(NativeReader reader)
 		{
 			_owner = (BindingOwner)reader.formatVersion.c;
-			while (reader.ReadBoolean()) NS_DeserializeProp(reader);
+			while (reader.NextProp()) NS_DeserializeProp(reader);
 		}
 		internal virtual void NS_DeserializeProp(NativeReader reader)
 		{

@@ -1,0 +1,142 @@
+// In no part: the binary form of a generated document's pages and fragments, written from their callers: 019's
+// C1PrintDocument.NS_Serialize writes its pages as a list (FastListSerializer, each page with its type) and then
+// hands itself to 019's PrintDocumentSerializer, which writes each page's fragments with their types and reads them
+// back onto their page (fragment.Page: the page of the fragment's PageIndex in its object's document) and onto
+// their objects. A page keeps its place, number and settings (its resolved page is made again from them); a
+// fragment its object (a reference to it, written with the body before the pages), bounds, offsets, page and
+// children; a table's fragment its rows and columns.
+using C1.FenleVel.NativeSerialization;
+
+namespace C1.FenleVel
+{
+    public partial class C1Page : IC1NativeSerializable
+    {
+        private const int FieldX = 1;
+        private const int FieldY = 2;
+        private const int FieldPageNo = 3;
+        private const int FieldPageCount = 4;
+        private const int FieldPageSettings = 5;
+
+        void IC1NativeSerializable.Serialize(NativeWriter writer)
+        {
+            writer.WriteInt32IfChanged(FieldX, _x, 0);
+            writer.WriteInt32IfChanged(FieldY, _y, 0);
+            writer.WriteInt32Field(FieldPageNo, _pageNo);
+            writer.WriteInt32Field(FieldPageCount, _pageCount);
+            writer.WriteObjectValueField(FieldPageSettings, _pageSettings, false, false);
+        }
+
+        void IC1NativeSerializable.Deserialize(NativeReader reader)
+        {
+            while (reader.NextProp())
+            {
+                switch (reader.PropId)
+                {
+                    case FieldX: _x = reader.ReadInt32(); break;
+                    case FieldY: _y = reader.ReadInt32(); break;
+                    case FieldPageNo: _pageNo = reader.ReadInt32(); break;
+                    case FieldPageCount: _pageCount = reader.ReadInt32(); break;
+                    case FieldPageSettings: reader.ReadObjectWithContext(_pageSettings, null, typeof(C1PageSettings)); break;
+                    default: throw new System.IO.InvalidDataException("Unknown field " + reader.PropId + " of a page.");
+                }
+            }
+        }
+    }
+
+    public abstract partial class RenderFragment : IC1NativeSerializable
+    {
+        private const int FieldRenderObject = 1;
+        private const int FieldBounds = 2;
+        private const int FieldBorderOffsets = 3;
+        private const int FieldContentOffsets = 4;
+        private const int FieldPageIndex = 5;
+        private const int FieldChildren = 6;
+
+        void IC1NativeSerializable.Serialize(NativeWriter writer)
+        {
+            NS_Serialize(writer);
+        }
+
+        void IC1NativeSerializable.Deserialize(NativeReader reader)
+        {
+            while (reader.NextProp())
+                NS_DeserializeProp(reader);
+        }
+
+        internal virtual void NS_Serialize(NativeWriter writer)
+        {
+            writer.WriteReferenceIfPresent(FieldRenderObject, _renderObject);
+            writer.WriteRectangleDField(FieldBounds, _bounds);
+            writer.WriteOffsetsDField(FieldBorderOffsets, _borderOffsets);
+            writer.WriteOffsetsDField(FieldContentOffsets, _contentOffsets);
+            writer.WriteInt32IfChanged(FieldPageIndex, _pageIndex, -1);
+            if (HasChildren)
+            {
+                writer.WriteInt32(FieldChildren);
+                writer.WriteInt32(_children.Count);
+                foreach (RenderFragment child in _children)
+                    writer.WriteObjectValue(child, true, false);
+            }
+        }
+
+        internal virtual void NS_DeserializeProp(NativeReader reader)
+        {
+            switch (reader.PropId)
+            {
+                case FieldRenderObject:
+                    reader.ReadObject(o => _renderObject = (RenderObject)o);
+                    break;
+                case FieldBounds:
+                    _bounds = reader.ReadRectangleD();
+                    break;
+                case FieldBorderOffsets:
+                    _borderOffsets = reader.ReadOffsetsD();
+                    break;
+                case FieldContentOffsets:
+                    _contentOffsets = reader.ReadOffsetsD();
+                    break;
+                case FieldPageIndex:
+                    _pageIndex = reader.ReadInt32();
+                    break;
+                case FieldChildren:
+                    int count = reader.ReadInt32();
+                    if (count < 0)
+                        throw new System.IO.InvalidDataException("A negative count of a fragment's children.");
+                    for (int i = 0; i < count; i++)
+                        AddChild((RenderFragment)reader.ReadObjectWithContext(null, null, null));
+                    break;
+                default:
+                    throw new System.IO.InvalidDataException("Unknown field " + reader.PropId + " of a fragment.");
+            }
+        }
+    }
+
+    public partial class RenderTableFragment
+    {
+        private const int FieldRowsOrdinals = 101;
+        private const int FieldColsOrdinals = 102;
+        private const int FieldRowsSizes = 103;
+        private const int FieldColsSizes = 104;
+
+        internal override void NS_Serialize(NativeWriter writer)
+        {
+            base.NS_Serialize(writer);
+            writer.WriteInt32ArrayField(FieldRowsOrdinals, _rowsOrdinals);
+            writer.WriteInt32ArrayField(FieldColsOrdinals, _colsOrdinals);
+            writer.WriteDoubleArrayField(FieldRowsSizes, _rowsSizes);
+            writer.WriteDoubleArrayField(FieldColsSizes, _colsSizes);
+        }
+
+        internal override void NS_DeserializeProp(NativeReader reader)
+        {
+            switch (reader.PropId)
+            {
+                case FieldRowsOrdinals: RowsOrdinals = reader.ReadInt32Array(); break;
+                case FieldColsOrdinals: ColsOrdinals = reader.ReadInt32Array(); break;
+                case FieldRowsSizes: _rowsSizes = reader.ReadDoubleArray(); break;
+                case FieldColsSizes: _colsSizes = reader.ReadDoubleArray(); break;
+                default: base.NS_DeserializeProp(reader); break;
+            }
+        }
+    }
+}
