@@ -14,8 +14,9 @@ namespace Examples
     /// InitDocument). A landscape page with a picture header and a footer box, pictures with a back colour and a
     /// border, a table of pictures with a shaded first row that splits between rows onto the next page, and an
     /// area kept whole; the document generates its pages, which are drawn into PNG files; its C1d form is saved,
-    /// read into a second document and generated again. (Text needs gdi32's font metrics and the PDF, RTF, XLS
-    /// exports and printing go through page metafiles, which Mono's libgdiplus leaves empty: they run on Windows.)
+    /// read into a second document and generated again; its binary C1db form, with the pages, is read back too.
+    /// (Text needs gdi32's font metrics and the PDF, RTF, XLS exports and printing go through page metafiles, which
+    /// Mono's libgdiplus leaves empty: they run on Windows.)
     /// "Examples.exe FenleVelDocument [folder]" writes the files into the folder (the temp folder by default).
     /// </summary>
     public static class FenleVelDocument
@@ -86,6 +87,12 @@ namespace Examples
             read.Load(c1d);
             Console.WriteLine("{0}: {1} objects read back ({2})", c1d, read.Body.Children.Count,
                 string.Join(", ", read.Body.Children.Cast<RenderObject>().Select(o => o.GetType().Name)));
+            // the binary C1db form keeps the generated pages too
+            string c1db = Path.Combine(folder, "FenleVelDocument.c1db");
+            doc.Save(c1db);
+            var bin = NewDocument();
+            bin.Load(c1db);
+            Console.WriteLine("{0}: {1} objects and {2} pages read back", c1db, bin.Body.Children.Count, bin.Pages.Count);
         }
 
         // the document as its constructor makes it once the licence check has passed

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.ComponentModel;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -25,6 +26,8 @@ namespace NetFx.Tests
             var doc = PrintDocumentGenerationTests.NewDocument();
             doc.PageLayout.PageSettings.Landscape = true;
             doc.PageLayout.PageSettings.LeftMargin = "1in";
+            doc.PageLayout.PageHeader = new RenderImage(Picture()) { Height = "0.5in" };
+            doc.PageLayout.PageFooter = new RenderRectangle("1in", "0.3in");
             for (int i = 0; i < 3; i++)
             {
                 var image = new RenderImage(Picture()) { Name = "pic" + i, Width = "3in", Height = "2in" };
@@ -84,26 +87,119 @@ namespace NetFx.Tests
             return md;
         }
 
+        // the document an item of a multi-document keeps in its storage (the C1db form the item's handler wrote),
+        // loaded into a document made behind the licence check
+        static C1PrintDocument StoredDocument(C1MultiDocumentItem item)
+        {
+            const BindingFlags nonPublic = BindingFlags.Instance | BindingFlags.NonPublic;
+            object handler = typeof(C1MultiDocumentItem).GetProperty("Handler", nonPublic).GetValue(item, null);
+            object storage = handler.GetType().GetProperty("DocumentStorage", nonPublic).GetValue(handler, null);
+            var data = new MemoryStream();
+            var stream = (Stream)storage.GetType().GetMethod("GetReadStream").Invoke(storage, null);
+            try { stream.CopyTo(data); }
+            finally { storage.GetType().GetMethod("CloseReadStream").Invoke(storage, new object[] { stream }); }
+            var doc = PrintDocumentGenerationTests.NewDocument();
+            doc.Load(new MemoryStream(data.ToArray()), BeldaTorFormatEnum.C1db);
+            return doc;
+        }
+
         [Fact]
-        public void AMultiDocumentStoresItsDocumentsInTheBinaryFormAndCountsTheirPages()
+        public void AMultiDocumentKeepsItsDocumentsInTheBinaryFormThroughItsC1mdxFile()
         {
             var first = Built();
+            first.Generate();
             var second = PrintDocumentGenerationTests.NewDocument();
             for (int i = 0; i < 4; i++)
                 second.Body.Children.Add(new RenderImage(Picture()) { Height = "4in" });
+            second.Generate();
             var md = NewMultiDocument();
             md.Items.Add(first);
             md.Items.Add(second);
-            md.Generate();
-            Assert.Equal(3 + 2, md.PageCount);
+            Assert.True(md.IsDirty);
+            Assert.Equal(first.Pages.Count, StoredDocument(md.Items[0]).Pages.Count);
 
+            // the multi-document's file (C1mdx: its C1dx package) carries each item's stored document
             var stream = new MemoryStream();
             md.Save(stream);
             var read = NewMultiDocument();
             read.Load(new MemoryStream(stream.ToArray()));
             Assert.Equal(2, read.Items.Count);
+            var docs = read.Items.Cast<C1MultiDocumentItem>().Select(StoredDocument).ToList();
+            Assert.Equal(first.Pages.Count + 2, docs.Sum(d => d.Pages.Count));
+            Assert.Equal(5, docs[0].Body.Children.Count);
+            docs[1].Generate();
+            Assert.Equal(2, docs[1].Pages.Count);
+        }
+
+        [Fact]
+        public void TheC1dxPackageKeepsTheBodyAndRegeneratesTheSamePages()
+        {
+            var doc = PrintDocumentGenerationTests.NewDocument();
+            for (int i = 0; i < 4; i++)
+                doc.Body.Children.Add(new RenderImage(Picture()) { Name = "pic" + i, Height = "4in" });
+            doc.Body.Children.Add(new RenderArea { Height = "1in" });
+            var stream = new MemoryStream();
+            doc.Save(stream, BeldaTorFormatEnum.C1dx);
+            // a zip package whose document part (the class's C1OpenXmlSerialization name) is the document's XML
+            var zip = new C1.Zip.C1ZipFile(new MemoryStream(stream.ToArray()));
+            Assert.True(zip.Entries.Contains("document/document.xml"));
+
+            var read = PrintDocumentGenerationTests.NewDocument();
+            read.Load(new MemoryStream(stream.ToArray()), BeldaTorFormatEnum.C1dx);
+            Assert.Equal(new[] { "pic0", "pic1", "pic2", "pic3", null }, read.Body.Children.Cast<RenderObject>().Select(o => o.Name));
+            Assert.Equal("4in", read.Body.Children[2].Height.ToString());
+            doc.Generate();
             read.Generate();
-            Assert.Equal(5, read.PageCount);
+            Assert.Equal(2, read.Pages.Count);
+            Assert.Equal(doc.Pages.Count, read.Pages.Count);
+        }
+
+        [Fact]
+        public void ATruncatedBinaryDocumentIsRefusedWithTheDocumentsError()
+        {
+            var doc = Built();
+            var stream = new MemoryStream();
+            doc.Save(stream, BeldaTorFormatEnum.C1db);
+            byte[] cut = stream.ToArray().Take((int)stream.Length / 2).ToArray();
+            var read = PrintDocumentGenerationTests.NewDocument();
+            var e = Assert.Throws<Exception>(() => read.Load(new MemoryStream(cut), BeldaTorFormatEnum.C1db));
+            Assert.NotNull(e.InnerException);
+            Assert.Equal(string.Format(C1.FenleVel.Localization.Strings.C1PrintDocument.Errors.DeserializeError1, e.InnerException.Message), e.Message);
+            // a failed load leaves the document cleared
+            Assert.Equal(0, read.Body.Children.Count);
+        }
+
+        [Fact]
+        public void AStyleValueOfAnUnknownPropertyIsReadAndSkipped()
+        {
+            var doc = PrintDocumentGenerationTests.NewDocument();
+            var image = new RenderImage(Picture()) { Height = "1in" };
+            image.Style.BackColor = Color.Yellow;
+            image.Style.Borders.All = new LineDef("2pt", Color.Blue);
+            doc.Body.Children.Add(image);
+            var stream = new MemoryStream();
+            doc.Save(stream, BeldaTorFormatEnum.C1db);
+
+            // the back colour's field (its property id 50, then the value with its type) renamed to an id no style has
+            byte[] data = stream.ToArray();
+            byte[] field = new byte[] { 50, 0, 0, 0, 3, 1, 20 }.Concat(Encoding.ASCII.GetBytes("System.Drawing.Color")).ToArray();
+            int at = Enumerable.Range(0, data.Length - field.Length).Single(i => data.Skip(i).Take(field.Length).SequenceEqual(field));
+            data[at] = 99;
+
+            var read = PrintDocumentGenerationTests.NewDocument();
+            read.Load(new MemoryStream(data), BeldaTorFormatEnum.C1db);
+            var style = read.Body.Children[0].Style;
+            Assert.NotEqual(Color.Yellow.ToArgb(), style.BackColor.ToArgb());
+            Assert.Equal(Color.Blue.ToArgb(), style.Borders.Top.Color.ToArgb());
+            Assert.Equal("1in", read.Body.Children[0].Height.ToString());
+        }
+
+        [Fact]
+        public void AStreamThatIsNoPackageIsRefusedAsNoC1dxDocument()
+        {
+            var read = PrintDocumentGenerationTests.NewDocument();
+            var e = Assert.Throws<Exception>(() => read.Load(new MemoryStream(Encoding.ASCII.GetBytes("<C1PrintDocument/>")), BeldaTorFormatEnum.C1dx));
+            Assert.Equal(C1.FenleVel.Localization.Strings.C1PrintDocument.Errors.InvalidC1DXFormat, e.Message);
         }
     }
 }

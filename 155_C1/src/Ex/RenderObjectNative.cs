@@ -27,8 +27,12 @@ namespace C1.FenleVel
             NS_Serialize(writer);
         }
 
+        /// <summary>An object read belongs to the document being read (519's page layout hands a header read back
+        /// the object's own document once the slot's setter has taken it).</summary>
         void IC1NativeSerializable.Deserialize(NativeReader reader)
         {
+            if (_document == null)
+                _document = reader.Context.TalleRen;
             while (reader.NextProp())
                 NS_DeserializeProp(reader);
         }

@@ -14,10 +14,15 @@ namespace C1.FenleVel
 {
     /// <summary>A handler's stored data (the bytes of a document or report, or the file that holds them), as the
     /// multi-document's serializer writes it.</summary>
-    internal class DocumentData
+    internal class DocumentData : C1.FenleVel.Serialization.IC1SerializableObject
     {
-        private readonly byte[] _data;
-        private readonly string _fileName;
+        private byte[] _data;
+        private string _fileName;
+
+        /// <summary>For the XML serializer (the C1dx form of a multi-document), which reads the data as text.</summary>
+        private DocumentData()
+        {
+        }
 
         public DocumentData(byte[] data, string fileName)
         {
@@ -33,6 +38,35 @@ namespace C1.FenleVel
         public string FileName
         {
             get { return _fileName; }
+        }
+
+        // the C1dx form keeps the stored document itself (its bytes, or the file's), as base64 text
+        void C1.FenleVel.Serialization.IC1SerializableObject.SetParent(object parent)
+        {
+        }
+
+        void C1.FenleVel.Serialization.IC1SerializableObject.AfterDeserialization(SerializerBase serializer)
+        {
+        }
+
+        string C1.FenleVel.Serialization.IC1SerializableObject.Text
+        {
+            get
+            {
+                using (Stream stream = Stream)
+                {
+                    if (stream == null)
+                        return null;
+                    MemoryStream copy = new MemoryStream();
+                    stream.CopyTo(copy);
+                    return Convert.ToBase64String(copy.ToArray());
+                }
+            }
+            set
+            {
+                _data = string.IsNullOrEmpty(value) ? null : Convert.FromBase64String(value.Trim());
+                _fileName = null;
+            }
         }
 
         /// <summary>The data to read: the bytes where there are any, else the file (null where neither is).</summary>

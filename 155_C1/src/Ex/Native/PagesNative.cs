@@ -3,8 +3,8 @@
 // hands itself to 019's PrintDocumentSerializer, which writes each page's fragments with their types and reads them
 // back onto their page (fragment.Page: the page of the fragment's PageIndex in its object's document) and onto
 // their objects. A page keeps its place, number and settings (its resolved page is made again from them); a
-// fragment its object (a reference to it, written with the body before the pages), bounds, offsets, page and
-// children; a table's fragment its rows and columns.
+// fragment its object (a reference to one written with the body or the layouts before the pages, else the copy
+// itself), bounds, offsets, page and children; a table's fragment its rows and columns.
 using C1.FenleVel.NativeSerialization;
 
 namespace C1.FenleVel
@@ -65,7 +65,9 @@ namespace C1.FenleVel
 
         internal virtual void NS_Serialize(NativeWriter writer)
         {
-            writer.WriteReferenceIfPresent(FieldRenderObject, _renderObject);
+            // the object: a reference to one written with the body or the layouts, else (a copy the layout made for
+            // a page, such as a page header's) the object itself
+            writer.WriteObjectFlagsIfPresent(FieldRenderObject, _renderObject, true, false);
             writer.WriteRectangleDField(FieldBounds, _bounds);
             writer.WriteOffsetsDField(FieldBorderOffsets, _borderOffsets);
             writer.WriteOffsetsDField(FieldContentOffsets, _contentOffsets);
@@ -84,7 +86,7 @@ namespace C1.FenleVel
             switch (reader.PropId)
             {
                 case FieldRenderObject:
-                    reader.ReadObject(o => _renderObject = (RenderObject)o);
+                    _renderObject = (RenderObject)reader.ReadObjectWithContext(null, null, null);
                     break;
                 case FieldBounds:
                     _bounds = reader.ReadRectangleD();

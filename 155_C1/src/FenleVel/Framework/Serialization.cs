@@ -206,8 +206,13 @@ namespace C1.FenleVel.Serialization
         }
 
         /// <summary>Writes the type of a value whose member does not fix it; this serializer writes none.</summary>
+        // the attribute that names a member value's type where it is not the member's declared type (a multi-document
+        // item's handler: C1PrintDocumentHandler for its DocumentHandler), by its registered alias
+        private const string c_TypeAttribute = "C1Type";
+
         protected virtual void SerializeTypeName(XmlTextWriter writer, object o, C1TypeSerializationEnum typeSerialization)
         {
+            writer.WriteAttributeString(c_TypeAttribute, GetElementName(o.GetType()));
         }
 
         protected virtual TypeConverter GetTypeConverter(Type type)
@@ -407,7 +412,7 @@ namespace C1.FenleVel.Serialization
                 string name = null;
                 if (names != null)
                     foreach (C1CollectionSerializationAttribute a in names)
-                        if (a.ItemType.IsInstanceOfType(item))
+                        if (a.ItemType != null && a.ItemType.IsInstanceOfType(item))
                         {
                             name = a.ItemName;
                             break;
@@ -427,9 +432,12 @@ namespace C1.FenleVel.Serialization
         #region documents
 
         // a document of the C1d form is its XML (the document side of SerializerBase: src/Ex/Native)
+        // and of the C1dx form, that XML as the document part of a zip package (src/Ex/Native/C1dxPackage.cs)
         protected override void WriteDocument(Stream stream, object o)
         {
-            if (Format != BeldaTorFormatEnum.C1d)
+            if (Format == BeldaTorFormatEnum.C1dx)
+                C1dxPackage.Write(this, stream, o);
+            else if (Format != BeldaTorFormatEnum.C1d)
                 base.WriteDocument(stream, o);
             else
                 Serialize(stream, o);
@@ -437,7 +445,9 @@ namespace C1.FenleVel.Serialization
 
         protected override void ReadDocument(Stream stream, object o)
         {
-            if (Format != BeldaTorFormatEnum.C1d)
+            if (Format == BeldaTorFormatEnum.C1dx)
+                C1dxPackage.Read(this, stream, o);
+            else if (Format != BeldaTorFormatEnum.C1d)
                 base.ReadDocument(stream, o);
             else
                 Deserialize(stream, o);
@@ -492,7 +502,7 @@ namespace C1.FenleVel.Serialization
             List<MemberEntry> members = GetMembers(o.GetType());
             foreach (XmlAttribute a in element.Attributes)
             {
-                if (a.Name == "xmlns" || a.Prefix == "xmlns")
+                if (a.Name == "xmlns" || a.Prefix == "xmlns" || a.Name == c_TypeAttribute)
                     continue;
                 MemberEntry e = members.Find(m => m.IsAttribute && m.Name == a.LocalName);
                 if (e == null)
@@ -577,7 +587,11 @@ namespace C1.FenleVel.Serialization
         private void ReadMember(XmlElement element, object o, MemberEntry e)
         {
             object existing = e.TypeSerialization == C1TypeSerializationEnum.Content ? e.GetValue(o) : null;
-            object value = ReadValue(element, e.Type, existing, o, e.ItemNames);
+            Type type = e.Type;
+            Type saved;
+            if (element.HasAttribute(c_TypeAttribute) && _typeByAlias.TryGetValue(element.GetAttribute(c_TypeAttribute), out saved) && type.IsAssignableFrom(saved))
+                type = saved;
+            object value = ReadValue(element, type, existing, o, e.ItemNames);
             if (existing == null)
                 e.SetValue(o, value);
         }
