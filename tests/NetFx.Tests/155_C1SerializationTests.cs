@@ -164,7 +164,10 @@ namespace NetFx.Tests
             var read = PrintDocumentGenerationTests.NewDocument();
             var e = Assert.Throws<Exception>(() => read.Load(new MemoryStream(cut), BeldaTorFormatEnum.C1db));
             Assert.NotNull(e.InnerException);
-            Assert.Equal(string.Format(C1.FenleVel.Localization.Strings.C1PrintDocument.Errors.DeserializeError1, e.InnerException.Message), e.Message);
+            // the file said its format version before it broke off: the error cites it and the assembly's
+            var version = C1PrintDocument.FormatVersion;
+            Assert.Equal(string.Format(C1.FenleVel.Localization.Strings.C1PrintDocument.Errors.DeserializeError2, e.InnerException.Message,
+                version.FormatVersion, version.AssemblyVersion), e.Message);
             // a failed load leaves the document cleared
             Assert.Equal(0, read.Body.Children.Count);
         }

@@ -46,8 +46,16 @@ namespace C1.FenleVel.NativeSerialization
             }
             BinaryNativeReader reader = new BinaryNativeReader(stream);
             reader.Context.TalleRen = o as C1PrintDocument;
-            reader.ReadObjectWithContext(o, null, o.GetType());
-            FormatVersion = reader.Context.FormatVersion;
+            try
+            {
+                reader.ReadObjectWithContext(o, null, o.GetType());
+            }
+            finally
+            {
+                // known once the system information is read, also when a later part fails (the load's error
+                // then cites it)
+                FormatVersion = reader.Context.FormatVersion;
+            }
         }
 
         /// <summary>The stream written or read.</summary>

@@ -58,6 +58,9 @@ namespace C1.FenleVel
                     default: throw new System.IO.InvalidDataException("Unknown field " + reader.PropId + " of the system information.");
                 }
             }
+            // the document's first field: from here on the reading knows the format version the file was written with
+            if (!string.IsNullOrEmpty(_documentFormatVersion) && !string.IsNullOrEmpty(_assemblyVersion))
+                reader.Context.FormatVersion = new C1FormatVersion(_documentFormatVersion, _assemblyVersion);
         }
     }
 
