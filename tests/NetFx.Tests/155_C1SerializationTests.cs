@@ -43,6 +43,7 @@ namespace NetFx.Tests
             table.Cols[0].Width = "2in";
             doc.Body.Children.Add(table);
             var area = new RenderArea { SplitVertBehavior = SplitBehaviorEnum.Never };
+            area.Style.Brush = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.Cross, Color.Green, Color.White);
             area.Children.Add(new RenderRectangle("1in", "1in"));
             doc.Body.Children.Add(area);
             return doc;
@@ -69,6 +70,8 @@ namespace NetFx.Tests
             Assert.Equal(Color.Yellow.ToArgb(), read.Body.Children[0].Style.BackColor.ToArgb());
             Assert.Equal(Color.Blue.ToArgb(), read.Body.Children[0].Style.Borders.Left.Color.ToArgb());
             Assert.Equal("pic1", read.Body.Children[1].Name);
+            var brush = Assert.IsType<System.Drawing.Drawing2D.HatchBrush>(read.Body.Children[4].Style.Brush);
+            Assert.Equal(Color.Green.ToArgb(), brush.ForegroundColor.ToArgb());
             read.Generate();
             Assert.Equal(doc.Pages.Count, read.Pages.Count);
         }

@@ -9,6 +9,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
@@ -242,8 +243,26 @@ internal sealed class BinaryNativeWriter : NativeWriter
             VersionSerializer.Instance.Write(this, value, false);
         else if (value is StringCollection)
             StringCollectionSerializer.Instance.Write(this, value, false);
+        else if (BrushSerializer(value.GetType()) != null)
+            BrushSerializer(value.GetType()).Write(this, value, false);
         else
             throw new NotSupportedException(string.Format("No binary form for a value of the type {0}.", value.GetType().FullName));
+    }
+
+    /// <summary>019's serializer of a brush of <paramref name="type"/> (a style's brush), or null.</summary>
+    internal static SerializeContext BrushSerializer(Type type)
+    {
+        if (type == typeof(SolidBrush))
+            return SolidBrushSerializer.Instance;
+        if (type == typeof(HatchBrush))
+            return HatchBrushSerializer.Instance;
+        if (type == typeof(LinearGradientBrush))
+            return LinearGradientBrushSerializer.Instance;
+        if (type == typeof(PathGradientBrush))
+            return PathGradientBrushSerializer.Instance;
+        if (type == typeof(TextureBrush))
+            return TextureBrushSerializer.Instance;
+        return null;
     }
 
     public void Flush()
@@ -440,6 +459,8 @@ internal sealed class BinaryNativeReader : NativeReader
             VersionSerializer.Instance.Read(this, type, id, ref value);
         else if (type == typeof(StringCollection))
             StringCollectionSerializer.Instance.Read(this, type, id, ref value);
+        else if (BinaryNativeWriter.BrushSerializer(type) != null)
+            BinaryNativeWriter.BrushSerializer(type).Read(this, type, id, ref value);
         else
             throw new NotSupportedException(string.Format("No binary form for a value of the type {0}.", type.FullName));
         return value;
