@@ -21,6 +21,17 @@ namespace NetFx.Tests
             return bmp;
         }
 
+        static Bitmap Drawn(C1Page page)
+        {
+            var bmp = new Bitmap(1100, 850);
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                page.Draw(g, false);
+            }
+            return bmp;
+        }
+
         internal static C1PrintDocument Built()
         {
             var doc = PrintDocumentGenerationTests.NewDocument();
@@ -63,6 +74,14 @@ namespace NetFx.Tests
             // the generated pages are kept: the loaded document has them before it is generated again
             Assert.Equal(doc.Pages.Count, read.Pages.Count);
             Assert.Equal(doc.Pages[0].Fragments.Count, read.Pages[0].Fragments.Count);
+            // a page read back draws as the page saved (the first picture red below the header)
+            using (Bitmap saved = Drawn(doc.Pages[0]), loaded = Drawn(read.Pages[0]))
+            {
+                Assert.Equal(Color.Red.ToArgb(), loaded.GetPixel(200, 200).ToArgb());
+                for (int y = 0; y < saved.Height; y += 7)
+                    for (int x = 0; x < saved.Width; x += 7)
+                        Assert.Equal(saved.GetPixel(x, y), loaded.GetPixel(x, y));
+            }
             var table = (RenderTable)read.Body.Children[3];
             Assert.Equal(16, table.Children.Count);
             Assert.Same(table, table.Cells[7, 1].RenderObject.Parent);

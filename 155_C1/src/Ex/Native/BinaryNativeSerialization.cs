@@ -377,7 +377,15 @@ internal sealed class BinaryNativeReader : NativeReader
     {
         if (value == null)
             value = (T)Activator.CreateInstance(typeof(T), true);
-        value.Deserialize(this);
+        Context.EnterObject(value);
+        try
+        {
+            value.Deserialize(this);
+        }
+        finally
+        {
+            Context.LeaveObject();
+        }
     }
 
     /// <summary>Reads an object value: into <paramref name="ignoreValue"/> where it is the object to fill,
@@ -415,7 +423,15 @@ internal sealed class BinaryNativeReader : NativeReader
             if (value == null)
                 value = Activator.CreateInstance(type, true);
             Context.SetPropValue(id, value);
-            ((IC1NativeSerializable)value).Deserialize(this);
+            Context.EnterObject(value);
+            try
+            {
+                ((IC1NativeSerializable)value).Deserialize(this);
+            }
+            finally
+            {
+                Context.LeaveObject();
+            }
             return value;
         }
         value = ReadPlainValue(type, id);

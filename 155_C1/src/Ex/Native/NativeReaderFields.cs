@@ -157,10 +157,41 @@ internal class NativeReaderContext
     /// <summary>The format version the file was written with (null when it did not say).</summary>
     public C1FormatVersion FormatVersion { get; set; }
 
-    /// <summary>The object whose part is being read: the innermost one being replaced, else the document.</summary>
+    // the objects being read (EnterObject), innermost on top; those a serializer reads into (ReplaceValue) among them
+    private readonly Stack<object> _reading = new Stack<object>();
+
+    /// <summary>The object whose part is being read: the one that holds the object being read (019's binding
+    /// takes its render object, 519's page areas their page and parent area), else the innermost one being
+    /// replaced, else the document.</summary>
     public object Owner
     {
-        get { return _owners.Count > 0 ? _owners.Peek() : TalleRen; }
+        get
+        {
+            if (_owners.Count == 0)
+                return TalleRen;
+            object top = _owners.Peek();
+            if (_reading.Count > 0 && ReferenceEquals(_reading.Peek(), top))
+            {
+                // the object asking is the one being read: its holder is the entry below it
+                object[] entries = _owners.ToArray();
+                return entries.Length > 1 ? entries[1] : TalleRen;
+            }
+            return top;
+        }
+    }
+
+    /// <summary>An object's own fields are read from here to <see cref="LeaveObject"/>: the objects in them have
+    /// it as their <see cref="Owner"/>.</summary>
+    public void EnterObject(object value)
+    {
+        _owners.Push(value);
+        _reading.Push(value);
+    }
+
+    public void LeaveObject()
+    {
+        _reading.Pop();
+        _owners.Pop();
     }
 
     public object ContextDocument { get { return Owner; } }

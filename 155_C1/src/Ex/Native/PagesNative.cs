@@ -2,9 +2,10 @@
 // C1PrintDocument.NS_Serialize writes its pages as a list (FastListSerializer, each page with its type) and then
 // hands itself to 019's PrintDocumentSerializer, which writes each page's fragments with their types and reads them
 // back onto their page (fragment.Page: the page of the fragment's PageIndex in its object's document) and onto
-// their objects. A page keeps its place, number and settings (its resolved page is made again from them); a
+// their objects. A page keeps its place, number, settings and resolved page (its areas); a
 // fragment its object (a reference to one written with the body or the layouts before the pages, else the copy
-// itself), bounds, offsets, page and children; a table's fragment its rows and columns.
+// itself), bounds, offsets, page, area (its place in the page's resolved page) and children; a table's fragment
+// its rows and columns.
 using C1.FenleVel.NativeSerialization;
 
 namespace C1.FenleVel
@@ -16,6 +17,7 @@ namespace C1.FenleVel
         private const int FieldPageNo = 3;
         private const int FieldPageCount = 4;
         private const int FieldPageSettings = 5;
+        private const int FieldResolvedPage = 6;
 
         void IC1NativeSerializable.Serialize(NativeWriter writer)
         {
@@ -24,6 +26,8 @@ namespace C1.FenleVel
             writer.WriteInt32Field(FieldPageNo, _pageNo);
             writer.WriteInt32Field(FieldPageCount, _pageCount);
             writer.WriteObjectValueField(FieldPageSettings, _pageSettings, false, false);
+            // the page's areas (header, footer, body and its columns), which the fragments lie in
+            writer.WriteObjectValueIfPresent(FieldResolvedPage, _resolvedPage, false, false);
         }
 
         void IC1NativeSerializable.Deserialize(NativeReader reader)
@@ -37,6 +41,7 @@ namespace C1.FenleVel
                     case FieldPageNo: _pageNo = reader.ReadInt32(); break;
                     case FieldPageCount: _pageCount = reader.ReadInt32(); break;
                     case FieldPageSettings: reader.ReadObjectWithContext(_pageSettings, null, typeof(C1PageSettings)); break;
+                    case FieldResolvedPage: _resolvedPage = (ResolvedPage)reader.ReadObjectWithContext(null, null, typeof(ResolvedPage)); break;
                     default: throw new System.IO.InvalidDataException("Unknown field " + reader.PropId + " of a page.");
                 }
             }
@@ -51,6 +56,7 @@ namespace C1.FenleVel
         private const int FieldContentOffsets = 4;
         private const int FieldPageIndex = 5;
         private const int FieldChildren = 6;
+        private const int FieldPageArea = 7;
 
         void IC1NativeSerializable.Serialize(NativeWriter writer)
         {
@@ -72,6 +78,15 @@ namespace C1.FenleVel
             writer.WriteOffsetsDField(FieldBorderOffsets, _borderOffsets);
             writer.WriteOffsetsDField(FieldContentOffsets, _contentOffsets);
             writer.WriteInt32IfChanged(FieldPageIndex, _pageIndex, -1);
+            // the area of the page the fragment lies in (its bounds clip the fragment when the page draws), by its
+            // place in the page's resolved page, which the page keeps
+            int area, column;
+            if (NS_FindPageArea(out area, out column))
+            {
+                writer.WriteInt32(FieldPageArea);
+                writer.WriteInt32(area);
+                writer.WriteInt32(column);
+            }
             if (HasChildren)
             {
                 writer.WriteInt32(FieldChildren);
@@ -100,6 +115,12 @@ namespace C1.FenleVel
                 case FieldPageIndex:
                     _pageIndex = reader.ReadInt32();
                     break;
+                case FieldPageArea:
+                    int area = reader.ReadInt32();
+                    int column = reader.ReadInt32();
+                    C1Page page = Page;
+                    _pageArea = page != null && page.ResolvedPage != null ? NS_PageArea(page.ResolvedPage, area, column) : null;
+                    break;
                 case FieldChildren:
                     int count = reader.ReadInt32();
                     if (count < 0)
@@ -109,6 +130,50 @@ namespace C1.FenleVel
                     break;
                 default:
                     throw new System.IO.InvalidDataException("Unknown field " + reader.PropId + " of a fragment.");
+            }
+        }
+    }
+
+    public abstract partial class RenderFragment
+    {
+        private const int AreaPage = 0;
+        private const int AreaHeader = 1;
+        private const int AreaFooter = 2;
+        private const int AreaBody = 3;
+        private const int AreaColumn = 4;
+
+        /// <summary>Where the fragment's own area stands in its page's resolved page (a body column by its index).</summary>
+        private bool NS_FindPageArea(out int area, out int column)
+        {
+            area = -1;
+            column = -1;
+            C1Page page = Page;
+            ResolvedPage resolved = page != null ? page.ResolvedPage : null;
+            if (_pageArea == null || resolved == null)
+                return false;
+            if (_pageArea == resolved)
+                area = AreaPage;
+            else if (_pageArea == resolved.Header)
+                area = AreaHeader;
+            else if (_pageArea == resolved.Footer)
+                area = AreaFooter;
+            else if (_pageArea == resolved.Body)
+                area = AreaBody;
+            else if (resolved.Body != null && _pageArea is PageColumn && (column = resolved.Body.IndexOfColumn((PageColumn)_pageArea)) >= 0)
+                area = AreaColumn;
+            return area >= 0;
+        }
+
+        private static PageAreaBase NS_PageArea(ResolvedPage resolved, int area, int column)
+        {
+            switch (area)
+            {
+                case AreaPage: return resolved;
+                case AreaHeader: return resolved.Header;
+                case AreaFooter: return resolved.Footer;
+                case AreaBody: return resolved.Body;
+                case AreaColumn: return resolved.Body != null && column < resolved.Body.ColumnCount ? resolved.Body[column] : null;
+                default: throw new System.IO.InvalidDataException("Unknown page area " + area + " of a fragment.");
             }
         }
     }
