@@ -126,7 +126,7 @@ namespace NetFx.Tests
         }
 
         [Fact]
-        public void AMultiDocumentKeepsItsDocumentsInTheBinaryFormThroughItsC1mdxFile()
+        public void AMultiDocumentStoresItsDocumentsInTheBinaryFormCountsTheirPagesAndKeepsThemThroughItsC1mdxFile()
         {
             var first = Built();
             first.Generate();
@@ -139,6 +139,10 @@ namespace NetFx.Tests
             md.Items.Add(second);
             Assert.True(md.IsDirty);
             Assert.Equal(first.Pages.Count, StoredDocument(md.Items[0]).Pages.Count);
+            // the documents come generated: the multi-document's generation takes their pages
+            md.Generate();
+            Assert.False(md.IsDirty);
+            Assert.Equal(first.Pages.Count + second.Pages.Count, md.PageCount);
 
             // the multi-document's file (C1mdx: its C1dx package) carries each item's stored document
             var stream = new MemoryStream();
@@ -151,6 +155,8 @@ namespace NetFx.Tests
             Assert.Equal(5, docs[0].Body.Children.Count);
             docs[1].Generate();
             Assert.Equal(2, docs[1].Pages.Count);
+            read.Generate();
+            Assert.Equal(md.PageCount, read.PageCount);
         }
 
         [Fact]
