@@ -9,6 +9,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
@@ -168,7 +169,9 @@ internal sealed class BinaryNativeWriter : NativeWriter
         }
         bool isNew;
         int id = IdOf(value, out isNew);
-        if (_written.Contains(id) && !value.GetType().IsValueType)
+        // an object written before is a reference; one handed to a serializer is written through it (019's
+        // document hands itself to PrintDocumentSerializer for its pages' fragments)
+        if (_written.Contains(id) && context == null && !value.GetType().IsValueType)
         {
             _out.Write(NativeMark.Reference);
             _out.Write(id);
@@ -240,8 +243,26 @@ internal sealed class BinaryNativeWriter : NativeWriter
             VersionSerializer.Instance.Write(this, value, false);
         else if (value is StringCollection)
             StringCollectionSerializer.Instance.Write(this, value, false);
+        else if (BrushSerializer(value.GetType()) != null)
+            BrushSerializer(value.GetType()).Write(this, value, false);
         else
             throw new NotSupportedException(string.Format("No binary form for a value of the type {0}.", value.GetType().FullName));
+    }
+
+    /// <summary>019's serializer of a brush of <paramref name="type"/> (a style's brush), or null.</summary>
+    internal static SerializeContext BrushSerializer(Type type)
+    {
+        if (type == typeof(SolidBrush))
+            return SolidBrushSerializer.Instance;
+        if (type == typeof(HatchBrush))
+            return HatchBrushSerializer.Instance;
+        if (type == typeof(LinearGradientBrush))
+            return LinearGradientBrushSerializer.Instance;
+        if (type == typeof(PathGradientBrush))
+            return PathGradientBrushSerializer.Instance;
+        if (type == typeof(TextureBrush))
+            return TextureBrushSerializer.Instance;
+        return null;
     }
 
     public void Flush()
@@ -356,7 +377,15 @@ internal sealed class BinaryNativeReader : NativeReader
     {
         if (value == null)
             value = (T)Activator.CreateInstance(typeof(T), true);
-        value.Deserialize(this);
+        Context.EnterObject(value);
+        try
+        {
+            value.Deserialize(this);
+        }
+        finally
+        {
+            Context.LeaveObject();
+        }
     }
 
     /// <summary>Reads an object value: into <paramref name="ignoreValue"/> where it is the object to fill,
@@ -394,7 +423,15 @@ internal sealed class BinaryNativeReader : NativeReader
             if (value == null)
                 value = Activator.CreateInstance(type, true);
             Context.SetPropValue(id, value);
-            ((IC1NativeSerializable)value).Deserialize(this);
+            Context.EnterObject(value);
+            try
+            {
+                ((IC1NativeSerializable)value).Deserialize(this);
+            }
+            finally
+            {
+                Context.LeaveObject();
+            }
             return value;
         }
         value = ReadPlainValue(type, id);
@@ -438,6 +475,8 @@ internal sealed class BinaryNativeReader : NativeReader
             VersionSerializer.Instance.Read(this, type, id, ref value);
         else if (type == typeof(StringCollection))
             StringCollectionSerializer.Instance.Read(this, type, id, ref value);
+        else if (BinaryNativeWriter.BrushSerializer(type) != null)
+            BinaryNativeWriter.BrushSerializer(type).Read(this, type, id, ref value);
         else
             throw new NotSupportedException(string.Format("No binary form for a value of the type {0}.", type.FullName));
         return value;
