@@ -197,9 +197,11 @@ namespace C1.FenleVel
             double y = ContentOffsets.Top;
             while (n < rows.Length && y + sizes[n] + ContentOffsets.Bottom <= avail)
                 y += sizes[n++];
-            if (n == 0 && atColumnStart)
-                n = 1;
-            if (n == 0 || n >= rows.Length)
+            // the header rows the fragment begins with stay with at least one row after them
+            int header = LeadingHeaderRows();
+            if (n <= header && atColumnStart)
+                n = header + 1;
+            if (n <= header || n >= rows.Length)
                 return null;
             RenderTable table = RenderObject;
             RenderTableFragment tail = new RenderTableFragment(table);
@@ -223,6 +225,57 @@ namespace C1.FenleVel
             ResolveLayout();
             info.ResetDim(RefDim.Height);
             return tail;
+        }
+
+        /// <summary>The table's row group that is its header where the fragment goes on to a new page
+        /// (<paramref name="newPage"/>) or column, or null.</summary>
+        private TableVectorGroup HeaderGroup(bool newPage)
+        {
+            TableHeaderEnum where = newPage ? TableHeaderEnum.Page : TableHeaderEnum.Column;
+            foreach (TableVectorGroup group in RenderObject.RowGroups)
+                if ((group.Header & where) != TableHeaderEnum.None)
+                    return group;
+            return null;
+        }
+
+        /// <summary>How many of the fragment's first rows belong to a header group of the table.</summary>
+        private int LeadingHeaderRows()
+        {
+            int n = 0;
+            foreach (TableVectorGroup group in RenderObject.RowGroups)
+                if (group.Header != TableHeaderEnum.None)
+                    while (n < _rowsOrdinals.Length && group.Contains(_rowsOrdinals[n]))
+                        n++;
+            return n;
+        }
+
+        /// <summary>Puts the table's header rows (its row group whose Header asks for it, the shown ones) with
+        /// fragments of their cells' objects atop this fragment, split off the table to go on on a new page
+        /// (<paramref name="newPage"/>) or in the next column of the same page.</summary>
+        internal void RepeatHeader(bool newPage)
+        {
+            TableVectorGroup group = HeaderGroup(newPage);
+            if (group == null || _rowsOrdinals.Length == 0 || _rowsOrdinals[0] <= group.LastPosition)
+                return;
+            RenderTable table = RenderObject;
+            System.Collections.Generic.List<int> hidden = table.Rows.GetNotVisibleOrdinals();
+            System.Collections.Generic.List<int> header = new System.Collections.Generic.List<int>();
+            for (int r = group.Position; r <= group.LastPosition; r++)
+                if (!hidden.Contains(r))
+                    header.Add(r);
+            if (header.Count == 0)
+                return;
+            RenderFragment[] body = HasChildren ? System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<RenderFragment>(Children)) : new RenderFragment[0];
+            foreach (RenderFragment child in body)
+                ((System.Collections.IList)Children).Remove(child);
+            bool[,] map;
+            foreach (TableCell cell in table.Cells.BuildVisibleCellsList(out map))
+                if (cell.RenderObject != null && header.Contains(cell.Row) && RenderTable.Overlaps(_colsOrdinals, cell.Col, System.Math.Max(1, cell.SpanCols)))
+                    table.BuildMainFragmenForChild(this, cell.RenderObject);
+            foreach (RenderFragment child in body)
+                AddChild(child);
+            header.AddRange(_rowsOrdinals);
+            RowsOrdinals = header.ToArray();
         }
 
         /// <summary>Fills the rows and columns the fragment shows with their styles' back colours (a row's over a

@@ -608,6 +608,7 @@ namespace C1.FenleVel
         private SplitBehaviorEnum _splitBehavior;
         private int _minVectorsBefore;
         private int _minVectorsAfter;
+        private TableHeaderEnum _header;
 
         internal TableVectorGroup(TableVectorGroupCollection owner, int position, int count)
         {
@@ -680,6 +681,21 @@ namespace C1.FenleVel
         {
             get { return _pageBreakBehavior; }
             set { _pageBreakBehavior = value; }
+        }
+
+        /// <summary>Whether a row group is the table's header, repeated atop each part of the table that goes on
+        /// to a new page (Page) or to the next column of the same page (Column); a table has one group of each.</summary>
+        public TableHeaderEnum Header
+        {
+            get { return _header; }
+            set
+            {
+                if (_owner != null)
+                    foreach (TableVectorGroup group in _owner)
+                        if (group != this && (group._header & value) != TableHeaderEnum.None)
+                            throw new InvalidOperationException(string.Format("The group [{0}..{1}] is the table's header already.", group.Position, group.LastPosition));
+                _header = value;
+            }
         }
 
         /// <summary>Whether the layout may split the group across pages.</summary>
@@ -755,6 +771,7 @@ namespace C1.FenleVel
             _splitBehavior = source._splitBehavior;
             _minVectorsBefore = source._minVectorsBefore;
             _minVectorsAfter = source._minVectorsAfter;
+            _header = source._header;
             _spanVectors = source._spanVectors != null ? (int[])source._spanVectors.Clone() : null;
             _dataBinding = source._dataBinding;
             _styles.AssignFrom(source._styles);

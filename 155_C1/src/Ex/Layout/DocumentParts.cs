@@ -189,8 +189,10 @@ namespace C1.FenleVel
                     && (tail = ((RenderTableFragment)rf).SplitRows(avail, AtColumnStart)) != null)
                 {
                     PlaceFragment(rf, _curDocPoint.Column, _curDocPoint.X, _curDocPoint.Y, rf.Bounds.Width, rf.Bounds.Height);
+                    C1Page page = _curDocPoint.Column.Page;
                     if (!Arrange(new ColumnArranger(), _curDocPoint.Column))
                         return;
+                    tail.RepeatHeader(_curDocPoint.Column.Page != page);
                     rf = tail;
                     rf.ResolveLayout();
                     width = rf.Bounds.Width;
