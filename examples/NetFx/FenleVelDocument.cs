@@ -13,9 +13,11 @@ namespace Examples
     /// Its licence check refuses: the document is made behind it (the constructor's field initializers, then its
     /// InitDocument). A landscape page with a picture header and a footer box, pictures with a back colour and a
     /// border, a table of pictures with a shaded first row that splits between rows onto the next page, and an
-    /// area kept whole; the document generates its pages, which are drawn into PNG files; its C1d form is saved,
-    /// read into a second document and generated again. (Text needs gdi32's font metrics and the PDF, RTF, XLS
-    /// exports and printing go through page metafiles, which Mono's libgdiplus leaves empty: they run on Windows.)
+    /// area kept whole; the table's first row is its header, repeated on the next page; the document generates its
+    /// pages, which are drawn into PNG files; its C1d form is saved, read into a second document and generated again;
+    /// it is exported to HTML (a page of positioned objects, the pictures as PNG files). (Text needs gdi32's font
+    /// metrics and the PDF, RTF, XLS exports and printing go through page metafiles, which Mono's libgdiplus leaves
+    /// empty: they run on Windows.)
     /// "Examples.exe FenleVelDocument [folder]" writes the files into the folder (the temp folder by default).
     /// </summary>
     public static class FenleVelDocument
@@ -50,6 +52,7 @@ namespace Examples
                 for (int c = 0; c < 3; c++)
                     table.Cells[r, c].RenderObject = new RenderImage(picture) { Height = "0.8in" };
             table.Rows[0].Style.BackColor = Color.LightGray;
+            table.RowGroups[0, 1].Header = TableHeaderEnum.All;        // the shaded first row repeats atop the next page
             table.Cols[0].Width = "2in";
             doc.Body.Children.Add(table);
             var area = new RenderArea { SplitVertBehavior = SplitBehaviorEnum.Never };
@@ -78,7 +81,7 @@ namespace Examples
                 Console.WriteLine("  drawn into {0}", png);
             }
             Console.WriteLine("table fragments: {0}", string.Join(", ", table.Fragments.Cast<RenderTableFragment>()
-                .Select(f => "rows " + f.RowsOrdinals.First() + "-" + f.RowsOrdinals.Last() + " on page " + (f.PageIndex + 1))));
+                .Select(f => "rows " + string.Join(" ", f.RowsOrdinals) + " on page " + (f.PageIndex + 1))));
 
             string c1d = Path.Combine(folder, "FenleVelDocument.c1d");
             doc.Save(c1d);
@@ -86,6 +89,12 @@ namespace Examples
             read.Load(c1d);
             Console.WriteLine("{0}: {1} objects read back ({2})", c1d, read.Body.Children.Count,
                 string.Join(", ", read.Body.Children.Cast<RenderObject>().Select(o => o.GetType().Name)));
+
+            var html = C1.FenleVel.Export.ExportProviders.HtmlExportProvider.NewExporter();
+            html.Document = doc;
+            html.ShowOptions = false;
+            html.Export(Path.Combine(folder, "FenleVelDocument.html"));
+            Console.WriteLine("HTML: {0}", string.Join(", ", html.OutputFiles));
         }
 
         // the document as its constructor makes it once the licence check has passed

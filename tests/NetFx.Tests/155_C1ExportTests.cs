@@ -81,5 +81,51 @@ namespace NetFx.Tests
             table.RowGroups[1, 2].Header = TableHeaderEnum.None;
             Assert.Equal(TableHeaderEnum.Column, table.RowGroups[0, 1].Header);
         }
+
+        static string TempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "s155_html_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        [Fact]
+        public void TheHtmlExportWritesTheTablesCellsAndTheirPictures()
+        {
+            var doc = PrintDocumentGenerationTests.NewDocument();
+            Table(doc, 3, TableHeaderEnum.None);
+            doc.Generate();
+            var exporter = (C1.FenleVel.Export.HtmlExporter)C1.FenleVel.Export.ExportProviders.RegisteredProviders["html"].NewExporter();
+            exporter.Document = doc;
+            exporter.ShowOptions = false;
+            exporter.ImageFolder = "pics";
+            string dir = TempDir();
+            try
+            {
+                string file = Path.Combine(dir, "doc.html");
+                Assert.True(exporter.Export(file));
+
+                Assert.Equal(file, exporter.OutputFiles[0]);
+                string html = File.ReadAllText(file);
+                Assert.Contains("<table", html);
+                Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(html, "<tr>").Count);
+                // each cell's picture saved once under the image folder the exporter was given, 2 x 1 inches at 96 dpi
+                var images = System.Text.RegularExpressions.Regex.Matches(html, "<td[^>]*><img src=\"pics/(\\d+)\\.png\"[^>]*width=\"192px\" height=\"96px\"");
+                Assert.Equal(6, images.Count);
+                using (var png = Image.FromFile(Path.Combine(dir, "pics", images[0].Groups[1].Value + ".png")))
+                    Assert.Equal(new Size(200, 100), png.Size);
+                Assert.Equal(7, exporter.OutputFiles.Count);
+
+                // a second export with the same exporter writes the same again (its objects' ids count on)
+                File.Delete(file);
+                Assert.True(exporter.Export(file));
+                Func<string, string> noIds = s => System.Text.RegularExpressions.Regex.Replace(s, "id=\"v\\d+\"", "");
+                Assert.Equal(noIds(html), noIds(File.ReadAllText(file)));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }

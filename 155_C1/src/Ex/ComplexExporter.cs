@@ -29,9 +29,9 @@ namespace C1.FenleVel.Export
             get { return _printDocument != null ? _printDocument.Pages.Count : 0; }
         }
 
-        protected override void Clear()
+        protected override void Reset()
         {
-            base.Clear();
+            base.Reset();
             _printDocument = Utils.AsC1PrintDocument(Document);
             _pageIndex = 0;
         }
@@ -104,32 +104,35 @@ namespace C1.FenleVel.Export
             get { return _currentPage; }
             set { _currentPage = value; }
         }
-        /// <summary>The units the document's lengths come in: the engine's document units.</summary>
+        /// <summary>The units the output writes lengths in, by the older exporters' name (015's HtmlExporter:
+        /// pixels; its RtfExporter: points): points.</summary>
         internal virtual UnitTypeEnum UnitType
-        {
-            get { return UnitTypeEnum.Document; }
-        }
-
-        /// <summary>The units the output writes lengths in: points.</summary>
-        internal virtual UnitTypeEnum ExportUnit
         {
             get { return UnitTypeEnum.Point; }
         }
 
-        /// <summary>A length of the document (in UnitType) in the output's units.</summary>
+        /// <summary>The units the output writes lengths in, by the newer exporters' name (519's RtfExporter,
+        /// XlsExporter): UnitType's.</summary>
+        internal virtual UnitTypeEnum ExportUnit
+        {
+            get { return UnitType; }
+        }
+
+        /// <summary>A length of the document (in its resolved units, as the layout put it) in the output's units,
+        /// pixels at 96 dpi (as 015's HtmlExporter converts).</summary>
         protected double GetUnitValue(double value)
         {
-            return Utils.ConvertUnits(value, UnitType, ExportUnit);
+            return Utils.ConvertUnits(value, UnitTypeEnum.Document, ExportUnit, 96, 96);
         }
 
         /// <summary>An object's coordinate in the output's units: its own when it is an absolute length, else
-        /// <paramref name="resolvedValue"/> (where the layout put it, in UnitType).</summary>
+        /// <paramref name="resolvedValue"/> (where the layout put it, in the document's resolved units).</summary>
         protected double GetDocumentUnitValue(Unit value, double resolvedValue)
         {
             LengthAbs length = value.AsUnit as LengthAbs;
             if (length != null && length.Units != UnitTypeEnum.Pixel && length.Units != UnitTypeEnum.Default
                 && length.Units != UnitTypeEnum.Em && length.Units != UnitTypeEnum.Ex)
-                return Utils.ConvertUnits(length.Value, length.Units, ExportUnit);
+                return Utils.ConvertUnits(length.Value, length.Units, ExportUnit, 96, 96);
             return GetUnitValue(resolvedValue);
         }
 
@@ -150,9 +153,9 @@ namespace C1.FenleVel.Export
             return hlink != null && hlink.LinkTarget != null ? hlink.LinkTarget.URL : string.Empty;
         }
 
-        protected override void Clear()
+        protected override void Reset()
         {
-            base.Clear();
+            base.Reset();
             _currentPage = 0;
         }
     }

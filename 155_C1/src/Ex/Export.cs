@@ -344,9 +344,10 @@ namespace C1.FenleVel.Export
                 throw new ArgumentException(provider.FormatName);
             if (_showOptions && !ShowOptionsDialog())
                 return false;
-            Clear();
+            _outputFiles.Clear();
             _outputFileName = fileName;
             _outputStream = stream;
+            Reset();
             try
             {
                 InternalExport();
@@ -381,13 +382,15 @@ namespace C1.FenleVel.Export
         /// <summary>Writes the document to OutputStream or OutputFileName.</summary>
         protected abstract void InternalExport();
 
-        /// <summary>Forgets what the previous export left before a new one.</summary>
+        /// <summary>Sets the exporter's settings to their defaults (the exporters' constructors call it: 519's
+        /// RtfExporter, XlsExporter, 015's HtmlExporter).</summary>
         protected virtual void Clear()
         {
-            _outputFiles.Clear();
         }
 
-        /// <summary>Releases what the export held when it ends.</summary>
+        /// <summary>Readies the exporter for an export (before it, with the output set) and releases what the
+        /// export held (when it ends): the exporters' per-export state (015's HtmlExporter's collecting stage, 519's
+        /// RtfExporter's lists of written fragments).</summary>
         protected virtual void Reset()
         {
         }

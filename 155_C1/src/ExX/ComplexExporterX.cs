@@ -23,7 +23,7 @@ namespace C1.FenleVel.Export
         }
 
         /// <summary>A Unit in the output's units: its own length when absolute, else <paramref name="resolvedValue"/>
-        /// (where the layout put it, in UnitType).</summary>
+        /// (where the layout put it, in the document's resolved units).</summary>
         protected double GetUnitValue(Unit value, double resolvedValue)
         {
             return GetDocumentUnitValue(value, resolvedValue);

@@ -249,7 +249,7 @@ namespace C1.FenleVel.Export
                 FileInfo oinfo = new FileInfo(OutputFileName);
                 string modifiedFileName = Path.GetFileNameWithoutExtension(oinfo.Name);
 
-                _exportFolder = oinfo.DirectoryName + @"\";
+                _exportFolder = oinfo.DirectoryName + Path.DirectorySeparatorChar;
 
                 _ext = Path.GetExtension(OutputFileName);
                 // An empty extension or a bare "." falls back to ".htm".
@@ -695,7 +695,7 @@ namespace C1.FenleVel.Export
 
             // Files are numbered in export order, for example "Images\3.png". Backslashes become
             // '/' for the URL, while the file is written with the Windows path.
-            string name = imgfolder + @"\" + _imgCount.ToString();
+            string name = imgfolder + Path.DirectorySeparatorChar + _imgCount.ToString();
 
             _imgCount++;
             ImageFormat imgf = img.RawFormat;
