@@ -462,12 +462,13 @@ namespace C1.FenleVel.Util
             get { return m_TabPositions; }
         }
 
-        /// <summary>The room a line takes, as a multiple of its height (the style's line spacing, 1 if unset).</summary>
+        /// <summary>The room a line takes, as a multiple of its height (the style's line spacing, in percent, over
+        /// 100; 1 if unset).</summary>
         protected double LineSpacing
         {
             get
             {
-                double spacing = m_Style != null ? m_Style.LineSpacing : 0;
+                double spacing = m_Style != null ? m_Style.LineSpacing / 100.0 : 0;
                 return spacing > 0 ? spacing : 1;
             }
         }

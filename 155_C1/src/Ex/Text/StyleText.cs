@@ -1,5 +1,5 @@
 // Style's values in a script context as 519's text layout (TextLayoutBase) reads them, over 015's Style's
-// properties: the line advance in percent of the line height (its LineSpacing, 1.0 = 100%), whether trailing
+// properties: the line advance in percent of the line height (its LineSpacing, in percent: 015's default is 100), whether trailing
 // blanks count in a line's extent (MeasureTrailingSpaces), whether a paragraph's last line and the lines that
 // end at a line break are justified (JustifyLastLine, JustifyEndOfLines), the wrap rule (the Unicode rule:
 // 015's Style has no break-anywhere setting), right-to-left reading (015's Style has none: left to right),
@@ -16,7 +16,7 @@ namespace C1.FenleVel
     public partial class Style
     {
         /// <summary>The advance from a line to the next, in percent of the line's height.</summary>
-        public float GetZoom(IScriptContext context) { return LineSpacing * 100f; }
+        public float GetZoom(IScriptContext context) { return LineSpacing; }
 
         /// <summary>Whether a line's trailing blanks count in its extent.</summary>
         public bool GetRotated(IScriptContext context) { return MeasureTrailingSpaces; }

@@ -358,15 +358,17 @@ namespace C1.Util.Win
             IntPtr hdc = bounds.IsEmpty
                 ? GetDC(IntPtr.Zero)
                 : CreateDC("DISPLAY", System.Windows.Forms.Screen.FromRectangle(bounds).DeviceName, null, IntPtr.Zero);
+            // the screen's DC and capabilities from the GDI stand-in (stubs/Gdi32), as GetDC and CreateDC give it
+            Func<int, int> caps = index => Gdi32.GetDeviceCaps(hdc, index);
             if (hdc == IntPtr.Zero)
                 return;
             try
             {
-                int horz = GetDeviceCaps(hdc, HORZRES), vert = GetDeviceCaps(hdc, VERTRES);
+                int horz = caps(HORZRES), vert = caps(VERTRES);
                 if (horz > 0)
-                    scaleX = GetDeviceCaps(hdc, DESKTOPHORZRES) / (float)horz;
+                    scaleX = caps(DESKTOPHORZRES) / (float)horz;
                 if (vert > 0)
-                    scaleY = GetDeviceCaps(hdc, DESKTOPVERTRES) / (float)vert;
+                    scaleY = caps(DESKTOPVERTRES) / (float)vert;
                 if (scaleX <= 0)
                     scaleX = 1f;
                 if (scaleY <= 0)
@@ -375,41 +377,64 @@ namespace C1.Util.Win
             finally
             {
                 if (bounds.IsEmpty)
-                    ReleaseDC(IntPtr.Zero, hdc);
+                    Gdi32.ReleaseDC(IntPtr.Zero, hdc);
                 else
-                    DeleteDC(hdc);
+                    Gdi32.DeleteDC(hdc);
             }
         }
 
-        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
-        public static extern IntPtr CreateDC(string driver, string device, string output, IntPtr initData);
+        // the GDI text calls below go to the managed stand-in stubs/Gdi32 (Windows' gdi32 is not on Mono)
+
+        public static IntPtr CreateDC(string driver, string device, string output, IntPtr initData) => Gdi32.CreateDC(driver, device);
 
         [DllImport("gdi32.dll", CharSet = CharSet.Unicode)]
         public static extern IntPtr CreateIC(string driver, string device, IntPtr output, IntPtr initData);
 
-        [DllImport("user32.dll")]
-        public static extern IntPtr GetDC(IntPtr hWnd);
+        public static IntPtr GetDC(IntPtr hWnd) => Gdi32.GetDC(hWnd);
 
         [DllImport("user32.dll")]
         public static extern int GetSysColor(int index);
 
-        [DllImport("gdi32.dll")]
-        public static extern IntPtr SelectObject(IntPtr hdc, IntPtr obj);
+        public static IntPtr SelectObject(IntPtr hdc, IntPtr obj) => Gdi32.SelectObject(hdc, obj);
 
-        [DllImport("gdi32.dll")]
-        public static extern bool DeleteObject(IntPtr obj);
+        public static bool DeleteObject(IntPtr obj) => Gdi32.DeleteObject(obj);
 
         [DllImport("gdi32.dll")]
         public static extern IntPtr GetStockObject(int obj);
 
-        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
-        public static extern IntPtr CreateFontIndirect([In] LOGFONT lf);
+        public static IntPtr CreateFontIndirect([In] LOGFONT lf) =>
+            Gdi32.CreateFontIndirect(lf.lfHeight, lf.lfWidth, lf.lfEscapement, lf.lfWeight, lf.lfItalic, lf.lfUnderline, lf.lfStrikeOut, lf.lfCharSet, lf.lfFaceName);
 
-        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
-        public static extern bool GetTextMetrics(IntPtr hdc, ref TEXTMETRIC tm);
+        public static bool GetTextMetrics(IntPtr hdc, ref TEXTMETRIC tm)
+        {
+            tm = ToTextMetric(Gdi32.GetTextMetrics(hdc));
+            return true;
+        }
 
-        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
-        public static extern uint GetOutlineTextMetrics(IntPtr hdc, uint cbData, ref OUTLINETEXTMETRIC otm);
+        private static TEXTMETRIC ToTextMetric(Gdi32.FontMetrics m)
+        {
+            return new TEXTMETRIC
+            {
+                tmHeight = m.Height, tmAscent = m.Ascent, tmDescent = m.Descent, tmInternalLeading = m.InternalLeading,
+                tmExternalLeading = m.ExternalLeading, tmAveCharWidth = m.AveCharWidth, tmMaxCharWidth = m.MaxCharWidth,
+                tmWeight = m.Weight, tmDigitizedAspectX = m.DigitizedAspectX, tmDigitizedAspectY = m.DigitizedAspectY,
+                tmFirstChar = m.FirstChar, tmLastChar = m.LastChar, tmDefaultChar = m.DefaultChar, tmBreakChar = m.BreakChar,
+                tmItalic = m.Italic, tmUnderlined = m.Underlined, tmStruckOut = m.StruckOut,
+                tmPitchAndFamily = m.PitchAndFamily, tmCharSet = m.CharSet,
+            };
+        }
+
+        public static uint GetOutlineTextMetrics(IntPtr hdc, uint cbData, ref OUTLINETEXTMETRIC otm)
+        {
+            Gdi32.FontMetrics m = Gdi32.GetTextMetrics(hdc);
+            otm.otmSize = cbData;
+            otm.otmTextMetrics = ToTextMetric(m);
+            otm.otmEMSquare = m.EMSquare;
+            otm.otmAscent = m.OutlineAscent;
+            otm.otmDescent = m.OutlineDescent;
+            otm.otmLineGap = m.LineGap;
+            return cbData;
+        }
 
         /// <summary>The outline metrics of the font selected into the DC (the record's size is set here).</summary>
         public static uint GetOutlineTextMetrics(IntPtr hdc, ref OUTLINETEXTMETRIC otm)
@@ -418,26 +443,48 @@ namespace C1.Util.Win
             return GetOutlineTextMetrics(hdc, otm.otmSize, ref otm);
         }
 
-        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
-        public static extern bool GetTextExtentPoint32(IntPtr hdc, string text, int count, ref Size size);
+        public static bool GetTextExtentPoint32(IntPtr hdc, string text, int count, ref Size size)
+        {
+            int cx, cy;
+            bool done = Gdi32.GetTextExtentPoint32(hdc, text, count, out cx, out cy);
+            size = new Size(cx, cy);
+            return done;
+        }
 
-        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
-        public static extern unsafe bool GetTextExtentExPoint(IntPtr hdc, string text, int count, int maxExtent, int* fit, int* dx, ref Size size);
+        public static unsafe bool GetTextExtentExPoint(IntPtr hdc, string text, int count, int maxExtent, int* fit, int* dx, ref Size size)
+        {
+            int fitted, cx, cy;
+            int[] extents = dx == null ? null : new int[count];
+            bool done = Gdi32.GetTextExtentExPoint(hdc, text, count, maxExtent, out fitted, extents, out cx, out cy);
+            if (fit != null)
+                *fit = fitted;
+            if (dx != null)
+                Marshal.Copy(extents, 0, (IntPtr)dx, count);
+            size = new Size(cx, cy);
+            return done;
+        }
 
-        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
-        public static extern unsafe bool ExtTextOut(IntPtr hdc, int x, int y, uint options, RECT* rect, string text, int count, int* dx);
+        public static unsafe bool ExtTextOut(IntPtr hdc, int x, int y, uint options, RECT* rect, string text, int count, int* dx)
+        {
+            int[] advances = null;
+            if (dx != null)
+            {
+                advances = new int[count];
+                Marshal.Copy((IntPtr)dx, advances, 0, count);
+            }
+            System.Drawing.Rectangle? clip = rect == null ? (System.Drawing.Rectangle?)null : rect->ToRectangle();
+            return Gdi32.ExtTextOut(hdc, x, y, options, clip, text, count, advances);
+        }
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         public static extern int DrawText(IntPtr hdc, string text, int count, ref RECT rect, uint format);
 
-        [DllImport("gdi32.dll")]
-        public static extern int SetTextColor(IntPtr hdc, int color);
+        public static int SetTextColor(IntPtr hdc, int color) => Gdi32.SetTextColor(hdc, color);
 
         [DllImport("gdi32.dll")]
         public static extern int GetTextColor(IntPtr hdc);
 
-        [DllImport("gdi32.dll")]
-        public static extern int SetBkMode(IntPtr hdc, int mode);
+        public static int SetBkMode(IntPtr hdc, int mode) => Gdi32.SetBkMode(hdc, mode);
 
         [DllImport("gdi32.dll")]
         public static extern bool GdiComment(IntPtr hdc, uint size, byte[] data);
@@ -445,8 +492,7 @@ namespace C1.Util.Win
         [DllImport("gdi32.dll")]
         public static extern bool GdiComment(IntPtr hdc, uint size, IntPtr data);
 
-        [DllImport("gdi32.dll")]
-        public static extern IntPtr CreatePen(int style, int width, int color);
+        public static IntPtr CreatePen(int style, int width, int color) => Gdi32.CreatePen(style, width, color);
 
         [DllImport("gdi32.dll")]
         public static extern IntPtr ExtCreatePen(int style, int width, ref LOGBRUSH brush, int styleCount, int[] styles);
@@ -454,8 +500,7 @@ namespace C1.Util.Win
         [DllImport("gdi32.dll")]
         public static extern IntPtr ExtCreatePen(int style, int width, ref LOGBRUSH brush, int styleCount, IntPtr styles);
 
-        [DllImport("gdi32.dll")]
-        public static extern IntPtr CreateSolidBrush(int color);
+        public static IntPtr CreateSolidBrush(int color) => Gdi32.CreateSolidBrush(color);
 
         [DllImport("gdi32.dll")]
         private static extern bool MoveToEx(IntPtr hdc, int x, int y, IntPtr oldPoint);
@@ -475,14 +520,18 @@ namespace C1.Util.Win
         [DllImport("gdi32.dll")]
         public static extern bool Ellipse(IntPtr hdc, int left, int top, int right, int bottom);
 
-        [DllImport("gdi32.dll")]
-        public static extern bool Polygon(IntPtr hdc, POINT[] points, int count);
+        public static bool Polygon(IntPtr hdc, POINT[] points, int count)
+        {
+            var corners = new Point[count];
+            for (int i = 0; i < count; i++)
+                corners[i] = new Point(points[i].x, points[i].y);
+            return Gdi32.Polygon(hdc, corners);
+        }
 
         [DllImport("gdi32.dll")]
         public static extern bool StrokePath(IntPtr hdc);
 
-        [DllImport("user32.dll")]
-        public static extern int FillRect(IntPtr hdc, ref RECT rect, IntPtr brush);
+        public static int FillRect(IntPtr hdc, ref RECT rect, IntPtr brush) => Gdi32.FillRect(hdc, rect.ToRectangle(), brush);
 
         [DllImport("user32.dll")]
         public static extern bool DrawFrameControl(IntPtr hdc, ref RECT rect, uint type, uint state);
