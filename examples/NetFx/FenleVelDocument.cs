@@ -12,10 +12,11 @@ namespace Examples
     /// The print document of the report engine (155_C1, C1.TalleRen.4: C1.FenleVel.C1PrintDocument) built in code.
     /// Its licence check refuses: the document is made behind it (the constructor's field initializers, then its
     /// InitDocument). A landscape page with a picture header and a footer box, pictures with a back colour and a
-    /// border, a table of pictures with a shaded first row that splits between rows onto the next page, and an
-    /// area kept whole; the document generates its pages, which are drawn into PNG files; its C1d form is saved,
-    /// read into a second document and generated again. (Text needs gdi32's font metrics and the PDF, RTF, XLS
-    /// exports and printing go through page metafiles, which Mono's libgdiplus leaves empty: they run on Windows.)
+    /// border, a paragraph of text (laid out and drawn by the GDI text layout over the gdi32 stand-in), a table of
+    /// pictures with a shaded first row that splits between rows onto the next page, and an area kept whole; the
+    /// document generates its pages, which are drawn into PNG files; its C1d form is saved, read into a second
+    /// document and generated again. (The PDF, RTF, XLS exports and printing go through page metafiles, which
+    /// Mono's libgdiplus leaves empty: they run on Windows.)
     /// "Examples.exe FenleVelDocument [folder]" writes the files into the folder (the temp folder by default).
     /// </summary>
     public static class FenleVelDocument
@@ -45,6 +46,11 @@ namespace Examples
                 image.Style.Borders.All = new LineDef("2pt", Color.DarkBlue);
                 doc.Body.Children.Add(image);
             }
+            var text = new RenderText("The print document lays its text out in lines that wrap at the page's width, " +
+                "measured with the font's own metrics, and draws each line's characters where its layout placed them. " +
+                "A paragraph longer than the room left on a page goes on, line by line, on the next one.");
+            text.Style.Font = new Font("DejaVu Sans", 12);
+            doc.Body.Children.Add(text);
             var table = new RenderTable(doc);
             for (int r = 0; r < 8; r++)
                 for (int c = 0; c < 3; c++)

@@ -183,10 +183,12 @@ namespace C1.FenleVel
                 double width = rf.Bounds.Width, height = rf.Bounds.Height;
                 double needed = vertical ? height : width;
                 double avail = vertical ? _curDocPoint.AvailHeight : _curDocPoint.AvailWidth;
-                // a table that may split puts the rows that fit here and goes on with the rest in the next column
-                RenderTableFragment tail;
-                while (vertical && needed > avail && rf is RenderTableFragment && ro.SplitVertBehavior != SplitBehaviorEnum.Never
-                    && (tail = ((RenderTableFragment)rf).SplitRows(avail, AtColumnStart)) != null)
+                // a table (a text) that may split puts the rows (lines) that fit here and goes on with the rest in the
+                // next column
+                RenderFragment tail;
+                while (vertical && needed > avail && ro.SplitVertBehavior != SplitBehaviorEnum.Never
+                    && (tail = rf is RenderTableFragment ? ((RenderTableFragment)rf).SplitRows(avail, AtColumnStart)
+                        : rf is RenderTextFragmentBase ? TextUtils.SplitLines((RenderTextFragmentBase)rf, avail, AtColumnStart) : null) != null)
                 {
                     PlaceFragment(rf, _curDocPoint.Column, _curDocPoint.X, _curDocPoint.Y, rf.Bounds.Width, rf.Bounds.Height);
                     if (!Arrange(new ColumnArranger(), _curDocPoint.Column))

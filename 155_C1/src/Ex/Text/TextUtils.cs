@@ -312,6 +312,49 @@ namespace C1.FenleVel
             }
         }
 
+        /// <summary>Splits a text laid out in a column higher than <paramref name="avail"/> between its lines (as
+        /// RenderTableFragment.SplitRows between rows): this fragment keeps the lines that fit (one at least at a
+        /// column's start), a new fragment of the object, returned, the rest of the text. Null where nothing is
+        /// split off: the text is not split by its lines, all of it fits, or no line fits away from a column's start.</summary>
+        internal static RenderFragment SplitLines(RenderTextFragmentBase fragment, double avail, bool atColumnStart)
+        {
+            if (!IsSplitVertByContent(fragment))
+                return null;
+            IRenderTextFragment text = fragment;
+            OffsetsD offsets = fragment.ContentOffsets;
+            int fitted;
+            bool newParagraph;
+            using (C1TextBase c1Text = text.BuildC1Text(false))
+            {
+                c1Text.Measure(fragment.Document, fragment.Bounds.Width - offsets.Left - offsets.Right,
+                    Math.Max(0, avail - offsets.Top - offsets.Bottom), false, false);
+                int lines = Math.Min(c1Text.FittedLineCount, c1Text.Lines.Count);
+                if (lines <= 0 && atColumnStart)
+                    lines = 1;
+                if (lines <= 0 || lines >= c1Text.Lines.Count)
+                    return null;
+                C1TextBase.LineBase last = c1Text.Lines[lines - 1];
+                fitted = last.From + last.Length;
+                newParagraph = last.CrLf;
+            }
+            RenderObject ro = fragment.RenderObject;
+            IRenderTextFragment tail = (IRenderTextFragment)ro.CreateFragment();
+            ro.InitFragment((RenderFragment)tail);
+            tail.TabPositions = text.TabPositions;
+            tail.LeftIndent = text.LeftIndent;
+            tail.IsLinesVertical = text.IsLinesVertical;
+            tail.FirstCharIndex = text.FirstCharIndex + fitted;
+            tail.Length = text.Length < 0 ? -1 : Math.Max(0, text.Length - fitted);
+            tail.IsNewParagraph = newParagraph;
+            text.Length = fitted;
+            // this fragment laid out again over its lines; the object's height left for the rest's layout
+            FragmentResolvedInfo info = ro.InternalResolvedInfo;
+            info.ResetDim(RefDim.Height);
+            fragment.ResolveLayout();
+            info.ResetDim(RefDim.Height);
+            return (RenderFragment)tail;
+        }
+
         /// <summary>Splits the fragment across its height where FindVertSplitPosContent found: the new fragment
         /// takes the text that fits, this one keeps the rest; where the text does not decide the split, the
         /// fragment splits as any other and both keep its text.</summary>
