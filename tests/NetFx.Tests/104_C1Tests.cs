@@ -503,5 +503,23 @@ namespace NetFx.Tests
                 Assert.False(((Button)p.CancelButton).Enabled);
             }
         }
+
+        // The list's export reaches the report engine (C1.TalleRen.4 with C1.Win.TalleRen.4 beside it, which its
+        // ReflectedPreview loads by name as a pair of one version): the providers offered are those that take the
+        // engine's document, which the list makes with the evaluation constructor; for the list, no signed product
+        // assembly, the licence check leaves it an evaluation document that carries the nag watermark.
+        [Fact]
+        public void ExportFindsTheEnginesProvidersOverAnEvaluationDocument()
+        {
+            Type preview = typeof(C1List).Assembly.GetType("C1.Win.C1List.ReflectedPreview");
+            MethodInfo providersOf = typeof(PrintInfo).GetMethod("GetExportProviders", BindingFlags.Static | BindingFlags.NonPublic);
+            var providers = (System.Collections.IList)providersOf.Invoke(null, new object[] { "c1d" });
+            Assert.True((bool)preview.GetProperty("Loaded").GetValue(null, null));
+            Assert.Equal("C1dExportProvider", Assert.Single(providers.Cast<object>()).GetType().Name);
+            Assert.Empty((System.Collections.IList)providersOf.Invoke(null, new object[] { "xyz" }));
+
+            object doc = preview.GetMethod("CreatePrintDoc", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            Assert.True(Assert.IsType<C1.FenleVel.C1PrintDocument>(doc)._addNagWatermark);
+        }
     }
 }

@@ -92,8 +92,8 @@ namespace C1.Win.C1List
 		public static bool Load()
 		{
 			//look for TalleRen
-			string aRenderingName = "C1.TalleRen.4.5.2";
-			string aPreviewName = "C1.Win.TalleRen.4.5.2";
+			string aRenderingName = "C1.TalleRen.4";
+			string aPreviewName = "C1.Win.TalleRen.4";
 			// Returns at once after an earlier successful load, so the assemblies are probed only
 			// until they are found.
 			if (Loaded)
