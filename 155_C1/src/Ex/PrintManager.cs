@@ -74,6 +74,13 @@ namespace C1.FenleVel
             }
         }
 
+        /// <summary>Prints the range on the printer of <paramref name="printerSettings"/> (the default printer when
+        /// null), each page with its own page settings (the list's and grid's ReflectedPreview.Print call it).</summary>
+        public void Print(PrinterSettings printerSettings)
+        {
+            Print(printerSettings, null);
+        }
+
         /// <summary>Reports progress; false when a handler cancels.</summary>
         internal bool OnLongOperation(double complete)
         {
