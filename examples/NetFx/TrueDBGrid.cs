@@ -19,8 +19,8 @@ namespace Examples
     /// second grid loads, shows the detail rows of its current row in a child grid, shows a data set's relation
     /// in its hierarchical view (a press on a row's expand icon opens its child rows as a band under it, a second
     /// closes it), puts two splits side by side (each its own columns and scroll, over the same rows), and builds its print
-    /// document (saved as the print engine's XML; printing and preview need the rendering assemblies
-    /// C1.TalleRen/C1.FenleVel, which no part builds).
+    /// document (saved as the print engine's XML); its export reaches the report engine C1.TalleRen.4 (155_C1, loaded
+    /// by name with C1.Win.TalleRen.4 beside it), whose document's licence check refuses the grid's render.
     /// 133_C1WinC1TrueDBGrid (C1.Win.C1TrueDBGrid.4.Design): a design surface sites a grid behind the check; the
     /// grid gets its designer, whose verbs clear and retrieve its fields and whose smart tag turns the filter bar on;
     /// the property grid finds the editors of a style and of a column's edit mask.
@@ -127,6 +127,9 @@ namespace Examples
                 var texts = System.Xml.Linq.XDocument.Parse(System.Text.Encoding.UTF8.GetString(doc.ToArray()).TrimStart('\uFEFF'))
                     .Descendants("RenderText").Select(e => (string)e.Attribute("Text"));
                 Console.WriteLine("print document: " + string.Join(" | ", texts));
+                grid.PrintInfo.ShowOptionsDialog = false;
+                try { Call(grid.PrintInfo, "ExportTo", Path.Combine(Path.GetTempPath(), "TrueDBGrid.c1d")); }
+                catch (TargetInvocationException e) { Console.WriteLine("export: the engine's document refuses (" + e.GetBaseException().GetType().Name + ")"); }
 
                 typeof(C1TrueDBGrid).BaseType.GetField("m_insertingSplit", Any).SetValue(grid, true);
                 Call(grid, "resizeVerticalView", 0, grid.Height / 2);

@@ -816,4 +816,82 @@ namespace NetFx.Tests
             Assert.IsType<ArgumentOutOfRangeException>(e.InnerException);
         }
     }
+
+    // The grid's printing and print preview over the report engine: PrintInfo's ReflectedPreview loads the engine
+    // (C1.TalleRen.4 with C1.Win.TalleRen.4 beside it) by name and hands it the grid's document saved in the C1d form.
+    public class C1TrueDBGridPrintingTests
+    {
+        private static C1TrueDBGrid Bound(Form form)
+        {
+            var grid = C1TrueDBGridJobTests.NewGrid(form);
+            form.Show();
+            grid.DataSource = C1TrueDBGridJobTests.Fruit();
+            grid.PrintInfo.ShowProgressForm = false;
+            grid.PrintInfo.ShowOptionsDialog = false;
+            return grid;
+        }
+
+        // the engine's document behind its licence check, as 155's tests make it
+        private static C1.FenleVel.C1PrintDocument EngineDocument()
+        {
+            C1.FenleVel.C1PrintDocument.UsePrinterForDefaultPageSettings = false;
+            var t = typeof(C1.FenleVel.C1PrintDocument);
+            var doc = (C1.FenleVel.C1PrintDocument)FormatterServices.GetUninitializedObject(t);
+            var e = Assert.Throws<TargetInvocationException>(() => t.GetConstructor(Type.EmptyTypes).Invoke(doc, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            t.GetMethod("InitDocument", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(doc, null);
+            return doc;
+        }
+
+        [Fact]
+        public void ExportAndPrintReachTheEngineWhoseDocumentRefusesTheGridsRender()
+        {
+            C1.FenleVel.C1PrintDocument.UsePrinterForDefaultPageSettings = false;
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "grid14_" + Guid.NewGuid().ToString("N") + ".c1d");
+                MethodInfo exportTo = typeof(PrintInfo).GetMethod("ExportTo", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null);
+                var e = Assert.Throws<TargetInvocationException>(() => exportTo.Invoke(grid.PrintInfo, new object[] { file }));
+                // the pair was found and the engine's document made with its public constructor: its licence check refuses
+                Type preview = typeof(C1TrueDBGrid).Assembly.GetType("C1.Win.C1TrueDBGrid.ReflectedPreview");
+                Assert.True((bool)preview.GetProperty("Loaded").GetValue(null, null));
+                Assert.IsType<LicenseException>(e.InnerException.InnerException);
+                Assert.False(System.IO.File.Exists(file));
+                // printing goes the same way up to the printer
+                e = Assert.Throws<TargetInvocationException>(() => grid.PrintInfo.Print(new System.Drawing.Printing.PrinterSettings()));
+                Assert.IsType<LicenseException>(e.InnerException);
+            }
+        }
+
+        // ReflectedPreview.Print hands the engine's document to the print manager's Print(PrinterSettings): with none
+        // set, the manager refuses
+        [Fact]
+        public void ThePrintManagerPrintsOnlyWithADocument()
+        {
+            MethodInfo print = typeof(C1.FenleVel.C1PrintManager).GetMethod("Print", new[] { typeof(System.Drawing.Printing.PrinterSettings) });
+            var e = Assert.Throws<TargetInvocationException>(() => print.Invoke(new C1.FenleVel.C1PrintManager(), new object[] { null }));
+            Assert.IsType<InvalidOperationException>(e.InnerException);
+        }
+
+        [Fact(Skip = "155's written C1d reader (src/FenleVel/Framework/Serialization.cs) reads none of the C1d form the client writes: the root's FormatVersion, ref ids and ReF_ references, type attributes")]
+        public void TheGridsDocumentLoadsIntoTheEngineAndGeneratesItsCells()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                grid.Caption = "Fruit list";
+                // the C1d form, as ReflectedPreview saves it for the engine
+                var stream = grid.PrintInfo.PrintToStream();
+                var doc = EngineDocument();
+                doc.Load(stream);
+                Assert.Equal("Fruit list", ((C1.FenleVel.RenderText)doc.Body.Children[0]).Text);
+                var table = doc.Body.Children.OfType<C1.FenleVel.RenderTable>().Single();
+                Assert.Equal("Name", ((C1.FenleVel.RenderText)table.Cells[0, 1].RenderObject).Text);
+                Assert.Equal("Banana", ((C1.FenleVel.RenderText)table.Cells[3, 1].RenderObject).Text);
+                doc.Generate();
+                Assert.Equal(1, doc.Pages.Count);
+            }
+        }
+    }
 }
