@@ -194,7 +194,8 @@ namespace C1.FenleVel
                     C1Page page = _curDocPoint.Column.Page;
                     if (!Arrange(new ColumnArranger(), _curDocPoint.Column))
                         return;
-                    tail.RepeatHeader(_curDocPoint.Column.Page != page);
+                    if (tail is RenderTableFragment)
+                        ((RenderTableFragment)tail).RepeatHeader(_curDocPoint.Column.Page != page);
                     rf = tail;
                     rf.ResolveLayout();
                     width = rf.Bounds.Width;
