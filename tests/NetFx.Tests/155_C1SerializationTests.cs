@@ -32,13 +32,16 @@ namespace NetFx.Tests
             return bmp;
         }
 
-        internal static C1PrintDocument Built()
+        internal static C1PrintDocument Built(bool pageLayout = true)
         {
             var doc = PrintDocumentGenerationTests.NewDocument();
-            doc.PageLayout.PageSettings.Landscape = true;
-            doc.PageLayout.PageSettings.LeftMargin = "1in";
-            doc.PageLayout.PageHeader = new RenderImage(Picture()) { Height = "0.5in" };
-            doc.PageLayout.PageFooter = new RenderRectangle("1in", "0.3in");
+            if (pageLayout)
+            {
+                doc.PageLayout.PageSettings.Landscape = true;
+                doc.PageLayout.PageSettings.LeftMargin = "1in";
+                doc.PageLayout.PageHeader = new RenderImage(Picture()) { Height = "0.5in" };
+                doc.PageLayout.PageFooter = new RenderRectangle("1in", "0.3in");
+            }
             for (int i = 0; i < 3; i++)
             {
                 var image = new RenderImage(Picture()) { Name = "pic" + i, Width = "3in", Height = "2in" };
@@ -231,6 +234,99 @@ namespace NetFx.Tests
             var read = PrintDocumentGenerationTests.NewDocument();
             var e = Assert.Throws<Exception>(() => read.Load(new MemoryStream(Encoding.ASCII.GetBytes("<C1PrintDocument/>")), BeldaTorFormatEnum.C1dx));
             Assert.Equal(C1.FenleVel.Localization.Strings.C1PrintDocument.Errors.InvalidC1DXFormat, e.Message);
+        }
+    }
+}
+
+namespace NetFx.Tests
+{
+    public class PrintDocumentC1dFormTests
+    {
+        [Fact]
+        public void TheC1dFormKeepsTextsCellsAndStylesAndRegeneratesTheSamePages()
+        {
+            // (Built() without its page layout: the C1d form keeps none yet)
+            var doc = PrintDocumentBinaryFormTests.Built(false);
+            doc.Body.Children.Insert(0, new RenderText("A heading") { Name = "title" });
+            doc.Body.Children[0].Style.TextColor = Color.Red;
+            var table = new RenderTable(doc);
+            table.Cells[0, 0].Text = "Name";
+            table.Cells[1, 1].Text = "Banana";
+            table.Cells[1, 1].Style.BackColor = Color.Yellow;
+            doc.Body.Children.Add(table);
+            doc.Generate();
+            var stream = new MemoryStream();
+            doc.Save(stream, BeldaTorFormatEnum.C1d);
+
+            var read = PrintDocumentGenerationTests.NewDocument();
+            read.Load(new MemoryStream(stream.ToArray()), BeldaTorFormatEnum.C1d);
+            Assert.Equal(doc.Body.Children.Cast<RenderObject>().Select(o => o.GetType()), read.Body.Children.Cast<RenderObject>().Select(o => o.GetType()));
+            var text = (RenderText)read.Body.Children[0];
+            Assert.Equal("A heading", text.Text);
+            Assert.Equal(Color.Red.ToArgb(), text.Style.TextColor.ToArgb());
+            Assert.Equal(Color.Yellow.ToArgb(), read.Body.Children[1].Style.BackColor.ToArgb());
+            Assert.Equal(Color.Blue.ToArgb(), read.Body.Children[1].Style.Borders.Left.Color.ToArgb());
+            var cells = (RenderTable)read.Body.Children[6];
+            Assert.Equal("Banana", ((RenderText)cells.Cells[1, 1].RenderObject).Text);
+            Assert.Same(cells.Cells[1, 1], cells.Cells[1, 1].RenderObject.TableCell);
+            Assert.Equal(Color.Yellow.ToArgb(), cells.Cells[1, 1].Style.BackColor.ToArgb());
+            var picture = (RenderImage)((RenderTable)read.Body.Children[4]).Cells[7, 1].RenderObject;
+            Assert.Equal(new Size(200, 100), picture.Image.Size);
+            Assert.Equal(Color.Red.ToArgb(), ((Bitmap)picture.Image).GetPixel(10, 10).ToArgb());
+            read.Generate();
+            Assert.Equal(doc.Pages.Count, read.Pages.Count);
+        }
+
+        // the list's print engine (104's C1.FenleVelClient, internal): a caption and a table of texts, as its PrintInfo builds them
+        static MemoryStream ClientDocument()
+        {
+            Assembly client = typeof(C1.Win.C1List.C1List).Assembly;
+            Func<object, string, object> prop = (o, name) => o.GetType().GetProperty(name).GetValue(o, null);
+            Type docType = client.GetType("C1.FenleVelClient.C1PrintDocument");
+            object doc = Activator.CreateInstance(docType, true);
+            object table = Activator.CreateInstance(client.GetType("C1.FenleVelClient.RenderTable"), doc);
+            object cells = prop(table, "Cells");
+            string[,] data = { { "Id", "Name" }, { "1", "Apple" }, { "2", "Banana" } };
+            for (int r = 0; r < 3; r++)
+                for (int c = 0; c < 2; c++)
+                {
+                    object cell = cells.GetType().GetProperty("Item", new[] { typeof(int), typeof(int) }).GetValue(cells, new object[] { r, c });
+                    cell.GetType().GetProperty("Text").SetValue(cell, data[r, c], null);
+                }
+            object caption = Activator.CreateInstance(client.GetType("C1.FenleVelClient.RenderText"), true);
+            caption.GetType().GetProperty("Text").SetValue(caption, "Fruit list", null);
+            object children = prop(prop(doc, "Body"), "Children");
+            MethodInfo add = children.GetType().GetMethod("Add", new[] { client.GetType("C1.FenleVelClient.RenderObject") });
+            add.Invoke(children, new[] { caption });
+            add.Invoke(children, new[] { table });
+            Type format = client.GetType("C1.FenleVelClient.BeldaTorFormatEnum");
+            var stream = new MemoryStream();
+            docType.GetMethod("Save", new[] { typeof(Stream), format }).Invoke(doc, new object[] { stream, Enum.Parse(format, "C1d") });
+            return new MemoryStream(stream.ToArray());
+        }
+
+        [Fact]
+        public void TheListEnginesC1dFormLoadsIntoTheEngineAndGeneratesItsCells()
+        {
+            var doc = PrintDocumentGenerationTests.NewDocument();
+            doc.Load(ClientDocument(), BeldaTorFormatEnum.C1d);
+            Assert.Equal("Fruit list", ((RenderText)doc.Body.Children[0]).Text);
+            var table = (RenderTable)doc.Body.Children[1];
+            Assert.Equal(6, table.Children.Count);
+            Assert.Equal("Banana", ((RenderText)table.Cells[2, 1].RenderObject).Text);
+            Assert.Same(table.Cells[2, 1], table.Cells[2, 1].RenderObject.TableCell);
+            doc.Generate();
+            Assert.Equal(1, doc.Pages.Count);
+            Assert.Equal(6, table.Children.Cast<RenderObject>().Count(o => o.Fragments.Count == 1));
+        }
+
+        [Fact]
+        public void AnUnknownAttributeOfTheDocumentIsRefused()
+        {
+            var doc = PrintDocumentGenerationTests.NewDocument();
+            string xml = new StreamReader(ClientDocument()).ReadToEnd().Replace("<RenderText ", "<RenderText Shade=\"1\" ");
+            var e = Assert.Throws<Exception>(() => doc.Load(new MemoryStream(Encoding.UTF8.GetBytes(xml)), BeldaTorFormatEnum.C1d));
+            Assert.Contains("Unknown attribute Shade of element RenderText.", e.ToString());
         }
     }
 }

@@ -126,6 +126,7 @@ namespace C1.FenleVel
     public abstract partial class DictionaryItemLink
     {
         private IDictionaryItemLinkOwner _owner;
+        [System.Xml.Serialization.XmlAttribute("Name")]
         private string _itemName;
         private object _data;
 
@@ -250,6 +251,20 @@ namespace C1.FenleVel
         {
             get { return Image as Metafile; }
             set { Image = value; }
+        }
+
+        // the C1d form (102's DictionaryImageLink): the link's own image as 017's compressed image data
+        private bool ShouldSerializeImage()
+        {
+            return DataInt is Image;
+        }
+
+        [System.Xml.Serialization.XmlElement("Image")]
+        [C1.FenleVel.Serialization.C1TypeSerialization(C1.FenleVel.Serialization.C1TypeSerializationEnum.None)]
+        private C1.FenleVel.Serialization.C1DImageData SerializeImage
+        {
+            get { return new C1.FenleVel.Serialization.C1DImageData((Image)DataInt); }
+            set { DataInt = value.Image; }
         }
 
         /// <summary>The image the link stands for now, taken for drawing.</summary>

@@ -101,17 +101,20 @@ namespace C1.FenleVel
     /// versions, the culture and system), taken from the running machine by <see cref="Initialize"/>.</summary>
     internal partial class SystemInfo
     {
-        private int _screenCount;
-        private float _logicalDpiX;
-        private float _logicalDpiY;
-        private System.Drawing.Rectangle _primaryScreenBounds;
-        private MeasurementDeviceEnum _measurementDevice;
-        private string _measurementPrinterName;
-        private float _measurementDpi;
-        private string _documentFormatVersion;
-        private string _assemblyVersion;
-        private string _culture;
-        private string _osVersion;
+        // the C1d form: the members 104's SystemInfo writes (the physical resolutions as read by the writer)
+        [System.Xml.Serialization.XmlAttribute("ScreenCount")] private int _screenCount;
+        [System.Xml.Serialization.XmlAttribute("LogicalDpiX")] private float _logicalDpiX;
+        [System.Xml.Serialization.XmlAttribute("LogicalDpiY")] private float _logicalDpiY;
+        [System.Xml.Serialization.XmlAttribute("PhysicalDpiX")] private float _physicalDpiX;
+        [System.Xml.Serialization.XmlAttribute("PhysicalDpiY")] private float _physicalDpiY;
+        [System.Xml.Serialization.XmlAttribute("PrimaryScreenBounds")] private System.Drawing.Rectangle _primaryScreenBounds;
+        [System.Xml.Serialization.XmlAttribute("MeasurementDevice")] private MeasurementDeviceEnum _measurementDevice;
+        [System.Xml.Serialization.XmlAttribute("MeasurementPrinterName")] private string _measurementPrinterName;
+        [System.Xml.Serialization.XmlAttribute("MeasurementDpi")] private float _measurementDpi;
+        [System.Xml.Serialization.XmlAttribute("DocumentFormatVersion")] private string _documentFormatVersion;
+        [System.Xml.Serialization.XmlAttribute("AssemblyVersion")] private string _assemblyVersion;
+        [System.Xml.Serialization.XmlAttribute("Culture")] private string _culture;
+        [System.Xml.Serialization.XmlAttribute("OSVersion")] private string _osVersion;
 
         public void Initialize()
         {

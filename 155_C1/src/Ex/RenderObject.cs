@@ -107,6 +107,7 @@ namespace C1.FenleVel
         /// <summary>The objects this one holds, laid out within it by its Stacking rule.</summary>
         [System.Xml.Serialization.XmlElement("Children")]
         [C1.FenleVel.Serialization.C1TypeSerialization(C1.FenleVel.Serialization.C1TypeSerializationEnum.Content)]
+        [C1.FenleVel.Serialization.C1CollectionSerialization(false, true)]
         public RenderObjectCollection Children
         {
             get
@@ -241,6 +242,24 @@ namespace C1.FenleVel
             get { return FirstFragment; }
         }
 
+        // the C1d form (104's writer, the family's form): the document and the cell as references; the object
+        // read takes the document it is read into, its cell is set by the cell's RenderObject reference
+        [System.Xml.Serialization.XmlAttribute("Document")]
+        [C1.FenleVel.Serialization.C1Reference]
+        private C1PrintDocument SerializeDocument
+        {
+            get { return null; }
+            set { }
+        }
+
+        [System.Xml.Serialization.XmlAttribute("TableCell")]
+        [C1.FenleVel.Serialization.C1Reference]
+        private TableCell SerializeTableCell
+        {
+            get { return _tableCell; }
+            set { _tableCell = value; }
+        }
+
         /// <summary>The table cell the object is the content of, or null.</summary>
         public TableCell TableCell
         {
@@ -311,7 +330,16 @@ namespace C1.FenleVel
             return HasChildren;
         }
 
+        // the C1d form: the object's own style (015's TableCell.ShouldSerializeStyle: when it holds a value)
+        private bool ShouldSerializeStyle()
+        {
+            return _style != null && (!_style.IsEmpty() || _style.ChildCount > 0);
+        }
+
         /// <summary>The object's own style, made on first use; its unset properties come from the parent.</summary>
+        [System.Xml.Serialization.XmlElement("Style")]
+        [C1.FenleVel.Serialization.C1ReferenceDest]
+        [C1.FenleVel.Serialization.C1TypeSerialization(C1.FenleVel.Serialization.C1TypeSerializationEnum.None)]
         public Style Style
         {
             get

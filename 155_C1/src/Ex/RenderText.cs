@@ -214,6 +214,7 @@ namespace C1.FenleVel
         }
 
         /// <summary>The text as set (with its expressions).</summary>
+        [System.Xml.Serialization.XmlAttribute("Text")]
         public string Text
         {
             get { return _text; }

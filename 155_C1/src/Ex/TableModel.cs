@@ -502,6 +502,18 @@ namespace C1.FenleVel
             }
         }
 
+        /// <summary>A cell read from the C1d form (its owner, row and column read with it), put at its place.</summary>
+        internal void AddWhenDeserialize(TableCell cell)
+        {
+            int index = Search(cell.Row, cell.Col);
+            if (index >= 0)
+                _cells[index] = cell;
+            else
+                _cells.Insert(~index, cell);
+            _maxRow = Math.Max(_maxRow, cell.LastRow);
+            _maxCol = Math.Max(_maxCol, cell.LastCol);
+        }
+
         /// <summary>The cell that starts at the row and column, or null.</summary>
         public TableCell FindCell(int row, int col)
         {

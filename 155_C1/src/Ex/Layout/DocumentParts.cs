@@ -83,6 +83,7 @@ namespace C1.FenleVel
         /// (155's XML serializer) writes them and reads them back into this collection, each by its type's alias.</summary>
         [System.Xml.Serialization.XmlElement("Children")]
         [C1.FenleVel.Serialization.C1TypeSerialization(C1.FenleVel.Serialization.C1TypeSerializationEnum.Content)]
+        [C1.FenleVel.Serialization.C1CollectionSerialization(false, true)]
         public RenderObjectCollection Children
         {
             get

@@ -110,6 +110,18 @@ namespace C1.FenleVel.Serialization
             get { return _itemName; }
         }
 
+        /// <summary>The family's form (104's client writer): the (flatten, asProperties) pair is its (items are
+        /// references, items are reference destinations): items written as "ReF_n", or carrying a ref id.</summary>
+        public bool ItemsAreReferences
+        {
+            get { return _flatten; }
+        }
+
+        public bool ItemsAreReferencesDest
+        {
+            get { return _asProperties; }
+        }
+
         public Type ItemType
         {
             get { return _itemType; }
@@ -140,11 +152,18 @@ namespace C1.FenleVel.Serialization
             public C1TypeSerializationEnum TypeSerialization = C1TypeSerializationEnum.Default;
             public C1CollectionSerializationAttribute[] ItemNames;
             public MethodInfo ShouldSerialize;
+            public bool IsReference;
+            public bool IsReferenceDest;
 
             public object GetValue(object o)
             {
                 FieldInfo f = Member as FieldInfo;
                 return f != null ? f.GetValue(o) : ((PropertyInfo)Member).GetValue(o, null);
+            }
+
+            public bool CanSet
+            {
+                get { return Member is FieldInfo || ((PropertyInfo)Member).CanWrite; }
             }
 
             public void SetValue(object o, object value)
@@ -208,11 +227,66 @@ namespace C1.FenleVel.Serialization
         /// <summary>Writes the type of a value whose member does not fix it; this serializer writes none.</summary>
         // the attribute that names a member value's type where it is not the member's declared type (a multi-document
         // item's handler: C1PrintDocumentHandler for its DocumentHandler), by its registered alias
-        private const string c_TypeAttribute = "C1Type";
+        // (104's writer names it "type"; "C1Type" is read too, as files of this build wrote it)
+        private const string c_TypeAttribute = "type";
+        private const string c_OldTypeAttribute = "C1Type";
+        // the family's form (104's client writer): an object's id ("ref", the root's is 1), a reference to it
+        // ("ReF_" and the id), a null value, and the root's format version
+        private const string c_RefAttribute = "ref";
+        private const string c_RefPrefix = "ReF_";
+        private const string c_Null = "{6A9BA82D-5458-41AD-B81C-15F7E6965F63}";
+        private const string c_FormatVersionAttribute = "FormatVersion";
+
+        private Dictionary<object, long> _writeIds;
+        private Dictionary<long, object> _readIds;
+        private List<KeyValuePair<long, Action<object>>> _links;
 
         protected virtual void SerializeTypeName(XmlTextWriter writer, object o, C1TypeSerializationEnum typeSerialization)
         {
-            writer.WriteAttributeString(c_TypeAttribute, GetElementName(o.GetType()));
+            if (typeSerialization != C1TypeSerializationEnum.None)
+                writer.WriteAttributeString(c_TypeAttribute, GetElementName(o.GetType()));
+        }
+
+        private sealed class IdentityComparer : IEqualityComparer<object>
+        {
+            bool IEqualityComparer<object>.Equals(object x, object y) { return ReferenceEquals(x, y); }
+            int IEqualityComparer<object>.GetHashCode(object o) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(o); }
+        }
+
+        private long GetWriteId(object o)
+        {
+            long id;
+            if (!_writeIds.TryGetValue(o, out id))
+                _writeIds.Add(o, id = _writeIds.Count + 1);
+            return id;
+        }
+
+        private string Reference(object o)
+        {
+            return c_RefPrefix + GetWriteId(o).ToString(CultureInfo.InvariantCulture);
+        }
+
+        // a "ReF_n" value is set once the whole document is read (the object may stand later in it)
+        private void Link(string value, Action<object> set)
+        {
+            long id;
+            if (value == null || !value.StartsWith(c_RefPrefix) || !long.TryParse(value.Substring(c_RefPrefix.Length), NumberStyles.Integer, CultureInfo.InvariantCulture, out id))
+                throw new SerializationException(string.Format("Invalid reference {0}.", value));
+            _links.Add(new KeyValuePair<long, Action<object>>(id, set));
+        }
+
+        // a type named by the "type" attribute: a registered alias, else a type of that name (104 writes its own
+        // namespace's full name for one it has no alias for) in the declared type's assembly
+        private Type FindType(string name, Type declared)
+        {
+            Type t;
+            if (_typeByAlias.TryGetValue(name, out t))
+                return t;
+            string simple = name.Substring(name.LastIndexOf('.') + 1);
+            foreach (Type candidate in declared.Assembly.GetTypes())
+                if (candidate.Name == simple && declared.IsAssignableFrom(candidate))
+                    return candidate;
+            return null;
         }
 
         protected virtual TypeConverter GetTypeConverter(Type type)
@@ -246,6 +320,12 @@ namespace C1.FenleVel.Serialization
                 {
                     XmlElementAttribute xe = (XmlElementAttribute)Attribute.GetCustomAttribute(m, typeof(XmlElementAttribute));
                     XmlAttributeAttribute xa = (XmlAttributeAttribute)Attribute.GetCustomAttribute(m, typeof(XmlAttributeAttribute));
+                    // as 104's writer: a member marked by the serializer's own marks alone is an element of its name
+                    // (of the type marks, content only: the C1d form keeps no generated pages, 018's Pages marked None)
+                    C1TypeSerializationAttribute mark = (C1TypeSerializationAttribute)Attribute.GetCustomAttribute(m, typeof(C1TypeSerializationAttribute));
+                    if (xe == null && xa == null && (mark != null && mark.Value == C1TypeSerializationEnum.Content || Attribute.IsDefined(m, typeof(C1ReferenceDestAttribute))
+                        || Attribute.IsDefined(m, typeof(C1OpenXmlSerializationAttribute))) && !Attribute.IsDefined(m, typeof(XmlIgnoreAttribute)))
+                        xe = new XmlElementAttribute();
                     if (xe == null && xa == null)
                         continue;
                     MemberEntry e = new MemberEntry();
@@ -264,7 +344,11 @@ namespace C1.FenleVel.Serialization
                     if (ts != null)
                         e.TypeSerialization = ts.Value;
                     e.ItemNames = (C1CollectionSerializationAttribute[])Attribute.GetCustomAttributes(m, typeof(C1CollectionSerializationAttribute));
-                    e.ShouldSerialize = type.GetMethod("ShouldSerialize" + MemberKey(m.Name), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                    e.IsReference = Attribute.IsDefined(m, typeof(C1ReferenceAttribute));
+                    e.IsReferenceDest = Attribute.IsDefined(m, typeof(C1ReferenceDestAttribute));
+                    // ShouldSerializeX: X the member's XML name (015's Style: ShouldSerializeIA_AlignHorz) or its own
+                    e.ShouldSerialize = type.GetMethod("ShouldSerialize" + e.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)
+                        ?? type.GetMethod("ShouldSerialize" + MemberKey(m.Name), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
                     result.Add(e);
                 }
                 s_Members[type] = result;
@@ -341,6 +425,14 @@ namespace C1.FenleVel.Serialization
                 if (e.IsAttribute && e.Name == "xmlns")
                     ns = ToText(e.GetValue(o));
             writer.WriteStartElement(GetElementName(o.GetType()), ns);
+            _writeIds = new Dictionary<object, long>(new IdentityComparer());
+#if TRYCORE
+            IC1FormatVersionProvider provider = o as IC1FormatVersionProvider;
+            if (provider != null && provider.GetFormatVersion() != null)
+                writer.WriteAttributeString(c_FormatVersionAttribute, provider.GetFormatVersion().ToString());
+#endif
+            if (_serializeRefAttrForRoot)
+                writer.WriteAttributeString(c_RefAttribute, GetWriteId(o).ToString(CultureInfo.InvariantCulture));
             WriteContent(writer, o, null);
             writer.WriteEndElement();
             writer.WriteEndDocument();
@@ -374,27 +466,39 @@ namespace C1.FenleVel.Serialization
             {
                 if (!e.IsAttribute || e.Name == "xmlns")
                     continue;
+                if (e.ShouldSerialize != null && !(bool)e.ShouldSerialize.Invoke(o, null))
+                    continue;
                 object value = e.GetValue(o);
-                if (ShouldWrite(e, o, value))
-                    writer.WriteAttributeString(e.Name, ToText(value));
+                if (value != null && ShouldWrite(e, o, value))
+                    writer.WriteAttributeString(e.Name, e.IsReference ? Reference(value) : ToText(value));
             }
             IC1SerializableObject so = o as IC1SerializableObject;
             string text = so != null ? so.Text : null;
             if (text != null)
                 writer.WriteString(text);
-            IList list = o as IList;
+            IEnumerable list = o is IList || AddMethod(o.GetType()) != null ? (IEnumerable)o : null;
             if (list != null)
                 WriteItems(writer, list, names);
             foreach (MemberEntry e in members)
             {
                 if (e.IsAttribute)
                     continue;
+                if (e.ShouldSerialize != null && !(bool)e.ShouldSerialize.Invoke(o, null))
+                    continue;
                 object value = e.GetValue(o);
-                if (!ShouldWrite(e, o, value) || value == null)
+                if (value == null || !ShouldWrite(e, o, value))
                     continue;
                 writer.WriteStartElement(e.Name);
+                if (e.IsReference)
+                {
+                    writer.WriteString(Reference(value));
+                    writer.WriteEndElement();
+                    continue;
+                }
                 if (e.TypeSerialization == C1TypeSerializationEnum.Default && value.GetType() != e.Type)
                     SerializeTypeName(writer, value, e.TypeSerialization);
+                if (e.IsReferenceDest && _writeIds != null)
+                    writer.WriteAttributeString(c_RefAttribute, GetWriteId(value).ToString(CultureInfo.InvariantCulture));
                 if (IsText(value.GetType()))
                     writer.WriteString(ToText(value));
                 else
@@ -403,8 +507,26 @@ namespace C1.FenleVel.Serialization
             }
         }
 
-        private void WriteItems(XmlTextWriter writer, IList list, C1CollectionSerializationAttribute[] names)
+        private static bool ItemsAre(C1CollectionSerializationAttribute[] names, bool references)
         {
+            if (names != null)
+                foreach (C1CollectionSerializationAttribute a in names)
+                    if (a.ItemType == null && (references ? a.ItemsAreReferences : a.ItemsAreReferencesDest))
+                        return true;
+            return false;
+        }
+
+        // a collection that is no IList (a table's cells) is read through its AddWhenDeserialize, as OwnedCollection's
+        private static MethodInfo AddMethod(Type type)
+        {
+            MethodInfo m = type.GetMethod("AddWhenDeserialize", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return m != null && m.GetParameters().Length == 1 && typeof(IEnumerable).IsAssignableFrom(type) ? m : null;
+        }
+
+        private void WriteItems(XmlTextWriter writer, IEnumerable list, C1CollectionSerializationAttribute[] names)
+        {
+            bool references = _writeIds != null && ItemsAre(names, true);
+            bool dest = _writeIds != null && ItemsAre(names, false);
             foreach (object item in list)
             {
                 if (item == null)
@@ -418,6 +540,14 @@ namespace C1.FenleVel.Serialization
                             break;
                         }
                 writer.WriteStartElement(name ?? GetElementName(item.GetType()));
+                if (references)
+                {
+                    writer.WriteString(Reference(item));
+                    writer.WriteEndElement();
+                    continue;
+                }
+                if (dest)
+                    writer.WriteAttributeString(c_RefAttribute, GetWriteId(item).ToString(CultureInfo.InvariantCulture));
                 if (IsText(item.GetType()))
                     writer.WriteString(ToText(item));
                 else
@@ -473,7 +603,24 @@ namespace C1.FenleVel.Serialization
             settings.XmlResolver = null;
             using (XmlReader reader = XmlReader.Create(stream, settings))
                 doc.Load(reader);
-            ReadContent(doc.DocumentElement, o, null, null);
+            _readIds = new Dictionary<long, object>();
+            _links = new List<KeyValuePair<long, Action<object>>>();
+            try
+            {
+                ReadContent(doc.DocumentElement, o, null, null);
+                // each "ReF_n" gets the object that carried ref="n"; one that none carried stays unset
+                foreach (KeyValuePair<long, Action<object>> link in _links)
+                {
+                    object target;
+                    if (_readIds.TryGetValue(link.Key, out target))
+                        link.Value(target);
+                }
+            }
+            finally
+            {
+                _readIds = null;
+                _links = null;
+            }
         }
 
         private object Create(Type type, object parent)
@@ -502,18 +649,42 @@ namespace C1.FenleVel.Serialization
             List<MemberEntry> members = GetMembers(o.GetType());
             foreach (XmlAttribute a in element.Attributes)
             {
-                if (a.Name == "xmlns" || a.Prefix == "xmlns" || a.Name == c_TypeAttribute)
+                if (a.Name == "xmlns" || a.Prefix == "xmlns" || a.Prefix == "xml")
                     continue;
                 MemberEntry e = members.Find(m => m.IsAttribute && m.Name == a.LocalName);
+                if (e == null && (a.Name == c_TypeAttribute || a.Name == c_OldTypeAttribute))
+                    continue;
+                if (e == null && a.Name == c_RefAttribute && _readIds != null)
+                {
+                    _readIds[long.Parse(a.Value, CultureInfo.InvariantCulture)] = o;
+                    continue;
+                }
+                if (e == null && a.Name == c_FormatVersionAttribute && parent == null)
+                    continue;
+                if (e != null && a.Value == c_Null)
+                {
+                    e.SetValue(o, null);
+                    continue;
+                }
+                if (e != null && e.IsReference && _links != null)
+                {
+                    MemberEntry member = e;
+                    object owner = o;
+                    Link(a.Value, target => member.SetValue(owner, target));
+                    continue;
+                }
                 if (e == null)
                 {
                     if (!_skipUnknownAttributes)
                         throw new SerializationException(string.Format("Unknown attribute {0} of element {1}.", a.LocalName, element.LocalName));
                     continue;
                 }
-                e.SetValue(o, FromText(e.Type, a.Value));
+                object read;
+                try { read = FromText(e.Type, a.Value); }
+                catch (Exception ex) { throw new SerializationException(string.Format("Invalid value {0} of attribute {1} of element {2}: {3}", a.Value, a.LocalName, element.LocalName, ex.Message)); }
+                e.SetValue(o, read);
             }
-            IList list = o as IList;
+            object list = o is IList || AddMethod(o.GetType()) != null ? o : null;
             StringBuilder text = null;
             foreach (XmlNode node in element.ChildNodes)
             {
@@ -534,9 +705,15 @@ namespace C1.FenleVel.Serialization
                     continue;
                 }
                 Type itemType = list != null ? GetItemType(list, child.LocalName, names) : null;
+                if (itemType != null && _links != null && ItemsAre(names, true))
+                {
+                    object items = list;
+                    Link(child.InnerText, target => AddItem(items, target));
+                    continue;
+                }
                 if (itemType != null)
                 {
-                    AddItem(list, ReadValue(child, itemType, null, list, null));
+                    AddItem(list, ReadValue(child, TypeOf(child, itemType), null, list, null));
                     continue;
                 }
                 if (!_skipUnknownElements)
@@ -550,7 +727,7 @@ namespace C1.FenleVel.Serialization
             }
         }
 
-        private Type GetItemType(IList list, string name, C1CollectionSerializationAttribute[] names)
+        private Type GetItemType(object list, string name, C1CollectionSerializationAttribute[] names)
         {
             if (names != null)
                 foreach (C1CollectionSerializationAttribute a in names)
@@ -558,7 +735,8 @@ namespace C1.FenleVel.Serialization
                         return a.ItemType;
             Type t;
             OwnedCollection oc = list as OwnedCollection;
-            Type itemType = oc != null ? oc.GetItemType() : null;
+            MethodInfo add = oc != null ? null : AddMethod(list.GetType());
+            Type itemType = oc != null ? oc.GetItemType() : add != null ? add.GetParameters()[0].ParameterType : null;
             if (_typeByAlias.TryGetValue(name, out t) && (itemType == null || itemType.IsAssignableFrom(t)))
                 return t;
             if (itemType != null && itemType.Name == name)
@@ -566,13 +744,15 @@ namespace C1.FenleVel.Serialization
             return null;
         }
 
-        private static void AddItem(IList list, object item)
+        private static void AddItem(object list, object item)
         {
             OwnedCollection oc = list as OwnedCollection;
             if (oc != null)
                 oc.AddWhenDeserialize(item);
+            else if (list is IList)
+                ((IList)list).Add(item);
             else
-                list.Add(item);
+                AddMethod(list.GetType()).Invoke(list, new object[] { item });
         }
 
         private object ReadValue(XmlElement element, Type type, object existing, object parent, C1CollectionSerializationAttribute[] names)
@@ -584,13 +764,29 @@ namespace C1.FenleVel.Serialization
             return o;
         }
 
+        private Type TypeOf(XmlElement element, Type declared)
+        {
+            string name = element.HasAttribute(c_TypeAttribute) ? element.GetAttribute(c_TypeAttribute) : element.GetAttribute(c_OldTypeAttribute);
+            Type saved = string.IsNullOrEmpty(name) ? null : FindType(name, declared);
+            return saved != null && declared.IsAssignableFrom(saved) ? saved : declared;
+        }
+
         private void ReadMember(XmlElement element, object o, MemberEntry e)
         {
-            object existing = e.TypeSerialization == C1TypeSerializationEnum.Content ? e.GetValue(o) : null;
-            Type type = e.Type;
-            Type saved;
-            if (element.HasAttribute(c_TypeAttribute) && _typeByAlias.TryGetValue(element.GetAttribute(c_TypeAttribute), out saved) && type.IsAssignableFrom(saved))
-                type = saved;
+            if (!element.HasAttributes && element.InnerText == c_Null)
+            {
+                e.SetValue(o, null);
+                return;
+            }
+            if (e.IsReference && _links != null)
+            {
+                object owner = o;
+                Link(element.InnerText, target => e.SetValue(owner, target));
+                return;
+            }
+            // an existing object is read into: a member read as content, or one whose type has no setter to take a new one
+            object existing = e.TypeSerialization == C1TypeSerializationEnum.Content || !e.CanSet ? e.GetValue(o) : null;
+            Type type = TypeOf(element, e.Type);
             object value = ReadValue(element, type, existing, o, e.ItemNames);
             if (existing == null)
                 e.SetValue(o, value);
