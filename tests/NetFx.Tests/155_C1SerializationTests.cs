@@ -32,16 +32,13 @@ namespace NetFx.Tests
             return bmp;
         }
 
-        internal static C1PrintDocument Built(bool pageLayout = true)
+        internal static C1PrintDocument Built()
         {
             var doc = PrintDocumentGenerationTests.NewDocument();
-            if (pageLayout)
-            {
-                doc.PageLayout.PageSettings.Landscape = true;
-                doc.PageLayout.PageSettings.LeftMargin = "1in";
-                doc.PageLayout.PageHeader = new RenderImage(Picture()) { Height = "0.5in" };
-                doc.PageLayout.PageFooter = new RenderRectangle("1in", "0.3in");
-            }
+            doc.PageLayout.PageSettings.Landscape = true;
+            doc.PageLayout.PageSettings.LeftMargin = "1in";
+            doc.PageLayout.PageHeader = new RenderImage(Picture()) { Height = "0.5in" };
+            doc.PageLayout.PageFooter = new RenderRectangle("1in", "0.3in");
             for (int i = 0; i < 3; i++)
             {
                 var image = new RenderImage(Picture()) { Name = "pic" + i, Width = "3in", Height = "2in" };
@@ -245,8 +242,7 @@ namespace NetFx.Tests
         [Fact]
         public void TheC1dFormKeepsTextsCellsAndStylesAndRegeneratesTheSamePages()
         {
-            // (Built() without its page layout: the C1d form keeps none yet)
-            var doc = PrintDocumentBinaryFormTests.Built(false);
+            var doc = PrintDocumentBinaryFormTests.Built();
             doc.Body.Children.Insert(0, new RenderText("A heading") { Name = "title" });
             doc.Body.Children[0].Style.TextColor = Color.Red;
             var table = new RenderTable(doc);
@@ -261,6 +257,9 @@ namespace NetFx.Tests
             var read = PrintDocumentGenerationTests.NewDocument();
             read.Load(new MemoryStream(stream.ToArray()), BeldaTorFormatEnum.C1d);
             Assert.Equal(doc.Body.Children.Cast<RenderObject>().Select(o => o.GetType()), read.Body.Children.Cast<RenderObject>().Select(o => o.GetType()));
+            Assert.True(read.PageLayout.PageSettings.Landscape);
+            Assert.Equal("1in", read.PageLayout.PageSettings.LeftMargin.ToString());
+            Assert.IsType<RenderImage>(read.PageLayout.PageHeader);
             var text = (RenderText)read.Body.Children[0];
             Assert.Equal("A heading", text.Text);
             Assert.Equal(Color.Red.ToArgb(), text.Style.TextColor.ToArgb());

@@ -67,15 +67,16 @@ namespace C1.FenleVel
 
         private static readonly Unit s_defaultMargin = new Unit(1, UnitTypeEnum.Inch);
 
-        private PaperKind _paperKind;
-        private Unit _width;
-        private Unit _height;
-        private bool _landscape;
-        private Unit _leftMargin = s_defaultMargin;
-        private Unit _topMargin = s_defaultMargin;
-        private Unit _rightMargin = s_defaultMargin;
-        private Unit _bottomMargin = s_defaultMargin;
-        private bool _usePrinterPaperSize;
+        // the C1d form: the fields as saved (as the binary form keeps them; the orientation does not turn the size again)
+        [System.Xml.Serialization.XmlAttribute("PaperKind")] private PaperKind _paperKind;
+        [System.Xml.Serialization.XmlAttribute("Width")] private Unit _width;
+        [System.Xml.Serialization.XmlAttribute("Height")] private Unit _height;
+        [System.Xml.Serialization.XmlAttribute("Landscape")] private bool _landscape;
+        [System.Xml.Serialization.XmlAttribute("LeftMargin")] private Unit _leftMargin = s_defaultMargin;
+        [System.Xml.Serialization.XmlAttribute("TopMargin")] private Unit _topMargin = s_defaultMargin;
+        [System.Xml.Serialization.XmlAttribute("RightMargin")] private Unit _rightMargin = s_defaultMargin;
+        [System.Xml.Serialization.XmlAttribute("BottomMargin")] private Unit _bottomMargin = s_defaultMargin;
+        [System.Xml.Serialization.XmlAttribute("UsePrinterPaperSize")] private bool _usePrinterPaperSize;
         private object _pageLayout;
 
         /// <summary>Settings of the current locale's paper (see GetCurrentLocaleDefaultPaperSize), portrait,

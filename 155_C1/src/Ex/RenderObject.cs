@@ -21,7 +21,9 @@ namespace C1.FenleVel
         private int _flags;
         private Unit _width;
         private Unit _height;
+        [System.Xml.Serialization.XmlAttribute("SplitHorzBehavior")]
         private SplitBehaviorEnum _splitHorzBehavior;
+        [System.Xml.Serialization.XmlAttribute("SplitVertBehavior")]
         private SplitBehaviorEnum _splitVertBehavior;
         private Unit _x;
         private Unit _y;
@@ -34,7 +36,9 @@ namespace C1.FenleVel
         private static int s_lastId;
         private RenderObjectCollection _children;
         private RenderObjectList _copies;
+        [System.Xml.Serialization.XmlAttribute("Visibility"), System.ComponentModel.DefaultValue(VisibilityEnum.Visible)]
         private VisibilityEnum _visibility = VisibilityEnum.Visible;
+        [System.Xml.Serialization.XmlAttribute("Stacking"), System.ComponentModel.DefaultValue(StackingRulesEnum.BlockTopToBottom)]
         private StackingRulesEnum _stacking = StackingRulesEnum.BlockTopToBottom;
         private C1DataBinding _dataBinding;
         private TableCell _tableCell;
@@ -250,6 +254,29 @@ namespace C1.FenleVel
         {
             get { return null; }
             set { }
+        }
+
+        // the members the binary form keeps (its flags and split rules) where they are not the defaults
+        [System.Xml.Serialization.XmlAttribute("Flags")]
+        private int SerializeFlags
+        {
+            get { return _flags; }
+            set { _flags = value; }
+        }
+
+        private bool ShouldSerializeFlags()
+        {
+            return _flags != GetDefaultFlags();
+        }
+
+        private bool ShouldSerializeSplitHorzBehavior()
+        {
+            return _splitHorzBehavior != GetDefaultSplitHorzBehavior();
+        }
+
+        private bool ShouldSerializeSplitVertBehavior()
+        {
+            return _splitVertBehavior != GetDefaultSplitVertBehavior();
         }
 
         [System.Xml.Serialization.XmlAttribute("TableCell")]

@@ -18,6 +18,19 @@ namespace C1.FenleVel
 
         private ShapeProps _shape;
 
+        // the C1d form (103's RenderShapeBase): the shape's properties, read into the ones the kind makes
+        [System.Xml.Serialization.XmlElement("Properties")]
+        [C1.FenleVel.Serialization.C1TypeSerialization(C1.FenleVel.Serialization.C1TypeSerializationEnum.Content)]
+        private ShapeProps SerializeProperties
+        {
+            get { return Shape; }
+        }
+
+        private bool ShouldSerializeProperties()
+        {
+            return _shape != null;
+        }
+
         protected RenderShapeBase()
             : this((C1PrintDocument)null)
         {

@@ -128,11 +128,17 @@ namespace C1.FenleVel
     /// <summary>A row or a column of a table: its size, visibility, page break rule and styles.</summary>
     public abstract partial class TableVector
     {
+        // the C1d form: 104's TableVector names (its visibility an attribute of its own), the styles as a cell's
         private TableVectorCollection _owner;
+        [System.Xml.Serialization.XmlAttribute("Number")]
         private int _ordinal;
+        [System.Xml.Serialization.XmlAttribute("Size")]
         private Unit _size = Unit.Auto;
+        [System.Xml.Serialization.XmlAttribute("Visible"), System.ComponentModel.DefaultValue(true)]
         private bool _visible = true;
+        [System.Xml.Serialization.XmlAttribute("PageBreakBehavior")]
         private PageBreakBehaviorEnum _pageBreakBehavior;
+        [System.Xml.Serialization.XmlAttribute("SizingMode")]
         private TableSizingModeEnum _sizingMode;
         private readonly TableElementStyles _styles;
 
@@ -186,13 +192,27 @@ namespace C1.FenleVel
             set { _size = value; }
         }
 
+        private bool ShouldSerializeStyle()
+        {
+            return Style.ShouldSerialize();
+        }
+
+        private bool ShouldSerializeSellaRex()
+        {
+            return SellaRex.ShouldSerialize();
+        }
+
         /// <summary>The style of the vector's cells' content.</summary>
+        [System.Xml.Serialization.XmlElement("Style"), C1.FenleVel.Serialization.C1ReferenceDest]
+        [C1.FenleVel.Serialization.C1TypeSerialization(C1.FenleVel.Serialization.C1TypeSerializationEnum.None)]
         public Style Style
         {
             get { return _styles.Style; }
         }
 
         /// <summary>The style of the vector's cells themselves (borders, back colour).</summary>
+        [System.Xml.Serialization.XmlElement("SellaRex"), C1.FenleVel.Serialization.C1ReferenceDest]
+        [C1.FenleVel.Serialization.C1TypeSerialization(C1.FenleVel.Serialization.C1TypeSerializationEnum.None)]
         public Style SellaRex
         {
             get { return _styles.SellaRex; }
@@ -223,6 +243,12 @@ namespace C1.FenleVel
         {
         }
 
+        // a row read from the C1d form (its number read with it)
+        internal TableRow(TableVectorCollection owner)
+            : base(owner, 0)
+        {
+        }
+
         public Unit Height
         {
             get { return SizeInt; }
@@ -239,6 +265,12 @@ namespace C1.FenleVel
     {
         internal TableCol(TableVectorCollection owner, int ordinal)
             : base(owner, ordinal)
+        {
+        }
+
+        // a column read from the C1d form (its number read with it)
+        internal TableCol(TableVectorCollection owner)
+            : base(owner, 0)
         {
         }
 
@@ -271,6 +303,12 @@ namespace C1.FenleVel
         public RenderTable Owner
         {
             get { return _owner; }
+        }
+
+        /// <summary>A row or column read from the C1d form, put at its number.</summary>
+        internal void AddWhenDeserialize(TableVector vector)
+        {
+            _vectors[vector.Ordinal] = vector;
         }
 
         /// <summary>The groups of these vectors (the table's RowGroups or ColGroups).</summary>

@@ -281,13 +281,22 @@ namespace C1.FenleVel.Serialization
         {
             Type t;
             if (_typeByAlias.TryGetValue(name, out t))
+                return declared.IsAssignableFrom(t) ? t : null;
+            string key = declared.FullName + "/" + name;
+            lock (s_TypesByName)
+            {
+                if (s_TypesByName.TryGetValue(key, out t))
+                    return t;
+                string simple = name.Substring(name.LastIndexOf('.') + 1);
+                foreach (Type candidate in declared.Assembly.GetTypes())
+                    if (candidate.Name == simple && declared.IsAssignableFrom(candidate))
+                        t = candidate;
+                s_TypesByName[key] = t;
                 return t;
-            string simple = name.Substring(name.LastIndexOf('.') + 1);
-            foreach (Type candidate in declared.Assembly.GetTypes())
-                if (candidate.Name == simple && declared.IsAssignableFrom(candidate))
-                    return candidate;
-            return null;
+            }
         }
+
+        private static readonly Dictionary<string, Type> s_TypesByName = new Dictionary<string, Type>();
 
         protected virtual TypeConverter GetTypeConverter(Type type)
         {
@@ -351,8 +360,31 @@ namespace C1.FenleVel.Serialization
                         ?? type.GetMethod("ShouldSerialize" + MemberKey(m.Name), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
                     result.Add(e);
                 }
+                if (result.Count == 0)
+                    AddPublicMembers(type, result);
                 s_Members[type] = result;
                 return result;
+            }
+        }
+
+        // the family's rule for a print-document class that marks none of its members (519's PageLayout, 104's
+        // [C1ClassSerialization(true)] one with its ShouldSerializeColumns): its public read-write properties,
+        // as elements of their names
+        private static void AddPublicMembers(Type type, List<MemberEntry> result)
+        {
+            if (type.Namespace != typeof(Serializer).Namespace.Substring(0, typeof(Serializer).Namespace.LastIndexOf('.'))
+                || type.Assembly != typeof(Serializer).Assembly || typeof(IEnumerable).IsAssignableFrom(type))
+                return;
+            foreach (PropertyInfo p in type.GetProperties(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (!p.CanRead || !p.CanWrite || p.GetSetMethod() == null || p.GetIndexParameters().Length > 0 || Attribute.IsDefined(p, typeof(XmlIgnoreAttribute)))
+                    continue;
+                MemberEntry e = new MemberEntry();
+                e.Member = p;
+                e.Type = p.PropertyType;
+                e.Name = p.Name;
+                e.ShouldSerialize = type.GetMethod("ShouldSerialize" + p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                result.Add(e);
             }
         }
 
@@ -469,7 +501,8 @@ namespace C1.FenleVel.Serialization
                 if (e.ShouldSerialize != null && !(bool)e.ShouldSerialize.Invoke(o, null))
                     continue;
                 object value = e.GetValue(o);
-                if (value != null && ShouldWrite(e, o, value))
+                // (a value whose text cannot be read back is not written: 017's RectangleProps.ResolvedBounds)
+                if (value != null && ShouldWrite(e, o, value) && (e.IsReference || IsText(value.GetType())))
                     writer.WriteAttributeString(e.Name, e.IsReference ? Reference(value) : ToText(value));
             }
             IC1SerializableObject so = o as IC1SerializableObject;
@@ -741,7 +774,8 @@ namespace C1.FenleVel.Serialization
                 return t;
             if (itemType != null && itemType.Name == name)
                 return itemType;
-            return null;
+            // (a type of the element's name in the item type's assembly: a table's TableRow, TableCol)
+            return itemType != null ? FindType(name, itemType) : null;
         }
 
         private static void AddItem(object list, object item)
