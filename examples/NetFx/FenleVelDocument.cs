@@ -95,6 +95,7 @@ namespace Examples
             read.Load(c1d);
             Console.WriteLine("{0}: {1} objects read back ({2})", c1d, read.Body.Children.Count,
                 string.Join(", ", read.Body.Children.Cast<RenderObject>().Select(o => o.GetType().Name)));
+            Console.WriteLine("its page layout read back: landscape {0}, header {1}", read.PageLayout.PageSettings.Landscape, read.PageLayout.PageHeader?.GetType().Name);
             // the binary C1db form keeps the generated pages too
             string c1db = Path.Combine(folder, "FenleVelDocument.c1db");
             doc.Save(c1db);

@@ -319,13 +319,23 @@ namespace NetFx.Tests
             Assert.Equal(6, table.Children.Cast<RenderObject>().Count(o => o.Fragments.Count == 1));
         }
 
+        // the document's reader skips neither an attribute nor an element that no member takes; a reference to an id
+        // no object carries stays unset
         [Fact]
-        public void AnUnknownAttributeOfTheDocumentIsRefused()
+        public void AnUnknownAttributeOrElementOfTheDocumentIsRefused()
         {
+            string xml = new StreamReader(ClientDocument()).ReadToEnd();
+            var e = Assert.Throws<Exception>(() => PrintDocumentGenerationTests.NewDocument().Load(
+                new MemoryStream(Encoding.UTF8.GetBytes(xml.Replace("<RenderText ", "<RenderText Shade=\"1\" "))), BeldaTorFormatEnum.C1d));
+            Assert.Equal("Unknown attribute Shade of element RenderText.", e.InnerException.Message);
+            e = Assert.Throws<Exception>(() => PrintDocumentGenerationTests.NewDocument().Load(
+                new MemoryStream(Encoding.UTF8.GetBytes(xml.Replace("<Body>", "<Body><Shade />"))), BeldaTorFormatEnum.C1d));
+            Assert.Equal("Unknown element Shade in element Body.", e.InnerException.Message);
+
             var doc = PrintDocumentGenerationTests.NewDocument();
-            string xml = new StreamReader(ClientDocument()).ReadToEnd().Replace("<RenderText ", "<RenderText Shade=\"1\" ");
-            var e = Assert.Throws<Exception>(() => doc.Load(new MemoryStream(Encoding.UTF8.GetBytes(xml)), BeldaTorFormatEnum.C1d));
-            Assert.Contains("Unknown attribute Shade of element RenderText.", e.ToString());
+            doc.Load(new MemoryStream(Encoding.UTF8.GetBytes(System.Text.RegularExpressions.Regex.Replace(xml, "RenderObject=\"ReF_\\d+\"", "RenderObject=\"ReF_999\""))), BeldaTorFormatEnum.C1d);
+            var table = (RenderTable)doc.Body.Children[1];
+            Assert.Null(table.Cells[2, 1].RenderObject);
         }
     }
 }
