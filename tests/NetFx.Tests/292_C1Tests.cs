@@ -874,7 +874,7 @@ namespace NetFx.Tests
             Assert.IsType<InvalidOperationException>(e.InnerException);
         }
 
-        [Fact(Skip = "155's written C1d reader (src/FenleVel/Framework/Serialization.cs) reads none of the C1d form the client writes: the root's FormatVersion, ref ids and ReF_ references, type attributes")]
+        [Fact]
         public void TheGridsDocumentLoadsIntoTheEngineAndGeneratesItsCells()
         {
             using (var form = new Form())
