@@ -11,21 +11,13 @@ namespace NetFx.Tests
     // exports. The document is made behind its licence check (PrintDocumentGenerationTests.NewDocument).
     public class PrintDocumentTableHeaderAndExportTests
     {
-        static Bitmap Picture(Color color)
-        {
-            var bmp = new Bitmap(200, 100);
-            using (var g = Graphics.FromImage(bmp))
-                g.Clear(color);
-            return bmp;
-        }
-
         // a table of one-inch rows, its first row a header group
         static RenderTable Table(C1PrintDocument doc, int rows, TableHeaderEnum header)
         {
             var table = new RenderTable(doc);
             for (int r = 0; r < rows; r++)
                 for (int c = 0; c < 2; c++)
-                    table.Cells[r, c].RenderObject = new RenderImage(Picture(r == 0 ? Color.Blue : Color.Red)) { Height = "1in" };
+                    table.Cells[r, c].RenderObject = new RenderImage(PrintDocumentGenerationTests.Picture(r == 0 ? Color.Blue : Color.Red)) { Height = "1in" };
             table.RowGroups[0, 1].Header = header;
             doc.Body.Children.Add(table);
             return table;

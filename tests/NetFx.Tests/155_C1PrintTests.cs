@@ -11,14 +11,6 @@ namespace NetFx.Tests
     // file (Mono writes PostScript through cairo)
     public class PrintDocumentPrintTests
     {
-        static Bitmap Picture()
-        {
-            var bmp = new Bitmap(200, 100);
-            using (var g = Graphics.FromImage(bmp))
-                g.Clear(Color.Red);
-            return bmp;
-        }
-
         static int PrintedPages(string path)
         {
             return File.ReadAllLines(path).Count(l => l.StartsWith("%%Page: "));
@@ -32,7 +24,7 @@ namespace NetFx.Tests
         {
             var doc = PrintDocumentGenerationTests.NewDocument();
             for (int i = 0; i < 6; i++)
-                doc.Body.Children.Add(new C1.FenleVel.RenderImage(Picture()) { Height = "2in" });
+                doc.Body.Children.Add(new C1.FenleVel.RenderImage(PrintDocumentGenerationTests.Picture()) { Height = "2in" });
             doc.Generate();
             Assert.Equal(2, doc.Pages.Count);
             string path = Path.GetTempFileName();

@@ -13,35 +13,16 @@ namespace NetFx.Tests
 {
     public class PrintDocumentBinaryFormTests
     {
-        static Bitmap Picture()
-        {
-            var bmp = new Bitmap(200, 100);
-            using (var g = Graphics.FromImage(bmp))
-                g.Clear(Color.Red);
-            return bmp;
-        }
-
-        static Bitmap Drawn(C1Page page)
-        {
-            var bmp = new Bitmap(1100, 850);
-            using (var g = Graphics.FromImage(bmp))
-            {
-                g.Clear(Color.White);
-                page.Draw(g, false);
-            }
-            return bmp;
-        }
-
         internal static C1PrintDocument Built()
         {
             var doc = PrintDocumentGenerationTests.NewDocument();
             doc.PageLayout.PageSettings.Landscape = true;
             doc.PageLayout.PageSettings.LeftMargin = "1in";
-            doc.PageLayout.PageHeader = new RenderImage(Picture()) { Height = "0.5in" };
+            doc.PageLayout.PageHeader = new RenderImage(PrintDocumentGenerationTests.Picture()) { Height = "0.5in" };
             doc.PageLayout.PageFooter = new RenderRectangle("1in", "0.3in");
             for (int i = 0; i < 3; i++)
             {
-                var image = new RenderImage(Picture()) { Name = "pic" + i, Width = "3in", Height = "2in" };
+                var image = new RenderImage(PrintDocumentGenerationTests.Picture()) { Name = "pic" + i, Width = "3in", Height = "2in" };
                 image.Style.BackColor = Color.Yellow;
                 image.Style.Borders.All = new LineDef("2pt", Color.Blue);
                 doc.Body.Children.Add(image);
@@ -49,7 +30,7 @@ namespace NetFx.Tests
             var table = new RenderTable(doc);
             for (int r = 0; r < 8; r++)
                 for (int c = 0; c < 2; c++)
-                    table.Cells[r, c].RenderObject = new RenderImage(Picture()) { Height = "1in" };
+                    table.Cells[r, c].RenderObject = new RenderImage(PrintDocumentGenerationTests.Picture()) { Height = "1in" };
             table.Rows[0].Style.BackColor = Color.LightGray;
             table.Cols[0].Width = "2in";
             doc.Body.Children.Add(table);
@@ -75,7 +56,7 @@ namespace NetFx.Tests
             Assert.Equal(doc.Pages.Count, read.Pages.Count);
             Assert.Equal(doc.Pages[0].Fragments.Count, read.Pages[0].Fragments.Count);
             // a page read back draws as the page saved (the first picture red below the header)
-            using (Bitmap saved = Drawn(doc.Pages[0]), loaded = Drawn(read.Pages[0]))
+            using (Bitmap saved = PrintDocumentGenerationTests.Drawn(doc.Pages[0], 1100, 850), loaded = PrintDocumentGenerationTests.Drawn(read.Pages[0], 1100, 850))
             {
                 Assert.Equal(Color.Red.ToArgb(), loaded.GetPixel(200, 200).ToArgb());
                 for (int y = 0; y < saved.Height; y += 7)
@@ -132,7 +113,7 @@ namespace NetFx.Tests
             first.Generate();
             var second = PrintDocumentGenerationTests.NewDocument();
             for (int i = 0; i < 4; i++)
-                second.Body.Children.Add(new RenderImage(Picture()) { Height = "4in" });
+                second.Body.Children.Add(new RenderImage(PrintDocumentGenerationTests.Picture()) { Height = "4in" });
             second.Generate();
             var md = NewMultiDocument();
             md.Items.Add(first);
@@ -164,7 +145,7 @@ namespace NetFx.Tests
         {
             var doc = PrintDocumentGenerationTests.NewDocument();
             for (int i = 0; i < 4; i++)
-                doc.Body.Children.Add(new RenderImage(Picture()) { Name = "pic" + i, Height = "4in" });
+                doc.Body.Children.Add(new RenderImage(PrintDocumentGenerationTests.Picture()) { Name = "pic" + i, Height = "4in" });
             doc.Body.Children.Add(new RenderArea { Height = "1in" });
             var stream = new MemoryStream();
             doc.Save(stream, BeldaTorFormatEnum.C1dx);
@@ -204,7 +185,7 @@ namespace NetFx.Tests
         public void AStyleValueOfAnUnknownPropertyIsReadAndSkipped()
         {
             var doc = PrintDocumentGenerationTests.NewDocument();
-            var image = new RenderImage(Picture()) { Height = "1in" };
+            var image = new RenderImage(PrintDocumentGenerationTests.Picture()) { Height = "1in" };
             image.Style.BackColor = Color.Yellow;
             image.Style.Borders.All = new LineDef("2pt", Color.Blue);
             doc.Body.Children.Add(image);

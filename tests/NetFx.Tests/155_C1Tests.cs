@@ -833,11 +833,28 @@ namespace NetFx.Tests
             return doc;
         }
 
-        static Bitmap Picture()
+        internal static Bitmap Picture(Color color)
         {
             var bmp = new Bitmap(200, 100);
             using (var g = Graphics.FromImage(bmp))
-                g.Clear(Color.Red);
+                g.Clear(color);
+            return bmp;
+        }
+
+        internal static Bitmap Picture()
+        {
+            return Picture(Color.Red);
+        }
+
+        // a page drawn on a white bitmap of the given size, at 96 dpi
+        internal static Bitmap Drawn(C1.FenleVel.C1Page page, int width, int height)
+        {
+            var bmp = new Bitmap(width, height);
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                page.Draw(g, false);
+            }
             return bmp;
         }
 

@@ -24,18 +24,6 @@ namespace NetFx.Tests
             return doc;
         }
 
-        // the page drawn at 96 dpi
-        static Bitmap Draw(C1Page page)
-        {
-            var bmp = new Bitmap(800, 1130);
-            using (var g = Graphics.FromImage(bmp))
-            {
-                g.Clear(Color.White);
-                page.Draw(g, false);
-            }
-            return bmp;
-        }
-
         // the pixels that are not white inside a fragment's bounds (in units a given number to the inch: the
         // document's 300, the report's twips) of the page drawn at 96 dpi
         static int Inked(Bitmap bmp, RenderFragment f, float perInch = 300)
@@ -65,7 +53,7 @@ namespace NetFx.Tests
             Assert.True(text.Fragments.Count >= 2);
             // the first fragment fills the page's body (A4, one-inch margins) with many lines
             Assert.True(first.Bounds.Height > 2000, "height: " + first.Bounds.Height);
-            using (var bmp = Draw(doc.Pages[0]))
+            using (var bmp = PrintDocumentGenerationTests.Drawn(doc.Pages[0], 800, 1130))
             {
                 int inked = Inked(bmp, first);
                 Assert.True(inked > 10000, "inked: " + inked);
@@ -111,7 +99,7 @@ namespace NetFx.Tests
             var rows = f.Children.Cast<RenderFragment>().ToArray();
             double row0 = rows[0].Bounds.Height, row1 = rows[2].Bounds.Height;
             Assert.True(row1 > 3 * row0, row0 + " / " + row1);
-            using (var bmp = Draw(doc.Pages[0]))
+            using (var bmp = PrintDocumentGenerationTests.Drawn(doc.Pages[0], 800, 1130))
                 Assert.True(Inked(bmp, rows[2]) > 500);
         }
 
@@ -145,7 +133,7 @@ namespace NetFx.Tests
             var doc = r.BeldaTor;
             var title = doc.Pages[0].Fragments.Cast<RenderFragment>()
                 .SelectMany(Flatten).First(f => f.RenderObject is RenderText t && t.Text == "Product list");
-            using (var bmp = Draw(doc.Pages[0]))
+            using (var bmp = PrintDocumentGenerationTests.Drawn(doc.Pages[0], 800, 1130))
                 Assert.True(Inked(bmp, title, 1440) > 100);
 
             // the text filter that lays the fields out by their measured text (not the classic one)
