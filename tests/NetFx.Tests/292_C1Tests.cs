@@ -695,6 +695,60 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ABandsChildRowOpensItsOwnBandAndClosingTheMasterRemovesBoth()
+        {
+            using (var form = new Form())
+            {
+                // a third table under the orders: Bob's ink has two lines, his pad none
+                DataSet ds = CustomersAndOrders();
+                DataTable orders = ds.Tables["Orders"];
+                orders.Columns.Add("Id", typeof(int));
+                for (int i = 0; i < orders.Rows.Count; i++)
+                    orders.Rows[i]["Id"] = 10 + i;
+                DataTable lines = ds.Tables.Add("Lines");
+                lines.Columns.Add("Order", typeof(int));
+                lines.Columns.Add("Qty", typeof(int));
+                lines.Rows.Add(11, 5);
+                lines.Rows.Add(11, 7);
+                ds.Relations.Add("OrderLines", orders.Columns["Id"], lines.Columns["Order"]);
+                var grid = NewGrid(form);
+                form.Show();
+                grid.DataView = DataViewEnum.Hierarchical;
+                grid.DataSource = ds;
+                grid.DataMember = "Customers";
+                Split split = grid.Splits[0];
+                PressExpander(grid, 1);
+                Assert.Equal(6, split.Rows.Count);
+                // a press on the ink row's expand icon (in the indent under the master's first column) opens its lines under it
+                Rectangle ink = split.GetCellBounds(3, 0);
+                Call(grid, "doMouseDown", new MouseEventArgs(MouseButtons.Left, 1, ink.X + 8, ink.Y + ink.Height / 2, 0));
+                Assert.Equal(9, split.Rows.Count);
+                Assert.Equal(new[] { "ink", "Qty", "5", "7", "pad" }, new[] { 3, 4, 5, 6, 7 }
+                    .Select(r => (string)Call(split, "GetBandText", r, 1)).ToArray());
+                Assert.Equal(2, split.Rows[8].DataRowIndex);
+                // painted: the lines' header row in the Heading style, two indents under the master's first column
+                grid.Styles["Heading"].BackColor = Color.FromArgb(0, 120, 255);
+                using (var bmp = new Bitmap(grid.Width, grid.Height))
+                {
+                    using (var g = Graphics.FromImage(bmp))
+                        Call(grid, "OnPaint", new PaintEventArgs(g, grid.ClientRectangle));
+                    Rectangle header = split.GetCellBounds(4, 0);
+                    Assert.Equal(Color.FromArgb(0, 120, 255).ToArgb(), bmp.GetPixel(header.X + 32 + 4, header.Y + 3).ToArgb());
+                    Assert.NotEqual(Color.FromArgb(0, 120, 255).ToArgb(), bmp.GetPixel(header.X + 16 + 4, header.Y + 3).ToArgb());
+                }
+                // the pad has no lines: nothing opens
+                Rectangle pad = split.GetCellBounds(7, 0);
+                Call(grid, "doMouseDown", new MouseEventArgs(MouseButtons.Left, 1, pad.X + 8, pad.Y + pad.Height / 2, 0));
+                Assert.Equal(9, split.Rows.Count);
+                // closing Bob removes his band and the lines' band in it; opened again, only his band is back
+                PressExpander(grid, 1);
+                Assert.Equal(3, split.Rows.Count);
+                PressExpander(grid, 1);
+                Assert.Equal(6, split.Rows.Count);
+            }
+        }
+
+        [Fact]
         public void ABandOpensOnlyOnARowWithChildrenAndClosesOnlyWhenOpen()
         {
             using (var form = new Form())

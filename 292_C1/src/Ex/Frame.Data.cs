@@ -140,11 +140,10 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			}
 			if (m_currencyManager != null)
 			{
-				PropertyDescriptorCollection props = m_currencyManager.GetItemProperties();
 				foreach (C1DataColumn dc in m_gridColumns)
 					if (!dc.IsUnboundColumn)
 					{
-						PropertyDescriptor p = props.Find(dc.DataField, true);
+						PropertyDescriptor p = AttachSchemaCol(dc);
 						if (p != null)
 							dc.Attach(p);
 					}

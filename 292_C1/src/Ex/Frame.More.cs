@@ -175,12 +175,26 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		#endregion
 
 		#region data and state the callers read
-		/// <summary>The list's property a column's DataField names (null for none or unbound).</summary>
+		/// <summary>The list's property a column's DataField names (null for none or unbound), at the column's level.</summary>
 		internal PropertyDescriptor AttachSchemaCol(C1DataColumn dc)
 		{
 			if (m_currencyManager == null || dc.IsUnboundColumn)
 				return null;
-			return m_currencyManager.GetItemProperties().Find(dc.DataField, true);
+			PropertyDescriptorCollection props = LevelProperties(dc.Level);
+			return props == null ? null : props.Find(dc.DataField, true);
+		}
+
+		/// <summary>The item properties of a relation level: the list's own at 0, else its relations' child lists down.</summary>
+		private PropertyDescriptorCollection LevelProperties(int level)
+		{
+			if (level <= 0)
+				return m_currencyManager.GetItemProperties();
+			ITypedList typed = m_currencyManager.List as ITypedList;
+			if (typed == null || level > _relationProps.Count)
+				return null;
+			PropertyDescriptor[] accessors = new PropertyDescriptor[level];
+			_relationProps.CopyTo(0, accessors, 0, level);
+			return typed.GetItemProperties(accessors);
 		}
 
 		/// <summary>The columns from the bound list's schema again (level 0: the list's own items).</summary>
@@ -193,7 +207,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			saveSchema(props);
 			foreach (C1DataColumn dc in m_gridColumns)
 			{
-				if (dc.IsUnboundColumn)
+				if (dc.IsUnboundColumn || dc.Level != level)
 					continue;
 				PropertyDescriptor p = props.Find(dc.DataField, true);
 				if (p != null)

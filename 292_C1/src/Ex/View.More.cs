@@ -296,7 +296,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		{
 			if (m_currencyManager != null && !dc.IsUnboundColumn)
 			{
-				System.ComponentModel.PropertyDescriptor p = m_currencyManager.GetItemProperties().Find(dc.DataField, true);
+				System.ComponentModel.PropertyDescriptor p = AttachSchemaCol(dc);
 				if (p != null)
 					dc.Attach(p);
 			}
