@@ -250,23 +250,7 @@ namespace C1.Win.C1TrueDBGrid
 			IList children = Children(master);
 			if (expand && (children == null || children.Count == 0))
 				return false;
-			if (notify)
-			{
-				BandEventArgs e = new BandEventArgs(0);
-				if (expand)
-					m_owner.NotifyExpand(e);
-				else
-					m_owner.NotifyCollapse(e);
-				if (e.Cancel)
-					return false;
-			}
-			foreach (View v in m_owner.m_splits)
-			{
-				HierarchicalView h = v as HierarchicalView;
-				if (h != null)
-					h.ApplyExpanded(master, null, expand);
-			}
-			return true;
+			return Change(master, null, expand, notify);
 		}
 
 		/// <summary>
@@ -287,9 +271,18 @@ namespace C1.Win.C1TrueDBGrid
 			IList children = SubChildren(path.Length, band[path[parent.Length]]);
 			if (expand && (children == null || children.Count == 0))
 				return false;
+			return Change(master, path, expand, notify);
+		}
+
+		/// <summary>
+		/// Raises the Expand or Collapse event of the row's level (0 for a master, else its path's length) when asked,
+		/// and, unless it is cancelled, opens or closes the band in every hierarchical split.
+		/// </summary>
+		private bool Change(int master, int[] path, bool expand, bool notify)
+		{
 			if (notify)
 			{
-				BandEventArgs e = new BandEventArgs(path.Length);
+				BandEventArgs e = new BandEventArgs(path == null ? 0 : path.Length);
 				if (expand)
 					m_owner.NotifyExpand(e);
 				else
