@@ -358,17 +358,16 @@ namespace C1.Util.Win
             IntPtr hdc = bounds.IsEmpty
                 ? GetDC(IntPtr.Zero)
                 : CreateDC("DISPLAY", System.Windows.Forms.Screen.FromRectangle(bounds).DeviceName, null, IntPtr.Zero);
-            // the screen's DC and capabilities from the GDI stand-in (stubs/Gdi32), as GetDC and CreateDC give it
-            Func<int, int> caps = index => Gdi32.GetDeviceCaps(hdc, index);
             if (hdc == IntPtr.Zero)
                 return;
             try
             {
-                int horz = caps(HORZRES), vert = caps(VERTRES);
+                // the screen DC's capabilities from the GDI stand-in (stubs/Gdi32), as GetDC and CreateDC give it
+                int horz = Gdi32.GetDeviceCaps(hdc, HORZRES), vert = Gdi32.GetDeviceCaps(hdc, VERTRES);
                 if (horz > 0)
-                    scaleX = caps(DESKTOPHORZRES) / (float)horz;
+                    scaleX = Gdi32.GetDeviceCaps(hdc, DESKTOPHORZRES) / (float)horz;
                 if (vert > 0)
-                    scaleY = caps(DESKTOPVERTRES) / (float)vert;
+                    scaleY = Gdi32.GetDeviceCaps(hdc, DESKTOPVERTRES) / (float)vert;
                 if (scaleX <= 0)
                     scaleX = 1f;
                 if (scaleY <= 0)
