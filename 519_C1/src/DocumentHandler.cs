@@ -94,7 +94,7 @@ internal abstract class DocumentHandler : IDisposable
 
   protected C1PrintDocument LoadPrintDocument(Stream stream, DocumentLoader loader)
   {
-    SerializerBase s = C1PrintDocument.CreateSerializerStatic(BeldaTorFormatEnum.C1db, new[] { typeof(C1PrintDocument) });
+    SerializerBase s = C1PrintDocument.CreateSerializerStatic(BeldaTorFormatEnum.C1db, typeof(C1PrintDocument), null);
     if (!loader.SuppressProgress)
     {
       s.Loader = loader;

@@ -18,9 +18,10 @@ namespace Examples
     /// definition (products grouped by category, each record's amount Price * Qty, each group's Sum, a page footer
     /// "Page n of m", a vertical text field of the custom fields' library, 020) is loaded, bound to a DataTable, or with
     /// "sqlite" to a SQLite file through the ODBC connection string and its given SQL, rendered into pages and exported
-    /// as text, HTML and RTF into the folder given (the temp folder by default). An RDL 2008 report is read and its
-    /// items listed. (The PDF export draws page metafiles, which Mono's libgdiplus leaves empty; the RDL report's
-    /// expressions compile as Visual Basic, and Mono has no VB compiler: both run on Windows.)
+    /// as text, HTML and RTF into the folder given (the temp folder by default). An RDL 2008 report is read, its
+    /// items listed, and rendered into pages: its expression "=1+2" compiles as Visual Basic (Mono's VBCodeProvider
+    /// calls vbnc, the .NET SDK's VB compiler over Mono's assemblies) and shows 3; its texts are listed. (The PDF
+    /// export draws page metafiles, which Mono's libgdiplus leaves empty: it runs on Windows.)
     /// "Examples.exe TalleRenReport [folder] [sqlite]".
     /// </summary>
     public static class TalleRenReport
@@ -135,6 +136,22 @@ namespace Examples
             rdl.Load(new MemoryStream(Encoding.UTF8.GetBytes(Rdl)));
             foreach (ReportItem item in rdl.Body.ReportItems)
                 Console.WriteLine("RDL {0} {1}: {2}", item.GetType().Name, item.Name, ((Textbox)item).Paragraphs[0].TextRuns[0].Value);
+            rdl.Render();
+            foreach (C1.FendaRio.Warning w in rdl.Warnings)
+                Console.WriteLine("RDL warning: " + w.Description);
+            Console.WriteLine("RDL pages: {0}", rdl.BeldaTor.Pages.Count);
+            PrintTexts(rdl.BeldaTor.Body.Children);
+        }
+
+        // the texts of the RDL report's generated document
+        private static void PrintTexts(RenderObjectCollection objects)
+        {
+            foreach (RenderObject o in objects)
+            {
+                if (o is RenderText t)
+                    Console.WriteLine("RDL text: " + t.Text);
+                PrintTexts(o.Children);
+            }
         }
     }
 }

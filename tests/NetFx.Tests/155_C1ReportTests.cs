@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
@@ -139,7 +140,7 @@ namespace NetFx.Tests
             }
         }
 
-        private static RenderText FindText(RenderObjectCollection objects, string text)
+        internal static RenderText FindText(RenderObjectCollection objects, string text)
         {
             foreach (RenderObject o in objects)
             {
@@ -292,6 +293,117 @@ namespace NetFx.Tests
             var sum = ((Textbox)r.Body.ReportItems[1]).Paragraphs[0].TextRuns[0].Value;
             Assert.True(sum.IsExpression);
             Assert.Equal("=1+2", sum.ToString());
+        }
+
+        [Fact]
+        public void AnRdlReportRendersItsExpressionsIntoPages()
+        {
+            var r = NewReport();
+            r.Load(new MemoryStream(Encoding.UTF8.GetBytes(Rdl)));
+            r.Render();
+            Assert.Equal(1, r.BeldaTor.Pages.Count);
+            Assert.NotNull(TalleRenReportTests.FindText(r.BeldaTor.Body.Children, "Hello RDL"));
+            Assert.NotNull(TalleRenReportTests.FindText(r.BeldaTor.Body.Children, "3"));
+            Assert.Null(TalleRenReportTests.FindText(r.BeldaTor.Body.Children, "=1+2"));
+            Assert.Empty(r.Warnings);
+        }
+
+        // a data set over a DataTable listed by a table's detail rows; the report's Code block called from an expression
+        internal static readonly string DataRdl = Rdl.Replace("<Body>", @"<DataSources><DataSource Name=""DS""><ConnectionProperties><DataProvider>SQL</DataProvider><ConnectString /></ConnectionProperties></DataSource></DataSources>
+  <DataSets><DataSet Name=""Products"">
+    <Query><DataSourceName>DS</DataSourceName><CommandText>Products</CommandText></Query>
+    <Fields><Field Name=""Product""><DataField>Product</DataField></Field><Field Name=""Qty""><DataField>Qty</DataField></Field></Fields>
+  </DataSet></DataSets>
+  <Code>Public Function Twice(x As Integer) As Integer
+    Return x * 2
+End Function</Code>
+  <Body>").Replace("<ReportItems>", @"<ReportItems>
+      <Textbox Name=""Total"">
+        <Paragraphs><Paragraph><TextRuns><TextRun><Value>=""Total "" &amp; Code.Twice(Sum(Fields!Qty.Value, ""Products""))</Value></TextRun></TextRuns></Paragraph></Paragraphs>
+        <Top>1.2in</Top><Left>0in</Left><Height>0.3in</Height><Width>3in</Width>
+      </Textbox>
+      <Tablix Name=""List"">
+        <TablixBody>
+          <TablixColumns><TablixColumn><Width>3in</Width></TablixColumn></TablixColumns>
+          <TablixRows><TablixRow><Height>0.25in</Height><TablixCells><TablixCell><CellContents>
+            <Textbox Name=""Line""><Paragraphs><Paragraph><TextRuns><TextRun><Value>=Fields!Product.Value &amp; "" x"" &amp; Fields!Qty.Value</Value></TextRun></TextRuns></Paragraph></Paragraphs></Textbox>
+          </CellContents></TablixCell></TablixCells></TablixRow></TablixRows>
+        </TablixBody>
+        <TablixColumnHierarchy><TablixMembers><TablixMember /></TablixMembers></TablixColumnHierarchy>
+        <TablixRowHierarchy><TablixMembers><TablixMember><Group Name=""Details"" /></TablixMember></TablixMembers></TablixRowHierarchy>
+        <DataSetName>Products</DataSetName>
+        <Top>1.6in</Top><Left>0in</Left><Height>0.25in</Height><Width>3in</Width>
+      </Tablix>");
+
+        [Fact]
+        public void AnRdlDataSetOverADataTableShowsItsRowsAndTheCodeBlockRuns()
+        {
+            var r = NewReport();
+            r.Load(new MemoryStream(Encoding.UTF8.GetBytes(DataRdl)));
+            r.DataSources[0].Recordset = TalleRenReportTests.Products();
+            r.Render();
+            Assert.Empty(r.Warnings);
+            Assert.NotNull(TalleRenReportTests.FindText(r.BeldaTor.Body.Children, "Chai x2"));
+            Assert.NotNull(TalleRenReportTests.FindText(r.BeldaTor.Body.Children, "Cajun Seasoning x1"));
+            Assert.NotNull(TalleRenReportTests.FindText(r.BeldaTor.Body.Children, "Total 14"));
+        }
+
+        [Fact]
+        public void AnExpressionWithAVisualBasicErrorIsAWarningAndNothingRenders()
+        {
+            var r = NewReport();
+            r.Load(new MemoryStream(Encoding.UTF8.GetBytes(Rdl.Replace("=1+2", "=1+"))));
+            r.Render();
+            // the VB compiler's error, on the report; the report's runtime is not made and no page is generated
+            var w = Assert.Single(r.Warnings.Cast<C1.FendaRio.Warning>());
+            Assert.Equal("Expression expected.", w.Description);
+            Assert.Same(r, w.Source);
+            Assert.True(r.IsEmpty);
+        }
+
+        [Fact]
+        public void ADocumentsTextExpressionsEvaluateAsVisualBasicAndABadOneIsAWarning()
+        {
+            var doc = PrintDocumentGenerationTests.NewDocument();
+            doc.AddWarningsWhenErrorInScript = true;
+            var sum = new RenderText("Sum [2 * 3 + Len(\"abc\")] of [PageCount]");
+            var bad = new RenderText("Bad [1 +]");
+            doc.Body.Children.Add(sum);
+            doc.Body.Children.Add(bad);
+            doc.Generate();
+            // the generation resolves what needs no page; the page's tags are resolved as the fragment is drawn or
+            // exported (HTML here)
+            Assert.Equal("Sum 9 of [PageCount]", sum.GetRenderedText());
+            var exporter = (C1.FenleVel.Export.HtmlExporter)C1.FenleVel.Export.ExportProviders.RegisteredProviders["html"].NewExporter();
+            exporter.Document = doc;
+            exporter.ShowOptions = false;
+            string file = Path.Combine(Path.GetTempPath(), "s155_expr_" + Guid.NewGuid().ToString("N") + ".html");
+            try
+            {
+                Assert.True(exporter.Export(file));
+                string html = File.ReadAllText(file);
+                Assert.Contains("Sum 9 of 1", html);
+                Assert.Contains("Bad [1 +]", html);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+            Assert.Contains(doc.Warnings.Cast<C1.FenleVel.Warning>(), w => w.Description.Contains("1 +"));
+        }
+
+        [Fact]
+        public void AMultiDocumentsUngeneratedDocumentLoadsUpToTheLicenceCheck()
+        {
+            var doc = PrintDocumentGenerationTests.NewDocument();
+            doc.Body.Children.Add(new RenderText("Not generated yet"));
+            var md = PrintDocumentBinaryFormTests.NewMultiDocument();
+            md.Items.Add(doc);
+            // the stored document is loaded to be generated: the document the loader makes meets its check
+            var e = Assert.ThrowsAny<Exception>(() => md.Generate());
+            while (e.InnerException != null && !(e is LicenseException))
+                e = e.InnerException;
+            Assert.IsType<LicenseException>(e);
         }
 
         [Fact]

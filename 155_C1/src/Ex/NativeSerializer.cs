@@ -58,6 +58,22 @@ namespace C1.FenleVel.NativeSerialization
             }
         }
 
+        /// <summary>A document in the C1db form read into a new object of the type it was written with.</summary>
+        protected override object ReadNewDocument(Stream stream)
+        {
+            if (Format != BeldaTorFormatEnum.C1db)
+                return base.ReadNewDocument(stream);
+            BinaryNativeReader reader = new BinaryNativeReader(stream);
+            try
+            {
+                return reader.ReadObjectWithContext(null, null, null);
+            }
+            finally
+            {
+                FormatVersion = reader.Context.FormatVersion;
+            }
+        }
+
         /// <summary>The stream written or read.</summary>
         public Stream Stream
         {

@@ -647,13 +647,15 @@ namespace C1.FenleVel
             throw new NotSupportedException(string.Format("{0} builds its fragments itself.", GetType().Name));
         }
 
-        /// <summary>Records <paramref name="mainFragment"/> as a fragment of the object and builds within it a
-        /// fragment of each visible child.</summary>
+        /// <summary>Records <paramref name="mainFragment"/> as a fragment of the object, resolves the object's
+        /// expressions that need no page (its calculated values: a text's tags, a field's content, which the
+        /// fragments and the exporters read) and builds within it a fragment of each visible child.</summary>
         internal void BuildMainFragmentProcessChildren(RenderFragment mainFragment)
         {
             if (mainFragment == null)
                 throw new ArgumentNullException("mainFragment");
             Fragments.Add(mainFragment);
+            ResolveCalculatedValues();
             if (!HasChildren)
                 return;
             foreach (RenderObject child in _children)

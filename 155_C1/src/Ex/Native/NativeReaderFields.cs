@@ -184,6 +184,9 @@ internal class NativeReaderContext
     /// it as their <see cref="Owner"/>.</summary>
     public void EnterObject(object value)
     {
+        // a document read into a new object: the first document entered is the one read
+        if (TalleRen == null)
+            TalleRen = value as C1PrintDocument;
         _owners.Push(value);
         _reading.Push(value);
     }

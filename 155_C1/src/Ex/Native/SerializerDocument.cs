@@ -118,23 +118,30 @@ namespace C1.FenleVel
         }
 
         /// <summary>Reads a document in the format into <paramref name="o"/>, or into a new object of the
-        /// registered root type when it is null; gives the object read.</summary>
+        /// registered root type when it is null, else (no type registered: 018's FromStream without its info, 519's
+        /// multi-document loading its stored documents) into a new object of the type the stream names; gives the
+        /// object read.</summary>
         public object Deserialize(Stream stream, object o, BeldaTorFormatEnum format)
         {
             if (stream == null)
                 throw new ArgumentNullException(nameof(stream));
             Format = format;
             FormatVersion = null;
-            if (o == null)
-            {
-                if (_rootType == null)
-                    throw new InvalidOperationException("No object to read into and no root type registered.");
+            if (o == null && _rootType != null)
                 o = Activator.CreateInstance(_rootType, true);
-            }
             OnLongOperation(0);
-            ReadDocument(stream, o);
+            if (o == null)
+                o = ReadNewDocument(stream);
+            else
+                ReadDocument(stream, o);
             OnLongOperation(1);
             return o;
+        }
+
+        /// <summary>Reads a document in <see cref="Format"/> into a new object of the type the stream names.</summary>
+        protected virtual object ReadNewDocument(Stream stream)
+        {
+            throw new InvalidOperationException("No object to read into and no root type registered.");
         }
 
         /// <summary>Writes a document's content in <see cref="Format"/>.</summary>

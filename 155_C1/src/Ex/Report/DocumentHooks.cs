@@ -49,10 +49,13 @@ namespace C1.FenleVel
             }
         }
 
-        /// <summary>The end of a generation: the derived document's completion, then the document's end.</summary>
+        /// <summary>The end of a generation: each page told the count of pages (which its [PageCount] tag shows; a
+        /// report sets its own afterwards), the derived document's completion, then the document's end.</summary>
         private void FinishGeneration()
         {
             _pageConfigured = false;
+            foreach (C1Page page in Pages)
+                page.PageCountInt = Pages.Count;
             CustomMethod();
             OnDocumentEnded();
         }
