@@ -25,3 +25,57 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    // the preview's string table (C1.Win.FenleVel.Strings), read as the preview control's CheckToolTip reads it
+    public class PreviewStringsTests
+    {
+        private sealed class UserTexts : System.Resources.ResourceManager
+        {
+            public override string GetString(string name, System.Globalization.CultureInfo culture)
+            {
+                return name == "PreviewAction.ToolTipPrint" ? "Drucken" : null;
+            }
+        }
+
+        private static string Read(System.Type group, string name)
+        {
+            var pi = group.GetProperty(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
+            return (string)pi.GetValue(null, null);
+        }
+
+        [Fact]
+        public void UserResourcesWinUnlessSkipped()
+        {
+            Assert.Equal("Print", Read(typeof(Strings.PreviewAction), "ToolTipPrint"));
+            Strings.ResourceManager = new UserTexts();
+            try
+            {
+                // the user's text replaces the built-in one; a key the user lacks keeps its English text
+                Assert.Equal("Drucken", Read(typeof(Strings.PreviewAction), "ToolTipPrint"));
+                Assert.Equal("Zoom In", Strings.PreviewAction.ToolTipZoomIn);
+                // CheckToolTip reads the built-in text with the user's resources skipped
+                C1.Win.Localization.StringsManager.SkipUserResources = true;
+                try { Assert.Equal("Print", Read(typeof(Strings.PreviewAction), "ToolTipPrint")); }
+                finally { C1.Win.Localization.StringsManager.SkipUserResources = false; }
+            }
+            finally { Strings.ResourceManager = null; }
+            Assert.Equal("Page 2 of 5", string.Format(Strings.PreviewPane.ScrollPageOfPagesFmt, 2, 5));
+        }
+
+        [Fact]
+        public void LeftAndRightMarginsAreVertical()
+        {
+            // the document handlers measure a margin with the horizontal DPI when it carries the Vertical bit
+            foreach (var m in new[] { MarginIndexEnum.Left, MarginIndexEnum.Right })
+                Assert.NotEqual(0, (int)(m & MarginIndexEnum.Vertical));
+            foreach (var m in new[] { MarginIndexEnum.Top, MarginIndexEnum.Bottom, MarginIndexEnum.None })
+                Assert.Equal(0, (int)(m & MarginIndexEnum.Vertical));
+            // each tool bar's group holds the actions of its items
+            Assert.Equal(FenleVelActionFlags.All, FenleVelActionFlags.File | FenleVelActionFlags.PageView
+                | FenleVelActionFlags.Navigation | FenleVelActionFlags.Zoom | FenleVelActionFlags.Text);
+            Assert.Equal(0, (int)(FenleVelActionFlags.File & FenleVelActionFlags.Text));
+        }
+    }
+}
