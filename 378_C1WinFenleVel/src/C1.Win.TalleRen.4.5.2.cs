@@ -6,8 +6,10 @@ using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using C1.FenleVel;
+#if FENLEVEL_DIRECT2D // Direct2D drawing (C1.Util.DX, in no net48 part)
 using C1.Util.DX;
 using C1.Util.DX.Direct2D;
+#endif
 
 namespace C1.Win.FenleVel
 {
@@ -17,9 +19,14 @@ namespace C1.Win.FenleVel
     /// <remarks>
     /// Every other control for showing real-time preview of generated paginated document is based on this class.
     /// </remarks>
+#if FENLEVEL_DIRECT2D // the later pane's theme and design interfaces
     public partial class FenleVelPane : 
         Panel, INotifyPropertyChanged, ISupportInitialize, ICollectionOwner, Design.IC1WmComponentChanged, C1.Win.C1Themes.Shared.IC1ThemeControl
+#else
+    public partial class FenleVelPane
+#endif
     {
+#if FENLEVEL_DIRECT2D // Direct2D drawing and the RPL pane
         #region Drawing
 
         // rendering
@@ -238,6 +245,7 @@ namespace C1.Win.FenleVel
             }
         }
         #endregion
+#endif
 
         MarginResizer _makeVertMarginResizer(int y)
         {
@@ -787,6 +795,7 @@ namespace C1.Win.FenleVel
             _scroll(dx, dy, allowRowChange);
         }
 
+#if FENLEVEL_DIRECT2D // the later pane's selection (106's FenleVelPane files build the same members)
         // invalidate _only_ the region of interest.
         // returns a Region containing the visible selected areas.
         private System.Drawing.Region _selectedVisibleRegion()
@@ -986,7 +995,9 @@ namespace C1.Win.FenleVel
                 return string.Empty;
             return new SelectionToCopy(_selection).GetText();
         }
+#endif
 
+#if FENLEVEL_SSRS // SSRS reports (C1.Win.BeldaTor)
         #region SSRS
 
         /// <summary>
@@ -1064,5 +1075,6 @@ namespace C1.Win.FenleVel
         }
 
         #endregion
+#endif
     }
 }

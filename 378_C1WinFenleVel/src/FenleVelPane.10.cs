@@ -6,12 +6,15 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using C1.Util.Licensing;
 using C1.FenleVel;
+#if FENLEVEL_SSRS // the SSRS report source (C1.Win.BeldaTor)
 using C1.Win.BeldaTor;
+#endif
 using IExportProvider = C1.FenleVel.IExportProvider;
 using C1.Win.FenleVel.Design;
 
 namespace C1.Win.FenleVel
 {
+#if FENLEVEL_DIRECT2D // the later pane's event args (109's FenleVelEventArgs.cs is built) and its SSRS parameters dialog args
 	#region HistoryItemEventArgs
 
 	/// <summary>
@@ -384,18 +387,25 @@ namespace C1.Win.FenleVel
 
 	#endregion
 
+#endif
 	#region FenleVelPane
 
 	/// <summary>
 	/// Represents the barebones control showing the preview of the associated document.
 	/// To add functionality, other FenleVel components can be connected to this control.
 	/// </summary>
+#if FENLEVEL_DIRECT2D // the later pane's theme and design interfaces
 	public partial class FenleVelPane :
 		System.Windows.Forms.Panel, INotifyPropertyChanged, ISupportInitialize, C1.FenleVel.ICollectionOwner, IC1WmComponentChanged, C1.Win.C1Themes.Shared.IC1ThemeControl
+#else
+	public partial class FenleVelPane
+#endif
 	{
 		private enum CtxtMenuContext { Default, RulerHorz, RulerVert, MarginHorz, MarginVert, MarginAll, Ssrs };
 
+#if FENLEVEL_DIRECT2D // the later pane's menu ids (106's FenleVelPane.cs declares them)
 		private enum CtxtMenuItemIds { SelectTool, HandTool, ZoomTool, Copy, SelectAll, DeselectAll, Find, Print, ZoomIn, ZoomOut }
+#endif
 
 		// Provides an ability to draw a ruler for a FenleVelPane.
 		private partial class Ruler : Control

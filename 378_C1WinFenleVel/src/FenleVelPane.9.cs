@@ -14,9 +14,11 @@ using C1.FenleVel;
 using C1.Util.Win;
 using C1.Win.FenleVel.Design;
 using C1.Win.FenleVel.Localization;
+#if FENLEVEL_SSRS // the SSRS report source, the themes and the import services of the later pane
 using C1.Win.BeldaTor;
 using C1.Win.C1Themes.Shared;
 using C1.Win.ImportServices;
+#endif
 
 namespace C1.Win.FenleVel
 {
@@ -24,8 +26,13 @@ namespace C1.Win.FenleVel
 	/// Represents the barebones control showing the preview of the associated document. To add functionality,
 	/// other @FenleVel components can be connected to this control.
 	/// </summary>
+#if FENLEVEL_DIRECT2D // the later pane's theme and design interfaces
 	public partial class FenleVelPane : Panel, INotifyPropertyChanged, ISupportInitialize, ICollectionOwner, IC1WmComponentChanged, IC1ThemeControl
+#else
+	public partial class FenleVelPane
+#endif
 	{
+#if FENLEVEL_DIRECT2D // the later pane's themes (C1ThemeProxy)
 		private void ResetTheme()
 		{
 			ResetFont();
@@ -62,6 +69,7 @@ namespace C1.Win.FenleVel
 		{
 			return color == Color.Transparent ? Color.Empty : color;
 		}
+#endif
 
 		#region Document publishing and storage
 		internal void NotifyPageCountChanged()
@@ -70,6 +78,7 @@ namespace C1.Win.FenleVel
 		}
 		#endregion
 
+#if FENLEVEL_SSRS // SSRS reports (C1.Win.BeldaTor)
 		#region SSRS related functions
 		private void ViewExistentSsrs(bool newRpl)
 		{
@@ -410,8 +419,10 @@ namespace C1.Win.FenleVel
 			StatusText = string.Empty;
 		}
 		#endregion
+#endif
 
 		#region SSRS parameter support
+#if FENLEVEL_SSRS // SSRS reports (C1.Win.BeldaTor)
 
 		internal bool EditSsrsParameters(bool refreshSource, bool userAction)
 		{
@@ -475,6 +486,7 @@ namespace C1.Win.FenleVel
 			}
 			return true;
 		}
+#endif
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public class DocumentTypeConverter : TypeConverter
@@ -567,6 +579,7 @@ namespace C1.Win.FenleVel
 
 		#endregion
 
+#if FENLEVEL_SSRS // SSRS reports (C1.Win.BeldaTor)
 		[Browsable(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -613,6 +626,7 @@ namespace C1.Win.FenleVel
 			}
 		}
 
+#endif
 		#region Ruler support
 		private class MarginResizer
 		{
@@ -1028,6 +1042,7 @@ namespace C1.Win.FenleVel
 			}
 		}
 
+#if FENLEVEL_SSRS // SSRS/RPL navigation and highlighting (C1.Win.BeldaTor)
 		// helper class
 		internal class RplNavigationTarget
 		{
@@ -1080,6 +1095,7 @@ namespace C1.Win.FenleVel
 				return list;
 			}
 		}
+#endif
 	}
 
 }

@@ -16,9 +16,12 @@ using System.Windows.Forms.Design;
 using C1.TalleRen;
 using C1.FenleVel;
 using C1.Util;
+#if FENLEVEL_DIRECT2D // the later pane's themes
 using C1.Win.C1Themes.Shared;
 using C1.Win.C1Themes;
+#endif
 using C1.Win.FenleVel.Design;
+#if FENLEVEL_DIRECT2D // the later pane's Direct2D drawing, SSRS source and PDF/zip (C1.Util.DX, C1.Win.BeldaTor)
 using C1.TorveRex;
 using C1.C1Zip;
 using C1.Win.BeldaTor;
@@ -27,20 +30,26 @@ using C1.Util.DX;
 using C1.Util.DX.Direct2D;
 using C1.Util.DX.DirectWrite;
 using C1.Win.Util;
+#endif
 
 namespace C1.Win.FenleVel
 {
+#if FENLEVEL_DIRECT2D // the later pane's attributes and interfaces (106's FenleVelPane.3.cs declares the pane's)
     [C1Description("FenleVelPane", "Represents the barebones control showing the preview of the associated document. To add functionality, other FenleVel components can be connected to this control.")]
     [ToolboxBitmap(typeof(FenleVelPane), "FenleVelPane.png")]
     [LicenseProvider(typeof(C1.Util.Licensing.ProviderInfo))]
     [Designer(typeof(FenleVelPaneDesigner))]
     public partial class FenleVelPane : Panel,
         IC1WmComponentChanged, INotifyPropertyChanged, ISupportInitialize, ICollectionOwner, IC1ThemeControl
+#else
+    public partial class FenleVelPane
+#endif
     {
         /// <summary>
         /// This field is static, so the setting is shared by every pane in the process.
         /// </summary>
         private static PrinterAccessEnum s_printerAccess = PrinterAccessEnum.Default;
+#if FENLEVEL_DIRECT2D // the later pane's fields (106's FenleVelPane files declare them)
         private FenleVelToolsIntegrator _toolsIntegrator = null;
         private bool _useReversibleDraw = false;
         private Util.RubberPainter _rubberPainter;
@@ -98,9 +107,11 @@ namespace C1.Win.FenleVel
         private FenleVelFileActions _previewFileActions;
         private CtxtMenuContext _ctxtMenuContext = CtxtMenuContext.Default;
         private Dictionary<CtxtMenuItemIds, ToolStripItem> _contextMenuItems;
+#endif
         private List<Image> _imagesToDispose = new List<Image>();
         private FenleVelTextSearchPanel _textSearchPanel;
         private bool _restrictScrollToPage = false;
+#if FENLEVEL_DIRECT2D // the later pane's fields (106's FenleVelPane files declare them)
         private bool _continuous = FenleVelPane.def_continuous;
         private ZoomModeEnum _zoomMode = FenleVelPane.def_zoomMode;
         private double _zoomFactor = FenleVelPane.def_zoomFactor;
@@ -119,6 +130,7 @@ namespace C1.Win.FenleVel
         private Size _pagesPaddingSmall = FenleVelPane.def_pagesPaddingSmall;
         private Size _sidesPadding = FenleVelPane.def_sidesPadding;
         private bool _handleKeyboard = FenleVelPane.def_handleKeyboard;
+#endif
         /// <summary>
         /// The steps are in ascending order. The first and last steps equal the default minimum
         /// (0.05) and maximum (10) zoom factors.
@@ -127,13 +139,16 @@ namespace C1.Win.FenleVel
             {
                 0.05f, 0.25f, 0.5f, 0.75f, 1, 1.25f, 1.5f, 2, 4, 8, 10
             };
+#if FENLEVEL_DIRECT2D // the later pane's fields (106's FenleVelPane files declare them)
         private float[] _zoomSteps;
         private string _statusText = String.Empty;
         private CompatibilityOptions _compatibilityOptions = new CompatibilityOptions();
+#endif
         private bool _doEvents = true;
         private bool _thumbnailShown = true;
         private bool _outlineShown = true;
 
+#if FENLEVEL_DIRECT2D // the later pane's RPL and Direct2D fields and its context menu (106's FenleVelPane.cs builds its own)
         // RPL
         private bool _rplMode = false;
         private bool _rplGenerated = false;
@@ -210,7 +225,9 @@ namespace C1.Win.FenleVel
 
         private C1.Win.BeldaTor.BeldaTorRange _selectedRange;
 
+#endif
         #region overrides
+#if FENLEVEL_DIRECT2D // the later pane's RPL and Direct2D fields and its context menu (106's FenleVelPane.cs builds its own)
 
         /// <summary>
         /// Gets or sets the context menu strip of the control.
@@ -313,6 +330,7 @@ namespace C1.Win.FenleVel
             _contextMenuStrip.Opening += new CancelEventHandler(_contextMenuStrip_Opening);
         }
 
+#endif
         internal void UpdateContextMenuImages(ImageSetEnum imageSet)
         {
             ToolStripItem tsItem;
@@ -334,6 +352,7 @@ namespace C1.Win.FenleVel
             tsItem = _contextMenuItems[CtxtMenuItemIds.Find];
             _imagesToDispose.Add(tsItem.Image = FenleVelAction.GetImage(imageSet, FenleVelActionEnum.Find));
         }
+#if FENLEVEL_DIRECT2D // the later pane's context menu (106's FenleVelPane.cs builds its own)
 
         private void doFind()
         {
@@ -534,6 +553,7 @@ namespace C1.Win.FenleVel
             e.Cancel = _contextMenuStrip.Items.Count == 0;
         }
 
+#endif
         #endregion
 
         #region Constants
@@ -552,8 +572,11 @@ namespace C1.Win.FenleVel
         /// Defaults are shared with other classes as internal constants, so changing one changes
         /// the initial state everywhere it is used.
         /// </summary>
+#if FENLEVEL_DIRECT2D // 106's FenleVelPane files declare it
         internal const bool def_continuous = true;
+#endif
         internal const bool def_restrictScrollToPage = false; //defines whether the mouse wheel scroll step should be one page.
+#if FENLEVEL_DIRECT2D // 106's FenleVelPane files declare them
         internal const PageLayoutEnum def_pageLayout = PageLayoutEnum.Normal;
         internal const ZoomModeEnum def_zoomMode = ZoomModeEnum.WholePage;
         private const double def_zoomFactor = (double)1.0;
@@ -570,21 +593,26 @@ namespace C1.Win.FenleVel
         internal const bool def_showPrintableArea = true;
         internal const bool def_showPageOutline = true;
         internal const bool def_printingLayout = false;
+#endif
         internal const bool def_showPrintProgressDialog = false;
         private static readonly Color def_pagesFillColor = Color.White;
         private static readonly Size def_pagesPadding = new Size(12, 14);
         private static readonly Size def_pagesPaddingSmall = new Size(4, 4);
         private static readonly Size def_sidesPadding = new Size(14, 18);
+#if FENLEVEL_DIRECT2D // 106's FenleVelPane files declare it
 
         internal const bool def_handleKeyboard = true;
+#endif
 
         #endregion
 
         #region Private helpers
 
+#if FENLEVEL_DIRECT2D // 106's FenleVelPane.cs declares them
         private const int c_rulerMouseSensitivity = 6;
         private const int c_mouseMarkerRadius = 12;
         private const double c_minZoomForRulers = (double)0.05;
+#endif
 
         // Used to optimize drawing of colored inverted search lines.
         // Set as System.Drawing.Color to support semi-transparent color if need.
@@ -599,6 +627,7 @@ namespace C1.Win.FenleVel
         #endregion // Private helpers
 
         #region Private methods and properties
+#if FENLEVEL_DIRECT2D // the later pane's fields (106's FenleVelPane files declare them)
 
         private int _inPageLayout = 0;
         private int _visibleRowIdx = 0;
@@ -608,7 +637,9 @@ namespace C1.Win.FenleVel
         private CursorOpEnum _possibleCursorOp = CursorOpEnum.None;
         private bool _busy;
         internal bool _busySetting = false;
+#endif
         private bool _initializing = false;
+#if FENLEVEL_DIRECT2D // the later pane's fields (106's FenleVelPane files declare them)
         private bool _inCursorGet = false;
         private PreviewToolTip _toolTip = null;
         private int _scrollingToolTipWidth;
@@ -629,7 +660,9 @@ namespace C1.Win.FenleVel
         private bool _inOnSizeChanged = false;
         private int _startPageIdx = FenleVelPane.def_startPageIdx;
         private bool _printingLayout = FenleVelPane.def_printingLayout;
+#endif
         private bool _showPrintProgressDialog = FenleVelPane.def_showPrintProgressDialog;
+#if FENLEVEL_DIRECT2D // the later pane's fields and constructors (106's FenleVelPane files declare them)
         private VisitedDocument _currentVisitedDocument;
         /// <summary>
         /// Visited documents and view history are kept separately: the collection below holds the
@@ -692,8 +725,10 @@ namespace C1.Win.FenleVel
 
         #endregion
 
+#endif
         #endregion
 
+#if FENLEVEL_DIRECT2D // the later pane's fields and constructors (106's FenleVelPane files declare them)
         #region print settings
 
         private PrinterSettings _printerSettings;
@@ -738,5 +773,6 @@ namespace C1.Win.FenleVel
         }
 
         #endregion
+#endif
     }
 }
