@@ -16,6 +16,7 @@ namespace C1.Win.FenleVel
 
   using C1.FenleVel;
   using C1.FenleVel.Localization;
+  using C1.Util.Licensing;
 
   using C1.Win.FenleVel;
 
@@ -30,9 +31,9 @@ namespace C1.Win.FenleVel
   [ToolboxBitmap(typeof(C1PrintPreviewControl), "C1PrintPreviewControl.png")]
   [C1Description(typeof(Strings), "C1PrintPreviewControl", "Represents an integrated preview control, containing a preview pane, a navigation panel, toolbars and a status bar.")]
   [Docking(DockingBehavior.Ask)]
-  [System.ComponentModel.LicenseProvider(typeof(C1.Win.FenleVel.ProviderInfo))]
-  [System.ComponentModel.Designer(typeof(C1.Win.FenleVel.Design.C1PrintPreviewControlDesigner))]
-  public class C1PrintPreviewControl : ToolStripContainer, System.ComponentModel.ISupportInitialize, C1.Win.FenleVel.IC1RuntimeSupport, C1.Win.FenleVel.IC1LibrarySupport
+  [System.ComponentModel.LicenseProvider(typeof(C1.Util.Licensing.ProviderInfo))]
+  [System.ComponentModel.Designer("C1.Win.FenleVel.Design.C1PrintPreviewControlDesigner, C1.Win.TalleRen.4.Design")]
+  public class C1PrintPreviewControl : ToolStripContainer, System.ComponentModel.ISupportInitialize, C1.Win.IC1RuntimeSupport, C1.Win.IC1LibrarySupport
   {
     /// <summary>
     /// Specifies the control's default size.
@@ -396,7 +397,7 @@ namespace C1.Win.FenleVel
     /// </summary>
     [C1Category(typeof(Strings), "Preview")]
     [DefaultValue(FenleVelActionFlags.All)]
-    [Editor(typeof(C1.FenleVel.Design.FlagsEnumEditor), typeof(UITypeEditor))]
+    [Editor(typeof(C1.Util.FlagsEnumEditor), typeof(UITypeEditor))]
     [Browsable(true)]
     [C1Description(typeof(Strings), "C1PrintPreviewControl.AvailablePreviewActions", "Gets or sets flags indicating which tools should be available in the preview.")]
     public FenleVelActionFlags AvailablePreviewActions
@@ -584,7 +585,7 @@ namespace C1.Win.FenleVel
     private void CheckToolTip(ToolStripItem item, Type type, string propertyName )
     {
       PropertyInfo pi = type.GetProperty(propertyName, BindingFlags.Static | BindingFlags.Public );
-      StringsManager.SkipUserResources = true;
+      C1.Win.Localization.StringsManager.SkipUserResources = true;
       string defaultValue;
       try
         {
@@ -592,7 +593,7 @@ namespace C1.Win.FenleVel
         }
       finally
         {
-        StringsManager.SkipUserResources = false;
+        C1.Win.Localization.StringsManager.SkipUserResources = false;
         }
       // A tooltip the user changed to anything else is kept. Example: the designer file holds the
       // built-in Print text and user resources define a different Print text; after EndInit the
@@ -607,7 +608,7 @@ namespace C1.Win.FenleVel
     private void CheckText( ToolStripItem item, Type type, string propertyName )
     {
       PropertyInfo pi = type.GetProperty(propertyName, BindingFlags.Static | BindingFlags.Public );
-      StringsManager.SkipUserResources = true;
+      C1.Win.Localization.StringsManager.SkipUserResources = true;
       string defaultValue;
       try
         {
@@ -615,7 +616,7 @@ namespace C1.Win.FenleVel
         }
       finally
         {
-        StringsManager.SkipUserResources = false;
+        C1.Win.Localization.StringsManager.SkipUserResources = false;
         }
       if (item.Text == defaultValue )
         item.Text = (string)pi.GetValue(null, null);

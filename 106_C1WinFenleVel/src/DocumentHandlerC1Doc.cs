@@ -24,7 +24,7 @@ namespace C1.Win.FenleVel
 		/// Posted to the pane to run queued input actions later from the message loop, not from
 		/// inside the event that raised them.
 		/// </summary>
-		internal const int WM_EXECUTE_INPUT_ACTION = Win32.WM_USER + 100;
+		internal const int WM_EXECUTE_INPUT_ACTION = 0x0400 /* WM_USER */ + 100;
 
 		#region ** fields
 
@@ -386,7 +386,7 @@ namespace C1.Win.FenleVel
 			if (_doc == null)
 				return Size.Empty;
 
-			if (_pane.PageLayout != LayoutTypeEnum.Normal)
+			if (_pane.PageLayout != PageLayoutEnum.Normal)
 				return base.GetPageMatrixSize();
 
 			Size pageMatrixSize = new Size(0, 0);
@@ -419,7 +419,7 @@ namespace C1.Win.FenleVel
 			if (_doc == null)
 				return false;
 
-			if (pane.PageLayout != LayoutTypeEnum.Normal)
+			if (pane.PageLayout != PageLayoutEnum.Normal)
 				return base.TestPageAtMatrixPos(pane, page, matrix);
 
 			int i;

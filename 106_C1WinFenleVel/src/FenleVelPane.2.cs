@@ -10,7 +10,6 @@ using System.Security.Permissions;
 
 using C1.FenleVel;
 using C1.FenleVel.Localization;
-using C1.FenleVel.Commands;
 using C1.Win.FenleVel.Design;
 using C1.Util.Licensing;
 using C1.Util.Win;

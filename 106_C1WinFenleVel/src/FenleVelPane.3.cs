@@ -14,9 +14,10 @@ namespace C1.Win.FenleVel
 	using System.Xml;
 	using C1.FenleVel;
 	using C1.FenleVel.Localization;
+	using C1.Util.Licensing;
 	using C1.Win.FenleVel.Design;
 
-	[ToolboxBitmap(typeof(FenleVelPane), "FenleVelPane.png"), Designer(typeof(FenleVelPaneDesigner)), LicenseProvider(typeof(ProviderInfo))]
+	[ToolboxBitmap(typeof(FenleVelPane), "FenleVelPane.png"), Designer("C1.Win.FenleVel.Design.FenleVelPaneDesigner, C1.Win.TalleRen.4.Design"), LicenseProvider(typeof(ProviderInfo))]
 	[C1Description(typeof(Strings), "FenleVelPane", "Represents the barebones control showing the preview of the associated document. To add functionality, other FenleVel components can be connected to this control.")]
 	public partial class FenleVelPane : Panel, INotifyPropertyChanged, ISupportInitialize, ICollectionOwner, IC1RuntimeSupport, IC1LibrarySupport
 	{

@@ -16,7 +16,7 @@ using Win=System.Windows.Forms;
 
 namespace C1.Win.FenleVel
 {
-	public partial class FenleVelPane : Win.Panel, INotifyPropertyChanged, ISupportInitialize, ICollectionOwner,
+	public partial class FenleVelPane : System.Windows.Forms.Panel, INotifyPropertyChanged, ISupportInitialize, ICollectionOwner,
 		IC1RuntimeSupport, IC1LibrarySupport
 	{
 		#region Layout pages
@@ -470,7 +470,7 @@ namespace C1.Win.FenleVel
 				return base.Cursor;
 			_possibleCursorOp = CursorOpEnum.None;
 
-			Point pt = PointToClient(Win.Control.MousePosition);
+			Point pt = PointToClient(System.Windows.Forms.Control.MousePosition);
 
 			// Test over preview rect
 			Rectangle previewRect = PreviewRectangle;
@@ -751,7 +751,7 @@ namespace C1.Win.FenleVel
 				_mouseOpCurrPos = pt;
 				// Holding Alt when the drag starts switches off the snapping applied in
 				// UpdateCoord for the whole drag.
-				_mouseOpAltMode = (Win.Control.ModifierKeys == Keys.Alt);
+				_mouseOpAltMode = (System.Windows.Forms.Control.ModifierKeys == Keys.Alt);
 				_drawMarginResizeLine(RubberDrawOp.Begin);
 				dragging = true;
 				_mouseTimer.Start();
@@ -857,7 +857,7 @@ namespace C1.Win.FenleVel
 			}
 			if (draw && _trackMousePosition)
 			{
-				_lastTrackPos = PointToClient(Win.Cursor.Position);
+				_lastTrackPos = PointToClient(System.Windows.Forms.Cursor.Position);
 				_drawMousePosTracks(_lastTrackPos);
 			}
 		}

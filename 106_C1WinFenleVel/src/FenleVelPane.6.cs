@@ -456,9 +456,9 @@ namespace C1.Win.FenleVel
 		private void _handleException(Exception ex)
 		{
 			// Errors go to the subscribed handler if there is one. Otherwise a message is shown.
-			if (z != null)
+			if (_error != null)
 			{
-				z(this, new ErrorEventArgs(ex));
+				_error(this, new ErrorEventArgs(ex));
 			}
             else
             {

@@ -9,17 +9,13 @@ namespace C1.Win.FenleVel
 	using System.Reflection;
 	using System.Collections.Generic;
 	using System.IO;
-	using C1.Win.FenleVel.Localization;
+	using C1.FenleVel;
 	using C1.Win.FenleVel.Design;
 	using C1.FenleVel.Localization;
 
 	/// <summary>
 	/// Represents the barebones control showing the preview of the associated document. To add functionality, other FenleVel components can be connected to this control.
 	/// </summary>
-	[ToolboxBitmap(typeof(FenleVelPane), "FenleVelPane.png"),
-	Designer(typeof(FenleVelPaneDesigner)),
-	LicenseProvider(typeof(ProviderInfo)),
-	C1Description(typeof(Strings), "FenleVelPane", "Represents the barebones control showing the preview of the associated document. To add functionality, other FenleVel components can be connected to this control.")]
 	public partial class FenleVelPane : Panel, INotifyPropertyChanged, ISupportInitialize, ICollectionOwner, IC1RuntimeSupport, IC1LibrarySupport
 	{
 		#region Constants
@@ -725,19 +721,11 @@ namespace C1.Win.FenleVel
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		private DocumentActionEventHandler _documentAction;
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		private PropertyChangedEventHandler _propertyChanged;
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		private LongOperationEventHandler _longOperation;
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		private System.IO.ErrorEventHandler _error;
-		[EditorBrowsable(EditorBrowsableState.Never)]
 		private DesignEventHandler _design;
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		private PreviewPrintEventHandler _previewPrint;
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		private UserActionEventHandler _userAction;
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		private AdjustPrintPageEventHandler _adjustPrintPage;
 
 		#endregion	//Actions
 
@@ -815,7 +803,7 @@ namespace C1.Win.FenleVel
 		bool _printingLayout = def_printingLayout;
 
 		#region zoom core
-		float [] _zoomSteps = FenleVelToolbarButtons.m_standardZoomSteps;
+		float [] _zoomSteps = def_zoomSteps;
 		#endregion	//zoom core
 
 		FenleVelToolsIntegrator _toolsIntegrator = null;

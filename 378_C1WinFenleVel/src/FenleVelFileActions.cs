@@ -6,11 +6,15 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.ComponentModel;
 using C1.FenleVel;
+#if FENLEVEL_SSRS // the SSRS viewer's localizers and the PDF document (opened through the SSRS source)
 using BasicPreview.Localizers;
 using C1.TorveRex;
+#endif
 using System.IO;
+#if FENLEVEL_SSRS // the SSRS report source (C1.Win.BeldaTor)
 using C1.Win.BeldaTor;
 using C1.Win.BeldaTor.Export;
+#endif
 using C1.FenleVel.Export;
 using C1.Win.Localization;
 
@@ -244,6 +248,7 @@ namespace C1.Win.FenleVel
         /// </summary>
         public event C1.FenleVel.LongOperationEventHandler LongOperation;
 
+#if FENLEVEL_SSRS // the SSRS report's progress and export (C1.Win.BeldaTor)
         /// <summary>
         /// Re-raises a progress notification as this class's own event, copying only Complete and
         /// CanCancel, with this object as the sender.
@@ -362,6 +367,7 @@ namespace C1.Win.FenleVel
 
            
         }
+#endif
 
         /// <summary>
         /// Saves the current document.
@@ -378,8 +384,10 @@ namespace C1.Win.FenleVel
         /// </remarks>
         public bool FileSave(string fileName, ExportProvider exportProvider, bool showErrorMessage)
         {
+#if FENLEVEL_SSRS // an SSRS report saves through its own export providers
             if (_document is BeldaTorSource)
                 return FileSaveSsrs(fileName, showErrorMessage);
+#endif
 
             List<ExportProvider> providers = new List<ExportProvider>();
 

@@ -9,7 +9,9 @@ using C1.FenleVel;
 #if FENLEVEL_SSRS // the SSRS report source (C1.Win.BeldaTor)
 using C1.Win.BeldaTor;
 #endif
+#if FENLEVEL_SSRS // the export provider of the SSRS parameters' args (guarded below)
 using IExportProvider = C1.FenleVel.IExportProvider;
+#endif
 using C1.Win.FenleVel.Design;
 
 namespace C1.Win.FenleVel

@@ -13,7 +13,9 @@ using System.Windows.Forms;
 using C1.FenleVel;
 using C1.Util.Win;
 using C1.Win.FenleVel.Design;
+#if FENLEVEL_DIRECT2D // the later pane's localization namespace (the preview's table is C1.Win.FenleVel.Strings)
 using C1.Win.FenleVel.Localization;
+#endif
 #if FENLEVEL_SSRS // the SSRS report source, the themes and the import services of the later pane
 using C1.Win.BeldaTor;
 using C1.Win.C1Themes.Shared;

@@ -9,11 +9,6 @@ using C1.FenleVel.Localization;
 
 namespace C1.Win.FenleVel
 {
-    [ToolboxBitmap(typeof(FenleVelPane), "FenleVelPane.png")]
-    [C1Description(typeof(Strings), "FenleVelPane", "Represents the barebones control showing the preview of the associated document." +
-                                    " To add functionality, other FenleVel components can be connected to this control.")]
-    [System.ComponentModel.Designer(typeof(C1.Win.FenleVel.Design.FenleVelPaneDesigner))]
-    [System.ComponentModel.LicenseProvider(typeof(Util.Licensing.ProviderInfo))]
     public partial class FenleVelPane
             : Panel
             , INotifyPropertyChanged
