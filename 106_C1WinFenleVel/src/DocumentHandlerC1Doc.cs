@@ -55,7 +55,7 @@ namespace C1.Win.FenleVel
 			_doc.PageChanged += new PageEventHandler(_pageChangedHandler);
 			_doc.PageDeleted += new PageEventHandler(_pageDeletedHandler);
 			_doc.PagesClear += new EventHandler(_pagesClear);
-			_doc.LongOperation += new LongOperationEventHandler(_longOperationHandler);
+			_doc.LongOperation += new C1.FenleVel.LongOperationEventHandler(_longOperationHandler);
 			_doc.FormsStyleChanged += new EventHandler(_formsStyleChanged);
 
 			_pane.PropertyChanged += new PropertyChangedEventHandler(_pane_PropertyChanged);
@@ -171,7 +171,7 @@ namespace C1.Win.FenleVel
 				_doc.PageChanged -= new PageEventHandler(_pageChangedHandler);
 				_doc.PageDeleted -= new PageEventHandler(_pageDeletedHandler);
 				_doc.PagesClear -= new EventHandler(_pagesClear);
-				_doc.LongOperation -= new LongOperationEventHandler(_longOperationHandler);
+				_doc.LongOperation -= new C1.FenleVel.LongOperationEventHandler(_longOperationHandler);
 				_doc.FormsStyleChanged -= new EventHandler(_formsStyleChanged);
 				_doc = null;
 
@@ -231,7 +231,7 @@ namespace C1.Win.FenleVel
 			}
 		}
 
-		private void _longOperationHandler(object sender, LongOperationEventArgs e)
+		private void _longOperationHandler(object sender, C1.FenleVel.LongOperationEventArgs e)
 		{
 			_pane.OnLongOperation(e.Complete, e.CanCancel);
 		}

@@ -603,6 +603,7 @@ namespace C1.Win.FenleVel
 
 		void ISupportInitialize.BeginInit()
 		{
+			_initializing = true;
 			// Layout and history are both suppressed between BeginInit and EndInit; EndInit
 			// decrements both, so the calls must be paired.
 			++_inPageLayout;
@@ -611,6 +612,7 @@ namespace C1.Win.FenleVel
 
 		void ISupportInitialize.EndInit()
 		{
+			_initializing = false;
 			_toolTip.RefetchTexts();	// complete deferred initialization
 			_updatePreviewLayout();
 			--_inPageLayout;

@@ -723,7 +723,7 @@ namespace C1.Win.FenleVel
 			{
 				try
 				{
-					C1PrintDocument doc = _previewFileActions.FileOpen(fileName, false);
+					C1PrintDocument doc = _previewFileActions.FileOpen(fileName, false) as C1PrintDocument;
 					if (doc != null)
 					{
 						this.Document = doc;

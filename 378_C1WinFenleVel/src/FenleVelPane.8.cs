@@ -4,17 +4,26 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.IO;
 using System.Windows.Forms;
+#if FENLEVEL_SSRS // the PDF document opened through the SSRS source
 using C1.TorveRex;
+#endif
 using C1.FenleVel;
+#if FENLEVEL_SSRS // the SSRS report source (C1.Win.BeldaTor)
 using C1.Win.BeldaTor;
+#endif
 using C1.Win.FenleVel.Design;
 
 namespace C1.Win.FenleVel {
+#if FENLEVEL_DIRECT2D // the later pane's theme and design interfaces
 	public partial class FenleVelPane
 		: Panel, INotifyPropertyChanged, ISupportInitialize, ICollectionOwner, IC1WmComponentChanged, C1.Win.C1Themes.Shared.IC1ThemeControl {
+#else
+	public partial class FenleVelPane {
+#endif
 
 		#region Rpl methods and properties
 
+#if FENLEVEL_DIRECT2D // the later pane's ruler areas (109's FenleVelPane.cs declares them)
 		#region Document Structure Map (DSM)
 
 		#region Public properties
@@ -74,7 +83,9 @@ namespace C1.Win.FenleVel {
 		#endregion
 
 		#endregion
+#endif
 
+#if FENLEVEL_DIRECT2D // the later pane's tool tip, keyboard, zoom steps and status (109's FenleVelPane.cs declares them)
 		#region ToolTip
 		/// <summary>
 		/// ToolTip used to display tooltips in the preview. Change this to customize the way preview tooltips look (e.g. change colors etc.).
@@ -167,6 +178,7 @@ namespace C1.Win.FenleVel {
 			}
 		}
 		#endregion
+#endif
 
 		#region Cursors
 		/// <summary>
@@ -220,7 +232,11 @@ namespace C1.Win.FenleVel {
 		[C1Category("Preview")]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		[Browsable(false)]
+#if FENLEVEL_SSRS // an RPL page's selection
 		public bool HasSelection { get { return RplGenerated ? _selectedRange != null : !_selection.IsEmpty; } }
+#else
+		public bool HasSelection { get { return !_selection.IsEmpty; } }
+#endif
 		#endregion
 
 		#region Compatibility options
@@ -246,6 +262,7 @@ namespace C1.Win.FenleVel {
 		}
 		#endregion
 
+#if FENLEVEL_SSRS // the RPL (SSRS) pane (Direct2D)
 		#region Rpl support
 
 		internal void InitRplPane() {
@@ -809,6 +826,7 @@ namespace C1.Win.FenleVel {
 		}
 
 		#endregion
+#endif
 
 		#endregion
 	}

@@ -154,17 +154,21 @@ namespace C1.Win.FenleVel
             }
 
             // This can happen, we want to make sure ToolsIntegrator is synchronized with PreviewPane.
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
             if (previewPane != null && previewPane.SsrsLayout != _ssrsLayout)
             {
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                 if (previewPane.SsrsLayout)
                 {
                     this.SwitchToSsrsLayout();
                 }
                 else
+#endif
                 {
                     this.SwitchFromSsrsLayout();
                 }
             }
+#endif
         }
 
         /// <summary>
@@ -448,7 +452,7 @@ namespace C1.Win.FenleVel
                     _parents.Clear();
                     _previewPane.ParentChanged -= new EventHandler(this._previewPane_ParentChanged);
                     _previewPane.PropertyChanged -= new PropertyChangedEventHandler(this._previewPane_PropertyChanged);
-                    _previewPane.LongOperation -= new LongOperationEventHandler(this._longOperationHandler);
+                    _previewPane.LongOperation -= new C1.FenleVel.LongOperationEventHandler(this._longOperationHandler);
                 }
 
                 _previewPane = value;
@@ -457,7 +461,7 @@ namespace C1.Win.FenleVel
                 {
                     _previewPane.ParentChanged += new EventHandler(this._previewPane_ParentChanged);
                     _previewPane.PropertyChanged += new PropertyChangedEventHandler(this._previewPane_PropertyChanged);
-                    _previewPane.LongOperation += new LongOperationEventHandler(this._longOperationHandler);
+                    _previewPane.LongOperation += new C1.FenleVel.LongOperationEventHandler(this._longOperationHandler);
                 }
 
                 // set the pane for other Controls we might know about automatically
@@ -530,10 +534,12 @@ namespace C1.Win.FenleVel
             {
                 // In SSRS layout the views are kept as they are; any assignment, including null,
                 // is ignored.
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                 if (_ssrsLayout)
                 {
                     return;
                 }
+#endif
                 // The outgoing view is released only if it still points at this pane, so a view
                 // that has since been bound to another pane is left alone.
                 if (_previewThumbnailView != null && _previewThumbnailView.PreviewPane == this.PreviewPane)
@@ -568,10 +574,12 @@ namespace C1.Win.FenleVel
             }
             set
             {
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                 if (_ssrsLayout)
                 {
                     return;
                 }
+#endif
                 if (_previewOutlineView != null && _previewOutlineView.PreviewPane == this.PreviewPane)
                 {
                     _previewOutlineView.PreviewPane = null;
@@ -857,11 +865,13 @@ namespace C1.Win.FenleVel
         /// </summary>
         private void UpdateNavigationPanel()
         {
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
             if (_ssrsLayout)
             {
                 // We don't update NavigationPanel. There is no need for this in SSRS layout.
                 return;
             }
+#endif
             _navigationPane = null;
 
             if (_thumbnailViewTabPage != null && _outlineViewTabPage != null)
@@ -1112,25 +1122,39 @@ namespace C1.Win.FenleVel
                                 break;
 
                             case FenleVelActionEnum.FileSave:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (_ssrsLayout)
                                 {
                                     item.Enabled = !pane.Busy && pane.SsrsOpened;
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = !pane.Busy && pane.Document != null;
                                 }
                                 break;
 
                             case FenleVelActionEnum.Parameters:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 item.Enabled = !pane.Busy && pane.HasSsrsParameters;
+#else
+                                item.Enabled = false;
+#endif
                                 break;
 
                             case FenleVelActionEnum.PrintLayout:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 item.Enabled = !pane.Busy && _ssrsLayout && pane.RplModeSupported;
+#else
+                                item.Enabled = false;
+#endif
                                 if (tsb != null)
                                 {
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                     tsb.Checked = _ssrsLayout && pane.SsrsPaginated;
+#else
+                                    tsb.Checked = false;
+#endif
                                 }
                                 break;
 
@@ -1141,11 +1165,13 @@ namespace C1.Win.FenleVel
                                 }
                                 else
                                 {
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                     if (_ssrsLayout)
                                     {
                                         item.Enabled = pane.SsrsOpened && !pane.RplMode;
                                     }
                                     else
+#endif
                                     {
                                         item.Enabled = pane.Document != null;
                                     }
@@ -1159,11 +1185,13 @@ namespace C1.Win.FenleVel
                                 }
                                 else
                                 {
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                     if (_ssrsLayout)
                                     {
                                         item.Enabled = pane.SsrsOpened && !pane.RplMode;
                                     }
                                     else
+#endif
                                     {
                                         item.Enabled = pane.Document != null && pane.Reflowable && pane.CanSetPageSettings;
                                     }
@@ -1171,21 +1199,28 @@ namespace C1.Win.FenleVel
                                 break;
 
                             case FenleVelActionEnum.Reflow:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (_ssrsLayout)
                                 {
                                     item.Enabled = !pane.Busy && pane.SsrsOpened;
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = !pane.Busy && pane.Document != null && pane.Reflowable;
                                 }
                                 break;
 
                             case FenleVelActionEnum.Stop:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 item.Enabled = _ssrsLayout && pane.StopButtonEnabled;
+#else
+                                item.Enabled = false;
+#endif
                                 break;
 
                             case FenleVelActionEnum.PageSingle:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (_ssrsLayout && (!pane.SsrsOpened || pane.RplMode))
                                 {
                                     item.Enabled = false;
@@ -1195,6 +1230,7 @@ namespace C1.Win.FenleVel
                                     }
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = !pane.Busy;
                                     if (tsb != null)
@@ -1205,6 +1241,7 @@ namespace C1.Win.FenleVel
                                 break;
 
                             case FenleVelActionEnum.PageContinuous:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (_ssrsLayout && (!pane.SsrsOpened || pane.RplMode))
                                 {
                                     item.Enabled = false;
@@ -1214,6 +1251,7 @@ namespace C1.Win.FenleVel
                                     }
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = !pane.Busy;
                                     if (tsb != null)
@@ -1224,6 +1262,7 @@ namespace C1.Win.FenleVel
                                 break;
 
                             case FenleVelActionEnum.PageFacing:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (_ssrsLayout && (!pane.SsrsOpened || pane.RplMode))
                                 {
                                     item.Enabled = false;
@@ -1233,6 +1272,7 @@ namespace C1.Win.FenleVel
                                     }
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = !pane.Busy;
                                     if (tsb != null)
@@ -1243,6 +1283,7 @@ namespace C1.Win.FenleVel
                                 break;
 
                             case FenleVelActionEnum.PageFacingContinuous:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (_ssrsLayout && (!pane.SsrsOpened || pane.RplMode))
                                 {
                                     item.Enabled = false;
@@ -1252,6 +1293,7 @@ namespace C1.Win.FenleVel
                                     }
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = !pane.Busy;
                                     if (tsb != null)
@@ -1266,10 +1308,18 @@ namespace C1.Win.FenleVel
                                 // mode also a generated report with a non-empty outline. This
                                 // reads _previewOutlineView, so an outline view must be attached
                                 // in that case.
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 item.Enabled = !pane.Busy && (!_ssrsLayout || (pane.SsrsOpened && (!pane.RplMode || (pane.RplGenerated && !_previewOutlineView.EmptyOutline))));
+#else
+                                item.Enabled = !pane.Busy;
+#endif
                                 if (tsb != null)
                                 {
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                     tsb.Checked = (pane.SsrsOpened || (!_ssrsLayout)) && this.NavigationPanelVisible && item.Enabled;
+#else
+                                    tsb.Checked = this.NavigationPanelVisible && item.Enabled;
+#endif
                                 }
                                 break;
 
@@ -1282,34 +1332,40 @@ namespace C1.Win.FenleVel
 
                             case FenleVelActionEnum.GoNext:
                             case FenleVelActionEnum.GoLast:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (pane.RplMode)
                                 {
                                     item.Enabled = pane.RplGenerated && (pane.RplPageIndex < pane.RplPageCount - 1);
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = pane.StartPageIdx < (pane.Pages.Count - 1);
                                 }
                                 break;
 
                             case FenleVelActionEnum.GoPageLabel:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (pane.RplMode)
                                 {
                                     item.Enabled = pane.RplGenerated;
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = pane.Pages.Count > 0;
                                 }
                                 break;
 
                             case FenleVelActionEnum.GoPageNumber:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (pane.RplMode)
                                 {
                                     item.Enabled = pane.RplGenerated;
                                     item.Text = (pane.RplPageIndex + 1).ToString();
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = pane.Pages.Count > 0;
                                     item.Text = (pane.StartPageIdx + 1).ToString();
@@ -1317,6 +1373,7 @@ namespace C1.Win.FenleVel
                                 break;
 
                             case FenleVelActionEnum.GoPageCount:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (pane.RplMode)
                                 {
                                     item.Enabled = pane.RplGenerated;
@@ -1326,6 +1383,7 @@ namespace C1.Win.FenleVel
                                     item.Text = String.Format(Util.StringWithNumberToFmt(item.Text), pane.RplGenerated ? pane.RplPageCount : 0);
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = pane.Pages.Count > 0;
                                     item.Text = String.Format(Util.StringWithNumberToFmt(item.Text), pane.Pages.Count);
@@ -1333,22 +1391,26 @@ namespace C1.Win.FenleVel
                                 break;
 
                             case FenleVelActionEnum.HistoryNext:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (pane.RplMode)
                                 {
                                     item.Enabled = !pane.Busy && pane.RplGenerated && pane.HasForwardRplHistory;
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = !pane.Busy && pane.CurrentHistoryEntryIndex < pane.ViewHistory.Count - 1;
                                 }
                                 break;
 
                             case FenleVelActionEnum.HistoryPrev:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (pane.RplMode)
                                 {
                                     item.Enabled = !pane.Busy && pane.RplGenerated && pane.HasBackwardRplHistory;
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = !pane.Busy && pane.CurrentHistoryEntryIndex > 0;
                                 }
@@ -1356,17 +1418,20 @@ namespace C1.Win.FenleVel
 
                             case FenleVelActionEnum.ZoomInTool:
                             case FenleVelActionEnum.ZoomOutTool:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (_ssrsLayout)
                                 {
                                     item.Enabled = !pane.Busy && pane.SsrsOpened;
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = !pane.Busy;
                                 }
                                 break;
 
                             case FenleVelActionEnum.ZoomOut:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (_ssrsLayout)
                                 {
                                     // Both sides are rounded to 2 decimals, so tiny float
@@ -1375,17 +1440,20 @@ namespace C1.Win.FenleVel
                                     item.Enabled = !pane.Busy && pane.SsrsOpened && Math.Round(pane.RplMode ? pane.RplZoomFactor : pane.ZoomFactor, 2) > Math.Round(pane.MinZoomFactor, 2);
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = Math.Round(pane.ZoomFactor, 2) > Math.Round(pane.MinZoomFactor, 2);
                                 }
                                 break;
 
                             case FenleVelActionEnum.ZoomIn:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (_ssrsLayout)
                                 {
                                     item.Enabled = !pane.Busy && pane.SsrsOpened && Math.Round(pane.RplMode ? pane.RplZoomFactor : pane.ZoomFactor, 2) < Math.Round(pane.MaxZoomFactor, 2);
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = Math.Round(pane.ZoomFactor, 2) < Math.Round(pane.MaxZoomFactor, 2);
                                 }
@@ -1394,7 +1462,11 @@ namespace C1.Win.FenleVel
                             case FenleVelActionEnum.ZoomFactor:
                                 // This reads pane.SsrsLayout, while the other cases use the
                                 // integrator's _ssrsLayout flag.
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 item.Enabled = !pane.Busy && (!pane.SsrsLayout || pane.SsrsOpened);
+#else
+                                item.Enabled = !pane.Busy;
+#endif
                                 if (item is ToolStripTextBox)
                                 {
                                     item.Text = _formattedZoomFactor();
@@ -1402,6 +1474,7 @@ namespace C1.Win.FenleVel
                                 break;
 
                             case FenleVelActionEnum.HandTool:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (_ssrsLayout)
                                 {
                                     item.Enabled = !pane.Busy && pane.SsrsOpened;
@@ -1411,6 +1484,7 @@ namespace C1.Win.FenleVel
                                     }
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = !pane.Busy;
                                     if (tsb != null)
@@ -1421,6 +1495,7 @@ namespace C1.Win.FenleVel
                                 break;
 
                             case FenleVelActionEnum.SelectTextTool:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 if (_ssrsLayout)
                                 {
                                     item.Enabled = !pane.Busy && pane.RplGenerated;
@@ -1430,6 +1505,7 @@ namespace C1.Win.FenleVel
                                     }
                                 }
                                 else
+#endif
                                 {
                                     item.Enabled = !pane.Busy;
                                     if (tsb != null)
@@ -1440,7 +1516,11 @@ namespace C1.Win.FenleVel
                                 break;
 
                             case FenleVelActionEnum.Find:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                 item.Enabled = !pane.Busy && PreviewTextSearchPanel != null && (!_ssrsLayout || pane.RplGenerated);
+#else
+                                item.Enabled = !pane.Busy && PreviewTextSearchPanel != null;
+#endif
                                 if (tsb != null)
                                 {
                                     if (TextSearchUIStyle == TextSearchUIStyle.ToolBar)
@@ -1519,10 +1599,12 @@ namespace C1.Win.FenleVel
                 _searchToolBarVisible = false;
                 UpdateSearchToolStripVisibility();
                 // hide any frags on the page.
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                 if (this.PreviewPane.RplGenerated)
                 {
                     this.PreviewPane.ResetRplSearch(true);
                 }
+#endif
                 if (!_ssrsLayout)
                 {
                     ResetNonRplSearch();
@@ -1554,6 +1636,7 @@ namespace C1.Win.FenleVel
 
         internal void SearchNext(bool forward)
         {
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
             if (_ssrsLayout)
             {
                 if (this.PreviewPane.RplSearchStarted)
@@ -1569,6 +1652,7 @@ namespace C1.Win.FenleVel
                 }
             }
             else
+#endif
             {
                 if (forward)
                 {
@@ -1670,6 +1754,7 @@ namespace C1.Win.FenleVel
             }
         }
 
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
         internal void SwitchToSsrsLayout()
         {
             // The flag is set before the pane switches so handlers fired during the switch already
@@ -1695,6 +1780,7 @@ namespace C1.Win.FenleVel
             }
             UnprepareNavigationPanel();
         }
+#endif
 
         /// <summary>
         /// The views are reached without null checks; this relies on a navigation pane existing
@@ -1747,11 +1833,13 @@ namespace C1.Win.FenleVel
                 }
                 if (visible)
                 {
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (this.PreviewPane.RplMode)
                     {
                         _navigationPane.TabPages.Add(_outlineViewTabPage);
                     }
                     else
+#endif
                     {
                         _navigationPane.TabPages.Add(_thumbnailViewTabPage);
                     }
@@ -1761,6 +1849,7 @@ namespace C1.Win.FenleVel
             }
         }
 
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
         internal void SsrsOpened()
         {
             if (!this.PreviewPane.IsDesignMode)
@@ -1777,6 +1866,7 @@ namespace C1.Win.FenleVel
                 this.UpdateSsrsNavigationPanel(!_previewOutlineView.EmptyOutline && this.PreviewPane.SsrsOutlineShown && this.NavigationPanelVisible);
             }
         }
+#endif
 
         internal void SsrsClosed()
         {
@@ -1881,6 +1971,7 @@ namespace C1.Win.FenleVel
                     break;
 
                 case "SsrsPaginated":
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (_ssrsLayout)
                     {
                         if (!pane.IsDesignMode)
@@ -1903,6 +1994,7 @@ namespace C1.Win.FenleVel
                         }
                         this.StateUpdate();
                     }
+#endif
                     break;
 
                 case "Busy":
@@ -1964,7 +2056,7 @@ namespace C1.Win.FenleVel
             }
         }
 
-        private void _longOperationHandler(object sender, LongOperationEventArgs e)
+        private void _longOperationHandler(object sender, C1.FenleVel.LongOperationEventArgs e)
         {
             FenleVelPane pane = this.PreviewPane; // do not lock (load before Dispose!)
             if (pane != null && !pane.IsDisposed)
@@ -2139,46 +2231,54 @@ namespace C1.Win.FenleVel
                                     break;
 
                                 case ZoomModeEnum.ActualSize:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                     if (pane.RplMode)
                                     {
                                         item.Visible = false;
                                     }
                                     else
+#endif
                                     {
                                         item.Checked = pane.ZoomMode == ZoomModeEnum.ActualSize;
                                     }
                                     break;
 
                                 case ZoomModeEnum.PageWidth:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                     if (_ssrsLayout)
                                     {
                                         item.Checked = (pane.RplMode == false && pane.SsrsOpened && pane.ZoomMode == ZoomModeEnum.PageWidth) ||
                                             (pane.RplGenerated && pane.RplToPageWidth);
                                     }
                                     else
+#endif
                                     {
                                         item.Checked = pane.ZoomMode == ZoomModeEnum.PageWidth;
                                     }
                                     break;
 
                                 case ZoomModeEnum.TextWidth:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                     if (pane.RplMode)
                                     {
                                         item.Visible = false;
                                     }
                                     else
+#endif
                                     {
                                         item.Checked = pane.ZoomMode == ZoomModeEnum.TextWidth;
                                     }
                                     break;
 
                                 case ZoomModeEnum.WholePage:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                                     if (_ssrsLayout)
                                     {
                                         item.Checked = (pane.RplMode == false && pane.SsrsOpened && pane.ZoomMode == ZoomModeEnum.WholePage) ||
                                             (pane.RplGenerated && pane.RplToWholePage);
                                     }
                                     else
+#endif
                                     {
                                         item.Checked = pane.ZoomMode == ZoomModeEnum.WholePage;
                                     }
@@ -2217,6 +2317,7 @@ namespace C1.Win.FenleVel
                     }
                     else
                     {
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                         if (pane.RplMode)
                         {
                             if (pane.RplGenerated)
@@ -2233,6 +2334,7 @@ namespace C1.Win.FenleVel
                             }
                         }
                         else
+#endif
                         {
                             this.PreviewPane.ZoomMode = mode;
                         }
@@ -2312,11 +2414,13 @@ namespace C1.Win.FenleVel
 
                     if (!string.IsNullOrEmpty(_searchText))
                     {
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                         if (_ssrsLayout)
                         {
                             this.PreviewPane.RplSearchText(_searchText, _matchWholeWord, _matchCase, false);
                         }
                         else
+#endif
                         {
                             SearchNonRpl(true);
                         }
@@ -2336,11 +2440,13 @@ namespace C1.Win.FenleVel
             {
                 // Any edit discards earlier results so the next search uses the new text.
                 _searchText = textBox.Text;
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                 if (_ssrsLayout)
                 {
                     this.PreviewPane.ResetRplSearch(true);
                 }
                 else
+#endif
                 {
                     ResetNonRplSearch();
                 }
@@ -2427,10 +2533,12 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (_ssrsLayout)
                     {
                         pane.EditSsrsParameters(true, true);
                     }
+#endif
                     break;
 
                 case FenleVelActionEnum.PrintLayout:
@@ -2438,6 +2546,7 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (_ssrsLayout)
                     {
                         this.HideSearch();
@@ -2465,6 +2574,7 @@ namespace C1.Win.FenleVel
                             this.StateUpdate();
                         }
                     }
+#endif
                     break;
 
                 case FenleVelActionEnum.PageSetup:
@@ -2472,10 +2582,12 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplMode)
                     {
                         break;
                     }
+#endif
                     pane.PageSetup();
                     break;
 
@@ -2484,10 +2596,12 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplMode)
                     {
                         break;
                     }
+#endif
                     this.Print();
                     break;
 
@@ -2496,11 +2610,17 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (_ssrsLayout)
                     {
                         pane.RefreshSsrs();
                     }
+#endif
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     else if (pane.Reflowable)
+#else
+                    if (pane.Reflowable)
+#endif
                     {
                         pane.Reflow();
                     }
@@ -2511,10 +2631,12 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (_ssrsLayout && pane.Busy && pane.SsrsOpened)
                     {
                         pane.StopLoadingSsrs();
                     }
+#endif
                     break;
 
                 case FenleVelActionEnum.PageSingle:
@@ -2522,10 +2644,12 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplMode)
                     {
                         break;
                     }
+#endif
                     using (new FenleVelPane.LayoutSection(this.PreviewPane, HistorySavedActionsEnum.PageLayout))
                     {
                         pane.Continuous = false;
@@ -2538,10 +2662,12 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplMode)
                     {
                         break;
                     }
+#endif
                     using (new FenleVelPane.LayoutSection(this.PreviewPane, HistorySavedActionsEnum.PageLayout))
                     {
                         pane.Continuous = true;
@@ -2554,10 +2680,12 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplMode)
                     {
                         break;
                     }
+#endif
                     using (new FenleVelPane.LayoutSection(this.PreviewPane, HistorySavedActionsEnum.PageLayout))
                     {
                         pane.Continuous = false;
@@ -2570,10 +2698,12 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplMode)
                     {
                         break;
                     }
+#endif
                     using (new FenleVelPane.LayoutSection(this.PreviewPane, HistorySavedActionsEnum.PageLayout))
                     {
                         pane.Continuous = true;
@@ -2586,22 +2716,30 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.SsrsOpened)
                     {
                         // The new state is the opposite of what the navigation pane shows now;
                         // with no navigation pane the result is visible.
                         _navPanelVisible = (_navigationPane == null || !_navigationPane.Visible);
                         UpdateSsrsNavigationPanel(this.NavigationPanelVisible);
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                         if (pane.RplMode)
                         {
                             pane.SsrsOutlineShown = this.NavigationPanelVisible;
                         }
                         else
+#endif
                         {
                             pane.SsrsThumbnailShown = this.NavigationPanelVisible;
                         }
                     }
+#endif
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     else if (!_ssrsLayout)
+#else
+                    if (!_ssrsLayout)
+#endif
                     {
                         this.NavigationPanelVisible = !this.NavigationPanelVisible;
                     }
@@ -2646,11 +2784,13 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplMode)
                     {
                         pane.RplZoomInOut(true);
                     }
                     else
+#endif
                     {
                         pane.DoZoomIn();
                     }
@@ -2661,11 +2801,13 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplMode)
                     {
                         pane.RplZoomInOut(false);
                     }
                     else
+#endif
                     {
                         pane.DoZoomOut();
                     }
@@ -2691,7 +2833,11 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (!_ssrsLayout || pane.RplGenerated)
+#else
+                    if (!_ssrsLayout)
+#endif
                     {
                         pane.MouseMode = MouseModeEnum.Select;
                     }
@@ -2740,11 +2886,13 @@ namespace C1.Win.FenleVel
                         return;
                     }
                     _matchCase = !_matchCase;
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (_ssrsLayout)
                     {
                         pane.ResetRplSearch(true);
                     }
                     else
+#endif
                     {
                         ResetNonRplSearch();
                     }
@@ -2757,11 +2905,13 @@ namespace C1.Win.FenleVel
                         return;
                     }
                     _matchWholeWord = !_matchWholeWord;
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (_ssrsLayout)
                     {
                         pane.ResetRplSearch(true);
                     }
                     else
+#endif
                     {
                         ResetNonRplSearch();
                     }
@@ -2775,6 +2925,7 @@ namespace C1.Win.FenleVel
                     }
                     if (!String.IsNullOrEmpty(_searchText))
                     {
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                         if (_ssrsLayout)
                         {
                             if (!pane.RplSearchStarted)
@@ -2787,6 +2938,7 @@ namespace C1.Win.FenleVel
                             }
                         }
                         else
+#endif
                         {
                             this.SearchNextNonRpl();
                         }
@@ -2801,6 +2953,7 @@ namespace C1.Win.FenleVel
                     }
                     if (!String.IsNullOrEmpty(_searchText))
                     {
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                         if (_ssrsLayout)
                         {
                             if (!pane.RplSearchStarted)
@@ -2813,6 +2966,7 @@ namespace C1.Win.FenleVel
                             }
                         }
                         else
+#endif
                         {
                             this.SearchPreviousNonRpl();
                         }
@@ -2857,10 +3011,12 @@ namespace C1.Win.FenleVel
                     break;
 
                 case FenleVelActionEnum.HistoryPrev:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplMode)
                     {
                         break;
                     }
+#endif
                     // Lists up to 10 earlier history entries, nearest first.
                     int prevHistoryItems = pane.CurrentHistoryEntryIndex - 1;
                     for (int i = 0; prevHistoryItems >= 0 && i < 10; prevHistoryItems--, i++)
@@ -2873,10 +3029,12 @@ namespace C1.Win.FenleVel
                     break;
 
                 case FenleVelActionEnum.HistoryNext:
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplMode)
                     {
                         break;
                     }
+#endif
                     int nextHistoryItems = pane.CurrentHistoryEntryIndex + 1;
                     for (int i = 0; nextHistoryItems < this._previewPane.ViewHistory.Count && i < 10; nextHistoryItems++, i++)
                     {
@@ -2938,10 +3096,12 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplMode)
                     {
                         break;
                     }
+#endif
                     splitButton.HideDropDown();
                     ViewHistoryItem prevHistoryItem = e.ClickedItem.Tag as ViewHistoryItem;
                     if (prevHistoryItem != null)
@@ -2955,10 +3115,12 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplMode)
                     {
                         break;
                     }
+#endif
                     splitButton.HideDropDown();
                     ViewHistoryItem nextHistoryItem = e.ClickedItem.Tag as ViewHistoryItem;
                     if (nextHistoryItem != null)
@@ -3014,7 +3176,11 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (!_ssrsLayout || pane.SsrsOpened)
+#else
+                    if (!_ssrsLayout)
+#endif
                     {
                         pane.MouseMode = MouseModeEnum.Zoom;
                     }
@@ -3025,7 +3191,11 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (!_ssrsLayout || pane.SsrsOpened)
+#else
+                    if (!_ssrsLayout)
+#endif
                     {
                         pane.MouseMode = MouseModeEnum.ZoomOut;
                     }
@@ -3036,11 +3206,13 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplMode)
                     {
                         pane.RplNavigateBackward();
                     }
                     else
+#endif
                     {
                         pane.HistoryBack();
                     }
@@ -3051,11 +3223,13 @@ namespace C1.Win.FenleVel
                     {
                         return;
                     }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplMode)
                     {
                         pane.RplNavigateForward();
                     }
                     else
+#endif
                     {
                         pane.HistoryForward();
                     }
@@ -3155,10 +3329,12 @@ namespace C1.Win.FenleVel
         {
             if (this.PreviewPane != null)
             {
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                 if (this.PreviewPane.RplMode)
                 {
                     return String.Format(_zoomPercentTextFmt, this.PreviewPane.RplZoomFactor);
                 }
+#endif
                 return string.Format(_zoomPercentTextFmt, this.PreviewPane.ZoomFactor);
             }
             return string.Empty;
@@ -3185,11 +3361,13 @@ namespace C1.Win.FenleVel
                     // Shown numbers start at 1 and page indexes at 0; e.g. "5" gives index 4. Text
                     // that cannot be parsed leaves the page as it was.
                     int newval = int.Parse(textBox.Text);
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                     if (pane.RplGenerated)
                     {
                         pane.RplPageIndex = newval - 1;
                     }
                     else
+#endif
                     {
                         pane.StartPageIdx = newval - 1;
                     }
@@ -3201,11 +3379,13 @@ namespace C1.Win.FenleVel
 
                 // The box is always rewritten with the page actually shown, so rejected or clamped
                 // input shows the real page.
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
                 if (pane.RplGenerated)
                 {
                     textBox.Text = (pane.RplPageIndex + 1).ToString();
                 }
                 else
+#endif
                 {
                     textBox.Text = (pane.StartPageIdx + 1).ToString();
                 }
@@ -3292,10 +3472,12 @@ namespace C1.Win.FenleVel
             {
                 return false; // cannot print in current state (handled by button state as well)
             }
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
             if (PreviewPane.RplMode)
             {
                 return false; // we cannot print RPL yet :(
             }
+#endif
             List<Int32> indices = new List<int>();
             if (PreviewThumbnailView != null)
             {

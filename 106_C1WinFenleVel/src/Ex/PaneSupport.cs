@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
@@ -430,6 +431,25 @@ namespace C1.Win.FenleVel
 
     public partial class FenleVelPane
     {
+        /// <summary>
+        /// Whether the pane is between BeginInit and EndInit (the tool bars attach no tools to it then); the later
+        /// pane's flag (378), kept in 378's FenleVelPane.cs.
+        /// </summary>
+        internal bool Initializing
+        {
+            get { return _initializing; }
+        }
+
+        /// <summary>Whether the tool bars let the message loop run while the pane works (378's flag).</summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        [Browsable(false)]
+        [DefaultValue(true)]
+        public bool DoEvents
+        {
+            get { return _doEvents; }
+            set { _doEvents = value; }
+        }
+
         /// <summary>
         /// Runs an action of a document's input control (a button's or a link's handler): the PreviewAction event
         /// gets it first; the engine's handler types (open, save, print, history) stand in no built part, so an

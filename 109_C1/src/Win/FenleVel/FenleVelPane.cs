@@ -205,7 +205,7 @@ namespace C1.Win.FenleVel
                 // The handlers are attached only for this print and are always detached in
                 // finally, even if Print throws, so the short-lived print manager keeps no
                 // references to this pane.
-                printMgr.LongOperation += new LongOperationEventHandler(_longOperationHandler);
+                printMgr.LongOperation += new C1.FenleVel.LongOperationEventHandler(_longOperationHandler);
                 printMgr.Error += new ErrorEventHandler(_errorHandler);
                 printMgr.AdjustPrintPage += new AdjustPrintPageEventHandler(_adjustPrintPageHandler);
                 try
@@ -214,7 +214,7 @@ namespace C1.Win.FenleVel
                 }
                 finally
                 {
-                    printMgr.LongOperation -= new LongOperationEventHandler(_longOperationHandler);
+                    printMgr.LongOperation -= new C1.FenleVel.LongOperationEventHandler(_longOperationHandler);
                     printMgr.Error -= new ErrorEventHandler(_errorHandler);
                     printMgr.AdjustPrintPage -= new AdjustPrintPageEventHandler(_adjustPrintPageHandler);
                 }
