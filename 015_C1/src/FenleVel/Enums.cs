@@ -32,6 +32,10 @@ namespace C1.FenleVel
 		None,
 		LikeTab,
 		InvokeAcceptButton,
+		// the preview's names (106's DocumentHandlerC1Doc.ProcessEnter) of the same actions
+		DoNothing = None,
+		ShiftFocus = LikeTab,
+		PerformAccept = InvokeAcceptButton,
 	}
 
 	public enum FormsKeyActionTabEnum
@@ -42,6 +46,13 @@ namespace C1.FenleVel
 		MoveAccrossDocCycle,
 		MoveAccrossPageOut,
 		MoveAccrossDocOut,
+		// the preview's names (106's DocumentHandlerC1Doc.ProcessTab) of the same moves
+		Cycle = MoveAccrossPage,
+		StayOnPage = MoveAccrossPageCycle,
+		DoNothing = MoveAccrossPageOut,
+		IncludeInDocument = MoveAccrossDoc,
+		IncludeInDocumentWithWrap = MoveAccrossDocCycle,
+		InludeInDocumentWithFocusShifting = MoveAccrossDocOut,
 	}
 
 	public enum FormsStyleEnum
@@ -100,6 +111,9 @@ namespace C1.FenleVel
 		Last,
 		Absolute,
 		Relative,
+		// the preview's names (106's FenleVelPane hyperlink jump) of the same jumps
+		Specific = Absolute,
+		PlusDelta = Relative,
 	}
 
 	public enum PageLayoutKindEnum
@@ -371,6 +385,9 @@ namespace C1.FenleVel
 		Em,
 		Ex,
 		LineSpacing,
+		// the preview's names of hundredths of an inch (106's DocumentHandlers, FenleVelPane.6)
+		HundredthsOfInch = InHs,
+		Hundredths_Inch = InHs,
 	}
 
 	public enum UserActionEnum
@@ -382,6 +399,16 @@ namespace C1.FenleVel
 		MouseLeave,
 		Enter,
 		Leave,
+		// the preview's names (106's RenderInputLink and DocumentHandlerC1Doc) of the same actions on an input
+		// field's control
+		MouseClick = Click,
+		LinkClick = Click,
+		LinkMouseDown = MouseDown,
+		LinkMouseUp = MouseUp,
+		LinkMouseEnter = MouseEnter,
+		LinkMouseLeave = MouseLeave,
+		LinkGotFocus = Enter,
+		LinkLostFocus = Leave,
 	}
 
 	public enum VisibilityEnum

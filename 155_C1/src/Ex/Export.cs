@@ -36,6 +36,13 @@ namespace C1.FenleVel
             _toPage = toPage;
         }
 
+        /// <summary>All the pages of a document of <paramref name="pageCount"/> pages (the preview's print of all
+        /// its pages): the pages from 1 to <paramref name="pageCount"/>.</summary>
+        public OutputRange(int pageCount)
+            : this(1, pageCount)
+        {
+        }
+
         /// <summary>The listed pages (1-based), in the given order.</summary>
         public OutputRange(int[] pageNumbers)
         {
@@ -157,6 +164,13 @@ namespace C1.FenleVel.Export
         {
             get { return string.Format("{0} (*.{1})|*.{1}", FormatName, DefaultExtension); }
         }
+
+        /// <summary>The provider's unique key (its class's name, as 016's engine has it), under which the preview
+        /// saves and restores its export settings (106's ExportOptions).</summary>
+        public virtual string FormatKey
+        {
+            get { return GetType().Name; }
+        }
     }
 
     /// <summary>The registered providers, by extension and in the dialogs' order.</summary>
@@ -213,6 +227,15 @@ namespace C1.FenleVel.Export
         public static readonly XpsExportProvider XpsExportProvider = new XpsExportProvider();
 
         private static ExportProviders _registered;
+
+        /// <summary>The provider of <paramref name="formatKey"/> (an exact match), or null.</summary>
+        public ExportProvider FindExportProviderByFormatKey(string formatKey)
+        {
+            foreach (ExportProvider p in this)
+                if (p.FormatKey == formatKey)
+                    return p;
+            return null;
+        }
 
         /// <summary>Every provider above and the report's formats, in PreferredOrdinal order.</summary>
         public static ExportProviders RegisteredProviders

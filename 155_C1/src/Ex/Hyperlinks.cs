@@ -20,6 +20,10 @@ namespace C1.FenleVel
         Visited = 1,
         Hover = 2,
         Active = 4,
+        /// <summary>The preview's name (106's FenleVelPane) of Hover: the preview's cursor is over the link.</summary>
+        PreviewCursor = Hover,
+        /// <summary>The preview's name of Active: the mouse is pressed on the link.</summary>
+        MouseDown = Active,
     }
 
     /// <summary>Where a hyperlink leads. A target is stored in a metafile comment as fields: its kind first,

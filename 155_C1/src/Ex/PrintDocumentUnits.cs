@@ -1,7 +1,8 @@
 // C1PrintDocument's conversions between its resolved unit (the unit its layout resolves lengths in, pixels at
 // the creation resolution) and other units or device pixels, in none of its halves: the pages (C1Page's
 // drawing and metafiles), the fragments' drawing (lines, round rectangles, field borders), the barcode sizes,
-// the column widths of page areas and the exporters (HTML, RTF, XLS, XPS) call them. Written from them.
+// the column widths of page areas and the exporters (HTML, RTF, XLS, XPS) call them, and the preview (106's
+// DocumentHandlerC1Doc: points and rectangles of anchors and locations in its units). Written from them.
 using System;
 using System.Drawing;
 
@@ -37,6 +38,20 @@ namespace C1.FenleVel
             int right = (int)Math.Round(FromRU(value.Right, UnitTypeEnum.Pixel, dpiX));
             int bottom = (int)Math.Round(FromRU(value.Bottom, UnitTypeEnum.Pixel, dpiY));
             return Rectangle.FromLTRB(left, top, right, bottom);
+        }
+
+        /// <summary>A point in the resolved unit as a point in <paramref name="to"/> units (pixels at
+        /// <paramref name="dpiX"/>, <paramref name="dpiY"/>): the preview's anchors and locations.</summary>
+        public PointD FromRU(PointD value, UnitTypeEnum to, float dpiX, float dpiY)
+        {
+            return new PointD(FromRU(value.X, to, dpiX), FromRU(value.Y, to, dpiY));
+        }
+
+        /// <summary>A rectangle in the resolved unit as a rectangle in <paramref name="to"/> units (pixels at
+        /// <paramref name="dpiX"/>, <paramref name="dpiY"/>).</summary>
+        public RectangleD FromRU(RectangleD value, UnitTypeEnum to, float dpiX, float dpiY)
+        {
+            return new RectangleD(FromRU(value.X, to, dpiX), FromRU(value.Y, to, dpiY), FromRU(value.Width, to, dpiX), FromRU(value.Height, to, dpiY));
         }
 
         /// <summary>A length in <paramref name="from"/> units (pixels at the creation resolution) in the

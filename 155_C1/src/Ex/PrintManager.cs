@@ -2,8 +2,11 @@
 // C1PrintDocument.Print and C1MultiDocument.Print and Export): C1PrintManager prints a document's or a
 // multi-document's pages of a range on a printer, each page with its own page settings, and reports its progress
 // (LongOperation, cancellable); ProgressForm runs a print or an export while it shows that progress with a Cancel
-// button.
+// button. From the preview pane's print (109's FenleVelPane._print): a list of page images printed as well, the
+// pane's print options applied to each page (paper source, rotation, scaling: PrintingUtil.LayoutPrintPage), the
+// AdjustPrintPage event before each page and the Error event that takes a print's exception.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -19,19 +22,47 @@ namespace C1.FenleVel
     {
         private object _document;
         private OutputRange _range = OutputRange.All;
+        private C1PrintOptions _printOptions = new C1PrintOptions();
 
         /// <summary>Raised for each page printed (the fraction done); setting Cancel stops the print.</summary>
         public event LongOperationEventHandler LongOperation;
 
-        /// <summary>The document printed: a C1PrintDocument or a C1MultiDocument.</summary>
+        /// <summary>Raised when the print fails, with the exception; without a handler the exception goes on to the
+        /// caller of Print.</summary>
+        public event ErrorEventHandler Error;
+
+        /// <summary>Raised for each page before it is drawn on the printer's sheet.</summary>
+        public event AdjustPrintPageEventHandler AdjustPrintPage;
+
+        /// <summary>The document printed: a C1PrintDocument, a C1MultiDocument, or a list of page images (a
+        /// preview's pages).</summary>
         public object Document
         {
             get { return _document; }
             set
             {
-                if (value != null && !(value is IBeldaTor))
-                    throw new ArgumentException("The document must be a C1PrintDocument or a C1MultiDocument.", "value");
+                if (value != null && !(value is IBeldaTor) && !(value is IList))
+                    throw new ArgumentException("The document must be a C1PrintDocument, a C1MultiDocument or a list of page images.", "value");
                 _document = value;
+            }
+        }
+
+        /// <summary>How the pages go onto the sheets (never null).</summary>
+        public C1PrintOptions PrintOptions
+        {
+            get { return _printOptions; }
+            set { _printOptions = value ?? new C1PrintOptions(); }
+        }
+
+        private int PageCount
+        {
+            get
+            {
+                IBeldaTor document = _document as IBeldaTor;
+                if (document != null)
+                    return document.PageCount;
+                IList images = _document as IList;
+                return images != null ? images.Count : 0;
             }
         }
 
@@ -47,11 +78,10 @@ namespace C1.FenleVel
         {
             List<int> result = new List<int>();
             IBeldaTor document = _document as IBeldaTor;
-            if (document == null)
-                return result;
-            for (int i = 0; i < document.PageCount; i++)
+            int count = PageCount;
+            for (int i = 0; i < count; i++)
             {
-                bool inRange = _range.Contains(document.GetPageNo(i));
+                bool inRange = _range.Contains(document != null ? document.GetPageNo(i) : i + 1);
                 if (inRange != _range.Inverted)
                     result.Add(i);
             }
@@ -59,18 +89,31 @@ namespace C1.FenleVel
         }
 
         /// <summary>Prints the range on the printer of <paramref name="printerSettings"/> (the default printer when
-        /// null); <paramref name="defaultPageSettings"/>, when given, replaces the pages' own settings.</summary>
+        /// null); <paramref name="defaultPageSettings"/>, when given, replaces the pages' own settings, unless the
+        /// print options choose each page's paper (AutoPaperSource). An exception of the print goes to the Error
+        /// handlers when there are any.</summary>
         public void Print(PrinterSettings printerSettings, PageSettings defaultPageSettings)
         {
-            if (!(_document is IBeldaTor))
+            if (_document == null)
                 throw new InvalidOperationException("No document to print.");
-            using (ManagerPrintDocument printDocument = new ManagerPrintDocument(this, GetPageIndices(), defaultPageSettings))
+            bool ownPageSettings = defaultPageSettings == null || _printOptions.AutoPaperSource;
+            try
             {
-                if (printerSettings != null)
-                    printDocument.PrinterSettings = printerSettings;
-                if (defaultPageSettings != null)
-                    printDocument.DefaultPageSettings = defaultPageSettings;
-                printDocument.Print();
+                using (ManagerPrintDocument printDocument = new ManagerPrintDocument(this, GetPageIndices(), ownPageSettings))
+                {
+                    if (printerSettings != null)
+                        printDocument.PrinterSettings = printerSettings;
+                    if (defaultPageSettings != null)
+                        printDocument.DefaultPageSettings = defaultPageSettings;
+                    printDocument.Print();
+                }
+            }
+            catch (Exception ex)
+            {
+                ErrorEventHandler handler = Error;
+                if (handler == null)
+                    throw;
+                handler(this, new ErrorEventArgs(ex));
             }
         }
 
@@ -92,9 +135,32 @@ namespace C1.FenleVel
             return !e.Cancel;
         }
 
-        /// <summary>The settings of a page on a printer: the multi-document's item's, the document page's own.</summary>
+        /// <summary>Raises AdjustPrintPage for a page about to be drawn.</summary>
+        internal void OnAdjustPrintPage(AdjustPrintPageEventArgs e)
+        {
+            AdjustPrintPageEventHandler handler = AdjustPrintPage;
+            if (handler != null)
+                handler(this, e);
+        }
+
+        /// <summary>The settings of a page on a printer: the multi-document's item's, the document page's own, a page
+        /// image's paper of its size (the printer's paper of that size when it has one).</summary>
         private PageSettings GetPageSettings(int pageIndex, PrinterSettings printerSettings)
         {
+            IList images = _document as IList;
+            if (images != null)
+            {
+                Image image = images[pageIndex] as Image;
+                if (image == null)
+                    return null;
+                SizeF size = PrintingUtil.ImageSizeInHundredths(image);
+                PageSettings result = new PageSettings(printerSettings);
+                bool landscape = size.Width > size.Height;
+                result.Landscape = landscape;
+                result.PaperSize = new PaperSize("Custom", (int)Math.Round(landscape ? size.Height : size.Width), (int)Math.Round(landscape ? size.Width : size.Height));
+                PrintingUtil.AdjustPaperSize(result, printerSettings);
+                return result;
+            }
             C1MultiDocument multi = _document as C1MultiDocument;
             if (multi != null)
                 return multi.GetPageSettings(pageIndex, printerSettings);
@@ -111,11 +177,11 @@ namespace C1.FenleVel
             private readonly bool _ownPageSettings;
             private int _next;
 
-            public ManagerPrintDocument(C1PrintManager manager, List<int> pages, PageSettings defaultPageSettings)
+            public ManagerPrintDocument(C1PrintManager manager, List<int> pages, bool ownPageSettings)
             {
                 _manager = manager;
                 _pages = pages;
-                _ownPageSettings = defaultPageSettings == null;
+                _ownPageSettings = ownPageSettings;
             }
 
             protected override void OnBeginPrint(PrintEventArgs e)
@@ -137,22 +203,67 @@ namespace C1.FenleVel
                 }
             }
 
-            /// <summary>Prints the next page: its metafile over the sheet, moved back by the printer's physical
-            /// offset (the metafile's origin is the sheet's corner).</summary>
+            /// <summary>Prints the next page: its image (a document page's metafile) laid on the sheet by the print
+            /// options (turned along it, scaled), moved back by the printer's physical offset (the page's origin is
+            /// the sheet's corner); AdjustPrintPage is raised first.</summary>
             protected override void OnPrintPage(PrintPageEventArgs e)
             {
                 base.OnPrintPage(e);
-                IBeldaTor document = (IBeldaTor)_manager.Document;
-                PageDrawParams drawParams = new PageDrawParams(null, true, true, false, false, null);
-                using (Metafile page = document.PageAsMetafile(_pages[_next], drawParams))
+                int pageIndex = _pages[_next];
+                IBeldaTor document = _manager.Document as IBeldaTor;
+                Image page;
+                bool ownImage = document != null;
+                if (document != null)
+                    page = document.PageAsMetafile(pageIndex, new PageDrawParams(null, true, true, false, false, null));
+                else
+                    page = ((IList)_manager.Document)[pageIndex] as Image;
+                try
                 {
+                    SizeF sheet = e.PageBounds.Size;
+                    SizeF pageSize = page != null ? PrintingUtil.ImageSizeInHundredths(page) : sheet;
+                    // a document page's metafile is as large as its page settings' sheet
+                    if (document != null)
+                    {
+                        PageSettings pageSettings = _manager.GetPageSettings(pageIndex, PrinterSettings);
+                        if (pageSettings != null)
+                            pageSize = pageSettings.Bounds.Size;
+                    }
+                    int landscapeAngle = PrintingUtil.LandscapeAngle(PrinterSettings);
+                    PointF location;
+                    double zoom;
+                    bool rotate;
+                    PrintingUtil.LayoutPrintPage(sheet, e.PageSettings.PrintableArea, landscapeAngle, pageSize,
+                        new RectangleF(PointF.Empty, pageSize), _manager.PrintOptions, out location, out zoom, out rotate);
+                    _manager.OnAdjustPrintPage(new AdjustPrintPageEventArgs(pageIndex, e, rotate, zoom));
                     if (page != null)
                     {
                         double left, top;
                         PrintingUtil.GetPhysOffset(e.Graphics, out left, out top);
-                        Rectangle sheet = e.PageBounds;
-                        e.Graphics.DrawImage(page, new RectangleF((float)-left, (float)-top, sheet.Width, sheet.Height));
+                        Graphics g = e.Graphics;
+                        System.Drawing.Drawing2D.GraphicsState state = g.Save();
+                        g.TranslateTransform((float)-left, (float)-top);
+                        if (rotate)
+                        {
+                            // the page is laid on the turned sheet: turn it back onto the sheet
+                            if (PrintingUtil.PaperRotationAngle(landscapeAngle) == 270)
+                            {
+                                g.TranslateTransform(0, sheet.Height);
+                                g.RotateTransform(270);
+                            }
+                            else
+                            {
+                                g.TranslateTransform(sheet.Width, 0);
+                                g.RotateTransform(90);
+                            }
+                        }
+                        g.DrawImage(page, new RectangleF(location.X, location.Y, (float)(pageSize.Width * zoom), (float)(pageSize.Height * zoom)));
+                        g.Restore(state);
                     }
+                }
+                finally
+                {
+                    if (ownImage && page != null)
+                        page.Dispose();
                 }
                 _next++;
                 e.HasMorePages = _next < _pages.Count;

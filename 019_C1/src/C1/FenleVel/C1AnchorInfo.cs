@@ -105,11 +105,18 @@ namespace C1.FenleVel
         }
 
         /// <summary>
-        /// Gets the top-left point of the anchor target.
+        /// Gets or sets the top-left point of the anchor target (setting it moves the target, keeping its size; the
+        /// preview sets the point it converted to its own units).
         /// </summary>
         public PointD Point
         {
             get { return _documentLocation.Bounds.TopLeft; }
+            set
+            {
+                RectangleD b = _documentLocation.Bounds;
+                _documentLocation = new DocumentLocation(_documentLocation.PageNo, _documentLocation.PageIndex,
+                    new RectangleD(value.X, value.Y, b.Width, b.Height), _documentLocation.Units, _documentLocation.Dpi);
+            }
         }
 
         /// <summary>

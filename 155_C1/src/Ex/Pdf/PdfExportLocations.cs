@@ -49,28 +49,9 @@ namespace C1.FenleVel
         /// EMF-only already is returned as it is.</summary>
         internal static Metafile ConvertToEmfDisposeOld(Metafile metafile, Graphics reference)
         {
-            if (metafile == null)
-                throw new ArgumentNullException("metafile");
-            MetafileHeader header = metafile.GetMetafileHeader();
-            if (header.Type == MetafileType.Emf)
-                return metafile;
-            Rectangle bounds = header.Bounds;
-            Metafile emf;
-            IntPtr hdc = reference.GetHdc();
-            try
-            {
-                emf = new Metafile(hdc, bounds, MetafileFrameUnit.Pixel, EmfType.EmfOnly);
-            }
-            finally
-            {
-                reference.ReleaseHdc(hdc);
-            }
-            using (Graphics g = Graphics.FromImage(emf))
-            {
-                g.PageUnit = GraphicsUnit.Pixel;
-                g.DrawImage(metafile, bounds);
-            }
-            metafile.Dispose();
+            Metafile emf = ConvertToEmf(metafile, reference);
+            if (!ReferenceEquals(emf, metafile))
+                metafile.Dispose();
             return emf;
         }
     }
