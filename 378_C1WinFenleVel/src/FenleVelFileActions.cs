@@ -128,11 +128,13 @@ namespace C1.Win.FenleVel
             // A .c1mdx extension is loaded as a multi-document first, and formatKnown then stops a
             // second multi-document attempt below. Any other extension tries a print document
             // first and falls back to a multi-document.
+#if FENLEVEL_SSRS // a multi-document (its preview handler, 378's DocumentHandlerMultiDoc, stays out with the SSRS side)
             if (Path.GetExtension(fileName).ToLowerInvariant() == Strings.Global.DotC1mdx)
             {
                 result = TryLoadC1MultiDoc(fileName, out multiDocError);
                 formatKnown = true;
             }
+#endif
 
             if(result == null)
             {
@@ -143,6 +145,7 @@ namespace C1.Win.FenleVel
                     multiDocError = printDocError;
             }
 
+#if FENLEVEL_SSRS // a multi-document (its preview handler, 378's DocumentHandlerMultiDoc, stays out with the SSRS side)
             if (result == null && !formatKnown)
             {
                 // printDocError is reused as the out target here, but only for the first-error
@@ -151,6 +154,7 @@ namespace C1.Win.FenleVel
                 if (multiDocError == null)
                     multiDocError = printDocError;
             }
+#endif
 
             if (result != null)
             {
@@ -173,6 +177,7 @@ namespace C1.Win.FenleVel
 
 
         }
+#if FENLEVEL_SSRS // a multi-document (its preview handler, 378's DocumentHandlerMultiDoc, stays out with the SSRS side)
         private static C1.FenleVel.C1MultiDocument TryLoadC1MultiDoc(string fileName, out Exception error)
         {
             try
@@ -188,6 +193,7 @@ namespace C1.Win.FenleVel
                 return null;
             }
         }
+#endif
 
         private static C1.FenleVel.C1PrintDocument TryLoadC1Doc(string fileName, out Exception error)
         {
@@ -414,7 +420,11 @@ namespace C1.Win.FenleVel
             }
 
             // Sort the provider list: DefaultProvider first, then by PreferredOrdinal
+#if FENLEVEL_DIRECT2D // the later export options name a default provider (106's ExportOptions has none)
             var defaultProvider = _exportOptions != null ? _exportOptions.DefaultProvider : null;
+#else
+            ExportProvider defaultProvider = null;
+#endif
             // The default provider always sorts first, and the rest follow in ascending
             // PreferredOrdinal order. With no export options, defaultProvider is null, so only the
             // ordinal comparison applies.

@@ -8,7 +8,9 @@ using System.Windows.Forms;
 using System.Security.Cryptography;
 
 using C1.FenleVel;
+#if FENLEVEL_SSRS // the SSRS report source (C1.Win.BeldaTor)
 using C1.Win.BeldaTor;
+#endif
 using C1.TalleRen;
 using Design = C1.Win.FenleVel.Design;
 
@@ -17,8 +19,13 @@ namespace C1.Win.FenleVel
 	/// <summary>
 	/// Represents the barebones control showing the preview of the associated document. To add functionality, other FenleVel components can be connected to this control.
 	/// </summary>
+#if FENLEVEL_DIRECT2D // the later pane's theme and design interfaces
 	public partial class FenleVelPane : Panel, INotifyPropertyChanged, ISupportInitialize, ICollectionOwner, Design.IC1WmComponentChanged, C1.Win.C1Themes.Shared.IC1ThemeControl
+#else
+	public partial class FenleVelPane
+#endif
     {
+#if FENLEVEL_DIRECT2D // the later pane's printing and properties (106's and 109's FenleVelPane files build them)
 		#region Printing
 
 		private bool _print(string printerName, int[] selectedPageNumbers)
@@ -167,7 +174,9 @@ namespace C1.Win.FenleVel
 		}
 		#endregion
 
+#endif
 		#region Properties
+#if FENLEVEL_DIRECT2D // the later pane's printing and properties (106's and 109's FenleVelPane files build them)
 
 		#region AutoScroll
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -181,12 +190,14 @@ namespace C1.Win.FenleVel
 		}
 		#endregion
 
+#endif
 		#region DoEvents
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		[Browsable(false)]
 		[DefaultValue(true)]
 		public bool DoEvents { get { return _doEvents; } set { _doEvents = value; } }
 		#endregion
+#if FENLEVEL_DIRECT2D // the later pane's printing and properties (106's and 109's FenleVelPane files build them)
 
 		#region Busy
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -270,7 +281,9 @@ namespace C1.Win.FenleVel
 		}
 		#endregion
 
+#endif
 		#region Preview
+#if FENLEVEL_DIRECT2D // the later pane's printing and properties (106's and 109's FenleVelPane files build them)
 
 		#region Continuous
 		[C1Description("FenleVelPane.Continuous", "Indicates whether to show document pages continuously.")]
@@ -294,6 +307,7 @@ namespace C1.Win.FenleVel
 		}
 		#endregion
 
+#endif
 		#region RestrictScrollToPage
 		[C1Description("FenleVelPane.RestrictScrollToPage", "Restricts scrolling with the scrollbar or mouse wheel to the current page (for non-continuous mode only).")]
 		[C1Category("Preview")]
@@ -304,8 +318,10 @@ namespace C1.Win.FenleVel
 			get { return _restrictScrollToPage; }
 			set
 			{
+#if FENLEVEL_SSRS // an SSRS report (RPL pane)
 				if (RplMode)
 					return;
+#endif
 				// Recorded under the same history action as Continuous.
 				using (new LayoutSection(this, HistorySavedActionsEnum.Continuous))
 				{
@@ -315,6 +331,7 @@ namespace C1.Win.FenleVel
 			}
 		}
 		#endregion
+#if FENLEVEL_DIRECT2D // the later pane's printing and properties (106's and 109's FenleVelPane files build them)
 
 		#region PageLayout
 		[C1Description("FenleVelPane.PageLayout", "The preview layout.")]
@@ -550,6 +567,7 @@ namespace C1.Win.FenleVel
 		}
 		#endregion
 
+#endif
 		#region RulerUnits
 		///<summary>
 		///Specifies what measurement units should be used by the rulers.
@@ -568,6 +586,7 @@ namespace C1.Win.FenleVel
 			}
 		}
 		#endregion
+#if FENLEVEL_DIRECT2D // the later pane's printing and properties (106's and 109's FenleVelPane files build them)
 
 		#region Rows
 		[C1Description("FenleVelPane.Rows", "The number of page rows shown in non-continuous mode.")]
@@ -834,6 +853,7 @@ namespace C1.Win.FenleVel
         }
 		#endregion
 
+#endif
 		#region ShowPrintProgressDialog
 		[C1Description("FenleVelPane.ShowPrintProgressDialog", "Indicates whether to show a cancellable print progress dialog while printing a document.")]
 		[C1Category("Preview")]
@@ -848,6 +868,7 @@ namespace C1.Win.FenleVel
 			}
 		}
 		#endregion
+#if FENLEVEL_DIRECT2D // the later pane's printing and properties (106's and 109's FenleVelPane files build them)
 
 		#region PrintOptions
 		[C1Description("FenleVelPane.PrintOptions", "The print options.")]
@@ -917,7 +938,9 @@ namespace C1.Win.FenleVel
         public bool Reflowable { get { return _docHandler.Reflowable; } }
 		#endregion
 
+#endif
 		#endregion
+#if FENLEVEL_DIRECT2D // the later pane's printing and properties (106's and 109's FenleVelPane files build them)
 
 		#region Design
 
@@ -1108,6 +1131,7 @@ namespace C1.Win.FenleVel
 
 		#endregion
 
+#endif
 		#endregion
 	}
 }

@@ -496,7 +496,11 @@ namespace C1.Win.FenleVel
 			[EditorBrowsable(EditorBrowsableState.Never)]
 			public override bool IsValid(ITypeDescriptorContext context, object o)
 			{
+#if FENLEVEL_SSRS // an SSRS report source
 				return C1.FenleVel.Utils.IsC1PrintDocument(o) || o is C1MultiDocument || o is PrintDocument || o is C1SSRSDocumentSource || o is IEnumerable;
+#else
+				return C1.FenleVel.Utils.IsC1PrintDocument(o) || o is C1MultiDocument || o is PrintDocument || o is IEnumerable;
+#endif
 			}
 			[EditorBrowsable(EditorBrowsableState.Never)]
 			public override bool CanConvertFrom(ITypeDescriptorContext context, Type type)

@@ -656,7 +656,9 @@ namespace C1.Win.FenleVel
         private bool _pagesFitPaper;
         private const int c_scrollx = 4, c_scrolly = 10;
         private bool _trackMousePosition = FenleVelPane.def_trackMousePosition;
+#endif
         private RulerUnits _rulerUnits;
+#if FENLEVEL_DIRECT2D // the later pane's fields (106's FenleVelPane files declare them)
         private bool _inOnSizeChanged = false;
         private int _startPageIdx = FenleVelPane.def_startPageIdx;
         private bool _printingLayout = FenleVelPane.def_printingLayout;

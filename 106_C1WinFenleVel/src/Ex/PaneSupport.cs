@@ -5,7 +5,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
@@ -52,6 +51,23 @@ namespace C1.Win.FenleVel
             : base(stringsType, key, name)
         {
         }
+    }
+
+    public static partial class Strings
+    {
+        /// <summary>The texts of the pane's file open and save (378's FenleVelFileActions).</summary>
+        public static class PreviewFileActions
+        {
+            public static string C1dFileFilter { get { return C1.Win.Localization.StringsManager.GetString(System.Reflection.MethodBase.GetCurrentMethod(), "C1 Documents (*.c1d;*.c1dx)|*.c1d;*.c1dx|All files (*.*)|*.*"); } }
+        }
+    }
+
+    /// <summary>The units the pane's rulers count in (FenleVelPane.RulerUnits): the region's, metric or imperial.</summary>
+    public enum RulerUnits
+    {
+        Default,
+        Metric,
+        Imperial,
     }
 
     /// <summary>
@@ -438,16 +454,6 @@ namespace C1.Win.FenleVel
         internal bool Initializing
         {
             get { return _initializing; }
-        }
-
-        /// <summary>Whether the tool bars let the message loop run while the pane works (378's flag).</summary>
-        [EditorBrowsable(EditorBrowsableState.Never)]
-        [Browsable(false)]
-        [DefaultValue(true)]
-        public bool DoEvents
-        {
-            get { return _doEvents; }
-            set { _doEvents = value; }
         }
 
         /// <summary>
