@@ -8,7 +8,9 @@ using C1.FenleVel;
 using C1.Util.Win;
 using SmartAssembly.Attributes;
 using C1.FenleVel.Localization;
+#if FENLEVEL_DIRECT2D // the later framework's core namespace (in no part; nothing in this file names it)
 using C1.Util.Core;
+#endif
 
 namespace C1.Win.FenleVel
 {
