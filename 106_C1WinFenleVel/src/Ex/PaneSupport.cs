@@ -1,14 +1,15 @@
 // Written from their callers: the preview pane's own support classes, which stand in no part (plan106.md, P3).
 // Callers: 106's FenleVelPane partials (.cs, .2-.6), DocumentHandlers.cs (KeyMapStack, the PrintDocument handler),
-// DocumentHandlerC1Doc.cs, RenderInputLink.cs, C1PrintPreviewControl.generated.cs; 109's FenleVelPane.cs (ToolTip,
-// ShowToolTips); 378's FenleVelToolsIntegrator.cs, Util.cs and the pane's scrolling code (C1.Win.TalleRen.4.5.2.cs).
+// RenderInputLink.cs, C1PrintPreviewControl.generated.cs (tool bar tags, text box disposal); 109's FenleVelPane.cs
+// (ToolTip, ShowToolTips); 378's FenleVelToolsIntegrator.cs, FenleVelFileActions.cs, Util.cs, the pane's scrolling
+// code (C1.Win.TalleRen.4.5.2.cs) and its rulers (FenleVelPane.9.cs, .7.cs: RulerUnits). The pane's own members
+// written for it stand in PaneSupportPane.cs, which joins with the pane.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
-using C1.FenleVel;
 
 namespace C1.Win.FenleVel
 {
@@ -445,29 +446,4 @@ namespace C1.Win.FenleVel
         }
     }
 
-    public partial class FenleVelPane
-    {
-        /// <summary>
-        /// Whether the pane is between BeginInit and EndInit (the tool bars attach no tools to it then); the later
-        /// pane's flag (378), kept in 378's FenleVelPane.cs.
-        /// </summary>
-        internal bool Initializing
-        {
-            get { return _initializing; }
-        }
-
-        /// <summary>
-        /// Runs an action of a document's input control (a button's or a link's handler): the PreviewAction event
-        /// gets it first; the engine's handler types (open, save, print, history) stand in no built part, so an
-        /// action no handler takes stays unrun.
-        /// </summary>
-        internal bool DoDocumentAction(ActionHandlerBase actionHandler)
-        {
-            if (actionHandler == null)
-                return false;
-            bool handled = false;
-            OnDocumentAction(actionHandler, ref handled);
-            return handled;
-        }
-    }
 }
