@@ -385,9 +385,11 @@ namespace C1.FenleVel
 		Em,
 		Ex,
 		LineSpacing,
-		// the preview's names of hundredths of an inch (106's DocumentHandlers, FenleVelPane.6)
+		// the preview's names of hundredths of an inch (106's DocumentHandlers, FenleVelPane.6) and of millimetres
+		// (106's SampleC1PrintDocument)
 		HundredthsOfInch = InHs,
 		Hundredths_Inch = InHs,
+		Millimeter = Mm,
 	}
 
 	public enum UserActionEnum

@@ -315,6 +315,17 @@ namespace C1.FenleVel.Export
             set { _preview = value; }
         }
 
+        private string _optionsFormClassName;
+
+        /// <summary>The full name of the options form's class (an ExportOptionsFormBase) that ShowOptions shows
+        /// instead of the format's own (the preview's per-format export settings); null or empty for the format's
+        /// own form.</summary>
+        public string OptionsFormClassName
+        {
+            get { return _optionsFormClassName; }
+            set { _optionsFormClassName = value; }
+        }
+
         public string OutputFileName
         {
             get { return _outputFileName; }
@@ -390,6 +401,12 @@ namespace C1.FenleVel.Export
         {
             ExportProvider provider = ExportProvider;
             Type formType = provider == null ? null : provider.DefaultOptionsFormClass;
+            if (!string.IsNullOrEmpty(_optionsFormClassName))
+            {
+                formType = Utils.FindType(_optionsFormClassName);
+                if (formType == null || !typeof(ExportOptionsFormBase).IsAssignableFrom(formType))
+                    throw new InvalidOperationException("The export options form class '" + _optionsFormClassName + "' is no ExportOptionsFormBase.");
+            }
             if (formType == null)
                 return true;
             using (ExportOptionsFormBase form = (ExportOptionsFormBase)Activator.CreateInstance(formType))

@@ -1,6 +1,6 @@
 // In no part: the newer engine's text objects, written from their callers (015's RenderParagraph, 017's text
 // fragments, 519's RenderIndex and ImageCollector, 018's nag screen, the HTML, RTF and XLS exporters, the RDL
-// text boxes): RenderTextBase (the base of RenderText and RenderParagraph), RenderText, the vertical flavours the
+// text boxes, 106's sample document): RenderTextBase (the base of RenderText and RenderParagraph), RenderText, the vertical flavours the
 // fragments name, and a paragraph's content (ParagraphObject, ParagraphText, ParagraphImage and their collection);
 // a render object's calculated values (the text with its expressions resolved) and its script context.
 using System;
@@ -200,6 +200,14 @@ namespace C1.FenleVel
         {
             if (style != null)
                 Style.AssignNonInheritedFrom(style);
+        }
+
+        /// <summary>A text aligned across its width as <paramref name="textAlignHorz"/> (106's sample document's
+        /// header and footer cells).</summary>
+        public RenderText(string text, AlignHorzEnum textAlignHorz)
+            : this((C1PrintDocument)null, text)
+        {
+            Style.TextAlignHorz = textAlignHorz;
         }
 
         public RenderText(C1PrintDocument document)

@@ -17,6 +17,7 @@ namespace C1.FenleVel
             SetBusyState(BusyStateEnum.Generating);
             try
             {
+                OnDocumentStarting();
                 if (!StartFlow())
                     return;
                 if (_body.HasChildren)
@@ -51,6 +52,7 @@ namespace C1.FenleVel
             ClearGeneratedInfo(true, false);
             _body.Clear();
             SetBusyState(BusyStateEnum.Generating);
+            OnDocumentStarting();
             StartFlow();
         }
 

@@ -1,7 +1,8 @@
 // In no part: the steps of the document's generation that a derived document takes part in, written from their
 // caller (155's FendaRioPrintDocument, the RDL report's document: OnPageConfigure gives a page its own header and
 // footer areas, CustomMethod fills them once the body is laid out, OnDocumentEnded). The document runs its
-// PageConfigureScript and DocumentEndedScript there. The generation (src/Ex/Layout) calls ConfigurePage as it adds
+// PageConfigureScript, DocumentStartingScript and DocumentEndedScript there (OnDocumentStarting, from 106's
+// SampleC1PrintDocument, which overrides it). The generation (src/Ex/Layout) calls ConfigurePage as it adds
 // a page, CustomMethod and OnDocumentEnded when the body is laid out.
 namespace C1.FenleVel
 {
@@ -25,11 +26,25 @@ namespace C1.FenleVel
         {
         }
 
-        /// <summary>Called when the making of the document ends: runs the DocumentEndedScript.</summary>
+        /// <summary>Called when the making of the document ends: runs the DocumentEndedScript and raises
+        /// DocumentEnded.</summary>
         protected virtual void OnDocumentEnded()
         {
             if (!string.IsNullOrEmpty(_documentEndedScript))
                 ScriptEngine.Execute(_documentEndedScript, this);
+            if (_documentEnded != null)
+                _documentEnded(this, System.EventArgs.Empty);
+        }
+
+        /// <summary>Called when the making of the document starts (Generate, StartDoc), its page layout set and
+        /// before its first page: runs the DocumentStartingScript and raises DocumentStarting (106's
+        /// SampleC1PrintDocument turns its watermark to the page's diagonal there).</summary>
+        protected virtual void OnDocumentStarting()
+        {
+            if (!string.IsNullOrEmpty(_documentStartingScript))
+                ScriptEngine.Execute(_documentStartingScript, this);
+            if (_documentStarting != null)
+                _documentStarting(this, System.EventArgs.Empty);
         }
 
         /// <summary>Makes the layout OnPageConfigure gives the new page the current page layout (merged over the
