@@ -53,6 +53,23 @@ namespace C1.Win.FenleVel
         }
     }
 
+    public static partial class Strings
+    {
+        /// <summary>The texts of the pane's file open and save (378's FenleVelFileActions).</summary>
+        public static class PreviewFileActions
+        {
+            public static string C1dFileFilter { get { return C1.Win.Localization.StringsManager.GetString(System.Reflection.MethodBase.GetCurrentMethod(), "C1 Documents (*.c1d;*.c1dx)|*.c1d;*.c1dx|All files (*.*)|*.*"); } }
+        }
+    }
+
+    /// <summary>The units the pane's rulers count in (FenleVelPane.RulerUnits): the region's, metric or imperial.</summary>
+    public enum RulerUnits
+    {
+        Default,
+        Metric,
+        Imperial,
+    }
+
     /// <summary>
     /// A table of key handlers: each key (with its modifiers) runs one action, which tells whether it handled the
     /// key. The pane keeps a stack of them (<see cref="KeyMapStack"/>); a document handler pushes its own.
@@ -430,6 +447,15 @@ namespace C1.Win.FenleVel
 
     public partial class FenleVelPane
     {
+        /// <summary>
+        /// Whether the pane is between BeginInit and EndInit (the tool bars attach no tools to it then); the later
+        /// pane's flag (378), kept in 378's FenleVelPane.cs.
+        /// </summary>
+        internal bool Initializing
+        {
+            get { return _initializing; }
+        }
+
         /// <summary>
         /// Runs an action of a document's input control (a button's or a link's handler): the PreviewAction event
         /// gets it first; the engine's handler types (open, save, print, history) stand in no built part, so an
