@@ -348,8 +348,22 @@ namespace C1.Win.FenleVel
         #region OptionsDialogClassNameDropDownEditor
 
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public class OptionsDialogClassNameDropDownEditor : DropDownFormClassNameEditor
+        public class OptionsDialogClassNameDropDownEditor : C1.Win.CalviNix.DropDownFormClassNameEditor
         {
+            // 322's base asks the base class by BaseFormClassName, without the instance: the edited instance is kept
+            private object _instance;
+
+            public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+            {
+                _instance = context != null ? context.Instance : null;
+                return base.EditValue(context, provider, value);
+            }
+
+            protected override string BaseFormClassName
+            {
+                get { return GetBaseFormClassNameEx(null, null, _instance); }
+            }
+
             /// <summary>
             /// Gets a string representation of an export options form base class.
             /// </summary>
@@ -357,7 +371,7 @@ namespace C1.Win.FenleVel
             /// <param name="instance">An abstract instance representing an ExporterOptions object</param>
             /// <returns>The object's Type.</returns>
             [EditorBrowsable(EditorBrowsableState.Never)]
-            protected override string GetBaseFormClassNameEx(ITypeDescriptorContext context, IServiceProvider provider, object instance)
+            protected string GetBaseFormClassNameEx(ITypeDescriptorContext context, IServiceProvider provider, object instance)
             {
                 if (instance != null)
                 {
