@@ -179,16 +179,15 @@ namespace C1.FenleVel
         /// the options turn pages (AutoRotate) and the page lies across the sheet, the page then laid on the turned
         /// sheet; <paramref name="pageZoom"/> the page's scale (1 without PageScaling; FitToPaper fits the page to the
         /// sheet, ReduceToPaper only shrinks a larger page); a scaled page is centred on the sheet, an unscaled one
-        /// starts at its corner. <paramref name="pageLocation"/> is in the (turned) sheet's units.</summary>
+        /// starts at its corner. <paramref name="pageLocation"/> is in the (turned) sheet's units. The printable area
+        /// and the page's content take no part: a page goes on the whole sheet, as it is drawn (its own margins).</summary>
         public static void LayoutPrintPage(SizeF printerPageSize, RectangleF printableArea, int landscapeAngle, SizeF pageSize, RectangleF pageContent,
             C1PrintOptions options, out PointF pageLocation, out double pageZoom, out bool rotate)
         {
             if (options == null)
                 options = new C1PrintOptions();
             rotate = options.AutoRotate && ShouldRotate(printerPageSize, pageSize);
-            SizeF sheet = printerPageSize;
-            if (rotate)
-                RotatePaper(PaperRotationAngle(landscapeAngle), ref sheet, ref printableArea);
+            SizeF sheet = rotate ? new SizeF(printerPageSize.Height, printerPageSize.Width) : printerPageSize;
             pageZoom = 1;
             if (options.PageScaling != PageScalingEnum.None && pageSize.Width > 0 && pageSize.Height > 0)
             {
