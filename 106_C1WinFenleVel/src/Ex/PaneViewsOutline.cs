@@ -132,6 +132,17 @@ namespace C1.Win.FenleVel
             return _backColorSet;
         }
 
+        // Control's resets may clear the colour without its setter (Mono's do)
+        public override void ResetForeColor()
+        {
+            ForeColor = Color.Empty;
+        }
+
+        public override void ResetBackColor()
+        {
+            BackColor = Color.Empty;
+        }
+
         /// <summary>The colour of the lines between nodes; Empty gives the tree's own.</summary>
         public new Color LineColor
         {

@@ -171,6 +171,17 @@ namespace C1.Win.FenleVel
             return _backColorSet;
         }
 
+        // Control's resets may clear the colour without its setter (Mono's do)
+        public override void ResetForeColor()
+        {
+            ForeColor = Color.Empty;
+        }
+
+        public override void ResetBackColor()
+        {
+            BackColor = Color.Empty;
+        }
+
         /// <summary>Makes the items again, one a page of the pane, with their thumbnails.</summary>
         internal void RebuildItems()
         {
@@ -195,12 +206,8 @@ namespace C1.Win.FenleVel
 
         private ListViewItem _makeItem(int pageIdx)
         {
-            Image pageImage = _pages[pageIdx].GetImage(false);
-            Image thumb = _makeThumbnail(pageImage);
-            _images.Images.Add(thumb);
-            // the list keeps its own copy
-            if (thumb != pageImage)
-                thumb.Dispose();
+            // not disposed: an image list reads its images only when its handle is made (Mono's)
+            _images.Images.Add(_makeThumbnail(_pages[pageIdx].GetImage(false)));
             ListViewItem item = new ListViewItem(_caption(pageIdx));
             item.ImageIndex = _images.Images.Count - 1;
             return item;
@@ -297,18 +304,16 @@ namespace C1.Win.FenleVel
             }
         }
 
-        protected override void OnSelectedIndexChanged(EventArgs e)
+        protected override void OnItemSelectionChanged(ListViewItemSelectionChangedEventArgs e)
         {
-            base.OnSelectedIndexChanged(e);
-            if (_syncing > 0 || !_thumbnailNavigation || _pane == null || SelectedIndices.Count == 0)
+            base.OnItemSelectionChanged(e);
+            // the page just selected (the last of a range extended by Shift) is shown
+            if (_syncing > 0 || !_thumbnailNavigation || _pane == null || !e.IsSelected)
                 return;
-            // the focused page when it is among the selected ones (a range extended by Shift), else the first
-            ListViewItem focused = FocusedItem;
-            int idx = focused != null && focused.Selected ? focused.Index : SelectedIndices[0];
             _syncing++;
             try
             {
-                _pane.StartPageIdx = idx;
+                _pane.StartPageIdx = e.ItemIndex;
             }
             finally
             {
@@ -320,13 +325,12 @@ namespace C1.Win.FenleVel
         {
             // the thumbnail on its own, framed in the highlight colour when selected, and its caption below it
             Rectangle bounds = e.Bounds;
-            Image image = e.Item.ImageIndex >= 0 && e.Item.ImageIndex < _images.Images.Count ? _images.Images[e.Item.ImageIndex] : null;
             Rectangle imageRect = new Rectangle(bounds.X + (bounds.Width - _thumbnailSize.Width) / 2, bounds.Y + 2,
                 _thumbnailSize.Width, _thumbnailSize.Height);
             using (SolidBrush back = new SolidBrush(BackColor))
                 e.Graphics.FillRectangle(back, bounds);
-            if (image != null)
-                e.Graphics.DrawImage(image, imageRect);
+            if (e.Item.ImageIndex >= 0 && e.Item.ImageIndex < _images.Images.Count)
+                _images.Draw(e.Graphics, imageRect.X, imageRect.Y, imageRect.Width, imageRect.Height, e.Item.ImageIndex);
             bool selected = e.Item.Selected && (Focused || !HideSelection);
             if (selected)
             {
