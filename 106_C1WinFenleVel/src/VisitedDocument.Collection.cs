@@ -9,7 +9,7 @@ namespace C1.Win.FenleVel
     /// Visited documents of a preview pane. Items must be VisitedDocument, the type GetItemType
     /// reports.
     /// </summary>
-    public class VisitedDocumentCollection : EventCollection
+    public class VisitedDocumentCollection : OwnedCollection
     {
         public VisitedDocumentCollection(FenleVelPane owner)
             : base(owner)
@@ -17,7 +17,7 @@ namespace C1.Win.FenleVel
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
-        protected override Type GetItemType()
+        protected internal override Type GetItemType()
         {
             return typeof(VisitedDocument);
         }
