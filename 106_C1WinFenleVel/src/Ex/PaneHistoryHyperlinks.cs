@@ -49,14 +49,10 @@ namespace C1.Win.FenleVel
         {
             if (metafile == null || (hyperlinks == null && anchors == null))
                 return;
-            _pageIdx = pageIdx;
-            _hyperlinks = hyperlinks;
-            _anchors = anchors;
-            _pending = new Stack<PendingLink>();
             MetafileHeader header = metafile.GetMetafileHeader();
             // the records' rectangles are in the recording device's pixels
-            _scaleX = header.DpiX > 0 ? dpiX / header.DpiX : 1f;
-            _scaleY = header.DpiY > 0 ? dpiY / header.DpiY : 1f;
+            Begin(pageIdx, hyperlinks, anchors, header.DpiX > 0 ? dpiX / header.DpiX : 1f,
+                header.DpiY > 0 ? dpiY / header.DpiY : 1f);
             try
             {
                 using (Bitmap bitmap = new Bitmap(1, 1))
@@ -67,12 +63,18 @@ namespace C1.Win.FenleVel
             {
                 // Mono: no enumeration of metafile records
             }
-            finally
-            {
-                _pending = null;
-                _hyperlinks = null;
-                _anchors = null;
-            }
+        }
+
+        /// <summary>Starts reading the records of a page; rectangles are scaled by scaleX, scaleY.</summary>
+        internal void Begin(int pageIdx, C1HyperlinkInfoCollection hyperlinks, C1AnchorInfoCollection anchors,
+            float scaleX, float scaleY)
+        {
+            _pageIdx = pageIdx;
+            _hyperlinks = hyperlinks;
+            _anchors = anchors;
+            _scaleX = scaleX;
+            _scaleY = scaleY;
+            _pending = new Stack<PendingLink>();
         }
 
         private bool ReadRecord(EmfPlusRecordType recordType, int flags, int dataSize, IntPtr data,
@@ -82,9 +84,16 @@ namespace C1.Win.FenleVel
                 return true;
             byte[] bytes = new byte[dataSize];
             Marshal.Copy(data, bytes, 0, dataSize);
+            Read(recordType, bytes);
+            return true;
+        }
+
+        /// <summary>Reads one record's data (what follows its type and size).</summary>
+        internal void Read(EmfPlusRecordType recordType, byte[] bytes)
+        {
             if (recordType == EmfPlusRecordType.EmfGdiComment)
                 ReadComment(bytes);
-            else if (_pending.Count > 0 && HasBounds(recordType) && dataSize >= 16)
+            else if (_pending.Count > 0 && HasBounds(recordType) && bytes.Length >= 16)
             {
                 Rectangle bounds = ReadRect(bytes, 0);
                 // an empty drawing's bounds are (0, 0, -1, -1)
@@ -97,7 +106,6 @@ namespace C1.Win.FenleVel
                     }
                 }
             }
-            return true;
         }
 
         private void ReadComment(byte[] bytes)
