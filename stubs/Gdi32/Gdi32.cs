@@ -1,7 +1,7 @@
 // Stand-in for the GDI text calls (gdi32 CreateFontIndirect, SelectObject, DeleteObject, GetTextMetrics,
 // GetOutlineTextMetrics, GetTextExtentPoint32, GetTextExtentExPoint, ExtTextOut, SetTextColor, SetBkMode,
 // CreateSolidBrush, CreatePen, Polygon, user32 FillRect, and the screen's GetDC/CreateDC/GetDeviceCaps/ReleaseDC/
-// DeleteDC) that the report engine's text layouts make (015's C1GdiPlusText reads font metrics, 519's
+// DeleteDC, and the preview pane's SelectClipRgn/InvertRect) that the report engine's text layouts make (015's C1GdiPlusText reads font metrics, 519's
 // TabbedTextRenderer measures and draws), through 266's Win32. Windows' GDI is not on Mono; this does the work over
 // System.Drawing. A device context is the handle Graphics.GetHdc gives (on Mono the GDI+ graphics itself, over which
 // Graphics.FromHdc makes a Graphics on the same surface, in device pixels as a GDI DC is), or a screen DC made here.
@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Text;
+using System.Runtime.InteropServices;
 
 public static class Gdi32
 {
@@ -51,9 +52,10 @@ public static class Gdi32
 		public int BkMode = OPAQUE;
 		public Bitmap Screen;                 // a screen DC made here (GetDC, CreateDC): a surface at the screen's resolution
 		public Rectangle Bounds;
+		public Region Clip;                   // SelectClipRgn's copy of its region; null: no clip
 		public bool IsDefault
 		{
-			get { return Screen == null && Font == stockFont && Brush == stockBrush && Pen == stockPen && TextColor == 0 && BkMode == OPAQUE; }
+			get { return Screen == null && Clip == null && Font == stockFont && Brush == stockBrush && Pen == stockPen && TextColor == 0 && BkMode == OPAQUE; }
 		}
 	}
 
@@ -574,6 +576,16 @@ public static class Gdi32
 		}
 	}
 
+	/// <summary>Whether the DC is a screen DC made here (GetDC, CreateDC).</summary>
+	public static bool IsScreenDC(IntPtr hdc)
+	{
+		lock (sync)
+		{
+			Dc dc;
+			return dcs.TryGetValue(hdc, out dc) && dc.Screen != null;
+		}
+	}
+
 	/// <summary>Gives back a screen DC of GetDC; 1 when it was one.</summary>
 	public static int ReleaseDC(IntPtr hwnd, IntPtr hdc)
 	{
@@ -593,4 +605,110 @@ public static class Gdi32
 			return true;
 		}
 	}
+
+	// ---- the clip region and InvertRect: GDI+ has no raster operations, so on libgdiplus (Mono off Windows, where a
+	// DC of Graphics.GetHdc is the GpGraphics, whose first fields are its back end and its cairo context) the rectangle
+	// is inverted through cairo's DIFFERENCE operator with white (255 - each colour channel, as GDI's DSTINVERT); on
+	// Windows the DC is a real one and Windows' own functions do it.
+
+	const int NULLREGION = 1, SIMPLEREGION = 2, COMPLEXREGION = 3;
+	const int CAIRO_OPERATOR_DIFFERENCE = 23, CAIRO_ANTIALIAS_NONE = 1, GraphicsBackEndCairo = 0;
+
+	static bool OnLibgdiplus
+	{
+		get { return Environment.OSVersion.Platform == PlatformID.Unix || Environment.OSVersion.Platform == PlatformID.MacOSX; }
+	}
+
+	/// <summary>Selects a copy of the region (its coordinates as the DC's pixels) as the DC's clip; zero removes the
+	/// clip. The region's kind (NULLREGION, SIMPLEREGION, COMPLEXREGION).</summary>
+	public static int SelectClipRgn(IntPtr hdc, IntPtr hrgn)
+	{
+		if (!OnLibgdiplus)
+			return NativeSelectClipRgn(hdc, hrgn);
+		Region clip = hrgn == IntPtr.Zero ? null : Region.FromHrgn(hrgn);
+		int kind = SIMPLEREGION;
+		if (clip != null)
+			using (var identity = new Matrix())
+			{
+				int scans = clip.GetRegionScans(identity).Length;
+				kind = scans == 0 ? NULLREGION : scans == 1 ? SIMPLEREGION : COMPLEXREGION;
+			}
+		lock (sync)
+		{
+			Dc dc = DcOf(hdc);
+			if (dc.Clip != null)
+				dc.Clip.Dispose();
+			dc.Clip = clip;
+			Prune(hdc, dc);
+		}
+		return kind;
+	}
+
+	/// <summary>Inverts the colours of the rectangle (in the DC's pixels) within the DC's clip.</summary>
+	public static bool InvertRect(IntPtr hdc, Rectangle rect)
+	{
+		if (!OnLibgdiplus)
+		{
+			var rc = new NativeRect { Left = rect.Left, Top = rect.Top, Right = rect.Right, Bottom = rect.Bottom };
+			return NativeInvertRect(hdc, ref rc);
+		}
+		lock (sync)
+		{
+			Dc dc;
+			dcs.TryGetValue(hdc, out dc);
+			if (dc != null && dc.Screen != null)
+				return true;                       // the screen shows nothing here
+			if (hdc == IntPtr.Zero || Marshal.ReadInt32(hdc) != GraphicsBackEndCairo)
+				return false;                      // no graphics, or a metafile's (which records no raster operation)
+			IntPtr ct = Marshal.ReadIntPtr(hdc, IntPtr.Size);
+			if (ct == IntPtr.Zero || cairo_status(ct) != 0)
+				return false;
+			cairo_save(ct);
+			try
+			{
+				// device pixels, the DC's clip only (GDI ignores the GDI+ graphics' own transform and clip)
+				cairo_identity_matrix(ct);
+				cairo_reset_clip(ct);
+				if (dc != null && dc.Clip != null)
+				{
+					using (var identity = new Matrix())
+						foreach (RectangleF r in dc.Clip.GetRegionScans(identity))
+							cairo_rectangle(ct, r.X, r.Y, r.Width, r.Height);
+					cairo_clip(ct);
+				}
+				cairo_set_antialias(ct, CAIRO_ANTIALIAS_NONE);
+				cairo_set_operator(ct, CAIRO_OPERATOR_DIFFERENCE);
+				cairo_set_source_rgb(ct, 1, 1, 1);
+				cairo_rectangle(ct, rect.X, rect.Y, rect.Width, rect.Height);
+				cairo_fill(ct);
+			}
+			finally
+			{
+				cairo_restore(ct);
+			}
+			return true;
+		}
+	}
+
+	[StructLayout(LayoutKind.Sequential)]
+	struct NativeRect { public int Left, Top, Right, Bottom; }
+
+	[DllImport("gdi32.dll", EntryPoint = "SelectClipRgn")]
+	static extern int NativeSelectClipRgn(IntPtr hdc, IntPtr hrgn);
+
+	[DllImport("user32.dll", EntryPoint = "InvertRect")]
+	static extern bool NativeInvertRect(IntPtr hdc, ref NativeRect rect);
+
+	const string cairo = "libcairo.so.2";
+	[DllImport(cairo)] static extern int cairo_status(IntPtr cr);
+	[DllImport(cairo)] static extern void cairo_save(IntPtr cr);
+	[DllImport(cairo)] static extern void cairo_restore(IntPtr cr);
+	[DllImport(cairo)] static extern void cairo_identity_matrix(IntPtr cr);
+	[DllImport(cairo)] static extern void cairo_reset_clip(IntPtr cr);
+	[DllImport(cairo)] static extern void cairo_clip(IntPtr cr);
+	[DllImport(cairo)] static extern void cairo_set_antialias(IntPtr cr, int antialias);
+	[DllImport(cairo)] static extern void cairo_set_operator(IntPtr cr, int op);
+	[DllImport(cairo)] static extern void cairo_set_source_rgb(IntPtr cr, double red, double green, double blue);
+	[DllImport(cairo)] static extern void cairo_rectangle(IntPtr cr, double x, double y, double width, double height);
+	[DllImport(cairo)] static extern void cairo_fill(IntPtr cr);
 }

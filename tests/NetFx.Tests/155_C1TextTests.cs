@@ -153,4 +153,41 @@ namespace NetFx.Tests
                     yield return d;
         }
     }
+
+    // the GDI stand-in's clip region and InvertRect, as the preview pane draws its text selection (106's _invertRect:
+    // the graphics' clip selected into its DC, each selected rectangle inverted there)
+    public class GdiStandInInvertTests
+    {
+        [Fact]
+        public void ARectangleIsInvertedWithinTheSelectedClipOnly()
+        {
+            Color paper = Color.FromArgb(10, 20, 30), inverted = Color.FromArgb(245, 235, 225);
+            using (var bmp = new Bitmap(20, 20))
+            {
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(paper);
+                    g.SetClip(new Rectangle(0, 0, 8, 8));
+                    using (Region clip = g.Clip)
+                    {
+                        IntPtr hrgn = clip.GetHrgn(g);
+                        IntPtr hdc = g.GetHdc();
+                        try
+                        {
+                            Assert.Equal(2, Gdi32.SelectClipRgn(hdc, hrgn));    // SIMPLEREGION
+                            Assert.True(Gdi32.InvertRect(hdc, new Rectangle(2, 2, 10, 10)));
+                            Gdi32.SelectClipRgn(hdc, IntPtr.Zero);
+                        }
+                        finally
+                        {
+                            g.ReleaseHdc(hdc);
+                        }
+                    }
+                }
+                Assert.Equal(inverted.ToArgb(), bmp.GetPixel(3, 3).ToArgb());
+                Assert.Equal(paper.ToArgb(), bmp.GetPixel(9, 9).ToArgb());     // in the rectangle, outside the clip
+                Assert.Equal(paper.ToArgb(), bmp.GetPixel(1, 1).ToArgb());     // outside the rectangle
+            }
+        }
+    }
 }

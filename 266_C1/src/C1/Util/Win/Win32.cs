@@ -123,11 +123,18 @@ namespace C1.Util.Win
         [DllImport("gdi32.dll", CharSet = CharSet.Unicode)]
         public static extern IntPtr CreateIC(string driver, IntPtr device, IntPtr output, IntPtr initData);
 
-        [DllImport("gdi32.dll")]
-        public static extern int GetDeviceCaps(IntPtr hdc, int index);
+        // a screen DC made by the GDI stand-in (CreateDC, GetDC, a display's CreateIC) answers and is deleted there;
+        // any other DC (a printer's, a Graphics') goes to Windows' gdi32
+        public static int GetDeviceCaps(IntPtr hdc, int index) =>
+            Gdi32.IsScreenDC(hdc) ? Gdi32.GetDeviceCaps(hdc, index) : GetDeviceCapsNative(hdc, index);
 
-        [DllImport("gdi32.dll")]
-        public static extern bool DeleteDC(IntPtr hdc);
+        [DllImport("gdi32.dll", EntryPoint = "GetDeviceCaps")]
+        private static extern int GetDeviceCapsNative(IntPtr hdc, int index);
+
+        public static bool DeleteDC(IntPtr hdc) => Gdi32.DeleteDC(hdc) || DeleteDCNative(hdc);
+
+        [DllImport("gdi32.dll", EntryPoint = "DeleteDC")]
+        private static extern bool DeleteDCNative(IntPtr hdc);
 
         [DllImport("kernel32.dll")]
         public static extern short GetThreadUILanguage();
@@ -386,8 +393,14 @@ namespace C1.Util.Win
 
         public static IntPtr CreateDC(string driver, string device, string output, IntPtr initData) => Gdi32.CreateDC(driver, device);
 
-        [DllImport("gdi32.dll", CharSet = CharSet.Unicode)]
-        public static extern IntPtr CreateIC(string driver, string device, IntPtr output, IntPtr initData);
+        /// <summary>An information context: the display's is the stand-in's screen DC (as CreateDC's), a printer's Windows'.</summary>
+        public static IntPtr CreateIC(string driver, string device, IntPtr output, IntPtr initData) =>
+            string.Equals(driver, "DISPLAY", StringComparison.OrdinalIgnoreCase)
+                ? Gdi32.CreateDC(driver, device)
+                : CreateICNative(driver, device, output, initData);
+
+        [DllImport("gdi32.dll", CharSet = CharSet.Unicode, EntryPoint = "CreateIC")]
+        private static extern IntPtr CreateICNative(string driver, string device, IntPtr output, IntPtr initData);
 
         public static IntPtr GetDC(IntPtr hWnd) => Gdi32.GetDC(hWnd);
 
@@ -583,6 +596,169 @@ namespace C1.Util.Win
                 return null;
             var buffer = new System.Text.StringBuilder(size);
             return GetDefaultPrinterNative(buffer, ref size) ? buffer.ToString() : null;
+        }
+
+        // ---- the report preview's calls (C1.Win.TalleRen.4: the pane, its EMF page map, its popups, 378's Util) ----
+
+        public const int WM_ACTIVATE = 0x0006, WM_NCACTIVATE = 0x0086;
+        public const int SW_SHOWNOACTIVATE = 4;
+
+        /// <summary>Window messages the preview's designers post and handle.</summary>
+        public enum Msgs
+        {
+            WM_LBUTTONDOWN = 0x0201,
+            WM_USER = 0x0400,
+        }
+
+        [DllImport("user32.dll")]
+        public static extern bool ShowWindow(IntPtr hWnd, int cmdShow);
+
+        [DllImport("user32.dll")]
+        public static extern bool PostMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
+
+        /// <summary>GetDeviceCaps indices.</summary>
+        public enum GetDeviceCaps_Index
+        {
+            LOGPIXELSX = 88,
+            LOGPIXELSY = 90,
+        }
+
+        /// <summary>SetTextAlign's flags (the text alignment of an EMR_SETTEXTALIGN record).</summary>
+        public enum TextAlignMask : uint
+        {
+            TA_RIGHT = 2,
+            TA_CENTER = 6,
+            TA_BOTTOM = 8,
+            TA_BASELINE = 24,
+        }
+
+        // the GDI+ clip selected as the DC's clip, then a rectangle inverted in it (the pane's text selection)
+        public static int SelectClipRgn(IntPtr hdc, IntPtr hrgn) => Gdi32.SelectClipRgn(hdc, hrgn);
+
+        public static bool InvertRect(IntPtr hdc, ref RECT rect) => Gdi32.InvertRect(hdc, rect.ToRectangle());
+
+        /// <summary>A LOGFONTW as an EMF record holds it (no marshalling: the face name in place).</summary>
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        public unsafe struct LOGFONT_UNMANAGED
+        {
+            public int lfHeight;
+            public int lfWidth;
+            public int lfEscapement;
+            public int lfOrientation;
+            public int lfWeight;
+            public byte lfItalic;
+            public byte lfUnderline;
+            public byte lfStrikeOut;
+            public byte lfCharSet;
+            public byte lfOutPrecision;
+            public byte lfClipPrecision;
+            public byte lfQuality;
+            public byte lfPitchAndFamily;
+            public fixed char lfFaceName[32];
+        }
+
+        public static unsafe IntPtr CreateFontIndirect(ref LOGFONT_UNMANAGED lf)
+        {
+            string face;
+            fixed (char* name = lf.lfFaceName)
+            {
+                int n = 0;
+                while (n < 32 && name[n] != '\0')
+                    n++;
+                face = new string(name, 0, n);
+            }
+            return Gdi32.CreateFontIndirect(lf.lfHeight, lf.lfWidth, lf.lfEscapement, lf.lfWeight, lf.lfItalic, lf.lfUnderline, lf.lfStrikeOut, lf.lfCharSet, face);
+        }
+
+        // EMF records as Graphics.EnumerateMetafile hands them over: the data after the record's EMR header
+        // (iType, nSize), so each struct starts with the record's first field; offsets in a record count from its header.
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct EMRSETTEXTALIGN
+        {
+            public uint iMode;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct EMRSELECTOBJECT
+        {
+            public uint ihObject;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct EMRDELETEOBJECT
+        {
+            public uint ihObject;
+        }
+
+        /// <summary>An EXTLOGFONTW up to its LOGFONTW (the full name, style and panose that follow are not read).</summary>
+        [StructLayout(LayoutKind.Sequential)]
+        public struct EXTLOGFONTW_UNMANAGED
+        {
+            public LOGFONT_UNMANAGED elfLogFont;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct EMREXTCREATEFONTINDIRECT_UNMANAGED
+        {
+            public uint ihFont;
+            public EXTLOGFONTW_UNMANAGED elfw;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct EMRTEXT
+        {
+            public POINT ptlReference;
+            public uint nChars;
+            public uint offString;
+            public uint fOptions;
+            public RECT rcl;
+            public uint offDx;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct EMREXTTEXTOUTW
+        {
+            public RECT rclBounds;
+            public uint iGraphicsMode;
+            public float exScale;
+            public float eyScale;
+            public EMRTEXT emrtext;
+        }
+
+        /// <summary>Locales GetLocaleInfo answers for.</summary>
+        public enum LOCALE : uint
+        {
+            LOCALE_USER_DEFAULT = 0x0400,
+        }
+
+        /// <summary>GetLocaleInfo's LCTYPEs.</summary>
+        public enum LOCALE_X : uint
+        {
+            LOCALE_IMEASURE = 0x000D,
+        }
+
+        [DllImport("kernel32.dll", CharSet = CharSet.Unicode, EntryPoint = "GetLocaleInfoW")]
+        private static extern int GetLocaleInfoNative(uint locale, uint lcType, System.Text.StringBuilder data, int length);
+
+        /// <summary>
+        /// The locale's value of the LCTYPE. Where kernel32 is missing (Mono off Windows) the user's locale is the
+        /// current region (.NET's): LOCALE_IMEASURE is "0" for metric, "1" for U.S. units.
+        /// </summary>
+        public static string GetLocaleInfo(LOCALE locale, uint lcType)
+        {
+            try
+            {
+                int length = GetLocaleInfoNative((uint)locale, lcType, null, 0);
+                var data = new System.Text.StringBuilder(Math.Max(length, 1));
+                GetLocaleInfoNative((uint)locale, lcType, data, length);
+                return data.ToString();
+            }
+            catch (Exception e) when ((e is DllNotFoundException || e is EntryPointNotFoundException)
+                && locale == LOCALE.LOCALE_USER_DEFAULT && lcType == (uint)LOCALE_X.LOCALE_IMEASURE)
+            {
+                return System.Globalization.RegionInfo.CurrentRegion.IsMetric ? "0" : "1";
+            }
         }
 
         /// <summary>GDI+'s private font collections (the engine's embedded fonts).</summary>
