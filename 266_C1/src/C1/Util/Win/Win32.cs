@@ -613,8 +613,31 @@ namespace C1.Util.Win
         [DllImport("user32.dll")]
         public static extern bool ShowWindow(IntPtr hWnd, int cmdShow);
 
-        [DllImport("user32.dll")]
-        public static extern bool PostMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
+        [DllImport("user32.dll", EntryPoint = "PostMessage")]
+        private static extern bool PostMessageNative(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
+
+        /// <summary>
+        /// Queues the message for the window (its WndProc gets it once the current message returns). Where user32 is
+        /// missing (Mono off Windows) Mono's Windows Forms driver (its internal XplatUI.PostMessage) queues it.
+        /// </summary>
+        public static bool PostMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam)
+        {
+            try
+            {
+                return PostMessageNative(hWnd, msg, wParam, lParam);
+            }
+            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
+            {
+                var forms = typeof(System.Windows.Forms.Control).Assembly;
+                Type msgType = forms.GetType("System.Windows.Forms.Msg");
+                var post = msgType == null ? null : forms.GetType("System.Windows.Forms.XplatUI")?.GetMethod("PostMessage",
+                    System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic,
+                    null, new[] { typeof(IntPtr), msgType, typeof(IntPtr), typeof(IntPtr) }, null);
+                if (post == null)
+                    throw;
+                return (bool)post.Invoke(null, new object[] { hWnd, Enum.ToObject(msgType, (int)msg), wParam, lParam });
+            }
+        }
 
         /// <summary>GetDeviceCaps indices.</summary>
         public enum GetDeviceCaps_Index
