@@ -1,0 +1,128 @@
+// The preview pane's own jobs (plan106 P3): the pane shows a generated C1PrintDocument's pages, PageDown/End/Home move
+// its start page through its key map, Ctrl+Plus and zoom out step through the zoom steps; the support's rules: a key
+// map runs only its keys, a tool bar tag names an action and its flag, two corners span one rectangle. The pane is
+// made behind its licence check (PaneHistoryTests.NewPane); the document behind the engine's (its constructor refused,
+// then InitDocument). The pane's tests are guarded by FENLEVEL_PANE (never defined) until the pane joins the
+// committed compile: remove the #if/#endif pair then. Run over the pane's trial (with the design names that wait for
+// P5 stood in locally) they pass:
+//   cd tests/NetFx.Tests && xvfb-run -a dotnet test -p:Part=106_C1WinFenleVel -p:PaneTrial=true
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using C1.Win.FenleVel;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class PaneSupportTests
+    {
+        [Fact]
+        public void AKeyMapRunsOnlyItsKeys()
+        {
+            string ran = null;
+            var map = new KeyMap();
+            map.AddHandler(Keys.PageDown, () => { ran = "down"; return true; });
+            map.AddHandler(Keys.Home, () => false);
+            Assert.True(map.HandleKey(Keys.PageDown));
+            Assert.Equal("down", ran);
+            Assert.False(map.HandleKey(Keys.Home));        // its action declined the key
+            Assert.False(map.HandleKey(Keys.PageDown | Keys.Shift));
+            Assert.False(map.CanHandle(Keys.F5));
+            Assert.Throws<ArgumentNullException>(() => map.AddHandler(Keys.A, null));
+        }
+
+        [Fact]
+        public void AToolBarTagNamesAnActionAndItsFlag()
+        {
+            Assert.Equal(FenleVelActionEnum.Print, FenleVelAction.ActionFromTag("FenleVelActionEnum.Print"));
+            Assert.Equal(FenleVelActionEnum.None, FenleVelAction.ActionFromTag("FenleVelActionEnum.NoSuchAction"));
+            Assert.Equal(FenleVelActionEnum.None, FenleVelAction.ActionFromTag(null));
+            Assert.Equal(FenleVelActionFlags.Print, FenleVelAction.ActionFlags(FenleVelActionEnum.Print));
+            Assert.Equal(FenleVelActionFlags.GoPage, FenleVelAction.ActionFlags(FenleVelActionEnum.GoPageNumber));
+            Assert.Equal(FenleVelActionFlags.Find, FenleVelAction.ActionFlags(FenleVelActionEnum.SearchNext));
+            Assert.Equal(FenleVelActionFlags.None, FenleVelAction.ActionFlags(FenleVelActionEnum.ZoomIn) & ~FenleVelActionFlags.Zoom);
+        }
+
+        [Fact]
+        public void TwoCornersSpanOneRectangleInEitherOrder()
+        {
+            Assert.Equal(Rectangle.FromLTRB(10, 5, 30, 40), DrawingUtil.RectFromCorners(new Point(30, 40), new Point(10, 5)));
+            Assert.Equal(new RectangleF(10, 10, 10, 20), DrawingUtil.CenterRect(new SizeF(10, 20), new RectangleF(0, 0, 30, 40)));
+        }
+    }
+
+#if FENLEVEL_PANE
+    public class FenleVelPaneTests
+    {
+        // the engine's document behind its own licence check (as 155's tests make it): three pages of an inch-high rows
+        static C1.FenleVel.C1PrintDocument ThreePages()
+        {
+            C1.FenleVel.C1PrintDocument.UsePrinterForDefaultPageSettings = false;
+            var t = typeof(C1.FenleVel.C1PrintDocument);
+            var doc = (C1.FenleVel.C1PrintDocument)FormatterServices.GetUninitializedObject(t);
+            var e = Assert.Throws<TargetInvocationException>(() => t.GetConstructor(Type.EmptyTypes).Invoke(doc, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            t.GetMethod("InitDocument", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(doc, null);
+            var table = new C1.FenleVel.RenderTable(doc);
+            for (int r = 0; r < 20; r++)
+                table.Cells[r, 0].RenderObject = new C1.FenleVel.RenderText("row " + r) { Height = "1in" };
+            doc.Body.Children.Add(table);
+            doc.Generate();
+            return doc;
+        }
+
+        static void Key(FenleVelPane pane, Keys keys)
+        {
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(pane, new object[] { new KeyEventArgs(keys) });
+        }
+
+        [Fact]
+        public void ThePaneShowsAGeneratedDocumentsPages()
+        {
+            var doc = ThreePages();
+            using (var pane = PaneHistoryTests.NewPane())
+            {
+                pane.Document = doc;
+                Assert.Equal(3, doc.Pages.Count);
+                Assert.Equal(doc.Pages.Count, pane.Pages.Count);
+                Assert.Equal(0, pane.StartPageIdx);
+            }
+        }
+
+        [Fact]
+        public void PageDownEndAndHomeMoveTheStartPage()
+        {
+            using (var pane = PaneHistoryTests.NewPane())
+            {
+                pane.Document = ThreePages();
+                pane.ZoomMode = ZoomModeEnum.WholePage;
+                Key(pane, Keys.PageDown);
+                Assert.Equal(1, pane.StartPageIdx);
+                Key(pane, Keys.End);
+                Assert.Equal(2, pane.StartPageIdx);
+                Key(pane, Keys.Home);
+                Assert.Equal(0, pane.StartPageIdx);
+            }
+        }
+
+        [Fact]
+        public void ZoomInAndOutStepThroughTheZoomSteps()
+        {
+            using (var pane = PaneHistoryTests.NewPane())
+            {
+                pane.Document = ThreePages();
+                pane.ZoomFactor = 1;
+                Key(pane, Keys.Add | Keys.Control);
+                Assert.Equal(1.25, pane.ZoomFactor, 3);
+                pane.DoZoomOut();
+                pane.DoZoomOut();
+                Assert.Equal(0.75, pane.ZoomFactor, 3);
+            }
+        }
+    }
+#endif
+}
