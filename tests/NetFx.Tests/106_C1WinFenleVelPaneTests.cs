@@ -1,8 +1,9 @@
 // The preview pane's own jobs (plan106 P3): the pane shows a generated C1PrintDocument's pages, PageDown/End/Home move
 // its start page through its key map, Ctrl+Plus and zoom out step through the zoom steps; the support's rules: a key
 // map runs only its keys, a tool bar tag names an action and its flag, two corners span one rectangle. The pane is
-// made behind its licence check (PaneHistoryTests.NewPane); the document behind the engine's (its constructor refused,
-// then InitDocument). The pane's tests are guarded by FENLEVEL_PANE (never defined) until the pane joins the
+// made behind its licence check (PaneHistoryTests.NewPane); the document behind the engine's (155's
+// PrintDocumentGenerationTests.NewDocument: with -p:Part=106_C1WinFenleVel the test project compiles 155_C1Tests.cs
+// too). The pane's tests are guarded by FENLEVEL_PANE (never defined) until the pane joins the
 // committed compile: remove the #if/#endif pair then. Run over the pane's trial (with the design names that wait for
 // P5 stood in locally) they pass:
 //   cd tests/NetFx.Tests && xvfb-run -a dotnet test -p:Part=106_C1WinFenleVel -p:PaneTrial=true
@@ -10,7 +11,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
-using System.Runtime.Serialization;
 using System.Windows.Forms;
 using C1.Win.FenleVel;
 using Xunit;
@@ -57,15 +57,11 @@ namespace NetFx.Tests
 #if FENLEVEL_PANE
     public class FenleVelPaneTests
     {
-        // the engine's document behind its own licence check (as 155's tests make it): three pages of an inch-high rows
+        // the engine's document behind its own licence check (155's PrintDocumentGenerationTests.NewDocument): three
+        // pages of inch-high rows
         static C1.FenleVel.C1PrintDocument ThreePages()
         {
-            C1.FenleVel.C1PrintDocument.UsePrinterForDefaultPageSettings = false;
-            var t = typeof(C1.FenleVel.C1PrintDocument);
-            var doc = (C1.FenleVel.C1PrintDocument)FormatterServices.GetUninitializedObject(t);
-            var e = Assert.Throws<TargetInvocationException>(() => t.GetConstructor(Type.EmptyTypes).Invoke(doc, null));
-            Assert.IsType<LicenseException>(e.InnerException);
-            t.GetMethod("InitDocument", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(doc, null);
+            var doc = PrintDocumentGenerationTests.NewDocument();
             var table = new C1.FenleVel.RenderTable(doc);
             for (int r = 0; r < 20; r++)
                 table.Cells[r, 0].RenderObject = new C1.FenleVel.RenderText("row " + r) { Height = "1in" };
