@@ -3,3 +3,5 @@
 // and the example derive an editor's control from it as those editors do.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("NetFx.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Examples")]
+// The report preview's designers (106_C1WinFenleVel, C1.Win.TalleRen.4) offer its about action list (C1AboutActionList).
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TalleRen.4")]

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using C1.Win.FenleVel;
-using Design.Extenders;
 using C1.FenleVel;
 using CP = C1.Win.FenleVel;
 

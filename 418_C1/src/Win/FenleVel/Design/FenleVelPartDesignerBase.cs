@@ -14,7 +14,6 @@ using C1.Win.FenleVel;
 using C1.Util.Win;
 using C1.Util.Design;
 using C1.Util.Design.Floaties;
-using C1.Util.Extenders.Selections;
 using System.Drawing;
 using C1.FenleVel.Design;
 

@@ -62,6 +62,7 @@ namespace C1.Win.FenleVel.Design
     }
 
 
+#if FENLEVEL_DESIGN_COPIES // a copy of 106_C1WinFenleVel/src/Design's class, built there (never defined)
     /// <summary>
     /// Floatie for the search panel, with buttons for appearance and behavior.
     /// </summary>
@@ -107,6 +108,7 @@ namespace C1.Win.FenleVel.Design
             this.Manager.ShowFormAsFloatieDropDown(this, this.Floatie, sender as ToolStripItem, new TextSearchPanelBehaviorForm());
         }
     }
+#endif
     #endregion
 
     #region FenleVelThumbnailsDesigner
@@ -146,6 +148,7 @@ namespace C1.Win.FenleVel.Design
     }
 
 
+#if FENLEVEL_DESIGN_COPIES // a copy of 106_C1WinFenleVel/src/Design's class, built there (never defined)
     /// <summary>
     /// Floatie for the thumbnail view, with buttons for appearance and behavior.
     /// </summary>
@@ -191,9 +194,11 @@ namespace C1.Win.FenleVel.Design
             this.Manager.ShowFormAsFloatieDropDown(this, this.Floatie, sender as ToolStripItem, new ThumbnailViewBehaviorForm());
         }
     }
+#endif
     #endregion
 
     #region C1PrintPreviewControlDesigner
+#if FENLEVEL_DESIGN_COPIES // a copy of 106_C1WinFenleVel/src/Design's class, built there (never defined)
     [DoNotObfuscateType]
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
     internal class C1PrintPreviewControlDesigner : FenleVelDesignerBase
@@ -709,6 +714,7 @@ namespace C1.Win.FenleVel.Design
 
         #endregion
 	}
+#endif
     abstract class PreviewGlyphBase : CustomizableAreaGlyph
     {
         public PreviewGlyphBase(FenleVelDesignerBase designer, GlyphManager manager)
