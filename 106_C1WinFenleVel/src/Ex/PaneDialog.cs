@@ -23,7 +23,7 @@ namespace C1.Win.FenleVel
     [Designer("C1.Win.FenleVel.Design.C1PrintPreviewDialogDesigner, C1.Win.TalleRen.4.Design")]
     public class C1PrintPreviewDialog : Form
     {
-        private readonly C1PrintPreviewControl _previewControl;
+        private C1PrintPreviewControl _previewControl;
         // the caption the dialog last set from the document; the user's own caption differs from it and is kept
         private string _autoCaption;
 
@@ -34,7 +34,12 @@ namespace C1.Win.FenleVel
         {
             if (Assembly.GetCallingAssembly().FullName != Assembly.GetExecutingAssembly().FullName)
                 ProviderInfo.Validate(typeof(FenleVelPane), this);
+            Init();
+        }
 
+        // the dialog's form: its preview control filling it, the default caption
+        private void Init()
+        {
             _previewControl = new C1PrintPreviewControl();
             _previewControl.Dock = DockStyle.Fill;
             _previewControl.Name = "PrintPreviewControl";
@@ -105,7 +110,7 @@ namespace C1.Win.FenleVel
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (disposing)
+            if (disposing && _previewControl != null)
                 _previewControl.PreviewPane.PropertyChanged -= PreviewPane_PropertyChanged;
             base.Dispose(disposing);
         }
