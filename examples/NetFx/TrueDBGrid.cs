@@ -171,6 +171,8 @@ namespace Examples
                 Rectangle first = h.GetCellBounds(0, 0);
                 var press = new MouseEventArgs(MouseButtons.Left, 1, first.X - 8, first.Y + first.Height / 2, 0);
                 Console.WriteLine("hierarchical: " + rows());
+                tree.Expand += (s, e) => Console.WriteLine("Expand event: band {0}", e.Band);
+                tree.Collapse += (s, e) => Console.WriteLine("Collapse event: band {0}", e.Band);
                 Call(tree, "doMouseDown", press);
                 Console.WriteLine("{0} expanded: {1}", tree.Columns[1].CellText(0), rows());
                 Call(tree, "doMouseDown", press);

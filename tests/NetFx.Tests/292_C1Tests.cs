@@ -358,7 +358,7 @@ namespace NetFx.Tests
 
         private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        private static object Call(object o, string name, params object[] args)
+        internal static object Call(object o, string name, params object[] args)
         {
             try
             {
@@ -375,7 +375,7 @@ namespace NetFx.Tests
             return Enumerable.Range(0, grid.RowCount).Select(r => grid.Columns[col].CellText(r)).ToArray();
         }
 
-        private static C1TrueDBGrid Bound(Form form, DataTable table = null)
+        internal static C1TrueDBGrid Bound(Form form, DataTable table = null)
         {
             var grid = NewGrid(form);
             form.Show();
@@ -655,7 +655,7 @@ namespace NetFx.Tests
         }
 
         // a left press on a master row's expand icon, left of its first column, as the grid hands it to its split
-        private static void PressExpander(C1TrueDBGrid grid, int row)
+        internal static void PressExpander(C1TrueDBGrid grid, int row)
         {
             Rectangle cell = grid.Splits[0].GetCellBounds(row, 0);
             Call(grid, "doMouseDown", new MouseEventArgs(MouseButtons.Left, 1, cell.X - 8, cell.Y + cell.Height / 2, 0));
@@ -694,28 +694,34 @@ namespace NetFx.Tests
             }
         }
 
+        // a third table under the orders: Bob's ink has two lines, his pad none
+        internal static C1TrueDBGrid ThreeLevels(Form form)
+        {
+            DataSet ds = CustomersAndOrders();
+            DataTable orders = ds.Tables["Orders"];
+            orders.Columns.Add("Id", typeof(int));
+            for (int i = 0; i < orders.Rows.Count; i++)
+                orders.Rows[i]["Id"] = 10 + i;
+            DataTable lines = ds.Tables.Add("Lines");
+            lines.Columns.Add("Order", typeof(int));
+            lines.Columns.Add("Qty", typeof(int));
+            lines.Rows.Add(11, 5);
+            lines.Rows.Add(11, 7);
+            ds.Relations.Add("OrderLines", orders.Columns["Id"], lines.Columns["Order"]);
+            var grid = NewGrid(form);
+            form.Show();
+            grid.DataView = DataViewEnum.Hierarchical;
+            grid.DataSource = ds;
+            grid.DataMember = "Customers";
+            return grid;
+        }
+
         [Fact]
         public void ABandsChildRowOpensItsOwnBandAndClosingTheMasterRemovesBoth()
         {
             using (var form = new Form())
             {
-                // a third table under the orders: Bob's ink has two lines, his pad none
-                DataSet ds = CustomersAndOrders();
-                DataTable orders = ds.Tables["Orders"];
-                orders.Columns.Add("Id", typeof(int));
-                for (int i = 0; i < orders.Rows.Count; i++)
-                    orders.Rows[i]["Id"] = 10 + i;
-                DataTable lines = ds.Tables.Add("Lines");
-                lines.Columns.Add("Order", typeof(int));
-                lines.Columns.Add("Qty", typeof(int));
-                lines.Rows.Add(11, 5);
-                lines.Rows.Add(11, 7);
-                ds.Relations.Add("OrderLines", orders.Columns["Id"], lines.Columns["Order"]);
-                var grid = NewGrid(form);
-                form.Show();
-                grid.DataView = DataViewEnum.Hierarchical;
-                grid.DataSource = ds;
-                grid.DataMember = "Customers";
+                var grid = ThreeLevels(form);
                 Split split = grid.Splits[0];
                 PressExpander(grid, 1);
                 Assert.Equal(6, split.Rows.Count);
