@@ -3,6 +3,7 @@ using System.Design;
 using System.ComponentModel.Design;
 using System.ComponentModel;
 using System.Windows.Forms.Design;
+using C1.Win.BeldaTor.Design;
 
 namespace C1.FenleVel.Design
 {
