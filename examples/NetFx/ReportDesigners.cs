@@ -80,9 +80,13 @@ namespace Examples
                 surface.BeginLoad(typeof(Form));
                 var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
                 host.Container.Add(doc, "c1PrintDocument1");
+                host.Container.Add(report, "talleRen1");
                 var docDesigner = (ComponentDesigner)host.GetDesigner(doc);
+                var reportDesigner = (ComponentDesigner)host.GetDesigner(report);
                 Console.WriteLine("c1PrintDocument1's designer: " + docDesigner.GetType().FullName);
                 ShowLists("c1PrintDocument1", docDesigner.ActionLists);
+                Console.WriteLine("talleRen1's designer: " + reportDesigner.GetType().FullName);
+                ShowLists("talleRen1", reportDesigner.ActionLists);
 
                 // Load Report...: the picker the action opens, driven through its own members and OK path
                 string file = Path.Combine(Path.GetTempPath(), "ReportDesigners.xml");

@@ -111,6 +111,23 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AReportOnADesignSurfaceGetsLoadAndEditReportActionsAsVerbs()
+        {
+            using (var surface = new DesignSurface())
+            {
+                var designer = Assert.IsType<ReportDesigner>(Sited(surface, NewReport(), "report1"));
+                DesignerActionListCollection lists = designer.ActionLists;
+                Assert.Equal(3, lists.Count);
+                var items = lists[0].GetSortedActionItems().Cast<DesignerActionMethodItem>().ToArray();
+                Assert.Equal(new[] { DesignStrings.TalleRen.LoadReport, DesignStrings.TalleRen.EditReport }, items.Select(i => i.DisplayName));
+                Assert.Equal(new[] { "Load Report...", "Edit Report..." }, items.Select(i => i.DisplayName));
+                Assert.Equal("Loads an existing report definition from an XML file", items[0].Description);
+                Assert.All(items, i => Assert.True(i.IncludeAsDesignerVerb));
+                Assert.Equal(new[] { "About TalleRen" }, Texts(lists[2]));
+            }
+        }
+
+        [Fact]
         public void ThePickerListsTheFilesReportsAndLoadsTheChosenOneIntoTheReport()
         {
             string file = DefinitionFile(Definitions);

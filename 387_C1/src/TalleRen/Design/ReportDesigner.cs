@@ -91,12 +91,13 @@ namespace C1.TalleRen.Design
                     // float preview actionlist
                     _actionLists.Add(new C1.FenleVel.Design.DocumentViewersActionList(this.Component as TalleRen));
 
-                    _actionLists.Add(new LocalizeActionList(Component, this));
+                    // not added: 266 leaves LocalizeActionList out (its translation editor, StringsDesigner, is in no part)
+                    // _actionLists.Add(new LocalizeActionList(Component, this));
 
                     // about
-                    string title = string.Format(C1.FenleVel.Strings.About.AboutFmt, "TalleRen");
+                    string title = string.Format(C1.FenleVel.Localization.Strings.About.AboutFmt, "TalleRen");
                     // The report itself is the owner of the about actions.
-                    _actionLists.Add(new C1AboutActionList(Component, Component /* use the report proper methods (owner of this actionlist) */, title));
+                    _actionLists.Add(new C1AboutActionList(Component, Component /* use the report proper methods (owner of this actionlist) */, title, null));
                 }
                 return _actionLists;
             }
