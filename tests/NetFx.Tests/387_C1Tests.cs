@@ -111,6 +111,19 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AMultiDocumentOnADesignSurfaceGetsItsDesignerByTheNameItGives()
+        {
+            var md = (C1MultiDocument)FormatterServices.GetUninitializedObject(typeof(C1MultiDocument));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(C1MultiDocument).GetConstructor(Type.EmptyTypes).Invoke(md, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            using (var surface = new DesignSurface())
+            {
+                var designer = Assert.IsType<C1MultiDocumentDesigner>(Sited(surface, md, "multi1"));
+                Assert.Equal(new[] { "About C1MultiDocument" }, Texts(designer.ActionLists[1]));
+            }
+        }
+
+        [Fact]
         public void AReportOnADesignSurfaceGetsLoadAndEditReportActionsAsVerbs()
         {
             using (var surface = new DesignSurface())
