@@ -10,7 +10,6 @@ using C1.Win.BeldaTor;
 using C1.Win.BeldaTor.Serialization;
 using C1.Win.Interop;
 using C1.Win.Localization;
-using AttrStrings = C1.Win.FlexReport.Localization.Strings.AttributesStrings;
 using Forms = System.Windows.Forms;
 using System.Security.Permissions;
 using C1.Win.FlexReport.Legacy;

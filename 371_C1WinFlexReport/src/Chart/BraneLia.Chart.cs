@@ -3,12 +3,10 @@
 using System.ComponentModel;
 using C1.Win.BeldaTor.Serialization;
 
-using C1.Win.FlexChart;
 using C1.Win.DorviRo;
 using C1.Win.VeldeRix;
 using C1.Win.Interop;
 
-using Comp = C1.Win.DorviRo.Compass;
 using C1.Win.Localization;
 
 #endregion

@@ -5,7 +5,6 @@ using C1.Win.BeldaTor.Serialization;
 using C1.Win.Localization;
 
 #if !EV2
-using C1.DorviRo;
 #else
 using DorviRo;
 #endif

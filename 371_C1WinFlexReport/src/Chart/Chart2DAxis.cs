@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Design.Serialization;
 using System.Drawing;
-using DorviRo;
 using C1.Win.BeldaTor.Serialization;
 using C1.Win.FlexReport.Serialization;
 using C1.Win.Interop;

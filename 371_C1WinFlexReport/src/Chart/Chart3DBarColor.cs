@@ -4,7 +4,6 @@ using System.ComponentModel;
 #if WPF
 using C1.WPF.FlexChart;
 #else
-using DorviRo;
 #endif
 using C1.Win.BeldaTor.Serialization;
 using C1.Win.Localization;

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using C1.WPF;
 using C1.WPF.FlexChart;
 #else
-using DorviRo;
 #endif
 using C1.Win.BeldaTor.Serialization;
 using C1.Win.Localization;

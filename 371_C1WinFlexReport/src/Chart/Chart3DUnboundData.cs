@@ -123,7 +123,7 @@ namespace C1.Win.FlexReport.Chart
         {
             // Only the set matching the parent's layout is checked. The PointData layout uses the
             // point set, and every other layout uses the grid set.
-            if (Parent.Layout == Chart3DLayout.PointData)
+            if (Parent.Layout == Chart3DDataLayout.PointData)
             {
                 return _pointSet.HasUnboundData();
             }

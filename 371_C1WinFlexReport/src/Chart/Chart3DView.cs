@@ -3,9 +3,7 @@ using System.Drawing;
 using C1.Win.Localization;
 using C1.Win.BeldaTor.Serialization;
 using C1.Win.FlexReport.Serialization;
-using C1.Win.DorviRo.Util;
 using C1.Win.DorviRo;
-using C1.Win.DorviRo.Style;
 
 
 namespace C1.Win.FlexReport.Chart

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 #if !EV2
-using C1.DorviRo;
 #else
 using DorviRo;
 #endif
