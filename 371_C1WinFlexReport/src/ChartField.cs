@@ -780,7 +780,7 @@ namespace C1.Win.FlexReport
 			TextBrick simpleBrick = new TextBrick(this);
 
 			simpleBrick.RenderObject = new RenderValue();
-			simpleBrick.RenderFragment = new RenderValueFragment(simpleBrick.RenderObject);
+			simpleBrick.RenderFragment = new RenderValueFragment((RenderValue)simpleBrick.RenderObject);
 
 			simpleBrick.SplitHorzBehavior = this.SplitHorzBehavior;
 			simpleBrick.SplitVertBehavior = this.SplitVertBehavior;
@@ -788,7 +788,7 @@ namespace C1.Win.FlexReport
 			if (this.m_StyleCache.Style == null)
 				this.InitStyle();
 			simpleBrick.RenderObject.Style.Parents = this.m_StyleCache.Style;
-			simpleBrick.RenderObject.SetValue(null, String.Format("{0}\r\n\r\n{1}", ex.Message, ex.StackTrace));
+			((RenderValue)simpleBrick.RenderObject).SetValue(null, String.Format("{0}\r\n\r\n{1}", ex.Message, ex.StackTrace), string.Empty);
 			simpleBrick.Bounds = this.m_RenderBounds;
 
 			return simpleBrick;

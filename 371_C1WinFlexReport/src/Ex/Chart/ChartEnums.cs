@@ -89,12 +89,14 @@ namespace C1.Win.FlexReport.Chart
         DataIndexY = 3,
     }
 
-    /// <summary>The chart model's ChartAxisId (C1.Win.DorviRo.AxisIdEnum).</summary>
+    /// <summary>The chart model's ChartAxisId (C1.Win.DorviRo.AxisIdEnum), and Z for 3D axes.</summary>
     public enum ChartAxisId
     {
         X = 0,
         Y = 1,
         Y2 = 2,
+        /// <summary>The 3D chart's Z axis (the model's own: the 2D engine has no Z).</summary>
+        Z = 3,
     }
 
     /// <summary>The chart model's ChartAxisLabelsSource (C1.Win.DorviRo.AxisLabelsSourceEnum).</summary>
@@ -367,5 +369,61 @@ namespace C1.Win.FlexReport.Chart
         OpenTri = 13,
         OpenDiamond = 14,
         OpenInvertedTri = 15,
+    }
+
+    /// <summary>The chart model's ChartAutoLabelArrangementMethod (C1.Win.DorviRo.AutoLabelArrangementMethodEnum).</summary>
+    public enum ChartAutoLabelArrangementMethod
+    {
+        Decimation = 0,
+        Annealing = 1,
+    }
+
+    /// <summary>The chart model's ChartAutoLabelArrangementOptions (C1.Win.DorviRo.AutoLabelArrangementOptions).</summary>
+    [Flags]
+    public enum ChartAutoLabelArrangementOptions
+    {
+        Default = 0,
+        Top = 1,
+        TopRight = 2,
+        Right = 4,
+        BottomRight = 8,
+        Bottom = 16,
+        BottomLeft = 32,
+        Left = 64,
+        TopLeft = 128,
+        DataPoint = 256,
+    }
+
+    /// <summary>The chart model's ChartColorGeneration (C1.Win.DorviRo.ColorGeneration), and Palette: the colours
+    /// of the chart field's own Palette list.</summary>
+    public enum ChartColorGeneration
+    {
+        Palette = -5,
+        Default = -4,
+        System = -3,
+        CopyCurrentToCustom = -2,
+        Custom = -1,
+        Standard = 0,
+        Office = 1,
+        GrayScale = 2,
+        Apex = 3,
+        Aspect = 4,
+        Civic = 5,
+        Concourse = 6,
+        Equity = 7,
+        Flow = 8,
+        Foundry = 9,
+        Median = 10,
+        Metro = 11,
+        Module = 12,
+        Opulent = 13,
+        Oriel = 14,
+        Origin = 15,
+        Paper = 16,
+        Solstice = 17,
+        Technic = 18,
+        Trek = 19,
+        Urban = 20,
+        Verve = 21,
     }
 }

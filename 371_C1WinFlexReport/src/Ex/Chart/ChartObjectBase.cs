@@ -137,7 +137,8 @@ namespace C1.Win.FlexReport.Chart
 
     /// <summary>
     /// The base of the chart model's collections: derived collections add their public members over the internal
-    /// add, remove and clear and the insert/remove hooks; every change raises <see cref="CollectionChanged"/>.
+    /// add, remove and clear and the insert/remove hooks; every change raises <see cref="CollectionChanged"/>. A
+    /// read-only collection (a fixed set its owner fills) refuses changes through IList only.
     /// </summary>
     public abstract class ChartObjectCollection<T> : IList, IC1SerializableCollection, IEnumerable<T>
         where T : ChartObject
@@ -229,7 +230,6 @@ namespace C1.Win.FlexReport.Chart
 
         internal void InternalInsert(int index, T item)
         {
-            CheckReadOnly();
             OnInsert(index, item);
             _list.Insert(index, item);
             OnInsertComplete(index, item);
@@ -238,7 +238,6 @@ namespace C1.Win.FlexReport.Chart
 
         internal void InternalRemoveAt(int index)
         {
-            CheckReadOnly();
             T item = _list[index];
             OnRemove(index, item);
             _list.RemoveAt(index);
@@ -248,7 +247,6 @@ namespace C1.Win.FlexReport.Chart
 
         internal void InternalClear()
         {
-            CheckReadOnly();
             OnClear();
             foreach (T item in _list)
                 item.PropertyChanged -= ItemPropertyChanged;
@@ -273,6 +271,21 @@ namespace C1.Win.FlexReport.Chart
             var h = CollectionChanged;
             if (h != null)
                 h(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Makes the collection a copy of <paramref name="source"/>: its items are removed and each source item is
+        /// copied into a new item (through the insert hooks, as an added one).
+        /// </summary>
+        internal void AssignFrom(ChartObjectCollection<T> source)
+        {
+            InternalClear();
+            foreach (T item in source._list)
+            {
+                var copy = (T)Activator.CreateInstance(item.GetType(), true);
+                copy.AssignFrom(item);
+                InternalAdd(copy);
+            }
         }
 
         /// <summary>Gets whether the collection is empty or holds only default items.</summary>
@@ -311,17 +324,18 @@ namespace C1.Win.FlexReport.Chart
             SerializeAdd(value);
             return _list.Count - 1;
         }
-        void IList.Clear() { InternalClear(); }
+        void IList.Clear() { CheckReadOnly(); InternalClear(); }
         bool IList.Contains(object value) { return value is T && _list.Contains((T)value); }
         int IList.IndexOf(object value) { return value is T ? _list.IndexOf((T)value) : -1; }
-        void IList.Insert(int index, object value) { InternalInsert(index, (T)value); }
+        void IList.Insert(int index, object value) { CheckReadOnly(); InternalInsert(index, (T)value); }
         void IList.Remove(object value)
         {
+            CheckReadOnly();
             int i = ((IList)this).IndexOf(value);
             if (i >= 0)
                 InternalRemoveAt(i);
         }
-        void IList.RemoveAt(int index) { InternalRemoveAt(index); }
+        void IList.RemoveAt(int index) { CheckReadOnly(); InternalRemoveAt(index); }
         bool ICollection.IsSynchronized { get { return false; } }
         object ICollection.SyncRoot { get { return ((ICollection)_list).SyncRoot; } }
         void ICollection.CopyTo(Array array, int index) { ((ICollection)_list).CopyTo(array, index); }
