@@ -13,6 +13,79 @@ using Xunit;
 
 namespace NetFx.Tests.FlexReport
 {
+    // The legacy chart field's model (371's src/Chart over src/Ex/Chart): saved and loaded with its report, a style's
+    // unset value read from its parent, a group's data copied and compared with its defaults.
+    public class ChartModelTests
+    {
+        [Fact]
+        public void ChartFieldIsSavedAndLoadedWithItsReport()
+        {
+            var report = new BraneLia();
+            report.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(FlexReportJobTests.Definition)), "Orders");
+            var chart = new C1.Win.FlexReport.ChartField { Name = "chart1" };
+            report.Sections.Header.Fields.Add(chart);
+            var data = chart.ChartGroups2D.Group0.ChartData;
+            data.CategoryGroups.AddNewGroup("Name");
+            var series = data.SeriesValues.AddNewSeries();
+            series.Label = "Average price";
+            series.DataValues.AddNewValue("Avg(Price)");
+            chart.ChartArea2D.AxisY.IsLogarithmic = true;
+            string path = Path.Combine(Path.GetTempPath(), "s371_chartmodel.flxr");
+            report.Save(path);
+
+            var loaded = new BraneLia();
+            loaded.Load(path, "Orders");
+            var back = Assert.IsType<C1.Win.FlexReport.ChartField>(loaded.Fields["chart1"]);
+            var data2 = back.ChartGroups2D.Group0.ChartData;
+            Assert.Equal("Name", data2.CategoryGroups[0].ValueExpression);
+            Assert.Equal("Average price", data2.SeriesValues[0].Label);
+            Assert.Equal("Avg(Price)", data2.SeriesValues[0].DataValues[0].ValueExpression);
+            Assert.True(back.ChartArea2D.AxisY.IsLogarithmic);
+            Assert.False(back.ChartArea2D.AxisX.IsLogarithmic);
+        }
+
+        [Fact]
+        public void StyleValueUnsetHereIsItsParents()
+        {
+            var parent = new C1.Win.FlexReport.Chart.ChartStyle();
+            var style = new C1.Win.FlexReport.Chart.ChartStyle();
+            style.SetBaseStyle(parent);
+            var changed = new List<string>();
+            style.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            parent.BackColor = System.Drawing.Color.Red;
+            Assert.Equal(System.Drawing.Color.Red, style.BackColor);
+            Assert.False(style.ShouldSerializeBackColor());
+            style.BackColor = System.Drawing.Color.Blue;
+            parent.BackColor = System.Drawing.Color.Green;
+            Assert.Equal(System.Drawing.Color.Blue, style.BackColor);
+            Assert.Equal(new[] { "BackColor" }, changed);
+            style.ResetBackColor();
+            Assert.Equal(System.Drawing.Color.Green, style.BackColor);
+            Assert.True(style.IsDefault);
+        }
+
+        [Fact]
+        public void GroupDataIsCopiedAndComparedWithItsDefaults()
+        {
+            var source = new C1.Win.FlexReport.ChartField().ChartGroups2D.Group0.ChartData;
+            var target = new C1.Win.FlexReport.ChartField().ChartGroups2D.Group0.ChartData;
+            var series = source.SeriesValues.AddNewSeries();
+            series.Label = "Sales";
+            source.IsForEachRecord = true;
+            Assert.True(target.IsDefault);
+            target.AssignFrom(source);
+            Assert.False(target.IsDefault);
+            Assert.True(target.IsForEachRecord);
+            Assert.Equal("Sales", target.SeriesValues[0].Label);
+            Assert.NotSame(series, target.SeriesValues[0]);
+            source.SeriesValues.Remove(series);
+            target.SeriesValues.Clear();
+            target.SeriesValues.Add(series);
+            Assert.Empty(source.SeriesValues);
+            Assert.Same(series, target.SeriesValues[0]);
+        }
+    }
+
     public class FlexReportTests
     {
         // A report's script error: generation goes on after a non-fatal error unless a handler stops it, and stops
