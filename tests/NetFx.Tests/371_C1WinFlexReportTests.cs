@@ -508,16 +508,155 @@ namespace NetFx.Tests.FlexReport
             Assert.Equal(" EMF", System.Text.Encoding.ASCII.GetString(data, 40, 4));
         }
 
-        // A legacy (C1Report) definition's chart field: the chart field is not built, so the import refuses.
+        // A legacy (C1Report) definition's chart field (a bar chart of the average price by category) is imported into
+        // the chart model, bound to a DataTable and generated: the chart engine's licence check refuses the chart, and
+        // the field's page shows that refusal in the chart's place.
         [Fact]
-        public void LegacyChartFieldIsRefused()
+        public void LegacyChartFieldGeneratesUpToTheChartEnginesLicenceCheck()
         {
-            const string legacy = "<Reports><Report><Name>Old</Name><Fields><Field><Name>chart1</Name>" +
-                "<CustomField><Type>C1.C1Report.CustomFields.Chart</Type></CustomField></Field></Fields></Report></Reports>";
+            const string legacy = "<Reports><Report><Name>Old</Name><Sections>" +
+                "<Section><Name>Header</Name><Type>1</Type><Height>3000</Height></Section>" +
+                "<Section><Name>Detail</Name><Type>0</Type><Height>0</Height></Section></Sections>" +
+                "<Fields><Field><Name>chart1</Name><Section>1</Section><Left>0</Left><Top>0</Top><Width>6000</Width><Height>3000</Height>" +
+                "<CustomField><Type>C1.C1Report.CustomFields.Chart</Type><ChartType>5</ChartType><DataX>Category</DataX>" +
+                "<DataY>Price</DataY><Aggregate>3</Aggregate></CustomField></Field></Fields></Report></Reports>";
             var report = new BraneLia();
-            var e = Record.Exception(() => report.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(legacy)), "Old"));
-            Assert.NotNull(e);
-            Assert.IsType<NotSupportedException>(e.GetBaseException());
+            report.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(legacy)), "Old");
+            var chart = Assert.IsType<ChartField>(report.Fields["chart1"]);
+            var data = (C1.Win.FlexReport.Chart.Chart2DData)chart.ChartGroups2D.Group0.ChartData;
+            Assert.Equal(C1.Win.FlexReport.Chart.Chart2DType.Bar, chart.ChartGroups2D.Group0.ChartType);
+            Assert.Equal("Category", data.CategoryGroups[0].ValueExpression);
+            Assert.Equal("Avg(Price)", data.SeriesValues[0].DataValues[0].ValueExpression);
+
+            report.DataSource.SetRecordset(ChartFieldTests.SalesTable());
+            report.Render();
+            Assert.Equal(1, report.PageCount);
+            var pdf = new PdfFilter { FileName = OutPath("legacychart.pdf") };
+            report.RenderToFilter(pdf);
+            string text = FlexReportCoreTests.PdfTextOf(pdf.FileName);
+            Assert.Contains("C1.Win.DorviRo.DorviRo", text);
+        }
+    }
+
+    // The chart field's renderer (ChartRenderer, written in 371's src/Ex/Chart): its data are evaluated over the report's
+    // records, and its model is set on a chart of the 2D engine C1.Win.DorviRo. The engine's constructor checks its
+    // licence, which refuses here, so the chart is made behind that check as the engine's tests make it.
+    public class ChartFieldTests
+    {
+        internal static System.Data.DataTable SalesTable()
+        {
+            var table = new System.Data.DataTable("Sales");
+            table.Columns.Add("Category", typeof(string));
+            table.Columns.Add("Price", typeof(double));
+            table.Rows.Add("Fruit", 2.0);
+            table.Rows.Add("Veg", 10.0);
+            table.Rows.Add("Fruit", 4.0);
+            table.Rows.Add("Veg", 20.0);
+            table.Rows.Add("Nuts", 7.0);
+            return table;
+        }
+
+        static ChartField SalesChart(string valueExpression, bool forEachRecord)
+        {
+            var report = new BraneLia { ReportName = "Sales" };
+            var source = new DataSource { Name = "Sales" };
+            report.DataSources.Add(source);
+            source.SetRecordset(SalesTable());
+            var field = new ChartField { Name = "chart", DataSource = "Sales", Width = 6000, Height = 4000 };
+            report.Sections.Header.Fields.Add(field);
+            var group = field.ChartGroups2D.Group0;
+            var data = (C1.Win.FlexReport.Chart.Chart2DData)group.ChartData;
+            data.CategoryGroups.AddNewGroup("Category");
+            data.IsForEachRecord = forEachRecord;
+            data.SeriesValues.AddNewSeries().DataValues.AddNewValue(valueExpression);
+            return field;
+        }
+
+        static C1.Win.DorviRo.DorviRo NewChart()
+        {
+            var type = typeof(C1.Win.DorviRo.DorviRo);
+            var chart = (C1.Win.DorviRo.DorviRo)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => type.GetConstructor(Type.EmptyTypes).Invoke(chart, null));
+            Assert.IsType<System.ComponentModel.LicenseException>(e.InnerException);
+            type.GetMethod("Init", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(chart, null);
+            chart.Size = new System.Drawing.Size(400, 300);
+            return chart;
+        }
+
+        // The renderer itself makes the chart through the engine's public constructor: the licence check refuses it.
+        [Fact]
+        public void RenderMeetsTheEnginesLicenceCheck()
+        {
+            var field = SalesChart("Avg(Price)", false);
+            Assert.Throws<System.ComponentModel.LicenseException>(() => C1.Win.FlexReport.Chart.ChartRenderer.RenderAsImage(field, 6000, 4000));
+        }
+
+        // Categories in the order they come, each point the aggregate over its category's records; the categories
+        // name the X axis' points; the bars are drawn in the field's data colour.
+        [Fact]
+        public void AggregatesByCategoryAreDrawnAsBars()
+        {
+            var field = SalesChart("Avg(Price)", false);
+            field.ChartGroups2D.Group0.ChartType = C1.Win.FlexReport.Chart.Chart2DType.Bar;
+            field.DataColor = System.Drawing.Color.Red;
+            using (var chart = NewChart())
+            {
+                C1.Win.FlexReport.Chart.ChartRenderer.Build(chart, field);
+                var series = chart.ChartGroups[0].ChartData.SeriesList;
+                Assert.Equal(1, series.Count);
+                Assert.Equal(C1.Win.DorviRo.Chart2DTypeEnum.Bar, chart.ChartGroups[0].ChartType);
+                Assert.Equal(new[] { 3.0, 15.0, 7.0 }, (double[])series[0].Y.CopyDataOut(typeof(double[])));
+                var labels = chart.ChartArea.AxisX.ValueLabels;
+                Assert.Equal(new[] { "Fruit", "Veg", "Nuts" }, new[] { labels[0].Text, labels[1].Text, labels[2].Text });
+                using (var bmp = (System.Drawing.Bitmap)chart.GetImage(System.Drawing.Imaging.ImageFormat.Png, new System.Drawing.Size(400, 300)))
+                {
+                    int red = 0;
+                    for (int y = 0; y < bmp.Height; y++)
+                        for (int x = 0; x < bmp.Width; x++)
+                        {
+                            var c = bmp.GetPixel(x, y);
+                            if (c.R > 200 && c.G < 60 && c.B < 60)
+                                red++;
+                        }
+                    Assert.True(red > 500, "red pixels: " + red);
+                }
+            }
+        }
+
+        // One point a record (each record's value and category), the records the filter lets through.
+        [Fact]
+        public void ForEachRecordPlotsEachFilteredRecord()
+        {
+            var field = SalesChart("Price", true);
+            field.FilterExpression = "Price > 3";
+            var data = C1.Win.FlexReport.Chart.ChartRenderer.Evaluate(field, (C1.Win.FlexReport.Chart.Chart2DData)field.ChartGroups2D.Group0.ChartData);
+            Assert.Equal(new object[] { "Veg", "Fruit", "Veg", "Nuts" }, data.Categories.ToArray());
+            Assert.Equal(new[] { 10.0, 4.0, 20.0, 7.0 }, data.Series[0][0].ToArray());
+        }
+
+        // An expression that does not parse stops the chart before any record is read (the report's parser raises the
+        // error; on Mono its message cannot be looked up, as the report's resources look for WPF's Application).
+        [Fact]
+        public void BadExpressionStopsTheChart()
+        {
+            var field = SalesChart("Avg(Price", false);
+            Assert.ThrowsAny<Exception>(() => C1.Win.FlexReport.Chart.ChartRenderer.Evaluate(field, (C1.Win.FlexReport.Chart.Chart2DData)field.ChartGroups2D.Group0.ChartData));
+        }
+
+        // A pie: one slice a category, its value the category's total, its label the category.
+        [Fact]
+        public void PieSlicesAreTheCategories()
+        {
+            var field = SalesChart("Sum(Price)", false);
+            field.ChartGroups2D.Group0.ChartType = C1.Win.FlexReport.Chart.Chart2DType.Pie;
+            using (var chart = NewChart())
+            {
+                C1.Win.FlexReport.Chart.ChartRenderer.Build(chart, field);
+                var series = chart.ChartGroups[0].ChartData.SeriesList;
+                Assert.Equal(3, series.Count);
+                Assert.Equal("Veg", series[1].Label);
+                Assert.Equal(30.0, Convert.ToDouble(series[1].Y[0]));
+            }
         }
     }
 }
