@@ -10,6 +10,7 @@ namespace Examples
     /// <summary>
     /// 371_C1WinFlexReport (C1.Win.FlexReport.4, built by 476's project): a report of orders bound to a DataTable,
     /// grouped by category with each group's total and "Page n of m" footers, generated and exported to PDF and PNG;
+    /// a chart field of the average price by category (refused by the chart engine's licence check);
     /// the formats the report lists, XLSX (the workbook library's licence check refuses here) and the metafile (Mono
     /// has no GetEnhMetaFileBits); a script error's data as the report raises it, handled by default when it is not
     /// fatal; a page event outside any section; a field link that runs a script, encoded as "CA:" text and parsed
@@ -60,8 +61,26 @@ namespace Examples
             report.Sections.Detail.Fields.Add("price", "=Format(Price, \"0.00\")", 3000, 0, 1500, 300);
             group.SectionFooter.Fields.Add("total", "=\"Total \" & Format(Sum(Price), \"0.00\")", 0, 0, 4500, 300);
             report.Sections.PageFooter.Fields.Add("page", "=\"Page \" & [Page] & \" of \" & [Pages]", 0, 0, 3000, 300);
+            // a chart of the average price by category in the report header (a legacy chart field, drawn by the 2D chart
+            // engine, whose licence check refuses here: the header then shows that refusal in the chart's place)
+            var chart = new ChartField { Name = "chart", Width = 6000, Height = 3000 };
+            var chartData = (C1.Win.FlexReport.Chart.Chart2DData)chart.ChartGroups2D.Group0.ChartData;
+            chartData.CategoryGroups.AddNewGroup("Category");
+            chartData.SeriesValues.AddNewSeries().DataValues.AddNewValue("Avg(Price)");
+            report.Sections.Header.Visible = true;
+            report.Sections.Header.Height = 3000;
+            report.Sections.Header.Fields.Add(chart);
             report.Render();
             Console.WriteLine("report \"{0}\": {1} records, {2} pages", report.ReportName, table.Rows.Count, report.PageCount);
+            try
+            {
+                using (var image = C1.Win.FlexReport.Chart.ChartRenderer.RenderAsImage(chart, chart.Width, chart.Height))
+                    Console.WriteLine("chart: {0} x {1} pixels", image.Width, image.Height);
+            }
+            catch (System.ComponentModel.LicenseException e)
+            {
+                Console.WriteLine("chart: refused by the chart engine's licence check ({0})", e.Message);
+            }
 
             string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "FlexReportExample");
             System.IO.Directory.CreateDirectory(dir);
