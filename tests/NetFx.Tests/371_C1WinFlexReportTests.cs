@@ -658,5 +658,77 @@ namespace NetFx.Tests.FlexReport
                 Assert.Equal(30.0, Convert.ToDouble(series[1].Y[0]));
             }
         }
+
+        static C1.Win.VeldeRix.VeldeRix NewChart3D()
+        {
+            var type = typeof(C1.Win.VeldeRix.VeldeRix);
+            var chart = (C1.Win.VeldeRix.VeldeRix)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => type.GetConstructor(Type.EmptyTypes).Invoke(chart, null));
+            Assert.IsType<System.ComponentModel.LicenseException>(e.InnerException);
+            const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            type.GetMethod("InitializeComponent", Private).Invoke(chart, null);
+            type.GetMethod("Init", Private).Invoke(chart, null);
+            chart.Size = new System.Drawing.Size(400, 300);
+            return chart;
+        }
+
+        // A 3D chart field: its stored grid (a saddle) laid out from the grid data's origins and steps, drawn by the 3D
+        // engine as zoned bars; the field's own render meets the 3D engine's licence check.
+        [Fact]
+        public void ThreeDGridIsLaidOutAndDrawn()
+        {
+            var field = new ChartField { Name = "chart3d", VisualizationType = C1.Win.FlexReport.Chart.ChartVisualizationType.Chart3D };
+            var group = field.ChartGroups3D.Group0;
+            group.ChartType = C1.Win.FlexReport.Chart.Chart3DType.Bar;
+            group.Contour.IsZoned = true;
+            var data = (C1.Win.FlexReport.Chart.Chart3DData)group.ChartData;
+            data.GridData.ColumnOrigin = 10;
+            data.GridData.RowDelta = 2;
+            var z = new double[11, 11];
+            for (int i = 0; i < 11; i++)
+                for (int j = 0; j < 11; j++)
+                    z[i, j] = (i - 5) * (j - 5);
+            data.UnboundData.GridSet.Values = z;
+            using (var chart = NewChart3D())
+            {
+                C1.Win.FlexReport.Chart.ChartRenderer.Build3D(chart, field);
+                var grid = Assert.IsType<C1.Win.VeldeRix.Chart3DDataSetGrid>(chart.ChartGroups[0].ChartData.Set);
+                Assert.Equal(C1.Win.VeldeRix.Chart3DTypeEnum.Bar, chart.ChartGroups[0].ChartType);
+                Assert.Equal(10, grid.ColumnOrigin);
+                Assert.Equal(2, grid.RowDelta);
+                Assert.Equal(-25, grid.MinZ);
+                using (var bmp = (System.Drawing.Bitmap)C1.Win.FlexReport.Chart.ChartRenderer.GetImage(f => chart.GetImage(f, new System.Drawing.Size(400, 300)), C1.Win.FlexReport.Chart.ChartImageType.Png))
+                {
+                    int zoned = 0;
+                    for (int y = 0; y < bmp.Height; y++)
+                        for (int x = 0; x < bmp.Width; x++)
+                        {
+                            var c = bmp.GetPixel(x, y);
+                            if (c.R > 100 && c.R > c.G + 60 && c.R > c.B + 60)
+                                zoned++;
+                        }
+                    Assert.True(zoned > 1000, "zoned bar pixels: " + zoned);
+                }
+            }
+            Assert.Throws<System.ComponentModel.LicenseException>(() => C1.Win.FlexReport.Chart.ChartRenderer.RenderAsImage(field, 6000, 4000));
+        }
+
+        // The field's default image type is a metafile; where GDI+ cannot record one (Mono) the chart is drawn as PNG.
+        [Fact]
+        public void MetafileImageOrItsBitmapInstead()
+        {
+            var field = SalesChart("Sum(Price)", false);
+            using (var chart = NewChart())
+            {
+                C1.Win.FlexReport.Chart.ChartRenderer.Build(chart, field);
+                using (var image = C1.Win.FlexReport.Chart.ChartRenderer.GetImage(f => chart.GetImage(f, new System.Drawing.Size(300, 200)), field.ImageType))
+                {
+                    Assert.Equal(C1.Win.FlexReport.Chart.ChartImageType.Emf, field.ImageType);
+                    if (Type.GetType("Mono.Runtime") == null)
+                        Assert.IsType<System.Drawing.Imaging.Metafile>(image);
+                    Assert.Equal(300, image.Width);
+                }
+            }
+        }
     }
 }

@@ -1,6 +1,8 @@
 // Written from its caller, ChartField.CreateChartImage (371's ChartField.cs): "Chart.ChartRenderer.RenderAsImage(this,
 // width, height)" turns the legacy chart field's model (src/Chart) into a chart of the 2D chart engine
-// C1.Win.DorviRo.4 (068_C1Win), evaluated over the field's data, and returns its image. No part holds it.
+// C1.Win.DorviRo.4 (068_C1Win), evaluated over the field's data, and returns its image; a 3D chart field (its
+// VisualizationType Chart3D) is drawn by the 3D engine C1.Win.VeldeRix.4 (234_C1) from its stored data (a grid, an
+// irregular grid or point series). No part holds it.
 //
 // The data: the field's own data source (ChartField.DataSource, a name in the report's DataSources) or else the
 // records of the scope the field is rendered in (the report's, or its group's), each record passing
@@ -20,6 +22,7 @@ using System.Drawing.Imaging;
 using System.Globalization;
 using C1.Win.FlexReport.ScriptEngine;
 using D = C1.Win.DorviRo;
+using V = C1.Win.VeldeRix;
 
 namespace C1.Win.FlexReport.Chart
 {
@@ -40,15 +43,21 @@ namespace C1.Win.FlexReport.Chart
         {
             if (field == null)
                 throw new ArgumentNullException("field");
-            if (field.VisualizationType != ChartVisualizationType.Chart2D)
-                throw new NotSupportedException(string.Format("The chart field '{0}' is a {1} chart; only 2D chart fields are rendered.", field.Name, field.VisualizationType));
-
             Size size = new Size(ToPixels(width), ToPixels(height));
+            if (field.VisualizationType == ChartVisualizationType.Chart3D)
+            {
+                using (V.VeldeRix chart3D = new V.VeldeRix())
+                {
+                    chart3D.Size = size;
+                    Build3D(chart3D, field);
+                    return GetImage(format => chart3D.GetImage(format, size), field.ImageType);
+                }
+            }
             using (D.DorviRo chart = new D.DorviRo())
             {
                 chart.Size = size;
                 Build(chart, field);
-                return GetImage(chart, field.ImageType, size);
+                return GetImage(format => chart.GetImage(format, size), field.ImageType);
             }
         }
 
@@ -56,14 +65,14 @@ namespace C1.Win.FlexReport.Chart
         /// Draws the built chart in the format the field asks for; a metafile that the platform cannot record
         /// (GDI+ on Mono) is drawn as a bitmap.
         /// </summary>
-        internal static Image GetImage(D.DorviRo chart, ChartImageType imageType, Size size)
+        internal static Image GetImage(Func<ImageFormat, Image> draw, ChartImageType imageType)
         {
             ImageFormat format = ToImageFormat(imageType);
             if (format.Equals(ImageFormat.Emf) || format.Equals(ImageFormat.Wmf))
             {
                 try
                 {
-                    return chart.GetImage(format, size);
+                    return draw(format);
                 }
                 catch (Exception ex)
                 {
@@ -72,7 +81,7 @@ namespace C1.Win.FlexReport.Chart
                     format = ImageFormat.Png;
                 }
             }
-            return chart.GetImage(format, size);
+            return draw(format);
         }
 
         internal static ImageFormat ToImageFormat(ChartImageType imageType)
@@ -652,29 +661,14 @@ namespace C1.Win.FlexReport.Chart
 
         private static void ApplyAxis(D.Axis axis, Chart2DAxis model)
         {
-            axis.Visible = model.Visible;
+            ApplyScale(axis, model);
             axis.Text = model.Title;
             axis.Reversed = model.Reversed;
-            axis.AutoMin = model.AutoMin;
-            if (!model.AutoMin)
-                axis.Min = model.Min;
-            axis.AutoMax = model.AutoMax;
-            if (!model.AutoMax)
-                axis.Max = model.Max;
-            axis.AutoMajor = model.AutoMajor;
-            if (!model.AutoMajor)
-                axis.UnitMajor = model.UnitMajor;
-            axis.AutoMinor = model.AutoMinor;
-            if (!model.AutoMinor)
-                axis.UnitMinor = model.UnitMinor;
             axis.AutoOrigin = model.AutoOrigin;
             if (!model.AutoOrigin)
                 axis.Origin = model.Origin;
             axis.IsLogarithmic = model.IsLogarithmic;
             axis.LogarithmicBase = model.LogarithmicBase;
-            axis.AnnoFormat = Map(model.AnnoFormat, axis.AnnoFormat);
-            if (!string.IsNullOrEmpty(model.AnnoFormatString))
-                axis.AnnoFormatString = model.AnnoFormatString;
             axis.AnnoMethod = Map(model.AnnoMethod, axis.AnnoMethod);
             axis.AnnotationRotation = model.AnnoRotation;
             axis.Compass = Map(model.Compass, axis.Compass);
@@ -693,6 +687,30 @@ namespace C1.Win.FlexReport.Chart
             ApplyGrid(axis.GridMinor, model.GridMinor);
         }
 
+        /// <summary>
+        /// An axis' visibility, scale and annotation format: a 2D (C1.Win.DorviRo.Axis) or 3D (C1.Win.VeldeRix.Chart3DAxis)
+        /// engine axis, which name these members alike.
+        /// </summary>
+        private static void ApplyScale(dynamic axis, ChartAxis model)
+        {
+            axis.Visible = model.Visible;
+            axis.AutoMin = model.AutoMin;
+            if (!model.AutoMin)
+                axis.Min = model.Min;
+            axis.AutoMax = model.AutoMax;
+            if (!model.AutoMax)
+                axis.Max = model.Max;
+            axis.AutoMajor = model.AutoMajor;
+            if (!model.AutoMajor)
+                axis.UnitMajor = model.UnitMajor;
+            axis.AutoMinor = model.AutoMinor;
+            if (!model.AutoMinor)
+                axis.UnitMinor = model.UnitMinor;
+            axis.AnnoFormat = Map(model.AnnoFormat, axis.AnnoFormat);
+            if (!string.IsNullOrEmpty(model.AnnoFormatString))
+                axis.AnnoFormatString = model.AnnoFormatString;
+        }
+
         private static void ApplyGrid(D.ChartGridStyle grid, Chart2DGridStyle model)
         {
             grid.Visible = model.Visible;
@@ -709,9 +727,10 @@ namespace C1.Win.FlexReport.Chart
         }
 
         /// <summary>
-        /// Copies a model style (its own values, or those it inherits) to an engine style.
+        /// Copies a model style (its own values, or those it inherits) to an engine style: the 2D engine's
+        /// C1.Win.DorviRo.Style or the 3D engine's C1.Win.VeldeRix.Style, which have the same members.
         /// </summary>
-        private static void ApplyStyle(D.Style style, ChartStyle model)
+        private static void ApplyStyle(dynamic style, ChartStyle model)
         {
             if (model == null)
                 return;
@@ -745,6 +764,164 @@ namespace C1.Win.FlexReport.Chart
 
         #endregion
 
+        #region 3D
+
+        /// <summary>
+        /// Sets the 3D engine's chart from the field's 3D model: the first chart group's type and data (the stored grid
+        /// of values laid out as the data's layout says: a regular grid from its origins and steps, an irregular one
+        /// from its origins and each row's and column's step, or the stored point series), its bars, contours,
+        /// elevation and surface; the area's view and axes; titles, legend and styles.
+        /// </summary>
+        internal static void Build3D(V.VeldeRix chart, ChartField field)
+        {
+            chart.UseGrayscale = field.UseGrayscale;
+            chart.UseAntiAliasedGraphics = field.UseAntiAliasedGraphics;
+            chart.UseAntiAliasedText = field.UseAntiAliasedText;
+            ApplyStyle(chart.Style, field.DefaultStyle);
+            ApplyTitle3D(chart.Header, field.Header);
+            ApplyTitle3D(chart.Footer, field.Footer);
+            ChartLegend legend = field.Legend;
+            chart.Legend.Visible = legend.Visible;
+            chart.Legend.Compass = Map(legend.Compass, chart.Legend.Compass);
+            chart.Legend.Orientation = Map(legend.Orientation, chart.Legend.Orientation);
+            chart.Legend.Type = Map(legend.Legend3DType, chart.Legend.Type);
+            chart.Legend.Separator = Map(legend.Legend3DSeparator, chart.Legend.Separator);
+            if (!string.IsNullOrEmpty(legend.Legend3DFormatString))
+                chart.Legend.FormatString = legend.Legend3DFormatString;
+            ApplyStyle(chart.Legend.Style, legend.Style);
+
+            Chart3DArea area = field.ChartArea3D;
+            ApplyStyle(chart.ChartArea.Style, area.Style);
+            ApplyAxis3D(chart.ChartArea.AxisX, area.AxisX);
+            ApplyAxis3D(chart.ChartArea.AxisY, area.AxisY);
+            ApplyAxis3D(chart.ChartArea.AxisZ, area.AxisZ);
+            Chart3DView view = area.View;
+            V.Chart3DView ev = chart.ChartArea.View;
+            ev.RotationX = view.RotationX;
+            ev.RotationY = view.RotationY;
+            ev.RotationZ = view.RotationZ;
+            ev.Perspective = view.Perspective;
+            ev.ViewportScale = view.ViewportScale;
+            ev.ViewportHorizontalShift = view.ViewportHorizontalShift;
+            ev.ViewportVerticalShift = view.ViewportVerticalShift;
+            ev.XScale = view.XScale;
+            ev.YScale = view.YScale;
+            ev.AutoFit = view.AutoFit;
+            ev.Boxed = view.Boxed;
+            if (IsSet(view.BackColor))
+                ev.BackColor = view.BackColor;
+            if (IsSet(view.ForeColor))
+                ev.ForeColor = view.ForeColor;
+            ev.Ceiling.IsContoured = view.Ceiling.IsContoured;
+            ev.Ceiling.IsZoned = view.Ceiling.IsZoned;
+            ev.Floor.IsContoured = view.Floor.IsContoured;
+            ev.Floor.IsZoned = view.Floor.IsZoned;
+
+            Chart3DGroup group = field.ChartGroups3D.Group0;
+            V.Chart3DGroup eg = chart.ChartGroups[0];
+            eg.ChartType = Map(group.ChartType, eg.ChartType);
+            Chart3DContour contour = group.Contour;
+            eg.Contour.IsContoured = contour.IsContoured;
+            eg.Contour.IsZoned = contour.IsZoned;
+            eg.Contour.ContourMethod = Map(contour.ContourMethod, eg.Contour.ContourMethod);
+            eg.Contour.ZoneMethod = Map(contour.ZoneMethod, eg.Contour.ZoneMethod);
+            Chart3DBar bar = group.Bar;
+            eg.Bar.ColumnWidth = bar.ColumnWidth;
+            eg.Bar.RowWidth = bar.RowWidth;
+            eg.Bar.Origin = bar.Origin;
+            eg.Bar.ColumnFormat = Map(bar.ColumnFormat, eg.Bar.ColumnFormat);
+            eg.Bar.RowFormat = Map(bar.RowFormat, eg.Bar.RowFormat);
+            Chart3DElevation elevation = group.Elevation;
+            eg.Elevation.DropLines = elevation.DropLines;
+            eg.Elevation.IsMeshed = elevation.IsMeshed;
+            eg.Elevation.IsShaded = elevation.IsShaded;
+            eg.Elevation.Transparency = elevation.Transparency;
+            if (IsSet(elevation.MeshTopColor))
+                eg.Elevation.MeshTopColor = elevation.MeshTopColor;
+            if (IsSet(elevation.MeshBottomColor))
+                eg.Elevation.MeshBottomColor = elevation.MeshBottomColor;
+            if (IsSet(elevation.ShadedTopColor))
+                eg.Elevation.ShadedTopColor = elevation.ShadedTopColor;
+            if (IsSet(elevation.ShadedBottomColor))
+                eg.Elevation.ShadedBottomColor = elevation.ShadedBottomColor;
+            Chart3DSurface surface = group.Surface;
+            eg.Surface.IsRowMeshShowing = surface.IsRowMeshShowing;
+            eg.Surface.IsColumnMeshShowing = surface.IsColumnMeshShowing;
+            eg.Surface.RowMeshFilter = Math.Max(1, surface.RowMeshFilter);
+            eg.Surface.ColumnMeshFilter = Math.Max(1, surface.ColumnMeshFilter);
+
+            V.Chart3DDataSet set = DataSet3D((Chart3DData)group.ChartData);
+            if (set != null)
+                eg.ChartData.Set = set;
+            if (set != null && contour.NumLevels > 0)
+                eg.Contour.NumLevels = contour.NumLevels;
+        }
+
+        /// <summary>
+        /// The engine's data set for the model's data: its layout over the stored values.
+        /// </summary>
+        internal static V.Chart3DDataSet DataSet3D(Chart3DData data)
+        {
+            Chart3DUnboundData stored = data.UnboundData;
+            if (data.Layout == Chart3DDataLayout.PointData)
+            {
+                var points = new V.Chart3DDataSetPoint();
+                foreach (Chart3DPointSeries series in stored.PointSet.SeriesCollection)
+                {
+                    var s = new V.Chart3DPointSeries();
+                    var list = new List<V.Chart3DPoint>();
+                    foreach (Chart3DPoint p in series.Points)
+                        list.Add(new V.Chart3DPoint(p.X, p.Y, p.Z));
+                    s.Points = list.ToArray();
+                    points.SeriesCollection.Add(s);
+                }
+                return points.SeriesCollection.Count == 0 ? null : points;
+            }
+
+            double[,] z = stored.GridSet.Values;
+            if (z == null || z.Length == 0)
+                return null;
+            if (data.Layout == Chart3DDataLayout.IrGridData)
+            {
+                Chart3DIrGridData ir = data.IrGridData;
+                return new V.Chart3DDataSetIrGrid(Steps(ir.ColumnOrigin, ir.ColumnDeltaArray, z.GetLength(0)),
+                    Steps(ir.RowOrigin, ir.RowDeltaArray, z.GetLength(1)), z);
+            }
+            Chart3DGridData grid = data.GridData;
+            return new V.Chart3DDataSetGrid(grid.ColumnOrigin, grid.RowOrigin, grid.ColumnDelta, grid.RowDelta, z);
+        }
+
+        // an irregular grid's coordinates: the origin, then each step (a missing step is 1)
+        private static double[] Steps(double origin, double[] deltas, int count)
+        {
+            var values = new double[count];
+            for (int i = 0; i < count; i++)
+                values[i] = i == 0 ? origin : values[i - 1] + (deltas != null && i - 1 < deltas.Length ? deltas[i - 1] : 1);
+            return values;
+        }
+
+        private static void ApplyTitle3D(V.Title title, ChartTitle model)
+        {
+            title.Visible = model.Visible;
+            title.Text = model.Text;
+            title.Compass = Map(model.Compass, title.Compass);
+            ApplyStyle(title.Style, model.Style);
+        }
+
+        private static void ApplyAxis3D(V.Chart3DAxis axis, Chart3DAxis model)
+        {
+            ApplyScale(axis, model);
+            axis.Title = model.Title;
+            axis.AnnoMethod = Map(model.AnnoMethod, axis.AnnoMethod);
+            axis.AnnoPosition = Map(model.AnnoPosition, axis.AnnoPosition);
+            axis.AnnoRotated = model.AnnoRotated;
+            axis.MajorGrid.IsOnXYPlane = model.MajorGrid.IsOnXYPlane;
+            axis.MajorGrid.IsOnXZPlane = model.MajorGrid.IsOnXZPlane;
+            axis.MajorGrid.IsOnYZPlane = model.MajorGrid.IsOnYZPlane;
+        }
+
+        #endregion
+
         #region helpers
 
         internal static int ToPixels(double twips)
@@ -764,9 +941,10 @@ namespace C1.Win.FlexReport.Chart
         internal static T Map<T>(Enum value, T otherwise) where T : struct
         {
             T result;
-            if (value != null && Enum.TryParse(value.ToString(), out result) && Enum.IsDefined(typeof(T), result) | IsFlags(typeof(T)))
-                return result;
-            return otherwise;
+            if (value == null || !Enum.TryParse(value.ToString(), out result))
+                return otherwise;
+            // a name the engine lacks parses only as a number: not an engine value (unless the enum is flags)
+            return Enum.IsDefined(typeof(T), result) || IsFlags(typeof(T)) ? result : otherwise;
         }
 
         private static bool IsFlags(Type t)
