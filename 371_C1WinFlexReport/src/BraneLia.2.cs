@@ -882,15 +882,11 @@ namespace C1.Win.FlexReport
 
 		private FieldBase ImportChartField(XmlNodeWrapperBase fieldNode, string typeName)
 		{
-#if CHARTFIELD // ChartField.cs and src/Chart stand on the legacy chart model's ~60 enums and bases, in no part
 			ChartField field = new ChartField();
 			field.ParentReport = this;
 			field.Import(fieldNode);
 
 			return field;
-#else
-			throw new NotSupportedException("Chart fields (" + typeName + ") are not built in this assembly.");
-#endif
 		}
 
 		private BarCodeField ImportQRCodeField(XmlNodeWrapperBase fieldNode)
