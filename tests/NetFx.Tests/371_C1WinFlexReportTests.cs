@@ -659,6 +659,30 @@ namespace NetFx.Tests.FlexReport
             }
         }
 
+        // A series' data label becomes a label on each point, its tags replaced: the category ({#TEXT}) and the point's
+        // share of the series' total ({%YVAL}); a label that is not visible makes none.
+        [Fact]
+        public void DataLabelsNameEachPointsCategoryAndShare()
+        {
+            var field = SalesChart("Sum(Price)", false);
+            var label = field.ChartGroups2D.Group0.ChartData.SeriesValues[0].DataLabel;
+            label.Text = "{#TEXT}: {%YVAL}";
+            using (var chart = NewChart())
+            {
+                C1.Win.FlexReport.Chart.ChartRenderer.Build(chart, field);
+                Assert.Equal(0, chart.ChartLabels.LabelsCollection.Count);
+            }
+            label.Visible = true;
+            using (var chart = NewChart())
+            {
+                C1.Win.FlexReport.Chart.ChartRenderer.Build(chart, field);
+                var labels = chart.ChartLabels.LabelsCollection;
+                Assert.Equal(3, labels.Count);
+                Assert.Equal("Veg: " + (30.0 / 43).ToString("P0"), labels[1].Text);
+                Assert.Equal(2, labels[2].AttachMethodData.PointIndex);
+            }
+        }
+
         static C1.Win.VeldeRix.VeldeRix NewChart3D()
         {
             var type = typeof(C1.Win.VeldeRix.VeldeRix);
