@@ -10,7 +10,6 @@ using C1.Win.BeldaTor;
 using C1.Win.BeldaTor.Serialization;
 using C1.Win.Interop;
 using C1.Win.Localization;
-using AttrStrings = C1.Win.FlexReport.Localization.Strings.AttributesStrings;
 using Forms = System.Windows.Forms;
 using System.Security.Permissions;
 using C1.Win.FlexReport.Legacy;
@@ -781,7 +780,7 @@ namespace C1.Win.FlexReport
 			TextBrick simpleBrick = new TextBrick(this);
 
 			simpleBrick.RenderObject = new RenderValue();
-			simpleBrick.RenderFragment = new RenderValueFragment(simpleBrick.RenderObject);
+			simpleBrick.RenderFragment = new RenderValueFragment((RenderValue)simpleBrick.RenderObject);
 
 			simpleBrick.SplitHorzBehavior = this.SplitHorzBehavior;
 			simpleBrick.SplitVertBehavior = this.SplitVertBehavior;
@@ -789,7 +788,7 @@ namespace C1.Win.FlexReport
 			if (this.m_StyleCache.Style == null)
 				this.InitStyle();
 			simpleBrick.RenderObject.Style.Parents = this.m_StyleCache.Style;
-			simpleBrick.RenderObject.SetValue(null, String.Format("{0}\r\n\r\n{1}", ex.Message, ex.StackTrace));
+			((RenderValue)simpleBrick.RenderObject).SetValue(null, String.Format("{0}\r\n\r\n{1}", ex.Message, ex.StackTrace), string.Empty);
 			simpleBrick.Bounds = this.m_RenderBounds;
 
 			return simpleBrick;
