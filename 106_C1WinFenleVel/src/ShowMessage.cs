@@ -11,6 +11,7 @@ namespace C1.Win.FenleVel
 	    public enum Level
 	    {
 	        Message,
+	        Info = Message, // the later designers' name (418's FenleVelPaneDesigner)
 	        Warning,
             Error
 	    }

@@ -247,7 +247,8 @@ namespace C1.Win.FenleVel.Design
 				// The flag stays set only while the localize UI runs. The finally block clears it
 				// even if Localize throws.
 				MainFloatie.InOwnerDropDown = true;
-				C1.FenleVel.Design.LocalizeActionList.Localize(this);
+				// not called: 266 and 280 leave LocalizeActionList out (its translation editor, StringsDesigner, is in no part)
+				// C1.FenleVel.Design.LocalizeActionList.Localize(this);
 			}
 			finally
 			{
@@ -383,7 +384,8 @@ namespace C1.Win.FenleVel.Design
 				// Action lists are added only when the service is available; without it the
 				// designer still initializes.
 				ds.Add(component, new UiActionList(this));
-				ds.Add(component, new LocalizeActionList(this.Component, this));
+				// not added: 266 and 280 leave LocalizeActionList out (its translation editor, StringsDesigner, is in no part)
+				// ds.Add(component, new LocalizeActionList(this.Component, this));
 				ds.Add(component, DesignerUtil.MakeAboutActionList(this.Component, this.Control.PreviewPane));
 			}
 

@@ -13,7 +13,7 @@ namespace C1.Win.FenleVel.Design
 		{
 			InitializeComponent();
 
-			C1.FenleVel.Localization.StringsManager.LocalizeControl(typeof(C1.Win.FenleVel.Strings), this, this.GetType());
+			C1.Win.Localization.StringsManager.LocalizeControl(typeof(C1.Win.FenleVel.Strings), this, this.GetType());
 
 			// set image
 			m_pbxImage.Image = FenleVelDesignerBase.s_imagePreviewPaneLayout;
@@ -63,8 +63,8 @@ namespace C1.Win.FenleVel.Design
 			System.ComponentModel.PropertyDescriptor pdZoomSteps =
 				System.ComponentModel.TypeDescriptor.GetProperties(this.Control).Find(
 				"ZoomSteps", false);
-			C1.Util.Design.TypeDescriptorContextImpl tdci =
-				new C1.Util.Design.TypeDescriptorContextImpl(
+			C1.Win.Design.Client.Util.TypeDescriptorContextImpl tdci =
+				new C1.Win.Design.Client.Util.TypeDescriptorContextImpl(
 				null, pdZoomSteps,
 				this.Designer,
 				this.Designer);

@@ -44,7 +44,7 @@ namespace C1.Win.FenleVel.Design
 			m_lblResetToDefault.Top += dy;
 			Height += dy;
 
-			StringsManager.LocalizeControl(typeof(Strings), this, GetType());
+			C1.Win.Localization.StringsManager.LocalizeControl(typeof(Strings), this, GetType());
 
 			ResumeLayout(true);
 		}

@@ -14,7 +14,7 @@ namespace C1.Win.FenleVel.Design
 
 			m_pbxImage.Image = FenleVelDesignerBase.s_imageItemVisibility;
 
-			StringsManager.LocalizeControl(typeof(Strings), this, typeof(PreviewControlLayoutForm));
+			C1.Win.Localization.StringsManager.LocalizeControl(typeof(Strings), this, typeof(PreviewControlLayoutForm));
 		}
 
 		protected override void RefreshControlsState()

@@ -99,7 +99,7 @@ namespace C1.Win.FenleVel.Design
 			InitializeComponent();
 			m_pbxImage.Image = FenleVelDesignerBase.s_imagePreviewPaneExport;
 
-			C1.FenleVel.Localization.StringsManager.LocalizeControl(typeof(Strings), this, this.GetType());
+			C1.Win.Localization.StringsManager.LocalizeControl(typeof(Strings), this, this.GetType());
 		}
 
 		#region internal virtuals
@@ -181,7 +181,7 @@ namespace C1.Win.FenleVel.Design
 							case "OptionsDialogClassName":
 								// Passes the property context so the type editor edits
 								// OptionsDialogClassName of this exporter's options object.
-								C1.Util.Design.TypeDescriptorContextImpl ctx = new C1.Util.Design.TypeDescriptorContextImpl(eopt, pd, Designer, Designer);
+								C1.Win.Design.Client.Util.TypeDescriptorContextImpl ctx = new C1.Win.Design.Client.Util.TypeDescriptorContextImpl(eopt, pd, Designer, Designer);
 								m_cpicOptionsDialogClassName.TypeDescriptorContext = ctx;
 								m_cpicOptionsDialogClassName.Editor = pd.GetEditor(typeof(System.Drawing.Design.UITypeEditor)) as System.Drawing.Design.UITypeEditor;
 								m_cpicOptionsDialogClassName.Value = eopt.OptionsDialogClassName;

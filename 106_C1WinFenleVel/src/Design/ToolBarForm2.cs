@@ -31,7 +31,7 @@ namespace C1.Win.FenleVel.Design
 			// Set icons
 			m_pbxImage.Image = FenleVelDesignerBase.s_imageToolbars;
 
-            C1.FenleVel.Localization.StringsManager.LocalizeControl(typeof(Strings), this, this.GetType());		
+            C1.Win.Localization.StringsManager.LocalizeControl(typeof(Strings), this, this.GetType());		
 		}
 
 		public ToolBarForm2(C1PrintPreviewControl.PreviewToolBars toolBars) : this()

@@ -25,7 +25,7 @@ namespace C1.Win.FenleVel.Design
         {
             InitializeComponent();
 			m_pbxImage.Image = FenleVelDesignerBase.s_imageColor;
-			C1.FenleVel.Localization.StringsManager.LocalizeControl(typeof(Strings), this, this.GetType());
+			C1.Win.Localization.StringsManager.LocalizeControl(typeof(Strings), this, this.GetType());
         }
 
 		/// <summary>

@@ -68,7 +68,7 @@ namespace C1.Win.FenleVel.Design
 	/// <summary>
 	/// The designer of the preview control and its parts: glyphs, main floatie, change notifications, undoable changes.
 	/// </summary>
-	internal abstract class FenleVelDesignerBase : ParentControlDesigner, IFloatieOwner
+	internal abstract partial class FenleVelDesignerBase : ParentControlDesigner, IFloatieOwner
 	{
 		internal static readonly Image s_imagePreviewPaneAppearance = MakeImage("A");
 		internal static readonly Image s_imagePreviewPaneBehavior = MakeImage("B");

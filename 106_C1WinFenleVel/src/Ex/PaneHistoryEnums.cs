@@ -73,6 +73,11 @@ namespace C1.Win.FenleVel
         ZoomOut = 3,
         /// <summary>Selects text.</summary>
         Select = 4,
+        /// <summary>
+        /// The later designers' default (418's PreviewPaneBehaviorForm resets to it): drags the pages, as
+        /// <see cref="Hand"/>, this pane's default.
+        /// </summary>
+        MultiPage = Hand,
     }
 
     /// <summary>Where a visited document is kept while another one is shown.</summary>
@@ -84,5 +89,7 @@ namespace C1.Win.FenleVel
         Memory = 1,
         /// <summary>By the user, through the pane's SaveVisitedDocument and LoadVisitedDocument events.</summary>
         User = 2,
+        /// <summary>The later designers' default (418's PreviewPaneBehaviorForm resets to it): in a temporary file, as <see cref="File"/>.</summary>
+        CompressedFileCache = File,
     }
 }

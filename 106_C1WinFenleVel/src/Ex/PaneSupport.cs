@@ -230,6 +230,9 @@ namespace C1.Win.FenleVel
     {
         private const string c_tagPrefix = "FenleVelActionEnum.";
 
+        /// <summary>What <see cref="ActionFromTag"/> gives for a tag that names no action (the designers' test).</summary>
+        public const FenleVelActionEnum Undefined = FenleVelActionEnum.None;
+
         /// <summary>The action a tag names, or None.</summary>
         public static FenleVelActionEnum ActionFromTag(string tag)
         {

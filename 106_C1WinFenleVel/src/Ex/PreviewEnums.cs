@@ -105,6 +105,10 @@ namespace C1.Win.FenleVel
         Horizontal = 1,
         Vertical = 2,
         All = Horizontal | Vertical,
+        // the later designer's names (418's FenleVelPaneDesigner adds one PageMarginGlyph for each; the glyph reads
+        // Vertical as the left and right margins, any other value as the top and bottom ones)
+        Top = Horizontal,
+        Bottom = Vertical,
     }
 
     /// <summary>Which rulers the pane shows.</summary>
@@ -115,6 +119,8 @@ namespace C1.Win.FenleVel
         Horizontal = 1,
         Vertical = 2,
         All = Horizontal | Vertical,
+        /// <summary>The later designers' spelling of <see cref="Horizontal"/> (418's PreviewPaneBehaviorForm).</summary>
+        Horzontal = Horizontal,
     }
 
     /// <summary>How the pane sets its zoom factor: by hand, or fitted to the page or its text.</summary>
@@ -181,6 +187,8 @@ namespace C1.Win.FenleVel
         ZoomIn,
         ZoomOut,
         MarginResize,
+        /// <summary>The later designers' name of <see cref="MarginResize"/> (418's FenleVelPaneDesigner).</summary>
+        PageMarginResize = MarginResize,
     }
 
     /// <summary>The direction of an automatic pan (the pan marker's arrows); the corners are two bits.</summary>

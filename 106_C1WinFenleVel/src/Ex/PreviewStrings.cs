@@ -62,7 +62,7 @@ namespace C1.Win.FenleVel
             public static string ToolTipFind { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Find Text"); } }
         }
 
-        public static class PreviewPane
+        public static partial class PreviewPane
         {
             public static string PaneIsBusy { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "The preview pane is busy."); } }
             public static string ScrollPageOfPagesFmt { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Page {0} of {1}"); } }
@@ -127,7 +127,7 @@ namespace C1.Win.FenleVel
             public static string ShowPrintableAreaFalse { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Hide printable area"); } }
         }
 
-        public static class PrintPreviewControl
+        public static partial class PrintPreviewControl
         {
             public static string ThumbnailViewCaption { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Thumbnails"); } }
             public static string OutlineViewCaption { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Outline"); } }
@@ -148,7 +148,7 @@ namespace C1.Win.FenleVel
             public static string ZoomPercentTextFmt { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "{0:0.#}%"); } }
         }
 
-        public static class TextSearch
+        public static partial class TextSearch
         {
             public static string InstancesFoundFmt { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "{0} instance(s) found"); } }
             public static string NoInstancesFound { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "No instances found"); } }

@@ -62,6 +62,15 @@ namespace C1.Util.Design.Floaties
 		/// <summary>True while a drop-down or form of the floatie is open: the floatie then stays shown.</summary>
 		internal bool InOwnerDropDown { get; set; }
 
+		/// <summary>
+		/// True while the floatie is shown and in use: one of its drop-downs or forms is open, or the mouse is over it
+		/// (the report preview's GlyphManager counts a glyph's popup floatie as its open drop-down then).
+		/// </summary>
+		internal bool IsTracking
+		{
+			get { return Visible && (InOwnerDropDown || Bounds.Contains(Cursor.Position)); }
+		}
+
 		protected override bool ShowWithoutActivation
 		{
 			get { return true; }
@@ -201,21 +210,5 @@ namespace C1.Util.Design.Floaties
 			if (!Visible)
 				IsOpen = false; // it opens again when the mouse comes back to it
 		}
-	}
-}
-
-namespace C1.Util.Win
-{
-	/// <summary>The user32 and kernel32 calls of this assembly's design-time code.</summary>
-	internal static class Win32
-	{
-		[DllImport("kernel32.dll")]
-		internal static extern int GetCurrentProcessId();
-
-		[DllImport("user32.dll")]
-		internal static extern IntPtr GetForegroundWindow();
-
-		[DllImport("user32.dll")]
-		internal static extern int GetWindowThreadProcessId(IntPtr hWnd, ref int processId);
 	}
 }

@@ -613,6 +613,16 @@ namespace C1.Util.Win
         [DllImport("user32.dll")]
         public static extern bool ShowWindow(IntPtr hWnd, int cmdShow);
 
+        // the design-time floaties' foreground check (303_C1's Floaties/Util.cs)
+        [DllImport("kernel32.dll")]
+        public static extern int GetCurrentProcessId();
+
+        [DllImport("user32.dll")]
+        public static extern IntPtr GetForegroundWindow();
+
+        [DllImport("user32.dll")]
+        public static extern int GetWindowThreadProcessId(IntPtr hWnd, ref int processId);
+
         [DllImport("user32.dll", EntryPoint = "PostMessage")]
         private static extern bool PostMessageNative(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
 

@@ -54,7 +54,8 @@ namespace C1.Win.FenleVel.Design
                 if (PrintPreviewControl == null)
                 {
                     das.Add(component, new UiActionList(this));
-                    das.Add(component, new LocalizeActionList(Component, this));
+                    // not added: 266 and 280 leave LocalizeActionList out (its translation editor, StringsDesigner, is in no part)
+                    // das.Add(component, new LocalizeActionList(Component, this));
                     das.Add(component, DesignerUtil.MakeAboutActionList(component, component));
                 }
                 else das.Remove(component);

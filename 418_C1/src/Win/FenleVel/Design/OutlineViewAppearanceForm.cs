@@ -58,7 +58,7 @@ namespace C1.Win.FenleVel.Design
 			this.m_pbxImage.Image = FenleVelDesignerBase.s_imagePreviewPaneAppearance;
 
 			//Localization
-			C1.FenleVel.Localization.StringsManager.LocalizeControl(
+			C1.Win.Localization.StringsManager.LocalizeControl(
 				typeof(DesignStrings),
 				this,
 				this.GetType());

@@ -15,7 +15,7 @@ internal partial class OutlineViewBehaviorForm : DropDownFormBase
 
 			m_pbxImage.Image = FenleVelDesignerBase.s_imagePreviewPaneBehavior;
 
-			C1.FenleVel.Localization.StringsManager.LocalizeControl(typeof(DesignStrings), this, this.GetType());
+			C1.Win.Localization.StringsManager.LocalizeControl(typeof(DesignStrings), this, this.GetType());
 		}
 
 		public new FenleVelOutlineView Control { get { return (FenleVelOutlineView)base.Control; } }

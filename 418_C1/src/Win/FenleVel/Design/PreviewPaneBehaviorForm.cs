@@ -10,6 +10,7 @@ using Rectangle = System.Drawing.Rectangle;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
 using C1.Util.Design;
+using C1.Win.Design.Client.Util; // TypeDescriptorContextImpl (067's, linked into the design trial)
 
 namespace C1.Win.FenleVel.Design
 {
@@ -52,7 +53,7 @@ namespace C1.Win.FenleVel.Design
 			// the control tree.
 			InitializeComponent();
 			m_pbxImage.Image = FenleVelDesignerBase.s_imagePreviewPaneBehavior;
-			C1.FenleVel.Localization.StringsManager.LocalizeControl(typeof(DesignStrings), this, GetType());
+			C1.Win.Localization.StringsManager.LocalizeControl(typeof(DesignStrings), this, GetType());
 		}
 
 		/// <summary>

@@ -33,7 +33,7 @@ namespace C1.Win.FenleVel.Design
 
 			// Localization runs after InitializeComponent so the designer-set texts exist to be
 			// replaced.
-			C1.FenleVel.Localization.StringsManager.LocalizeControl(typeof(DesignStrings), (Control)this, this.GetType());
+			C1.Win.Localization.StringsManager.LocalizeControl(typeof(DesignStrings), (Control)this, this.GetType());
 		}
 		
 		#region Refresh controls state

@@ -62,7 +62,7 @@ namespace C1.Win.FenleVel.Design
 			m_pbxImage.Image = FenleVelDesignerBase.s_imagePreviewPaneAppearance;
 			// Localizes the controls after InitializeComponent has created them, replacing the
 			// design-time English texts set there.
-			C1.FenleVel.Localization.StringsManager.LocalizeControl(typeof(DesignStrings), this, this.GetType()); 
+			C1.Win.Localization.StringsManager.LocalizeControl(typeof(DesignStrings), this, this.GetType()); 
 		}
 
 		public C1.Win.FenleVel.FenleVelThumbnailView Control

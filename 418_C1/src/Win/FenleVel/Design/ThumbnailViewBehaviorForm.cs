@@ -14,7 +14,7 @@ namespace C1.Win.FenleVel.Design
 		{
 			InitializeComponent();
 			m_pbxImage.Image = FenleVelDesignerBase.s_imagePreviewPaneBehavior;
-			C1.FenleVel.Localization.StringsManager.LocalizeControl(typeof(DesignStrings), this, this.GetType());
+			C1.Win.Localization.StringsManager.LocalizeControl(typeof(DesignStrings), this, this.GetType());
 		}
 
 		public new FenleVelThumbnailView Control
