@@ -20,13 +20,15 @@ namespace C1.Win.FenleVel.Design
 		private readonly Func<bool> _locked;
 		private int _y = 4;
 
-		/// <param name="form">the form whose content panel gets the editors</param>
+		/// <param name="form">the form whose content panel gets the editors, under its picture and caption</param>
 		/// <param name="locked">whether the form is filling its editors (their events then change nothing)</param>
-		internal PaneDesignFormsLayout(DropDownFormBase form, Panel content, Func<bool> locked)
+		internal PaneDesignFormsLayout(DropDownFormBase form, Panel content, PictureBox pbx, Label lbl, Image image, string caption, Func<bool> locked)
 		{
 			_form = form;
 			_parent = content;
 			_locked = locked;
+			pbx.Image = image;
+			lbl.Text = form.Text = caption;
 		}
 
 		internal int Bottom
@@ -121,9 +123,8 @@ namespace C1.Win.FenleVel.Design
 
 		public PreviewPaneAppearanceForm()
 		{
-			m_pbxImage.Image = FenleVelDesignerBase.s_imagePreviewPaneAppearance;
-			m_lblFormCaption.Text = Text = "Preview Pane Appearance";
-			PaneDesignFormsLayout l = new PaneDesignFormsLayout(this, m_pnlContent, () => UpdateLocked);
+			PaneDesignFormsLayout l = new PaneDesignFormsLayout(this, m_pnlContent, m_pbxImage, m_lblFormCaption,
+				FenleVelDesignerBase.s_imagePreviewPaneAppearance, "Preview Pane Appearance", () => UpdateLocked);
 			m_btnPagesFillColor = l.Labeled("Fill color:", new Button { FlatStyle = FlatStyle.Flat });
 			m_btnPagesFillColor.Click += m_btnPagesFillColor_Click;
 			m_numPaddingX = l.Labeled("Padding X:", new NumericUpDown { Maximum = 200 });
@@ -196,9 +197,8 @@ namespace C1.Win.FenleVel.Design
 
 		public PreviewPanePrintingForm()
 		{
-			m_pbxImage.Image = FenleVelDesignerBase.s_imagePreviewPanePrinting;
-			m_lblFormCaption.Text = Text = "Preview Pane Printing";
-			PaneDesignFormsLayout l = new PaneDesignFormsLayout(this, m_pnlContent, () => UpdateLocked);
+			PaneDesignFormsLayout l = new PaneDesignFormsLayout(this, m_pnlContent, m_pbxImage, m_lblFormCaption,
+				FenleVelDesignerBase.s_imagePreviewPanePrinting, "Preview Pane Printing", () => UpdateLocked);
 			m_chkPrintingLayout = l.Property("Printing layout", "PrintingLayout");
 			l.Caption("Print options");
 			m_chkAutoRotate = l.Check("Auto rotate", m_chkPrintOption_CheckedChanged);
@@ -250,9 +250,8 @@ namespace C1.Win.FenleVel.Design
 
 		public PreviewPaneRulersForm()
 		{
-			m_pbxImage.Image = FenleVelDesignerBase.s_imagePreviewPaneRulers;
-			m_lblFormCaption.Text = Text = "Preview Pane Rulers";
-			PaneDesignFormsLayout l = new PaneDesignFormsLayout(this, m_pnlContent, () => UpdateLocked);
+			PaneDesignFormsLayout l = new PaneDesignFormsLayout(this, m_pnlContent, m_pbxImage, m_lblFormCaption,
+				FenleVelDesignerBase.s_imagePreviewPaneRulers, "Preview Pane Rulers", () => UpdateLocked);
 			m_chkRulerHorzVisible = l.Flag("Horizontal ruler", "ShowRulers", (int)ShowRulersFlags.Horizontal, true, RefreshControlsState);
 			m_chkRulerVertVisible = l.Flag("Vertical ruler", "ShowRulers", (int)ShowRulersFlags.Vertical, true, RefreshControlsState);
 			m_chkTrackMousePosition = l.Property("Track mouse position", "TrackMousePosition");
@@ -289,9 +288,8 @@ namespace C1.Win.FenleVel.Design
 
 		public PreviewPaneMarginsForm()
 		{
-			m_pbxImage.Image = FenleVelDesignerBase.s_imagePreviewPaneMargins;
-			m_lblFormCaption.Text = Text = "Preview Pane Margins";
-			PaneDesignFormsLayout l = new PaneDesignFormsLayout(this, m_pnlContent, () => UpdateLocked);
+			PaneDesignFormsLayout l = new PaneDesignFormsLayout(this, m_pnlContent, m_pbxImage, m_lblFormCaption,
+				FenleVelDesignerBase.s_imagePreviewPaneMargins, "Preview Pane Margins", () => UpdateLocked);
 			l.Caption("Horizontal");
 			m_chkMarginHorzVisible = l.Flag("Visible", "HideMarginsState", (int)HideMarginsFlags.Horizontal, false, null);
 			m_chkMarginHorzAllowHide = l.Flag("Allow hide", "HideMargins", (int)HideMarginsFlags.Horizontal, true, null);
@@ -329,9 +327,8 @@ namespace C1.Win.FenleVel.Design
 
 		public TextSearchPanelAppearanceForm()
 		{
-			m_pbxImage.Image = FenleVelDesignerBase.s_imagePreviewPaneAppearance;
-			m_lblFormCaption.Text = Text = "Text Search Panel Appearance";
-			PaneDesignFormsLayout l = new PaneDesignFormsLayout(this, m_pnlContent, () => UpdateLocked);
+			PaneDesignFormsLayout l = new PaneDesignFormsLayout(this, m_pnlContent, m_pbxImage, m_lblFormCaption,
+				FenleVelDesignerBase.s_imagePreviewPaneAppearance, "Text Search Panel Appearance", () => UpdateLocked);
 			for (int i = 0; i < s_props.Length; i++)
 			{
 				m_txtTexts[i] = l.Labeled(s_labels[i], new TextBox { Tag = s_props[i] });
@@ -366,9 +363,8 @@ namespace C1.Win.FenleVel.Design
 
 		public TextSearchPanelBehaviorForm()
 		{
-			m_pbxImage.Image = FenleVelDesignerBase.s_imagePreviewPaneBehavior;
-			m_lblFormCaption.Text = Text = "Text Search Panel Behavior";
-			PaneDesignFormsLayout l = new PaneDesignFormsLayout(this, m_pnlContent, () => UpdateLocked);
+			PaneDesignFormsLayout l = new PaneDesignFormsLayout(this, m_pnlContent, m_pbxImage, m_lblFormCaption,
+				FenleVelDesignerBase.s_imagePreviewPaneBehavior, "Text Search Panel Behavior", () => UpdateLocked);
 			m_chkUsePanelForSearch = l.Property("List all instances found", "UsePanelForSearch");
 			m_chkDesiredVisible = l.Property("Visible", "DesiredVisible");
 			l.Fit(this, m_pnlCaption);
