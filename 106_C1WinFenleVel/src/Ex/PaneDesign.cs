@@ -402,6 +402,7 @@ namespace C1.Win.FenleVel.Design
 		protected Panel m_pnlContent;
 		protected PictureBox m_pbxImage;
 		protected Label m_lblFormCaption;
+		protected Button m_btnClose;
 		private int _updateLock;
 
 		public DropDownFormBase()
@@ -417,8 +418,17 @@ namespace C1.Win.FenleVel.Design
 			m_lblFormCaption.Location = new Point(24, 3);
 			m_lblFormCaption.AutoSize = false;
 			m_lblFormCaption.Font = new Font(Font, FontStyle.Bold);
+			// the caption's close button: the form closes as Escape closes it
+			m_btnClose = new Button();
+			m_btnClose.FlatStyle = FlatStyle.Flat;
+			m_btnClose.Size = new Size(18, 18);
+			m_btnClose.Text = "x";
+			m_btnClose.Location = new Point(m_pnlCaption.Width - 21, 3);
+			m_btnClose.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+			m_btnClose.Click += delegate { Close(); };
 			m_pnlCaption.Controls.Add(m_pbxImage);
 			m_pnlCaption.Controls.Add(m_lblFormCaption);
+			m_pnlCaption.Controls.Add(m_btnClose);
 			m_pnlContent.Dock = DockStyle.Fill;
 			Controls.Add(m_pnlContent);
 			Controls.Add(m_pnlCaption);
