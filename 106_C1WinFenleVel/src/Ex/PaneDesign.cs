@@ -201,9 +201,20 @@ namespace C1.Win.FenleVel.Design
 			return false;
 		}
 
+		// Mono's ControlDesigner has no behavior service (its getter throws NotImplementedException): then no glyphs
 		internal new BehaviorService BehaviorService
 		{
-			get { return base.BehaviorService; }
+			get
+			{
+				try
+				{
+					return base.BehaviorService;
+				}
+				catch (NotImplementedException)
+				{
+					return null;
+				}
+			}
 		}
 
 		internal IComponentChangeService ComponentChangeService
