@@ -68,7 +68,7 @@ namespace C1.Win.FenleVel.Design
 	/// <summary>
 	/// The designer of the preview control and its parts: glyphs, main floatie, change notifications, undoable changes.
 	/// </summary>
-	internal abstract class FenleVelDesignerBase : ParentControlDesigner, IFloatieOwner
+	internal abstract partial class FenleVelDesignerBase : ParentControlDesigner, IFloatieOwner
 	{
 		internal static readonly Image s_imagePreviewPaneAppearance = MakeImage("A");
 		internal static readonly Image s_imagePreviewPaneBehavior = MakeImage("B");
@@ -395,7 +395,7 @@ namespace C1.Win.FenleVel.Design
 	/// A property form dropped down from a glyph: its controls show the control's values (RefreshControlsValues) and
 	/// which of them apply (RefreshControlsState) when it loads.
 	/// </summary>
-	internal class DropDownFormBase : ToolFormBase
+	internal partial class DropDownFormBase : ToolFormBase
 	{
 		// the caption strip (the form's picture and caption) over the content panel the derived forms fill
 		protected Panel m_pnlCaption;
