@@ -406,7 +406,7 @@ namespace C1.Win.FenleVel.Design
 	/// A property form dropped down from a glyph: its controls show the control's values (RefreshControlsValues) and
 	/// which of them apply (RefreshControlsState) when it loads.
 	/// </summary>
-	internal class DropDownFormBase : ToolFormBase
+	internal partial class DropDownFormBase : ToolFormBase
 	{
 		// the caption strip (the form's picture and caption) over the content panel the derived forms fill
 		protected Panel m_pnlCaption;
