@@ -4,10 +4,6 @@
 // Mono, which cannot enumerate a metafile). The pane is made behind its licence check as 155_C1Tests' NewDocument
 // does: its constructor, run on an uninitialized pane, sets its fields and Panel's, is refused by the licence, then
 // the init it runs after the check (Init) is called.
-// Guarded by FENLEVEL_PANE (never defined) until the pane joins the committed compile: remove the #if/#endif pair
-// then. Run over the pane's trial (with the other packages' remaining names stood in locally) they pass:
-//   cd tests/NetFx.Tests && xvfb-run -a dotnet test -p:Part=106_C1WinFenleVel -p:PaneTrial=true
-#if FENLEVEL_PANE
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -194,4 +190,3 @@ namespace NetFx.Tests
         }
     }
 }
-#endif

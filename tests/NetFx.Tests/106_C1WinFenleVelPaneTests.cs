@@ -3,10 +3,7 @@
 // map runs only its keys, a tool bar tag names an action and its flag, two corners span one rectangle. The pane is
 // made behind its licence check (PaneHistoryTests.NewPane); the document behind the engine's (155's
 // PrintDocumentGenerationTests.NewDocument: with -p:Part=106_C1WinFenleVel the test project compiles 155_C1Tests.cs
-// too). The pane's tests are guarded by FENLEVEL_PANE (never defined) until the pane joins the
-// committed compile: remove the #if/#endif pair then. Run over the pane's trial (with the design names that wait for
-// P5 stood in locally) they pass:
-//   cd tests/NetFx.Tests && xvfb-run -a dotnet test -p:Part=106_C1WinFenleVel -p:PaneTrial=true
+// too).
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -54,7 +51,6 @@ namespace NetFx.Tests
         }
     }
 
-#if FENLEVEL_PANE
     public class FenleVelPaneTests
     {
         // the engine's document behind its own licence check (155's PrintDocumentGenerationTests.NewDocument): three
@@ -120,5 +116,4 @@ namespace NetFx.Tests
             }
         }
     }
-#endif
 }
