@@ -512,7 +512,8 @@ namespace C1.Win.FenleVel
 			}
 			catch
 			{
-				return ofPagesStr;
+				// a label with no text yet (the control's InitializeComponent sets it after the tool bar's first update)
+				return ofPagesStr ?? string.Empty;
 			}
 		}
 
