@@ -63,7 +63,7 @@ namespace NetFx.Tests
                 Assert.Equal(3, dialog.PreviewPane.Pages.Count);
                 Assert.Same(dialog.PrintPreviewControl.PreviewPane, dialog.PreviewPane);
                 Assert.Equal("Sales 2026", dialog.Text);
-                Assert.Same(dialog, Util.GetParentPreviewDialog(dialog.PreviewPane));
+                Assert.Same(dialog, C1.Win.FenleVel.Util.GetParentPreviewDialog(dialog.PreviewPane));
             }
         }
 

@@ -1,3 +1,4 @@
+using System;
 using C1.Win.FenleVel;
 using Xunit;
 
@@ -56,9 +57,11 @@ namespace NetFx.Tests
                 Assert.Equal("Drucken", Read(typeof(Strings.PreviewAction), "ToolTipPrint"));
                 Assert.Equal("Zoom In", Strings.PreviewAction.ToolTipZoomIn);
                 // CheckToolTip reads the built-in text with the user's resources skipped
-                C1.Win.Localization.StringsManager.SkipUserResources = true;
+                // (266's StringsManager, named by its assembly: another assembly the tests reference declares one too)
+                var skip = Type.GetType("C1.Win.Localization.StringsManager, C1.Win.4.8", true).GetProperty("SkipUserResources");
+                skip.SetValue(null, true);
                 try { Assert.Equal("Print", Read(typeof(Strings.PreviewAction), "ToolTipPrint")); }
-                finally { C1.Win.Localization.StringsManager.SkipUserResources = false; }
+                finally { skip.SetValue(null, false); }
             }
             finally { Strings.ResourceManager = null; }
             Assert.Equal("Page 2 of 5", string.Format(Strings.PreviewPane.ScrollPageOfPagesFmt, 2, 5));
