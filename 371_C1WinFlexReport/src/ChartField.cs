@@ -325,7 +325,7 @@ namespace C1.Win.FlexReport
 
 				// default background white
 				var style = _chartLabels.DefaultLabelStyle;
-				style.BackColor = C1Colors.White;
+				style.BackColor = Interop.C1Colors.White;
 				style.Opaque = true;
 			}
 

@@ -132,7 +132,7 @@ namespace C1.Win.FlexReport.Chart
 		{
 			// Entries that are not Color values are dropped, and items are joined with ", ", e.g.
 			// two colors become "A, B".
-			return string.Join(", ", _colors.OfType<System.Drawing.Color>().Select(c => C1Colors.ColorToString(c)));
+			return string.Join(", ", _colors.OfType<System.Drawing.Color>().Select(c => Interop.C1Colors.ColorToString(c)));
 		}
 
 		private void SetColorsString(string s)
@@ -149,7 +149,7 @@ namespace C1.Win.FlexReport.Chart
 					System.Drawing.Color c;
 					// Unparsable entries are skipped silently; trimming undoes the space written
 					// after each comma.
-					if (C1Colors.TryColorFromString(item.Trim(), out c))
+					if (Interop.C1Colors.TryColorFromString(item.Trim(), out c))
 					{
 						_colors.Add(c);
 					}

@@ -126,7 +126,7 @@ namespace C1.Win.FlexReport.Chart
         private static readonly Color c_DefMeshBottomColor = C1Colors.Black;
         private static readonly Color c_DefMeshTopColor = C1Colors.Black;
         private static readonly Color c_DefShadedBottomColor = C1Colors.FromRgb(169, 169, 169);
-        private static readonly Color c_DefShadedTopColor = C1Colors.White;
+        private static readonly Color c_DefShadedTopColor = Interop.C1Colors.White;
         private const byte c_DefTransparency = 255;
         private bool _depthCur;
         private bool _dropLines;

@@ -69,7 +69,7 @@ namespace C1.Win.FlexReport.Chart
 		private const ChartHatchStyle c_DefHatchStyle = ChartHatchStyle.Horizontal;
 
 		private static readonly Color c_DefColor1 = C1Colors.Transparent;
-		private static readonly Color c_DefColor2 = C1Colors.White;
+		private static readonly Color c_DefColor2 = Interop.C1Colors.White;
 		private static readonly Color c_DefOutlineColor = C1Colors.Transparent;
 
 		/// <summary>
