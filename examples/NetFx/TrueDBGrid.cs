@@ -130,6 +130,8 @@ namespace Examples
                 grid.PrintInfo.ShowOptionsDialog = false;
                 try { Call(grid.PrintInfo, "ExportTo", Path.Combine(Path.GetTempPath(), "TrueDBGrid.c1d")); }
                 catch (TargetInvocationException e) { Console.WriteLine("export: the engine's document refuses (" + e.GetBaseException().GetType().Name + ")"); }
+                try { grid.PrintInfo.PrintPreview(); }
+                catch (TargetInvocationException e) { Console.WriteLine("preview: the engine's document refuses (" + e.GetBaseException().GetType().Name + ")"); }
 
                 typeof(C1TrueDBGrid).BaseType.GetField("m_insertingSplit", Any).SetValue(grid, true);
                 Call(grid, "resizeVerticalView", 0, grid.Height / 2);

@@ -904,12 +904,18 @@ namespace NetFx.Tests
         }
 
         [Fact]
-        public void ExportAndPrintReachTheEngineWhoseDocumentRefusesTheGridsRender()
+        public void ExportPrintAndPreviewReachTheEngineWhoseDocumentRefusesTheGridsRender()
         {
             C1.FenleVel.C1PrintDocument.UsePrinterForDefaultPageSettings = false;
             using (var form = new Form())
             {
                 var grid = Bound(form);
+                // the preview: refused before its form opens
+                grid.PrintInfo.PreviewFormClassName = typeof(ClosingPreviewForm).FullName;
+                ClosingPreviewForm.Last = null;
+                var p = Assert.Throws<TargetInvocationException>(() => grid.PrintInfo.PrintPreview());
+                Assert.IsType<LicenseException>(p.InnerException);
+                Assert.Null(ClosingPreviewForm.Last);
                 string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "grid14_" + Guid.NewGuid().ToString("N") + ".c1d");
                 MethodInfo exportTo = typeof(PrintInfo).GetMethod("ExportTo", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null);
                 var e = Assert.Throws<TargetInvocationException>(() => exportTo.Invoke(grid.PrintInfo, new object[] { file }));
@@ -934,6 +940,44 @@ namespace NetFx.Tests
             Assert.IsType<InvalidOperationException>(e.InnerException);
         }
 
+        // The preview (issue 14): ReflectedPreview shows the engine's document in 106's C1PrintPreviewControl, docked in
+        // the grid's preview form (PreviewFormClassName) at PreviewInfo's zoom. Behind the engine's check and the
+        // control's (its constructor run on an uninitialized control, then Init, as 106's tests make the dialog), the
+        // grid's document rendered as ReflectedPreview renders it (saved, loaded, generated) goes to its showing step.
+        // On Mono a C1PrintDocument's page metafiles fail (no dpi): the control's thumbnail view, which draws each
+        // page's metafile as the document is set, is detached, and the form notes what it holds and closes on Load,
+        // before the pane paints.
+        [Fact]
+        public void ThePreviewShowsTheGridsGeneratedDocumentInItsForm()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                grid.PrintInfo.PreviewFormClassName = typeof(ClosingPreviewForm).FullName;
+                grid.PreviewInfo.ZoomFactor = 50;
+                grid.PreviewInfo.ToolBars = false;
+                var doc = EngineDocument();
+                doc.Load(grid.PrintInfo.PrintToStream());
+                doc.Generate();
+                var t = typeof(C1.Win.FenleVel.C1PrintPreviewControl);
+                var control = (C1.Win.FenleVel.C1PrintPreviewControl)FormatterServices.GetUninitializedObject(t);
+                var e = Assert.Throws<TargetInvocationException>(() => t.GetConstructor(Type.EmptyTypes).Invoke(control, null));
+                Assert.IsType<LicenseException>(e.InnerException);
+                t.GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { null });
+                control.PreviewThumbnailView.PreviewPane = null;
+                Type reflected = typeof(C1TrueDBGrid).Assembly.GetType("C1.Win.C1TrueDBGrid.ReflectedPreview");
+                reflected.GetMethod("Show", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(Activator.CreateInstance(reflected, grid.PrintInfo), new object[] { doc, control });
+                var shown = ClosingPreviewForm.Last;
+                Assert.Same(doc, shown.Document);
+                Assert.Single(doc.Pages);
+                Assert.Equal(1, shown.Pages);
+                Assert.Equal(0.5, shown.Zoom, 3);
+                Assert.False(shown.FileBarShown);
+                Assert.True(control.IsDisposed);
+            }
+        }
+
         [Fact]
         public void TheGridsDocumentLoadsIntoTheEngineAndGeneratesItsCells()
         {
@@ -952,6 +996,28 @@ namespace NetFx.Tests
                 doc.Generate();
                 Assert.Equal(1, doc.Pages.Count);
             }
+        }
+    }
+
+    // a preview form named by class name: it notes the preview control it holds when it loads, then closes
+    public class ClosingPreviewForm : C1.Win.C1TrueDBGrid.PrintForm
+    {
+        internal static ClosingPreviewForm Last;
+        internal object Document;
+        internal int Pages;
+        internal double Zoom;
+        internal bool FileBarShown;
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            Last = this;
+            var preview = Controls.OfType<C1.Win.FenleVel.C1PrintPreviewControl>().Single();
+            Document = preview.Document;
+            Pages = preview.PreviewPane.Pages.Count;
+            Zoom = preview.PreviewPane.ZoomFactor;
+            FileBarShown = preview.ToolBars.File.Visible;
+            Close();
         }
     }
 }

@@ -3,7 +3,8 @@
 // (its progress window, the probing of the preview and export assemblies, the print engine C1.FenleVelClient).
 // - C1PrintProgress: the list's progress window, made with the grid's culture; CanCancel turns its Cancel on or off.
 // - ReflectedPreview: the preview, print and export through the rendering assemblies found by the list's probe
-//   (C1.TalleRen.4.5.2 / C1.FenleVel.2, loaded by name; no part builds them).
+//   (C1.TalleRen.4 / C1.Win.TalleRen.4, built by 155_C1 and 106_C1WinFenleVel, loaded by name): the preview shows the
+//   engine's document in 106's C1PrintPreviewControl inside the grid's preview form, as the list's preview does.
 // - C1PrintTrueDBGridNew: the grid's document: the page header and footer texts, the grid's caption, then a table of
 //   each split's visible columns: the captions (when the grid shows column headers), a row a record with the cells'
 //   display texts (value items, number formats), and the column footers (when shown).
@@ -129,12 +130,30 @@ namespace C1.Win.C1TrueDBGrid
 			object rendered = Render(doc);
 			if (rendered == null || previewType == null)
 				return;
-			Control preview = (Control)Activator.CreateInstance(previewType);
+			Show(rendered, (Control)Activator.CreateInstance(previewType));
+		}
+
+		/// <summary>The engine's generated document in the preview control, docked in the grid's preview form, at
+		/// PreviewInfo's zoom (a percent) and with the tool bars hidden when PreviewInfo.ToolBars is off.</summary>
+		private void Show(object rendered, Control preview)
+		{
+			Type previewType = preview.GetType();
 			using (PrintForm form = PrintForm.CreateInstanceOfPreviewForm(_info.PreviewFormClassName, _info._grid))
 			{
 				preview.Dock = DockStyle.Fill;
 				preview.Parent = form;
 				previewType.GetProperty("Document").SetValue(preview, rendered, null);
+				object pane = previewType.GetProperty("PreviewPane").GetValue(preview, null);
+				pane.GetType().GetProperty("ZoomFactor").SetValue(pane, _info._grid.PreviewInfo.ZoomFactor / 100, null);
+				if (!_info._grid.PreviewInfo.ToolBars)
+				{
+					object bars = previewType.GetProperty("ToolBars").GetValue(preview, null);
+					foreach (string name in new string[] { "File", "Navigation", "Page", "Text", "Zoom" })
+					{
+						object bar = bars.GetType().GetProperty(name).GetValue(bars, null);
+						bar.GetType().GetProperty("Visible").SetValue(bar, false, null);
+					}
+				}
 				_info.SetProgressText("");
 				form.ShowDialog();
 			}
