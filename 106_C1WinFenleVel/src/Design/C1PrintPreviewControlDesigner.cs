@@ -330,7 +330,7 @@ namespace C1.Win.FenleVel.Design
 			base.Initialize(component);
 
 			// Glyphs are added only when a glyph manager exists, which is outside the dialog.
-			if (!IsInsidePrintPreviewDialog)
+			if (!IsInsidePrintPreviewDialog && Manager != null)
 			{
 				// add preview control glyph
 				Manager.Glyphs.Add(new PreviewControlGlyph(this, Manager));
