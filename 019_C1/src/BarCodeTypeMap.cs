@@ -31,7 +31,7 @@ internal static class BarCodeTypeMap
 			codeTypes.Add(BarCodeEnum.Code39, CodeType.Code39);
 			codeTypes.Add(BarCodeEnum.Code39x, CodeType.Code39x);
 			codeTypes.Add(BarCodeEnum.Code49, CodeType.Code49);
-			codeTypes.Add(BarCodeEnum.Code93, CodeType.Code93);
+			codeTypes.Add(BarCodeEnum.Code93, CodeType.Code_93);
 			codeTypes.Add(BarCodeEnum.Code93x, CodeType.Code93x);
 			codeTypes.Add(BarCodeEnum.DataMatrix, CodeType.DataMatrix);
 			codeTypes.Add(BarCodeEnum.EAN_13, CodeType.EAN_13);
