@@ -1,13 +1,14 @@
 // Stand-in for C1.Util.DX's Direct2D, Direct3D11 and DXGI interop, which no part holds and which runs on Windows alone:
 // the geometry values (RectF, ColorF) work as on Windows; the members the UWP viewers' device host
 // (422's DxToolkit DxHost) calls to create its devices are here, and every creation of a device, factory or context
-// throws PlatformNotSupportedException. Nothing is drawn.
+// throws PlatformNotSupportedException. Nothing is drawn. On net48 the geometry values are shared and the devices,
+// contexts and brushes are Gdi/Direct2D.cs's, which draw through System.Drawing.
 using System;
 
 namespace C1.Util.DX
 {
     /// <summary>A Direct2D rectangle: left, top, right and bottom edges.</summary>
-    public struct RectF
+    public partial struct RectF
     {
         public float Left;
         public float Top;
@@ -61,7 +62,7 @@ namespace C1.Util.DX
     }
 
     /// <summary>A Direct2D colour: red, green, blue and alpha from 0 to 1.</summary>
-    public struct ColorF
+    public partial struct ColorF
     {
         public float R;
         public float G;
@@ -75,7 +76,11 @@ namespace C1.Util.DX
         public static bool operator ==(ColorF a, ColorF b) => a.R == b.R && a.G == b.G && a.B == b.B && a.A == b.A;
         public static bool operator !=(ColorF a, ColorF b) => !(a == b);
         public override bool Equals(object obj) => obj is ColorF c && c == this;
+#if NETFRAMEWORK
+        public override int GetHashCode() => ((R.GetHashCode() * 31 + G.GetHashCode()) * 31 + B.GetHashCode()) * 31 + A.GetHashCode();
+#else
         public override int GetHashCode() => HashCode.Combine(R, G, B, A);
+#endif
     }
 
     /// <summary>A COM result code.</summary>
@@ -101,12 +106,19 @@ namespace C1.Util.DX
 
         public IntPtr NativePointer { get; }
 
+#if NETFRAMEWORK
+        /// <summary>The same object seen as another of its interfaces (its class or a base of it).</summary>
+        public T QueryInterface<T>() where T : ComObject
+            => this as T ?? throw new InvalidCastException(GetType().Name + " is no " + typeof(T).Name + ".");
+#else
         public T QueryInterface<T>() where T : ComObject => throw new PlatformNotSupportedException(NotSupported);
+#endif
 
         public virtual void Dispose() { }
     }
 }
 
+#if !NETFRAMEWORK
 namespace C1.Util.DX.DXGI
 {
     public class Device : ComObject { public Device(IntPtr p) : base(p) { } }
@@ -146,6 +158,8 @@ namespace C1.Util.DX.Direct3D11
     }
 }
 
+#endif
+
 namespace C1.Util.DX.Direct2D
 {
     public enum FactoryType { SingleThreaded, MultiThreaded }
@@ -153,6 +167,7 @@ namespace C1.Util.DX.Direct2D
     public enum DeviceContextOptions { None, EnableMultithreadedOptimizations }
 
     public enum UnitMode { Dips, Pixels }
+#if !NETFRAMEWORK
 
     public class Factory : ComObject
     {
@@ -203,6 +218,7 @@ namespace C1.Util.DX.Direct2D
     }
 
     public class DeviceContext1 : DeviceContext { public DeviceContext1(IntPtr p) : base(p) { } }
+#endif
 }
 
 namespace C1.Util.DX.DirectWrite
@@ -219,11 +235,21 @@ namespace C1.Util.DX.DirectWrite
         public float ClearTypeLevel { get; private set; }
         public PixelGeometry PixelGeometry { get; private set; }
 
+#if NETFRAMEWORK
+        /// <summary>The default parameters (GDI+ draws text with its own; the values are only carried).</summary>
+        public static RenderingParams Create(Factory factory)
+            => new RenderingParams { Gamma = 1.8f, EnhancedContrast = 0.5f, ClearTypeLevel = 1f, PixelGeometry = PixelGeometry.Rgb };
+
+        public static RenderingParams Create(Factory factory, float gamma, float enhancedContrast, float clearTypeLevel,
+            PixelGeometry pixelGeometry, RenderingMode renderingMode)
+            => new RenderingParams { Gamma = gamma, EnhancedContrast = enhancedContrast, ClearTypeLevel = clearTypeLevel, PixelGeometry = pixelGeometry };
+#else
         public static RenderingParams Create(Factory factory) => throw new PlatformNotSupportedException("DirectWrite is a part of Windows.");
 
         public static RenderingParams Create(Factory factory, float gamma, float enhancedContrast, float clearTypeLevel,
             PixelGeometry pixelGeometry, RenderingMode renderingMode)
             => throw new PlatformNotSupportedException("DirectWrite is a part of Windows.");
+#endif
 
         public void Dispose() { }
     }

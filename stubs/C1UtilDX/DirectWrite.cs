@@ -1,7 +1,8 @@
 // Stand-in for C1.Util.DX.DirectWrite, the suite's interop with Windows' DirectWrite text engine, which no part holds
 // and which runs on Windows alone: the members the document's measuring text layout (C1DXMeasurementTextLayout) and
 // text interfaces call, and the font loaders' registration (FontLoading.cs). Factory.Create throws
-// PlatformNotSupportedException: text is measured only on Windows.
+// PlatformNotSupportedException: text is measured only on Windows. On net48 the enumerations and metrics are shared and
+// the factory, text format and text layout are Gdi/DirectWrite.cs's, which measure and draw through GDI+.
 using System;
 
 namespace C1.Util.DX.DirectWrite
@@ -32,6 +33,7 @@ namespace C1.Util.DX.DirectWrite
 
     public enum WordWrapping { Wrap, NoWrap }
 
+#if !NETFRAMEWORK
     /// <summary>A DirectWrite factory; DirectWrite exists only on Windows.</summary>
     public class Factory : IDisposable
     {
@@ -50,6 +52,8 @@ namespace C1.Util.DX.DirectWrite
 
         public void Dispose() { }
     }
+
+#endif
 
     /// <summary>A DirectWrite font face (a COM object on Windows).</summary>
     public class FontFace : IDisposable
@@ -97,6 +101,7 @@ namespace C1.Util.DX.DirectWrite
         public bool IsText, IsTrimmed;
     }
 
+#if !NETFRAMEWORK
     /// <summary>A text format: font family, weight, style, stretch, size and locale of a layout.</summary>
     public class TextFormat : IDisposable
     {
@@ -149,4 +154,5 @@ namespace C1.Util.DX.DirectWrite
         public void SetLocaleName(string localeName, TextRange textRange) => throw NotOnThisPlatform();
         public void Dispose() { }
     }
+#endif
 }

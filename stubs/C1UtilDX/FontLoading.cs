@@ -218,6 +218,9 @@ namespace C1.Util.DX.DirectWrite
         public void Dispose() { }
     }
 
+#if !NETFRAMEWORK
+    // (net48 leaves it out: its callers are the UWP font cache's, and there 443's C1DXGraphics, naming both Direct2D and
+    // DirectWrite, takes Factory1 as Direct2D's)
     /// <summary>The DirectWrite factory of version 1, as the font cache creates it.</summary>
     public class Factory1 : Factory
     {
@@ -226,4 +229,5 @@ namespace C1.Util.DX.DirectWrite
             throw new PlatformNotSupportedException("DirectWrite is a part of Windows.");
         }
     }
+#endif
 }

@@ -1,7 +1,8 @@
 // Stand-in for C1.Util.DX.WIC, the suite's interop with the Windows Imaging Component, which no part holds and which
 // runs on Windows alone: the members the document's image helper (C1ImageHelper) calls to learn an image's format,
 // size and resolution. It reads them from the image's own header (BMP, PNG, GIF, JPEG, TIFF, ICO); the pixels are
-// not decoded.
+// not decoded. On net48 the frame keeps the image's bytes and GDI+ decodes them when a Direct2D bitmap is made of
+// it (DeviceContext.CreateBitmapFromWicBitmap).
 using System;
 using System.IO;
 
@@ -41,6 +42,24 @@ namespace C1.Util.DX.WIC
     {
         internal int Width, Height;
         internal double DpiX = 96, DpiY = 96;
+#if NETFRAMEWORK
+        // net48: the image's bytes, decoded by GDI+ when a bitmap is made of the frame
+        internal byte[] Data;
+
+        /// <summary>The frame decoded by GDI+ as a 32-bit premultiplied bitmap.</summary>
+        internal System.Drawing.Bitmap ToGdiBitmap()
+        {
+            if (Data == null) throw new InvalidOperationException("The frame holds no image data.");
+            using (var ms = new MemoryStream(Data))
+            using (var img = System.Drawing.Image.FromStream(ms))
+            {
+                var bmp = new System.Drawing.Bitmap(img.Width, img.Height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+                using (var g = System.Drawing.Graphics.FromImage(bmp))
+                    g.DrawImage(img, new System.Drawing.Rectangle(0, 0, img.Width, img.Height));
+                return bmp;
+            }
+        }
+#endif
 
         public void Dispose() { }
     }
@@ -103,6 +122,14 @@ namespace C1.Util.DX.WIC
                 throw new NotSupportedException("No imaging component can decode this image.");
             }
             stream.Position = start;
+#if NETFRAMEWORK
+            var ms = new MemoryStream();
+            stream.CopyTo(ms);
+            stream.Position = start;
+            f.Data = ms.ToArray();
+            if (d._format == ContainerFormatGuids.Tiff)
+                using (var bmp = f.ToGdiBitmap()) { f.Width = bmp.Width; f.Height = bmp.Height; }
+#endif
             return d;
         }
 
@@ -195,6 +222,16 @@ namespace C1.Util.DX.WIC
             _source = source;
         }
 
+#if NETFRAMEWORK
+        public void Initialize(BitmapFrameDecode source, Guid dstFormat)
+        {
+            _source = source;
+        }
+
+        /// <summary>net48: the converted frame as a GDI+ bitmap (32-bit premultiplied ARGB).</summary>
+        internal System.Drawing.Bitmap ToGdiBitmap() => _source.ToGdiBitmap();
+
+#endif
         public void GetSize(out int width, out int height)
         {
             width = _source.Width;
