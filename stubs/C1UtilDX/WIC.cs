@@ -8,7 +8,14 @@ using System.IO;
 
 namespace C1.Util.DX.WIC
 {
-    public enum DecodeOptions { CacheOnDemand, CacheOnLoad }
+    public enum DecodeOptions
+    {
+        CacheOnDemand, CacheOnLoad,
+#if NETFRAMEWORK
+        /// <summary>No caching asked for (the suite's name of CacheOnDemand, which 443's C1DXGraphics passes).</summary>
+        None = CacheOnDemand,
+#endif
+    }
 
     public enum BitmapDitherType { None }
 

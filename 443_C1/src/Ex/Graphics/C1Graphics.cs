@@ -31,7 +31,7 @@ namespace C1.Win.BeldaTor.Util
     }
 
     /// <summary>A surface the document library draws on; coordinates are pixels.</summary>
-    public abstract class C1Graphics : IDisposable
+    public abstract partial class C1Graphics : IDisposable
     {
         /// <summary>The horizontal resolution, in pixels per inch.</summary>
         public abstract double DpiX { get; }

@@ -8,9 +8,14 @@ using C1.Util.DX.Direct2D;
 using C1.Util.DX.DirectWrite;
 using C1.Util.DX.WIC;
 
-namespace C1.Win.BeldaTor.Graphics
+namespace C1.Win.BeldaTor.Util
 {
-	public class C1DXGraphics : C1Graphics
+    using Util = global::C1.Util;
+    using DashStyle = global::C1.Util.DX.Direct2D.DashStyle;
+    using Matrix3x2 = global::C1.Util.DX.Matrix3x2;
+    using BitmapProperties = global::C1.Util.DX.Direct2D.BitmapProperties;
+
+	public partial class C1DXGraphics : C1Graphics
     {
         private DeviceContext _context;
         private Factory1 _factory;
@@ -225,9 +230,11 @@ namespace C1.Win.BeldaTor.Graphics
             _context.FillRectangle(new RectF((float)bounds.X, (float)bounds.Y, (float)bounds.Width, (float)bounds.Height), SolidBrush);
         }
 
+#if C1_DX
 		public void DrawTextLayout(double x, double y, C1DXTextLayout textLayout)
 		{
 		}
+#endif
 
         #region NativeImage
 
@@ -433,29 +440,29 @@ namespace C1.Win.BeldaTor.Graphics
 
             public void SetFillMode(FillMode fillMode)
             {
-                _geometrySink.SetFillMode(fillMode);
+                _geometrySink.SetFillMode((Util.DX.Direct2D.FillMode)fillMode);
             }
 
             public void BeginFigure(Win.Interop.Point point, FigureBegin figureBegin)
             {
-                _geometrySink.BeginFigure(new Point2F((float)point.X, (float)point.Y), figureBegin);
+                _geometrySink.BeginFigure(new Point2F((float)point.X, (float)point.Y), (Util.DX.Direct2D.FigureBegin)figureBegin);
             }
 
             public void EndFigure(FigureEnd figureEnd)
             {
-                _geometrySink.EndFigure(figureEnd);
+                _geometrySink.EndFigure((Util.DX.Direct2D.FigureEnd)figureEnd);
             }
 
             public void AddArc(ArcSegment arcSegment)
             {
                 Util.DX.Direct2D.ArcSegment dxArcSegment = new Util.DX.Direct2D.ArcSegment();
-                dxArcSegment.ArcSize = arcSegment.ArcSize;
+                dxArcSegment.ArcSize = (Util.DX.Direct2D.ArcSize)arcSegment.ArcSize;
                 dxArcSegment.Point.X = (float)arcSegment.Point.X;
                 dxArcSegment.Point.Y = (float)arcSegment.Point.Y;
                 dxArcSegment.RotationAngle = arcSegment.RotationAngle;
                 dxArcSegment.Size.Width = (float)arcSegment.Size.Width;
                 dxArcSegment.Size.Height = (float)arcSegment.Size.Height;
-                dxArcSegment.SweepDirection = arcSegment.SweepDirection;
+                dxArcSegment.SweepDirection = (Util.DX.Direct2D.SweepDirection)arcSegment.SweepDirection;
                 _geometrySink.AddArc(dxArcSegment);
 
             }
