@@ -32,6 +32,16 @@ namespace C1.Win.FlexViewer
     /// </summary>
     public enum FlexViewerErrorOperation
     {
+        /// <summary>Generating the document.</summary>
+        Generate,
+        /// <summary>Exporting the document.</summary>
+        Export,
+        /// <summary>A document action (a link that runs an action: drill-down, sorting).</summary>
+        CustomAction,
+        /// <summary>Searching text.</summary>
+        FindAction,
+        /// <summary>Printing the document.</summary>
+        Print,
         /// <summary>Any other operation (drawing a page, a hit test).</summary>
         Unexpected,
     }
