@@ -239,21 +239,23 @@ namespace C1.Win.FlexViewer
             var viewer = _pageViewer;
             if (viewer == null || !HasPages || _layoutFirstPage < 0)
                 return current;
-            float viewW = viewer.PixelWidth, viewH = viewer.PixelHeight;
+            float viewW = viewer.ViewportWidth, viewH = viewer.ViewportHeight;
             if (viewW <= 0f || viewH <= 0f)
                 return current;
             float contentW, contentH;
             GetLayoutSize(out contentW, out contentH);
             if (contentW <= 0f || contentH <= 0f)
                 return current;
+            // the spacing between the columns is laid out at the pages' scale
+            int cols = LayoutColumns;
+            if (_pagePanel != null && cols > 1)
+                contentW += _pagePanel.HorizontalSpacing * (cols - 1);
             // pixels of the view per page unit at zoom 1
             float k = PageUnitToPixel;
-            float spacing = _pagePanel == null ? 0f : _pagePanel.HorizontalSpacing * DxConst.DpiK;
-            int cols = LayoutColumns;
-            float z = (viewW - spacing * (cols + 1)) / (contentW * k);
+            float z = viewW / (contentW * k);
             if (wholePage)
             {
-                float zh = (viewH - spacing * 2) / (contentH * k);
+                float zh = viewH / (contentH * k);
                 if (zh < z)
                     z = zh;
             }
@@ -282,10 +284,16 @@ namespace C1.Win.FlexViewer
             width = maxW * cols;
         }
 
-        /// <summary>Pixels per page unit (page holders measure pages in the document unit) at zoom 1.</summary>
-        internal static float PageUnitToPixel
+        /// <summary>Device-independent pixels per page unit (page holders measure pages in the document unit).</summary>
+        private static float PageUnitToDip
         {
-            get { return (float)Unit.Convert(1d, UnitTypeEnum.Document, UnitTypeEnum.Dip) * DxConst.DpiK; }
+            get { return (float)Unit.Convert(1d, UnitTypeEnum.Document, UnitTypeEnum.Dip); }
+        }
+
+        /// <summary>The control's pixels per page unit at zoom 1 (the host's scale of device-independent pixels).</summary>
+        private float PageUnitToPixel
+        {
+            get { return base.ZoomFactor * PageUnitToDip; }
         }
 
         private void SetZoomFactor(float z)
@@ -308,7 +316,7 @@ namespace C1.Win.FlexViewer
         {
             var viewer = _pageViewer;
             if (viewer != null)
-                viewer.ZoomFactor = _zoomFactor * (float)Unit.Convert(1d, UnitTypeEnum.Document, UnitTypeEnum.Dip);
+                viewer.ZoomFactor = _zoomFactor * PageUnitToDip;
         }
 
         /// <summary>Refits the zoom to the view after the layout (PageWidth and WholePage follow the view's size).</summary>
@@ -372,12 +380,7 @@ namespace C1.Win.FlexViewer
             get { return _facingPages; }
             set
             {
-                if (_facingPages != value)
-                {
-                    _facingPages = value;
-                    RelayoutPages();
-                    OnPropertyChanged("FacingPages");
-                }
+                SetLayoutProperty(ref _facingPages, value, "FacingPages");
             }
         }
 
@@ -390,12 +393,7 @@ namespace C1.Win.FlexViewer
             get { return _continuous; }
             set
             {
-                if (_continuous != value)
-                {
-                    _continuous = value;
-                    RelayoutPages();
-                    OnPropertyChanged("Continuous");
-                }
+                SetLayoutProperty(ref _continuous, value, "Continuous");
             }
         }
 
@@ -410,12 +408,7 @@ namespace C1.Win.FlexViewer
             {
                 if (value < 1)
                     throw new ArgumentOutOfRangeException("value");
-                if (_pageColumns != value)
-                {
-                    _pageColumns = value;
-                    RelayoutPages();
-                    OnPropertyChanged("PageColumns");
-                }
+                SetLayoutProperty(ref _pageColumns, value, "PageColumns");
             }
         }
 
@@ -430,12 +423,7 @@ namespace C1.Win.FlexViewer
             {
                 if (value < 1)
                     throw new ArgumentOutOfRangeException("value");
-                if (_pageRows != value)
-                {
-                    _pageRows = value;
-                    RelayoutPages();
-                    OnPropertyChanged("PageRows");
-                }
+                SetLayoutProperty(ref _pageRows, value, "PageRows");
             }
         }
 
@@ -514,6 +502,16 @@ namespace C1.Win.FlexViewer
             int perSet = rows * (_facingPages ? 2 : _pageColumns);
             // with facing pages the first set holds one page fewer (the first page is alone on the right)
             return _facingPages ? (pageIndex + 1) / perSet : pageIndex / perSet;
+        }
+
+        private void SetLayoutProperty<T>(ref T field, T value, string name)
+        {
+            if (!EqualityComparer<T>.Default.Equals(field, value))
+            {
+                field = value;
+                RelayoutPages();
+                OnPropertyChanged(name);
+            }
         }
 
         private void RelayoutPages()
@@ -1157,31 +1155,13 @@ namespace C1.Win.FlexViewer
         /// </summary>
         internal bool GetElementBounds(DxElement element, bool clip, out RectF bounds)
         {
+            if (!clip)
+                return GetClientBounds(element, out bounds);
             bounds = RectF.Empty;
-            if (element == null || !element.Visible || element.EmptyBounds)
+            var root = RootElement;
+            if (root == null || element == null || element == root || !root.GetChildBounds(element, true, out bounds))
                 return false;
-            RectF rc = element.Bounds;
-            for (DxElement p = element.Parent; p != null; p = p.Parent)
-            {
-                if (!p.Visible || p.EmptyBounds)
-                    return false;
-                float dx = p.PixelLeft, dy = p.PixelTop;
-                rc.Left += dx;
-                rc.Right += dx;
-                rc.Top += dy;
-                rc.Bottom += dy;
-                if (clip)
-                {
-                    RectF pb = p.Bounds;
-                    if (pb.Left > rc.Left) rc.Left = pb.Left;
-                    if (pb.Top > rc.Top) rc.Top = pb.Top;
-                    if (pb.Right < rc.Right) rc.Right = pb.Right;
-                    if (pb.Bottom < rc.Bottom) rc.Bottom = pb.Bottom;
-                    if (rc.Right <= rc.Left || rc.Bottom <= rc.Top)
-                        return false;
-                }
-            }
-            bounds = rc;
+            bounds.Offset(root.PixelLeft, root.PixelTop);
             return true;
         }
 
