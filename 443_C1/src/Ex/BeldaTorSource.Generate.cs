@@ -323,24 +323,38 @@ namespace C1.Win.BeldaTor
         public void Generate()
         {
             BeginGenerate();
+            RunLongOperation(() => { InternalGenerate(this); return (object)null; }, error =>
+            {
+                Dirty = false;
+                OnGenerateCompleted(error);
+            });
+        }
+
+        /// <summary>
+        /// Runs an operation between its progress reports 0 and 1; a cancellation is logged and gives the default, another
+        /// error is logged and thrown; the source is ready again before completed is called with the error.
+        /// </summary>
+        T RunLongOperation<T>(Func<T> operation, Action<Exception> completed)
+        {
             Exception error = null;
             try
             {
                 if (!OnLongOperation(0, true)) throw new OperationCanceledException();
-                InternalGenerate(this);
+                T result = operation();
                 OnLongOperation(1, false);
+                return result;
             }
             catch (Exception ex)
             {
                 error = ex;
                 AddToLog(ex);
                 if (!(ex is OperationCanceledException)) throw;
+                return default(T);
             }
             finally
             {
                 BusyState = BeldaTorSourceBusyState.Ready;
-                Dirty = false;
-                OnGenerateCompleted(error);
+                completed(error);
             }
         }
 
@@ -424,6 +438,7 @@ namespace C1.Win.BeldaTor
         {
             var a = new Activity(this);
             a.Task = Task.Run(action);
+            _mainTask = a.Task;
             return a;
         }
 

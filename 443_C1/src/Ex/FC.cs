@@ -43,5 +43,14 @@ namespace C1.Win.BeldaTor
         {
             return AreIntersecting(r1.X, r1.X + r1.Width, r2.X, r2.X + r2.Width) && AreIntersecting(r1.Y, r1.Y + r1.Height, r2.Y, r2.Y + r2.Height);
         }
+
+        /// <summary>Whether a laid-out text block (its four corners) and a rectangle overlap: a corner inside the rectangle,
+        /// or the block's bounding box meeting it.</summary>
+        public static bool IntersectsWith(Rect r, ref C1TextBlockCoords tbc)
+        {
+            if (Contains(r, tbc.TL) || Contains(r, tbc.TR) || Contains(r, tbc.BR) || Contains(r, tbc.BL))
+                return true;
+            return AreIntersecting(r, tbc.GetBounds());
+        }
     }
 }

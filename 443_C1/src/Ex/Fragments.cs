@@ -41,6 +41,10 @@ namespace C1.Win.BeldaTor
         MarginLeftBottom = 7,
         MarginLeft = 8,
         PageBody = 9,
+        /// <summary>Inside the page (the viewer's guess for a page not loaded yet): its body.</summary>
+        Text = PageBody,
+        /// <summary>Outside the page.</summary>
+        Background = None,
     }
 
     /// <summary>What a point of a page hits.</summary>
@@ -51,6 +55,17 @@ namespace C1.Win.BeldaTor
         public RenderFragment RenderFragment { get; set; }
         public BeldaTorTextPosition TextPosition { get; set; }
         public bool IsInsideText { get; set; }
+        /// <summary>The link of the innermost object under the point that has one.</summary>
+        public C1Hyperlink Hyperlink { get; set; }
+        /// <summary>The text shown over the point (the link's status text).</summary>
+        public string ToolTip { get; set; }
+
+        /// <summary>Whether both hits are on the same area, fragment and text position (the link and tool tip left aside).</summary>
+        public bool IsSameArea(HitTestInfo hti)
+        {
+            return hti != null && PageArea == hti.PageArea && IsInsideText == hti.IsInsideText &&
+                RenderFragment == hti.RenderFragment && Equals(TextPosition, hti.TextPosition);
+        }
     }
 
     /// <summary>The part of a render object laid onto a page.</summary>
@@ -193,6 +208,11 @@ namespace C1.Win.BeldaTor
         protected internal virtual void CalcHitTest(IC1TextMeasurementContext tmc, HitTestInfo hti, Point point, Rect pageBounds, double offsX, double offsY)
         {
             hti.RenderFragment = this;
+            if (_renderObject != null && _renderObject.Hyperlink != null)
+            {
+                hti.Hyperlink = _renderObject.Hyperlink;
+                hti.ToolTip = _renderObject.Hyperlink.StatusText;
+            }
             if (!HasChildFragments)
                 return;
             double ox = offsX + _bounds.X + _contentOffset.Left, oy = offsY + _bounds.Y + _contentOffset.Top;

@@ -295,7 +295,7 @@ namespace C1.Win.BeldaTor
     /// character and length of its part): drawn in the object's font and colour, wrapped to the children area.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public abstract class RenderTextFragment : RenderFragment
+    public abstract partial class RenderTextFragment : RenderFragment
     {
         protected RenderTextFragment(RenderTextBase renderObject) : base(renderObject)
         {

@@ -29,6 +29,19 @@ namespace C1.Win.BeldaTor
     {
         /// <summary>The caret's bounds on the page, in document units.</summary>
         public abstract Rect GetVisualPosition();
+
+        /// <summary>The caret's top and bottom points on the page, in document units (by default the visual position's left edge).</summary>
+        public virtual C1CaretCoords PageCoords
+        {
+            get
+            {
+                var r = GetVisualPosition();
+                return new C1CaretCoords(new Point(r.Left, r.Top), new Point(r.Left, r.Bottom));
+            }
+        }
+
+        /// <summary>The fragment that holds the position (null where the source has none).</summary>
+        public virtual RenderFragment RenderFragment { get { return null; } }
     }
 
     /// <summary>Where a text search found the text: the page, the start and end, and the text around it.</summary>
@@ -39,6 +52,12 @@ namespace C1.Win.BeldaTor
         public abstract BeldaTorTextPosition GetEnd();
         public abstract string NearText { get; }
         public abstract int PositionInNearText { get; }
+
+        /// <summary>The found text's bounds on its page, from the start caret to the end caret.</summary>
+        public virtual Rect GetBounds()
+        {
+            return C1CaretCoords.GetBounds(GetStart().PageCoords, GetEnd().PageCoords);
+        }
     }
 
     /// <summary>A span of characters: a start and a length; EndPosition is the last character in it.</summary>
@@ -107,5 +126,9 @@ namespace C1.Win.BeldaTor
         RenderFragment Fragment { get; }
         bool HasText(IC1TextMeasurementContext tmc);
         BeldaTorTextPosition GetNearestTextPosition(IC1TextMeasurementContext tmc, Point point, double offsX, double offsY);
+        /// <summary>Reports all of the fragment's text to the selection builder.</summary>
+        void SelectAllText(IC1TextSelectionBuilder selectionBuilder);
+        /// <summary>Reports the characters the selection builder contains.</summary>
+        void SelectText(IC1TextSelectionBuilder selectionBuilder);
     }
 }

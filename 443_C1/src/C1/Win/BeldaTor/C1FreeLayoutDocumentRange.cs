@@ -360,9 +360,10 @@ namespace C1.Win.BeldaTor
 			{
 				Fragment = fragment;
 
+				// the content area is relative to the fragment's bounds (443's RenderFragment.GetContentBounds)
 				Rect fragmentBounds = fragment.Fragment.GetContentBounds();
-				fragmentBounds.X += offsX;
-				fragmentBounds.Y += offsY;
+				fragmentBounds.X += offsX + fragment.Fragment.Bounds.X;
+				fragmentBounds.Y += offsY + fragment.Fragment.Bounds.Y;
 
 				FragmentSizePx = new Size(
 					TextMeasurementContext.ToPixelsX(fragmentBounds.Width, DocumentUnits),
