@@ -167,6 +167,58 @@ namespace C1.Win.BeldaTor
             return new TorveRexTextPosition(this, i);
         }
 
+        /// <summary>Reports all of the page's text to the selection builder, line by line.</summary>
+        public void SelectAllText(IC1TextSelectionBuilder selectionBuilder)
+        {
+            SelectChars(selectionBuilder, true);
+        }
+
+        /// <summary>Reports the page's characters that the selection builder contains, line by line.</summary>
+        public void SelectText(IC1TextSelectionBuilder selectionBuilder)
+        {
+            SelectChars(selectionBuilder, false);
+        }
+
+        // each line's run of selected characters as a text block (pixels of the builder's context, relative to the
+        // fragment), and the whole run as the fragment's highlight (a C1TextRange of the page text)
+        void SelectChars(IC1TextSelectionBuilder sb, bool all)
+        {
+            PdfTextPage text = TextPage;
+            if (text == null || string.IsNullOrEmpty(text.Text))
+                return;
+            IC1TextMeasurementContext tmc = sb.TextMeasurementContext;
+            Func<Rect, Rect> toPx = r => tmc == null ? r : new Rect(tmc.ToPixelsX(ToDip(r.X), UnitTypeEnum.Dip), tmc.ToPixelsY(ToDip(r.Y), UnitTypeEnum.Dip),
+                tmc.ToPixelsX(ToDip(r.Width), UnitTypeEnum.Dip), tmc.ToPixelsY(ToDip(r.Height), UnitTypeEnum.Dip));
+            int first = -1, last = -1;
+            foreach (PdfTextline line in text.Lines)
+            {
+                int bs = -1, be = -1;
+                Rect block = Rect.Empty;
+                for (int i = 0; i < line.Chars.Count; i++)
+                {
+                    CharObject c = line.Chars[i];
+                    if (c.BoundingRect.IsEmpty)
+                        continue;
+                    Rect px = toPx(c.BoundingRect);
+                    if (!all && !sb.ContainsChar(px))
+                        continue;
+                    if (bs < 0)
+                        bs = line.FirstIndex + i;
+                    be = line.FirstIndex + i;
+                    block = block.IsEmpty ? px : Rect.Union(block, px);
+                }
+                if (bs < 0)
+                    continue;
+                if (first < 0)
+                    first = bs;
+                last = be;
+                int end = Math.Min(be + 1, text.Text.Length);
+                sb.AddTextBlock(bs < end ? text.Text.Substring(bs, end - bs) : string.Empty, block);
+            }
+            if (first >= 0)
+                sb.AddHighlight(new C1TextRange(first, last - first + 1));
+        }
+
         /// <summary>
         /// The word (letters and digits) at the position, or the single character there when it is no letter or digit.
         /// </summary>
@@ -242,6 +294,19 @@ namespace C1.Win.BeldaTor
             CharObject c;
             bool at = text != null && text.CharObjects.TryGetValue(Index, out c) && !c.BoundingRect.IsEmpty;
             return new Rect(at ? r.X : r.Right, r.Y, 0, r.Height);
+        }
+
+        /// <summary>The page's fragment.</summary>
+        public override RenderFragment RenderFragment { get { return Fragment; } }
+
+        /// <summary>The caret's top and bottom on the page (document units).</summary>
+        public override C1CaretCoords PageCoords
+        {
+            get
+            {
+                Rect r = GetVisualPosition();
+                return r.IsEmpty ? C1CaretCoords.Zero : new C1CaretCoords(new Point(r.X, r.Y), new Point(r.X, r.Bottom));
+            }
         }
 
         public int CompareTo(TorveRexTextPosition other)
