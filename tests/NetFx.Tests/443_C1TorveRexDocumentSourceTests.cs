@@ -140,6 +140,39 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TurnsRotatedPagesAndFollowsTheirLinks()
+        {
+            // a hand-made file: page 1 is 200 x 100 points turned a quarter clockwise, with a link to the top 50 points
+            // from the bottom of page 2
+            string[] objects =
+            {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R 4 0 R] /Count 2 /MediaBox [0 0 200 100] >>",
+                "<< /Type /Page /Parent 2 0 R /Rotate 90 /Annots [<< /Type /Annot /Subtype /Link /Rect [10 10 60 30] /Dest [4 0 R /XYZ 0 50 null] >>] >>",
+                "<< /Type /Page /Parent 2 0 R >>",
+            };
+            var pdf = new System.Text.StringBuilder("%PDF-1.4\n");
+            var offsets = objects.Select((o, i) => { int at = pdf.Length; pdf.Append(i + 1).Append(" 0 obj\n").Append(o).Append("\nendobj\n"); return at; }).ToList();
+            int xref = pdf.Length;
+            pdf.Append("xref\n0 5\n0000000000 65535 f \n").Append(string.Concat(offsets.Select(o => o.ToString("D10") + " 00000 n \n")));
+            pdf.Append("trailer\n<< /Size 5 /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            using (var source = new TorveRexDocumentSource())
+            {
+                source.LoadFromStream(new MemoryStream(System.Text.Encoding.ASCII.GetBytes(pdf.ToString())));
+                C1Page page = source.GetLoadedPage(0);
+                Assert.Equal(100 * Dip, page.FullWidth, 3);
+                Assert.Equal(200 * Dip, page.FullHeight, 3);
+                // the link's area turned with the page: x from its y (10..30), y from its x (10..60)
+                var hit = page.HitTest(null, new Point(20 * Dip, 50 * Dip));
+                var target = Assert.IsType<C1LinkTargetPage>(hit.Hyperlink.LinkTarget);
+                Assert.Equal("Page 2", hit.ToolTip);
+                Assert.Equal(1, source.GetLinkTargetPosition(target).PageIndex);
+                Assert.Equal(50 * Dip, source.GetLinkTargetPosition(target).PageBounds.Y, 3);
+                Assert.Null(page.HitTest(null, new Point(50 * Dip, 50 * Dip)).Hyperlink);
+            }
+        }
+
+        [Fact]
         public void RefusesDataThatIsNoPdf()
         {
             using (var source = new TorveRexDocumentSource())

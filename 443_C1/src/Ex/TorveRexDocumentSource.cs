@@ -39,6 +39,9 @@ namespace C1.Win.BeldaTor
         NetworkCredential _credential = new NetworkCredential();
         global::PdfDocument _pdf;
         readonly Dictionary<int, PdfTextPage> _texts = new Dictionary<int, PdfTextPage>();
+        // the reader reads its objects from one stream: a page is drawn or its text read by one thread at a time (the
+        // viewer draws pages on its own thread and thumbnails on another)
+        readonly object _readLock = new object();
 
         /// <summary>
         /// Initializes a new source with no document.
@@ -171,7 +174,7 @@ namespace C1.Win.BeldaTor
         internal override void InternalClearContent()
         {
             _pages.Clear();
-            lock (_texts)
+            lock (_readLock)
                 _texts.Clear();
             _pdf = null;
             _section = null;
@@ -343,7 +346,7 @@ namespace C1.Win.BeldaTor
         /// </summary>
         internal PdfTextPage GetTextPage(int pageIndex)
         {
-            lock (_texts)
+            lock (_readLock)
             {
                 PdfTextPage text;
                 if (_texts.TryGetValue(pageIndex, out text))
@@ -366,6 +369,51 @@ namespace C1.Win.BeldaTor
                 _texts[pageIndex] = text;
                 return text;
             }
+        }
+
+        /// <summary>What reading the document is locked on (drawing a page, reading its text or links).</summary>
+        internal object ReadLock { get { return _readLock; } }
+
+        /// <summary>
+        /// The links of the page (its /Link annotations): each one's area on the shown page in device independent
+        /// pixels, with the hyperlink to its target (a place in the document, a file or address); those whose target
+        /// is none of these are left out.
+        /// </summary>
+        internal List<KeyValuePair<Rect, C1Hyperlink>> ReadLinks(int pageIndex)
+        {
+            var links = new List<KeyValuePair<Rect, C1Hyperlink>>();
+            lock (_readLock)
+            {
+                global::PdfPage page = GetPdfPage(pageIndex);
+                List<object> annots = page == null ? null : page.Source.GetList("/Annots");
+                if (annots == null)
+                    return links;
+                Matrix toPage = ContentStreamProcessor.CreateBaseMatrix(page, 72, 72);
+                foreach (object item in annots)
+                {
+                    // an annotation written in place is read as an object of its own
+                    var annot = item as PdfObject;
+                    if (annot == null && item is Dictionary<string, object>)
+                        annot = new PdfObject(page.Document, -1, -1) { Value = item };
+                    if (annot == null || annot.GetName("/Subtype") != "/Link")
+                        continue;
+                    C1.Win.Interop.Rect? rect = annot.GetRectOrNull("/Rect");
+                    if (rect == null)
+                        continue;
+                    PdfAction action = PdfAction.Create(page.Document, annot.GetDictionary("/A"));
+                    PdfDestination destination = action == null ? PdfDestination.Resolve(page.Document, annot.GetObject("/Dest")) : null;
+                    C1LinkTargetBase target = CreateLinkTarget(action, destination);
+                    if (target == null)
+                        continue;
+                    Rect r = rect.Value;
+                    Point a = ToPage(toPage, r.Left, r.Top), b = ToPage(toPage, r.Right, r.Bottom);
+                    var area = new Rect(Math.Min(a.X, b.X) * DipPerPoint, Math.Min(a.Y, b.Y) * DipPerPoint, Math.Abs(b.X - a.X) * DipPerPoint, Math.Abs(b.Y - a.Y) * DipPerPoint);
+                    var page2 = target as C1LinkTargetPage;
+                    string status = page2 != null ? string.Format("Page {0}", page2.PageIndex + 1) : action != null ? action.Target : null;
+                    links.Add(new KeyValuePair<Rect, C1Hyperlink>(area, new C1Hyperlink(target, status)));
+                }
+            }
+            return links;
         }
 
         /// <summary>

@@ -23,6 +23,7 @@ namespace C1.Win.BeldaTor
     {
         readonly TorveRexDocumentSource _source;
         readonly int _pageIndex;
+        List<KeyValuePair<Rect, C1Hyperlink>> _links;
 
         internal TorveRexPageFragment(RenderObject section, TorveRexDocumentSource source, int pageIndex)
             : base(section)
@@ -57,12 +58,16 @@ namespace C1.Win.BeldaTor
             var size = new SizeF((float)boundsPx.Width, (float)boundsPx.Height);
             var gdi = graphics as C1GdiGraphics;
             if (gdi != null)
-                PdfPageRenderer.Render(page, gdi.Graphics, (float)boundsPx.X, (float)boundsPx.Y, size);
+            {
+                lock (_source.ReadLock)
+                    PdfPageRenderer.Render(page, gdi.Graphics, (float)boundsPx.X, (float)boundsPx.Y, size);
+            }
             else
             {
                 using (var bitmap = new System.Drawing.Bitmap(Math.Max(1, (int)Math.Ceiling(boundsPx.Width)), Math.Max(1, (int)Math.Ceiling(boundsPx.Height))))
                 {
                     using (Graphics g = Graphics.FromImage(bitmap))
+                    lock (_source.ReadLock)
                         PdfPageRenderer.Render(page, g, 0, 0, size);
                     graphics.DrawImage(bitmap, boundsPx);
                 }
@@ -125,16 +130,37 @@ namespace C1.Win.BeldaTor
             return Rect.Empty;
         }
 
+        /// <summary>The page's links (their areas relative to the page, in document units), read when first asked for.</summary>
+        internal List<KeyValuePair<Rect, C1Hyperlink>> Links
+        {
+            get
+            {
+                if (_links == null)
+                    _links = _source.ReadLinks(_pageIndex);
+                return _links;
+            }
+        }
+
         /// <summary>
-        /// Records the text position under the point (a caret between the characters of the line it is on).
+        /// Records the link under the point (the page's link annotation, with its status text as the tool tip) and the
+        /// text position there (a caret between the characters of the line it is on).
         /// </summary>
         protected internal override void CalcHitTest(IC1TextMeasurementContext tmc, HitTestInfo hti, Point point, Rect pageBounds, double offsX, double offsY)
         {
             base.CalcHitTest(tmc, hti, point, pageBounds, offsX, offsY);
+            var local = new Point(point.X - offsX - Bounds.X, point.Y - offsY - Bounds.Y);
+            foreach (KeyValuePair<Rect, C1Hyperlink> link in Links)
+            {
+                if (link.Key.Contains(local))
+                {
+                    hti.Hyperlink = link.Value;
+                    hti.ToolTip = link.Value.StatusText;
+                }
+            }
             PdfTextPage text = TextPage;
             if (text == null)
                 return;
-            var pt = new Point(FromDip(point.X - offsX - Bounds.X), FromDip(point.Y - offsY - Bounds.Y));
+            var pt = new Point(FromDip(local.X), FromDip(local.Y));
             int? index = text.GetIndexInlineFromPosition(pt);
             if (index.HasValue)
             {
