@@ -22,6 +22,7 @@ using C1.FenleVel;
 
 using System.Windows.Forms.Design;
 using C1.Win.FlexViewer.Internal;
+using Font = System.Drawing.Font;
 
 namespace C1.Win.FlexViewer
 {

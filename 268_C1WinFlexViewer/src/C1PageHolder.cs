@@ -403,7 +403,7 @@ namespace C1.Win.FlexViewer
                 font.FontFamily.Name,
                 null,
                 font.Bold ? FontWeight.Bold : FontWeight.Normal,
-                font.Italic ? FontStyle.Italic : FontStyle.Normal,
+                font.Italic ? C1.Util.DX.DirectWrite.FontStyle.Italic : C1.Util.DX.DirectWrite.FontStyle.Normal,
                 FontStretch.Normal,
                 font.SizeInPoints * DxConst.DpiY / 72f,
                 ci.Name);
@@ -435,7 +435,7 @@ namespace C1.Win.FlexViewer
                 font.FontFamily.Name,
                 null,
                 font.Bold ? FontWeight.Bold : FontWeight.Normal,
-                font.Italic ? FontStyle.Italic : FontStyle.Normal,
+                font.Italic ? C1.Util.DX.DirectWrite.FontStyle.Italic : C1.Util.DX.DirectWrite.FontStyle.Normal,
                 FontStretch.Normal,
                 font.SizeInPoints * DxConst.DpiY / 72f,
                 ci.Name);
