@@ -359,29 +359,6 @@ namespace C1.Win.FlexViewer
             }
         }
 
-        /// <summary>Places the parameter panel (a child control) over its cell after each layout.</summary>
-        protected override void OnLayout(LayoutEventArgs e)
-        {
-            base.OnLayout(e);
-            UpdateParamPanelBounds();
-        }
-
-        internal void UpdateParamPanelBounds()
-        {
-            if (_paramHost == null)
-                return;
-            if (_paramHost.Visible && !_paramHost.EmptyBounds)
-            {
-                var b = _paramHost.Bounds;
-                var r = Rectangle.Round(new RectangleF(b.Left, b.Top, b.Right - b.Left, b.Bottom - b.Top));
-                if (_paramPanel.Bounds != r)
-                    _paramPanel.Bounds = r;
-                _paramPanel.Visible = true;
-            }
-            else
-                _paramPanel.Visible = false;
-        }
-
         /// <summary>The graphics drawing the pages on the pane's device.</summary>
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -723,13 +700,6 @@ namespace C1.Win.FlexViewer
         private void SetHasPages(bool value)
         {
             SetField(ref _hasPages, value, "HasPages");
-        }
-
-        /// <summary>Gets whether a page of the document is wider than the others (a page with X &gt; 0).</summary>
-        internal bool HasWidePages
-        {
-            get { return _hasWidePages; }
-            set { SetField(ref _hasWidePages, value, "HasWidePages"); }
         }
 
         /// <summary>Gets the number of pages shown.</summary>
@@ -1132,7 +1102,102 @@ namespace C1.Win.FlexViewer
             if (errors != null && errors.Count > 0)
                 _paramsValidated = false;
             SetHasParameters(_docSource.Parameters.ContainsVisibleParameters());
+            BuildParamPanel();
             OnParametersPrepared();
+        }
+
+        /// <summary>Fills the parameter panel: a header, one section for each visible parameter (its editor chosen
+        /// by the parameter's kind, as 422's ParametersView chooses it) and the Apply button; shows the panel when
+        /// the document has visible parameters.</summary>
+        private void BuildParamPanel()
+        {
+            var items = _paramPanel.Items;
+            items.Clear();
+            _paramSections.Clear();
+            _header = null;
+            ApplyButton = null;
+            if (_hasParameters)
+            {
+                _header = new InputGroupHeader();
+                _header.Text = _parameterStrings.ParametersHeader;
+                _header.BackColor = _paramHeaderBackColor;
+                _header.ForeColor = _paramHeaderForeColor;
+                items.Add(_header);
+                foreach (Parameter p in _docSource.Parameters)
+                {
+                    if (p.Hidden)
+                        continue;
+                    var section = CreateParamSection(p);
+                    section.Parameter = p;
+                    section.FlexViewerPane = this;
+                    section.Index = _paramSections.Count;
+                    _paramSections.Add(section);
+                    section.CreateElements(items);
+                    section.CopyValueToSection();
+                }
+                var apply = new InputButton();
+                apply.Text = _parameterStrings.ApplyParameters;
+                apply.Click += (sender, e) => ApplyParameters();
+                items.Add(apply);
+                ApplyButton = apply;
+            }
+            ParamPanelVisible = _hasParameters;
+        }
+
+        internal static BaseParamSection CreateParamSection(Parameter p)
+        {
+            if (p.MultiValue)
+                return p.AllowedValues != null && p.AllowedValues.Count > 0 ? (BaseParamSection)new CheckListParamSection() : new MultiValueParamSection();
+            if (p.AllowedValues != null && p.AllowedValues.Count > 0)
+                return new ComboParamSection();
+            switch (p.DataType)
+            {
+                case ParameterType.Boolean:
+                    return new BooleanParamSection();
+                case ParameterType.Date:
+                    return new DateParamSection();
+                case ParameterType.DateTime:
+                    return new DateTimeParamSection();
+                case ParameterType.TimeSpan:
+                    return new TimeParamSection();
+                case ParameterType.Int16:
+                case ParameterType.Int32:
+                    return new IntegerParamSection();
+                case ParameterType.Single:
+                case ParameterType.Double:
+                case ParameterType.Decimal:
+                    return new FloatParamSection();
+                default:
+                    return new StringParamSection();
+            }
+        }
+
+        /// <summary>Checks every parameter section (the first in error takes the focus) and, when all pass,
+        /// generates the document again with the new values.</summary>
+        internal void ApplyParameters()
+        {
+            if (_docSource == null || _docSource.IsBusy)
+                return;
+            bool ok = true;
+            bool focused = false;
+            foreach (var ps in _paramSections)
+            {
+                if (!ps.CheckValue())
+                    ok = false;
+                else
+                    ps.CopyValueToParameter();
+                if (ps.IsError && !focused)
+                {
+                    focused = true;
+                    ps.Focus();
+                }
+            }
+            if (!ok)
+                return;
+            _paramsValidated = true;
+            if (_hasPages)
+                ClearPages();
+            DoGenerate();
         }
 
         #endregion
@@ -1275,10 +1340,11 @@ namespace C1.Win.FlexViewer
         {
             List<C1FragmentHighlight> result = null;
             var tsm = _textSearchManager;
-            if (tsm != null && tsm.HasFoundPositions())
+            var textFragment = fragment as RenderTextFragment;
+            if (tsm != null && textFragment != null && tsm.HasFoundPositions())
             {
                 result = new List<C1FragmentHighlight>();
-                tsm.GetFragmentHighligh(result, fragment, _findMatchHighlight, _activeFindMatchHighlight);
+                tsm.GetFragmentHighligh(result, textFragment, _findMatchHighlight, _activeFindMatchHighlight);
             }
             var range = _selectedRange;
             if (range != null)
@@ -1298,7 +1364,7 @@ namespace C1.Win.FlexViewer
     }
 
     /// <summary>A cell of the pane's grid over which a Windows Forms control (the parameter panel) is placed; the
-    /// pane moves the control to the cell's bounds after each layout.</summary>
+    /// control follows the cell's bounds each time the cell is drawn.</summary>
     internal class ControlHostElement : DxElement
     {
         private readonly Control _control;
@@ -1311,6 +1377,17 @@ namespace C1.Win.FlexViewer
         internal Control Control
         {
             get { return _control; }
+        }
+
+        // the control is moved to the cell where the cell is drawn (its bounds shifted to the control's pixels)
+        internal override void Render(float offsetX, float offsetY, RectF clipRect)
+        {
+            var b = Bounds;
+            var r = Rectangle.Round(new RectangleF(b.Left + offsetX, b.Top + offsetY, b.Right - b.Left, b.Bottom - b.Top));
+            if (_control.Bounds != r)
+                _control.Bounds = r;
+            if (!_control.Visible)
+                _control.Visible = true;
         }
     }
 
