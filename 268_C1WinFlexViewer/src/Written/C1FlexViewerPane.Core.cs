@@ -490,6 +490,12 @@ namespace C1.Win.FlexViewer
 
         #endregion
 
+        /// <summary>Shows the about box of the FlexViewer.</summary>
+        public void ShowAboutBox()
+        {
+            C1.Util.Licensing.ProviderInfo.ShowAboutBox(this);
+        }
+
         #region ISupportInitialize, themes
 
         /// <summary>Starts the initialization (the designer sets the properties); the document source is attached at its end.</summary>
