@@ -319,12 +319,21 @@ namespace C1.Win.FlexViewer
                 viewer.ZoomFactor = _zoomFactor * PageUnitToDip;
         }
 
-        /// <summary>Refits the zoom to the view after the layout (PageWidth and WholePage follow the view's size).</summary>
-        protected override void OnLayout(LayoutEventArgs e)
+        /// <summary>Refits the zoom to the view when the pane's size changes (PageWidth and WholePage follow it).</summary>
+        protected override void OnClientSizeChanged(EventArgs e)
         {
-            base.OnLayout(e);
+            base.OnClientSizeChanged(e);
+            RefitZoom();
+        }
+
+        /// <summary>Lays the elements out now and refits a PageWidth or WholePage zoom to the page viewer's room.</summary>
+        internal void RefitZoom()
+        {
             if (_zoomMode == FlexViewerZoomMode.PageWidth || _zoomMode == FlexViewerZoomMode.WholePage)
+            {
+                UpdateLayout();
                 UpdateZoom();
+            }
         }
 
         #endregion
@@ -442,21 +451,6 @@ namespace C1.Win.FlexViewer
                     if (_hasWidePages)
                         RelayoutPages();
                     OnPropertyChanged("WideLayout");
-                }
-            }
-        }
-
-        /// <summary>Indicates whether the document has wide pages (pages with horizontal parts).</summary>
-        [Browsable(false)]
-        public bool HasWidePages
-        {
-            get { return _hasWidePages; }
-            internal set
-            {
-                if (_hasWidePages != value)
-                {
-                    _hasWidePages = value;
-                    OnPropertyChanged("HasWidePages");
                 }
             }
         }
@@ -1044,7 +1038,7 @@ namespace C1.Win.FlexViewer
             if (range == null)
                 return false;
             _selectedRange = range;
-            InvalidatePages();
+            InvalidatePages(false);
             OnPropertyChanged("HasSelection");
             return true;
         }
@@ -1083,7 +1077,7 @@ namespace C1.Win.FlexViewer
                 _selectedRange = null;
                 if (_pagePanel != null)
                     _pagePanel.ClearSelPageHolders();
-                InvalidatePages();
+                InvalidatePages(false);
                 OnPropertyChanged("HasSelection");
             }
         }
@@ -1165,12 +1159,6 @@ namespace C1.Win.FlexViewer
             return true;
         }
 
-        private void InvalidatePages()
-        {
-            if (_pagePanel != null)
-                _pagePanel.Invalidate();
-        }
-
         #endregion
 
         #region find
@@ -1224,7 +1212,7 @@ namespace C1.Win.FlexViewer
             {
                 DoneSearchManager();
                 _searchStarted = false;
-                InvalidatePages();
+                InvalidatePages(false);
                 return true;
             }
             return false;
@@ -1260,7 +1248,7 @@ namespace C1.Win.FlexViewer
                     ShowTextPosition(fp);
                 }
                 if (fp == null)
-                    InvalidatePages();
+                    InvalidatePages(false);
                 return fp;
             }
             catch (Exception ex)
@@ -1309,7 +1297,7 @@ namespace C1.Win.FlexViewer
                 Bottom = (float)Unit.Convert(b.Bottom, units, UnitTypeEnum.Document),
             };
             NavigateTo(new NavigationTarget(page.PageIndex, rc), false);
-            InvalidatePages();
+            InvalidatePages(false);
         }
 
         #endregion
@@ -1356,18 +1344,18 @@ namespace C1.Win.FlexViewer
         [Browsable(false)]
         public bool HasOutlines
         {
-            get
-            {
-                var ds = DocumentSource;
-                var doc = HasPages && ds != null ? ds.Document : null;
-                return doc != null && doc.Outlines.Count > 0;
-            }
+            get { return HasPages && _outlineNodes != null && _outlineNodes.Count > 0; }
         }
 
         /// <summary>Shows the outline panel when it is wanted, allowed and has entries; hides it otherwise.</summary>
         internal void UpdateOutlinesVisibility()
         {
-            OutlinePanelVisible = _showOutlines && _canShowOutlines && HasOutlines;
+            bool visible = _showOutlines && _canShowOutlines && HasOutlines;
+            if (OutlinePanelVisible != visible)
+            {
+                OutlinePanelVisible = visible;
+                RefitZoom();
+            }
         }
 
         #endregion
@@ -1398,27 +1386,215 @@ namespace C1.Win.FlexViewer
         internal InputComponent ApplyButton
         {
             get { return _applyButton; }
-            set { _applyButton = value; }
         }
 
         /// <summary>
-        /// A parameter section's value changed: the value goes to its parameter and the Apply button is enabled
-        /// while no section shows an error.
+        /// Fills the parameter panel: its header, a section for each visible parameter of the document source (a
+        /// check list or a list for several values, a combo box for allowed values, else by the parameter's type)
+        /// with the parameter's value, and the Apply button.
+        /// </summary>
+        private void CreateParameterSections()
+        {
+            var panel = ParamPanel;
+            if (panel == null)
+                return;
+            var items = panel.Items;
+            items.Clear();
+            _paramSections.Clear();
+            _applyButton = null;
+            var ds = DocumentSource;
+            if (ds == null || !HasParameters)
+                return;
+            if (_header == null)
+                _header = new InputGroupHeader();
+            _header.Text = ParameterStrings.ParametersHeader;
+            _header.BackColor = _paramHeaderBackColor;
+            _header.ForeColor = _paramHeaderForeColor;
+            items.Add(_header);
+            foreach (Parameter p in ds.Parameters)
+            {
+                if (p.Hidden)
+                    continue;
+                BaseParamSection section = CreateParamSection(p);
+                if (section == null)
+                    continue;
+                section.Parameter = p;
+                section.FlexViewerPane = this;
+                section.Index = _paramSections.Count;
+                _paramSections.Add(section);
+                section.CreateElements(items);
+                section.CopyValueToSection();
+            }
+            var apply = new InputButton();
+            apply.Text = ParameterStrings.ApplyParameters;
+            apply.Click += (sender, e) => ApplyParameters();
+            items.Add(apply);
+            _applyButton = apply;
+        }
+
+        private static BaseParamSection CreateParamSection(Parameter p)
+        {
+            if (p.MultiValue)
+                return p.AllowedValues != null ? (BaseParamSection)new CheckListParamSection() : new MultiValueParamSection();
+            if (p.AllowedValues != null)
+                return new ComboParamSection();
+            switch (p.DataType)
+            {
+                case ParameterType.Bool:
+                    return new BooleanParamSection();
+                case ParameterType.Date:
+                    return new DateParamSection();
+                case ParameterType.DateTime:
+                    return new DateTimeParamSection();
+                case ParameterType.Time:
+                    return new TimeParamSection();
+                case ParameterType.Float:
+                case ParameterType.Single:
+                case ParameterType.Decimal:
+                    return new FloatParamSection();
+                case ParameterType.Integer:
+                case ParameterType.Int16:
+                    return new IntegerParamSection();
+                case ParameterType.Text:
+                    return new StringParamSection();
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// A parameter section's value changed: the other sections are checked again (the document source's
+        /// validation may show an error on the changed one) and the sections take the parameters' values back.
         /// </summary>
         internal void UpdateParameters(BaseParamSection section)
         {
-            section.CopyValueToParameter();
+            CheckParameters(section);
+        }
+
+        /// <summary>
+        /// Checks the sections (all of them when section is null, the first in error taking the focus), then the
+        /// document source's validation; false when an error remains.
+        /// </summary>
+        private bool CheckParameters(BaseParamSection section)
+        {
             bool ok = true;
-            foreach (var ps in _paramSections)
+            bool focused = section != null;
+            foreach (var s in _paramSections)
             {
-                if (ps.IsError)
-                {
+                if (s == section)
+                    continue;
+                if (!s.CheckValue())
                     ok = false;
-                    break;
+                if (s.IsError && !focused)
+                {
+                    focused = true;
+                    s.Focus();
                 }
             }
-            if (_applyButton != null)
-                _applyButton.Enabled = ok;
+            if (section != null && section.IsError)
+                ok = false;
+            var ds = DocumentSource;
+            if (ok && ds != null)
+            {
+                var errors = ds.ValidateParameters();
+                if (errors != null && errors.Count > 0)
+                {
+                    ok = false;
+                    foreach (var ve in errors)
+                    {
+                        foreach (var s in _paramSections)
+                        {
+                            if (s.Parameter == ve.Parameter && (section == null || s == section))
+                            {
+                                if (!s.IsError)
+                                    s.ShowErrMessage(ve.ErrorMessage);
+                                break;
+                            }
+                        }
+                    }
+                }
+                // the parameters may have been normalised by the validation
+                foreach (var s in _paramSections)
+                    s.CopyValueToSection();
+            }
+            return ok;
+        }
+
+        /// <summary>The Apply button: with all parameters valid the document is generated again with them.</summary>
+        internal void ApplyParameters()
+        {
+            var ds = DocumentSource;
+            if (ds == null || ds.IsBusy || !CheckParameters(null))
+                return;
+            ParametersValidated = true;
+            if (HasPages)
+                ClearPages();
+            DoGenerate();
+        }
+
+        #endregion
+
+        #region hooks of the core half
+
+        partial void OnDocumentSourceChanging()
+        {
+            ClearHistory();
+            ResetSearch();
+            StopSelection();
+            StopLinkCursorMode();
+        }
+
+        partial void OnDocumentSourceDetached()
+        {
+            DoneSearchManager();
+            _lastSearchParams = null;
+            _searchStarted = false;
+        }
+
+        partial void OnClearingPages()
+        {
+            StopSelection();
+            if (_selectedRange != null)
+            {
+                _selectedRange = null;
+                OnPropertyChanged("HasSelection");
+            }
+            if (_pagePanel != null)
+                _pagePanel.ClearSelPageHolders();
+            // the found text is on the old pages
+            ResetSearch();
+            _layoutFirstPage = _layoutLastPage = -1;
+        }
+
+        partial void OnPagesFilled(bool resetPosition)
+        {
+            UpdatePagesLayout();
+            UpdateOutlinesVisibility();
+            if (resetPosition)
+                NavigateTo(new NavigationTarget(0), false);
+            else if (_activeTarget != null)
+                ApplyActiveTarget();
+        }
+
+        partial void OnPaginatedChanged()
+        {
+            for (int i = 0; i < _pageHolders.Count; i++)
+                _pageHolders[i].UpdateTargetSize();
+            RelayoutPages();
+        }
+
+        partial void OnParametersPrepared()
+        {
+            CreateParameterSections();
+            // the parameters wait for the user's values: the panel is shown
+            if (HasParameters && !ParametersValidated)
+                ParamPanelVisible = true;
+        }
+
+        partial void OnScrollOffsetChanged(DxScrollViewer sv)
+        {
+            if (sv == _pageViewer)
+                UpdatePageIndexFromView();
         }
 
         #endregion
