@@ -766,6 +766,12 @@ namespace C1.Win.FlexViewer
             var viewer = _pageViewer;
             if (target == null || viewer == null || target.PageIndex >= _pageHolders.Count)
                 return;
+            if (target.PageIndex < _layoutFirstPage || target.PageIndex > _layoutLastPage)
+            {
+                // the target's page is in another page set
+                SetPageIndexInternal(target.PageIndex);
+                UpdatePagesLayout();
+            }
             UpdateLayout();
             var ph = _pageHolders[target.PageIndex];
             var pe = ph.PageElement;
@@ -814,6 +820,15 @@ namespace C1.Win.FlexViewer
                     sx = left;
             }
             viewer.SetPixelScrollOffset(sx, rc.Top + y);
+        }
+
+        /// <summary>A target asked for before its page was laid out (or while the thumbnails showed) is scrolled to
+        /// when the pane paints.</summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (_activeTarget != null && HasPages && !ThumbViewActive)
+                ApplyActiveTarget();
+            base.OnPaint(e);
         }
 
         /// <summary>
