@@ -126,9 +126,5 @@ namespace C1.Win.BeldaTor
         RenderFragment Fragment { get; }
         bool HasText(IC1TextMeasurementContext tmc);
         BeldaTorTextPosition GetNearestTextPosition(IC1TextMeasurementContext tmc, Point point, double offsX, double offsY);
-        /// <summary>Reports all of the fragment's text to the selection builder.</summary>
-        void SelectAllText(IC1TextSelectionBuilder selectionBuilder);
-        /// <summary>Reports the characters the selection builder contains.</summary>
-        void SelectText(IC1TextSelectionBuilder selectionBuilder);
     }
 }

@@ -42,6 +42,31 @@ namespace C1.Win.BeldaTor.Util
 
 namespace C1.Win.BeldaTor
 {
+    /// <summary>A text fragment whose characters a selection (C1FreeLayoutDocumentRange) takes.</summary>
+    public interface IC1SelectableTextFragment : IC1TextFragment
+    {
+        /// <summary>Reports all of the fragment's text to the selection builder.</summary>
+        void SelectAllText(IC1TextSelectionBuilder selectionBuilder);
+        /// <summary>Reports the characters the selection builder contains.</summary>
+        void SelectText(IC1TextSelectionBuilder selectionBuilder);
+    }
+
+    /// <summary>The selection calls on any text fragment: a fragment that is not selectable adds no text.</summary>
+    internal static class C1TextFragmentSelection
+    {
+        public static void SelectAllText(this IC1TextFragment fragment, IC1TextSelectionBuilder selectionBuilder)
+        {
+            var f = fragment as IC1SelectableTextFragment;
+            if (f != null) f.SelectAllText(selectionBuilder);
+        }
+
+        public static void SelectText(this IC1TextFragment fragment, IC1TextSelectionBuilder selectionBuilder)
+        {
+            var f = fragment as IC1SelectableTextFragment;
+            if (f != null) f.SelectText(selectionBuilder);
+        }
+    }
+
     /// <summary>A caret: its top (Min) and bottom (Max) point on the page, in document units.</summary>
     public struct C1CaretCoords
     {
@@ -212,7 +237,7 @@ namespace C1.Win.BeldaTor
         }
     }
 
-    partial class RenderTextFragment : IC1TextFragment
+    partial class RenderTextFragment : IC1SelectableTextFragment
     {
         RenderFragment IC1TextFragment.Fragment { get { return this; } }
 
