@@ -389,7 +389,7 @@ namespace C1.Win.BeldaTor
         /// The text between two carets of this document (in either order); null when either is no caret of it or
         /// both are the same.
         /// </summary>
-        public BeldaTorRange GetDocumentRange(BeldaTorTextPosition startPosition, BeldaTorTextPosition endPosition, IC1TextMeasurementContext textMeasurementContext)
+        public override BeldaTorRange GetDocumentRange(BeldaTorTextPosition startPosition, BeldaTorTextPosition endPosition, IC1TextMeasurementContext textMeasurementContext)
         {
             var start = startPosition as TorveRexTextPosition;
             var end = endPosition as TorveRexTextPosition;
@@ -399,14 +399,14 @@ namespace C1.Win.BeldaTor
         }
 
         /// <summary>The word at the caret (the character there when it is no letter or digit), or null.</summary>
-        public BeldaTorRange GetWordDocumentRange(BeldaTorTextPosition position, IC1TextMeasurementContext textMeasurementContext)
+        public override BeldaTorRange GetWordDocumentRange(BeldaTorTextPosition position, IC1TextMeasurementContext textMeasurementContext)
         {
             var p = position as TorveRexTextPosition;
             return p != null && p.Fragment.DocumentSource == this ? p.Fragment.GetWordRange(p) : null;
         }
 
         /// <summary>The whole text of the page, or null when it has none.</summary>
-        public BeldaTorRange GetPageDocumentRange(C1Page page, IC1TextMeasurementContext textMeasurementContext)
+        public override BeldaTorRange GetPageDocumentRange(C1Page page, IC1TextMeasurementContext textMeasurementContext)
         {
             TorveRexPageFragment fragment = page != null ? GetFragment(page.PageIndex) : null;
             if (fragment == null || fragment.Page != page || !fragment.HasText(textMeasurementContext))
@@ -415,7 +415,7 @@ namespace C1.Win.BeldaTor
         }
 
         /// <summary>The text of all pages, or null when the document has none.</summary>
-        public BeldaTorRange GetWholeDocumentRange(IC1TextMeasurementContext textMeasurementContext)
+        public override BeldaTorRange GetWholeDocumentRange(IC1TextMeasurementContext textMeasurementContext)
         {
             TorveRexPageFragment first = GetFragment(0), last = GetFragment(_pages.Count - 1);
             if (first == null || last == null)
