@@ -55,6 +55,14 @@ namespace NetFx.Tests
             public override bool SupportsTextSelectionInPaginatedMode { get { return true; } }
         }
 
+        // the measurement context of a surface that is no GDI+ one, at the screen's 96 dpi
+        sealed class NonGdiContext : IC1TextMeasurementContext
+        {
+            public object Handle { get { return new object(); } }
+            public double ToPixels(double value) { return value * 96 / 1440; }
+            public double FromPixels(double value) { return value * 1440 / 96; }
+        }
+
         static C1GdiGraphics Screen()
         {
             var bmp = new System.Drawing.Bitmap(1, 1);
@@ -157,6 +165,8 @@ namespace NetFx.Tests
                 Assert.NotNull(margin.TextPosition);
                 Assert.False(margin.IsSameArea(hit));
                 Assert.Null(source.GetDocumentRange(hit.TextPosition, hit.TextPosition, g));   // an empty range is none
+                // a context that measures through no GDI+ surface (a Direct2D one's) gives the same caret
+                Assert.Equal(hit.TextPosition, page.HitTest(new NonGdiContext(), new Point(b, 55)).TextPosition);
             }
         }
 

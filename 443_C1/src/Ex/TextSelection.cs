@@ -243,12 +243,31 @@ namespace C1.Win.BeldaTor
 
         bool IC1TextFragment.HasText(IC1TextMeasurementContext tmc) { return HasText(); }
 
-        /// <summary>Lays the fragment's text out in pixels of the context; null when the context measures through no GDI+ surface.</summary>
+        /// <summary>
+        /// Lays the fragment's text out in pixels of the context (null without one): on its GDI+ surface, else (a Direct2D
+        /// surface's context) on a GDI+ surface of the context's resolution.
+        /// </summary>
         internal C1FragmentTextLayout GetTextLayout(IC1TextMeasurementContext tmc, double offsX, double offsY)
         {
-            var g = tmc == null ? null : tmc.Handle as System.Drawing.Graphics;
-            if (g == null)
+            if (tmc == null)
                 return null;
+            var g = tmc.Handle as System.Drawing.Graphics;
+            if (g != null)
+                return GetTextLayout(tmc, g, offsX, offsY);
+            using (var bmp = new System.Drawing.Bitmap(1, 1))
+            {
+                float dpi = (float)tmc.ToPixels(1440);
+                bmp.SetResolution(dpi, dpi);
+                using (var mg = System.Drawing.Graphics.FromImage(bmp))
+                {
+                    mg.PageUnit = GraphicsUnit.Pixel;
+                    return GetTextLayout(tmc, mg, offsX, offsY);
+                }
+            }
+        }
+
+        C1FragmentTextLayout GetTextLayout(IC1TextMeasurementContext tmc, System.Drawing.Graphics g, double offsX, double offsY)
+        {
             var units = Document == null ? UnitTypeEnum.Dip : Document.MeasurementUnits;
             var content = GetContentBounds();
             var layout = new C1FragmentTextLayout
