@@ -402,7 +402,7 @@ namespace C1.Win.FlexViewer
             var nf = factoryDw.CreateTextFormat(
                 font.FontFamily.Name,
                 null,
-                font.Bold ? FontWeight.Bold : FontWeight.Normal,
+                font.Bold ? C1.Util.DX.DirectWrite.FontWeight.Bold : C1.Util.DX.DirectWrite.FontWeight.Normal,
                 font.Italic ? C1.Util.DX.DirectWrite.FontStyle.Italic : C1.Util.DX.DirectWrite.FontStyle.Normal,
                 FontStretch.Normal,
                 font.SizeInPoints * DxConst.DpiY / 72f,
@@ -434,7 +434,7 @@ namespace C1.Win.FlexViewer
             var nf = factoryDw.CreateTextFormat(
                 font.FontFamily.Name,
                 null,
-                font.Bold ? FontWeight.Bold : FontWeight.Normal,
+                font.Bold ? C1.Util.DX.DirectWrite.FontWeight.Bold : C1.Util.DX.DirectWrite.FontWeight.Normal,
                 font.Italic ? C1.Util.DX.DirectWrite.FontStyle.Italic : C1.Util.DX.DirectWrite.FontStyle.Normal,
                 FontStretch.Normal,
                 font.SizeInPoints * DxConst.DpiY / 72f,
