@@ -230,6 +230,7 @@ namespace C1.Win.FlexViewer
             _selectionHighlight = new C1HighlightAttrs { BackColor = _selectionHighlightColor };
 
             _style = new Style();
+            _style.Attach(this);
 
             // the thumbnail panel is repainted from this timer after the worker drew thumbnails
             _timer = new System.Windows.Forms.Timer();
@@ -1124,64 +1125,16 @@ namespace C1.Win.FlexViewer
 
         #region the thumbnail worker
 
-        private System.Threading.Thread _extraThread;
-        private volatile bool _stopExtraThread;
-
-        /// <summary>Starts the thumbnail worker (it draws the queued thumbnails through OnDoWork) unless it runs.</summary>
+        /// <summary>Starts the host's worker thread (it draws the queued thumbnails through OnDoWork) unless it runs.</summary>
         internal void EnsureExtraThreadRunning()
         {
-            lock (_extraSync)
-            {
-                if (_extraThread != null)
-                    return;
-                _stopExtraThread = false;
-                _extraThread = new System.Threading.Thread(ExtraThreadProc);
-                _extraThread.IsBackground = true;
-                _extraThread.Name = "C1FlexViewerPane thumbnails";
-                _extraThread.Start();
-            }
+            RunWorker();
         }
 
-        /// <summary>Stops the thumbnail worker and waits for the thumbnail it draws.</summary>
+        /// <summary>Stops the host's worker thread and waits for the thumbnail it draws.</summary>
         internal void StopExtraThread()
         {
-            System.Threading.Thread t;
-            lock (_extraSync)
-            {
-                t = _extraThread;
-                _stopExtraThread = true;
-            }
-            if (t != null && t != System.Threading.Thread.CurrentThread)
-                t.Join();
-        }
-
-        private void ExtraThreadProc()
-        {
-            while (true)
-            {
-                bool more = false;
-                try
-                {
-                    more = !_stopExtraThread && OnDoWork();
-                }
-                catch (Exception ex)
-                {
-                    RunOnUIThread(() => OnOperationError(new OperationErrorEventArgs(this, ex, FlexViewerErrorOperation.Unexpected)));
-                }
-                if (more)
-                    continue;
-                // the queue is empty (or the worker is stopped): the worker's graphics are released while it is
-                // still the registered worker, then it ends unless a thumbnail came meanwhile
-                OnRunWorkerCompleted();
-                lock (_extraSync)
-                {
-                    if (_stopExtraThread || _thumbsToDraw == null || _thumbsToDraw.Count == 0)
-                    {
-                        _extraThread = null;
-                        return;
-                    }
-                }
-            }
+            StopWorker();
         }
 
         #endregion
@@ -1589,7 +1542,7 @@ namespace C1.Win.FlexViewer
                 Color back = sel ? (hot ? _pane.OutlineBackColorHotSelected : _pane.OutlineBackColorSelected) : (hot ? _pane.OutlineBackColorHot : _pane.OutlineBackColorNormal);
                 Color fore = sel ? (hot ? _pane.OutlineForeColorHotSelected : _pane.OutlineForeColorSelected) : (hot ? _pane.OutlineForeColorHot : _pane.OutlineForeColorNormal);
                 brush.SetColor(new ColorF(back));
-                rt.FillRectangle(new RectF(left, y, left + width, y + _rowHeight), brush);
+                rt.FillRectangle(new RectF(left, y, width, _rowHeight), brush);
 
                 float x = node.Level * _indent;
                 // the vertical line of each ancestor level
@@ -1620,7 +1573,7 @@ namespace C1.Win.FlexViewer
             Color back = pressed ? _pane.OutlineButtonBackColorPressed : hot ? _pane.OutlineButtonBackColorHot : _pane.OutlineButtonBackColorNormal;
             Color border = pressed ? _pane.OutlineButtonBorderColorPressed : hot ? _pane.OutlineButtonBorderColorHot : _pane.OutlineButtonBorderColorNormal;
             Color fore = pressed ? _pane.OutlineButtonForeColorPressed : hot ? _pane.OutlineButtonForeColorHot : _pane.OutlineButtonForeColorNormal;
-            var r = new RectF(bx, by, bx + size, by + size);
+            var r = new RectF(bx, by, size, size);
             brush.SetColor(new ColorF(back));
             rt.FillRectangle(r, brush);
             brush.SetColor(new ColorF(border));
@@ -1658,7 +1611,7 @@ namespace C1.Win.FlexViewer
 
         internal override void OnPointerEvent(DxPointerEventArgs e)
         {
-            int row = RowAt(e.Y - Bounds.Top);
+            int row = RowAt(e.Y);
             var node = row >= 0 ? _rows[row] : null;
             switch (e.EventType)
             {
@@ -1674,7 +1627,7 @@ namespace C1.Win.FlexViewer
                     if (node != null && e.LeftButton)
                     {
                         _hot = node;
-                        _pressedButton = OnButton(node, e.X - Bounds.Left);
+                        _pressedButton = OnButton(node, e.X);
                         Focus();
                         Invalidate();
                         e.Handled = true;
