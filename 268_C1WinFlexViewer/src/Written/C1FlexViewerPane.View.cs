@@ -38,6 +38,8 @@ namespace C1.Win.FlexViewer
         private static readonly float[] s_zoomSteps = { 0.05f, 0.1f, 0.25f, 0.5f, 0.75f, 1f, 1.25f, 1.5f, 2f, 3f, 4f, 6f, 8f, 12f, 16f, 20f };
         // the pointer travel (pixels) after which a press turns into a text selection
         private const int SelectionStartOffset = 4;
+        // the room between pages (device-independent pixels at zoom 1) when the page grid has none of its own
+        private const float PageSpacingDip = 10f;
 
         private FlexViewerZoomMode _zoomMode = def_ZoomMode;
         private float _zoomFactor = 1f;
@@ -252,10 +254,11 @@ namespace C1.Win.FlexViewer
                 contentW += _pagePanel.HorizontalSpacing * (cols - 1);
             // pixels of the view per page unit at zoom 1
             float k = PageUnitToPixel;
-            float z = viewW / (contentW * k);
+            // a pixel less than the room, so rounding makes no scroll bar
+            float z = (viewW - 1f) / (contentW * k);
             if (wholePage)
             {
-                float zh = viewH / (contentH * k);
+                float zh = (viewH - 1f) / (contentH * k);
                 if (zh < z)
                     z = zh;
             }
@@ -546,6 +549,9 @@ namespace C1.Win.FlexViewer
                 return;
             panel.Elements.Clear(true);
             _layoutFirstPage = _layoutLastPage = -1;
+            // the grid's spacing is laid out at the pages' scale (page units)
+            if (panel.HorizontalSpacing == 0f && panel.VerticalSpacing == 0f)
+                panel.HorizontalSpacing = panel.VerticalSpacing = PageSpacingDip / PageUnitToDip;
             int count = _pageHolders.Count;
             if (count > 0)
             {
