@@ -134,6 +134,16 @@ namespace C1.Win.BeldaTor
             }
         }
 
+        /// <summary>
+        /// The matches of the text on a loaded page, in order, their places measured through the context (the text search
+        /// manager's search of a page); those in the page's text fragments (RenderTextFragment) unless the kind of document
+        /// finds its text itself.
+        /// </summary>
+        internal virtual IList<C1FoundPosition> InternalFindText(C1Page page, C1FindTextParams findParams, IC1TextMeasurementContext textMeasurementContext)
+        {
+            return C1FoundPageRange.FindInTextFragments(page, findParams, textMeasurementContext);
+        }
+
         /// <summary>The word under a text position (a hit test's), or null where the position holds no text.</summary>
         public virtual BeldaTorRange GetWordDocumentRange(BeldaTorTextPosition position, IC1TextMeasurementContext textMeasurementContext)
         {

@@ -53,6 +53,10 @@ namespace C1.Win.BeldaTor
         public abstract string NearText { get; }
         public abstract int PositionInNearText { get; }
 
+        /// <summary>The characters of a fragment the found text covers (a C1TextRange of the fragment's text, drawn as its
+        /// highlight), or null where it covers none of them.</summary>
+        public virtual object GetFragmentRange(RenderFragment fragment) { return null; }
+
         /// <summary>The found text's bounds on its page, from the start caret to the end caret.</summary>
         public virtual Rect GetBounds()
         {

@@ -79,6 +79,11 @@ namespace C1.Win.BeldaTor
         public override BeldaTorTextPosition GetEnd() { return _end; }
         public override string NearText { get { return _nearText; } }
         public override int PositionInNearText { get { return _positionInNearText; } }
+
+        public override object GetFragmentRange(RenderFragment fragment)
+        {
+            return fragment == _start.Fragment ? (object)new C1TextRange(Index, Length) : null;
+        }
     }
 
     /// <summary>The matches on one page, in the order of its text fragments.</summary>
@@ -86,10 +91,16 @@ namespace C1.Win.BeldaTor
     {
         const int NearChars = 20;
 
-        public C1FoundPageRange(C1Page page, C1FindTextParams findParams, IC1TextMeasurementContext tmc)
+        public C1FoundPageRange(C1Page page, IList<C1FoundPosition> positions)
         {
             Page = page;
-            Positions = new List<C1TextFoundPosition>();
+            Positions = new List<C1FoundPosition>(positions ?? new C1FoundPosition[0]);
+        }
+
+        /// <summary>The matches in the page's text fragments (RenderTextFragment), in the order of the fragments.</summary>
+        internal static IList<C1FoundPosition> FindInTextFragments(C1Page page, C1FindTextParams findParams, IC1TextMeasurementContext tmc)
+        {
+            var positions = new List<C1FoundPosition>();
             page.EnumerateFragments<RenderTextFragment>((fragment, offsX, offsY) =>
             {
                 string text = fragment.GetText();
@@ -101,17 +112,18 @@ namespace C1.Win.BeldaTor
                     if (layout == null)
                         break;
                     int e = i + findParams.Text.Length, ns = Math.Max(0, i - NearChars), ne = Math.Min(text.Length, e + NearChars);
-                    Positions.Add(new C1TextFoundPosition(page,
+                    positions.Add(new C1TextFoundPosition(page,
                         new C1TextFragmentTextPosition(fragment, i, layout.GetCaret(i)),
                         new C1TextFragmentTextPosition(fragment, e, layout.GetCaret(e)),
                         text.Substring(ns, ne - ns), i - ns));
                 }
                 return true;
             });
+            return positions;
         }
 
         public C1Page Page { get; private set; }
-        public List<C1TextFoundPosition> Positions { get; private set; }
+        public List<C1FoundPosition> Positions { get; private set; }
 
         /// <summary>Where the text occurs: each start, not overlapping; whole words only when asked.</summary>
         internal static IEnumerable<int> FindAll(string text, C1FindTextParams p)
@@ -151,7 +163,7 @@ namespace C1.Win.BeldaTor
         SortedDictionary<int, C1FoundPageRange> _foundRange;
         C1FindTextParams _params;
         bool _wholeDocument;
-        C1TextFoundPosition _active;
+        C1FoundPosition _active;
         SearchContext _activity;
         // the positions' places are measured as the screen draws (96 dpi), in document units
         System.Drawing.Bitmap _measureBitmap;
@@ -206,7 +218,7 @@ namespace C1.Win.BeldaTor
         public C1FoundPosition ActiveFoundPosition
         {
             get { return _active; }
-            set { _active = value as C1TextFoundPosition; }
+            set { _active = value; }
         }
 
         void DocumentSourcePagesLoaded(object sender, PagesLoadedEventArgs e)
@@ -223,7 +235,7 @@ namespace C1.Win.BeldaTor
                     var page = _documentSource.GetLoadedPage(i);
                     if (page == null)
                         continue;
-                    var r = new C1FoundPageRange(page, _params, _measure);
+                    var r = new C1FoundPageRange(page, _documentSource.InternalFindText(page, _params, _measure));
                     _foundRange.Add(i, r);
                     changed |= r.Positions.Count > 0;
                 }
@@ -258,7 +270,7 @@ namespace C1.Win.BeldaTor
                 page = _documentSource.InternalGetPage(pageIndex, context);
             if (page == null)
                 return null;
-            var range = new C1FoundPageRange(page, _params, _measure);
+            var range = new C1FoundPageRange(page, _documentSource.InternalFindText(page, _params, _measure));
             lock (_sync)
                 _foundRange[pageIndex] = range;
             if (range.Positions.Count > 0)
@@ -297,14 +309,13 @@ namespace C1.Win.BeldaTor
         {
             range = null;
             index = -1;
-            var p = position as C1TextFoundPosition;
-            if (p == null)
+            if (position == null || position.GetPage() == null)
                 return false;
             lock (_sync)
             {
-                if (_foundRange == null || !_foundRange.TryGetValue(p.GetPage().PageIndex, out range))
+                if (_foundRange == null || !_foundRange.TryGetValue(position.GetPage().PageIndex, out range))
                     return false;
-                index = range.Positions.IndexOf(p);
+                index = range.Positions.IndexOf(position);
                 return index >= 0;
             }
         }
@@ -468,7 +479,7 @@ namespace C1.Win.BeldaTor
         }
 
         /// <summary>Adds the matches in a fragment as highlights: each match, and the active one in its own colours.</summary>
-        public void GetFragmentHighligh(IList<C1FragmentHighlight> highlight, RenderTextFragment fragment, C1HighlightAttrs findMatchHighlight, C1HighlightAttrs activeFindMatchHighlight)
+        public void GetFragmentHighligh(IList<C1FragmentHighlight> highlight, RenderFragment fragment, C1HighlightAttrs findMatchHighlight, C1HighlightAttrs activeFindMatchHighlight)
         {
             var page = fragment.Page;
             if (page == null)
@@ -479,8 +490,11 @@ namespace C1.Win.BeldaTor
                 if (_foundRange == null || !_foundRange.TryGetValue(page.PageIndex, out r))
                     return;
                 foreach (var p in r.Positions)
-                    if (p.Fragment == fragment)
-                        highlight.Add(new C1FragmentHighlight(new C1TextRange(p.Index, p.Length), p == _active ? activeFindMatchHighlight : findMatchHighlight));
+                {
+                    var range = p.GetFragmentRange(fragment);
+                    if (range != null)
+                        highlight.Add(new C1FragmentHighlight(range, p == _active ? activeFindMatchHighlight : findMatchHighlight));
+                }
             }
         }
 
