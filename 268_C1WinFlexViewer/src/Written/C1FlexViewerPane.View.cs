@@ -1003,6 +1003,12 @@ namespace C1.Win.FlexViewer
                     try
                     {
                         bp = ds.ExecuteAction(a);
+                        // the action made the pages again: the holders take the new ones
+                        _regenerated = false;
+                        if (HasPages)
+                            ClearPages();
+                        if (ds.PageCount > 0)
+                            FillPages();
                     }
                     catch (Exception ex)
                     {
