@@ -303,7 +303,7 @@ namespace C1.Win.FlexViewer
         {
             if (_zoomFactor != z)
             {
-                var target = _inUpdateZoom ? null : GetTarget(false);
+                var target = _inUpdateZoom ? null : GetViewTarget();
                 _zoomFactor = z;
                 ApplyViewerZoom();
                 OnPropertyChanged("ZoomFactor");
@@ -359,7 +359,7 @@ namespace C1.Win.FlexViewer
                     // thumbnails queued for drawing were sized for the old rotation
                     if (_thumbsToDraw != null)
                         ClearThumbsToDraw();
-                    var target = GetTarget(false);
+                    var target = GetViewTarget();
                     _rotateView = value;
                     if (Paginated && HasPages)
                     {
@@ -532,7 +532,7 @@ namespace C1.Win.FlexViewer
         {
             if (!HasPages)
                 return;
-            var target = GetTarget(false);
+            var target = GetViewTarget();
             UpdatePagesLayout();
             if (target != null)
                 NavigateTo(target, false);
@@ -697,7 +697,7 @@ namespace C1.Win.FlexViewer
             {
                 NavigationTarget target = _backwardHistory[idx];
                 // the current place goes to the forward list; the jump itself records no history
-                var current = GetTarget(false);
+                var current = GetViewTarget();
                 if (current != null)
                     _forwardHistory.Add(current);
                 _backwardHistory.RemoveAt(idx);
@@ -713,7 +713,7 @@ namespace C1.Win.FlexViewer
             if (HasPages && idx >= 0)
             {
                 NavigationTarget target = _forwardHistory[idx];
-                var current = GetTarget(false);
+                var current = GetViewTarget();
                 if (current != null)
                     _backwardHistory.Add(current);
                 _forwardHistory.RemoveAt(idx);
@@ -764,21 +764,26 @@ namespace C1.Win.FlexViewer
                 pageIndex = count - 1;
             if (pageIndex < 0)
                 pageIndex = 0;
+            if (target.PageIndex != pageIndex)
+                target = new NavigationTarget(pageIndex);
+            // while the thumbnails show, the page view's place is the one stored when they came (ThumbViewActive)
+            bool thumbs = ThumbViewActive;
             if (updateHistory)
             {
-                var current = GetTarget(false);
+                var current = GetViewTarget();
                 if (current == null || !current.SameTarget(target))
                     AddTargetToHistory(current);
             }
-            bool relayout = _layoutFirstPage < 0 || pageIndex < _layoutFirstPage || pageIndex > _layoutLastPage;
             SetPageIndexInternal(pageIndex);
-            if (relayout)
+            if (thumbs)
+            {
+                // shown when the page view comes back
+                _storedTarget = target;
+                return;
+            }
+            if (_layoutFirstPage < 0 || pageIndex < _layoutFirstPage || pageIndex > _layoutLastPage)
                 UpdatePagesLayout();
-            if (target.PageIndex != pageIndex)
-                target = new NavigationTarget(pageIndex);
             _activeTarget = target;
-            if (ThumbViewActive)
-                return; // kept until the page view shows again
             ApplyActiveTarget();
         }
 
@@ -899,6 +904,12 @@ namespace C1.Win.FlexViewer
             return new NavigationTarget(_pageIndex, tx, ty);
         }
 
+        /// <summary>The page view's place: while the thumbnails show, the one stored when they came.</summary>
+        private NavigationTarget GetViewTarget()
+        {
+            return ThumbViewActive ? _storedTarget : GetTarget(false);
+        }
+
         /// <summary>Goes to a bookmark's place (its page and the top left of its bounds).</summary>
         internal void NavigateToBookmark(C1BookmarkPosition bp, bool updateHistory)
         {
@@ -996,7 +1007,7 @@ namespace C1.Win.FlexViewer
             if (a != null)
             {
                 // the place is taken before the action, which rebuilds the pages
-                NavigationTarget nt = GetTarget(false);
+                NavigationTarget nt = GetViewTarget();
                 C1BookmarkPosition bp = null;
                 using (new BusySection(this))
                 {
