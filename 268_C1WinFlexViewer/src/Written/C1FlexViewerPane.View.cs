@@ -38,6 +38,8 @@ namespace C1.Win.FlexViewer
         private static readonly float[] s_zoomSteps = { 0.05f, 0.1f, 0.25f, 0.5f, 0.75f, 1f, 1.25f, 1.5f, 2f, 3f, 4f, 6f, 8f, 12f, 16f, 20f };
         // the pointer travel (pixels) after which a press turns into a text selection
         private const int SelectionStartOffset = 4;
+        // the room between pages (device-independent pixels at zoom 1) when the page grid has none of its own
+        private const float PageSpacingDip = 10f;
 
         private FlexViewerZoomMode _zoomMode = def_ZoomMode;
         private float _zoomFactor = 1f;
@@ -252,10 +254,11 @@ namespace C1.Win.FlexViewer
                 contentW += _pagePanel.HorizontalSpacing * (cols - 1);
             // pixels of the view per page unit at zoom 1
             float k = PageUnitToPixel;
-            float z = viewW / (contentW * k);
+            // a pixel less than the room, so rounding makes no scroll bar
+            float z = (viewW - 1f) / (contentW * k);
             if (wholePage)
             {
-                float zh = viewH / (contentH * k);
+                float zh = (viewH - 1f) / (contentH * k);
                 if (zh < z)
                     z = zh;
             }
@@ -319,12 +322,23 @@ namespace C1.Win.FlexViewer
                 viewer.ZoomFactor = _zoomFactor * PageUnitToDip;
         }
 
-        /// <summary>Refits the zoom to the view after the layout (PageWidth and WholePage follow the view's size).</summary>
+        /// <summary>Refits the zoom to the view after each layout (PageWidth and WholePage follow the page viewer's
+        /// room: the pane's size, the outline and parameter panels shown).</summary>
         protected override void OnLayout(LayoutEventArgs e)
         {
             base.OnLayout(e);
             if (_zoomMode == FlexViewerZoomMode.PageWidth || _zoomMode == FlexViewerZoomMode.WholePage)
                 UpdateZoom();
+        }
+
+        /// <summary>Lays the elements out now and refits a PageWidth or WholePage zoom to the page viewer's room.</summary>
+        internal void RefitZoom()
+        {
+            if (_zoomMode == FlexViewerZoomMode.PageWidth || _zoomMode == FlexViewerZoomMode.WholePage)
+            {
+                UpdateLayout();
+                UpdateZoom();
+            }
         }
 
         #endregion
@@ -446,7 +460,7 @@ namespace C1.Win.FlexViewer
             }
         }
 
-        /// <summary>Indicates whether the document has wide pages (pages with horizontal parts).</summary>
+        /// <summary>Indicates whether the document has wide pages (pages with horizontal parts, C1Page.X &gt; 0).</summary>
         [Browsable(false)]
         public bool HasWidePages
         {
@@ -535,6 +549,9 @@ namespace C1.Win.FlexViewer
                 return;
             panel.Elements.Clear(true);
             _layoutFirstPage = _layoutLastPage = -1;
+            // the grid's spacing is laid out at the pages' scale (page units)
+            if (panel.HorizontalSpacing == 0f && panel.VerticalSpacing == 0f)
+                panel.HorizontalSpacing = panel.VerticalSpacing = PageSpacingDip / PageUnitToDip;
             int count = _pageHolders.Count;
             if (count > 0)
             {
@@ -772,6 +789,12 @@ namespace C1.Win.FlexViewer
             var viewer = _pageViewer;
             if (target == null || viewer == null || target.PageIndex >= _pageHolders.Count)
                 return;
+            if (target.PageIndex < _layoutFirstPage || target.PageIndex > _layoutLastPage)
+            {
+                // the target's page is in another page set
+                SetPageIndexInternal(target.PageIndex);
+                UpdatePagesLayout();
+            }
             UpdateLayout();
             var ph = _pageHolders[target.PageIndex];
             var pe = ph.PageElement;
@@ -820,6 +843,15 @@ namespace C1.Win.FlexViewer
                     sx = left;
             }
             viewer.SetPixelScrollOffset(sx, rc.Top + y);
+        }
+
+        /// <summary>A target asked for before its page was laid out (or while the thumbnails showed) is scrolled to
+        /// when the pane paints.</summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (_activeTarget != null && HasPages && !ThumbViewActive)
+                ApplyActiveTarget();
+            base.OnPaint(e);
         }
 
         /// <summary>
@@ -1044,7 +1076,7 @@ namespace C1.Win.FlexViewer
             if (range == null)
                 return false;
             _selectedRange = range;
-            InvalidatePages();
+            InvalidatePages(false);
             OnPropertyChanged("HasSelection");
             return true;
         }
@@ -1083,7 +1115,7 @@ namespace C1.Win.FlexViewer
                 _selectedRange = null;
                 if (_pagePanel != null)
                     _pagePanel.ClearSelPageHolders();
-                InvalidatePages();
+                InvalidatePages(false);
                 OnPropertyChanged("HasSelection");
             }
         }
@@ -1165,12 +1197,6 @@ namespace C1.Win.FlexViewer
             return true;
         }
 
-        private void InvalidatePages()
-        {
-            if (_pagePanel != null)
-                _pagePanel.Invalidate();
-        }
-
         #endregion
 
         #region find
@@ -1224,7 +1250,7 @@ namespace C1.Win.FlexViewer
             {
                 DoneSearchManager();
                 _searchStarted = false;
-                InvalidatePages();
+                InvalidatePages(false);
                 return true;
             }
             return false;
@@ -1260,7 +1286,7 @@ namespace C1.Win.FlexViewer
                     ShowTextPosition(fp);
                 }
                 if (fp == null)
-                    InvalidatePages();
+                    InvalidatePages(false);
                 return fp;
             }
             catch (Exception ex)
@@ -1309,7 +1335,7 @@ namespace C1.Win.FlexViewer
                 Bottom = (float)Unit.Convert(b.Bottom, units, UnitTypeEnum.Document),
             };
             NavigateTo(new NavigationTarget(page.PageIndex, rc), false);
-            InvalidatePages();
+            InvalidatePages(false);
         }
 
         #endregion
@@ -1356,18 +1382,18 @@ namespace C1.Win.FlexViewer
         [Browsable(false)]
         public bool HasOutlines
         {
-            get
-            {
-                var ds = DocumentSource;
-                var doc = HasPages && ds != null ? ds.Document : null;
-                return doc != null && doc.Outlines.Count > 0;
-            }
+            get { return HasPages && _outlineNodes != null && _outlineNodes.Count > 0; }
         }
 
         /// <summary>Shows the outline panel when it is wanted, allowed and has entries; hides it otherwise.</summary>
         internal void UpdateOutlinesVisibility()
         {
-            OutlinePanelVisible = _showOutlines && _canShowOutlines && HasOutlines;
+            bool visible = _showOutlines && _canShowOutlines && HasOutlines;
+            if (OutlinePanelVisible != visible)
+            {
+                OutlinePanelVisible = visible;
+                RefitZoom();
+            }
         }
 
         #endregion
@@ -1402,23 +1428,91 @@ namespace C1.Win.FlexViewer
         }
 
         /// <summary>
-        /// A parameter section's value changed: the value goes to its parameter and the Apply button is enabled
-        /// while no section shows an error.
+        /// A parameter section's value changed (its value is in its parameter): the other sections are checked again,
+        /// the document source's validation may show an error on the changed one, and the sections take the
+        /// parameters' values back (the validation may have normalised them), as 422's ParametersView does.
         /// </summary>
         internal void UpdateParameters(BaseParamSection section)
         {
-            section.CopyValueToParameter();
-            bool ok = true;
-            foreach (var ps in _paramSections)
+            foreach (var s in _paramSections)
             {
-                if (ps.IsError)
+                if (s != section)
+                    s.CheckValue();
+            }
+            var ds = DocumentSource;
+            if (ds == null || section.IsError)
+                return;
+            var errors = ds.ValidateParameters();
+            if (errors != null)
+            {
+                foreach (var ve in errors)
                 {
-                    ok = false;
-                    break;
+                    if (ve.Parameter == section.Parameter)
+                    {
+                        section.ShowErrMessage(ve.ErrorMessage);
+                        break;
+                    }
                 }
             }
-            if (_applyButton != null)
-                _applyButton.Enabled = ok;
+            foreach (var s in _paramSections)
+                s.CopyValueToSection();
+        }
+
+        #endregion
+
+        #region hooks of the core half
+
+        partial void OnDocumentSourceChanging()
+        {
+            ClearHistory();
+            ResetSearch();
+            StopSelection();
+            StopLinkCursorMode();
+        }
+
+        partial void OnDocumentSourceDetached()
+        {
+            DoneSearchManager();
+            _lastSearchParams = null;
+            _searchStarted = false;
+        }
+
+        partial void OnClearingPages()
+        {
+            StopSelection();
+            if (_selectedRange != null)
+            {
+                _selectedRange = null;
+                OnPropertyChanged("HasSelection");
+            }
+            if (_pagePanel != null)
+                _pagePanel.ClearSelPageHolders();
+            // the found text is on the old pages
+            ResetSearch();
+            _layoutFirstPage = _layoutLastPage = -1;
+        }
+
+        partial void OnPagesFilled(bool resetPosition)
+        {
+            UpdatePagesLayout();
+            UpdateOutlinesVisibility();
+            if (resetPosition)
+                NavigateTo(new NavigationTarget(0), false);
+            else if (_activeTarget != null)
+                ApplyActiveTarget();
+        }
+
+        partial void OnPaginatedChanged()
+        {
+            for (int i = 0; i < _pageHolders.Count; i++)
+                _pageHolders[i].UpdateTargetSize();
+            RelayoutPages();
+        }
+
+        partial void OnScrollOffsetChanged(DxScrollViewer sv)
+        {
+            if (sv == _pageViewer)
+                UpdatePageIndexFromView();
         }
 
         #endregion
