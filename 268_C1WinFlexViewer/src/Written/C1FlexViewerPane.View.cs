@@ -38,6 +38,8 @@ namespace C1.Win.FlexViewer
         private static readonly float[] s_zoomSteps = { 0.05f, 0.1f, 0.25f, 0.5f, 0.75f, 1f, 1.25f, 1.5f, 2f, 3f, 4f, 6f, 8f, 12f, 16f, 20f };
         // the pointer travel (pixels) after which a press turns into a text selection
         private const int SelectionStartOffset = 4;
+        // the room between pages (device-independent pixels at zoom 1) when the page grid has none of its own
+        private const float PageSpacingDip = 10f;
 
         private FlexViewerZoomMode _zoomMode = def_ZoomMode;
         private float _zoomFactor = 1f;
@@ -252,10 +254,11 @@ namespace C1.Win.FlexViewer
                 contentW += _pagePanel.HorizontalSpacing * (cols - 1);
             // pixels of the view per page unit at zoom 1
             float k = PageUnitToPixel;
-            float z = viewW / (contentW * k);
+            // a pixel less than the room, so rounding makes no scroll bar
+            float z = (viewW - 1f) / (contentW * k);
             if (wholePage)
             {
-                float zh = viewH / (contentH * k);
+                float zh = (viewH - 1f) / (contentH * k);
                 if (zh < z)
                     z = zh;
             }
@@ -300,7 +303,7 @@ namespace C1.Win.FlexViewer
         {
             if (_zoomFactor != z)
             {
-                var target = _inUpdateZoom ? null : GetTarget(false);
+                var target = _inUpdateZoom ? null : GetViewTarget();
                 _zoomFactor = z;
                 ApplyViewerZoom();
                 OnPropertyChanged("ZoomFactor");
@@ -319,12 +322,23 @@ namespace C1.Win.FlexViewer
                 viewer.ZoomFactor = _zoomFactor * PageUnitToDip;
         }
 
-        /// <summary>Refits the zoom to the view after the layout (PageWidth and WholePage follow the view's size).</summary>
+        /// <summary>Refits the zoom to the view after each layout (PageWidth and WholePage follow the page viewer's
+        /// room: the pane's size, the outline and parameter panels shown).</summary>
         protected override void OnLayout(LayoutEventArgs e)
         {
             base.OnLayout(e);
             if (_zoomMode == FlexViewerZoomMode.PageWidth || _zoomMode == FlexViewerZoomMode.WholePage)
                 UpdateZoom();
+        }
+
+        /// <summary>Lays the elements out now and refits a PageWidth or WholePage zoom to the page viewer's room.</summary>
+        internal void RefitZoom()
+        {
+            if (_zoomMode == FlexViewerZoomMode.PageWidth || _zoomMode == FlexViewerZoomMode.WholePage)
+            {
+                UpdateLayout();
+                UpdateZoom();
+            }
         }
 
         #endregion
@@ -345,7 +359,7 @@ namespace C1.Win.FlexViewer
                     // thumbnails queued for drawing were sized for the old rotation
                     if (_thumbsToDraw != null)
                         ClearThumbsToDraw();
-                    var target = GetTarget(false);
+                    var target = GetViewTarget();
                     _rotateView = value;
                     if (Paginated && HasPages)
                     {
@@ -446,21 +460,6 @@ namespace C1.Win.FlexViewer
             }
         }
 
-        /// <summary>Indicates whether the document has wide pages (pages with horizontal parts).</summary>
-        [Browsable(false)]
-        public bool HasWidePages
-        {
-            get { return _hasWidePages; }
-            internal set
-            {
-                if (_hasWidePages != value)
-                {
-                    _hasWidePages = value;
-                    OnPropertyChanged("HasWidePages");
-                }
-            }
-        }
-
         /// <summary>The page columns of the layout: two with facing pages, one when not paginated.</summary>
         private int LayoutColumns
         {
@@ -518,7 +517,7 @@ namespace C1.Win.FlexViewer
         {
             if (!HasPages)
                 return;
-            var target = GetTarget(false);
+            var target = GetViewTarget();
             UpdatePagesLayout();
             if (target != null)
                 NavigateTo(target, false);
@@ -535,6 +534,9 @@ namespace C1.Win.FlexViewer
                 return;
             panel.Elements.Clear(true);
             _layoutFirstPage = _layoutLastPage = -1;
+            // the grid's spacing is laid out at the pages' scale (page units)
+            if (panel.HorizontalSpacing == 0f && panel.VerticalSpacing == 0f)
+                panel.HorizontalSpacing = panel.VerticalSpacing = PageSpacingDip / PageUnitToDip;
             int count = _pageHolders.Count;
             if (count > 0)
             {
@@ -680,7 +682,7 @@ namespace C1.Win.FlexViewer
             {
                 NavigationTarget target = _backwardHistory[idx];
                 // the current place goes to the forward list; the jump itself records no history
-                var current = GetTarget(false);
+                var current = GetViewTarget();
                 if (current != null)
                     _forwardHistory.Add(current);
                 _backwardHistory.RemoveAt(idx);
@@ -696,7 +698,7 @@ namespace C1.Win.FlexViewer
             if (HasPages && idx >= 0)
             {
                 NavigationTarget target = _forwardHistory[idx];
-                var current = GetTarget(false);
+                var current = GetViewTarget();
                 if (current != null)
                     _backwardHistory.Add(current);
                 _forwardHistory.RemoveAt(idx);
@@ -747,21 +749,26 @@ namespace C1.Win.FlexViewer
                 pageIndex = count - 1;
             if (pageIndex < 0)
                 pageIndex = 0;
+            if (target.PageIndex != pageIndex)
+                target = new NavigationTarget(pageIndex);
+            // while the thumbnails show, the page view's place is the one stored when they came (ThumbViewActive)
+            bool thumbs = ThumbViewActive;
             if (updateHistory)
             {
-                var current = GetTarget(false);
+                var current = GetViewTarget();
                 if (current == null || !current.SameTarget(target))
                     AddTargetToHistory(current);
             }
-            bool relayout = _layoutFirstPage < 0 || pageIndex < _layoutFirstPage || pageIndex > _layoutLastPage;
             SetPageIndexInternal(pageIndex);
-            if (relayout)
+            if (thumbs)
+            {
+                // shown when the page view comes back
+                _storedTarget = target;
+                return;
+            }
+            if (_layoutFirstPage < 0 || pageIndex < _layoutFirstPage || pageIndex > _layoutLastPage)
                 UpdatePagesLayout();
-            if (target.PageIndex != pageIndex)
-                target = new NavigationTarget(pageIndex);
             _activeTarget = target;
-            if (ThumbViewActive)
-                return; // kept until the page view shows again
             ApplyActiveTarget();
         }
 
@@ -772,6 +779,12 @@ namespace C1.Win.FlexViewer
             var viewer = _pageViewer;
             if (target == null || viewer == null || target.PageIndex >= _pageHolders.Count)
                 return;
+            if (target.PageIndex < _layoutFirstPage || target.PageIndex > _layoutLastPage)
+            {
+                // the target's page is in another page set
+                SetPageIndexInternal(target.PageIndex);
+                UpdatePagesLayout();
+            }
             UpdateLayout();
             var ph = _pageHolders[target.PageIndex];
             var pe = ph.PageElement;
@@ -822,6 +835,15 @@ namespace C1.Win.FlexViewer
             viewer.SetPixelScrollOffset(sx, rc.Top + y);
         }
 
+        /// <summary>A target asked for before its page was laid out (or while the thumbnails showed) is scrolled to
+        /// when the pane paints.</summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (_activeTarget != null && HasPages && !ThumbViewActive)
+                ApplyActiveTarget();
+            base.OnPaint(e);
+        }
+
         /// <summary>
         /// The current place of the view: the current page and the offset of the view's top left corner on it (page
         /// units, unrotated); with usePending a target not yet scrolled to is returned as it is.
@@ -865,6 +887,12 @@ namespace C1.Win.FlexViewer
                     break;
             }
             return new NavigationTarget(_pageIndex, tx, ty);
+        }
+
+        /// <summary>The page view's place: while the thumbnails show, the one stored when they came.</summary>
+        private NavigationTarget GetViewTarget()
+        {
+            return ThumbViewActive ? _storedTarget : GetTarget(false);
         }
 
         /// <summary>Goes to a bookmark's place (its page and the top left of its bounds).</summary>
@@ -964,13 +992,19 @@ namespace C1.Win.FlexViewer
             if (a != null)
             {
                 // the place is taken before the action, which rebuilds the pages
-                NavigationTarget nt = GetTarget(false);
+                NavigationTarget nt = GetViewTarget();
                 C1BookmarkPosition bp = null;
                 using (new BusySection(this))
                 {
                     try
                     {
                         bp = ds.ExecuteAction(a);
+                        // the action made the pages again: the holders take the new ones
+                        _regenerated = false;
+                        if (HasPages)
+                            ClearPages();
+                        if (ds.PageCount > 0)
+                            FillPages();
                     }
                     catch (Exception ex)
                     {
@@ -1044,7 +1078,7 @@ namespace C1.Win.FlexViewer
             if (range == null)
                 return false;
             _selectedRange = range;
-            InvalidatePages();
+            InvalidatePages(false);
             OnPropertyChanged("HasSelection");
             return true;
         }
@@ -1083,7 +1117,7 @@ namespace C1.Win.FlexViewer
                 _selectedRange = null;
                 if (_pagePanel != null)
                     _pagePanel.ClearSelPageHolders();
-                InvalidatePages();
+                InvalidatePages(false);
                 OnPropertyChanged("HasSelection");
             }
         }
@@ -1165,12 +1199,6 @@ namespace C1.Win.FlexViewer
             return true;
         }
 
-        private void InvalidatePages()
-        {
-            if (_pagePanel != null)
-                _pagePanel.Invalidate();
-        }
-
         #endregion
 
         #region find
@@ -1224,7 +1252,7 @@ namespace C1.Win.FlexViewer
             {
                 DoneSearchManager();
                 _searchStarted = false;
-                InvalidatePages();
+                InvalidatePages(false);
                 return true;
             }
             return false;
@@ -1260,7 +1288,7 @@ namespace C1.Win.FlexViewer
                     ShowTextPosition(fp);
                 }
                 if (fp == null)
-                    InvalidatePages();
+                    InvalidatePages(false);
                 return fp;
             }
             catch (Exception ex)
@@ -1309,7 +1337,7 @@ namespace C1.Win.FlexViewer
                 Bottom = (float)Unit.Convert(b.Bottom, units, UnitTypeEnum.Document),
             };
             NavigateTo(new NavigationTarget(page.PageIndex, rc), false);
-            InvalidatePages();
+            InvalidatePages(false);
         }
 
         #endregion
@@ -1356,18 +1384,18 @@ namespace C1.Win.FlexViewer
         [Browsable(false)]
         public bool HasOutlines
         {
-            get
-            {
-                var ds = DocumentSource;
-                var doc = HasPages && ds != null ? ds.Document : null;
-                return doc != null && doc.Outlines.Count > 0;
-            }
+            get { return HasPages && _outlineNodes != null && _outlineNodes.Count > 0; }
         }
 
         /// <summary>Shows the outline panel when it is wanted, allowed and has entries; hides it otherwise.</summary>
         internal void UpdateOutlinesVisibility()
         {
-            OutlinePanelVisible = _showOutlines && _canShowOutlines && HasOutlines;
+            bool visible = _showOutlines && _canShowOutlines && HasOutlines;
+            if (OutlinePanelVisible != visible)
+            {
+                OutlinePanelVisible = visible;
+                RefitZoom();
+            }
         }
 
         #endregion
@@ -1398,27 +1426,214 @@ namespace C1.Win.FlexViewer
         internal InputComponent ApplyButton
         {
             get { return _applyButton; }
-            set { _applyButton = value; }
         }
 
         /// <summary>
-        /// A parameter section's value changed: the value goes to its parameter and the Apply button is enabled
-        /// while no section shows an error.
+        /// Fills the parameter panel: its header, a section for each visible parameter of the document source (a
+        /// check list or a list for several values, a combo box for allowed values, else by the parameter's type)
+        /// with the parameter's value, and the Apply button.
+        /// </summary>
+        private void CreateParameterSections()
+        {
+            var panel = ParamPanel;
+            if (panel == null)
+                return;
+            var items = panel.Items;
+            items.Clear();
+            _paramSections.Clear();
+            _applyButton = null;
+            var ds = DocumentSource;
+            if (ds == null || !HasParameters)
+                return;
+            if (_header == null)
+                _header = new InputGroupHeader();
+            _header.Text = ParameterStrings.ParametersHeader;
+            _header.BackColor = _paramHeaderBackColor;
+            _header.ForeColor = _paramHeaderForeColor;
+            items.Add(_header);
+            foreach (Parameter p in ds.Parameters)
+            {
+                if (p.Hidden)
+                    continue;
+                BaseParamSection section = CreateParamSection(p);
+                if (section == null)
+                    continue;
+                section.Parameter = p;
+                section.FlexViewerPane = this;
+                section.Index = _paramSections.Count;
+                _paramSections.Add(section);
+                section.CreateElements(items);
+                section.CopyValueToSection();
+            }
+            var apply = new InputButton();
+            apply.Text = ParameterStrings.ApplyParameters;
+            apply.Click += (sender, e) => ApplyParameters();
+            items.Add(apply);
+            _applyButton = apply;
+        }
+
+        private static BaseParamSection CreateParamSection(Parameter p)
+        {
+            if (p.MultiValue)
+                return p.AllowedValues != null ? (BaseParamSection)new CheckListParamSection() : new MultiValueParamSection();
+            if (p.AllowedValues != null)
+                return new ComboParamSection();
+            switch (p.DataType)
+            {
+                case ParameterType.Bool:
+                    return new BooleanParamSection();
+                case ParameterType.Date:
+                    return new DateParamSection();
+                case ParameterType.DateTime:
+                    return new DateTimeParamSection();
+                case ParameterType.Time:
+                    return new TimeParamSection();
+                case ParameterType.Float:
+                case ParameterType.Single:
+                case ParameterType.Decimal:
+                    return new FloatParamSection();
+                case ParameterType.Integer:
+                case ParameterType.Int16:
+                    return new IntegerParamSection();
+                case ParameterType.Text:
+                    return new StringParamSection();
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// A parameter section's value changed: the other sections are checked again (the document source's
+        /// validation may show an error on the changed one) and the sections take the parameters' values back.
         /// </summary>
         internal void UpdateParameters(BaseParamSection section)
         {
-            section.CopyValueToParameter();
+            CheckParameters(section);
+        }
+
+        /// <summary>
+        /// Checks the sections (all of them when section is null, the first in error taking the focus), then the
+        /// document source's validation; false when an error remains.
+        /// </summary>
+        private bool CheckParameters(BaseParamSection section)
+        {
             bool ok = true;
-            foreach (var ps in _paramSections)
+            bool focused = section != null;
+            foreach (var s in _paramSections)
             {
-                if (ps.IsError)
-                {
+                if (s == section)
+                    continue;
+                if (!s.CheckValue())
                     ok = false;
-                    break;
+                if (s.IsError && !focused)
+                {
+                    focused = true;
+                    s.Focus();
                 }
             }
-            if (_applyButton != null)
-                _applyButton.Enabled = ok;
+            if (section != null && section.IsError)
+                ok = false;
+            var ds = DocumentSource;
+            if (ok && ds != null)
+            {
+                var errors = ds.ValidateParameters();
+                if (errors != null && errors.Count > 0)
+                {
+                    ok = false;
+                    foreach (var ve in errors)
+                    {
+                        foreach (var s in _paramSections)
+                        {
+                            if (s.Parameter == ve.Parameter && (section == null || s == section))
+                            {
+                                if (!s.IsError)
+                                    s.ShowErrMessage(ve.ErrorMessage);
+                                break;
+                            }
+                        }
+                    }
+                }
+                // the parameters may have been normalised by the validation
+                foreach (var s in _paramSections)
+                    s.CopyValueToSection();
+            }
+            return ok;
+        }
+
+        /// <summary>The Apply button: with all parameters valid the document is generated again with them.</summary>
+        internal void ApplyParameters()
+        {
+            var ds = DocumentSource;
+            if (ds == null || ds.IsBusy || !CheckParameters(null))
+                return;
+            ParametersValidated = true;
+            if (HasPages)
+                ClearPages();
+            DoGenerate();
+        }
+
+        #endregion
+
+        #region hooks of the core half
+
+        partial void OnDocumentSourceChanging()
+        {
+            ClearHistory();
+            ResetSearch();
+            StopSelection();
+            StopLinkCursorMode();
+        }
+
+        partial void OnDocumentSourceDetached()
+        {
+            DoneSearchManager();
+            _lastSearchParams = null;
+            _searchStarted = false;
+        }
+
+        partial void OnClearingPages()
+        {
+            StopSelection();
+            if (_selectedRange != null)
+            {
+                _selectedRange = null;
+                OnPropertyChanged("HasSelection");
+            }
+            if (_pagePanel != null)
+                _pagePanel.ClearSelPageHolders();
+            // the found text is on the old pages
+            ResetSearch();
+            _layoutFirstPage = _layoutLastPage = -1;
+        }
+
+        partial void OnPagesFilled(bool resetPosition)
+        {
+            UpdatePagesLayout();
+            UpdateOutlinesVisibility();
+            if (resetPosition)
+                NavigateTo(new NavigationTarget(0), false);
+            else if (_activeTarget != null)
+                ApplyActiveTarget();
+        }
+
+        partial void OnPaginatedChanged()
+        {
+            for (int i = 0; i < _pageHolders.Count; i++)
+                _pageHolders[i].UpdateTargetSize();
+            RelayoutPages();
+        }
+
+        partial void OnParametersPrepared()
+        {
+            CreateParameterSections();
+            // parameters waiting for the user's values show the panel; a document without parameters hides it
+            ParamPanelVisible = HasParameters && (!ParametersValidated || ParamPanelVisible);
+        }
+
+        partial void OnScrollOffsetChanged(DxScrollViewer sv)
+        {
+            if (sv == _pageViewer)
+                UpdatePageIndexFromView();
         }
 
         #endregion

@@ -53,6 +53,10 @@ namespace C1.Win.BeldaTor
         public abstract string NearText { get; }
         public abstract int PositionInNearText { get; }
 
+        /// <summary>The characters of a fragment the found text covers (a C1TextRange of the fragment's text, drawn as its
+        /// highlight), or null where it covers none of them.</summary>
+        public virtual object GetFragmentRange(RenderFragment fragment) { return null; }
+
         /// <summary>The found text's bounds on its page, from the start caret to the end caret.</summary>
         public virtual Rect GetBounds()
         {
@@ -126,9 +130,5 @@ namespace C1.Win.BeldaTor
         RenderFragment Fragment { get; }
         bool HasText(IC1TextMeasurementContext tmc);
         BeldaTorTextPosition GetNearestTextPosition(IC1TextMeasurementContext tmc, Point point, double offsX, double offsY);
-        /// <summary>Reports all of the fragment's text to the selection builder.</summary>
-        void SelectAllText(IC1TextSelectionBuilder selectionBuilder);
-        /// <summary>Reports the characters the selection builder contains.</summary>
-        void SelectText(IC1TextSelectionBuilder selectionBuilder);
     }
 }

@@ -42,6 +42,31 @@ namespace C1.Win.BeldaTor.Util
 
 namespace C1.Win.BeldaTor
 {
+    /// <summary>A text fragment whose characters a selection (C1FreeLayoutDocumentRange) takes.</summary>
+    public interface IC1SelectableTextFragment : IC1TextFragment
+    {
+        /// <summary>Reports all of the fragment's text to the selection builder.</summary>
+        void SelectAllText(IC1TextSelectionBuilder selectionBuilder);
+        /// <summary>Reports the characters the selection builder contains.</summary>
+        void SelectText(IC1TextSelectionBuilder selectionBuilder);
+    }
+
+    /// <summary>The selection calls on any text fragment: a fragment that is not selectable adds no text.</summary>
+    internal static class C1TextFragmentSelection
+    {
+        public static void SelectAllText(this IC1TextFragment fragment, IC1TextSelectionBuilder selectionBuilder)
+        {
+            var f = fragment as IC1SelectableTextFragment;
+            if (f != null) f.SelectAllText(selectionBuilder);
+        }
+
+        public static void SelectText(this IC1TextFragment fragment, IC1TextSelectionBuilder selectionBuilder)
+        {
+            var f = fragment as IC1SelectableTextFragment;
+            if (f != null) f.SelectText(selectionBuilder);
+        }
+    }
+
     /// <summary>A caret: its top (Min) and bottom (Max) point on the page, in document units.</summary>
     public struct C1CaretCoords
     {
@@ -212,18 +237,37 @@ namespace C1.Win.BeldaTor
         }
     }
 
-    partial class RenderTextFragment : IC1TextFragment
+    partial class RenderTextFragment : IC1SelectableTextFragment
     {
         RenderFragment IC1TextFragment.Fragment { get { return this; } }
 
         bool IC1TextFragment.HasText(IC1TextMeasurementContext tmc) { return HasText(); }
 
-        /// <summary>Lays the fragment's text out in pixels of the context; null when the context measures through no GDI+ surface.</summary>
+        /// <summary>
+        /// Lays the fragment's text out in pixels of the context (null without one): on its GDI+ surface, else (a Direct2D
+        /// surface's context) on a GDI+ surface of the context's resolution.
+        /// </summary>
         internal C1FragmentTextLayout GetTextLayout(IC1TextMeasurementContext tmc, double offsX, double offsY)
         {
-            var g = tmc == null ? null : tmc.Handle as System.Drawing.Graphics;
-            if (g == null)
+            if (tmc == null)
                 return null;
+            var g = tmc.Handle as System.Drawing.Graphics;
+            if (g != null)
+                return GetTextLayout(tmc, g, offsX, offsY);
+            using (var bmp = new System.Drawing.Bitmap(1, 1))
+            {
+                float dpi = (float)tmc.ToPixels(1440);
+                bmp.SetResolution(dpi, dpi);
+                using (var mg = System.Drawing.Graphics.FromImage(bmp))
+                {
+                    mg.PageUnit = GraphicsUnit.Pixel;
+                    return GetTextLayout(tmc, mg, offsX, offsY);
+                }
+            }
+        }
+
+        C1FragmentTextLayout GetTextLayout(IC1TextMeasurementContext tmc, System.Drawing.Graphics g, double offsX, double offsY)
+        {
             var units = Document == null ? UnitTypeEnum.Dip : Document.MeasurementUnits;
             var content = GetContentBounds();
             var layout = new C1FragmentTextLayout
