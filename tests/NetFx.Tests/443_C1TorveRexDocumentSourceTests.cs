@@ -136,6 +136,17 @@ namespace NetFx.Tests
                 Assert.True(hit.IsInsideText);
                 Assert.Equal("word", source.GetWordDocumentRange(hit.TextPosition, null).GetText());
                 Assert.Equal("Hello PDF\r\nSecond page word", source.GetWholeDocumentRange(null).GetText());
+                // the viewer's search: the text search manager finds it through the source, and highlights it on its page
+                using (var search = new C1TextSearchManager(source))
+                {
+                    var first = search.FindStart(0, true, new C1FindTextParams("page", false, false));
+                    Assert.Equal(1, first.GetPage().PageIndex);
+                    Assert.Single(search.FoundPositions);
+                    var highlights = new System.Collections.Generic.List<C1FragmentHighlight>();
+                    search.GetFragmentHighligh(highlights, source.GetLoadedPage(1).Fragments[0], new C1HighlightAttrs(), new C1HighlightAttrs());
+                    var range = (C1TextRange)Assert.Single(highlights).Range;
+                    Assert.Equal("page", source.GetPageText(1).Substring(range.StartPosition, range.Length));
+                }
             }
         }
 

@@ -485,6 +485,14 @@ namespace C1.Win.BeldaTor
             return result;
         }
 
+        /// <summary>The text search manager's search of a page: the page's text, as FindText.</summary>
+        internal override IList<C1FoundPosition> InternalFindText(C1Page page, C1FindTextParams findParams, IC1TextMeasurementContext textMeasurementContext)
+        {
+            if (page == null || findParams == null)
+                return new C1FoundPosition[0];
+            return FindText(page.PageIndex, findParams.Text, findParams.MatchCase, findParams.WholeWord);
+        }
+
         /// <summary>
         /// The first place of the text from the page (from 0) on, going on to the following pages (and from the first
         /// page when wrap is set); null when the document does not have it.

@@ -19,7 +19,7 @@ namespace C1.Win.BeldaTor
     /// <summary>
     /// The fragment of a PDF page: it fills its page, draws the page and hit-tests its text.
     /// </summary>
-    public class TorveRexPageFragment : RenderFragment, IC1TextFragment
+    public class TorveRexPageFragment : RenderFragment, IC1SelectableTextFragment
     {
         readonly TorveRexDocumentSource _source;
         readonly int _pageIndex;
@@ -446,5 +446,8 @@ namespace C1.Win.BeldaTor
         public override BeldaTorTextPosition GetEnd() { return Range.End; }
         public override string NearText { get { return _nearText; } }
         public override int PositionInNearText { get { return _positionInNearText; } }
+
+        /// <summary>The found characters on the fragment's page (its highlight), or null for another fragment.</summary>
+        public override object GetFragmentRange(RenderFragment fragment) { return Range.GetFragmentRange(fragment); }
     }
 }
