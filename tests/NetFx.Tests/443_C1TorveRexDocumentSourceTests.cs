@@ -192,6 +192,11 @@ namespace NetFx.Tests
                 Assert.Equal("The data is not a PDF document.", error.Message);
                 Assert.Equal(0, source.PageCount);
                 Assert.False(source.HasData);
+                // a file that starts as a PDF but has no cross-reference table: the reader's error, as the source's
+                error = Assert.Throws<BeldaTorSourceException>(() => source.LoadFromStream(new MemoryStream(System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n1 0 obj << >> endobj\n"))));
+                Assert.StartsWith("The PDF document cannot be read: ", error.Message);
+                Assert.Equal(0, source.PageCount);
+                Assert.False(source.IsBusy);
             }
         }
     }

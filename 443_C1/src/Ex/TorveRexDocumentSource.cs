@@ -193,7 +193,18 @@ namespace C1.Win.BeldaTor
                 return;
             InternalClearContent();
             string password = _credential != null && !string.IsNullOrEmpty(_credential.Password) ? _credential.Password : null;
-            var pdf = new global::PdfDocument(new MemoryStream(_data, false), password);
+            global::PdfDocument pdf;
+            try
+            {
+                pdf = new global::PdfDocument(new MemoryStream(_data, false), password);
+            }
+            catch (Exception ex)
+            {
+                if (ex is OutOfMemoryException)
+                    throw;
+                // the reader's own errors (a broken file, a wrong password) are the source's
+                throw new BeldaTorSourceException("The PDF document cannot be read: " + ex.Message, ex);
+            }
             _pdf = pdf;
 
             ReadInfo(pdf);

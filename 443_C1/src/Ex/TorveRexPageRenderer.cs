@@ -341,6 +341,18 @@ namespace C1.Win.BeldaTor.Pdf
                 program = trueType.Descriptor.FontProgram as OpenTypeFont;
                 glyph = (ushort)trueType.GetGlyphIndex(bytes[0]);
             }
+            // a simple font's CFF program (Type1C) finds its glyph by the name its encoding gives the code
+            var simple = font as SimpleFont;
+            var cff = simple != null && simple.Descriptor != null && bytes.Length == 1 ? simple.Descriptor.FontProgram as CffFont : null;
+            if (cff != null && simple.Encoding != null && simple.Encoding.Labels != null && bytes[0] < simple.Encoding.Labels.Length)
+            {
+                string name = simple.Encoding.Labels[bytes[0]];
+                if (!string.IsNullOrEmpty(name))
+                {
+                    program = cff;
+                    glyph = cff.GetGlyphIndex(name.TrimStart('/'));
+                }
+            }
             if (program == null || glyph == 0)
                 return null;
             GlyphOutline outline = program.GetGlyphOutline(glyph, GlyphUnits);
