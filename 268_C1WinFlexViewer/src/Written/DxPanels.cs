@@ -98,24 +98,31 @@ namespace C1.Win.DxToolkit
 
         public void ResetColumnWidth(int column)
         {
-            if (_colWidth.Remove(column))
-                SetDirty();
+            ResetSize(_colWidth, column);
         }
 
         /// <summary>The least width of a column sized to its content or a share (0 or less: none).</summary>
         public void SetColumnMinWidth(int column, float width)
         {
-            if (width > 0)
-                SetSize(_colMinWidth, column, width);
-            else if (_colMinWidth.Remove(column))
-                SetDirty();
+            SetLimit(_colMinWidth, column, width);
         }
 
         public void SetColumnMaxWidth(int column, float width)
         {
+            SetLimit(_colMaxWidth, column, width);
+        }
+
+        private void SetLimit(Dictionary<int, float> limits, int column, float width)
+        {
             if (width > 0)
-                SetSize(_colMaxWidth, column, width);
-            else if (_colMaxWidth.Remove(column))
+                SetSize(limits, column, width);
+            else
+                ResetSize(limits, column);
+        }
+
+        private void ResetSize(Dictionary<int, float> sizes, int index)
+        {
+            if (sizes.Remove(index))
                 SetDirty();
         }
 
@@ -139,8 +146,7 @@ namespace C1.Win.DxToolkit
 
         public void ResetRowHeight(int row)
         {
-            if (_rowHeight.Remove(row))
-                SetDirty();
+            ResetSize(_rowHeight, row);
         }
 
         public void ClearRows()
@@ -533,40 +539,9 @@ namespace C1.Win.DxToolkit
             return offset;
         }
 
-        internal override void Layout(ref float width, ref float height, float k)
+        // the extent and the viewport follow the layout; the offsets are kept within them
+        internal override void ContentLaidOut(float width, float height, float cw, float ch, float pL, float pT, float pR, float pB, bool rtl)
         {
-            if (CheckLayout(ref width, ref height, k))
-                return;
-            float pL, pT, pR, pB;
-            bool rtl = RightToLeft;
-            Padding.Read(out pL, out pT, out pR, out pB, k, rtl);
-            bool autoW = width == 0, autoH = height == 0;
-            float cw = 0f, ch = 0f;
-            DxElement c = Content;
-            if (c != null && c.Visible)
-            {
-                float kc = ChildZoom;
-                if (!autoW && HorizontalAlignment == DxAlignment.Spread)
-                    cw = Math.Max(0f, width - pL - pR);
-                else if (!c.AutoWidth)
-                    cw = c.TargetWidth * kc;
-                if (!autoH && VerticalAlignment == DxAlignment.Spread)
-                    ch = Math.Max(0f, height - pT - pB);
-                else if (!c.AutoHeight)
-                    ch = c.TargetHeight * kc;
-                c.AutoSized = cw == 0 || ch == 0;
-                c.SetFlags(FLAG_DirtyLayout);
-                c.Layout(ref cw, ref ch, kc);
-                if (cw < 0.5f || ch < 0.5f)
-                {
-                    c.SetBoundsEmpty();
-                    cw = ch = 0f;
-                }
-            }
-            if (autoW)
-                width = DxTool.FixTo1(Math.Max(cw + pL + pR, MinWidth * k));
-            if (autoH)
-                height = DxTool.FixTo1(Math.Max(ch + pT + pB, MinHeight * k));
             bool extentChanged = cw != _extentW || ch != _extentH;
             _extentW = cw;
             _extentH = ch;
@@ -575,8 +550,7 @@ namespace C1.Win.DxToolkit
             float ox = _offsetX, oy = _offsetY;
             _offsetX = Math.Max(0f, Math.Min(_offsetX, Math.Max(0f, _extentW - _viewportW)));
             _offsetY = Math.Max(0f, Math.Min(_offsetY, Math.Max(0f, _extentH - _viewportH)));
-            if (c != null && cw > 0f)
-                PlaceContent(c, width, height, cw, ch, pL, pT, pR, pB, rtl);
+            base.ContentLaidOut(width, height, cw, ch, pL, pT, pR, pB, rtl);
             if (extentChanged && ScrollExtentChanged != null)
                 ScrollExtentChanged(this, EventArgs.Empty);
             if ((ox != _offsetX || oy != _offsetY) && ScrollOffsetChanged != null)
@@ -628,7 +602,7 @@ namespace C1.Win.DxToolkit
         internal override DxElement HitTest(float x, float y)
         {
             if (!ViewportBounds.Contains(x, y))
-                return IsVisible && !EmptyBounds && Bounds.Contains(x, y) && HitTestable ? this : null;
+                return IsVisible && !EmptyBounds && Bounds.Contains(x, y) ? this : null;
             return base.HitTest(x, y);
         }
     }

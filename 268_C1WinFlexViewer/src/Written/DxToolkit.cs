@@ -394,12 +394,15 @@ namespace C1.Win.DxToolkit
         {
         }
 
-        /// <summary>The deepest hit-testable element under the point (in the parent's pixels), or null.</summary>
+        /// <summary>The deepest visible element under the point (in the parent's pixels), or null; the pointer's
+        /// events go to it and up its parents.</summary>
         internal virtual DxElement HitTest(float x, float y)
         {
-            return HitTestable && IsVisible && !EmptyBounds && _bounds.Contains(x, y) ? this : null;
+            return IsVisible && !EmptyBounds && _bounds.Contains(x, y) ? this : null;
         }
 
+        /// <summary>Whether the element itself takes the pointer (a press on it gives it the focus when it is
+        /// focusable).</summary>
         internal virtual bool HitTestable
         {
             get { return false; }
@@ -719,7 +722,7 @@ namespace C1.Win.DxToolkit
                 if (hit != null)
                     return hit;
             }
-            return HitTestable ? this : null;
+            return this;
         }
 
         public override void Dispose()
@@ -792,6 +795,7 @@ namespace C1.Win.DxToolkit
             DxElement c = _content;
             if (c != null && c.Visible)
             {
+                // Spread stretches the content over the room; else its target size or its own
                 float kc = ChildZoom;
                 if (!autoW && _alignH == DxAlignment.Spread)
                     cw = Math.Max(0f, width - pL - pR);
@@ -813,8 +817,15 @@ namespace C1.Win.DxToolkit
                 width = DxTool.FixTo1(Math.Max(cw + pL + pR, MinWidth * k));
             if (autoH)
                 height = DxTool.FixTo1(Math.Max(ch + pT + pB, MinHeight * k));
-            if (c != null && cw > 0f)
-                PlaceContent(c, width, height, cw, ch, pL, pT, pR, pB, rtl);
+            ContentLaidOut(width, height, cw, ch, pL, pT, pR, pB, rtl);
+        }
+
+        /// <summary>The content is laid out in its size (0: none) and the element in its own: places the content.
+        /// </summary>
+        internal virtual void ContentLaidOut(float width, float height, float cw, float ch, float pL, float pT, float pR, float pB, bool rtl)
+        {
+            if (_content != null && cw > 0f)
+                PlaceContent(_content, width, height, cw, ch, pL, pT, pR, pB, rtl);
         }
 
         /// <summary>Places the laid-out content in the room inside the padding.</summary>
@@ -842,7 +853,7 @@ namespace C1.Win.DxToolkit
                 if (hit != null)
                     return hit;
             }
-            return HitTestable ? this : null;
+            return this;
         }
 
         public override void Dispose()
@@ -990,6 +1001,17 @@ namespace C1.Win.DxToolkit
             return _root == null ? null : _root.HitTest(pt.X, pt.Y);
         }
 
+        // the element the pointer's events at a point go to: the nearest one that takes the pointer itself (HitTestable)
+        // from the deepest one hit, else the deepest
+        private DxElement PointerTarget(Point pt)
+        {
+            DxElement hit = HitTest(pt);
+            for (DxElement e = hit; e != null; e = e.Parent)
+                if (e.HitTestable)
+                    return e;
+            return hit;
+        }
+
         /// <summary>An element's bounds in the client area (each parent's position added).</summary>
         internal bool GetClientBounds(DxElement element, out RectF bounds)
         {
@@ -1112,7 +1134,7 @@ namespace C1.Win.DxToolkit
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            DxElement target = _capture ?? HitTest(e.Location);
+            DxElement target = _capture ?? PointerTarget(e.Location);
             _pressed = target;
             _pressPoint = e.Location;
             if (target != null && _capture == null)
@@ -1133,7 +1155,7 @@ namespace C1.Win.DxToolkit
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
-            DxElement target = _capture ?? HitTest(e.Location);
+            DxElement target = _capture ?? PointerTarget(e.Location);
             _hot = target;
             Dispatch(target, e, DxPointerEventType.Moved);
             UpdateCursorAndToolTip(target);
@@ -1142,7 +1164,7 @@ namespace C1.Win.DxToolkit
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
-            DxElement target = _capture ?? HitTest(e.Location);
+            DxElement target = _capture ?? PointerTarget(e.Location);
             DxElement pressed = _pressed;
             _pressed = null;
             Dispatch(target, e, DxPointerEventType.Released);
