@@ -38,6 +38,8 @@ namespace C1.Win.FlexViewer
         private static readonly float[] s_zoomSteps = { 0.05f, 0.1f, 0.25f, 0.5f, 0.75f, 1f, 1.25f, 1.5f, 2f, 3f, 4f, 6f, 8f, 12f, 16f, 20f };
         // the pointer travel (pixels) after which a press turns into a text selection
         private const int SelectionStartOffset = 4;
+        // the room between pages (device-independent pixels at zoom 1) when the page grid has none of its own
+        private const float PageSpacingDip = 10f;
 
         private FlexViewerZoomMode _zoomMode = def_ZoomMode;
         private float _zoomFactor = 1f;
@@ -252,10 +254,11 @@ namespace C1.Win.FlexViewer
                 contentW += _pagePanel.HorizontalSpacing * (cols - 1);
             // pixels of the view per page unit at zoom 1
             float k = PageUnitToPixel;
-            float z = viewW / (contentW * k);
+            // a pixel less than the room, so rounding makes no scroll bar
+            float z = (viewW - 1f) / (contentW * k);
             if (wholePage)
             {
-                float zh = viewH / (contentH * k);
+                float zh = (viewH - 1f) / (contentH * k);
                 if (zh < z)
                     z = zh;
             }
@@ -300,7 +303,7 @@ namespace C1.Win.FlexViewer
         {
             if (_zoomFactor != z)
             {
-                var target = _inUpdateZoom ? null : GetTarget(false);
+                var target = _inUpdateZoom ? null : GetViewTarget();
                 _zoomFactor = z;
                 ApplyViewerZoom();
                 OnPropertyChanged("ZoomFactor");
@@ -319,11 +322,13 @@ namespace C1.Win.FlexViewer
                 viewer.ZoomFactor = _zoomFactor * PageUnitToDip;
         }
 
-        /// <summary>Refits the zoom to the view when the pane's size changes (PageWidth and WholePage follow it).</summary>
-        protected override void OnClientSizeChanged(EventArgs e)
+        /// <summary>Refits the zoom to the view after each layout (PageWidth and WholePage follow the page viewer's
+        /// room: the pane's size, the outline and parameter panels shown).</summary>
+        protected override void OnLayout(LayoutEventArgs e)
         {
-            base.OnClientSizeChanged(e);
-            RefitZoom();
+            base.OnLayout(e);
+            if (_zoomMode == FlexViewerZoomMode.PageWidth || _zoomMode == FlexViewerZoomMode.WholePage)
+                UpdateZoom();
         }
 
         /// <summary>Lays the elements out now and refits a PageWidth or WholePage zoom to the page viewer's room.</summary>
@@ -354,7 +359,7 @@ namespace C1.Win.FlexViewer
                     // thumbnails queued for drawing were sized for the old rotation
                     if (_thumbsToDraw != null)
                         ClearThumbsToDraw();
-                    var target = GetTarget(false);
+                    var target = GetViewTarget();
                     _rotateView = value;
                     if (Paginated && HasPages)
                     {
@@ -512,7 +517,7 @@ namespace C1.Win.FlexViewer
         {
             if (!HasPages)
                 return;
-            var target = GetTarget(false);
+            var target = GetViewTarget();
             UpdatePagesLayout();
             if (target != null)
                 NavigateTo(target, false);
@@ -529,6 +534,9 @@ namespace C1.Win.FlexViewer
                 return;
             panel.Elements.Clear(true);
             _layoutFirstPage = _layoutLastPage = -1;
+            // the grid's spacing is laid out at the pages' scale (page units)
+            if (panel.HorizontalSpacing == 0f && panel.VerticalSpacing == 0f)
+                panel.HorizontalSpacing = panel.VerticalSpacing = PageSpacingDip / PageUnitToDip;
             int count = _pageHolders.Count;
             if (count > 0)
             {
@@ -674,7 +682,7 @@ namespace C1.Win.FlexViewer
             {
                 NavigationTarget target = _backwardHistory[idx];
                 // the current place goes to the forward list; the jump itself records no history
-                var current = GetTarget(false);
+                var current = GetViewTarget();
                 if (current != null)
                     _forwardHistory.Add(current);
                 _backwardHistory.RemoveAt(idx);
@@ -690,7 +698,7 @@ namespace C1.Win.FlexViewer
             if (HasPages && idx >= 0)
             {
                 NavigationTarget target = _forwardHistory[idx];
-                var current = GetTarget(false);
+                var current = GetViewTarget();
                 if (current != null)
                     _backwardHistory.Add(current);
                 _forwardHistory.RemoveAt(idx);
@@ -741,21 +749,26 @@ namespace C1.Win.FlexViewer
                 pageIndex = count - 1;
             if (pageIndex < 0)
                 pageIndex = 0;
+            if (target.PageIndex != pageIndex)
+                target = new NavigationTarget(pageIndex);
+            // while the thumbnails show, the page view's place is the one stored when they came (ThumbViewActive)
+            bool thumbs = ThumbViewActive;
             if (updateHistory)
             {
-                var current = GetTarget(false);
+                var current = GetViewTarget();
                 if (current == null || !current.SameTarget(target))
                     AddTargetToHistory(current);
             }
-            bool relayout = _layoutFirstPage < 0 || pageIndex < _layoutFirstPage || pageIndex > _layoutLastPage;
             SetPageIndexInternal(pageIndex);
-            if (relayout)
+            if (thumbs)
+            {
+                // shown when the page view comes back
+                _storedTarget = target;
+                return;
+            }
+            if (_layoutFirstPage < 0 || pageIndex < _layoutFirstPage || pageIndex > _layoutLastPage)
                 UpdatePagesLayout();
-            if (target.PageIndex != pageIndex)
-                target = new NavigationTarget(pageIndex);
             _activeTarget = target;
-            if (ThumbViewActive)
-                return; // kept until the page view shows again
             ApplyActiveTarget();
         }
 
@@ -876,6 +889,12 @@ namespace C1.Win.FlexViewer
             return new NavigationTarget(_pageIndex, tx, ty);
         }
 
+        /// <summary>The page view's place: while the thumbnails show, the one stored when they came.</summary>
+        private NavigationTarget GetViewTarget()
+        {
+            return ThumbViewActive ? _storedTarget : GetTarget(false);
+        }
+
         /// <summary>Goes to a bookmark's place (its page and the top left of its bounds).</summary>
         internal void NavigateToBookmark(C1BookmarkPosition bp, bool updateHistory)
         {
@@ -973,13 +992,19 @@ namespace C1.Win.FlexViewer
             if (a != null)
             {
                 // the place is taken before the action, which rebuilds the pages
-                NavigationTarget nt = GetTarget(false);
+                NavigationTarget nt = GetViewTarget();
                 C1BookmarkPosition bp = null;
                 using (new BusySection(this))
                 {
                     try
                     {
                         bp = ds.ExecuteAction(a);
+                        // the action made the pages again: the holders take the new ones
+                        _regenerated = false;
+                        if (HasPages)
+                            ClearPages();
+                        if (ds.PageCount > 0)
+                            FillPages();
                     }
                     catch (Exception ex)
                     {
@@ -1601,9 +1626,8 @@ namespace C1.Win.FlexViewer
         partial void OnParametersPrepared()
         {
             CreateParameterSections();
-            // the parameters wait for the user's values: the panel is shown
-            if (HasParameters && !ParametersValidated)
-                ParamPanelVisible = true;
+            // parameters waiting for the user's values show the panel; a document without parameters hides it
+            ParamPanelVisible = HasParameters && (!ParametersValidated || ParamPanelVisible);
         }
 
         partial void OnScrollOffsetChanged(DxScrollViewer sv)
