@@ -183,7 +183,13 @@ namespace C1.Util.DX.Direct2D
                 g.DrawImage(input, new Rectangle(0, 0, r.Width, r.Height), r.Left, r.Top, r.Width, r.Height, GraphicsUnit.Pixel, ia);
             }
             if (Flip)
-                output.RotateFlip(RotateFlipType.RotateNoneFlipX);
+                for (int y = 0; y < output.Height; y++)
+                    for (int x = 0, x2 = output.Width - 1; x < x2; x++, x2--)
+                    {
+                        var c = output.GetPixel(x, y);
+                        output.SetPixel(x, y, output.GetPixel(x2, y));
+                        output.SetPixel(x2, y, c);
+                    }
             return output;
         }
 

@@ -1,7 +1,8 @@
 // Written from the callers (443's EllipsePartShape and the shapes (Shapes.cs), C1Page.Draw, MetafileFilter and
 // RasterImageFilter, 371's page images): the drawing surface that the document library draws on, in pixels, with
 // lengths of the document converted at the surface's resolution, and its GDI+ form (C1GdiGraphics over a
-// System.Drawing.Graphics: a bitmap, a metafile or the screen). The Direct2D form (C1DXGraphics) needs engines in no part.
+// System.Drawing.Graphics: a bitmap, a metafile or the screen). The Direct2D form (C1DXGraphics) draws over
+// stubs/C1UtilDX's net48 side; the members of this base that only it overrides are in C1Graphics.Surface.cs.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
