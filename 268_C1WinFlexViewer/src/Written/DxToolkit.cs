@@ -378,8 +378,19 @@ namespace C1.Win.DxToolkit
         }
 
         /// <summary>Draws the element at its bounds shifted by the offset (its parent's origin in the control's client
-        /// area), within the clip (client pixels); the surface is the host's.</summary>
+        /// area), within the clip (client pixels); the surface is the host's (its device context, or the paint's
+        /// Graphics that Render(Graphics, …) is given by default).</summary>
         internal virtual void Render(float offsetX, float offsetY, RectF clipRect)
+        {
+            DxControl host = Host;
+            Graphics g = host == null ? null : host.RenderGraphics;
+            if (g != null)
+                Render(g, offsetX, offsetY);
+        }
+
+        /// <summary>Draws the element through GDI+ on the paint's Graphics, at its bounds shifted by the offset.
+        /// </summary>
+        internal virtual void Render(Graphics g, float offsetX, float offsetY)
         {
         }
 
@@ -1516,12 +1527,8 @@ namespace C1.Win.DxToolkit
             base.OnPointerEvent(e);
         }
 
-        internal override void Render(float offsetX, float offsetY, RectF clipRect)
+        internal override void Render(Graphics g, float offsetX, float offsetY)
         {
-            DxControl host = Host;
-            Graphics g = host == null ? null : host.RenderGraphics;
-            if (g == null)
-                return;
             float x = offsetX + PixelLeft, y = offsetY + PixelTop;
             g.FillRectangle(SystemBrushes.ScrollBar, x, y, PixelWidth, PixelHeight);
             RectangleF t = ThumbRect;

@@ -676,12 +676,8 @@ namespace C1.Win.FlexViewer
             get { return (_thumb.PageHolder.PageIndex + 1).ToString(System.Globalization.CultureInfo.CurrentCulture); }
         }
 
-        internal override void Render(float offsetX, float offsetY, RectF clipRect)
+        internal override void Render(Graphics g, float offsetX, float offsetY)
         {
-            DxControl host = Host;
-            Graphics g = host == null ? null : host.RenderGraphics;
-            if (g == null || EmptyBounds)
-                return;
             C1FlexViewerPane pane = _thumb.Pane;
             RectF b = Bounds;
             b.Offset(offsetX, offsetY);
