@@ -117,6 +117,24 @@ namespace NetFx.Tests.FlexViewer
                 bar.Value = 120;
                 Assert.Equal(120f, viewer.PixelVerticalOffset);
             }
+
+            // the thumbnails' way: a top-down flow, Spread down, is one column as long as its items (at least the
+            // viewport), scrolled down
+            var flow = new DxFlowPanel { FlowDirection = DxFlowDirection.TopDown };
+            for (int i = 0; i < 3; i++)
+                flow.Elements.Add(new Box(40, 30));
+            var thumbs = new DxScrollViewer { VerticalAlignment = DxAlignment.Spread, Content = flow };
+            using (var host = new DxControl { Size = new Size(200, 100) })
+            {
+                host.RootElement = thumbs;
+                host.UpdateLayout();
+                Assert.Equal(100f, flow.PixelHeight);          // 90 stretched to the viewport
+                flow.Elements.Add(new Box(40, 30));
+                flow.Elements.Add(new Box(40, 30));
+                host.UpdateLayout();
+                Assert.Equal(150f, thumbs.ExtentHeight);       // five in one column: it scrolls
+                Assert.Equal(40f, thumbs.ExtentWidth);
+            }
         }
 
         [Fact]

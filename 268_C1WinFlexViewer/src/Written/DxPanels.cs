@@ -406,9 +406,10 @@ namespace C1.Win.DxToolkit
     }
 
     /// <summary>A viewer of one content element larger than itself: the content is laid out at the viewer's zoom
-    /// (when zooming is enabled), placed by the alignments when it is smaller than the viewport (Spread stretches it
-    /// over the viewport on that side) and scrolled by pixel offsets that are kept between 0 and the extent less the
-    /// viewport.</summary>
+    /// (when zooming is enabled) in its own size, placed by the alignments when it is smaller than the viewport (Spread
+    /// stretches it to the viewport on that side: a thumbnails' flow with Spread down is one column as long as its
+    /// thumbnails, at least the viewport's height) and scrolled by pixel offsets that are kept between 0 and the extent
+    /// less the viewport.</summary>
     internal partial class DxScrollViewer : DxContentElement
     {
         private float _offsetX, _offsetY, _extentW, _extentH, _viewportW, _viewportH;
@@ -537,6 +538,29 @@ namespace C1.Win.DxToolkit
             if (start + length + overpan > offset + viewport)
                 return Math.Min(start - overpan, start + length + overpan - viewport);
             return offset;
+        }
+
+        /// <summary>The content takes its own size (or its target size) on each side, free of the viewport: what is
+        /// larger scrolls; Spread on a side stretches a smaller content to the viewport there.</summary>
+        internal override void MeasureContent(DxElement c, float roomW, float roomH, float kc, out float cw, out float ch)
+        {
+            cw = c.AutoWidth ? 0f : c.TargetWidth * kc;
+            ch = c.AutoHeight ? 0f : c.TargetHeight * kc;
+            c.AutoSized = cw == 0 || ch == 0;
+            c.Layout(ref cw, ref ch, kc);
+            bool stretchW = HorizontalAlignment == DxAlignment.Spread && cw < roomW;
+            bool stretchH = VerticalAlignment == DxAlignment.Spread && ch < roomH;
+            if (stretchW || stretchH)
+            {
+                if (stretchW)
+                    cw = roomW;
+                if (stretchH)
+                    ch = roomH;
+                c.SetFlags(FLAG_DirtyLayout);
+                c.Layout(ref cw, ref ch, kc);
+            }
+            // the content sizes itself: a change in it lays the viewer out again
+            c.AutoSized = true;
         }
 
         // the extent and the viewport follow the layout; the offsets are kept within them

@@ -543,6 +543,39 @@ namespace C1.Win.DxToolkit
             return true;
         }
 
+        /// <summary>The element's children (a panel's elements, a content element's content).</summary>
+        internal virtual int ChildCount
+        {
+            get { return 0; }
+        }
+
+        internal virtual DxElement GetChild(int index)
+        {
+            throw new ArgumentOutOfRangeException("index");
+        }
+
+        /// <summary>Lays out again, at their present sizes, the elements below this one whose layout is dirty while
+        /// their own size is fixed (their parents' layouts stand).</summary>
+        internal void UpdateDirtyLayouts()
+        {
+            for (int i = 0, n = ChildCount; i < n; i++)
+            {
+                DxElement c = GetChild(i);
+                if (!c.Visible || c.EmptyBounds)
+                    continue;
+                if (c.GetFlags(FLAG_DirtyLayout))
+                {
+                    RectF b = c.Bounds;
+                    float w = b.Width, h = b.Height;
+                    c.Layout(ref w, ref h, c.ActualZoom);
+                    c.Bounds = b;
+                    c.Invalidate();
+                }
+                else
+                    c.UpdateDirtyLayouts();
+            }
+        }
+
         internal bool IsParent(DxElement e)
         {
             for (DxElement current = _parent; current != null; current = current._parent)
@@ -690,6 +723,16 @@ namespace C1.Win.DxToolkit
                 e.SetHostControl(hostControl);
         }
 
+        internal override int ChildCount
+        {
+            get { return _elements.Count; }
+        }
+
+        internal override DxElement GetChild(int index)
+        {
+            return _elements[index];
+        }
+
         internal override void Render(float offsetX, float offsetY, RectF clipRect)
         {
             RenderChildren(this, _elements.InnerList, offsetX, offsetY, clipRect);
@@ -744,12 +787,12 @@ namespace C1.Win.DxToolkit
         }
     }
 
-    /// <summary>An element that holds one content element inside its padding, placed by its alignments (Spread
-    /// stretches the content over the room).</summary>
+    /// <summary>An element that holds one content element inside its padding, placed by its alignments (Near by
+    /// default; Spread stretches the content over the room).</summary>
     internal class DxContentElement : DxElement
     {
         private DxElement _content;
-        private DxAlignment _alignH = DxAlignment.Spread, _alignV = DxAlignment.Spread;
+        private DxAlignment _alignH, _alignV;
 
         public DxElement Content
         {
@@ -794,6 +837,16 @@ namespace C1.Win.DxToolkit
                 _content.SetHostControl(hostControl);
         }
 
+        internal override int ChildCount
+        {
+            get { return _content == null ? 0 : 1; }
+        }
+
+        internal override DxElement GetChild(int index)
+        {
+            return index == 0 && _content != null ? _content : base.GetChild(index);
+        }
+
         internal override void Layout(ref float width, ref float height, float k)
         {
             if (CheckLayout(ref width, ref height, k))
@@ -806,18 +859,8 @@ namespace C1.Win.DxToolkit
             DxElement c = _content;
             if (c != null && c.Visible)
             {
-                // Spread stretches the content over the room; else its target size or its own
-                float kc = ChildZoom;
-                if (!autoW && _alignH == DxAlignment.Spread)
-                    cw = Math.Max(0f, width - pL - pR);
-                else if (!c.AutoWidth)
-                    cw = c.TargetWidth * kc;
-                if (!autoH && _alignV == DxAlignment.Spread)
-                    ch = Math.Max(0f, height - pT - pB);
-                else if (!c.AutoHeight)
-                    ch = c.TargetHeight * kc;
-                c.AutoSized = cw == 0 || ch == 0;
-                c.Layout(ref cw, ref ch, kc);
+                MeasureContent(c, autoW ? 0f : Math.Max(0f, width - pL - pR), autoH ? 0f : Math.Max(0f, height - pT - pB),
+                    ChildZoom, out cw, out ch);
                 if (cw < 0.5f || ch < 0.5f)
                 {
                     c.SetBoundsEmpty();
@@ -829,6 +872,16 @@ namespace C1.Win.DxToolkit
             if (autoH)
                 height = DxTool.FixTo1(Math.Max(ch + pT + pB, MinHeight * k));
             ContentLaidOut(width, height, cw, ch, pL, pT, pR, pB, rtl);
+        }
+
+        /// <summary>Lays the content out in the room inside the padding (0 on a side: any): Spread stretches it over
+        /// the room, else it takes its target size or its own.</summary>
+        internal virtual void MeasureContent(DxElement c, float roomW, float roomH, float kc, out float cw, out float ch)
+        {
+            cw = roomW > 0f && _alignH == DxAlignment.Spread ? roomW : (c.AutoWidth ? 0f : c.TargetWidth * kc);
+            ch = roomH > 0f && _alignV == DxAlignment.Spread ? roomH : (c.AutoHeight ? 0f : c.TargetHeight * kc);
+            c.AutoSized = cw == 0 || ch == 0;
+            c.Layout(ref cw, ref ch, kc);
         }
 
         /// <summary>The content is laid out in its size (0: none) and the element in its own: places the content.
@@ -998,7 +1051,10 @@ namespace C1.Win.DxToolkit
             if (!_root.AnyFlags(DxElement.FLAG_DirtyLayout | DxElement.FLAG_EmptyBounds))
             {
                 if (_root.PixelWidth == cs.Width && _root.PixelHeight == cs.Height)
+                {
+                    _root.UpdateDirtyLayouts();
                     return;
+                }
             }
             float w = Math.Max(1, cs.Width), h = Math.Max(1, cs.Height);
             _root.SetFlags(DxElement.FLAG_DirtyLayout);
