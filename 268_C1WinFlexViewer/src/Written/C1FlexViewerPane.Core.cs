@@ -117,6 +117,8 @@ namespace C1.Win.FlexViewer
         private InputGroupHeader _header;
         private List<BaseParamSection> _paramSections = new List<BaseParamSection>();
         private Style _style;
+        private float _paramPanelWidth = def_ParamPanelWidth;
+        private float _outlinePanelWidth = def_OutlinePanelWidth;
         private System.Windows.Forms.Timer _timer;
         private int _initCount;
 
@@ -239,11 +241,10 @@ namespace C1.Win.FlexViewer
             var hg = new DxGridPanel();
             _rootGrid = hg;
 
-            // parameters: the input panel (a Windows Forms control) stands over a placeholder cell
-            _paramPanel = new GaldaZoPanel.GaldaZoPanel();
-            _paramPanel.Visible = false;
-            _paramHost = new ControlHostElement(_paramPanel);
-            _paramSplitter = AddSidePanel(hg, _paramHost, ColParams, def_ParamPanelWidth);
+            // parameters: the input panel (a Windows Forms control, made when a document has parameters: it checks
+            // its own licence) stands over a placeholder cell
+            _paramHost = new ControlHostElement();
+            _paramSplitter = AddSidePanel(hg, _paramHost, ColParams);
 
             // outlines
             _outlinePanel = new OutlineTreePanel(this);
@@ -253,7 +254,7 @@ namespace C1.Win.FlexViewer
             _outlineViewer.HorizontalAlignment = DxAlignment.Spread;
             _outlineViewer.VerticalAlignment = DxAlignment.Near;
             _outlineViewer.Content = _outlinePanel;
-            _otSplitter = AddSidePanel(hg, _outlineViewer, ColOutline, def_OutlinePanelWidth);
+            _otSplitter = AddSidePanel(hg, _outlineViewer, ColOutline);
 
             // pages
             _pagePanel = new PageGridPanel(this);
@@ -279,22 +280,41 @@ namespace C1.Win.FlexViewer
             hg.AddElement(_hScrollBar, RowHScroll, ColPages);
 
             RootElement = hg;
-            Controls.Add(_paramPanel);
             _timer.Start();
         }
 
         // a side panel (hidden until shown) in its column over the content and scroll bar rows, with the splitter
         // that resizes it in the next column
-        private SplitterElement AddSidePanel(DxGridPanel hg, DxElement panel, int column, float width)
+        private SplitterElement AddSidePanel(DxGridPanel hg, DxElement panel, int column)
         {
             panel.Visible = false;
             hg.AddElement(panel, RowContent, column, 2, 1);
-            hg.SetColumnWidth(column, width);
             var splitter = new SplitterElement(this, hg, column, false);
             splitter.Visible = false;
             hg.AddElement(splitter, RowContent, column + 1, 2, 1);
-            hg.SetColumnWidth(column + 1, def_SplitterSize);
             return splitter;
+        }
+
+        // shows a side panel and its splitter at the panel's width (kept while it is hidden: its columns take no room)
+        private void SetSidePanelVisible(DxElement panel, SplitterElement splitter, int column, bool visible, ref float width)
+        {
+            if (visible)
+            {
+                _rootGrid.SetColumnWidth(column, width);
+                _rootGrid.SetColumnWidth(column + 1, def_SplitterSize);
+            }
+            else
+            {
+                float w;
+                if (_rootGrid.GetColumnWidth(column, out w) && w > 0)
+                    width = w;
+                _rootGrid.ResetColumnWidth(column);
+                _rootGrid.ResetColumnWidth(column + 1);
+            }
+            panel.Visible = visible;
+            splitter.Visible = visible;
+            RequestLayout();
+            Invalidate();
         }
 
         /// <summary>The scroll viewer of the pages.</summary>
@@ -315,10 +335,22 @@ namespace C1.Win.FlexViewer
             get { return _outlinePanel; }
         }
 
-        /// <summary>The input panel holding the report's parameter sections.</summary>
+        /// <summary>The input panel holding the report's parameter sections (null until a document has parameters).</summary>
         internal GaldaZoPanel.GaldaZoPanel ParamPanel
         {
             get { return _paramPanel; }
+        }
+
+        // the input panel is made on first use (its constructor checks the input panel's licence)
+        private void EnsureParamPanel()
+        {
+            if (_paramPanel != null)
+                return;
+            var panel = new GaldaZoPanel.GaldaZoPanel();
+            panel.Visible = false;
+            Controls.Add(panel);
+            _paramPanel = panel;
+            _paramHost.Control = panel;
         }
 
         /// <summary>The parameter sections shown in <see cref="ParamPanel"/>.</summary>
@@ -334,12 +366,7 @@ namespace C1.Win.FlexViewer
             set
             {
                 if (_outlineViewer.Visible != value)
-                {
-                    _outlineViewer.Visible = value;
-                    _otSplitter.Visible = value;
-                    RequestLayout();
-                    Invalidate();
-                }
+                    SetSidePanelVisible(_outlineViewer, _otSplitter, ColOutline, value, ref _outlinePanelWidth);
             }
         }
 
@@ -351,11 +378,11 @@ namespace C1.Win.FlexViewer
             {
                 if (_paramHost.Visible != value)
                 {
-                    _paramHost.Visible = value;
-                    _paramSplitter.Visible = value;
-                    _paramPanel.Visible = value;
-                    RequestLayout();
-                    Invalidate();
+                    if (value)
+                        EnsureParamPanel();
+                    SetSidePanelVisible(_paramHost, _paramSplitter, ColParams, value, ref _paramPanelWidth);
+                    if (_paramPanel != null)
+                        _paramPanel.Visible = value;
                 }
             }
         }
@@ -370,7 +397,8 @@ namespace C1.Win.FlexViewer
                 if (_graphics == null)
                 {
                     var hc = (IDxHostControl)this;
-                    _graphics = new C1DXGraphics(hc.DeviceContext, null, hc.D2DFactory, hc.WICFactory, (C1.Util.DX.DirectWrite.Factory)hc.DWFactory);
+                    // the context is the paint's, given for each page drawn (C1PageHolder: InitContext)
+                    _graphics = new C1DXGraphics(null, null, hc.D2DFactory, hc.WICFactory, (C1.Util.DX.DirectWrite.Factory)hc.DWFactory);
                 }
                 return _graphics;
             }
@@ -1118,13 +1146,28 @@ namespace C1.Win.FlexViewer
         /// the document has visible parameters.</summary>
         private void BuildParamPanel()
         {
-            var items = _paramPanel.Items;
-            items.Clear();
             _paramSections.Clear();
             _header = null;
             ApplyButton = null;
             if (_hasParameters)
             {
+                try
+                {
+                    EnsureParamPanel();
+                }
+                catch (LicenseException ex)
+                {
+                    // the input panel refused its licence: no parameters can be entered
+                    ParamPanelVisible = false;
+                    OnOperationError(new OperationErrorEventArgs(this, ex, FlexViewerErrorOperation.Unexpected));
+                    return;
+                }
+            }
+            if (_paramPanel != null)
+                _paramPanel.Items.Clear();
+            if (_hasParameters)
+            {
+                var items = _paramPanel.Items;
                 _header = new InputGroupHeader();
                 _header.Text = _parameterStrings.ParametersHeader;
                 _header.BackColor = _paramHeaderBackColor;
@@ -1258,8 +1301,9 @@ namespace C1.Win.FlexViewer
             var sv = (DxScrollViewer)sender;
             if (!sv.Visible)
                 return;
-            RequestLayout();
-            Invalidate();
+            // raised while the viewer is laid out: the scroll bars take the new extent when they are drawn
+            _vScrollBar.Invalidate();
+            _hScrollBar.Invalidate();
         }
 
         // the view half tracks the page shown from the page viewer's offset
@@ -1339,21 +1383,19 @@ namespace C1.Win.FlexViewer
     /// control follows the cell's bounds each time the cell is drawn.</summary>
     internal class ControlHostElement : DxElement
     {
-        private readonly Control _control;
-
-        internal ControlHostElement(Control control)
-        {
-            _control = control;
-        }
+        private Control _control;
 
         internal Control Control
         {
             get { return _control; }
+            set { _control = value; }
         }
 
         // the control is moved to the cell where the cell is drawn (its bounds shifted to the control's pixels)
         internal override void Render(float offsetX, float offsetY, RectF clipRect)
         {
+            if (_control == null)
+                return;
             var b = Bounds;
             var r = Rectangle.Round(new RectangleF(b.Left + offsetX, b.Top + offsetY, b.Right - b.Left, b.Bottom - b.Top));
             if (_control.Bounds != r)
