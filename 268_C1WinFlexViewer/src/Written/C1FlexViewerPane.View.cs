@@ -241,7 +241,8 @@ namespace C1.Win.FlexViewer
             var viewer = _pageViewer;
             if (viewer == null || !HasPages || _layoutFirstPage < 0)
                 return current;
-            float viewW = viewer.ViewportWidth, viewH = viewer.ViewportHeight;
+            // the room inside the padding, no more than the viewer's final bounds (its grid cell)
+            float viewW = Math.Min(viewer.ViewportWidth, viewer.PixelWidth), viewH = Math.Min(viewer.ViewportHeight, viewer.PixelHeight);
             if (viewW <= 0f || viewH <= 0f)
                 return current;
             float contentW, contentH;
