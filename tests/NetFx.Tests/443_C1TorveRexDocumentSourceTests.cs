@@ -73,6 +73,23 @@ namespace NetFx.Tests
                 Assert.True(source.Features.SupportsTextSearchInPaginatedMode);
                 Assert.Null(source.GetLoadedPage(2));
             }
+            // from a file: named by it
+            string file = Path.Combine(Path.GetTempPath(), "pdfsource-" + Guid.NewGuid().ToString("N") + ".pdf");
+            File.WriteAllBytes(file, MakePdf());
+            try
+            {
+                using (var source = new TorveRexDocumentSource())
+                {
+                    source.LoadFromFile(file);
+                    Assert.Equal(2, source.PageCount);
+                    Assert.Equal(Path.GetFileName(file), source.DocumentName);
+                    Assert.Equal(file, source.DocumentLocation);
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Fact]
@@ -102,6 +119,16 @@ namespace NetFx.Tests
                 }
                 Assert.True(dark > 300, "dark text pixels: " + dark);
                 Assert.Equal(0, below);
+            }
+            // the viewer's Direct2D surface (over GDI+ here) takes the page as a picture of its size
+            using (var source = Load())
+            using (var bmp = new Bitmap(816, 1056))
+            {
+                using (var g = Graphics.FromImage(bmp))
+                using (var dx = new C1DXGraphics(C1.Util.DX.Direct2D.DeviceContext.FromGraphics(g), null, null, null, null))
+                    source.GetLoadedPage(0).Draw(dx, new Point(0, 0), null, null, new DrawAttrs { FillColor = Color.White });
+                Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel((int)(172 * Dip), (int)(122 * Dip)).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel((int)(350 * Dip), (int)(122 * Dip)).ToArgb());
             }
         }
 
