@@ -73,6 +73,23 @@ namespace NetFx.Tests
                 Assert.True(source.Features.SupportsTextSearchInPaginatedMode);
                 Assert.Null(source.GetLoadedPage(2));
             }
+            // from a file: named by it
+            string file = Path.Combine(Path.GetTempPath(), "pdfsource-" + Guid.NewGuid().ToString("N") + ".pdf");
+            File.WriteAllBytes(file, MakePdf());
+            try
+            {
+                using (var source = new TorveRexDocumentSource())
+                {
+                    source.LoadFromFile(file);
+                    Assert.Equal(2, source.PageCount);
+                    Assert.Equal(Path.GetFileName(file), source.DocumentName);
+                    Assert.Equal(file, source.DocumentLocation);
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Fact]
@@ -102,6 +119,16 @@ namespace NetFx.Tests
                 }
                 Assert.True(dark > 300, "dark text pixels: " + dark);
                 Assert.Equal(0, below);
+            }
+            // the viewer's Direct2D surface (over GDI+ here) takes the page as a picture of its size
+            using (var source = Load())
+            using (var bmp = new Bitmap(816, 1056))
+            {
+                using (var g = Graphics.FromImage(bmp))
+                using (var dx = new C1DXGraphics(C1.Util.DX.Direct2D.DeviceContext.FromGraphics(g), null, null, null, null))
+                    source.GetLoadedPage(0).Draw(dx, new Point(0, 0), null, null, new DrawAttrs { FillColor = Color.White });
+                Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel((int)(172 * Dip), (int)(122 * Dip)).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel((int)(350 * Dip), (int)(122 * Dip)).ToArgb());
             }
         }
 
@@ -136,6 +163,50 @@ namespace NetFx.Tests
                 Assert.True(hit.IsInsideText);
                 Assert.Equal("word", source.GetWordDocumentRange(hit.TextPosition, null).GetText());
                 Assert.Equal("Hello PDF\r\nSecond page word", source.GetWholeDocumentRange(null).GetText());
+                // the viewer's search: the text search manager finds it through the source, and highlights it on its page
+                using (var search = new C1TextSearchManager(source))
+                {
+                    var first = search.FindStart(0, true, new C1FindTextParams("page", false, false));
+                    Assert.Equal(1, first.GetPage().PageIndex);
+                    Assert.Single(search.FoundPositions);
+                    var highlights = new System.Collections.Generic.List<C1FragmentHighlight>();
+                    search.GetFragmentHighligh(highlights, source.GetLoadedPage(1).Fragments[0], new C1HighlightAttrs(), new C1HighlightAttrs());
+                    var range = (C1TextRange)Assert.Single(highlights).Range;
+                    Assert.Equal("page", source.GetPageText(1).Substring(range.StartPosition, range.Length));
+                }
+            }
+        }
+
+        [Fact]
+        public void TurnsRotatedPagesAndFollowsTheirLinks()
+        {
+            // a hand-made file: page 1 is 200 x 100 points turned a quarter clockwise, with a link to the top 50 points
+            // from the bottom of page 2
+            string[] objects =
+            {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R 4 0 R] /Count 2 /MediaBox [0 0 200 100] >>",
+                "<< /Type /Page /Parent 2 0 R /Rotate 90 /Annots [<< /Type /Annot /Subtype /Link /Rect [10 10 60 30] /Dest [4 0 R /XYZ 0 50 null] >>] >>",
+                "<< /Type /Page /Parent 2 0 R >>",
+            };
+            var pdf = new System.Text.StringBuilder("%PDF-1.4\n");
+            var offsets = objects.Select((o, i) => { int at = pdf.Length; pdf.Append(i + 1).Append(" 0 obj\n").Append(o).Append("\nendobj\n"); return at; }).ToList();
+            int xref = pdf.Length;
+            pdf.Append("xref\n0 5\n0000000000 65535 f \n").Append(string.Concat(offsets.Select(o => o.ToString("D10") + " 00000 n \n")));
+            pdf.Append("trailer\n<< /Size 5 /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            using (var source = new TorveRexDocumentSource())
+            {
+                source.LoadFromStream(new MemoryStream(System.Text.Encoding.ASCII.GetBytes(pdf.ToString())));
+                C1Page page = source.GetLoadedPage(0);
+                Assert.Equal(100 * Dip, page.FullWidth, 3);
+                Assert.Equal(200 * Dip, page.FullHeight, 3);
+                // the link's area turned with the page: x from its y (10..30), y from its x (10..60)
+                var hit = page.HitTest(null, new Point(20 * Dip, 50 * Dip));
+                var target = Assert.IsType<C1LinkTargetPage>(hit.Hyperlink.LinkTarget);
+                Assert.Equal("Page 2", hit.ToolTip);
+                Assert.Equal(1, source.GetLinkTargetPosition(target).PageIndex);
+                Assert.Equal(50 * Dip, source.GetLinkTargetPosition(target).PageBounds.Y, 3);
+                Assert.Null(page.HitTest(null, new Point(50 * Dip, 50 * Dip)).Hyperlink);
             }
         }
 
@@ -148,6 +219,11 @@ namespace NetFx.Tests
                 Assert.Equal("The data is not a PDF document.", error.Message);
                 Assert.Equal(0, source.PageCount);
                 Assert.False(source.HasData);
+                // a file that starts as a PDF but has no cross-reference table: the reader's error, as the source's
+                error = Assert.Throws<BeldaTorSourceException>(() => source.LoadFromStream(new MemoryStream(System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n1 0 obj << >> endobj\n"))));
+                Assert.StartsWith("The PDF document cannot be read: ", error.Message);
+                Assert.Equal(0, source.PageCount);
+                Assert.False(source.IsBusy);
             }
         }
     }

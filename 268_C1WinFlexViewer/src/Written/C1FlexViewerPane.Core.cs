@@ -230,6 +230,7 @@ namespace C1.Win.FlexViewer
             _selectionHighlight = new C1HighlightAttrs { BackColor = _selectionHighlightColor };
 
             _style = new Style();
+            _style.Attach(this);
 
             // the thumbnail panel is repainted from this timer after the worker drew thumbnails
             _timer = new System.Windows.Forms.Timer();
@@ -708,15 +709,6 @@ namespace C1.Win.FlexViewer
             SetField(ref _hasPages, value, "HasPages");
         }
 
-        /// <summary>Gets whether a page of the document is wider than the others (a page with X &gt; 0, set by its
-        /// holder when it is loaded in paginated mode).</summary>
-        [Browsable(false)]
-        public bool HasWidePages
-        {
-            get { return _hasWidePages; }
-            internal set { SetField(ref _hasWidePages, value, "HasWidePages"); }
-        }
-
         /// <summary>Gets the number of pages shown.</summary>
         [Browsable(false)]
         public int PageCount
@@ -1117,71 +1109,131 @@ namespace C1.Win.FlexViewer
             if (errors != null && errors.Count > 0)
                 _paramsValidated = false;
             SetHasParameters(_docSource.Parameters.ContainsVisibleParameters());
+            BuildParamPanel();
             OnParametersPrepared();
+        }
+
+        /// <summary>Fills the parameter panel: a header, one section for each visible parameter (its editor chosen
+        /// by the parameter's kind, as 422's ParametersView chooses it) and the Apply button; shows the panel when
+        /// the document has visible parameters.</summary>
+        private void BuildParamPanel()
+        {
+            var items = _paramPanel.Items;
+            items.Clear();
+            _paramSections.Clear();
+            _header = null;
+            ApplyButton = null;
+            if (_hasParameters)
+            {
+                _header = new InputGroupHeader();
+                _header.Text = _parameterStrings.ParametersHeader;
+                _header.BackColor = _paramHeaderBackColor;
+                _header.ForeColor = _paramHeaderForeColor;
+                items.Add(_header);
+                foreach (Parameter p in _docSource.Parameters)
+                {
+                    if (p.Hidden)
+                        continue;
+                    var section = CreateParamSection(p);
+                    section.Parameter = p;
+                    section.FlexViewerPane = this;
+                    section.Index = _paramSections.Count;
+                    _paramSections.Add(section);
+                    section.CreateElements(items);
+                    section.CopyValueToSection();
+                }
+                var apply = new InputButton();
+                apply.Text = _parameterStrings.ApplyParameters;
+                apply.Click += (sender, e) => ApplyParameters();
+                items.Add(apply);
+                ApplyButton = apply;
+            }
+            ParamPanelVisible = _hasParameters;
+        }
+
+        internal static BaseParamSection CreateParamSection(Parameter p)
+        {
+            if (p.MultiValue)
+                return p.AllowedValues != null && p.AllowedValues.Count > 0 ? (BaseParamSection)new CheckListParamSection() : new MultiValueParamSection();
+            if (p.AllowedValues != null && p.AllowedValues.Count > 0)
+                return new ComboParamSection();
+            switch (p.DataType)
+            {
+                case ParameterType.Boolean:
+                    return new BooleanParamSection();
+                case ParameterType.Date:
+                    return new DateParamSection();
+                case ParameterType.DateTime:
+                    return new DateTimeParamSection();
+                case ParameterType.TimeSpan:
+                    return new TimeParamSection();
+                case ParameterType.Int16:
+                case ParameterType.Int32:
+                    return new IntegerParamSection();
+                case ParameterType.Single:
+                case ParameterType.Double:
+                case ParameterType.Decimal:
+                    return new FloatParamSection();
+                default:
+                    return new StringParamSection();
+            }
+        }
+
+        /// <summary>Checks every parameter section (the first in error takes the focus) and, when all pass,
+        /// generates the document again with the new values.</summary>
+        internal void ApplyParameters()
+        {
+            if (_docSource == null || _docSource.IsBusy)
+                return;
+            bool ok = true;
+            bool focused = false;
+            foreach (var ps in _paramSections)
+            {
+                if (!ps.CheckValue())
+                    ok = false;
+                else
+                    ps.CopyValueToParameter();
+                if (ps.IsError && !focused)
+                {
+                    focused = true;
+                    ps.Focus();
+                }
+            }
+            if (!ok)
+                return;
+            // the document source's own validation of the values taken
+            var errors = _docSource.ValidateParameters();
+            if (errors != null && errors.Count > 0)
+            {
+                foreach (var ve in errors)
+                    foreach (var ps in _paramSections)
+                        if (ps.Parameter == ve.Parameter)
+                        {
+                            ps.ShowErrMessage(ve.ErrorMessage);
+                            break;
+                        }
+                return;
+            }
+            _paramsValidated = true;
+            if (_hasPages)
+                ClearPages();
+            DoGenerate();
         }
 
         #endregion
 
         #region the thumbnail worker
 
-        private System.Threading.Thread _extraThread;
-        private volatile bool _stopExtraThread;
-
-        /// <summary>Starts the thumbnail worker (it draws the queued thumbnails through OnDoWork) unless it runs.</summary>
+        /// <summary>Starts the host's worker thread (it draws the queued thumbnails through OnDoWork) unless it runs.</summary>
         internal void EnsureExtraThreadRunning()
         {
-            lock (_extraSync)
-            {
-                if (_extraThread != null)
-                    return;
-                _stopExtraThread = false;
-                _extraThread = new System.Threading.Thread(ExtraThreadProc);
-                _extraThread.IsBackground = true;
-                _extraThread.Name = "C1FlexViewerPane thumbnails";
-                _extraThread.Start();
-            }
+            RunWorker();
         }
 
-        /// <summary>Stops the thumbnail worker and waits for the thumbnail it draws.</summary>
+        /// <summary>Stops the host's worker thread and waits for the thumbnail it draws.</summary>
         internal void StopExtraThread()
         {
-            System.Threading.Thread t;
-            lock (_extraSync)
-            {
-                t = _extraThread;
-                _stopExtraThread = true;
-            }
-            if (t != null && t != System.Threading.Thread.CurrentThread)
-                t.Join();
-        }
-
-        private void ExtraThreadProc()
-        {
-            while (true)
-            {
-                bool more = false;
-                try
-                {
-                    more = !_stopExtraThread && OnDoWork();
-                }
-                catch (Exception ex)
-                {
-                    RunOnUIThread(() => OnOperationError(new OperationErrorEventArgs(this, ex, FlexViewerErrorOperation.Unexpected)));
-                }
-                if (more)
-                    continue;
-                // the queue is empty (or the worker is stopped): the worker's graphics are released while it is
-                // still the registered worker, then it ends unless a thumbnail came meanwhile
-                OnRunWorkerCompleted();
-                lock (_extraSync)
-                {
-                    if (_stopExtraThread || _thumbsToDraw == null || _thumbsToDraw.Count == 0)
-                    {
-                        _extraThread = null;
-                        return;
-                    }
-                }
-            }
+            StopWorker();
         }
 
         #endregion
@@ -1589,7 +1641,7 @@ namespace C1.Win.FlexViewer
                 Color back = sel ? (hot ? _pane.OutlineBackColorHotSelected : _pane.OutlineBackColorSelected) : (hot ? _pane.OutlineBackColorHot : _pane.OutlineBackColorNormal);
                 Color fore = sel ? (hot ? _pane.OutlineForeColorHotSelected : _pane.OutlineForeColorSelected) : (hot ? _pane.OutlineForeColorHot : _pane.OutlineForeColorNormal);
                 brush.SetColor(new ColorF(back));
-                rt.FillRectangle(new RectF(left, y, left + width, y + _rowHeight), brush);
+                rt.FillRectangle(new RectF(left, y, width, _rowHeight), brush);
 
                 float x = node.Level * _indent;
                 // the vertical line of each ancestor level
@@ -1620,7 +1672,7 @@ namespace C1.Win.FlexViewer
             Color back = pressed ? _pane.OutlineButtonBackColorPressed : hot ? _pane.OutlineButtonBackColorHot : _pane.OutlineButtonBackColorNormal;
             Color border = pressed ? _pane.OutlineButtonBorderColorPressed : hot ? _pane.OutlineButtonBorderColorHot : _pane.OutlineButtonBorderColorNormal;
             Color fore = pressed ? _pane.OutlineButtonForeColorPressed : hot ? _pane.OutlineButtonForeColorHot : _pane.OutlineButtonForeColorNormal;
-            var r = new RectF(bx, by, bx + size, by + size);
+            var r = new RectF(bx, by, size, size);
             brush.SetColor(new ColorF(back));
             rt.FillRectangle(r, brush);
             brush.SetColor(new ColorF(border));
@@ -1658,7 +1710,7 @@ namespace C1.Win.FlexViewer
 
         internal override void OnPointerEvent(DxPointerEventArgs e)
         {
-            int row = RowAt(e.Y - Bounds.Top);
+            int row = RowAt(e.Y);
             var node = row >= 0 ? _rows[row] : null;
             switch (e.EventType)
             {
@@ -1674,7 +1726,7 @@ namespace C1.Win.FlexViewer
                     if (node != null && e.LeftButton)
                     {
                         _hot = node;
-                        _pressedButton = OnButton(node, e.X - Bounds.Left);
+                        _pressedButton = OnButton(node, e.X);
                         Focus();
                         Invalidate();
                         e.Handled = true;
