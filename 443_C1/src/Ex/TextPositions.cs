@@ -29,6 +29,19 @@ namespace C1.Win.BeldaTor
     {
         /// <summary>The caret's bounds on the page, in document units.</summary>
         public abstract Rect GetVisualPosition();
+
+        /// <summary>The caret's top and bottom points on the page, in document units (by default the visual position's left edge).</summary>
+        public virtual C1CaretCoords PageCoords
+        {
+            get
+            {
+                var r = GetVisualPosition();
+                return new C1CaretCoords(new Point(r.Left, r.Top), new Point(r.Left, r.Bottom));
+            }
+        }
+
+        /// <summary>The fragment that holds the position (null where the source has none).</summary>
+        public virtual RenderFragment RenderFragment { get { return null; } }
     }
 
     /// <summary>Where a text search found the text: the page, the start and end, and the text around it.</summary>
@@ -39,6 +52,16 @@ namespace C1.Win.BeldaTor
         public abstract BeldaTorTextPosition GetEnd();
         public abstract string NearText { get; }
         public abstract int PositionInNearText { get; }
+
+        /// <summary>The characters of a fragment the found text covers (a C1TextRange of the fragment's text, drawn as its
+        /// highlight), or null where it covers none of them.</summary>
+        public virtual object GetFragmentRange(RenderFragment fragment) { return null; }
+
+        /// <summary>The found text's bounds on its page, from the start caret to the end caret.</summary>
+        public virtual Rect GetBounds()
+        {
+            return C1CaretCoords.GetBounds(GetStart().PageCoords, GetEnd().PageCoords);
+        }
     }
 
     /// <summary>A span of characters: a start and a length; EndPosition is the last character in it.</summary>
