@@ -105,7 +105,6 @@ namespace C1.Win.FlexViewer
         /// </summary>
         [C1Description("C1FlexViewerPane.ZoomFactor", "The scale of the pages (1 is the actual size).")]
         [C1Category("Behavior")]
-        [DefaultValue(1f)]
         public new float ZoomFactor
         {
             get { return _zoomFactor; }
@@ -117,6 +116,12 @@ namespace C1.Win.FlexViewer
                 if (modeChanged)
                     OnPropertyChanged("ZoomMode");
             }
+        }
+
+        /// <summary>The designer writes the factor only for a Custom zoom (the other modes compute it).</summary>
+        protected internal bool ShouldSerializeZoomFactor()
+        {
+            return _zoomMode == FlexViewerZoomMode.Custom && _zoomFactor != 1f;
         }
 
         /// <summary>Gets or sets the smallest zoom factor.</summary>
