@@ -476,6 +476,9 @@ namespace C1.Win.FlexViewer
                 if (_hasWidePages != value)
                 {
                     _hasWidePages = value;
+                    // a wide page found after the layout: its parts go side by side
+                    if (value && UseWideLayout && _layoutFirstPage >= 0)
+                        RelayoutPages();
                     OnPropertyChanged("HasWidePages");
                 }
             }
