@@ -937,6 +937,7 @@ namespace C1.Win.DxToolkit
         private float _zoom = 1f;
         private DxElement _focused, _capture, _pressed, _hot;
         private Point _pressPoint;
+        private bool _inLayout, _layoutAgain;
         private Graphics _renderGraphics;
         private readonly List<KeyValuePair<DxElement, PointF>> _topLayers = new List<KeyValuePair<DxElement, PointF>>();
         private ToolTip _toolTip;
@@ -1033,28 +1034,45 @@ namespace C1.Win.DxToolkit
                 _hot = null;
         }
 
+        // a layout is asked for: it is made before the next paint or hit test (or by UpdateLayout)
         internal void RequestLayout()
         {
-            if (IsHandleCreated)
-                PerformLayout();
-            else
-                UpdateLayout();
+            if (_inLayout)
+                _layoutAgain = true;
             Invalidate();
         }
 
-        /// <summary>Lays the tree out over the client area now if it is dirty.</summary>
+        /// <summary>Lays the tree out over the client area now if it is dirty (again, a few times at most, when the
+        /// layout itself changed sizes).</summary>
         internal void UpdateLayout()
         {
-            if (_root == null || !_root.Visible)
+            if (_root == null || !_root.Visible || _inLayout)
                 return;
-            Size cs = ClientSize;
-            if (!_root.AnyFlags(DxElement.FLAG_DirtyLayout | DxElement.FLAG_EmptyBounds))
+            _inLayout = true;
+            try
             {
-                if (_root.PixelWidth == cs.Width && _root.PixelHeight == cs.Height)
+                int passes = 0;
+                do
                 {
-                    _root.UpdateDirtyLayouts();
-                    return;
+                    _layoutAgain = false;
+                    LayoutPass();
                 }
+                while (_layoutAgain && ++passes < 3);
+            }
+            finally
+            {
+                _inLayout = false;
+            }
+        }
+
+        private void LayoutPass()
+        {
+            Size cs = ClientSize;
+            if (!_root.AnyFlags(DxElement.FLAG_DirtyLayout | DxElement.FLAG_EmptyBounds)
+                && _root.PixelWidth == cs.Width && _root.PixelHeight == cs.Height)
+            {
+                _root.UpdateDirtyLayouts();
+                return;
             }
             float w = Math.Max(1, cs.Width), h = Math.Max(1, cs.Height);
             _root.SetFlags(DxElement.FLAG_DirtyLayout);
@@ -1237,9 +1255,8 @@ namespace C1.Win.DxToolkit
             Dispatch(target, e, DxPointerEventType.Released);
             if (pressed != null && Math.Abs(e.X - _pressPoint.X) <= ClickTolerance && Math.Abs(e.Y - _pressPoint.Y) <= ClickTolerance)
                 Dispatch(pressed, e, DxPointerEventType.Clicked);
-            if (_capture != null && e.Button == MouseButtons)
-                ReleasePointer();
-            else if (MouseButtons == MouseButtons.None)
+            // the pointer is free once no other button is down
+            if ((MouseButtons & ~e.Button) == MouseButtons.None)
                 ReleasePointer();
         }
 
