@@ -341,17 +341,33 @@ namespace C1.Win.FlexViewer
             get { return _paramPanel; }
         }
 
-        // the input panel is made on first use (its constructor checks the input panel's licence)
-        private void EnsureParamPanel()
+        // the input panel is made on first use: its constructor checks the input panel's licence, and a refusal is
+        // reported once as an operation error (no parameters can be entered; the pane shows documents without them)
+        private bool EnsureParamPanel()
         {
             if (_paramPanel != null)
-                return;
-            var panel = new GaldaZoPanel.GaldaZoPanel();
+                return true;
+            if (_paramPanelRefused)
+                return false;
+            GaldaZoPanel.GaldaZoPanel panel;
+            try
+            {
+                panel = new GaldaZoPanel.GaldaZoPanel();
+            }
+            catch (LicenseException ex)
+            {
+                _paramPanelRefused = true;
+                OnOperationError(new OperationErrorEventArgs(this, ex, FlexViewerErrorOperation.Unexpected));
+                return false;
+            }
             panel.Visible = false;
             Controls.Add(panel);
             _paramPanel = panel;
             _paramHost.Control = panel;
+            return true;
         }
+
+        private bool _paramPanelRefused;
 
         /// <summary>The parameter sections shown in <see cref="ParamPanel"/>.</summary>
         internal List<BaseParamSection> ParamSections
@@ -378,8 +394,8 @@ namespace C1.Win.FlexViewer
             {
                 if (_paramHost.Visible != value)
                 {
-                    if (value)
-                        EnsureParamPanel();
+                    if (value && !EnsureParamPanel())
+                        return;
                     SetSidePanelVisible(_paramHost, _paramSplitter, ColParams, value, ref _paramPanelWidth);
                     if (_paramPanel != null)
                         _paramPanel.Visible = value;
@@ -735,6 +751,15 @@ namespace C1.Win.FlexViewer
         private void SetHasPages(bool value)
         {
             SetField(ref _hasPages, value, "HasPages");
+        }
+
+        /// <summary>Gets whether a page of the document is wider than the others (a page with X &gt; 0, set by its
+        /// holder when it is loaded in paginated mode).</summary>
+        [Browsable(false)]
+        public bool HasWidePages
+        {
+            get { return _hasWidePages; }
+            internal set { SetField(ref _hasWidePages, value, "HasWidePages"); }
         }
 
         /// <summary>Gets the number of pages shown.</summary>
@@ -1137,130 +1162,10 @@ namespace C1.Win.FlexViewer
             if (errors != null && errors.Count > 0)
                 _paramsValidated = false;
             SetHasParameters(_docSource.Parameters.ContainsVisibleParameters());
-            BuildParamPanel();
+            // the view half fills the input panel (OnParametersPrepared): it is made first
+            if (_hasParameters)
+                EnsureParamPanel();
             OnParametersPrepared();
-        }
-
-        /// <summary>Fills the parameter panel: a header, one section for each visible parameter (its editor chosen
-        /// by the parameter's kind, as 422's ParametersView chooses it) and the Apply button; shows the panel when
-        /// the document has visible parameters.</summary>
-        private void BuildParamPanel()
-        {
-            _paramSections.Clear();
-            _header = null;
-            ApplyButton = null;
-            if (_hasParameters)
-            {
-                try
-                {
-                    EnsureParamPanel();
-                }
-                catch (LicenseException ex)
-                {
-                    // the input panel refused its licence: no parameters can be entered
-                    ParamPanelVisible = false;
-                    OnOperationError(new OperationErrorEventArgs(this, ex, FlexViewerErrorOperation.Unexpected));
-                    return;
-                }
-            }
-            if (_paramPanel != null)
-                _paramPanel.Items.Clear();
-            if (_hasParameters)
-            {
-                var items = _paramPanel.Items;
-                _header = new InputGroupHeader();
-                _header.Text = _parameterStrings.ParametersHeader;
-                _header.BackColor = _paramHeaderBackColor;
-                _header.ForeColor = _paramHeaderForeColor;
-                items.Add(_header);
-                foreach (Parameter p in _docSource.Parameters)
-                {
-                    if (p.Hidden)
-                        continue;
-                    var section = CreateParamSection(p);
-                    section.Parameter = p;
-                    section.FlexViewerPane = this;
-                    section.Index = _paramSections.Count;
-                    _paramSections.Add(section);
-                    section.CreateElements(items);
-                    section.CopyValueToSection();
-                }
-                var apply = new InputButton();
-                apply.Text = _parameterStrings.ApplyParameters;
-                apply.Click += (sender, e) => ApplyParameters();
-                items.Add(apply);
-                ApplyButton = apply;
-            }
-            ParamPanelVisible = _hasParameters;
-        }
-
-        internal static BaseParamSection CreateParamSection(Parameter p)
-        {
-            if (p.MultiValue)
-                return p.AllowedValues != null && p.AllowedValues.Count > 0 ? (BaseParamSection)new CheckListParamSection() : new MultiValueParamSection();
-            if (p.AllowedValues != null && p.AllowedValues.Count > 0)
-                return new ComboParamSection();
-            switch (p.DataType)
-            {
-                case ParameterType.Boolean:
-                    return new BooleanParamSection();
-                case ParameterType.Date:
-                    return new DateParamSection();
-                case ParameterType.DateTime:
-                    return new DateTimeParamSection();
-                case ParameterType.TimeSpan:
-                    return new TimeParamSection();
-                case ParameterType.Int16:
-                case ParameterType.Int32:
-                    return new IntegerParamSection();
-                case ParameterType.Single:
-                case ParameterType.Double:
-                case ParameterType.Decimal:
-                    return new FloatParamSection();
-                default:
-                    return new StringParamSection();
-            }
-        }
-
-        /// <summary>Checks every parameter section (the first in error takes the focus) and, when all pass,
-        /// generates the document again with the new values.</summary>
-        internal void ApplyParameters()
-        {
-            if (_docSource == null || _docSource.IsBusy)
-                return;
-            bool ok = true;
-            bool focused = false;
-            foreach (var ps in _paramSections)
-            {
-                if (!ps.CheckValue())
-                    ok = false;
-                else
-                    ps.CopyValueToParameter();
-                if (ps.IsError && !focused)
-                {
-                    focused = true;
-                    ps.Focus();
-                }
-            }
-            if (!ok)
-                return;
-            // the document source's own validation of the values taken
-            var errors = _docSource.ValidateParameters();
-            if (errors != null && errors.Count > 0)
-            {
-                foreach (var ve in errors)
-                    foreach (var ps in _paramSections)
-                        if (ps.Parameter == ve.Parameter)
-                        {
-                            ps.ShowErrMessage(ve.ErrorMessage);
-                            break;
-                        }
-                return;
-            }
-            _paramsValidated = true;
-            if (_hasPages)
-                ClearPages();
-            DoGenerate();
         }
 
         #endregion
