@@ -52,17 +52,25 @@ namespace NetFx.Tests
             return ms.ToArray();
         }
 
-        static TorveRexDocumentSource Load()
+        // a new source; the full test build also sees the PDF Web API's engine stand-in (stubs/BeldaTor), which declares a
+        // TorveRexDocumentSource of the same full name, so the type is taken from the page fragment's DocumentSource
+        static T New<T>(Func<TorveRexPageFragment, T> sourceOf) where T : new()
         {
-            var source = new TorveRexDocumentSource();
-            source.LoadFromStream(new MemoryStream(MakePdf()));
+            return new T();
+        }
+
+        // the two pages' source
+        static T Load<T>(Func<TorveRexPageFragment, T> sourceOf, Action<T> load) where T : new()
+        {
+            var source = new T();
+            load(source);
             return source;
         }
 
         [Fact]
         public void LoadsThePagesAtTheirSize()
         {
-            using (var source = Load())
+            using (var source = Load(f => f.DocumentSource, s => s.LoadFromStream(new MemoryStream(MakePdf()))))
             {
                 Assert.Equal(2, source.PageCount);
                 C1Page page = source.GetLoadedPage(1);
@@ -78,7 +86,7 @@ namespace NetFx.Tests
             File.WriteAllBytes(file, MakePdf());
             try
             {
-                using (var source = new TorveRexDocumentSource())
+                using (var source = New(f => f.DocumentSource))
                 {
                     source.LoadFromFile(file);
                     Assert.Equal(2, source.PageCount);
@@ -95,7 +103,7 @@ namespace NetFx.Tests
         [Fact]
         public void DrawsTheFirstPageWithItsFillImageAndText()
         {
-            using (var source = Load())
+            using (var source = Load(f => f.DocumentSource, s => s.LoadFromStream(new MemoryStream(MakePdf()))))
             using (var bmp = new Bitmap(816, 1056))
             {
                 using (var g = Graphics.FromImage(bmp))
@@ -121,7 +129,7 @@ namespace NetFx.Tests
                 Assert.Equal(0, below);
             }
             // the viewer's Direct2D surface (over GDI+ here) takes the page as a picture of its size
-            using (var source = Load())
+            using (var source = Load(f => f.DocumentSource, s => s.LoadFromStream(new MemoryStream(MakePdf()))))
             using (var bmp = new Bitmap(816, 1056))
             {
                 using (var g = Graphics.FromImage(bmp))
@@ -135,7 +143,7 @@ namespace NetFx.Tests
         [Fact]
         public void ReadsTheOutlineWithItsTargets()
         {
-            using (var source = Load())
+            using (var source = Load(f => f.DocumentSource, s => s.LoadFromStream(new MemoryStream(MakePdf()))))
             {
                 var nodes = source.Document.Outlines;
                 Assert.Equal(new[] { "Chapter one", "Chapter two" }, nodes.Select(n => n.Caption));
@@ -149,7 +157,7 @@ namespace NetFx.Tests
         [Fact]
         public void FindsSelectsAndCopiesTheText()
         {
-            using (var source = Load())
+            using (var source = Load(f => f.DocumentSource, s => s.LoadFromStream(new MemoryStream(MakePdf()))))
             {
                 Assert.Equal("Hello PDF", source.GetPageText(0));
                 Assert.Contains("word", source.GetPageText(1));
@@ -194,7 +202,7 @@ namespace NetFx.Tests
             int xref = pdf.Length;
             pdf.Append("xref\n0 5\n0000000000 65535 f \n").Append(string.Concat(offsets.Select(o => o.ToString("D10") + " 00000 n \n")));
             pdf.Append("trailer\n<< /Size 5 /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
-            using (var source = new TorveRexDocumentSource())
+            using (var source = New(f => f.DocumentSource))
             {
                 source.LoadFromStream(new MemoryStream(System.Text.Encoding.ASCII.GetBytes(pdf.ToString())));
                 C1Page page = source.GetLoadedPage(0);
@@ -213,7 +221,7 @@ namespace NetFx.Tests
         [Fact]
         public void RefusesDataThatIsNoPdf()
         {
-            using (var source = new TorveRexDocumentSource())
+            using (var source = New(f => f.DocumentSource))
             {
                 var error = Assert.Throws<BeldaTorSourceException>(() => source.LoadFromStream(new MemoryStream(System.Text.Encoding.ASCII.GetBytes("plain text, no PDF"))));
                 Assert.Equal("The data is not a PDF document.", error.Message);
