@@ -117,6 +117,8 @@ namespace C1.Win.FlexViewer
         private InputGroupHeader _header;
         private List<BaseParamSection> _paramSections = new List<BaseParamSection>();
         private Style _style;
+        private float _paramPanelWidth = def_ParamPanelWidth;
+        private float _outlinePanelWidth = def_OutlinePanelWidth;
         private System.Windows.Forms.Timer _timer;
         private int _initCount;
 
@@ -239,11 +241,10 @@ namespace C1.Win.FlexViewer
             var hg = new DxGridPanel();
             _rootGrid = hg;
 
-            // parameters: the input panel (a Windows Forms control) stands over a placeholder cell
-            _paramPanel = new GaldaZoPanel.GaldaZoPanel();
-            _paramPanel.Visible = false;
-            _paramHost = new ControlHostElement(_paramPanel);
-            _paramSplitter = AddSidePanel(hg, _paramHost, ColParams, def_ParamPanelWidth);
+            // parameters: the input panel (a Windows Forms control, made when a document has parameters: it checks
+            // its own licence) stands over a placeholder cell
+            _paramHost = new ControlHostElement();
+            _paramSplitter = AddSidePanel(hg, _paramHost, ColParams);
 
             // outlines
             _outlinePanel = new OutlineTreePanel(this);
@@ -253,7 +254,7 @@ namespace C1.Win.FlexViewer
             _outlineViewer.HorizontalAlignment = DxAlignment.Spread;
             _outlineViewer.VerticalAlignment = DxAlignment.Near;
             _outlineViewer.Content = _outlinePanel;
-            _otSplitter = AddSidePanel(hg, _outlineViewer, ColOutline, def_OutlinePanelWidth);
+            _otSplitter = AddSidePanel(hg, _outlineViewer, ColOutline);
 
             // pages
             _pagePanel = new PageGridPanel(this);
@@ -279,22 +280,41 @@ namespace C1.Win.FlexViewer
             hg.AddElement(_hScrollBar, RowHScroll, ColPages);
 
             RootElement = hg;
-            Controls.Add(_paramPanel);
             _timer.Start();
         }
 
         // a side panel (hidden until shown) in its column over the content and scroll bar rows, with the splitter
         // that resizes it in the next column
-        private SplitterElement AddSidePanel(DxGridPanel hg, DxElement panel, int column, float width)
+        private SplitterElement AddSidePanel(DxGridPanel hg, DxElement panel, int column)
         {
             panel.Visible = false;
             hg.AddElement(panel, RowContent, column, 2, 1);
-            hg.SetColumnWidth(column, width);
             var splitter = new SplitterElement(this, hg, column, false);
             splitter.Visible = false;
             hg.AddElement(splitter, RowContent, column + 1, 2, 1);
-            hg.SetColumnWidth(column + 1, def_SplitterSize);
             return splitter;
+        }
+
+        // shows a side panel and its splitter at the panel's width (kept while it is hidden: its columns take no room)
+        private void SetSidePanelVisible(DxElement panel, SplitterElement splitter, int column, bool visible, ref float width)
+        {
+            if (visible)
+            {
+                _rootGrid.SetColumnWidth(column, width);
+                _rootGrid.SetColumnWidth(column + 1, def_SplitterSize);
+            }
+            else
+            {
+                float w;
+                if (_rootGrid.GetColumnWidth(column, out w) && w > 0)
+                    width = w;
+                _rootGrid.ResetColumnWidth(column);
+                _rootGrid.ResetColumnWidth(column + 1);
+            }
+            panel.Visible = visible;
+            splitter.Visible = visible;
+            RequestLayout();
+            Invalidate();
         }
 
         /// <summary>The scroll viewer of the pages.</summary>
@@ -315,11 +335,39 @@ namespace C1.Win.FlexViewer
             get { return _outlinePanel; }
         }
 
-        /// <summary>The input panel holding the report's parameter sections.</summary>
+        /// <summary>The input panel holding the report's parameter sections (null until a document has parameters).</summary>
         internal GaldaZoPanel.GaldaZoPanel ParamPanel
         {
             get { return _paramPanel; }
         }
+
+        // the input panel is made on first use: its constructor checks the input panel's licence, and a refusal is
+        // reported once as an operation error (no parameters can be entered; the pane shows documents without them)
+        private bool EnsureParamPanel()
+        {
+            if (_paramPanel != null)
+                return true;
+            if (_paramPanelRefused)
+                return false;
+            GaldaZoPanel.GaldaZoPanel panel;
+            try
+            {
+                panel = new GaldaZoPanel.GaldaZoPanel();
+            }
+            catch (LicenseException ex)
+            {
+                _paramPanelRefused = true;
+                OnOperationError(new OperationErrorEventArgs(this, ex, FlexViewerErrorOperation.Unexpected));
+                return false;
+            }
+            panel.Visible = false;
+            Controls.Add(panel);
+            _paramPanel = panel;
+            _paramHost.Control = panel;
+            return true;
+        }
+
+        private bool _paramPanelRefused;
 
         /// <summary>The parameter sections shown in <see cref="ParamPanel"/>.</summary>
         internal List<BaseParamSection> ParamSections
@@ -334,12 +382,7 @@ namespace C1.Win.FlexViewer
             set
             {
                 if (_outlineViewer.Visible != value)
-                {
-                    _outlineViewer.Visible = value;
-                    _otSplitter.Visible = value;
-                    RequestLayout();
-                    Invalidate();
-                }
+                    SetSidePanelVisible(_outlineViewer, _otSplitter, ColOutline, value, ref _outlinePanelWidth);
             }
         }
 
@@ -351,11 +394,11 @@ namespace C1.Win.FlexViewer
             {
                 if (_paramHost.Visible != value)
                 {
-                    _paramHost.Visible = value;
-                    _paramSplitter.Visible = value;
-                    _paramPanel.Visible = value;
-                    RequestLayout();
-                    Invalidate();
+                    if (value && !EnsureParamPanel())
+                        return;
+                    SetSidePanelVisible(_paramHost, _paramSplitter, ColParams, value, ref _paramPanelWidth);
+                    if (_paramPanel != null)
+                        _paramPanel.Visible = value;
                 }
             }
         }
@@ -370,7 +413,8 @@ namespace C1.Win.FlexViewer
                 if (_graphics == null)
                 {
                     var hc = (IDxHostControl)this;
-                    _graphics = new C1DXGraphics(hc.DeviceContext, null, hc.D2DFactory, hc.WICFactory, (C1.Util.DX.DirectWrite.Factory)hc.DWFactory);
+                    // the context is the paint's, given for each page drawn (C1PageHolder: InitContext)
+                    _graphics = new C1DXGraphics(null, null, hc.D2DFactory, hc.WICFactory, (C1.Util.DX.DirectWrite.Factory)hc.DWFactory);
                 }
                 return _graphics;
             }
@@ -707,6 +751,15 @@ namespace C1.Win.FlexViewer
         private void SetHasPages(bool value)
         {
             SetField(ref _hasPages, value, "HasPages");
+        }
+
+        /// <summary>Gets whether a page of the document is wider than the others (a page with X &gt; 0, set by its
+        /// holder when it is loaded in paginated mode).</summary>
+        [Browsable(false)]
+        public bool HasWidePages
+        {
+            get { return _hasWidePages; }
+            internal set { SetField(ref _hasWidePages, value, "HasWidePages"); }
         }
 
         /// <summary>Gets the number of pages shown.</summary>
@@ -1109,115 +1162,10 @@ namespace C1.Win.FlexViewer
             if (errors != null && errors.Count > 0)
                 _paramsValidated = false;
             SetHasParameters(_docSource.Parameters.ContainsVisibleParameters());
-            BuildParamPanel();
-            OnParametersPrepared();
-        }
-
-        /// <summary>Fills the parameter panel: a header, one section for each visible parameter (its editor chosen
-        /// by the parameter's kind, as 422's ParametersView chooses it) and the Apply button; shows the panel when
-        /// the document has visible parameters.</summary>
-        private void BuildParamPanel()
-        {
-            var items = _paramPanel.Items;
-            items.Clear();
-            _paramSections.Clear();
-            _header = null;
-            ApplyButton = null;
+            // the view half fills the input panel (OnParametersPrepared): it is made first
             if (_hasParameters)
-            {
-                _header = new InputGroupHeader();
-                _header.Text = _parameterStrings.ParametersHeader;
-                _header.BackColor = _paramHeaderBackColor;
-                _header.ForeColor = _paramHeaderForeColor;
-                items.Add(_header);
-                foreach (Parameter p in _docSource.Parameters)
-                {
-                    if (p.Hidden)
-                        continue;
-                    var section = CreateParamSection(p);
-                    section.Parameter = p;
-                    section.FlexViewerPane = this;
-                    section.Index = _paramSections.Count;
-                    _paramSections.Add(section);
-                    section.CreateElements(items);
-                    section.CopyValueToSection();
-                }
-                var apply = new InputButton();
-                apply.Text = _parameterStrings.ApplyParameters;
-                apply.Click += (sender, e) => ApplyParameters();
-                items.Add(apply);
-                ApplyButton = apply;
-            }
-            ParamPanelVisible = _hasParameters;
-        }
-
-        internal static BaseParamSection CreateParamSection(Parameter p)
-        {
-            if (p.MultiValue)
-                return p.AllowedValues != null && p.AllowedValues.Count > 0 ? (BaseParamSection)new CheckListParamSection() : new MultiValueParamSection();
-            if (p.AllowedValues != null && p.AllowedValues.Count > 0)
-                return new ComboParamSection();
-            switch (p.DataType)
-            {
-                case ParameterType.Boolean:
-                    return new BooleanParamSection();
-                case ParameterType.Date:
-                    return new DateParamSection();
-                case ParameterType.DateTime:
-                    return new DateTimeParamSection();
-                case ParameterType.TimeSpan:
-                    return new TimeParamSection();
-                case ParameterType.Int16:
-                case ParameterType.Int32:
-                    return new IntegerParamSection();
-                case ParameterType.Single:
-                case ParameterType.Double:
-                case ParameterType.Decimal:
-                    return new FloatParamSection();
-                default:
-                    return new StringParamSection();
-            }
-        }
-
-        /// <summary>Checks every parameter section (the first in error takes the focus) and, when all pass,
-        /// generates the document again with the new values.</summary>
-        internal void ApplyParameters()
-        {
-            if (_docSource == null || _docSource.IsBusy)
-                return;
-            bool ok = true;
-            bool focused = false;
-            foreach (var ps in _paramSections)
-            {
-                if (!ps.CheckValue())
-                    ok = false;
-                else
-                    ps.CopyValueToParameter();
-                if (ps.IsError && !focused)
-                {
-                    focused = true;
-                    ps.Focus();
-                }
-            }
-            if (!ok)
-                return;
-            // the document source's own validation of the values taken
-            var errors = _docSource.ValidateParameters();
-            if (errors != null && errors.Count > 0)
-            {
-                foreach (var ve in errors)
-                    foreach (var ps in _paramSections)
-                        if (ps.Parameter == ve.Parameter)
-                        {
-                            ps.ShowErrMessage(ve.ErrorMessage);
-                            break;
-                        }
-                return;
-            }
-            _paramsValidated = true;
-            if (_hasPages)
-                ClearPages();
-            DoGenerate();
+                EnsureParamPanel();
+            OnParametersPrepared();
         }
 
         #endregion
@@ -1258,8 +1206,9 @@ namespace C1.Win.FlexViewer
             var sv = (DxScrollViewer)sender;
             if (!sv.Visible)
                 return;
-            RequestLayout();
-            Invalidate();
+            // raised while the viewer is laid out: the scroll bars take the new extent when they are drawn
+            _vScrollBar.Invalidate();
+            _hScrollBar.Invalidate();
         }
 
         // the view half tracks the page shown from the page viewer's offset
@@ -1339,21 +1288,19 @@ namespace C1.Win.FlexViewer
     /// control follows the cell's bounds each time the cell is drawn.</summary>
     internal class ControlHostElement : DxElement
     {
-        private readonly Control _control;
-
-        internal ControlHostElement(Control control)
-        {
-            _control = control;
-        }
+        private Control _control;
 
         internal Control Control
         {
             get { return _control; }
+            set { _control = value; }
         }
 
         // the control is moved to the cell where the cell is drawn (its bounds shifted to the control's pixels)
         internal override void Render(float offsetX, float offsetY, RectF clipRect)
         {
+            if (_control == null)
+                return;
             var b = Bounds;
             var r = Rectangle.Round(new RectangleF(b.Left + offsetX, b.Top + offsetY, b.Right - b.Left, b.Bottom - b.Top));
             if (_control.Bounds != r)
