@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -17,14 +18,24 @@ namespace NetFx.Tests
         // a two-page PDF file (and one that is none) in a folder that the application registers as the PDF provider "files"
         static readonly string Folder = MakeFolder();
 
+        // two pages, "Hello PDF" and "Second page word", written by 014's PDF writer
+        static byte[] MakePdf()
+        {
+            var doc = new C1.TorveRex.TorveRexDocument();
+            var font = new System.Drawing.Font("DejaVu Sans", 24f);
+            doc.DrawString("Hello PDF", font, System.Drawing.Brushes.Black, new System.Drawing.PointF(72, 72));
+            doc.NewPage();
+            doc.DrawString("Second page word", font, System.Drawing.Brushes.Black, new System.Drawing.PointF(72, 72));
+            var pdf = new MemoryStream();
+            doc.Save(pdf);
+            return pdf.ToArray();
+        }
+
         static string MakeFolder()
         {
             var folder = Path.Combine(Path.GetTempPath(), "pdfapi" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "two.pdf"),
-                "%PDF-1.4\n1 0 obj << /Type /Catalog /Pages 2 0 R >> endobj\n2 0 obj << /Type /Pages /Kids [3 0 R 4 0 R] /Count 2 >> endobj\n" +
-                "3 0 obj << /Type /Page /Parent 2 0 R >> endobj\n4 0 obj << /Type/Page /Parent 2 0 R >> endobj\ntrailer << /Root 1 0 R >>\n%%EOF\n",
-                Encoding.ASCII);
+            File.WriteAllBytes(Path.Combine(folder, "two.pdf"), MakePdf());
             File.WriteAllText(Path.Combine(folder, "bad.pdf"), "not a PDF");
             // the application's start: app.UsePdfProviders().Add(name, provider)
             new AppBuilder().UsePdfProviders().Add("files", new PdfDocumentProvider(new DiskStorageProvider(folder)));
@@ -60,10 +71,10 @@ namespace NetFx.Tests
         public void PdfInfoReadsTheDocumentFromItsProviderUpToTheLicenceCheck()
         {
             // the controller, the request context, the cache manager, the provider and the storage read the file (a
-            // file that is no PDF is refused by the engine first); loading the document then checks the licence
+            // file that is no PDF is refused by the engine, 443's PDF source, first); loading the document then checks the licence
             AssertRefusedByLicence(Get("api/pdf/files/two.pdf/$pdf"));
             var bad = Get("api/pdf/files/bad.pdf/$pdf");
-            Assert.Equal("System.IO.InvalidDataException", (string)JObject.Parse(bad.Content.ReadAsStringAsync().Result)["ExceptionType"]);
+            Assert.Equal("C1.Win.BeldaTor.BeldaTorSourceException", (string)JObject.Parse(bad.Content.ReadAsStringAsync().Result)["ExceptionType"]);
             // the provider has no such file: a source that reads from storage is made, and is checked first as well
             AssertRefusedByLicence(Get("api/pdf/files/none.pdf/$pdf/features"));
         }
@@ -73,9 +84,100 @@ namespace NetFx.Tests
         {
             AssertRefusedByLicence(Get("api/pdf/files/sub/two.pdf/$pdf/status"));
             AssertRefusedByLicence(Get("api/pdf/files/sub/two.pdf/$pdf/supportedformats"));
+            AssertRefusedByLicence(Get("api/pdf/files/two.pdf/$pdf/search?text=Hello"));
             Assert.Equal(HttpStatusCode.NotFound, Get("api/pdf/files/sub/two.pdf/$pdf/unknown").StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, Get("api/pdf/$pdf/status").StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, Get("api/pdf/files/sub/two.pdf").StatusCode);
+        }
+
+        // the provider as the application registers it, its loading of a document made callable
+        sealed class Provider : PdfDocumentProvider
+        {
+            public Provider(string folder) : base(new DiskStorageProvider(folder)) { }
+
+            public C1.Win.BeldaTor.TorveRexDocumentSource Create(string path)
+            {
+                return CreatePdfDocument(path, null);
+            }
+        }
+
+        // a document whose source the provider loaded, as Load's InternalLoad sets it after the service's licence check
+        // (Load is not called: the check refuses here); its export and search are the document base's (605)
+        sealed class LoadedPdf : C1.Web.Api.Document.Models.Document
+        {
+            public LoadedPdf(C1.Win.BeldaTor.TorveRexDocumentSource source) : base("files/two.pdf")
+            {
+                DocumentSource = source;
+            }
+
+            internal override Type LicenseDetectorType { get { return typeof(LicenseDetector); } }
+            public override bool HasOutlines { get { return false; } }
+            internal override C1.Web.Api.Document.Models.IDocumentFeatures GetFeatures() { return null; }
+            protected override void InternalLoad() { }
+        }
+
+        // the request context's export, as the controller's ExportPdf calls it
+        sealed class Context : C1.Web.Api.Document.DocumentRequestContext<LoadedPdf>
+        {
+            readonly LoadedPdf _document;
+            public Context(LoadedPdf document) { _document = document; }
+            protected override LoadedPdf GetDocument() { return _document; }
+        }
+
+        // the names of a zip archive's entries, from its local file headers ("PK\x03\x04", name length at 26, extra at 28,
+        // compressed size at 18)
+        static string[] ZipEntryNames(byte[] zip)
+        {
+            var names = new System.Collections.Generic.List<string>();
+            for (int at = 0; BitConverter.ToInt32(zip, at) == 0x04034b50; )
+            {
+                int nameLength = BitConverter.ToUInt16(zip, at + 26), extra = BitConverter.ToUInt16(zip, at + 28);
+                names.Add(Encoding.ASCII.GetString(zip, at + 30, nameLength));
+                at += 30 + nameLength + extra + BitConverter.ToInt32(zip, at + 18);
+            }
+            return names.ToArray();
+        }
+
+        // the first entry's content (deflated)
+        static Stream FirstZipEntry(byte[] zip)
+        {
+            int start = 30 + BitConverter.ToUInt16(zip, 26) + BitConverter.ToUInt16(zip, 28);
+            var content = new MemoryStream();
+            using (var inflate = new System.IO.Compression.DeflateStream(new MemoryStream(zip, start, BitConverter.ToInt32(zip, 18)), System.IO.Compression.CompressionMode.Decompress))
+                inflate.CopyTo(content);
+            content.Position = 0;
+            return content;
+        }
+
+        [Fact]
+        public void TheLoadedDocumentsPagesAreExportedAsImagesAndItsTextSearched()
+        {
+            using (var source = new Provider(Folder).Create("two.pdf"))
+            {
+                Assert.Equal(2, source.PageCount);
+                var document = new LoadedPdf(source);
+                Assert.Equal(2, document.GetStatus().PageCount);
+                var context = new Context(document);
+                Assert.Contains(context.GetSupportedFormats(), f => f.Format == "png");
+                // a format of any case; the image filters' file a page goes into one zip
+                var options = context.GetExportFilterOptions(new System.Collections.Generic.Dictionary<string, string> { { "format", "PNG" } });
+                Assert.Equal("two.zip", context.GetExportFullFileName(null, options));
+                var zip = new MemoryStream();
+                context.Export(context.GetExportFilter(options), options).CopyTo(zip);
+                Assert.Equal(new[] { "page1.png", "page2.png" }, ZipEntryNames(zip.ToArray()));
+                using (var png = new System.Drawing.Bitmap(FirstZipEntry(zip.ToArray())))
+                    Assert.True(png.Width > 600 && png.Height > png.Width, png.Size.ToString());
+                // a format the source has no export for is refused
+                Assert.Throws<NotSupportedException>(() => context.GetExportFilterOptions(new System.Collections.Generic.Dictionary<string, string> { { "format", "docx" } }));
+                // the text found on each page, whole words, case ignored unless asked for
+                var found = document.Search(1, C1.Web.Api.Document.Models.SearchScope.AllPages,
+                    new C1.Web.Api.Document.Models.SearchOptions { Text = "page" });
+                Assert.Equal(new[] { 1 }, found.Select(r => r.PageIndex).ToArray());
+                Assert.Contains("Second page word", found.Single().NearText);
+                Assert.Single(document.Search(0, C1.Web.Api.Document.Models.SearchScope.AllPages, new C1.Web.Api.Document.Models.SearchOptions { Text = "hello" }));
+                Assert.Empty(document.Search(0, C1.Web.Api.Document.Models.SearchScope.AllPages, new C1.Web.Api.Document.Models.SearchOptions { Text = "hello", MatchCase = true }));
+                Assert.Empty(document.Search(0, C1.Web.Api.Document.Models.SearchScope.AllPages, new C1.Web.Api.Document.Models.SearchOptions { Text = "Sec", WholeWord = true }));
+            }
         }
 
         sealed class PdfServiceAssemblies : System.Web.Http.Dispatcher.IAssembliesResolver

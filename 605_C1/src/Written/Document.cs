@@ -19,6 +19,7 @@ namespace C1.Web.Api.Document.Models
     using System;
     using System.Collections.Generic;
     using System.IO;
+    using System.Linq;
     using C1.Win.BeldaTor;
 
     /// <summary>A document that the service loads once and keeps in its cache.</summary>
@@ -42,9 +43,9 @@ namespace C1.Web.Api.Document.Models
         internal abstract Type LicenseDetectorType { get; }
 
         /// <summary>The engine's document, set by <see cref="InternalLoad"/>.</summary>
-        protected C1DocumentSource DocumentSource { get; set; }
+        protected BeldaTorSource DocumentSource { get; set; }
 
-        internal C1DocumentSource Source
+        internal BeldaTorSource Source
         {
             get { return DocumentSource; }
         }
@@ -74,26 +75,45 @@ namespace C1.Web.Api.Document.Models
             return new DocumentStatus(DocumentSource);
         }
 
-        // The export formats, the export and the text search go through the document engine's export filters and text
-        // search, which stand in no part (the engine is not built).
+        // The export formats, the export and the text search go through the document engine (443's C1.Win.BeldaTor):
+        // the source's export providers and filters, and its text search manager. One request at a time works on a
+        // cached document's source (the source refuses a second export while it is busy).
         internal virtual IEnumerable<ExportDescription> GetSupportedFormats()
         {
-            throw new NotSupportedException("The document engine's export filters are not available.");
+            return DocumentSource.SupportedExportProviders
+                .Select(p => new ExportDescription { Name = p.FormatName, Format = p.DefaultExtension }).ToList();
         }
 
+        /// <summary>The export that the options' "format" (a provider's default extension, any case) names.</summary>
         internal virtual ExportFilterOptions GetExportFilterOptions(IDictionary<string, string> options)
         {
-            throw new NotSupportedException("The document engine's export filters are not available.");
+            string format = null;
+            if (options != null)
+                options.TryGetValue("format", out format);
+            var provider = DocumentSource.SupportedExportProviders
+                .FirstOrDefault(p => string.Equals(p.DefaultExtension, format, StringComparison.OrdinalIgnoreCase));
+            if (provider == null)
+                throw new NotSupportedException(string.Format("The document cannot be exported to \"{0}\".", format));
+            return new ProviderExportFilterOptions(provider);
         }
 
         internal virtual Win.BeldaTor.Export.ExportFilter GetExportFilter(ExportFilterOptions options)
         {
-            throw new NotSupportedException("The document engine's export filters are not available.");
+            var filter = ((ProviderExportFilterOptions)options).Provider.NewExporter();
+            filter.ShowOptions = false;
+            filter.UseZipForMultipleFiles = true;
+            return filter;
         }
 
+        /// <summary>Exports the document through the filter into a stream, read from its start.</summary>
         internal virtual Stream Export(Win.BeldaTor.Export.ExportFilter filter, ExportFilterOptions options)
         {
-            throw new NotSupportedException("The document engine's export filters are not available.");
+            var stream = new MemoryStream();
+            filter.Stream = stream;
+            lock (DocumentSource)
+                DocumentSource.Export(filter);
+            stream.Position = 0;
+            return stream;
         }
 
         internal virtual Stream Export(ExportFilterOptions options)
@@ -101,9 +121,37 @@ namespace C1.Web.Api.Document.Models
             return Export(GetExportFilter(options), options);
         }
 
+        /// <summary>Every place of the text in the document, page by page (the search starts at the given page).</summary>
         internal virtual IEnumerable<SearchResult> Search(int startPageIndex, SearchScope scope, SearchOptions options)
         {
-            throw new NotSupportedException("The document engine's text search is not available.");
+            lock (DocumentSource)
+                using (var search = new C1TextSearchManager(DocumentSource))
+                {
+                    search.FindStart(startPageIndex, true, new C1FindTextParams(options.Text, options.WholeWord, options.MatchCase));
+                    return search.FoundPositions
+                        .Select(p => new SearchResult { PageIndex = p.GetPage().PageIndex, NearText = p.NearText }).ToList();
+                }
+        }
+    }
+
+    /// <summary>An export through one of the document source's export providers.</summary>
+    sealed class ProviderExportFilterOptions : ExportFilterOptions
+    {
+        readonly bool _zip;
+
+        public ProviderExportFilterOptions(Win.BeldaTor.Export.ExportProvider provider)
+        {
+            Provider = provider;
+            // the image filters write a file a page, which an export to a stream puts in one zip archive
+            using (var filter = provider.NewExporter())
+                _zip = filter is Win.BeldaTor.Export.RasterImageFilter;
+        }
+
+        public Win.BeldaTor.Export.ExportProvider Provider { get; private set; }
+
+        public override string Extension
+        {
+            get { return _zip ? "zip" : Provider.DefaultExtension; }
         }
     }
 
@@ -119,7 +167,7 @@ namespace C1.Web.Api.Document.Models
     /// <summary>The state of a loaded document.</summary>
     public class DocumentStatus
     {
-        internal DocumentStatus(C1DocumentSource source)
+        internal DocumentStatus(BeldaTorSource source)
         {
             Status = source == null ? "NotLoaded" : "Loaded";
             PageCount = source == null ? 0 : source.PageCount;
