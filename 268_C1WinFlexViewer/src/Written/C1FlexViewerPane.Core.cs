@@ -1139,6 +1139,14 @@ namespace C1.Win.FlexViewer
             SetHasPages(_pageCount > 0);
             UpdateOutlines();
             OnPagesFilled(false);
+            // the thumbnails follow the pages: made again while they show, shown when they are wanted
+            if (!_thumbViewActive && _showThumbnails && _canShowThumbnails && _paginated && _hasPages)
+                ThumbViewActive = true;
+            if (_thumbViewActive)
+            {
+                InitThumbnails();
+                _thumbPanel.SelectedIndex = _pageIndex;
+            }
             OnPropertyChanged("PageCount");
             Invalidate();
         }
