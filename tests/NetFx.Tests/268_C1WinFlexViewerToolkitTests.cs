@@ -108,6 +108,8 @@ namespace NetFx.Tests.FlexViewer
                 Assert.Equal(50f, viewer.PixelVerticalOffset);
                 viewer.ScrollIntoView(rows[1], 0, 0, -1, -1);  // already shown: no move
                 Assert.Equal(4, moved);
+                viewer.ScrollIntoView(rows[1], 0, 0, -1, 30);  // from a remembered offset that shows it
+                Assert.Equal(30f, viewer.PixelVerticalOffset);
 
                 // a scroll bar given an element of the viewer follows it and moves it
                 var bar = new DxVScrollBar();

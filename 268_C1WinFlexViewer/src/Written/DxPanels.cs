@@ -504,9 +504,9 @@ namespace C1.Win.DxToolkit
                 h(this, EventArgs.Empty);
         }
 
-        /// <summary>Scrolls the least that shows a descendant element: with its overpan (device-independent units, at
-        /// most half the viewport) around it on each side; an offset of 0 or more instead puts the element's left
-        /// (top) edge at that distance (pixels) from the viewport's.</summary>
+        /// <summary>Scrolls the least that shows a descendant element with its overpan (device-independent units, at
+        /// most half the viewport) around it on each side, from the given offsets (pixels; negative: the present ones),
+        /// such as the offset the viewer had when it was last shown.</summary>
         public void ScrollIntoView(DxElement element, float overpanX, float overpanY, float offsetX, float offsetY)
         {
             RectF r;
@@ -529,10 +529,10 @@ namespace C1.Win.DxToolkit
             return Math.Min(overpan * k, viewport / 2f);
         }
 
-        private static float Fit(float offset, float start, float length, float viewport, float overpan, float at)
+        private static float Fit(float offset, float start, float length, float viewport, float overpan, float from)
         {
-            if (at >= 0f)
-                return start - at;
+            if (from >= 0f)
+                offset = from;
             if (start - overpan < offset)
                 return start - overpan;
             if (start + length + overpan > offset + viewport)
