@@ -753,15 +753,6 @@ namespace C1.Win.FlexViewer
             SetField(ref _hasPages, value, "HasPages");
         }
 
-        /// <summary>Gets whether a page of the document is wider than the others (a page with X &gt; 0, set by its
-        /// holder when it is loaded in paginated mode).</summary>
-        [Browsable(false)]
-        public bool HasWidePages
-        {
-            get { return _hasWidePages; }
-            internal set { SetField(ref _hasWidePages, value, "HasWidePages"); }
-        }
-
         /// <summary>Gets the number of pages shown.</summary>
         [Browsable(false)]
         public int PageCount
@@ -1170,11 +1161,119 @@ namespace C1.Win.FlexViewer
             if (errors != null && errors.Count > 0)
                 _paramsValidated = false;
             SetHasParameters(_docSource.Parameters.ContainsVisibleParameters());
-            // the view half fills the input panel (OnParametersPrepared): it is made first
-            if (_hasParameters)
-                EnsureParamPanel();
+            BuildParamPanel();
             OnParametersPrepared();
         }
+
+        /// <summary>Fills the parameter panel: a header, one section for each visible parameter (its editor chosen
+        /// by the parameter's kind, as 422's ParametersView chooses it) and the Apply button; shows the panel when
+        /// the document has visible parameters.</summary>
+        private void BuildParamPanel()
+        {
+            _paramSections.Clear();
+            _header = null;
+            ApplyButton = null;
+            if (_paramPanel != null)
+                _paramPanel.Items.Clear();
+            if (_hasParameters && EnsureParamPanel())
+            {
+                var items = _paramPanel.Items;
+                _header = new InputGroupHeader();
+                _header.Text = _parameterStrings.ParametersHeader;
+                _header.BackColor = _paramHeaderBackColor;
+                _header.ForeColor = _paramHeaderForeColor;
+                items.Add(_header);
+                foreach (Parameter p in _docSource.Parameters)
+                {
+                    if (p.Hidden)
+                        continue;
+                    var section = CreateParamSection(p);
+                    section.Parameter = p;
+                    section.FlexViewerPane = this;
+                    section.Index = _paramSections.Count;
+                    _paramSections.Add(section);
+                    section.CreateElements(items);
+                    section.CopyValueToSection();
+                }
+                var apply = new InputButton();
+                apply.Text = _parameterStrings.ApplyParameters;
+                apply.Click += (sender, e) => ApplyParameters();
+                items.Add(apply);
+                ApplyButton = apply;
+            }
+            // shown while the parameters wait for the user's values; hidden for a document without them
+            ParamPanelVisible = _hasParameters && (!_paramsValidated || ParamPanelVisible);
+        }
+
+        internal static BaseParamSection CreateParamSection(Parameter p)
+        {
+            if (p.MultiValue)
+                return p.AllowedValues != null && p.AllowedValues.Count > 0 ? (BaseParamSection)new CheckListParamSection() : new MultiValueParamSection();
+            if (p.AllowedValues != null && p.AllowedValues.Count > 0)
+                return new ComboParamSection();
+            switch (p.DataType)
+            {
+                case ParameterType.Boolean:
+                    return new BooleanParamSection();
+                case ParameterType.Date:
+                    return new DateParamSection();
+                case ParameterType.DateTime:
+                    return new DateTimeParamSection();
+                case ParameterType.TimeSpan:
+                    return new TimeParamSection();
+                case ParameterType.Int16:
+                case ParameterType.Int32:
+                    return new IntegerParamSection();
+                case ParameterType.Single:
+                case ParameterType.Double:
+                case ParameterType.Decimal:
+                    return new FloatParamSection();
+                default:
+                    return new StringParamSection();
+            }
+        }
+
+        /// <summary>Checks every parameter section (the first in error takes the focus) and, when all pass,
+        /// generates the document again with the new values.</summary>
+        internal void ApplyParameters()
+        {
+            if (_docSource == null || _docSource.IsBusy)
+                return;
+            bool ok = true;
+            bool focused = false;
+            foreach (var ps in _paramSections)
+            {
+                if (!ps.CheckValue())
+                    ok = false;
+                else
+                    ps.CopyValueToParameter();
+                if (ps.IsError && !focused)
+                {
+                    focused = true;
+                    ps.Focus();
+                }
+            }
+            if (!ok)
+                return;
+            // the document source's own validation of the values taken
+            var errors = _docSource.ValidateParameters();
+            if (errors != null && errors.Count > 0)
+            {
+                foreach (var ve in errors)
+                    foreach (var ps in _paramSections)
+                        if (ps.Parameter == ve.Parameter)
+                        {
+                            ps.ShowErrMessage(ve.ErrorMessage);
+                            break;
+                        }
+                return;
+            }
+            _paramsValidated = true;
+            if (_hasPages)
+                ClearPages();
+            DoGenerate();
+        }
+
 
         #endregion
 
