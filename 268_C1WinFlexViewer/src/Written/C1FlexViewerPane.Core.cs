@@ -114,6 +114,7 @@ namespace C1.Win.FlexViewer
         private DxVScrollBar _vScrollBar;
         private DxHScrollBar _hScrollBar;
         private GaldaZoPanel.GaldaZoPanel _paramPanel;
+        private bool _paramPanelRefused;
         private InputGroupHeader _header;
         private List<BaseParamSection> _paramSections = new List<BaseParamSection>();
         private Style _style;
@@ -177,6 +178,7 @@ namespace C1.Win.FlexViewer
         private List<C1PageHolder> _pageHolders = new List<C1PageHolder>();
         private int _pageCount;
         private int _nextPageToLoad;
+        // the pages generated so far are shown after this many new ones
         private int _pageRefreshRate = def_PageRefreshRate;
         private bool _hasPages;
         private bool _hasWidePages;
@@ -323,12 +325,6 @@ namespace C1.Win.FlexViewer
             get { return _pageViewer; }
         }
 
-        /// <summary>The panel laying out the page elements (the page viewer's content).</summary>
-        internal PageGridPanel PagePanel
-        {
-            get { return _pagePanel; }
-        }
-
         /// <summary>The outline tree.</summary>
         internal OutlineTreePanel OutlinePanel
         {
@@ -365,14 +361,6 @@ namespace C1.Win.FlexViewer
             _paramPanel = panel;
             _paramHost.Control = panel;
             return true;
-        }
-
-        private bool _paramPanelRefused;
-
-        /// <summary>The parameter sections shown in <see cref="ParamPanel"/>.</summary>
-        internal List<BaseParamSection> ParamSections
-        {
-            get { return _paramSections; }
         }
 
         /// <summary>Shows or hides the outline tree and its splitter.</summary>
@@ -611,19 +599,11 @@ namespace C1.Win.FlexViewer
             }
         }
 
-        internal bool LongOperationCanceled
-        {
-            get { return _longOperationCanceled; }
-        }
-
         /// <summary>Asks the running long operation to stop at its next progress report.</summary>
         internal void CancelLongOperation()
         {
             if (_busy)
-            {
                 _longOperationCanceled = true;
-                OnPropertyChanged("LongOperationCanceled");
-            }
         }
 
         #endregion
@@ -760,25 +740,6 @@ namespace C1.Win.FlexViewer
             get { return _pageCount; }
         }
 
-        /// <summary>Gets or sets after how many new pages the pages generated so far are shown.</summary>
-        [C1Description("C1FlexViewerPane.PageRefreshRate", "The number of pages generated between two updates of the view.")]
-        [C1Category("Behavior")]
-        [DefaultValue(def_PageRefreshRate)]
-        public int PageRefreshRate
-        {
-            get { return _pageRefreshRate; }
-            set
-            {
-                if (value < 1)
-                    value = 1;
-                if (_pageRefreshRate != value)
-                {
-                    _pageRefreshRate = value;
-                    OnPropertyChanged("PageRefreshRate");
-                }
-            }
-        }
-
         /// <summary>True while the source generates its pages.</summary>
         internal bool Generating
         {
@@ -803,12 +764,6 @@ namespace C1.Win.FlexViewer
         internal List<C1PageHolder> PageHolders
         {
             get { return _pageHolders; }
-        }
-
-        internal bool ParametersValidated
-        {
-            get { return _paramsValidated; }
-            set { _paramsValidated = value; }
         }
 
         /// <summary>True for a Reporting Services document source (C1SSRSDocumentSource, named by 079's designer
