@@ -362,9 +362,6 @@ namespace C1.Win.FlexViewer
             {
                 if (_rotateView != value)
                 {
-                    // thumbnails queued for drawing were sized for the old rotation
-                    if (_thumbsToDraw != null)
-                        ClearThumbsToDraw();
                     var target = GetViewTarget();
                     _rotateView = value;
                     if (Paginated && HasPages)
@@ -375,6 +372,8 @@ namespace C1.Win.FlexViewer
                         UpdateZoom();
                         if (target != null)
                             NavigateTo(target, false);
+                        // the thumbnails drawn so far show the old rotation
+                        InvalidatePages(true);
                     }
                     OnPropertyChanged("RotateView");
                 }
