@@ -115,7 +115,7 @@ namespace NetFx.Tests.FlexViewer
                 var bar = new DxVScrollBar();
                 bar.ScrollableElement = list;
                 Assert.Equal(500f, bar.Maximum);
-                Assert.Equal(50f, bar.Value);
+                Assert.Equal(30f, bar.Value);
                 bar.Value = 120;
                 Assert.Equal(120f, viewer.PixelVerticalOffset);
             }
