@@ -465,6 +465,24 @@ namespace C1.Win.FlexViewer
             }
         }
 
+        /// <summary>Indicates whether the document has wide pages (pages with horizontal parts, C1Page.X &gt; 0).</summary>
+        [Browsable(false)]
+        public bool HasWidePages
+        {
+            get { return _hasWidePages; }
+            internal set
+            {
+                if (_hasWidePages != value)
+                {
+                    _hasWidePages = value;
+                    // a wide page found after the layout: its parts go side by side
+                    if (value && UseWideLayout && _layoutFirstPage >= 0)
+                        RelayoutPages();
+                    OnPropertyChanged("HasWidePages");
+                }
+            }
+        }
+
         /// <summary>The page columns of the layout: two with facing pages, one when not paginated.</summary>
         private int LayoutColumns
         {
@@ -1431,150 +1449,38 @@ namespace C1.Win.FlexViewer
         internal InputComponent ApplyButton
         {
             get { return _applyButton; }
+            set { _applyButton = value; }
         }
 
         /// <summary>
-        /// Fills the parameter panel: its header, a section for each visible parameter of the document source (a
-        /// check list or a list for several values, a combo box for allowed values, else by the parameter's type)
-        /// with the parameter's value, and the Apply button.
-        /// </summary>
-        private void CreateParameterSections()
-        {
-            var panel = ParamPanel;
-            if (panel == null)
-                return;
-            var items = panel.Items;
-            items.Clear();
-            _paramSections.Clear();
-            _applyButton = null;
-            var ds = DocumentSource;
-            if (ds == null || !HasParameters)
-                return;
-            if (_header == null)
-                _header = new InputGroupHeader();
-            _header.Text = ParameterStrings.ParametersHeader;
-            _header.BackColor = _paramHeaderBackColor;
-            _header.ForeColor = _paramHeaderForeColor;
-            items.Add(_header);
-            foreach (Parameter p in ds.Parameters)
-            {
-                if (p.Hidden)
-                    continue;
-                BaseParamSection section = CreateParamSection(p);
-                if (section == null)
-                    continue;
-                section.Parameter = p;
-                section.FlexViewerPane = this;
-                section.Index = _paramSections.Count;
-                _paramSections.Add(section);
-                section.CreateElements(items);
-                section.CopyValueToSection();
-            }
-            var apply = new InputButton();
-            apply.Text = ParameterStrings.ApplyParameters;
-            apply.Click += (sender, e) => ApplyParameters();
-            items.Add(apply);
-            _applyButton = apply;
-        }
-
-        private static BaseParamSection CreateParamSection(Parameter p)
-        {
-            if (p.MultiValue)
-                return p.AllowedValues != null ? (BaseParamSection)new CheckListParamSection() : new MultiValueParamSection();
-            if (p.AllowedValues != null)
-                return new ComboParamSection();
-            switch (p.DataType)
-            {
-                case ParameterType.Bool:
-                    return new BooleanParamSection();
-                case ParameterType.Date:
-                    return new DateParamSection();
-                case ParameterType.DateTime:
-                    return new DateTimeParamSection();
-                case ParameterType.Time:
-                    return new TimeParamSection();
-                case ParameterType.Float:
-                case ParameterType.Single:
-                case ParameterType.Decimal:
-                    return new FloatParamSection();
-                case ParameterType.Integer:
-                case ParameterType.Int16:
-                    return new IntegerParamSection();
-                case ParameterType.Text:
-                    return new StringParamSection();
-                default:
-                    return null;
-            }
-        }
-
-        /// <summary>
-        /// A parameter section's value changed: the other sections are checked again (the document source's
-        /// validation may show an error on the changed one) and the sections take the parameters' values back.
+        /// A parameter section's value changed (its value is in its parameter): the other sections are checked again,
+        /// the document source's validation may show an error on the changed one, and the sections take the
+        /// parameters' values back (the validation may have normalised them), as 422's ParametersView does.
         /// </summary>
         internal void UpdateParameters(BaseParamSection section)
         {
-            CheckParameters(section);
-        }
-
-        /// <summary>
-        /// Checks the sections (all of them when section is null, the first in error taking the focus), then the
-        /// document source's validation; false when an error remains.
-        /// </summary>
-        private bool CheckParameters(BaseParamSection section)
-        {
-            bool ok = true;
-            bool focused = section != null;
             foreach (var s in _paramSections)
             {
-                if (s == section)
-                    continue;
-                if (!s.CheckValue())
-                    ok = false;
-                if (s.IsError && !focused)
-                {
-                    focused = true;
-                    s.Focus();
-                }
+                if (s != section)
+                    s.CheckValue();
             }
-            if (section != null && section.IsError)
-                ok = false;
             var ds = DocumentSource;
-            if (ok && ds != null)
+            if (ds == null || section.IsError)
+                return;
+            var errors = ds.ValidateParameters();
+            if (errors != null)
             {
-                var errors = ds.ValidateParameters();
-                if (errors != null && errors.Count > 0)
+                foreach (var ve in errors)
                 {
-                    ok = false;
-                    foreach (var ve in errors)
+                    if (ve.Parameter == section.Parameter)
                     {
-                        foreach (var s in _paramSections)
-                        {
-                            if (s.Parameter == ve.Parameter && (section == null || s == section))
-                            {
-                                if (!s.IsError)
-                                    s.ShowErrMessage(ve.ErrorMessage);
-                                break;
-                            }
-                        }
+                        section.ShowErrMessage(ve.ErrorMessage);
+                        break;
                     }
                 }
-                // the parameters may have been normalised by the validation
-                foreach (var s in _paramSections)
-                    s.CopyValueToSection();
             }
-            return ok;
-        }
-
-        /// <summary>The Apply button: with all parameters valid the document is generated again with them.</summary>
-        internal void ApplyParameters()
-        {
-            var ds = DocumentSource;
-            if (ds == null || ds.IsBusy || !CheckParameters(null))
-                return;
-            ParametersValidated = true;
-            if (HasPages)
-                ClearPages();
-            DoGenerate();
+            foreach (var s in _paramSections)
+                s.CopyValueToSection();
         }
 
         #endregion
@@ -1626,13 +1532,6 @@ namespace C1.Win.FlexViewer
             for (int i = 0; i < _pageHolders.Count; i++)
                 _pageHolders[i].UpdateTargetSize();
             RelayoutPages();
-        }
-
-        partial void OnParametersPrepared()
-        {
-            CreateParameterSections();
-            // parameters waiting for the user's values show the panel; a document without parameters hides it
-            ParamPanelVisible = ParamPanel != null && HasParameters && (!ParametersValidated || ParamPanelVisible);
         }
 
         partial void OnScrollOffsetChanged(DxScrollViewer sv)
