@@ -108,12 +108,14 @@ namespace NetFx.Tests.FlexViewer
                 Assert.Equal(50f, viewer.PixelVerticalOffset);
                 viewer.ScrollIntoView(rows[1], 0, 0, -1, -1);  // already shown: no move
                 Assert.Equal(4, moved);
+                viewer.ScrollIntoView(rows[1], 0, 0, -1, 30);  // from a remembered offset that shows it
+                Assert.Equal(30f, viewer.PixelVerticalOffset);
 
                 // a scroll bar given an element of the viewer follows it and moves it
                 var bar = new DxVScrollBar();
                 bar.ScrollableElement = list;
                 Assert.Equal(500f, bar.Maximum);
-                Assert.Equal(50f, bar.Value);
+                Assert.Equal(30f, bar.Value);
                 bar.Value = 120;
                 Assert.Equal(120f, viewer.PixelVerticalOffset);
             }
