@@ -19,7 +19,7 @@ namespace C1.Win.C1Ribbon
 	/// <summary>The ribbon: tabs of grouped commands under a quick access toolbar.</summary>
 	[ToolboxItem(true)]
 	[LicenseProvider(typeof(LicenseProvider))]
-	public class C1Ribbon : Control, IRibbonControl, IRibbonItem, ISupportInitialize, ISupportDeserialization, RibbonQatHost
+	public partial class C1Ribbon : Control, IRibbonControl, IRibbonItem, ISupportInitialize, ISupportDeserialization, RibbonQatHost
 	{
 		private const int RowHeight = 24;
 		private const int GroupsHeight = 76;

@@ -27,9 +27,9 @@ namespace C1.Win.Ribbon
 	[Designer(typeof(C1StatusBarDesigner))]
 #endif
 #if C1RIBBON
-	public class C1StatusBar : Control, IRibbonControl, IRibbonItem, ISupportInitialize
+	public partial class C1StatusBar : Control, IRibbonControl, IRibbonItem, ISupportInitialize
 #else
-	public class C1StatusBar : StatusBarBase, IRibbonControl, IRibbonItem, ISupportInitialize
+	public partial class C1StatusBar : StatusBarBase, IRibbonControl, IRibbonItem, ISupportInitialize
 #endif
 	{
 		private RibbonItemCollection _leftPaneItems;

@@ -149,7 +149,7 @@ namespace C1.Win.Ribbon
 #else
 	[Designer(typeof(C1.Win.Ribbon.Design.RibbonItemDesigner))]
 #endif
-	public abstract class RibbonItem : Component, IRibbonItem
+	public abstract partial class RibbonItem : Component, IRibbonItem
 	{
 		private string _name = string.Empty;
 		private string _text = string.Empty;

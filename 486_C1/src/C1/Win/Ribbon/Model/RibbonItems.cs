@@ -110,7 +110,7 @@ namespace C1.Win.Ribbon
 
 	/// <summary>A group of items on a tab, under a caption.</summary>
 	[Designer(typeof(Design.RibbonGroupDesigner))]
-	public class RibbonGroup : RibbonItemContainer
+	public partial class RibbonGroup : RibbonItemContainer
 	{
 		private IconSet _iconSet;
 
@@ -264,7 +264,7 @@ namespace C1.Win.Ribbon
 	}
 
 	/// <summary>A button.</summary>
-	public class RibbonButton : RibbonIconItem
+	public partial class RibbonButton : RibbonIconItem
 	{
 		public RibbonButton()
 		{
@@ -446,9 +446,9 @@ namespace C1.Win.Ribbon
 #endif
 	/// <summary>A button with a drop-down list of further items.</summary>
 #if C1RIBBON
-	public class RibbonSplitButton : RibbonItemContainer
+	public partial class RibbonSplitButton : RibbonItemContainer
 #else
-	public class RibbonSplitButton : RibbonDropDownBase
+	public partial class RibbonSplitButton : RibbonDropDownBase
 #endif
 	{
 		internal override RibbonItemTypeCode GetRibbonItemTypeCode()
@@ -657,7 +657,7 @@ namespace C1.Win.Ribbon
 	}
 
 	/// <summary>A text box.</summary>
-	public class RibbonTextBox : RibbonItem
+	public partial class RibbonTextBox : RibbonItem
 	{
 		/// <summary>Gets or sets the width of the text area, in pixels.</summary>
 		[DefaultValue(80)]
@@ -1075,7 +1075,7 @@ namespace C1.Win.Ribbon
 	/// The quick access toolbar: the items it shows (references to items of the ribbon) and those its
 	/// drop-down menu offers to show.
 	/// </summary>
-	public class RibbonQat : RibbonItem
+	public partial class RibbonQat : RibbonItem
 	{
 		private RibbonQatItemCollection _items, _menuItems;
 		private readonly IRibbonControl _ownerControl;
