@@ -5,7 +5,8 @@ namespace C1.Win.FlexViewer
 {
     /// <summary>
     /// An action of the viewer that a tool button, a context menu item or the user starts
-    /// (<see cref="UserFlexViewerActionEventArgs.Action"/>). The members are those the viewer's elements name.
+    /// (<see cref="UserFlexViewerActionEventArgs.Action"/>). The members are those the viewer's elements name:
+    /// the context menu's seven, then the ribbon's, the top tool bar's and the status bar's.
     /// </summary>
     public enum FlexViewerAction
     {
@@ -23,6 +24,92 @@ namespace C1.Win.FlexViewer
         ZoomOut,
         /// <summary>Opens the text search.</summary>
         FindText,
+        /// <summary>Closes the text search bar.</summary>
+        CloseSearch,
+        /// <summary>The text to search (the search bar's text box); committing it finds the next match.</summary>
+        SearchText,
+        /// <summary>Finds the previous match.</summary>
+        SearchPrevious,
+        /// <summary>Finds the next match.</summary>
+        SearchNext,
+        /// <summary>Toggles matching the case of the searched text.</summary>
+        MatchCase,
+        /// <summary>Toggles matching whole words only.</summary>
+        MatchWholeWord,
+        /// <summary>Toggles limiting the search to the current page.</summary>
+        SearchOnCurrentPage,
+        /// <summary>The status text (a label).</summary>
+        StatusText,
+        /// <summary>The progress of a long operation (a progress bar).</summary>
+        ProgressBar,
+        /// <summary>Turns the pages a quarter clockwise.</summary>
+        RotateClockwise,
+        /// <summary>Turns the pages a quarter counterclockwise.</summary>
+        RotateCounterClockwise,
+        /// <summary>Shows one page at a time.</summary>
+        PageViewSingle,
+        /// <summary>Shows the pages one under another, scrolling continuously.</summary>
+        PageViewContinuous,
+        /// <summary>Shows two facing pages at a time.</summary>
+        PageViewTwoUp,
+        /// <summary>Shows facing pages, scrolling continuously.</summary>
+        PageViewTwoUpContinuous,
+        /// <summary>Sets the zoom from the status bar's track bar.</summary>
+        ZoomTrack,
+        /// <summary>Shows the current zoom (its text's {0}) and opens the Zoom dialog.</summary>
+        ZoomLevel,
+        /// <summary>Zooms to the pages' actual size.</summary>
+        ActualSize,
+        /// <summary>Zooms so a page fills the width of the page area.</summary>
+        PageWidth,
+        /// <summary>Zooms so a whole page fits the page area.</summary>
+        WholePage,
+        /// <summary>Switches between the printable (paginated) layout and the non-paginated one.</summary>
+        Paginated,
+        /// <summary>Stops generating the document.</summary>
+        StopLoading,
+        /// <summary>Generates the document again.</summary>
+        Refresh,
+        /// <summary>Shows or hides the document's parameters panel.</summary>
+        Parameters,
+        /// <summary>Shows or hides the outlines panel.</summary>
+        Outlines,
+        /// <summary>Shows or hides the page thumbnails.</summary>
+        Thumbnails,
+        /// <summary>Goes to the first page.</summary>
+        FirstPage,
+        /// <summary>Goes to the previous page (page set).</summary>
+        PreviousPage,
+        /// <summary>The current page number (a text box); committing it goes to that page.</summary>
+        PageNumber,
+        /// <summary>The number of pages (a label whose text's {0} is the count).</summary>
+        PageCount,
+        /// <summary>Goes to the next page (page set).</summary>
+        NextPage,
+        /// <summary>Goes to the last page.</summary>
+        LastPage,
+        /// <summary>Goes back in the navigation history.</summary>
+        NavigateBackward,
+        /// <summary>Goes forward in the navigation history.</summary>
+        NavigateForward,
+        /// <summary>Makes Next and Previous move a page set (the pages shown at once) instead of one page.</summary>
+        PageSets,
+        /// <summary>Lays the document out on portrait pages.</summary>
+        Portrait,
+        /// <summary>Lays the document out on landscape pages.</summary>
+        Landscape,
+        /// <summary>Opens the page setup dialog.</summary>
+        PageSetup,
+        /// <summary>Prints the document.</summary>
+        Print,
+        /// <summary>Exports the document to a file.</summary>
+        Export,
+        /// <summary>Switches the mouse to scrolling the pages.</summary>
+        HandTool,
+        /// <summary>Minimizes the ribbon to its top tool bar.</summary>
+        MinimizeRibbon,
+        /// <summary>Expands the minimized ribbon.</summary>
+        ExpandRibbon,
     }
 
     /// <summary>
