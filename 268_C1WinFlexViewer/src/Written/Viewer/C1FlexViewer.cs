@@ -144,9 +144,8 @@ namespace C1.Win.FlexViewer
             _fvp.PropertyChanged += Pane_PropertyChanged;
             _fvp.ContextMenuPopup += Pane_ContextMenuPopup;
             _fvp.OperationError += Pane_OperationError;
-            _searchTextBox.KeyDown += SearchTextBox_KeyDown;
-            _pageNumberBox.KeyDown += PageNumberBox_KeyDown;
-            _tbPageNumberBox.KeyDown += PageNumberBox_KeyDown;
+            _zoomTrackBar.ValueChanged += ZoomTrackBar_ValueChanged;
+            _pageSetsCheck.CheckedChanged += PageSetsCheck_CheckedChanged;
             UpdateAllVisible();
             UpdateActionStates();
         }
@@ -486,27 +485,17 @@ namespace C1.Win.FlexViewer
             UpdateAllVisible();
         }
 
-        void SearchTextBox_KeyDown(object sender, KeyEventArgs e)
+        // the track bar and the check box raise no RibbonEvent of their own (their changes are their events)
+        void ZoomTrackBar_ValueChanged(object sender, EventArgs e)
         {
-            if (e.KeyCode == Keys.Enter)
-            {
-                RunUserAction(e.Shift ? FlexViewerAction.SearchPrevious : FlexViewerAction.SearchNext, _searchTextBox);
-                e.Handled = true;
-            }
-            else if (e.KeyCode == Keys.Escape)
-            {
-                RunUserAction(FlexViewerAction.CloseSearch, _closeSearchButton);
-                e.Handled = true;
-            }
+            if (!_inActionStateChange)
+                RunUserAction(FlexViewerAction.ZoomTrack, _zoomTrackBar);
         }
 
-        void PageNumberBox_KeyDown(object sender, KeyEventArgs e)
+        void PageSetsCheck_CheckedChanged(object sender, EventArgs e)
         {
-            if (e.KeyCode == Keys.Enter)
-            {
-                RunUserAction(FlexViewerAction.PageNumber, (RibbonItem)sender);
-                e.Handled = true;
-            }
+            if (!_inActionStateChange)
+                UpdateActionStates();
         }
         #endregion
 
@@ -629,7 +618,7 @@ namespace C1.Win.FlexViewer
                     _fvp.ShowThumbnails = !_fvp.ShowThumbnails;
                     break;
                 case FlexViewerAction.Parameters:
-                    _fvp.ShowParameters = !_fvp.ShowParameters;
+                    _fvp.ParamPanelVisible = !_fvp.ParamPanelVisible;
                     break;
                 case FlexViewerAction.Refresh:
                     _fvp.DocumentSource.Generate();
@@ -644,7 +633,7 @@ namespace C1.Win.FlexViewer
                     _fvp.SelectMouseMode = !_fvp.SelectMouseMode;
                     break;
                 case FlexViewerAction.CopyText:
-                    _fvp.CopySelection();
+                    _fvp.CopySelectionToClipboard();
                     break;
                 case FlexViewerAction.SelectAll:
                     _fvp.SelectAll();
@@ -808,7 +797,8 @@ namespace C1.Win.FlexViewer
             if (string.IsNullOrEmpty(text))
                 return;
             _fvp.LimitSearchToCurrentPage = _searchOnCurrentPageButton.Pressed;
-            _fvp.FindText(text, _matchWholeWordButton.Pressed, _matchCaseButton.Pressed, up);
+            var found = _fvp.SearchText(text, _matchWholeWordButton.Pressed, _matchCaseButton.Pressed, up);
+            SetStatusText(found == null ? _fvp.MiscStrings.NoMatchesFound : string.Empty);
         }
 
         void SetLandscape(bool landscape)
@@ -817,6 +807,7 @@ namespace C1.Win.FlexViewer
             var ps = ds.PageSettings;
             if (ps == null || ps.Landscape == landscape)
                 return;
+            ps = ps.Clone();
             ps.Landscape = landscape;
             ds.PageSettings = ps;
             ds.Generate();
@@ -830,15 +821,34 @@ namespace C1.Win.FlexViewer
                 return;
             using (var dlg = new PageSetupDialog())
             {
-                var sps = ps.ToPageSettings();
+                // the dialog edits a System.Drawing page setting in hundredths of an inch
+                var sps = new System.Drawing.Printing.PageSettings();
+                sps.Landscape = ps.Landscape;
+                sps.Margins = new System.Drawing.Printing.Margins(ToHundredths(ps.LeftMargin), ToHundredths(ps.RightMargin),
+                    ToHundredths(ps.TopMargin), ToHundredths(ps.BottomMargin));
                 dlg.PageSettings = sps;
                 dlg.EnableMetric = true;
                 if (dlg.ShowDialog(FindForm()) != DialogResult.OK)
                     return;
-                ps.CopyFrom(sps);
-                ds.PageSettings = ps;
+                var nps = ps.Clone();
+                nps.Landscape = sps.Landscape;
+                nps.LeftMargin = FromHundredths(sps.Margins.Left);
+                nps.RightMargin = FromHundredths(sps.Margins.Right);
+                nps.TopMargin = FromHundredths(sps.Margins.Top);
+                nps.BottomMargin = FromHundredths(sps.Margins.Bottom);
+                ds.PageSettings = nps;
                 ds.Generate();
             }
+        }
+
+        static int ToHundredths(C1.Win.BeldaTor.Unit u)
+        {
+            return (int)Math.Round(u.Convert(C1.Win.BeldaTor.UnitTypeEnum.Inch) * 100);
+        }
+
+        static C1.Win.BeldaTor.Unit FromHundredths(int value)
+        {
+            return new C1.Win.BeldaTor.Unit(value / 100.0, C1.Win.BeldaTor.UnitTypeEnum.Inch);
         }
 
         /// <summary>
@@ -859,10 +869,7 @@ namespace C1.Win.FlexViewer
                 dlg.PrinterSettings.MaximumPage = ds.PageCount;
                 if (dlg.ShowDialog(FindForm()) != DialogResult.OK)
                     return;
-                var options = new C1.Win.BeldaTor.C1PrintOptions { PrinterSettings = dlg.PrinterSettings };
-                if (dlg.PrinterSettings.PrintRange == System.Drawing.Printing.PrintRange.SomePages)
-                    options.Range = new C1.Win.BeldaTor.OutputRange(dlg.PrinterSettings.FromPage, dlg.PrinterSettings.ToPage);
-                _fvp.Print(options);
+                _fvp.Print(dlg.PrinterSettings);
             }
         }
 
@@ -1029,7 +1036,7 @@ namespace C1.Win.FlexViewer
                 SetPressed(FlexViewerAction.Paginated, hasPages && _fvp.Paginated);
                 SetPressed(FlexViewerAction.Outlines, hasPages && _fvp.ShowOutlines);
                 SetPressed(FlexViewerAction.Thumbnails, hasPages && _fvp.ShowThumbnails);
-                SetPressed(FlexViewerAction.Parameters, _fvp.DocumentSource != null && _fvp.ShowParameters);
+                SetPressed(FlexViewerAction.Parameters, _fvp.DocumentSource != null && _fvp.ParamPanelVisible);
                 SetPressed(FlexViewerAction.SelectTextTool, _fvp.SelectMouseMode);
                 SetPressed(FlexViewerAction.HandTool, !_fvp.SelectMouseMode);
                 SetPressed(FlexViewerAction.FindText, _searchBarVisible);
