@@ -4,7 +4,6 @@ using System.ComponentModel.Design.Serialization;
 using System.ComponentModel.Design;
 using System.Windows.Forms;
 using C1.Win.FlexViewer;
-using C1.Win.FlexViewer.Interfaces;
 using C1.Win.FlexViewer.Localization;
 using C1.Win.C1Ribbon;
 using C1.Framework;
