@@ -406,10 +406,15 @@ namespace C1.Win.C1Ribbon
 				foreach (RibbonItem item in _qat.Items)
 					if (item.Visible)
 						x = Place(g, item, x, 0, RowHeight);
-				// the tab headers
+				// the tab headers (unless hidden), then the top tool bar
 				x = 2;
-				foreach (RibbonTab tab in VisibleTabs)
-					x = Place(g, tab, x, RowHeight, RowHeight);
+				if (!_hideTabHeaderRow)
+					foreach (RibbonTab tab in VisibleTabs)
+						x = Place(g, tab, x, RowHeight, RowHeight);
+				if (_topToolBar != null && _topToolBar.Visible)
+					foreach (RibbonItem item in _topToolBar.Items)
+						if (item.Visible)
+							x = Place(g, item, x, RowHeight, RowHeight);
 				if (_minimized || _selectedTab == null)
 					return;
 				// the groups: their items in a column that wraps, the caption below

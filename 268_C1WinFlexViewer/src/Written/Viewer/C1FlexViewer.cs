@@ -297,6 +297,8 @@ namespace C1.Win.FlexViewer
                     bool visible = e.Visible && (!e.ForMinimizedRibbon || minimized);
                     if (IsSearchBarAction(e.Action))
                         visible &= _searchBarVisible;
+                    else if (e.Action == FlexViewerAction.ProgressBar)
+                        visible &= _fvp.Busy;
                     else if (e.Action == FlexViewerAction.MinimizeRibbon)
                         visible &= !minimized;
                     e.RibbonItem.Visible = visible;
@@ -1117,6 +1119,13 @@ namespace C1.Win.FlexViewer
                 ShowSearchBar(false);
             if (e.PropertyName == "StatusText")
                 SetStatusText(_fvp.StatusText);
+            if (e.PropertyName == "Busy")
+            {
+                // the progress bar shows while the document is generated; the status returns to Ready after
+                UpdateAllVisible();
+                if (!_fvp.Busy && string.IsNullOrEmpty(_statusLabel.Text))
+                    SetStatusText(C1.Win.FlexViewer.Localization.Strings.Misc.ReadyStatus);
+            }
             UpdateActionStates();
         }
 
