@@ -23,14 +23,7 @@ namespace C1.Win.C1Ribbon
         public Image SmallImage
         {
             get { return _original != null ? _original.SmallImage : _smallImage; }
-            set
-            {
-                if (_smallImage != value)
-                {
-                    _smallImage = value;
-                    Refresh(true);
-                }
-            }
+            set { SetLook(ref _smallImage, value, true); }
         }
 
         /// <summary>Gets or sets the large (32x32) image of the item.</summary>
@@ -38,14 +31,7 @@ namespace C1.Win.C1Ribbon
         public Image LargeImage
         {
             get { return _original != null ? _original.LargeImage : _largeImage; }
-            set
-            {
-                if (_largeImage != value)
-                {
-                    _largeImage = value;
-                    Refresh(true);
-                }
-            }
+            set { SetLook(ref _largeImage, value, true); }
         }
 
         /// <summary>Gets or sets whether the image is flipped horizontally when the control is right-to-left.</summary>
@@ -53,14 +39,7 @@ namespace C1.Win.C1Ribbon
         public bool FlipImageRtl
         {
             get { return _original != null ? _original.FlipImageRtl : _flipImageRtl; }
-            set
-            {
-                if (_flipImageRtl != value)
-                {
-                    _flipImageRtl = value;
-                    Refresh(false);
-                }
-            }
+            set { SetLook(ref _flipImageRtl, value, false); }
         }
 
         /// <summary>Gets or sets where the text stands beside the image.</summary>
@@ -68,13 +47,16 @@ namespace C1.Win.C1Ribbon
         public TextImageRelation TextImageRelation
         {
             get { return _original != null ? _original.TextImageRelation : _textImageRelation; }
-            set
+            set { SetLook(ref _textImageRelation, value, true); }
+        }
+
+        /// <summary>Sets a look field; the item is shown again (laid out again when its size may change).</summary>
+        private void SetLook<T>(ref T field, T value, bool layout)
+        {
+            if (!Equals(field, value))
             {
-                if (_textImageRelation != value)
-                {
-                    _textImageRelation = value;
-                    Refresh(true);
-                }
+                field = value;
+                Refresh(layout);
             }
         }
 
