@@ -303,7 +303,7 @@ namespace C1.Win.FlexViewer
         {
             if (_zoomFactor != z)
             {
-                var target = _inUpdateZoom ? null : GetTarget(false);
+                var target = _inUpdateZoom ? null : GetViewTarget();
                 _zoomFactor = z;
                 ApplyViewerZoom();
                 OnPropertyChanged("ZoomFactor");
@@ -359,7 +359,7 @@ namespace C1.Win.FlexViewer
                     // thumbnails queued for drawing were sized for the old rotation
                     if (_thumbsToDraw != null)
                         ClearThumbsToDraw();
-                    var target = GetTarget(false);
+                    var target = GetViewTarget();
                     _rotateView = value;
                     if (Paginated && HasPages)
                     {
@@ -460,21 +460,6 @@ namespace C1.Win.FlexViewer
             }
         }
 
-        /// <summary>Indicates whether the document has wide pages (pages with horizontal parts, C1Page.X &gt; 0).</summary>
-        [Browsable(false)]
-        public bool HasWidePages
-        {
-            get { return _hasWidePages; }
-            internal set
-            {
-                if (_hasWidePages != value)
-                {
-                    _hasWidePages = value;
-                    OnPropertyChanged("HasWidePages");
-                }
-            }
-        }
-
         /// <summary>The page columns of the layout: two with facing pages, one when not paginated.</summary>
         private int LayoutColumns
         {
@@ -532,7 +517,7 @@ namespace C1.Win.FlexViewer
         {
             if (!HasPages)
                 return;
-            var target = GetTarget(false);
+            var target = GetViewTarget();
             UpdatePagesLayout();
             if (target != null)
                 NavigateTo(target, false);
@@ -697,7 +682,7 @@ namespace C1.Win.FlexViewer
             {
                 NavigationTarget target = _backwardHistory[idx];
                 // the current place goes to the forward list; the jump itself records no history
-                var current = GetTarget(false);
+                var current = GetViewTarget();
                 if (current != null)
                     _forwardHistory.Add(current);
                 _backwardHistory.RemoveAt(idx);
@@ -713,7 +698,7 @@ namespace C1.Win.FlexViewer
             if (HasPages && idx >= 0)
             {
                 NavigationTarget target = _forwardHistory[idx];
-                var current = GetTarget(false);
+                var current = GetViewTarget();
                 if (current != null)
                     _backwardHistory.Add(current);
                 _forwardHistory.RemoveAt(idx);
@@ -764,21 +749,26 @@ namespace C1.Win.FlexViewer
                 pageIndex = count - 1;
             if (pageIndex < 0)
                 pageIndex = 0;
+            if (target.PageIndex != pageIndex)
+                target = new NavigationTarget(pageIndex);
+            // while the thumbnails show, the page view's place is the one stored when they came (ThumbViewActive)
+            bool thumbs = ThumbViewActive;
             if (updateHistory)
             {
-                var current = GetTarget(false);
+                var current = GetViewTarget();
                 if (current == null || !current.SameTarget(target))
                     AddTargetToHistory(current);
             }
-            bool relayout = _layoutFirstPage < 0 || pageIndex < _layoutFirstPage || pageIndex > _layoutLastPage;
             SetPageIndexInternal(pageIndex);
-            if (relayout)
+            if (thumbs)
+            {
+                // shown when the page view comes back
+                _storedTarget = target;
+                return;
+            }
+            if (_layoutFirstPage < 0 || pageIndex < _layoutFirstPage || pageIndex > _layoutLastPage)
                 UpdatePagesLayout();
-            if (target.PageIndex != pageIndex)
-                target = new NavigationTarget(pageIndex);
             _activeTarget = target;
-            if (ThumbViewActive)
-                return; // kept until the page view shows again
             ApplyActiveTarget();
         }
 
@@ -899,6 +889,12 @@ namespace C1.Win.FlexViewer
             return new NavigationTarget(_pageIndex, tx, ty);
         }
 
+        /// <summary>The page view's place: while the thumbnails show, the one stored when they came.</summary>
+        private NavigationTarget GetViewTarget()
+        {
+            return ThumbViewActive ? _storedTarget : GetTarget(false);
+        }
+
         /// <summary>Goes to a bookmark's place (its page and the top left of its bounds).</summary>
         internal void NavigateToBookmark(C1BookmarkPosition bp, bool updateHistory)
         {
@@ -996,13 +992,19 @@ namespace C1.Win.FlexViewer
             if (a != null)
             {
                 // the place is taken before the action, which rebuilds the pages
-                NavigationTarget nt = GetTarget(false);
+                NavigationTarget nt = GetViewTarget();
                 C1BookmarkPosition bp = null;
                 using (new BusySection(this))
                 {
                     try
                     {
                         bp = ds.ExecuteAction(a);
+                        // the action made the pages again: the holders take the new ones
+                        _regenerated = false;
+                        if (HasPages)
+                            ClearPages();
+                        if (ds.PageCount > 0)
+                            FillPages();
                     }
                     catch (Exception ex)
                     {
@@ -1424,38 +1426,150 @@ namespace C1.Win.FlexViewer
         internal InputComponent ApplyButton
         {
             get { return _applyButton; }
-            set { _applyButton = value; }
         }
 
         /// <summary>
-        /// A parameter section's value changed (its value is in its parameter): the other sections are checked again,
-        /// the document source's validation may show an error on the changed one, and the sections take the
-        /// parameters' values back (the validation may have normalised them), as 422's ParametersView does.
+        /// Fills the parameter panel: its header, a section for each visible parameter of the document source (a
+        /// check list or a list for several values, a combo box for allowed values, else by the parameter's type)
+        /// with the parameter's value, and the Apply button.
+        /// </summary>
+        private void CreateParameterSections()
+        {
+            var panel = ParamPanel;
+            if (panel == null)
+                return;
+            var items = panel.Items;
+            items.Clear();
+            _paramSections.Clear();
+            _applyButton = null;
+            var ds = DocumentSource;
+            if (ds == null || !HasParameters)
+                return;
+            if (_header == null)
+                _header = new InputGroupHeader();
+            _header.Text = ParameterStrings.ParametersHeader;
+            _header.BackColor = _paramHeaderBackColor;
+            _header.ForeColor = _paramHeaderForeColor;
+            items.Add(_header);
+            foreach (Parameter p in ds.Parameters)
+            {
+                if (p.Hidden)
+                    continue;
+                BaseParamSection section = CreateParamSection(p);
+                if (section == null)
+                    continue;
+                section.Parameter = p;
+                section.FlexViewerPane = this;
+                section.Index = _paramSections.Count;
+                _paramSections.Add(section);
+                section.CreateElements(items);
+                section.CopyValueToSection();
+            }
+            var apply = new InputButton();
+            apply.Text = ParameterStrings.ApplyParameters;
+            apply.Click += (sender, e) => ApplyParameters();
+            items.Add(apply);
+            _applyButton = apply;
+        }
+
+        private static BaseParamSection CreateParamSection(Parameter p)
+        {
+            if (p.MultiValue)
+                return p.AllowedValues != null ? (BaseParamSection)new CheckListParamSection() : new MultiValueParamSection();
+            if (p.AllowedValues != null)
+                return new ComboParamSection();
+            switch (p.DataType)
+            {
+                case ParameterType.Bool:
+                    return new BooleanParamSection();
+                case ParameterType.Date:
+                    return new DateParamSection();
+                case ParameterType.DateTime:
+                    return new DateTimeParamSection();
+                case ParameterType.Time:
+                    return new TimeParamSection();
+                case ParameterType.Float:
+                case ParameterType.Single:
+                case ParameterType.Decimal:
+                    return new FloatParamSection();
+                case ParameterType.Integer:
+                case ParameterType.Int16:
+                    return new IntegerParamSection();
+                case ParameterType.Text:
+                    return new StringParamSection();
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// A parameter section's value changed: the other sections are checked again (the document source's
+        /// validation may show an error on the changed one) and the sections take the parameters' values back.
         /// </summary>
         internal void UpdateParameters(BaseParamSection section)
         {
+            CheckParameters(section);
+        }
+
+        /// <summary>
+        /// Checks the sections (all of them when section is null, the first in error taking the focus), then the
+        /// document source's validation; false when an error remains.
+        /// </summary>
+        private bool CheckParameters(BaseParamSection section)
+        {
+            bool ok = true;
+            bool focused = section != null;
             foreach (var s in _paramSections)
             {
-                if (s != section)
-                    s.CheckValue();
-            }
-            var ds = DocumentSource;
-            if (ds == null || section.IsError)
-                return;
-            var errors = ds.ValidateParameters();
-            if (errors != null)
-            {
-                foreach (var ve in errors)
+                if (s == section)
+                    continue;
+                if (!s.CheckValue())
+                    ok = false;
+                if (s.IsError && !focused)
                 {
-                    if (ve.Parameter == section.Parameter)
-                    {
-                        section.ShowErrMessage(ve.ErrorMessage);
-                        break;
-                    }
+                    focused = true;
+                    s.Focus();
                 }
             }
-            foreach (var s in _paramSections)
-                s.CopyValueToSection();
+            if (section != null && section.IsError)
+                ok = false;
+            var ds = DocumentSource;
+            if (ok && ds != null)
+            {
+                var errors = ds.ValidateParameters();
+                if (errors != null && errors.Count > 0)
+                {
+                    ok = false;
+                    foreach (var ve in errors)
+                    {
+                        foreach (var s in _paramSections)
+                        {
+                            if (s.Parameter == ve.Parameter && (section == null || s == section))
+                            {
+                                if (!s.IsError)
+                                    s.ShowErrMessage(ve.ErrorMessage);
+                                break;
+                            }
+                        }
+                    }
+                }
+                // the parameters may have been normalised by the validation
+                foreach (var s in _paramSections)
+                    s.CopyValueToSection();
+            }
+            return ok;
+        }
+
+        /// <summary>The Apply button: with all parameters valid the document is generated again with them.</summary>
+        internal void ApplyParameters()
+        {
+            var ds = DocumentSource;
+            if (ds == null || ds.IsBusy || !CheckParameters(null))
+                return;
+            ParametersValidated = true;
+            if (HasPages)
+                ClearPages();
+            DoGenerate();
         }
 
         #endregion
@@ -1507,6 +1621,13 @@ namespace C1.Win.FlexViewer
             for (int i = 0; i < _pageHolders.Count; i++)
                 _pageHolders[i].UpdateTargetSize();
             RelayoutPages();
+        }
+
+        partial void OnParametersPrepared()
+        {
+            CreateParameterSections();
+            // parameters waiting for the user's values show the panel; a document without parameters hides it
+            ParamPanelVisible = HasParameters && (!ParametersValidated || ParamPanelVisible);
         }
 
         partial void OnScrollOffsetChanged(DxScrollViewer sv)
