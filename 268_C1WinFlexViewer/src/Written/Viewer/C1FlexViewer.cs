@@ -18,7 +18,7 @@ namespace C1.Win.FlexViewer
     /// <see cref="C1FlexViewerPane"/> under a ribbon of commands, with a status bar holding the text search bar, the
     /// status text and progress, the rotation, page view and zoom controls.
     /// </summary>
-    [Designer("C1.Win.FlexViewer.Design.FlexViewerDesigner, C1.Win.FlexViewer.4")]
+    [Designer(typeof(C1.Win.FlexViewer.Design.FlexViewerDesigner))]
     [ToolboxItem(true)]
     public partial class C1FlexViewer : UserControl, ISupportInitialize
     {
@@ -143,7 +143,6 @@ namespace C1.Win.FlexViewer
             _contextMenu = new ContextMenuElements(this);
             _fvp.PropertyChanged += Pane_PropertyChanged;
             _fvp.ContextMenuPopup += Pane_ContextMenuPopup;
-            _fvp.OperationError += Pane_OperationError;
             _zoomTrackBar.ValueChanged += ZoomTrackBar_ValueChanged;
             _pageSetsCheck.CheckedChanged += PageSetsCheck_CheckedChanged;
             UpdateAllVisible();
@@ -623,9 +622,10 @@ namespace C1.Win.FlexViewer
                     _fvp.ParamPanelVisible = !_fvp.ParamPanelVisible;
                     break;
                 case FlexViewerAction.Refresh:
-                    _fvp.DocumentSource.Generate();
+                    _fvp.DoGenerate();
                     break;
                 case FlexViewerAction.StopLoading:
+                    _fvp.CancelLongOperation();
                     _fvp.DocumentSource.CancelAsync();
                     break;
                 case FlexViewerAction.HandTool:
@@ -812,7 +812,7 @@ namespace C1.Win.FlexViewer
             ps = ps.Clone();
             ps.Landscape = landscape;
             ds.PageSettings = ps;
-            ds.Generate();
+            _fvp.DoGenerate();
         }
 
         void ShowPageSetup()
@@ -839,7 +839,7 @@ namespace C1.Win.FlexViewer
                 nps.TopMargin = FromHundredths(sps.Margins.Top);
                 nps.BottomMargin = FromHundredths(sps.Margins.Bottom);
                 ds.PageSettings = nps;
-                ds.Generate();
+                _fvp.DoGenerate();
             }
         }
 
@@ -915,7 +915,16 @@ namespace C1.Win.FlexViewer
                 exporter.FileName = fileName;
                 exporter.ShowOptions = showOptions;
                 SetStatusText(string.Format(_fvp.MiscStrings.ExportingFmt, fileName));
-                _fvp.DocumentSource.Export(exporter);
+                try
+                {
+                    _fvp.DocumentSource.Export(exporter);
+                }
+                catch (Exception ex)
+                {
+                    // reported as the pane reports its operations' errors (status text, unless a handler takes it)
+                    _fvp.OnOperationError(new OperationErrorEventArgs(_fvp, ex, FlexViewerErrorOperation.Export));
+                    return;
+                }
                 SetStatusText(string.Format(_fvp.MiscStrings.ExportedFmt, fileName));
             }
         }
@@ -1162,11 +1171,6 @@ namespace C1.Win.FlexViewer
             menu.Closed += (s, a) => BeginInvoke(new MethodInvoker(menu.Dispose));
             var pt = e.FromKeyboard ? new Point(_fvp.Width / 2, _fvp.Height / 2) : new Point(e.X, e.Y);
             menu.Show(_fvp, pt);
-        }
-
-        void Pane_OperationError(object sender, OperationErrorEventArgs e)
-        {
-            SetStatusText(e.StatusText);
         }
         #endregion
     }

@@ -10,7 +10,7 @@ namespace C1.Win.FlexViewer
     /// <summary>
     /// A dialog window showing a document in a <see cref="C1FlexViewer"/>.
     /// </summary>
-    [Designer("C1.Win.FlexViewer.Design.FlexViewerDialogDesigner, C1.Win.FlexViewer.4")]
+    [Designer(typeof(C1.Win.FlexViewer.Design.FlexViewerDialogDesigner))]
     public partial class C1FlexViewerDialog : Form
     {
         C1FlexViewer _viewer;
