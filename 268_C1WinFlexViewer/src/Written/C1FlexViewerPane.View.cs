@@ -105,7 +105,6 @@ namespace C1.Win.FlexViewer
         /// </summary>
         [C1Description("C1FlexViewerPane.ZoomFactor", "The scale of the pages (1 is the actual size).")]
         [C1Category("Behavior")]
-        [DefaultValue(1f)]
         public new float ZoomFactor
         {
             get { return _zoomFactor; }
@@ -117,6 +116,12 @@ namespace C1.Win.FlexViewer
                 if (modeChanged)
                     OnPropertyChanged("ZoomMode");
             }
+        }
+
+        /// <summary>The designer writes the factor only for a Custom zoom (the other modes compute it).</summary>
+        protected internal bool ShouldSerializeZoomFactor()
+        {
+            return _zoomMode == FlexViewerZoomMode.Custom && _zoomFactor != 1f;
         }
 
         /// <summary>Gets or sets the smallest zoom factor.</summary>
@@ -241,7 +246,8 @@ namespace C1.Win.FlexViewer
             var viewer = _pageViewer;
             if (viewer == null || !HasPages || _layoutFirstPage < 0)
                 return current;
-            float viewW = viewer.ViewportWidth, viewH = viewer.ViewportHeight;
+            // the room inside the padding, no more than the viewer's final bounds (its grid cell)
+            float viewW = Math.Min(viewer.ViewportWidth, viewer.PixelWidth), viewH = Math.Min(viewer.ViewportHeight, viewer.PixelHeight);
             if (viewW <= 0f || viewH <= 0f)
                 return current;
             float contentW, contentH;
@@ -1627,7 +1633,7 @@ namespace C1.Win.FlexViewer
         {
             CreateParameterSections();
             // parameters waiting for the user's values show the panel; a document without parameters hides it
-            ParamPanelVisible = HasParameters && (!ParametersValidated || ParamPanelVisible);
+            ParamPanelVisible = ParamPanel != null && HasParameters && (!ParametersValidated || ParamPanelVisible);
         }
 
         partial void OnScrollOffsetChanged(DxScrollViewer sv)
