@@ -191,9 +191,7 @@ namespace C1.Win.C1Ribbon
         /// <summary>Raises <see cref="RibbonEvent"/>.</summary>
         internal protected virtual void OnRibbonEvent(RibbonEventArgs e)
         {
-            RibbonEventHandler h = RibbonEvent;
-            if (h != null)
-                h(this, e);
+            RibbonEvent?.Invoke(this, e);
         }
 
         /// <summary>Gets or sets the application menu (the designer's holder of it).</summary>
@@ -311,14 +309,7 @@ namespace C1.Win.C1Ribbon
         public VisualStyle VisualStyle
         {
             get { return _visualStyle; }
-            set
-            {
-                if (_visualStyle != value)
-                {
-                    _visualStyle = value;
-                    Invalidate();
-                }
-            }
+            set { _visualStyle = value; Invalidate(); }
         }
     }
 
@@ -332,9 +323,7 @@ namespace C1.Win.C1Ribbon
         /// <summary>Raises <see cref="RibbonEvent"/>.</summary>
         internal protected virtual void OnRibbonEvent(RibbonEventArgs e)
         {
-            RibbonEventHandler h = RibbonEvent;
-            if (h != null)
-                h(this, e);
+            RibbonEvent?.Invoke(this, e);
         }
 
         /// <summary>Gets or sets the visual style.</summary>
@@ -342,14 +331,7 @@ namespace C1.Win.C1Ribbon
         public VisualStyle VisualStyle
         {
             get { return _visualStyle; }
-            set
-            {
-                if (_visualStyle != value)
-                {
-                    _visualStyle = value;
-                    Invalidate();
-                }
-            }
+            set { _visualStyle = value; Invalidate(); }
         }
     }
 }
