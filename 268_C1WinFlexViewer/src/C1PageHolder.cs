@@ -402,8 +402,8 @@ namespace C1.Win.FlexViewer
             var nf = factoryDw.CreateTextFormat(
                 font.FontFamily.Name,
                 null,
-                font.Bold ? FontWeight.Bold : FontWeight.Normal,
-                font.Italic ? FontStyle.Italic : FontStyle.Normal,
+                font.Bold ? C1.Util.DX.DirectWrite.FontWeight.Bold : C1.Util.DX.DirectWrite.FontWeight.Normal,
+                font.Italic ? C1.Util.DX.DirectWrite.FontStyle.Italic : C1.Util.DX.DirectWrite.FontStyle.Normal,
                 FontStretch.Normal,
                 font.SizeInPoints * DxConst.DpiY / 72f,
                 ci.Name);
@@ -434,8 +434,8 @@ namespace C1.Win.FlexViewer
             var nf = factoryDw.CreateTextFormat(
                 font.FontFamily.Name,
                 null,
-                font.Bold ? FontWeight.Bold : FontWeight.Normal,
-                font.Italic ? FontStyle.Italic : FontStyle.Normal,
+                font.Bold ? C1.Util.DX.DirectWrite.FontWeight.Bold : C1.Util.DX.DirectWrite.FontWeight.Normal,
+                font.Italic ? C1.Util.DX.DirectWrite.FontStyle.Italic : C1.Util.DX.DirectWrite.FontStyle.Normal,
                 FontStretch.Normal,
                 font.SizeInPoints * DxConst.DpiY / 72f,
                 ci.Name);
