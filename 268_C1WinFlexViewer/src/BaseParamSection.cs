@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using C1.Win.BeldaTor;
 using C1.Win.GaldaZoPanel;
+using C1.Win.GaldaZo.Enums;
 using C1.Win.DxToolkit;
 
 namespace C1.Win.FlexViewer
@@ -235,7 +236,7 @@ namespace C1.Win.FlexViewer
     {
       _labMessage.Text = s;
       _labMessage.ForeColor = _fvp.ParamErrorForeColor;
-      _labMessage.HorizontalAlign = InputContentAlignment.MiddleLeft;
+      _labMessage.HorizontalAlign = InputContentAlignment.Near;
       _labMessage.Visibility = Visibility.Visible;
       if (!SeparatorAlwaysVisible)
       {

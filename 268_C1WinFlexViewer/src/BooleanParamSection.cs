@@ -1,5 +1,6 @@
 using C1.Win.BeldaTor;
 using C1.Win.GaldaZoPanel;
+using C1.Win.GaldaZo.Enums;
 
 namespace C1.Win.FlexViewer
 {

@@ -1,6 +1,7 @@
 using System;
 using C1.Win.BeldaTor;
 using C1.Win.GaldaZoPanel;
+using C1.Win.GaldaZo.Enums;
 
 namespace C1.Win.FlexViewer
 {

@@ -1,6 +1,7 @@
 using System;
 using C1.Win.BeldaTor;
 using C1.Win.GaldaZoPanel;
+using C1.Win.GaldaZo.Enums;
 
 namespace C1.Win.FlexViewer
 {
@@ -14,7 +15,7 @@ namespace C1.Win.FlexViewer
         internal override void CreateBody(InputComponentCollection coll)
         {
             _numBox = new InputNumericBox();
-            _numBox.StandardFormat = InputNumberFormat.FixedPoint2;
+            _numBox.StandardFormat = InputNumberFormat.FixedPoint;
             // Setting every bit of the three 32-bit parts with scale 0 gives the largest decimal
             // magnitude, so these limits equal decimal.MinValue and decimal.MaxValue.
             _numBox.Minimum = new Decimal(-1, -1, -1, true, 0);

@@ -1,6 +1,7 @@
 using System;
 using C1.Win.BeldaTor;
 using C1.Win.GaldaZoPanel;
+using C1.Win.GaldaZo.Enums;
 
 namespace C1.Win.FlexViewer
 {
@@ -14,7 +15,7 @@ namespace C1.Win.FlexViewer
         internal override void CreateBody(InputComponentCollection coll)
         {
             _numBox = new InputNumericBox();
-            _numBox.StandardFormat = InputNumberFormat.Integer;
+            _numBox.StandardFormat = InputNumberFormat.Decimal;
             // These limits match int, so Convert.ToInt32 at write-back stays in range.
             _numBox.Minimum = new Decimal(Int32.MinValue);
             _numBox.Maximum = new Decimal(Int32.MaxValue);

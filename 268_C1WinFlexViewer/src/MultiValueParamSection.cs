@@ -6,6 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 using C1.Win.BeldaTor;
 using C1.Win.GaldaZoPanel;
+using C1.Win.GaldaZo.Enums;
 using C1.Win.DxToolkit;
 
 namespace C1.Win.FlexViewer

@@ -71,7 +71,7 @@ namespace C1.Win.GaldaZoPanel
     /// Represents a text box in an input panel.
     /// </summary>
     [ToolboxItem(false)]
-    public class InputTextBox : InputComponent
+    public partial class InputTextBox : InputComponent
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="InputTextBox"/> class.
@@ -249,7 +249,7 @@ namespace C1.Win.GaldaZoPanel
     /// Represents a radio button in an input panel.
     /// </summary>
     [ToolboxItem(false)]
-    public class InputRadioButton : InputComponent
+    public partial class InputRadioButton : InputComponent
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="InputRadioButton"/> class.
@@ -285,8 +285,8 @@ namespace C1.Win.GaldaZoPanel
         private List<InputRadioButton> _buttons;
         private int _buttonIndex;
 
-        /// <summary>Finds the radio buttons of the item's group: the radio buttons among its owner's items, in
-        /// their order (a lone button is its own group).</summary>
+        /// <summary>Finds the radio buttons of the item's group: the radio buttons among its owner's items with its
+        /// GroupName, in their order (a lone button is its own group).</summary>
         internal void UpdateGroup()
         {
             _buttons = new List<InputRadioButton>();
@@ -296,7 +296,7 @@ namespace C1.Win.GaldaZoPanel
                 foreach (InputComponent c in siblings)
                 {
                     InputRadioButton rb = c as InputRadioButton;
-                    if (rb != null)
+                    if (rb != null && IsSameGroup(rb))
                         _buttons.Add(rb);
                 }
             }
@@ -386,7 +386,7 @@ namespace C1.Win.GaldaZoPanel
     /// Represents a drop-down menu of items in an input panel.
     /// </summary>
     [ToolboxItem(false)]
-    public class InputMenu : InputDropDown
+    public partial class InputMenu : InputDropDown
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="InputMenu"/> class.

@@ -12,7 +12,7 @@ namespace C1.Win.GaldaZoPanel
     /// element's clipboard handling, the designer's pattern converters).
     /// </summary>
     [ToolboxItem(false)]
-    public class InputNumericBox : InputComponent
+    public partial class InputNumericBox : InputComponent
     {
         private InputNumberFormat _standardFormat = InputNumberFormat.Number;
 
@@ -86,7 +86,7 @@ namespace C1.Win.GaldaZoPanel
     /// The numeric box's element: a text box element (InputTextBoxElement) whose text is the formatted value;
     /// typed text is parsed when the box is left, clipboard pastes take only numbers.
     /// </summary>
-    internal class XInputNumericBox : XInputElement
+    internal partial class XInputNumericBox : XInputElement
     {
         private InputTextBoxElement _textBoxElement;
         private decimal _value;
@@ -126,9 +126,12 @@ namespace C1.Win.GaldaZoPanel
             get { return _value; }
             set
             {
-                if (_value != value)
+                // kept within Minimum..Maximum; a value set shows the box's number again
+                value = InputNumericBox.Clamp(value);
+                if (_value != value || _valueIsNull)
                 {
                     _value = value;
+                    _valueIsNull = false;
                     UpdateText();
                     InputNumericBox.RaiseBoundValueChanged(EventArgs.Empty);
                 }
@@ -138,17 +141,24 @@ namespace C1.Win.GaldaZoPanel
         internal void UpdateText()
         {
             if (TextBox != null)
-                TextBox.Text = _value.ToString(InputNumericBox.FormatString, CultureInfo.CurrentCulture);
+                TextBox.Text = _valueIsNull ? string.Empty : _value.ToString(InputNumericBox.FormatString, CultureInfo.CurrentCulture);
         }
 
-        // a number typed in any of the culture's notations becomes the value; anything else restores the text
+        // a number typed in any of the culture's notations becomes the value (an empty box, no value); anything
+        // else restores the text; a change is committed
         private void Parse(string text)
         {
             decimal d;
-            if (decimal.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out d))
+            bool wasNull = _valueIsNull;
+            decimal old = _value;
+            if (string.IsNullOrEmpty(text) || text.Trim().Length == 0)
+                ValueIsNull = true;
+            else if (decimal.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out d))
                 Value = d;
             else
                 UpdateText();
+            if (wasNull != _valueIsNull || old != _value)
+                InputNumericBox.RaiseChangeCommitted();
         }
 
         /// <summary>Takes a number from the clipboard; other text is ignored.</summary>
@@ -203,7 +213,7 @@ namespace C1.Win.GaldaZoPanel
     /// ("T" format).
     /// </summary>
     [ToolboxItem(false)]
-    public class InputTimePicker : InputDatePicker
+    public partial class InputTimePicker : InputDatePicker
     {
         /// <summary>Initializes a new instance of the <see cref="InputTimePicker"/> class.</summary>
         public InputTimePicker()
