@@ -36,6 +36,20 @@ namespace NetFx.Tests
             box.Value = 1m;            // a value set shows again (clamped to 2)
             Assert.False(box.ValueIsNull);
             Assert.Equal("2", shown.Text);
+
+            // typed text is taken when the box is left: clamped, committed; an empty box is no value
+            int commits = 0;
+            box.ChangeCommitted += delegate { commits++; };
+            box.Maximum = 50m;
+            var validating = typeof(System.Windows.Forms.Control).GetMethod("OnValidating",
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            shown.Text = "70";
+            validating.Invoke(shown, new object[] { new System.ComponentModel.CancelEventArgs() });
+            Assert.Equal(50m, box.Value);
+            shown.Text = "";
+            validating.Invoke(shown, new object[] { new System.ComponentModel.CancelEventArgs() });
+            Assert.True(box.ValueIsNull);
+            Assert.Equal(2, commits);
         }
 
         [Fact]

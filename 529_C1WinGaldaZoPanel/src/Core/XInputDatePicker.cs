@@ -179,27 +179,40 @@ namespace C1.Win.GaldaZoPanel
             TextBox.Text = _valueIsNull ? string.Empty : _value.ToString(_format, DateFormat);
         }
 
-        // what is typed becomes the value when it parses; an empty text clears it; else the text goes back
+        // what is typed becomes the value when it parses; an empty text clears it; else the text goes back;
+        // a change is committed
         private void TextBox_Validating(object sender, CancelEventArgs e)
         {
             string text = TextBox.Text.Trim();
             DateTime date;
+            bool wasNull = _valueIsNull;
+            DateTime old = _value;
             if (text.Length == 0)
                 ValueIsNull = true;
             else if (DateTime.TryParse(text, DateFormat, DateTimeStyles.None, out date))
                 Value = date;
             else
                 UpdateText();
+            RaiseChangeCommitted(wasNull, old);
+        }
+
+        private void RaiseChangeCommitted(bool wasNull, DateTime old)
+        {
+            if (wasNull != _valueIsNull || old != _value)
+                InputComponent.RaiseChangeCommitted();
         }
 
         #endregion
 
         #region calendar
 
-        /// <summary>The calendar's date becomes the value and the calendar closes.</summary>
+        /// <summary>The calendar's date becomes the value (a change is committed) and the calendar closes.</summary>
         internal void CalendarCommitChanges()
         {
+            bool wasNull = _valueIsNull;
+            DateTime old = _value;
             Value = _editableValue;
+            RaiseChangeCommitted(wasNull, old);
             IsDroppedDown = false;
             InputDatePicker.RaiseDateClick();
         }
