@@ -114,6 +114,7 @@ namespace C1.Win.FlexViewer
         private DxVScrollBar _vScrollBar;
         private DxHScrollBar _hScrollBar;
         private GaldaZoPanel.GaldaZoPanel _paramPanel;
+        private bool _paramPanelRefused;
         private InputGroupHeader _header;
         private List<BaseParamSection> _paramSections = new List<BaseParamSection>();
         private Style _style;
@@ -177,6 +178,7 @@ namespace C1.Win.FlexViewer
         private List<C1PageHolder> _pageHolders = new List<C1PageHolder>();
         private int _pageCount;
         private int _nextPageToLoad;
+        // the pages generated so far are shown after this many new ones
         private int _pageRefreshRate = def_PageRefreshRate;
         private bool _hasPages;
         private bool _hasWidePages;
@@ -323,12 +325,6 @@ namespace C1.Win.FlexViewer
             get { return _pageViewer; }
         }
 
-        /// <summary>The panel laying out the page elements (the page viewer's content).</summary>
-        internal PageGridPanel PagePanel
-        {
-            get { return _pagePanel; }
-        }
-
         /// <summary>The outline tree.</summary>
         internal OutlineTreePanel OutlinePanel
         {
@@ -365,14 +361,6 @@ namespace C1.Win.FlexViewer
             _paramPanel = panel;
             _paramHost.Control = panel;
             return true;
-        }
-
-        private bool _paramPanelRefused;
-
-        /// <summary>The parameter sections shown in <see cref="ParamPanel"/>.</summary>
-        internal List<BaseParamSection> ParamSections
-        {
-            get { return _paramSections; }
         }
 
         /// <summary>Shows or hides the outline tree and its splitter.</summary>
@@ -611,19 +599,11 @@ namespace C1.Win.FlexViewer
             }
         }
 
-        internal bool LongOperationCanceled
-        {
-            get { return _longOperationCanceled; }
-        }
-
         /// <summary>Asks the running long operation to stop at its next progress report.</summary>
         internal void CancelLongOperation()
         {
             if (_busy)
-            {
                 _longOperationCanceled = true;
-                OnPropertyChanged("LongOperationCanceled");
-            }
         }
 
         #endregion
@@ -753,39 +733,11 @@ namespace C1.Win.FlexViewer
             SetField(ref _hasPages, value, "HasPages");
         }
 
-        /// <summary>Gets whether a page of the document is wider than the others (a page with X &gt; 0, set by its
-        /// holder when it is loaded in paginated mode).</summary>
-        [Browsable(false)]
-        public bool HasWidePages
-        {
-            get { return _hasWidePages; }
-            internal set { SetField(ref _hasWidePages, value, "HasWidePages"); }
-        }
-
         /// <summary>Gets the number of pages shown.</summary>
         [Browsable(false)]
         public int PageCount
         {
             get { return _pageCount; }
-        }
-
-        /// <summary>Gets or sets after how many new pages the pages generated so far are shown.</summary>
-        [C1Description("C1FlexViewerPane.PageRefreshRate", "The number of pages generated between two updates of the view.")]
-        [C1Category("Behavior")]
-        [DefaultValue(def_PageRefreshRate)]
-        public int PageRefreshRate
-        {
-            get { return _pageRefreshRate; }
-            set
-            {
-                if (value < 1)
-                    value = 1;
-                if (_pageRefreshRate != value)
-                {
-                    _pageRefreshRate = value;
-                    OnPropertyChanged("PageRefreshRate");
-                }
-            }
         }
 
         /// <summary>True while the source generates its pages.</summary>
@@ -812,12 +764,6 @@ namespace C1.Win.FlexViewer
         internal List<C1PageHolder> PageHolders
         {
             get { return _pageHolders; }
-        }
-
-        internal bool ParametersValidated
-        {
-            get { return _paramsValidated; }
-            set { _paramsValidated = value; }
         }
 
         /// <summary>True for a Reporting Services document source (C1SSRSDocumentSource, named by 079's designer
@@ -1170,11 +1116,119 @@ namespace C1.Win.FlexViewer
             if (errors != null && errors.Count > 0)
                 _paramsValidated = false;
             SetHasParameters(_docSource.Parameters.ContainsVisibleParameters());
-            // the view half fills the input panel (OnParametersPrepared): it is made first
-            if (_hasParameters)
-                EnsureParamPanel();
+            BuildParamPanel();
             OnParametersPrepared();
         }
+
+        /// <summary>Fills the parameter panel: a header, one section for each visible parameter (its editor chosen
+        /// by the parameter's kind, as 422's ParametersView chooses it) and the Apply button; shows the panel when
+        /// the document has visible parameters.</summary>
+        private void BuildParamPanel()
+        {
+            _paramSections.Clear();
+            _header = null;
+            ApplyButton = null;
+            if (_paramPanel != null)
+                _paramPanel.Items.Clear();
+            if (_hasParameters && EnsureParamPanel())
+            {
+                var items = _paramPanel.Items;
+                _header = new InputGroupHeader();
+                _header.Text = _parameterStrings.ParametersHeader;
+                _header.BackColor = _paramHeaderBackColor;
+                _header.ForeColor = _paramHeaderForeColor;
+                items.Add(_header);
+                foreach (Parameter p in _docSource.Parameters)
+                {
+                    if (p.Hidden)
+                        continue;
+                    var section = CreateParamSection(p);
+                    section.Parameter = p;
+                    section.FlexViewerPane = this;
+                    section.Index = _paramSections.Count;
+                    _paramSections.Add(section);
+                    section.CreateElements(items);
+                    section.CopyValueToSection();
+                }
+                var apply = new InputButton();
+                apply.Text = _parameterStrings.ApplyParameters;
+                apply.Click += (sender, e) => ApplyParameters();
+                items.Add(apply);
+                ApplyButton = apply;
+            }
+            // shown while the parameters wait for the user's values; hidden for a document without them
+            ParamPanelVisible = _hasParameters && (!_paramsValidated || ParamPanelVisible);
+        }
+
+        internal static BaseParamSection CreateParamSection(Parameter p)
+        {
+            if (p.MultiValue)
+                return p.AllowedValues != null && p.AllowedValues.Count > 0 ? (BaseParamSection)new CheckListParamSection() : new MultiValueParamSection();
+            if (p.AllowedValues != null && p.AllowedValues.Count > 0)
+                return new ComboParamSection();
+            switch (p.DataType)
+            {
+                case ParameterType.Boolean:
+                    return new BooleanParamSection();
+                case ParameterType.Date:
+                    return new DateParamSection();
+                case ParameterType.DateTime:
+                    return new DateTimeParamSection();
+                case ParameterType.TimeSpan:
+                    return new TimeParamSection();
+                case ParameterType.Int16:
+                case ParameterType.Int32:
+                    return new IntegerParamSection();
+                case ParameterType.Single:
+                case ParameterType.Double:
+                case ParameterType.Decimal:
+                    return new FloatParamSection();
+                default:
+                    return new StringParamSection();
+            }
+        }
+
+        /// <summary>Checks every parameter section (the first in error takes the focus) and, when all pass,
+        /// generates the document again with the new values.</summary>
+        internal void ApplyParameters()
+        {
+            if (_docSource == null || _docSource.IsBusy)
+                return;
+            bool ok = true;
+            bool focused = false;
+            foreach (var ps in _paramSections)
+            {
+                if (!ps.CheckValue())
+                    ok = false;
+                else
+                    ps.CopyValueToParameter();
+                if (ps.IsError && !focused)
+                {
+                    focused = true;
+                    ps.Focus();
+                }
+            }
+            if (!ok)
+                return;
+            // the document source's own validation of the values taken
+            var errors = _docSource.ValidateParameters();
+            if (errors != null && errors.Count > 0)
+            {
+                foreach (var ve in errors)
+                    foreach (var ps in _paramSections)
+                        if (ps.Parameter == ve.Parameter)
+                        {
+                            ps.ShowErrMessage(ve.ErrorMessage);
+                            break;
+                        }
+                return;
+            }
+            _paramsValidated = true;
+            if (_hasPages)
+                ClearPages();
+            DoGenerate();
+        }
+
 
         #endregion
 
