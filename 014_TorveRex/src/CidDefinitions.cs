@@ -7,11 +7,13 @@ using C1.C1Zip;
 
 internal partial class CidDefinitions
 {
+#if REPEATED_MEMBER // declared again, and filled, by CidDefinitions.2.cs' static constructor
 	/// <summary>
 	/// One dictionary shared by every instance; keys compare by exact, case-sensitive ordinal
 	/// match.
 	/// </summary>
 	private static Dictionary<string, CidDefinitions> itemsByName = new Dictionary<string, CidDefinitions>();
+#endif
 	/// <summary>
 	/// Key for this definition in the shared dictionary.
 	/// </summary>

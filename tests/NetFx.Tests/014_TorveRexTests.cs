@@ -974,6 +974,61 @@ namespace NetFx.Tests
             Assert.Throws<AppException>(() => PdfTextPageBuilder.Build(bad.Pages[0]));
         }
 
+        // a hand-written page in a standard 14 font without /Widths, as many real PDFs name Helvetica: its widths come
+        // from the font's built-in metrics (CidDefinitions, Adobe's Core 14 AFM widths), so the word gaps read right
+        static PdfTextPage StandardFontText(string baseFont, string content)
+        {
+            var reader = new PdfDocument(new MemoryStream(HandPdf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Resources << /Font << /F1 5 0 R >> >> /Contents 4 0 R >>",
+                "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /" + baseFont + " >>")));
+            return PdfTextPageBuilder.Build(reader.Pages[0]);
+        }
+
+        [Fact]
+        public void StandardFontWithoutWidthsReadsItsWordsThroughItsBuiltInMetrics()
+        {
+            var text = StandardFontText("Helvetica", "BT /F1 24 Tf 72 700 Td (Hello PDF world) Tj ET");
+            Assert.Equal("Hello PDF world", text.Text);
+        }
+
+        [Fact]
+        public void CourierLineKeepsItsSpaces()
+        {
+            // Courier's spaces are shown characters 600 units wide, as wide as its letters: each stays one space
+            var text = StandardFontText("Courier", "BT /F1 12 Tf 72 700 Td (x = a + b;  done) Tj ET");
+            Assert.Equal("x = a + b;  done", text.Lines[0].Text);
+        }
+
+        static Type1Font Type1(string baseFont, params (string Key, object Value)[] more)
+        {
+            var dict = new System.Collections.Generic.Dictionary<string, object> { { "/Subtype", "/Type1" }, { "/BaseFont", baseFont } };
+            foreach (var entry in more)
+                dict[entry.Key] = entry.Value;
+            return Assert.IsType<Type1Font>(PdfFontBase.CreateFont(new global::PdfObject(null, -1, -1) { Value = dict }));
+        }
+
+        [Fact]
+        public void StandardFontWidthsComeFromItsMetricsOnlyWhenTheFontGivesNone()
+        {
+            // Adobe's widths, in StandardEncoding by default: Times-Bold's A and space, ZapfDingbats' a1 at code 33
+            var times = Type1("/Times-Bold");
+            Assert.Equal(722, times.Widths['A']);
+            Assert.Equal(250, times.Widths[' ']);
+            Assert.Equal(974, Type1("/ZapfDingbats", ("/Encoding", new global::PdfObject(null, -1, -1) { Value = new System.Collections.Generic.Dictionary<string, object>
+                { { "/Differences", new System.Collections.Generic.List<object> { 33, "/a1" } } } })).Widths[33]);
+            // a code whose glyph the font lacks, and a font that is none of the 14 (names are exact), stay unknown
+            Assert.True(double.IsNaN(times.Widths[0x80]));
+            Assert.True(double.IsNaN(Type1("/Arial").Widths['A']));
+            Assert.True(double.IsNaN(Type1("/helvetica").Widths['A']));
+            // the font's own /Widths win
+            var own = Type1("/Helvetica", ("/FirstChar", 65), ("/LastChar", 65), ("/Widths", new System.Collections.Generic.List<object> { 500 }));
+            Assert.Equal(500, own.Widths['A']);
+            Assert.True(double.IsNaN(own.Widths['B']));
+        }
+
         [Fact]
         public void InlineImageDataIsReadPastUpToItsEndOperator()
         {

@@ -1,12 +1,22 @@
 // Written for this build from its caller, Type1Font (a standard font's widths by glyph name): the lookup of the
-// standard 14 fonts' metrics. Its table is CidDefinitions.cs' itemsByName; the metrics that CidDefinitions.2.cs'
-// static constructor adds (CidDefinitions.a()…p(), with the 14 fonts' widths) stand in no part, so that file stays out
-// and no standard font is found: such a font keeps its /Widths or the descriptor's missing width.
+// standard 14 fonts' metrics. Its table is CidDefinitions.2.cs' itemsByName, filled by its static constructor with
+// CidDefinitions.a()…p(), which stood in no part: they are generated from Adobe's Core 14 AFM files in
+// CidDefinitions.Metrics.cs, on the constructor below.
 using System.Collections.Generic;
 
 internal partial class CidDefinitions
 {
     readonly Dictionary<string, CidRecord> records = new Dictionary<string, CidRecord>();
+
+    /// <summary>
+    /// A standard font's metrics: each glyph name's width (in 1/1000 em), the two lists in the same order.
+    /// </summary>
+    CidDefinitions(string name, string[] labels, int[] numbers)
+    {
+        this.name = name;
+        for (int i = 0; i < labels.Length; i++)
+            records.Add(labels[i], new CidRecord { Label = labels[i], Number = numbers[i] });
+    }
 
     /// <summary>
     /// The metrics of a standard font by its name (Helvetica-Bold…), or null.
