@@ -9,11 +9,8 @@ using System.ComponentModel;
 using C1.Util;
 using C1.Util.DX;
 using C1.Util.Licensing;
-using C1.Util.UISynchronization;
 using C1.Win.BeldaTor;
-using C1.Win.C1DX;
 using C1.Win.BeldaTor.Util;
-using C1.Win.C1DX.Automation;
 using C1.Win.DxToolkit;
 using C1.Win.GaldaZoPanel;
 using C1.Win.C1Themes.Shared;
@@ -21,7 +18,6 @@ using C1.Win.FlexViewer.Localization;
 using C1.FenleVel;
 
 using System.Windows.Forms.Design;
-using C1.Win.FlexViewer.Internal;
 using Font = System.Drawing.Font;
 
 namespace C1.Win.FlexViewer

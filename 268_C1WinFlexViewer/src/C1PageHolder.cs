@@ -866,7 +866,7 @@ namespace C1.Win.FlexViewer
     internal class NavigationTarget : INavigationTarget
     {
         internal C1.Win.BeldaTor.SSRSReportLocationBase Location;
-        internal C1.Win.BeldaTor.BeldaTorSourceContext Context;
+        internal object Context; // the SSRS source's context (C1.Win.BeldaTor.BeldaTorSourceContext, in no Windows Forms part)
         internal C1.Win.BeldaTor.C1LinkTargetBase LinkTarget;
 
         // simple data for internal link

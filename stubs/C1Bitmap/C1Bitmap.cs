@@ -1,7 +1,10 @@
 // Stand-in for the maker's imaging library (C1.Win.Bitmap: C1Bitmap and its transforms), which the
 // workbook library (389_C1ZenraFen) uses for the background picture of a sheet and for pictures put
-// into cells. The library can't be had here; this one keeps the pixels in a GDI+ bitmap and does the
-// loading, importing, flipping and format conversion the workbook asks for. Members are those it calls.
+// into cells, and the Windows Forms FlexViewer (268) for page thumbnails, which it hands to its
+// device context as a Direct2D bitmap. The library can't be had here; this one keeps the pixels in a
+// GDI+ bitmap and does the loading, importing, flipping and format conversion the workbook asks for,
+// and gives the FlexViewer a C1.Util.DX Bitmap1 (stubs/C1UtilDX's net48 renderer, over GDI+) and
+// frees the pixels. Members are those they call.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -194,6 +197,23 @@ namespace C1.Win.Bitmap
         public double DpiY
         {
             get { return _bitmap.VerticalResolution; }
+        }
+
+        /// <summary>A copy of the pixels as a bitmap the device context can draw (the FlexViewer's thumbnails).</summary>
+        public C1.Util.DX.Direct2D.Bitmap1 ToD2DBitmap1(C1.Util.DX.Direct2D.DeviceContext context)
+        {
+            if (_bitmap == null) throw new ObjectDisposedException(nameof(C1Bitmap));
+            return new C1.Util.DX.Direct2D.Bitmap1(new GdiBitmap(_bitmap), (float)DpiX, (float)DpiY);
+        }
+
+        /// <summary>Frees the pixels.</summary>
+        public void Dispose()
+        {
+            if (_bitmap != null)
+            {
+                _bitmap.Dispose();
+                _bitmap = null;
+            }
         }
 
         /// <summary>Returns a GDI+ copy of the pixels (the word-processing library's canvas takes its pictures so).</summary>
