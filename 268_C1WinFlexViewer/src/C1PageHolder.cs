@@ -129,11 +129,12 @@ namespace C1.Win.FlexViewer
                 if (_page.X > 0 && _fvp.Paginated)
                     _fvp.HasWidePages = true;
 
-                // Page sizes are kept in Document units, so every holder and the view layout use
+                // Page sizes are kept in device-independent pixels (C1DXGraphics draws pages at 96 dpi,
+                // PageGridPanel's grips work in DIPs), so every holder and the view layout use
                 // one unit whatever the document's own measurement unit is.
                 UnitTypeEnum old = _page.Document.MeasurementUnits;
-                _pageHeight = (float)Unit.Convert(_page.FullHeight, old, UnitTypeEnum.Document);
-                _pageWidth = (float)Unit.Convert(_page.FullWidth, old, UnitTypeEnum.Document);
+                _pageHeight = (float)Unit.Convert(_page.FullHeight, old, UnitTypeEnum.Dip);
+                _pageWidth = (float)Unit.Convert(_page.FullWidth, old, UnitTypeEnum.Dip);
 
                 // for paginated documents, once the first real page size is known, make the width of the pages not yet loaded consistent with it
                 if (!_fvp.LoadingPageSizeUpdated && _fvp.Paginated)
@@ -250,14 +251,14 @@ namespace C1.Win.FlexViewer
                         break;
                 }
 
-                // The rotated point is in Document units, like _pageWidth and _pageHeight, so it
+                // The rotated point is in DIPs, like _pageWidth and _pageHeight, so it
                 // is converted back to the document's own units before the page hit test.
                 UnitTypeEnum old = _page.Document.MeasurementUnits;
 
-                if (old != UnitTypeEnum.Document)
+                if (old != UnitTypeEnum.Dip)
                 {
-                    x = Unit.Convert(x, UnitTypeEnum.Document, old);
-                    y = Unit.Convert(y, UnitTypeEnum.Document, old);
+                    x = Unit.Convert(x, UnitTypeEnum.Dip, old);
+                    y = Unit.Convert(y, UnitTypeEnum.Dip, old);
                 }
                 try
                 {

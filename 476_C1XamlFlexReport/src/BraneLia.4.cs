@@ -750,7 +750,7 @@ namespace C1.Xaml.FlexReport
             return null;
         }
 
-        internal C1BookmarkPosition InternalExecuteAction(BeldaTorAction action, IExecutionContext context)
+        internal override C1BookmarkPosition InternalExecuteAction(BeldaTorAction action, IExecutionContext context)
         {
             ExecuteScriptAction esa = action as ExecuteScriptAction;
             if (esa != null)

@@ -85,8 +85,8 @@ namespace C1.Win.FlexViewer
         internal static readonly Size def_ThumbPageNumSize = new Size(24, 16);
         internal static readonly Size def_ThumbPagePreviewSize = new Size(112, 150);
         internal const int def_ThumbPageNumSpacing = 10;
-        // layout: a letter page in the document's units (1/300 inch) until the first page is loaded
-        internal static readonly Size def_LoadingPageSize = new Size(2550, 3300);
+        // layout: a letter page in device-independent pixels (1/96 inch) until the first page is loaded
+        internal static readonly Size def_LoadingPageSize = new Size(816, 1056);
         // how far beyond a link's target (or a thumbnail) a scroll into view goes, in pixels
         internal static readonly Size def_LinkOverpan = new Size(20, 20);
         internal const int def_PageRefreshRate = 10;
@@ -746,7 +746,7 @@ namespace C1.Win.FlexViewer
             get { return _generating; }
         }
 
-        /// <summary>The size of a page not loaded yet, in the document's units (1/300 inch); the first loaded
+        /// <summary>The size of a page not loaded yet, in device-independent pixels (1/96 inch); the first loaded
         /// page sets its width.</summary>
         internal Size LoadingPageSize
         {

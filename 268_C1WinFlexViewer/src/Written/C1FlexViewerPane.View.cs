@@ -293,10 +293,10 @@ namespace C1.Win.FlexViewer
             width = maxW * cols;
         }
 
-        /// <summary>Device-independent pixels per page unit (page holders measure pages in the document unit).</summary>
+        /// <summary>Device-independent pixels per page unit (page holders measure pages in DIPs).</summary>
         private static float PageUnitToDip
         {
-            get { return (float)Unit.Convert(1d, UnitTypeEnum.Document, UnitTypeEnum.Dip); }
+            get { return (float)Unit.Convert(1d, UnitTypeEnum.Dip, UnitTypeEnum.Dip); }
         }
 
         /// <summary>The control's pixels per page unit at zoom 1 (the host's scale of device-independent pixels).</summary>
@@ -928,10 +928,10 @@ namespace C1.Win.FlexViewer
             var b = bp.PageBounds;
             var rc = new RectF
             {
-                Left = (float)Unit.Convert(b.Left, units, UnitTypeEnum.Document),
-                Top = (float)Unit.Convert(b.Top, units, UnitTypeEnum.Document),
-                Right = (float)Unit.Convert(b.Right, units, UnitTypeEnum.Document),
-                Bottom = (float)Unit.Convert(b.Bottom, units, UnitTypeEnum.Document),
+                Left = (float)Unit.Convert(b.Left, units, UnitTypeEnum.Dip),
+                Top = (float)Unit.Convert(b.Top, units, UnitTypeEnum.Dip),
+                Right = (float)Unit.Convert(b.Right, units, UnitTypeEnum.Dip),
+                Bottom = (float)Unit.Convert(b.Bottom, units, UnitTypeEnum.Dip),
             };
             NavigateTo(new NavigationTarget(bp.PageIndex, rc), updateHistory);
         }
@@ -1354,10 +1354,10 @@ namespace C1.Win.FlexViewer
             var units = page.Document == null ? UnitTypeEnum.Document : page.Document.MeasurementUnits;
             var rc = new RectF
             {
-                Left = (float)Unit.Convert(b.Left, units, UnitTypeEnum.Document),
-                Top = (float)Unit.Convert(b.Top, units, UnitTypeEnum.Document),
-                Right = (float)Unit.Convert(b.Right, units, UnitTypeEnum.Document),
-                Bottom = (float)Unit.Convert(b.Bottom, units, UnitTypeEnum.Document),
+                Left = (float)Unit.Convert(b.Left, units, UnitTypeEnum.Dip),
+                Top = (float)Unit.Convert(b.Top, units, UnitTypeEnum.Dip),
+                Right = (float)Unit.Convert(b.Right, units, UnitTypeEnum.Dip),
+                Bottom = (float)Unit.Convert(b.Bottom, units, UnitTypeEnum.Dip),
             };
             NavigateTo(new NavigationTarget(page.PageIndex, rc), false);
             InvalidatePages(false);

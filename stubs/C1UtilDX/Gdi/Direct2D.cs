@@ -645,12 +645,13 @@ namespace C1.Util.DX.Direct2D
             var g = Graphics;
             var old = g.InterpolationMode;
             g.InterpolationMode = mode;
-            var dest = new[] { new PointF(dst.Left, dst.Top), new PointF(dst.Right, dst.Top), new PointF(dst.Left, dst.Bottom) };
+            // rectangle overloads: Mono's DrawImage(image, PointF[], ...) ignores the Graphics transform
+            var dest = dst.ToRectangleF();
             if (opacity >= 1f)
                 g.DrawImage(gdi, dest, src.ToRectangleF(), GraphicsUnit.Pixel);
             else
                 using (var ia = OpacityAttributes(opacity))
-                    g.DrawImage(gdi, dest, src.ToRectangleF(), GraphicsUnit.Pixel, ia);
+                    g.DrawImage(gdi, Rectangle.Round(dest), src.Left, src.Top, src.Width, src.Height, GraphicsUnit.Pixel, ia);
             g.InterpolationMode = old;
         }
 
