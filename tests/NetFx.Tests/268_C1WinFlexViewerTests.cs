@@ -7,9 +7,8 @@ using Xunit;
 
 namespace NetFx.Tests.FlexViewer
 {
-    // 268_C1WinFlexViewer (C1.Win.FlexViewer.4): the viewer pane and the viewer need their core halves (in no part), so
-    // what runs is the element toolkit the pane stands on (a control hosting a tree of elements, 268's stack panel and
-    // scroll bars) and the viewer's localizable strings.
+    // 268_C1WinFlexViewer (C1.Win.FlexViewer.4): the element toolkit the pane stands on (a control hosting a tree of
+    // elements, 268's stack panel and scroll bars) and the viewer's localizable strings; the pane and the viewer below.
     public class FlexViewerTests
     {
         // a fixed-size box, as a page frame is in the viewer's panels
@@ -136,6 +135,229 @@ namespace NetFx.Tests.FlexViewer
             var param = new ParameterStrings();
             Assert.Equal("Apply Parameters", param.ApplyParameters);
             Assert.Equal("(Select All)", param.SelectAllLabel);
+        }
+    }
+
+    // The pane C1FlexViewerPane shows a document source: a FlexReport generated from its definition over a DataTable
+    // (476's BraneLia) and a PDF file written by 014 (443's TorveRexDocumentSource); it zooms, rotates, goes from page to
+    // page with a history, finds text and prints. The viewer C1FlexViewer stands on the ribbon, whose licence refuses.
+    public class FlexViewerPaneTests
+    {
+        static void Pump()
+        {
+            for (int i = 0; i < 5; i++)
+                Application.DoEvents();
+        }
+
+        static string Hex(C1.TorveRex.TorveRexDocument doc, string text)
+        {
+            return "<" + string.Concat(System.Linq.Enumerable.Select(doc.TextToBytes(text), b => b.ToString("X2"))) + ">";
+        }
+
+        // three US Letter pages by 014's writer, each a blue box and a line of text ("word" on page 2 only), with an
+        // outline entry a page
+        internal static byte[] MakePdf()
+        {
+            var doc = new C1.TorveRex.TorveRexDocument { EmbedTrueTypeFonts = false };
+            string[] lines = { "Page one", "Page two word", "Page three" };
+            for (int i = 0; i < lines.Length; i++)
+            {
+                if (i > 0)
+                    doc.NewPage();
+                doc.Write("0 0 1 rg 72 620 200 100 re f\r\n");
+                doc.SetFont(new Font("DejaVu Sans", 20f));
+                doc.Write("0 g BT\r\n" + doc._cmdFont + "72 500 Td\r\n" + Hex(doc, lines[i]) + " Tj\r\nET\r\n");
+                doc._bookmarks.Add(new C1.TorveRex.PdfBookmark("Chapter " + (i + 1), 0, doc.Pages[i], 700));
+            }
+            var ms = new System.IO.MemoryStream();
+            doc.Save(ms);
+            return ms.ToArray();
+        }
+
+        internal static C1.Win.BeldaTor.TorveRexDocumentSource PdfSource()
+        {
+            var source = new C1.Win.BeldaTor.TorveRexDocumentSource();
+            source.LoadFromStream(new System.IO.MemoryStream(MakePdf()));
+            return source;
+        }
+
+        // 371's report of two orders (its tests' definition and table)
+        internal static C1.Win.FlexReport.BraneLia Report()
+        {
+            var report = new C1.Win.FlexReport.BraneLia();
+            report.Load(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(NetFx.Tests.FlexReport.FlexReportJobTests.Definition)), "Orders");
+            report.DataSource.SetRecordset(NetFx.Tests.FlexReport.FlexReportJobTests.OrdersTable());
+            return report;
+        }
+
+        // a pane on a shown form, its document set
+        static void Show(C1.Win.BeldaTor.BeldaTorSource source, Action<C1FlexViewerPane> test)
+        {
+            using (var form = new Form { Size = new Size(600, 420) })
+            {
+                var pane = new C1FlexViewerPane { Dock = DockStyle.Fill };
+                form.Controls.Add(pane);
+                form.Show();
+                Pump();
+                pane.DocumentSource = source;
+                // a report is generated on the source's worker thread
+                for (int i = 0; i < 200 && (pane.Busy || !pane.HasPages); i++)
+                {
+                    Pump();
+                    System.Threading.Thread.Sleep(25);
+                }
+                Pump();
+                test(pane);
+                pane.DocumentSource = null;
+                form.Close();
+            }
+        }
+
+        // pixels of the pane within the page's element: dark (text) and strongly blue ones
+        static int[] PagePixels(C1FlexViewerPane pane, int pageIndex)
+        {
+            pane.Refresh();
+            using (var bmp = new Bitmap(pane.Width, pane.Height))
+            {
+                pane.DrawToBitmap(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height));
+                C1.Util.DX.RectF page;
+                Assert.True(pane.GetElementBounds(pane.PageHolders[pageIndex].PageElement, true, out page));
+                int dark = 0, blue = 0;
+                for (int y = (int)page.Top; y < Math.Min(bmp.Height, (int)page.Bottom); y++)
+                    for (int x = (int)page.Left; x < Math.Min(bmp.Width, (int)page.Right); x++)
+                    {
+                        var c = bmp.GetPixel(x, y);
+                        if (c.R < 80 && c.G < 80 && c.B < 80) dark++;
+                        if (c.B > 200 && c.R < 60 && c.G < 60) blue++;
+                    }
+                return new[] { dark, blue };
+            }
+        }
+
+        [Fact]
+        public void ShowsAGeneratedReportsPage()
+        {
+            Show(Report(), pane =>
+            {
+                Assert.True(pane.HasPages);
+                Assert.Equal(1, pane.PageCount);
+                // the report's two rows of text (Apple 1.5, Pear 2.25) are drawn inside the page
+                Assert.True(PagePixels(pane, 0)[0] > 50);
+            });
+        }
+
+        [Fact]
+        public void ShowsAPdfFileItsOutlineAndFindsTextOnPageTwo()
+        {
+            Show(PdfSource(), pane =>
+            {
+                Assert.Equal(3, pane.PageCount);
+                Assert.True(pane.HasOutlines);
+                Assert.Equal(3, pane.OutlinePanel.Rows.Count);
+                pane.ZoomMode = FlexViewerZoomMode.WholePage;
+                Pump();
+                // page 1 at its size: the box (200 x 100 points of 612 x 792) and the text inside the page
+                var px = PagePixels(pane, 0);
+                C1.Util.DX.RectF page;
+                pane.GetElementBounds(pane.PageHolders[0].PageElement, true, out page);
+                float boxArea = page.Width * 200f / 612f * page.Height * 100f / 792f;
+                Assert.InRange(px[1], boxArea * 0.8f, boxArea * 1.2f);
+                Assert.True(px[0] > 20);
+
+                var found = pane.SearchText("word", false, false, false);
+                Assert.NotNull(found);
+                Assert.Equal(1, found.GetPage().PageIndex);
+                Assert.Equal(1, pane.PageIndex);
+                Assert.Null(pane.SearchText("absent", false, false, false));
+            });
+        }
+
+        [Fact]
+        public void ZoomModesRotationAndTheZoomLimits()
+        {
+            Show(PdfSource(), pane =>
+            {
+                pane.ZoomMode = FlexViewerZoomMode.ActualSize;
+                Pump();
+                Assert.Equal(1f, pane.ZoomFactor);
+                pane.ZoomMode = FlexViewerZoomMode.PageWidth;
+                Pump();
+                float pageWidth = pane.ZoomFactor;
+                pane.ZoomMode = FlexViewerZoomMode.WholePage;
+                Pump();
+                Assert.True(pane.ZoomFactor < pageWidth);      // a whole page is smaller than the page's width
+                Assert.Equal(FlexViewerZoomMode.WholePage, pane.ZoomMode);
+
+                pane.ZoomFactor = pane.MaxZoomFactor;
+                pane.ZoomIn();
+                Assert.Equal(pane.MaxZoomFactor, pane.ZoomFactor);
+                pane.ZoomFactor = pane.MinZoomFactor;
+                pane.ZoomOut();
+                Assert.Equal(pane.MinZoomFactor, pane.ZoomFactor);
+                pane.ZoomFactor = 1000f;                       // clamped
+                Assert.Equal(pane.MaxZoomFactor, pane.ZoomFactor);
+
+                pane.ZoomFactor = 1f;
+                Pump();
+                var element = pane.PageHolders[0].PageElement;
+                float w = element.PixelWidth, h = element.PixelHeight;
+                Assert.Equal(612f * 96 / 72, w, 0);            // a letter page, 8.5 inches at 96 dpi
+                pane.RotateView = FlexViewerRotateView.Rotation90Clockwise;
+                Pump();
+                element = pane.PageHolders[0].PageElement;
+                Assert.Equal(h, element.PixelWidth, 0);
+                Assert.Equal(w, element.PixelHeight, 0);
+            });
+        }
+
+        [Fact]
+        public void PagesAreVisitedWithABackAndForwardHistory()
+        {
+            Show(PdfSource(), pane =>
+            {
+                Assert.Equal(0, pane.PageIndex);
+                Assert.False(pane.HasBackwardHistory);
+                pane.PageIndex = 1;
+                Pump();
+                Assert.Equal(1, pane.PageIndex);
+                Assert.True(pane.HasBackwardHistory);
+                pane.NavigateBackward();
+                Pump();
+                Assert.Equal(0, pane.PageIndex);
+                Assert.True(pane.HasForwardHistory);
+                pane.NavigateForward();
+                Pump();
+                Assert.Equal(1, pane.PageIndex);
+                Assert.False(pane.HasForwardHistory);
+            });
+        }
+
+        // printed on the CUPS queue "Virtual" (.ci/run), into a file as the other print tests do
+        [Fact]
+        public void PrintsTheDocumentsPages()
+        {
+            string path = System.IO.Path.GetTempFileName();
+            try
+            {
+                Show(PdfSource(), pane =>
+                {
+                    var settings = new System.Drawing.Printing.PrinterSettings { PrinterName = "Virtual", PrintToFile = true, PrintFileName = path };
+                    Assert.True(pane.Print(settings));
+                    Assert.Equal(3, System.Linq.Enumerable.Count(System.IO.File.ReadAllLines(path), l => l.StartsWith("%%Page: ")));
+                });
+                using (var empty = new C1FlexViewerPane())
+                    Assert.False(empty.Print());   // nothing to print
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void TheViewerMeetsTheRibbonsLicenceCheck()
+        {
+            Assert.Throws<System.ComponentModel.LicenseException>(() => new C1FlexViewer());
         }
     }
 }
