@@ -272,6 +272,38 @@ namespace NetFx.Tests.FlexViewer
             });
         }
 
+        // the thumbnails view: each page's picture, rendered on the pane's worker thread (kept as a C1Bitmap) and drawn
+        [Fact]
+        public void ThumbnailsShowThePagesPictures()
+        {
+            Show(PdfSource(), pane =>
+            {
+                pane.ShowThumbnails = true;
+                Assert.True(pane.ThumbViewActive);
+                Assert.Equal(3, pane.ThumbPanel.Elements.Count);
+                int blue = 0;
+                for (int i = 0; i < 40 && blue == 0; i++)
+                {
+                    Pump();
+                    System.Threading.Thread.Sleep(50);
+                    pane.Refresh();
+                    using (var bmp = new Bitmap(pane.Width, pane.Height))
+                    {
+                        pane.DrawToBitmap(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height));
+                        for (int y = 0; y < bmp.Height; y++)
+                            for (int x = 0; x < bmp.Width; x++)
+                            {
+                                var c = bmp.GetPixel(x, y);
+                                if (c.B > 200 && c.R < 60 && c.G < 60) blue++;
+                            }
+                    }
+                }
+                Assert.True(blue > 0);   // the pages' blue boxes, small
+                pane.ShowThumbnails = false;
+                Assert.False(pane.ThumbViewActive);
+            });
+        }
+
         [Fact]
         public void ZoomModesRotationAndTheZoomLimits()
         {
