@@ -10,6 +10,7 @@ using C1.Win.BeldaTor.Serialization;
 using C1.Win.FlexReport.Serialization;
 using C1.Win.Localization;
 using C1.Win.FlexReport.Design;
+using IStyleOwner = C1.Win.FlexReport.FlexChart.IStyleOwner;
 
 #pragma warning disable 1591
 

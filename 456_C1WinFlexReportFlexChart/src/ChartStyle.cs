@@ -289,7 +289,7 @@ namespace C1.Win.FlexReport.FlexChart
                 // Each entry pairs a writer and a reader under one name; the writer is given the
                 // default so a default value need not be written.
                 RegisterProp(c_StrokeColor,
-                    (w, o) => w.WriteNullableColor(c_StrokeColor, o._strokeColor, null),
+                    (w, o) => w.WriteNullableColor(c_StrokeColor, o._strokeColor),
                     (r, o) => o._strokeColor = r.ReadNullableColor());
 
                 RegisterProp(c_StrokeWidth,
@@ -297,7 +297,7 @@ namespace C1.Win.FlexReport.FlexChart
                     (r, o) => o._strokeWidth = r.ReadDouble());
 
                 RegisterProp(c_FillColor,
-                    (w, o) => w.WriteNullableColor(c_FillColor, o._fillColor, null),    
+                    (w, o) => w.WriteNullableColor(c_FillColor, o._fillColor),    
                     (r, o) => o._fillColor = r.ReadNullableColor());
 
                 RegisterProp(c_Font,

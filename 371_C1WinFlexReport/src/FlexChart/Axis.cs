@@ -1,10 +1,10 @@
-using Chart = DorviRo;
 using C1.Win.BeldaTor;
 using C1.Win.BeldaTor.Serialization;
 
 
 namespace C1.Win.FlexReport.FlexChart
 {
+	using Chart = global::DorviRo;
 	/// <summary>
 	/// Horizontal axis; its defaults differ from the base by bottom placement and outside major
 	/// tick marks.

@@ -31,8 +31,8 @@ namespace C1.Win.FlexReport.FlexChart
 		{
 			get
 			{
-				var field = Field;
-				return (field == null) ? null : field.ParentReport;
+				var @field = Field;
+				return (@field == null) ? null : @field.ParentReport;
 			}
 		}
 		#endregion

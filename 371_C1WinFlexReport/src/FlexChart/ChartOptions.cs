@@ -1,20 +1,20 @@
-using Chart = DorviRo;
 using ComponentModel = System.ComponentModel;
 using FlexReport = C1.Win.FlexReport;
 using Obfuscation = System.Reflection.ObfuscationAttribute;
-using SmartAssembly = SmartAssembly.Attributes;
 using System;
 using C1.Win.BeldaTor.Serialization;
 using C1.Win.FlexReport.Serialization;
 
 namespace C1.Win.FlexReport.FlexChart
 {
+	using Chart = C1.UWP.Chart;
+	using SmartAssembly = global::SmartAssembly.Attributes;
 	public class ChartOptions : ChartObject
 	{
 		#region Fields
 		private const bool c_DefInterpolateNulls = false;
-		private const Chart.ElementSizeType
-							c_DefClusterSizeType = Chart.ElementSizeType.Percentage;
+		private const global::DorviRo.ElementSizeType
+							c_DefClusterSizeType = global::DorviRo.ElementSizeType.Percentage;
 		private const double c_DefClusterSizeValue = 70;
 		private const double c_DefBubbleMinSize = 5;
 		private const double c_DefBubbleMaxSize = 30;

@@ -7,8 +7,6 @@ using System.Reflection;
 using DorviRo;
 using C1.Win.BeldaTor;
 using C1.Win.BeldaTor.FlexChart;
-using C1.Win.BeldaTor.FlexViewer;
-using C1.Win.BeldaTor.Native;
 using C1.Win.BeldaTor.Serialization;
 using C1.Win.TalleRen;
 using C1.Win.FlexReport.ScriptEngine;
@@ -16,6 +14,7 @@ using C1.Win.Localization;
 
 namespace C1.Win.FlexReport.FlexChart
 {
+	using DorviRo = global::DorviRo;
 	/// <summary>
 	/// A single chart series: its data bindings, label, chart type, symbol and style settings, and
 	/// a hyperlink. It is both the script context provider and the style owner for its own label
@@ -57,9 +56,9 @@ namespace C1.Win.FlexReport.FlexChart
 			_label = new ScriptStringValue { Owner = this };
 			_chartType = c_DefChartType;
 			_symbolSize = c_DefSymbolSize;
-			_style = new ChartStyle(this);
-			_altStyle = new ChartStyle(this);
-			_symbolStyle = new ChartStyle(this);
+			_style = new ChartStyle(this, null);
+			_altStyle = new ChartStyle(this, null);
+			_symbolStyle = new ChartStyle(this, null);
 			_hyperlink = new ReportHyperlink { Owner = this };
 		}
 

@@ -1,6 +1,5 @@
 using C1.Win.BeldaTor;
 using C1.Win.BeldaTor.FlexChart;
-using C1.Win.BeldaTor.FlexViewer;
 
 namespace C1.Win.FlexReport.FlexChart
 {
