@@ -756,3 +756,136 @@ namespace NetFx.Tests.FlexReport
         }
     }
 }
+
+namespace NetFx.Tests.FlexReport
+{
+    // The FlexChart field (371's FlexChartFieldBase and src/FlexChart, 456's styles and titles, the model and field written
+    // in 371's src/Ex/FlexChart): a definition as the field saves it, bound to a DataTable and generated; its chart goes on
+    // the page as 443's RenderFlexChart, drawn by 549's FlexChart, whose constructor checks its licence and refuses here.
+    public class FlexChartFieldTests
+    {
+        static string Definition(string chart)
+        {
+            return "<Reports><FormatVersion>1.0 1.0.0.0</FormatVersion><Report><Name>Sales</Name><DataSourceName>Main</DataSourceName>" +
+                "<DataSources><DataSource><Name>Main</Name></DataSource></DataSources><Sections>" +
+                "<Section><Name>Detail</Name><SubSections><SubSection><Height>0</Height></SubSection></SubSections><Type>Detail</Type></Section>" +
+                "<Section><Name>Header</Name><SubSections><SubSection><Height>4000</Height></SubSection></SubSections><Type>Header</Type></Section>" +
+                "<Section><Name>Footer</Name><SubSections><SubSection /></SubSections><Type>Footer</Type></Section>" +
+                "<Section><Name>PageHeader</Name><SubSections><SubSection /></SubSections><Type>PageHeader</Type></Section>" +
+                "<Section><Name>PageFooter</Name><SubSections><SubSection /></SubSections><Type>PageFooter</Type></Section></Sections>" +
+                "<Fields type=\"C1.Win.FlexReport.ReportFields\"><FlexChartField><Name>chart1</Name><Section>Header</Section>" +
+                "<Left>0</Left><Top>0</Top><Width>6000</Width><Height>4000</Height><Header><Content>Sales</Content></Header>" +
+                chart + "</FlexChartField></Fields></Report></Reports>";
+        }
+
+        // one point a record: the prices over the categories' names
+        const string PerRecord = "<Series><FlexChartSeries><Name>price</Name><YExpressions><Item sys=\"string\">Price</Item></YExpressions>" +
+            "</FlexChartSeries></Series><XLabelExpression>Category</XLabelExpression><AxisY><Min>0</Min><Max>40</Max><Title>Price</Title></AxisY>";
+
+        static BraneLia Generate(string chart, out FlexChartField field)
+        {
+            var report = new BraneLia();
+            report.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(Definition(chart))), "Sales");
+            field = Assert.IsType<FlexChartField>(report.Fields["chart1"]);
+            report.DataSource.SetRecordset(ChartFieldTests.SalesTable());
+            report.Render();
+            return report;
+        }
+
+        static RenderFlexChartFragment ChartOnPage(C1Page page)
+        {
+            RenderFlexChartFragment found = null;
+            page.EnumerateFragments<RenderFlexChartFragment>((f, x, y) => { found = f; return false; });
+            return Assert.IsType<RenderFlexChartFragment>(found);
+        }
+
+        [Fact]
+        public void TheFieldsSeriesHoldTheRecordsValues()
+        {
+            FlexChartField field;
+            var report = Generate(PerRecord, out field);
+            Assert.Equal("Price", field.Series[0].YExpression);
+            Assert.Equal("Price", field.AxisY.Title);
+            var chart = Assert.IsType<C1.Win.BeldaTor.FlexChart.Chart>(ChartOnPage(report.GetLoadedPage(0)).RenderObject.Chart);
+            Assert.Equal(new object[] { "Fruit", "Veg", "Fruit", "Veg", "Nuts" }, chart.XItems);
+            Assert.Equal(new double[] { 2, 10, 4, 20, 7 }, chart.Series[0].Columns[0].Values);
+            Assert.Equal("Sales", chart.Header.Content);
+            Assert.Equal(40, chart.AxisY.Max);
+        }
+
+        // category groups: one point a category (sorted), each the aggregate over its records; a trend line's values
+        // are the fitted curve's samples
+        [Fact]
+        public void CategoryGroupsAggregateTheirRecordsAndATrendLineIsFitted()
+        {
+            FlexChartField field;
+            var report = Generate("<CategoryGroups><FlexChartDataGroup><Name>cat</Name><GroupExpression>Category</GroupExpression>" +
+                "</FlexChartDataGroup></CategoryGroups><Series><FlexChartSeries><YExpressions><Item sys=\"string\">Sum(Price)</Item>" +
+                "</YExpressions></FlexChartSeries><FlexChartTrendLine><YExpressions><Item sys=\"string\">Sum(Price)</Item></YExpressions>" +
+                "<SampleCount>3</SampleCount></FlexChartTrendLine></Series>", out field);
+            Assert.Equal(3, Assert.IsType<C1.Win.FlexReport.FlexChart.TrendLine>(field.Series[1]).SampleCount);
+            var chart = (C1.Win.BeldaTor.FlexChart.Chart)ChartOnPage(report.GetLoadedPage(0)).RenderObject.Chart;
+            Assert.Equal(new object[] { "Fruit", "Nuts", "Veg" }, chart.XItems);
+            Assert.Equal(new double[] { 6, 7, 30 }, chart.Series[0].Columns[0].Values);
+            Assert.Equal("Sum", chart.Series[0].Text);
+            // the least-squares line through (0, 6), (1, 7), (2, 30): y = 12x + 7/3, sampled at x = 0, 1, 2
+            var fitted = chart.Series[1].Columns[0].Values;
+            Assert.Equal(3, fitted.Length);
+            Assert.Equal(7d / 3, fitted[0], 6);
+            Assert.Equal(12 * 2 + 7d / 3, fitted[2], 6);
+        }
+
+        // FlexChart refuses its licence: the page shows the refusal in the chart's place (PDF text)
+        [Fact]
+        public void ThePageShowsFlexChartsLicenceRefusal()
+        {
+            FlexChartField field;
+            var report = Generate(PerRecord, out field);
+            Assert.Throws<System.ComponentModel.LicenseException>(() => ChartOnPage(report.GetLoadedPage(0)).DrawChart(400, 300));
+            var pdf = new PdfFilter { FileName = Path.Combine(Path.GetTempPath(), "s371_flexchartfield.pdf") };
+            report.RenderToFilter(pdf);
+            string text = FlexReportCoreTests.PdfTextOf(pdf.FileName);
+            Assert.Contains("FlexChart cannot be rendered", text);
+        }
+
+        // behind the licence check (as 549's tests pass it) the field's chart is drawn: its columns on the page
+        [Fact]
+        public void BehindTheLicenceCheckTheChartIsDrawn()
+        {
+            FlexChartField field;
+            var report = Generate(PerRecord, out field);
+            var fragment = ChartOnPage(report.GetLoadedPage(0));
+            C1.Win.Chart.FlexChart drawn = null;
+            fragment.RenderObject.NewFlexChart = () => drawn = FlexChartBehindLicence();
+            using (var bmp = fragment.DrawChart(400, 300))
+            {
+                Assert.Equal(new double[] { 2, 10, 4, 20, 7 }, drawn.Series[0].GetValues(0));
+                // at 17 (between grid lines) the fourth record's column (20) stands, not the first's (2)
+                int x = (int)drawn.AxisX.Convert(3), y = (int)drawn.AxisY.Convert(17);
+                var c = bmp.GetPixel(x, y);
+                Assert.False(c.R > 245 && c.G > 245 && c.B > 245);
+                c = bmp.GetPixel((int)drawn.AxisX.Convert(0), y);
+                Assert.True(c.R > 245 && c.G > 245 && c.B > 245);
+            }
+        }
+
+        static C1.Win.Chart.FlexChart FlexChartBehindLicence()
+        {
+            var type = typeof(C1.Win.Chart.FlexChart);
+            var chart = (C1.Win.Chart.FlexChart)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => type.GetConstructor(Type.EmptyTypes).Invoke(chart, null));
+            Assert.IsType<System.ComponentModel.LicenseException>(e.InnerException);
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            chart._ax.Chart = chart;
+            chart._ay.Chart = chart;
+            type.GetField("_dataLabel", flags).SetValue(chart, Activator.CreateInstance(typeof(C1.Win.Chart.DataLabel), flags, null, new object[] { chart, DorviRo.LabelPosition.None, null }, null));
+            type.GetField("_options", flags).SetValue(chart, Activator.CreateInstance(typeof(C1.Win.Chart.ChartOptions), flags, null, new object[] { chart }, null));
+            type.GetField("_engineDx", flags).SetValue(chart, new C1.Win.Chart.DxRenderEngine(chart));
+            var series = type.GetField("_series", flags).GetValue(chart);
+            series.GetType().GetEvent("CollectionChanged").AddEventHandler(series, Delegate.CreateDelegate(
+                typeof(System.Collections.Specialized.NotifyCollectionChangedEventHandler), chart, type.GetMethod("Series_CollectionChanged", flags)));
+            type.GetField("_chartRenderer", flags).SetValue(chart, type.GetMethod("CreateChartRenderer", flags).Invoke(chart, null));
+            return chart;
+        }
+    }
+}

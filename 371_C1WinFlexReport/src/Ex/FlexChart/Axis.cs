@@ -405,22 +405,22 @@ namespace C1.Win.FlexReport.FlexChart
                 // stored. A layout that omits a property leaves the field at whatever value it
                 // held before the read, which is the default for a freshly built axis.
                 RegisterProp(c_Origin,
-                    new WriteDelegate((w, o) => { w.WriteDouble(c_Origin, o._origin, double.NaN); }),
+                    new WriteDelegate((w, o) => { if (!AreDoublesSame(o._origin, double.NaN)) w.WriteDouble(c_Origin, o._origin, double.NaN); }),
                     new ReadDelegate((r, o) => { o._origin = r.ReadDouble(); }));
                 RegisterProp(c_Min,
-                    new WriteDelegate((w, o) => { w.WriteDouble(c_Min, o._min, double.NaN); }),
+                    new WriteDelegate((w, o) => { if (!AreDoublesSame(o._min, double.NaN)) w.WriteDouble(c_Min, o._min, double.NaN); }),
                     new ReadDelegate((r, o) => { o._min = r.ReadDouble(); }));
                 RegisterProp(c_Max,
-                    new WriteDelegate((w, o) => { w.WriteDouble(c_Max, o._max, double.NaN); }),
+                    new WriteDelegate((w, o) => { if (!AreDoublesSame(o._max, double.NaN)) w.WriteDouble(c_Max, o._max, double.NaN); }),
                     new ReadDelegate((r, o) => { o._max = r.ReadDouble(); }));
                 RegisterProp(c_MajorUnit,
-                    new WriteDelegate((w, o) => { w.WriteDouble(c_MajorUnit, o._majorUnit, double.NaN); }),
+                    new WriteDelegate((w, o) => { if (!AreDoublesSame(o._majorUnit, double.NaN)) w.WriteDouble(c_MajorUnit, o._majorUnit, double.NaN); }),
                     new ReadDelegate((r, o) => { o._majorUnit = r.ReadDouble(); }));
                 RegisterProp(c_MinorUnit,
-                    new WriteDelegate((w, o) => { w.WriteDouble(c_MinorUnit, o._minorUnit, double.NaN); }),
+                    new WriteDelegate((w, o) => { if (!AreDoublesSame(o._minorUnit, double.NaN)) w.WriteDouble(c_MinorUnit, o._minorUnit, double.NaN); }),
                     new ReadDelegate((r, o) => { o._minorUnit = r.ReadDouble(); }));
                 RegisterProp(c_LogBase,
-                    new WriteDelegate((w, o) => { w.WriteDouble(c_LogBase, o._logBase, double.NaN); }),
+                    new WriteDelegate((w, o) => { if (!AreDoublesSame(o._logBase, double.NaN)) w.WriteDouble(c_LogBase, o._logBase, double.NaN); }),
                     new ReadDelegate((r, o) => { o._logBase = r.ReadDouble(); }));
                 // The label angle defaults to 0 degrees, not NaN. Here, in ShouldSerialize and in
                 // Reset, the comparison uses 0.
