@@ -835,6 +835,39 @@ namespace NetFx.Tests.FlexReport
             Assert.Equal(12 * 2 + 7d / 3, fitted[2], 6);
         }
 
+        // the field's model is saved with its report and read back (the serializer's FlexChart aliases)
+        [Fact]
+        public void TheFieldsModelIsSavedAndLoadedWithItsReport()
+        {
+            var report = new BraneLia();
+            report.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(Definition(PerRecord))), "Sales");
+            var field = (FlexChartField)report.Fields["chart1"];
+            field.SeriesGroups.Add(new C1.Win.FlexReport.FlexChart.DataGroup { Name = "s", GroupExpression = "Category", Sort = SortEnum.Descending });
+            field.Series.Add(new C1.Win.FlexReport.FlexChart.TrendLine { Name = "trend", YExpression = "Price", FitType = DorviRo.FitType.Polynom, Order = 3 });
+            field.Legend.Position = DorviRo.Position.Bottom;
+            field.DataLabel.Content = "{y}";
+            field.PlotMargin = new Thickness(100, 200, 100, 200);
+            field.Stacking = DorviRo.Stacking.Stacked;
+            string path = Path.Combine(Path.GetTempPath(), "s371_flexchartfield.flxr");
+            report.Save(path);
+
+            var loaded = new BraneLia();
+            loaded.Load(path, "Sales");
+            var back = Assert.IsType<FlexChartField>(loaded.Fields["chart1"]);
+            Assert.Equal("Category", back.XLabelExpression);
+            Assert.Equal(SortEnum.Descending, back.SeriesGroups["s"].Sort);
+            var trend = Assert.IsType<C1.Win.FlexReport.FlexChart.TrendLine>(back.Series["trend"]);
+            Assert.Equal(DorviRo.FitType.Polynom, trend.FitType);
+            Assert.Equal(3, trend.Order);
+            Assert.Equal("Price", trend.YExpression);
+            Assert.Equal(DorviRo.Position.Bottom, back.Legend.Position);
+            Assert.Equal("{y}", back.DataLabel.Content);
+            Assert.Equal(200, back.PlotMargin.Top);
+            Assert.Equal(DorviRo.Stacking.Stacked, back.Stacking);
+            Assert.Equal(40, back.AxisY.Max);
+            Assert.True(double.IsNaN(back.AxisY.MajorUnit));
+        }
+
         // FlexChart refuses its licence: the page shows the refusal in the chart's place (PDF text)
         [Fact]
         public void ThePageShowsFlexChartsLicenceRefusal()
