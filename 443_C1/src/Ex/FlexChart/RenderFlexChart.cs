@@ -228,15 +228,19 @@ namespace C1.Win.BeldaTor
 
         protected override void DrawContent(C1Graphics graphics, Rect boundsPx, UnitTypeEnum units, IC1HighlightingManager highlightingManager)
         {
-            var c = graphics.ToPixels(GetContentBounds(), units);
+            var content = GetContentBounds();
+            var c = graphics.ToPixels(content, units);
             var r = new Rect(boundsPx.X + c.X, boundsPx.Y + c.Y, c.Width, c.Height);
-            int w = (int)Math.Round(r.Width), h = (int)Math.Round(r.Height);
-            if (w <= 0 || h <= 0 || RenderObject.Chart == null)
+            // the chart is laid out at 96 dpi (its fonts and lines in pixels) and drawn at the surface's resolution, up
+            // to four times finer
+            int w = (int)Math.Round(Unit.Convert(content.Width, units, 96d)), h = (int)Math.Round(Unit.Convert(content.Height, units, 96d));
+            if (w <= 0 || h <= 0 || r.Width <= 0 || r.Height <= 0 || RenderObject.Chart == null)
                 return;
+            double scale = Math.Max(1, Math.Min(4, r.Width / w));
             System.Drawing.Bitmap image;
             try
             {
-                image = DrawChart(w, h);
+                image = DrawChart(w, h, scale);
             }
             catch (Exception ex)
             {
@@ -247,18 +251,23 @@ namespace C1.Win.BeldaTor
                 graphics.DrawImage(image, r);
         }
 
-        /// <summary>The chart drawn by FlexChart into a bitmap of the given size (pixels).</summary>
-        internal System.Drawing.Bitmap DrawChart(int width, int height)
+        /// <summary>
+        /// The chart drawn by FlexChart at the given size (pixels at 96 dpi) into a bitmap of that size times the scale.
+        /// </summary>
+        internal System.Drawing.Bitmap DrawChart(int width, int height, double scale = 1)
         {
             using (var chart = RenderObject.CreateFlexChart())
             {
                 var back = RenderObject.Style.BackColor;
                 chart.BackColor = back.A == 255 ? back : Color.White;
-                var bmp = new System.Drawing.Bitmap(width, height);
+                var bmp = new System.Drawing.Bitmap((int)Math.Ceiling(width * scale), (int)Math.Ceiling(height * scale));
                 try
                 {
                     using (var g = Graphics.FromImage(bmp))
+                    {
+                        g.ScaleTransform((float)scale, (float)scale);
                         chart.DrawChart(g, new System.Drawing.Size(width, height));
+                    }
                 }
                 catch
                 {
