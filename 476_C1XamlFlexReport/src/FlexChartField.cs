@@ -1,14 +1,31 @@
 using System;
 using System.Collections.Generic;
+#if WINFORMS
+using C1.Win.FlexReport.ScriptEngine;
+using C1.Win.BeldaTor.Serialization;
+using Series = C1.Win.FlexReport.FlexChart.Series;
+using C1.Win.BeldaTor;
+// the plot margin is the document library's Thickness (twips)
+using Thickness = C1.Win.Interop.Thickness;
+using DocumentChart = C1.Win.BeldaTor.FlexChart;
+using DocumentUtils = C1.Win.BeldaTor.Utils;
+#else
 using C1.Xaml.FlexReport.ScriptEngine;
 using Windows.UI.Xaml;
 using C1.Xaml.Document.Serialization;
-using DorviRo;
 using Series = C1.Xaml.FlexReport.FlexChart.Series;
 using C1.Xaml.Document;
+using DocumentChart = C1.Xaml.Document.FlexChart;
+using DocumentUtils = C1.Xaml.Document.Utils;
+#endif
+using DorviRo;
 using System.ComponentModel;
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     public class FlexChartField : FlexChartFieldBase
     {
@@ -20,14 +37,14 @@ namespace C1.Xaml.FlexReport
         private const Stacking c_DefStacking = Stacking.None;
         private const ChartType c_DefChartType = ChartType.Column;
 
-        private C1.Xaml.FlexReport.FlexChart.DataGroupCollection _categoryGroups;
-        private C1.Xaml.FlexReport.FlexChart.DataGroupCollection _seriesGroups;
-        private C1.Xaml.FlexReport.FlexChart.SeriesCollection _series;
+        private FlexChart.DataGroupCollection _categoryGroups;
+        private FlexChart.DataGroupCollection _seriesGroups;
+        private FlexChart.SeriesCollection _series;
         private string _xLabelExpression;
-        private C1.Xaml.FlexReport.FlexChart.Axis _axisX;
-        private C1.Xaml.FlexReport.FlexChart.Axis _axisY;
-        private C1.Xaml.FlexReport.FlexChart.DataLabel _dataLabel;
-        private C1.Xaml.FlexReport.FlexChart.ChartOptions _options;
+        private FlexChart.Axis _axisX;
+        private FlexChart.Axis _axisY;
+        private FlexChart.DataLabel _dataLabel;
+        private FlexChart.ChartOptions _options;
         private Thickness _plotMargin;
         private bool _rotated;
         private Stacking _stacking;
@@ -57,7 +74,7 @@ namespace C1.Xaml.FlexReport
 
         private class ChartSeriesData
         {
-            public C1.Xaml.Document.FlexChart.Series Series;
+            public DocumentChart.Series Series;
             public object[] Values;
             public SortInfo[] Sorting;
             public List<SeriesColumn> Columns = new List<SeriesColumn>();
@@ -162,14 +179,14 @@ namespace C1.Xaml.FlexReport
             /// Null stays null, dates are kept and numbers become double. Anything else becomes its
             /// text form from the script context.
             /// </summary>
-            protected static object GetXLabelValue(C1.Xaml.FlexReport.ScriptEngine.ReportScriptContextBase sc, object v)
+            protected static object GetXLabelValue(ReportScriptContextBase sc, object v)
             {
-                if (C1.Xaml.Document.Utils.IsNull(v))
+                if (DocumentUtils.IsNull(v))
                     return null;
                 if (v is DateTime)
                     return v;
-                if (C1.Xaml.Document.Utils.IsNumber(v))
-                    return C1.Xaml.Document.Utils.AsNumber(v);
+                if (DocumentUtils.IsNumber(v))
+                    return DocumentUtils.AsNumber(v);
                 return sc.ValueToString(v);
             }
 
@@ -178,7 +195,7 @@ namespace C1.Xaml.FlexReport
             /// another kind do not change it. Dates are stored as OLE Automation dates. Null, text
             /// and failed evaluations become NaN, which leaves a gap in the series.
             /// </summary>
-            private static void AddSeriesValue(C1.Xaml.FlexReport.ScriptEngine.ReportScriptContextBase sc, object v, SeriesColumn seriesColumn)
+            private static void AddSeriesValue(ReportScriptContextBase sc, object v, SeriesColumn seriesColumn)
             {
                 double dv;
                 if (v is DateTime)
@@ -188,18 +205,18 @@ namespace C1.Xaml.FlexReport
                     dv = ((DateTime)v).ToOADate();
                 }
                 else
-                    if (C1.Xaml.Document.Utils.IsNumber(v))
+                    if (DocumentUtils.IsNumber(v))
                 {
                     if (!seriesColumn.DataType.HasValue)
                         seriesColumn.DataType = DataType.Number;
-                    dv = C1.Xaml.Document.Utils.AsNumber(v);
+                    dv = DocumentUtils.AsNumber(v);
                 }
                 else
                     dv = Double.NaN;
                 seriesColumn.Values.Add(dv);
             }
 
-            protected static void AddSeriesValue(C1.Xaml.FlexReport.ScriptEngine.ReportScriptContextBase sc, Expression expression, SeriesColumn seriesColumn)
+            protected static void AddSeriesValue(ReportScriptContextBase sc, Expression expression, SeriesColumn seriesColumn)
             {
                 object v;
                 if (!sc.Evaluate(expression, null, out v))
@@ -207,7 +224,7 @@ namespace C1.Xaml.FlexReport
                 AddSeriesValue(sc, v, seriesColumn);
             }
 
-            protected static void AddSeriesValue(C1.Xaml.FlexReport.ScriptEngine.ReportScriptContextBase sc, string expression, SeriesColumn seriesColumn)
+            protected static void AddSeriesValue(ReportScriptContextBase sc, string expression, SeriesColumn seriesColumn)
             {
                 object v;
                 if (!sc.Evaluate(expression, null, out v))
@@ -239,8 +256,10 @@ namespace C1.Xaml.FlexReport
                     var fsData = new FieldSeriesData();
                     fsData.FieldSeries = fs;
                     var csData = new ChartSeriesData();
-                    csData.Series = new C1.Xaml.Document.FlexChart.Series();
-                    csData.Series.TrendLineCalculator = (fs as C1.Xaml.FlexReport.FlexChart.TrendLine)?.TrendLineCalculator;
+                    csData.Series = new DocumentChart.Series();
+#if !WINFORMS
+                    csData.Series.TrendLineCalculator = (fs as FlexChart.TrendLine)?.TrendLineCalculator;
+#endif
                     csData.Series.Hyperlink = fs.Hyperlink.Build();
                     csData.Series.Text = fs.Label.Value;
                     if (string.IsNullOrEmpty(csData.Series.Text))
@@ -384,7 +403,7 @@ namespace C1.Xaml.FlexReport
                 {
                     int j = 0;
                     for (j = 0; j < chartSeries.Values.Length; ++j)
-                        if (!C1.Xaml.Document.Utils.AreObjectsEqual(chartSeries.Values[j], groupValues[index + j]))
+                        if (!DocumentUtils.AreObjectsEqual(chartSeries.Values[j], groupValues[index + j]))
                             break;
                     if (j >= chartSeries.Values.Length)
                         return chartSeries;
@@ -423,7 +442,7 @@ namespace C1.Xaml.FlexReport
 
             void ProcessGroup(int groupIndex, GroupNode groupNode, object[] groupValues, ChartSeriesData.SortInfo[] sortInfo)
             {
-                C1.Xaml.FlexReport.FlexChart.DataGroup dataGroup;
+                FlexChart.DataGroup dataGroup;
                 // groupIndex counts the category levels first and then the series levels, the same
                 // order GetGroupDefList uses.
                 if (groupIndex < _field.CategoryGroups.Count)
@@ -517,8 +536,10 @@ namespace C1.Xaml.FlexReport
 
                                 csData.Values = values;
                                 csData.Sorting = svals;
-                                csData.Series = new C1.Xaml.Document.FlexChart.Series();
-                                csData.Series.TrendLineCalculator = (fs as C1.Xaml.FlexReport.FlexChart.TrendLine)?.TrendLineCalculator;
+                                csData.Series = new DocumentChart.Series();
+#if !WINFORMS
+                                csData.Series.TrendLineCalculator = (fs as FlexChart.TrendLine)?.TrendLineCalculator;
+#endif
 
                                 if (string.IsNullOrEmpty(seriesText))
                                 {
@@ -725,10 +746,10 @@ namespace C1.Xaml.FlexReport
             return data;
         }
 
-        internal override void BuildChartVisualProps(C1.Xaml.Document.FlexChart.ChartBase dst)
+        internal override void BuildChartVisualProps(DocumentChart.ChartBase dst)
         {
             base.BuildChartVisualProps(dst);
-            var chart = (C1.Xaml.Document.FlexChart.Chart)dst;
+            var chart = (DocumentChart.Chart)dst;
             AxisX.CopyTo(chart.AxisX);
             AxisY.CopyTo(chart.AxisY);
             Options.CopyTo(chart.Options);
@@ -744,10 +765,10 @@ namespace C1.Xaml.FlexReport
         /// Within one field series they keep the sorted order. A field series that received no data
         /// is skipped.
         /// </summary>
-        protected override C1.Xaml.Document.FlexChart.ChartBase BuildFlexChart()
+        protected override DocumentChart.ChartBase BuildFlexChart()
         {
             ChartData data = BuildChartData();
-            var chart = new C1.Xaml.Document.FlexChart.Chart();
+            var chart = new DocumentChart.Chart();
             chart.XItems = data.DataSource;
             chart.Series.Clear();
             foreach (var fs in Series)
@@ -760,13 +781,17 @@ namespace C1.Xaml.FlexReport
                     chart.Series.Add(csData.Series);
                     foreach (var column in csData.Columns)
                     {
-                        var seriesColumn = new C1.Xaml.Document.FlexChart.SeriesColumn();
+                        var seriesColumn = new DocumentChart.SeriesColumn();
                         seriesColumn.DataType = column.DataType.HasValue ? column.DataType.Value : DataType.Number;
                         // An empty column reaches the chart as null rather than an empty array. A
                         // column that never saw a typed value is treated as Number.
                         seriesColumn.Values = column.Values.Count > 0 ? column.Values.ToArray() : null;
                         csData.Series.Columns.Add(seriesColumn);
                     }
+#if WINFORMS
+                    // the document chart has no trend line calculator: a trend line's columns get the fitted curve
+                    (fs as FlexChart.TrendLine)?.ApplyFit(csData.Series);
+#endif
                 }
             }
             BuildChartVisualProps(chart);
@@ -781,13 +806,13 @@ namespace C1.Xaml.FlexReport
         public FlexChartField()
         {
             // Each collection and sub-object is given this field as its owner.
-            _categoryGroups = new C1.Xaml.FlexReport.FlexChart.DataGroupCollection() { Owner = this };
-            _seriesGroups = new C1.Xaml.FlexReport.FlexChart.DataGroupCollection() { Owner = this };
-            _series = new C1.Xaml.FlexReport.FlexChart.SeriesCollection() { Owner = this };
-            _axisX = new C1.Xaml.FlexReport.FlexChart.AxisX(this);
-            _axisY = new C1.Xaml.FlexReport.FlexChart.AxisY(this);
-            _dataLabel = new C1.Xaml.FlexReport.FlexChart.DataLabel(this);
-            _options = new C1.Xaml.FlexReport.FlexChart.ChartOptions(this);
+            _categoryGroups = new FlexChart.DataGroupCollection() { Owner = this };
+            _seriesGroups = new FlexChart.DataGroupCollection() { Owner = this };
+            _series = new FlexChart.SeriesCollection() { Owner = this };
+            _axisX = new FlexChart.AxisX(this);
+            _axisY = new FlexChart.AxisY(this);
+            _dataLabel = new FlexChart.DataLabel(this);
+            _options = new FlexChart.ChartOptions(this);
             _plotMargin = c_DefPlotMargin;
         }
 
@@ -992,7 +1017,7 @@ namespace C1.Xaml.FlexReport
         /// Gets the collection of <see cref="DataGroup"/> defined for the category axis.
         /// </summary>
         /// <seealso cref="SeriesGroups"/>
-        public C1.Xaml.FlexReport.FlexChart.DataGroupCollection CategoryGroups
+        public FlexChart.DataGroupCollection CategoryGroups
         {
             get
             {
@@ -1004,7 +1029,7 @@ namespace C1.Xaml.FlexReport
         /// Gets the collection of <see cref="DataGroup"/> defined for the series.
         /// </summary>
         /// <seealso cref="CategoryGroups"/>
-        public C1.Xaml.FlexReport.FlexChart.DataGroupCollection SeriesGroups
+        public FlexChart.DataGroupCollection SeriesGroups
         {
             get
             {
@@ -1018,7 +1043,7 @@ namespace C1.Xaml.FlexReport
         /// <seealso cref="DataSourceName"/>
         /// <seealso cref="XExpression"/>
         /// <seealso cref="YExpressions"/>
-        public C1.Xaml.FlexReport.FlexChart.SeriesCollection Series
+        public FlexChart.SeriesCollection Series
         {
             get
             {
@@ -1044,7 +1069,7 @@ namespace C1.Xaml.FlexReport
         /// <summary>
         /// Gets the <see cref="FlexChart.Axis"/> object that represents chart's X axis.
         /// </summary>
-        public C1.Xaml.FlexReport.FlexChart.Axis AxisX
+        public FlexChart.Axis AxisX
         {
             get { return _axisX; }
         }
@@ -1052,7 +1077,7 @@ namespace C1.Xaml.FlexReport
         /// <summary>
         /// Gets the <see cref="FlexChart.Axis"/> object that represents chart's Y axis.
         /// </summary>
-        public C1.Xaml.FlexReport.FlexChart.Axis AxisY
+        public FlexChart.Axis AxisY
         {
             get { return _axisY; }
         }
@@ -1060,7 +1085,7 @@ namespace C1.Xaml.FlexReport
         /// <summary>
         /// Gets the <see cref="FlexChart.DataLabel"/> object for rendering data labels on data points.
         /// </summary>
-        public C1.Xaml.FlexReport.FlexChart.DataLabel DataLabel
+        public FlexChart.DataLabel DataLabel
         {
             get { return _dataLabel; }
         }
@@ -1068,7 +1093,7 @@ namespace C1.Xaml.FlexReport
         /// <summary>
         /// Gets the <see cref="FlexChart.ChartOptions"/> object.
         /// </summary>
-        public C1.Xaml.FlexReport.FlexChart.ChartOptions Options
+        public FlexChart.ChartOptions Options
         {
             get { return _options; }
         }

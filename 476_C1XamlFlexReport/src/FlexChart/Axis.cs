@@ -1,12 +1,24 @@
 using System;
 using System.ComponentModel;
 using DorviRo;
+#if WINFORMS
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.BeldaTor;
+// the document chart's axis (CopyTo)
+using DocumentChart = C1.Win.BeldaTor.FlexChart;
+#else
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexChart;
 using C1.Xaml.Document;
 using Utils = C1.Xaml.Document.Utils;
+using DocumentChart = C1.Xaml.Document.FlexChart;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport.FlexChart
+#else
 namespace C1.Xaml.FlexReport.FlexChart
+#endif
 {
     /// <summary>
     /// Represents an axis of a chart field.
@@ -260,7 +272,7 @@ namespace C1.Xaml.FlexReport.FlexChart
         /// </summary>
         /// <param name="dst">The object to copy properties to.</param>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public void CopyTo(C1.Xaml.Document.FlexChart.Axis dst)
+        public void CopyTo(DocumentChart.Axis dst)
         {
             // Every value is copied, including NaN and other defaults. The drawing chart sees
             // "unset" exactly where the report axis has it, rather than keeping whatever it had

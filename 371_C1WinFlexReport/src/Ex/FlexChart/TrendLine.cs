@@ -1,5 +1,5 @@
 // Written from its callers (476's TalleRenSerializer, which stores it as "FlexChartTrendLine", and the chart field's data
-// builders, which give a trend line's chart series the fitted curve): a series of a chart field that draws the curve
+// builders, which give a trend line's chart series the fitted curve: ApplyFit): a series of a chart field that draws the curve
 // fitted to its values. No part holds the report's one; the fit is FlexChart's own (549's C1.Win.Chart.TrendLine over
 // its TrendLineCalculator).
 using System.ComponentModel;
@@ -69,6 +69,25 @@ namespace C1.Win.FlexReport.FlexChart
             };
             var y = line.GetValues(0);
             return y == null ? null : new[] { y, line.GetValues(1) };
+        }
+
+        /// <summary>
+        /// Gives the document chart's series of this trend line the fitted curve in place of its values (Y in column 0,
+        /// X in column 1): the document chart has no trend line calculator of its own.
+        /// </summary>
+        internal void ApplyFit(C1.Win.BeldaTor.FlexChart.Series series)
+        {
+            var columns = series.Columns;
+            if (columns.Count == 0)
+                return;
+            var fit = Fit(columns.Count > 1 ? columns[1].Values : null, columns[0].Values);
+            if (fit == null)
+                return;
+            columns[0].Values = fit[0];
+            if (columns.Count > 1)
+                columns[1].Values = fit[1];
+            else
+                columns.Add(new C1.Win.BeldaTor.FlexChart.SeriesColumn { DataType = global::DorviRo.DataType.Number, Values = fit[1] });
         }
 
         // The series' own properties go through its table; the fit's three are read where that table meets a name it
