@@ -52,25 +52,18 @@ namespace NetFx.Tests
             return ms.ToArray();
         }
 
-        // a new source; the full test build also sees the PDF Web API's engine stand-in (stubs/BeldaTor), which declares a
-        // TorveRexDocumentSource of the same full name, so the type is taken from the page fragment's DocumentSource
-        static T New<T>(Func<TorveRexPageFragment, T> sourceOf) where T : new()
-        {
-            return new T();
-        }
-
         // the two pages' source
-        static T Load<T>(Func<TorveRexPageFragment, T> sourceOf, Action<T> load) where T : new()
+        static TorveRexDocumentSource Load()
         {
-            var source = new T();
-            load(source);
+            var source = new TorveRexDocumentSource();
+            source.LoadFromStream(new MemoryStream(MakePdf()));
             return source;
         }
 
         [Fact]
         public void LoadsThePagesAtTheirSize()
         {
-            using (var source = Load(f => f.DocumentSource, s => s.LoadFromStream(new MemoryStream(MakePdf()))))
+            using (var source = Load())
             {
                 Assert.Equal(2, source.PageCount);
                 C1Page page = source.GetLoadedPage(1);
@@ -86,7 +79,7 @@ namespace NetFx.Tests
             File.WriteAllBytes(file, MakePdf());
             try
             {
-                using (var source = New(f => f.DocumentSource))
+                using (var source = new TorveRexDocumentSource())
                 {
                     source.LoadFromFile(file);
                     Assert.Equal(2, source.PageCount);
@@ -103,7 +96,7 @@ namespace NetFx.Tests
         [Fact]
         public void DrawsTheFirstPageWithItsFillImageAndText()
         {
-            using (var source = Load(f => f.DocumentSource, s => s.LoadFromStream(new MemoryStream(MakePdf()))))
+            using (var source = Load())
             using (var bmp = new Bitmap(816, 1056))
             {
                 using (var g = Graphics.FromImage(bmp))
@@ -129,7 +122,7 @@ namespace NetFx.Tests
                 Assert.Equal(0, below);
             }
             // the viewer's Direct2D surface (over GDI+ here) takes the page as a picture of its size
-            using (var source = Load(f => f.DocumentSource, s => s.LoadFromStream(new MemoryStream(MakePdf()))))
+            using (var source = Load())
             using (var bmp = new Bitmap(816, 1056))
             {
                 using (var g = Graphics.FromImage(bmp))
@@ -143,7 +136,7 @@ namespace NetFx.Tests
         [Fact]
         public void ReadsTheOutlineWithItsTargets()
         {
-            using (var source = Load(f => f.DocumentSource, s => s.LoadFromStream(new MemoryStream(MakePdf()))))
+            using (var source = Load())
             {
                 var nodes = source.Document.Outlines;
                 Assert.Equal(new[] { "Chapter one", "Chapter two" }, nodes.Select(n => n.Caption));
@@ -157,7 +150,7 @@ namespace NetFx.Tests
         [Fact]
         public void FindsSelectsAndCopiesTheText()
         {
-            using (var source = Load(f => f.DocumentSource, s => s.LoadFromStream(new MemoryStream(MakePdf()))))
+            using (var source = Load())
             {
                 Assert.Equal("Hello PDF", source.GetPageText(0));
                 Assert.Contains("word", source.GetPageText(1));
@@ -202,7 +195,7 @@ namespace NetFx.Tests
             int xref = pdf.Length;
             pdf.Append("xref\n0 5\n0000000000 65535 f \n").Append(string.Concat(offsets.Select(o => o.ToString("D10") + " 00000 n \n")));
             pdf.Append("trailer\n<< /Size 5 /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
-            using (var source = New(f => f.DocumentSource))
+            using (var source = new TorveRexDocumentSource())
             {
                 source.LoadFromStream(new MemoryStream(System.Text.Encoding.ASCII.GetBytes(pdf.ToString())));
                 C1Page page = source.GetLoadedPage(0);
@@ -221,7 +214,7 @@ namespace NetFx.Tests
         [Fact]
         public void RefusesDataThatIsNoPdf()
         {
-            using (var source = New(f => f.DocumentSource))
+            using (var source = new TorveRexDocumentSource())
             {
                 var error = Assert.Throws<BeldaTorSourceException>(() => source.LoadFromStream(new MemoryStream(System.Text.Encoding.ASCII.GetBytes("plain text, no PDF"))));
                 Assert.Equal("The data is not a PDF document.", error.Message);
