@@ -195,9 +195,11 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 		// keyword table: contains tokens indexed by keyword string
 		static CultureInfo _cinfo = CultureInfo.InvariantCulture;
 		static Hashtable _keywordTbl;
+		static readonly object _keywordLock = new object();
 		internal static Hashtable GetKeywordTable()
 		{
-			// build keyword table if not cached
+			// build keyword table if not cached; engines on other threads wait until it is filled
+			lock (_keywordLock)
 			if (_keywordTbl == null)
 			{
 				_keywordTbl = new Hashtable();
