@@ -183,29 +183,30 @@ namespace C1.Win.BeldaTor
 namespace C1.Win.BeldaTor
 {
     /// <summary>
-    /// The first declared name of each ParameterType value: the type's other names (Bool, Text, Integer, Float, Time) share
-    /// values, and Enum.ToString may give either name of a shared value, so a parameter's type is saved by this one.
+    /// The first declared name of an enumeration value: Enum.ToString may give either name of a value that several names
+    /// share (ParameterType's viewer names Bool, Text, Integer, Float, Time), so the XML writer names a value by this one;
+    /// a value no single member names (a flag combination) as ToString writes it.
     /// </summary>
-    internal static class ParameterTypeNames
+    internal static class EnumNames<T> where T : struct
     {
-        static readonly Dictionary<ParameterType, string> s_names = Build();
+        static readonly Dictionary<T, string> s_names = Build();
 
-        static Dictionary<ParameterType, string> Build()
+        static Dictionary<T, string> Build()
         {
-            var names = new Dictionary<ParameterType, string>();
-            foreach (var f in typeof(ParameterType).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+            var names = new Dictionary<T, string>();
+            foreach (var f in typeof(T).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
             {
-                var v = (ParameterType)f.GetValue(null);
+                var v = (T)f.GetValue(null);
                 if (!names.ContainsKey(v))
                     names.Add(v, f.Name);
             }
             return names;
         }
 
-        public static string GetName(ParameterType type)
+        public static string GetName(T v)
         {
             string name;
-            return s_names.TryGetValue(type, out name) ? name : ((int)type).ToString();
+            return s_names.TryGetValue(v, out name) ? name : v.ToString();
         }
     }
 }

@@ -127,7 +127,7 @@ namespace C1.Win.BeldaTor
 					(w, o) => w.WriteIfNotNullOrEmpty(c_Prompt, o.Prompt),
 					(r, o) => o.Prompt = r.ReadString());
 				RegisterProp(c_ParameterType,
-					(w, o) => w.WriteString(c_ParameterType, ParameterTypeNames.GetName(o.DataType), "String"),
+					(w, o) => w.WriteEnum(c_ParameterType, o.DataType, ParameterType.String),
 					(r, o) => o.DataType = r.ReadEnum<ParameterType>());
 				RegisterProp(c_MaxLength,
 					(w, o) => w.WriteInt(c_MaxLength, o.MaxLength, 0),
@@ -452,7 +452,7 @@ namespace C1.Win.BeldaTor
 		/// </summary>
 		Media,
 		// the viewer's names (268's parameter sections): a date without its time, and the other names of the types above
-		// (declared last: the serializer writes a value by its first name, ParameterTypeNames)
+		// (declared last: the XML writer writes a value by its first name, EnumNames)
 		Date,
 		Bool = Boolean,
 		Text = String,

@@ -155,7 +155,7 @@ namespace C1.Win.BeldaTor.Serialization
 		/// <param name="v">The enumeration value.</param>
 		protected override void WriteEnum<T>(T v)
 		{
-			WriteString(v.ToString());
+			WriteString(EnumNames<T>.GetName(v));
 		}
 
 		/// <summary>
