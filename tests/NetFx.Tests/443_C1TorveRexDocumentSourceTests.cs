@@ -154,10 +154,14 @@ namespace NetFx.Tests
             {
                 Assert.Equal("Hello PDF", source.GetPageText(0));
                 Assert.Contains("word", source.GetPageText(1));
-                var found = source.FindText("WORD", 0, false, true, false);
+                C1FoundPosition found;
+                using (var search = new C1TextSearchManager(source))
+                {
+                    found = search.FindStart(0, false, new C1FindTextParams("WORD", true, false));
+                    Assert.Null(search.FindStart(0, false, new C1FindTextParams("WORD", true, true)));
+                }
                 Assert.Equal(1, found.GetPage().PageIndex);
                 Assert.Equal("word", source.GetDocumentRange(found.GetStart(), found.GetEnd(), null).GetText());
-                Assert.Null(source.FindText("WORD", 0, true, true, false));
                 // a point on the second page's word hit-tests to its text; the word there is selected
                 Rect bounds = found.GetBounds();
                 var hit = source.GetLoadedPage(1).HitTest(null, new Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2));

@@ -503,29 +503,6 @@ namespace C1.Win.BeldaTor
                 return new C1FoundPosition[0];
             return FindText(page.PageIndex, findParams.Text, findParams.MatchCase, findParams.WholeWord);
         }
-
-        /// <summary>
-        /// The first place of the text from the page (from 0) on, going on to the following pages (and from the first
-        /// page when wrap is set); null when the document does not have it.
-        /// </summary>
-        public C1FoundPosition FindText(string text, int startPageIndex, bool matchCase, bool wholeWord, bool wrap)
-        {
-            int count = _pages.Count;
-            for (int n = 0; n < count; n++)
-            {
-                int pageIndex = startPageIndex + n;
-                if (pageIndex >= count)
-                {
-                    if (!wrap)
-                        break;
-                    pageIndex -= count;
-                }
-                IList<C1FoundPosition> found = FindText(pageIndex, text, matchCase, wholeWord);
-                if (found.Count > 0)
-                    return found[0];
-            }
-            return null;
-        }
         #endregion
 
         sealed class PdfFeatures : BeldaTorSourceFeatures
