@@ -943,6 +943,9 @@ namespace C1.Win.DxToolkit
         private ToolTip _toolTip;
         private string _toolTipText = string.Empty;
         private readonly object _workerSync = new object();
+        // GDI+ here (libgdiplus) lays text out through Pango, which is not safe on two threads at once: the worker's
+        // jobs and the controls' layout and paint take turns
+        internal static readonly object DrawSync = new object();
         private Thread _worker;
         private bool _stopWorker;
         private SynchronizationContext _uiContext;
@@ -1052,12 +1055,13 @@ namespace C1.Win.DxToolkit
             try
             {
                 int passes = 0;
-                do
-                {
-                    _layoutAgain = false;
-                    LayoutPass();
-                }
-                while (_layoutAgain && ++passes < 3);
+                lock (DrawSync)
+                    do
+                    {
+                        _layoutAgain = false;
+                        LayoutPass();
+                    }
+                    while (_layoutAgain && ++passes < 3);
             }
             finally
             {
@@ -1162,6 +1166,7 @@ namespace C1.Win.DxToolkit
         {
             _renderGraphics = g;
             _topLayers.Clear();
+            Monitor.Enter(DrawSync);
             try
             {
                 BeginRender(g);
@@ -1181,6 +1186,7 @@ namespace C1.Win.DxToolkit
                 EndRender();
                 _topLayers.Clear();
                 _renderGraphics = null;
+                Monitor.Exit(DrawSync);
             }
         }
 
@@ -1383,7 +1389,10 @@ namespace C1.Win.DxToolkit
                     lock (_workerSync)
                         if (_stopWorker)
                             break;
-                    if (!OnDoWork())
+                    bool more;
+                    lock (DrawSync)
+                        more = OnDoWork();
+                    if (!more)
                         break;
                 }
             }
