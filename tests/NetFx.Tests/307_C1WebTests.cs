@@ -68,7 +68,7 @@ namespace NetFx.Tests
 			http.Start();
 			var server = new Thread(() =>
 			{
-				for (int i = 0; i < 2; i++)
+				for (int i = 0; i < 3; i++)
 				{
 					var ctx = http.GetContext();
 					bool found = ctx.Request.Url.AbsolutePath == "/logo.png";
@@ -80,6 +80,10 @@ namespace NetFx.Tests
 			server.Start();
 			try
 			{
+				// a first download outside the manager, so that the runtime's HTTP stack is loaded before the
+				// manager's one-second wait starts
+				using (var warm = new WebClient())
+					Assert.Equal(png, warm.DownloadData("http://127.0.0.1:" + port + "/logo.png"));
 				var type = typeof(Row).Assembly.GetType("C1.Web.Wijmo.ExportService.Grid.Models.ImageRes.ImageResourceManager");
 				object manager = Activator.CreateInstance(type, true);
 				Func<string, Image> get = url =>
