@@ -246,7 +246,9 @@ internal interface IPageLayout
     /// <summary>
     /// split reports whether newArea was produced. Read newArea only when split is true.
     /// </summary>
+#if !TRYCORE // its type is an obfuscated name of no part; nothing implements or calls this interface
     void SplitArea(kn item, C1.FenleVel.PageAreaBase area, out C1.FenleVel.PageAreaBase newArea, out bool split);
+#endif
 		
     C1.FenleVel.PageArea CreatePageArea(C1.FenleVel.ResolvedPage page);
 		
@@ -290,7 +292,19 @@ internal enum RenderFlags
     Bit5 = 32,
     Bit6 = 64,
     Bit7 = 128,
-    Bit8 = 256
+    Bit8 = 256,
+    // the names the form fields and their renderers give the bits, in order (a: no flag; by the frame
+    // states FormsRendererBase maps them to: c pushed, d hot, e inactive, h checked, j indeterminate)
+    a = None,
+    b = Bit0,
+    c = Bit1,
+    d = Bit2,
+    e = Bit3,
+    f = Bit4,
+    g = Bit5,
+    h = Bit6,
+    i = Bit7,
+    j = Bit8
 }
 
 /// <summary>
@@ -327,7 +341,9 @@ internal interface IFragmentSplitter
     int SplitWidth { get; set; }
     void SplitHorizontally(C1.FenleVel.RenderFragment fragment, C1.FenleVel.SplitParams splitParams);
     void SplitVertically(C1.FenleVel.RenderFragment fragment, C1.FenleVel.SplitParams splitParams);
+#if !TRYCORE // its type is an obfuscated name of no part; nothing implements or calls this interface
     lt GetSplitResult();
+#endif
 }
 
 internal interface IAutoFit

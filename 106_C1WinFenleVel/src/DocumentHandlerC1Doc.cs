@@ -24,7 +24,7 @@ namespace C1.Win.FenleVel
 		/// Posted to the pane to run queued input actions later from the message loop, not from
 		/// inside the event that raised them.
 		/// </summary>
-		internal const int WM_EXECUTE_INPUT_ACTION = Win32.WM_USER + 100;
+		internal const int WM_EXECUTE_INPUT_ACTION = 0x0400 /* WM_USER */ + 100;
 
 		#region ** fields
 
@@ -55,7 +55,7 @@ namespace C1.Win.FenleVel
 			_doc.PageChanged += new PageEventHandler(_pageChangedHandler);
 			_doc.PageDeleted += new PageEventHandler(_pageDeletedHandler);
 			_doc.PagesClear += new EventHandler(_pagesClear);
-			_doc.LongOperation += new LongOperationEventHandler(_longOperationHandler);
+			_doc.LongOperation += new C1.FenleVel.LongOperationEventHandler(_longOperationHandler);
 			_doc.FormsStyleChanged += new EventHandler(_formsStyleChanged);
 
 			_pane.PropertyChanged += new PropertyChangedEventHandler(_pane_PropertyChanged);
@@ -171,7 +171,7 @@ namespace C1.Win.FenleVel
 				_doc.PageChanged -= new PageEventHandler(_pageChangedHandler);
 				_doc.PageDeleted -= new PageEventHandler(_pageDeletedHandler);
 				_doc.PagesClear -= new EventHandler(_pagesClear);
-				_doc.LongOperation -= new LongOperationEventHandler(_longOperationHandler);
+				_doc.LongOperation -= new C1.FenleVel.LongOperationEventHandler(_longOperationHandler);
 				_doc.FormsStyleChanged -= new EventHandler(_formsStyleChanged);
 				_doc = null;
 
@@ -231,7 +231,7 @@ namespace C1.Win.FenleVel
 			}
 		}
 
-		private void _longOperationHandler(object sender, LongOperationEventArgs e)
+		private void _longOperationHandler(object sender, C1.FenleVel.LongOperationEventArgs e)
 		{
 			_pane.OnLongOperation(e.Complete, e.CanCancel);
 		}
@@ -386,7 +386,7 @@ namespace C1.Win.FenleVel
 			if (_doc == null)
 				return Size.Empty;
 
-			if (_pane.PageLayout != LayoutTypeEnum.Normal)
+			if (_pane.PageLayout != PageLayoutEnum.Normal)
 				return base.GetPageMatrixSize();
 
 			Size pageMatrixSize = new Size(0, 0);
@@ -419,7 +419,7 @@ namespace C1.Win.FenleVel
 			if (_doc == null)
 				return false;
 
-			if (pane.PageLayout != LayoutTypeEnum.Normal)
+			if (pane.PageLayout != PageLayoutEnum.Normal)
 				return base.TestPageAtMatrixPos(pane, page, matrix);
 
 			int i;

@@ -14,9 +14,10 @@ namespace C1.Win.FenleVel
 	using System.Xml;
 	using C1.FenleVel;
 	using C1.FenleVel.Localization;
+	using C1.Util.Licensing;
 	using C1.Win.FenleVel.Design;
 
-	[ToolboxBitmap(typeof(FenleVelPane), "FenleVelPane.png"), Designer(typeof(FenleVelPaneDesigner)), LicenseProvider(typeof(ProviderInfo))]
+	[ToolboxBitmap(typeof(FenleVelPane), "FenleVelPane.png"), Designer("C1.Win.FenleVel.Design.FenleVelPaneDesigner, C1.Win.TalleRen.4.Design"), LicenseProvider(typeof(ProviderInfo))]
 	[C1Description(typeof(Strings), "FenleVelPane", "Represents the barebones control showing the preview of the associated document. To add functionality, other FenleVel components can be connected to this control.")]
 	public partial class FenleVelPane : Panel, INotifyPropertyChanged, ISupportInitialize, ICollectionOwner, IC1RuntimeSupport, IC1LibrarySupport
 	{
@@ -602,6 +603,7 @@ namespace C1.Win.FenleVel
 
 		void ISupportInitialize.BeginInit()
 		{
+			_initializing = true;
 			// Layout and history are both suppressed between BeginInit and EndInit; EndInit
 			// decrements both, so the calls must be paired.
 			++_inPageLayout;
@@ -610,6 +612,7 @@ namespace C1.Win.FenleVel
 
 		void ISupportInitialize.EndInit()
 		{
+			_initializing = false;
 			_toolTip.RefetchTexts();	// complete deferred initialization
 			_updatePreviewLayout();
 			--_inPageLayout;

@@ -456,9 +456,9 @@ namespace C1.Win.FenleVel
 		private void _handleException(Exception ex)
 		{
 			// Errors go to the subscribed handler if there is one. Otherwise a message is shown.
-			if (z != null)
+			if (_error != null)
 			{
-				z(this, new ErrorEventArgs(ex));
+				_error(this, new ErrorEventArgs(ex));
 			}
             else
             {
@@ -723,7 +723,7 @@ namespace C1.Win.FenleVel
 			{
 				try
 				{
-					C1PrintDocument doc = _previewFileActions.FileOpen(fileName, false);
+					C1PrintDocument doc = _previewFileActions.FileOpen(fileName, false) as C1PrintDocument;
 					if (doc != null)
 					{
 						this.Document = doc;

@@ -6,11 +6,15 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.ComponentModel;
 using C1.FenleVel;
+#if FENLEVEL_SSRS // the SSRS viewer's localizers and the PDF document (opened through the SSRS source)
 using BasicPreview.Localizers;
 using C1.TorveRex;
+#endif
 using System.IO;
+#if FENLEVEL_SSRS // the SSRS report source (C1.Win.BeldaTor)
 using C1.Win.BeldaTor;
 using C1.Win.BeldaTor.Export;
+#endif
 using C1.FenleVel.Export;
 using C1.Win.Localization;
 
@@ -124,11 +128,13 @@ namespace C1.Win.FenleVel
             // A .c1mdx extension is loaded as a multi-document first, and formatKnown then stops a
             // second multi-document attempt below. Any other extension tries a print document
             // first and falls back to a multi-document.
+#if FENLEVEL_SSRS // a multi-document (its preview handler, 378's DocumentHandlerMultiDoc, stays out with the SSRS side)
             if (Path.GetExtension(fileName).ToLowerInvariant() == Strings.Global.DotC1mdx)
             {
                 result = TryLoadC1MultiDoc(fileName, out multiDocError);
                 formatKnown = true;
             }
+#endif
 
             if(result == null)
             {
@@ -139,6 +145,7 @@ namespace C1.Win.FenleVel
                     multiDocError = printDocError;
             }
 
+#if FENLEVEL_SSRS // a multi-document (its preview handler, 378's DocumentHandlerMultiDoc, stays out with the SSRS side)
             if (result == null && !formatKnown)
             {
                 // printDocError is reused as the out target here, but only for the first-error
@@ -147,6 +154,7 @@ namespace C1.Win.FenleVel
                 if (multiDocError == null)
                     multiDocError = printDocError;
             }
+#endif
 
             if (result != null)
             {
@@ -169,6 +177,7 @@ namespace C1.Win.FenleVel
 
 
         }
+#if FENLEVEL_SSRS // a multi-document (its preview handler, 378's DocumentHandlerMultiDoc, stays out with the SSRS side)
         private static C1.FenleVel.C1MultiDocument TryLoadC1MultiDoc(string fileName, out Exception error)
         {
             try
@@ -184,6 +193,7 @@ namespace C1.Win.FenleVel
                 return null;
             }
         }
+#endif
 
         private static C1.FenleVel.C1PrintDocument TryLoadC1Doc(string fileName, out Exception error)
         {
@@ -244,6 +254,7 @@ namespace C1.Win.FenleVel
         /// </summary>
         public event C1.FenleVel.LongOperationEventHandler LongOperation;
 
+#if FENLEVEL_SSRS // the SSRS report's progress and export (C1.Win.BeldaTor)
         /// <summary>
         /// Re-raises a progress notification as this class's own event, copying only Complete and
         /// CanCancel, with this object as the sender.
@@ -362,6 +373,7 @@ namespace C1.Win.FenleVel
 
            
         }
+#endif
 
         /// <summary>
         /// Saves the current document.
@@ -378,8 +390,10 @@ namespace C1.Win.FenleVel
         /// </remarks>
         public bool FileSave(string fileName, ExportProvider exportProvider, bool showErrorMessage)
         {
+#if FENLEVEL_SSRS // an SSRS report saves through its own export providers
             if (_document is BeldaTorSource)
                 return FileSaveSsrs(fileName, showErrorMessage);
+#endif
 
             List<ExportProvider> providers = new List<ExportProvider>();
 
@@ -406,7 +420,11 @@ namespace C1.Win.FenleVel
             }
 
             // Sort the provider list: DefaultProvider first, then by PreferredOrdinal
+#if FENLEVEL_DIRECT2D // the later export options name a default provider (106's ExportOptions has none)
             var defaultProvider = _exportOptions != null ? _exportOptions.DefaultProvider : null;
+#else
+            ExportProvider defaultProvider = null;
+#endif
             // The default provider always sorts first, and the rest follow in ascending
             // PreferredOrdinal order. With no export options, defaultProvider is null, so only the
             // ordinal comparison applies.

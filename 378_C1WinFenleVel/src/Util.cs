@@ -8,7 +8,9 @@ using C1.FenleVel;
 using C1.Util.Win;
 using SmartAssembly.Attributes;
 using C1.FenleVel.Localization;
+#if FENLEVEL_DIRECT2D // the later framework's core namespace (in no part; nothing in this file names it)
 using C1.Util.Core;
+#endif
 
 namespace C1.Win.FenleVel
 {
@@ -510,7 +512,8 @@ namespace C1.Win.FenleVel
 			}
 			catch
 			{
-				return ofPagesStr;
+				// a label with no text yet (the control's InitializeComponent sets it after the tool bar's first update)
+				return ofPagesStr ?? string.Empty;
 			}
 		}
 

@@ -4,3 +4,6 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("NetFx.Tests")]
 [assembly: InternalsVisibleTo("Examples")]
+[assembly: InternalsVisibleTo("C1.Win.BeldaTor")]
+[assembly: InternalsVisibleTo("C1.TalleRen.4")]
+[assembly: InternalsVisibleTo("C1.Web.Api.BarCode")]

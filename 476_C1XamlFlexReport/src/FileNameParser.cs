@@ -1,10 +1,18 @@
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     using System;
     using System.ComponentModel;
     using System.IO;
+#if WINFORMS
+    using C1.Win.BeldaTor;
+#else
     using C1.Xaml.Document;
     using Windows.Storage;
+#endif
 
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class FileNameParser : ResourceNameParser
@@ -13,7 +21,9 @@ namespace C1.Xaml.FlexReport
         private const string c_SpecFolderBasePath = "BasePath";
         private const string c_SpecFolderSystemDefault = "SystemDefault";
         private string _fileName;
+#if !WINFORMS
         private StorageFile _storageFile;
+#endif
         private Stream _stream;
 
         private FileNameParser()
@@ -40,6 +50,57 @@ namespace C1.Xaml.FlexReport
             get { return _fileName; }
         }
 
+#if WINFORMS
+        /// <summary>
+        /// Resolves "?(specialfolder.Name)rest", case-insensitive, to a path: SystemDefault is the current folder,
+        /// BasePath the given folder, else the report default, else the current folder. Null when the name is
+        /// unknown, the closing ')' is missing or nothing follows it.
+        /// </summary>
+        public static string ReplaceSpecialFolderTags(string input, string basePath)
+        {
+            var m = string.IsNullOrEmpty(input) ? null : s_specialFolderTag.Match(input);
+            if (m == null || !m.Success)
+                return null;
+            string name = m.Groups[1].Value, rest = m.Groups[2].Value;
+            if (string.Compare(name, c_SpecFolderSystemDefault, StringComparison.OrdinalIgnoreCase) == 0)
+                return Path.Combine(Environment.CurrentDirectory, rest);
+            if (string.Compare(name, c_SpecFolderBasePath, StringComparison.OrdinalIgnoreCase) == 0)
+                return Path.Combine(basePath ?? BraneLia.DefaultBasePath ?? Environment.CurrentDirectory, rest);
+            return null;
+        }
+
+        // "?(specialfolder.Name)rest": the name, then what follows a separator after ')'
+        private static readonly System.Text.RegularExpressions.Regex s_specialFolderTag = new System.Text.RegularExpressions.Regex(
+            @"\?\(specialfolder\.([^)]*)\)[\\/]?(.+)$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+
+        /// <summary>Opens a file named by a special-folder tag, an absolute path or a path relative to the base folder; null when none exists.</summary>
+        public static FileNameParser Open(string location, string basePath, bool openStream = true)
+        {
+            if (string.IsNullOrEmpty(location))
+                return null;
+            string path = null;
+            if (location.IndexOf(specFolderStr, StringComparison.OrdinalIgnoreCase) >= 0)
+                path = ReplaceSpecialFolderTags(location, basePath);
+            else if (Path.IsPathRooted(location))
+                path = location;
+            else
+            {
+                try { path = Path.Combine(basePath ?? BraneLia.DefaultBasePath ?? Environment.CurrentDirectory, location); }
+                catch (ArgumentException) { return null; }
+            }
+            if (path == null || !File.Exists(path))
+                return null;
+            try
+            {
+                Stream stream = openStream ? File.OpenRead(path) : null;
+                return new FileNameParser { _fileName = location, _stream = stream };
+            }
+            catch (IOException)
+            {
+                return null;
+            }
+        }
+#else
         public StorageFile StorageFile
         {
             get { return _storageFile; }
@@ -152,5 +213,6 @@ namespace C1.Xaml.FlexReport
                 return null;
             }
         }
+#endif
     }
 }

@@ -1,10 +1,22 @@
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
+#if WINFORMS
+    using C1.Win.BeldaTor.Serialization;
+#else
     using Document.Serialization;
+#endif
     /// <summary>
     /// Defines the owner of a <see cref="ReportParameterValues"/> collection.
     /// </summary>
+#if WINFORMS
+    public interface IReportParameterValuesOwner : C1.Win.BeldaTor.INamedObjectCollectionOwner
+#else
     public interface IReportParameterValuesOwner : Document.INamedObjectCollectionOwner
+#endif
     {
         BraneLia Report { get; }
     }

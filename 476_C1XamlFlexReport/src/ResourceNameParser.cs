@@ -1,9 +1,18 @@
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     using System;
     using System.ComponentModel;
     using System.IO;
+#if !WINFORMS
     using Windows.Storage;
+#else
+    // on Windows Forms a report's base folder is a path
+    using StorageFolder = System.String;
+#endif
 
     [EditorBrowsable(EditorBrowsableState.Never)]
     public abstract class ResourceNameParser : IDisposable

@@ -6,12 +6,15 @@ using C1.FenleVel.Export.Xps;
 using C1.FenleVel.Util;
 using System.Drawing;
 using System.Globalization;
+#if TRYCORE
+using Visibility = C1.FenleVel.VisibilityEnum;
+#endif
 
 /// <summary>
 /// Writes one document page into the package: its fonts, images, anchors and a scaled canvas
 /// holding the fragment content.
 /// </summary>
-class PageRenderer
+partial class PageRenderer
 {
     private XpsC1Doc XpsC1Doc;
     private C1Page C1Page;
@@ -195,7 +198,7 @@ class PageRenderer
             // across pages gets a single target.
             if (fragment == fragment.RenderObject.FirstFragment)
             {
-                string anchorName = RenderUtils.EncodeName(fragment.RenderObject.GetAnchorReference(anchor));
+                string anchorName = RenderUtils.EncodeName(fragment.RenderObject.GetAnchorName(anchor));
                 if (!anchorDictionary.ContainsKey(anchorName))
                 {
                     // An anchor already registered on an earlier page is skipped; the Add into the

@@ -66,12 +66,12 @@ class FragmentLayoutList : List<FragmentLayoutInfo>
 			RenderFragment frag = info.Fragment;
 			// Position is the offset plus the origins and top bounds accumulated up the parent
 			// chain, giving a position in the root's coordinates.
-			info.Position = info.Offset + frag.OriginY;
+			info.Position = info.Offset + frag.OffsetY;
 			while (frag.Parent != null)
 			{
 				info.Position += frag.Bounds.Top;
 				frag = frag.Parent;
-				info.Position += frag.OriginY;
+				info.Position += frag.OffsetY;
 			}
 		}
 	}
@@ -81,17 +81,17 @@ class FragmentLayoutList : List<FragmentLayoutInfo>
 		foreach (FragmentLayoutInfo info in this)
 		{
 			RenderFragment frag = info.Fragment;
-			info.Position = info.Offset + frag.OriginX;
+			info.Position = info.Offset + frag.OffsetX;
 			while (frag.Parent != null)
 			{
 				info.Position += frag.Bounds.Left;
 				frag = frag.Parent;
-				info.Position += frag.OriginX;
+				info.Position += frag.OffsetX;
 			}
 		}
 	}
 	//---------------------------------------------------------------------
-	public bool FindIndex(Utils.PrecisionComparer cmpF, double pos, out int index)
+	public bool FindIndex(Utils.FC cmpF, double pos, out int index)
 	{
 		if (Count == 0)
 		{
@@ -103,7 +103,7 @@ class FragmentLayoutList : List<FragmentLayoutInfo>
 		do 
 		{
 			index = (r - l) / 2 + l;
-			if (cmpF.IsEqual(this[index].Position, pos))
+			if (cmpF.EQ(this[index].Position, pos))
 			{
 				return true;
 			}

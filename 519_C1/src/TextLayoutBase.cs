@@ -1,10 +1,11 @@
 using System;
+using ObjectSource = C1.FenleVel.Util.IC1TextInlineObject;
 using System.Collections.Generic;
 using System.Text;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using C1.FenleVel;
-using C1.FenleVel.GraphicsUtils;
+using static C1.FenleVel.GraphicsUtils;
 using C1.FenleVel.Scripting;
 
 #region TextLayoutBase class
@@ -38,7 +39,7 @@ internal abstract partial class TextLayoutBase : IDisposable
 	internal const int FlagReserved4096 = 4096;
 	internal const byte FlagReservedByte = 1;
 
-	protected static Utils.PrecisionComparer FloatComparer = new Utils.PrecisionComparer(0.01f);
+	protected internal static Utils.FC FloatComparer = new Utils.FC(0.01f);
 	protected static byte[] PathTypes = new byte[] { (byte)PathPointType.Start,
 		(byte)PathPointType.Line, (byte)PathPointType.Line, (byte)PathPointType.Line };
 
@@ -137,7 +138,7 @@ internal abstract partial class TextLayoutBase : IDisposable
 		if (char.IsSurrogatePair(model, position))
 		{
 			charInput = 2;
-			charset = 30;
+			charset = C1.FenleVel.Util.C1UnicodeBreakInfo.BC_ID;
 			return;
 		}
 
@@ -146,12 +147,12 @@ internal abstract partial class TextLayoutBase : IDisposable
 		if (c >= 0x3040 && c < 0x30A0 && position < model.Length - 1 && model[position + 1] == 0x309A)
 		{
 			charInput = 2;
-			charset = CharClassTable.Classes[c];
+			charset = C1.FenleVel.Util.C1UnicodeBreakInfo.UnicodeBreakClasses[c];
 			return;
 		}
 
 		charInput = 1;
-		charset = CharClassTable.Classes[model[position]];
+		charset = C1.FenleVel.Util.C1UnicodeBreakInfo.UnicodeBreakClasses[model[position]];
 	}
 	#endregion Character classes
 
@@ -178,16 +179,16 @@ internal abstract partial class TextLayoutBase : IDisposable
 					int pos1 = pos;
 					pos = start;
 					byte charset;
-					byte nextCharset = 9;
-					byte lastCharset = 9;
-					WordWrapRuleEnum rule;
+					byte nextCharset = C1.FenleVel.Util.C1UnicodeBreakInfo.BC_SP;
+					byte lastCharset = C1.FenleVel.Util.C1UnicodeBreakInfo.BC_SP;
+					C1.FenleVel.Util.C1BreakOpportunityEnum rule;
 					int lastWordPos = -1; // position of the last character of the last word
 					int lastMatchPos = -1; // position of the last breaking variant
 					while (pos <= pos1)
 					{
 						int charInput;
 						GetCharClass(text, pos, out charInput, out charset);
-						if (charset == 9)
+						if (charset == C1.FenleVel.Util.C1UnicodeBreakInfo.BC_SP)
 						{
 							if (charInput == 1 && text[pos] == SpaceCharacter)
 								lastMatchPos = pos;
@@ -199,9 +200,9 @@ internal abstract partial class TextLayoutBase : IDisposable
 								// Always breaks between the two classes. Inside breaks only when
 								// the previous scanned character was non-blank and pos is not the
 								// first character.
-								rule = CharClassTable.WrapRules[lastCharset, charset];
-								if (rule == WordWrapRuleEnum.Always ||
-									rule == WordWrapRuleEnum.Inside && pos != 0 && nextCharset == 9)
+								rule = C1.FenleVel.Util.C1UnicodeBreakInfo.BreakOpMatrix[lastCharset, charset];
+								if (rule == C1.FenleVel.Util.C1BreakOpportunityEnum.Direct ||
+									rule == C1.FenleVel.Util.C1BreakOpportunityEnum.Indirect && pos != 0 && nextCharset == C1.FenleVel.Util.C1UnicodeBreakInfo.BC_SP)
 									lastMatchPos = lastWordPos;
 							}
 							lastWordPos = pos + charInput - 1;
@@ -257,9 +258,9 @@ internal abstract partial class TextLayoutBase : IDisposable
 		Direction2 direction = Direction;
 		if (direction == Direction2.Auto2)
 		{
-			if (FloatComparer.IsEqual(this.AngleDegrees, 0d) || FloatComparer.IsEqual(this.AngleDegrees, 180d))
+			if (FloatComparer.EQ(this.AngleDegrees, 0d) || FloatComparer.EQ(this.AngleDegrees, 180d))
 				direction = Direction2.Horizontal;
-			else if (FloatComparer.IsEqual(this.AngleDegrees, 90d) || FloatComparer.IsEqual(this.AngleDegrees, 270d))
+			else if (FloatComparer.EQ(this.AngleDegrees, 90d) || FloatComparer.EQ(this.AngleDegrees, 270d))
 				direction = Direction2.Vertical;
 			else if (innerRect && isWrapping)
 				direction = System.Math.Abs(this.CosAngle) > System.Math.Abs(this.SinAngle) ? Direction2.Horizontal : Direction2.Vertical;
@@ -532,12 +533,12 @@ internal abstract partial class TextLayoutBase : IDisposable
 
 	internal static bool IsZeroAngle(float angleZoom)
 	{
-		return FloatComparer.IsEqual(Utils.NormalizeAngle(angleZoom), 0f);
+		return FloatComparer.EQ(Utils.NormalizeAngle(angleZoom), 0f);
 	}
 
 	internal static bool IsRightAngle(float angleZoom)
 	{
-		return FloatComparer.IsEqual(Utils.NormalizeAngle(angleZoom), 90f);
+		return FloatComparer.EQ(Utils.NormalizeAngle(angleZoom), 90f);
 	}
 
 	// spreads the difference between val and elCharIndex over the corrections
@@ -662,7 +663,12 @@ internal abstract partial class TextLayoutBase : IDisposable
 	{
 		// With no document, or with font substitution set, the text becomes one item. Otherwise it
 		// is split into per-font fragments so each run draws with a font that has its glyphs.
+#if TRYCORE
+		// 015's FontHandling (the document's) has no FontSubstitution mode: a document's text is always cut by font
+		if (doc == null)
+#else
 		if (doc == null || doc.FontHandling == FontHandlingEnum.FontSubstitution)
+#endif
 		{
 			// Empty text still adds a zero-length item so its style stays in the sequence.
 			if (string.IsNullOrEmpty(trimmedText))
@@ -672,7 +678,7 @@ internal abstract partial class TextLayoutBase : IDisposable
 		}
 		else
 		{
-			using (Style.Variant style = eStyle.GetVariant(this.ScriptContext))
+			using (Style.FontRef style = eStyle.GetFont())
 			{
 				IEnumerable<C1PrintDocument.FontFragment> fragments = doc.GetFontFragments(trimmedText, string.IsNullOrEmpty(fontFamilyName) ? style.Font.Name : fontFamilyName, style.Font.Bold, style.Font.Italic, !onExport && doc.BusyState == BusyStateEnum.Generating);
 				int position = this.Builder.Length;
@@ -743,7 +749,7 @@ internal abstract partial class TextLayoutBase : IDisposable
 	{
 		if (clipRectangle.IsEmpty) return false;
 		// arbitrarily rotated text is always clipped
-		return !FloatComparer.IsEqual(this.AngleDegrees, 0d) && !FloatComparer.IsEqual(this.AngleDegrees, 90d)
+		return !FloatComparer.EQ(this.AngleDegrees, 0d) && !FloatComparer.EQ(this.AngleDegrees, 90d)
 			|| NeedsClipping(start, length, clipRectangle, defaultDpiX, defaultDpiY);
 	}
 
@@ -826,8 +832,8 @@ internal abstract partial class TextLayoutBase : IDisposable
 		lineIndex = -1;
 		// Axis-aligned rectangles exist only at multiples of 90 degrees. Any other angle yields
 		// Empty.
-		if (!FloatComparer.IsEqual(this.AngleDegrees, 0d) && !FloatComparer.IsEqual(this.AngleDegrees, 90d) &&
-			!FloatComparer.IsEqual(this.AngleDegrees, 180d) && !FloatComparer.IsEqual(this.AngleDegrees, 270d))
+		if (!FloatComparer.EQ(this.AngleDegrees, 0d) && !FloatComparer.EQ(this.AngleDegrees, 90d) &&
+			!FloatComparer.EQ(this.AngleDegrees, 180d) && !FloatComparer.EQ(this.AngleDegrees, 270d))
 			return RectangleD.Empty;
 
 		PointD[] mLayouts = GetCharCornersAt(start, out lineIndex);
@@ -939,8 +945,8 @@ internal abstract partial class TextLayoutBase : IDisposable
 
 	public RectangleD[] GetCharRects(int start, int length)
 	{
-		if (!FloatComparer.IsEqual(this.AngleDegrees, 0d) && !FloatComparer.IsEqual(this.AngleDegrees, 90d) &&
-			!FloatComparer.IsEqual(this.AngleDegrees, 180d) && !FloatComparer.IsEqual(this.AngleDegrees, 270d))
+		if (!FloatComparer.EQ(this.AngleDegrees, 0d) && !FloatComparer.EQ(this.AngleDegrees, 90d) &&
+			!FloatComparer.EQ(this.AngleDegrees, 180d) && !FloatComparer.EQ(this.AngleDegrees, 270d))
 			return new RectangleD[0];
 
 		if (start + length > this.PlainText.Length)
@@ -1198,7 +1204,7 @@ internal abstract partial class TextLayoutBase : IDisposable
 		private set { Utils.SetFlag(ref Flags, FlagBreakAtEnd, value); }
 	}
 
-	public static Utils.PrecisionComparer Comparer
+	public static Utils.FC Comparer
 	{
 		get { return FloatComparer; }
 	}

@@ -358,7 +358,7 @@ namespace NetFx.Tests
 
         private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        private static object Call(object o, string name, params object[] args)
+        internal static object Call(object o, string name, params object[] args)
         {
             try
             {
@@ -375,7 +375,7 @@ namespace NetFx.Tests
             return Enumerable.Range(0, grid.RowCount).Select(r => grid.Columns[col].CellText(r)).ToArray();
         }
 
-        private static C1TrueDBGrid Bound(Form form, DataTable table = null)
+        internal static C1TrueDBGrid Bound(Form form, DataTable table = null)
         {
             var grid = NewGrid(form);
             form.Show();
@@ -655,7 +655,7 @@ namespace NetFx.Tests
         }
 
         // a left press on a master row's expand icon, left of its first column, as the grid hands it to its split
-        private static void PressExpander(C1TrueDBGrid grid, int row)
+        internal static void PressExpander(C1TrueDBGrid grid, int row)
         {
             Rectangle cell = grid.Splits[0].GetCellBounds(row, 0);
             Call(grid, "doMouseDown", new MouseEventArgs(MouseButtons.Left, 1, cell.X - 8, cell.Y + cell.Height / 2, 0));
@@ -691,6 +691,66 @@ namespace NetFx.Tests
                 PressExpander(grid, 1);
                 Assert.Equal(3, split.Rows.Count);
                 Assert.Equal(2, split.Rows[2].DataRowIndex);
+            }
+        }
+
+        // a third table under the orders: Bob's ink has two lines, his pad none
+        internal static C1TrueDBGrid ThreeLevels(Form form)
+        {
+            DataSet ds = CustomersAndOrders();
+            DataTable orders = ds.Tables["Orders"];
+            orders.Columns.Add("Id", typeof(int));
+            for (int i = 0; i < orders.Rows.Count; i++)
+                orders.Rows[i]["Id"] = 10 + i;
+            DataTable lines = ds.Tables.Add("Lines");
+            lines.Columns.Add("Order", typeof(int));
+            lines.Columns.Add("Qty", typeof(int));
+            lines.Rows.Add(11, 5);
+            lines.Rows.Add(11, 7);
+            ds.Relations.Add("OrderLines", orders.Columns["Id"], lines.Columns["Order"]);
+            var grid = NewGrid(form);
+            form.Show();
+            grid.DataView = DataViewEnum.Hierarchical;
+            grid.DataSource = ds;
+            grid.DataMember = "Customers";
+            return grid;
+        }
+
+        [Fact]
+        public void ABandsChildRowOpensItsOwnBandAndClosingTheMasterRemovesBoth()
+        {
+            using (var form = new Form())
+            {
+                var grid = ThreeLevels(form);
+                Split split = grid.Splits[0];
+                PressExpander(grid, 1);
+                Assert.Equal(6, split.Rows.Count);
+                // a press on the ink row's expand icon (in the indent under the master's first column) opens its lines under it
+                Rectangle ink = split.GetCellBounds(3, 0);
+                Call(grid, "doMouseDown", new MouseEventArgs(MouseButtons.Left, 1, ink.X + 8, ink.Y + ink.Height / 2, 0));
+                Assert.Equal(9, split.Rows.Count);
+                Assert.Equal(new[] { "ink", "Qty", "5", "7", "pad" }, new[] { 3, 4, 5, 6, 7 }
+                    .Select(r => (string)Call(split, "GetBandText", r, 1)).ToArray());
+                Assert.Equal(2, split.Rows[8].DataRowIndex);
+                // painted: the lines' header row in the Heading style, two indents under the master's first column
+                grid.Styles["Heading"].BackColor = Color.FromArgb(0, 120, 255);
+                using (var bmp = new Bitmap(grid.Width, grid.Height))
+                {
+                    using (var g = Graphics.FromImage(bmp))
+                        Call(grid, "OnPaint", new PaintEventArgs(g, grid.ClientRectangle));
+                    Rectangle header = split.GetCellBounds(4, 0);
+                    Assert.Equal(Color.FromArgb(0, 120, 255).ToArgb(), bmp.GetPixel(header.X + 32 + 4, header.Y + 3).ToArgb());
+                    Assert.NotEqual(Color.FromArgb(0, 120, 255).ToArgb(), bmp.GetPixel(header.X + 16 + 4, header.Y + 3).ToArgb());
+                }
+                // the pad has no lines: nothing opens
+                Rectangle pad = split.GetCellBounds(7, 0);
+                Call(grid, "doMouseDown", new MouseEventArgs(MouseButtons.Left, 1, pad.X + 8, pad.Y + pad.Height / 2, 0));
+                Assert.Equal(9, split.Rows.Count);
+                // closing Bob removes his band and the lines' band in it; opened again, only his band is back
+                PressExpander(grid, 1);
+                Assert.Equal(3, split.Rows.Count);
+                PressExpander(grid, 1);
+                Assert.Equal(6, split.Rows.Count);
             }
         }
 
@@ -814,6 +874,150 @@ namespace NetFx.Tests
             Assert.Equal(Color.Empty, fromString.Invoke(null, new object[] { "" }));
             var e = Assert.Throws<TargetInvocationException>(() => fromString.Invoke(null, new object[] { "F294" }));
             Assert.IsType<ArgumentOutOfRangeException>(e.InnerException);
+        }
+    }
+
+    // The grid's printing and print preview over the report engine: PrintInfo's ReflectedPreview loads the engine
+    // (C1.TalleRen.4 with C1.Win.TalleRen.4 beside it) by name and hands it the grid's document saved in the C1d form.
+    public class C1TrueDBGridPrintingTests
+    {
+        private static C1TrueDBGrid Bound(Form form)
+        {
+            var grid = C1TrueDBGridJobTests.NewGrid(form);
+            form.Show();
+            grid.DataSource = C1TrueDBGridJobTests.Fruit();
+            grid.PrintInfo.ShowProgressForm = false;
+            grid.PrintInfo.ShowOptionsDialog = false;
+            return grid;
+        }
+
+        // the engine's document behind its licence check, as 155's tests make it
+        private static C1.FenleVel.C1PrintDocument EngineDocument()
+        {
+            C1.FenleVel.C1PrintDocument.UsePrinterForDefaultPageSettings = false;
+            var t = typeof(C1.FenleVel.C1PrintDocument);
+            var doc = (C1.FenleVel.C1PrintDocument)FormatterServices.GetUninitializedObject(t);
+            var e = Assert.Throws<TargetInvocationException>(() => t.GetConstructor(Type.EmptyTypes).Invoke(doc, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            t.GetMethod("InitDocument", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(doc, null);
+            return doc;
+        }
+
+        [Fact]
+        public void ExportPrintAndPreviewReachTheEngineWhoseDocumentRefusesTheGridsRender()
+        {
+            C1.FenleVel.C1PrintDocument.UsePrinterForDefaultPageSettings = false;
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                // the preview: refused before its form opens
+                grid.PrintInfo.PreviewFormClassName = typeof(ClosingPreviewForm).FullName;
+                ClosingPreviewForm.Last = null;
+                var p = Assert.Throws<TargetInvocationException>(() => grid.PrintInfo.PrintPreview());
+                Assert.IsType<LicenseException>(p.InnerException);
+                Assert.Null(ClosingPreviewForm.Last);
+                string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "grid14_" + Guid.NewGuid().ToString("N") + ".c1d");
+                MethodInfo exportTo = typeof(PrintInfo).GetMethod("ExportTo", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null);
+                var e = Assert.Throws<TargetInvocationException>(() => exportTo.Invoke(grid.PrintInfo, new object[] { file }));
+                // the pair was found and the engine's document made with its public constructor: its licence check refuses
+                Type preview = typeof(C1TrueDBGrid).Assembly.GetType("C1.Win.C1TrueDBGrid.ReflectedPreview");
+                Assert.True((bool)preview.GetProperty("Loaded").GetValue(null, null));
+                Assert.IsType<LicenseException>(e.InnerException.InnerException);
+                Assert.False(System.IO.File.Exists(file));
+                // printing goes the same way up to the printer
+                e = Assert.Throws<TargetInvocationException>(() => grid.PrintInfo.Print(new System.Drawing.Printing.PrinterSettings()));
+                Assert.IsType<LicenseException>(e.InnerException);
+            }
+        }
+
+        // ReflectedPreview.Print hands the engine's document to the print manager's Print(PrinterSettings): with none
+        // set, the manager refuses
+        [Fact]
+        public void ThePrintManagerPrintsOnlyWithADocument()
+        {
+            MethodInfo print = typeof(C1.FenleVel.C1PrintManager).GetMethod("Print", new[] { typeof(System.Drawing.Printing.PrinterSettings) });
+            var e = Assert.Throws<TargetInvocationException>(() => print.Invoke(new C1.FenleVel.C1PrintManager(), new object[] { null }));
+            Assert.IsType<InvalidOperationException>(e.InnerException);
+        }
+
+        // The preview (issue 14): ReflectedPreview shows the engine's document in 106's C1PrintPreviewControl, docked in
+        // the grid's preview form (PreviewFormClassName) at PreviewInfo's zoom. Behind the engine's check and the
+        // control's (its constructor run on an uninitialized control, then Init, as 106's tests make the dialog), the
+        // grid's document rendered as ReflectedPreview renders it (saved, loaded, generated) goes to its showing step.
+        // On Mono a C1PrintDocument's page metafiles fail (no dpi): the control's thumbnail view, which draws each
+        // page's metafile as the document is set, is detached, and the form notes what it holds and closes on Load,
+        // before the pane paints.
+        [Fact]
+        public void ThePreviewShowsTheGridsGeneratedDocumentInItsForm()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                grid.PrintInfo.PreviewFormClassName = typeof(ClosingPreviewForm).FullName;
+                grid.PreviewInfo.ZoomFactor = 50;
+                grid.PreviewInfo.ToolBars = false;
+                var doc = EngineDocument();
+                doc.Load(grid.PrintInfo.PrintToStream());
+                doc.Generate();
+                var t = typeof(C1.Win.FenleVel.C1PrintPreviewControl);
+                var control = (C1.Win.FenleVel.C1PrintPreviewControl)FormatterServices.GetUninitializedObject(t);
+                var e = Assert.Throws<TargetInvocationException>(() => t.GetConstructor(Type.EmptyTypes).Invoke(control, null));
+                Assert.IsType<LicenseException>(e.InnerException);
+                t.GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { null });
+                control.PreviewThumbnailView.PreviewPane = null;
+                Type reflected = typeof(C1TrueDBGrid).Assembly.GetType("C1.Win.C1TrueDBGrid.ReflectedPreview");
+                reflected.GetMethod("Show", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(Activator.CreateInstance(reflected, grid.PrintInfo), new object[] { doc, control });
+                var shown = ClosingPreviewForm.Last;
+                Assert.Same(doc, shown.Document);
+                Assert.Single(doc.Pages);
+                Assert.Equal(1, shown.Pages);
+                Assert.Equal(0.5, shown.Zoom, 3);
+                Assert.False(shown.FileBarShown);
+                Assert.True(control.IsDisposed);
+            }
+        }
+
+        [Fact]
+        public void TheGridsDocumentLoadsIntoTheEngineAndGeneratesItsCells()
+        {
+            using (var form = new Form())
+            {
+                var grid = Bound(form);
+                grid.Caption = "Fruit list";
+                // the C1d form, as ReflectedPreview saves it for the engine
+                var stream = grid.PrintInfo.PrintToStream();
+                var doc = EngineDocument();
+                doc.Load(stream);
+                Assert.Equal("Fruit list", ((C1.FenleVel.RenderText)doc.Body.Children[0]).Text);
+                var table = doc.Body.Children.OfType<C1.FenleVel.RenderTable>().Single();
+                Assert.Equal("Name", ((C1.FenleVel.RenderText)table.Cells[0, 1].RenderObject).Text);
+                Assert.Equal("Banana", ((C1.FenleVel.RenderText)table.Cells[3, 1].RenderObject).Text);
+                doc.Generate();
+                Assert.Equal(1, doc.Pages.Count);
+            }
+        }
+    }
+
+    // a preview form named by class name: it notes the preview control it holds when it loads, then closes
+    public class ClosingPreviewForm : C1.Win.C1TrueDBGrid.PrintForm
+    {
+        internal static ClosingPreviewForm Last;
+        internal object Document;
+        internal int Pages;
+        internal double Zoom;
+        internal bool FileBarShown;
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            Last = this;
+            var preview = Controls.OfType<C1.Win.FenleVel.C1PrintPreviewControl>().Single();
+            Document = preview.Document;
+            Pages = preview.PreviewPane.Pages.Count;
+            Zoom = preview.PreviewPane.ZoomFactor;
+            FileBarShown = preview.ToolBars.File.Visible;
+            Close();
         }
     }
 }

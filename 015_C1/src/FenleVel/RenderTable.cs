@@ -1,3 +1,4 @@
+using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
 	using System;
@@ -13,7 +14,7 @@ namespace C1.FenleVel
 	using C1.FenleVel.DataBinding;
 	using C1.FenleVel.Serialization;
 
-	public class RenderTable : RenderObject
+	public partial class RenderTable : RenderObject
 	{
 		#region constants
 		internal const int c_flgVertPageHeaderOnFirstPage	= 0x010;
@@ -847,7 +848,7 @@ namespace C1.FenleVel
 			// Estimates the remaining page count as main-fragment rows divided by the average rows
 			// per fragment, rounded up. For example, 100 rows with an average of 30 per fragment
 			// gives 4.
-			int countOfFragmetsToProcess = ((RenderTableFragment)MainFragmentInt).RowsOrdinals.Length;
+			int countOfFragmetsToProcess = ((RenderTableFragment)MainFragment).RowsOrdinals.Length;
 
 			// No fragments yet, or fragments with no rows: return 1, which also avoids dividing by
 			// zero.
@@ -1184,7 +1185,7 @@ namespace C1.FenleVel
 								ResetLinkedAggregates(col.Group.DataBinding, renderObjects);
 							first = false;
 
-							OutlineNode outline = col.Group.DataBinding.GenerateOutline(parentOutline);
+							OutlineNode outline = col.Group.DataBinding.CreateOutline(parentOutline);
 
 							int start1 = CurrentCol;
 							WriteColVectors(row, col.Children, (outline == null) ? parentOutline : outline);
@@ -1250,7 +1251,7 @@ namespace C1.FenleVel
 								ResetLinkedAggregates(row.Group.DataBinding, renderObjects);
 							first = false;
 
-							OutlineNode outline = row.Group.DataBinding.GenerateOutline(parentOutline);
+							OutlineNode outline = row.Group.DataBinding.CreateOutline(parentOutline);
 
 							int start1 = CurrentRow;
 							WriteRowVectors(row.Children, (outline == null) ? parentOutline : outline);

@@ -11,7 +11,7 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 
 using C1.FenleVel.Serialization;
-using C1.FenleVel.Internals;
+using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
 	#region Style
@@ -20,7 +20,7 @@ namespace C1.FenleVel
 	/// </summary>
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	[C1ClassSerialization(true)]
-	public class Style : IDictionaryItemLinkOwner
+	public partial class Style : IDictionaryItemLinkOwner
 	{
 		/// <summary>
 		/// This also serves as the FontName default and as the name of the default Font in
@@ -128,11 +128,11 @@ namespace C1.FenleVel
 		/// </summary>
 		private int					_childCount;
 
-		private PropsHashtable		_props;
+		private StylePropsHashtable	_props;
 
 		internal Style()
 		{
-			_props = new PropsHashtable();
+			_props = new StylePropsHashtable();
 		}
 
 		/// <summary>
@@ -143,7 +143,7 @@ namespace C1.FenleVel
 		internal Style(IStyleOwner owner) : this()
 		{
 			_owner = owner;
-			_owner.Style.Children.Add(this);
+			_owner.Style.Children.AppendInner(this);
 			Parent =  _owner.Style;
 			AmbientParent = _owner.Style;
 		}
@@ -172,7 +172,7 @@ namespace C1.FenleVel
 				string s = _props.Values[index] as string;
 				if (s == null)
 					return;
-				SetPropValue(c_propFont, EmbeddedFontCollection.BuildFont(_owner.EmbeddedFonts, s, null, null));
+				SetPropValue(c_propFont, EmbeddedFontCollection.ParseFont(_owner.EmbeddedFonts, s, null, null));
 			}
 		}
 
@@ -1178,7 +1178,7 @@ namespace C1.FenleVel
 			// Check in owner's "local" style
 			if (_owner != null)
 			{
-				value = _owner.GetProp(propKey);
+				value = _owner.GetProp(propKey, null);
 				if (value != null)
 					return value;
 			}
@@ -1201,7 +1201,7 @@ namespace C1.FenleVel
 				if (_owner != null)
 				{
 					// Try owner's own value
-					value = _owner.GetAmbientPropValue(propKey);
+					value = _owner.GetAmbientPropValue(propKey, null);
 					if (value != null)
 						return value;
 
@@ -1223,7 +1223,7 @@ namespace C1.FenleVel
 				}
 				if (_owner != null)
 				{
-					value = _owner.GetNonAmbientPropValue(propKey);
+					value = _owner.GetNonAmbientPropValue(propKey, null);
 					if (value != null)
 						return value;
 				}
@@ -1337,7 +1337,7 @@ namespace C1.FenleVel
 				created = true;
 				// This needs an owner. An inline style without one fails here whenever a separate
 				// font part is set.
-				return EmbeddedFontCollection.BuildFont(_owner.EmbeddedFonts, name, size, fontStyle, GraphicsUnit.Point);
+				return EmbeddedFontCollection.CreateFont(_owner.EmbeddedFonts, name, size, fontStyle, GraphicsUnit.Point);
 			}
 			else
 				return itemFont;
@@ -1469,7 +1469,7 @@ namespace C1.FenleVel
 		{
 			List<int> keys = new List<int>();
 			List<object> values = new List<object>();
-			BitVector128 newKeys = new BitVector128();
+			PropFlags newKeys = new PropFlags();
 
 			// Copy non inherited properties
 			if (source.Keys != null)
@@ -1570,7 +1570,7 @@ namespace C1.FenleVel
 				StyleCollection styleCollection = (StyleCollection)GetPropValue(c_propChildren, null);
 				if (styleCollection == null)
 				{
-					styleCollection = new StyleCollection(_owner);
+					styleCollection = new StyleCollection(this);
 					SetPropValue(c_propChildren, styleCollection);
 				}
 				return styleCollection;
@@ -2621,7 +2621,7 @@ namespace C1.FenleVel
 				}
 			}
 		}
-		private class BordersTemp : StyleTempObject, IBorders
+		private partial class BordersTemp : StyleTempObject, IBorders
 		{
 			private int		_left;
 			private int		_top;
@@ -2796,7 +2796,7 @@ namespace C1.FenleVel
 				}
 			}
 		}
-		private class GridLinesTemp : StyleTempObject, IGridLines
+		private partial class GridLinesTemp : StyleTempObject, IGridLines
 		{
 			private int		_left;
 			private int		_top;

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using C1.FenleVel.Serialization;
+using Strings = C1.FenleVel.Localization.Strings;
 
 namespace C1.FenleVel
 {
@@ -10,7 +11,7 @@ namespace C1.FenleVel
 	/// to represent a range of cells combined with <b>SpanCols</b> and <b>SpanRows</b> properties.
 	/// </summary>
 	[C1ClassSerialization(true)]
-	public class TableCell : IComparable, IStyleOwner, IDocumentLocation
+	public partial class TableCell : IComparable, IStyleOwner, IDocumentLocation
 	{
 		#region Members
 
@@ -574,17 +575,17 @@ namespace C1.FenleVel
 
 		#region ** IStyleOwner implementation
 
-		object IStyleOwner.GetProp(int propKey)
+		object IStyleOwner.GetProp(int propKey, C1.FenleVel.Scripting.IScriptContext context)
 		{
 			return null;
 		}
 
-		object IStyleOwner.GetAmbientPropValue(int propKey)
+		object IStyleOwner.GetAmbientPropValue(int propKey, C1.FenleVel.Scripting.IScriptContext context)
 		{
 			object val;
 
 			// look up Cell
-			val = Table.UserCellGroups.GetPropValueNoDefTable(_row, _col, propKey);
+			val = Table.UserCellGroups.GetPropValueNoDefTable(_row, _col, propKey, context);
 			if (val != null)
 				return val;
 
@@ -621,7 +622,7 @@ namespace C1.FenleVel
 			return null;
 		}
 
-		object IStyleOwner.GetNonAmbientPropValue(int propKey)
+		object IStyleOwner.GetNonAmbientPropValue(int propKey, C1.FenleVel.Scripting.IScriptContext context)
 		{
 			return null;
 		}
@@ -629,6 +630,11 @@ namespace C1.FenleVel
 		Style IStyleOwner.Style
 		{
 			get { return Style; }
+		}
+
+		bool IStyleOwner.HasStyle
+		{
+			get { return _style != null; }
 		}
 
 		IStyleOwner IStyleOwner.AmbientParent

@@ -2,14 +2,14 @@ using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using C1.FenleVel.Serialization;
-using Strings = C1.FenleVel.Strings.RenderObject;
+using Strings = C1.FenleVel.Localization.Strings.RenderObject;
 
 namespace C1.FenleVel
 {
 	/// <summary>
 	/// Defines rectangular area in a render document.
 	/// </summary>
-	public class RectangleProps : ShapeProps
+	public partial class RectangleProps : ShapeProps
 	{
 		#region ** fields
 

@@ -7,8 +7,6 @@ using C1.FenleVel.Serialization;
 using System.IO;
 using C1.FenleVel.Export;
 using C1.FenleVel.Forms;
-using C1.FenleVel.Serialization.OpenXML;
-using C1.FenleVel.Rdf;
 using System.Drawing.Printing;
 using System.Drawing.Design;
 using System.Windows.Forms.Design;
@@ -17,6 +15,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 
+using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
 	/// <summary>
@@ -34,7 +33,7 @@ namespace C1.FenleVel
 	[C1ClassSerialization(true)]
 	[C1OpenXmlSerialization("/document/document.xml")]
 	[global::System.ComponentModel.LicenseProvider()]
-	public class C1MultiDocument: Component, ICollectionOwner, IBeldaTor
+	public partial class C1MultiDocument: Component, ICollectionOwner, IBeldaTor
 	{
 		#region Non-serializable fields
 
@@ -523,9 +522,9 @@ namespace C1.FenleVel
 		/// The document's own aliases are registered before those of C1PrintDocument, so one
 		/// serializer can read and write both the container and the embedded documents.
 		/// </summary>
-		internal static C1MultiDocumentSerializer CreateSerializer()
+		internal static MultiDocumentSerializer CreateSerializer()
 		{
-			C1MultiDocumentSerializer serializer = new C1MultiDocumentSerializer();
+			MultiDocumentSerializer serializer = new MultiDocumentSerializer();
 
 			foreach (SerializerBase.Alias alias in s_Aliases)
 				serializer.RegisterTypeAlias(alias.Type, alias.Name, alias.Id);
@@ -664,7 +663,7 @@ namespace C1.FenleVel
 				// Clear runs first, so a load that fails midway leaves a cleared or partly filled
 				// document, not the previous one.
 				Clear();
-				CreateSerializer().LoadReport(stream, this);
+				CreateSerializer().DeserializeC1dx(stream, this);
 			}
 			catch (ZipStructureException exc)
 			{
@@ -672,7 +671,7 @@ namespace C1.FenleVel
 				// kept as InnerException. Other exceptions pass through unchanged.
 				throw new Exception(Strings.C1MultiDocument.InvalidC1MDXFormat, exc);
 			}
-			catch (C1.C1Zip.ZipFileException exc)
+			catch (C1.Zip.ZipFileException exc)
 			{
 				throw new Exception(Strings.C1MultiDocument.InvalidC1MDXFormat, exc);
 			}
@@ -691,13 +690,13 @@ namespace C1.FenleVel
 			try
 			{
 				Clear();
-				CreateSerializer().LoadReport(fileName, this);
+				CreateSerializer().DeserializeC1dx(fileName, this);
 			}
 			catch (ZipStructureException exc)
 			{
 				throw new Exception(Strings.C1MultiDocument.InvalidC1MDXFormat, exc);
 			}
-			catch (C1.C1Zip.ZipFileException exc)
+			catch (C1.Zip.ZipFileException exc)
 			{
 				throw new Exception(Strings.C1MultiDocument.InvalidC1MDXFormat, exc);
 			}
@@ -713,7 +712,7 @@ namespace C1.FenleVel
 		/// <param name="stream">Stream to save document to.</param>
 		public void Save(Stream stream)
 		{
-			CreateSerializer().SaveReport(stream, this);
+			CreateSerializer().SerializeC1dx(stream, this);
 		}
 
 		/// <summary>
@@ -722,7 +721,7 @@ namespace C1.FenleVel
 		/// <param name="fileName">File name to save document to.</param>
 		public void Save(string fileName)
 		{
-			CreateSerializer().SaveReport(fileName, this);
+			CreateSerializer().SerializeC1dx(fileName, this);
 		}
 
 		#endregion
@@ -885,7 +884,7 @@ namespace C1.FenleVel
 			if (!GetPage(pageIndex, out itemIndex, out itemPageIndex))
                 return null;
 
-			return GetItem(itemIndex).PageAsMetafile(itemPageIndex, pdp);
+			return GetItem(itemIndex).GetPageMetafile(itemPageIndex, pdp);
 		}
 
 		/// <summary>
@@ -932,7 +931,7 @@ namespace C1.FenleVel
                 return false;
 
 			C1MultiDocumentItem item = GetItem(itemIndex);
-			pageNo = item.GetPageNo(itemPageIndex);
+			pageNo = item.ResolvePageNumber(itemPageIndex);
 
 			return true;
 		}
@@ -951,7 +950,7 @@ namespace C1.FenleVel
                 return false;
 
 			C1MultiDocumentItem item = GetItem(itemIndex);
-			pageNo = item.GetPageNo(itemPageNo);
+			pageNo = item.ResolvePageNumber(itemPageNo);
 			resolvedPage = item.GetResolvedPage(itemPageNo);
 
 			return true;
@@ -993,7 +992,7 @@ namespace C1.FenleVel
 			if (!GetPage(pageIndex, out itemIndex, out itemPageIndex))
                 return null;
 
-			return GetItem(itemIndex).GetPageHyperlinks(itemPageIndex, dpiX, dpiY);
+			return GetItem(itemIndex).GetHyperlinks(itemPageIndex, dpiX, dpiY);
 		}
 
 		#endregion
@@ -1016,7 +1015,7 @@ namespace C1.FenleVel
 			foreach (C1MultiDocumentItem item in _items)
 				if (item.PageCount > 0)
 				{
-					C1AnchorInfo ai = item.FindAnchor(anchorName);
+					C1AnchorInfo ai = item.FindAnchorInfo(anchorName);
 					if (ai != null)
 						return ai;
 				}
@@ -1134,7 +1133,7 @@ namespace C1.FenleVel
 				string ext = System.IO.Path.GetExtension(fileName).Substring(1);
 				exportProvider = ExportProviders.RegisteredProviders[ext];
 				if (exportProvider == null)
-					throw new Exception(String.Format(C1.FenleVel.Strings.C1PrintDocument.Errors.CantDetermineExportProvider, ext));
+					throw new Exception(String.Format(C1.FenleVel.Localization.Strings.C1PrintDocument.Errors.CantDetermineExportProvider, ext));
 			}
 			// The document is regenerated only if dirty, so the export reflects the current items.
 			Generate();

@@ -17,6 +17,7 @@ using System.Drawing.Imaging;
 using System.Drawing.Design;
 using C1.FenleVel.Scripting;
 
+using Strings = C1.FenleVel.Localization.Strings;
 namespace C1.FenleVel
 {
     /// <summary>
@@ -478,12 +479,12 @@ namespace C1.FenleVel
             return FormatVersion;
         }
 
-        void NativeSerialization.IC1NativeSerializable.Serialize(NativeSerialization.C1WriterBase writer)
+        void NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter writer)
         {
             NS_Serialize(writer);
         }
 
-        void NativeSerialization.IC1NativeSerializable.Deserialize(NativeSerialization.C1ReaderBase reader)
+        void NativeSerialization.IC1NativeSerializable.Deserialize(NativeReader reader)
         {
             NS_Deserialize(reader);
         }
@@ -713,7 +714,7 @@ namespace C1.FenleVel
                 printerName = Win32.GetDefaultPrinter();
             }
 
-            if (printerName != null && printerName.Length > 0 && PrinterUtil.GetPrinterParams(printerName, ref useDevmode,
+            if (printerName != null && printerName.Length > 0 && PrinterUtil.ReadPrinterDefaults(printerName, ref useDevmode,
                 ref devmodeKind, ref devmodeLength, ref devmodeWidth, ref devmodeOrientation, ref printerResolutionKind, ref printerResolutionX,
                 ref printerResolutionY, ref printerDefaultPaperSource, ref printerPaperSources))
             {
@@ -738,13 +739,13 @@ namespace C1.FenleVel
 
                     if (devmodeOrientation)
                     {
-                        _printerPaperWidth = GetLengthAbsValue(pap.Height.AsUnit, Style, this);
-                        _printerPaperHeight = GetLengthAbsValue(pap.Width.AsUnit, Style, this);
+                        _printerPaperWidth = GetLengthAbsValue((LengthAbs)pap.Height.AsUnit, Style, this);
+                        _printerPaperHeight = GetLengthAbsValue((LengthAbs)pap.Width.AsUnit, Style, this);
                     }
                     else
                     {
-                        _printerPaperWidth = GetLengthAbsValue(pap.Width.AsUnit, Style, this);
-                        _printerPaperHeight = GetLengthAbsValue(pap.Height.AsUnit, Style, this);
+                        _printerPaperWidth = GetLengthAbsValue((LengthAbs)pap.Width.AsUnit, Style, this);
+                        _printerPaperHeight = GetLengthAbsValue((LengthAbs)pap.Height.AsUnit, Style, this);
                     }
                 }
             }
@@ -778,13 +779,13 @@ namespace C1.FenleVel
 
                             if (printerSettings.DefaultPageSettings.Landscape)
                             {
-                                _printerPaperWidth = GetLengthAbsValue(pap.Height.AsUnit, Style, this);
-                                _printerPaperHeight = GetLengthAbsValue(pap.Width.AsUnit, Style, this);
+                                _printerPaperWidth = GetLengthAbsValue((LengthAbs)pap.Height.AsUnit, Style, this);
+                                _printerPaperHeight = GetLengthAbsValue((LengthAbs)pap.Width.AsUnit, Style, this);
                             }
                             else
                             {
-                                _printerPaperWidth = GetLengthAbsValue(pap.Width.AsUnit, Style, this);
-                                _printerPaperHeight = GetLengthAbsValue(pap.Height.AsUnit, Style, this);
+                                _printerPaperWidth = GetLengthAbsValue((LengthAbs)pap.Width.AsUnit, Style, this);
+                                _printerPaperHeight = GetLengthAbsValue((LengthAbs)pap.Height.AsUnit, Style, this);
                             }
                         }
 
@@ -847,7 +848,7 @@ namespace C1.FenleVel
             InitProgress(ProgressStageEnum.UpdatePageCount, _pages.Count - _resetPageIndex);
 
             C1Page firstPage = _pages[_resetPageIndex];
-            int totalPages = firstPage.PageCountInt + _pages.Count - _resetPageIndex - 1;
+            int totalPages = firstPage.PageCount + _pages.Count - _resetPageIndex - 1;
 
             for (int i = _resetPageIndex; i < _pages.Count; i++)
             {
@@ -867,18 +868,18 @@ namespace C1.FenleVel
         {
             FlowAlignEnum flowAlign = rf.RenderObject.Style.GetFlowAlign(rf);
 
-            if (flowAlign == FlowAlignEnum.User)
+            if (flowAlign == FlowAlignEnum.Default)
                 flowAlign = Style.GetFlowAlignChildren(rf);
 
             switch (flowAlign)
             {
                 case FlowAlignEnum.Center:
-                    if (FC.LT(objectSize, parentAreaSize))
+                    if (FC.L(objectSize, parentAreaSize))
                         coord -= (parentAreaSize - objectSize) / 2.0;
                     break;
 
                 case FlowAlignEnum.Far:
-                    if (FC.LT(objectSize, parentAreaSize))
+                    if (FC.L(objectSize, parentAreaSize))
                         coord -= (parentAreaSize - objectSize);
                     break;
             }
@@ -902,7 +903,7 @@ namespace C1.FenleVel
 
                 // Nothing needs redoing when the current layout takes no fields from the LastPage
                 // layout and both header and footer are already printed on the last page.
-                if (!_currentPageLayout.HasFieldsFrom(PageLayouts.LastPage) &&
+                if (!_currentPageLayout.SharesObjectWith(PageLayouts.LastPage) &&
                     (PageLayouts.PrintFooterOnLastPage && PageLayouts.PrintHeaderOnLastPage))
                     return;
 
@@ -952,7 +953,7 @@ namespace C1.FenleVel
                         // stacking shifts x, and left-to-right stacking shifts y.
                         switch (this.Stacking)
                         {
-                            case StackingRulesEnum.BlockUpToDown:
+                            case StackingRulesEnum.BlockTopToBottom:
                                 // CorrectCoord undoes the centre or far alignment offset, so that
                                 // generation starts from the unaligned origin of the area.
                                 CorrectCoord(rfAutoPositioned, ref x, rfAutoPositioned.Bounds.Width, rfAutoPositioned.PageArea.Bounds.Width);
@@ -1082,10 +1083,10 @@ namespace C1.FenleVel
             _pageLayouts.ClearTemporaryInfo();
 
             _body.ClearTemporaryInfo();
-            _header.ClearTemporaryInfo();
-            _footer.ClearTemporaryInfo();
-            _overlay.ClearTemporaryInfo();
-            _waterMark.ClearTemporaryInfo();
+            _header.ResetState();
+            _footer.ResetState();
+            _overlay.ResetState();
+            _waterMark.ResetState();
 
             _dataSchema.ClearTemporaryInfo();
         }

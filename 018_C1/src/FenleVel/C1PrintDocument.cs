@@ -14,7 +14,6 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
 using C1.TorveRex;
-using C1.FenleVel.Compatibility;
 using C1.Framework;
 using C1.FenleVel.NativeSerialization;
 using C1.FenleVel.Serialization;
@@ -23,10 +22,9 @@ using Microsoft.VisualBasic;
 using C1.FenleVel.Scripting;
 using C1.FenleVel.DataBinding;
 using C1.Win.Localization;
-using C1.FenleVel.DBFont;
 using System.Collections.Generic;
-using C1.FenleVel.Data;
 using System.Collections;
+using Strings = C1.FenleVel.Localization.Strings;
 
 namespace C1.FenleVel
 {
@@ -420,7 +418,7 @@ namespace C1.FenleVel
 			_resolvedUnit = value;
 			// Set compare precision
 			if (_resolvedUnit == UnitTypeEnum.Pixel)
-				_fc.ComparePrecision = Utils.s_comparePrecisions[8] * this.CreationDpi;
+				_fc.ComparePrecision = Utils.s_comparePrecisions[(int)UnitTypeEnum.Inch] * this.CreationDpi;
 			else
 				_fc.ComparePrecision = Utils.s_comparePrecisions[(int)_resolvedUnit];
 		}
@@ -506,7 +504,7 @@ namespace C1.FenleVel
 			if (loeh != null)
 			{
 				// even parts
-				int evenParts = _pageLayouts.GetRenderObjectCount();
+				int evenParts = _pageLayouts.CountOwnedObjects();
 				// body
 				if (_body.HasChildren)
 					foreach (RenderObject ro in _body.Children)
@@ -579,24 +577,24 @@ namespace C1.FenleVel
 			// progress monit objects
 			_progressObjs = new C1.FenleVel.C1PrintDocument.ProgressObjectInfoCollection();
 			// header, footer, water mark
-			_header = new C1.FenleVel.DocumentHeader(this);
-			_footer = new C1.FenleVel.DocumentFooter(this);
-			_overlay = new C1.FenleVel.DocumentOverlay(this);
-			_waterMark = new C1.FenleVel.DocumentWatermark(this);
+			_header = new HeaderSection(this);
+			_footer = new FooterSection(this);
+			_overlay = new OverlaySection(this);
+			_waterMark = new WatermarkSection(this);
 			// pages
 			_pages = new C1.FenleVel.C1PageCollection(this);
 			// current pg layout
 			_currentPageLayout = new PageLayout();
-			_currentPageLayout.SetDocument(this);
+			_currentPageLayout.AttachToDocument(this);
 			// saved current pg layout
 			_savedCurrentPageLayout = new PageLayout();
-			_savedCurrentPageLayout.SetDocument(this);
+			_savedCurrentPageLayout.AttachToDocument(this);
 			// render pg layout
 			_renderObjectPageLayout = new PageLayout();
-			_renderObjectPageLayout.SetDocument(this);
+			_renderObjectPageLayout.AttachToDocument(this);
 			// user page layout
 			_userPageLayout = new PageLayout();
-			_userPageLayout.SetDocument(this);
+			_userPageLayout.AttachToDocument(this);
 			// page layout stack
 			_renderObjectPageLayoutsStack = new Hashtable();
 			// other
@@ -710,7 +708,7 @@ namespace C1.FenleVel
 			if (s.FormatVersion == null)
 			{
 				if (e is XmlException ||
-					e is C1.C1Zip.ZipFileException ||
+					e is C1.Zip.ZipFileException ||
 					e is C1.FenleVel.Serialization.ZipStructureException)
 					switch (format)
 					{

@@ -19,6 +19,8 @@ using C1.FenleVel;
 using C1.TalleRen.Util.ScriptEngine;
 using C1.Win.Localization;
 
+using C1CategoryAttribute = C1.FenleVel.C1CategoryAttribute;
+using C1DescriptionAttribute = C1.FenleVel.C1DescriptionAttribute;
 namespace C1.TalleRen
 {
     /// <summary>
@@ -891,7 +893,7 @@ namespace C1.TalleRen
         /// </summary>
         public void Print()
         {
-            BeldaTor.Print();
+            BeldaTor.Print(null, null, null, false);
         }
 
         /// <summary>
@@ -1647,7 +1649,7 @@ namespace C1.TalleRen
         [SmartAssembly.Attributes.DoNotObfuscate]
         internal bool ShouldSerializeCreationDevice()
         {
-            return _layout._doc.CreationDevice != MeasurementDeviceEnum.UndefinedValue;
+            return _layout._doc.CreationDevice != c_DefCreationDevice;
         }
 
         [Obfuscation(Exclude = true)]
@@ -2295,7 +2297,7 @@ namespace C1.TalleRen
         {
             get
             {
-                _printDoc.CopyPropertiesFromBeldaTor();
+                _printDoc.Refresh();
                 return _printDoc;
             }
         }

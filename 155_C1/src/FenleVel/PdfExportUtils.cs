@@ -5,7 +5,11 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
+#if TRYCORE
+using C1.TorveRex;
+#else
 using C1.WPF.Pdf;
+#endif
 using C1.Util.Win;
 
 namespace C1.FenleVel
@@ -159,6 +163,7 @@ namespace C1.FenleVel
 
 	internal static class PdfExportUtils
 	{
+#if !TRYCORE // no EMF record playback in 014's TorveRexDocument (DrawMetafile draws the page as a picture): 108's PdfMetafileConverter is not built
 		internal static void PdfExportProcessGdiComment(TorveRexDocument doc, PdfMetafileConverter meta,
 			EmfPlusRecordType recordType, int flags, BinaryReader br, 
 			bool formFields, float metafileHorizontalResolution, float metafileVerticalResolution, 
@@ -499,7 +504,7 @@ namespace C1.FenleVel
 												break;
 											}
 
-										case PdfFieldType.TextBox:
+										case PdfFieldType.Text:
 											{
 												PdfTextBox textbox = new PdfTextBox();
 												if (border != 0)
@@ -519,7 +524,7 @@ namespace C1.FenleVel
 												break;
 											}
 
-										case PdfFieldType.ComboBox:
+										case PdfFieldType.Combo:
 											{
 												PdfComboBox combo = new PdfComboBox();
 												if (border != 0)
@@ -573,6 +578,7 @@ namespace C1.FenleVel
 					}
 			}
 		}
+#endif
 
 		private static void AddPushButtonActions(PdfPushButton button, string actions, TorveRexDocument doc, ref List<PdfPushButton.Action> pendingPdfPushButtonActions)
 		{
@@ -581,7 +587,7 @@ namespace C1.FenleVel
 			InputActionCollection ivl;
 			try
 			{
-				ivl = InputActionCollection.DecodeFromString(actions);
+				ivl = InputActionCollection.FromSerializedString(actions);
 			}
 			catch
 			{
@@ -625,7 +631,7 @@ namespace C1.FenleVel
 				}
 				// Actions are built with the next PDF page as the current one; each valid action
 				// is also recorded in the caller's pending list.
-				var pdfButtonAction = ia.ActionHandler.ToPdfAction(doc.CurrentPage + 1, int.MaxValue);
+				var pdfButtonAction = ia.ActionHandler.ToPdfAction(doc.Pages.IndexOf(doc.CurrentPage) + 1, int.MaxValue);
 				if (pdfButtonAction != null)
 				{
 					if(pendingPdfPushButtonActions == null)
@@ -702,7 +708,7 @@ namespace C1.FenleVel
 			int lastPageNo = pageCount;
 			// An out-of-range page number falls back to the PDF's current page, 1-based.
 			if ((pageNo < firstPageNo) || (pageNo > lastPageNo))
-				pageNo = doc.CurrentPage + 1;
+				pageNo = doc.Pages.IndexOf(doc.CurrentPage) + 1;
 			if (hlink.LinkTarget is C1LinkTargetPage)
 			{
 				C1LinkTargetPage ltp = (C1LinkTargetPage)hlink.LinkTarget;

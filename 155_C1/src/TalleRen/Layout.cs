@@ -134,12 +134,12 @@ namespace C1.TalleRen
 
             public void ToStyle(Field field, Style style)
             {
-                if (BorderStyle != BorderStyleEnum.None)
+                if (BorderStyle != BorderStyleEnum.Transparent)
                     style.SetAllBorders(TalleRenUtils.BorderToLineDef(BorderWidthTw, BorderColor, BorderStyle, field._ownerReport.CompatibilityOptions.UseStandardPenStyles));
-                if (PaddingLeft > 0) style.SetPropValue(PropDefs.PaddingLeft, new LengthAbs(PaddingLeft, UnitTypeEnum.Twip));
-                if (PaddingTop > 0) style.SetPropValue(PropDefs.PaddingTop, new LengthAbs(PaddingTop, UnitTypeEnum.Twip));
-                if (PaddingRight > 0) style.SetPropValue(PropDefs.PaddingRight, new LengthAbs(PaddingRight, UnitTypeEnum.Twip));
-                if (PaddingBottom > 0) style.SetPropValue(PropDefs.PaddingBottom, new LengthAbs(PaddingBottom, UnitTypeEnum.Twip));
+                if (PaddingLeft > 0) style.SetPropValue(Style.StyleProps.PaddingLeft, new LengthAbs(PaddingLeft, UnitTypeEnum.Twip));
+                if (PaddingTop > 0) style.SetPropValue(Style.StyleProps.PaddingTop, new LengthAbs(PaddingTop, UnitTypeEnum.Twip));
+                if (PaddingRight > 0) style.SetPropValue(Style.StyleProps.PaddingRight, new LengthAbs(PaddingRight, UnitTypeEnum.Twip));
+                if (PaddingBottom > 0) style.SetPropValue(Style.StyleProps.PaddingBottom, new LengthAbs(PaddingBottom, UnitTypeEnum.Twip));
             }
         }
 
@@ -172,8 +172,8 @@ namespace C1.TalleRen
             public void ToStyle(Field field, Style style)
             {
                 PaddingBorder.ToStyle(field, style);
-                style.BackColor = BackColor;
-                style.TextColor = TextColor;
+                style.BackColor = BackColor.FromWpfColor();
+                style.TextColor = TextColor.FromWpfColor();
                 style.WordWrap = WordWrap;
                 style.Font = Font;
                 style.LineSpacing = (float)LineSpacing;
@@ -202,7 +202,7 @@ namespace C1.TalleRen
             public void ToStyle(Field field, Style style)
             {
                 PaddingBorder.ToStyle(field, style);
-                style.BackColor = BackColor;
+                style.BackColor = BackColor.FromWpfColor();
             }
         }
 
@@ -247,7 +247,7 @@ namespace C1.TalleRen
             public void ToStyle(Field field, Style style)
             {
                 PaddingBorder.ToStyle(field, style);
-                style.BackColor = BackColor;
+                style.BackColor = BackColor.FromWpfColor();
                 TalleRenUtils.PicturePropsToImageAlign(PictureAlign, PictureScale, style);
             }
         }
@@ -276,8 +276,8 @@ namespace C1.TalleRen
             public void ToStyle(Field field, Style style)
             {
                 PaddingBorder.ToStyle(field, style);
-                style.BackColor = BackColor;
-                style.TextColor = ForeColor;
+                style.BackColor = BackColor.FromWpfColor();
+                style.TextColor = ForeColor.FromWpfColor();
                 style.TextAngle = RotationAngle;
                 TalleRenUtils.PicturePropsToImageAlign(PictureAlign, PictureScale, style);
                 style.Font = field.Font.Font;
@@ -303,9 +303,9 @@ namespace C1.TalleRen
 
             public void ToStyle(Field field, Style style)
             {
-                if (LineStyle != BorderStyleEnum.None)
+                if (LineStyle != BorderStyleEnum.Transparent)
                     style.ShapeLine = TalleRenUtils.BorderToLineDef(LineWidthTw, LineColor, LineStyle, field._ownerReport.CompatibilityOptions.UseStandardPenStyles);
-                if (!(Utils.IsColorTransparent(BackColor))) style.ShapeFillColor = BackColor;
+                if (!(Utils.IsColorTransparent(BackColor.FromWpfColor()))) style.ShapeFillColor = BackColor.FromWpfColor();
             }
         }
 
@@ -325,7 +325,7 @@ namespace C1.TalleRen
 
             public void ToStyle(Style style)
             {
-                style.BackColor = BackColor;
+                style.BackColor = BackColor.FromWpfColor();
             }
         }
 
@@ -1722,7 +1722,7 @@ namespace C1.TalleRen
                         // SavePageImage. A new metafile is recorded with the old content copied in
                         // first, and the overlays are drawn on top.
                         ri = (RenderImage)_doc.Pages[_currPage - 1].Fragments[0].RenderObject;
-                        using (Metafile mf = (Metafile)ri.GetImage().Image)
+                        using (Metafile mf = (Metafile)ri.GetImageLinkData().Image)
                         {
                             // WARNING: we cannot use _doc.CreationDpi etc. because these methods create an attached page.
                             // Instead we should use these properties directly.
@@ -1873,7 +1873,7 @@ namespace C1.TalleRen
                 // With the default printer as the creation device, the printer's paper overrides
                 // the computed size. Any exception while querying printers is ignored and the
                 // earlier size is kept.
-                if (_ownerReport.CreationDevice == DocumentCreationDevice.DefaultPrinter
+                if (_ownerReport.CreationDevice == MeasurementDeviceEnum.Printer
                     && PrinterSettings.InstalledPrinters.Count > 0)
                 {
                     // set printer paper
@@ -2049,7 +2049,7 @@ namespace C1.TalleRen
             else if (_isRenderingPageHdrFtr)
                 left = true;
             else
-                left = s.Type != SectionTypeEnum.Detail && s.Type <= SectionTypeEnum.Detail5;
+                left = s.Type != SectionTypeEnum.Detail && s.Type <= SectionTypeEnum.PageFooter;
             x = left ? _marginLeft : _currX;
 		}
         #endregion
@@ -2254,7 +2254,7 @@ namespace C1.TalleRen
             bool hasColumnBreak = _columnLayout == ColumnLayoutEnum.Down;
             if (_currCol >= _columns || (flags & (int)Section.BreakFlags.Always) != 0)
                 hasColumnBreak = false;
-            if (_currSection > SectionTypeEnum.Detail && _currSection <= SectionTypeEnum.Detail5)
+            if (_currSection > SectionTypeEnum.Detail && _currSection <= SectionTypeEnum.PageFooter)
                 hasColumnBreak = false;
             
             if (isPaged && !hasColumnBreak)

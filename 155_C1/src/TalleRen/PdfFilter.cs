@@ -6,7 +6,13 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.Security.Cryptography;
 
+#if TRYCORE
+using C1.TorveRex;
+using PdfSecurity = C1.TorveRex.SecurityProfile;
+using PdfDocumentInfo = C1.TorveRex.DocumentInfo;
+#else
 using C1.WPF.Pdf;
+#endif
 using C1.FenleVel;
 using C1.Util;
 
@@ -218,8 +224,13 @@ namespace C1.TalleRen
 				prefs.HideToolBar = options.HideToolBar;
 				// The local enums are cast to the PDF library's enums, so both must keep the same
 				// member order and values.
+#if TRYCORE
+				prefs.PageLayout = (C1.TorveRex.PageLayoutEnum)options.PageLayout;
+				prefs.PageMode = (C1.TorveRex.PageModeEnum)options.PageMode;
+#else
 				prefs.PageLayout = (C1.WPF.Pdf.PageLayoutEnum)options.PageLayout;
 				prefs.PageMode = (C1.WPF.Pdf.PageModeEnum)options.PageMode;
+#endif
 			}
 
 			// page size in points

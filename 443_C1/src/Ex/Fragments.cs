@@ -10,6 +10,7 @@ using System.Drawing;
 using C1.Win.BeldaTor.Util;
 using C1.Win.Interop;
 using Point = C1.Win.Interop.Point;
+using Font = System.Drawing.Font;
 
 namespace C1.Win.BeldaTor
 {
@@ -40,6 +41,10 @@ namespace C1.Win.BeldaTor
         MarginLeftBottom = 7,
         MarginLeft = 8,
         PageBody = 9,
+        /// <summary>Inside the page (the viewer's guess for a page not loaded yet): its body.</summary>
+        Text = PageBody,
+        /// <summary>Outside the page.</summary>
+        Background = None,
     }
 
     /// <summary>What a point of a page hits.</summary>
@@ -50,6 +55,17 @@ namespace C1.Win.BeldaTor
         public RenderFragment RenderFragment { get; set; }
         public BeldaTorTextPosition TextPosition { get; set; }
         public bool IsInsideText { get; set; }
+        /// <summary>The link of the innermost object under the point that has one.</summary>
+        public C1Hyperlink Hyperlink { get; set; }
+        /// <summary>The text shown over the point (the link's status text).</summary>
+        public string ToolTip { get; set; }
+
+        /// <summary>Whether both hits are on the same area, fragment and text position (the link and tool tip left aside).</summary>
+        public bool IsSameArea(HitTestInfo hti)
+        {
+            return hti != null && PageArea == hti.PageArea && IsInsideText == hti.IsInsideText &&
+                RenderFragment == hti.RenderFragment && Equals(TextPosition, hti.TextPosition);
+        }
     }
 
     /// <summary>The part of a render object laid onto a page.</summary>
@@ -73,10 +89,32 @@ namespace C1.Win.BeldaTor
         {
             _bounds = source._bounds;
             _contentOffset = source._contentOffset;
+            _edgeFlags = source._edgeFlags;
+            BackgroundOffset = source.BackgroundOffset;
             RenderFragmentCollection.Assign(this, source._children, ref _children);
         }
 
         public RenderObject RenderObject { get { return _renderObject; } }
+
+        // which sides of the object this fragment holds (a fragment of an object split across pages holds some of them;
+        // the borders are drawn only on the object's own edges)
+        const int c_flgLeftEdge = 1, c_flgTopEdge = 2, c_flgRightEdge = 4, c_flgBottomEdge = 8;
+        int _edgeFlags = c_flgLeftEdge | c_flgTopEdge | c_flgRightEdge | c_flgBottomEdge;
+
+        /// <summary>The edge bits (left 1, top 2, right 4, bottom 8); all four by default.</summary>
+        public int EdgeFlags { get { return _edgeFlags; } set { _edgeFlags = value; } }
+
+        bool GetEdge(int flag) { return (_edgeFlags & flag) != 0; }
+        void SetEdge(int flag, bool value) { _edgeFlags = value ? _edgeFlags | flag : _edgeFlags & ~flag; }
+
+        public bool IsLeftEdge { get { return GetEdge(c_flgLeftEdge); } set { SetEdge(c_flgLeftEdge, value); } }
+        public bool IsTopEdge { get { return GetEdge(c_flgTopEdge); } set { SetEdge(c_flgTopEdge, value); } }
+        public bool IsRightEdge { get { return GetEdge(c_flgRightEdge); } set { SetEdge(c_flgRightEdge, value); } }
+        public bool IsBottomEdge { get { return GetEdge(c_flgBottomEdge); } set { SetEdge(c_flgBottomEdge, value); } }
+
+        /// <summary>Where the background is drawn, relative to the bounds (a fragment of a split object draws its part).</summary>
+        public Thickness BackgroundOffset { get; set; }
+
         public BeldaTor Document { get { return _renderObject == null ? null : _renderObject.Document; } }
 
         /// <summary>The bounds in document units, relative to the parent's children area.</summary>
@@ -170,6 +208,11 @@ namespace C1.Win.BeldaTor
         protected internal virtual void CalcHitTest(IC1TextMeasurementContext tmc, HitTestInfo hti, Point point, Rect pageBounds, double offsX, double offsY)
         {
             hti.RenderFragment = this;
+            if (_renderObject != null && _renderObject.Hyperlink != null)
+            {
+                hti.Hyperlink = _renderObject.Hyperlink;
+                hti.ToolTip = _renderObject.Hyperlink.StatusText;
+            }
             if (!HasChildFragments)
                 return;
             double ox = offsX + _bounds.X + _contentOffset.Left, oy = offsY + _bounds.Y + _contentOffset.Top;
@@ -250,6 +293,25 @@ namespace C1.Win.BeldaTor
             base.ClearItems();
         }
 
+        /// <summary>The first fragment, depth first, whose object has the bookmark; null if none.</summary>
+        public RenderFragment FindBookmark(string bookmark)
+        {
+            if (string.IsNullOrEmpty(bookmark))
+                return null;
+            foreach (var f in this)
+            {
+                if (f.RenderObject != null && f.RenderObject.Bookmark == bookmark)
+                    return f;
+                if (f.HasChildFragments)
+                {
+                    var found = f.ChildFragments.FindBookmark(bookmark);
+                    if (found != null)
+                        return found;
+                }
+            }
+            return null;
+        }
+
         /// <summary>Makes dst hold copies of src's fragments, owned by owner; a null src leaves dst null.</summary>
         internal static void Assign(IPageObject owner, RenderFragmentCollection src, ref RenderFragmentCollection dst)
         {
@@ -285,7 +347,7 @@ namespace C1.Win.BeldaTor
     /// A paragraph's fragment: its text in the paragraph's font, wrapped at word ends to the children area's width and
     /// drawn line by line; highlights given as C1TextRange are drawn behind their characters.
     /// </summary>
-    public class RenderParagraphFragment : RenderFragment
+    public class RenderParagraphFragment : RenderTextFragment
     {
         public RenderParagraphFragment(RenderParagraph paragraph) : base(paragraph)
         {
@@ -294,15 +356,6 @@ namespace C1.Win.BeldaTor
         public RenderParagraph Paragraph { get { return (RenderParagraph)RenderObject; } }
 
         public override RenderFragment CreateSame() { return new RenderParagraphFragment(Paragraph); }
-
-        public string GetText() { return Paragraph.Text ?? string.Empty; }
-
-        Font CreateFont()
-        {
-            var style = Paragraph.Style;
-            float size = style.FontSize > 0 ? style.FontSize : 10f;
-            return new Font(string.IsNullOrEmpty(style.FontName) ? "Arial" : style.FontName, size, GraphicsUnit.Point);
-        }
 
         /// <summary>The lines (start, length) of the text wrapped to widthPx, measured on g.</summary>
         internal static List<KeyValuePair<int, int>> WrapLines(System.Drawing.Graphics g, Font font, string text, double widthPx)
@@ -348,7 +401,7 @@ namespace C1.Win.BeldaTor
             return f;
         }
 
-        static double Measure(System.Drawing.Graphics g, Font font, string s)
+        internal static double Measure(System.Drawing.Graphics g, Font font, string s)
         {
             if (s.Length == 0)
                 return 0;
@@ -383,44 +436,6 @@ namespace C1.Win.BeldaTor
                 double x = li < 0 ? 0 : Measure(g, font, text.Substring(lines[li].Key, Math.Max(0, index - lines[li].Key)));
                 double y = Math.Max(li, 0) * lineHeight;
                 return new Rect(Unit.Convert(x, g.DpiX, units), Unit.Convert(y, g.DpiY, units), 0, Unit.Convert(lineHeight, g.DpiY, units));
-            }
-        }
-
-        protected override void DrawContent(C1Graphics graphics, Rect boundsPx, UnitTypeEnum units, IC1HighlightingManager highlightingManager)
-        {
-            // measured on the surface's own GDI+ graphics (a bitmap's, the screen's, or the PDF surface's 96-dpi one)
-            var tmc = graphics as IC1TextMeasurementContext;
-            var g = tmc == null ? null : tmc.Handle as System.Drawing.Graphics;
-            string text = GetText();
-            if (g == null || text.Length == 0)
-                return;
-            var content = GetContentBounds();
-            double left = boundsPx.X + graphics.ToPixelsX(content.X, units), top = boundsPx.Y + graphics.ToPixelsY(content.Y, units);
-            var highlights = highlightingManager == null ? null : highlightingManager.GetFragmentHighlight(this);
-            var style = Paragraph.Style;
-            var foreColor = C1Colors.IsTransparent(style.ForeColor) ? Color.Black : style.ForeColor;
-            using (var font = CreateFont())
-            {
-                double lineHeight = font.GetHeight(g);
-                var lines = WrapLines(g, font, text, graphics.ToPixelsX(content.Width, units));
-                for (int i = 0; i < lines.Count; i++)
-                {
-                    double y = top + i * lineHeight;
-                    int ls = lines[i].Key, ll = lines[i].Value;
-                    if (highlights != null)
-                        foreach (var h in highlights)
-                        {
-                            if (!(h.Range is C1TextRange))
-                                continue;
-                            var tr = (C1TextRange)h.Range;
-                            int s = Math.Max(ls, tr.StartPosition), e = Math.Min(ls + ll, tr.StartPosition + tr.Length);
-                            if (e <= s)
-                                continue;
-                            double x1 = Measure(g, font, text.Substring(ls, s - ls)), x2 = Measure(g, font, text.Substring(ls, e - ls));
-                            graphics.FillRectangle(h.Attrs.BackColor, new Rect(left + x1, y, x2 - x1, lineHeight));
-                        }
-                    graphics.DrawString(text.Substring(ls, ll), font, foreColor, left, y);
-                }
             }
         }
     }

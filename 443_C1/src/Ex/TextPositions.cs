@@ -5,6 +5,7 @@
 // declares another IC1TextMeasurementContext in C1.Win.BeldaTor (it is built only with -p:TryCore=1); its callers
 // (C1FreeLayoutDocumentRange, C1DXTextLayout*, TorveRexGraphics) name the one of C1.Win.BeldaTor.Util.
 using System;
+using System.Collections.Generic;
 using C1.Win.BeldaTor.Util;
 using C1.Win.Interop;
 
@@ -28,6 +29,19 @@ namespace C1.Win.BeldaTor
     {
         /// <summary>The caret's bounds on the page, in document units.</summary>
         public abstract Rect GetVisualPosition();
+
+        /// <summary>The caret's top and bottom points on the page, in document units (by default the visual position's left edge).</summary>
+        public virtual C1CaretCoords PageCoords
+        {
+            get
+            {
+                var r = GetVisualPosition();
+                return new C1CaretCoords(new Point(r.Left, r.Top), new Point(r.Left, r.Bottom));
+            }
+        }
+
+        /// <summary>The fragment that holds the position (null where the source has none).</summary>
+        public virtual RenderFragment RenderFragment { get { return null; } }
     }
 
     /// <summary>Where a text search found the text: the page, the start and end, and the text around it.</summary>
@@ -38,9 +52,33 @@ namespace C1.Win.BeldaTor
         public abstract BeldaTorTextPosition GetEnd();
         public abstract string NearText { get; }
         public abstract int PositionInNearText { get; }
+
+        /// <summary>The characters of a fragment the found text covers (a C1TextRange of the fragment's text, drawn as its
+        /// highlight), or null where it covers none of them.</summary>
+        public virtual object GetFragmentRange(RenderFragment fragment) { return null; }
+
+        /// <summary>The found text's bounds on its page, from the start caret to the end caret.</summary>
+        public virtual Rect GetBounds()
+        {
+            return C1CaretCoords.GetBounds(GetStart().PageCoords, GetEnd().PageCoords);
+        }
     }
 
     /// <summary>A span of characters: a start and a length; EndPosition is the last character in it.</summary>
+    /// <summary>The ranges of characters of one text block that a highlight covers (a bar code's caption, BarcodeExRenderer).</summary>
+    public class C1TextBlockRange : IEnumerable<C1TextRange>
+    {
+        public static readonly C1TextBlockRange Full = new C1TextBlockRange(C1TextRange.Full);
+
+        readonly IList<C1TextRange> _textRanges;
+
+        public C1TextBlockRange() { _textRanges = new List<C1TextRange>(); }
+        public C1TextBlockRange(params C1TextRange[] textRanges) { _textRanges = textRanges; }
+
+        public IEnumerator<C1TextRange> GetEnumerator() { return _textRanges.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+
     public struct C1TextRange
     {
         public static readonly C1TextRange Full = new C1TextRange(0, int.MaxValue);

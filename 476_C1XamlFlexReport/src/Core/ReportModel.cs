@@ -5,13 +5,31 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.FlexReport.ScriptEngine;
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+// a report's fonts are GDI+ fonts on Windows Forms
+using Font = System.Drawing.Font;
+using FontStyle = System.Drawing.FontStyle;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml.FlexReport.ScriptEngine;
 using Windows.Foundation;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>How an object is split across pages or columns.</summary>
     public enum SplitBehavior
@@ -35,15 +53,6 @@ namespace C1.Xaml.FlexReport
         Page,
     }
 
-    /// <summary>How the detail rows fill the columns of a page (the bricks' view of <see cref="ColumnLayoutEnum"/>).</summary>
-    internal enum ColumnLayout
-    {
-        None,
-        Across,
-        Down,
-        RowWise = Across,
-        ColWise = Down,
-    }
 
     /// <summary>How the report's columns are filled.</summary>
     public enum ColumnLayoutEnum
@@ -91,6 +100,13 @@ namespace C1.Xaml.FlexReport
         {
             _parent = parent;
         }
+
+#if WINFORMS
+        /// <summary>A holder with no parent (371's watermark and check mark hold their own fonts).</summary>
+        internal FontHolder()
+        {
+        }
+#endif
 
         internal FontHolder(FontHolder parent, Font font)
         {
@@ -253,7 +269,11 @@ namespace C1.Xaml.FlexReport
                     default: break;
                 }
             }
+#if WINFORMS
+            _font = new Font(name, size, style, System.Drawing.GraphicsUnit.Point, charSet);
+#else
             _font = new Font(name, size, style, charSet);
+#endif
         }
 
         void IC1Serializable.ReadProp(C1ReaderBase reader)
@@ -342,6 +362,7 @@ namespace C1.Xaml.FlexReport
         void IC1Serializable.ReadProp(C1ReaderBase reader) { }
     }
 
+#if !WINFORMS // the Windows Forms report builds 371's Layout.cs
     /// <summary>
     /// The page and column layout of a report, in twips: the column width, the margins, the number of columns and
     /// how they fill, the paper, the orientation and on which pages the page header and footer print.
@@ -500,7 +521,9 @@ namespace C1.Xaml.FlexReport
         void IC1Serializable.Deserialize(C1ReaderBase reader) { s_PropsTable.Deserialize(reader, this); }
         void IC1Serializable.ReadProp(C1ReaderBase reader) { }
     }
+#endif
 
+#if !WINFORMS // 371's Watermark.cs
     /// <summary>
     /// A picture drawn behind (watermark) or over (overlay) the content of each page.
     /// </summary>
@@ -602,6 +625,7 @@ namespace C1.Xaml.FlexReport
         void IC1Serializable.Deserialize(C1ReaderBase reader) { s_PropsTable.Deserialize(reader, this); }
         void IC1Serializable.ReadProp(C1ReaderBase reader) { }
     }
+#endif
 
     /// <summary>
     /// The hyperlink of a field or paragraph item: an address (a script value, so it may be an expression) that
@@ -620,6 +644,15 @@ namespace C1.Xaml.FlexReport
         }
 
         internal IScriptContextProvider Owner { get; set; }
+#if WINFORMS
+
+        /// <summary>The link's target as a URL whose value or expression is the hyperlink's address (371's legacy
+        /// import sets a C1Report link through it).</summary>
+        public ReportLinkTargetBase LinkTarget
+        {
+            get { return new ReportLinkTargetUrl { Url = _address }; }
+        }
+#endif
 
         /// <summary>Gets or sets the address (a URL or a bookmark, with "#").</summary>
         public ScriptStringValue Address
@@ -701,5 +734,28 @@ namespace C1.Xaml.FlexReport
         void IC1Serializable.Serialize(C1WriterBase writer) { s_PropsTable.Serialize(writer, this); }
         void IC1Serializable.Deserialize(C1ReaderBase reader) { s_PropsTable.Deserialize(reader, this); }
         void IC1Serializable.ReadProp(C1ReaderBase reader) { }
+    }
+}
+
+// on Windows Forms in C1.Win.FlexReport.Rendering, where 371's Section names it
+#if WINFORMS
+namespace C1.Win.FlexReport.Rendering
+#else
+namespace C1.Xaml.FlexReport
+#endif
+{
+    /// <summary>How the detail rows fill the columns of a page (the bricks' view of <see cref="ColumnLayoutEnum"/>).</summary>
+    internal enum ColumnLayout
+    {
+        None,
+        Across,
+        Down,
+        RowWise = Across,
+        ColWise = Down,
+#if WINFORMS
+        // 371's Section names the directions so
+        Horizontal = Across,
+        Vertical = Down,
+#endif
     }
 }

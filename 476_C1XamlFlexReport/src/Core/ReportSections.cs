@@ -4,12 +4,26 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+#if WINFORMS
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+using C1.Win.FlexReport.Rendering;
+using C1.Win.Interop;
+using Point = C1.Win.Interop.Point;
+using Size = C1.Win.Interop.Size;
+using Rect = C1.Win.Interop.Rect;
+#else
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Rendering;
 using Windows.Foundation;
+#endif
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// The sections of a report, indexed by <see cref="SectionTypeEnum"/>: the detail, report header and footer,
@@ -239,6 +253,23 @@ namespace C1.Xaml.FlexReport
         {
             InternalAdd(subSection);
         }
+#if WINFORMS
+
+        /// <summary>A name no subsection of the collection has ("SubSection1", "SubSection2", ...; 371's legacy import names the first one so).</summary>
+        internal string GetUniqueName()
+        {
+            for (int n = 1; ; n++)
+            {
+                string name = "SubSection" + n;
+                bool used = false;
+                foreach (var s in Items)
+                    if (string.Equals(s.Name, name, System.StringComparison.OrdinalIgnoreCase))
+                        used = true;
+                if (!used)
+                    return name;
+            }
+        }
+#endif
 
     }
 
@@ -252,7 +283,14 @@ namespace C1.Xaml.FlexReport
         private const bool c_DefVisible = true;
 
         private Section _section;
+#if WINFORMS
+        // 371's legacy import sets the first subsection's height, split behavior and auto height from the section's
+        internal double _height = c_DefHeight;
+        internal SplitBehavior _splitBehavior;
+        internal AutoSizeBehavior _autoHeight;
+#else
         private double _height = c_DefHeight;
+#endif
         private bool _visible = c_DefVisible;
         private bool _printAtPageBottom;
         private double _renderHeight;
@@ -321,6 +359,23 @@ namespace C1.Xaml.FlexReport
             get { return _section == null ? -1 : _section.SubSections.IndexOf(this); }
         }
 
+#if WINFORMS
+        // 371's sections prepare their subsections for a render; a subsection prepares its fields (their style caches)
+        internal override void BeforeRender()
+        {
+            base.BeforeRender();
+            foreach (var f in GetFields())
+                f.BeforeRender();
+        }
+
+        internal override void AfterRender()
+        {
+            base.AfterRender();
+            foreach (var f in GetFields())
+                f.AfterRender();
+        }
+
+#endif
         /// <summary>The visible fields placed in this subsection, in z-order.</summary>
         internal IEnumerable<FieldBase> GetFields()
         {
@@ -471,7 +526,11 @@ namespace C1.Xaml.FlexReport
     }
 }
 
+#if WINFORMS
+namespace C1.Win.FlexReport
+#else
 namespace C1.Xaml.FlexReport
+#endif
 {
     /// <summary>
     /// The legacy all-purpose field (added by <see cref="FieldCollection"/>'s obsolete Add): a text field whose

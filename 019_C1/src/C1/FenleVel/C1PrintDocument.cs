@@ -14,7 +14,7 @@ using C1.FenleVel.Localization;
 using C1.FenleVel.DataBinding;
 using C1.FenleVel.NativeSerialization;
 using C1.FenleVel.Scripting;
-using C1.FenleVel.Utils;
+using static C1.FenleVel.Utils;
 using C1.Util;
 
 namespace C1.FenleVel
@@ -22,10 +22,12 @@ namespace C1.FenleVel
     /// <summary>
 	/// Represents a document that can be previewed, printed or exported to an external format. 
 	/// </summary>
+#if !TRYCORE // 018's C1PrintDocument.cs, the other half of the class in the engine's build, carries these
 	[ToolboxBitmap(typeof(C1PrintDocument), "C1PrintDocument.png")]
     [LicenseProvider()]
     [C1OpenXmlSerialization("/document/document.xml")]
     [C1Description("C1PrintDocument", "VelteNor Document. Represents a document that can be previewed, printed or exported to an external format.")]
+#endif
     [Designer("C1.FenleVel.Design.C1PrintDocumentDesigner, C1.TalleRen.4.Design, Version=4.8.20251.708")]
     [Obsolete("This is a legacy component; use C1PrintDocument from the C1.PrintDocument assembly instead.")]
     public partial class C1PrintDocument : 
@@ -58,7 +60,7 @@ namespace C1.FenleVel
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public const string c_AssemblyVersion = "4.8.20251.708";
 
-        private static C1FormatVersion s_formatVersion;
+        private static C1FormatVersion s_FormatVersion;
 
         /// <summary>
         /// These ids are powers of two, so they can be combined as bit flags in one integer; for
@@ -104,7 +106,7 @@ namespace C1.FenleVel
         /// The base types for render objects, fragments and pages that take part in object and page
         /// serialization.
         /// </summary>
-        private static Type[] s_renderTypes = new Type[]
+        private static Type[] s_SerializeProgressTypes = new Type[]
 		{
 			typeof(RenderObject), typeof(RenderFragment), typeof(C1Page)
 		};
@@ -114,157 +116,161 @@ namespace C1.FenleVel
 		/// order (124 to 126 come before 107), but each must stay unique and keep its value,
 		/// because stored files refer to types by these ids.
 		/// </summary>
-		internal static SerializerBase.TypeToId[] SerializerEntries = new SerializerBase.TypeToId[]
+		internal static SerializerBase.Alias[] s_Aliases = new SerializerBase.Alias[]
         {
-            new SerializerBase.TypeToId(typeof(C1PrintDocument), "C1PrintDocument", 1),
-            new SerializerBase.TypeToId(typeof(LineDef), "LD", 2),
-            new SerializerBase.TypeToId(typeof(Style.BoolPropSerializer), "BoolPropSerializer", 3),
-            new SerializerBase.TypeToId(typeof(Style.IntPropSerializer), "IntPropSerializer", 4),
-            new SerializerBase.TypeToId(typeof(Style.FloatPropSerializer), "FloatPropSerializer", 5),
-            new SerializerBase.TypeToId(typeof(Style.LengthBasePropSerializer), "LengthBasePropSerializer", 6),
-            new SerializerBase.TypeToId(typeof(Style.LineDefPropSerializer), "LineDefPropSerializer", 7),
-            new SerializerBase.TypeToId(typeof(Style.ImageAlignHorzEnumPropSerializer), "ImageAlignHorzEnumPropSerializer", 8),
-            new SerializerBase.TypeToId(typeof(Style.ImageAlignVertEnumPropSerializer), "ImageAlignVertEnumPropSerializer", 9),
-            new SerializerBase.TypeToId(typeof(Style.StringPropSerializer), "StringPropSerializer", 10),
-            new SerializerBase.TypeToId(typeof(Style.DictionaryImageLinkPropSerializer), "DictionaryImageLinkPropSerializer", 11),
-            new SerializerBase.TypeToId(typeof(Style.FontPropSerializer), "FontPropSerializer", 12),
-            new SerializerBase.TypeToId(typeof(Style.AlignHorzEnumPropSerializer), "AlignHorzEnumPropSerializer", 13),
-            new SerializerBase.TypeToId(typeof(Style.AlignVertEnumPropSerializer), "AlignVertEnumPropSerializer", 14),
-            new SerializerBase.TypeToId(typeof(Style.TextPositionEnumPropSerializer), "TextPositionEnumPropSerializer", 15),
-            new SerializerBase.TypeToId(typeof(Style.C1HyperlinkTextAttrsPropSerializer), "C1HyperlinkTextAttrsPropSerializer", 16),
-            new SerializerBase.TypeToId(typeof(Style.FlowAlignEnumPropSerializer), "FlowAlignEnumPropSerializer", 17),
-            new SerializerBase.TypeToId(typeof(Style.WordWrapModePropSerializer), "WordWrapModePropSerializer", 18),
-            new SerializerBase.TypeToId(typeof(Style.BrushPropSerializer), "BrushPropSerializer", 19),
-            new SerializerBase.TypeToId(typeof(Style.ColorPropSerializer), "ColorPropSerializer", 20),
-            new SerializerBase.TypeToId(typeof(SystemInfo), "SystemInfo", 21),
-            new SerializerBase.TypeToId(typeof(StringDictionarySerilizer), "StringDictionarySerilizer", 22),
-            new SerializerBase.TypeToId(typeof(StringDictionarySerilizerItem), "StringDictionarySerilizerItem", 23),
-            new SerializerBase.TypeToId(typeof(PageLayout), "PageLayout", 24),
-            new SerializerBase.TypeToId(typeof(C1PageSettings), "PageSettings", 25),
-            new SerializerBase.TypeToId(typeof(PageColumnDef), "ColDef", 26),
-            new SerializerBase.TypeToId(typeof(Style), "Style", 27),
-            new SerializerBase.TypeToId(typeof(Tag), "Tag", 28),
-            new SerializerBase.TypeToId(typeof(UnitPoint), "UnitPoint", 29),
-            new SerializerBase.TypeToId(typeof(TabPosition), "TabPosition", 30),
-            new SerializerBase.TypeToId(typeof(RenderEmpty), "RenderEmpty", 31),
-            new SerializerBase.TypeToId(typeof(RenderImage), "RenderImage", 32),
-            new SerializerBase.TypeToId(typeof(RenderArea), "RenderArea", 33),
-            new SerializerBase.TypeToId(typeof(RenderText), "RenderText", 34),
-            new SerializerBase.TypeToId(typeof(RenderParagraph), "RenderParagraph", 35),
-            new SerializerBase.TypeToId(typeof(RenderTable), "RenderTable", 36),
-            new SerializerBase.TypeToId(typeof(RenderRichText), "RenderRichText", 37),
-            new SerializerBase.TypeToId(typeof(RenderLine), "RenderLine", 38),
-            new SerializerBase.TypeToId(typeof(RenderPolygon), "RenderPolygon", 39),
-            new SerializerBase.TypeToId(typeof(RenderRectangle), "RenderRectangle", 40),
-            new SerializerBase.TypeToId(typeof(RenderEllipse), "RenderEllipse", 41),
-            new SerializerBase.TypeToId(typeof(RenderArc), "RenderArc", 42),
-            new SerializerBase.TypeToId(typeof(RenderPie), "RenderPie", 43),
-            new SerializerBase.TypeToId(typeof(RenderRoundRectangle), "RenderRoundRectangle", 44),
-            new SerializerBase.TypeToId(typeof(RenderGraphics), "RenderGraphics", 45),
-            new SerializerBase.TypeToId(typeof(RenderToc), "RenderToc", 46),
-            new SerializerBase.TypeToId(typeof(RenderTocItem), "RenderTocItem", 47),
-            new SerializerBase.TypeToId(typeof(ParagraphText), "ParagraphText", 48),
-            new SerializerBase.TypeToId(typeof(ParagraphImage), "ParagraphImage", 49),
-            new SerializerBase.TypeToId(typeof(RenderInputButton), "RenderInputButton", 50),
-            new SerializerBase.TypeToId(typeof(RenderInputCheckBox), "RenderInputCheckBox", 51),
-            new SerializerBase.TypeToId(typeof(RenderInputRadioButton), "RenderInputRadioButton", 52),
-            new SerializerBase.TypeToId(typeof(RenderInputText), "RenderInputText", 53),
-            new SerializerBase.TypeToId(typeof(RenderInputComboBox), "RenderInputComboBox", 54),
-            new SerializerBase.TypeToId(typeof(RenderInputFragment), "RenderInputFragment", 55),
-            new SerializerBase.TypeToId(typeof(ActionHandlerLink), "ActionHandlerLink", 56),
-            new SerializerBase.TypeToId(typeof(ActionHandlerFileOpen), "ActionHandlerFileOpen", 57),
-            new SerializerBase.TypeToId(typeof(ActionHandlerFileSave), "ActionHandlerFileSave", 58),
-            new SerializerBase.TypeToId(typeof(ActionHandlerHistoryNext), "ActionHandlerHistoryNext", 59),
-            new SerializerBase.TypeToId(typeof(ActionHandlerHistoryPrev), "ActionHandlerHistoryPrev", 60),
-            new SerializerBase.TypeToId(typeof(ActionHandlerPageSetup), "ActionHandlerPageSetup", 61),
-            new SerializerBase.TypeToId(typeof(ActionHandlerPageView), "ActionHandlerPageView", 62),
-            new SerializerBase.TypeToId(typeof(ActionHandlerPrint), "ActionHandlerPrint", 63),
-            new SerializerBase.TypeToId(typeof(ActionHandlerReflow), "ActionHandlerReflow", 64),
-            new SerializerBase.TypeToId(typeof(InputAction), "InputAction", 65),
-            new SerializerBase.TypeToId(typeof(RenderInputComboBoxItem), "RenderInputComboBoxItem", 66),
-            new SerializerBase.TypeToId(typeof(TableCol), "TableCol", 67),
-            new SerializerBase.TypeToId(typeof(TableRow), "TableRow", 68),
-            new SerializerBase.TypeToId(typeof(TableVectorGroup), "TableVectorGroup", 69),
-            new SerializerBase.TypeToId(typeof(TableCell), "TableCell", 70),
-            new SerializerBase.TypeToId(typeof(UserCellGroup), "UserCellGroup", 71),
-            new SerializerBase.TypeToId(typeof(UsageInfo), "UsageInfo", 72),
-            new SerializerBase.TypeToId(typeof(PageColumn), "Col", 73),
-            new SerializerBase.TypeToId(typeof(C1Page), "Page", 74),
-            new SerializerBase.TypeToId(typeof(PointD), "PointD", 75),
-            new SerializerBase.TypeToId(typeof(RenderImageFragment), "RenderImageFragment", 76),
-            new SerializerBase.TypeToId(typeof(RenderAreaFragment), "RenderAreaFragment", 77),
-            new SerializerBase.TypeToId(typeof(RenderTextFragment), "RenderTextFragment", 78),
-            new SerializerBase.TypeToId(typeof(RenderParagraphFragment), "RenderParagraphFragment", 79),
-            new SerializerBase.TypeToId(typeof(RenderTableFragment), "RenderTableFragment", 80),
-            new SerializerBase.TypeToId(typeof(RenderRichTextFragment), "RenderRichTextFragment", 81),
-            new SerializerBase.TypeToId(typeof(RenderGraphicsFragment), "RenderGraphicsFragment", 82),
-            new SerializerBase.TypeToId(typeof(RenderLineFragment), "RenderLineFragment", 83),
-            new SerializerBase.TypeToId(typeof(RenderRectangleFragment), "RenderRectangleFragment", 84),
-            new SerializerBase.TypeToId(typeof(RenderRoundRectangleFragment), "RenderRoundRectangleFragment", 85),
-            new SerializerBase.TypeToId(typeof(RenderC1Printable), "RenderC1Printable", 86),
-            new SerializerBase.TypeToId(typeof(RenderC1PrintableFragment), "RenderC1PrintableFragment", 87),
-            new SerializerBase.TypeToId(typeof(RenderEmptyFragment), "RenderEmptyFragment", 88),
-            new SerializerBase.TypeToId(typeof(RenderObject.CalculatedAnchor), "CalculatedAnchor", 89),
-            new SerializerBase.TypeToId(typeof(RenderTocItemFragment), "RenderTocItemFragment", 90),
-            new SerializerBase.TypeToId(typeof(DataSource), "DataSource", 91),
-            new SerializerBase.TypeToId(typeof(DataSet), "DataSet", 92),
-            new SerializerBase.TypeToId(typeof(Expression), "Expression", 93),
-            new SerializerBase.TypeToId(typeof(SortExpression), "SortExpression", 94),
-            new SerializerBase.TypeToId(typeof(Field), "Field", 95),
-            new SerializerBase.TypeToId(typeof(QueryParameter), "QueryParameter", 96),
-            new SerializerBase.TypeToId(typeof(DataSetField), "DataSetField", 97),
-            new SerializerBase.TypeToId(typeof(Aggregate), "Aggregate", 98),
-            new SerializerBase.TypeToId(typeof(RenderField), "RenderField", 99),
-            new SerializerBase.TypeToId(typeof(RenderSection), "RenderSection", 100),
-            new SerializerBase.TypeToId(typeof(RenderFieldFragment), "RenderFieldFragment", 101),
-            new SerializerBase.TypeToId(typeof(RenderSectionFragment), "RenderSectionFragment", 102),
-            new SerializerBase.TypeToId(typeof(RenderBarCode), "RenderBarCode", 103),
-            new SerializerBase.TypeToId(typeof(RenderBarCodeFragment), "RenderBarCodeFragment", 104),
-            new SerializerBase.TypeToId(typeof(DocumentFont), "DocumentFont", 105),
-            new SerializerBase.TypeToId(typeof(DocumentFontCollection), "DocumentFontCollection", 106),
-            new SerializerBase.TypeToId(typeof(EmbeddedFont), "EmbeddedFont", 124),
-            new SerializerBase.TypeToId(typeof(EmbeddedFontCollection), "EmbeddedFontCollection", 125),
-            new SerializerBase.TypeToId(typeof(C1.Util.CodeRange), "Range", 126),
-            new SerializerBase.TypeToId(typeof(LayoutChangeNewPage), "LayoutChangeNewPage", 107),
-            new SerializerBase.TypeToId(typeof(LayoutChangeNewColumn), "LayoutChangeNewColumn", 108),
-            new SerializerBase.TypeToId(typeof(LayoutChangeNewLine), "LayoutChangeNewLine", 109),
-            new SerializerBase.TypeToId(typeof(LayoutChangeNoBreak), "LayoutChangeNoBreak", 110),
-            new SerializerBase.TypeToId(typeof(OutlineNode), "OutlineNode", 111),
-            new SerializerBase.TypeToId(typeof(DictionaryIcon), "DictionaryIcon", 112),
-            new SerializerBase.TypeToId(typeof(DictionaryImage), "DictionaryImage", 113),
-            new SerializerBase.TypeToId(typeof(C1Anchor), "C1Anchor", 114),
-            new SerializerBase.TypeToId(typeof(C1AnchorText), "C1AnchorText", 115),
-            new SerializerBase.TypeToId(typeof(C1Hyperlink), "C1Hyperlink", 116),
-            new SerializerBase.TypeToId(typeof(C1HyperlinkTextAttrs), "C1HyperlinkTextAttrs", 117),
-            new SerializerBase.TypeToId(typeof(C1LinkTargetUser), "C1LinkTargetUser", 118),
-            new SerializerBase.TypeToId(typeof(C1LinkTargetAnchor), "C1LinkTargetAnchor", 119),
-            new SerializerBase.TypeToId(typeof(C1LinkTargetExternalAnchor), "C1LinkTargetExternalAnchor", 120),
-            new SerializerBase.TypeToId(typeof(C1LinkTargetFile), "C1LinkTargetFile", 121),
-            new SerializerBase.TypeToId(typeof(C1LinkTargetPage), "C1LinkTargetPage", 122),
-            new SerializerBase.TypeToId(typeof(C1LinkTargetDocumentLocation), "C1LinkTargetDocumentLocation", 123),
-            new SerializerBase.TypeToId(typeof(TagListInputParams), "TagListInputParams", 127),
-            new SerializerBase.TypeToId(typeof(TagBoolInputParams), "TagBoolInputParams", 128),
-            new SerializerBase.TypeToId(typeof(TagDateTimeInputParams), "TagDateTimeInputParams", 129),
-            new SerializerBase.TypeToId(typeof(TagNumericInputParams), "TagNumericInputParams", 130),
-            new SerializerBase.TypeToId(typeof(TagStringInputParams), "TagStringInputParams", 131),
-            new SerializerBase.TypeToId(typeof(TagListInputParamsItem), "TagListInputParamsItem", 132),
-            new SerializerBase.TypeToId(typeof(RenderIndex), "RenderIndex", 133),
-            new SerializerBase.TypeToId(typeof(IndexEntry), "IndexEntry", 134),
-            new SerializerBase.TypeToId(typeof(IndexEntryOccurrence), "IndexEntryOccurrence", 135),
-            new SerializerBase.TypeToId(typeof(IndexEntryCollection), "IndexEntryCollection", 136),
-            new SerializerBase.TypeToId(typeof(RenderVerticalText), "RenderVerticalText", 137),
-            new SerializerBase.TypeToId(typeof(RenderVerticalParagraph), "RenderVerticalParagraph", 138),
-            new SerializerBase.TypeToId(typeof(RenderVerticalTextFragment), "RenderVerticalTextFragment", 139),
-            new SerializerBase.TypeToId(typeof(RenderVerticalParagraphFragment), "RenderVerticalParagraphFragment", 140),
-            new SerializerBase.TypeToId(typeof(C1.FendaRio.Rdl2008.RenderRdlChart), "RenderRdlChart", 141),
-            new SerializerBase.TypeToId(typeof(C1.FendaRio.Rdl2008.RenderRdlChartFragment), "RenderRdlChartFragment", 142),
-            new SerializerBase.TypeToId(typeof(FendaRioPrintDocument), "FendaRioPrintDocument", 143),
-            new SerializerBase.TypeToId(typeof(C1AnchorInfo), "C1AnchorInfo", 144),
-            new SerializerBase.TypeToId(typeof(C1AnchorInfoCollection), "C1AnchorInfoCollection", 145),
-            new SerializerBase.TypeToId(typeof(DocumentLocation), "DocumentLocation", 146),
-            new SerializerBase.TypeToId(typeof(DocumentInfo), "DocumentInfo", 147),
-            new SerializerBase.TypeToId(typeof(DictionaryImageLink), "DictionaryImageLink", 148),
-            new SerializerBase.TypeToId(typeof(DictionaryIconLink), "DictionaryIconLink", 149),
+            new SerializerBase.Alias(typeof(C1PrintDocument), "C1PrintDocument", 1),
+            new SerializerBase.Alias(typeof(LineDef), "LD", 2),
+            new SerializerBase.Alias(typeof(Style.BoolPropSerializer), "BoolPropSerializer", 3),
+            new SerializerBase.Alias(typeof(Style.IntPropSerializer), "IntPropSerializer", 4),
+            new SerializerBase.Alias(typeof(Style.FloatPropSerializer), "FloatPropSerializer", 5),
+            new SerializerBase.Alias(typeof(Style.LengthBasePropSerializer), "LengthBasePropSerializer", 6),
+            new SerializerBase.Alias(typeof(Style.LineDefPropSerializer), "LineDefPropSerializer", 7),
+            new SerializerBase.Alias(typeof(Style.ImageAlignHorzEnumPropSerializer), "ImageAlignHorzEnumPropSerializer", 8),
+            new SerializerBase.Alias(typeof(Style.ImageAlignVertEnumPropSerializer), "ImageAlignVertEnumPropSerializer", 9),
+            new SerializerBase.Alias(typeof(Style.StringPropSerializer), "StringPropSerializer", 10),
+            new SerializerBase.Alias(typeof(Style.DictionaryImageLinkPropSerializer), "DictionaryImageLinkPropSerializer", 11),
+            new SerializerBase.Alias(typeof(Style.FontPropSerializer), "FontPropSerializer", 12),
+            new SerializerBase.Alias(typeof(Style.AlignHorzEnumPropSerializer), "AlignHorzEnumPropSerializer", 13),
+            new SerializerBase.Alias(typeof(Style.AlignVertEnumPropSerializer), "AlignVertEnumPropSerializer", 14),
+            new SerializerBase.Alias(typeof(Style.TextPositionEnumPropSerializer), "TextPositionEnumPropSerializer", 15),
+            new SerializerBase.Alias(typeof(Style.C1HyperlinkTextAttrsPropSerializer), "C1HyperlinkTextAttrsPropSerializer", 16),
+            new SerializerBase.Alias(typeof(Style.FlowAlignEnumPropSerializer), "FlowAlignEnumPropSerializer", 17),
+            new SerializerBase.Alias(typeof(Style.WordWrapModePropSerializer), "WordWrapModePropSerializer", 18),
+            new SerializerBase.Alias(typeof(Style.BrushPropSerializer), "BrushPropSerializer", 19),
+            new SerializerBase.Alias(typeof(Style.ColorPropSerializer), "ColorPropSerializer", 20),
+            new SerializerBase.Alias(typeof(SystemInfo), "SystemInfo", 21),
+            new SerializerBase.Alias(typeof(StringDictionarySerilizer), "StringDictionarySerilizer", 22),
+            new SerializerBase.Alias(typeof(StringDictionarySerilizerItem), "StringDictionarySerilizerItem", 23),
+            new SerializerBase.Alias(typeof(PageLayout), "PageLayout", 24),
+            new SerializerBase.Alias(typeof(C1PageSettings), "PageSettings", 25),
+            new SerializerBase.Alias(typeof(PageColumnDef), "ColDef", 26),
+            new SerializerBase.Alias(typeof(Style), "Style", 27),
+            new SerializerBase.Alias(typeof(Tag), "Tag", 28),
+            new SerializerBase.Alias(typeof(UnitPoint), "UnitPoint", 29),
+            new SerializerBase.Alias(typeof(TabPosition), "TabPosition", 30),
+            new SerializerBase.Alias(typeof(RenderEmpty), "RenderEmpty", 31),
+            new SerializerBase.Alias(typeof(RenderImage), "RenderImage", 32),
+            new SerializerBase.Alias(typeof(RenderArea), "RenderArea", 33),
+            new SerializerBase.Alias(typeof(RenderText), "RenderText", 34),
+            new SerializerBase.Alias(typeof(RenderParagraph), "RenderParagraph", 35),
+            new SerializerBase.Alias(typeof(RenderTable), "RenderTable", 36),
+            new SerializerBase.Alias(typeof(RenderRichText), "RenderRichText", 37),
+            new SerializerBase.Alias(typeof(RenderLine), "RenderLine", 38),
+            new SerializerBase.Alias(typeof(RenderPolygon), "RenderPolygon", 39),
+            new SerializerBase.Alias(typeof(RenderRectangle), "RenderRectangle", 40),
+            new SerializerBase.Alias(typeof(RenderEllipse), "RenderEllipse", 41),
+            new SerializerBase.Alias(typeof(RenderArc), "RenderArc", 42),
+            new SerializerBase.Alias(typeof(RenderPie), "RenderPie", 43),
+            new SerializerBase.Alias(typeof(RenderRoundRectangle), "RenderRoundRectangle", 44),
+            new SerializerBase.Alias(typeof(RenderGraphics), "RenderGraphics", 45),
+            new SerializerBase.Alias(typeof(RenderToc), "RenderToc", 46),
+            new SerializerBase.Alias(typeof(RenderTocItem), "RenderTocItem", 47),
+            new SerializerBase.Alias(typeof(ParagraphText), "ParagraphText", 48),
+            new SerializerBase.Alias(typeof(ParagraphImage), "ParagraphImage", 49),
+            new SerializerBase.Alias(typeof(RenderInputButton), "RenderInputButton", 50),
+            new SerializerBase.Alias(typeof(RenderInputCheckBox), "RenderInputCheckBox", 51),
+            new SerializerBase.Alias(typeof(RenderInputRadioButton), "RenderInputRadioButton", 52),
+            new SerializerBase.Alias(typeof(RenderInputText), "RenderInputText", 53),
+            new SerializerBase.Alias(typeof(RenderInputComboBox), "RenderInputComboBox", 54),
+            new SerializerBase.Alias(typeof(RenderInputFragment), "RenderInputFragment", 55),
+            new SerializerBase.Alias(typeof(ActionHandlerLink), "ActionHandlerLink", 56),
+            new SerializerBase.Alias(typeof(ActionHandlerFileOpen), "ActionHandlerFileOpen", 57),
+            new SerializerBase.Alias(typeof(ActionHandlerFileSave), "ActionHandlerFileSave", 58),
+            new SerializerBase.Alias(typeof(ActionHandlerHistoryNext), "ActionHandlerHistoryNext", 59),
+            new SerializerBase.Alias(typeof(ActionHandlerHistoryPrev), "ActionHandlerHistoryPrev", 60),
+            new SerializerBase.Alias(typeof(ActionHandlerPageSetup), "ActionHandlerPageSetup", 61),
+            new SerializerBase.Alias(typeof(ActionHandlerPageView), "ActionHandlerPageView", 62),
+            new SerializerBase.Alias(typeof(ActionHandlerPrint), "ActionHandlerPrint", 63),
+            new SerializerBase.Alias(typeof(ActionHandlerReflow), "ActionHandlerReflow", 64),
+            new SerializerBase.Alias(typeof(InputAction), "InputAction", 65),
+            new SerializerBase.Alias(typeof(RenderInputComboBoxItem), "RenderInputComboBoxItem", 66),
+            new SerializerBase.Alias(typeof(TableCol), "TableCol", 67),
+            new SerializerBase.Alias(typeof(TableRow), "TableRow", 68),
+            new SerializerBase.Alias(typeof(TableVectorGroup), "TableVectorGroup", 69),
+            new SerializerBase.Alias(typeof(TableCell), "TableCell", 70),
+            new SerializerBase.Alias(typeof(UserCellGroup), "UserCellGroup", 71),
+            new SerializerBase.Alias(typeof(UsageInfo), "UsageInfo", 72),
+            new SerializerBase.Alias(typeof(PageColumn), "Col", 73),
+            new SerializerBase.Alias(typeof(C1Page), "Page", 74),
+            new SerializerBase.Alias(typeof(PointD), "PointD", 75),
+            new SerializerBase.Alias(typeof(RenderImageFragment), "RenderImageFragment", 76),
+            new SerializerBase.Alias(typeof(RenderAreaFragment), "RenderAreaFragment", 77),
+            new SerializerBase.Alias(typeof(RenderTextFragment), "RenderTextFragment", 78),
+            new SerializerBase.Alias(typeof(RenderParagraphFragment), "RenderParagraphFragment", 79),
+            new SerializerBase.Alias(typeof(RenderTableFragment), "RenderTableFragment", 80),
+            new SerializerBase.Alias(typeof(RenderRichTextFragment), "RenderRichTextFragment", 81),
+            new SerializerBase.Alias(typeof(RenderGraphicsFragment), "RenderGraphicsFragment", 82),
+            new SerializerBase.Alias(typeof(RenderLineFragment), "RenderLineFragment", 83),
+            new SerializerBase.Alias(typeof(RenderRectangleFragment), "RenderRectangleFragment", 84),
+            new SerializerBase.Alias(typeof(RenderRoundRectangleFragment), "RenderRoundRectangleFragment", 85),
+            new SerializerBase.Alias(typeof(RenderC1Printable), "RenderC1Printable", 86),
+            new SerializerBase.Alias(typeof(RenderC1PrintableFragment), "RenderC1PrintableFragment", 87),
+            new SerializerBase.Alias(typeof(RenderEmptyFragment), "RenderEmptyFragment", 88),
+            new SerializerBase.Alias(typeof(RenderObject.CalculatedAnchor), "CalculatedAnchor", 89),
+            new SerializerBase.Alias(typeof(RenderTocItemFragment), "RenderTocItemFragment", 90),
+            new SerializerBase.Alias(typeof(DataSource), "DataSource", 91),
+            new SerializerBase.Alias(typeof(DataSet), "DataSet", 92),
+            new SerializerBase.Alias(typeof(Expression), "Expression", 93),
+            new SerializerBase.Alias(typeof(SortExpression), "SortExpression", 94),
+            new SerializerBase.Alias(typeof(Field), "Field", 95),
+            new SerializerBase.Alias(typeof(QueryParameter), "QueryParameter", 96),
+            new SerializerBase.Alias(typeof(DataSetField), "DataSetField", 97),
+            new SerializerBase.Alias(typeof(Aggregate), "Aggregate", 98),
+            new SerializerBase.Alias(typeof(RenderField), "RenderField", 99),
+            new SerializerBase.Alias(typeof(RenderSection), "RenderSection", 100),
+            new SerializerBase.Alias(typeof(RenderFieldFragment), "RenderFieldFragment", 101),
+            new SerializerBase.Alias(typeof(RenderSectionFragment), "RenderSectionFragment", 102),
+            new SerializerBase.Alias(typeof(RenderBarCode), "RenderBarCode", 103),
+            new SerializerBase.Alias(typeof(RenderBarCodeFragment), "RenderBarCodeFragment", 104),
+            new SerializerBase.Alias(typeof(DocumentFont), "DocumentFont", 105),
+            new SerializerBase.Alias(typeof(DocumentFontCollection), "DocumentFontCollection", 106),
+            new SerializerBase.Alias(typeof(EmbeddedFont), "EmbeddedFont", 124),
+            new SerializerBase.Alias(typeof(EmbeddedFontCollection), "EmbeddedFontCollection", 125),
+#if TRYCORE
+            new SerializerBase.Alias(typeof(C1FontSubSet.CodeRange), "Range", 126),
+#else
+            new SerializerBase.Alias(typeof(C1.Util.CodeRange), "Range", 126),
+#endif
+            new SerializerBase.Alias(typeof(LayoutChangeNewPage), "LayoutChangeNewPage", 107),
+            new SerializerBase.Alias(typeof(LayoutChangeNewColumn), "LayoutChangeNewColumn", 108),
+            new SerializerBase.Alias(typeof(LayoutChangeNewLine), "LayoutChangeNewLine", 109),
+            new SerializerBase.Alias(typeof(LayoutChangeNoBreak), "LayoutChangeNoBreak", 110),
+            new SerializerBase.Alias(typeof(OutlineNode), "OutlineNode", 111),
+            new SerializerBase.Alias(typeof(DictionaryIcon), "DictionaryIcon", 112),
+            new SerializerBase.Alias(typeof(DictionaryImage), "DictionaryImage", 113),
+            new SerializerBase.Alias(typeof(C1Anchor), "C1Anchor", 114),
+            new SerializerBase.Alias(typeof(C1AnchorText), "C1AnchorText", 115),
+            new SerializerBase.Alias(typeof(C1Hyperlink), "C1Hyperlink", 116),
+            new SerializerBase.Alias(typeof(C1HyperlinkTextAttrs), "C1HyperlinkTextAttrs", 117),
+            new SerializerBase.Alias(typeof(C1LinkTargetUser), "C1LinkTargetUser", 118),
+            new SerializerBase.Alias(typeof(C1LinkTargetAnchor), "C1LinkTargetAnchor", 119),
+            new SerializerBase.Alias(typeof(C1LinkTargetExternalAnchor), "C1LinkTargetExternalAnchor", 120),
+            new SerializerBase.Alias(typeof(C1LinkTargetFile), "C1LinkTargetFile", 121),
+            new SerializerBase.Alias(typeof(C1LinkTargetPage), "C1LinkTargetPage", 122),
+            new SerializerBase.Alias(typeof(C1LinkTargetDocumentLocation), "C1LinkTargetDocumentLocation", 123),
+            new SerializerBase.Alias(typeof(TagListInputParams), "TagListInputParams", 127),
+            new SerializerBase.Alias(typeof(TagBoolInputParams), "TagBoolInputParams", 128),
+            new SerializerBase.Alias(typeof(TagDateTimeInputParams), "TagDateTimeInputParams", 129),
+            new SerializerBase.Alias(typeof(TagNumericInputParams), "TagNumericInputParams", 130),
+            new SerializerBase.Alias(typeof(TagStringInputParams), "TagStringInputParams", 131),
+            new SerializerBase.Alias(typeof(TagListInputParamsItem), "TagListInputParamsItem", 132),
+            new SerializerBase.Alias(typeof(RenderIndex), "RenderIndex", 133),
+            new SerializerBase.Alias(typeof(IndexEntry), "IndexEntry", 134),
+            new SerializerBase.Alias(typeof(IndexEntryOccurrence), "IndexEntryOccurrence", 135),
+            new SerializerBase.Alias(typeof(IndexEntryCollection), "IndexEntryCollection", 136),
+            new SerializerBase.Alias(typeof(RenderVerticalText), "RenderVerticalText", 137),
+            new SerializerBase.Alias(typeof(RenderVerticalParagraph), "RenderVerticalParagraph", 138),
+            new SerializerBase.Alias(typeof(RenderVerticalTextFragment), "RenderVerticalTextFragment", 139),
+            new SerializerBase.Alias(typeof(RenderVerticalParagraphFragment), "RenderVerticalParagraphFragment", 140),
+            new SerializerBase.Alias(typeof(C1.FendaRio.Rdl2008.RenderRdlChart), "RenderRdlChart", 141),
+            new SerializerBase.Alias(typeof(C1.FendaRio.Rdl2008.RenderRdlChartFragment), "RenderRdlChartFragment", 142),
+            new SerializerBase.Alias(typeof(C1.FendaRio.Rdl2008.FendaRioPrintDocument), "FendaRioPrintDocument", 143),
+            new SerializerBase.Alias(typeof(C1AnchorInfo), "C1AnchorInfo", 144),
+            new SerializerBase.Alias(typeof(C1AnchorInfoCollection), "C1AnchorInfoCollection", 145),
+            new SerializerBase.Alias(typeof(DocumentLocation), "DocumentLocation", 146),
+            new SerializerBase.Alias(typeof(DocumentInfo), "DocumentInfo", 147),
+            new SerializerBase.Alias(typeof(DictionaryImageLink), "DictionaryImageLink", 148),
+            new SerializerBase.Alias(typeof(DictionaryIconLink), "DictionaryIconLink", 149),
         };
 
         /// <summary>
@@ -280,14 +286,14 @@ namespace C1.FenleVel
         /// Static state shared by every document in the process. The shared graphics is created
         /// lazily, and s_sharedGraphicsCreated records whether that has already been attempted.
         /// </summary>
-        private static string s_defaultPrinterName;
-        private static MeasurementDeviceEnum s_defaultCreationDevice = MeasurementDeviceEnum.Printer;
-        private static GraphicsHolder s_sharedGraphics;
+        private static string s_MeasurementPrinterName;
+        private static MeasurementDeviceEnum s_MeasurementDevice = MeasurementDeviceEnum.Printer;
+        private static GraphicsHolder s_MeasurementGraphicsHolder;
         /// <summary>
         /// When true, a printer is tried before other devices when a measurement graphics is
         /// created.
         /// </summary>
-        private static bool s_tryPrinterFirst = true;
+        private static bool s_UsePrinterForDefaultPageSettings = true;
         private static bool s_sharedGraphicsCreated = false;
 
         /// <summary>
@@ -302,9 +308,9 @@ namespace C1.FenleVel
         /// and printer name are saved.
         /// </summary>
         private bool _creationDeviceSet;
-        private GraphicsHolder _measureGraphics;
-        private MeasurementDeviceEnum _measureDevice;
-        private string _measurePrinterName;
+        private GraphicsHolder _creationGraphicsHolder;
+        private MeasurementDeviceEnum _actualCreationDevice;
+        private string _actualCreationPrinterName;
 
         /// <summary>
         /// Kept out of type serialization; the XML element is still written.
@@ -431,11 +437,19 @@ namespace C1.FenleVel
         };
 
         private UsageInfo _usageInfo;
-        private Utils.FC _fontCache;
+        private Utils.FC _fc;
+#if !TRYCORE // declared only, of types no part holds (area L)
         private DocumentBuilder _documentBuilder;
+#endif
+#if !TRYCORE // declared only, of types no part holds (area L)
         private PageBuilder _pageBuilder;
+#endif
+#if !TRYCORE // declared only, of types no part holds (area L)
         private LayoutProcessor _layoutProcessor;
+#endif
+#if !TRYCORE // declared only, of types no part holds (area L)
         private LayoutState _layoutState;
+#endif
         private bool _inInit;
         private bool _needsReflow;
 
@@ -468,10 +482,14 @@ namespace C1.FenleVel
         private int _updateLevel;
         private int _pagesBeforeUpdate;
         private C1Page _lastPage;
+#if !TRYCORE // declared only, of types no part holds (area L)
         private GenerateInfo _generateInfo;
+#endif
         private int _currentPageIndex;
         private int _pageColumnIndex;
+#if !TRYCORE // declared only, of types no part holds (area L)
         private LayoutInfo _layoutInfo;
+#endif
         private double _currentY;
         private ScriptingOptions _scriptingOptions;
         private CompatibilityOptions _compatibilityOptions;
@@ -479,7 +497,9 @@ namespace C1.FenleVel
         private C1DataSchema _dataSchema;
         private double _progressStart;
         private double _progressRange;
+#if !TRYCORE // declared only, of types no part holds (area L)
         private TextMeasurer _textMeasurer;
+#endif
 
         private EventHandler _cleared;
         private EventHandler _pagesChanged;
@@ -506,8 +526,12 @@ namespace C1.FenleVel
         internal bool _isEvaluation;
         internal bool _isGenerating;
         internal bool _isResolving;
+#if !TRYCORE // declared only, of types no part holds (area L)
         private ScriptContextHolder _scriptContext;
+#endif
+#if !TRYCORE // declared only, of types no part holds (area L)
         private FontResolver _fontResolver;
+#endif
 
         #region ** Serialization of RenderObject & C1Page collections
 
@@ -535,7 +559,7 @@ namespace C1.FenleVel
 
             // Combines the document API version with the assembly version; both values are fixed
             // at this point.
-            s_formatVersion = new C1FormatVersion(ApiVersionText, c_AssemblyVersion);
+            s_FormatVersion = new C1FormatVersion(ApiVersionText, c_AssemblyVersion);
         }
 
         #endregion
@@ -550,7 +574,7 @@ namespace C1.FenleVel
             // License validation runs before any document state exists. The evaluation flag is set
             // first so that InitDocument can already use it.
             var license = ProviderInfo.Validate(typeof(C1PrintDocument), this);
-            _isEvaluation = license.IsEvaluation;
+            _isEvaluation = license == null || !license.IsValid || license.ShouldNag;
             InitDocument();
         }
 
@@ -572,8 +596,8 @@ namespace C1.FenleVel
             writer.WriteObjectValueField(c_PropSystemInfo, systemInfo, false, false);
             // The measurement graphics must exist before its DPI is read; the value stored is the
             // DPI of the device used for measuring now, not the _creationDpi that was loaded.
-            EnsureMeasureGraphicsCreated();
-            writer.WriteSingleField(c_PropCreationDpi, _measureGraphics.DpiX);
+            InitCreationGraphics();
+            writer.WriteSingleField(c_PropCreationDpi, _creationGraphicsHolder.DpiX);
             writer.WriteLongField(c_PropCreationDevice, (int)_creationDevice);
             writer.WriteStringField(c_PropCreationPrinterName, _creationPrinterName);
             writer.WriteObjectListField(c_PropDocumentFonts, _documentFonts, PlainOwnedCollectionSerializer.Instance, false);
@@ -626,7 +650,7 @@ namespace C1.FenleVel
             writer.WriteObjectFlagsIfPresent(c_PropUserData, _userData, false, false);
             // Pages are written after the body, layouts and dictionary, so references from pages
             // to those objects can be resolved when the file is read.
-            writer.WriteObjectListField(c_PropPages, _pages, FastListSerializer.Instance, false);
+            writer.WriteObjectListField(c_PropPages, _pages, ListSerializer.Instance, false);
             writer.WriteObjectValueIfPresent(c_PropDataSchema, _dataSchema, false, false);
             if (_scriptingOptions.ShouldSerialize())
                 writer.WriteObjectValueField(c_PropScriptingOptions, _scriptingOptions, false, false);
@@ -646,14 +670,16 @@ namespace C1.FenleVel
         /// </summary>
         internal virtual void NS_Deserialize(NativeReader reader)
         {
-            while (reader.ReadBoolean())
+            while (reader.NextProp())
                 NS_DeserializeProp(reader);
             // Post-load steps run in this order: general deserialization fix-ups, then owner links
             // for child objects, then a format upgrade based on the version stored in the reader
             // context. The upgrade therefore sees a fully linked object tree.
-            OnDeserialized();
-            RestoreObjectOwners();
-            UpgradeFormat(reader.Context.FormatVersion);
+            // (the steps of 018's XML load, AfterDeserialization: the measuring graphics, the script engine, the
+            // reflowable flag by the format version; the owned collections read set their items' owners)
+            InitCreationGraphicsAfterDeserialization();
+            CreateScriptEngine();
+            FixReflowableFlag(reader.Context.FormatVersion);
         }
 
         /// <summary>
@@ -786,7 +812,7 @@ namespace C1.FenleVel
                     _userData = reader.ReadObjectWithContext(null, null, null);
                     return;
                 case c_PropPages:
-                    reader.ReadObjectWithContext(_pages, FastListSerializer.Instance, null);
+                    reader.ReadObjectWithContext(_pages, ListSerializer.Instance, null);
                     return;
                 case c_PropDataSchema:
                     reader.ReadObjectWithContext(_dataSchema, null, null);
@@ -820,8 +846,8 @@ namespace C1.FenleVel
 		private bool SerializeReflowable
 		{
 			// Slot 4 of the shared flag storage; no other flag may use the same slot.
-			get { return GetVar(4); }
-			set { SetVar(4, value); }
+			get { return GetFlag(4); }
+			set { SetFlag(4, value); }
 		}
 
 		#region ** Serize methods
@@ -886,8 +912,8 @@ namespace C1.FenleVel
 			// set does not return the stored value.
 			get
 			{
-				EnsureMeasureGraphicsCreated();
-				return _measureGraphics.DpiX;
+				InitCreationGraphics();
+				return _creationGraphicsHolder.DpiX;
 			}
 			set
 			{
@@ -901,7 +927,7 @@ namespace C1.FenleVel
 			// it is returned.
 			get
 			{
-				EnsureMeasureGraphicsCreated();
+				InitCreationGraphics();
 				return _creationDevice;
 			}
 			set
@@ -914,7 +940,7 @@ namespace C1.FenleVel
 		{
 			get
 			{
-				EnsureMeasureGraphicsCreated();
+				InitCreationGraphics();
 				return _creationPrinterName;
 			}
 			set
@@ -936,14 +962,14 @@ namespace C1.FenleVel
 		{
 			_creationDeviceSet = false;
 
-			if (_measureGraphics != null)
+			if (_creationGraphicsHolder != null)
 			{
-				_measureGraphics.Dispose();
-				_measureGraphics = null;
+				_creationGraphicsHolder.Dispose();
+				_creationGraphicsHolder = null;
 			}
 
 			// force default creation
-			EnsureMeasureGraphicsCreated();
+			InitCreationGraphics();
 		}
 		internal bool ShouldSerializeCreationPrinterName()
 		{

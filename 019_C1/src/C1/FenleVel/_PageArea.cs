@@ -13,7 +13,7 @@ namespace C1.FenleVel
     public abstract class PageAreaBase : IC1NativeSerializable
     {
         [System.Xml.Serialization.XmlAttribute("Bounds")]
-        RectangleD m_Bounds;
+        protected internal RectangleD m_Bounds;
 
         /// <summary>
         /// Tag 1 identifies Bounds in the native stream. It must stay stable for existing files to
@@ -41,7 +41,7 @@ namespace C1.FenleVel
         {
             // Reads properties until the reader returns false. Each property is handled by
             // NS_DeserializeProp, and unrecognized ones are left unread by this class.
-            while (_sContext.ReadBoolean())
+            while (_sContext.NextProp())
                 NS_DeserializeProp(_sContext);
         }
 
@@ -87,6 +87,7 @@ namespace C1.FenleVel
         #endregion IC1NativeSerializable
     }
 
+#if !TRYCORE // the shorter copies: 519's PageArea.cs builds PageArea, ChildPageArea and PageColumn
     [EditorBrowsable(EditorBrowsableState.Never)]
     public abstract class PageArea : PageAreaBase
     {
@@ -227,4 +228,5 @@ namespace C1.FenleVel
             }
         }
     }
+#endif
 }

@@ -9,11 +9,6 @@ using C1.FenleVel.Localization;
 
 namespace C1.Win.FenleVel
 {
-    [ToolboxBitmap(typeof(FenleVelPane), "FenleVelPane.png")]
-    [C1Description(typeof(Strings), "FenleVelPane", "Represents the barebones control showing the preview of the associated document." +
-                                    " To add functionality, other FenleVel components can be connected to this control.")]
-    [System.ComponentModel.Designer(typeof(C1.Win.FenleVel.Design.FenleVelPaneDesigner))]
-    [System.ComponentModel.LicenseProvider(typeof(Util.Licensing.ProviderInfo))]
     public partial class FenleVelPane
             : Panel
             , INotifyPropertyChanged
@@ -210,7 +205,7 @@ namespace C1.Win.FenleVel
                 // The handlers are attached only for this print and are always detached in
                 // finally, even if Print throws, so the short-lived print manager keeps no
                 // references to this pane.
-                printMgr.LongOperation += new LongOperationEventHandler(_longOperationHandler);
+                printMgr.LongOperation += new C1.FenleVel.LongOperationEventHandler(_longOperationHandler);
                 printMgr.Error += new ErrorEventHandler(_errorHandler);
                 printMgr.AdjustPrintPage += new AdjustPrintPageEventHandler(_adjustPrintPageHandler);
                 try
@@ -219,7 +214,7 @@ namespace C1.Win.FenleVel
                 }
                 finally
                 {
-                    printMgr.LongOperation -= new LongOperationEventHandler(_longOperationHandler);
+                    printMgr.LongOperation -= new C1.FenleVel.LongOperationEventHandler(_longOperationHandler);
                     printMgr.Error -= new ErrorEventHandler(_errorHandler);
                     printMgr.AdjustPrintPage -= new AdjustPrintPageEventHandler(_adjustPrintPageHandler);
                 }

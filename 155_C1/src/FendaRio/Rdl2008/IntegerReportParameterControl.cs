@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using C1.FendaRio.Rdl2008.Common;
 using C1.FendaRio.Rdl2008.Scripting;
 using C1.FenleVel;
 using C1.FendaRio.Rdl2008;
@@ -37,8 +36,8 @@ namespace C1.FendaRio.Rdl2008
         internal override void InternalCopyValueToControl()
         {
             object v = Parameter.Value;
-            if (Utils.IsNumber(v))
-                m_nudValue.Value = (int)Utils.AsNumber(v);
+            if (C1.FenleVel.Utils.IsNumber(v))
+                m_nudValue.Value = (int)C1.FenleVel.Utils.AsNumber(v);
         }
 
         internal override void InternalCopyValueFromControl()

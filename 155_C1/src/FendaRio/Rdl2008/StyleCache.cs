@@ -142,7 +142,7 @@ namespace C1.FendaRio.Rdl2008
     {
       base.InitStyle(style);
 
-      style.BackColor = C1.FenleVel.Utils.ToWpfColor(BackgroundColor);
+      style.BackColor = C1.FenleVel.Utils.FromWpfColor(BackgroundColor);
       // An undefined image leaves every background-image property at its default, so tiling and
       // position are only set when there is an image.
       if (BackgroundImage.Defined)
@@ -417,7 +417,7 @@ namespace C1.FendaRio.Rdl2008
       base.InitStyle(style);
 
       style.Font = Utils.CreateFont(Font);
-      style.TextColor = C1.FenleVel.Utils.ToWpfColor(Color);
+      style.TextColor = C1.FenleVel.Utils.FromWpfColor(Color);
       Utils.SetTextAlign(style, TextAlign);
       Utils.SetStyleSize(style, C1.FenleVel.Style.StyleProps.PaddingLeft, Padding.Left);
       Utils.SetStyleSize(style, C1.FenleVel.Style.StyleProps.PaddingTop, Padding.Top);
@@ -759,7 +759,7 @@ namespace C1.FendaRio.Rdl2008
         break;
       }
 
-      return new C1.FenleVel.LineDef(width.ToUnit(), C1.FenleVel.Utils.ToWpfColor(color), ds);
+      return new C1.FenleVel.LineDef(width.ToUnit(), C1.FenleVel.Utils.FromWpfColor(color), ds);
     }
 
     public static System.Drawing.Font CreateFont(FontRec font)
@@ -780,8 +780,8 @@ namespace C1.FendaRio.Rdl2008
       // Bold and Bolder both map to Bold. Lighter weights stay regular.
       switch (font.Weight)
       {
-      case FontWeight.FontWeightBold:
-      case FontWeight.FontWeightBolder:
+      case FontWeight.Bold:
+      case FontWeight.ExtraBold:
         pfs |= System.Drawing.FontStyle.Bold;
         break;
       }
@@ -810,6 +810,8 @@ namespace C1.FendaRio.Rdl2008
     /// </summary>
     public static void SetStyleProp(C1.FenleVel.Style style, int styleProp, object value)
     {
+      if (styleProp < 0) // a property the style has no key for (StyleProps.BackgroundImageClip)
+        return;
       if (value == null)
       {
         if (style.GetDefaultPropValue(styleProp) != null)
@@ -901,8 +903,8 @@ namespace C1.FendaRio.Rdl2008
     {
       switch (writingMode)
       {
-      case WritingMode.LR_TB:
-      case WritingMode.RL_TB:
+      case WritingMode.Default:
+      case WritingMode.Horizontal:
         return;
       case WritingMode.Vertical:
         SetStyleProp(style, C1.FenleVel.Style.StyleProps.TextAngle, 270f);

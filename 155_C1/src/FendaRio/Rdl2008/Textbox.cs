@@ -256,8 +256,8 @@ namespace C1.FendaRio.Rdl2008
       // other mode leaves the area's default stacking.
       switch (writingMode)
       {
-        case WritingMode.LrTb:
-        case WritingMode.RlTb:
+        case WritingMode.Default:
+        case WritingMode.Horizontal:
           renderTextbox.Stacking = C1.FenleVel.StackingRulesEnum.BlockTopToBottom;
           break;
         case WritingMode.Vertical:
@@ -301,15 +301,15 @@ namespace C1.FendaRio.Rdl2008
           }
 
           // Create StyleRec.
-          TextRunStyleRec styleRec = new TextRunStyleRec(textRun.Style, CurrentContext);
-          C1.FenleVel.Style style = StyleCache.GetStyle(styleRec);
+          TextRunStyleRec runStyleRec = new TextRunStyleRec(textRun.Style, CurrentContext);
+          C1.FenleVel.Style style = StyleCache.GetStyle(runStyleRec);
           paragraphText.Style.Parents = style;
 
           renderParagraph.Content.Add(paragraphText);
         }
 
         TextAlign textAlign;
-        TextDirection direction = TextDirection.Ltr;
+        TextDirection direction = TextDirection.LTR;
         GetTextAlignDirection(paragraph.Style, firstParagraphValue, out direction, out textAlign);
         // Create StyleRec
         var styleRenderParagraph = new ParagraphStyleRec(paragraph, CurrentContext, textAlign);
@@ -321,8 +321,8 @@ namespace C1.FendaRio.Rdl2008
 
         switch (writingMode)
         {
-          case WritingMode.LrTb:
-          case WritingMode.RlTb:
+          case WritingMode.Default:
+          case WritingMode.Horizontal:
             renderTextbox.Children.Add(renderParagraph);
             break;
           // Inserting at the front reverses paragraph order, so with left-to-right stacking the
@@ -453,7 +453,7 @@ namespace C1.FendaRio.Rdl2008
       public override void InitStyle(C1.FenleVel.Style style)
       {
         style.Font = Utils.CreateFont(Font);
-        style.TextColor = C1.FenleVel.Utils.ToWpfColor(Color);
+        style.TextColor = C1.FenleVel.Utils.FromWpfColor(Color);
       }
 
       #endregion Overrides

@@ -13,7 +13,7 @@ namespace C1.FenleVel
     /// streams and what the brush serializer reads from brushes and matrices. Written from the
     /// engine's callers (members they call only).
     /// </summary>
-    internal static class GraphicsUtils
+    internal static partial class GraphicsUtils
     {
         /// <summary>
         /// The RDL text of a colour, which <see cref="TryParseRdlColor"/> reads back.
@@ -59,9 +59,9 @@ namespace C1.FenleVel
         }
             /// <summary>
         /// The image encoded in the given format, or null when it cannot be saved in it (as a
-        /// memory bitmap's own raw format).
+        /// memory bitmap's own raw format); with <paramref name="exThrow"/> the failure is thrown instead.
         /// </summary>
-        public static MemoryStream SaveImageToStream(Image image, ImageFormat format)
+        public static MemoryStream SaveImageToStream(Image image, ImageFormat format, bool exThrow = false)
         {
             MemoryStream ms = new MemoryStream();
             try
@@ -71,6 +71,8 @@ namespace C1.FenleVel
             catch (Exception)
             {
                 ms.Dispose();
+                if (exThrow)
+                    throw;
                 return null;
             }
             ms.Position = 0;

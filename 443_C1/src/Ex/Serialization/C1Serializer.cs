@@ -24,6 +24,18 @@ namespace C1.Win.BeldaTor.Serialization
         /// <summary>The object written or read at the root.</summary>
         public IC1Serializable RootObject { get; set; }
 
+        /// <summary>The format version of the objects read or written (a report definition's).</summary>
+        public C1FormatVersion FormatVersion { get; set; }
+
+        /// <summary>The folder relative file names in the saved objects are resolved against (a report's base path).</summary>
+        public string BasePath { get; set; }
+
+        /// <summary>Writes <paramref name="rootObject"/> as the element <paramref name="name"/>, without its type.</summary>
+        public void Serialize(System.Xml.XmlWriter xmlWriter, IC1Serializable rootObject, string name)
+        {
+            Serialize(xmlWriter, rootObject, name, C1TypeNameEncodingMode.None);
+        }
+
         /// <summary>Writes <paramref name="rootObject"/> as the element <paramref name="name"/>.</summary>
         public void Serialize(System.Xml.XmlWriter xmlWriter, IC1Serializable rootObject, string name, C1TypeNameEncodingMode typeNameEncoding)
         {
@@ -31,6 +43,7 @@ namespace C1.Win.BeldaTor.Serialization
                 throw new ArgumentNullException("rootObject");
             Reset();
             RootObject = rootObject;
+            InitSerialize();
             new C1XmlWriter(this, xmlWriter).WriteRootObject(name, rootObject, typeNameEncoding);
         }
 
@@ -44,7 +57,24 @@ namespace C1.Win.BeldaTor.Serialization
                 throw new ArgumentNullException("node");
             Reset();
             RootObject = rootObject;
+            InitDeserialize();
             new C1XmlNodeReader(this, node).ReadRootObject();
+        }
+
+        /// <summary>Called before an object tree is written (a derived serializer resets its own counters).</summary>
+        internal virtual void InitSerialize()
+        {
+        }
+
+        /// <summary>Called before an object tree is read.</summary>
+        internal virtual void InitDeserialize()
+        {
+        }
+
+        /// <summary>Loads an assembly a type name names (a derived serializer may find it elsewhere).</summary>
+        internal virtual Assembly LoadAssembly(string assemblyName)
+        {
+            return Assembly.Load(assemblyName);
         }
 
         void Reset()
@@ -75,7 +105,7 @@ namespace C1.Win.BeldaTor.Serialization
             return FindType(typeName.Substring(pos + 1).Trim(), typeName.Substring(0, pos).Trim());
         }
 
-        static Type FindType(string fullName, string assemblyName)
+        Type FindType(string fullName, string assemblyName)
         {
             foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
             {
@@ -89,7 +119,7 @@ namespace C1.Win.BeldaTor.Serialization
                 return Type.GetType(fullName);
             try
             {
-                return Assembly.Load(assemblyName).GetType(fullName);
+                return LoadAssembly(assemblyName).GetType(fullName);
             }
             catch (System.IO.IOException)
             {

@@ -70,12 +70,12 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 	internal void PlaceFragment(RenderFragment fragment, PageAreaBase pageArea, double x, double y, double width, double height)
 	{
 		FragmentResolvedInfo info = fragment.RenderObject.ResolvedInfo;
-		fragment.RenderObject.Fragments.AddFragment(fragment);
+		fragment.RenderObject.Fragments.Add(fragment);
 		fragment.PageArea = pageArea;
 		if (fragment.Parent == null)
 		{
 			fragment.Bounds = new RectangleD(x, y, width, height);
-			fragment.PageArea.Page.Fragments.AddFragment(fragment);
+			fragment.PageArea.Page.Fragments.Add(fragment);
 		}
 		// Resolved info is recorded for every fragment, root or child, so lookups by object can
 		// find its page area and corners.
@@ -116,7 +116,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		{
 			return null;
 		}
-		RenderObject copy = sectionObject.CloneObject(null, null);
+		RenderObject copy = sectionObject.Clone();
 		copy.PrepareLayout();
 		// The copy is detached from its layout owner after preparation.
 		copy.LayoutOwner = null;
@@ -173,7 +173,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 	{
 		newPageArea = null;
 		done = false;
-		Document.AddGenerateError(GenerateErrorEnum.LayoutChange, null, Strings.DocumentTitle.Errors.DoLayoutChange);
+		Document.AddWarning(GenerateErrorEnum.LayoutChange, null, Strings.DocumentTitle.Errors.DoLayoutChange);
 	}
 
 	PageArea ILayoutHost.GetPageArea(ResolvedPage page)
@@ -210,11 +210,11 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		}
 	}
 
-	ILayoutHost IRenderObjectContainer.LayoutHost
+	IDocumentPart IRenderObjectContainer.DocumentPart
 	{
 		get
 		{
-			return this;
+			return null;
 		}
 	}
 
@@ -226,7 +226,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		}
 	}
 
-	int IRenderObjectContainer.ObjectCount
+	int IRenderObjectContainer.RenderObjectCount
 	{
 		get
 		{
@@ -250,7 +250,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		}
 	}
 
-	int IRenderObjectContainer.IndexOf(RenderObject renderObject)
+	int IRenderObjectContainer.IndexOfRenderObject(RenderObject renderObject)
 	{
 		// Identity comparison, so only the exact section object instance has index zero.
 		if ((object)SectionObject != (object)renderObject)
@@ -260,7 +260,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		return 0;
 	}
 
-	void IRenderObjectContainer.OnObjectNameChanged(RenderObject renderObject, string name)
+	void IRenderObjectContainer.CheckRenderObjectName(RenderObject renderObject, string name)
 	{
 	}
 
@@ -310,7 +310,7 @@ internal abstract class PageSectionBase : IRenderObjectContainer, ILayoutHost, I
 		{
 			return null;
 		}
-		if (sectionObject.ObjectId != id)
+		if (sectionObject.Id != id)
 		{
 			return null;
 		}
@@ -462,6 +462,7 @@ internal class OverlaySection : PageOverlayBase
 
 namespace C1.FenleVel
 {
+#if !TRYCORE // the shorter copy: 017's EmbeddedFont.cs builds EmbeddedFont
 	[C1ClassSerialization(true)]
 	public class EmbeddedFont : IC1NativeSerializable, IC1SerializableObject
 	{
@@ -554,7 +555,7 @@ namespace C1.FenleVel
 			AssignFromSubSet(fontSubSet);
 		}
 
-		internal virtual void NS_Serialize(NativeSerializationWriter writer)
+		internal virtual void NS_Serialize(NativeWriter writer)
 		{
 			writer.Write(1, _fontName);
 			writer.Write(2, _charSet);
@@ -907,7 +908,7 @@ namespace C1.FenleVel
 			}
 		}
 
-		void IC1NativeSerializable.Serialize(NativeSerializationWriter writer)
+		void IC1NativeSerializable.Serialize(NativeWriter writer)
 		{
 			NS_Serialize(writer);
 		}
@@ -917,4 +918,5 @@ namespace C1.FenleVel
 			NS_Deserialize(reader);
 		}
 	}
+#endif
 }

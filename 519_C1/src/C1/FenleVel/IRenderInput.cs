@@ -11,7 +11,7 @@ using System.Xml.Serialization;
 using C1.FenleVel;
 using C1.FenleVel.Scripting;
 using C1.Framework;
-using C1.Util.Win.Win32;
+using static C1.Util.Win.Win32;
 using C1.FenleVel.Localization;
 
 namespace C1.FenleVel
@@ -40,7 +40,7 @@ namespace C1.FenleVel
 		internal const int LinkTargetTag = 1001;
 		private const int PID_LINKTARGET = 1001;
 
-		internal override void NS_Serialize(NativeSerializationWriter sw)
+		internal override void NS_Serialize(NativeWriter sw)
 		{
 			base.NS_Serialize(sw);
 			sw.SerializeObject(PID_LINKTARGET, _linkTarget, false, true);
@@ -120,7 +120,7 @@ namespace C1.FenleVel
 				// A file target with an empty PdfURL gets no hyperlink action and drops to the
 				// base action.
 				if (!string.IsNullOrEmpty(targetFileName))
-					return new TorveRex.PdfPushButton.Action(TorveRex.ButtonAction.FollowHyperlink, targetFileName);
+					return new TorveRex.PdfPushButton.Action(TorveRex.ButtonAction.OpenFile, targetFileName);
 			}
 			else
 			{
@@ -161,7 +161,7 @@ namespace C1.FenleVel
 					{
 						destinationPageNum = Math.Max(1, destinationPageNum);
 						destinationPageNum = Math.Min(destinationPageNum, pageCount);
-						return new TorveRex.PdfPushButton.Action(TorveRex.ButtonAction.JumpToDestination, destinationPageNum.ToString());
+						return new TorveRex.PdfPushButton.Action(TorveRex.ButtonAction.GotoPage, destinationPageNum.ToString());
 					}
 				}
 			}
@@ -191,7 +191,7 @@ namespace C1.FenleVel
 		internal const int FileNameTag = 1001;
 		private const int PID_FILENAME = 1001;
 
-        internal override void NS_Serialize(NativeSerializationWriter sw)
+        internal override void NS_Serialize(NativeWriter sw)
         {
 			base.NS_Serialize(sw);
 			sw.Serialize(PID_FILENAME, _fileName);
@@ -289,7 +289,7 @@ namespace C1.FenleVel
 			}
 		}
 
-		internal override void NS_Serialize(NativeSerializationWriter sw)
+		internal override void NS_Serialize(NativeWriter sw)
 		{
 			base.NS_Serialize(sw);
 			sw.Serialize(PID_EXPORTPROVIDER, (_exportProvider == null) ? null : _exportProvider.GetType().Name);
@@ -418,7 +418,7 @@ namespace C1.FenleVel
 		internal const int PrinterNameTag = 1001;
 		private const int PID_PRINTERNAME = 1001;
 
-		internal override void NS_Serialize(NativeSerializationWriter sw)
+		internal override void NS_Serialize(NativeWriter sw)
 		{
 			base.NS_Serialize(sw);
 			sw.Serialize(PID_PRINTERNAME, _printerName);
@@ -511,7 +511,7 @@ namespace C1.FenleVel
 		private const int PID_FACING = 1002;
 		private const int PID_CONTINUOUS = 1003;
 
-        internal override void NS_Serialize(NativeSerializationWriter sw)
+        internal override void NS_Serialize(NativeWriter sw)
         {
 			base.NS_Serialize(sw);
 			// Booleans are written only when true (non-default).
@@ -651,7 +651,7 @@ namespace C1.FenleVel
 		private const int PID_USERACTION = 1;
 		private const int PID_ACTIONHANDLER = 2;
 
-		internal virtual void NS_Serialize(NativeSerializationWriter sw)
+		internal virtual void NS_Serialize(NativeWriter sw)
 		{
 			// The user action is written only when it differs from 0.
 			sw.Serialize(PID_USERACTION, (int)_userAction, 0);
@@ -743,7 +743,7 @@ namespace C1.FenleVel
 
 		#region ** IC1NativeSerializable
 
-		void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(NativeSerializationWriter sw)
+		void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter sw)
 		{
 			NS_Serialize(sw);
 		}
@@ -842,7 +842,7 @@ namespace C1.FenleVel
 		{
 			// Uses the C1d persistence format for both directions. FromSerializedString returns
 			// null if the result is not an InputActionCollection.
-			return C1PrintDocument.InternalCreateDocumentPersistence(BeldaTorFormatEnum.C1d).SerializeToString(this, BeldaTorFormatEnum.C1d);
+			return C1PrintDocument.CreateSerializerStatic(BeldaTorFormatEnum.C1d).SerializeToString(this, BeldaTorFormatEnum.C1d);
 		}
 
 		/// <summary>
@@ -852,7 +852,7 @@ namespace C1.FenleVel
 		/// <returns>Deserialized collection.</returns>
 		internal static InputActionCollection FromSerializedString(string str)
 		{
-			return C1PrintDocument.InternalCreateDocumentPersistence(BeldaTorFormatEnum.C1d).DeserializeFromString(str, typeof(InputActionCollection)) as InputActionCollection;
+			return C1PrintDocument.CreateSerializerStatic(BeldaTorFormatEnum.C1d).DeserializeFromString(str, typeof(InputActionCollection)) as InputActionCollection;
 		}
 		#endregion ** internal members
 	}
@@ -864,7 +864,7 @@ namespace C1.FenleVel
 	/// <summary>
 	/// Provides base functionality for render input objects.
 	/// </summary>
-	public abstract class RenderInputBase : RenderObject, IValueProvider
+	public abstract partial class RenderInputBase : RenderObject, IValueProvider
 	{
 		#region ** internal constants
 
@@ -902,7 +902,7 @@ namespace C1.FenleVel
 		/// </summary>
 		private const int PID_ACTIONS = 1004;
 
-		internal override void NS_Serialize(NativeSerializationWriter sw)
+		internal override void NS_Serialize(NativeWriter sw)
 		{
 			base.NS_Serialize(sw);
 
@@ -1231,7 +1231,7 @@ namespace C1.FenleVel
 			// falls back to white for general input controls.
 			control.Font = (Font)Style.GetFont(context);
 			control.ForeColor = Utils.FromWpfColor(Style.GetColor(context));
-			Color color = Utils.FromWpfColor(Style.GetBackgroundColor(context));
+			Color color = Utils.FromWpfColor(Style.GetBackColor(context));
 			control.BackColor = (Utils.IsColorEmpty(color)) ? Color.White : color;
 			control.Cursor = Cursor;
 			
@@ -1243,7 +1243,7 @@ namespace C1.FenleVel
 		internal override RenderFragment CreateFragment()
 		{
 			RenderFragment frag = new RenderInputFragment(this);
-			InternalInitFragment(frag);
+			InitFragment(frag);
 			return frag;
 		}
 
@@ -1410,9 +1410,9 @@ namespace C1.FenleVel
 		{
 			// The style font is disposed once the size has been measured. The size comes from the
 			// button text and font only.
-			using (Style.StyleFont font = Style.GetFont(context))
+			using (Style.FontRef font = Style.GetFont(context))
 			{
-				Size size = ButtonControl.GetAutoSize(Text, (Font)font);
+				Size size = ButtonControl.MeasureTextSize(Text, (Font)font);
 				width = size.Width;
 				height = size.Height;
 			}
@@ -1442,7 +1442,7 @@ namespace C1.FenleVel
 		private const int PID_TEXT = 2001;
 		private const int PID_TEXTALIGN = 2002;
 
-		internal override void NS_Serialize(NativeSerializationWriter sw)
+		internal override void NS_Serialize(NativeWriter sw)
 		{
 			base.NS_Serialize(sw);
 			sw.Serialize(PID_TEXT, _text);
@@ -1655,7 +1655,7 @@ namespace C1.FenleVel
 		private const int PID_CHECKMARKSTYLE = 3001;
 		private const int PID_CHECKALIGN = 3002;
 
-		internal override void NS_Serialize(NativeSerializationWriter sw)
+		internal override void NS_Serialize(NativeWriter sw)
 		{
 			base.NS_Serialize(sw);
 			// Written only when it differs from 0, the default enum value.
@@ -1850,7 +1850,7 @@ namespace C1.FenleVel
 			CheckBoxControl cb = control as CheckBoxControl;
 			if (cb != null)
 			{
-				cb.ReadOnly = ReadOnly;
+				cb.SuppressClickToggle = ReadOnly;
 				cb.Checked = Checked;
 				cb.CheckAlign = _checkAlign;
                 cb.CheckMarkStyle = _checkMarkStyle;
@@ -1876,10 +1876,10 @@ namespace C1.FenleVel
 		}
 		public override void GetAutoSize(IScriptContext context, ref int width, ref int height)
 		{
-			using (Style.StyleFont font = Style.GetFont(context))
+			using (Style.FontRef font = Style.GetFont(context))
 			{
 				// The size depends on the text, font and both the text and check alignments.
-				Size size = CheckBoxControl.GetAutoSize(Text, (Font)font, TextAlign, _checkAlign);
+				Size size = CheckBoxControl.MeasureTextSize(Text, (Font)font, TextAlign, _checkAlign);
 				width = size.Width;
 				height = size.Height;
 			}
@@ -1915,7 +1915,7 @@ namespace C1.FenleVel
 		/// User data is written with its runtime type so it can be restored without a known target
 		/// type.
 		/// </summary>
-		internal virtual void NS_Serialize(NativeSerializationWriter sw)
+		internal virtual void NS_Serialize(NativeWriter sw)
 		{
 			sw.Serialize(PID_ITEMTEXT, _text);
 			sw.SerializeObject(PID_USERDATA, _userData, false, false);
@@ -2028,7 +2028,7 @@ namespace C1.FenleVel
 
 		#region ** IC1NativeSerializable
 
-		void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(NativeSerializationWriter sw)
+		void C1.FenleVel.NativeSerialization.IC1NativeSerializable.Serialize(NativeWriter sw)
 		{
 			NS_Serialize(sw);
 		}

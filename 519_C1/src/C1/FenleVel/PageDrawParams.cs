@@ -2,8 +2,7 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.Diagnostics.CodeAnalysis;
 
-using psvr = C1.FenleVel.PreviewService;
-using sr = C1.FenleVel.Strings;
+using sr = C1.FenleVel.Localization.Strings;
 using C1.FenleVel.Serialization;
 
 namespace C1.FenleVel

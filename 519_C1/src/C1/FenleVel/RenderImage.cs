@@ -121,7 +121,7 @@ namespace C1.FenleVel
 
         #region Serialization
 
-        internal override void NS_Serialize(NativeSerializationWriter context)
+        internal override void NS_Serialize(NativeWriter context)
         {
             base.NS_Serialize(context);
             // The image link is written only when it has something to save; an empty link is left
@@ -155,7 +155,7 @@ namespace C1.FenleVel
             if (_control != null)
             {
                 // The capture takes the element's rotation angle from its style.
-                var image = GraphicsUtils.CaptureFromControl(_control, IntPtr.Zero, Style._GetRotationAngle(this), true, true);
+                var image = GraphicsUtils.CaptureFromControl(_control, IntPtr.Zero, Style.GetTextAngle(this), true, true);
                 if (image != null)
                     _imageLink.Image = image;
             }
@@ -226,7 +226,7 @@ namespace C1.FenleVel
             // Makes sure a control-backed image is captured before layout uses it.
             _LoadImage();
             RenderFragment frag = new RenderImageFragment(this);
-            _CloneProps(frag);
+            InitFragment(frag);
             return frag;
         }
 

@@ -121,7 +121,7 @@ namespace C1.FenleVel
 		const int CdRI_PageRangeFormat = 2014;
 		const int CdRI_RunInDelimiter = 2015;
 
-		internal override void NS_Serialize(NativeSerializationWriter a)
+		internal override void NS_Serialize(NativeWriter a)
 		{
 			base.NS_Serialize(a);
 
@@ -1159,7 +1159,7 @@ namespace C1.FenleVel
 			// calls reuse the built areas.
 			if (!HasChildren) CreateIndex();
 			RenderFragment fragment = new RenderAreaFragment(this);
-			CreateFragmentPriv(fragment);
+			InitFragment(fragment);
 			return fragment;
 		}
 	}

@@ -196,7 +196,7 @@ namespace C1.FenleVel
         /// Reads the raw field rather than AsUnit, so on a default-initialized struct with no
         /// length assigned this dereferences null.
         /// </summary>
-        internal bool HasPoints => _unit.ContainsAuto;
+        internal bool HasPoints => _unit.DependsOnAuto;
 
         /// <summary>
         /// Returns string that represents the <see cref="Unit"/>.
@@ -625,7 +625,7 @@ namespace C1.FenleVel
 
         #endregion
 
-        void IC1NativeSerializable.Serialize ( NativeSerializationWriter a )
+        void IC1NativeSerializable.Serialize ( NativeWriter a )
         {
             // Only the length object is written; the predefined instances are not distinguished
             // from equal values.

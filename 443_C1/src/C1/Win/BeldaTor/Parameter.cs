@@ -451,5 +451,13 @@ namespace C1.Win.BeldaTor
 		/// Parameter type is set to Media.
 		/// </summary>
 		Media,
+		// the viewer's names (268's parameter sections): a date without its time, and the other names of the types above
+		// (declared last: the XML writer writes a value by its first name, EnumNames)
+		Date,
+		Bool = Boolean,
+		Text = String,
+		Integer = Int32,
+		Float = Double,
+		Time = TimeSpan,
 	}
 }

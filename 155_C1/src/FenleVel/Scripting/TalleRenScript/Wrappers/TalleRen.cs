@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using System.Reflection;
 using System.Drawing;
 using C1.TalleRen;
+using FontHolder = C1.TalleRen.Util.FontHolder;
 using C1.FenleVel.Export;
 using System.Collections;
 
@@ -71,7 +72,7 @@ namespace C1.FenleVel.Scripting.TalleRenScript.Wrappers
         {
             _renderReport = renderReport;
             _parentReport = parentReport;
-            _font = new FontHolder(renderReport.Style, null);
+            _font = renderReport.Style.CreateFontHolder();
         }
 
         /// <summary>
@@ -82,7 +83,7 @@ namespace C1.FenleVel.Scripting.TalleRenScript.Wrappers
             : this()
         {
             _document = document;
-            _font = new FontHolder(document.Style, null);
+            _font = document.Style.CreateFontHolder();
         }
         #endregion
 
@@ -212,7 +213,7 @@ namespace C1.FenleVel.Scripting.TalleRenScript.Wrappers
         {
             // The assertion only fires in debug builds; in a release build a null document throws
             // in the constructor instead.
-            Debug.Assert(document != null);
+            System.Diagnostics.Debug.Assert(document != null);
             TalleRen report = new TalleRen(document);
 
             // PageHeader is accepted here as well, unlike in ParseRenderReport, because the
@@ -255,7 +256,7 @@ namespace C1.FenleVel.Scripting.TalleRenScript.Wrappers
         {
             // The assertion only fires in debug builds; in a release build a null render report
             // throws in the constructor when it reads Style.
-            Debug.Assert(renderReport != null, "Must have a render report");
+            System.Diagnostics.Debug.Assert(renderReport != null, "Must have a render report");
 
             // create a new Report object
             TalleRen report = new TalleRen(renderReport, parentReport);
