@@ -1,7 +1,10 @@
 // Stand-in for C1.Util.DX's Direct2D, Direct3D11 and DXGI interop, which no part holds and which runs on Windows alone:
 // the geometry values (RectF, ColorF) work as on Windows; the members the UWP viewers' device host
 // (422's DxToolkit DxHost) calls to create its devices are here, and every creation of a device, factory or context
-// throws PlatformNotSupportedException. Nothing is drawn. On net48 the geometry values are shared and the devices,
+// throws PlatformNotSupportedException. Nothing is drawn. The UWP FlexViewer's page holder and print source (422) add
+// the textures, surfaces, Bitmap1, CommandList, the context's drawing calls (which throw) and state (transform, target:
+// held), the brush's colour and the print control; the bitmap properties and pixel format are shared by both targets.
+// On net48 the geometry values are shared and the devices,
 // contexts and brushes are Gdi/Direct2D.cs's, which draw through System.Drawing.
 using System;
 
@@ -90,6 +93,13 @@ namespace C1.Util.DX
         public HResult(int code) { Code = code; }
         public static readonly HResult Ok = new HResult(0);
 
+        public bool Success => Code >= 0;
+
+        public static bool operator ==(HResult a, HResult b) => a.Code == b.Code;
+        public static bool operator !=(HResult a, HResult b) => a.Code != b.Code;
+        public override bool Equals(object obj) => obj is HResult h && h.Code == Code;
+        public override int GetHashCode() => Code;
+
         public void CheckError()
         {
             if (Code < 0)
@@ -112,10 +122,69 @@ namespace C1.Util.DX
             => this as T ?? throw new InvalidCastException(GetType().Name + " is no " + typeof(T).Name + ".");
 #else
         public T QueryInterface<T>() where T : ComObject => throw new PlatformNotSupportedException(NotSupported);
+
+        /// <summary>A native interface of a WinRT object (the XAML surface image source's ISurfaceImageSourceNative).</summary>
+        public static T QueryInterface<T>(object comObject) where T : class => throw new PlatformNotSupportedException(NotSupported);
 #endif
 
         public virtual void Dispose() { }
     }
+}
+
+namespace C1.Util.DX.DXGI
+{
+    /// <summary>The DXGI pixel formats the callers name.</summary>
+    public enum Format { Unknown = 0, R8G8B8A8_UNorm = 28, B8G8R8A8_UNorm = 87 }
+}
+
+namespace C1.Util.DX.Direct2D
+{
+    public enum AntialiasMode { PerPrimitive, Aliased }
+
+    public enum BitmapInterpolationMode { NearestNeighbor, Linear }
+
+    public enum AlphaMode { Unknown, Premultiplied, Straight, Ignore }
+
+    [Flags]
+    public enum BitmapOptions { None = 0, Target = 1, CannotDraw = 2, CpuRead = 4, GdiCompatible = 8 }
+
+    /// <summary>A bitmap's pixel format: the DXGI channel layout and the alpha mode (on net48 only the alpha mode matters:
+    /// GDI+ bitmaps are 32-bit ARGB).</summary>
+    public struct PixelFormat
+    {
+        public DXGI.Format Format;
+        public AlphaMode AlphaMode;
+
+        public PixelFormat(AlphaMode alphaMode) { Format = DXGI.Format.Unknown; AlphaMode = alphaMode; }
+
+        public PixelFormat(DXGI.Format format, AlphaMode alphaMode) { Format = format; AlphaMode = alphaMode; }
+    }
+
+    public struct BitmapProperties
+    {
+        public PixelFormat PixelFormat;
+        public float DpiX;
+        public float DpiY;
+
+        public BitmapProperties(PixelFormat pixelFormat, float dpiX = 96f, float dpiY = 96f)
+        {
+            PixelFormat = pixelFormat; DpiX = dpiX; DpiY = dpiY;
+        }
+    }
+
+    public struct BitmapProperties1
+    {
+        public PixelFormat PixelFormat;
+        public float DpiX;
+        public float DpiY;
+        public BitmapOptions BitmapOptions;
+
+        public BitmapProperties1(PixelFormat pixelFormat, float dpiX = 96f, float dpiY = 96f, BitmapOptions options = BitmapOptions.None)
+        {
+            PixelFormat = pixelFormat; DpiX = dpiX; DpiY = dpiY; BitmapOptions = options;
+        }
+    }
+
 }
 
 #if !NETFRAMEWORK
@@ -129,6 +198,16 @@ namespace C1.Util.DX.DXGI
     {
         public Device3(IntPtr p) : base(p) { }
         public void Trim() => throw new PlatformNotSupportedException(NotSupported);
+    }
+
+    /// <summary>A DXGI surface (a texture's or a XAML surface image source's pixels).</summary>
+    public class Surface : ComObject { public Surface(IntPtr p) : base(p) { } }
+
+    /// <summary>DXGI's result codes of a lost device.</summary>
+    public static class ResultCode
+    {
+        public static readonly HResult DeviceRemoved = new HResult(unchecked((int)0x887A0005));
+        public static readonly HResult DeviceReset = new HResult(unchecked((int)0x887A0007));
     }
 }
 
@@ -148,6 +227,46 @@ namespace C1.Util.DX.Direct3D11
     public class Device2 : Device1 { public Device2(IntPtr p) : base(p) { } }
 
     public class DeviceContext : ComObject { public DeviceContext(IntPtr p) : base(p) { } }
+
+    [Flags]
+    public enum BindFlags { None = 0, VertexBuffer = 1, IndexBuffer = 2, ConstantBuffer = 4, ShaderResource = 8, RenderTarget = 0x20 }
+
+    public enum ResourceUsage { Default, Immutable, Dynamic, Staging }
+
+    [Flags]
+    public enum CpuAccessFlags { None = 0, Write = 0x10000, Read = 0x20000 }
+
+    [Flags]
+    public enum ResourceMiscFlags { None = 0, Shared = 2 }
+
+    /// <summary>What a 2D texture is: its format, size, levels, bindings, usage and sampling.</summary>
+    public struct Texture2DDescription
+    {
+        public int Width, Height, MipLevels, ArraySize;
+        public DXGI.Format Format;
+        public int SampleCount, SampleQuality;
+        public ResourceUsage Usage;
+        public BindFlags BindFlags;
+        public CpuAccessFlags CpuAccessFlags;
+        public ResourceMiscFlags OptionFlags;
+
+        public Texture2DDescription(DXGI.Format format, int width, int height, int mipLevels, int arraySize, BindFlags bindFlags,
+            ResourceUsage usage, CpuAccessFlags cpuAccessFlags, int sampleCount, int sampleQuality, ResourceMiscFlags optionFlags)
+        {
+            Format = format; Width = width; Height = height; MipLevels = mipLevels; ArraySize = arraySize; BindFlags = bindFlags;
+            Usage = usage; CpuAccessFlags = cpuAccessFlags; SampleCount = sampleCount; SampleQuality = sampleQuality;
+            OptionFlags = optionFlags;
+        }
+    }
+
+    /// <summary>A Direct3D 2D texture.</summary>
+    public class Texture2D : ComObject
+    {
+        public Texture2D(IntPtr p) : base(p) { }
+
+        public static Texture2D Create(Device device, ref Texture2DDescription description)
+            => throw new PlatformNotSupportedException(NotSupported);
+    }
 
     public static class D3D11
     {
@@ -203,21 +322,123 @@ namespace C1.Util.DX.Direct2D
 
     public class Bitmap : Image { public Bitmap(IntPtr p) : base(p) { } }
 
+    /// <summary>A bitmap that may be a device context's target: over a DXGI surface or new.</summary>
+    public class Bitmap1 : Bitmap
+    {
+        public Bitmap1(IntPtr p) : base(p) { }
+
+        public static Bitmap1 Create(DeviceContext context, DXGI.Surface surface)
+            => throw new PlatformNotSupportedException(NotSupported);
+
+        public static Bitmap1 Create(DeviceContext context, DXGI.Surface surface, BitmapProperties1 properties)
+            => throw new PlatformNotSupportedException(NotSupported);
+
+        /// <summary>A new bitmap of a size, from source pixels (null: none) with their row pitch.</summary>
+        public static Bitmap1 Create(DeviceContext context, Size2L size, byte[] sourceData, int pitch, BitmapProperties1 properties)
+            => throw new PlatformNotSupportedException(NotSupported);
+    }
+
+    /// <summary>A recording of drawing commands (a printed page).</summary>
+    public class CommandList : Image
+    {
+        public CommandList(IntPtr p) : base(p) { }
+
+        public static CommandList Create(DeviceContext context) => throw new PlatformNotSupportedException(NotSupported);
+
+        public void Close() => throw new PlatformNotSupportedException(NotSupported);
+    }
+
     public class Effect : ComObject { public Effect(IntPtr p) : base(p) { } }
 
     public class Brush : Resource { public Brush(IntPtr p) : base(p) { } }
 
-    public class SolidColorBrush : Brush { public SolidColorBrush(IntPtr p) : base(p) { } }
+    /// <summary>A brush of one colour.</summary>
+    public class SolidColorBrush : Brush
+    {
+        public SolidColorBrush(IntPtr p) : base(p) { }
 
+        public ColorF Color { get; set; }
+
+        public void SetColor(ColorF color) { Color = color; }
+    }
+
+    /// <summary>Direct2D's device context: its target, transform and clips are its state; drawing needs Direct2D.</summary>
     public class DeviceContext : ComObject
     {
         public DeviceContext(IntPtr p) : base(p) { }
+
+        /// <summary>The transform of what is drawn next.</summary>
+        public Matrix3x2 Transform { get; set; } = Matrix3x2.Identity;
+
+        /// <summary>The image drawn into (null: none).</summary>
+        public Image Target { get; private set; }
+
+        public void SetTarget(Image image) { Target = image; }
+
         public SolidColorBrush CreateSolidColorBrush(ColorF color) => throw new PlatformNotSupportedException(NotSupported);
         public void SetTextRenderingParams(DirectWrite.RenderingParams renderingParams) { }
         public void SetUnitMode(UnitMode mode) { }
+
+        public void BeginDraw() => throw new PlatformNotSupportedException(NotSupported);
+
+        /// <summary>Ends drawing; false when the device was lost (with noThrow, any failure gives false).</summary>
+        public bool EndDraw(bool noThrow = false) => throw new PlatformNotSupportedException(NotSupported);
+
+        /// <summary>Fills the target with a colour (null: transparent black).</summary>
+        public void Clear(ColorF? color) => throw new PlatformNotSupportedException(NotSupported);
+
+        public void FillRectangle(RectF rect, Brush brush) => throw new PlatformNotSupportedException(NotSupported);
+
+        public void DrawLine(Point2F point0, Point2F point1, Brush brush, float strokeWidth = 1f)
+            => throw new PlatformNotSupportedException(NotSupported);
+
+        public void DrawBitmap(Bitmap bitmap, RectF destination, float opacity, BitmapInterpolationMode interpolationMode)
+            => throw new PlatformNotSupportedException(NotSupported);
+
+        public void DrawTextLayout(Point2F origin, DirectWrite.TextLayout textLayout, Brush brush)
+            => throw new PlatformNotSupportedException(NotSupported);
+
+        public void PushAxisAlignedClip(RectF clipRect, AntialiasMode antialiasMode)
+            => throw new PlatformNotSupportedException(NotSupported);
+
+        public void PopAxisAlignedClip() => throw new PlatformNotSupportedException(NotSupported);
     }
 
-    public class DeviceContext1 : DeviceContext { public DeviceContext1(IntPtr p) : base(p) { } }
+    public class DeviceContext1 : DeviceContext
+    {
+        public DeviceContext1(IntPtr p) : base(p) { }
+
+        public static DeviceContext1 Create(Device device, DeviceContextOptions options)
+            => throw new PlatformNotSupportedException(NotSupported);
+    }
+
+    /// <summary>The colour space of printed pages.</summary>
+    public enum ColorSpace { Custom, Srgb, ScRgb }
+
+    /// <summary>How fonts are subset in a print job.</summary>
+    public enum PrintFontSubsetMode { Default, EachPage, None }
+
+    /// <summary>A print job's settings.</summary>
+    public struct PrintControlProperties
+    {
+        public PrintFontSubsetMode FontSubset;
+        public float RasterDPI;
+        public ColorSpace ColorSpace;
+    }
+
+    /// <summary>Direct2D's print control: pages (command lists) added to a print job's package target.</summary>
+    public class PrintControl : ComObject
+    {
+        public PrintControl(IntPtr p) : base(p) { }
+
+        public static PrintControl Create(Device device, WIC.ImagingFactory2 imagingFactory, IntPtr documentTarget,
+            PrintControlProperties properties)
+            => throw new PlatformNotSupportedException(NotSupported);
+
+        public void AddPage(CommandList commandList, Size2F pageSize) => throw new PlatformNotSupportedException(NotSupported);
+
+        public void Close() => throw new PlatformNotSupportedException(NotSupported);
+    }
 #endif
 }
 

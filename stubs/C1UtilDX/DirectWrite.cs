@@ -11,7 +11,7 @@ namespace C1.Util.DX.DirectWrite
 
     public enum FontWeight
     {
-        Thin = 100, ExtraLight = 200, Light = 300, SemiLight = 350, Normal = 400, Medium = 500, SemiBold = 600,
+        Thin = 100, ExtraLight = 200, Light = 300, SemiLight = 350, Normal = 400, Regular = 400, Medium = 500, SemiBold = 600,
         Bold = 700, ExtraBold = 800, Black = 900, ExtraBlack = 950,
     }
 
@@ -49,6 +49,11 @@ namespace C1.Util.DX.DirectWrite
         public void UnregisterFontFileLoader(FontFileLoader fontFileLoader) { }
         public void RegisterFontCollectionLoader(FontCollectionLoader fontCollectionLoader) { }
         public void UnregisterFontCollectionLoader(FontCollectionLoader fontCollectionLoader) { }
+
+        /// <summary>A text format of this factory (the FlexViewer's messages).</summary>
+        public TextFormat CreateTextFormat(string fontFamilyName, object fontCollection, FontWeight fontWeight, FontStyle fontStyle,
+            FontStretch fontStretch, float fontSize, string localeName)
+            => TextFormat.Create(this, fontFamilyName, fontCollection, fontWeight, fontStyle, fontStretch, fontSize, localeName);
 
         public void Dispose() { }
     }
@@ -121,7 +126,7 @@ namespace C1.Util.DX.DirectWrite
     /// <summary>A text layout: text formatted and broken into lines in a box.</summary>
     public class TextLayout : IDisposable
     {
-        private TextLayout() { }
+        protected TextLayout() { }
 
         public static TextLayout Create(Factory factory, string text, TextFormat textFormat, float maxWidth, float maxHeight)
         {
@@ -152,7 +157,19 @@ namespace C1.Util.DX.DirectWrite
         public void SetFontStyle(FontStyle fontStyle, TextRange textRange) => throw NotOnThisPlatform();
         public void SetFontWeight(FontWeight fontWeight, TextRange textRange) => throw NotOnThisPlatform();
         public void SetLocaleName(string localeName, TextRange textRange) => throw NotOnThisPlatform();
+        public void SetReadingDirection(ReadingDirection readingDirection) => throw NotOnThisPlatform();
         public void Dispose() { }
+    }
+
+    /// <summary>A text layout of version 1 (the FlexViewer's error and loading messages).</summary>
+    public class TextLayout1 : TextLayout
+    {
+        private TextLayout1() { }
+
+        public static new TextLayout1 Create(Factory factory, string text, TextFormat textFormat, float maxWidth, float maxHeight)
+        {
+            throw new PlatformNotSupportedException("DirectWrite is a part of Windows.");
+        }
     }
 #endif
 }

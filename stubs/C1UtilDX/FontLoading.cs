@@ -137,6 +137,10 @@ namespace C1.Util.DX
             value = null;
         }
 
+        /// <summary>Frees the native shadows (COM callables) of disposed callback objects; this stand-in makes no shadows, so
+        /// there is none to free.</summary>
+        public static void FreeDisposedShadowPointers() { }
+
         /// <summary>Reads a value from unmanaged memory.</summary>
         public static T Read<T>(IntPtr source) where T : struct => Marshal.PtrToStructure<T>(source);
 

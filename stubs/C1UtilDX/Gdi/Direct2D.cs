@@ -14,11 +14,7 @@ using GdiImage = System.Drawing.Image;
 
 namespace C1.Util.DX.Direct2D
 {
-    public enum AntialiasMode { PerPrimitive, Aliased }
-
     public enum TextAntialiasMode { Default, Cleartype, Grayscale, Aliased }
-
-    public enum BitmapInterpolationMode { NearestNeighbor, Linear }
 
     public enum InterpolationMode { NearestNeighbor, Linear, Cubic, MultiSampleLinear, Anisotropic, HighQualityCubic }
 
@@ -38,49 +34,11 @@ namespace C1.Util.DX.Direct2D
 
     public enum SweepDirection { CounterClockwise, Clockwise }
 
-    public enum AlphaMode { Unknown, Premultiplied, Straight, Ignore }
-
     [Flags]
     public enum DrawTextOptions { None = 0, NoSnap = 1, Clip = 2, EnableColorFont = 4 }
 
     [Flags]
     public enum LayerOptions { None = 0, InitializeForCleartype = 1 }
-
-    [Flags]
-    public enum BitmapOptions { None = 0, Target = 1, CannotDraw = 2, CpuRead = 4, GdiCompatible = 8 }
-
-    /// <summary>A bitmap's pixel format: only the alpha mode matters here (GDI+ bitmaps are 32-bit ARGB).</summary>
-    public struct PixelFormat
-    {
-        public AlphaMode AlphaMode;
-
-        public PixelFormat(AlphaMode alphaMode) { AlphaMode = alphaMode; }
-    }
-
-    public struct BitmapProperties
-    {
-        public PixelFormat PixelFormat;
-        public float DpiX;
-        public float DpiY;
-
-        public BitmapProperties(PixelFormat pixelFormat, float dpiX = 96f, float dpiY = 96f)
-        {
-            PixelFormat = pixelFormat; DpiX = dpiX; DpiY = dpiY;
-        }
-    }
-
-    public struct BitmapProperties1
-    {
-        public PixelFormat PixelFormat;
-        public float DpiX;
-        public float DpiY;
-        public BitmapOptions BitmapOptions;
-
-        public BitmapProperties1(PixelFormat pixelFormat, float dpiX = 96f, float dpiY = 96f, BitmapOptions options = BitmapOptions.None)
-        {
-            PixelFormat = pixelFormat; DpiX = dpiX; DpiY = dpiY; BitmapOptions = options;
-        }
-    }
 
     public struct StrokeStyleProperties
     {
