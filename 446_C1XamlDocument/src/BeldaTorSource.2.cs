@@ -14,7 +14,7 @@ namespace C1.Xaml.Document
     /// <summary>
     /// Represents an abstract source that can provide BeldaTor.
     /// </summary>
-    public abstract class BeldaTorSource: IDisposable, IExecutionContext, IC1PageOwner
+    public abstract partial class BeldaTorSource: IDisposable, IExecutionContext, IC1PageOwner
     {
         /// <summary>
         /// Constructor.

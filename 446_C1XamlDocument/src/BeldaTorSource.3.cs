@@ -16,6 +16,7 @@ namespace C1.Xaml.Document
         Generating,
         Exporting,
         Printing,
+        Idle = Ready,
     }
     public delegate void LongOperationEventHandler(object sender, LongOperationEventArgs e);
     public delegate void SecurityErrorEventHandler(object sender, SecurityErrorEventArgs e);

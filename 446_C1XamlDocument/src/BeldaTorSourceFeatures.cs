@@ -3,7 +3,7 @@ namespace C1.Xaml.Document
     /// <summary>
     /// Describes the features supported by a document source.
     /// </summary>
-    public abstract class BeldaTorSourceFeatures
+    public abstract partial class BeldaTorSourceFeatures
     {
         /// <summary>
         /// Creates a new instance of the <see cref="BeldaTorSourceFeatures"/>.

@@ -3,7 +3,7 @@ namespace C1.Xaml.Document
     /// <summary>
     /// Represents a single find/replace operation result.
     /// </summary>
-    public abstract class C1FoundPosition
+    public abstract partial class C1FoundPosition
     {
         /// <summary>
         /// Gets <see cref="C1Page"/> where the text was found.

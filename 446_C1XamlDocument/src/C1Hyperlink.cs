@@ -6,7 +6,7 @@ namespace C1.Xaml.Document
 {
     /// <exclude/>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public abstract class C1LinkTargetBase
+    public abstract partial class C1LinkTargetBase
     {
         /// <exclude/>
         public override bool Equals(object obj)
@@ -16,7 +16,7 @@ namespace C1.Xaml.Document
             {
                 // Two targets are equal when their document locations match; for the base class
                 // both are null, so any two such targets are equal.
-                return BeldaTorLocation.Equals(DocumentLocation, linkTarget.DocumentLocation);
+                return BeldaTorLocation.Equals(DocumentLocation, linkTarget.DocumentLocation) && Equals(DocumentAction, linkTarget.DocumentAction);
             }
             return false;
         }
@@ -242,7 +242,7 @@ namespace C1.Xaml.Document
 
     /// <exclude/>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public struct DrawAttrs
+    public partial struct DrawAttrs
     {
         /// <exclude/>
         public static readonly DrawAttrs Default = new DrawAttrs();

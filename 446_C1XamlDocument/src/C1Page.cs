@@ -14,7 +14,7 @@ namespace C1.Xaml.Document
 	/// <para>Application classes should not derive from the <see cref="C1Page"/> class.</para>
 	/// </remarks>
 	[EditorBrowsable(EditorBrowsableState.Never)]
-	public class C1Page : IPageObject, ICloneableObject, IC1KeyedItem<int>
+	public partial class C1Page : IPageObject, ICloneableObject, IC1KeyedItem<int>
 	{
 		/// <summary>
 		/// Collects the best candidate text fragment in each of three bands relative to the hit
@@ -292,6 +292,8 @@ namespace C1.Xaml.Document
 
 			if (drawAttrs.Whiten)
 				graphics.FillRectangle(C1Colors.White, rect);
+			else if (drawAttrs.FillColor.A != 0)
+				graphics.FillRectangle(drawAttrs.FillColor, rect);
 
 			if (!HasFragments)
 				return;

@@ -8,7 +8,7 @@ namespace C1.Xaml.Document
     /// Represents the base class for position inside a document.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    abstract public class BeldaTorTextPosition
+    abstract public partial class BeldaTorTextPosition
 	{
         /// <summary>
         /// Determines whether two specified instances of <see cref="BeldaTorTextPosition"/> are equal. 

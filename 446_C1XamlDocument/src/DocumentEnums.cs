@@ -152,7 +152,8 @@ namespace C1.Xaml.Document
         MarginBottom = 6,
         MarginLeftBottom = 7,
         MarginLeft = 8,
-        PageBody = 9
+        PageBody = 9,
+        Body = PageBody
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]
@@ -227,7 +228,9 @@ namespace C1.Xaml.Document
         InHs = 6,
         Display = 7,
         Cm = 8,
-        Dip = 9
+        Dip = 9,
+        // the newer library's names of the viewer's page pixel (a device independent pixel)
+        Pixel = Dip, Px = Dip, Mil10 = Dip
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]

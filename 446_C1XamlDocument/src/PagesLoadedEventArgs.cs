@@ -5,7 +5,7 @@ namespace C1.Xaml.Document
   /// <summary>
   /// Describes a block of pages that has loaded; the single-argument form means one page.
   /// </summary>
-  public class PagesLoadedEventArgs : EventArgs
+  public partial class PagesLoadedEventArgs : EventArgs
   {
     private int _startIndex;
     private int _count;

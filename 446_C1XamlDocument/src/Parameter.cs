@@ -67,7 +67,7 @@ namespace C1.Xaml.Document
 	/// OnPropertyChanged only on a real change.
 	/// </summary>
 	[DefaultProperty("Name"), EditorBrowsable(EditorBrowsableState.Never)]
-	public class Parameter : NamedObject
+	public partial class Parameter : NamedObject
 	{
 		const int c_flgNullable = 0x01;
 		const int c_flgAllowBlank = 0x02;
@@ -237,6 +237,7 @@ namespace C1.Xaml.Document
 				_dataType = parameter._dataType;
 				_flags = parameter._flags;
 				_prompt = parameter._prompt;
+				_maxLength = parameter._maxLength;
 				_allowedValues = parameter._allowedValues;
 			}
 		}

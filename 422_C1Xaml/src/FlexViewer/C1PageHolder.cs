@@ -4,6 +4,7 @@ using C1.Util.DX.DXGI;
 using C1.Util.DX.Direct2D;
 using C1.Xaml.Document;
 using C1.Xaml.Document.Util;
+using FontStyle = C1.Util.DX.DirectWrite.FontStyle;
 using System;
 using System.ComponentModel;
 using System.Globalization;

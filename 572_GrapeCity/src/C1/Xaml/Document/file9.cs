@@ -8,6 +8,9 @@ using Windows.Foundation;
 
 namespace C1.Xaml.Document
 {
+    // 446's C1LinkTargetBase (with DocumentAction joined in 572_GrapeCity/src/Ex/DocumentModel.cs) and C1LinkTarget are
+    // built; this newer version of them, and the page target's saving through its props table, stay out.
+#if NEWER_LINK_TARGETS
     public abstract class C1LinkTargetBase : IC1Serializable
     {
         internal abstract class PropsTable<T> : C1PropsTable<T>
@@ -205,6 +208,8 @@ namespace C1.Xaml.Document
         #endregion
     }
 
+#endif
+
     public class C1LinkTargetPage : C1LinkTargetBase
     {
         private BeldaTorAction? _documentAction;
@@ -220,10 +225,12 @@ namespace C1.Xaml.Document
             _pageBounds = pageBounds;
         }
 
+#if NEWER_LINK_TARGETS
         internal override IC1PropsTable GetPropsTable()
         {
             return s_PropsTable;
         }
+#endif
 
         public override bool Equals(object? obj)
         {
@@ -251,6 +258,7 @@ namespace C1.Xaml.Document
         public Rect PageBounds { get { return _pageBounds; } }
 
 
+#if NEWER_LINK_TARGETS
         #region ** PropsTable
 
         private static readonly PropsTable s_PropsTable = new PropsTable();
@@ -279,6 +287,7 @@ namespace C1.Xaml.Document
         }
 
         #endregion
+#endif
     }
 
 }
