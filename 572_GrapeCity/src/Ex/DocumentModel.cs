@@ -85,7 +85,7 @@ namespace C1.Xaml.Document
         }
 
         /// <summary>The word under a text position (a hit test's), or null where the position holds no text.</summary>
-        public BeldaTorRange GetWordDocumentRange(BeldaTorTextPosition position, IC1TextMeasurementContext textMeasurementContext)
+        public virtual BeldaTorRange GetWordDocumentRange(BeldaTorTextPosition position, IC1TextMeasurementContext textMeasurementContext)
         {
             return GetWordDocumentRange(position);
         }
@@ -94,7 +94,7 @@ namespace C1.Xaml.Document
         /// The text between two positions, on one page or across pages (then one range a page); null when either is
         /// missing or holds no text, or both are the same.
         /// </summary>
-        public BeldaTorRange GetDocumentRange(BeldaTorTextPosition startPosition, BeldaTorTextPosition endPosition, IC1TextMeasurementContext textMeasurementContext)
+        public virtual BeldaTorRange GetDocumentRange(BeldaTorTextPosition startPosition, BeldaTorTextPosition endPosition, IC1TextMeasurementContext textMeasurementContext)
         {
             var tp1 = startPosition as C1TextFragmentTextPosition;
             var tp2 = endPosition as C1TextFragmentTextPosition;
@@ -118,7 +118,7 @@ namespace C1.Xaml.Document
         }
 
         /// <summary>All the text of one page, from its first to its last text position, or null when it holds none.</summary>
-        public BeldaTorRange GetPageDocumentRange(C1Page page, IC1TextMeasurementContext textMeasurementContext)
+        public virtual BeldaTorRange GetPageDocumentRange(C1Page page, IC1TextMeasurementContext textMeasurementContext)
         {
             if (page == null)
                 return null;
@@ -132,7 +132,7 @@ namespace C1.Xaml.Document
         }
 
         /// <summary>All the text of the document's pages (one range a page that holds text), or null when no page holds text.</summary>
-        public BeldaTorRange GetWholeDocumentRange(IC1TextMeasurementContext textMeasurementContext)
+        public virtual BeldaTorRange GetWholeDocumentRange(IC1TextMeasurementContext textMeasurementContext)
         {
             var ranges = new List<BeldaTorRange>();
             int count = PageCount;
