@@ -2174,7 +2174,7 @@ namespace C1.Xaml.FlexViewer
             get
             {
                 if (_initialized)
-                    return _fvp.PageBorderBrush;
+                    return (SolidColorBrush)_fvp.PageBorderBrush;
                 return (SolidColorBrush)GetValue(PageBorderBrushProperty);
             }
             set
@@ -2215,7 +2215,7 @@ namespace C1.Xaml.FlexViewer
             get
             {
                 if (_initialized)
-                    return _fvp.PageAreaBackground;
+                    return (SolidColorBrush)_fvp.PageAreaBackground;
                 return (SolidColorBrush)GetValue(PageAreaBackgroundProperty);
             }
             set
@@ -2256,7 +2256,7 @@ namespace C1.Xaml.FlexViewer
             get
             {
                 if (_initialized)
-                    return _fvp.PageBackground;
+                    return (SolidColorBrush)_fvp.PageBackground;
                 return (SolidColorBrush)GetValue(PageBackgroundProperty);
             }
             set
@@ -3328,7 +3328,7 @@ namespace C1.Xaml.FlexViewer
             _pageNumBox.MaxLength = (int)Math.Log10(pageCount) + 1;
             _pageNumPanel.Visibility = Visibility.Visible;
             _goButton.Visibility = Visibility.Collapsed;
-            _pageNumBox.Focus();
+            _pageNumBox.Focus(FocusState.Programmatic);
             _pageNumBox.SelectAll();
         }
 
@@ -3386,7 +3386,7 @@ namespace C1.Xaml.FlexViewer
                 cfvp.ResetSearch();
                 if (UseIncrementalSearch && searchedText != null)
                 {
-                    var foundPos = await cfvp.SearchText(searchedText, MatchWholeWord, MatchCase);
+                    var foundPos = await cfvp.SearchText(searchedText, MatchWholeWord, MatchCase, false);
                     if (foundPos is null)
                     {
                         // Only bars that have been initialized are switched to the new state.

@@ -456,7 +456,9 @@ namespace C1.Xaml.FlexViewer
             typeof(C1.Xaml.BarCode.C1BarCode).GetType();
             // Referencing these types keeps them from being removed by the linker when only
             // reflection or XAML refers to them. The GetType results are discarded on purpose.
+#if C1_XAML_BITMAP // the older namespace of C1Bitmap, in no part; the C1.Xaml.Imaging line below keeps the same class
             typeof(C1.Xaml.Bitmap.C1Bitmap).GetType();
+#endif
             typeof(C1.Xaml.Chart.C1FlexChart).GetType();
             typeof(C1.Xaml.Excel.XLStyle).GetType();
             typeof(C1.Xaml.Imaging.C1Bitmap).GetType();

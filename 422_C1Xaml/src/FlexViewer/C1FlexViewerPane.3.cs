@@ -704,7 +704,7 @@ namespace C1.Xaml.FlexViewer
         }
 
         public static readonly DependencyProperty HasParametersProperty = DependencyProperty
-            .Register(nameof(HasParameters), typeof(bool), typeof(FlexViewerBase), new PropertyMetadata(false, OnHasParametersChanged));
+            .Register(nameof(HasParameters), typeof(bool), typeof(C1FlexViewerPane), new PropertyMetadata(false, OnHasParametersChanged));
         public bool HasParameters
         {
             get { return (bool)GetValue(HasParametersProperty); }
@@ -716,7 +716,7 @@ namespace C1.Xaml.FlexViewer
         }
 
         public static readonly DependencyProperty HasPagesProperty = DependencyProperty
-            .Register(nameof(HasPages), typeof(bool), typeof(FlexViewerBase), new PropertyMetadata(false, OnHasPagesChanged));
+            .Register(nameof(HasPages), typeof(bool), typeof(C1FlexViewerPane), new PropertyMetadata(false, OnHasPagesChanged));
         public bool HasPages
         {
             get { return (bool)GetValue(HasPagesProperty); }
@@ -732,7 +732,7 @@ namespace C1.Xaml.FlexViewer
         }
 
         public static readonly DependencyProperty HasWidePagesProperty = DependencyProperty
-            .Register(nameof(HasWidePages), typeof(bool), typeof(FlexViewerBase), new PropertyMetadata(false, OnHasWidePagesChanged));
+            .Register(nameof(HasWidePages), typeof(bool), typeof(C1FlexViewerPane), new PropertyMetadata(false, OnHasWidePagesChanged));
         public bool HasWidePages
         {
             get { return (bool)GetValue(HasWidePagesProperty); }

@@ -446,7 +446,7 @@ namespace C1.Xaml.FlexViewer
     /// <summary>
     /// Holds the view state of one page set: its presenter, visible page range, zoom and scroll.
     /// </summary>
-    internal class PageSetProvider : DxProvider
+    internal partial class PageSetProvider : DxProvider
     {
         internal int ItemIndex
         {

@@ -13,7 +13,7 @@ namespace C1.Xaml.FlexViewer
     /// This presenter is need to hide/show (via visibility)
     /// the old/new pages
     /// </summary>
-    public class PagesPresenter : ContentPresenter
+    public partial class PagesPresenter : ContentPresenter
     {
         private PageSetProvider _provider;
 
