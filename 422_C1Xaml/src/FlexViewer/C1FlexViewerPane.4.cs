@@ -753,7 +753,7 @@ namespace C1.Xaml.FlexViewer
                 {
                     _contextMenu = new MenuFlyout();
                     var item = new MenuFlyoutItem();
-                    item.Text = Resources.C1_UWP_FlexViewer.CopyMenuItem;
+                    item.Text = C1_UWP_FlexViewer.CopyMenuItem;
                     item.Click += MenuFlyoutItem_Click;
                     _contextMenu.Items.Add(item);
                     _contextMenu.Closed += MenuFlyout_Closed;

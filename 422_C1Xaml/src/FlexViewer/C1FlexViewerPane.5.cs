@@ -523,6 +523,8 @@ namespace C1.Xaml.FlexViewer
             await ((C1FlexViewerPane)d).SetContinuous((bool)e.NewValue);
         }
 
+#if FLEXVIEWER_PANE_C // a third version of the pane (its fields _fV, _providers, _provider, _pageRows, _oldRows, a page
+        // rendering queue), in no file of the part; the second version's SetContinuous is in Written/C1FlexViewerPane.Core.cs
         async private Task SetContinuous(bool value)
         {
             _continuous = value;
@@ -601,6 +603,7 @@ namespace C1.Xaml.FlexViewer
             }
             OnPropertyChanged(nameof(Continuous));
         }
+#endif
 
         public bool IsPageRowsApplicable
         {

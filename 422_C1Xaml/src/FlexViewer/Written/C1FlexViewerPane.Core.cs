@@ -373,6 +373,35 @@ namespace C1.Xaml.FlexViewer
 
         #endregion
 
+        #region continuous view
+
+        /// <summary>
+        /// Switches between the continuous view (one scroll viewer over all pages) and page sets flipped one at a
+        /// time; the place shown is kept.
+        /// </summary>
+        private Task SetContinuous(bool value)
+        {
+            NavigationTarget target = _initialized && _hasPages ? GetTarget() : null;
+            _continuous = value;
+            if (_initialized)
+            {
+                _contentViewer.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
+                _pagesFlipView.Visibility = value ? Visibility.Collapsed : Visibility.Visible;
+                if (_hasPages)
+                {
+                    UpdatePagesLayout(false);
+                    if (value)
+                        ApplyZoomMode(_host.ContentProvider, ZoomMode);
+                    NavigateTo(target ?? new NavigationTarget(Math.Max(0, _pageIndex)), false);
+                }
+                UpdateLayoutCommands();
+            }
+            OnPropertyChanged(nameof(Continuous));
+            return Task.CompletedTask;
+        }
+
+        #endregion
+
         #region navigation
 
         /// <summary>The index of the page set that holds the page.</summary>
@@ -593,32 +622,27 @@ namespace C1.Xaml.FlexViewer
             }
         }
 
-        private async Task<C1FoundPosition> SearchUp()
+        private Task<C1FoundPosition> SearchUp()
         {
-            var tsm = _textSearchManager;
-            if (tsm == null || tsm.ActiveFoundPosition == null)
-                return null;
-            try
-            {
-                var fp = await tsm.FindPreviousAsync(tsm.ActiveFoundPosition, true);
-                ShowFound(fp);
-                return fp;
-            }
-            catch (Exception ex)
-            {
-                OnOperationError(new OperationErrorEventArgs(this, ex, FlexViewerErrorOperation.FindAction));
-                return null;
-            }
+            return SearchAgain(true);
         }
 
-        private async Task<C1FoundPosition> SearchDown()
+        private Task<C1FoundPosition> SearchDown()
+        {
+            return SearchAgain(false);
+        }
+
+        /// <summary>Goes from the active match to the previous or the next one of the last search.</summary>
+        private async Task<C1FoundPosition> SearchAgain(bool previous)
         {
             var tsm = _textSearchManager;
             if (tsm == null || tsm.ActiveFoundPosition == null)
                 return null;
             try
             {
-                var fp = await tsm.FindNextAsync(tsm.ActiveFoundPosition, true);
+                var fp = previous
+                    ? await tsm.FindPreviousAsync(tsm.ActiveFoundPosition, true)
+                    : await tsm.FindNextAsync(tsm.ActiveFoundPosition, true);
                 ShowFound(fp);
                 return fp;
             }
