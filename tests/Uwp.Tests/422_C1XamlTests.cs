@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using C1.Util.DX;
 using C1.Xaml.DxToolkit;
 using Xunit;
@@ -208,5 +209,42 @@ public class FlexViewerToolMenuItemTests
         item.Visibility = Windows.UI.Xaml.Visibility.Collapsed;
         Assert.Equal(new[] { "IsEnabled", "Visibility" }, changed);
         Assert.Equal(C1.Xaml.FlexViewer.FlexViewerTool.Thumbnails, item.Tool);
+    }
+}
+
+// The FlexViewer pane's zoom fitting and page set arithmetic (C1.Xaml.FlexViewer.PaneZoomMath), which the pane's
+// ApplySpecialZoom, GetPageSetIndex and GuessPageIndex run on; the pane itself is a XAML control (not made here).
+public class FlexViewerPaneMathTests
+{
+    [Fact]
+    public void ZoomModesFitContentToTheView()
+    {
+        // a 600 x 800 page (with padding) in a 900 x 600 view
+        Assert.Equal(1f, C1.Xaml.FlexViewer.PaneZoomMath.FitZoom(C1.Xaml.FlexViewer.FlexViewerZoomMode.ActualSize, 600, 800, 900, 600, 0.3f));
+        Assert.Equal(1.5f, C1.Xaml.FlexViewer.PaneZoomMath.FitZoom(C1.Xaml.FlexViewer.FlexViewerZoomMode.PageWidth, 600, 800, 900, 600, 1f));
+        Assert.Equal(0.75f, C1.Xaml.FlexViewer.PaneZoomMath.FitZoom(C1.Xaml.FlexViewer.FlexViewerZoomMode.WholePage, 600, 800, 900, 600, 1f));
+        // Custom keeps the zoom; an empty view keeps it too; a tiny view is held at the smallest zoom
+        Assert.Equal(0.3f, C1.Xaml.FlexViewer.PaneZoomMath.FitZoom(C1.Xaml.FlexViewer.FlexViewerZoomMode.Custom, 600, 800, 900, 600, 0.3f));
+        Assert.Equal(2f, C1.Xaml.FlexViewer.PaneZoomMath.FitZoom(C1.Xaml.FlexViewer.FlexViewerZoomMode.PageWidth, 600, 800, 0, 0, 2f));
+        Assert.Equal(C1.Xaml.FlexViewer.PaneZoomMath.MinZoom, C1.Xaml.FlexViewer.PaneZoomMath.FitZoom(C1.Xaml.FlexViewer.FlexViewerZoomMode.WholePage, 600, 800, 3, 3, 1f));
+    }
+
+    [Fact]
+    public void PagesMapToTheirPageSetsAndTheViewToItsPage()
+    {
+        // two columns, one row: pages 0-1 in set 0, 2-3 in set 1
+        Assert.Equal(1, C1.Xaml.FlexViewer.PaneZoomMath.PageSetIndexOf(3, true, false, false, 1, 2));
+        // facing pages: page 0 alone in set 0, then 1-2, 3-4 (as the pane's SetPageSetIndex starts them)
+        Assert.Equal(new[] { 0, 1, 1, 2, 2 }, new[] { 0, 1, 2, 3, 4 }.Select(i => C1.Xaml.FlexViewer.PaneZoomMath.PageSetIndexOf(i, true, false, true, 1, 1)).ToArray());
+        // continuous: one set; not paginated: a set a page
+        Assert.Equal(0, C1.Xaml.FlexViewer.PaneZoomMath.PageSetIndexOf(7, true, true, false, 1, 1));
+        Assert.Equal(7, C1.Xaml.FlexViewer.PaneZoomMath.PageSetIndexOf(7, false, true, false, 1, 1));
+        // pages 0-100, 110-210, 220-320: a view from 150, 90 high, shows page 1 at its top third; past the end, the last
+        var tops = new[] { 0f, 110f, 220f };
+        var bottoms = new[] { 100f, 210f, 320f };
+        Assert.Equal(1, C1.Xaml.FlexViewer.PaneZoomMath.PageAtOffset(tops, bottoms, 150f, 90f));
+        Assert.Equal(0, C1.Xaml.FlexViewer.PaneZoomMath.PageAtOffset(tops, bottoms, 0f, 90f));
+        Assert.Equal(2, C1.Xaml.FlexViewer.PaneZoomMath.PageAtOffset(tops, bottoms, 400f, 90f));
+        Assert.Equal(-1, C1.Xaml.FlexViewer.PaneZoomMath.PageAtOffset(new float[0], new float[0], 0f, 90f));
     }
 }
