@@ -436,6 +436,9 @@ namespace C1.Xaml.FlexViewer
             PageIndexInternal = pageIndex;
             _activeTarget = target;
             var psp = CurrentProvider;
+            // a continuous view that shows one page at a time (content that is not paginated) shows the target's
+            if (_continuous && psp != null && (pageIndex < psp.ViewMinPage || pageIndex > psp.ViewMaxPage))
+                _pageSetIndex = UpdatePagesGrid(false);
             if (psp != null && !psp.NeedLayout)
                 ApplyActiveTarget(psp);
         }
@@ -458,15 +461,34 @@ namespace C1.Xaml.FlexViewer
             Thickness padding = PageAreaPadding;
             float x = rect.Left * scale - (float)_linkOverpan.Left + (float)padding.Left;
             float y = rect.Top * scale - (float)_linkOverpan.Top + (float)padding.Top;
-            if (target.HasRect)
+            if (target.HasRect || target.HasOffset)
             {
-                x += target.Rect.Left;
-                y += target.Rect.Top;
-            }
-            else if (target.HasOffset)
-            {
-                x += target.OffsetX;
-                y += target.OffsetY;
+                float tx = target.HasRect ? target.Rect.Left : target.OffsetX;
+                float ty = target.HasRect ? target.Rect.Top : target.OffsetY;
+                float vx, vy;
+                var ph = _pageHolders[target.PageIndex];
+                // the page's place in the view, the reverse of GetTarget's turn from the view to the page
+                switch (EffectiveRotateView)
+                {
+                    case FlexViewerRotateView.Rotation90Clockwise:
+                        vx = ph.PageHeight - ty;
+                        vy = tx;
+                        break;
+                    case FlexViewerRotateView.Rotation90CounterClockwise:
+                        vx = ty;
+                        vy = ph.PageWidth - tx;
+                        break;
+                    case FlexViewerRotateView.Rotation180:
+                        vx = ph.PageWidth - tx;
+                        vy = ph.PageHeight - ty;
+                        break;
+                    default:
+                        vx = tx;
+                        vy = ty;
+                        break;
+                }
+                x += vx;
+                y += vy;
             }
             else
                 x = psp.HScrollOffset; // a page alone: its top, the horizontal place kept
