@@ -750,11 +750,7 @@ namespace C1.Xaml.FlexReport
             return null;
         }
 
-#if WINFORMS
         internal override C1BookmarkPosition InternalExecuteAction(BeldaTorAction action, IExecutionContext context)
-#else
-        internal C1BookmarkPosition InternalExecuteAction(BeldaTorAction action, IExecutionContext context)
-#endif
         {
             ExecuteScriptAction esa = action as ExecuteScriptAction;
             if (esa != null)

@@ -114,12 +114,6 @@ namespace C1.Xaml.FlexReport
             return null;
         }
 
-        /// <summary>Runs one of the report's actions (a script or a report to render) and regenerates the report.</summary>
-        public C1BookmarkPosition ExecuteAction(BeldaTorAction action)
-        {
-            return InternalExecuteAction(action, this);
-        }
-
         internal override void InternalExport(Exporter exporter, IExecutionContext context)
         {
             exporter.DocumentInfo = _reportInfo.ToDocumentInfo();
