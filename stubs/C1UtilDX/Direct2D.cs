@@ -92,6 +92,7 @@ namespace C1.Util.DX
         public int Code;
         public HResult(int code) { Code = code; }
         public static readonly HResult Ok = new HResult(0);
+        public static readonly HResult NotImplemented = new HResult(unchecked((int)0x80004001));
 
         public bool Success => Code >= 0;
 
@@ -134,7 +135,7 @@ namespace C1.Util.DX
 namespace C1.Util.DX.DXGI
 {
     /// <summary>The DXGI pixel formats the callers name.</summary>
-    public enum Format { Unknown = 0, R8G8B8A8_UNorm = 28, B8G8R8A8_UNorm = 87 }
+    public enum Format { Unknown = 0, R8G8B8A8_UNorm = 28, B8G8R8A8_UNorm = 87, B8G8R8A8UNorm = 87 }
 }
 
 namespace C1.Util.DX.Direct2D
@@ -215,7 +216,8 @@ namespace C1.Util.DX.Direct3D11
 {
     public enum DriverType { Unknown, Hardware, Reference, Null, Software, Warp }
 
-    public enum FeatureLevel { Level_9_1 = 0x9100, Level_10_0 = 0xa000, Level_11_0 = 0xb000, Level_11_1 = 0xb100 }
+    public enum FeatureLevel { Level_9_1 = 0x9100, Level_10_0 = 0xa000, Level_11_0 = 0xb000, Level_11_1 = 0xb100,
+        Level100 = 0xa000, Level101 = 0xa100, Level110 = 0xb000, Level111 = 0xb100 }
 
     [Flags]
     public enum DeviceCreationFlags { None = 0, SingleThreaded = 1, Debug = 2, BgraSupport = 0x20 }
@@ -270,6 +272,8 @@ namespace C1.Util.DX.Direct3D11
 
     public static class D3D11
     {
+        public const int SdkVersion = 7;
+
         public static HResult CreateDevice(DXGI.Device adapter, DriverType driverType, IntPtr software,
             DeviceCreationFlags flags, FeatureLevel[] featureLevels, int featureLevelCount, int sdkVersion,
             Device device, out FeatureLevel featureLevel, out DeviceContext immediateContext)
@@ -293,14 +297,21 @@ namespace C1.Util.DX.Direct2D
         public Factory(IntPtr p) : base(p) { }
     }
 
-    public class Factory2 : Factory
+    /// <summary>Direct2D's factory of version 1 (the document surface's metafiles).</summary>
+    public class Factory1 : Factory
+    {
+        public Factory1(IntPtr p) : base(p) { }
+        public GdiMetafile CreateGdiMetafile(System.IO.Stream stream) => throw new PlatformNotSupportedException(NotSupported);
+    }
+
+    public class Factory2 : Factory1
     {
         public Factory2(IntPtr p) : base(p) { }
         public static Factory2 Create(FactoryType factoryType) => throw new PlatformNotSupportedException(NotSupported);
         public Device CreateDevice(DXGI.Device dxgiDevice) => throw new PlatformNotSupportedException(NotSupported);
     }
 
-    public class Device : ComObject
+    public partial class Device : ComObject
     {
         public Device(IntPtr p) : base(p) { }
         public DeviceContext CreateDeviceContext(DeviceContextOptions options)
@@ -320,10 +331,10 @@ namespace C1.Util.DX.Direct2D
 
     public class Image : Resource { public Image(IntPtr p) : base(p) { } }
 
-    public class Bitmap : Image { public Bitmap(IntPtr p) : base(p) { } }
+    public partial class Bitmap : Image { public Bitmap(IntPtr p) : base(p) { } }
 
     /// <summary>A bitmap that may be a device context's target: over a DXGI surface or new.</summary>
-    public class Bitmap1 : Bitmap
+    public partial class Bitmap1 : Bitmap
     {
         public Bitmap1(IntPtr p) : base(p) { }
 
@@ -353,7 +364,7 @@ namespace C1.Util.DX.Direct2D
     public class Brush : Resource { public Brush(IntPtr p) : base(p) { } }
 
     /// <summary>A brush of one colour.</summary>
-    public class SolidColorBrush : Brush
+    public partial class SolidColorBrush : Brush
     {
         public SolidColorBrush(IntPtr p) : base(p) { }
 
@@ -363,7 +374,7 @@ namespace C1.Util.DX.Direct2D
     }
 
     /// <summary>Direct2D's device context: its target, transform and clips are its state; drawing needs Direct2D.</summary>
-    public class DeviceContext : ComObject
+    public partial class DeviceContext : ComObject
     {
         public DeviceContext(IntPtr p) : base(p) { }
 

@@ -124,7 +124,7 @@ namespace C1.Util.DX.DirectWrite
     }
 
     /// <summary>A text layout: text formatted and broken into lines in a box.</summary>
-    public class TextLayout : IDisposable
+    public partial class TextLayout : IDisposable
     {
         protected TextLayout() { }
 

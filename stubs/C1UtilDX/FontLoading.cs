@@ -197,7 +197,7 @@ namespace C1.Util.DX.DirectWrite
     }
 
     /// <summary>A collection of fonts (a COM object on Windows).</summary>
-    public class FontCollection : IDisposable
+    public partial class FontCollection : IDisposable
     {
         public static FontCollection Create(Factory factory, FontCollectionLoader collectionLoader, DataStream collectionKey)
         {
@@ -216,7 +216,7 @@ namespace C1.Util.DX.DirectWrite
     }
 
     /// <summary>A font of a family (a COM object on Windows).</summary>
-    public class Font : IDisposable
+    public partial class Font : IDisposable
     {
         public FontFace CreateFontFace() => throw new PlatformNotSupportedException("DirectWrite is a part of Windows.");
         public void Dispose() { }

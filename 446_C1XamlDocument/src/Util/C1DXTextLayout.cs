@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using C1.Util.DX;
 using C1.Util.DX.DirectWrite;
+using MeasuringMode = C1.Util.DX.Direct2D.MeasuringMode;
 using Matrix = Windows.UI.Xaml.Media.Matrix;
 using Windows.UI;
 

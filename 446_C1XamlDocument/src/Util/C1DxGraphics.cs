@@ -18,7 +18,7 @@ namespace C1.Xaml.Document.Util
     /// Draws on a graphics surface using the DirectX toolkit.
     /// </summary>
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public class C1DXGraphics : C1Graphics, IC1TextMeasurementContext, IC1DXTextRenderer
+    public partial class C1DXGraphics : C1Graphics, IC1TextMeasurementContext, IC1DXTextRenderer
     {
         public static readonly bool IsWindows8_0OrHigher;
         public static readonly bool IsWindows8_1OrHigher;
@@ -116,9 +116,9 @@ namespace C1.Xaml.Document.Util
             if (d2dStrokeStyle == null)
             {
                 var properties = new StrokeStyleProperties();
-                properties.LineJoin = LineJoin.Miter;
+                properties.LineJoin = C1.Util.DX.Direct2D.LineJoin.Miter;
                 properties.MiterLimit = 10;
-                properties.DashCap = CapStyle.Square;
+                properties.DashCap = C1.Util.DX.Direct2D.CapStyle.Square;
                 switch (lineStyle)
                 {
                     case DashStyle.Dash:
@@ -471,7 +471,7 @@ namespace C1.Xaml.Document.Util
             }
         }
 
-        private class Path : IPath
+        private partial class Path : IPath
         {
             private PathGeometry _pathGeometry;
 
@@ -500,7 +500,7 @@ namespace C1.Xaml.Document.Util
             }
         }
 
-        private class PathSink : IPathSink
+        private partial class PathSink : IPathSink
         {
             private GeometrySink _geometrySink;
 
@@ -511,28 +511,28 @@ namespace C1.Xaml.Document.Util
 
             public void SetFillMode(FillMode fillMode)
             {
-                _geometrySink.SetFillMode(fillMode);
+                _geometrySink.SetFillMode((C1.Util.DX.Direct2D.FillMode)fillMode);
             }
 
             public void BeginFigure(Point point, FigureBegin figureBegin)
             {
-                _geometrySink.BeginFigure(new C1.Util.DX.Point2F((float)point.X, (float)point.Y), figureBegin);
+                _geometrySink.BeginFigure(new C1.Util.DX.Point2F((float)point.X, (float)point.Y), (C1.Util.DX.Direct2D.FigureBegin)figureBegin);
             }
 
             public void EndFigure(FigureEnd figureEnd)
             {
-                _geometrySink.EndFigure(figureEnd);
+                _geometrySink.EndFigure((C1.Util.DX.Direct2D.FigureEnd)figureEnd);
             }
 
             public void AddArc(ArcSegment arcSegment)
             {
                 var d2dSegment = new C1.Util.DX.Direct2D.ArcSegment
                 {
-                    ArcSize = arcSegment.ArcSize,
+                    ArcSize = (C1.Util.DX.Direct2D.ArcSize)arcSegment.ArcSize,
                     Point = { X = (float)arcSegment.Point.X, Y = (float)arcSegment.Point.Y },
                     RotationAngle = arcSegment.RotationAngle,
                     Size = { Width = (float)arcSegment.Size.Width, Height = (float)arcSegment.Size.Height },
-                    SweepDirection = arcSegment.SweepDirection
+                    SweepDirection = (C1.Util.DX.Direct2D.SweepDirection)arcSegment.SweepDirection
                 };
                 _geometrySink.AddArc(d2dSegment);
             }
@@ -765,7 +765,7 @@ namespace C1.Xaml.Document.Util
             return new C1DXTextLayout(_dwFactory, text, textFormat, maxWidth, maxHeight, gdiCompatible);
         }
 
-        public override Matrix CreateRotatedMatrix(double angle, Point center)
+        public Matrix CreateRotatedMatrix(double angle, Point center)
         {
             var result = C1.Util.DX.Matrix3x2.Rotation((float) angle, new C1.Util.DX.Point2F((float) center.X, (float) center.Y));
             return new Matrix(result.M11, result.M12, result.M21, result.M22, result.M31, result.M32);
@@ -781,13 +781,13 @@ namespace C1.Xaml.Document.Util
         {
             switch (mode)
             {
-                case SmoothingMode.Default:
+                case SmoothingMode.Derfault:
                 case SmoothingMode.HighSpeed:
                 case SmoothingMode.None:
                     _context.SetAntialiasMode(C1.Util.DX.Direct2D.AntialiasMode.Aliased);
                     break;
-                case SmoothingMode.HighQuality:
-                case SmoothingMode.AntiAlias:
+                case SmoothingMode.HighQutility:
+                case SmoothingMode.Antialias:
                     _context.SetAntialiasMode(C1.Util.DX.Direct2D.AntialiasMode.PerPrimitive);
                     break;
             }
@@ -803,7 +803,7 @@ namespace C1.Xaml.Document.Util
             switch (mode)
             {
                 case C1.Util.DX.Direct2D.AntialiasMode.PerPrimitive:
-                    return SmoothingMode.AntiAlias;
+                    return SmoothingMode.Antialias;
                 case C1.Util.DX.Direct2D.AntialiasMode.Aliased:
                     return SmoothingMode.None;
                 default:
@@ -926,7 +926,7 @@ namespace C1.Xaml.Document.Util
             }
         }
 
-        void IC1DXTextRenderer.DrawGlyphRun(C1DXTextLayout textLayout, double baselineOriginX, double baselineOriginY, Rect bounds, GlyphOrientationAngle orientationAngle, GlyphRun glyphRun, GlyphRunDescription glyphRunDescription, Font font, Color color, MeasuringMode measuringMode)
+        void IC1DXTextRenderer.DrawGlyphRun(C1DXTextLayout textLayout, double baselineOriginX, double baselineOriginY, Rect bounds, GlyphOrientationAngle orientationAngle, GlyphRun glyphRun, GlyphRunDescription glyphRunDescription, C1.Util.DX.DirectWrite.Font font, Color color, MeasuringMode measuringMode)
         {
             SolidBrush.SetColor(new C1.Util.DX.ColorF(color));
             _context.DrawGlyphRun(new DXPoint2F((float)baselineOriginX, (float)baselineOriginY), glyphRun, glyphRunDescription, SolidBrush, measuringMode);

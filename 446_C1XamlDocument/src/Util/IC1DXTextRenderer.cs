@@ -1,5 +1,6 @@
 using C1.Util.DX;
 using C1.Util.DX.DirectWrite;
+using MeasuringMode = C1.Util.DX.Direct2D.MeasuringMode;
 
 using Windows.Foundation;
 using Windows.UI;
@@ -12,7 +13,7 @@ namespace C1.Xaml.Document.Util
     internal interface IC1DXTextRenderer
     {
         C1Graphics Graphics { get; }
-        void DrawGlyphRun(C1DXTextLayout textLayout, double baselineOriginX, double baselineOriginY, Rect bounds, GlyphOrientationAngle orientationAngle, GlyphRun glyphRun, GlyphRunDescription glyphRunDescription, Font font, Color foreColor, MeasuringMode measuringMode);
+        void DrawGlyphRun(C1DXTextLayout textLayout, double baselineOriginX, double baselineOriginY, Rect bounds, GlyphOrientationAngle orientationAngle, GlyphRun glyphRun, GlyphRunDescription glyphRunDescription, C1.Util.DX.DirectWrite.Font font, Color foreColor, MeasuringMode measuringMode);
         /// <summary>
         /// Tells the caller whether to apply the rotation for the glyph orientation before
         /// DrawGlyphRun rather than leaving it to the renderer.
