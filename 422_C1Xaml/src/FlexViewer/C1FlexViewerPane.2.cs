@@ -453,13 +453,17 @@ namespace C1.Xaml.FlexViewer
                 new PropertyMetadata(false, new PropertyChangedCallback(OnIsWholePageZoomModeChanged)));
 
             // avoid linker removing types:
+#if C1_XAML_BARCODE // 552 builds no C1BarCode control (only its encoders)
             typeof(C1.Xaml.BarCode.C1BarCode).GetType();
+#endif
             // Referencing these types keeps them from being removed by the linker when only
             // reflection or XAML refers to them. The GetType results are discarded on purpose.
 #if C1_XAML_BITMAP // the older namespace of C1Bitmap, in no part; the C1.Xaml.Imaging line below keeps the same class
             typeof(C1.Xaml.Bitmap.C1Bitmap).GetType();
 #endif
+#if C1_XAML_FLEXCHART // 391 builds no C1FlexChart control
             typeof(C1.Xaml.Chart.C1FlexChart).GetType();
+#endif
             typeof(C1.Xaml.Excel.XLStyle).GetType();
             typeof(C1.Xaml.Imaging.C1Bitmap).GetType();
             typeof(C1.Xaml.Pdf.TorveRexDocument).GetType();

@@ -529,8 +529,12 @@ namespace C1.Xaml.FlexViewer
         #endregion
 
         #region ** properties
+        #if FLEXVIEWER_PANE_C // a third version of the pane registers it where declared; .2's static constructor registers it (a second registration throws)
         public static readonly DependencyProperty PageRefreshRateProperty = DependencyProperty
             .Register(nameof(PageRefreshRate), typeof(int), typeof(C1FlexViewerPane), new PropertyMetadata(0, OnPageRefreshRateChanged));
+        #else
+        public static readonly DependencyProperty PageRefreshRateProperty;
+        #endif
         public int PageRefreshRate
         {
             get { return (int)GetValue(PageRefreshRateProperty); }
@@ -553,8 +557,12 @@ namespace C1.Xaml.FlexViewer
             }
         }
 
+        #if FLEXVIEWER_PANE_C // a third version of the pane registers it where declared; .2's static constructor registers it (a second registration throws)
         public static readonly DependencyProperty UseAsyncRenderingProperty = DependencyProperty
             .Register(nameof(UseAsyncRendering), typeof(bool), typeof(C1FlexViewerPane), new PropertyMetadata(true, OnUseAsyncRenderingChanged));
+        #else
+        public static readonly DependencyProperty UseAsyncRenderingProperty;
+        #endif
         public bool UseAsyncRendering
         {
             get { return (bool)GetValue(UseAsyncRenderingProperty); }
@@ -574,8 +582,12 @@ namespace C1.Xaml.FlexViewer
             }
         }
 
+        #if FLEXVIEWER_PANE_C // a third version of the pane registers it where declared; .2's static constructor registers it (a second registration throws)
         public static readonly DependencyProperty DocumentSourceProperty = DependencyProperty
             .Register(nameof(DocumentSource), typeof(C1.Xaml.Document.BeldaTorSource), typeof(C1FlexViewerPane), new PropertyMetadata(null, OnDocumentSourceChanged));
+        #else
+        public static readonly DependencyProperty DocumentSourceProperty;
+        #endif
         public BeldaTorSource DocumentSource
         {
             get { return (BeldaTorSource)GetValue(DocumentSourceProperty); }
@@ -611,8 +623,12 @@ namespace C1.Xaml.FlexViewer
             }
         }
 
+        #if FLEXVIEWER_PANE_C // a third version of the pane registers it where declared; .2's static constructor registers it (a second registration throws)
         public static readonly DependencyProperty PaginatedProperty = DependencyProperty
             .Register(nameof(Paginated), typeof(bool), typeof(C1FlexViewerPane), new PropertyMetadata(true, OnPaginatedChanged));
+        #else
+        public static readonly DependencyProperty PaginatedProperty;
+        #endif
         public bool Paginated
         {
             get { return (bool)GetValue(PaginatedProperty); }
@@ -703,8 +719,12 @@ namespace C1.Xaml.FlexViewer
             }
         }
 
+        #if FLEXVIEWER_PANE_C // a third version of the pane registers it where declared; .2's static constructor registers it (a second registration throws)
         public static readonly DependencyProperty HasParametersProperty = DependencyProperty
             .Register(nameof(HasParameters), typeof(bool), typeof(C1FlexViewerPane), new PropertyMetadata(false, OnHasParametersChanged));
+        #else
+        public static readonly DependencyProperty HasParametersProperty;
+        #endif
         public bool HasParameters
         {
             get { return (bool)GetValue(HasParametersProperty); }
@@ -715,8 +735,12 @@ namespace C1.Xaml.FlexViewer
             ((C1FlexViewerPane)d).OnPropertyChanged("HasParameters");
         }
 
+        #if FLEXVIEWER_PANE_C // a third version of the pane registers it where declared; .2's static constructor registers it (a second registration throws)
         public static readonly DependencyProperty HasPagesProperty = DependencyProperty
             .Register(nameof(HasPages), typeof(bool), typeof(C1FlexViewerPane), new PropertyMetadata(false, OnHasPagesChanged));
+        #else
+        public static readonly DependencyProperty HasPagesProperty;
+        #endif
         public bool HasPages
         {
             get { return (bool)GetValue(HasPagesProperty); }
@@ -731,8 +755,12 @@ namespace C1.Xaml.FlexViewer
             get { return _hasPages; }
         }
 
+        #if FLEXVIEWER_PANE_C // a third version of the pane registers it where declared; .2's static constructor registers it (a second registration throws)
         public static readonly DependencyProperty HasWidePagesProperty = DependencyProperty
             .Register(nameof(HasWidePages), typeof(bool), typeof(C1FlexViewerPane), new PropertyMetadata(false, OnHasWidePagesChanged));
+        #else
+        public static readonly DependencyProperty HasWidePagesProperty;
+        #endif
         public bool HasWidePages
         {
             get { return (bool)GetValue(HasWidePagesProperty); }

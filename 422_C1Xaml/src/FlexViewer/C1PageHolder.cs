@@ -5,6 +5,7 @@ using C1.Util.DX.Direct2D;
 using C1.Xaml.Document;
 using C1.Xaml.Document.Util;
 using FontStyle = C1.Util.DX.DirectWrite.FontStyle;
+using PixelFormat = C1.Util.DX.Direct2D.PixelFormat;
 using System;
 using System.ComponentModel;
 using System.Globalization;
