@@ -9,33 +9,6 @@ using System;
 
 namespace C1.Util.DX.Direct2D
 {
-    public enum CapStyle { Flat, Square, Round, Triangle }
-
-    public enum LineJoin { Miter, Bevel, Round, MiterOrBevel }
-
-    public enum DashStyle { Solid, Dash, Dot, DashDot, DashDotDot, Custom }
-
-    public enum FillMode { Alternate, Winding }
-
-    public enum FigureBegin { Filled, Hollow }
-
-    public enum FigureEnd { Open, Closed }
-
-    public enum ArcSize { Small, Large }
-
-    public enum SweepDirection { CounterClockwise, Clockwise }
-
-    public struct StrokeStyleProperties
-    {
-        public CapStyle StartCap;
-        public CapStyle EndCap;
-        public CapStyle DashCap;
-        public LineJoin LineJoin;
-        public float MiterLimit;
-        public DashStyle DashStyle;
-        public float DashOffset;
-    }
-
     /// <summary>How lines are stroked (dashes, caps, joins).</summary>
     public class StrokeStyle : Resource
     {
@@ -82,22 +55,6 @@ namespace C1.Util.DX.Direct2D
     public class LinearGradientBrush : Brush { public LinearGradientBrush(IntPtr p) : base(p) { } }
 
     public class RadialGradientBrush : Brush { public RadialGradientBrush(IntPtr p) : base(p) { } }
-
-    public struct ArcSegment
-    {
-        public Point2F Point;
-        public Size2F Size;
-        public float RotationAngle;
-        public SweepDirection SweepDirection;
-        public ArcSize ArcSize;
-    }
-
-    public struct BezierSegment
-    {
-        public Point2F Point1;
-        public Point2F Point2;
-        public Point2F Point3;
-    }
 
     public struct QuadraticBezierSegment
     {

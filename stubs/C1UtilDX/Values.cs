@@ -1,5 +1,5 @@
 // Stand-in for C1.Util.DX (both targets, see C1UtilDX.csproj): the interop's plain value types - points, sizes, whole-pixel
-// rectangles, the 3x2 affine matrix and the named colours - which do their own math on either side. Shared from the net48
+// rectangles, the 3x2 affine matrix and the named colours - which do their own math on either side, and the drawing's plain values (caps, joins, dashes, figures, arcs, segments). Shared from the net48
 // side's Gdi/Values.cs (where their System.Drawing conversions stay) for the UWP FlexViewer (422's page holder, page set
 // host and print source) and 446's C1DXGraphics.
 using System;
@@ -131,4 +131,51 @@ namespace C1.Util.DX
 
         public Point2F TransformPoint(Point2F p) => new Point2F(p.X * M11 + p.Y * M21 + M31, p.X * M12 + p.Y * M22 + M32);
     }
+}
+
+// the drawing's plain values, the same on both targets
+namespace C1.Util.DX.Direct2D
+{
+    public struct ArcSegment
+    {
+        public Point2F Point;
+        public Size2F Size;
+        public float RotationAngle;
+        public SweepDirection SweepDirection;
+        public ArcSize ArcSize;
+    }
+
+    public enum ArcSize { Small, Large }
+
+    public struct BezierSegment
+    {
+        public Point2F Point1;
+        public Point2F Point2;
+        public Point2F Point3;
+    }
+
+    public enum CapStyle { Flat, Square, Round, Triangle }
+
+    public enum DashStyle { Solid, Dash, Dot, DashDot, DashDotDot, Custom }
+
+    public enum FigureBegin { Filled, Hollow }
+
+    public enum FigureEnd { Open, Closed }
+
+    public enum FillMode { Alternate, Winding }
+
+    public enum LineJoin { Miter, Bevel, Round, MiterOrBevel }
+
+    public struct StrokeStyleProperties
+    {
+        public CapStyle StartCap;
+        public CapStyle EndCap;
+        public CapStyle DashCap;
+        public LineJoin LineJoin;
+        public float MiterLimit;
+        public DashStyle DashStyle;
+        public float DashOffset;
+    }
+
+    public enum SweepDirection { CounterClockwise, Clockwise }
 }

@@ -18,38 +18,11 @@ namespace C1.Util.DX.Direct2D
 
     public enum InterpolationMode { NearestNeighbor, Linear, Cubic, MultiSampleLinear, Anisotropic, HighQualityCubic }
 
-    public enum CapStyle { Flat, Square, Round, Triangle }
-
-    public enum LineJoin { Miter, Bevel, Round, MiterOrBevel }
-
-    public enum DashStyle { Solid, Dash, Dot, DashDot, DashDotDot, Custom }
-
-    public enum FillMode { Alternate, Winding }
-
-    public enum FigureBegin { Filled, Hollow }
-
-    public enum FigureEnd { Open, Closed }
-
-    public enum ArcSize { Small, Large }
-
-    public enum SweepDirection { CounterClockwise, Clockwise }
-
     [Flags]
     public enum DrawTextOptions { None = 0, NoSnap = 1, Clip = 2, EnableColorFont = 4 }
 
     [Flags]
     public enum LayerOptions { None = 0, InitializeForCleartype = 1 }
-
-    public struct StrokeStyleProperties
-    {
-        public CapStyle StartCap;
-        public CapStyle EndCap;
-        public CapStyle DashCap;
-        public LineJoin LineJoin;
-        public float MiterLimit;
-        public DashStyle DashStyle;
-        public float DashOffset;
-    }
 
     public struct Ellipse
     {
@@ -58,23 +31,6 @@ namespace C1.Util.DX.Direct2D
         public float RadiusY;
 
         public Ellipse(Point2F center, float radiusX, float radiusY) { Point = center; RadiusX = radiusX; RadiusY = radiusY; }
-    }
-
-    /// <summary>An elliptical arc from the figure's current point to Point (SVG's arc).</summary>
-    public struct ArcSegment
-    {
-        public Point2F Point;
-        public Size2F Size;
-        public float RotationAngle;
-        public SweepDirection SweepDirection;
-        public ArcSize ArcSize;
-    }
-
-    public struct BezierSegment
-    {
-        public Point2F Point1;
-        public Point2F Point2;
-        public Point2F Point3;
     }
 
     /// <summary>A layer's parameters: what limits it (content bounds, a geometric mask) and its opacity.</summary>
