@@ -719,19 +719,17 @@ namespace C1.Xaml.FlexViewer
             UpdateAllCommands();
         }
 
-        private void OnExecuteActionCompleted(EventArgs e)
+        private void OnExecuteActionCompleted(AsyncCompletedEventArgs e)
         {
-            var error = (e as AsyncCompletedEventArgs)?.Error;
-            if (error != null)
-                OnOperationError(new OperationErrorEventArgs(this, error, FlexViewerErrorOperation.CustomAction));
+            if (e.Error != null)
+                OnOperationError(new OperationErrorEventArgs(this, e.Error, FlexViewerErrorOperation.CustomAction));
             UpdateAllCommands();
         }
 
-        private void OnExportCompleted(EventArgs e)
+        private void OnExportCompleted(AsyncCompletedEventArgs e)
         {
-            var error = (e as AsyncCompletedEventArgs)?.Error;
-            if (error != null)
-                OnOperationError(new OperationErrorEventArgs(this, error, FlexViewerErrorOperation.Export));
+            if (e.Error != null)
+                OnOperationError(new OperationErrorEventArgs(this, e.Error, FlexViewerErrorOperation.Export));
         }
 
         #endregion
