@@ -356,7 +356,7 @@ namespace C1.Xaml.FlexViewer
             zoom = PaneZoomMath.ClampZoom(zoom);
             psp.ViewZoom = zoom;
             psp.LastZoom = zoom;
-            psp.ZoomFactor = zoom * (_rppvp > 0f ? _rppvp : 1f);
+            psp.ZoomFactor = ViewScale(psp);
             if (psp == CurrentProvider && !_inSetZoom)
             {
                 _inSetZoom = true;
@@ -449,15 +449,11 @@ namespace C1.Xaml.FlexViewer
             var target = _activeTarget;
             if (target == null || psp == null)
                 return;
-            int slot = target.PageIndex - psp.ViewMinPage;
-            var grid = psp.RootElement.Content as PageGridPanel;
-            if (grid == null || slot < 0 || slot >= grid.Elements.Count)
-                return;
             RectF rect;
-            if (!psp.GetElementBounds(grid.Elements[slot], false, out rect))
+            if (!TryGetPageBounds(psp, target.PageIndex, out rect))
                 return;
             _activeTarget = null;
-            float scale = 1f / (psp.ViewZoom * (_rppvp > 0f ? _rppvp : 1f));
+            float scale = 1f / ViewScale(psp);
             Thickness padding = PageAreaPadding;
             float x = rect.Left * scale - (float)_linkOverpan.Left + (float)padding.Left;
             float y = rect.Top * scale - (float)_linkOverpan.Top + (float)padding.Top;
@@ -495,6 +491,21 @@ namespace C1.Xaml.FlexViewer
             SetScrollOffset(psp, x, y);
         }
 
+        /// <summary>View pixels a page unit at the set's zoom (the display's raw pixels a view pixel, 1 until known).</summary>
+        private float ViewScale(PageSetProvider psp)
+        {
+            return psp.ViewZoom * (_rppvp > 0f ? _rppvp : 1f);
+        }
+
+        /// <summary>The bounds (view pixels) of a page that the page set lays out; false when it lays out no such page.</summary>
+        private static bool TryGetPageBounds(PageSetProvider psp, int pageIndex, out RectF bounds)
+        {
+            bounds = default(RectF);
+            int slot = pageIndex - psp.ViewMinPage;
+            var grid = psp.RootElement.Content as PageGridPanel;
+            return grid != null && slot >= 0 && slot < grid.Elements.Count && psp.GetElementBounds(grid.Elements[slot], false, out bounds);
+        }
+
         /// <summary>Scrolls the page set's view to a place (at zoom 1), within its extent.</summary>
         private void SetScrollOffset(PageSetProvider psp, float x, float y)
         {
@@ -528,7 +539,7 @@ namespace C1.Xaml.FlexViewer
                 int n = grid.Elements.Count;
                 var tops = new float[n];
                 var bottoms = new float[n];
-                float scale = 1f / (psp.ViewZoom * (_rppvp > 0f ? _rppvp : 1f));
+                float scale = 1f / ViewScale(psp);
                 for (int i = 0; i < n; i++)
                 {
                     RectF rect;
@@ -691,12 +702,10 @@ namespace C1.Xaml.FlexViewer
                 return;
             if (target.PageIndex >= psp.ViewMinPage && target.PageIndex <= psp.ViewMaxPage && target.HasRect && !psp.NeedLayout)
             {
-                int slot = target.PageIndex - psp.ViewMinPage;
-                var grid = psp.RootElement.Content as PageGridPanel;
                 RectF page;
-                if (grid != null && slot < grid.Elements.Count && psp.GetElementBounds(grid.Elements[slot], false, out page))
+                if (TryGetPageBounds(psp, target.PageIndex, out page))
                 {
-                    float scale = 1f / (psp.ViewZoom * (_rppvp > 0f ? _rppvp : 1f));
+                    float scale = 1f / ViewScale(psp);
                     float left = page.Left * scale + target.Rect.Left, top = page.Top * scale + target.Rect.Top;
                     float viewW = psp.ViewportWidth / psp.ViewZoom, viewH = psp.ViewportHeight / psp.ViewZoom;
                     if (left >= psp.HScrollOffset && left + target.Rect.Width <= psp.HScrollOffset + viewW
