@@ -857,8 +857,7 @@ namespace C1.Xaml.FlexViewer
 
             public ColorF GetBackColor(DxProvider provider)
             {
-                Color c = _pane._pageAreaBackColor;
-                return new ColorF(c.R / 255f, c.G / 255f, c.B / 255f, c.A / 255f);
+                return new ColorF(_pane._pageAreaBackColor);
             }
 
             public bool NotifyLayoutCompleted(DxProvider provider)
