@@ -347,6 +347,24 @@ namespace C1.Util.DX.Direct2D
         /// <summary>A new bitmap of a size, from source pixels (null: none) with their row pitch.</summary>
         public static Bitmap1 Create(DeviceContext context, Size2L size, byte[] sourceData, int pitch, BitmapProperties1 properties)
             => throw new PlatformNotSupportedException(NotSupported);
+
+        /// <summary>Copies a rectangle of another bitmap (all of it: null) to a point of this one (the origin: null).</summary>
+        public void CopyFromBitmap(Point2L? destinationPoint, Bitmap bitmap, RectL? sourceRectangle)
+            => throw new PlatformNotSupportedException(NotSupported);
+
+        /// <summary>The pixels of a CPU-readable bitmap (BitmapOptions.CpuRead), until Unmap.</summary>
+        public MappedRectangle Map(MapOptions options) => throw new PlatformNotSupportedException(NotSupported);
+
+        public void Unmap() => throw new PlatformNotSupportedException(NotSupported);
+    }
+
+    public enum MapOptions { None = 0, Read = 1, Write = 2, Discard = 4 }
+
+    /// <summary>A mapped bitmap's pixels: the first row's address and the bytes from one row to the next.</summary>
+    public struct MappedRectangle
+    {
+        public int Pitch;
+        public IntPtr Bits;
     }
 
     /// <summary>A recording of drawing commands (a printed page).</summary>
