@@ -4,7 +4,6 @@
 //   and asks it for the page under a point;
 // - PageFrameElement: a cell of that grid, a content element whose content is the page's PageElement;
 // - PageElement: a page holder's element, sized as its page (in the page's pixels at zoom 1) and drawn by the holder.
-// Compiled with the viewer (-p:FlexViewer=true).
 using C1.Util.DX;
 using C1.Util.DX.Direct2D;
 using C1.Xaml.Document;
