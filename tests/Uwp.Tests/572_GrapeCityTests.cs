@@ -1736,6 +1736,15 @@ public class PdfPageTests
     }
 
     [Fact]
+    public void StandardFontsTakeFacesWithOutlinesTheirRendererReads()
+    {
+        // A face without 'glyf' (URW's CFF-outlined Nimbus fonts, where installed) is passed over for the next family.
+        var fonts = GrapeCity.Documents.Pdf.StandardFonts.Fonts;
+        Assert.Contains("Times-Roman", fonts.Keys);
+        Assert.All(fonts.Values, f => Assert.NotNull(f.FontTables.Glyf));
+    }
+
+    [Fact]
     public void OptionalEntriesMissingReadAsAbsent()
     {
         // No crop box, rotation, user unit or structure parent: absent or their defaults; the size is the media box's.

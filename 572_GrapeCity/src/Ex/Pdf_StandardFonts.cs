@@ -53,8 +53,13 @@ namespace GrapeCity.Documents.Pdf
                     void Add(string name, string[] families, bool bold, bool italic)
                     {
                         var font = FontCollection.SystemFonts.FindFamilyName(families, bold, italic);
-                        if (font != null)
-                            fonts[name] = new FontInfo(name, font);
+                        var info = font != null ? new FontInfo(name, font) : null;
+                        // The renderer reads the glyphs' outlines from 'glyf': a face without it (OpenType with CFF
+                        // outlines, as URW's Nimbus fonts) is passed over for the next families of the list.
+                        if (info != null && info.FontTables.Glyf == null)
+                            Add(name, Array.FindAll(families, f => !font.MatchFontFamilyName(f)), bold, italic);
+                        else if (info != null)
+                            fonts[name] = info;
                     }
                     Add("Helvetica", s_sans, false, false);
                     Add("Helvetica-Bold", s_sans, true, false);
