@@ -109,7 +109,7 @@ namespace NetFx.Tests
         public void PreviewAnswersItsFindDialog()
         {
             using (var owner = new Form())
-            using (var preview = PrintPreviewControlTests.MakePreview(PrintPreviewControlTests.MakeDocument(400, "Summary of the quarter")))
+            using (var preview = PrintPreviewControlTests.MakePreview(PrintPreviewControlTests.MakeDocument(PrintPreviewControlTests.Long, "Summary of the quarter")))
             {
                 owner.Controls.Add(preview);
                 owner.Show();
@@ -121,7 +121,7 @@ namespace NetFx.Tests
                     preview.FindDialog.Text = "Summary";
                     form.ClickFindNext();
                     form.ClickFindNext();
-                    Assert.Equal(3, preview.StartPage);
+                    Assert.Equal(preview.PageCount - 1, preview.StartPage);
                 }
                 finally
                 {
@@ -146,6 +146,10 @@ namespace NetFx.Tests
     // the preview control over a generated print document of 016_C1: Letter pages (816x1056 pixels at zoom 1)
     public class PrintPreviewControlTests
     {
+        // repeats that make at least the four pages the tests visit in any installed font (6 in DejaVu Sans, 5 in URW's
+        // Nimbus Sans, which fontconfig gives for Arial where ghostscript's fonts are installed)
+        internal const int Long = 600;
+
         internal static C1.C1PrintDocument.C1PrintDocument MakeDocument(int repeats, string last = null)
         {
             var doc = new C1.C1PrintDocument.C1PrintDocument();
@@ -189,11 +193,11 @@ namespace NetFx.Tests
             string path = System.IO.Path.GetTempFileName();
             try
             {
-                using (var preview = MakePreview(MakeDocument(400)))
+                using (var preview = MakePreview(MakeDocument(Long)))
                 {
                     preview.PrinterSettings = ToFile(path);
                     preview.Print();
-                    Assert.Equal(4, PrintedPages(path));
+                    Assert.Equal(preview.PageCount, PrintedPages(path));
                     // the pages' text is drawn: its font is embedded
                     Assert.Contains(System.IO.File.ReadAllLines(path), l => l.StartsWith("/FontName "));
 
@@ -215,13 +219,13 @@ namespace NetFx.Tests
         [Fact]
         public void PagesThroughTheDocumentWithinItsPages()
         {
-            using (var preview = MakePreview(MakeDocument(400)))
+            using (var preview = MakePreview(MakeDocument(Long)))
             {
-                Assert.Equal(4, preview.PageCount);
+                Assert.InRange(preview.PageCount, 4, 9);
                 preview.StartPage = 2;
                 Assert.Equal(2, preview.StartPage);
                 preview.StartPage = 9;
-                Assert.Equal(3, preview.StartPage);
+                Assert.Equal(preview.PageCount - 1, preview.StartPage);
                 preview.StartPage = -1;
                 Assert.Equal(0, preview.StartPage);
                 // a new document is shown from its first page
@@ -235,7 +239,7 @@ namespace NetFx.Tests
         [Fact]
         public void ZoomModesFitThePageIntoTheView()
         {
-            using (var preview = MakePreview(MakeDocument(400)))
+            using (var preview = MakePreview(MakeDocument(Long)))
             {
                 // whole page: the height limits (580 / 1056); page width: 816 / 816
                 Assert.Equal(ZoomModeEnum.WholePage, preview.ZoomMode);
@@ -262,7 +266,7 @@ namespace NetFx.Tests
         {
             var preview = new C1PrintPreview { Size = new System.Drawing.Size(836, 600) };
             preview.BeginInit();
-            preview.Document = MakeDocument(400);
+            preview.Document = MakeDocument(Long);
             Assert.Equal(1.0, preview.ZoomFactor, 3);
             preview.EndInit();
             Assert.Equal(580 / 1056.0, preview.ZoomFactor, 3);
@@ -276,16 +280,16 @@ namespace NetFx.Tests
         [Fact]
         public void FindsTextPageByPageAndKeepsThePageWhenNotFound()
         {
-            // "Summary of the quarter" stands first on page 1 and last on page 4; each page's header says "Report"
-            using (var preview = MakePreview(MakeDocument(400, "Summary of the quarter")))
+            // "Summary of the quarter" stands first on the first page and last on the last; each page's header says "Report"
+            using (var preview = MakePreview(MakeDocument(Long, "Summary of the quarter")))
             {
-                Assert.Equal(4, preview.PageCount);
+                int last = preview.PageCount - 1;
                 Assert.True(preview.FindText("summary", false, false, true));
                 Assert.Equal(0, preview.StartPage);
                 Assert.True(preview.FindText("summary", false, false, true));
-                Assert.Equal(3, preview.StartPage);
+                Assert.Equal(last, preview.StartPage);
                 Assert.False(preview.FindText("summary", false, false, true));
-                Assert.Equal(3, preview.StartPage);
+                Assert.Equal(last, preview.StartPage);
                 Assert.True(preview.FindText("summary", false, false, false));
                 Assert.Equal(0, preview.StartPage);
                 // each header in turn, then the same searched up
@@ -414,7 +418,7 @@ namespace NetFx.Tests
         [Fact]
         public void BackAndForwardReturnToTheEarlierViews()
         {
-            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(PrintPreviewControlTests.Long)))
             {
                 preview.StartPage = 2;
                 preview.ZoomFactor = 1.5;
@@ -440,7 +444,7 @@ namespace NetFx.Tests
         [Fact]
         public void BackAndForwardReturnToTheVisitedDocuments()
         {
-            var a = Doc(400);
+            var a = Doc(PrintPreviewControlTests.Long);
             var b = Doc(10);
             using (var preview = PrintPreviewControlTests.MakePreview(a))
             {
@@ -460,7 +464,7 @@ namespace NetFx.Tests
         [Fact]
         public void OnlyTheSavedActionsAreKept()
         {
-            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(PrintPreviewControlTests.Long)))
             {
                 int changed = 0;
                 preview.HistoryOptions.Changed += delegate { changed++; };
@@ -478,12 +482,12 @@ namespace NetFx.Tests
         [Fact]
         public void FoundTextIsKeptAsOneStep()
         {
-            using (var preview = PrintPreviewControlTests.MakePreview(PrintPreviewControlTests.MakeDocument(400, "Totals")))
+            using (var preview = PrintPreviewControlTests.MakePreview(PrintPreviewControlTests.MakeDocument(PrintPreviewControlTests.Long, "Totals")))
             {
                 // the first match is on the first page, the next on the last: each find is one step, not a page change
                 Assert.True(preview.FindText("Totals", false, true, true));
                 Assert.True(preview.FindText("Totals", false, true, true));
-                Assert.Equal(3, preview.StartPage);
+                Assert.Equal(preview.PageCount - 1, preview.StartPage);
                 Assert.Equal(HistorySavedActionsEnum.TextSearch, preview.History[preview.History.Count - 1].UserAction);
                 Assert.Equal(3, preview.History.Count);
                 preview.GoBack();
@@ -495,7 +499,7 @@ namespace NetFx.Tests
         public void AnEndedScrollKeepsItsView()
         {
             using (var form = new Form { ClientSize = new System.Drawing.Size(836, 600) })
-            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(PrintPreviewControlTests.Long)))
             {
                 form.Controls.Add(preview);
                 form.Show();
@@ -519,7 +523,7 @@ namespace NetFx.Tests
         [Fact]
         public void HistoryKeepsAtMostMaxHistoryLengthItems()
         {
-            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(PrintPreviewControlTests.Long)))
             {
                 preview.HistoryOptions.MaxHistoryLength = 1; // below 2: ignored
                 Assert.Equal(64, preview.HistoryOptions.MaxHistoryLength);
@@ -539,7 +543,7 @@ namespace NetFx.Tests
         [Fact]
         public void AnAddingHandlerMayCancelAnItemOrADocument()
         {
-            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(PrintPreviewControlTests.Long)))
             {
                 preview.HistoryItemAdding += (s, e) => e.Cancel = e.HistoryItem.UserAction == HistorySavedActionsEnum.Zoom;
                 preview.VisitedDocumentAdding += (s, e) => e.Cancel = true;
@@ -554,7 +558,7 @@ namespace NetFx.Tests
         [Fact]
         public void TheOldestVisitedDocumentGoesWithItsViews()
         {
-            using (var preview = PrintPreviewControlTests.MakePreview(Doc(400)))
+            using (var preview = PrintPreviewControlTests.MakePreview(Doc(PrintPreviewControlTests.Long)))
             {
                 preview.HistoryOptions.MaxVisitedDocuments = 2;
                 preview.StartPage = 3;
