@@ -1,8 +1,15 @@
 // A plain stand-in for the Xamarin.Forms Android renderers of the text and picker views (Entry, Picker, DatePicker,
-// TimePicker): each shows its element in an Android EditText, its native control. Called members only (the grid's
-// cell factory pads their controls).
+// TimePicker): each shows its element in an Android EditText, its native control, and is registered for its view as
+// the platform registers it (the picker's, the AppCompat one). Called members only (the grid's cell factory pads their
+// controls).
 using Android.Content;
 using Android.Widget;
+using Xamarin.Forms;
+
+[assembly: ExportRenderer(typeof(Entry), typeof(Xamarin.Forms.Platform.Android.EntryRenderer))]
+[assembly: ExportRenderer(typeof(DatePicker), typeof(Xamarin.Forms.Platform.Android.DatePickerRenderer))]
+[assembly: ExportRenderer(typeof(TimePicker), typeof(Xamarin.Forms.Platform.Android.TimePickerRenderer))]
+[assembly: ExportRenderer(typeof(Picker), typeof(Xamarin.Forms.Platform.Android.AppCompat.PickerRenderer))]
 
 namespace Xamarin.Forms.Platform.Android
 {

@@ -34,7 +34,7 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>Makes the renderer registered for the element's type with the given context and gives it the element.</summary>
         public static IVisualElementRenderer CreateRendererWithContext(VisualElement element, Context context)
         {
-            var renderer = Internals.Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, context);
+            var renderer = MakeRenderer(element, context);
             renderer?.SetElement(element);
             return renderer;
         }

@@ -1,27 +1,34 @@
 // A plain stand-in for the renderer bases that Xamarin.Forms' iOS, Android and UWP renderer layers share, compiled
 // into each of stubs/XamarinFormsiOS (Xamarin.Forms.Platform.iOS), stubs/XamarinFormsAndroid
 // (Xamarin.Forms.Platform.Android) and stubs/XamarinFormsUWP (Xamarin.Forms.Platform.UAP) in its platform's namespace:
-// IVisualElementRenderer, ElementChangedEventArgs<T>, the element-following half of ViewRenderer<TView,TNativeView>
-// (it follows its element, hands a new element to OnElementChanged and forwards the element's property changes),
-// Platform's renderer table, and for iOS and UWP ExportRendererAttribute and Platform.CreateRenderer (Android makes
-// its renderers with a Context instead). The native halves stand beside it in each project. Called members only.
+// ExportRendererAttribute, IVisualElementRenderer, ElementChangedEventArgs<T>, the element-following half of
+// ViewRenderer<TView,TNativeView> (it follows its element, hands a new element to OnElementChanged and forwards the
+// element's property changes), Platform's renderer table, the renderers registered by the loaded assemblies, and for
+// iOS and UWP Platform.CreateRenderer (Android makes its renderers with a Context instead). The native halves stand
+// beside it in each project. Called members only.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 
-#if !__ANDROID__
 namespace Xamarin.Forms
 {
-    /// <summary>Registers a renderer type for an element type (read by Registrar when the platform starts).</summary>
+    /// <summary>Registers a renderer type (the second) for an element type (the first), read when the platform starts.</summary>
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     public sealed class ExportRendererAttribute : HandlerAttribute
     {
         public ExportRendererAttribute(Type handler, Type target) : base(handler, target)
         {
+            ElementType = handler;
+            RendererType = target;
         }
+
+        // HandlerAttribute keeps the two types internal to Xamarin.Forms.Core
+        internal Type ElementType { get; }
+        internal Type RendererType { get; }
     }
 }
-#endif
 
 #if __IOS__
 namespace Xamarin.Forms.Platform.iOS
@@ -118,13 +125,34 @@ namespace Xamarin.Forms.Platform.UWP
             renderers.Remove(element);
             renderers.Add(element, renderer);
         }
+
+        static readonly Internals.Registrar<IRegisterable> registered = new Internals.Registrar<IRegisterable>();
+        static readonly HashSet<Assembly> read = new HashSet<Assembly>();
+
+        /// <summary>
+        /// Makes the renderer registered for the element's type or its nearest base type, as Registrar.RegisterAll
+        /// registers them at Forms.Init: from each loaded assembly's ExportRenderer attributes, an assembly loaded since
+        /// being read at the next call (a device app has its assemblies loaded before Forms.Init). The table is this
+        /// platform's own, not Registrar.Registered, since the tests and examples load the iOS and Android stand-ins
+        /// into one process.
+        /// </summary>
+        static IVisualElementRenderer MakeRenderer(VisualElement element, params object[] args)
+        {
+            lock (read)
+            {
+                foreach (var assembly in Device.GetAssemblies())
+                    if (read.Add(assembly))
+                        foreach (ExportRendererAttribute export in assembly.GetCustomAttributes(typeof(ExportRendererAttribute)))
+                            registered.Register(export.ElementType, export.RendererType);
+                return registered.GetHandlerForObject<IVisualElementRenderer>(element, args);
+            }
+        }
 #if !__ANDROID__
 
         /// <summary>Makes the renderer registered for the element's type (or the platform's default) and gives it the element.</summary>
         public static IVisualElementRenderer CreateRenderer(VisualElement element)
         {
-            var renderer = Internals.Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element)
-                ?? DefaultRenderer(element);
+            var renderer = MakeRenderer(element) ?? DefaultRenderer(element);
             renderer?.SetElement(element);
             return renderer;
         }

@@ -1,7 +1,12 @@
 // A plain stand-in for the Xamarin.Forms UWP renderers of Entry and Picker: each shows its element in its native
-// control, a FormsTextBox (a TextBox) or a FormsComboBox (a ComboBox). Called members only (the grid's cell factory,
-// 204, pads the text box and takes off its border, and opens the picker's combo box without its header).
+// control, a FormsTextBox (a TextBox) or a FormsComboBox (a ComboBox), and is registered for its view as the platform
+// registers it. Called members only (the grid's cell factory, 204, pads the text box and takes off its border, and
+// opens the picker's combo box without its header).
 using Windows.UI.Xaml.Controls;
+using Xamarin.Forms;
+
+[assembly: ExportRenderer(typeof(Entry), typeof(Xamarin.Forms.Platform.UWP.EntryRenderer))]
+[assembly: ExportRenderer(typeof(Picker), typeof(Xamarin.Forms.Platform.UWP.PickerRenderer))]
 
 namespace Xamarin.Forms.Platform.UWP
 {
