@@ -10,6 +10,7 @@ using NCheckedChangeEventArgs = Android.Widget.CompoundButton.CheckedChangeEvent
 using NContext = Android.Content.Context;
 using NDelegateConverter = C1.Android.Core.DelegateConverter;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Core.C1CheckBox), typeof(C1.Xamarin.Forms.Core.Platform.Android.C1CheckBoxRenderer))]
 namespace C1.Xamarin.Forms.Core.Platform.Android
 {
     /// <summary>

@@ -2,6 +2,7 @@ using Android.Content;
 
 using C1.Android.Core;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Core.C1CompositeIcon), typeof(C1.Xamarin.Forms.Core.Platform.Android.C1CompositeIconRenderer))]
 namespace C1.Xamarin.Forms.Core.Platform.Android
 {
 	/// <summary>

@@ -3,6 +3,7 @@ using Android.Widget;
 
 using C1.Android.Core;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Core.C1PolygonIcon), typeof(C1.Xamarin.Forms.Core.Platform.Android.C1PolygonIconRenderer))]
 namespace C1.Xamarin.Forms.Core.Platform.Android
 {
 	/// <summary>

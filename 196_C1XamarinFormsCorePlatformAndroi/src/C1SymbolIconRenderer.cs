@@ -1,6 +1,7 @@
 using Android.Content;
 using C1.Android.Core;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Core.C1SymbolIcon), typeof(C1.Xamarin.Forms.Core.Platform.Android.C1SymbolIconRenderer))]
 namespace C1.Xamarin.Forms.Core.Platform.Android
 {
 	/// <summary>

@@ -10,6 +10,7 @@ using NToggleButton = C1.Android.Core.C1ToggleButton;
 using NView = Android.Views.View;
 using NBitmap = Android.Graphics.Bitmap;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Core.C1ToggleButton), typeof(C1.Xamarin.Forms.Core.Platform.Android.C1ToggleButtonRenderer))]
 namespace C1.Xamarin.Forms.Core.Platform.Android
 {
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using Android.App;
 using Android.Views;
 using C1.Xamarin.Forms.Core.Platform.Android;
+using Xamarin.Forms.Platform.Android;
 using NCheckBox = C1.Android.Core.C1CheckBox;
 using XCheckBox = C1.Xamarin.Forms.Core.C1CheckBox;
 using XToggleButton = C1.Xamarin.Forms.Core.C1ToggleButton;
@@ -23,15 +24,13 @@ namespace Examples
 
             var check = new XCheckBox { IsChecked = false, Color = Xamarin.Forms.Color.Red };
             check.Checked += (s, e) => Console.WriteLine($"shared check box: {check.IsChecked}");
-            var checkRenderer = new C1CheckBoxRenderer(activity);
-            checkRenderer.SetElement(check);
+            var checkRenderer = (C1CheckBoxRenderer)Platform.CreateRendererWithContext(check, activity);
             var nativeCheck = (NCheckBox)checkRenderer.Control;
             Console.WriteLine($"native check box: checked {nativeCheck.Checked}, colour {nativeCheck.Color}");
             nativeCheck.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 5, 5));
 
             var toggle = new XToggleButton { IsChecked = false, CheckedText = "On", UncheckedText = "Off" };
-            var toggleRenderer = new C1ToggleButtonRenderer(activity);
-            toggleRenderer.SetElement(toggle);
+            var toggleRenderer = (C1ToggleButtonRenderer)Platform.CreateRendererWithContext(toggle, activity);
             var nativeToggle = toggleRenderer.Control;
             Console.WriteLine($"native toggle shows \"{((Android.Widget.TextView)nativeToggle.GetChildAt(0)).Text}\"");
             nativeToggle.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 5, 5));

@@ -29,8 +29,7 @@ namespace Core.Tests
         public void TheCheckBoxRendererKeepsTheFormsAndTheAndroidCheckBoxInStep()
         {
             var check = new XCheckBox { IsChecked = false, IsReadOnly = true, Color = Xamarin.Forms.Color.Red };
-            var renderer = new C1CheckBoxRenderer(activity);
-            renderer.SetElement(check);
+            var renderer = (C1CheckBoxRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(check, activity);
             var native = (NCheckBox)renderer.Control;
             int raised = 0;
             check.Checked += (s, e) => raised++;
@@ -56,8 +55,7 @@ namespace Core.Tests
         public void ThePathIconRendererDrawsTheFormsIconsPathAndFollowsItsChanges()
         {
             var icon = new XPathIcon { Data = "M0,0 L10,0 10,10 z", Color = Xamarin.Forms.Color.Blue, WidthRequest = 20, HeightRequest = 20 };
-            var renderer = new C1PathIconRender(activity);
-            renderer.SetElement(icon);
+            var renderer = (C1PathIconRender)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(icon, activity);
             var native = renderer.Control;
             native.Measure(0, 0);
             Assert.Equal((int)(20 * activity.Resources.DisplayMetrics.Density), native.MeasuredWidth);
@@ -76,8 +74,7 @@ namespace Core.Tests
         public void TheToggleButtonRendererShowsTheStatesTextAndATapChecksTheFormsButton()
         {
             var toggle = new XToggleButton { IsChecked = false, CheckedText = "On", UncheckedText = "Off", Color = Xamarin.Forms.Color.Green };
-            var renderer = new C1ToggleButtonRenderer(activity);
-            renderer.SetElement(toggle);
+            var renderer = (C1ToggleButtonRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(toggle, activity);
             var native = (NToggleButton)renderer.Control;
 
             Assert.False(native.IsChecked);
