@@ -1,5 +1,6 @@
 using System;
 using C1.Xamarin.Forms.Core.Platform.iOS;
+using Xamarin.Forms.Platform.iOS;
 using XCheckBox = C1.Xamarin.Forms.Core.C1CheckBox;
 using XToggleButton = C1.Xamarin.Forms.Core.C1ToggleButton;
 
@@ -17,8 +18,7 @@ namespace Examples
             Xamarin.Forms.Application.Current = new Xamarin.Forms.Application();
 
             var toggle = new XToggleButton { CheckedText = "On", UncheckedText = "Off", IsChecked = false };
-            var toggleRenderer = new C1ToggleButtonRenderer();
-            toggleRenderer.SetElement(toggle);
+            var toggleRenderer = (C1ToggleButtonRenderer)Platform.CreateRenderer(toggle);
             var nativeToggle = toggleRenderer.Control;
             Console.WriteLine($"native toggle: checked {nativeToggle.IsChecked}, texts \"{nativeToggle.CheckedText}\"/\"{nativeToggle.UncheckedText}\"");
             toggle.IsChecked = true;
@@ -27,8 +27,7 @@ namespace Examples
             Console.WriteLine($"unchecked on the device -> Forms checked {toggle.IsChecked}");
 
             var box = new XCheckBox { IsChecked = true };
-            var boxRenderer = new C1CheckBoxRenderer();
-            boxRenderer.SetElement(box);
+            var boxRenderer = (C1CheckBoxRenderer)Platform.CreateRenderer(box);
             var nativeBox = boxRenderer.Control;
             Console.WriteLine($"native check box: checked {nativeBox.IsChecked}, takes taps {nativeBox.UserInteractionEnabled}");
             box.IsReadOnly = true;

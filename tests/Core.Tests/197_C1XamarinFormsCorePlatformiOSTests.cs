@@ -19,8 +19,7 @@ namespace Core.Tests
         public void TheToggleRendererKeepsTheFormsAndIOSTogglesInStep()
         {
             var toggle = new C1.Xamarin.Forms.Core.C1ToggleButton { CheckedText = "On", UncheckedText = "Off", IsChecked = false };
-            var renderer = new C1ToggleButtonRenderer();
-            renderer.SetElement(toggle);
+            var renderer = (C1ToggleButtonRenderer)XForms.Platform.iOS.Platform.CreateRenderer(toggle);
             var native = renderer.Control;
 
             Assert.Same(native, Assert.Single(renderer.Subviews));
@@ -41,8 +40,7 @@ namespace Core.Tests
         public void TheCheckBoxRendererKeepsTheCheckBoxesInStepAndAReadOnlyOrDisabledBoxTakesNoTaps()
         {
             var box = new C1.Xamarin.Forms.Core.C1CheckBox { IsChecked = false };
-            var renderer = new C1CheckBoxRenderer();
-            renderer.SetElement(box);
+            var renderer = (C1CheckBoxRenderer)XForms.Platform.iOS.Platform.CreateRenderer(box);
             var native = renderer.Control;
 
             Assert.False(native.IsChecked);
@@ -73,7 +71,6 @@ namespace Core.Tests
 
             // a view with a registered renderer is rendered once and the renderer kept for the next call
             var toggle = new C1.Xamarin.Forms.Core.C1ToggleButton();
-            XForms.Internals.Registrar.Registered.Register(typeof(C1.Xamarin.Forms.Core.C1ToggleButton), typeof(C1ToggleButtonRenderer));
             var view = Assert.IsType<C1ToggleButtonRenderer>(toggle.ToNative());
             Assert.False(view.Hidden);
             Assert.Same(view, toggle.ToNative());
