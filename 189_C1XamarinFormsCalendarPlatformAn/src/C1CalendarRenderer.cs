@@ -15,6 +15,7 @@ using C1.Xamarin.Forms.Core.Platform.Android;
 using C1.Android.Core;
 using Android.Graphics;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Calendar.C1Calendar), typeof(C1.Xamarin.Forms.Calendar.Platform.Android.C1CalendarRenderer))]
 namespace C1.Xamarin.Forms.Calendar.Platform.Android
 {
   /// <summary>

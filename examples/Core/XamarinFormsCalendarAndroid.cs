@@ -20,8 +20,7 @@ namespace Examples
 
             var calendar = new XCalendar { DisplayDate = new DateTime(2024, 3, 1), MaxDate = new DateTime(2024, 12, 31) };
             calendar.SelectionChanged += (s, e) => Console.WriteLine($"shared selection: {calendar.SelectedDate:d}");
-            var renderer = new C1CalendarRenderer(activity);
-            renderer.SetElement(calendar);
+            var renderer = (C1CalendarRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(calendar, activity);
             var native = renderer.Control;
             Console.WriteLine($"native: display {native.DisplayDate:d}, max {native.MaxDate:d}, view {native.ViewMode}");
 

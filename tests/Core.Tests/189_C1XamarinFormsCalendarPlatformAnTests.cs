@@ -23,8 +23,7 @@ namespace Core.Tests
 
         (C1CalendarRenderer, NCalendar) Render(XCalendar calendar)
         {
-            var renderer = new C1CalendarRenderer(activity);
-            renderer.SetElement(calendar);
+            var renderer = (C1CalendarRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(calendar, activity);
             return (renderer, renderer.Control);
         }
 
