@@ -5,6 +5,7 @@ using C1.Xamarin.Forms.Calendar.Platform.iOS;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.iOS;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Calendar.C1Calendar), typeof(C1.Xamarin.Forms.Calendar.Platform.iOS.C1CalendarRenderer))]
 namespace C1.Xamarin.Forms.Calendar.Platform.iOS
 {
 	/// <exclude/>

@@ -17,8 +17,7 @@ namespace Examples
 
             var calendar = new XCalendar { DisplayDate = new DateTime(2024, 3, 1) };
             calendar.SelectionChanged += (s, e) => Console.WriteLine($"shared selection: {calendar.SelectedDate:d}");
-            var renderer = new C1CalendarRenderer();
-            renderer.SetElement(calendar);
+            var renderer = (C1CalendarRenderer)Xamarin.Forms.Platform.iOS.Platform.CreateRenderer(calendar);
             var native = renderer.Control;
             Console.WriteLine($"native: display {native.DisplayDate:d}, max {native.MaxDate:d}, view {native.ViewMode}");
 

@@ -19,8 +19,7 @@ namespace Core.Tests
 
         static (C1CalendarRenderer, NCalendar) Render(XCalendar calendar)
         {
-            var renderer = new C1CalendarRenderer();
-            renderer.SetElement(calendar);
+            var renderer = (C1CalendarRenderer)Xamarin.Forms.Platform.iOS.Platform.CreateRenderer(calendar);
             return (renderer, renderer.Control);
         }
 
