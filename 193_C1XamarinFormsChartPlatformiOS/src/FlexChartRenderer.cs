@@ -9,6 +9,7 @@ using Xamarin.Forms.Platform.iOS;
 using XLabel = Xamarin.Forms.Label;
 using XFC = C1.Xamarin.Forms.Chart;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Chart.FlexChart), typeof(C1.Xamarin.Forms.Chart.Platform.iOS.FlexChartRenderer))]
 namespace C1.Xamarin.Forms.Chart.Platform.iOS
 {
 	public class FlexChartRenderer : C1ViewRenderer<FlexChart, C1.iOS.Chart.FlexChart>

@@ -11,6 +11,7 @@ using Xamarin.Forms.Platform.iOS;
 using Point = Xamarin.Forms.Point;
 using Size = Xamarin.Forms.Size;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Chart.FlexPie), typeof(C1.Xamarin.Forms.Chart.Platform.iOS.FlexPieRenderer))]
 namespace C1.Xamarin.Forms.Chart.Platform.iOS
 {
     /// <summary>Renderer for <see cref="FlexPie"/> control.</summary>

@@ -1,5 +1,6 @@
 using C1.iOS.Core;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Chart.C1Sunburst), typeof(C1.Xamarin.Forms.Chart.Platform.iOS.SunburstRenderer))]
 namespace C1.Xamarin.Forms.Chart.Platform.iOS
 {
   /// <summary>

@@ -30,8 +30,7 @@ namespace Examples
             var chart = new FlexChart { BindingX = "Name", ChartType = ChartType.Column };
             chart.Series.Add(new ChartSeries { SeriesName = "Sales", Binding = "Sales" });
             chart.ItemsSource = new List<Sale> { new Sale { Name = "North", Sales = 10 }, new Sale { Name = "South", Sales = 30 } };
-            var renderer = new FlexChartRenderer();
-            renderer.SetElement(chart);
+            var renderer = (FlexChartRenderer)Xamarin.Forms.Platform.iOS.Platform.CreateRenderer(chart);
             var native = renderer.Control;
             Console.WriteLine($"native chart: {native.ChartType}, x by {native.BindingX}, {native.Series.Count} series");
 

@@ -34,8 +34,7 @@ namespace Core.Tests
         public void TheRendererDrivesTheIOSChartFromTheFormsChart()
         {
             var chart = SalesChart();
-            var renderer = new FlexChartRenderer();
-            renderer.SetElement(chart);
+            var renderer = (FlexChartRenderer)Xamarin.Forms.Platform.iOS.Platform.CreateRenderer(chart);
             var native = renderer.Control;
 
             // the chart's settings, data and series are bound onto the iOS chart
@@ -60,8 +59,7 @@ namespace Core.Tests
         {
             var pie = new FlexPie { BindingName = "Name", Binding = "Sales" };
             pie.ItemsSource = new List<Sale> { new Sale { Name = "North", Sales = 10 } };
-            var renderer = new FlexPieRenderer();
-            renderer.SetElement(pie);
+            var renderer = (FlexPieRenderer)Xamarin.Forms.Platform.iOS.Platform.CreateRenderer(pie);
 
             Assert.Equal("Name", renderer.Control.BindingName);
             Assert.Equal("Sales", renderer.Control.Binding);
