@@ -12,6 +12,7 @@ using XInt32 = System.Int32;
 using XNative = Xamarin.Forms.Platform.Android;
 using XPlatform = Xamarin.Forms.Platform;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Gauge.C1BulletGraph), typeof(C1.Xamarin.Forms.Gauge.Platform.Android.C1BulletGraphRenderer))]
 namespace C1.Xamarin.Forms.Gauge.Platform.Android
 {
     /// <summary>

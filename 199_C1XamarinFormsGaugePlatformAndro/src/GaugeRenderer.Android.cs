@@ -5,6 +5,8 @@ using System.ComponentModel;
 using NLinearGauge = C1.Android.Gauge.C1LinearGauge;
 using NRadialGauge = C1.Android.Gauge.C1RadialGauge;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Gauge.C1LinearGauge), typeof(C1.Xamarin.Forms.Gauge.Platform.Android.C1LinearGaugeRenderer))]
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Gauge.C1RadialGauge), typeof(C1.Xamarin.Forms.Gauge.Platform.Android.C1RadialGaugeRenderer))]
 namespace C1.Xamarin.Forms.Gauge.Platform.Android
 {
     /// <summary>

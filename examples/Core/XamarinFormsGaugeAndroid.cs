@@ -21,8 +21,7 @@ namespace Examples
 
             var gauge = new XGauge { Min = 0, Max = 100, Value = 25, Direction = C1.Xamarin.Forms.Gauge.LinearGaugeDirection.Up };
             gauge.UpdateAnimation.Duration = TimeSpan.FromMilliseconds(300);
-            var renderer = new C1LinearGaugeRenderer(activity);
-            renderer.SetElement(gauge);
+            var renderer = (C1LinearGaugeRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(gauge, activity);
             var native = renderer.Control;
             Thread.Sleep(1700);
             Console.WriteLine($"native: value {native.Value}, pointer {native.Pointer.Max}, direction {native.Direction}");

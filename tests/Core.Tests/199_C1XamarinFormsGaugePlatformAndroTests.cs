@@ -23,8 +23,7 @@ namespace Core.Tests
 
         static C1.Android.Gauge.C1LinearGauge Render(XGauge gauge)
         {
-            var renderer = new C1LinearGaugeRenderer(Application.Context);
-            renderer.SetElement(gauge);
+            var renderer = (C1LinearGaugeRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(gauge, Application.Context);
             return renderer.Control;
         }
 
