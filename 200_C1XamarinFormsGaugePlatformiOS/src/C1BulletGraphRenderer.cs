@@ -3,6 +3,7 @@ using UIKit;
 using Foundation;
 using CoreGraphics;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Gauge.C1BulletGraph), typeof(C1.Xamarin.Forms.Gauge.Platform.iOS.C1BulletGraphRenderer))]
 namespace C1.Xamarin.Forms.Gauge.Platform.iOS
 {
   /// <summary>

@@ -6,6 +6,8 @@ using Foundation;
 using UIKit;
 using CGSize = CoreGraphics.CGSize;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Gauge.C1LinearGauge), typeof(C1.Xamarin.Forms.Gauge.Platform.iOS.C1LinearGaugeRenderer))]
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Gauge.C1RadialGauge), typeof(C1.Xamarin.Forms.Gauge.Platform.iOS.C1RadialGaugeRenderer))]
 namespace C1.Xamarin.Forms.Gauge.Platform.iOS
 {
 	/// <summary>

@@ -16,8 +16,7 @@ namespace Examples
             Xamarin.Forms.Application.Current = new Xamarin.Forms.Application();
 
             var gauge = new C1LinearGauge { Min = 0, Max = 100, Value = 40, IsAnimated = false, Direction = LinearGaugeDirection.Up };
-            var renderer = new C1LinearGaugeRenderer();
-            renderer.SetElement(gauge);
+            var renderer = (C1LinearGaugeRenderer)Xamarin.Forms.Platform.iOS.Platform.CreateRenderer(gauge);
             var native = renderer.Control;
             Console.WriteLine($"native gauge: value {native.Value} of {native.Min}..{native.Max}, direction {native.Direction}");
             gauge.Max = 200;
@@ -26,8 +25,7 @@ namespace Examples
             Console.WriteLine($"device value 70 -> Forms value {gauge.Value}");
 
             var graph = new C1BulletGraph { Min = 0, Max = 100, Value = 50, Good = 80, Bad = 30, Target = 90, IsAnimated = false };
-            var graphRenderer = new C1BulletGraphRenderer();
-            graphRenderer.SetElement(graph);
+            var graphRenderer = (C1BulletGraphRenderer)Xamarin.Forms.Platform.iOS.Platform.CreateRenderer(graph);
             var nativeGraph = graphRenderer.Control;
             Console.WriteLine($"native bullet graph: value {nativeGraph.Value}, good {nativeGraph.Good}, bad {nativeGraph.Bad}, target {nativeGraph.Target}");
             graph.Target = 75;

@@ -19,8 +19,7 @@ namespace Core.Tests
         public void RendererBindsTheFormsLinearGaugeToTheIOSGaugeAndAValueFlowsBack()
         {
             var gauge = new C1LinearGauge { Min = 0, Max = 100, Value = 40, IsAnimated = false, Direction = LinearGaugeDirection.Up };
-            var renderer = new C1LinearGaugeRenderer();
-            renderer.SetElement(gauge);
+            var renderer = (C1LinearGaugeRenderer)Xamarin.Forms.Platform.iOS.Platform.CreateRenderer(gauge);
             var native = renderer.Control;
 
             Assert.Equal(40, native.Value);
@@ -38,8 +37,7 @@ namespace Core.Tests
         public void TheBulletGraphsMarksFollowTheFormsGraphUntilItIsLetGo()
         {
             var graph = new C1BulletGraph { Min = 0, Max = 100, Value = 50, Good = 80, Bad = 30, Target = 90, IsAnimated = false };
-            var renderer = new C1BulletGraphRenderer();
-            renderer.SetElement(graph);
+            var renderer = (C1BulletGraphRenderer)Xamarin.Forms.Platform.iOS.Platform.CreateRenderer(graph);
             var native = renderer.Control;
 
             Assert.Equal(80, native.Good);
