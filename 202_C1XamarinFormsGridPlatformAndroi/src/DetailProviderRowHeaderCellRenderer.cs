@@ -3,6 +3,7 @@ using Android.Content;
 using C1.Android.Core;
 using C1.Xamarin.Forms.Core.Platform.Android;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Grid.DetailProviderRowHeaderCell), typeof(C1.Xamarin.Forms.Grid.Platform.Android.DetailProviderRowHeaderCellRenderer))]
 namespace C1.Xamarin.Forms.Grid.Platform.Android
 {
 

@@ -1,5 +1,6 @@
 #pragma warning disable 1591
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Grid.FlexGrid), typeof(C1.Xamarin.Forms.Grid.Platform.Android.FlexGridRenderer))]
 namespace C1.Xamarin.Forms.Grid.Platform.Android
 {
     using global::Android.Content;

@@ -14,6 +14,7 @@ using XViewGroup = Xamarin.Forms.Layout<Xamarin.Forms.View>;
 using XContent = Xamarin.Forms.ContentView;
 using XFont = Xamarin.Forms.Font;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Grid.GridColumnHeaderCell), typeof(C1.Xamarin.Forms.Grid.Platform.Android.GridColumnHeaderCellRenderer))]
 namespace C1.Xamarin.Forms.Grid.Platform.Android
 {
     /// <summary>

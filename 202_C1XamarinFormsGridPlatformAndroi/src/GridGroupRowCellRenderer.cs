@@ -3,6 +3,7 @@ using C1.Android.Core;
 using C1.Xamarin.Forms.Core.Platform.Android;
 using System;
 using System.ComponentModel;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Grid.GridGroupRowCell), typeof(C1.Xamarin.Forms.Grid.Platform.Android.GridGroupRowCellRenderer))]
 namespace C1.Xamarin.Forms.Grid.Platform.Android
 {
     /// <summary>

@@ -30,8 +30,7 @@ namespace Examples
 
             var people = new List<Person> { new Person { Name = "Carla", Age = 41 }, new Person { Name = "Ana", Age = 29 } };
             var grid = new FlexGrid { ItemsSource = people, IsReadOnly = true };
-            var renderer = new FlexGridRenderer(activity);
-            renderer.SetElement(grid);
+            var renderer = (FlexGridRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(grid, activity);
             var native = renderer.Control;
             Console.WriteLine($"native grid: read-only {native.IsReadOnly}, selection mode {native.SelectionMode}");
             for (int r = 0; r < people.Count; r++)
@@ -42,8 +41,7 @@ namespace Examples
             Console.WriteLine($"Forms selects row 1 ({grid.SelectionMode}): native mode {native.SelectionMode}, native selection {native.Selection}");
 
             var cell = new GridGroupRowCell { GroupText = "Age: 41", ExpandDown = false };
-            var cellRenderer = new GridGroupRowCellRenderer(activity);
-            cellRenderer.SetElement(cell);
+            var cellRenderer = (GridGroupRowCellRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(cell, activity);
             Console.WriteLine($"native group row shows \"{cellRenderer.Control.GroupText}\", collapsed {cellRenderer.Control.IsCollapsed}");
             cellRenderer.Control.PerformClick();
             Console.WriteLine($"after a tap on the device: native collapsed {cellRenderer.Control.IsCollapsed}, Forms cell collapsed {cell.IsCollapsed}");

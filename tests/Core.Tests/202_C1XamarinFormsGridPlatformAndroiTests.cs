@@ -32,8 +32,7 @@ namespace Core.Tests
         public void TheRendererDrivesTheAndroidGridFromTheFormsGrid()
         {
             var grid = new FlexGrid { ItemsSource = People(), IsReadOnly = true };
-            var renderer = new FlexGridRenderer(activity);
-            renderer.SetElement(grid);
+            var renderer = (FlexGridRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(grid, activity);
             var native = renderer.Control;
 
             // settings are bound onto the Android grid
@@ -54,8 +53,7 @@ namespace Core.Tests
         public void AGroupRowCellShowsTheFormsCellAndATapCollapsesTheFormsCellOnly()
         {
             var cell = new GridGroupRowCell { GroupText = "Age: 41", ExpandDown = false };
-            var renderer = new GridGroupRowCellRenderer(activity);
-            renderer.SetElement(cell);
+            var renderer = (GridGroupRowCellRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(cell, activity);
             var native = renderer.Control;
 
             Assert.Equal("Age: 41", native.GroupText);
@@ -76,8 +74,7 @@ namespace Core.Tests
         public void AColumnHeaderCellFollowsTheFormsHeaderTitleAndColour()
         {
             var cell = new GridColumnHeaderCell { Title = "Name", TitleColor = Xamarin.Forms.Color.Red };
-            var renderer = new GridColumnHeaderCellRenderer(activity);
-            renderer.SetElement(cell);
+            var renderer = (GridColumnHeaderCellRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(cell, activity);
             var native = renderer.Control;
 
             Assert.Equal("Name", native.Title);
