@@ -12,6 +12,7 @@ using UIKit;
 using Xamarin.Forms;
 using XColor = C1.Xamarin.Forms.Core.Platform.iOS.XColor;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Grid.FlexGrid), typeof(C1.Xamarin.Forms.Grid.Platform.iOS.FlexGridRenderer))]
 namespace C1.Xamarin.Forms.Grid.Platform.iOS
 {
     public class FlexGridRenderer : C1ViewRenderer<FlexGrid, NativeGrid.GridBase>

@@ -7,6 +7,7 @@ using IEX =  C1.iOS.Core.IDependencyObjectEx;
 using BE =  System.Linq.Expressions.Expression;
 using PE =  System.Linq.Expressions.ParameterExpression;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Grid.GridColumnHeaderCell), typeof(C1.Xamarin.Forms.Grid.Platform.iOS.GridColumnHeaderCellRenderer))]
 namespace C1.Xamarin.Forms.Grid.Platform.iOS
 {
     /// <summary>

@@ -2,6 +2,7 @@ using C1.iOS.Core;
 using C1.iOS.Grid;
 using C1.Xamarin.Forms.Core.Platform.iOS;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Grid.GridGroupRowCell), typeof(C1.Xamarin.Forms.Grid.Platform.iOS.GridGroupRowCellRenderer))]
 namespace C1.Xamarin.Forms.Grid.Platform.iOS
 {
     /// <summary>

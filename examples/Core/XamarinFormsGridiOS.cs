@@ -25,14 +25,9 @@ namespace Examples
         {
             XamarinFormsPlatform.PlatformServices.Init();
             XForms.Application.Current = new XForms.Application();
-            // the header and group cells' renderers and the editor's, as the platform registers them at start
-            XForms.Internals.Registrar.Registered.Register(typeof(GridColumnHeaderCell), typeof(GridColumnHeaderCellRenderer));
-            XForms.Internals.Registrar.Registered.Register(typeof(GridGroupRowCell), typeof(GridGroupRowCellRenderer));
-            XForms.Internals.Registrar.Registered.Register(typeof(XForms.Entry), typeof(XForms.Platform.iOS.EntryRenderer));
 
             var grid = new FlexGrid { ItemsSource = new List<Person> { new Person { Name = "Carla", Age = 41 }, new Person { Name = "Ana", Age = 29 } } };
-            var renderer = new FlexGridRenderer();
-            renderer.SetElement(grid);
+            var renderer = (FlexGridRenderer)XForms.Platform.iOS.Platform.CreateRenderer(grid);
             var native = renderer.Control;
             native.Frame = new CoreGraphics.CGRect(0, 0, 60, 40);
             native.LayoutSubviews();
@@ -50,8 +45,7 @@ namespace Examples
             Console.WriteLine($"Forms scrolls to 12 -> native scroll position {native.ScrollPosition.Y}");
 
             var cell = new GridGroupRowCell { GroupText = "Age: 41" };
-            var cellRenderer = new GridGroupRowCellRenderer();
-            cellRenderer.SetElement(cell);
+            var cellRenderer = (GridGroupRowCellRenderer)XForms.Platform.iOS.Platform.CreateRenderer(cell);
             Console.WriteLine($"native group row shows \"{cellRenderer.Control.GroupText}\"");
             cellRenderer.Control.IsCollapsed = true;
             Console.WriteLine($"collapsed on the device -> Forms cell collapsed {cell.IsCollapsed}");

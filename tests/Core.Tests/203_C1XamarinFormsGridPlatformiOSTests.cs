@@ -27,13 +27,8 @@ namespace Core.Tests
 
         static (FlexGrid, NGrid.GridBase) Rendered()
         {
-            // the header and group cells' renderers, as the platform registers them at start
-            XForms.Internals.Registrar.Registered.Register(typeof(GridColumnHeaderCell), typeof(GridColumnHeaderCellRenderer));
-            XForms.Internals.Registrar.Registered.Register(typeof(GridGroupRowCell), typeof(GridGroupRowCellRenderer));
-            XForms.Internals.Registrar.Registered.Register(typeof(XForms.Entry), typeof(XForms.Platform.iOS.EntryRenderer));
             var grid = new FlexGrid { ItemsSource = new List<Person> { new Person { Name = "Carla", Age = 41 }, new Person { Name = "Ana", Age = 29 } } };
-            var renderer = new FlexGridRenderer();
-            renderer.SetElement(grid);
+            var renderer = (FlexGridRenderer)XForms.Platform.iOS.Platform.CreateRenderer(grid);
             var native = renderer.Control;
             native.Frame = new CoreGraphics.CGRect(0, 0, 60, 40);
             native.LayoutSubviews();
@@ -99,8 +94,7 @@ namespace Core.Tests
         public void AGroupRowCellFollowsTheFormsCellAndACollapseOnTheDeviceIsWrittenBack()
         {
             var cell = new GridGroupRowCell { GroupText = "Age: 41", ExpandDown = false };
-            var renderer = new GridGroupRowCellRenderer();
-            renderer.SetElement(cell);
+            var renderer = (GridGroupRowCellRenderer)XForms.Platform.iOS.Platform.CreateRenderer(cell);
             var native = renderer.Control;
 
             Assert.Equal("Age: 41", native.GroupText);
@@ -118,8 +112,7 @@ namespace Core.Tests
         public void AColumnHeaderCellFollowsTheFormsHeaderTitleColourAndSort()
         {
             var cell = new GridColumnHeaderCell { Title = "Name", TitleColor = XForms.Color.Red };
-            var renderer = new GridColumnHeaderCellRenderer();
-            renderer.SetElement(cell);
+            var renderer = (GridColumnHeaderCellRenderer)XForms.Platform.iOS.Platform.CreateRenderer(cell);
             var native = renderer.Control;
 
             Assert.Equal("Name", native.Title);
