@@ -14,6 +14,7 @@ using TextAlignment = Xamarin.Forms.TextAlignment;
 using Android.Util;
 using Android.Views;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Input.C1ComboBox), typeof(C1.Xamarin.Forms.Input.Platform.Android.C1ComboBoxRenderer))]
 namespace C1.Xamarin.Forms.Input.Platform.Android
 {
     /// <summary>

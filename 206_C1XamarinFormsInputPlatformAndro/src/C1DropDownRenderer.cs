@@ -10,6 +10,7 @@ using XThickness = C1.Xamarin.Forms.Core.Platform.Android.XThickness;
 using ThemeEx = C1.Xamarin.Forms.Core.ThemeEx;
 using FlowDirection = Xamarin.Forms.FlowDirection;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Input.C1DropDown), typeof(C1.Xamarin.Forms.Input.Platform.Android.C1DropDownRenderer))]
 namespace C1.Xamarin.Forms.Input.Platform.Android
 {
     /// <summary>

@@ -14,6 +14,7 @@ using XColorInput = Xamarin.Forms.Color;
 using XKeyboard = Xamarin.Forms.Keyboard;
 using XEntryController = Xamarin.Forms.IEntryController;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Input.C1MaskedEntry), typeof(C1.Xamarin.Forms.Input.Platform.Android.C1MaskedTextFieldRenderer))]
 namespace C1.Xamarin.Forms.Input.Platform.Android
 {
     /// <summary>

@@ -14,6 +14,8 @@ using C1.Android.Core;
 using C1.Xamarin.Forms.Core.Platform.Android;
 using C1.Xamarin.Forms.Core;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Input.C1TextBox), typeof(C1.Xamarin.Forms.Input.Platform.Android.C1TextBoxRenderer))]
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Input.C1AutoComplete), typeof(C1.Xamarin.Forms.Input.Platform.Android.C1AutoCompleteRenderer))]
 namespace C1.Xamarin.Forms.Input.Platform.Android
 {
     public class GaldaZoRenderer

@@ -29,8 +29,7 @@ namespace Examples
 
             var fruits = new List<Fruit> { new Fruit { Name = "Apple", Code = 10 }, new Fruit { Name = "Banana", Code = 20 }, new Fruit { Name = "Cherry", Code = 30 } };
             var combo = new C1ComboBox { ItemsSource = fruits, DisplayMemberPath = "Name", SelectedValuePath = "Code", SelectedIndex = 1 };
-            var renderer = new C1ComboBoxRenderer(activity);
-            renderer.SetElement(combo);
+            var renderer = (C1ComboBoxRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(combo, activity);
             activity.SetContentView(renderer);
             renderer.Control.OnWindowFocusChanged(true);
             var native = renderer.Control;
@@ -44,8 +43,7 @@ namespace Examples
             Console.WriteLine($"first row tapped: Forms index {combo.SelectedIndex}, value {combo.SelectedValue}, text \"{combo.Text}\", open {combo.IsDropDownOpen}");
 
             var entry = new C1MaskedEntry { Mask = "(000) 000-0000" };
-            var entryRenderer = new C1MaskedTextFieldRenderer(activity);
-            entryRenderer.SetElement(entry);
+            var entryRenderer = (C1MaskedTextFieldRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(entry, activity);
             var field = entryRenderer.Control;
             foreach (var key in "4125551234")
                 field.EditableText.Insert(field.SelectionStart, key.ToString());

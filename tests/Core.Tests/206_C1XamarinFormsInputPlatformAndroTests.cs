@@ -40,8 +40,7 @@ namespace Core.Tests
         (C1ComboBox, N.C1ComboBox) Rendered()
         {
             var combo = new C1ComboBox { ItemsSource = Fruits(), DisplayMemberPath = "Name", SelectedValuePath = "Code", SelectedIndex = 1 };
-            var renderer = new C1ComboBoxRenderer(activity);
-            renderer.SetElement(combo);
+            var renderer = (C1ComboBoxRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(combo, activity);
             activity.SetContentView(renderer);
             renderer.Control.OnWindowFocusChanged(true);
             return (combo, renderer.Control);
@@ -104,8 +103,7 @@ namespace Core.Tests
         public void KeysTypedIntoTheAndroidMaskedViewReachTheFormsEntry()
         {
             var entry = new C1MaskedEntry { Mask = "(000) 000-0000" };
-            var renderer = new C1MaskedTextFieldRenderer(activity);
-            renderer.SetElement(entry);
+            var renderer = (C1MaskedTextFieldRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(entry, activity);
             var native = renderer.Control;
             string masked = null;
             entry.MaskedTextChanged += (s, e) => masked = e.NewText;
@@ -126,8 +124,7 @@ namespace Core.Tests
         public void TheDropDownRendererSizesOnlyANonFullScreenDropDown()
         {
             var drop = new C1DropDown { DropDown = new Xamarin.Forms.Label { Text = "x", WidthRequest = 120, HeightRequest = 80 } };
-            var renderer = new C1DropDownRenderer(activity);
-            renderer.SetElement(drop);
+            var renderer = (C1DropDownRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(drop, activity);
             Assert.Equal(120, renderer.Control.DropDownWidth);
             Assert.Equal(80, renderer.Control.DropDownHeight);
 
@@ -141,8 +138,7 @@ namespace Core.Tests
             Assert.Equal(1, changed);
 
             var full = new C1DropDown { DropDownMode = DropDownMode.FullScreen, DropDown = new Xamarin.Forms.Label { WidthRequest = 120, HeightRequest = 80 } };
-            var fullRenderer = new C1DropDownRenderer(activity);
-            fullRenderer.SetElement(full);
+            var fullRenderer = (C1DropDownRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(full, activity);
             Assert.NotEqual(120, fullRenderer.Control.DropDownWidth);
             Assert.Equal(N.DropDownMode.FullScreen, fullRenderer.Control.DropDownMode);
         }
@@ -150,8 +146,7 @@ namespace Core.Tests
         (C1AutoComplete, N.C1AutoComplete) RenderedAutoComplete()
         {
             var auto = new C1AutoComplete { ItemsSource = Fruits(), DisplayMemberPath = "Name", Delay = TimeSpan.Zero, MinLength = 2 };
-            var renderer = new C1AutoCompleteRenderer(activity);
-            renderer.SetElement(auto);
+            var renderer = (C1AutoCompleteRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(auto, activity);
             activity.SetContentView(renderer);
             renderer.Control.OnWindowFocusChanged(true);
             return (auto, renderer.Control);
@@ -199,8 +194,7 @@ namespace Core.Tests
         {
             var box = new C1TextBox { Placeholder = "fruit" };
             box.AutoComplete += (s, e) => e.AutoComplete = e.Text == "Ban" ? "ana" : null;
-            var renderer = new C1TextBoxRenderer(activity);
-            renderer.SetElement(box);
+            var renderer = (C1TextBoxRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(box, activity);
             var native = renderer.Control;
             Assert.Equal("fruit", native.Placeholder);
 
