@@ -11,6 +11,7 @@ using C1.Xamarin.Forms.Core.Platform.iOS;
 using UIKit;
 using C1.iOS.Core;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Input.C1AutoComplete), typeof(C1.Xamarin.Forms.Input.Platform.iOS.C1AutoCompleteRenderer))]
 namespace C1.Xamarin.Forms.Input.Platform.iOS
 {
     /// <summary>

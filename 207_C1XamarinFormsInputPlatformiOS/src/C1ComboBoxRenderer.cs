@@ -9,6 +9,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.iOS;
 using BindingMode = C1.iOS.Core.BindingMode;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Input.C1ComboBox), typeof(C1.Xamarin.Forms.Input.Platform.iOS.C1ComboBoxRenderer))]
 namespace C1.Xamarin.Forms.Input.Platform.iOS
 {
     /// <summary>

@@ -8,6 +8,7 @@ using XForms = Xamarin.Forms;
 using NControl = C1.iOS.Input.C1DropDown;
 using ThemeEx = C1.Xamarin.Forms.Core.ThemeEx;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Input.C1DropDown), typeof(C1.Xamarin.Forms.Input.Platform.iOS.C1DropDownRenderer))]
 namespace C1.Xamarin.Forms.Input.Platform.iOS
 {
 	/// <summary>

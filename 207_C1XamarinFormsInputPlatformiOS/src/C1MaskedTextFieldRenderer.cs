@@ -15,6 +15,7 @@ using NRectangle = CoreGraphics.CGRect;
 using NPoint = CoreGraphics.CGPoint;
 using NVoid = System.IntPtr;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Input.C1MaskedEntry), typeof(C1.Xamarin.Forms.Input.Platform.iOS.C1MaskedTextFieldRenderer))]
 namespace C1.Xamarin.Forms.Input.Platform.iOS
 {
 	/// <summary>

@@ -23,8 +23,7 @@ namespace Examples
                 new KeyValuePair<string, int>("Apple", 10), new KeyValuePair<string, int>("Banana", 20), new KeyValuePair<string, int>("Cherry", 30),
             };
             var combo = new C1ComboBox { ItemsSource = fruits, DisplayMemberPath = "Key", SelectedValuePath = "Value", SelectedIndex = 1 };
-            var renderer = new C1ComboBoxRenderer();
-            renderer.SetElement(combo);
+            var renderer = (C1ComboBoxRenderer)Xamarin.Forms.Platform.iOS.Platform.CreateRenderer(combo);
             var native = renderer.Control;
             Console.WriteLine($"native combo: {native.CollectionView.Count} items, index {native.SelectedIndex}, shows \"{native.Text}\"");
             combo.SelectedIndex = 2;
@@ -33,8 +32,7 @@ namespace Examples
             Console.WriteLine($"device selects 0 -> Forms index {combo.SelectedIndex}, value {combo.SelectedValue}, text \"{combo.Text}\"");
 
             var entry = new C1MaskedEntry { Mask = "(999) 000-0000" };
-            var entryRenderer = new C1MaskedTextFieldRenderer();
-            entryRenderer.SetElement(entry);
+            var entryRenderer = (C1MaskedTextFieldRenderer)Xamarin.Forms.Platform.iOS.Platform.CreateRenderer(entry);
             var field = entryRenderer.Control;
             entry.Value = "5551234567";
             Console.WriteLine($"Forms value 5551234567 -> device shows \"{field.Text}\"");

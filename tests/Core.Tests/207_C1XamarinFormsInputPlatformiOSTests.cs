@@ -30,8 +30,7 @@ namespace Core.Tests
         public void TheFormsComboBoxIsShownByTheIOSComboBoxAndADeviceSelectionIsWrittenBack()
         {
             var combo = new C1ComboBox { ItemsSource = Fruits(), DisplayMemberPath = "Key", SelectedValuePath = "Value", SelectedIndex = 1 };
-            var renderer = new C1ComboBoxRenderer();
-            renderer.SetElement(combo);
+            var renderer = (C1ComboBoxRenderer)XForms.Platform.iOS.Platform.CreateRenderer(combo);
             var native = renderer.Control;
 
             Assert.Equal(3, native.CollectionView.Count);
@@ -57,8 +56,7 @@ namespace Core.Tests
         public void TheDropDownFollowsTheFormsOneAndAnOpeningOnTheDeviceIsWrittenBack()
         {
             var dropDown = new C1DropDown { DropDownMode = DropDownMode.ForceBelow, IsAnimated = false, HeaderBorderWidth = 2 };
-            var renderer = new C1DropDownRenderer();
-            renderer.SetElement(dropDown);
+            var renderer = (C1DropDownRenderer)XForms.Platform.iOS.Platform.CreateRenderer(dropDown);
             var native = renderer.Control;
 
             // the Forms settings reach the device's drop-down, the mode by its declared member
@@ -80,8 +78,7 @@ namespace Core.Tests
         public void TheMaskedEntryLaysAFormsValueIntoTheMaskAndTypedKeysReachTheFormsEntry()
         {
             var entry = new C1MaskedEntry { Mask = "(999) 000-0000" };
-            var renderer = new C1MaskedTextFieldRenderer();
-            renderer.SetElement(entry);
+            var renderer = (C1MaskedTextFieldRenderer)XForms.Platform.iOS.Platform.CreateRenderer(entry);
             var native = renderer.Control;
 
             Assert.Equal("(999) 000-0000", native.Mask);
@@ -102,8 +99,7 @@ namespace Core.Tests
         public async Task TheAutoCompleteRaisesTheFormsFilteringAndAFormsCancelKeepsTheItems()
         {
             var auto = new C1AutoComplete { ItemsSource = Fruits(), DisplayMemberPath = "Key", Delay = TimeSpan.Zero };
-            var renderer = new C1AutoCompleteRenderer();
-            renderer.SetElement(auto);
+            var renderer = (C1AutoCompleteRenderer)XForms.Platform.iOS.Platform.CreateRenderer(auto);
             var native = renderer.Control;
 
             Assert.Equal(TimeSpan.Zero, native.Delay);
