@@ -6,6 +6,7 @@ using Windows.UI.Xaml;
 using Windows.UI.Xaml.Data;
 using C1.Xamarin.Forms.Core.Platform.UWP;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Core.C1CheckBox), typeof(C1.Xamarin.Forms.Core.Platform.UWP.C1CheckBoxRenderer))]
 namespace C1.Xamarin.Forms.Core.Platform.UWP
 {
   using DelegateConverter = C1.Xaml.DelegateConverter;
