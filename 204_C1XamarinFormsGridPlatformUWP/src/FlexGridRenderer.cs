@@ -13,6 +13,7 @@ using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Data;
 using Windows.UI.Xaml.Media;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Grid.FlexGrid), typeof(C1.Xamarin.Forms.Grid.Platform.UWP.FlexGridRenderer))]
 namespace C1.Xamarin.Forms.Grid.Platform.UWP
 {
     /// <summary>

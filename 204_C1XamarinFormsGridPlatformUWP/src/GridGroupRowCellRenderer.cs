@@ -7,6 +7,7 @@ using WM = Windows.UI.Xaml.Media;
 using XD = Xamarin.Forms.DependencyService;
 using Windows.Foundation;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Grid.GridGroupRowCell), typeof(C1.Xamarin.Forms.Grid.Platform.UWP.GridGroupRowCellRenderer))]
 namespace C1.Xamarin.Forms.Grid.Platform.UWP
 {
     /// <summary>
