@@ -1498,6 +1498,12 @@ namespace C1.iOS.Grid
                     AfterAddingRows(isHeader, e.NewStartingIndex, e.NewItems.Count);
                     break;
                 case NotifyCollectionChangedAction.Move:
+                    // The row in edit keeps its index in step with the move before the cursor follows it, so the
+                    // cursor's move does not end that row's edit again (a sorted row moved by its own commit).
+                    if (!isHeader && _editingRow >= e.OldStartingIndex && _editingRow < e.OldStartingIndex + e.OldItems.Count)
+                        _editingRow += e.NewStartingIndex - e.OldStartingIndex;
+                    else if (!isHeader && _editingRow >= Math.Min(e.OldStartingIndex, e.NewStartingIndex) && _editingRow < Math.Max(e.OldStartingIndex, e.NewStartingIndex) + e.OldItems.Count)
+                        _editingRow -= e.OldItems.Count * Math.Sign(e.NewStartingIndex - e.OldStartingIndex);
                     AfterMovingRows(isHeader, e.OldStartingIndex, e.NewStartingIndex, e.NewItems.Count);
                     break;
                 case NotifyCollectionChangedAction.Remove:

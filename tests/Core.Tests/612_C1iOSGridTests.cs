@@ -130,6 +130,25 @@ namespace Core.Tests
             return ctx.Find("DrawText").Select(o => (string)o.Args[0]).ToArray();
         }
 
+        // An edit that moves its row under the sort (Porto 230 -> 530, past Lyon) is committed when the next edit
+        // starts on another row; that start completes at once, with its editor.
+        [Fact]
+        public async Task AnEditThatMovesASortedRowLeavesTheGridEditable()
+        {
+            var items = Cities();
+            var (grid, _) = Show(items);
+            grid.LayoutSubviews();
+            await grid.CollectionView.SortAsync("Population", SortDirection.Ascending);
+
+            Assert.True(grid.StartEditing(0, 2));
+            ((UITextField)grid.ActiveEditor).Text = "530";
+            Assert.True(grid.FinishEditing());
+
+            Assert.True(grid.StartEditing(1, 1));
+            Assert.Equal(new[] { "Lyon", "Porto", "Lisbon", "Paris" }, Names(grid));
+            Assert.NotNull(grid.ActiveEditor);
+        }
+
         [Fact]
         public void GridLaysOutAndDrawsItsHeadersAndCells()
         {
