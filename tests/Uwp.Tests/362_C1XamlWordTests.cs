@@ -336,6 +336,17 @@ public class C1XamlWordTests
         Assert.True(reader.IsEnd);
     }
 
+    // RTF: a run's leading spaces are text after a closing brace, and after a control word past the one space that
+    // ends the word.
+    [Fact]
+    public void RtfKeepsSpacesAfterBracesAndControlWords()
+    {
+        var doc = new ElbeLioDocument();
+        doc.ParseRtfText(@"{\rtf1 A{\i b} c\b0  d\par}");
+
+        Assert.Equal("Ab c d", Text(Paragraphs(doc).Single()));
+    }
+
     // A colour table with a group inside it is no RTF that the reader takes.
     [Fact]
     public void RtfWithABadColourTableIsRefused()

@@ -496,16 +496,10 @@ namespace C1.ElbeLio.Objects
 
                         if (value.Length > 0)
                         {
+                            // The reader has already taken the space that ends a control word: a leading space
+                            // here is text (after a brace, or the second space after a word).
                             for (var i = 0; i < value.Length; i++)
-                            {
-                                // A single leading space in each text chunk is dropped, because
-                                // the space after a control word is its delimiter and not part of
-                                // the text. For " abc" the run gets "abc".
-                                if (i == 0 && value[i] == ' ')
-                                    continue;
-
                                 _text += value[i];
-                            }
 
                             // The text ends at the first non-text element: a following text chunk
                             // continues the run, a semicolon is kept as text, and anything else is
