@@ -373,6 +373,17 @@ namespace NetFx.Tests.FlexReport
             Assert.Contains("Pear", FlexReportCoreTests.PdfTextOf(pdf.FileName));
         }
 
+        // A report name the definition lacks is refused with the report's own message (its localized strings need no
+        // WPF, which Mono lacks).
+        [Fact]
+        public void MissingReportNameIsRefusedWithItsMessage()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "s371f_orders.flxr");
+            File.WriteAllText(file, Definition);
+            var e = Assert.Throws<ArgumentException>(() => new BraneLia().Load(file, "Missing"));
+            Assert.Equal("Report not found within report definition for rendering with name: \"Missing\"", e.Message);
+        }
+
         // A report built in code: rows grouped by category with each group's total, a page header, and a page footer
         // numbering the pages "Page n of m" (the second pass fills the count in).
         [Fact]

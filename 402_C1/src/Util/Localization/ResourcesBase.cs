@@ -3,7 +3,9 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Reflection;
 using System.Resources;
+#if !WINFORMS // the Windows Forms report (476's net48 target) looks for no WPF application: Mono has no WPF
 using System.Windows;
+#endif
 using System.Text.RegularExpressions;
 
 namespace C1.Util.Localization
@@ -129,8 +131,9 @@ namespace C1.Util.Localization
 
     private static ResourceManager GetLocalizedResourceManager(Assembly ctlAsm, string resourceSetName)
     {
-      // Without an Application object no search is made, and the caller falls back to the
+      // Without an Application object (or WPF) no search is made, and the caller falls back to the
       // control's own resources.
+#if !WINFORMS
       if (Application.Current != null)
       {
         // we must only look for resource sets in the control assembly and the application's assembly.
@@ -208,6 +211,7 @@ namespace C1.Util.Localization
             break;
         }
       }
+#endif
       return null;
     }
 
