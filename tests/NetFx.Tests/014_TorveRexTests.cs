@@ -280,6 +280,33 @@ namespace NetFx.Tests
             // the text box draws its text in the embedded font subset
             Assert.Contains("/FontFile2", pdf);
         }
+
+        [Fact]
+        public void CheckedBoxShowsItsZapfDingbatsMark()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.AddField(new PdfCheckBox { Name = "agree", Checked = true }, new RectangleF(72, 670, 14, 14));
+            string pdf = Save(doc, out byte[] bytes);
+            // the /Yes appearance shows the mark's character as a string
+            int on = int.Parse(Regex.Match(pdf, @"/N<</Yes (\d+) 0 R").Groups[1].Value);
+            Assert.Contains("/ZaDb 12 Tf\r\n2 3 Td\r\n11.5 TL\r\n0 0 Td\r\n(4) Tj", Encoding.ASCII.GetString(Inflate(Stream(pdf, bytes, on))));
+            // poppler draws it without a syntax error: dark pixels inside the box's border (rendered at 72 dpi)
+            string file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllBytes(file, bytes);
+                var psi = new System.Diagnostics.ProcessStartInfo("pdftoppm", "-r 72 -gray -x 74 -y 110 -W 10 -H 10 \"" + file + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+                using (var p = System.Diagnostics.Process.Start(psi))
+                {
+                    var pgm = new MemoryStream();
+                    p.StandardOutput.BaseStream.CopyTo(pgm);
+                    Assert.Equal("", p.StandardError.ReadToEnd());
+                    p.WaitForExit();
+                    Assert.Contains(pgm.ToArray().Skip((int)pgm.Length - 100), b => b < 128);
+                }
+            }
+            finally { File.Delete(file); }
+        }
     
         [Fact]
         public void FontNotEmbeddedIsWinAnsiTrueTypeWithItsWidths()

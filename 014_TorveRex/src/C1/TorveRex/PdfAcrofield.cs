@@ -1375,8 +1375,8 @@ namespace C1.TorveRex
 			}
 			else 
 			{
-				byte[] data = Encoding.Default.GetBytes(text);
-				doc.WriteData(data);
+				// the mark's character as a string operand of Tj
+				doc.WriteData(TorveRexDocumentBase.TextToBytes(text, true));
 			}
 			doc.Write(str2);
 		}
