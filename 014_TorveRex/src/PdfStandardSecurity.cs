@@ -44,7 +44,7 @@ internal class PdfObject
         this._objectNumber = number;
         this._generationNumber = generation;
         // A negative offset means the object is not located in the file, so LoadFromReader reads
-        // nothing until FileOffset is set.
+        // it from its object stream, or nothing, until FileOffset is set.
         this._fileOffset = -1;
     }
 
@@ -444,6 +444,7 @@ internal class PdfObject
             return;
         if (FileOffset < 0) 
         {
+            _value = _pdfDoc.GetCompressedValue(ObjectNumber);
             return;
         }
         

@@ -826,6 +826,66 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void Pdf15CrossReferenceStreamsAndObjectStreamsAreRead()
+        {
+            // a PDF 1.5 file as pdfTeX writes one: the dictionaries in an object stream, a cross-reference stream of
+            // PNG rows (predictor 12: each row's bytes less the row above, after the filter byte 2); then an update
+            // whose stream lists objects 7 and 9 (/Index) with no type field (/W [0 4 0]) and names the first (/Prev)
+            var latin1 = Encoding.GetEncoding(28591);
+            string Deflate(string s) => latin1.GetString(TorveRexDocumentBase.CompressData(latin1.GetBytes(s), CompressionEnum.Default));
+            var pdf = new StringBuilder("%PDF-1.5\n");
+            var at = new long[10];
+            void Obj(int id, string dict, string data) => pdf.Append(id + " 0 obj\n" + dict + " /Length " + data.Length + " >>\nstream\n" + data + "\nendstream\nendobj\n");
+            string Rows(int[] w, params long[][] rows)
+            {
+                var data = new StringBuilder();
+                var above = new byte[w.Sum()];
+                foreach (long[] r in rows)
+                {
+                    var row = Enumerable.Range(0, 3).SelectMany(k => Enumerable.Range(0, w[k]).Select(b => (byte)(r[k] >> 8 * (w[k] - 1 - b)))).ToArray();
+                    data.Append('\u0002').Append(row.Select((x, i) => (char)(byte)(x - above[i])).ToArray());
+                    above = row;
+                }
+                return Deflate(data.ToString());
+            }
+            at[1] = pdf.Length;
+            Obj(1, "<<", "BT /F1 12 Tf 20 50 Td (Hello) Tj ET");
+            string[] kept = { "<< /Type /Catalog /Pages 4 0 R >>", "<< /Type /Pages /Kids [5 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 4 0 R /MediaBox [0 0 200 100] /Contents 1 0 R /Resources << /Font << /F1 6 0 R >> >> >>",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>", "<< /Title (Old) >>" };
+            string head = "", body = "";
+            for (int i = 0; i < kept.Length; i++)
+            {
+                head += (3 + i) + " " + body.Length + " ";
+                body += kept[i] + "\n";
+            }
+            at[2] = pdf.Length;
+            Obj(2, "<< /Type /ObjStm /N 5 /First " + head.Length + " /Filter /FlateDecode", Deflate(head + body));
+            at[8] = pdf.Length;
+            Obj(8, "<< /Type /XRef /Size 9 /W [1 2 1] /Root 3 0 R /Info 7 0 R /Filter /FlateDecode /DecodeParms << /Predictor 12 /Columns 4 >>",
+                Rows(new[] { 1, 2, 1 }, new long[] { 0, 0, 255 }, new long[] { 1, at[1], 0 }, new long[] { 1, at[2], 0 }, new long[] { 2, 2, 0 },
+                    new long[] { 2, 2, 1 }, new long[] { 2, 2, 2 }, new long[] { 2, 2, 3 }, new long[] { 2, 2, 4 }, new long[] { 1, at[8], 0 }));
+            at[7] = pdf.Length;
+            pdf.Append("7 0 obj\n<< /Title (Streams) >>\nendobj\n");
+            at[9] = pdf.Length;
+            Obj(9, "<< /Type /XRef /Size 10 /Index [7 1 9 1] /W [0 4 0] /Prev " + at[8] + " /Root 3 0 R /Info 7 0 R /Filter /FlateDecode /DecodeParms << /Predictor 12 /Columns 4 >>",
+                Rows(new[] { 0, 4, 0 }, new long[] { 0, at[7], 0 }, new long[] { 0, at[9], 0 }));
+            pdf.Append("startxref\n" + at[9] + "\n%%EOF\n");
+            byte[] bytes = latin1.GetBytes(pdf.ToString());
+
+            // the reader's parser (example Pdf): the page tree from the object stream, the update's /Info
+            var parser = new C1.TorveRex.Reader.PdfParser();
+            parser.Parse(new MemoryStream(bytes));
+            Assert.Equal("200", Assert.Single(parser.Pages).GetList("/MediaBox")[2]);
+            Assert.Equal("Streams", Encoding.ASCII.GetString((byte[])((PdfObject)parser.Trailer["/Info"]).GetValue("/Title")));
+            // the obfuscated reader (examples Pdf and FlexViewer): pages, information and the page's text through its font
+            var reader = new PdfDocument(new MemoryStream(bytes));
+            Assert.Equal(new SizeF(200, 100), Assert.Single(reader.Pages).Size);
+            Assert.Equal("Streams", reader.GetInfo("/Title"));
+            Assert.Equal("Hello", PdfTextPageBuilder.Build(reader.Pages[0]).Text);
+        }
+
+        [Fact]
         public void PageTreeInheritsBoxAndRotationAndSeparationInkConvertsThroughItsFunction()
         {
             var reader = new PdfDocument(new MemoryStream(HandPdf(

@@ -3,9 +3,9 @@
 // members are those the callers use: the file's Stream, ReadToken, ParseValue and ReadStreamData (an object's value and
 // stream, read where PdfObject seeks), DecryptStringOrStreamByKey, TextString, AsString and XShowWarning, and the
 // catalog's pages (in order and by page object), name tree, /Dests and outlines. The callers' obfuscated names of them
-// (r, n, ak, ap, brf, brg, brh, bri) are mended to these. The tokens, values and the cross-reference table are read by
-// 424's PdfParser (its ReferenceFactory makes this reader's PdfObject for 'n g R'); the standard security handler's
-// key (RC4, revisions 2 and 3) is 424's SecurityProfile's.
+// (r, n, ak, ap, brf, brg, brh, bri) are mended to these. The tokens, values, the cross-reference tables or streams and
+// the objects kept in object streams are read by 424's PdfParser (its ReferenceFactory makes this reader's PdfObject
+// for 'n g R'); the standard security handler's key (RC4, revisions 2 and 3) is 424's SecurityProfile's.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,6 +41,10 @@ internal class PdfDocument
     {
         _parser.ReferenceFactory = (number, generation) => GetObject(number, generation);
         _parser.Parse(stream);
+        // the objects named while the cross-reference sections were read (a cross-reference stream's dictionary, the
+        // trailer, comes before its entries) are placed now
+        foreach (PdfObject obj in _objects.Values)
+            Place(obj);
         _stream = new MemoryStream(_parser.Data, false);
         _trailer = _parser.Trailer;
         _catalog = GetTrailerObject("/Root");
@@ -88,14 +92,33 @@ internal class PdfDocument
         if (!_objects.TryGetValue(number, out obj))
         {
             obj = new PdfObject(this, number, generation);
-            long offset;
-            if (_parser.Offsets.TryGetValue(number, out offset))
-                obj.FileOffset = (int)offset;
-            // every object of the file is subject to its encryption (the /Encrypt dictionary is loaded as not)
-            obj.isEncrypted = true;
+            Place(obj);
             _objects[number] = obj;
         }
         return obj;
+    }
+
+    // the object's file offset; every object of the file is subject to its encryption (the /Encrypt dictionary is
+    // loaded as not) but one kept in an object stream, whose stream's encryption is undone
+    void Place(PdfObject obj)
+    {
+        long offset;
+        if (_parser.Offsets.TryGetValue(obj.ObjectNumber, out offset))
+            obj.FileOffset = (int)offset;
+        obj.isEncrypted = !_parser.Compressed.ContainsKey(obj.ObjectNumber);
+    }
+
+    /// <summary>
+    /// The value of an object kept in an object stream (PDF 1.5), read from the stream's decoded data; null when it is
+    /// kept in none.
+    /// </summary>
+    internal object GetCompressedValue(int number)
+    {
+        int[] at;
+        if (!_parser.Compressed.TryGetValue(number, out at))
+            return null;
+        PdfObject stream = GetObject(at[0], 0);
+        return _parser.GetCompressedObject(stream.GetDecodedBytes(), stream.GetInt("/First"), at[1]);
     }
 
     /// <summary>

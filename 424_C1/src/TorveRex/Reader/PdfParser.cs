@@ -13,8 +13,8 @@ using System.Text;
 namespace C1.TorveRex.Reader
 {
 	/// <summary>
-	/// Reads a PDF file: its cross-reference table and trailer, its objects (with their streams, inflated
-	/// for /FlateDecode) and its page tree.
+	/// Reads a PDF file: its cross-reference tables or streams and trailer, its objects (with their streams, inflated
+	/// for /FlateDecode; those kept in object streams read from their stream) and its page tree.
 	/// </summary>
 	internal class PdfParser
 	{
@@ -22,11 +22,12 @@ namespace C1.TorveRex.Reader
 		int _pos;
 		Dictionary<int, PdfObject> _objects = new Dictionary<int, PdfObject>();
 		Dictionary<int, long> _offsets = new Dictionary<int, long>();
+		Dictionary<int, int[]> _compressed = new Dictionary<int, int[]>();
 		Dictionary<string, object> _trailer;
 		List<PdfObject> _pages;
 
 		/// <summary>
-		/// Reads the file's cross-reference tables (following /Prev) and trailer; objects load when read.
+		/// Reads the file's cross-reference tables or streams (following /Prev) and trailer; objects load when read.
 		/// </summary>
 		public void Parse(Stream stream)
 		{
@@ -43,10 +44,9 @@ namespace C1.TorveRex.Reader
 			while (xref >= 0 && seen.Add(xref))
 			{
 				_pos = (int)xref;
-				if (GetToken() != "xref")
-					Throw("xref table expected at " + xref);
+				var trailer = GetToken() != "xref" ? GetXRefStream(xref) : null;
 				string tok;
-				while ((tok = GetToken()) != "trailer")
+				while (trailer == null && (tok = GetToken()) != "trailer")
 				{
 					int first = int.Parse(tok), count = int.Parse(GetToken());
 					for (int i = 0; i < count; i++)
@@ -54,16 +54,53 @@ namespace C1.TorveRex.Reader
 						long offset = long.Parse(GetToken());
 						GetToken();
 						// entries of a later table (read first) win over the older ones
-						if (GetToken() == "n" && !_offsets.ContainsKey(first + i))
+						if (GetToken() == "n" && !_offsets.ContainsKey(first + i) && !_compressed.ContainsKey(first + i))
 							_offsets[first + i] = offset;
 					}
 				}
-				var trailer = (Dictionary<string, object>)GetObject();
+				trailer = trailer ?? (Dictionary<string, object>)GetObject();
 				if (_trailer == null)
 					_trailer = trailer;
 				object prev;
 				xref = trailer.TryGetValue("/Prev", out prev) ? long.Parse(prev.ToString()) : -1;
 			}
+		}
+
+		// a cross-reference stream (PDF 1.5) at xref, whose dictionary is the trailer: for the object numbers of /Index
+		// (pairs of first number and count; 0 and /Size by default), entries of /W bytes for the type (1 when /W gives it
+		// none), an object's offset or its object stream, and its generation or index in that stream
+		Dictionary<string, object> GetXRefStream(long xref)
+		{
+			_pos = (int)xref;
+			GetToken();
+			GetToken();
+			var dict = GetToken() == "obj" ? GetObject() as Dictionary<string, object> : null;
+			object value;
+			if (dict == null || !dict.TryGetValue("/Type", out value) || !"/XRef".Equals(value) || GetToken() != "stream")
+				Throw("xref table or stream expected at " + xref);
+			byte[] data = Decode(GetStream(dict), dict);
+			int[] w = ((List<object>)dict["/W"]).ConvertAll(v => int.Parse(v.ToString())).ToArray();
+			var index = dict.TryGetValue("/Index", out value) ? (List<object>)value : new List<object> { "0", dict["/Size"] };
+			int at = 0;
+			for (int s = 0; s + 1 < index.Count; s += 2)
+			{
+				int first = int.Parse(index[s].ToString()), count = int.Parse(index[s + 1].ToString());
+				for (int i = 0; i < count && at + w[0] + w[1] + w[2] <= data.Length; i++)
+				{
+					var field = new long[] { w[0] == 0 ? 1 : 0, 0, 0 };
+					for (int k = 0; k < 3; k++)
+						for (int b = 0; b < w[k]; b++)
+							field[k] = field[k] << 8 | data[at++];
+					// entries of a later section (read first) win over the older ones
+					if (_offsets.ContainsKey(first + i) || _compressed.ContainsKey(first + i))
+						continue;
+					if (field[0] == 1)
+						_offsets[first + i] = field[1];
+					else if (field[0] == 2)
+						_compressed[first + i] = new[] { (int)field[1], (int)field[2] };
+				}
+			}
+			return dict;
 		}
 
 		/// <summary>
@@ -99,11 +136,19 @@ namespace C1.TorveRex.Reader
 		}
 
 		/// <summary>
-		/// The file offset of each object number in use (from the cross-reference tables).
+		/// The file offset of each object number in use (from the cross-reference tables or streams).
 		/// </summary>
 		internal Dictionary<int, long> Offsets
 		{
 			get { return _offsets; }
+		}
+
+		/// <summary>
+		/// The object stream and the index in it of each object kept in one (from the cross-reference streams).
+		/// </summary>
+		internal Dictionary<int, int[]> Compressed
+		{
+			get { return _compressed; }
 		}
 
 		/// <summary>
@@ -163,8 +208,18 @@ namespace C1.TorveRex.Reader
 		internal void Load(PdfObject obj)
 		{
 			long offset;
+			int[] stream;
 			if (!_offsets.TryGetValue(obj.ID, out offset))
+			{
+				if (_compressed.TryGetValue(obj.ID, out stream))
+				{
+					PdfObject objStm = GetPdfObject(stream[0], 0);
+					int first;
+					objStm.TryGetInt("/First", out first);
+					obj.Content = GetCompressedObject(objStm.GetStreamData(), first, stream[1]);
+				}
 				return;
+			}
 			int saved = _pos;
 			_pos = (int)offset;
 			try
@@ -184,6 +239,30 @@ namespace C1.TorveRex.Reader
 			finally
 			{
 				_pos = saved;
+			}
+		}
+
+		/// <summary>
+		/// The object at that index of an object stream's decoded data, which begins with the number of each object and
+		/// its offset from first (the stream's /First).
+		/// </summary>
+		internal object GetCompressedObject(byte[] data, int first, int index)
+		{
+			byte[] saved = _data;
+			int savedPos = _pos;
+			_data = data;
+			_pos = 0;
+			try
+			{
+				for (int i = 0; i < 2 * index + 1; i++)
+					GetToken();
+				_pos = first + int.Parse(GetToken());
+				return GetObject();
+			}
+			finally
+			{
+				_data = saved;
+				_pos = savedPos;
 			}
 		}
 
@@ -229,7 +308,8 @@ namespace C1.TorveRex.Reader
 		}
 
 		/// <summary>
-		/// Decodes a stream's data by its /Filter (FlateDecode: the deflate data after the 2-byte zlib header).
+		/// Decodes a stream's data by its /Filter (FlateDecode: the deflate data after the 2-byte zlib header, with the
+		/// predictor of its /DecodeParms undone).
 		/// </summary>
 		internal static byte[] Decode(byte[] data, Dictionary<string, object> dict)
 		{
@@ -247,6 +327,9 @@ namespace C1.TorveRex.Reader
 					using (var ds = new DeflateStream(new MemoryStream(data, 2, data.Length - 2), CompressionMode.Decompress))
 						ds.CopyTo(outp);
 					data = outp.ToArray();
+					object parms;
+					if (dict.TryGetValue("/DecodeParms", out parms) && PdfObject.Dereference(parms) is Dictionary<string, object>)
+						data = PredictorDecoder.ApplyPredictor(data, (Dictionary<string, object>)PdfObject.Dereference(parms));
 				}
 				else
 					return data;
