@@ -941,6 +941,12 @@ namespace C1.Android.Chart
         public event EventHandler<ChartTooltipLoadingEventArgs> ToolTipLoading;
 
         /// <summary>
+        /// In a Xamarin.Forms chart (IsXF), raised with the built-in tip's text on each tap that shows or closes it, so
+        /// that the Forms renderer shows its own tip there.
+        /// </summary>
+        internal event EventHandler<ChartTooltipLoadingEventArgs> XFToolTipLoading;
+
+        /// <summary>
         /// The return value tells whether a handler ran, so callers can fall back to the default
         /// tooltip.
         /// </summary>
@@ -1189,6 +1195,9 @@ namespace C1.Android.Chart
             {
                 _tip.InternalIsOpen = false;
             }
+
+            if (IsXF && hti != null)
+                XFToolTipLoading?.Invoke(this, new ChartTooltipLoadingEventArgs(hti, tooltip));
 
             // The layout is requested for both open and close, so the tip picks up its new
             // position and content.

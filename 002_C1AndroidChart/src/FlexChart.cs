@@ -1072,7 +1072,7 @@ namespace C1.Android.Chart
                         {
                             if (_layersCanvas != null && !(l is Annotation.IAnnotationBase))
                             {
-                                ((Annotation.AnnotationLayer)l).CancelRenderAnnotations();
+                                (l as Annotation.AnnotationLayer)?.CancelRenderAnnotations();
                                 _layersCanvas.RemoveView(oi as View);
                             }
                             l.Chart = null;

@@ -6,7 +6,11 @@ using Android.Content;
 using Android.Graphics;
 using Android.Views;
 using C1.Android.Chart;
+using C1.Android.Chart.Annotation;
+using C1.Android.Chart.Interaction;
+using C1.Android.Core;
 using Xunit;
+using Rectangle = C1.Android.Chart.Annotation.Rectangle;
 
 namespace Core.Tests
 {
@@ -77,6 +81,107 @@ namespace Core.Tests
             Assert.Equal(2, slices.Count);
             Assert.Equal(new[] { "90", "270" }, slices.Select(a => a[6]));
             Assert.Equal(new[] { "Jan", "Feb" }, calls.Where(c => c.Method == "DrawText").Select(c => c.Text));
+        }
+
+        static FlexChart ThreeMonths()
+        {
+            var chart = new FlexChart(Application.Context)
+            {
+                ItemsSource = new[] { new Sale { Month = "Jan", Amount = 10 }, new Sale { Month = "Feb", Amount = 30 }, new Sale { Month = "Mar", Amount = 20 } },
+                BindingX = "Month", ChartType = ChartType.Column,
+            };
+            chart.Series.Add(new ChartSeries { Binding = "Amount" });
+            return chart;
+        }
+
+        static void Touch(View view, MotionEventActions action, params float[] xs)
+        {
+            view.DispatchTouchEvent(new MotionEvent(action, xs, xs.Select(x => 100f).ToArray()));
+        }
+
+        [Fact]
+        public void AnAnnotationLayerDrawsItsAnnotationsWhereTheyAreAttached()
+        {
+            var chart = ThreeMonths();
+            var layer = new AnnotationLayer(Application.Context);
+            chart.Layers.Add(layer);
+            layer.Annotations.Add(new Text { Content = "top", Attachment = AnnotationAttachment.DataIndex, PointIndex = 1, Position = AnnotationPosition.Top });
+            layer.Annotations.Add(new Circle { Radius = 10, Attachment = AnnotationAttachment.Relative, Location = new C1Point(0.5, 0.5) });
+            // absolute: in dips (density 2 here); its text is wider than it, so it is left out
+            layer.Annotations.Add(new Rectangle { Width = 20, Height = 10, Location = new C1Point(50, 40), Content = "too wide" });
+            layer.Annotations.Add(new Square { Length = 30, IsVisible = false });
+
+            var calls = LaidOutAndDrawn(chart, 400, 300).Calls;
+
+            var plot = chart.PlotRect;
+            var text = calls.Single(c => c.Method == "DrawText" && c.Text == "top");
+            // centred over the point (the chart's 14-dip font is 28 px), above its top
+            Assert.Equal(chart.AxisX.Convert(1), text.Args[0] + new Paint { TextSize = 28 }.MeasureText("top") / 2, 1);
+            Assert.True(text.Args[1] < chart.AxisY.Convert(30));
+            var circle = calls.First(c => c.Method == "DrawOval").Args;
+            Assert.Equal(new[] { plot.Left + plot.Width / 2 - 20, plot.Top + plot.Height / 2 - 20, plot.Left + plot.Width / 2 + 20, plot.Top + plot.Height / 2 + 20 },
+                circle.Select(a => (double)a), new Tolerance());
+            Assert.Contains(calls, c => c.Method == "DrawRect" && c.Args.SequenceEqual(new[] { 80f, 70f, 120f, 90f }));
+            Assert.DoesNotContain(calls, c => c.Text == "too wide");
+            Assert.DoesNotContain(calls, c => c.Method == "DrawRect" && c.Args[2] - c.Args[0] == 60);
+        }
+
+        class Tolerance : IEqualityComparer<double>
+        {
+            public bool Equals(double a, double b) => Math.Abs(a - b) < 0.01;
+            public int GetHashCode(double a) => 0;
+        }
+
+        [Fact]
+        public void APinchApartZoomsTheXAxisAboutItsCentreAndADragThenPansWithinTheFirstRange()
+        {
+            var chart = ThreeMonths();
+            chart.Behaviors.Add(new ZoomBehavior { ZoomMode = GestureMode.X });
+            chart.Behaviors.Add(new TranslateBehavior());
+            LaidOutAndDrawn(chart, 400, 300);
+            IChartAxis x = chart.AxisX, y = chart.AxisY;
+            double yMin = y.GetMin(), yMax = y.GetMax();
+            var centre = chart.AxisX.ConvertBack(200);
+
+            // the fingers go from 100 apart to 200 apart about x = 200: the X range halves about the data there
+            Touch(chart, MotionEventActions.PointerDown, 150, 250);
+            Touch(chart, MotionEventActions.Move, 100, 300);
+            Touch(chart, MotionEventActions.PointerUp, 100, 300);
+            LaidOutAndDrawn(chart, 400, 300);
+            Assert.Equal(1.5, x.GetMax() - x.GetMin(), 6);
+            Assert.Equal(centre, chart.AxisX.ConvertBack(200), 1);
+            Assert.Equal(0.5, chart.AxisX.Scale, 6);
+            Assert.Equal((yMin, yMax), (y.GetMin(), y.GetMax()));
+
+            // one finger dragged left shows later months, by the data distance it went
+            double min = x.GetMin(), step = chart.AxisX.ConvertBack(200) - chart.AxisX.ConvertBack(150);
+            Touch(chart, MotionEventActions.Down, 200);
+            Touch(chart, MotionEventActions.Move, 190);
+            Touch(chart, MotionEventActions.Move, 150);
+            Touch(chart, MotionEventActions.Up, 150);
+            LaidOutAndDrawn(chart, 400, 300);
+            Assert.True(x.GetMin() > min);
+            Assert.Equal(1.5, x.GetMax() - x.GetMin(), 6);
+            // and never past the first range's end
+            Touch(chart, MotionEventActions.Down, 390);
+            Touch(chart, MotionEventActions.Move, 380);
+            Touch(chart, MotionEventActions.Move, 10);
+            Touch(chart, MotionEventActions.Up, 10);
+            LaidOutAndDrawn(chart, 400, 300);
+            Assert.True(x.GetMax() <= 2.5 + 1e-9);
+        }
+
+        [Fact]
+        public void ALineMarkerTakenFromTheLayersLeavesTheChart()
+        {
+            var chart = ThreeMonths();
+            var marker = new C1LineMarker(Application.Context);
+            chart.Layers.Add(marker);
+            Assert.NotNull(marker.Parent);
+
+            chart.Layers.Remove(marker);
+
+            Assert.Null(marker.Parent);
         }
 
         [Fact]
