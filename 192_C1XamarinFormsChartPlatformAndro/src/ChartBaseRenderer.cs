@@ -230,9 +230,10 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
         /// </summary>
         protected void OnChartDataLabelsLoading(object sender, C1.Android.Chart.DataLabelLoadingEventArgs e,DataLabelBase dataLabel)
         {
+            View tmp = null;
             if (dataLabel.ContentTemplate != null)
             {
-                View tmp = dataLabel.ContentTemplate.CreateContent() as View;
+                tmp = dataLabel.ContentTemplate.CreateContent() as View;
                 tmp.BindingContext = new
                 {
                     Value = e.DataPoint.ValueY,
@@ -246,8 +247,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
 
             var dataPoint = new ChartDataPoint(e.DataPoint.SeriesIndex, e.DataPoint.PointIndex, e.DataPoint.DataX, e.DataPoint.DataY);
             // The view is kept so that a replacement from a handler can be told apart from the
-            // view passed in.
-            var xfView = e.View == null ? null : e.View.ToView();
+            // view passed in (the native view is the one made from the template, if any).
+            var xfView = e.View == null ? null : tmp;
 
             var args = new DataLabelLoadingEventArgs
                 (dataPoint, xfView, e.Position.FromNative())
@@ -275,7 +276,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             XC.ChartTooltipLoadingEventArgs xtooltipargs = null;
             if (!(sender is NC.FlexPie))
             {
-                xtooltipargs = new ChartTooltipLoadingEventArgs(new ChartHitTestInfo(XElement, new _Point(hitTestInfo.Point.X, hitTestInfo.Point.Y),
+                xtooltipargs = new ChartTooltipLoadingEventArgs(new ChartHitTestInfo(XElement, new Point(hitTestInfo.Point.X, hitTestInfo.Point.Y),
                                                                                  ChartElementType.None), "");
                 
                 xtooltipargs.HitTestInfo.Percentage = hitTestInfo.Percentage;
@@ -298,7 +299,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             }
             else if (sender is NC.FlexPie && hitTestInfo.Distance < 2 && hitTestInfo.PointIndex >= 0) 
             {
-                xtooltipargs = new ChartTooltipLoadingEventArgs(new ChartHitTestInfo(XElement, new _Point(hitTestInfo.Point.X, hitTestInfo.Point.Y),
+                xtooltipargs = new ChartTooltipLoadingEventArgs(new ChartHitTestInfo(XElement, new Point(hitTestInfo.Point.X, hitTestInfo.Point.Y),
                                                                                  ChartElementType.None), "");
                 xtooltipargs.HitTestInfo.Percentage = hitTestInfo.Percentage;
                 xtooltipargs.HitTestInfo.Item = hitTestInfo.Item;
@@ -345,8 +346,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             double height = size.Request.Height;
             // Hit points come in pixels but layout uses dips. For example, 300 px at a density of
             // 2 gives 150 dips.
-            x = Context.ConvertPixelsToDips(x);
-            y = Context.ConvertPixelsToDips(y);
+            x = x.ConvertPixelsToDPI(Context);
+            y = y.ConvertPixelsToDPI(Context);
             // Lifts the tooltip by its own height so its bottom edge sits at the point.
             y = y - height;
 

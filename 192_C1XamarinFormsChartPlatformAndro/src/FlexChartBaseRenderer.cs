@@ -260,7 +260,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             {
                 // The cross-platform event args are rebuilt from the native hit info with empty
                 // text, so user handlers see the same point, item and values.
-                Chart.ChartTooltipLoadingEventArgs argsCore = new Chart.ChartTooltipLoadingEventArgs(new Chart.ChartHitTestInfo(this.XFlexChartBase, new _Point(info.Point.X, info.Point.Y), ChartElementType.None), "");
+                Chart.ChartTooltipLoadingEventArgs argsCore = new Chart.ChartTooltipLoadingEventArgs(new Chart.ChartHitTestInfo(this.XFlexChartBase, new global::Xamarin.Forms.Point(info.Point.X, info.Point.Y), ChartElementType.None), "");
                 argsCore.HitTestInfo.Percentage = info.Percentage;
                 argsCore.HitTestInfo.Item = info.Item;
                 argsCore.HitTestInfo.PointIndex = info.PointIndex;
@@ -282,7 +282,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             }
             else if (sender is C1.Android.Chart.FlexPie && info.Distance < 2 && info.PointIndex >= 0)
             {
-                Chart.ChartTooltipLoadingEventArgs argsCore = new Chart.ChartTooltipLoadingEventArgs(new Chart.ChartHitTestInfo(this.XFlexChartBase, new _Point(info.Point.X, info.Point.Y), ChartElementType.None), "");
+                Chart.ChartTooltipLoadingEventArgs argsCore = new Chart.ChartTooltipLoadingEventArgs(new Chart.ChartHitTestInfo(this.XFlexChartBase, new global::Xamarin.Forms.Point(info.Point.X, info.Point.Y), ChartElementType.None), "");
                 argsCore.HitTestInfo.Percentage = info.Percentage;
                 argsCore.HitTestInfo.Item = info.Item;
                 argsCore.HitTestInfo.PointIndex = info.PointIndex;
@@ -466,7 +466,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
         void InitXfTooltip()
         { 
             XfLabel = new Label();
-            XfLabel.TextColor = ColorEx.ThemeForegroundColor;
+            XfLabel.TextColor = XColor.FromNative(C1.Android.Core.ThemeEx.ForegroundColor);
             XfTooltip = new Frame
             {
                 Content = new StackLayout { Children = { XfLabel } }

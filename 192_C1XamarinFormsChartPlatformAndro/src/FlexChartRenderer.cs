@@ -9,6 +9,7 @@ using C1.Xamarin.Forms.Core.Platform.Android;
 using Xamarin.Forms;
 using Android.Content;
 using Xamarin.Forms.Platform.Android;
+using Rectangle = Xamarin.Forms.Rectangle;
 
 namespace C1.Xamarin.Forms.Chart.Platform.Android
 { 

@@ -94,7 +94,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                 x => x.TranslationX,
                 new DelegateConverter(
                     value => Context.ConvertDipsToPixels((double)value),
-                    value => Context.ConvertPixelsToDips((double)value)
+                    value => ((double)value).ConvertPixelsToDPI(Context)
                 ),
                 true,
                 BindingMode.TwoWay
@@ -105,7 +105,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                 x => x.TranslationY,
                 new DelegateConverter(
                     value => Context.ConvertDipsToPixels((double)value),
-                    value => Context.ConvertPixelsToDips((double)value)
+                    value => ((double)value).ConvertPixelsToDPI(Context)
                 ),
                 true,
                 BindingMode.TwoWay

@@ -44,9 +44,9 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
 				{
 					behavior.ZoomMode = global::C1.Android.Chart.Interaction.GestureMode.XY;
 				} 
-				if  (((XZoomBehavior)XBehavior).ZoomMode == Xamarin.Forms.Chart.Interaction.GestureMode.Auto)
+				if  (((XZoomBehavior)XBehavior).ZoomMode == Xamarin.Forms.Chart.Interaction.GestureMode.None)
 				{
-					behavior.ZoomMode = global::C1.Android.Chart.Interaction.GestureMode.Auto;
+					behavior.ZoomMode = global::C1.Android.Chart.Interaction.GestureMode.None;
 				}
 				return behavior;
 			}
@@ -85,9 +85,9 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
 				{
 					((XZoomBehavior)xBehavior).ZoomMode = Xamarin.Forms.Chart.Interaction.GestureMode.XY;
 				} 
-				if  (((NZoomBehavior)NBehavior).ZoomMode == global::C1.Android.Chart.Interaction.GestureMode.Auto)
+				if  (((NZoomBehavior)NBehavior).ZoomMode == global::C1.Android.Chart.Interaction.GestureMode.None)
 				{
-					((XZoomBehavior)xBehavior).ZoomMode = Xamarin.Forms.Chart.Interaction.GestureMode.Auto;
+					((XZoomBehavior)xBehavior).ZoomMode = Xamarin.Forms.Chart.Interaction.GestureMode.None;
 				}
 			}
 			if (NBehavior is NScrollBehavior)
@@ -121,9 +121,9 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
 					{
 						((NZoomBehavior)NBehavior).ZoomMode = global::C1.Android.Chart.Interaction.GestureMode.XY;
 					} 
-					if  (((XZoomBehavior)XBehavior).ZoomMode == Xamarin.Forms.Chart.Interaction.GestureMode.Auto)
+					if  (((XZoomBehavior)XBehavior).ZoomMode == Xamarin.Forms.Chart.Interaction.GestureMode.None)
 					{
-						((NZoomBehavior)NBehavior).ZoomMode = global::C1.Android.Chart.Interaction.GestureMode.Auto;
+						((NZoomBehavior)NBehavior).ZoomMode = global::C1.Android.Chart.Interaction.GestureMode.None;
 					}
 				}
 			}

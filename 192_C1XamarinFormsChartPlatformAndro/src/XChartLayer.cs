@@ -270,16 +270,16 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                     nAnnotationAttachment = C1.Android.Chart.Annotation.AnnotationAttachment.DataIndex;
                     break;
 
-                case Xamarin.Forms.Chart.Annotation.AnnotationAttachment.Axis:
-                    nAnnotationAttachment = C1.Android.Chart.Annotation.AnnotationAttachment.Axis;
+                case Xamarin.Forms.Chart.Annotation.AnnotationAttachment.Relative:
+                    nAnnotationAttachment = C1.Android.Chart.Annotation.AnnotationAttachment.Relative;
                     break;
 
                 case Xamarin.Forms.Chart.Annotation.AnnotationAttachment.DataCoordinate:
                     nAnnotationAttachment = C1.Android.Chart.Annotation.AnnotationAttachment.DataCoordinate;
                     break;
 
-                case Xamarin.Forms.Chart.Annotation.AnnotationAttachment.Element:
-                    nAnnotationAttachment = C1.Android.Chart.Annotation.AnnotationAttachment.Element;
+                case Xamarin.Forms.Chart.Annotation.AnnotationAttachment.Absolute:
+                    nAnnotationAttachment = C1.Android.Chart.Annotation.AnnotationAttachment.Absolute;
                     break;
             }
             return nAnnotationAttachment;

@@ -5,17 +5,18 @@ using Android.App;
 using Android.Graphics;
 using Android.Views;
 using C1.Xamarin.Forms.Chart;
+using C1.Xamarin.Forms.Chart.Annotation;
+using C1.Xamarin.Forms.Chart.Interaction;
 using C1.Xamarin.Forms.Chart.Platform.Android;
 using NChart = C1.Android.Chart;
 
 namespace Examples
 {
     /// <summary>
-    /// The Xamarin.Forms chart's Android pieces over the stand-ins (the chart renderers stay out of the build, see
-    /// README): each Forms series is converted as the renderer does it (XSeries.ToNative, internal, reached by
-    /// reflection) into a series renderer through which the Android FlexChart reads the Forms series' values; the
-    /// Android chart is laid out and drawn onto a recording canvas (prints the bars), a Forms series change is passed
-    /// on and the chart redrawn, and the densities' px/dip conversions are printed. No licence key is installed, so
+    /// A Xamarin.Forms FlexChart shown on the Android chart through its renderer, over the stand-ins: the renderer makes
+    /// the Android FlexChart from the Forms chart (its series, data, kind, annotation layer and zoom behaviour); it is
+    /// laid out and drawn onto a recording canvas (prints the bars and the annotations), a Forms series and annotation
+    /// change reach it and it is drawn again, and a two-finger pinch zooms its X axis. No licence key is installed, so
     /// the Android chart's licence check shows its refusal (printed).
     /// </summary>
     public static class XamarinFormsChartAndroid
@@ -43,40 +44,56 @@ namespace Examples
             var chart = new FlexChart { ItemsSource = sales, BindingX = "Month", ChartType = ChartType.Column };
             chart.Series.Add(new ChartSeries { SeriesName = "Revenue", Binding = "Revenue" });
             chart.Series.Add(new ChartSeries { SeriesName = "Expenses", Binding = "Expenses" });
+            var best = new Text { Content = "best", Attachment = AnnotationAttachment.DataIndex, PointIndex = 1, Position = AnnotationPosition.Top };
+            var target = new Rectangle { Content = "target", Width = 60, Height = 20, Attachment = AnnotationAttachment.Relative, Location = new Xamarin.Forms.Point(0.5, 0.2) };
+            var layer = new AnnotationLayer();
+            layer.Annotations.Add(best);
+            layer.Annotations.Add(target);
+            chart.Layers.Add(layer);
+            chart.Behaviors.Add(new ZoomBehavior { ZoomMode = GestureMode.X });
 
-            var native = new NChart.FlexChart(activity) { ItemsSource = sales, BindingX = "Month", ChartType = NChart.ChartType.Column };
-            var toNative = typeof(FloatExtensions).Assembly.GetType("C1.Xamarin.Forms.Chart.Platform.Android.XSeries").GetMethod("ToNative");
-            var changed = toNative.DeclaringType.GetMethod("SeriesPropertyChanged");
-            foreach (ChartSeries series in chart.Series)
-            {
-                var nativeSeries = (NChart.ChartSeries)toNative.Invoke(null, new object[] { series, native });
-                native.Series.Add(nativeSeries);
-                Console.WriteLine($"native series {nativeSeries.GetType().Name} \"{nativeSeries.SeriesName}\": values {string.Join(", ", nativeSeries.GetValues(0))}");
-            }
+            var renderer = new FlexChartRenderer(activity);
+            renderer.SetElement(chart);
+            var native = renderer.Control;
+            Console.WriteLine($"renderer made {native.GetType().FullName}: {native.Series.Count} series ({string.Join(", ", native.Series.Select(s => s.SeriesName))}), " +
+                $"{native.Layers.Count} layer of {((NChart.Annotation.AnnotationLayer)native.Layers[0]).Annotations.Count} annotations, behaviour {native.Behaviors[0].GetType().Name}");
             Draw(native, "drawn");
 
             var expenses = (ChartSeries)chart.Series[1];
             expenses.ChartType = ChartType.LineSymbols;
-            changed.Invoke(null, new object[] { native.Series[1], expenses, "ChartType", native });
-            Console.WriteLine($"Forms Expenses as {expenses.ChartType} -> native {((NChart.ChartSeries)native.Series[1]).ChartType}");
+            best.Content = "best month";
+            Console.WriteLine($"Forms Expenses as {expenses.ChartType} -> native {native.Series[1].ChartType}");
             Draw(native, "redrawn");
 
-            activity.Resources.DisplayMetrics.Density = 1.5f;
-            Console.WriteLine($"density 1.5: 30 px = {30.0.ConvertPixelsToDPI(activity)} dip, 10 dip = {10.0.ConvertDPIToPixels(activity)} px");
+            var axis = native.AxisX;
+            Console.WriteLine($"X axis shows {((NChart.IChartAxis)axis).GetMin():0.##} to {((NChart.IChartAxis)axis).GetMax():0.##}");
+            native.DispatchTouchEvent(new MotionEvent(MotionEventActions.PointerDown, new[] { 150f, 250f }, new[] { 150f, 150f }));
+            native.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, new[] { 100f, 300f }, new[] { 150f, 150f }));
+            native.DispatchTouchEvent(new MotionEvent(MotionEventActions.PointerUp, new[] { 100f, 300f }, new[] { 150f, 150f }));
+            Draw(native, "after a pinch", false);
+            Console.WriteLine($"pinched apart: X axis shows {((NChart.IChartAxis)axis).GetMin():0.##} to {((NChart.IChartAxis)axis).GetMax():0.##}, Forms X axis scale {chart.AxisX.Scale:0.##}");
             foreach (var dialog in AlertDialog.Shown.Take(1))
                 Console.WriteLine($"licence: {dialog.Title}: {dialog.Message}");
         }
 
-        static void Draw(NChart.FlexChart native, string step)
+        static void Draw(NChart.FlexChart native, string step, bool print = true)
         {
             native.Measure(View.MeasureSpec.MakeMeasureSpec(400, MeasureSpecMode.Exactly), View.MeasureSpec.MakeMeasureSpec(300, MeasureSpecMode.Exactly));
             native.Layout(0, 0, native.MeasuredWidth, native.MeasuredHeight);
             var canvas = new Canvas();
             native.Draw(canvas);
+            if (!print)
+                return;
             var shapes = canvas.Calls.Where(c => (c.Method == "DrawRect" || c.Method == "DrawPath") && !c.ToString().Contains("#FF000000")).ToList();
-            Console.WriteLine($"{step}: {shapes.Count} series and legend shapes");
+            Console.WriteLine($"{step}: {shapes.Count} shapes (series, legend, annotations)");
             foreach (var call in shapes)
                 Console.WriteLine("  " + call);
+            // the annotation layer (over the chart, in its layers canvas) drawn alone
+            var layer = new Canvas();
+            ((NChart.Annotation.AnnotationLayer)native.Layers[0]).Draw(layer);
+            Console.WriteLine("  the annotation layer alone:");
+            foreach (var call in layer.Calls.Where(c => c.Method.StartsWith("Draw")))
+                Console.WriteLine("    " + call);
         }
     }
 }

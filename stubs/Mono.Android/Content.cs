@@ -1,6 +1,7 @@
 // A plain stand-in for Android.App, Android.Content, Android.Content.PM, Android.Content.Res, Android.Util and
-// Android.Runtime of the device platform (Mono.Android): a context with a light theme and a screen of fixed density
-// (Resources.System.DisplayMetrics, which tests may change), and an alert dialog that keeps what it was told.
+// Android.Runtime, with Android.Net's Uri and Android.Provider's MediaStore, of the device platform (Mono.Android): a
+// context with a light theme and a screen of fixed density (Resources.System.DisplayMetrics, which tests may change),
+// and an alert dialog that keeps what it was told.
 using System;
 using System.Collections.Generic;
 using Android.Content.PM;
@@ -163,10 +164,12 @@ namespace Android.Content
         public virtual PackageManager PackageManager { get; } = new PackageManager();
         public virtual Resources.Theme Theme { get; } = new Resources.Theme();
         public virtual Context ApplicationContext => this;
+        public ContentResolver ContentResolver { get; } = new ContentResolver();
         Android.Views.InputMethods.InputMethodManager _inputMethods;
         public virtual object GetSystemService(string name) => name == WindowService ? new Android.Views.WindowManager(this)
             : name == InputMethodService ? (_inputMethods ?? (_inputMethods = new Android.Views.InputMethods.InputMethodManager())) : (object)null;
     }
+    public class ContentResolver : Java.Lang.Object { }
     public interface IDialogInterface { }
     public class DialogClickEventArgs : EventArgs
     {
@@ -279,5 +282,35 @@ namespace Android.Graphics.Drawables
         public Drawable Drawable { get; }
         public int Inset { get; }
         public override void Draw(Canvas canvas, int width, int height) { Drawable.Draw(canvas, width, height); Drawable.Draw(canvas); }
+    }
+}
+
+namespace Android.Net
+{
+    public class Uri : Java.Lang.Object
+    {
+        readonly string _uri;
+        Uri(string uri) { _uri = uri; }
+        public static Uri Parse(string uriString) => new Uri(uriString);
+        public override string ToString() => _uri;
+    }
+}
+
+namespace Android.Provider
+{
+    public static class MediaStore
+    {
+        public static class Images
+        {
+            public static class Media
+            {
+                /// <summary>The stand-in reads a file: URI's file; it throws, as the device does, where it can't be opened.</summary>
+                public static Android.Graphics.Bitmap GetBitmap(Android.Content.ContentResolver cr, Android.Net.Uri url)
+                {
+                    var bytes = System.IO.File.ReadAllBytes(new System.Uri(url.ToString()).LocalPath);
+                    return Android.Graphics.BitmapFactory.DecodeByteArray(bytes, 0, bytes.Length);
+                }
+            }
+        }
     }
 }

@@ -248,6 +248,14 @@ namespace Android.Graphics
     {
         public class Options { public bool InScaled; }
         public static Bitmap DecodeStream(System.IO.Stream stream, Rect outPadding, Options opts) => null;
+        /// <summary>The stand-in reads only a PNG's size (its header); other bytes are no image (null).</summary>
+        public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
+        {
+            if (length < 24 || data[offset + 1] != 'P' || data[offset + 2] != 'N' || data[offset + 3] != 'G')
+                return null;
+            int At(int i) => data[offset + i] << 24 | data[offset + i + 1] << 16 | data[offset + i + 2] << 8 | data[offset + i + 3];
+            return Bitmap.CreateBitmap(At(16), At(20), Bitmap.Config.Argb8888);
+        }
         /// <summary>Reads the stream; the stand-in decodes no image format, so the bitmap has no size.</summary>
         public static async System.Threading.Tasks.Task<Bitmap> DecodeStreamAsync(System.IO.Stream stream)
         {

@@ -1,6 +1,11 @@
 using System;
+using System.Linq;
 using Android.App;
+using Android.Graphics;
+using Android.Views;
 using C1.Xamarin.Forms.Chart;
+using C1.Xamarin.Forms.Chart.Annotation;
+using C1.Xamarin.Forms.Chart.Interaction;
 using C1.Xamarin.Forms.Chart.Platform.Android;
 using Xunit;
 using NChart = C1.Android.Chart;
@@ -13,6 +18,102 @@ namespace Core.Tests
         public C1XamarinFormsChartPlatformAndroTests()
         {
             XamarinFormsPlatform.PlatformServices.Init();
+            Xamarin.Forms.Application.Current = new Xamarin.Forms.Application();
+            Application.Context = new Activity();
+        }
+
+        static Canvas Drawn(View view)
+        {
+            view.Measure(View.MeasureSpec.MakeMeasureSpec(400, MeasureSpecMode.Exactly), View.MeasureSpec.MakeMeasureSpec(300, MeasureSpecMode.Exactly));
+            view.Layout(0, 0, view.MeasuredWidth, view.MeasuredHeight);
+            var canvas = new Canvas();
+            view.Draw(canvas);
+            return canvas;
+        }
+
+        static FlexChart Months() => new FlexChart
+        {
+            ItemsSource = new[] { new Sale { Month = new DateTime(2024, 1, 1), Amount = 3 }, new Sale { Month = new DateTime(2024, 2, 1), Amount = 8 } },
+            BindingX = nameof(Sale.Month), ChartType = ChartType.Column, Header = "Sales",
+        };
+
+        [Fact]
+        public void TheRendererShowsAFormsFlexChartOnTheAndroidChartAndPassesItsChangesOn()
+        {
+            var chart = Months();
+            chart.Series.Add(new ChartSeries { SeriesName = "Amount", Binding = nameof(Sale.Amount) });
+            var renderer = new FlexChartRenderer(new Activity());
+
+            renderer.SetElement(chart);
+
+            var native = renderer.Control;
+            Assert.Equal("Sales", native.Header);
+            Assert.Equal(NChart.ChartType.Column, native.ChartType);
+            Assert.Equal(new double[] { 3, 8 }, native.Series.Single().GetValues(0));
+            var columns = Drawn(native).Calls.Where(c => c.Method == "DrawRect" && c.Color == new NColor(0x88, 0xBD, 0xE6) && c.Args[3] - c.Args[1] > 20).ToList();
+            Assert.Equal(2, columns.Count);
+
+            chart.ChartType = ChartType.Line;
+            chart.Series.Add(new ChartSeries { SeriesName = "Twice", Binding = nameof(Sale.Amount) });
+            chart.Series[0].Visibility = ChartSeriesVisibilityType.Legend;
+            Assert.Equal(NChart.ChartType.Line, native.ChartType);
+            Assert.Equal(new[] { "Amount", "Twice" }, native.Series.Select(s => s.SeriesName));
+            Assert.Equal(NChart.ChartSeriesVisibilityType.Legend, native.Series[0].Visibility);
+        }
+
+        [Fact]
+        public void FormsAnnotationsAndZoomReachTheAndroidChartAndItsZoomComesBack()
+        {
+            var chart = Months();
+            chart.Series.Add(new ChartSeries { Binding = nameof(Sale.Amount) });
+            var box = new Rectangle { Width = 40, Height = 20, Attachment = AnnotationAttachment.Relative, Location = new Xamarin.Forms.Point(0.5, 0.5) };
+            var layer = new AnnotationLayer();
+            layer.Annotations.Add(box);
+            chart.Layers.Add(layer);
+            var zoom = new ZoomBehavior { ZoomMode = GestureMode.Y };
+            chart.Behaviors.Add(zoom);
+            var renderer = new FlexChartRenderer(new Activity());
+            renderer.SetElement(chart);
+            var native = renderer.Control;
+
+            var nLayer = Assert.IsType<NChart.Annotation.AnnotationLayer>(native.Layers.Single());
+            var nBox = Assert.IsType<NChart.Annotation.Rectangle>(nLayer.Annotations.Single());
+            Assert.Equal(NChart.Annotation.AnnotationAttachment.Relative, nBox.Attachment);
+            Assert.Equal(0.5, nBox.Location.Y);
+            var nZoom = Assert.IsType<NChart.Interaction.ZoomBehavior>(native.Behaviors.Single());
+            Assert.Equal(NChart.Interaction.GestureMode.Y, nZoom.ZoomMode);
+
+            // Forms changes follow: a size, a new annotation, the zoom's mode
+            box.Width = 60;
+            layer.Annotations.Add(new Text { Content = "note", Attachment = AnnotationAttachment.Absolute });
+            zoom.ZoomMode = GestureMode.X;
+            Assert.Equal(60, nBox.Width);
+            Assert.IsType<NChart.Annotation.Text>(nLayer.Annotations[1]);
+            Assert.Equal(NChart.Interaction.GestureMode.X, nZoom.ZoomMode);
+            var calls = Drawn(native).Calls;
+            var plot = native.PlotRect;
+            Assert.Contains(calls, c => c.Method == "DrawRect" && Math.Abs(c.Args[2] - c.Args[0] - 120) < 0.01 && Math.Abs((c.Args[0] + c.Args[2]) / 2 - (plot.Left + plot.Width / 2)) < 0.01);
+            Assert.Contains(calls, c => c.Method == "DrawText" && c.Text == "note");
+
+            // a pinch on the device zooms the X axis, and the Forms axis learns its scale
+            foreach (var (action, a, b) in new[] { (MotionEventActions.PointerDown, 150f, 250f), (MotionEventActions.Move, 100f, 300f), (MotionEventActions.PointerUp, 100f, 300f) })
+                native.DispatchTouchEvent(new MotionEvent(action, new[] { a, b }, new[] { 100f, 100f }));
+            Assert.Equal(0.5, chart.AxisX.Scale, 6);
+        }
+
+        [Fact]
+        public void APieRendererKeepsTheFormsTranslationInDipsAndThePiesInPixels()
+        {
+            var pie = new FlexPie { ItemsSource = new[] { new Sale { Amount = 1 }, new Sale { Amount = 3 } }, Binding = nameof(Sale.Amount) };
+            var activity = new Activity();
+            activity.Resources.DisplayMetrics.Density = 2f;
+            var renderer = new FlexPieRenderer(activity);
+            renderer.SetElement(pie);
+
+            pie.TranslationX = 10;
+            Assert.Equal(20.0, renderer.Control.TranslationX);
+            renderer.Control.TranslationX = 30;
+            Assert.Equal(15.0, pie.TranslationX);
         }
 
         [Fact]
