@@ -11,6 +11,8 @@ using Android.Content;
 using Xamarin.Forms.Platform.Android;
 using Rectangle = Xamarin.Forms.Rectangle;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Chart.FlexChart), typeof(C1.Xamarin.Forms.Chart.Platform.Android.FlexChartRenderer))]
+
 namespace C1.Xamarin.Forms.Chart.Platform.Android
 { 
     /// <summary>

@@ -7,6 +7,8 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 using AView = Android.Views.View;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Chart.FlexPie), typeof(C1.Xamarin.Forms.Chart.Platform.Android.FlexPieRenderer))]
+
 namespace C1.Xamarin.Forms.Chart.Platform.Android
 {
     /// <summary>

@@ -4,6 +4,8 @@ using C1.Android.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Chart.C1Sunburst), typeof(C1.Xamarin.Forms.Chart.Platform.Android.SunburstRenderer))]
+
 namespace C1.Xamarin.Forms.Chart.Platform.Android
 {
     /// <summary>

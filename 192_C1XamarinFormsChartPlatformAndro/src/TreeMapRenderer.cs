@@ -5,6 +5,8 @@ using C1.Android.Chart;
 using C1.Android.Core;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Chart.C1TreeMap), typeof(C1.Xamarin.Forms.Chart.Platform.Android.TreeMapRenderer))]
+
 namespace C1.Xamarin.Forms.Chart.Platform.Android
 {
     /// <summary>
