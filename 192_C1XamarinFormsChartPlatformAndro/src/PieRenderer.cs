@@ -7,6 +7,8 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 using AView = Android.Views.View;
 
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(C1.Xamarin.Forms.Chart.FlexPie), typeof(C1.Xamarin.Forms.Chart.Platform.Android.FlexPieRenderer))]
+
 namespace C1.Xamarin.Forms.Chart.Platform.Android
 {
     /// <summary>
@@ -94,7 +96,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                 x => x.TranslationX,
                 new DelegateConverter(
                     value => Context.ConvertDipsToPixels((double)value),
-                    value => Context.ConvertPixelsToDips((double)value)
+                    value => ((double)value).ConvertPixelsToDPI(Context)
                 ),
                 true,
                 BindingMode.TwoWay
@@ -105,7 +107,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                 x => x.TranslationY,
                 new DelegateConverter(
                     value => Context.ConvertDipsToPixels((double)value),
-                    value => Context.ConvertPixelsToDips((double)value)
+                    value => ((double)value).ConvertPixelsToDPI(Context)
                 ),
                 true,
                 BindingMode.TwoWay
