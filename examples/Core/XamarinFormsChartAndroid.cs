@@ -52,8 +52,7 @@ namespace Examples
             chart.Layers.Add(layer);
             chart.Behaviors.Add(new ZoomBehavior { ZoomMode = GestureMode.X });
 
-            var renderer = new FlexChartRenderer(activity);
-            renderer.SetElement(chart);
+            var renderer = (FlexChartRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(chart, activity);
             var native = renderer.Control;
             Console.WriteLine($"renderer made {native.GetType().FullName}: {native.Series.Count} series ({string.Join(", ", native.Series.Select(s => s.SeriesName))}), " +
                 $"{native.Layers.Count} layer of {((NChart.Annotation.AnnotationLayer)native.Layers[0]).Annotations.Count} annotations, behaviour {native.Behaviors[0].GetType().Name}");

@@ -10,6 +10,7 @@ using C1.Xamarin.Forms.Chart.Platform.Android;
 using Xunit;
 using NChart = C1.Android.Chart;
 using NColor = Android.Graphics.Color;
+using Platform = Xamarin.Forms.Platform.Android.Platform;
 
 namespace Core.Tests
 {
@@ -42,9 +43,7 @@ namespace Core.Tests
         {
             var chart = Months();
             chart.Series.Add(new ChartSeries { SeriesName = "Amount", Binding = nameof(Sale.Amount) });
-            var renderer = new FlexChartRenderer(new Activity());
-
-            renderer.SetElement(chart);
+            var renderer = (FlexChartRenderer)Platform.CreateRendererWithContext(chart, new Activity());
 
             var native = renderer.Control;
             Assert.Equal("Sales", native.Header);
@@ -72,8 +71,7 @@ namespace Core.Tests
             chart.Layers.Add(layer);
             var zoom = new ZoomBehavior { ZoomMode = GestureMode.Y };
             chart.Behaviors.Add(zoom);
-            var renderer = new FlexChartRenderer(new Activity());
-            renderer.SetElement(chart);
+            var renderer = (FlexChartRenderer)Platform.CreateRendererWithContext(chart, new Activity());
             var native = renderer.Control;
 
             var nLayer = Assert.IsType<NChart.Annotation.AnnotationLayer>(native.Layers.Single());
@@ -107,8 +105,7 @@ namespace Core.Tests
             var pie = new FlexPie { ItemsSource = new[] { new Sale { Amount = 1 }, new Sale { Amount = 3 } }, Binding = nameof(Sale.Amount) };
             var activity = new Activity();
             activity.Resources.DisplayMetrics.Density = 2f;
-            var renderer = new FlexPieRenderer(activity);
-            renderer.SetElement(pie);
+            var renderer = (FlexPieRenderer)Platform.CreateRendererWithContext(pie, activity);
 
             pie.TranslationX = 10;
             Assert.Equal(20.0, renderer.Control.TranslationX);
