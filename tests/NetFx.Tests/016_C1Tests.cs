@@ -554,6 +554,44 @@ namespace NetFx.Tests
             return System.IO.File.ReadAllLines(path).Count(l => l.StartsWith("%%Page: "));
         }
 
+        // a printed page holds the texts the screen shows on it, its one-line texts too (a header, a heading, table
+        // rows), although a line on the printer's graphics is taller than the screen measured it (example
+        // PrintDocumentPages; C1PrintPreview.Print prints through the same PrintHelper)
+        [Fact]
+        public void APrintedPageHoldsTheTextsTheScreenShows()
+        {
+            var doc = new C1PrintDocument();
+            doc.PageHeader.RenderObjects.Add(new RenderText("Report"));
+            doc.PageHeader.Height = 0.3;
+            doc.Body.Children.Add(new RenderText("Quarterly report"));
+            var table = new RenderTable();
+            for (int i = 0; i < 80; i++)
+            {
+                table.Cells[i, 0].Text = "Item " + i;
+                table.Cells[i, 1].Text = (i * 1.25).ToString("0.00");
+            }
+            doc.Body.Children.Add(table);
+            doc.Generate();
+            Assert.True(doc.Pages.Count >= 2, "pages: " + doc.Pages.Count);
+            string path = System.IO.Path.GetTempFileName();
+            try
+            {
+                var settings = new System.Drawing.Printing.PrinterSettings { PrintToFile = true, PrintFileName = path };
+                new C1.C1PrintDocument.PrintHelper(doc.DocEngine) { PrinterSettings = settings }.Print();
+                // each page's texts in drawing order, against the strings its PostScript shows (blanks left out)
+                var printed = System.Text.RegularExpressions.Regex.Split(System.IO.File.ReadAllText(path), "%%Page: ").Skip(1)
+                    .Select(p => string.Concat(System.Text.RegularExpressions.Regex.Matches(p, @"\(([^)]*)\)")
+                        .Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value)).Replace(" ", "")).ToList();
+                var shown = doc.Pages.Cast<Render.Page>().Select(p => string.Concat(p.Layers.Cast<Render.Layer>()
+                    .SelectMany(l => l.Drawels.Cast<Render.Drawel>()).OfType<Render.TextDrawel>().Select(t => t.Text)).Replace(" ", "")).ToList();
+                Assert.Equal(shown, printed);
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+        }
+
         // what a cell's style does not set comes from its row's, the table's and the document's style; padding and
         // borders are each element's own
         [Fact]

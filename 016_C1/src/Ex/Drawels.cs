@@ -787,6 +787,8 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		public void DrawText(Graphics graphics, string t, RectangleF rect)
 		{
 			StringFormat sf = MakeFormat();
+			// the page's part of the text was measured on the screen: drawn whole, as a printer's line may be taller
+			sf.FormatFlags &= ~StringFormatFlags.LineLimit;
 			sf.Alignment = HAlign == Names.HorzTextAlignment.center ? StringAlignment.Center :
 				HAlign == Names.HorzTextAlignment.right ? StringAlignment.Far : StringAlignment.Near;
 			sf.LineAlignment = VAlign == Names.VertTextAlignment.center ? StringAlignment.Center :
