@@ -11,7 +11,7 @@ namespace Examples
     /// <summary>
     /// The print document of the report engine (155_C1, C1.TalleRen.4: C1.FenleVel.C1PrintDocument) built in code.
     /// Its licence check refuses: the document is made behind it (the constructor's field initializers, then its
-    /// InitDocument). A landscape page with a picture header and a footer box, pictures with a back colour and a
+    /// InitDocument). A landscape page with a picture header and a text footer, pictures with a back colour and a
     /// border, a paragraph of text (laid out and drawn by the GDI text layout over the gdi32 stand-in), a table of
     /// pictures with a shaded first row that splits between rows onto the next page, and an area kept whole; the
     /// table's first row is its header, repeated on the next page; the document generates its pages, which are drawn
@@ -39,7 +39,7 @@ namespace Examples
             doc.PageLayout.PageSettings.LeftMargin = "0.75in";
             doc.PageLayout.PageSettings.TopMargin = "0.5in";
             doc.PageLayout.PageHeader = new RenderImage(picture) { Height = "0.5in" };
-            doc.PageLayout.PageFooter = new RenderRectangle("1in", "0.25in");
+            doc.PageLayout.PageFooter = new RenderText(doc, "The print document built in code");
 
             for (int i = 0; i < 2; i++)
             {

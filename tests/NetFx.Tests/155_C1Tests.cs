@@ -967,6 +967,26 @@ namespace NetFx.Tests
             }
         }
 
+        // a text page footer made in the document (example FenleVelDocument) stands at the foot of each page: the
+        // layout lays out a copy of it, which keeps the document
+        [Fact]
+        public void ATextPageFooterStandsOnEveryPage()
+        {
+            var doc = NewDocument();
+            doc.PageLayout.PageFooter = new C1.FenleVel.RenderText(doc, "The page footer");
+            for (int i = 0; i < 6; i++)
+                doc.Body.Children.Add(new C1.FenleVel.RenderImage(Picture()) { Height = "2in" });
+            doc.Generate();
+
+            Assert.Equal(2, doc.Pages.Count);
+            foreach (C1.FenleVel.C1Page page in doc.Pages)
+            {
+                var footer = page.Fragments.Cast<C1.FenleVel.RenderFragment>().OfType<C1.FenleVel.RenderTextFragment>().Single();
+                Assert.Equal("The page footer", ((C1.FenleVel.RenderText)footer.RenderObject).Text);
+                Assert.Equal(page.ResolvedPage.FullHeight - 300, footer.Bounds.Bottom, 3);
+            }
+        }
+
         [Fact]
         public void AnAreaThatDoesNotFitMovesWholeToTheNextPage()
         {

@@ -251,7 +251,7 @@ namespace C1.FenleVel
 
         protected override RenderObject CreateSame()
         {
-            return new RenderText();
+            return new RenderText(Document);
         }
 
         public override void AssignFrom(RenderObject source, bool assignDataBinding, bool assignChildren, bool assignAnchors, bool assignHyperlink, bool assignName, bool assignStyle)
@@ -302,7 +302,7 @@ namespace C1.FenleVel
 
         protected override RenderObject CreateSame()
         {
-            return new RenderVerticalText();
+            return new RenderVerticalText(Document);
         }
 
         internal override RenderFragment CreateFragment()
@@ -321,11 +321,6 @@ namespace C1.FenleVel
         internal override bool IsVerticalText()
         {
             return true;
-        }
-
-        protected override RenderObject CreateSame()
-        {
-            return new RenderVerticalParagraph();
         }
 
         internal override RenderFragment CreateFragment()

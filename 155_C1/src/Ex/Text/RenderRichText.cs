@@ -59,7 +59,7 @@ namespace C1.FenleVel
 
         protected override RenderObject CreateSame()
         {
-            return new RenderRichText();
+            return new RenderRichText(Document);
         }
 
         public override void AssignFrom(RenderObject source, bool assignDataBinding, bool assignChildren, bool assignAnchors, bool assignHyperlink, bool assignName, bool assignStyle)
