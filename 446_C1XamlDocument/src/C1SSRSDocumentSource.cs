@@ -1355,17 +1355,17 @@ namespace C1.Xaml.Document
                 if (isidp == null)
                     return null;
 
-                byte[] data = isidp.GetValue<byte[]>(C1.Xaml.Ssrs.RplReader.Recs.InlineSharedImageDataProperties.c_Data);
+                byte[] data = isidp.GetValue<byte[]>(C1.Xaml.Ssrs.RplReader.Recs.InlineSharedImageDataProperties.c_ImageData);
                 if (data == null || data.Length <= 0)
                     return null;
 
-                var name = isidp.GetValue<string>(C1.Xaml.Ssrs.RplReader.Recs.InlineSharedImageDataProperties.c_Name);
-                var mime = isidp.GetValue<string>(C1.Xaml.Ssrs.RplReader.Recs.InlineSharedImageDataProperties.c_MIME);
+                var name = isidp.GetValue<string>(C1.Xaml.Ssrs.RplReader.Recs.InlineSharedImageDataProperties.c_ImageName);
+                var mime = isidp.GetValue<string>(C1.Xaml.Ssrs.RplReader.Recs.InlineSharedImageDataProperties.c_ImageMimeType);
                 var width = isidp.GetValue<Int32>(C1.Xaml.Ssrs.RplReader.Recs.InlineSharedImageDataProperties.c_Width);
                 var height = isidp.GetValue<Int32>(C1.Xaml.Ssrs.RplReader.Recs.InlineSharedImageDataProperties.c_Height);
-                var hResolution = isidp.GetValue<Single>(C1.Xaml.Ssrs.RplReader.Recs.InlineSharedImageDataProperties.c_HResolution);
-                var vResolution = isidp.GetValue<Single>(C1.Xaml.Ssrs.RplReader.Recs.InlineSharedImageDataProperties.c_VResolution);
-                var imageFormat = isidp.GetValue<C1.Xaml.Ssrs.RplReader.Recs.ImageRawFormat>(C1.Xaml.Ssrs.RplReader.Recs.InlineSharedImageDataProperties.c_ImageFormat);
+                var hResolution = isidp.GetValue<Single>(C1.Xaml.Ssrs.RplReader.Recs.InlineSharedImageDataProperties.c_HorizontalResolution);
+                var vResolution = isidp.GetValue<Single>(C1.Xaml.Ssrs.RplReader.Recs.InlineSharedImageDataProperties.c_VerticalResolution);
+                var imageFormat = isidp.GetValue<C1.Xaml.Ssrs.RplReader.Recs.ImageRawFormat>(C1.Xaml.Ssrs.RplReader.Recs.InlineSharedImageDataProperties.c_RawFormat);
 
                 return new C1Image(data);
             }

@@ -2205,3 +2205,43 @@ public class PdfPageTextMapTests
         Assert.False(map.HitTest(1, 1).IsInside);
     }
 }
+
+// 446's SSRS document source (C1SSRSDocumentSource) over the stand-in report server (stubs/ReportServer): it opens the
+// report, takes the server's parameters, sends their values in its language and gets the server's verdict, and asks the
+// server for the report's content. Its page import builds styled render objects and measures text (Windows.UI.Colors,
+// DirectWrite), which need the Windows runtime: generating pages is not run here.
+public class SsrsDocumentSourceTests
+{
+    [Fact]
+    public void OpensTheReportAndSendsItsParameters()
+    {
+        using var server = new ReportServer.ReportServerHost();
+        using var source = new C1.Xaml.Document.C1SSRSDocumentSource { Language = new System.Globalization.CultureInfo("de-DE") };
+        source.DocumentLocation = new C1.Xaml.Document.SSRSReportLocation(server.Url, "/Sales/Summary");
+        Assert.Empty(source.ValidateParameters());
+        var region = source.Parameters["Region"];
+        Assert.True(region.MultiValue);
+        Assert.Equal(new object[] { "North", "South", "East", "West" }, (object[])region.Value);
+        Assert.Equal(4, region.AllowedValues.Count);
+        var min = source.Parameters["MinAmount"];
+        Assert.Equal((C1.Xaml.Document.ParameterType.Float, 0.0), (min.DataType, (double)min.Value));
+        Assert.Equal(210, source.PageSettings.Width.Convert(C1.Xaml.Document.UnitTypeEnum.Mm), 0);
+
+        region.Value = new object[] { "East", "Nowhere" };
+        var error = Assert.Single(source.ValidateParameters());
+        Assert.Same(region, error.Parameter);
+        Assert.Contains("'Region' is not valid", error.ErrorMessage);
+
+        region.Value = new object[] { "East" };
+        min.Value = 500.5;                        // sent as "500,5"; read as 5005, it would leave no order
+        Assert.Empty(source.ValidateParameters());
+        var rpl = source.GetReportContentAsync(C1.Xaml.Ssrs.ReportSession.ReportFormat.Rpl, 0, 1, null).Result;
+        var page = (C1.Xaml.Ssrs.RplReader.Recs.PageContent_10_3)new C1.Xaml.Ssrs.RplReader.RplReader(new System.IO.MemoryStream(rpl), null).ReadPage();
+        var area = (C1.Xaml.Ssrs.RplReader.Recs.BodyAreaElement)page.Children.FindByRecType(C1.Xaml.Ssrs.RplReader.Recs.PageContent_10_3.c_BodyArea);
+        var body = (C1.Xaml.Ssrs.RplReader.Recs.BodyElement)area.GetChildren(C1.Xaml.Ssrs.RplReader.Recs.SubReport.c_Body).Single().Child;
+        var tablix = (C1.Xaml.Ssrs.RplReader.Recs.Tablix)body.GetChildren(C1.Xaml.Ssrs.RplReader.Recs.RplRec.c_Tablix).Single().Child;
+        Assert.Equal(new[] { "East" }, tablix.ReportItems.Values.OfType<C1.Xaml.Ssrs.RplReader.Recs.RichTextBox>()
+            .Where(t => t.Properties.Name == "Region").Select(t => t.Children.OfType<C1.Xaml.Ssrs.RplReader.Recs.TextRun>().Single())
+            .Select(r => ((C1.Xaml.Ssrs.RplReader.Recs.TextRunProperties)r.Children[0]).GetValue<string>(C1.Xaml.Ssrs.RplReader.Recs.TextRunProperties.c_Value)).Where(v => v != "").Distinct());
+    }
+}

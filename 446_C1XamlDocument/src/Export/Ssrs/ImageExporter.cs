@@ -120,8 +120,9 @@ namespace C1.Xaml.Document.Export.Ssrs
             byte[] firstPage = null;
             int firstPageIndex = 0;
             int progress = 1;
-            foreach (int pageNumber in Range.GetEnumerator(1, totalPageCount))
+            for (var pages = Range.GetEnumerator(1, totalPageCount); pages.MoveNext();)
             {
+                int pageNumber = pages.Current;
                 // retrieve the content from the server.
                 if (!cachedPages.TryGetValue(pageNumber, out byte[] content))
                 {
