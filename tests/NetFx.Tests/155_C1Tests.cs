@@ -987,6 +987,34 @@ namespace NetFx.Tests
             }
         }
 
+        // a table that does not fit below an object (its header with one row) starts the next page and, taller than
+        // a page, splits there between rows (example FenleVelDocument), its header repeated, no row over the footer
+        [Fact]
+        public void ATableMovedToTheNextPageSplitsThereAboveTheFooter()
+        {
+            var doc = NewDocument();
+            doc.PageLayout.PageFooter = new C1.FenleVel.RenderText(doc, "The page footer");
+            doc.Body.Children.Add(new C1.FenleVel.RenderImage(Picture()) { Height = "8in" });
+            var table = new C1.FenleVel.RenderTable(doc);
+            for (int r = 0; r < 12; r++)
+                table.Cells[r, 0].RenderObject = new C1.FenleVel.RenderImage(Picture()) { Height = "1in" };
+            table.RowGroups[0, 1].Header = C1.FenleVel.TableHeaderEnum.All;
+            doc.Body.Children.Add(table);
+            doc.Generate();
+
+            // A4 with one-inch margins: 9.69 inches less the footer's line hold nine rows
+            Assert.Equal(3, doc.Pages.Count);
+            var parts = table.Fragments.Cast<C1.FenleVel.RenderTableFragment>().ToArray();
+            Assert.Equal(new[] { 1, 2 }, parts.Select(f => f.PageIndex));
+            Assert.Equal(Enumerable.Range(0, 9), parts[0].RowsOrdinals);
+            Assert.Equal(new[] { 0, 9, 10, 11 }, parts[1].RowsOrdinals);
+            foreach (var part in parts)
+            {
+                var footer = doc.Pages[part.PageIndex].Fragments.Cast<C1.FenleVel.RenderFragment>().OfType<C1.FenleVel.RenderTextFragment>().Single();
+                Assert.True(part.Bounds.Bottom <= footer.Bounds.Top);
+            }
+        }
+
         [Fact]
         public void AnAreaThatDoesNotFitMovesWholeToTheNextPage()
         {

@@ -185,12 +185,19 @@ namespace C1.FenleVel
                 double needed = vertical ? height : width;
                 double avail = vertical ? _curDocPoint.AvailHeight : _curDocPoint.AvailWidth;
                 // a table (a text) that may split puts the rows (lines) that fit here and goes on with the rest in the
-                // next column
+                // next column; where none fits here, it starts the next column and splits there
                 RenderFragment tail;
                 while (vertical && needed > avail && ro.SplitVertBehavior != SplitBehaviorEnum.Never
-                    && (tail = rf is RenderTableFragment ? ((RenderTableFragment)rf).SplitRows(avail, AtColumnStart)
-                        : rf is RenderTextFragmentBase ? TextUtils.SplitLines((RenderTextFragmentBase)rf, avail, AtColumnStart) : null) != null)
+                    && ((tail = rf is RenderTableFragment ? ((RenderTableFragment)rf).SplitRows(avail, AtColumnStart)
+                        : rf is RenderTextFragmentBase ? TextUtils.SplitLines((RenderTextFragmentBase)rf, avail, AtColumnStart) : null) != null || !AtColumnStart))
                 {
+                    if (tail == null)
+                    {
+                        if (!Arrange(new ColumnArranger(), _curDocPoint.Column))
+                            return;
+                        avail = _curDocPoint.AvailHeight;
+                        continue;
+                    }
                     PlaceFragment(rf, _curDocPoint.Column, _curDocPoint.X, _curDocPoint.Y, rf.Bounds.Width, rf.Bounds.Height);
                     C1Page page = _curDocPoint.Column.Page;
                     if (!Arrange(new ColumnArranger(), _curDocPoint.Column))
