@@ -592,6 +592,37 @@ namespace NetFx.Tests
             }
         }
 
+        // a printed text has the size the screen shows and prints all the lines the screen laid out in its box
+        // (example PrintDocumentPages): off Win32, libgdiplus's PostScript graphics draws a font as many points high as
+        // a screen draws it pixels (4/3 of its size at 96 dpi), and drops the lines that then start below the box
+        [Fact]
+        public void APrintedTextHasTheScreensSizeAndAllItsLines()
+        {
+            var doc = new C1PrintDocument();
+            doc.Style.Font = new System.Drawing.Font("Arial", 10);
+            doc.Body.Children.Add(new RenderText(string.Join("\n", Enumerable.Repeat("The figures of the quarter are listed below.", 150))));
+            doc.Generate();
+            string path = System.IO.Path.GetTempFileName();
+            try
+            {
+                var settings = new System.Drawing.Printing.PrinterSettings { PrintToFile = true, PrintFileName = path };
+                new C1.C1PrintDocument.PrintHelper(doc.DocEngine) { PrinterSettings = settings }.Print();
+                string ps = System.IO.File.ReadAllText(path);
+                // each run of text is set in a 10 point font (its matrix in the page's points)
+                var sizes = System.Text.RegularExpressions.Regex.Matches(ps, @"([\d.]+) 0 0 -[\d.]+ [\d.]+ [\d.]+ Tm").Cast<System.Text.RegularExpressions.Match>()
+                    .Select(m => double.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToList();
+                Assert.NotEmpty(sizes);
+                Assert.All(sizes, size => Assert.Equal(10, size, 2));
+                string printed = string.Concat(System.Text.RegularExpressions.Regex.Matches(ps, @"\(([^)]*)\)")
+                    .Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value)).Replace(" ", "");
+                Assert.Equal(150, System.Text.RegularExpressions.Regex.Matches(printed, "quarterarelistedbelow").Count);
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+        }
+
         // what a cell's style does not set comes from its row's, the table's and the document's style; padding and
         // borders are each element's own
         [Fact]

@@ -793,9 +793,17 @@ namespace C1.C1PrintDocument.DocEngine.Src
 				HAlign == Names.HorzTextAlignment.right ? StringAlignment.Far : StringAlignment.Near;
 			sf.LineAlignment = VAlign == Names.VertTextAlignment.center ? StringAlignment.Center :
 				VAlign == Names.VertTextAlignment.bottom ? StringAlignment.Far : StringAlignment.Near;
+			// printed off Win32, libgdiplus draws a font as many points high as a screen draws it pixels: drawn at 72/dpi of its size
+			Font f = PrintingOffWin32 ? new Font(font.FontFamily, font.Size * 72f / MeasureGraphics.DpiY, font.Style, font.Unit) : font;
 			using (Brush b = new SolidBrush(textColor))
-				graphics.DrawString(t, font, b, rect, sf);
+				graphics.DrawString(t, f, b, rect, sf);
+			if (f != font)
+				f.Dispose();
 		}
+
+		/// <summary>Set while PrintHelper draws a page on a printer off Win32 (Mono's PostScript graphics).</summary>
+		[ThreadStatic]
+		internal static bool PrintingOffWin32;
 	}
 
 	/// <summary>
