@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Accessibility.Items;
 using C1.Win.C1ScrollBar;
+using C1.Win.GaldaZo;
 using C1.Win.SuperTooltip;
 using C1.Win.Themes;
 using Xunit;
@@ -81,6 +82,46 @@ namespace NetFx.Tests
             Assert.Equal(91, bar.Value);
             Assert.Throws<ArgumentOutOfRangeException>(() => bar.Value = 101);
             bar.FindForm().Close();
+        }
+
+        // Each item of the list box is in view where its element's bounds in the view lie within the client area.
+        static int[] InView(C1ListBox list) => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(
+            System.Linq.Enumerable.Range(0, list.Items.Count), i => list.ClientRectangle.Contains(list.GetBounds(list.Element.Children[i]))));
+
+        [Fact]
+        public void ListBoxShowsItsItemsAndScrollsThroughThem()
+        {
+            var list = new C1ListBox { Dock = DockStyle.Fill };
+            for (int i = 0; i < 30; i++)
+                list.Items.Add("Item " + i);
+            OnForm(list).FindForm().ClientSize = new Size(200, 100);
+            Application.DoEvents();
+            Assert.Equal(list.Element.Height, list.ScrollSize.Height);
+            Assert.Equal(0, InView(list)[0]);
+            using (var bmp = new Bitmap(list.Width, list.Height))
+            {
+                list.DrawToBitmap(bmp, new Rectangle(Point.Empty, list.Size));
+                Assert.Contains(true, System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, bmp.Width * bmp.Height),
+                    i => bmp.GetPixel(i % bmp.Width, i / bmp.Width).GetBrightness() < 0.5f));
+            }
+
+            // a page down, to the last item, past the end (held at the end) and back up a page
+            list.ScrollVertical(false, false);
+            Assert.Equal(-list.ClientSize.Height, list.ScrollPosition.Y);
+            list.ScrollIntoView(list.Element.Children[29]);
+            Assert.Equal(29, InView(list)[InView(list).Length - 1]);
+            list.ScrollPosition = new Point(0, -10000);
+            Assert.Equal(list.ClientSize.Height - list.ScrollSize.Height, list.ScrollPosition.Y);
+            list.ScrollVertical(true, false);
+            Assert.Equal(2 * list.ClientSize.Height - list.ScrollSize.Height, list.ScrollPosition.Y);
+
+            // items that fit take the view back to the top
+            while (list.Items.Count > 2)
+                list.Items.RemoveAt(2);
+            Application.DoEvents();
+            Assert.Equal(Point.Empty, list.ScrollPosition);
+            Assert.Equal(new[] { 0, 1 }, InView(list));
+            list.FindForm().Close();
         }
 
         [Fact]

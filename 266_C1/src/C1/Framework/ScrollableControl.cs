@@ -671,6 +671,8 @@ namespace C1.Framework
                 }
                 else
                 {
+                    if (!IsWin32)
+                        return m_bars[SB_VERT].Max > m_bars[SB_VERT].Min && m_bars[SB_VERT].Page <= m_bars[SB_VERT].Max - m_bars[SB_VERT].Min;
                     return IsHandleCreated && (GetWindowLong(Handle, GwlStyle)
                         & StyleVerticalScroll) != 0;
                 }
@@ -883,7 +885,9 @@ namespace C1.Framework
 
 		private IntPtr GetWindowsDC(ref Message m)
 		{
-			// get a window DC and paint into that
+			// get a window DC and paint into that (none off Win32: user32 hands out window DCs)
+			if (!IsWin32)
+				return IntPtr.Zero;
 			IntPtr hrgn = m.WParam;	// the update region passed with the message
 			IntPtr hdc = GetDCEx(m.HWnd, hrgn, (uint)(FlagBit1 | FlagBit32 | FlagBit128)); 
 
@@ -997,7 +1001,7 @@ namespace C1.Framework
 			ScrollRect scrollRect = Rectangle.Empty;
 			// Disable the use ScrollWindow when the BackgroundImage is not null or rtl mode to prevent
 			// scroll artifacts
-			bool useScrollWin = m_useScrollWindow && BackgroundImage == null && !IsRtlScroll;
+			bool useScrollWin = m_useScrollWindow && BackgroundImage == null && !IsRtlScroll && IsWin32;
 			if (useScrollWin) 
 			{
 				scrollRect = BuildScrollableRectangle (dx, dy );
@@ -1080,7 +1084,7 @@ namespace C1.Framework
                 m_settingScrollSize = true;
                 // Redraw is turned off while the bars are cleared and rebuilt, so the intermediate
                 // layouts are never painted. It is turned back on after the loop.
-                if (IsHandleCreated)
+                if (IsHandleCreated && IsWin32)
                     SendMessage(Handle, WM_SETREDRAW, IntPtr.Zero, IntPtr.Zero);
 
                 // clear the scrollbars - only if they're visible and 
@@ -1115,7 +1119,8 @@ namespace C1.Framework
 
                 if (IsHandleCreated)
                 {
-                    SendMessage(Handle, WM_SETREDRAW, new IntPtr(1), IntPtr.Zero);
+                    if (IsWin32)
+                        SendMessage(Handle, WM_SETREDRAW, new IntPtr(1), IntPtr.Zero);
                     Invalidate(true);
                 }
 
@@ -1323,10 +1328,53 @@ namespace C1.Framework
         private static extern int ScrollWindowEx(IntPtr hWnd, int dx, int dy, ref ScrollRect prcScroll, ref ScrollRect prcClip, IntPtr hrgnUpdate, IntPtr prcUpdate, uint flags);
 
         [DllImport("user32.dll", EntryPoint = "GetScrollInfo")]
-        private static extern bool GetScrollInfo(IntPtr hWnd, int nBar, ref ScrollInfo info);
+        private static extern bool NativeGetScrollInfo(IntPtr hWnd, int nBar, ref ScrollInfo info);
 
         [DllImport("user32.dll", EntryPoint = "SetScrollInfo")]
-        private static extern int SetScrollInfo(IntPtr hWnd, int nBar, ref ScrollInfo info, int redraw);
+        private static extern int NativeSetScrollInfo(IntPtr hWnd, int nBar, ref ScrollInfo info, int redraw);
+
+        // Off Win32 (Mono has no user32) the range, page and position of the control's two bars are kept in
+        // m_bars, as user32 keeps them: the page within the range, the position within min..max - page + 1.
+        private static readonly bool IsWin32 = Environment.OSVersion.Platform == PlatformID.Win32NT;
+        private readonly ScrollInfo[] m_bars = new ScrollInfo[2];
+
+        private static bool GetScrollInfo(IntPtr hWnd, int nBar, ref ScrollInfo info)
+        {
+            if (IsWin32)
+                return NativeGetScrollInfo(hWnd, nBar, ref info);
+            ScrollableControl c = FromHandle(hWnd) as ScrollableControl;
+            if (c == null || nBar > SB_VERT)
+                return false;
+            ScrollInfo bar = c.m_bars[nBar];
+            info.Min = bar.Min;
+            info.Max = bar.Max;
+            info.Page = bar.Page;
+            info.Pos = info.TrackPos = bar.Pos;
+            return true;
+        }
+
+        private static int SetScrollInfo(IntPtr hWnd, int nBar, ref ScrollInfo info, int redraw)
+        {
+            if (IsWin32)
+                return NativeSetScrollInfo(hWnd, nBar, ref info, redraw);
+            ScrollableControl c = FromHandle(hWnd) as ScrollableControl;
+            if (c == null || nBar > SB_VERT)
+                return 0;
+            ScrollInfo bar = c.m_bars[nBar];
+            if ((info.Mask & SifRange) != 0)
+            {
+                bar.Min = info.Min;
+                bar.Max = Math.Max(info.Min, info.Max);
+            }
+            if ((info.Mask & SifPage) != 0)
+                bar.Page = info.Page;
+            if ((info.Mask & SifPos) != 0)
+                bar.Pos = info.Pos;
+            bar.Page = (uint)Math.Min((long)bar.Page, (long)bar.Max - bar.Min + 1);
+            bar.Pos = Math.Max(bar.Min, Math.Min(bar.Pos, bar.Max - Math.Max((int)bar.Page - 1, 0)));
+            c.m_bars[nBar] = bar;
+            return bar.Pos;
+        }
 
         [DllImport("user32.dll", EntryPoint = "GetWindowLong")]
         private static extern int GetWindowLong(IntPtr hWnd, int nIndex);

@@ -607,6 +607,15 @@ namespace C1.Framework
         /// <returns>An integer representing the DPI for the display device.</returns>
         protected virtual int GetDeviceDpi()
         {
+            // Mono's Windows Forms has no Control.DeviceDpi: there the view is at the screen's resolution
+            return HasDeviceDpi ? ControlDeviceDpi() : DpiHelper.SystemDpi;
+        }
+
+        private static readonly bool HasDeviceDpi = typeof(Control).GetProperty("DeviceDpi") != null;
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private int ControlDeviceDpi()
+        {
             return DeviceDpi;
         }
 

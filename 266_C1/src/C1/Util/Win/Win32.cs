@@ -120,8 +120,8 @@ namespace C1.Util.Win
         [DllImport("gdi32.dll")]
         public static extern int SetTextCharacterExtra(IntPtr hdc, int extra);
 
-        [DllImport("gdi32.dll", CharSet = CharSet.Unicode)]
-        public static extern IntPtr CreateIC(string driver, IntPtr device, IntPtr output, IntPtr initData);
+        public static IntPtr CreateIC(string driver, IntPtr device, IntPtr output, IntPtr initData) =>
+            CreateIC(driver, device == IntPtr.Zero ? null : Marshal.PtrToStringUni(device), output, initData);
 
         // a screen DC made by the GDI stand-in (CreateDC, GetDC, a display's CreateIC) answers and is deleted there;
         // any other DC (a printer's, a Graphics') goes to Windows' gdi32
