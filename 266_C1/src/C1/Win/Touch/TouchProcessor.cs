@@ -88,8 +88,8 @@ namespace C1.Win.Touch
 			NativeTypes.CursorInfo info = default(NativeTypes.CursorInfo);
 			info.Size = NativeTypes.CursorInfoSize;
 			// A failed query counts as visible, so callers keep showing the cursor when its state
-			// is unknown.
-			return !NativeMethods.GetCursorInfo(ref info) || info.Flags == 1;
+			// is unknown (as off Windows, which has no user32 to ask).
+			return Environment.OSVersion.Platform != PlatformID.Win32NT || !NativeMethods.GetCursorInfo(ref info) || info.Flags == 1;
 		}
 
 		/// <summary>
