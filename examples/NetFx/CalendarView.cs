@@ -4,6 +4,7 @@ using System.ComponentModel.Design;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Calendar;
@@ -11,17 +12,16 @@ using C1.Win.Calendar;
 namespace Examples
 {
     /// <summary>
-    /// 136_C1: C1CalendarView meets its licence check, which refuses, at run time and on a DesignSurface.
-    /// Behind the check the example joins the control's own parts as its constructor does (the calendar
-    /// model, the view model, the day view model, the theme provider, the calendar element in an XView)
-    /// and runs them: the calendar element builds its month, a range of dates is selected, days are
-    /// bolded and disabled, and the grid of the month is printed with each day's state. (On Mono the
-    /// control itself stops in its XView, whose scroll bars need user32's SetScrollInfo.) The date editor C1DateEdit
-    /// is refused too; its drop-down calendar's settings are shown taking a visual style's colours.
+    /// 136_C1: C1CalendarView meets its licence check, which refuses, at run time and on a DesignSurface. Behind the
+    /// check (the control as its constructor has made it when the check refuses) the view goes on a form and shows
+    /// December 2026 with days bolded and disabled; its view is drawn into a bitmap and the month grid is printed
+    /// from the day elements it shows; a drag with the mouse over the view from the 14th to the 18th selects that
+    /// range, and the mouse wheel turns to the next month. The date editor C1DateEdit is refused too; its drop-down
+    /// calendar's settings are shown taking a visual style's colours.
     /// </summary>
     public static class CalendarView
     {
-        static readonly Assembly Lib = typeof(C1CalendarView).Assembly;
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         public static void Run(string[] args)
         {
@@ -32,13 +32,6 @@ namespace Examples
             catch (LicenseException e)
             {
                 Console.WriteLine("C1CalendarView refused by the licence check: " + e.Message);
-            }
-            catch (EntryPointNotFoundException e)
-            {
-                // the control's XView (C1.Framework.ScrollableControl) sets its scroll bars through
-                // user32's SetScrollInfo, which Mono lacks: on Mono the constructor stops there,
-                // before it reaches its licence check
-                Console.WriteLine("C1CalendarView stops on Mono before its licence check: " + e.Message);
             }
             using (var surface = new DesignSurface())
             {
@@ -51,53 +44,64 @@ namespace Examples
                 catch (Exception e)
                 {
                     while (e.InnerException != null) e = e.InnerException;
-                    Console.WriteLine("design-time C1CalendarView: " + (e is LicenseException ? "refused by the licence check" : "stops on Mono before its licence check (" + e.GetType().Name + ")"));
+                    Console.WriteLine("design-time C1CalendarView: " + (e is LicenseException ? "refused by the licence check" : e.GetType().Name));
                 }
             }
 
-            // what runs behind the check, joined as C1CalendarView.InitializeComponent joins it
-            var month = new DateTime(2026, 12, 1);
-            object model = New("C1.CalendarView.CalendarModel");
-            Set(model, "MinDate", new DateTime(1900, 1, 1));
-            Set(model, "MaxDate", new DateTime(2100, 12, 31));
-            Set(model, "FirstDayOfWeek", DayOfWeek.Monday);
-            Set(model, "MaxSelectionCount", 7);
-            object themes = New("C1.Win.Calendar.UI.CalendarThemeProvider");
-            Set(themes, "ControlFont", SystemFonts.DefaultFont);
-            object viewModel = New("C1.CalendarView.CalendarViewModel", model);
-            Set(viewModel, "CurrentMonth", month);
-            object days = New("C1.Win.Calendar.UI.DayViewModel", viewModel, model, themes);
-            var element = (Element)New("C1.Win.Calendar.UI.CalendarElement", viewModel, days, themes);
-            New("C1.Win.Calendar.UI.CalendarController", element);
-
-            Call(model, "SelectRange", new DateTime(2026, 12, 14), new DateTime(2026, 12, 18));
-            Set(model, "BoldedDates", new[] { new DateTime(2026, 12, 24), new DateTime(2026, 12, 31) });
-            Set(model, "DisabledDates", new[] { new DateTime(2026, 12, 25) });
-            Console.WriteLine("selected: " + string.Join(", ", ((DateTime[])Get(model, "SelectedDates")).Select(d => d.ToString("MM-dd"))));
-
-            Console.WriteLine(month.ToString("MMMM yyyy") + "  (* selected, B bolded, x disabled)");
-            foreach (object week in (Array)Call(viewModel, "GetWeeks", month))
+            // behind the check: the constructor has built the view (models, elements, its XView) when the check refuses
+            var calendar = (C1CalendarView)FormatterServices.GetUninitializedObject(typeof(C1CalendarView));
+            try
             {
-                var line = "";
-                for (int i = 0; i < 7; i++)
-                {
-                    object day = week.GetType().GetProperty("Item", new[] { typeof(int) }).GetValue(week, new object[] { i });
-                    if (day == null || !(bool)Get(day, "IsVisible")) { line += "     "; continue; }
-                    string state = Get(day, "State").ToString();
-                    char mark = (bool)Get(day, "Selected") ? '*' : state == "Bolded" ? 'B' : state == "Disabled" ? 'x' : ' ';
-                    line += string.Format("{0,3}{1} ", ((DateTime)Get(day, "Date")).Day, mark);
-                }
-                Console.WriteLine(line.TrimEnd());
+                typeof(C1CalendarView).GetConstructor(Type.EmptyTypes).Invoke(calendar, null);
             }
+            catch (TargetInvocationException e) when (e.InnerException is LicenseException)
+            {
+            }
+            var form = new Form { Text = "C1CalendarView", ClientSize = new Size(320, 260) };
+            calendar.Dock = DockStyle.Fill;
+            form.Controls.Add(calendar);
+            calendar.FirstDayOfWeek = DayOfWeek.Monday;
+            calendar.MaxSelectionCount = 7;
+            calendar.BoldedDates = new[] { new DateTime(2026, 12, 24), new DateTime(2026, 12, 31) };
+            calendar.DisabledDates = new[] { new DateTime(2026, 12, 25) };
+            calendar.SelectedDates = new[] { new DateTime(2026, 12, 1) };
+            calendar.SelectionChanged += (s, e) => Console.WriteLine("  SelectionChanged: " + string.Join(", ", calendar.SelectedDates.Select(d => d.ToString("MM-dd"))));
+            form.Shown += (s, e) =>
+            {
+                Application.DoEvents();
+                var view = (XView)calendar.Controls[0];
+                using (var bmp = new Bitmap(view.Width, view.Height))
+                {
+                    view.DrawToBitmap(bmp, new Rectangle(Point.Empty, view.Size));
+                    int dark = 0;
+                    for (int y = 0; y < bmp.Height; y++)
+                        for (int x = 0; x < bmp.Width; x++)
+                            if (bmp.GetPixel(x, y).GetBrightness() < 0.5f)
+                                dark++;
+                    Console.WriteLine("view drawn " + bmp.Size + ", dark pixels " + dark);
+                }
+                PrintMonth(view);
 
-            // the elements the calendar draws: one month element with its title, day names and days
-            Console.WriteLine("calendar element: " + element.GetType().Name + " with " + element.Children.Count + " child element(s)");
+                Console.WriteLine("drag from the 14th to the 18th:");
+                Point from = Centre(view, new DateTime(2026, 12, 14)), to = Centre(view, new DateTime(2026, 12, 18));
+                Mouse(view, "OnMouseDown", from, 0);
+                Mouse(view, "OnMouseMove", from, 0);
+                Mouse(view, "OnMouseMove", to, 0);
+                Mouse(view, "OnMouseUp", to, 0);
+                PrintMonth(view);
+
+                Mouse(view, "OnMouseWheel", from, -120);
+                Console.WriteLine("after the mouse wheel:");
+                PrintMonth(view);
+                form.Close();
+            };
+            Application.Run(form);
 
             // the date editor (on the input library's drop-down control) meets its licence check too; behind
             // it, the settings it hands to its drop-down calendar take the colours of a visual style
             try { new C1DateEdit(); }
             catch (LicenseException e) { Console.WriteLine("C1DateEdit refused by the licence check: " + e.Message); }
-            var settings = (CalendarSettings)New("C1.Win.Calendar.CalendarSettings");
+            var settings = (CalendarSettings)Activator.CreateInstance(typeof(CalendarSettings), true);
             foreach (var style in new[] { C1.Win.GaldaZo.VisualStyle.System, C1.Win.GaldaZo.VisualStyle.Office2010Blue })
             {
                 settings.VisualStyle = style;
@@ -105,23 +109,50 @@ namespace Examples
             }
         }
 
-        static object New(string type, params object[] args)
+        // the days the view shows, from its day elements (internal to the library), by their places in the view
+        static (DateTime date, bool selected, string state, Rectangle bounds)[] Days(XView view)
         {
-            return Activator.CreateInstance(Lib.GetType(type, true), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
+            var days = new System.Collections.Generic.List<(DateTime, bool, string, Rectangle)>();
+            void Walk(Element e)
+            {
+                if (e == null)
+                    return;
+                if (e.GetType().Name == "DayElement" && e.Visible)
+                {
+                    object day = e.GetType().GetProperty("Day").GetValue(e, null);
+                    Func<string, object> get = n => day.GetType().GetProperty(n, All).GetValue(day, null);
+                    days.Add(((DateTime)get("Date"), (bool)get("Selected"), get("State").ToString(), view.GetBounds(e)));
+                }
+                if (e.HasChildren)
+                    foreach (Element child in e.Children)
+                        Walk(child);
+            }
+            Walk(view.Element);
+            return days.ToArray();
         }
 
-        static PropertyInfo Prop(object o, string name)
+        static void PrintMonth(XView view)
         {
-            return o.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            var days = Days(view);
+            DateTime month = days[days.Length / 2].date;
+            Console.WriteLine(month.ToString("MMMM yyyy") + "  (* selected, B bolded, x disabled)");
+            foreach (var week in days.GroupBy(d => d.bounds.Y).OrderBy(g => g.Key))
+                Console.WriteLine(string.Concat(week.OrderBy(d => d.bounds.X).Select(d => string.Format("{0,3}{1} ", d.date.Day,
+                    d.selected ? '*' : d.state == "Bolded" ? 'B' : d.state == "Disabled" ? 'x' : ' '))).TrimEnd());
         }
 
-        static object Get(object o, string name) { return Prop(o, name).GetValue(o, null); }
-
-        static void Set(object o, string name, object value) { Prop(o, name).SetValue(o, value, null); }
-
-        static object Call(object o, string name, params object[] args)
+        static Point Centre(XView view, DateTime date)
         {
-            return o.GetType().GetMethod(name, args.Select(a => a.GetType()).ToArray()).Invoke(o, args);
+            Rectangle r = Days(view).First(d => d.date == date).bounds;
+            return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+        }
+
+        // a mouse event as the view's window gets it, the left button held
+        static void Mouse(XView view, string handler, Point pt, int delta)
+        {
+            typeof(XView).GetMethod(handler, All, null, new[] { typeof(MouseEventArgs) }, null)
+                .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, delta == 0 ? 1 : 0, pt.X, pt.Y, delta) });
+            Application.DoEvents();
         }
     }
 }

@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using C1.Framework;
 using System.Drawing;
 using C1.Win.C1Themes;
 using C1.Win.Calendar;
@@ -9,8 +12,8 @@ using Xunit;
 namespace NetFx.Tests
 {
     /// <summary>
-    /// The calendar view's jobs behind its licence check (on Mono the control itself stops in its XView, whose
-    /// scroll bars need user32's SetScrollInfo): its model and view model, joined as C1CalendarView joins them.
+    /// The calendar view's jobs behind its licence check: the control on a form, as its constructor has built it when
+    /// the check refuses; its model and view model, joined as C1CalendarView joins them.
     /// </summary>
     public class C1CalendarViewTests
     {
@@ -43,6 +46,75 @@ namespace NetFx.Tests
 
         static object DayAt(object week, int i) =>
             week.GetType().GetProperty("Item", new[] { typeof(int) }).GetValue(week, new object[] { i });
+
+        // the days the view shows (its day elements), each with its date, whether selected and its bounds in the view
+        static (DateTime Date, bool Selected, Rectangle Bounds)[] Days(XView view)
+        {
+            var days = new System.Collections.Generic.List<(DateTime, bool, Rectangle)>();
+            void Walk(Element e)
+            {
+                if (e != null && e.GetType().Name == "DayElement" && e.Visible)
+                {
+                    object day = Get(e, "Day");
+                    days.Add(((DateTime)Get(day, "Date"), (bool)Get(day, "Selected"), view.GetBounds(e)));
+                }
+                if (e != null && e.HasChildren)
+                    foreach (Element child in e.Children)
+                        Walk(child);
+            }
+            Walk(view.Element);
+            return days.ToArray();
+        }
+
+        static void Mouse(XView view, string handler, Rectangle day, int delta = 0)
+        {
+            typeof(XView).GetMethod(handler, All, null, new[] { typeof(MouseEventArgs) }, null).Invoke(view,
+                new object[] { new MouseEventArgs(MouseButtons.Left, 1, day.X + day.Width / 2, day.Y + day.Height / 2, delta) });
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void CalendarViewShowsAMonthAndADragSelectsARange()
+        {
+            Assert.Throws<System.ComponentModel.LicenseException>(() => new C1CalendarView());
+            var calendar = (C1CalendarView)FormatterServices.GetUninitializedObject(typeof(C1CalendarView));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(C1CalendarView).GetConstructor(Type.EmptyTypes).Invoke(calendar, null));
+            Assert.IsType<System.ComponentModel.LicenseException>(e.InnerException);
+            using (var form = new Form { ClientSize = new Size(320, 260) })
+            {
+                calendar.Dock = DockStyle.Fill;
+                form.Controls.Add(calendar);
+                calendar.FirstDayOfWeek = DayOfWeek.Monday;
+                calendar.MaxSelectionCount = 7;
+                calendar.DisabledDates = new[] { new DateTime(2026, 12, 16) };
+                calendar.SelectedDates = new[] { new DateTime(2026, 12, 1) };
+                int changes = 0;
+                calendar.SelectionChanged += (s, a) => changes++;
+                form.Show();
+                Application.DoEvents();
+                var view = (XView)calendar.Controls[0];
+                var days = Days(view);
+                Assert.Equal(42, days.Length);
+                Assert.Equal(new DateTime(2026, 11, 30), days.OrderBy(d => d.Bounds.Y).ThenBy(d => d.Bounds.X).First().Date);
+                Assert.Equal(new[] { new DateTime(2026, 12, 1) }, days.Where(d => d.Selected).Select(d => d.Date));
+
+                // pressed on the 14th, moved to the 18th with the button held, let go: the range but its disabled day
+                Rectangle At(int day) => days.Single(d => d.Date == new DateTime(2026, 12, day)).Bounds;
+                Mouse(view, "OnMouseDown", At(14));
+                Mouse(view, "OnMouseMove", At(14));
+                Mouse(view, "OnMouseMove", At(18));
+                Mouse(view, "OnMouseUp", At(18));
+                Assert.Equal(new[] { 14, 15, 17, 18 }, calendar.SelectedDates.Select(d => d.Day));
+                Assert.Equal(new[] { 14, 15, 17, 18 }, Days(view).Where(d => d.Selected).Select(d => d.Date.Day));
+                Assert.Equal(2, changes);
+
+                // a move without the drag selects nothing more; the wheel turns to the next month
+                Mouse(view, "OnMouseMove", At(20));
+                Assert.Equal(4, calendar.SelectedDates.Length);
+                Mouse(view, "OnMouseWheel", At(20), -120);
+                Assert.Contains(Days(view), d => d.Date == new DateTime(2027, 1, 31));
+            }
+        }
 
         [Fact]
         public void MonthIsShownAsSixWeeksFromTheFirstDayOfWeek()
