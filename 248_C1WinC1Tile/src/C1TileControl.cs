@@ -19,10 +19,10 @@ namespace C1.Win.C1Tile
     [Designer(typeof(Design.TileControlDesigner))]
     public class C1TileControl : Control
     {
-        private readonly GroupCollection _groups;
-        private readonly TemplateCollection _templates;
-        private readonly MappingCollection _mappings;
-        private readonly CommonImage _commonImage1, _commonImage2, _commonImage3;
+        private GroupCollection _groups;
+        private TemplateCollection _templates;
+        private MappingCollection _mappings;
+        private CommonImage _commonImage1, _commonImage2, _commonImage3;
         private readonly List<Tile> _transitions = new List<Tile>();
         private readonly Random _random = new Random();
         private readonly Timer _timer = new Timer();
@@ -50,7 +50,12 @@ namespace C1.Win.C1Tile
         {
             // Runs before any other setup, so a failed check happens before the control is built.
             C1.Util.Licensing.ProviderInfo.Validate(typeof(C1TileControl), this);
+            Initialize();
+        }
 
+        // the control's setup once its licence check has passed
+        private void Initialize()
+        {
             SetStyle(ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint
                 | ControlStyles.UserPaint | ControlStyles.Selectable, true);
             _groups = new GroupCollection(this);

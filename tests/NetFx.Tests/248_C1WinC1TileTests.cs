@@ -1,6 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Drawing;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using C1.Win.C1Tile;
 using Xunit;
@@ -20,6 +23,61 @@ namespace NetFx.Tests
                 var e = Record.Exception(() => host.CreateComponent(typeof(C1TileControl)));
                 while (e?.InnerException != null) e = e.InnerException;
                 Assert.IsType<LicenseException>(e);
+            }
+        }
+
+        [Fact]
+        public void TileControlPaintsItsGroupsAndTakesClicks()
+        {
+            // behind the licence check: the setup its constructor runs once the check has passed
+            var tc = (C1TileControl)FormatterServices.GetUninitializedObject(typeof(C1TileControl));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(C1TileControl).GetConstructor(Type.EmptyTypes).Invoke(tc, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(C1TileControl).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tc, null);
+            var groups = new[] { new Group { Text = "One" }, new Group { Text = "Two" } };
+            for (int i = 0; i < 4; i++)
+                groups[i % 2].Tiles.Add(new Tile { HorizontalSize = 1 + i % 2, BackColor = i % 2 == 0 ? Color.SteelBlue : Color.SeaGreen });
+            foreach (var g in groups)
+                tc.Groups.Add(g);
+            var template = new Template();
+            template.Elements.Add(new TextElement());
+            tc.Templates.Add(template);
+            tc.DefaultTemplate = template;
+            tc.AllowChecking = true;
+            using (var form = new Form { ClientSize = new Size(600, 400) })
+            {
+                tc.Dock = DockStyle.Fill;
+                form.Controls.Add(tc);
+                form.Show();
+                Application.DoEvents();
+                Point Inside(Group g, Tile t) => new Point(tc.Padding.Left + g.X + t.X + 2, tc.Padding.Top + g.Y + t.Y + 2);
+
+                // the second group follows the first; its tiles are two cells wide; each tile is painted in its colour
+                Assert.Equal(groups[0].Tiles[0].Y, groups[1].Tiles[0].Y);
+                Assert.True(groups[1].X > groups[0].X + groups[0].Tiles[0].Width);
+                Assert.Equal(2 * tc.CellWidth + tc.CellSpacing, groups[1].Tiles[0].Width);
+                using (var bmp = new Bitmap(tc.Width, tc.Height))
+                {
+                    tc.DrawToBitmap(bmp, new Rectangle(Point.Empty, tc.Size));
+                    foreach (var g in groups)
+                        foreach (Tile t in g.Tiles)
+                            Assert.Equal(t.BackColor.ToArgb(), bmp.GetPixel(Inside(g, t).X, Inside(g, t).Y).ToArgb());
+                    Assert.Equal(tc.BackColor.ToArgb(), bmp.GetPixel(tc.Width - 3, tc.Height - 3).ToArgb());
+                }
+
+                // a right click checks the tile under the mouse, a left one clicks it; a click beside the tiles does nothing
+                Tile target = groups[1].Tiles[1];
+                Assert.Same(target, tc.GetTileAt(Inside(groups[1], target)));
+                int clicks = 0;
+                tc.TileClicked += (s, a) => { Assert.Same(target, a.Tile); clicks++; };
+                void Click(MouseButtons button, Point pt) => typeof(C1TileControl).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(tc, new object[] { new MouseEventArgs(button, 1, pt.X, pt.Y, 0) });
+                Click(MouseButtons.Right, Inside(groups[1], target));
+                Click(MouseButtons.Left, Inside(groups[1], target));
+                Click(MouseButtons.Left, new Point(tc.Width - 3, tc.Height - 3));
+                Assert.Equal(new[] { target }, tc.CheckedTiles);
+                Assert.Equal(1, clicks);
+                Assert.Same(target, tc.FocusedTile);
             }
         }
 

@@ -31,11 +31,10 @@ namespace C1.Util.Win
         internal static extern bool IsAppThemed();
         [DllImport("uxtheme.dll")]
         internal static extern bool IsThemeActive();
-        [DllImport("gdi32.dll", CharSet = CharSet.Auto)]
-        internal static extern IntPtr CreateIC(string lpszDriver, IntPtr lpszDevice, IntPtr lpszOutput, IntPtr lpInitData);
-        [DllImport("gdi32.dll")]
-        internal static extern bool DeleteDC(IntPtr hdc);
-        [DllImport("gdi32.dll")]
-        internal static extern int GetDeviceCaps(IntPtr hdc, int nIndex);
+        // the display's information context is the GDI stand-in's screen DC (stubs/Gdi32), as in the shared framework
+        internal static IntPtr CreateIC(string lpszDriver, IntPtr lpszDevice, IntPtr lpszOutput, IntPtr lpInitData) =>
+            Gdi32.CreateDC(lpszDriver, lpszDevice == IntPtr.Zero ? null : Marshal.PtrToStringAuto(lpszDevice));
+        internal static bool DeleteDC(IntPtr hdc) => Gdi32.DeleteDC(hdc);
+        internal static int GetDeviceCaps(IntPtr hdc, int nIndex) => Gdi32.GetDeviceCaps(hdc, nIndex);
     }
 }
