@@ -19,7 +19,8 @@ namespace Examples
     /// shortcuts and clicks, a menu and its command links, the UI strings, the pages of the docking tab, the topic bar
     /// and the radial menu, the MDI select-window dialog, and the designers' host on a DesignSurface. Behind the
     /// controls' own checks (the constructor refused, the method it calls after the check run) the main menu and a
-    /// toolbar lay out and draw their links, and a context menu raises Popup and lays out its links.
+    /// toolbar lay out and draw their links, a context menu raises Popup and lays out its links, and the docking tab
+    /// saves the form's layout (a command dock's) and restores it.
     /// </summary>
     public static class CalviNix
     {
@@ -140,7 +141,7 @@ namespace Examples
 
             var timer = new Timer { Interval = 300 };
             timer.Tick += (s, e) => { timer.Stop(); form.Close(); };
-            form.Shown += (s, e) => timer.Start();
+            timer.Start();                     // the form is up already (shown behind the checks above)
             Application.Run(form);
             Console.WriteLine("form closed");
         }
@@ -196,6 +197,32 @@ namespace Examples
             catch (EntryPointNotFoundException e) { Console.WriteLine("context menu window not shown here: " + e.Message); }
             Console.WriteLine("context menu links: " + Bounds(context.CommandLinks));
             try { context.CloseContextMenu(); } catch (EntryPointNotFoundException) { }
+
+            // the docking tab saves a form's layout (at the screen's DPI) and restores it: a command dock behind its
+            // check, its colour changed and restored
+            using (var docked = new Form { Text = "Layout", ClientSize = new Size(300, 200) })
+            {
+                var dock = BehindLicence<CalviNixDock>("Initialize");
+                dock.Name = "leftDock";
+                dock.Dock = DockStyle.Left;
+                dock.BackColor = Color.SteelBlue;
+                docked.Controls.Add(dock);
+                docked.Show();
+                Application.DoEvents();
+                var layout = new System.IO.MemoryStream();
+                C1DockingTab.SaveLayout(docked, layout);
+                var saved = System.Xml.Linq.XDocument.Parse(System.Text.Encoding.UTF8.GetString(layout.ToArray())).Descendants("CalviNixDockReflector").Single();
+                Console.WriteLine("layout saved: dock " + saved.Element("Name").Value + ", height " + saved.Element("Size").Element("Height").Value
+                    + ", colour " + Color.FromArgb((int)saved.Element("BackColor")).Name);
+                dock.BackColor = Color.Orange;
+                layout.Position = 0;
+                C1DockingTab.RestoreLayout(docked, layout);
+                Console.WriteLine("layout restored: dock colour " + dock.BackColor.Name);
+            }
+            // a docking tab itself is not made here: behind its check, its page list's context menu meets its own
+            var tab = BehindLicence<C1DockingTab>();
+            try { typeof(C1DockingTab).GetMethod("InitializeControl", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tab, null); }
+            catch (TargetInvocationException e) { Console.WriteLine("docking tab behind its check: " + e.GetBaseException().Message); }
         }
 
         sealed class PropertyContext : ITypeDescriptorContext

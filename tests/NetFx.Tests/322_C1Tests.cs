@@ -453,6 +453,48 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void DockingTabSavesTheFormsLayoutAndRestoresIt()
+        {
+            using (var form = new Form { ClientSize = new Size(500, 300) })
+            {
+                var dock = Licensed<CalviNixDock>("Initialize");
+                dock.Name = "leftDock";
+                dock.Dock = DockStyle.Left;
+                dock.BackColor = Color.SteelBlue;
+                form.Controls.Add(dock);
+                form.Show();
+                Pump();
+                // the layout is taken at the screen's DPI, read through the GDI stand-in where shcore is missing
+                var saved = new System.IO.MemoryStream();
+                C1DockingTab.SaveLayout(form, saved);
+                var layout = System.Xml.Linq.XDocument.Parse(System.Text.Encoding.UTF8.GetString(saved.ToArray()));
+                var docked = layout.Descendants("CalviNixDockReflector").Single();
+                Assert.Equal("leftDock", (string)docked.Element("Name"));
+                Assert.Equal(Color.SteelBlue.ToArgb(), (int)docked.Element("BackColor"));
+                Assert.Equal(dock.Height, (int)docked.Element("Size").Element("Height"));
+
+                dock.BackColor = Color.Orange;
+                saved.Position = 0;
+                C1DockingTab.RestoreLayout(form, saved);
+                Assert.Equal(Color.SteelBlue.ToArgb(), dock.BackColor.ToArgb());
+            }
+        }
+
+        [Fact]
+        public void DockingTabIsBuiltUpToItsPageMenusLicenceCheck()
+        {
+            // behind the tab's check its setup lays out its slide panel (on Mono before the tab has a parent) and
+            // gives its page list a command holder; the page list's context menu meets its own licence check
+            using (var form = new Form())
+            {
+                form.Show();
+                var tab = BehindLicence<C1DockingTab>();
+                var e = Assert.Throws<TargetInvocationException>(() => typeof(C1DockingTab).GetMethod("InitializeControl", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tab, null));
+                Assert.Equal(typeof(C1ContextMenu), Assert.IsType<LicenseException>(e.GetBaseException()).LicensedType);
+            }
+        }
+
+        [Fact]
         public void ContextMenuRaisesPopupAndLaysOutItsLinksAtThePoint()
         {
             using (var form = new Form { ClientSize = new Size(400, 300) })

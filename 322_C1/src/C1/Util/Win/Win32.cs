@@ -258,8 +258,15 @@ namespace C1.Util.Win
 		[DllImport("gdi32.dll")]
 		internal static extern IntPtr CreateCompatibleDC(IntPtr hDC);
 
-		[DllImport("gdi32.dll", CharSet = CharSet.Auto)]
-		internal static extern IntPtr CreateIC(string lpszDriver, string lpszDevice, IntPtr lpszOutput, IntPtr lpInitData);
+		// the display's information context is the GDI stand-in's screen DC (stubs/Gdi32), which answers its
+		// capabilities and is deleted there, as in the shared framework; any other DC is Windows' gdi32's
+		internal static IntPtr CreateIC(string lpszDriver, string lpszDevice, IntPtr lpszOutput, IntPtr lpInitData) =>
+			string.Equals(lpszDriver, "DISPLAY", StringComparison.OrdinalIgnoreCase)
+				? Gdi32.CreateDC(lpszDriver, lpszDevice)
+				: NativeCreateIC(lpszDriver, lpszDevice, lpszOutput, lpInitData);
+
+		[DllImport("gdi32.dll", CharSet = CharSet.Auto, EntryPoint = "CreateIC")]
+		private static extern IntPtr NativeCreateIC(string lpszDriver, string lpszDevice, IntPtr lpszOutput, IntPtr lpInitData);
 
 		[DllImport("gdi32.dll")]
 		internal static extern IntPtr SelectObject(IntPtr hDC, IntPtr hObject);
@@ -267,11 +274,16 @@ namespace C1.Util.Win
 		[DllImport("gdi32.dll")]
 		internal static extern bool DeleteObject(IntPtr hObject);
 
-		[DllImport("gdi32.dll")]
-		internal static extern bool DeleteDC(IntPtr hdc);
+		internal static bool DeleteDC(IntPtr hdc) => Gdi32.DeleteDC(hdc) || NativeDeleteDC(hdc);
 
-		[DllImport("gdi32.dll")]
-		internal static extern int GetDeviceCaps(IntPtr hdc, int nIndex);
+		[DllImport("gdi32.dll", EntryPoint = "DeleteDC")]
+		private static extern bool NativeDeleteDC(IntPtr hdc);
+
+		internal static int GetDeviceCaps(IntPtr hdc, int nIndex) =>
+			Gdi32.IsScreenDC(hdc) ? Gdi32.GetDeviceCaps(hdc, nIndex) : NativeGetDeviceCaps(hdc, nIndex);
+
+		[DllImport("gdi32.dll", EntryPoint = "GetDeviceCaps")]
+		private static extern int NativeGetDeviceCaps(IntPtr hdc, int nIndex);
 		#endregion
 
 		#region shcore

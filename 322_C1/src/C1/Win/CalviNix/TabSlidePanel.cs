@@ -84,6 +84,9 @@ namespace C1.Win.CalviNix
 			get
 			{
 				Rectangle r = base.DisplayRectangle;
+				// a tab outside a dock slides nothing (Mono lays the panel out as the tab makes it, before it has a parent)
+				if (this.CommandDock == null)
+					return r;
 				// The splitter strip is taken from the side facing the content, and a 2-pixel
 				// border from each edge. For example, with a 200x300 Left panel and splitter width
 				// 4: X=2, Y=2, Width=200-2-4-2=192, Height=300-2-2=296.
