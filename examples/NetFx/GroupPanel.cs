@@ -11,10 +11,10 @@ namespace Examples
 {
     /// <summary>
     /// 089_C1WinBrateTra (built in 086_C1): the grid's group panel. Its constructor meets the licence check, which
-    /// refuses; behind it the panel's InitializeComponent stops on Mono in the framework's view (user32's
-    /// SetScrollInfo), so the example makes the parts it makes (model, theme provider, element) and sets the panel
-    /// going over a grid: a column dropped on the panel groups the grid's rows under node rows, a second column nests,
-    /// a group dragged off the panel goes. It prints the grid after each step.
+    /// refuses; behind it (the panel's InitializeComponent, which the constructor runs after the check) the panel
+    /// stands above a grid on a form: a column header pressed in the grid and let go over the panel groups the grid's
+    /// rows under node rows, a second column nests, the panel's view is drawn into a bitmap, and its context menu
+    /// clears the grouping. It prints the grid after each step.
     /// </summary>
     public static class GroupPanel
     {
@@ -31,20 +31,12 @@ namespace Examples
                 Console.WriteLine("group panel refused: " + e.Message);
             }
 
-            using (var form = new Form { Text = "BrateTraGroupPanel", Size = new Size(400, 300) })
+            using (var form = new Form { Text = "BrateTraGroupPanel", StartPosition = FormStartPosition.Manual, Location = Point.Empty, Size = new Size(400, 300) })
             using (var grid = Behind<BrateTra>())
             {
                 typeof(BrateTraBase).GetMethod("InitializeGrid", Private).Invoke(grid, null);
                 var panel = Behind<BrateTraGroupPanel>();
-                try
-                {
-                    typeof(BrateTraGroupPanel).GetMethod("InitializeComponent", Private, null, Type.EmptyTypes, null).Invoke(panel, null);
-                }
-                catch (TargetInvocationException e) when (e.InnerException is EntryPointNotFoundException)
-                {
-                    Console.WriteLine("group panel's view stops on Mono: " + e.InnerException.Message);
-                    MakeParts(panel);
-                }
+                typeof(BrateTraGroupPanel).GetMethod("InitializeComponent", Private, null, Type.EmptyTypes, null).Invoke(panel, null);
                 grid.Dock = DockStyle.Fill;
                 panel.Dock = DockStyle.Top;
                 form.Controls.Add(grid);
@@ -60,31 +52,50 @@ namespace Examples
                 table.Rows.Add("West", "Coffee", 4);
                 grid.DataSource = table;
                 panel.FlexGrid = grid;
+                form.Show();
+                Application.DoEvents();
                 Console.WriteLine("panel text: " + panel.Text);
 
-                // what the drag helper does when a column header is let go over the panel, and a group off it
-                var groups = typeof(BrateTraGroupPanel).GetMethod("GetFlexGridGroupDescriptionsList", Private);
-                var add = typeof(BrateTraGroupPanel).GetMethod("AddGroup", Private);
-                add.Invoke(panel, new[] { "Region", 0, groups.Invoke(panel, null) });
-                Print("grouped by Region", grid);
-                add.Invoke(panel, new[] { "Product", 1, groups.Invoke(panel, null) });
-                Print("then by Product", grid);
-                typeof(BrateTraGroupPanel).GetMethod("RemoveGroup", Private).Invoke(panel, new object[] { "Region" });
-                Print("Region dragged off", grid);
-                form.Controls.Remove(panel);    // its Dispose needs the view that Mono can't lay out
+                DragHeader(grid, panel, "Region");
+                Print("Region's header dropped on the panel", grid);
+                DragHeader(grid, panel, "Product");
+                Print("then Product's", grid);
+
+                var view = panel.Controls[0];
+                using (var bmp = new Bitmap(view.Width, view.Height))
+                {
+                    view.DrawToBitmap(bmp, new Rectangle(Point.Empty, view.Size));
+                    int dark = 0;
+                    for (int y = 0; y < bmp.Height; y++)
+                        for (int x = 0; x < bmp.Width; x++)
+                            if (bmp.GetPixel(x, y).GetBrightness() < 0.5f)
+                                dark++;
+                    Console.WriteLine("panel's view drawn " + bmp.Size + ", dark pixels (its groups' text and borders): " + dark);
+                }
+
+                foreach (ToolStripItem item in panel.ContextMenuStrip.Items)
+                    if (item.Text == "Clear Grouping")
+                        item.PerformClick();
+                Print("after the panel's menu cleared the grouping", grid);
             }
         }
 
-        // the model, theme provider and element that the panel's InitializeComponent makes, wired the same way
-        static void MakeParts(BrateTraGroupPanel panel)
+        // a column header pressed in the grid, the mouse moved over the panel and let go there
+        static void DragHeader(BrateTra grid, BrateTraGroupPanel panel, string column)
         {
-            var asm = typeof(BrateTraGroupPanel).Assembly;
-            object model = Activator.CreateInstance(asm.GetType("C1.Win.BrateTra.GroupPanelModel"), true);
-            object theme = Activator.CreateInstance(asm.GetType("C1.Win.BrateTra.GroupPanelThemeProvider"), true);
-            object element = Activator.CreateInstance(asm.GetType("C1.Win.BrateTra.GroupPanelElement"), Private | BindingFlags.Public, null, new[] { model, theme }, null);
-            typeof(BrateTraGroupPanel).GetField("_groupPanelModel", Private).SetValue(panel, model);
-            typeof(BrateTraGroupPanel).GetField("_themeProvider", Private).SetValue(panel, theme);
-            typeof(BrateTraGroupPanel).GetField("_groupPanelElement", Private).SetValue(panel, element);
+            Rectangle header = grid.GetCellRect(0, grid.Cols[column].Index);
+            var at = new Point(header.X + header.Width / 2, header.Y + 2);
+            Mouse(grid, "OnMouseDown", at);
+            Cursor.Position = panel.PointToScreen(new Point(panel.Width / 2, panel.Height / 2));
+            Application.DoEvents();
+            Mouse(grid, "OnMouseUp", grid.PointToClient(Cursor.Position));
+        }
+
+        static void Mouse(Control control, string handler, Point pt)
+        {
+            control.GetType().GetMethod(handler, Private, null, new[] { typeof(MouseEventArgs) }, null)
+                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, pt.X, pt.Y, 0) });
+            Application.DoEvents();
         }
 
         static T Behind<T>() where T : class

@@ -1222,27 +1222,15 @@ namespace NetFx.Tests.Grid
             }
         }
 
-        // The panel behind its licence check, with the model, theme provider and element its InitializeComponent makes;
-        // its view (266's XView) is not laid out: it sets its scroll bars through user32's SetScrollInfo, which Mono lacks.
+        // The panel behind its licence check, as its InitializeComponent (which the constructor runs after the check)
+        // makes it: its view (266's XView), model, theme provider and element.
         static BrateTraGroupPanel NewPanel(Form form, out GroupPanelElement element)
         {
             var o = (BrateTraGroupPanel)FormatterServices.GetUninitializedObject(typeof(BrateTraGroupPanel));
             var e = Assert.Throws<TargetInvocationException>(() => typeof(BrateTraGroupPanel).GetConstructor(Type.EmptyTypes).Invoke(o, null));
             Assert.IsType<LicenseException>(e.InnerException);
-            var model = new GroupPanelModel();
-            var theme = new GroupPanelThemeProvider();
-            element = new GroupPanelElement(model, theme);
-            void Set(string field, object value) => typeof(BrateTraGroupPanel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
-            Set("_groupPanelModel", model);
-            Set("_themeProvider", theme);
-            Set("_groupPanelElement", element);
-            foreach (var name in new[] { "GroupMouseDown", "GroupMouseMove", "GroupMouseUp" })
-            {
-                var raise = typeof(BrateTraGroupPanel).GetMethod("On" + name, BindingFlags.Instance | BindingFlags.NonPublic);
-                typeof(GroupPanelElement).GetEvent(name).AddEventHandler(element, new GroupMouseEventHandler((s, a) => raise.Invoke(o, new object[] { a })));
-            }
-            // a view that is never laid out (so never sets its scroll bars), which the panel's Dispose releases
-            typeof(C1.Framework.XViewHost).GetField("<XView>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, new C1.Framework.XView());
+            typeof(BrateTraGroupPanel).GetMethod("InitializeComponent", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(o, null);
+            element = (GroupPanelElement)typeof(BrateTraGroupPanel).GetField("_groupPanelElement", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
             o.Dock = DockStyle.Top;
             form.Controls.Add(o);
             return o;
@@ -1270,6 +1258,12 @@ namespace NetFx.Tests.Grid
                 Assert.Equal(new[] { "Product" }, panel.GetFlexGridGroupDescriptionsList().Select(g => g.PropertyName));
                 Assert.True(grid.Rows[grid.Rows.Fixed].IsNode);
                 Assert.Equal("Product", Assert.IsType<GroupElement>(element.Children[0]).GroupName);
+                // the panel's view lays the group out within it
+                Application.DoEvents();
+                var view = (C1.Framework.XView)panel.Controls[0];
+                Rectangle group = view.GetBounds(element.Children[0]);
+                Assert.False(group.IsEmpty);
+                Assert.True(view.ClientRectangle.Contains(group), group + " in " + view.ClientRectangle);
 
                 // a header let go off the panel groups nothing; a group dragged off the panel goes
                 header = grid.GetCellRect(0, grid.Cols["Region"].Index);
