@@ -1,6 +1,7 @@
 // Written from its callers (the radial menu's items, presenters and slider find their menu or items control; the
-// calendar's presenters and view model, 544, which sees C1.UWP's internals, find their calendar and panels): the WPF
-// library's visual-tree helper stands in 618_C1WPF, this platform's in no part.
+// calendar's presenters and view model, 544, which sees C1.UWP's internals, find their calendar and panels; the SSRS
+// viewer, 540, finds a page's scroll viewer in its flip view item): the WPF library's visual-tree helper stands in
+// 618_C1WPF, this platform's in no part.
 using System;
 using System.Collections.Generic;
 using Windows.UI.Xaml;
@@ -10,6 +11,27 @@ namespace C1.Xaml
 {
     internal static class VTreeHelper
     {
+        /// <summary>
+        /// Follows only the first child at each level, so a match on any other branch is not found.
+        /// </summary>
+        public static DependencyObject GetChildOfType(DependencyObject reference, Type type)
+        {
+            DependencyObject child = null;
+            if (VisualTreeHelper.GetChildrenCount(reference) > 0)
+            {
+                child = VisualTreeHelper.GetChild(reference, 0);
+                while (child != null)
+                {
+                    if (type.IsAssignableFrom(child.GetType()))
+                        return child;
+                    if (VisualTreeHelper.GetChildrenCount(child) == 0)
+                        break;
+                    child = VisualTreeHelper.GetChild(child, 0);
+                }
+            }
+            return null;
+        }
+
         /// <summary>
         /// Depth-first; a matching element is added but its own children are not searched.
         /// </summary>

@@ -9,13 +9,14 @@ using Windows.Storage.Streams;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media.Imaging;
+using Style = Windows.UI.Xaml.Style;
 
 namespace C1.Xaml.SsrsViewer
 {
 	/// <summary>
 	/// One report parameter's prompt, error text and input control, stacked in a single panel.
 	/// </summary>
-	internal abstract class BaseParamSection
+	internal abstract partial class BaseParamSection
 	{
 		#region fields
 
@@ -113,6 +114,7 @@ namespace C1.Xaml.SsrsViewer
 			return header;
 		}
 
+#if SSRS_VIEWER_A // the first version's refresh of the dependent sections through its document source (GetDependents, RefreshParameterAsync); the built one is in Written/BaseParamSection.ValueChanged.cs
 		internal async Task OnValueChanged()
 		{
 			// Refreshes parameters that depend on this one after its value changes.
@@ -136,6 +138,7 @@ namespace C1.Xaml.SsrsViewer
 				}
 			}
 		}
+#endif
 
 		internal void CopyValueToSection()
 		{
@@ -282,7 +285,7 @@ namespace C1.Xaml.SsrsViewer
 					else
 						return string.Format(Silverlight.SsrsViewer.Resources.C1_SsrsViewer.ErrorParsingBool, s);
 				case ParameterType.DateTime:
-				case ParameterType.DateTimeOffset:
+				case ParameterType.Time:
 					DateTimeOffset dtv;
 					// Dates parse with the current culture, not Locale, unlike the numeric types.
 					if (DateTimeOffset.TryParse(s, CultureInfo.CurrentCulture, DateTimeStyles.None, out dtv))

@@ -6,7 +6,6 @@ using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Input;
 using PointerEventArgs = Windows.UI.Xaml.Input.PointerRoutedEventArgs;
 using C1.Xaml.Document;
-using C1.Xaml.Platform.Uwp;
 
 namespace C1.Xaml.SsrsViewer
 {

@@ -1,4 +1,4 @@
-using ApplyTemplateHelper = C1.Xaml.Document.ApplyTemplateHelper;
+using ApplyTemplateHelper = C1.Xaml.ApplyTemplateHelper;
 using C1.Xaml.Document;
 using C1.Xaml.Ssrs;
 using System;
@@ -26,7 +26,6 @@ using Windows.System;
 using Windows.Storage.Pickers;
 using Windows.UI.Xaml.Media.Animation;
 using C1.Xaml.ImportServices;
-using static C1.Xaml.SsrsViewer.ViewerCommon;
 
 namespace C1.Xaml.SsrsViewer
 {
@@ -143,9 +142,17 @@ namespace C1.Xaml.SsrsViewer
 			_pdfContainer.SelectionChanged += _pdfContainer_SelectionChanged;
 			_imagePage.PointerMoved += imagePage_PointerMoved;
 			_imagePage.PointerPressed += imagePage_PointerPressed;
+#if SSRS_VIEWER_A // the first version's handlers (.4)
 			_imagePage.PointerReleased += imagePage_PointerReleased;
+#else
+			_imagePage.PointerReleased += PdfContainer_PointerPressed;
+#endif
 			_imagePage.PointerExited += imagePage_PointerExited;
+#if SSRS_VIEWER_A
 			_imagePage.Tapped += imagePage_Tapped;
+#else
+			_imagePage.Tapped += PdfContainer_Tapped;
+#endif
 			_imagePage.Holding += imagePage_Holding;
 
 			_ttShowStoryboard = (Storyboard)_toolTipRoot.Resources["FadeInStoryboard"];
@@ -294,12 +301,16 @@ namespace C1.Xaml.SsrsViewer
             return target;
         }
 
+#if SSRS_VIEWER_A // the first version's Loaded handler (images reloaded); the built viewer opens its initial report on Loaded (Written/C1SsrsViewer.Core.cs)
         private async void C1SsrsViewer_Loaded(object sender, RoutedEventArgs e)
         {
 			if(PlatformIndependent.IsInDesignMode(this))
 				return;
             await ReloadImages();
         }
+#endif
+
+#if SSRS_VIEWER_A // the first version's Open (a parameter service, a page cache); .5's Open is built
 
         /// <summary>
         /// Opens a report.
@@ -366,7 +377,9 @@ namespace C1.Xaml.SsrsViewer
 				}
             }
         }
+#endif
 
+#if SSRS_VIEWER_A // the first version's page navigation over another document source (IsActive, RenderPage); the built viewer's goes through .6's GoTo*Page (Written)
 		/// <summary>
 		/// Navigates to the first page of the report.
 		/// </summary>
@@ -471,6 +484,7 @@ namespace C1.Xaml.SsrsViewer
             }
             return true;
         }
+#endif
         /// <summary>
         /// Zooms in document preview.
         /// </summary>
@@ -486,6 +500,7 @@ namespace C1.Xaml.SsrsViewer
 			return ZoomInOut(false);
         }
 
+#if SSRS_VIEWER_A // the first version's zoom (the renderer's ChangeZoom); .6's ZoomInOut is built
 		private async Task ZoomInOut(bool zoomIn)
         {
             if (SsrsDocumentSource != null && (SsrsDocumentSource.IsActive || GetFlags(FLAG_ParametersSet)))
@@ -523,6 +538,7 @@ namespace C1.Xaml.SsrsViewer
                 }
             }
         }
+#endif
 
 		private ScrollViewer GetActiveScrollViewer()
 		{
@@ -546,6 +562,7 @@ namespace C1.Xaml.SsrsViewer
 			return null;
         }
 
+#if SSRS_VIEWER_A // the first version's refresh (a table of contents, virtualization); the built viewer's is in Written
         /// <summary>
         /// Executes current document once more. Use this method after
         /// changing some options which might affect report rendering.
@@ -575,5 +592,6 @@ namespace C1.Xaml.SsrsViewer
 
             HideImageContextMenu();
         }
+#endif
     }
 }

@@ -1,7 +1,6 @@
 using C1.Xaml;
 using C1.Xaml.Document;
 using C1.Xaml.ImportServices;
-using C1.Xaml.ImportServices.SsrsServer;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -133,6 +132,7 @@ namespace C1.Xaml.SsrsViewer
             await SetPaginated(Paginated);
         }
 
+#if SSRS_VIEWER_A // the first version's SetPaginated (waits on a pending load); .7's is built
         /// <summary>
         /// Serializes layout switches. While one load is running, later calls only record the
         /// latest requested value in _pendingPaginated and wait on _pendingPaginatedCall. When the
@@ -196,6 +196,7 @@ namespace C1.Xaml.SsrsViewer
                 await SetPaginated(_pendingPaginated);
             }
         }
+#endif
 
         /// <summary>
         /// Gets or sets a value indicating whether thumbnails are shown as main content.
@@ -211,6 +212,7 @@ namespace C1.Xaml.SsrsViewer
             ((C1SsrsViewer)d).OnIsThumbnailsVisibleChanged();
         }
 
+#if SSRS_VIEWER_A // the first version's thumbnails switch; the built viewer's is .7's OnThumbnailsVisibleChanged (Written)
         async void OnIsThumbnailsVisibleChanged()
         {
             if (IsThumbnailsVisible)
@@ -222,7 +224,9 @@ namespace C1.Xaml.SsrsViewer
                 HideThumbnails();
             }
         }
+#endif
 
+#if SSRS_VIEWER_A // the first version's ShowThumnails; .7's is built
         /// <summary>
         /// This does nothing when the thumbnails flag is already set. That stops the
         /// IsThumbnailsVisible assignment below from re-entering through the change callback.
@@ -248,6 +252,7 @@ namespace C1.Xaml.SsrsViewer
             await _renderer.AddPagesToThumbnails();
         }
 
+#endif
         /// <summary>
         /// pageIndex is -1 to use the page selected in the page container. Otherwise it is clamped
         /// to the range 0 to Count-1. With 5 pages, 7 becomes 4 and -1 without a selection becomes
@@ -333,6 +338,7 @@ namespace C1.Xaml.SsrsViewer
 
         #region print
 
+#if SSRS_VIEWER_C // the third version's print task (its command stream and paginator); .8's CreatePrintTask is built
         /// <summary>
         /// Creates a <see cref="PrintTask"/> for this control.
         /// </summary>
@@ -383,6 +389,7 @@ namespace C1.Xaml.SsrsViewer
 
             return task;
         }
+#endif
 
         internal PdfDocument PdfPrintDoc
         {
@@ -412,6 +419,7 @@ namespace C1.Xaml.SsrsViewer
             _pdfPrintDoc = null;
         }
 
+#if SSRS_VIEWER_C // the third version's paginated view (an importer's PDF, page models over its bytes); the built viewer's is .8's GenerateAndLoadPdfPrintDoc (Written)
         /// <summary>
         /// Returns false when the report source is not an IRpt, when no PDF can be produced, or
         /// when the importer is not loaded. The view is reset only after a PDF was produced.
@@ -546,7 +554,9 @@ namespace C1.Xaml.SsrsViewer
             return true;
 
         }
+#endif
 
+#if SSRS_VIEWER_C // the third version's PDF (its importer's bytes); .8's GeneratePdfPrintDoc is built
         /// <summary>
         /// Returns null when the source is not an IRpt or when no bytes can be obtained. Otherwise
         /// the PDF bytes are loaded from memory as a PdfDocument.
@@ -583,7 +593,9 @@ namespace C1.Xaml.SsrsViewer
             }
             return null;
         }
+#endif
 
+#if SSRS_VIEWER_C // the third version's PDF bytes (a multipart decoder, the server version); .8's GetPdfBytes is built
         /// <summary>
         /// The importer's cached bytes are returned when they exist. Otherwise the report is
         /// requested as PDF from the server in one of two ways, depending on ReportServerVersion.
@@ -655,6 +667,7 @@ namespace C1.Xaml.SsrsViewer
             }
             return null;
         }
+#endif
 
         internal bool PrintAllPages
         {
@@ -763,6 +776,7 @@ namespace C1.Xaml.SsrsViewer
         /// </summary>
         static C1SsrsViewer()
         {
+#if SSRS_VIEWER_A // the properties C1SsrsViewer.cs registers with their initializers (a second registration of a name throws)
             FullPathProperty = DependencyProperty.Register(
                 nameof(FullPath),
                 typeof(string), typeof(C1SsrsViewer),
@@ -867,6 +881,7 @@ namespace C1.Xaml.SsrsViewer
                 nameof(ZoomText),
                 typeof(string), typeof(C1SsrsViewer),
                 new PropertyMetadata("100%"));
+#endif
 
             PaginatedProperty = DependencyProperty.Register(
                 nameof(Paginated),
@@ -914,6 +929,7 @@ namespace C1.Xaml.SsrsViewer
                 "ZoomOut",
                 typeof(C1SsrsViewer));
 
+#if SSRS_VIEWER_C // the third version's navigation handler (its report source's pages); the built viewer's is .8's OnPreviousNextPageCommand
             CommandManager.RegisterClassCommandBinding(typeof(C1SsrsViewer),
                 new CommandBinding(C1SsrsViewer.LastPageCommand,
                     OnNavigationCommand,
@@ -933,6 +949,27 @@ namespace C1.Xaml.SsrsViewer
                 new CommandBinding(C1SsrsViewer.FirstPageCommand,
                     OnNavigationCommand,
                     OnCanExecuteNavigationCommand));
+#else
+            CommandManager.RegisterClassCommandBinding(typeof(C1SsrsViewer),
+                new CommandBinding(C1SsrsViewer.LastPageCommand,
+                    OnPreviousNextPageCommand,
+                    OnCanExecuteNavigationCommand));
+
+            CommandManager.RegisterClassCommandBinding(typeof(C1SsrsViewer),
+                new CommandBinding(C1SsrsViewer.NextPageCommand,
+                    OnPreviousNextPageCommand,
+                    OnCanExecuteNavigationCommand));
+
+            CommandManager.RegisterClassCommandBinding(typeof(C1SsrsViewer),
+                new CommandBinding(C1SsrsViewer.PreviousPageCommand,
+                    OnPreviousNextPageCommand,
+                    OnCanExecuteNavigationCommand));
+
+            CommandManager.RegisterClassCommandBinding(typeof(C1SsrsViewer),
+                new CommandBinding(C1SsrsViewer.FirstPageCommand,
+                    OnPreviousNextPageCommand,
+                    OnCanExecuteNavigationCommand));
+#endif
 
             CommandManager.RegisterClassCommandBinding(typeof(C1SsrsViewer),
                 new CommandBinding(C1SsrsViewer.RefreshCommand,
@@ -955,6 +992,7 @@ namespace C1.Xaml.SsrsViewer
                     OnCommand));
         }
 
+#if SSRS_VIEWER_A // the first version's command handler (a zoom indicator's zoom, LoadReport); .8's OnCommand is built
         private static async void OnCommand(object sender, ExecutedRoutedEventArgs e)
         {
             // The sender may be the viewer itself or an element inside its template. In the second
@@ -992,6 +1030,7 @@ namespace C1.Xaml.SsrsViewer
                 await viewer.LoadReport();
             }
         }
+#endif
 
         private static void OnCanExecuteNavigationCommand(object sender, CanExecuteRoutedEventArgs e)
         {
@@ -1016,6 +1055,7 @@ namespace C1.Xaml.SsrsViewer
             }
         }
 
+#if SSRS_VIEWER_C // the third version's navigation command (its report source's pages)
         private static async void OnNavigationCommand(object sender, ExecutedRoutedEventArgs e)
         {
             var viewer = sender is C1SsrsViewer ?
@@ -1095,6 +1135,7 @@ namespace C1.Xaml.SsrsViewer
                 await viewer.LoadPageAsync(p);
             }
         }
+#endif
 
         internal bool IsParamsVisible
         {

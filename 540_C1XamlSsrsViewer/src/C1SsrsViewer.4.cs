@@ -81,7 +81,7 @@ namespace C1.Xaml.SsrsViewer
                                 case ParameterType.DateTime:
                                     i = new DateTimeParamSection();
                                     break;
-                                case ParameterType.DateTimeOffset:
+                                case ParameterType.Time:
                                     i = new TimeParamSection();
                                     break;
                                 case ParameterType.Float:
@@ -116,6 +116,7 @@ namespace C1.Xaml.SsrsViewer
             return noValueParams;
         }
 
+#if SSRS_VIEWER_A // the first version's parameter refresh and apply (cascading sections, deferred loading, change tokens); .9's UpdateParameters is built, and the parameters are applied through .9's RenderReport (Written)
         internal async Task<bool> UpdateParameters(BaseParamSection section)
         {
             System.Diagnostics.Debug.Assert(GetFlags(FLAG_ParametersSet));
@@ -252,9 +253,11 @@ namespace C1.Xaml.SsrsViewer
                 await t2;
             }
         }
+#endif
 
         #endregion
 
+#if SSRS_VIEWER_A // the first version's export (an export generator, a progress popup); .10's ExportAsync, ExportToPdf and ExportToFile are built
         internal async Task ShowExportUI()
         {
             // Export is offered only after the current page has rendered successfully.
@@ -382,7 +385,9 @@ namespace C1.Xaml.SsrsViewer
             }
             return false;
         }
+#endif
 
+#if SSRS_VIEWER_A // the first version's navigation by link and bookmark (the source's navigation targets, page indexes); .10's NavigateTo and ShowBookmark are built
         internal async Task NavigateTo(SsrsNavigationTarget target)
         {
             Uri aUri;
@@ -421,7 +426,9 @@ namespace C1.Xaml.SsrsViewer
                 _rplContainer_LayoutUpdated(null, null);
             }
         }
+#endif
 
+#if SSRS_VIEWER_A // the first version's ShowPage (a page label, a pending show); .10's is built
         /// <summary>
         /// This returns false when a show is already in progress or the index is out of range.
         /// While loading, the current page and the selection state are reset, and the page is shown
@@ -480,6 +487,7 @@ namespace C1.Xaml.SsrsViewer
             }
             return true;
         }
+#endif
 
         /// <summary>
         /// This gives the zoom that fits the whole page into the viewer, beside the parameter
@@ -610,6 +618,7 @@ namespace C1.Xaml.SsrsViewer
 
         #region Thumbnails
 
+#if SSRS_VIEWER_A // the first version's page view handler (segments rendered on demand); .11's is built
         internal async void ScrollViewer_ViewChanged(ScrollViewer sender, ScrollViewerViewChangedEventArgs e)
         {
             if (GetFlags(FLAG_ParametersSet))
@@ -647,6 +656,7 @@ namespace C1.Xaml.SsrsViewer
                 }
             }
         }
+#endif
 
         #endregion
 
@@ -1028,6 +1038,7 @@ namespace C1.Xaml.SsrsViewer
             }
         }
 
+#if SSRS_VIEWER_A // the first version's link clicks and taps (the source's link targets by name); .11's PdfContainer_PointerPressed and PdfContainer_Tapped are built
         private async void imagePage_PointerReleased(object sender, PointerRoutedEventArgs e)
         {
             if (_pageIndex >= 0 && !this.IsLoading && !this.Paginated)
@@ -1131,6 +1142,7 @@ namespace C1.Xaml.SsrsViewer
                 }
             }
         }
+#endif
 
         #endregion
 
@@ -1154,6 +1166,7 @@ namespace C1.Xaml.SsrsViewer
             }
         }
 
+#if SSRS_VIEWER_A // the first version's custom actions (bookmark and drill-through targets from the source); .11's ExecuteCustomAction is built
         private async Task ExecuteCustomAction(C1.Xaml.Document.CustomAction action)
         {
             if (action.Type == CustomActionType.Bookmark)
@@ -1202,5 +1215,6 @@ namespace C1.Xaml.SsrsViewer
                 }
             }
         }
+#endif
 	}
 }

@@ -1,7 +1,7 @@
 using C1.Xaml;
-using C1.Xaml.Bcl;
 using C1.Xaml.Document;
 using C1.Xaml.Ssrs;
+using PageLayout = C1.Xaml.Ssrs.PageLayout;
 using C1.Silverlight.SsrsViewer.Resources;
 using System;
 using System.Collections.Generic;
@@ -332,7 +332,7 @@ namespace C1.Xaml.SsrsViewer
 			if (ssrsTarget.ContextLocation != null)
 			{
 				loc = ssrsTarget.ContextLocation;
-				var context = new C1SSRSContext(loc);
+				var context = new C1SSRSContext(ssrsTarget.ContextLocation);
 				ssrsSource.SetContext(context);
 			}
 			else
@@ -686,6 +686,7 @@ namespace C1.Xaml.SsrsViewer
             }
         }
 
+#if SSRS_VIEWER_OLD_PRINT // an older print source (a page-count event, the report's page count); .7's OnPrintTaskSourceRequested is built
         /// <summary>
         /// Builds a print source only when a source exists, a pending reload has succeeded and
         /// there is something to print. When these checks fail, SetSource is never called for this
@@ -713,6 +714,7 @@ namespace C1.Xaml.SsrsViewer
                 requestArgs.SetSource(_printDocSource);
             }
         }
+#endif
 
         private void PrintTask_Completed(Windows.Graphics.Printing.PrintTask sender, Windows.Graphics.Printing.PrintTaskCompletedEventArgs aa)
         {

@@ -65,6 +65,7 @@ namespace C1.Xaml.SsrsViewer
             return await ShowPage(pageIndex, true, false);
         }
 
+#if SSRS_VIEWER_PRIVATE_ZOOM // private repeats of .2's public ZoomIn and ZoomOut (which the zoom tool calls; both call ZoomInOut)
         async private Task ZoomIn()
         {
             await ZoomInOut(true);
@@ -74,6 +75,7 @@ namespace C1.Xaml.SsrsViewer
         {
             await ZoomInOut(false);
         }
+#endif
 
         async private Task ZoomInOut(bool zoomIn)
         {
@@ -112,7 +114,7 @@ namespace C1.Xaml.SsrsViewer
         {
             // A regeneration request that arrives while loading cancels the active operation
             // instead of starting another, and the new parameters are not applied by this call.
-            if (IsLoading || _ssrsSource.BusyState == BeldaTorSourceBusyState.Loading)
+            if (IsLoading || _ssrsSource.BusyState == BeldaTorSourceBusyState.Generating)
             {
                 if (_ssrsSource != null && _ssrsSource.IsAsyncOperationActive())
                 {

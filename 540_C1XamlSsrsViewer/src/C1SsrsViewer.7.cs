@@ -13,7 +13,7 @@ namespace C1.Xaml.SsrsViewer
     {
         #region Paginated
 
-        private async Task SetPaginated(bool paginated)
+        internal async Task SetPaginated(bool paginated)
         {
             if (_pdfContainer == null || _ssrsSource == null || !GetFlags(FLAG_ParametersSet))
                 return;

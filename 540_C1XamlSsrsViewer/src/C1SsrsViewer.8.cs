@@ -18,6 +18,7 @@ using Windows.UI.Xaml.Controls.Primitives;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Imaging;
 using C1.Xaml.Ssrs;
+using PageLayout = C1.Xaml.Ssrs.PageLayout;
 using C1.Xaml.Document;
 
 namespace C1.Xaml.SsrsViewer

@@ -105,7 +105,7 @@ namespace C1.Xaml.SsrsViewer
             await GeneratePaginatedView();
         }
 
-        private async Task<bool> UpdateParameters(BaseParamSection section)
+        internal async Task<bool> UpdateParameters(BaseParamSection section)
         {
             bool valid = true;
             bool hasError = false;

@@ -7,6 +7,7 @@ using System.Text;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Data;
 using Windows.UI.Xaml;
+using Style = Windows.UI.Xaml.Style;
 
 namespace C1.Xaml.SsrsViewer
 {
@@ -197,7 +198,7 @@ namespace C1.Xaml.SsrsViewer
     }
 
     // A list box that allows for multi-selection
-    class CheckListParamSection : BaseParamSection
+    partial class CheckListParamSection : BaseParamSection
     {
         // keep track of the index of the null entry when in a combobox
         int _nullIndex;

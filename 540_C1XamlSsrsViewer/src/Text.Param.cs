@@ -3,6 +3,7 @@ using C1.Xaml;
 using C1.Xaml.Document;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
+using Style = Windows.UI.Xaml.Style;
 
 namespace C1.Xaml.SsrsViewer
 {

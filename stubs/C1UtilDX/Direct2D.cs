@@ -217,12 +217,20 @@ namespace C1.Util.DX.Direct3D11
     public enum DriverType { Unknown, Hardware, Reference, Null, Software, Warp }
 
     public enum FeatureLevel { Level_9_1 = 0x9100, Level_10_0 = 0xa000, Level_11_0 = 0xb000, Level_11_1 = 0xb100,
-        Level100 = 0xa000, Level101 = 0xa100, Level110 = 0xb000, Level111 = 0xb100 }
+        Level100 = 0xa000, Level101 = 0xa100, Level110 = 0xb000, Level111 = 0xb100,
+        _9_1 = 0x9100, _9_2 = 0x9200, _9_3 = 0x9300, _10_0 = 0xa000, _10_1 = 0xa100, _11_0 = 0xb000, _11_1 = 0xb100 }
 
     [Flags]
     public enum DeviceCreationFlags { None = 0, SingleThreaded = 1, Debug = 2, BgraSupport = 0x20 }
 
-    public class Device : ComObject { public Device(IntPtr p) : base(p) { } }
+    public class Device : ComObject
+    {
+        public Device(IntPtr p) : base(p) { }
+
+        /// <summary>A device on the default adapter, of the first feature level the hardware supports.</summary>
+        public static Device Create(DriverType driverType, DeviceCreationFlags flags, FeatureLevel[] featureLevels)
+            => throw new PlatformNotSupportedException(NotSupported);
+    }
 
     public class Device1 : Device { public Device1(IntPtr p) : base(p) { } }
 

@@ -20,6 +20,19 @@ namespace C1.Util.DX
             Left *= factor; Top *= factor;
             Right *= factor; Bottom *= factor;
         }
+
+        /// <summary>A rectangle with every edge scaled by a factor.</summary>
+        public static RectF Scale(RectF rect, float factor)
+        {
+            rect.Scale(factor);
+            return rect;
+        }
+    }
+
+    public partial struct RectL
+    {
+        /// <summary>The same edges in floats.</summary>
+        public RectF ToRectF() => new RectF(Left, Top, Width, Height);
     }
 
     public partial struct ColorF
@@ -48,6 +61,48 @@ namespace C1.Util.DX
         public void EndDraw() => throw new PlatformNotSupportedException(NotSupported);
     }
 
+    /// <summary>The native interface of a XAML VirtualSurfaceImageSource (the SSRS viewer's pages, 540): a surface image
+    /// source that asks, through its updates-needed callback, for the rectangles that are shown and invalid.</summary>
+    public class IVirtualSurfaceImageSourceNative : ISurfaceImageSourceNative
+    {
+        public IVirtualSurfaceImageSourceNative(IntPtr p) : base(p) { }
+
+        public void SetUpdatesNeededHandler(Action handler) => throw new PlatformNotSupportedException(NotSupported);
+
+        /// <summary>The rectangles to draw now.</summary>
+        public RectL[] UpdateRectangles => throw new PlatformNotSupportedException(NotSupported);
+
+        public void Resize(int width, int height) => throw new PlatformNotSupportedException(NotSupported);
+
+        public void Invalidate(RectL updateRect) => throw new PlatformNotSupportedException(NotSupported);
+    }
+
+    /// <summary>How the Windows runtime's PDF renderer (windows.data.pdf.interop.h) draws a page: the part of the page in
+    /// its points, the pixel size it is drawn at, the background and whether it is drawn for a high contrast theme.</summary>
+    public struct PdfRenderParams
+    {
+        public RectF SourceRect;
+        public int DestinationWidth;
+        public int DestinationHeight;
+        public ColorF BackgroundColor;
+        public bool IgnoreHighContrast;
+
+        /// <summary>The renderer's defaults: the whole page at its size, on white.</summary>
+        public static PdfRenderParams Default() => new PdfRenderParams { BackgroundColor = ColorF.White, IgnoreHighContrast = true };
+    }
+
+    /// <summary>The Windows runtime's PDF page renderer (IPdfRendererNative) on a DXGI device.</summary>
+    public class PdfRendererNative : ComObject
+    {
+        public PdfRendererNative(IntPtr p) : base(p) { }
+
+        public void RenderPageToSurface(Windows.Data.Pdf.PdfPage page, DXGI.Surface surface, Point2L offset, ref PdfRenderParams renderParams)
+            => throw new PlatformNotSupportedException(NotSupported);
+
+        public void RenderPageToDeviceContext(Windows.Data.Pdf.PdfPage page, Direct2D.DeviceContext1 context, ref PdfRenderParams renderParams)
+            => throw new PlatformNotSupportedException(NotSupported);
+    }
+
     /// <summary>The print system's document source (documentsource.h): hands it the preview pages and the printed document.</summary>
     public interface IPrintDocumentPageSource
     {
@@ -63,7 +118,7 @@ namespace C1.Util.DX
     }
 
     /// <summary>Whether a preview's page count is final.</summary>
-    public enum PageCountType { Final, Intermediate }
+    public enum PageCountType { Final, Intermediate, FinalPageCount = Final, IntermediatePageCount = Intermediate }
 
     /// <summary>The print system's document package target (a print job or a preview).</summary>
     public class PrintDocumentPackageTarget : ComObject
@@ -83,6 +138,32 @@ namespace C1.Util.DX
 
         public void DrawPage(uint jobPageNumber, DXGI.Surface pageImage, float dpiX, float dpiY)
             => throw new PlatformNotSupportedException(NotSupported);
+
+        /// <summary>Asks the print preview to draw its pages again (their range or options changed).</summary>
+        public void InvalidatePreview() => throw new PlatformNotSupportedException(NotSupported);
+    }
+}
+
+namespace C1.Util.DX.DXGI
+{
+    /// <summary>The PDF interop's entry point on a DXGI device (PdfCreateRenderer, windows.data.pdf.interop.h).</summary>
+    public static class DXGI
+    {
+        public static PdfRendererNative PdfCreateRenderer(Device device) => throw new PlatformNotSupportedException(ComObject.NotSupported);
+    }
+}
+
+namespace C1.Util.DX.Direct2D
+{
+    /// <summary>How a device context smooths text.</summary>
+    public enum TextAntialiasMode { Default, ClearType, Grayscale, Aliased }
+
+    public partial class DeviceContext
+    {
+        /// <summary>The dots per inch the context draws at (a viewer's page at its zoom).</summary>
+        public void SetDpi(float dpiX, float dpiY) { }
+
+        public void SetTextAntialiasMode(TextAntialiasMode mode) { }
     }
 }
 #endif

@@ -33,6 +33,9 @@ namespace C1.Util.DX
         public int Y;
 
         public Point2L(int x, int y) { X = x; Y = y; }
+
+        /// <summary>The origin.</summary>
+        public static readonly Point2L Empty = new Point2L(0, 0);
     }
 
     /// <summary>A size in device-independent pixels.</summary>
@@ -122,6 +125,9 @@ namespace C1.Util.DX
 
         /// <summary>a then b.</summary>
         public static Matrix3x2 Multiply(ref Matrix3x2 a, ref Matrix3x2 b) => a * b;
+
+        /// <summary>a then b.</summary>
+        public static Matrix3x2 Multiply(Matrix3x2 a, Matrix3x2 b) => a * b;
 
         public static bool operator ==(Matrix3x2 a, Matrix3x2 b)
             => a.M11 == b.M11 && a.M12 == b.M12 && a.M21 == b.M21 && a.M22 == b.M22 && a.M31 == b.M31 && a.M32 == b.M32;

@@ -4,7 +4,8 @@
 // ButtonCommandExtensions (392_C1Xaml, not built yet) asks CanExecute(parameter, target) and runs
 // ExecuteImpl(parameter, target, sender) when a button with the command is clicked. Built in C1.UWP
 // (392_C1Xaml's project), whose C1ScrollViewer and button commands name it too; the commands created are kept
-// by name for the CommandConverter, which resolves a command named in XAML.
+// by name for the CommandConverter, which resolves a command named in XAML, and told by InvalidateRequerySuggested
+// (the SSRS viewer, 540, after a page change) that their state may have changed.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -30,6 +31,8 @@ namespace C1.Xaml
         }
 
         private static readonly List<CalviNix> _created = new List<CalviNix>();
+
+        internal static List<CalviNix> Created => _created;
 
         /// <summary>
         /// The first command created with this name whose owner class is named ownerName (its short or full
@@ -169,6 +172,17 @@ namespace C1.Xaml
                 }
             }
             return null;
+        }
+
+        /// <summary>Tells every command created so far that whether it can execute may have changed (their
+        /// CanExecuteChanged), as after a viewer changes page.</summary>
+        public static void InvalidateRequerySuggested()
+        {
+            CalviNix[] commands;
+            lock (CalviNix.Created)
+                commands = CalviNix.Created.ToArray();
+            foreach (var command in commands)
+                command.RaiseCanExecuteChanged();
         }
 
         /// <summary>Walks from the target up the visual tree to the first element whose class binds the command.</summary>
