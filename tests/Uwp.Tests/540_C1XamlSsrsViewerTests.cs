@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using C1.Xaml.Document;
 using C1.Xaml.SsrsViewer;
 using Xunit;
@@ -40,5 +41,61 @@ public class SsrsNavigationTargetTests
         Assert.Null(SsrsNavigationTarget.DecodeFromString("Other;http://srv;;x;0;1;0;0;"));    // unknown kind
         Assert.Null(SsrsNavigationTarget.DecodeFromString("SSRSReportLocation;http://srv;;x"));  // too few fields
         Assert.Null(SsrsNavigationTarget.LoadFromPageState(new Dictionary<string, object> { ["ReportServer"] = "http://srv" }));  // no report
+    }
+}
+
+// The viewer control itself is a XAML control (its static constructor registers dependency properties, which needs the
+// Windows runtime); what runs here is its model: the print page range the print UI's custom range is parsed into, the
+// outline rows of the bookmarks list, and the parameter sections' number rules.
+public class SsrsViewerModelTests
+{
+    [Fact]
+    public void PrintRangeIsParsedIntoSortedPagesWithinTheReport()
+    {
+        var range = new C1SsrsViewer.CustomPageRange("3-1, 5, 7-", 8);
+        Assert.True(range.IsValid);
+        Assert.Equal(new uint[] { 1, 2, 3, 5, 7, 8 }, range.PageMapping);
+        Assert.Equal(new uint[] { 1, 2, 3, 4, 6 }, new C1SsrsViewer.CustomPageRange("-4,12, 2", 6).PageMapping);  // open start, clamped
+
+        Assert.False(new C1SsrsViewer.CustomPageRange("1, 2.5", 8).IsValid);    // no partial mapping
+        Assert.False(new C1SsrsViewer.CustomPageRange("0", 8).IsValid);
+        Assert.False(new C1SsrsViewer.CustomPageRange("", 8).IsValid);
+    }
+
+    [Fact]
+    public void OutlineRowsIndentAndEmphasizeByLevel()
+    {
+        var node = new OutlineNode("Sales") { LinkTarget = new C1LinkTarget(null, "b1") };
+        var top = new BookmarkModel(null, node, 0);
+        var second = new BookmarkModel(null, new OutlineNode("North"), 1);
+        var third = new BookmarkModel(null, new OutlineNode("Store 7"), 2);
+
+        Assert.Equal(("Sales", 0.0, 0.0, 18.0, "Bold"), (top.Caption, top.BorderMargin.Left, top.BorderThickness.Left, top.FontSize, top.FontWeight));
+        Assert.Equal((20.0, 1.0, 16.0, "Bold"), (second.BorderMargin.Left, second.BorderThickness.Left, second.FontSize, second.FontWeight));
+        Assert.Equal((40.0, "Normal"), (third.BorderMargin.Left, third.FontWeight));
+        Assert.Equal("b1", ((C1LinkTarget)top.LinkTarget).Bookmark);
+        Assert.True(top.NavigateToCommand.CanExecute(null));
+        Assert.Same(top.NavigateToCommand, top.NavigateToCommand);
+    }
+
+    [Fact]
+    public void NumbersParseInTheReportLanguageThenInvariantly()
+    {
+        var ui = CultureInfo.CurrentUICulture;
+        try
+        {
+            // With no viewer the sections read numbers in the UI language (a viewer's: its report's language).
+            CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
+            var section = new FloatParamSection();
+            Assert.True(section.TryStringToDouble("1,5", out double d) && d == 1.5);
+            Assert.True(section.TryStringToDouble("1.5", out d) && d == 1.5);     // not French: read invariantly
+            Assert.False(section.TryStringToDouble("1,5x", out d));
+            Assert.True(new IntegerParamSection().TryStringToInt32("-42", out int i) && i == -42);
+            Assert.False(new IntegerParamSection().TryStringToInt32("3000000000", out i));
+        }
+        finally
+        {
+            CultureInfo.CurrentUICulture = ui;
+        }
     }
 }
