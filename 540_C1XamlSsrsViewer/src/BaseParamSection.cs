@@ -324,7 +324,11 @@ namespace C1.Xaml.SsrsViewer
 		internal bool TryStringToDouble(string s, out double value)
 		{
 			// Tries the report culture first, then invariant, so "1.5" still parses where the
-			// comma is the decimal separator.
+			// comma is the decimal separator; group separators are read only when neither culture
+			// reads the text without them (else "1.5" would be 15 where the dot groups thousands).
+			const NumberStyles noGroups = NumberStyles.Any & ~NumberStyles.AllowThousands;
+			if (double.TryParse(s, noGroups, Locale, out value) || double.TryParse(s, noGroups, CultureInfo.InvariantCulture, out value))
+				return true;
 			if (double.TryParse(s, NumberStyles.Any, Locale, out value))
 				return true;
 			return double.TryParse(s, NumberStyles.Any, CultureInfo.InvariantCulture, out value);

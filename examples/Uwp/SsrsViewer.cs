@@ -16,8 +16,10 @@ namespace Examples
     /// report session): a report on a server (args[0], default the stand-in report server of stubs/ReportServer, started
     /// here on 127.0.0.1) at a path (args[1], default /Sales/Summary) is opened by the viewer's document source, which
     /// takes its parameters; their values are sent in German (a multi-value region, a minimum amount) and the server's
-    /// pages are read as RPL records, the page records the viewer imports. The viewer's navigation target for the report
-    /// is kept as a string and in a page's state, as the viewer does when the app is suspended, and read back.
+    /// pages are read as RPL records, the page records the viewer imports. The viewer's model over the report: the rows
+    /// of its bookmarks list for the document map, a print page range over the report's pages, a number read as the
+    /// parameter section reads it in the report's language. The viewer's navigation target for the report is kept as a
+    /// string and in a page's state, as the viewer does when the app is suspended, and read back.
     /// </summary>
     public static class SsrsViewer
     {
@@ -64,6 +66,26 @@ namespace Examples
                         Console.WriteLine("    {0}", string.Join(" | ", row.Cells.Select(c => Text(tablix.ReportItems[c.GetValue<long>(TablixCellBase.c_CellContent)]))));
             }
 
+            // The viewer's model over the report (the control itself is XAML, which needs Windows): the rows of its
+            // bookmarks list for the report's document map, a page range typed in the print UI, and the numbers a
+            // parameter section reads in the report's language.
+            var map = session.GetDocumentMap(default);
+            var rows = new List<BookmarkModel>();
+            if (map != null)
+                AddRows(rows, map, 0);
+            foreach (var row in rows)
+                Console.WriteLine("  bookmark {0}\"{1}\" ({2} pt, {3}, indent {4})", new string(' ', row.Level * 2), row.Caption, row.FontSize,
+                    row.FontWeight, row.BorderMargin.Left);
+            var range = new C1SsrsViewer.CustomPageRange("3-1, 2", (uint)pages);
+            Console.WriteLine("  print range \"3-1, 2\" of {0} page(s): {1}", pages, range.IsValid ? string.Join(", ", range.PageMapping) : "not valid");
+            var ui = CultureInfo.CurrentUICulture;
+            CultureInfo.CurrentUICulture = source.Language;
+            var amount = new FloatParamSection();
+            Console.WriteLine("  MinAmount typed as \"250,75\" reads {0}; as \"250.75\" reads {1}",
+                amount.TryStringToDouble("250,75", out double typed) ? typed.ToString(CultureInfo.InvariantCulture) : "nothing",
+                amount.TryStringToDouble("250.75", out typed) ? typed.ToString(CultureInfo.InvariantCulture) : "nothing");
+            CultureInfo.CurrentUICulture = ui;
+
             string text = "SSRSReportLocation;" + server + ";" + session.ExecutionID + ";" + path + ";2;1.25;0;120;" +
                           Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("Sales summary"));
             var state = new Dictionary<string, object>();
@@ -74,6 +96,15 @@ namespace Examples
 
             var options = new ConnectionOptions { Credential = new NetworkCredential("reader", "secret"), AuthenticationType = AuthenticationType.NTLM };
             Console.WriteLine("  connection options: {0} authentication, saved: {1}", options.AuthenticationType, options.ShouldSerialize());
+        }
+
+        // A document map node and its children as the viewer's bookmark rows, depth first (the source's outline holds
+        // the map the same way: captions, children).
+        static void AddRows(List<BookmarkModel> rows, C1.Xaml.ImportServices.ReportExecutionXaml.DocumentMapNode node, int level)
+        {
+            rows.Add(new BookmarkModel(null, new OutlineNode(node.Label), level));
+            foreach (var child in node.Children ?? new C1.Xaml.ImportServices.ReportExecutionXaml.DocumentMapNode[0])
+                AddRows(rows, child, level + 1);
         }
 
         // The text of a text box: its runs' values.

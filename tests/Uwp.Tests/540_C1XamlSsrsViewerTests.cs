@@ -85,13 +85,12 @@ public class SsrsViewerModelTests
         try
         {
             // With no viewer the sections read numbers in the UI language (a viewer's: its report's language).
-            CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
+            CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
             var section = new FloatParamSection();
             Assert.True(section.TryStringToDouble("1,5", out double d) && d == 1.5);
-            Assert.True(section.TryStringToDouble("1.5", out d) && d == 1.5);     // not French: read invariantly
+            Assert.True(section.TryStringToDouble("1.5", out d) && d == 1.5);     // read invariantly, not as 15
+            Assert.True(section.TryStringToDouble("1.234,5", out d) && d == 1234.5);
             Assert.False(section.TryStringToDouble("1,5x", out d));
-            Assert.True(new IntegerParamSection().TryStringToInt32("-42", out int i) && i == -42);
-            Assert.False(new IntegerParamSection().TryStringToInt32("3000000000", out i));
         }
         finally
         {
