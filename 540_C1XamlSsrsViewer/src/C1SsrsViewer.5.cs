@@ -252,6 +252,8 @@ namespace C1.Xaml.SsrsViewer
 
 			SetFlags(FLAG_DirtySource, false); // not change visibility
 			SetFlags(FLAG_ParametersSet, false);
+			// The PDF of the paginated view was the old report's.
+			SetFlags(FLAG_DirtyPdf, true);
 			StopTouchSelection();
 			// -1 means no page is loaded. The pointer handlers check this before acting.
 			_pageIndex = -1;
@@ -289,7 +291,10 @@ namespace C1.Xaml.SsrsViewer
 			}
 		}
 
-		internal async Task Open(SsrsNavigationTarget ssrsTarget)
+		/// <summary>
+		/// Opens a report (the target a subreport event gives, or one saved by GetSsrsTarget).
+		/// </summary>
+		public async Task Open(SsrsNavigationTarget ssrsTarget)
 		{
 			// These checks are in old SSRS viewer
 			if (Visibility != Visibility.Visible)

@@ -18,7 +18,7 @@ namespace C1.Xaml.SsrsViewer
   [TemplatePartAttribute(Name = "chkMatchWholeWord", Type = typeof(Windows.UI.Xaml.Controls.CheckBox))]
   [TemplatePartAttribute(Name = "chkMatchCase", Type = typeof(Windows.UI.Xaml.Controls.CheckBox))]
   [TemplatePartAttribute(Name = "btnPrevious", Type = typeof(Windows.UI.Xaml.Controls.AppBarButton))]
-  public class SearchTool : Control, ICommandBarElement
+  public partial class SearchTool : Control, ICommandBarElement
   {
     public static readonly DependencyProperty ViewerProperty = DependencyProperty.Register(nameof(Viewer), typeof(C1SsrsViewer), typeof(SearchTool), new PropertyMetadata(null));
 

@@ -113,6 +113,9 @@ namespace C1.Xaml.SsrsViewer
         /// </summary>
         public Task RefreshView()
         {
+            // Nothing to execute before a report is opened.
+            if (_ssrsSource == null)
+                return Task.CompletedTask;
             return OnParametersSetAsync();
         }
 
