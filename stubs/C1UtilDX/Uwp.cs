@@ -3,6 +3,9 @@
 // the Windows runtime's (RectF to Windows.Foundation.Rect, a print page's size, Windows.UI.Color), the XAML surface
 // image source's native interface, and the print interop - the print system's COM interfaces of documentsource.h and
 // printpreview.h, which the Windows SDK projection does not hold, and the package targets a preview or job is drawn to.
+// For the SSRS viewer (540): the XAML virtual surface image source's native interface, the Windows runtime's PDF
+// renderer (windows.data.pdf.interop.h: PdfCreateRenderer, its render parameters), the preview's InvalidatePreview and
+// the device context's DPI and text antialiasing.
 // Every native object throws PlatformNotSupportedException when made (DirectX and the print system are parts of Windows).
 #if !NETFRAMEWORK
 using System;
