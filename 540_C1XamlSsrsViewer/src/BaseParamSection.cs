@@ -9,13 +9,14 @@ using Windows.Storage.Streams;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media.Imaging;
+using Style = Windows.UI.Xaml.Style;
 
 namespace C1.Xaml.SsrsViewer
 {
 	/// <summary>
 	/// One report parameter's prompt, error text and input control, stacked in a single panel.
 	/// </summary>
-	internal abstract class BaseParamSection
+	internal abstract partial class BaseParamSection
 	{
 		#region fields
 
@@ -113,6 +114,7 @@ namespace C1.Xaml.SsrsViewer
 			return header;
 		}
 
+#if SSRS_VIEWER_A // the first version's refresh of the dependent sections through its document source (GetDependents, RefreshParameterAsync); the built one is in Written/BaseParamSection.ValueChanged.cs
 		internal async Task OnValueChanged()
 		{
 			// Refreshes parameters that depend on this one after its value changes.
@@ -136,6 +138,7 @@ namespace C1.Xaml.SsrsViewer
 				}
 			}
 		}
+#endif
 
 		internal void CopyValueToSection()
 		{
@@ -282,7 +285,7 @@ namespace C1.Xaml.SsrsViewer
 					else
 						return string.Format(Silverlight.SsrsViewer.Resources.C1_SsrsViewer.ErrorParsingBool, s);
 				case ParameterType.DateTime:
-				case ParameterType.DateTimeOffset:
+				case ParameterType.Time:
 					DateTimeOffset dtv;
 					// Dates parse with the current culture, not Locale, unlike the numeric types.
 					if (DateTimeOffset.TryParse(s, CultureInfo.CurrentCulture, DateTimeStyles.None, out dtv))
@@ -321,7 +324,11 @@ namespace C1.Xaml.SsrsViewer
 		internal bool TryStringToDouble(string s, out double value)
 		{
 			// Tries the report culture first, then invariant, so "1.5" still parses where the
-			// comma is the decimal separator.
+			// comma is the decimal separator; group separators are read only when neither culture
+			// reads the text without them (else "1.5" would be 15 where the dot groups thousands).
+			const NumberStyles noGroups = NumberStyles.Any & ~NumberStyles.AllowThousands;
+			if (double.TryParse(s, noGroups, Locale, out value) || double.TryParse(s, noGroups, CultureInfo.InvariantCulture, out value))
+				return true;
 			if (double.TryParse(s, NumberStyles.Any, Locale, out value))
 				return true;
 			return double.TryParse(s, NumberStyles.Any, CultureInfo.InvariantCulture, out value);
