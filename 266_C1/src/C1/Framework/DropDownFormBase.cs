@@ -678,8 +678,9 @@ namespace C1.Framework
 			base.CreateHandle();
 
 			// Detaching the handle from any parent window makes the form a top-level window on the
-			// desktop.
-			Win32.SetParent(Handle, IntPtr.Zero);
+			// desktop (off Win32 a form without a parent is one already).
+			if (Win32.IsWin32)
+				Win32.SetParent(Handle, IntPtr.Zero);
 
 			if (Focusable && !IsDisposed)
 			{

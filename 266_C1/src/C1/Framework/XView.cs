@@ -620,6 +620,29 @@ namespace C1.Framework
         }
 
         /// <summary>
+        /// Converts a logical value (pixels at 96 DPI) to the view's device pixels.
+        /// </summary>
+        public new int LogicalToDeviceUnits(int value)
+        {
+            // nor has it Control.LogicalToDeviceUnits: there the value is scaled to the view's DPI, rounded as .NET does
+            return HasDeviceDpi ? ControlLogicalToDeviceUnits(value) : (int)Math.Round(value * GetDeviceDpi() / 96.0);
+        }
+
+        /// <summary>
+        /// Converts a logical size (pixels at 96 DPI) to the view's device pixels.
+        /// </summary>
+        public new Size LogicalToDeviceUnits(Size value)
+        {
+            return new Size(LogicalToDeviceUnits(value.Width), LogicalToDeviceUnits(value.Height));
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private int ControlLogicalToDeviceUnits(int value)
+        {
+            return base.LogicalToDeviceUnits(value);
+        }
+
+        /// <summary>
         /// Converts the integer value of pixels to the proper DPI-Dependent number of pixels.
         /// </summary>
         /// <param name="left">The left padding in pixel.</param>

@@ -61,6 +61,8 @@ namespace C1.Util.Win
             }
         }
 
+        public static readonly bool IsWin32 = Environment.OSVersion.Platform == PlatformID.Win32NT;
+
         private const uint SWP_FRAMECHANGED = 0x0020, SWP_NOMOVE = 0x0002, SWP_NOSIZE = 0x0001, SWP_NOZORDER = 0x0004, SWP_NOACTIVATE = 0x0010;
 
         public static int GET_X_LPARAM(IntPtr lParam)
@@ -96,17 +98,38 @@ namespace C1.Util.Win
         [DllImport("user32.dll")]
         public static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
 
-        [DllImport("user32.dll")]
-        public static extern IntPtr GetFocus();
+        // off Win32 (Mono has no user32) the focused window, a child window and a root window are found among the
+        // program's controls
+        public static IntPtr GetFocus() => IsWin32 ? GetFocusNative() : FocusedIn(System.Windows.Forms.Application.OpenForms);
 
-        [DllImport("user32.dll")]
-        public static extern bool IsChild(IntPtr hWndParent, IntPtr hWnd);
+        private static IntPtr FocusedIn(System.Collections.IEnumerable controls)
+        {
+            foreach (System.Windows.Forms.Control c in controls)
+            {
+                IntPtr focused = c.Focused ? c.Handle : FocusedIn(c.Controls);
+                if (focused != IntPtr.Zero)
+                    return focused;
+            }
+            return IntPtr.Zero;
+        }
+
+        [DllImport("user32.dll", EntryPoint = "GetFocus")]
+        private static extern IntPtr GetFocusNative();
+
+        public static bool IsChild(IntPtr hWndParent, IntPtr hWnd) => IsWin32 ? IsChildNative(hWndParent, hWnd) :
+            System.Windows.Forms.Control.FromHandle(hWndParent)?.Contains(System.Windows.Forms.Control.FromChildHandle(hWnd)) == true;
+
+        [DllImport("user32.dll", EntryPoint = "IsChild")]
+        private static extern bool IsChildNative(IntPtr hWndParent, IntPtr hWnd);
 
         [DllImport("user32.dll")]
         public static extern int GetWindowLong(IntPtr hWnd, int index);
 
-        [DllImport("user32.dll")]
-        public static extern IntPtr GetAncestor(IntPtr hWnd, uint flags);
+        public static IntPtr GetAncestor(IntPtr hWnd, uint flags) => IsWin32 ? GetAncestorNative(hWnd, flags) :
+            System.Windows.Forms.Control.FromChildHandle(hWnd)?.TopLevelControl?.Handle ?? IntPtr.Zero;
+
+        [DllImport("user32.dll", EntryPoint = "GetAncestor")]
+        private static extern IntPtr GetAncestorNative(IntPtr hWnd, uint flags);
 
         [DllImport("user32.dll")]
         public static extern IntPtr GetWindowDC(IntPtr hWnd);

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Runtime.CompilerServices;
 using C1.Framework;
 using C1.Util.Win;
 using System.Windows.Forms;
@@ -204,7 +205,7 @@ namespace C1.Win.Util
 		/// <returns>The value of thickness of the vertical scrollbar at the specified DPI.</returns>
 		public static int GetVerticalScrollBarWidth(int dpi)
 		{
-			return SystemInformation.GetVerticalScrollBarWidthForDpi(dpi);
+			return HasForDpi ? ForDpi.VerticalScrollBarWidth(dpi) : ScaleToDPI(SystemInformation.VerticalScrollBarWidth, dpi);
 		}
 
 		/// <summary>
@@ -214,7 +215,7 @@ namespace C1.Win.Util
 		/// <returns>The value of thickness of the horizontal scrollbar at the specified DPI.</returns>
 		public static int GetHorizontalScrollBarHeight(int dpi)
 		{
-			return SystemInformation.GetHorizontalScrollBarHeightForDpi(dpi);
+			return HasForDpi ? ForDpi.HorizontalScrollBarHeight(dpi) : ScaleToDPI(SystemInformation.HorizontalScrollBarHeight, dpi);
 		}
 
 		/// <summary>
@@ -224,7 +225,7 @@ namespace C1.Win.Util
 		/// <returns>The value of arrow size of the specified at the specified DPI.</returns>
 		public static int GetHorizontalScrollBarArrowWidth(int dpi)
 		{
-			return SystemInformation.GetHorizontalScrollBarArrowWidthForDpi(dpi);
+			return HasForDpi ? ForDpi.HorizontalScrollBarArrowWidth(dpi) : ScaleToDPI(SystemInformation.HorizontalScrollBarArrowWidth, dpi);
 		}
 
 		/// <summary>
@@ -234,7 +235,26 @@ namespace C1.Win.Util
 		/// <returns>The value of border size of the specified at the specified DPI.</returns>
 		public static Size GetBorderSize(int dpi)
 		{
-			return SystemInformation.GetBorderSizeForDpi(dpi);
+			return HasForDpi ? ForDpi.BorderSize(dpi) : ScaleToDPI(SystemInformation.BorderSize, dpi);
+		}
+
+		// Mono's SystemInformation has none of .NET 4.7's ...ForDpi methods: there the system's size is scaled to dpi
+		private static readonly bool HasForDpi = typeof(SystemInformation).GetMethod("GetBorderSizeForDpi") != null;
+
+		// called only where SystemInformation has them: Mono refuses a method naming a member it lacks as it compiles it
+		private static class ForDpi
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public static int VerticalScrollBarWidth(int dpi) => SystemInformation.GetVerticalScrollBarWidthForDpi(dpi);
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public static int HorizontalScrollBarHeight(int dpi) => SystemInformation.GetHorizontalScrollBarHeightForDpi(dpi);
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public static int HorizontalScrollBarArrowWidth(int dpi) => SystemInformation.GetHorizontalScrollBarArrowWidthForDpi(dpi);
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public static Size BorderSize(int dpi) => SystemInformation.GetBorderSizeForDpi(dpi);
 		}
 		#endregion
 
