@@ -721,6 +721,9 @@ namespace C1.Win.BrateTra.ColumnPicker
 
         // Change height
         this.ScrollPanel.Height = this.ViewDefaultSize.Height - this.ViewBorderWidth * 2 - (this.SearchPanel != null ? SearchPanel.Height : 0);
+        // and width: this framework's column panel leaves a child at its own width, and the scroll panel fits its content
+        // to its width
+        this.ScrollPanel.Width = this.ContentBounds.Width;
       }
 
       base.Layout(g);
