@@ -14,7 +14,7 @@ namespace Examples
     /// <summary>
     /// 086_C1: the grid. Its constructor meets the licence check, which refuses here; the example goes on behind
     /// the check (the constructor's fields and base constructors have run when it refuses) and sets the grid going
-    /// on a form: binds a DataTable, sorts it, edits a cell through the editor (a column's validation rule refuses an empty value) and picks a value from a combo list, reads a cell through its UI Automation provider, styles a cell, filters its rows through a custom filter (BaseFilter) and prints the grid's filter definition, opens the column picker and saves the grid as
+    /// on a form: binds a DataTable, sorts it, edits a cell through the editor (a column's validation rule refuses an empty value) and picks a value from a combo list, reads a cell through its UI Automation provider, styles a cell, filters its rows through a custom filter (BaseFilter) and prints the grid's filter definition, opens the column picker, hides a column and shows it again through its check box there, and saves the grid as
     /// text; picks a condition from the column's filter menu; unbound, merges equal cells and adds subtotal rows, writes
     /// XML, saves a sheet of a workbook (behind the workbook's own licence check) and loads it back, and prints its pages
     /// on bitmaps, printing what the grid shows after each step.
@@ -89,18 +89,22 @@ namespace Examples
                 Console.WriteLine("filter definition: " + grid.FilterDefinition);
                 grid.ClearFilter();
 
-                // the column picker: a drop-down with a check box for each column and a search box
+                // the column picker: a drop-down under the top-left cell with a search box and a check box for each
+                // column; a click on a box hides its column, a second click shows it again
                 grid.ColumnPickerShowing += (o, e) => Console.WriteLine("column picker lists " + e.ColumnItems.Count + " columns");
-                try
-                {
-                    grid.ShowColumnPicker();
-                }
-                catch (Exception e) when (e is EntryPointNotFoundException || e is MissingMethodException)
-                {
-                    // the picker's list view is the framework's XView, which drives user32's scroll bars and .NET 4.7's
-                    // DPI methods; Mono has neither
-                    Console.WriteLine("column picker stops on Mono: " + e.Message);
-                }
+                grid.ShowColumnPicker();
+                Application.DoEvents();
+                var picker = (C1.Framework.XView)grid.ColumnPickerView;
+                var boxes = Elements<C1.Framework.CheckBoxButtonElement>(picker.Element).ToList();
+                Console.WriteLine("column picker shown: " + picker.FindForm().Visible + ", boxes: " + string.Join(", ", boxes.Select(b => b.Text + (b.Checked ? " [x]" : " [ ]"))));
+                var qty = boxes.Single(b => b.Text == "Qty");
+                Click(picker, qty);
+                Console.WriteLine("Qty unchecked in the picker, column visible: " + grid.Cols["Qty"].Visible);
+                Click(picker, qty);
+                Console.WriteLine("Qty checked again, column visible: " + grid.Cols["Qty"].Visible);
+                var pickerForm = (C1.Framework.DropDownFormBase)picker.FindForm();
+                pickerForm.CloseForm();
+                Console.WriteLine("column picker closed: " + pickerForm.IsDisposed);
 
                 string path = Path.Combine(Path.GetTempPath(), "grid-example.csv");
                 grid.SaveGrid(path, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells);
@@ -200,6 +204,24 @@ namespace Examples
             } while (e.HasMorePages && !e.Cancel && pages.Count < 50);
             t.GetMethod("OnEndPrint", Protected).Invoke(doc, new object[] { new System.Drawing.Printing.PrintEventArgs() });
             return pages.Count;
+        }
+
+        static System.Collections.Generic.IEnumerable<T> Elements<T>(C1.Framework.Element e) where T : C1.Framework.Element
+        {
+            if (e is T) yield return (T)e;
+            if (e.HasChildren)
+                foreach (C1.Framework.Element child in e.Children)
+                    foreach (var t in Elements<T>(child)) yield return t;
+        }
+
+        // a click of the left button at the middle of an element of a view
+        static void Click(C1.Framework.XView view, C1.Framework.Element element)
+        {
+            Rectangle r = view.GetBounds(element);
+            var e = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            foreach (var handler in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(C1.Framework.XView).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { e });
+            Application.DoEvents();
         }
 
         static System.Collections.Generic.IEnumerable<T> Controls<T>(Control c) where T : Control

@@ -1002,28 +1002,27 @@ namespace NetFx.Tests.Grid
 
     public class ColumnPickerTests
     {
-        // The picker's list (ColumnPickerListPresenter, as the list view ColumnPickerListView drives it) over a view
-        // that records the calls: the list view itself needs .NET 4.7's DPI methods (LogicalToDeviceUnits,
-        // DeviceDpi), which Mono lacks.
-        class RecordingView : Control, C1.Win.BrateTra.ColumnPicker.IColumnPickerListView
+        // the picker's list view, as the grid's ShowColumnPicker opens it in its drop-down: a check box for each column
+        // (the ColumnPickerShowing handler hides one from the picker) and a search box
+        static C1.Win.BrateTra.ColumnPicker.ColumnPickerListView Show(BrateTra grid)
         {
-            public bool SearchPanel;
-            public int GridSize = -1;
-            public System.Collections.Generic.List<Column> Items = new System.Collections.Generic.List<Column>();
-            public System.Collections.Generic.HashSet<Column> Marked = new System.Collections.Generic.HashSet<Column>();
-            public Column ScrolledTo;
-            public System.Collections.Generic.IList<C1.Win.BrateTra.ColumnPicker.ColumnPickerItemBase> ColumnItems => null;
-            public Size ViewDefaultSize => Size.Empty;
-            public void Initialize(object theme = null) { }
-            public void UpdateItemsVisible() { }
-            public void ReleaseResources() { }
-            public void ApplyTheme(object theme) { }
-            public void ResetStyles() { }
-            public void CreateSearchPanel() => SearchPanel = true;
-            public void CreateGrid(int columnsCount) => GridSize = columnsCount;
-            public void AddItem(Column column) => Items.Add(column);
-            public void SetItemSelected(Column column, bool value) { if (value) Marked.Add(column); else Marked.Remove(column); }
-            public void ScrollToElement(Column column) => ScrolledTo = column;
+            grid.ShowColumnPicker();
+            Application.DoEvents();
+            var view = Assert.IsType<C1.Win.BrateTra.ColumnPicker.ColumnPickerListView>(grid.ColumnPickerView);
+            Assert.True(view.FindForm().Visible);
+            return view;
+        }
+
+        static System.Collections.Generic.IEnumerable<C1.Framework.Element> Elements(C1.Framework.Element e) =>
+            new[] { e }.Concat(e.HasChildren ? e.Children.Cast<C1.Framework.Element>().SelectMany(Elements) : Enumerable.Empty<C1.Framework.Element>());
+
+        static void Click(C1.Framework.XView view, C1.Framework.Element element)
+        {
+            Rectangle r = view.GetBounds(element);
+            Assert.True(view.ClientRectangle.Contains(r), r + " in " + view.ClientRectangle);
+            var e = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            foreach (var handler in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(C1.Framework.XView).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { e });
         }
 
         [Fact]
@@ -1037,36 +1036,42 @@ namespace NetFx.Tests.Grid
                 grid.Cols[2].Caption = "Qty";
                 grid.Cols[3].Caption = "Price";
                 grid.Cols[4].Caption = "Quota";
-                Assert.IsType<C1.Win.BrateTra.ColumnPicker.ColumnPickerListView>(grid.ColumnPickerView);
+                form.Show();
+                grid.ColumnPickerShowing += (o, e) => e.ColumnItems[3].Visible = false;
+                var view = Show(grid);
 
-                var view = new RecordingView();
-                var presenter = new C1.Win.BrateTra.ColumnPicker.ColumnPickerListPresenter(view, grid);
-                presenter.Initialize();
-                Assert.True(view.SearchPanel);                        // the default search mode has a search box
-                Assert.Equal(4, view.GridSize);                       // column 0 is not listed
-                Assert.Equal(new[] { "Product", "Qty", "Price", "Quota" }, view.Items.Select(c => c.Caption));
+                // column 0 is not listed, Quota is hidden from the picker
+                var boxes = view.GridColumnItems;
+                Assert.Equal(new[] { "Product", "Qty", "Price", "Quota" }, boxes.Values.Select(b => b.Text));
+                Assert.Equal(new[] { "Product", "Qty", "Price" }, boxes.Values.Where(b => b.Visible).Select(b => b.Text));
+                Assert.True(boxes.Values.All(b => b.Checked));
 
-                // checking a column's box hides the column, checking it again shows it
-                presenter.OnItemChecked(grid.Cols[2]);
+                // a click on a column's box hides the column, a second click shows it
+                Click(view, boxes[grid.Cols[2]]);
                 Assert.False(grid.Cols[2].Visible);
-                presenter.OnItemChecked(grid.Cols[2]);
+                Assert.False(boxes[grid.Cols[2]].Checked);
+                Click(view, boxes[grid.Cols[2]]);
                 Assert.True(grid.Cols[2].Visible);
 
-                // the search marks the captions holding the trimmed text, ignoring case, and scrolls to the first;
-                // an item a ColumnPickerShowing handler hid keeps its mark
-                presenter.ColumnItems[3].Visible = false;
-                presenter.OnSearchColumns(" q ");
-                Assert.Equal(new[] { grid.Cols[2] }, view.Marked);  // Quota is hidden from the picker
-                presenter.OnSearchColumns("pr");
-                Assert.Equal(new[] { grid.Cols[1], grid.Cols[3] }, view.Marked.OrderBy(c => c.Index));
-                Assert.Same(grid.Cols[1], view.ScrolledTo);
-                presenter.OnSearchColumns("  ");
-                Assert.Empty(view.Marked);
+                // the search marks the captions holding the trimmed text, ignoring case; a hidden item keeps its mark
+                bool Marked(int col) => boxes[grid.Cols[col]].GetTextElement().Style.BackColor == SystemColors.Highlight;
+                view.SearchPanel.TextBoxSearch.TextBox.Text = " q ";
+                Assert.Equal(new[] { 2 }, new[] { 1, 2, 3, 4 }.Where(Marked));
+                view.SearchPanel.TextBoxSearch.TextBox.Text = "pr";
+                Assert.Equal(new[] { 1, 3 }, new[] { 1, 2, 3, 4 }.Where(Marked));
+                view.SearchPanel.TextBoxSearch.TextBox.Text = "  ";
+                Assert.DoesNotContain(new[] { 1, 2, 3, 4 }, Marked);
 
+                // a click on the grid (a message the application's message filters see first) closes the picker; it
+                // opens again without a search box where the search mode is None
+                var picker = (C1.Framework.DropDownFormBase)view.FindForm();
+                var click = Message.Create(grid.Handle, 0x201 /* WM_LBUTTONDOWN */, IntPtr.Zero, IntPtr.Zero);
+                ((IMessageFilter)picker).PreFilterMessage(ref click);
+                Assert.True(picker.IsDisposed);
                 grid.ColumnPickerInfo.SearchMode = ColumnPickerSearchMode.None;
-                var plain = new RecordingView();
-                new C1.Win.BrateTra.ColumnPicker.ColumnPickerListPresenter(plain, grid).Initialize();
-                Assert.False(plain.SearchPanel);
+                Assert.Same(view, Show(grid));
+                Assert.DoesNotContain(Elements(view.Element), e => e is C1.Framework.TextBoxElement);
+                Assert.Equal(new[] { "Product", "Qty", "Price" }, view.GridColumnItems.Values.Where(b => b.Visible).Select(b => b.Text));
 
                 Assert.Throws<ArgumentException>(() => grid.SetColumnPickerView(new Panel()));
             }
