@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using C1.ExpressionEditor.Engine;
@@ -15,10 +16,23 @@ namespace Examples
     /// designer host; then the editor
     /// as the expression dialog makes it (behind that check) is put on a form, bound to a table of orders,
     /// given expressions to evaluate for a row and over all rows, and shows where a wrong one fails; an
-    /// ExpressionEditorCollection evaluates named expression columns for each row.
+    /// ExpressionEditorCollection evaluates named expression columns for each row. The expression panel beside the
+    /// editor lists its fields at a click on their category and puts one in at a click.
     /// </summary>
     public static class ExpressionEditor
     {
+        // a click of the left button on the button element of a view that shows the text
+        static void Click(C1.Framework.XView view, string text)
+        {
+            Application.DoEvents();
+            C1.Framework.Element Find(C1.Framework.Element e) => e is C1.Framework.ButtonElement b && b.Text == text ? e :
+                e.HasChildren ? e.Children.Cast<C1.Framework.Element>().Select(Find).FirstOrDefault(f => f != null) : null;
+            Rectangle r = view.GetBounds(Find(view.Element));
+            var m = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            foreach (var handler in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(C1.Framework.XView).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { m });
+        }
+
         public static void Run(string[] args)
         {
             try
@@ -79,13 +93,20 @@ namespace Examples
                 foreach (ErrorInfo error in editor.GetErrors())
                     Console.WriteLine(editor.Expression + ": " + error.FullMessage);
 
-                // the expression panel's parts as the panel joins them to its editor: a chosen field goes in at the caret
-                var pm = new C1.Win.ExpressionEditor.Model.ExpressionEditorPanelViewModel();
-                var pv = new C1.Win.ExpressionEditor.UI.ExpressionEditorPanelElement(pm, new C1.Win.ExpressionEditor.UI.PanelThemeProvider(null));
-                pm.SetEditorViewModel(editor.ViewModel);
-                pv.SelectCategory(pm.Categories[C1.Xaml.ExpressionEditor.CategoryType.Field]);
+                // the expression panel, as the dialog makes it, beside the editor: a click on the Fields category lists
+                // the fields, a click on one puts it in at the caret
+                var panel = (C1ExpressionEditorPanel)Activator.CreateInstance(typeof(C1ExpressionEditorPanel),
+                    BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { false }, null);
+                panel.Dock = DockStyle.Bottom;
+                panel.Height = 300;
+                form.ClientSize = new Size(400, 380);
+                form.Controls.Add(panel);
+                panel.ExpressionEditor = editor;
+                var view = (C1.Framework.XView)panel.Controls[0];
+                Click(view, panel.Categories[C1.Xaml.ExpressionEditor.CategoryType.Field].Text);
+                var pv = (C1.Win.ExpressionEditor.UI.ExpressionEditorPanelElement)view.Element;
                 editor.Text = "";
-                pv.Choose(editor.GetExpressionItems().Find(i => i.Name == "Qty"));
+                Click(view, "Qty");
                 Console.WriteLine("panel fields: " + string.Join(", ", pv.ItemTexts) + "; chosen: " + editor.Expression);
                 Application.DoEvents();
                 form.Close();

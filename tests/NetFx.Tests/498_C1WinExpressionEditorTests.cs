@@ -205,9 +205,9 @@ namespace NetFx.Tests
         }
     }
     /// <summary>
-    /// The expression editor panel's jobs through its element tree, view model and theme provider, built as the panel
-    /// builds them (the panel control itself and the dialog that holds it stop on Mono: their element view sets its
-    /// scroll bars through user32's SetScrollInfo, which Mono lacks).
+    /// The expression editor panel's jobs: the panel control on a form, as the expression dialog makes it (behind the
+    /// dialog's licence check), clicked in its element view; the rules of its element tree, view model and theme
+    /// provider, built as the panel builds them.
     /// </summary>
     public class C1ExpressionEditorPanelTests
     {
@@ -237,27 +237,53 @@ namespace NetFx.Tests
             Assert.Throws<LicenseException>(() => new ExpressionEditorForm());
         }
 
+        // the panel on a form, as the dialog makes it, and its element view
+        private static C1ExpressionEditorPanel Panel(System.Windows.Forms.Form form, out C1.Framework.XView view)
+        {
+            var panel = new C1ExpressionEditorPanel(false) { Dock = System.Windows.Forms.DockStyle.Fill };
+            form.Controls.Add(panel);
+            form.Show();
+            view = (C1.Framework.XView)panel.Controls[0];
+            return panel;
+        }
+
+        // a click of the left button on the element of the view's tree that shows the text
+        private static void Click(C1.Framework.XView view, string text)
+        {
+            System.Windows.Forms.Application.DoEvents();
+            C1.Framework.Element Find(C1.Framework.Element e) => e is C1.Framework.ButtonElement b && b.Text == text ? e :
+                e.HasChildren ? e.Children.Cast<C1.Framework.Element>().Select(Find).FirstOrDefault(f => f != null) : null;
+            var r = view.GetBounds(Find(view.Element));
+            Assert.True(view.ClientRectangle.Contains(r), text + " at " + r + " in " + view.ClientRectangle);
+            var m = new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            foreach (var handler in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(C1.Framework.XView).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { m });
+        }
+
         [Fact]
         public void ChoosingAnItemOfACategoryInsertsItIntoTheBoundEditor()
         {
+            using (var form = new System.Windows.Forms.Form { ClientSize = new System.Drawing.Size(500, 400) })
             using (var editor = new C1ExpressionEditor(false) { DataSource = Orders() })
             {
-                ExpressionEditorPanelViewModel model; PanelThemeProvider theme;
-                var element = Panel(editor, out model, out theme);
-                element.SelectCategory(model.Categories[CategoryType.Field]);
+                C1.Framework.XView view;
+                var panel = Panel(form, out view);
+                panel.ExpressionEditor = editor;
+                var element = (ExpressionEditorPanelElement)view.Element;
+                Click(view, panel.Categories[CategoryType.Field].Text);
                 Assert.Equal(new[] { "Product", "Qty" }, element.ItemTexts.ToArray());
 
                 editor.Expression = "Sum()";
                 editor.Select(4, 0);
-                element.Choose(editor.GetExpressionItems().First(i => i.Name == "Qty"));
+                Click(view, "Qty");
                 Assert.Equal("Sum([Qty])", editor.Expression);
                 Assert.True(editor.IsValid);
 
                 // a function opens its parenthesis and shows its definition
-                element.SelectCategory(model.Categories[CategoryType.TextFuncs]);
+                Click(view, panel.Categories[CategoryType.TextFuncs].Text);
                 Assert.Contains("Upper", element.ItemTexts);
                 editor.Expression = "";
-                element.Choose(editor.GetExpressionItems().First(i => i.Name == "Upper"));
+                Click(view, "Upper");
                 Assert.Equal("Upper(", editor.Expression);
                 Assert.StartsWith("Upper(", element.Description);
             }
@@ -282,15 +308,16 @@ namespace NetFx.Tests
         [Fact]
         public void AnEditorGivenLaterIsListedAtTheNextLayout()
         {
+            using (var form = new System.Windows.Forms.Form { ClientSize = new System.Drawing.Size(500, 400) })
             using (var editor = new C1ExpressionEditor(false) { DataSource = Orders() })
             {
-                ExpressionEditorPanelViewModel model; PanelThemeProvider theme;
-                var element = Panel(null, out model, out theme);
-                element.SelectCategory(model.Categories[CategoryType.Field]);
+                C1.Framework.XView view;
+                var panel = Panel(form, out view);
+                Click(view, panel.Categories[CategoryType.Field].Text);
+                var element = (ExpressionEditorPanelElement)view.Element;
                 Assert.Empty(element.ItemTexts);
-                model.SetEditorViewModel(editor.ViewModel);
-                // Layout's first step (the scroll bar panel's own layout reads a DPI API Mono lacks)
-                element.RefreshItems();
+                panel.ExpressionEditor = editor;
+                System.Windows.Forms.Application.DoEvents();
                 Assert.Equal(new[] { "Product", "Qty" }, element.ItemTexts.ToArray());
             }
         }
