@@ -206,8 +206,8 @@ namespace NetFx.Tests
     }
     /// <summary>
     /// The expression editor panel's jobs: the panel control on a form, as the expression dialog makes it (behind the
-    /// dialog's licence check), clicked in its element view; the rules of its element tree, view model and theme
-    /// provider, built as the panel builds them.
+    /// dialog's licence check), and in the dialog an expression collection opens, clicked in its element view; the rules
+    /// of its element tree, view model and theme provider, built as the panel builds them.
     /// </summary>
     public class C1ExpressionEditorPanelTests
     {
@@ -250,11 +250,11 @@ namespace NetFx.Tests
         // a click of the left button on the element of the view's tree that shows the text
         private static void Click(C1.Framework.XView view, string text)
         {
-            System.Windows.Forms.Application.DoEvents();
+            view.Refresh();     // laid out and painted
             C1.Framework.Element Find(C1.Framework.Element e) => e is C1.Framework.ButtonElement b && b.Text == text ? e :
                 e.HasChildren ? e.Children.Cast<C1.Framework.Element>().Select(Find).FirstOrDefault(f => f != null) : null;
             var r = view.GetBounds(Find(view.Element));
-            Assert.True(view.ClientRectangle.Contains(r), text + " at " + r + " in " + view.ClientRectangle);
+            Assert.True(!r.IsEmpty && view.ClientRectangle.Contains(r), text + " at " + r + " in " + view.ClientRectangle);
             var m = new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
             foreach (var handler in new[] { "OnMouseDown", "OnMouseUp" })
                 typeof(C1.Framework.XView).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { m });
@@ -302,6 +302,38 @@ namespace NetFx.Tests
                 editor.DataSource = Orders();
                 editor.AddAlias("Qty", "Quantity");
                 Assert.Equal(new[] { "Product", "Quantity" }, element.ItemTexts.ToArray());
+            }
+        }
+
+        [Fact]
+        public void TheCollectionsDialogEditsANamedExpressionThroughItsPanel()
+        {
+            // the collection as a bound control's model makes it (behind the licence check) opens its dialog on a
+            // named expression; in the dialog a field chosen in the panel goes in at the editor's caret, and OK keeps it
+            using (var columns = (ExpressionEditorCollection)Activator.CreateInstance(typeof(ExpressionEditorCollection),
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { false }, null))
+            using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                var orders = Orders();
+                columns.DataSource = orders;
+                columns.Update("Total", "2 * ");
+                timer.Tick += (s, e) =>
+                {
+                    timer.Stop();
+                    var dialog = System.Windows.Forms.Application.OpenForms.OfType<ExpressionEditorForm>().Single();
+                    var panel = dialog.Controls.OfType<C1ExpressionEditorPanel>().Single();
+                    var view = (C1.Framework.XView)panel.Controls[0];
+                    Assert.Equal("2 * ", panel.ExpressionEditor.Expression);
+                    dialog.Height += 200;   // the category list does not scroll: at the dialog's first size it ends within Fields
+                    panel.ExpressionEditor.Select(4, 0);
+                    Click(view, panel.Categories[CategoryType.Field].Text);
+                    Click(view, "Qty");
+                    ((System.Windows.Forms.Button)dialog.Controls.Find("button1", true).Single()).PerformClick();   // OK
+                };
+                timer.Start();
+                Assert.Equal("2 * [Qty]", columns.OpenExpressionEditorForm("Total", "Total", false, System.Drawing.Point.Empty));
+                columns.ItemContext = orders.DefaultView[0];
+                Assert.Equal(20.0, columns.Evaluate("Total"));
             }
         }
 
