@@ -17,7 +17,8 @@ namespace Examples
     /// as the expression dialog makes it (behind that check) is put on a form, bound to a table of orders,
     /// given expressions to evaluate for a row and over all rows, and shows where a wrong one fails; an
     /// ExpressionEditorCollection evaluates named expression columns for each row. The expression panel beside the
-    /// editor lists its fields at a click on their category and puts one in at a click.
+    /// editor, at the dialog's size, scrolls its category list to Fields at the wheel, lists the fields at a click on it and
+    /// puts one in at a click.
     /// </summary>
     public static class ExpressionEditor
     {
@@ -31,6 +32,14 @@ namespace Examples
             var m = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
             foreach (var handler in new[] { "OnMouseDown", "OnMouseUp" })
                 typeof(C1.Framework.XView).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { m });
+        }
+
+        // the mouse wheel turned down over a point of the view, notch by notch
+        static void Wheel(C1.Framework.XView view, Point at)
+        {
+            for (int i = 0; i < 10; i++, Application.DoEvents())
+                typeof(C1.Framework.XView).GetMethod("OnMouseWheel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view,
+                    new object[] { new HandledMouseEventArgs(MouseButtons.None, 0, at.X, at.Y, -120) });
         }
 
         public static void Run(string[] args)
@@ -93,16 +102,17 @@ namespace Examples
                 foreach (ErrorInfo error in editor.GetErrors())
                     Console.WriteLine(editor.Expression + ": " + error.FullMessage);
 
-                // the expression panel, as the dialog makes it, beside the editor: a click on the Fields category lists
-                // the fields, a click on one puts it in at the caret
+                // the expression panel, as the dialog makes it and at its size there, beside the editor: the wheel over
+                // the category list brings Fields in, a click on it lists the fields, a click on one puts it in at the caret
                 var panel = (C1ExpressionEditorPanel)Activator.CreateInstance(typeof(C1ExpressionEditorPanel),
                     BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { false }, null);
                 panel.Dock = DockStyle.Bottom;
-                panel.Height = 300;
-                form.ClientSize = new Size(400, 380);
+                panel.Height = 184;
+                form.ClientSize = new Size(420, 80 + 184);
                 form.Controls.Add(panel);
                 panel.ExpressionEditor = editor;
                 var view = (C1.Framework.XView)panel.Controls[0];
+                Wheel(view, new Point(10, 10));
                 Click(view, panel.Categories[C1.Xaml.ExpressionEditor.CategoryType.Field].Text);
                 var pv = (C1.Win.ExpressionEditor.UI.ExpressionEditorPanelElement)view.Element;
                 editor.Text = "";

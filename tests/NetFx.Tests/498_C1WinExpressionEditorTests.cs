@@ -247,17 +247,32 @@ namespace NetFx.Tests
             return panel;
         }
 
+        // the element of the view's tree that shows the text
+        private static C1.Framework.Element Find(C1.Framework.XView view, string text)
+        {
+            C1.Framework.Element Find(C1.Framework.Element e) => e is C1.Framework.ButtonElement b && b.Text == text ? e :
+                e.HasChildren ? e.Children.Cast<C1.Framework.Element>().Select(Find).FirstOrDefault(f => f != null) : null;
+            return Find(view.Element);
+        }
+
         // a click of the left button on the element of the view's tree that shows the text
         private static void Click(C1.Framework.XView view, string text)
         {
             view.Refresh();     // laid out and painted
-            C1.Framework.Element Find(C1.Framework.Element e) => e is C1.Framework.ButtonElement b && b.Text == text ? e :
-                e.HasChildren ? e.Children.Cast<C1.Framework.Element>().Select(Find).FirstOrDefault(f => f != null) : null;
-            var r = view.GetBounds(Find(view.Element));
-            Assert.True(!r.IsEmpty && view.ClientRectangle.Contains(r), text + " at " + r + " in " + view.ClientRectangle);
+            var e = Find(view, text);
+            var r = view.GetBounds(e);
+            Assert.True(!r.IsEmpty && view.ClientRectangle.Contains(r) && view.GetBounds(e, false, true) == r, text + " at " + r + " in " + view.ClientRectangle);
             var m = new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
             foreach (var handler in new[] { "OnMouseDown", "OnMouseUp" })
                 typeof(C1.Framework.XView).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { m });
+        }
+
+        // the mouse wheel turned down over a point of the view, notch by notch, the view laid out and painted after each
+        private static void Wheel(C1.Framework.XView view, System.Drawing.Point at)
+        {
+            for (int i = 0; i < 10; i++, view.Refresh())
+                typeof(C1.Framework.XView).GetMethod("OnMouseWheel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view,
+                    new object[] { new System.Windows.Forms.HandledMouseEventArgs(System.Windows.Forms.MouseButtons.None, 0, at.X, at.Y, -120) });
         }
 
         [Fact]
@@ -323,8 +338,19 @@ namespace NetFx.Tests
                     var dialog = System.Windows.Forms.Application.OpenForms.OfType<ExpressionEditorForm>().Single();
                     var panel = dialog.Controls.OfType<C1ExpressionEditorPanel>().Single();
                     var view = (C1.Framework.XView)panel.Controls[0];
+                    var element = (ExpressionEditorPanelElement)view.Element;
                     Assert.Equal("2 * ", panel.ExpressionEditor.Expression);
-                    dialog.Height += 200;   // the category list does not scroll: at the dialog's first size it ends within Fields
+                    panel.ExpressionEditor.Select(4, 0);
+                    // at the dialog's first size the wheel over the category list brings the last categories in, and
+                    // over the item list the last operator
+                    Wheel(view, new System.Drawing.Point(10, 10));
+                    Click(view, panel.Categories[CategoryType.Constant].Text);
+                    Assert.Contains("True", element.ItemTexts);
+                    Click(view, panel.Categories[CategoryType.Operator].Text);
+                    Wheel(view, view.GetBounds(Find(view, "+")).Location + new System.Drawing.Size(5, 5));
+                    Click(view, "In");
+                    Assert.Equal("2 *  In ", panel.ExpressionEditor.Expression);
+                    panel.ExpressionEditor.Expression = "2 * ";
                     panel.ExpressionEditor.Select(4, 0);
                     Click(view, panel.Categories[CategoryType.Field].Text);
                     Click(view, "Qty");

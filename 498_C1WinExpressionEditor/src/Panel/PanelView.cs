@@ -182,7 +182,7 @@ namespace C1.Win.ExpressionEditor.UI
     }
 
     /// <summary>
-    /// The panel's element tree: the categories on the left, the selected category's items on the right (scrolling),
+    /// The panel's element tree: the categories on the left, the selected category's items on the right (each scrolling),
     /// the selected item's definition and description below.
     /// </summary>
     internal class ExpressionEditorPanelElement : DockPanel
@@ -190,8 +190,9 @@ namespace C1.Win.ExpressionEditor.UI
         private readonly ExpressionEditorPanelViewModel _model;
         private readonly PanelThemeProvider _themeProvider;
         private readonly StackPanel _categories = new StackPanel();
+        private readonly ScrollBarPanel _categoriesPanel = new ScrollBarPanel { ScrollBars = System.Windows.Forms.ScrollBars.Vertical, AutoHeight = false };
         private readonly StackPanel _items = new StackPanel();
-        private readonly ScrollBarPanel _itemsPanel = new ScrollBarPanel();
+        private readonly ScrollBarPanel _itemsPanel = new ScrollBarPanel { AutoWidth = false, AutoHeight = false };
         private readonly TextElement _description = new TextElement(new Style());
         private readonly Dictionary<ButtonElement, ExpressionItemCategory> _categoryButtons = new Dictionary<ButtonElement, ExpressionItemCategory>();
         private ExpressionItemCategory _selected;
@@ -200,21 +201,22 @@ namespace C1.Win.ExpressionEditor.UI
         {
             _model = model;
             _themeProvider = themeProvider;
-            _categories.Style = new Style { Padding = new Thickness(2) };
+            _categories.Style = new Style { Padding = new Thickness(2, 2, 2 + SystemInformation.VerticalScrollBarWidth, 2) };   // clear of the list's scroll bar
             _itemsPanel.Style = new Style();
             _itemsPanel.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             _itemsPanel.ContentElement = _items;
+            _categoriesPanel.ContentElement = _categories;
             _description.Style.Padding = new Thickness(4);
             AddChild(_description, DockStyle.Bottom);
-            AddChild(_categories, DockStyle.Left);
+            AddChild(_categoriesPanel, DockStyle.Left);
             AddChild(_itemsPanel, DockStyle.Fill);
             _model.ModelChanged += (s, e) => Update();
             _themeProvider.PropertyChanged += (s, e) => ApplyStyles();
             Update();
         }
 
-        /// <summary>Gets the scroll bars of the item list.</summary>
-        public ScrollBarElement[] ScrollBars => new[] { _itemsPanel.ScrollBarVertical, _itemsPanel.ScrollBarHorizontal };
+        /// <summary>Gets the scroll bars of the category and item lists.</summary>
+        public ScrollBarElement[] ScrollBars => new[] { _categoriesPanel.ScrollBarVertical, _itemsPanel.ScrollBarVertical, _itemsPanel.ScrollBarHorizontal };
 
         /// <summary>Gets the category whose items are listed.</summary>
         public ExpressionItemCategory SelectedCategory => _selected;
