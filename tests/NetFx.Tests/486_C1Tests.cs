@@ -652,6 +652,74 @@ namespace NetFx.Tests
                 Assert.True(TypeDescriptor.GetProperties(open)["ShowInQat"].DesignTimeOnly);
             }
         }
+
+        /// <summary>The property grid's editor service: a modal editor's form is shown as a dialog.</summary>
+        class EditorService : IServiceProvider, IWindowsFormsEditorService
+        {
+            public object GetService(Type t) => t == typeof(IWindowsFormsEditorService) ? this : null;
+            public DialogResult ShowDialog(Form dialog) => dialog.ShowDialog();
+            public void DropDownControl(Control control) { }
+            public void CloseDropDown() { }
+        }
+
+        static System.Collections.Generic.IEnumerable<C1.Framework.Element> Tree(C1.Framework.Element e) =>
+            new[] { e }.Concat(e.HasChildren ? e.Children.OfType<C1.Framework.Element>().SelectMany(Tree) : new C1.Framework.Element[0]);
+
+        // a click of the left button on an element of a form's element view
+        static void Click(Control parent, Func<C1.Framework.Element, bool> which)
+        {
+            var view = parent.Controls.OfType<C1.Framework.XView>().Single();
+            view.Refresh();
+            var r = view.GetBounds(Tree(view.Element).First(which));
+            var m = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            foreach (var handler in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(C1.Framework.XView).GetMethod(handler, All).Invoke(view, new object[] { m });
+        }
+
+        [Fact]
+        public void TheIconSetEditorAddsAnIconPickedInItsIconPicker()
+        {
+            using (var surface = new DesignSurface())
+            using (var editorTimer = new Timer { Interval = 100 })
+            using (var pickerTimer = new Timer { Interval = 100 })
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var paste = (RibbonButton)host.CreateComponent(typeof(RibbonButton));
+                var pd = TypeDescriptor.GetProperties(paste)["IconSet"];
+                Form Shown(string name) => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == name);
+                string picked = null;
+                // in the picker: the Font tab, its first icon, OK
+                pickerTimer.Tick += (s, e) =>
+                {
+                    var picker = Shown("IconsPickerForm");
+                    if (picker == null) return;
+                    pickerTimer.Stop();
+                    var panel = picker.Controls[0];
+                    Click(panel, el => el.GetType() == typeof(C1.Framework.RadioButtonElement) && ((C1.Framework.ButtonElement)el).Text == "Font");
+                    Click(panel, el => el.GetType().Name == "IconButtonElement" && el.Visible);
+                    picked = ((C1.Framework.C1Icon)picker.GetType().GetProperty("SelectedC1Icon", All).GetValue(picker))?.Key;
+                    ((Button)picker.Controls.Find("btnOk", true).Single()).PerformClick();
+                };
+                // in the editor: the 16 x 16 placeholder opens the picker; then OK
+                editorTimer.Tick += (s, e) =>
+                {
+                    var dialog = Shown("IconSetEditorForm");
+                    if (dialog == null) return;
+                    editorTimer.Stop();
+                    pickerTimer.Start();
+                    Click(dialog.Controls.Find("mainPanel", true).Single(), el => el.GetType().Name == "NewIconView");
+                    ((Button)dialog.Controls.Find("btnOk", true).Single()).PerformClick();
+                };
+                editorTimer.Start();
+                var value = ((UITypeEditor)pd.GetEditor(typeof(UITypeEditor))).EditValue(new EditorContext(host, paste, pd), new EditorService(), paste.IconSet);
+                Assert.Same(paste.IconSet, value);
+                Assert.Equal("Skip Back", picked);
+                var icon = Assert.Single(paste.IconSet.Cast<C1.Framework.C1Icon>());
+                Assert.Equal("Skip Back", icon.Key);
+                Assert.Equal(new Size(16, 16), icon.Size);
+            }
+        }
     }
 
     // The ribbon form's layer (C1RibbonForm itself does not load on Mono: its OnDpiChanged override names a Form

@@ -9,7 +9,7 @@ namespace C1.Win.Ribbon.Design.Forms.InnerElements
     /// A checkable tile for one icon, with its key shown as the tooltip. It owns its styles and
     /// frees them in Dispose.
     /// </summary>
-    internal class IconButtonElement : RadioButtonElement, IDisposable
+    internal class IconButtonElement : C1.Framework.RadioButtonElement, IDisposable
     {
         private readonly IconElement _iconElement;
         private readonly C1.Framework.Style _pressedStyle;
@@ -68,7 +68,7 @@ namespace C1.Win.Ribbon.Design.Forms.InnerElements
                 {
                     foreach (Element resetChild in child.Children)
                     {
-                        var resetChildAsRadioButton = resetChild as RadioButtonElement;
+                        var resetChildAsRadioButton = resetChild as C1.Framework.RadioButtonElement;
                         if (resetChildAsRadioButton != null)
                         {
                             resetChildAsRadioButton.Checked = resetChildAsRadioButton == this;

@@ -17,7 +17,7 @@ namespace C1.Win.Ribbon.Design.Forms.InnerElements
 
         protected TabItem()
         {
-            TabElement = new RadioButtonElement
+            TabElement = new C1.Framework.RadioButtonElement
             {
                 Style = new C1.Framework.Style
                 {
@@ -77,7 +77,7 @@ namespace C1.Win.Ribbon.Design.Forms.InnerElements
         }
         public virtual string TypeName { get; }
 
-        public RadioButtonElement TabElement { get; }
+        public C1.Framework.RadioButtonElement TabElement { get; }
         public TabContent Content
         {
             get
