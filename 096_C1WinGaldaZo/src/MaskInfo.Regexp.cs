@@ -41,10 +41,11 @@ namespace C1.Win.GaldaZo
 			get { return RegexpMaskMode; }
 		}
 
-		/// <summary>Whether input is edited in the positions of the EditMask.</summary>
+		/// <summary>Whether input is edited in the positions of the EditMask (set, whether or not it is suppressed now:
+		/// the text box un-suppresses the mask when this says one is set).</summary>
 		internal bool IsAnyInputMaskedMode
 		{
-			get { return !RegexpMaskMode && IsMaskedMode(); }
+			get { return !RegexpMaskMode && AnyMaskedMode; }
 		}
 
 		/// <summary>Whether either mask is in use.</summary>
