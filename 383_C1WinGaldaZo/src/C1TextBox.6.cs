@@ -211,7 +211,9 @@ namespace C1.Win.GaldaZo
 			{
 				// The low word of lParam holds the left margin and the high word the right; for
 				// example, 3 gives (3 << 16) | 3 = 0x00030003.
-				SendMessage(control.Handle, EM_SETMARGINS, (IntPtr)(EC_LEFTMARGIN | EC_RIGHTMARGIN), (IntPtr)((value << 16) | value));
+				// (Mono's text box has no margins to set)
+				if (C1.Util.Win.Win32.IsWin32)
+					SendMessage(control.Handle, EM_SETMARGINS, (IntPtr)(EC_LEFTMARGIN | EC_RIGHTMARGIN), (IntPtr)((value << 16) | value));
 			}
 		}
 		#endregion

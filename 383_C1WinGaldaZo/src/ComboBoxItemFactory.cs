@@ -60,7 +60,8 @@ namespace C1.Win.GaldaZo
 
             try
             {
-                using (Graphics graphics = Graphics.FromHdc(comboHdc))
+                // (off Win32 there is no window DC: the items are measured on the combo's graphics)
+                using (Graphics graphics = comboHdc != IntPtr.Zero ? Graphics.FromHdc(comboHdc) : Graphics.FromHwnd(ComboBox.Handle))
                 {
                     // MinItemHeight is set before the cache check because the check compares it
                     // with the saved value.

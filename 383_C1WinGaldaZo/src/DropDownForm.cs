@@ -880,8 +880,9 @@ namespace C1.Win.GaldaZo {
 		{
 			base.CreateHandle();
 			if (!DesignMode) {
-				// remove parent for base handle
-				Win32.SetParent(Handle, IntPtr.Zero);
+				// remove parent for base handle (off Win32 a form without a parent is top-level already)
+				if (Win32.IsWin32)
+					Win32.SetParent(Handle, IntPtr.Zero);
 				if (CheckOption(DropDownFormOptionsFlags.Focusable)) {
 					Message m = Message.Create(Handle, WM_SETFOCUS, IntPtr.Zero, IntPtr.Zero);
 					DefWndProc(ref m);
@@ -1317,6 +1318,8 @@ namespace C1.Win.GaldaZo {
 		private void WmNCPaint()
 		{
 			IntPtr hdc = Win32.GetWindowDC(Handle);
+			if (hdc == IntPtr.Zero)
+				return;     // no window DC (off Win32): the border is not painted
 			Graphics g = null;
 			try
 			{

@@ -34,8 +34,8 @@ namespace C1.Win.GaldaZo
 			C1.Util.Win.Win32.OSVERSIONINFOEX os = new C1.Util.Win.Win32.OSVERSIONINFOEX();
 			// Windows 11 still reports major version 10 and is told apart only by build number
 			// 22000 or higher. RtlGetVersion is used here, and a failed call counts as not Windows
-			// 11.
-			return C1.Util.Win.Win32.RtlGetVersion(ref os) == 0 ? (os.dwMajorVersion >= 10 && os.dwMinorVersion >= 0 && os.dwBuildNumber >= 22000) : false;
+			// 11 (off Win32 there is no ntdll: not Windows 11 either).
+			return C1.Util.Win.Win32.IsWin32 && C1.Util.Win.Win32.RtlGetVersion(ref os) == 0 ? (os.dwMajorVersion >= 10 && os.dwMinorVersion >= 0 && os.dwBuildNumber >= 22000) : false;
 		}
 
 		private Util()

@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
 using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using C1.Win.GaldaZo;
 
@@ -11,7 +16,11 @@ namespace Examples
     /// C1DateEdit, C1ComboBox, C1RangeSlider, and C1DbNavigator, whose record label and position box are licensed
     /// controls) runs its licence check first, and with no licence it refuses. Behind the check, the classes the
     /// text box joins to itself format and parse values, take typed numbers, edit dates field by field, apply edit masks and validate
-    /// values against intervals.
+    /// values against intervals. On a shown form, behind the check (each editor made as its constructors make it once
+    /// C1TextBox's check has passed), the editors take the messages a user's keys and clicks send: a masked text box
+    /// takes typed digits, a currency box formats a typed amount, a numeric editor formats a typed value and takes its
+    /// calculator's result, a date editor takes the day picked in its calendar, and a combo box the item clicked in
+    /// its list.
     /// </summary>
     public static class Input
     {
@@ -26,6 +35,8 @@ namespace Examples
             // the date editor's calendar drop-down: its month calendar's year box is a licensed numeric editor
             using (var dropDown = new DropDownCalendar())
                 Try("DropDownCalendar's month calendar", () => dropDown.Calendar);
+
+            Editors();
 
             // design time: the designer host creates the component and its designer (C1TextBoxDesigner)
             using (var surface = new System.ComponentModel.Design.DesignSurface())
@@ -107,6 +118,138 @@ namespace Examples
                 post.Intervals.Add(new ValueInterval(1, 10, true, false));
                 Console.WriteLine("5 in [1,10): " + post.Validate(5, errors) + ", 10 in [1,10): " + post.Validate(10, errors));
             }
+        }
+
+        static void Editors()
+        {
+            using (var form = new Form { Text = "Input", Size = new Size(300, 260) })
+            {
+                var phone = Editor<C1TextBox>();
+                phone.EditMask = "(999) 000-0000";
+                var amount = Editor<C1TextBox>();
+                amount.DataType = typeof(decimal);
+                amount.FormatType = FormatTypeEnum.Currency;
+                var number = Editor<C1NumericEdit>();
+                number.FormatType = FormatTypeEnum.StandardNumber;
+                var date = Editor<C1DateEdit>();
+                date.FormatType = FormatTypeEnum.ShortDate;
+                date.Value = new DateTime(2024, 2, 10);
+                var combo = Editor<C1ComboBox>();
+                combo.Items.AddRange(new object[] { "red", "green", "blue" });
+                Control[] boxes = { phone, amount, number, date, combo };
+                for (int i = 0; i < boxes.Length; i++)
+                {
+                    boxes[i].Top = 30 * i;
+                    form.Controls.Add(boxes[i]);
+                }
+                form.Show();
+                Application.DoEvents();
+
+                KeyIn(phone, "5551234567");
+                KeyIn(amount, "1234.5");
+                KeyIn(number, "1234.5");
+                date.Focus();
+                Console.WriteLine("typed: " + phone.Text + " (value " + phone.Value + "), amount " + amount.Text + " = " + amount.Value + ", number " + number.Text + " = " + number.Value);
+
+                ClickDropDownButton(number);
+                var calculator = ((DropDownCalculator)number.DropDownForm).Calculator;
+                foreach (string key in new[] { "+", "2", "=" })
+                    calculator.Controls.OfType<Button>().Single(b => b.Text == key).PerformClick();
+                Send(number.DropDownForm, 0x102 /* WM_CHAR */, '\r');
+                Console.WriteLine("calculator + 2 = and Enter: " + number.Text + " = " + number.Value);
+
+                GiveCalendar((DropDownCalendar)date.DropDownForm);
+                ClickDropDownButton(date);
+                var day = All(date.DropDownForm).OfType<C1OneMonthCalendar.DayLabel>().First(d => d.Visible && d.DateTime == new DateTime(2024, 2, 20));
+                Click(day, new Point(day.Width / 2, day.Height / 2));
+                Console.WriteLine("calendar day 20 clicked: " + date.Text + ", dropped down: " + date.DroppedDown);
+
+                ClickDropDownButton(combo);
+                var list = All(combo.DropDownForm).OfType<C1.Framework.XView>().Single();
+                Rectangle item = list.GetBounds(list.Element.Children[1]);
+                Click(list, new Point(item.X + item.Width / 2, item.Y + item.Height / 2));
+                Console.WriteLine("combo list of " + list.Element.Children.Count + ", second item clicked: " + combo.Text + " (index " + combo.SelectedIndex + ")");
+            }
+        }
+
+        // an editor behind its licence check: each class's Init from C1TextBox down (the combo's Initialize too)
+        static T Editor<T>() where T : C1TextBox
+        {
+            var box = (T)FormatterServices.GetUninitializedObject(typeof(T));
+            try
+            {
+                typeof(T).GetConstructor(Type.EmptyTypes).Invoke(box, null);
+            }
+            catch (TargetInvocationException e) when (e.InnerException is LicenseException)
+            {
+            }
+            var types = new List<Type>();
+            for (Type t = typeof(T); t != typeof(TextBox); t = t.BaseType)
+                types.Insert(0, t);
+            foreach (Type t in types)
+                foreach (string init in new[] { "Initialize", "Init" })
+                    t.GetMethod(init, Private, null, Type.EmptyTypes, null)?.Invoke(box, null);
+            box.Culture = 1033;     // en-US
+            return box;
+        }
+
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        // the calendar as the drop-down's InitializeComponent makes it, behind the licence check of its year box (a
+        // C1NumericEdit made in a field initializer)
+        static void GiveCalendar(DropDownCalendar dropDown)
+        {
+            var calendar = (DateEditMonthCalendar)FormatterServices.GetUninitializedObject(typeof(DateEditMonthCalendar));
+            try
+            {
+                typeof(DateEditMonthCalendar).GetConstructor(Type.EmptyTypes).Invoke(calendar, null);
+            }
+            catch (TargetInvocationException e) when (e.InnerException is LicenseException)
+            {
+            }
+            typeof(DateEditMonthCalendar).GetField("_yearUpDown", Private).SetValue(calendar, Editor<C1NumericEdit>());
+            typeof(DateEditMonthCalendar).GetField("_rightToLeft", Private).SetValue(calendar, RightToLeft.Inherit);
+            typeof(ContainerControl).GetConstructor(Type.EmptyTypes).Invoke(calendar, null);
+            typeof(DateEditMonthCalendar).GetMethod("PreInitialize", Private).Invoke(calendar, null);
+            typeof(DropDownCalendar).GetField("m_monthCalendar", Private).SetValue(dropDown, calendar);
+            dropDown.Controls.Add(calendar);
+            var picked = typeof(DropDownCalendar).GetMethod("m_monthCalendar_DateSelected", Private);
+            calendar.DateValueSelected += (o, a) => picked.Invoke(dropDown, new[] { o, a });
+        }
+
+        // a message as the message loop hands it on
+        static void Send(Control c, int msg, int wParam, Point p = default(Point))
+        {
+            var m = Message.Create(c.Handle, msg, (IntPtr)wParam, (IntPtr)((p.Y << 16) | (p.X & 0xFFFF)));
+            if (!c.PreProcessMessage(ref m))
+                typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { m });
+            Application.DoEvents();
+        }
+
+        static void KeyIn(Control c, string text)
+        {
+            c.Focus();
+            foreach (char ch in text)
+                Send(c, 0x102 /* WM_CHAR */, ch);
+        }
+
+        static void Click(Control c, Point p)
+        {
+            Cursor.Position = c.PointToScreen(p);
+            Send(c, 0x201 /* WM_LBUTTONDOWN */, 1, p);
+            Send(c, 0x202 /* WM_LBUTTONUP */, 0, p);
+        }
+
+        // the drop-down button the editor draws beside its text (its place in window coordinates)
+        static void ClickDropDownButton(C1DropDownControl box)
+        {
+            var r = (Rectangle)typeof(C1DropDownControl).GetField("_comboButtonPlace", Private).GetValue(box);
+            Click(box, new Point(r.X + r.Width / 2 - box.LastClientRect.left, r.Y + r.Height / 2 - box.LastClientRect.top));
+        }
+
+        static IEnumerable<Control> All(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(All(child)));
         }
 
         private sealed class StyledPanel : Panel

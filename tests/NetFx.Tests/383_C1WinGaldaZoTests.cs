@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Drawing;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using C1.Win.GaldaZo;
 using Xunit;
@@ -306,6 +310,237 @@ namespace NetFx.Tests
             public bool IsErrorState() { return false; }
             public void TabToNextControl(bool forward, bool postpone) { }
             void IGaldaZoControl.Update() { }
+        }
+    }
+
+    // The editors on a shown form, driven by the messages a user's keys and clicks send them, behind their licence
+    // check: each editor is made as its constructors make it once C1TextBox's check has passed. No exception may reach
+    // the message loop (Mono's Windows Forms reports it there and goes on).
+    public class EditorTests : IDisposable
+    {
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        const int WM_CHAR = 0x102, WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202;
+        private readonly List<Exception> _errors = new List<Exception>();
+        private readonly Form _form = new Form();
+
+        public EditorTests()
+        {
+            Application.ThreadException += OnThreadException;
+        }
+
+        private void OnThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
+        {
+            _errors.Add(e.Exception);
+        }
+
+        public void Dispose()
+        {
+            _form.Dispose();
+            Application.ThreadException -= OnThreadException;
+            Assert.Empty(_errors);
+        }
+
+        // each class's Init from C1TextBox down (and the combo's Initialize, which comes before its own check)
+        static T Editor<T>() where T : C1TextBox
+        {
+            var box = (T)FormatterServices.GetUninitializedObject(typeof(T));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(T).GetConstructor(Type.EmptyTypes).Invoke(box, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            var types = new List<Type>();
+            for (Type t = typeof(T); t != typeof(TextBox); t = t.BaseType)
+                types.Insert(0, t);
+            foreach (Type t in types)
+                foreach (string init in new[] { "Initialize", "Init" })
+                    t.GetMethod(init, Private, null, Type.EmptyTypes, null)?.Invoke(box, null);
+            box.Culture = 1033;     // en-US
+            return box;
+        }
+
+        void Show(params Control[] controls)
+        {
+            for (int i = 0; i < controls.Length; i++)
+            {
+                controls[i].Top = 30 * i;
+                _form.Controls.Add(controls[i]);
+            }
+            _form.Show();
+            Application.DoEvents();
+        }
+
+        // a message as the message loop hands it on
+        static void Send(Control c, int msg, int wParam, Point p = default(Point))
+        {
+            var m = Message.Create(c.Handle, msg, (IntPtr)wParam, (IntPtr)((p.Y << 16) | (p.X & 0xFFFF)));
+            if (!c.PreProcessMessage(ref m))
+                typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { m });
+            Application.DoEvents();
+        }
+
+        static void KeyIn(Control c, string text)
+        {
+            c.Focus();
+            foreach (char ch in text)
+                Send(c, WM_CHAR, ch);
+        }
+
+        static void Click(Control c, Point p)
+        {
+            Cursor.Position = c.PointToScreen(p);
+            Send(c, WM_LBUTTONDOWN, 1, p);
+            Send(c, WM_LBUTTONUP, 0, p);
+        }
+
+        static Point Center(Rectangle r)
+        {
+            return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+        }
+
+        // a click on the drop-down button, which the editor draws beside its text (in window coordinates)
+        static void ClickDropDownButton(C1DropDownControl box)
+        {
+            var button = (Rectangle)typeof(C1DropDownControl).GetField("_comboButtonPlace", Private).GetValue(box);
+            Point p = Center(button);
+            p.Offset(-box.LastClientRect.left, -box.LastClientRect.top);
+            Click(box, p);
+            Assert.True(box.DroppedDown);
+            Assert.True(box.DropDownForm.Visible);
+        }
+
+        [Fact]
+        public void TextBox_TakesTypedDigitsInItsMaskAndFormatsATypedAmount()
+        {
+            var phone = Editor<C1TextBox>();
+            phone.EditMask = "(999) 000-0000";
+            var amount = Editor<C1TextBox>();
+            amount.DataType = typeof(decimal);
+            amount.FormatType = FormatTypeEnum.Currency;
+            Show(phone, amount);
+
+            KeyIn(phone, "555123");
+            Assert.Equal("(555) 123-____", phone.Text);
+            KeyIn(phone, "4567");
+            Assert.Equal("(555) 123-4567", phone.Text);
+            KeyIn(amount, "1234.5");
+            Assert.Equal("(555) 123-4567", phone.Value);
+            phone.Focus();
+            Assert.Equal(1234.5m, amount.Value);
+            Assert.Equal("$1,234.50", amount.Text);
+        }
+
+        [Fact]
+        public void TextBox_AnIncompleteMaskIsRefusedOnLeavingWithoutABeep()
+        {
+            var phone = Editor<C1TextBox>();
+            phone.EditMask = "(999) 000-0000";
+            phone.ErrorInfo.BeepOnError = true;     // no beep off Win32
+            phone.ErrorInfo.ShowErrorMessage = false;
+            ErrorReasonEnum reason = ErrorReasonEnum.NoErrors;
+            phone.ValidationError += (o, e) => reason = e.Reason;
+            Show(phone, new TextBox());
+            KeyIn(phone, "555");
+            _form.Controls[1].Focus();
+            Application.DoEvents();
+            Assert.Equal(ErrorReasonEnum.EditMaskError, reason);
+            Assert.Equal(DBNull.Value, phone.Value);
+        }
+
+        [Fact]
+        public void NumericEdit_FormatsATypedValueAndTakesItsCalculatorsResult()
+        {
+            var number = Editor<C1NumericEdit>();
+            number.FormatType = FormatTypeEnum.StandardNumber;
+            Show(number, new TextBox());
+            KeyIn(number, "1234.5");
+            _form.Controls[1].Focus();
+            Assert.Equal(1234.5m, number.Value);
+            Assert.Equal("1,234.50", number.Text);
+
+            ClickDropDownButton(number);
+            var dropDown = (DropDownCalculator)number.DropDownForm;
+            foreach (string key in new[] { "+", "2", "=" })
+                dropDown.Calculator.Controls.OfType<Button>().Single(b => b.Text == key).PerformClick();
+            Assert.Equal(1236.5m, dropDown.Calculator.CurValue);
+            Send(dropDown, WM_CHAR, '\r');
+            Assert.False(number.DroppedDown);
+            Assert.Equal(1236.5m, number.Value);
+            Assert.Equal("1,236.50", number.Text);
+        }
+
+        [Fact]
+        public void DateEdit_TakesTheDayPickedInItsCalendar()
+        {
+            var date = Editor<C1DateEdit>();
+            date.FormatType = FormatTypeEnum.ShortDate;
+            date.Value = new DateTime(2024, 2, 10);
+            Show(date);
+            GiveCalendar((DropDownCalendar)date.DropDownForm);
+
+            ClickDropDownButton(date);
+            var day = All(date.DropDownForm).OfType<C1OneMonthCalendar.DayLabel>().Single(d => d.Visible && d.DateTime == new DateTime(2024, 2, 20));
+            Click(day, Center(day.ClientRectangle));
+            Assert.False(date.DroppedDown);
+            Assert.Equal(new DateTime(2024, 2, 20), date.Value);
+            Assert.Equal("2/20/2024", date.Text);
+        }
+
+        // the drop-down's calendar as DropDownCalendar's InitializeComponent makes it, once the licence check of the
+        // calendar's year box (a C1NumericEdit made in a field initializer, the calendar's first work) has passed
+        static void GiveCalendar(DropDownCalendar dropDown)
+        {
+            var calendar = (DateEditMonthCalendar)FormatterServices.GetUninitializedObject(typeof(DateEditMonthCalendar));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(DateEditMonthCalendar).GetConstructor(Type.EmptyTypes).Invoke(calendar, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(DateEditMonthCalendar).GetField("_yearUpDown", Private).SetValue(calendar, Editor<C1NumericEdit>());
+            typeof(DateEditMonthCalendar).GetField("_rightToLeft", Private).SetValue(calendar, RightToLeft.Inherit);
+            typeof(ContainerControl).GetConstructor(Type.EmptyTypes).Invoke(calendar, null);
+            typeof(DateEditMonthCalendar).GetMethod("PreInitialize", Private).Invoke(calendar, null);
+            typeof(DropDownCalendar).GetField("m_monthCalendar", Private).SetValue(dropDown, calendar);
+            dropDown.Controls.Add(calendar);
+            var picked = typeof(DropDownCalendar).GetMethod("m_monthCalendar_DateSelected", Private);
+            calendar.DateValueSelected += (o, a) => picked.Invoke(dropDown, new[] { o, a });
+        }
+
+        static IEnumerable<Control> All(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(All(child)));
+        }
+
+        [Fact]
+        public void ComboBox_SelectsTheItemClickedInItsList()
+        {
+            var combo = Editor<C1ComboBox>();
+            combo.Items.Add("red");
+            combo.Items.Add("green");
+            combo.Items.Add("blue");
+            Show(combo);
+
+            ClickDropDownButton(combo);
+            var list = All(combo.DropDownForm).OfType<C1.Framework.XView>().Single();
+            Assert.Equal(3, list.Element.Children.Count);
+            Point p = Center(list.GetBounds(list.Element.Children[1]));
+            // the drop-down's message filter lets a click on its own list through
+            var down = Message.Create(list.Handle, WM_LBUTTONDOWN, (IntPtr)1, (IntPtr)((p.Y << 16) | p.X));
+            Assert.False(((IMessageFilter)combo.DropDownForm).PreFilterMessage(ref down));
+            Click(list, p);
+            Assert.False(combo.DroppedDown);
+            Assert.Equal(1, combo.SelectedIndex);
+            Assert.Equal("green", combo.Text);
+        }
+
+        [Fact]
+        public void DropDown_AClickOutsideItClosesItWithoutChange()
+        {
+            var combo = Editor<C1ComboBox>();
+            combo.Items.Add("red");
+            var other = new TextBox();
+            Show(combo, other);
+            ClickDropDownButton(combo);
+            // the click on another control of the form is swallowed by the drop-down's message filter, which closes it
+            var down = Message.Create(other.Handle, WM_LBUTTONDOWN, (IntPtr)1, IntPtr.Zero);
+            Assert.True(((IMessageFilter)combo.DropDownForm).PreFilterMessage(ref down));
+            Assert.False(combo.DroppedDown);
+            Assert.False(combo.DropDownForm.Visible);
+            Assert.Equal(-1, combo.SelectedIndex);
         }
     }
 }

@@ -198,6 +198,8 @@ namespace C1.Util.Win
 			return (short)(((long)wParam >> 16) & 0xFFFF);
 		}
 
+		public static readonly bool IsWin32 = Environment.OSVersion.Platform == PlatformID.Win32NT;
+
 		/// <summary>Whether the Tab key is down (the focus came with Tab).</summary>
 		public static bool IsTabKeyPressed()
 		{
@@ -218,14 +220,20 @@ namespace C1.Util.Win
 		[DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Auto)]
 		public static extern IntPtr SendMessageRect(IntPtr hWnd, int msg, IntPtr wParam, ref RECT lParam);
 
-		[DllImport("user32.dll", CharSet = CharSet.Auto)]
-		public static extern bool PostMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+		// off Win32 (Mono has no user32) nothing is posted
+		public static bool PostMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam) => IsWin32 && PostMessageNative(hWnd, msg, wParam, lParam);
+
+		[DllImport("user32.dll", EntryPoint = "PostMessage", CharSet = CharSet.Auto)]
+		private static extern bool PostMessageNative(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
 
 		[DllImport("user32.dll")]
 		public static extern bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint flags);
 
-		[DllImport("user32.dll")]
-		public static extern bool GetWindowRect(IntPtr hWnd, ref RECT rect);
+		// off Win32 the query fails (callers take a failed query as no rectangle)
+		public static bool GetWindowRect(IntPtr hWnd, ref RECT rect) => IsWin32 && GetWindowRectNative(hWnd, ref rect);
+
+		[DllImport("user32.dll", EntryPoint = "GetWindowRect")]
+		private static extern bool GetWindowRectNative(IntPtr hWnd, ref RECT rect);
 
 		[DllImport("user32.dll")]
 		public static extern bool GetClientRect(IntPtr hWnd, ref RECT rect);
@@ -233,35 +241,69 @@ namespace C1.Util.Win
 		[DllImport("user32.dll")]
 		public static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
 
-		[DllImport("user32.dll")]
-		public static extern IntPtr GetFocus();
+		// off Win32 the focused window, a child window and a root window are found among the program's controls (as
+		// the framework's Win32 does)
+		public static IntPtr GetFocus() => IsWin32 ? GetFocusNative() : FocusedIn(Application.OpenForms);
 
-		[DllImport("user32.dll")]
-		public static extern bool IsChild(IntPtr hWndParent, IntPtr hWnd);
+		private static IntPtr FocusedIn(System.Collections.IEnumerable controls)
+		{
+			foreach (Control c in controls)
+			{
+				IntPtr focused = c.Focused ? c.Handle : FocusedIn(c.Controls);
+				if (focused != IntPtr.Zero)
+					return focused;
+			}
+			return IntPtr.Zero;
+		}
+
+		[DllImport("user32.dll", EntryPoint = "GetFocus")]
+		private static extern IntPtr GetFocusNative();
+
+		public static bool IsChild(IntPtr hWndParent, IntPtr hWnd) => IsWin32 ? IsChildNative(hWndParent, hWnd) :
+			Control.FromHandle(hWndParent)?.Contains(Control.FromChildHandle(hWnd)) == true;
+
+		[DllImport("user32.dll", EntryPoint = "IsChild")]
+		private static extern bool IsChildNative(IntPtr hWndParent, IntPtr hWnd);
 
 		[DllImport("user32.dll")]
 		public static extern int GetWindowLong(IntPtr hWnd, int index);
 
-		[DllImport("user32.dll")]
-		public static extern IntPtr GetAncestor(IntPtr hWnd, uint flags);
+		public static IntPtr GetAncestor(IntPtr hWnd, uint flags) => IsWin32 ? GetAncestorNative(hWnd, flags) :
+			Control.FromChildHandle(hWnd)?.TopLevelControl?.Handle ?? IntPtr.Zero;
 
-		[DllImport("user32.dll")]
-		public static extern IntPtr GetWindowDC(IntPtr hWnd);
+		[DllImport("user32.dll", EntryPoint = "GetAncestor")]
+		private static extern IntPtr GetAncestorNative(IntPtr hWnd, uint flags);
 
-		[DllImport("user32.dll")]
-		public static extern int ReleaseDC(IntPtr hWnd, IntPtr hdc);
+		// off Win32 (Mono has no user32) no window DC is handed out, so the non-client border is not painted
+		public static IntPtr GetWindowDC(IntPtr hWnd) => IsWin32 ? GetWindowDCNative(hWnd) : IntPtr.Zero;
+
+		[DllImport("user32.dll", EntryPoint = "GetWindowDC")]
+		private static extern IntPtr GetWindowDCNative(IntPtr hWnd);
+
+		public static int ReleaseDC(IntPtr hWnd, IntPtr hdc) => IsWin32 ? ReleaseDCNative(hWnd, hdc) : 0;
+
+		[DllImport("user32.dll", EntryPoint = "ReleaseDC")]
+		private static extern int ReleaseDCNative(IntPtr hWnd, IntPtr hdc);
 
 		[DllImport("user32.dll")]
 		public static extern bool ReleaseCapture();
 
-		[DllImport("user32.dll")]
-		public static extern bool ShowCaret(IntPtr hWnd);
+		// off Win32 the caret is the one Mono's text box draws itself
+		public static bool ShowCaret(IntPtr hWnd) => IsWin32 && ShowCaretNative(hWnd);
 
-		[DllImport("user32.dll")]
-		public static extern bool HideCaret(IntPtr hWnd);
+		[DllImport("user32.dll", EntryPoint = "ShowCaret")]
+		private static extern bool ShowCaretNative(IntPtr hWnd);
 
-		[DllImport("user32.dll")]
-		public static extern bool MessageBeep(int type);
+		public static bool HideCaret(IntPtr hWnd) => IsWin32 && HideCaretNative(hWnd);
+
+		[DllImport("user32.dll", EntryPoint = "HideCaret")]
+		private static extern bool HideCaretNative(IntPtr hWnd);
+
+		// off Win32 there is no beep
+		public static bool MessageBeep(int type) => IsWin32 && MessageBeepNative(type);
+
+		[DllImport("user32.dll", EntryPoint = "MessageBeep")]
+		private static extern bool MessageBeepNative(int type);
 
 		[DllImport("gdi32.dll")]
 		public static extern IntPtr CreateRectRgnIndirect(ref RECT rect);
