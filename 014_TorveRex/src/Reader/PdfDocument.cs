@@ -114,11 +114,8 @@ internal class PdfDocument
     /// </summary>
     internal object GetCompressedValue(int number)
     {
-        int[] at;
-        if (!_parser.Compressed.TryGetValue(number, out at))
-            return null;
-        PdfObject stream = GetObject(at[0], 0);
-        return _parser.GetCompressedObject(stream.GetDecodedBytes(), stream.GetInt("/First"), at[1]);
+        return _parser.GetCompressedObject(number,
+            n => { PdfObject s = GetObject(n, 0); return Tuple.Create(s.GetDecodedBytes(), s.GetInt("/First")); });
     }
 
     /// <summary>

@@ -23,6 +23,7 @@ namespace C1.TorveRex.Reader
 		Dictionary<int, PdfObject> _objects = new Dictionary<int, PdfObject>();
 		Dictionary<int, long> _offsets = new Dictionary<int, long>();
 		Dictionary<int, int[]> _compressed = new Dictionary<int, int[]>();
+		Dictionary<int, Tuple<byte[], int>> _objectStreams = new Dictionary<int, Tuple<byte[], int>>();
 		Dictionary<string, object> _trailer;
 		List<PdfObject> _pages;
 
@@ -208,16 +209,10 @@ namespace C1.TorveRex.Reader
 		internal void Load(PdfObject obj)
 		{
 			long offset;
-			int[] stream;
 			if (!_offsets.TryGetValue(obj.ID, out offset))
 			{
-				if (_compressed.TryGetValue(obj.ID, out stream))
-				{
-					PdfObject objStm = GetPdfObject(stream[0], 0);
-					int first;
-					objStm.TryGetInt("/First", out first);
-					obj.Content = GetCompressedObject(objStm.GetStreamData(), first, stream[1]);
-				}
+				obj.Content = GetCompressedObject(obj.ID,
+					n => { int first; PdfObject s = GetPdfObject(n, 0); s.TryGetInt("/First", out first); return Tuple.Create(s.GetStreamData(), first); });
 				return;
 			}
 			int saved = _pos;
@@ -243,20 +238,28 @@ namespace C1.TorveRex.Reader
 		}
 
 		/// <summary>
-		/// The object at that index of an object stream's decoded data, which begins with the number of each object and
-		/// its offset from first (the stream's /First).
+		/// The value of an object kept in an object stream (PDF 1.5), null when it is kept in none: read from the stream's
+		/// decoded data, which begins with the number of each object and its offset from the stream's /First. open gives
+		/// the data and /First of the object stream of that number, in the caller's objects; kept for the stream's other
+		/// objects.
 		/// </summary>
-		internal object GetCompressedObject(byte[] data, int first, int index)
+		internal object GetCompressedObject(int number, Func<int, Tuple<byte[], int>> open)
 		{
+			int[] at;
+			if (!_compressed.TryGetValue(number, out at))
+				return null;
+			Tuple<byte[], int> objStm;
+			if (!_objectStreams.TryGetValue(at[0], out objStm))
+				_objectStreams[at[0]] = objStm = open(at[0]);
 			byte[] saved = _data;
 			int savedPos = _pos;
-			_data = data;
+			_data = objStm.Item1;
 			_pos = 0;
 			try
 			{
-				for (int i = 0; i < 2 * index + 1; i++)
+				for (int i = 0; i < 2 * at[1] + 1; i++)
 					GetToken();
-				_pos = first + int.Parse(GetToken());
+				_pos = objStm.Item2 + int.Parse(GetToken());
 				return GetObject();
 			}
 			finally
