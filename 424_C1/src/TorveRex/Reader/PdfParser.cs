@@ -331,8 +331,8 @@ namespace C1.TorveRex.Reader
 						ds.CopyTo(outp);
 					data = outp.ToArray();
 					object parms;
-					if (dict.TryGetValue("/DecodeParms", out parms) && PdfObject.Dereference(parms) is Dictionary<string, object>)
-						data = PredictorDecoder.ApplyPredictor(data, (Dictionary<string, object>)PdfObject.Dereference(parms));
+					if (dict.TryGetValue("/DecodeParms", out parms) && PdfObject.Dereference(parms) is Dictionary<string, object> decodeParms)
+						data = PredictorDecoder.ApplyPredictor(data, decodeParms);
 				}
 				else
 					return data;
