@@ -45,26 +45,32 @@ namespace C1.TorveRex.Reader
 			while (xref >= 0 && seen.Add(xref))
 			{
 				_pos = (int)xref;
-				var trailer = GetToken() != "xref" ? GetXRefStream(xref) : null;
-				string tok;
-				while (trailer == null && (tok = GetToken()) != "trailer")
-				{
-					int first = int.Parse(tok), count = int.Parse(GetToken());
-					for (int i = 0; i < count; i++)
-					{
-						long offset = long.Parse(GetToken());
-						GetToken();
-						// entries of a later table (read first) win over the older ones
-						if (GetToken() == "n" && !_offsets.ContainsKey(first + i) && !_compressed.ContainsKey(first + i))
-							_offsets[first + i] = offset;
-					}
-				}
-				trailer = trailer ?? (Dictionary<string, object>)GetObject();
+				var trailer = GetToken() == "xref" ? ReadXRefTable() : GetXRefStream(xref);
 				if (_trailer == null)
 					_trailer = trailer;
 				object prev;
 				xref = trailer.TryGetValue("/Prev", out prev) ? long.Parse(prev.ToString()) : -1;
 			}
+		}
+
+		// a cross-reference table (after its 'xref'): the offsets of the objects in use of each of its sections, then
+		// the trailer
+		Dictionary<string, object> ReadXRefTable()
+		{
+			string tok;
+			while ((tok = GetToken()) != "trailer")
+			{
+				int first = int.Parse(tok), count = int.Parse(GetToken());
+				for (int i = 0; i < count; i++)
+				{
+					long offset = long.Parse(GetToken());
+					GetToken();
+					// entries of a later table (read first) win over the older ones
+					if (GetToken() == "n" && !_offsets.ContainsKey(first + i) && !_compressed.ContainsKey(first + i))
+						_offsets[first + i] = offset;
+				}
+			}
+			return (Dictionary<string, object>)GetObject();
 		}
 
 		// a cross-reference stream (PDF 1.5) at xref, whose dictionary is the trailer: for the object numbers of /Index
