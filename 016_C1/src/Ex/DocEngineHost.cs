@@ -363,8 +363,14 @@ namespace C1.C1PrintDocument
 					e.Graphics.PageUnit = System.Drawing.GraphicsUnit.Point;
 					e.Graphics.TranslateTransform(-e.PageSettings.HardMarginX * 0.72f, -e.PageSettings.HardMarginY * 0.72f);
 					DrawelFlowText.PrintingOffWin32 = Environment.OSVersion.Platform != PlatformID.Win32NT;
-					((DocEngine.Render.Page)pages[next]).Draw(e.Graphics, true, DocumentDrawMode.Normal);
-					DrawelFlowText.PrintingOffWin32 = false;
+					try
+					{
+						((DocEngine.Render.Page)pages[next]).Draw(e.Graphics, true, DocumentDrawMode.Normal);
+					}
+					finally
+					{
+						DrawelFlowText.PrintingOffWin32 = false;
+					}
 					next++;
 					e.HasMorePages = next < to;
 				};
