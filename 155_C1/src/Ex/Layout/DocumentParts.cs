@@ -186,13 +186,13 @@ namespace C1.FenleVel
                 double avail = vertical ? _curDocPoint.AvailHeight : _curDocPoint.AvailWidth;
                 // a table (a text) that may split puts the rows (lines) that fit here and goes on with the rest in the
                 // next column; where none fits here, it starts the next column and splits there
-                RenderFragment tail;
-                while (vertical && needed > avail && ro.SplitVertBehavior != SplitBehaviorEnum.Never
-                    && ((tail = rf is RenderTableFragment ? ((RenderTableFragment)rf).SplitRows(avail, AtColumnStart)
-                        : rf is RenderTextFragmentBase ? TextUtils.SplitLines((RenderTextFragmentBase)rf, avail, AtColumnStart) : null) != null || !AtColumnStart))
+                while (vertical && needed > avail && ro.SplitVertBehavior != SplitBehaviorEnum.Never)
                 {
+                    RenderFragment tail = Split(rf, avail);
                     if (tail == null)
                     {
+                        if (AtColumnStart)
+                            break;
                         if (!Arrange(new ColumnArranger(), _curDocPoint.Column))
                             return;
                         avail = _curDocPoint.AvailHeight;
@@ -219,6 +219,14 @@ namespace C1.FenleVel
                     _curDocPoint.X += width;
                 DoLayoutChange(ro.LayoutChangeAfter, ro);
             }
+        }
+
+        /// <summary>Splits a table between its rows (a text between its lines) where it passes avail: the rest,
+        /// returned, or null where nothing is split off (see RenderTableFragment.SplitRows, TextUtils.SplitLines).</summary>
+        private RenderFragment Split(RenderFragment rf, double avail)
+        {
+            return rf is RenderTableFragment ? ((RenderTableFragment)rf).SplitRows(avail, AtColumnStart)
+                : rf is RenderTextFragmentBase ? TextUtils.SplitLines((RenderTextFragmentBase)rf, avail, AtColumnStart) : null;
         }
 
         /// <summary>Whether the current point is at the start of its column (nothing placed in it yet).</summary>
