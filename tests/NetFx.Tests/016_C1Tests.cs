@@ -573,23 +573,10 @@ namespace NetFx.Tests
             doc.Body.Children.Add(table);
             doc.Generate();
             Assert.True(doc.Pages.Count >= 2, "pages: " + doc.Pages.Count);
-            string path = System.IO.Path.GetTempFileName();
-            try
-            {
-                var settings = new System.Drawing.Printing.PrinterSettings { PrintToFile = true, PrintFileName = path };
-                new C1.C1PrintDocument.PrintHelper(doc.DocEngine) { PrinterSettings = settings }.Print();
-                // each page's texts in drawing order, against the strings its PostScript shows (blanks left out)
-                var printed = System.Text.RegularExpressions.Regex.Split(System.IO.File.ReadAllText(path), "%%Page: ").Skip(1)
-                    .Select(p => string.Concat(System.Text.RegularExpressions.Regex.Matches(p, @"\(([^)]*)\)")
-                        .Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value)).Replace(" ", "")).ToList();
-                var shown = doc.Pages.Cast<Render.Page>().Select(p => string.Concat(p.Layers.Cast<Render.Layer>()
-                    .SelectMany(l => l.Drawels.Cast<Render.Drawel>()).OfType<Render.TextDrawel>().Select(t => t.Text)).Replace(" ", "")).ToList();
-                Assert.Equal(shown, printed);
-            }
-            finally
-            {
-                System.IO.File.Delete(path);
-            }
+            // each page's texts in drawing order, against the strings its PostScript shows (blanks left out)
+            var printed = System.Text.RegularExpressions.Regex.Split(PrintedPostScript(doc), "%%Page: ").Skip(1).Select(ShownStrings).ToList();
+            var shown = doc.Pages.Cast<Render.Page>().Select(p => string.Concat(Drawels(p).OfType<Render.TextDrawel>().Select(t => t.Text)).Replace(" ", "")).ToList();
+            Assert.Equal(shown, printed);
         }
 
         // a printed text has the size the screen shows and prints all the lines the screen laid out in its box
@@ -602,25 +589,36 @@ namespace NetFx.Tests
             doc.Style.Font = new System.Drawing.Font("Arial", 10);
             doc.Body.Children.Add(new RenderText(string.Join("\n", Enumerable.Repeat("The figures of the quarter are listed below.", 150))));
             doc.Generate();
+            string ps = PrintedPostScript(doc);
+            // each run of text is set in a 10 point font (its matrix in the page's points)
+            var sizes = System.Text.RegularExpressions.Regex.Matches(ps, @"([\d.]+) 0 0 -[\d.]+ [\d.]+ [\d.]+ Tm").Cast<System.Text.RegularExpressions.Match>()
+                .Select(m => double.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToList();
+            Assert.NotEmpty(sizes);
+            Assert.All(sizes, size => Assert.Equal(10, size, 2));
+            Assert.Equal(150, System.Text.RegularExpressions.Regex.Matches(ShownStrings(ps), "quarterarelistedbelow").Count);
+        }
+
+        // the PostScript the document's pages print into through its engine's PrintHelper (a file, as above)
+        static string PrintedPostScript(C1PrintDocument doc)
+        {
             string path = System.IO.Path.GetTempFileName();
             try
             {
                 var settings = new System.Drawing.Printing.PrinterSettings { PrintToFile = true, PrintFileName = path };
                 new C1.C1PrintDocument.PrintHelper(doc.DocEngine) { PrinterSettings = settings }.Print();
-                string ps = System.IO.File.ReadAllText(path);
-                // each run of text is set in a 10 point font (its matrix in the page's points)
-                var sizes = System.Text.RegularExpressions.Regex.Matches(ps, @"([\d.]+) 0 0 -[\d.]+ [\d.]+ [\d.]+ Tm").Cast<System.Text.RegularExpressions.Match>()
-                    .Select(m => double.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToList();
-                Assert.NotEmpty(sizes);
-                Assert.All(sizes, size => Assert.Equal(10, size, 2));
-                string printed = string.Concat(System.Text.RegularExpressions.Regex.Matches(ps, @"\(([^)]*)\)")
-                    .Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value)).Replace(" ", "");
-                Assert.Equal(150, System.Text.RegularExpressions.Regex.Matches(printed, "quarterarelistedbelow").Count);
+                return System.IO.File.ReadAllText(path);
             }
             finally
             {
                 System.IO.File.Delete(path);
             }
+        }
+
+        // the strings a PostScript shows (its '(...)' operands) joined, blanks left out
+        static string ShownStrings(string ps)
+        {
+            return string.Concat(System.Text.RegularExpressions.Regex.Matches(ps, @"\(([^)]*)\)")
+                .Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value)).Replace(" ", "");
         }
 
         // what a cell's style does not set comes from its row's, the table's and the document's style; padding and
