@@ -671,7 +671,7 @@ namespace C1.Framework
                 }
                 else
                 {
-                    if (!IsWin32)
+                    if (!Win32.IsWin32)
                         return m_bars[SB_VERT].Max > m_bars[SB_VERT].Min && m_bars[SB_VERT].Page <= m_bars[SB_VERT].Max - m_bars[SB_VERT].Min;
                     return IsHandleCreated && (GetWindowLong(Handle, GwlStyle)
                         & StyleVerticalScroll) != 0;
@@ -886,7 +886,7 @@ namespace C1.Framework
 		private IntPtr GetWindowsDC(ref Message m)
 		{
 			// get a window DC and paint into that (none off Win32: user32 hands out window DCs)
-			if (!IsWin32)
+			if (!Win32.IsWin32)
 				return IntPtr.Zero;
 			IntPtr hrgn = m.WParam;	// the update region passed with the message
 			IntPtr hdc = GetDCEx(m.HWnd, hrgn, (uint)(FlagBit1 | FlagBit32 | FlagBit128)); 
@@ -1001,7 +1001,7 @@ namespace C1.Framework
 			ScrollRect scrollRect = Rectangle.Empty;
 			// Disable the use ScrollWindow when the BackgroundImage is not null or rtl mode to prevent
 			// scroll artifacts
-			bool useScrollWin = m_useScrollWindow && BackgroundImage == null && !IsRtlScroll && IsWin32;
+			bool useScrollWin = m_useScrollWindow && BackgroundImage == null && !IsRtlScroll && Win32.IsWin32;
 			if (useScrollWin) 
 			{
 				scrollRect = BuildScrollableRectangle (dx, dy );
@@ -1084,7 +1084,7 @@ namespace C1.Framework
                 m_settingScrollSize = true;
                 // Redraw is turned off while the bars are cleared and rebuilt, so the intermediate
                 // layouts are never painted. It is turned back on after the loop.
-                if (IsHandleCreated && IsWin32)
+                if (IsHandleCreated && Win32.IsWin32)
                     SendMessage(Handle, WM_SETREDRAW, IntPtr.Zero, IntPtr.Zero);
 
                 // clear the scrollbars - only if they're visible and 
@@ -1119,7 +1119,7 @@ namespace C1.Framework
 
                 if (IsHandleCreated)
                 {
-                    if (IsWin32)
+                    if (Win32.IsWin32)
                         SendMessage(Handle, WM_SETREDRAW, new IntPtr(1), IntPtr.Zero);
                     Invalidate(true);
                 }
@@ -1335,12 +1335,11 @@ namespace C1.Framework
 
         // Off Win32 (Mono has no user32) the range, page and position of the control's two bars are kept in
         // m_bars, as user32 keeps them: the page within the range, the position within min..max - page + 1.
-        private static readonly bool IsWin32 = Environment.OSVersion.Platform == PlatformID.Win32NT;
         private readonly ScrollInfo[] m_bars = new ScrollInfo[2];
 
         private static bool GetScrollInfo(IntPtr hWnd, int nBar, ref ScrollInfo info)
         {
-            if (IsWin32)
+            if (Win32.IsWin32)
                 return NativeGetScrollInfo(hWnd, nBar, ref info);
             ScrollableControl c = FromHandle(hWnd) as ScrollableControl;
             if (c == null || nBar > SB_VERT)
@@ -1355,7 +1354,7 @@ namespace C1.Framework
 
         private static int SetScrollInfo(IntPtr hWnd, int nBar, ref ScrollInfo info, int redraw)
         {
-            if (IsWin32)
+            if (Win32.IsWin32)
                 return NativeSetScrollInfo(hWnd, nBar, ref info, redraw);
             ScrollableControl c = FromHandle(hWnd) as ScrollableControl;
             if (c == null || nBar > SB_VERT)
