@@ -89,7 +89,7 @@ namespace C1.Win.Touch
 			info.Size = NativeTypes.CursorInfoSize;
 			// A failed query counts as visible, so callers keep showing the cursor when its state
 			// is unknown (as off Windows, which has no user32 to ask).
-			return Environment.OSVersion.Platform != PlatformID.Win32NT || !NativeMethods.GetCursorInfo(ref info) || info.Flags == 1;
+			return !C1.Util.Win.Win32.IsWin32 || !NativeMethods.GetCursorInfo(ref info) || info.Flags == 1;
 		}
 
 		/// <summary>
