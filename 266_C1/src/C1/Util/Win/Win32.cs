@@ -99,25 +99,13 @@ namespace C1.Util.Win
         public static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
 
         // off Win32 (Mono has no user32) the focused window, a child window and a root window are found among the
-        // program's controls
-        public static IntPtr GetFocus() => IsWin32 ? GetFocusNative() : FocusedIn(System.Windows.Forms.Application.OpenForms);
-
-        private static IntPtr FocusedIn(System.Collections.IEnumerable controls)
-        {
-            foreach (System.Windows.Forms.Control c in controls)
-            {
-                IntPtr focused = c.Focused ? c.Handle : FocusedIn(c.Controls);
-                if (focused != IntPtr.Zero)
-                    return focused;
-            }
-            return IntPtr.Zero;
-        }
+        // program's controls (ManagedWindows)
+        public static IntPtr GetFocus() => IsWin32 ? GetFocusNative() : ManagedWindows.Focus();
 
         [DllImport("user32.dll", EntryPoint = "GetFocus")]
         private static extern IntPtr GetFocusNative();
 
-        public static bool IsChild(IntPtr hWndParent, IntPtr hWnd) => IsWin32 ? IsChildNative(hWndParent, hWnd) :
-            System.Windows.Forms.Control.FromHandle(hWndParent)?.Contains(System.Windows.Forms.Control.FromChildHandle(hWnd)) == true;
+        public static bool IsChild(IntPtr hWndParent, IntPtr hWnd) => IsWin32 ? IsChildNative(hWndParent, hWnd) : ManagedWindows.IsChild(hWndParent, hWnd);
 
         [DllImport("user32.dll", EntryPoint = "IsChild")]
         private static extern bool IsChildNative(IntPtr hWndParent, IntPtr hWnd);
@@ -125,8 +113,7 @@ namespace C1.Util.Win
         [DllImport("user32.dll")]
         public static extern int GetWindowLong(IntPtr hWnd, int index);
 
-        public static IntPtr GetAncestor(IntPtr hWnd, uint flags) => IsWin32 ? GetAncestorNative(hWnd, flags) :
-            System.Windows.Forms.Control.FromChildHandle(hWnd)?.TopLevelControl?.Handle ?? IntPtr.Zero;
+        public static IntPtr GetAncestor(IntPtr hWnd, uint flags) => IsWin32 ? GetAncestorNative(hWnd, flags) : ManagedWindows.Root(hWnd);
 
         [DllImport("user32.dll", EntryPoint = "GetAncestor")]
         private static extern IntPtr GetAncestorNative(IntPtr hWnd, uint flags);

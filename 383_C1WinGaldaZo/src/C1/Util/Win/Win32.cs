@@ -241,26 +241,14 @@ namespace C1.Util.Win
 		[DllImport("user32.dll")]
 		public static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
 
-		// off Win32 the focused window, a child window and a root window are found among the program's controls (as
-		// the framework's Win32 does)
-		public static IntPtr GetFocus() => IsWin32 ? GetFocusNative() : FocusedIn(Application.OpenForms);
-
-		private static IntPtr FocusedIn(System.Collections.IEnumerable controls)
-		{
-			foreach (Control c in controls)
-			{
-				IntPtr focused = c.Focused ? c.Handle : FocusedIn(c.Controls);
-				if (focused != IntPtr.Zero)
-					return focused;
-			}
-			return IntPtr.Zero;
-		}
+		// off Win32 the focused window, a child window and a root window are found among the program's controls
+		// (ManagedWindows, the framework's file linked in)
+		public static IntPtr GetFocus() => IsWin32 ? GetFocusNative() : ManagedWindows.Focus();
 
 		[DllImport("user32.dll", EntryPoint = "GetFocus")]
 		private static extern IntPtr GetFocusNative();
 
-		public static bool IsChild(IntPtr hWndParent, IntPtr hWnd) => IsWin32 ? IsChildNative(hWndParent, hWnd) :
-			Control.FromHandle(hWndParent)?.Contains(Control.FromChildHandle(hWnd)) == true;
+		public static bool IsChild(IntPtr hWndParent, IntPtr hWnd) => IsWin32 ? IsChildNative(hWndParent, hWnd) : ManagedWindows.IsChild(hWndParent, hWnd);
 
 		[DllImport("user32.dll", EntryPoint = "IsChild")]
 		private static extern bool IsChildNative(IntPtr hWndParent, IntPtr hWnd);
@@ -268,8 +256,7 @@ namespace C1.Util.Win
 		[DllImport("user32.dll")]
 		public static extern int GetWindowLong(IntPtr hWnd, int index);
 
-		public static IntPtr GetAncestor(IntPtr hWnd, uint flags) => IsWin32 ? GetAncestorNative(hWnd, flags) :
-			Control.FromChildHandle(hWnd)?.TopLevelControl?.Handle ?? IntPtr.Zero;
+		public static IntPtr GetAncestor(IntPtr hWnd, uint flags) => IsWin32 ? GetAncestorNative(hWnd, flags) : ManagedWindows.Root(hWnd);
 
 		[DllImport("user32.dll", EntryPoint = "GetAncestor")]
 		private static extern IntPtr GetAncestorNative(IntPtr hWnd, uint flags);
