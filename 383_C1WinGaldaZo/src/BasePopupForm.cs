@@ -383,10 +383,8 @@ namespace C1.Win.GaldaZo
 		protected override void CreateHandle()
 		{
 			base.CreateHandle();
-			// Detaches the new window from any parent so it is positioned in screen coordinates (off Win32 a form
-			// without a parent is top-level already).
-			if (Win32.IsWin32)
-				Win32.SetParent(this.Handle, IntPtr.Zero);
+			// Detaches the new window from any parent so it is positioned in screen coordinates.
+			Win32.SetParent(this.Handle, IntPtr.Zero);
 			if (Focusable)
 			{
 				// The focus message goes straight to the default window procedure, so the window

@@ -880,9 +880,8 @@ namespace C1.Win.GaldaZo {
 		{
 			base.CreateHandle();
 			if (!DesignMode) {
-				// remove parent for base handle (off Win32 a form without a parent is top-level already)
-				if (Win32.IsWin32)
-					Win32.SetParent(Handle, IntPtr.Zero);
+				// remove parent for base handle
+				Win32.SetParent(Handle, IntPtr.Zero);
 				if (CheckOption(DropDownFormOptionsFlags.Focusable)) {
 					Message m = Message.Create(Handle, WM_SETFOCUS, IntPtr.Zero, IntPtr.Zero);
 					DefWndProc(ref m);

@@ -238,8 +238,12 @@ namespace C1.Util.Win
 		[DllImport("user32.dll")]
 		public static extern bool GetClientRect(IntPtr hWnd, ref RECT rect);
 
-		[DllImport("user32.dll")]
-		public static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
+		// off Win32 no window is re-parented: its callers detach a drop-down or popup form, which without a parent
+		// is top-level already
+		public static IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent) => IsWin32 ? SetParentNative(hWndChild, hWndNewParent) : IntPtr.Zero;
+
+		[DllImport("user32.dll", EntryPoint = "SetParent")]
+		private static extern IntPtr SetParentNative(IntPtr hWndChild, IntPtr hWndNewParent);
 
 		// off Win32 the focused window, a child window and a root window are found among the program's controls
 		// (ManagedWindows, the framework's file linked in)
