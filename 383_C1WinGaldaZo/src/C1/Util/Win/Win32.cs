@@ -265,7 +265,10 @@ namespace C1.Util.Win
 		[DllImport("user32.dll", EntryPoint = "GetAncestor")]
 		private static extern IntPtr GetAncestorNative(IntPtr hWnd, uint flags);
 
-		// off Win32 (Mono has no user32) no window DC is handed out, so the non-client border is not painted
+		// off Win32 (Mono has no user32) no window DC is handed out: the text box's and the drop-down form's
+		// non-client painting then skip the border and the combo measures its items on its own graphics; the other
+		// callers (the text box's and the picture box's focus rectangles, DrawUtil.DrawBorder, the label's border and
+		// preferred size) still need a window DC (Graphics.FromHdc throws on a zero one)
 		public static IntPtr GetWindowDC(IntPtr hWnd) => IsWin32 ? GetWindowDCNative(hWnd) : IntPtr.Zero;
 
 		[DllImport("user32.dll", EntryPoint = "GetWindowDC")]
