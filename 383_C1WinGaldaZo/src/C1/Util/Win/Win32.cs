@@ -238,29 +238,21 @@ namespace C1.Util.Win
 		[DllImport("user32.dll")]
 		public static extern bool GetClientRect(IntPtr hWnd, ref RECT rect);
 
-		[DllImport("user32.dll")]
-		public static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
+		// off Win32 no window is re-parented: its callers detach a drop-down or popup form, which without a parent
+		// is top-level already
+		public static IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent) => IsWin32 ? SetParentNative(hWndChild, hWndNewParent) : IntPtr.Zero;
 
-		// off Win32 the focused window, a child window and a root window are found among the program's controls (as
-		// the framework's Win32 does)
-		public static IntPtr GetFocus() => IsWin32 ? GetFocusNative() : FocusedIn(Application.OpenForms);
+		[DllImport("user32.dll", EntryPoint = "SetParent")]
+		private static extern IntPtr SetParentNative(IntPtr hWndChild, IntPtr hWndNewParent);
 
-		private static IntPtr FocusedIn(System.Collections.IEnumerable controls)
-		{
-			foreach (Control c in controls)
-			{
-				IntPtr focused = c.Focused ? c.Handle : FocusedIn(c.Controls);
-				if (focused != IntPtr.Zero)
-					return focused;
-			}
-			return IntPtr.Zero;
-		}
+		// off Win32 the focused window, a child window and a root window are found among the program's controls
+		// (ManagedWindows, the framework's file linked in)
+		public static IntPtr GetFocus() => IsWin32 ? GetFocusNative() : ManagedWindows.Focus();
 
 		[DllImport("user32.dll", EntryPoint = "GetFocus")]
 		private static extern IntPtr GetFocusNative();
 
-		public static bool IsChild(IntPtr hWndParent, IntPtr hWnd) => IsWin32 ? IsChildNative(hWndParent, hWnd) :
-			Control.FromHandle(hWndParent)?.Contains(Control.FromChildHandle(hWnd)) == true;
+		public static bool IsChild(IntPtr hWndParent, IntPtr hWnd) => IsWin32 ? IsChildNative(hWndParent, hWnd) : ManagedWindows.IsChild(hWndParent, hWnd);
 
 		[DllImport("user32.dll", EntryPoint = "IsChild")]
 		private static extern bool IsChildNative(IntPtr hWndParent, IntPtr hWnd);
@@ -268,13 +260,15 @@ namespace C1.Util.Win
 		[DllImport("user32.dll")]
 		public static extern int GetWindowLong(IntPtr hWnd, int index);
 
-		public static IntPtr GetAncestor(IntPtr hWnd, uint flags) => IsWin32 ? GetAncestorNative(hWnd, flags) :
-			Control.FromChildHandle(hWnd)?.TopLevelControl?.Handle ?? IntPtr.Zero;
+		public static IntPtr GetAncestor(IntPtr hWnd, uint flags) => IsWin32 ? GetAncestorNative(hWnd, flags) : ManagedWindows.Root(hWnd);
 
 		[DllImport("user32.dll", EntryPoint = "GetAncestor")]
 		private static extern IntPtr GetAncestorNative(IntPtr hWnd, uint flags);
 
-		// off Win32 (Mono has no user32) no window DC is handed out, so the non-client border is not painted
+		// off Win32 (Mono has no user32) no window DC is handed out: the text box's and the drop-down form's
+		// non-client painting then skip the border and the combo measures its items on its own graphics; the other
+		// callers (the text box's and the picture box's focus rectangles, DrawUtil.DrawBorder, the label's border and
+		// preferred size) still need a window DC (Graphics.FromHdc throws on a zero one)
 		public static IntPtr GetWindowDC(IntPtr hWnd) => IsWin32 ? GetWindowDCNative(hWnd) : IntPtr.Zero;
 
 		[DllImport("user32.dll", EntryPoint = "GetWindowDC")]
