@@ -83,9 +83,7 @@ namespace C1.Android.Chart.Interaction
                     continue;
                 axis.actualMin = min + shift;
                 axis.actualMax = max + shift;
-                axis.Scale = (axis.actualMax - axis.actualMin) / (axis._actualDataMax - axis._actualDataMin);
-                axis.ScrollPosition = (axis.actualMin - axis._actualDataMin) / (axis._actualDataMax - axis._actualDataMin - (axis.actualMax - axis.actualMin));
-                axis.DisplayedRange = axis.actualMax - axis.actualMin;
+                ZoomBehavior.CaculateScaleAndScrollPosition(axis);
                 // on a rotated chart the X axis runs up the screen, so its range goes to the vertical record
                 var record = (axis.AxisType == AxisType.X) != chart.Rotated ? chart.axisXM : chart.axisYM;
                 if (record.Count < 2)

@@ -67,7 +67,7 @@ namespace C1.Android.Chart.Interaction
 			}
 		}
 
-		private void CaculateScaleAndScrollPosition(ChartAxis axis)
+		internal static void CaculateScaleAndScrollPosition(ChartAxis axis)
 		{
 			// Scale is the shown share of the data span and ScrollPosition is the offset within
 			// the remaining span; a full view divides by zero in ScrollPosition.
