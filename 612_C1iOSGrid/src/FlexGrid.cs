@@ -1500,10 +1500,8 @@ namespace C1.iOS.Grid
                 case NotifyCollectionChangedAction.Move:
                     // The row in edit keeps its index in step with the move before the cursor follows it, so the
                     // cursor's move does not end that row's edit again (a sorted row moved by its own commit).
-                    if (!isHeader && _editingRow >= e.OldStartingIndex && _editingRow < e.OldStartingIndex + e.OldItems.Count)
-                        _editingRow += e.NewStartingIndex - e.OldStartingIndex;
-                    else if (!isHeader && _editingRow >= Math.Min(e.OldStartingIndex, e.NewStartingIndex) && _editingRow < Math.Max(e.OldStartingIndex, e.NewStartingIndex) + e.OldItems.Count)
-                        _editingRow -= e.OldItems.Count * Math.Sign(e.NewStartingIndex - e.OldStartingIndex);
+                    if (!isHeader)
+                        _editingRow = RowAfterMove(_editingRow, e.OldStartingIndex, e.NewStartingIndex, e.OldItems.Count);
                     AfterMovingRows(isHeader, e.OldStartingIndex, e.NewStartingIndex, e.NewItems.Count);
                     break;
                 case NotifyCollectionChangedAction.Remove:

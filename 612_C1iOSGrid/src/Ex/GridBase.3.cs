@@ -140,24 +140,27 @@ namespace C1.iOS.Grid
             }
         }
 
+        /// <summary>
+        /// Where a row stands after count rows move from oldIndex to newIndex: a row inside the moved block moves with
+        /// it; one between the two positions moves by count the opposite way (moving 2 rows from 5 to 1 puts row 3 on
+        /// row 5); any other row, and -1 (none), stays.
+        /// </summary>
+        internal static int RowAfterMove(int row, int oldIndex, int newIndex, int count)
+        {
+            if (row >= oldIndex && row < oldIndex + count)
+                return row + newIndex - oldIndex;
+            if (row >= Math.Min(oldIndex, newIndex) && row < Math.Max(oldIndex, newIndex) + count)
+                return row + count * Math.Sign(oldIndex - newIndex);
+            return row;
+        }
+
         internal void AfterMovingRows(bool isHeader, int oldIndex, int newIndex, int count)
         {
 
-            if (!isHeader && CursorRange != null)
-            {
-                // The cursor moves with the block when it is inside the moved rows. When it lies
-                // between the two positions, it moves by count the opposite way. For example,
-                // moving 2 rows from 5 to 1 puts a cursor at row 3 on row 5.
-                if ((CursorRange.Row >= oldIndex) && (CursorRange.Row < (oldIndex + count)))
-                {
-                    MoveCursor(new GridCellRange(CursorRange.Row + (newIndex - oldIndex), CursorRange.Column));
-                }
-                else
-                    if (CursorRange.Row >= Math.Min(oldIndex, newIndex) && CursorRange.Row < Math.Max(oldIndex, newIndex) + count)
-                {
-                    MoveCursor(new GridCellRange(CursorRange.Row + (count * Math.Sign(oldIndex - newIndex)), CursorRange.Column));
-                }
-            }
+            // a cursor in the moved rows or between the two positions goes where the move puts it (set again, its
+            // events raised, where that is its own row)
+            if (!isHeader && CursorRange != null && CursorRange.Row >= Math.Min(oldIndex, newIndex) && CursorRange.Row < Math.Max(oldIndex, newIndex) + count)
+                MoveCursor(new GridCellRange(RowAfterMove(CursorRange.Row, oldIndex, newIndex, count), CursorRange.Column));
             if (!isHeader && Selection != null)
             {
                 int selRow = Selection.Row;
