@@ -17,7 +17,6 @@ namespace C1.Android.Core
         private bool _zoomStarted;
         private double _startDistance;
         private C1Point _cumulativeZoom = new C1Point(1, 1);
-        private C1Point _cumulativeTranslation;
         private C1Point _lastPos;
 
         public C1ZoomHelper(AView element, bool ctrlRequired = true, bool continuousZoom = true, bool handleMouseWheel = true)
@@ -67,9 +66,8 @@ namespace C1.Android.Core
             _cumulativeZoom = new C1Point(scale, scale);
             var deltaTranslation = new C1Point(pos.X - _lastPos.X, pos.Y - _lastPos.Y);
             _lastPos = pos;
-            _cumulativeTranslation = new C1Point(_cumulativeTranslation.X + deltaTranslation.X, _cumulativeTranslation.Y + deltaTranslation.Y);
             e.Handled = true;
-            ZoomDelta?.Invoke(_element, new C1ZoomDeltaEventArgs(_element, e, delta, _cumulativeZoom, deltaTranslation, _cumulativeTranslation));
+            ZoomDelta?.Invoke(_element, new C1ZoomDeltaEventArgs(_element, e, delta, deltaTranslation));
         }
 
         private void Complete(AView.TouchEventArgs e)
@@ -77,9 +75,8 @@ namespace C1.Android.Core
             if (!_zoomStarted)
                 return;
             _zoomStarted = false;
-            ZoomCompleted?.Invoke(_element, new C1ZoomCompletedEventArgs(_element, e, _cumulativeZoom, _cumulativeTranslation));
+            ZoomCompleted?.Invoke(_element, new C1ZoomCompletedEventArgs(_element, e));
             _cumulativeZoom = new C1Point(1, 1);
-            _cumulativeTranslation = new C1Point();
         }
     }
 
@@ -90,33 +87,21 @@ namespace C1.Android.Core
 
     internal class C1ZoomDeltaEventArgs : GaldaZoEventArgs
     {
-        public C1ZoomDeltaEventArgs(AView element, AView.TouchEventArgs originalArgs, C1Point deltaScale, C1Point cumulativeScale, C1Point deltaTranslation, C1Point cumulativeTranslation)
+        public C1ZoomDeltaEventArgs(AView element, AView.TouchEventArgs originalArgs, C1Point deltaScale, C1Point deltaTranslation)
             : base(element, originalArgs, C1PointerDeviceType.Touch)
         {
             DeltaScale = deltaScale;
-            CumulativeScale = cumulativeScale;
             DeltaTranslation = deltaTranslation;
-            CumulativeTranslation = cumulativeTranslation;
         }
 
         /// <summary>The scale since the last delta (1: none).</summary>
         public C1Point DeltaScale { get; }
-        public C1Point CumulativeScale { get; }
         /// <summary>The pinch centre's move since the last delta, in pixels.</summary>
         public C1Point DeltaTranslation { get; }
-        public C1Point CumulativeTranslation { get; }
     }
 
     internal class C1ZoomCompletedEventArgs : GaldaZoEventArgs
     {
-        public C1ZoomCompletedEventArgs(AView element, AView.TouchEventArgs originalArgs, C1Point cumulativeScale, C1Point cumulativeTranslation)
-            : base(element, originalArgs, C1PointerDeviceType.Touch)
-        {
-            CumulativeScale = cumulativeScale;
-            CumulativeTranslation = cumulativeTranslation;
-        }
-
-        public C1Point CumulativeScale { get; }
-        public C1Point CumulativeTranslation { get; }
+        public C1ZoomCompletedEventArgs(AView element, AView.TouchEventArgs originalArgs) : base(element, originalArgs, C1PointerDeviceType.Touch) { }
     }
 }
