@@ -20,7 +20,6 @@ namespace C1.Android.Chart.Annotation
     {
         private readonly ObservableCollection<IAnnotationBase> _annotations = new ObservableCollection<IAnnotationBase>();
         private FlexChart _chart;
-        internal bool IsReset;
 
         private readonly RenderEngine _engine = new RenderEngine(false);
 
@@ -56,10 +55,10 @@ namespace C1.Android.Chart.Annotation
             set { Chart = value as FlexChart; }
         }
 
-        /// <summary>Drops a pending redraw of the annotations (the chart is leaving or the layer is removed).</summary>
+        /// <summary>FlexChart calls it as it removes the layer: the layer keeps no pending redraw (it draws when
+        /// invalidated), so there is nothing to drop.</summary>
         internal void CancelRenderAnnotations()
         {
-            IsReset = false;
         }
 
         private void HandleCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -76,11 +75,6 @@ namespace C1.Android.Chart.Annotation
                         anno.Chart = Chart;
                 }
             }
-            else if (e.Action == NotifyCollectionChangedAction.Reset)
-            {
-                IsReset = true;
-            }
-            Chart.Invalidate();
             Invalidate();
         }
 
