@@ -80,5 +80,11 @@ namespace C1.Android.Core
                 Mode = mode
             });
         }
+
+        /// <summary>
+        /// Remove the Binding set with a converter, given the SetBinding call's arguments (the converter and the
+        /// overwrite flag do not tell bindings apart).
+        /// </summary>
+        public static void RemoveBinding<T>(this IDependencyObject target, DependencyProperty dp, T source, Expression<Func<T, object>> expr, IValueConverter converter, bool overwriteIfAlreadySet = true, BindingMode mode = BindingMode.OneWay) => RemoveBinding(target, dp, source, expr, mode);
     }
 }
