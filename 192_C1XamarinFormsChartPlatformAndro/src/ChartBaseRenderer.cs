@@ -346,8 +346,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             double height = size.Request.Height;
             // Hit points come in pixels but layout uses dips. For example, 300 px at a density of
             // 2 gives 150 dips.
-            x = x.ConvertPixelsToDPI(Context);
-            y = y.ConvertPixelsToDPI(Context);
+            x = Context.ConvertPixelsToDips(x);
+            y = Context.ConvertPixelsToDips(y);
             // Lifts the tooltip by its own height so its bottom edge sits at the point.
             y = y - height;
 

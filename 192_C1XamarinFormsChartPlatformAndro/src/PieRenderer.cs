@@ -96,7 +96,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                 x => x.TranslationX,
                 new DelegateConverter(
                     value => Context.ConvertDipsToPixels((double)value),
-                    value => ((double)value).ConvertPixelsToDPI(Context)
+                    value => Context.ConvertPixelsToDips((double)value)
                 ),
                 true,
                 BindingMode.TwoWay
@@ -107,7 +107,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                 x => x.TranslationY,
                 new DelegateConverter(
                     value => Context.ConvertDipsToPixels((double)value),
-                    value => ((double)value).ConvertPixelsToDPI(Context)
+                    value => Context.ConvertPixelsToDips((double)value)
                 ),
                 true,
                 BindingMode.TwoWay

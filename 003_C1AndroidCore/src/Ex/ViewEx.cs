@@ -29,6 +29,8 @@ namespace C1.Android.Core
             var metrics = context?.Resources.DisplayMetrics ?? global::Android.Content.Res.Resources.System.DisplayMetrics;
             return pixels / metrics.Density;
         }
+
+        public static double ConvertPixelsToDips(this Context context, double pixels) => context.ConvertPixelsToDips((float)pixels);
     }
 
     internal static partial class ViewEx
