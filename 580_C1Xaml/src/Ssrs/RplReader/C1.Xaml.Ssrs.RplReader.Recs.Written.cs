@@ -511,19 +511,10 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
         }
     }
 
-    // The picture the server drew for a chart, map or gauge: a byte count and the bytes.
-    public class DynamicImageData : RplRec
+    // The picture the server drew for a chart, map or gauge: a byte count and the bytes, read as the reader's BytesRec.
+    public class DynamicImageData : BytesRec
     {
-        public byte[] Data;
-
-        protected override void Read(RplReader rr)
-        {
-            int size = rr.ReadInt32();
-            if (size < 0)
-                throw new RplParsingException();
-            rr.CheckSize(size);
-            Data = rr.ReadBytes(size);
-        }
+        public byte[] Data => Value;
     }
 
     #endregion
