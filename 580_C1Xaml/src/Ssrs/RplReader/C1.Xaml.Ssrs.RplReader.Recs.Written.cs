@@ -57,6 +57,20 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
 
     #region measurements
 
+    internal static class RplReaderCounts
+    {
+        // A count of items of the given size, checked as the reader's OffsetsArrayElement checks its count: refused when
+        // negative or when that many items would not fit in the rest of the stream.
+        public static int ReadCount(this RplReader rr, int itemSize)
+        {
+            int count = rr.ReadInt32();
+            if (count < 0 || count > int.MaxValue / itemSize)
+                throw new RplParsingException();
+            rr.CheckSize(count * itemSize);
+            return count;
+        }
+    }
+
     // Where a child element lies in its container, in millimetres, and the offset of the child it places.
     public struct Measurement
     {
@@ -74,10 +88,7 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
 
         protected override void Read(RplReader rr)
         {
-            int count = rr.ReadInt32();
-            if (count < 0 || count > int.MaxValue / 29)
-                throw new RplParsingException();
-            rr.CheckSize(count * 29);
+            int count = rr.ReadCount(29);
             Items = new Measurement[count];
             for (int i = 0; i < count; i++)
             {
@@ -103,10 +114,7 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
     {
         protected override void Read(RplReader rr)
         {
-            int count = rr.ReadInt32();
-            if (count < 0 || count > int.MaxValue / sizeof(long))
-                throw new RplParsingException();
-            rr.CheckSize(count * sizeof(long));
+            int count = rr.ReadCount(sizeof(long));
             Value = new long[count];
             for (int i = 0; i < count; i++)
                 Value[i] = rr.ReadInt64();
@@ -868,10 +876,7 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
 
         protected override void Read(RplReader rr)
         {
-            int count = rr.ReadInt32();
-            if (count < 0 || count > int.MaxValue / 4)
-                throw new RplParsingException();
-            rr.CheckSize(count * 4);
+            int count = rr.ReadCount(4);
             Items = new ColumnWidth[count];
             for (int i = 0; i < count; i++)
                 Items[i].Width = rr.ReadFloat();
@@ -885,10 +890,7 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
 
         protected override void Read(RplReader rr)
         {
-            int count = rr.ReadInt32();
-            if (count < 0 || count > int.MaxValue / 4)
-                throw new RplParsingException();
-            rr.CheckSize(count * 4);
+            int count = rr.ReadCount(4);
             Items = new RowHeight[count];
             for (int i = 0; i < count; i++)
                 Items[i].Height = rr.ReadFloat();
