@@ -221,6 +221,17 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
             return NonShared != null ? NonShared.GetChild(styleRecType) as ElementStyle : null;
         }
 
+        // The style every element's table holds (CommonTable).
+        public ElementStyle GetSharedStyle()
+        {
+            return GetSharedStyle(ReportItemProperties.c_Style);
+        }
+
+        public ElementStyle GetNonSharedStyle()
+        {
+            return GetNonSharedStyle(ReportItemProperties.c_Style);
+        }
+
         // The values every element has: names, label, tool tip, style.
         protected static RecTable CommonTable()
         {
@@ -297,16 +308,6 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
         {
             return GetValue<string>(c_ToolTip);
         }
-
-        public ElementStyle GetSharedStyle()
-        {
-            return GetSharedStyle(c_Style);
-        }
-
-        public ElementStyle GetNonSharedStyle()
-        {
-            return GetNonSharedStyle(c_Style);
-        }
     }
 
     public class SectionElementProperties : ElementPropertiesRec
@@ -328,16 +329,6 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
         protected override RecTable PropTable
         {
             get { return ChildTable; }
-        }
-
-        public ElementStyle GetSharedStyle()
-        {
-            return GetSharedStyle(ReportItemProperties.c_Style);
-        }
-
-        public ElementStyle GetNonSharedStyle()
-        {
-            return GetNonSharedStyle(ReportItemProperties.c_Style);
         }
     }
 
