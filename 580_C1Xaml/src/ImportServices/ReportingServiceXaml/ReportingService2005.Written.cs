@@ -11,7 +11,7 @@ namespace C1.Xaml.ImportServices.ReportingServiceXaml
 {
     static class ServiceNamespace
     {
-        internal const string Ns = "http://schemas.microsoft.com/sqlserver/2005/06/30/reporting/reportingservices";
+        internal const string Ns = ReportExecutionXaml.ExecutionHeader.Namespace;
     }
 
     public interface ReportingService2005SoapChannel : ReportingService2005Soap, IClientChannel
