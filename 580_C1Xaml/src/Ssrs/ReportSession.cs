@@ -195,6 +195,12 @@ namespace C1.Xaml.Ssrs
 			sb.AppendFormat(CultureInfo.InvariantCulture, "<{0}>{1}</{0}>", tag, value);
 		}
 
+		// A length in millimetres, as the device information writes it ("12.5mm").
+		private static void AddMm(StringBuilder sb, string tag, double millimetres)
+		{
+			sb.AppendFormat(CultureInfo.InvariantCulture, "<{0}>{1}mm</{0}>", tag, millimetres);
+		}
+
 		// The device information of a rendering: the pages (from a zero-based index; -1 is the whole report), the page
 		// layout in millimetres, and the resolution.
 		private static string GetDeviceInfo(int startPageIndex, int count, ReportFormat format, PageLayout pageLayout, int? dpiX, int? dpiY)
@@ -215,16 +221,16 @@ namespace C1.Xaml.Ssrs
 			}
 			if (pageLayout != null)
 			{
-				Add(sb, "PageWidth", pageLayout.PageWidth.ToString(CultureInfo.InvariantCulture) + "mm");
-				Add(sb, "PageHeight", pageLayout.PageHeight.ToString(CultureInfo.InvariantCulture) + "mm");
-				Add(sb, "MarginLeft", pageLayout.MarginLeft.ToString(CultureInfo.InvariantCulture) + "mm");
-				Add(sb, "MarginTop", pageLayout.MarginTop.ToString(CultureInfo.InvariantCulture) + "mm");
-				Add(sb, "MarginRight", pageLayout.MarginRight.ToString(CultureInfo.InvariantCulture) + "mm");
-				Add(sb, "MarginBottom", pageLayout.MarginBottom.ToString(CultureInfo.InvariantCulture) + "mm");
+				AddMm(sb, "PageWidth", pageLayout.PageWidth);
+				AddMm(sb, "PageHeight", pageLayout.PageHeight);
+				AddMm(sb, "MarginLeft", pageLayout.MarginLeft);
+				AddMm(sb, "MarginTop", pageLayout.MarginTop);
+				AddMm(sb, "MarginRight", pageLayout.MarginRight);
+				AddMm(sb, "MarginBottom", pageLayout.MarginBottom);
 				if (pageLayout.Columns > 0)
 				{
 					Add(sb, "Columns", pageLayout.Columns);
-					Add(sb, "ColumnSpacing", pageLayout.ColumnSpacing.ToString(CultureInfo.InvariantCulture) + "mm");
+					AddMm(sb, "ColumnSpacing", pageLayout.ColumnSpacing);
 				}
 			}
 			if (dpiX.HasValue)
