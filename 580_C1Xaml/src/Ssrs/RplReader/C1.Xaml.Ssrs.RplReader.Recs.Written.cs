@@ -539,17 +539,18 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
             var ms = Children.FindByRecType(c_Measurements) as Measurements;
             if (ms == null)
                 yield break;
+            var byOffset = new Dictionary<long, RplRec>();
+            foreach (var c in Children)
+            {
+                var e = c as ReportElementBase;
+                if (e != null && Array.IndexOf(recTypes, c.RecType) >= 0)
+                    byOffset.TryAdd(e.Offset, c);
+            }
             foreach (var m in ms.Items)
             {
-                foreach (var c in Children)
-                {
-                    var e = c as ReportElementBase;
-                    if (e != null && e.Offset == m.Offset && Array.IndexOf(recTypes, c.RecType) >= 0)
-                    {
-                        yield return new MeasuredChild { Child = c, Measurement = m };
-                        break;
-                    }
-                }
+                RplRec c;
+                if (byOffset.TryGetValue(m.Offset, out c))
+                    yield return new MeasuredChild { Child = c, Measurement = m };
             }
         }
 
@@ -641,13 +642,22 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
         }
     }
 
-    // The report items read from a stream, found by their names.
+    // The report items read from a stream, found by their names (the first item read of a name).
     public class ReportItemCollection : List<ReportItem>
     {
+        private readonly Dictionary<string, ReportItem> _byName = new Dictionary<string, ReportItem>();
+
+        public new void Add(ReportItem item)
+        {
+            base.Add(item);
+            if (item.Properties != null && item.Properties.Name != null)
+                _byName.TryAdd(item.Properties.Name, item);
+        }
+
         public bool TryGetValue(string name, out ReportItem item)
         {
-            item = Find(i => i.Properties != null && i.Properties.Name == name);
-            return item != null;
+            item = null;
+            return name != null && _byName.TryGetValue(name, out item);
         }
     }
 
