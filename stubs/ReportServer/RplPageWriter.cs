@@ -7,59 +7,24 @@
 // their offset.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace ReportServer
 {
-    sealed class RplPageWriter
+    sealed class RplPageWriter : RplWriter
     {
         static readonly string[] Columns = { "Customer", "Region", "Amount" };
         static readonly float[] Widths = { 60, 40, 50 };
 
-        struct Place
-        {
-            public float T, W, H;
-            public long Offset;
-        }
-
         readonly Execution _execution;
-        readonly MemoryStream _ms = new MemoryStream();
-        readonly BinaryWriter _w;
         readonly Dictionary<string, long> _shared = new Dictionary<string, long>();
 
         public RplPageWriter(Execution execution)
         {
             _execution = execution;
-            _w = new BinaryWriter(_ms);
         }
 
         bool Summary => _execution.Report == Catalog.Summary;
-        long At => _ms.Position;
-        void B(byte b) => _w.Write(b);
-        void I(int v) => _w.Write(v);
-        void L(long v) => _w.Write(v);
-        void F(float v) => _w.Write(v);
-        void End() => B(0xFF);
-
-        void S(string s)
-        {
-            var bytes = Encoding.Unicode.GetBytes(s);
-            for (uint n = (uint)bytes.Length; ; n >>= 7)
-            {
-                B((byte)(n < 0x80 ? n : (n & 0x7F) | 0x80));
-                if (n < 0x80)
-                    break;
-            }
-            _w.Write(bytes);
-        }
-
-        void S(byte code, string s)
-        {
-            B(code);
-            S(s);
-        }
 
         public byte[] Write(List<Row> rows, int start, int end, int count)
         {
@@ -79,7 +44,7 @@ namespace ReportServer
             foreach (var o in pages)
                 L(o);
             B(0xFE);
-            return _ms.ToArray();
+            return Bytes;
         }
 
         void Page(List<Row> rows, int page, int count)
@@ -102,15 +67,6 @@ namespace ReportServer
             Measurements(new Place { W = 190, H = 252, Offset = area }, new Place { W = 190, H = 15, Offset = header },
                 new Place { W = 190, H = 10, Offset = footer });
             End();
-        }
-
-        void Measurements(params Place[] places)
-        {
-            B(0x10); I(places.Length);
-            foreach (var p in places)
-            {
-                F(0); F(p.T); F(p.W); F(p.H); I(0); B(0); L(p.Offset);
-            }
         }
 
         // An element's properties: the shared group (written once, then named by the offset after its 0x00) and its own.

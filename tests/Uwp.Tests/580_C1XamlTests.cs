@@ -116,28 +116,8 @@ public class SsrsConnectionTests
         public override bool CanSeek => false;
     }
 
-    // RPL records as the test writes them: bytes, integers, floats and 7-bit length-prefixed UTF-16 strings.
-    class Rpl
-    {
-        readonly MemoryStream _ms = new MemoryStream();
-        public long At => _ms.Position;
-        public byte[] Bytes => _ms.ToArray();
-        public void B(params byte[] b) => _ms.Write(b);
-        public void I(int v) => _ms.Write(BitConverter.GetBytes(v));
-        public void L(long v) => _ms.Write(BitConverter.GetBytes(v));
-        public void S(string s) { var b = Encoding.Unicode.GetBytes(s); B((byte)b.Length); B(b); }
-        public void S(byte code, string s) { B(code); S(s); }
-        public void Measurements(params (long Offset, float Top)[] items)
-        {
-            B(0x10); I(items.Length);
-            foreach (var m in items)
-            {
-                foreach (var f in new[] { 0f, m.Top, 50f, 6f })
-                    _ms.Write(BitConverter.GetBytes(f));
-                I(0); B(0); L(m.Offset);
-            }
-        }
-    }
+    // The place of an item of the test's pages: 50 by 6 mm, at a top.
+    static RplWriter.Place Place(long offset, float top) => new RplWriter.Place { T = top, W = 50, H = 6, Offset = offset };
 
     static string Text(RichTextBox box) =>
         ((TextRunProperties)box.Children.OfType<TextRun>().Single().Children.FindByRecType(TextRun.c_Properties)).GetValue<string>(TextRunProperties.c_Value);
@@ -147,7 +127,7 @@ public class SsrsConnectionTests
     [Fact]
     public void ReadsAPageOfRplRecords()
     {
-        var w = new Rpl();
+        var w = new RplWriter();
         w.S("RPLIF"); w.B(10, 3); w.I(0);                  // version 10.3.0
         w.B(0x00, 0x02); w.S(15, "Sales"); w.B(0xFF);      // the report and its name
         w.B(0x13, 0x03, 0xFF);                             // a page content; its page without properties
@@ -167,9 +147,9 @@ public class SsrsConnectionTests
             w.B(23, 0x0F, 0x01); w.S(24, "text " + i); w.B(0xFF, 0xFF, 0xFF);
             w.B(22, 24); w.I(1); w.L(run); w.B(0xFF, 0xFF);
         }
-        w.Measurements((boxes[0], 0f), (boxes[1], 7f)); w.B(0xFF);
-        w.Measurements((body, 0f)); w.B(0xFF);
-        w.Measurements((area, 0f)); w.B(0xFF, 0x12);
+        w.Measurements(Place(boxes[0], 0), Place(boxes[1], 7)); w.B(0xFF);
+        w.Measurements(Place(body, 0)); w.B(0xFF);
+        w.Measurements(Place(area, 0)); w.B(0xFF, 0x12);
 
         var reader = new RplReader(new MemoryStream(w.Bytes), null);
         var page = Assert.IsType<PageContent_10_3>(reader.ReadPage());
@@ -191,10 +171,10 @@ public class SsrsConnectionTests
     [Fact]
     public void RefusesWhatIsNoRpl()
     {
-        var w = new Rpl();
+        var w = new RplWriter();
         w.S("PDF");
         Assert.Throws<RplParsingException>(() => new RplReader(new MemoryStream(w.Bytes), null));
-        w = new Rpl();
+        w = new RplWriter();
         w.S("RPLIF"); w.B(10, 3); w.I(0); w.B(0x00, 0x02, 0xFF, 0x13, 0x07);
         var reader = new RplReader(new MemoryStream(w.Bytes), null);
         Assert.Contains("0x07", Assert.Throws<RplParsingException>(() => reader.ReadPage()).Message);
