@@ -47,11 +47,13 @@ namespace Examples
                     source.ReportSession.ParameterValueToString(250.75), errors.Count);
             }
 
+            // The first page is fetched first, as the document source does: the page count then needs no other rendering.
             var session = source.ReportSession;
+            byte[] first = session.GetContent(0, 1, ReportSession.ReportFormat.Rpl, null, null, null, default);
             int pages = session.GetPageCount(ReportSession.ReportFormat.Rpl, null, default);
             for (int i = 0; i < pages; i++)
             {
-                byte[] rpl = session.GetContent(i, 1, ReportSession.ReportFormat.Rpl, null, null, null, default);
+                byte[] rpl = i == 0 ? first : session.GetContent(i, 1, ReportSession.ReportFormat.Rpl, null, null, null, default);
                 var page = (PageContent_10_3)new C1.Xaml.Ssrs.RplReader.RplReader(new MemoryStream(rpl), null).ReadPage();
                 var header = (PageHeaderElement)((Page)page.Children.FindByRecType(PageContent_10_3.c_PageDef)).Children.FindByRecType(Page.c_PageHeader);
                 var area = (BodyAreaElement)page.Children.FindByRecType(PageContent_10_3.c_BodyArea);

@@ -272,8 +272,8 @@ public class SsrsConnectionTests
         Assert.All(TablixRows(detail.GetContent(0, 1, ReportSession.ReportFormat.Rpl, null, null, null, None)), r => Assert.Equal("Customer D", r[0]));
 
         Assert.True(session.ToggleItem("ShowDetails", None));
-        Assert.Equal(1, session.GetPageCount(ReportSession.ReportFormat.Rpl, null, None));
         Assert.Equal(4, TablixRows(session.GetContent(0, 1, ReportSession.ReportFormat.Rpl, null, null, null, None)).Count);
+        Assert.Equal(1, session.GetPageCount(ReportSession.ReportFormat.Rpl, null, None));
         Assert.False(session.ToggleItem("Nothing", None));
 
         using var again = new ReportSession();
