@@ -166,7 +166,10 @@ namespace ReportServer
             return rows;
         }
 
-        public int PageCount => Math.Max(1, (Rows().Count + RowsPerPage - 1) / RowsPerPage);
+        public int PageCount => PagesOf(Rows().Count);
+
+        // The pages that many rows fill; one when there are none.
+        static int PagesOf(int rows) => Math.Max(1, (rows + RowsPerPage - 1) / RowsPerPage);
 
         public int PageOf(string uniqueName)
         {
@@ -212,7 +215,7 @@ namespace ReportServer
             switch (format)
             {
                 case "RPL":
-                    int count = PageCount;
+                    int count = PagesOf(rows.Count);
                     start = start <= 0 ? 1 : start;
                     end = end <= 0 || end > count ? count : end;
                     if (start > count)
