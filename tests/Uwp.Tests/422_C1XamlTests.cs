@@ -212,6 +212,29 @@ public class FlexViewerToolMenuItemTests
     }
 }
 
+// The viewer's number parameter section reads a number in the UI language (its Locale), then invariantly.
+public class FlexViewerParamSectionTests
+{
+    [Fact]
+    public void NumbersParseInTheUiLanguageThenInvariantly()
+    {
+        var ui = System.Globalization.CultureInfo.CurrentUICulture;
+        try
+        {
+            System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("de-DE");
+            var section = new C1.Xaml.FlexViewer.FloatParamSection();
+            Assert.True(section.TryStringToDouble("1,5", out double d) && d == 1.5);
+            Assert.True(section.TryStringToDouble("1.5", out d) && d == 1.5);     // read invariantly, not as 15
+            Assert.True(section.TryStringToDouble("1.234,5", out d) && d == 1234.5);
+            Assert.False(section.TryStringToDouble("1,5x", out d));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentUICulture = ui;
+        }
+    }
+}
+
 // The FlexViewer pane's zoom fitting and page set arithmetic (C1.Xaml.FlexViewer.PaneZoomMath), which the pane's
 // ApplySpecialZoom, GetPageSetIndex and GuessPageIndex run on; the pane itself is a XAML control (not made here).
 public class FlexViewerPaneMathTests

@@ -375,9 +375,16 @@ namespace C1.Xaml.FlexViewer
         /// <summary>
         /// Tries Locale first, then the invariant culture, so "1.5" is still accepted under a
         /// culture whose decimal separator is a comma.
+        /// Group separators are read only when neither culture reads the text without them (else
+        /// "1.5" would be 15 where the dot groups thousands).
         /// </summary>
         internal bool TryStringToDouble(string s, out double value)
         {
+            const NumberStyles noGroups = NumberStyles.Any & ~NumberStyles.AllowThousands;
+            if (Double.TryParse(s, noGroups, Locale, out value) || Double.TryParse(s, noGroups, CultureInfo.InvariantCulture, out value))
+            {
+                return (true);
+            }
             if (Double.TryParse(s, NumberStyles.Any, Locale, out value))
             {
                 return (true);
