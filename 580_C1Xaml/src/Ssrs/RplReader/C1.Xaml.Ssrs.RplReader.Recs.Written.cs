@@ -57,6 +57,20 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
 
     #region measurements
 
+    internal static class RplReaderCounts
+    {
+        // A count of items of the given size, checked as the reader's OffsetsArrayElement checks its count: refused when
+        // negative or when that many items would not fit in the rest of the stream.
+        public static int ReadCount(this RplReader rr, int itemSize)
+        {
+            int count = rr.ReadInt32();
+            if (count < 0 || count > int.MaxValue / itemSize)
+                throw new RplParsingException();
+            rr.CheckSize(count * itemSize);
+            return count;
+        }
+    }
+
     // Where a child element lies in its container, in millimetres, and the offset of the child it places.
     public struct Measurement
     {
@@ -74,10 +88,7 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
 
         protected override void Read(RplReader rr)
         {
-            int count = rr.ReadInt32();
-            if (count < 0 || count > int.MaxValue / 29)
-                throw new RplParsingException();
-            rr.CheckSize(count * 29);
+            int count = rr.ReadCount(29);
             Items = new Measurement[count];
             for (int i = 0; i < count; i++)
             {
@@ -103,10 +114,7 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
     {
         protected override void Read(RplReader rr)
         {
-            int count = rr.ReadInt32();
-            if (count < 0 || count > int.MaxValue / sizeof(long))
-                throw new RplParsingException();
-            rr.CheckSize(count * sizeof(long));
+            int count = rr.ReadCount(sizeof(long));
             Value = new long[count];
             for (int i = 0; i < count; i++)
                 Value[i] = rr.ReadInt64();
@@ -213,6 +221,17 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
             return NonShared != null ? NonShared.GetChild(styleRecType) as ElementStyle : null;
         }
 
+        // The style every element's table holds (CommonTable).
+        public ElementStyle GetSharedStyle()
+        {
+            return GetSharedStyle(ReportItemProperties.c_Style);
+        }
+
+        public ElementStyle GetNonSharedStyle()
+        {
+            return GetNonSharedStyle(ReportItemProperties.c_Style);
+        }
+
         // The values every element has: names, label, tool tip, style.
         protected static RecTable CommonTable()
         {
@@ -289,16 +308,6 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
         {
             return GetValue<string>(c_ToolTip);
         }
-
-        public ElementStyle GetSharedStyle()
-        {
-            return GetSharedStyle(c_Style);
-        }
-
-        public ElementStyle GetNonSharedStyle()
-        {
-            return GetNonSharedStyle(c_Style);
-        }
     }
 
     public class SectionElementProperties : ElementPropertiesRec
@@ -320,16 +329,6 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
         protected override RecTable PropTable
         {
             get { return ChildTable; }
-        }
-
-        public ElementStyle GetSharedStyle()
-        {
-            return GetSharedStyle(ReportItemProperties.c_Style);
-        }
-
-        public ElementStyle GetNonSharedStyle()
-        {
-            return GetNonSharedStyle(ReportItemProperties.c_Style);
         }
     }
 
@@ -511,19 +510,10 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
         }
     }
 
-    // The picture the server drew for a chart, map or gauge: a byte count and the bytes.
-    public class DynamicImageData : RplRec
+    // The picture the server drew for a chart, map or gauge: a byte count and the bytes, read as the reader's BytesRec.
+    public class DynamicImageData : BytesRec
     {
-        public byte[] Data;
-
-        protected override void Read(RplReader rr)
-        {
-            int size = rr.ReadInt32();
-            if (size < 0)
-                throw new RplParsingException();
-            rr.CheckSize(size);
-            Data = rr.ReadBytes(size);
-        }
+        public byte[] Data => Value;
     }
 
     #endregion
@@ -549,17 +539,18 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
             var ms = Children.FindByRecType(c_Measurements) as Measurements;
             if (ms == null)
                 yield break;
+            var byOffset = new Dictionary<long, RplRec>();
+            foreach (var c in Children)
+            {
+                var e = c as ReportElementBase;
+                if (e != null && Array.IndexOf(recTypes, c.RecType) >= 0)
+                    byOffset.TryAdd(e.Offset, c);
+            }
             foreach (var m in ms.Items)
             {
-                foreach (var c in Children)
-                {
-                    var e = c as ReportElementBase;
-                    if (e != null && e.Offset == m.Offset && Array.IndexOf(recTypes, c.RecType) >= 0)
-                    {
-                        yield return new MeasuredChild { Child = c, Measurement = m };
-                        break;
-                    }
-                }
+                RplRec c;
+                if (byOffset.TryGetValue(m.Offset, out c))
+                    yield return new MeasuredChild { Child = c, Measurement = m };
             }
         }
 
@@ -651,13 +642,22 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
         }
     }
 
-    // The report items read from a stream, found by their names.
+    // The report items read from a stream, found by their names (the first item read of a name).
     public class ReportItemCollection : List<ReportItem>
     {
+        private readonly Dictionary<string, ReportItem> _byName = new Dictionary<string, ReportItem>();
+
+        public new void Add(ReportItem item)
+        {
+            base.Add(item);
+            if (item.Properties != null && item.Properties.Name != null)
+                _byName.TryAdd(item.Properties.Name, item);
+        }
+
         public bool TryGetValue(string name, out ReportItem item)
         {
-            item = Find(i => i.Properties != null && i.Properties.Name == name);
-            return item != null;
+            item = null;
+            return name != null && _byName.TryGetValue(name, out item);
         }
     }
 
@@ -877,10 +877,7 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
 
         protected override void Read(RplReader rr)
         {
-            int count = rr.ReadInt32();
-            if (count < 0 || count > int.MaxValue / 4)
-                throw new RplParsingException();
-            rr.CheckSize(count * 4);
+            int count = rr.ReadCount(4);
             Items = new ColumnWidth[count];
             for (int i = 0; i < count; i++)
                 Items[i].Width = rr.ReadFloat();
@@ -894,10 +891,7 @@ namespace C1.Xaml.Ssrs.RplReader.Recs
 
         protected override void Read(RplReader rr)
         {
-            int count = rr.ReadInt32();
-            if (count < 0 || count > int.MaxValue / 4)
-                throw new RplParsingException();
-            rr.CheckSize(count * 4);
+            int count = rr.ReadCount(4);
             Items = new RowHeight[count];
             for (int i = 0; i < count; i++)
                 Items[i].Height = rr.ReadFloat();
