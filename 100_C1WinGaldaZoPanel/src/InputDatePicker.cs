@@ -58,7 +58,7 @@ namespace C1.Win.GaldaZoPanel
 
         internal override void Save(XmlWriter writer)
         {
-            writer.WriteStartElement("datePicker");
+            writer.WriteStartElement(this is InputTimePicker ? "timePicker" : "datePicker");
             SaveProperties(writer, ElementKeys.DatePicker);
             // A null date writes no value attribute, which Load reads back as null.
             if (ShouldSerializeValue())

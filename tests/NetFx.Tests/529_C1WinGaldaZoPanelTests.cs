@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
@@ -111,6 +112,42 @@ namespace NetFx.Tests
             var again = LoadLayout(sb.ToString());
             Assert.Equal("Name", again[0].Text);
             Assert.Equal("Ann", again[1].Text);
+        }
+
+        [Fact]
+        public void Layout_KeepsEveryComponentsOwnSettings()
+        {
+            var items = LoadLayout("<inputPanel><numericBox text='12' maximum='50'/>" +
+                "<radioButton text='Yes' groupName='g' checked='True'/><timePicker/><image width='40'/><separator/>" +
+                "<progressBar/><trackBar/><menu text='File' noHideOnItemClick='True'><label text='Open'/></menu>" +
+                "<splitButton text='Go'/></inputPanel>");
+            Assert.Equal(12m, ((InputNumericBox)items[0]).Value);
+            Assert.Equal("T", ((InputTimePicker)items[2]).Format);
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+            {
+                w.WriteStartElement("inputPanel");
+                foreach (var c in items)
+                    c.Save(w);
+                w.WriteEndElement();
+            }
+            var again = LoadLayout(sb.ToString());
+            Assert.Equal(new[] { "InputNumericBox", "InputRadioButton", "InputTimePicker", "InputImage", "InputSeparator",
+                "InputProgressBar", "InputTrackBar", "InputMenu", "InputSplitButton" }, again.Select(c => c.GetType().Name));
+            var box = (InputNumericBox)again[0];
+            Assert.Equal(12m, box.Value);
+            Assert.Equal(50m, box.Maximum);
+            var radio = (InputRadioButton)again[1];
+            Assert.Equal("Yes", radio.Text);
+            Assert.Equal("g", radio.GroupName);
+            Assert.True(radio.Checked);
+            Assert.Equal("T", ((InputTimePicker)again[2]).Format);
+            Assert.Equal(40, again[3].Width);
+            var menu = (InputMenu)again[7];
+            Assert.Equal("File", menu.Text);
+            Assert.True(menu.NoHideOnItemClick);
+            Assert.Equal("Open", menu.Items[0].Text);
+            Assert.Equal("Go", again[8].Text);
         }
 
         [Fact]

@@ -176,6 +176,18 @@ namespace C1.Win.GaldaZoPanel
             if (!IsDisposed && ImageScalingChanged != null)
                 ImageScalingChanged(this, EventArgs.Empty);
         }
+
+        internal override void Load(System.Xml.XmlNode node)
+        {
+            LoadCommonProperties(node, ExcludedProperties.Text);
+        }
+
+        internal override void Save(System.Xml.XmlWriter writer)
+        {
+            writer.WriteStartElement("image");
+            SaveCommonProperties(writer, ExcludedProperties.Text);
+            writer.WriteEndElement();
+        }
     }
 
     /// <summary>
@@ -204,6 +216,18 @@ namespace C1.Win.GaldaZoPanel
         internal XInputSeparator XInputSeparator
         {
             get { return (XInputSeparator)XInputElement; }
+        }
+
+        internal override void Load(System.Xml.XmlNode node)
+        {
+            LoadCommonProperties(node, ExcludedProperties.Text);
+        }
+
+        internal override void Save(System.Xml.XmlWriter writer)
+        {
+            writer.WriteStartElement("separator");
+            SaveCommonProperties(writer, ExcludedProperties.Text);
+            writer.WriteEndElement();
         }
     }
 
@@ -242,6 +266,18 @@ namespace C1.Win.GaldaZoPanel
         {
             if (!IsDisposed && ValueChanged != null)
                 ValueChanged(this, EventArgs.Empty);
+        }
+
+        internal override void Load(System.Xml.XmlNode node)
+        {
+            LoadCommonProperties(node, ExcludedProperties.Text);
+        }
+
+        internal override void Save(System.Xml.XmlWriter writer)
+        {
+            writer.WriteStartElement("progressBar");
+            SaveCommonProperties(writer, ExcludedProperties.Text);
+            writer.WriteEndElement();
         }
     }
 
@@ -333,6 +369,37 @@ namespace C1.Win.GaldaZoPanel
             get { return XInputRadioButton.Checked; }
             set { XInputRadioButton.Checked = value; }
         }
+
+        /// <summary>Gets or sets the button's text.</summary>
+        public override string Text
+        {
+            get { return XInputRadioButton.Text; }
+            set
+            {
+                if (XInputRadioButton.Text != value)
+                {
+                    XInputRadioButton.Text = value ?? string.Empty;
+                    XInputElement.SetDirty();
+                    RaiseTextChanged();
+                }
+            }
+        }
+
+        internal override void Load(System.Xml.XmlNode node)
+        {
+            LoadCommonProperties(node, ExcludedProperties.None);
+            GroupName = XmlUtil.Read(node, "groupName", string.Empty);
+            Checked = XmlUtil.Read(node, "checked", false);
+        }
+
+        internal override void Save(System.Xml.XmlWriter writer)
+        {
+            writer.WriteStartElement("radioButton");
+            SaveCommonProperties(writer, ExcludedProperties.None);
+            XmlUtil.Write(writer, "groupName", GroupName ?? string.Empty, string.Empty);
+            XmlUtil.Write(writer, "checked", Checked, false);
+            writer.WriteEndElement();
+        }
     }
 
     /// <summary>
@@ -379,6 +446,18 @@ namespace C1.Win.GaldaZoPanel
         {
             if (!IsDisposed && ValueChanged != null)
                 ValueChanged(this, EventArgs.Empty);
+        }
+
+        internal override void Load(System.Xml.XmlNode node)
+        {
+            LoadCommonProperties(node, ExcludedProperties.Text);
+        }
+
+        internal override void Save(System.Xml.XmlWriter writer)
+        {
+            writer.WriteStartElement("trackBar");
+            SaveCommonProperties(writer, ExcludedProperties.Text);
+            writer.WriteEndElement();
         }
     }
 
@@ -433,6 +512,51 @@ namespace C1.Win.GaldaZoPanel
         internal override InputComponentCollection GetComponents()
         {
             return _items;
+        }
+
+        /// <summary>Gets or sets the menu's text.</summary>
+        public override string Text
+        {
+            get { return XInputMenu.Text; }
+            set
+            {
+                if (XInputMenu.Text != value)
+                {
+                    XInputMenu.Text = value ?? string.Empty;
+                    RaiseTextChanged();
+                }
+            }
+        }
+
+        // the menu and the split button load and save their settings and items alike
+        internal override void Load(System.Xml.XmlNode node)
+        {
+            _items.Clear(true);
+            LoadCommonProperties(node, ExcludedProperties.None);
+            NoHideOnItemClick = XmlUtil.Read(node, "noHideOnItemClick", false);
+            GripHandleVisible = XmlUtil.Read(node, "gripHandleVisible", false);
+            MaxDropDownItems = XmlUtil.Read(node, "maxDropDownItems", 0);
+            foreach (System.Xml.XmlNode childNode in node.ChildNodes)
+            {
+                if (childNode.NodeType == System.Xml.XmlNodeType.Element)
+                {
+                    var component = InputComponent.Create(childNode, null);
+                    _items.Add(component);
+                    component.Load(childNode);
+                }
+            }
+        }
+
+        internal override void Save(System.Xml.XmlWriter writer)
+        {
+            writer.WriteStartElement(this is InputSplitButton ? "splitButton" : "menu");
+            SaveCommonProperties(writer, ExcludedProperties.None);
+            XmlUtil.Write(writer, "noHideOnItemClick", NoHideOnItemClick, false);
+            XmlUtil.Write(writer, "gripHandleVisible", GripHandleVisible, false);
+            XmlUtil.Write(writer, "maxDropDownItems", MaxDropDownItems, 0);
+            foreach (InputComponent component in _items)
+                component.Save(writer);
+            writer.WriteEndElement();
         }
     }
 

@@ -56,6 +56,39 @@ namespace C1.Win.GaldaZoPanel
             }
         }
 
+        /// <summary>Gets or sets the box's text: the value in its format; a text set is read as typed.</summary>
+        public override string Text
+        {
+            get { return XInputNumericBox.ValueIsNull ? string.Empty : Value.ToString(FormatString, CultureInfo.CurrentCulture); }
+            set { XInputNumericBox.Parse(value); }
+        }
+
+        // a typed text ("text") or the value in the invariant culture ("value", as Save writes it)
+        internal override void Load(System.Xml.XmlNode node)
+        {
+            LoadCommonProperties(node, ExcludedProperties.Text);
+            StandardFormat = XmlUtil.Read(node, "standardFormat", InputNumberFormat.Number);
+            Minimum = XmlUtil.Read(node, "minimum", decimal.MinValue);
+            Maximum = XmlUtil.Read(node, "maximum", decimal.MaxValue);
+            Value = XmlUtil.Read(node, "value", 0m);
+            string text = XmlUtil.Read<string>(node, "text", null);
+            if (text != null)
+                Text = text;
+            ValueIsNull = XmlUtil.Read(node, "valueIsNull", false);
+        }
+
+        internal override void Save(System.Xml.XmlWriter writer)
+        {
+            writer.WriteStartElement("numericBox");
+            SaveCommonProperties(writer, ExcludedProperties.Text);
+            XmlUtil.Write(writer, "standardFormat", StandardFormat, InputNumberFormat.Number);
+            XmlUtil.Write(writer, "minimum", Minimum, decimal.MinValue);
+            XmlUtil.Write(writer, "maximum", Maximum, decimal.MaxValue);
+            XmlUtil.Write(writer, "value", Value, 0m);
+            XmlUtil.Write(writer, "valueIsNull", ValueIsNull, false);
+            writer.WriteEndElement();
+        }
+
         /// <summary>The value as the bound field holds it.</summary>
         public override object BoundValue
         {
@@ -146,7 +179,7 @@ namespace C1.Win.GaldaZoPanel
 
         // a number typed in any of the culture's notations becomes the value (an empty box, no value); anything
         // else restores the text; a change is committed
-        private void Parse(string text)
+        internal void Parse(string text)
         {
             decimal d;
             bool wasNull = _valueIsNull;
@@ -224,6 +257,14 @@ namespace C1.Win.GaldaZoPanel
         internal override NewItemType GetItemType()
         {
             return NewItemType.InputTimePicker;
+        }
+
+        // a time picker with no format of its own shows the long time, as a new one does
+        internal override void Load(System.Xml.XmlNode node)
+        {
+            base.Load(node);
+            if (XmlUtil.Read(node, "format", string.Empty).Length == 0)
+                Format = "T";
         }
     }
 }
