@@ -42,9 +42,10 @@ namespace NetFx.Tests
                 Assert.False(speller.CheckSpelling("Dinosuar", suggestions, true));
                 Assert.Contains("Dinosaur", suggestions.Cast<string>());
 
-                Assert.False(speller.CheckSpelling("the", null, false));
+                Assert.True(speller.CheckSpelling("children", null, false));
+                Assert.False(speller.CheckSpelling("multithreaded", null, false));
                 speller.CommonWordCache = CommonWordCacheEnum.EnglishCommonCache;
-                Assert.True(speller.CheckSpelling("the", null, false));
+                Assert.True(speller.CheckSpelling("multithreaded", null, false));
             }
             finally { speller.CloseDictionaries(); }
         }
@@ -58,11 +59,11 @@ namespace NetFx.Tests
                 Assert.True(speller.CheckSpelling("12345", null, false));
                 Assert.False(speller.CheckSpelling("abc123", null, false));
                 Assert.False(speller.CheckSpelling("XQZW", null, false));
-                Assert.False(speller.CheckSpelling("QwErTy", null, false));
+                Assert.False(speller.CheckSpelling("QwXrTy", null, false));
                 speller.IgnoreNumeric = speller.IgnoreAllCaps = speller.IgnoreMixedCase = true;
                 Assert.True(speller.CheckSpelling("abc123", null, false));
                 Assert.True(speller.CheckSpelling("XQZW", null, false));
-                Assert.True(speller.CheckSpelling("QwErTy", null, false));
+                Assert.True(speller.CheckSpelling("QwXrTy", null, false));
             }
             finally { speller.CloseDictionaries(); }
         }

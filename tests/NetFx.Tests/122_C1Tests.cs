@@ -116,10 +116,10 @@ namespace NetFx.Tests
         public void TheCheckerFindsUnknownWordsAndSuggestsWords()
         {
             var checker = BehindLicence();
-            CharRangeList errors = checker.CheckText("open the fiel");
+            CharRangeList errors = checker.CheckText("The children looked out of the window and opened the fiel");
             Assert.Equal(1, errors.Count);
             Assert.Equal("fiel", errors[0].Text);
-            Assert.Equal(9, errors[0].Start);
+            Assert.Equal(53, errors[0].Start);
             Assert.Equal("file", checker.GetSuggestions("fiel", 3)[0]);
             Assert.Equal("File", checker.GetSuggestions("Fiel", 3)[0]);
         }
