@@ -7,6 +7,7 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.FileProviders;
 
 namespace Examples
 {
@@ -21,6 +22,8 @@ namespace Examples
             builder.WebHost.UseUrls("http://127.0.0.1:0");
             builder.Services.AddRazorPages().AddApplicationPart(typeof(Pages_Index).Assembly);
             using var app = builder.Build();
+            // the start page's script and image, embedded in the pages' assembly
+            app.UseStaticFiles(new StaticFileOptions { FileProvider = new EmbeddedFileProvider(typeof(Pages_Index).Assembly, "C1.DataEngine.Workbench.wwwroot") });
             app.MapRazorPages();
             app.StartAsync().Wait();
             try

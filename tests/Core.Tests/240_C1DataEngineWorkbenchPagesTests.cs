@@ -4,6 +4,7 @@ using C1.DataEngine.Workbench.Pages;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.FileProviders;
 using Xunit;
 
 namespace Core.Tests
@@ -17,6 +18,8 @@ namespace Core.Tests
             builder.WebHost.UseTestServer();
             builder.Services.AddRazorPages().AddApplicationPart(typeof(Pages_Index).Assembly);
             var app = builder.Build();
+            // the start page's script and image, embedded in the pages' assembly
+            app.UseStaticFiles(new StaticFileOptions { FileProvider = new EmbeddedFileProvider(typeof(Pages_Index).Assembly, "C1.DataEngine.Workbench.wwwroot") });
             app.MapRazorPages();
             await app.StartAsync();
             return app;
@@ -33,6 +36,11 @@ namespace Core.Tests
             // the tag helper resolved the app-relative "~/js/RecentFiles.js"
             Assert.Contains("<script src=\"/js/RecentFiles.js\"></script>", html);
             Assert.Contains("var files = GetRecentFiles();", html);
+            // the script it loads defines what its inline script calls, and the image it shows is served
+            var script = await client.GetStringAsync("/js/RecentFiles.js");
+            Assert.Contains("function GetRecentFiles()", script);
+            Assert.Contains("function MaybeRemoveFile(path)", script);
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/images/folder.svg")).StatusCode);
         }
 
         [Fact]
