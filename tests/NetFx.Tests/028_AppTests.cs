@@ -18,8 +18,55 @@ using LicenseException = System.ComponentModel.LicenseException;
 
 namespace NetFx.Tests
 {
-    public class SchemaDesignerTests
+    public class SchemaDesignerTests : IClassFixture<SchemaDesignerTests.UserSettingsKept>
     {
+        // The designer keeps its settings under the user's key (MainForm_Load's RegistryPath, its dock panels' and
+        // recent files' keys): these tests put them back as they were when they end.
+        public class UserSettingsKept : IDisposable
+        {
+            const string Path = "Software\\VelteNor\\Data";
+            readonly Settings _saved = Settings.Read(Microsoft.Win32.Registry.CurrentUser, Path);
+
+            public void Dispose()
+            {
+                Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(Path, false);
+                if (_saved != null)
+                    _saved.Write(Microsoft.Win32.Registry.CurrentUser, Path);
+            }
+
+            class Settings
+            {
+                readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+                readonly Dictionary<string, Settings> _keys = new Dictionary<string, Settings>();
+
+                internal static Settings Read(Microsoft.Win32.RegistryKey parent, string name)
+                {
+                    using (var key = parent.OpenSubKey(name))
+                    {
+                        if (key == null)
+                            return null;
+                        var s = new Settings();
+                        foreach (string v in key.GetValueNames())
+                            s._values[v] = key.GetValue(v);
+                        foreach (string k in key.GetSubKeyNames())
+                            s._keys[k] = Read(key, k);
+                        return s;
+                    }
+                }
+
+                internal void Write(Microsoft.Win32.RegistryKey parent, string name)
+                {
+                    using (var key = parent.CreateSubKey(name))
+                    {
+                        foreach (var v in _values)
+                            key.SetValue(v.Key, v.Value);
+                        foreach (var k in _keys)
+                            k.Value.Write(key, k.Key);
+                    }
+                }
+            }
+        }
+
         [Fact]
         public void LicenceIsRefusedAndTheDataSetWithIt()
         {
