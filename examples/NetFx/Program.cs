@@ -13,7 +13,7 @@ namespace Examples
         static int Main(string[] args)
         {
             var names = typeof(Program).Assembly.GetTypes()
-                .Where(t => t.Namespace == "Examples" && t.GetMethod("Run", BindingFlags.Public | BindingFlags.Static) != null)
+                .Where(t => t.Namespace == "Examples" && !t.IsNested && t.GetMethod("Run", BindingFlags.Public | BindingFlags.Static) != null)
                 .ToDictionary(t => t.Name, StringComparer.OrdinalIgnoreCase);
             if (args.Length == 0 || !names.ContainsKey(args[0]))
             {

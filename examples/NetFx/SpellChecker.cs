@@ -71,9 +71,13 @@ namespace Examples
             using (var box = new TextBox { Text = text })
             {
                 ISpellCheckableEditor editor = new TextBoxBaseSpellWrapper(box);
+                // the example's misspelling, where the text holds it
                 int at = text.IndexOf("cheked", StringComparison.Ordinal);
-                editor.Select(at, "cheked".Length);
-                editor.SelectedText = "checked";
+                if (at >= 0)
+                {
+                    editor.Select(at, "cheked".Length);
+                    editor.SelectedText = "checked";
+                }
                 Console.WriteLine("text box corrected: " + box.Text);
             }
         }
