@@ -415,6 +415,7 @@ namespace NetFx.Tests
                 Run(form, "menuViewItemSchemaGraph_Click", item, EventArgs.Empty);
                 var graph = form.SchemaGraphControl;
                 Assert.Same(graph, form.FindDesignerTab(MainForm.SchemaInfo));
+                Assert.StartsWith(form.DocumentName + " - ", graph.TabPage.Text);
                 Assert.Equal(new object[] { rel.Parent, rel.Child }, graph.designPanel.Controls.Cast<DiagramEntityCtrl>().Select(c => c.Entity));
                 // The relation's line is drawn between the boxes and a click on it finds the relation.
                 int x1 = 0, y1 = 0, x2 = 0, y2 = 0;

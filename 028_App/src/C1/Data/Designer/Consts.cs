@@ -286,6 +286,9 @@ namespace C1.Data.Designer
 		{
 			if (o == null)
 				return "";
+			// the schema has no name of its own: it goes by its document's, as the window's caption does
+			if (o is Schema)
+				return C1.Data.Designer.Gui.MainForm.Instance.DocumentName;
 			PropertyInfo name = o.GetType().GetProperty("Name", typeof(string));
 			return name != null ? (string)name.GetValue(o, null) : o.ToString();
 		}
