@@ -23,7 +23,7 @@ namespace Examples
 
         public static void Run(string[] args)
         {
-            new AppBuilder().UseDataEngineProviders().AddDataSource("sales", () => new[]
+            new Microsoft.Owin.Builder.AppBuilder().UseDataEngineProviders().AddDataSource("sales", () => new[]
             {
                 new Sale { Region = "North", Product = "Tea", Amount = 10 },
                 new Sale { Region = "South", Product = "Tea", Amount = 5 },

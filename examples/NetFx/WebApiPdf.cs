@@ -19,7 +19,7 @@ namespace Examples
         {
             string folder = args.Length > 0 ? args[0] : Directory.GetCurrentDirectory();
             string file = args.Length > 1 ? args[1] : "document.pdf";
-            new AppBuilder().UsePdfProviders().Add("files", new PdfDocumentProvider(new DiskStorageProvider(folder)));
+            new Microsoft.Owin.Builder.AppBuilder().UsePdfProviders().Add("files", new PdfDocumentProvider(new DiskStorageProvider(folder)));
 
             var config = new HttpConfiguration();
             // the controllers are looked for in the PDF service's assembly alone: the other loaded assemblies hold WPF

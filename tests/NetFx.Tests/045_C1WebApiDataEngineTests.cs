@@ -19,7 +19,7 @@ namespace NetFx.Tests
         }
 
         // the application's start: app.UseDataEngineProviders().AddDataSource(name, getter)
-        static readonly FlexPivotEngineProviderManager Providers = new AppBuilder().UseDataEngineProviders()
+        static readonly FlexPivotEngineProviderManager Providers = new Microsoft.Owin.Builder.AppBuilder().UseDataEngineProviders()
             .AddDataSource("sales", () => new[] { new Sale { Region = "North", Amount = 10 }, new Sale { Region = "South", Amount = 5 } });
 
         // the Web API 2 host: the attribute routes of the data engine service, answered in process

@@ -38,7 +38,7 @@ namespace NetFx.Tests
             File.WriteAllBytes(Path.Combine(folder, "two.pdf"), MakePdf());
             File.WriteAllText(Path.Combine(folder, "bad.pdf"), "not a PDF");
             // the application's start: app.UsePdfProviders().Add(name, provider)
-            new AppBuilder().UsePdfProviders().Add("files", new PdfDocumentProvider(new DiskStorageProvider(folder)));
+            new Microsoft.Owin.Builder.AppBuilder().UsePdfProviders().Add("files", new PdfDocumentProvider(new DiskStorageProvider(folder)));
             return folder;
         }
 
