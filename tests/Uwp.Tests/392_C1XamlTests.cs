@@ -1,5 +1,9 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Xml.Linq;
 using C1.Xaml;
 using C1.Xaml.TextServices;
 using Xunit;
@@ -298,5 +302,102 @@ public class C1XamlTextStoreTests
         Assert.Equal(CharType.FarEastPunctation | CharType.FullWidth, CharHelper.GetCharType('。'));
         Assert.Equal(CharType.Hangul | CharType.FullWidth, CharHelper.GetCharType('한'));
         Assert.Contains('ー', CharHelper._jpnMixed);
+    }
+}
+
+public class C1XamlDefaultStyleTests
+{
+    // The controls' default styles: UWP finds a control's style in ms-appx:///<assembly>/Themes/Generic.xaml, which each
+    // UWP project ships as content under its assembly's name (copied here with the projects this run builds). In each,
+    // every control whose constructor sets DefaultStyleKey to its own type has a Style whose template names each part
+    // that its code and its base classes' code look up (GetTemplateChild with a literal name, [TemplatePart] elements).
+    [Fact]
+    public void EveryControlHasADefaultStyleWithItsParts()
+    {
+        XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+        var files = Directory.GetFiles(System.AppContext.BaseDirectory, "Generic.xaml", SearchOption.AllDirectories);
+        Assert.Contains(files, f => f.Replace('\\', '/').EndsWith("/C1.UWP/Themes/Generic.xaml"));
+        foreach (var file in files)
+        {
+            var asm = Assembly.Load(Path.GetFileName(Path.GetDirectoryName(Path.GetDirectoryName(file))));
+            var root = XDocument.Load(file).Root;
+            var keyed = root.Elements().Where(e => e.Attribute(x + "Key") != null).ToDictionary(e => (string)e.Attribute(x + "Key"));
+            var templates = new Dictionary<string, XElement>();
+            foreach (var style in root.Elements().Where(e => e.Name.LocalName == "Style"))
+            {
+                var target = ((string)style.Attribute("TargetType")).Split(':');
+                var setter = style.Elements().Single(e => (string)e.Attribute("Property") == "Template");
+                var key = (string)setter.Attribute("Value");
+                templates[style.GetNamespaceOfPrefix(target[0]).NamespaceName.Substring(6) + "." + target[1]] =
+                    key != null ? keyed[key.Split(' ', '}')[1]] : setter.Descendants().Single(e => e.Name.LocalName == "ControlTemplate");
+            }
+            foreach (var type in asm.GetTypes().Where(t => typeof(Windows.UI.Xaml.Controls.Control).IsAssignableFrom(t) && SetsItsOwnStyleKey(t)))
+            {
+                Assert.True(templates.TryGetValue(type.FullName, out var template), type.FullName + ": no style in " + file);
+                var names = template.Descendants().Select(e => (string)e.Attribute(x + "Name")).ToHashSet();
+                foreach (var part in Parts(type))
+                    Assert.True(names.Contains(part), type.FullName + ": no part " + part);
+            }
+        }
+    }
+
+    static readonly Dictionary<short, OpCode> OpCodesByValue = typeof(OpCodes).GetFields()
+        .Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
+
+    // A method's instructions, each with the member or string its token names (null when it has none).
+    static IEnumerable<object> Instructions(MethodBase m)
+    {
+        var il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+        for (int i = 0; i < il.Length;)
+        {
+            var op = OpCodesByValue[il[i] == 0xFE ? unchecked((short)(0xFE00 | il[i + 1])) : il[i]];
+            i += op.Size;
+            var t = op.OperandType;
+            int size = t == OperandType.InlineNone ? 0 : t == OperandType.InlineVar ? 2
+                : t == OperandType.ShortInlineBrTarget || t == OperandType.ShortInlineI || t == OperandType.ShortInlineVar ? 1
+                : t == OperandType.InlineI8 || t == OperandType.InlineR ? 8
+                : t == OperandType.InlineSwitch ? 4 + 4 * System.BitConverter.ToInt32(il, i) : 4;
+            var generic = m.IsGenericMethod ? m.GetGenericArguments() : null;
+            yield return t == OperandType.InlineString ? m.Module.ResolveString(System.BitConverter.ToInt32(il, i))
+                : t == OperandType.InlineMethod || t == OperandType.InlineTok
+                ? m.Module.ResolveMember(System.BitConverter.ToInt32(il, i), m.DeclaringType.GetGenericArguments(), generic) : null;
+            i += size;
+        }
+    }
+
+    static bool SetsItsOwnStyleKey(System.Type type)
+    {
+        var flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        return type.GetConstructors(flags).Select(c => Instructions(c).ToList())
+            .Any(l => l.Contains(type) && l.OfType<MethodBase>().Any(m => m.Name == "set_DefaultStyleKey"));
+    }
+
+    // The names a control's code looks up: a literal string passed to GetTemplateChild (directly or through a helper
+    // taking the name first), in the class, its nested classes and its base classes, and its [TemplatePart] elements;
+    // the storyboards the code may look up (none required) are left to themes.
+    static IEnumerable<string> Parts(System.Type type)
+    {
+        var flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance
+            | BindingFlags.Static | BindingFlags.DeclaredOnly;
+        for (var t = type; t.Assembly != typeof(Windows.UI.Xaml.Controls.Control).Assembly; t = t.BaseType)
+        {
+            foreach (var a in t.GetCustomAttributesData().Where(a => a.AttributeType.Name == "TemplatePartAttribute"))
+                if (typeof(Windows.UI.Xaml.UIElement).IsAssignableFrom((System.Type)a.NamedArguments.Single(n => n.MemberName == "Type").TypedValue.Value))
+                    yield return (string)a.NamedArguments.Single(n => n.MemberName == "Name").TypedValue.Value;
+            foreach (var c in new[] { t }.Concat(t.GetNestedTypes(flags)))
+                foreach (var m in c.GetMethods(flags).Where(m => !m.IsAbstract).Cast<MethodBase>().Concat(c.GetConstructors(flags)))
+                {
+                    string name = null;
+                    foreach (var i in Instructions(m))
+                        if (i is string s) name = s;
+                        else if (i is MethodBase called)
+                        {
+                            if (called.Name == "GetTemplateChild" && name != null && !(called.IsGenericMethod
+                                && typeof(Windows.UI.Xaml.Media.Animation.Timeline).IsAssignableFrom(called.GetGenericArguments()[0])))
+                                yield return name;
+                            name = null;
+                        }
+                }
+        }
     }
 }
