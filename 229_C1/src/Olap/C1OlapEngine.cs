@@ -24,7 +24,7 @@ namespace C1.Olap
 		C1OlapFieldList[] _fieldLists;
         DataTable _olapTable;
 		ShowTotals _showTotalsCols, _showTotalsRows;
-        bool _showZeros = true, _showKeyColumns;
+        bool _showZeros = true, _showKeyColumns, _totalsBeforeData;
 		int _updating;
 		bool _validatingLists, _dirty, _dataChanged, _fieldsDirty;
 		int _itemCount, _filteredItemCount;
@@ -239,6 +239,14 @@ namespace C1.Olap
 		{
 			get { return _showZeros; }
 			set { if (value != _showZeros) { _showZeros = value; Update(); } }
+		}
+		/// <summary>
+		/// Gets or sets whether the totals rows and columns come before the data they total.
+		/// </summary>
+		public bool TotalsBeforeData
+		{
+			get { return _totalsBeforeData; }
+			set { if (value != _totalsBeforeData) { _totalsBeforeData = value; Update(); } }
 		}
 		/// <summary>
 		/// Gets the DataTable that contains the PivotTable data.

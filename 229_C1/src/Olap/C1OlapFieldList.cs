@@ -22,6 +22,7 @@ namespace C1.Olap
         /// The engine whose Fields collection resolves names passed to Insert and Add.
         /// </summary>
         private C1OlapEngine _olap;
+        internal C1OlapEngine Engine { get { return _olap; } }
 
         /// <summary>
         /// Only used so the list cannot be created without an engine from outside.

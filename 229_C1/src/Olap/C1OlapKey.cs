@@ -306,8 +306,10 @@ namespace C1.Olap
                     }
                 }
                 // A shorter key, that is a subtotal, sorts after the longer keys beneath it:
-                // length 1 against length 2 gives +1.
+                // length 1 against length 2 gives +1; before them when the engine puts totals before data.
                 result = Math.Sign(key._values.Length - _values.Length);
+                if (_fields.Engine != null && _fields.Engine.TotalsBeforeData)
+                    result = -result;
                 if (result != 0)
                 {
                     return result;
