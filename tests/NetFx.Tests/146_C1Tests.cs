@@ -87,6 +87,17 @@ namespace NetFx.Tests.FlexPivotDesign
             }
         }
 
+        // the total column comes first too
+        [Fact]
+        public void TotalsBeforeDataPutsTheTotalColumnFirst()
+        {
+            var engine = new C1OlapEngine { DataSource = Sales().DefaultView, TotalsBeforeData = true };
+            engine.ColumnFields.Add("Region");
+            engine.ValueFields.Add("Amount");
+            var row = engine.OlapTable.Rows[0];
+            Assert.Equal(new[] { 21.0, 14.0, 7.0 }, engine.OlapTable.Columns.Cast<DataColumn>().Select(c => (double)row[c]));
+        }
+
         [Fact]
         public void PrintDocumentIsDesignedWithItsAboutVerb()
         {
