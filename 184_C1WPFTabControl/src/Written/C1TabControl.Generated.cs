@@ -11,6 +11,13 @@ namespace C1.WPF.TabControl
 {
     public partial class C1TabControl
     {
+        // what the generator writes for [C1Control(NeedsInitializeStatic = true)], as C1TabItem's static constructor does
+        static C1TabControl()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(C1TabControl), new FrameworkPropertyMetadata(typeof(C1TabControl)));
+            InitializeStatic();
+        }
+
         public static readonly DependencyProperty ShowSingleTabProperty = DependencyProperty.Register(
             nameof(ShowSingleTab), typeof(bool), typeof(C1TabControl), new PropertyMetadata(false, (d, e) => ((C1TabControl)d).OnShowSingleTabChanged()));
 
