@@ -11,3 +11,5 @@ using System.Runtime.CompilerServices;
 [assembly: AssemblyDescriptionAttribute("")]
 [assembly: AssemblyTitleAttribute("C1.WPF.Docking")]
 [assembly: AssemblyVersionAttribute("6.0.20231.528")]
+// The XAML namespace that the programs' XAML names the dock control, groups, tab controls and items in.
+[assembly: System.Windows.Markup.XmlnsDefinition("http://schemas.veltenor.com/winfx/2006/xaml", "C1.WPF.Docking")]
