@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Resources;
 using C1.WPF.OutlookBar;
 using Xunit;
@@ -14,9 +13,13 @@ namespace NetFx.Tests
         public void OverflowMenuStringsStandWhereCommonLooksThemUp()
         {
             var ns = typeof(C1.Silverlight.OutlookBar.Resources.C1_Silverlight_OutlookBar).Namespace.Replace("Silverlight", "WPF");
-            var rm = new ResourceManager(ns + ".C1.Silverlight.OutlookBar", typeof(C1HorizontalDock).Assembly);
-            Assert.Equal("Show More Buttons", rm.GetString("ShowMoreButtonsContent", CultureInfo.InvariantCulture));
-            Assert.Equal("Show Fewer Buttons", rm.GetString("ShowFewerButtonsContent", CultureInfo.InvariantCulture));
+            // read as the manager reads the neutral resources (a ResourceManager asks Mono for the assembly's attributes,
+            // and its ThemeInfo needs PresentationFramework)
+            using (var rm = new ResourceSet(typeof(C1HorizontalDock).Assembly.GetManifestResourceStream(ns + ".C1.Silverlight.OutlookBar.resources")))
+            {
+                Assert.Equal("Show More Buttons", rm.GetString("ShowMoreButtonsContent"));
+                Assert.Equal("Show Fewer Buttons", rm.GetString("ShowFewerButtonsContent"));
+            }
         }
     }
 }
