@@ -6,11 +6,13 @@ using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.GaldaZo;
 
+namespace C1.Win.GaldaZo;
+
 /// <summary>
 /// Owner-drawn list of colours, each shown with a swatch and its name or components. Colours listed
-/// in ExcludedColors are left out.
+/// in HiddenColors are left out.
 /// </summary>
-internal class ColorListBox : ListBox
+internal class C1ColorListBox : ListBox
 {
     private const int COLOR_SAMPLE_SIZE = 20;
     private const int COLOR_SAMPLE_BORDER_WIDTH = 2;
@@ -24,7 +26,7 @@ internal class ColorListBox : ListBox
     private static List<Color> _webColors = new List<Color>();
     private static List<Color> _systemColors = new List<Color>();
 
-    private DialogAction _namedColorsType;
+    private ShowColors _namedColorsType;
     private IList<Color> _additionalColors;
 
     /// <summary>
@@ -54,7 +56,7 @@ internal class ColorListBox : ListBox
         {
             // Uses the invariant culture so that ParseItem can read the string back on any
             // machine.
-            string result = string.Format(ColorListBox.ColorToString(Color), new object[] { });
+            string result = string.Format(C1ColorListBox.ColorToString(Color), new object[] { });
             if (string.IsNullOrEmpty(Text))
             {
                 return result;
@@ -73,7 +75,7 @@ internal class ColorListBox : ListBox
             }
             else
             {
-                return ColorListBox.GetText(Color, null/*use default*/);
+                return C1ColorListBox.GetText(Color, null/*use default*/);
             }
         }
 
@@ -87,12 +89,12 @@ internal class ColorListBox : ListBox
             // that character.
             string[] pair = text.Split(new char[] { ';' });
             return new ColorItem(
-                ColorListBox.StringToColor(pair[0]),
+                C1ColorListBox.StringToColor(pair[0]),
                 (pair.Length >= 2) ? pair[1] : null);
         }
     }
 
-    static ColorListBox()
+    static C1ColorListBox()
     {
         // Named colours are ordered by alpha, hue, saturation and brightness; system colours are
         // ordered by name.
@@ -104,7 +106,7 @@ internal class ColorListBox : ListBox
         _autoColorName = TextHelper.EmptyColorName;
     }
 
-    public ColorListBox()
+    public C1ColorListBox()
     {
         DrawMode = DrawMode.OwnerDrawFixed;
         IntegralHeight = false;
@@ -233,16 +235,16 @@ internal class ColorListBox : ListBox
 
     private void UpdateItemSource()
     {
-        // None clears the list, Ok shows system colours and Cancel shows named colours.
+        // Custom clears the list; the other sets show system or named (web) colours.
         switch (_namedColorsType)
         {
-            case DialogAction.None:
+            case ShowColors.Custom:
                 UpdateItemSource(null);
                 break;
-            case DialogAction.Ok:
+            case ShowColors.SystemColors:
                 UpdateItemSource(_systemColors);
                 break;
-            case DialogAction.Cancel:
+            case ShowColors.Web:
                 UpdateItemSource(_webColors);
                 break;
         }
@@ -267,28 +269,6 @@ internal class ColorListBox : ListBox
         textBounds.Width = e.Bounds.Width - textBounds.X - COLOR_SAMPLE_BORDER_WIDTH;
         textBounds.Height = e.Bounds.Height;
 
-        C1ColorPickerDropDownForm form = TopLevelControl as C1ColorPickerDropDownForm;
-        if (form != null)
-        {
-            C1ColorPicker picker = form.OwnerControl as C1ColorPicker;
-            // In this view, the swatch moves right and a one-pixel line marks the picker's current
-            // colour.
-            if (picker != null && picker.SelectionView == SelectionView.LeftBorderLine)
-            {
-                colorSampleBounds.X = colorSampleBounds.X + LEFT_BORDER_LINE_WIDTH;
-                if (picker.Color == item.Color)
-                {
-                    Rectangle lineBounds = new Rectangle();
-                    lineBounds.X = e.Bounds.Left;
-                    lineBounds.Y = e.Bounds.Top + COLOR_SAMPLE_BORDER_WIDTH;
-                    lineBounds.Height = e.Bounds.Height - COLOR_SAMPLE_BORDER_WIDTH * 2;
-                    lineBounds.Width = 1;
-
-                    ImageRenderer.DrawBackdrop(e.Graphics, picker._LineColor, false, lineBounds);
-                }
-            }
-        }
-
         ImageRenderer.DrawBackdrop(e.Graphics, item.Color, true, colorSampleBounds);
 
         TextRenderer.DrawText(e.Graphics, item.GetDisplayText(), Font, textBounds,
@@ -304,7 +284,7 @@ internal class ColorListBox : ListBox
 
     [Browsable(false)]
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-    public DialogAction ColorSet
+    public ShowColors ShowColors
     {
         get
         {
@@ -358,7 +338,7 @@ internal class ColorListBox : ListBox
 
     [Browsable(false)]
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-    public IList<Color> ExcludedColors
+    public IList<Color> HiddenColors
     {
         get
         {
@@ -375,12 +355,12 @@ internal class ColorListBox : ListBox
         }
     }
 
-    internal static List<Color> NamedColors
+    internal static List<Color> WebColorsList
     {
         get { return _webColors; }
     }
 
-    internal static List<Color> SystemColors
+    internal static List<Color> SystemColorsList
     {
         get { return _systemColors; }
     }

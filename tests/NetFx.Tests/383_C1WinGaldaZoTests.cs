@@ -544,3 +544,148 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    // The colour picker behind its licence check, with its drop-down: the drop-down's pages are docking tabs of
+    // C1.Win.CalviNix, whose own check refuses as the drop-down's InitializeComponent makes the first of them, so the
+    // drop-down is the form up to that check with its two colour lists and custom editor made and hooked as
+    // InitializeComponent and the constructor do, shown on a form of their own.
+    public class ColorPickerTests : IDisposable
+    {
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        private readonly Form _pages = new Form();
+        private readonly C1ColorPicker _picker = (C1ColorPicker)FormatterServices.GetUninitializedObject(typeof(C1ColorPicker));
+        private readonly C1ColorPickerDropDownForm _dropDown = (C1ColorPickerDropDownForm)FormatterServices.GetUninitializedObject(typeof(C1ColorPickerDropDownForm));
+        private readonly ListBox _web, _system;
+        private readonly C1CustomColorEditor _custom = new C1CustomColorEditor();
+
+        public ColorPickerTests()
+        {
+            Refused(_picker);
+            Refused(_dropDown);
+            var form = typeof(C1ColorPickerDropDownForm);
+            _web = New("clbWebColors", "ShowColors", 2);
+            _system = New("clbSystemColors", "ShowColors", 1);
+            form.GetField("customColorEditor1", Private).SetValue(_dropDown, _custom);
+            _web.SelectedIndexChanged += Handler("clbWebColors_SelectedIndexChanged");
+            _system.SelectedIndexChanged += Handler("clbSystemColors_SelectedIndexChanged");
+            _custom.ColorSelected += Handler("customColorEditor1_ColorSelected");
+            _custom.ColorChanged += Handler("customColorEditor1_ColorChanged");
+            _pages.Controls.AddRange(new Control[] { _web, _system, _custom });
+            _system.Left = 300;
+            _custom.Top = 300;
+
+            // the picker's Init chain from C1TextBox down; C1DropDownControl's stops where it makes its drop-down
+            foreach (Type t in new[] { typeof(C1TextBox), typeof(C1DropDownControl), typeof(C1BasePicker), typeof(C1ColorPicker) })
+            {
+                MethodInfo init = t.GetMethod("Init", Private, null, Type.EmptyTypes, null);
+                if (t != typeof(C1DropDownControl))
+                {
+                    init?.Invoke(_picker, null);
+                    continue;
+                }
+                Refused(() => init.Invoke(_picker, null));
+                t.GetField("_buttonImages", Private).SetValue(_picker, Activator.CreateInstance(typeof(ButtonImages), Private | BindingFlags.Public, null, new object[] { _picker }, null));
+                _picker.DropDownForm = _dropDown;
+            }
+            _pages.Controls.Add(_picker);
+            _picker.Top = 600;
+            _pages.Show();
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            _pages.Dispose();
+        }
+
+        static void Refused(object instance)
+        {
+            Refused(() => instance.GetType().GetConstructor(Type.EmptyTypes).Invoke(instance, null));
+        }
+
+        static void Refused(Action a)
+        {
+            Exception e = Assert.Throws<TargetInvocationException>(a);
+            while (e is TargetInvocationException)
+                e = e.InnerException;
+            Assert.IsType<LicenseException>(e);
+        }
+
+        ListBox New(string field, string property, int set)
+        {
+            FieldInfo f = typeof(C1ColorPickerDropDownForm).GetField(field, Private);
+            var list = (ListBox)Activator.CreateInstance(f.FieldType, true);
+            list.GetType().GetProperty(property).SetValue(list, Enum.ToObject(list.GetType().GetProperty(property).PropertyType, set));
+            list.Height = 300;
+            f.SetValue(_dropDown, list);
+            return list;
+        }
+
+        EventHandler Handler(string name)
+        {
+            return (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), _dropDown, typeof(C1ColorPickerDropDownForm).GetMethod(name, Private));
+        }
+
+        static Color Selected(ListBox list)
+        {
+            return (Color)list.GetType().GetProperty("SelectedColor").GetValue(list);
+        }
+
+        static int IndexOf(ListBox list, Color c)
+        {
+            for (int i = 0; i < list.Items.Count; i++)
+            {
+                list.SelectedIndex = i;
+                if (Selected(list) == c)
+                    return i;
+            }
+            return -1;
+        }
+
+        [Fact]
+        public void TakesAColorPickedInItsListsAndTheOneMadeInItsCustomEditor()
+        {
+            int red = IndexOf(_web, Color.Red);         // each selection reaches the picker at once
+            _picker.Color = Color.Blue;
+            Assert.Equal(Color.Blue, Selected(_web));
+            _web.SelectedIndex = red;
+            Assert.Equal(Color.Red, _picker.Color);
+            Assert.Equal("Red", _picker.Text);
+            Assert.Equal(-1, _system.SelectedIndex);
+
+            _system.SelectedIndex = IndexOf(_system, SystemColors.Window);
+            Assert.Equal(SystemColors.Window, _picker.Color);
+            Assert.Equal(-1, _web.SelectedIndex);
+
+            // parts typed in the custom editor change its colour only; its OK button takes it
+            var parts = _custom.Controls.OfType<NumericUpDown>().ToArray();
+            parts[0].Value = 255;
+            parts[1].Value = 10;
+            parts[2].Value = 20;
+            parts[3].Value = 30;
+            Assert.Equal(SystemColors.Window, _picker.Color);
+            _custom.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+            Assert.Equal(Color.FromArgb(255, 10, 20, 30), _picker.Color);
+            Assert.Equal("10; 20; 30", _picker.Text);
+            Assert.Equal(-1, _system.SelectedIndex);
+        }
+
+        [Fact]
+        public void TheTransparentColorIsTakenOnlyWhereAllowed()
+        {
+            Button transparent = _custom.Controls.OfType<Button>().Single(b => b.Text == "Transparent");
+            transparent.PerformClick();
+            Assert.Equal(Color.Transparent, _picker.Color);
+            Assert.Equal(Color.Transparent, Selected(_web));
+
+            _picker.Color = Color.Red;
+            _picker.AllowTransparent = false;
+            _custom.AllowTransparent = _picker.AllowTransparent;     // as the drop-down does when shown
+            Assert.False(transparent.Visible);
+            _picker.Color = Color.Transparent;
+            Assert.Equal(Color.White, _picker.Color);
+        }
+    }
+}
