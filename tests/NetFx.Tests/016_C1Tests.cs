@@ -464,6 +464,26 @@ namespace NetFx.Tests
             return page.Layers.Cast<Render.Layer>().SelectMany(l => l.Drawels.Cast<Render.Drawel>()).ToList();
         }
 
+        // a control that does not print itself (no IC1ControlPrintable) goes into the page through RenderControlSmart
+        // as its screen image, at its size
+        [Fact]
+        public void AControlWithoutAPrinterIsPrintedAsItsImage()
+        {
+            using (var panel = new Panel { Size = new System.Drawing.Size(120, 60), BackColor = System.Drawing.Color.Blue })
+            {
+                var doc = new C1PrintDocument();
+                doc.Body.Children.Add(new RenderControlSmart(doc) { Control = panel });
+                doc.Generate();
+                var drawn = Drawels((Render.Page)doc.Pages[0]);
+                var image = drawn.Single(d => d.Source is DrawelImage);
+                var bmp = (System.Drawing.Bitmap)((DrawelImage)image.Source).Image;
+                Assert.Equal(new System.Drawing.Size(120, 60), bmp.Size);
+                Assert.Equal(System.Drawing.Color.Blue.ToArgb(), bmp.GetPixel(60, 30).ToArgb());
+                Assert.Equal(120 * 1440f / GraphicsUtil.ScreenDpiX, image.RectContent.Width, 1);
+                Assert.Equal(image.RectContent, drawn.Single(d => d.Source.Name == "ControlSmartImage").RectContent);
+            }
+        }
+
         // a document built of a long text, a table and an image generates its pages through the engine: the text goes
         // on over the page ends, the rows follow it in their columns' widths, the page's body is the page less the
         // margins

@@ -322,5 +322,48 @@ namespace NetFx.Tests
                 }
             }
         }
+    
+
+        // a chart put into a print document (016's RenderControlSmart) prints through its own printer (C1PrintChart):
+        // its image drawel, at the chart's size, lands in the page's body and is drawn there as the chart draws itself
+        [Fact]
+        public void AChartPutIntoAPrintDocumentIsDrawnOnItsPage()
+        {
+            using (VeldeRix chart = NewChart())
+            {
+                Chart3DGroup group = chart.ChartGroups[0];
+                group.ChartType = Chart3DTypeEnum.Surface;
+                group.Contour.IsZoned = true;
+                group.ChartData.Set = Saddle();
+                int onScreen = CountPixels(chart, Reddish);
+                var doc = new C1.C1PrintDocument.C1PrintDocument();
+                doc.Body.Children.Add(new C1.C1PrintDocument.RenderControlSmart(doc) { Control = chart });
+                doc.Generate();
+
+                Assert.Equal(1, doc.Pages.Count);
+                var page = (C1.C1PrintDocument.DocEngine.Render.Page)doc.Pages[0];
+                var drawn = page.Layers.Cast<C1.C1PrintDocument.DocEngine.Render.Layer>().SelectMany(l => l.Drawels.Cast<C1.C1PrintDocument.DocEngine.Render.Drawel>());
+                var image = drawn.Single(d => d.Source is C1.C1PrintDocument.DocEngine.Src.DrawelImage);
+                Assert.Equal(new Size(400, 300), ((C1.C1PrintDocument.DocEngine.Src.DrawelImage)image.Source).Image.Size);
+                Assert.Equal(400 * 15, image.RectContent.Width, 1);     // twips, 15 to the pixel
+                Assert.Equal(300 * 15, image.RectContent.Height, 1);
+                using (var bmp = new Bitmap(816, 1056))
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.White);
+                    page.Draw(g, true, C1.C1PrintDocument.DocumentDrawMode.Normal);
+                    Rectangle r = Rectangle.Round(new RectangleF(image.RectContent.X / 15, image.RectContent.Y / 15, 400, 300));
+                    int inside = 0, outside = 0;
+                    for (int y = 0; y < bmp.Height; y++)
+                        for (int x = 0; x < bmp.Width; x++)
+                            if (Reddish(bmp.GetPixel(x, y)))
+                            {
+                                if (r.Contains(x, y)) inside++; else outside++;
+                            }
+                    Assert.True(inside > onScreen * 9 / 10, inside + " of " + onScreen);
+                    Assert.Equal(0, outside);
+                }
+            }
+        }
     }
 }

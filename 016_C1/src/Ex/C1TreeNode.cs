@@ -46,9 +46,9 @@ namespace C1.Util
 			}
 		}
 
-		public void AppendChild(C1TreeNode child)
+		public void AppendChild(ITreeNode child)
 		{
-			Children.Add(child);
+			Children.Add((C1TreeNode)child);
 		}
 
 		public bool IsLeaf

@@ -162,6 +162,14 @@ namespace C1.C1PrintDocument
 		/// The size of the pages less their margins, in millimetres.
 		/// </summary>
 		/// <summary>
+		/// True for a control that prints itself through its own printer (IC1ControlPrintable).
+		/// </summary>
+		internal static bool CanPrintControl(System.Windows.Forms.Control control)
+		{
+			return control is ControlPrinters.IC1ControlPrintable;
+		}
+
+		/// <summary>
 		/// The image of a control as it is drawn on the screen, at its size (clientAreaOnly: only its client area,
 		/// without border and caption).
 		/// </summary>

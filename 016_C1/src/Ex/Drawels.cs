@@ -24,7 +24,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		EveryPage
 	}
 
-	public abstract class DrawelBase : C1TreeNode
+	public abstract class DrawelBase : C1TreeNode, IDrawel
 	{
 		public enum LengthTypeEnum
 		{
@@ -59,6 +59,8 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		public RelLength Y { get { return y; } set { y = value; } }
 		public RelLength Width { get { return width; } set { width = value; } }
 		public RelLength Height { get { return height; } set { height = value; } }
+		string IDrawel.Width { set { width = value == null ? null : new RelLength(value); } }
+		string IDrawel.Height { set { height = value == null ? null : new RelLength(value); } }
 
 		/// <summary>
 		/// The units of lengths that name none; a drawel that sets none takes its parent's, the root lpix.
@@ -503,7 +505,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// A box that holds other drawels.
 	/// </summary>
-	public class DrawelArea : Drawel
+	public class DrawelArea : Drawel, IDrawelArea
 	{
 		public DrawelArea()
 			: base("area")
@@ -513,6 +515,22 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		public DrawelArea(string name)
 			: base(name)
 		{
+		}
+
+		// "block,ttb": the children are blocks stacked in the direction named
+		string IDrawelArea.Stack
+		{
+			set
+			{
+				foreach (string s in value.Split(','))
+					if (Enum.IsDefined(typeof(Names.StackDirection), s.Trim()))
+						Stacking = (Names.StackDirection)Enum.Parse(typeof(Names.StackDirection), s.Trim());
+			}
+		}
+
+		void IDrawelArea.AppendChild(IDrawel child)
+		{
+			AppendChild(child);
 		}
 	}
 
@@ -830,7 +848,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// An image, in its own size (shrunk to the width it is given, keeping its proportions).
 	/// </summary>
-	public class DrawelImage : Drawel
+	public class DrawelImage : Drawel, IDrawelImage
 	{
 		private Image image = null;
 

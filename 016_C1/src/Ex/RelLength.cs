@@ -27,6 +27,8 @@ namespace C1.C1PrintDocument.DocEngine.Src
 			Unit,
 			Pt = pt,
 			Point = pt,
+			/// <summary>A screen pixel, 1/96 inch, as the control printers measure their images.</summary>
+			Pixel = Unit + 1,
 		}
 
 		internal static float ToTwips(float value, Units units)
@@ -38,6 +40,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 				case Units.inch: return value * 1440f;
 				case Units.mm: return value * 1440f / 25.4f;
 				case Units.cm: return value * 1440f / 2.54f;
+				case Units.Pixel: return value * 15f;
 				default: throw new ArgumentOutOfRangeException("units");
 			}
 		}
@@ -146,10 +149,12 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		public static explicit operator RelLength(string text)
 		{
 			string t = text.Trim().ToLowerInvariant();
+			if (t.EndsWith("%parent"))
+				t = t.Substring(0, t.Length - 6);
 			if (t.EndsWith("%"))
 				return Percent(ParseNumber(t.Substring(0, t.Length - 1)));
-			string[] names = { "tw", "pt", "in", "mm", "cm" };
-			Units[] unitsOf = { Units.twips, Units.pt, Units.inch, Units.mm, Units.cm };
+			string[] names = { "tw", "pt", "in", "mm", "cm", "pixel", "px" };
+			Units[] unitsOf = { Units.twips, Units.pt, Units.inch, Units.mm, Units.cm, Units.Pixel, Units.Pixel };
 			for (int i = 0; i < names.Length; i++)
 				if (t.EndsWith(names[i]))
 					return new RelLength(ParseNumber(t.Substring(0, t.Length - names[i].Length)), unitsOf[i]);

@@ -42,7 +42,7 @@ namespace C1.Win.DorviRoBase
 				int cx = chart.Size.Width;
 				// The control size in screen pixels, given in millimetres as its minimal printed
 				// size.
-				return LengthUnit.Convert(cx, LengthUnit.Units.Pixel, LengthUnit.Units.Millimeter);
+				return LengthUnit.Convert(cx, LengthUnit.Units.Pixel, LengthUnit.Units.mm);
 			}
 		}
 
@@ -55,7 +55,7 @@ namespace C1.Win.DorviRoBase
 			get
 			{
 				int cy = chart.Size.Height;
-				return LengthUnit.Convert(cy, LengthUnit.Units.Pixel,  LengthUnit.Units.Millimeter);
+				return LengthUnit.Convert(cy, LengthUnit.Units.Pixel,  LengthUnit.Units.mm);
 			}
 		}
 
@@ -92,9 +92,9 @@ namespace C1.Win.DorviRoBase
 			// Available space goes from millimetres to pixels; GenerateImage scales the chart into
 			// it.
 			m_availableHeight = (int)Math.Round(LengthUnit.Convert(
-				(float)availableHeightMm, LengthUnit.Units.Millimeter, LengthUnit.Units.Pixel));
+				(float)availableHeightMm, LengthUnit.Units.mm, LengthUnit.Units.Pixel));
 			m_availableWidth = (int)Math.Round(LengthUnit.Convert(
-				(float)availableWidthMm, LengthUnit.Units.Millimeter, LengthUnit.Units.Pixel));
+				(float)availableWidthMm, LengthUnit.Units.mm, LengthUnit.Units.Pixel));
 			m_generatedHeight = 0;
 			m_generatedWidth = 0;
 
@@ -112,10 +112,10 @@ namespace C1.Win.DorviRoBase
 			// Set output vars
 			// 
 			generatedHeightMm = LengthUnit.Convert(
-				(float)m_generatedHeight, LengthUnit.Units.Pixel, LengthUnit.Units.Millimeter);
+				(float)m_generatedHeight, LengthUnit.Units.Pixel, LengthUnit.Units.mm);
 
 			generatedWidthMm = LengthUnit.Convert(
-				(float)m_generatedWidth, LengthUnit.Units.Pixel, LengthUnit.Units.Millimeter);
+				(float)m_generatedWidth, LengthUnit.Units.Pixel, LengthUnit.Units.mm);
 		}
 
 
@@ -223,9 +223,10 @@ namespace C1.Win.DorviRoBase
 			// Generating image
 			//
 			Size imgSz = new Size(cx, cy);
-			// A copy of the rendered image is made; the image from RenderImage is not disposed
-			// here.
-			Bitmap bmp = new Bitmap(chart.RenderImage(imgSz));
+			// A copy of the rendered image is made; the rendered image is not disposed here. It is
+			// drawn straight into a bitmap: a metafile (RenderImage) stays empty where GDI+ records
+			// none (libgdiplus), and the copy is a bitmap either way.
+			Bitmap bmp = new Bitmap(chart.RenderImageFormat(System.Drawing.Imaging.ImageFormat.Png, imgSz));
 
 			// Adding image drawel to the area
 			//
@@ -243,10 +244,10 @@ namespace C1.Win.DorviRoBase
 
 			// Fit scales the image to its cell; it sits at the near edge horizontally and centred
 			// vertically.
-			image.ImageAlign = new C1DImageAlign();
+			image.ImageAlign = new C1.C1PrintDocument.Util.C1DImageAlign();
 			image.ImageAlign.Fit = true;
-			image.ImageAlign.AlignHorz = C1.C1PrintDocument.DocEngine.Src.Names.ImageAlignment.Near;
-			image.ImageAlign.AlignVert = C1.C1PrintDocument.DocEngine.Src.Names.ImageAlignment.Center;
+			image.ImageAlign.AlignHorz = C1.C1PrintDocument.DocEngine.Src.Names.ImageAlignment.left;
+			image.ImageAlign.AlignVert = C1.C1PrintDocument.DocEngine.Src.Names.ImageAlignment.center;
 
 			area.AppendChild(image);
 		}

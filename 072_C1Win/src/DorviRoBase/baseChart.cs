@@ -14,7 +14,6 @@ using System.Runtime.InteropServices;
 using System.IO;
 
 using C1.Util.Styles;
-using C1.C1PrintDocument;
 using C1.C1PrintDocument.ControlPrinters;
 using C1.Util.Localization;
 
