@@ -340,7 +340,7 @@ namespace NetFx.Tests
                 doc.Body.Children.Add(new C1.C1PrintDocument.RenderControlSmart(doc) { Control = chart });
                 doc.Generate();
 
-                Assert.Equal(1, doc.Pages.Count);
+                Assert.Single(doc.Pages);
                 var page = (C1.C1PrintDocument.DocEngine.Render.Page)doc.Pages[0];
                 var drawn = page.Layers.Cast<C1.C1PrintDocument.DocEngine.Render.Layer>().SelectMany(l => l.Drawels.Cast<C1.C1PrintDocument.DocEngine.Render.Drawel>());
                 var image = drawn.Single(d => d.Source is C1.C1PrintDocument.DocEngine.Src.DrawelImage);
