@@ -484,6 +484,30 @@ namespace NetFx.Tests
             }
         }
 
+        // the print document's agent, through which the control printers' drawels are made, makes a drawel of each
+        // kind by its interface and refuses another type; the paper it takes by default is the locale's
+        [Fact]
+        public void TheAgentMakesDrawelsByTheirKindAndGivesTheLocalesPaper()
+        {
+            ICommonAgent agent = new CommonAgent();
+            Assert.IsType<DrawelText>(agent.NewDrawel(typeof(IDrawelText)));
+            Assert.IsType<DrawelPolygon>(agent.NewDrawel(typeof(IDrawelPolygon)));
+            Assert.IsType<DrawelArea>(agent.NewDrawel(typeof(IDrawelArea)));
+            Assert.Throws<ArgumentException>(() => agent.NewDrawel(typeof(IDrawel)));
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                Assert.Equal(System.Drawing.Printing.PaperKind.Letter, agent.GetCurrentLocaleDefaultPaperSize().Kind);
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                Assert.Equal(System.Drawing.Printing.PaperKind.A4, agent.GetCurrentLocaleDefaultPaperSize().Kind);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         // a document built of a long text, a table and an image generates its pages through the engine: the text goes
         // on over the page ends, the rows follow it in their columns' widths, the page's body is the page less the
         // margins

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Printing;
 using C1.C1PrintDocument.DocEngine.Src;
+using C1.C1PrintDocument.DocEngine.Formats;
 using C1.C1PrintDocument.Export;
 using C1.C1PrintDocument.Util;
 

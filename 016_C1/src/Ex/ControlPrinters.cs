@@ -63,16 +63,15 @@ namespace C1.C1PrintDocument.DocEngine.Src
 
 namespace C1.C1PrintDocument
 {
-	/// <summary>Makes, for a control printer in another assembly, the document's drawel of an interface type.</summary>
+	/// <summary>Makes, for a control printer in another assembly, the document's drawel of an interface type, through the
+	/// print document's agent.</summary>
 	public static class PrintAsmbProxy
 	{
+		private static readonly ICommonAgent agent = new CommonAgent();
+
 		public static IDrawel NewDrawel(Type drawelType)
 		{
-			if (drawelType == typeof(IDrawelArea))
-				return new DrawelArea();
-			if (drawelType == typeof(IDrawelImage))
-				return new DrawelImage();
-			throw new ArgumentException("Don't know how to create " + drawelType);
+			return agent.NewDrawel(drawelType);
 		}
 	}
 

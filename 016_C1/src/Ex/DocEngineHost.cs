@@ -16,7 +16,7 @@ namespace C1.C1PrintDocument
 	/// <summary>
 	/// A document's drawels and the pages laid out from them.
 	/// </summary>
-	public class C1DocEngine : C1.Util.IOnLongOpInProgressProvider
+	public class C1DocEngine : C1.Util.IOnLongOpInProgressProvider, IC1DocEngine
 	{
 		private DrawelRoot sourceTree = null;
 		private DocEngine.Render.Root renderTree = null;
@@ -123,7 +123,7 @@ namespace C1.C1PrintDocument
 		}
 	}
 
-	public class C1PrintDocument : IDocumentElement
+	public class C1PrintDocument : IDocumentElement, IC1PrintDocument
 	{
 		private static EmfType emfType = EmfType.EmfPlusDual;
 		private static bool usePrinterDC = false;
@@ -140,6 +140,15 @@ namespace C1.C1PrintDocument
 			body = new BodyElement(this);
 			pageHeader = new PageHeader(this);
 			pageFooter = new PageFooter(this);
+		}
+
+		/// <summary>
+		/// The document as CommonAgent.NewC1PrintDocument(ispName) makes it (a hidden overload). No caller says what
+		/// the string holds: it is not read (as the preview's C1PrintPreview(string info)).
+		/// </summary>
+		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		public C1PrintDocument(string ispName) : this()
+		{
 		}
 
 		/// <summary>
@@ -334,16 +343,35 @@ namespace C1.C1PrintDocument
 	/// <summary>
 	/// Prints a rendered document's pages.
 	/// </summary>
-	public class PrintHelper
+	public class PrintHelper : PrintHelperBase, IPrintHelper
 	{
 		private readonly C1DocEngine engine;
 		private PageSettings defaultPageSettings = null;
 		private PrinterSettings printerSettings = null;
 		private PrintPageRange pageRange = null;
+		// without a document: the pages' images, their count and the job's name
+		private readonly GetPageImage getPageImage;
+		private readonly GetMaxPageNo getMaxPageNo;
+		private readonly GetDocumentName getDocumentName;
 
 		public PrintHelper(C1DocEngine engine)
 		{
 			this.engine = engine;
+		}
+
+		public PrintHelper(C1PrintDocument document)
+			: this(document.DocEngine)
+		{
+		}
+
+		/// <summary>
+		/// Prints pages given as images, each drawn over the whole paper.
+		/// </summary>
+		public PrintHelper(GetPageImage getPageImage, GetMaxPageNo getMaxPageNo, GetDocumentName getDocumentName)
+		{
+			this.getPageImage = getPageImage;
+			this.getMaxPageNo = getMaxPageNo;
+			this.getDocumentName = getDocumentName;
 		}
 
 		public PageSettings DefaultPageSettings { get { return defaultPageSettings; } set { defaultPageSettings = value; } }
@@ -352,9 +380,9 @@ namespace C1.C1PrintDocument
 
 		public void Print()
 		{
-			System.Collections.ArrayList pages = engine.RenderTree.Pages;
+			System.Collections.ArrayList pages = engine != null ? engine.RenderTree.Pages : null;
 			int from = pageRange == null ? 1 : pageRange.FromPage;
-			int to = Math.Min(pages.Count, pageRange == null ? int.MaxValue : pageRange.ToPage);
+			int to = Math.Min(pages != null ? pages.Count : getMaxPageNo(), pageRange == null ? int.MaxValue : pageRange.ToPage);
 			if (from > to)
 				return;
 			using (PrintDocument pd = new PrintDocument())
@@ -364,9 +392,21 @@ namespace C1.C1PrintDocument
 				if (defaultPageSettings != null)
 					pd.DefaultPageSettings = defaultPageSettings;
 				pd.OriginAtMargins = false;
+				if (getDocumentName != null)
+					pd.DocumentName = getDocumentName();
 				int next = from - 1;
 				pd.PrintPage += delegate(object sender, PrintPageEventArgs e)
 				{
+					if (pages == null)
+					{
+						// the image over the paper, whose corner lies the hard margins before the graphics' origin (in points,
+						// as a document's page below)
+						e.Graphics.PageUnit = System.Drawing.GraphicsUnit.Point;
+						e.Graphics.TranslateTransform(-e.PageSettings.HardMarginX * 0.72f, -e.PageSettings.HardMarginY * 0.72f);
+						e.Graphics.DrawImage(getPageImage(++next), 0, 0, e.PageBounds.Width * 0.72f, e.PageBounds.Height * 0.72f);
+						e.HasMorePages = next < to;
+						return;
+					}
 					// the page's drawels are placed from the paper's corner, the graphics' origin is its printable corner
 					e.Graphics.PageUnit = System.Drawing.GraphicsUnit.Point;
 					e.Graphics.TranslateTransform(-e.PageSettings.HardMarginX * 0.72f, -e.PageSettings.HardMarginY * 0.72f);

@@ -16,7 +16,7 @@ namespace C1.C1PrintDocument
 	/// <summary>
 	/// A line of a border: its color and width in points.
 	/// </summary>
-	public class LineDef
+	public class LineDef : ILineDef
 	{
 		private readonly Color color;
 		private readonly double widthPt;
@@ -1083,7 +1083,7 @@ namespace C1.C1PrintDocument
 	/// <summary>
 	/// How a background image is placed in its element.
 	/// </summary>
-	public class ImageAlignDef
+	public class ImageAlignDef : IImageAlignDef
 	{
 		public static readonly ImageAlignDef Default = new ImageAlignDef(ImageAlignHorzEnum.Left, ImageAlignVertEnum.Top, false, false, false, false, false);
 

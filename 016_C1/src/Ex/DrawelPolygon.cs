@@ -10,12 +10,17 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// A polygon drawn inside its drawel's box: its points (PointF) are scaled from their own bounds to the box.
 	/// The name tells the shape ("Rectangle", "Line", "CellVertLine", "CellHorzLine", ...).
 	/// </summary>
-	public class DrawelPolygon : DrawelShape
+	public class DrawelPolygon : DrawelShape, IDrawelPolygon
 	{
 		private readonly ArrayList points = new ArrayList();
 		private Color color = Color.Black;
 		private Color fillColor = Color.Empty;
 		private C1.C1PrintDocument.Util.LengthInUnits lineWidth = "1pt";
+
+		public DrawelPolygon()
+			: base("polygon")
+		{
+		}
 
 		public DrawelPolygon(string name)
 			: base(name)

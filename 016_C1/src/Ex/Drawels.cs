@@ -612,7 +612,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// The root of a document's drawels.
 	/// </summary>
-	public class DrawelRoot : PageFrame
+	public class DrawelRoot : PageFrame, IDrawelRoot
 	{
 		private bool reflowable = true;
 
@@ -665,7 +665,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// A text in one font, split at a line where the page ends.
 	/// </summary>
-	public class DrawelText : DrawelFlowText
+	public class DrawelText : DrawelFlowText, IDrawelText
 	{
 		public DrawelText()
 			: base("text")
@@ -827,7 +827,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// A text of the document's markup (a line of a text file, FileUtil.cs), drawn with its tags as they are.
 	/// </summary>
-	public class DrawelMarkup : DrawelFlowText
+	public class DrawelMarkup : DrawelFlowText, IDrawelMarkup
 	{
 		private float lineSpacing = 1f;
 
@@ -848,7 +848,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// An image, in its own size (shrunk to the width it is given, keeping its proportions).
 	/// </summary>
-	public class DrawelImage : Drawel, IDrawelImage
+	public class DrawelImage : Drawel, IDrawelImage, IDrawelGraphPathSet
 	{
 		private Image image = null;
 
@@ -902,7 +902,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// A drawel that its owner draws through the OwnerDraw event.
 	/// </summary>
-	public class DrawelOwnerDraw : Drawel
+	public class DrawelOwnerDraw : Drawel, IDrawelOwnerDraw
 	{
 		private bool dependsOnTotalPages = false;
 

@@ -28,7 +28,7 @@ namespace C1.C1PrintDocument.Export
 			get { return available; }
 		}
 
-		public class ProviderList : IEnumerable
+		public class ProviderList : IEnumerable, IExportProviders
 		{
 			private readonly IExportProvider[] providers;
 
