@@ -60,13 +60,13 @@ namespace Examples
                 Application.DoEvents();
                 Console.WriteLine("web colours: " + web.Items.Count + ", system colours: " + system.Items.Count);
                 Pick(web, Color.Orange);
-                Console.WriteLine("picked in the web list: Color " + picker.Color + ", text \"" + picker.Text + "\"");
+                Console.WriteLine("picked in the web list: " + picker.Color + ", text \"" + picker.Text + "\"");
                 Pick(system, SystemColors.Highlight);
-                Console.WriteLine("picked in the system list: Color " + picker.Color + ", text \"" + picker.Text + "\", web list index " + web.SelectedIndex);
+                Console.WriteLine("picked in the system list: " + picker.Color + ", text \"" + picker.Text + "\", web list index " + web.SelectedIndex);
                 var parts = custom.Controls.OfType<NumericUpDown>().ToArray();
                 parts[1].Value = 128; parts[2].Value = 0; parts[3].Value = 64;
                 custom.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
-                Console.WriteLine("made in the custom editor (128, 0, 64) and taken: Color " + picker.Color + ", text \"" + picker.Text + "\"; ColorChanged raised " + changes + " times");
+                Console.WriteLine("made in the custom editor (128, 0, 64) and taken: " + picker.Color + ", text \"" + picker.Text + "\"; ColorChanged raised " + changes + " times");
             }
         }
 
