@@ -464,6 +464,50 @@ namespace NetFx.Tests
             return page.Layers.Cast<Render.Layer>().SelectMany(l => l.Drawels.Cast<Render.Drawel>()).ToList();
         }
 
+        // a control that does not print itself (no IC1ControlPrintable) goes into the page through RenderControlSmart
+        // as its screen image, at its size
+        [Fact]
+        public void AControlWithoutAPrinterIsPrintedAsItsImage()
+        {
+            using (var panel = new Panel { Size = new System.Drawing.Size(120, 60), BackColor = System.Drawing.Color.Blue })
+            {
+                var doc = new C1PrintDocument();
+                doc.Body.Children.Add(new RenderControlSmart(doc) { Control = panel });
+                doc.Generate();
+                var drawn = Drawels((Render.Page)doc.Pages[0]);
+                var image = drawn.Single(d => d.Source is DrawelImage);
+                var bmp = (System.Drawing.Bitmap)((DrawelImage)image.Source).Image;
+                Assert.Equal(new System.Drawing.Size(120, 60), bmp.Size);
+                Assert.Equal(System.Drawing.Color.Blue.ToArgb(), bmp.GetPixel(60, 30).ToArgb());
+                Assert.Equal(120 * 1440f / GraphicsUtil.ScreenDpiX, image.RectContent.Width, 1);
+                Assert.Equal(image.RectContent, drawn.Single(d => d.Source.Name == "ControlSmartImage").RectContent);
+            }
+        }
+
+        // the print document's agent, through which the control printers' drawels are made, makes a drawel of each
+        // kind by its interface and refuses another type; the paper it takes by default is the locale's
+        [Fact]
+        public void TheAgentMakesDrawelsByTheirKindAndGivesTheLocalesPaper()
+        {
+            ICommonAgent agent = new CommonAgent();
+            Assert.IsType<DrawelText>(agent.NewDrawel(typeof(IDrawelText)));
+            Assert.IsType<DrawelPolygon>(agent.NewDrawel(typeof(IDrawelPolygon)));
+            Assert.IsType<DrawelArea>(agent.NewDrawel(typeof(IDrawelArea)));
+            Assert.Throws<ArgumentException>(() => agent.NewDrawel(typeof(IDrawel)));
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                Assert.Equal(System.Drawing.Printing.PaperKind.Letter, agent.GetCurrentLocaleDefaultPaperSize().Kind);
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                Assert.Equal(System.Drawing.Printing.PaperKind.A4, agent.GetCurrentLocaleDefaultPaperSize().Kind);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         // a document built of a long text, a table and an image generates its pages through the engine: the text goes
         // on over the page ends, the rows follow it in their columns' widths, the page's body is the page less the
         // margins

@@ -24,7 +24,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		EveryPage
 	}
 
-	public abstract class DrawelBase : C1TreeNode
+	public abstract class DrawelBase : C1TreeNode, IDrawel
 	{
 		public enum LengthTypeEnum
 		{
@@ -59,6 +59,8 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		public RelLength Y { get { return y; } set { y = value; } }
 		public RelLength Width { get { return width; } set { width = value; } }
 		public RelLength Height { get { return height; } set { height = value; } }
+		string IDrawel.Width { set { width = value == null ? null : new RelLength(value); } }
+		string IDrawel.Height { set { height = value == null ? null : new RelLength(value); } }
 
 		/// <summary>
 		/// The units of lengths that name none; a drawel that sets none takes its parent's, the root lpix.
@@ -503,7 +505,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// A box that holds other drawels.
 	/// </summary>
-	public class DrawelArea : Drawel
+	public class DrawelArea : Drawel, IDrawelArea
 	{
 		public DrawelArea()
 			: base("area")
@@ -513,6 +515,22 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		public DrawelArea(string name)
 			: base(name)
 		{
+		}
+
+		// "block,ttb": the children are blocks stacked in the direction named
+		string IDrawelArea.Stack
+		{
+			set
+			{
+				foreach (string s in value.Split(','))
+					if (Enum.IsDefined(typeof(Names.StackDirection), s.Trim()))
+						Stacking = (Names.StackDirection)Enum.Parse(typeof(Names.StackDirection), s.Trim());
+			}
+		}
+
+		void IDrawelArea.AppendChild(IDrawel child)
+		{
+			AppendChild(child);
 		}
 	}
 
@@ -594,7 +612,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// The root of a document's drawels.
 	/// </summary>
-	public class DrawelRoot : PageFrame
+	public class DrawelRoot : PageFrame, IDrawelRoot
 	{
 		private bool reflowable = true;
 
@@ -647,7 +665,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// A text in one font, split at a line where the page ends.
 	/// </summary>
-	public class DrawelText : DrawelFlowText
+	public class DrawelText : DrawelFlowText, IDrawelText
 	{
 		public DrawelText()
 			: base("text")
@@ -809,7 +827,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// A text of the document's markup (a line of a text file, FileUtil.cs), drawn with its tags as they are.
 	/// </summary>
-	public class DrawelMarkup : DrawelFlowText
+	public class DrawelMarkup : DrawelFlowText, IDrawelMarkup
 	{
 		private float lineSpacing = 1f;
 
@@ -830,7 +848,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// An image, in its own size (shrunk to the width it is given, keeping its proportions).
 	/// </summary>
-	public class DrawelImage : Drawel
+	public class DrawelImage : Drawel, IDrawelImage, IDrawelGraphPathSet
 	{
 		private Image image = null;
 
@@ -884,7 +902,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// A drawel that its owner draws through the OwnerDraw event.
 	/// </summary>
-	public class DrawelOwnerDraw : Drawel
+	public class DrawelOwnerDraw : Drawel, IDrawelOwnerDraw
 	{
 		private bool dependsOnTotalPages = false;
 
