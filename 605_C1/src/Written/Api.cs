@@ -50,6 +50,21 @@ namespace C1.Web.Api
             first = index < 0 ? fullPath : fullPath.Substring(0, index);
             rest = index < 0 ? string.Empty : fullPath.Substring(index + 1);
         }
+
+        /// <summary>"dir/a.flxr/Sales" gives "dir/a.flxr" and "Sales"; a path without separator gives "" and all of it.</summary>
+        public static void SeparatePathByLast(string fullPath, out string rest, out string last)
+        {
+            fullPath = (fullPath ?? string.Empty).Trim('/');
+            var index = fullPath.LastIndexOf('/');
+            rest = index < 0 ? string.Empty : fullPath.Substring(0, index);
+            last = index < 0 ? fullPath : fullPath.Substring(index + 1);
+        }
+
+        /// <summary>The paths joined by "/", empty ones left out.</summary>
+        public static string Combine(params string[] paths)
+        {
+            return string.Join("/", paths.Select(p => (p ?? string.Empty).Trim('/')).Where(p => p.Length > 0));
+        }
     }
 
     /// <summary>A document or file that a request names is not there (answered 404).</summary>
