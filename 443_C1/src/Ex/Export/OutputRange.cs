@@ -33,6 +33,31 @@ namespace C1.Win.BeldaTor
 
         public OutputRangeType RangeType { get { return _all ? OutputRangeType.All : OutputRangeType.PageRange; } }
 
+        /// <summary>Reads a range as <see cref="ToString"/> writes it: "All", a page ("5") or a run ("2-5").</summary>
+        public static bool TryParse(string text, out OutputRange range)
+        {
+            range = null;
+            text = (text ?? string.Empty).Trim();
+            if (string.Equals(text, "All", System.StringComparison.OrdinalIgnoreCase))
+                range = All;
+            else
+            {
+                var parts = text.Split('-');
+                int from, to;
+                if (parts.Length <= 2 && int.TryParse(parts[0], out from) && int.TryParse(parts[parts.Length - 1], out to) && from > 0 && to > 0)
+                    range = new OutputRange(from, to);
+            }
+            return range != null;
+        }
+
+        public override string ToString()
+        {
+            if (_all)
+                return "All";
+            int first = _inverted ? _to : _from, last = _inverted ? _from : _to;
+            return first == last ? first.ToString() : first + "-" + last;
+        }
+
         public bool Contains(int pageNumber)
         {
             return _all || (pageNumber >= _from && pageNumber <= _to);

@@ -113,7 +113,8 @@ namespace C1.Win.BeldaTor.Export
                         }
                         try
                         {
-                            bitmap.Save(target, format);
+                            using (var image = ToSavedImage(bitmap))
+                                image.Save(target, format);
                         }
                         finally
                         {
@@ -260,6 +261,12 @@ namespace C1.Win.BeldaTor.Export
         /// <summary>
         /// Returns true if the GDI+ encoder needs a seekable stream.
         /// </summary>
+        /// <summary>The image saved for a drawn page (disposed after saving).</summary>
+        internal virtual System.Drawing.Image ToSavedImage(System.Drawing.Bitmap bitmap)
+        {
+            return bitmap;
+        }
+
         internal virtual bool IsGdiRandomAccessStreamRequired()
         {
             // By default GDI+ uses the same rule as WIC; JpegFilter overrides it.
