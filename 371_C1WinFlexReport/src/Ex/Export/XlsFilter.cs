@@ -35,8 +35,11 @@ namespace C1.Win.BeldaTor.Export
     /// <summary>Writes the pages' texts into the cells of a workbook's sheet.</summary>
     public class XlsFilter : ExportFilter
     {
-        // texts whose lefts (tops) are within a point of each other share a column (row)
-        const double Tolerance = 20; // twips
+        /// <summary>How near (in twips) texts' lefts (tops) lie to share a column (row); a point by default.</summary>
+        public int Tolerance { get; set; } = 20;
+
+        /// <summary>Whether pictures go on a layer over the cells; this export writes the pages' texts only.</summary>
+        public bool PictureLayer { get; set; }
 
         /// <summary>Whether the workbook is written as XLSX (Open XML) rather than XLS.</summary>
         public bool OpenXml { get; set; }
@@ -126,7 +129,7 @@ namespace C1.Win.BeldaTor.Export
 
         // the band of each value: sorted, a value further than the tolerance from its band's first value starts a new
         // band; starts holds each band's first value
-        static int[] Bands(List<double> values, out List<double> starts)
+        int[] Bands(List<double> values, out List<double> starts)
         {
             var bands = new int[values.Count];
             var firsts = new List<double>();
