@@ -1,5 +1,7 @@
 using C1.Web.Api.Report.Models;
-using Microsoft.AspNet.Mvc;
+// the ASP.NET 5 beta names, given their Web API 2 types
+using Controller = System.Web.Http.ApiController;
+using IActionResult = System.Web.Http.IHttpActionResult;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using System.Collections.Generic;

@@ -1,11 +1,17 @@
 using System.Collections.Generic;
-using Microsoft.AspNet.Mvc;
+using System.Web.Http;
+using System.Web.Http.Cors;
+// the ASP.NET 5 beta names of these controllers, given their Web API 2 types
+using Controller = System.Web.Http.ApiController;
+using IActionResult = System.Web.Http.IHttpActionResult;
+using FromQueryAttribute = C1.Web.Api.FromUriExAttribute;
+using FromFormAttribute = System.Web.Http.FromBodyAttribute;
 using C1.Web.Api.Report.Models;
-using Microsoft.AspNet.Cors;
+using C1.Web.Api.Document.Models;
 
 namespace C1.Web.Api.Report
 {
-	[EnableCors("AllowAll")]
+	[EnableCors("*", "*", "*")]
 	public class ReportCacheController : Controller
 	{
 		/// <summary>

@@ -6,7 +6,7 @@ namespace C1.Web.Api.Report
 {
 	internal class ReportCacheProcessor : BaseReportProcessor
 	{
-		private Cache _cache;
+		private Models.Cache _cache;
 		private readonly ReportCacheRequest _request;
 
 		public ReportCacheProcessor(ReportCacheRequest request) : base(request)
@@ -64,7 +64,7 @@ namespace C1.Web.Api.Report
 			return Cache.Report;
 		}
 
-		private Cache Cache
+		private Models.Cache Cache
 		{
 			get
 			{

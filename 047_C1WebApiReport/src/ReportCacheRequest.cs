@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using C1.Web.Api.Report.Models;
+using C1.Web.Api.Document.Models;
 
 namespace C1.Web.Api.Report
 {

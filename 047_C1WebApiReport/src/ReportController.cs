@@ -1,10 +1,14 @@
-using Microsoft.AspNet.Mvc;
+using System.Web.Http;
+using System.Web.Http.Cors;
+// the ASP.NET 5 beta names of these controllers, given their Web API 2 types
+using Controller = System.Web.Http.ApiController;
+using IActionResult = System.Web.Http.IHttpActionResult;
+using FromQueryAttribute = System.Web.Http.FromUriAttribute;
 using C1.Web.Api.Report.Models;
-using Microsoft.AspNet.Cors;
 
 namespace C1.Web.Api.Report
 {
-	[EnableCors("AllowAll")]
+	[EnableCors("*", "*", "*")]
 	public class ReportController : Controller
 	{
 		[HttpGet]

@@ -28,11 +28,13 @@ namespace C1.Web.Api.Report
                 return new FlexReport(flexReport, PathUtil.Combine(providerName, path));
             }
 
+#if SSRS // the SSRS client stands only in 446's UWP build
             var ssrsReport = docSrc as C1SSRSDocumentSource;
             if (ssrsReport != null)
             {
                 return new SsrsReport(ssrsReport, PathUtil.Combine(providerName, path));
             }
+#endif
 
             return null;
         }

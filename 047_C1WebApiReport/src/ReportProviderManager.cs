@@ -27,6 +27,7 @@ namespace C1.Web.Api.Report
             }
         }
 
+#if SSRS // the SSRS client stands only in 446's UWP build
         public ReportProviderManager AddSsrsReportHost(string key, SsrsHost host)
         {
             base.Add(key, new SsrsReportProvider(host));
@@ -42,6 +43,7 @@ namespace C1.Web.Api.Report
             return AddSsrsReportHost(key, host);
         }
 
+#endif
         public ReportProviderManager AddFlexReportStorage(string key, IStorageProvider storage)
         {
             var provider = new FlexReportProvider(storage);

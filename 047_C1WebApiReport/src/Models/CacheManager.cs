@@ -13,7 +13,8 @@ namespace C1.Web.Api.Report.Models
 		private static Dictionary<string, Cache> _cachedReports
 			= new Dictionary<string, Cache>();
 
-		private static Thread cacheProcessThread = new Thread(new CacheProcessTask().Run);
+		// a background thread: it runs for as long as the process, and must not keep it from ending
+		private static Thread cacheProcessThread = new Thread(new CacheProcessTask().Run) { IsBackground = true };
 
 		public static Cache Register(Report _report, string id)
 		{

@@ -1,5 +1,6 @@
 using C1.TorveRex;
 using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Export;
 using C1.Win.FlexReport;
 using System;
 using System.Collections.Generic;

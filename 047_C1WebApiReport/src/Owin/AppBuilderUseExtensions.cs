@@ -1,7 +1,7 @@
 using System;
 using C1.Web.Api.Configuration;
-using C1.Web.Api.Owin;
 using C1.Web.Api.Report;
+using C1.Web.Api.Report.Models;
 
 // For global access.
 namespace Owin
@@ -34,7 +34,7 @@ namespace Owin
         {
             // This sets the shared cache manager, so the duration applies to every report instance
             // in the process, not only this app.
-            ReportCacheManager.Instance.CacheDuration = duration;
+            CacheManager.ReportCacheDuration = duration;
             return app;
         }
 
