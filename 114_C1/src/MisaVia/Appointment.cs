@@ -1696,6 +1696,15 @@ namespace C1.MisaVia
 		}
 
 		/// <summary>
+		/// A copy of the appointment for its pattern's lists (the web schedule's removed occurrences): detached, without
+		/// a pattern, unchanged, its reminder state not carried over.
+		/// </summary>
+		internal Appointment CopyForPattern()
+		{
+			return MemberCopy();
+		}
+
+		/// <summary>
 		/// Used for Removed placeholders. The reminder, action and queued exception updates are not
 		/// carried over.
 		/// </summary>

@@ -17,7 +17,7 @@ namespace C1.MisaVia
 	/// <typeparam name="T">The type of the stored objects.</typeparam>
 	/// <typeparam name="TMappingCollection">The type of the mappings collection.</typeparam>
 	[ComplexBindingProperties("DataSource", "DataMember")]
-	public class BaseStorage<T, TMappingCollection> : C1BindingSource, ISite
+	public partial class BaseStorage<T, TMappingCollection> : C1BindingSource, ISite
 		where T : BasePersistableObject, new()
 		where TMappingCollection : MappingCollectionBase<T>, new()
 	{

@@ -5,3 +5,5 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("C1.Win.MisaVia.4.Design")]
 [assembly: InternalsVisibleTo("C1.WPF.Schedule")]
+// The web schedule (318, C1.Web.UI.Controls.3) wraps the storages and follows their internal item events.
+[assembly: InternalsVisibleTo("C1.Web.UI.Controls.3")]

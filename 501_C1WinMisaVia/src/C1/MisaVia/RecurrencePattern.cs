@@ -541,6 +541,13 @@ namespace C1.MisaVia
 		{
 			ClearCache();
 		}
+
+		/// <summary>Marks the pattern as changed (its occurrences made so far are forgotten), as the web schedule does before it edits the pattern.</summary>
+		internal void SetDirty(bool dirty)
+		{
+			if (dirty)
+				ClearCache();
+		}
 		#endregion
 
 		#region copies

@@ -50,6 +50,12 @@ namespace C1.MisaVia
 			get { return _nextReminderDate; }
 		}
 
+		/// <summary>When the reminder first fires, snoozed or not: the appointment's start less its time before start.</summary>
+		public DateTime OriginalReminderDate
+		{
+			get { return _appointment.Start - _appointment.ReminderTimeBeforeStart; }
+		}
+
 		/// <summary>False once the reminder is dismissed; the control sets it when the reminder fires.</summary>
 		public bool IsActive
 		{
