@@ -1,7 +1,8 @@
 // The style-writing helpers and the cursor style that the spell checker's styles name (LandeRoChecker/
 // BorderDetailedStyle.cs, ExtendedItemStyle.cs: CssStyleTranslatorHelper.AddStyleAttribute and
 // IsValueEmptyOrNotSupported, CursorStyleEnum with its NotSet default, CursorStyleConverter.ToString); they stand in
-// no part and are written here from those callers; IC1Style (below) from the theme that implements it. A cursor is written as its CSS keyword (NotAllowed: not-allowed).
+// no part and are written here from those callers; IC1Style (below) from the theme that implements it; the web schedule's
+// renderer writes attributes through AddAttribute and the schedule makes one helper of its own. A cursor is written as its CSS keyword (NotAllowed: not-allowed).
 using System;
 using System.Drawing;
 using System.Text;
@@ -11,8 +12,26 @@ using System.Web.UI.WebControls;
 namespace C1.Web.UI
 {
 	/// <summary>Writes CSS style attributes and tells which style values have nothing to write.</summary>
-	internal static class CssStyleTranslatorHelper
+	internal class CssStyleTranslatorHelper
 	{
+		/// <summary>The helper of a control (the web schedule keeps one).</summary>
+		internal CssStyleTranslatorHelper(Control owner)
+		{
+			Owner = owner;
+		}
+
+		internal Control Owner { get; private set; }
+
+		public static void AddAttribute(HtmlTextWriter writer, HtmlTextWriterAttribute key, string value)
+		{
+			writer.AddAttribute(key, value);
+		}
+
+		public static void AddAttribute(HtmlTextWriter writer, string name, string value)
+		{
+			writer.AddAttribute(name, value);
+		}
+
 		public static void AddStyleAttribute(HtmlTextWriter writer, HtmlTextWriterStyle key, string value)
 		{
 			writer.AddStyleAttribute(key, value);

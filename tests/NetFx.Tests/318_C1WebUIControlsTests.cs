@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections;
 using System.IO;
 using System.Web;
@@ -704,4 +705,161 @@ namespace NetFx.Tests
             Assert.Equal("[{\"type_name\":\"error\",\"message\":\"wrong request\"}]", checker.GetCallbackResult());
         }
 }
+
+    // The web schedule on a page with a SQLite table of appointments (Mono.Data.Sqlite through a SqlDataSource): its
+    // appointment storage binds to the data source control at the page's Load, renders the appointments, and a posted
+    // new appointment (the client's SaveAppointment callback) is added and written back to the table.
+    public class WebScheduleTests
+    {
+        static readonly System.DateTime Monday = new System.DateTime(2027, 3, 1, 9, 0, 0);
+
+        static string NewDatabase()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "webschedule" + System.Guid.NewGuid().ToString("N") + ".db");
+            var factory = System.Data.Common.DbProviderFactories.GetFactory("Mono.Data.Sqlite");
+            using (var connection = factory.CreateConnection())
+            {
+                connection.ConnectionString = "Data Source=" + file;
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = "CREATE TABLE Appointments (Id TEXT PRIMARY KEY, Subject TEXT, Body TEXT, Location TEXT, Start DATETIME, End DATETIME)";
+                command.ExecuteNonQuery();
+                command.CommandText = "INSERT INTO Appointments VALUES (@id, 'Team meeting', '', 'Hall', @start, @end)";
+                foreach (var p in new[] { new[] { "@id", System.Guid.NewGuid().ToString() } })
+                {
+                    var parameter = command.CreateParameter(); parameter.ParameterName = p[0]; parameter.Value = p[1]; command.Parameters.Add(parameter);
+                }
+                var start = command.CreateParameter(); start.ParameterName = "@start"; start.Value = Monday; command.Parameters.Add(start);
+                var end = command.CreateParameter(); end.ParameterName = "@end"; end.Value = Monday.AddHours(1); command.Parameters.Add(end);
+                command.ExecuteNonQuery();
+            }
+            return file;
+        }
+
+        // texts go to the schedule's client as the script's escape() writes them (a character under 256 as %XX, another
+        // as %uXXXX) and come back through unescape()
+        [Fact]
+        public void TextsAreEscapedAsTheClientScriptDoes()
+        {
+            Assert.Equal("Caf%E9%20%u0109a-1.5@x", C1.Web.UI.Utils.UTFSupport.c__escape("Caf\u00e9 \u0109a-1.5@x"));
+            Assert.Equal("Caf\u00e9 \u0109a%", C1.Web.UI.Utils.UTFSupport.c__unescape("Caf%E9%20%u0109a%"));
+        }
+
+        // the site: an ASP.NET application domain over a folder whose bin is this test's output (the page's settings,
+        // resources and request are those of a hosted site)
+        [Fact]
+        public void ABoundScheduleRendersItsAppointmentsAndTakesAPostedOne()
+        {
+            string file = NewDatabase();
+            var site = Path.Combine(Path.GetTempPath(), "webschedule" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(site);
+            var bin = Path.Combine(site, "bin");
+            var output = System.AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+            System.Diagnostics.Process.Start("ln", "-s \"" + output + "\" \"" + bin + "\"").WaitForExit();
+            var page = (SchedulePage)System.Web.Hosting.ApplicationHost.CreateApplicationHost(typeof(SchedulePage), "/", site);
+            string[] result = page.Run(file);
+            // the day of the table's appointment shows it
+            Assert.Contains("Team meeting</span><br /><span>Hall</span>", result[0]);
+            // the answer to the posted appointment: the view again, with both
+            var answer = JsonHelper.StringToObject(result[1]);
+            Assert.Equal("SaveAppointment", answer["Command"]);
+            string view = C1.Web.UI.Utils.UTFSupport.DecodeString((string)answer["Result"]);
+            Assert.Contains("Budget review</span><br /><span>Room 2</span>", view);
+            Assert.Contains("Team meeting", view);
+            // and the table holds the new row
+            var factory = System.Data.Common.DbProviderFactories.GetFactory("Mono.Data.Sqlite");
+            using (var connection = factory.CreateConnection())
+            {
+                connection.ConnectionString = "Data Source=" + file;
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = "SELECT Subject, Location, Start, End FROM Appointments ORDER BY Start";
+                var rows = new System.Collections.Generic.List<string>();
+                using (var reader = command.ExecuteReader())
+                    while (reader.Read())
+                        rows.Add(reader.GetString(0) + "|" + reader.GetString(1) + "|" + reader.GetDateTime(2).ToString("HH:mm") + "-" + reader.GetDateTime(3).ToString("HH:mm"));
+                Assert.Equal(new[] { "Team meeting|Hall|09:00-10:00", "Budget review|Room 2|13:00-14:30" }, rows);
+            }
+        }
+    }
+
+    // the page, in the site's domain: a SqlDataSource over the table and the schedule bound to it
+    public class SchedulePage : System.MarshalByRefObject
+    {
+        internal static readonly System.DateTime Monday = new System.DateTime(2027, 3, 1, 9, 0, 0);
+
+        static void Invoke(Control control, string method)
+        {
+            try
+            {
+                typeof(Control).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(control, new object[] { System.EventArgs.Empty });
+            }
+            catch (System.Reflection.TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        static string JsonString(string text)
+        {
+            return "\"" + text.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+        }
+
+        public string[] Run(string file)
+        {
+            HttpContext.Current = new HttpContext(new System.Web.Hosting.SimpleWorkerRequest("schedule.aspx", "", TextWriter.Null));
+            try
+            {
+                var page = new Page();
+                // the page's request and response, as its ProcessRequest sets them (Mono's SetContext, .NET's SetIntrinsics)
+                var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                (typeof(Page).GetMethod("SetContext", flags) ?? typeof(Page).GetMethod("SetIntrinsics", flags, null, new[] { typeof(HttpContext) }, null))
+                    .Invoke(page, new object[] { HttpContext.Current });
+                var source = new SqlDataSource
+                {
+                    ID = "appointments", ProviderName = "Mono.Data.Sqlite", ConnectionString = "Data Source=" + file,
+                    SelectCommand = "SELECT Id, Subject, Body, Location, Start, End FROM Appointments",
+                    InsertCommand = "INSERT INTO Appointments (Id, Subject, Body, Location, Start, End) VALUES (@Id, @Subject, @Body, @Location, @Start, @End)",
+                    UpdateCommand = "UPDATE Appointments SET Subject = @Subject, Body = @Body, Location = @Location, Start = @Start, End = @End WHERE Id = @Id"
+                };
+                var schedule = new C1.Web.UI.Controls.MisaVia.MisaVia { ID = "schedule", SelectedDate = Monday };
+                var apps = schedule.DataStorage.AppointmentStorage;
+                apps.Mappings.IdMapping.MappingName = "Id";
+                apps.Mappings.SubjectMapping.MappingName = "Subject";
+                apps.Mappings.BodyMapping.MappingName = "Body";
+                apps.Mappings.LocationMapping.MappingName = "Location";
+                apps.Mappings.StartMapping.MappingName = "Start";
+                apps.Mappings.EndMapping.MappingName = "End";
+                apps.DataSourceID = "appointments";
+                // the page's ScriptManager, its data source and the schedule
+                var scripts = new ScriptManager();
+                page.Controls.Add(scripts);
+                page.Controls.Add(source);
+                page.Controls.Add(schedule);
+                Invoke(scripts, "OnInit");
+                Invoke(schedule, "OnInit");
+                Invoke(schedule, "OnLoad");
+                // its PreRender refuses it without a licence; behind the check, it registers with the ScriptManager as
+                // its PreRender does after the check
+                Assert.Throws<System.ComponentModel.LicenseException>(() => Invoke(schedule, "OnPreRender"));
+                scripts.RegisterScriptControl(schedule);
+                var sw = new StringWriter();
+                schedule.RenderControl(new HtmlTextWriter(sw));
+
+                // the client posts a new appointment (its SaveAppointment callback); the answer is the view again
+                string appointment = "{\"ViewType\":0,\"Appointment\":{\"Id\":\"Generate\",\"RecurrenceState\":0,\"StartDate\":\"2027-03-01T13:00:00\"," +
+                    "\"Duration\":90,\"ReminderTimeBeforeStart\":15,\"Location\":\"Room 2\",\"Subject\":\"Budget review\",\"Label\":\"\"}}";
+                schedule.RaiseCallbackEvent("{\"Command\":\"SaveAppointment\",\"Args\":" + JsonString(appointment) + "}");
+                string answer = schedule.GetCallbackResult();
+                // the request ends: the storage writes the new row back to its data source
+                Invoke(schedule, "OnUnload");
+                return new[] { sw.ToString(), answer };
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+    }
 }

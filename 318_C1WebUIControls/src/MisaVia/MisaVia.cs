@@ -19,16 +19,14 @@ using C1.Web.UI.Controls.MisaVia.Common.Convertors;
 using C1.Web.UI.Controls.MisaVia.C1WebDataStorage;
 using C1.MisaVia;
 using System.Reflection;
-using C1.Web.UI.Controls.C1WebCalendar;
 using C1.Util;
-using C1.Web.UI.Controls.MVC;
 using System.Text;
 
 using System.Security.Permissions;
 using C1.Web.UI.Controls.MisaVia.Common.Internal;
 using System.Resources;
 using C1.Web.UI.Utils;
-using C1.Web.UI.Utils.UI;
+using C1.Web.UI.Interfaces;
 
 using C1.Util.Licensing;
 using C1.Web.UI.Controls.C1TreeView;

@@ -8,6 +8,7 @@ using System.Text;
 using C1.Web.UI.Controls.MisaVia.Common;
 using C1.Web.UI.Controls.MisaVia.Render;
 using C1.Util.Localization;
+using C1.Web.UI.Utils;
 using System.IO;
 
 namespace C1.Web.UI.Controls.MisaVia.C1WebDataStorage

@@ -3,10 +3,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Web;
 using System.Web.UI;
-using C1.Web.UI.Design;
 using System.Drawing.Design;
 using C1.Web.UI;
-using C1.Web.UI.Controls.MisaVia.Design.Data;
 using C1.Web.UI.Controls.MisaVia.Common;
 
 namespace C1.Web.UI.Controls.MisaVia.C1WebDataStorage
@@ -1077,6 +1075,7 @@ namespace C1.Web.UI.Controls.MisaVia.C1WebDataStorage
 	}
 	#endregion
 
+#if false // a shorter copy of WebContactStorageMappings (its IdMapping only): C1WebContactStorage.cs holds the full class, built
 	#region WebContactStorageMappings	
 	[
 	PersistenceMode (PersistenceMode.InnerProperty),
@@ -1123,4 +1122,5 @@ namespace C1.Web.UI.Controls.MisaVia.C1WebDataStorage
 		}
 	}
 	#endregion
+#endif
 }

@@ -6,8 +6,6 @@ using C1.MisaVia;
 using C1.Web.UI.Controls.MisaVia.Common;
 
 using C1.Web.UI.Utils.Json;
-using C1.Web.UI.Utils.Json.Mapper;
-using C1.Web.UI.Utils.Json.Parser;
 using System.Collections;
 using System.Text;
 

@@ -4,8 +4,6 @@ using C1.Web.UI.Controls.MisaVia;
 using C1.Util;
 using C1.MisaVia;
 using C1.Web.UI.Utils.Json;
-using C1.Web.UI.Utils.Json.Mapper;
-using C1.Web.UI.Utils.Json.Parser;
 using System.Collections;
 
 

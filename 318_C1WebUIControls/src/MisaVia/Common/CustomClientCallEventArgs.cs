@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using C1.MisaVia;
-using C1.MisaVia.Localization;
 
 namespace C1.Web.UI.Controls.MisaVia.Common
 {

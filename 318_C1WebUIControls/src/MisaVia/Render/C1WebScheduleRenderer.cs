@@ -1376,6 +1376,9 @@ namespace C1.Web.UI.Controls.MisaVia.Render
             // ViewStateFieldID as both its ID and its name.
             myHiddenInput_2.Attributes.Add("c1sch_initial_value", appointmentsInfo);
             myHiddenInput_2.ID = Control.ViewStateFieldID;
+            // the field stands in no naming container, so its client id is its ID whatever the site's setting: given as
+            // such, the setting is not read (it cannot be without a site)
+            myHiddenInput_2.ClientIDMode = ClientIDMode.Static;
             myHiddenInput_2.Name = Control.ViewStateFieldID;
             myHiddenInput_2.RenderControl(this.writer);
         }

@@ -1,0 +1,90 @@
+// Written from its caller (C1WebScheduleRenderer, which sends the culture of the schedule to its client script; no part
+// holds it): a culture as the ASP.NET AJAX client reads it (name, number and date formats), as JSON.
+namespace C1.Web.UI.Controls.MisaVia.Render
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Globalization;
+    using System.Collections;
+    using System.Text;
+
+    internal class ClientCultureInfo
+    {
+        readonly CultureInfo _culture;
+
+        public ClientCultureInfo(CultureInfo culture)
+        {
+            _culture = culture ?? CultureInfo.CurrentCulture;
+        }
+
+        /// <summary>{"name":…,"numberFormat":{…},"dateTimeFormat":{…}}: the formats' properties of text, numbers, flags and lists.</summary>
+        public static string SerializedCulture(ClientCultureInfo info)
+        {
+            var value = new Dictionary<string, object>
+            {
+                { "name", info._culture.Name },
+                { "numberFormat", Properties(info._culture.NumberFormat) },
+                { "dateTimeFormat", Properties(info._culture.DateTimeFormat) }
+            };
+            var json = new StringBuilder();
+            Write(json, value);
+            return json.ToString();
+        }
+
+        static void Write(StringBuilder json, object value)
+        {
+            var map = value as IDictionary;
+            var list = value as IEnumerable;
+            if (value == null)
+                json.Append("null");
+            else if (value is string)
+                json.Append('"').Append(System.Web.HttpUtility.JavaScriptStringEncode((string)value)).Append('"');
+            else if (value is bool)
+                json.Append((bool)value ? "true" : "false");
+            else if (map != null)
+            {
+                json.Append('{');
+                bool first = true;
+                foreach (DictionaryEntry e in map)
+                {
+                    json.Append(first ? "" : ",");
+                    Write(json, e.Key.ToString());
+                    json.Append(':');
+                    Write(json, e.Value);
+                    first = false;
+                }
+                json.Append('}');
+            }
+            else if (list != null)
+            {
+                json.Append('[');
+                bool first = true;
+                foreach (object item in list)
+                {
+                    json.Append(first ? "" : ",");
+                    Write(json, item);
+                    first = false;
+                }
+                json.Append(']');
+            }
+            else
+                json.Append(Convert.ToString(value, CultureInfo.InvariantCulture));
+        }
+
+        static Dictionary<string, object> Properties(object format)
+        {
+            var values = new Dictionary<string, object>();
+            foreach (var p in format.GetType().GetProperties())
+            {
+                var type = p.PropertyType;
+                if (p.GetIndexParameters().Length == 0 && (type == typeof(string) || type == typeof(int) || type == typeof(bool)
+                    || type == typeof(string[]) || type == typeof(int[]) || type.IsEnum))
+                {
+                    var v = p.GetValue(format, null);
+                    values[p.Name] = type.IsEnum ? (object)Convert.ToInt32(v) : v;
+                }
+            }
+            return values;
+        }
+    }
+}
