@@ -1,7 +1,8 @@
 // The recurrence pattern of a recurring appointment (daily, work days, weekly, monthly, monthly Nth,
 // yearly, yearly Nth; ended by a date, a number of occurrences or never), which expands the master
 // appointment into its occurrences: written from its callers (Appointment, AppointmentCollection, the
-// iCal reader and writer ICalPattern/PatternInfo/ICalExchanger/ICalUtils); no part declares it.
+// iCal reader and writer ICalPattern/PatternInfo/ICalExchanger/ICalUtils; SetDirty(bool) from the web schedule,
+// 318); no part declares it.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,7 +1,7 @@
 // Reminders and custom actions of appointments: Reminder, ReminderCollection (which fires each
 // reminder when it is due, on a timer), Action, ActionType and ActionCollection. Written from their
 // callers (Appointment, AppointmentCollection, MisaViaStorage, the control's reminder events and the
-// reminder form); no Windows Forms part declares them (the UWP schedule's 566_C1 has its own on WinRT's
+// reminder form; OriginalReminderDate from the web schedule's storage, 318); no Windows Forms part declares them (the UWP schedule's 566_C1 has its own on WinRT's
 // thread pool timer).
 using System;
 using System.Collections.Generic;
