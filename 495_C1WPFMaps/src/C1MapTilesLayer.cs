@@ -221,7 +221,6 @@ namespace C1.WPF.Maps
             // read from it.
             _c1msi = new C1MultiScaleImage
 			{
-                ImageCacheMode = _maps.ImageCacheMode,
                 FadeInTiles = FadeInTiles,
 			};
 			_c1msi.GetLongLatRange = _maps.GetLongLatRange;

@@ -196,14 +196,14 @@ namespace C1.WPF.Maps
             {
                 // Two-way bindings let the slider and the map's TargetZoom, MaxZoom and MinZoom
                 // drive each other.
-                _elementZoom.SetBinding(RangeBase.ValueProperty, new Binding()
+                _elementZoom.SetBinding(RangeBase.ValueProperty, new Binding("TargetZoom")
 				{
-					Mode = BindingMode.TwoWay,
-				}.From(_maps, x => x.TargetZoom));
+					Mode = BindingMode.TwoWay, Source = _maps,
+				});
                 _elementZoom.SetBinding(RangeBase.MaximumProperty,
-                    new Binding() { Mode = BindingMode.TwoWay }.From(_maps, x => x.MaxZoom));
+                    new Binding("MaxZoom") { Mode = BindingMode.TwoWay, Source = _maps });
                 _elementZoom.SetBinding(RangeBase.MinimumProperty,
-                    new Binding() { Mode = BindingMode.TwoWay }.From(_maps, x => x.MinZoom));
+                    new Binding("MinZoom") { Mode = BindingMode.TwoWay, Source = _maps });
             }
         }
 

@@ -237,7 +237,7 @@ namespace C1.Silverlight.Maps
 		/// </remarks>
 		protected override Size MeasureOverride(Size availableSize)
 		{
-			foreach (var element in Children)
+			foreach (UIElement element in Children)
 			{
 				if (element != null)
 				{

@@ -1181,11 +1181,10 @@ namespace C1.Silverlight.Maps
 
 		#region Drag Events
 
-		private void OnDragStarting(object sender, C1DragStartingEventArgs e)
+		private void OnDragStarting(object sender, C1DragPreviewEventArgs e)
 		{
 			// Mode is chosen per drag so changes to InertialScrolling apply to the next gesture.
-			e.Mode = InertialScrolling ? C1DragHelperMode.HandlePositionWithInertia : C1DragHelperMode.HandlePosition;
-			e.DragHelper.Complete();
+			e.Mode = InertialScrolling ? C1DragHelperMode.TranslateXY | C1DragHelperMode.Inertia : C1DragHelperMode.TranslateXY;
 			// Focus lets keyboard panning and zooming work after a click or drag.
 			Focus();
 		}
@@ -1220,7 +1219,8 @@ namespace C1.Silverlight.Maps
 		private void OnZoomStarted(object sender, C1ZoomStartedEventArgs e)
 		{
 			// An ongoing drag is ended so pan and zoom do not both move the center.
-			_dragHelper.Complete();
+			FinalizeDragHelper();
+			InitialDragHelper();
 			originalZoom = this.Zoom;
 			// Position is stored as a 0..1 fraction of the control size, which OnMoveTimer
 			// multiplies back by the current size.
@@ -1244,7 +1244,7 @@ namespace C1.Silverlight.Maps
 			if (e.PointerDeviceType == C1PointerDeviceType.Mouse)
 			{
 				//zoom in inertia for Mouse not supported
-				_zoomListener.Complete(null);
+				e.Complete();
 				e.Handled = true;
 				return;
 			}
@@ -1438,11 +1438,11 @@ namespace C1.Silverlight.Maps
 		{
 			// Drag helper created with inertia by default; OnDragStarting picks the mode per
 			// gesture.
-			this._dragHelper = new C1DragHelper(this, C1DragHelperMode.HandlePositionWithInertia, 1, true, false, true, false);
-			this._dragHelper.DragStarting += new EventHandler<C1DragStartingEventArgs>(this.OnDragStarting);
+			this._dragHelper = new C1DragHelper(this, C1DragHelperMode.TranslateXY | C1DragHelperMode.Inertia, 1, true, false, false, false);
+			this._dragHelper.DragPreview += new EventHandler<C1DragPreviewEventArgs>(this.OnDragStarting);
 			this._dragHelper.DragStarted += new EventHandler<C1DragStartedEventArgs>(this.OnDragStarted);
 			this._dragHelper.DragDelta += new EventHandler<C1DragDeltaEventArgs>(this.OnDragDelta);
-			this._dragHelper.DragInertiaStarted += new EventHandler<C1DragInertiaStartedEventArgs>(this.OnDragInertiaStarted);
+			this._dragHelper.InertiaStarted += new EventHandler<C1DragInertiaStartedEventArgs>(this.OnDragInertiaStarted);
 		}
 
 		private void FinalizeDragHelper()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using C1.Silverlight.Maps;
+using C1.WPF.Maps;
 using Xunit;
 
 namespace NetFx.Tests
@@ -71,6 +72,41 @@ namespace NetFx.Tests
         public void RoadSourceGivesNoTileUpToLevelEight()
         {
             Assert.Empty(new RoadTiles().Tiles(8, 0, 0));
+        }
+
+        // The map control's default projection (as C1Maps makes it): the world fills 0..1, north up, latitudes held
+        // within the map's limits, and unprojecting gives the point back.
+        [Fact]
+        public void MapProjectionFillsTheUnitSquareAndGoesBack()
+        {
+            var projection = new MercatorProjection(1 / (2 * Math.PI), -1 / (2 * Math.PI), 0.5, 0.5);
+            Assert.Equal(new Point(0.5, 0.5), projection.Project(new Point(0, 0)));
+            Assert.Equal(1, projection.Project(new Point(180, 0)).X, 9);
+            Assert.Equal(0, projection.Project(new Point(-10, C1Maps.MaxLatValue)).Y, 6);
+            Assert.Equal(projection.Project(new Point(20, C1Maps.MinLatValue)), projection.Project(new Point(20, -90)));
+            var back = projection.Unproject(projection.Project(new Point(-73.98, 40.75)));
+            Assert.Equal(-73.98, back.X, 9);
+            Assert.Equal(40.75, back.Y, 9);
+        }
+
+        // The tiles the map's tile image shows for a viewport (origin and width in the projected 0..1 units, as the
+        // tiles layer sets them): the level nearest the zoom, each tile placed and scaled on the screen.
+        [Fact]
+        public void TileImageShowsTheTilesOfTheViewportAtItsZoom()
+        {
+            var world = MultiScaleTiles.GetVisible(new Point(), 1, 512, 512, 256, 256);
+            Assert.Equal(4, world.Count);
+            Assert.Equal(new Rect(256, 256, 256, 256), world[Tuple.Create(0, 1, 1)]);
+
+            // zoom 2 (a quarter of the world across 512 pixels), panned half a tile right of the middle
+            var zoomed = MultiScaleTiles.GetVisible(new Point(0.5 + 128.0 / 2048, 0.5), 0.25, 512, 256, 256, 256);
+            Assert.Equal(new[] { Tuple.Create(2, 4, 4), Tuple.Create(2, 5, 4), Tuple.Create(2, 6, 4) }, zoomed.Keys);
+            Assert.Equal(new Rect(-128, 0, 256, 256), zoomed[Tuple.Create(2, 4, 4)]);
+
+            // between levels the nearer level is stretched: zoom 2.4 draws level 2 tiles 2^0.4 times larger
+            var between = MultiScaleTiles.GetVisible(new Point(), 0.25 / Math.Pow(2, 0.4), 512, 256, 256, 256);
+            Assert.Equal(256 * Math.Pow(2, 0.4), between[Tuple.Create(2, 0, 0)].Width, 9);
+            Assert.DoesNotContain(Tuple.Create(2, 2, 0), between.Keys);
         }
     }
 }
