@@ -1,16 +1,28 @@
 // Written from its caller, the WPF tiles layer (C1MapTilesLayer), which draws the map's tiles through it: no WPF part
 // holds it (the UWP copies draw through Direct2D). It shows the tiles of a C1MultiScaleTileSource for the viewport it
 // is given (ViewportOrigin and ViewportWidth in the 0..1 units the map projects to): the tiles of the level nearest
-// the zoom, scaled to it, each one's image downloaded by WPF and, with FadeInTiles, faded in.
+// the zoom, scaled to it, each one's image downloaded by the platform and, with FadeInTiles, faded in. Built by the
+// WPF maps and by the UWP maps (300_C1XamlMaps), whose tiles layer draws through it as well.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+#if WINDOWS_UWP
+using Windows.Foundation;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Media;
+using Windows.UI.Xaml.Media.Animation;
+using Windows.UI.Xaml.Media.Imaging;
+
+namespace C1.Xaml.Maps
+#else
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 
 namespace C1.WPF.Maps
+#endif
 {
 	/// <summary>
 	/// Displays a multi-scale tile source at the viewport's zoom.
@@ -18,6 +30,7 @@ namespace C1.WPF.Maps
 	public class C1MultiScaleImage : Canvas, IDisposable
 	{
 		readonly Dictionary<Tuple<int, int, int>, Image> _images = new Dictionary<Tuple<int, int, int>, Image>();
+		readonly HashSet<Image> _downloading = new HashSet<Image>();
 		int _updating;
 		bool _disposed;
 
@@ -26,9 +39,18 @@ namespace C1.WPF.Maps
 		/// </summary>
 		public C1MultiScaleImage()
 		{
+#if WINDOWS_UWP
+			SizeChanged += (s, e) => Clip = new RectangleGeometry { Rect = new Rect(0, 0, ActualWidth, ActualHeight) };
+#else
 			ClipToBounds = true;
+#endif
 			SizeChanged += (s, e) => Redraw();
 		}
+
+		/// <summary>
+		/// The panel of the tiles, which turns with the map.
+		/// </summary>
+		internal Canvas _elementRoot { get { return this; } }
 
 		public static readonly DependencyProperty ViewportOriginProperty = DependencyProperty.Register("ViewportOrigin",
 			typeof(Point), typeof(C1MultiScaleImage), new PropertyMetadata(new Point(), (d, e) => ((C1MultiScaleImage)d).Redraw()));
@@ -101,6 +123,7 @@ namespace C1.WPF.Maps
 		void OnSourceChanged()
 		{
 			_images.Clear();
+			_downloading.Clear();
 			Children.Clear();
 			Redraw();
 		}
@@ -113,6 +136,7 @@ namespace C1.WPF.Maps
 			foreach (var key in _images.Keys.Where(k => !tiles.ContainsKey(k)).ToList())
 			{
 				Children.Remove(_images[key]);
+				_downloading.Remove(_images[key]);
 				_images.Remove(key);
 			}
 			foreach (var tile in tiles)
@@ -145,31 +169,43 @@ namespace C1.WPF.Maps
 			return bounds.Left <= range.Right && range.Left <= bounds.Right && bounds.Top <= range.Bottom && range.Top <= bounds.Bottom;
 		}
 
+		// The image shows when its bitmap has come (faded in with FadeInTiles); until then, or if it fails, it counts
+		// among the tiles still loading.
 		Image CreateImage(Uri uri)
 		{
 			var bitmap = new BitmapImage(uri);
-			var image = new Image { Source = bitmap, Stretch = System.Windows.Media.Stretch.Fill };
-			if (bitmap.IsDownloading)
+			var image = new Image { Source = bitmap, Stretch = Stretch.Fill, Opacity = 0 };
+			_downloading.Add(image);
+			Action shown = () =>
 			{
-				image.Opacity = 0;
-				EventHandler shown = (s, e) =>
-				{
-					if (FadeInTiles)
-						image.BeginAnimation(OpacityProperty, new DoubleAnimation(0, 1, TimeSpan.FromSeconds(0.5)));
-					else
-						image.Opacity = 1;
-					OnTilesLoadProgress();
-				};
-				bitmap.DownloadCompleted += shown;
-				bitmap.DownloadFailed += (s, e) => OnTilesLoadProgress();
-			}
+				_downloading.Remove(image);
+				var fade = new DoubleAnimation { From = 0, To = 1, Duration = TimeSpan.FromSeconds(FadeInTiles ? 0.5 : 0) };
+#if WINDOWS_UWP
+				var story = new Storyboard { Children = { fade } };
+				Storyboard.SetTarget(fade, image);
+				Storyboard.SetTargetProperty(fade, "Opacity");
+				story.Begin();
+#else
+				image.BeginAnimation(UIElement.OpacityProperty, fade);
+#endif
+				OnTilesLoadProgress();
+			};
+#if WINDOWS_UWP
+			bitmap.ImageOpened += (s, e) => shown();
+			bitmap.ImageFailed += (s, e) => { _downloading.Remove(image); OnTilesLoadProgress(); };
+#else
+			if (!bitmap.IsDownloading)
+				shown();
+			bitmap.DownloadCompleted += (s, e) => shown();
+			bitmap.DownloadFailed += (s, e) => { _downloading.Remove(image); OnTilesLoadProgress(); };
+#endif
 			return image;
 		}
 
 		void OnTilesLoadProgress()
 		{
 			if (TilesLoadProgress != null && !_disposed)
-				TilesLoadProgress(this, new TilesLoadProgressEventArgs(_images.Values.Count(i => ((BitmapSource)i.Source).IsDownloading)));
+				TilesLoadProgress(this, new TilesLoadProgressEventArgs(_downloading.Count));
 		}
 
 		/// <summary>
@@ -179,6 +215,7 @@ namespace C1.WPF.Maps
 		{
 			_disposed = true;
 			_images.Clear();
+			_downloading.Clear();
 			Children.Clear();
 		}
 	}

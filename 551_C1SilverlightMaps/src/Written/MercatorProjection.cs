@@ -1,10 +1,17 @@
 // Written from its caller, the map control (C1Maps), which projects with it by default: no XAML maps part holds it
 // (251_C1's FlexMap projection, over other point types, does the same sums). Longitude and latitude in degrees (X, Y)
 // become the projected plane; with the map's scales 1/(2 pi), -1/(2 pi) and offsets 0.5 the world fills 0..1.
+// Built by the Silverlight/WPF maps and, over WinRT's Point, by the UWP maps (300_C1XamlMaps).
 using System;
+#if WINDOWS_UWP
+using Windows.Foundation;
+
+namespace C1.Xaml.Maps
+#else
 using System.Windows;
 
 namespace C1.Silverlight.Maps
+#endif
 {
 	/// <summary>
 	/// The Mercator projection.
