@@ -63,6 +63,24 @@ namespace C1.Xaml.Maps
       {
         return _maps;
       }
+      set
+      {
+        // Detaches from the previous map first, so a layer moved between maps follows only the new one.
+        if (_maps != null)
+        {
+          _maps.ZoomChanged -= OnZoomChanged;
+          _maps.CenterChanged -= OnCenterChanged;
+          SizeChanged -= OnSizeChanged;
+        }
+        _maps = value;
+        if (_maps != null)
+        {
+          _maps.ZoomChanged += OnZoomChanged;
+          _maps.CenterChanged += OnCenterChanged;
+          SizeChanged += OnSizeChanged;
+          OnZoomChanged();
+        }
+      }
     }
 
     internal void BeginUpdate()

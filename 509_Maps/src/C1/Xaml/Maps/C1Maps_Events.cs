@@ -873,7 +873,7 @@ namespace C1.Xaml.Maps
         {
             if (this.FocusState == FocusState.Unfocused)
             {
-                Focus();
+                this.Focus();
             }
             e.Handled = true;
         }
@@ -905,7 +905,6 @@ namespace C1.Xaml.Maps
 			_dragHelper.DragStarting += OnDragStarting;
 			_dragHelper.DragStarted += OnDragStarted;
 			_dragHelper.DragDelta += OnDragDelta;
-			_dragHelper.DragInertiaStarted += OnDragInertiaStarted;
 		}
 
 		private void FinalizeDragHelper()
