@@ -78,7 +78,9 @@ namespace C1.Xaml.Maps
           _maps.ZoomChanged += OnZoomChanged;
           _maps.CenterChanged += OnCenterChanged;
           SizeChanged += OnSizeChanged;
-          OnZoomChanged();
+          // The viewport follows the new map at once when the tile image stands; else CreateImage applies it.
+          if (_c1msi != null)
+            OnZoomChanged();
         }
       }
     }

@@ -43,8 +43,7 @@ namespace C1.Xaml.Maps
 				_dispose = false;
 				AttachEvents();
 				SizeChanged += OnSizeChanged;
-				if (_elementLayers != null)
-					InitializeLayersPart();
+				InitializeLayersPart();
 				InitializeTilesPart();
 			}
 		}
