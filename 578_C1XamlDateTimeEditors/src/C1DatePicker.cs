@@ -1,3 +1,4 @@
+#if WINDOWS_UWP
 using C1.Xaml.Calendar;
 using System;
 using System.Collections.Generic;
@@ -18,6 +19,29 @@ using Windows.UI.Xaml.Media.Animation;
 using Windows.UI.Xaml.Media.Imaging;
 
 namespace C1.Xaml.DateTimeEditors
+#else
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Media;
+using C1.WPF;
+// WPF's calendar is the drop-down (C1.Xaml.Calendar's C1Calendar is UWP's)
+using System.Windows.Media.Animation;
+using C1Calendar = System.Windows.Controls.Calendar;
+using ApplyTemplateHelper = C1.WPF.Core.ApplyTemplateHelper;
+// the WinRT input names this file uses, as WPF's
+using PointerRoutedEventArgs = System.Windows.Input.MouseEventArgs;
+using KeyRoutedEventArgs = System.Windows.Input.KeyEventArgs;
+using VirtualKey = System.Windows.Input.Key;
+
+namespace C1.WPF.DateTimeEditors
+#endif
 {
     /// <summary>
     /// Represents a control that allows the user to select a date by using a
@@ -38,7 +62,11 @@ namespace C1.Xaml.DateTimeEditors
     [StyleTypedProperty(Property = "CalendarStyle", StyleTargetType = typeof(C1Calendar))]
     public partial class C1DatePicker : Control
     {
+#if WINDOWS_UWP
         private Windows.UI.Xaml.Automation.Peers.AutomationPeer _peer;
+#else
+        private System.Windows.Automation.Peers.AutomationPeer _peer;
+#endif
 
         // Changes to the IsPointerOver property will throw PropertyChanged events when true.
         private bool _throwIsPointerOverChanged = false;
@@ -69,7 +97,11 @@ namespace C1.Xaml.DateTimeEditors
         internal Popup _elementPopup;
         internal const string PopupElementName = "Popup";
 
+#if WINDOWS_UWP
         protected override Windows.UI.Xaml.Automation.Peers.AutomationPeer OnCreateAutomationPeer()
+#else
+        protected override System.Windows.Automation.Peers.AutomationPeer OnCreateAutomationPeer()
+#endif
         {
             // The peer is created once and reused. If the factory returns null, the base peer is
             // used.
@@ -239,8 +271,13 @@ namespace C1.Xaml.DateTimeEditors
             _maskedBox = _elementTextBox as C1MaskedTextBox;
             if (_elementTextBox != null)
             {
+#if WINDOWS_UWP
                 _elementTextBox.AddHandler(PointerWheelChangedEvent, new PointerEventHandler(ElementText_PointerWheelChanged), true /* handleEventsThatAreMarkedHandled */);
                 _elementTextBox.AddHandler(PointerPressedEvent, new PointerEventHandler(ElementText_PointerPressed), true);
+#else
+                _elementTextBox.AddHandler(MouseWheelEvent, new MouseWheelEventHandler(ElementText_PointerWheelChanged), true /* handleEventsThatAreMarkedHandled */);
+                _elementTextBox.AddHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler(ElementText_PointerPressed), true);
+#endif
                 _elementTextBox.KeyDown += new KeyEventHandler(ElementText_KeyDown);
                 _elementTextBox.TextChanged += new TextChangedEventHandler(ElementText_TextChanged);
 
@@ -271,10 +308,17 @@ namespace C1.Xaml.DateTimeEditors
                     FinalizeEditing();
                 };
 
+#if WINDOWS_UWP
                 _elementTextBox.TextCompositionEnded += ElementTextBox_TextCompositionEnded;
                 _elementTextBox.TextCompositionStarted += ElementTextBox_TextCompositionStarted;
 
                 _elementTextBox.SetBinding(C1TextBoxBase.IsTabStopProperty, new Binding().From(this, x => x.IsTabStop));
+#else
+                _elementTextBox.AddHandler(TextCompositionManager.TextInputEvent, new TextCompositionEventHandler(ElementTextBox_TextCompositionEnded), true);
+                _elementTextBox.AddHandler(TextCompositionManager.TextInputStartEvent, new TextCompositionEventHandler(ElementTextBox_TextCompositionStarted), true);
+
+                _elementTextBox.SetBinding(C1TextBoxBase.IsTabStopProperty, new Binding("IsTabStop") { Source = this });
+#endif
             }
         }
 
@@ -334,7 +378,11 @@ namespace C1.Xaml.DateTimeEditors
                     _outsideCanvas.Children.Add(_outsidePopupCanvas);
                     _outsideCanvas.Children.Add(_calendar);
 
+#if WINDOWS_UWP
                     _outsidePopupCanvas.PointerPressed += OutsidePopupCanvas_PointerPressed;
+#else
+                    _outsidePopupCanvas.MouseLeftButtonDown += OutsidePopupCanvas_PointerPressed;
+#endif
                 }
 
                 _elementPopup.Child = _outsideCanvas;
@@ -351,17 +399,31 @@ namespace C1.Xaml.DateTimeEditors
         private void InitializeCalendar()
         {
             _calendar = new C1Calendar();
+#if WINDOWS_UWP
             _calendar._isInDatePicker = true;
             _calendar.DisplayDateChanged += new EventHandler<DateChangedEventArgs>(Calendar_DisplayDateChanged);
             _calendar.SelectedDateChanged += new EventHandler<DateChangedEventArgs>(Calendar_SelectedDatesChanged);
             _calendar.PointerPressed += Calendar_PointerPressed;
+#else
+            _calendar.DisplayDateChanged += Calendar_DisplayDateChanged;
+            _calendar.SelectedDatesChanged += Calendar_SelectedDatesChanged;
+            _calendar.MouseLeftButtonDown += Calendar_PointerPressed;
+#endif
             // Taps and keys are also observed after the calendar's own parts have handled them, so
             // day taps and Enter or Escape still close the drop-down.
+#if WINDOWS_UWP
             _calendar.AddHandler(UIElement.TappedEvent, new TappedEventHandler(Calendar_Tapped), true);
+#else
+            _calendar.AddHandler(UIElement.MouseLeftButtonUpEvent, new MouseButtonEventHandler(Calendar_Tapped), true);
+#endif
             _calendar.AddHandler(KeyDownEvent, new KeyEventHandler(Calendar_KeyDown), true);
 
+#if WINDOWS_UWP
             if (PlatformIndependent.IsWindowsPhoneDevice)
                 _calendar.MaxHeight = 300;
+#else
+
+#endif
             _calendar.HorizontalAlignment = HorizontalAlignment.Left;
             _calendar.VerticalAlignment = VerticalAlignment.Top;
             _calendar.SizeChanged += Calendar_SizeChanged;
@@ -573,13 +635,24 @@ namespace C1.Xaml.DateTimeEditors
         {
             if (DisplayDateEnd != null)
             {
+#if WINDOWS_UWP
                 _calendar.MaxDate = (DateTime)DisplayDateEnd;
+#else
+                _calendar.DisplayDateEnd = DisplayDateEnd;
+#endif
                 // The calendar may coerce MaxDate. The coerced value is copied back, so
                 // DisplayDateEnd always matches what the calendar enforces.
+#if WINDOWS_UWP
                 if (DateTime.Compare(_calendar.MaxDate, (DateTime)DisplayDateEnd) != 0)
                 {
                     DisplayDateEnd = _calendar.MaxDate;
                 }
+#else
+                if (_calendar.DisplayDateEnd != DisplayDateEnd)
+                {
+                    DisplayDateEnd = _calendar.DisplayDateEnd;
+                }
+#endif
             }
         }
 
@@ -604,13 +677,24 @@ namespace C1.Xaml.DateTimeEditors
         {
             if (DisplayDateStart != null)
             {
+#if WINDOWS_UWP
                 _calendar.MinDate = (DateTime)DisplayDateStart;
+#else
+                _calendar.DisplayDateStart = DisplayDateStart;
+#endif
                 // Same write-back for MinDate. This keeps DisplayDateStart in line with the
                 // calendar's coerced minimum.
+#if WINDOWS_UWP
                 if (DateTime.Compare(_calendar.MinDate, (DateTime)DisplayDateStart) != 0)
                 {
                     DisplayDateStart = _calendar.MinDate;
                 }
+#else
+                if (_calendar.DisplayDateStart != DisplayDateStart)
+                {
+                    DisplayDateStart = _calendar.DisplayDateStart;
+                }
+#endif
             }
         }
 
@@ -633,8 +717,13 @@ namespace C1.Xaml.DateTimeEditors
 
         private void OnSelectedDateChanged(DependencyPropertyChangedEventArgs e)
         {
+#if WINDOWS_UWP
             IList<object> addedItems = new List<object>();
             IList<object> removedItems = new List<object>();
+#else
+            var addedItems = new List<object>();
+            var removedItems = new List<object>();
+#endif
 
             var newDate = (DateTime?)e.NewValue;
             var oldDate = (DateTime?)e.OldValue;
@@ -669,7 +758,15 @@ namespace C1.Xaml.DateTimeEditors
                     _settingSelectedDate = true;
                     Text = DateTimeToString(date);
                     _settingSelectedDate = false;
-                    OnSelectedDateChanged(new SelectionChangedEventArgs(removedItems, addedItems));
+#if WINDOWS_UWP
+    #if WINDOWS_UWP
+                OnSelectedDateChanged(new SelectionChangedEventArgs(removedItems, addedItems));
+#else
+                OnSelectedDateChanged(new SelectionChangedEventArgs(Selector.SelectionChangedEvent, removedItems, addedItems));
+#endif
+#else
+                    OnSelectedDateChanged(new SelectionChangedEventArgs(Selector.SelectionChangedEvent, removedItems, addedItems));
+#endif
                 });
 
                 if (date.Month != this.DisplayDate.Month ||
@@ -691,7 +788,11 @@ namespace C1.Xaml.DateTimeEditors
                 SetWaterMarkText();
                 _settingSelectedDate = false;
 
+#if WINDOWS_UWP
                 OnSelectedDateChanged(new SelectionChangedEventArgs(removedItems, addedItems));
+#else
+                OnSelectedDateChanged(new SelectionChangedEventArgs(Selector.SelectionChangedEvent, removedItems, addedItems));
+#endif
             }
         }
 
@@ -735,9 +836,15 @@ namespace C1.Xaml.DateTimeEditors
             HandlePointerWheel(e);
         }
 
+#if WINDOWS_UWP
         protected override void OnPointerWheelChanged(PointerRoutedEventArgs e)
         {
             base.OnPointerWheelChanged(e);
+#else
+        protected override void OnMouseWheel(MouseWheelEventArgs e)
+        {
+            base.OnMouseWheel(e);
+#endif
 
             // Only acts with focus, and only when the text box's own wheel handler has not already
             // taken the event.
@@ -766,7 +873,11 @@ namespace C1.Xaml.DateTimeEditors
                     {
                         // Calendar.AddDays throws ArgumentException past the calendar's supported
                         // range. newDate then stays null and the step is ignored.
+#if WINDOWS_UWP
                         newDate = calendar.AddDays(curDate, e.GetCurrentPoint(this).Properties.MouseWheelDelta > 0 ? -1 : 1);
+#else
+                        newDate = calendar.AddDays(curDate, ((MouseWheelEventArgs)e).Delta > 0 ? -1 : 1);
+#endif
                     }
                     catch (ArgumentException)
                     {
@@ -1100,12 +1211,20 @@ namespace C1.Xaml.DateTimeEditors
             }
         }
 
+#if WINDOWS_UWP
         private void ElementTextBox_TextCompositionEnded(TextBox sender, TextCompositionEndedEventArgs args)
+#else
+        private void ElementTextBox_TextCompositionEnded(object sender, TextCompositionEventArgs args)
+#endif
         {
             isTextCompleted = true;
         }
 
+#if WINDOWS_UWP
         private void ElementTextBox_TextCompositionStarted(TextBox sender, TextCompositionStartedEventArgs args)
+#else
+        private void ElementTextBox_TextCompositionStarted(object sender, TextCompositionEventArgs args)
+#endif
         {
             isTextCompleted = false;
         }
@@ -1193,7 +1312,11 @@ namespace C1.Xaml.DateTimeEditors
                         // Remembers the date at opening so Escape in the calendar can restore it.
                         _onOpenSelectedDate = SelectedDate;
                         _calendar.Focus();
+#if WINDOWS_UWP
                         if (Window.Current.Content is FrameworkElement)
+#else
+                        if (Application.Current != null)
+#endif
                         {
                             // With zero height the control has not been measured yet. Opening is
                             // deferred to the dispatcher so the popup is placed after layout.
@@ -1232,7 +1355,11 @@ namespace C1.Xaml.DateTimeEditors
             {
                 this.Focus();
                 _calendar.DisplayMode = CalendarMode.Month;
+#if WINDOWS_UWP
                 _calendar.ReleasePointerCaptures();
+#else
+                _calendar.ReleaseMouseCapture();
+#endif
                 IsDropDownOpen = false;
             }
         }
@@ -1298,6 +1425,7 @@ namespace C1.Xaml.DateTimeEditors
         /// Places the calendar in window coordinates every time its size changes, because its final
         /// size is only known after layout.
         /// </summary>
+#if WINDOWS_UWP
         private void SetPopUpPosition()
         {
             if (_calendar != null && Window.Current != null)
@@ -1387,7 +1515,14 @@ namespace C1.Xaml.DateTimeEditors
                 }
             }
         }
+#else
+        private void SetPopUpPosition()
+        {
+            // WPF's popup places itself at its placement target (the template's)
+        }
+#endif
 
+#if WINDOWS_UWP
         private void Calendar_DisplayDateChanged(object sender, DateChangedEventArgs e)
         {
             // Passes the calendar's navigation into DisplayDate. OnDisplayDateChanged sees the
@@ -1397,6 +1532,16 @@ namespace C1.Xaml.DateTimeEditors
                 SetValue(DisplayDateProperty, e.NewValue);
             }
         }
+#else
+        private void Calendar_DisplayDateChanged(object sender, CalendarDateChangedEventArgs e)
+        {
+            // Passes the calendar's navigation into DisplayDate.
+            if (e.AddedDate != null && e.AddedDate.Value != this.DisplayDate)
+            {
+                SetValue(DisplayDateProperty, e.AddedDate.Value);
+            }
+        }
+#endif
 
         private void Calendar_KeyDown(object sender, KeyRoutedEventArgs e)
         {
@@ -1415,6 +1560,7 @@ namespace C1.Xaml.DateTimeEditors
             }
         }
 
+#if WINDOWS_UWP
         private void Calendar_Tapped(object sender, TappedRoutedEventArgs e)
         {
             var daySlotPresenter = e.OriginalSource as DaySlotPresenter ?? VTreeHelper.GetParentOfType(e.OriginalSource as DependencyObject, typeof(DaySlotPresenter)) as DaySlotPresenter;
@@ -1444,6 +1590,24 @@ namespace C1.Xaml.DateTimeEditors
                 }
             }
         }
+#else
+        private void Calendar_Tapped(object sender, MouseButtonEventArgs e)
+        {
+            // A click on a day: with no date selected, the calendar's already-selected day raises no
+            // SelectedDatesChanged, so it is copied across here; the drop-down then closes.
+            DependencyObject d = e.OriginalSource as DependencyObject;
+            while (d != null && !(d is CalendarDayButton))
+                d = d is Visual ? VisualTreeHelper.GetParent(d) : LogicalTreeHelper.GetParent(d);
+            if (d != null)
+            {
+                if (SelectedDate == null && _calendar.SelectedDate != null)
+                    SelectedDate = _calendar.SelectedDate;
+
+                // Delay execution until current processing finishes.
+                PlatformIndependent.C1BeginInvoke(this, () => ClosePopUp());
+            }
+        }
+#endif
 
         /// <summary>
         /// Stops presses inside the calendar from reaching the outside canvas, whose handler closes
@@ -1454,6 +1618,7 @@ namespace C1.Xaml.DateTimeEditors
             e.Handled = true;
         }
 
+#if WINDOWS_UWP
         private void Calendar_SelectedDatesChanged(object sender, DateChangedEventArgs e)
         {
             // Copies the calendar's selection only when it differs, to avoid loops with
@@ -1463,6 +1628,18 @@ namespace C1.Xaml.DateTimeEditors
                 SelectedDate = e.NewValue;
             }
         }
+#else
+        private void Calendar_SelectedDatesChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // Copies the calendar's selection only when it differs, to avoid loops with
+            // OnSelectedDateChanged pushing back into the calendar.
+            var newValue = _calendar.SelectedDate;
+            if (newValue != null && (SelectedDate == null || DateTime.Compare(newValue.Value, (DateTime)SelectedDate) != 0))
+            {
+                SelectedDate = newValue;
+            }
+        }
+#endif
 
         /// <summary>
         /// Gets or sets whether a null value is valid.
@@ -1875,12 +2052,22 @@ namespace C1.Xaml.DateTimeEditors
 
             if (_elementTextBox != null)
             {
+#if WINDOWS_UWP
                 _elementTextBox.RemoveHandler(PointerWheelChangedEvent, new PointerEventHandler(ElementText_PointerWheelChanged));
                 _elementTextBox.RemoveHandler(PointerPressedEvent, new PointerEventHandler(ElementText_PointerPressed));
+#else
+                _elementTextBox.RemoveHandler(MouseWheelEvent, new MouseWheelEventHandler(ElementText_PointerWheelChanged));
+                _elementTextBox.RemoveHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler(ElementText_PointerPressed));
+#endif
                 _elementTextBox.KeyDown -= new KeyEventHandler(ElementText_KeyDown);
                 _elementTextBox.TextChanged -= new TextChangedEventHandler(ElementText_TextChanged);
+#if WINDOWS_UWP
                 _elementTextBox.TextCompositionEnded -= ElementTextBox_TextCompositionEnded;
                 _elementTextBox.TextCompositionStarted -= ElementTextBox_TextCompositionStarted;
+#else
+                _elementTextBox.RemoveHandler(TextCompositionManager.TextInputEvent, new TextCompositionEventHandler(ElementTextBox_TextCompositionEnded));
+                _elementTextBox.RemoveHandler(TextCompositionManager.TextInputStartEvent, new TextCompositionEventHandler(ElementTextBox_TextCompositionStarted));
+#endif
             }
         }
 
@@ -1888,7 +2075,11 @@ namespace C1.Xaml.DateTimeEditors
         /// Looks up the template parts. Only the text box is required. A missing required part
         /// throws at run time, but not in the designer or when no template is set.
         /// </summary>
+#if WINDOWS_UWP
         protected override void OnApplyTemplate()
+#else
+        public override void OnApplyTemplate()
+#endif
         {
             // call OnBeforeApplyTemplate() to avoid override OnApplyTemplate
             OnBeforeApplyTemplate();

@@ -3,9 +3,15 @@
 // C1TimeEditorFormat and C1DateTimePicker, listed by the XAML type info) stands in no part; only this member is written,
 // from its callers.
 using System.Globalization;
+#if WINDOWS_UWP
 using Windows.UI.Xaml;
 
 namespace C1.Xaml.DateTimeEditors
+#else
+using System.Windows;
+
+namespace C1.WPF.DateTimeEditors
+#endif
 {
     public partial class C1TimeEditor
     {
@@ -15,7 +21,11 @@ namespace C1.Xaml.DateTimeEditors
         /// </summary>
         internal static DateTimeFormatInfo GetCurrentDateTimeFormat(FrameworkElement element)
         {
+#if WINDOWS_UWP
             return GetCulture(element == null ? null : element.Language).DateTimeFormat;
+#else
+            return GetCulture(element == null || element.Language == null ? null : element.Language.IetfLanguageTag).DateTimeFormat;
+#endif
         }
 
         internal static CultureInfo GetCulture(string language)
