@@ -1,5 +1,3 @@
-using C1.CollectionView;
-using C1.UWP.Core;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,26 +7,49 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+#if WINDOWS_UWP
+using C1.CollectionView;
+using C1.UWP.Core;
 using Windows.UI;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Data;
 using Windows.UI.Xaml.Media;
-
+using CollectionViewOfObjects = C1.CollectionView.ICollectionView<object>;
+using CollectionViewGroupOfObjects = C1.CollectionView.ICollectionViewGroup<object, object>;
 namespace C1.UWP.Grid
+#else
+using C1.DataCollection;
+using C1.WPF.Core;
+using System.Windows.Media;
+using System.Windows;
+using System.Windows.Data;
+using System.Windows.Media;
+using CollectionViewOfObjects = C1.DataCollection.IDataCollection<object>;
+using CollectionViewGroupOfObjects = C1.DataCollection.IDataCollectionGroup<object, object>;
+using static C1.Core.TypeEx;
+namespace C1.WPF.Grid
+#endif
 {
     /// <summary>
     /// Represents a flexible grid control that can be data bound.
     /// </summary>
+#if WINDOWS_UWP
     [C1LicensedControl]
     public class FlexGrid : GridBase
+#else
+    // the WPF FlexGrid (169's FlexGrid.cs, on C1.WPF.Grid's C1GridControl) takes this logic
+    public partial class FlexGrid
+#endif
     {
         #region ** fields
 
+#if WINDOWS_UWP
         GridColumnCollection _columns;
         GridRowCollection _rows;
         GridColumnCollection _rowHeaderColumns;
         GridRowCollection _columnHeaderRows;
-        ICollectionView<object> _view;
+#endif
+        CollectionViewOfObjects _view;
 
         #endregion
 
@@ -87,6 +108,7 @@ namespace C1.UWP.Grid
         internal GridLength ActualDefaultGroupRowHeight { get; private set; } = new GridLength(38);
         internal double ActualTreeIndent { get; private set; }
 
+#if WINDOWS_UWP
         /// <summary>
         /// Gets or sets the cell factory.
         /// </summary>
@@ -95,7 +117,9 @@ namespace C1.UWP.Grid
             get { return base.CellFactory as GridCellFactory; }
             set { base.CellFactory = value; }
         }
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Gets or sets the merge manager.
         /// </summary>
@@ -104,18 +128,22 @@ namespace C1.UWP.Grid
             get { return base.MergeManager as GridMergeManager; }
             set { base.MergeManager = value; }
         }
+#endif
 
+#if WINDOWS_UWP
         new internal GridKeyboardHandler KeyboardHandler
         {
             get { return base.KeyboardHandler as GridKeyboardHandler; }
             set { base.KeyboardHandler = value; }
         }
+#endif
 
         /// <summary>
         /// Gets the source collection view for the FlexGrid.
         /// </summary>
-        public ICollectionView<object> CollectionView { get { return _view; } }
+        public CollectionViewOfObjects CollectionView { get { return _view; } }
 
+#if WINDOWS_UWP
         /// <summary>
         /// Gets the columns collection.
         /// </summary>
@@ -123,7 +151,9 @@ namespace C1.UWP.Grid
         {
             get { return _columns; }
         }
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Gets the rows collection.
         /// </summary>
@@ -131,36 +161,49 @@ namespace C1.UWP.Grid
         {
             get { return _rows; }
         }
+#endif
 
+#if WINDOWS_UWP
         internal GridColumnCollection RowHeaderColumns
         {
             get { return _rowHeaderColumns; }
         }
+#endif
 
+#if WINDOWS_UWP
         internal GridRowCollection ColumnHeaderRows
         {
             get { return _columnHeaderRows; }
         }
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Gets the panel containing the grid cell elements.
         /// </summary>
         public GridPanel Cells { get; private set; }
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Gets the panel containing the column header elements.
         /// </summary>
         public GridPanel ColumnHeaders { get; private set; }
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Gets the panel containing the row header elements.
         /// </summary>
         public GridPanel RowHeaders { get; private set; }
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Gets the panel containing levels of grouping for the top-left cells.
         /// </summary>
         public GridPanel TopLeftCells { get; private set; }
+#endif
 
         /// <summary>
         /// Gets or sets the value of the <see cref="FlexGrid"/>.<see cref="ItemsSource"/> dependency property.
@@ -346,55 +389,75 @@ namespace C1.UWP.Grid
 
         #region ** events
 
+#if WINDOWS_UWP
         /// <summary>
         /// Occurs immediately before an item source is changed.
         /// </summary>
         public event EventHandler ItemsSourceChanging;
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Occurs immediately after an item source has changed.
         /// </summary>
         public event EventHandler ItemsSourceChanged;
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Occurs when a column is generated automatically.
         /// </summary>
         public event EventHandler<GridAutoGeneratingColumnEventArgs> AutoGeneratingColumn;
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Occurs before a group level gets collapsed or expanded.
         /// </summary>
         public event EventHandler<GridCellRangeEventArgs> GroupCollapsedChanging;
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Occurs after a group level gets collapsed or expanded.
         /// </summary>
         public event EventHandler<GridCellRangeEventArgs> GroupCollapsedChanged;
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Occurs before an edit operation starts.
         /// </summary>
         public event EventHandler<GridCellEditEventArgs> BeginningRowEdit;
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Occurs when an edit operation is about to end but before the changes are applied.
         /// </summary>
         public event EventHandler<GridCellEditEventArgs> RowEditEnding;
+#endif
 
+#if WINDOWS_UWP
         /// <summary>
         /// Occurs after an edit operation has completed.
         /// </summary>
         public event EventHandler<GridCellEditEventArgs> RowEditEnded;
+#endif
 
+#if WINDOWS_UWP
         void OnItemsSourceChanging()
         {
             ItemsSourceChanging?.Invoke(this, new EventArgs());
         }
+#endif
 
+#if WINDOWS_UWP
         void OnItemsSourceChanged()
         {
             ItemsSourceChanged?.Invoke(this, new EventArgs());
         }
+#endif
 
         /// <summary>
         /// Raises the AutoGeneratingColumn event.
@@ -459,10 +522,15 @@ namespace C1.UWP.Grid
             OnItemsSourceChanging();
             if (newValue != null)
             {
-                _view = newValue as ICollectionView<object>;
+                _view = newValue as CollectionViewOfObjects;
                 if (_view == null)
                 {
+#if WINDOWS_UWP
                     _view = new C1CollectionView<object>(newValue);
+#else
+                    // WPF: the source's own collection view, so a sort or filter set on it shows in the grid
+                    _view = new C1.WPF.DataCollection.C1CollectionViewDataCollection(CollectionViewSource.GetDefaultView(newValue));
+#endif
                 }
                 _view.CollectionChanged += OnSourceCollectionChanged;
             }
@@ -646,7 +714,7 @@ namespace C1.UWP.Grid
             {
                 foreach (var groupRow in Rows.OfType<GridGroupRow>())
                 {
-                    if (groupRow.DataItem is ICollectionViewGroup<object, object> group)
+                    if (groupRow.DataItem is CollectionViewGroupOfObjects group)
                     {
                         group.CollectionChanged -= OnGroupItemsChanged;
                     }
@@ -654,7 +722,7 @@ namespace C1.UWP.Grid
                 rows = GenerateRowsFromItems(_view, null).ToList();
                 foreach (var groupRow in rows.OfType<GridGroupRow>())
                 {
-                    if (groupRow.DataItem is ICollectionViewGroup<object, object> group)
+                    if (groupRow.DataItem is CollectionViewGroupOfObjects group)
                     {
                         group.CollectionChanged += OnGroupItemsChanged;
                     }
@@ -670,7 +738,13 @@ namespace C1.UWP.Grid
                 // The new row is added only when the grid is editable, NewRowPosition is not None
                 // and the view allows inserting at index 0. At Top it takes row 0 and shifts every
                 // data row down by one, which DataItemsOffset records.
-                if (!IsReadOnly && NewRowPosition != GridNewRowPosition.None && _view.CanInsert(0))
+                if (!IsReadOnly && NewRowPosition != GridNewRowPosition.None && 
+#if WINDOWS_UWP
+                    _view.CanInsert(0))
+#else
+                    _view.CanInsert(0, null))
+#endif
+
                 {
                     DataItemsOffset = NewRowPosition == GridNewRowPosition.Top ? 1 : 0;
                     rows.Insert(NewRowPosition == GridNewRowPosition.Top ? 0 : rows.Count, NewRow);
@@ -689,7 +763,7 @@ namespace C1.UWP.Grid
         /// Walks the items lazily in view order and flattens each one through GenerateRowsFromItem,
         /// so nested groups come out depth-first.
         /// </summary>
-        IEnumerable<GridRow> GenerateRowsFromItems(ICollectionView<object> items, GridGroupRow parentRow)
+        IEnumerable<GridRow> GenerateRowsFromItems(CollectionViewOfObjects items, GridGroupRow parentRow)
         {
             for (int index = 0; index < items.Count; index++)
             {
@@ -707,10 +781,10 @@ namespace C1.UWP.Grid
         /// children get a null Parent. A plain item yields one bound row that keeps its index
         /// inside its own group, not inside the grid.
         /// </summary>
-        IEnumerable<GridRow> GenerateRowsFromItem(ICollectionView<object> items, int index, GridGroupRow parentRow)
+        IEnumerable<GridRow> GenerateRowsFromItem(CollectionViewOfObjects items, int index, GridGroupRow parentRow)
         {
             var item = items[index];
-            if (item is ICollectionViewGroup<object, object> group)
+            if (item is CollectionViewGroupOfObjects group)
             {
                 var groupRowPosition = GroupRowPosition;
                 GridGroupRow groupRow = null;
@@ -753,12 +827,12 @@ namespace C1.UWP.Grid
             {
                 case NotifyCollectionChangedAction.Add:
                     {
-                        var parentGroup = sender as ICollectionViewGroup<object, object>;
+                        var parentGroup = sender as CollectionViewGroupOfObjects;
                         var parentGroupRow = Rows.FirstOrDefault(r => r.DataItem == parentGroup) as GridGroupRow;
                         // If the added items are subgroups, each gets its own row block and its
                         // own subscription; otherwise they are data items added directly under the
                         // parent group.
-                        var groups = e.NewItems.OfType<ICollectionViewGroup<object, object>>().ToList();
+                        var groups = e.NewItems.OfType<CollectionViewGroupOfObjects>().ToList();
                         if (groups.Count > 0)
                         {
                             for (var i = 0; i < groups.Count; i++)
@@ -772,7 +846,7 @@ namespace C1.UWP.Grid
                                 var newRows = GenerateRowsFromItem(parentGroup, e.NewStartingIndex + i, parentGroupRow);
                                 foreach (var groupRow in newRows.OfType<GridGroupRow>())
                                 {
-                                    if (groupRow.DataItem is ICollectionViewGroup<object, object> group)
+                                    if (groupRow.DataItem is CollectionViewGroupOfObjects group)
                                     {
                                         group.CollectionChanged += OnGroupItemsChanged;
                                     }
@@ -814,7 +888,7 @@ namespace C1.UWP.Grid
                     {
                         // A removed subgroup takes its whole row subtree with it; removed data
                         // items drop only their own rows.
-                        var subGroups = e.OldItems.OfType<ICollectionViewGroup<object, object>>();
+                        var subGroups = e.OldItems.OfType<CollectionViewGroupOfObjects>();
                         if (subGroups.Count() > 0)
                         {
                             foreach (var subGroup in subGroups)
@@ -830,7 +904,7 @@ namespace C1.UWP.Grid
                         }
                         else
                         {
-                            var group = sender as ICollectionViewGroup<object, object>;
+                            var group = sender as CollectionViewGroupOfObjects;
                             var groupRow = Rows.FirstOrDefault(r => r.DataItem == group) as GridGroupRow;
                             foreach (var row in groupRow.GetChildrenRows(true).ToArray())
                             {
@@ -867,7 +941,7 @@ namespace C1.UWP.Grid
             {
                 for (var i = 0; i < items.Count; i++)
                 {
-                    var group = items[i] as ICollectionViewGroup<object, object>;
+                    var group = items[i] as CollectionViewGroupOfObjects;
                     var dataIndex = startingIndex + i;
                     var groupRow = new GridGroupRow(group, dataIndex);
                     group.CollectionChanged += OnGroupItemsChanged;
@@ -1040,7 +1114,13 @@ namespace C1.UWP.Grid
             var index = Rows.IndexOf(NewRow);
             var rowsCount = Rows.Count;
             var newIndex = NewRowPosition == GridNewRowPosition.Top ? 0 : rowsCount - (index < 0 ? 0 : 1);
-            if (NewRowPosition != GridNewRowPosition.None && _view.CanInsert(newIndex))
+            if (NewRowPosition != GridNewRowPosition.None && 
+#if WINDOWS_UWP
+                _view.CanInsert(newIndex))
+#else
+                _view.CanInsert(newIndex, null))
+#endif
+
             {
                 DataItemsOffset = NewRowPosition == GridNewRowPosition.Top ? 1 : 0;
                 if (index >= 0)
@@ -1061,6 +1141,7 @@ namespace C1.UWP.Grid
 
         #endregion
 
+#if WINDOWS_UWP
         #region ** drag/drop
 
         internal bool CanDragColumn(bool isHeader, int column)
@@ -1158,6 +1239,7 @@ namespace C1.UWP.Grid
         }
 
         #endregion
+#endif
 
         #region ** private data methods and events handling
 
@@ -1570,11 +1652,12 @@ namespace C1.UWP.Grid
 
         #endregion
 
-        #region ** editing
-
         void OnRowsPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
         }
+
+#if WINDOWS_UWP
+        #region ** editing
 
         /// <summary>
         /// Starts editing the current cell.
@@ -1915,7 +1998,9 @@ namespace C1.UWP.Grid
         }
 
         #endregion
+#endif
 
+#if WINDOWS_UWP
         #region ** internal
 
         internal void DeleteContent(GridCellRange range)
@@ -1999,7 +2084,9 @@ namespace C1.UWP.Grid
         }
 
         #endregion
+#endif
 
+#if WINDOWS_UWP
         #region ** input handling
 
         protected internal async override void OnCellTapped(GridCellType cellType, GridCellRange range, C1TappedEventArgs te)
@@ -2139,7 +2226,9 @@ namespace C1.UWP.Grid
         }
 
         #endregion
+#endif
 
+#if WINDOWS_UWP
         #region ** dependency properties
 
         static double DefaultTreeIndent = 14;
@@ -2325,5 +2414,6 @@ namespace C1.UWP.Grid
                (grid, o, n) => grid.ActualDefaultGroupRowHeight = n);
 
         #endregion
+#endif
     }
 }

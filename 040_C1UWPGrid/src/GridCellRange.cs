@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
-
+#if WINDOWS_UWP
 namespace C1.UWP.Grid
+#else
+namespace C1.WPF.Grid
+#endif
 {
     /// <summary>
     /// Defines a rectangular range of cells within a grid.

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
+#if WINDOWS_UWP
 using Windows.System;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
@@ -12,8 +13,21 @@ using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Media;
 using C1.UWP.Core;
 using C1.CollectionView;
-
 namespace C1.UWP.Grid
+#else
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Media;
+using C1.WPF.Core;
+using C1.DataCollection;
+using LineBreakModeEx = C1.WPF.Core.C1LineBreakMode;
+using ExpressionEx = C1.Core.ExpressionEx;
+using Expression = System.Linq.Expressions.Expression;
+using VirtualKey = System.Windows.Input.Key;
+namespace C1.WPF.Grid
+#endif
 {
    public class GridColumn : GridRowCol
    {
@@ -103,7 +117,11 @@ namespace C1.UWP.Grid
          {
             InputType = new InputScope { Names = { new InputScopeName { NameValue = InputScopeNameValue.Url } } }; ;
          }
+#if WINDOWS_UWP
          else if (propertyType.GetTypeInfo().IsEnum)
+#else
+         else if (propertyType.IsEnum)
+#endif
          {
             // Enum columns get a data map over all enum values, so the editor becomes a drop-down
             // list.
@@ -925,7 +943,11 @@ namespace C1.UWP.Grid
             // Row header columns come first in the cell factory's column list, so data column
             // indices are offset by their count: with 2 row header columns, data column 3 is at 5.
             var index = this.Columns != this.Grid.Columns ? this.Index : this.Grid.CellFactory.RowHeaderColumnsCount + this.Index;
+#if WINDOWS_UWP
             return this.Grid.CellFactory.GetColumnInfo(index).GetRenderWidth();
+#else
+            return this.Grid.CellFactory.GetColumnRenderWidth(index);
+#endif
          }
       }
 

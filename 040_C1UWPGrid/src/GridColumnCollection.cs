@@ -1,7 +1,11 @@
 using System;
+#if WINDOWS_UWP
 using Windows.UI.Xaml;
-
 namespace C1.UWP.Grid
+#else
+using System.Windows;
+namespace C1.WPF.Grid
+#endif
 {
     public class GridColumnCollection : GridRowColCollection<GridColumn>
     {

@@ -1,5 +1,5 @@
 using System;
-
+#if WINDOWS_UWP
 using C1.CollectionView;
 using C1.UWP.Core;
 using Windows.System.Threading;
@@ -9,13 +9,26 @@ using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Text;
 using Windows.UI.Xaml.Shapes;
-
+using XamlGrid = Windows.UI.Xaml.Controls.Grid;
 namespace C1.UWP.Grid
+#else
+using C1.DataCollection;
+using C1.WPF.Core;
+using System.Windows.Media;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Shapes;
+using LineBreakModeEx = C1.WPF.Core.C1LineBreakMode;
+using XamlGrid = System.Windows.Controls.Grid;
+using ColorEx = C1.WPF.Grid.GridBrushes;
+namespace C1.WPF.Grid
+#endif
 {
     /// <summary>
     /// Represents the <see cref="BrateTra"/> cell which shows the columns headers.
     /// </summary>
-    public class GridColumnHeaderCell : Windows.UI.Xaml.Controls.Grid, IDependencyObject
+    public class GridColumnHeaderCell : XamlGrid, IDependencyObject
     {
         #region Properties
 
@@ -319,7 +332,7 @@ namespace C1.UWP.Grid
             _outlinesPanel = new StackPanel();
 
             LabelEx.SetLineBreakMode(_nameLabel, LineBreakModeEx.NoWrap);
-            ViewEx.SetBackgroundColor(_sortButton, ColorEx.Transparent);
+            _sortButton.SetBackgroundColor(ColorEx.Transparent);
             _sortButton.Padding = ThicknessEx.Create(0, 4, 4, 4);
             // Interaction is disabled so the arrow only reflects SortState. Sorting has to come
             // from the cell's own tap handling, not from toggling this button.
@@ -353,7 +366,7 @@ namespace C1.UWP.Grid
         private void UpdateTitle()
         {
             LabelEx.SetText(_nameLabel, Title);
-            LabelEx.SetForegroundColor(_nameLabel, TitleColor);
+            _nameLabel.SetForegroundColor(TitleColor);
             LabelEx.SetAlignments(_nameLabel, TitleAlignment, VerticalAlignment.Center);
             LabelEx.SetMargin(_nameLabel, TitlePadding);
             LabelEx.SetFont(_nameLabel, _titleFont);
@@ -395,8 +408,16 @@ namespace C1.UWP.Grid
                     new C1TapHelper(outline).Tapped += OnOutlineTapped;
                     // The hover handlers cast Child to TextBlock, which depends on the Child
                     // assignment below, made before any pointer event can fire.
+#if WINDOWS_UWP
                     outline.PointerEntered += (s, e) => (outline.Child as TextBlock).Opacity = 1;
+#else
+                    outline.MouseEnter += (s, e) => (outline.Child as TextBlock).Opacity = 1;
+#endif
+#if WINDOWS_UWP
                     outline.PointerExited += (s, e) => (outline.Child as TextBlock).Opacity = 0.4;
+#else
+                    outline.MouseLeave += (s, e) => (outline.Child as TextBlock).Opacity = 0.4;
+#endif
                     var textBlock = new TextBlock();
                     // The dim 0.4 opacity at rest must match the value restored on PointerExited.
                     textBlock.Opacity = 0.4;

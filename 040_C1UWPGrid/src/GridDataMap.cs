@@ -1,14 +1,23 @@
-using C1.UWP.Core;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+#if WINDOWS_UWP
+using C1.UWP.Core;
 using Windows.UI.Xaml;
 using 控制 = Windows.UI.Xaml.Controls;
 using 窗体=Windows.UI.Xaml;
 using 窗体应用程序 = Windows.UI.Xaml.Application;
 using 窗体元素 = Windows.UI.Xaml.FrameworkElement;
-
 namespace C1.UWP.Grid
+#else
+using C1.WPF.Core;
+using System.Windows;
+using 控制 = System.Windows.Controls;
+using 窗体 = System.Windows;
+using 窗体应用程序 = System.Windows.Application;
+using 窗体元素 = System.Windows.FrameworkElement;
+namespace C1.WPF.Grid
+#endif
 {
     /// <summary>
     /// 指定将数据绑定到<see cref="控制.ComboBox"/>的值映射
@@ -29,7 +38,11 @@ namespace C1.UWP.Grid
         /// 标识 <see cref="ItemsSource"/> DependencyProperty
         /// </summary>
         public static readonly DependencyProperty ItemsSourceProperty =
+#if WINDOWS_UWP
           DependencyPropertyEx.Register<GridDataMap, IEnumerable>(p => p.ItemsSource, null);
+#else
+          DependencyPropertyEx.Register<GridDataMap, IEnumerable>(nameof(ItemsSource), null);
+#endif
 
         /// <summary>
         /// 获取或设置ItemsSource值的路径
@@ -43,7 +56,11 @@ namespace C1.UWP.Grid
         /// 标识 <see cref="SelectedValuePath"/> DependencyProperty
         /// </summary>
         public static readonly DependencyProperty SelectedValuePathProperty =
+#if WINDOWS_UWP
             DependencyPropertyEx.Register<GridDataMap, string>(p => p.SelectedValuePath, "");
+#else
+            DependencyPropertyEx.Register<GridDataMap, string>(nameof(SelectedValuePath), "");
+#endif
 
         /// <summary>
         /// 获取或设置ItemsSource显示部分的路径
@@ -57,7 +74,11 @@ namespace C1.UWP.Grid
         /// 标识 <see cref="DisplayMemberPath"/> DependencyProperty
         /// </summary>
         public static readonly DependencyProperty DisplayMemberPathProperty =
+#if WINDOWS_UWP
     DependencyPropertyEx.Register<GridDataMap, string>(p => p.DisplayMemberPath, "");
+#else
+    DependencyPropertyEx.Register<GridDataMap, string>(nameof(DisplayMemberPath), "");
+#endif
 
         #endregion Public
 

@@ -1,6 +1,17 @@
 using System.Reflection;
-using Windows.UI.Xaml;using 窗体=Windows.UI.Xaml;using 窗体应用程序 = Windows.UI.Xaml.Application;using 窗体元素 = Windows.UI.Xaml.FrameworkElement;namespace C1.UWP.Grid
+#if WINDOWS_UWP
+using Windows.UI.Xaml;
+using 窗体=Windows.UI.Xaml;
+using 窗体应用程序 = Windows.UI.Xaml.Application;
+using 窗体元素 = Windows.UI.Xaml.FrameworkElement;
+namespace C1.UWP.Grid
+#else
+using System.Windows;
+using 窗体元素 = System.Windows.FrameworkElement;
+namespace C1.WPF.Grid
+#endif
 {
+#if WINDOWS_UWP
     #region CancelEventArgs
     /// <summary>
     /// 可取消事件的数据
@@ -42,6 +53,7 @@ using Windows.UI.Xaml;using 窗体=Windows.UI.Xaml;using 窗体应用程序 = Wi
         }
     }
     #endregion CancelEventArgs
+#endif
 
     #region GridAutoGeneratingColumnEventArgs
     /// <summary>

@@ -1,14 +1,25 @@
-using C1.CollectionView;
-using C1.UWP.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+#if WINDOWS_UWP
+using C1.CollectionView;
+using C1.UWP.Core;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media;
-
+using CollectionViewGroupOfObjects = C1.CollectionView.ICollectionViewGroup<object, object>;
 namespace C1.UWP.Grid
+#else
+using C1.DataCollection;
+using C1.WPF.Core;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using CollectionViewGroupOfObjects = C1.DataCollection.IDataCollectionGroup<object, object>;
+using LineBreakModeEx = C1.WPF.Core.C1LineBreakMode;
+namespace C1.WPF.Grid
+#endif
 {
     /// <summary>
     /// Special row that indicates the beginning of a data group.
@@ -19,7 +30,7 @@ namespace C1.UWP.Grid
         /// Null for a row made by the parameterless constructor; the members below then fall back
         /// to the base row's data and show no group caption.
         /// </summary>
-        private ICollectionViewGroup<object, object> _group;
+        private CollectionViewGroupOfObjects _group;
         private bool _isCollapsed;
 
         /// <summary>
@@ -32,7 +43,7 @@ namespace C1.UWP.Grid
         /// </summary>
         /// <param name="group">The data group represented by the row.</param>
         /// <param name="index">Index in underlying DataView.</param>
-        public GridGroupRow(ICollectionViewGroup<object, object> group, int index)
+        public GridGroupRow(CollectionViewGroupOfObjects group, int index)
         {
             _group = group;
             DataIndex = index;

@@ -1,6 +1,6 @@
 using System;
 using System.Linq.Expressions;
-
+#if WINDOWS_UWP
 using C1.UWP.Core;
 using C1.CollectionView;
 using Windows.System.Threading;
@@ -10,13 +10,27 @@ using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Data;
 using Windows.UI.Xaml.Shapes;
-
+using XamlGrid = Windows.UI.Xaml.Controls.Grid;
 namespace C1.UWP.Grid
+#else
+using C1.WPF.Core;
+using C1.DataCollection;
+using System.Windows.Media;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Data;
+using System.Windows.Shapes;
+using LineBreakModeEx = C1.WPF.Core.C1LineBreakMode;
+using XamlGrid = System.Windows.Controls.Grid;
+using ColorEx = C1.WPF.Grid.GridBrushes;
+namespace C1.WPF.Grid
+#endif
 {
     /// <summary>
     /// Represents the <see cref="BrateTra"/> cell which shows the group rows text.
     /// </summary>
-    public class GridGroupRowCell : Windows.UI.Xaml.Controls.Grid, IDependencyObject
+    public class GridGroupRowCell : XamlGrid, IDependencyObject
     {
         #region Properties
 
@@ -140,7 +154,7 @@ namespace C1.UWP.Grid
             };
             LabelEx.SetLineBreakMode(_groupLabel, LineBreakModeEx.NoWrap);
 
-            ViewEx.SetBackgroundColor(_toggleButton, ColorEx.Transparent);
+            _toggleButton.SetBackgroundColor(ColorEx.Transparent);
             ViewEx.SetAlignments(_toggleButton, HorizontalAlignment.Center, VerticalAlignment.Stretch);
             _toggleButton.BorderThickness = new Thickness(0);
             _toggleButton.Padding = new Thickness(8, 0, 8, 0);
@@ -159,7 +173,11 @@ namespace C1.UWP.Grid
             // The two-way binding keeps toggle taps and IsCollapsed in sync: checked means
             // collapsed. OnIsCollapsedChanged also sets IsChecked, which is redundant with the
             // binding but harmless.
+#if WINDOWS_UWP
             _toggleButton.SetBinding(C1ToggleButton.IsCheckedProperty, this, X => X.IsCollapsed, mode: BindingMode.TwoWay);
+#else
+            _toggleButton.SetBinding(C1ToggleButton.IsCheckedProperty, new Binding("IsCollapsed") { Source = this, Mode = BindingMode.TwoWay });
+#endif
         }
 
         #endregion //Constructors
@@ -180,10 +198,10 @@ namespace C1.UWP.Grid
         /// </summary>
         private void OnGroupTextColorChanged()
         {
-            ViewEx.SetForegroundColor(_toggleButton, GroupTextColor);
+            _toggleButton.SetForegroundColor(GroupTextColor);
             (_toggleButton.CheckedContent as Polygon).Fill = GroupTextColor;
             (_toggleButton.UncheckedContent as Polygon).Fill = GroupTextColor;
-            LabelEx.SetForegroundColor(_groupLabel, GroupTextColor);
+            _groupLabel.SetForegroundColor(GroupTextColor);
         }
         /// <summary>
         /// The event is raised for every property change, whether it came from code or from the

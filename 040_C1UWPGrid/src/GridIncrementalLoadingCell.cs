@@ -1,12 +1,19 @@
 using System;
+#if WINDOWS_UWP
 using Windows.UI.Xaml.Controls;
-
+using XamlGrid = Windows.UI.Xaml.Controls.Grid;
 namespace C1.UWP.Grid
+#else
+using System.Windows.Controls;
+using XamlGrid = System.Windows.Controls.Grid;
+using ProgressRing = System.Windows.Controls.ProgressBar;
+namespace C1.WPF.Grid
+#endif
 {
     /// <summary>
     /// Cell that hosts a progress ring, which spins while more rows are loading.
     /// </summary>
-    public class GridIncrementalLoadingCell : Windows.UI.Xaml.Controls.Grid
+    public class GridIncrementalLoadingCell : XamlGrid
     {
         private ProgressRing _activityIndicator;
         private bool _bound;
@@ -52,7 +59,11 @@ namespace C1.UWP.Grid
             if(loading != _loading)
             {
                 _loading = loading;
+#if WINDOWS_UWP
                 _activityIndicator.IsActive = loading;
+#else
+                _activityIndicator.IsIndeterminate = loading;
+#endif
             }
         }
     }

@@ -1,8 +1,14 @@
+#if WINDOWS_UWP
 using Windows.UI.Xaml;
 using C1.CollectionView;
 using C1.UWP.Core;
-
 namespace C1.UWP.Grid
+#else
+using System.Windows;
+using C1.DataCollection;
+using C1.WPF.Core;
+namespace C1.WPF.Grid
+#endif
 {
     /// <summary>
     /// Special row in the end of data that performs incremental loading

@@ -1,8 +1,16 @@
+#if WINDOWS_UWP
 namespace C1.UWP.Grid
+#else
+namespace C1.WPF.Grid
+#endif
 {
+#if WINDOWS_UWP
     using Windows.UI.Xaml;
     using Windows.UI.Xaml.Input;
     using C1.UWP.Core;
+#else
+    using C1.WPF.Core;
+#endif
     
     /// <summary>
     /// Provides data for grid input events.

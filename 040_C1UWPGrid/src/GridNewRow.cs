@@ -1,9 +1,15 @@
 using System;
+#if WINDOWS_UWP
 using C1.UWP.Core;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
-
 namespace C1.UWP.Grid
+#else
+using C1.WPF.Core;
+using System.Windows;
+using System.Windows.Controls;
+namespace C1.WPF.Grid
+#endif
 {
     /// <summary>
     /// Special row in the end of data that is used for new item creation.

@@ -1,13 +1,20 @@
-using C1.UWP.Core;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+#if WINDOWS_UWP
+using C1.UWP.Core;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media;
-
 namespace C1.UWP.Grid
+#else
+using C1.WPF.Core;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+namespace C1.WPF.Grid
+#endif
 {
     /// <summary>
     /// Represents a data row in a <see cref="FlexGrid"/>.

@@ -5,9 +5,13 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+#if WINDOWS_UWP
 using Windows.UI.Xaml;
-
 namespace C1.UWP.Grid
+#else
+using System.Windows;
+namespace C1.WPF.Grid
+#endif
 {
 
     /// <summary>

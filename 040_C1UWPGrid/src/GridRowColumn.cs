@@ -1,9 +1,13 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+#if WINDOWS_UWP
 using Windows.UI.Xaml;
-
 namespace C1.UWP.Grid
+#else
+using System.Windows;
+namespace C1.WPF.Grid
+#endif
 {
     public abstract class GridRowCol : INotifyPropertyChanged
     {

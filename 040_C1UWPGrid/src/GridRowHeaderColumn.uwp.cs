@@ -1,4 +1,5 @@
 using System;
+#if WINDOWS_UWP
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.Foundation;
@@ -6,8 +7,18 @@ using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Automation.Peers;
 using C1.UWP.Core;
-
 namespace C1.UWP.Grid
+#else
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Input;
+using System.Windows.Automation.Peers;
+using C1.WPF.Core;
+using ProgressRing = System.Windows.Controls.ProgressBar;
+namespace C1.WPF.Grid
+#endif
 {
     /// <summary>
     /// Defines a column that displays row headers.
@@ -88,7 +99,11 @@ namespace C1.UWP.Grid
                 var ring = cellContent as ProgressRing;
                 if (ring != null)
                 {
+#if WINDOWS_UWP
                     ring.IsActive = true;
+#else
+                    ring.IsIndeterminate = true;
+#endif
                 }
             }
             else if (row.EditingState == GridRowEditingState.Editing)
@@ -109,7 +124,11 @@ namespace C1.UWP.Grid
                     }
 
                     LabelEx.SetAlignments(label, HorizontalAlignmentEx.Center, VerticalAlignmentEx.Center);
+#if WINDOWS_UWP
                     LabelEx.SetForegroundColor(label, Grid.ActualForeground);
+#else
+                    label.Foreground = Grid.ActualForeground;
+#endif
                 }
             }
             else

@@ -1,8 +1,12 @@
 using System;
 using System.Text.RegularExpressions;
+#if WINDOWS_UWP
 using Windows.UI.Xaml.Data;
-
 namespace C1.UWP.Grid
+#else
+using System.Windows.Data;
+namespace C1.WPF.Grid
+#endif
 {
     // Convert string format to work with named arguments instead of indices
     internal class GroupHeaderConverter : IValueConverter
@@ -23,7 +27,11 @@ namespace C1.UWP.Grid
 
         public FlexGrid Grid { get; set;  }
 
+#if WINDOWS_UWP
         public object Convert(object value, Type targetType, object parameter, string culture)
+#else
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+#endif
         {
             // The row comes from the converter parameter, not the value; any other parameter
             // returns the value as it is.
@@ -45,7 +53,11 @@ namespace C1.UWP.Grid
             return value;
         }
 
+#if WINDOWS_UWP
         public object ConvertBack(object value, Type targetType, object parameter, string culture)
+#else
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+#endif
         {
             return value;
         }

@@ -1,8 +1,12 @@
-using C1.UWP.Core;
 using System;
 using System.Collections.Generic;
-
+#if WINDOWS_UWP
+using C1.UWP.Core;
 namespace C1.UWP.Grid
+#else
+using C1.WPF.Core;
+namespace C1.WPF.Grid
+#endif
 {
     internal static class Tally
     {

@@ -165,7 +165,7 @@ namespace C1.WPF.Grid
         /// Identifies the <see cref="ColumnHeaderGridLinesVisibility"/> dependency property.
         /// </summary>
         public static DependencyProperty ColumnHeaderGridLinesVisibilityProperty =
-            DependencyPropertyEx.Register<FlexGrid, GridLinesVisibility>("ColumnHeaderGridLinesVisibility", GridLinesVisibility.Columns
+            DependencyPropertyEx.Register<FlexGrid, GridLinesVisibility>("ColumnHeaderGridLinesVisibility", GridLinesVisibility.Vertical
             , (c, o, n) => { }
             , (c, o, n) => { c.Refresh(); });
 
@@ -173,7 +173,7 @@ namespace C1.WPF.Grid
         /// Identifies the <see cref="ColumnFooterGridLinesVisibility"/> dependency property.
         /// </summary>
         public static DependencyProperty ColumnFooterGridLinesVisibilityProperty =
-            DependencyPropertyEx.Register<FlexGrid, GridLinesVisibility>("ColumnFooterGridLinesVisibility", GridLinesVisibility.Columns
+            DependencyPropertyEx.Register<FlexGrid, GridLinesVisibility>("ColumnFooterGridLinesVisibility", GridLinesVisibility.Vertical
             , (c, o, n) => { }
             , (c, o, n) => { c.Refresh(); });
 
@@ -181,7 +181,7 @@ namespace C1.WPF.Grid
         /// Identifies the <see cref="RowHeaderGridLinesVisibility"/> dependency property.
         /// </summary>
         public static DependencyProperty RowHeaderGridLinesVisibilityProperty =
-            DependencyPropertyEx.Register<FlexGrid, GridLinesVisibility>("RowHeaderGridLinesVisibility", GridLinesVisibility.Columns
+            DependencyPropertyEx.Register<FlexGrid, GridLinesVisibility>("RowHeaderGridLinesVisibility", GridLinesVisibility.Vertical
             , (c, o, n) => { }
             , (c, o, n) => { c.Refresh(); });
 
@@ -189,7 +189,7 @@ namespace C1.WPF.Grid
         /// Identifies the <see cref="TopLeftHeaderGridLinesVisibility"/> dependency property.
         /// </summary>
         public static DependencyProperty TopLeftHeaderGridLinesVisibilityProperty =
-            DependencyPropertyEx.Register<FlexGrid, GridLinesVisibility>("TopLeftHeaderGridLinesVisibility", GridLinesVisibility.Columns
+            DependencyPropertyEx.Register<FlexGrid, GridLinesVisibility>("TopLeftHeaderGridLinesVisibility", GridLinesVisibility.Vertical
             , (c, o, n) => { }
             , (c, o, n) => { c.Refresh(); });
 
@@ -197,7 +197,7 @@ namespace C1.WPF.Grid
         /// Identifies the <see cref="BottomLeftHeaderGridLinesVisibility"/> dependency property.
         /// </summary>
         public static DependencyProperty BottomLeftHeaderGridLinesVisibilityProperty =
-            DependencyPropertyEx.Register<FlexGrid, GridLinesVisibility>("BottomLeftHeaderGridLinesVisibility", GridLinesVisibility.Columns
+            DependencyPropertyEx.Register<FlexGrid, GridLinesVisibility>("BottomLeftHeaderGridLinesVisibility", GridLinesVisibility.Vertical
             , (c, o, n) => { }
             , (c, o, n) => { c.Refresh(); }); 
         

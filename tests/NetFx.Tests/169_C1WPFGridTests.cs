@@ -54,5 +54,21 @@ namespace NetFx.Tests
             Assert.True(GridDetailVisibilityMode.Selection.IsSingle());
             Assert.False(GridHeadersVisibility.Column.Has(GridHeadersVisibility.All));
         }
+
+        // The FlexGrid's cell range (the UWP core's, joined): corners given in any order, the inclusive bounds its
+        // merging and selection test cells against, its cells listed row by row.
+        [Fact]
+        public void FlexGridCellRangesTakeTheirCornersInAnyOrderAndIncludeBothBounds()
+        {
+            var range = new GridCellRange(3, 2, 1, 0);              // rows 1..3, columns 0..2
+            Assert.Equal(new GridCellRange(1, 0, 3, 2), range);
+            Assert.Equal("(1,0)->(3,2)", range.ToString());
+            Assert.True(range.Contains(3, 2));
+            Assert.False(range.Contains(4, 2));
+            Assert.True(range.Contains(new GridCellRange(2, 1, 3, 2)));
+            Assert.True(range.Intersects(new GridCellRange(0, 2, 1, 5)));
+            Assert.False(range.Intersects(new GridCellRange(0, 3, 5, 5)));
+            Assert.Equal(new[] { "(1,0)", "(1,1)", "(1,2)" }, range.Cells.Take(3).Select(c => c.ToString()).ToArray());
+        }
     }
 }

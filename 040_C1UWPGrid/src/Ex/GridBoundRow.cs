@@ -1,8 +1,13 @@
 // The UWP form of the Android grid's GridBoundRow (005_C1AndroidGrid/src/GridBoundRow.cs), which no UWP part holds, in this grid's namespace.
 using System;
 using System.ComponentModel;
-
+#if WINDOWS_UWP
+using CollectionViewOfObjects = C1.CollectionView.ICollectionView<object>;
 namespace C1.UWP.Grid
+#else
+using CollectionViewOfObjects = C1.DataCollection.IDataCollection<object>;
+namespace C1.WPF.Grid
+#endif
 {
     /// <summary>
     /// Represents a row bound to a data item from the <see cref="GridBase.CollectionView"/>.
@@ -20,7 +25,7 @@ namespace C1.UWP.Grid
         /// </summary>
         /// <param name="collection">The <see cref="C1.CollectionView.ICollectionView{T}"/> that contains this row.</param>
         /// <param name="dataIndex">The index of this row data item.</param>
-        public GridBoundRow(C1.CollectionView.ICollectionView<object> collection, int dataIndex)
+        public GridBoundRow(CollectionViewOfObjects collection, int dataIndex)
         {
             this.CollectionView = collection;
             DataIndex = dataIndex;
@@ -40,7 +45,7 @@ namespace C1.UWP.Grid
         /// <summary>
         /// Gets the <see cref="C1.CollectionView.ICollectionView{T}"/> that contains this row.
         /// </summary>
-        public C1.CollectionView.ICollectionView<object> CollectionView { get; private set; }
+        public CollectionViewOfObjects CollectionView { get; private set; }
 
         /// <summary>
         /// Gets the index of this row data item.

@@ -2,10 +2,15 @@
 // holds: the header row of FlexGrid's column headers, showing this grid's GridColumnHeaderCell with the grid's column
 // header font, foreground and outline bar.
 using System;
+#if WINDOWS_UWP
 using Windows.UI.Xaml;
 using C1.CollectionView;
-
 namespace C1.UWP.Grid
+#else
+using System.Windows;
+using C1.DataCollection;
+namespace C1.WPF.Grid
+#endif
 {
 	public class GridColumnHeaderRow : GridRow
 	{

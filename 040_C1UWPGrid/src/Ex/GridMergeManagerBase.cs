@@ -2,10 +2,13 @@
 // platform-neutral logic in this grid's namespace, for the callers in this assembly.
 using System;
 using System.Linq;
-
-
-
+#if WINDOWS_UWP
 namespace C1.UWP.Grid
+#else
+// the WPF FlexGrid is the grid the manager serves
+using GridBase = C1.WPF.Grid.FlexGrid;
+namespace C1.WPF.Grid
+#endif
 {
     /// <summary>
     /// Manages merging between cells.
@@ -18,6 +21,7 @@ namespace C1.UWP.Grid
         /// </summary>
         public GridBase Grid { get; internal set; }
 
+#if WINDOWS_UWP
         /// <summary>
         /// Converts a global range to panel coordinates, merges it there, then maps the result back
         /// to global coordinates.
@@ -27,6 +31,7 @@ namespace C1.UWP.Grid
             var items = Grid.CellFactory.ConvertToPanelRange(range);
             return Grid.CellFactory.ConvertToGlobalRange(items.Item1.Value, GetMergedRange(items.Item1.Value, items.Item2));
         }
+#endif
 
         /// <summary>
         /// Gets the merged range for the cell at the specified row and column index.
@@ -49,6 +54,10 @@ namespace C1.UWP.Grid
         new public FlexGrid Grid
         {
             get { return base.Grid as FlexGrid; }
+#if !WINDOWS_UWP
+            // the WPF FlexGrid attaches its manager through this type
+            internal set { base.Grid = value; }
+#endif
         }
 
         /// <summary>
@@ -72,8 +81,13 @@ namespace C1.UWP.Grid
                     case GridCellType.Cell:
                         // The editor range wins over every merge rule, so an open editor is never
                         // split or extended by value merges.
+#if WINDOWS_UWP
                         if (Grid.ActiveEditor != null && Grid.EditorRange != null && Grid.EditorRange.Contains(range))
                             return Grid.EditorRange;
+#else
+                        if (Grid.CellsEditorRange != null && Grid.CellsEditorRange.Contains(range))
+                            return Grid.CellsEditorRange;
+#endif
                         if (GridAllowMergingEx.MergeCells(AllowMerging))
                             return GetMergedRange(Grid.Cells, Grid.Cells.DisplayRange, range, true, true);
                         break;
@@ -343,7 +357,11 @@ namespace C1.UWP.Grid
         {
             if (panel.CellType == GridCellType.Cell)
             {
+#if WINDOWS_UWP
                 var editRange = panel.Grid.EditorRange;
+#else
+                var editRange = panel.Grid.CellsEditorRange;
+#endif
                 if (editRange != null)
                 {
                     var range = new GridCellRange(row, col);

@@ -1,11 +1,11 @@
 // The UWP form of the Android grid's GridPanel (005_C1AndroidGrid/src/GridPanel.cs), which no UWP part holds: the same
 // platform-neutral logic in this grid's namespace, for the callers in this assembly.
 using System;
-
-
-
-
+#if WINDOWS_UWP
 namespace C1.UWP.Grid
+#else
+namespace C1.WPF.Grid
+#endif
 {
     /// <summary>
     /// Represents a set of rows and columns of the specified <see cref="GridCellType"/>. 
@@ -33,12 +33,12 @@ namespace C1.UWP.Grid
         /// <summary>
         /// Gets the collection of rows.
         /// </summary>
-        public C1.UWP.Grid.GridRowCollection Rows { get; private set; }
+        public GridRowCollection Rows { get; private set; }
 
         /// <summary>
         /// Gets the collection of columns.
         /// </summary>
-        public C1.UWP.Grid.GridColumnCollection Columns { get; private set; }
+        public GridColumnCollection Columns { get; private set; }
 
 
         /// <summary>

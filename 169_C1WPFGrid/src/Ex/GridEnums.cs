@@ -1,5 +1,7 @@
 // Written from the callers in 169_C1WPFGrid (GridAllowMergingEx, GridCellTypeEx, GridDetailVisibilityModeEx,
-// GridHeadersVisibilityEx, GridAllowResizingEx, GridSaveOptionsEx, Tally): the grid's enums, which no WPF part holds.
+// GridHeadersVisibilityEx, GridAllowResizingEx, GridSaveOptionsEx, Tally): the grid's enums, which no WPF part holds;
+// with the FlexGrid's (GridColumnOptionsMenuVisibility, GridGroupRowPosition, GridNewRowPosition, GridRowEditingState,
+// GridAllowDragging, GridAutoSizeMode, GridSortIconPosition).
 // Their members follow the Android grid's (005_C1AndroidGrid/src/GridEnums.cs), with the footer kinds the WPF callers add.
 using System;
 
@@ -145,5 +147,100 @@ namespace C1.WPF.Grid
         VarPop = 10,
         /// <summary>A custom aggregate.</summary>
         Custom = 11,
+    }
+
+    /// <summary>
+    /// When a column header shows its options menu button (the grid's callers test Visible, MouseOver and Collapsed).
+    /// </summary>
+    public enum GridColumnOptionsMenuVisibility
+    {
+        /// <summary>Always shown.</summary>
+        Visible,
+        /// <summary>Shown while the pointer is over the header.</summary>
+        MouseOver,
+        /// <summary>Never shown.</summary>
+        Collapsed,
+    }
+
+    /// <summary>
+    /// Where group rows stand relative to their data (as 005's).
+    /// </summary>
+    public enum GridGroupRowPosition
+    {
+        /// <summary>Above the group's rows.</summary>
+        AboveData,
+        /// <summary>Below the group's rows.</summary>
+        BelowData,
+        /// <summary>No group rows.</summary>
+        None
+    }
+
+    /// <summary>
+    /// Where the new row stands (as 005's).
+    /// </summary>
+    public enum GridNewRowPosition
+    {
+        /// <summary>Below the rows.</summary>
+        Bottom,
+        /// <summary>Above the rows.</summary>
+        Top,
+        /// <summary>No new row.</summary>
+        None,
+    }
+
+    /// <summary>
+    /// The editing state of a row (as 005's).
+    /// </summary>
+    internal enum GridRowEditingState
+    {
+        Normal,
+        Beginning,
+        Editing,
+        Finishing
+    }
+
+    /// <summary>
+    /// Whether the user can drag rows and columns (as 005's).
+    /// </summary>
+    [Flags]
+    public enum GridAllowDragging
+    {
+        /// <summary>No dragging.</summary>
+        None = 0x00,
+        /// <summary>Columns may be dragged.</summary>
+        Columns = 0x01,
+        /// <summary>Rows may be dragged.</summary>
+        Rows = 0x02,
+        /// <summary>Both.</summary>
+        Both = Columns | Rows,
+    }
+
+    /// <summary>
+    /// What a double click on a header's edge sizes to (as 005's).
+    /// </summary>
+    [Flags]
+    public enum GridAutoSizeMode
+    {
+        /// <summary>No auto-sizing.</summary>
+        None = 0x00,
+        /// <summary>The headers.</summary>
+        Headers = 0x01,
+        /// <summary>The cells.</summary>
+        Cells = 0x02,
+        /// <summary>Both.</summary>
+        Both = Headers | Cells,
+    }
+
+    /// <summary>
+    /// Where a column header shows its sort icon (as 005's).
+    /// </summary>
+    public enum GridSortIconPosition
+    {
+        /// <summary>At the left.</summary>
+        Left,
+        /// <summary>Beside the text.</summary>
+        Inline,
+        /// <summary>At the right.</summary>
+        Right
     }
 }
