@@ -12,6 +12,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
+using C1.DataCollection;
 using C1.WPF.Core;
 
 namespace C1.WPF.Grid
@@ -1120,6 +1121,65 @@ namespace C1.WPF.Grid
             CursorChanged?.Invoke(this, new GridCellRangeEventArgs(false, cellType.Value, range));
             if (cellType == GridCellType.Cell && range.Column < Columns.Count && Columns[range.Column] is Column column && column.EditOnSelection)
                 StartEditing(e.CellRange, false);
+        }
+
+        #endregion
+
+        #region taps
+
+        /// <summary>
+        /// A tap raises CellTapped with the cells tapped; on a column header it sorts the items by the column (the UWP
+        /// grid's header tap: ascending first, then the other way; a source shown through its WPF view is sorted in that
+        /// view), elsewhere the grid control moves the cursor and selects.
+        /// </summary>
+        protected internal override async void OnCellTapped(GridControlTapEventArgs e)
+        {
+            var (cellType, range) = CellFactory.ConvertToPanelRange(e.CellRange);
+            if (cellType != null)
+            {
+                var args = new GridInputEventArgs(true, cellType.Value, range, e.Event);
+                CellTapped?.Invoke(this, args);
+                if (args.Cancel)
+                    return;
+            }
+            if (cellType != GridCellType.ColumnHeader)
+            {
+                base.OnCellTapped(e);
+                return;
+            }
+            var column = Columns[range.Column2];
+            var sortPath = column.ActualSortMemberPath;
+            if (!column.ActualAllowSorting || CollectionView == null)
+                return;
+            if (CollectionView is C1.WPF.DataCollection.C1CollectionViewDataCollection)
+            {
+                // the items are shown through the source's own WPF view: the sort goes there, where the program sees it
+                var view = CollectionViewSource.GetDefaultView(ItemsSource);
+                if (view == null || !view.CanSort)
+                    return;
+                var ascending = view.SortDescriptions.Any(sd => sd.PropertyName == sortPath && sd.Direction == System.ComponentModel.ListSortDirection.Ascending);
+                using (view.DeferRefresh())
+                {
+                    view.SortDescriptions.Clear();
+                    view.SortDescriptions.Add(new System.ComponentModel.SortDescription(sortPath,
+                        ascending ? System.ComponentModel.ListSortDirection.Descending : System.ComponentModel.ListSortDirection.Ascending));
+                }
+                Refresh(GridCellType.ColumnHeader, null);
+                return;
+            }
+            if (!CollectionView.CanSort(sortPath))
+                return;
+            var currentSort = CollectionView.GetSortDescriptions().FirstOrDefault(sd => sd.SortPath == sortPath);
+            var direction = currentSort == null || currentSort.Direction == SortDirection.Descending ? SortDirection.Ascending : SortDirection.Descending;
+            try
+            {
+                await CollectionView.SortAsync(new SortDescription(sortPath, direction));
+                Refresh(GridCellType.ColumnHeader, null);
+            }
+            catch
+            {
+                // a source that refuses the sort stays as it is
+            }
         }
 
         #endregion
