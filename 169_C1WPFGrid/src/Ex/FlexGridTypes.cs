@@ -1,6 +1,6 @@
 // Written from the FlexGrid's callers (169's FlexGrid.cs, FlexGrid.g.cs and the programs 279, 369, 462, 531): the types
 // its declarations name that no part holds. The event data carry what the grid knows when it raises them; the column
-// Column is the one the programs' XAML declares.
+// Column is the one the programs' XAML declares (369: a WPF Binding, EditOnSelection, Width="SizeToHeader").
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -95,5 +95,29 @@ namespace C1.WPF.Grid
         /// Gets or sets whether a cell of the column starts editing when it is selected.
         /// </summary>
         public bool EditOnSelection { get; set; }
+
+        /// <summary>
+        /// Gets or sets the column's width; in XAML also "SizeToHeader" (the programs' form), which sizes the column to
+        /// its content as Auto does.
+        /// </summary>
+        [TypeConverter(typeof(ColumnWidthConverter))]
+        public new GridLength Width
+        {
+            get { return base.Width; }
+            set { base.Width = value; }
+        }
+    }
+
+    /// <summary>
+    /// Reads a column width as WPF's GridLengthConverter does, and "SizeToHeader" as Auto.
+    /// </summary>
+    public class ColumnWidthConverter : GridLengthConverter
+    {
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            if (value is string text && string.Equals(text.Trim(), "SizeToHeader", StringComparison.OrdinalIgnoreCase))
+                return GridLength.Auto;
+            return base.ConvertFrom(context, culture, value);
+        }
     }
 }
