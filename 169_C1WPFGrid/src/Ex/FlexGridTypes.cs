@@ -9,6 +9,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 
+// the programs' XAML (369, 531) names the grid and its columns in the suite's XAML namespace
+[assembly: System.Windows.Markup.XmlnsDefinition("http://schemas.veltenor.com/winfx/2006/xaml", "C1.WPF.Grid")]
+
 namespace C1.WPF.Grid
 {
     /// <summary>
