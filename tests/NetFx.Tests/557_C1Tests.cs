@@ -420,3 +420,64 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    using System.Collections.ObjectModel;
+    using C1.LiveLinq;
+    using C1.LiveLinq.Collections.Adapters;
+    using C1.LiveLinq.Listeners;
+    using C1.LiveLinq.LiveViews;
+    using C1.LiveLinq.LiveViews.Aggregation;
+
+    public class LiveAggregationTests
+    {
+        public class Item : System.ComponentModel.INotifyPropertyChanged
+        {
+            int? _price;
+            public int? Price { get { return _price; } set { _price = value; PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs("Price")); } }
+            public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        }
+
+        // the job: a sum kept up to date while its source gains and loses items
+        [Fact]
+        public void SumFollowsItsSource()
+        {
+            var set = new ObservableSet<int>(false);
+            set.Add(3);
+            set.Add(4);
+            var sum = new SumViewImpl<int>(new ViewArgument<int>(set), (a, x) => a + x, (a, x) => a - x);
+            Assert.Equal(7, sum.Value);
+            set.Add(10);
+            set.Remove(3);
+            Assert.Equal(14, sum.Value);
+            set.SyncOnce(new int[0]);
+            Assert.Equal(0, sum.Value);
+        }
+
+        // min over items' prices: nulls skipped, removing the minimum or changing a price finds the next one
+        [Fact]
+        public void MinSkipsNullsAndIsFoundAgainWhenItsItemLeavesOrChanges()
+        {
+            var items = new ObservableCollection<Item> { new Item { Price = 5 }, new Item(), new Item { Price = 2 } };
+            var source = new NotifyCollectionChangedToObservableAdapter<Item>(items, PropertyChangeListener<Item>.CreateDefault());
+            var min = new ComparableMinMaxWithSelectorViewImpl<Item, int?>(new ViewArgument<Item>(source), new Function<Item, int?>((Expression<Func<Item, int?>>)(i => i.Price)), true);
+            Assert.Equal(2, min.Value);
+            items.RemoveAt(2);
+            Assert.Equal(5, min.Value);
+            items[0].Price = 9;
+            items[1].Price = 7;
+            Assert.Equal(7, min.Value);
+            items.Clear();
+            Assert.Null(min.Value);
+
+            var empty = new ObservableSet<int?>(false);
+            var nullableMax = new NullableMinMaxWithSelectorViewImpl<int?, int>(new ViewArgument<int?>(empty), Math.Max, new Function<int?, int?>((Expression<Func<int?, int?>>)(x => x)));
+            Assert.Null(nullableMax.Value);
+            empty.Add(3);
+            empty.Add(null);
+            empty.Add(8);
+            Assert.Equal(8, nullableMax.Value);
+        }
+    }
+}
