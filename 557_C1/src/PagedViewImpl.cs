@@ -161,7 +161,7 @@ internal class PagedViewImpl<T0> : SourceViewBase<T0>
 		// The total item count is unknown until the first result arrives.
 		TotalItemCount = -1;
 		// The total starts at -1, meaning unknown, until a paged result reports a count.
-		_pageCache = new PageResultCache(Table, Scope.e(0));
+		_pageCache = new PageResultCache(Table, Scope.CreateSession(0));
 	}
 
 	internal override ClientQuery<T0> CreateBaseQuery()

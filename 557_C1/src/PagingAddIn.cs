@@ -59,4 +59,8 @@ internal interface IPaginator
 	{
 		get;
 	}
+	int PageItemCount
+	{
+		get;
+	}
 }

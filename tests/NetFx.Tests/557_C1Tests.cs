@@ -426,6 +426,7 @@ namespace NetFx.Tests
     using System.Collections.ObjectModel;
     using C1.LiveLinq;
     using C1.LiveLinq.Collections.Adapters;
+    using C1.LiveLinq.Expressions;
     using C1.LiveLinq.Listeners;
     using C1.LiveLinq.LiveViews;
     using C1.LiveLinq.LiveViews.Aggregation;

@@ -237,6 +237,50 @@ namespace C1.LiveLinq.Expressions
 
 	public static class ExpressionExtensions
 	{
+		public static Function<T, TResult> ToFunc<T, TResult>(this Expression<Func<T, TResult>> expression)
+		{
+			return new Function<T, TResult>(expression);
+		}
+
+		/// <summary>
+		/// The property paths from the lambda's parameters that its value depends on: for x => x.Customer.Name ==
+		/// "A", the path Customer, Name. A path is listed once, whole (its prefixes are not listed apart).
+		/// </summary>
+		public static IEnumerable<System.Reflection.PropertyInfo[]> FindPropertyDependencies(LambdaExpression lambda)
+		{
+			var finder = new DependencyFinder(lambda.Parameters);
+			finder.Visit(lambda.Body);
+			return finder.Paths;
+		}
+
+		class DependencyFinder : System.Linq.Expressions.ExpressionVisitor
+		{
+			readonly ICollection<ParameterExpression> _parameters;
+			public readonly List<System.Reflection.PropertyInfo[]> Paths = new List<System.Reflection.PropertyInfo[]>();
+
+			public DependencyFinder(ICollection<ParameterExpression> parameters)
+			{
+				_parameters = parameters;
+			}
+
+			protected override Expression VisitMember(MemberExpression node)
+			{
+				var path = new List<System.Reflection.PropertyInfo>();
+				Expression e = node;
+				while (e is MemberExpression && ((MemberExpression)e).Member is System.Reflection.PropertyInfo)
+				{
+					path.Insert(0, (System.Reflection.PropertyInfo)((MemberExpression)e).Member);
+					e = ((MemberExpression)e).Expression.StripConversion();
+				}
+				var parameter = e as ParameterExpression;
+				if (parameter == null || !_parameters.Contains(parameter))
+					return base.VisitMember(node);
+				if (!Paths.Any(p => p.SequenceEqual(path)))
+					Paths.Add(path.ToArray());
+				return node;
+			}
+		}
+
 		/// <summary>
 		/// The expression under its type conversions (Convert, ConvertChecked).
 		/// </summary>

@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
 
-namespace C1.LiveLinq
+namespace C1.LiveLinq.Expressions
 {
 	/// <summary>
 	/// A function held both as an expression tree and, compiled once when first asked for, as a delegate.
@@ -30,6 +30,11 @@ namespace C1.LiveLinq
 			return _delegate ?? (_delegate = Expression.Compile());
 		}
 	}
+}
+
+namespace C1.LiveLinq
+{
+	using C1.LiveLinq.Expressions;
 
 	public enum Order
 	{
@@ -126,6 +131,11 @@ namespace C1.LiveLinq
 
 	public static class Sequence
 	{
+		public static IEnumerable<T> Once<T>(T item)
+		{
+			yield return item;
+		}
+
 		/// <summary>
 		/// A hash of the items in their order, matching SequenceEqual.
 		/// </summary>
@@ -138,6 +148,14 @@ namespace C1.LiveLinq
 		}
 	}
 
+	public static class EmptyArray<T>
+	{
+		public static readonly T[] Instance = new T[0];
+	}
+}
+
+namespace C1
+{
 	public static class Argument
 	{
 		public static T ArgNotNull<T>(T value, string name) where T : class
@@ -147,15 +165,32 @@ namespace C1.LiveLinq
 			return value;
 		}
 
-		public static void NotNull(object value, string name)
+		public static void NotNull<T>(T value, string name)
 		{
 			if (value == null)
 				throw new ArgumentNullException(name);
 		}
+
+		public static void NotNullOrEmpty(string value, string name)
+		{
+			if (string.IsNullOrEmpty(value))
+				throw new ArgumentException(name, name);
+		}
+
+		/// <summary>Refuses the argument where the condition holds.</summary>
+		public static void ThrowIf(bool condition, string name)
+		{
+			if (condition)
+				throw new ArgumentException(name, name);
+		}
 	}
 
-	public static class EmptyArray<T>
+	/// <summary>Stops where the code should never come.</summary>
+	internal static class Ensure
 	{
-		public static readonly T[] Instance = new T[0];
+		public static void Fail()
+		{
+			throw new InvalidOperationException("Unexpected state.");
+		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Data;
 using C1.Data.DataSource;
-using C1.Data.Resources;
 using C1.LiveLinq;
 using C1.LiveLinq.Expressions;
 using C1.LiveLinq.LiveViews;

@@ -51,7 +51,7 @@ namespace C1.Data
 		/// </summary>
 		public int PageSize
 		{
-			get { return Store.PageSize; }
+			get { return Store.FilterFactories; }
 			set
 			{
 				// While deferring, the new size is held back so it is applied together with any
@@ -59,7 +59,7 @@ namespace C1.Data
 				if(IsDeferringPageChanges)
 					this._newPageSize = value;
 				else
-					Store.PageSize = value;
+					Store.FilterFactories = value;
 			}
 		}
 
@@ -68,14 +68,14 @@ namespace C1.Data
 		/// </summary>
 		public int PageIndex
 		{
-			get { return Store.PageIndex; }
+			get { return Store.HasLoaded; }
 			set { MoveToPageCore(value); }
 		}
 
 		public int LoadSize { get { return Store.LoadSize; } set { Store.LoadSize = value; } }
 		
 		public int TotalItemCount { get { return Store.TotalItemCount; } }
-		int IPaginator.q { get { return TotalItemCount; } }
+		int IPaginator.PageItemCount { get { return TotalItemCount; } }
 
 		/// <summary>
 		/// Number of pages (based on total number of items and PageSize). Returns 1 for PageSize == 0
@@ -242,8 +242,8 @@ namespace C1.Data
 
 			public bool IsPageChanging { get { return _frontEnd.IsPageChanging; } }
 
-			public int ItemCount { get { return _frontEnd.q; } }
-			int IPaginator.q { get { return ItemCount; } }
+			public int ItemCount { get { return _frontEnd.PageItemCount; } }
+			int IPaginator.PageItemCount { get { return ItemCount; } }
 
 			public bool MoveToFirstPage()
 			{

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 
-namespace C1.LiveLinq
+namespace C1.LiveLinq.Expressions
 {
 	/// <summary>A function of two arguments, as the aggregation views take their steps.</summary>
 	public delegate TResult Function<T1, T2, TResult>(T1 arg1, T2 arg2);
@@ -27,6 +27,8 @@ namespace C1.LiveLinq.Expressions
 
 namespace C1.LiveLinq.LiveViews
 {
+	using C1.LiveLinq.Expressions;
+
 	/// <summary>
 	/// The source a view is built over.
 	/// </summary>
@@ -48,7 +50,7 @@ namespace C1.LiveLinq.LiveViews
 	{
 		protected UnaryView(ViewArgument<TSource> source)
 		{
-			C1.LiveLinq.Argument.NotNull(source, "source");
+			C1.Argument.NotNull(source, "source");
 			SourceArgument = source;
 		}
 

@@ -139,6 +139,12 @@ namespace C1.LiveLinq
 				Add(item);
 		}
 
+		public void UnionWith(IEnumerable<T> items)
+		{
+			foreach (var item in items)
+				Add(item);
+		}
+
 		public void CopyTo(T[] array, int arrayIndex)
 		{
 			_order.CopyTo(array, arrayIndex);

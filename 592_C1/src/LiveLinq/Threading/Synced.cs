@@ -15,7 +15,7 @@ namespace C1.LiveLinq.Threading
 	[Obfuscation(Exclude = true, ApplyToMembers = false)]
 	[DoNotObfuscate]
 	[DoNotPrune]
-	class Synced
+	public class Synced
 	{
 		///<summary>Time delay between actions postet to the current synchronization context.</summary>
 		public TimeSpan BackgroundTaskDelay = TimeSpan.FromMilliseconds(100);

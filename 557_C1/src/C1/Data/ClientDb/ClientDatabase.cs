@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using System.Reflection;
 using C1.LiveLinq.Utils;
-using C1.LiveLinq.Dynamic;
 using C1.Data.ClientDb.Metadata;
 
 namespace C1.Data.ClientDb

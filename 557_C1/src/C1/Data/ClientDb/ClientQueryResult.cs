@@ -31,7 +31,7 @@ namespace C1.Data.ClientDb
 
 		public bool IsFinished
 		{
-			get { return State != QueryResultState.Open; }
+			get { return State != QueryResultState.Pending; }
 		}
 
 		public bool IsFailed

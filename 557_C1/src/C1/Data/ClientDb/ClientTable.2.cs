@@ -731,7 +731,7 @@ namespace C1.Data.ClientDb
                     if (node.List != null)
                         node.List.Remove(node);
                 };
-                node.Value.view.a += free;
+                node.Value.view.Released += free;
                 result.Finished += () =>
                 {
                     free();

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Windows;
 using C1.LiveLinq;
 using C1.LiveLinq.Utils;
-using C1.Data.ClientDb.Impl;
 using C1.Data.ClientDb.Metadata;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;

@@ -97,7 +97,7 @@ namespace C1.Util.Licensing
 					// For a trial, the day count from the checker replaces the derived value, and
 					// a count of zero or less also forces Secondary status through the
 					// RemainingTrialDays setter.
-					li.RemainingTrialDays = gcLicProvider.d();
+					li.RemainingTrialDays = gcLicProvider.GetRemainingDays();
 				}
 			}
 			else
@@ -156,7 +156,7 @@ namespace C1.Util.Licensing
 		internal static void ShowAboutBox(object instance)
 		{
 			if (
-				 gcLicProvider.c() == null
+				 gcLicProvider.GetC1String() == null
 				&& LicenseManager.UsageMode == LicenseUsageMode.Designtime
 				)
 			{
@@ -174,14 +174,14 @@ namespace C1.Util.Licensing
 					return;
 				}
 
-				if (gcLicProvider.c() == null && LicenseManager.UsageMode == LicenseUsageMode.Designtime)
+				if (gcLicProvider.GetC1String() == null && LicenseManager.UsageMode == LicenseUsageMode.Designtime)
 				{
 					// At design time with nothing from c() yet, this calls GetLicense first so
 					// that the about box has licence state to show.
 					gcLicProvider.GetLicense(LicenseManager.CurrentContext, instance.GetType(), instance, false);
 				}
 			}
-			gcLicProvider.b(instance);
+			gcLicProvider.ShowAboutBox(instance);
 		}
 
 		private static void ShowAboutBox(Type type, LicenseInfo licInfo)
@@ -190,7 +190,7 @@ namespace C1.Util.Licensing
 			// to pass to the about box.
 			object o = (object)type.GetConstructor(
 				Type.EmptyTypes).Invoke(new object[] { });
-			gcLicProvider.b(o);
+			gcLicProvider.ShowAboutBox(o);
 		}
 
 		internal static void ShowAboutBox(Type type, LicenseInfo licInfo, bool designTime)
