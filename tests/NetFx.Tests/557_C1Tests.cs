@@ -482,3 +482,128 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests.EntityData
+{
+    using System.Data.Common;
+    using System.Data.Entity;
+    using System.Data.Entity.Infrastructure.Interception;
+    using System.Windows.Forms;
+    using C1.Data;
+    using C1.Data.Entities;
+    using Effort.Provider;
+
+    public class ShopProduct
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public decimal Price { get; set; }
+    }
+
+    // Effort, the managed in-memory database, as Entity Framework's provider (registered in code: its own
+    // registration in the machine's provider table does not work on Mono)
+    public class EffortConfiguration : DbConfiguration
+    {
+        public EffortConfiguration()
+        {
+            SetProviderServices("Effort.Provider", EffortProviderServices.Instance);
+            SetProviderFactory("Effort.Provider", EffortProviderFactory.Instance);
+            SetProviderFactoryResolver(new Resolver());
+        }
+
+        class Resolver : System.Data.Entity.Infrastructure.IDbProviderFactoryResolver
+        {
+            public DbProviderFactory ResolveProviderFactory(DbConnection connection)
+            {
+                return connection is EffortConnection ? EffortProviderFactory.Instance : DbProviderFactories.GetFactory(connection);
+            }
+        }
+    }
+
+    [DbConfigurationType(typeof(EffortConfiguration))]
+    public class Shop : DbContext
+    {
+        public Shop(string instance) : base(new EffortConnection { ConnectionString = new EffortConnectionStringBuilder { InstanceId = instance }.ConnectionString }, true) { }
+        public DbSet<ShopProduct> Products { get; set; }
+
+        public static string Seed()
+        {
+            var instance = Guid.NewGuid().ToString();
+            using (var db = new Shop(instance))
+            {
+                foreach (var p in new[] { "Tea 4", "Coffee 12", "Cake 22", "Wine 35", "Bread 3" })
+                    db.Products.Add(new ShopProduct { Name = p.Split(' ')[0], Price = decimal.Parse(p.Split(' ')[1]) });
+                db.SaveChanges();
+            }
+            return instance;
+        }
+    }
+
+    class QueryCounter : DbCommandInterceptor
+    {
+        public int Count;
+        public override void ReaderExecuting(DbCommand command, DbCommandInterceptionContext<DbDataReader> context) { Count++; }
+    }
+
+    public class EntityClientCacheTests
+    {
+        static string[] Names(IEnumerable<ShopProduct> items) { return items.Select(p => p.Name).OrderBy(n => n).ToArray(); }
+
+        // the job: rows loaded for one filter serve a narrower one without asking the database again
+        [Fact]
+        public void NarrowerViewIsServedFromTheLoadedRows()
+        {
+            var instance = Shop.Seed();
+            var counter = new QueryCounter();
+            DbInterception.Add(counter);
+            try
+            {
+                using (var db = new Shop(instance))
+                {
+                    var scope = new EntityClientCache(db).CreateScope();
+                    var dear = scope.GetItems<ShopProduct>().AsFiltered(p => p.Price > 5);
+                    Assert.Equal(new[] { "Cake", "Coffee", "Wine" }, Names(dear));
+                    int queries = counter.Count;
+                    Assert.True(queries > 0);
+
+                    var dearer = scope.GetItems<ShopProduct>().AsFiltered(p => p.Price > 20);
+                    Assert.Equal(new[] { "Cake", "Wine" }, Names(dearer));
+                    Assert.Equal(queries, counter.Count);
+
+                    var cheap = scope.GetItems<ShopProduct>().AsFiltered(p => p.Price < 5);
+                    Assert.Equal(new[] { "Bread", "Tea" }, Names(cheap));
+                    Assert.True(counter.Count > queries);
+                }
+            }
+            finally
+            {
+                DbInterception.Remove(counter);
+            }
+        }
+
+        // a grid bound to a client view shows its rows; a cell edited is written to the entity and saved
+        [Fact]
+        public void GridShowsTheRowsAndItsEditIsSaved()
+        {
+            var instance = Shop.Seed();
+            using (var db = new Shop(instance))
+            using (var form = new Form())
+            {
+                var cache = new EntityClientCache(db);
+                var view = cache.CreateScope().GetItems<ShopProduct>();
+                var grid = new DataGridView { DataSource = view, Dock = DockStyle.Fill };
+                form.Controls.Add(grid);
+                form.Show();
+                Assert.Equal(5, grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+                var row = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["Name"].Value == "Tea");
+                grid.CurrentCell = row.Cells["Price"];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = 5.5m.ToString();      // as typed into the cell
+                grid.EndEdit();
+                cache.SaveChanges();
+            }
+            using (var db = new Shop(instance))
+                Assert.Equal(5.5m, db.Products.Single(p => p.Name == "Tea").Price);
+        }
+    }
+}
