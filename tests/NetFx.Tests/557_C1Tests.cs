@@ -227,6 +227,7 @@ namespace NetFx.Tests
         // an Entity Framework object context over a code-first model; nothing here opens the connection
         static System.Data.Entity.Core.Objects.ObjectContext Context()
         {
+            EntityData.EffortConfiguration.Ensure();
             var builder = new System.Data.Entity.DbModelBuilder();
             builder.Entity<Note>();
             var model = builder.Build(new System.Data.Entity.Infrastructure.DbProviderInfo("System.Data.SqlClient", "2008"));
@@ -501,9 +502,22 @@ namespace NetFx.Tests.EntityData
     }
 
     // Effort, the managed in-memory database, as Entity Framework's provider (registered in code: its own
-    // registration in the machine's provider table does not work on Mono)
+    // registration in the machine's provider table does not work on Mono); one configuration serves the
+    // process, set before any test uses Entity Framework
     public class EffortConfiguration : DbConfiguration
     {
+        static bool _set;
+
+        public static void Ensure()
+        {
+            lock (typeof(EffortConfiguration))
+                if (!_set)
+                {
+                    SetConfiguration(new EffortConfiguration());
+                    _set = true;
+                }
+        }
+
         public EffortConfiguration()
         {
             SetProviderServices("Effort.Provider", EffortProviderServices.Instance);
@@ -520,9 +534,10 @@ namespace NetFx.Tests.EntityData
         }
     }
 
-    [DbConfigurationType(typeof(EffortConfiguration))]
     public class Shop : DbContext
     {
+        static Shop() { EffortConfiguration.Ensure(); }
+
         public Shop(string instance) : base(new EffortConnection { ConnectionString = new EffortConnectionStringBuilder { InstanceId = instance }.ConnectionString }, true) { }
         public DbSet<ShopProduct> Products { get; set; }
 
