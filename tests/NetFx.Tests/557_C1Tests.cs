@@ -562,6 +562,13 @@ namespace NetFx.Tests.EntityData
 
     public class EntityClientCacheTests
     {
+        // the cache posts its notifications to the synchronization context it finds: with none (as here, before a
+        // form installs the Windows Forms one) they run at once
+        public EntityClientCacheTests()
+        {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+        }
+
         static string[] Names(IEnumerable<ShopProduct> items) { return items.Select(p => p.Name).OrderBy(n => n).ToArray(); }
 
         // the job: rows loaded for one filter serve a narrower one without asking the database again
@@ -593,6 +600,37 @@ namespace NetFx.Tests.EntityData
             finally
             {
                 DbInterception.Remove(counter);
+            }
+        }
+
+        // the view source's job: its filter and sort descriptors and page size make the view it loads (through
+        // the view loader); a grid shows the page, and the next page comes from the database
+        [Fact]
+        public void DescriptorsFilterSortAndPageTheLoadedView()
+        {
+            var instance = Shop.Seed();
+            using (var db = new Shop(instance))
+            {
+                var baseView = new EntityClientCache(db).CreateScope().GetItems<ShopProduct>();
+                var parameters = new ViewLoaderBase.LoadParameters(baseView, 2, 0, 0, 0, new string[0],
+                    new[] { new C1.Data.DataSource.FilterDescriptor("Price", C1.Data.DataSource.FilterOperator.IsGreaterThan, 5m) },
+                    C1.Data.DataSource.FilterDescriptorLogicalOperator.And,
+                    new[] { new System.ComponentModel.SortDescription("Price", System.ComponentModel.ListSortDirection.Descending) }, true, null);
+                C1.Data.DataSource.ClientViewSourceException error;
+                var paged = (PagingView<ShopProduct>)new ClientViewLoader().ApplyParameters(baseView, parameters, out error);
+                Assert.Null(error);
+                paged.Load();
+                Assert.Equal(3, paged.TotalItemCount);
+                Assert.Equal(2, paged.PageCount);
+                using (var form = new Form())
+                {
+                    var grid = new DataGridView { DataSource = paged };
+                    form.Controls.Add(grid);
+                    form.Show();
+                    Assert.Equal(new[] { "Wine", "Cake" }, grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => (string)r.Cells["Name"].Value));
+                }
+                paged.PageIndex = 1;
+                Assert.Equal(new[] { "Coffee" }, paged.Cast<ShopProduct>().Select(p => p.Name));
             }
         }
 

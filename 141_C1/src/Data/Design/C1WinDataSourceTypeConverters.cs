@@ -422,7 +422,7 @@ namespace C1.Data.Design
 				return new string[0];
 
 			List<string> names = new List<string>();
-			foreach (PropertyDescriptor pdNames in TypeInfo.GetProperties(ctxtType).PublicOnly())
+			foreach (PropertyDescriptor pdNames in C1.LiveLinq.TypeInfo.GetProperties(ctxtType).PublicOnly())
 			{
 				Type type = pdNames.PropertyType;
 				// Only properties typed DbSet<> or ObjectSet<> count as entity sets; other public

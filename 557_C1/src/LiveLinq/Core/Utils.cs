@@ -218,10 +218,31 @@ namespace C1.Data.Util
 
 	internal static class DesignTime
 	{
-		/// <summary>True inside a designer: a design surface's host, not a running program.</summary>
+		static bool? _designMode;
+
+		/// <summary>True inside a designer: as a sited component's site says (set by the component), else as the
+		/// licence manager's usage mode says.</summary>
 		public static bool IsInDesignMode
 		{
-			get { return LicenseManager.UsageMode == LicenseUsageMode.Designtime; }
+			get { return _designMode ?? LicenseManager.UsageMode == LicenseUsageMode.Designtime; }
+			set { _designMode = value; }
+		}
+
+		/// <summary>Shows the about box of the product the type belongs to, through its assembly's licence class
+		/// (C1.Util.Licensing's LicenseDisplay or ProviderInfo, whose ShowAboutBox takes the type).</summary>
+		public static void AboutBox(Type type)
+		{
+			foreach (var name in new[] { "C1.Util.Licensing.LicenseDisplay", "C1.Util.Licensing.ProviderInfo" })
+			{
+				var licensing = type.Assembly.GetType(name);
+				var show = licensing == null ? null : licensing.GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)
+					.FirstOrDefault(m => m.Name == "ShowAboutBox" && m.GetParameters().Length == 3 && m.GetParameters()[0].ParameterType == typeof(Type));
+				if (show != null)
+				{
+					show.Invoke(null, new object[] { type, null, true });
+					return;
+				}
+			}
 		}
 	}
 }

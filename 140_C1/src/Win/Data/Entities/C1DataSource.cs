@@ -61,7 +61,7 @@ namespace C1.Win.Data.Entities
 		public C1DataSource()
 		{
 			// The license is validated before any state is set up.
-			ProviderInfo.Validate(typeof(C1DataSource), this);
+			LicenseDisplay.Validate(typeof(C1DataSource), this);
 
 			_dsScope = new C1EntityDataSourceScope(this);
 			ViewSources = new EntityViewSourceCollection();
@@ -349,7 +349,7 @@ namespace C1.Win.Data.Entities
 			{ get { return true; } }
 
 		IList IListSource.GetList()
-			{ return new C1.Data.Design.DataSourceTypeDescriptorCollection(new C1.Data.Design.DataSourceTypeDescriptor(this)); }
+			{ return new DataSourceList(new DataSourceTypeDescriptor(this)); }
 
 		event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
 		{
@@ -371,7 +371,7 @@ namespace C1.Win.Data.Entities
 					break;
  
 				// Types are compared by full name, so the grid assemblies need not be referenced.
-				if (extendeeType.FullName.StartsWith("C1.Win.BrateTra.BrateTra") || extendeeType.FullName.StartsWith(DataGridViewHandler.ControlTypeFullName))
+				if (extendeeType.FullName.StartsWith("C1.Win.BrateTra.BrateTra") || extendeeType.FullName.StartsWith(DataGridViewLookupHandler.DataGridViewTypeName))
 					return true;
 			}
 

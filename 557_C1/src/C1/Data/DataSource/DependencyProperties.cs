@@ -36,7 +36,7 @@ namespace C1.Data.DataSource
 
         public static readonly DependencyProperty PropertyPathProperty = DependencyProperty.Register("PropertyPath", typeof(string), typeof(FilterDescriptor));
         public static readonly DependencyProperty OperatorProperty = DependencyProperty.Register("Operator", typeof(FilterOperator), typeof(FilterDescriptor));
-        public static readonly DependencyProperty IsCaseSensitiveProperty = DependencyProperty.Register("IsCaseSensitive", typeof(bool), typeof(FilterDescriptor));
+        public static readonly DependencyProperty IsCaseSensitiveProperty = DependencyProperty.Register("IsCaseSensitive", typeof(bool), typeof(FilterDescriptor), new PropertyMetadata(false));
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(object), typeof(FilterDescriptor));
         /// <summary>
         /// A private sentinel instance, so no value given in markup can be equal to it by accident.
@@ -68,7 +68,9 @@ namespace C1.Data.DataSource
         {
             PropertyPath = propertyPath;
             Operator = filterOperator;
-            Value = filterValue;
+            // null is the property's default; it is not set (Mono's WindowsBase refuses null for any property)
+            if (filterValue != null)
+                Value = filterValue;
         }
 
         /// <summary>

@@ -1,0 +1,85 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Data.Entity;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using C1.Win.Data.Entities;
+using Xunit;
+
+namespace NetFx.Tests.DataSource
+{
+    public class StoreItem
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class Store : DbContext
+    {
+        public DbSet<StoreItem> Items { get; set; }
+        public DbSet<StoreItem> Archive { get; set; }
+        public string Title { get; set; }
+    }
+
+    // 140_C1 (with 562's handlers) and 141_C1: the Windows Forms data source for Entity Framework and its designer
+    public class C1DataSourceTests
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        // the data source behind its licence check: the constructor refuses (the check stays in force); the test sets
+        // what the rest of the constructor sets
+        static C1DataSource BehindLicence()
+        {
+            Assert.Throws<LicenseException>(() => new C1DataSource());
+            var ds = (C1DataSource)FormatterServices.GetUninitializedObject(typeof(C1DataSource));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(C1DataSource).GetConstructor(Type.EmptyTypes).Invoke(ds, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(C1DataSource).GetField("_dsScope", Any).SetValue(ds, new C1.Data.Entities.C1EntityDataSourceScope(ds));
+            typeof(C1DataSource).GetProperty("ViewSources").SetValue(ds, new EntityViewSourceCollection());
+            typeof(C1DataSource).GetProperty("ViewSourceCollection").SetValue(ds, new System.Collections.ObjectModel.ObservableCollection<EntityViewSourceProperties>());
+            ds.ViewSourceCollection.CollectionChanged += (System.Collections.Specialized.NotifyCollectionChangedEventHandler)Delegate.CreateDelegate(
+                typeof(System.Collections.Specialized.NotifyCollectionChangedEventHandler), ds, typeof(C1DataSource).GetMethod("ViewSourceCollection_CollectionChanged", Any));
+            return ds;
+        }
+
+        // the job: the data source on a design surface opens its designer (with its About verb), and a view
+        // source's entity set is picked from the entity sets of the data source's context type
+        [Fact]
+        public void DesignerOpensAndEntitySetsAreListedFromTheContextType()
+        {
+            var ds = BehindLicence();
+            ds.ContextType = typeof(Store);
+            var viewSource = new EntityViewSourceProperties();
+            ds.ViewSourceCollection.Add(viewSource);
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                host.Container.Add(ds, "c1DataSource1");
+                IDesigner designer = host.GetDesigner(ds);
+                Assert.Equal("C1.Data.Design.C1WinDataSourceDesigner", designer.GetType().FullName);
+                Assert.Equal("About C1DataSource...", Assert.Single(designer.Verbs.Cast<DesignerVerb>()).Text);
+
+                var property = TypeDescriptor.GetProperties(viewSource)["EntitySetName"];
+                var names = property.Converter.GetStandardValues(new Context(viewSource, property)).Cast<string>();
+                Assert.Equal(new[] { "Archive", "Items" }, names.OrderBy(n => n));
+                viewSource.EntitySetName = "Items";
+                Assert.Equal("Items", viewSource.Name);
+            }
+        }
+
+        class Context : ITypeDescriptorContext
+        {
+            public Context(object instance, PropertyDescriptor property) { Instance = instance; PropertyDescriptor = property; }
+            public object Instance { get; private set; }
+            public PropertyDescriptor PropertyDescriptor { get; private set; }
+            public IContainer Container { get { return null; } }
+            public object GetService(Type serviceType) { return null; }
+            public bool OnComponentChanging() { return true; }
+            public void OnComponentChanged() { }
+        }
+    }
+}
