@@ -660,3 +660,4 @@ namespace NetFx.Tests.EntityData
         }
     }
 }
+

@@ -103,6 +103,96 @@ namespace C1.LiveLinq.DataStructures
 	}
 }
 
+namespace C1.LiveLinq.DataStructures
+{
+	/// <summary>A dictionary that also takes null as a key.</summary>
+	internal class DictionaryWithNullKeySupport<TKey, TValue> : IDictionary<TKey, TValue>
+	{
+		readonly System.Collections.Generic.Dictionary<TKey, TValue> _items = new System.Collections.Generic.Dictionary<TKey, TValue>();
+		bool _hasNull;
+		TValue _nullValue;
+
+		public TValue this[TKey key]
+		{
+			get
+			{
+				TValue value;
+				if (!TryGetValue(key, out value))
+					throw new KeyNotFoundException();
+				return value;
+			}
+			set
+			{
+				if (key == null)
+				{
+					_nullValue = value;
+					_hasNull = true;
+				}
+				else
+					_items[key] = value;
+			}
+		}
+
+		public void Add(TKey key, TValue value)
+		{
+			if (key == null)
+			{
+				if (_hasNull)
+					throw new ArgumentException("An item with the same key has already been added.");
+				this[key] = value;
+			}
+			else
+				_items.Add(key, value);
+		}
+
+		public bool TryGetValue(TKey key, out TValue value)
+		{
+			if (key != null)
+				return _items.TryGetValue(key, out value);
+			value = _hasNull ? _nullValue : default(TValue);
+			return _hasNull;
+		}
+
+		public bool ContainsKey(TKey key)
+		{
+			return key == null ? _hasNull : _items.ContainsKey(key);
+		}
+
+		public bool Remove(TKey key)
+		{
+			if (key != null)
+				return _items.Remove(key);
+			bool had = _hasNull;
+			_hasNull = false;
+			_nullValue = default(TValue);
+			return had;
+		}
+
+		public void Clear()
+		{
+			_items.Clear();
+			_hasNull = false;
+			_nullValue = default(TValue);
+		}
+
+		IEnumerable<KeyValuePair<TKey, TValue>> Pairs
+		{
+			get { return _hasNull ? _items.Concat(new[] { new KeyValuePair<TKey, TValue>(default(TKey), _nullValue) }) : _items; }
+		}
+
+		public ICollection<TKey> Keys { get { return Pairs.Select(p => p.Key).ToList(); } }
+		public ICollection<TValue> Values { get { return Pairs.Select(p => p.Value).ToList(); } }
+		public int Count { get { return _items.Count + (_hasNull ? 1 : 0); } }
+		public bool IsReadOnly { get { return false; } }
+		public void Add(KeyValuePair<TKey, TValue> item) { Add(item.Key, item.Value); }
+		public bool Contains(KeyValuePair<TKey, TValue> item) { return Pairs.Contains(item); }
+		public bool Remove(KeyValuePair<TKey, TValue> item) { return Contains(item) && Remove(item.Key); }
+		public void CopyTo(KeyValuePair<TKey, TValue>[] array, int arrayIndex) { Pairs.ToList().CopyTo(array, arrayIndex); }
+		public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator() { return Pairs.GetEnumerator(); }
+		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+	}
+}
+
 namespace C1.LiveLinq.Comparers
 {
 	internal static class ComparerExtensions
@@ -129,6 +219,14 @@ namespace C1.LiveLinq.Comparers
 			}
 		}
 
+		/// <summary>Compares items by a key: strings by the culture's rules, other keys by their own order.</summary>
+		public static IComparer<T> CreateItemComparer<T, TKey>(Func<T, TKey> keySelector, CultureInfo culture)
+		{
+			var strings = StringComparer.Create(culture ?? CultureInfo.CurrentCulture, false);
+			return CreateItemComparer(keySelector, Comparer<TKey>.Create((a, b) => a is string && b is string
+				? strings.Compare(a, b) : Comparer.Default.Compare(a, b)));
+		}
+
 		/// <summary>Compares items by a key, with the key comparer (the default one where none is given).</summary>
 		public static IComparer<T> CreateItemComparer<T, TKey>(Func<T, TKey> keySelector, IComparer<TKey> keyComparer)
 		{
@@ -140,45 +238,6 @@ namespace C1.LiveLinq.Comparers
 
 namespace C1.Data.Util
 {
-	internal static class Algorithms
-	{
-		/// <summary>The index of the item whose key is the given one in a list sorted by key, or the bitwise
-		/// complement of where it would stand.</summary>
-		public static int BinarySearch<T, TKey>(IList<T> items, TKey key, Func<T, TKey> keyOf)
-		{
-			var comparer = Comparer<TKey>.Default;
-			int lo = 0, hi = items.Count - 1;
-			while (lo <= hi)
-			{
-				int mid = lo + (hi - lo) / 2;
-				int c = comparer.Compare(keyOf(items[mid]), key);
-				if (c == 0)
-					return mid;
-				if (c < 0)
-					lo = mid + 1;
-				else
-					hi = mid - 1;
-			}
-			return ~lo;
-		}
-
-		/// <summary>Where the item goes in a sorted list: after the items that compare equal to it.</summary>
-		public static int BinarySearchForInsert<T>(IList<T> items, IComparer<T> comparer, T item)
-		{
-			int lo = 0, hi = items.Count;
-			while (lo < hi)
-			{
-				int mid = lo + (hi - lo) / 2;
-				if (comparer.Compare(items[mid], item) <= 0)
-					lo = mid + 1;
-				else
-					hi = mid;
-			}
-			return lo;
-		}
-	}
-
-
 	internal static class Misc
 	{
 		public static int CalcPageCount(int totalItemCount, int pageSize)
@@ -250,6 +309,44 @@ namespace C1.Data.Util
 namespace C1
 {
 	using C1.LiveLinq.Utils;
+
+	internal static class Algorithms
+	{
+		/// <summary>The index of the item whose key is the given one in a list sorted by key, or the bitwise
+		/// complement of where it would stand.</summary>
+		public static int BinarySearch<T, TKey>(IList<T> items, TKey key, Func<T, TKey> keyOf)
+		{
+			var comparer = Comparer<TKey>.Default;
+			int lo = 0, hi = items.Count - 1;
+			while (lo <= hi)
+			{
+				int mid = lo + (hi - lo) / 2;
+				int c = comparer.Compare(keyOf(items[mid]), key);
+				if (c == 0)
+					return mid;
+				if (c < 0)
+					lo = mid + 1;
+				else
+					hi = mid - 1;
+			}
+			return ~lo;
+		}
+
+		/// <summary>Where the item goes in a sorted list: after the items that compare equal to it.</summary>
+		public static int BinarySearchForInsert<T>(this IList<T> items, IComparer<T> comparer, T item)
+		{
+			int lo = 0, hi = items.Count;
+			while (lo < hi)
+			{
+				int mid = lo + (hi - lo) / 2;
+				if (comparer.Compare(items[mid], item) <= 0)
+					lo = mid + 1;
+				else
+					hi = mid;
+			}
+			return lo;
+		}
+	}
 
 	internal static class StringExtensions
 	{

@@ -224,7 +224,7 @@ namespace C1.LiveLinq.LiveViews
 	/// <summary>
 	/// The live view of an operator's items.
 	/// </summary>
-	public class View<T> : View, IEnumerable<T>, IObservableSource<T>
+	public class View<T> : View, IList<T>, IObservableSource<T>
 	{
 		readonly ViewImpl<T> _root;
 		readonly List<T> _items = new List<T>();
@@ -542,6 +542,18 @@ namespace C1.LiveLinq.LiveViews
 			EnsureRead();
 			return _items.ToList().GetEnumerator();
 		}
+
+		// as a read-only list of its items
+		T IList<T>.this[int index] { get { return (T)this[index]; } set { throw new NotSupportedException(); } }
+		int IList<T>.IndexOf(T item) { return IndexOf(item); }
+		bool ICollection<T>.Contains(T item) { return Contains(item); }
+		bool ICollection<T>.IsReadOnly { get { return true; } }
+		void ICollection<T>.CopyTo(T[] array, int arrayIndex) { EnsureRead(); _items.CopyTo(array, arrayIndex); }
+		void IList<T>.Insert(int index, T item) { throw new NotSupportedException(); }
+		void IList<T>.RemoveAt(int index) { throw new NotSupportedException(); }
+		void ICollection<T>.Add(T item) { throw new NotSupportedException(); }
+		void ICollection<T>.Clear() { throw new NotSupportedException(); }
+		bool ICollection<T>.Remove(T item) { throw new NotSupportedException(); }
 
 		#endregion
 
