@@ -6,10 +6,27 @@ using C1.Data.ClientDb;
 
 namespace Examples
 {
+    // the entity types of the entity cache's database (Entity Framework maps no nested classes)
+    public class EntityItem
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public decimal Price { get; set; }
+    }
+
+    public class EntityShop : System.Data.Entity.DbContext
+    {
+        public EntityShop(string instance) : base(new Effort.Provider.EffortConnection { ConnectionString = new Effort.Provider.EffortConnectionStringBuilder { InstanceId = instance }.ConnectionString }, true) { }
+        public System.Data.Entity.DbSet<EntityItem> Items { get; set; }
+    }
+
     /// <summary>
     /// The client data cache's queries (557_C1): a query over products (a filter, a sort, a page) is kept as loaded;
     /// narrower queries are answered from it, wider ones need the source again; pages are cut in memory. A
-    /// LiveLinq row listener then follows one product row of a table and reports its price change.
+    /// LiveLinq row listener then follows one product row of a table and reports its price change. Then the client
+    /// cache over an Entity Framework 6 context (on Effort, the managed in-memory database): a client view of the
+    /// products filtered on the client, a narrower view served from the rows already loaded (the queries counted),
+    /// a sorted view paged two rows a page, shown in a DataGridView whose cell edit is saved through the context.
     /// </summary>
     public static class ClientData
     {
@@ -45,6 +62,73 @@ namespace Examples
             listener.StartListening(table.Rows[0]);
             table.Rows[0]["Price"] = 5m;
             table.Rows[1]["Price"] = 13m;
+
+            EntityCache(products);
+        }
+
+        // Entity Framework's provider: Effort, registered in code (its own registration does not work on Mono)
+        public class EffortConfiguration : System.Data.Entity.DbConfiguration
+        {
+            public EffortConfiguration()
+            {
+                SetProviderServices("Effort.Provider", Effort.Provider.EffortProviderServices.Instance);
+                SetProviderFactory("Effort.Provider", Effort.Provider.EffortProviderFactory.Instance);
+                SetProviderFactoryResolver(new Resolver());
+            }
+
+            class Resolver : System.Data.Entity.Infrastructure.IDbProviderFactoryResolver
+            {
+                public System.Data.Common.DbProviderFactory ResolveProviderFactory(System.Data.Common.DbConnection connection)
+                {
+                    return connection is Effort.Provider.EffortConnection ? Effort.Provider.EffortProviderFactory.Instance : System.Data.Common.DbProviderFactories.GetFactory(connection);
+                }
+            }
+        }
+
+        class QueryCounter : System.Data.Entity.Infrastructure.Interception.DbCommandInterceptor
+        {
+            public int Count;
+            public override void ReaderExecuting(System.Data.Common.DbCommand command, System.Data.Entity.Infrastructure.Interception.DbCommandInterceptionContext<System.Data.Common.DbDataReader> context) { Count++; }
+        }
+
+        static void EntityCache(Product[] products)
+        {
+            System.Data.Entity.DbConfiguration.SetConfiguration(new EffortConfiguration());
+            var instance = Guid.NewGuid().ToString();
+            using (var db = new EntityShop(instance))
+            {
+                foreach (var p in products) db.Items.Add(new EntityItem { Name = p.Name, Price = p.Price });
+                db.SaveChanges();
+            }
+            Func<System.Collections.Generic.IEnumerable<EntityItem>, string> names = items => string.Join(", ", items.Select(i => i.Name + " " + i.Price));
+            var counter = new QueryCounter();
+            System.Data.Entity.Infrastructure.Interception.DbInterception.Add(counter);
+            using (var db = new EntityShop(instance))
+            using (var form = new System.Windows.Forms.Form { Text = "Items" })
+            {
+                var cache = new C1.Data.Entities.EntityClientCache(db);
+                var scope = cache.CreateScope();
+                var dear = scope.GetItems<EntityItem>().AsFiltered(i => i.Price > 10);
+                Console.WriteLine("client view, price > 10: " + names(dear) + " (" + counter.Count + " query)");
+                var dearer = scope.GetItems<EntityItem>().AsFiltered(i => i.Price > 25);
+                Console.WriteLine("client view, price > 25: " + names(dearer) + " (" + counter.Count + " query: served from the loaded rows)");
+
+                var paged = scope.GetItems<EntityItem>().Paging(i => i.Price, 2);
+                paged.Load();
+                var grid = new System.Windows.Forms.DataGridView { DataSource = paged, Dock = System.Windows.Forms.DockStyle.Fill, AllowUserToAddRows = false };
+                form.Controls.Add(grid);
+                form.Show();
+                Console.WriteLine("paged by price, page 1 of " + paged.PageCount + " in the grid: " + string.Join(", ", grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells["Name"].Value)));
+                grid.CurrentCell = grid.Rows[0].Cells["Price"];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = 2.5m.ToString();
+                grid.EndEdit();
+                cache.SaveChanges();
+                paged.PageIndex = 1;
+                Console.WriteLine("page 2 in the grid: " + string.Join(", ", grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => r.Cells["Name"].Value)));
+            }
+            using (var db = new EntityShop(instance))
+                Console.WriteLine("saved: " + names(db.Items.Where(i => i.Price < 4).OrderBy(i => i.Price).ToList()));
         }
     }
 }
