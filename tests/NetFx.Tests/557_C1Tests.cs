@@ -634,6 +634,28 @@ namespace NetFx.Tests.EntityData
             }
         }
 
+        // a row added through the client view's binding list becomes an entity of the context, saved with the rest
+        [Fact]
+        public void RowAddedThroughTheViewIsSaved()
+        {
+            var instance = Shop.Seed();
+            using (var db = new Shop(instance))
+            {
+                var cache = new EntityClientCache(db);
+                System.ComponentModel.IBindingList list = cache.CreateScope().GetItems<ShopProduct>();
+                Assert.Equal(5, list.Count);
+                var added = (ShopProduct)list.AddNew();
+                added.Name = "Jam";
+                added.Price = 6;
+                ((System.ComponentModel.ICancelAddNew)list).EndNew(list.IndexOf(added));
+                Assert.Equal(6, list.Count);
+                Assert.Equal(EntityState.Added, db.Entry(added).State);
+                cache.SaveChanges();
+            }
+            using (var db = new Shop(instance))
+                Assert.Equal(6m, db.Products.Single(p => p.Name == "Jam").Price);
+        }
+
         // a grid bound to a client view shows its rows; a cell edited is written to the entity and saved
         [Fact]
         public void GridShowsTheRowsAndItsEditIsSaved()
@@ -661,3 +683,52 @@ namespace NetFx.Tests.EntityData
     }
 }
 
+namespace NetFx.Tests
+{
+    using System.Collections.ObjectModel;
+    using System.ComponentModel;
+    using C1.LiveLinq;
+    using C1.LiveLinq.LiveViews;
+    using C1.LiveLinq.Expressions;
+    using C1.LiveLinq.LiveViews.Selection;
+    using C1.LiveLinq.Utils.DataBinding;
+    using C1.WPF.LiveLinq;
+
+    // LiveLinq's live views: a selection follows its items' changes, and the public view sorts and filters on top
+    public class LiveViewTests
+    {
+        public class Fruit : INotifyPropertyChanged
+        {
+            decimal _price;
+            public string Name { get; set; }
+            public decimal Price { get { return _price; } set { _price = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Price")); } }
+            public event PropertyChangedEventHandler PropertyChanged;
+        }
+
+        static string Names(System.Collections.IEnumerable view) { return string.Join(",", view.Cast<Fruit>().Select(f => f.Name)); }
+
+        [Fact]
+        public void SelectionAndSortFollowTheItemsChanges()
+        {
+            var fruits = new ObservableCollection<Fruit> { new Fruit { Name = "fig", Price = 3 }, new Fruit { Name = "kiwi", Price = 1 }, new Fruit { Name = "lime", Price = 2 } };
+            var all = new C1CollectionView<Fruit>(new IndexedObservableCollection<Fruit>(fruits), null);
+            var dear = new SelectionSetView<Fruit>(all.RootOp.MakeUnaryViewArgs(), new Function<Fruit, bool>((Expression<Func<Fruit, bool>>)(f => f.Price >= 2))).Wrapper;
+            dear.SortDescriptions.Add(new SortDescription("Price", ListSortDirection.Ascending));
+            Assert.Equal("lime,fig", Names(dear));
+
+            fruits[1].Price = 5;                     // kiwi now passes, and sorts last
+            Assert.Equal("lime,fig,kiwi", Names(dear));
+            fruits[2].Price = 9;                     // lime moves to the end
+            Assert.Equal("fig,kiwi,lime", Names(dear));
+            fruits[0].Price = 1;                     // fig no longer passes
+            fruits.Add(new Fruit { Name = "plum", Price = 4 });
+            Assert.Equal("plum,kiwi,lime", Names(dear));
+
+            // the binding list's filter string, over the view's own filter
+            ((IBindingListView)dear).Filter = "Price < 9 AND Name LIKE '%i%'";
+            Assert.Equal("kiwi", Names(dear));
+            ((IBindingListView)dear).Filter = "Name = 'plum' OR Price >= 9";
+            Assert.Equal("plum,lime", Names(dear));
+        }
+    }
+}
