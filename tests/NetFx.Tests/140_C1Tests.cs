@@ -40,8 +40,9 @@ namespace NetFx.Tests.DataSource
             typeof(C1DataSource).GetField("_dsScope", Any).SetValue(ds, new C1.Data.Entities.C1EntityDataSourceScope(ds));
             typeof(C1DataSource).GetProperty("ViewSources").SetValue(ds, new EntityViewSourceCollection());
             typeof(C1DataSource).GetProperty("ViewSourceCollection").SetValue(ds, new System.Collections.ObjectModel.ObservableCollection<EntityViewSourceProperties>());
-            ds.ViewSourceCollection.CollectionChanged += (System.Collections.Specialized.NotifyCollectionChangedEventHandler)Delegate.CreateDelegate(
-                typeof(System.Collections.Specialized.NotifyCollectionChangedEventHandler), ds, typeof(C1DataSource).GetMethod("ViewSourceCollection_CollectionChanged", Any));
+            foreach (var collection in new[] { "ViewSources", "ViewSourceCollection" })
+                ((System.Collections.Specialized.INotifyCollectionChanged)typeof(C1DataSource).GetProperty(collection).GetValue(ds)).CollectionChanged += (System.Collections.Specialized.NotifyCollectionChangedEventHandler)Delegate.CreateDelegate(
+                    typeof(System.Collections.Specialized.NotifyCollectionChangedEventHandler), ds, typeof(C1DataSource).GetMethod(collection + "_CollectionChanged", Any));
             return ds;
         }
 
@@ -69,6 +70,44 @@ namespace NetFx.Tests.DataSource
                 viewSource.EntitySetName = "Items";
                 Assert.Equal("Items", viewSource.Name);
             }
+        }
+
+        // the job: the data source over an Entity Framework context gives a view source of an entity set, loaded
+        // with its filter and sort descriptors and page size; a DataGridView shows the page, and a cell edited is
+        // saved through the context
+        [Fact]
+        public void ViewSourceLoadsTheEntitySetFilteredSortedAndPagedIntoAGrid()
+        {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            var instance = EntityData.Shop.Seed();
+            using (var db = new EntityData.Shop(instance))
+            {
+                var ds = BehindLicence();
+                ds.ClientCache = new C1.Data.Entities.EntityClientCache(db);
+                var products = new C1.Data.Entities.EntityViewSource { EntitySetName = "Products", PageSize = 2 };
+                products.FilterDescriptors.Add(new C1.Data.DataSource.FilterDescriptor("Price", C1.Data.DataSource.FilterOperator.IsGreaterThan, 5m));
+                products.SortDescriptors.Add(new C1.Data.DataSource.SortDescriptor("Price", ListSortDirection.Descending));
+                ds.ViewSources.Add(products);
+                products.Load();
+                var page = (C1.Data.PagingView<EntityData.ShopProduct>)products.View;
+                Assert.Equal(3, page.TotalItemCount);
+                using (var form = new Form())
+                {
+                    var grid = new DataGridView { DataSource = page, AllowUserToAddRows = false };
+                    form.Controls.Add(grid);
+                    form.Show();
+                    Assert.Equal(new[] { "Wine", "Cake" }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Name"].Value));
+                    grid.CurrentCell = grid.Rows[1].Cells["Price"];
+                    grid.BeginEdit(true);
+                    grid.EditingControl.Text = 23m.ToString();
+                    grid.EndEdit();
+                }
+                page.PageIndex = 1;
+                Assert.Equal("Coffee", page.Cast<EntityData.ShopProduct>().Single().Name);
+                ds.ClientCache.SaveChanges();
+            }
+            using (var db = new EntityData.Shop(instance))
+                Assert.Equal(23m, db.Products.Single(p => p.Name == "Cake").Price);
         }
 
         class Context : ITypeDescriptorContext

@@ -117,11 +117,23 @@ namespace C1.Data
 			// looked up in the application's assembly and throws if missing.
 			if (_ctxtObj == null && _cache == null && !Util.DesignTime.IsInDesignMode)
 			{
-				if (_ctxtType == null && !string.IsNullOrEmpty(_ctxtTypeName) && Application.Current != null)
-					_ctxtType = Application.Current.GetType().Assembly.GetType(_ctxtTypeName, true);
+				if (_ctxtType == null && !string.IsNullOrEmpty(_ctxtTypeName) && HasApplication())
+					_ctxtType = ApplicationType(_ctxtTypeName);
 				if (_ctxtType != null)
 					ClientCache = GetGlobalContext(_ctxtType);
 			}
+		}
+
+		// WPF's Application is read in these methods of their own, so this scope's other work runs where WPF's
+		// PresentationFramework is not (Mono): a method that names it fails to compile there
+		static bool HasApplication()
+		{
+			return Application.Current != null;
+		}
+
+		static Type ApplicationType(string name)
+		{
+			return Application.Current.GetType().Assembly.GetType(name, true);
 		}
 
 	    [EditorBrowsable(EditorBrowsableState.Never)]
