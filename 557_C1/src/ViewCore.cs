@@ -169,7 +169,13 @@ internal abstract class ViewCore : ICollectionView, IList, ITypedList, INotifyPr
 	internal void ClearBufferRange(int start, int count)
 	{
 		for (int i = start; i < start + count && i < _buffer.Length; i++)
+		{
+			var old = _buffer[i];
+			if (old == null)
+				continue;
 			_buffer[i] = null;
+			OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, null, old, i));
+		}
 	}
 
 	internal bool IsValidPage(int index)

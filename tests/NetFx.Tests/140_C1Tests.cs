@@ -110,6 +110,29 @@ namespace NetFx.Tests.DataSource
                 Assert.Equal(23m, db.Products.Single(p => p.Name == "Cake").Price);
         }
 
+        // virtual mode: the view knows all the query's rows but holds the pages asked for only
+        [Fact]
+        public void VirtualModeLoadsThePagesAskedFor()
+        {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            using (var db = new EntityData.Shop(EntityData.Shop.Seed()))
+            {
+                var ds = BehindLicence();
+                ds.ClientCache = new C1.Data.Entities.EntityClientCache(db);
+                var products = new C1.Data.Entities.EntityViewSource { EntitySetName = "Products", PageSize = 2, VirtualMode = C1.Data.DataSource.VirtualModeKind.Managed };
+                products.SortDescriptors.Add(new C1.Data.DataSource.SortDescriptor("Price", ListSortDirection.Ascending));
+                ds.ViewSources.Add(products);
+                products.Load();
+                var rows = (System.Collections.IList)products.View;
+                Assert.Equal(5, rows.Count);
+                Assert.Equal(new[] { "Bread", "Tea", null, null, null }, rows.Cast<EntityData.ShopProduct>().Select(p => p == null ? null : p.Name));
+                products.LoadRange(3, 2);
+                Assert.Equal(new[] { "Bread", "Tea", "Coffee", "Cake", "Wine" }, rows.Cast<EntityData.ShopProduct>().Select(p => p == null ? null : p.Name));
+                products.LoadRange(0, 1);       // the pages of the rows asked for before are released
+                Assert.Equal(new[] { "Bread", "Tea", null, null, null }, rows.Cast<EntityData.ShopProduct>().Select(p => p == null ? null : p.Name));
+            }
+        }
+
         class Context : ITypeDescriptorContext
         {
             public Context(object instance, PropertyDescriptor property) { Instance = instance; PropertyDescriptor = property; }

@@ -33,7 +33,7 @@ namespace C1.Data.DataSource
 		View _baseView;
 		ClientCollectionView _dataView;
 		IBoundView _boundView;
-		View _loadedView;
+		ICollectionView _loadedView;
 		IDisposable _loading = Disposable.Empty;
 		IDisposable _delayedLoad = Disposable.Empty;
 		readonly Synced _synced = new Synced();
@@ -200,7 +200,7 @@ namespace C1.Data.DataSource
 		/// <summary>The loaded view: the base view with the descriptors applied; the base view before a load.</summary>
 		public ICollectionView View
 		{
-			get { return (ICollectionView)_loadedView ?? _baseView; }
+			get { return _loadedView ?? _baseView; }
 		}
 
 		/// <summary>The lasting collection view that shows whichever view is loaded.</summary>
@@ -241,9 +241,8 @@ namespace C1.Data.DataSource
 			_loading = loader.Load(parameters, OnViewLoaded, e => OnPropertyChanged("View"), out view, out error);
 			if (error != null)
 				throw error;
-			var loaded = view as View;
-			if (loaded != null && _boundView == null)
-				OnViewLoaded(new LoadedView(parameters, loaded));
+			if (view != null && _boundView == null)
+				OnViewLoaded(new LoadedView(parameters, view));
 		}
 
 		int CurrentPageIndex
@@ -254,7 +253,7 @@ namespace C1.Data.DataSource
 		void OnViewLoaded(IBoundView bound)
 		{
 			_boundView = bound;
-			_loadedView = bound.View as View;
+			_loadedView = bound.View;
 			if (_dataView != null)
 				_dataView.ChangeView(bound.View);
 			OnPropertyChanged("View");
