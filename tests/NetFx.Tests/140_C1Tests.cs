@@ -70,6 +70,7 @@ namespace NetFx.Tests.DataSource
                 viewSource.EntitySetName = "Items";
                 Assert.Equal("Items", viewSource.Name);
             }
+            C1.Data.Util.DesignTime.IsInDesignMode = false;     // the sited data source set it for the process
         }
 
         // the job: the data source over an Entity Framework context gives a view source of an entity set, loaded
@@ -108,6 +109,33 @@ namespace NetFx.Tests.DataSource
             }
             using (var db = new EntityData.Shop(instance))
                 Assert.Equal(23m, db.Products.Single(p => p.Name == "Cake").Price);
+        }
+
+        // the grid's control handler with AutoLookup: the column of a navigation property becomes a combo box column
+        // listing the related entities by their display property
+        [Fact]
+        public void AutoLookupTurnsTheNavigationColumnIntoAComboBox()
+        {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            using (var db = new EntityData.Shop(EntityData.Shop.Seed()))
+            using (var form = new Form())
+            {
+                var ds = BehindLicence();
+                ds.ClientCache = new C1.Data.Entities.EntityClientCache(db);
+                var orders = new C1.Data.Entities.EntityViewSource { EntitySetName = "Orders" };
+                ds.ViewSources.Add(orders);
+                orders.Load();
+                var grid = new DataGridView();
+                form.Controls.Add(grid);
+                form.Show();
+                var handler = ds.GetControlHandler(grid);
+                handler.AutoLookup = true;
+                ds.SetControlHandler(grid, handler);
+                grid.DataSource = orders.View;
+                var column = Assert.IsType<DataGridViewComboBoxColumn>(grid.Columns["Product"]);
+                var choices = ((System.ComponentModel.IListSource)column.DataSource).GetList().Cast<System.Collections.Generic.KeyValuePair<object, string>>();
+                Assert.Equal(new[] { "Bread", "Cake", "Coffee", "Tea", "Wine" }, choices.Select(c => c.Value).OrderBy(n => n));
+            }
         }
 
         // virtual mode: the view knows all the query's rows but holds the pages asked for only

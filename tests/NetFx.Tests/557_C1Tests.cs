@@ -501,6 +501,14 @@ namespace NetFx.Tests.EntityData
         public decimal Price { get; set; }
     }
 
+    public class ShopOrder
+    {
+        public int Id { get; set; }
+        public int Quantity { get; set; }
+        public int ProductId { get; set; }
+        public virtual ShopProduct Product { get; set; }
+    }
+
     // Effort, the managed in-memory database, as Entity Framework's provider (registered in code: its own
     // registration in the machine's provider table does not work on Mono); one configuration serves the
     // process, set before any test uses Entity Framework
@@ -540,6 +548,7 @@ namespace NetFx.Tests.EntityData
 
         public Shop(string instance) : base(new EffortConnection { ConnectionString = new EffortConnectionStringBuilder { InstanceId = instance }.ConnectionString }, true) { }
         public DbSet<ShopProduct> Products { get; set; }
+        public DbSet<ShopOrder> Orders { get; set; }
 
         public static string Seed()
         {
@@ -548,6 +557,8 @@ namespace NetFx.Tests.EntityData
             {
                 foreach (var p in new[] { "Tea 4", "Coffee 12", "Cake 22", "Wine 35", "Bread 3" })
                     db.Products.Add(new ShopProduct { Name = p.Split(' ')[0], Price = decimal.Parse(p.Split(' ')[1]) });
+                db.SaveChanges();
+                db.Orders.Add(new ShopOrder { Quantity = 2, ProductId = db.Products.Single(p => p.Name == "Tea").Id });
                 db.SaveChanges();
             }
             return instance;

@@ -263,14 +263,16 @@ namespace C1.Data.Util
 		}
 
 		/// <summary>Copies the values of the type's public read-write properties from one object to another, but
-		/// for the named ones.</summary>
+		/// for the named ones; a value the other object has already is not set again.</summary>
 		public static void CopyProperties(object from, object to, Type type, params string[] except)
 		{
 			foreach (var property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
 			{
 				if (!property.CanRead || !property.CanWrite || property.GetIndexParameters().Length > 0 || except.Contains(property.Name))
 					continue;
-				property.SetValue(to, property.GetValue(from, null), null);
+				var value = property.GetValue(from, null);
+				if (!Equals(value, property.GetValue(to, null)))
+					property.SetValue(to, value, null);
 			}
 		}
 	}

@@ -42,13 +42,13 @@ namespace C1.Data.DataSource
         /// Identifies the AutoLookup dependency property.
         /// </summary>
         public static readonly DependencyProperty AutoLookupProperty =
-            DependencyProperty.Register("AutoLookup", typeof(bool), typeof(BaseControlHandler), null);
+            DependencyProperty.Register("AutoLookup", typeof(bool), typeof(BaseControlHandler), new PropertyMetadata(false));
 
         /// <summary>
         /// Identifies the VirtualMode dependency property.
         /// </summary>
         public static readonly DependencyProperty VirtualModeProperty =
-            DependencyProperty.Register("VirtualMode", typeof(bool), typeof(BaseControlHandler), null);
+            DependencyProperty.Register("VirtualMode", typeof(bool), typeof(BaseControlHandler), new PropertyMetadata(false));
 
         internal static bool IsInDesignMode {
             get {
@@ -312,7 +312,7 @@ namespace C1.Data.DataSource
                     a = le.GetList();
                 var bl = a as System.ComponentModel.IBindingList;
                 if (bl != null)
-                    a = new BindingListCollectionView(bl);
+                    a = CreateBindingListView(bl);
             }
 
             cvw = a as System.ComponentModel.ICollectionView;
@@ -321,6 +321,12 @@ namespace C1.Data.DataSource
 
             return null;
         }
+        // WPF's collection view of a binding list is made in a method of its own, so the handler's other work runs
+        // where WPF's PresentationFramework is not (Mono): a method that names it fails to compile there
+        static object CreateBindingListView(System.ComponentModel.IBindingList list) {
+            return new BindingListCollectionView(list);
+        }
+
         void IDisposable.Dispose() {
             Dispose();
         }
