@@ -227,6 +227,7 @@ namespace NetFx.Tests
         // an Entity Framework object context over a code-first model; nothing here opens the connection
         static System.Data.Entity.Core.Objects.ObjectContext Context()
         {
+            EntityData.EffortConfiguration.Ensure();
             var builder = new System.Data.Entity.DbModelBuilder();
             builder.Entity<Note>();
             var model = builder.Build(new System.Data.Entity.Infrastructure.DbProviderInfo("System.Data.SqlClient", "2008"));
@@ -417,6 +418,328 @@ namespace NetFx.Tests
             var readOnly = new C1.LiveLinq.Utils.DataBinding.CollectionViewList(new DescendingView(source.Select(x => x)));
             Assert.True(readOnly.IsReadOnly);
             Assert.Throws<InvalidOperationException>(() => readOnly.Add(1));
+        }
+    }
+}
+
+namespace NetFx.Tests
+{
+    using System.Collections.ObjectModel;
+    using C1.LiveLinq;
+    using C1.LiveLinq.Collections.Adapters;
+    using C1.LiveLinq.Expressions;
+    using C1.LiveLinq.Listeners;
+    using C1.LiveLinq.LiveViews;
+    using C1.LiveLinq.LiveViews.Aggregation;
+
+    public class LiveAggregationTests
+    {
+        public class Item : System.ComponentModel.INotifyPropertyChanged
+        {
+            int? _price;
+            public int? Price { get { return _price; } set { _price = value; PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs("Price")); } }
+            public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        }
+
+        // the job: a sum kept up to date while its source gains and loses items
+        [Fact]
+        public void SumFollowsItsSource()
+        {
+            var set = new ObservableSet<int>(false);
+            set.Add(3);
+            set.Add(4);
+            var sum = new SumViewImpl<int>(new ViewArgument<int>(set), (a, x) => a + x, (a, x) => a - x);
+            Assert.Equal(7, sum.Value);
+            set.Add(10);
+            set.Remove(3);
+            Assert.Equal(14, sum.Value);
+            set.SyncOnce(new int[0]);
+            Assert.Equal(0, sum.Value);
+        }
+
+        // min over items' prices: nulls skipped, removing the minimum or changing a price finds the next one
+        [Fact]
+        public void MinSkipsNullsAndIsFoundAgainWhenItsItemLeavesOrChanges()
+        {
+            var items = new ObservableCollection<Item> { new Item { Price = 5 }, new Item(), new Item { Price = 2 } };
+            var source = new NotifyCollectionChangedToObservableAdapter<Item>(items, PropertyChangeListener<Item>.CreateDefault());
+            var min = new ComparableMinMaxWithSelectorViewImpl<Item, int?>(new ViewArgument<Item>(source), new Function<Item, int?>((Expression<Func<Item, int?>>)(i => i.Price)), true);
+            Assert.Equal(2, min.Value);
+            items.RemoveAt(2);
+            Assert.Equal(5, min.Value);
+            items[0].Price = 9;
+            items[1].Price = 7;
+            Assert.Equal(7, min.Value);
+            items.Clear();
+            Assert.Null(min.Value);
+
+            var empty = new ObservableSet<int?>(false);
+            var nullableMax = new NullableMinMaxWithSelectorViewImpl<int?, int>(new ViewArgument<int?>(empty), Math.Max, new Function<int?, int?>((Expression<Func<int?, int?>>)(x => x)));
+            Assert.Null(nullableMax.Value);
+            empty.Add(3);
+            empty.Add(null);
+            empty.Add(8);
+            Assert.Equal(8, nullableMax.Value);
+        }
+    }
+}
+
+namespace NetFx.Tests.EntityData
+{
+    using System.Data.Common;
+    using System.Data.Entity;
+    using System.Data.Entity.Infrastructure.Interception;
+    using System.Windows.Forms;
+    using C1.Data;
+    using C1.Data.Entities;
+    using Effort.Provider;
+
+    public class ShopProduct
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public decimal Price { get; set; }
+    }
+
+    public class ShopOrder
+    {
+        public int Id { get; set; }
+        public int Quantity { get; set; }
+        public int ProductId { get; set; }
+        public virtual ShopProduct Product { get; set; }
+    }
+
+    // Effort, the managed in-memory database, as Entity Framework's provider (registered in code: its own
+    // registration in the machine's provider table does not work on Mono); one configuration serves the
+    // process, set before any test uses Entity Framework
+    public class EffortConfiguration : DbConfiguration
+    {
+        static bool _set;
+
+        public static void Ensure()
+        {
+            lock (typeof(EffortConfiguration))
+                if (!_set)
+                {
+                    SetConfiguration(new EffortConfiguration());
+                    _set = true;
+                }
+        }
+
+        public EffortConfiguration()
+        {
+            SetProviderServices("Effort.Provider", EffortProviderServices.Instance);
+            SetProviderFactory("Effort.Provider", EffortProviderFactory.Instance);
+            SetProviderFactoryResolver(new Resolver());
+        }
+
+        class Resolver : System.Data.Entity.Infrastructure.IDbProviderFactoryResolver
+        {
+            public DbProviderFactory ResolveProviderFactory(DbConnection connection)
+            {
+                return connection is EffortConnection ? EffortProviderFactory.Instance : DbProviderFactories.GetFactory(connection);
+            }
+        }
+    }
+
+    public class Shop : DbContext
+    {
+        static Shop() { EffortConfiguration.Ensure(); }
+
+        public Shop(string instance) : base(new EffortConnection { ConnectionString = new EffortConnectionStringBuilder { InstanceId = instance }.ConnectionString }, true) { }
+        public DbSet<ShopProduct> Products { get; set; }
+        public DbSet<ShopOrder> Orders { get; set; }
+
+        public static string Seed()
+        {
+            var instance = Guid.NewGuid().ToString();
+            using (var db = new Shop(instance))
+            {
+                foreach (var p in new[] { "Tea 4", "Coffee 12", "Cake 22", "Wine 35", "Bread 3" })
+                    db.Products.Add(new ShopProduct { Name = p.Split(' ')[0], Price = decimal.Parse(p.Split(' ')[1]) });
+                db.SaveChanges();
+                db.Orders.Add(new ShopOrder { Quantity = 2, ProductId = db.Products.Single(p => p.Name == "Tea").Id });
+                db.SaveChanges();
+            }
+            return instance;
+        }
+    }
+
+    class QueryCounter : DbCommandInterceptor
+    {
+        public int Count;
+        public override void ReaderExecuting(DbCommand command, DbCommandInterceptionContext<DbDataReader> context) { Count++; }
+    }
+
+    public class EntityClientCacheTests
+    {
+        // the cache posts its notifications to the synchronization context it finds: with none (as here, before a
+        // form installs the Windows Forms one) they run at once
+        public EntityClientCacheTests()
+        {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+        }
+
+        static string[] Names(IEnumerable<ShopProduct> items) { return items.Select(p => p.Name).OrderBy(n => n).ToArray(); }
+
+        // the job: rows loaded for one filter serve a narrower one without asking the database again
+        [Fact]
+        public void NarrowerViewIsServedFromTheLoadedRows()
+        {
+            var instance = Shop.Seed();
+            var counter = new QueryCounter();
+            DbInterception.Add(counter);
+            try
+            {
+                using (var db = new Shop(instance))
+                {
+                    var scope = new EntityClientCache(db).CreateScope();
+                    var dear = scope.GetItems<ShopProduct>().AsFiltered(p => p.Price > 5);
+                    Assert.Equal(new[] { "Cake", "Coffee", "Wine" }, Names(dear));
+                    int queries = counter.Count;
+                    Assert.True(queries > 0);
+
+                    var dearer = scope.GetItems<ShopProduct>().AsFiltered(p => p.Price > 20);
+                    Assert.Equal(new[] { "Cake", "Wine" }, Names(dearer));
+                    Assert.Equal(queries, counter.Count);
+
+                    var cheap = scope.GetItems<ShopProduct>().AsFiltered(p => p.Price < 5);
+                    Assert.Equal(new[] { "Bread", "Tea" }, Names(cheap));
+                    Assert.True(counter.Count > queries);
+                }
+            }
+            finally
+            {
+                DbInterception.Remove(counter);
+            }
+        }
+
+        // the view source's job: its filter and sort descriptors and page size make the view it loads (through
+        // the view loader); a grid shows the page, and the next page comes from the database
+        [Fact]
+        public void DescriptorsFilterSortAndPageTheLoadedView()
+        {
+            var instance = Shop.Seed();
+            using (var db = new Shop(instance))
+            {
+                var baseView = new EntityClientCache(db).CreateScope().GetItems<ShopProduct>();
+                var parameters = new ViewLoaderBase.LoadParameters(baseView, 2, 0, 0, 0, new string[0],
+                    new[] { new C1.Data.DataSource.FilterDescriptor("Price", C1.Data.DataSource.FilterOperator.IsGreaterThan, 5m) },
+                    C1.Data.DataSource.FilterDescriptorLogicalOperator.And,
+                    new[] { new System.ComponentModel.SortDescription("Price", System.ComponentModel.ListSortDirection.Descending) }, true, null);
+                C1.Data.DataSource.ClientViewSourceException error;
+                var paged = (PagingView<ShopProduct>)new ClientViewLoader().ApplyParameters(baseView, parameters, out error);
+                Assert.Null(error);
+                paged.Load();
+                Assert.Equal(3, paged.TotalItemCount);
+                Assert.Equal(2, paged.PageCount);
+                using (var form = new Form())
+                {
+                    var grid = new DataGridView { DataSource = paged };
+                    form.Controls.Add(grid);
+                    form.Show();
+                    Assert.Equal(new[] { "Wine", "Cake" }, grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => (string)r.Cells["Name"].Value));
+                }
+                paged.PageIndex = 1;
+                Assert.Equal(new[] { "Coffee" }, paged.Cast<ShopProduct>().Select(p => p.Name));
+            }
+        }
+
+        // a row added through the client view's binding list becomes an entity of the context, saved with the rest
+        [Fact]
+        public void RowAddedThroughTheViewIsSaved()
+        {
+            var instance = Shop.Seed();
+            using (var db = new Shop(instance))
+            {
+                var cache = new EntityClientCache(db);
+                System.ComponentModel.IBindingList list = cache.CreateScope().GetItems<ShopProduct>();
+                Assert.Equal(5, list.Count);
+                var added = (ShopProduct)list.AddNew();
+                added.Name = "Jam";
+                added.Price = 6;
+                ((System.ComponentModel.ICancelAddNew)list).EndNew(list.IndexOf(added));
+                Assert.Equal(6, list.Count);
+                Assert.Equal(EntityState.Added, db.Entry(added).State);
+                cache.SaveChanges();
+            }
+            using (var db = new Shop(instance))
+                Assert.Equal(6m, db.Products.Single(p => p.Name == "Jam").Price);
+        }
+
+        // a grid bound to a client view shows its rows; a cell edited is written to the entity and saved
+        [Fact]
+        public void GridShowsTheRowsAndItsEditIsSaved()
+        {
+            var instance = Shop.Seed();
+            using (var db = new Shop(instance))
+            using (var form = new Form())
+            {
+                var cache = new EntityClientCache(db);
+                var view = cache.CreateScope().GetItems<ShopProduct>();
+                var grid = new DataGridView { DataSource = view, Dock = DockStyle.Fill };
+                form.Controls.Add(grid);
+                form.Show();
+                Assert.Equal(5, grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+                var row = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["Name"].Value == "Tea");
+                grid.CurrentCell = row.Cells["Price"];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = 5.5m.ToString();      // as typed into the cell
+                grid.EndEdit();
+                cache.SaveChanges();
+            }
+            using (var db = new Shop(instance))
+                Assert.Equal(5.5m, db.Products.Single(p => p.Name == "Tea").Price);
+        }
+    }
+}
+
+namespace NetFx.Tests
+{
+    using System.Collections.ObjectModel;
+    using System.ComponentModel;
+    using C1.LiveLinq;
+    using C1.LiveLinq.LiveViews;
+    using C1.LiveLinq.Expressions;
+    using C1.LiveLinq.LiveViews.Selection;
+    using C1.LiveLinq.Utils.DataBinding;
+    using C1.WPF.LiveLinq;
+
+    // LiveLinq's live views: a selection follows its items' changes, and the public view sorts and filters on top
+    public class LiveViewTests
+    {
+        public class Fruit : INotifyPropertyChanged
+        {
+            decimal _price;
+            public string Name { get; set; }
+            public decimal Price { get { return _price; } set { _price = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Price")); } }
+            public event PropertyChangedEventHandler PropertyChanged;
+        }
+
+        static string Names(System.Collections.IEnumerable view) { return string.Join(",", view.Cast<Fruit>().Select(f => f.Name)); }
+
+        [Fact]
+        public void SelectionAndSortFollowTheItemsChanges()
+        {
+            var fruits = new ObservableCollection<Fruit> { new Fruit { Name = "fig", Price = 3 }, new Fruit { Name = "kiwi", Price = 1 }, new Fruit { Name = "lime", Price = 2 } };
+            var all = new C1CollectionView<Fruit>(new IndexedObservableCollection<Fruit>(fruits), null);
+            var dear = new SelectionSetView<Fruit>(all.RootOp.MakeUnaryViewArgs(), new Function<Fruit, bool>((Expression<Func<Fruit, bool>>)(f => f.Price >= 2))).Wrapper;
+            dear.SortDescriptions.Add(new SortDescription("Price", ListSortDirection.Ascending));
+            Assert.Equal("lime,fig", Names(dear));
+
+            fruits[1].Price = 5;                     // kiwi now passes, and sorts last
+            Assert.Equal("lime,fig,kiwi", Names(dear));
+            fruits[2].Price = 9;                     // lime moves to the end
+            Assert.Equal("fig,kiwi,lime", Names(dear));
+            fruits[0].Price = 1;                     // fig no longer passes
+            fruits.Add(new Fruit { Name = "plum", Price = 4 });
+            Assert.Equal("plum,kiwi,lime", Names(dear));
+
+            // the binding list's filter string, over the view's own filter
+            ((IBindingListView)dear).Filter = "Price < 9 AND Name LIKE '%i%'";
+            Assert.Equal("kiwi", Names(dear));
+            ((IBindingListView)dear).Filter = "Name = 'plum' OR Price >= 9";
+            Assert.Equal("plum,lime", Names(dear));
         }
     }
 }
