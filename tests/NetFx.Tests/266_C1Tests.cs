@@ -350,4 +350,64 @@ namespace NetFx.Tests
             Assert.Equal(0, count("Id"));
         }
     }
+
+    // The strings that a control assembly offers its translators: the localizer reads the options attribute by name.
+    public class EndUserLocalizeOptionsAttribute : Attribute { }
+
+    public static class Strings
+    {
+        [EndUserLocalizeOptions] public static string Hello => "Hello";
+        public static string Hidden => "not offered";
+        public static class Errors
+        {
+            [EndUserLocalizeOptions] public static string Failed => "Failed";
+        }
+    }
+
+    // 266's translation editor (StringsDesigner, opened by LocalizeActionList): Visual Studio's automation object is
+    // not here, so the editor is made as DoOpenDesigner makes it once it has found the project, over this assembly's
+    // strings, with no project to load translations from.
+    public class LocalizerTests
+    {
+        const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+        static readonly System.Reflection.Assembly Framework = typeof(C1VScrollBar).Assembly;
+
+        static object Field(object o, string name) => o.GetType().GetField(name, Any).GetValue(o);
+
+        [Fact]
+        public void TranslatorAddsCultureAndTypesText()
+        {
+            var editorType = Framework.GetType("C1.Win.Localization.Design.StringsDesigner", true);
+            var find = editorType.GetMethod("FindStringsType", Any);
+            Assert.Same(typeof(Strings), find.Invoke(null, new object[] { typeof(Strings).Assembly, "NetFx.Tests" }));
+            var resources = Activator.CreateInstance(Framework.GetType("AssemblyResources", true), Any, null,
+                new object[] { Activator.CreateInstance(Framework.GetType("C1.Win.Localization.Design.Reference", true)), typeof(Strings).Assembly, typeof(Strings) }, null);
+            using (var editor = (Form)Activator.CreateInstance(editorType, Any, null, new object[] { resources, null }, null))
+            {
+                var tree = (TreeView)Field(editor, "_tree");
+                var grid = (DataGridView)Field(editor, "_grid");
+                // the root and the nested strings class's group; the string without options is not offered
+                Assert.Equal(new[] { "Errors" }, System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<TreeNode>(tree.Nodes[0].Nodes), n => n.Text));
+                Assert.Equal(2, grid.Rows.Count);
+                Assert.Equal("Hello", grid.Rows[0].Cells[0].Value);
+                Assert.Equal("Errors.Failed", grid.Rows[1].Cells[0].Value);
+                Assert.Equal("Failed", grid.Rows[1].Cells[1].Value);
+
+                editorType.GetMethod("AddCulture", Any).Invoke(editor, new object[] { System.Globalization.CultureInfo.GetCultureInfo("de-DE") });
+                Assert.Equal(3, grid.Columns.Count);
+                Assert.Equal("", grid.Rows[1].Cells[2].Value);
+                var root = Field(editor, "_root");
+                Assert.False((bool)root.GetType().GetProperty("IsDirty").GetValue(root));
+
+                grid.Rows[1].Cells[2].Value = "Fehlgeschlagen";
+                Assert.True((bool)root.GetType().GetProperty("IsDirty").GetValue(root));
+                // the group shows the text typed for its string
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                Assert.Equal(1, grid.Rows.Count);
+                Assert.Equal("Fehlgeschlagen", grid.Rows[0].Cells[2].Value);
+                // a project-less editor has nothing to write: closing asks nothing once saved
+                Assert.True((bool)editorType.GetMethod("Save", Any).Invoke(editor, null));
+            }
+        }
+    }
 }
