@@ -1,3 +1,4 @@
+extern alias C1Win48;
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -6,6 +7,7 @@ using System.Windows.Forms.Design;
 using C1.Win.NormeRel;
 using C1.Win.Localization;
 using C1.Win.Localization.Design;
+using LocalizeActionList = C1Win48::C1.Win.Localization.Design.LocalizeActionList;
 
 namespace C1.Win.NormeRel.Design
 {
