@@ -202,7 +202,7 @@ namespace C1.Win.MisaVia.Design
 
         #region IFloatieService
 
-        void IFloatieService.OnComponentChanged(object component, MemberDescriptor member)
+        public void OnComponentChanged(object component, MemberDescriptor member)
         {
             _componentChangeService.OnComponentChanged(component, member, null, null);
         }
@@ -212,7 +212,7 @@ namespace C1.Win.MisaVia.Design
         /// with a read-only document. The error is shown to the user here, so callers only need to
         /// skip the edit.
         /// </summary>
-        bool IFloatieService.OnComponentChanging(object component)
+        public bool OnComponentChanging(object component)
         {
             try
             {
@@ -258,12 +258,12 @@ namespace C1.Win.MisaVia.Design
             get{return _selectionService;}
         }
 
-        DesignerActionUIService IFloatieService.DesignerActionUIService
+        public DesignerActionUIService DesignerActionUIService
         {
             get{return _designerActionUIService;}
         }
 
-        IComponentChangeService IFloatieService.ComponentChangeService
+        public IComponentChangeService ComponentChangeService
         {
             get{return _componentChangeService;}
         }

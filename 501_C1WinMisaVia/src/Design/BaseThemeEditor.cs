@@ -113,17 +113,19 @@ namespace C1.Win.MisaVia.Design
                                 return schedule.Theme;
                             }
 
-                            if(schedule.VisualStyle != UI.VisualStyle.Custom)
+                            if(schedule.VisualStyle != C1.Win.MisaVia.VisualStyle.Custom)
                             {
-                                schedule.VisualStyle = UI.VisualStyle.Custom;
+                                schedule.VisualStyle = C1.Win.MisaVia.VisualStyle.Custom;
                             }
 
+#if SCHEDULE_THEME_FORM // left out: ScheduleThemeForm's designer half (its InitializeComponent) stands in no part
                             Forms.ScheduleThemeForm frm = new Forms.ScheduleThemeForm(schedule);
                             frm.InitCaption();
                             frm.StartPosition = FormStartPosition.WindowsDefaultLocation;
                             // The custom-theme form edits the schedule directly, so the existing
                             // Theme object is returned after it closes.
                             frm.ShowDialog();
+#endif
                         }
                         else
                         {
@@ -183,9 +185,9 @@ namespace C1.Win.MisaVia.Design
                                 return calendar.Theme;
                             }
 
-                            if (calendar.VisualStyle != UI.VisualStyle.Custom)
+                            if (calendar.VisualStyle != C1.Win.MisaVia.VisualStyle.Custom)
                             {
-                                calendar.VisualStyle = UI.VisualStyle.Custom;
+                                calendar.VisualStyle = C1.Win.MisaVia.VisualStyle.Custom;
                             }
 
                             Forms.CalendarThemeForm frm = new Forms.CalendarThemeForm(calendar);
@@ -218,18 +220,18 @@ namespace C1.Win.MisaVia.Design
         {
             _ctl.Items.Clear();
 
-            foreach (var value in Enum.GetValues(typeof(C1.Win.MisaVia.UI.VisualStyle)))
+            foreach (var value in Enum.GetValues(typeof(C1.Win.MisaVia.VisualStyle)))
             {
-                if ((C1.Win.MisaVia.UI.VisualStyle)value != C1.Win.MisaVia.UI.VisualStyle.Custom)
+                if ((C1.Win.MisaVia.VisualStyle)value != C1.Win.MisaVia.VisualStyle.Custom)
                 {
-                    C1.Win.MisaVia.UI.ScheduleTheme theme = C1.Win.MisaVia.UI.ScheduleTheme.GetTheme((C1.Win.MisaVia.UI.VisualStyle)value);
+                    C1.Win.MisaVia.UI.ScheduleTheme theme = C1.Win.MisaVia.UI.ScheduleTheme.GetTheme((C1.Win.MisaVia.VisualStyle)value);
                     _ctl.Items.Add(theme.Name);
                 }
             }
 
             foreach (C1.Win.MisaVia.UI.ScheduleTheme theme in C1.Win.MisaVia.UI.ScheduleTheme.Themes.ToList())
             {
-                if (theme.VisualStyle == C1.Win.MisaVia.UI.VisualStyle.Custom)
+                if (theme.VisualStyle == C1.Win.MisaVia.VisualStyle.Custom)
                 {
                     _ctl.Items.Add(theme.Name);
                 }
@@ -251,18 +253,18 @@ namespace C1.Win.MisaVia.Design
         {
             _ctl.Items.Clear();
 
-            foreach (var value in Enum.GetValues(typeof(C1.Win.MisaVia.UI.VisualStyle)))
+            foreach (var value in Enum.GetValues(typeof(C1.Win.MisaVia.VisualStyle)))
             {
-                if ((C1.Win.MisaVia.UI.VisualStyle)value != C1.Win.MisaVia.UI.VisualStyle.Custom)
+                if ((C1.Win.MisaVia.VisualStyle)value != C1.Win.MisaVia.VisualStyle.Custom)
                 {
-                    C1.Win.MisaVia.UI.CalendarTheme theme = C1.Win.MisaVia.UI.CalendarTheme.GetTheme((C1.Win.MisaVia.UI.VisualStyle)value);
+                    C1.Win.MisaVia.UI.CalendarTheme theme = C1.Win.MisaVia.UI.CalendarTheme.GetTheme((C1.Win.MisaVia.VisualStyle)value);
                     _ctl.Items.Add(theme.Name);
                 }
             }
 
             foreach (C1.Win.MisaVia.UI.CalendarTheme theme in C1.Win.MisaVia.UI.CalendarTheme.Themes.ToList())
             {
-                if (theme.VisualStyle == C1.Win.MisaVia.UI.VisualStyle.Custom)
+                if (theme.VisualStyle == C1.Win.MisaVia.VisualStyle.Custom)
                 {
                     _ctl.Items.Add(theme.Name);
                 }

@@ -296,7 +296,7 @@ namespace C1.Win.MisaVia.Design
             col.Insert(3, new DesignerActionPropertyItem("ShowWeekNumbers", DesignStrings.Misc.ShowWeekNumbers, "Data"));
 
             col.Insert(4, new DesignerActionPropertyItem("Theme", DesignStrings.Misc.VisualStyle, "Appearance"));
-            if (Calendar.VisualStyle == CalendarVisualStyle.System)
+            if (Calendar.VisualStyle == C1.Win.MisaVia.VisualStyle.System)
             {
                 col.Insert(5, new DesignerActionPropertyItem("PrevMonth", DesignStrings.Misc.PreviousMonth, "Appearance"));
                 col.Insert(6, new DesignerActionPropertyItem("NextMonth", DesignStrings.Misc.NextMonth, "Appearance"));

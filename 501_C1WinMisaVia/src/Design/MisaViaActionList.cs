@@ -7,7 +7,6 @@ using C1.Win.MisaVia;
 using System.ComponentModel.Design;
 using C1.Win.MisaVia.UI;
 using C1.MisaVia;
-using C1.Runtime;
 using System.Security.Permissions;
 
 namespace C1.Win.MisaVia.Design
@@ -583,7 +582,7 @@ namespace C1.Win.MisaVia.Design
 			// Appearance
 			items.Insert(items.Count - 1, new DesignerActionPropertyItem("Theme", Localization.DesignStrings.Misc.VisualStyle, "Appearance"));
 			// BaseFont is editable here only for the Custom visual style.
-			if (Scheduler.VisualStyle == ScheduleVisualStyle.Custom)
+			if (Scheduler.VisualStyle == C1.Win.MisaVia.VisualStyle.Custom)
 				items.Insert(items.Count - 1, new DesignerActionPropertyItem("BaseFont", Localization.DesignStrings.Misc.BaseFont, "Appearance"));
             items.Insert(items.Count - 1, new DesignerActionPropertyItem("ViewType", Localization.DesignStrings.Misc.DefaultView, "Appearance"));
             items.Insert(items.Count - 1, new DesignerActionPropertyItem("WeekViewStyle", Localization.DesignStrings.Misc.WeekViewStyle, "Appearance"));
@@ -593,7 +592,7 @@ namespace C1.Win.MisaVia.Design
             items.Insert(items.Count - 1, new DesignerActionPropertyItem("ShowTitle", Localization.DesignStrings.Misc.ShowTitle, "Appearance"));
 			// Title text is offered only while the title is shown and the style is Custom. This is
 			// why the ShowTitle setter refreshes the panel.
-			if (ShowTitle && Scheduler.VisualStyle == ScheduleVisualStyle.Custom)
+			if (ShowTitle && Scheduler.VisualStyle == C1.Win.MisaVia.VisualStyle.Custom)
 				items.Insert(items.Count - 1, new DesignerActionPropertyItem("Title", Localization.DesignStrings.Misc.TitleText, "Appearance"));
 
 			// Behavior

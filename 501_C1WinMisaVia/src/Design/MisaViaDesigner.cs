@@ -180,7 +180,9 @@ namespace C1.Win.MisaVia.Design
 
         void OnThemeButtonClick(object sender, EventArgs e)
         {
+#if SCHEDULE_THEME_FORM // left out: ScheduleThemeForm's designer half (its InitializeComponent) stands in no part
             ShowFloatieForm(_mainFloatie, sender as ToolStripItem, new Forms.ScheduleThemeForm(_schedule));
+#endif
         }
         #endregion
     }

@@ -767,13 +767,13 @@ namespace C1.Win.MisaVia.Design.Forms
       // 
       _taAlignment.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       _taAlignment.FormattingEnabled = true;
-      _taAlignment.Items.AddRange(new object[] { C1.Framework.Alignment.Left, C1.Framework.Alignment.Center, C1.Framework.Alignment.Right, C1.Framework.Alignment.Justify, C1.Framework.Alignment.General });
+      _taAlignment.Items.AddRange(new object[] { C1.Framework.Alignment.Near, C1.Framework.Alignment.Center, C1.Framework.Alignment.Far, C1.Framework.Alignment.Spread, C1.Framework.Alignment.NotSet });
       _taAlignment.Location = new System.Drawing.Point(154, 146);
       _taAlignment.Margin = new System.Windows.Forms.Padding(2);
       _taAlignment.Name = "_taAlignment";
       _taAlignment.Size = new System.Drawing.Size(178, 21);
       _taAlignment.TabIndex = 9;
-      _taAlignment.Value = C1.Framework.Alignment.Left;
+      _taAlignment.Value = C1.Framework.Alignment.Near;
       _taAlignment.SelectedIndexChanged += _taAlignment_SelectedIndexChanged;
       // 
       // _lblBorder

@@ -16,6 +16,7 @@ using System.ComponentModel.Design.Serialization;
 using System.Linq;
 using C1.Win.Localization;
 using C1.Win.MisaVia.UI;
+using DesignStrings = C1.Win.MisaVia.Localization.DesignStrings;
 
 namespace C1.Win.MisaVia.Design.Forms
 {
@@ -75,7 +76,7 @@ namespace C1.Win.MisaVia.Design.Forms
             this.label16 = new System.Windows.Forms.Label();
             this.label18 = new System.Windows.Forms.Label();
             this._pHeader = new System.Windows.Forms.TabPage();
-            this._cmbMonthFormat = new C1.Win.MisaVia.Design.Forms.FormatStringPicker();
+            this._cmbMonthFormat = new C1.Win.MisaVia.Design.FormatStringPicker();
             this.label20 = new System.Windows.Forms.Label();
             this.label8 = new System.Windows.Forms.Label();
             this._fpHeader = new C1.Util.Design.FontPicker();
@@ -915,7 +916,7 @@ namespace C1.Win.MisaVia.Design.Forms
             // item in InitCurrentTheme.
             for (int i = 0; i < 7; i++)
             {
-                _cmbTooltips.Items.Add((C1.Win.C1SuperTooltip.BackgroundGradient)i);
+                _cmbTooltips.Items.Add((C1.Win.SuperTooltip.BackgroundGradient)i);
             }
         }
 		#endregion
@@ -934,7 +935,7 @@ namespace C1.Win.MisaVia.Design.Forms
 				UI.CalendarTheme theme = UI.CalendarTheme.GetTheme(style);
 				_cmbTheme.Items.Add(theme.Name);
 			}
-            foreach (var item in UI.CalendarTheme.Themes.ToList())
+            foreach (UI.CalendarTheme item in UI.CalendarTheme.Themes.ToList())
             {
                 if (item.VisualStyle == VisualStyle.System)
                 {
@@ -1013,7 +1014,7 @@ namespace C1.Win.MisaVia.Design.Forms
 		protected override void SaveThemes(string fileName)
 		{
 			List<UI.CalendarTheme> themes = new List<UI.CalendarTheme>();
-			foreach (var item in UI.CalendarTheme.Themes.ToList())
+			foreach (UI.CalendarTheme item in UI.CalendarTheme.Themes.ToList())
 			{
 				// Only themes with the System style are exported. Built-in themes are never
 				// written to the file.
@@ -1027,7 +1028,7 @@ namespace C1.Win.MisaVia.Design.Forms
 
 		protected override bool IsCustomThemePresent()
 		{
-			foreach (var item in UI.CalendarTheme.Themes.ToList())
+			foreach (UI.CalendarTheme item in UI.CalendarTheme.Themes.ToList())
 			{
 				if (item.VisualStyle == VisualStyle.System)
 				{
@@ -1066,7 +1067,7 @@ namespace C1.Win.MisaVia.Design.Forms
 			_tpCommonPadding.Value = Theme.Common.Padding;
             // The stored gradient value is cast to the tooltip enum so it compares equal to the
             // boxed items added in the constructor.
-            _cmbTooltips.SelectedItem = (C1.Win.C1SuperTooltip.BackgroundGradient)Theme.ToolTipBackgroundGradient;
+            _cmbTooltips.SelectedItem = (C1.Win.SuperTooltip.BackgroundGradient)Theme.ToolTipBackgroundGradient;
             _chkRoundedTooltips.Checked = Theme.ToolTipRoundedCorners;
 
             _fpHeader.Value = Theme.Header.Font;
@@ -1135,7 +1136,7 @@ namespace C1.Win.MisaVia.Design.Forms
 			nodes.Add("DayHeader", DesignStrings.VisualStyle.DayHeader);
 			nodes.Add("Days", DesignStrings.VisualStyle.Days);
 			nodes["Days"].Nodes.Add("Day", DesignStrings.VisualStyle.OrdinaryDay);
-			nodes["Days"].Nodes.Add("Weekend", MisaVia.Localization.Strings.RecurrenceFormStrings.Weekend);
+			nodes["Days"].Nodes.Add("Weekend", C1.Win.MisaVia.Localization.Strings.RecurrenceFormStrings.Weekend);
 			nodes["Days"].Nodes.Add("Today", DesignStrings.VisualStyle.Today);
 			nodes["Days"].Nodes.Add("SelectedDay", DesignStrings.VisualStyle.SelectedDay);
 			nodes["Days"].Nodes.Add("BoldDay", DesignStrings.VisualStyle.BoldDay);
@@ -1263,7 +1264,7 @@ namespace C1.Win.MisaVia.Design.Forms
 								break;
 							case "DayWeekend":
 								_stylePreview.Value = Theme.DayWeekend;
-								InitDayPage(Theme.DayWeekend, MisaVia.Localization.Strings.RecurrenceFormStrings.Weekend);
+								InitDayPage(Theme.DayWeekend, C1.Win.MisaVia.Localization.Strings.RecurrenceFormStrings.Weekend);
 								break;
 							case "DaySelected":
 								_stylePreview.Value = Theme.DaySelected;
@@ -1312,7 +1313,7 @@ namespace C1.Win.MisaVia.Design.Forms
 					break;
 				case "Weekend":
 					_stylePreview.Value = Theme.DayWeekend;
-					InitDayPage(Theme.DayWeekend, MisaVia.Localization.Strings.RecurrenceFormStrings.Weekend);
+					InitDayPage(Theme.DayWeekend, C1.Win.MisaVia.Localization.Strings.RecurrenceFormStrings.Weekend);
 					break;
 				case "SelectedDay":
 					_stylePreview.Value = Theme.DaySelected;
@@ -1415,7 +1416,7 @@ namespace C1.Win.MisaVia.Design.Forms
 		{
 			if (CheckTheme())
 			{
-				Theme.ToolTipBackgroundGradient = (C1.Win.C1SuperTooltip.BackgroundGradient)_cmbTooltips.SelectedItem;
+				Theme.ToolTipBackgroundGradient = (C1.Win.SuperTooltip.BackgroundGradient)_cmbTooltips.SelectedItem;
 				RefreshControl();
 			}
 		}

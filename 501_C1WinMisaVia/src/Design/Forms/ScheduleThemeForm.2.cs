@@ -5,10 +5,8 @@ using System.Drawing;
 using System.ComponentModel;
 using System;
 using C1.Win.MisaVia.UI;
-using C1.Win.MisaVia.Design.UI;
 using C1.Framework;
 using C1.Win.MisaVia.Localization;
-using C1.Win.MisaVia.Localization.Design;
 
 namespace C1.Win.MisaVia.Design.Forms
 {

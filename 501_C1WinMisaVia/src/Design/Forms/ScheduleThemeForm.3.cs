@@ -395,7 +395,7 @@ namespace C1.Win.MisaVia.Design.Forms
         {
             if (CheckTheme())
             {
-                Theme.ToolTipBackgroundGradient = (C1.Win.C1SuperTooltip.BackgroundGradient)_cmbTooltips.SelectedItem;
+                Theme.ToolTipBackgroundGradient = (C1.Win.SuperTooltip.BackgroundGradient)_cmbTooltips.SelectedItem;
                 RefreshControl();     
             }
         }

@@ -15,9 +15,7 @@ namespace C1.Win.MisaVia.Design.Forms
 	using C1.MisaVia;
 	using C1.Win.C1SuperTooltip;
 	using C1.Win.MisaVia.UI;
-	using C1.Win.MisaVia.Triggers;
 	using C1.Util.Licensing;
-    using C1.Framework.Theming;
 
 	/// <summary>
     /// Theme editor for the schedule component.
@@ -60,11 +58,11 @@ namespace C1.Win.MisaVia.Design.Forms
 		private System.Windows.Forms.Label label50;
 		private ColorPicker _cpAppointmentText;
 		private System.Windows.Forms.TabPage _pMonthGrid;
-		private C1.Win.MisaVia.Design.Forms.FormatStringPicker _cmbMonthGridHeaderFormat;
+		private C1.Win.MisaVia.Design.FormatStringPicker _cmbMonthGridHeaderFormat;
 		private System.Windows.Forms.Label label52;
 		private System.Windows.Forms.Label label7;
 		private C1.Util.Design.FontPicker _fpMonthGrid;
-		private C1.Win.MisaVia.Design.Forms.FormatStringPicker _cmbInfoFormat;
+		private C1.Win.MisaVia.Design.FormatStringPicker _cmbInfoFormat;
 		private System.Windows.Forms.Label label69;
 		private System.Windows.Forms.TabPage _pCommon;
 		private System.Windows.Forms.TabPage _pPalette;
@@ -87,22 +85,22 @@ namespace C1.Win.MisaVia.Design.Forms
 		private ThicknessPicker _tpDayViewBorder;
 		private System.Windows.Forms.Label label10;
 		private C1.Util.Design.FontPicker _fpDayHeader;
-		private C1.Win.MisaVia.Design.Forms.FormatStringPicker _cmbDayViewHeaderFormat;
+		private C1.Win.MisaVia.Design.FormatStringPicker _cmbDayViewHeaderFormat;
 		private System.Windows.Forms.Label label9;
 		private C1.Util.Design.FontPicker _fpRulerMinutes;
 		private System.Windows.Forms.Label label70;
-		private C1.Win.MisaVia.Design.Forms.FormatStringPicker _cmbTimeFormat;
+		private C1.Win.MisaVia.Design.FormatStringPicker _cmbTimeFormat;
 		private System.Windows.Forms.Label label34;
-		private C1.Win.MisaVia.Design.Forms.FormatStringPicker _cmbTimeFormat2;
+		private C1.Win.MisaVia.Design.FormatStringPicker _cmbTimeFormat2;
 		private System.Windows.Forms.Label label90;
 		private C1.Util.Design.FontPicker _fpRuler;
 		private System.Windows.Forms.Label label35;
 		private System.Windows.Forms.CheckBox _chkShowMinute;
 		private C1.Util.Design.FontPicker _fpWeekDayHeader;
-		private C1.Win.MisaVia.Design.Forms.FormatStringPicker _cmbWeekViewHeaderFormat;
+		private C1.Win.MisaVia.Design.FormatStringPicker _cmbWeekViewHeaderFormat;
 		private System.Windows.Forms.Label label24;
 		private System.Windows.Forms.Label label25;
-		private C1.Win.MisaVia.Design.Forms.FormatStringPicker _cmbMonthDayHeaderFormat;
+		private C1.Win.MisaVia.Design.FormatStringPicker _cmbMonthDayHeaderFormat;
 		private System.Windows.Forms.Label label45;
 		private System.Windows.Forms.Label label53;
 		private C1.Util.Design.FontPicker _fpGrid;
@@ -396,7 +394,7 @@ namespace C1.Win.MisaVia.Design.Forms
 			{
 				// The first seven BackgroundGradient values fill the tooltip list in enum order;
 				// adding or reordering enum members changes what the list offers.
-				_cmbTooltips.Items.Add((BackgroundGradient)i);
+				_cmbTooltips.Items.Add((C1.Win.SuperTooltip.BackgroundGradient)i);
 			}
 
 			// Only one view button is checked, matching the current view; any other view value
@@ -447,7 +445,7 @@ namespace C1.Win.MisaVia.Design.Forms
 
 			// ToList takes a snapshot so the registry can change without breaking this
 			// enumeration.
-			foreach (var theme in C1.Win.MisaVia.UI.ScheduleTheme.Themes.ToList())
+			foreach (C1.Win.MisaVia.UI.ScheduleTheme theme in C1.Win.MisaVia.UI.ScheduleTheme.Themes.ToList())
 			{
 				if (theme.VisualStyle == VisualStyle.Custom)
 				{
@@ -499,7 +497,7 @@ namespace C1.Win.MisaVia.Design.Forms
 		/// </summary>
 		protected override void RemoveTheme()
 		{
-			if (_theme.VisualStyle == C1.Win.MisaVia.UI.VisualStyle.Custom)
+			if (_theme.VisualStyle == C1.Win.MisaVia.VisualStyle.Custom)
 			{
 				ScheduleTheme.Themes.Remove(_theme);
 				_theme = _schedule.Theme = ScheduleTheme.System;
@@ -543,9 +541,9 @@ namespace C1.Win.MisaVia.Design.Forms
 		protected override void SaveThemes(string fileName)
 		{
 			List<C1.Win.MisaVia.UI.ScheduleTheme> list = new List<C1.Win.MisaVia.UI.ScheduleTheme>();
-			foreach (var theme in C1.Win.MisaVia.UI.ScheduleTheme.Themes.ToList())
+			foreach (C1.Win.MisaVia.UI.ScheduleTheme theme in C1.Win.MisaVia.UI.ScheduleTheme.Themes.ToList())
 			{
-				if (theme.VisualStyle == C1.Win.MisaVia.UI.VisualStyle.Custom)
+				if (theme.VisualStyle == C1.Win.MisaVia.VisualStyle.Custom)
 				{
 					list.Add(theme);
 				}
@@ -559,9 +557,9 @@ namespace C1.Win.MisaVia.Design.Forms
 		/// </summary>
 		protected override bool IsCustomThemePresent()
 		{
-			foreach (var theme in C1.Win.MisaVia.UI.ScheduleTheme.Themes.ToList())
+			foreach (C1.Win.MisaVia.UI.ScheduleTheme theme in C1.Win.MisaVia.UI.ScheduleTheme.Themes.ToList())
 			{
-				if (theme.VisualStyle == C1.Win.MisaVia.UI.VisualStyle.Custom)
+				if (theme.VisualStyle == C1.Win.MisaVia.VisualStyle.Custom)
 				{
 					return true;
 				}
