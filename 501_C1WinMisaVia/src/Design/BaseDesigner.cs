@@ -57,7 +57,8 @@ namespace C1.Win.MisaVia.Design
         {
             if (disposing)
             {
-                BehaviorService.EndDrag -= new BehaviorDragDropEventHandler(BehaviorService_EndDrag);
+                if (BehaviorService != null)
+                    BehaviorService.EndDrag -= new BehaviorDragDropEventHandler(BehaviorService_EndDrag);
                 ClearAdorners();
             }
             base.Dispose(disposing);
@@ -76,7 +77,8 @@ namespace C1.Win.MisaVia.Design
             _selectionService = GetService(typeof(ISelectionService)) as ISelectionService;
             _designerActionUIService = GetService(typeof(DesignerActionUIService)) as DesignerActionUIService;
 
-            BehaviorService.EndDrag += new BehaviorDragDropEventHandler(BehaviorService_EndDrag);
+            if (BehaviorService != null)
+                BehaviorService.EndDrag += new BehaviorDragDropEventHandler(BehaviorService_EndDrag);
             
             InitializeAdorners();
         }
@@ -87,6 +89,12 @@ namespace C1.Win.MisaVia.Design
         /// </summary>
         private void InitializeAdorners()
         {
+            // Mono's designer host has no behavior service: no glyphs, the floatie is still made
+            if (BehaviorService == null)
+            {
+                CreateMainFloatie();
+                return;
+            }
             BehaviorServiceAdornerCollection adorners = BehaviorService.Adorners;
 
             _selectionAdorner = new Adorner();
@@ -119,6 +127,8 @@ namespace C1.Win.MisaVia.Design
                 _mainFloatie = null;
             }
 
+            if (BehaviorService == null)
+                return;
             BehaviorServiceAdornerCollection adorners = BehaviorService.Adorners;
             if (_selectionAdorner != null)
             {
@@ -143,6 +153,13 @@ namespace C1.Win.MisaVia.Design
         /// </summary>
         protected virtual void CreateMainFloatie()
         {
+        }
+
+        // The host's behavior service (ControlDesigner's property reads the same service on .NET; Mono does not
+        // implement that property, and its designer host has no such service)
+        private new BehaviorService BehaviorService
+        {
+            get { return GetService(typeof(BehaviorService)) as BehaviorService; }
         }
 
         object IServiceProvider.GetService(Type serviceType)
