@@ -150,3 +150,130 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.ComponentModel.Design;
+    using System.Drawing.Design;
+    using System.Linq;
+    using System.Reflection;
+    using System.Runtime.Serialization;
+    using System.Windows.Forms;
+    using System.Windows.Forms.Design;
+    using C1.Win.MisaVia;
+    using C1.Win.MisaVia.UI;
+    using Xunit;
+
+    /// <summary>
+    /// The scheduler's designers on a DesignSurface. The calendar's constructor stops at its licence check; the test
+    /// starts behind it: the rest of the constructor (its Initialize) is run on the refused object.
+    /// </summary>
+    public class MisaViaDesignerTests
+    {
+        // the property grid's drop-down: it records the themes listed and picks one
+        class ThemeDropDown : ITypeDescriptorContext, IWindowsFormsEditorService
+        {
+            public object Instance { get; set; }
+            public PropertyDescriptor PropertyDescriptor { get; set; }
+            public string Pick;
+            public string[] Listed;
+            public IContainer Container { get { return null; } }
+            public object GetService(Type t) { return t == typeof(IWindowsFormsEditorService) ? this : null; }
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() { return true; }
+            public void DropDownControl(Control control)
+            {
+                var list = (ListBox)control;
+                Listed = list.Items.Cast<object>().Select(o => o.ToString()).ToArray();
+                list.SelectedItem = Pick;
+            }
+            public void CloseDropDown() { }
+            public DialogResult ShowDialog(Form dialog) { return DialogResult.Cancel; }
+        }
+
+        static C1Calendar CalendarBehindItsLicenceCheck()
+        {
+            var calendar = (C1Calendar)FormatterServices.GetUninitializedObject(typeof(C1Calendar));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(C1Calendar).GetConstructor(Type.EmptyTypes).Invoke(calendar, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(C1Calendar).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(calendar, null);
+            return calendar;
+        }
+
+        [Fact]
+        public void CalendarsDesignerSetsItsPanelsPropertiesThroughTheChangeServiceAndAppliesAPickedTheme()
+        {
+            C1Calendar calendar = CalendarBehindItsLicenceCheck();
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(UserControl));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                host.Container.Add(calendar, "c1Calendar1");
+                var designer = (ComponentDesigner)host.GetDesigner(calendar);
+                Assert.Equal("C1.Win.MisaVia.Design.C1CalendarDesigner", designer.GetType().FullName);
+
+                var lists = designer.ActionLists.Cast<DesignerActionList>().ToArray();
+                Assert.Equal(new[] { "C1CalendarActionList", "LocalizeActionList" }, lists.Select(l => l.GetType().Name));
+                DesignerActionList panel = lists[0];
+                var items = panel.GetSortedActionItems().Cast<DesignerActionItem>().OfType<DesignerActionPropertyItem>().Select(i => i.MemberName).ToArray();
+                Assert.Contains("ShowWeekNumbers", items);
+                Assert.Contains("Theme", items);
+
+                var changed = new List<string>();
+                var changes = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                changes.ComponentChanged += (s, e) => changed.Add(e.Member == null ? null : e.Member.Name);
+                bool weeks = calendar.ShowWeekNumbers;
+                TypeDescriptor.GetProperties(panel)["ShowWeekNumbers"].SetValue(panel, !weeks);
+                Assert.Equal(!weeks, calendar.ShowWeekNumbers);
+                // (the sited property's descriptor and the panel both tell the change service)
+                Assert.NotEmpty(changed);
+                Assert.All(changed, m => Assert.Equal("ShowWeekNumbers", m));
+
+                // the theme editor the calendar names lists the built-in themes and "Customize", and gives the one picked
+                PropertyDescriptor theme = TypeDescriptor.GetProperties(calendar)["Theme"];
+                var editor = (UITypeEditor)theme.GetEditor(typeof(UITypeEditor));
+                Assert.Equal("C1.Win.MisaVia.Design.BaseThemeEditor", editor.GetType().FullName);
+                var dropDown = new ThemeDropDown { Instance = calendar, PropertyDescriptor = theme, Pick = "Office 2010 Blue" };
+                Assert.Equal(UITypeEditorEditStyle.DropDown, editor.GetEditStyle(dropDown));
+                var picked = (CalendarTheme)editor.EditValue(dropDown, dropDown, calendar.Theme);
+                Assert.Contains("System", dropDown.Listed);
+                Assert.Contains("Office 2007 Black", dropDown.Listed);
+                Assert.Equal("(Customize...)", dropDown.Listed.Last());
+                Assert.Equal("Office 2010 Blue", picked.Name);
+                Assert.NotSame(calendar.Theme, picked);
+
+                // the property grid writes the editor's value: the change service hears of it and the calendar takes it
+                // (the panel's own Theme item ends in DesignerActionUIService.Refresh, which Mono does not implement)
+                changed.Clear();
+                theme.SetValue(calendar, picked);
+                Assert.Same(picked, calendar.Theme);
+                Assert.Equal(VisualStyle.Office2010Blue, calendar.VisualStyle);
+                Assert.Contains("Theme", changed);
+
+                // the theme converter reads the current theme back from the calendar
+                var themeConverter = (TypeConverter)Activator.CreateInstance(designer.GetType().Assembly.GetType("C1.Win.MisaVia.Design.BaseThemeConverter"), true);
+                Assert.Same(picked, themeConverter.ConvertFrom(dropDown, null, "Office 2010 Blue"));
+            }
+        }
+
+        [Fact]
+        public void ScheduleIsRefusedOnTheSurfaceAndNamesTheBuiltDesignerAndThemeEditor()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(UserControl));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                Exception e = Record.Exception(() => host.CreateComponent(typeof(MisaVia)));
+                while (e != null && e.InnerException != null) e = e.InnerException;
+                Assert.IsType<LicenseException>(e);
+            }
+            var designer = (DesignerAttribute)TypeDescriptor.GetAttributes(typeof(MisaVia))[typeof(DesignerAttribute)];
+            Assert.Equal("C1.Win.MisaVia.Design.MisaViaDesigner", Type.GetType(designer.DesignerTypeName, true).FullName);
+            var editor = (EditorAttribute)TypeDescriptor.GetProperties(typeof(MisaVia))["Theme"].Attributes[typeof(EditorAttribute)];
+            Assert.Equal("C1.Win.MisaVia.Design.BaseThemeEditor", Type.GetType(editor.EditorTypeName, true).FullName);
+        }
+    }
+}
