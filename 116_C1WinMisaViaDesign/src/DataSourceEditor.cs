@@ -35,7 +35,6 @@ namespace C1.Win.MisaVia.Design
         public DataSourceEditor()
             : base(false)
         {
-            _selector = new DataSourceSelector(this);
             SubObjectSelector = true;
         }
 
@@ -51,6 +50,10 @@ namespace C1.Win.MisaVia.Design
             // because the selector is reused across edits.
             if (_edSvc != null)
             {
+                // the tree is made when first dropped down (Mono does not implement the constructor of
+                // ObjectSelectorEditor.Selector: there the picker is built, without its drop-down)
+                if (_selector == null)
+                    _selector = new DataSourceSelector(this);
                 FillTreeWithData(_selector, ctx, provider);
                 _selector.AfterSelect += new TreeViewEventHandler(_selector_AfterSelect);
                 _selector.MouseClick += new MouseEventHandler(_selector_MouseClick);
