@@ -316,3 +316,134 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.ComponentModel.Design;
+    using System.Data;
+    using System.Drawing.Design;
+    using System.Linq;
+    using System.Reflection;
+    using System.Runtime.Serialization;
+    using System.Windows.Forms;
+    using System.Windows.Forms.Design;
+    using C1.GanttView;
+    using C1.Win.RenvaLin;
+    using Xunit;
+
+    /// <summary>
+    /// The Gantt view's designer (GanttViewDesigner, which the view names) on a DesignSurface, and its storage editor's
+    /// mapping page. The view's constructor shows its nag and then stops at its grid's licence check: the view here is
+    /// made without its own constructor (only UserControl's runs), and given the project its storages read.
+    /// </summary>
+    public class GanttViewDesignerTests
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        static RenvaLin UnstartedView()
+        {
+            var view = (RenvaLin)FormatterServices.GetUninitializedObject(typeof(RenvaLin));
+            typeof(UserControl).GetConstructor(Type.EmptyTypes).Invoke(view, null);
+            typeof(RenvaLin).GetField("project", Any).SetValue(view, new Project(view));
+            return view;
+        }
+
+        // the property grid's services: the designer's change service and a dialog service that fills the mapping page
+        class EditorServices : IServiceProvider, IWindowsFormsEditorService
+        {
+            public IComponentChangeService Changes;
+            public Action<Form> Fill;
+            public object GetService(Type t)
+            {
+                if (t == typeof(IWindowsFormsEditorService)) return this;
+                return t == typeof(IComponentChangeService) ? Changes : null;
+            }
+            public void DropDownControl(Control control) { }
+            public void CloseDropDown() { }
+            public DialogResult ShowDialog(Form dialog) { Fill(dialog); return dialog.DialogResult; }
+        }
+
+        [Fact]
+        public void DesignerDocksTheViewThroughTheChangeServiceAndTheStorageEditorMapsResourcesToATable()
+        {
+            RenvaLin view = UnstartedView();
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(UserControl));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                host.Container.Add(view, "ganttView1");
+                var designer = (ComponentDesigner)host.GetDesigner(view);
+                Assert.Equal("C1.Win.RenvaLin.Design.GanttViewDesigner", designer.GetType().FullName);
+                var lists = designer.ActionLists.Cast<DesignerActionList>().ToArray();
+                Assert.Equal("C1.Win.Localization.Design.LocalizeActionList", lists[1].GetType().FullName);
+                var methods = lists[0].GetSortedActionItems().OfType<DesignerActionMethodItem>().Select(i => i.MemberName).ToArray();
+                Assert.Equal(new[] { "EditBarStyles", "EditCalendars", "EditColumns", "EditResources", "EditTasks", "LoadXml", "SaveXml", "DockInParent", "ShowAboutBox" }, methods);
+
+                var changes = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                var changed = new List<string>();
+                changes.ComponentChanged += (s, e) => changed.Add(e.Member == null ? null : e.Member.Name);
+                lists[0].GetType().GetMethod("DockInParent").Invoke(lists[0], null);
+                Assert.Equal(DockStyle.Fill, view.Dock);
+                Assert.Contains("Dock", changed);
+                // docked, the panel offers to undock instead
+                Assert.Contains("UndockInParent", lists[0].GetSortedActionItems().OfType<DesignerActionMethodItem>().Select(i => i.MemberName));
+
+                // the resource storage's mapping editor over a table of resources
+                var table = new DataTable("Resources");
+                table.Columns.Add("ResId", typeof(int));
+                table.Columns.Add("ResName", typeof(string));
+                table.Columns.Add("Rate", typeof(decimal));
+                table.Columns.Add("Kind", typeof(int));
+                var storage = ((RenvaLinStorage)Activator.CreateInstance(typeof(RenvaLinStorage), Any, null, new object[] { view }, null)).ResourceStorage;
+                var editor = (UITypeEditor)Activator.CreateInstance(typeof(RenvaLin).Assembly.GetType("C1.Win.RenvaLin.Design.StorageEditor", true), true);
+                bool? completeBefore = null;
+                string[] idChoices = null;
+                var services = new EditorServices { Changes = changes };
+                services.Fill = form =>
+                {
+                    Assert.Contains("Resource", form.Text);
+                    Control page = form.Controls.Cast<Control>().Single(c => c.GetType().Name == "GanttViewBaseMappingControl");
+                    // the table is picked in the data-source picker (its drop-down tree does not open on Mono)
+                    object picker = page.GetType().GetField("_cmbDS", Any).GetValue(page);
+                    picker.GetType().GetProperty("Value").SetValue(picker, table);
+                    var combos = (ComboBox[])page.GetType().GetProperty("Combos", Any).GetValue(page);
+                    Func<C1.MisaVia.MappingInfo, ComboBox> combo = info => combos.Single(c => c.Tag == info);
+                    completeBefore = (bool)page.GetType().GetMethod("HasRequiredMappingsSelected").Invoke(page, null);
+                    // an int field is offered the int columns only
+                    idChoices = combo(storage.Mappings.ResourceID).Items.Cast<object>().Select(o => o.ToString()).ToArray();
+                    combo(storage.Mappings.ResourceID).SelectedItem = "ResId";
+                    combo(storage.Mappings.Name).SelectedItem = "ResName";
+                    combo(storage.Mappings.Cost).SelectedItem = "Rate";
+                    form.GetType().GetMethod("_btnOk_Click", Any).Invoke(form, new object[] { null, EventArgs.Empty });
+                };
+                changed.Clear();
+                var context = new TypeDescriptionContext(storage);
+                Assert.Same(storage, editor.EditValue(context, services, storage));
+                Assert.False(completeBefore);
+                Assert.Equal(new[] { "(none)", "ResId", "Kind" }, idChoices);
+                // the storage takes the table (its reload then stops at the unstarted view's chart, so the page's change
+                // notice for DataSource is not sent here); each mapping chosen is written through the change service
+                Assert.Same(table, storage.DataSource);
+                Assert.Equal("ResId", storage.Mappings.ResourceID.MappingName);
+                Assert.Equal("ResName", storage.Mappings.Name.MappingName);
+                Assert.Equal("Rate", storage.Mappings.Cost.MappingName);
+                Assert.True(string.IsNullOrEmpty(storage.Mappings.Notes.MappingName));
+                Assert.Equal(new[] { "MappingName", "MappingName", "MappingName" }, changed);
+            }
+        }
+
+        class TypeDescriptionContext : ITypeDescriptorContext
+        {
+            public TypeDescriptionContext(object instance) { Instance = instance; }
+            public object Instance { get; }
+            public PropertyDescriptor PropertyDescriptor { get { return null; } }
+            public IContainer Container { get { return null; } }
+            public object GetService(Type t) { return null; }
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() { return true; }
+        }
+    }
+}

@@ -38,7 +38,9 @@ namespace C1.Win.RenvaLin.Design
             base.Initialize(component);
 
             // if we are inheriting - do not touch
-            if (InheritanceAttribute != InheritanceAttribute.InheritedReadOnly)
+            // (read from the component's attributes, where the designer puts it: Mono does not implement
+            // ControlDesigner.InheritanceAttribute)
+            if (TypeDescriptor.GetAttributes(component)[typeof(InheritanceAttribute)] != InheritanceAttribute.InheritedReadOnly)
             {
                 // save designer host and component change service
                 ISite site = _gv.Site;

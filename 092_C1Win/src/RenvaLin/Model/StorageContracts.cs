@@ -3,6 +3,7 @@
 // the name of what they store. 244's storages call it IMappingCollection, 092's GanttStorage; IKeyName names
 // an object kept in the property storage.
 using System.Collections.Generic;
+using System.ComponentModel;
 using C1.MisaVia;
 
 namespace C1.GanttView
@@ -22,5 +23,15 @@ namespace C1.GanttView
 	{
 		Dictionary<MappingInfo, string> Captions { get; }
 		string EntityName { get; }
+	}
+
+	// The property storage of objects named by key (244's, another version, is left out): the mapping editor lists
+	// a data source's members through it, which are the binding source's list or type item properties.
+	internal class PropertyStorage<T> : C1BindingSource where T : IKeyName
+	{
+		internal static PropertyDescriptorCollection GetPropertyDescriptors(object dataSource)
+		{
+			return GetListOrTypeItemProperties(dataSource);
+		}
 	}
 }

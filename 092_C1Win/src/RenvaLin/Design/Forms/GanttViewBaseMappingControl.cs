@@ -8,9 +8,8 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using C1.MisaVia;
-using C1.MisaVia.Design;
 using C1.Win.MisaVia.Design;
-using C1.Win.RenvaLin.Design.Util;
+using Label = System.Windows.Forms.Label;
 using C1.Win.RenvaLin.Localization;
 
 namespace C1.Win.RenvaLin.Design.Forms
