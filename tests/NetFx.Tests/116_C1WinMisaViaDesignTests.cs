@@ -259,6 +259,79 @@ namespace NetFx.Tests
             }
         }
 
+        // the property grid's dialog service: it fills the mapping page the storage editor shows and presses OK
+        class MappingDialog : IServiceProvider, IWindowsFormsEditorService
+        {
+            public IComponentChangeService Changes;
+            public Action<Form> Fill;
+            public object GetService(Type t)
+            {
+                if (t == typeof(IWindowsFormsEditorService)) return this;
+                return t == typeof(IComponentChangeService) ? Changes : null;
+            }
+            public void DropDownControl(Control control) { }
+            public void CloseDropDown() { }
+            public DialogResult ShowDialog(Form dialog) { Fill(dialog); return dialog.DialogResult; }
+        }
+
+        [Fact]
+        public void StorageEditorsDialogWritesThePagesSourceAndMappingsToTheLabelStorageOnOk()
+        {
+            // the storage as the schedule holds it (internal constructor), sited on a schedule made without its own
+            // constructor (the licence check's), which the editor reads as the page's schedule
+            var schedule = (MisaVia)FormatterServices.GetUninitializedObject(typeof(MisaVia));
+            typeof(UserControl).GetConstructor(Type.EmptyTypes).Invoke(schedule, null);
+            var data = (C1.MisaVia.MisaViaStorage)Activator.CreateInstance(typeof(C1.MisaVia.MisaViaStorage), true);
+            data.Site = schedule;
+            C1.MisaVia.LabelStorage labels = data.LabelStorage;
+
+            var table = new System.Data.DataTable("Labels");
+            table.Columns.Add("Pos", typeof(int));
+            table.Columns.Add("Caption", typeof(string));
+            table.Columns.Add("Words", typeof(string));
+            var changed = new List<string>();
+            var changes = new ComponentChangeRecorder(changed);
+            var dialog = new MappingDialog { Changes = changes };
+            dialog.Fill = form =>
+            {
+                Assert.Equal("StorageEditorForm", form.GetType().Name);
+                Control page = form.Controls.Cast<Control>().Single(c => c.GetType().Name == "LabelMappingControl");
+                // the table is picked in the data-source picker (its drop-down tree does not open on Mono)
+                object picker = page.GetType().GetField("_cmbDS", BindingFlags.Instance | BindingFlags.Public).GetValue(page);
+                picker.GetType().GetProperty("Value").SetValue(picker, table);
+                Func<string, ComboBox> combo = name => (ComboBox)page.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+                combo("_cmbIndexMapping").SelectedItem = "Pos";
+                combo("_cmb1").SelectedItem = "Caption";
+                combo("_cmb3").SelectedItem = "Words";
+                form.GetType().GetMethod("_btnOk_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+            };
+            PropertyDescriptor property = TypeDescriptor.GetProperties(data)["LabelStorage"];
+            var editor = (UITypeEditor)property.GetEditor(typeof(UITypeEditor));
+            Assert.Equal("C1.Win.MisaVia.Design.StorageEditor", editor.GetType().FullName);
+            Assert.Same(labels, editor.EditValue(new ThemeDropDown { Instance = data, PropertyDescriptor = property }, dialog, labels));
+            Assert.Same(table, labels.DataSource);
+            Assert.Equal("Pos", labels.Mappings.IndexMapping.MappingName);
+            Assert.Equal("Caption", labels.Mappings.CaptionMapping.MappingName);
+            Assert.Equal("Words", labels.Mappings.TextMapping.MappingName);
+            Assert.Contains("DataSource", changed);
+            Assert.Equal(3, changed.Count(m => m == "MappingName"));
+        }
+
+        class ComponentChangeRecorder : IComponentChangeService
+        {
+            readonly List<string> _changed;
+            public ComponentChangeRecorder(List<string> changed) { _changed = changed; }
+            public void OnComponentChanged(object component, MemberDescriptor member, object oldValue, object newValue) { _changed.Add(member == null ? null : member.Name); }
+            public void OnComponentChanging(object component, MemberDescriptor member) { }
+            public event ComponentEventHandler ComponentAdded { add { } remove { } }
+            public event ComponentEventHandler ComponentAdding { add { } remove { } }
+            public event ComponentChangedEventHandler ComponentChanged { add { } remove { } }
+            public event ComponentChangingEventHandler ComponentChanging { add { } remove { } }
+            public event ComponentEventHandler ComponentRemoved { add { } remove { } }
+            public event ComponentEventHandler ComponentRemoving { add { } remove { } }
+            public event ComponentRenameEventHandler ComponentRename { add { } remove { } }
+        }
+
         [Fact]
         public void ScheduleIsRefusedOnTheSurfaceAndNamesTheBuiltDesignerAndThemeEditor()
         {
