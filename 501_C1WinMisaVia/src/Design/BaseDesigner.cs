@@ -57,7 +57,8 @@ namespace C1.Win.MisaVia.Design
         {
             if (disposing)
             {
-                BehaviorService.EndDrag -= new BehaviorDragDropEventHandler(BehaviorService_EndDrag);
+                if (BehaviorService != null)
+                    BehaviorService.EndDrag -= new BehaviorDragDropEventHandler(BehaviorService_EndDrag);
                 ClearAdorners();
             }
             base.Dispose(disposing);
@@ -76,7 +77,8 @@ namespace C1.Win.MisaVia.Design
             _selectionService = GetService(typeof(ISelectionService)) as ISelectionService;
             _designerActionUIService = GetService(typeof(DesignerActionUIService)) as DesignerActionUIService;
 
-            BehaviorService.EndDrag += new BehaviorDragDropEventHandler(BehaviorService_EndDrag);
+            if (BehaviorService != null)
+                BehaviorService.EndDrag += new BehaviorDragDropEventHandler(BehaviorService_EndDrag);
             
             InitializeAdorners();
         }
@@ -87,6 +89,12 @@ namespace C1.Win.MisaVia.Design
         /// </summary>
         private void InitializeAdorners()
         {
+            // Mono's designer host has no behavior service: no glyphs, the floatie is still made
+            if (BehaviorService == null)
+            {
+                CreateMainFloatie();
+                return;
+            }
             BehaviorServiceAdornerCollection adorners = BehaviorService.Adorners;
 
             _selectionAdorner = new Adorner();
@@ -119,6 +127,8 @@ namespace C1.Win.MisaVia.Design
                 _mainFloatie = null;
             }
 
+            if (BehaviorService == null)
+                return;
             BehaviorServiceAdornerCollection adorners = BehaviorService.Adorners;
             if (_selectionAdorner != null)
             {
@@ -143,6 +153,13 @@ namespace C1.Win.MisaVia.Design
         /// </summary>
         protected virtual void CreateMainFloatie()
         {
+        }
+
+        // The host's behavior service (ControlDesigner's property reads the same service on .NET; Mono does not
+        // implement that property, and its designer host has no such service)
+        private new BehaviorService BehaviorService
+        {
+            get { return GetService(typeof(BehaviorService)) as BehaviorService; }
         }
 
         object IServiceProvider.GetService(Type serviceType)
@@ -202,7 +219,7 @@ namespace C1.Win.MisaVia.Design
 
         #region IFloatieService
 
-        void IFloatieService.OnComponentChanged(object component, MemberDescriptor member)
+        public void OnComponentChanged(object component, MemberDescriptor member)
         {
             _componentChangeService.OnComponentChanged(component, member, null, null);
         }
@@ -212,7 +229,7 @@ namespace C1.Win.MisaVia.Design
         /// with a read-only document. The error is shown to the user here, so callers only need to
         /// skip the edit.
         /// </summary>
-        bool IFloatieService.OnComponentChanging(object component)
+        public bool OnComponentChanging(object component)
         {
             try
             {
@@ -258,12 +275,12 @@ namespace C1.Win.MisaVia.Design
             get{return _selectionService;}
         }
 
-        DesignerActionUIService IFloatieService.DesignerActionUIService
+        public DesignerActionUIService DesignerActionUIService
         {
             get{return _designerActionUIService;}
         }
 
-        IComponentChangeService IFloatieService.ComponentChangeService
+        public IComponentChangeService ComponentChangeService
         {
             get{return _componentChangeService;}
         }
