@@ -62,8 +62,7 @@ namespace NetFx.Tests
             {
                 var csproj = Path.Combine(root.FullName, p.Groups[1].Value);
                 var name = Regex.Match(File.ReadAllText(csproj), "<AssemblyName>(C1\\.WPF\\.[^<]+)<").Groups[1].Value;
-                // C1.WPF.Grid's templates come with its FlexGrid (issue 72, item 4)
-                if (name == "" || name == "C1.WPF.Grid" || !File.ReadAllText(csproj).Contains("<UseWPF>true")) continue;
+                if (name == "" || !File.ReadAllText(csproj).Contains("<UseWPF>true")) continue;
                 var dir = Path.GetDirectoryName(csproj);
                 var dll = Path.Combine(dir, "bin", config, "net48", name + ".dll");
                 if (!File.Exists(dll)) continue;
