@@ -46,7 +46,7 @@ namespace NetFx.Tests
         [Fact]
         public void EveryControlHasADefaultStyleWithItsParts()
         {
-            foreach (var name in new[] { "C1.Silverlight.Olap", "C1.Silverlight.Tile", "C1.Silverlight.Imaging" })
+            foreach (var name in new[] { "C1.Silverlight.Olap", "C1.Silverlight.Tile", "C1.Silverlight.Imaging", "C1.Silverlight.Maps" })
             {
                 var baml = Baml(name);
                 var controls = Controls(name).ToList();
