@@ -19,7 +19,7 @@ namespace Examples
         {
             string folder = args.Length > 0 ? args[0] : Directory.GetCurrentDirectory();
             string file = args.Length > 1 ? args[1] : "reports.flxr";
-            new AppBuilder().UseReportProviders().AddFlexReportDiskStorage("reports", folder);
+            new Microsoft.Owin.Builder.AppBuilder().UseReportProviders().AddFlexReportDiskStorage("reports", folder);
 
             var config = new HttpConfiguration();
             // the controllers are looked for in the report service's assembly alone: the other loaded assemblies hold

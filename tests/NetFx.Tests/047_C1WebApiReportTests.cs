@@ -40,7 +40,7 @@ namespace NetFx.Tests
             File.WriteAllText(Path.Combine(folder, "sales.flxr"), string.Format(Definition, Report("Summary", "Quarterly sales"), Report("Detail", "Every order")));
             File.WriteAllText(Path.Combine(folder, "notes.txt"), "not a report");
             // the application's start: app.UseReportProviders().AddFlexReportDiskStorage(name, folder)
-            new AppBuilder().UseReportProviders().AddFlexReportDiskStorage("reports", folder);
+            new Microsoft.Owin.Builder.AppBuilder().UseReportProviders().AddFlexReportDiskStorage("reports", folder);
             return folder;
         }
 
