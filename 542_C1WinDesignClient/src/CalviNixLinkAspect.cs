@@ -26,7 +26,7 @@ namespace C1.Win.Design.Client
 
     public component GetCommand()
     {
-      var response = Client.SendRequest<GetCommandResponse>(new GetCommandRequest(target: Proxy));
+      var response = Client.SendRequest<GetCommandResponse>(new GetCommandRequest(instance: Proxy));
       return response?.Command as component;
     }
 
@@ -36,25 +36,25 @@ namespace C1.Win.Design.Client
     /// </summary>
     public (string Text, bool IsReadOnly) GetText(string newTypeName = null)
     {
-      var response = Client.SendRequest<GetCommandTextResponse>(new GetCommandTextRequest(target: Proxy, newTypeName: newTypeName));
+      var response = Client.SendRequest<GetCommandTextResponse>(new GetCommandTextRequest(instance: Proxy, newTypeName: newTypeName));
       return (response?.Text, response?.IsReadOnly ?? false);
     }
 
     public string GetDescription(string newTypeName = null)
     {
-      var response = Client.SendRequest<GetCommandTypeDescriptionResponse>(new GetCommandTypeDescriptionRequest(target: Proxy, newTypeName: newTypeName));
+      var response = Client.SendRequest<GetCommandTypeDescriptionResponse>(new GetCommandTypeDescriptionRequest(instance: Proxy, newTypeName: newTypeName));
       return response?.Description;
     }
 
     public Image GetImage()
     {
-      var response = Client.SendRequest<GetImageResponse>(new GetImageRequest(target: Proxy));
+      var response = Client.SendRequest<GetImageResponse>(new GetImageRequest(instance: Proxy));
       return ((response?.Image as ObjectProxy)?.GetAspect<ImageAspect>())?.AsImage();
     }
 
     public string GetCommandTypeName()
     {
-      var response = Client.SendRequest<GetCommandTypeNameResponse>(new GetCommandTypeNameRequest(target: Proxy));
+      var response = Client.SendRequest<GetCommandTypeNameResponse>(new GetCommandTypeNameRequest(instance: Proxy));
       return response?.TypeName;
     }
 
@@ -67,19 +67,19 @@ namespace C1.Win.Design.Client
     {
       Client.SendRequest<UpdateLinkResponse>(
         new UpdateLinkRequest(
-          target: Proxy,
-          commandTypeName: commandTypeName,
-          commandName: commandName,
+          instance: Proxy,
+          typeName: commandTypeName,
+          name: commandName,
           text: commandText,
           image: commandImage == null ? null : Protocol.Endpoints.Common.ImageData.From(commandImage),
           isNew: isNewCommand,
-          command: existingCommand
+          existingCommand: existingCommand
           ));
     }
 
     public void Delete()
     {
-      Client.SendRequest<DeleteLinkResponse>(new DeleteLinkRequest(target: Proxy));
+      Client.SendRequest<DeleteLinkResponse>(new DeleteLinkRequest(instance: Proxy));
     }
 
     internal event NotificationHandler<ShowNewCommandFormNotification.Data> ShowNewCommandFormRequested
@@ -114,7 +114,7 @@ namespace C1.Win.Design.Client
       if (!linkComponent.TryGetAspect<CalviNixLinkAspect>(out var linkAspect)) return;
       if (!holderComponent.TryGetAspect<CalviNixHolderAspect>(out var holderAspect)) return;
       // The dialog is disposed after it closes, whatever result it returns.
-      using (Form frm = new NewCommandTypeDlg(data.LocalizationStrings, designerObject: linkAspect, holder: holderAspect))
+      using (Form frm = new NewCommandTypeDlg(data.LocalizationStrings, link: linkAspect, holder: holderAspect))
       {
         frm.ShowDialog();
       }

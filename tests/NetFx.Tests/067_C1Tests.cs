@@ -966,6 +966,90 @@ namespace NetFx.Tests
             Assert.Equal("C1CommandMenu1", Call("CreateCommandName", client.GetProxy(link), "C1CommandMenu"));
         }
 
+        // The SDK's proxy shows the server object's properties (stubs/DesignTools' proxy shows its own): the part the
+        // new-command dialog reads of the link's command (whether its Text can be set).
+        sealed class ServerProperties : TypeDescriptionProvider
+        {
+            public override ICustomTypeDescriptor GetTypeDescriptor(Type objectType, object instance)
+                => TypeDescriptor.GetProvider(((ObjectProxy)instance).Target).GetTypeDescriptor(((ObjectProxy)instance).Target);
+        }
+
+        // The server asks for the new-command dialog (Command/ShowNewCommandForm): the link's aspect opens it over the
+        // link's and the holder's aspects; it shows the link's sited command as a new command of its type, with its
+        // name and text, lists the holder's commands and the standard ones; picking another type asks the server for
+        // its description; OK sends the link's update with the text typed, Cancel deletes the link.
+        [Fact]
+        public void The_command_link_aspect_opens_the_new_command_dialog_which_updates_the_link()
+        {
+            var connection = new InProcessConnection(new[] { typeof(CommandEndpoints.GetCommandsRequest).Assembly });
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var holder = host.CreateComponent(typeof(Component), "holder");
+                var link = host.CreateComponent(typeof(Component), "link");
+                var open = (Label)host.CreateComponent(typeof(Label), "calviNix1");
+                open.Text = "&Open";
+                var sent = new List<object>();
+                connection.RegisterHandler<CommandEndpoints.GetCommandRequest, CommandEndpoints.GetCommandResponse>("Command/GetCommand", r => new CommandEndpoints.GetCommandResponse(open));
+                connection.RegisterHandler<CommandEndpoints.GetCommandTypeNameRequest, CommandEndpoints.GetCommandTypeNameResponse>("Command/GetCommandTypeName", r => new CommandEndpoints.GetCommandTypeNameResponse("CalviNix"));
+                connection.RegisterHandler<CommandEndpoints.GetCommandTypeNamesRequest, CommandEndpoints.GetCommandTypeNamesResponse>("Command/GetCommandTypeNames", r => new CommandEndpoints.GetCommandTypeNamesResponse(new[] { "CalviNix", "CalviNixMenu" }));
+                connection.RegisterHandler<CommandEndpoints.GetCommandsRequest, CommandEndpoints.GetCommandsResponse>("Command/GetCommands", r => new CommandEndpoints.GetCommandsResponse(new object[] { open }));
+                connection.RegisterHandler<CommandEndpoints.GetCommandTextRequest, CommandEndpoints.GetCommandTextResponse>("Command/GetCommandText", r => new CommandEndpoints.GetCommandTextResponse(r.NewTypeName == null ? open.Text : "&Menu", false));
+                connection.RegisterHandler<CommandEndpoints.GetImageRequest, CommandEndpoints.GetImageResponse>("Command/GetImage", r => new CommandEndpoints.GetImageResponse((object)null));
+                connection.RegisterHandler<CommandEndpoints.GetImageFromResourceRequest, CommandEndpoints.GetImageFromResourceResponse>("Command/GetImageFromResource", r => new CommandEndpoints.GetImageFromResourceResponse((object)null));
+                connection.RegisterHandler<CommandEndpoints.CreateCommandNameRequest, CommandEndpoints.CreateCommandNameResponse>("Command/CreateCommandName", r => new CommandEndpoints.CreateCommandNameResponse("?"));
+                connection.RegisterHandler<CommandEndpoints.GetCommandTypeDescriptionRequest, CommandEndpoints.GetCommandTypeDescriptionResponse>("Command/GetCommandTypeDescription", r => new CommandEndpoints.GetCommandTypeDescriptionResponse("A menu of " + r.NewTypeName));
+                connection.RegisterHandler<CommandEndpoints.UpdateLinkRequest, CommandEndpoints.UpdateLinkResponse>("Command/UpdateLink", r => { sent.Add((r.Instance, r.TypeName, r.Name, r.Text, r.IsNew)); return CommandEndpoints.UpdateLinkResponse.Empty; });
+                connection.RegisterHandler<CommandEndpoints.DeleteLinkRequest, CommandEndpoints.DeleteLinkResponse>("Command/DeleteLink", r => { sent.Add(r.Instance); return CommandEndpoints.DeleteLinkResponse.Empty; });
+                var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+                client.GetProxy(link);
+                client.GetProxy(holder);
+                TypeDescriptor.AddProvider(new ServerProperties(), client.GetProxy(open));
+                var strings = new C1.Win.Design.Protocol.Notifications.Command.CommandLinkLocalizationStrings { NewCommandFormCaption = "New Command", DialogOK = "OK", StandardCommandItemFile = "File" };
+
+                string Show(Action<Form, Func<string, Control>> act)
+                {
+                    string caption = null;
+                    var timer = new Timer { Interval = 50 };
+                    timer.Tick += (s, e) =>
+                    {
+                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "NewCommandTypeDlg");
+                        if (dialog == null)
+                            return;
+                        timer.Stop();
+                        caption = dialog.Text;
+                        act(dialog, name => (Control)dialog.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog));
+                    };
+                    timer.Start();
+                    connection.SendNotification(link, new C1.Win.Design.Protocol.Notifications.Command.ShowNewCommandFormNotification(),
+                        new C1.Win.Design.Protocol.Notifications.Command.ShowNewCommandFormNotification.Data(strings, link, holder));
+                    timer.Dispose();
+                    return caption;
+                }
+
+                Assert.Equal("New Command", Show((dialog, field) =>
+                {
+                    Assert.True(((RadioButton)field("_radioNew")).Checked);
+                    Assert.Equal("calviNix1", field("_commandName").Text);
+                    Assert.Equal("&Open", field("_commandText").Text);
+                    Assert.Equal(new[] { "calviNix1" }, ((ListBox)field("_commands")).Items.Cast<object>().Select(i => i.ToString()));
+                    Assert.Equal("File", ((ListBox)field("_standard")).Items[0].ToString());
+                    Assert.Equal("CalviNix", ((ListBox)field("_commandType")).SelectedItem.ToString());
+                    field("_commandText").Text = "&Open file";
+                    ((ListBox)field("_commandType")).SelectedIndex = 1;
+                    Assert.Equal("A menu of CalviNixMenu", field("_helpText").Text);
+                    Assert.Equal("calviNix1", field("_commandName").Text);     // a new command already: name and text kept
+                    Assert.Equal("&Open file", field("_commandText").Text);
+                    ((Button)field("_btnOk")).PerformClick();
+                }));
+                Assert.Equal(new object[] { ((object)link, "CalviNixMenu", "calviNix1", "&Open file", true) }, sent);
+
+                sent.Clear();
+                Show((dialog, field) => ((Button)field("_btnCancel")).PerformClick());
+                Assert.Equal(new object[] { link }, sent);
+            }
+        }
+
         // Plays the designer's UI service: the window that owns its dialogs.
         sealed class UIService : IUIService
         {

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Collections;
 using System.Windows.Forms;
 using C1.Win.Design.Protocol.Notifications.Command;
-using C1.Win.Design.Client.Forms;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
 
 namespace C1.Win.Design.Client.Designers.Command
@@ -179,14 +178,14 @@ namespace C1.Win.Design.Client.Designers.Command
         /// </summary>
         private void InitializeComponent()
         {
-            this._commandText = new C1.Win.Design.Client.Designers.Command.EscTextBox();
+            this._commandText = new C1.Util.Design.EscTextBox();
             this._commands = new System.Windows.Forms.ListBox();
             this._standard = new System.Windows.Forms.ListBox();
             this._radioStandard = new System.Windows.Forms.RadioButton();
             this._radioExist = new System.Windows.Forms.RadioButton();
             this._radioNew = new System.Windows.Forms.RadioButton();
             this._commandImage = new System.Windows.Forms.PictureBox();
-            this._commandName = new C1.Win.Design.Client.Designers.Command.EscTextBox();
+            this._commandName = new C1.Util.Design.EscTextBox();
             this._helpText = new System.Windows.Forms.Label();
             this._commandType = new System.Windows.Forms.ListBox();
             this._btnCancel = new System.Windows.Forms.Button();
@@ -418,13 +417,13 @@ namespace C1.Win.Design.Client.Designers.Command
         }
         #endregion
 
-        private C1.Win.Design.Client.Designers.Command.EscTextBox _commandText;
+        private C1.Util.Design.EscTextBox _commandText;
         private System.Windows.Forms.ListBox _commands;
         private System.Windows.Forms.ListBox _standard;
         private System.Windows.Forms.RadioButton _radioStandard;
         private System.Windows.Forms.RadioButton _radioExist;
         private System.Windows.Forms.RadioButton _radioNew;
-        private C1.Win.Design.Client.Designers.Command.EscTextBox _commandName;
+        private C1.Util.Design.EscTextBox _commandName;
         private System.Windows.Forms.Button _btnOk;
         private System.Windows.Forms.Button _btnCancel;
         private System.Windows.Forms.Label _helpText;
@@ -617,12 +616,18 @@ namespace C1.Win.Design.Client.Designers.Command
         {
             string commandTypeName = _link.GetCommandTypeName();
             var types = _holder.GetCommandTypeNames();
+            // The list is sorted: the link's type is selected once all are in (the last index need not be the item
+            // added, and Mono's sorted list drops its selection on each Add).
+            CommandTypeItem selected = null;
             foreach (var onetype in types)
             {
-                _commandType.Items.Add(new CommandTypeItem(onetype));
+                var item = new CommandTypeItem(onetype);
+                _commandType.Items.Add(item);
                 if (onetype == commandTypeName)
-                    _commandType.SelectedIndex = _commandType.Items.Count - 1;
+                    selected = item;
             }
+            if (selected != null)
+                _commandType.SelectedItem = selected;
         }
 
         /// <summary>
