@@ -61,11 +61,11 @@ namespace C1.Win.Design.Client
         {
             add
             {
-                Proxy.AddHandler(Notifications.LoadTemplateNotification.Method, value);
+                Proxy.AddHandler(new Notifications.LoadTemplateNotification().Name, value);
             }
             remove
             {
-                Proxy.RemoveHandler(Notifications.LoadTemplateNotification.Method, value);
+                Proxy.RemoveHandler(new Notifications.LoadTemplateNotification().Name, value);
             }
         }
 
@@ -92,12 +92,12 @@ namespace C1.Win.Design.Client
         {
             add
             {
-                Proxy.AddHandler(Notifications.SaveTemplateNotification.Method, value);
+                Proxy.AddHandler(new Notifications.SaveTemplateNotification().Name, value);
             }
 
             remove
             {
-                Proxy.RemoveHandler(Notifications.SaveTemplateNotification.Method, value);
+                Proxy.RemoveHandler(new Notifications.SaveTemplateNotification().Name, value);
             }
         }
 
@@ -123,11 +123,11 @@ namespace C1.Win.Design.Client
         {
             add
             {
-                Proxy.AddHandler(Notifications.ShowInplaceTextFormNotification.Method, value);
+                Proxy.AddHandler(new Notifications.ShowInplaceTextFormNotification().Name, value);
             }
             remove
             {
-                Proxy.RemoveHandler(Notifications.ShowInplaceTextFormNotification.Method, value);
+                Proxy.RemoveHandler(new Notifications.ShowInplaceTextFormNotification().Name, value);
             }
         }
 
@@ -150,7 +150,7 @@ namespace C1.Win.Design.Client
         /// </summary>
         internal IEnumerable<RibbonTabAspect> GetTabs()
         {
-            var response = Client.SendRequest(new Endpoints.GetRibbonTabsRequest(this.Proxy));
+            var response = Client.SendRequest<Endpoints.GetRibbonTabsResponse>(new Endpoints.GetRibbonTabsRequest(this.Proxy));
             return response.Tabs.Select(tab => tab.ToComponentProxy().GetAspect<RibbonTabAspect>()).ToList();
         }
 
@@ -161,13 +161,13 @@ namespace C1.Win.Design.Client
 
         internal IEnumerable<RibbonContextualTabGroupAspect> GetContextualTabGroups()
         {
-            var response = Client.SendRequest(new Endpoints.GetContextualTabGroupsRequest(this.Proxy));
+            var response = Client.SendRequest<Endpoints.GetContextualTabGroupsResponse>(new Endpoints.GetContextualTabGroupsRequest(this.Proxy));
             return response.ContextualTabGroups.Select(tabGroup => tabGroup.ToComponentProxy().GetAspect<RibbonContextualTabGroupAspect>()).ToList();
         }
 
         internal IEnumerable<RibbonItemAspect> GetQatItemsHolder()
         {
-            var response = Client.SendRequest(new Endpoints.GetQatItemsHolderRequest(this.Proxy));
+            var response = Client.SendRequest<Endpoints.GetQatItemsHolderResponse>(new Endpoints.GetQatItemsHolderRequest(this.Proxy));
             return response.QatItems.Select(item => item.ToComponentProxy().GetAspect<RibbonItemAspect>()).ToList();
         }
 
@@ -186,12 +186,12 @@ namespace C1.Win.Design.Client
                 return new C1RibbonAspect(proxy);
             }
             /// <summary>
-            /// Returning true attaches this aspect to every control proxy the factory is asked
-            /// about.
+            /// The ribbon's proxies only: the status bar's aspect answers the same template and
+            /// in-place text notifications for the other controls.
             /// </summary>
             protected override bool SupportsProxy(ControlProxy proxy)
             {
-                return true;
+                return proxy.Is("C1.Win.Ribbon.C1Ribbon");
             }
         }
 

@@ -39,9 +39,10 @@ namespace C1.Win.Design.Client
         {
             protected override C1StatusBarAspect CreateProxyAspect(ControlProxy proxy) => new(proxy);
 
+            // The status bar's proxies only: the ribbon's aspect answers the same notifications for the ribbon.
             protected override bool SupportsProxy(ControlProxy proxy)
             {
-                return true;
+                return proxy.Is("C1.Win.Ribbon.C1StatusBar");
             }
         }
 

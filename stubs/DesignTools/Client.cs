@@ -40,10 +40,26 @@ namespace Microsoft.DotNet.DesignTools.Client
             _connection = connection ?? throw new ArgumentNullException(nameof(connection));
             Protocol.DataPipe.Serialization.ValueSerializers.Register(clientAssemblies);
             if (clientAssemblies.Length > 0)
-                using (var container = new System.Composition.Hosting.ContainerConfiguration().WithAssemblies(clientAssemblies).CreateContainer())
+                using (var container = new System.Composition.Hosting.ContainerConfiguration().WithParts(clientAssemblies.SelectMany(LoadableTypes)).CreateContainer())
                     _aspectFactories.AddRange(container.GetExports<ProxyAspectFactory>());
             connection.NotificationSent += OnNotification;
             Current = this;
+        }
+
+        /// <summary>
+        /// The types the runtime can lay out. Visual Studio's client runs on .NET Framework, where every client type loads;
+        /// on Mono a form that overrides a method Mono's Windows Forms lacks (Form.OnDpiChanged) does not, and is no part.
+        /// </summary>
+        private static IEnumerable<Type> LoadableTypes(Assembly assembly)
+        {
+            Type[] types;
+            try { types = assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types; }
+            return types.Where(t =>
+            {
+                try { return t != null && t.GetProperties() != null; }
+                catch (TypeLoadException) { return false; }
+            });
         }
 
         /// <summary>The client made last: the one proxies are made by where a call names no client.</summary>

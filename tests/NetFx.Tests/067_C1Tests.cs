@@ -404,7 +404,7 @@ namespace NetFx.Tests
                     return RibbonEndpoints.UpdateComponentTextResponse.Empty;
                 });
             var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
-            using (var bar = new Panel())
+            using (var bar = NewStatusBar())
             using (var item = new Label { Name = "home", Text = "Home" })
             using (var font = new System.Drawing.Font("DejaVu Sans", 9f))
             {
@@ -964,6 +964,62 @@ namespace NetFx.Tests
             Assert.Equal(new object[] { open, save }, commands.Select(c => c.Target));
             Assert.Equal(("&Save", false), ((string, bool))Call("GetCommandText", commands[1]));
             Assert.Equal("C1CommandMenu1", Call("CreateCommandName", client.GetProxy(link), "C1CommandMenu"));
+        }
+
+        // The ribbon and the status bar behind their licence check, which refuses here (as 486's tests make them).
+        static T BehindLicence<T>(string initialize) where T : Control
+        {
+            var control = (T)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(T));
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => typeof(T).GetConstructor(Type.EmptyTypes).Invoke(control, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(T).GetMethod(initialize, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(control, null);
+            return control;
+        }
+
+        static C1.Win.Ribbon.C1StatusBar NewStatusBar() => BehindLicence<C1.Win.Ribbon.C1StatusBar>("InitializeStatusBar");
+
+        // The ribbon's aspect (its proxies only; the status bar's aspect takes the status bar's) answers the server's
+        // template notice by the notification's name: the file picked goes back to the server. It reads the server
+        // ribbon's tabs; the QAT's aspect finds its ribbon's aspect and reads the toolbar's and its menu's items, which
+        // the QAT editors' form lists (the form overrides Form.OnDpiChanged, which Mono lacks: it does not load here,
+        // and the client composes without it).
+        [Fact]
+        public void The_ribbon_aspect_loads_the_template_picked_and_the_qat_aspect_reads_the_toolbar_items()
+        {
+            var connection = new InProcessConnection(new[] { typeof(RibbonEndpoints.GetQatItemsRequest).Assembly });
+            var ribbon = BehindLicence<C1.Win.Ribbon.C1Ribbon>("InitializeRibbon");
+            var bar = NewStatusBar();
+            var tab = new Component();
+            var save = new Component();
+            var undo = new Component();
+            var loaded = new List<string>();
+            connection.RegisterHandler<RibbonEndpoints.GetRibbonTabsRequest, RibbonEndpoints.GetRibbonTabsResponse>("Ribbon/GetRibbonTabs", r => new RibbonEndpoints.GetRibbonTabsResponse(r.Instance == ribbon ? new object[] { tab } : new object[0]));
+            connection.RegisterHandler<RibbonEndpoints.GetQatItemsRequest, RibbonEndpoints.GetQatItemsResponse>("Ribbon/GetQatItems", r => new RibbonEndpoints.GetQatItemsResponse(new object[] { save, undo }));
+            connection.RegisterHandler<RibbonEndpoints.GetQatMenuItemsRequest, RibbonEndpoints.GetQatMenuItemsResponse>("Ribbon/GetQatMenuItems", r => new RibbonEndpoints.GetQatMenuItemsResponse(new object[] { undo }));
+            connection.RegisterHandler<RibbonEndpoints.LoadTemplateRequest, RibbonEndpoints.LoadTemplateResponse>("Ribbon/LoadTemplate", r => { loaded.Add(((Control)r.Component).GetType().Name + " " + System.IO.Path.GetFileName(r.FileName)); return RibbonEndpoints.LoadTemplateResponse.Empty; });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var aspectType = Type.GetType("C1.Win.Design.Client.C1RibbonAspect, C1.Win.Design.Client", true);
+            object Aspect(ObjectProxy proxy, Type type) => proxy.GetType().GetMethod("GetAspect").MakeGenericMethod(type).Invoke(proxy, null);
+            object Call(object o, string name) => o.GetType().GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(o, null);
+            IEnumerable<object> Targets(object aspects) => ((System.Collections.IEnumerable)aspects).Cast<object>().Select(a => ((ObjectProxy)a.GetType().GetProperty("Proxy").GetValue(a)).Target);
+
+            var ribbonAspect = Aspect(client.GetProxy(ribbon), aspectType);
+            Assert.NotNull(ribbonAspect);
+            Assert.Null(Aspect(client.GetProxy(bar), aspectType));
+            Assert.Equal(new object[] { tab }, Targets(Call(ribbonAspect, "GetTabs")));
+
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "k75_ribbon.xml");
+            System.IO.File.WriteAllText(file, "<ribbon/>");
+            using (var user = new FileDialogUser { File = file })
+                connection.SendNotification(ribbon, new RibbonNotifications.LoadTemplateNotification(), new RibbonNotifications.LoadTemplateNotification.Data("XML files (*.xml)|*.xml", "Load Template"));
+            Assert.Equal(new[] { "C1Ribbon k75_ribbon.xml" }, loaded);
+
+            var qatProxy = client.GetProxy(ribbon.Qat);
+            var qat = Aspect(qatProxy, Type.GetType("C1.Win.Design.Client.Proxies.Ribbon.RibbonQatAspect, C1.Win.Design.Client", true));
+            Assert.Same(ribbonAspect, Call(qat, "GetOwnerControl"));
+            Assert.Equal(new object[] { save, undo }, Targets(Call(qat, "GetItems")));
+            Assert.Equal(new object[] { undo }, Targets(Call(qat, "GetMenuItems")));
+
         }
 
         // The SDK's proxy shows the server object's properties (stubs/DesignTools' proxy shows its own): the part the
