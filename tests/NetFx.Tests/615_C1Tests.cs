@@ -340,7 +340,8 @@ namespace NetFx.Tests
 			public void CloseDropDown() { }
 			public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.Form dialog) { return System.Windows.Forms.DialogResult.None; }
 			public IComponent Component { get { return Control; } }
-			public IContainer Container { get { return null; } }
+			public IContainer Components;
+			public IContainer Container { get { return Components; } }
 			public bool DesignMode { get { return true; } }
 			public string Name { get; set; }
 			public bool Loading { get { return false; } }
@@ -413,6 +414,46 @@ namespace NetFx.Tests
 			// named for this bar (not the one edited before), with the property's client arguments and the next free script ID
 			Assert.Equal("VelteNorClientScript2", added.Id);
 			Assert.Equal("\nfunction Bar1_OnClientBeforeProgressChanging1(sender, eventargs){\n  //\r\n  // Put your code here.\r\n  //\n};\n", added.Text);
+		}
+
+		// a web schedule as the calendar finds it on the page: a control with its CalendarInfo
+		class Schedule : WebControl
+		{
+			public object CalendarInfo { get { return null; } }
+		}
+
+		// The calendar's WebSchedule editor (MisaViaEditor) lists the page's web schedules, with an empty entry first,
+		// and returns the one picked; the calendar designer's smart tag sets the property through its descriptor and
+		// resets the day format to the calendar's own default.
+		[Fact]
+		public void CalendarDesignerPicksAWebScheduleAndResetsTheDayFormat()
+		{
+			var calendar = new C1Calendar { ID = "cal1" };
+			var host = new Host(calendar, "WebSchedule");
+			host.Components = new System.ComponentModel.Container();
+			host.Components.Add(new Schedule { ID = "schedule1" });
+			host.Components.Add(new Label { ID = "label1" });
+			var editor = (System.Drawing.Design.UITypeEditor)host.PropertyDescriptor.GetEditor(typeof(System.Drawing.Design.UITypeEditor));
+			Assert.Equal("MisaViaEditor", editor.GetType().Name);
+			host.User = shown => System.Array.IndexOf(shown, "schedule1");
+			Assert.Equal("schedule1", editor.EditValue(host, host, ""));
+			Assert.Equal(new[] { "", "schedule1" }, host.Shown);
+			host.User = shown => -1;
+			Assert.Equal("schedule1", editor.EditValue(host, host, "schedule1"));
+
+			// the designer made as the host above makes its own (Mono's web ControlDesigner is not implemented)
+			var designer = (C1.Web.UI.Design.C1CalendarDesigner)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(C1.Web.UI.Design.C1CalendarDesigner));
+			typeof(ComponentDesigner).GetField("_component", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(designer, calendar);
+			var list = System.Activator.CreateInstance(typeof(C1.Web.UI.Design.C1CalendarDesigner).Assembly.GetType("C1.Web.UI.Design.C1CalendarActionList", true),
+				System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, new object[] { designer }, null);
+			var properties = TypeDescriptor.GetProperties(list);
+			Assert.Equal("MisaViaEditor", properties["WebSchedule"].GetEditor(typeof(System.Drawing.Design.UITypeEditor)).GetType().Name);
+			properties["WebSchedule"].SetValue(list, "schedule1");
+			Assert.Equal("schedule1", calendar.WebSchedule);
+			calendar.MonthDayFormat = MonthDayFormat.ZeroPadding;
+			Assert.True(properties["MonthDayFormat"].CanResetValue(list));
+			properties["MonthDayFormat"].ResetValue(list);
+			Assert.Equal(MonthDayFormat.NoPadding, calendar.MonthDayFormat);
 		}
 	}
 }

@@ -226,7 +226,7 @@ namespace C1.Web.UI.Design
 			}
 		}
 
-		[DefaultValue(MonthDayFormat.Numeric)]
+		[DefaultValue(MonthDayFormat.NoPadding)]
 		public MonthDayFormat MonthDayFormat
 		{
 			get
