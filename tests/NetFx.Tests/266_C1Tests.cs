@@ -8,6 +8,7 @@ using C1.Win.GaldaZo;
 using C1.Win.SuperTooltip;
 using C1.Win.Themes;
 using Xunit;
+using Strings = NetFx.Tests.LocalizerData.Strings;
 
 namespace NetFx.Tests
 {
@@ -351,19 +352,6 @@ namespace NetFx.Tests
         }
     }
 
-    // The strings that a control assembly offers its translators: the localizer reads the options attribute by name.
-    public class EndUserLocalizeOptionsAttribute : Attribute { }
-
-    public static class Strings
-    {
-        [EndUserLocalizeOptions] public static string Hello => "Hello";
-        public static string Hidden => "not offered";
-        public static class Errors
-        {
-            [EndUserLocalizeOptions] public static string Failed => "Failed";
-        }
-    }
-
     // 266's translation editor (StringsDesigner, opened by LocalizeActionList): Visual Studio's automation object is
     // not here, so the editor is made as DoOpenDesigner makes it once it has found the project, over this assembly's
     // strings, with no project to load translations from.
@@ -379,7 +367,7 @@ namespace NetFx.Tests
         {
             var editorType = Framework.GetType("C1.Win.Localization.Design.StringsDesigner", true);
             var find = editorType.GetMethod("FindStringsType", Any);
-            Assert.Same(typeof(Strings), find.Invoke(null, new object[] { typeof(Strings).Assembly, "NetFx.Tests" }));
+            Assert.Same(typeof(Strings), find.Invoke(null, new object[] { typeof(Strings).Assembly, "NetFx.Tests.LocalizerData" }));
             var resources = Activator.CreateInstance(Framework.GetType("AssemblyResources", true), Any, null,
                 new object[] { Activator.CreateInstance(Framework.GetType("C1.Win.Localization.Design.Reference", true)), typeof(Strings).Assembly, typeof(Strings) }, null);
             using (var editor = (Form)Activator.CreateInstance(editorType, Any, null, new object[] { resources, null }, null))
@@ -408,6 +396,22 @@ namespace NetFx.Tests
                 // a project-less editor has nothing to write: closing asks nothing once saved
                 Assert.True((bool)editorType.GetMethod("Save", Any).Invoke(editor, null));
             }
+        }
+    }
+}
+
+namespace NetFx.Tests.LocalizerData
+{
+    // The strings that a control assembly offers its translators: the localizer reads the options attribute by name.
+    public class EndUserLocalizeOptionsAttribute : System.Attribute { }
+
+    public static class Strings
+    {
+        [EndUserLocalizeOptions] public static string Hello => "Hello";
+        public static string Hidden => "not offered";
+        public static class Errors
+        {
+            [EndUserLocalizeOptions] public static string Failed => "Failed";
         }
     }
 }
