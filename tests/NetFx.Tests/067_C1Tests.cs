@@ -404,7 +404,7 @@ namespace NetFx.Tests
                     return RibbonEndpoints.UpdateComponentTextResponse.Empty;
                 });
             var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
-            using (var bar = new Panel())
+            using (var bar = NewStatusBar())
             using (var item = new Label { Name = "home", Text = "Home" })
             using (var font = new System.Drawing.Font("DejaVu Sans", 9f))
             {
@@ -964,6 +964,146 @@ namespace NetFx.Tests
             Assert.Equal(new object[] { open, save }, commands.Select(c => c.Target));
             Assert.Equal(("&Save", false), ((string, bool))Call("GetCommandText", commands[1]));
             Assert.Equal("C1CommandMenu1", Call("CreateCommandName", client.GetProxy(link), "C1CommandMenu"));
+        }
+
+        // The ribbon and the status bar behind their licence check, which refuses here (as 486's tests make them).
+        static T BehindLicence<T>(string initialize) where T : Control
+        {
+            var control = (T)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(T));
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => typeof(T).GetConstructor(Type.EmptyTypes).Invoke(control, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(T).GetMethod(initialize, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(control, null);
+            return control;
+        }
+
+        static C1.Win.Ribbon.C1StatusBar NewStatusBar() => BehindLicence<C1.Win.Ribbon.C1StatusBar>("InitializeStatusBar");
+
+        // The ribbon's aspect (its proxies only; the status bar's aspect takes the status bar's) answers the server's
+        // template notice by the notification's name: the file picked goes back to the server. It reads the server
+        // ribbon's tabs; the QAT's aspect finds its ribbon's aspect and reads the toolbar's and its menu's items, which
+        // the QAT editors' form lists (the form overrides Form.OnDpiChanged, which Mono lacks: it does not load here,
+        // and the client composes without it).
+        [Fact]
+        public void The_ribbon_aspect_loads_the_template_picked_and_the_qat_aspect_reads_the_toolbar_items()
+        {
+            var connection = new InProcessConnection(new[] { typeof(RibbonEndpoints.GetQatItemsRequest).Assembly });
+            var ribbon = BehindLicence<C1.Win.Ribbon.C1Ribbon>("InitializeRibbon");
+            var bar = NewStatusBar();
+            var tab = new Component();
+            var save = new Component();
+            var undo = new Component();
+            var loaded = new List<string>();
+            connection.RegisterHandler<RibbonEndpoints.GetRibbonTabsRequest, RibbonEndpoints.GetRibbonTabsResponse>("Ribbon/GetRibbonTabs", r => new RibbonEndpoints.GetRibbonTabsResponse(r.Instance == ribbon ? new object[] { tab } : new object[0]));
+            connection.RegisterHandler<RibbonEndpoints.GetQatItemsRequest, RibbonEndpoints.GetQatItemsResponse>("Ribbon/GetQatItems", r => new RibbonEndpoints.GetQatItemsResponse(new object[] { save, undo }));
+            connection.RegisterHandler<RibbonEndpoints.GetQatMenuItemsRequest, RibbonEndpoints.GetQatMenuItemsResponse>("Ribbon/GetQatMenuItems", r => new RibbonEndpoints.GetQatMenuItemsResponse(new object[] { undo }));
+            connection.RegisterHandler<RibbonEndpoints.LoadTemplateRequest, RibbonEndpoints.LoadTemplateResponse>("Ribbon/LoadTemplate", r => { loaded.Add(((Control)r.Component).GetType().Name + " " + System.IO.Path.GetFileName(r.FileName)); return RibbonEndpoints.LoadTemplateResponse.Empty; });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var aspectType = Type.GetType("C1.Win.Design.Client.C1RibbonAspect, C1.Win.Design.Client", true);
+            object Aspect(ObjectProxy proxy, Type type) => proxy.GetType().GetMethod("GetAspect").MakeGenericMethod(type).Invoke(proxy, null);
+            object Call(object o, string name) => o.GetType().GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(o, null);
+            IEnumerable<object> Targets(object aspects) => ((System.Collections.IEnumerable)aspects).Cast<object>().Select(a => ((ObjectProxy)a.GetType().GetProperty("Proxy").GetValue(a)).Target);
+
+            var ribbonAspect = Aspect(client.GetProxy(ribbon), aspectType);
+            Assert.NotNull(ribbonAspect);
+            Assert.Null(Aspect(client.GetProxy(bar), aspectType));
+            Assert.Equal(new object[] { tab }, Targets(Call(ribbonAspect, "GetTabs")));
+
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "k75_ribbon.xml");
+            System.IO.File.WriteAllText(file, "<ribbon/>");
+            using (var user = new FileDialogUser { File = file })
+                connection.SendNotification(ribbon, new RibbonNotifications.LoadTemplateNotification(), new RibbonNotifications.LoadTemplateNotification.Data("XML files (*.xml)|*.xml", "Load Template"));
+            Assert.Equal(new[] { "C1Ribbon k75_ribbon.xml" }, loaded);
+
+            var qatProxy = client.GetProxy(ribbon.Qat);
+            var qat = Aspect(qatProxy, Type.GetType("C1.Win.Design.Client.Proxies.Ribbon.RibbonQatAspect, C1.Win.Design.Client", true));
+            Assert.Same(ribbonAspect, Call(qat, "GetOwnerControl"));
+            Assert.Equal(new object[] { save, undo }, Targets(Call(qat, "GetItems")));
+            Assert.Equal(new object[] { undo }, Targets(Call(qat, "GetMenuItems")));
+
+        }
+
+        // The SDK's proxy shows the server object's properties (stubs/DesignTools' proxy shows its own): the part the
+        // new-command dialog reads of the link's command (whether its Text can be set).
+        sealed class ServerProperties : TypeDescriptionProvider
+        {
+            public override ICustomTypeDescriptor GetTypeDescriptor(Type objectType, object instance)
+                => TypeDescriptor.GetProvider(((ObjectProxy)instance).Target).GetTypeDescriptor(((ObjectProxy)instance).Target);
+        }
+
+        // The server asks for the new-command dialog (Command/ShowNewCommandForm): the link's aspect opens it over the
+        // link's and the holder's aspects; it shows the link's sited command as a new command of its type, with its
+        // name and text, lists the holder's commands and the standard ones; picking another type asks the server for
+        // its description; OK sends the link's update with the text typed, Cancel deletes the link.
+        [Fact]
+        public void The_command_link_aspect_opens_the_new_command_dialog_which_updates_the_link()
+        {
+            var connection = new InProcessConnection(new[] { typeof(CommandEndpoints.GetCommandsRequest).Assembly });
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var holder = host.CreateComponent(typeof(Component), "holder");
+                var link = host.CreateComponent(typeof(Component), "link");
+                var open = (Label)host.CreateComponent(typeof(Label), "calviNix1");
+                open.Text = "&Open";
+                var sent = new List<object>();
+                connection.RegisterHandler<CommandEndpoints.GetCommandRequest, CommandEndpoints.GetCommandResponse>("Command/GetCommand", r => new CommandEndpoints.GetCommandResponse(open));
+                connection.RegisterHandler<CommandEndpoints.GetCommandTypeNameRequest, CommandEndpoints.GetCommandTypeNameResponse>("Command/GetCommandTypeName", r => new CommandEndpoints.GetCommandTypeNameResponse("CalviNix"));
+                connection.RegisterHandler<CommandEndpoints.GetCommandTypeNamesRequest, CommandEndpoints.GetCommandTypeNamesResponse>("Command/GetCommandTypeNames", r => new CommandEndpoints.GetCommandTypeNamesResponse(new[] { "CalviNix", "CalviNixMenu" }));
+                connection.RegisterHandler<CommandEndpoints.GetCommandsRequest, CommandEndpoints.GetCommandsResponse>("Command/GetCommands", r => new CommandEndpoints.GetCommandsResponse(new object[] { open }));
+                connection.RegisterHandler<CommandEndpoints.GetCommandTextRequest, CommandEndpoints.GetCommandTextResponse>("Command/GetCommandText", r => new CommandEndpoints.GetCommandTextResponse(r.NewTypeName == null ? open.Text : "&Menu", false));
+                connection.RegisterHandler<CommandEndpoints.GetImageRequest, CommandEndpoints.GetImageResponse>("Command/GetImage", r => new CommandEndpoints.GetImageResponse((object)null));
+                connection.RegisterHandler<CommandEndpoints.GetImageFromResourceRequest, CommandEndpoints.GetImageFromResourceResponse>("Command/GetImageFromResource", r => new CommandEndpoints.GetImageFromResourceResponse((object)null));
+                connection.RegisterHandler<CommandEndpoints.CreateCommandNameRequest, CommandEndpoints.CreateCommandNameResponse>("Command/CreateCommandName", r => new CommandEndpoints.CreateCommandNameResponse("?"));
+                connection.RegisterHandler<CommandEndpoints.GetCommandTypeDescriptionRequest, CommandEndpoints.GetCommandTypeDescriptionResponse>("Command/GetCommandTypeDescription", r => new CommandEndpoints.GetCommandTypeDescriptionResponse("A menu of " + r.NewTypeName));
+                connection.RegisterHandler<CommandEndpoints.UpdateLinkRequest, CommandEndpoints.UpdateLinkResponse>("Command/UpdateLink", r => { sent.Add((r.Instance, r.TypeName, r.Name, r.Text, r.IsNew)); return CommandEndpoints.UpdateLinkResponse.Empty; });
+                connection.RegisterHandler<CommandEndpoints.DeleteLinkRequest, CommandEndpoints.DeleteLinkResponse>("Command/DeleteLink", r => { sent.Add(r.Instance); return CommandEndpoints.DeleteLinkResponse.Empty; });
+                var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+                client.GetProxy(link);
+                client.GetProxy(holder);
+                TypeDescriptor.AddProvider(new ServerProperties(), client.GetProxy(open));
+                var strings = new C1.Win.Design.Protocol.Notifications.Command.CommandLinkLocalizationStrings { NewCommandFormCaption = "New Command", DialogOK = "OK", StandardCommandItemFile = "File" };
+
+                string Show(Action<Form, Func<string, Control>> act)
+                {
+                    string caption = null;
+                    var timer = new Timer { Interval = 50 };
+                    timer.Tick += (s, e) =>
+                    {
+                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "NewCommandTypeDlg");
+                        if (dialog == null)
+                            return;
+                        timer.Stop();
+                        caption = dialog.Text;
+                        act(dialog, name => (Control)dialog.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog));
+                    };
+                    timer.Start();
+                    connection.SendNotification(link, new C1.Win.Design.Protocol.Notifications.Command.ShowNewCommandFormNotification(),
+                        new C1.Win.Design.Protocol.Notifications.Command.ShowNewCommandFormNotification.Data(strings, link, holder));
+                    timer.Dispose();
+                    return caption;
+                }
+
+                Assert.Equal("New Command", Show((dialog, field) =>
+                {
+                    Assert.True(((RadioButton)field("_radioNew")).Checked);
+                    Assert.Equal("calviNix1", field("_commandName").Text);
+                    Assert.Equal("&Open", field("_commandText").Text);
+                    Assert.Equal(new[] { "calviNix1" }, ((ListBox)field("_commands")).Items.Cast<object>().Select(i => i.ToString()));
+                    Assert.Equal("File", ((ListBox)field("_standard")).Items[0].ToString());
+                    Assert.Equal("CalviNix", ((ListBox)field("_commandType")).SelectedItem.ToString());
+                    field("_commandText").Text = "&Open file";
+                    ((ListBox)field("_commandType")).SelectedIndex = 1;
+                    Assert.Equal("A menu of CalviNixMenu", field("_helpText").Text);
+                    Assert.Equal("calviNix1", field("_commandName").Text);     // a new command already: name and text kept
+                    Assert.Equal("&Open file", field("_commandText").Text);
+                    ((Button)field("_btnOk")).PerformClick();
+                }));
+                Assert.Equal(new object[] { ((object)link, "CalviNixMenu", "calviNix1", "&Open file", true) }, sent);
+
+                sent.Clear();
+                Show((dialog, field) => ((Button)field("_btnCancel")).PerformClick());
+                Assert.Equal(new object[] { link }, sent);
+            }
         }
 
         // Plays the designer's UI service: the window that owns its dialogs.
