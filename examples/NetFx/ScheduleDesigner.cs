@@ -29,7 +29,7 @@ namespace Examples
             public bool OnComponentChanging() { return true; }
             public void DropDownControl(Control control)
             {
-                var list = (ListBox)control;
+                var list = (System.Windows.Forms.ListBox)control;
                 Console.WriteLine("themes: " + string.Join(", ", list.Items.Cast<object>()));
                 list.SelectedItem = "Office 2010 Silver";
             }

@@ -92,7 +92,7 @@ namespace NetFx.Tests
         {
             Assert.NotNull(Folder);
             var report = ReportProviderManager.Current.CreateReport("reports/sales.flxr/Detail", null);
-            Assert.IsType<FlexReport>(report);
+            Assert.IsType<C1.Web.Api.Report.Models.FlexReport>(report);
             var cache = CacheManager.Register(report, null);
             var id = cache.CacheId;
             Assert.Equal("Loaded", (string)Json(Get("api/reportcache/" + id))["status"]);

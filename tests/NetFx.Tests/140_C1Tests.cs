@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using C1.Win.Data.Entities;
 using Xunit;
 
-namespace NetFx.Tests.DataSource
+namespace NetFx.Tests.EntityDataSource
 {
     public class StoreItem
     {
