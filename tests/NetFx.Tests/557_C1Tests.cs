@@ -645,6 +645,24 @@ namespace NetFx.Tests.EntityData
             }
         }
 
+        // a filter value the property's type can't take stops the view loader with the view source's message
+        // (EMData's, embedded from 557's EMData.restext)
+        [Fact]
+        public void UnconvertibleFilterValueIsReportedWithItsMessage()
+        {
+            using (var db = new Shop(Shop.Seed()))
+            {
+                var baseView = new EntityClientCache(db).CreateScope().GetItems<ShopProduct>();
+                var parameters = new ViewLoaderBase.LoadParameters(baseView, 2, 0, 0, 0, new string[0],
+                    new[] { new C1.Data.DataSource.FilterDescriptor("Price", C1.Data.DataSource.FilterOperator.IsGreaterThan, "dear") },
+                    C1.Data.DataSource.FilterDescriptorLogicalOperator.And, new System.ComponentModel.SortDescription[0], true, null);
+                C1.Data.DataSource.ClientViewSourceException error;
+                Assert.Null(new ClientViewLoader().ApplyParameters(baseView, parameters, out error));
+                Assert.Equal("Error in the filter descriptors: Cannot convert a value of type String to Decimal.", error.Message);
+                Assert.IsType<ArgumentException>(error.InnerException);
+            }
+        }
+
         // a row added through the client view's binding list becomes an entity of the context, saved with the rest
         [Fact]
         public void RowAddedThroughTheViewIsSaved()
