@@ -1893,6 +1893,28 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void RibbonAndStatusBarDesignersOfferLocalizeLastOnTheirSmartTags()
+        {
+            using (var surface = new DesignSurface())
+            {
+                NewRibbonDesigner(surface, out var host, out var designer);
+                var lists = designer.ActionLists.Cast<DesignerActionList>().Select(l => l.GetType().FullName).ToArray();
+                Assert.Equal("C1.Win.Ribbon.Design.C1RibbonDesigner+RibbonActionList", lists.First());
+                Assert.Equal("C1.Win.Localization.Design.LocalizeActionList", lists.Last());
+
+                var bar = NewStatusBar();
+                bar.Site = new HostSite(new SurfaceSite(bar, host), host);
+                var type = Ribbon.GetType("C1.Win.Ribbon.Design.C1StatusBarDesigner", true);
+                var barDesigner = (ComponentDesigner)Activator.CreateInstance(type, true);
+                type.GetField("_statusBar", All).SetValue(barDesigner, bar);
+                type.GetField("_sh", All).SetValue(barDesigner, Ribbon.GetType("RibbonDesignSupport").GetMethod("Create", All).Invoke(null, new object[] { bar, barDesigner }));
+                var localize = barDesigner.ActionLists.Cast<DesignerActionList>().Last();
+                Assert.Equal("C1.Win.Localization.Design.LocalizeActionList", localize.GetType().FullName);
+                Assert.Equal("Localize", ((DesignerActionMethodItem)Assert.Single(localize.GetSortedActionItems().Cast<DesignerActionItem>())).MemberName);
+            }
+        }
+
+        [Fact]
         public void HubIsNotMadeWithoutADesignerServiceOrASite()
         {
             using (var surface = new DesignSurface())

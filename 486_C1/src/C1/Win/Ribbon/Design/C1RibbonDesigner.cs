@@ -966,7 +966,7 @@ namespace C1.Win.Ribbon.Design
 				// The flag is held while the localize dialog runs and is reset even if Localize
 				// throws.
 				_mainFloatie.InOwnerDropDown = true;
-				// LocalizeActionList.Localize (266 leaves it out: its translation editor is in no part) is not called
+				LocalizeActionList.Localize(this);
 			}
 			finally
 			{
@@ -1215,7 +1215,7 @@ namespace C1.Win.Ribbon.Design
 				// The ribbon actions come first, then the base lists, then localization.
 				actionLists.Add(new RibbonActionList(this, _sh));
 				actionLists.AddRange(base.ActionLists);
-				// the localize action (266's LocalizeActionList) is not built: it opens a translation editor in no part
+				actionLists.Add(new LocalizeActionList(this.Control, this));
 
 				return actionLists;
 			}

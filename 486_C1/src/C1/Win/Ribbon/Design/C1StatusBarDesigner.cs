@@ -789,7 +789,7 @@ namespace C1.Win.Ribbon.Design
 				list.Add(new StatusBarActionList(this, _sh));
 				list.AddRange(base.ActionLists);
 
-				// the localize action (266's LocalizeActionList) is not built: it opens a translation editor in no part
+				list.Add(new LocalizeActionList(Control, this));
 				return list;
 			}
 		}
