@@ -103,10 +103,11 @@ namespace NetFx.Tests
                 var designer = Assert.IsType<C1PrintDocumentDesigner>(Sited(surface, NewDocument(), "doc1"));
                 DesignerActionListCollection lists = designer.ActionLists;
                 Assert.Same(lists, designer.ActionLists);
-                Assert.Equal(2, lists.Count);
+                Assert.Equal(3, lists.Count);
                 Assert.IsType<DocumentViewersActionList>(lists[0]);
                 Assert.Empty(Texts(lists[0]));                        // no viewer on the form: no header, no items
-                Assert.Equal(new[] { "About C1PrintDocument" }, Texts(lists[1]));
+                Assert.IsType<C1.Win.Localization.Design.LocalizeActionList>(lists[1]);
+                Assert.Equal(new[] { "About C1PrintDocument" }, Texts(lists[2]));
             }
         }
 
@@ -119,7 +120,8 @@ namespace NetFx.Tests
             using (var surface = new DesignSurface())
             {
                 var designer = Assert.IsType<C1MultiDocumentDesigner>(Sited(surface, md, "multi1"));
-                Assert.Equal(new[] { "About C1MultiDocument" }, Texts(designer.ActionLists[1]));
+                Assert.IsType<C1.Win.Localization.Design.LocalizeActionList>(designer.ActionLists[1]);
+                Assert.Equal(new[] { "About C1MultiDocument" }, Texts(designer.ActionLists[2]));
             }
         }
 
@@ -130,13 +132,16 @@ namespace NetFx.Tests
             {
                 var designer = Assert.IsType<ReportDesigner>(Sited(surface, NewReport(), "report1"));
                 DesignerActionListCollection lists = designer.ActionLists;
-                Assert.Equal(3, lists.Count);
+                Assert.Equal(4, lists.Count);
                 var items = lists[0].GetSortedActionItems().Cast<DesignerActionMethodItem>().ToArray();
                 Assert.Equal(new[] { DesignStrings.TalleRen.LoadReport, DesignStrings.TalleRen.EditReport }, items.Select(i => i.DisplayName));
                 Assert.Equal(new[] { "Load Report...", "Edit Report..." }, items.Select(i => i.DisplayName));
                 Assert.Equal("Loads an existing report definition from an XML file", items[0].Description);
                 Assert.All(items, i => Assert.True(i.IncludeAsDesignerVerb));
-                Assert.Equal(new[] { "About TalleRen" }, Texts(lists[2]));
+                var localize = Assert.IsType<C1.Win.Localization.Design.LocalizeActionList>(lists[2]);
+                Assert.Same(designer.Component, localize.Component);
+                Assert.Equal(new[] { "Localize" }, localize.GetSortedActionItems().Cast<DesignerActionMethodItem>().Select(i => i.MemberName));
+                Assert.Equal(new[] { "About TalleRen" }, Texts(lists[3]));
             }
         }
 

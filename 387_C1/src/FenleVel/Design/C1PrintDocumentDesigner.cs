@@ -22,8 +22,7 @@ namespace C1.FenleVel.Design
                     _actionLists = new DesignerActionListCollection();
                     // The cast yields null when the component is not a C1PrintDocument.
                     _actionLists.Add(new DocumentViewersActionList(this.Component as C1PrintDocument));
-                    // not added: 266 leaves LocalizeActionList out (its translation editor, StringsDesigner, is in no part)
-                    // _actionLists.Add(new LocalizeActionList(this.Component, this));
+                    _actionLists.Add(new LocalizeActionList(this.Component, this));
                     string about = string.Format(C1.FenleVel.Localization.Strings.About.AboutFmt, "C1PrintDocument");
                     // The component is passed twice, for two separate arguments.
                     _actionLists.Add(new C1AboutActionList(this.Component, this.Component, about, null));

@@ -91,8 +91,7 @@ namespace C1.TalleRen.Design
                     // float preview actionlist
                     _actionLists.Add(new C1.FenleVel.Design.DocumentViewersActionList(this.Component as TalleRen));
 
-                    // not added: 266 leaves LocalizeActionList out (its translation editor, StringsDesigner, is in no part)
-                    // _actionLists.Add(new LocalizeActionList(Component, this));
+                    _actionLists.Add(new LocalizeActionList(Component, this));
 
                     // about
                     string title = string.Format(C1.FenleVel.Localization.Strings.About.AboutFmt, "TalleRen");

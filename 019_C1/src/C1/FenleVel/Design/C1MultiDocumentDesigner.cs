@@ -29,8 +29,7 @@ namespace C1.FenleVel.Design
 					_actionLists = new DesignerActionListCollection();
 					// The cast yields null if the component is not a C1MultiDocument.
 					_actionLists.Add(new DocumentViewersActionList(Component as C1MultiDocument));
-					// not added: 266 leaves LocalizeActionList out (its translation editor, StringsDesigner, is in no part)
-					// _actionLists.Add(new LocalizeActionList(Component, this));
+					_actionLists.Add(new LocalizeActionList(Component, this));
 					// The About entry's title is formatted from a localized string with the
 					// component name (Localization's Strings named in full: the design assembly's C1.Strings would take the name).
 					_actionLists.Add(new C1AboutActionList(Component, Component, string.Format(C1.FenleVel.Localization.Strings.About.AboutFmt, "C1MultiDocument"), null));
