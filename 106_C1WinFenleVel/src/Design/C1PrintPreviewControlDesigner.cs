@@ -247,8 +247,7 @@ namespace C1.Win.FenleVel.Design
 				// The flag stays set only while the localize UI runs. The finally block clears it
 				// even if Localize throws.
 				MainFloatie.InOwnerDropDown = true;
-				// not called: 266 and 280 leave LocalizeActionList out (its translation editor, StringsDesigner, is in no part)
-				// C1.FenleVel.Design.LocalizeActionList.Localize(this);
+				C1.Win.Localization.Design.LocalizeActionList.Localize(this);
 			}
 			finally
 			{
@@ -384,8 +383,7 @@ namespace C1.Win.FenleVel.Design
 				// Action lists are added only when the service is available; without it the
 				// designer still initializes.
 				ds.Add(component, new UiActionList(this));
-				// not added: 266 and 280 leave LocalizeActionList out (its translation editor, StringsDesigner, is in no part)
-				// ds.Add(component, new LocalizeActionList(this.Component, this));
+				ds.Add(component, new C1.Win.Localization.Design.LocalizeActionList(this.Component, this));
 				ds.Add(component, DesignerUtil.MakeAboutActionList(this.Component, this.Control.PreviewPane));
 			}
 

@@ -54,8 +54,7 @@ namespace C1.Win.FenleVel.Design
                 if (PrintPreviewControl == null)
                 {
                     das.Add(component, new UiActionList(this));
-                    // not added: 266 and 280 leave LocalizeActionList out (its translation editor, StringsDesigner, is in no part)
-                    // das.Add(component, new LocalizeActionList(Component, this));
+                    das.Add(component, new C1.Win.Localization.Design.LocalizeActionList(Component, this));
                     das.Add(component, DesignerUtil.MakeAboutActionList(component, component));
                 }
                 else das.Remove(component);
