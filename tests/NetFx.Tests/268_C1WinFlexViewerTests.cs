@@ -392,4 +392,41 @@ namespace NetFx.Tests.FlexViewer
             Assert.Throws<System.ComponentModel.LicenseException>(() => new C1FlexViewer());
         }
     }
+
+    // 355's designers of the viewer and its dialog on a form's design surface: their smart tags offer Localize (266's
+    // translation editor) before About. Both are made behind the viewer's licence check (the constructor stops there).
+    public class FlexViewerDesignTests
+    {
+        static T BehindLicence<T>()
+        {
+            var o = (T)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(T));
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => typeof(T).GetConstructor(Type.EmptyTypes).Invoke(o, null));
+            Assert.IsType<System.ComponentModel.LicenseException>(e.InnerException);
+            return o;
+        }
+
+        [Fact]
+        public void TheViewersAndTheDialogsSmartTagsOfferLocalizeAndAbout()
+        {
+            using (var surface = new System.ComponentModel.Design.DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (System.ComponentModel.Design.IDesignerHost)surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+                var viewer = BehindLicence<C1FlexViewer>();
+                host.Container.Add(viewer, "viewer1");
+                var dialog = BehindLicence<C1FlexViewerDialog>();
+                host.Container.Add(dialog, "dialog1");
+                foreach (var designer in new[] { Assert.IsType<C1.Win.FlexViewer.Design.FlexViewerDesigner>(host.GetDesigner(viewer)),
+                    (System.ComponentModel.Design.ComponentDesigner)Assert.IsType<C1.Win.FlexViewer.Design.FlexViewerDialogDesigner>(host.GetDesigner(dialog)) })
+                {
+                    var list = designer.ActionLists[0];
+                    Assert.Same(designer.Component, list.Component);
+                    var items = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<System.ComponentModel.Design.DesignerActionMethodItem>(list.GetSortedActionItems()));
+                    Assert.Equal(new[] { "Localize", "ShowAboutBox" }, System.Linq.Enumerable.Select(items, i => i.MemberName));
+                    Assert.Equal("Localize...", items[0].DisplayName);
+                    Assert.True(items[0].IncludeAsDesignerVerb);
+                }
+            }
+        }
+    }
 }

@@ -221,10 +221,9 @@ namespace C1.Win.FlexViewer.Design
             {
                 DesignerActionItemCollection daic = new DesignerActionItemCollection();
 
-                // not added: 266 leaves LocalizeActionList out (its translation editor, StringsDesigner, is in no part)
-                // daic.Add(new DesignerActionMethodItem(
-                //     this, "Localize", C1.Win.FlexViewer.Localization.Strings.DesignTime.Localize,
-                //     "Design", true));
+                daic.Add(new DesignerActionMethodItem(
+                    this, "Localize", C1.Win.FlexViewer.Localization.Strings.DesignTime.Localize,
+                    "Design", true));
 
                 daic.Add(new DesignerActionMethodItem(
                     this, "ShowAboutBox", C1.Win.FlexViewer.Localization.Strings.DesignTime.AboutC1FlexViewer,
@@ -234,8 +233,7 @@ namespace C1.Win.FlexViewer.Design
             }
             public void Localize()
             {
-                // 266 leaves LocalizeActionList out (see GetSortedActionItems)
-                // C1.Win.Localization.Design.LocalizeActionList.Localize(_designer);
+                C1.Win.Localization.Design.LocalizeActionList.Localize(_designer);
             }
 
             public void ShowAboutBox()
