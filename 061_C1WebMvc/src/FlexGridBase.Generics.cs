@@ -5,14 +5,11 @@ using System.Collections.Generic;
 using System.Drawing;
 using C1.Web.Mvc;
 using C1.Web.Mvc.Grid;
-using C1.Web.Mvc.Extenders.Grid;
 using System.Web.Mvc;
 using System.Web.UI;
 using System.Web;
-using C1.Web.Mvc.Properties;
 using C1.Web.Mvc.Serialization;
 using C1.Web.Mvc.WebResources;
-using C1.Util.Localization;
 using C1.Web;
 using C1.JsonNet;
 using System.Linq;
@@ -951,6 +948,17 @@ namespace C1.Web.Mvc
 		/// </summary>
 		[DefaultValue(false)]
 		public virtual bool PreserveWhiteSpace { get; set; }
+
+		/// <summary>
+		/// Gets or sets whether the grid shows placeholders for virtualized rendering.
+		/// </summary>
+		public virtual bool ShowPlaceholders { get; set; }
+
+		/// <summary>
+		/// Gets or sets whether to stop selecting on reaching the copy range of 10,000 cells.
+		/// </summary>
+		[DefaultValue(false)]
+		public virtual bool AnchorCursor { get; set; }
 
 #endregion
 

@@ -15,7 +15,7 @@ namespace C1.Web.Mvc
     /// (ItemsSource) and read its items and its collection view. Written from its callers (the design-time model in
     /// 316 holds the same members under its own constructor).
     /// </summary>
-    public class CollectionViewService<T> : BaseCollectionViewService<T>
+    public partial class CollectionViewService<T> : BaseCollectionViewService<T>
     {
         private CollectionView<T> _collectionView;
 
@@ -102,6 +102,8 @@ namespace C1.Web.Mvc
         public int PageIndex { get; private set; }
         public int PageSize { get; set; }
         public int TotalItemCount { get; private set; }
+        // the data maps of the sorted properties that sort by display value (SortHelper.ExecuteWithRequest)
+        public IDictionary<string, DataMapInfo> DisplayMaps { get; set; }
 
         public IEnumerable<T> Items
         {
@@ -137,7 +139,12 @@ namespace C1.Web.Mvc
             foreach (var sd in _sortDescriptions.Where(s => !string.IsNullOrEmpty(s.Property)))
             {
                 var comparer = new SupportNullsFistComparer<object>(NullsFirst(sd));
-                Func<T, object> key = i => GetValue(i, sd.Property);
+                DataMapInfo map = null;
+                if (DisplayMaps != null)
+                {
+                    DisplayMaps.TryGetValue(sd.Property, out map);
+                }
+                Func<T, object> key = i => map == null ? GetValue(i, sd.Property) : map.GetDisplayValue(GetValue(i, sd.Property));
                 sorted = sorted == null
                     ? (sd.Ascending ? items.OrderBy(key, comparer) : items.OrderByDescending(key, comparer))
                     : (sd.Ascending ? sorted.ThenBy(key, comparer) : sorted.ThenByDescending(key, comparer));

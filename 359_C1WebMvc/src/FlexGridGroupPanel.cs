@@ -53,7 +53,11 @@ namespace C1.Web.Mvc
 		/// Registers script to the writer.
 		/// </summary>
 		/// <param name="writer"></param>
+#if MVC5
+		protected override void RegisterStartupScript(System.Web.UI.HtmlTextWriter writer)
+#else
 		protected override void RegisterStartupScript(TextWriter writer)
+#endif
 		{
 			// With no selector, the script creates a host div and inserts it just before the
 			// grid's host element, so the panel renders above the grid.

@@ -179,8 +179,24 @@ namespace C1.Web.Mvc
         {
             OnPreRender();
             RenderEvalInfo(writer);
+            var cbm = new CallbackManager(HttpContext);
+            if (cbm.IsCallback && HandleCallBack(cbm))
+                return;
             if (HasScripts)
                 RenderScripts(writer, true);
+        }
+
+        /// <summary>
+        /// Answers a server callback of the request: a child component that the callback names writes its response.
+        /// </summary>
+        internal virtual bool HandleCallBack(CallbackManager cbm)
+        {
+            foreach (var component in Components)
+            {
+                if (component.HandleCallBack(cbm))
+                    return true;
+            }
+            return false;
         }
 
         /// <summary>
