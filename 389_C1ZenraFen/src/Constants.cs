@@ -193,7 +193,9 @@ namespace C1.ZenraFen
 #if !WINDOWS_UWP // the UWP workbook declares these in 466_C1XamlExcel/src/Types.cs
     public enum CompatibilityMode
     {
-        Excel2003, Excel2007, NoLimits
+        Excel2003, Excel2007, NoLimits,
+        // the binary format's name for the Excel 2003 limits (307's grid exporter)
+        Biff8 = Excel2003
     }
 
     public enum CalculationMode

@@ -782,6 +782,41 @@ namespace C1.ZenraFen
         }
 
         /// <summary>
+        /// Converts a .NET format string of a value of the type (null for a number) to an Excel number format in
+        /// the culture: the standard number (N), currency (C) and percent (P) formats with their precision, and
+        /// date and time formats with the culture's patterns; others as <see cref="FormatDotNetToXL(string)"/>.
+        /// Written from 307's grid exporter.
+        /// </summary>
+        public static string FormatDotNetToXL(string fmt, Type type, System.Globalization.CultureInfo culture)
+        {
+            culture = culture ?? System.Globalization.CultureInfo.CurrentCulture;
+            int digits = 0;
+            if (type != typeof(DateTime) && !string.IsNullOrEmpty(fmt) && "NnCcPp".IndexOf(fmt[0]) >= 0
+                && (fmt.Length == 1 || int.TryParse(fmt.Substring(1), out digits)))
+            {
+                var nf = culture.NumberFormat;
+                char kind = char.ToLowerInvariant(fmt[0]);
+                digits = fmt.Length > 1 ? digits : kind == 'c' ? nf.CurrencyDecimalDigits : kind == 'p' ? nf.PercentDecimalDigits : nf.NumberDecimalDigits;
+                string number = (kind == 'p' ? "0" : "#,##0") + (digits > 0 ? "." + new string('0', digits) : "");
+                return kind == 'c' ? "\"" + nf.CurrencySymbol + "\"" + number : kind == 'p' ? number + "%" : number;
+            }
+            if (type == typeof(DateTime) && fmt != null && fmt.Length == 1)
+            {
+                var dtf = culture.DateTimeFormat;
+                switch (fmt[0])
+                {
+                    case 'd': fmt = dtf.ShortDatePattern; break;
+                    case 'D': fmt = dtf.LongDatePattern; break;
+                    case 't': fmt = dtf.ShortTimePattern; break;
+                    case 'T': fmt = dtf.LongTimePattern; break;
+                    case 'g': fmt = dtf.ShortDatePattern + " " + dtf.ShortTimePattern; break;
+                    case 'G': fmt = dtf.ShortDatePattern + " " + dtf.LongTimePattern; break;
+                }
+            }
+            return FormatDotNetToXL(fmt);
+        }
+
+        /// <summary>
         /// Converts a .NET format string to an Excel number format: a standard date and time format
         /// (d, D, t, T, f, F, g, G, M, Y) is first expanded to the current culture's pattern; then
         /// months (M) and minutes (m) both become m, hours become h (with AM/PM for tt), quoted text

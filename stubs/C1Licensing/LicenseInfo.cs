@@ -7,6 +7,8 @@ using System.Runtime.CompilerServices;
 
 // internal, so that the assemblies with a LicenseInfo of their own do not meet this one: only the extension sees it
 [assembly: InternalsVisibleTo("C1.VisualStudio.WindowsForms.LandeRoChecker")]
+// the Wijmo grid's export service (307) reads its licence state (its LicenseDetector)
+[assembly: InternalsVisibleTo("C1.Web.Wijmo.ExportService")]
 
 namespace C1.Util.Licensing
 {
@@ -18,6 +20,20 @@ namespace C1.Util.Licensing
 		{
 			_type = type;
 		}
+
+		internal LicenseInfo(Type type, LicenseStatus status) : this(type)
+		{
+			LicenseStatus = status;
+		}
+
+		/// <summary>No licence is installed here.</summary>
+		public LicenseStatus LicenseStatus { get; private set; }
+
+		/// <summary>No licence, so none has expired.</summary>
+		public bool IsExpired { get { return false; } }
+
+		/// <summary>No evaluation start is recorded: no evaluation days are left.</summary>
+		public int EvaluationDaysLeft { get { return -1; } }
 
 		/// <summary>Always false: this stand-in holds no licence.</summary>
 		public bool IsValid { get { return false; } }
@@ -33,6 +49,14 @@ namespace C1.Util.Licensing
 		public override void Dispose()
 		{
 		}
+	}
+
+	/// <summary>The state of a runtime licence (this stand-in's are always Unlicensed).</summary>
+	internal enum LicenseStatus
+	{
+		Unlicensed,
+		Valid,
+		Expired,
 	}
 
 	/// <summary>The owner of an installed licence, as the about boxes show it.</summary>

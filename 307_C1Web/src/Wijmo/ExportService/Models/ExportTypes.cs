@@ -19,20 +19,30 @@ namespace C1.Web.Wijmo.ExportService.Models
   /// <summary>The Excel options of an export request (carried from the source to the export setting).</summary>
   public class ExcelSetting
   {
+    /// <summary>The author the workbook is saved with.</summary>
+    public string Author { get; set; }
+    /// <summary>Whether the sheet shows its grid lines.</summary>
+    public bool ShowGridLines { get; set; }
+    /// <summary>Whether the rows take the height of their text rather than the height posted.</summary>
+    public bool AutoRowHeight { get; set; }
   }
 }
 
 namespace C1.Web.Wijmo.ExportService.Grid.Models
 {
-  /// <summary>A grid column's kind: plain, or one whose cells hold an image or a link.</summary>
+  /// <summary>A grid column's kind: plain text (Default, as the exporters name it Text), or one whose cells hold an
+  /// image, a link, a check box or HTML text.</summary>
   public enum ColType
   {
     Default,
     Image,
-    Link
+    Link,
+    CheckBox,
+    Html,
+    Text = Default
   }
 
-  /// <summary>The data type of a column's values.</summary>
+  /// <summary>The data type of a column's values (the exporters name Date DateTime).</summary>
   public enum DataType
   {
     Default,
@@ -40,15 +50,17 @@ namespace C1.Web.Wijmo.ExportService.Grid.Models
     Number,
     Date,
     Boolean,
-    Currency
+    Currency,
+    DateTime = Date
   }
 
-  /// <summary>A grid row's kind.</summary>
+  /// <summary>A grid row's kind (a data row is Row; the exporters name it Data).</summary>
   public enum RowType
   {
     Row,
     GroupHeader,
-    GroupFooter
+    GroupFooter,
+    Data = Row
   }
 
   /// <summary>The client template a row was rendered from.</summary>
@@ -90,4 +102,27 @@ namespace C1.Web.Wijmo.ExportService.Exporters
 
 namespace C1.Web.Wijmo.ExportService.Utils
 {
+}
+
+// PdfDocument imports it; none of its members is called
+namespace C1.Web.Wijmo.ExportService.Models.Excels
+{
+}
+
+namespace C1.Web.Wijmo.ExportService.Licenses
+{
+  /// <summary>The licence state of a request (LicenseHelper.GetLicenseType); the exports carry the evaluation text unless Valid.</summary>
+  internal enum LicenseType
+  {
+    Valid,
+    Trial,
+    Expired,
+    Unlicensed
+  }
+
+  /// <summary>The text LicenseHelper draws on an export made without a valid licence.</summary>
+  internal static class Resources
+  {
+    internal const string EvaluationMessage = "Evaluation version";
+  }
 }

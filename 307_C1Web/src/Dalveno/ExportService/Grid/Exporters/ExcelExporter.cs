@@ -4,18 +4,18 @@ using System.IO;
 using System.Linq;
 using System.Web.UI.WebControls;
 using C1.ZenraFen;
-using C1.Web.Dalveno.ExportService.Exporters;
-using C1.Web.Dalveno.ExportService.Grid.Models;
-using C1.Web.Dalveno.ExportService.Licenses;
-using C1.Web.Dalveno.ExportService.Models;
-using Cell = C1.Web.Dalveno.ExportService.Grid.Models.Cell;
+using C1.Web.Wijmo.ExportService.Exporters;
+using C1.Web.Wijmo.ExportService.Grid.Models;
+using C1.Web.Wijmo.ExportService.Licenses;
+using C1.Web.Wijmo.ExportService.Models;
+using Cell = C1.Web.Wijmo.ExportService.Grid.Models.Cell;
 using ExcelFileFormat = C1.ZenraFen.FileFormat;
-using GridCell = C1.Web.Dalveno.ExportService.Grid.Models.Cell;
+using GridCell = C1.Web.Wijmo.ExportService.Grid.Models.Cell;
 using Image = System.Drawing.Image;
-using Section = C1.Web.Dalveno.ExportService.Grid.Models.Section;
-using Style = C1.Web.Dalveno.ExportService.Grid.Models.Style;
+using Section = C1.Web.Wijmo.ExportService.Grid.Models.Section;
+using Style = C1.Web.Wijmo.ExportService.Grid.Models.Style;
 
-namespace C1.Web.Dalveno.ExportService.Grid.Exporters
+namespace C1.Web.Wijmo.ExportService.Grid.Exporters
 {
     /// <summary>
     /// See <see cref="IExporter{T}"/>

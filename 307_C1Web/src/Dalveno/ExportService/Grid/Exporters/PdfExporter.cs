@@ -6,13 +6,14 @@ using System.IO;
 using System.Linq;
 using System.Web.UI.WebControls;
 using C1.TorveRex;
-using C1.Web.Dalveno.ExportService.Exporters;
-using C1.Web.Dalveno.ExportService.Grid.Models;
-using C1.Web.Dalveno.ExportService.Licenses;
-using GridSchema = C1.Web.Dalveno.ExportService.Grid.Models.Grid;
-using PdfSetting = C1.Web.Dalveno.ExportService.Grid.Models.GridPdfSetting;
+using C1.Web.Wijmo.ExportService.Exporters;
+using C1.Web.Wijmo.ExportService.Grid.Models;
+using C1.Web.Wijmo.ExportService.Licenses;
+using GridSchema = C1.Web.Wijmo.ExportService.Grid.Models.Grid;
+using PdfSetting = C1.Web.Wijmo.ExportService.Grid.Models.GridPdfSetting;
+using Style = C1.Web.Wijmo.ExportService.Grid.Models.Style;
  
-namespace C1.Web.Dalveno.ExportService.Grid.Exporters
+namespace C1.Web.Wijmo.ExportService.Grid.Exporters
 {
     internal class PdfExporter : IExporter<GridSchema>
     {
