@@ -3,6 +3,8 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Net;
+using System.Net.Http;
+using System.Web.Http;
 using System.Net.Sockets;
 using System.Threading;
 using System.Web.UI.WebControls;
@@ -102,6 +104,92 @@ namespace NetFx.Tests
 			{
 				http.Close();
 			}
+		}
+
+		// a grid as its client posts it for export: two columns, a header row and three data rows, on A4 turned
+		// landscape, through the service's GridController and the formatter registered for the file type
+		static string PostedGrid(string fileType, int rows)
+		{
+			var body = new System.Text.StringBuilder();
+			for (int i = 0; i < rows; i++)
+				body.AppendFormat(@"{0}{{ ""type"": ""Row"", ""height"": 20, ""style"": {{}}, ""cells"": [
+					{{ ""text"": ""Product {1}"", ""style"": {{ ""borderBottomStyle"": ""solid"", ""borderBottomWidth"": 1, ""borderBottomColor"": ""#000000"" }} }},
+					{{ ""text"": ""{2}"", ""value"": {2}, ""style"": {{ ""textAlign"": ""right"", ""backgroundColor"": ""#ffff00"" }} }} ] }}",
+					i == 0 ? "" : ",", i, 10 * i + 5);
+			return @"{ ""fileName"": ""orders"", ""exportFileType"": """ + fileType + @""",
+				""pdf"": { ""paperKind"": ""A4"", ""landscape"": true, ""autoFitWidth"": false, ""margins"": { ""left"": 36, ""top"": 36, ""right"": 36, ""bottom"": 36 } },
+				""environmentInfo"": { ""culture"": ""en-US"", ""baseUrl"": ""http://localhost/"" },
+				""grid"": { ""width"": 300, ""colWidths"": [ 200, 100 ], ""style"": { ""fontFamily"": ""DejaVu Sans"", ""fontSize"": 12, ""color"": ""#000000"" },
+					""header"": { ""style"": {}, ""height"": 20, ""colInfos"": [ { ""type"": ""Text"" }, { ""type"": ""Text"" } ],
+						""rows"": [ { ""type"": ""Row"", ""height"": 20, ""style"": {}, ""cells"": [ { ""text"": ""Product"", ""style"": {} }, { ""text"": ""Price"", ""style"": {} } ] } ] },
+					""body"": { ""style"": {}, ""height"": " + 20 * rows + @", ""colInfos"": [ { ""type"": ""Text"" }, { ""type"": ""Text"", ""dataType"": ""Number"" } ], ""rows"": [ " + body + @" ] }, ""footer"": { ""style"": {}, ""rows"": [] } } }";
+		}
+
+		static HttpResponseMessage Export(string json)
+		{
+			var config = new HttpConfiguration();
+			config.Services.Replace(typeof(System.Web.Http.Dispatcher.IAssembliesResolver), new ExportServiceAssemblies());
+			config.Routes.MapHttpRoute("export", "api/export/{controller}/{action}", new { action = "Post" });
+			// the service's formatters, as its host registers them
+			foreach (var name in new[] { "PdfFormatter", "ExcelFormatter" })
+				config.Formatters.Add((System.Net.Http.Formatting.MediaTypeFormatter)Activator.CreateInstance(
+					typeof(Row).Assembly.GetType("C1.Web.Wijmo.ExportService.Grid.Formatters." + name), true));
+			config.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;
+			// the request as ASP.NET hosts it: the licence helper keeps its detector in the application's state
+			System.Web.HttpContext.Current = new System.Web.HttpContext(new System.Web.HttpRequest("", "http://localhost/api/export/grid", ""),
+				new System.Web.HttpResponse(new StringWriter()));
+			try
+			{
+				using (var client = new HttpClient(new HttpServer(config)))
+					return client.PostAsync("http://localhost/api/export/grid", new StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result;
+			}
+			finally
+			{
+				System.Web.HttpContext.Current = null;
+			}
+		}
+
+		sealed class ExportServiceAssemblies : System.Web.Http.Dispatcher.IAssembliesResolver
+		{
+			public System.Collections.Generic.ICollection<System.Reflection.Assembly> GetAssemblies()
+			{
+				return new[] { typeof(Row).Assembly };
+			}
+		}
+
+		[Fact]
+		public void APostedGridExportsToPdf()
+		{
+			var response = Export(PostedGrid("Pdf", 3));
+			var pdf = response.Content.ReadAsByteArrayAsync().Result;
+			Assert.True(response.IsSuccessStatusCode, System.Text.Encoding.UTF8.GetString(pdf));
+			Assert.Equal("application/pdf", response.Content.Headers.ContentType.MediaType);
+			Assert.Equal("orders.pdf", response.Content.Headers.ContentDisposition.FileName);
+			var text = System.Text.Encoding.GetEncoding(28591).GetString(pdf);
+			Assert.StartsWith("%PDF-", text);
+			// one A4 page turned landscape
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(text, @"/Type\s*/Page\b"));
+			Assert.Matches(@"/MediaBox\s*\[\s*0\s+0\s+842\s+595\s*\]", text);
+		}
+
+		[Fact]
+		public void APostedGridExportsToXlsxUpToTheWorkbooksLicenceCheck()
+		{
+			// the XLSX formatter is found for the file type and writes the workbook as the response is read; making the
+			// workbook meets its licence check, which refuses
+			var e = Assert.ThrowsAny<Exception>(() => Export(PostedGrid("Xlsx", 3)));
+			while (e.InnerException != null)
+				e = e.InnerException;
+			Assert.Equal("LicenseException", e.GetType().Name);
+		}
+
+		[Fact]
+		public void RowsThatOverrunAPageGoOnTheNext()
+		{
+			// A4 landscape less 36pt margins leaves 523pt: the 20pt header and 25 rows of 20pt a page, so 60 rows take 3 pages
+			var response = Export(PostedGrid("Pdf", 60));
+			var text = System.Text.Encoding.GetEncoding(28591).GetString(response.Content.ReadAsByteArrayAsync().Result);
+			Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(text, @"/Type\s*/Page\b").Count);
 		}
 	}
 }
