@@ -68,6 +68,11 @@ namespace C1.Web.Mvc
 		public bool ShowAlphaChannel { get; set; }
 
 		/// <summary>
+		/// Gets or sets a value indicating whether the text in element should be displayed as rgb/rgba string.
+		/// </summary>
+		public bool ShowColorString { get; set; }
+
+		/// <summary>
 		/// Gets or sets the name of the event handler to be called when the value property changes.
 		/// </summary>
 		[Json("valueChanged")]

@@ -11,6 +11,8 @@ namespace C1.Web.Mvc
     {
         internal const string DEFAULT_TITLE = "";
         internal const string DEFAULT_TITLE_ALIGN = "left";
+        // the orientation a legend has unless set (the tree map's legend compares with it)
+        internal const LegendOrientation DEFAULT_ORIENTATION = LegendOrientation.Auto;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ChartLegend"/> class. 

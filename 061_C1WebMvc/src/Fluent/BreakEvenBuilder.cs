@@ -1,5 +1,4 @@
 using C1.Web.Mvc.Chart;
-using C1.Web.Mvc.Serializer;
 using System;
 
 namespace C1.Web.Mvc.Fluent

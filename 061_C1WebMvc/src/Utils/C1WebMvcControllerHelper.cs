@@ -22,7 +22,7 @@ namespace C1.Web.Mvc.Utils
                 {
                     // Two-byte keys are chosen when the highest key index (count minus one)
                     // exceeds 255; e.g. 300 resources give 299 > 255, so ushort.
-                    _useUshortTypeKey = (WebResourcesHelper.ResKeyDic(typeof(C1WebMvcController).Assembly).Count()-1 > Byte.MaxValue);
+                    _useUshortTypeKey = (WebResourcesHelper.ResKeyDic(typeof(C1WebMvcControllerHelper).Assembly).Count()-1 > Byte.MaxValue);
                 }
                 return _useUshortTypeKey.Value;
             }

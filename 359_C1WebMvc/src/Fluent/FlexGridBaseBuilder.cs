@@ -1,4 +1,3 @@
-#if ASPNETCORE
 using System;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using C1.Web.Mvc.Grid;
@@ -213,4 +212,3 @@ namespace C1.Web.Mvc.Fluent
     }
 
 }
-#endif

@@ -30,6 +30,16 @@ namespace C1.Web.Mvc.Fluent
         {
             return new ControlBuilderFactory<TModel>(helper);
         }
+#else
+        /// <summary>
+        /// Creates a new instance of the <see cref="ControlBuilderFactory" /> class for an MVC 5 view's helper.
+        /// </summary>
+        /// <param name="helper">The <see cref="HtmlHelper" />.</param>
+        /// <returns>A new instance of the <see cref="ControlBuilderFactory" /> class.</returns>
+        public static ControlBuilderFactory C1(this HtmlHelper helper)
+        {
+            return new ControlBuilderFactory(helper);
+        }
 #endif
     }
 }

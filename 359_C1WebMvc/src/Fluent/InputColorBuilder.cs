@@ -2,6 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+#if MVC5
+// the MVC 5 InputColor (061) holds its value and palette as colours
+using ColorValue = System.Drawing.Color;
+#else
+using ColorValue = System.String;
+#endif
 
 namespace C1.Web.Mvc.Fluent
 {
@@ -15,7 +21,7 @@ namespace C1.Web.Mvc.Fluent
         /// Copies the params array into a new list, so later changes to the caller's array do not
         /// reach the control.
         /// </summary>
-        public InputColorBuilder Paletter(params string[] value)
+        public InputColorBuilder Paletter(params ColorValue[] value)
         {
             Object.Palette = value.ToList();
             return this;
@@ -24,13 +30,13 @@ namespace C1.Web.Mvc.Fluent
         /// <summary>
         /// Stores the caller's list as is, so later changes to that list are seen by the control.
         /// </summary>
-        public InputColorBuilder Palette(List<string> value)
+        public InputColorBuilder Palette(List<ColorValue> value)
         {
             Object.Palette = value;
             return this;
         }
 
-        public InputColorBuilder Value(string value)
+        public InputColorBuilder Value(ColorValue value)
         {
             Object.Value = value;
             return this;

@@ -4,6 +4,12 @@ using System.Linq;
 using C1.Web.Mvc.Chart;
 using System.Collections;
 using System.ComponentModel;
+#if MVC5
+// the MVC 5 charts (061) hold their palette as colours
+using PaletteColor = System.Drawing.Color;
+#else
+using PaletteColor = System.String;
+#endif
 
 namespace C1.Web.Mvc.Fluent
 {
@@ -108,11 +114,11 @@ namespace C1.Web.Mvc.Fluent
         /// In Tree Map mode, this method has been overwritten 
         /// </summary>
         /// <param name="colors">The collection of colors.</param>
-        public override TreeMapBuilder<T> Palette(IEnumerable<string> colors)
+        public override TreeMapBuilder<T> Palette(IEnumerable<PaletteColor> colors)
         {
-            // The reverse rule applies here: existing style entries are dropped before strings are
-            // added, while existing strings are kept.
-            if (Object.Palette.Any(item => !(item is string)))
+            // The reverse rule applies here: existing style entries are dropped before colours are
+            // added, while existing colours are kept.
+            if (Object.Palette.Any(item => !(item is PaletteColor)))
                 Object.Palette.Clear();
 
             foreach (var item in colors)

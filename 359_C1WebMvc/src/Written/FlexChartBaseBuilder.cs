@@ -6,6 +6,13 @@ using System;
 using System.Collections.Generic;
 using C1.Web.Mvc.Chart;
 
+#if MVC5
+// the MVC 5 charts (061) hold their palette as colours
+using PaletteColor = System.Drawing.Color;
+#else
+using PaletteColor = System.String;
+#endif
+
 namespace C1.Web.Mvc.Fluent
 {
     /// <summary>
@@ -64,7 +71,7 @@ namespace C1.Web.Mvc.Fluent
         /// <summary>
         /// Sets the colors of the chart's palette.
         /// </summary>
-        public virtual TBuilder Palette(IEnumerable<string> colors)
+        public virtual TBuilder Palette(IEnumerable<PaletteColor> colors)
         {
             Object.Palette = colors;
             return (TBuilder)this;
