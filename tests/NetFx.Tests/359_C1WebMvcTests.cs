@@ -121,5 +121,130 @@ namespace NetFx.Tests
             // an empty colour text reads as no colour
             Assert.True(C1.JsonNet.JsonHelper.DeserializeObject<Swatch>("{\"value\":\"\"}").Value.IsEmpty);
         }
+
+        // a request that calls a control of the page back: the callback header naming the component, the posted JSON;
+        // the component's answer is written into Body
+        class CallbackSite : HttpContextBase
+        {
+            readonly CallbackRequest _request;
+            readonly CallbackResponse _response = new CallbackResponse();
+            readonly System.Collections.IDictionary _items = new System.Collections.Hashtable();
+            public CallbackSite(string json) { _request = new CallbackRequest(json); }
+            public override HttpRequestBase Request { get { return _request; } }
+            public override HttpResponseBase Response { get { return _response; } }
+            public override System.Collections.IDictionary Items { get { return _items; } }
+            public override object GetService(Type serviceType) { return null; }
+            public string Body { get { return _response.Body.ToString(); } }
+        }
+
+        class CallbackRequest : HttpRequestBase
+        {
+            readonly System.Collections.Specialized.NameValueCollection _headers = new System.Collections.Specialized.NameValueCollection();
+            readonly Stream _body;
+            public CallbackRequest(string json) { _body = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(json)); }
+            public override System.Collections.Specialized.NameValueCollection Headers { get { return _headers; } }
+            public override Stream InputStream { get { return _body; } }
+            public override string ApplicationPath { get { return "/"; } }
+            public override Uri Url { get { return new Uri("http://example.org/"); } }
+        }
+
+        class CallbackResponse : HttpResponseBase
+        {
+            public readonly StringWriter Body = new StringWriter();
+            public override string ContentType { get; set; }
+            public override void Clear() { Body.GetStringBuilder().Clear(); }
+            public override void Write(string s) { Body.Write(s); }
+            public override void End() { }
+        }
+
+        static object Helper(HttpContextBase http)
+        {
+            var helper = Helper("example.org");
+            var viewContext = helper.GetType().GetProperty("ViewContext").GetValue(helper);
+            Set(viewContext, "HttpContext", http);
+            return helper;
+        }
+
+        // Html.C1() of a view, as Razor calls the extension on the view's helper
+        static ControlBuilderFactory HtmlC1(object helper)
+        {
+            return (ControlBuilderFactory)typeof(HtmlHelperExtension).GetMethod("C1").Invoke(null, new[] { helper });
+        }
+
+        public class Fruit
+        {
+            public string Name { get; set; }
+            public int Price { get; set; }
+            public int CategoryId { get; set; }
+        }
+
+        public class Category
+        {
+            public int Id { get; set; }
+            public string Name { get; set; }
+        }
+
+        static readonly Fruit[] Fruits =
+        {
+            new Fruit { Name = "pear", Price = 3, CategoryId = 1 }, new Fruit { Name = "apple", Price = 5, CategoryId = 2 },
+            new Fruit { Name = "fig", Price = 1, CategoryId = 3 }, new Fruit { Name = "kiwi", Price = 4, CategoryId = 1 },
+            new Fruit { Name = "plum", Price = 2, CategoryId = 2 }
+        };
+
+        [Fact]
+        public void AFlexGridWrittenThroughHtmlC1MeetsTheLicenceCheckWhichRefuses()
+        {
+            var grid = HtmlC1(Helper("example.org")).FlexGrid<Fruit>().Id("fruits").Bind(Fruits).PageSize(2);
+            var e = Assert.ThrowsAny<Exception>(() => grid.ToHtmlString());
+            e = e is TargetInvocationException ? e.InnerException : e;
+            Assert.Equal("LicenseException", e.GetType().Name);
+        }
+
+        // the grid's read request, posted back to the page for its collection view service, answered behind the
+        // licence check (Render meets the check before it hands a callback to the grid)
+        static ReadAnswer Read(string json, bool sortByDisplayValues = true)
+        {
+            var site = new CallbackSite(json);
+            var categories = new object[] { new Category { Id = 1, Name = "Veg" }, new Category { Id = 2, Name = "Fruit" }, new Category { Id = 3, Name = "Berry" } };
+            var builder = HtmlC1(Helper(site)).FlexGrid<Fruit>().Bind(Fruits).AutoGenerateColumns(false).Columns(columns =>
+            {
+                columns.Add().Binding("Name");
+                columns.Add().Binding("CategoryId").DataMap(map => map.Bind(categories).SelectedValuePath("Id").DisplayMemberPath("Name").SortByDisplayValues(sortByDisplayValues));
+            });
+            var grid = (FlexGrid<Fruit>)builder.GetType().GetProperty("Object", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(builder);
+            site.Request.Headers["X-C1-Callback"] = ((C1.Web.Mvc.Component)grid.ItemsSource).Id;
+            typeof(C1.Web.Mvc.Component).GetMethod("EnsureChildComponents", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, null);
+            var manager = Activator.CreateInstance(typeof(Control).Assembly.GetType("C1.Web.Mvc.CallbackManager"), new object[] { site });
+            Assert.True((bool)grid.GetType().GetMethod("HandleCallBack", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new[] { manager }));
+            Assert.Contains("\"totalItemCount\"", site.Body);
+            return C1.JsonNet.JsonHelper.DeserializeObject<ReadAnswer>(site.Body);
+        }
+
+        public class ReadAnswer
+        {
+            public System.Collections.Generic.List<Fruit> Items { get; set; }
+            public int PageIndex { get; set; }
+            public int TotalItemCount { get; set; }
+        }
+
+        [Fact]
+        public void TheCollectionViewServiceAnswersTheGridsReadRequestSortedAndPaged()
+        {
+            var response = Read(@"{ ""pageIndex"": 1, ""pageSize"": 2, ""sortDescriptions"": [ { ""property"": ""Price"", ""ascending"": false } ] }");
+            Assert.Equal(new[] { "pear", "plum" }, System.Linq.Enumerable.Select(response.Items, f => f.Name));
+            Assert.Equal(5, response.TotalItemCount);
+            Assert.Equal(1, response.PageIndex);
+        }
+
+        [Fact]
+        public void AColumnWhoseDataMapSortsByDisplayValuesIsSortedByTheMappedNames()
+        {
+            const string request = @"{ ""sortDescriptions"": [ { ""property"": ""CategoryId"", ""ascending"": true }, { ""property"": ""Name"", ""ascending"": true } ],
+                ""extraRequestData"": { ""sortColumns"": [ { ""index"": 1, ""binding"": ""CategoryId"", ""dataMap"": { ""selectedValuePath"": ""Id"", ""displayMemberPath"": ""Name"" } } ] } }";
+            // Berry (3), Fruit (2), Veg (1)
+            Assert.Equal(new[] { "fig", "apple", "plum", "kiwi", "pear" }, System.Linq.Enumerable.Select(Read(request).Items, f => f.Name));
+            // a data map that does not sort by display values leaves the sort on the stored ids
+            Assert.Equal(new[] { "kiwi", "pear", "apple", "plum", "fig" }, System.Linq.Enumerable.Select(Read(request, false).Items, f => f.Name));
+        }
     }
 }

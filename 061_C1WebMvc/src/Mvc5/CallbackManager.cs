@@ -1,7 +1,7 @@
 // The server callback of the MVC 5 controls, written from its callers (FlexGridBase<T>.HandleCallBack and the
 // Component base that dispatches it): a control's client object calls the page's own address back, naming the
 // component that answers in the X-C1-Callback header and posting its request data as JSON; the component's response
-// is written as JSON in place of the page.
+// is written as JSON in place of the page (camel-case names, as the ASP.NET Core build reads and writes them).
 using System.IO;
 using System.Text;
 using System.Web;
@@ -45,7 +45,7 @@ namespace C1.Web.Mvc
             if (stream.CanSeek)
                 stream.Position = 0;
             var text = new StreamReader(stream, Encoding.UTF8).ReadToEnd();
-            return string.IsNullOrWhiteSpace(text) ? default(TData) : JsonHelper.DeserializeObject<TData>(text);
+            return string.IsNullOrWhiteSpace(text) ? default(TData) : JsonHelper.DeserializeObject<TData>(text, new JsonSetting { IsPropertyNameCamel = true });
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace C1.Web.Mvc
             var response = _context.Response;
             response.Clear();
             response.ContentType = "application/json";
-            response.Write(JsonHelper.SerializeObject(result));
+            response.Write(JsonHelper.SerializeObject(result, new JsonSetting { IsPropertyNameCamel = true }));
             response.End();
         }
     }
