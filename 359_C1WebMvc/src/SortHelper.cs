@@ -4,11 +4,13 @@ using System.Collections.Generic;
 using System.Linq;
 using C1.JsonNet;
 
-namespace C1.Web.Mvc
+namespace C1.Web.Mvc.Grid
 {
     /// <summary>
     /// The sort descriptors that grids register for their sort requests: the name a request's sort carries and the
-    /// column info type it is read as (MultiRow registers its cell infos). Written from its caller.
+    /// column info type it is read as (MultiRow registers its cell infos; a grid's own columns are read as ColumnInfo
+    /// under "sortColumns"), and the display-value sort of a grid's read request. Written from its callers, in the
+    /// namespace the MVC 5 MultiRow (412) names it by.
     /// </summary>
     internal static class SortHelper
     {

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using C1.Web.Mvc.Grid;
 
 namespace C1.Web.Mvc
 {
