@@ -11,7 +11,8 @@ using C1.Web.Mvc.MultiRow;
 using C1.Web.Mvc.MultiRow.Fluent;
 using Xunit;
 
-// The MVC 5 MultiRow grid (C1.Web.Mvc.MultiRow) over C1.Web.Mvc's FlexGridBase
+// The MVC 5 build (net48, C1.Web.Mvc.MultiRow: 412's files) of 364_C1WebMvcMultiRow, over C1.Web.Mvc's FlexGridBase;
+// tests/Core.Tests/364_C1WebMvcMultiRowTests.cs tests its ASP.NET Core build.
 namespace NetFx.Tests
 {
     public class WebMvc5MultiRowTests
