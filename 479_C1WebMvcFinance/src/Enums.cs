@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Web;
-using C1.Web.Mvc.Serializations;
 
 namespace C1.Web.Mvc.Finance
 {

@@ -6,7 +6,12 @@ using System;
 using System.ComponentModel;
 using C1.Web.Mvc.Serialization;
 using C1.Web.Mvc.WebResources;
+#if MVC5
+// the MVC 5 build (C1.Web.Mvc.Finance) makes it on the view's MVC 5 helper
+using IHtmlHelper = System.Web.Mvc.HtmlHelper;
+#else
 using Microsoft.AspNetCore.Mvc.Rendering;
+#endif
 
 namespace C1.Web.Mvc.Finance
 {

@@ -1,5 +1,4 @@
 using C1.Web.Mvc.Fluent;
-using C1.Web.Mvc.Serializations;
 
 namespace C1.Web.Mvc.Finance.Fluent
 {
