@@ -23,7 +23,6 @@ using C1.WPF.Core;
 using System.Windows.Media;
 using System.Windows;
 using System.Windows.Data;
-using System.Windows.Media;
 using CollectionViewOfObjects = C1.DataCollection.IDataCollection<object>;
 using CollectionViewGroupOfObjects = C1.DataCollection.IDataCollectionGroup<object, object>;
 using static C1.Core.TypeEx;

@@ -17,7 +17,6 @@ using C1.WPF.Core;
 using System.Windows.Media;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 using System.Windows.Shapes;
 using LineBreakModeEx = C1.WPF.Core.C1LineBreakMode;
 using XamlGrid = System.Windows.Controls.Grid;

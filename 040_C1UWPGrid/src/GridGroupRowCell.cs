@@ -18,7 +18,6 @@ using C1.DataCollection;
 using System.Windows.Media;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 using System.Windows.Data;
 using System.Windows.Shapes;
 using LineBreakModeEx = C1.WPF.Core.C1LineBreakMode;

@@ -11,7 +11,6 @@ namespace C1.UWP.Grid
 #else
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows;
 using System.Windows.Media;
 using System.Windows.Input;
 using System.Windows.Automation.Peers;
