@@ -46,7 +46,7 @@ namespace C1.Win.MisaVia.Design.Forms
 			_btnOk.Location = new Point(_btnCancel.Left - _btnOk.Width - 6, _btnCancel.Top);
 		}
 
-		private void _btnOk_Click(object sender, EventArgs e)
+		protected virtual void _btnOk_Click(object sender, EventArgs e)
 		{
 			dynamic page = _page;
 			if (page != null)

@@ -17,50 +17,20 @@ namespace C1.Win.RenvaLin.Design.Forms
 		bool ApplyMappings();
 	}
 
-	internal class RenvaLinStorageEditorForm : Form
+	// 116's storage dialog (the page with OK and Cancel under it); OK goes through the page contract
+	internal class RenvaLinStorageEditorForm : C1.Win.MisaVia.Design.Forms.StorageEditorForm
 	{
-		private readonly Button _btnOk = new Button();
-		private readonly Button _btnCancel = new Button();
-		private IMappingPageControl _page;
-
-		public RenvaLinStorageEditorForm()
+		protected override void _btnOk_Click(object sender, EventArgs e)
 		{
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MaximizeBox = MinimizeBox = ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
-			_btnOk.Text = "OK";
-			_btnCancel.Text = "Cancel";
-			_btnCancel.DialogResult = DialogResult.Cancel;
-			_btnOk.Click += new EventHandler(_btnOk_Click);
-			Controls.Add(_btnOk);
-			Controls.Add(_btnCancel);
-			AcceptButton = _btnOk;
-			CancelButton = _btnCancel;
-		}
-
-		protected override void OnControlAdded(ControlEventArgs e)
-		{
-			base.OnControlAdded(e);
-			IMappingPageControl page = e.Control as IMappingPageControl;
-			if (page == null)
-				return;
-			_page = page;
-			// the buttons go in a row under the page, at its right
-			ClientSize = new Size(e.Control.Right + 8, e.Control.Bottom + _btnOk.Height + 16);
-			_btnCancel.Location = new Point(ClientSize.Width - _btnCancel.Width - 8, e.Control.Bottom + 8);
-			_btnOk.Location = new Point(_btnCancel.Left - _btnOk.Width - 6, _btnCancel.Top);
-		}
-
-		private void _btnOk_Click(object sender, EventArgs e)
-		{
-			if (_page != null)
+			IMappingPageControl page = Page as IMappingPageControl;
+			if (page != null)
 			{
-				if (!_page.HasRequiredMappingsSelected())
+				if (!page.HasRequiredMappingsSelected())
 				{
 					MessageBox.Show(Strings.DesignStrings.NotAllMappings, Text, MessageBoxButtons.OK);
 					return;
 				}
-				if (!_page.ApplyMappings())
+				if (!page.ApplyMappings())
 					return;
 			}
 			DialogResult = DialogResult.OK;
