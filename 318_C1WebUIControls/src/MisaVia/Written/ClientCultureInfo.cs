@@ -1,12 +1,10 @@
 // Written from its caller (C1WebScheduleRenderer, which sends the culture of the schedule to its client script; no part
-// holds it): a culture as the ASP.NET AJAX client reads it (name, number and date formats), as JSON.
+// holds it): a culture as the ASP.NET AJAX client reads it (name, number and date formats), as JSON (the web framework's JsonHelper).
 namespace C1.Web.UI.Controls.MisaVia.Render
 {
     using System;
     using System.Collections.Generic;
     using System.Globalization;
-    using System.Collections;
-    using System.Text;
 
     internal class ClientCultureInfo
     {
@@ -26,49 +24,7 @@ namespace C1.Web.UI.Controls.MisaVia.Render
                 { "numberFormat", Properties(info._culture.NumberFormat) },
                 { "dateTimeFormat", Properties(info._culture.DateTimeFormat) }
             };
-            var json = new StringBuilder();
-            Write(json, value);
-            return json.ToString();
-        }
-
-        static void Write(StringBuilder json, object value)
-        {
-            var map = value as IDictionary;
-            var list = value as IEnumerable;
-            if (value == null)
-                json.Append("null");
-            else if (value is string)
-                json.Append('"').Append(System.Web.HttpUtility.JavaScriptStringEncode((string)value)).Append('"');
-            else if (value is bool)
-                json.Append((bool)value ? "true" : "false");
-            else if (map != null)
-            {
-                json.Append('{');
-                bool first = true;
-                foreach (DictionaryEntry e in map)
-                {
-                    json.Append(first ? "" : ",");
-                    Write(json, e.Key.ToString());
-                    json.Append(':');
-                    Write(json, e.Value);
-                    first = false;
-                }
-                json.Append('}');
-            }
-            else if (list != null)
-            {
-                json.Append('[');
-                bool first = true;
-                foreach (object item in list)
-                {
-                    json.Append(first ? "" : ",");
-                    Write(json, item);
-                    first = false;
-                }
-                json.Append(']');
-            }
-            else
-                json.Append(Convert.ToString(value, CultureInfo.InvariantCulture));
+            return C1.Web.UI.Utils.Json.JsonHelper.ObjectToString(value, null);
         }
 
         static Dictionary<string, object> Properties(object format)
