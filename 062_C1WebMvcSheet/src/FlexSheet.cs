@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Web.Hosting;
 using System.Web.Mvc;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -15,7 +16,6 @@ using JsonIgnoreAttribute = C1.JsonNet.IgnoreAttribute;
 using C1.Web.Mvc.Grid;
 using C1.Web.Mvc.Serialization;
 using C1.Web.Mvc.Sheet;
-using C1.Web.Mvc.Sheet.WebResources.Definitions;
 using C1.Web.Mvc.WebResources;
 
 namespace C1.Web.Mvc.Sheet
@@ -536,7 +536,7 @@ namespace C1.Web.Mvc.Sheet
         /// Not supported in FlexSheet control.
         /// 
         ///</summary>
-        public override IList<Column> Columns
+        public override IList<C1.Web.Mvc.Column> Columns
         {
             get
             {

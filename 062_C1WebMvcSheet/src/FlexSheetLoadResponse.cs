@@ -38,7 +38,11 @@ namespace C1.Web.Mvc.Sheet
                 String path = _filePath;
                 if (path.StartsWith("~"))
                 {
+#if MVC5
+                    path = System.Web.Hosting.HostingEnvironment.MapPath(path);
+#else
                     path = Component.HostingEnvironment.MapPath(path);
+#endif
                 }
                 // Replaces FileStream without disposing any earlier stream.
                 FileStream = new FileStream(path, FileMode.Open, FileAccess.Read);

@@ -1,7 +1,6 @@
 using System.Web.UI;
 using C1.Web.Mvc.Grid;
 using C1.Web.Mvc.Serialization;
-using C1.Web.Mvc.Sheet.WebResources.Definitions;
 using C1.Web.Mvc.WebResources;
 
 namespace C1.Web.Mvc.Sheet

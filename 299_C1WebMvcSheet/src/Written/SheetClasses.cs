@@ -2,12 +2,16 @@
 // as it makes the condition filter; the <c1-sheet-value-filter> tag sets MaxValues, UniqueValues, SortValues and
 // ExclusiveValueSearch) with its data map as ConditionFilterSetting has one; the builders that ColumnFilterSettingBuilder
 // and UnboundSheetBuilder name; the old resource definition model that FlexSheetWebResourcesManager.cs still declares
-// its definitions with (a WebResource attribute per file, IWebResourcesDefinition listing them).
+// its definitions with (a WebResource attribute per file, IWebResourcesDefinition listing them). Compiled by both builds:
+// the view's helper is MVC 5's HtmlHelper there, mapped onto ASP.NET Core's by src/Written/HostNames.cs here.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using C1.Web.Mvc.Fluent;
 using C1.Web.Mvc.TagHelpers;
+#if MVC5
+using HtmlHelper = System.Web.Mvc.HtmlHelper;
+#endif
 
 namespace C1.Web.Mvc.Sheet
 {
