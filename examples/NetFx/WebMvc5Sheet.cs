@@ -70,7 +70,7 @@ namespace Examples
 
             // the sheet's load request (LoadActionUrl) answered with a workbook, and a save request (SaveActionUrl) read
             var camel = new JsonSetting { IsPropertyNameCamel = true };
-            var book = new Workbook { Creator = "example" };
+            var book = new C1.Web.Mvc.Sheet.Workbook { Creator = "example" };
             book.Sheets.Add(new Worksheet { Name = "Plan" });
             Console.WriteLine("load answer: " + JsonHelper.SerializeObject(new FlexSheetLoadResponse { Workbook = book }, camel));
             var saved = JsonHelper.DeserializeObject<FlexSheetSaveRequest>(
