@@ -8,7 +8,7 @@ using Owin;
 namespace Examples
 {
     /// <summary>
-    /// Registers the folder args[0] (default: the current folder) as the FlexReport storage "reports" at the
+    /// Registers the folder args[0] (default: the program's folder, which holds reports.flxr) as the FlexReport storage "reports" at the
     /// application's start, then asks the report Web API, hosted in process, for the reports of the definition file
     /// args[1] (default: "reports.flxr") and for the first one's export to PDF, and prints the answers (the licence check
     /// refuses the report's loading).
@@ -17,7 +17,7 @@ namespace Examples
     {
         public static void Run(string[] args)
         {
-            string folder = args.Length > 0 ? args[0] : Directory.GetCurrentDirectory();
+            string folder = args.Length > 0 ? args[0] : AppDomain.CurrentDomain.BaseDirectory;
             string file = args.Length > 1 ? args[1] : "reports.flxr";
             new Microsoft.Owin.Builder.AppBuilder().UseReportProviders().AddFlexReportDiskStorage("reports", folder);
 
