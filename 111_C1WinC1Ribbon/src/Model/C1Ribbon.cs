@@ -25,10 +25,10 @@ namespace C1.Win.C1Ribbon
 		private const int GroupsHeight = 76;
 		private const int CaptionHeight = 16;
 
-		private readonly RibbonTabCollection _tabs;
-		private readonly RibbonContextualTabGroupCollection _contextualTabGroups;
-		private readonly RibbonItemCollection _qatItemsHolder;
-		private readonly RibbonQat _qat;
+		private RibbonTabCollection _tabs;
+		private RibbonContextualTabGroupCollection _contextualTabGroups;
+		private RibbonItemCollection _qatItemsHolder;
+		private RibbonQat _qat;
 		private RibbonApplicationMenu _applicationMenu;
 		private RibbonTab _selectedTab;
 		private bool _minimized;
@@ -47,6 +47,12 @@ namespace C1.Win.C1Ribbon
 		public C1Ribbon()
 		{
 			C1.Util.Licensing.ProviderInfo.Validate(typeof(C1Ribbon), this);
+			InitializeRibbon();
+		}
+
+		/// <summary>What the constructor does once the licence check has passed.</summary>
+		private void InitializeRibbon()
+		{
 			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw
 				| ControlStyles.UserPaint, true);
 			_tabs = new RibbonTabCollection(this);

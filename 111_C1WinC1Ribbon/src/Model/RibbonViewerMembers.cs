@@ -122,6 +122,10 @@ namespace C1.Win.C1Ribbon
         [DefaultValue("")]
         public string GroupKeyTip { get; set; } = "";
 
+        /// <summary>Gets or sets the tooltip of the collapsed group's button.</summary>
+        [DefaultValue("")]
+        public string GroupToolTip { get; set; } = "";
+
         /// <summary>Gets or sets the image the group shows when it is collapsed.</summary>
         [DefaultValue(null)]
         public Image Image { get; set; }
