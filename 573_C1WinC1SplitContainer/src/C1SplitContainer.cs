@@ -76,7 +76,12 @@ namespace C1.Win.C1SplitContainer
 		{
 			// Runs before any other setup, so a failed check happens before the control is built.
 			C1.Util.Licensing.ProviderInfo.Validate(typeof(C1SplitContainer), this);
+			InitializeSplitContainer();
+		}
 
+		/// <summary>What the constructor does once the licence check has passed.</summary>
+		private void InitializeSplitContainer()
+		{
 			SetStyle(ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint, true);
 			_panels = new PanelCollection(this);
 			Size = new Size(300, 200);
