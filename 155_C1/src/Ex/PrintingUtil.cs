@@ -49,10 +49,10 @@ namespace C1.FenleVel
 
         /// <summary>Sets the page settings' paper to the printer's paper of the same kind, else to the printer's
         /// paper of the same size (within a hundredth of an inch, either way round); left as it is when the
-        /// printer has none such.</summary>
+        /// printer has none such (or lists no papers, as Mono's raw CUPS queue).</summary>
         public static void AdjustPaperSize(PageSettings pageSettings, PrinterSettings printerSettings)
         {
-            if (pageSettings == null || printerSettings == null || pageSettings.PaperSize == null)
+            if (pageSettings == null || printerSettings == null || pageSettings.PaperSize == null || printerSettings.PaperSizes == null)
                 return;
             PaperSize wanted = pageSettings.PaperSize;
             PaperSize sameSize = null;
