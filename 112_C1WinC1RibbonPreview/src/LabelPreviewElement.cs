@@ -1,15 +1,11 @@
 using C1.Win.C1Ribbon;
 using Ribbon = C1.Win.C1Ribbon.C1Ribbon;
-using Band = C1.Win.C1Ribbon.RibbonBand;
 using Button = C1.Win.C1Ribbon.RibbonButton;
-using ButtonGroup = C1.Win.C1Ribbon.RibbonButtonGroup;
-using DropDownItemList = C1.Win.C1Ribbon.RibbonDropDownItemList;
 using Group = C1.Win.C1Ribbon.RibbonGroup;
 using Label = C1.Win.C1Ribbon.RibbonLabel;
 using Tab = C1.Win.C1Ribbon.RibbonTab;
 using TextBox = C1.Win.C1Ribbon.RibbonTextBox;
 using ComboBox = C1.Win.C1Ribbon.RibbonComboBox;
-using ListBox = C1.Win.C1Ribbon.RibbonListBox;
 using System.ComponentModel;
 using C1.Win.C1RibbonPreview.Localization;
 

@@ -61,10 +61,7 @@ namespace C1.Win.C1RibbonPreview
             this._print = new ButtonPreviewElement(rpc, rpc._tbPrintButton, RibbonPreviewAction.Print, true);
             this._separator1 = new BasePreviewElement(rpc, rpc._tbSeparator1, RibbonPreviewAction.None, true);
             this._firstPage = new ButtonPreviewElement(rpc, rpc._tbFirstPageButton, RibbonPreviewAction.FirstPage, true);
-            // The previous-page button is constructed with RibbonPreviewAction.FirstPage, the same
-            // action as the first-page button above. That differs from the pattern of the other
-            // items, which each pass their own action.
-            this._prevPage = new ButtonPreviewElement(rpc, rpc._tbPrevPageButton, RibbonPreviewAction.FirstPage, true);
+            this._prevPage = new ButtonPreviewElement(rpc, rpc._tbPrevPageButton, RibbonPreviewAction.PrevPage, true);
             this._pageNumberBox = new TextBoxPreviewElement(rpc, rpc._tbPageNumberBox, RibbonPreviewAction.PageNumberBox, true);
             this._pageCountLabel = new LabelPreviewElement(rpc, rpc._tbPageCountLabel, RibbonPreviewAction.PageCountLabel, true);
             this._nextPage = new ButtonPreviewElement(rpc, rpc._tbNextPageButton, RibbonPreviewAction.NextPage, true);
