@@ -136,6 +136,23 @@ namespace NetFx.Tests
             File.Delete(path);
         }
 
+        [Fact]
+        public void ANewSchemaIsUntitledUnderTheDesignersNameAndSaveAsOffersThatName()
+        {
+            var seen = new List<string>();
+            var timer = Answer(seen);
+            using (var form = new MainForm())
+            {
+                Run(form, "OpenSchemaIfNeeded");
+                Assert.Equal("Untitled - VelteNor DataObjects Schema Designer", form.Text);
+                var dialog = Field<SaveFileDialog>(form, "saveFileDialogMain");
+                dialog.FileName = "";
+                Run(form, "menuItemSaveAs_Click", null, EventArgs.Empty);
+                Assert.Equal("Untitled", Path.GetFileNameWithoutExtension(dialog.FileName));
+            }
+            timer.Stop();
+        }
+
         // Answers the top dialog the designer opens with the next queued answer (Cancel when none), keeping its caption:
         // a result closes it, an action (Press) runs on it after the tick. The comparison's progress dialog closes itself
         // when its run ends: it is answered only when left open for 10 s.

@@ -14,7 +14,7 @@ namespace C1.Data.Designer
 	internal class Consts
 	{
 		#region Captions and messages
-		internal const string AppTitle = "C1 Data Schema Designer";
+		internal const string AppTitle = "VelteNor DataObjects Schema Designer";
 		internal const string strCaption = AppTitle;
 		internal const string strMessageBoxCaption = AppTitle;
 		internal const string messageBoxCaption = AppTitle;
@@ -59,7 +59,7 @@ namespace C1.Data.Designer
 		internal const string strAskSchemaSave = "Save the changes to {0}?";
 		internal const string strUSchemaFile = "The schema file cannot be read: {0}";
 		internal const string strUable2FSfile = "The schema file cannot be saved: {0}";
-		internal const string strEmptyFile = "Schema1.xml";
+		internal const string strEmptyFile = "Untitled";
 		internal const string strEmptyMruList = "(empty)";
 		internal const string strDOSchemaIsntValid = "The schema is not valid. Save it anyway?";
 		internal const string strDOSchemaDesigner = "Schema Designer";
