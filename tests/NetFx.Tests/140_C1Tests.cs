@@ -161,6 +161,78 @@ namespace NetFx.Tests.EntityDataSource
             }
         }
 
+        static C1.Data.Entities.EntityViewSource Loaded(C1DataSource ds, C1.Data.Entities.EntityViewSource viewSource)
+        {
+            ds.ViewSources.Add(viewSource);
+            viewSource.Load();
+            return viewSource;
+        }
+
+        // a typed filter naming no property of the items is refused, and the view keeps its filter and rows
+        [Fact]
+        public void RefusedTypedFilterLeavesTheViewAsItWas()
+        {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            using (var db = new EntityData.Shop(EntityData.Shop.Seed()))
+            {
+                var ds = BehindLicence();
+                ds.ClientCache = new C1.Data.Entities.EntityClientCache(db);
+                var view = (IBindingListView)Loaded(ds, new C1.Data.Entities.EntityViewSource { EntitySetName = "Products" }).View;
+                view.Filter = "Price > 5";
+                Assert.Contains("Weight", Assert.Throws<ArgumentException>(() => view.Filter = "Weight > 3").Message);
+                Assert.Equal("Price > 5", view.Filter);
+                Assert.Equal(new[] { "Cake", "Coffee", "Wine" }, view.Cast<EntityData.ShopProduct>().Select(p => p.Name).OrderBy(n => n));
+                var added = (EntityData.ShopProduct)view.AddNew();
+                added.Name = "Jam";
+                added.Price = 6;
+                ((ICancelAddNew)view).EndNew(view.IndexOf(added));
+                Assert.Equal(4, view.Count);
+            }
+        }
+
+        // a filter through a navigation property, loaded into a fresh cache, sees each row's related entity
+        [Fact]
+        public void FilterThroughANavigationPropertyLoadsIntoAFreshCache()
+        {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            var instance = EntityData.Shop.Seed();
+            using (var db = new EntityData.Shop(instance))
+            {
+                foreach (var product in db.Products.Where(p => p.Name != "Tea").ToList())
+                    db.Orders.Add(new EntityData.ShopOrder { Quantity = 1, ProductId = product.Id });
+                db.SaveChanges();
+            }
+            using (var db = new EntityData.Shop(instance))
+            {
+                var ds = BehindLicence();
+                ds.ClientCache = new C1.Data.Entities.EntityClientCache(db);
+                var orders = Loaded(ds, new C1.Data.Entities.EntityViewSource
+                {
+                    EntitySetName = "Orders",
+                    FilterDescriptors = { new C1.Data.DataSource.FilterDescriptor("Product.Price", C1.Data.DataSource.FilterOperator.IsGreaterThan, 10m) }
+                });
+                Assert.Equal(new[] { "Cake", "Coffee", "Wine" }, orders.View.Cast<EntityData.ShopOrder>().Select(o => o.Product.Name).OrderBy(n => n));
+            }
+        }
+
+        // the view source's sort orders the rows in its default mode too (no page size, no load size)
+        [Fact]
+        public void SortOrdersTheRowsWithoutPaging()
+        {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            using (var db = new EntityData.Shop(EntityData.Shop.Seed()))
+            {
+                var ds = BehindLicence();
+                ds.ClientCache = new C1.Data.Entities.EntityClientCache(db);
+                var products = Loaded(ds, new C1.Data.Entities.EntityViewSource
+                {
+                    EntitySetName = "Products",
+                    SortDescriptors = { new C1.Data.DataSource.SortDescriptor("Name", ListSortDirection.Ascending) }
+                });
+                Assert.Equal(new[] { "Bread", "Cake", "Coffee", "Tea", "Wine" }, products.View.Cast<EntityData.ShopProduct>().Select(p => p.Name));
+            }
+        }
+
         class Context : ITypeDescriptorContext
         {
             public Context(object instance, PropertyDescriptor property) { Instance = instance; PropertyDescriptor = property; }

@@ -90,7 +90,7 @@ namespace C1.LiveLinq.Utils.DataBinding
 			{
 				var property = TypeDescriptor.GetProperties(item).Find(name, true);
 				if (property == null)
-					throw new ArgumentException(name);
+					throw new ArgumentException(string.Format(CultureInfo.CurrentCulture, "The filter names {0}, which is no property of the items.", name));
 				return property.GetValue(item);
 			});
 		}
@@ -100,9 +100,23 @@ namespace C1.LiveLinq.Utils.DataBinding
 			get { return _filter; }
 			set
 			{
-				_predicate = string.IsNullOrEmpty(value) ? null : Parse(value);
+				var predicate = string.IsNullOrEmpty(value) ? null : Parse(value);
+				_previous = Tuple.Create(_filter, _predicate);
+				_predicate = predicate;
 				_filter = value;
 			}
+		}
+
+		Tuple<string, Func<object, bool>> _previous;
+
+		/// <summary>Goes back to the filter set before this one: the view refused this one.</summary>
+		public void Revert()
+		{
+			if (_previous == null)
+				return;
+			_filter = _previous.Item1;
+			_predicate = _previous.Item2;
+			_previous = null;
 		}
 
 		public bool PassesFilter(object item)

@@ -20,13 +20,17 @@ namespace C1.LiveLinq.Threading
 			get { return _current ?? (_current = new Trampoline()); }
 		}
 
-		/// <summary>Runs the action now: inside a running trampoline directly, else as its first step, then the
-		/// actions posted meanwhile.</summary>
+		/// <summary>Runs the action as the trampoline's first step, then the actions posted meanwhile; inside a
+		/// running trampoline (a change made while another is applied) it is queued after the current step.</summary>
 		public void EnsureRunning(Action action)
 		{
-			EnsureRunning<object>(() => { action(); return null; });
+			if (_running)
+				_queue.Enqueue(action);
+			else
+				EnsureRunning<object>(() => { action(); return null; });
 		}
 
+		/// <summary>Runs the function now, for its result: inside a running trampoline directly.</summary>
 		public T EnsureRunning<T>(Func<T> action)
 		{
 			if (_running)

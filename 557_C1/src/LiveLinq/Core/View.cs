@@ -20,6 +20,11 @@ namespace C1.LiveLinq.LiveViews
 	{
 		public abstract Type ItemType { get; }
 
+		/// <summary>Orders the items, as they are read from the operator, by a view source's sort descriptions
+		/// (property paths, an entity by its display property) where the view has no sort descriptions of its own;
+		/// items added later come last.</summary>
+		internal abstract void OrderBy(IEnumerable<SortDescription> sorts, CultureInfo culture);
+
 		/// <summary>Whether the first item becomes current when the view is reset.</summary>
 		public bool MoveToFirstOnReset { get; set; }
 
@@ -230,6 +235,7 @@ namespace C1.LiveLinq.LiveViews
 		readonly List<T> _items = new List<T>();
 		readonly SortDescriptionCollection _sortDescriptions = new SortDescriptionCollection();
 		Predicate<object> _filter;
+		IComparer<T> _order;
 		int _current = -1;
 		int _deferLevel;
 		bool _read;
@@ -311,6 +317,29 @@ namespace C1.LiveLinq.LiveViews
 			return _filter == null || _filter(item);
 		}
 
+		internal override void OrderBy(IEnumerable<SortDescription> sorts, CultureInfo culture)
+		{
+			C1.Data.DataSource.ClientViewSourceException error;
+			var strings = StringComparer.Create(culture ?? CultureInfo.CurrentCulture, false);
+			_order = new C1.LiveLinq.Comparers.ComparerExtensions.CompositeComparer<T>(FilterExpressionBuilder.GetOrderKeys<T>(sorts, out error)
+				.Select(RemoteQueryExtensions.EnsureComparable).Select(key =>
+				{
+					// the key's property path read member by member: a null on the way (no related entity) is a null key
+					var path = new List<System.Reflection.MemberInfo>();
+					for (var m = key.KeySelector.Body as System.Linq.Expressions.MemberExpression; m != null; m = m.Expression as System.Linq.Expressions.MemberExpression)
+						path.Insert(0, m.Member);
+					Func<T, object> value = x => path.Aggregate((object)x, (o, m) => o == null ? null
+						: m is System.Reflection.PropertyInfo ? ((System.Reflection.PropertyInfo)m).GetValue(o) : ((System.Reflection.FieldInfo)m).GetValue(o));
+					int sign = key.Order == Order.Ascending ? 1 : -1;
+					return Comparer<T>.Create((x, y) =>
+					{
+						object a = value(x), b = value(y);
+						return sign * (a is string && b is string ? strings.Compare(a, b) : Comparer.Default.Compare(a, b));
+					});
+				}).ToArray());
+			Refresh();
+		}
+
 		IComparer<T> CreateComparer()
 		{
 			if (_sortDescriptions.Count == 0)
@@ -342,7 +371,7 @@ namespace C1.LiveLinq.LiveViews
 		{
 			_items.Clear();
 			_items.AddRange(_root.Where(Passes));
-			var comparer = CreateComparer();
+			var comparer = CreateComparer() ?? _order;
 			if (comparer != null)
 			{
 				// a stable sort: equal items keep the operator's order
@@ -458,8 +487,23 @@ namespace C1.LiveLinq.LiveViews
 			get { return _filter; }
 			set
 			{
+				var previous = _filter;
 				_filter = value;
-				Refresh();
+				try
+				{
+					Refresh();
+				}
+				catch
+				{
+					// a filter refused by a row (one naming no property of the items) leaves the view as it was:
+					// its previous filter (a binding list's filter text too) and rows
+					_filter = previous;
+					var text = value == null ? null : value.Target as StringFilter;
+					if (text != null)
+						text.Revert();
+					Refresh();
+					throw;
+				}
 			}
 		}
 

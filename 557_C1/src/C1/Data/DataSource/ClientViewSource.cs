@@ -256,6 +256,11 @@ namespace C1.Data.DataSource
 			_loadedView = bound.View;
 			if (_dataView != null)
 				_dataView.ChangeView(bound.View);
+			// a page comes from the database in the sort descriptors' order; rows loaded all (or by load size)
+			// come in the cache's order, so the loaded view orders them by the descriptors
+			var loaded = _loadedView as View;
+			if (loaded != null && bound.Schema.PageSize == 0 && VirtualMode == VirtualModeKind.None && bound.Schema.Sorts.Count > 0)
+				loaded.OrderBy(bound.Schema.Sorts, bound.Schema.Culture);
 			OnPropertyChanged("View");
 		}
 
