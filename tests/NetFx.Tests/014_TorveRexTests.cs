@@ -1188,5 +1188,72 @@ namespace NetFx.Tests
             // /JPXDecode data that is no JPEG 2000 codestream or JP2 file paints nothing
             Assert.Empty(PaintedImages(Encoding.ASCII.GetBytes("not a JPEG 2000 codestream")));
         }
+
+        // runs a poppler tool on the file and gives its output
+        static string Poppler(string tool, string file)
+        {
+            var psi = new System.Diagnostics.ProcessStartInfo(tool, "\"" + file + "\"" + (tool == "pdftotext" ? " -" : "")) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var p = System.Diagnostics.Process.Start(psi))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                Assert.Equal(0, p.ExitCode);
+                return output;
+            }
+        }
+
+        // Helvetica, Times New Roman and Courier New, which fontconfig gives as DejaVu's TrueType faces or (URW's fonts
+        // installed) as Nimbus's CFF faces, whose outlines the writer does not read: embedded, a face is embedded or
+        // its equivalent standard font; standard, each is its standard font; a standard font carries its widths
+        [Fact]
+        public void FontsAreEmbeddedOrTheirEquivalentStandardFontsWithTheirWidths()
+        {
+            string[] standard = { "Courier", "Courier-Bold", "Helvetica", "Helvetica-Bold", "Times-Bold", "Times-Roman" };
+            foreach (var type in new[] { FontTypeEnum.Embedded, FontTypeEnum.Standard })
+            {
+                var doc = new TorveRexDocument();
+                doc.FontType = type;
+                var lines = new System.Collections.Generic.List<string>();
+                for (int page = 0; page < 2; page++)
+                {
+                    if (page > 0)
+                        doc.NewPage();
+                    int i = 0;
+                    foreach (string family in new[] { "Helvetica", "Times New Roman", "Courier New" })
+                        foreach (var style in new[] { FontStyle.Regular, FontStyle.Bold })
+                        {
+                            string line = family + " " + style + " page " + (page + 1) + " Wide and illicit café";
+                            doc.DrawString(line, new Font(family, 12f, style), Brushes.Black, new PointF(72, 72 + 24 * i++));
+                            lines.Add(line);
+                        }
+                }
+                string file = Path.GetTempFileName();
+                try
+                {
+                    doc.Save(file);
+                    string pdf = Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(file));
+                    // name, type, encoding, embedded, subset, ToUnicode, object (after two header lines)
+                    var fonts = Poppler("pdffonts", file).Split('\n').Skip(2).Where(l => l.Trim().Length > 0)
+                        .Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).ToList();
+                    foreach (var f in fonts)
+                        Assert.True(f[f.Length - 5] == "yes" || standard.Contains(f[0]), type + ": " + string.Join(" ", f));
+                    if (type == FontTypeEnum.Standard)
+                        Assert.Equal(standard, fonts.Select(f => f[0]).OrderBy(n => n, StringComparer.Ordinal));
+                    // a simple font (standard or TrueType) has its widths: Helvetica's are Adobe's
+                    foreach (Match m in Regex.Matches(pdf, @"/Subtype /(Type1|TrueType)[^>]*"))
+                        Assert.Contains("/Widths [", m.Value);
+                    Match helvetica = Regex.Match(pdf, @"/BaseFont /Helvetica\s[^>]*/Widths \[([^\]]*)\]");
+                    if (helvetica.Success)
+                    {
+                        string[] widths = helvetica.Groups[1].Value.Split(new[] { ' ', '\r', '\n', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                        Assert.Equal(new[] { "944", "222" }, new[] { widths['W' - 32], widths['i' - 32] });
+                    }
+                    string text = Regex.Replace(Poppler("pdftotext", file), @"\s+", " ");
+                    foreach (string line in lines)
+                        Assert.Contains(line, text);
+                }
+                finally { File.Delete(file); }
+            }
+        }
     }
 }

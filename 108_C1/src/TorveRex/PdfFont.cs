@@ -270,6 +270,13 @@ namespace C1.TorveRex
 				{
 					doc.AddDictEntry("Encoding", "/WinAnsiEncoding");
 				}
+				// the standard font's widths (Adobe's metrics), set by the document
+				if (_charWidths != null)
+				{
+					doc.AddDictEntry("FirstChar", 32);
+					doc.AddDictEntry("LastChar", 255);
+					doc.AddDictEntry("Widths", GetCharWidths(false));
+				}
 				doc.EndDict();
 				doc.EndObj();
 				return;
@@ -618,10 +625,10 @@ namespace C1.TorveRex
 			if (_fss != null)
 			{
 				// Once a subset manager exists, byte encoding is delegated to it. Otherwise system
-				// ANSI bytes are returned.
+				// ANSI bytes are returned (a standard font's WinAnsi bytes: code page 1252).
 				return _fss.GetBytes(text, embed);
 			}
-			return Encoding.Default.GetBytes(text);
+			return (_font == null ? Encoding.GetEncoding(1252) : Encoding.Default).GetBytes(text);
 		}
 
 		internal string GetCharWidths32()

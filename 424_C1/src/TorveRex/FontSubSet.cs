@@ -2,7 +2,8 @@
 // GetBytes(text, embed), IsBold, IsItalic): the font subset manager no part holds. It reads the TrueType font bytes of a
 // PdfFont (its tables head, hhea, maxp, hmtx, loca, glyf, cmap, OS/2, post), records the glyphs the text uses and
 // writes the font as a Type0 / CIDFontType2 font whose /FontFile2 holds only those glyphs (glyph ids kept, the others
-// emptied). Where GDI is missing (Mono off Windows) it also gives PdfFont the metrics GDI would, from the same tables.
+// emptied). Where GDI is missing (Mono off Windows) it also gives PdfFont the metrics GDI would, from the same tables
+// (those of a CFF OpenType face too, whose outlines it does not read: the document writes its equivalent standard font).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -15,6 +16,8 @@ namespace C1.TorveRex
 	internal class FontSubSet
 	{
 		internal bool _invalid;
+		// CFF outlines (an OpenType .otf face), not read: its tables give the metrics only
+		internal bool _cff;
 		internal bool _embedded = true;
 		// the text is shown by glyph ids even when the font isn't embedded (form fields)
 		internal bool _dbcs;
@@ -46,11 +49,13 @@ namespace C1.TorveRex
 				_locaLong = U16(head + 50) != 0;
 				_numGlyphs = U16(_tables["maxp"][0] + 4);
 				_numberOfHMetrics = U16(_tables["hhea"][0] + 34);
-				_invalid = !_tables.ContainsKey("glyf") || !_tables.ContainsKey("loca") || !ReadCMap();
+				bool cmap = ReadCMap();
+				_cff = cmap && _tables.ContainsKey("CFF ");
+				_invalid = !cmap || !_tables.ContainsKey("glyf") || !_tables.ContainsKey("loca");
 			}
 			catch (Exception)
 			{
-				// no TrueType data (or a font collection): the font is written by its descriptor only
+				// no TrueType data (or a font collection): the document writes the equivalent standard font
 				_invalid = true;
 			}
 		}
@@ -355,7 +360,7 @@ namespace C1.TorveRex
 
 		// ** where GDI is missing (Mono off Windows): the font file and the metrics GDI would give
 
-		// the file fontconfig matches to the font's family and style
+		// the file fontconfig matches to the font's family and style (TrueType or OpenType)
 		internal static byte[] ReadFontFile(Font font)
 		{
 			string pattern = font.Name + (font.Bold ? ":bold" : "") + (font.Italic ? ":italic" : "");
@@ -366,8 +371,17 @@ namespace C1.TorveRex
 			{
 				string file = p.StandardOutput.ReadToEnd().Trim();
 				p.WaitForExit();
-				return file.EndsWith(".ttf", StringComparison.OrdinalIgnoreCase) ? File.ReadAllBytes(file) : null;
+				return file.EndsWith(".ttf", StringComparison.OrdinalIgnoreCase) || file.EndsWith(".otf", StringComparison.OrdinalIgnoreCase) ? File.ReadAllBytes(file) : null;
 			}
+		}
+
+		static int Distance(int[] widths, int builtIn)
+		{
+			int[] standard = TorveRexDocumentBase.GetBuiltInWidths(builtIn);
+			int d = 0;
+			for (int i = 0; i < 95; i++)
+				d += Math.Abs(widths[i] - standard[i]);
+			return d;
 		}
 
 		// fills the outline metrics (in 1/1000 em, as PdfFont asks GDI for them) and returns the widths of characters 32..255
@@ -410,6 +424,9 @@ namespace C1.TorveRex
 				_cmap.TryGetValue(ansi.GetChars(new byte[] { (byte)(32 + i) })[0], out g);
 				widths[i] = Width(g);
 			}
+			// no PANOSE family (URW's faces): sans serif when the widths of 32..126 are nearer Helvetica's than Times'
+			if (!fixedPitch && (os2 < 0 || _data[os2 + 32] == 0) && Distance(widths, 4) < Distance(widths, 8))
+				tm.otmTextMetrics.tmPitchAndFamily |= 32;
 			return widths;
 		}
 	}

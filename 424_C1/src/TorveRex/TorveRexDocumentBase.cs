@@ -51,6 +51,8 @@ namespace C1.TorveRex
 		internal int _currentFont = -1;
 		internal string _cmdFont;
 		internal bool _embedTrueTypeFonts = true;
+		// each font written as its equivalent standard font (FontTypeEnum.Standard)
+		internal bool _standardFonts;
 		// the notes (annotations) and the form fields on the pages
 		internal List<PdfAnnot> _annots = new List<PdfAnnot>();
 		internal PdfAcrofieldCollection _acrofields;
@@ -62,6 +64,8 @@ namespace C1.TorveRex
 		static readonly string[] _builtInFonts = { "/Courier", "/Courier-Bold", "/Courier-BoldOblique", "/Courier-Oblique",
 			"/Helvetica", "/Helvetica-Bold", "/Helvetica-BoldOblique", "/Helvetica-Oblique",
 			"/Times-Roman", "/Times-Bold", "/Times-BoldItalic", "/Times-Italic", "/Symbol", "/ZapfDingbats" };
+		// the widths of the WinAnsi characters 32..255 in the standard fonts but Symbol and ZapfDingbats (Adobe's metrics)
+		static readonly int[][] _builtInWidths = new int[12][];
 
 		// measures text in points
 		static readonly Graphics _graphics = Graphics.FromImage(new Bitmap(1, 1));
@@ -76,8 +80,8 @@ namespace C1.TorveRex
 			_graphicsStates = new PdfGraphicsStateCollection(this);
 			_bookmarks = new PdfBookmarkCollection(this);
 			_acrofields = new PdfAcrofieldCollection(this);
-			foreach (string name in _builtInFonts)
-				_fonts.Add(new PdfFont(name));
+			for (int i = 0; i < _builtInFonts.Length; i++)
+				_fonts.Add(new PdfFont(_builtInFonts[i]) { _charWidths = GetBuiltInWidths(i) });
 			_graphics.PageUnit = GraphicsUnit.Point;
 		}
 
@@ -201,7 +205,29 @@ namespace C1.TorveRex
 			return _latin1.GetBytes(s);
 		}
 
-		// makes the font current (adding it when no font is it or matches it): a standard font by its name, else the TrueType font
+		// a standard font's widths of the WinAnsi characters 32..255, by their glyph names in its metrics (none for Symbol, ZapfDingbats)
+		internal static int[] GetBuiltInWidths(int index)
+		{
+			if (index >= _builtInWidths.Length)
+				return null;
+			if (_builtInWidths[index] == null)
+			{
+				CidDefinitions metrics = CidDefinitions.FromFontName(_builtInFonts[index].Substring(1));
+				string[] names = C1.TorveRex.Reader.PredefinedEncoding.WinAnsiEncoding.GetNames();
+				int[] widths = new int[224];
+				for (int i = 0; i < widths.Length; i++)
+				{
+					CidDefinitions.CidRecord record = metrics.FindRecord(names[32 + i]);
+					widths[i] = record != null ? record.Number : 0;
+				}
+				_builtInWidths[index] = widths;
+			}
+			return _builtInWidths[index];
+		}
+
+		// makes the font current (adding it when no font is it or matches it): a standard font by its name, else the TrueType
+		// font; its equivalent standard font (PdfFont.GetBuiltInIndex) when the fonts are standard, or when its face may be
+		// embedded but has no subset (outlines not read: a CFF OpenType face, or no font file)
 		internal void SetFont(Font font)
 		{
 			int index = Array.IndexOf(_builtInFonts, "/" + font.Name);
@@ -219,6 +245,9 @@ namespace C1.TorveRex
 				_fonts.Add(pf);
 				index = _fonts.Count - 1;
 			}
+			PdfFont set = _fonts[index];
+			if (index >= _builtInFonts.Length && (_standardFonts || set._fss == null && (set._tm.otmfsType & 1) == 0))
+				index = set.GetBuiltInIndex();
 			_currentFont = index;
 			_fonts[index]._used = true;
 			_cmdFont = string.Format("/F{0} {1} Tf\r\n", index, FmtDouble(font.SizeInPoints));
@@ -236,12 +265,11 @@ namespace C1.TorveRex
 			if (pf._fontData != null)
 			{
 				FontSubSet fss = new FontSubSet(pf);
-				if (!fss._invalid)
-				{
+				// a CFF face gives its metrics (which tell its equivalent standard font), not a subset
+				if (!fss._invalid || fss._cff)
 					pf._charWidths = fss.GetMetrics(ref pf._tm);
-					if ((pf._tm.otmfsType & 1) == 0)
-						pf._fss = fss;
-				}
+				if (!fss._invalid && (pf._tm.otmfsType & 1) == 0)
+					pf._fss = fss;
 			}
 			return pf;
 		}
@@ -366,10 +394,14 @@ namespace C1.TorveRex
 			set { _conformanceLevel = value; }
 		}
 
-		// the TrueType fonts embedded (Embedded) or not (TrueType, Standard)
+		// the TrueType fonts embedded (Embedded) or not (TrueType), or each font's equivalent standard font (Standard)
 		internal FontTypeEnum FontType
 		{
-			set { EmbedFonts(value == FontTypeEnum.Embedded ? FontEmbedding.KeepSubset : FontEmbedding.None); }
+			set
+			{
+				EmbedFonts(value == FontTypeEnum.Embedded ? FontEmbedding.KeepSubset : FontEmbedding.None);
+				_standardFonts = value == FontTypeEnum.Standard;
+			}
 		}
 
 		// adds an outline entry at the level that goes to the named destination
