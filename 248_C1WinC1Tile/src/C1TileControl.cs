@@ -67,6 +67,7 @@ namespace C1.Win.C1Tile
             _timer.Interval = 30;
             _timer.Tick += (s, e) => { if (_transitions.Count > 0) Invalidate(); else _timer.Stop(); };
             BackColor = Color.FromArgb(0x1D, 0x1D, 0x1D);
+            ForeColor = Theme.DefaultTileForeColor; // group titles take it (GetGroupForeColor) on the dark background
             Padding = new Padding(10);
             Size = new Size(400, 300);
         }

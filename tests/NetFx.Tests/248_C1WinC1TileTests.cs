@@ -82,6 +82,38 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void GroupTitlesAreDrawnLightOnTheDarkBackground()
+        {
+            // behind the licence check, on a shown form (whose fore colour is the system's dark text colour)
+            var tc = (C1TileControl)FormatterServices.GetUninitializedObject(typeof(C1TileControl));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(C1TileControl).GetConstructor(Type.EmptyTypes).Invoke(tc, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(C1TileControl).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tc, null);
+            var group = new Group { Text = "WWWW MMMM" };
+            group.Tiles.Add(new Tile());
+            tc.Groups.Add(group);
+            using (var form = new Form { ClientSize = new Size(600, 400) })
+            {
+                tc.Dock = DockStyle.Fill;
+                form.Controls.Add(tc);
+                form.Show();
+                Application.DoEvents();
+                using (var bmp = new Bitmap(tc.Width, tc.Height))
+                {
+                    tc.DrawToBitmap(bmp, new Rectangle(Point.Empty, tc.Size));
+                    // the title's band: above the group's tiles, from the title's inset on
+                    var band = new Rectangle(tc.Padding.Left + group.X + tc.GroupTextX, tc.Padding.Top + group.Y + tc.GroupTextY,
+                        200, tc.GroupPadding.Top - tc.GroupTextY);
+                    float brightest = 0;
+                    for (int x = band.Left; x < band.Right; x++)
+                        for (int y = band.Top; y < band.Bottom; y++)
+                            brightest = Math.Max(brightest, bmp.GetPixel(x, y).GetBrightness());
+                    Assert.True(brightest > 0.6f, "brightest title pixel " + brightest);
+                }
+            }
+        }
+
+        [Fact]
         public void GroupsHoldTheirTilesAndATileBelongsToOneGroupAtATime()
         {
             var g1 = new Group { Text = "One" };
