@@ -285,9 +285,11 @@ namespace C1.Win.GaldaZoPanel
             }
         }
 
+        // the built-in visual styles draw with their theme's pictures, which ship in no part (ThemeImages finds none):
+        // without them every style draws with the panel's own InputStyle, as Custom does
         internal bool CustomStyle
         {
-            get { return _visualStyle == VisualStyle.Custom; }
+            get { return _visualStyle == VisualStyle.Custom || ThemeImages.GetInstance(_visualStyle).GetCalendarHeader() == null; }
         }
 
         internal GaldaZoPanel InputPanel

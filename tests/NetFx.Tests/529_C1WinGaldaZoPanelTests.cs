@@ -150,6 +150,61 @@ namespace NetFx.Tests
             Assert.Equal("Go", again[8].Text);
         }
 
+        // the panel behind its licence check: its constructor refuses, then runs its own setup as it does once passed
+        private static GaldaZoPanel LicensedPanel()
+        {
+            var panel = (GaldaZoPanel)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(GaldaZoPanel));
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => typeof(GaldaZoPanel).GetConstructor(Type.EmptyTypes).Invoke(panel, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(GaldaZoPanel).GetMethod("Initialize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(panel, null);
+            return panel;
+        }
+
+        [Fact]
+        public void Panel_OnAShownFormLoadsAFileAndASavedLayoutKeepsTheImageProgressAndTrackBarSettings()
+        {
+            string png;
+            using (var bmp = new System.Drawing.Bitmap(3, 2))
+            using (var ms = new MemoryStream())
+            {
+                bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                png = Convert.ToBase64String(ms.ToArray());
+            }
+            string file = Path.GetTempFileName(), saved = Path.GetTempFileName();
+            File.WriteAllText(file, "<inputPanel><image image='" + png + "' imageAlign='BottomRight' imageScaling='Clip'/>" +
+                "<progressBar minimum='10' maximum='40' value='25'/>" +
+                "<trackBar minimum='-5' maximum='50' value='7' tickFrequency='9'/></inputPanel>");
+            try
+            {
+                using (var form = new Form())
+                {
+                    var first = LicensedPanel();
+                    var second = LicensedPanel();
+                    form.Controls.Add(first);
+                    form.Controls.Add(second);
+                    form.Show();
+                    Application.DoEvents();
+                    first.Load(file);
+                    first.Save(saved);
+                    second.Load(saved);
+
+                    var image = (InputImage)second.Items[0];
+                    Assert.Equal(new System.Drawing.Size(3, 2), image.Image.Size);
+                    Assert.Equal(C1.Win.GaldaZo.Enums.InputImageAlignment.BottomRight, image.ImageAlign);
+                    Assert.Equal(C1.Win.GaldaZo.Enums.InputImageScaling.Clip, image.ImageScaling);
+                    var progress = (InputProgressBar)second.Items[1];
+                    Assert.Equal(new[] { 10, 40, 25 }, new[] { progress.Minimum, progress.Maximum, progress.Value });
+                    var track = (InputTrackBar)second.Items[2];
+                    Assert.Equal(new[] { -5, 50, 7, 9 }, new[] { track.Minimum, track.Maximum, track.Value, track.TickFrequency });
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+                File.Delete(saved);
+            }
+        }
+
         [Fact]
         public void Binding_TextBoxShowsTheCurrentRowAndWritesEditsBack()
         {

@@ -177,15 +177,45 @@ namespace C1.Win.GaldaZoPanel
                 ImageScalingChanged(this, EventArgs.Empty);
         }
 
+        /// <summary>Gets or sets the image shown.</summary>
+        [DefaultValue(null)]
+        public Image Image
+        {
+            get { return XInputImage.Image; }
+            set { XInputImage.Image = value; }
+        }
+
+        /// <summary>Gets or sets the alignment of the image.</summary>
+        [DefaultValue(InputImageAlignment.TopLeft)]
+        public InputImageAlignment ImageAlign
+        {
+            get { return XInputImage.ImageAlign; }
+            set { XInputImage.ImageAlign = value; }
+        }
+
+        /// <summary>Gets or sets how the image is scaled.</summary>
+        [DefaultValue(InputImageScaling.Scale)]
+        public InputImageScaling ImageScaling
+        {
+            get { return XInputImage.ImageScaling; }
+            set { XInputImage.ImageScaling = value; }
+        }
+
         internal override void Load(System.Xml.XmlNode node)
         {
             LoadCommonProperties(node, ExcludedProperties.Text);
+            ImageAlign = XmlUtil.Read(node, "imageAlign", InputImageAlignment.TopLeft);
+            ImageScaling = XmlUtil.Read(node, "imageScaling", InputImageScaling.Scale);
+            Image = XmlUtil.ReadImage(node, "image");
         }
 
         internal override void Save(System.Xml.XmlWriter writer)
         {
             writer.WriteStartElement("image");
             SaveCommonProperties(writer, ExcludedProperties.Text);
+            XmlUtil.Write(writer, "imageAlign", ImageAlign, InputImageAlignment.TopLeft);
+            XmlUtil.Write(writer, "imageScaling", ImageScaling, InputImageScaling.Scale);
+            XmlUtil.WriteImage(writer, "image", Image);
             writer.WriteEndElement();
         }
     }
@@ -268,15 +298,45 @@ namespace C1.Win.GaldaZoPanel
                 ValueChanged(this, EventArgs.Empty);
         }
 
+        /// <summary>Gets or sets the value, in Minimum..Maximum.</summary>
+        [DefaultValue(0)]
+        public int Value
+        {
+            get { return XInputProgressBar.Value; }
+            set { XInputProgressBar.Value = value; }
+        }
+
+        /// <summary>Gets or sets the lowest value.</summary>
+        [DefaultValue(0)]
+        public int Minimum
+        {
+            get { return XInputProgressBar.Minimum; }
+            set { XInputProgressBar.Minimum = value; }
+        }
+
+        /// <summary>Gets or sets the highest value.</summary>
+        [DefaultValue(100)]
+        public int Maximum
+        {
+            get { return XInputProgressBar.Maximum; }
+            set { XInputProgressBar.Maximum = value; }
+        }
+
         internal override void Load(System.Xml.XmlNode node)
         {
             LoadCommonProperties(node, ExcludedProperties.Text);
+            Minimum = XmlUtil.Read(node, "minimum", 0);
+            Maximum = XmlUtil.Read(node, "maximum", 100);
+            Value = XmlUtil.Read(node, "value", 0);
         }
 
         internal override void Save(System.Xml.XmlWriter writer)
         {
             writer.WriteStartElement("progressBar");
             SaveCommonProperties(writer, ExcludedProperties.Text);
+            XmlUtil.Write(writer, "minimum", Minimum, 0);
+            XmlUtil.Write(writer, "maximum", Maximum, 100);
+            XmlUtil.Write(writer, "value", Value, 0);
             writer.WriteEndElement();
         }
     }
@@ -448,15 +508,55 @@ namespace C1.Win.GaldaZoPanel
                 ValueChanged(this, EventArgs.Empty);
         }
 
+        /// <summary>Gets or sets the value, in Minimum..Maximum.</summary>
+        [DefaultValue(0)]
+        public int Value
+        {
+            get { return XInputTrackBar.Value; }
+            set { XInputTrackBar.Value = value; }
+        }
+
+        /// <summary>Gets or sets the lowest value.</summary>
+        [DefaultValue(0)]
+        public int Minimum
+        {
+            get { return XInputTrackBar.Minimum; }
+            set { XInputTrackBar.Minimum = value; }
+        }
+
+        /// <summary>Gets or sets the highest value.</summary>
+        [DefaultValue(10)]
+        public int Maximum
+        {
+            get { return XInputTrackBar.Maximum; }
+            set { XInputTrackBar.Maximum = value; }
+        }
+
+        /// <summary>Gets or sets every how many values a tick is drawn; 0 draws none.</summary>
+        [DefaultValue(5)]
+        public int TickFrequency
+        {
+            get { return XInputTrackBar.TickFrequency; }
+            set { XInputTrackBar.TickFrequency = value; }
+        }
+
         internal override void Load(System.Xml.XmlNode node)
         {
             LoadCommonProperties(node, ExcludedProperties.Text);
+            Minimum = XmlUtil.Read(node, "minimum", 0);
+            Maximum = XmlUtil.Read(node, "maximum", 10);
+            Value = XmlUtil.Read(node, "value", 0);
+            TickFrequency = XmlUtil.Read(node, "tickFrequency", 5);
         }
 
         internal override void Save(System.Xml.XmlWriter writer)
         {
             writer.WriteStartElement("trackBar");
             SaveCommonProperties(writer, ExcludedProperties.Text);
+            XmlUtil.Write(writer, "minimum", Minimum, 0);
+            XmlUtil.Write(writer, "maximum", Maximum, 10);
+            XmlUtil.Write(writer, "value", Value, 0);
+            XmlUtil.Write(writer, "tickFrequency", TickFrequency, 5);
             writer.WriteEndElement();
         }
     }
