@@ -370,14 +370,14 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
         if (Dock == DockStyle.Fill) {
           // With Fill the bar stack is re-laid out only when the area grows past its current root.
           if (newRoot > toolsStack.Start) {
-            toolsStack.ResetItems();
             toolsStack.ArrangeItems();
+            toolsStack.ResetItems();
           }
         }
         else {
           toolsStack.End = newRoot;
-          toolsStack.ResetItems();
           toolsStack.ArrangeItems();
+          toolsStack.ResetItems();
         }
 
         _owner.AutoSize = oldAutoSize;
@@ -408,7 +408,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     this.UpdateStackLayoutInfo();
 
     foreach (DockGroup stack in _stacks) {
-      stack.ArrangeItems();
+      stack.ResetItems();
     }
 
     _container.Capture();
@@ -833,7 +833,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     }
 
     if (stack.Mode == DockKind.Bar) {
-      stack.ResetItems();
+      stack.ArrangeItems();
     }
 
     if (stack.Mode == DockKind.Bar || stack.Mode == DockKind.Container) {
@@ -844,7 +844,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
       stack.ApplyWeights();
     }
 
-    stack.ArrangeItems();
+    stack.ResetItems();
   }
   #endregion LayoutStack
 

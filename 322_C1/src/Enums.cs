@@ -9,14 +9,16 @@ internal enum DockKind
     None = 0,
     Docked = 1,
     Floating = 2,
-    Bar = 3,
-    Caption = 4,
-    Container = 5,
-    Fill = 6,
-    Lower = 7,
-    Top = 8,
-    Undocked = 9,
-    Upper = 10,
+    // The layout code names the three kinds by their roles: a toolbar (None: Undocked, Top), an auto-hide docking
+    // tab (Docked: Lower, Container) and a pinned one (Floating: Upper, Bar, Fill, Caption), sized across its dock.
+    Bar = Floating,
+    Caption = Floating,
+    Container = Docked,
+    Fill = Floating,
+    Lower = Docked,
+    Top = None,
+    Undocked = None,
+    Upper = Floating,
 }
 
 internal enum DockLayoutState

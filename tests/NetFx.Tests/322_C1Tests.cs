@@ -230,6 +230,57 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void NewCommandDialogLinksTheExistingCommandFirstPicked()
+        {
+            // the designer's select-command action on a link to cmdExport: the user turns to a new command, then picks
+            // cmdOpen in the list of existing ones (which turns the dialog back to it) and presses OK
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var holder = Licensed<CalviNixHolder>("Initialize");
+                host.Container.Add(holder, "holder");
+                var open = new Command { Text = "&Open" };
+                var export = new Command { Text = "&Export" };
+                foreach (var command in new[] { open, export })
+                    holder.Commands.Add(command);
+                host.Container.Add(open, "cmdOpen");
+                host.Container.Add(export, "cmdExport");
+                var link = new CalviNixLink(export);
+                ToolBar((Form)host.RootComponent).CommandLinks.Add(link);
+                host.Container.Add(link, "link");
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "NewCommandTypeDlg");
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    Func<string, Control> field = name => (Control)dialog.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                    ((RadioButton)field("_radioNew")).PerformClick();
+                    var commands = (ListBox)field("_commands");
+                    Rectangle item = commands.GetItemRectangle(commands.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf("cmdOpen"));
+                    Click(commands, new Point(item.X + 5, item.Y + item.Height / 2));
+                    ((Button)field("_btnOk")).PerformClick();
+                };
+                timer.Start();
+                Type.GetType("DesignHelper, C1.Win.CalviNix.4", true).GetMethod("EditLink", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { link });
+                timer.Dispose();
+                Assert.Same(open, link.Command);
+            }
+        }
+
+        // a mouse click as the message loop hands it on
+        static void Click(Control c, Point p)
+        {
+            foreach (int msg in new[] { 0x201 /* WM_LBUTTONDOWN */, 0x202 /* WM_LBUTTONUP */ })
+            {
+                var m = Message.Create(c.Handle, msg, (IntPtr)(msg == 0x201 ? 1 : 0), (IntPtr)((p.Y << 16) | p.X));
+                typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { m });
+            }
+            Application.DoEvents();
+        }
+
+        [Fact]
         public void NewToolbarDialogReturnsTheTypedName()
         {
             using (var dialog = new C1NewToolbarForm())
@@ -478,6 +529,42 @@ namespace NetFx.Tests
                 C1DockingTab.RestoreLayout(form, saved);
                 Assert.Equal(Color.SteelBlue.ToArgb(), dock.BackColor.ToArgb());
             }
+        }
+
+        [Fact]
+        public void LayoutRestoredIntoAFreshFormSizesEachDockToItsToolbar()
+        {
+            // each form: a left dock with a vertical toolbar, a top dock with a horizontal one, all behind their checks
+            Func<Form> make = () =>
+            {
+                var form = new Form { ClientSize = new Size(500, 300) };
+                foreach (DockStyle side in new[] { DockStyle.Left, DockStyle.Top })
+                {
+                    var dock = Licensed<CalviNixDock>("Initialize");
+                    dock.Name = side + "Dock";
+                    dock.Dock = side;
+                    form.Controls.Add(dock);
+                    var bar = Licensed<C1ToolBar>("InitToolBar");
+                    AddLinks(bar.CommandLinks, "Open", "Save");
+                    bar.Horizontal = side == DockStyle.Top;
+                    dock.Controls.Add(bar);
+                }
+                form.Show();
+                Pump();
+                return form;
+            };
+            string file = System.IO.Path.GetTempFileName();
+            using (var form = make())
+                C1DockingTab.SaveLayout(form, file);
+            using (var form = make())
+            {
+                C1DockingTab.RestoreLayout(form, file);
+                Pump();
+                Control left = form.Controls["LeftDock"], top = form.Controls["TopDock"];
+                Assert.Equal(left.Controls[0].Width, left.Width);
+                Assert.Equal(top.Controls[0].Height, top.Height);
+            }
+            System.IO.File.Delete(file);
         }
 
         [Fact]

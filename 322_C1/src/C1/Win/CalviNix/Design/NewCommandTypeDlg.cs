@@ -221,17 +221,22 @@ namespace C1.Win.CalviNix.Design
 
 			// Offers every exported type in the calling assembly that is CalviNix or derives from
 			// it.
+			// The list is sorted: the default type is selected once all are in (the last index need not be the item
+			// added, and Mono's sorted list drops its selection on each Add).
+			CommandTypeItem selected = null;
 			Type[] types = System.Reflection.Assembly.GetCallingAssembly().GetExportedTypes();
 			foreach (Type type in types)
 			{
 				if (type == typeof(CalviNix) 
 					|| type.IsSubclassOf(typeof(CalviNix)))
 				{
-					_commandType.Items.Add(new CommandTypeItem(type));
+					CommandTypeItem item = new CommandTypeItem(type);
+					_commandType.Items.Add(item);
 					if (type == defaultType)
-						_commandType.SelectedIndex = _commandType.Items.Count - 1;
+						selected = item;
 				}
 			}
+			_commandType.SelectedItem = selected;
 
 			FillExistingCommands();
 			FillStandardCommands();
@@ -721,10 +726,10 @@ namespace C1.Win.CalviNix.Design
 		{
 			bool oldChange = _internalChange;
 			_internalChange = true;
-			// setup happens when one of the radio buttons becomes selected
+			// setup happens when one of the radio buttons becomes selected; a command picked in the list stays
 			foreach (ExistingCommandItem item in _commands.Items)
 			{
-				if (item.Command == _cl.Command)
+				if (item.Command == _cl.Command && _commands.SelectedItem == null)
 				{
 					_commands.SelectedItem = item;
 					break;
