@@ -1106,6 +1106,58 @@ namespace NetFx.Tests
             }
         }
 
+        // The link's command is cmdExport; the user picks cmdOpen in the list of existing commands (the pick turns the
+        // dialog to "link to existing") and presses OK: the server is asked to link cmdOpen.
+        [Fact]
+        public void The_new_command_dialog_links_the_existing_command_first_picked()
+        {
+            var connection = new InProcessConnection(new[] { typeof(CommandEndpoints.GetCommandsRequest).Assembly });
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var holder = host.CreateComponent(typeof(Component), "holder");
+                var link = host.CreateComponent(typeof(Component), "link");
+                var open = host.CreateComponent(typeof(Label), "cmdOpen");
+                var export = host.CreateComponent(typeof(Label), "cmdExport");
+                var sent = new List<object>();
+                connection.RegisterHandler<CommandEndpoints.GetCommandRequest, CommandEndpoints.GetCommandResponse>("Command/GetCommand", r => new CommandEndpoints.GetCommandResponse(export));
+                connection.RegisterHandler<CommandEndpoints.GetCommandTypeNameRequest, CommandEndpoints.GetCommandTypeNameResponse>("Command/GetCommandTypeName", r => new CommandEndpoints.GetCommandTypeNameResponse("CalviNix"));
+                connection.RegisterHandler<CommandEndpoints.GetCommandTypeNamesRequest, CommandEndpoints.GetCommandTypeNamesResponse>("Command/GetCommandTypeNames", r => new CommandEndpoints.GetCommandTypeNamesResponse(new[] { "CalviNix" }));
+                connection.RegisterHandler<CommandEndpoints.GetCommandsRequest, CommandEndpoints.GetCommandsResponse>("Command/GetCommands", r => new CommandEndpoints.GetCommandsResponse(new object[] { open, export }));
+                connection.RegisterHandler<CommandEndpoints.GetCommandTextRequest, CommandEndpoints.GetCommandTextResponse>("Command/GetCommandText", r => new CommandEndpoints.GetCommandTextResponse((r.Instance as Control)?.Name ?? "", false));
+                connection.RegisterHandler<CommandEndpoints.GetImageRequest, CommandEndpoints.GetImageResponse>("Command/GetImage", r => new CommandEndpoints.GetImageResponse((object)null));
+                connection.RegisterHandler<CommandEndpoints.GetImageFromResourceRequest, CommandEndpoints.GetImageFromResourceResponse>("Command/GetImageFromResource", r => new CommandEndpoints.GetImageFromResourceResponse((object)null));
+                connection.RegisterHandler<CommandEndpoints.CreateCommandNameRequest, CommandEndpoints.CreateCommandNameResponse>("Command/CreateCommandName", r => new CommandEndpoints.CreateCommandNameResponse("?"));
+                connection.RegisterHandler<CommandEndpoints.GetCommandTypeDescriptionRequest, CommandEndpoints.GetCommandTypeDescriptionResponse>("Command/GetCommandTypeDescription", r => new CommandEndpoints.GetCommandTypeDescriptionResponse(""));
+                connection.RegisterHandler<CommandEndpoints.UpdateLinkRequest, CommandEndpoints.UpdateLinkResponse>("Command/UpdateLink", r => { sent.Add((r.IsNew, r.ExistingCommand)); return CommandEndpoints.UpdateLinkResponse.Empty; });
+                var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+                client.GetProxy(link);
+                client.GetProxy(holder);
+                TypeDescriptor.AddProvider(new ServerProperties(), client.GetProxy(export));
+
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "NewCommandTypeDlg");
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    Func<string, Control> field = name => (Control)dialog.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
+                    var commands = (ListBox)field("_commands");
+                    var item = commands.GetItemRectangle(commands.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf("cmdOpen"));
+                    foreach (int msg in new[] { 0x201 /* WM_LBUTTONDOWN */, 0x202 /* WM_LBUTTONUP */ })
+                        typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(commands,
+                            new object[] { Message.Create(commands.Handle, msg, (IntPtr)(msg == 0x201 ? 1 : 0), (IntPtr)(((item.Y + item.Height / 2) << 16) | (item.X + 5))) });
+                    ((Button)field("_btnOk")).PerformClick();
+                };
+                timer.Start();
+                connection.SendNotification(link, new C1.Win.Design.Protocol.Notifications.Command.ShowNewCommandFormNotification(),
+                    new C1.Win.Design.Protocol.Notifications.Command.ShowNewCommandFormNotification.Data(new C1.Win.Design.Protocol.Notifications.Command.CommandLinkLocalizationStrings { StandardCommandItemFile = "File" }, link, holder));
+                timer.Dispose();
+                Assert.Equal(new object[] { (false, (object)open) }, sent);
+            }
+        }
+
         // Plays the designer's UI service: the window that owns its dialogs.
         sealed class UIService : IUIService
         {

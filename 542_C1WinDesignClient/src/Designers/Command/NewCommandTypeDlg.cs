@@ -702,8 +702,8 @@ namespace C1.Win.Design.Client.Designers.Command
         }
 
         /// <summary>
-        /// Reselects the link's current command by reference, or the first command when it is not
-        /// in the list. The selection change runs with events suppressed.
+        /// With no command picked in the list, selects the link's current command by reference, or the
+        /// first command when it is not in the list. The selection change runs with events suppressed.
         /// </summary>
         private void SetupForLinkToExisting()
         {
@@ -712,7 +712,7 @@ namespace C1.Win.Design.Client.Designers.Command
             _internalChange = true;
             foreach (ExistingCommandItem item in _commands.Items)
             {
-                if (item.Command == _linkCommand)
+                if (item.Command == _linkCommand && _commands.SelectedItem == null)
                 {
                     _commands.SelectedItem = item;
                     break;
