@@ -667,7 +667,7 @@ namespace C1.Win.GaldaZo
                 return true;
             }
 
-            // Hexadecimal: 0xRRGGBB or 0xAARRGGBB
+            // Hexadecimal with reversed byte order (as a Win32 COLORREF): 0xBBGGRR or 0xAABBGGRR
             if (s.StartsWith("0x"))
             {
                 if (s.Length != 8 && s.Length != 10)

@@ -1,10 +1,11 @@
 // The members of C1TextBox that its interfaces and callers name and that none of the copies of this class holds:
 // written from their callers (IGaldaZoControl, which the format, parse, mask and date helpers read their settings
 // through; ICustomTypeDescriptor; the theme interfaces; the embedded-editor members a grid calls and
-// C1DropDownControl overrides; the window procedure that hands the non-client messages to WmNCCalcSize and
-// WmNCPaint* and counts the IME characters ImeCharComposition reads; the UI Automation element the navigator's
-// provider lists), after the fields the other partial files declare for them and the same members of C1Label
-// (096_C1WinGaldaZo) and of 098_GaldaZo's C1TextBox.
+// C1DropDownControl overrides; the window procedure that hands the non-client messages to WmNCCalcSize,
+// WmNCPaint* and WmNCHitTest, passes a non-client click on client area on as the client click and counts the IME
+// characters ImeCharComposition reads; the UI Automation element the navigator's provider lists), after the fields
+// the other partial files declare for them and the same members of C1Label (096_C1WinGaldaZo) and of 098_GaldaZo's
+// C1TextBox.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -425,6 +426,21 @@ namespace C1.Win.GaldaZo
 						if (!Multiline)
 						{
 							WmNCPaintSingleline(ref m);
+							return;
+						}
+						break;
+					case 0x0084: // WM_NCHITTEST: inside the border (the drop-down and spin buttons too) is client area
+						if (WmNCHitTest(ref m))
+							return;
+						break;
+					case 0x00A1: // WM_NCLBUTTONDOWN, WM_NCLBUTTONUP, WM_NCLBUTTONDBLCLK: where the hit test answers
+					case 0x00A2: // HTCLIENT, Windows sends the client message instead; Mono's X11 driver sends the
+					case 0x00A3: // non-client one for any point outside the client window, so it is turned here
+						if (m.WParam == (IntPtr)Win32.HTCLIENT)
+						{
+							Point p = PointToClient(new Point(Win32.GET_X_LPARAM(m.LParam), Win32.GET_Y_LPARAM(m.LParam)));
+							m = Message.Create(m.HWnd, m.Msg + 0x160, (IntPtr)(m.Msg == 0x00A2 ? 0 : 1), (IntPtr)((p.Y << 16) | (p.X & 0xFFFF)));
+							WndProc(ref m);
 							return;
 						}
 						break;

@@ -101,5 +101,19 @@ namespace C1.Win.GaldaZo
 			base.OnClick(e);
 			((NumericEditCalculator)Parent).ProcessCommand(CommandType);
 		}
+
+		/// <summary>
+		/// A key pressed with the mouse does not take the focus (Enter would press a focused key again
+		/// instead of closing the drop-down); keys show as pressed through the calculator's ShowFocus.
+		/// </summary>
+		protected override void WndProc(ref Message m)
+		{
+			bool down = m.Msg == 0x0201 || m.Msg == 0x0203; // WM_LBUTTONDOWN, WM_LBUTTONDBLCLK
+			if (down)
+				SetStyle(ControlStyles.Selectable, false);
+			base.WndProc(ref m);
+			if (down)
+				SetStyle(ControlStyles.Selectable, true);
+		}
 	}	
 }

@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using C1.Win.GaldaZo;
@@ -319,7 +320,7 @@ namespace NetFx.Tests
     public class EditorTests : IDisposable
     {
         const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        const int WM_CHAR = 0x102, WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202;
+        const int WM_KEYDOWN = 0x100, WM_CHAR = 0x102, WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202;
         private readonly List<Exception> _errors = new List<Exception>();
         private readonly Form _form = new Form();
 
@@ -389,6 +390,50 @@ namespace NetFx.Tests
             Send(c, WM_LBUTTONDOWN, 1, p);
             Send(c, WM_LBUTTONUP, 0, p);
         }
+
+        // a click as the mouse makes it: the X server's button press and release at the point of the screen, sent to
+        // the window there (a control's client window, or the whole window round it), which Mono's X11 driver makes
+        // into the window messages (client, or non-client after its hit test)
+        static void RealClick(Control c, Point p)
+        {
+            Cursor.Position = p = c.PointToScreen(p);
+            IntPtr root = XDefaultRootWindow(X), window = root, child;
+            int x, y;
+            while (XTranslateCoordinates(X, root, window, p.X, p.Y, out x, out y, out child) && child != IntPtr.Zero)
+                window = child;
+            XTranslateCoordinates(X, root, window, p.X, p.Y, out x, out y, out child);
+            foreach (int type in new[] { 4, 5 })    // ButtonPress, ButtonRelease
+            {
+                var e = new XButtonEvent { type = type, display = X, window = window, root = root, x = x, y = y, x_root = p.X, y_root = p.Y, state = type == 5 ? 0x100u : 0, button = 1, same_screen = 1 };
+                XSendEvent(X, window, true, (IntPtr)(type == 4 ? 1 << 2 : 1 << 3), ref e);
+                XSync(X, false);
+                for (int i = 0; i < 5; i++)
+                {
+                    System.Threading.Thread.Sleep(20);
+                    Application.DoEvents();
+                }
+            }
+        }
+
+        static readonly IntPtr X = XOpenDisplay(IntPtr.Zero);
+
+        [StructLayout(LayoutKind.Sequential, Size = 192)]    // XEvent
+        struct XButtonEvent
+        {
+            public int type;
+            public IntPtr serial;
+            public int send_event;
+            public IntPtr display, window, root, subwindow, time;
+            public int x, y, x_root, y_root;
+            public uint state, button;
+            public int same_screen;
+        }
+
+        [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11.so.6")] static extern IntPtr XDefaultRootWindow(IntPtr display);
+        [DllImport("libX11.so.6")] static extern bool XTranslateCoordinates(IntPtr display, IntPtr src, IntPtr dest, int x, int y, out int destX, out int destY, out IntPtr child);
+        [DllImport("libX11.so.6")] static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, ref XButtonEvent e);
+        [DllImport("libX11.so.6")] static extern int XSync(IntPtr display, bool discard);
 
         static Point Center(Rectangle r)
         {
@@ -464,6 +509,34 @@ namespace NetFx.Tests
             Assert.False(number.DroppedDown);
             Assert.Equal(1236.5m, number.Value);
             Assert.Equal("1,236.50", number.Text);
+        }
+
+        // a real click on the drop-down button, which lies outside the client area, opens the calculator; its keys,
+        // clicked, leave the focus where it was, so Enter closes the drop-down with the result
+        [Fact]
+        public void NumericEdit_ARealClickOpensTheCalculatorAndEnterTakesTheResultOfItsClickedKeys()
+        {
+            var number = Editor<C1NumericEdit>();
+            Show(number);
+            var button = (Rectangle)typeof(C1DropDownControl).GetField("_comboButtonPlace", Private).GetValue(number);
+            Point p = Center(button);
+            p.Offset(-number.LastClientRect.left, -number.LastClientRect.top);
+            RealClick(number, p);
+            Assert.True(number.DroppedDown);
+
+            var calculator = ((DropDownCalculator)number.DropDownForm).Calculator;
+            foreach (string text in new[] { "1", "2", "+", "5", "=" })
+            {
+                Button key = calculator.Controls.OfType<Button>().Single(b => b.Text == text);
+                RealClick(key, Center(key.ClientRectangle));
+            }
+            Assert.Equal(17m, calculator.CurValue);
+            // Enter as the message loop hands it to the focused control
+            Control focused = Application.OpenForms.Cast<Form>().SelectMany(All).Single(c => c.Focused);
+            Send(focused, WM_KEYDOWN, (int)Keys.Enter);
+            Send(focused, WM_CHAR, '\r');
+            Assert.False(number.DroppedDown);
+            Assert.Equal(17m, number.Value);
         }
 
         [Fact]
