@@ -45,12 +45,14 @@ namespace NetFx.Tests
 
     // Issue 72, item 1: every class of the built C1.WPF assemblies that keys its default style by its own type has a
     // style in its assembly's Themes/generic.xaml whose template names each part its code (or its bases' code) looks
-    // up. WPF does not run here: the classes and their parts are read from the built assemblies' metadata and IL, the
-    // styles from the XAML that each assembly compiles.
+    // up. Issue 84, point 4: so does the style a class takes from its nearest keyed base when it looks up parts of its
+    // own (the toolbar's tab control, its help and collapse buttons), and names looked up from a list count (the
+    // toolbar button's images). WPF does not run here: the classes and their parts are read from the built assemblies'
+    // metadata and IL, the styles from the XAML that each assembly compiles.
     public class WpfDefaultStylesTests
     {
         [Fact]
-        public void EveryControlKeyedByItsOwnTypeHasADefaultTemplateWithThePartsItsCodeLooksUp()
+        public void EveryControlsDefaultTemplateHasThePartsItsCodeLooksUp()
         {
             var bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
             var root = bin;
@@ -87,11 +89,16 @@ namespace NetFx.Tests
                     }
                 }
             var faults = new List<string>();
-            foreach (var c in scan.Classes.Values.Where(c => c.OwnKey && !c.Abstract))
+            // a class that keys no style of its own but looks up parts of its own takes the style of the nearest base
+            // that keys one: that style's template must hold its parts too
+            foreach (var c in scan.Classes.Values.Where(c => !c.Abstract && (c.OwnKey || c.Parts.Count > 0)))
             {
+                var k = c;
+                while (k != null && !k.OwnKey) k = k.Base != null && scan.Classes.TryGetValue(k.Base, out k) ? k : null;
+                if (k == null) continue;
                 XElement style;
-                if (!styles.TryGetValue(c.Asm + "|type:" + c.Name, out style)) { faults.Add(c.Name + ": no style"); continue; }
-                var template = Template(style, keyed, styles, c.Asm);
+                if (!styles.TryGetValue(k.Asm + "|type:" + k.Name, out style)) { faults.Add(c.Name + ": no style"); continue; }
+                var template = Template(style, keyed, styles, k.Asm);
                 var names = new HashSet<string>(template == null ? Enumerable.Empty<string>() : template.Descendants()
                     .SelectMany(e => new[] { (string)e.Attribute(X + "Name"), (string)e.Attribute("Name"), (string)e.Attribute(X + "Key") }).Where(n => n != null));
                 for (var b = c; b != null; b = b.Base != null && scan.Classes.TryGetValue(b.Base, out b) ? b : null)
@@ -184,19 +191,21 @@ namespace NetFx.Tests
 
         void ReadIL(MetadataReader r, byte[] il, Cls c)
         {
-            string str = null, token = null, pendingPart = null; bool keyProperty = false;
+            string str = null, token = null; bool keyProperty = false;
+            var pending = new List<string>(); var listed = new List<string>();   // names stored in a string array, looked up in a loop
             for (int i = 0; i < il.Length;)
             {
                 short v = il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : il[i];
                 var op = Ops[v]; i += op.Size;
                 int operand = op.OperandType == OperandType.InlineNone ? 0 : i + 4 <= il.Length ? BitConverter.ToInt32(il, i) : 0;
                 i += Size(op.OperandType, il, i);
-                if (pendingPart != null)
+                foreach (var part in pending)
                 {   // what GetTemplateChild("name") returns is cast to
-                    Add(c, pendingPart, op == OpCodes.Castclass || op == OpCodes.Isinst || op == OpCodes.Unbox_Any ? TypeName(r, MetadataTokens.EntityHandle(operand)) : "System.Windows.DependencyObject");
-                    pendingPart = null;
+                    Add(c, part, op == OpCodes.Castclass || op == OpCodes.Isinst || op == OpCodes.Unbox_Any ? TypeName(r, MetadataTokens.EntityHandle(operand)) : "System.Windows.DependencyObject");
                 }
-                if (op == OpCodes.Ldstr) str = r.GetUserString(MetadataTokens.UserStringHandle(operand & 0xFFFFFF));
+                pending.Clear();
+                if (op == OpCodes.Stelem_Ref && str != null) { listed.Add(str); str = null; }
+                else if (op == OpCodes.Ldstr) str = r.GetUserString(MetadataTokens.UserStringHandle(operand & 0xFFFFFF));
                 else if (op == OpCodes.Ldtoken) token = TypeName(r, MetadataTokens.EntityHandle(operand));
                 else if (op == OpCodes.Ldsfld) keyProperty |= MemberName(r, MetadataTokens.EntityHandle(operand)) == "DefaultStyleKeyProperty";
                 else if (op == OpCodes.Call || op == OpCodes.Callvirt || op == OpCodes.Newobj)
@@ -204,10 +213,11 @@ namespace NetFx.Tests
                     var h = MetadataTokens.EntityHandle(operand);
                     var name = MemberName(r, h);
                     if (name == "set_DefaultStyleKey" || name == "OverrideMetadata" && keyProperty) { c.OwnKey |= token == c.Name; keyProperty = false; }
-                    else if (name == "GetTemplateChild" && str != null)
+                    else if (name == "GetTemplateChild" && (str != null || listed.Count > 0))
                     {
                         var arg = h.Kind == HandleKind.MethodSpecification ? GenericArg(r, (MethodSpecificationHandle)h) : null;
-                        if (arg != null) Add(c, str, arg); else pendingPart = str;
+                        foreach (var part in str != null ? new[] { str } : listed.ToArray())
+                            if (arg != null) Add(c, part, arg); else pending.Add(part);
                     }
                     if (name != "GetTypeFromHandle") str = null;
                 }

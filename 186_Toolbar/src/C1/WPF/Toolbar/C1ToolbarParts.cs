@@ -45,8 +45,9 @@ namespace C1.WPF.Toolbar
     }
 
     /// <summary>
-    /// The tab control of a C1Toolbar: its template's help button raises the toolbar's HelpClick; the toolbar shows
-    /// or hides the help and collapse buttons.
+    /// The tab control of a C1Toolbar, styled by its own type (its template is the tab control's with the help and
+    /// collapse buttons): its template's help button raises the toolbar's HelpClick; the toolbar shows or hides the
+    /// help and collapse buttons, as it is set when the template is applied and on each change after.
     /// </summary>
     public class C1ToolbarTabControl : C1TabControl
     {
@@ -54,6 +55,11 @@ namespace C1.WPF.Toolbar
         internal Button _elementCollapseButton;
 
         internal C1Toolbar Toolbar { get; set; }
+
+        static C1ToolbarTabControl()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(C1ToolbarTabControl), new FrameworkPropertyMetadata(typeof(C1ToolbarTabControl)));
+        }
 
         public override void OnApplyTemplate()
         {
@@ -64,6 +70,10 @@ namespace C1.WPF.Toolbar
             _elementCollapseButton = GetTemplateChild("CollapseButton") as Button;
             if (_elementHelpButton != null)
                 _elementHelpButton.Click += OnHelpButtonClick;
+            if (_elementHelpButton != null && Toolbar != null)
+                _elementHelpButton.Visibility = Toolbar.ShowHelpButton ? Visibility.Visible : Visibility.Collapsed;
+            if (_elementCollapseButton != null && Toolbar != null)
+                _elementCollapseButton.Visibility = Toolbar.ShowCollapseButton ? Visibility.Visible : Visibility.Collapsed;
         }
 
         private void OnHelpButtonClick(object sender, RoutedEventArgs e)
