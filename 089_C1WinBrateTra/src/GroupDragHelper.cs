@@ -22,6 +22,7 @@ namespace C1.Win.BrateTra
             _grid.MouseDown += Grid_MouseDown;
             _grid.MouseMove += Grid_MouseMove;
             _grid.MouseUp += Grid_MouseUp;
+            _grid.BeforeDragColumn += Grid_BeforeDragColumn;
             _panel.GroupMouseDown += Panel_GroupMouseDown;
             _panel.GroupMouseMove += Panel_GroupMouseMove;
             _panel.GroupMouseUp += Panel_GroupMouseUp;
@@ -32,6 +33,7 @@ namespace C1.Win.BrateTra
             _grid.MouseDown -= Grid_MouseDown;
             _grid.MouseMove -= Grid_MouseMove;
             _grid.MouseUp -= Grid_MouseUp;
+            _grid.BeforeDragColumn -= Grid_BeforeDragColumn;
             _panel.GroupMouseDown -= Panel_GroupMouseDown;
             _panel.GroupMouseMove -= Panel_GroupMouseMove;
             _panel.GroupMouseUp -= Panel_GroupMouseUp;
@@ -100,6 +102,13 @@ namespace C1.Win.BrateTra
         {
             if (_draggedColumn != null)
                 EndColumnDrag(Control.MousePosition);
+        }
+
+        // a header let go over the panel groups (on the mouse-up that follows); the grid does not move its column
+        private void Grid_BeforeDragColumn(object sender, DragRowColEventArgs e)
+        {
+            if (IsOverPanel(Control.MousePosition))
+                e.Cancel = true;
         }
 
         private void Panel_GroupMouseDown(object sender, GroupMouseEventArgs e)

@@ -1285,6 +1285,42 @@ namespace NetFx.Tests.Grid
             }
         }
 
+        // a mouse message as the message loop hands it to the grid, the pointer put at the message's point (the moves
+        // that the pointer reports, with no button held, are pumped only after the drag)
+        static void Mouse(Control c, int msg, int buttons, Point p)
+        {
+            Cursor.Position = c.PointToScreen(p);
+            var m = Message.Create(c.Handle, msg, (IntPtr)buttons, (IntPtr)((p.Y << 16) | (p.X & 0xFFFF)));
+            typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { m });
+        }
+
+        [Fact]
+        public void AHeaderDraggedOntoThePanelGroupsWithoutMovingTheColumn()
+        {
+            using (var form = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Width = 400, Height = 300 })
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                var panel = NewPanel(form, out _);
+                grid.Dock = DockStyle.Fill;
+                grid.DataSource = Sales();
+                panel.FlexGrid = grid;
+                form.Show();
+                Application.DoEvents();
+
+                // Region's header pressed, dragged up over the panel above Qty's right edge, and let go there
+                var header = grid.GetCellRect(0, grid.Cols["Region"].Index);
+                var qty = grid.GetCellRect(0, grid.Cols["Qty"].Index);
+                var over = grid.PointToClient(panel.PointToScreen(new Point(qty.Right - 2, panel.Height / 2)));
+                Mouse(grid, 0x201 /* WM_LBUTTONDOWN */, 1, new Point(header.X + header.Width / 2, header.Y + 2));
+                Mouse(grid, 0x200 /* WM_MOUSEMOVE */, 1, new Point(header.X + header.Width / 2 + 20, header.Y + 2));
+                Mouse(grid, 0x200 /* WM_MOUSEMOVE */, 1, over);
+                Mouse(grid, 0x202 /* WM_LBUTTONUP */, 0, over);
+                Application.DoEvents();
+                Assert.Equal(new[] { "Region" }, panel.GetFlexGridGroupDescriptionsList().Select(g => g.PropertyName));
+                Assert.Equal(new[] { "Region", "Product", "Qty" }, Enumerable.Range(grid.Cols.Fixed, 3).Select(c => grid.Cols[c].Name));
+            }
+        }
+
         [Fact]
         public void ItsMenuRemovesCollapsesAndClearsGroups()
         {
