@@ -642,6 +642,24 @@ namespace NetFx.Tests
             Assert.Equal(150, System.Text.RegularExpressions.Regex.Matches(ShownStrings(ps), "quarterarelistedbelow").Count);
         }
 
+        // a printed text keeps every word the screen shows in its box on each page, where the printer's face is wider
+        // than the screen measured it (the screen rounds each letter's width to its pixels: DejaVu Sans's t, r, n, u come
+        // out narrower, URW's Nimbus Sans for Arial most letters) and wraps a line more than the box holds (example
+        // PrintDocumentPages)
+        [Fact]
+        public void APrintedTextKeepsItsLastLinesWhereItsFacePrintsWider()
+        {
+            var doc = new C1PrintDocument();
+            doc.Style.Font = new System.Drawing.Font("Arial", 10);
+            string[] words = "terra tun tart ratten".Split(' ');
+            for (int i = 40; i < 100; i++)
+                doc.Body.Children.Add(new RenderText(string.Join(" ", Enumerable.Range(0, i).Select(k => words[k % 4]))));
+            doc.Generate();
+            var printed = System.Text.RegularExpressions.Regex.Split(PrintedPostScript(doc), "%%Page: ").Skip(1).Select(ShownStrings).ToList();
+            var shown = doc.Pages.Cast<Render.Page>().Select(p => string.Concat(Drawels(p).OfType<Render.TextDrawel>().Select(t => t.Text)).Replace(" ", "")).ToList();
+            Assert.Equal(shown, printed);
+        }
+
         // the PostScript the document's pages print into through its engine's PrintHelper (a file, as above)
         static string PrintedPostScript(C1PrintDocument doc)
         {
@@ -658,11 +676,11 @@ namespace NetFx.Tests
             }
         }
 
-        // the strings a PostScript shows (its '(...)' operands) joined, blanks left out
+        // the strings a PostScript shows (its '(...)' operands) joined, blanks and line continuations left out
         static string ShownStrings(string ps)
         {
             return string.Concat(System.Text.RegularExpressions.Regex.Matches(ps, @"\(([^)]*)\)")
-                .Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value)).Replace(" ", "");
+                .Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value)).Replace("\\\n", "").Replace(" ", "");
         }
 
         // what a cell's style does not set comes from its row's, the table's and the document's style; padding and

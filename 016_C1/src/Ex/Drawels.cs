@@ -813,10 +813,27 @@ namespace C1.C1PrintDocument.DocEngine.Src
 				VAlign == Names.VertTextAlignment.bottom ? StringAlignment.Far : StringAlignment.Near;
 			// printed off Win32, libgdiplus draws a font as many points high as a screen draws it pixels: drawn at 72/dpi of its size
 			Font f = PrintingOffWin32 ? new Font(font.FontFamily, font.Size * 72f / MeasureGraphics.DpiY, font.Style, font.Unit) : font;
+			// a face that prints wider than the screen measured it wraps more lines than the box holds (the last one lost):
+			// drawn smaller until it wraps into the screen's lines (the graphics in points, as PrintHelper sets it)
+			int lines = f == font ? 0 : Lines(MeasureGraphics, t, font, rect.Width * MeasureGraphics.DpiX / 72f, sf);
+			while (f != font && f.Size > 1 && Lines(graphics, t, f, rect.Width, sf) > lines)
+			{
+				Font smaller = new Font(f.FontFamily, f.Size * 0.98f, f.Style, f.Unit);
+				f.Dispose();
+				f = smaller;
+			}
 			using (Brush b = new SolidBrush(textColor))
 				graphics.DrawString(t, f, b, rect, sf);
 			if (f != font)
 				f.Dispose();
+		}
+
+		// the lines a text wraps into in the width
+		private static int Lines(Graphics graphics, string t, Font f, float width, StringFormat sf)
+		{
+			int chars, lines;
+			graphics.MeasureString(t, f, new SizeF(width, 1e6f), sf, out chars, out lines);
+			return lines;
 		}
 
 		/// <summary>Set while PrintHelper draws a page on a printer off Win32 (Mono's PostScript graphics).</summary>
