@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.IO;
 using System.Reflection;
 using System.Web;
@@ -87,6 +88,55 @@ namespace NetFx.Tests
             Assert.Equal("Plan", saved.Workbook.Sheets[0].Name);
             Assert.Equal(3, Convert.ToInt32(saved.Workbook.Sheets[0].Rows[0].Cells[0].Value));
             Assert.Equal("week 1", saved.ExtraData);
+        }
+
+        // a save posted as xlsx: the client's form field holds the request with the file as Base64; the action's
+        // parameter marked [FlexSheetRequest] is bound by the attribute's binder from MVC 5's form values
+        class SaveSite : HttpContextBase
+        {
+            readonly SaveRequest _request = new SaveRequest();
+            public override HttpRequestBase Request { get { return _request; } }
+        }
+
+        class SaveRequest : HttpRequestBase
+        {
+            readonly NameValueCollection _form = new NameValueCollection();
+            public override NameValueCollection Form { get { return _form; } }
+            public override UnvalidatedRequestValuesBase Unvalidated { get { return new Unchecked(_form); } }
+        }
+
+        class Unchecked : UnvalidatedRequestValuesBase
+        {
+            readonly NameValueCollection _form;
+            public Unchecked(NameValueCollection form) { _form = form; }
+            public override NameValueCollection Form { get { return _form; } }
+        }
+
+        [Fact]
+        public void AnXlsxFileLoadedIsPostedBackToTheSaveAction()
+        {
+            // the sheet loads an xlsx file (a zip package: its first bytes here), handed to the client as Base64
+            var xlsx = new byte[] { 0x50, 0x4B, 3, 4, 20, 0, 8, 0 };
+            var answer = JsonHelper.SerializeObject(new FlexSheetLoadResponse { FileStream = new MemoryStream(xlsx) }, new JsonSetting { IsPropertyNameCamel = true });
+            // the client saves it as xlsx: a posted form whose field holds the request with the file
+            var site = new SaveSite();
+            site.Request.Form["flexSheetRequest"] = answer.Insert(1, "\"extraData\":\"week 1\",");
+
+            // MVC 5 asks the binder of the action's [FlexSheetRequest] parameter, with the form's values
+            var mvc = Assembly.Load("System.Web.Mvc, Version=5.2.6.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35");
+            var controllerContext = Activator.CreateInstance(mvc.GetType("System.Web.Mvc.ControllerContext"));
+            controllerContext.GetType().GetProperty("HttpContext").SetValue(controllerContext, site);
+            var forms = Activator.CreateInstance(mvc.GetType("System.Web.Mvc.FormValueProviderFactory"));
+            var binding = Activator.CreateInstance(mvc.GetType("System.Web.Mvc.ModelBindingContext"));
+            binding.GetType().GetProperty("ModelName").SetValue(binding, "request");
+            binding.GetType().GetProperty("ValueProvider").SetValue(binding, forms.GetType().GetMethod("GetValueProvider").Invoke(forms, new[] { controllerContext }));
+            var attribute = typeof(FlexSheetSaveRequest).Assembly.GetType("C1.Web.Mvc.Sheet.FlexSheetRequestAttribute");
+            Assert.NotNull(attribute);
+            var binder = attribute.GetMethod("GetBinder").Invoke(Activator.CreateInstance(attribute), null);
+            var saved = (FlexSheetSaveRequest)binder.GetType().GetMethod("BindModel").Invoke(binder, new[] { controllerContext, binding });
+
+            Assert.Equal("week 1", saved.ExtraData);
+            Assert.Equal(xlsx, ((MemoryStream)saved.GetFileStream()).ToArray());
         }
     }
 }
