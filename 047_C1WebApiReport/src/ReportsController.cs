@@ -13,7 +13,14 @@ namespace C1.Web.Api.Report
 		[Route("api/reports/{*path}")]
 		public IActionResult Get(string path)
 		{
-			return Json(Report.Models.Report.GetReportList(path));
+			try
+			{
+				return Json(Report.Models.Report.GetReportList(path));
+			}
+			catch (NotFoundException)
+			{
+				return NotFound();
+			}
 		}
 	}
 }

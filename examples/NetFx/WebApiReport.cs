@@ -11,7 +11,7 @@ namespace Examples
     /// Registers the folder args[0] (default: the program's folder, which holds reports.flxr) as the FlexReport storage "reports" at the
     /// application's start, then asks the report Web API, hosted in process, for the reports of the definition file
     /// args[1] (default: "reports.flxr") and for the first one's export to PDF, and prints the answers (the licence check
-    /// refuses the report's loading).
+    /// refuses the report's loading; a file or report that is not there is answered 404 Not Found).
     /// </summary>
     public static class WebApiReport
     {
@@ -31,7 +31,7 @@ namespace Examples
             using (var client = new HttpClient(new HttpServer(config)))
             {
                 var list = Send(client, "api/reports/reports/" + file);
-                var reports = Newtonsoft.Json.Linq.JObject.Parse(list)["Items"];
+                var reports = list == null ? null : Newtonsoft.Json.Linq.JObject.Parse(list)["Items"];
                 if (reports != null && reports.HasValues)
                     Send(client, "api/report/" + (string)reports[0]["Path"] + "/export?ExportOptions[format]=pdf");
             }
@@ -40,10 +40,11 @@ namespace Examples
         static string Send(HttpClient client, string path)
         {
             var response = client.GetAsync("http://localhost/" + path).Result;
-            var body = response.Content.ReadAsStringAsync().Result;
+            var body = response.Content == null ? "" : response.Content.ReadAsStringAsync().Result;
             Console.WriteLine("GET " + path + " -> " + (int)response.StatusCode + " " + response.StatusCode);
             Console.WriteLine("  " + (body.Length > 300 ? body.Substring(0, 300) + "..." : body));
-            return body;
+            // a path that names no definition file or report is answered 404 Not Found
+            return response.IsSuccessStatusCode ? body : null;
         }
 
         sealed class ReportServiceAssemblies : System.Web.Http.Dispatcher.IAssembliesResolver

@@ -85,6 +85,14 @@ namespace NetFx.Tests
             }
         }
 
+        // a definition file or a report that the storage does not hold is answered 404, as a missing parameter
+        [Fact]
+        public void AFileOrReportThatIsNotThereIsNotFound()
+        {
+            foreach (var path in new[] { "api/reports/reports/sales.flxr/Nope", "api/reports/reports/none.flxr" })
+                Assert.Equal(HttpStatusCode.NotFound, Get(path).StatusCode);
+        }
+
         // a report as Load reads it from its provider after the licence check, kept in the cache as the load command
         // keeps it: the cache's commands render it and export it
         [Fact]

@@ -233,12 +233,15 @@ namespace C1.Web.Api.Report.Models
                 disposable.Dispose();
         }
 
-        /// <summary>The catalog at the path: a provider's folder with its definition files and their reports, a file or a report.</summary>
+        /// <summary>The catalog at the path: a provider's folder with its definition files and their reports, a file or a report; NotFoundException where there is none.</summary>
         public static CatalogItem GetReportList(string path)
         {
             string key, subPath;
             var provider = ReportProviderManager.Current.GetProvider(path, out key, out subPath);
-            return provider == null ? null : provider.GetCatalogItem(key, subPath, false);
+            var item = provider == null ? null : provider.GetCatalogItem(key, subPath, false);
+            if (item == null)
+                throw new NotFoundException();
+            return item;
         }
     }
 
