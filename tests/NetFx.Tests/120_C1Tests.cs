@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using C1.Win.LandeRo;
 using C1.Win.LandeRo.LandeRoBase;
 using Xunit;
@@ -46,6 +47,27 @@ namespace NetFx.Tests
                 Assert.False(speller.CheckSpelling("multithreaded", null, false));
                 speller.CommonWordCache = CommonWordCacheEnum.EnglishCommonCache;
                 Assert.True(speller.CheckSpelling("multithreaded", null, false));
+            }
+            finally { speller.CloseDictionaries(); }
+        }
+
+        [Fact]
+        public void TheMadeDictionaryReadsWordsWithAndWithoutCapitalsAndTehEndsWithSuggestions()
+        {
+            var speller = OpenSpeller();
+            var suggestions = new StringCollection();
+            bool known = true;
+            var check = new Thread(() => known = speller.CheckSpelling("teh", suggestions, true)) { IsBackground = true };
+            try
+            {
+                foreach (string word in new[] { "Boston", "bubbling", "rabbi", "xylophone", "yield", "window" })
+                    Assert.True(speller.CheckSpelling(word, null, false), word);
+                check.Start();
+                bool ended = check.Join(TimeSpan.FromSeconds(30));
+                if (!ended) check.Abort();
+                Assert.True(ended, "checking 'teh' never ended");
+                Assert.False(known);
+                Assert.Contains("the", suggestions.Cast<string>());
             }
             finally { speller.CloseDictionaries(); }
         }
