@@ -61,12 +61,17 @@ namespace Examples
                 prev = cr.Text;
             }
 
-            dictionary.Add("cheked");
-            dictionary.Save(file);
-            var reloaded = new UserDictionaryEntries();
-            reloaded.Load(null, file, null);
-            Console.WriteLine("after adding it and saving the dictionary, cheked known: " + reloaded.Contains("cheked"));
             File.Delete(file);
+
+            // the user dictionary holds what the user adds, a word a line; the built-in one stays as it is
+            string userFile = Path.Combine(Path.GetTempPath(), "spellchecker-example-user.txt");
+            var user = new UserDictionaryEntries();
+            user.Add("cheked");
+            user.Save(userFile);
+            var reloaded = new UserDictionaryEntries();
+            reloaded.Load(null, userFile, null);
+            Console.WriteLine("after adding it and saving the user dictionary, cheked known: " + reloaded.Contains("cheked"));
+            File.Delete(userFile);
 
             using (var box = new TextBox { Text = text })
             {
