@@ -1854,6 +1854,8 @@ namespace C1.iOS.Grid
             // Records whether a row edit was already active, so that a failed cell edit only rolls
             // back a row edit that this call started.
             var wasRowEditing = _editingRow >= 0;
+            // Committing the row in edit can sort the rows anew: the editor opens where the tapped row went.
+            var tapped = row >= 0 && row < Rows.Count ? Rows[row] : null;
             var t = await StartRowEditing(row, col);
             if (!t.Item1)
             {
@@ -1861,7 +1863,7 @@ namespace C1.iOS.Grid
             }
             // StartRowEditing can move the column, so the new row opens on an editable column.
             col = t.Item2;
-            var isCellEditing = base.StartEditing(row, col, fullEdit);
+            var isCellEditing = base.StartEditing(tapped != null ? IndexOfRow(tapped) : row, col, fullEdit);
             if (!wasRowEditing && !isCellEditing)
             { // revert row edit state
                 // Cancels the row edit started above without raising a cancellable ending event,
@@ -1869,6 +1871,12 @@ namespace C1.iOS.Grid
                 await FinishRowEditing(true, false);
             }
             return isCellEditing;
+        }
+
+        // A row's index now; a row that the rows' rebuild (a grouped view's commit) replaced is found by its item.
+        private int IndexOfRow(GridRow row)
+        {
+            return row.Index >= 0 || row.DataItem == null ? row.Index : Rows.IndexOf(Rows.FirstOrDefault(r => r.DataItem == row.DataItem));
         }
 
         internal override async void OnCursorChanged(GridCellRange range)
@@ -1924,8 +1932,10 @@ namespace C1.iOS.Grid
             }
 
             // Any other row in edit is committed first. If a RowEditEnding handler cancels, the
-            // new row edit is refused.
-            if (!await FinishRowEditing(false))
+            // new row edit is refused. The commit can sort the rows anew, so the tapped row is found
+            // again after it.
+            var tapped = Rows[row];
+            if (!await FinishRowEditing(false) || (row = IndexOfRow(tapped)) < 0)
             {
                 return new Tuple<bool, int>(false, col);
             }

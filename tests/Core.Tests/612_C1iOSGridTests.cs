@@ -149,6 +149,26 @@ namespace Core.Tests
             Assert.NotNull(grid.ActiveEditor);
         }
 
+        // Porto's typed population (230 -> 600) moves it below Lyon and Lisbon when a double tap on Lyon's row
+        // commits it; the editor then opens on Lyon, not on the row that took Lyon's place.
+        [Fact]
+        public async Task ADoubleTapAfterAnEditThatMovesASortedRowEditsTheTappedRow()
+        {
+            var (grid, _) = Show(Cities());
+            grid.LayoutSubviews();
+            await grid.CollectionView.SortAsync("Population", SortDirection.Ascending);
+            Assert.True(grid.StartEditing(0, 2));
+            ((UITextField)grid.ActiveEditor).Text = "600";
+            Drawn(grid);
+
+            var cells = grid.Subviews[0].Subviews[0].Subviews[0].Subviews[0];
+            var doubleTap = cells.GestureRecognizers.OfType<UITapGestureRecognizer>().First(r => (ulong)r.NumberOfTapsRequired == 2);
+            doubleTap.Fire(UIGestureRecognizerState.Ended, new CGPoint(170, 38 + 19));
+
+            Assert.Equal(new[] { "Lyon", "Lisbon", "Porto", "Paris" }, Names(grid));
+            Assert.Equal("France", ((UITextField)grid.ActiveEditor).Text);
+        }
+
         [Fact]
         public void GridLaysOutAndDrawsItsHeadersAndCells()
         {
