@@ -1894,6 +1894,8 @@ namespace C1.Android.Grid
             // Records whether a row edit was already open, so only a row edit started by this call
             // is rolled back below.
             bool wasRowEditing = _editingRow >= 0;
+            // Committing the row in edit can sort the rows anew: the editor opens where the tapped row went.
+            GridRow tapped = row >= 0 && row < Rows.Count ? Rows[row] : null;
             (bool IsSuccess, int Col) startedRowResult = await StartRowEditing(row, col);
             if (!startedRowResult.IsSuccess)
             {
@@ -1902,7 +1904,7 @@ namespace C1.Android.Grid
 
             // Starting a new row can move the target column to one that allows editing.
             col = startedRowResult.Col;
-            bool isCellEditing = base.StartEditing(row, col, fullEdit);
+            bool isCellEditing = base.StartEditing(tapped != null ? IndexOfRow(tapped) : row, col, fullEdit);
 
             // The row edit was opened only for this cell. If the cell editor did not open, the row
             // is cancelled so it does not stay in edit state.
@@ -1912,6 +1914,12 @@ namespace C1.Android.Grid
             }
 
             return isCellEditing;
+        }
+
+        // A row's index now; a row that the rows' rebuild (a grouped view's commit) replaced is found by its item.
+        private int IndexOfRow(GridRow row)
+        {
+            return row.Index >= 0 || row.DataItem == null ? row.Index : Rows.IndexOf(Rows.FirstOrDefault(r => r.DataItem == row.DataItem));
         }
 
         /// <summary>
@@ -1970,8 +1978,10 @@ namespace C1.Android.Grid
                 return (true, col);
             }
             // The edit on the previous row must commit first. A vetoed or failed commit blocks
-            // starting the new one.
-            if (!await FinishRowEditing(false))
+            // starting the new one. The commit can sort the rows anew, so the tapped row is found
+            // again after it.
+            var tapped = Rows[row];
+            if (!await FinishRowEditing(false) || (row = IndexOfRow(tapped)) < 0)
             {
                 return (false, col);
             }

@@ -298,6 +298,22 @@ namespace Core.Tests
             Assert.Null(Editor(Shown(grid)));
         }
 
+        // Ana's typed age (29 -> 38) moves her below Bruno when the edit started on Bruno's row commits it; the editor
+        // then opens on Bruno, not on the row that took his place.
+        [Fact]
+        public async Task AnEditStartedAfterAnEditThatMovesASortedRowOpensOnTheTappedRow()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() });
+            await grid.CollectionView.SortAsync("Age", SortDirection.Ascending);
+            Assert.True(grid.StartEditing(0, 1));
+            Editor(Shown(grid)).Text = "38";
+
+            Assert.True(await grid.StartEditingAsync(1, 0));
+
+            Assert.Equal("Bruno,Ana,Carla", FirstColumn(grid));
+            Assert.Equal("Bruno", Editor(Shown(grid)).Text);
+        }
+
         [Fact]
         public void AnEditIsRefusedOnAReadOnlyColumnAndDroppedWhenCancelled()
         {
