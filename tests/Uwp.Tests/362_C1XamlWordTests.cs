@@ -347,6 +347,23 @@ public class C1XamlWordTests
         Assert.Equal("Ab c d", Text(Paragraphs(doc).Single()));
     }
 
+    // RTF: an underlined run, as the writer writes it, comes back underlined and a run of its own, beside the plain
+    // runs around it.
+    [Fact]
+    public void RtfKeepsAnUnderlinedRun()
+    {
+        var doc = new ElbeLioDocument();
+        var p = new RtfParagraph();
+        p.Add(new RtfString("plain "));
+        p.Add(new RtfString("under", null, RtfUnderlineStyle.Single));
+        p.Add(new RtfString(" again"));
+        doc.Add(p);
+
+        var runs = Paragraphs(SaveAndLoad(doc, FileFormat.Rtf)).SelectMany(r => r.Content.List.OfType<RtfString>()).Where(r => r.Text.Length > 0);
+
+        Assert.Equal(new[] { "plain |None|False", "under|Single|True", " again|None|False" }, runs.Select(r => r.Text + "|" + r.Underline + "|" + r.Font.Underline));
+    }
+
     // A colour table with a group inside it is no RTF that the reader takes.
     [Fact]
     public void RtfWithABadColourTableIsRefused()

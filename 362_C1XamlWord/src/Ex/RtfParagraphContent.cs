@@ -46,6 +46,9 @@ namespace C1.ElbeLio.Objects
             var s = new RtfString(this);
             s.Font = reader.Font;
             s.Read(reader);
+            // a run in an underlined font is underlined as the writer writes it (\ul: a single line)
+            if (s.Underline == RtfUnderlineStyle.None && s.Font.Underline)
+                s.Underline = RtfUnderlineStyle.Single;
             if (current != null && Count > 0 && List[Count - 1] == current && current.IsEqualAttributes(s))
             {
                 current.Text += s.Text;

@@ -421,6 +421,12 @@ namespace C1.ElbeLio
                 case "strike":
                     SetStyle(RtfFontStyle.Strikeout, !hasNumber || number != 0);
                     break;
+                case "ul":
+                    SetStyle(RtfFontStyle.Underline, !hasNumber || number != 0);
+                    break;
+                case "ulnone":
+                    SetStyle(RtfFontStyle.Underline, false);
+                    break;
                 case "cf":
                     if (hasNumber)
                         _foreColor = number > 0 ? _document.GetColorByIndex(number - 1) : _document.DefaultForeColor;
