@@ -745,6 +745,21 @@ namespace NetFx.Tests
             Assert.Equal("Caf\u00e9 \u0109a%", C1.Web.UI.Utils.UTFSupport.c__unescape("Caf%E9%20%u0109a%"));
         }
 
+        // a calendar linked to a web schedule (its WebSchedule names the schedule's ID) shows the date the schedule's
+        // CalendarInfo starts at, as its selected date and its one selected date
+        [Fact]
+        public void ALinkedCalendarReadsTheSchedulesFirstDate()
+        {
+            var page = new Page();
+            var schedule = new C1.Web.UI.Controls.MisaVia.MisaVia { ID = "schedule1" };
+            schedule.CalendarInfo.FirstDate = Monday.Date;
+            var calendar = new C1Calendar { ID = "calendar1", WebSchedule = "schedule1" };
+            page.Controls.Add(schedule);
+            page.Controls.Add(calendar);
+            Assert.Equal(Monday.Date, calendar.SelectedDate);
+            Assert.True(calendar.SelectedDates.Count == 1 && calendar.SelectedDates.Contains(Monday.Date));
+        }
+
         // the site: an ASP.NET application domain over a folder whose bin is this test's output (the page's settings,
         // resources and request are those of a hosted site)
         [Fact]

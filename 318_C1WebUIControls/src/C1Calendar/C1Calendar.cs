@@ -1307,7 +1307,7 @@ namespace C1.Web.UI.Controls.C1Calendar
 							object tmp = calendarInfo.GetValue(webControl, null);
 							t = tmp.GetType();
 							PropertyInfo firstDate = t.GetProperty("FirstDate");
-							if (firstDate != null && firstDate.PropertyType == typeof(DateTime))
+							if (firstDate != null && firstDate.GetValue(tmp, null) is DateTime)
 							{
 								return (DateTime)firstDate.GetValue(tmp, null);
 							}
@@ -1365,7 +1365,7 @@ namespace C1.Web.UI.Controls.C1Calendar
 							object tmp = calendarInfo.GetValue(webControl, null);
 							t = tmp.GetType();
 							PropertyInfo firstDate = t.GetProperty("FirstDate");
-							if (firstDate != null && firstDate.PropertyType == typeof(DateTime))
+							if (firstDate != null && firstDate.GetValue(tmp, null) is DateTime)
 							{
 								// The schedule-backed collection is rebuilt on every read, so it
 								// always holds exactly one date. Changes made to it by callers are

@@ -739,7 +739,7 @@ namespace C1.Web.UI.Controls.MisaVia
 		/// <summary>
 		/// Gets the C1WebCalendarInfo object associated to the C1WebScheduleStorage instance.
 		/// </summary>
-		internal C1WebCalendarInfo CalendarInfo
+		public C1WebCalendarInfo CalendarInfo
 		{
 			get
 			{
@@ -1046,6 +1046,29 @@ namespace C1.Web.UI.Controls.MisaVia
 			{
 				// An empty string is stored as null, which restores the fallback path.
 				this.ViewState["DataFilePath"] = value == string.Empty ? null : value;
+			}
+		}
+
+		/// <summary>
+		/// Written from the designer's smart tag (C1.Web.UI.Design.MisaViaActionList.GetDialogsTemplates), which copies
+		/// the dialog templates into this folder of the site: an application-relative path, or a physical one.
+		/// </summary>
+		[
+		C1.Util.Localization.C1Category("Behavior"),
+		C1.Util.Localization.C1Description("C1WebSchedule.DialogsPath", "The folder the designer copies the dialog templates to."),
+		DefaultValue(""),
+		Bindable(false)
+		]
+		public string DialogsPath
+		{
+			get
+			{
+				object x = this.ViewState["DialogsPath"];
+				return x == null ? string.Empty : (string)x;
+			}
+			set
+			{
+				this.ViewState["DialogsPath"] = value;
 			}
 		}
 

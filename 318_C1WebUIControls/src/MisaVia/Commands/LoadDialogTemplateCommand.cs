@@ -80,5 +80,21 @@ namespace C1.Web.UI.Controls.MisaVia.Commands
             }
             return value;
         }
+
+        // Written from the designer's smart tag (C1.Web.UI.Design.MisaViaActionList.GetDialogResourceContent), which
+        // copies a template into the site: its Register directives name this assembly by its full name.
+        internal static string ResolveAssemblyNames(string text)
+        {
+            AssemblyName name = typeof(MisaVia).Assembly.GetName();
+            return text.Replace("Assembly=\"" + name.Name + "\"", "Assembly=\"" + name.FullName + "\"");
+        }
+
+        // Written from the same caller: each {Localize:key} of the template becomes the string of that key in the
+        // schedule's culture.
+        internal static string ResolveLocalizationStrings(string text, MisaVia control)
+        {
+            return Regex.Replace(text, @"\{Localize:([^}]+)\}",
+                m => C1.Web.UI.Localization.C1Localizer.GetString(m.Groups[1].Value, control.UsedCulture));
+        }
     }
 }
