@@ -416,10 +416,67 @@ namespace NetFx.Tests
 			Assert.Equal("\nfunction Bar1_OnClientBeforeProgressChanging1(sender, eventargs){\n  //\r\n  // Put your code here.\r\n  //\n};\n", added.Text);
 		}
 
-		// a web schedule as the calendar finds it on the page: a control with its CalendarInfo
-		class Schedule : WebControl
+		// A designer as a design surface makes it from its control's [Designer] attribute: the surface's host finds the
+		// type the attribute names, and makes it (non-public constructor too, as TypeDescriptor.CreateDesigner does).
+		// Mono's web ControlDesigner constructor is not implemented: the designer's constructor runs to there, then the
+		// designer is given its control as Initialize would.
+		static System.Web.UI.Design.ControlDesigner DesignerOf(IDesignerHost host, Control control)
 		{
-			public object CalendarInfo { get { return null; } }
+			var attribute = (DesignerAttribute)TypeDescriptor.GetAttributes(control)[typeof(DesignerAttribute)];
+			var type = host.GetType(attribute.DesignerTypeName);
+			var designer = (System.Web.UI.Design.ControlDesigner)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
+			var all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+			var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => type.GetConstructor(all, null, System.Type.EmptyTypes, null).Invoke(designer, null));
+			Assert.IsType<System.NotImplementedException>(e.InnerException);
+			typeof(ComponentDesigner).GetField("_component", all).SetValue(designer, control);
+			return designer;
+		}
+
+		// the designer's own smart-tag list, as its ActionLists adds it after the base's (Mono's base ActionLists is not
+		// implemented)
+		static DesignerActionList ListOf(System.Web.UI.Design.ControlDesigner designer, string listType)
+		{
+			return (DesignerActionList)System.Activator.CreateInstance(designer.GetType().Assembly.GetType(listType, true),
+				System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, new object[] { designer }, null);
+		}
+
+		// The slider's and the web schedule's designers, named by their controls, come from the design assembly; each
+		// one's smart tag offers its control's properties (the slider's without a second thumb) and sets them. The
+		// schedule storages' DataMember editor is named without its assembly: the host resolves it by its name, as a
+		// designer host that loads the design assembly does.
+		[Fact]
+		public void SliderAndScheduleDesignersAndTheDataMemberEditorAreFoundByTheirControls()
+		{
+			using (var surface = new DesignSurface())
+			{
+				var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+				var slider = new C1.Web.UI.Controls.C1Slider.C1Slider { ID = "slider1" };
+				var list = ListOf(DesignerOf(host, slider), "C1.Web.UI.Design.C1SliderDesigner+C1SliderDesignerActionList");
+				var items = list.GetSortedActionItems().OfType<DesignerActionPropertyItem>().Select(i => i.MemberName).ToArray();
+				Assert.Equal(new[] { "ShowDecrementButton", "ShowThumbButton", "ShowIncrementButton" }, items.Take(3));
+				Assert.All(items, name => Assert.NotNull(TypeDescriptor.GetProperties(list)[name]));
+				TypeDescriptor.GetProperties(list)["ShowThumbButton"].SetValue(list, false);
+				Assert.False(slider.ShowThumbButton);
+
+				var schedule = new C1.Web.UI.Controls.MisaVia.MisaVia { ID = "schedule1" };
+				list = ListOf(DesignerOf(host, schedule), "C1.Web.UI.Design.MisaViaActionList");
+				Assert.Contains("GetDialogsTemplates", list.GetSortedActionItems().OfType<DesignerActionMethodItem>().Select(i => i.MemberName));
+				TypeDescriptor.GetProperties(list)["ShowWorkTimeOnly"].SetValue(list, true);
+				Assert.True(schedule.ShowWorkTimeOnly);
+
+				System.ResolveEventHandler resolve = (sender, e) =>
+					e.Name.StartsWith("C1.Web.UI.Design.") && typeof(C1.Web.UI.Design.C1CalendarDesigner).Assembly.GetType(e.Name) != null ? typeof(C1.Web.UI.Design.C1CalendarDesigner).Assembly : null;
+				System.AppDomain.CurrentDomain.TypeResolve += resolve;
+				try
+				{
+					var editor = TypeDescriptor.GetProperties(schedule.DataStorage.AppointmentStorage)["DataMember"].GetEditor(typeof(System.Drawing.Design.UITypeEditor));
+					Assert.Equal("C1.Web.UI.Design.C1DataMemberEditor", editor.GetType().FullName);
+				}
+				finally
+				{
+					System.AppDomain.CurrentDomain.TypeResolve -= resolve;
+				}
+			}
 		}
 
 		// The calendar's WebSchedule editor (MisaViaEditor) lists the page's web schedules, with an empty entry first,
@@ -431,13 +488,15 @@ namespace NetFx.Tests
 			var calendar = new C1Calendar { ID = "cal1" };
 			var host = new Host(calendar, "WebSchedule");
 			host.Components = new System.ComponentModel.Container();
-			host.Components.Add(new Schedule { ID = "schedule1" });
+			// the page's web schedules (318's, made as a page makes them: their licence is checked at PreRender)
+			host.Components.Add(new C1.Web.UI.Controls.MisaVia.MisaVia { ID = "schedule1" });
 			host.Components.Add(new Label { ID = "label1" });
+			host.Components.Add(new C1.Web.UI.Controls.MisaVia.MisaVia { ID = "schedule2" });
 			var editor = (System.Drawing.Design.UITypeEditor)host.PropertyDescriptor.GetEditor(typeof(System.Drawing.Design.UITypeEditor));
 			Assert.Equal("MisaViaEditor", editor.GetType().Name);
 			host.User = shown => System.Array.IndexOf(shown, "schedule1");
 			Assert.Equal("schedule1", editor.EditValue(host, host, ""));
-			Assert.Equal(new[] { "", "schedule1" }, host.Shown);
+			Assert.Equal(new[] { "", "schedule1", "schedule2" }, host.Shown);
 			host.User = shown => -1;
 			Assert.Equal("schedule1", editor.EditValue(host, host, "schedule1"));
 

@@ -74,7 +74,7 @@ namespace C1.Web.UI.Design
                 }
                 // A part that is not a schedule delegates to its parent schedule, because the
                 // members are read from the schedule.
-                if ( !(target is MisaVia) && target is IWebScheduleDesignSupport )
+                if ( !(target is C1.Web.UI.Controls.MisaVia.MisaVia) && target is IWebScheduleDesignSupport )
                 {
                     target = ((IWebScheduleDesignSupport)target).GetParentSchedule();
                 }
@@ -88,7 +88,7 @@ namespace C1.Web.UI.Design
                 {
                     list.Items.Clear();
                     // Throws if the resolved target is not a MisaVia.
-                    MisaVia schedule = (MisaVia)target;
+                    C1.Web.UI.Controls.MisaVia.MisaVia schedule = (C1.Web.UI.Controls.MisaVia.MisaVia)target;
                     DataSourceReaderHelper reader = new DataSourceReaderHelper(schedule);
                     // DataSourceID is read by reflection from the edited instance, which may be
                     // the designer or action list rather than the target. Without such a property

@@ -49,7 +49,6 @@ namespace C1.Web.UI.Design
 				    items.Add(new DesignerActionPropertyItem("ShowDecrementButton",C1Localizer.GetString("C1Slider.SmartTag.ShowDecrementButton"), "Appearance",C1Localizer.GetString("C1Slider.SmartTag.ShowDecrementButtonDescription")));
                     items.Add(new DesignerActionPropertyItem("ShowThumbButton",C1Localizer.GetString("C1Slider.SmartTag.ShowThumbButton"), "Appearance",C1Localizer.GetString("C1Slider.SmartTag.ShowThumbButtonDescription")));
                     items.Add(new DesignerActionPropertyItem("ShowIncrementButton",C1Localizer.GetString("C1Slider.SmartTag.ShowIncrementButton"), "Appearance",C1Localizer.GetString("C1Slider.SmartTag.ShowIncrementButtonDescription")));
-                    items.Add(new DesignerActionPropertyItem("ShowThumbButton2", C1Localizer.GetString("C1Slider.SmartTag.ShowThumbButton2"), "Appearance", C1Localizer.GetString("C1Slider.SmartTag.ShowThumbButton2Description")));
 
                     base.AddBaseSortedActionItems(items);
                 }
@@ -70,12 +69,6 @@ namespace C1.Web.UI.Design
 			{
 				get { return ((C1Slider)_parent.Component).ShowThumbButton; }
 				set { SetProperty("ShowThumbButton", value); }
-			}
-
-			public bool ShowThumbButton2
-			{
-				get { return ((C1Slider)_parent.Component).ShowThumbButton2; }
-				set { SetProperty("ShowThumbButton2", value); }
 			}
 
 			public bool ShowDecrementButton

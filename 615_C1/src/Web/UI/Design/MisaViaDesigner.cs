@@ -151,7 +151,7 @@ namespace C1.Web.UI.Design
 		internal string ShowCreateAndConfigureDataSourceDialog()
 		{
 			ControlDesigner cbDesigner =
-				C1DesignerWorker.FindControlDesigner(_WebControl2);
+				C1.Web.UI.Controls.GaldaZo.C1DesignerWorker.FindControlDesigner(_WebControl2);
 			
 			string id = "";
 
