@@ -397,8 +397,12 @@ namespace NetFx.Tests
         static void RealClick(Control c, Point p)
         {
             Cursor.Position = p = c.PointToScreen(p);
-            IntPtr root = XDefaultRootWindow(X), window = root, child;
-            int x, y;
+            // from the control's own X window (the parent of its client window), not the root's topmost window at the
+            // point, which may be another test's form
+            IntPtr root, window, children, child;
+            int n, x, y;
+            XQueryTree(X, c.Handle, out root, out window, out children, out n);
+            if (children != IntPtr.Zero) XFree(children);
             while (XTranslateCoordinates(X, root, window, p.X, p.Y, out x, out y, out child) && child != IntPtr.Zero)
                 window = child;
             XTranslateCoordinates(X, root, window, p.X, p.Y, out x, out y, out child);
@@ -434,6 +438,8 @@ namespace NetFx.Tests
         [DllImport("libX11.so.6")] static extern bool XTranslateCoordinates(IntPtr display, IntPtr src, IntPtr dest, int x, int y, out int destX, out int destY, out IntPtr child);
         [DllImport("libX11.so.6")] static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, ref XButtonEvent e);
         [DllImport("libX11.so.6")] static extern int XSync(IntPtr display, bool discard);
+        [DllImport("libX11.so.6")] static extern int XQueryTree(IntPtr display, IntPtr w, out IntPtr root, out IntPtr parent, out IntPtr children, out int count);
+        [DllImport("libX11.so.6")] static extern int XFree(IntPtr data);
 
         static Point Center(Rectangle r)
         {
