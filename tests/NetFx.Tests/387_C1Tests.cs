@@ -192,6 +192,37 @@ namespace NetFx.Tests
             finally { File.Delete(file); }
         }
 
+        // the report's editors and converters, named by the engine's [Editor]/[TypeConverter] attributes in this assembly
+        // (497's design files): what the property grid finds for a report sited on a design surface and for its field
+        [Fact]
+        public void AReportsPropertiesGetTheEditorsAndConvertersTheyNameInTheDesignAssembly()
+        {
+            string file = DefinitionFile(Definitions);
+            try
+            {
+                using (var surface = new DesignSurface())
+                {
+                    var report = NewReport();
+                    Assert.IsType<ReportDesigner>(Sited(surface, report, "report1"));
+                    report.Load(file, "Customers");
+                    Field field = report.Fields["fName"];
+                    Func<object, string, object> editor = (o, name) => TypeDescriptor.GetProperties(o)[name].GetEditor(typeof(System.Drawing.Design.UITypeEditor));
+                    Func<object, string, TypeConverter> converter = (o, name) => TypeDescriptor.GetProperties(o)[name].Converter;
+                    Assert.IsType<StatementEditor>(editor(report, "OnOpen"));
+                    Assert.IsType<DataSourceEditor>(editor(report, "DataSource"));
+                    Assert.IsType<LayoutEditor>(editor(report, "Layout"));
+                    Assert.IsType<TextFieldEditor>(editor(field, "Text"));
+                    Assert.IsType<PictureHolderEditor>(editor(field, "Picture"));
+                    Assert.IsType<SubreportFieldConverter>(converter(field, "Subreport"));
+                    var length = Assert.IsType<PageUnitConverter>(converter(field, "Left"));
+                    Assert.Equal("C1.TalleRen.4.Design", length.GetType().Assembly.GetName().Name);
+                    Assert.Equal(1440.0, length.ConvertFromInvariantString("2.54cm"));     // twips
+                    Assert.IsType<PageUnitConverter>(converter(report.Layout, "MarginLeft"));
+                }
+            }
+            finally { File.Delete(file); }
+        }
+
         // the designer host's editor service: the drop-down window shows the control, where the user acts
         class EditorService : IWindowsFormsEditorService, IServiceProvider
         {
