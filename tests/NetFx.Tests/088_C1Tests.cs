@@ -58,6 +58,45 @@ namespace NetFx.Tests.GridDesign
             }
         }
 
+        // the editors and converters the grid's properties name in this assembly: what the property grid finds for the
+        // grid sited on a design surface
+        [Fact]
+        public void TheGridsPropertiesGetTheEditorsAndConvertersTheyNameInTheDesignAssembly()
+        {
+            var grid = (BrateTra)FormatterServices.GetUninitializedObject(typeof(BrateTra));
+            Assert.IsType<LicenseException>(Assert.Throws<TargetInvocationException>(() => typeof(BrateTra).GetConstructor(Type.EmptyTypes).Invoke(grid, null)).InnerException);
+            typeof(BrateTraBase).GetMethod("InitializeGrid", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, null);
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(UserControl));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var box = new TextBox { Name = "textBox1" };     // as the form's code names it (Mono's Control.Name does not read the site's)
+                host.Container.Add(grid, "grid1");
+                host.Container.Add(box, "textBox1");
+                ((Control)host.RootComponent).Controls.AddRange(new Control[] { grid, box });
+
+                Func<object, string, object> editor = (o, name) => TypeDescriptor.GetProperties(o)[name].GetEditor(typeof(UITypeEditor));
+                Func<object, string, object> converter = (o, name) => TypeDescriptor.GetProperties(o)[name].Converter;
+                Action<string, object> named = (type, o) =>
+                {
+                    Assert.Equal(type, o.GetType().FullName);
+                    Assert.Equal("C1.Win.BrateTra.4.Design", o.GetType().Assembly.GetName().Name);
+                };
+                named("C1.Win.BrateTra.Design.FlagEditor", editor(grid, "EditOptions"));
+                named("C1.Win.BrateTra.Design.FlagEditor", editor(grid, "ScrollOptions"));
+                named("C1.Win.BrateTra.Design.GridStyleEditor", editor(grid, "Styles"));
+                named("C1.Win.BrateTra.Design.GridStyleConverter", converter(grid, "Styles"));
+
+                // a column's cell editor is picked among the form's controls, by name, through the column's grid
+                var editors = (TypeConverter)converter(grid.Cols[1], "Editor");
+                named("C1.Win.BrateTra.Design.GridColumnEditorConverter", editors);
+                var context = new Context { Instance = grid.Cols[1] };
+                Assert.Equal(new object[] { null, box }, editors.GetStandardValues(context).Cast<object>());
+                Assert.Same(box, editors.ConvertFrom(context, null, "textBox1"));
+                Assert.Null(editors.ConvertFrom(context, null, "(default)"));
+            }
+        }
+
         sealed class Context : ITypeDescriptorContext, IServiceProvider, System.Windows.Forms.Design.IWindowsFormsEditorService
         {
             public object Instance { get; set; }

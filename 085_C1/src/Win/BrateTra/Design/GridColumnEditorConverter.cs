@@ -35,7 +35,7 @@ namespace C1.Win.BrateTra.Design
 				// Assumes the property is edited on a Column; any other instance throws an invalid
 				// cast here.
 				Column col = (Column)ctx.Instance;
-				BrateTraBase flex = col.Collection.Model.Host;
+				BrateTraBase flex = col.Grid;
 				// An unknown name yields null, which the grid reads the same as "(default)".
 				return GetControl(flex, (string)value);
 			}
@@ -89,7 +89,7 @@ namespace C1.Win.BrateTra.Design
 				return null;
 			}
 
-			BrateTraBase flex = col.Collection.Model.Host;
+			BrateTraBase flex = col.Grid;
 			return GetStandardValues(flex);
 		}
 
@@ -172,7 +172,7 @@ namespace C1.Win.BrateTra.Design
 			}
 
 			// host is not sited: get all controls recursively
-			flex = flex.Model.Host;
+			flex = flex.Core.Owner;
 			Control c = flex.Parent;
 
 			// find the form and the container
