@@ -58,14 +58,17 @@ namespace NetFx.Tests.GridDesign
             }
         }
 
-        // the editors and converters the grid's properties name in this assembly: what the property grid finds for the
-        // grid sited on a design surface
+        // the editors and converters the grid's properties name in this assembly (and the TrueDBGrid column's expression
+        // editor, which its attribute names here too): what the property grid finds for grids sited on a design surface
         [Fact]
         public void TheGridsPropertiesGetTheEditorsAndConvertersTheyNameInTheDesignAssembly()
         {
             var grid = (BrateTra)FormatterServices.GetUninitializedObject(typeof(BrateTra));
             Assert.IsType<LicenseException>(Assert.Throws<TargetInvocationException>(() => typeof(BrateTra).GetConstructor(Type.EmptyTypes).Invoke(grid, null)).InnerException);
             typeof(BrateTraBase).GetMethod("InitializeGrid", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, null);
+            var tdb = (C1.Win.C1TrueDBGrid.C1TrueDBGrid)FormatterServices.GetUninitializedObject(typeof(C1.Win.C1TrueDBGrid.C1TrueDBGrid));
+            Assert.IsType<LicenseException>(Assert.Throws<TargetInvocationException>(() => tdb.GetType().GetConstructor(Type.EmptyTypes).Invoke(tdb, null)).InnerException);
+            tdb.GetType().GetMethod("Construct", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(tdb, null);
             using (var surface = new DesignSurface())
             {
                 surface.BeginLoad(typeof(UserControl));
@@ -73,7 +76,11 @@ namespace NetFx.Tests.GridDesign
                 var box = new TextBox { Name = "textBox1" };     // as the form's code names it (Mono's Control.Name does not read the site's)
                 host.Container.Add(grid, "grid1");
                 host.Container.Add(box, "textBox1");
-                ((Control)host.RootComponent).Controls.AddRange(new Control[] { grid, box });
+                host.Container.Add(tdb, "tdb1");
+                ((Control)host.RootComponent).Controls.AddRange(new Control[] { grid, box, tdb });
+                var table = new System.Data.DataTable();
+                table.Columns.Add("Price", typeof(decimal));
+                tdb.DataSource = table;
 
                 Func<object, string, object> editor = (o, name) => TypeDescriptor.GetProperties(o)[name].GetEditor(typeof(UITypeEditor));
                 Func<object, string, object> converter = (o, name) => TypeDescriptor.GetProperties(o)[name].Converter;
@@ -86,6 +93,7 @@ namespace NetFx.Tests.GridDesign
                 named("C1.Win.BrateTra.Design.FlagEditor", editor(grid, "ScrollOptions"));
                 named("C1.Win.BrateTra.Design.GridStyleEditor", editor(grid, "Styles"));
                 named("C1.Win.BrateTra.Design.GridStyleConverter", converter(grid, "Styles"));
+                named("C1.Win.C1TrueDBGrid.Design.ExpressionEditorUITypeEditor", editor(tdb.Columns[0], "FooterExpression"));
 
                 // a column's cell editor is picked among the form's controls, by name, through the column's grid
                 var editors = (TypeConverter)converter(grid.Cols[1], "Editor");

@@ -4,3 +4,5 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("C1.Win.C1TrueDBGrid.4.Design")]
 [assembly: InternalsVisibleTo("C1.Win.C1TrueDBGrid.Excel.4")]
+// the column's expression editor, which the column names in the BrateTra grid's design assembly (088_C1 builds it)
+[assembly: InternalsVisibleTo("C1.Win.BrateTra.4.Design")]
