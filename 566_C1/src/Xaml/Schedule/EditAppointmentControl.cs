@@ -87,9 +87,9 @@ namespace C1.Xaml.Schedule
                     UpdateCalendars();
                     // bind to calendar settings
                     if (_appointment.AllDayEvent)
-                        startCalendar.EditMode = endCalendar.EditMode = C1DateTimePickerEditMode.ShowAlwaysDDFirst;
+                        startCalendar.EditMode = endCalendar.EditMode = C1DateTimePickerEditMode.Date;
                     else
-                        startCalendar.EditMode = endCalendar.EditMode = C1DateTimePickerEditMode.ShowAlwaysTDFirst;
+                        startCalendar.EditMode = endCalendar.EditMode = C1DateTimePickerEditMode.DateTime;
                 }
             }
         }
@@ -373,7 +373,7 @@ namespace C1.Xaml.Schedule
                 rp.Duration = _appointment.Duration;
             }
             // changing to DD editor interface
-            startCalendar.EditMode = endCalendar.EditMode = C1DateTimePickerEditMode.ShowAlwaysDDFirst;
+            startCalendar.EditMode = endCalendar.EditMode = C1DateTimePickerEditMode.Date;
             UpdateWindowHeader();
             UpdateCalendars();
         }
@@ -391,7 +391,7 @@ namespace C1.Xaml.Schedule
                 rp.StartTime = _appointment.Start;
                 rp.Duration = _appointment.Duration;
             }
-            startCalendar.EditMode = endCalendar.EditMode = C1DateTimePickerEditMode.ShowAlwaysTDFirst;
+            startCalendar.EditMode = endCalendar.EditMode = C1DateTimePickerEditMode.DateTime;
             UpdateWindowHeader();
             UpdateCalendars();
         }
