@@ -6,3 +6,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("Examples")]
 // the input panel (529_C1WinGaldaZoPanel) is built over this assembly's input elements, themes and helpers
 [assembly: InternalsVisibleTo("C1.Win.GaldaZoPanel.2")]
+// the design assembly's list box designer (099_C1WinGaldaZo) is built on the split button's designer
+[assembly: InternalsVisibleTo("C1.Win.GaldaZo.4.Design")]
