@@ -228,7 +228,7 @@ namespace C1.Win.FenleVel
       // manager. It never reaches the base window procedure.
       if (m.Msg == ComponentChangedMessage)
         {
-        C1.Win.FenleVel.Design.GlyphManager.Handle_C1WM_COMPONENTCHANGED(DesignerHost, this);
+        C1.Win.FenleVel.Design.DesignMessages.Handle_C1WM_COMPONENTCHANGED(DesignerHost, this);
         return;
         }
 

@@ -275,7 +275,7 @@ namespace C1.Win.FenleVel
 			// Message 0x500 is handled entirely by the glyph manager and never reaches the default
 			// window procedure.
 			if (m.Msg == 0x500)
-				GlyphManager.Handle_C1WM_COMPONENTCHANGED(GetService(typeof(IDesignerHost)), this);
+				DesignMessages.Handle_C1WM_COMPONENTCHANGED(GetService(typeof(IDesignerHost)), this);
 			else
 				base.DefWndProc(ref m);
 		}

@@ -1,7 +1,7 @@
-// The report preview's design package (106's src/Design with 418's joined designers, src/Ex/PaneDesign*.cs) as a
-// designer host joins it: the preview control and a stand-alone pane dropped on a form's DesignSurface get their
-// designers by the names their [Designer] attributes give ("..., C1.Win.TalleRen.4.Design": the host resolves the
-// design type where this build compiles it, in C1.Win.TalleRen.4), the pane's smart tag makes its tool bars through
+// The report preview's design package (106's src/Design and src/Ex/PaneDesign*.cs with 418's designers, built into
+// C1.Win.TalleRen.4.Design by 418_C1) as a designer host joins it: the preview control, the dialog and a stand-alone
+// pane dropped on a form's DesignSurface get their designers by the names their [Designer] attributes give
+// ("..., C1.Win.TalleRen.4.Design", the assembly the host loads by that name), the pane's smart tag makes its tool bars through
 // PreviewToolsCreator, and the forms the glyphs drop down (a tool bar item's, the pane's, the text search panel's) write
 // the designed control's properties. Mono's host has no DesignerActionService (its constructor is not implemented) and
 // no behavior service: the designers add no lists to it and make no glyph manager, so a test takes the list that the
@@ -27,7 +27,7 @@ namespace NetFx.Tests
 {
     public class PreviewDesignTests
     {
-        // a form's design surface whose host finds the preview's designers in the assembly that builds them
+        // a form's design surface
         sealed class Host : IDisposable
         {
             public readonly DesignSurface Surface = new DesignSurface();
@@ -37,17 +37,10 @@ namespace NetFx.Tests
 
             public Host()
             {
-                AppDomain.CurrentDomain.TypeResolve += Resolve;
                 Surface.BeginLoad(typeof(Form));
                 Designers = (IDesignerHost)Surface.GetService(typeof(IDesignerHost));
                 Root = (Form)Designers.RootComponent;
                 ((IComponentChangeService)Surface.GetService(typeof(IComponentChangeService))).ComponentChanged += (s, e) => Changes.Add(e);
-            }
-
-            static Assembly Resolve(object sender, ResolveEventArgs e)
-            {
-                Assembly a = typeof(FenleVelPane).Assembly;
-                return e.Name.StartsWith("C1.Win.FenleVel.Design.") && a.GetType(e.Name) != null ? a : null;
             }
 
             public T Add<T>(T control, string name, bool onForm = true) where T : Control
@@ -61,7 +54,6 @@ namespace NetFx.Tests
             public void Dispose()
             {
                 Surface.Dispose();
-                AppDomain.CurrentDomain.TypeResolve -= Resolve;
             }
         }
 
@@ -109,6 +101,31 @@ namespace NetFx.Tests
                     yield return (T)c;
                 foreach (T inner in Editors<T>(c))
                     yield return inner;
+            }
+        }
+
+        [Fact]
+        public void TheHostMakesEachPreviewDesignerInTheDesignAssemblyItsAttributeNames()
+        {
+            using (var host = new Host())
+            {
+                C1PrintPreviewControl ctl = host.Add(NewControl(), "preview1");
+                FenleVelPane pane = host.Add(PaneHistoryTests.NewPane(), "pane1");
+                C1PrintPreviewDialog dialog = host.Add(PreviewDialogTests.NewDialog(), "dialog1", onForm: false);
+                var designers = new Dictionary<IComponent, string>
+                {
+                    { ctl, "C1PrintPreviewControlDesigner" },
+                    { dialog, "C1PrintPreviewDialogDesigner" },
+                    { pane, "FenleVelPaneDesigner" },
+                    { ctl.PreviewTextSearchPanel, "FenleVelTextSearchPanelDesigner" },
+                    { ctl.PreviewThumbnailView, "FenleVelThumbnailViewDesigner" },
+                };
+                foreach (var d in designers)
+                {
+                    IDesigner designer = host.Designers.GetDesigner(d.Key);
+                    Assert.Equal("C1.Win.FenleVel.Design." + d.Value, designer.GetType().FullName);
+                    Assert.Equal("C1.Win.TalleRen.4.Design", designer.GetType().Assembly.GetName().Name);
+                }
             }
         }
 

@@ -20,7 +20,7 @@ namespace NetFx.Tests
 {
     public class PreviewDialogTests
     {
-        static C1PrintPreviewDialog NewDialog()
+        internal static C1PrintPreviewDialog NewDialog()
         {
             Type t = typeof(C1PrintPreviewDialog);
             var dialog = (C1PrintPreviewDialog)FormatterServices.GetUninitializedObject(t);

@@ -5,5 +5,5 @@
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("NetFx.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Examples")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.TalleRen.4.Design")]
-// The report preview's designers (106_C1WinFenleVel, C1.Win.TalleRen.4) offer its about action list (C1AboutActionList).
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TalleRen.4")]
+// The report preview's designers (418_C1, C1.Win.TalleRen.4.Design) offer its about action list (C1AboutActionList).
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TalleRen.4.Design")]

@@ -68,7 +68,7 @@ namespace C1.Win.FenleVel.Design
 	/// <summary>
 	/// The designer of the preview control and its parts: glyphs, main floatie, change notifications, undoable changes.
 	/// </summary>
-	internal abstract partial class FenleVelDesignerBase : ParentControlDesigner, IFloatieOwner
+	internal abstract partial class FenleVelDesignerBase : ParentControlDesigner, IFloatieOwner, IC1WmComponentChangedDesigner
 	{
 		internal static readonly Image s_imagePreviewPaneAppearance = MakeImage("A");
 		internal static readonly Image s_imagePreviewPaneBehavior = MakeImage("B");
@@ -95,6 +95,13 @@ namespace C1.Win.FenleVel.Design
 		private ISelectionService _selectionService;
 		private IDesignerHost _host;
 		private bool _enableUI = true;
+
+		// the message the glyph manager posted to the designed control, which its window procedure hands back through
+		// the control's assembly (106's DesignMessages)
+		void IC1WmComponentChangedDesigner.Handle_C1WM_COMPONENTCHANGED(object srvIDesignerHost, IComponent component)
+		{
+			GlyphManager.Handle_C1WM_COMPONENTCHANGED(srvIDesignerHost, component);
+		}
 
 		// a floatie button's picture: its letter on a framed square
 		private static Image MakeImage(string letter)
