@@ -435,6 +435,42 @@ namespace NetFx.Tests
             }
         }
 
+        [Fact]
+        public void SmartTagsCollectionEditorsOpenWithTheDesignerAsTheirContext()
+        {
+            RenvaLin view = UnstartedView();
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(UserControl));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                host.Container.Add(view, "ganttView1");
+                var designer = (ComponentDesigner)host.GetDesigner(view);
+                DesignerActionList panel = designer.ActionLists[0];
+                foreach (string item in new[] { "EditResources", "EditTasks", "EditColumns", "EditBarStyles" })
+                {
+                    // the collection dialog is modal: a timer reads it and presses its Cancel button
+                    Form dialog = null;
+                    object context = null;
+                    var timer = new Timer { Interval = 100 };
+                    timer.Tick += (s, e) =>
+                    {
+                        timer.Stop();
+                        dialog = Application.OpenForms.Cast<Form>().Last();
+                        try { context = dialog.GetType().GetProperty("Context", Any).GetValue(dialog); }
+                        finally { dialog.CancelButton.PerformClick(); }
+                    };
+                    timer.Start();
+                    // the panel's item calls its method by name (Mono's DesignerActionMethodItem.Invoke is not implemented)
+                    panel.GetType().GetMethod(item).Invoke(panel, null);
+                    timer.Stop();
+                    Assert.Same(designer, context);
+                    // the caption names the edited property, which the editor reads from its context
+                    Assert.Equal("RenvaLin." + item.Substring(4) + " Collection Editor", dialog.Text);
+                    Assert.False(dialog.Visible);
+                }
+            }
+        }
+
         class TypeDescriptionContext : ITypeDescriptorContext
         {
             public TypeDescriptionContext(object instance) { Instance = instance; }

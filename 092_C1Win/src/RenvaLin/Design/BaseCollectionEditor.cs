@@ -159,6 +159,8 @@ namespace C1.Win.RenvaLin.Design
 			// The base class keeps its own private context field; it is set through reflection so
 			// that base members see the same context, and restored afterwards for nested edits.
 			System.Reflection.FieldInfo fi = typeof(System.ComponentModel.Design.CollectionEditor).GetField("currentContext", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			if (fi == null) // Mono's CollectionEditor names the field "context"
+				fi = typeof(System.ComponentModel.Design.CollectionEditor).GetField("context", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 			if (fi != null)
 				fi.SetValue(this, context);
 			CollectionForm currentCollectionForm = CreateCollectionForm();
