@@ -259,6 +259,69 @@ namespace NetFx.Tests
             }
         }
 
+        // the calendar dropped on a form being designed: the designer its [Designer] attribute names
+        static ComponentDesigner CalendarsDesigner(DesignSurface surface, C1Calendar calendar)
+        {
+            surface.BeginLoad(typeof(Form));
+            var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+            host.Container.Add(calendar, "c1Calendar1");
+            ((Form)host.RootComponent).Controls.Add(calendar);
+            return (ComponentDesigner)host.GetDesigner(calendar);
+        }
+
+        // the translation editor that the designer's Localize opens for its component's assembly: Visual Studio's
+        // automation object is not here, so it is made as DoOpenDesigner makes it once it has found the project
+        static Form TranslationEditor(ComponentDesigner designer)
+        {
+            const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+            Assembly framework = typeof(C1.Win.Localization.Design.LocalizeActionList).Assembly;
+            Type editorType = framework.GetType("C1.Win.Localization.Design.StringsDesigner", true);
+            Assembly assembly = designer.Component.GetType().Assembly;
+            object strings = editorType.GetMethod("FindStringsType", any).Invoke(null, new object[] { assembly, designer.Component.GetType().Namespace });
+            object resources = Activator.CreateInstance(framework.GetType("AssemblyResources", true), any, null,
+                new[] { Activator.CreateInstance(framework.GetType("C1.Win.Localization.Design.Reference", true)), assembly, strings }, null);
+            return (Form)Activator.CreateInstance(editorType, any, null, new object[] { resources, null }, null);
+        }
+
+        [Fact]
+        public void CalendarsFloatieOpensItsThreeFormsAndItsAssemblyOpensInTheTranslationEditor()
+        {
+            C1Calendar calendar = CalendarBehindItsLicenceCheck();
+            using (var surface = new DesignSurface())
+            {
+                ComponentDesigner designer = CalendarsDesigner(surface, calendar);
+                // a click on the calendar (through the window target the designer routes its messages by) selects it
+                foreach (int message in new[] { 0x201 /* WM_LBUTTONDOWN */, 0x202 /* WM_LBUTTONUP */ })
+                {
+                    Message m = Message.Create(calendar.Handle, message, (IntPtr)(message == 0x201 ? 1 : 0), (IntPtr)((5 << 16) | 5));
+                    calendar.WindowTarget.OnMessage(ref m);
+                }
+                Assert.Same(calendar, ((ISelectionService)surface.GetService(typeof(ISelectionService))).PrimarySelection);
+
+                var floatie = (C1.Util.Design.Floaties.MainFloatie)designer.GetType().GetField("_mainFloatie", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(designer);
+                floatie.IsOpen = true; // (the mouse over it opens it)
+                var shown = new List<string>();
+                foreach (ToolStripItem button in floatie.Items.Cast<ToolStripItem>().Take(3))
+                {
+                    button.PerformClick();
+                    Form form = floatie.OwnedForms.Single(f => !f.IsDisposed);
+                    Assert.True(form.Visible);
+                    shown.Add(form.GetType().Name);
+                    form.Close();
+                    Assert.True(form.IsDisposed);
+                }
+                Assert.Equal(new[] { "CalendarThemeForm", "CalendarSettingsForm", "ScheduleSettingsForm" }, shown);
+
+                // the last button, Localize: the editor lists the strings and the localizable forms of the assembly
+                using (Form editor = TranslationEditor(designer))
+                {
+                    var tree = (TreeView)editor.GetType().GetField("_tree", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
+                    TreeNode forms = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Forms");
+                    Assert.Contains("ResourceListForm", forms.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                }
+            }
+        }
+
         // the property grid's dialog service: it fills the mapping page the storage editor shows and presses OK
         class MappingDialog : IServiceProvider, IWindowsFormsEditorService
         {

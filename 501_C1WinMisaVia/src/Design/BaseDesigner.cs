@@ -542,7 +542,8 @@ namespace C1.Win.MisaVia.Design
                 _beforeShowFloatieForm(this, EventArgs.Empty);
             }
 
-            _statusAdorner.Invalidate();
+            if (_statusAdorner != null)
+                _statusAdorner.Invalidate();
         }
 
         internal event EventHandler AfterHideFloatieForm
@@ -568,7 +569,8 @@ namespace C1.Win.MisaVia.Design
                 _mainFloatie.ShowHelp = true;
             }
 
-            _statusAdorner.Invalidate();
+            if (_statusAdorner != null)
+                _statusAdorner.Invalidate();
         }
 
         #endregion
@@ -624,7 +626,7 @@ namespace C1.Win.MisaVia.Design
         protected override void OnMouseEnter()
         {
             _mouseOver = true;
-            if (EnableUI)
+            if (EnableUI && _statusAdorner != null)
             {
                 // Status text has the form "<site name> - <component type full name>". The site
                 // name is filled in because _mouseOver is already true when SelectedElementName is
