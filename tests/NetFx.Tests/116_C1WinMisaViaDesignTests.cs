@@ -322,6 +322,55 @@ namespace NetFx.Tests
             }
         }
 
+        // a mouse click on a tool strip's item, through the strip's window target
+        static void Click(ToolStrip strip, string text)
+        {
+            ToolStripItem item = strip.Items.Cast<ToolStripItem>().Single(i => i.Text == text);
+            var at = (IntPtr)(((item.Bounds.Y + item.Bounds.Height / 2) << 16) | (item.Bounds.X + item.Bounds.Width / 2));
+            foreach (int message in new[] { 0x200 /* WM_MOUSEMOVE */, 0x201 /* WM_LBUTTONDOWN */, 0x202 /* WM_LBUTTONUP */ })
+            {
+                Message m = Message.Create(strip.Handle, message, (IntPtr)(message == 0x201 ? 1 : 0), at);
+                strip.WindowTarget.OnMessage(ref m);
+                Application.DoEvents();
+            }
+        }
+
+        [Fact]
+        public void CalendarsTranslationEditorAddsACultureByItsPlusButtonAndRemovesItByItsMinusButton()
+        {
+            C1Calendar calendar = CalendarBehindItsLicenceCheck();
+            using (var surface = new DesignSurface())
+            using (Form editor = TranslationEditor(CalendarsDesigner(surface, calendar)))
+            {
+                editor.Show();
+                Application.DoEvents();
+                Func<string, object> field = name => editor.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
+                var grid = (DataGridView)field("_grid");
+                ToolStrip tools = editor.Controls.OfType<ToolStrip>().Single();
+                ((ComboBox)field("_cultures")).SelectedItem = "de-DE";
+                Click(tools, "+");
+                Assert.Equal(3, grid.Columns.Count);
+
+                // the culture of the current column is removed once the question is answered Yes
+                grid.CurrentCell = grid.Rows[0].Cells[2];
+                string question = null;
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    timer.Stop();
+                    Form box = Application.OpenForms.Cast<Form>().Last();
+                    question = box.Text;
+                    try { box.Controls.OfType<Button>().Single(b => b.Text == "Yes").PerformClick(); }
+                    finally { if (box.Visible) box.DialogResult = DialogResult.No; }
+                };
+                timer.Start();
+                Click(tools, "-");
+                timer.Stop();
+                Assert.Equal(C1.Win.Localization.Design.DesignLocalizationStrings.Question, question);
+                Assert.Equal(2, grid.Columns.Count);
+            }
+        }
+
         // the property grid's dialog service: it fills the mapping page the storage editor shows and presses OK
         class MappingDialog : IServiceProvider, IWindowsFormsEditorService
         {

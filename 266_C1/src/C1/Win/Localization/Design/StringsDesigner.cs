@@ -37,7 +37,8 @@ namespace C1.Win.Localization.Design
 					_cultures.Items.Add(ci.Name);
 			tools.Items.Add(new ToolStripControlHost(_cultures));
 			tools.Items.Add("+", null, delegate { if (_cultures.SelectedItem != null) AddCulture(CultureInfo.GetCultureInfo((string)_cultures.SelectedItem)); });
-			tools.Items.Add("-", null, delegate { RemoveCulture(); });
+			// a button (Items.Add("-", ...) makes a separator)
+			tools.Items.Add(new ToolStripButton("-", null, delegate { RemoveCulture(); }));
 			tools.Items.Add("Save", null, delegate { Save(); });
 
 			SplitContainer split = new SplitContainer();
