@@ -85,7 +85,9 @@ namespace C1.Util.Design.Floaties
 		/// <summary>Shows the floatie at the owner's position, or hides it, as the owner's state asks.</summary>
 		internal void UpdateVisibility()
 		{
-			if (_owner == null || _owner.Control == null || IsDisposed)
+			// a floatie whose control no longer stands in a designer host (its design surface closed) follows nothing
+			if (_owner == null || _owner.Control == null || _owner.Control.Site == null || IsDisposed
+				|| _owner.Control.Site.GetService(typeof(IDesignerHost)) == null)
 				return;
 			if (InOwnerDropDown)
 				return;
