@@ -1,3 +1,4 @@
+extern alias P116_C1WinMisaViaDesign;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -298,7 +299,7 @@ namespace NetFx.Tests
                 }
                 Assert.Same(calendar, ((ISelectionService)surface.GetService(typeof(ISelectionService))).PrimarySelection);
 
-                var floatie = (C1.Util.Design.Floaties.MainFloatie)designer.GetType().GetField("_mainFloatie", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(designer);
+                var floatie = (P116_C1WinMisaViaDesign::C1.Util.Design.Floaties.MainFloatie)designer.GetType().GetField("_mainFloatie", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(designer);
                 floatie.IsOpen = true; // (the mouse over it opens it)
                 var shown = new List<string>();
                 foreach (ToolStripItem button in floatie.Items.Cast<ToolStripItem>().Take(3))
