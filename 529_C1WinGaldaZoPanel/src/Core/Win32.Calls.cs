@@ -6,14 +6,12 @@ namespace C1.Win.GaldaZoPanel
     // through Win32 (Win32.SendMessage, Win32.Constants.GA_ROOT): these members hand them on.
     internal static partial class Win32
     {
-        internal static readonly bool IsWin32 = Environment.OSVersion.Platform == PlatformID.Win32NT;
-
-        // off Win32 (Mono has no user32) no message is sent, as 266's framework skips WM_SETREDRAW there: the panel's
-        // BeginUpdate/EndUpdate go on without switching the window's redraw, and the popups' WM_NCACTIVATE and
+        // off Win32 (383's Win32.IsWin32; Mono has no user32) no message is sent, as 266's framework skips WM_SETREDRAW
+        // there: the panel's BeginUpdate/EndUpdate go on without switching the window's redraw, and the popups' WM_NCACTIVATE and
         // WM_SYSCOMMAND to their owner form are Windows' own
         internal static IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
         {
-            return IsWin32 ? NativeMethods.SendMessage(hWnd, msg, wParam, lParam) : IntPtr.Zero;
+            return C1.Util.Win.Win32.IsWin32 ? NativeMethods.SendMessage(hWnd, msg, wParam, lParam) : IntPtr.Zero;
         }
 
         internal static IntPtr GetAncestor(IntPtr hWnd, int flags)
