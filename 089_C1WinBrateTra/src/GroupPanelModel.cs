@@ -19,6 +19,7 @@ namespace C1.Win.BrateTra
         private int _maxGroups = -1;
         private bool _showClearButton = true;
         private string _text = "Drag a column here to group by that column.";
+        private GroupDescription _sortKey;  // the column last sorted by a header click, sorted within the groups
 
         /// <summary>Raised after the groups changed and the grid was grouped by them.</summary>
         public event EventHandler<GroupUpdatedEventArgs> GroupUpdated;
@@ -40,8 +41,11 @@ namespace C1.Win.BrateTra
                     _groups.Clear();
                     ApplyGroups();
                     _groups.AddRange(groups);
+                    _flexGrid.AfterSort -= FlexGrid_AfterSort;
                 }
                 _flexGrid = value;
+                if (value != null)
+                    value.AfterSort += FlexGrid_AfterSort;
                 ApplyGroups();
             }
         }
@@ -220,6 +224,15 @@ namespace C1.Win.BrateTra
             }
         }
 
+        // a sort by a header drops the group rows: the rows are grouped again and sorted by that column within the groups
+        private void FlexGrid_AfterSort(object sender, SortColEventArgs e)
+        {
+            _sortKey = new GroupDescription(_flexGrid.Cols[e.Col].Name,
+                (e.Order & SortFlags.Descending) != 0 ? ListSortDirection.Descending : ListSortDirection.Ascending);
+            ApplyGroups();
+            _flexGrid.ShowSortAt(e.Order, e.Col);
+        }
+
         private void SetGroups(List<GroupDescription> groups)
         {
             _groups.Clear();
@@ -245,7 +258,7 @@ namespace C1.Win.BrateTra
                 var cols = _groups.Select(g => grid.Cols.IndexOf(g.PropertyName)).ToArray();
                 if (cols.Length > 0 && cols.All(c => c >= 0))
                 {
-                    SortRows(grid, cols);
+                    SortRows(grid);
                     InsertGroupRows(grid, cols);
                     if (_hideGroupedColumns)
                     {
@@ -269,21 +282,24 @@ namespace C1.Win.BrateTra
                 handler(this, new GroupUpdatedEventArgs(_groups));
         }
 
-        // a bound grid sorts its list (all the groups where the list sorts by several properties, else the outermost);
-        // an unbound grid sorts its rows
-        private void SortRows(BrateTra grid, int[] cols)
+        // a bound grid sorts its list (all the groups, then the column sorted by a header, where the list sorts by several
+        // properties, else the outermost); an unbound grid sorts its rows
+        private void SortRows(BrateTra grid)
         {
+            var keys = _groups.ToList();
+            if (_sortKey != null && grid.Cols.Contains(_sortKey.PropertyName) && FindIndexOfGroupDescription(_sortKey.PropertyName) < 0)
+                keys.Add(_sortKey);
             var list = grid.Core.IsDataBound() ? grid.Core.Binding.BindingList : null;
             if (list == null)
             {
-                grid.Sort(new GroupComparer(grid, cols, _groups.Select(g => g.SortDirection).ToArray()));
+                grid.Sort(new GroupComparer(grid, keys.Select(g => grid.Cols.IndexOf(g.PropertyName)).ToArray(), keys.Select(g => g.SortDirection).ToArray()));
                 return;
             }
             if (!list.SupportsSorting)
                 return;
             var properties = list is ITypedList ? ((ITypedList)list).GetItemProperties(null) : null;
             var sorts = new List<ListSortDescription>();
-            foreach (var group in _groups)
+            foreach (var group in keys)
             {
                 var property = properties != null ? properties.Find(group.PropertyName, true) : null;
                 if (property == null)

@@ -1322,6 +1322,52 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void AHeaderClickSortsWithinThePanelsGroups()
+        {
+            using (var form = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Width = 700, Height = 400 })
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                var panel = NewPanel(form, out _);
+                grid.Dock = DockStyle.Fill;
+                var cars = new DataTable("Cars");
+                foreach (var c in new[] { "Make", "Colour", "Year", "Km", "Owner" })
+                    cars.Columns.Add(c, c == "Year" || c == "Km" ? typeof(int) : typeof(string));
+                cars.Rows.Add("Ford", "Red", 2015, 90000, "Ann");
+                cars.Rows.Add("Audi", "Blue", 2018, 30000, "Bob");
+                cars.Rows.Add("Ford", "Blue", 2012, 120000, "Cid");
+                cars.Rows.Add("Audi", "Red", 2020, 10000, "Dee");
+                cars.Rows.Add("Ford", "Red", 2019, 40000, "Eve");
+                cars.Rows.Add("Audi", "Blue", 2016, 70000, "Fay");
+                cars.Rows.Add("Ford", "Blue", 2017, 50000, "Gus");
+                grid.DataSource = cars;
+                panel.FlexGrid = grid;
+                form.Show();
+                Application.DoEvents();
+
+                // Colour's header, then Make's, dragged onto the panel's right end; then Km's header clicked
+                Point Header(string name) { var r = grid.GetCellRect(0, grid.Cols[name].Index); return new Point(r.X + r.Width / 2, r.Y + 2); }
+                foreach (var name in new[] { "Colour", "Make" })
+                {
+                    var over = grid.PointToClient(panel.PointToScreen(new Point(panel.Width - 10, panel.Height / 2)));
+                    Mouse(grid, 0x201 /* WM_LBUTTONDOWN */, 1, Header(name));
+                    Mouse(grid, 0x200 /* WM_MOUSEMOVE */, 1, Header(name) + new Size(20, 0));
+                    Mouse(grid, 0x200 /* WM_MOUSEMOVE */, 1, over);
+                    Mouse(grid, 0x202 /* WM_LBUTTONUP */, 0, over);
+                    Application.DoEvents();
+                }
+                Assert.Equal(new[] { "Colour", "Make" }, panel.GetFlexGridGroupDescriptionsList().Select(g => g.PropertyName));
+                Mouse(grid, 0x201 /* WM_LBUTTONDOWN */, 1, Header("Km"));
+                Mouse(grid, 0x202 /* WM_LBUTTONUP */, 0, Header("Km"));
+                Application.DoEvents();
+
+                var lines = Enumerable.Range(grid.Rows.Fixed, grid.Rows.Count - grid.Rows.Fixed).Select(r => grid.Rows[r])
+                    .Select(row => row.IsNode ? row.Node.Level + " " + row[grid.Cols.Cast<Column>().First(c => row[c.Index] != null).Index] : (string)row["Owner"]);
+                Assert.Equal(new[] { "0 Colour: Blue", "1 Make: Audi", "Bob", "Fay", "1 Make: Ford", "Gus", "Cid",
+                                     "0 Colour: Red", "1 Make: Audi", "Dee", "1 Make: Ford", "Eve", "Ann" }, lines);
+            }
+        }
+
+        [Fact]
         public void ItsMenuRemovesCollapsesAndClearsGroups()
         {
             using (var form = new Form())
