@@ -23,5 +23,27 @@ namespace NetFx.Tests
                 Assert.Equal("C1.Win.GaldaZo.4.Design", designer.GetType().Assembly.GetName().Name);
             }
         }
+
+        [Fact]
+        public void AListBoxWithStringItemsIsDeletedFromADesignSurface()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var list = (C1ListBox)host.CreateComponent(typeof(C1ListBox), "c1ListBox1");
+                list.Items.Add("Apple");
+                list.Items.Add("Pear");
+                list.Items.Add("Plum");
+
+                using (DesignerTransaction trans = host.CreateTransaction("delete"))
+                {
+                    host.DestroyComponent(list);
+                    trans.Commit();
+                }
+                Assert.Null(host.Container.Components["c1ListBox1"]);
+                Assert.False(host.InTransaction);
+            }
+        }
     }
 }

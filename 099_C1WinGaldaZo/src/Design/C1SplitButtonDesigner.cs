@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
@@ -62,11 +63,11 @@ namespace C1.Win.GaldaZo.Design
 
 		/// <summary>
 		/// Depth first: sited items are collected, and any "Items" property on an item is walked
-		/// even when that item has no site. Every element must be a Component.
+		/// even when that item has no site. Elements that are not Components (such as strings) are left out.
 		/// </summary>
 		private void AddItems(IEnumerable itemsCollection, ArrayList items)
 		{
-			foreach (Component item in itemsCollection)
+			foreach (Component item in itemsCollection.OfType<Component>())
 			{
 				if (item.Site != null)
 				{
