@@ -2,6 +2,8 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing.Design;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
@@ -15,28 +17,36 @@ namespace NetFx.Tests
     // and its property grid find them there.
     public class DynamicHelpDesignTests
     {
+        // the control sited on the surface's form as a host sites it, behind the licence check
+        static C1DynamicHelp SiteTheControl(DesignSurface surface)
+        {
+            surface.BeginLoad(typeof(Form));
+            var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+            Assert.IsType<LicenseException>(Record.Exception(() => host.CreateComponent(typeof(C1DynamicHelp))).GetBaseException());
+
+            // behind the licence check: the control its constructor built, made whole as the constructor goes on
+            Type t = typeof(C1DynamicHelp);
+            var help = (C1DynamicHelp)FormatterServices.GetUninitializedObject(t);
+            var e = Assert.Throws<TargetInvocationException>(() => t.GetConstructor(Type.EmptyTypes).Invoke(help, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            t.GetMethod("InitializeComponent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(help, null);
+            // Mono's ControlDesigner.Initialize writes the site's name into Text, which the control refuses; the host
+            // has made and kept the designer by then
+            Assert.IsType<NotSupportedException>(Record.Exception(() => host.Container.Add(help, "c1DynamicHelp1")));
+            // the host registers an extender provider as it sites it (Mono's does it after the designer's Initialize)
+            ((IExtenderProviderService)surface.GetService(typeof(IExtenderProviderService))).AddExtenderProvider(help);
+            return help;
+        }
+
         [Fact]
         public void TheControlsDesignerAndEditorsAreFoundInTheDesignAssembly()
         {
             var surface = new DesignSurface();
             try
             {
-                surface.BeginLoad(typeof(Form));
+                C1DynamicHelp help = SiteTheControl(surface);
                 var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
-                Assert.IsType<LicenseException>(Record.Exception(() => host.CreateComponent(typeof(C1DynamicHelp))).GetBaseException());
-
-                // behind the licence check: the control its constructor built, made whole as the constructor goes on
-                Type t = typeof(C1DynamicHelp);
-                var help = (C1DynamicHelp)FormatterServices.GetUninitializedObject(t);
-                var e = Assert.Throws<TargetInvocationException>(() => t.GetConstructor(Type.EmptyTypes).Invoke(help, null));
-                Assert.IsType<LicenseException>(e.InnerException);
-                t.GetMethod("InitializeComponent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(help, null);
-                // Mono's ControlDesigner.Initialize writes the site's name into Text, which the control refuses; the host
-                // has made and kept the designer by then
-                Assert.IsType<NotSupportedException>(Record.Exception(() => host.Container.Add(help, "c1DynamicHelp1")));
                 IDesigner designer = host.GetDesigner(help);
-                // the host registers an extender provider as it sites it (Mono's does it after the designer's Initialize)
-                ((IExtenderProviderService)surface.GetService(typeof(IExtenderProviderService))).AddExtenderProvider(help);
                 var button = (Button)host.CreateComponent(typeof(Button), "button1");
 
                 object fileEditor = TypeDescriptor.GetProperties(help)["HelpSource"].GetEditor(typeof(UITypeEditor));
@@ -51,6 +61,74 @@ namespace NetFx.Tests
             {
                 // Mono's ControlDesigner.Dispose fails on the designer whose Initialize stopped (it made no message router)
                 Record.Exception(() => surface.Dispose());
+            }
+        }
+
+        // the property grid's context for the button's extended HelpTopic property
+        sealed class Context : ITypeDescriptorContext
+        {
+            public object Instance { get; set; }
+            public PropertyDescriptor PropertyDescriptor { get; set; }
+            public IContainer Container => null;
+            public object GetService(Type serviceType) => null;
+            public bool OnComponentChanging() => true;
+            public void OnComponentChanged() { }
+        }
+
+        // the reference service .NET's design surface offers and Mono's lacks: the topic editor finds the control by the
+        // name in the extended property's display name through it (Mono's descriptor names its provider field otherwise)
+        sealed class References : IReferenceService
+        {
+            public IContainer Container;
+            public IComponent GetComponent(object reference) => reference as IComponent;
+            public string GetName(object reference) => (reference as IComponent)?.Site?.Name;
+            public object GetReference(string name) => Container.Components[name];
+            public object[] GetReferences() => Container.Components.Cast<object>().ToArray();
+            public object[] GetReferences(Type baseType) => GetReferences().Where(baseType.IsInstanceOfType).ToArray();
+        }
+
+        [Fact]
+        public void TheTopicEditorOpensTheTopicDialogListingTheHelpFilesTopics()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "dynhelp" + Guid.NewGuid().ToString("N") + ".htm");
+            File.WriteAllText(file, "<html><body><a href=\"orders.htm\">Entering orders</a> <a href=\"customers.htm\">Finding a customer</a></body></html>");
+            var surface = new DesignSurface();
+            try
+            {
+                C1DynamicHelp help = SiteTheControl(surface);
+                ((IServiceContainer)surface.GetService(typeof(IServiceContainer))).AddService(typeof(IReferenceService), new References { Container = help.Site.Container });
+                help.HelpSource = file;
+                var button = (Button)((IDesignerHost)surface.GetService(typeof(IDesignerHost))).CreateComponent(typeof(Button), "button1");
+                PropertyDescriptor property = TypeDescriptor.GetProperties(button)["HelpTopic"];
+                var editor = (UITypeEditor)property.GetEditor(typeof(UITypeEditor));
+
+                // the dialog, once shown, is read and closed
+                string[] listed = null;
+                EventHandler idle = (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms)
+                        if (f.Text == "Select Help Topic" && f.Visible)
+                        {
+                            listed = ((TreeView)f.Controls.Find("_tree", true)[0]).Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                            f.Close();
+                            return;
+                        }
+                };
+                Application.Idle += idle;
+                try
+                {
+                    editor.EditValue(new Context { Instance = button, PropertyDescriptor = property }, button.Site, null);
+                }
+                finally
+                {
+                    Application.Idle -= idle;
+                }
+                Assert.Equal(new[] { "Entering orders", "Finding a customer" }, listed);
+            }
+            finally
+            {
+                Record.Exception(() => surface.Dispose());
+                File.Delete(file);
             }
         }
     }
