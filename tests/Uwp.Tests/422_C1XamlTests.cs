@@ -271,3 +271,70 @@ public class FlexViewerPaneMathTests
         Assert.Equal(-1, C1.Xaml.FlexViewer.PaneZoomMath.PageAtOffset(new float[0], new float[0], 0f, 90f));
     }
 }
+
+// What the viewer loads at run time by address or key, as the build ships it (issue 91 points 3-5): its tool panels'
+// views at ms-appx:///C1.UWP.FlexViewer/FlexViewer/Views/ (copied here with the project), the styles the parameter
+// sections and page settings read from their view's Resources, and the storyboards the pane reads from its template's
+// tool tip root (Themes/Generic.xaml). Loading them needs the Windows runtime; the files are read as XML.
+public class FlexViewerShippedXamlTests
+{
+    static readonly System.Xml.Linq.XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
+    static readonly System.Reflection.Assembly Asm = typeof(C1.Xaml.FlexViewer.C1FlexViewerPane).Assembly;
+    const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+
+    // The file an ms-appx address names, in the test's output (the app package's root).
+    static string Shipped(string uri) => System.IO.Path.Combine(AppContext.BaseDirectory, new Uri(uri).AbsolutePath.TrimStart('/'));
+
+    static System.Xml.Linq.XElement View(string view)
+    {
+        var baseUri = (string)typeof(C1.Xaml.FlexViewer.Views.ViewLoader).GetField("BaseUri", Private).GetRawConstantValue();
+        var file = Shipped(baseUri + view + ".xaml");
+        Assert.True(System.IO.File.Exists(file), file);
+        return System.Xml.Linq.XDocument.Load(file).Root;
+    }
+
+    // Each view is shipped where InitializeComponent loads it, for its own class, and names types the assembly has.
+    [Theory]
+    [InlineData("OutlineView"), InlineData("ThumbnailView"), InlineData("ParametersView"), InlineData("PageSettingView"), InlineData("ExportView")]
+    public void AToolPanelsViewIsShippedWhereItIsLoaded(string view)
+    {
+        var root = View(view);
+        Assert.Equal("C1.Xaml.FlexViewer.Views." + view, (string)root.Attribute(X + "Class"));
+        foreach (var e in root.DescendantsAndSelf().Where(e => e.Name.NamespaceName.StartsWith("using:")))
+            Assert.True(Asm.GetType(e.Name.NamespaceName.Substring(6) + "." + e.Name.LocalName) != null, view + ": " + e.Name);
+    }
+
+    // BaseParamSection and its kinds read these from the parameters view's Resources, PageSettings' BaseSetting from
+    // the page setting view's.
+    [Theory]
+    [InlineData("ParametersView", "rpContainer rpPromptText rpErrText rpTextCombo rpNullablePromptText rpBoolSwitch")]
+    [InlineData("PageSettingView", "rpContainer rpPromptText rpErrText rpTextCombo")]
+    public void AViewHoldsTheStylesItsSectionsRead(string view, string keys)
+    {
+        var resources = View(view).Elements().Where(e => e.Name.LocalName == "Page.Resources").SelectMany(e => e.Elements());
+        var styles = resources.Where(e => e.Name.LocalName == "Style").Select(e => (string)e.Attribute(X + "Key")).ToList();
+        foreach (var key in keys.Split(' '))
+            Assert.Contains(key, styles);
+    }
+
+    // OnApplyTemplate reads both storyboards from the tool tip root's Resources (a missing key throws there); each
+    // animates an element of the template.
+    [Fact]
+    public void ThePanesToolTipRootHoldsItsStoryboards()
+    {
+        var file = Shipped("ms-appx:///C1.UWP.FlexViewer/Themes/Generic.xaml");
+        var style = System.Xml.Linq.XDocument.Load(file).Root.Elements()
+            .Single(e => (string)e.Attribute("TargetType") == "local:C1FlexViewerPane");
+        var names = style.Descendants().Select(e => (string)e.Attribute(X + "Name")).Where(n => n != null).ToHashSet();
+        var rootName = (string)typeof(C1.Xaml.FlexViewer.C1FlexViewerPane).GetField("ToolTipRootElementName", Private).GetRawConstantValue();
+        var root = style.Descendants().Single(e => (string)e.Attribute(X + "Name") == rootName);
+        var resources = root.Elements().Where(e => e.Name.LocalName.EndsWith(".Resources")).SelectMany(e => e.Elements()).ToList();
+        foreach (var key in new[] { "showToolTipStoryboard", "hideToolTipStoryboard" })
+        {
+            var storyboard = resources.SingleOrDefault(e => (string)e.Attribute(X + "Key") == key);
+            Assert.True(storyboard != null && storyboard.Name.LocalName == "Storyboard", key);
+            Assert.NotEmpty(storyboard.Elements());
+            Assert.All(storyboard.Elements(), a => Assert.Contains((string)a.Attribute("Storyboard.TargetName"), names));
+        }
+    }
+}
