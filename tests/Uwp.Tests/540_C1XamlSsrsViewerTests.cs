@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using C1.Xaml.Document;
 using C1.Xaml.SsrsViewer;
 using Xunit;
@@ -96,5 +99,40 @@ public class SsrsViewerModelTests
         {
             CultureInfo.CurrentUICulture = ui;
         }
+    }
+}
+
+// What the viewer loads at run time from the files the build ships (read here as the app's package would hold them,
+// copied with the project): the two XAML files its generated halves load, and the storyboards OnApplyTemplate takes
+// from its template parts' resources (ToolTipRoot's fades; ParamCanvas's slides, whose To ShowParams and HideParams set
+// on the animations of the canvas's width and the parameters panel's Canvas.Left inside it).
+public class SsrsViewerShippedXamlTests
+{
+    static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
+
+    [Fact]
+    public void TheViewerFindsItsXamlFilesAndStoryboards()
+    {
+        var dir = Path.Combine(System.AppContext.BaseDirectory, "C1.Xaml.SsrsViewer");
+        Assert.Equal(typeof(ReportParametersControl).FullName,   // ms-appx:///C1.Xaml.SsrsViewer/<name>.xaml
+            (string)XDocument.Load(Path.Combine(dir, "ReportParametersControl.xaml")).Root.Attribute(X + "Class"));
+        Assert.Equal(typeof(PageSettingsFlyout).FullName,
+            (string)XDocument.Load(Path.Combine(dir, "PageSettingsFlyout.xaml")).Root.Attribute(X + "Class"));
+
+        var template = XDocument.Load(Path.Combine(dir, "Themes", "Generic.xaml")).Root.Elements()
+            .Single(e => (string)e.Attribute("TargetType") == "local:C1SsrsViewer").Descendants()
+            .Single(e => e.Name.LocalName == "ControlTemplate");
+        XElement Part(string name) => template.Descendants().Single(e => (string)e.Attribute(X + "Name") == name);
+        XElement[] Animations(string part, string key) => Part(part).Elements().Single(e => e.Name.LocalName.EndsWith(".Resources"))
+            .Elements().Single(e => e.Name.LocalName == "Storyboard" && (string)e.Attribute(X + "Key") == key).Elements().ToArray();
+        string Target(XElement a) => a.Attribute("Storyboard.TargetName").Value + "." + a.Attribute("Storyboard.TargetProperty").Value;
+
+        Assert.Contains("ToolTipPopup.IsOpen", Animations("ToolTipRoot", "FadeInStoryboard").Select(Target));   // Begin alone shows it
+        Assert.Contains("ToolTipRoot.Opacity", Animations("ToolTipRoot", "FadeInStoryboard").Select(Target));
+        Assert.Equal("ToolTipRoot.Opacity", Target(Animations("ToolTipRoot", "FadeOutStoryboard").Single()));
+        Assert.Same(Part("ParamCanvas"), Part("ParametersControl").Parent);
+        foreach (var key in new[] { "ShowParamsStoryboard", "HideParamsStoryboard" })
+            Assert.Equal(new[] { "ParamCanvas.Width", "ParametersControl.(Canvas.Left)" },
+                Animations("ParamCanvas", key).Where(a => a.Name.LocalName == "DoubleAnimation").Select(Target));
     }
 }
