@@ -75,18 +75,6 @@ namespace NetFx.Tests
             public void OnComponentChanged() { }
         }
 
-        // the reference service .NET's design surface offers and Mono's lacks: the topic editor finds the control by the
-        // name in the extended property's display name through it (Mono's descriptor names its provider field otherwise)
-        sealed class References : IReferenceService
-        {
-            public IContainer Container;
-            public IComponent GetComponent(object reference) => reference as IComponent;
-            public string GetName(object reference) => (reference as IComponent)?.Site?.Name;
-            public object GetReference(string name) => Container.Components[name];
-            public object[] GetReferences() => Container.Components.Cast<object>().ToArray();
-            public object[] GetReferences(Type baseType) => GetReferences().Where(baseType.IsInstanceOfType).ToArray();
-        }
-
         [Fact]
         public void TheTopicEditorOpensTheTopicDialogListingTheHelpFilesTopics()
         {
@@ -96,7 +84,6 @@ namespace NetFx.Tests
             try
             {
                 C1DynamicHelp help = SiteTheControl(surface);
-                ((IServiceContainer)surface.GetService(typeof(IServiceContainer))).AddService(typeof(IReferenceService), new References { Container = help.Site.Container });
                 help.HelpSource = file;
                 var button = (Button)((IDesignerHost)surface.GetService(typeof(IDesignerHost))).CreateComponent(typeof(Button), "button1");
                 PropertyDescriptor property = TypeDescriptor.GetProperties(button)["HelpTopic"];

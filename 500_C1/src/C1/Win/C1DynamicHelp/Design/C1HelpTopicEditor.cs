@@ -38,6 +38,14 @@ namespace C1.Win.C1DynamicHelp.Design
 							null, context.PropertyDescriptor, null)) as C1DynamicHelp;
 					}
 					catch {}
+					// Mono's descriptor names that field "_provider"
+					if (p == null)
+						try
+						{
+							p = context.PropertyDescriptor.GetType().InvokeMember("_provider", BindingFlags.GetField | BindingFlags.Instance | BindingFlags.NonPublic,
+								null, context.PropertyDescriptor, null) as C1DynamicHelp;
+						}
+						catch {}
 					if (p == null)
 					{
 						// Fallback takes the last space-separated word of the display name, strips
