@@ -267,3 +267,124 @@ public class ScheduleControlLogicTests
         Assert.Null(C1.Xaml.Schedule.WeakCollectionChangedListener.CreateIfNecessary(intervals, null));
     }
 }
+
+// The schedule's XAML as the build ships it beside the assembly: each address its code loads is a shipped file, and
+// each key it reads stands where it looks, with the parts its code looks up by name and type.
+public class ScheduleShippedXamlTests
+{
+    static readonly System.Xml.Linq.XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
+    const System.Reflection.BindingFlags All = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic
+        | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.DeclaredOnly;
+
+    // The strings a method loads (ldstr and a string token).
+    static string[] Literals(System.Reflection.MethodBase m)
+    {
+        var il = m.GetMethodBody().GetILAsByteArray();
+        return Enumerable.Range(0, Math.Max(0, il.Length - 4)).Where(i => il[i] == 0x72 && il[i + 4] == 0x70)
+            .Select(i => m.Module.ResolveString(BitConverter.ToInt32(il, i + 1))).ToArray();
+    }
+
+    // The type a XAML element names: a using: namespace's, else the Windows runtime's XAML controls.
+    static System.Type TypeOf(System.Xml.Linq.XName name)
+    {
+        var ns = name.NamespaceName;
+        var full = ns.StartsWith("using:") ? new[] { ns.Substring(6) + "." + name.LocalName }
+            : new[] { "Windows.UI.Xaml.Controls." + name.LocalName, "Windows.UI.Xaml." + name.LocalName };
+        return full.SelectMany(n => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(n))).FirstOrDefault(t => t != null);
+    }
+
+    static System.Xml.Linq.XElement Ref(System.Xml.Linq.XAttribute a, System.Collections.Generic.Dictionary<string, System.Xml.Linq.XElement> keyed)
+        => a == null || !a.Value.StartsWith("{StaticResource ") ? null : keyed[a.Value.Substring(16).TrimEnd('}')];
+
+    // The control template a style sets, inline or by key, itself or through the styles it is based on.
+    static System.Xml.Linq.XElement TemplateOf(System.Xml.Linq.XElement style, System.Collections.Generic.Dictionary<string, System.Xml.Linq.XElement> keyed)
+    {
+        for (var s = style; s != null; s = Ref(s.Attribute("BasedOn"), keyed))
+        {
+            var setter = s.Elements().FirstOrDefault(e => (string)e.Attribute("Property") == "Template");
+            if (setter != null)
+                return Ref(setter.Attribute("Value"), keyed) ?? setter.Descendants().First(e => e.Name.LocalName == "ControlTemplate");
+        }
+        return null;
+    }
+
+    static System.Collections.Generic.Dictionary<string, System.Xml.Linq.XElement> Named(System.Xml.Linq.XElement template)
+        => (template?.Descendants() ?? Enumerable.Empty<System.Xml.Linq.XElement>()).Where(e => e.Attribute(X + "Name") != null)
+            .ToDictionary(e => (string)e.Attribute(X + "Name"));
+
+    // Each [TemplatePart] of the type is named in the template, as an element of the part's type.
+    static void HasParts(System.Type type, System.Xml.Linq.XElement template)
+    {
+        var named = Named(template);
+        foreach (var a in type.GetCustomAttributesData().Where(a => a.AttributeType.Name == "TemplatePartAttribute"))
+        {
+            var name = (string)a.NamedArguments.Single(n => n.MemberName == "Name").TypedValue.Value;
+            var part = (System.Type)a.NamedArguments.Single(n => n.MemberName == "Type").TypedValue.Value;
+            Assert.True(named.TryGetValue(name, out var e) && part.IsAssignableFrom(TypeOf(e.Name)), type.Name + ": no part " + name);
+        }
+    }
+
+    // MisaViarResources loads ms-resource:///Files/C1.Xaml.Schedule/themes/generic.xaml (the file resource at that path
+    // in the package) and reads the views' styles, whose template holds the flip view over the loop panel the code casts,
+    // and the dialog's, reminders' and appointments' templates; the style selectors read their styles from their own
+    // Resources, and the views use them.
+    [Fact]
+    public void TheThemeDictionaryHoldsWhatTheScheduleReads()
+    {
+        var address = Literals(typeof(C1.Xaml.Schedule.MisaViarResources).TypeInitializer).Single(s => s.StartsWith("ms-resource:///Files/"));
+        var root = System.Xml.Linq.XDocument.Load(System.IO.Path.Combine(AppContext.BaseDirectory, address.Substring(21))).Root;
+        var keyed = root.Elements().Where(e => e.Attribute(X + "Key") != null).ToDictionary(e => (string)e.Attribute(X + "Key"));
+        var hosts = new System.Collections.Generic.Dictionary<string, System.Type>
+        {
+            ["EditAppointmentTemplate"] = typeof(C1.Xaml.Schedule.EditAppointmentControl),
+            ["ShowRemindersTemplate"] = typeof(Windows.UI.Xaml.Controls.ItemsControl),
+            ["IntervalAppointmentTemplate"] = typeof(C1.Xaml.Schedule.IntervalAppointmentPresenter),
+        };
+        var keys = Literals(typeof(C1.Xaml.Schedule.MisaViarResources).GetMethod("RefreshResources"));
+        Assert.Equal(7, keys.Length);
+        foreach (var key in keys)
+        {
+            Assert.True(keyed.TryGetValue(key, out var resource), "no " + key);
+            if (resource.Name.LocalName == "Style")
+            {
+                var target = ((string)resource.Attribute("TargetType")).Split(':');
+                Assert.Equal(typeof(C1.Xaml.Schedule.MisaViar), TypeOf(resource.GetNamespaceOfPrefix(target[0]) + target[1]));
+                var template = TemplateOf(resource, keyed);
+                HasParts(typeof(C1.Xaml.Schedule.MisaViar), template);
+                Assert.Contains(Named(template)["PART_FlipView"].Descendants(), e => TypeOf(e.Name) == typeof(C1.Xaml.Calendar.C1LoopPanel)
+                    && e.Parent.Parent.Name.LocalName == "ItemsControl.ItemsPanel");
+            }
+            else
+            {
+                var host = resource.Descendants().First(e => hosts[key].IsAssignableFrom(TypeOf(e.Name)));
+                HasParts(TypeOf(host.Name), host.Element(host.Name.Namespace + (host.Name.LocalName + ".Template"))?.Elements().Single());
+            }
+        }
+        foreach (var selector in new[] { typeof(C1.Xaml.Schedule.DayIntervalStyleSelector), typeof(C1.Xaml.Schedule.TimeSlotStyleSelector) })
+        {
+            var element = root.Elements().Single(e => TypeOf(e.Name) == selector);
+            Assert.Contains(root.Descendants(), e => (string)e.Attribute("ItemContainerStyleSelector") == "{StaticResource " + (string)element.Attribute(X + "Key") + "}");
+            var styles = element.Element(element.Name.Namespace + (element.Name.LocalName + ".Resources")).Elements().Single()
+                .Elements().Where(e => e.Name.LocalName == "Style").Select(e => (string)e.Attribute(X + "Key")).ToHashSet();
+            var read = selector.GetMethods(All).SelectMany(Literals).ToHashSet();
+            Assert.Equal(2, read.Count);
+            Assert.Subset(styles, read);
+        }
+    }
+
+    // The edit-appointment dialog and the recurrence choice load their markup from ms-appx:///C1.UWP.Schedule/Xaml/Schedule/
+    // (the assembly's folder in the package) and find their named elements in it.
+    [Fact]
+    public void TheDialogsMarkupIsShippedWhereTheyLoadIt()
+    {
+        foreach (var type in new[] { typeof(C1.Xaml.Schedule.EditAppointmentControl), typeof(C1.Xaml.Schedule.RecChoiceControl) })
+        {
+            var literals = Literals(type.GetMethod("InitializeComponent", All));
+            var address = literals.Single(s => s.StartsWith("ms-appx:///"));
+            var file = System.IO.Path.Combine(AppContext.BaseDirectory, address.Substring(11));
+            Assert.True(System.IO.File.Exists(file), address + " is not shipped");
+            var names = System.Xml.Linq.XDocument.Load(file).Descendants().Select(e => (string)e.Attribute(X + "Name")).ToHashSet();
+            Assert.Subset(names, literals.Where(s => s != address).ToHashSet());
+        }
+    }
+}
