@@ -233,6 +233,33 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TheOutlineViewsDesignerMakesItsGlyphWhoseBehaviorFormWritesTheView()
+        {
+            using (var host = new Host())
+            {
+                C1PrintPreviewControl ctl = host.Add(NewControl(), "preview1");
+                FenleVelOutlineView view = ctl.PreviewOutlineView;
+                IDesigner designer = host.Designers.GetDesigner(view);
+                Assert.Equal("C1.Win.FenleVel.Design.FenleVelOutlineViewDesigner", designer.GetType().FullName);
+                Assert.Equal("C1.Win.TalleRen.4.Design", designer.GetType().Assembly.GetName().Name);
+                // its AddGlyphs makes the glyph (whose constructor stops at Mono's Behavior.Glyph) for a manager
+                var manager = FormatterServices.GetUninitializedObject(typeof(GlyphManager));
+                var add = designer.GetType().GetMethod("AddGlyphs", BindingFlags.Instance | BindingFlags.NonPublic);
+                var e = Assert.Throws<TargetInvocationException>(() => add.Invoke(designer, new[] { manager }));
+                Assert.IsType<NotImplementedException>(e.InnerException);
+                Assert.Contains("OutlineViewGlyph..ctor", e.InnerException.StackTrace);
+                using (var form = Open(new OutlineViewBehaviorForm(), NewGlyph<OutlineViewGlyph>((FenleVelDesignerBase)designer)))
+                {
+                    CheckBox follow = Editors<CheckBox>(form).First(b => b.Name == "m_chkFollowPreviewPage");
+                    Assert.False(follow.Checked);
+                    follow.Checked = true;
+                    Assert.True(view.FollowPreviewPage);
+                    Assert.Contains(host.Changes, c => c.Component == view && c.Member.Name == "FollowPreviewPage");
+                }
+            }
+        }
+
+        [Fact]
         public void TheTextSearchPanelsBehaviorFormWritesThePanelsSearchMode()
         {
             using (var host = new Host())

@@ -197,6 +197,26 @@ namespace C1.Win.FenleVel.Design
 #endif
     #endregion
 
+    #region FenleVelOutlineViewDesigner
+
+    [DoNotObfuscateType]
+    [Obfuscation(Exclude = true, ApplyToMembers = true)]
+    internal class FenleVelOutlineViewDesigner : FenleVelPartDesignerBase
+    {
+        public override void Initialize(IComponent component)
+        {
+            base.Initialize(component);
+            InitializeComplete();
+        }
+
+        protected override void AddGlyphs(GlyphManager manager)
+        {
+            base.AddGlyphs(manager);
+            manager.Glyphs.Add(new OutlineViewGlyph(this, manager));
+        }
+    }
+    #endregion
+
     #region C1PrintPreviewControlDesigner
 #if FENLEVEL_DESIGN_COPIES // a copy of 106_C1WinFenleVel/src/Design's class, built there (never defined)
     [DoNotObfuscateType]
