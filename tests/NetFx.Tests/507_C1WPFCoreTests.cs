@@ -41,6 +41,28 @@ namespace NetFx.Tests
             Assert.Empty((Point[])converter.ConvertFrom(null, null, null));
             Assert.Throws<NotSupportedException>(() => converter.ConvertFrom(null, null, 5));
         }
+
+        // Issue 91, point 8: C1Button.AccentStyle falls back to the style keyed {ComponentResourceKey C1Button,
+        // AccentStyle} in pack://application:,,,/C1.WPF.Core;component/themes/C1Button.xaml, that is the compiled page
+        // themes/c1button.baml in C1.WPF.Core.g.resources (WPF does not run here: the built resources are read, their
+        // length-prefixed strings as Latin-1 characters).
+        [Fact]
+        public void AccentStyleIsCompiledWhereTheButtonLoadsIt()
+        {
+            var asm = typeof(PointArrayTypeConverter).Assembly;
+            string baml = null;
+            using (var reader = new System.Resources.ResourceReader(asm.GetManifestResourceStream("C1.WPF.Core.g.resources")))
+                foreach (System.Collections.DictionaryEntry e in reader)
+                    if ((string)e.Key == "themes/c1button.baml")
+                    {
+                        var m = new MemoryStream();
+                        ((Stream)e.Value).CopyTo(m);
+                        baml = System.Text.Encoding.GetEncoding("ISO-8859-1").GetString(m.ToArray());
+                    }
+            Assert.True(baml != null, "themes/c1button.baml is not in C1.WPF.Core.g.resources");
+            Assert.Contains("\u000BAccentStyle", baml);
+            Assert.Contains("\u000Elocal:C1Button", baml);   // the key's TypeInTargetAssembly
+        }
     }
 
     // Issue 72, item 1: every class of the built C1.WPF assemblies that keys its default style by its own type has a
