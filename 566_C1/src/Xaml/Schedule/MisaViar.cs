@@ -359,9 +359,8 @@ namespace C1.Xaml.Schedule
         public static readonly DependencyProperty SelectedGroupItemProperty;
 
         /// <summary>
-        /// Readonly: each field always refers to the instance assigned during construction. The
-        /// matching dependency properties are registered with a null default, so the property value
-        /// and these fields are separate things.
+        /// Readonly: each field always refers to the instance assigned during construction, which
+        /// the constructor also sets as the matching dependency property's value.
         /// </summary>
         private readonly DateList _visibleDates;
         private readonly DateList _boldedDates;
@@ -716,6 +715,66 @@ namespace C1.Xaml.Schedule
                 // CalviNix objects exist when it runs. A static constructor runs once per type,
                 // so this runs at most once per process.
                 RegisterCommands();
+            }
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="MisaViar"/> class.
+        /// </summary>
+        public MisaViar()
+        {
+            _dataStorage = new MisaViaStorage(this);
+            SetValue(CalendarHelperProperty, new CalendarHelper(_dataStorage.Info));
+            SetValue(SettingsProperty, new MisaViarSettings());
+            _currView = new MisaViarViewModel(this, MisaViarViewModel.ViewModelType.Current);
+            _views = new List<MisaViarViewModel> { _currView };
+            _scrollViewers = new List<ScrollViewer>();
+            schedulerResources = new MisaViarResources();
+
+            _appCollection = _dataStorage.AppointmentStorage.Appointments;
+            _nestedSetters = new NestedPropertySetterCollection(this);
+            _visibleDates = new DateList();
+            _boldedDates = new DateList();
+            _activeRemindersInternal = new ObservableCollection<Reminder>();
+            _activeReminders = new ReadOnlyObservableCollection<Reminder>(_activeRemindersInternal);
+            SetValue(VisibleDatesProperty, _visibleDates);
+            SetValue(BoldedDatesProperty, _boldedDates);
+            SetValue(ActiveRemindersProperty, _activeReminders);
+
+            // the storages end their initialization on the first template application (OnApplyTemplate)
+            ((ISupportInitialize)_dataStorage.AppointmentStorage).BeginInit();
+            ((ISupportInitialize)_dataStorage.CategoryStorage).BeginInit();
+            ((ISupportInitialize)_dataStorage.ContactStorage).BeginInit();
+            ((ISupportInitialize)_dataStorage.OwnerStorage).BeginInit();
+            ((ISupportInitialize)_dataStorage.LabelStorage).BeginInit();
+            ((ISupportInitialize)_dataStorage.ResourceStorage).BeginInit();
+            ((ISupportInitialize)_dataStorage.StatusStorage).BeginInit();
+
+            // the theme fills the view styles and templates; the default view (ViewType.Month) is the month style
+            SetValue(ThemeProperty, MisaViarResources.DefaultTheme);
+            Style = MonthStyle;
+
+            Loaded += MisaViar_Loaded;
+            Unloaded += MisaViar_Unloaded;
+        }
+
+        /// <summary>
+        /// LayoutUpdated is hooked on every Loaded (Unloaded unhooks it); the storage, collection and
+        /// calendar handlers only while detached (Unloaded detaches them once the control leaves the tree).
+        /// </summary>
+        void MisaViar_Loaded(object sender, RoutedEventArgs e)
+        {
+            LayoutUpdated += MisaViar_LayoutUpdated;
+            if (!_attached)
+            {
+                _attached = true;
+                AttachToStorage();
+                _visibleDates.CollectionChanged += _visibleDates_CollectionChanged;
+                _activeRemindersInternal.CollectionChanged += _activeRemindersInternal_CollectionChanged;
+                CalendarHelper.PropertyChanged -= CalendarHelper_PropertyChanged;
+                CalendarHelper.PropertyChanged += CalendarHelper_PropertyChanged;
+                // the days, bolded dates and reminders of what the storages loaded, now heard by the handlers
+                _appCollection.RefreshData(true);
             }
         }
 
