@@ -1,7 +1,11 @@
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Resources;
+using System.Text;
 using C1.Xaml.Calendar.Design;
 using Microsoft.VisualStudio.DesignTools.Extensibility;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Features;
@@ -70,6 +74,26 @@ namespace NetFx.Tests
             Assert.Equal(DayOfWeek.Friday, converter.ConvertFrom(null, german, "Friday"));
             Assert.Equal("Mittwoch", converter.ConvertTo(null, german, DayOfWeek.Wednesday, typeof(string)));
             Assert.Throws<FormatException>(() => converter.ConvertFrom(null, german, "someday"));
+        }
+
+        [Fact]
+        public void InlineEditorsFindTheirTemplatesWhereTheyLoadThem()
+        {
+            // DesignResources loads <assembly>;component/Resources/DesignResources.xaml for the editors' templates (a
+            // missing page throws from their constructors); WPF finds the page as lower-case .baml in the g.resources
+            var asm = typeof(C1.Design.DesignResources).Assembly;
+            string baml = null;
+            using (var reader = new ResourceReader(asm.GetManifestResourceStream(asm.GetName().Name + ".g.resources")))
+                foreach (DictionaryEntry e in reader)
+                    if ((string)e.Key == "resources/designresources.baml")
+                    {
+                        var m = new MemoryStream();
+                        ((Stream)e.Value).CopyTo(m);
+                        baml = Encoding.GetEncoding("ISO-8859-1").GetString(m.ToArray());
+                    }
+            Assert.NotNull(baml);
+            Assert.Contains("EmptyEditorTemplate", baml);
+            Assert.Contains("UntypedStringEditorTemplate", baml);
         }
     }
 }
