@@ -122,6 +122,8 @@ namespace NetFx.Tests
                 finally
                 {
                     dialog.Hide();
+                    // the dialog keeps its hidden form, which the test disposes
+                    Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "FindDialogForm")?.Dispose();
                 }
             }
         }

@@ -1074,6 +1074,8 @@ namespace NetFx.Tests.Grid
                 Assert.Equal(new[] { "Product", "Qty", "Price" }, view.GridColumnItems.Values.Where(b => b.Visible).Select(b => b.Text));
 
                 Assert.Throws<ArgumentException>(() => grid.SetColumnPickerView(new Panel()));
+                // the same click closes the picker opened again (a picker left open would filter later tests' messages)
+                ((IMessageFilter)view.FindForm()).PreFilterMessage(ref click);
             }
         }
     }

@@ -15,8 +15,12 @@ namespace NetFx.Tests
 {
     // C1.TalleRen.4 shows its internal global VisualStyleRenderer to the tests
     using VisualStyleRenderer = C1.Win.CalviNix.VisualStyleRenderer;
-    public class CalviNixTests
+    public class CalviNixTests : IDisposable
     {
+        // the bars' holder adds its message filter for the thread; Mono keeps one filter list for the whole process, so
+        // each test takes it off again
+        public void Dispose() => CalviNixHolder.UninstallMessageFilter();
+
         [Theory]
         [InlineData(typeof(CalviNixHolder))]
         [InlineData(typeof(C1MainMenu))]
@@ -266,6 +270,8 @@ namespace NetFx.Tests
                 Type.GetType("DesignHelper, C1.Win.CalviNix.4", true).GetMethod("EditLink", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { link });
                 timer.Dispose();
                 Assert.Same(open, link.Command);
+                // the designed form, given a window as the dialog's owner, stays open after Mono's surface: the test closes it
+                ((Form)host.RootComponent).Dispose();
             }
         }
 
