@@ -56,6 +56,9 @@ namespace NetFx.Tests
             Assert.Equal(new[] { "Name", "City", "Age" }, list.GetItemProperties(null).Cast<PropertyDescriptor>().Select(p => p.Name));
             list.ApplySort(TypeDescriptor.GetProperties(typeof(P))["Age"], ListSortDirection.Descending);
             Assert.Equal("Cid,Ann,Bob,Dan", await Settled(list, "Cid,Ann,Bob,Dan"));
+            // the collection shows its sorted rows before it keeps the sort; IsSorted holds from the sort's Reset on
+            for (int i = 0; i < 100 && !changes.Contains(ListChangedType.Reset); i++)
+                await Task.Delay(50);
             Assert.True(list.IsSorted);
             list.Filter = "City = 'Oslo' OR Age < 20";
             Assert.Equal("Cid,Ann,Dan", await Settled(list, "Cid,Ann,Dan"));
