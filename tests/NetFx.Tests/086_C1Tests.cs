@@ -1170,9 +1170,10 @@ namespace NetFx.Tests.Grid
             return t;
         }
 
-        // each row as the text of its node or as "Region/Product/Qty"
-        static string[] Lines(BrateTra grid)
+        // each row as the text of its node or as its leaf columns' values, "Region/Product/Qty" unless others are named
+        static string[] Lines(BrateTra grid, params string[] leaf)
         {
+            if (leaf.Length == 0) leaf = new[] { "Region", "Product", "Qty" };
             var lines = new System.Collections.Generic.List<string>();
             for (int r = grid.Rows.Fixed; r < grid.Rows.Count; r++)
             {
@@ -1184,7 +1185,7 @@ namespace NetFx.Tests.Grid
                     lines.Add(row.Node.Level + " " + row[c]);
                 }
                 else
-                    lines.Add(row["Region"] + "/" + row["Product"] + "/" + row["Qty"]);
+                    lines.Add(string.Join("/", leaf.Select(n => row[n])));
             }
             return lines.ToArray();
         }
@@ -1296,6 +1297,16 @@ namespace NetFx.Tests.Grid
             typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { m });
         }
 
+        // a column's header pressed, dragged a little, then to the point over (in the grid's coordinates) and let go there
+        static void DragHeader(BrateTra grid, string column, Point over)
+        {
+            var header = grid.GetCellRect(0, grid.Cols[column].Index);
+            Mouse(grid, 0x201 /* WM_LBUTTONDOWN */, 1, new Point(header.X + header.Width / 2, header.Y + 2));
+            Mouse(grid, 0x200 /* WM_MOUSEMOVE */, 1, new Point(header.X + header.Width / 2 + 20, header.Y + 2));
+            Mouse(grid, 0x200 /* WM_MOUSEMOVE */, 1, over);
+            Mouse(grid, 0x202 /* WM_LBUTTONUP */, 0, over);
+        }
+
         [Fact]
         public void AHeaderDraggedOntoThePanelGroupsWithoutMovingTheColumn()
         {
@@ -1310,13 +1321,8 @@ namespace NetFx.Tests.Grid
                 Application.DoEvents();
 
                 // Region's header pressed, dragged up over the panel above Qty's right edge, and let go there
-                var header = grid.GetCellRect(0, grid.Cols["Region"].Index);
                 var qty = grid.GetCellRect(0, grid.Cols["Qty"].Index);
-                var over = grid.PointToClient(panel.PointToScreen(new Point(qty.Right - 2, panel.Height / 2)));
-                Mouse(grid, 0x201 /* WM_LBUTTONDOWN */, 1, new Point(header.X + header.Width / 2, header.Y + 2));
-                Mouse(grid, 0x200 /* WM_MOUSEMOVE */, 1, new Point(header.X + header.Width / 2 + 20, header.Y + 2));
-                Mouse(grid, 0x200 /* WM_MOUSEMOVE */, 1, over);
-                Mouse(grid, 0x202 /* WM_LBUTTONUP */, 0, over);
+                DragHeader(grid, "Region", grid.PointToClient(panel.PointToScreen(new Point(qty.Right - 2, panel.Height / 2))));
                 Application.DoEvents();
                 Assert.Equal(new[] { "Region" }, panel.GetFlexGridGroupDescriptionsList().Select(g => g.PropertyName));
                 Assert.Equal(new[] { "Region", "Product", "Qty" }, Enumerable.Range(grid.Cols.Fixed, 3).Select(c => grid.Cols[c].Name));
@@ -1347,25 +1353,20 @@ namespace NetFx.Tests.Grid
                 Application.DoEvents();
 
                 // Colour's header, then Make's, dragged onto the panel's right end; then Km's header clicked
-                Point Header(string name) { var r = grid.GetCellRect(0, grid.Cols[name].Index); return new Point(r.X + r.Width / 2, r.Y + 2); }
                 foreach (var name in new[] { "Colour", "Make" })
                 {
-                    var over = grid.PointToClient(panel.PointToScreen(new Point(panel.Width - 10, panel.Height / 2)));
-                    Mouse(grid, 0x201 /* WM_LBUTTONDOWN */, 1, Header(name));
-                    Mouse(grid, 0x200 /* WM_MOUSEMOVE */, 1, Header(name) + new Size(20, 0));
-                    Mouse(grid, 0x200 /* WM_MOUSEMOVE */, 1, over);
-                    Mouse(grid, 0x202 /* WM_LBUTTONUP */, 0, over);
+                    DragHeader(grid, name, grid.PointToClient(panel.PointToScreen(new Point(panel.Width - 10, panel.Height / 2))));
                     Application.DoEvents();
                 }
                 Assert.Equal(new[] { "Colour", "Make" }, panel.GetFlexGridGroupDescriptionsList().Select(g => g.PropertyName));
-                Mouse(grid, 0x201 /* WM_LBUTTONDOWN */, 1, Header("Km"));
-                Mouse(grid, 0x202 /* WM_LBUTTONUP */, 0, Header("Km"));
+                var km = grid.GetCellRect(0, grid.Cols["Km"].Index);
+                var click = new Point(km.X + km.Width / 2, km.Y + 2);
+                Mouse(grid, 0x201 /* WM_LBUTTONDOWN */, 1, click);
+                Mouse(grid, 0x202 /* WM_LBUTTONUP */, 0, click);
                 Application.DoEvents();
 
-                var lines = Enumerable.Range(grid.Rows.Fixed, grid.Rows.Count - grid.Rows.Fixed).Select(r => grid.Rows[r])
-                    .Select(row => row.IsNode ? row.Node.Level + " " + row[grid.Cols.Cast<Column>().First(c => row[c.Index] != null).Index] : (string)row["Owner"]);
                 Assert.Equal(new[] { "0 Colour: Blue", "1 Make: Audi", "Bob", "Fay", "1 Make: Ford", "Gus", "Cid",
-                                     "0 Colour: Red", "1 Make: Audi", "Dee", "1 Make: Ford", "Eve", "Ann" }, lines);
+                                     "0 Colour: Red", "1 Make: Audi", "Dee", "1 Make: Ford", "Eve", "Ann" }, Lines(grid, "Owner"));
             }
         }
 

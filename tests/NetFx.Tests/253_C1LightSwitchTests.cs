@@ -1,10 +1,6 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Resources;
-using System.Text;
 using C1.LightSwitch.Schedule;
 using C1.LightSwitch.Schedule.ScreenTemplates;
 using Microsoft.LightSwitch.Designers.ScreenTemplates.Model;
@@ -161,15 +157,7 @@ namespace NetFx.Tests
             // WPF finds it as lower-case .baml in the assembly's g.resources
             const string uri = "C1.LightSwitch.Schedule.Design;component/EditorTemplates.xaml";
             var page = uri.Substring(uri.IndexOf("component/") + 10).ToLowerInvariant().Replace(".xaml", ".baml");
-            string baml = null;
-            using (var reader = new ResourceReader(typeof(C1CalendarScreen).Assembly.GetManifestResourceStream("C1.LightSwitch.Schedule.Design.g.resources")))
-                foreach (DictionaryEntry e in reader)
-                    if ((string)e.Key == page)
-                    {
-                        var m = new MemoryStream();
-                        ((Stream)e.Value).CopyTo(m);
-                        baml = Encoding.GetEncoding("ISO-8859-1").GetString(m.ToArray());
-                    }
+            string baml = CompiledXaml.Page(typeof(C1CalendarScreen).Assembly, page);
             Assert.NotNull(baml);
             foreach (var field in new[] { "", "DateTime", "String", "PrimaryKey" })
             {

@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -7,8 +6,6 @@ using System.Reflection.Emit;
 using System.Reflection.Metadata;
 using System.Reflection.Metadata.Ecma335;
 using System.Reflection.PortableExecutable;
-using System.Resources;
-using System.Text;
 using C1.Silverlight;
 using Xunit;
 
@@ -70,15 +67,7 @@ namespace NetFx.Tests
                 var md = pe.GetMetadataReader();
                 Assert.Contains(md.GetAssemblyDefinition().GetCustomAttributes(), a => Name(md, md.GetCustomAttribute(a).Constructor, true) == "ThemeInfoAttribute");
             }
-            using (var reader = new ResourceReader(System.Reflection.Assembly.Load(name).GetManifestResourceStream(name + ".g.resources")))
-                foreach (DictionaryEntry e in reader)
-                    if ((string)e.Key == "themes/generic.baml")
-                    {
-                        var m = new MemoryStream();
-                        ((Stream)e.Value).CopyTo(m);
-                        return Encoding.GetEncoding("ISO-8859-1").GetString(m.ToArray());
-                    }
-            return "";
+            return CompiledXaml.Page(System.Reflection.Assembly.Load(name), "themes/generic.baml") ?? "";
         }
 
         // A member's name (or, for a type's, its declaring type's) from a call's or attribute's token.

@@ -49,16 +49,7 @@ namespace NetFx.Tests
         [Fact]
         public void AccentStyleIsCompiledWhereTheButtonLoadsIt()
         {
-            var asm = typeof(PointArrayTypeConverter).Assembly;
-            string baml = null;
-            using (var reader = new System.Resources.ResourceReader(asm.GetManifestResourceStream("C1.WPF.Core.g.resources")))
-                foreach (System.Collections.DictionaryEntry e in reader)
-                    if ((string)e.Key == "themes/c1button.baml")
-                    {
-                        var m = new MemoryStream();
-                        ((Stream)e.Value).CopyTo(m);
-                        baml = System.Text.Encoding.GetEncoding("ISO-8859-1").GetString(m.ToArray());
-                    }
+            string baml = CompiledXaml.Page(typeof(PointArrayTypeConverter).Assembly, "themes/c1button.baml");
             Assert.True(baml != null, "themes/c1button.baml is not in C1.WPF.Core.g.resources");
             Assert.Contains("\u000BAccentStyle", baml);
             Assert.Contains("\u000Elocal:C1Button", baml);   // the key's TypeInTargetAssembly

@@ -1,11 +1,7 @@
 using System;
-using System.Collections;
 using System.ComponentModel;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Resources;
-using System.Text;
 using C1.Xaml.Calendar.Design;
 using Microsoft.VisualStudio.DesignTools.Extensibility;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Features;
@@ -81,16 +77,7 @@ namespace NetFx.Tests
         {
             // DesignResources loads <assembly>;component/Resources/DesignResources.xaml for the editors' templates (a
             // missing page throws from their constructors); WPF finds the page as lower-case .baml in the g.resources
-            var asm = typeof(C1.Design.DesignResources).Assembly;
-            string baml = null;
-            using (var reader = new ResourceReader(asm.GetManifestResourceStream(asm.GetName().Name + ".g.resources")))
-                foreach (DictionaryEntry e in reader)
-                    if ((string)e.Key == "resources/designresources.baml")
-                    {
-                        var m = new MemoryStream();
-                        ((Stream)e.Value).CopyTo(m);
-                        baml = Encoding.GetEncoding("ISO-8859-1").GetString(m.ToArray());
-                    }
+            string baml = CompiledXaml.Page(typeof(C1.Design.DesignResources).Assembly, "resources/designresources.baml");
             Assert.NotNull(baml);
             Assert.Contains("EmptyEditorTemplate", baml);
             Assert.Contains("UntypedStringEditorTemplate", baml);

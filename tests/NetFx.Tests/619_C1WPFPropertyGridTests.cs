@@ -1,11 +1,7 @@
 using System;
-using System.Collections;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using System.IO;
 using System.Linq;
-using System.Resources;
-using System.Text;
 using C1.WPF.PropertyGrid;
 using Xunit;
 
@@ -70,16 +66,7 @@ namespace NetFx.Tests
             // any control breaks the grid); WPF finds the page as lower-case .baml in the assembly's g.resources
             const string uri = "pack://application:,,,/C1.WPF.PropertyGrid;component/themes/C1PropertyGrid.xaml";
             var page = uri.Substring(uri.IndexOf("component/") + 10).ToLowerInvariant().Replace(".xaml", ".baml");
-            var asm = typeof(PropertyGridObjectCollection).Assembly;
-            string baml = null;
-            using (var reader = new ResourceReader(asm.GetManifestResourceStream("C1.WPF.PropertyGrid.g.resources")))
-                foreach (DictionaryEntry e in reader)
-                    if ((string)e.Key == page)
-                    {
-                        var m = new MemoryStream();
-                        ((Stream)e.Value).CopyTo(m);
-                        baml = Encoding.GetEncoding("ISO-8859-1").GetString(m.ToArray());
-                    }
+            string baml = CompiledXaml.Page(typeof(PropertyGridObjectCollection).Assembly, page);
             Assert.NotNull(baml);
             Assert.Contains("FontFamilyEditorDataTemplate", baml);
         }
