@@ -2548,7 +2548,7 @@ namespace C1.Android.Calendar
 				// go to year view with display date defaulted with selected year
 				await this.ChangeViewModeAsync(
 					CalendarViewMode.Year,
-					new DateTime(yearInfo.Year, this.ActualDisplayDate.Month, this.ActualDisplayDate.Day),
+					new DateTime(yearInfo.Year, this.ActualDisplayDate.Month, Math.Min(DateTime.DaysInMonth(yearInfo.Year, this.ActualDisplayDate.Month), this.ActualDisplayDate.Day)),
 					this.IsAnimated
 				);
 
