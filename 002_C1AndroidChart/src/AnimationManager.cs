@@ -39,12 +39,13 @@ namespace C1.Android.Chart
 
         protected async void StartAnimation(TimeSpan duration, TimeSpan startDelay, C1Easing easing, Action<double> action, Action end = null)
         {
+            CancellationTokenSource cts = null;
             try
             {
                 // Cancels any animation already running, so only one animation at a time
                 // continues.
                 _cancellationTokenSource?.Cancel();
-                _cancellationTokenSource = new CancellationTokenSource();
+                cts = _cancellationTokenSource = new CancellationTokenSource();
 
                 await C1Animation.AnimateAsync(duration, startDelay, easing, action, () =>
                 {
@@ -55,10 +56,10 @@ namespace C1.Android.Chart
             }
             finally
             {
-                // Runs even on cancellation, but it also clears the field when an earlier
-                // animation finishes after a newer one has replaced the source, so the newer one
-                // can no longer be cancelled.
-                _cancellationTokenSource = null;
+                // Runs even on cancellation, and clears the field only when it still holds this
+                // animation's source, so a newer animation stays cancellable.
+                if (_cancellationTokenSource == cts)
+                    _cancellationTokenSource = null;
             }
         }
 
