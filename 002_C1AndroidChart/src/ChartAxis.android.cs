@@ -732,9 +732,8 @@ namespace C1.Android.Chart
             _Style style = Style.ToStyle();
             if (name == "MajorGrid")
             {
-                // MajorGridStyle is not null-checked here, unlike MinorGridStyle. Setting it to
-                // null through SetStyle makes this line throw.
-                _Style baseStyle = MajorGridStyle.ToStyle().Combine(style);
+                // A null MajorGridStyle falls back to the axis style, as MinorGridStyle does.
+                _Style baseStyle = MajorGridStyle != null ? MajorGridStyle.ToStyle().Combine(style) : style;
                 return baseStyle.Combine(Chart.GetStyle(null));
             }
             else if (name == "MinorGrid")
