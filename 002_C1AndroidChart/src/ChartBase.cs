@@ -150,6 +150,7 @@ namespace C1.Android.Chart
         internal ChartLegend _legend;
         internal C1.Android.Core.C1Point _previousPoint;
         private readonly ObservableCollection<C1.Android.Chart.Interaction.IBehavior> _behaviors = new ObservableCollection<C1.Android.Chart.Interaction.IBehavior>();
+        private readonly List<C1.Android.Chart.Interaction.IBehavior> _attachedBehaviors = new List<C1.Android.Chart.Interaction.IBehavior>();
 
         internal bool IsScaling;
 
@@ -1059,6 +1060,7 @@ namespace C1.Android.Chart
                         {
                             behavior.Chart = this;
                             behavior.OnAttach();
+                            _attachedBehaviors.Add(behavior);
                         }
                     }
                 }
@@ -1066,6 +1068,15 @@ namespace C1.Android.Chart
             else if (e.Action == NotifyCollectionChangedAction.Remove ||
                      e.Action == NotifyCollectionChangedAction.Reset)
             {
+                if (e.Action == NotifyCollectionChangedAction.Reset)
+                {
+                    foreach (var behavior in _attachedBehaviors.Where(b => !_behaviors.Contains(b)).ToList())
+                    {
+                        behavior.Chart = null;
+                        behavior.OnDetach();
+                        _attachedBehaviors.Remove(behavior);
+                    }
+                }
                 if (e.OldItems != null)
                 {
                     foreach (var item in e.OldItems)
@@ -1076,6 +1087,7 @@ namespace C1.Android.Chart
                         {
                             behavior.Chart = null;
                             behavior.OnDetach();
+                            _attachedBehaviors.Remove(behavior);
                         }
                     }
                 }
