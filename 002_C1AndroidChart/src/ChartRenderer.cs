@@ -1701,8 +1701,8 @@ namespace C1.Android.Chart
 
         /// <summary>
         /// Axes from index 2 on are treated as auxiliary axes. Their limits come from the union of
-        /// the visible data rectangles of the series that use them. Indexing ls[0] requires every
-        /// auxiliary axis to have at least one series.
+        /// the visible data rectangles of the series that use them. An auxiliary axis with no
+        /// series gets no data type.
         /// </summary>
         private void UpdateAuxAxes(List<IChartAxis> axes, bool isRotated)
         {
@@ -1749,7 +1749,7 @@ namespace C1.Android.Chart
                         }
                     }
                 }
-                var type = ls[0].GetDataType(0);
+                DataType? type = ls.Count > 0 ? (DataType?)ls[0].GetDataType(0) : null;
                 axes[n].UpdateActualLimits(type, min, max, null, null);
             }
         }
