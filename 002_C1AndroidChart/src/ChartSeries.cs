@@ -740,9 +740,8 @@ namespace C1.Android.Chart
             }
             set
             {
-                // Reading Value throws when null is assigned through the interface, so this path
-                // cannot clear the override.
-                this.ChartType = value.Value;
+                // Assigning null through the interface clears the per-series override.
+                this.ChartType = value;
             }
         }
         string IChartSeries.Name
