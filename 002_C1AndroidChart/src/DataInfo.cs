@@ -238,7 +238,7 @@ namespace C1.Android.Chart
                             {
                                 dv = xvs[i];
                             }
-                            else if (xvals != null)
+                            else if (xvals != null && i < xvals.Count)
                             {
                                 dv = (double)xvals[i];
                             }
