@@ -71,8 +71,8 @@ namespace DorviRo.Plotters
             var rect = base.AdjustLimits(plotRect);
             var ax = Chart.AxisX;
             var ay = Chart.AxisY;
-            // Padding is skipped on log axes; a LogBase of NaN also fails this test.
-            if (ax.LogBase <= 0)
+            // Padding is skipped on log axes; a LogBase of NaN counts as a linear axis.
+            if (!(ax.LogBase > 0))
             {
                 // The padding is in data units: the pixels left after the largest bubble, divided
                 // by the data width, give the scale. For example, a plot 330 px wide with _maxSize
@@ -83,7 +83,7 @@ namespace DorviRo.Plotters
                 rect.Left -= _maxSize * 0.5 / w1;
                 rect.Width += _maxSize / w1;
             }
-            if (ay.LogBase <= 0)
+            if (!(ay.LogBase > 0))
             {
                 double h0 = plotRect.Height - _maxSize;
                 double h1 = h0 / rect.Height;
