@@ -262,6 +262,7 @@ namespace DorviRo.Plotters
 						{
 							xss.Add(Double.NaN);
 							yss.Add(Double.NaN);
+							if (invert != null) invert.Add(false);
 						}
 					}
 				}
@@ -272,6 +273,7 @@ namespace DorviRo.Plotters
 					{
 						xss.Add(Double.NaN);
 						yss.Add(Double.NaN);
+						if (invert != null) invert.Add(false);
 					}
 				}
 			} // end for
@@ -328,7 +330,7 @@ namespace DorviRo.Plotters
 				}
 				else
 				{
-					if (isRadar)
+					if (isRadar && xss.Count > 0)
 					{
 						//close up
 						xss.Add(xss[0]);
@@ -353,6 +355,7 @@ namespace DorviRo.Plotters
 					symbolStyle.Stroke = symStroke;
 				symbolStyle.StrokeThickness = symStyle.StrokeThickness;
 				_Style altSymbolStyle = symbolStyle.Clone();
+				_Style invSymbolStyle = symbolStyle.Clone();
 
 
 				// On a radar chart the closing point added above is counted here too.
@@ -385,7 +388,7 @@ namespace DorviRo.Plotters
 								isSel = false;
 						}
 						
-						bool inv = (invert != null && invert[i]);
+						bool inv = (invert != null && (i < invert.Count ? invert[i] : invert[0]));
 						if (isSel)
 						{
 							altSymbolStyle.Fill = selSymStyle.Fill;
@@ -395,14 +398,14 @@ namespace DorviRo.Plotters
 						}
 						else if (inv)
 						{
-							// This writes into the shared symbolStyle, so later points that are
-							// not inverted keep the AltStyle as well.
-							symbolStyle.Fill = altStyle.Fill;
-							symbolStyle.Stroke = altStyle.Stroke;
-							symbolStyle.StrokeThickness = altStyle.StrokeThickness;
-							symbolStyle.StrokePattern = altStyle.StrokePattern;
+							// This writes into a separate style, so later points that are
+							// not inverted keep the normal symbol style.
+							invSymbolStyle.Fill = altStyle.Fill;
+							invSymbolStyle.Stroke = altStyle.Stroke;
+							invSymbolStyle.StrokeThickness = altStyle.StrokeThickness;
+							invSymbolStyle.StrokePattern = altStyle.StrokePattern;
 						}
-						SaveSymbolToDraw(engine, x, y, GetSymbolSize(series, i), series.SymbolMarker, series, i, isSel ? altSymbolStyle : symbolStyle, plotLines);
+						SaveSymbolToDraw(engine, x, y, GetSymbolSize(series, i), series.SymbolMarker, series, i, isSel ? altSymbolStyle : (inv ? invSymbolStyle : symbolStyle), plotLines);
 						SaveSymbolParameters(_symbolParameters, x, y, series.SymbolSize, true);
 					}
 					else
