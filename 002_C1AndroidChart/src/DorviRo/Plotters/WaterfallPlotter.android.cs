@@ -62,8 +62,8 @@ namespace DorviRo.Plotters
                     return styleName;
                 }
             }
-            // Unlike GetSymbolOrigin, this branch does not check ShowIntermediateTotal.
-            if (wfSer.IsIntermediateTotal(i))
+            // Like GetSymbolOrigin, this branch checks ShowIntermediateTotal.
+            if (wfSer.ShowIntermediateTotal && wfSer.IsIntermediateTotal(i))
             {
                 styleName = wfSer.GetStyle("IntermediateTotal");
             }
