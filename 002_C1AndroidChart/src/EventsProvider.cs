@@ -372,6 +372,8 @@ namespace C1.Android.Chart
             IPieChart pie = _chart as IPieChart;
             if (pie != null)
             {
+                if (PointIndex < 0)
+                    return null;
                 var vals = pie.GetValues();
                 // A pie has one value per point, so the same value is returned for X and for Y,
                 // formatted or not.
@@ -459,6 +461,8 @@ namespace C1.Android.Chart
             IPieChart pie = _chart as IPieChart;
             if (pie != null)
             {
+                if (PointIndex < 0)
+                    return null;
                 var values = pie.GetValues();
                 double total = 0;
                 for (int i = 0; i < values.Length; i++)
