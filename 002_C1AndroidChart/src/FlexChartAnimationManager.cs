@@ -336,9 +336,9 @@ namespace C1.Android.Chart
                         for (int i = 0; i < newElementList.Count; i++)
                         {
                             // For a reset, elements pair by position without being added to the
-                            // animation list. This assumes the old list is at least as long as the
-                            // new one.
-                            newElementList[i].PrepareUpdateAnimationStartAndEndStatus(eventArgs, processType, isNewSeries, isRotated, oldElementList[i]);
+                            // animation list. Elements beyond the end of the old list get a null
+                            // old element.
+                            newElementList[i].PrepareUpdateAnimationStartAndEndStatus(eventArgs, processType, isNewSeries, isRotated, i < oldElementList.Count ? oldElementList[i] : null);
                         }
                     }
                 }
