@@ -349,7 +349,7 @@ namespace C1.Android.Chart
                 C1Easing.Linear,
                 d =>
                 {
-                    if (mode != AnimationMode.All)
+                    if (mode != AnimationMode.All || d == 1)
                     {
                         var animationValue = easing.Ease(d);
                         updateSliceByAngle(collectionChangedEventArgs, sortedAreasList, sortedSegmentList, sortedLastSegmentList, topLevelSegmentListCount, d, animationValue);
