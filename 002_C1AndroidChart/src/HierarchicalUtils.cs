@@ -257,7 +257,7 @@ namespace C1.Android.Chart
                     index++;
                     // This is the animated top-level record. Its descendants carry isMySub so they
                     // animate too.
-                    if (childItemsPath.Count == childItemsPathCount && index == startIndex)
+                    if (!isMySub && childItemsPath.Count == childItemsPathCount && index == startIndex)
                     {
                         if (isReplace)
                             items.Add(ParseItem(item, binding, bindingName, childItemsPath, animationValue, startIndex, isReplace, true, originalItem));
@@ -344,7 +344,7 @@ namespace C1.Android.Chart
                         }
                         else
                         {
-                            sunburstItem.Items = ParseItems(nextItemsCast, binding, updatedbindingName, updatedChildItemsPath, animationValue, startIndex, false, isMySub);
+                            sunburstItem.Items = ParseItems(nextItemsCast, binding, updatedbindingName, updatedChildItemsPath, animationValue, isMySub ? startIndex : -1, false, isMySub);
                         }
                     }
                     else
