@@ -80,10 +80,10 @@ namespace C1.Android.Chart
 
         bool IDataLabelProvider.IsDataLabel(ChartDataPoint pt)
         {
-            var x = base.GetValues(1);
-            // A point gets a label only if its X rounded to six decimals is one of the raw X
-            // values.
-            return x == null ? false : x.Contains(Math.Round(pt.DataX, 6));
+            var x = GetValues(1);
+            // A point gets a label only if its X rounded to six decimals is one of the computed
+            // bin positions, rounded alike.
+            return x == null ? false : x.Select(v => Math.Round(v, 6)).Contains(Math.Round(pt.DataX, 6));
         }
 
         /// <summary>
