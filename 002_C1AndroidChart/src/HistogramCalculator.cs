@@ -66,6 +66,14 @@ namespace C1.Android.Chart
             return 3.5 * STDEV(values) / Math.Pow(values.Count(), 1.0f / 3);
         }
 
+        private static string RangeLabelFormat(double binWidth)
+        {
+            if (!(binWidth > 0) || binWidth >= 1)
+                return NumberFormat;
+            var decimals = (int)Math.Ceiling(-Math.Log10(binWidth)) + 1;
+            return "0." + new string('0', decimals);
+        }
+
         public HistogramBinning BinningMode
         {
             get { return _mode; }
@@ -353,6 +361,9 @@ namespace C1.Android.Chart
                     _numberOfBins = (int)Math.Ceiling((xmax - xmin) / _binWidth) + excludedItemsCount;
                 }
                 var xi = xmin;
+                var rangeFormat = RangeLabelFormat(_binWidth);
+                var regularBins = _numberOfBins - excludedItemsCount;
+                var binIndex = 0;
                 // Labels act as dictionary keys, so every range must format to a distinct string.
                 if (_showUnderflowBin && underflowPoints.Count > 0)
                 {
@@ -362,9 +373,14 @@ namespace C1.Android.Chart
                 {
                     // Steps from xmin, which is the underflow threshold when an underflow bin
                     // exists.
-                    while (xi < xmax)
+                    while (xi < xmax && binIndex < regularBins)
                     {
                         var rangeMax = xi + _binWidth;
+                        binIndex++;
+                        if (binIndex == regularBins && rangeMax < xmax)
+                        {
+                            rangeMax = xmax;
+                        }
                         // Clips the last regular range so it ends where the overflow bin begins.
                         if (rangeMax > xmax && _showOverflowBin && overflowPoints.Count > 0)
                         {
@@ -376,12 +392,12 @@ namespace C1.Android.Chart
                         // already in it.
                         if (hist.Count == 0)
                         {
-                            hist.Add(string.Format("[{0}-{1}]", xi.ToString("0"), rangeMax.ToString("0")),
+                            hist.Add(string.Format("[{0}-{1}]", xi.ToString(rangeFormat), rangeMax.ToString(rangeFormat)),
                                 points.Count(d => d <= rangeMax && d >= xi));
                         }
                         else
                         {
-                            hist.Add(string.Format("({0}-{1}]", xi.ToString("0"), rangeMax.ToString("0")),
+                            hist.Add(string.Format("({0}-{1}]", xi.ToString(rangeFormat), rangeMax.ToString(rangeFormat)),
                                     points.Count(d => d <= rangeMax && d > xi));
                         }
                         xi += _binWidth;
