@@ -233,9 +233,8 @@ namespace C1.Android.Chart
             if (dist2 <= _radius2)
             {
                 var angle = Math.Atan2(y, x) * 180 / Math.PI;
-                // Both angles are clamped before subtracting; the difference itself is not
-                // wrapped, unlike the donut test.
-                var angle2 = MathUtils.ClampAngle(_angle) - MathUtils.ClampAngle(angle);
+                // The difference is clamped after subtracting, as in the donut test.
+                var angle2 = MathUtils.ClampAngle(_angle - angle);
                 if (_isFull || Math.Abs(angle2) <= _sweep)
                 {
                     return true;
@@ -253,7 +252,7 @@ namespace C1.Android.Chart
             var y = pt.Y - _center.Y;
             var dist2 = x * x + y * y;
             var angle = Math.Atan2(y, x) * 180 / Math.PI;
-            var angle2 = MathUtils.ClampAngle(_angle) - MathUtils.ClampAngle(angle);
+            var angle2 = MathUtils.ClampAngle(_angle - angle);
             if (_isFull || Math.Abs(angle2) <= _sweep)
             {
                 // Inside the slice's angle the distance is to the arc; outside it the result is
