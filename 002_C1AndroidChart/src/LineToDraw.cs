@@ -328,6 +328,9 @@ namespace C1.Android.Chart
             out double[] animationStartXS, out double[] animationStartYS, out double[] animationEndXS, out double[] animationEndYS)
         {
             isDrawOldSymbols = false;
+            // A series that had no points has no backed-up arrays.
+            oldXS = oldXS ?? new double[0];
+            oldYS = oldYS ?? new double[0];
             int startIndex;
             if (eventArgs.Action == NotifyCollectionChangedAction.Remove)
             {
@@ -351,7 +354,14 @@ namespace C1.Android.Chart
 
             int newCount = newXS.Length - oldXS.Length;
 
-            if (newCount > 0)
+            if (oldXS.Length == 0 || newXS.Length == 0)
+            {
+                // With one side empty there is no point to grow from or collapse into, so the
+                // non-empty side is held still.
+                animationStartXS = animationEndXS = oldXS.Length == 0 ? newXS : oldXS;
+                animationStartYS = animationEndYS = oldXS.Length == 0 ? newYS : oldYS;
+            }
+            else if (newCount > 0)
             {
                 animationStartXS = new double[newXS.Length];
                 animationStartYS = new double[newXS.Length];
