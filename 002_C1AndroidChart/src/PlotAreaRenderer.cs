@@ -153,11 +153,11 @@ namespace C1.Android.Chart
             {
                 sortedSeriesList = new List<IChartSeries>();
                 var selectedIseriesIndex = -1;
-                // Rebuilt from chart.Series alone, so removed series appended by the caller are
-                // not drawn in this mode.
-                for (int i = 0; i < chart.Series.Count; i++)
+                // Rebuilt from the given list, so removed series appended by the caller are
+                // drawn in this mode too.
+                for (int i = 0; i < seriesList.Count; i++)
                 {
-                    var series = chart.Series[i];
+                    var series = seriesList[i];
                     var curIseriesIsSelected = SeriesIsEqual(chart.SelectedSeries as IChartSeries, series);
                     if (curIseriesIsSelected)
                     {
@@ -172,7 +172,7 @@ namespace C1.Android.Chart
                 // the list.
                 if (selectedIseriesIndex != -1)
                 {
-                    sortedSeriesList.Add(chart.Series[selectedIseriesIndex]);
+                    sortedSeriesList.Add(seriesList[selectedIseriesIndex]);
                 }
             }
             return sortedSeriesList;
