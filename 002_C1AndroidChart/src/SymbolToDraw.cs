@@ -119,6 +119,7 @@ namespace C1.Android.Chart
                     renderEventArgs.PlotElement = customElement != null ? customElement.PlotElement : new ChartPlotElement();
                     renderEventArgs.Cancel = cancel;
                     series.OnSymbolRendering(renderEventArgs);
+                    cancel = renderEventArgs.Cancel;
                     symbolSize = renderEventArgs.SymbolSize;
                     UpdateRenderEngineStyle(engine, renderEventArgs.PlotElement);
                     if (!flexChart.IsXF && customElement != null && customElement.PlotElement != null && customElement.PlotElement.Content == null)
