@@ -203,9 +203,9 @@ namespace C1.Android.Chart
                     var item = new TreeMapItem(_treeMap, _treeMap.DataLabel.Border ? (24) : (20));
                     item.Parent = parentItem;
                     item.Depth = depth;
-                    // Groups with no original item fall back to their first flat item, so the
-                    // dictionary and hit areas still get a key.
-                    item.Item = d.OriginalItem != null ? d.OriginalItem : d.OriginalFlatItems[0];
+                    // Nodes with no original item fall back to their own list of flat items, so the
+                    // dictionary and hit areas get a key of their own (the key drill-down looks for).
+                    item.Item = d.OriginalItem != null ? d.OriginalItem : d.OriginalFlatItems;
                     if (item.Item != null) 
                     {
                         // A later item with the same key overwrites an earlier one, so lookups
@@ -436,7 +436,7 @@ namespace C1.Android.Chart
             TreeMapItem treeMapItem;
             // The selection outline is drawn after each list, so it sits above siblings; it is
             // skipped for items deeper than maxDepth.
-            if (_treeMap.SelectionMode == ChartSelectionModeType.Point && _treeMap.SelectedItem != null && _dict.TryGetValue(_treeMap.SelectedItem, out treeMapItem) && treeMapItem != null && treeMapItem.Depth <= maxDepth)
+            if (_treeMap.SelectionMode == ChartSelectionModeType.Point && _treeMap.SelectedItem != null && _dict.TryGetValue(_treeMap.SelectedItem, out treeMapItem) && treeMapItem != null && (maxDepth < 1 || treeMapItem.Depth <= maxDepth))
             {
                 var style = ((IStyleProvider)_treeMap).GetStyle("Selected");
                 if (style != null)
