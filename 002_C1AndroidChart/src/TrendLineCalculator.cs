@@ -252,7 +252,7 @@ namespace C1.Android.Chart
                     fitType == Chart.FitType.MinX || fitType == Chart.FitType.MinY ||
                     fitType == Chart.FitType.MaxX || fitType == Chart.FitType.MaxY)
 				{
-					CalculateSimple(xvals, yvals);
+					return CalculateSimple(xvals, yvals);
 				}
 
 				int length = System.Math.Min(xvals.Length, yvals.Length);
