@@ -66,7 +66,7 @@ namespace C1.Android.Chart
                             int pos = total[i];
                             // position = 0 : insert into the head, start with 0
                             // position > 0 : insert into previous, -1
-                            double value = pos == 0 ? retVal[pos] : retVal[pos - 1];
+                            double value = pos == 0 ? retVal[pos] : retVal[Math.Min(pos, retVal.Count) - 1];
                             // A position at or past the end appends the total instead of inserting
                             // it.
                             if (retVal.Count > pos)
