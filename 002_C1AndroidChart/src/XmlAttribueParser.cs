@@ -1321,7 +1321,7 @@ namespace C1.Android.Chart
                 sunburst.SelectionStyle.FontFamily = sval;
                 sunburst.SelectionStyle.FontAttributes = createTypefaceStyle(ival);
 
-                float ssval = arr.GetFloat(Resource.Styleable.FlexPie_FlexPie_selectionStyleStrokeThickness, -1);
+                float ssval = arr.GetFloat(Resource.Styleable.C1Sunburst_Sunburst_selectionStyleStrokeThickness, -1);
                 if (ssval >= 0)
                 {
                     sunburst.SelectionStyle.StrokeThickness = ssval;
