@@ -100,7 +100,7 @@ namespace C1.Android.Core
 						}
 						else
 						{
-							return ((long)number).ToString(format);
+							return System.Convert.ToInt64(number).ToString(format);
 						}
 
 					default:
@@ -110,7 +110,7 @@ namespace C1.Android.Core
 						}
 						else
 						{
-							return ((double)number).ToString(format);
+							return System.Convert.ToDouble(number).ToString(format);
 						}
 				}
 			}
