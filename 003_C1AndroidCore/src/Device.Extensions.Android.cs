@@ -32,10 +32,10 @@ namespace C1.Android.Core
 				if (context != null)
 				{
 					var metrics = context.Resources.DisplayMetrics;
-					// Both divisions are integer, so sizes are whole inches, truncated. E.g.
-					// 1080x2340 px at 420 dpi gives 2 and 5, a diagonal of about 5.4, so Phone.
-					var widthDpi = metrics.WidthPixels / (int)(metrics.DensityDpi);
-					var heightDpi = metrics.HeightPixels / (int)(metrics.DensityDpi);
+					// Both divisions are floating point, so sizes keep fractional inches. E.g.
+					// 1080x2340 px at 420 dpi gives about 2.57 and 5.57, a diagonal of about 6.1, so Other.
+					var widthDpi = (double)metrics.WidthPixels / (int)(metrics.DensityDpi);
+					var heightDpi = (double)metrics.HeightPixels / (int)(metrics.DensityDpi);
 
 					// A diagonal under 6 inches counts as a phone.
 					return Math.Sqrt(Math.Pow(widthDpi, 2) + Math.Pow(heightDpi, 2)) < 6 ?
