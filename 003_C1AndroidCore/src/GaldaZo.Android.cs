@@ -144,9 +144,8 @@ namespace C1.Android.Core
                 ptBase = relativeTo.GetPosition();
             }                       
 
-            // The focus point is in raw screen coordinates for a single pointer but in view-local
-            // coordinates for several, so callers get a consistent result only when they subtract
-            // a matching base.
+            // The focus point is in raw screen coordinates for one or several pointers, so callers
+            // get a consistent result when they subtract a matching base.
             C1Point ptTarget = GetFocusPoint (args.Event);
 
             // Calculate Position Relative to specified object
@@ -172,8 +171,8 @@ namespace C1.Android.Core
                 {
                     if (thisEventIndex != i)
                     {
-                        sumX += e.GetX(i);
-                        sumY += e.GetY(i);
+                        sumX += e.GetX(i) + e.RawX - e.GetX();
+                        sumY += e.GetY(i) + e.RawY - e.GetY();
                     }
                 }
 
