@@ -152,8 +152,8 @@ namespace C1.Android.Core
         }
 
         /// <summary>
-        /// Collects (query, index) pairs for every query part. Results are grouped by query part,
-        /// not sorted by position across parts.
+        /// Collects (query, index) pairs for every query part. Results are sorted by position
+        /// across parts.
         /// </summary>
         private static IEnumerable<Tuple<string, int>> GetHighLightMatches(string originalText, string[] queryParts, HighLightMode highLightMode, bool isMatchCase = false, bool isMatchWholeWord = false)
         {
@@ -210,7 +210,7 @@ namespace C1.Android.Core
                 }
             }
 
-            return matches;
+            return matches.OrderBy(m => m.Item2);
         }
 
         /// <summary>
