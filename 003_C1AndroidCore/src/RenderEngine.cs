@@ -281,7 +281,7 @@ namespace C1.Android.Core
             if (source is Bitmap bitmap)
             {
                 var rect = new RectF((float)x, (float)y, (float)(x + w), (float)(y + h));
-                Canvas.DrawBitmap(bitmap, null, rect, paintFill);
+                Canvas.DrawBitmap(bitmap, null, rect, new Paint(PaintFlags.AntiAlias));
             }
         }
 
