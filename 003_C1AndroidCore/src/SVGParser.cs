@@ -35,7 +35,7 @@ namespace C1.Android.Core
             float lastX = 0;
             float lastY = 0;
             // Second control point of the previous segment, mirrored to form the first control
-            // point of S and Q. It equals the current point when the previous segment was not a
+            // point of S. It equals the current point when the previous segment was not a
             // curve.
             float lastX1 = 0;
             float lastY1 = 0;
@@ -50,6 +50,7 @@ namespace C1.Android.Core
 				{
 					case '+':
 					case '-':
+					case '.':
 					case '0':
 					case '1':
 					case '2':
@@ -95,8 +96,8 @@ namespace C1.Android.Core
 							float y = ph.nextFloat();
 							if (cmd == 'm')
 							{
-								contourInitialX += x;
-								contourInitialY += y;
+								contourInitialX = lastX + x;
+								contourInitialY = lastY + y;
                                 p.RMoveTo(x, y);
 								lastX += x;
 								lastY += y;
@@ -133,7 +134,7 @@ namespace C1.Android.Core
 						{
 							float x = ph.nextFloat();
 							float y = ph.nextFloat();
-							if (cmd == 'l')
+							if (cmd == 'l' || cmd == 't')
 							{
 								p.RLineTo(x, y);
 								lastX += x;
@@ -229,7 +230,14 @@ namespace C1.Android.Core
 							// (12, 14).
 							float x1 = 2 * lastX - lastX1;
 							float y1 = 2 * lastY - lastY1;
-							p.CubicTo(x1, y1, x2, y2, x, y);
+							if (Char.ToLower(cmd) == 'q')
+							{
+								p.QuadTo(x2, y2, x, y);
+							}
+							else
+							{
+								p.CubicTo(x1, y1, x2, y2, x, y);
+							}
 							lastX1 = x2;
 							lastY1 = y2;
 							lastX = x;

@@ -165,6 +165,7 @@ namespace Android.Graphics
         public void RMoveTo(float dx, float dy) => MoveTo(_x + dx, _y + dy);
         public void RLineTo(float dx, float dy) => LineTo(_x + dx, _y + dy);
         public void CubicTo(float x1, float y1, float x2, float y2, float x3, float y3) { Ops.Add($"Q {x1} {y1} {x2} {y2} {x3} {y3}"); _points.Add(new[] { x1, y1 }); _points.Add(new[] { x2, y2 }); Point(x3, y3); }
+        public void QuadTo(float x1, float y1, float x2, float y2) { Ops.Add($"Q {x1} {y1} {x2} {y2}"); _points.Add(new[] { x1, y1 }); Point(x2, y2); }
         public void ArcTo(RectF oval, float startAngle, float sweepAngle) { Ops.Add($"A {oval.Left} {oval.Top} {oval.Right} {oval.Bottom} {startAngle} {sweepAngle}"); _points.Add(new[] { oval.Left, oval.Top }); _points.Add(new[] { oval.Right, oval.Bottom }); }
         public void AddCircle(float x, float y, float radius, Direction dir) => Ops.Add($"C {x} {y} {radius}");
         public void AddRect(float left, float top, float right, float bottom, Direction dir) => Ops.Add($"R {left} {top} {right} {bottom}");
