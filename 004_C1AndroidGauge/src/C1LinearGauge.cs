@@ -441,7 +441,7 @@ namespace C1.Android.Gauge
 					}
 					else
 					{
-						size = this.Direction.IsHorizontal() ? Width : DefaultLinearSize;
+						size = this.Direction.IsHorizontal() && isWidth ? Width : DefaultLinearSize;
 					}
 				}
 				else
