@@ -489,6 +489,8 @@ namespace C1.Android.Grid
                     }
                     else
                     {
+                        foreach (var u in extRange.Cells)
+                            _usedCells.Remove(u);
                         RecycleCell(cellHolder);
                     }
                 }
