@@ -2208,13 +2208,14 @@ namespace C1.Android.Grid
                 int index;
                 try
                 {
-                    // Inserts at the new row's position. A failure is swallowed and treated as
-                    // "not inserted".
+                    // Inserts at the new row's position. A failure is passed on to the caller,
+                    // which keeps the row in edit.
                     index = await ICollectionViewEx.InsertAsync(CollectionView, NewRow.Index, NewRow.DataItem);
                 }
                 catch (Exception)
                 {
                     index = -1;
+                    throw;
                 }
 
                 if (index >= 0)
@@ -2224,8 +2225,8 @@ namespace C1.Android.Grid
                     ScrollIntoView(_rows.GetIndexFromSourceIndex(index), -1, 8);
                 }
             }
-            // The placeholder row is always emptied afterwards, whether the item was committed,
-            // cancelled or failed.
+            // The placeholder row is emptied afterwards, whether the item was committed or
+            // cancelled.
             NewRow.SetDataItem(null);
             Refresh(null, new GridCellRange(NewRow.Index, 0, NewRow.Index, Columns.Count - 1));
         }
