@@ -200,7 +200,7 @@ namespace C1.Android.Grid
 				n.TextChanged += OnFilterEntryTextChanged;
 				n.EditorAction += OnFilterEntryCompleted;
 
-				if (!string.IsNullOrWhiteSpace(n.GetText()))
+				if (!string.IsNullOrWhiteSpace(n.GetText()) && Grid != null)
 				{
 					await FilterBy(Grid.CollectionView, n.GetText());
 				}
