@@ -99,14 +99,14 @@ namespace C1.Android.Grid
             // the Changed calls further down from the new ones, so this order lets the cell
             // factory see both states. Moving the recalculation above these calls would report the
             // new flags twice.
-            CellFactory.OnRowsChanging(GridCellFactoryNotifyChange.CreateVisibilityChange(true, initialColumn, CellFactory.ColumnHeaderRowsCount, ShowRowHeaders, false));
-            CellFactory.OnColumnsChanging(GridCellFactoryNotifyChange.CreateVisibilityChange(true, initialColumn, CellFactory.RowHeaderColumnsCount, ShowColumnHeaders, false));
+            CellFactory.OnRowsChanging(GridCellFactoryNotifyChange.CreateVisibilityChange(true, initialColumn, CellFactory.ColumnHeaderRowsCount, ShowColumnHeaders, false));
+            CellFactory.OnColumnsChanging(GridCellFactoryNotifyChange.CreateVisibilityChange(true, initialColumn, CellFactory.RowHeaderColumnsCount, ShowRowHeaders, false));
             
             ShowColumnHeaders = (HeadersVisibility & GridHeadersVisibility.Column) == GridHeadersVisibility.Column;
             ShowRowHeaders = (HeadersVisibility & GridHeadersVisibility.Row) == GridHeadersVisibility.Row;
             
-            CellFactory.OnRowsChanged(GridCellFactoryNotifyChange.CreateVisibilityChange(true, initialColumn, CellFactory.ColumnHeaderRowsCount, ShowRowHeaders, false));
-            CellFactory.OnColumnsChanged(GridCellFactoryNotifyChange.CreateVisibilityChange(true, initialColumn, CellFactory.RowHeaderColumnsCount, ShowColumnHeaders, false));
+            CellFactory.OnRowsChanged(GridCellFactoryNotifyChange.CreateVisibilityChange(true, initialColumn, CellFactory.ColumnHeaderRowsCount, ShowColumnHeaders, false));
+            CellFactory.OnColumnsChanged(GridCellFactoryNotifyChange.CreateVisibilityChange(true, initialColumn, CellFactory.RowHeaderColumnsCount, ShowRowHeaders, false));
             // Runs after the cell factory has been told about both rows and columns, so the
             // viewport is rebuilt with the final header flags.
             UpdateViewport();
