@@ -16,6 +16,8 @@ namespace C1.Android.Grid
         /// </summary>
         object _dataItem;
 
+        bool _isAttached;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="GridBoundRow"/> class.
         /// </summary>
@@ -55,12 +57,12 @@ namespace C1.Android.Grid
         {
             get
             {
-                // Lazy fetch: the item is read from the collection and subscribed to only once, on
-                // first access. A null item is looked up again on each read and never subscribed.
+                // Lazy fetch: the item is read from the collection only once, on first access, and
+                // subscribed to then if the row is attached. A null item is looked up again on each read and never subscribed.
                 if (_dataItem == null)
                 {
                     _dataItem = CollectionView[DataIndex];
-                    if (_dataItem is INotifyPropertyChanged notifyPropertyChanged)
+                    if (_isAttached && _dataItem is INotifyPropertyChanged notifyPropertyChanged)
                         notifyPropertyChanged.PropertyChanged += OnDataItemPropertyChanged;
                 }
                 return _dataItem;
@@ -74,6 +76,7 @@ namespace C1.Android.Grid
         {
             // Subscribes only when the item has already been fetched; otherwise the DataItem
             // getter subscribes later.
+            _isAttached = true;
             if(_dataItem is INotifyPropertyChanged notifyPropertyChanged)
                 notifyPropertyChanged.PropertyChanged += OnDataItemPropertyChanged;
         }
@@ -83,6 +86,7 @@ namespace C1.Android.Grid
         /// </summary>
         protected override void OnDetached()
         {
+            _isAttached = false;
             if (_dataItem is INotifyPropertyChanged notifyPropertyChanged)
                 notifyPropertyChanged.PropertyChanged -= OnDataItemPropertyChanged;
         }
