@@ -1317,9 +1317,9 @@ namespace C1.Android.Grid
                         // columns absorb rounding and the star widths add up to the remaining
                         // viewport width.
                         double width = Math.Round(column.Item2 * viewportWidth / starWidth);
-                        // The star total drops by one per column, not by this column's star value;
-                        // the worked numbers above only hold while the values before it are 1.
-                        starWidth--;
+                        // The star total drops by this column's star value, as in the worked
+                        // numbers above.
+                        starWidth -= column.Item2;
                         viewportWidth -= width;
                         var index = column.Item1;
                         // A visible star column was read through GetColumnInfo during the loop; it
