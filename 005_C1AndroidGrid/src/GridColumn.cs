@@ -666,8 +666,8 @@ namespace C1.Android.Grid
                 stringValue = ValueConverter.Convert(value, typeof(string), Format, null) as string;
             }
             // If there is no converter, or it does not return a string, ToString is called on the
-            // value. A null value, or a DataMap that returns null, would throw here.
-            return stringValue ?? value.ToString();                     
+            // value. A null value, or a DataMap that returns null, gives null here.
+            return stringValue ?? value?.ToString();                     
         }
 
         /// <summary>
