@@ -486,7 +486,7 @@ namespace C1.Android.Grid
             // Min and max start at zero, so a group with no numeric value reports 0 for Minimum,
             // Maximum and Range.
             decimal count = 0, total = 0, total2 = 0, min = 0, max = 0;
-            bool firstElement = false;
+            bool firstElement = false, hasValue = false;
 
             // The sum of squares is only kept for the variance and deviation aggregates.
             if (aggregate == GridAggregate.VarPop || aggregate == GridAggregate.StdPop || aggregate == GridAggregate.Var || aggregate == GridAggregate.Std)
@@ -505,9 +505,10 @@ namespace C1.Android.Grid
                 if (value != null && TryConvertToDecimal(ref value))
                 {
                     decimal currentValue = (decimal)value;
-                    if (count == 0)
+                    if (!hasValue)
                     {
                         min = max = currentValue;
+                        hasValue = true;
                     }
                     if (currentValue < min)
                     {
@@ -523,7 +524,7 @@ namespace C1.Android.Grid
                 }
                 // count grows for every row, including those whose value was null or not numeric,
                 // so Count and the averages divide by all rows. Min and max are seeded from the
-                // first row only, so when it has no numeric value they start at 0.
+                // first numeric value.
                 count++;
             }
 
