@@ -92,7 +92,7 @@ namespace C1.Android.Grid
             // editing
             else if (key == Keycode.F2 || (alt && key == Keycode.Enter))
             {
-                if (Grid.EditorRange == null)
+                if (Grid.EditorRange == null && Grid.CursorRange != null)
                     return Grid.StartEditing(Grid.CursorRange.Row, Grid.CursorRange.Column, true);
             }
             else if (key == Keycode.Enter)
