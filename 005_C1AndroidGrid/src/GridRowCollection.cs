@@ -142,7 +142,7 @@ namespace C1.Android.Grid
                         }
                         bool movingDown = diff > 0;
                         int from = movingDown ? e.OldStartingIndex + e.OldItems.Count : e.NewStartingIndex;
-                        int to = movingDown ? e.NewStartingIndex : e.OldStartingIndex - e.OldItems.Count;
+                        int to = movingDown ? e.NewStartingIndex + e.OldItems.Count : e.OldStartingIndex;
                         foreach(var i in GetLoadedItems().Where(i => i.Index >= from && i.Index < to))
                         {
                             i.Item.DataIndex += movingDown ? -e.OldItems.Count : e.OldItems.Count;
