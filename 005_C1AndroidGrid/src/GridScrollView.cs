@@ -37,7 +37,7 @@ namespace C1.Android.Grid
 		// Scale detector
 		ScaleGestureDetector scaleDetector;
 
-		// Scroll listeners for API level 21 and below
+		// Scroll listeners for API level 22 and below
 		ScrollChangedListener _verticalScrollChangedListener;
 		ScrollChangedListener _horizontalScrollChangedListener;
 
@@ -76,9 +76,9 @@ namespace C1.Android.Grid
 
 			RefreshControl.Refresh += OnRefresh;
 
-			// On API 21 and below, scroll changes come from ViewTreeObserver listeners on the body
+			// On API 22 and below, scroll changes come from ViewTreeObserver listeners on the body
 			// views only, so the header strips are not wired back to the body there.
-			if ((int)global::Android.OS.Build.VERSION.SdkInt <= 21)
+			if ((int)global::Android.OS.Build.VERSION.SdkInt <= 22)
 			{
 				_verticalScrollChangedListener = new ScrollChangedListener(() => { OnContentVerticalScrollChange(ContentVerticalScrollView.ScrollY); });
 				_horizontalScrollChangedListener = new ScrollChangedListener(() => { OnContentHorizontalScrollChange(ContentHorizontalScrollView.ScrollX); });
@@ -120,7 +120,7 @@ namespace C1.Android.Grid
 		{
 			// Listeners exist only on this API range. _isDisposed is set only here, so on later
 			// APIs the scroll handlers never skip.
-			if ((int)global::Android.OS.Build.VERSION.SdkInt <= 21)
+			if ((int)global::Android.OS.Build.VERSION.SdkInt <= 22)
 			{
 				ContentVerticalScrollView.ViewTreeObserver.RemoveOnScrollChangedListener(_verticalScrollChangedListener);
 				ContentHorizontalScrollView.ViewTreeObserver.RemoveOnScrollChangedListener(_horizontalScrollChangedListener);
@@ -272,7 +272,7 @@ namespace C1.Android.Grid
 			// set view size
 			var verticalScrollViewMaxHeight = Math.Max(ContentPanel.MeasuredHeight, LeftVerticalScrollView.MeasuredHeight);
 			var horizontalScrollViewMaxWidth = Math.Max(ContentPanel.MeasuredWidth, TopHorizontalScrollView.MeasuredWidth);
-			SetMeasuredDimension(leftWidth + horizontalScrollViewMaxWidth, topHeight + verticalScrollViewMaxHeight);
+			SetMeasuredDimension(ResolveSize(leftWidth + horizontalScrollViewMaxWidth, widthMeasureSpec), ResolveSize(topHeight + verticalScrollViewMaxHeight, heightMeasureSpec));
 		}
 
 		protected override void OnLayout(bool changed, int l, int t, int r, int b)
@@ -280,18 +280,18 @@ namespace C1.Android.Grid
 			// layout corner panel
 			var leftWidth = Math.Max(TopLeftHeaderPanel.MeasuredWidth, LeftVerticalScrollView.MeasuredWidth);
 			var topHeight = Math.Max(TopLeftHeaderPanel.MeasuredHeight, TopHorizontalScrollView.MeasuredHeight);
-			// Layout takes right and bottom, not width and height. These calls assume l and t are
-			// 0, otherwise the corner and band sizes shift.
-			TopLeftHeaderPanel.Layout(l, t, leftWidth, topHeight);
+			// Layout takes right and bottom, not width and height. Children are placed in this
+			// view's own coordinates, so l and t are subtracted from r and b.
+			TopLeftHeaderPanel.Layout(0, 0, leftWidth, topHeight);
 
 			// layout left panel
-			LeftVerticalScrollView.Layout(l, t + topHeight, leftWidth, b);
+			LeftVerticalScrollView.Layout(0, topHeight, leftWidth, b - t);
 
 			// layout top panel
-			TopHorizontalScrollView.Layout(l + leftWidth, t, r, topHeight);
+			TopHorizontalScrollView.Layout(leftWidth, 0, r - l, topHeight);
 
 			// layout content panel
-			RefreshControl.Layout(l + leftWidth, t + topHeight, r, b);
+			RefreshControl.Layout(leftWidth, topHeight, r - l, b - t);
 		}
 
 		#endregion
