@@ -11,6 +11,7 @@ namespace C1.Android.Grid
     internal class GroupedRowsCollectionView : C1SelectManyCollectionView<Object, GridRow>
     {
         GridGroupRowPosition _groupRowPosition;
+        Action<GridGroupRowPosition> _setCreatePosition;
         public GroupedRowsCollectionView(int level, GridGroupRow parentRow, GridGroupRowPosition groupRowPosition, ICollectionView<object> groups)
             : base(groups, (index, item) =>
             {
@@ -18,6 +19,7 @@ namespace C1.Android.Grid
             })
         {
             _groupRowPosition = groupRowPosition;
+            _setCreatePosition = p => groupRowPosition = p;
         }
 
         /// <summary>
@@ -57,6 +59,7 @@ namespace C1.Android.Grid
                     int oldPosition = _groupRowPosition == GridGroupRowPosition.BelowData ? 1 : 0;
                     int newPosition = value == GridGroupRowPosition.BelowData ? 1 : 0;
                     _groupRowPosition = value;
+                    _setCreatePosition(value);
                     foreach (var grouped in this.InternalCollections)
                     {
                         var collection = (C1SequenceCollectionView<GridRow>)grouped;
@@ -68,6 +71,11 @@ namespace C1.Android.Grid
                         if (oldPosition != newPosition)
                         {
                             collection.Collections.Move(oldPosition, newPosition);
+                        }
+                        var nested = collection.Collections[1 - newPosition] as GroupedRowsCollectionView;
+                        if (nested != null)
+                        {
+                            nested.GroupRowPosition = _groupRowPosition;
                         }
                     }
                 }
