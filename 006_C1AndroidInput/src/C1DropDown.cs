@@ -616,6 +616,7 @@ namespace C1.Android.Input
             if (IsDropDownOpen && !newValue)
             {
                 IsDropDownOpen = false;
+                UpdateDropDownOpen();
             }
 
             UpdateHeader();
