@@ -321,10 +321,9 @@ namespace C1.Android.Input
         protected override void OnAttachedToWindow()
         {
             base.OnAttachedToWindow();
-            // This reapplies direction on attach and also forces TextAlignment to TextStart or
-            // TextEnd. That overrides any alignment set before attach, including the
-            // c1_textAlignment attribute.
-            UpdateLayoutDirection(FlowDirection);
+            // This reapplies direction on attach and keeps the current TextAlignment.
+            LayoutDirection = FlowDirection == FlowDirection.RightToLeft ? LayoutDirection.Rtl : LayoutDirection.Ltr;
+            base.UpdateLayoutDirection(FlowDirection);
         }
 
         #region Events
@@ -850,7 +849,10 @@ namespace C1.Android.Input
             }
             if (oldValue != newValue)
             {
+                RemoveTextChanged();
                 base.Text = this.MaskHandler.ApplyMaskTo(base.Text);
+                initMaskedString = this.MaskHandler.ApplyMaskTo("");
+                AddTextChanged();
             }
         }
 
