@@ -303,7 +303,7 @@ namespace C1.Android.Input
             // suggestion becomes "lo". An addition that does not match clears the suggestion.
             if (lengthAfter > lengthBefore)
             {
-                if (AutoCompleteText.Length > 0 && AutoCompleteText.StartsWith(text.SubSequence(lengthBefore, lengthAfter)))
+                if (AutoCompleteText.Length > 0 && AutoCompleteText.StartsWith(text.SubSequence(start + lengthBefore, start + lengthAfter)))
                     AutoCompleteText = AutoCompleteText.Substring(lengthAfter - lengthBefore);
                 else
                     AutoCompleteText = "";
@@ -330,7 +330,7 @@ namespace C1.Android.Input
             if (after < count)
             {
                 if (after > 0)
-                    AutoCompleteText = Text.Substring(after, count - after) + AutoCompleteText;
+                    AutoCompleteText = Text.Substring(start + after, count - after) + AutoCompleteText;
                 else
                     AutoCompleteText = "";
             }
