@@ -1179,7 +1179,7 @@ namespace C1.Android.Input
             {
                 // Assigning the same index again restores the item's display text after the user
                 // has edited it.
-                if (SelectedIndex >= 0 && SelectedIndex < DataCollection.Count)
+                if (DataCollection != null && SelectedIndex >= 0 && SelectedIndex < DataCollection.Count)
                 {
                     String newText = DisplayList[SelectedIndex];
                     if (!Text.Equals(newText))
