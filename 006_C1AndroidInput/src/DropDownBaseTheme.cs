@@ -47,6 +47,9 @@ namespace C1.Android.Input
 				(int)global::Android.Resource.Attribute.TextColorTertiary,
 				(int)global::Android.Resource.Attribute.TextColorPrimaryDisableOnly,
 				(int)global::Android.Resource.Attribute.ColorFocusedHighlight,
+				(int)global::Android.Resource.Attribute.TextAppearanceSmall,
+				(int)global::Android.Resource.Attribute.TextAppearanceMedium,
+				(int)global::Android.Resource.Attribute.TextAppearanceLarge,
 			};
 
 			var appearances = new int[] { 
@@ -74,7 +77,7 @@ namespace C1.Android.Input
 			// A TypedArray comes from a shared pool. Each one must be recycled exactly once and
 			// not read afterwards. The array a stays open until all resource ids have been read
 			// from it.
-			var themeId = a.GetResourceId(2, 0);
+			var themeId = a.GetResourceId(10, 0);
 			var ta = context.Theme.ObtainStyledAttributes(null, appearances, 0, themeId);
 			ta.Recycle();
 			ta = context.Theme.ObtainStyledAttributes(null, new int[] { (int)global::Android.Resource.Attribute.TextSize}, 0, themeId);
@@ -83,12 +86,12 @@ namespace C1.Android.Input
 			TextSize_Small = ta.GetDimension(0, -1);
 			ta.Recycle();
 
-			themeId = a.GetResourceId(3, 0);
+			themeId = a.GetResourceId(11, 0);
 			ta = context.Theme.ObtainStyledAttributes(null, new int[] { (int)global::Android.Resource.Attribute.TextSize}, 0, themeId);
 			TextSize_Medium = ta.GetDimension(0, -1);
 			ta.Recycle();
 
-			themeId = a.GetResourceId(4, 0);
+			themeId = a.GetResourceId(12, 0);
 			ta = context.Theme.ObtainStyledAttributes(null, new int[] { (int)global::Android.Resource.Attribute.TextSize }, 0, themeId);
 			TextSize_Large = ta.GetDimension(0, -1);
 			ta.Recycle();

@@ -36,6 +36,9 @@ namespace Android
             public const int TextSize = 16842901;
             public const int TextStyle = 16842903;
             public const int Typeface = 16842902;
+            public const int TextAppearanceLarge = 16842816;
+            public const int TextAppearanceMedium = 16842817;
+            public const int TextAppearanceSmall = 16842818;
         }
     }
 }
