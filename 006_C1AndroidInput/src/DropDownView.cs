@@ -164,7 +164,7 @@ namespace C1.Android.Input
                 int childHeight = MeasuredHeight;
                 if (childHeight < DropDown.MinDropDownHeight)
                 {
-                    childHeightMeasureSpec = MeasureSpec.MakeMeasureSpec((int)Java.Lang.Math.Round(DropDown.MinDropDownHeight * density), MeasureSpecMode.AtMost);
+                    childHeightMeasureSpec = MeasureSpec.MakeMeasureSpec((int)Java.Lang.Math.Round(DropDown.MinDropDownHeight * density), MeasureSpecMode.Exactly);
                     base.OnMeasure(childWidthMeasureSpec, childHeightMeasureSpec);
                 }
             }
