@@ -295,7 +295,7 @@ namespace C1.Android.Input
                 if ((element as MaskElement).Literal == MASK_ELEMENT_NONE)
                 {
                     // Use the last character when past the end of string
-                    chr = oldMaskPos < str.Length ? str.ElementAt((int)oldMaskPos) : str.ElementAt((int)(str.Length - 1));
+                    chr = oldMaskPos < str.Length ? str.ElementAt((int)oldMaskPos) : str.Length > 0 ? str.ElementAt((int)(str.Length - 1)) : maskTextView.PromptChar;
 
                     while (newPos < maskArr.Count)
                     {
@@ -403,7 +403,7 @@ namespace C1.Android.Input
                     builder = builder + element.Literal.ToString();
                 }
 
-                if (element.Wildcard != MASK_ELEMENT_NONE)
+                if (element != null && element.Wildcard != MASK_ELEMENT_NONE)
                 {
                     chr = inputStr.ElementAt((int)i);
                     if (IsCharValid(element.Wildcard, chr))
