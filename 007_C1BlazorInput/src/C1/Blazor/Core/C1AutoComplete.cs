@@ -427,7 +427,7 @@ namespace C1.Blazor.Input
 
             // Nothing to undo when no filter is set, which also avoids taking the semaphore for a
             // no-op.
-            if (DataCollection.GetFilterExpression<object>() == null) { return; }
+            if (DataCollection?.GetFilterExpression<object>() == null) { return; }
 
             await ResetDataCollectionFilterAsync();
 
