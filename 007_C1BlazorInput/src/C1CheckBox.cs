@@ -14,7 +14,7 @@ namespace C1.Blazor.Input
         // dependency object base members
         #region Dependency object
 
-        public static readonly DependencyProperty IsCheckedProperty = DependencyPropertyEx.Register<C1CheckBox, bool?>(nameof(IsChecked), true, null,
+        public static readonly DependencyProperty IsCheckedProperty = DependencyPropertyEx.Register<C1CheckBox, bool?>(nameof(IsChecked), false, null,
                   (s, o, n) => s.OnIsCheckedPropertyChanged(o, n));
         public static readonly DependencyProperty IsThreeStateProperty = DependencyPropertyEx.Register<C1CheckBox, bool>(nameof(IsThreeState), false, null,
           (s, o, n) => s.OnIsThreeStateChanged(o, n));
@@ -176,7 +176,14 @@ namespace C1.Blazor.Input
             // init instead.
             if (IsInitialized && (!UpdatingFromUI))
             {
-                await Js.InvokeVoidAsync("C1CheckBox.setValue", CheckBoxReference, IsChecked);
+                try
+                {
+                    await Js.InvokeVoidAsync("C1CheckBox.setValue", CheckBoxReference, IsChecked);
+                }
+                catch (Exception)
+                {
+                    // The script side may be unavailable (e.g. disconnected); the .NET value stays set.
+                }
             }
             // IsCheckedChanged fires for every change, whether it came from code or from the
             // browser.
