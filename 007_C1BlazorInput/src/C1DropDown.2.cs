@@ -609,7 +609,7 @@ namespace C1.Blazor.Input
                         // The header strip takes 5 and the content 95 of the popup's height; keep
                         // their sum at 100.
                         b.AddAttribute(64, "style", new C1Style() { 
-                            Height = (5, C1StyleLengthUnit.Pixel),
+                            Height = (5, C1StyleLengthUnit.Percent),
                             Display = C1StyleDisplay.Flex,
                             AlignItems = C1StyleAlignItems.Center,
                         });
@@ -623,7 +623,7 @@ namespace C1.Blazor.Input
                     b.OpenElement(67, "div");
                     {
                         b.AddAttribute(68, "style", new C1Style() { 
-                            Height = (95, C1StyleLengthUnit.Pixel),
+                            Height = (95, C1StyleLengthUnit.Percent),
                         });
 
                         b.AddContent(69, GetContentFragment());
