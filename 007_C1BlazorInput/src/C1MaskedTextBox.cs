@@ -96,7 +96,7 @@ namespace C1.Blazor.Input
                     if (text.Length > me.GlobalIndex)
                     {
                         var c = text[me.GlobalIndex].ToString();
-                        if (me.Required)
+                        if (me.Required && !me.LiteralElement)
                         {
                             if (string.IsNullOrEmpty(c) ||
                                 c == me.EmptyMaskValue)
