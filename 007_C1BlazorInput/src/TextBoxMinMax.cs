@@ -66,8 +66,8 @@ namespace C1.Blazor.Input
                 // accepts; the time of day is dropped.
                 return Date.ToString("yyyy-MM-dd");
             }
-            // Uses the current culture, so 1.5 can render as "1,5" under some cultures.
-            return Number.ToString();
+            // Uses the invariant culture, so 1.5 always renders as "1.5".
+            return Number.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }
