@@ -44,9 +44,9 @@ namespace C1.Blazor.Input
             {
                 return "any";
             }
-            // Formatted with the current culture, so a fractional step may render with a comma
+            // Formatted with the invariant culture, so a fractional step renders with a period
             // separator.
-            return Value.ToString();
+            return Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }
