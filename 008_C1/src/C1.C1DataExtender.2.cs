@@ -250,7 +250,7 @@ internal class ViewSetRootDesigner : C1ViewSetDesignerBase, IRootDesigner
 		if (menuCommandService != null) 
 		{
 			Guid guidStandard = new Guid("{5efc7975-14bc-11cf-9b2b-00aa00573819}");
-			int cmdidViewCode = 331;
+			int cmdidViewCode = 333;
 			CommandID commandID = new CommandID(guidStandard, cmdidViewCode);
 			menuCommandService.GlobalInvoke(commandID);
 		}
