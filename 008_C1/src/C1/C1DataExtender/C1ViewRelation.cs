@@ -168,7 +168,7 @@ namespace C1.C1DataExtender
 				{
 					C1DataView oldView = this.childView;
 					this.childView = value;
-					if(oldView != null) oldView.ParentRelation = (C1ViewRelation)null;
+					if(oldView != null && oldView.ParentRelation == this) oldView.ParentRelation = (C1ViewRelation)null;
 					this.OnViewChanged(oldView, false);
 				}
 			}
