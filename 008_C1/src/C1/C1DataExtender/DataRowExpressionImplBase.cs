@@ -75,8 +75,8 @@ namespace C1.C1DataExtender
         /// </value>
         public object baseValue
         {
-            // Reads the same field as newValue. No separate base value is stored.
-            get { return this.newValue; }
+            // Reads the row's existing value for the column, independent of newValue.
+            get { return this.CurrentRow[this.column]; }
         }
 
         /// <summary>
