@@ -85,7 +85,9 @@ namespace C1.C1DataExtender.Design
                     if (edAttr != null)
                     {
                         UITypeEditor editor = null;
-                        editor = Activator.CreateInstance(Type.GetType(edAttr.EditorTypeName, false)) as UITypeEditor;
+                        Type editorType = Type.GetType(edAttr.EditorTypeName, false);
+                        if (editorType != null)
+                            editor = Activator.CreateInstance(editorType) as UITypeEditor;
                         if (editor != null)
                         {
 							// The wrapper presents conn as the instance and ConnectionString as
