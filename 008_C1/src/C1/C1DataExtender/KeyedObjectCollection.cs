@@ -388,7 +388,7 @@ namespace C1.C1DataExtender
 
 			this.RemoveAtInternal(index);
 
-			object[] keys = this.GetPrimaryKeyValues(item);
+			object[] keys = this.GetKeyValues(item);
 			int index2 = this.SearchByKey(keys);
 			if (index2 < 0)
 			{
