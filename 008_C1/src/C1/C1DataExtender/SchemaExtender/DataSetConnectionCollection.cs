@@ -31,6 +31,9 @@ namespace C1.C1DataExtender.SchemaExtender
 
 		readonly DataSetExtender _owner;
 
+		// Connections whose names are being generated right now; skipped while checking names.
+		readonly List<DataSetConnectionExtender> _generating = new List<DataSetConnectionExtender>();
+
 		#endregion Fields
 
 		////////////////////////////////////////////////////////////////
@@ -119,7 +122,7 @@ namespace C1.C1DataExtender.SchemaExtender
 			if (NullHelper.IsEmptyString(name) || rule == null)
 				return false;
 			foreach (DataSetConnectionExtender other in this)
-				if (other != rule && string.Compare(name, other.ConnectionName, true, CultureInfo.InvariantCulture) == 0)
+				if (other != rule && !_generating.Contains(other) && string.Compare(name, other.ConnectionName, true, CultureInfo.InvariantCulture) == 0)
 					return false;
 			return true;
 		}
@@ -130,11 +133,19 @@ namespace C1.C1DataExtender.SchemaExtender
 				throw new ArgumentNullException();
 			// Tries Connection1, Connection2 and so on. If Connection1 and Connection2 are taken,
 			// the result is Connection3.
-			for (int i = 1; ; i++)
+			_generating.Add(rule);
+			try
 			{
-				string name = _UniqueNamePrefix + i;
-				if (IsConnectionNameUnique(name, rule))
-					return name;
+				for (int i = 1; ; i++)
+				{
+					string name = _UniqueNamePrefix + i;
+					if (IsConnectionNameUnique(name, rule))
+						return name;
+				}
+			}
+			finally
+			{
+				_generating.Remove(rule);
 			}
 		}
 
