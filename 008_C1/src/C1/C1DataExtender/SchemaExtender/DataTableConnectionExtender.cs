@@ -97,8 +97,9 @@ namespace C1.C1DataExtender.SchemaExtender
                     if(value != null)
                     {
                         // A linked base connection takes effect only with auto-detection off. The
-                        // AutoDetect setter invalidates when the value changes.
+                        // cached state is dropped whether or not AutoDetect changes.
                         AutoDetect = false;
+                        Invalidate();
                     }
                     else
                     {
