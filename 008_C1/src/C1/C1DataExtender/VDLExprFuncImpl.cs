@@ -46,12 +46,12 @@ namespace C1.C1DataExtender
         public static Nullable<T> GetNullableFromObject<T>(object value)
             where T : struct
         {
-            // Only a null reference gives a null result. Any other value goes through
+            // Only a null reference or DBNull gives a null result. Any other value goes through
             // Convert.ChangeType, which throws when it cannot convert, for example a non-numeric
             // string to int. The string "12" with T int gives 12.
             Nullable<T> toReturn = null;
 
-            if (value != null)
+            if (IsNotNull(value))
             {
                 value = Convert.ChangeType(value, typeof(T));
                 toReturn = new Nullable<T>((T)value);
