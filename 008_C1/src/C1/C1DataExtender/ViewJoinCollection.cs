@@ -193,6 +193,20 @@ namespace C1.C1DataExtender
         }
 
         /// <summary>
+        /// Detaches the joins before the <see cref="ViewJoinCollection"/> is cleared.
+        /// </summary>
+        protected override void OnClear()
+        {
+            base.OnClear();
+
+            foreach (ViewJoin viewJoin in InnerList)
+            {
+                viewJoin.ChildNode.RegisterNode();
+                viewJoin.ParentNode = null;
+            }
+        }
+
+        /// <summary>
         /// Handles clearing of the <see cref="ViewJoinCollection"/>.
         /// </summary>
         protected override void OnClearComplete()
