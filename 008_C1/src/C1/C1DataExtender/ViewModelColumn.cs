@@ -474,13 +474,21 @@ namespace C1.C1DataExtender
 
 
         /// <summary>
+        /// Detaches all columns before the collection is cleared.
+        /// </summary>
+        protected override void OnClear()
+        {
+            base.OnClear();
+            foreach (ViewModelColumn mc in InnerList)
+                mc.SetViewModel(null);
+        }
+
+        /// <summary>
         /// Processes the completion of clearing all items from the collection.
         /// </summary>
         protected override void OnClearComplete()
         {
             base.OnClearComplete();
-            foreach (ViewModelColumn mc in InnerList)
-                mc.SetViewModel(null);
         }
 
         #endregion
