@@ -1019,7 +1019,7 @@ namespace C1.C1DataExtender
 				EomOperatorSymbol op = (EomOperatorSymbol)plain[index++];
 				EomOperandElement nextBranch = BuildBranch(plain, ref index);
 				// Climbs from the last operand past ancestors that bind tighter, stopping at the
-				// first binary one whose priority is at or below the new operator's. The new
+				// first binary one whose priority is below the new operator's. The new
 				// operation takes over that ancestor's right subtree; with no such ancestor it
 				// becomes the root. For a+b*c the climb stops at +, giving a+(b*c); for a*b+c it
 				// runs out, giving (a*b)+c.
@@ -1028,7 +1028,7 @@ namespace C1.C1DataExtender
 				{
 					// Unary operations are climbed past whatever their priority, so a leading
 					// operator applies only to its own operand: -a*b builds (-a)*b.
-					if(!newParent.IsUnary && newParent.Operator.Priority <= op.Priority)
+					if(!newParent.IsUnary && newParent.Operator.Priority < op.Priority)
 						break;
 				}
 				EomOperation newElement = new EomOperation();
@@ -1041,8 +1041,9 @@ namespace C1.C1DataExtender
 				}
 				else
 				{
-					newElement.Left = newParent.Right;
+					EomOperandElement moved = newParent.Right;
 					newParent.Right = newElement;
+					newElement.Left = moved;
 				}
 				newElement.Right = nextBranch;
 				leaf = nextBranch;
