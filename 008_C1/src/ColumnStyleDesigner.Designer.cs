@@ -401,7 +401,7 @@ internal class ColumnStyleDesigner : UserControl
 
  private void comboBoxGlobal_SelectedIndexChanged(object sender, EventArgs e)
  {
-  if (updating)
+  if (updating || comboBoxGlobal.SelectedItem == null)
   {
    return;
   }
@@ -442,7 +442,7 @@ internal class ColumnStyleDesigner : UserControl
   }
 
   LookupItem item = style.ItemList[e.RowIndex];
-  string val = this.dataGridView1.CurrentCell.Value.ToString();
+  string val = Convert.ToString(this.dataGridView1[e.ColumnIndex, e.RowIndex].Value);
 
   if (e.ColumnIndex == 0)
   {
@@ -459,7 +459,7 @@ internal class ColumnStyleDesigner : UserControl
  private void dataGridView1_UserDeletingRow(object sender, DataGridViewRowCancelEventArgs e)
  {
   ColumnStyleBase style = (ColumnStyleBase)this.GetCurrentStyle();
-  style.ItemList.RemoveAt(this.dataGridView1.CurrentCell.RowIndex);
+  style.ItemList.RemoveAt(e.Row.Index);
   this.OnChanged();
  }
 
