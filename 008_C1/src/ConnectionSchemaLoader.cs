@@ -149,6 +149,10 @@ internal class ConnectionSchemaLoader
 		ConnectionState priorConnectionState = this.OpenConnection();
 		try
 		{
+			this._relations.Clear();
+			this._schemaDataSet.Tables.Clear();
+			this._tableMappings.Clear();
+			this._connectionSharedSchemaTable.Clear();
 			this.InternalInitialize(false, null);
 			this.FillInformationInTheDataSet();
 		}
