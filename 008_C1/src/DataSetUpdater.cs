@@ -549,19 +549,22 @@ internal class DataSetUpdater : ConnectionSettings
 			{
 				// The identity query is appended to the INSERT so ExecuteScalar returns the new id
 				// in the same round trip.
-				command.CommandText += context.ListSeparator + context.IdentityQuery;
-
-				// prepared version that returns the value on-the-fly
-				if (makePrepared)
+				if (bindCommand)
 				{
-					// execute support procedure
-					string newCommandText = command.CommandText.Replace("'", "''");
-					newCommandText = context.SelectInfo.TableName + ".sys.sp_executesql N'" + newCommandText + "'";
-					if (firstColumn)
+					command.CommandText += context.ListSeparator + context.IdentityQuery;
+
+					// prepared version that returns the value on-the-fly
+					if (makePrepared)
 					{
-						newCommandText = newCommandText + ", N'" + sbPreparedColumns.ToString() + "', " + sbPreparedValues.ToString();
+						// execute support procedure
+						string newCommandText = command.CommandText.Replace("'", "''");
+						newCommandText = context.SelectInfo.TableName + ".sys.sp_executesql N'" + newCommandText + "'";
+						if (firstColumn)
+						{
+							newCommandText = newCommandText + ", N'" + sbPreparedColumns.ToString() + "', " + sbPreparedValues.ToString();
+						}
+						command.CommandText = newCommandText;
 					}
-					command.CommandText = newCommandText;
 				}
 			}
 			else
