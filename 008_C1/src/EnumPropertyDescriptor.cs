@@ -138,10 +138,12 @@ internal class EnumPropertyDescriptor : FlagsValidator
         for (int n = count >> 1; n > 0; n--)
         {
             int index = 0;
+            bool swapped = false;
             for (int num7 = n; num7 < count; index++, num7++)
             {
                 if ((!array[index] && array[num7]) || ((array[index] == array[num7]) && (numArray2[index] > numArray2[num7])))
                 {
+                    swapped = true;
                     bool flag2 = array[index];
                     int num8 = numArray2[index];
                     string str = strArray2[index];
@@ -152,6 +154,10 @@ internal class EnumPropertyDescriptor : FlagsValidator
                     numArray2[num7] = num8;
                     strArray2[num7] = str;
                 }
+            }
+            if ((n == 1) && swapped)
+            {
+                n++;
             }
         }
         // Sort takes the names in the order just computed.
