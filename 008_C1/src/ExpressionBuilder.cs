@@ -224,7 +224,7 @@ internal abstract class ExpressionBuilder
             this.GeneratedCode2 = null;
         }
 
-        return (this.OperandTree2 != null);
+        return (this.GeneratedCode2 != null);
     }
     #endregion
 
@@ -486,7 +486,7 @@ internal abstract class ExpressionBuilder
             }
             else if (constElement.OperandType == typeof(string))
             {
-                csExpressionCode = "\"" + constElement.ConvertedValue + "\"";
+                csExpressionCode = "@\"" + Convert.ToString(constElement.ConvertedValue).Replace("\"", "\"\"") + "\"";
             }
             else if (constElement.OperandType == typeof(bool))
             {
