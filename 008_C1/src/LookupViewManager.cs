@@ -183,7 +183,7 @@ internal class LookupViewManager
 				{
 					columns.GetAutoFetchMode();
 				}
-				// This can only raise a cached mode. It does nothing while no mode is cached.
+				// This recomputes a cached mode. It does nothing while no mode is cached.
 				columns.UpdateAutoFetchMode(column);
 				if (lookupView != null)
 				{
@@ -309,7 +309,7 @@ internal class LookupViewManager
 		{
 			if (this.autoFetchMode.HasValue)
 			{
-				this.autoFetchMode = new AutoFetchModeEnum?(MaxAutoFetchMode(this.autoFetchMode.Value, column.AutoFetchLookupTableEffective));
+				this.autoFetchMode = new AutoFetchModeEnum?(this.ComputeAutoFetchMode());
 			}
 		}
 
