@@ -82,6 +82,9 @@ abstract class SelectionOverlay
 	/// </summary>
 	protected void UpdateEdges(Rectangle bounds)
 	{
+		if (GetHostParent() == null)
+			return;
+
 		// left edge
 		this.CaptureBitmap(ref renderLeft,
 			bounds.Location, new Size(1, bounds.Height + 1));
