@@ -74,7 +74,7 @@ internal class SourceTableSchema
 					string qualifier = prefix + ".";
 					if (linkedServer != null)
 					{
-						identityColumnName = linkedServer;
+						identityColumnName = null;
 						identityTable = new DataTable();
 						SqlCommand identityCommand = new SqlCommand(
 							"SELECT ic.name AS ColumnName FROM " + qualifier +
@@ -90,7 +90,10 @@ internal class SourceTableSchema
 							if (identityTable.Rows.Count == 0)
 								identityTable = null;
 							else
+							{
 								identityNameColumn = identityTable.Columns["ColumnName"];
+								identityColumnName = identityTable.Rows[0]["ColumnName"] as string;
+							}
 						}
 						catch
 						{
