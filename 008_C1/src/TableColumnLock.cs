@@ -54,9 +54,9 @@ internal class TableColumnLock
 			{
 				foreach (DataColumn col in this.Table.Columns)
 				{
-					// Read-only is lifted only on columns that HasComputedExpression reports. Each
+					// Read-only is lifted only on columns that HasComputedExpression does not report. Each
 					// changed column is recorded so Release restores exactly these.
-					if (doROCheck && col.ReadOnly && DataUtils.HasComputedExpression(col))
+					if (doROCheck && col.ReadOnly && !DataUtils.HasComputedExpression(col))
 					{
 						col.ReadOnly = false;
 						_acquiredReadOnly.Add(col);
