@@ -506,7 +506,28 @@ internal class TableExtenderTracker : ITableExtender {
  
     private class ArrayAwareComparer : System.Collections.Generic.IEqualityComparer<object> {
       bool System.Collections.Generic.IEqualityComparer<System.Object>.Equals(object x, object y) {
+        object[] left = x as object[];
+        object[] right = y as object[];
+        if (((left != null) 
+                    && (right != null))) {
+          return ArrayAwareComparer.ElementsEqual(left, right);
+        }
+ 
         return ArrayAwareComparer.DefaultComparer.Equals(x, y);
+      }
+ 
+      private static bool ElementsEqual(object[] left, object[] right) {
+        if ((left.Length != right.Length)) {
+          return false;
+        }
+ 
+        for (int i = 0; (i < left.Length); i = (i + 1)) {
+          if ((ArrayAwareComparer.DefaultComparer.Equals(left[i], right[i]) == false)) {
+            return false;
+          }
+        }
+ 
+        return true;
       }
  
       /// <summary>
