@@ -39,8 +39,8 @@ internal class TypedDataViewSetDesigner : C1ViewSetDesignerBase
 
     internal void AppendStatements(CodeStatementCollection coll)
     {
-        // A null or empty collection gets no property statements added.
-        if (coll == null || coll.Count == 0) 
+        // A null collection gets no property statements added.
+        if (coll == null) 
             return;
 
         C1TypedDataViewSet vs = this.ViewSet as C1TypedDataViewSet;
