@@ -1443,7 +1443,9 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
       List<DataRow> nextRows = new List<DataRow> ();
       foreach (DataRow row in currentRows)
       {
-        DataRow[] related = DataUtils.RemoveDetachedRows (row.GetChildRows (current.ParentJoin.JoinRelation));
+        DataRow[] related = DataUtils.RemoveDetachedRows (current.ParentJoin.IsOneToMany
+          ? row.GetParentRows (current.ParentJoin.JoinRelation)
+          : row.GetChildRows (current.ParentJoin.JoinRelation));
         nextRows.AddRange (related);
       }
       currentRows = nextRows;
