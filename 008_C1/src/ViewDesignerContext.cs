@@ -855,7 +855,9 @@ internal class ViewDesignerContext : UserControl
 			}
 		}
 
-		foreach (TreeNode child in node.Nodes)
+		TreeNode[] children = new TreeNode[node.Nodes.Count];
+		node.Nodes.CopyTo(children, 0);
+		foreach (TreeNode child in children)
 		{
 			RemoveNode(child);
 		}
