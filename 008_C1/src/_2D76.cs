@@ -159,7 +159,7 @@ internal class IdentifierHelper
         }
         string remainder = text.Substring(position);
         int depth = 0;
-        for (int index = position + 1; index < text.Length - 1; index++)
+        for (int index = position + 1; index < text.Length; index++)
         {
             if (text[index] == '(')
             {
@@ -250,7 +250,13 @@ internal class IdentifierHelper
                 }
             }
         }
-        else if (start != wordStart)
+        else if (wordStart == -1 && position < text.Length && text[position] != ',' && text[position] != ';')
+        {
+            // Only an empty term before a separator is read as empty; any other text would not
+            // move position on.
+            throw new ArgumentException();
+        }
+        else if (wordStart != -1 && start != wordStart)
         {
             // The direction is the last word, taken only when it is not also the first word, so a
             // lone "Desc" stays a column name.
