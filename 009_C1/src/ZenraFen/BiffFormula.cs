@@ -516,7 +516,7 @@ namespace C1.ZenraFen
 					? ((Parent == null)
 						? Sheet._sharedFormulas.IndexOf(SharedRow, SharedColumn)
 						: Sheet._sharedFormulas.IndexOf(Parent))
-					: Sheet._sharedFormulas.IndexOf(this);
+					: -1;
 			}
 		}
 
@@ -1746,6 +1746,7 @@ namespace C1.ZenraFen
 					if (Char == ',' || Char == ';')
 					{
 						_output.Push(new MissingArgumentToken(Book));
+						_operandStackLen.Pop();
 						numArgs++;
 					}
 					else
@@ -2510,7 +2511,18 @@ namespace C1.ZenraFen
 			{
 				ParseChar(false, '-');
 				ParseFactor(false);
-				ParseAdditive();
+				MakeSpaces();
+				while (Char == '*' || Char == '/')
+				{
+					if (Char == '*')
+					{
+						ParseMultiplication();
+					}
+					else
+					{
+						ParseDivision();
+					}
+				}
 				MergeFunction(new SubtractionToken(Book));
 			}
 
