@@ -341,7 +341,7 @@ namespace C1.ZenraFen
 
         internal string ReadString(bool byteLength)
         {
-            return _readString(null, true, -1);
+            return _readString(null, byteLength, -1);
         }
 
         internal string ReadString(int len)
