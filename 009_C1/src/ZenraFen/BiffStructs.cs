@@ -272,13 +272,14 @@ namespace C1.ZenraFen
 
 			int ci = cellRef.IndexOf('C', 1);
 			StringBuilder sb = new StringBuilder();
-			if (Decode(cellRef.Substring(ci), out c))
+			if (Decode(cellRef.Substring(ci + 1), out c))
 			{
 				c = c + col;
 			}
 			else
 			{
 				sb.Append('$');
+				c = c - 1;
 			}
 			sb.Append(ColumnToString(c));
 
@@ -289,6 +290,7 @@ namespace C1.ZenraFen
 			else
 			{
 				sb.Append('$');
+				r = r - 1;
 			}
 			sb.Append(r + 1);
 
@@ -303,7 +305,7 @@ namespace C1.ZenraFen
 			if (_rowRef == XLReferenceType.Relative)
 			{
 				sb.Append('[');
-				int d = row - _row;
+				int d = _row - row;
 				if (d != 0) sb.Append(d);
 				sb.Append(']');
 			}
@@ -316,7 +318,7 @@ namespace C1.ZenraFen
 			if (_colRef == XLReferenceType.Relative)
 			{
 				sb.Append('[');
-				int d = col - _col;
+				int d = _col - col;
 				if (d != 0) sb.Append(d);
 				sb.Append(']');
 			}
@@ -355,7 +357,7 @@ namespace C1.ZenraFen
 				flag = true;
 				value = value.Substring(1, value.Length - 2);
 			}
-			result = System.Convert.ToInt32(value);
+			result = value.Length > 0 ? System.Convert.ToInt32(value) : 0;
 			return flag;
 		}
 
