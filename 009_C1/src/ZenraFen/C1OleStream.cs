@@ -71,18 +71,17 @@ namespace C1.ZenraFen
         {
             if (offset == 0)
             {
-                Read(buf, count);
-                return count;
+                return ReadCore(buf, count);
             }
             else
             {
                 byte[] buf2 = new byte[count];
-                Read(buf2, count);
-                for (int i = 0; i < count; i++)
+                int read = ReadCore(buf2, count);
+                for (int i = 0; i < read; i++)
                 {
                     buf[i + offset] = buf2[i];
                 }
-                return count;
+                return read;
             }
         }
 
@@ -126,8 +125,24 @@ namespace C1.ZenraFen
 
         internal void Read(byte[] buf, int count)
         {
-            _stream.Read(buf, count, IntPtr.Zero);
-            _position += count;
+            ReadCore(buf, count);
+        }
+
+        private int ReadCore(byte[] buf, int count)
+        {
+            IntPtr pcbRead = Marshal.AllocCoTaskMem(sizeof(int));
+            try
+            {
+                Marshal.WriteInt32(pcbRead, 0);
+                _stream.Read(buf, count, pcbRead);
+                int read = Marshal.ReadInt32(pcbRead);
+                _position += read;
+                return read;
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(pcbRead);
+            }
         }
 
         internal void Write(byte[] buf, int count)
