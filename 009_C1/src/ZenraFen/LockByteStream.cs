@@ -56,7 +56,7 @@ namespace C1.ZenraFen
         void ILockBytes.Stat(out System.Runtime.InteropServices.ComTypes.STATSTG statstg, int grfStatFlag)
         {
             statstg = new System.Runtime.InteropServices.ComTypes.STATSTG();
-            statstg.cbSize = Marshal.SizeOf(statstg.GetType());
+            statstg.cbSize = _s.Length;
         }
 
         #endregion
