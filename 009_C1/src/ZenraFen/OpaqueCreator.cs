@@ -231,6 +231,8 @@ namespace C1.ZenraFen
 					int drawingLength = 0;
 					Dictionary<OpaqueRecord, List<int>> offsets = new Dictionary<OpaqueRecord, List<int>>();
 					List<XLComment> comments = new List<XLComment>();
+					foreach (XLShape sh in shapes)
+						_drawingExId = Math.Max(sh.Id, _drawingExId);
 					for (int i = 0; i < shapes.Count; i++)
 					{
 						_shape = shapes[i];
@@ -334,6 +336,13 @@ namespace C1.ZenraFen
 			flag |= (short)comment.TextBox.HorizAlign << 1;
 			flag |= (short)comment.TextBox.VertAlign << 4;
 			flag |= comment.TextBox.Locked ? 0x0200 : 0;
+			int extraRun = 0;
+			foreach (int start in rt.Runs.Keys)
+			{
+				if (start != 0)
+					extraRun = 1;
+				break;
+			}
 			using (MemoryStream stTxo = new MemoryStream())
 			{
 				using (BinaryWriter bwTxo = new BinaryWriter(stTxo))
@@ -346,7 +355,7 @@ namespace C1.ZenraFen
 					bwTxo.Write((ushort)rt.Text.Length);
 					// The size of the run table is 8 bytes for each run plus an 8-byte terminating
 					// entry. For example, 2 runs give 24 bytes.
-					bwTxo.Write((ushort)((rt.Runs.Count + 1) * 8));
+					bwTxo.Write((ushort)((rt.Runs.Count + 1 + extraRun) * 8));
 					bwTxo.Write((int)0);
 					_records.Add(BiffCode.TXO, stTxo.ToArray(), linkRec);
 				}
@@ -1011,7 +1020,7 @@ namespace C1.ZenraFen
 						bwOpt.Write(Encoding.Unicode.GetBytes(_shape.Name));
 						bwOpt.Write((ushort)0);
 					}
-					if (_shape.Description != string.Empty)
+					if (!headerFooter && _shape.Description != string.Empty)
 					{
 						bwOpt.Write(Encoding.Unicode.GetBytes(_shape.Description));
 						bwOpt.Write((ushort)0);
