@@ -176,10 +176,9 @@ namespace C1.ZenraFen
                             Image im = null;
                             if (cb >= 0 && cb <= br.Size - br.Position)
                             {
-                                using (MemoryStream mm = new MemoryStream(br.ReadBytes(cb)))
-                                {
-                                    im = Image.FromStream(mm);
-                                }
+                                // the stream must stay open for the lifetime of the image
+                                MemoryStream mm = new MemoryStream(br.ReadBytes(cb));
+                                im = Image.FromStream(mm);
                             }
                             if (im != null)
                             {
@@ -789,6 +788,7 @@ namespace C1.ZenraFen
                 }
                 else if (recType == 0xF012)
                 {
+                    br.Position += 24;
                     length -= 24;
                     size -= 24;
                 }
