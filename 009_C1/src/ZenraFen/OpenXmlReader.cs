@@ -251,6 +251,7 @@ namespace C1.ZenraFen
 
 		internal void LoadSheet(C1.C1Zip.C1ZipFile zipFile, int sheetIndex)
 		{
+			_zipFile = zipFile;
 			XLSheet sheet = _book.Sheets[sheetIndex];
 			string internalSheetName = string.IsNullOrEmpty(sheet.Code) ? "sheet" + (sheetIndex + 1).ToString() : sheet.Code;
 
@@ -1854,7 +1855,7 @@ namespace C1.ZenraFen
 										Assert(row1 >= 0 && col1 >= 0 && rows > 0 && cols > 0);
 
 										int sheetId = 1 + _book.Sheets.IndexOf(sheet);
-										Dictionary<int, string> rels = _rels["sheet" + sheetId.ToString()];
+										Dictionary<int, string> rels = _rels[string.IsNullOrEmpty(sheet.Code) ? "sheet" + sheetId.ToString() : sheet.Code];
 
 										Assert(rels != null && rels.ContainsKey(rId));
 
@@ -2250,7 +2251,7 @@ namespace C1.ZenraFen
 										int rId = ToInt(reader.Value.Substring(3));
 
 										int sheetId = 1 + _book.Sheets.IndexOf(sheet);
-										Dictionary<int, string> rels = _rels["sheet" + sheetId.ToString()];
+										Dictionary<int, string> rels = _rels[string.IsNullOrEmpty(sheet.Code) ? "sheet" + sheetId.ToString() : sheet.Code];
 
 										Assert(rels != null && rels.ContainsKey(rId));
 										drawingNames.Add(System.IO.Path.GetFileName(rels[rId]));
@@ -2628,17 +2629,25 @@ namespace C1.ZenraFen
 
 							case "xdr:from":
 								Assert(reader.Depth >= 2);
+								reader.ReadToFollowing("xdr:col");
 								fromCol = ToInt(ReadText(reader, "xdr:col"));
+								reader.ReadToFollowing("xdr:colOff");
 								fromColOff = (int)Math.Round(ToInt(ReadText(reader, "xdr:colOff")) / 635d);
+								reader.ReadToFollowing("xdr:row");
 								fromRow = ToInt(ReadText(reader, "xdr:row"));
+								reader.ReadToFollowing("xdr:rowOff");
 								fromRowOff = (int)Math.Round(ToInt(ReadText(reader, "xdr:rowOff")) / 635d);
 								break;
 
 							case "xdr:to":
 								Assert(reader.Depth >= 2);
+								reader.ReadToFollowing("xdr:col");
 								toCol = ToInt(ReadText(reader, "xdr:col"));
+								reader.ReadToFollowing("xdr:colOff");
 								toColOff = (int)Math.Round(ToInt(ReadText(reader, "xdr:colOff")) / 635d);
+								reader.ReadToFollowing("xdr:row");
 								toRow = ToInt(ReadText(reader, "xdr:row"));
+								reader.ReadToFollowing("xdr:rowOff");
 								toRowOff = (int)Math.Round(ToInt(ReadText(reader, "xdr:rowOff")) / 635d);
 								break;
 
@@ -2750,7 +2759,13 @@ namespace C1.ZenraFen
 											{
 												try
 												{
-													Image img = Image.FromStream(stream);
+													System.IO.MemoryStream ms = new System.IO.MemoryStream();
+													byte[] buf = new byte[4096];
+													int n;
+													while ((n = stream.Read(buf, 0, buf.Length)) > 0)
+														ms.Write(buf, 0, n);
+													ms.Position = 0;
+													Image img = Image.FromStream(ms);
 													_imgs.Add(path, img);
 													picture._img = img;
 												}
@@ -3353,6 +3368,7 @@ namespace C1.ZenraFen
 
 							case "is":
 								Assert(reader.Depth == depth + 3 && cell != null);
+								reader.ReadToFollowing("t");
 								cell._value = ReadText(reader, "t");
 								cellType = string.Empty;
 								break;
