@@ -3168,6 +3168,11 @@ namespace C1.ZenraFen
             writer.WriteEndElement();
             // Print Settings
             if (ps.PrintHeaders || ps.ScalingFactor != 100 || ps.StartPage != 1 ||
+#if WINDOWS_UWP
+                ps.PaperKind != 1 ||
+#else
+                ps.PaperKind != System.Drawing.Printing.PaperKind.Letter ||
+#endif
                 ps.BlackAndWhite || ps.FitPagesAcross != 0 || ps.FitPagesDown != 0 ||
                 ps.DraftQuality || ps.Landscape || ps.PrintPagesInRows || ps.Copies > 1)
             {
@@ -3702,9 +3707,9 @@ namespace C1.ZenraFen
                     if (xlpicture.Transparent != Color.Empty)
                     {
                         StringBuilder sb = new StringBuilder();
-                        sb.Append(xlpicture.Transparent.B.ToString("X2"));
-                        sb.Append(xlpicture.Transparent.G.ToString("X2"));
                         sb.Append(xlpicture.Transparent.R.ToString("X2"));
+                        sb.Append(xlpicture.Transparent.G.ToString("X2"));
+                        sb.Append(xlpicture.Transparent.B.ToString("X2"));
                         writer.WriteStartElement("clrChange", _nsMainDrawing);
                         #region clrFrom 
                         writer.WriteStartElement("clrFrom", _nsMainDrawing);
