@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -129,7 +130,7 @@ namespace C1.ZenraFen.Tokens
                         rtn.Append(',');
                     }
                     int index = i * Columns + j;
-                    rtn.Append(_store[index].ToString());
+                    rtn.Append(_store[index]);
                 }
             }
 
@@ -144,12 +145,13 @@ namespace C1.ZenraFen.Tokens
 
         /// <summary>
         /// The order of the checks matters. Boolean words come first, then anything the number
-        /// pattern matches, then the error names, each mapped to its error byte. Other non-empty
+        /// pattern matches that parses as a number, then the error names, each mapped to its error byte. Other non-empty
         /// text is kept as a string, and empty or null input stores null. Null text throws at
         /// ToLower.
         /// </summary>
         public void Add(string text)
         {
+            double number;
             if (text.ToLower().Equals("true"))
             {
                 this._store.Add(true);
@@ -158,9 +160,9 @@ namespace C1.ZenraFen.Tokens
             {
                 this._store.Add(false);
             }
-            else if (_numberPattern.IsMatch(text))
+            else if (_numberPattern.IsMatch(text) && double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number))
             {
-                this._store.Add(Convert.ToDouble(text));
+                this._store.Add(number);
             }
             else if (text.Equals("NULL"))
             {
