@@ -182,7 +182,7 @@ namespace C1.ZenraFen.Tokens
             if (shared.ColumnRef == XLReferenceType.Relative)
             {
                 int areaCol = Book.MaxColumns;
-                shared.Column = Column == col ? 0 : (col > Column && col < areaCol / 2) ? areaCol + Column - col : Column - col;
+                shared.Column = Column == col ? 0 : (col > Column) ? areaCol + Column - col : Column - col;
             }
 
             shared.ParamClass = ParamClass;
