@@ -392,7 +392,7 @@ namespace C1.ZenraFen.Tokens
                 return;
             }
 
-            Encoding encoding = unicode ? Encoding.Unicode : Encoding.ASCII;
+            Encoding encoding = unicode ? Encoding.Unicode : Encoding.GetEncoding("iso-8859-1");
             using (MemoryStream stream = new MemoryStream(bytes))
             {
                 using (StreamReader sr = new StreamReader(stream, encoding))
@@ -602,9 +602,9 @@ namespace C1.ZenraFen.Tokens
         public override void Read(BinaryReader br)
         {
             base.Read(br);
-            // Stored as an unsigned 16-bit field in the file, but read as signed here, so values
-            // above 32767 come back negative; Write truncates to 16 bits.
-            _value = br.ReadInt16();
+            // Stored as an unsigned 16-bit field in the file and read as unsigned here; Write
+            // truncates to 16 bits.
+            _value = br.ReadUInt16();
         }
 
         public override void Write(BinaryWriter bw)
