@@ -157,10 +157,10 @@ namespace C1.ZenraFen
             BottomColor = (idxBottom > 0) ? XLStyle.ColorFromIndex(idxBottom) : Color.FromArgb(0, 255, 255, 255);
 
             // Cell diagonal borders (BIFF8)
-            DiagonalStyle = (XLLineStyleEnum)(byte)((lDiag & 0x1FC000L) >> 14);
+            DiagonalStyle = (XLLineStyleEnum)(byte)((lDiag & 0x1E00000L) >> 21);
             
             // Cell diagonal border color (BIFF8)
-            int icvDiag = (int)(lDiag & 0x1E00000L) >> 21;
+            int icvDiag = (int)(lDiag & 0x1FC000L) >> 14;
             DiagonalColor = (icvDiag > 0) ? XLStyle.ColorFromIndex(icvDiag) : Color.FromArgb(0, 255, 255, 255);
         }
 
@@ -181,8 +181,8 @@ namespace C1.ZenraFen
             lVert |= (uint)(idxRight << 23);
             uint lDown = (uint)idxTop;
             lDown |= (uint)idxBottom << 7;
-            lDown |= (uint)DiagonalStyle << 14;
-            lDown |= (uint)(idxDiag << 21);
+            lDown |= (uint)(idxDiag << 14);
+            lDown |= (uint)DiagonalStyle << 21;
 
             bw.Write(lVert);
             bw.Write(lDown);
