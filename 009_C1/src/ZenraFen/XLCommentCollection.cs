@@ -194,11 +194,12 @@ namespace C1.ZenraFen
                 }
                 foreach (var xlComment in delComments)
                 {
-                    _comments.Remove(xlComment);
-                    // The index drops by one for each removed comment. This is meant to keep it
-                    // within range, but it can move the insert position even when the removed
-                    // comment lay after it, and several removals can push the index below zero.
-                    index--;
+                    var pos = _comments.IndexOf(xlComment);
+                    _comments.RemoveAt(pos);
+                    // The index drops by one for each removed comment that lay before it, so the
+                    // insert position stays the same relative to the remaining comments.
+                    if (pos < index)
+                        index--;
                 }
             }
             _comments.Insert(index, comment);
@@ -214,9 +215,10 @@ namespace C1.ZenraFen
             var clone = new XLCommentCollection(sheet);
             foreach (XLComment comment in this)
             {
-                // Each comment is cloned without a sheet, so the comments do not yet carry the new
-                // sheet.
-                clone._comments.Add(comment.Clone());
+                // Each comment is cloned and bound to the new sheet.
+                var cloned = comment.Clone();
+                cloned.Sheet = sheet;
+                clone._comments.Add(cloned);
             }
             return clone;
         }
