@@ -82,13 +82,13 @@ namespace C1.ZenraFen
             foreach (XLConditionalFormatting cf in this)
             {
                 // Conditional Formatting Range List
-                if (cf.Rules.Count == 0 || (byte)cf.Rules[0].Type > 4)
+                if (cf.Rules.Count == 0 || (byte)cf.Rules[0].Type > 4 || cf.Ranges.Count == 0)
                     continue;
 
                 cf.Save(bw, index++);
                 // The CF records must come right after their CONDFMT, matching the order Load
-                // relies on. If cf.Save wrote nothing because Ranges was empty, these rules are
-                // still written.
+                // relies on. Formattings with no ranges are skipped above, so these rules always
+                // follow their own CONDFMT.
                 foreach (XLConditionalFormattingRule rule in cf.Rules)
                 {
                     rule.Save(bw, Sheet);                    
