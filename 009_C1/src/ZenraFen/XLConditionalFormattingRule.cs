@@ -239,7 +239,9 @@ namespace C1.ZenraFen
             if (Border != null)
             {
                 flags |= cfOptionFlags.bord;
-                flags &= ~cfOptionFlags.topbord;
+                // The left, right, top and bottom border bits sit side by side in that order.
+                flags &= ~(cfOptionFlags)(((int)cfOptionFlags.topbord >> 2) | ((int)cfOptionFlags.topbord >> 1) |
+                    (int)cfOptionFlags.topbord | ((int)cfOptionFlags.topbord << 1));
                 if (Border.DiagonalStyle != XLLineStyleEnum.None || !XLStyle.IsTransparent(Border.DiagonalColor))
                     flags &= ~cfOptionFlags.diag;
             }
