@@ -222,9 +222,14 @@ namespace C1.ZenraFen
         /// <returns>A hash code.</returns>
         public override int GetHashCode()
         {
-            // GetHashCode uses reference identity while Equals compares values, so two equal fonts
-            // can land in different hash buckets.
-            return base.GetHashCode();
+            // Combines the same values that Equals compares, so equal fonts share a hash code.
+            int h = _fontName != null ? _fontName.GetHashCode() : 0;
+            h = h * 31 + _fontSize.GetHashCode();
+            h = h * 31 + _flags.GetHashCode();
+            h = h * 31 + _underline.GetHashCode();
+            h = h * 31 + _script.GetHashCode();
+            h = h * 31 + _color.GetHashCode();
+            return h;
         }
 
         /// <summary>
