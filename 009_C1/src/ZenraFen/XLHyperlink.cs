@@ -184,7 +184,7 @@ namespace C1.ZenraFen
             int iTextMark = linkAddress.LastIndexOf('#');
             if (iTextMark > -1)
             {
-                textMark = linkAddress.Substring(iTextMark);
+                textMark = linkAddress.Substring(iTextMark + 1);
                 linkAddress = linkAddress.Substring(0, iTextMark);
             }
             if ((options & Options.UncPath) == Options.UncPath)
@@ -231,7 +231,7 @@ namespace C1.ZenraFen
                     WriteString(bw, linkRelative, false);
                 }
             }
-            if (textMark.Length > 0)
+            if ((options & Options.TextMark) == Options.TextMark)
             {
                 bw.Write(textMark.Length + 1);
                 WriteString(bw, textMark, true);
