@@ -127,9 +127,15 @@ namespace C1.ZenraFen
         /// <returns>A hash code for the current object.</returns>
         public override int GetHashCode()
         {
-            // This hash uses reference identity while Equals compares corners, so equal ranges may
-            // not match as dictionary keys.
-            return base.GetHashCode();
+            // This hash is built from the corners, matching Equals.
+            unchecked
+            {
+                int hash = RowFirst;
+                hash = hash * 31 + RowLast;
+                hash = hash * 31 + ColumnFirst;
+                hash = hash * 31 + ColumnLast;
+                return hash;
+            }
         }
 
 	    /// <summary>
