@@ -84,11 +84,12 @@ namespace C1.ZenraFen
             {
                 clone._txoFmlSize = _txoFmlSize;
                 clone._stack = new Stack<Token>();
-                // ToArray returns the tokens from top to bottom, so pushing them in that order
-                // leaves the clone's stack reversed relative to the source.
-                foreach (var token in _stack.ToArray())
+                // ToArray returns the tokens from top to bottom, so they are pushed from the
+                // last element back to the first to keep the clone's stack in the source order.
+                var tokens = _stack.ToArray();
+                for (int i = tokens.Length - 1; i >= 0; i--)
                 {
-                    clone._stack.Push(token.Clone(sheet.Book));
+                    clone._stack.Push(tokens[i].Clone(sheet.Book));
                 }
                 clone._unknown = _unknown;
             }
@@ -408,7 +409,7 @@ namespace C1.ZenraFen
         /// </summary>
         static void WriteRunsTable(BiffWriter bw, XLRichText rtf)
         {
-            var offset = 0;
+            var offset = rtf.Text.Length;
             foreach (int index in rtf.Runs.Keys)
             {
                 bw.Write((short)index);
