@@ -176,7 +176,7 @@ class AttrToken : FunctionToken
             else if ((_options & XLAttrOptions.optbool) != 0)
                 return 1;
             else if ((_options & XLAttrOptions.optSum) != 0)
-                return 9;
+                return 1;
             else if ((_options & XLAttrOptions.optbaxcel) != 0)
                 return 0;
             else if ((_options & XLAttrOptions.optspace) != 0)
