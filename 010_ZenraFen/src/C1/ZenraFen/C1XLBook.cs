@@ -1189,15 +1189,14 @@ namespace C1.ZenraFen
             // rebuilt below become independent; the rest (SharedStrings, NumberFormats,
             // SellaRexRecords, palettes, images, record lists) stay shared.
             C1XLBook ret = (C1XLBook)MemberwiseClone();
-            // ret.Styles is still the same object as this.Styles at this point, so this Clear also
-            // empties the source. The loop then iterates the now-empty collection.
-            ret.Styles.Clear();
+            // The clone gets its own style collection, filled with copies of the source styles.
+            ret.Styles = new StyleIndexMap();
             foreach (XLStyle style in Styles)
             {
                 ret.Styles.Add(style.Clone(ret));
             }
-            // Clears the font list that both books share.
-            FontSettingsList.Clear();
+            // The clone gets its own font list.
+            ret.FontSettingsList = new FontCollection();
             ret.NamedRangeStore = NamedRanges.Clone(ret);
             ret.ObjectCacheStore = new ObjectCache(ret);
             // Sheets are cloned last so they can attach to the clone's own named ranges and object
@@ -1481,11 +1480,11 @@ namespace C1.ZenraFen
 
             if (startFromIndex0)
             {
-                // Reads colors[0..7] without a length check; an input shorter than eight with
-                // startFromIndex0 throws ArgumentOutOfRangeException.
+                // An input shorter than eight cannot begin with the fixed colours, so it is
+                // prefixed.
                 for (int i = 0; i < predefined.Count; i++)
                 {
-                    if (predefined[i] != colors[i])
+                    if (i >= colors.Count || predefined[i] != colors[i])
                     {
                         startFromIndex0 = false;
                         break;
@@ -1960,6 +1959,7 @@ namespace C1.ZenraFen
                                 if (records != null)
                                 {
                                     records.ReadRecord(biffReader);
+                                    biffReader.ReadRecord();
                                 }
                                 else
                                 {
@@ -3006,8 +3006,8 @@ namespace C1.ZenraFen
             {
                 foreach (XLCellRange cellRange in namedRange.CellRanges)
                 {
-                    // Uses the range's SheetFrom/SheetTo for every cell range of the name.
-                    cellRange._externIndex = ExternSheet.FindOrAdd(this, namedRange.CellRange.SheetFrom, namedRange.CellRange.SheetTo);
+                    // Uses each cell range's own SheetFrom/SheetTo.
+                    cellRange._externIndex = ExternSheet.FindOrAdd(this, cellRange.SheetFrom, cellRange.SheetTo);
                 }
             }
             if (HasProgressListener)
