@@ -116,7 +116,21 @@ namespace C1.ZenraFen
 		#region ** Clone
 		public XLDataValidation Clone()
 		{
-			return (XLDataValidation)this.MemberwiseClone();
+			var clone = (XLDataValidation)this.MemberwiseClone();
+			clone.Ranges = new XLDataValidationRangeCollection(clone);
+			foreach (XLRange range in this.Ranges)
+			{
+				clone.Ranges.Add(range);
+			}
+			if (this.fmlaFirstParsed != null)
+			{
+				clone.fmlaFirstParsed = new CellFormula(this.Book) { Tokens = (Token[])this.fmlaFirstParsed.Tokens.Clone() };
+			}
+			if (this.fmlaSecondParsed != null)
+			{
+				clone.fmlaSecondParsed = new CellFormula(this.Book) { Tokens = (Token[])this.fmlaSecondParsed.Tokens.Clone() };
+			}
+			return clone;
 		}
 		#endregion
 
