@@ -96,7 +96,10 @@ namespace C1.ZenraFen
 		/// </returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked
+			{
+				return ((RowFirst * 397 ^ RowLast) * 397 ^ ColumnFirst) * 397 ^ ColumnLast;
+			}
 		}
 
 		/// <summary>
@@ -162,12 +165,12 @@ namespace C1.ZenraFen
 		internal void ShiftRows(int from, int offset)
 		{
 			// Edges at or after from move by offset; rows 3..6 with from 5 and offset 2 become
-			// 3..8. For a negative offset that reaches back over the end, only the end moves: rows
-			// 3..6 with from 8 and offset -3 become 3..3.
+			// 3..8. For a negative offset that reaches back over the end, only the end moves, to the
+			// row before the deleted block: rows 3..6 with from 8 and offset -3 become 3..4.
 			if (from <= RowFirst) RowFirst += offset;
 			if (from <= RowLast) RowLast += offset;
 			else if (offset < 0 && from + offset <= RowLast && RowFirst<RowLast)
-				RowLast += offset;
+				RowLast = Math.Max(RowFirst, from + offset - 1);
 		}
 		internal void ShiftColumns(int from, int offset)
 		{
@@ -175,7 +178,7 @@ namespace C1.ZenraFen
 			if (from <= ColumnFirst) ColumnFirst += offset;
 			if (from <= ColumnLast) ColumnLast += offset;
 			else if (offset < 0 && from + offset <= ColumnLast && ColumnFirst < ColumnLast)
-				ColumnLast += offset;
+				ColumnLast = Math.Max(ColumnFirst, from + offset - 1);
 		}
 
 		// parse a sequential series of XLRanges into an array
