@@ -275,7 +275,7 @@ internal class DrawingRecordWriter
                     // the drawing group.
                     if (_currentShape.Id == -1)
                     {
-                        _lastUsedId++;
+                        _lastUsedId = Math.Max(_lastUsedId, id - 1) + 1;
                         _currentShape.ShapeId = _lastUsedId;
                     }
 
