@@ -39,7 +39,7 @@ internal class FontCollection : Collection<FontInfo>
 		string nm = this.Items[index].CacheKey;
 		if (_dic.ContainsKey(nm)) _dic.Remove(nm);
 		base.SetItem(index, item);
-		_dic.Add(item.CacheKey, index);
+		if (!_dic.ContainsKey(item.CacheKey)) _dic.Add(item.CacheKey, index);
 	}
 	protected override void RemoveItem(int index)
 	{
