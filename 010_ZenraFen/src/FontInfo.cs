@@ -122,7 +122,7 @@ internal class FontInfo
 	public float FontSize
 	{
 		get { return _size; }
-		internal set { _size = value; }
+		internal set { _size = value; _isDirty = true; }
 	}
 	public bool Bold
 	{
@@ -131,6 +131,7 @@ internal class FontInfo
 		{
 			if (value) _styles |= StyleFlags.Bold;
 			else _styles &= ~StyleFlags.Bold;
+			_isDirty = true;
 		}
 	}
 	public bool Italic
@@ -140,6 +141,7 @@ internal class FontInfo
 		{
 			if (value) _styles |= StyleFlags.Italic;
 			else _styles &= ~StyleFlags.Italic;
+			_isDirty = true;
 		}
 	}
 	public bool Strikeout
@@ -149,17 +151,18 @@ internal class FontInfo
 		{
 			if (value) _styles |= StyleFlags.Strike;
 			else _styles &= ~StyleFlags.Strike;
+			_isDirty = true;
 		}
 	}
 	public XLUnderlineStyle Underline
 	{
 		get { return _underlineStyle; }
-		internal set { _underlineStyle = value; }
+		internal set { _underlineStyle = value; _isDirty = true; }
 	}
 	public XLFontScript Escapement
 	{
 		get { return _fontScript; }
-		internal set { _fontScript = value; }
+		internal set { _fontScript = value; _isDirty = true; }
 	}
 	public Color Color
 	{
@@ -167,7 +170,7 @@ internal class FontInfo
 		get { return (color.ToArgb() != 0) ? color : Color.FromArgb(255, 0, 0, 0); }
 		internal set
 		{
-			// Only color and charset changes mark the cache key for rebuilding.
+			// A color change marks the cache key for rebuilding.
 			if (color != value)
 			{
 				color = value;
