@@ -31,8 +31,8 @@ class IntToken : OperandToken
     public override void ReadBody(BinaryReader br)
     {
         base.ReadBody(br);
-        // The value is read as a signed 16-bit number.
-        _value = br.ReadInt16();
+        // The value is read as an unsigned 16-bit number.
+        _value = br.ReadUInt16();
     }
 
     public override void WriteBody(BinaryWriter bw)
