@@ -117,7 +117,7 @@ internal class StreamBytes : IRandomAccessBytes
     void IRandomAccessBytes.Stat(out System.Runtime.InteropServices.ComTypes.STATSTG pstatstg, int grfStatFlag)
     {
         pstatstg = new System.Runtime.InteropServices.ComTypes.STATSTG();
-        pstatstg.cbSize = Marshal.SizeOf(pstatstg);
+        pstatstg.cbSize = _str.Length;
     }
     #endregion
 }
