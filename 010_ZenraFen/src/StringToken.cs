@@ -66,7 +66,7 @@ class StringToken : OperandToken
         // An empty string leaves _value unchanged, so it stays null if it was never set.
         if (cch == 0)
             return; // ignore empty string
-        Encoding encoding = wide ? Encoding.Unicode : Encoding.ASCII;
+        Encoding encoding = wide ? Encoding.Unicode : Encoding.GetEncoding("iso-8859-1");
         using (MemoryStream ms = new MemoryStream(bytes))
         {
             using (StreamReader sr = new StreamReader(ms, encoding))
