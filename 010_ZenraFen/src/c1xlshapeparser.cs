@@ -211,7 +211,7 @@ internal class ShapeLoader
                         }
                         Image img = null;
 
-                        using (MemoryStream blip = new MemoryStream(rec.ReadBytes(datasize)))
+                        MemoryStream blip = new MemoryStream(rec.ReadBytes(datasize));
                         {
                             img = Image.FromStream(blip);
                         }
@@ -667,9 +667,12 @@ internal class ShapeLoader
                 int left = rec.ReadInt32();
                 int top = rec.ReadInt32();
 
-                _xlshape.TopLeft = new System.Drawing.Point(0, 0);
-                _xlshape.BottomRight = new System.Drawing.Point(
-                    C1XLBook.PixelsToTwips(left), C1XLBook.PixelsToTwips(top));
+                if (_xlshape != null)
+                {
+                    _xlshape.TopLeft = new System.Drawing.Point(0, 0);
+                    _xlshape.BottomRight = new System.Drawing.Point(
+                        C1XLBook.PixelsToTwips(left), C1XLBook.PixelsToTwips(top));
+                }
 
                 long childAnchorDataLength = rec.Position - recordIndex;
                 length -= (int)childAnchorDataLength;
@@ -703,9 +706,10 @@ internal class ShapeLoader
                     if ((opid & 0x8000) == 0)
                     {
                         // For a repeated simple property id, only the first value is kept.
+                        int opValue = rec.ReadInt32();
                         if (!propertyDictionary.ContainsKey(opid))
                         {
-                            propertyDictionary.Add(opid, rec.ReadInt32());
+                            propertyDictionary.Add(opid, opValue);
                         }
                     }
                     else
@@ -941,6 +945,7 @@ internal class ShapeLoader
             }
             else if (ident == ConnectorRule)
             {
+                rec.Position += 24;
                 datasize -= 24;
                 length -= 24;
             }
@@ -1019,7 +1024,8 @@ class RecordList : System.Collections.ObjectModel.Collection<DrawingRecord>
         {
             int last = Math.Max(0, this.Count - 2);
             this.RemoveAt(last);
-            this.RemoveAt(last);
+            if (last < this.Count)
+                this.RemoveAt(last);
             while (rec.CurrentId != BiffFormat.Bof)
                 rec.MoveToNextRecord();
             return;
