@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -73,9 +74,8 @@ internal class FuncVarToken : FuncTokenBase
       FunctionEntry functionAttributes = FuncTokenBase.GetFunctionEntry(this.FunctionItem);
       if (functionAttributes.IsUnknown || functionAttributes.ArgTypes == null || functionAttributes.ArgTypes.Length == 0)
         return;
-      // The token takes its class from the first argument type, where FuncToken uses the return
-      // type.
-      this.TokenClass = functionAttributes.ArgTypes[0];
+      // The token takes its class from the return type, as FuncToken does.
+      this.TokenClass = functionAttributes.ReturnType;
     }
 
     public override int ByteSize
@@ -131,7 +131,7 @@ internal class ArrayToken : FormulaTokenBase
     private List<object> values;
     private int rowCount;
     private int columnCount;
-    private static Regex numberPattern = new Regex("^-?\\\\d*(\\\\.\\\\d+)?$", RegexOptions.Singleline);
+    private static Regex numberPattern = new Regex("^-?(\\d+|\\d*\\.\\d+)$", RegexOptions.Singleline);
 
     public ArrayToken(C1XLBook book)
       : base(book)
@@ -214,7 +214,7 @@ internal class ArrayToken : FormulaTokenBase
           // Values are stored row by row; with 3 columns, row 1 column 2 is index 5. The list must
           // hold RowCount * ColumnCount entries.
           int index3 = index1 * this.ColumnCount + index2;
-          stringBuilder.Append(this.values[index3].ToString());
+          stringBuilder.Append(this.values[index3]);
         }
       }
       stringBuilder.Append('}');
@@ -237,7 +237,7 @@ internal class ArrayToken : FormulaTokenBase
         {
           if (numberPattern.IsMatch(tS))
           {
-            this.values.Add((object) System.Convert.ToDouble(tS));
+            this.values.Add((object) System.Convert.ToDouble(tS, CultureInfo.InvariantCulture));
           }
           else
           {
