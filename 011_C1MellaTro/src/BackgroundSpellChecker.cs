@@ -8,6 +8,7 @@ namespace C1.MellaTro
     using Microsoft.VisualStudio.TextManager.Interop;
     using System;
     using System.Collections.Generic;
+    using System.Runtime.Remoting.Messaging;
     using System.Threading;
     using System.Windows.Forms;
 
@@ -171,6 +172,15 @@ namespace C1.MellaTro
         /// </summary>
         private void OnCompleted(IAsyncResult result)
         {
+            Exception error = null;
+            try
+            {
+                ((ProcessFilesDelegate) ((AsyncResult) result).AsyncDelegate).EndInvoke(result);
+            }
+            catch (Exception ex)
+            {
+                error = ex;
+            }
             lock (syncRoot)
             {
                 this.running = false;
@@ -199,6 +209,10 @@ namespace C1.MellaTro
                     }
                 }
                 SpellToolWindow.ShowResult(SpellCheckResult.b);
+            }
+            if (error != null)
+            {
+                MessageBox.Show(error.Message);
             }
         }
 
