@@ -59,7 +59,7 @@ namespace C1.MellaTro
 
 			EnvDTE.Document doc = DocumentTableHelper.GetActiveDocument(
 				PackageServices.GetService2( typeof(EnvDTE.DTE) ) as EnvDTE.DTE );
-			if( doc != null )
+			if( doc != null && doc.ProjectItem != null )
 			{
 				uint        cookie; 
 				// The project item's first file name is used as the running document table
