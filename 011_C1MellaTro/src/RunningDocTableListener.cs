@@ -98,6 +98,8 @@ namespace C1.MellaTro
 			IntPtr punkDocData;
 			if (DocumentTableHelper.GetDocumentInfo(docCookie, out strDocumentName, out hierarchy, out itemID, out punkDocData) == VSConstants.S_OK)
 			{
+				if (punkDocData != IntPtr.Zero)
+					System.Runtime.InteropServices.Marshal.Release(punkDocData);
 				DocumentChecker item = PackageServices.GetSpellCheckManager().FileTasks().GetItem(strDocumentName);
 				var opt = PackageServices.GetOptions(false);
 				// Markers are needed when the document already has checkers, or when typing checks
