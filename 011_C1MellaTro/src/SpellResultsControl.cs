@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Threading;
@@ -39,6 +40,7 @@ namespace C1.MellaTro
         private VSSETFRAMEPOS _framePos;
         private static object _lock = new object();
         private DocumentChecker _activeDocument;
+        private List<DocumentChecker> _timerDocuments = new List<DocumentChecker>();
         private IContainer components;
         #endregion Variables 
 
@@ -391,6 +393,8 @@ namespace C1.MellaTro
             lock (_lock)
             {
                 _activeDocument = document;
+                if (!_timerDocuments.Contains(document))
+                    _timerDocuments.Add(document);
             }
             // A period of -1 makes the timer fire once. Every new event restarts the 200 ms wait,
             // so a burst of edits produces a single refresh.
@@ -402,6 +406,9 @@ namespace C1.MellaTro
             lock (_lock)
             {
                 _activeDocument.b(new TaskChangedHandler(PerformTimerUpdate));
+                foreach (DocumentChecker d in _timerDocuments)
+                    d.b(new TaskChangedHandler(PerformTimerUpdate));
+                _timerDocuments.Clear();
             }
             // The callback does not run on the UI thread, so the refresh is marshalled with
             // Invoke.
