@@ -545,7 +545,7 @@ namespace C1.MellaTro
 					SpellIssue other = checker.Tasks().GetAt(i);
 					// Tasks with markers are moved by the editor itself, so only unmarked tasks
 					// are adjusted.
-					if (other.Marker() == null && other != task)
+					if (other.Marker() == null && other != task && other.Offset() > task.Offset())
 					{
 						if (other.Line() == task.Line())
 						{
