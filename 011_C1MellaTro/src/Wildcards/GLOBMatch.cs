@@ -246,6 +246,9 @@ namespace C1.MellaTro.Wildcards
 
       // to save allocations during char range checks, lets allocate all we need
       CharInfo [] strChars = new CharInfo[strLength];
+      if(strLength == 0) {
+        return seqIndex >= set.MinMatchCount || seqIndex == setLength;
+      }
 
       //----------------------
       // outer
