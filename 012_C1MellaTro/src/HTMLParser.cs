@@ -154,9 +154,9 @@ namespace C1.MellaTro
                 _checkDuplicates = false;
                 return i;
             }
-            else if (!_inHtmlComment && !_inServerSideComment && ch == '\"')
+            else if (_inTag && !_inHtmlComment && !_inServerSideComment && ch == '\"')
             {
-                // Quotes toggle the string state both in and out of tags.
+                // Quotes toggle the string state only inside tags.
                 _inString = !_inString;
                 _checkDuplicates = false;
                 return i;
