@@ -104,6 +104,8 @@ namespace C1.MellaTro
             int rval = DocHelper.GetDocumentInfo(docCookie, out fileName, out hier, out id, out punkDocData);
             if (rval == VSConstants.S_OK)
             {
+                if (punkDocData != IntPtr.Zero)
+                    Marshal.Release(punkDocData);
                 FileTask fi = Helper.TaskProvider.Tasks[fileName];
                 Options opt = Helper.GetOptions(false);
                 // A check is needed when known markers have moved, or when typing checks are on
