@@ -220,10 +220,9 @@ namespace C1.MellaTro
 								}
 
 								// Tasks are matched by exact start position and same word; a task
-								// with no marker reuses the span left in ts by the previous task,
-								// or the zeroed span for the first one.
+								// with no marker has no span of its own and is never matched.
 								var newTaskIndex = file.Tasks.BinarySearchDirect(new LineCol(ts[0].iStartLine, ts[0].iStartIndex));
-								if (newTaskIndex < 0 || file.Tasks[newTaskIndex].Word != t.Word)
+								if (t.AssociatedMarker == null || newTaskIndex < 0 || file.Tasks[newTaskIndex].Word != t.Word)
 								{
 									// A task whose word no longer sits at its marker's current
 									// position loses its marker; a matching new task takes the
