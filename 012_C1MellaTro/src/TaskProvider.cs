@@ -532,7 +532,7 @@ namespace C1.MellaTro
                         // Shift equals the new length minus the old. Replacing "teh" (3) with
                         // "the" (3) gives 0; with "tea set" (7) later tasks move 4 characters
                         // right.
-                        UpdateManually(task, changeTo.Length - task.Word.Length);
+                        UpdateManually(task, (changeTo ?? string.Empty).Length - task.Word.Length);
                     }
 
 
@@ -652,10 +652,11 @@ namespace C1.MellaTro
                 for (int taskIndex = 0; taskIndex < filetask.Tasks.Count; taskIndex++)
                 {
                     Task currTask = filetask.Tasks[taskIndex];
-                    // Tasks with markers are moved by the editor; only marker-less tasks other
-                    // than the edited one are shifted. Column changes only for tasks on the same
+                    // Tasks with markers are moved by the editor; only marker-less tasks placed
+                    // after the edited one are shifted. Column changes only for tasks on the same
                     // line, while CharIndex changes for every such task.
-                    if (currTask.AssociatedMarker == null && (object)currTask != (object)byTask)
+                    if (currTask.AssociatedMarker == null && (object)currTask != (object)byTask
+                        && currTask.CharIndex > byTask.CharIndex)
                     {
                         if (currTask.Line == byTask.Line)
                             currTask.Column += deltaLength;
