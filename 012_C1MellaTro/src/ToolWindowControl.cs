@@ -290,6 +290,7 @@ namespace C1.MellaTro
                 // Captured before the document is opened, and passed to UpdateTaskText instead of
                 // the task itself.
                 TaskPersister p = new TaskPersister(_currentTask);
+                FileTask parent = _currentTask.Parent;
 
                 string filePath = _currentTask.Parent.FilePath;
                 IVsTextLines textLines;
@@ -326,6 +327,12 @@ namespace C1.MellaTro
                     if (_currentTask == null)
                     {
                         Helper.ShowMessage(Properties.Resources.TaskNotFound);
+                        if (!refresh)
+                        {
+                            // No edit was made, so no change notification will come.
+                            parent.TextChanged -= new FileTaskTextChangedHandler(TextChangedCallback);
+                            refresh = true;
+                        }
                     }
                     else if (refresh)
                     {
@@ -488,6 +495,11 @@ namespace C1.MellaTro
         {
             lock (_locker)
             {
+                // A file that notified earlier has no further need of the handler.
+                if (_lastFileTask != null && _lastFileTask != ft)
+                {
+                    _lastFileTask.TextChanged -= new FileTaskTextChangedHandler(TextChangedAllCallback);
+                }
                 _lastFileTask = ft;
             }
             // Each file change restarts a one-shot timer, so the navigation runs once, 200 ms
@@ -502,6 +514,7 @@ namespace C1.MellaTro
                 // Only the FileTask recorded last is unsubscribed here. It is read under the same
                 // lock that TextChangedAllCallback writes it under.
                 _lastFileTask.TextChanged -= new FileTaskTextChangedHandler(TextChangedAllCallback);
+                _lastFileTask = null;
             }
 
             // The timer fires on a thread-pool thread, so the navigation is marshalled to the
