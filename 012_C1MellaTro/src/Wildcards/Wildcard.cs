@@ -150,6 +150,7 @@ namespace C1.MellaTro.Wildcards
                 }
                 catch
                 {
+                    cc = CharCategory.NotSet;
                     // A literal part contributes only its first character, or the character after
                     // a leading backslash. Its remaining characters are ignored.
                     char ch = sCats[i][0] == '\\' && sCats[i].Length > 1 ? sCats[i][1] : sCats[i][0];
