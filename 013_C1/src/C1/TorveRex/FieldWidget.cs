@@ -70,7 +70,7 @@ namespace C1.TorveRex
                 }
                 if (!hasOtherRadioCheck)
                     count += 1;
-                if (!otherRadioButton)
+                if (!otherRadioButton && Field is PdfRadioButton)
                     count += 1;
             }
             else if (Field is PdfPushButton)
@@ -614,9 +614,9 @@ namespace C1.TorveRex
                 {
                     // Kids assumes the group members are written back to back. Member 0 is this
                     // widget, member 1 starts right after the parent object, and each later member
-                    // starts 5 objects after the previous one when that one IsRadio, otherwise 6.
+                    // starts 5 objects after the previous one.
                     // Example: parent 50 with four radio members gives this.start, 51, 56, 61.
-                    field_start = i > 1 ? field_start + (fields[i - 1].IsRadio ? 5 : 6) : start + 1;
+                    field_start = i > 1 ? field_start + 5 : start + 1;
                     sb.Append(' ');
                 }
                 sb.Append(doc.Reference(field_start));
@@ -789,7 +789,7 @@ namespace C1.TorveRex
             // The field's own font wins, then FontRef's font. A null FontRef gives size 0.
             if (Field == null || Field.font == null)
             {
-                if (FontRef == null)
+                if (FontRef == null || FontRef.of == null)
                     return 0;
                 return FontRef.of.Size;
             }
@@ -1095,6 +1095,7 @@ namespace C1.TorveRex
                                     float sc = Math.Min((this.rect.Width - border) / sz.Width, (this.rect.Height - border) / sz.Height);
                                     // The signature image is fitted inside the rect less the
                                     // border, with its aspect ratio kept, and centred.
+                                    doc.Write("q\r\n");
                                     doc.Write("{0} 0 0 {1} {2} {3} cm\r\n", doc.FormatNumber(sc), doc.FormatNumber(sc), doc.FormatNumber(this.rect.Width / 2), doc.FormatNumber(this.rect.Height / 2));
                                     doc.Write("{0} g\r\n", 0);
                                     doc.Write("/FRM Do\r\n");
