@@ -167,9 +167,9 @@ namespace C1.Util
                     }
 
                     // In a symbol font, codes in the 0xF000-0xF0FF range are stored under their
-                    // low byte, so 0xF041 becomes key 0x41. Dictionary.Add throws if two codes
-                    // fold onto the same key.
-                    dict.Add(IsFontSpecific ? (iCode & 0xFF00) == 0xF000 ? (ushort)(iCode & 0xFF) : (ushort)iCode : (ushort)iCode, glyphID);
+                    // low byte, so 0xF041 becomes key 0x41. If two codes fold onto the same key,
+                    // the later one is kept.
+                    dict[IsFontSpecific ? (iCode & 0xFF00) == 0xF000 ? (ushort)(iCode & 0xFF) : (ushort)iCode : (ushort)iCode] = glyphID;
                 }
             }
 
@@ -451,21 +451,25 @@ namespace C1.Util
                 UInt16 tagCode = br.ReadUInt16();
                 br.ReadUInt16();
                 UInt16 LookupIndexCount = br.ReadUInt16();
-                // With tag code 7, each entry holds two extra words: a per-entry tag, then the
-                // lookup offset that replaces the first word read.
+                // With tag code 7, each entry points to an extension subtable that holds the
+                // real lookup type and a 32-bit offset to the subtable, relative to itself.
                 bool stylisticSet = tagCode == 7; // Stylistic Set
 
                 for (int i = 0; i < LookupIndexCount; i++)
                 {
                     UInt16 lookupIndex = br.ReadUInt16();
+                    int subTable = refPoint + lookupIndex;
                     if (stylisticSet)
                     {
+                        long pos = br.BaseStream.Position;
+                        br.BaseStream.Position = subTable + 2;
                         tagCode = br.ReadUInt16();
-                        lookupIndex = br.ReadUInt16();
+                        subTable += br.ReadInt32();
+                        br.BaseStream.Position = pos;
                     }
                     // Only entries whose tag code is 1 are followed into _ReadLookup.
                     if (tagCode == 1) // GID replacement lookup
-                        _ReadLookup(refPoint + lookupIndex, br);
+                        _ReadLookup(subTable, br);
                 }
             }
             finally
@@ -490,6 +494,23 @@ namespace C1.Util
                     ushort ScriptListOffset = br.ReadUInt16();
                     ushort FeatureListOffset = br.ReadUInt16();
                     ushort LookupListOffset = br.ReadUInt16();
+                    // Collects the lookup indices listed under the vertical features.
+                    List<int> vertLookups = new List<int>();
+                    br.BaseStream.Position = FeatureListOffset;
+                    ushort FeatureCount = br.ReadUInt16();
+                    for (int i = 0; i < FeatureCount; i++)
+                    {
+                        string tag = Encoding.ASCII.GetString(br.ReadBytes(4));
+                        ushort featureOffset = br.ReadUInt16();
+                        if (tag != "vert" && tag != "vrt2")
+                            continue;
+                        long pos = br.BaseStream.Position;
+                        br.BaseStream.Position = FeatureListOffset + featureOffset + 2;
+                        ushort indexCount = br.ReadUInt16();
+                        for (int j = 0; j < indexCount; j++)
+                            vertLookups.Add(br.ReadUInt16());
+                        br.BaseStream.Position = pos;
+                    }
                     // Walks the lookup list. Each 16-bit offset is relative to the start of that
                     // list.
                     br.BaseStream.Position = LookupListOffset;
@@ -497,7 +518,8 @@ namespace C1.Util
                     for (int i = 0; i < LookupCount; i++)
                     {
                         ushort offset = br.ReadUInt16();
-                        _ReadFeature(LookupListOffset + offset, br);
+                        if (vertLookups.Contains(i))
+                            _ReadFeature(LookupListOffset + offset, br);
                     }
                 }
             }
@@ -628,9 +650,8 @@ namespace C1.Util
                         br.BaseStream.Position = 4;
                         short n = br.ReadInt16();
                         int m = br.ReadUInt16();
-                        // The italic angle is a 16.16 fixed-point number, but the fraction is
-                        // divided by 16384, not 65536.
-                        _italicAngle = n + m / (65536f / 4);
+                        // The italic angle is a 16.16 fixed-point number.
+                        _italicAngle = n + m / 65536f;
                         br.BaseStream.Position += 4;
                         // This reads post offset 12, the isFixedPitch field; any nonzero value
                         // counts as monospaced.
