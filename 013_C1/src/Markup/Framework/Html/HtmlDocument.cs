@@ -157,7 +157,7 @@ namespace Markup.Framework.Html
 			{				
 				// The current markup is read before clearing so it can be reparsed once the new
 				// field values are in place.
-				this.k();
+				string source = this.k();
 				
 				// Setting empty markup resets the tree and records an empty source, so reassigning
 				// the old markup below is seen as a change.
@@ -165,7 +165,7 @@ namespace Markup.Framework.Html
 
 				fieldValues = value;
 				
-				this.b(k());
+				this.b(source);
 			}
 		}
 
