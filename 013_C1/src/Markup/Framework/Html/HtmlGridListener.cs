@@ -43,7 +43,7 @@ namespace Markup.Framework.Html {
 			HtmlAttributes row = null;
 			HtmlContext elem;
 
-			while (!htmlReader.HasMoreTokens()) {
+			while (htmlReader.HasMoreTokens()) {
 
 				if (htmlReader.TagName == "tr") {
 					iRow++;
@@ -82,7 +82,7 @@ namespace Markup.Framework.Html {
 					
 					Model.GetItem(iRow, iCol).Content = elem;
 					elem.Render(htmlReader);
-					iCol += Model.GetItem(iRow, iCol).RowSpan;
+					iCol += Model.GetItem(iRow, iCol).ColSpan;
 					continue;
 				} else if (htmlReader.IsClosingBlockTag()) {
 					// An unrelated closing tag ends the table without being consumed, so the
