@@ -76,10 +76,10 @@ namespace Markup.Framework.Html
         /// </summary>
         static Regex RxBlockComment = new Regex(@"/\*[^*]*\*/", RegexOptions.Compiled);
         /// <summary>
-        /// The path capture runs to the next double quote or the end of the text; an unquoted
-        /// import takes the rest of the sheet, and url(...) and single quotes are not stripped.
+        /// The path may be quoted with single or double quotes or wrapped in url(...); the match
+        /// ends after the optional closing ';'.
         /// </summary>
-        static Regex RxImport = new Regex(@"@import\s*""?([^""]+)""?", RegexOptions.Compiled);
+        static Regex RxImport = new Regex(@"@import\s*(?:url\(\s*)?[""']?([^""'();]*[^""'()\s;])[""']?\s*\)?\s*;?", RegexOptions.Compiled);
         static Hashtable _align;
         static Hashtable _vertAlign;
         static Hashtable _fontSize;
@@ -97,6 +97,7 @@ namespace Markup.Framework.Html
         #region Instance variables
         private Hashtable _StyleRules;
         private string _BaseUrl;
+        private Hashtable _ImportStack = new Hashtable(StringComparer.InvariantCultureIgnoreCase);
 
         private bool _IsTrusted;
         #endregion
@@ -381,6 +382,7 @@ namespace Markup.Framework.Html
                     string cssImport = m.Groups[1].Value;
                     ImportStyleSheet(cssImport);
                 }
+                css = RxImport.Replace(css, string.Empty);
             }
 
             int pos = 0;
@@ -434,6 +436,8 @@ namespace Markup.Framework.Html
         {
             // A sheet that fails to load or parse is skipped silently so that the rest of the
             // document still renders.
+            if (_ImportStack.Contains(file)) return;
+            _ImportStack[file] = true;
             try
             {
                 string css = HtmlUtil.GetHtml(this._BaseUrl, file, this._IsTrusted);
@@ -441,6 +445,10 @@ namespace Markup.Framework.Html
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                _ImportStack.Remove(file);
             }
         }
 
