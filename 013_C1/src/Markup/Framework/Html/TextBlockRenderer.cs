@@ -71,6 +71,7 @@ namespace Markup.Framework.Html
 					{
 						newPage = pos;
 						size.Height = newPage - page;
+						r.Height = size.Height;
 					}
 
 					IntPtr hdc = g.GetHdc();
