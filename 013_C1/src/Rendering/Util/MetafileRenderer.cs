@@ -400,6 +400,7 @@ namespace Rendering.Util
 						readStream.ReadInt32();
                         RectangleF rcBounds = ReadRectangle(readStream);
 
+						clipPolygon = null;
 						// treat complex regions
 						if (count > 1) 
 						{
@@ -1318,7 +1319,7 @@ namespace Rendering.Util
 		protected Pen CreateStyledPen(int color, float width, int style, float[] pattern)
 		{
 			// PS_NULL gives a transparent pen
-			Color penColor = style == 5 ? Color.Transparent : ColorTranslator.FromWin32(color);
+			Color penColor = (style & PenStyleMask) == 5 ? Color.Transparent : ColorTranslator.FromWin32(color);
 			Pen pen = new Pen(penColor, width);
 
 			switch (style & PenStyleMask)
