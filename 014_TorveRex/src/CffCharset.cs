@@ -29,6 +29,7 @@ internal class CffCharset : OffsetEntry
     {
         stringIndex = strings;
         this.sids = sids;
+        this.reader = reader;
     }
 
     public CffCharset(go owner, long offset, FontDataReader reader)
