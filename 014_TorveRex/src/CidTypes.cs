@@ -76,7 +76,7 @@ internal class CMap
 
         int System.IComparable<UnicodeRange>.CompareTo(UnicodeRange other)
         {
-            return System.Math.Sign((long)StartCode - (long)other.EndCode);
+            return System.Math.Sign((long)StartCode - (long)other.StartCode);
         }
     }
 
@@ -554,9 +554,9 @@ internal class CMap
 
         foreach (var v in cidRanges)
         {
-            if (code >= v.StartCid && code <= v.StartCid - v.StartCode + v.EndCode)
+            if (code >= v.StartCode && code <= v.EndCode)
             {
-                cid = v.StartCode + (code - v.StartCid);
+                cid = v.StartCid + (code - v.StartCode);
                 return true;
             }
         }
@@ -579,7 +579,7 @@ internal class CMap
                 break;
             else if (code <= v.EndCode)
             {
-                cid = code - v.StartCode;
+                cid = v.StartCid;
                 return true;
             }
         }
