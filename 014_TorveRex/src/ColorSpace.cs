@@ -186,9 +186,9 @@ internal class DeviceNColorSpace : NamedColorSpace
           return C1Colors.Black;
         }
       }
-      float cyan = (cyanIndex < 0 ? 1.0f : (float) values[index * this.ComponentCount + cyanIndex] / 255.0f);
-      float magenta = (magentaIndex < 0 ? 1.0f : (float) values[index * this.ComponentCount + magentaIndex] / 255.0f);
-      float yellow = (yellowIndex < 0 ? 1.0f : (float) values[index * this.ComponentCount + yellowIndex] / 255.0f);
+      float cyan = (cyanIndex < 0 ? 0.0f : (float) values[index * this.ComponentCount + cyanIndex] / 255.0f);
+      float magenta = (magentaIndex < 0 ? 0.0f : (float) values[index * this.ComponentCount + magentaIndex] / 255.0f);
+      float yellow = (yellowIndex < 0 ? 0.0f : (float) values[index * this.ComponentCount + yellowIndex] / 255.0f);
       float black = (blackIndex < 0 ? 0.0f : (float) values[index * this.ComponentCount + blackIndex] / 255.0f);
       byte red = (byte) ((1.0 - (double) (cyan * (1.0 - (double) black) + black)) * 255.0 + 0.5);
       byte green = (byte) ((1.0 - (double) (magenta * (1.0 - (double) black) + black)) * 255.0 + 0.5);
