@@ -271,6 +271,20 @@ namespace NetFx.Tests
             Assert.Throws<System.ArgumentException>(() => schema.DataSetName = "NoSuchData");
             Assert.Equal("OrdersData", schema.DataSetName);
         }
+
+        [Fact]
+        public void UnnamedConnectionsOfTheSchemaAreNamedApart()
+        {
+            // as ApplyDataSet adds them: one unnamed connection per connection string
+            var schema = new C1.C1DataExtender.SchemaExtender.DataSetExtender();
+            var first = new C1.C1DataExtender.SchemaExtender.DataSetConnectionExtender();
+            var second = new C1.C1DataExtender.SchemaExtender.DataSetConnectionExtender();
+            schema.ConnectionInfos.Add(first);
+            schema.ConnectionInfos.Add(second);
+            var names = new[] { first.ToString(), second.ToString() };
+            Assert.Equal(new[] { "Connection1", "Connection2" }, names.OrderBy(n => n));
+            Assert.Same(second, schema.ConnectionInfos[second.ConnectionName]);
+        }
         [Fact]
         public void ColumnStyleRulesGiveSchemaColumnsTheirStyle()
         {
@@ -455,6 +469,23 @@ namespace NetFx.Tests
             Assert.Equal(new[] { "11|Ann|150" }, Rows(view));
             view.RowFilter = "";
             Assert.Equal(3, view.Count);
+        }
+
+        [Fact]
+        public void RowFilterGroupsFromTheLeftAndKeepsItsTextLiterals()
+        {
+            var ds = Shop();
+            var orders = View(ds, "select Id, Total from Orders");
+            orders.RowFilter = "Total - 100 - 50 >= 0";                 // (Total - 100) - 50
+            Assert.Equal(new[] { "11|150", "12|300" }, Rows(orders));
+            orders.RowFilter = "Total / 5 / 2 = 5";                     // (Total / 5) / 2
+            Assert.Equal(new[] { "10|50" }, Rows(orders));
+
+            ds.Tables["Customers"].Rows.Add(3, @"C:\new");
+            ds.Tables["Customers"].Rows.Add(4, "Al \"Bo\"");
+            var customers = View(ds, "select Id, Name from Customers");
+            customers.RowFilter = @"Name = 'C:\new' or Name = 'Al ""Bo""'";
+            Assert.Equal(new[] { @"3|C:\new", "4|Al \"Bo\"" }, Rows(customers));
         }
 
         [Fact]
