@@ -185,6 +185,118 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void AHandlerCancellingTheSymbolsLeavesTheMarkersUndrawn()
+        {
+            var chart = ThreeMonths();
+            chart.ChartType = ChartType.Scatter;
+            var asked = 0;
+            chart.Series[0].SymbolRendering += (s, e) => { asked++; e.Cancel = true; };
+
+            var calls = LaidOutAndDrawn(chart, 400, 300).Calls;
+
+            Assert.Equal(3, asked);
+            Assert.DoesNotContain(calls, c => c.Method == "DrawOval");
+        }
+
+        [Fact]
+        public void AddingTheFirstPointToAnAnimatedLineChartDrawsIt()
+        {
+            var sales = new System.Collections.ObjectModel.ObservableCollection<Sale>();
+            var chart = new FlexChart(Application.Context)
+            {
+                ItemsSource = sales, BindingX = "Month", ChartType = ChartType.Line,
+                AnimationMode = AnimationMode.Point, UpdateAnimation = new C1Animation { Duration = TimeSpan.Zero, Easing = C1Easing.Linear },
+            };
+            chart.Series.Add(new ChartSeries { Binding = "Amount" });
+            LaidOutAndDrawn(chart, 400, 300);
+
+            sales.Add(new Sale { Month = "Jan", Amount = 10 });
+            var calls = LaidOutAndDrawn(chart, 400, 300).Calls;
+
+            Assert.Contains(calls, c => c.Method == "DrawText" && c.Text == "Jan");
+        }
+
+        [Fact]
+        public void TapsInEachPieSliceHitThatSliceAlsoAcrossTheLeftEdge()
+        {
+            // four quarters from 45 degrees: the last one runs from 135 to 225, across the left edge
+            var pie = new FlexPie(Application.Context)
+            {
+                ItemsSource = new[] { "A", "B", "C", "D" }.Select(m => new Sale { Month = m, Amount = 1 }).ToArray(),
+                BindingName = "Month", Binding = "Amount", StartAngle = 45,
+            };
+
+            var slices = LaidOutAndDrawn(pie, 300, 300).Calls.Where(c => c.Method == "DrawPath" && c.Text.StartsWith("A "))
+                .Select(c => c.Text.Split(' ').Skip(1).Take(6).Select(t => double.Parse(t, System.Globalization.CultureInfo.InvariantCulture)).ToArray()).ToList();
+
+            // the recording canvas writes an arc as "A left top right bottom start sweep"; each slice is tapped at half its
+            // radius, a quarter and three quarters into its sweep
+            Assert.Equal(4, slices.Count);
+            for (int i = 0; i < slices.Count; i++)
+            {
+                var a = slices[i];
+                double cx = (a[0] + a[2]) / 2, cy = (a[1] + a[3]) / 2, r = (a[2] - a[0]) / 4;
+                foreach (var share in new[] { 0.25, 0.75 })
+                {
+                    var angle = (a[4] + share * a[5]) * Math.PI / 180;
+                    Assert.Equal(i, pie.HitTest(new C1Point(cx + r * Math.Cos(angle), cy + r * Math.Sin(angle))).PointIndex);
+                }
+            }
+        }
+
+        public class Shop
+        {
+            public string Region { get; set; }
+            public string City { get; set; }
+            public double Sales { get; set; }
+        }
+
+        [Fact]
+        public void ATwoLevelTreeMapLabelsEachRegionAndEachCityWithItsOwnNameAndValue()
+        {
+            var map = new C1TreeMap(Application.Context)
+            {
+                ItemsSource = new[]
+                {
+                    new Shop { Region = "North", City = "Oslo", Sales = 5 }, new Shop { Region = "North", City = "Bergen", Sales = 3 },
+                    new Shop { Region = "South", City = "Rome", Sales = 4 }, new Shop { Region = "South", City = "Nice", Sales = 2 },
+                },
+                Binding = "Sales", BindingName = "Region,City",
+            };
+            map.DataLabel.Content = "{name}={value}";
+            map.DataLabel.Position = ChartLabelPosition.Center;
+
+            var labels = LaidOutAndDrawn(map, 400, 300).Calls.Where(c => c.Method == "DrawText" && c.Text.Contains("=")).Select(c => c.Text);
+
+            Assert.Equal(new[] { "Bergen=3", "Nice=2", "North=8", "Oslo=5", "Rome=4", "South=6" }, labels.OrderBy(t => t));
+        }
+
+        public class Score
+        {
+            public double Value { get; set; }
+        }
+
+        [Fact]
+        public void AHistogramWithItsAutomaticBinWidthLabelsEveryBin()
+        {
+            var chart = new FlexChart(Application.Context)
+            {
+                ItemsSource = new[] { 1.3, 2.7, 2.9, 4.1, 5.5, 5.6, 7.2, 3.3, 4.4, 6.1 }.Select(v => new Score { Value = v }).ToArray(),
+                BindingX = "Value", ChartType = ChartType.Histogram,
+            };
+            var histogram = new Histogram { Binding = "Value", BindingX = "Value" };
+            chart.Series.Add(histogram);
+            chart.DataLabel.Content = "n={y}";
+            chart.DataLabel.Position = ChartLabelPosition.Top;
+
+            var labels = LaidOutAndDrawn(chart, 400, 300).Calls.Where(c => c.Method == "DrawText" && c.Text.StartsWith("n=")).Select(c => c.Text);
+
+            // the automatic width (3.5 standard deviations over the cube root of the count) is no round number
+            Assert.Equal(histogram.GetValues(0).Select(n => "n=" + n), labels);
+            Assert.Equal(10, histogram.GetValues(0).Sum());
+        }
+
+        [Fact]
         public void DrawingWithoutALicenceKeyShowsTheRefusal()
         {
             var shown = AlertDialog.Shown.Count;
