@@ -1615,6 +1615,7 @@ namespace C1.ZenraFen
           if (Char == ',' || Char == ';')
           {
             _tokens.Push(new MissingArgumentToken(Book));
+            _levels.Pop();
             result++;
           }
           else
@@ -2416,7 +2417,15 @@ namespace C1.ZenraFen
         Next(false, '-');
         Factor(false);
 
-        NextExpression();
+        // Only * and / bind tighter than '-': a-b-c is (a-b)-c, not a-(b-c).
+        PushSpaceIfNeed();
+        while (Char == '*' || Char == '/')
+        {
+          if (Char == '*')
+            Multiply();
+          else
+            Divide();
+        }
         PushWithChildren(new SubtractionToken(Book));
       }
 
