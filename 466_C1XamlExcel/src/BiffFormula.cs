@@ -646,6 +646,7 @@ namespace C1.Xaml.Excel
 					if (Char == ',' || Char == ';' || Char == ')')
 					{
 						_tokens.Push(new MissingArgumentToken(Book));
+						_levels.Pop();
 						++count;
 					}
 					else
