@@ -238,11 +238,8 @@ namespace C1.ZenraFen
                                 offset = imDataAvailable;
                             }
 
-                            Image img = null;
-                            using (MemoryStream stream = new MemoryStream(br.ReadBytes(offset)))
-                            {
-                                img = Image.FromStream(stream);
-                            }
+                            // The stream stays open for the lifetime of the image.
+                            Image img = Image.FromStream(new MemoryStream(br.ReadBytes(offset)));
                             if (img != null)
                             {
                                 Book._images.Add(img);
@@ -678,8 +675,11 @@ namespace C1.ZenraFen
 
                     // The 8-byte form gives the size in pixels. It assumes _shape has already been
                     // set by an earlier 0xF00A record.
-                    _shape.StartPoint = new Point(0, 0);
-                    _shape.EndPoint = new Point(C1XLBook.PixelsToTwips(x), C1XLBook.PixelsToTwips(y));
+                    if (_shape != null)
+                    {
+                        _shape.StartPoint = new Point(0, 0);
+                        _shape.EndPoint = new Point(C1XLBook.PixelsToTwips(x), C1XLBook.PixelsToTwips(y));
+                    }
 
                     long rl = br.Position - pos;
                     recordSize -= (int)rl;
@@ -710,9 +710,10 @@ namespace C1.ZenraFen
                         recordSize -= 6;
                         if ((id & 0x8000) == 0)
                         {
+                            int value = br.ReadInt32();
                             if (!simple.ContainsKey(id))
                             {
-                                simple.Add(id, br.ReadInt32());
+                                simple.Add(id, value);
                             }
                         }
                         else
@@ -942,6 +943,7 @@ namespace C1.ZenraFen
                 }
                 else if (recordType == 0xf012)
                 {
+                    br.Position += 24;
                     recordLength -= 24;
                     recordSize -= 24;
                 }
