@@ -289,6 +289,7 @@ namespace C1.ZenraFen
 
         internal void LoadSheet(C1ZipFile zip, int sheetIndex)
         {
+            _zip = zip;
             XLSheet sheet = _book.Sheets[sheetIndex];
             string code = string.IsNullOrEmpty(sheet.Code) ? "sheet" + (sheetIndex + 1) : sheet.Code;
             Stream s = GetZipStream(zip, "xl/worksheets/_rels/" + code + ".xml.rels");
@@ -2931,7 +2932,7 @@ namespace C1.ZenraFen
                                                 {
                                                     try
                                                     {
-                                                        Image img = Image.FromStream(image);
+                                                        Image img = Image.FromStream(new MemoryStream(ReadAllBytes(image)));
                                                         _images.Add(name, img);
                                                         ((XLPictureShape)shape)._img = img;
                                                     }
@@ -3305,7 +3306,7 @@ namespace C1.ZenraFen
                                                     long dummy;
                                                     using (Stream image = GetZipStream(_zip, name, out dummy))
                                                     {
-                                                        Image img = Image.FromStream(image);
+                                                        Image img = Image.FromStream(new MemoryStream(ReadAllBytes(image)));
                                                         _images.Add(name, img);
                                                         ((XLPictureShape)shape)._img = img;
                                                     }
