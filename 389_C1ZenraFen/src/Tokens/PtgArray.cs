@@ -68,7 +68,7 @@ namespace C1.ZenraFen.Tokens
             }
         }
 
-        private static Regex _rxNumeric = new Regex(@"^-?\\d*(\\.\\d+)?$", RegexOptions.Singleline);
+        private static Regex _rxNumeric = new Regex(@"^-?(\d+|\d*\.\d+)$", RegexOptions.Singleline);
 
         /// <summary>
         /// Rows are separated by ';' and columns by ','; for example, 2 rows of 2 give "{1,2;3,4}".
@@ -91,8 +91,8 @@ namespace C1.ZenraFen.Tokens
                         sb.Append(',');
                     }
                     var index = i * Columns + j;
-                    // A null entry, stored for empty text, would throw here.
-                    sb.Append(_list[index].ToString());
+                    // A null entry, stored for empty text, appends nothing.
+                    sb.Append(_list[index]);
                 }
             }
             sb.Append("}");
@@ -114,7 +114,7 @@ namespace C1.ZenraFen.Tokens
             }
             else if (_rxNumeric.IsMatch(text))
             {
-                _list.Add(Convert.ToDouble(text));
+                _list.Add(Convert.ToDouble(text, System.Globalization.CultureInfo.InvariantCulture));
             }
             else if (text.Equals("NULL"))
             {
