@@ -150,7 +150,7 @@ namespace C1.ZenraFen.Tokens
             if (token.ColumnRef == XLReferenceType.Relative)
             {
                 int maxcols = this.Book.MaxColumns;
-                token.Column = Column == col ? 0 : (col > Column && col < (maxcols / 2)) ? maxcols + Column - col : Column - col;
+                token.Column = Column == col ? 0 : (col > Column) ? maxcols + Column - col : Column - col;
             }
 
             token.ParamClass = this.ParamClass;
@@ -346,7 +346,7 @@ namespace C1.ZenraFen.Tokens
             if (token.ColumnRef == XLReferenceType.Relative)
             {
                 int maxcols = Book.MaxColumns;
-                token.Column = Column == col ? 0 : (col > Column && Column < (maxcols - col)) ? maxcols + Column - col : Column - col;
+                token.Column = Column == col ? 0 : (col > Column) ? maxcols + Column - col : Column - col;
             }
             if (token.RowLastRef == XLReferenceType.Relative)
             {
@@ -356,7 +356,7 @@ namespace C1.ZenraFen.Tokens
             if (token.ColumnLastRef == XLReferenceType.Relative)
             {
                 int maxcols = Book.MaxColumns;
-                token.ColumnLast = ColumnLast == col ? 0 : (col > ColumnLast && col < (maxcols / 2)) ? maxcols + ColumnLast - col : ColumnLast - col;
+                token.ColumnLast = ColumnLast == col ? 0 : (col > ColumnLast) ? maxcols + ColumnLast - col : ColumnLast - col;
             }
 
             token.ParamClass = this.ParamClass;
