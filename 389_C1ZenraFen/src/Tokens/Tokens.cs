@@ -611,7 +611,7 @@ namespace C1.ZenraFen.Tokens
 			if (strLength == 0)
 				return;
 
-			Encoding enc = isunicode ? Encoding.Unicode : Encoding.ASCII;
+			Encoding enc = isunicode ? Encoding.Unicode : Encoding.GetEncoding("iso-8859-1");
 			using (MemoryStream ms = new MemoryStream(strBytes))
 			using (StreamReader sr = new StreamReader(ms, enc))
 			{
@@ -888,9 +888,9 @@ namespace C1.ZenraFen.Tokens
 		public override void Read(BinaryReader br)
 		{
 			base.Read(br);
-			// The value is read as a signed 16-bit integer, and Write narrows the int back to 16
-			// bits.
-			_value = br.ReadInt16();
+			// The value is stored as an unsigned 16-bit integer (0 to 65535), and Write narrows the
+			// int back to 16 bits.
+			_value = br.ReadUInt16();
 		}
 
 		public override void Write(BinaryWriter bw)
