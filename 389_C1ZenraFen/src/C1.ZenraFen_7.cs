@@ -307,8 +307,8 @@ namespace C1.ZenraFen
             // Left color comes from bits 16-22, e.g. 0x000A0000 gives index 10.
             int leftColor = (int)(borderStyle & 0x7F0000) >> 16;
             int rightColor = (int)(borderStyle & 0x3F800000) >> 23;
-            // Word two: top color bits 0-6, bottom color bits 7-13, diagonal style bits 14-20,
-            // diagonal color from bit 21.
+            // Word two: top color bits 0-6, bottom color bits 7-13, diagonal color bits 14-20,
+            // diagonal style bits 21-24.
             int topColor = (int)(borderStyle2 & 0x7F);
             int bottomColor = (int)(borderStyle2 & 0x3F80) >> 7;
             // Color index 0 is read as transparent white, which Save writes back as 0.
@@ -316,10 +316,8 @@ namespace C1.ZenraFen
             RightColor = rightColor > 0 ? XLStyle.ColorFromIndex(rightColor) : Color.FromArgb(0, 0xFF, 0xFF, 0xFF);
             TopColor = topColor > 0 ? XLStyle.ColorFromIndex(topColor) : Color.FromArgb(0, 0xFF, 0xFF, 0xFF);
             BottomColor = bottomColor > 0 ? XLStyle.ColorFromIndex(bottomColor) : Color.FromArgb(0, 0xFF, 0xFF, 0xFF);
-            DiagonalStyle = (XLLineStyleEnum)(byte)((borderStyle2 & 0x1FC000) >> 14);
-            // Diagonal color takes only four bits here, while Save shifts the full index to bit
-            // 21.
-            int diagonalColor = (int)(borderStyle2 & 0x1E00000) >> 21;
+            DiagonalStyle = (XLLineStyleEnum)(byte)((borderStyle2 & 0x1E00000) >> 21);
+            int diagonalColor = (int)(borderStyle2 & 0x1FC000) >> 14;
             DiagonalColor = diagonalColor > 0 ? XLStyle.ColorFromIndex(diagonalColor) : Color.FromArgb(0, 0xFF, 0xFF, 0xFF);
         }
 
@@ -345,8 +343,8 @@ namespace C1.ZenraFen
             borderStyle |= (uint)(rightClr) << 23;
             uint border2 = (uint)topClr;
             border2 |= (uint)(bottomClr) << 7;
-            border2 |= (uint)(byte)DiagonalStyle << 14;
-            border2 |= (uint)(diagonalClr) << 21;
+            border2 |= (uint)(diagonalClr) << 14;
+            border2 |= (uint)(byte)DiagonalStyle << 21;
             bw.Write(borderStyle);
             bw.Write(border2);
         }
