@@ -183,10 +183,12 @@ namespace C1.ZenraFen
                 }
                 foreach (XLComment c in toRemove)
                 {
-                    _list.Remove(c);
-                    // Each removal shifts later items down, so the index drops by one. It can go
-                    // wrong if the removed comment sat after the index.
-                    index--;
+                    int pos = _list.IndexOf(c);
+                    _list.RemoveAt(pos);
+                    // A removal before the index shifts the later items down, so the index drops
+                    // by one; a removal after it leaves the index as it is.
+                    if (pos < index)
+                        index--;
                 }
             }
             _list.Insert(index, comment);
