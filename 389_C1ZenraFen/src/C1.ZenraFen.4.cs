@@ -487,10 +487,10 @@ namespace C1.ZenraFen
             int index = 0;
             foreach (var cf in this)
             {
-                // Blocks with no rules, or whose first rule has a type above 4, are skipped. The
-                // index advances only for blocks that are written, so the saved numbering stays
-                // contiguous.
-                if (cf.Rules.Count == 0 || ((byte)cf.Rules[0].Type > 4)) continue;
+                // Blocks with no rules or no ranges (which write no CONDFMT), or whose first rule
+                // has a type above 4, are skipped. The index advances only for blocks that are
+                // written, so the saved numbering stays contiguous.
+                if (cf.Rules.Count == 0 || ((byte)cf.Rules[0].Type > 4) || cf.Ranges.Count == 0) continue;
 
                 // Each CONDFMT is followed directly by its own CF records. Load relies on this
                 // order to attach rules to the right block.
