@@ -694,7 +694,7 @@ namespace C1.ZenraFen
             var index = text.LastIndexOf('#');
             if (index > -1)
             {
-                textMark = text.Substring(index);
+                textMark = text.Substring(index + 1);
                 text = text.Substring(0, index);
             }
             if ((options & Options.UncPath) == Options.UncPath)
@@ -747,7 +747,7 @@ namespace C1.ZenraFen
                     WriteText(bw, linkText, false);
                 }
             }
-            if (textMark.Length > 0)
+            if ((options & Options.TextMark) == Options.TextMark)
             {
                 bw.Write((int)(textMark.Length + 1));
                 WriteText(bw, textMark, true);
