@@ -82,9 +82,11 @@ namespace C1.ZenraFen
         /// <returns>The 32-bits hash code of this object.</returns>
         public override int GetHashCode()
         {
-            // Equals compares bounds but GetHashCode stays the reference hash, so equal ranges can
-            // hash differently.
-            return base.GetHashCode();
+            // This hash is built from the corners, matching Equals.
+            unchecked
+            {
+                return ((RowFirst * 31 + RowLast) * 31 + ColumnFirst) * 31 + ColumnLast;
+            }
         }
 
         /// <inheritdoc/>
