@@ -981,14 +981,14 @@ namespace C1.ZenraFen
         public C1XLBook Clone()
         {
             C1XLBook result = (C1XLBook)MemberwiseClone();
-            // MemberwiseClone shares the style list with the source, so this Clear empties both
-            // lists before the copied styles are added.
-            result._styles.Clear();
+            // MemberwiseClone shares the style and font lists with the source, so the clone gets
+            // lists of its own.
+            result._styles = new XLStyleList();
             foreach (var style in _styles)
             {
                 result._styles.Add(style.Clone(result));
             }
-            _fonts.Clear();
+            result._fonts = new XLFontList();
             result._namedRanges = NamedRanges.Clone(result);
             result._formulas = new FormulaCollection(result);
             result._sheets = Sheets.Clone(result);
@@ -2292,7 +2292,7 @@ namespace C1.ZenraFen
             {
                 foreach (XLCellRange rg in name.CellRanges)
                 {
-                    rg.ExtSheetIndex = BiffExtSheet.Add(this, name.CellRange.SheetFrom, name.CellRange.SheetTo);
+                    rg.ExtSheetIndex = BiffExtSheet.Add(this, rg.SheetFrom, rg.SheetTo);
                 }
             }
             if (UseProgress)
