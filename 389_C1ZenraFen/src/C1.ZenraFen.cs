@@ -55,9 +55,16 @@ namespace C1.ZenraFen
         /// <returns>The newly created clone of this instance.</returns>
         public XLDataValidation Clone()
         {
-            // The copy is shallow, so a clone shares the Ranges collection, the Book and both
-            // formula objects with the original.
-            return (XLDataValidation)MemberwiseClone();
+            // The clone gets a Ranges collection of its own; it shares the Book and both formula
+            // objects (which the formula setters replace, never change) with the original.
+            XLDataValidation clone = (XLDataValidation)MemberwiseClone();
+            clone.Ranges = new XLDataValidationRangeCollection(clone);
+            clone.Ranges.ToughRecalc = Ranges.ToughRecalc;
+            foreach (XLRange range in Ranges)
+            {
+                clone.Ranges.Add(range);
+            }
+            return clone;
         }
 
         /// <summary>
