@@ -68,6 +68,48 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void Formula_WrittenAsExcelReadsIt()
+        {
+            // a-b-c is (a-b)-c: 10 3 - 2 -
+            Assert.Equal(new byte[] { 0x1E, 10, 0, 0x1E, 3, 0, 0x04, 0x1E, 2, 0, 0x04 },
+                BiffFormula.ToArray(BiffFormula.ToStack(null, "10-3-2", FormulaType.Cell)).Skip(2).ToArray());
+            Assert.Equal(new byte[] { 0x1E, 10, 0, 0x1E, 3, 0, 0x04, 0x1E, 2, 0, 0x03 },
+                BiffFormula.ToArray(BiffFormula.ToStack(null, "10-3+2", FormulaType.Cell)).Skip(2).ToArray());
+
+            // an array constant's numbers are number entries (type 1), not text
+            byte[] data = BiffFormula.ToArray(BiffFormula.ToStack(null, "SUM({1,2.5})", FormulaType.Cell));
+            int values = 2 + data[0] + data[1] * 256;
+            Assert.Equal(new byte[] { 1, 0, 0 }, data.Skip(values).Take(3).ToArray());       // 2 columns, 1 row
+            Assert.Equal(1, data[values + 3]);
+            Assert.Equal(1.0, BitConverter.ToDouble(data, values + 4));
+            Assert.Equal(1, data[values + 12]);
+            Assert.Equal(2.5, BitConverter.ToDouble(data, values + 13));
+        }
+
+        [Fact]
+        public void Formula_ReadAsExcelWritesIt()
+        {
+            Assert.Equal("40000", BiffFormula.ToString(BiffFormula.Parse(new byte[] { 0x1E, 0x40, 0x9C }, null)));   // ptgInt is unsigned
+            Assert.Equal("\"café\"", BiffFormula.ToString(BiffFormula.Parse(new byte[] { 0x17, 4, 0, 0x63, 0x61, 0x66, 0xE9 }, null)));   // one-byte (Latin-1) text
+        }
+
+        [Fact]
+        public void Hyperlink_ToAPlaceInTheBook_SavedAndLoaded()
+        {
+            // as a cell's link is written (XLCell) and read back (XLSheet)
+            var ms = new MemoryStream();
+            var bw = new BiffWriter(ms);
+            bw.Open(BiffCode.HLINK);
+            new XLHyperlink(2, 1, "#Sheet2!A1").Save(bw);
+            bw.Close();
+
+            ms.Position = 0;
+            var br = new BiffReader(ms);
+            br.Read();
+            Assert.Equal("#Sheet2!A1", new XLHyperlink(br).Link);
+        }
+
+        [Fact]
         public void BiffRecords_WriteAndRead()
         {
             string longText = new string('x', 9000), wide = "Größe Ω";
