@@ -40,7 +40,8 @@ namespace C1.ZenraFen
                 // fix wrong MsoDrawingGroup detected before BOF
                 var s = Math.Max(0, Count - 2);
                 RemoveAt(s);
-                RemoveAt(s);
+                if (s < Count)
+                    RemoveAt(s);
                 while (br.Code != BiffCode.EOF)
                 {
                     br.Read();
