@@ -1505,8 +1505,7 @@ namespace C1.ZenraFen
                         {
                             if (chart != null)
                                 chart.Read(reader);
-                            else
-                                reader.Read();
+                            reader.Read();
                             if (reader.Code == BiffCode.EOF) break;
                         }
                         break;
