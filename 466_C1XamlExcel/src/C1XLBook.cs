@@ -895,7 +895,7 @@ namespace C1.Xaml.Excel
             // MemberwiseClone shares every reference field. The fields below are replaced so the
             // copy owns its own styles, named ranges, formulas and sheets.
             C1XLBook result = (C1XLBook)this.MemberwiseClone();
-            result._styles.Clear();
+            result._styles = new XLStyleList();
             foreach (var st in this._styles)
             {
                 // Each style is cloned against the new book so it resolves fonts and colours
@@ -903,7 +903,7 @@ namespace C1.Xaml.Excel
                 result._styles.Add(st.Clone(result));
             }
 
-            this._fonts.Clear();
+            result._fonts = new XLFontList();
 
             result._namedRanges = NamedRanges.Clone(result);
             result._formulas = new FormulaCollection(result);
