@@ -165,9 +165,16 @@ namespace C1.Xaml.Excel
 		/// <returns>Created instance of the <see cref="XLDataValidation" />.</returns>
 		public XLDataValidation Clone()
 		{
-			// Shallow copy: the clone shares the Ranges collection and both formula objects with
-			// this instance, so editing one clone's ranges or tokens changes the other too.
-			return (XLDataValidation)base.MemberwiseClone();
+			// The clone gets a Ranges collection of its own; it shares both formula objects with
+			// this instance.
+			XLDataValidation clone = (XLDataValidation)base.MemberwiseClone();
+			clone.Ranges = new XLDataValidationRangeCollection(clone);
+			clone.Ranges.ToughRecalc = Ranges.ToughRecalc;
+			foreach (XLRange range in Ranges)
+			{
+				clone.Ranges.Add(range);
+			}
+			return clone;
 		}
 
         /// <summary>
