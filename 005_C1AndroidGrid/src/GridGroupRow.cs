@@ -158,7 +158,7 @@ namespace C1.Android.Grid
                     _groupRowPosition = value;
                     // The end column here is CellsColumnsCount, one past the last index used in
                     // other ranges.
-                    Grid.Refresh(GridCellType.Cell, new GridCellRange(Index, 0, Index, Grid.CellFactory.CellsColumnsCount));
+                    Grid?.Refresh(GridCellType.Cell, new GridCellRange(Index, 0, Index, Grid.CellFactory.CellsColumnsCount));
                 }
             }
         }
