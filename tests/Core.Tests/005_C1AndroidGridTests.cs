@@ -404,5 +404,131 @@ namespace Core.Tests
             Assert.True(AlertDialog.Shown.Count > shown);
             Assert.Contains("invalid or missing", AlertDialog.Shown.Last().Message);
         }
+
+        // A commit that moves a row of a sorted view up or down shifts the rows it passes over; an edit of one of them
+        // then writes back its own item, not the one now standing at its old place.
+        [Fact]
+        public async Task EditsThatMoveSortedRowsUpOrDownKeepEveryItem()
+        {
+            var people = People();
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = people });
+            await grid.CollectionView.SortAsync("Age", SortDirection.Ascending);
+
+            // Carla (41) becomes 30 and moves above Bruno; then Bruno, now the third row, is renamed
+            Assert.True(grid.StartEditing(2, 1));
+            Editor(Shown(grid)).Text = "30";
+            Assert.True(await grid.FinishRowEditing());
+            Assert.True(grid.StartEditing(2, 0));
+            Editor(Shown(grid)).Text = "Bruna";
+            Assert.True(await grid.FinishRowEditing());
+            Assert.Equal("Carla,Ana,Bruna", string.Join(",", people.Select(p => p.Name)));
+
+            // Ana (29) becomes 38 and moves below Carla and Bruna; then Bruna, now the second row, is renamed
+            Assert.True(grid.StartEditing(0, 1));
+            Editor(Shown(grid)).Text = "38";
+            Assert.True(await grid.FinishRowEditing());
+            Assert.True(grid.StartEditing(1, 0));
+            Editor(Shown(grid)).Text = "Bruno";
+            Assert.True(await grid.FinishRowEditing());
+            Assert.Equal("Carla,Ana,Bruno", string.Join(",", people.Select(p => p.Name)));
+            Assert.Equal("Carla,Bruno,Ana", FirstColumn(grid));
+        }
+
+        // Star columns share the width left in proportion to their stars: two of two stars each get half of it.
+        [Fact]
+        public void StarColumnsOfTwoStarsEachShareTheWidthEqually()
+        {
+            var grid = new FlexGrid(Application.Context) { ItemsSource = People(), AutoGenerateColumns = false, HeadersVisibility = GridHeadersVisibility.None };
+            grid.Columns.Add(new GridColumn { Binding = "Name", Width = new GridLength(2, GridUnitType.Star) });
+            grid.Columns.Add(new GridColumn { Binding = "Age", Width = new GridLength(2, GridUnitType.Star) });
+
+            Shown(grid);
+
+            // the factory's columns: the hidden row header's, then the grid's two
+            Assert.Equal(300, grid.CellFactory.GetColumnOffset(1, 2));
+            Assert.Equal(300, grid.CellFactory.GetColumnOffset(2, 3));
+        }
+
+        class Score
+        {
+            public string Team { get; set; }
+            public int? Points { get; set; }
+        }
+
+        // A group's minimum is its least value, whatever the rows without a value before it.
+        [Fact]
+        public async Task AGroupsMinimumSkipsRowsWithoutAValue()
+        {
+            var scores = new List<Score> { new Score { Team = "A" }, new Score { Team = "A", Points = 7 }, new Score { Team = "A", Points = 5 } };
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = scores });
+            grid.Columns["Points"].Aggregate = GridAggregate.Minimum;
+
+            await grid.CollectionView.GroupAsync("Team");
+
+            Assert.Equal("5", grid.GetCellText(GridCellType.Cell, new GridCellRange(0, 1)));
+        }
+
+        // Under two grouping levels, group rows placed below the data go below it at every level, also those of rows
+        // the grid has not shown yet.
+        [Fact]
+        public async Task GroupRowsBelowTheDataGoBelowItAtEveryLevel()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() }, 600, 300);
+            await grid.CollectionView.GroupAsync("Active", "Age");
+            Shown(grid, 600, 300);
+
+            grid.GroupRowPosition = GridGroupRowPosition.BelowData;
+
+            Assert.Equal(new[] { "GridBoundRow", "GridGroupRow", "GridBoundRow", "GridGroupRow", "GridGroupRow", "GridBoundRow", "GridGroupRow", "GridGroupRow" },
+                grid.Rows.Select(r => r.GetType().Name));
+        }
+
+        // An exception thrown by an async void handler goes to the thread's context, where an app would stop; this one
+        // keeps it.
+        class KeepingContext : System.Threading.SynchronizationContext
+        {
+            public Exception Thrown;
+            public override void Post(System.Threading.SendOrPostCallback d, object state)
+            {
+                try { d(state); } catch (Exception e) { Thrown = e; }
+            }
+        }
+
+        static Exception ThrownByHandlers(Action action)
+        {
+            var old = System.Threading.SynchronizationContext.Current;
+            var context = new KeepingContext();
+            System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+            try { action(); } finally { System.Threading.SynchronizationContext.SetSynchronizationContext(old); }
+            return context.Thrown;
+        }
+
+        // Filter text typed before the behaviour meets a grid throws nothing; once attached, typing filters.
+        [Fact]
+        public async Task AFilterEntryWithTextMayBeGivenBeforeTheGrid()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() });
+            var entry = new Android.Widget.EditText(Application.Context) { Text = "an" };
+            FullTextFilterBehavior behavior = null;
+
+            Assert.Null(ThrownByHandlers(() => behavior = new FullTextFilterBehavior { FilterEntry = entry }));
+
+            behavior.Attach(grid);
+            entry.Text = "bru";
+            for (int i = 0; i < 100 && grid.Rows.Count == 3; i++)
+                await Task.Delay(20);
+            Assert.Equal("Bruno", FirstColumn(grid));
+        }
+
+        // F2 on a grid without items, where no cell has the cursor, opens no editor and throws nothing.
+        [Fact]
+        public void F2OnAGridWithoutItemsOpensNoEditor()
+        {
+            var grid = new FlexGrid(Application.Context) { AutoGenerateColumns = false };
+            grid.Columns.Add(new GridColumn { Binding = "Name" });
+            Shown(grid);
+
+            Assert.False(grid.OnKeyDown(Keycode.F2, new KeyEvent(KeyEventActions.Down, Keycode.F2)));
+        }
     }
 }
