@@ -95,5 +95,24 @@ namespace Core.Tests
 
             Assert.Equal(3, calendar.DisplayDate.Month);
         }
+
+        // In the decade view a tap on a year opens it on the display date's day; the 29th of February becomes the 28th
+        // in a year that is no leap year.
+        [Fact]
+        public async Task ATapOnAYearOfTheDecadeOpensItOnTheNearestDay()
+        {
+            var calendar = Shown(new C1Calendar(Application.Context) { DisplayDate = new DateTime(2024, 2, 29), IsAnimated = false });
+            await calendar.ChangeViewModeAsync(CalendarViewMode.Decade, null, false);
+            Shown(calendar);
+
+            // 2023: the fourth year of the first row, below the header
+            calendar.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, 300, 140));
+            calendar.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 300, 140));
+
+            for (int i = 0; i < 100 && calendar.ViewMode != CalendarViewMode.Year; i++)
+                await Task.Delay(20);
+            Assert.Equal(CalendarViewMode.Year, calendar.ViewMode);
+            Assert.Equal(new DateTime(2023, 2, 28), calendar.DisplayDate);
+        }
     }
 }
