@@ -148,5 +148,20 @@ namespace Core.Tests
             Assert.Equal(new Color(0, 0, 0), rects[4].Color);
             Assert.Equal(4 + 392 * 0.55f, rects[4].Args[2], 3);
         }
+
+        // Measured without limits in portrait, a horizontal linear gauge keeps its width as its length and takes the
+        // default thickness (80 dp, what it takes when the height is only capped) as its height.
+        [Fact]
+        public void AHorizontalLinearGaugeMeasuredWithoutLimitsTakesTheDefaultHeight()
+        {
+            var gauge = LaidOut(new C1LinearGauge(Application.Context), 400, 100);
+            gauge.Measure(MeasureSpec.MakeMeasureSpec(400, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(1000, MeasureSpecMode.AtMost));
+            var thickness = gauge.MeasuredHeight;
+
+            gauge.Measure(MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified), MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified));
+
+            Assert.Equal(400, gauge.MeasuredWidth);
+            Assert.Equal(thickness, gauge.MeasuredHeight);
+        }
     }
 }
