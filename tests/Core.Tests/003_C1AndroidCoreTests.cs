@@ -31,6 +31,24 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ATwoFingerTouchIsPlacedAtItsMiddleRelativeToTheViewItFallsOn()
+        {
+            var frame = new FrameLayout(new Context());
+            var child = new View(frame.Context);
+            frame.AddView(child);
+            frame.Layout(0, 0, 500, 500);
+            child.Layout(100, 50, 300, 150);
+            View.TouchEventArgs touch = null;
+            child.Touch += (s, e) => touch = e;
+
+            frame.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, new[] { 110f, 150f }, new[] { 60f, 100f }));
+
+            var args = new GaldaZoEventArgs(child, touch);
+            Assert.Equal(new C1Point(30, 30), args.GetPosition(child));
+            Assert.Equal(new C1Point(130, 80), args.GetPosition(null));
+        }
+
+        [Fact]
         public void AnEasingServesAsTheAnimatorsTimeInterpolator()
         {
             var interpolator = C1Easing.CircleOut.GetEasingFunction();
@@ -59,6 +77,19 @@ namespace Core.Tests
             var path = canvas.Calls.Single(c => c.Method == "DrawPath");
             Assert.StartsWith("M 0.63867193 2.7363281 L 6 8.097656", path.Text);
             Assert.Equal(Color.Red, path.Color);
+        }
+
+        [Fact]
+        public void APathIconReadsItsDataAsSvgDoes()
+        {
+            // a number that starts with its point, a relative move after an open contour, a quadratic curve
+            var icon = new C1PathIcon(new Context()) { Data = "M0 0 L4 0 .5 4 m1 1 Q6 0 8 5 z", Color = Color.Red };
+            icon.Layout(0, 0, 20, 20);
+            var canvas = new Canvas();
+
+            icon.Draw(canvas);
+
+            Assert.Equal("M 0 0 L 4 0 L 0.5 4 M 1.5 5 Q 6 0 8 5 Z M 1.5 5", canvas.Calls.Single(c => c.Method == "DrawPath").Text);
         }
 
         [Fact]
