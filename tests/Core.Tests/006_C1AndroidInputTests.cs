@@ -77,6 +77,36 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void TextBoxSuggestionIsUsedUpByAKeyTypedAtTheEndWhileTheNextIsAwaited()
+        {
+            var box = new C1TextBox(Application.Context);
+            Action answer = null;
+            box.AutoComplete += (s, e) =>
+            {
+                if (e.Text == "Hel")
+                    e.AutoComplete = "lo";
+                else
+                    answer = e.GetDeferral().Complete;
+            };
+            box.Text = "Hel";
+
+            box.EditableText.Insert(box.SelectionStart, "l");
+
+            Assert.Equal("o", box.AutoCompleteText);
+            answer();
+        }
+
+        [Fact]
+        public void MaskedTextViewKeepsItsTextAlignmentWhenShown()
+        {
+            var view = new C1MaskedTextView(Application.Context) { Mask = "000", TextAlignment = TextAlignment.Center };
+
+            new Activity().SetContentView(view);
+
+            Assert.Equal(TextAlignment.Center, view.TextAlignment);
+        }
+
+        [Fact]
         public void LayingOutWithoutALicenceKeyShowsTheRefusalWhoseOkThrows()
         {
             var shown = AlertDialog.Shown.Count;
@@ -243,6 +273,18 @@ namespace Core.Tests
             Assert.Equal("Apricot", auto.Text);
             Assert.False(auto.IsDropDownOpen);
             Assert.Equal(0, filtered);
+        }
+
+        [Fact]
+        public void DisablingAnOpenDropDownClosesIt()
+        {
+            var combo = Shown(new C1ComboBox(Application.Context) { ItemsSource = new[] { "Apple", "Banana" } });
+            combo.IsDropDownOpen = true;
+
+            combo.IsEnabled = false;
+
+            Assert.False(combo.IsDropDownOpen);
+            Assert.False(PopUp(combo).IsShowing);
         }
 
         [Fact]
