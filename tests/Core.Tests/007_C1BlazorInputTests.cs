@@ -128,6 +128,19 @@ namespace Core.Tests
         }
 
         [Fact]
+        public async Task CheckBoxStartsUnchecked()
+        {
+            var js = new RecordingJSRuntime();
+            var renderer = new InteractiveRenderer(new ServiceCollection().AddSingleton<IJSRuntime>(js).BuildServiceProvider());
+            var box = renderer.Create<C1CheckBox>();
+
+            await renderer.RenderAsync(box, ParameterView.Empty);
+
+            Assert.False(box.IsChecked);
+            Assert.Equal(false, Assert.Single(js.Calls, c => c.Identifier == "C1CheckBox.init").Args[2]);
+        }
+
+        [Fact]
         public async Task ButtonRendersItsContentClassAndTabOrder()
         {
             var html = await RenderAsync<C1HtmlButton>(new RecordingJSRuntime(), new Dictionary<string, object>
