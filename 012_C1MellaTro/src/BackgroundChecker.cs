@@ -204,6 +204,15 @@ namespace C1.MellaTro
 		/// <param name="result">Result of checking project.</param>
 		private void CheckCompleted( IAsyncResult result )
 		{
+			Exception error = null;
+			try
+			{
+				((ProjectItemsCheckerDelegate)((System.Runtime.Remoting.Messaging.AsyncResult)result).AsyncDelegate).EndInvoke( result );
+			}
+			catch ( Exception ex )
+			{
+				error = ex;
+			}
 			lock ( _lock )
 			{
 				// Status.
@@ -241,6 +250,8 @@ namespace C1.MellaTro
 				// Bind to the TaskList tool window if it is visible.
 				C1ToolWindowPane.BindToTaskIfVisible( CommandSource.TaskList );
 			}
+			if ( error != null )
+				MessageBox.Show( error.Message );
 		}
 		#endregion
 	}
