@@ -52,7 +52,7 @@ namespace C1.MellaTro
 			pItemID = 0;
 			
 			Document doc = GetDTEActiveDocumentSafe(Helper.GetService(typeof(DTE)) as DTE);
-			if (doc != null)
+			if (doc != null && doc.ProjectItem != null)
 			{
 				string filePath = DocHelper.GetFullPath(doc.ProjectItem);
 				uint puiCookie;
