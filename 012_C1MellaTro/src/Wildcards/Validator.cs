@@ -45,10 +45,11 @@ namespace C1.MellaTro.Wildcards
             // Character categories are computed lazily and cached per position, because
             // backtracking revisits the same positions many times.
             CharInfo[] infos = new CharInfo[len1];
+            if (len1 == 0)
+                return pointer2 >= wildcard.LastObligatoryQuantificator || pointer2 == len2;
 
             while (true)
             {
-                // An empty text indexes infos[0] here and throws before any test runs.
                 var elem1_info = infos[pointer1];
                 if (elem1_info == null)
                 {
