@@ -244,6 +244,7 @@ namespace C1.MellaTro
                 if (_currentTask.a() || tbChangeTo.Text.Length > 0)
                 {
                     SourceToken ts = new SourceToken(_currentTask);
+                    DocumentChecker doc = _currentTask.h();
                     string path = _currentTask.h().g();
                     // The flag stays set only while the document is opened. If that hides this
                     // window while it is docked as an MDI child or tab, OnShow sees the flag and
@@ -270,7 +271,15 @@ namespace C1.MellaTro
                         }
                         _currentTask = PackageServices.GetSpellCheckManager().a(path, ts, lines, word, showTask);
                         if (_currentTask == null)
+                        {
                             PackageServices.ShowMessage(Properties.Resources.TaskNotFound);
+                            if (!showTask)
+                            {
+                                // No edit was made, so no change notification will come.
+                                doc.b(new TaskChangedHandler(OnDocumentCollectionChanged));
+                                showTask = true;
+                            }
+                        }
 				        else if(showTask)
                             PackageServices.GetSpellCheckManager().ja();
                     }
