@@ -439,7 +439,7 @@ namespace C1.MellaTro
 						textSpan.iEndIndex = task.Column() + task.Word().Length;
 						// Example: replacing a 5-letter word with 7 letters moves later unmarked
 						// tasks on the same line 2 columns right.
-						this.ShiftTaskPositions(task, replacement.Length - task.Word().Length);
+						this.ShiftTaskPositions(task, (replacement ?? string.Empty).Length - task.Word().Length);
 					}
 					if (flag)
 					{
