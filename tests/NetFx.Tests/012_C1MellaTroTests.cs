@@ -74,6 +74,17 @@ namespace NetFx.Tests
             Assert.Contains("Right bracket is not found", e.Message);
         }
 
+        // A group's number is a literal character, not a category's value ("1" is no Lu); a word a resx filter
+        // empties ("&amp;") is tested against a group and matches none that needs a character.
+        [Fact]
+        public void AWildcardGroupTakesANumberAsItsCharacterAndAnEmptyWord()
+        {
+            var parser = new ResxParser(null) { Wildcards = new[] { "x(1,2)" } };
+            Assert.Null(parser.FilterWord("x11"));
+            Assert.Equal("xAB", parser.FilterWord("xAB"));
+            Assert.Equal("", parser.FilterWord("&amp;"));
+        }
+
         [Fact]
         public void OptionsSurviveTheirPersistedForm()
         {
@@ -226,6 +237,58 @@ namespace NetFx.Tests
             Assert.Equal("file", suggestions[0]);
             Assert.Equal(suggestions[0], Item(host, 291).Text);
             Assert.Equal(suggestions[1], Item(host, 292).Text);
+        }
+
+        // A quote in a page's text opens no string: the tags after it stay tags, and only the text's word is a task.
+        [Fact]
+        public void AQuoteInAPagesTextLeavesTheFollowingTagsUnchecked()
+        {
+            StartExtension();
+            FileTask found = CheckDocument(".htm", "<p>A 5\" disk and a wrod.</p>\n<img src=\"bkgnd.png\">\n");
+            var words = new List<string>();
+            foreach (Task t in found.Tasks) words.Add(t.Word);
+            Assert.Equal(new[] { "wrod" }, words);
+        }
+
+        // Plays an open document's text buffer for a change made from the task list: each edit point records where
+        // it was made and what replaced what.
+        sealed class EditedBuffer : System.Runtime.Remoting.Proxies.RealProxy, System.Runtime.Remoting.IRemotingTypeInfo
+        {
+            public readonly List<string> Edits = new List<string>();
+            readonly string _at;
+            public EditedBuffer() : base(typeof(Microsoft.VisualStudio.TextManager.Interop.IVsTextLines)) { }
+            EditedBuffer(List<string> edits, string at) : base(typeof(EnvDTE.EditPoint)) { Edits = edits; _at = at; }
+            public string TypeName { get; set; }
+            public bool CanCastTo(Type fromType, object o) => true;
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                if (call.MethodName == "CreateEditPoint")
+                    return new System.Runtime.Remoting.Messaging.ReturnMessage(0, new object[] { call.Args[0], call.Args[1],
+                        new EditedBuffer(Edits, call.Args[0] + ":" + call.Args[1]).GetTransparentProxy() }, 3, call.LogicalCallContext, call);
+                if (call.MethodName != "ReplaceText")
+                    throw new NotSupportedException(call.MethodName);
+                Edits.Add(_at + " " + call.Args[0] + " " + call.Args[1]);
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(null, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        // Changing a word (no marker: the document was not open when checked) moves the tasks after it, not those
+        // before it, so a later change of an earlier word edits that word.
+        [Fact]
+        public void ChangingAWordMovesOnlyTheTasksAfterIt()
+        {
+            StartExtension();
+            FileTask found = CheckDocument(".txt", "the wrod and the fiel and the mesage");
+            Helper.TaskProvider.Tasks.Add(found);
+            Task mesage = found.Tasks[2];
+            var buffer = new EditedBuffer();
+            var lines = (Microsoft.VisualStudio.TextManager.Interop.IVsTextLines)buffer.GetTransparentProxy();
+            Helper.TaskProvider.UpdateTaskText(found.Tasks[1], lines, "field", false);
+            Helper.TaskProvider.UpdateTaskText(found.Tasks[0], lines, "word", false);
+            Helper.TaskProvider.Tasks.Remove(found.FilePath);
+            Assert.Equal(new[] { "0:17 4 field", "0:4 4 word" }, buffer.Edits);
+            Assert.Equal(31, mesage.Column);
         }
 
         // A repeated word's menu offers to remove it; a menu opened where no task is leaves the placeholder and drops
