@@ -475,12 +475,16 @@ namespace C1.Util
 				for (int i = 0; i < SubtableCount; i++)
 				{
 					UInt16 SubtableOffset = br.ReadUInt16();
-					// For extension lookups the real subtable type and offset follow the stored
-					// offset.
+					int subtable = offsetLookup + SubtableOffset;
+					// For extension lookups the offset leads to an extension subtable, which holds the
+					// real subtable type and the 32-bit offset of the subtable from there.
 					if (isExtensionPos)
 					{
+						long pos = br.BaseStream.Position;
+						br.BaseStream.Position = subtable + 2;
 						LookupType = br.ReadUInt16(); // ExtensionLookupType
-						SubtableOffset = br.ReadUInt16();
+						subtable += br.ReadInt32(); // ExtensionOffset
+						br.BaseStream.Position = pos;
 					}
 					switch (LookupType)
 					{
@@ -495,7 +499,7 @@ namespace C1.Util
 	8 Reverse chained context substitution Increase CJK glyph density
 						*/
 						case 1:
-							ReadSingleSubstitution((int)(offsetLookup + SubtableOffset), br);
+							ReadSingleSubstitution(subtable, br);
 							break;
 						default:
 							// else skip
@@ -521,8 +525,25 @@ namespace C1.Util
 			{
 				br.ReadInt32(); // Table version number
 				br.ReadUInt16(); // offset to ScriptList
-				br.ReadUInt16(); // offset to FeatureList
+				UInt16 offsetFeatureList = br.ReadUInt16();
 				UInt16 offsetLookupList = br.ReadUInt16();
+				// Only the lookups of the vertical features give vertical forms.
+				var vertLookups = new List<int>();
+				br.BaseStream.Position = offsetFeatureList;
+				UInt16 FeatureCount = br.ReadUInt16();
+				for (int feature = 0; feature < FeatureCount; feature++)
+				{
+					string tag = Encoding.ASCII.GetString(br.ReadBytes(4));
+					UInt16 FeatureOffset = br.ReadUInt16();
+					if (tag != "vert" && tag != "vrt2")
+						continue;
+					long pos = br.BaseStream.Position;
+					br.BaseStream.Position = offsetFeatureList + FeatureOffset + 2; // LookupCount, after FeatureParams
+					UInt16 LookupIndexCount = br.ReadUInt16();
+					for (int i = 0; i < LookupIndexCount; i++)
+						vertLookups.Add(br.ReadUInt16());
+					br.BaseStream.Position = pos;
+				}
 				// Offsets are relative to the start of the GSUB table, because the stream holds
 				// only that table.
 				br.BaseStream.Position = offsetLookupList;
@@ -530,7 +551,8 @@ namespace C1.Util
 				for (int lookup = 0; lookup < LookupCount; lookup++)
 				{
 					UInt16 Lookup = br.ReadUInt16();
-					ReadLookup((int)(offsetLookupList + Lookup), br);
+					if (vertLookups.Contains(lookup))
+						ReadLookup((int)(offsetLookupList + Lookup), br);
 				}
 			}
 			return true;
@@ -651,7 +673,7 @@ namespace C1.Util
 					br.BaseStream.Position = 4;
 					Int16 intPart = br.ReadInt16();
 					UInt16 floatPart = br.ReadUInt16();
-					_italicAngle = intPart + (Single)floatPart / (1 << 14);
+					_italicAngle = intPart + (Single)floatPart / (1 << 16);
 					br.BaseStream.Position += 2 + 2; // underlinePosition, underlineThickness
 					_isFixedPitch = br.ReadInt32() != 0;
 				}
