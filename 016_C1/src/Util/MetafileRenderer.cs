@@ -829,7 +829,7 @@ namespace C1.Util
 			Color c;
 			// Pen style 5 is transparent. Styles 1 to 4 choose a dash pattern, and any other style
 			// is solid.
-			if(PenDataFlag==5)c=Color.Transparent;
+			if((PenDataFlag&15)==5)c=Color.Transparent;
 			else c=ColorTranslator.FromWin32(ColorID);
 			Pen g=new Pen(c,width);
 			switch(PenDataFlag)
