@@ -559,9 +559,8 @@ namespace C1.TorveRex
 				if(i > 0)
 				{
 					// The second kid is written right after the parent; each later one follows the
-					// previous kid's widget by 5 or 6 objects, depending on whether that button
-					// wrote the font object.
-					index = i > 1 ? index + (buttons[i-1].IsRadio ? 5 : 6) : radioParentObjID + 1;
+					// previous kid's widget by 5 objects (the widget and its four views).
+					index = i > 1 ? index + 5 : radioParentObjID + 1;
 					sb.Append(' ');
 				}
 				sb.Append(doc.FmtReference(index));
