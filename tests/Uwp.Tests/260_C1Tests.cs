@@ -33,6 +33,16 @@ public class FontReaderTests
         Assert.Equal(3, sans.GetCountMetrics("a b\uE000"));
     }
 
+    // A vertical form comes from the font's vertical features only: DejaVu Sans has none, so its other single
+    // substitutions (stylistic 'a' and 'l', dotless 'i' and 'j') leave the glyphs of vertical text as they are.
+    [Fact]
+    public void VerticalTextTakesOnlyTheVerticalForms()
+    {
+        var sans = Read("DejaVuSans.ttf");
+        foreach (char ch in "ailj")
+            Assert.Equal(sans.GetMetrics(ch, false).Index, sans.GetMetrics(ch, true).Index);
+    }
+
     // The substitute for a text is a font that has its characters; the first that covers any is taken, then only fonts
     // of the requested font's pitch compete; none when no candidate has a character of it.
     [Fact]
