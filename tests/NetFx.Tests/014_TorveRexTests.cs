@@ -281,6 +281,20 @@ namespace NetFx.Tests
             Assert.Contains("/FontFile2", pdf);
         }
 
+        // a radio group whose buttons show a check mark, not the circle: each kid of the group is one of its widgets
+        [Fact]
+        public void RadioGroupKidsAreItsWidgets()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.AddField(new PdfRadioButton { Name = "size", CheckmarkType = CheckmarkType.Check }, new RectangleF(72, 640, 14, 14));
+            doc.AddField(new PdfRadioButton { Name = "size", CheckmarkType = CheckmarkType.Check }, new RectangleF(100, 640, 14, 14));
+            doc.AddField(new PdfRadioButton { Name = "size", CheckmarkType = CheckmarkType.Check }, new RectangleF(128, 640, 14, 14));
+            string pdf = Save(doc, out byte[] bytes);
+            var kids = Regex.Matches(Regex.Match(pdf, @"/Kids \[[^\]]*\]").Value, @"(\d+) 0 R").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+            Assert.Equal(3, kids.Length);
+            Assert.All(kids, id => Assert.Contains("/Subtype /Widget", Obj(pdf, id)));
+        }
+
         [Fact]
         public void CheckedBoxShowsItsZapfDingbatsMark()
         {
@@ -980,6 +994,55 @@ namespace NetFx.Tests
             Assert.Equal("\u20ac", simple.DecodeBytes(new byte[] { 0x80 }));
             Assert.True(simple.Widths['W'] > simple.Widths['i']);
             Assert.Throws<NotSupportedException>(() => PdfFontBase.CreateFont(new global::PdfObject(null, -1, -1) { Value = new System.Collections.Generic.Dictionary<string, object> { { "/Subtype", "/Other" } } }));
+        }
+
+        // a Type 0 font whose embedded CMap maps codes 20-7E to CIDs from 1 and codes 80-8F, which it gives no CID, to
+        // the notdef CID 2: "AB" shows CIDs 34 and 35 (0.6 and 0.3 em), code 80 the notdef glyph (0.25 em)
+        [Fact]
+        public void EmbeddedCMapGivesTheCidsOfItsRanges()
+        {
+            string StreamObject(string data) => "<< /Length " + data.Length + " >>\nstream\n" + data + "\nendstream";
+            const string identity = "/CIDSystemInfo << /Registry (Adobe) /Ordering (Identity) /Supplement 0 >>";
+            var reader = new PdfDocument(new MemoryStream(HandPdf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 100] /Resources << /Font << /F1 5 0 R >> >> /Contents 4 0 R >>",
+                StreamObject("BT /F1 10 Tf 20 50 Td (AB\\200) Tj ET"),
+                "<< /Type /Font /Subtype /Type0 /BaseFont /Test /Encoding 6 0 R /DescendantFonts [7 0 R] /ToUnicode 8 0 R >>",
+                StreamObject("/CIDInit /ProcSet findresource begin 12 dict begin begincmap /CMapName /Test def " + identity + " def\n" +
+                    "1 begincodespacerange <00> <FF> endcodespacerange\n1 begincidrange <20> <7E> 1 endcidrange\n" +
+                    "1 beginnotdefrange <80> <8F> 2 endnotdefrange\nendcmap CMapName currentdict /CMap defineresource pop end end"),
+                "<< /Type /Font /Subtype /CIDFontType2 /BaseFont /Test " + identity + " /FontDescriptor 9 0 R /DW 1000 /W [2 [250] 34 [600 300]] >>",
+                StreamObject("/CIDInit /ProcSet findresource begin 12 dict begin begincmap /CMapName /TestU def\n" +
+                    "1 begincodespacerange <00> <FF> endcodespacerange\n1 beginbfrange <41> <42> <0041> endbfrange\n1 beginbfchar <80> <002E> endbfchar\n" +
+                    "endcmap CMapName currentdict /CMap defineresource pop end end"),
+                "<< /Type /FontDescriptor /FontName /Test /Flags 4 /FontBBox [0 -200 1000 800] /ItalicAngle 0 /Ascent 800 /Descent -200 /CapHeight 700 /StemV 80 >>")));
+            var line = Assert.Single(PdfTextPageBuilder.Build(reader.Pages[0]).Lines);
+            Assert.Equal("AB.", line.Text);
+            Assert.Equal(new[] { 6.0, 3.0, 2.5 }, line.Chars.Select(c => Math.Round(c.BoundingRect.Width, 3)));
+        }
+
+        // an indexed image over a DeviceN space of cyan, magenta and black: the missing yellow adds no ink, so no ink is
+        // white and full cyan is cyan
+        [Fact]
+        public void IndexedImageOverDeviceNWithoutYellowKeepsItsBlue()
+        {
+            var latin1 = Encoding.GetEncoding(28591);
+            string data = latin1.GetString(TorveRexDocumentBase.CompressData(new byte[] { 0, 1 }, CompressionEnum.Default));
+            var reader = new PdfDocument(new MemoryStream(HandPdf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 100] /Resources << /XObject << /Im1 5 0 R >> >> /Contents 4 0 R >>",
+                "<< /Length 30 >>\nstream\nq 40 0 0 20 10 10 cm /Im1 Do Q\nendstream",
+                "<< /Type /XObject /Subtype /Image /Width 2 /Height 1 /ColorSpace [/Indexed 6 0 R 1 <000000FF0000>] /BitsPerComponent 8 " +
+                    "/Filter /FlateDecode /Length " + data.Length + " >>\nstream\n" + data + "\nendstream",
+                "[/DeviceN [/Cyan /Magenta /Black] /DeviceCMYK 7 0 R]",
+                "<< /FunctionType 4 /Domain [0 1 0 1 0 1] /Range [0 1 0 1 0 1 0 1] /Length 10 >>\nstream\n{ 0 exch }\nendstream")));
+            var processor = new ImageCollector(reader.Pages[0]);
+            processor.Process();
+            var image = Assert.Single(processor.Images);
+            Assert.Equal(Color.White.ToArgb(), image.GetPixel(0, 0).ToArgb());
+            Assert.Equal(Color.FromArgb(0, 255, 255).ToArgb(), image.GetPixel(1, 0).ToArgb());
         }
 
         // the reader's text path (ContentStreamProcessor, PdfTextPageBuilder), whose image decoder's JPEG 2000 branch
