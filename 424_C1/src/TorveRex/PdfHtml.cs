@@ -91,6 +91,7 @@ namespace C1.TorveRex
 					{
 						frameBottom = frameBottomNew;
 						size.Height = frameBottom - offset;
+						rcDest.Height = size.Height;
 					}
 
 					// create and draw into metafile
