@@ -626,6 +626,23 @@ namespace NetFx.Tests
             }
         }
 
+        // a page's slice of HTML text that would cut a line ends above it: its picture ends there too, so the cut line
+        // is drawn on the next slice only
+        [Fact]
+        public void HtmlSlicePictureEndsAboveTheLineItWouldCut()
+        {
+            var html = new PdfHtml();
+            using (var font = new Font("DejaVu Sans", 10f))
+            {
+                html.Layout("Sample document, written and read back", font, Brushes.Black, 100);
+                using (var img = html.GetImage(new RectangleF(0, 0, 100, 15), 0, out int bottom))
+                {
+                    Assert.True(bottom > 0 && bottom < 20, bottom.ToString());
+                    Assert.Equal(bottom, img.Height);
+                }
+            }
+        }
+
         [Fact]
         public void GlyphOutlineIsMappedByItsMatrix()
         {
