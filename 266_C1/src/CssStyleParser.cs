@@ -44,6 +44,9 @@ internal class CssStyleParser : object
 
 	private bool forPdfPrint;
 
+	// the sheets being imported, so a sheet that imports itself again is skipped
+	private Hashtable imports = new Hashtable(StringComparer.InvariantCultureIgnoreCase);
+
 	private static ColorConverter converter;
 
 	public CssStyleParser(string baseUri, bool forPdfPrint)
@@ -796,6 +799,7 @@ internal class CssStyleParser : object
 				string value = match.Groups[1].Value;
 				this.LoadImport(value);
 			}
+			source = CssStyleParser.rxImport.Replace(source, string.Empty);
 		}
 		int num = 0;
 		// Each rule is split at "{" and "}"; nested braces are not supported, and an unclosed rule
@@ -848,7 +852,12 @@ internal class CssStyleParser : object
 	public void LoadImport(string uri)
 	{
 		// Any failure to load or parse an import is ignored and the rest of the sheet still
-		// applies. An import can import itself again, with no guard against cycles.
+		// applies. A sheet already being imported is not imported again.
+		if (this.imports.Contains(uri))
+		{
+			return;
+		}
+		this.imports[uri] = true;
 		try
 		{
 			string text = ContentLoader.LoadTextRelative(this.baseUri, uri, this.forPdfPrint);
@@ -856,6 +865,10 @@ internal class CssStyleParser : object
 		}
 		catch (Exception)
 		{
+		}
+		finally
+		{
+			this.imports.Remove(uri);
 		}
 	}
 
@@ -1865,7 +1878,7 @@ internal class CssStyleParser : object
 	static CssStyleParser()
 	{
 		CssStyleParser.rxStripMultiComment = new Regex("/\\*[^*]*\\*/", RegexOptions.Compiled);
-		CssStyleParser.rxImport = new Regex("@import\\s*\"?([^\"]+)\"?", RegexOptions.Compiled);
+		CssStyleParser.rxImport = new Regex("@import\\s*(?:url\\(\\s*)?[\"']?([^\"'();]*[^\"'()\\s;])[\"']?\\s*\\)?\\s*;?", RegexOptions.Compiled);
 		CssStyleParser.converter = new ColorConverter();
 		CssStyleParser.alignValuesMap = new Hashtable(StringComparer.InvariantCultureIgnoreCase);
 		CssStyleParser.alignValuesMap["left"] = Alignment.Near;
