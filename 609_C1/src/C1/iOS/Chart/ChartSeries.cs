@@ -569,9 +569,8 @@ namespace C1.iOS.Chart
         ChartType? IChartSeries.ChartType
         {
             get { return ChartType; }
-            // Setting null through the interface throws on .Value, so this path cannot clear a
-            // per-series chart type.
-            set { ChartType = value.Value; }
+            // Assigning null through the interface clears the per-series chart type.
+            set { ChartType = value; }
         }
 
         string IChartSeries.Name
