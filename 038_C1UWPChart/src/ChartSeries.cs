@@ -455,9 +455,8 @@ namespace C1.UWP.Chart
 		ChartType? IChartSeries.ChartType
 		{
 			get { return ChartType; }
-			// Reading Value throws when a null is passed, so this setter cannot clear the chart
-			// type.
-			set { ChartType = value.Value; }
+			// Assigning null through the interface clears the chart type.
+			set { ChartType = value; }
 		}
 
 		/// <summary>
