@@ -563,9 +563,8 @@ namespace C1.Xamarin.Forms.Chart
             }
             set
             {
-                // Assigning null here throws InvalidOperationException from Value; only the public
-                // ChartType setter accepts null.
-                ChartType = value.Value;
+                // Assigning null here clears the override, as the public ChartType setter does.
+                ChartType = value;
             }
         }
 
