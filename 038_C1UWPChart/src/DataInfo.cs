@@ -207,7 +207,7 @@ namespace C1.UWP.Chart
                                 double v = p[i];
                                 // The stacking key is the X value of the point: from the series X
                                 // values, then the shared X values, then the index.
-                                double dv = dindex ? d[i] : _xvals != null ? _xvals[i] : i;
+                                double dv = dindex ? d[i] : _xvals != null && i < _xvals.Count ? _xvals[i] : i;
 
                                 if (DataUtils.IsValid(v))
                                 {
