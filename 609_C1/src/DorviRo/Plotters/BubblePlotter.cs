@@ -76,9 +76,8 @@ namespace DorviRo.Plotters
 			// increase dimensions if necessary
 			IChartAxis ax = this.Chart.AxisX;
 			IChartAxis ay = this.Chart.AxisY;
-			// A LogBase that is NaN fails this test, so padding happens only when the log base is
-			// explicitly 0 or negative.
-			if (ax.LogBase <= 0)
+			// Padding is skipped on log axes; a LogBase of NaN counts as a linear axis.
+			if (!(ax.LogBase > 0))
 			{
 				double wx = plotRect.Width;
 				// This widens the value range so that half of the largest bubble fits on each
@@ -89,7 +88,7 @@ namespace DorviRo.Plotters
 				rct.Left -= this._maxSize * 0.5d / xs;
 				rct.Width += this._maxSize / xs;
 			}
-			if (ay.LogBase <= 0)
+			if (!(ay.LogBase > 0))
 			{
 				double hy = plotRect.Height;
 				double hk = hy - this._maxSize;
