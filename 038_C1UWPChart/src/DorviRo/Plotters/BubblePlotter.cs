@@ -72,9 +72,9 @@ namespace DorviRo.Plotters
             var xAxis = this._chart.AxisX;
             var yAxis = this._chart.AxisY;
             // The plot range grows by the largest bubble size, half on each side, turned from
-            // pixels into data units, so edge bubbles are not clipped. The condition is false for
-            // a NaN LogBase, since comparisons with NaN are false.
-            if (xAxis.LogBase <= 0)
+            // pixels into data units, so edge bubbles are not clipped. A NaN LogBase counts as a
+            // linear axis.
+            if (!(xAxis.LogBase > 0))
             {
                 // scalex is the pixels per data unit left once maxSize is reserved, e.g. 400 px
                 // wide, 30 px max and a 100-unit span give 3.7 per unit, so about 8.1 units are
@@ -83,7 +83,7 @@ namespace DorviRo.Plotters
                 plotRectOut.Left -= 0.5 * this._maxSize / scalex;
                 plotRectOut.Width += this._maxSize / scalex;
             }
-            if (yAxis.LogBase <= 0)
+            if (!(yAxis.LogBase > 0))
             {
                 var scaley = (plotRect.Height - this._maxSize) / plotRectOut.Height;
                 plotRectOut.Top -= 0.5 * this._maxSize / scaley;
