@@ -204,6 +204,7 @@ namespace DorviRo.Plotters
                     {
                         xs.Add(double.NaN);
                         ys.Add(double.NaN);                        
+                        if (isNegs != null) isNegs.Add(false);
                     }
                     continue;
                 }                
@@ -263,6 +264,7 @@ namespace DorviRo.Plotters
                     {
                         xs.Add(double.NaN);
                         ys.Add(double.NaN);
+                        if (isNegs != null) isNegs.Add(false);
                     }
                     continue;
                 }
@@ -347,7 +349,7 @@ namespace DorviRo.Plotters
                 else
                 {
                     // Add first point for radar
-                    if (isPolar)
+                    if (isPolar && xs.Count > 0)
                     {
                         xs.Add(xs[0]);
                         ys.Add(ys[0]);
@@ -382,6 +384,7 @@ namespace DorviRo.Plotters
                 engine.SetStrokeThickness(styleSym.StrokeThickness);
                 symStyleTmp.StrokeThickness = styleSym.StrokeThickness;
                 var altStyle = symStyleTmp.Clone();
+                var negStyle = symStyleTmp.Clone();
 
                 // loop through symbols, draw selected ones
                 cnt = Math.Min(xs.Count, ys.Count);
@@ -414,7 +417,7 @@ namespace DorviRo.Plotters
                             }
                         }
                         // Selection wins over the negative style when a point is both.
-                        var isNeg = isNegs != null && isNegs[i];
+                        var isNeg = isNegs != null && (i < isNegs.Count ? isNegs[i] : isNegs[0]);
                         if (sel)
                         {
                             engine.SetFill(styleSelSym.Fill);
@@ -434,17 +437,16 @@ namespace DorviRo.Plotters
                             engine.SetStrokeThickness(styleNeg.StrokeThickness);
                             engine.SetStrokePattern(styleNeg.StrokePattern);
 
-                            // The negative style is written into the shared symbol style and is
-                            // never restored, so later points drawn through it keep the negative
-                            // settings.
-                            symStyleTmp.Fill = styleNeg.Fill;
-                            symStyleTmp.Stroke = styleNeg.Stroke;
-                            symStyleTmp.StrokeThickness = styleNeg.StrokeThickness;
-                            symStyleTmp.StrokePattern = styleNeg.StrokePattern;
+                            // The negative style is written into a style of its own, so later
+                            // points keep the normal symbol style.
+                            negStyle.Fill = styleNeg.Fill;
+                            negStyle.Stroke = styleNeg.Stroke;
+                            negStyle.StrokeThickness = styleNeg.StrokeThickness;
+                            negStyle.StrokePattern = styleNeg.StrokePattern;
                         }
 
                         // draw symbol in current location
-                        this.SaveSymbolToDraw(engine, x, y, GetSymbolSize(series, i), series.SymbolMarker, series, i, sel ? altStyle : symStyleTmp, drawLines);
+                        this.SaveSymbolToDraw(engine, x, y, GetSymbolSize(series, i), series.SymbolMarker, series, i, sel ? altStyle : (isNeg ? negStyle : symStyleTmp), drawLines);
 
                         // The engine state is put back to the normal symbol style for the next
                         // point.
