@@ -294,6 +294,7 @@ namespace DorviRo.Plotters
             {
               cx.Add(double.NaN);
               cy.Add(double.NaN);
+              altPoints?.Add(false);
             }
           }
         }
@@ -304,6 +305,7 @@ namespace DorviRo.Plotters
           {
             cx.Add(double.NaN);
             cy.Add(double.NaN);
+            altPoints?.Add(false);
           }
         }
       }
@@ -365,7 +367,7 @@ namespace DorviRo.Plotters
         }
         else
         {
-          if (isRadar)
+          if (isRadar && cx.Count > 0)
           {
             cx.Add(cx[0]);
             cy.Add(cy[0]);
@@ -401,6 +403,7 @@ namespace DorviRo.Plotters
         lsStyle.StrokeThickness = symStyle.StrokeThickness;
 
         var viewerStyle = lsStyle.Clone();
+        var altSymStyle = lsStyle.Clone();
 
         // clip symbols to plot rect
         len = Math.Min(cx.Count, cy.Count);
@@ -432,7 +435,7 @@ namespace DorviRo.Plotters
                 isSelectedPoint = false;
               }
             }
-            bool alt = altPoints != null && altPoints[l];
+            bool alt = altPoints != null && (l < altPoints.Count ? altPoints[l] : altPoints[0]);
 
             if (isSelectedPoint)
             {
@@ -454,13 +457,13 @@ namespace DorviRo.Plotters
               engine.SetStrokeThickness(altStyle.StrokeThickness);
               engine.SetStrokePattern(altStyle.StrokePattern);
 
-              lsStyle.Fill = altStyle.Fill;
-              lsStyle.Stroke = altStyle.Stroke;
-              lsStyle.StrokeThickness = altStyle.StrokeThickness;
-              lsStyle.StrokePattern = altStyle.StrokePattern;
+              altSymStyle.Fill = altStyle.Fill;
+              altSymStyle.Stroke = altStyle.Stroke;
+              altSymStyle.StrokeThickness = altStyle.StrokeThickness;
+              altSymStyle.StrokePattern = altStyle.StrokePattern;
             }
 
-            SaveSymbolToDraw(engine, symx, symy, GetSymbolSize(series, l), series.SymbolMarker, series, l, (isSelectedPoint ? viewerStyle : lsStyle), lines);
+            SaveSymbolToDraw(engine, symx, symy, GetSymbolSize(series, l), series.SymbolMarker, series, l, (isSelectedPoint ? viewerStyle : (alt ? altSymStyle : lsStyle)), lines);
 
             // restore unselected point style
             if (isSelectedPoint || alt)
