@@ -233,6 +233,7 @@ namespace DorviRo.Plotters
 							// one NaN double is enough to distinguish between the null value
 							xs.Add(double.NaN);
 							ys.Add(double.NaN);
+							if (negativeYs != null) negativeYs.Add(false);
 						}
 					}
 				}
@@ -244,6 +245,7 @@ namespace DorviRo.Plotters
 						// one NaN double is enough to distinguish between the null value
 						xs.Add(double.NaN);
 						ys.Add(double.NaN);
+						if (negativeYs != null) negativeYs.Add(false);
 					}
 				}
 			}
@@ -291,7 +293,7 @@ namespace DorviRo.Plotters
 				else
 				{
 					// Radar charts close the outline by repeating the first point.
-					if (polar)
+					if (polar && xs.Count > 0)
 					{
 						xs.Add(xs[0]);
 						ys.Add(ys[0]);
@@ -345,7 +347,7 @@ namespace DorviRo.Plotters
 						if (hasSym)
 						{
 							bool sel = symStyle2 != null && selIdx == i;
-							bool altSym = negativeYs != null && negativeYs[i];
+							bool altSym = negativeYs != null && (i < negativeYs.Count ? negativeYs[i] : negativeYs[0]);
 
 							// The selected style takes priority over the alternate style for
 							// negative values.
