@@ -312,11 +312,10 @@ namespace C1.iOS.Chart
                     {
                         // Replace, Move and Reset only prepare elements and leave realList empty,
                         // so GetRealPlotElementToDrawList is expected to fall back to the plain
-                        // list. The index pairing needs the old list to be at least as long as the
-                        // current one.
+                        // list. Elements beyond the end of the old list get a null old element.
                         for (int i = 0; i < curList.Count; i++)
                         {
-                            curList[i].PrepareUpdateAnimationStartAndEndStatus(eventArgs, processType, isNewAddedOrRemovedSeries, isRotated, oldList[i]);
+                            curList[i].PrepareUpdateAnimationStartAndEndStatus(eventArgs, processType, isNewAddedOrRemovedSeries, isRotated, i < oldList.Count ? oldList[i] : null);
                         }
                     }
                 }
