@@ -350,11 +350,11 @@ namespace C1.UWP.Chart
                             else
                             {
                                 // For other actions each point is paired with the old point at the
-                                // same index, so both lists must be the same length. Nothing is
+                                // same index; points past the old list's end get null. Nothing is
                                 // added to the animation list here.
                                 for (int i = 0; i < plotElementToDraws.Count; i++)
                                 {
-                                    plotElementToDraws[i].PrepareUpdateAnimationStartAndEndStatus(eventArgs, processType, isNewSeries, isRotated, oldPlotElementToDrawList[i]);
+                                    plotElementToDraws[i].PrepareUpdateAnimationStartAndEndStatus(eventArgs, processType, isNewSeries, isRotated, i < oldPlotElementToDrawList.Count ? oldPlotElementToDrawList[i] : null);
                                 }
                             }
                         }
