@@ -292,8 +292,8 @@ namespace C1.UWP.Chart
             if (dx * dx + dy * dy <= _radius2)
             {
                 var pointAngle = Math.Atan2(dy, dx) * 180d / Math.PI;
-                // Both angles are clamped before they are subtracted.
-                var pa = MathUtils.ClampAngle(_angle) - MathUtils.ClampAngle(pointAngle);
+                // The difference is clamped after subtracting, as in the donut test.
+                var pa = MathUtils.ClampAngle(_angle - pointAngle);
                 return _isFull || Math.Abs(pa) <= _sweep;
             }
             return false;
@@ -313,7 +313,7 @@ namespace C1.UWP.Chart
             double dy = pt.Y - _center.Y;
             double sqd = dx * dx + dy * dy;
             var pointAngle = Math.Atan2(dy, dx) * 180d / Math.PI;
-            var pa = MathUtils.ClampAngle(_angle) - MathUtils.ClampAngle(pointAngle);
+            var pa = MathUtils.ClampAngle(_angle - pointAngle);
             if (_isFull || Math.Abs(pa) <= _sweep)
                 return Math.Sqrt(sqd) - _radius;
             return double.NaN;
