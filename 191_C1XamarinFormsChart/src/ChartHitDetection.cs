@@ -262,9 +262,9 @@ namespace C1.Xamarin.Forms.Chart
             if (d2 <= _radius2)
             {
                 // The point hits when its angle differs from the mid-angle by at most the
-                // half-sweep, after both are clamped.
+                // half-sweep, the difference clamped as in the donut test.
                 var a = Math.Atan2(dy, dx) * 180.0 / Math.PI;
-                var da = MathUtils.ClampAngle(_angle) - MathUtils.ClampAngle(a);
+                var da = MathUtils.ClampAngle(_angle - a);
                 if (_isFull || Math.Abs(da) <= _sweep)
                 {
                     return true;
@@ -287,7 +287,7 @@ namespace C1.Xamarin.Forms.Chart
             var dy = pt.Y - _center.Y;
             var d2 = dx * dx + dy * dy;
             var a = Math.Atan2(dy, dx) * 180.0 / Math.PI;
-            var da = MathUtils.ClampAngle(_angle) - MathUtils.ClampAngle(a);
+            var da = MathUtils.ClampAngle(_angle - a);
             if (_isFull || Math.Abs(da) <= _sweep)
             {
                 return Math.Sqrt(d2) - _radius;
