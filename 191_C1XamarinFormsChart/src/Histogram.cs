@@ -84,9 +84,10 @@ namespace C1.Xamarin.Forms.Chart
 
 		bool IDataLabelProvider.IsDataLabel(ChartDataPoint pt)
 		{
-			var vals = base.GetValues(1);
+			// The point's X is looked up among the computed bin positions, rounded alike.
+			var vals = GetValues(1);
 			if (vals != null)
-				return vals.Contains(Math.Round(pt.DataX, 6));
+				return vals.Select(v => Math.Round(v, 6)).Contains(Math.Round(pt.DataX, 6));
 			else
 				return false;
 		}
