@@ -1328,7 +1328,7 @@ namespace C1.iOS.Chart
                         }
                     }
                 }
-                var dataType = list[0].GetDataType(0);
+                DataType? dataType = list.Count > 0 ? (DataType?)list[0].GetDataType(0) : null;
                 axes[i].UpdateActualLimits(dataType, min, max, null, null);
             }
         }
