@@ -1186,8 +1186,8 @@ namespace C1.UWP.Chart
 					}
 				}
 				// Takes the data type from the first attached series; an extra axis with no
-				// attached series would index an empty list here.
-				var dataType = attachedSeries[0].GetDataType(0);
+				// attached series gets none.
+				DataType? dataType = attachedSeries.Count > 0 ? (DataType?)attachedSeries[0].GetDataType(0) : null;
 				axes[i].UpdateActualLimits(dataType, min, max, null, null);
 			}
 		}
