@@ -34,12 +34,13 @@ namespace C1.iOS.Chart
         /// </summary>
         protected async void StartAnimation(TimeSpan duration, TimeSpan startDelay, C1Easing easing, Action<double> action, Action end = null)
         {
+            System.Threading.CancellationTokenSource cts = null;
             try
             {
                 // Cancel any animation still running first, so only the newest animation drives
                 // the plot area.
                 this._cancellationTokenSource?.Cancel();
-                this._cancellationTokenSource = new System.Threading.CancellationTokenSource();
+                cts = this._cancellationTokenSource = new System.Threading.CancellationTokenSource();
                 await C1Animation.AnimateAsync(duration, startDelay, easing, action, () =>
                 {
                     // The caller's end callback runs before the shared reset and redraw.
@@ -52,9 +53,10 @@ namespace C1.iOS.Chart
             }
             finally
             {
-                // This runs even when the animation is cancelled or throws, so CancelAnimation
-                // finds nothing left to cancel.
-                this._cancellationTokenSource = null;
+                // This runs even when the animation is cancelled or throws, and clears the field
+                // only when it still holds this animation's source, so a newer one stays cancellable.
+                if (this._cancellationTokenSource == cts)
+                    this._cancellationTokenSource = null;
             }
         }
 
