@@ -62,11 +62,12 @@ namespace C1.UWP.Chart
         /// </summary>
         protected async void StartAnimation(TimeSpan duration, TimeSpan startDelay, C1Easing easing, Action<double> action, Action end = null)
         {
+            CancellationTokenSource cts = null;
             try
             {
                 // Cancels any animation still running so only the newest one drives the plot area.
                 _cancellationTokenSource?.Cancel();
-                _cancellationTokenSource = new CancellationTokenSource();
+                cts = _cancellationTokenSource = new CancellationTokenSource();
                 await C1Animation.AnimateAsync(duration, startDelay, easing, action, () =>
                 {
                     end?.Invoke();
@@ -75,9 +76,10 @@ namespace C1.UWP.Chart
             }
             finally
             {
-                // Always cleared when the animation finishes or throws, so CancelAnimation then
-                // does nothing until another animation starts.
-                _cancellationTokenSource = null;
+                // Cleared when the animation finishes or throws, unless a newer animation has
+                // replaced the source, so the newer one stays cancellable.
+                if (_cancellationTokenSource == cts)
+                    _cancellationTokenSource = null;
             }
         }
 
