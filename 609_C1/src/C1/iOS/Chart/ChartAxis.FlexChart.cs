@@ -847,13 +847,13 @@ namespace C1.iOS.Chart
         /// <summary>
         /// Precedence runs from the specific style to the axis Style to the chart style: for
         /// MajorGrid, a value set in MajorGridStyle wins over the same value in Style.
-        /// MinorGridStyle may be null and then falls back to the axis style; MajorGridStyle and
-        /// TitleStyle are used without a null check.
+        /// MinorGridStyle and MajorGridStyle may be null and then fall back to the axis style;
+        /// TitleStyle is used without a null check.
         /// </summary>
         _Style IStyleProvider.GetStyle(string name)
         {
             var style = Style.ToStyle();
-            if (name == "MajorGrid") return MajorGridStyle.ToStyle().Combine(style).Combine(((IStyleProvider)Chart).GetStyle());
+            if (name == "MajorGrid") return (MajorGridStyle != null ? MajorGridStyle.ToStyle().Combine(style) : style).Combine(((IStyleProvider)Chart).GetStyle());
             if (name == "MinorGrid") return (MinorGridStyle != null ? MinorGridStyle.ToStyle().Combine(style) : style).Combine(((IStyleProvider)Chart).GetStyle());
             if (name == "Title") return TitleStyle.ToStyle().Combine(((IStyleProvider)Chart).GetStyle());
             return ChartStyle.Combine(style, ((IStyleProvider)Chart).GetStyle());
