@@ -976,8 +976,8 @@ namespace C1.UWP.Chart
                 case "MajorGrid":
 
                     // The major grid is layered in this order: grid style, then the axis Style,
-                    // then the chart style.
-                    return this.MajorGridStyle.ToStyle().Combine(s_style).Combine((this.Chart as IStyleProvider).GetStyle(null));
+                    // then the chart style; a null MajorGridStyle falls back as the minor grid does.
+                    return (this.MajorGridStyle != null ? this.MajorGridStyle.ToStyle().Combine(s_style) : s_style).Combine((this.Chart as IStyleProvider).GetStyle(null));
 
                 case "MinorGrid":
 
