@@ -871,13 +871,13 @@ namespace C1.Xamarin.Forms.Chart
         {
             // Each element style is combined with the chart's base style from GetStyle(null) last.
             // Grid styles are combined with the axis Style first, and the title style is not. A
-            // null MinorGridStyle falls back to the axis Style alone. Style, MajorGridStyle and
+            // null MinorGridStyle or MajorGridStyle falls back to the axis Style alone. Style and
             // TitleStyle are dereferenced without a null check, so they must be non-null here.
             // Chart must be set and implement IStyleProvider, otherwise the cast fails.
             _Style style = Style.ToStyle();
             if (name == "MajorGrid")
             {
-                _Style majorGridStyle = MajorGridStyle.ToStyle().Combine(style);
+                _Style majorGridStyle = (MajorGridStyle != null) ? MajorGridStyle.ToStyle().Combine(style) : style;
                 return majorGridStyle.Combine(((IStyleProvider)Chart).GetStyle(null));
             }
             else if (name == "MinorGrid")
