@@ -160,7 +160,8 @@ namespace C1.iOS.Chart
             var hh = 0.0;
             var ww = 0.0;
             var orient = _legend.Orientation;
-            var isVert = orient == Orientation.Vertical;
+            var isVert = orient == Orientation.Vertical ||
+                (orient == Orientation.Auto && (pos == ChartPositionType.Left || pos == ChartPositionType.Right));
                 
             for (int i = 0; i < count; i++)
             {
@@ -179,7 +180,7 @@ namespace C1.iOS.Chart
 
                 if (isVert)
                 {
-                    if (pt.Y + itemSize.Height - (start.Y + rect.Height) > 1.0)
+                    if (pt.Y + itemSize.Height - (rect.Top + rect.Height) > 1.0)
                     {
                         pt.Y = start.Y;
                         pt.X += ww;
