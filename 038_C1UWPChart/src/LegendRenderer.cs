@@ -206,8 +206,8 @@ namespace C1.UWP.Chart
                 {
                     // Wraps only when the item overshoots the bottom by more than one unit, so a
                     // layout rectangle that is a fraction smaller than the measured size does not
-                    // force an extra column.
-                    if (point.Y + groupSize.Height - (origin_point.Y + rect.Height) > 1)
+                    // force an extra column. The limit is the rectangle's bottom, below the title.
+                    if (point.Y + groupSize.Height - (rect.Top + rect.Height) > 1)
                     {
                         point.Y = origin_point.Y;
                         point.X += col_w;
