@@ -341,6 +341,7 @@ namespace DorviRo
                 var titleSize = engine.MeasureString(title);
                 RenderUtils.RenderText(engine, title, new _Point(rect.Left + .5 * rect.Width, rect.Top));
                 rect.Top += titleSize.Height * 1.1;
+                rect.Height -= titleSize.Height * 1.1;
             }
             var chartSeries = this.Chart == null ? null : this.Chart.Series;
             var n = chartSeries == null ? this.GetItemsCount(null) : chartSeries.Count;
@@ -427,8 +428,9 @@ namespace DorviRo
                             if (isVert)
                             {
                                 // The 1-unit tolerance stops rounding differences between measure
-                                // and draw from starting a spurious new column.
-                                if (pt.Y + szCur.Height - (ptCur.Y + rect.Height) > 1)
+                                // and draw from starting a spurious new column; the limit is the
+                                // rectangle's bottom, below the title and group header.
+                                if (pt.Y + szCur.Height - (rect.Top + rect.Height) > 1)
                                 {
                                     pt.Y = ptCur.Y;
                                     pt.X += curw;
