@@ -67,7 +67,7 @@ namespace C1.UWP.Chart
                         for (int i = intermediateTotalPosCount - 1; i >= 0; i--)
                         {
                             pos = intermediatePos[i];
-                            var newVal = pos == 0 ? valuesList[pos] : valuesList[pos - 1];
+                            var newVal = pos == 0 ? valuesList[pos] : valuesList[Math.Min(pos, valuesList.Count) - 1];
                             if (valuesList.Count > pos)
                             {
                                 valuesList.Insert(pos, newVal);
