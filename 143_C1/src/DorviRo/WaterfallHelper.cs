@@ -79,8 +79,8 @@ namespace DorviRo
                             pos = positions[i];
 
                             // The total repeats the value just before its position, or the first
-                            // value at position 0; a position beyond Count + 1 throws here.
-                            double ITotalValue = pos == 0 ? values[pos] : values[pos - 1];
+                            // value at position 0; a position past the end repeats the last value.
+                            double ITotalValue = pos == 0 ? values[pos] : values[System.Math.Min(pos, values.Count) - 1];
                             if (values.Count > pos)
                             {
                                 values.Insert(pos, ITotalValue);
