@@ -197,6 +197,8 @@ namespace C1.Xamarin.Forms.Chart
             if (p != null)
             {
                 // pie chart does not have x,y data so just return the value
+                if (PointIndex < 0)
+                    return null;
                 var values = p.GetValues();
                 return values[PointIndex];
             }
@@ -294,6 +296,8 @@ namespace C1.Xamarin.Forms.Chart
 			if (p != null)
 			{
 				// pie chart does not have x,y data so just return the value
+				if (PointIndex < 0)
+					return null;
 				var values = p.GetValues();
                 // The share of the total is formatted with "P". For example, values 1, 1 and 2 at
                 // index 2 give 0.5, which shows as fifty percent in the current culture's style.
