@@ -286,6 +286,8 @@ namespace C1.UWP.Chart
             var pieChart = _chart as IPieChart;
             if (pieChart != null)
             {
+                if (PointIndex < 0)
+                    return null;
                 return pieChart.GetValues()[PointIndex];
             }
             var chart = _chart as IChart;
@@ -362,6 +364,8 @@ namespace C1.UWP.Chart
             var pieChart = _chart as IPieChart;
             if (pieChart != null)
             {
+                if (PointIndex < 0)
+                    return null;
                 var values = pieChart.GetValues();
                 var sum = 0d;
                 for (var i = 0; i < values.Length; i++)
