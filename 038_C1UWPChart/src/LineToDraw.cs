@@ -332,6 +332,9 @@ namespace C1.UWP.Chart
             out double[] animationEndXS, out double[] animationEndYS)
         {
             isDrawOldSymbols = false;
+            // A series that had no points has no backed-up arrays.
+            oldXS = oldXS ?? new double[0];
+            oldYS = oldYS ?? new double[0];
             int updateIndex;
             if (eventArgs.Action == NotifyCollectionChangedAction.Remove)
             {
@@ -359,7 +362,14 @@ namespace C1.UWP.Chart
             updateIndex = GetStartIndex(updateIndex);
 
             int count = newXS.Length - oldXS.Length;
-            if (count > 0) // add
+            if (oldXS.Length == 0 || newXS.Length == 0)
+            {
+                // With one side empty there is no point to grow from or collapse into, so the
+                // non-empty side is held still.
+                animationStartXS = animationEndXS = oldXS.Length == 0 ? newXS : oldXS;
+                animationStartYS = animationEndYS = oldXS.Length == 0 ? newYS : oldYS;
+            }
+            else if (count > 0) // add
             {
                 animationStartXS = new double[newXS.Length];
                 animationStartYS = new double[newXS.Length];
