@@ -158,13 +158,13 @@ namespace C1.iOS.Chart
 
             if (chart.Stacking == ChartStackingType.None)
             {
-                // This list is rebuilt from chart.Series, so removed series appended by the caller
-                // are dropped when Stacking is None.
+                // This list is rebuilt from the given list, so removed series appended by the
+                // caller are drawn when Stacking is None too.
                 list = new List<IChartSeries>();
                 int selectedI = -1;
-                for (int i = 0; i < chart.Series.Count; i++)
+                for (int i = 0; i < seriesList.Count; i++)
                 {
-                    var sd = chart.Series[i];
+                    var sd = seriesList[i];
                     if (SeriesIsEqual(chart.SelectedSeries, sd))
                     {
                         selectedI = i;
@@ -176,7 +176,7 @@ namespace C1.iOS.Chart
                 }
                 if (selectedI != -1)
                 {
-                    list.Add(chart.Series[selectedI]);
+                    list.Add(seriesList[selectedI]);
                 }
             }
 
