@@ -100,8 +100,8 @@ namespace C1.UWP.Chart
 
                 }
 
-                // With no stacking the sort rebuilds from Chart.Series, so series that were just
-                // removed are drawn only when stacking is on.
+                // The sort keeps the series that were just removed, so their exit animation is
+                // drawn with or without stacking.
                 foreach (IChartSeries chartSeriesBase in SortSeriesList(flexChart, list))
                 {
 
@@ -184,9 +184,9 @@ namespace C1.UWP.Chart
             {
                 list = new List<IChartSeries>();
                 int num = -1;
-                for (int i = 0; i < chart.Series.Count; i++)
+                for (int i = 0; i < seriesList.Count; i++)
                 {
-                    ChartSeries chartSeries = chart.Series[i];
+                    IChartSeries chartSeries = seriesList[i];
                     if (SeriesIsEqual(chart.SelectedSeries, chartSeries))
                     {
                         num = i;
@@ -200,7 +200,7 @@ namespace C1.UWP.Chart
                 // index is kept and the earlier ones are dropped.
                 if (num != -1)
                 {
-                    list.Add(chart.Series[num]);
+                    list.Add(seriesList[num]);
                 }
             }
             return list;
