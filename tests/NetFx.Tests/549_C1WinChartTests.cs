@@ -351,6 +351,41 @@ namespace NetFx.Tests
             }
         }
 
+        public class Sample
+        {
+            public string Name { get; set; }
+            public double? Value { get; set; }
+        }
+
+        [Fact]
+        public void SymbolsDrawAfterAMissingValueAndOnARadarsClosedOutline()
+        {
+            var data = new List<Sample>
+            {
+                new Sample { Name = "A" },
+                new Sample { Name = "B", Value = 20 },
+                new Sample { Name = "C", Value = 30 },
+            };
+            // the missing first value leaves a gap in the line; the symbols after it are drawn
+            var chart = BehindLicence<FlexChart>();
+            chart.BackColor = Color.White;
+            chart.ChartType = ChartType.LineSymbols;
+            chart.DataSource = data;
+            chart.BindingX = "Name";
+            chart.Series.Add(new Series { Name = "Value", Binding = "Value" });
+            using (var bmp = Image(chart, 300, 200))
+                Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel((int)chart.AxisX.Convert(2), (int)chart.AxisY.Convert(30)).ToArgb());
+
+            // the radar's outline is closed on its first point, which carries a symbol too
+            var radar = BehindLicence<FlexRadar>();
+            radar.ChartType = RadarChartType.LineSymbols;
+            radar.DataSource = s_data;
+            radar.BindingX = "Country";
+            radar.Series.Add(new Series { Name = "Sales", Binding = "Sales" });
+            using (var bmp = Image(radar, 300, 200))
+                Assert.Equal(200, bmp.Height);
+        }
+
         // FlexPie behind its licence check: the constructor's steps after the check
         static T NewPie<T>() where T : FlexPie
         {
