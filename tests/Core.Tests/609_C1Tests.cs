@@ -46,6 +46,41 @@ namespace Core.Tests
             Assert.Equal((double)columns[0].Bottom, (double)columns[1].Bottom, 3);
         }
 
+        public class Reading
+        {
+            public string Name { get; set; }
+            public double? Value { get; set; }
+        }
+
+        [Fact]
+        public void LineSymbolsWithAnAlternateStyleDrawTheirMarkersAfterAMissingValue()
+        {
+            var root = new UIViewController();
+            var window = new UIWindow(new CGRect(0, 0, 320, 480)) { RootViewController = root };
+            window.MakeKeyAndVisible();
+            var chart = new FlexChart { BindingX = "Name", ChartType = ChartType.LineSymbols, Frame = new CGRect(0, 0, 300, 200) };
+            chart.Series.Add(new ChartSeries { SeriesName = "Value", Binding = "Value", AltStyle = new ChartStyle { Fill = UIColor.Red } });
+            chart.ItemsSource = new List<Reading>
+            {
+                new Reading { Name = "A" },
+                new Reading { Name = "B", Value = -10 },
+                new Reading { Name = "C", Value = 30 },
+            };
+            root.View.AddSubview(chart);
+            chart.LayoutIfNeeded();
+            var ctx = new CGContext();
+            chart.Render(ctx);
+
+            // the missing value leaves a gap; the two markers after it are drawn (past the legend's small swatch),
+            // the negative one alone in the alternate red
+            var ops = ctx.Operations.ToList();
+            var fills = ops.Select((o, i) => (o, i)).Where(t => t.o.Name == "FillEllipseInRect" && ((CGRect)t.o.Args[0]).Width > 10)
+                .Select(t => ops.Take(t.i).Last(o => o.Name == "SetFillColor").Args[0].ToString()).ToArray();
+            Assert.Equal(2, fills.Length);
+            Assert.Contains("(1,0,0,1)", fills[0]);
+            Assert.DoesNotContain("(1,0,0,1)", fills[1]);
+        }
+
         [Fact]
         public void DrawingWithoutAValidKeyPresentsTheLicenceAlertWhoseOkRefuses()
         {
