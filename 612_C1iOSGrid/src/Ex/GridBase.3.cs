@@ -73,7 +73,7 @@ namespace C1.iOS.Grid
                     MoveCursor(new GridCellRange(CursorRange.Row + count, CursorRange.Column));
                 }
             }
-            if (Selection != null)
+            if (!isHeader && Selection != null)
             {
                 // A selection lying wholly above the insertion point keeps its rows. The top edge
                 // moves only when the insertion is at or above it, and the bottom edge always
@@ -110,7 +110,7 @@ namespace C1.iOS.Grid
                     MoveCursor(new GridCellRange(CursorRange.Row, CursorRange.Column + count));
                 }
             }
-            if (Selection != null)
+            if (!isHeader && Selection != null)
             {
                 if (startingIndex > Selection.Column2)
                     return;
