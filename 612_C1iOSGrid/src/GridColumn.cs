@@ -800,8 +800,8 @@ namespace C1.iOS.Grid
             {
                 result = this.ValueConverter.Convert(value, typeof(string), this.Format, null) as string;
             }
-            // If the converter returns nothing and the value is null, ToString throws.
-            return result == null ? value.ToString() : result;
+            // If the converter returns nothing and the value is null, the result is null.
+            return result == null ? value?.ToString() : result;
         }
 
         /// <summary>
