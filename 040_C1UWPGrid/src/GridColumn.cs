@@ -793,8 +793,8 @@ namespace C1.WPF.Grid
             result = ValueConverter.Convert(value, typeof(string), Format, null) as string;
 
          // If no converter is set or it returns a non-string, ToString is used; a null value
-         // reaches this call and throws.
-         return result ?? value.ToString();
+         // gives an empty string.
+         return result ?? value?.ToString() ?? "";
       }
 
       /// <summary>
