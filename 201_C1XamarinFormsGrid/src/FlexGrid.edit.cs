@@ -310,9 +310,9 @@ namespace C1.Xamarin.Forms.Grid
         }
 
         /// <summary>
-        /// The item is inserted at the new row's grid index. An insert that throws is handled like
-        /// one that returns -1: nothing scrolls. The new row is cleared in every case, committed or
-        /// cancelled.
+        /// The item is inserted at the new row's grid index. An insert that throws is passed on to
+        /// the caller, which keeps the row in edit. The new row is cleared when the item is
+        /// committed or cancelled.
         /// </summary>
         private async Task FinishNewRow(bool cancelEdits = false)
         {
@@ -326,6 +326,7 @@ namespace C1.Xamarin.Forms.Grid
                 catch (Exception)
                 {
                     insertedSourceRow = -1;
+                    throw;
                 }
                 if (insertedSourceRow >= 0)
                 {
