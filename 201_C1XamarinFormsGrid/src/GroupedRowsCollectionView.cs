@@ -66,7 +66,7 @@ namespace C1.Xamarin.Forms.Grid
                     // 替换范围内需要补偿
                     var f = off > 0;
                     var from = f ? e.OldStartingIndex + e.OldItems.Count : e.NewStartingIndex;
-                    var to = f ? e.NewStartingIndex : e.OldStartingIndex - e.OldItems.Count;
+                    var to = f ? e.NewStartingIndex + e.OldItems.Count : e.OldStartingIndex;
                     foreach (var i in GetLoadedItems().Where(i => i.Index >= from && i.Index < to))
                     {
                         i.Item.DataIndex += f ? -e.OldItems.Count : e.OldItems.Count;
