@@ -183,7 +183,7 @@ namespace C1.WPF.Grid
                         var moveDown = offset > 0;
                         {
                             var from = moveDown ? e.OldStartingIndex + e.OldItems.Count : e.NewStartingIndex;
-                            var to = moveDown ? e.NewStartingIndex : e.OldStartingIndex - e.OldItems.Count;
+                            var to = moveDown ? e.NewStartingIndex + e.OldItems.Count - 1 : e.OldStartingIndex - 1;
                             foreach (var li in GetCachedItems(from, to))
                             {
                                 li.Item.DataIndex += moveDown ? -e.OldItems.Count : e.OldItems.Count;
