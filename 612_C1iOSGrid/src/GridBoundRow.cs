@@ -28,6 +28,7 @@ namespace C1.iOS.Grid
       public C1.CollectionView.ICollectionView<object> CollectionView { get; private set; }
 
       private object _dataItem;
+      private bool _isAttached;
       public int DataIndex { get; internal set; }
            
       public override object DataItem
@@ -35,12 +36,12 @@ namespace C1.iOS.Grid
          get
          {
             // The item is fetched by index on first access and subscribed for change notices at
-            // that point; a fixed item is only subscribed once the row is attached.
+            // that point if the row is attached; otherwise it is subscribed once the row is attached.
             if (_dataItem == null)
             {
                _dataItem = ((IReadOnlyList<object>)CollectionView)[DataIndex];
                var incp = _dataItem as INotifyPropertyChanged;
-               if (incp != null)
+               if (_isAttached && incp != null)
                   incp.PropertyChanged += OnDataItemPropertyChanged;
             }
             return _dataItem;
@@ -51,6 +52,7 @@ namespace C1.iOS.Grid
       {
          // These only touch an item already fetched or given. A detached row stops getting change
          // notices, so a discarded row stays free of the item's event.
+         _isAttached = true;
          var incp = _dataItem as INotifyPropertyChanged;
          if (incp != null)
             incp.PropertyChanged += OnDataItemPropertyChanged;
@@ -58,6 +60,7 @@ namespace C1.iOS.Grid
 
       protected override void OnDetached()
       {
+         _isAttached = false;
          var incp = _dataItem as INotifyPropertyChanged;
          if (incp != null)
             incp.PropertyChanged -= OnDataItemPropertyChanged;
