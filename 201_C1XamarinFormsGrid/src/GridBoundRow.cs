@@ -27,6 +27,7 @@ namespace C1.Xamarin.Forms.Grid
         }
 
         private object _dataItem;
+        private bool _isAttached;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="GridBoundRow"/> class.
@@ -60,10 +61,9 @@ namespace C1.Xamarin.Forms.Grid
                 if (_dataItem == null)
                 {
                     // Resolved lazily and cached, so the view is read once per row; the change
-                    // subscription is made here because OnAttached may have run before the item
-                    // was known.
+                    // subscription is made here if OnAttached has run before the item was known.
                     _dataItem = ((IReadOnlyList<object>)CollectionView)[DataIndex];
-                    if (_dataItem is INotifyPropertyChanged notifyDataItem)
+                    if (_isAttached && _dataItem is INotifyPropertyChanged notifyDataItem)
                         notifyDataItem.PropertyChanged += OnDataItemPropertyChanged;
                 }
                 return _dataItem;
@@ -73,6 +73,7 @@ namespace C1.Xamarin.Forms.Grid
         /// <inheritdoc />
         protected override void OnAttached()
         {
+            _isAttached = true;
             if (_dataItem is INotifyPropertyChanged notifyDataItem)
                 notifyDataItem.PropertyChanged += OnDataItemPropertyChanged;
         }
@@ -82,6 +83,7 @@ namespace C1.Xamarin.Forms.Grid
         {
             // Only the cached item is unsubscribed; if DataItem was never read, nothing was
             // subscribed.
+            _isAttached = false;
             if (_dataItem is INotifyPropertyChanged notifyDataItem)
                 notifyDataItem.PropertyChanged -= OnDataItemPropertyChanged;
         }
