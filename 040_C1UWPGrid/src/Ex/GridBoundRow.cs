@@ -20,6 +20,8 @@ namespace C1.WPF.Grid
         /// </summary>
         object _dataItem;
 
+        bool _isAttached;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="GridBoundRow"/> class.
         /// </summary>
@@ -59,12 +61,12 @@ namespace C1.WPF.Grid
         {
             get
             {
-                // Lazy fetch: the item is read from the collection and subscribed to only once, on
-                // first access. A null item is looked up again on each read and never subscribed.
+                // Lazy fetch: the item is read from the collection only once, on first access, and
+                // subscribed to then if the row is attached. A null item is looked up again on each read and never subscribed.
                 if (_dataItem == null)
                 {
                     _dataItem = CollectionView[DataIndex];
-                    if (_dataItem is INotifyPropertyChanged notifyPropertyChanged)
+                    if (_isAttached && _dataItem is INotifyPropertyChanged notifyPropertyChanged)
                         notifyPropertyChanged.PropertyChanged += OnDataItemPropertyChanged;
                 }
                 return _dataItem;
@@ -78,6 +80,7 @@ namespace C1.WPF.Grid
         {
             // Subscribes only when the item has already been fetched; otherwise the DataItem
             // getter subscribes later.
+            _isAttached = true;
             if(_dataItem is INotifyPropertyChanged notifyPropertyChanged)
                 notifyPropertyChanged.PropertyChanged += OnDataItemPropertyChanged;
         }
@@ -87,6 +90,7 @@ namespace C1.WPF.Grid
         /// </summary>
         protected override void OnDetached()
         {
+            _isAttached = false;
             if (_dataItem is INotifyPropertyChanged notifyPropertyChanged)
                 notifyPropertyChanged.PropertyChanged -= OnDataItemPropertyChanged;
         }
