@@ -20,6 +20,7 @@ namespace C1.WPF.Grid
             decimal sumSq = 0;
             decimal count = 0;
             var extendedRange = false;
+            var hasValue = false;
 
             if (tt == GridAggregate.VarPop ||
                 tt == GridAggregate.StdPop ||
@@ -55,9 +56,10 @@ namespace C1.WPF.Grid
 
                     // The first numeric value seeds both extremes; without this a set of
                     // all-positive values would report a minimum of 0.
-                    if (count == 0)
+                    if (!hasValue)
                     {
                         maximum = minimum = numVal;
+                        hasValue = true;
                     }
 
                     if (numVal < minimum)
