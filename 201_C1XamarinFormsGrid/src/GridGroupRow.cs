@@ -137,7 +137,7 @@ namespace C1.Xamarin.Forms.Grid
                     _groupRowPosition = value;
                     // The whole row is redrawn because the expand arrow direction depends on the
                     // position.
-                    Grid.Refresh(GridCellType.Cell, new GridCellRange(Index, 0, Index, Grid.CellFactory.CellsColumnsCount));
+                    Grid?.Refresh(GridCellType.Cell, new GridCellRange(Index, 0, Index, Grid.CellFactory.CellsColumnsCount));
                 }
             }
         }
