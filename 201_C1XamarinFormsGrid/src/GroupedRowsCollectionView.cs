@@ -126,12 +126,14 @@ namespace C1.Xamarin.Forms.Grid
     internal class GroupedRowsCollectionView : C1SelectManyCollectionView<object, GridRow>
     {
         private GridGroupRowPosition _groupRowPosition;
+        private Action<GridGroupRowPosition> _setCreatePosition;
 
         public GroupedRowsCollectionView(int level, GridGroupRow parentRow, GridGroupRowPosition groupRowPosition, ICollectionView<object> groups) : base(groups, (index, item) => 
                 CreateGroupCollection(level, parentRow, groupRowPosition, index, item)
             )
         {
             _groupRowPosition = groupRowPosition;
+            _setCreatePosition = p => groupRowPosition = p;
         }
 
         /// <summary>
@@ -174,6 +176,7 @@ namespace C1.Xamarin.Forms.Grid
                     var from = _groupRowPosition == GridGroupRowPosition.BelowData ? 1 : 0;
                     var to = value == GridGroupRowPosition.BelowData ? 1 : 0;
                     _groupRowPosition = value;
+                    _setCreatePosition(value);
                     foreach(var item in InternalCollections)
                     {
                         var seqCol = (item as C1SequenceCollectionView<GridRow>);
@@ -183,6 +186,11 @@ namespace C1.Xamarin.Forms.Grid
                         if (from != to)
                         {
                             seqCol.Collections.Move(from, to);
+                        }
+                        var nested = seqCol.Collections[1 - to] as GroupedRowsCollectionView;
+                        if (nested != null)
+                        {
+                            nested.GroupRowPosition = _groupRowPosition;
                         }
                     }
                 }
