@@ -84,7 +84,7 @@ namespace C1.iOS.Grid
 			// through to the command checks and returns false.
 			if (key == KeyboardEx.F2 || (alt && key == KeyboardEx.Enter))
 			{
-				if (this.Grid.EditorRange == null) return this.Grid.StartEditing(this.Grid.CursorRange.Row, this.Grid.CursorRange.Column, true);
+				if (this.Grid.EditorRange == null && this.Grid.CursorRange != null) return this.Grid.StartEditing(this.Grid.CursorRange.Row, this.Grid.CursorRange.Column, true);
 			}
 			else if (key == KeyboardEx.Enter)
 			{
