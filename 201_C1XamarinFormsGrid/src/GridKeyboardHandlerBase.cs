@@ -77,7 +77,7 @@ namespace C1.Xamarin.Forms.Grid
             {
                 // Only starts editing when no editor is open. If an editor is already open, the
                 // key falls through and the method returns false.
-                if (Grid.EditorRange == null)
+                if (Grid.EditorRange == null && Grid.CursorRange != null)
                     return Grid.StartEditing(Grid.CursorRange.Row, Grid.CursorRange.Column, true);
             }
             else if (key == "Enter")
