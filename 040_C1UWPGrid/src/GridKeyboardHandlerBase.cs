@@ -64,7 +64,7 @@ namespace C1.UWP.Grid
             }
             // F2 or Alt+Enter opens a full edit at the cursor, but only if no edit is open.
             if (key == VirtualKey.F2 || (alt && key == VirtualKey.Enter)) {
-                if (Grid.EditorRange == null) {
+                if (Grid.EditorRange == null && Grid.CursorRange != null) {
                     return Grid.StartEditing(Grid.CursorRange.Row, Grid.CursorRange.Column, true);
                 }
             }
