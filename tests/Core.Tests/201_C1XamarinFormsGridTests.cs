@@ -158,5 +158,22 @@ namespace Core.Tests
             people.ForEach(p => p.Active = false);
             Assert.Equal(false, check.GetCellValue(GridCellType.ColumnHeader, header));
         }
+
+        // Under two grouping levels, group rows placed below the data go below it at every level, and groups made
+        // afterwards by a data change take the same place.
+        [Fact]
+        public async Task GroupRowsBelowTheDataGoBelowItAtEveryLevel()
+        {
+            var people = new System.Collections.ObjectModel.ObservableCollection<Person>(People());
+            var grid = new FlexGrid { ItemsSource = people };
+            await grid.CollectionView.GroupAsync("Active", "Age");
+
+            grid.GroupRowPosition = GridGroupRowPosition.BelowData;
+
+            Assert.Equal(new[] { "GridBoundRow", "GridGroupRow", "GridBoundRow", "GridGroupRow", "GridGroupRow", "GridBoundRow", "GridGroupRow", "GridGroupRow" },
+                grid.Rows.Select(r => r.GetType().Name));
+            people.Add(new Person { Name = "Dora", Age = 50 });
+            Assert.Equal("Ana,,Dora,,", string.Join(",", grid.Rows.Skip(5).Select(r => (r.DataItem as Person)?.Name)));
+        }
     }
 }
