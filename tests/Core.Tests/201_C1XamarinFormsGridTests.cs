@@ -175,5 +175,22 @@ namespace Core.Tests
             people.Add(new Person { Name = "Dora", Age = 50 });
             Assert.Equal("Ana,,Dora,,", string.Join(",", grid.Rows.Skip(5).Select(r => (r.DataItem as Person)?.Name)));
         }
+
+        // An item moved in the source toward its start or its end shows at its new place, and the rows it passed over
+        // keep showing their own items, also where the grid had made them but not yet read their items.
+        [Theory]
+        [InlineData(3, 1, "Carla,Dora,Ana,Bruno")]
+        [InlineData(0, 2, "Ana,Bruno,Carla,Dora")]
+        public void AnItemMovedInTheSourceShowsAtItsNewPlace(int from, int to, string shown)
+        {
+            var people = new System.Collections.ObjectModel.ObservableCollection<Person>(People());
+            people.Add(new Person { Name = "Dora", Age = 50 });
+            var grid = new FlexGrid { ItemsSource = people };
+            Assert.Equal(4, grid.Rows.ToList().Count);
+
+            people.Move(from, to);
+
+            Assert.Equal(shown, FirstColumn(grid));
+        }
     }
 }
