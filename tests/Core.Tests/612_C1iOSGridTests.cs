@@ -224,5 +224,19 @@ namespace Core.Tests
             list.Clear();
             Assert.Equal(-1, first.Index);
         }
+
+        // A second column header row added to a grid with a selection leaves the selected cells as they are.
+        [Fact]
+        public void AColumnHeaderRowAddedLeavesTheSelectionAlone()
+        {
+            var (grid, _) = Show(Cities());
+            grid.SelectionMode = GridSelectionMode.CellRange;
+            grid.LayoutSubviews();
+            grid.Select(new GridCellRange(1, 0, 2, 1));
+
+            grid.ColumnHeaders.Rows.Add(new GridRow());
+
+            Assert.Equal(new GridCellRange(1, 0, 2, 1), grid.Selection);
+        }
     }
 }
