@@ -87,20 +87,20 @@ namespace C1.iOS.Core
 						return (
 							(number is NSNumber) ?
 							NumberEx.LongValue((NSNumber)number).ToString(format) :
-							((long)number).ToString(format)
+							System.Convert.ToInt64(number).ToString(format)
 							);
 				}
 
 				return (
 					(number is NSNumber) ?
 						NumberEx.DoubleValue((NSNumber)number).ToString(format) :
-						((double)number).ToString(format)
+						System.Convert.ToDouble(number).ToString(format)
 					);
 			}
 			catch
 			{
-				// Any failure, such as unboxing a boxed int as long or double, falls back to the
-				// value's plain ToString.
+				// Any failure, such as a value that is no number or an invalid format, falls back
+				// to the value's plain ToString.
 				return number.ToString();
 			}
 		}
