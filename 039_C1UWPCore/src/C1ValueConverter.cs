@@ -71,17 +71,16 @@ namespace C1.UWP.Core
 
             try
             {
-                // Integer formats (d, x) need a long and all others need a double. Unboxing
-                // requires that exact type, so a boxed int throws and falls back to ToString, and
-                // 5 with "n2" gives "5".
+                // Integer formats (d, x) need a long and all others need a double. Any boxed
+                // number is converted to it, so 5 with "n2" gives "5.00".
                 if (format[0] == 'd' || format[0] == 'x' || format[0] == 'D' || format[0] == 'X')
                 {
-                    var longVal = (long)number;
+                    var longVal = System.Convert.ToInt64(number);
                     return longVal.ToString(format);
                 }
                 else
                 {
-                    var dblVal = (double)number;
+                    var dblVal = System.Convert.ToDouble(number);
                     return dblVal.ToString(format);
                 }
             }
