@@ -395,9 +395,10 @@ namespace C1.iOS.Input
                     }
                     else
                     {
-                        // Positions past the end of str are checked with its last character.
+                        // Positions past the end of str are checked with its last character, or
+                        // with the prompt when str is empty.
                         uint lastIndex = (uint)(str.Length - 1);
-                        chara = str.ElementAt((int)lastIndex);
+                        chara = str.Length > 0 ? str.ElementAt((int)lastIndex) : this.maskTextView.PromptChar;
                     }
 
                     while (newMaskPos_ < maskArr.Count)
