@@ -10,9 +10,9 @@ namespace C1.Xamarin.Forms.Core
     public class C1CheckBox : View, IDependencyObject, IComponent, IDisposable
     {
         /// <summary>
-        /// Defaults to true, not false. The nullable type also admits null as a value.
+        /// Defaults to false. The nullable type also admits null as a value.
         /// </summary>
-        public static readonly BindableProperty IsCheckedProperty = BindablePropertyEx.Register<C1CheckBox, bool?>(nameof(IsChecked), true,
+        public static readonly BindableProperty IsCheckedProperty = BindablePropertyEx.Register<C1CheckBox, bool?>(nameof(IsChecked), false,
                 (s, o, n) => s.OnIsCheckedPropertyChanged(o, n));
         public static readonly BindableProperty IsThreeStateProperty = BindablePropertyEx.Register<C1CheckBox, bool>(nameof(IsThreeState), false,
             (s, o, n) => s.OnIsThreeStateChanged(o, n));
