@@ -660,9 +660,9 @@ namespace C1.iOS.Input
             }
             else if (oldValue != newValue)
             {
-                // Re-renders unfilled positions with the new prompt. initMaskedString is not
-                // recomputed here.
+                // Re-renders unfilled positions and the blank mask with the new prompt.
                 base.Text = MaskHandler.ApplyMaskTo(base.Text);
+                initMaskedString = MaskHandler.ApplyMaskTo("");
             }
         }
 
