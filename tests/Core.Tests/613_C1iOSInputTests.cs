@@ -24,5 +24,15 @@ namespace Core.Tests
             Assert.StartsWith("(12", field.Text);
             Assert.False(field.MaskFull);
         }
+
+        [Fact]
+        public void FieldWithAPromptShowsItsPlaceholderAndTakesABackspaceWhenEmpty()
+        {
+            var field = new C1MaskedTextField { Mask = "000-000", PromptChar = '#', Placeholder = "Code", Frame = new CGRect(0, 0, 200, 30) };
+            Assert.Equal("", field.Text);
+
+            field.Delegate.ShouldChangeCharacters(field, new NSRange(0, 0), "");
+            Assert.Equal("###-###", field.Text);
+        }
     }
 }
