@@ -448,8 +448,7 @@ namespace C1.Util
         }
 
         /// <summary>
-        /// Every LookupType 1 subtable from every lookup is merged into the vertical map, whatever
-        /// feature uses it.
+        /// Every LookupType 1 subtable of a vertical feature's lookup is merged into the vertical map.
         /// </summary>
         private void ReadLookup(int offsetLookup, BinaryReader br)
         {
@@ -462,21 +461,23 @@ namespace C1.Util
                 br.ReadUInt16();
                 ushort count = br.ReadUInt16();
 
-                // For extension lookups (type 7) the real type and offset come from the extension
-                // subtable. Only the low 16 bits of the 32-bit offset are read here, so the word
-                // before it stands in as the subtable offset.
+                // For extension lookups (type 7) the offset leads to an extension subtable, which
+                // holds the real type and the 32-bit offset of the subtable from there.
                 bool extensionlookuptype = lookupType == 7;
                 for (int i = 0; i < count; i++)
                 {
-                    ushort offset = br.ReadUInt16();
+                    int subtable = offsetLookup + br.ReadUInt16();
                     if (extensionlookuptype)
                     {
+                        long pos = br.BaseStream.Position;
+                        br.BaseStream.Position = subtable + 2;
                         lookupType = br.ReadUInt16();
-                        offset = br.ReadUInt16();
+                        subtable += br.ReadInt32();
+                        br.BaseStream.Position = pos;
                     }
                     if (lookupType == 1)
                     {
-                        ReadSingleSubstitution(offsetLookup + offset, br);
+                        ReadSingleSubstitution(subtable, br);
                     }
                 }
             }
@@ -502,16 +503,40 @@ namespace C1.Util
                 {
                     br.ReadInt32(); //version
                     br.ReadUInt16(); //scriptList offset
-                    br.ReadUInt16(); //featureList offset
+                    ushort featureList = br.ReadUInt16(); //featureList offset
                     // The lookup list offset is relative to the start of GSUB, and so are the
                     // lookup offsets, which is why lookupList is added back.
                     ushort lookupList = br.ReadUInt16(); //lookupList offset
+                    // Only the lookups of the vertical features give vertical forms.
+                    List<int> vertLookups = new List<int>();
+                    br.BaseStream.Position = featureList;
+                    ushort featureCount = br.ReadUInt16();
+                    for (int i = 0; i < featureCount; i++)
+                    {
+                        string tag = Encoding.ASCII.GetString(br.ReadBytes(4));
+                        ushort featureOffset = br.ReadUInt16();
+                        if (tag != "vert" && tag != "vrt2")
+                        {
+                            continue;
+                        }
+                        long pos = br.BaseStream.Position;
+                        br.BaseStream.Position = featureList + featureOffset + 2; // lookup count, after featureParams
+                        ushort indexCount = br.ReadUInt16();
+                        for (int j = 0; j < indexCount; j++)
+                        {
+                            vertLookups.Add(br.ReadUInt16());
+                        }
+                        br.BaseStream.Position = pos;
+                    }
                     br.BaseStream.Position = lookupList;
                     ushort lookupCount = br.ReadUInt16();
                     for (int i = 0; i < lookupCount; i++)
                     {
                         ushort offset = br.ReadUInt16();
-                        ReadLookup(lookupList + offset, br);
+                        if (vertLookups.Contains(i))
+                        {
+                            ReadLookup(lookupList + offset, br);
+                        }
                     }
                 }
             }
@@ -594,9 +619,8 @@ namespace C1.Util
                         br.BaseStream.Position = 4;
                         short iAngle = br.ReadInt16();
                         int fAngle = br.ReadUInt16();
-                        // Italic angle is 16.16 fixed point, but the fraction here is divided by
-                        // 0x4000, so a fraction of 0x8000 counts as 2.0.
-                        _italicAngle = (float)iAngle + (float)fAngle / (float)0x4000;
+                        // Italic angle is 16.16 fixed point.
+                        _italicAngle = (float)iAngle + (float)fAngle / (float)0x10000;
                         br.BaseStream.Position += 4;
                         _isFixedPitch = (br.ReadInt32() != 0);
                     }
