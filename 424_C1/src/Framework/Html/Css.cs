@@ -35,6 +35,7 @@ namespace C1.Framework.Html
         Hashtable _htStyleAttributes;
         string _url;
         bool _connected;
+        Hashtable _htImports = new Hashtable(StringComparer.InvariantCultureIgnoreCase);
 
         #endregion
 
@@ -66,8 +67,9 @@ namespace C1.Framework.Html
               CODE,TT,KBD,SAMP              { font-family:Courier New; }";
                 
             _rxComments = new Regex(@"/\*[^*]*\*/", RegexOptions.Compiled);
-            // Group 1 holds the import target, up to the next double quote.
-            _rxImport = new Regex("@import\\s*\"?([^\"]+)\"?", RegexOptions.Compiled);
+            // Group 1 holds the import target, quoted with single or double quotes or wrapped in
+            // url(...); the match ends after the optional closing ';'.
+            _rxImport = new Regex("@import\\s*(?:url\\(\\s*)?[\"']?([^\"'();]*[^\"'()\\s;])[\"']?\\s*\\)?\\s*;?", RegexOptions.Compiled);
 
             // The keyword tables ignore case, so "CENTER" and "center" both match; "middle" is
             // accepted as a horizontal centre.
@@ -360,6 +362,7 @@ namespace C1.Framework.Html
                     string url = m.Groups[1].Value;
                     ParseSheetUrl(url);
                 }
+                styleSheet = _rxImport.Replace(styleSheet, string.Empty);
             }
 
             // parse the style sheet (exiting when there's nothing left)
@@ -417,6 +420,10 @@ namespace C1.Framework.Html
         // parse a style sheet URL
         public void ParseSheetUrl(string url)
         {
+            // a sheet already being imported is not imported again
+            if (_htImports.Contains(url))
+                return;
+            _htImports[url] = true;
             try
             {
                 // If an imported sheet fails to load or parse, it is skipped and the rules read so
@@ -427,6 +434,10 @@ namespace C1.Framework.Html
             catch (Exception)
             {
                 // nop
+            }
+            finally
+            {
+                _htImports.Remove(url);
             }
         }
 
