@@ -1152,7 +1152,7 @@ namespace C1.Util
 
 		protected Pen CreatePen(int color, float width, int style)
 		{
-            Color col = style == PS_NULL ?
+            Color col = (style & PS_STYLE_MASK) == PS_NULL ?
                 Color.Transparent : ColorTranslator.FromWin32(color);
 			Pen p = new Pen(col, width);
 
