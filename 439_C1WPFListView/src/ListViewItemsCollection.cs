@@ -190,7 +190,7 @@ namespace C1.WPF.ListView
                     // adjust index of items between old and new position
                     bool isDown = diff > 0;
                     int start = isDown ? e.OldStartingIndex + e.OldItems.Count : e.NewStartingIndex;
-                    int end = isDown ? e.NewStartingIndex : e.OldStartingIndex - e.OldItems.Count;
+                    int end = isDown ? e.NewStartingIndex + e.OldItems.Count - 1 : e.OldStartingIndex - 1;
                     foreach (var item in GetCachedItems(start, end))
                     {
                         item.Item.DataIndex += isDown ? -e.OldItems.Count : e.OldItems.Count;
