@@ -69,7 +69,7 @@ namespace C1.WPF.ListView
                         // earlier.
                         var isMoveDown = delta > 0;
                         var start = isMoveDown ? e.OldStartingIndex + e.OldItems.Count : e.NewStartingIndex;
-                        var end = isMoveDown ? e.NewStartingIndex : e.OldStartingIndex - e.OldItems.Count;
+                        var end = isMoveDown ? e.NewStartingIndex + e.OldItems.Count - 1 : e.OldStartingIndex - 1;
                         foreach (var itemInfo in GetCachedItems(start, end))
                         {
                             itemInfo.Item.DataIndex += isMoveDown ? -e.OldItems.Count : e.OldItems.Count;
