@@ -187,7 +187,7 @@ namespace C1.WPF.ListView
 
                     bool isForward = (e.NewStartingIndex - e.OldStartingIndex) > 0;
                     int from = isForward ? e.OldStartingIndex + e.OldItems.Count : e.NewStartingIndex;
-                    int to = isForward ? e.NewStartingIndex : e.OldStartingIndex - e.OldItems.Count;
+                    int to = isForward ? e.NewStartingIndex + e.OldItems.Count - 1 : e.OldStartingIndex - 1;
 
                     foreach (var item in GetLoadedItems().Where(i => i.Index >= from && i.Index <= to))
                     {
