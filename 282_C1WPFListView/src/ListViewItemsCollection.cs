@@ -211,7 +211,7 @@ namespace C1.WPF.ListView
                     // Items between the old and new positions shift opposite to the move, by the
                     // size of the moved block.
                     int startIndex = positive ? e.OldStartingIndex + e.OldItems.Count : e.NewStartingIndex;
-                    int endIndex = positive ? e.NewStartingIndex : e.OldStartingIndex - e.OldItems.Count;
+                    int endIndex = positive ? e.NewStartingIndex + e.OldItems.Count - 1 : e.OldStartingIndex - 1;
                     foreach (ILoadedItem<ListViewItem> item in GetCachedItems(startIndex, endIndex))
                     {
                         item.Item.DataIndex += positive ? -e.OldItems.Count : e.OldItems.Count;
