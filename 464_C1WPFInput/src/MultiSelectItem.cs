@@ -311,7 +311,7 @@ namespace C1.WPF.Input
                     {
                         var asc = step > 0;
                         var nStart = asc ? e.OldStartingIndex + e.OldItems.Count : e.NewStartingIndex;
-                        var nEnd = asc ? e.NewStartingIndex : e.OldStartingIndex - e.OldItems.Count;
+                        var nEnd = asc ? e.NewStartingIndex + e.OldItems.Count - 1 : e.OldStartingIndex - 1;
                         foreach (var item in GetCachedItems(newStartingIndex: nStart, newLength: nEnd))
                         {
                             item.Item.DataIndex += asc ? -e.OldItems.Count : e.OldItems.Count;
