@@ -47,7 +47,7 @@ namespace C1.WPF.Input
 
                 case NotifyCollectionChangedAction.Move:
                     // The moved block shifts by the distance of the move. Example: moving 2 items
-                    // from index 1 to 4 adds 3 to each of them, and items 3..4 shift back by 2.
+                    // from index 1 to 4 adds 3 to each of them, and items 3..5 shift back by 2.
                     var originalDelta = e.NewStartingIndex - e.OldStartingIndex;
 
                     foreach (var loadedItem in GetCachedItems(fromIndex: e.OldStartingIndex, toIndex: e.OldStartingIndex + e.OldItems.Count - 1))
@@ -55,7 +55,7 @@ namespace C1.WPF.Input
 
                     var down = originalDelta > 0;
                     var otherStartingIndex = down ? e.OldStartingIndex + e.OldItems.Count : e.NewStartingIndex;
-                    var otherEndIndex = down ? e.NewStartingIndex : e.OldStartingIndex - e.OldItems.Count;
+                    var otherEndIndex = down ? e.NewStartingIndex + e.OldItems.Count - 1 : e.OldStartingIndex - 1;
                     foreach (var loadedItem in GetCachedItems(fromIndex: otherStartingIndex, toIndex: otherEndIndex))
                         loadedItem.Item.DataIndex += down ? -e.OldItems.Count : e.OldItems.Count;
 
