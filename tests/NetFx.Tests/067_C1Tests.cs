@@ -1246,6 +1246,8 @@ namespace NetFx.Tests
                     var open = controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Open");
                     if (name == null || open == null)
                         continue;
+                    if (!ThumbnailsStopped(form))
+                        return;
                     timer.Stop();
                     name.Text = string.Join(" ", Files.Select(f => "\"" + f + "\""));
                     open.PerformClick();
@@ -1358,6 +1360,8 @@ namespace NetFx.Tests
                     }
                     if (name == null || button == null)
                         continue;
+                    if (!ThumbnailsStopped(form))
+                        return;
                     if (File != null)
                         name.Text = File;
                     File = null;
@@ -1369,6 +1373,23 @@ namespace NetFx.Tests
         }
 
         static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+
+        // Mono's file dialog makes thumbnails of the image files that it lists on a thread that holds a lock while it
+        // invokes onto the dialog's thread, and its Open button takes that lock: a click while a thumbnail is made hangs
+        // (seen with an image in the folder listed). So before a click the thumbnails are stopped from another thread,
+        // which may wait for the dialog's thread; true once that is done and an invoke sent meanwhile has run.
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, System.Threading.Tasks.Task> ThumbnailStops =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<object, System.Threading.Tasks.Task>();
+        static bool ThumbnailsStopped(Form form)
+        {
+            var view = All(form).FirstOrDefault(c => c.GetType().Name == "MWFFileView");
+            var creator = view?.GetType().GetField("thumbCreator", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(view);
+            return creator == null || ThumbnailStops.GetValue(creator, c => System.Threading.Tasks.Task.Run(() =>
+            {
+                c.GetType().GetMethod("Stop").Invoke(c, null);
+                System.Threading.Thread.Sleep(200);
+            })).IsCompleted;
+        }
 
         // After 400 ticks of a 50 ms timer (20 s) with nothing found: stop and close the open dialogs, so that a test
         // fails instead of hanging.
