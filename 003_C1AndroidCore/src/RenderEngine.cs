@@ -37,6 +37,8 @@ namespace C1.Android.Core
 
         protected Paint paintFill;
         protected Paint paintStroke;
+        // draws bitmaps whole, whatever the fill's alpha
+        readonly Paint paintImage = new Paint(PaintFlags.AntiAlias);
         protected bool isInEditMode = false;
 
         public RenderEngine(bool isInEditMode = false)
@@ -281,7 +283,7 @@ namespace C1.Android.Core
             if (source is Bitmap bitmap)
             {
                 var rect = new RectF((float)x, (float)y, (float)(x + w), (float)(y + h));
-                Canvas.DrawBitmap(bitmap, null, rect, new Paint(PaintFlags.AntiAlias));
+                Canvas.DrawBitmap(bitmap, null, rect, paintImage);
             }
         }
 

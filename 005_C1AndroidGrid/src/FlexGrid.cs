@@ -2205,18 +2205,9 @@ namespace C1.Android.Grid
         {
             if (!cancelEdits)
             {
-                int index;
-                try
-                {
-                    // Inserts at the new row's position. A failure is passed on to the caller,
-                    // which keeps the row in edit.
-                    index = await ICollectionViewEx.InsertAsync(CollectionView, NewRow.Index, NewRow.DataItem);
-                }
-                catch (Exception)
-                {
-                    index = -1;
-                    throw;
-                }
+                // Inserts at the new row's position. A failure is passed on to the caller,
+                // which keeps the row in edit.
+                int index = await ICollectionViewEx.InsertAsync(CollectionView, NewRow.Index, NewRow.DataItem);
 
                 if (index >= 0)
                 {

@@ -16,8 +16,6 @@ namespace C1.Android.Grid
         /// </summary>
         object _dataItem;
 
-        bool _isAttached;
-
         /// <summary>
         /// Initializes a new instance of the <see cref="GridBoundRow"/> class.
         /// </summary>
@@ -62,7 +60,7 @@ namespace C1.Android.Grid
                 if (_dataItem == null)
                 {
                     _dataItem = CollectionView[DataIndex];
-                    if (_isAttached && _dataItem is INotifyPropertyChanged notifyPropertyChanged)
+                    if (Rows != null && _dataItem is INotifyPropertyChanged notifyPropertyChanged)
                         notifyPropertyChanged.PropertyChanged += OnDataItemPropertyChanged;
                 }
                 return _dataItem;
@@ -76,7 +74,6 @@ namespace C1.Android.Grid
         {
             // Subscribes only when the item has already been fetched; otherwise the DataItem
             // getter subscribes later.
-            _isAttached = true;
             if(_dataItem is INotifyPropertyChanged notifyPropertyChanged)
                 notifyPropertyChanged.PropertyChanged += OnDataItemPropertyChanged;
         }
@@ -86,7 +83,6 @@ namespace C1.Android.Grid
         /// </summary>
         protected override void OnDetached()
         {
-            _isAttached = false;
             if (_dataItem is INotifyPropertyChanged notifyPropertyChanged)
                 notifyPropertyChanged.PropertyChanged -= OnDataItemPropertyChanged;
         }

@@ -510,24 +510,10 @@ internal class TableExtenderTracker : ITableExtender {
         object[] right = y as object[];
         if (((left != null) 
                     && (right != null))) {
-          return ArrayAwareComparer.ElementsEqual(left, right);
+          return System.Linq.Enumerable.SequenceEqual(left, right);
         }
  
         return ArrayAwareComparer.DefaultComparer.Equals(x, y);
-      }
- 
-      private static bool ElementsEqual(object[] left, object[] right) {
-        if ((left.Length != right.Length)) {
-          return false;
-        }
- 
-        for (int i = 0; (i < left.Length); i = (i + 1)) {
-          if ((ArrayAwareComparer.DefaultComparer.Equals(left[i], right[i]) == false)) {
-            return false;
-          }
-        }
- 
-        return true;
       }
  
       /// <summary>

@@ -318,16 +318,7 @@ namespace C1.Xamarin.Forms.Grid
         {
             if (!cancelEdits)
             {
-                int insertedSourceRow;
-                try
-                {
-                    insertedSourceRow = await CollectionView.InsertAsync(NewRow.Index, NewRow.DataItem);
-                }
-                catch (Exception)
-                {
-                    insertedSourceRow = -1;
-                    throw;
-                }
+                int insertedSourceRow = await CollectionView.InsertAsync(NewRow.Index, NewRow.DataItem);
                 if (insertedSourceRow >= 0)
                 {
                     // The source index the view returns is turned back into a grid index before

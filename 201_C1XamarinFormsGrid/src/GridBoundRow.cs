@@ -27,7 +27,6 @@ namespace C1.Xamarin.Forms.Grid
         }
 
         private object _dataItem;
-        private bool _isAttached;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="GridBoundRow"/> class.
@@ -63,7 +62,7 @@ namespace C1.Xamarin.Forms.Grid
                     // Resolved lazily and cached, so the view is read once per row; the change
                     // subscription is made here if OnAttached has run before the item was known.
                     _dataItem = ((IReadOnlyList<object>)CollectionView)[DataIndex];
-                    if (_isAttached && _dataItem is INotifyPropertyChanged notifyDataItem)
+                    if (Rows != null && _dataItem is INotifyPropertyChanged notifyDataItem)
                         notifyDataItem.PropertyChanged += OnDataItemPropertyChanged;
                 }
                 return _dataItem;
@@ -73,7 +72,6 @@ namespace C1.Xamarin.Forms.Grid
         /// <inheritdoc />
         protected override void OnAttached()
         {
-            _isAttached = true;
             if (_dataItem is INotifyPropertyChanged notifyDataItem)
                 notifyDataItem.PropertyChanged += OnDataItemPropertyChanged;
         }
@@ -83,7 +81,6 @@ namespace C1.Xamarin.Forms.Grid
         {
             // Only the cached item is unsubscribed; if DataItem was never read, nothing was
             // subscribed.
-            _isAttached = false;
             if (_dataItem is INotifyPropertyChanged notifyDataItem)
                 notifyDataItem.PropertyChanged -= OnDataItemPropertyChanged;
         }

@@ -28,7 +28,6 @@ namespace C1.iOS.Grid
       public C1.CollectionView.ICollectionView<object> CollectionView { get; private set; }
 
       private object _dataItem;
-      private bool _isAttached;
       public int DataIndex { get; internal set; }
            
       public override object DataItem
@@ -41,7 +40,7 @@ namespace C1.iOS.Grid
             {
                _dataItem = ((IReadOnlyList<object>)CollectionView)[DataIndex];
                var incp = _dataItem as INotifyPropertyChanged;
-               if (_isAttached && incp != null)
+               if (Rows != null && incp != null)
                   incp.PropertyChanged += OnDataItemPropertyChanged;
             }
             return _dataItem;
@@ -52,7 +51,6 @@ namespace C1.iOS.Grid
       {
          // These only touch an item already fetched or given. A detached row stops getting change
          // notices, so a discarded row stays free of the item's event.
-         _isAttached = true;
          var incp = _dataItem as INotifyPropertyChanged;
          if (incp != null)
             incp.PropertyChanged += OnDataItemPropertyChanged;
@@ -60,7 +58,6 @@ namespace C1.iOS.Grid
 
       protected override void OnDetached()
       {
-         _isAttached = false;
          var incp = _dataItem as INotifyPropertyChanged;
          if (incp != null)
             incp.PropertyChanged -= OnDataItemPropertyChanged;

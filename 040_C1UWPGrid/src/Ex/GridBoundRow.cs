@@ -20,8 +20,6 @@ namespace C1.WPF.Grid
         /// </summary>
         object _dataItem;
 
-        bool _isAttached;
-
         /// <summary>
         /// Initializes a new instance of the <see cref="GridBoundRow"/> class.
         /// </summary>
@@ -66,7 +64,7 @@ namespace C1.WPF.Grid
                 if (_dataItem == null)
                 {
                     _dataItem = CollectionView[DataIndex];
-                    if (_isAttached && _dataItem is INotifyPropertyChanged notifyPropertyChanged)
+                    if (Rows != null && _dataItem is INotifyPropertyChanged notifyPropertyChanged)
                         notifyPropertyChanged.PropertyChanged += OnDataItemPropertyChanged;
                 }
                 return _dataItem;
@@ -80,7 +78,6 @@ namespace C1.WPF.Grid
         {
             // Subscribes only when the item has already been fetched; otherwise the DataItem
             // getter subscribes later.
-            _isAttached = true;
             if(_dataItem is INotifyPropertyChanged notifyPropertyChanged)
                 notifyPropertyChanged.PropertyChanged += OnDataItemPropertyChanged;
         }
@@ -90,7 +87,6 @@ namespace C1.WPF.Grid
         /// </summary>
         protected override void OnDetached()
         {
-            _isAttached = false;
             if (_dataItem is INotifyPropertyChanged notifyPropertyChanged)
                 notifyPropertyChanged.PropertyChanged -= OnDataItemPropertyChanged;
         }

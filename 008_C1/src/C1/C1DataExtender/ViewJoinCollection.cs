@@ -205,20 +205,6 @@ namespace C1.C1DataExtender
                 viewJoin.ParentNode = null;
             }
         }
-
-        /// <summary>
-        /// Handles clearing of the <see cref="ViewJoinCollection"/>.
-        /// </summary>
-        protected override void OnClearComplete()
-        {
-            base.OnClearComplete();
-
-            foreach (ViewJoin viewJoin in InnerList)
-            {
-                viewJoin.ChildNode.RegisterNode();
-                viewJoin.ParentNode = null;
-            }
-        }
         #endregion
 
         #endregion

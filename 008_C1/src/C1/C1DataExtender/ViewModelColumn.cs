@@ -483,14 +483,6 @@ namespace C1.C1DataExtender
                 mc.SetViewModel(null);
         }
 
-        /// <summary>
-        /// Processes the completion of clearing all items from the collection.
-        /// </summary>
-        protected override void OnClearComplete()
-        {
-            base.OnClearComplete();
-        }
-
         #endregion
 
         #endregion

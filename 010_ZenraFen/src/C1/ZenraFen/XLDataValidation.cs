@@ -122,14 +122,6 @@ namespace C1.ZenraFen
 			{
 				clone.Ranges.Add(range);
 			}
-			if (this.fmlaFirstParsed != null)
-			{
-				clone.fmlaFirstParsed = new CellFormula(this.Book) { Tokens = (Token[])this.fmlaFirstParsed.Tokens.Clone() };
-			}
-			if (this.fmlaSecondParsed != null)
-			{
-				clone.fmlaSecondParsed = new CellFormula(this.Book) { Tokens = (Token[])this.fmlaSecondParsed.Tokens.Clone() };
-			}
 			return clone;
 		}
 		#endregion
