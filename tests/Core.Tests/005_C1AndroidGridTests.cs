@@ -413,23 +413,21 @@ namespace Core.Tests
             var people = People();
             var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = people });
             await grid.CollectionView.SortAsync("Age", SortDirection.Ascending);
+            async Task Edit(int row, int column, string text)
+            {
+                Assert.True(grid.StartEditing(row, column));
+                Editor(Shown(grid)).Text = text;
+                Assert.True(await grid.FinishRowEditing());
+            }
 
             // Carla (41) becomes 30 and moves above Bruno; then Bruno, now the third row, is renamed
-            Assert.True(grid.StartEditing(2, 1));
-            Editor(Shown(grid)).Text = "30";
-            Assert.True(await grid.FinishRowEditing());
-            Assert.True(grid.StartEditing(2, 0));
-            Editor(Shown(grid)).Text = "Bruna";
-            Assert.True(await grid.FinishRowEditing());
+            await Edit(2, 1, "30");
+            await Edit(2, 0, "Bruna");
             Assert.Equal("Carla,Ana,Bruna", string.Join(",", people.Select(p => p.Name)));
 
             // Ana (29) becomes 38 and moves below Carla and Bruna; then Bruna, now the second row, is renamed
-            Assert.True(grid.StartEditing(0, 1));
-            Editor(Shown(grid)).Text = "38";
-            Assert.True(await grid.FinishRowEditing());
-            Assert.True(grid.StartEditing(1, 0));
-            Editor(Shown(grid)).Text = "Bruno";
-            Assert.True(await grid.FinishRowEditing());
+            await Edit(0, 1, "38");
+            await Edit(1, 0, "Bruno");
             Assert.Equal("Carla,Ana,Bruno", string.Join(",", people.Select(p => p.Name)));
             Assert.Equal("Carla,Bruno,Ana", FirstColumn(grid));
         }

@@ -1046,18 +1046,11 @@ namespace NetFx.Tests
         {
             var latin1 = Encoding.GetEncoding(28591);
             string data = latin1.GetString(TorveRexDocumentBase.CompressData(new byte[] { 0, 1 }, CompressionEnum.Default));
-            var reader = new PdfDocument(new MemoryStream(HandPdf(
-                "<< /Type /Catalog /Pages 2 0 R >>",
-                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
-                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 100] /Resources << /XObject << /Im1 5 0 R >> >> /Contents 4 0 R >>",
-                "<< /Length 30 >>\nstream\nq 40 0 0 20 10 10 cm /Im1 Do Q\nendstream",
+            var image = Assert.Single(PaintedImages(
                 "<< /Type /XObject /Subtype /Image /Width 2 /Height 1 /ColorSpace [/Indexed 6 0 R 1 <000000FF0000>] /BitsPerComponent 8 " +
                     "/Filter /FlateDecode /Length " + data.Length + " >>\nstream\n" + data + "\nendstream",
                 "[/DeviceN [/Cyan /Magenta /Black] /DeviceCMYK 7 0 R]",
-                "<< /FunctionType 4 /Domain [0 1 0 1 0 1] /Range [0 1 0 1 0 1 0 1] /Length 10 >>\nstream\n{ 0 exch }\nendstream")));
-            var processor = new ImageCollector(reader.Pages[0]);
-            processor.Process();
-            var image = Assert.Single(processor.Images);
+                "<< /FunctionType 4 /Domain [0 1 0 1 0 1] /Range [0 1 0 1 0 1 0 1] /Length 10 >>\nstream\n{ 0 exch }\nendstream"));
             Assert.Equal(Color.White.ToArgb(), image.GetPixel(0, 0).ToArgb());
             Assert.Equal(Color.FromArgb(0, 255, 255).ToArgb(), image.GetPixel(1, 0).ToArgb());
         }
@@ -1237,20 +1230,25 @@ namespace NetFx.Tests
             "AAFDcmVhdGVkIGJ5IE9wZW5KUEVHIHZlcnNpb24gMi41LjD/kAAKAAAAAABWAAH/k8+0DAcM78+0DAb3r8+0DADMn8/ADj7QOPwAwAtX9gbiIwwx" +
             "ns/ADn4Ac/MDCL/uAIq/A5Jgx9oHB84O/YEACXQvBDp/BFc0v//Z";
 
-        static System.Collections.Generic.List<DecodedImage> PaintedImages(byte[] imageData)
+        // the images painted by a page that draws Im1 (object 5; the objects that it refers to follow it)
+        static System.Collections.Generic.List<DecodedImage> PaintedImages(string image, params string[] more)
         {
-            string data = Encoding.GetEncoding(28591).GetString(imageData);
-            var reader = new PdfDocument(new MemoryStream(HandPdf(
+            var reader = new PdfDocument(new MemoryStream(HandPdf(new[]
+            {
                 "<< /Type /Catalog /Pages 2 0 R >>",
                 "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
                 "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 100] /Resources << /XObject << /Im1 5 0 R >> >> /Contents 4 0 R >>",
                 "<< /Length 30 >>\nstream\nq 40 0 0 20 10 10 cm /Im1 Do Q\nendstream",
-                "<< /Type /XObject /Subtype /Image /Width 4 /Height 2 /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /JPXDecode /Length "
-                    + imageData.Length + " >>\nstream\n" + data + "\nendstream")));
+                image,
+            }.Concat(more).ToArray())));
             var processor = new ImageCollector(reader.Pages[0]);
             processor.Process();
             return processor.Images;
         }
+
+        static System.Collections.Generic.List<DecodedImage> PaintedImages(byte[] imageData) => PaintedImages(
+            "<< /Type /XObject /Subtype /Image /Width 4 /Height 2 /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /JPXDecode /Length "
+                + imageData.Length + " >>\nstream\n" + Encoding.GetEncoding(28591).GetString(imageData) + "\nendstream");
 
         [Fact]
         public void Jpeg2000ImageDecodesThroughTheReadersImageDecoder()

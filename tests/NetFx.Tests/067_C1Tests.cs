@@ -1246,7 +1246,7 @@ namespace NetFx.Tests
                     var open = controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Open");
                     if (name == null || open == null)
                         continue;
-                    if (!ThumbnailsStopped(form))
+                    if (!ThumbnailsStopped(controls))
                         return;
                     timer.Stop();
                     name.Text = string.Join(" ", Files.Select(f => "\"" + f + "\""));
@@ -1360,7 +1360,7 @@ namespace NetFx.Tests
                     }
                     if (name == null || button == null)
                         continue;
-                    if (!ThumbnailsStopped(form))
+                    if (!ThumbnailsStopped(controls))
                         return;
                     if (File != null)
                         name.Text = File;
@@ -1380,9 +1380,9 @@ namespace NetFx.Tests
         // which may wait for the dialog's thread; true once that is done and an invoke sent meanwhile has run.
         static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, System.Threading.Tasks.Task> ThumbnailStops =
             new System.Runtime.CompilerServices.ConditionalWeakTable<object, System.Threading.Tasks.Task>();
-        static bool ThumbnailsStopped(Form form)
+        static bool ThumbnailsStopped(IEnumerable<Control> controls)
         {
-            var view = All(form).FirstOrDefault(c => c.GetType().Name == "MWFFileView");
+            var view = controls.FirstOrDefault(c => c.GetType().Name == "MWFFileView");
             var creator = view?.GetType().GetField("thumbCreator", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(view);
             return creator == null || ThumbnailStops.GetValue(creator, c => System.Threading.Tasks.Task.Run(() =>
             {
