@@ -79,12 +79,11 @@ namespace C1.FendaRio
 		}
 
 		/// <summary>
-		/// The finalizer calls the public Dispose, which reaches Dispose(bool) and disposes the
-		/// document on the finalizer thread.
+		/// The finalizer calls Dispose(false), which leaves the managed document untouched.
 		/// </summary>
 		~FendaRioReportBase()
 		{
-			Dispose();
+			Dispose(false);
 		}
 
 		#endregion
@@ -114,7 +113,7 @@ namespace C1.FendaRio
 		{
 			base.Dispose(disposing);
 
-			if (_document != null)
+			if (disposing && _document != null)
 			{
 				_document.Dispose();
 				_document = null;
