@@ -186,7 +186,7 @@ namespace C1.FendaRio.Rdl2008
 
         internal TriState GetIncludeZero(C1.FendaRio.Rdl2008.Scripting.IScriptContext context)
         {
-            return C1.FendaRio.Rdl2008.Scripting.RdlReportScriptEngine.GetEnum(this, _includeZero, context, _host, 4, c_DefIncludeZero);
+            return C1.FendaRio.Rdl2008.Scripting.RdlReportScriptEngine.GetEnum(this, _includeZero, context, _host, 5, c_DefIncludeZero);
         }
 
         /// <summary>
