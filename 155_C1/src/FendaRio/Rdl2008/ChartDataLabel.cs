@@ -258,7 +258,7 @@ namespace C1.FendaRio.Rdl2008
 			{
 				children[1 + i] = _actionInfo.Actions[i];
 			}
-			return null;
+			return children;
 		}
 		#endregion Implementation of Scripting.IScriptHostOwner
 
