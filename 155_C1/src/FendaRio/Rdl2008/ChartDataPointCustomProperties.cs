@@ -576,14 +576,11 @@ namespace C1.FendaRio.Rdl2008
 
 			public RdlEnum<ChartDataLabelPosition> LabelStyle
 			{
-				// RangeProps is the one place where the default sits on the setter, not the
-				// getter. The getter returns the stored field as is, so it is null until something
-				// assigns it, and callers must allow for that.
-				get { return Owner._labelStyle; }
-				// Assigning null stores the Auto default rather than null. A Range LabelStyle
-				// therefore cannot be cleared back to unset through this property; only AssignFrom
-				// or a direct field write can do that.
-				set { Owner._labelStyle = (value == null) ? c_DefLabelStyle : value; }
+				// As in the other views, the default is substituted on read, so an unset field
+				// reads as Auto.
+				get { return (Owner._labelStyle == null) ? c_DefLabelStyle : Owner._labelStyle; }
+				// Assigning null clears the setting back to unset.
+				set { Owner._labelStyle = value; }
 			}
 		}
 
