@@ -44,7 +44,7 @@ namespace C1.FendaRio.Rdl2008
         /// The value of this element represents name of the RDL expression
         /// that calculates the derived data using the values of the <see cref="_formulaParameters"/> parameters.
         /// </summary>
-        [XmlElement("ChartFormulaParameters")]
+        [XmlElement("DerivedSeriesFormula")]
         private ChartFormula _formula;
         #endregion Fields
 
