@@ -41,7 +41,7 @@ namespace C1.FendaRio.Rdl2008
     RdlObject _axisLabel = c_DefAxisLabel;
 
     [XmlElement("ToolTip")]
-    string _toolTip = c_DefToolTip;
+    RdlString _toolTip = c_DefToolTip;
 
     [XmlElement("ActionInfo")]
     [C1TypeSerialization(C1TypeSerializationEnum.Content)] 
