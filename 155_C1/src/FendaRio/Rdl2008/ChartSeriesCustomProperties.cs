@@ -416,7 +416,7 @@ namespace C1.FendaRio.Rdl2008
 
 
 
-                    new PropDesc(typeof(ChartSeriesCustomProperties), "_collectedStyle", null),
+                    new PropDesc(typeof(ChartSeriesCustomProperties), "_collectedStyle", null, new RdlEnum<ChartCollectedStyle>.TypeConverter()),
 
                     new PropDesc(typeof(ChartSeriesCustomProperties), "_collectedColor", null),
 
@@ -429,6 +429,8 @@ namespace C1.FendaRio.Rdl2008
                     new PropDesc(typeof(ChartSeriesCustomProperties), "_collectedThreshold", null),
 
                     new PropDesc(typeof(ChartSeriesCustomProperties), "_collectedThresholdUsePercent", null),
+
+                    new PropDesc(typeof(ChartSeriesCustomProperties), "_collectedToolTip", null),
 
                     new PropDesc(typeof(ChartSeriesCustomProperties), "_collectedChartShowLabels", null),
 
@@ -1102,11 +1104,11 @@ namespace C1.FendaRio.Rdl2008
             {
                 get
                 {
-                    return Owner._drawSideBySide;
+                    return Owner._drawSideBySide != null ? Owner._drawSideBySide : c_DefDrawSideBySide;
                 }
                 set
                 {
-                    Owner._drawSideBySide = value != null ? value : c_DefDrawSideBySide;
+                    Owner._drawSideBySide = value;
                 }
             }
 
@@ -1115,11 +1117,11 @@ namespace C1.FendaRio.Rdl2008
             {
                 get
                 {
-                    return Owner._emptyPointValue;
+                    return Owner._emptyPointValue != null ? Owner._emptyPointValue : c_DefEmptyPointValue;
                 }
                 set
                 {
-                    Owner._emptyPointValue = value != null ? value : c_DefEmptyPointValue;
+                    Owner._emptyPointValue = value;
                 }
             }
         }
@@ -2028,11 +2030,11 @@ namespace C1.FendaRio.Rdl2008
             {
                 get
                 {
-                    return Owner._emptyPointValue;
+                    return Owner._emptyPointValue != null ? Owner._emptyPointValue : c_DefEmptyPointValue;
                 }
                 set
                 {
-                    Owner._emptyPointValue = value != null ? value : c_DefEmptyPointValue;
+                    Owner._emptyPointValue = value;
                 }
             }
 
@@ -2042,11 +2044,11 @@ namespace C1.FendaRio.Rdl2008
             {
                 get
                 {
-                    return Owner._labelStyle;
+                    return Owner._labelStyle != null ? Owner._labelStyle : c_DefLabelStyle;
                 }
                 set
                 {
-                    Owner._labelStyle = value != null ? value : c_DefLabelStyle;
+                    Owner._labelStyle = value;
                 }
             }
 
