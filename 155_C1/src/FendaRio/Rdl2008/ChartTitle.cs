@@ -38,11 +38,10 @@ namespace C1.FendaRio.Rdl2008
 		[XmlElement("ChartElementPosition")]
 		[C1TypeSerialization(C1TypeSerializationEnum.Content)]private ChartElementPosition _customPosition;
 		/// <summary>
-		/// This field has no initializer, so it starts null rather than c_DefToolTip. A title that
-		/// never had ToolTip set therefore differs from the default, and ShouldSerializeToolTip
-		/// returns true for it.
+		/// This field starts at c_DefToolTip, so a title that never had ToolTip set matches the
+		/// default, and ShouldSerializeToolTip returns false for it.
 		/// </summary>
-		[XmlElement("ToolTip")]private RdlString _toolTip;
+		[XmlElement("ToolTip")]private RdlString _toolTip = c_DefToolTip;
 		[XmlElement("ActionInfo")]
 		[C1TypeSerialization(C1TypeSerializationEnum.Content)]private ActionInfo _actionInfo;
 		[XmlElement("TextOrientation")]
