@@ -378,7 +378,8 @@ namespace C1.FendaRio.Rdl2008
 			
 			DataRecordsBase records = dataNode.DataSet.CreateDataRecords();
 
-			SortNodeAddRecords( sortedItemList, dataNode.Records, records );
+			if ( sortedItemList.Count > 0 )
+				SortNodeAddRecords( sortedItemList, dataNode.Records, records );
 
 			return records;
 		}
