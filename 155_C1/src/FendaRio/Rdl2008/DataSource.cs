@@ -332,9 +332,9 @@ namespace C1.FendaRio.Rdl2008
 
 				if (value is byte || value is sbyte)
 				{
-					// The value is a boxed byte or sbyte, so this cast to int throws
-					// InvalidCastException.
-					valueAsString = new System.Text.StringBuilder(((int)value).ToString(System.Globalization.CultureInfo.InvariantCulture));
+					// The value is a boxed byte or sbyte, so it is converted to int before
+					// formatting.
+					valueAsString = new System.Text.StringBuilder(System.Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture));
 				}
 				else if (value is bool)
 				{
