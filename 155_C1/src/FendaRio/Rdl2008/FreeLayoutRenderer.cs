@@ -165,23 +165,23 @@ namespace C1.FendaRio.Rdl2008
         #endregion Helper classes & structs
 
         /// <summary>
-        /// Returns the items lying beyond the far edge of bounds on the axis of vp that overlap
-        /// bounds on the other axis, or null when there are none. Among candidates that overlap
+        /// Returns the items lying beyond the far edge of rri's bounds on the axis of vp that overlap
+        /// them on the other axis, or null when there are none. Among candidates that overlap
         /// each other on the other axis, only the one nearest to bounds is kept, so a growing item
         /// pushes just the first item in each lane. Later items are pushed in turn by the recursion
         /// in ResolveBounds.
         /// </summary>
-        private List<ReportItemInfo> GetSideItems(RectangleD bounds, DirectionValuesProvider vp)
+        private List<ReportItemInfo> GetSideItems(ReportItemInfo rri, DirectionValuesProvider vp)
         {
             List<ReportItemInfo> result = null;
-            SideD baseSide = vp.Side(bounds), baseOtherSide = vp.Other.Side(bounds);
+            SideD baseSide = vp.Side(rri), baseOtherSide = vp.Other.Side(rri);
             foreach (ReportItemInfo den in _resolvedItems)
             {
                 SideD side = vp.Side(den), otherSide = vp.Other.Side(den);
-                // Items that start at or before the far edge of bounds are not beside it, even
-                // when they overlap it.
-                if (!baseOtherSide.IntersectsWith(FC, otherSide) ||
-                    FC.LEQ(side.Min, baseSide.Max))
+                // Items that start before the far edge of rri are not beside it, even when they
+                // overlap it; nor is rri itself, which a zero size (a line) would let through.
+                if (den == rri || !baseOtherSide.IntersectsWith(FC, otherSide) ||
+                    FC.L(side.Min, baseSide.Max))
                     continue;
                 if (result == null)
                 {
@@ -242,7 +242,7 @@ namespace C1.FendaRio.Rdl2008
         /// <summary>
         /// Pushes the items beyond rri away until each keeps at least its original gap, MinOffset,
         /// from rri's rendered edge. It then recurses so that pushed items push their own
-        /// neighbours. Processed makes sure each item is resolved at most once per pass.
+        /// neighbours. Processed skips items already resolved in this pass unless they are pushed again.
         /// </summary>
         private void ResolveBounds(ReportItemInfo rri, DirectionValuesProvider bvp, DirectionValuesProvider dbvp)
         {
@@ -254,7 +254,7 @@ namespace C1.FendaRio.Rdl2008
             if (FC.EQ(side.Max, otherside.Max))
                 return;
             List<ReportItemInfo> items;
-            items = GetSideItems(rri.DefinedBounds, dbvp);
+            items = GetSideItems(rri, dbvp);
             if (items != null)
             {
                 foreach (ReportItemInfo ri in items)
@@ -267,6 +267,7 @@ namespace C1.FendaRio.Rdl2008
                     if (FC.L(sidedif, dif))
                     {
                         bvp.Offset(ri, dif - sidedif);
+                        ri.Processed = false;
                         ResolveBounds(ri, bvp, dbvp);
                     }
                 }
