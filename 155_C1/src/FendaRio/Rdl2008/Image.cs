@@ -26,11 +26,10 @@ namespace C1.FendaRio.Rdl2008
         RdlString _MIMEType;
 
         /// <summary>
-        /// The field has no initializer, so a new image starts as Clip, the enum's zero value, not
-        /// the AutoSize named by DefaultValue and c_DefSizing.
+        /// A new image starts as AutoSize, the default named by DefaultValue and c_DefSizing.
         /// </summary>
         [XmlElement("Sizing"), DefaultValue(ImageSizing.AutoSize)]
-        ImageSizing _sizing;
+        ImageSizing _sizing = c_DefSizing;
         
         ImageHostBase _host;
 
