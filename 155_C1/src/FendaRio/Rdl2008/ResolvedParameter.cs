@@ -134,7 +134,7 @@ namespace C1.FendaRio.Rdl2008
 			_validValuesLabels = labels;
 			for ( int i = 0; i < _validValuesLabels.Length; i++ )
 				if ( string.IsNullOrEmpty( _validValuesLabels[ i ] ) )
-					_validValuesLabels[ i ] = _validValues[ i ] == null ? string.Empty : _validValues[ i ].ToString();
+					_validValuesLabels[ i ] = ( i >= _validValues.Length || _validValues[ i ] == null ) ? string.Empty : _validValues[ i ].ToString();
 		}
 
 		//Public members
