@@ -25,7 +25,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 
         DataSetRuntimeBase _dataSet;
 
-        // null if either current node1 or node2 are null
+        // null if both current data nodes are null
         DataRecordsBase _records;
 
         OutlineNode _currentDocumentMapLabel;
@@ -142,7 +142,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 
             if (_dataNode1 == null)
             {
-                _records = null;
+                _records = _dataNode2 == null ? null : _dataNode2.Records;
             }
             else if (_dataNode2 == null)
             {
