@@ -10,7 +10,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 		internal const int c_CollapsibleSpaceThreshold = 2;
 		internal const int c_MaxNumberOfBreaks = 3;
 		internal const int c_Spacing = 4;
-		internal const int c_IncludeZero = 4;
+		internal const int c_IncludeZero = 5;
 		//********************************************************************
 		// Public/internal interface
 		public abstract object Enabled();
