@@ -359,7 +359,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
                         {
                             return _item;
                         }
-						return _owner.ReportItems[name];
+						return _owner.Owner.ReportItems[name];
                     }
                 }
 			}
@@ -491,7 +491,7 @@ namespace C1.FendaRio.Rdl2008.Scripting
 				_aggregatedReportItemValueIndex = 0;
 				// Each iteration moves the index, so the expression reads one collected value per
 				// call; e.g. values 2, 5 and 7 feed a sum 14.
-				while (_aggregatedReportItemValueIndex < _aggregatedReportItemValues.Count)
+				while (_aggregatedReportItemValues != null && _aggregatedReportItemValueIndex < _aggregatedReportItemValues.Count)
 				{
 					function.Iterate(dataAggregate.GetExpressionValue());
 					++_aggregatedReportItemValueIndex;
@@ -525,6 +525,10 @@ namespace C1.FendaRio.Rdl2008.Scripting
 			{
 				// On an empty list the index becomes -1, which GetAggregatedReportItemValue maps
 				// to null.
+				if (_aggregatedReportItemValues == null)
+				{
+					return null;
+				}
 				_aggregatedReportItemValueIndex = _aggregatedReportItemValues.Count - 1;
 				return Aggregate.GetExpressionValue();
 			}
