@@ -601,7 +601,7 @@ namespace C1.FendaRio.Rdl2008
 
         internal System.Drawing.Color GetBackgroundGradientEndColor(IScriptContext context)
         {
-            return RdlReportScriptEngine.GetColor(this, _backgroundGradientEndColor, context, _host, 0, _owner.DefBackgroundGradientEndColor);
+            return RdlReportScriptEngine.GetColor(this, _backgroundGradientEndColor, context, _host, 2, _owner.DefBackgroundGradientEndColor);
         }
 
         internal BackgroundGradient GetBackgroundGradientType(IScriptContext context)
