@@ -702,7 +702,7 @@ namespace C1.FendaRio.Rdl2008
     public static System.Drawing.Image CreateImage(string imageReference)
     {
       Uri uri;
-      if (Uri.TryCreate(imageReference, UriKind.RelativeOrAbsolute, out uri))
+      if (Uri.TryCreate(imageReference, UriKind.RelativeOrAbsolute, out uri) && uri.IsAbsoluteUri)
         if (uri.Scheme == Uri.UriSchemeFile)
           try
           {
