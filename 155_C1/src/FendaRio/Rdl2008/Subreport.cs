@@ -131,6 +131,7 @@ namespace C1.FendaRio.Rdl2008
                     _subreport.Dispose();
                     _subreport = null;
                 }
+                _lastLoadedReportName = null;
 
                 try
                 {
