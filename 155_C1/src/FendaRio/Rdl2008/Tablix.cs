@@ -464,10 +464,10 @@ namespace C1.FendaRio.Rdl2008
             }
 
             // Body cells are built once, by whichever hierarchy is dynamic. Rows handle Fixed and
-            // Vertical, and columns handle Horizontal. For Matrix neither pass builds the body
-            // cells here.
+            // Vertical, and columns handle Horizontal. For Matrix the row pass builds the body
+            // cells, matching where the structure pass registers them.
             if (!BuildDataProcessMembers(_rowHierarchy.Members, dataRuntime, parentDataNode, true,
-                (tablixType == TablixType.Fixed || tablixType == TablixType.Vertical), true))
+                (tablixType == TablixType.Fixed || tablixType == TablixType.Vertical || tablixType == TablixType.Matrix), true))
                 return false;
 
             if (!BuildDataProcessMembers(_columnHierarchy.Members, dataRuntime, parentDataNode, false, 
