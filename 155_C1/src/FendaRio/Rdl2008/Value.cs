@@ -87,9 +87,9 @@ namespace C1.FendaRio.Rdl2008
             protected override string StringFromObj(ITypeDescriptorContext context, object o)
             {
                 var dab = (Value)o;
-                // A null V reference throws here; only an RdlObject whose IsNull is true gives an
+                // A null V reference or an RdlObject whose IsNull is true gives an
                 // empty string.
-                if (!dab.V.IsNull)
+                if (dab.V != null && !dab.V.IsNull)
                     return dab.V.ToString();
                 return string.Empty;
             }
