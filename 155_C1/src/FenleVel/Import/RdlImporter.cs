@@ -618,8 +618,8 @@ namespace C1.FenleVel.Import
 
             ParseReportParameterDataType(tag, prop);
 
-            // Parameters are hidden unless Hidden is present and not "true".
-            tag.ShowInDialog = !GetBool(prop, "Hidden", true);
+            // Parameters are shown unless Hidden is present and "true".
+            tag.ShowInDialog = !GetBool(prop, "Hidden", false);
             // The prompt is used as the description. Without one, the tag's label text is used.
             tag.Description = GetString(prop, "Prompt", tag.LabelText);
 
@@ -1195,8 +1195,7 @@ namespace C1.FenleVel.Import
             // CorrectSizes changes x, y, width or height.
             SetRenderObjectProps(line, x, y, width, height);
             bool caux = false, haux = false;
-            // Only the vertical flip is used below. A flipped width together with an unflipped
-            // height leaves the diagonal unchanged, because both ends swap.
+            // Both flips are used below, so that the line keeps its original direction.
             CorrectSizes(ref x, ref width, ref caux);
             CorrectSizes(ref y, ref height, ref haux);
             line.X = x;
@@ -1219,6 +1218,12 @@ namespace C1.FenleVel.Import
                 line.Line.Y1 = LengthAbs.Predefined.Empty;
                 line.Line.X2 = LengthRef.Predefined.SelfWidth;
                 line.Line.Y2 = LengthRef.Predefined.SelfHeight;
+            }
+            // When the width was negative, the line starts at the right edge and ends at the left.
+            if (caux)
+            {
+                line.Line.X1 = LengthRef.Predefined.SelfWidth;
+                line.Line.X2 = LengthAbs.Predefined.Empty;
             }
 
             XmlNode styleNode = SelectSingleNode(node, "Style");
