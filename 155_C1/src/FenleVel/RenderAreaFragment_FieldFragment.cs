@@ -773,9 +773,6 @@ namespace C1.FenleVel
 			{
 				base.CalcLength (dim);
 			}
-			// The base CalcLength also runs here for sub-reports after AreaUtils, and a second
-			// time for every other type.
-			base.CalcLength (dim);
 		}
 
 		#endregion
@@ -1025,9 +1022,9 @@ namespace C1.FenleVel
 		{
 			base.AssignFrom (source);
 
-			// Only a TextSplitParams source carries text split state. For any other source, these
+			// Only an ITextSplitParams source carries text split state. For any other source, these
 			// fields keep their current values.
-			TextSplitParams sp = source as TextSplitParams;
+			ITextSplitParams sp = source as ITextSplitParams;
 			if (sp != null)
 			{
 				this.AllCharsFitted = sp.AllCharsFitted;
