@@ -43,7 +43,10 @@ namespace C1.FenleVel
 			// The fit logic needs an absolute section height and a grow or shrink flag. Otherwise
 			// the base layout is used.
 			if (!HasChildren || !height.IsAbs || RenderObject.Visibility == VisibilityEnum.Collapse || (!RenderObject.CanGrow && !RenderObject.CanShrink))
+			{
 				base.ResolveChildrenLayout(width, height);
+				return;
+			}
 			else
 			{
 				var doc = Document;
@@ -207,8 +210,8 @@ namespace C1.FenleVel
 
 			var ri1 = RenderObject.ResolvedInfo;
 
-			// The flow position is reset before every child is laid out again. This runs in both
-			// paths, after the grow/shrink changes.
+			// The flow position is reset before every child is laid out again. This runs after
+			// the grow/shrink changes.
 			ri1.CurPoint.X = ri1.CurPoint.Y = 0;
 			ri1.MaxHeight = 0;
 
