@@ -62,6 +62,7 @@ namespace C1.FenleVel
         private ITalleRen GetTalleRen()
         {
             System.IO.Stream stream = m_ReportStorage.GetReadStream();
+            if (stream == null) return null;
             try
             {
                 ITalleRen report = ReportFromStream(stream);
@@ -179,6 +180,7 @@ namespace C1.FenleVel
             }
             catch
             {
+                throw;
             }
             finally
             {
@@ -209,6 +211,7 @@ namespace C1.FenleVel
             }
             catch
             {
+                throw;
             }
             finally
             {
