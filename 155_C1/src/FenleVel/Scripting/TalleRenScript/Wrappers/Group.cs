@@ -78,9 +78,10 @@ namespace C1.FenleVel.Scripting.TalleRenScript.Wrappers
 			{
 				foreach (RenderObject ro in _renderArea.Children)
 				{
-					// Every child is assumed to be a RenderSection; any other child type makes rs
-					// null here.
+					// A child that is not a RenderSection makes rs null here and is treated as
+					// data.
 					RenderSection rs = ro as RenderSection;
+					if (rs == null) { if (data == null) data = ro; continue; }
 					if (rs.Type == SectionTypeEnum.GroupHeader1 ||
 						rs.Type == SectionTypeEnum.GroupHeader2 ||
 						rs.Type == SectionTypeEnum.GroupHeader3 ||
