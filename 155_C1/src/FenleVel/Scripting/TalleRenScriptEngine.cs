@@ -432,7 +432,13 @@ namespace C1.FenleVel.Scripting {
 				object result;
 				Dictionary<string, object> dict;
 				if (_objectsCache.TryGetValue(this.CurrentContext, out dict) && dict.TryGetValue(name, out result))
+				{
+					if (result is DbField)
+						Dependencies |= DependenciesEnum.DependsOnDataBinding;
+					else if (result is AggregateObject)
+						Dependencies |= DependenciesEnum.DependsOnAggregate;
 					return result;
+				}
 
 				result = GetObject(name);
 				if (result == null)
