@@ -29,7 +29,7 @@ namespace C1.TalleRen
 			{
                 // A field with a subreport sorts after the one it overlaps, so it comes later in
                 // the order.
-                if (f1.Subreport != null || f2.Subreport != null)
+                if ((f1.Subreport != null) != (f2.Subreport != null))
                 {
                     if (f1.Subreport != null)
                         return +1;
