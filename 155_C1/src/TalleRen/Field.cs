@@ -514,7 +514,7 @@ namespace C1.TalleRen
             // A subreport that moved to another page, or to a later column in multi-column output,
             // is not bordered here. Instead it raises _pageBrkBottom.
             bool sameColumn = (subLayout._currPage == oldCurrPage);
-            if (oldColumns > 1 && subLayout._currCol >= oldCurrCol)
+            if (oldColumns > 1 && subLayout._currCol != oldCurrCol)
             {
                 sameColumn = false;
             }
@@ -3367,7 +3367,7 @@ namespace C1.TalleRen
             {
                 // A field that would cross the subreport's bottom limit stops the whole subreport
                 // render.
-                if (y + _heightCG > layout._bottomSR)
+                if (y + _topCG + _heightCG > layout._bottomSR)
                 {
                     // stop rendering report
                     _ownerReport._cancelSR = true;
