@@ -307,7 +307,7 @@ namespace C1.TalleRen
             if (_ownerReport.Cancel) return;
 
             // was rendered with RepeatSection set?
-            rg._repeat = s.Repeat;
+            rg._repeat = s != null && s.Repeat;
 
             // calculate footer section without rendering (only measure height)
             Section sfoot = GetFooterSection(false);
