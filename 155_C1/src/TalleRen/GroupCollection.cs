@@ -106,6 +106,8 @@ namespace C1.TalleRen
         {
             // remember removed group index
             int gIndex = _ownerReport._groups.IndexOf(group);
+            if (gIndex < 0)
+                return;
 
             // remove sections
             int sIndex = 5 + gIndex * 2;
