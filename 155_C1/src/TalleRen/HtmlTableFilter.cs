@@ -197,7 +197,7 @@ namespace C1.TalleRen
 				if (_tableWidths.ContainsKey(row))
 				{
 					if (_tableWidths[row] >= 0)
-						_tableWidths[row] += width;
+						_tableWidths[row] = width < 0 ? -1 : _tableWidths[row] + width;
 				}
 				else
 				{
@@ -540,7 +540,7 @@ namespace C1.TalleRen
 		private string GetSpacerStyleName(int widthTwips)
 		{
 			// Spacer class width in points, e.g. 200 twips gives "width:10pt;".
-			string spacer = string.Format("width:{0:0.##}pt;", widthTwips / 20f);
+			string spacer = string.Format(CultureInfo.InvariantCulture, "width:{0:0.##}pt;", widthTwips / 20f);
 			if (!_css.Contains(spacer))
 				_css[spacer] = string.Format("s{0}_{1}", _css.Count, StylePrefix);
 			return (string)_css[spacer];
