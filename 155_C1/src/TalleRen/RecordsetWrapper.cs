@@ -319,7 +319,7 @@ namespace C1.TalleRen
 				}
 
 				// get first prop descriptor with the matching name, and sort
-				foreach (PropertyDescriptor desc in _props)
+				foreach (PropertyDescriptor desc in (_props != null ? _props : ListBindingHelper.GetListItemProperties(_bindingList)))
 				{
 					// If no property matches, the sort is silently skipped.
 					if (string.Compare(desc.Name, sortStr, true, System.Globalization.CultureInfo.CurrentCulture) == 0)
@@ -370,7 +370,7 @@ namespace C1.TalleRen
 			_cursor = 0;
 
 			// reset enumerator to use it again
-			if (_enumerable != null)
+			if (_enumerator != null)
 			{
 				ResetEnumerator();
 			}
@@ -383,7 +383,11 @@ namespace C1.TalleRen
 			// move enumerator to last record
 			if (_enumerator != null)
 			{
-				while (_enumerator.MoveNext()) ;
+				ResetEnumerator();
+				for (int i = 0; i < _cursor; i++)
+				{
+					_enumerator.MoveNext();
+				}
 			}
 		}
 		public void MovePrevious()
