@@ -387,7 +387,7 @@ namespace C1.TalleRen
 				// default:
 				if (valueObj != null)
 				{
-					return valueObj.ToString();
+					return Convert.ToString(valueObj, CultureInfo.InvariantCulture);
 				}
 				return String.Empty;
 			}
