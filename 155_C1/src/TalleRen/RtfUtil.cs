@@ -222,7 +222,7 @@ namespace C1.TalleRen
 				}
 				sb.Append(@"{\pict\pngblip");
 			}
-			sb.AppendFormat(@"\picw{0}\pich{1}\picwgoal{2}\pichgoal{3}", twipsPerPixelX, twipsPerPixelY, widthTw, heightTw);
+			sb.AppendFormat(@"\picw{0}\pich{1}\picwgoal{2}\pichgoal{3}", twipsPerPixelX, twipsPerPixelY, Utils.Round(widthTw), Utils.Round(heightTw));
 			sb.Append(' ');
 			// Picture bytes are written as two lowercase hex digits each, as RTF \pict data
 			// requires.
