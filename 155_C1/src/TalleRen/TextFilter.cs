@@ -405,11 +405,14 @@ namespace C1.TalleRen
 				foreach(Field fld in _ownerReport.Sections[isec].Fields)
 					if(!string.IsNullOrEmpty(fld.Text))
 						flds.Add(new FieldRec(fld));
-				// A visible section with no text fields ends the scan at once and returns the page
-				// width in report-font characters, e.g. 11520 twips / 120 twips per char = 96
+				// A visible section with no text fields counts as the page width in report-font
+				// characters, e.g. 11520 twips / 120 twips per char = 96
 				// columns.
 				if(flds.Count<=0)
-					return Utils.Round(pageWidth/_reportFontMetrics.AveCharWidth);
+				{
+					ret = Math.Max(ret, Utils.Round(pageWidth/_reportFontMetrics.AveCharWidth));
+					continue;
+				}
 
 				// take all fields, sort by left
 				flds.Sort(FieldRecLeftComparer.Instance);
