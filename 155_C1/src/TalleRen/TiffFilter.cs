@@ -241,7 +241,7 @@ namespace C1.TalleRen
 				for (int x = 0; x < width; x++)
 				{
 					//# must do gray conversion
-					if (pixel[cp1 + 1] + pixel[cp1 + 2] + pixel[cp1 + 3] > threshold)
+					if (pixel[cp1] + pixel[cp1 + 1] + pixel[cp1 + 2] > threshold)
 						bits += (byte)mask;
 					// Eight pixels fill one byte, most significant bit first; a partly filled byte
 					// at the row end is stored too.
