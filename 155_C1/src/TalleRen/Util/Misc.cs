@@ -63,8 +63,8 @@ namespace C1.TalleRen.Util
 	        bool bracket2 = s2 != null && s2.Length > 0 && s2[0] == '[';
 	        if (bracket1 != bracket2)
 	        {
-		        if (!bracket1) s1 = Bracket(s1);
-		        if (!bracket2) s2 = Bracket(s2);
+		        if (!bracket1 && s1 != null) s1 = Bracket(s1);
+		        if (!bracket2 && s2 != null) s2 = Bracket(s2);
 	        }
 	        return string.Compare(s1, s2, true, System.Globalization.CultureInfo.InvariantCulture) == 0;
         }
