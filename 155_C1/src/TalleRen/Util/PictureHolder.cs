@@ -333,8 +333,8 @@ namespace C1.TalleRen.Util
             lock (s_lock)
             {
                 s_path = Path.GetDirectoryName(fileName);
-                if (s_path != null) s_path += "/";
-                s_path = s_path.Replace("\\", "/");
+                if (!string.IsNullOrEmpty(s_path)) s_path += "/";
+                if (s_path != null) s_path = s_path.Replace("\\", "/");
                 s_disconnected = false;
             }
         }
