@@ -53,7 +53,7 @@ namespace C1.TalleRen.Util
 			get { return _txtExpression.Text; }
 			set
 			{
-				_txtExpression.Text = value != null ? Regex.Replace(value, "([^\r])\n", "$1\r\n") : string.Empty;
+				_txtExpression.Text = value != null ? Regex.Replace(value, "(?<!\r)\n", "\r\n") : string.Empty;
 			}
 		}
         #endregion
