@@ -456,7 +456,7 @@ namespace C1.TalleRen.Util.ScriptEngine
                     return (Information.IsNothing(Parm(0))) ? -1 : 0;
 
                 case TKID.ISNULL:
-                    return (Information.IsNothing(Parm(0))) ? -1 : 0;
+                    return (Convert.IsDBNull(Parm(0) ?? DBNull.Value)) ? -1 : 0;
 
                 case TKID.ISNUMERIC:
                     return (Information.IsNumeric(Parm(0))) ? -1 : 0;
