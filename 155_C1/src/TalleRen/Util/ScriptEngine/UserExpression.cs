@@ -71,7 +71,7 @@ namespace C1.TalleRen.Util.ScriptEngine
 			ResolveObject(out propInfo, out v);
 
 			// handle simple cases: return strings and value types as-is
-			if (v != null)
+			if (v != null && propInfo == null)
 			{
 				if (v is string || v.GetType().IsValueType)
 					return v;
