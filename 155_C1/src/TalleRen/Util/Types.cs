@@ -159,15 +159,14 @@ namespace C1.TalleRen.Util
 			var pct = s.IndexOf('%');
 			if (pct < 0)
 			{
-				// Parses with the invariant culture even though IsNumeric validated the string
-				// with the current culture's separators. The two agree only when the current
-				// culture uses '.' and ','.
-				return double.Parse(s, NumberStyles.Any, CultureInfo.InvariantCulture);
+				// Parses with the current culture, matching the separators and currency symbol
+				// that IsNumeric validated.
+				return double.Parse(s, NumberStyles.Any, CultureInfo.CurrentCulture);
 			}
 
 			// strip percent, parse into number, get percentage
 			s = s.Substring(0, pct);
-			var v = double.Parse(s, NumberStyles.Any, CultureInfo.InvariantCulture);
+			var v = double.Parse(s, NumberStyles.Any, CultureInfo.CurrentCulture);
 			// A percent value is divided by 100. For example "50%" gives 0.5.
 			return v / 100;
 		}
