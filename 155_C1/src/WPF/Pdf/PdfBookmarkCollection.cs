@@ -46,7 +46,7 @@ namespace C1.WPF.Pdf
 		internal void Write()
 		{
 			// Only levels 0 to 11 get a parent link; a bookmark is parented to the last one seen
-			// at its own level.
+			// one level up.
 			int maxLevels = 12;
 			PdfBookmark[] parents = new PdfBookmark[maxLevels];
 			_valid = new PdfBookmarkCollection(_doc);
@@ -54,7 +54,7 @@ namespace C1.WPF.Pdf
 			{
 				if (bm.PageIndex > -1)
 				{
-					if (bm.Level >= 0 && bm.Level < maxLevels) bm._parent = parents[bm.Level];
+					if (bm.Level >= 0 && bm.Level < maxLevels) bm._parent = bm.Level > 0 ? parents[bm.Level - 1] : null;
 					if (bm.Level < maxLevels) parents[bm.Level] = bm;
 					this._valid.Add(bm);
 				}
