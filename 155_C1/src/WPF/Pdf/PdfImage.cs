@@ -86,12 +86,14 @@ namespace C1.WPF.Pdf
 				// Grab the colors so we can map the bits
 				int palSize = (offset - 40 - 12) / 4;
 				_colors = new Color[palSize];
+				Color[] pal = bmp.Palette.Entries;
 				for (int i = 0; i < palSize; i++)
 				{
 					byte b = br.ReadByte();
 					byte g = br.ReadByte();
 					byte r = br.ReadByte();
-					byte a = br.ReadByte();
+					br.ReadByte();
+					byte a = i < pal.Length ? pal[i].A : (byte)255;
 					_colors[i] = Color.FromArgb(a, r, g, b);
 				}
 
@@ -312,9 +314,10 @@ namespace C1.WPF.Pdf
 				doc.BeginDict();
 				doc.AddDictEntry("Type", "/XObject");
 				doc.AddDictEntry("Subtype", "/Image");
-				// The Filter is always /FlateDecode here, while the other paths add it only when
-				// the document is compressed.
-				doc.AddDictEntry("Filter", "/FlateDecode");
+				// The Filter is /FlateDecode here, added only when the document is compressed,
+				// as in the other paths.
+				if (doc.IsCompressed)
+					doc.AddDictEntry("Filter", "/FlateDecode");
 				doc.AddDictEntry("Length", doc.Security.GetStreamLength(imgData));
 				doc.AddDictEntry("Width", _image.Width);
 				doc.AddDictEntry("Height", _image.Height);
