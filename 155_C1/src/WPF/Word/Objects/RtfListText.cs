@@ -330,13 +330,24 @@ namespace C1.WPF.Word.Objects
 			writer.WriteStartGroup();
 			writer.WriteName("listtext");
 			var listTable = Document.Inner.ListTable;
-			// Uses the first template of the list table regardless of ListId.
-			RtfListTemplate template = listTable != null && listTable.Count > 0 ? listTable[0] as RtfListTemplate : null;
-			// Here ListLevel is treated as one-based, unlike GetListLevel, so the level at
-			// ListLevel - 1 is written.
-			if (template != null && ListLevel > 0 && ListLevel <= template.Count)
+			// Uses the template of the list table whose ListId matches.
+			RtfListTemplate template = null;
+			if (listTable != null)
 			{
-				var level = template[this.ListLevel - 1];
+				foreach (RtfListTemplate temp in listTable)
+				{
+					if (this.ListId == temp.ListId)
+					{
+						template = temp;
+						break;
+					}
+				}
+			}
+			// Here ListLevel is treated as zero-based, as in GetListLevel, so the level at
+			// ListLevel is written.
+			if (template != null && ListLevel >= 0 && ListLevel < template.Count)
+			{
+				var level = template[this.ListLevel];
 				var str = level.Text.Clone() as RtfString;
 				str.Text = level.LevelText;
 				str.Write(writer);
