@@ -162,14 +162,17 @@ namespace C1.WPF.ColorPicker
                 case Key.PageUp:
                     break;
                 case Key.End:
-                    j = GetRowCount(0);
-                    i = GetColCount(j);
+                    i = GetRowCount(0);
+                    j = GetColCount(i);
                     e.Handled = true;
                     break;
                 case Key.Enter:
-                    SelectedColor = _buttons[CurrentSelection].Color;
-                    e.Handled = true;
-                    RaiseColorPicked();
+                    if (_buttons.TryGetValue(CurrentSelection, out C1ColorButton enterButton))
+                    {
+                        SelectedColor = enterButton.Color;
+                        e.Handled = true;
+                        RaiseColorPicked();
+                    }
                     break;
             }
 
