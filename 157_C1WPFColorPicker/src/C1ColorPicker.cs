@@ -738,6 +738,8 @@ namespace C1.WPF.ColorPicker
             // Applies the Mode that was set before the template existed.
             UpdateTabs();
 
+            if (this._elementBasic != null)
+            {
             // Moves focus into the part once it has loaded, so keyboard input goes to the
             // drop-down content.
             _elementBasic.Loaded += (s, e) => { _elementBasic.Focus(); };
@@ -758,7 +760,10 @@ namespace C1.WPF.ColorPicker
             _elementBasic.SetBinding(C1BasicColorPickerPart.PaletteProperty, BindingEx.From<C1ColorPicker>(new Binding(), this, x => x.Palette, null));
             _elementBasic.SetBinding(C1BasicColorPickerPart.ShowRecentColorsProperty, BindingEx.From<C1ColorPicker>(new Binding(), this, x => x.ShowRecentColors, null));
             _elementBasic.SetBinding(C1BasicColorPickerPart.ShowTransparentColorProperty, BindingEx.From<C1ColorPicker>(new Binding(), this, x => x.ShowTransparentColor, null));
+            }
 
+            if (this._elementAdvanced != null)
+            {
             _elementAdvanced.Loaded += (s, e) => { _elementAdvanced.Focus(); };
             // Same two-way link as for the basic part, so both parts always show the same
             // SelectedColor.
@@ -772,6 +777,7 @@ namespace C1.WPF.ColorPicker
                 }
             };
             _elementAdvanced.SetBinding(C1AdvancedColorPickerPart.ShowAlphaChannelProperty, BindingEx.From<C1ColorPicker>(new Binding(), this, x => x.ShowAlphaChannel, null));
+            }
             // Passes the picker's own CornerRadius and BorderThickness down to the validation
             // decorator, so its outline matches the control.
             this._elementValidationDecorator?.SetBinding(C1.WPF.Core.C1View.CornerRadiusProperty, this, "CornerRadius", BindingMode.Default, null, false);
