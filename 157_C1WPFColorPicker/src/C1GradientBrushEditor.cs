@@ -62,6 +62,7 @@ namespace C1.WPF.ColorPicker
                     c.BrushChanged?.Invoke(c, new PropertyChangedEventArgs<System.Windows.Media.GradientBrush>() { OldValue = o, NewValue = n });
                 }, null, true);
                 private bool _updatingBrush;
+                private bool _loadingBrush;
 
                 [C1DependencyProperty(TwoWayBindingByDefault = true, OnChangedEvent = true)]
                 private GradientBrush _brush = new LinearGradientBrush(Colors.Black, Colors.White, 0);
@@ -222,6 +223,8 @@ namespace C1.WPF.ColorPicker
                 /// </summary>
                 private void OnInputValueChanged(object sender, PropertyChangedEventArgs<double> e) 
                 {
+                    if (_loadingBrush)
+                        return;
                     UpdateBrush();
                 }
 
@@ -350,6 +353,9 @@ namespace C1.WPF.ColorPicker
                 /// </summary>
                 private void OnGradientStopsChanged(object sender, NotifyCollectionChangedEventArgs e) 
                 {
+                    // While OnBrushChanged refills the slider, _stops is already up to date.
+                    if (_loadingBrush)
+                        return;
                     switch (e.Action)
                     {
                         case NotifyCollectionChangedAction.Add:
@@ -663,6 +669,9 @@ namespace C1.WPF.ColorPicker
                         if (!IsUIInitialized)
                                 return;
 
+                        try
+                        {
+                        _loadingBrush = true;
                         UpdateCurrentColorInEditor();
                         UpdateButtons();
 
@@ -706,6 +715,11 @@ namespace C1.WPF.ColorPicker
                             _elementRadiusY.Value = radial.RadiusY;
                         }
                         _elementOpacity.Value = Brush.Opacity;
+                        }
+                        finally
+                        {
+                                _loadingBrush = false;
+                        }
                 }
         }
 }
