@@ -137,8 +137,8 @@ namespace C1.WPF.Core.Automation
         {
             // This maps back from percent to offset, the inverse of the ScrollPercent getters. For
             // example, 50% of 600 is 300.
-            var horizontalOffset = ScrollViewer.ScrollableWidth * horizontalPercent / 100;
-            var verticalOffset = ScrollViewer.ScrollableHeight * verticalPercent / 100;
+            var horizontalOffset = horizontalPercent == ScrollPatternIdentifiers.NoScroll ? ScrollViewer.HorizontalOffset : ScrollViewer.ScrollableWidth * horizontalPercent / 100;
+            var verticalOffset = verticalPercent == ScrollPatternIdentifiers.NoScroll ? ScrollViewer.VerticalOffset : ScrollViewer.ScrollableHeight * verticalPercent / 100;
 
             ScrollViewer.ChangeView(horizontalOffset, verticalOffset, null, false);
         }
@@ -171,8 +171,8 @@ namespace C1.WPF.Core.Automation
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void RaiseAutomationEvents(double extentX, double extentY, double viewportX, double viewportY, double offsetX, double offsetY)
         {
-            // The new values are computed from the supplied extents, and the properties give the
-            // old values. So this must be called before the viewer's own values are updated.
+            // The supplied extents are the values from before the view changed (C1ScrollViewer reads
+            // them first), and the properties give the new values.
             if (ListenerExists(AutomationEvents.PropertyChanged))
             {
                 if (AutomationIsScrollable(extentX, viewportX) != HorizontallyScrollable)
