@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using System.Globalization;
 using System.Windows.Media;
 using System.Windows;
 
@@ -56,8 +57,8 @@ namespace C1.WPF.Core
                 }
 
                 writer.WriteStartElement("LinearGradientBrush");
-                writer.WriteAttributeString("StartPoint", lg.StartPoint.ToString());
-                writer.WriteAttributeString("EndPoint", lg.EndPoint.ToString());
+                writer.WriteAttributeString("StartPoint", lg.StartPoint.ToString(CultureInfo.InvariantCulture));
+                writer.WriteAttributeString("EndPoint", lg.EndPoint.ToString(CultureInfo.InvariantCulture));
                 writer.WriteStartElement("GradientStops");
                 foreach (var stop in lg.GradientStops)
                 {
@@ -90,8 +91,8 @@ namespace C1.WPF.Core
                 }
 
                 writer.WriteStartElement("RadialGradientBrush");
-                writer.WriteAttributeString("Center", rg.Center.ToString());
-                writer.WriteAttributeString("GradientOrigin", rg.GradientOrigin.ToString());
+                writer.WriteAttributeString("Center", rg.Center.ToString(CultureInfo.InvariantCulture));
+                writer.WriteAttributeString("GradientOrigin", rg.GradientOrigin.ToString(CultureInfo.InvariantCulture));
                 writer.WriteAttributeString("RadiusX", rg.RadiusX.ToString());
                 writer.WriteAttributeString("RadiusY", rg.RadiusY.ToString());
                 writer.WriteStartElement("GradientStops");
@@ -167,9 +168,9 @@ namespace C1.WPF.Core
                 {
                     case "SolidColorBrush":
                         result = (Brush)new BrushConverter().ConvertFromString(reader.GetAttribute("Color"));
-                        // SolidColorBrush is written as an empty element, and ReadEndElement is
+                        // SolidColorBrush is written as an empty element, and Skip is
                         // used here to step past it.
-                        reader.ReadEndElement();
+                        reader.Skip();
                         break;
                     case "LinearGradientBrush":
                         var p1 = Point.Parse(reader.GetAttribute("StartPoint"));
@@ -178,7 +179,11 @@ namespace C1.WPF.Core
                         // Moves from the brush start tag to its first child. The GradientStops
                         // element is expected to come first.
                         reader.Read();
-                        if (reader.NodeType == XmlNodeType.Element && reader.Name == "GradientStops")
+                        if (reader.NodeType == XmlNodeType.Element && reader.Name == "GradientStops" && reader.IsEmptyElement)
+                        {
+                            reader.Read();
+                        }
+                        else if (reader.NodeType == XmlNodeType.Element && reader.Name == "GradientStops")
                         {
                             while (true)
                             {
@@ -217,7 +222,11 @@ namespace C1.WPF.Core
                         // The radial loop is stricter than the linear one. Any node it does not
                         // expect throws instead of being skipped.
                         reader.Read();
-                        if (reader.NodeType == XmlNodeType.Element && reader.Name == "GradientStops")
+                        if (reader.NodeType == XmlNodeType.Element && reader.Name == "GradientStops" && reader.IsEmptyElement)
+                        {
+                            reader.Read();
+                        }
+                        else if (reader.NodeType == XmlNodeType.Element && reader.Name == "GradientStops")
                         {
                             while (true)
                             {
@@ -242,7 +251,7 @@ namespace C1.WPF.Core
                                     reader.ReadEndElement();
                                     break;
                                 }
-                                else
+                                else if (reader.NodeType != XmlNodeType.EndElement || reader.Name != "GradientStops")
                                 {
                                     throw new InvalidOperationException("Failed to deserialize brush");
                                 }
@@ -268,7 +277,10 @@ namespace C1.WPF.Core
 
                 // Consumes the brush end tag, after the gradient branches have already consumed
                 // GradientStops.
-                reader.ReadEndElement();
+                if (!(result is SolidColorBrush))
+                {
+                    reader.ReadEndElement();
+                }
 
                 if (hasName)
                 {
