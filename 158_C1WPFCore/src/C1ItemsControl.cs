@@ -59,7 +59,7 @@ namespace C1.WPF.Core
                     // Clearing the template lets a reused container pick a fresh template in
                     // PrepareContainerForItemOverride, which only assigns one when ContentTemplate
                     // is null.
-                    container.ContentTemplate = null;
+                    container.ClearValue(ContentControl.ContentTemplateProperty);
                     container.Content = null;
                 }
             }
