@@ -122,6 +122,8 @@ namespace C1.WPF.Core
                         }
 
                         _elements = new List<SVGShape>();
+                        _styles.Clear();
+                        _gradients.Clear();
                         foreach (var child in element.Elements())
                         {
                             ParseElement(child);
@@ -649,14 +651,15 @@ namespace C1.WPF.Core
 
             protected void InitializeCommonProperties(C1SVGIcon icon, Shape shape)
             {
-                // Each shape gets its own translate and scale. ArrangeOverride sets them on every
-                // layout pass, so the geometry never has to be rebuilt when the size changes.
+                // Each shape gets its own scale and translate. ArrangeOverride sets them on every
+                // layout pass, so the geometry never has to be rebuilt when the size changes. The
+                // scale applies first, so the translation is in arranged units.
                 shape.RenderTransform = new TransformGroup()
                 {
                     Children =
                     {
-                        new TranslateTransform(),
                         new ScaleTransform(),
+                        new TranslateTransform(),
                     }
                 };
                 shape.SnapsToDevicePixels = false;
@@ -932,7 +935,7 @@ namespace C1.WPF.Core
             base.Dispose(disposing);
         }
 
-        protected override int VisualChildrenCount => _elements.Count;
+        protected override int VisualChildrenCount => _nativeElements.Count;
 
         protected override Visual GetVisualChild(int index)
         {
@@ -957,8 +960,8 @@ namespace C1.WPF.Core
 
             // Shifts by the view box origin so a view box that does not start at 0,0 still lands
             // in the slot.
-            translateX -= ViewBox.Left;
-            translateY -= ViewBox.Top;
+            translateX -= ViewBox.Left * scale;
+            translateY -= ViewBox.Top * scale;
 
             foreach (var nativeElement in _nativeElements)
             {
