@@ -125,18 +125,16 @@ namespace C1.WPF.Core
         }
 
         /// <summary>
-        /// When the template is applied again, the previous UI is finalized before InitializeUI
-        /// runs.
+        /// The UI is built once; applying the template again keeps the existing UI.
         /// </summary>
         public override void OnApplyTemplate()
         {
-            if (IsUIInitialized)
-            {
-                FinalizeUI();
-            }
             base.OnApplyTemplate();
-            IsUIInitialized = true;
-            InitializeUI();
+            if (!IsUIInitialized)
+            {
+                IsUIInitialized = true;
+                InitializeUI();
+            }
         }
 
         #region Public properties
@@ -182,6 +180,7 @@ namespace C1.WPF.Core
         {
             RequestBringIntoView += OnRequestBringIntoView;
             InitializeUI();
+            IsUIInitialized = true;
         }
 
         private void FinalizeModel()
@@ -1281,6 +1280,10 @@ namespace C1.WPF.Core
                 return;
             }
             var element = e.TargetObject as FrameworkElement;
+            if (element == null)
+            {
+                return;
+            }
             var parents = element.GetParents(true, false);
             // Only elements inside the scrolling content are brought into view; focus moving
             // within a header does not scroll.
