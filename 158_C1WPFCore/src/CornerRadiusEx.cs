@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 
@@ -40,9 +41,9 @@ namespace C1.WPF.Core
                 List<double> sides = new List<double>();
                 foreach (string val in values)
                 {
-                    // Parses with the current culture, so a decimal comma in some cultures is
-                    // split apart as a separator before it is parsed.
-                    if (double.TryParse(val, out double side))
+                    // Parses with the invariant culture; a decimal comma is split apart as a
+                    // separator before it is parsed.
+                    if (double.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out double side))
                         sides.Add(side);
                 }
 
