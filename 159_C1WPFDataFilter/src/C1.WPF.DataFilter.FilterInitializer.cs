@@ -116,9 +116,9 @@ namespace C1.WPF.DataFilter
         {
             if (IsVirtualizing)
             {
-                // Here, and for the time filters below, the virtualizing filter gets no
-                // PropertyName, unlike the date filters above.
-                return new NumericFilter();
+                // Here, and for the time filters below, the virtualizing filter gets the
+                // PropertyName, like the date filters above.
+                return new NumericFilter() { PropertyName = property.Name };
             }
 
             var rangeFilter = new RangeFilter(property.Name, true);
@@ -141,7 +141,7 @@ namespace C1.WPF.DataFilter
         {
             if (IsVirtualizing)
             {
-                return new TimeOnlyFilter();
+                return new TimeOnlyFilter() { PropertyName = property.Name };
             }
 
             var timeOnlyFilter = new TimeOnlyRangeFilter(property.Name, true);
@@ -170,7 +170,7 @@ namespace C1.WPF.DataFilter
         {
             if (IsVirtualizing)
             {
-                return new TimeSpanFilter();
+                return new TimeSpanFilter() { PropertyName = property.Name };
             }
 
             var timeSpanFilter = new TimeSpanRangeFilter(property.Name, true);
