@@ -183,7 +183,11 @@ namespace C1.WPF.DataFilter
                 return;
             }
 
-            ApplyTemplate();
+            if ( ! ApplyTemplate() && _elementSearchBox != null && _elementSelectAll != null)
+            {
+                IsUIInitialized = true;
+                InitializeUI();
+            }
         }
 
         /// <summary>
@@ -197,9 +201,9 @@ namespace C1.WPF.DataFilter
                 return;
             }
 
-            IsUIInitialized = false;
-
             FinalizeUI();
+
+            IsUIInitialized = false;
         }
 
         void IFilterPresenter.FinalizeUI()
