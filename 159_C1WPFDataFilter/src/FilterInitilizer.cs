@@ -8,7 +8,7 @@ namespace C1.WPF.DataFilter
 {
   /// <summary>
   /// Picks a filter editor per property. When virtualizing, the list and range editors become text,
-  /// numeric and date filters that are built without the property name or its declared limits.
+  /// numeric and date filters that are built without the property's declared limits.
   /// </summary>
   internal class FilterInitilizer : FilterInitializerBase
   {
@@ -33,7 +33,7 @@ namespace C1.WPF.DataFilter
     protected override Filter GetDateRangeFilter(PropertyDescriptor property)
     {
       if (IsVirtualizing)
-        return new DateFilter();
+        return new DateFilter { PropertyName = property.Name };
       var filter = new DateRangeFilter(property.Name, true);
       // With several RangeAttributes the last one wins. Limits are parsed with the invariant
       // culture, so string limits read the same on every machine.
@@ -51,7 +51,7 @@ namespace C1.WPF.DataFilter
     protected override Filter GetRangeFilter(PropertyDescriptor property)
     {
       if (IsVirtualizing)
-        return new NumericFilter();
+        return new NumericFilter { PropertyName = property.Name };
 
       var filter = new RangeFilter(property.Name, true);
       foreach (var attr in property.Attributes)
