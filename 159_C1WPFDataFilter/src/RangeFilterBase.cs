@@ -235,6 +235,8 @@ namespace C1.WPF.DataFilter
                     var lowerValueOperator = combo.Expressions.OfType<OperationExpression>().FirstOrDefault(x => x.FilterOperation == FilterOperation.GreaterThanOrEqual);
                     if (upperValueOperator != null && lowerValueOperator != null)
                     {
+                        if (LowerValue.HasValue && ((T)upperValueOperator.Value).CompareTo(LowerValue.Value) < 0)
+                            LowerValue = (T)lowerValueOperator.Value;
                         UpperValue = (T)upperValueOperator.Value;
                         LowerValue = (T)lowerValueOperator.Value;
                         return;
