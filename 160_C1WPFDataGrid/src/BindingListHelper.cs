@@ -157,7 +157,7 @@ namespace C1.WPF.DataGrid
                         {
                             // Convert to System.String lets text filters run on non-string
                             // columns. The value is escaped so quotes and wildcard characters are
-                            // taken literally.
+                            // taken literally; = and <> only double the quotes.
                             case(DataGridFilterOperation.Contains):
                                 filterExpression += string.Format(
                                     "Convert({0}, 'System.String') LIKE '*{1}*'", 
@@ -167,13 +167,13 @@ namespace C1.WPF.DataGrid
                             case(DataGridFilterOperation.Equal):
                                 filterExpression += string.Format(
                                     "Convert({0}, 'System.String') = '{1}'",
-                                    expressionMemberPart, GetEscapedForLike((string)value));
+                                    expressionMemberPart, ((string)value ?? "").Replace("'", "''"));
                                 break;
 
                             case(DataGridFilterOperation.NotEqual):
                                 filterExpression += string.Format(
                                     "Convert({0}, 'System.String') <> '{1}'",
-                                    expressionMemberPart, GetEscapedForLike((string)value));
+                                    expressionMemberPart, ((string)value ?? "").Replace("'", "''"));
                                 break;
 
                             case(DataGridFilterOperation.StartsWith):
@@ -214,7 +214,7 @@ namespace C1.WPF.DataGrid
             }
             else
             {
-                currentValue = string.Format("'{0}'", GetEscapedForLike(value.ToString()));
+                currentValue = string.Format("'{0}'", value.ToString().Replace("'", "''"));
             }
 
             return currentValue;
