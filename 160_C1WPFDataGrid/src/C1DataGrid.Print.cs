@@ -190,9 +190,9 @@ namespace C1.WPF.DataGrid
 				Math.Max(0, PrintableArea.Height - PageMargin.Top - PageMargin.Bottom - PageHeaderHeight - PageFooterHeight));
 
 			bool horzSplit = ScaleMode != ScaleMode.ActualSize;
-			// In SinglePage mode the grid is only squeezed vertically when its on-screen height
-			// exceeds the content area.
-			bool vertSinglePage = ScaleMode == ScaleMode.SinglePage && root.ActualHeight > _contentAreaSize.Height;
+			// In SinglePage mode all rows are kept on one page and squeezed vertically when
+			// they exceed the content area.
+			bool vertSinglePage = ScaleMode == ScaleMode.SinglePage;
 
 			// prepare columns
 			List<DataGridColumn> columns = new List<DataGridColumn>(this.DataGrid.Columns);
@@ -205,7 +205,7 @@ namespace C1.WPF.DataGrid
 			// The frozen count is clamped to the number of columns, so a stale FrozenColumnCount
 			// cannot index past the list.
 			int onPageFreezingCount = Math.Max(0, Math.Min(this.DataGrid.FrozenColumnCount, columns.Count));
-			bool hasNonfrozenColumns = onPageFreezingCount > 0;
+			bool hasNonfrozenColumns = onPageFreezingCount > 0 && onPageFreezingCount < columns.Count;
 			double frozenColumnsWidth = 0;
 			for (int i = 0; i < onPageFreezingCount; i++)
 			{
@@ -348,7 +348,7 @@ namespace C1.WPF.DataGrid
 
 			double minPageHeight = printGridHeight;	// header height with fixed rows only (freezings)
 			double zoom = 1;
-			if (horzSplit && !vertSinglePage && firstSubpage.Width > _contentAreaSize.Width)
+			if (horzSplit && firstSubpage.Width > _contentAreaSize.Width)
 			{	// vert header do not fit to horz space available: re-calculate height from zoom
 				// A page that is zoomed out holds proportionally more rows, so the usable page
 				// height in grid units grows by the same factor.
