@@ -120,9 +120,9 @@ namespace C1.WPF.DataGrid
         void OnSizeChanged(object sender, SizeChangedEventArgs e)
         {
             var size = e.NewSize;
-            // The clip extends above and below the panel by the clip margins, so a header animated
-            // beyond the panel bounds stays visible within those margins.
-            Clip = new RectangleGeometry { Rect = new Rect(0, -ClipTopMargin, size.Width, size.Height + ClipTopMargin + ClipBottomMargin) };
+            // The clip cuts the clip margins off the top and bottom of the panel, so content
+            // within those margins is hidden.
+            Clip = new RectangleGeometry { Rect = new Rect(0, ClipTopMargin, size.Width, Math.Max(0, size.Height - ClipTopMargin - ClipBottomMargin)) };
         }
 
         internal override void Clear()
