@@ -30,7 +30,7 @@ namespace C1.WPF.DataGrid
 		/// <summary>
 		/// ItemsSource property
 		/// </summary>
-		public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable<ComboValueInfo>), typeof(DataGridComboBoxFilter), null);
+		public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(IEnumerable<ComboValueInfo>), typeof(DataGridComboBoxFilter), new PropertyMetadata(OnItemsSourceChanged));
 
 		internal const string FilterItemsControlElementName = "FilterItemsControl";
 		internal const string FilterAllCheckBoxElementName = "FilterAllCheckBox";
@@ -202,6 +202,11 @@ namespace C1.WPF.DataGrid
 		{
 			set { SetValue(ItemsSourceProperty, value); }
 			get { return (IEnumerable<ComboValueInfo>)GetValue(ItemsSourceProperty); }
+		}
+
+		private static void OnItemsSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			((DataGridComboBoxFilter)d).Values = (IEnumerable<ComboValueInfo>)e.NewValue ?? new ComboValueInfo[] { };
 		}
 		#endregion
 
