@@ -98,7 +98,7 @@ namespace C1.WPF.Docking
             }
             // we jump over auto-hide elements
             else
-                return new LeafNode { IsFill = false, TabControlCount = 0, DesiredSplitterLength = 0, DesiredLength = 0 };
+                return BuildTree(enumerator, orientation);
 
             // get the other side
             var yNode = BuildTree(enumerator, orientation);
