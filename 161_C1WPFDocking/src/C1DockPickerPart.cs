@@ -63,7 +63,7 @@ namespace C1.WPF.Docking
         /// </summary>
         public static readonly DependencyProperty IsDragOverProperty =
             DependencyPropertyEx.Register<C1DockPickerPart, bool>(nameof(IsDragOver),
-                false, null, (c, o, n) => { });
+                false, null, (c, o, n) => c.ChangeVisualStateCommon(true));
 
         /// <summary>
         /// Identifies the <see cref="IsOuter"/> dependency property.
