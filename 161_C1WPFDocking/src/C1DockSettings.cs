@@ -519,9 +519,8 @@ namespace C1.WPF.Docking
                 BindingExpression binding = value as BindingExpression;
                 if (binding != null)
                 {
-                    // For a bound property, the value saved is looked up on the binding's data
-                    // item by this property's name.
-                    value = binding.DataItem.GetPropertyValue<object>(propertyName);
+                    // For a bound property, the value saved is the property's current value.
+                    value = obj.GetValue(prop);
                 }
                 if (value != DependencyProperty.UnsetValue) // local value exists
                 {
