@@ -58,6 +58,7 @@ namespace C1.WPF.Docking
                     {
                         this.Children.RemoveAt(i);
                         i--;
+                        continue;
                     }
                     if (this.TabControl.DockMode != DockMode.Auto && TabControl.DockMode != DockMode.Floating)
                     {
