@@ -87,7 +87,7 @@ namespace C1.WPF.Docking
                         IWindow floatingWindow = dockControl.FloatingWindows[i];
             			if (floatingWindow.Adapter.Control == td)
             			{
-            				XAttribute flattingWindowLocationAttribute = new XAttribute("FloatingWindowLocation", new Point(floatingWindow.Left, floatingWindow.Top));
+            				XAttribute flattingWindowLocationAttribute = new XAttribute("FloatingWindowLocation", new Point(floatingWindow.Left, floatingWindow.Top).ToString(System.Globalization.CultureInfo.InvariantCulture));
             				item.Element.Add(flattingWindowLocationAttribute);
             			}
                     }
@@ -234,8 +234,8 @@ namespace C1.WPF.Docking
 						{
 							double top;
 							double left;
-							double.TryParse(pointArr[0],out left);
-							double.TryParse(pointArr[1], out top);
+							double.TryParse(pointArr[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out left);
+							double.TryParse(pointArr[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out top);
 							td.FloatingWindowLocation = new Point(left, top);
 						}
 					}
