@@ -237,11 +237,11 @@ namespace C1.WPF.Docking
         /// </summary>
         void CopyBindingExpression(C1DockTabControl tabControl, DependencyProperty property)
         {
-            Binding binding = null;
+            BindingBase binding = null;
 
             if (tabControl.ReadLocalValue(property) is BindingExpressionBase)
             {
-                binding = ((BindingExpression)tabControl.ReadLocalValue(property)).ParentBinding;
+                binding = ((BindingExpressionBase)tabControl.ReadLocalValue(property)).ParentBindingBase;
             }
 
             if (binding != null)
