@@ -451,7 +451,7 @@ namespace C1.WPF.Excel
 					return Sheet._sharedFormulas.IndexOf(Parent);
 				if (Sheet != null)
 					return Sheet._sharedFormulas.IndexOf(SharedRow, SharedColumn);
-				return Sheet._sharedFormulas.IndexOf(this); 
+				return -1; 
 			} 
 		}
 
@@ -1570,6 +1570,7 @@ namespace C1.WPF.Excel
 					if (Char == ',' || Char == ';')
 					{
 						_tokens.Push(new MissingArgumentToken(Book));
+						_levels.Pop();
 						++argcount;
 					}
 					else
@@ -2165,7 +2166,7 @@ namespace C1.WPF.Excel
 						catch (OverflowException)
 						{
 							double dbl = Convert.ToDouble(str);
-							if (_outsides.Count > 0 && _outsides.Peek() is UnaryMinusToken)
+							if (prevChar == '-' && _outsides.Count > 0 && _outsides.Peek() is UnaryMinusToken)
 							{
 								_outsides.Pop();
 								dbl = -dbl;
