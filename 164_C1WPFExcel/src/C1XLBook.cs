@@ -812,6 +812,7 @@ namespace C1.WPF.Excel
 					LoadInternalBiff(stream, fillSheets);
 					break;
 				case FileFormat.OpenXml:
+				case FileFormat.OpenXmlTemplate:
 					LoadInternalOpenXml(stream, fillSheets);
 					break;
 				case FileFormat.Csv:
@@ -1296,6 +1297,10 @@ namespace C1.WPF.Excel
                         LoadFromStgStream(stm, fillSheets);
                     } // BOOK
                 } // Workbook
+                else
+                {
+                    throw;
+                }
             }
 
             // _xmlMapInfo is non-null only when an UNK_XML_BOOK_2 record was seen. Only then is
@@ -1412,6 +1417,7 @@ namespace C1.WPF.Excel
 							if (chart != null)
 							{
 								chart.Read(rdr);
+								rdr.Read();
 							}
 							else
 							{
@@ -2478,7 +2484,7 @@ namespace C1.WPF.Excel
 				{
 					foreach (XLCellRange cr in nr.CellRanges)
 					{
-						cr.ExtSheetIndex = BiffExtSheet.Add(this, nr.CellRange.SheetFrom, nr.CellRange.SheetTo);
+						cr.ExtSheetIndex = BiffExtSheet.Add(this, cr.SheetFrom, cr.SheetTo);
 					}
 				}
 			}
