@@ -495,9 +495,8 @@ namespace C1.WPF.Excel
 			this.BottomColor = bci > 0 ? XLStyle.ColorFromIndex(bci) : Colors.Transparent;
 
 			this.DiagonalStyle = (XLLineStyleEnum)(byte)((uk2 & 0x1FC000) >> 14);
-			// The diagonal color uses only 4 bits (21..24), so Save keeps an index above 15 only
-			// partly.
-			int dci = (int)(uk2 & 0x1E00000) >> 21;
+			// The diagonal color uses 7 bits (21..27), matching what Save writes.
+			int dci = (int)(uk2 & 0xFE00000) >> 21;
 			this.DiagonalColor = dci > 0 ? XLStyle.ColorFromIndex(dci) : Colors.Transparent;
 		}
 
@@ -1077,8 +1076,8 @@ namespace C1.WPF.Excel
 		
 		internal void Save(BiffWriter bw, int index)
 		{
-			// A group with no ranges or no rules writes nothing. The caller still writes its
-			// rules, and also moves on to the next index.
+			// A group with no ranges or no rules writes nothing. The caller skips such groups,
+			// so it writes no rules for them.
 			if (this.Ranges.Count == 0 || this.Rules.Count == 0)
 			{
 				return;
@@ -1179,9 +1178,9 @@ namespace C1.WPF.Excel
 			int index = 0;
 			foreach (XLConditionalFormatting cond in this)
 			{
-				// Groups with no rules are skipped, as are groups whose first rule has a Type byte
-				// above 4. The index only counts groups that are actually written.
-				if (cond.Rules.Count == 0 || (byte)(cond.Rules[0].Type) > 4)
+				// Groups with no rules or no ranges are skipped, as are groups whose first rule has
+				// a Type byte above 4. The index only counts groups that are actually written.
+				if (cond.Rules.Count == 0 || cond.Ranges.Count == 0 || (byte)(cond.Rules[0].Type) > 4)
 				{
 					continue;
 				}
