@@ -214,12 +214,13 @@ namespace C1.WPF.Excel
 					int size = 0;
 					Dictionary<OpaqueRecord, List<int>> pos = new Dictionary<OpaqueRecord, List<int>>();
 					List<XLComment> comments = new List<XLComment>();
+					foreach (XLShape s in opaqueShapes) _maxShapeId = Math.Max(_maxShapeId, s.Id);
 					
 					for (int i = 0; i < opaqueShapes.Count; i++)
 					{
 						_shape = opaqueShapes[i];
 						// An Id of -1 marks a shape with no identity yet. It takes the next number
-						// above the highest Id seen while building the drawing group.
+						// above the highest Id among this sheet's shapes and comments.
 						if (_shape.Id == -1)
 						{
 							_maxShapeId++;
@@ -827,8 +828,7 @@ namespace C1.WPF.Excel
 							properties.Add((ushort)0x380, propertySize);
 							arraySize += propertySize;
 						}
-						// The description is not counted for extended shapes, yet it is still
-						// written below when it is not empty.
+						// The description is neither counted nor written for extended shapes.
 						if (!extended && _shape.Description != string.Empty)
 						{
 							int propertySize = 2 * (1 + _shape.Description.Length);
@@ -959,7 +959,7 @@ namespace C1.WPF.Excel
 								generalBw.Write(System.Text.Encoding.Unicode.GetBytes(_shape.Name));
 								generalBw.Write((ushort)0);
 							}
-							if (_shape.Description != string.Empty)
+							if (!extended && _shape.Description != string.Empty)
 							{
 								generalBw.Write(System.Text.Encoding.Unicode.GetBytes(_shape.Description));
 								generalBw.Write((ushort)0);
@@ -1108,8 +1108,10 @@ namespace C1.WPF.Excel
 					encoder = new JpegBitmapEncoder();
 					break;
 				case ImageFormat.Png:
+					encoder = new PngBitmapEncoder();
+					break;
 				default:
-					// PNG and unknown formats are encoded with the BMP encoder.
+					// Unknown formats are encoded with the BMP encoder.
 					encoder = new BmpBitmapEncoder();
 					break;
 			}
