@@ -505,8 +505,8 @@ namespace C1.WPF.Excel
                     try
                     {
                         BitmapDecoder bd;
-                        // The format comes from the last store entry seen in this record; Png
-                        // defaults to this decoder too.
+                        // The format comes from the last store entry seen in this record; other
+                        // formats are detected from the data.
                         if (imageFormat == ImageFormat.Gif)
                         {
                             bd = new GifBitmapDecoder(imgStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
@@ -517,7 +517,7 @@ namespace C1.WPF.Excel
                         }
                         else
                         {
-                            bd = new GifBitmapDecoder(imgStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
+                            bd = BitmapDecoder.Create(imgStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
                         }
                         bitmap = new WriteableBitmap(bd.Frames[0]);
                     }
