@@ -334,7 +334,7 @@ namespace C1.WPF.Excel
                 {
                     if (value is float || value is double)
                     {
-                        value = XLCell.FromExcelDate((double)value, this._book != null ? this._book._use1904DateSystem : false);
+                        value = XLCell.FromExcelDate(Convert.ToDouble(value), this._book != null ? this._book._use1904DateSystem : false);
                     }
                 }
             }
@@ -761,7 +761,7 @@ namespace C1.WPF.Excel
                         {
                             if (ch == '\"')
                                 bInString = !bInString;
-                            else if (!bInString && ch != '\"' && ch != '\'' && char.IsPunctuation(ch))
+                            else if (!bInString && ch != '\"' && ch != '\'' && (ch == ',' || ch == ';' || delimiter.IndexOf(ch) >= 0))
                             {
                                 if (!delims.ContainsKey(ch))
                                     delims.Add(ch, 1);
