@@ -251,7 +251,6 @@ namespace C1.WPF.Extended
             // SelectedObjects is created and subscribed before anything else can set
             // SelectedObject, because OnSelectedObjectChanged reads it.
             SelectedObjects = new ObservableCollection<object>();
-            SelectedObjects.CollectionChanged += new NotifyCollectionChangedEventHandler(SelectedObjects_CollectionChanged);
             AvailableEditors.Add(new BoolEditor());
             AvailableEditors.Add(new ColorEditor());
             AvailableEditors.Add(new BrushEditor());
@@ -339,6 +338,15 @@ namespace C1.WPF.Extended
 
         private void OnSelectedObjectsChanged(object oldValue)
         {
+            ObservableCollection<object> oldCollection = oldValue as ObservableCollection<object>;
+            if (oldCollection != null)
+            {
+                oldCollection.CollectionChanged -= new NotifyCollectionChangedEventHandler(SelectedObjects_CollectionChanged);
+            }
+            if (SelectedObjects != null)
+            {
+                SelectedObjects.CollectionChanged += new NotifyCollectionChangedEventHandler(SelectedObjects_CollectionChanged);
+            }
             Refresh(true);
         }
 
@@ -467,7 +475,7 @@ namespace C1.WPF.Extended
             // With no selection, both sections and both box lists are emptied and the method
             // stops. This path raises no PropertyBoxRemoved or CategoryContainerRemoved events,
             // and _categories keeps its containers.
-            if (SelectedObjects.Count < 1)
+            if (SelectedObjects == null || SelectedObjects.Count < 1)
             {
                 _elementProperties.Items.Clear();
                 _elementMethods.Items.Clear();
@@ -694,6 +702,10 @@ namespace C1.WPF.Extended
                             }
                             PropertyBoxes.Add(pBox);
                         }
+                        else
+                        {
+                            _propertyBoxesToLoad--;
+                        }
                     }
                     else
                     {
@@ -712,9 +724,12 @@ namespace C1.WPF.Extended
                     // These values are copied, not bound. Later changes to EditorPadding,
                     // PropertyBorderBrush or PropertyBorderThickness only reach boxes on the next
                     // Refresh.
-                    pBox.Padding = this.EditorPadding;
-                    pBox.BorderBrush = this.PropertyBorderBrush;
-                    pBox.BorderThickness = this.PropertyBorderThickness;
+                    if (pBox != null)
+                    {
+                        pBox.Padding = this.EditorPadding;
+                        pBox.BorderBrush = this.PropertyBorderBrush;
+                        pBox.BorderThickness = this.PropertyBorderThickness;
+                    }
                     group.PropertyBox = pBox;
                 }
             }
@@ -839,6 +854,15 @@ namespace C1.WPF.Extended
         /// </summary>
         private void RefreshMethods(bool recreate)
         {
+            if (!recreate)
+            {
+                _elementMethods.Items.Clear();
+                foreach (MethodBox box in MethodBoxes)
+                {
+                    box.Loaded -= mBox_Loaded;
+                }
+                MethodBoxes.Clear();
+            }
             IEnumerable<MethodAttribute> methods = MethodAttributes;
             if (AutoGenerateMethods)
             {
