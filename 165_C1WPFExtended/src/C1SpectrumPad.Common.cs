@@ -101,9 +101,9 @@ namespace C1.WPF.Extended
 
             drag.DragDelta += (s, e) =>
             {
-                // Drag positions are taken relative to the control, while taps below use the
-                // canvas; the two differ if the canvas is offset inside the template.
-                SetLumSatFromPoint(e.GetPosition(this));
+                // Drag positions are taken relative to the canvas, like taps below, so an offset
+                // canvas inside the template does not shift them.
+                SetLumSatFromPoint(e.GetPosition(_elementPadCanvas));
                 Focus();
             };
 
@@ -116,8 +116,7 @@ namespace C1.WPF.Extended
             KeyDown += (s, e) =>
             {
                 // Arrow keys move the indicator one pixel from its current position, clamped to
-                // the canvas bounds. Any other key leaves the position unchanged but still
-                // reapplies it and marks the key handled.
+                // the canvas bounds. Any other key is left unhandled.
                 double left = Canvas.GetLeft(_elementIndicator);
                 double top = Canvas.GetTop(_elementIndicator);
                 switch (e.Key)
@@ -142,6 +141,8 @@ namespace C1.WPF.Extended
                             top = Math.Max(top - 1, 0);
                             break;
                         }
+                    default:
+                        return;
                 }
                 SetLumSatFromPoint(new Point(left, top));
                 e.Handled = true;
