@@ -275,7 +275,11 @@ namespace C1.WPF.Extended
                 // static method, reflection ignores the target object.
                 this.MethodAttribute.MethodInfo.Invoke(this.MethodAttribute.SelectedObject, this.MethodAttribute.ParameterValues);
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Exception shown = (ex is TargetInvocationException && ex.InnerException != null) ? ex.InnerException : ex;
+                MessageBox.Show(shown.Message);
+            }
         }
 
         #region Public Methods
