@@ -502,7 +502,7 @@ namespace C1.WPF.Extended
         {
             var propertyGrid = this.GetAllParents().FirstOrDefault(e => e is C1PropertyGrid) as C1PropertyGrid;
             var currentWidth = propertyGrid != null ? GetDesiredLabelWidth(propertyGrid) : 0;
-            if (propertyGrid != null && currentWidth > 0)
+            if (propertyGrid != null && currentWidth > 0 && LabelWidth <= 0)
                 AdjustLabelWidth(currentWidth);
             return base.ArrangeOverride(finalSize);
         }
