@@ -237,7 +237,7 @@ namespace C1.WPF.Extended
       }
       // Enum text is parsed case-insensitively against the non-nullable type, so nullable enums
       // parse too; text that names no value throws and is handled by the caller's catch.
-      if (property.PropertyType.IsEnum)
+      if (TypeEx.GetNonNullableType(property.PropertyType).IsEnum)
       {
         return Enum.Parse(TypeEx.GetNonNullableType(property.PropertyType), obj.ToString(), true);
       }
@@ -245,7 +245,7 @@ namespace C1.WPF.Extended
       {
         return new BitmapImage(Extensions.GetAbsoluteUri(obj as string));
       }
-      if (property.PropertyType.Name == ("Double"))
+      if (TypeEx.GetNonNullableType(property.PropertyType).Name == ("Double"))
       {
         // A nullable double editor yields NaN when empty; that is stored as null.
         if (TypeEx.IsNullableType(property.PropertyType) && double.IsNaN((double)obj))//When textbox editor is empty, return null instead of Nan value
