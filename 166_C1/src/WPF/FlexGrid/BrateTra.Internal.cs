@@ -1558,9 +1558,8 @@ namespace C1.WPF.FlexGrid
             // Page sizes are multiplied by zoom so breaks are measured in unscaled grid units.
             double wid = pageSize.Width * _zoom;
             double hei = pageSize.Height * _zoom;
-            // Row breaks are computed only for SinglePage and PageWidth. ActualSize prints all
-            // rows in one band.
-            bool sp = scaleMode == ScaleMode.SinglePage || scaleMode == ScaleMode.PageWidth;
+            // Row breaks are computed for SinglePage, PageWidth and ActualSize.
+            bool sp = scaleMode == ScaleMode.SinglePage || scaleMode == ScaleMode.PageWidth || scaleMode == ScaleMode.ActualSize;
             // Column breaks are computed only for ActualSize.
             bool dflt = scaleMode == ScaleMode.ActualSize;
 
