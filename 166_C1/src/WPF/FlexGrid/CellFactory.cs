@@ -1118,7 +1118,7 @@ namespace C1.WPF.FlexGrid
                         if (pos > -1 && gr.Grid.Rows.Count > pos)
                         {
                             gr = gr.Grid.Rows[pos] as GroupRow;
-                            if (C1.Util.Kbd.IsControlPressed())
+                            if (gr != null && C1.Util.Kbd.IsControlPressed())
                             {
                                 // Ctrl+click collapses every group to this row's level. On an
                                 // already collapsed row it goes one level deeper, so its siblings
