@@ -128,9 +128,9 @@ namespace C1.WPF.FlexGrid
             string sValue = GetValue(att, "DataFormatString") as string;
             if (!string.IsNullOrEmpty(sValue))
             {
-                // Keeps only the text between the last ':' and the last '}', so "{0:N2}" becomes
+                // Keeps only the text between the first ':' after '{' and the last '}', so "{0:N2}" becomes
                 // "N2". A plain "C" is used as is.
-                int start = sValue.LastIndexOf(':');
+                int start = sValue.IndexOf(':', Math.Max(0, sValue.IndexOf('{')));
                 int end = sValue.LastIndexOf('}');
                 if (start > -1 && end > start)
                 {
