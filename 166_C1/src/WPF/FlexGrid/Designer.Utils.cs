@@ -198,7 +198,7 @@ namespace C1.WPF.FlexGrid
             }
             Select(si);
             if (si > -1)
-                _tb.Select(l, _tb.Text.Length - l);
+                _tb.Dispatcher.BeginInvoke(new Action(() => _tb.Select(l, Math.Max(0, _tb.Text.Length - l))));
         }
         private void _tbKeyDown(object sender, KeyEventArgs e)
         {
