@@ -221,7 +221,7 @@ namespace C1.WPF.FlexGrid
             // Unwraps Nullable<T> so that a Nullable enum column is still treated as an enum.
             dataType = TypeEx.GetNonNullableType(dataType);
 
-            var isEnum = dataType.IsEnum;
+            var isEnum = dataType != null && dataType.IsEnum;
 
             // Only object, string and enum columns get auto-complete lists. Other types such as
             // numbers and dates return early and leave the combo unchanged.
@@ -612,8 +612,11 @@ namespace C1.WPF.FlexGrid
                         this.ActiveEditor == null && e.OriginalSource == _grid && !Kbd.IsControlPressed())
                     {
                         _grid.StartEditing(false);
-                        // Assumes StartEditing produced an editor. _editor is dereferenced without
-                        // a check.
+                        // _editor stays null when StartEditing did not produce an editor.
+                        if (_editor == null)
+                        {
+                            break;
+                        }
                         var textbox = _editor.GetFirstChildOfType<TextBox>();
                         if (textbox != null)
                         {
