@@ -742,7 +742,7 @@ namespace C1.WPF.FlexGrid
 			InvalidateMeasure();
             // Rows added at or below the last visible row affect only that row and the ones after
             // it, so the rest of the cached elements stay.
-            if (e.Action == NotifyCollectionChangedAction.Add && e.NewStartingIndex >= this.ViewRange.Row2)
+            if (sender == _rows && e.Action == NotifyCollectionChangedAction.Add && e.NewStartingIndex >= this.ViewRange.Row2)
             {
                 // it is not necessary to invalidate all grid if we are adding the rows below the view
                 Invalidate(new CellRange(e.NewStartingIndex, -1));                
