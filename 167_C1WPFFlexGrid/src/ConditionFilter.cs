@@ -72,6 +72,12 @@ namespace C1.WPF.FlexGrid
             bool t1 = Condition1.Apply(value);
             bool t2 = Condition2.Apply(value);
 
+            // When only one condition is active, its result alone decides.
+            if (Condition1.IsActive != Condition2.IsActive)
+            {
+                return Condition1.IsActive ? t1 : t2;
+            }
+
             // With "and", a value passes only if both conditions pass; with "or", one passing
             // condition is enough.
             if (AndConditions)
