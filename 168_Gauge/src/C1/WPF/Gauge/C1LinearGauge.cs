@@ -400,7 +400,7 @@ namespace C1.WPF.Gauge
                 // Parking uses the control's own width or height from 0, not the scale ends, so an
                 // off location of 1.0 on a 200-wide gauge puts the pointer at 200.
                 var to = (Orientation == Orientation.Horizontal ? this.ActualWidth : this.ActualHeight);
-                SetLinearPointer(0, to, this.OffLocation * to);
+                SetLinearPointer(0, to, this.OffLocation);
             }
         }
         #endregion
