@@ -572,7 +572,7 @@ namespace C1.WPF.Gauge
                     Pointer.Visibility = Visibility.Collapsed;
             }
             else
-                SetRadialPointer(0, 360, this.OffAngle / 360);
+                SetRadialPointer(0, 360, MathHelper.Mod360(this.OffAngle) / 360);
         }
         #endregion
 
