@@ -35,12 +35,16 @@ namespace C1.WPF.Grid.Automation
         }
 
         /// <summary>
-        /// Only the cache event handlers are detached here. Cached row peers are not disposed.
+        /// The cache event handlers are detached here and cached row peers are disposed.
         /// </summary>
         public void Dispose()
         {
             _rows.ItemUnloaded -= OnRowUnloaded;
             _rows.CollectionChanged -= OnRowsChanged;
+            foreach (var item in _rows.GetCachedItems())
+            {
+                item.Item.Dispose();
+            }
         }
 
         /// <summary>
