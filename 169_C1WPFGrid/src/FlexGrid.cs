@@ -157,6 +157,7 @@ namespace C1.WPF.Grid
                 // Back-reference from the manager to the grid it serves. It is set only after the
                 // old manager has been cut loose.
                 _mergeManager.Grid = this;
+                Refresh();
             }
         }
 
