@@ -36,9 +36,9 @@ namespace C1.WPF.Grid
 
         public static bool MergeColumnFooters(this GridAllowMerging allowMerging)
         {
-            // Footers merge only for ColumnFooters exactly; All and AllHeaders leave them
+            // Footers merge for ColumnFooters and All; AllHeaders leaves them
             // unmerged.
-            return allowMerging == GridAllowMerging.ColumnFooters;
+            return allowMerging == GridAllowMerging.ColumnFooters || allowMerging == GridAllowMerging.All;
         }
 
         public static bool CanMergeCellType(this GridAllowMerging allowMerging, GridCellType cellType)
