@@ -475,7 +475,7 @@ namespace C1.WPF.Grid
                 if (range == null || cellRange.Intersects(range))
                 {
                     // Only the selection look and borders are refreshed; content stays bound.
-                    CellFactory.PrepareCell(cellRange, pair.Value.Cell, true, GetCellInternalBorders(cellRange));
+                    CellFactory.PrepareCell(pair.Value.ExtendedRange, pair.Value.Cell, ApplySelection, GetCellInternalBorders(pair.Value.ExtendedRange));
                 }
             }
         }
