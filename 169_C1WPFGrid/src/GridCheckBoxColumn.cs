@@ -65,7 +65,9 @@ namespace C1.WPF.Grid
         /// which content is to be managed by the <see cref="GridCheckBoxColumn"/> object.</returns>
         protected internal override object GetCellContentType(GridCellType cellType, GridRow row)
         {
-            // Every cell in this column, header included, uses a checkbox.
+            // Every cell in this column uses a checkbox; the header does so only when the column is editable.
+            if (cellType == GridCellType.ColumnHeader && IsReadOnly)
+                return base.GetCellContentType(cellType, row);
             return typeof(C1CheckBox);
         }
 
