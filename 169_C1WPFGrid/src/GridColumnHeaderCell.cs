@@ -257,11 +257,11 @@ namespace C1.WPF.Grid
             IsOptionsDropDownOpenChanged?.Invoke(this, e);
 
             // Focus moves only when the menu opens. It is deferred through the dispatcher so it
-            // runs after the drop-down content has been shown. OptionsDropDownContent must be a
-            // FrameworkElement while the menu is open.
+            // runs after the drop-down content has been shown. Focus moves only when
+            // OptionsDropDownContent is a FrameworkElement.
             if (_elementOptionsDropDown.IsDropDownOpen)
             {
-                DispatcherEx.BeginInvoke(this.Dispatcher, new Action(() => ((FrameworkElement)OptionsDropDownContent).MoveFocus(new TraversalRequest(FocusNavigationDirection.First))));
+                DispatcherEx.BeginInvoke(this.Dispatcher, new Action(() => (OptionsDropDownContent as FrameworkElement)?.MoveFocus(new TraversalRequest(FocusNavigationDirection.First))));
             }
         }
 
