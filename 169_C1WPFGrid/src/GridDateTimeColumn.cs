@@ -60,13 +60,13 @@ namespace C1.WPF.Grid
             DateTimeOffset? dateTime = Grid[row, this].Convert<DateTimeOffset>();
             if (Mode == GridDateTimeColumnMode.DateTime)
             {
-                // In DateTime mode dateTime.Value is dereferenced, so an empty cell throws here.
+                // In DateTime mode an empty cell leaves the picker without a selected date.
                 var editor = new C1DatePicker
                 {
                     BorderThickness = ThicknessEx.Create(0d),
                     CornerRadius = CornerRadiusEx.Create(0d),
                     Padding = this.Grid.CellPadding,
-                    SelectedDate = dateTime.Value.Date,
+                    SelectedDate = dateTime?.Date,
                     CustomFormat = this.Format ?? ""
                 };
                 ViewEx.SetBackground(editor, this.Grid.EditorBackground);
