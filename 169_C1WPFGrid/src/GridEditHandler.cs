@@ -118,12 +118,13 @@ namespace C1.WPF.Grid
 
             if (canceled)
             {
-                var entry = ActiveEditor.GetChildren(true, true).OfType<TextBox>().FirstOrDefault();
+                var entry = ActiveEditor?.GetChildren(true, true).OfType<TextBox>().FirstOrDefault();
                 if (entry != null)
                 {
                 }
 
-                ActiveEditor.PreviewKeyDown -= OnEntryKeyDown;
+                if (ActiveEditor != null)
+                    ActiveEditor.PreviewKeyDown -= OnEntryKeyDown;
 
                 Grid.CellFactory.OnEditEnded(range, ActiveEditor, cancelEdits);
 
