@@ -437,9 +437,9 @@ namespace C1.WPF.Grid
         {
             get
             {
-                // Only data rows exactly one level down are summarised, so nested group rows and
-                // deeper rows are left out of this row's aggregates.
-                return Children.Where(r => r.IsDataRow() && r.Level == Level + 1);
+                // Data rows at every depth below this row are summarised; nested group rows are
+                // left out of this row's aggregates.
+                return GetChildrenRows(false).Where(r => r.IsDataRow());
             }
         }
 
