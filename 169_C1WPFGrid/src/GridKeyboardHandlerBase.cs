@@ -458,6 +458,15 @@ namespace C1.WPF.Grid
                                 {
                                     newRowIndex = cursorPanelRange.Row;
                                     newRowsCount = deltaY;
+                                    if (newRowIndex + newRowsCount > rowsCount)
+                                    {
+                                        newRowsCount = rowsCount - newRowIndex;
+                                    }
+                                }
+                                else if (newRowsCount == 0)
+                                {
+                                    newRowIndex = cursorPanelRange.Row;
+                                    newRowsCount = 1;
                                 }
                                 scrollIntoViewRangeAsTop = true;
                             }
@@ -502,7 +511,7 @@ namespace C1.WPF.Grid
                                         if (newRowIndex < columnHeaderRowsCount)
                                         {
                                             newRowIndex = columnHeaderRowsCount;
-                                            newRowsCount = cursorRange.Row - newRowIndex + 1;
+                                            newRowsCount = cursorPanelRange.Row - newRowIndex + 1;
                                         }
                                         scrollIntoViewRangeAsTop = true;
                                     }
