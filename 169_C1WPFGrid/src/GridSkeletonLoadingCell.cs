@@ -44,7 +44,7 @@ namespace C1.WPF.Grid
             // started.
             IsUIInitialized = true;
             // A template without a FrameworkElement named "LoadingElement" leaves this null, and
-            // InitializeUI then throws when it reads its resources.
+            // InitializeUI then leaves the storyboard null.
             _elementLoadingElement = GetTemplateChild("LoadingElement") as FrameworkElement;
             InitializeUI();
         }
@@ -55,7 +55,7 @@ namespace C1.WPF.Grid
             // The storyboard is read from the template part's own resources under the key
             // "LoadingStoryboard"; if the key is absent or not a Storyboard, the field stays null
             // and IsStarted has no visible effect.
-            _elementLoadingStoryboard = _elementLoadingElement.Resources["LoadingStoryboard"] as Storyboard;
+            _elementLoadingStoryboard = _elementLoadingElement?.Resources["LoadingStoryboard"] as Storyboard;
             UpdateLoadingStoryBoard();
         }
 
