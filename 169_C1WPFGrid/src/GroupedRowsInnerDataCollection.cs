@@ -12,16 +12,18 @@ namespace C1.WPF.Grid
   {
     private GridGroupRowPosition _groupRowPosition;
     private GridGroupSummariesPosition _groupSummariesPosition;
+    private Func<GridRow, GridRow> _createDetails;
 
     public GroupedRowsInnerDataCollection(GridRowCollection rows, int level, GridGroupRow parentRow, GridGroupRowPosition groupRowPosition, GridGroupSummariesPosition groupSummariesPosition, IDataCollection<object> groups, Func<GridRow, GridRow> createDetails)
       : base(groups)
     {
       _groupRowPosition = groupRowPosition;
       _groupSummariesPosition = groupSummariesPosition;
+      _createDetails = createDetails;
 
       // The lambda reads the fields, not the constructor arguments, so group collections created
       // after a position change pick up the current positions.
-      SelectMany = (index, item) => CreateGroupCollection(rows, level, parentRow, _groupRowPosition, _groupSummariesPosition, index, item, createDetails);
+      SelectMany = (index, item) => CreateGroupCollection(rows, level, parentRow, _groupRowPosition, _groupSummariesPosition, index, item, _createDetails);
     }
 
 
@@ -113,6 +115,7 @@ namespace C1.WPF.Grid
     /// </summary>
     void IDetailsProviderCollection.SetCreateDetails(Func<GridRow, GridRow> createDetails)
     {
+      _createDetails = createDetails;
       foreach (var item in InternalCollections)
       {
         foreach (var nestedCollection in ((SingleGroupRowsCollection)item).Collections)
