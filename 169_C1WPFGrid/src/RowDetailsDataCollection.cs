@@ -76,6 +76,7 @@ namespace C1.WPF.Grid
         void IDetailsProviderCollection.SetCreateDetails(Func<GridRow, GridRow> createDetails)
         {
             _createDetails = createDetails;
+            _detailRows = new C1DynamicList<GridRow>(Source.Count, 1000);
             // Turning details on or off changes every position and the count, so only a reset
             // describes the change.
             OnCollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
