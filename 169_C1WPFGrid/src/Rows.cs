@@ -460,6 +460,10 @@ namespace C1.WPF.Grid
                         UpdateGroupRowPosition();
                         UpdateGroupRowVisibility();
                         UpdateOrder();
+                        if (_dataRows is IGroupsProviderCollection groupsCollection)
+                        {
+                            groupsCollection.GroupRowPosition = value;
+                        }
                     }
                 }
             }
