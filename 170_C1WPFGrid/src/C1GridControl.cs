@@ -801,7 +801,7 @@ namespace C1.WPF.Grid
                 double? horizontalOffset = null;
                 double? verticalOffset = null;
 
-                if (range.Column >= ContentPanel.DisplayRange.Column)
+                if (range.Column >= ContentPanel.DisplayRange.Column && range.Column <= ContentPanel.DisplayRange.Column2)
                 {
                     var scrollX = Adapter.GetColumnOffset(ContentPanel.DisplayRange.Column, range.Column);
                     var scrollW = Adapter.GetColumnOffset(range.Column, range.Column + range.ColumnsCount);
