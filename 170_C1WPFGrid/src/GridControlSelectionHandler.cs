@@ -80,7 +80,7 @@ namespace C1.WPF.Grid
                         if (range.Row < 0)
                             r = new GridControlRange(0, range.Column, Adapter.RowsCount, range.ColumnsCount);
                         if (range.Column < 0)
-                            r = new GridControlRange(range.Row, 0, range.RowsCount, Adapter.ColumnsCount);
+                            r = new GridControlRange(r.Row, 0, r.RowsCount, Adapter.ColumnsCount);
 
                         r = r.Intersection(NavigableRange);
 
