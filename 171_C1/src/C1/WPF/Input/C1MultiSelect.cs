@@ -1659,8 +1659,8 @@ namespace C1.WPF.Input
         public System.Collections.ObjectModel.ObservableCollection<object> SelectedItems
         {
             // The first read creates the collection, and setting it subscribes to its changes
-            // through OnSelectedItemsChanged. Reads go through C1MultiSelectCollection, the type
-            // that ItemList_SelectionChanged casts to.
+            // through OnSelectedItemsChanged. A collection assigned through the setter is returned
+            // as it is.
             get
             {
                 if (GetValue(SelectedItemsProperty) == null)
@@ -1668,7 +1668,7 @@ namespace C1.WPF.Input
                     SetValue(SelectedItemsProperty, new C1MultiSelectCollection(this));
                 }
 
-                return GetValue(SelectedItemsProperty) as C1MultiSelectCollection;
+                return GetValue(SelectedItemsProperty) as ObservableCollection<object>;
             }
             set { SetValue(SelectedItemsProperty, value); }
         }
@@ -2019,7 +2019,17 @@ namespace C1.WPF.Input
 
             UpdateSelectedItem();
 
-            SelectedIndex = MyIndexOf(SelectedItem);
+            if (SelectionMode == C1SelectionMode.Single)
+            {
+                SelectedIndex = MyIndexOf(SelectedItem);
+            }
+            else
+            {
+                bool wasInternal = _internalSelectionChanged;
+                _internalSelectionChanged = true;
+                SelectedIndex = SelectedItems.Count > 0 ? MyIndexOf(SelectedItems[0]) : NOTHING_SELECTED_INDEX;
+                _internalSelectionChanged = wasInternal;
+            }
         }
 
         /// <summary>
@@ -2919,7 +2929,11 @@ namespace C1.WPF.Input
             // get 2 or 3 options from our list and keyboard navigation will break.
             // What is the point behind SelectedItems.. it is probably used for saving the selection of items in case if list source is changing, and we need to save previous state of the control before we will populate it with new source. 
             // What is the point behind CheckDuplicate.. it is probably used for saving selection state when data source is changed and there are 2 items that looks identical for end user, but they are not equals technically
-            (SelectedItems as C1MultiSelectCollection).CheckDuplicate = false;
+            var multiSelectCollection = SelectedItems as C1MultiSelectCollection;
+            if (multiSelectCollection != null)
+            {
+                multiSelectCollection.CheckDuplicate = false;
+            }
             // arg gathers the added data items for the combined event. An item is added again when
             // it is not yet selected, or when the list view holds it a number of times other than
             // one.
@@ -2939,7 +2953,10 @@ namespace C1.WPF.Input
                 }
             }
 
-            (SelectedItems as C1MultiSelectCollection).CheckDuplicate = true;
+            if (multiSelectCollection != null)
+            {
+                multiSelectCollection.CheckDuplicate = true;
+            }
 
             // In Single mode the first selected item becomes SelectedItem. With nothing selected,
             // both SelectedItem and SelectedIndex are cleared.
