@@ -506,7 +506,7 @@ namespace C1.WPF.Input
             base.OnKeyDown(e);
             // After deleting the last stop, the selection moves to the new last stop; removing the
             // only stop leaves SelectedIndex at -1, which then blocks further deletes.
-            if (AllowRemoving && e.Key == Key.Delete && SelectedIndex >= 0)
+            if (AllowRemoving && e.Key == Key.Delete && SelectedIndex >= 0 && SelectedIndex < this.Stops.Count)
             {
                 this.Stops.RemoveAt(SelectedIndex);
                 if (SelectedIndex >= this.Stops.Count)
