@@ -329,6 +329,11 @@ namespace C1.WPF.Input
         /// </summary>
         private void TagEditFinishing(bool onKeyEnter)
         {
+            if (!IsInEditMode)
+            {
+                return;
+            }
+
             var newText = Text;
             var oldText = (string)Content;
             if (newText.Equals(oldText))
