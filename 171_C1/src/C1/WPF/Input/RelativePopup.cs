@@ -110,9 +110,9 @@ namespace C1.WPF.Input
             // Records whether the reference sits inside another popup; the flag is stored here but
             // not read anywhere in this class.
             _hasPopupParent = relativeTo.GetParents(true).Where(p => p.Parent is Popup).Any();
-            // Absolute placement means the offsets set in UpdateLocation are applied directly
-            // rather than being adjusted by WPF's own placement logic.
-            _popup.Placement = PlacementMode.Absolute;
+            // Relative placement means the offsets set in UpdateLocation are measured from the
+            // placement target's top-left corner rather than from the screen origin.
+            _popup.Placement = PlacementMode.Relative;
             _popup.PlacementTarget = relativeTo;
             _popup.PopupAnimation = PopupAnimation.Fade;
 
@@ -233,6 +233,8 @@ namespace C1.WPF.Input
 
 
                 var refpos = _getReferencePosition();
+                var rawpopuploc = popuploc;
+                var rawrefpos = refpos;
 
                 // In right-to-left mode X grows leftwards, so both X values are mirrored before
                 // the offset is taken. For example, a reference at X 100 and a target at X 40 give
@@ -262,8 +264,8 @@ namespace C1.WPF.Input
 
                 // but width and height are relative to the PlacementTarget, so transform the app position to the target size
                 if (trans?.Inverse != null 
-                    && trans.Inverse.TryTransform(popuploc, out var transpopup)
-                    && trans.Inverse.TryTransform(refpos, out var transref))
+                    && trans.Inverse.TryTransform(rawpopuploc, out var transpopup)
+                    && trans.Inverse.TryTransform(rawrefpos, out var transref))
                 {
                     if (flowDir == FlowDirection.RightToLeft)
                     {
