@@ -44,8 +44,8 @@ namespace C1.Font.Shape
         }
 
         /// <summary>
-        /// Points are rewritten in place using the whole accumulated matrix, so each call reapplies
-        /// every earlier matrix as well.
+        /// Points are rewritten in place using only the given matrix, while TransformMatrix keeps
+        /// the accumulated product.
         /// </summary>
         public void SetTransforMatrix(C1Matrix matrix)
         {
@@ -54,7 +54,7 @@ namespace C1.Font.Shape
             {
                 foreach (var figure in this.Figures)
                 {
-                    figure.Transform(TransformMatrix);
+                    figure.Transform(matrix);
                 }
             }
             
