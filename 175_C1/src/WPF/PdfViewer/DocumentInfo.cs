@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Globalization;
 
 namespace C1.WPF.PdfViewer
 {
@@ -150,23 +151,33 @@ namespace C1.WPF.PdfViewer
             return null;
         }
         /// <summary>
-        /// Expects the form "D:YYYYMMDDHHmm" with optional seconds, e.g. "D:20151029100715+09'00'"
+        /// Expects the form "D:YYYYMMDDHHmm" where the fields after the year and the seconds may be
+        /// omitted (month and day default to 1, time to 0), e.g. "D:20151029100715+09'00'"
         /// gives 2015-10-29 10:07:15. The timezone suffix is ignored.
         /// </summary>
         private DateTime? StringToDate(string strDate)
         {
             //"D:20151029100715+09'00'"
             int yyyy = Int32.Parse(strDate.Substring(2, 4));
-            int MM = Int32.Parse(strDate.Substring(6, 2));
-            int dd = Int32.Parse(strDate.Substring(8, 2));
-            int hh = Int32.Parse(strDate.Substring(10, 2));
-            int mm = Int32.Parse(strDate.Substring(12, 2));
+            int MM = ParseDateField(strDate, 6, 1);
+            int dd = ParseDateField(strDate, 8, 1);
+            int hh = ParseDateField(strDate, 10, 0);
+            int mm = ParseDateField(strDate, 12, 0);
             // Seconds default to 0 when the string is too short or the two characters after the
             // minutes are not digits.
             int ss = 0;
             if (strDate.Length >= 16)
                 Int32.TryParse(strDate.Substring(14, 2), out ss);
             return new DateTime?(new DateTime(yyyy, MM, dd, hh, mm, ss));
+        }
+
+        private static int ParseDateField(string strDate, int start, int defaultValue)
+        {
+            int value;
+            if (strDate.Length >= start + 2 &&
+                Int32.TryParse(strDate.Substring(start, 2), NumberStyles.None, CultureInfo.InvariantCulture, out value))
+                return value;
+            return defaultValue;
         }
     }
 }
