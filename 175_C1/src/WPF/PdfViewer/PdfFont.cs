@@ -125,8 +125,8 @@ namespace C1.WPF.PdfViewer
             {
                 var desFlag = FontDescriptor.GetValue("/Flags");
                 // Flags bit 3 (value 4) is Symbolic and bit 6 (value 32) is Nonsymbolic. A
-                // descriptor without /Flags makes this line throw.
-                int flag = int.Parse(desFlag.ToString());
+                // descriptor without /Flags leaves both unset.
+                int flag = desFlag != null ? int.Parse(desFlag.ToString()) : 0;
                 IsSymbolic = ((flag >> 2) & 1) == 1;
                 IsNonsymbolic = ((flag >> 5) & 1) == 1;
                 fontFile = FontDescriptor.GetPdfObject(FontFile);
@@ -216,6 +216,7 @@ namespace C1.WPF.PdfViewer
                     case 4:
                         ////pdf32000 Rendering mode 4:4——Fill text and add to path for clipping
                         SetFill(charObject, graphicsSate);
+                        SetTextToPathForClipping(charObject, graphicsSate);
                         break;
                     case 5:
                         ////pdf32000 Rendering mode 5:5——Stroke text and add to path for clipping
