@@ -181,8 +181,9 @@ namespace C1.WPF.PdfViewer
                     OnPreparingPage(this, new PreparingPageEventArgs());
                     _dicIsPreparing[item0.PageElement.Index] = true;
                 }
-                // Requests are never removed from the queue, so this reschedules itself while any
+                // The request is removed from the queue, and this reschedules itself while any
                 // request remains.
+                _pendingRequests.Remove(item0);
                 ContinueToLoadTileRequests();
             }
         }
