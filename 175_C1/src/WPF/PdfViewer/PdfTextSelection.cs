@@ -95,8 +95,12 @@ namespace C1.WPF.PdfViewer
         public void AddSelection(TextSelection textSelection)
         {
             _pageTextSelection.Add(textSelection);
-            // A selection with an empty rectangle adds a null figure.
-            _pg.Figures.Add(CreateSelectionRectangleFromBoundingRect(textSelection.GetSelectionBoundingRect()));
+            // A selection with an empty rectangle adds no figure.
+            var figure = CreateSelectionRectangleFromBoundingRect(textSelection.GetSelectionBoundingRect());
+            if (figure != null)
+            {
+                _pg.Figures.Add(figure);
+            }
         }
 
         private PathFigure CreateSelectionRectangleFromBoundingRect(System.Windows.Rect boundingRect)
