@@ -577,7 +577,7 @@ namespace C1.WPF.PdfViewer
             // Walks pages in order, turning the global character offset into page-local offsets.
             // Example: pages of 100 and 80 chars, start 130, length 20 skip page 0 (start becomes
             // 30) and paint 30..50 on page 1.
-            for (int i = 0; i < this._pdfParser.Pages.Count && length > 0; i++)
+            for (int i = 0; i < ((pages == null) ? this._pdfParser.Pages.Count : pages.Count) && length > 0; i++)
             {
 
                 var pdfPage = (pages == null) ? this._pdfParser.Pages[i] : (pages[i] as PdfPageElement)._page;
