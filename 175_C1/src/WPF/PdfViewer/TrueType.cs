@@ -60,7 +60,7 @@ namespace C1.WPF.PdfViewer
                 return base.GetCharObject(value);
             }
 
-            if ((this.FontDescriptor != null && this.IsNonsymbolic) ||
+            if ((this.FontDescriptor != null && this.IsNonsymbolic && this.Encoding != null) ||
                     (this.Encoding != null && (this.Encoding.nameFontEncoding == "/MacRomanEncoding" || this.Encoding.nameFontEncoding == "/WinAnsiEncoding") && this.Encoding.Differences == null))
             {
                 C1.Font.OpenType.CMap cmap = null;
