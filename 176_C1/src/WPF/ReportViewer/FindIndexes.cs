@@ -123,9 +123,14 @@ namespace C1.WPF.ReportViewer
         /// </summary>
         public void Fix(int pageNumber, List<int> indexes, string text)
         {
-            // The replacement list does not update _count, so Count can drift from the real number
-            // of hits.
+            // The replacement list's length takes the place of the page's previous share of _count.
+            List<int> oldIndexes;
+            if (_findIndexes.TryGetValue(pageNumber, out oldIndexes))
+            {
+                _count -= oldIndexes.Count;
+            }
             _findIndexes[pageNumber] = indexes;
+            _count += indexes.Count;
             this.Texts.Texts[pageNumber].Text = text;
             this.Texts.Texts[pageNumber].IsFixed = true;
 
