@@ -30,7 +30,7 @@ namespace C1.WPF.ReportViewer
             if (cr != null)
                 return cr.Width;
             if (DefaultWidth > 0)
-                return DefaultWidth;
+                return DefaultWidth / 1000.0;
             return -1;
         }
     }
