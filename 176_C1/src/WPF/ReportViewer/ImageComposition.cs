@@ -29,7 +29,7 @@ namespace C1.WPF.ReportViewer
 
         public Size GetSizeByLocation(int x, int y)
         {
-            var bmp = bmps[x][y];
+            var bmp = bmps[y][x];
             return new Size(bmp.PixelWidth, bmp.PixelHeight);
         }
 
