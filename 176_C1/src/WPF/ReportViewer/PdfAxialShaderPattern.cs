@@ -191,6 +191,7 @@ namespace C1.WPF.ReportViewer
                 byte[] mdResult = md5.Hash;
                 md5.Initialize();
                 System.Array.Copy(mdResult, 0, retval, 0, 16);
+                mdResult = new byte[generalKey.Length];
 
                 for (int i = 16; i < 32; i++)
                 {
