@@ -3354,7 +3354,7 @@ namespace C1.WPF.ReportViewer
                 // and height to map it onto the image's unit square.
                 var ft = (bmp as ImageComposition).RenderControl as FrameworkElement;
                 var m = new Matrix(_gState.Matrix.M11 / ft.Width, _gState.Matrix.M12, _gState.Matrix.M21, -(_gState.Matrix.M22 / ft.Height),
-                    _gState.Matrix.OffsetX, _gState.Matrix.M22);
+                    _gState.Matrix.OffsetX, _gState.Matrix.OffsetY + _gState.Matrix.M22);
                 ft.RenderTransform = new MatrixTransform { Matrix = m };
                 _gState.Canvas.Children.Add(ft);
             }
