@@ -93,6 +93,29 @@ namespace C1.WPF.ReportViewer
 						}
 					}
 				}
+				else if (obj3 is Dictionary<string, object>)
+				{
+					this.functions = new PdfFunction[] { PdfFunction.getFunction((Dictionary<string, object>)obj3) };
+				}
+				else if (obj3 is List<object>)
+				{
+					List<object> list4 = (List<object>)obj3;
+					this.functions = new PdfFunction[list4.Count];
+					for (int i = 0; i < list4.Count; i++)
+					{
+						PdfObject pdfObject = list4[i] as PdfObject;
+						Dictionary<string, object> dictionary2 = pdfObject != null ? pdfObject.Content as Dictionary<string, object> : list4[i] as Dictionary<string, object>;
+						if (dictionary2 != null)
+						{
+							PdfFunction function2 = PdfFunction.getFunction(dictionary2);
+							if (function2 is FunctionType0 && pdfObject != null)
+							{
+								(function2 as FunctionType0).readSamples(pdfObject.GetStreamData());
+							}
+							this.functions[i] = function2;
+						}
+					}
+				}
 			}
 			else
 			{
