@@ -392,8 +392,8 @@ namespace C1.WPF.ReportViewer
 		}
 
 		/// <summary>
-		/// The input is expected in the form "D:" followed by at least 14 digits, year through
-		/// seconds. A shorter string makes Substring throw.
+		/// The input is expected in the form "D:" followed by at least the 4 year digits, up to
+		/// seconds. Missing trailing fields take the defaults month and day 01, time 00.
 		/// </summary>
 		private string CreateDateString(string str)
 		{
@@ -402,6 +402,10 @@ namespace C1.WPF.ReportViewer
 			if (str.StartsWith("D:"))
 			{
 				str = str.Remove(0, 2);
+			}
+			if (str.Length < 14)
+			{
+				str += "0101000000".Substring(str.Length - 4);
 			}
 			// For example, "D:YYYYMMDDhhmmss" becomes "YYYY/MM/DD/ hh:mm:ss". Any time zone suffix
 			// is dropped.
