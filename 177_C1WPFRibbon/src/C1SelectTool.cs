@@ -228,7 +228,8 @@ namespace C1.WPF.Ribbon
 		{
 			// Subclasses can override this to supply their own converter; it runs before the
 			// converter is handed to the combo box.
-			ItemConverter = new C1ComboBoxItemConverterBridge(_elementComboBox);
+			if (ItemConverter == null || ItemConverter is C1ComboBoxItemConverterBridge)
+				ItemConverter = new C1ComboBoxItemConverterBridge(_elementComboBox);
 		}
 
 		void InitializeUI()
