@@ -289,12 +289,13 @@ namespace C1.WPF.Ribbon
     /// </summary>
     public string Description { get { return (string)GetValue(DescriptionProperty); } set { SetValue(DescriptionProperty, value); } }
     /// <summary>
-    /// Only the tooltip is refreshed here; the template settings are recomputed on label, icon,
-    /// icon size and label visibility changes.
+    /// A description change affects both the tooltip and the displayed label text, which falls
+    /// back to the description.
     /// </summary>
     private void OnDescriptionChanged()
     {
       UpdateToolTip();
+      UpdateTemplateSettings();
     }
 
     /// <summary>
@@ -550,7 +551,8 @@ namespace C1.WPF.Ribbon
             // The container for a C1DropDownTool item comes from GetContainerForItemOverride as a
             // DropDownToolMenuItem.
             var ddi = menuItem as DropDownToolMenuItem;
-            ddi.ContentTemplate = dd.ContentTemplate;
+            if (ddi != null)
+              ddi.ContentTemplate = dd.ContentTemplate;
             BindingEx.SetBinding(menuItem, C1MenuItem.PopupStyleProperty, dd, "PopupStyle", System.Windows.Data.BindingMode.Default, null, true);
           }
           else
