@@ -87,6 +87,14 @@ namespace C1.WPF.Ribbon
 		public static readonly DependencyProperty GroupsProperty =
             DependencyPropertyEx.Register("Groups", (ObservableCollection<RibbonGroup>)null, null, (RibbonTabItem c, ObservableCollection<RibbonGroup> o, ObservableCollection<RibbonGroup> n) =>
             {
+                if (o != null) o.CollectionChanged -= c.Groups_CollectionChanged;
+                if (n != null)
+                {
+                    n.CollectionChanged -= c.Groups_CollectionChanged;
+                    n.CollectionChanged += c.Groups_CollectionChanged;
+                    if (c.Content is RibbonPanel)
+                        c.Groups_CollectionChanged(n, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+                }
             }, null, false);
 
         /// <summary>
@@ -140,11 +148,11 @@ namespace C1.WPF.Ribbon
 
         private void InitializeModel()
         {
-            // Each tab gets its own Groups collection. The CollectionChanged handler is attached
-            // only to this instance, so a collection later assigned to Groups is not watched by
-            // it.
+            // Each tab gets its own Groups collection. The CollectionChanged handler is moved
+            // to any collection later assigned to Groups.
             base.SetValue(GroupsProperty, new ObservableCollection<RibbonGroup>());
 
+            Groups.CollectionChanged -= this.Groups_CollectionChanged;
             Groups.CollectionChanged += this.Groups_CollectionChanged;
             // The RibbonPanel becomes the tab content, and Groups_CollectionChanged fills it.
             Content = new RibbonPanel();
