@@ -154,16 +154,17 @@ namespace C1.WPF.RichTextBox
     #region edge management
 
     /// <summary>
-    /// The start edge is inserted first, so a zero-length style gets its end edge at the same
-    /// index, ahead of the start, leaving it out of every span.
+    /// The start edge is inserted first and the end edge always after it, so a zero-length style
+    /// opens and closes at one position, leaving it out of every span.
     /// </summary>
     private void AddEdges(C1RangeStyle item)
     {
       // insert start edge
-      AddEdge(FindEdge(item.Range.Start), new RangeStyleEdge(item, true));
+      int startIndex = FindEdge(item.Range.Start);
+      AddEdge(startIndex, new RangeStyleEdge(item, true));
 
       // insert end edge
-      AddEdge(FindEdge(item.Range.End), new RangeStyleEdge(item, false));
+      AddEdge(System.Math.Max(FindEdge(item.Range.End), startIndex + 1), new RangeStyleEdge(item, false));
 
       OnStylesChanged(item.Range);
     }
@@ -177,9 +178,9 @@ namespace C1.WPF.RichTextBox
       if (index < _edges.Count)
       {
         edge.Next = _edges[index];
-        if (index > 0)
-          _edges[index - 1].Next = edge;
       }
+      if (index > 0)
+        _edges[index - 1].Next = edge;
 
       _edges.Insert(index, edge);
     }
