@@ -402,6 +402,11 @@ namespace C1.WPF.RichTextBox
 
         private void OnSourceChanged()
         {
+            if (_source != null && _source.Instance == this)
+            {
+                _source.Instance = null;
+            }
+            _source = Source;
             // After disposal, a new Source is not attached.
             if (IsDisposed)
             {
@@ -503,13 +508,13 @@ namespace C1.WPF.RichTextBox
             {
                 NeedsLayout = true;
                 // A new width can change how lines wrap, so the recorded lines are discarded.
-                if (ViewManager.LineNumberMode != TextLineNumberMode.None)
+                if (ViewManager != null && ViewManager.LineNumberMode != TextLineNumberMode.None)
                 {
                     ResetLineNumber();
                 }
                 // With several presenters, a size change returns an empty size and leaves
                 // NeedsLayout set. The next Paint then remeasures every presenter together.
-                if (!ViewManager.SinglePresenter)
+                if (ViewManager != null && !ViewManager.SinglePresenter)
                 {
                     return new Size();
                 }
@@ -541,7 +546,7 @@ namespace C1.WPF.RichTextBox
         {
             // While a layout is pending, the painted content would be stale. Every presenter is
             // asked to remeasure, and _needsRepaint stays set for the next pass.
-            if (NeedsLayout)
+            if (NeedsLayout && ViewManager != null)
             {
                 foreach (C1RichTextPresenterSource pre in this.ViewManager.Presenters)
                 {
@@ -666,7 +671,7 @@ namespace C1.WPF.RichTextBox
                         }
                         else
                         {
-                            if (pre._currentCanvas == null && pre._lines.Count == 0)
+                            if (pre._currentCanvas == null && pre._lines.Count == 0 && pre.Instance != null)
                             {
                                 pre._needsRepaint = true;
                                 pre.Paint(new Rect(0, 0, double.MaxValue, double.MaxValue), pre.Instance.Content);
