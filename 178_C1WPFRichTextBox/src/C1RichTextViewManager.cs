@@ -79,14 +79,13 @@ namespace C1.WPF.RichTextBox
                     _document.TextChanging -= DocumentTextChanging;
                     _document.PreviewTextChanged -= DocumentTextChanged;
                 }
-                _document = value;
+                _document = value ?? new BeldaTor();
                 _maxValidPosition = null;
                 // Deferred ranges point into the old document, so they are dropped before the new
                 // one is attached.
                 _deferredInvalidateLayout.Clear();
                 _views.Clear();
-                // The view tree is rebuilt for the new document. A null value would throw here,
-                // because _document.ContentRange is read.
+                // The view tree is rebuilt for the new document.
                 this.CreateView(_document);
                 this.SynchronizeViewTree(_document.ContentRange, Enumerable.Empty<C1TextElement>());
                 _document.TextChanging += DocumentTextChanging;
@@ -718,10 +717,10 @@ namespace C1.WPF.RichTextBox
             double top = 0;
             foreach (var p in _presenters)
             {
-                // Tops are rebuilt from the raw heights on every paint. Paint offsets and GetPoint
+                // Tops are rebuilt from the floored heights on every paint. Paint offsets and GetPoint
                 // both read them.
                 p.Top = top;
-                top += p.AvailableSize.Height;
+                top += Math.Floor(p.AvailableSize.Height);
             }
             // Keeps the viewport inside this presenter's page, so content that belongs to the next
             // page is not drawn.
