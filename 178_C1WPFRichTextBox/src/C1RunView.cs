@@ -256,7 +256,7 @@ namespace C1.WPF.RichTextBox
 
                 // For this font, the width summed per character is replaced with a measurement of
                 // the whole substring.
-                if (run.FontFamily.Source.Equals("Yu Gothic UI") && fragmentNode.Width > 0)
+                if (run.FontFamily.Source.Equals("Yu Gothic UI") && fragmentNode.Width > 0 && !fragmentNode.FixedWidth)
                 {
                     fragmentNode.Width = TextHelper.Measure(run.Text.Substring(fragmentNode.StartOffset, fragmentNode.Length), run.FontFamily, run.FontWeight, run.FontStyle, run.FontSize).Width;
                 }
