@@ -245,7 +245,8 @@ namespace C1.WPF.RichTextBox
                 if (copyHtml)
                 {
                     dataObject.SetData(DataFormats.Html, data);
-                    dataObject.SetData(DataFormats.Rtf, rtf);
+                    if (rtf != null)
+                        dataObject.SetData(DataFormats.Rtf, rtf);
                 }
                 // Passing true keeps the data on the clipboard after the application exits.
                 System.Windows.Clipboard.SetDataObject(dataObject, true);
