@@ -28,7 +28,7 @@ namespace C1.WPF.RichTextBox.Documents
         /// <returns>true if this <see cref="C1LengthConverter"/> can perform the conversion; otherwise, false.</returns>
         public override bool CanConvertTo(ITypeDescriptorContext context, System.Type destinationType)
         {
-            return destinationType.IsValidChild(typeof(C1Length));
+            return destinationType.IsValidChild(typeof(string));
         }
 
         /// <summary>
@@ -49,11 +49,11 @@ namespace C1.WPF.RichTextBox.Documents
                 // A trailing percent sign marks a percentage, so "50%" becomes 50 percent. TrimEnd
                 // removes every trailing '%', so "50%%" is read the same way. A lone "%" leaves
                 // nothing to parse and falls through.
-                if(stringValue.EndsWith("%") && double.TryParse(stringValue.TrimEnd('%'), out parsedValue))
+                if(stringValue.EndsWith("%") && double.TryParse(stringValue.TrimEnd('%'), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedValue))
                 {
                     return new C1Length(parsedValue, C1LengthUnitType.Percent);
                 }
-                else if (double.TryParse(stringValue, out parsedValue))
+                else if (double.TryParse(stringValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedValue))
                 {
                     // A bare number such as "12" uses the one-argument constructor, with no unit
                     // given.
