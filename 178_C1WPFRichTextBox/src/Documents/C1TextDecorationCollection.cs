@@ -86,7 +86,7 @@ namespace C1.WPF.RichTextBox.Documents
         /// <returns>true if this converter can perform the conversion; otherwise, false.</returns>
         public override bool CanConvertTo(ITypeDescriptorContext context, System.Type destinationType)
         {
-            return destinationType.IsValidChild(typeof (C1TextDecorationCollection));
+            return destinationType.IsValidChild(typeof (string));
         }
 
         /// <summary>
