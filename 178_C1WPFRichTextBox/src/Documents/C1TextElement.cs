@@ -308,8 +308,8 @@ namespace C1.WPF.RichTextBox.Documents
         p =>
         {
           // Undo splits at the old end, then makes the new element's own style match the saved one
-          // exactly. Keys the saved style lacks are cleared and saved keys that are missing are
-          // set again.
+          // exactly. Keys the saved style lacks are cleared and saved keys that are missing or
+          // differ are set again.
           var c = p.Element.Split(oldEnd, true);
           var el = c.Element.Children[c.Offset];
           foreach (var prop in el.Style.ToList())
@@ -319,7 +319,7 @@ namespace C1.WPF.RichTextBox.Documents
           }
           foreach (var prop in oldStyle)
           {
-            if (!el.Style.ContainsKey(prop.Key))
+            if (!el.Style.ContainsKey(prop.Key) || !object.Equals(el.Style[prop.Key], prop.Value))
               el.SetValue(prop.Key, prop.Value);
           }
         },
@@ -781,7 +781,7 @@ namespace C1.WPF.RichTextBox.Documents
               var oldItems = Children.Select(el => el.Clone()).ToList();
               if (!ignore)
               {
-                undo = p => oldItems.ForEach(el => Children.Add(el.Clone()));
+                undo = p => oldItems.ForEach(el => p.Element.Children.Add(el.Clone()));
                 redo = p => p.Element.Children.Clear();
               }
               textChangedArgs = new C1TextChangedEventArgs(this,
