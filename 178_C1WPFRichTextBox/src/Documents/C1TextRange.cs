@@ -278,8 +278,8 @@ namespace C1.WPF.RichTextBox.Documents
                             {
                                 var cell = cellGrid[row, col];
                                 // A cell equal to the one in the row above continues a row span
-                                // and is skipped so it is not emitted twice; this indexes row - 1,
-                                // so startRow is expected to be at least 1 here.
+                                // and is skipped so it is not emitted twice; above the first
+                                // row the grid reads null.
                                 if (cell != null && cell != cellGrid[row - 1, col])
                                 {
                                     nextStart = nextStart ?? cell.ContentStart;
@@ -521,9 +521,9 @@ namespace C1.WPF.RichTextBox.Documents
             var listParents = parents.Where(e => e is C1List);
             if (parents.Where(e => e is C1List).Any() && parents.OfType<C1ListItem>().Any())
             {
-                // The numbering style comes from the first list in the ancestor chain, which is
-                // the outermost one, while the number comes from the innermost list item.
-                var listElement = (C1List)listParents.ToList()[0];
+                // The numbering style comes from the last list in the ancestor chain, which is
+                // the innermost one, and the number comes from the innermost list item.
+                var listElement = (C1List)listParents.Last();
                 var index = parents.OfType<C1ListItem>().Last().Index + 1;
                 switch (listElement.MarkerStyle)
                 {
