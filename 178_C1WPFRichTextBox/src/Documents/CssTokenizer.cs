@@ -173,12 +173,13 @@ namespace C1.WPF.RichTextBox.Documents
 					handle.WaitOne();
 				}
 
-				// Each chunk list ends with its own Eof, so the joined list holds one Eof per
-				// chunk, not only a final one.
+				// Each chunk list ends with its own Eof; those are left out of the joined list,
+				// which ends with one final Eof.
 				foreach (State state in states)
 				{
-					result.AddRange(state.result);
+					result.AddRange(state.result.Where(t => t.Token != CssToken.Eof));
 				}
+				result.Add(new CssTokenValue(CssToken.Eof, ""));
 
 				return result;
 			}
