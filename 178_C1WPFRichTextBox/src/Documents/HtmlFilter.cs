@@ -1789,11 +1789,11 @@ namespace C1.WPF.RichTextBox.Documents
                     var m = Regex.Match(atts, @"data:\s*(?<format>[\w/]+);\s*base64,(?<data>.*)");
                     if (m.Success)
                     {
-                        var bytes = System.Convert.FromBase64String(m.Groups["data"].Value);
-                        ImageAttach.SetStream(source, bytes);
-                        ImageAttach.SetFormat(source, m.Groups["format"].Value);
                         try
                         {
+                            var bytes = System.Convert.FromBase64String(m.Groups["data"].Value);
+                            ImageAttach.SetStream(source, bytes);
+                            ImageAttach.SetFormat(source, m.Groups["format"].Value);
                             source.SetSource(new MemoryStream(bytes));
                         }
                         catch (Exception)
@@ -1819,8 +1819,8 @@ namespace C1.WPF.RichTextBox.Documents
 
                             if (isFile)
                             {
-                                var br = new BinaryReader(File.Open(uri.AbsolutePath, FileMode.Open));
-                                var d = new FileInfo(uri.AbsolutePath);
+                                var br = new BinaryReader(File.Open(uri.LocalPath, FileMode.Open));
+                                var d = new FileInfo(uri.LocalPath);
                                 var bytes = br.ReadBytes((int)d.Length);
                                 br.Close();
 
