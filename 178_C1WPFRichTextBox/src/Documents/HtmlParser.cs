@@ -282,8 +282,8 @@ namespace C1.WPF.RichTextBox.Documents
 		internal Dictionary<CssProperty, object> ComputedStyle { get; private set; }
 
 		/// <summary>
-		/// An explicit "inherit" value, or a missing one, is looked up on the parent chain. Any
-		/// other stored value is returned as is.
+		/// An explicit "inherit" value is looked up on the parent chain; a missing one is not (a
+		/// missing display reads as inline). Any other stored value is returned as is.
 		/// </summary>
 		internal bool TryGetStyleValue(CssProperty property, out object value)
 		{
