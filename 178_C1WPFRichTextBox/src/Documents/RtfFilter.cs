@@ -921,6 +921,7 @@ namespace C1.WPF.RichTextBox.Documents
                     if (token.Value == "nestrow")
                     {
                         _nestedCellIndex = 0;
+                        _isNestedTable = false;
                     }
                     else
                     {
@@ -1264,6 +1265,10 @@ namespace C1.WPF.RichTextBox.Documents
                         PopState();
                         isEnd = true;
                         break;
+
+                    case RtfTokenType.Eof:
+                        isEnd = true;
+                        break;
                 }
             }
             // load the image from its URI
@@ -1362,6 +1367,10 @@ namespace C1.WPF.RichTextBox.Documents
                     }
 
                     tds.Add(decorations[0]);
+                }
+                else
+                {
+                    tds = run.TextDecorations;
                 }
             }
 
@@ -1871,9 +1880,12 @@ namespace C1.WPF.RichTextBox.Documents
             C1Run span = e as C1Run;
             if (span != null)
             {
+                SolidColorBrush runBrush = span.Background as SolidColorBrush;
+                SolidColorBrush styleBrush = _currentStyle.Background as SolidColorBrush;
+                bool hasHighlight = runBrush != null && runBrush.Color != (styleBrush != null ? styleBrush.Color : Colors.Transparent);
                 RenderFormat(e, sb);
                 RenderText(span.Text, sb);
-                if (span.Background != null)
+                if (hasHighlight)
                 {
                     sb.Append('}');
                 }
@@ -2107,7 +2119,7 @@ namespace C1.WPF.RichTextBox.Documents
                 SetTableAlignment(table, sb);
                 if (row.Height.IsAbsolute)
                 {
-                    sb.Append(@"\trrh" + row.Height.Value);
+                    sb.Append(@"\trrh" + (int)(row.Height.Value * PIXEL_TO_TWIP));
                 }
                 sb.AppendLine();
 
