@@ -50,7 +50,7 @@ namespace C1.WPF.RichTextBox
 				NeedsLayout = true;
                 // With several presenters a resize is deferred: an empty size is returned and the
                 // next measure pass does the layout.
-                if (!ViewManager.SinglePresenter)
+                if (ViewManager != null && !ViewManager.SinglePresenter)
                     return new Size();
 			}
 			
@@ -75,7 +75,7 @@ namespace C1.WPF.RichTextBox
 		{
 			// A pending layout asks every presenter to measure again instead of painting stale
 			// positions.
-			if (this.NeedsLayout)
+			if (this.NeedsLayout && ViewManager != null)
 			{
                 foreach (var presenter in ViewManager.Presenters)
                 {
