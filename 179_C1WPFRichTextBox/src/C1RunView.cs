@@ -165,6 +165,10 @@ namespace C1.WPF.RichTextBox
                     if (fragment.Width > available)
                     {
                         offset++;
+                        if (Char.IsHighSurrogate(c) && offset < end && Char.IsLowSurrogate(run.Text[offset]))
+                        {
+                            offset++;
+                        }
                         break;
                     }
                 }
