@@ -137,6 +137,10 @@ namespace C1.WPF.RichTextBox.Documents
                                 token.Parameter = Convert.ToInt32(hh, 16);
                                 _index += 3;
                             }
+                            else
+                            {
+                                _index++;
+                            }
                             break;
                         }
                 }
