@@ -49,12 +49,12 @@ namespace C1.Font.Shape
 
         public void SetTransforMatrix(C1Matrix matrix)
         {
-            // The figures are rewritten in place with the combined TransformMatrix, not only with
-            // the new matrix.
+            // The figures are rewritten in place with the new matrix only; TransformMatrix keeps
+            // the combined product.
             TransformMatrix = C1Matrix.AppendMatrix(TransformMatrix, matrix);
             if (Figures != null)
                 foreach (C1PathFigure f in Figures)
-                    f.Transform(TransformMatrix);
+                    f.Transform(matrix);
         }
     }
 
