@@ -32,13 +32,13 @@ namespace C1.TorveRex.Reader.Font.Shape
         public void SetTransforMatrix(C1Matrix matrix)
         {
             // Combines matrix with the stored one, then maps every figure's points in place by the
-            // combined matrix.
+            // given matrix alone, as the points already carry the earlier ones.
             TransformMatrix = C1Matrix.AppendMatrix(TransformMatrix, matrix);
             // Figures has a public setter and may be null.
             if (Figures != null)
             {
                 foreach (var figure in Figures)
-                    figure.Transform(TransformMatrix);
+                    figure.Transform(matrix);
             }
         }
     }
