@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace C1.Xaml.PdfViewer
 {
@@ -161,21 +162,30 @@ namespace C1.Xaml.PdfViewer
         {
             // The date string is read from fixed offsets, skipping a two-character prefix before
             // the year; for a value such as "D:20140315093000" this gives 2014, 03, 15, 09 and 30.
+            // The fields after the year may be omitted: month and day default to 1, time to 0.
             int year = int.Parse(strDate.Substring(2, 4));
-            int month = int.Parse(strDate.Substring(6, 2));
-            int day = int.Parse(strDate.Substring(8, 2));
-            int hour = int.Parse(strDate.Substring(10, 2));
-            int minute = int.Parse(strDate.Substring(12, 2));
+            int month = ParseDateField(strDate, 6, 1);
+            int day = ParseDateField(strDate, 8, 1);
+            int hour = ParseDateField(strDate, 10, 0);
+            int minute = ParseDateField(strDate, 12, 0);
             int seconds = 0;
 
             // Seconds are optional; a string shorter than 16 characters, or unparsable seconds,
-            // leaves them at 0, while the fields up to the minute must be present or int.Parse
-            // throws.
+            // leaves them at 0.
             if (strDate.Length >= 16)
                 int.TryParse(strDate.Substring(14, 2), out seconds);
             // Any time zone suffix after the seconds is ignored, and the result carries
             // DateTimeKind.Unspecified.
             return new DateTime?(new DateTime(year, month, day, hour, minute, seconds));
+        }
+
+        private static int ParseDateField(string strDate, int start, int defaultValue)
+        {
+            int value;
+            if (strDate.Length >= start + 2 &&
+                int.TryParse(strDate.Substring(start, 2), NumberStyles.None, CultureInfo.InvariantCulture, out value))
+                return value;
+            return defaultValue;
         }
     }
 }
