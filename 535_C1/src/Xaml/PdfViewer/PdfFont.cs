@@ -34,9 +34,8 @@ namespace C1.Xaml.PdfViewer
 			if (FontDescriptor != null)
 			{
 				object obj = FontDescriptor.GetValue("/Flags");
-				// A descriptor with no /Flags entry makes obj null, so this line would throw
-				// instead of leaving both flags false.
-				int flags = int.Parse(obj.ToString());
+				// A descriptor with no /Flags entry leaves both flags false.
+				int flags = obj != null ? int.Parse(obj.ToString()) : 0;
 				// Bit 3 of the descriptor flags (mask 4) marks a symbolic font and bit 6 (mask 32)
 				// a nonsymbolic one. For example, flags 36 set both, and flags 32 sets only
 				// IsNonsymbolic.
