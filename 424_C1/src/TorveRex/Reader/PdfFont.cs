@@ -207,9 +207,9 @@ namespace C1.TorveRex.Reader
 			{
 				// following values are used to judge whether the font is symbolic or not
 				object flagsValue = this.FontDescriptor.GetValue("/Flags");
-				// Flags is read as an integer; a descriptor without /Flags, or with a value that
-				// is not an integer, throws here and no font object is built.
-				int flags = int.Parse(flagsValue.ToString());
+				// Flags is read as an integer; a descriptor without /Flags leaves both flags unset,
+				// one with a value that is not an integer throws here and no font object is built.
+				int flags = flagsValue != null ? int.Parse(flagsValue.ToString()) : 0;
 				// Bit 2 is the Symbolic flag and bit 5 the Nonsymbolic flag. For example, Flags =
 				// 36 (binary 100100) sets both.
 				this.IsSymbolic = ((flags >> 2) & 0x00000001) == 1;
