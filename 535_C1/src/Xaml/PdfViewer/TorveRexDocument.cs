@@ -707,7 +707,7 @@ namespace C1.Xaml.PdfViewer
 			PdfPageElement pageElement = null;
 			// Walks pages in order, keeping start relative to the current page and length as the
 			// characters still to paint; stops once length reaches zero.
-			for (int i = 0; i < _pdfParser.Pages.Count && length > 0; i++)
+			for (int i = 0; i < (pages == null ? _pdfParser.Pages.Count : pages.Count) && length > 0; i++)
 			{
 				PdfPage page = pages == null ? _pdfParser.Pages[i] : (pages[i] as PdfPageElement)._page;
 				int pageLength = page.PageText.ToString().Length;
