@@ -604,9 +604,8 @@ namespace C1.Silverlight.PdfViewer
       int startPage = 0;
       PdfPageElement currentPageElement = null;
 
-      // pages, when given, must hold at least as many PdfPageElement entries as the parser has
-      // pages, indexed alike.
-      for (int i = 0; i < _pdfParser.Pages.Count && length > 0; i++)
+      // pages, when given, are walked in their own order and count.
+      for (int i = 0; i < (pages == null ? _pdfParser.Pages.Count : pages.Count) && length > 0; i++)
       {
         PdfPage p = pages == null ? this._pdfParser.Pages[i] : (pages[i] as PdfPageElement)._page;
 
