@@ -94,12 +94,18 @@ namespace C1.Xaml.PdfViewer
 		}
 
 		/// <summary>
-		/// Replaces the page's list without adjusting _count, so Count still reflects the matches
-		/// added through Add.
+		/// Replaces the page's list; its length takes the place of the page's previous share of
+		/// _count.
 		/// </summary>
 		public void Fix(int pageNumber, List<int> indexes, string text)
 		{
+			List<int> oldIndexes;
+			if (_findIndexes.TryGetValue(pageNumber, out oldIndexes))
+			{
+				_count -= oldIndexes.Count;
+			}
 			_findIndexes[pageNumber] = indexes;
+			_count += indexes.Count;
 			
 			Texts.Texts[pageNumber].Text = text;
 			Texts.Texts[pageNumber].IsFixed = true;
