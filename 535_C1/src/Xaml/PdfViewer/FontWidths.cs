@@ -52,11 +52,10 @@ namespace C1.Xaml.PdfViewer
                 return charObject.Width;
             }
 
-            // This fallback is in raw thousandths, not divided by 1000 like SetWidth; -1 means no
-            // width is known.
+            // The default width is divided by 1000 as in SetWidth; -1 means no width is known.
             if (DefaultWidth > 0)
             {
-                return DefaultWidth;
+                return DefaultWidth / 1000d;
             }
 
             return -1;
