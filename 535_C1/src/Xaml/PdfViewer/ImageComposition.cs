@@ -43,12 +43,12 @@ namespace C1.Xaml.PdfViewer
         private WriteableBitmap[][] bmps;
 
         /// <summary>
-        /// x indexes the tile row and y the column, matching bmps[row][col].
+        /// x indexes the tile column and y the row, as in bmps[row][col].
         /// </summary>
         public Windows.Foundation.Size GetSizeByLocation(int x, int y)
         {
 
-            WriteableBitmap source = bmps[x][y];
+            WriteableBitmap source = bmps[y][x];
             return new Size(source.PixelWidth, source.PixelHeight);
         }
         public ImageComposition(int width, int height)
