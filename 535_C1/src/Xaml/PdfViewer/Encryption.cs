@@ -278,6 +278,7 @@ namespace C1.Xaml.PdfViewer
 
                 // Step 4 - Encrypt the 16-byte seed using the general encryption key
                 Array.Copy(hash, 0, outputU, 0, 16);
+                hash = new byte[generalKey.Length];
 
                 // do not use arbitrary padding from here to 32 (not in the spec)
                 for (int i = 16; i < 32; i++)
@@ -290,8 +291,7 @@ namespace C1.Xaml.PdfViewer
                 {
                     for (int j = 0; j < generalKey.Length; j++)
                     {
-                        // The hash buffer is reused as the round key, holding key XOR pass number
-                        // in its first generalKey.Length bytes.
+                        // The round key holds key XOR pass number, generalKey.Length bytes.
                         hash[j] = (byte)(generalKey[j] ^ i);
                     }
 
