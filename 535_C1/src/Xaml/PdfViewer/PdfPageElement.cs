@@ -3277,7 +3277,7 @@ namespace C1.Xaml.PdfViewer
                                        _gState.Matrix.M21,
                                        -(_gState.Matrix.M22/ds.Height),
                                        _gState.Matrix.OffsetX,
-                                       _gState.Matrix.M22);
+                                       _gState.Matrix.OffsetY + _gState.Matrix.M22);
                 ds.RenderTransform = new MatrixTransform { Matrix = m };
             
                 this._gState.Canvas.Children.Add(ds);
