@@ -71,8 +71,8 @@ namespace C1.Xaml.PdfViewer
 
             obj = null;
 
-            // Only a PdfObject whose content is a dictionary yields a function. Any other value
-            // leaves functions unset even though the key exists.
+            // A function object, an inline function dictionary or an array of one function per
+            // colour component.
             if (dic.TryGetValue("/Function", out obj))
             {
                 if (obj is PdfObject)
@@ -95,6 +95,29 @@ namespace C1.Xaml.PdfViewer
                             functions[0] = function;
                         }
                         else functions[0] = function;
+                    }
+                }
+                else if (obj is Dictionary<string, object>)
+                {
+                    this.functions = new PdfFunction[] { PdfFunction.getFunction((Dictionary<string, object>)obj) };
+                }
+                else if (obj is List<object>)
+                {
+                    List<object> list = obj as List<object>;
+                    this.functions = new PdfFunction[list.Count];
+                    for (int i = 0; i < list.Count; i++)
+                    {
+                        PdfObject pdfObject = list[i] as PdfObject;
+                        Dictionary<string, object> o = pdfObject != null ? pdfObject.Content as Dictionary<string, object> : list[i] as Dictionary<string, object>;
+                        if (null != o)
+                        {
+                            PdfFunction function = PdfFunction.getFunction(o);
+                            if (function is FunctionType0 && pdfObject != null)
+                            {
+                                (function as FunctionType0).readSamples(pdfObject.GetStreamData());
+                            }
+                            functions[i] = function;
+                        }
                     }
                 }
             }
