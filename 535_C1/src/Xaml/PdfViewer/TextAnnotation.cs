@@ -420,12 +420,16 @@ namespace C1.Xaml.PdfViewer
         {
             string result = "";
             // The "D:" prefix of a PDF date is optional, so it is removed only when present. The
-            // string needs at least 14 digits after that, or Substring throws. For
-            // "D:20150630170352" the result is "2015/06/30/ 17:03:52", and any time zone suffix is
-            // dropped.
+            // fields after the 4 year digits may be omitted: month and day default to 01, time to
+            // 00. For "D:20150630170352" the result is "2015/06/30/ 17:03:52", and any time zone
+            // suffix is dropped.
             if (str.StartsWith("D:"))
             {
                 str = str.Remove(0, 2);
+            }
+            if (str.Length < 14)
+            {
+                str += "0101000000".Substring(str.Length - 4);
             }
             result = str.Substring(0, 4) + "/";
             result += str.Substring(4, 2) + "/";
