@@ -75,6 +75,21 @@ public class PdfViewerFontTests
         Assert.Equal(new System.Windows.Point(8, 14), ((C1LineSegment)figure.Segments[0]).Point);
     }
 
+    // A second matrix moves the points once more by that matrix alone (they already carry the first), while the
+    // geometry's TransformMatrix keeps the product of both.
+    [Fact]
+    public void GeometryTransformedTwiceAppliesEachMatrixOnce()
+    {
+        var geometry = new C1PathGeometry();
+        var figure = new C1PathFigure { StartPoint = new System.Windows.Point(1, 2) };
+        geometry.Figures.Add(figure);
+
+        geometry.SetTransforMatrix(new C1Matrix(2, 0, 0, 2, 0, 0));
+        geometry.SetTransforMatrix(new C1Matrix(1, 0, 0, 1, 10, 20));
+        Assert.Equal(new System.Windows.Point(12, 24), figure.StartPoint);
+        Assert.Equal(new C1Matrix(2, 0, 0, 2, 10, 20), geometry.TransformMatrix);
+    }
+
     // A small OpenType font with CFF outlines (made with fontTools' FontBuilder: glyphs .notdef, space, A (a square),
     // O (a round contour and a square hole), uni2713 (a name of its own in the CFF strings)), as a PDF embeds in a
     // FontFile3 stream.

@@ -60,6 +60,21 @@ public class UwpPdfViewerTests
         Assert.Throws<PdfPasswordException>(() => security.CheckUserPassword(Ascii("user"), id, 128, 3, o3, u3.Take(16).ToArray(), -4, true));
     }
 
+    // Revision 3 with a 40-bit key (the O and U values computed from the PDF reference's algorithms 3 and 5): the U
+    // value's 20 RC4 passes use the 5-byte key, so the right passwords open it and a wrong one does not.
+    [Fact]
+    public void ChecksRevision3PasswordsOfAShortKey()
+    {
+        var id = Hex("21248352e65020e2951a209d444c035c");
+        var o = Hex("3c482162008fafcb228b7db3c43a1090bc5b56e9b1556e89fc0656fd291f4908");
+        var u = Hex("0178cf43018c9f3514c7ed66ed647e7800000000000000000000000000000000");
+        var security = new StandardEncryption();
+
+        Assert.True(security.CheckUserPassword(Ascii("user"), id, 40, 3, o, u, -4, true).IsPassword);
+        Assert.True(security.CheckOwnerPassword(Ascii("owner"), id, 40, 3, o, u, -4, true).IsPassword);
+        Assert.False(security.CheckUserPassword(Ascii("owner"), id, 40, 3, o, u, -4, true).IsPassword);
+    }
+
     // Search results kept per page: a result number runs through the pages in order, a page's results are replaced once
     // its text is fixed (which tells the viewer), and a text index is placed on its page.
     [Fact]
@@ -85,6 +100,28 @@ public class UwpPdfViewerTests
         Assert.Equal("one two onea one", texts.ToString());
         Assert.Equal(1, texts.GetPageNumberByIndex(12));
         Assert.Equal(0, texts.GetPageNumberByIndex(3));
+    }
+
+    // Fixing a page with another number of results, or a page that had none, changes the count by the difference,
+    // so the last result is still reached by its number.
+    [Fact]
+    public void CountsSearchResultsAfterAPageIsFixed()
+    {
+        var texts = new PageTexts();
+        texts.Add(0, new PageText("one one"));
+        texts.Add(1, new PageText("two"));
+        var found = new FindIndexes { Texts = texts, FindText = "one" };
+        found.Add(0, 0);
+        found.Add(0, 4);
+        found.OnFixIndexesed += (s, e) => { };
+
+        found.Fix(0, new List<int> { 0, 4, 8 }, "one one one");
+        Assert.Equal(3, found.Count);
+        found.Fix(1, new List<int> { 0 }, "one");
+        Assert.Equal(4, found.Count);
+        Assert.Equal(8, found[2]);
+        found.Fix(0, new List<int>(), "two");
+        Assert.Equal(1, found.Count);
     }
 }
 
@@ -209,6 +246,68 @@ public class UwpPdfReaderTests
         Assert.Equal(new[] { "Caf\u00e9 au lait", "(1) \u20ac 5" }, ShownText(parser, parser.Pages[0]));
         // Identity-H two-byte codes through the ToUnicode CMap (bfchar and bfrange)
         Assert.Equal(new[] { "\u03a9 abc" }, ShownText(parser, parser.Pages[1]));
+    }
+
+    // The format lets a date stop after the year, the month or the day: the missing fields are the first month, the
+    // first day and midnight.
+    [Fact]
+    public void ReadsDatesThatOmitTheTime()
+    {
+        using var parser = new PdfParser();
+        parser.Parse(new MemoryStream(Pdf(new object[]
+        {
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [] /Count 0 >>",
+            "<< /CreationDate (D:2015) /ModDate (D:20151029) >>",
+        }, "/Root 1 0 R /Info 3 0 R")));
+
+        var info = new DocumentInfo(parser.Info);
+        Assert.Equal(new DateTime(2015, 1, 1), info.CreationDate);
+        Assert.Equal(new DateTime(2015, 10, 29), info.ModDate);
+    }
+
+    // A font descriptor may leave out /Flags: the font is made, neither symbolic nor nonsymbolic.
+    [Fact]
+    public void MakesAFontWhoseDescriptorHasNoFlags()
+    {
+        using var parser = new PdfParser();
+        parser.Parse(new MemoryStream(Pdf(new object[]
+        {
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [] /Count 0 >>",
+            "<< /Type /Font /Subtype /TrueType /BaseFont /Sample /FontDescriptor 4 0 R >>",
+            "<< /Type /FontDescriptor /FontName /Sample /FontBBox [0 0 1000 1000] /ItalicAngle 0 /Ascent 800 /Descent -200 /CapHeight 700 /StemV 80 >>",
+        }, "/Root 1 0 R")));
+
+        var font = PdfFont.CreatePdfFont(parser.Objects[3], parser);
+        Assert.IsType<TrueType>(font);
+        Assert.Same(parser.Objects[3], font.FontObject);
+    }
+
+    // A shading's /Function may be an inline dictionary or an array of one function a colour component: an axial
+    // shading's colour halfway along is each component's function at 0.5, and a radial shading keeps its function.
+    [Fact]
+    public void ReadsShadingFunctionsGivenInlineOrAsAnArray()
+    {
+        Dictionary<string, object> Linear(string c0, string c1) => new Dictionary<string, object>
+            { ["/FunctionType"] = "2", ["/Domain"] = new List<object> { "0", "1" }, ["/C0"] = new List<object> { c0 }, ["/C1"] = new List<object> { c1 }, ["/N"] = "1" };
+
+        var axial = PdfShader.GetShader(new Dictionary<string, object>
+        {
+            ["/ShadingType"] = "2", ["/ColorSpace"] = "/DeviceRGB", ["/Coords"] = new List<object> { "0", "0", "100", "0" },
+            ["/Function"] = new List<object> { Linear("0", "1"), Linear("1", "0"), Linear("0", "0") },
+        });
+        var color = ((ShaderType2)axial).GetColor(0.5, 1, 1);
+        Assert.Equal(new byte[] { 255, 127, 127, 0 }, new[] { color.A, color.R, color.G, color.B });
+
+        var radial = (ShaderType3)PdfShader.GetShader(new Dictionary<string, object>
+        {
+            ["/ShadingType"] = "3", ["/ColorSpace"] = "/DeviceGray", ["/Coords"] = new List<object> { "0", "0", "0", "0", "0", "50" },
+            ["/Function"] = Linear("0", "1"),
+        });
+        var y = new double[1];
+        Assert.Single(radial.Functions).calculate(new[] { 0.25 }, 0, y, 0);
+        Assert.Equal(0.25, y[0], 6);
     }
 
     [Fact]
