@@ -72,6 +72,7 @@ namespace C1.WPF.Docking
 						Children.RemoveAt(i);
 						// Step back because RemoveAt shifted the next child into this slot.
 						i -= 1;
+						continue;
 					}
 					if (TabControl.DockMode != DockMode.Docked && TabControl.DockMode != DockMode.Floating)
 					{
