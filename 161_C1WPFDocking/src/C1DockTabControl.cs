@@ -319,12 +319,12 @@ namespace C1.WPF.Docking
         // value on this control.
         private void CopyBindingExpression(C1DockTabControl tabControl, DependencyProperty property)
         {
-            var binding = default(Binding);
+            var binding = default(BindingBase);
 
             var expression = tabControl.ReadLocalValue(property) as BindingExpressionBase;
             if (expression != null)
             {
-                binding = ((BindingExpression)tabControl.ReadLocalValue(property)).ParentBinding;
+                binding = expression.ParentBindingBase;
             }
 
             if (binding != null)
