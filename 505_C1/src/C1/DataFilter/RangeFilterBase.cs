@@ -168,8 +168,10 @@ namespace C1.DataFilter
             {
                 var cexpr = (CombinationExpression)value;
                 var upper = cexpr.Expressions.Cast<OperationExpression>().FirstOrDefault(x => x.FilterOperation == C1.DataCollection.FilterOperation.LessThanOrEqual);
-                UpperValue = Convert.ToDouble(upper.Value, CultureInfo.CurrentCulture);
                 var lower = cexpr.Expressions.Cast<OperationExpression>().FirstOrDefault(x => x.FilterOperation == C1.DataCollection.FilterOperation.GreaterThanOrEqual);
+                if (Convert.ToDouble(upper.Value, CultureInfo.CurrentCulture) < LowerValue)
+                    LowerValue = Convert.ToDouble(lower.Value, CultureInfo.CurrentCulture);
+                UpperValue = Convert.ToDouble(upper.Value, CultureInfo.CurrentCulture);
                 LowerValue = Convert.ToDouble(lower.Value, CultureInfo.CurrentCulture);
             }
         }
