@@ -236,12 +236,14 @@ namespace C1.DataFilter
             {
                 // Requires a CombinationExpression that contains both a LesserEquals and a
                 // GreaterEquals operation; the cast throws otherwise. String values are parsed
-                // with the current culture. Each setter then clamps against the other bound as it
-                // stands at that moment.
+                // with the current culture. The lower bound goes first when the new upper lies below
+                // the current lower, so neither setter clamps against the old range.
                 var cexpr = (CombinationExpression)value;
                 var opexpr = cexpr.Expressions.Cast<OperationExpression>().FirstOrDefault(x => x.FilterOperation == C1.DataCollection.FilterOperation.LessThanOrEqual);
-                this.UpperValue = Convert.ToDateTime(opexpr.Value, System.Globalization.CultureInfo.CurrentCulture);
                 var opexpr2 = cexpr.Expressions.Cast<OperationExpression>().FirstOrDefault(x => x.FilterOperation == C1.DataCollection.FilterOperation.GreaterThanOrEqual);
+                if (Convert.ToDateTime(opexpr.Value, System.Globalization.CultureInfo.CurrentCulture) < this.LowerValue)
+                    this.LowerValue = Convert.ToDateTime(opexpr2.Value, System.Globalization.CultureInfo.CurrentCulture);
+                this.UpperValue = Convert.ToDateTime(opexpr.Value, System.Globalization.CultureInfo.CurrentCulture);
                 this.LowerValue = Convert.ToDateTime(opexpr2.Value, System.Globalization.CultureInfo.CurrentCulture);
             }
         }
