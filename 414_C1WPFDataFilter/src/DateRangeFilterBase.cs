@@ -212,11 +212,13 @@ namespace C1.WPF.DataFilter
                     var upper = e.Expressions.OfType<OperationExpression>().FirstOrDefault(x => x.FilterOperation == FilterOperation.LessThanOrEqual);
                     var lower = e.Expressions.OfType<OperationExpression>().FirstOrDefault(x => x.FilterOperation == FilterOperation.GreaterThanOrEqual);
                     // Both bounds are required, otherwise the filter resets. Each assignment is
-                    // clamped against the other bound's current value. Setting upper first means
-                    // an upper below the old lower is raised to that old lower.
+                    // clamped against the other bound's current value, so the lower goes first
+                    // when the new upper lies below the old lower.
                     if (upper != null && lower != null)
                     {
                         // A string is parsed with the current culture.
+                        if (Convert.ToDateTime(upper.Value, CultureInfo.CurrentCulture) < LowerValue)
+                            LowerValue = Convert.ToDateTime(lower.Value, CultureInfo.CurrentCulture);
                         UpperValue = Convert.ToDateTime(upper.Value, CultureInfo.CurrentCulture);
                         LowerValue = Convert.ToDateTime(lower.Value, CultureInfo.CurrentCulture);
                         return;
