@@ -162,6 +162,41 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ASavedRangeLoadsOverARangeAboveIt()
+        {
+            var model = new DataFilterModel { ItemSources = People() };
+            var age = Get<RangeFilter>(model, "Age");
+            age.LowerValue = 20;
+            age.UpperValue = 40;
+            var xml = model.SerializeFilterExpression();
+
+            // the range already set lies wholly above the saved one
+            var other = new DataFilterModel { ItemSources = People() };
+            var otherAge = Get<RangeFilter>(other, "Age");
+            otherAge.LowerValue = 48;
+            otherAge.UpperValue = 60;
+            other.DeserializeFilterExpression(xml);
+            Assert.Equal(20.0, otherAge.LowerValue);
+            Assert.Equal(40.0, otherAge.UpperValue);
+            Assert.Equal("Ann,Bob", Names(other.DataCollection));
+        }
+
+        // A source that loads its items on demand gets a conditional filter in place of each range filter: it filters
+        // its own property as the range filter does.
+        [Fact]
+        public async Task AVirtualizingSourcesNumericFilterFiltersItsProperty()
+        {
+            var age = System.ComponentModel.TypeDescriptor.GetProperties(typeof(Person))["Age"];
+            var filter = (NumericFilter)new FilterInitializer(age, true).Filter;
+            var model = new DataFilterModel { AutoGenerateFilters = false, ItemSources = People() };
+            model.Filters.Add(filter);
+            filter.DefaultFilterOperation = FilterOperation.GreaterThan;
+            filter.FindOrCreateOperationExpression(filter.CombinationExpressions[0]).Value = 30.0;
+            await model.ApplyFilterAsync();
+            Assert.Equal("Ann,Cid", Names(model.DataCollection));
+        }
+
+        [Fact]
         public void AChecklistSumsItsRowsResetsToItsEmptyFilterBehaviourAndSingleModeKeepsOneItem()
         {
             var model = new DataFilterModel { ItemSources = People() };
