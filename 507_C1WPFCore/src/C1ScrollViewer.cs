@@ -44,17 +44,14 @@ namespace C1.WPF.Core {
 		public bool IsDisposed { get; private set; }
 
 		/// <summary>
-		/// The UI is rebuilt on every template application, and FinalizeUI runs only if it was
-		/// built before.
+		/// The UI is built once; applying the template again keeps the existing UI.
 		/// </summary>
 		public override void OnApplyTemplate() {
-			if (IsUIInitialized) {
-				FinalizeUI();
-			}
-
 			base.OnApplyTemplate();
-			IsUIInitialized = true;
-			InitializeUI();
+			if (!IsUIInitialized) {
+				IsUIInitialized = true;
+				InitializeUI();
+			}
 		}
 
 		public void Dispose() {
@@ -86,6 +83,7 @@ namespace C1.WPF.Core {
 		private void InitializeModel() {
 			RequestBringIntoView += OnRequestBringIntoView;
 			InitializeUI();
+			IsUIInitialized = true;
 		}
 
 		private void FinalizeModel() {
@@ -478,6 +476,9 @@ namespace C1.WPF.Core {
 			// Only elements inside the content presenter scroll into view; focus moving within a
 			// header is ignored.
 			var element = e.TargetObject as FrameworkElement;
+			if (element == null) {
+				return;
+			}
 			var isContentElement = element.GetParents(includeSelf: true).Any(p => p == _contentPresenter);
 
 			if (isContentElement) {
