@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 
@@ -42,9 +43,9 @@ namespace C1.WPF.Core
                 foreach (var s in split)
                 {
                     double d;
-                    // Parses with the current culture, so a comma-decimal culture conflicts with
-                    // the comma separator.
-                    if (double.TryParse(s, out d))
+                    // Parses with the invariant culture; a decimal comma is split apart as a
+                    // separator before it is parsed.
+                    if (double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                     {
                         list.Add(d);
                     }
