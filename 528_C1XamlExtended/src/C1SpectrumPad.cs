@@ -259,9 +259,9 @@ namespace C1.Xaml.Extended
 
         private void OnPadCanvasDragDelta(object s, C1DragDeltaEventArgs e)
         {
-            // Drag positions are taken relative to the control, while taps use the pad canvas; the
-            // two only agree when the canvas sits at the control's origin.
-            SetLumSatFromPoint(e.GetPosition(this));
+            // Drag positions are taken relative to the pad canvas, like taps, so an offset canvas
+            // inside the template does not shift them.
+            SetLumSatFromPoint(e.GetPosition(this._elementPadCanvas));
             this.Focus();
         }
 
@@ -272,8 +272,8 @@ namespace C1.Xaml.Extended
         }
 
         /// <summary>
-        /// Arrow keys move the indicator by one pixel, clamped to the canvas. Any other key still
-        /// reapplies the current position and is marked handled.
+        /// Arrow keys move the indicator by one pixel, clamped to the canvas. Any other key is left
+        /// unhandled.
         /// </summary>
         private void OnPadKeyDown(object s, KeyRoutedEventArgs e)
         {
@@ -293,6 +293,8 @@ namespace C1.Xaml.Extended
                 case Windows.System.VirtualKey.Up:
                     y = Math.Max(y - 1, 0);
                     break;
+                default:
+                    return;
             }
             SetLumSatFromPoint(new Point(x, y));
             e.Handled = true;
