@@ -171,14 +171,14 @@ namespace C1.WPF.PropertyGrid
         {
             try
             {
-                // A click with a null MethodAttribute or MethodInfo throws here, and any
-                // exception, including one thrown by the invoked method, is swallowed by the empty
-                // catch.
+                // A click with a null MethodAttribute or MethodInfo throws here; any exception,
+                // including one thrown by the invoked method, is shown to the user.
                 this.MethodAttribute.MethodInfo.Invoke(this.MethodAttribute.SelectedObject, this.MethodAttribute.ParameterValues);
             }
-            catch
+            catch (Exception ex)
             {
-
+                Exception shown = (ex is TargetInvocationException && ex.InnerException != null) ? ex.InnerException : ex;
+                MessageBox.Show(shown.Message);
             }
         }
         #endregion
