@@ -170,16 +170,19 @@ namespace C1.Xaml.Extended
                     e.Handled = true;
                     break;
                 case VirtualKey.End:
-                    j = GetRowCount(0);
-                    i = GetColCount(j);
+                    i = GetRowCount(0);
+                    j = GetColCount(i);
                     e.Handled = true;
                     break;
                 case VirtualKey.Enter:
                     // Enter commits the highlighted button's color, then notifies listeners the
                     // same way a click does.
-                    this.SelectedColor = this._buttons[this.CurrentSelection].Color;
-                    e.Handled = true;
-                    this.RaiseColorPicked();
+                    if (this._buttons.TryGetValue(this.CurrentSelection, out C1ColorButton enterButton))
+                    {
+                        this.SelectedColor = enterButton.Color;
+                        e.Handled = true;
+                        this.RaiseColorPicked();
+                    }
                     break;
                 case VirtualKey.PageUp:
                     break;
