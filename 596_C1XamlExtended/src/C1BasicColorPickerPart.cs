@@ -387,16 +387,17 @@ namespace C1.Xaml.Extended
         case Windows.System.VirtualKey.Right: col = (col + cols + 1) % cols; e.Handled = true; break;
         case Windows.System.VirtualKey.Left: col = (col + cols - 1) % cols; e.Handled = true; break;
         case Windows.System.VirtualKey.Home: row = 0; col = 0; e.Handled = true; break;
-        // End takes the last row index of column 0 as the column, then the last column index of
-        // that value as the row. The row lookup uses the new col, so this order matters.
-        case Windows.System.VirtualKey.End: col = GetRowCount(0); row = GetColCount(col); e.Handled = true; break;
+        // End takes the last row of column 0, then the last column of that row.
+        case Windows.System.VirtualKey.End: row = GetRowCount(0); col = GetColCount(row); e.Handled = true; break;
         case Windows.System.VirtualKey.Enter:
-          // The dictionary indexer throws KeyNotFoundException when no button sits at
-          // CurrentSelection. That can happen after Home or the arrow keys land on a grid gap, or
-          // before any button exists.
-          SelectedColor = _buttons[CurrentSelection].Color;
-          e.Handled = true;
-          RaiseColorPicked();
+          // No button may sit at CurrentSelection after Home or the arrow keys land on a grid gap,
+          // or before any button exists: Enter then does nothing.
+          if (_buttons.TryGetValue(CurrentSelection, out C1ColorButton enterButton))
+          {
+            SelectedColor = enterButton.Color;
+            e.Handled = true;
+            RaiseColorPicked();
+          }
           break;
         case Windows.System.VirtualKey.PageUp: break;
         case Windows.System.VirtualKey.PageDown: break;
