@@ -152,9 +152,10 @@ namespace C1.WPF.Grid
                 // it.
                 var activeEditor = ActiveEditor;
 
-                var textBox = ActiveEditor.GetChildren(true, true).OfType<TextBox>().FirstOrDefault();
+                var textBox = ActiveEditor?.GetChildren(true, true).OfType<TextBox>().FirstOrDefault();
 
-                ActiveEditor.PreviewKeyDown -= OnEntryKeyDown;
+                if (ActiveEditor != null)
+                    ActiveEditor.PreviewKeyDown -= OnEntryKeyDown;
 
                 Grid.Adapter.OnEditEnded(range, activeEditor, cancelEdits);
 
