@@ -461,6 +461,14 @@ namespace C1.WPF.Grid
                 {
                   row = nextCell.Row;
                   rowCount = deltaY;
+
+                  if (row + rowCount > rows)
+                    rowCount = rows - row;
+                }
+                else if (rowCount == 0)
+                {
+                  row = nextCell.Row;
+                  rowCount = 1;
                 }
 
                 collapsing = true;
