@@ -472,6 +472,13 @@ namespace C1.WPF.Grid
                                 {
                                     row = origCell.Row;
                                     rows = deltaY;
+                                    if (row + rows > rowsCount)
+                                        rows = rowsCount - row;
+                                }
+                                else if (rows == 0)
+                                {
+                                    row = origCell.Row;
+                                    rows = 1;
                                 }
                                 selGrow = true;
                             }
