@@ -29,6 +29,20 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void WithOnlyOneConditionSetItAloneDecidesUnderEitherJoin()
+        {
+            var f = new ConditionFilter(typeof(int));
+            f.Condition1.Operator = ConditionOperator.IsGreaterThan;
+            f.Condition1.Parameter = 10;
+            f.AndConditions = false;
+            Assert.False(f.Apply(5));
+            Assert.True(f.Apply(15));
+            f.AndConditions = true;
+            Assert.False(f.Apply(5));
+            Assert.True(f.Apply(15));
+        }
+
+        [Fact]
         public void TextConditionsIgnoreCaseAndNullCountsAsEmpty()
         {
             var f = new ConditionFilter(typeof(string));
