@@ -53,7 +53,7 @@ namespace NetFx.Tests
 
             Assert.True(GridAllowMerging.All.CanMergeCellType(GridCellType.TopLeft));
             Assert.False(GridAllowMerging.ColumnHeaders.CanMergeCellType(GridCellType.TopLeft));
-            Assert.False(GridAllowMerging.All.CanMergeCellType(GridCellType.ColumnFooter));
+            Assert.True(GridAllowMerging.All.CanMergeCellType(GridCellType.ColumnFooter));
             Assert.True(GridAllowMerging.ColumnFooters.CanMergeCellType(GridCellType.ColumnFooter));
             Assert.False(GridAllowMerging.AllHeaders.CanMergeCellType(GridCellType.Cell));
 
