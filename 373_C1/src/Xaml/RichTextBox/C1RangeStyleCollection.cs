@@ -222,8 +222,9 @@ namespace C1.Xaml.RichTextBox
 
         private void AddEdges(C1RangeStyle item)
         {
-            AddEdge(FindEdge(item.Range.Start), new RangeStyleEdge(item, true));
-            AddEdge(FindEdge(item.Range.End), new RangeStyleEdge(item, false));
+            int startIndex = FindEdge(item.Range.Start);
+            AddEdge(startIndex, new RangeStyleEdge(item, true));
+            AddEdge(System.Math.Max(FindEdge(item.Range.End), startIndex + 1), new RangeStyleEdge(item, false));
             OnStylesChanged(item.Range);
         }
 
@@ -234,10 +235,10 @@ namespace C1.Xaml.RichTextBox
             if (index < _edges.Count)
             {
                 edge.Next = _edges[index];
-                if (index > 0)
-                {
-                    _edges[index - 1].Next = edge;
-                }
+            }
+            if (index > 0)
+            {
+                _edges[index - 1].Next = edge;
             }
             _edges.Insert(index, edge);
         }
