@@ -200,22 +200,22 @@ namespace C1.WPF.RichTextBox
         {
             // FindEdge runs separately for each edge; the start edge is placed first, so the end
             // edge's index is computed with the start edge already in the list.
-            AddEdge(FindEdge(item.Range.Start), new RangeStyleEdge(item, true));
-            AddEdge(FindEdge(item.Range.End), new RangeStyleEdge(item, false));
+            int startIndex = FindEdge(item.Range.Start);
+            AddEdge(startIndex, new RangeStyleEdge(item, true));
+            AddEdge(System.Math.Max(FindEdge(item.Range.End), startIndex + 1), new RangeStyleEdge(item, false));
             OnStylesChanged(item.Range);
         }
 
         private void AddEdge(int index, RangeStyleEdge edge)
         {
-            // Fixes the Next links of the new edge and of its predecessor. When the edge is
-            // appended at the end, only its predecessor's link is left as it was.
+            // Fixes the Next links of the new edge and of its predecessor.
             if (index < _edges.Count)
             {
                 edge.Next = _edges[index];
-                if (index > 0)
-                {
-                    _edges[index - 1].Next = edge;
-                }
+            }
+            if (index > 0)
+            {
+                _edges[index - 1].Next = edge;
             }
 
             _edges.Insert(index, edge);
