@@ -160,8 +160,9 @@ namespace C1.Xaml.RichTextBox
         {
             // Start is added before end so that with zero-length ranges the start edge sits ahead
             // of the end edge.
-            AddEdge(FindEdge(item.Range.Start), new RangeStyleEdge(item, true));
-            AddEdge(FindEdge(item.Range.End), new RangeStyleEdge(item, false));
+            int startIndex = FindEdge(item.Range.Start);
+            AddEdge(startIndex, new RangeStyleEdge(item, true));
+            AddEdge(System.Math.Max(FindEdge(item.Range.End), startIndex + 1), new RangeStyleEdge(item, false));
             OnStylesChanged(item.Range);
         }
 
@@ -174,10 +175,10 @@ namespace C1.Xaml.RichTextBox
             if (index < _edges.Count)
             {
                 edge.Next = _edges[index];
-                if (index > 0)
-                {
-                    _edges[index - 1].Next = edge;
-                }
+            }
+            if (index > 0)
+            {
+                _edges[index - 1].Next = edge;
             }
             _edges.Insert(index, edge);
         }
