@@ -35,6 +35,8 @@ namespace C1.Xaml.RichTextBox
 
         private void OnSourceChanged(C1RichTextPresenterSource old)
         {
+            if (old != null && old.Instance == this)
+                old.Instance = null;
             if (disposing)
                 return;
 
