@@ -230,7 +230,7 @@ namespace C1.Xaml.RichTextBox
                         if (presenter == this)
                             break;
 
-                        if (presenter._currentCanvas == null && presenter._lines.Count == 0)
+                        if (presenter._currentCanvas == null && presenter._lines.Count == 0 && presenter.Instance != null)
                         {
                             presenter._needsRepaint = true;
                             // force paint
