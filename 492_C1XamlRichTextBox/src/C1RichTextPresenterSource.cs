@@ -65,7 +65,7 @@ namespace C1.Xaml.RichTextBox
                 NeedsLayout = true;
                 // With several presenters, a size change returns an empty size and leaves layout
                 // pending until a later measure.
-                if(!this.ViewManager.SinglePresenter)
+                if(ViewManager != null && !this.ViewManager.SinglePresenter)
                 {
                     return new Size();
                 }
@@ -91,7 +91,7 @@ namespace C1.Xaml.RichTextBox
         {
             // While layout is pending, painting only asks every presenter to remeasure and
             // returns; _needsRepaint stays set, so the paint happens after layout.
-            if(NeedsLayout)
+            if(NeedsLayout && ViewManager != null)
             {
                 foreach(var presenter in ViewManager.Presenters)
                 {
