@@ -563,7 +563,7 @@ namespace C1.Xaml.RichTextBox
 			foreach (var p in _presenters)
 			{
 				p.Top = top;
-				top += p.AvailableSize.Height;
+				top += Math.Floor(p.AvailableSize.Height);
 			}
 			// The viewport is clipped to the presenter's own height and then moved into document
 			// coordinates by adding the presenter's Top.
