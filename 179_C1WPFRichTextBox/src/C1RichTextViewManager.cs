@@ -569,7 +569,7 @@ namespace C1.WPF.RichTextBox
 			foreach (var p in this._presenters)
 			{
 				p.Top = top;
-				top += p.AvailableSize.Height;
+				top += Math.Floor(p.AvailableSize.Height);
 			}
 
 			// Convert coordinate system from presenter to flow and clip viewport
