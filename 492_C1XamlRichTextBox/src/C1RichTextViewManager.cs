@@ -650,13 +650,13 @@ namespace C1.Xaml.RichTextBox
 
         internal void Paint(C1RichTextPresenterSource presenter, Rect viewport)
         {
-            // Tops are recomputed from unfloored heights on every paint, so GetPresenterAtHeight
+            // Tops are recomputed from floored heights on every paint, so GetPresenterAtHeight
             // and GetPoint see the current stacking.
             var top = 0d;
             foreach (var x in _presenters)
             {
                 x.Top = top;
-                top += x.AvailableSize.Height;
+                top += Math.Floor(x.AvailableSize.Height);
             }
             // The viewport is clipped to this presenter's page and then moved into document
             // coordinates.
