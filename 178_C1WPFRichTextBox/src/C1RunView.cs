@@ -238,8 +238,12 @@ namespace C1.WPF.RichTextBox
                                 }
                             }
                             // The overflowing character, or the chosen break character, stays in
-                            // this fragment.
+                            // this fragment, with the low half of a surrogate pair.
                             offset++;
+                            if (offset < endOffset && char.IsHighSurrogate(run.Text[offset - 1]) && char.IsLowSurrogate(run.Text[offset]))
+                            {
+                                offset++;
+                            }
                             break;
                         }
                     }
