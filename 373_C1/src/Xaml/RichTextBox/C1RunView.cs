@@ -218,6 +218,8 @@ namespace C1.Xaml.RichTextBox
               }
 
               offset++;
+              if (offset < limit && Char.IsHighSurrogate(run.Text[offset - 1]) && Char.IsLowSurrogate(run.Text[offset]))
+                offset++;
               break;
             }
 
@@ -236,7 +238,7 @@ namespace C1.Xaml.RichTextBox
         if (run.FontFamily.Source == "Yu Gothic UI")
         {
           // workaround
-          if (fragment.Width > 0)
+          if (fragment.Width > 0 && !fragment.FixedWidth)
           {
             fragment.Width = TextHelper.Measure(run.Text.Substring(fragment.StartOffset, fragment.Length), run.FontFamily, run.FontWeight, run.FontStyle, run.FontSize).Width;
           }
