@@ -218,8 +218,12 @@ namespace C1.Xaml.RichTextBox
                     {
                         // The overflowing character stays in this fragment, so a fragment can be
                         // wider than the remaining space; the line's full state then ends the
-                        // outer loop.
+                        // outer loop. A surrogate pair is kept whole.
                         offset++;
+                        if (Char.IsHighSurrogate(c) && offset < runEnd && Char.IsLowSurrogate(run.Text[offset]))
+                        {
+                            offset++;
+                        }
                         break;
                     }
                 }
