@@ -124,7 +124,8 @@ namespace C1.Xaml.RichTextBox
                 if (copyHtml)
                 {
                     dataPackage.SetHtmlFormat(convertCopyToHtml);
-                    dataPackage.SetRtf(rtf);
+                    if (rtf != null)
+                        dataPackage.SetRtf(rtf);
                 }
 
                 Windows.ApplicationModel.DataTransfer.Clipboard.SetContent(dataPackage);
