@@ -468,12 +468,11 @@ namespace C1.Xaml.RichTextBox.Documents
 
 					case NotifyCollectionChangedAction.Reset:
 						// The current children are snapshotted as clones before the reset clears
-						// them. The undo re-adds clones of these to this element's Children, not
-						// to p.Element.
+						// them. The undo re-adds clones of these to p.Element's Children.
 						var oldItems = Children.Select(el => el.Clone()).ToList();
 						if (!ignore)
 						{
-							undo = p => oldItems.ForEach(el => Children.Add(el.Clone()));
+							undo = p => oldItems.ForEach(el => p.Element.Children.Add(el.Clone()));
 							redo = p => p.Element.Children.Clear();
 						}
 
@@ -1096,8 +1095,8 @@ namespace C1.Xaml.RichTextBox.Documents
 						var insert = split.Element.Children[split.Offset];
 
 						// The recreated element starts with a copy of this element's style. Keys
-						// that were not in the old sibling are cleared and missing keys are added
-						// back, so its style matches the snapshot.
+						// that were not in the old sibling are cleared and missing or differing
+						// keys are set back, so its style matches the snapshot.
 						foreach (var entry in insert.Style.ToList())
 						{
 							if (!oldStyle.ContainsKey(entry.Key))
@@ -1108,7 +1107,7 @@ namespace C1.Xaml.RichTextBox.Documents
 
 						foreach (var entry in oldStyle)
 						{
-							if (!insert.Style.ContainsKey(entry.Key))
+							if (!insert.Style.ContainsKey(entry.Key) || !object.Equals(insert.Style[entry.Key], entry.Value))
 							{
 								insert.SetValue(entry.Key, entry.Value);
 							}
