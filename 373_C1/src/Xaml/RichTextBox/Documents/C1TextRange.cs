@@ -535,12 +535,12 @@ namespace C1.Xaml.RichTextBox.Documents
             var runParents = run.GetParents();
             var listParents = runParents.Where(e => e is C1List);
             // A run gets a marker only when it has both a C1List and a C1ListItem ancestor. The
-            // marker style comes from the first (outermost) list and the number from the innermost
+            // marker style comes from the last (innermost) list and the number from the innermost
             // item's 1-based index, so the third item in a Decimal list gives "3.\t".
             if (runParents.Where(e => e is C1List).Count() > 0 &&
                 runParents.OfType<C1ListItem>().Any())
             {
-                var list = (C1List)listParents.ToList()[0];
+                var list = (C1List)listParents.Last();
                 var index = runParents.OfType<C1ListItem>().Last().Index + 1;
                 switch (list.MarkerStyle)
                 {
