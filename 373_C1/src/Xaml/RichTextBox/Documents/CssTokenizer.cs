@@ -135,9 +135,9 @@ namespace C1.Xaml.RichTextBox.Documents
       }
       else
       {
-        // Each part is tokenized on its own, so every part's list ends with its own Eof, and the
-        // combined list holds one Eof per part in part order. Text after the last '}' is not in
-        // any part.
+        // Each part is tokenized on its own, so every part's list ends with its own Eof; those are
+        // left out of the combined list, which ends with one final Eof. Text after the last '}' is
+        // not in any part.
         List<string> cssList = CombineCss(SplitFromCss(value));
         TokenList combined = new TokenList();
         Task<TokenList>[] taskArray = new Task<TokenList>[cssList.Count];
@@ -154,6 +154,8 @@ namespace C1.Xaml.RichTextBox.Documents
         {
           combined.AddRange(task.Result);
         }
+        combined.RemoveAll(t => t.Token == CssToken.Eof);
+        combined.Add(new CssTokenValue(CssToken.Eof, ""));
         return combined;
       }
     }
