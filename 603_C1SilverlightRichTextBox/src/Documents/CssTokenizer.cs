@@ -135,11 +135,11 @@ namespace C1.Silverlight.RichTextBox.Documents {
 				}
 
 				// Merging in stateList order keeps tokens in source order whatever order the
-				// threads finish; each chunk contributes its own Eof, so the merged list has one
-				// per chunk.
+				// threads finish; each chunk's own Eof is left out and one final Eof ends the list.
 				foreach (State state in stateList) {
-					returnCssTokens.AddRange(state.result);
+					returnCssTokens.AddRange(state.result.Where(t => t.Token != CssToken.Eof));
 				}
+				returnCssTokens.Add(new CssTokenValue(CssToken.Eof, ""));
 
 				return returnCssTokens;
 			}
