@@ -463,11 +463,11 @@ namespace C1.Xaml.RichTextBox.Documents
                     var match = Regex.Match(data, @"data:\s*(?<format>[\w/]+);\s*base64,(?<data>.*)");
                     if (match.Success)
                     {
-                        var imgData = System.Convert.FromBase64String(match.Groups["data"].Value);
-                        ImageAttach.SetStream(bmp, imgData);
-                        ImageAttach.SetFormat(bmp, match.Groups["format"].Value);
                         try
                         {
+                            var imgData = System.Convert.FromBase64String(match.Groups["data"].Value);
+                            ImageAttach.SetStream(bmp, imgData);
+                            ImageAttach.SetFormat(bmp, match.Groups["format"].Value);
                             SetSource(bmp, imgData);
                         }
                         catch (Exception)
