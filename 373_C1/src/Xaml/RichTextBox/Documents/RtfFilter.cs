@@ -988,6 +988,7 @@ namespace C1.Xaml.RichTextBox.Documents
                         if (token.Value == "nestrow")
                         {
                             _nestedCellIndex = 0;
+                            _isNestedTable = false;
                         }
                         else
                         {
@@ -1403,6 +1404,10 @@ namespace C1.Xaml.RichTextBox.Documents
                         PopState();
                         done = true;
                         break;
+
+                    case RtfTokenType.Eof:
+                        done = true;
+                        break;
                 }
             }
 
@@ -1612,6 +1617,10 @@ namespace C1.Xaml.RichTextBox.Documents
                         appliedDecorations.Add(c);
                     }
                     appliedDecorations.Add(decorations[0]);
+                }
+                else
+                {
+                    appliedDecorations = run.TextDecorations;
                 }
             }
 
@@ -2196,12 +2205,15 @@ namespace C1.Xaml.RichTextBox.Documents
             C1Run run = e as C1Run;
             if (run != null)
             {
+                SolidColorBrush runBrush = run.Background as SolidColorBrush;
+                SolidColorBrush styleBrush = _currentStyle.Background as SolidColorBrush;
+                bool hasHighlight = runBrush != null && runBrush.Color != (styleBrush != null ? styleBrush.Color : Colors.Transparent);
                 RenderFormat(e, sb);
                 RenderText(run.Text, sb);
 
-                // A run with a background opened a group for \highlight in SetBackground, which is
-                // closed here.
-                if (run.Background != null)
+                // A run whose solid background differs from the paragraph's opened a group for
+                // \highlight in SetBackground, which is closed here.
+                if (hasHighlight)
                 {
                     sb.Append("}");
                 }
@@ -2458,7 +2470,7 @@ namespace C1.Xaml.RichTextBox.Documents
                 SetTableAlignment(table, sb);
                 if (curRow.Height.IsAbsolute)
                 {
-                    sb.Append(@"\trrh" + curRow.Height.Value);// \trrh = row height
+                    sb.Append(@"\trrh" + (int)(curRow.Height.Value * PIXEL_TO_TWIP));// \trrh = row height
                 }
                 sb.AppendLine();
 
