@@ -846,6 +846,7 @@ namespace C1.Silverlight.RichTextBox.Documents
                     if (token.Value == "nestrow")
                     {
                         _nestedCellIndex = 0;
+                        _isNestedTable = false;
                     }
                     else
                     {
@@ -1160,6 +1161,9 @@ namespace C1.Silverlight.RichTextBox.Documents
                         PopState();
                         done = true;
                         break;
+                    case RtfTokenType.Eof:
+                        done = true;
+                        break;
                 }
             }
             // The data loop can finish without building an image when a picture group names a web
@@ -1261,6 +1265,10 @@ namespace C1.Silverlight.RichTextBox.Documents
                         tds.Add(td);
                     }
                     tds.Add(decorations[0]);
+                }
+                else
+                {
+                    tds = run.TextDecorations;
                 }
             }
             if (run.TextDecorations != tds)
@@ -1779,11 +1787,14 @@ namespace C1.Silverlight.RichTextBox.Documents
             C1Run run = e as C1Run;
             if (run != null)
             {
+                SolidColorBrush runBrush = run.Background as SolidColorBrush;
+                SolidColorBrush styleBrush = _currentStyle.Background as SolidColorBrush;
+                bool hasHighlight = runBrush != null && runBrush.Color != (styleBrush != null ? styleBrush.Color : Colors.Transparent);
                 RenderFormat(e, sb);
                 RenderText(run.Text, sb);
-                // A run with a background opens an extra brace in SetBackground, and this closes
-                // it.
-                if (run.Background != null)
+                // A run whose solid background differs from the paragraph's opens an extra brace
+                // in SetBackground, and this closes it.
+                if (hasHighlight)
                 {
                     sb.Append("}");
                 }
@@ -1997,7 +2008,7 @@ namespace C1.Silverlight.RichTextBox.Documents
                 SetTextAlignment(trg, sb, true);
                 if (row.Height.IsAbsolute)
                 {
-                    sb.Append(@"\trrh" + row.Height.Value);
+                    sb.Append(@"\trrh" + (int)(row.Height.Value * PIXEL_TO_TWIP));
                 }
                 sb.AppendLine();
 
