@@ -186,6 +186,10 @@ namespace C1.WPF.RichTextBox.Documents
                     token.Parameter = Convert.ToInt32(value, 16);
                     _index += 3;
                 }
+                else
+                {
+                    _index++;
+                }
             }
 
             return token;
