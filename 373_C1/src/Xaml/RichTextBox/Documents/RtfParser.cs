@@ -181,6 +181,10 @@ namespace C1.Xaml.RichTextBox.Documents
           token.Parameter = Convert.ToInt32(hex, 16);
           _index += 3; // Skip apostrophe and hex value
         }
+        else
+        {
+          _index++;
+        }
       }
 
       return token;
