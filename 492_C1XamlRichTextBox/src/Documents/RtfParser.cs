@@ -114,6 +114,8 @@ namespace C1.Xaml.RichTextBox.Documents {
                     tok.HasParameter = true;
                     tok.Parameter = System.Convert.ToInt32(hex, 16);
                     _index += 3;
+                } else {
+                    _index++;
                 }
             }
             return tok;
