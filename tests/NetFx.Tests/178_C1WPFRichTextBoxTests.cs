@@ -85,6 +85,51 @@ namespace NetFx.Tests
             Assert.Null(CodePage.GetCodePage("65001"));
         }
 
+        // a control symbol (\~ a non-breaking space, \- an optional hyphen) is one token; its character is not read
+        // again as text
+        [Fact]
+        public void AnRtfControlSymbolIsOneTokenAndItsCharacterIsNotReadAgainAsText()
+        {
+            var parser = new RtfParser(@"{a\~b\-c}");
+            var tokens = new List<string>();
+            for (var t = parser.GetToken(); t.Type != RtfTokenType.Eof; t = parser.GetToken())
+                tokens.Add(t.Type + ":" + t.Value + "@" + parser.Level);
+
+            Assert.Equal(new[] { "GroupStart:@1", "Text:a@1", "Control:~@1", "Text:b@1", "Control:-@1", "Text:c@1", "GroupEnd:@0" }, tokens);
+        }
+
+        // a sheet of more than 300 rule sets is tokenized in chunks; the joined list has one Eof, at its end, so the
+        // style sheet parser (which stops at Eof) reads the chunks after the first
+        [Fact]
+        public void AChunkedStyleSheetEndsWithOneEofAfterItsLastChunk()
+        {
+            var css = string.Concat(Enumerable.Range(0, 700).Select(n => ".c" + n + "{width:" + n + "px}"));
+            var tokens = CssTokenizer.Tokenize(css);
+
+            Assert.Single(tokens, t => t.Token == CssToken.Eof);
+            Assert.Equal(CssToken.Eof, tokens.Last().Token);
+        }
+
+        // lengths are written as invariant text ("12.5", "50%"); a culture with a decimal comma reads them the same
+        [Fact]
+        public void ALengthsInvariantTextIsReadTheSameUnderACultureWithADecimalComma()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var converter = new C1LengthConverter();
+                Assert.Equal(new C1Length(12.5), converter.ConvertFrom("12.5"));
+                Assert.Equal(new C1Length(50.5, C1LengthUnitType.Percent), converter.ConvertFrom("50.5%"));
+                Assert.True(converter.CanConvertTo(typeof(string)));
+                Assert.Equal("12.5", converter.ConvertTo(new C1Length(12.5), typeof(string)));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         // the ribbon's length tools (table width, row height, column width) make lengths in points or pixels; the
         // layout reads pixels, so a length in points is kept as the pixels it measures (96 to the inch, 72 points)
         [Fact]
