@@ -70,6 +70,17 @@ public class HtmlCssImportTests
         Assert.Equal(rules.SelectMany(r => CssTokenizer.Tokenize(r)).Where(t => t.Token != CssToken.Eof).Select(t => t.Value), chunked);
     }
 
+    // A sheet tokenized in chunks ends with one Eof, after its last chunk: the style sheet parser stops at the first Eof.
+    [Fact]
+    public void AChunkedStyleSheetEndsWithOneEofAfterItsLastChunk()
+    {
+        var css = string.Concat(Enumerable.Range(0, 700).Select(n => ".c" + n + "{width:" + n + "px}"));
+        var tokens = CssTokenizer.Tokenize(css);
+
+        Assert.Single(tokens, t => t.Token == CssToken.Eof);
+        Assert.Equal(CssToken.Eof, tokens.Last().Token);
+    }
+
     // \'hh in RTF is a byte of the document's code page (\ansicpg, 1252 unless it says otherwise).
     [Fact]
     public void RtfEscapesReadThroughTheCodePage()
@@ -126,6 +137,16 @@ public class RtfParserTests
         {
             Assert.Equal(expected[i], (tokens[i].Type, tokens[i].Value, tokens[i].HasParameter, tokens[i].Parameter));
         }
+    }
+
+    // A control symbol (\~ a non-breaking space, \- an optional hyphen) is one token; its character is not read again
+    // as text.
+    [Fact]
+    public void AControlSymbolIsOneTokenAndItsCharacterIsNotReadAgainAsText()
+    {
+        var tokens = Tokens("a\\~b\\-c");
+        Assert.Equal(new[] { (RtfTokenType.Text, "a"), (RtfTokenType.Control, "~"), (RtfTokenType.Text, "b"), (RtfTokenType.Control, "-"),
+            (RtfTokenType.Text, "c"), (RtfTokenType.Eof, (string)null) }, tokens.Select(t => (t.Type, t.Value)).ToArray());
     }
 
     // Peeking gives the next token and leaves the position and the group depth as they were.
