@@ -370,7 +370,7 @@ namespace C1.Xaml.Excel
 					return Sheet._sharedFormulas.IndexOf(Parent);
 				else if (Sheet != null)
 					return Sheet._sharedFormulas.IndexOf(this.SharedRow, this.SharedColumn);
-				return Sheet._sharedFormulas.IndexOf(this);
+				return -1;
 			}
 		}
 
@@ -1685,6 +1685,7 @@ namespace C1.Xaml.Excel
 					if (Char == ',' || Char == ';')
 					{
 						this._tokens.Push(new MissingArgumentToken(Book));
+						this._levels.Pop();
 						count++;
 					}
 					else
