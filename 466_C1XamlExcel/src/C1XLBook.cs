@@ -795,7 +795,7 @@ namespace C1.Xaml.Excel
                 if (Sheets.Count > 0)
                     Sheets[0].LoadCsv(stream);
             }
-            else if (format == FileFormat.OpenXml)
+            else if (format >= FileFormat.OpenXml && format < FileFormat.Csv)
                 LoadInternalOpenXml(stream, fillSheets);
         }
         /// <summary>
@@ -1696,9 +1696,7 @@ namespace C1.Xaml.Excel
             {
                 foreach (var range in nr.CellRanges)
                 {
-                    // Each range in the named range gets the sheet span of the named range's own
-                    // CellRange, not its own span.
-                    range.ExtSheetIndex = BiffExtSheet.Add(this, nr.CellRange.SheetFrom, nr.CellRange.SheetTo);
+                    range.ExtSheetIndex = BiffExtSheet.Add(this, range.SheetFrom, range.SheetTo);
                 }
             }
 
