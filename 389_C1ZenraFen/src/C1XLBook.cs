@@ -1268,7 +1268,7 @@ namespace C1.ZenraFen
             catch (COMException ex)
             {
                 // If there is no "Workbook" stream, the older "BOOK" stream name is tried. Other
-                // COM errors are ignored and the load goes on with whatever was read.
+                // COM errors are rethrown.
                 if (ex.ErrorCode == -2147287038)
                 {
                     using (C1OleStream stream = stg.OpenStream("BOOK"))
@@ -1276,6 +1276,8 @@ namespace C1.ZenraFen
                         LoadFromStgStream(stream, fillSheets);
                     }
                 }
+                else
+                    throw;
             }
             if (fillSheets && _xmlMapInfo != null)
             {
