@@ -1467,9 +1467,7 @@ namespace C1.Xaml.Excel
             {
                 foreach (XLCellRange r in nr.CellRanges)
                 {
-                    // Every range of the name gets the sheet span of the name's main CellRange,
-                    // not its own.
-                    r.ExtSheetIndex = BiffExtSheet.Add(this, nr.CellRange.SheetFrom, nr.CellRange.SheetTo);
+                    r.ExtSheetIndex = BiffExtSheet.Add(this, r.SheetFrom, r.SheetTo);
                 }
             }
         }
