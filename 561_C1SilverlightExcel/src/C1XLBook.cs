@@ -1564,9 +1564,7 @@ namespace C1.Silverlight.Excel
 			{
 				foreach (XLCellRange cr in nr.CellRanges)
 				{
-					// Every range of a named range gets the external-sheet index of the name's
-					// first range, not of its own sheets.
-					cr.ExtSheetIndex = BiffExtSheet.Add(this, nr.CellRange.SheetFrom, nr.CellRange.SheetTo);
+					cr.ExtSheetIndex = BiffExtSheet.Add(this, cr.SheetFrom, cr.SheetTo);
 				}
 			}
 		}
