@@ -1633,7 +1633,7 @@ namespace C1.ZenraFen
             catch (COMException ex)
             {
                 // The stream is called "Workbook" in BIFF8; older files name it "BOOK". Any other
-                // COM error is swallowed here and leaves the book empty.
+                // COM error is rethrown.
                 if (ex.ErrorCode == unchecked((int)0x80030002))
                 {
                     using (StorageStream stream = storage.OpenStream("BOOK"))
@@ -1641,6 +1641,8 @@ namespace C1.ZenraFen
                         ReadBiffStream(stream, fillSheets);
                     }
                 }
+                else
+                    throw;
             }
             // _xmlStreamText is set to "" while the XmlMap record is read, so non-null here means
             // the workbook declares an XML map worth reading.
