@@ -246,13 +246,14 @@ namespace C1.Xaml.Excel
                     int idx = 0;
                     Dictionary<OpaqueRecord, List<int>> dic = new Dictionary<OpaqueRecord, List<int>>();
                     List<XLComment> comments = new List<XLComment>();
+                    foreach (XLShape sh in shapes) _maxShapeId = Math.Max(_maxShapeId, sh.Id);
                     
                     for (int i = 0; i < shapes.Count; i++)
                     {
                         _shape = shapes[i];
 
-                        // A shape without an id gets the next one after the largest id found while
-                        // the drawing group was built, so Create on the book must run first.
+                        // A shape without an id gets the next one above the largest id among this
+                        // sheet's shapes and comments.
                         if (_shape.Id == -1)
                         {
                             _maxShapeId++;
@@ -1089,7 +1090,7 @@ namespace C1.Xaml.Excel
                     bw1.Write(Encoding.Unicode.GetBytes(_shape.Name));
                     bw1.Write((ushort)0x0000);
                 }
-                if (_shape.Description != string.Empty)
+                if (!extended && _shape.Description != string.Empty)
                 {
                     bw1.Write(Encoding.Unicode.GetBytes(_shape.Description));
                     bw1.Write((ushort)0x0000);
