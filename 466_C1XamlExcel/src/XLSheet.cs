@@ -439,7 +439,7 @@ namespace C1.Xaml.Excel
                     {
                         try
                         {
-                            value = XLCell.FromExcelDate((double)value, _book != null ? _book._use1904DateSystem : false);
+                            value = XLCell.FromExcelDate(Convert.ToDouble(value), _book != null ? _book._use1904DateSystem : false);
                         }
                         catch
                         {
