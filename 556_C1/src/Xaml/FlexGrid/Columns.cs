@@ -917,7 +917,7 @@ namespace C1.Xaml.FlexGrid
             if (!string.IsNullOrEmpty(format))
             {
                 // extract from "{0:xxx}" format
-                int i1 = format.LastIndexOf(':');
+                int i1 = format.IndexOf(':', Math.Max(0, format.IndexOf('{')));
                 int i2 = format.LastIndexOf('}');
                 if (i1 > -1 && i2 > i1)
                     format = format.Substring(i1 + 1, i2 - i1 - 1);
