@@ -102,7 +102,7 @@ namespace C1.Xaml.FlexGrid
             if (!string.IsNullOrEmpty(s))
             {
                 // strip '{0:' and '}'
-                int i0 = s.LastIndexOf(':');
+                int i0 = s.IndexOf(':', Math.Max(0, s.IndexOf('{')));
                 int i1 = s.LastIndexOf('}');
                 if (i0 > -1 && i1 > i0)
                 {
