@@ -149,7 +149,7 @@ namespace C1.Xaml.FlexGrid
         private void AddAutoCompleteItems(int row, int col, C1FlexComboBox cmb)
         {
             var dataType = _grid.Columns[col].DataType.GetNonNullableType();
-            bool isEnum = dataType.GetTypeInfo().IsEnum;
+            bool isEnum = dataType != null && dataType.GetTypeInfo().IsEnum;
             // Suggestions are only built for text, enum, object or untyped columns; numeric and
             // date columns get none.
             if (dataType == null || dataType == typeof(object) || dataType == typeof(string) || isEnum)
