@@ -440,6 +440,11 @@ namespace C1.Xaml.Input
             
         private void TagEditFinishing(bool onKeyEnter)
         {
+            if (!IsInEditMode)
+            {
+                return;
+            }
+
             if (Text.Equals((string)Content))
             {
                 IsInEditMode = false;
