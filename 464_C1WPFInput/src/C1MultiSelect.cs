@@ -1077,7 +1077,7 @@ namespace C1.WPF.Input
 				{
 					SetValue(SelectedItemsProperty, new C1MultiSelectCollection(this));
 				}
-				return GetValue(SelectedItemsProperty) as C1MultiSelectCollection;
+				return GetValue(SelectedItemsProperty) as ObservableCollection<object>;
 			}
 			set
 			{
