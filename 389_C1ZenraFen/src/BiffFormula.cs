@@ -2316,10 +2316,10 @@ namespace C1.ZenraFen
             }
             catch (OverflowException)
             {
-              // Numbers too large for Int16 become double tokens, with any pending unary minus
+              // Numbers too large for Int16 become double tokens, with a leading unary minus
               // folded in.
               double value = Convert.ToDouble(res);
-              if (_outsides.Count > 0 && _outsides.Peek() is UnaryMinusToken)
+              if (pch == '-' && _outsides.Count > 0 && _outsides.Peek() is UnaryMinusToken)
               {
                 _outsides.Pop();
                 value = -value;
