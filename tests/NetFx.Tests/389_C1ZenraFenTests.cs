@@ -68,6 +68,16 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void Formula_ABigNumberInAFunctionCallUnderALeadingMinusKeepsItsOwnSign()
+        {
+            // the minus belongs to the call: -SUM(1,40000) is -40001, SUM(1,-40000) would be -39999
+            byte[] data = BiffFormula.ToArray(BiffFormula.ToStack(null, "-SUM(1,40000)", FormulaType.Cell));
+            Assert.Equal("-SUM(1,40000)", BiffFormula.ToString(BiffFormula.Parse(data.Skip(2).ToArray(), null)));
+            data = BiffFormula.ToArray(BiffFormula.ToStack(null, "-40000", FormulaType.Cell));
+            Assert.Equal("-40000", BiffFormula.ToString(BiffFormula.Parse(data.Skip(2).ToArray(), null)));
+        }
+
+        [Fact]
         public void Formula_WrittenAsExcelReadsIt()
         {
             // a-b-c is (a-b)-c: 10 3 - 2 -
