@@ -1460,10 +1460,9 @@ namespace C1.Xaml.Excel
 						// Whole numbers up to 32767 are stored as integer tokens. For example 5
 						// becomes an integer token, while 40000 and 2.5 become number tokens.
 						bool cond = (d == (int)d && Math.Abs(d) <= short.MaxValue);		// 가장 큰 양수 정수
-						// A minus directly before the digits, or a value that cannot be an integer
-						// token, is folded into a negative number instead of a separate unary
-						// minus.
-						if (outside && (prev == '-' || !cond))
+						// A minus directly before the digits is folded into a negative number instead
+						// of a separate unary minus.
+						if (outside && prev == '-')
 						{
 							_outsides.Pop();
 							_tokens.Push(new NumberToken(Book, -d));
