@@ -2410,7 +2410,7 @@ namespace C1.Xaml.Excel
 					catch (OverflowException)
 					{
 						double d = Convert.ToDouble(s);
-						if (this._outsides.Count > 0 && this._outsides.Peek() is UnaryMinusToken)
+						if (ch == '-' && this._outsides.Count > 0 && this._outsides.Peek() is UnaryMinusToken)
 						{
 							this._outsides.Pop();
 							d = -d;
