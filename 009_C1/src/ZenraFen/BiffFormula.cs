@@ -2416,7 +2416,7 @@ namespace C1.ZenraFen
 						catch (OverflowException)
 						{
 							double value = Convert.ToDouble(str);
-							if (_unary.Count > 0 && _unary.Peek() is UnaryMinusToken)
+							if (previous == '-' && _unary.Count > 0 && _unary.Peek() is UnaryMinusToken)
 							{
 								_unary.Pop();
 								value = -value;
