@@ -116,6 +116,16 @@ public class C1XamlExcelTests
     }
 
     [Fact]
+    public void ADateFormattedCellHoldingAFloatIsShownAsADate()
+    {
+        var book = NewBook();
+        XLSheet sheet = book.Sheets[0];
+        sheet[0, 0].Value = 45366f; // 15 March 2024 as a date serial
+        sheet[0, 0].Style = new XLStyle(book) { Format = "yyyy-mm-dd" };
+        Assert.Equal("2024-03-15", sheet.GetFormattedText(0, 0));
+    }
+
+    [Fact]
     public void LoadingSomethingThatIsNoWorkbookFails()
     {
         var book = NewBook();
