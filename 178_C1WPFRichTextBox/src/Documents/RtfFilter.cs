@@ -308,6 +308,12 @@ namespace C1.WPF.RichTextBox.Documents
                     AddText(ch.ToString());
                     break;
 
+                // \~ and \_ are the non-breaking space and hyphen, read as their keywords
+                case "~":
+                case "_":
+                    HandleKeyword(token);
+                    break;
+
                 case "\n": // parse CR/LF
                     if (_blocksInCell[_blocksInCell.Count - 1] == 0)
                     {

@@ -324,6 +324,12 @@ namespace C1.Xaml.RichTextBox.Documents
                     }
                     break;
 
+                // \~ and \_ are the non-breaking space and hyphen, read as their keywords
+                case "~":
+                case "_":
+                    HandleKeyword(token);
+                    break;
+
                 // A raw line break inside a cell counts one more block for the cell; outside a
                 // table it ends any table mode.
                 case "\n":
