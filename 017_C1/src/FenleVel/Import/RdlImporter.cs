@@ -630,9 +630,8 @@ namespace C1.FenleVel.Import
 			Tag tag = new Tag();
 			tag.Name = name;
 			ParseReportParameterDataType(tag, prop);
-			// Hidden defaults to true, so a parameter appears in the dialog only when Hidden is
-			// present and not "true".
-			tag.ShowInDialog = !GetBool(prop, "Hidden", true);
+			// A parameter appears in the dialog unless Hidden is present and "true".
+			tag.ShowInDialog = !GetBool(prop, "Hidden", false);
 			tag.Description = GetString(prop, "Prompt", tag.LabelText);
 			Document.Tags.Add(tag);
 		}
@@ -1165,6 +1164,12 @@ namespace C1.FenleVel.Import
 				ro.Line.Y1 = (Unit)LengthAbs.Predefined.Empty;
 				ro.Line.X2 = (Unit)LengthRef.Predefined.SelfWidth;
 				ro.Line.Y2 = (Unit)LengthRef.Predefined.SelfHeight;
+			}
+			// When the width was negative, the line starts at the right edge and ends at the left.
+			if (cx)
+			{
+				ro.Line.X1 = (Unit)LengthRef.Predefined.SelfWidth;
+				ro.Line.X2 = (Unit)LengthAbs.Predefined.Empty;
 			}
 
 			XmlNode nodeStyle = SelectSingleNode(node, "Style");
