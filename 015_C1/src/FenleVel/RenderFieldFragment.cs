@@ -296,9 +296,8 @@ namespace C1.FenleVel
         }
 
         /// <summary>
-        /// For sub-reports the area length is calculated first. Every path then runs
-        /// base.CalcLength a second time after the switch, so for non-sub-report content the base
-        /// calculation runs twice.
+        /// For sub-reports the area length is calculated as for an area; other content takes the
+        /// base calculation.
         /// </summary>
         protected internal override void CalcLength(RefDim dim)
         {
@@ -311,7 +310,6 @@ namespace C1.FenleVel
                     base.CalcLength(dim);
                     break;
             }
-            base.CalcLength(dim);
         }
         /// <summary>
         /// For any non-sub-report field, the text properties are checked after the base has laid
