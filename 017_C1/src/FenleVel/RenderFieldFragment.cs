@@ -244,10 +244,6 @@ namespace C1.FenleVel
                     base.CalcLength(dim);
                     break;
             }
-
-            // The base length calculation runs again after the switch, so it also runs twice for
-            // non-subreport content.
-            base.CalcLength(dim);
         }
 
         protected override void ResolveChildrenLayout(LengthBase width, LengthBase height)
