@@ -741,10 +741,10 @@ namespace C1.FenleVel {
 		public FieldSplitParams() { }
 
 		public override void AssignFrom(SplitParams source) {
-			// Text split fields are copied only when the source is a TextSplitParams; otherwise
+			// Text split fields are copied only when the source is an ITextSplitParams; otherwise
 			// they keep their current values.
 			base.AssignFrom(source);
-			TextSplitParams textSource = source as TextSplitParams;
+			ITextSplitParams textSource = source as ITextSplitParams;
 			if (textSource != null) {
 				AllCharsFitted = textSource.AllCharsFitted;
 				FittedCharCount = textSource.FittedCharCount;
