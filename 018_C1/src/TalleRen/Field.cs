@@ -698,7 +698,7 @@ namespace C1.TalleRen
 			if (layout._bottomSR > 0 &&
 				_section != SectionTypeEnum.PageHeader &&
 				_section != SectionTypeEnum.PageFooter &&
-				y + _heightCG > layout._bottomSR)
+				y + _topCG + _heightCG > layout._bottomSR)
 			{
 				_ownerReport._cancelSR = true;
 				return bounds.Height;
@@ -2933,9 +2933,9 @@ namespace C1.TalleRen
 			layout._bottomSR = (_canGrow) ? 0 : layout._currY + _height; // don't "belt in" a growing subreport
 			_subreport.RenderReport();
 			// The subreport counts as fitting only if it ended on the starting page and, in a
-			// multi-column layout, ended before the starting column.
+			// multi-column layout, in the starting column.
 			bool fit = layout._currPage == store_currPage;
-			if (store_columns > 1 && layout._currCol >= store_currCol)
+			if (store_columns > 1 && layout._currCol != store_currCol)
 				fit = false;
 
 			// let while subreport absorb space above as needed, and remove it (moved its original render offset).
