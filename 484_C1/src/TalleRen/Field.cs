@@ -2800,9 +2800,9 @@ namespace C1.TalleRen
             _subreport.RenderReport();
 
             bool samePage = layout._currPage == startPage;
-            // In multi-column layouts, still being in the same or a later column also counts as
-            // not the same page, so no border is drawn.
-            if (columns > 1 && layout._currCol >= startCol)
+            // In multi-column layouts, ending in another column also counts as not the same page,
+            // so no border is drawn.
+            if (columns > 1 && layout._currCol != startCol)
                 samePage = false;
 
             _heightSR = _height;
@@ -3394,7 +3394,7 @@ namespace C1.TalleRen
 
             // Inside a fixed-height subreport, a field running past the limit cancels the rest of
             // the subreport render.
-            if (layout._bottomSR > 0 && _section != SectionTypeEnum.PageHeader && _section != SectionTypeEnum.PageFooter && y + _heightCG > layout._bottomSR)
+            if (layout._bottomSR > 0 && _section != SectionTypeEnum.PageHeader && _section != SectionTypeEnum.PageFooter && y + _topCG + _heightCG > layout._bottomSR)
             {
                 _ownerReport._cancelSR = true;
                 return bounds.Height;
