@@ -1915,7 +1915,7 @@ namespace C1.TalleRen
             // The border is drawn only if the subreport stayed on the same page and column,
             // because a border drawn after a page change would land in the wrong place.
             bool rendered = lo._currPage == oldPage;
-            if (oldColumns > 1 && lo._currCol >= oldCol)
+            if (oldColumns > 1 && lo._currCol != oldCol)
             {
                 //destination via multicolumn report stream gets empty...
                 rendered = false;
@@ -2487,8 +2487,8 @@ namespace C1.TalleRen
             if (lo._bottomSR > 0) //subreport grow/shrink calculation
                 if (_section != SectionTypeEnum.PageHeader && _section != SectionTypeEnum.PageFooter)
                 {
-                    double top = y + _heightCG;
-                    if (top > lo._bottomSR)
+                    double bottom = y + _topCG + _heightCG;
+                    if (bottom > lo._bottomSR)
                     {
                         _ownerReport._cancelSR = true; //(#10319)
                         return rc.Height;
