@@ -99,8 +99,8 @@ namespace C1.Win.TalleRen.Util
 			bool br2 = s2 != null && s2.Length > 0 && s2[0] == '[';
 			if (br1 != br2)
 			{
-				if (!br1) s1 = Bracket(s1);
-				if (!br2) s2 = Bracket(s2);
+				if (!br1 && s1 != null) s1 = Bracket(s1);
+				if (!br2 && s2 != null) s2 = Bracket(s2);
 			}
 			// The comparison ignores case and uses the current culture.
 			return string.Compare(s1, s2, true, CultureInfo.CurrentCulture) == 0;
