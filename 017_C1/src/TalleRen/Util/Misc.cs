@@ -92,8 +92,8 @@ namespace C1.TalleRen.Util
 			{
 				// Brackets are added only when exactly one side already has them. Comparison then
 				// ignores case in the invariant culture, and two nulls compare equal.
-				if (!b1) s1 = Bracket(s1);
-				if (!b2) s2 = Bracket(s2);
+				if (!b1 && s1 != null) s1 = Bracket(s1);
+				if (!b2 && s2 != null) s2 = Bracket(s2);
 			}
 
 			return string.Compare(s1, s2, true, System.Globalization.CultureInfo.InvariantCulture) == 0;
