@@ -342,12 +342,11 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
                     return Information.IsDate(Parm(0)) ? -1 : 0;
 
                 case TKID.ISEMPTY:
-                    // ISEMPTY and ISNULL both test for Nothing; a DBNull value is not Nothing
-                    // here.
+                    // ISEMPTY tests for Nothing; ISNULL also takes a DBNull value as null.
                     return Information.IsNothing(Parm(0)) ? -1 : 0;
 
                 case TKID.ISNULL:
-                    return Information.IsNothing(Parm(0)) ? -1 : 0;
+                    return Convert.IsDBNull(Parm(0) ?? DBNull.Value) ? -1 : 0;
 
                 case TKID.ISNUMERIC:
                     return Information.IsNumeric(Parm(0)) ? -1 : 0;
