@@ -1131,6 +1131,7 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
                     catch
                     {
                         o1 = o1.ToString();
+                        o2 = o2.ToString();
                     }
                 }
                 else if (o2.GetType() == typeof(DateTime))
@@ -1141,6 +1142,7 @@ namespace C1.Win.TalleRen.Util.ScriptEngine
                     }
                     catch
                     {
+                        o1 = o1.ToString();
                         o2 = o2.ToString();
                     }
                 }
