@@ -340,14 +340,18 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 			// procedure registered by earlier scripts, module ones included.
 			if (_isGlobal)
 			{
+				if (checkSyntaxOnly)
+				{
+					savedPrcTbl = _procedureTbl;
+				}
 				_procedureTbl = new Hashtable();
 			}
 			else if (checkSyntaxOnly)
 			{
 				// For a syntax-only check of a module script, procedures registered while parsing
-				// are discarded in the finally block. savedPrcTbl and _procedureTbl then refer to
-				// the same table, and that table is restored even when parsing throws.
-				savedPrcTbl = _procedureTbl;
+				// are discarded in the finally block. savedPrcTbl holds a copy of the table, and
+				// that copy is restored even when parsing throws.
+				savedPrcTbl = (Hashtable)_procedureTbl.Clone();
 			}
 
 			Statement root = null;
@@ -1045,7 +1049,7 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 			string s;
 			char c = _expr[_ptr];
 			// An "&H" prefix is read as a hex Int32, and an optional trailing '&' is consumed.
-			if (c == '&' && _ptr < _len)
+			if (c == '&' && _ptr + 1 < _len)
 			{
 				if (_expr[_ptr + 1] == 'H' || _expr[_ptr + 1] == 'h')
 				{
@@ -1490,6 +1494,7 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 					catch
 					{
 						o1 = o1.ToString();
+						o2 = o2.ToString();
 					}
 				}
 				else if (t2 == typeof(DateTime))
@@ -1500,6 +1505,7 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 					}
 					catch
 					{
+						o1 = o1.ToString();
 						o2 = o2.ToString();
 					}
 				}
