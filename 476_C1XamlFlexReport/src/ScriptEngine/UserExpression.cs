@@ -577,9 +577,9 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                 objType = obj.GetType();
 
 #if WINFORMS
-                if (obj is string || C1.Win.BeldaTor.Utils.IsValueType(objType))
+                if (pi == null && (obj is string || C1.Win.BeldaTor.Utils.IsValueType(objType)))
 #else
-                if (obj is string || C1.Xaml.Document.Utils.IsValueType(objType))
+                if (pi == null && (obj is string || C1.Xaml.Document.Utils.IsValueType(objType)))
 #endif
                 {
                     return obj;
