@@ -153,7 +153,7 @@ namespace C1.TorveRex
 				data2 = CompressImageData(bmp, doc.Compression, out monochrome, out sMaskData);
 				// With a soft mask, that mask object would be the one just before this image's
 				// object id.
-				Write(doc, data2, "/FlateDecode", img.Width, img.Height, monochrome ? "/DeviceGray" : "/DeviceRGB", monochrome ? 1 : 8, true, sMaskData != null ? doc.FmtReference(_objID - 1) : null);
+				Write(doc, data2, doc.IsCompressed ? "/FlateDecode" : null, img.Width, img.Height, monochrome ? "/DeviceGray" : "/DeviceRGB", monochrome ? 1 : 8, true, sMaskData != null ? doc.FmtReference(_objID - 1) : null);
 				return;
 			}
 
@@ -479,12 +479,14 @@ namespace C1.TorveRex
 						// get palette for indexed images
 						int ncolors = (bitmapOffset - 52) / 4;
 						_colors = new Color[ncolors];
+						var pal = bmp.Palette.Entries;
 						for (int i = 0; i < ncolors; i++)
 						{
 							var b = r.ReadByte();
 							var g = r.ReadByte();
 							var rr = r.ReadByte();
-							var newColor = r.ReadByte();
+							r.ReadByte();
+							var newColor = i < pal.Length ? pal[i].A : (byte)255;
 							_colors[i] = Color.FromArgb(newColor, rr, g, b);
 						}
 
