@@ -490,7 +490,7 @@ namespace C1.Win.TalleRen
 		private string GetFillerSellaRex(int width)
 		{
 			// The width is in twips, so 1500 gives "75pt". Fillers of equal width share one class.
-			string s = string.Format("width:{0:0.##}pt;", (float)width/20);
+			string s = string.Format(System.Globalization.CultureInfo.InvariantCulture, "width:{0:0.##}pt;", (float)width/20);
 			if (!_sharedStyles.Contains(s))
 				_sharedStyles[s] = String.Format("s{0}_{1}", _sharedStyles.Count, StylePrefix);
 			return (string)_sharedStyles[s];
