@@ -579,7 +579,7 @@ namespace C1.Win.TalleRen
         string CreateCssCellForSpanWidth(int w)
         {
             // create style, lookup
-            string style = string.Format("width:{0:0.##}pt;", w / 20.0f);
+            string style = string.Format(CultureInfo.InvariantCulture, "width:{0:0.##}pt;", w / 20.0f);
             if (!_cssdic.Contains(style))
             {
                 _cssdic[style] = string.Format("s{0}_{1}", _cssdic.Count, StylePrefix);
