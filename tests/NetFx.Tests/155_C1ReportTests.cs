@@ -246,6 +246,47 @@ namespace NetFx.Tests
             Assert.Null(TalleRen.GetReportList(Doc("<Reports/>")));
             Assert.Equal(new[] { "Products" }, TalleRen.GetReportList(Doc(Definition)));
         }
+
+        [Fact]
+        public void RemovingAGroupOfAnotherReportLeavesTheSectionsAndFields()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            var other = NewReport();
+            other.Load(Doc(Definition), "Products");
+            r.Groups.Remove(other.Groups[0]);
+            Assert.Equal(1, r.Groups.Count);
+            Assert.Equal(6, r.Fields.Count);
+            Assert.Equal(C1.TalleRen.SectionTypeEnum.PageFooter, r.Fields["fPage"].Section);
+            Assert.Equal(C1.TalleRen.SectionTypeEnum.GroupFooter1, r.Fields["fSum"].Section);
+        }
+
+        [Fact]
+        public void ADateComparedWithANumberIsComparedAsText()
+        {
+            var r = NewReport();
+            r.IgnoreScriptErrors = false;
+            Assert.Equal(0, Convert.ToInt32(r.Evaluate("#1/1/2020# = 5")));
+            Assert.Equal(-1, Convert.ToInt32(r.Evaluate("5 <> #1/1/2020#")));
+        }
+
+        [Fact]
+        public void AMonochromeTiffPageTurnsMidGreyBlackAndLightGreyWhite()
+        {
+            using (var page = new System.Drawing.Bitmap(2, 1, System.Drawing.Imaging.PixelFormat.Format32bppArgb))
+            {
+                page.SetResolution(96, 96);
+                page.SetPixel(0, 0, System.Drawing.Color.FromArgb(150, 150, 150));
+                page.SetPixel(1, 0, System.Drawing.Color.FromArgb(200, 200, 200));
+                var convert = typeof(TiffFilter).GetMethod("ConvertToMonochrome", BindingFlags.Static | BindingFlags.NonPublic);
+                using (var mono = (System.Drawing.Bitmap)convert.Invoke(null, new object[] { page }))
+                {
+                    Assert.Equal(System.Drawing.Imaging.PixelFormat.Format1bppIndexed, mono.PixelFormat);
+                    Assert.Equal(System.Drawing.Color.Black.ToArgb(), mono.GetPixel(0, 0).ToArgb());
+                    Assert.Equal(System.Drawing.Color.White.ToArgb(), mono.GetPixel(1, 0).ToArgb());
+                }
+            }
+        }
     }
 
     // an RDL 2008 report read by FendaRioReport (C1.FendaRio.Rdl2008)

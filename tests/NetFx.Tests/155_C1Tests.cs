@@ -201,6 +201,44 @@ namespace NetFx.Tests
         {
             Assert.Throws<C1.TalleRen.DataAccessException>(() => new C1.TalleRen.RecordsetWrapper(42, null, 0));
         }
+
+        [Fact]
+        public void MoveLastAndMoveFirstReadTheirRecordsOfAListAndOfAnEnumerator()
+        {
+            var items = Items().ToList();
+            var rs = new C1.TalleRen.RecordsetWrapper(items, null, 0);
+            rs.MoveLast();
+            Assert.Equal("c", rs.GetFieldValue(0));
+
+            // an enumerator handed over as it is: read to the end, then from the first record again
+            rs = new C1.TalleRen.RecordsetWrapper(((System.Collections.IEnumerable)items.ToArray()).GetEnumerator(), null, 0);
+            Assert.Equal(3, Walk(rs).Count);
+            rs.MoveFirst();
+            Assert.Equal("a", rs.GetFieldValue(0));
+        }
+
+        // a list that sorts itself but describes no properties of its items (no ITypedList)
+        private class SortableItems : System.ComponentModel.BindingList<Item>
+        {
+            public SortableItems() : base(ReportRecordsetTests.Items().ToList()) { }
+            protected override bool SupportsSortingCore { get { return true; } }
+            protected override void ApplySortCore(PropertyDescriptor prop, ListSortDirection direction)
+            {
+                var sorted = Items.OrderBy(i => prop.GetValue(i)).ToList();
+                if (direction == ListSortDirection.Descending)
+                    sorted.Reverse();
+                for (int i = 0; i < sorted.Count; i++)
+                    Items[i] = sorted[i];
+            }
+        }
+
+        [Fact]
+        public void ABindingListOfObjectsSortsByTheNamedProperty()
+        {
+            var rs = new C1.TalleRen.RecordsetWrapper(new SortableItems(), null, 0);
+            rs.ApplySort("qty desc");
+            Assert.Equal(new object[] { "c", "b", "a" }, Walk(rs).ConvertAll(r => r[0]));
+        }
     }
     // the RDL report's aggregate functions over the records a report walks, as its aggregate context drives them
     // (Reset, Iterate each value, Finish), and the text form of the values an RDL definition stores
@@ -557,6 +595,24 @@ namespace NetFx.Tests
                 Assert.Equal(2.75, p.Value);
                 p.UpdateValueFromControl();
                 Assert.Equal("2.75", p.StringValue);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void ANumberSetWithoutADialogIsStoredInvariantAndReadBackInACommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var p = Parm("Rate\tdouble");
+                p.Value = 1.5;
+                Assert.Equal("1.5", p.StringValue);
+                Assert.Equal(1.5, p.Value);
             }
             finally
             {
