@@ -1333,5 +1333,17 @@ namespace NetFx.Tests
                 finally { File.Delete(file); }
             }
         }
+
+        [Fact]
+        public void AMonochromeImageOfAnUncompressedDocumentHasNoFlateFilter()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.Compression = CompressionEnum.None;
+            doc._images.Add(new PdfImage(new Bitmap(8, 2, PixelFormat.Format1bppIndexed)));
+            string pdf = Save(doc, out byte[] bytes);
+            Assert.DoesNotContain("/Filter", Obj(pdf, 1));
+            Assert.Contains("/BitsPerComponent 1", Obj(pdf, 1));
+            Assert.Equal(2, Stream(pdf, bytes, 1).Length);
+        }
     }
 }
