@@ -456,4 +456,179 @@ End Function</Code>
             Assert.Contains("1999", e.Message);
         }
     }
+
+    // an RDL 2008 report's free layout, sorting, matrix, external image and chart definition (C1.FendaRio.Rdl2008)
+    [Collection("C1PrintDocument")]
+    public class FendaRioReportLayoutAndDataTests
+    {
+        private static FendaRioReport Render(string items, DataTable table = null)
+        {
+            string rdl = FendaRioReportTests.Rdl.Substring(0, FendaRioReportTests.Rdl.IndexOf("<Textbox")) + items +
+                FendaRioReportTests.Rdl.Substring(FendaRioReportTests.Rdl.IndexOf("</ReportItems>"));
+            if (table != null)
+                rdl = rdl.Replace("<Body>", DataSet + "<Body>");
+            var r = FendaRioReportTests.NewReport();
+            r.Load(new MemoryStream(Encoding.UTF8.GetBytes(rdl)));
+            if (table != null)
+                r.DataSources[0].Recordset = table;
+            r.Render();
+            return r;
+        }
+
+        private const string DataSet = @"<DataSources><DataSource Name=""DS""><ConnectionProperties><DataProvider>SQL</DataProvider><ConnectString /></ConnectionProperties></DataSource></DataSources>
+  <DataSets><DataSet Name=""Products"">
+    <Query><DataSourceName>DS</DataSourceName><CommandText>Products</CommandText></Query>
+    <Fields><Field Name=""Category""><DataField>Category</DataField></Field><Field Name=""Product""><DataField>Product</DataField></Field><Field Name=""Qty""><DataField>Qty</DataField></Field></Fields>
+  </DataSet></DataSets>";
+
+        // a growing text box one inch wide; with many words its text runs over many lines in any font
+        private static string Box(string name, string top, int words)
+        {
+            string text = name + " " + string.Join(" ", Enumerable.Repeat("word", words));
+            return @"<Textbox Name=""" + name + @"""><CanGrow>true</CanGrow><Paragraphs><Paragraph><TextRuns><TextRun><Value>" + text +
+                @"</Value></TextRun></TextRuns></Paragraph></Paragraphs><Top>" + top + "</Top><Left>0in</Left><Height>0.25in</Height><Width>1in</Width></Textbox>";
+        }
+
+        private static RenderText Find(FendaRioReport r, string start)
+        {
+            return Find(r.BeldaTor.Body.Children, o => o is RenderText t && t.Text.StartsWith(start)) as RenderText;
+        }
+
+        private static RenderObject Find(RenderObjectCollection objects, Func<RenderObject, bool> match)
+        {
+            foreach (RenderObject o in objects)
+            {
+                var found = match(o) ? o : Find(o.Children, match);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        private static double Bottom(RenderObject o)
+        {
+            return o.Y.Value + o.Height.Value;
+        }
+
+        [Fact]
+        public void ALineTouchingAGrowingTextBoxIsPushedBelowItWithTheItemUnderTheLine()
+        {
+            var r = Render(Box("Grow", "0in", 60) +
+                @"<Line Name=""Rule""><Top>0.25in</Top><Left>0in</Left><Height>0in</Height><Width>3in</Width></Line>" +
+                Box("Below", "0.5in", 0));
+            RenderText grow = Find(r, "Grow"), below = Find(r, "Below");
+            RenderObject line = Find(r.BeldaTor.Body.Children, o => o is RenderLine);
+            Assert.True(grow.Height.Value > 300);
+            // the line keeps touching the grown box, the text under it keeps its quarter inch (75 document units) gap
+            Assert.Equal(Bottom(grow), line.Y.Value, 3);
+            Assert.Equal(line.Y.Value + 75, below.Y.Value, 3);
+        }
+
+        [Fact]
+        public void AnItemPushedFurtherAfterItWasPlacedPushesTheItemsBelowItAgain()
+        {
+            // Middle grows and pushes Last; Top, later in the list, grows more and pushes Middle again
+            var r = Render(Box("Middle", "0.5in", 20) + Box("Last", "1in", 0) + Box("Top", "0in", 60));
+            RenderText top = Find(r, "Top"), middle = Find(r, "Middle"), last = Find(r, "Last");
+            Assert.Equal(Bottom(top) + 75, middle.Y.Value, 3);
+            Assert.Equal(Bottom(middle) + 75, last.Y.Value, 3);
+        }
+
+        [Fact]
+        public void ASortedTableOverAnEmptyDataSetRendersWithoutRows()
+        {
+            string rdl = FendaRioReportTests.DataRdl.Replace("<DataSetName>",
+                "<SortExpressions><SortExpression><Value>=Fields!Qty.Value</Value></SortExpression></SortExpressions><DataSetName>");
+            var r = FendaRioReportTests.NewReport();
+            r.Load(new MemoryStream(Encoding.UTF8.GetBytes(rdl)));
+            DataTable empty = TalleRenReportTests.Products();
+            empty.Rows.Clear();
+            r.DataSources[0].Recordset = empty;
+            r.Render();
+            Assert.Empty(r.Warnings);
+            Assert.NotNull(TalleRenReportTests.FindText(r.BeldaTor.Body.Children, "Total 0"));
+            Assert.Null(Find(r, "Chai"));
+        }
+
+        [Fact]
+        public void ATableInAMatrixCellIsGivenItsDataAndRenders()
+        {
+            // rows by category, columns by quantity; each body cell holds a table of the products
+            string cell = @"<Tablix Name=""Inner""><TablixBody>
+          <TablixColumns><TablixColumn><Width>1.5in</Width></TablixColumn></TablixColumns>
+          <TablixRows><TablixRow><Height>0.25in</Height><TablixCells><TablixCell><CellContents>
+            <Textbox Name=""Line""><Paragraphs><Paragraph><TextRuns><TextRun><Value>=""P:"" &amp; Fields!Product.Value</Value></TextRun></TextRuns></Paragraph></Paragraphs></Textbox>
+          </CellContents></TablixCell></TablixCells></TablixRow></TablixRows></TablixBody>
+        <TablixColumnHierarchy><TablixMembers><TablixMember /></TablixMembers></TablixColumnHierarchy>
+        <TablixRowHierarchy><TablixMembers><TablixMember><Group Name=""Details"" /></TablixMember></TablixMembers></TablixRowHierarchy>
+        <DataSetName>Products</DataSetName></Tablix>";
+            string header = @"<TablixHeader><Size>1in</Size><CellContents><Textbox Name=""{0}""><Paragraphs><Paragraph><TextRuns><TextRun><Value>={1}</Value></TextRun></TextRuns></Paragraph></Paragraphs></Textbox></CellContents></TablixHeader>";
+            string matrix = @"<Tablix Name=""Matrix""><TablixBody>
+          <TablixColumns><TablixColumn><Width>1.5in</Width></TablixColumn></TablixColumns>
+          <TablixRows><TablixRow><Height>0.25in</Height><TablixCells><TablixCell><CellContents>" + cell + @"</CellContents></TablixCell></TablixCells></TablixRow></TablixRows></TablixBody>
+        <TablixColumnHierarchy><TablixMembers><TablixMember><Group Name=""ByQty""><GroupExpressions><GroupExpression>=Fields!Qty.Value</GroupExpression></GroupExpressions></Group>" +
+                string.Format(header, "QtyHeader", @"""Qty "" &amp; Fields!Qty.Value") + @"</TablixMember></TablixMembers></TablixColumnHierarchy>
+        <TablixRowHierarchy><TablixMembers><TablixMember><Group Name=""ByCategory""><GroupExpressions><GroupExpression>=Fields!Category.Value</GroupExpression></GroupExpressions></Group>" +
+                string.Format(header, "CategoryHeader", "Fields!Category.Value") + @"</TablixMember></TablixMembers></TablixRowHierarchy>
+        <DataSetName>Products</DataSetName><Top>0in</Top><Left>0in</Left><Height>0.5in</Height><Width>2.5in</Width></Tablix>";
+            var r = Render(matrix, TalleRenReportTests.Products());
+            Assert.Empty(r.Warnings);
+            foreach (string text in new[] { "Drinks", "Sauces", "Qty 1", "Qty 2", "Qty 3", "P:Chai", "P:Chang", "P:Aniseed Syrup", "P:Cajun Seasoning" })
+                Assert.NotNull(TalleRenReportTests.FindText(r.BeldaTor.Body.Children, text));
+        }
+
+        [Fact]
+        public void AnExternalImageGivenByARelativePathIsLoadedFromTheWorkingFolder()
+        {
+            string name = "s155_" + Guid.NewGuid().ToString("N") + ".png";
+            string file = Path.Combine(Environment.CurrentDirectory, name);
+            using (var bmp = new System.Drawing.Bitmap(4, 4))
+                bmp.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+            try
+            {
+                var r = Render(@"<Image Name=""Logo""><Source>External</Source><Value>" + name +
+                    "</Value><Top>0in</Top><Left>0in</Left><Height>0.5in</Height><Width>1in</Width></Image>");
+                var image = (RenderImage)Find(r.BeldaTor.Body.Children, o => o is RenderImage);
+                Assert.Equal(new System.Drawing.Size(4, 4), image.Image.Size);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void AChartsDerivedSeriesFormulaAndCollectedPieSettingsLoadAndSaveBack()
+        {
+            string chart = @"<Chart Name=""Sales"">
+        <ChartCategoryHierarchy><ChartMembers><ChartMember><Label /></ChartMember></ChartMembers></ChartCategoryHierarchy>
+        <ChartSeriesHierarchy><ChartMembers><ChartMember><Label>Qty</Label></ChartMember></ChartMembers></ChartSeriesHierarchy>
+        <ChartData>
+          <ChartSeriesCollection><ChartSeries Name=""Qty""><ChartDataPoints><ChartDataPoint><ChartDataPointValues><Y>=Sum(Fields!Qty.Value)</Y></ChartDataPointValues></ChartDataPoint></ChartDataPoints>
+            <CustomProperties><CustomProperty><Name>CollectedStyle</Name><Value>SingleSlice</Value></CustomProperty><CustomProperty><Name>CollectedToolTip</Name><Value>Others</Value></CustomProperty></CustomProperties>
+          </ChartSeries></ChartSeriesCollection>
+          <ChartDerivedSeriesCollection><ChartDerivedSeries>
+            <ChartSeries Name=""Middle""><ChartDataPoints><ChartDataPoint><ChartDataPointValues><Y>=0</Y></ChartDataPointValues></ChartDataPoint></ChartDataPoints></ChartSeries>
+            <SourceChartSeriesName>Qty</SourceChartSeriesName><DerivedSeriesFormula>Median</DerivedSeriesFormula>
+          </ChartDerivedSeries></ChartDerivedSeriesCollection>
+        </ChartData>
+        <ChartAreas><ChartArea Name=""Default"" /></ChartAreas>
+        <DataSetName>Products</DataSetName><Top>0in</Top><Left>0in</Left><Height>2in</Height><Width>3in</Width>
+      </Chart>";
+            string rdl = FendaRioReportTests.Rdl.Substring(0, FendaRioReportTests.Rdl.IndexOf("<Textbox")) + chart +
+                FendaRioReportTests.Rdl.Substring(FendaRioReportTests.Rdl.IndexOf("</ReportItems>"));
+            var r = FendaRioReportTests.NewReport();
+            r.Load(new MemoryStream(Encoding.UTF8.GetBytes(rdl)));
+            var data = ((Chart)r.Body.ReportItems[0]).ChartData;
+            Assert.Equal(ChartFormula.Median, data.DerivedSeries[0].Formula);
+            Assert.Equal(ChartCollectedStyle.SingleSlice, data.Series[0].CustomProperties.Pie.CollectedStyle.Value);
+            Assert.Equal("Others", data.Series[0].CustomProperties.Pie.CollectedToolTip.ToString());
+
+            var saved = new MemoryStream();
+            r.Save(saved);
+            string xml = Encoding.UTF8.GetString(saved.ToArray());
+            Assert.Contains("<DerivedSeriesFormula>Median</DerivedSeriesFormula>", xml);
+            Assert.DoesNotContain("<ChartFormulaParameters>", xml);
+        }
+    }
 }
