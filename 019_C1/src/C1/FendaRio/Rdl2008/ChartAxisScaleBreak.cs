@@ -184,7 +184,7 @@ namespace C1.FendaRio.Rdl2008
         }
         internal TriState GetIncludeZero(RenderContext context)
         {
-            return ExpressionResolver.EvaluateEnum<TriState>(this, _includeZero, context, _host, 4, (TriState)_default_IncludeZero);
+            return ExpressionResolver.EvaluateEnum<TriState>(this, _includeZero, context, _host, 5, (TriState)_default_IncludeZero);
         }
 
         #endregion ** expression evaluators
