@@ -442,9 +442,7 @@ namespace C1.FendaRio.Rdl2008
         }
         internal System.Drawing.Color GetBackgroundGradientEndColor(RenderContext reportInfo)
         {
-            // This is resolved under the BackgroundColor property index, not a separate index for
-            // the gradient end color.
-            return ExpressionEvaluator.GetColor(this, _backgroundGradientEndColor, reportInfo, _host, StylePropertyIndex.BackgroundColor, (System.Drawing.Color)_owner.DefBackgroundGradientEndColor);
+            return ExpressionEvaluator.GetColor(this, _backgroundGradientEndColor, reportInfo, _host, StylePropertyIndex.BackgroundGradientEndColor, (System.Drawing.Color)_owner.DefBackgroundGradientEndColor);
         }
         internal BackgroundGradient GetBackgroundGradientType(RenderContext reportInfo)
         {
