@@ -896,14 +896,13 @@ namespace C1.FendaRio.Rdl2008
         void IScriptHostOwner.SetHost(ExpressionHostBase host) => _host = (ChartDataLabelHostBase)host;
         IEnumerable<IScriptHostOwner> IScriptHostOwner.GetChildren()
         {
-            // Builds the style and action hosts but returns null, so callers walking this tree get
-            // no children from a data label and never set hosts on its style or actions.
+            // The style comes first, followed by each action in list order.
             var children = new IScriptHostOwner[1 + _actionInfo.Actions.Count];
             children[0] = _style;
             for (int i = 0; i < _actionInfo.Actions.Count; ++i)
                 children[1 + i] = _actionInfo.Actions[i];
 
-            return null;
+            return children;
         }
 
         #endregion
