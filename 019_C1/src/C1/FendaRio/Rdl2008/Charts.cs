@@ -924,7 +924,7 @@ namespace C1.FendaRio.Rdl2008
         [XmlElement("ChartElementPosition"), C1TypeSerialization(C1TypeSerializationEnum.Content)]
         private ChartElementPosition _customPosition;
         [XmlElement("ToolTip")]
-        private RdlString _toolTip;
+        private RdlString _toolTip = DefaultToolTip;
         [XmlElement("ActionInfo"), C1TypeSerialization(C1TypeSerializationEnum.Content)]
         private ActionInfo _actionInfo;
         [XmlElement("TextOrientation"), TypeConverter(typeof(RdlEnum<ChartTextOrientation>.TypeConverter))]
@@ -992,10 +992,6 @@ namespace C1.FendaRio.Rdl2008
             return _customPosition != null;
         }
 
-        /// <summary>
-        /// The setter maps null to the default, but the field starts unset, so a title that never
-        /// had ToolTip assigned still reaches this comparison.
-        /// </summary>
         private bool ShouldSerializeToolTip()
         {
             return _toolTip != DefaultToolTip;
