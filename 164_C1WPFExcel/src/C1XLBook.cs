@@ -1417,12 +1417,8 @@ namespace C1.WPF.Excel
 							if (chart != null)
 							{
 								chart.Read(rdr);
-								rdr.Read();
 							}
-							else
-							{
-								rdr.Read();
-							}
+							rdr.Read();
 						}
 						break;
 					case BiffCode.FILEPASS:

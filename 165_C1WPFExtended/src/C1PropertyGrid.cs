@@ -485,17 +485,17 @@ namespace C1.WPF.Extended
                 return;
             }
 
+            _elementMethods.Items.Clear();
+            foreach (MethodBox box in MethodBoxes)
+            {
+                // Old method boxes may still raise Loaded after they leave the tree. Unhooking
+                // them here stops those calls from decrementing the counter of the new batch.
+                box.Loaded -= mBox_Loaded;
+            }
+            MethodBoxes.Clear();
+
             if (recreate)
             {
-                _elementMethods.Items.Clear();
-                foreach (MethodBox box in MethodBoxes)
-                {
-                    // Old method boxes may still raise Loaded after they leave the tree. Unhooking
-                    // them here stops those calls from decrementing the counter of the new batch.
-                    box.Loaded -= mBox_Loaded;
-                }
-                MethodBoxes.Clear();
-
                 _elementProperties.Items.Clear();
                 foreach (PropertyBox box in PropertyBoxes)
                 {
@@ -519,7 +519,7 @@ namespace C1.WPF.Extended
             }
 
             RefreshProperties(recreate);
-            RefreshMethods(recreate);
+            RefreshMethods();
 
             // A section with no items is collapsed, so an object without browsable methods shows
             // no empty methods area.
@@ -852,17 +852,8 @@ namespace C1.WPF.Extended
         /// leaving out property accessors and event methods (IsSpecialName), and they are sorted by
         /// display name. Each MethodAttribute is pointed at SelectedObject before its box is built.
         /// </summary>
-        private void RefreshMethods(bool recreate)
+        private void RefreshMethods()
         {
-            if (!recreate)
-            {
-                _elementMethods.Items.Clear();
-                foreach (MethodBox box in MethodBoxes)
-                {
-                    box.Loaded -= mBox_Loaded;
-                }
-                MethodBoxes.Clear();
-            }
             IEnumerable<MethodAttribute> methods = MethodAttributes;
             if (AutoGenerateMethods)
             {

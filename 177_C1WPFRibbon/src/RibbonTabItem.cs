@@ -90,7 +90,6 @@ namespace C1.WPF.Ribbon
                 if (o != null) o.CollectionChanged -= c.Groups_CollectionChanged;
                 if (n != null)
                 {
-                    n.CollectionChanged -= c.Groups_CollectionChanged;
                     n.CollectionChanged += c.Groups_CollectionChanged;
                     if (c.Content is RibbonPanel)
                         c.Groups_CollectionChanged(n, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
@@ -152,8 +151,6 @@ namespace C1.WPF.Ribbon
             // to any collection later assigned to Groups.
             base.SetValue(GroupsProperty, new ObservableCollection<RibbonGroup>());
 
-            Groups.CollectionChanged -= this.Groups_CollectionChanged;
-            Groups.CollectionChanged += this.Groups_CollectionChanged;
             // The RibbonPanel becomes the tab content, and Groups_CollectionChanged fills it.
             Content = new RibbonPanel();
         }

@@ -287,7 +287,7 @@ namespace C1.WPF.RichTextBox
         #region ** static constructor
         static C1RichTextPresenter()
         {
-            SourceProperty = DependencyPropertyEx.Register<C1RichTextPresenter, C1RichTextPresenterSource>(nameof(Source), null, null, (c, o, n) => c.OnSourceChanged(), null, false);
+            SourceProperty = DependencyPropertyEx.Register<C1RichTextPresenter, C1RichTextPresenterSource>(nameof(Source), null, null, (c, o, n) => c.OnSourceChanged(o), null, false);
             DefaultStyleKeyProperty.OverrideMetadata(typeof(C1RichTextPresenter), new FrameworkPropertyMetadata(typeof(C1RichTextPresenter)));
         }
         #endregion
@@ -400,13 +400,12 @@ namespace C1.WPF.RichTextBox
             }
         }
 
-        private void OnSourceChanged()
+        private void OnSourceChanged(C1RichTextPresenterSource old)
         {
-            if (_source != null && _source.Instance == this)
+            if (old != null && old.Instance == this)
             {
-                _source.Instance = null;
+                old.Instance = null;
             }
-            _source = Source;
             // After disposal, a new Source is not attached.
             if (IsDisposed)
             {
@@ -544,9 +543,14 @@ namespace C1.WPF.RichTextBox
 
         internal void Paint(Rect viewport, Canvas canvas)
         {
+            if (ViewManager == null)
+            {
+                return;
+            }
+
             // While a layout is pending, the painted content would be stale. Every presenter is
             // asked to remeasure, and _needsRepaint stays set for the next pass.
-            if (NeedsLayout && ViewManager != null)
+            if (NeedsLayout)
             {
                 foreach (C1RichTextPresenterSource pre in this.ViewManager.Presenters)
                 {
@@ -557,12 +561,6 @@ namespace C1.WPF.RichTextBox
                 }
                 return;
             }
-
-            if (ViewManager == null)
-            {
-                return;
-            }
-            
 
             if (_needsRepaint && viewport.Height > 0)
             {

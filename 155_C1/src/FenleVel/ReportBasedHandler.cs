@@ -178,10 +178,6 @@ namespace C1.FenleVel
             {
                 m_Report.RenderFirstPass();
             }
-            catch
-            {
-                throw;
-            }
             finally
             {
                 m_Report.LongOperation -= ReportLongOperation;
@@ -208,10 +204,6 @@ namespace C1.FenleVel
             try
             {
                 m_Report.RenderSecondPass();
-            }
-            catch
-            {
-                throw;
             }
             finally
             {

@@ -96,7 +96,7 @@ namespace C1.Xaml.PdfViewer
                 }
                 else if (obj is Dictionary<string, object>)
                 {
-                    this.functions = new PdfFunction[] { PdfFunction.getFunction((Dictionary<string, object>)obj) };
+                    this.functions = new PdfFunction[] { PdfFunction.FromObject(obj) };
                 }
                 else if (obj is List<object>)
                 {
@@ -104,16 +104,9 @@ namespace C1.Xaml.PdfViewer
                     this.functions = new PdfFunction[list.Count];
                     for (int i = 0; i < list.Count; i++)
                     {
-                        PdfObject pdfObject = list[i] as PdfObject;
-                        Dictionary<string, object> o = pdfObject != null ? pdfObject.Content as Dictionary<string, object> : list[i] as Dictionary<string, object>;
-                        if (null != o)
+                        if (PdfObject.AsDict(list[i]) != null)
                         {
-                            PdfFunction function = PdfFunction.getFunction(o);
-                            if (function is FunctionType0 && pdfObject != null)
-                            {
-                                (function as FunctionType0).readSamples(pdfObject.GetStreamData());
-                            }
-                            functions[i] = function;
+                            functions[i] = PdfFunction.FromObject(list[i]);
                         }
                     }
                 }
