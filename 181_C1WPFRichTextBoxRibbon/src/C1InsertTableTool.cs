@@ -120,7 +120,7 @@ namespace C1.WPF.RichTextBox.Ribbon
                 {
                     // When no table structure lies inside the selection, the result depends only
                     // on whether the selection start has an enclosing table.
-                    isAllowed = RichTextBox.Selection.Start.Element.GetClosestParent(el => el is C1Table) != null;
+                    isAllowed = RichTextBox.Selection.Start.Element.GetClosestParent(el => el is C1Table) == null;
                 }
             }
 
