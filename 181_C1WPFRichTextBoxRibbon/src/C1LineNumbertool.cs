@@ -118,7 +118,8 @@ namespace C1.WPF.RichTextBox.Ribbon
 
 		public void Update()
 		{
-			SetSelectedValue(false);
+			if (RichTextBox != null)
+				SelectedItem = ItemConverter.ConvertTo(RichTextBox.LineNumberMode, typeof(string));
 		}
 
 		public C1RichTextBox RichTextBox
