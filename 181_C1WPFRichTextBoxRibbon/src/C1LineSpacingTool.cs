@@ -21,9 +21,10 @@ namespace C1.WPF.RichTextBox.Ribbon
             public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
             {
                 double result;
-                // Keeps only digits and '.'. So "1.5x" gives "1.5", "-2" gives "2", and "1,5"
-                // gives "15".
-                string s = new string(value.ToString().ToCharArray().Where(e => char.IsDigit(e) || e == '.').ToArray());
+                // Keeps only digits, '.' and ','; both separators become the current culture's
+                // decimal separator. So "1.5x" and "1,5" give 1.5, and "-2" gives "2".
+                string s = new string(value.ToString().ToCharArray().Where(e => char.IsDigit(e) || e == '.' || e == ',').ToArray())
+                    .Replace(",", ".").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
                 // The current culture is tried first, then the invariant culture.
                 if (double.TryParse(s, NumberStyles.Any, CultureInfo.CurrentCulture, out result))
                 {
@@ -44,9 +45,9 @@ namespace C1.WPF.RichTextBox.Ribbon
                 {
                     if (value != null && value is double)
                     {
-                        // Shows whole numbers only. Math.Round rounds halves to even, so 1.4 shows
-                        // "1", 1.5 shows "2" and 0.5 would show "0".
-                        return Math.Round((double)value).ToString(CultureInfo.CurrentCulture);
+                        // Shows the value with its fractional part, so 1.4 shows "1.4" in the
+                        // current culture's format.
+                        return ((double)value).ToString(CultureInfo.CurrentCulture);
                     }
                     // Null or non-double values show as empty text.
                     return "";
