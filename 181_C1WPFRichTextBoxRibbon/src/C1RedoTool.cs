@@ -66,6 +66,8 @@ namespace C1.WPF.RichTextBox.Ribbon
                 _documentHistory = RichTextBox.DocumentHistory;
                 _documentHistory.HistoryChanged += OnHistoryChanged;
             }
+
+            IsEnabled = _documentHistory.CanRedo;
         }
 
         /// <summary>
