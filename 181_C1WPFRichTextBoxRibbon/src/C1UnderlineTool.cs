@@ -44,7 +44,7 @@ namespace C1.WPF.RichTextBox.Ribbon
                 var decoration = new C1TextDecorationCollection();
                 if (value == null)
                 {
-                    foreach (var one in run.TextDecorations)
+                    foreach (var one in run.TextDecorations ?? new C1TextDecorationCollection())
                     {
                         decoration.Add(one);
                     }
