@@ -10,9 +10,9 @@ namespace C1.WPF.RichTextBox.Ribbon
     {
         internal static void Do(C1RichTextBox rtb, C1TextRange range, LandeRoChecker SpellChecker, UIElement sender)
         {
-            // A checker set on the tool wins over the one on the editor; with neither, the user is
-            // told and nothing is checked.
-            if (SpellChecker == null && rtb.SpellChecker == null)
+            // A checker set on the tool wins over the one on the editor; with no LandeRoChecker on
+            // either, the user is told and nothing is checked.
+            if (SpellChecker == null && !(rtb.SpellChecker is LandeRoChecker))
             {
                 var msga = ButtonToolAction.ShowCustomMessageBox(Resources.Resources.Tools_SpellCheck_NotConfigured, MessageBoxImage.Exclamation, sender);
                 // The custom box comes first; the plain box shows only when no custom box was
