@@ -176,11 +176,11 @@ namespace C1.WPF.RichTextBox.Ribbon
             if (Length.HasValue)
             {
                 var v = Length.Value.IsAuto ? double.NaN : Length.Value.Value;
-                // Clamping depends on the unit currently shown, not on the new length; e.g. 150
-                // shown as Percent becomes 100.
-                if (C1LengthUnitType.Percent.Equals(_elementUnit.SelectedItem) && v > 100)
+                // Clamping depends on the unit of the new length; e.g. 150 in Percent becomes
+                // 100.
+                if (C1LengthUnitType.Percent.Equals(Length.Value.UnitType) && v > 100)
                     v = 100;
-                if (C1LengthUnitType.Pt.Equals(_elementUnit.SelectedItem))
+                if (C1LengthUnitType.Pt.Equals(Length.Value.UnitType))
                 {
                     if (v > _elementValue.Maximum)
                         v = _elementValue.Maximum;
@@ -189,8 +189,7 @@ namespace C1.WPF.RichTextBox.Ribbon
                 }
 
                 _elementValue.Value = v;
-                // The unit is set after the value, so the clamping above still uses the previously
-                // selected unit.
+                // The unit is set after the value.
                 _elementUnit.SelectedItem = Length.Value.UnitType;
             }
             else
