@@ -71,7 +71,7 @@ namespace C1.WPF.RichTextBox.Ribbon
             bool val = (bool)(a.NewValue as bool?);
             if (val)
             {
-                ((IColorAction)tool).OnBrushSelected((Brush)item.GetValue(SelectionProperty));
+                ((IColorAction)tool).OnBrushSelected((Brush)item.GetValue(LastSelectionProperty));
                 // Unchecked right away so the main button acts as a one-shot apply.
                 item.SetValue(IsCheckedProperty, false);
             }
