@@ -44,8 +44,9 @@ namespace C1.WPF.RichTextBox.Ribbon
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // Loaded can fire more than once for the same control, and each time adds another
-            // handler, so a later selection change may apply the value more than once.
+            // Loaded can fire more than once for the same control, so any earlier handler is
+            // removed first and a selection change applies the value only once.
+            SelectedItemChanged -= OnSelectedItemChanged;
             SelectedItemChanged += OnSelectedItemChanged;
         }
 
