@@ -17,7 +17,7 @@ namespace C1.MisaVia
 		{
 		}
 		internal CategoryCollection(object owner)
-			: base(null)
+			: base(owner)
 		{
 			// Fills the collection while it is being built, so a new collection is never empty.
 			LoadDefaults();
