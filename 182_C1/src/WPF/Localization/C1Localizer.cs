@@ -351,20 +351,17 @@ namespace C1.WPF.Localization
             // resources load.
             lock (_resourceSets)
             {
-                if (_resourceSets.TryGetValue(resourceDictionary, out cache))
-                {
-                    lock (cache)
-                    {
-                        if (cache.TryGetValue(cultureInfo, out ret))
-                        {
-                            return ret;
-                        }
-                    }
-                }
-                else
+                if (!_resourceSets.TryGetValue(resourceDictionary, out cache))
                 {
                     cache = new Dictionary<CultureInfo, ResourceSet>();
                     _resourceSets.Add(resourceDictionary, cache);
+                }
+            }
+            lock (cache)
+            {
+                if (cache.TryGetValue(cultureInfo, out ret))
+                {
+                    return ret;
                 }
             }
 
