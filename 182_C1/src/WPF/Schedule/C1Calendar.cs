@@ -187,7 +187,7 @@ namespace C1.WPF.Schedule
 		/// Identifies the <see cref="MonthHeaderFontWeight"/> dependency property.
 		/// </summary>
         public static readonly DependencyProperty MonthHeaderFontWeightProperty =
-			DependencyProperty.Register("MonthHeaderFontWeight", typeof(FontWeight), typeof(C1Calendar), new PropertyMetadata(null));
+			DependencyProperty.Register("MonthHeaderFontWeight", typeof(FontWeight), typeof(C1Calendar), new PropertyMetadata(FontWeights.Normal));
         #endregion
 
         #region ** static constructor
