@@ -436,7 +436,7 @@ namespace C1.WPF.Schedule
                 }
             }
 
-            if (_cmbMonth != null)
+            if (_cmbMonth != null && _months != null)
             {
                 _cmbMonth.ItemsSource = _months.Collection;
                 UpdateCmbMonth();
@@ -450,7 +450,7 @@ namespace C1.WPF.Schedule
                     }
                 };
             }
-            if (_cmbYear != null)
+            if (_cmbYear != null && _years != null)
             {
                 _cmbYear.ItemsSource = _years.Collection;
                 UpdateCmbYear();
@@ -678,8 +678,10 @@ namespace C1.WPF.Schedule
             {
                 IsDisposed = true;
                 Loaded -= Calendar_Loaded;
-                _months.PropertyChanged -= _months_PropertyChanged;
-                _years.PropertyChanged -= _years_PropertyChanged;
+                if (_months != null)
+                    _months.PropertyChanged -= _months_PropertyChanged;
+                if (_years != null)
+                    _years.PropertyChanged -= _years_PropertyChanged;
                 DisposePropagator(ref _calHelperPropagator);
                 DisposePropagator(ref _stylePropagator);
                 DisposePropagator(ref _daysPanelPropagator);
