@@ -508,9 +508,11 @@ namespace C1.WPF.Schedule
 			Deactivate();
 			MisaViar scheduler = value as MisaViar;
 			if ( scheduler != null )
+			{
 				if ( scheduler.DataStorage.Info != _info )
 					scheduler.DataStorage.Info.CopyFrom(_info);
-			_info = scheduler.DataStorage.Info;
+				_info = scheduler.DataStorage.Info;
+			}
 
 			newHolidays();
 			this.OnPropertyChanged( "Holidays" );
