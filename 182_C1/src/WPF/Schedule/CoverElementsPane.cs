@@ -723,10 +723,10 @@ namespace C1.WPF.Schedule {
             var element = new CoverElement(kvp.Key);
             element.AddCoveredElements(this, kvp.Value);
 
-            // An entry whose covered elements all get rejected stops the whole load here. Later
-            // entries are skipped and RebuildUI and listener registration do not run.
+            // An entry whose covered elements all get rejected is skipped here. Later entries are
+            // still loaded.
             if (element.CoveredElements.Count == 0)
-              return;
+              continue;
 
             // store the data
             _dataCoverElements.Add(element);
