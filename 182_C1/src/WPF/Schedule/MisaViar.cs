@@ -465,8 +465,12 @@ namespace C1.WPF.Schedule
             index = Math.Max(0, index);
             index = Math.Min(index, lastIndex);
 
+            List<SchedulerGroupItem> updatingItems = new List<SchedulerGroupItem>();
             foreach (SchedulerGroupItem item in VisibleGroupItems)
+            {
                 item.BeginUpdate();
+                updatingItems.Add(item);
+            }
 
             // The page is rebuilt from scratch each time, while the collection is held in its
             // update state.
@@ -511,6 +515,8 @@ namespace C1.WPF.Schedule
             RebuildVisualIntervals(false);
             
             VisibleGroupItems.EndUpdate();
+            foreach (SchedulerGroupItem item in updatingItems)
+                item.EndUpdate();
             UpdateCanNavigate();
             UpdateGroupScrollBar();
         }
