@@ -1136,7 +1136,7 @@ namespace C1.WPF.Schedule
 			if (!r.Contains(p) && MisaViaStorage.IsPermissionGranted(
 				 new UIPermission(UIPermissionClipboard.AllClipboard)))
 			{
-				Appointment appointment = dataObject as Appointment;
+				Appointment appointment = dataObject as Appointment ?? ((IntervalAppointment)dataObject).Appointment;
 				appointment.CancelEdit();
 				IDataObject idao = new DataObject(appointment);
 				DragDrop.DoDragDrop(this._scheduler, idao, DragDropEffects.Move);
