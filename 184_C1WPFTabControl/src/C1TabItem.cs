@@ -472,7 +472,7 @@ namespace C1.WPF.TabControl
 					}
 					else if (targetPosition > currentItemIndex)
 					{
-						if (selectedIndex <= targetPosition)
+						if (selectedIndex > currentItemIndex && selectedIndex <= targetPosition)
 						{
 							newSelectedIndex = selectedIndex - 1;
 						}
@@ -809,13 +809,8 @@ namespace C1.WPF.TabControl
 
 		private void C1TabItem_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
 		{
-			// Only a change that could make an unselectable item selectable again triggers a
-			// selection update.
-			if (IsReallySelectable)
-			{
-				return;
-			}
-
+			// Showing or hiding the item changes whether it is selectable, so the parent's
+			// selection and menu items are updated either way.
 			OnIsReallySelectableChanged();
 			UpdateVisualState();
 		}
@@ -1463,6 +1458,8 @@ namespace C1.WPF.TabControl
 		private void InitializeUI()
 		{
 			SetHeader();
+			_rootElement = VisualTreeHelper.GetChildrenCount(this) > 0 ? VisualTreeHelper.GetChild(this, 0) as FrameworkElement : null;
+			RootIsVisible = _rootIsVisible;
 
 			if (_elementPinButton != null)
 			{
@@ -1500,7 +1497,8 @@ namespace C1.WPF.TabControl
 		private void FinalizeUI()
 		{
 			ResetHeader();
-			// The old template root is kept and given the stored visibility, so RootIsVisible
+			// By OnApplyTemplate the first visual child is already the new template's root; it is
+			// given the stored visibility here and taken up again in InitializeUI, so RootIsVisible
 			// keeps working across template changes.
 			_rootElement = VisualTreeHelper.GetChild(this, 0) as FrameworkElement;
 			if (_rootElement != null)
