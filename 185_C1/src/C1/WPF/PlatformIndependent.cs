@@ -115,7 +115,7 @@ namespace C1.WPF
 		{
 			// Returns the Win32 virtual-key code, which matches the Windows Forms Keys value of
 			// the key without modifier flags.
-			return KeyInterop.VirtualKeyFromKey(e.Key);
+			return KeyInterop.VirtualKeyFromKey(e.Key == Key.System ? e.SystemKey : e.Key);
 		}
 
 		internal static ControlTemplate AdjustContentControlTemplate(ControlTemplate template)
