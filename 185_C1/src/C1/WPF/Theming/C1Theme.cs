@@ -201,10 +201,14 @@ namespace C1.WPF.Theming
 			// and 3 was considered a secondary specific resource (for overrides)
 
 			C1ThemeParts parts = new C1ThemeParts();
-			// Before stays empty on this path, so the generics come first and then the theme,
-			// followed by the overrides.
+			// Before stays empty on this path, so the generics come first and then the base and
+			// the theme, followed by the overrides. The base is taken only where its assembly holds
+			// it: the themes' family dictionary ("<Family>.Theme.xaml") is in none of their assemblies.
 			parts.After = new List<C1ThemePart>();
 			parts.Before = new List<C1ThemePart>();
+
+			if (resAssembly2 != null && !string.IsNullOrEmpty(name2) && resAssembly2.GetManifestResourceInfo(name2) != null)
+				parts.After.Add(new C1ThemePart { Assembly = resAssembly2, UriSource = name2 });
 
 			if (resAssembly1 != null)
 				parts.After.Add(new C1ThemePart { Assembly = resAssembly1, UriSource = name1 });
