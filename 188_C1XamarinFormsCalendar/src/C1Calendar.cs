@@ -1126,7 +1126,7 @@ namespace C1.Xamarin.Forms.Calendar
 
                     // The first date of SelectedDates, time-stripped, becomes SelectedDate. The
                     // list keeps the order the caller supplied.
-                    SelectedDate = ActualSelectedDates.FirstOrDefault();
+                    SelectedDate = ActualSelectedDates.Select(d => (DateTime?)d).FirstOrDefault();
                 }
                 finally
                 {
