@@ -120,7 +120,7 @@ namespace C1.Xamarin.Forms.Chart.Annotation
                         // the x value.
                         if (xVals == null || pointIndex <= xVals.Length - 1)
                         {
-                            if (yVals == null || pointIndex <= yVals.Length - 1)
+                            if (yVals != null && pointIndex <= yVals.Length - 1)
                             {
                                 _Point pt = new _Point(xVals == null ? seriesAxisX.Convert(pointIndex) : seriesAxisX.Convert(xVals[pointIndex]),
                                    seriesAxisY.Convert(yVals[pointIndex]));
