@@ -279,7 +279,7 @@ namespace C1.Xamarin.Forms.Chart
 			double logBase = _axis.LogBase;
 			AxisType type = _axis.AxisType;
 
-			if (double.IsNaN(logBase))
+			if (double.IsNaN(logBase) || logBase <= 0)
 			{
 				if (_axis.Reversed)
 				{
@@ -349,8 +349,8 @@ namespace C1.Xamarin.Forms.Chart
 			{
 				if (_axis.Reversed)
 				{
-					// A reversed X axis mirrors the custom result against the right edge.
-					return _axrect.Right - _customConvert(val, _axrect.Left, _axrect.Right);
+					// A reversed X axis mirrors the custom result within the axis rectangle.
+					return _axrect.Left + _axrect.Right - _customConvert(val, _axrect.Left, _axrect.Right);
 				}
 				else
 				{
