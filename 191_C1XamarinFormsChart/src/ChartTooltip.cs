@@ -27,7 +27,7 @@ namespace C1.Xamarin.Forms.Chart
 		private void Initialize()
 		{
 			InternalPoint = new Point();
-			// This assigns the tooltip's own Padding property declared below, not the Frame's.
+			// This assigns the tooltip's own Padding property declared below, which forwards to the Frame's.
 			Padding = new Thickness(Margin, Margin, Margin, Margin);
 			BackgroundColor = ThemeEx.HeaderBackgroundColor;
 		}
@@ -79,13 +79,13 @@ namespace C1.Xamarin.Forms.Chart
 
 
 		/// <summary>
-		/// This hides Frame.Padding with a plain field, so values stored here do not go through the
+		/// This hides Frame.Padding with a plain field; values stored here are also passed to the
 		/// frame's bindable Padding property.
 		/// </summary>
 		public Thickness Padding 
 		{ 
 			get {return pad;} 
-			set { pad = value;}
+			set { pad = value; base.Padding = value; }
 		}
 	}
 
