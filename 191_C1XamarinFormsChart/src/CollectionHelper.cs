@@ -67,10 +67,8 @@ namespace C1.Xamarin.Forms.Chart
 
         void RemoveNotification()
         {
-            if (_notifyingDataCollection == null)
+            if (_notifyingDataCollection != null)
             {
-                _notifyingDataCollection = _obj as IDataCollection<object>;
-                if (_notifyingDataCollection != null)
                 {
                     if (_notifyingCollection != null)
                     {
@@ -84,6 +82,9 @@ namespace C1.Xamarin.Forms.Chart
                         _notifyingProperty.PropertyChanged -=
                             new PropertyChangedEventHandler(NotifyingProperty_PropertyChanged);
                     }
+                    _notifyingCollection = null;
+                    _notifyingProperty = null;
+                    _notifyingDataCollection = null;
                 }
             }
         }
