@@ -25,8 +25,12 @@ namespace C1.Xamarin.Forms.Chart
         /// <returns>True for same, otherwise false</returns>
         public static bool operator ==(ElementSize size1, ElementSize size2)
         {
-            // Both operands are dereferenced, so neither may be null. Values are compared exactly,
+            // Two null operands are equal; a null operand never equals a non-null one. Values are compared exactly,
             // so a NaN Value is never equal to anything, not even itself.
+            if (ReferenceEquals(size1, null) || ReferenceEquals(size2, null))
+            {
+                return ReferenceEquals(size1, null) && ReferenceEquals(size2, null);
+            }
             return (size1.SizeType == size2.SizeType) && (size1.Value == size2.Value);
         }
         /// <summary>
