@@ -95,7 +95,7 @@ namespace C1.Xamarin.Forms.Chart
         public string BindingX
         {
             // Changing BindingX only redraws. GetValues then clears just the cached dimensions
-            // whose path changed.
+            // whose path changed, or all of them when the number of paths changes.
             get
             {
                 return (string)GetValue(BindingXProperty);
@@ -403,9 +403,11 @@ namespace C1.Xamarin.Forms.Chart
                     // cached source and redraws.
                     _boundSeriesArray = new BoundSeriesArrays(MemberPaths, ActualItemsSource, () => { HandleItemsSourceChanged(); });
                 }
-                else if (_boundSeriesArray.ItemsSource != ActualItemsSource || _boundSeriesArray.IsCollectionChanged)
+                else if (_boundSeriesArray.ItemsSource != ActualItemsSource || _boundSeriesArray.IsCollectionChanged
+                    || _boundSeriesArray.MemberPaths.Length != MemberPaths.Length)
                 {
-                    // A new source, or one flagged IsCollectionChanged, drops every cached
+                    // A new source, one flagged IsCollectionChanged, or a different number of
+                    // paths drops every cached
                     // dimension before rebinding. HandleItemsSourceChanged sets the cached source
                     // to null, so the next call that passes the check above lands here.
                     _boundSeriesArray.ResetAll();
@@ -414,7 +416,7 @@ namespace C1.Xamarin.Forms.Chart
                 }
                 else
                 {
-                    // For the same source, only dimensions whose path changed are cleared. For
+                    // For the same source and path count, only dimensions whose path changed are cleared. For
                     // example, changing BindingX from "Date" to "Time" with Binding "Value" clears
                     // dimension 1 only.
                     for (var i = 0; i < _boundSeriesArray.MemberPaths.Length; i++)
