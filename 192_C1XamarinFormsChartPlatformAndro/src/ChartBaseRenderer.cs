@@ -306,7 +306,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                 xtooltipargs.HitTestInfo.PointIndex = hitTestInfo.PointIndex;
                 XElement.OnToolTipLoading(xtooltipargs);
 
-                if (tooltip.BindingContext == null)
+                if (tooltip != null)
                 {
                     // Pie points have no X/Y data, so NaN fills both, and the series index is
                     // always 0.
