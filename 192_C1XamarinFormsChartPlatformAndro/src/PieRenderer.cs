@@ -168,9 +168,11 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             NElement.RemoveBinding(C1.Android.Chart.FlexPie.ScaleProperty, XElement, x => x.Scale, BindingMode.TwoWay);
             base.FinalizeBaseElement(NElement, XElement);
             NElement.SelectionChanged -= this.OnSelectionChanged;
-            // Only the DataLabel handler is detached here. The Style, BorderStyle and
-            // DataLabelsLoading handlers stay attached.
+            // The DataLabel, Style and BorderStyle handlers are detached here. The
+            // DataLabelsLoading handler stays attached.
             XElement.DataLabel.PropertyChanged -= OnDataLabelPropertyChanged;
+            XElement.DataLabel.Style.PropertyChanged -= DataLabel_Style_PropertyChanged;
+            XElement.DataLabel.BorderStyle.PropertyChanged -= DataLabel_BorderStyle_PropertyChanged;
         }
 
         private void InitFlexPieDataLabel(C1.Android.Chart.FlexPie NPie, FlexPie XPie)
