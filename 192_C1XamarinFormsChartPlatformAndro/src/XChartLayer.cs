@@ -352,13 +352,15 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                 var strm = task.Result;
                 if (strm != null)
                 {
-                    // The buffer is sized from the stream's Length, so the stream must be
-                    // seekable, and its length must fit in an int. A single Read call may return
-                    // fewer bytes than requested; the unread tail stays zero, and the decode then
-                    // works on partial data.
-                    byte[] final_bytes = new byte[strm.Length];
-                    strm.Read(final_bytes, 0, (int)strm.Length);
-                    strm.Close();
+                    // The whole stream is copied to memory, so it need not be seekable, and it is
+                    // closed even when reading fails.
+                    byte[] final_bytes;
+                    using (strm)
+                    using (var ms = new System.IO.MemoryStream())
+                    {
+                        strm.CopyTo(ms);
+                        final_bytes = ms.ToArray();
+                    }
                     // DecodeByteArray returns null when the bytes are not a decodable image, so
                     // the caller can still get null here.
                     rtnBitmap = global::Android.Graphics.BitmapFactory.DecodeByteArray(final_bytes, 0, final_bytes.Length);
