@@ -35,11 +35,14 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
 			}
 			if (propertyName == null || propertyName == nameof(FormsChartTooltip.Point))
 			{
-				// When the Forms point is unset, the native point keeps its previous value rather
-				// than being cleared.
+				// When the Forms point is unset, the native point is cleared.
 				if (XTooltip.Point.HasValue)
 				{
 					NTooltip.Point = XFlexChart.ToNative(XTooltip.Point);
+				}
+				else
+				{
+					NTooltip.Point = null;
 				}
 			}
 			if (propertyName == null || propertyName == nameof(FormsChartTooltip.Padding))
