@@ -327,7 +327,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
 				x += padding;
 			}
 			// The key joins the native axis index and the label index, e.g. axis 0, label 3 gives
-			// "0:3". Symbols use the same series:point form, so both kinds share one cache.
+			// "0:3". Symbols use a separate "symbol" form, so both kinds stay apart in one cache.
 			labelKey = index + ":" + e.Index;
 			// A view is created and added only the first time its key is seen. Later loads only
 			// move the cached view, so no duplicates pile up on the native chart.
@@ -438,7 +438,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
 					yDef = plotElement.Content.HeightRequest;
 				}
 
-				labelKey = index + ":" + e.Index;
+				labelKey = index + "symbol" + e.Index;
 				if (!_labelViewCache.ContainsKey(labelKey) && !_XFlabelViewCache.ContainsKey(labelKey))
 				{
 					// Add custom content to the XFChart so that it will be shown on screen.
@@ -568,9 +568,16 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
 					// Index-based lookups in the event handlers rely on both lists lining up.
 					for (var i = 0; i < e.NewItems.Count; i++)
 					{
+						((ChartSeries)e.NewItems[i]).Chart = XElement;
 						C1.iOS.Chart.ChartSeries ncs = XSeries.ToNative((ChartSeries)e.NewItems[i], NElement);
 						XFC.ChartSeries nss = (ChartSeries)e.NewItems[i];
 						SetSeriesBinding(ncs, nss);
+						nss.PropertyChanged += OnSeriesPropertyChanged;
+						if (((IChartSeries)nss).HasCustomSymbolRendering)
+						{
+							ncs.SymbolRendering += OnSymbolRendering;
+						}
+						ncs.SymbolRendered += OnSymbolRendered;
 						NElement.Series.Insert(e.NewStartingIndex + i, ncs);
 					}
 					break;
@@ -578,6 +585,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
 				case NotifyCollectionChangedAction.Remove:
 					for (int i = 0; i < e.OldItems.Count; i++)
 					{
+						((ChartSeries)e.OldItems[i]).PropertyChanged -= OnSeriesPropertyChanged;
 						// Removal goes from the last old index back to the first, so earlier
 						// removals don't shift the indexes still to be removed.
 						NElement.Series.RemoveAt(e.OldStartingIndex + (e.OldItems.Count - 1 - i));
