@@ -202,7 +202,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.UWP
             var XSeries = Chart.XSeries.FromNative(NElement.SelectedSeries, XElement);
             // The comparison is by SeriesName. Assigning only when the series actually differs
             // stops the TwoWay SelectedSeries binding from feeding the same change back.
-            if (XElement.SelectedSeries == null || XSeries == null || !XElement.SelectedSeries.SeriesName.Equals(XSeries.SeriesName))
+            if (XElement.SelectedSeries == null || XSeries == null || !string.Equals(XElement.SelectedSeries.SeriesName, XSeries.SeriesName))
             {
                 XElement.SelectedSeries = XSeries;
             }
@@ -489,13 +489,13 @@ namespace C1.Xamarin.Forms.Chart.Platform.UWP
                     ((IChartSeries)series).OnSymbolRendering(args);
                     if (newSymbol != defaultSymbolSize)
                     {
-                        AddViewToNaitive(newSymbol.Content, pLeft-width* rateForSymbolSize, pTop - height* rateForSymbolSize, width, width, engine);
+                        AddViewToNaitive(newSymbol.Content, pLeft-width* rateForSymbolSize, pTop - height* rateForSymbolSize, width, height, engine);
                     }
                 }
                 else if (!_XFlabelViewCache.ContainsKey(labelKey) && _labelViewCache.ContainsKey(labelKey))
                 {
                     var labelElement = _labelViewCache[labelKey];
-                    baseRenderer.SetNativeView(labelElement, engine, pLeft-width* rateForSymbolSize, pTop - height* rateForSymbolSize, width, width);
+                    baseRenderer.SetNativeView(labelElement, engine, pLeft-width* rateForSymbolSize, pTop - height* rateForSymbolSize, width, height);
                 }
 
             }
@@ -602,6 +602,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.UWP
                         // Removal runs from the highest index down so that earlier indices stay
                         // valid. For example, start 2 with 3 items removes 4, then 3, then 2.
                         NElement.Series.RemoveAt(e.OldStartingIndex + (e.OldItems.Count - 1 - i));
+                        ((ChartSeries)e.OldItems[i]).PropertyChanged -= OnSeriesPropertyChanged;
                     }
                     break;
                 case NotifyCollectionChangedAction.Replace:
