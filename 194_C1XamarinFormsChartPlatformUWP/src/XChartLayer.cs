@@ -367,6 +367,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.UWP
                 var bitmapSource = new C1BitmapSource();
                 var ms = new MemoryStream();
                 await s.CopyToAsync(ms);
+                ms.Position = 0;
                 bitmapSource.BitmapStream = ms;
                 var uwpBitmap = await BitmapDecoder.CreateAsync(ms.AsRandomAccessStream());
                 // The pixel size from the decoder becomes the bitmap's Width and Height. For
