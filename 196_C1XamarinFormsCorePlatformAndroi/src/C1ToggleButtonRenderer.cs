@@ -61,17 +61,27 @@ namespace C1.Xamarin.Forms.Core.Platform.Android
 
         private async void SetUncheckedImageSource()
         {
-            if (XElement.UncheckedImageSource != null)
+            var source = XElement.UncheckedImageSource;
+            if (source != null)
             {
-                NElement.UncheckedImageSource = await XImage.ToNative(XElement.UncheckedImageSource);
+                var image = await XImage.ToNative(source);
+                if (NElement != null && XElement != null && XElement.UncheckedImageSource == source)
+                {
+                    NElement.UncheckedImageSource = image;
+                }
             }
         }
 
         private async void SetCheckedImageSource()
         {
-            if (XElement.CheckedImageSource != null)
+            var source = XElement.CheckedImageSource;
+            if (source != null)
             {
-                NElement.CheckedImageSource = await XImage.ToNative(XElement.CheckedImageSource);
+                var image = await XImage.ToNative(source);
+                if (NElement != null && XElement != null && XElement.CheckedImageSource == source)
+                {
+                    NElement.CheckedImageSource = image;
+                }
             }
         }
 
@@ -83,11 +93,21 @@ namespace C1.Xamarin.Forms.Core.Platform.Android
         {
             if (e.PropertyName == nameof(C1ToggleButton.CheckedImageSource))
             {
-                NElement.CheckedImageSource = await XImage.ToNative(XElement.CheckedImageSource);
+                var source = XElement.CheckedImageSource;
+                var image = await XImage.ToNative(source);
+                if (NElement != null && XElement != null && XElement.CheckedImageSource == source)
+                {
+                    NElement.CheckedImageSource = image;
+                }
             }
             if (e.PropertyName == nameof(C1ToggleButton.UncheckedImageSource))
             {
-                NElement.UncheckedImageSource = await XImage.ToNative(XElement.UncheckedImageSource);
+                var source = XElement.UncheckedImageSource;
+                var image = await XImage.ToNative(source);
+                if (NElement != null && XElement != null && XElement.UncheckedImageSource == source)
+                {
+                    NElement.UncheckedImageSource = image;
+                }
             }
             // Unlike startup, a change to null content is not guarded here.
             if (e.PropertyName == nameof(C1ToggleButton.CheckedContent))
