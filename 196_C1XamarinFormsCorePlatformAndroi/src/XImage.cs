@@ -21,7 +21,8 @@ namespace C1.Xamarin.Forms.Core.Platform.Android
             {
                 // Opens the URL stream directly, with no caching and without the cancellation
                 // token.
-                return await NBitmapFactory.DecodeStreamAsync(new Java.Net.URL((imageSource as UriImageSource).Uri.AbsoluteUri).OpenStream());
+                var uriStream = await Task.Run(() => new Java.Net.URL((imageSource as UriImageSource).Uri.AbsoluteUri).OpenStream());
+                return await NBitmapFactory.DecodeStreamAsync(uriStream);
             }
             if (imageSource is StreamImageSource)
             {
