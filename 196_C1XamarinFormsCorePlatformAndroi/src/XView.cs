@@ -31,10 +31,10 @@ namespace C1.Xamarin.Forms.Core.Platform.Android
                 if (parent != null)
                 {
                     // Sets the parent before creating the renderer so the view gets the parent's
-                    // context; the null check does not cover parent.View below.
+                    // context; without a parent the application context is used below.
                     view.Parent = parent.Element;
                 }
-                renderer = global::Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(view, parent.View.Context);
+                renderer = global::Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(view, parent?.View?.Context ?? global::Android.App.Application.Context);
                 if (view is Layout)
                 {
                     // Layouts are wrapped so shared measuring and layout run inside native layout
