@@ -63,9 +63,9 @@ namespace C1.Xamarin.Forms.Core.Platform.iOS
 		public override void LayoutSubviews()
 		{
 			base.LayoutSubviews();
-			// Assigns the renderer's Frame, which is in the parent's coordinates, not the
-			// origin-based frame that the base class sets.
-			NElement.Frame = this.Frame;
+			// Assigns the renderer's Bounds, which are origin-based, matching the frame that
+			// the base class sets.
+			NElement.Frame = this.Bounds;
 		}
 	}
 }
