@@ -36,8 +36,10 @@ namespace C1.Xamarin.Forms.Core.Platform.iOS
 			NElement.SetBinding(C1.iOS.Core.C1ToggleButton.UncheckedTextProperty, XElement, x => x.UncheckedText, null, true, C1.iOS.Core.BindingMode.OneWay);
 
 			// Images are not bound but pushed on change, because conversion is asynchronous;
-			// initial image values are only applied once a change notification arrives.
+			// initial image values are pushed once here, then on each change notification.
 			XElement.PropertyChanged += OnXElementPropertyChanged;
+			OnXElementPropertyChanged(XElement, new PropertyChangedEventArgs("CheckedImageSource"));
+			OnXElementPropertyChanged(XElement, new PropertyChangedEventArgs("UncheckedImageSource"));
 		}
 
 		/// <summary>
