@@ -84,7 +84,8 @@ namespace C1.Xamarin.Forms.Core.Platform.iOS
 
 				renderer = global::Xamarin.Forms.Platform.iOS.Platform.CreateRenderer(view);
 				var rendererType = renderer.GetType();
-				renderer.Element.Parent = parent;
+				if (parent != null)
+					renderer.Element.Parent = parent;
 
 				// These renderer types are wrapped and are not registered with SetRenderer, so a
 				// later call creates a new renderer again.
