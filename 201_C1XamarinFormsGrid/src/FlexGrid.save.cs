@@ -174,7 +174,7 @@ namespace C1.Xamarin.Forms.Grid
             {
                 if (!visCols || p.Columns[c].ActualWidth != 0)
                 {
-                    if (sb.Length > 0)
+                    if (sb.Length > 0 || nc > 0)
                     {
                         sb.Append(parms[0]);
                     }
@@ -185,7 +185,7 @@ namespace C1.Xamarin.Forms.Grid
                 }
             }
 
-            // In text format, a row whose only written cells are empty would leave the builder
+            // In text format, a row whose only written cell is empty would leave the builder
             // empty and be dropped. A single space keeps it. For example, one visible column with
             // an empty cell writes " ".
             if (nc > 0 && sb.Length == 0)
