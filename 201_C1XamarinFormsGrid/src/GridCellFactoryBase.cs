@@ -451,7 +451,12 @@ namespace C1.Xamarin.Forms.Grid
 		/// Any data validation should be performed here, not in <see cref="CreateCellEditor(GridCellRange)"/> method.
 		/// </remarks>
 		public virtual void SetCellValue(GridCellType cellType, GridCellRange range, object value)
-		{ }
+		{
+			if (InnerFactory != null)
+			{
+				InnerFactory.SetCellValue(cellType, range, value);
+			}
+		}
 
 		/// <summary>
 		/// Returns whether editing for the specified range of cells is allowed.
