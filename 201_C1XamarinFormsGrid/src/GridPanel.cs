@@ -146,13 +146,14 @@ namespace C1.Xamarin.Forms.Grid
         /// </summary>
         public int FrozenColumns
         {
-            // Only the cells panel has frozen columns. Header panels report 0, so merges there are
+            // The cells and column header panels have frozen columns. Other panels report 0, so merges there are
             // never split by a frozen boundary.
             get
             {
                 switch (CellType)
                 {
                     case GridCellType.Cell:
+                    case GridCellType.ColumnHeader:
                         return Grid.ActualFrozenColumns;
                     default:
                         return 0;
@@ -165,12 +166,13 @@ namespace C1.Xamarin.Forms.Grid
         /// </summary>
         public int FrozenRows
         {
-            // Only the cells panel has frozen rows. Header panels report 0.
+            // The cells and row header panels have frozen rows. Other panels report 0.
             get
             {
                 switch (CellType)
                 {
                     case GridCellType.Cell:
+                    case GridCellType.RowHeader:
                         return Grid.ActualFrozenRows;
                     default:
                         return 0;
