@@ -221,6 +221,13 @@ namespace C1.Xamarin.Forms.Grid.Platform.Android
             this.NElement.RemoveBinding(NativeFlexGrid.FrozenRowsProperty, this.XElement, x => x.FrozenRows);
             this.NElement.RemoveBinding(NativeFlexGrid.FrozenColumnsProperty, this.XElement, x => x.FrozenColumns);
             this.NElement.RemoveBinding(NativeFlexGrid.ZoomModeProperty, this.XElement, x => x.ZoomMode);
+            this.NElement.RemoveBinding(NativeFlexGrid.AllowDraggingProperty, this.XElement, x => x.AllowDragging);
+            this.NElement.RemoveBinding(NativeFlexGrid.AllowResizingProperty, this.XElement, x => x.AllowResizing);
+            this.NElement.RemoveBinding(NativeFlexGrid.GridLinesWidthProperty, this.XElement, x => x.GridLinesWidth);
+            this.NElement.RemoveBinding(NativeFlexGrid.GridLinesColorProperty, this.XElement, x => x.GridLinesColor);
+            this.NElement.RemoveBinding(NativeFlexGrid.FrozenLinesColorProperty, this.XElement, x => x.FrozenLinesColor);
+            this.NElement.RemoveBinding(NativeFlexGrid.ColumnHeaderSelectedTextColorProperty, this.XElement, x => x.ColumnHeaderSelectedTextColor);
+            this.NElement.RemoveBinding(NativeFlexGrid.RowHeaderSelectedTextColorProperty, this.XElement, x => x.RowHeaderSelectedTextColor);
 
             this.NElement.RemoveBinding(NativeFlexGrid.BackgroundColorProperty, this.XElement, x => x.BackgroundColor);
             this.NElement.RemoveBinding(NativeFlexGrid.TextColorProperty, this.XElement, x => x.TextColor);
