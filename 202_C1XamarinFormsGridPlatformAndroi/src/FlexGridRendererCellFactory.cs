@@ -83,12 +83,16 @@ namespace C1.Xamarin.Forms.Grid.Platform.Android
         }
         public override ColumnInfo GetDefaultColumn()
         {
-            // The default column ignores the shared default width and always starts from the
-            // shared column constant.
+            // Fallback width from the shared column constant, used only when the shared default
+            // column width is not absolute.
             double width = GridColumn.DEFAULT_COLUMN_WIDTH;
             double minWidth = XGrid.ActualMinColumnWidth;
             double maxWidth = XGrid.ActualMaxColumnWidth;
 
+            if (XGrid.ActualDefaultColumnWidth.IsAbsolute)
+            {
+                width = XGrid.ActualDefaultColumnWidth.Value;
+            }
             // converts dips to pixels
             width = Grid.Context.ConvertDipsToPixels((float)width);
             if (DoubleEx.IsFinite(minWidth))
