@@ -89,6 +89,9 @@ namespace C1.Xamarin.Forms.Grid.Platform.Android
             NElement.RemoveBinding(C1.Android.Grid.GridColumnHeaderCell.SortColorProperty, XElement, x => x.SortColor);
             NElement.RemoveBinding(C1.Android.Grid.GridColumnHeaderCell.OutlineBorderColorProperty, XElement, x => x.OutlineBorderColor);
             NElement.RemoveBinding(C1.Android.Grid.GridColumnHeaderCell.OutlineBorderWidthProperty, XElement, x => x.OutlineBorderWidth);
+            NElement.RemoveBinding(C1.Android.Grid.GridColumnHeaderCell.SortAscendingIconTemplateProperty, XElement, x => x.SortAscendingIconTemplate);
+            NElement.RemoveBinding(C1.Android.Grid.GridColumnHeaderCell.SortDescendingIconTemplateProperty, XElement, x => x.SortDescendingIconTemplate);
+            NElement.RemoveBinding(C1.Android.Grid.GridColumnHeaderCell.SortIconPositionProperty, XElement, x => x.SortIconPosition);
 
             // Base cleanup runs last, because the steps above still use both elements.
             base.FinalizeNativeElement();
