@@ -202,6 +202,7 @@ namespace C1.Xamarin.Forms.Input.Platform.Android
             NElement.RemoveBinding(global::C1.Android.Input.C1DropDown.CloseButtonTextColorProperty, XElement, x => x.CloseButtonTextColor);
             NElement.RemoveBinding(global::C1.Android.Input.C1DropDown.CloseButtonBackgroundColorProperty, XElement, x => x.CloseButtonBackgroundColor);
             NElement.RemoveBinding(global::C1.Android.Input.C1DropDown.DropDownBackgroundColorProperty, XElement, x => x.DropDownBackgroundColor);
+            NElement.RemoveBinding(global::C1.Android.Input.C1DropDown.FlowDirectionProperty, XElement, x => x.FlowDirection);
             NElement.RemoveBinding(global::C1.Android.Input.C1DropDown.IsEnabledProperty, XElement, x => x.IsEnabled);
             NElement.RemoveBinding(global::C1.Android.Input.C1DropDown.AutoCloseProperty, XElement, x => x.AutoClose);
             NElement.RemoveBinding(global::C1.Android.Input.C1DropDown.DropDownBehaviorProperty, XElement, x => x.DropDownBehavior);
