@@ -88,10 +88,7 @@ namespace C1.Xamarin.Forms.Input.Platform.Android
             NElement.KeyPress += keyPressListener;
             // The soft keyboard follows the shared element's focus: shown on focus, hidden on
             // loss.
-            XElement.Focused += (s, e) =>
-            {
-                NElement.SoftKeyboardControl(e.IsFocused);
-            };
+            XElement.Focused += OnFocused;
             // Misc
             if (XElement.IsPassword && string.IsNullOrEmpty(XElement.Mask))
             {
@@ -114,11 +111,13 @@ namespace C1.Xamarin.Forms.Input.Platform.Android
         {
             NElement.TextChanged -= OnTextChanged;
             NElement.Completed -= OnCompleted;
+            XElement.Focused -= OnFocused;
 
             // (bindings)
             NElement.RemoveBinding(C1MaskedTextView.ValueProperty, XElement, x => x.Value);
             NElement.RemoveBinding(C1MaskedTextView.MaskProperty, XElement, x => x.Mask);
             NElement.RemoveBinding(C1MaskedTextView.PromptCharProperty, XElement, x => (object)x.PromptChar);
+            NElement.RemoveBinding(C1MaskedTextView.ShowClearButtonProperty, XElement, x => (object)x.ShowClearButton);
             NElement.RemoveBinding(C1MaskedTextView.KeyboardTypeProperty, XElement, x => (object)x.Keyboard);
             NElement.RemoveBinding(C1MaskedTextView.TextAlignmentProperty, XElement, x => (object)x.HorizontalTextAlignment);
 
@@ -135,12 +134,17 @@ namespace C1.Xamarin.Forms.Input.Platform.Android
                 NElement.RemoveBinding(C1MaskedTextView.FontSizeProperty, XElement, x => (object)x.FontSize);
             if (!string.IsNullOrEmpty(XElement.FontFamily))
                 NElement.RemoveBinding(C1MaskedTextView.FontFamilyProperty, XElement, x => x.FontFamily);
-            if (!string.IsNullOrEmpty(XElement.Text))
-                NElement.RemoveBinding(C1MaskedTextView.TextProperty, XElement, x => x.Text, mode: BindingMode.TwoWay);
+            NElement.RemoveBinding(C1MaskedTextView.FlowDirectionProperty, XElement, x => (object)x.FlowDirection);
+            NElement.RemoveBinding(C1MaskedTextView.TextProperty, XElement, x => x.Text);
         }
 
         // Switch platform color on demand
         protected static global::Android.Graphics.Color GetTextColor(XColorInput textColor) => textColor.ToAndroid();
+
+        private void OnFocused(object sender, global::Xamarin.Forms.FocusEventArgs e)
+        {
+            NElement.SoftKeyboardControl(e.IsFocused);
+        }
 
         // Update XF properties
         private void OnTextChanged(object sender, C1.Android.Input.TextChangedEventArgs e)
