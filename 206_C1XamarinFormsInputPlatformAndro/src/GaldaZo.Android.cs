@@ -76,6 +76,7 @@ namespace C1.Xamarin.Forms.Input.Platform.Android
         protected override void FinalizeNativeElement()
         {
             this.NElement.AutoComplete -= OnAutoComplete;
+            XElement.PropertyChanged -= OnXPropertyChanged;
         }
 
         private async void OnAutoComplete(object sender, C1.Android.Input.TextBoxAutoCompleteEventArgs ne)
