@@ -116,11 +116,10 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
         protected override void FinalizeNativeElement()
         {
             // Each RemoveBinding repeats the property, source, converter and mode given to
-            // SetBinding, and the null and -1 checks mirror which bindings are expected to be
+            // SetBinding, and the null check mirrors which bindings are expected to be
             // present.
             NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.SelectedBackgroundColorProperty, XElement, x => x.SelectedBackgroundColor, new DelegateConverter(value => XColor.ToNative((Color)value, null)), true, BindingMode.TwoWay);
-            if(XElement.Text != null)
-                NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.TextProperty, XElement, x => x.Text, null, true, BindingMode.TwoWay);
+            NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.TextProperty, XElement, x => x.Text, null, true, BindingMode.OneWay);
             NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.DisplayMemberPathProperty, XElement, x => x.DisplayMemberPath, null, true, BindingMode.TwoWay);
             if (XElement.DataCollection != null)
                 NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.ItemsSourceProperty, XElement, x => x.DataCollection, null, true, BindingMode.TwoWay);
@@ -129,14 +128,10 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
             NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.PlaceholderProperty, XElement, x => x.Placeholder, null, true, BindingMode.TwoWay);
             NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.TextColorProperty, XElement, x => x.TextColor, new DelegateConverter(value => XColor.ToNative((Color)value, null)), true, BindingMode.TwoWay);
             NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.TextAlignmentProperty, XElement, x => x.TextAlignment, new DelegateConverter(value => XTextAlignment.ToNative((TextAlignment)value)), true, BindingMode.TwoWay);
-            if (XElement.SelectedItem != null)
-                NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.SelectedItemProperty, XElement, x => x.SelectedItem, null, true, BindingMode.OneWay);
-            if(XElement.SelectedIndex != -1)
-                NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.SelectedIndexProperty, XElement, x => x.SelectedIndex, null, true, BindingMode.OneWay);
-            if (XElement.SelectedValue != null)
-                NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.SelectedValueProperty, XElement, x => x.SelectedValue, null, true, BindingMode.OneWay);
-            if(XElement.SelectedValuePath != null)
-                NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.SelectedValuePathProperty, XElement, x => x.SelectedValuePath, null, true, BindingMode.TwoWay);
+            NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.SelectedItemProperty, XElement, x => x.SelectedItem, null, true, BindingMode.OneWay);
+            NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.SelectedIndexProperty, XElement, x => x.SelectedIndex, null, true, BindingMode.OneWay);
+            NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.SelectedValueProperty, XElement, x => x.SelectedValue, null, true, BindingMode.OneWay);
+            NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.SelectedValuePathProperty, XElement, x => x.SelectedValuePath, null, true, BindingMode.TwoWay);
             // Handlers are detached last so a selection change raised while bindings are being
             // removed still reaches the Forms element.
             NElement.SelectedIndexChanged -= OnSelectedIndexChanged;
