@@ -161,8 +161,8 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
 							NElement.DropDownWidth = XElement.Width;
 						break;
 					case nameof(XForms.View.Height):
-						if (double.IsNaN(NElement.DropDownHeight) && !double.IsNaN(XElement.Width))
-							NElement.DropDownHeight = XElement.Width;
+						if (double.IsNaN(NElement.DropDownHeight) && !double.IsNaN(XElement.Height))
+							NElement.DropDownHeight = XElement.Height;
 						break;
 					case nameof(XForms.View.IsVisible):
 						// IsVisible has no binding, so visibility reaches the native view only
