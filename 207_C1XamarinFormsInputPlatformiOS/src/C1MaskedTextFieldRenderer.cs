@@ -54,33 +54,26 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
 
 			// Text colour is bound only when the shared control's colour is not Transparent, so a
 			// Transparent colour leaves the native field's own default in place.
-			if (XElement.TextColor != XFColor.Transparent)
+			_textColorBound = XElement.TextColor != XFColor.Transparent;
+			if (_textColorBound)
 			{
 				NElement.SetBinding(C1MaskedTextField.TextColorProperty, XElement, x => (object)x.TextColor, new DelegateConverter((object value) => { return XColor.ToNative((XFColor)value, null); }));
 			}
 
-			// Placeholder, Text, font size and font family are bound only when they hold a value
-			// at initialization; a value set later on a property that started empty is never
-			// passed to the native field.
-			if (!string.IsNullOrEmpty(XElement.Placeholder))
-				NElement.SetBinding(C1MaskedTextField.PlaceholderProperty, XElement, x => x.Placeholder);
+			// Placeholder, Text, font size and font family are always bound, so a value set later
+			// is passed to the native field.
+			NElement.SetBinding(C1MaskedTextField.PlaceholderProperty, XElement, x => x.Placeholder);
 
-			if (!string.IsNullOrEmpty(XElement.Text))
-				NElement.SetBinding(C1MaskedTextField.TextProperty, XElement, x => x.Text, mode: BindingMode.TwoWay);
+			NElement.SetBinding(C1MaskedTextField.TextProperty, XElement, x => x.Text, mode: BindingMode.TwoWay);
 
-			if (XElement.PlaceholderColor != XFColor.Transparent)
+			_placeholderColorBound = XElement.PlaceholderColor != XFColor.Transparent;
+			if (_placeholderColorBound)
 			{
 				NElement.SetBinding(C1MaskedTextField.PlaceholderColorProperty, XElement, x => x.PlaceholderColor, new DelegateConverter((object value) => { return XColor.ToNative((XFColor)value, null); }));
 			}
 
-			if (XElement.FontSize > 0)
-			{
-				NElement.SetBinding(C1MaskedTextField.FontSizeProperty, XElement, x => x.FontSize);
-			}
-			if (!string.IsNullOrEmpty(XElement.FontFamily))
-			{
-				NElement.SetBinding(C1MaskedTextField.FontFamilyProperty, XElement, x => x.FontFamily);
-			}
+			NElement.SetBinding(C1MaskedTextField.FontSizeProperty, XElement, x => x.FontSize);
+			NElement.SetBinding(C1MaskedTextField.FontFamilyProperty, XElement, x => x.FontFamily);
 
 			NElement.TextChanged += OnTextChanged;
 			NElement.EditingDidEnd += TextEditingDidEnd;
@@ -99,38 +92,33 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
 
 			NElement.RemoveBinding(C1MaskedTextField.FontAttributesProperty, XElement, x => (object)x.FontAttributes, new DelegateConverter((object value) => { return C1MaskedTextFieldRenderer.GetFontAttributes((XFontAttributes)value); }));
 
-			// Each removal repeats the condition used when binding, and the conditions are
-			// evaluated again now. If a property changed in the meantime, say from empty to set,
-			// the removal taken here no longer matches the binding that was made.
-			if (XElement.TextColor != XFColor.Transparent)
+			// Colour bindings are removed only when they were made at initialization.
+			if (_textColorBound)
 			{
 				NElement.RemoveBinding(C1MaskedTextField.TextColorProperty, XElement, x => (object)x.TextColor, new DelegateConverter((object value) => { return XColor.ToNative((XFColor)value, null); }));
+				_textColorBound = false;
 			}
 
-			if (!string.IsNullOrEmpty(XElement.Placeholder))
-				NElement.RemoveBinding(C1MaskedTextField.PlaceholderProperty, XElement, x => x.Placeholder);
+			NElement.RemoveBinding(C1MaskedTextField.PlaceholderProperty, XElement, x => x.Placeholder);
 
-			if (!string.IsNullOrEmpty(XElement.Text))
-				NElement.RemoveBinding(C1MaskedTextField.TextProperty, XElement, x => x.Text, mode: BindingMode.TwoWay);
+			NElement.RemoveBinding(C1MaskedTextField.TextProperty, XElement, x => x.Text, mode: BindingMode.TwoWay);
 
-			if (XElement.PlaceholderColor != XFColor.Transparent)
+			if (_placeholderColorBound)
 			{
 				NElement.RemoveBinding(C1MaskedTextField.PlaceholderColorProperty, XElement, x => x.PlaceholderColor, new DelegateConverter((object value) => { return XColor.ToNative((XFColor)value, null); }));
+				_placeholderColorBound = false;
 			}
 
-			if (XElement.FontSize > 0)
-			{
-				NElement.RemoveBinding(C1MaskedTextField.FontSizeProperty, XElement, x => x.FontSize);
-			}
-			if (!string.IsNullOrEmpty(XElement.FontFamily))
-			{
-				NElement.RemoveBinding(C1MaskedTextField.FontFamilyProperty, XElement, x => x.FontFamily);
-			}
+			NElement.RemoveBinding(C1MaskedTextField.FontSizeProperty, XElement, x => x.FontSize);
+			NElement.RemoveBinding(C1MaskedTextField.FontFamilyProperty, XElement, x => x.FontFamily);
 
-			// EditingDidEnd was subscribed in InitializeNativeElement, but only TextChanged is
-			// unsubscribed here.
+			// Both handlers subscribed in InitializeNativeElement are unsubscribed here.
 			NElement.TextChanged -= OnTextChanged;
+			NElement.EditingDidEnd -= TextEditingDidEnd;
 		}
+
+		private bool _textColorBound;
+		private bool _placeholderColorBound;
 		#endregion
 
 		protected static UIKeyboardType GetNativeKeyboardType(XKeyboardType type)
