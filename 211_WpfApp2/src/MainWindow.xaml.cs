@@ -22,7 +22,8 @@ namespace WpfApp2
             // Same file the Load button reads.
             string path_file = AppDomain.CurrentDomain.BaseDirectory + "\\test.rtf";
             string output_text = new RtfFilter().ConvertFromDocument(richTB.Document);
-            Create_filetext(path_file, output_text);
+            if (!Create_filetext(path_file, output_text))
+                MessageBox.Show("The document could not be saved.", "Save", MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
         private void Button_Click_1(object sender, RoutedEventArgs e)
