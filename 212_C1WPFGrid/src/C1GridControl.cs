@@ -4515,6 +4515,8 @@ namespace C1.WPF.Grid
 
             base.Dispose();
 
+            IsDisposed = true;
+
             FinalizeModel();
 
             Theme?.Dispose();
