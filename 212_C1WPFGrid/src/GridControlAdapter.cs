@@ -1082,9 +1082,17 @@ namespace C1.WPF.Grid
                     break;
 
                 case GridControlAdapterNotifyChangeAction.Replace:
-                    // Column replaces are only invalidated in place, whatever the old and new
-                    // counts are.
-                    InvalidateColumns(change.OldStartingIndex, change.OldItemsCount);
+                    // An equal-size replace keeps positions, so only the affected slots are
+                    // cleared. A size change removes and reinserts so later indexes shift.
+                    if (change.OldItemsCount == change.NewItemsCount)
+                    {
+                        InvalidateColumns(change.OldStartingIndex, change.OldItemsCount);
+                    }
+                    else
+                    {
+                        ShrinkColumns(change.OldStartingIndex, change.OldItemsCount);
+                        ShiftColumns(change.NewStartingIndex, change.NewItemsCount);
+                    }
                     break;
 
                 case GridControlAdapterNotifyChangeAction.Move:
