@@ -298,6 +298,7 @@ namespace C1.WPF.Grid
             // Cleared after disposal so that a second Dispose call does not dispose the theme
             // again.
             this.Theme = null;
+            IsDisposed = true;
 
             // Raised last, once this cell's resources are already released.
             Disposed?.Invoke(this, EventArgs.Empty);
