@@ -1217,7 +1217,7 @@ namespace C1.WPF.Grid
                                                       : new GridControlRange(range.Row + count, range.Column, 
                                                                                 -count, range.ColumnsCount);
 
-            foreach (var item in ViewEx.Children(this))
+            foreach (var item in ViewEx.Children(this).ToArray())
             {
                 var cell = (GridControlCellView)item;
                 var data = cell.Holder;
@@ -1272,7 +1272,7 @@ namespace C1.WPF.Grid
                                                       : new GridControlRange(range.Row, range.Column + count, 
                                                                                 range.RowsCount, -count); 
 
-            foreach (var item in ViewEx.Children(this))
+            foreach (var item in ViewEx.Children(this).ToArray())
             {
                 var cell = (GridControlCellView)item;
                 var data = cell.Holder;
