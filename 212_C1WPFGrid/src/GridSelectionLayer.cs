@@ -120,6 +120,8 @@ namespace C1.WPF.Grid
                 Marquee.Dispose();
         }
 
+            C1RenderThread.Rendering -= OnRendering;
+            _desiredMarqueeLocation = null;
             Grid = null;
             TopAdorner = null;
             BottomAdorner = null;
