@@ -57,10 +57,10 @@ namespace C1.WPF.Accordion
 				_expanded = null;
 			else
 			{
-                // Entering One mode makes the first expander in Items the open one. Collapsible
-                // mode keeps the current _expanded, which may be null.
+                // Entering One mode makes the first expander in Items, or else the first container
+                // in the panel, the open one. Collapsible mode keeps the current _expanded, which may be null.
                 if (this.ExpandMode == ExpandMode.One)
-                    _expanded = this.Items.OfType<C1Expander>().FirstOrDefault();
+                    _expanded = this.Items.OfType<C1Expander>().FirstOrDefault() ?? Panel?.Children.OfType<C1Expander>().FirstOrDefault();
             }
 			// Re-sync the containers so that only _expanded stays open in the One and Collapsible
 			// modes.
