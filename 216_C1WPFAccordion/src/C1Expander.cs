@@ -153,6 +153,7 @@ namespace C1.WPF.Accordion
       }
       Theme?.Dispose();
       Theme = null;
+      IsDisposed = true;
 
       Disposed?.Invoke(this, new EventArgs());
     }
@@ -547,6 +548,10 @@ namespace C1.WPF.Accordion
             _elementExpandButton.IsChecked = IsExpanded;
           }
         }
+      }
+      else if (_elementExpandButton != null)
+      {
+        _elementExpandButton.IsChecked = IsExpanded;
       }
     }
     #endregion
