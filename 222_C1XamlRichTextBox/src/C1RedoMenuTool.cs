@@ -29,7 +29,10 @@ namespace C1.Xaml.RichTextBox
 			// attached.
 			if (this.RichTextBox == null)
 			{
-				_documentHistory.HistoryChanged -= OnHistoryChanged;
+				if (_documentHistory != null)
+				{
+					_documentHistory.HistoryChanged -= OnHistoryChanged;
+				}
 				return;
 			}
 
