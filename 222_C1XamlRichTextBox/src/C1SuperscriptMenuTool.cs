@@ -24,8 +24,8 @@ namespace C1.Xaml.RichTextBox
 
 		protected override void SetEffectiveValue()
 		{
-			// Unchecking resets the runs to Top rather than to baseline.
-			_effectiveValue = IsChecked ? C1VerticalAlignment.Top : C1VerticalAlignment.Superscript;
+			// Unchecking resets the runs to baseline.
+			_effectiveValue = IsChecked ? C1VerticalAlignment.Baseline : C1VerticalAlignment.Superscript;
 		}
 
         public override void Update()
