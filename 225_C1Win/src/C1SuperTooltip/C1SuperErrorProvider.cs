@@ -789,7 +789,7 @@ namespace C1.Win.C1SuperTooltip
 		/// </summary>
 		private void ErrorManager_CurrentChanged(object sender, EventArgs e)
 		{
-			if (this._errorManager.Count != 0)
+			if (this._errorManager != null && this._errorManager.Count != 0)
 			{
 				IDataErrorInfo info = (this._errorManager.Current as IDataErrorInfo);
 				if (info != null)
