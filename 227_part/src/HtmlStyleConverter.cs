@@ -44,6 +44,8 @@ internal class HtmlStyleConverter
 
     private bool flag;
 
+    private Hashtable activeImports = new Hashtable(StringComparer.InvariantCultureIgnoreCase);
+
     private static ColorConverter colorConverter;
 
     internal enum StyleKey
@@ -96,7 +98,7 @@ internal class HtmlStyleConverter
 
     static HtmlStyleConverter()
     {
-        commentRegex = new Regex("/\\*[^*]*\\*/", RegexOptions.Compiled);
+        commentRegex = new Regex("/\\*.*?\\*/", RegexOptions.Compiled | RegexOptions.Singleline);
         importRegex = new Regex("@import\\s*\"?([^\"]+)\"?", RegexOptions.Compiled);
         colorConverter = new ColorConverter();
 
@@ -441,10 +443,13 @@ internal class HtmlStyleConverter
                         case StyleKey.FontSize:
                             {
                                 fontChanged = true;
-                                // ParsePointSize returns -1 for unparseable text. The Font
-                                // constructor then throws on the non-positive size.
+                                // ParsePointSize returns -1 for unparseable text. A
+                                // non-positive size is skipped and the running font is kept.
                                 float size = ParsePointSize(value.ToString(), baseSize);
-                                font = new Font(font.Name, size, font.Style);
+                                if (size > 0f)
+                                {
+                                    font = new Font(font.Name, size, font.Style);
+                                }
                                 break;
                             }
                         case StyleKey.Bold:
@@ -714,8 +719,7 @@ internal class HtmlStyleConverter
             return;
         }
         // Comments are removed first so that braces, commas or @import text inside them are not
-        // parsed. The pattern stops at the first '*', so a comment containing '*' before its end
-        // is not matched.
+        // parsed. The pattern ends each comment at the first "*/" that follows its start.
         css = commentRegex.Replace(css, string.Empty);
         if (css.IndexOf("@import") > -1)
         {
@@ -776,15 +780,24 @@ internal class HtmlStyleConverter
 
     public void ImportSheet(string href)
     {
+        if (activeImports.ContainsKey(href))
+        {
+            return;
+        }
+        activeImports[href] = true;
         try
         {
             // A sheet that fails to load or parse is ignored, and styling goes on without it. An
-            // import that leads back to itself recurses without a depth limit.
+            // import of a sheet that is already being imported is skipped.
             string css = af.b(basePath, href, flag);
             AddStyleSheet(css, -1f);
         }
         catch (Exception)
         {
+        }
+        finally
+        {
+            activeImports.Remove(href);
         }
     }
 
@@ -1328,7 +1341,7 @@ internal class HtmlStyleConverter
             }
             // Several numeric parts follow the CSS 1-to-4 value order: top, right, bottom, left.
             // Missing sides copy their opposite. Example: "1px 2px 3px" gives top 1, right 2,
-            // bottom 1, left 2.
+            // bottom 3, left 2.
             if (value.IndexOf(' ') > -1 && numericCount == parts.Length)
             {
                 count = parts.Length;
@@ -1347,9 +1360,9 @@ internal class HtmlStyleConverter
                         }
                     case 3:
                         {
-                            thickness.Top = thickness.Bottom = ParsePixelsOrDefault(parts[0], 0);
-                            thickness.Right = ParsePixelsOrDefault(parts[1], thickness.Top);
-                            thickness.Left = ParsePixelsOrDefault(parts[2], thickness.Right);
+                            thickness.Top = ParsePixelsOrDefault(parts[0], 0);
+                            thickness.Right = thickness.Left = ParsePixelsOrDefault(parts[1], thickness.Top);
+                            thickness.Bottom = ParsePixelsOrDefault(parts[2], thickness.Top);
                             break;
                         }
                     case 4:
@@ -1640,10 +1653,9 @@ internal class HtmlStyleConverter
         if (parts.Length >= 4 && int.TryParse(parts[1].Trim(), out hue) && int.TryParse(parts[2].Trim(new char[] { ' ', '%' }), out saturation) && int.TryParse(parts[3].Trim(new char[] { ' ', '%' }), out lightness))
         {
             float alpha;
-            // The Length check above only guarantees parts[4] exists. That holds for "hsl(a,b,c)"
-            // because the trailing ')' adds an empty element. The empty string or a missing alpha
-            // then falls back to 1, fully opaque.
-            if (!float.TryParse(parts[4].Trim(), out alpha))
+            // parts[4] exists for "hsl(a,b,c)" because the trailing ')' adds an empty element.
+            // The empty string or a missing alpha then falls back to 1, fully opaque.
+            if (parts.Length < 5 || !float.TryParse(parts[4].Trim(), out alpha))
             {
                 alpha = 1f;
             }
