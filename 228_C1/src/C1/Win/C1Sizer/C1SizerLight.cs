@@ -215,6 +215,8 @@ namespace C1.Win.C1Sizer
             }
 
 			//apply for form
+            if (!value)
+                return;
             _root = new ControlLayoutNode(frm);
             // One form is tracked at a time; the previous form's handlers were removed above, so
             // only this form drives resizes.
@@ -408,8 +410,11 @@ namespace C1.Win.C1Sizer
                 return;
 
             // Kept for later single-control rescaling in AdjustControlSizeInRecordedNodeTree.
-            _hchange = Hchange;
-            _vchange = Vchange;
+            if (node == _root)
+            {
+                _hchange = Hchange;
+                _vchange = Vchange;
+            }
             // Fonts follow the vertical factor only; a resize that only widens the form leaves
             // font sizes alone.
             double fChange = Vchange;
