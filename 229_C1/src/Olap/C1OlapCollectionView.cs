@@ -293,16 +293,18 @@ namespace C1.Olap
                     var vx = ci.PropertyInfo.GetValue(x, null);
                     var vy = ci.PropertyInfo.GetValue(y, null);
                     // Null and DBNull are compared as 0.0, so missing values sort together with
-                    // zero. This assumes the other value is comparable with a double.
-                    if (vx == System.DBNull.Value || vx == null)
+                    // zero. Against a value of another type, a missing value sorts first.
+                    bool nx = vx == System.DBNull.Value || vx == null;
+                    bool ny = vy == System.DBNull.Value || vy == null;
+                    if (nx)
                     {
                         vx = 0.0;
                     }
-                    if (vy == System.DBNull.Value || vy == null)
+                    if (ny)
                     {
                         vy = 0.0;
                     }
-                    int c = ((IComparable)vx).CompareTo(vy);
+                    int c = vx.GetType() == vy.GetType() ? ((IComparable)vx).CompareTo(vy) : (nx ? -1 : 1);
                     // The first sort description that tells the rows apart decides the order.
                     // Descending flips the sign.
                     if (c != 0)
