@@ -457,12 +457,26 @@ namespace C1.Olap
 				return;
 			}
 
+			// Updating is raised before the tallies are built; field changes made inside the
+			// handler are deferred and picked up by this pass.
+			_updating++;
+			try
+			{
+				OnUpdating(EventArgs.Empty);
+			}
+			finally
+			{
+				_updating--;
+			}
+
 			_itemCount = _filteredItemCount = 0;
             // A data source whose items were unreadable when it was assigned leaves the field list
             // empty, so fields are retried here before aggregating.
             if (Fields.Count == 0 && _dataSource != null)
             {
+                _updating++;
                 GetFieldsFromDataSource();
+                _updating--;
             }
 
             // Distinct field values are rebuilt only when the data or the field list changed;
@@ -557,10 +571,7 @@ namespace C1.Olap
 			// done gathering
 			_dataChanged = false;
 			_dirty = false;
-			// Updating is raised after the tallies are built but before the output table is
-			// rebuilt; field changes made inside the handler trigger Update again, which already
-			// holds the collected tallies.
-			OnUpdating(EventArgs.Empty);
+			// the output table is rebuilt from the collected tallies
 			UpdateOutputTable();
 			OnUpdated(EventArgs.Empty);
 		}
@@ -1026,7 +1037,7 @@ namespace C1.Olap
                         }
                     }
 #if SILVERLIGHT
-                    dt.Rows.Add(new object[] { row });
+                    dt.Rows.Add(row);
 #else
                     dt.Rows.Add(row);
 #endif
