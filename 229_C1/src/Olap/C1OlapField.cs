@@ -359,7 +359,7 @@ namespace C1.Olap
             bool inField = false;
             // The loop reads until the closing Field element or the end of input. Note that
             // reading starts from the reader's current node before the first Read.
-            for (bool done = false; !done; done = !xr.Read())
+            for (bool done = false; !done; done = done || !xr.Read())
             {
                 if (xr.NodeType == XmlNodeType.EndElement && xr.Name == "Field")
                 {
