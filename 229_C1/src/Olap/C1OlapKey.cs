@@ -224,8 +224,8 @@ namespace C1.Olap
                             // "12.5%" becomes "12.5".
                             if (format.StartsWith("p", StringComparison.InvariantCultureIgnoreCase))
                             {
-                                s1 = s1.Substring(0, s1.Length - 1);
-                                s2 = s2.Substring(0, s2.Length - 1);
+                                s1 = s1.Length > 0 ? s1.Substring(0, s1.Length - 1) : s1;
+                                s2 = s2.Length > 0 ? s2.Substring(0, s2.Length - 1) : s2;
                             }
                             // Parsing uses the current culture, while formatting used the UI
                             // culture; if they differ, parsing can fail and the comparison falls
