@@ -60,9 +60,8 @@ namespace C1.Olap
 			// calculate totals
             double v = wgt * val;
 			_sum += v;
-			// The weighted value is squared, so weights other than 1 give a spread that is not the
-			// usual weighted variance.
-			_sum2 += v * v;
+			// Each squared value is weighted once, giving the usual weighted variance.
+			_sum2 += v * val;
             _cnt += wgt;
 		}
         /// <summary>
@@ -70,12 +69,18 @@ namespace C1.Olap
         /// </summary>
         internal void AddTally(C1OlapTally value)
         {
-            // A tally with no values keeps _min and _max at 0, and merging them with Math.Min and
-            // Math.Max includes that 0; for example, merging values 5 and 7 into an empty tally
-            // gives a minimum of 0.
+            // A tally with no values keeps _min and _max at 0, so an empty side does not take part
+            // in the Min, Max, First and Last merge.
+            if (value._cnt == 0)
+            {
+                _cntAll += value._cntAll;
+                return;
+            }
             if (_cnt == 0)
             {
                 _first = value._first;
+                _max = value._max;
+                _min = value._min;
             }
             _last = value._last;
             _sum +=  value._sum;
@@ -114,8 +119,8 @@ namespace C1.Olap
 					{
                         var avg = _sum / _cnt;
 						// Population variance as E[x²] − mean². For 2 and 4: 20/2 − 3² = 1.
-						// Rounding can make the result slightly negative.
-						return (_sum2 / _cnt) - (avg * avg);
+						// Rounding can make the result slightly negative, so it is kept at 0 or more.
+						return Math.Max(0, (_sum2 / _cnt) - (avg * avg));
 					}
 					return 0;
 				case Subtotal.Var:
@@ -124,7 +129,7 @@ namespace C1.Olap
                         ? GetAggregate(Subtotal.VarP) * _cnt / (_cnt - 1)
                         : 0;
 				case Subtotal.Std:
-					// A slightly negative VarP from rounding gives NaN here.
+					// VarP is never negative, so this does not give NaN.
 					return Math.Sqrt(GetAggregate(Subtotal.Var));
 				case Subtotal.StdP:
 					return Math.Sqrt(GetAggregate(Subtotal.VarP));
