@@ -29,9 +29,9 @@ namespace C1.Olap
                     changeType = ListChangedType.ItemChanged;
                     break;
             }
-            // The change index is taken from NewStartingIndex; the old index is passed as the
-            // second argument.
-            OnListChanged(new ListChangedEventArgs(changeType, e.NewStartingIndex, e.OldStartingIndex));
+            // The change index is taken from NewStartingIndex (OldStartingIndex for a remove);
+            // the old index is passed as the second argument.
+            OnListChanged(new ListChangedEventArgs(changeType, e.Action == NotifyCollectionChangedAction.Remove ? e.OldStartingIndex : e.NewStartingIndex, e.OldStartingIndex));
         }
 
         private EventHandler<ListChangedEventArgs> _listChanged;
