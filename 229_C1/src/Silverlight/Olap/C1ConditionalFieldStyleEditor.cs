@@ -103,7 +103,7 @@ namespace C1.Silverlight.Olap
                 percent = true;
                 text = text.Substring(0, text.Length-1);
             }
-            if (double.TryParse(text, NumberStyles.Any, CultureInfo.CurrentUICulture, out value))
+            if (double.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out value))
             {
                 if (percent) value = value / 100;
                 return true;
