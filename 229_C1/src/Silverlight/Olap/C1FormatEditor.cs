@@ -127,13 +127,13 @@ namespace C1.Silverlight.Olap
 					switch (mainFormat)
 					{
 						case 'n':
-							_elementListFormats.SelectedIndex = 0;
 							_elementChkThousand.IsChecked = true;
+							_elementListFormats.SelectedIndex = 0;
 							_elementNumDec.Value = decimals;
 							break;
 						case 'f':
-							_elementListFormats.SelectedIndex = 0;
 							_elementChkThousand.IsChecked = false;
+							_elementListFormats.SelectedIndex = 0;
 							_elementNumDec.Value = decimals;
 							break;
 						case 'c':
@@ -267,7 +267,7 @@ namespace C1.Silverlight.Olap
 				}
 					
 			}
-			else if (TypeCode == TypeCode.DateTime)
+			else if (TypeCode == TypeCode.DateTime && _elementListFormats.SelectedIndex > -1)
 			{
 				_elementPDecimals.Visibility = Visibility.Collapsed;
 				_elementChkThousand.Visibility = Visibility.Collapsed;
