@@ -403,7 +403,7 @@ namespace C1.Silverlight.Olap
                 }
                 if (xr.NodeType == XmlNodeType.EndElement && xr.Name == "C1OlapChart")
                     break;
-                loop = !xr.Read();
+                loop = loop || !xr.Read();
             }
         }
 
