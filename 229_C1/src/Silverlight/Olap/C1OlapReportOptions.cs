@@ -363,7 +363,8 @@ namespace C1.Silverlight.Olap
             this._elementBtnCancel.Click += new RoutedEventHandler(_elementBtnCancel_Click);
             this._elementBtnOk.Click += new RoutedEventHandler(_elementBtnOk_Click);
 
-            this.Initialize();
+            if (this._reportOptions != null)
+                this.Initialize();
         }
 
         /// <summary>
