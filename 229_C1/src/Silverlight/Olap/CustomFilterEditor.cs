@@ -233,8 +233,12 @@ namespace C1.Silverlight.Olap
             if (IsEnabled && _elementBtnAnd != null && Filter != null)
             {
                 var cmb = sender as ComboBox;
-                // Relies on items matching enum order; SelectedIndex -1 after a Clear would cast
-                // to an undefined operator.
+                // Relies on items matching enum order; an empty selection (SelectedIndex -1, as
+                // after a Clear) is ignored so the filter keeps its operator.
+                if (cmb.SelectedIndex < 0)
+                {
+                    return;
+                }
                 var op = (ConditionOperator)cmb.SelectedIndex;
                 if (cmb == _elementCmbOption1)
                 {
