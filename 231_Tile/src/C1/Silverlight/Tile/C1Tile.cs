@@ -38,6 +38,7 @@ namespace C1.Silverlight.Tile
 		/// the source instead of swapping sides.
 		/// </summary>
 		private IEnumerator _contentEnumerator;
+		private IEnumerable _contentSource;
 		/// <summary>
 		/// Holds the item one step ahead of Content, so the item can be loaded before it is shown.
 		/// </summary>
@@ -152,7 +153,8 @@ namespace C1.Silverlight.Tile
 		{
 			if (newValue != null)
 			{
-				_contentEnumerator = ((IEnumerable)newValue).GetEnumerator();
+				_contentSource = (IEnumerable)newValue;
+				_contentEnumerator = _contentSource.GetEnumerator();
 				if (_contentEnumerator != null)
 				{
 					PrepareContentFromContentSource();
@@ -166,7 +168,7 @@ namespace C1.Silverlight.Tile
 		/// </summary>
 		private object GetNextItem()
 		{
-			if (!_contentEnumerator.MoveNext())
+			if (!MoveNextItem())
 			{
 				_contentEnumerator.Reset();
 				if (!_contentEnumerator.MoveNext())
@@ -179,6 +181,20 @@ namespace C1.Silverlight.Tile
 
 			LoadItem(item);
 		    return item;
+		}
+
+		private bool MoveNextItem()
+		{
+			try
+			{
+				return _contentEnumerator.MoveNext();
+			}
+			catch (InvalidOperationException)
+			{
+				// The source was modified; enumerate it again from its start.
+				_contentEnumerator = _contentSource.GetEnumerator();
+				return _contentEnumerator.MoveNext();
+			}
 		}
 
 		private static void LoadItem(object item)
