@@ -231,7 +231,8 @@ namespace C1.Silverlight.Tile
 	    public override void OnApplyTemplate()
 		{
 			base.OnApplyTemplate();
-            _isEnabled = IsEnabled;
+            if (!_disabledByCommand)
+                _isEnabled = IsEnabled;
 		}
 
 		protected void ChangeVisualStateCommon(bool useTransitions)
