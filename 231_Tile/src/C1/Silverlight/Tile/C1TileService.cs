@@ -494,6 +494,11 @@ namespace C1.Silverlight.Tile
             for (int i = _suspendedTiles.Count - 1; i >= 0; i--)
             {
                 C1TileBase tile = _suspendedTiles[i].Target as C1TileBase;
+                if (tile == null)
+                {
+                    _suspendedTiles.RemoveAt(i);
+                    continue;
+                }
                 // A tile stays suspended for two ticks after it updates, so it cannot be picked
                 // again on the very next tick. At zero it moves back into the enabled list under
                 // the same WeakReference.
@@ -514,6 +519,11 @@ namespace C1.Silverlight.Tile
                 {
                     int index = _random.Next(_enabledTiles.Count);
                     C1TileBase tile = _enabledTiles[index].Target as C1TileBase;
+                    if (tile == null)
+                    {
+                        _enabledTiles.RemoveAt(index);
+                        continue;
+                    }
                     tile.UpdateTile();
                     // The tile is moved to the suspended list right after it updates. Because of
                     // that it cannot be picked twice in the same tick, and the count of enabled
