@@ -109,8 +109,10 @@ namespace C1.Util.Localization
 			int i = 0;
 			foreach(string formName in ht.Keys)
 			{
-				DorviRoTranslation[] formTrans = 
-					DorviRoTranslation.LoadTransArrayFromHashtable(ht[formName] as Hashtable);
+				Hashtable formHt = ht[formName] as Hashtable;
+				DorviRoTranslation[] formTrans = formHt == null ?
+					new DorviRoTranslation[0] :
+					DorviRoTranslation.LoadTransArrayFromHashtable(formHt);
 				DorviRoFormLocalization formLoc = 
 					new DorviRoFormLocalization(formName, formTrans);
 				formLocArray[i++] = formLoc;
