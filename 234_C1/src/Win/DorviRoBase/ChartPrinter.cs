@@ -152,6 +152,7 @@ namespace C1.Win.DorviRoBase
                 bMetric = System.Globalization.RegionInfo.CurrentRegion.IsMetric;
             }
 
+            Margins savedMargins = (Margins)this.DefaultPageSettings.Margins.Clone();
             if (bMetric)
             {
                 // Margins are held in hundredths of an inch, and the dialog in metric mode reads
@@ -163,9 +164,9 @@ namespace C1.Win.DorviRoBase
             }
 
 			// The dialog edits the shared DefaultPageSettings in place, so later prints pick up
-			// the changes whatever button the user chose.
+			// the changes; if the dialog is not confirmed, the original margins are put back.
 			psd.PageSettings = this.DefaultPageSettings;
-			psd.ShowDialog();
+			if (psd.ShowDialog() != DialogResult.OK) this.DefaultPageSettings.Margins = savedMargins;
 			psd.Dispose();
         }
 
