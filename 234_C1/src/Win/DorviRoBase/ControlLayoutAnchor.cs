@@ -234,16 +234,27 @@ namespace C1.Win.DorviRoBase
 				originalBounds.Clear();
 				this.originalBounds = null;
 			}
+			if (children != null)
+			{
+				List<ControlLayoutAnchor> oldChildren = children;
+				children = null;
+				foreach (ControlLayoutAnchor child in oldChildren)
+				{
+					child.Detach();
+				}
+			}
 			if (target != null)
 			{
 				// A form without child anchors rescales once at ResizeEnd rather than on every
 				// Resize during a drag.
 				if (target is Form && !applyToChildren)
 				{
+					((Form)target).ResizeEnd -= new EventHandler(this.OnTargetResize);
 					((Form)target).ResizeEnd += new EventHandler(this.OnTargetResize);
 				}
 				else
 				{
+					target.Resize -= new EventHandler(this.OnTargetResize);
 					target.Resize += new EventHandler(this.OnTargetResize);
 				}
 				originalBounds = new Dictionary<Control, Rectangle>();
