@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Drawing;
+using System.Drawing.Imaging;
 using C1.Win.DorviRoBase;
 
 namespace C1.Win.DorviRoBase
@@ -316,7 +317,7 @@ namespace C1.Win.DorviRoBase
             for (int i = 0; i < propsLength; i++)
             {
                 PropertyInfo prop = props[i];
-                if (prop.CanRead && (prop.CanWrite || (!prop.PropertyType.IsArray && prop.PropertyType.GetInterface("ICollection") != null)))
+                if (prop.CanRead && prop.GetIndexParameters().Length == 0 && (prop.CanWrite || (!prop.PropertyType.IsArray && prop.PropertyType.GetInterface("ICollection") != null)))
                 {
                     if (prop.GetCustomAttributes(typeof(XmlAttributeAttribute), true).Length <= 0)
                     {
@@ -464,7 +465,18 @@ namespace C1.Win.DorviRoBase
             }
             else if (serializationVisibility == DesignerSerializationVisibility.Content)
             {
-                if (((ICollection)graph).Count > 0)
+                if (!(graph is ICollection))
+                {
+                    // make xml element for nested object
+                    xmlWriter.WriteStartElement(name, typePrefix);
+
+                    SerializeNamespaces(xmlWriter, namespaces);
+                    SerializeType(xmlWriter, graph, typeSerialization, typeSerialization == TypeSerialization.Custom ? typeNameSupport : null);
+
+                    SerializeProperties(xmlWriter, graph);
+                    xmlWriter.WriteEndElement();
+                }
+                else if (((ICollection)graph).Count > 0)
                 {
                     xmlWriter.WriteStartElement(name, typePrefix);
                     SerializeNamespaces(xmlWriter, namespaces);
@@ -863,7 +875,11 @@ namespace C1.Win.DorviRoBase
             {
                 MemoryStream stream = new MemoryStream();
 
-                image.Save(stream, image.RawFormat);
+                ImageFormat format = ImageFormat.Png;
+                foreach (ImageCodecInfo codec in ImageCodecInfo.GetImageEncoders())
+                    if (codec.FormatID == image.RawFormat.Guid)
+                        format = image.RawFormat;
+                image.Save(stream, format);
                 int streamLength = (int)stream.Length;
 
                 if (streamLength == 0)
@@ -887,8 +903,8 @@ namespace C1.Win.DorviRoBase
             stream.Write(rawImage, 0, rawImage.Length);
             stream.Flush();
             stream.Seek(0, SeekOrigin.Begin);
+            // the stream stays open for the lifetime of the image
             Image image = Bitmap.FromStream(stream);
-            stream.Close();
 
             return image;
         }
