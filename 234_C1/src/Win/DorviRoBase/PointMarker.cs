@@ -159,13 +159,21 @@ namespace C1.Win.DorviRoBase
 			}
 			set
 			{
-				// The outline pen is retinted in place rather than recreated; if none exists yet
-				// PrepareDrawing builds it from outlineColor.
+				// The outline pen is retinted in place rather than recreated, or disposed when the
+				// colour becomes empty; if none exists yet PrepareDrawing builds it from outlineColor.
 				if (! outlineColor.Equals(value))
 				{
 					if (outlinePen != null)
 					{
-						outlinePen.Color = value;
+						if (value.IsEmpty)
+						{
+							outlinePen.Dispose();
+							outlinePen = null;
+						}
+						else
+						{
+							outlinePen.Color = value;
+						}
 					}
 				}
 				outlineColor = value;
