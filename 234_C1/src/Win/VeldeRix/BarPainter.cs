@@ -81,7 +81,7 @@ namespace C1.Win.VeldeRix
                     int corner = faceCorners[cornerFaces[nearest, side], j];
                     this.sides[side].Vertices[j].X = (float) this.corners[corner].x;
                     this.sides[side].Vertices[j].Y = (float) this.corners[corner].y;
-                    if (this.sides[side].Depth > this.distances[corner])
+                    if (this.sides[side].Depth < this.distances[corner])
                     {
                         this.sides[side].Depth = this.distances[corner];
                     }
