@@ -309,7 +309,7 @@ namespace C1.Win.VeldeRix
 			{
 				if( axisType == AxisTypeEnum.AxisY )
 				{
-					end.Setup( _view.CubeVertices[ edgeVertices [ backEdge [ 0 ] ] ].y , value , _view.CubeVertices[ edgeVertices [ currentEdge ] ].z);
+					end.Setup( _view.CubeVertices[ edgeVertices [ backEdge [ 0 ] ] ].x , value , _view.CubeVertices[ edgeVertices [ currentEdge ] ].z);
 				}
 				if( axisType == AxisTypeEnum.AxisZ )
 				{
@@ -1741,7 +1741,7 @@ namespace C1.Win.VeldeRix
 			// further down.
 			if(  min == max )
 			{
-				double tempN = min * roundN;
+				double tempN = Math.Abs( min * roundN );
 				min -= tempN;
 				max += tempN;
 			}
