@@ -650,7 +650,7 @@ namespace C1.Win.VeldeRix
 			{
 				if (triangle.Highlighted)
 				{
-					if (minBrush != null)
+					if (br != null)
 						gr.FillPolygon(br, new PointF[] { p0, p3, p2 });
 				}
 				else if (triangle.Clockwise)
