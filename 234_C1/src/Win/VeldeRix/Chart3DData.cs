@@ -1158,6 +1158,7 @@ namespace C1.Win.VeldeRix
                 // by a point count and that many x y z triples.
                 int numSeries = int.Parse(mSerializeList[1].ToString(), System.Globalization.CultureInfo.InvariantCulture);
                 double hole = double.Parse(mSerializeList[2].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+                ds.Hole = hole;
                 int cursor = 3;
                 for (int i = 0; i < numSeries; i++)
                 {
