@@ -943,7 +943,7 @@ namespace C1.Win.VeldeRix
         /// </summary>
         protected internal override int GetColumnByPointIndex(int pointIndex)
         {
-            int column = C1.Win.DorviRoBase.ChartDrawing.Mod(this.PointData[pointIndex].sortIndex, this.rowCountValue);
+            int column = this.PointData[pointIndex].sortIndex / this.rowCountValue;
             if (column >= 0 && column < this.CountX)
             {
                 return column;
