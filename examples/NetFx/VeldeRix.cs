@@ -82,7 +82,7 @@ namespace Examples
                 view.IsInteractive = true;
                 Console.WriteLine("view rotation x {0}, z {1}", view.RotationX, view.RotationZ);
                 Mouse(chart, "Down", MouseButtons.Left, 100, 100);
-                Mouse(chart, "Move", MouseButtons.None, 140, 130);
+                Mouse(chart, "Move", MouseButtons.Left, 140, 130);
                 Mouse(chart, "Up", MouseButtons.Left, 140, 130);
                 Console.WriteLine("after a drag from (100,100) to (140,130): rotation x {0}, z {1}", view.RotationX, view.RotationZ);
                 group.ChartType = Chart3DTypeEnum.Surface;

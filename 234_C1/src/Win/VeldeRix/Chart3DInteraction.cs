@@ -655,10 +655,10 @@ namespace C1.Win.VeldeRix
 			// axis.
 			eventMaps.AddMap( new MouseDownEventMap(System.Windows.Forms.MouseButtons.Left, ActionEnum.ModifyStart));		
 			eventMaps.AddMap( new MouseUpEventMap(System.Windows.Forms.MouseButtons.Left, ActionEnum.ModifyEnd));		
-			eventMaps.AddMap( new MouseMoveEventMap(Keys.None, ActionEnum.Rotate));		
-			eventMaps.AddMap( new MouseMoveEventMap(Keys.Shift, ActionEnum.Translate));		
-			eventMaps.AddMap( new MouseMoveEventMap(Keys.Control, ActionEnum.Scale));	
-			eventMaps.AddMap( new MouseMoveEventMap(Keys.Alt, ActionEnum.ZoomUpdate));		
+			eventMaps.AddMap( LeftMoveMap(Keys.None, ActionEnum.Rotate));		
+			eventMaps.AddMap( LeftMoveMap(Keys.Shift, ActionEnum.Translate));		
+			eventMaps.AddMap( LeftMoveMap(Keys.Control, ActionEnum.Scale));	
+			eventMaps.AddMap( LeftMoveMap(Keys.Alt, ActionEnum.ZoomUpdate));		
 
 			eventMaps.AddMap(new KeyPressEventMap('r', ActionEnum.Reset));
 			eventMaps.AddMap(new KeyPressEventMap('x', ActionEnum.SetAxisX));
@@ -666,6 +666,13 @@ namespace C1.Win.VeldeRix
 			eventMaps.AddMap(new KeyPressEventMap('z', ActionEnum.SetAxisZ));
 			eventMaps.AddMap(new KeyPressEventMap('n', ActionEnum.SetAxisNone));
 		}		
+
+		private static MouseMoveEventMap LeftMoveMap(Keys keys, ActionEnum act)
+		{
+			MouseMoveEventMap map = new MouseMoveEventMap(keys, act);
+			map.m_button = System.Windows.Forms.MouseButtons.Left;
+			return map;
+		}
 	}
 
 	/// <summary>
@@ -992,8 +999,8 @@ namespace C1.Win.VeldeRix
 							mArg = (MouseEventArgs)eGrp.Args;
 						// Mouse-move maps need an exact modifier match and an exact button match,
 						// unlike mouse up/down which treat modifier 0 as a wildcard. Default move
-						// maps carry no button, so during a drag a move with the left button held
-						// does not match them and falls through to the DoModifyEndAction path in
+						// maps carry the left button, so a move with no button held does not
+						// match them and falls through to the DoModifyEndAction path in
 						// OnMouseMoveEvent.
 						if (mArg != null && m_modifiers == eGrp.Modifiers && m_button == mArg.Button)
 							return action;
