@@ -1125,6 +1125,7 @@ namespace C1.Win.VeldeRix
 			rowLabels.Owner	= this;
 			columnLabels.Owner	= this;
 			chartStyles.Owner	= this;
+			chartStyles.Parent	= this;
 		}
 
 		internal VeldeRix chart
