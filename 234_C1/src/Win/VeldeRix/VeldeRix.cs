@@ -706,11 +706,17 @@ namespace C1.Win.VeldeRix
 		/// <param name="filename">A string, the file to save the properties to</param>
 		public void SaveChartTemplateToFile(string filename)
 		{
-            // The flag makes the property bag write template properties only. It is cleared only
-            // on normal return; an exception from SaveFile leaves it set for later saves.
+            // The flag makes the property bag write template properties only. It is cleared
+            // whether or not SaveFile throws.
             isSavingTemplate = true;
-            m_propbag.SaveFile(filename); 
-            isSavingTemplate = false;
+            try
+            {
+                m_propbag.SaveFile(filename); 
+            }
+            finally
+            {
+                isSavingTemplate = false;
+            }
 		}
         /// <summary>
 		/// Reads template properties from baseChart object and returns them as a string.
@@ -728,7 +734,7 @@ namespace C1.Win.VeldeRix
 		/// <returns>A string containing the template properties</returns>
 		public string SaveChartTemplateToString(bool formatting)
 		{
-            // As in SaveChartTemplateToFile, the flag is not cleared if GetProperties throws.
+            // The flag is not cleared if GetProperties throws.
             isSavingTemplate = true;
             string s = m_propbag.GetProperties(formatting);                
             isSavingTemplate = false;
@@ -749,10 +755,21 @@ namespace C1.Win.VeldeRix
             g.ChartData = null;
 
             // While this flag is set, the property bag treats the read as a template load. It is
-            // not reset if ReadFile throws, so a failed load leaves it set.
+            // reset even if ReadFile throws, and a failed load gives the data back to the group.
             isSavingTemplate = true;
-            m_propbag.ReadFile(filename);
-            isSavingTemplate = false;
+            try
+            {
+                m_propbag.ReadFile(filename);
+            }
+            catch
+            {
+                g.ChartData = d;
+                throw;
+            }
+            finally
+            {
+                isSavingTemplate = false;
+            }
 
             // Group0 is looked up again here rather than reusing g, since the read may have
             // rebuilt the groups; the saved data is then reattached to both the group and its
