@@ -37,7 +37,7 @@ namespace C1.Win.DorviRoBase.Designer
 
 		public bool ContainsPoint(Point aPoint)
 		{
-			return m_handleRect.Contains(aPoint);
+			return m_movingRect.Contains(aPoint);
 		}
 
 		static public void DrawHandles(Graphics graphics, Rectangle aRect)
