@@ -1372,7 +1372,7 @@ namespace C1.WPF.TreeView
             }
 
             prevItem = (C1TreeViewItem)ParentPresenter.GetContainer(ParentCollection[index - 1]);
-            if (!visible || (prevItem != null && prevItem.IsExpanded))
+            if (prevItem != null && (!visible || prevItem.IsExpanded))
             {
                 if (!prevItem.Items.IsEmpty)
                 {
@@ -1628,7 +1628,7 @@ namespace C1.WPF.TreeView
 
             if (IsExpanded)
             {
-                for (int i = Items.Count - 1; i > 0; i--)
+                for (int i = Items.Count - 1; i >= 0; i--)
                 {
                     if (Panel == null)
                     {
