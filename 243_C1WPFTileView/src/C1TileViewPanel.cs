@@ -386,6 +386,7 @@ namespace C1.WPF.TileView
 					CalculatedDock = Dock.Top;
 				else if (CalculatedDock == Dock.Right)
 					CalculatedDock = Dock.Bottom;
+				orientation = CalculatedDock.GetOrientation();
 			}
 
 			// bind scrollbar style to tileview
