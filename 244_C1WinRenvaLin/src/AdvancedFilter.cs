@@ -57,6 +57,7 @@ namespace C1.Win.RenvaLin
         public AdvancedFilter()
             : base(null)
         {
+            this.Conditions = new List<ConditionTaskFilter>();
         }
 
         /// <summary>
