@@ -54,7 +54,7 @@ namespace C1.GanttView
 			_caps.Add(Deadline = Add(typeof(Task), "Deadline", false, null), DesignStrings.Deadline);
 			_caps.Add(ConstraintType = Add(typeof(Task), "ConstraintType", false, -1), DesignStrings.ConstraintType);
 			_caps.Add(ConstraintDate = Add(typeof(Task), "ConstraintDate", false, null), DesignStrings.ConstraintDate);
-			_caps.Add(HideBar = Add(typeof(Task), "HideBar", false, -1), DesignStrings.HideBar);
+			_caps.Add(HideBar = Add(typeof(Task), "HideBar", false, false), DesignStrings.HideBar);
 			_caps.Add(Predecessors = Add(typeof(Task), typeof(string), "Predecessors", false, ""), DesignStrings.Predecessors); 			
 			_caps.Add(Resources = Add(typeof(Task), typeof(string), "Resources", false, ""), DesignStrings.Resources); 			
 			_caps.Add(CustomFields = Add(typeof(Task), typeof(string), "CustomFields", false, ""), DesignStrings.CustomFields); 			
