@@ -21,11 +21,11 @@ namespace C1.Win.RenvaLin
         {
             // The single item is painted by OnDrawItem as a swatch of the current color, so owner
             // drawing and the one empty item below are both required.
-            DrawMode = DrawMode.OwnerDrawFixed;
+            base.DrawMode = DrawMode.OwnerDrawFixed;
             // A one-pixel native list keeps the combo's own dropdown from showing; the palette is
             // a separate ColorForm opened in OnDropDown.
-            DropDownHeight = 1;
-            DropDownStyle = ComboBoxStyle.DropDownList;
+            base.DropDownHeight = 1;
+            base.DropDownStyle = ComboBoxStyle.DropDownList;
 
             // DropDownList needs at least one item to draw the closed box; its text is never
             // shown.
