@@ -158,7 +158,7 @@ namespace C1.Win.RenvaLin
             // Only the active filter is reapplied, so the visible tasks follow the edited
             // conditions; inactive filters just change their stored data.
             if (_owner.ActiveFilter == _filter)
-                new FilterCommand(_owner, _filter).Execute();
+                ((ICommand)new FilterCommand(_owner, _filter)).Execute();
         }
 
         void ICommand.UnExecute()
@@ -167,7 +167,7 @@ namespace C1.Win.RenvaLin
             // The reapply is needed on undo too, or the task visibility would still reflect the
             // undone conditions.
             if (_owner.ActiveFilter == _filter)
-                new FilterCommand(_owner, _filter).Execute();
+                ((ICommand)new FilterCommand(_owner, _filter)).Execute();
         }
     }
 
@@ -202,14 +202,14 @@ namespace C1.Win.RenvaLin
             // The fifth argument is always null from this command, in both Execute and UnExecute.
             _filter.UpdateFilterAction(_newName, _newField, _newOperator, _newValue, null);
             if (_owner.ActiveFilter == _filter)
-                new FilterCommand(_owner, _filter).Execute();
+                ((ICommand)new FilterCommand(_owner, _filter)).Execute();
         }
 
         void ICommand.UnExecute()
         {
             _filter.UpdateFilterAction(_oldName, _oldField, _oldOperator, _oldValue, null);
             if (_owner.ActiveFilter == _filter)
-                new FilterCommand(_owner, _filter).Execute();
+                ((ICommand)new FilterCommand(_owner, _filter)).Execute();
         }
     }
 }
