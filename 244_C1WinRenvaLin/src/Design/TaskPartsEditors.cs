@@ -104,8 +104,9 @@ namespace C1.Win.RenvaLin.Design
 						if (kvp.Value is decimal)
 						{
 							CodeDomTask.CodeMethodReferenceExpression decmr = new CodeDomTask.CodeMethodReferenceExpression(new CodeDomTask.CodeTypeReferenceExpression(typeof(decimal)), "Parse");
-							CodeDomTask.CodePrimitiveExpression vtcp = new CodeDomTask.CodePrimitiveExpression(kvp.Value.ToString());
-							value1 = new CodeDomTask.CodeMethodInvokeExpression(decmr, new CodeDomTask.CodeExpression[] {vtcp});
+							CodeDomTask.CodePrimitiveExpression vtcp = new CodeDomTask.CodePrimitiveExpression(((decimal)kvp.Value).ToString(System.Globalization.CultureInfo.InvariantCulture));
+							CodeDomTask.CodePropertyReferenceExpression invc = new CodeDomTask.CodePropertyReferenceExpression(new CodeDomTask.CodeTypeReferenceExpression(typeof(System.Globalization.CultureInfo)), "InvariantCulture");
+							value1 = new CodeDomTask.CodeMethodInvokeExpression(decmr, new CodeDomTask.CodeExpression[] {vtcp, invc});
 						}
 						else
 							value1 = new CodeDomTask.CodePrimitiveExpression(kvp.Value);
