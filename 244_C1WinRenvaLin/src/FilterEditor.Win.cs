@@ -131,7 +131,7 @@ namespace C1.Win.RenvaLin
                     {
                         // The overwrite prompt appears only on a rename. Keeping the same name
                         // would otherwise find the filter itself and delete it.
-                        if (_filter.Name != newName && !CanOverwrite(newName))
+                        if (string.Compare(_filter.Name, newName, true) != 0 && !CanOverwrite(newName))
                             return false;
 
                         // Skipped when nothing changed, so saving again without edits does
@@ -659,7 +659,7 @@ namespace C1.Win.RenvaLin
                     valueCell = CreateResourcesComboBoxCell();
                     break;
                 case FilterField.Custom:
-                    if (type == typeof(DateTime))
+                    if (type == typeof(DateTime) && (operatorSelected == null || !(operatorSelected is IsWithinOperator || operatorSelected is IsNotWithinOperator)))
                         valueCell = CreateCalendarCell();
                     else if (type == typeof(bool))
                         valueCell = CreateBooleanComboBoxCell();
@@ -918,7 +918,7 @@ namespace C1.Win.RenvaLin
         private bool AddToResouceDropDown(DataGridViewCell cell, object value)
         {
             DataGridViewComboBoxCellExtended refCell = cell as DataGridViewComboBoxCellExtended;
-            if (refCell != null && !refCell.Items.Contains(value))
+            if (refCell != null && value != null && !refCell.Items.Contains(value))
             {
                 refCell.Items.Add(value);
                 refCell.Value = value;
