@@ -137,9 +137,23 @@ namespace C1.Win.RenvaLin
 			// AdoptChild moves children[0] out of this collection, so the count drops each pass
 			// and the loop ends. The children go back to the summary's own parent before the
 			// summary is removed.
-			while (children.Count > 0)
+			if (parent == null)
 			{
-				parent.AdoptChild(children[0]);
+				// With no outline parent, the children are outdented to the top level, last first,
+				// so none of them gains a later sibling as its own child.
+				for (int i = children.Count - 1; i >= 0; i--)
+				{
+					Task child = children[i] as Task;
+					if (child != null)
+						child.Outdent();
+				}
+			}
+			else
+			{
+				while (children.Count > 0)
+				{
+					parent.AdoptChild(children[0]);
+				}
 			}
 			tasks.RemoveTask(summaryTask);
 		}
