@@ -50,9 +50,9 @@ internal class AlphabetReadingMapEntryConverter : TypeConverter
             if (values.Length == 2)
             {
                 char alphabet = (char)TypeDescriptor.GetConverter(typeof(char)).ConvertFromString(context, culture, values[0]);
-                // The reading keeps the leading space that ConvertTo writes after the separator,
-                // because the parts are not trimmed.
-                string reading = values[1];
+                // The reading is trimmed, which drops the space that ConvertTo writes after the
+                // separator.
+                string reading = values[1].Trim();
                 return new AlphabetReadingMapEntry(alphabet, reading); 
             }
         }
