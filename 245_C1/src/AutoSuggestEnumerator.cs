@@ -57,7 +57,7 @@ internal class AutoSuggestEnumerator : ComTypes.IEnumString
             Runtime.Marshal.WriteInt32(pceltFetched, cost);
         }
 
-        return cost > 0 ? 1 : 0;
+        return celt == 0 ? 0 : 1;
     }
 
     public int Skip(int celt) 
