@@ -108,7 +108,7 @@ internal abstract class BorderRenderer
 		Region clipRegion = Gr.Clip;
 		if (HasUniformBorderColors(thisBorderPainter))
 		{
-			Color color = thisBorderPainter.BackColor;
+			Color color = (thisBorderPainter.Borders.Left != Color.Empty) ? thisBorderPainter.Borders.Left : thisBorderPainter.BackColor;
 			int all2 = thisBorderPainter.Thickness.All;
 			if (all2 != 0 && color != Color.Transparent)
 			{
