@@ -79,8 +79,9 @@ namespace C1.Framework.Drawing.Gdi
 			//set fontstyle
 			if ((style & FontStyle.Bold) != 0)
 				logfont.lfWeight = 700;
-			// Italic, strikeout and underline are set or cleared to match style, but weight is
-			// only raised to 700; a bold source font stays bold when style has no Bold flag.
+			else
+				logfont.lfWeight = 400;
+			// Italic, strikeout, underline and weight are set or cleared to match style.
 			if ((style & FontStyle.Italic) != 0)
 				logfont.lfItalic = 1;
 			else
@@ -116,10 +117,10 @@ namespace C1.Framework.Drawing.Gdi
 			LOGFONT logfont = new LOGFONT();
 			UnsafeNativeMethods.GetObject(font.Handle,
 				Marshal.SizeOf(typeof(LOGFONT)), ref logfont);
-			// Converts points to logical height; for example, at 96 DPI size 9 gives (int)(9 * 96)
-			// / 72 = 12. The result is positive, unlike the negative heights taken from GDI+
+			// Converts points to logical height; for example, at 96 DPI size 9 gives -((int)(9 * 96)
+			// / 72) = -12. The result is negative, like the heights taken from GDI+
 			// fonts.
-			logfont.lfHeight = ((int)(size * LogPixelsY)) / 72;
+			logfont.lfHeight = -(((int)(size * LogPixelsY)) / 72);
 
 			IntPtr newHandle = UnsafeNativeMethods.CreateFontIndirect(ref logfont);
 			if (newHandle == System.IntPtr.Zero)
