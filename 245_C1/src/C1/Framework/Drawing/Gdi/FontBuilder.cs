@@ -214,10 +214,10 @@ namespace C1.Framework.Drawing.Gdi
 		/// <param name="pitch">A <see cref="FontPitch"/> value specifying the pitch of the font.</param>
 		public FontBuilder(string faceName, FontFamily family, int height, int escapement, FontStyle fontStyle, int orientation, FontPitch pitch)
 		{
-			// Family and the charset keep their field defaults here; the family argument is not
-			// stored by this constructor.
+			// The charset keeps its field default here.
 			this.height = height;
 			this.faceName = faceName;
+			this.family = family;
 
 			// Bold sets weight 700; without Bold, weight stays 0.
 			if ((fontStyle & FontStyle.Bold) == FontStyle.Bold)
