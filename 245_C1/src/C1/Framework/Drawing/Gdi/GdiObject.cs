@@ -76,7 +76,7 @@ namespace C1.Framework.Drawing.Gdi
 			// nothing.
 			if (_handle != System.IntPtr.Zero)
 			{
-				if (!UnsafeNativeMethods.DeleteObject(_handle))
+				if (!UnsafeNativeMethods.DeleteObject(_handle) && disposing)
 					throw new SystemErrorException();
 
 				_handle = System.IntPtr.Zero;
