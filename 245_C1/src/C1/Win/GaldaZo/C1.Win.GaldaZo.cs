@@ -325,7 +325,10 @@ namespace C1.Win.GaldaZo
 				catch (Exception)
 				{
 				}
-				imageStream.Close();
+				// The decoded image keeps reading from its stream, so the stream is closed only
+				// when no image was produced.
+				if (result == null)
+					imageStream.Close();
 			}
 
 			return result;
