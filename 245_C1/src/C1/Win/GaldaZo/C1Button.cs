@@ -828,8 +828,8 @@ namespace C1.Win.GaldaZo
 						this.ResetFont();
 						this._themedFont = null;
 					}
-					// Default buttons read RootPath itself as the fore color key. Accent and
-					// Subtle buttons append their own sub-path.
+					// Default buttons read the Default state fore color directly under RootPath.
+					// Accent and Subtle buttons append their own sub-path.
 					System.String text = this.RootPath;
 					if (this.ButtonType != global::C1.Win.GaldaZo.ButtonType.Default)
 					{
@@ -844,6 +844,10 @@ namespace C1.Win.GaldaZo
 						{
 							text += "Accent\\Default\\ForeColor";
 						}
+					}
+					else
+					{
+						text += "Default\\ForeColor";
 					}
 					if (this._themeProxy.HasValue(text))
 					{
