@@ -110,7 +110,7 @@ namespace C1.Win.GaldaZo
         /// <summary>
         /// Gets or sets a value indicating whether the empty color can be selected.
         /// </summary>
-        [RefreshProperties(RefreshProperties.Repaint), MergableProperty(true), DefaultValue(true)]
+        [RefreshProperties(RefreshProperties.Repaint), MergableProperty(true), DefaultValue(false)]
         [C1Category("Behavior")]
         [C1Description("C1ColorPicker.AllowEmpty", "Gets or sets a value indicating whether the empty color can be selected.")]
         public bool AllowEmpty
