@@ -463,11 +463,12 @@ namespace C1.Win.GaldaZo
 		{
 			TimeSpan span = new TimeSpan(1, 0, 0, 0);
 			UpDownButtonClickEventArgs e = new UpDownButtonClickEventArgs(1, false);
-			// The override runs only while focused. The base handlers always run, and a handler
-			// setting Done stops the step.
+			// The override runs only while focused, and it completes the step itself. Otherwise the
+			// base handlers run, and a handler setting Done stops the step.
 			if (Focused)
 			{
 				OnUpDownButtonClick(e);
+				return;
 			}
 			if (e.Done)
 			{
@@ -526,6 +527,7 @@ namespace C1.Win.GaldaZo
 			if (Focused)
 			{
 				OnUpDownButtonClick(e);
+				return;
 			}
 			if (e.Done)
 			{
