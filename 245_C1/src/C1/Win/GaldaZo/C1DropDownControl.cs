@@ -416,15 +416,15 @@ namespace C1.Win.GaldaZo
 
 					Size newImageSize = Size.Empty;
 					// Image and ImageList exclude each other. Setting an image while a list is set
-					// drops the list and its index and key; newImageSize then stays empty, which
-					// forces a layout update.
+					// drops the list and its index and key; the new image size then differs from
+					// the empty old size, which forces a layout update.
 					if (value != null && _imageList != null)
 					{
 						_imageIndex = -1;
 						_imageKey = "";
 						_imageList = null;
 					}
-					else if (_image != null)
+					if (_image != null)
 					{
 						newImageSize = _image.Size;
 					}
