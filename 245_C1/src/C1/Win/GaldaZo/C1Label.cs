@@ -1533,6 +1533,7 @@ namespace C1.Win.GaldaZo
 				{
 					return;
 				}
+				valueDescriptor = null;
 				boundAtDesignTime = DesignMode;
 				dataSource = binding.DataSource;
 				dataField = binding.BindingMemberInfo.BindingMember;
@@ -1558,6 +1559,7 @@ namespace C1.Win.GaldaZo
 			}
 			else
 			{
+				valueDescriptor = null;
 				boundAtDesignTime = false;
 				dataField = "";
 			}
@@ -1579,8 +1581,8 @@ namespace C1.Win.GaldaZo
 		{
 			get
 			{
-				// The descriptor is cached after the first successful lookup and is not refreshed
-				// later.
+				// The descriptor is cached after the first successful lookup until the Value
+				// binding changes.
 				if (valueDescriptor == null)
 				{
 					System.Windows.Forms.Binding binding = base.DataBindings["Value"];
