@@ -502,14 +502,13 @@ namespace C1.Win.GaldaZo
 				m_table.RowStyles[0].SizeType = SizeType.AutoSize;
 			}
 
-			// Setting Date rebuilds the title text, so Calendar must already be current. Culture
-			// and format are assigned after this point, so a change to them shows only on the next
-			// refresh.
-			m_lblMonth.Date = _month;
+			// Setting Date rebuilds the title text, so Calendar, culture and format must already
+			// be current when it is assigned.
 			m_lblMonth.BackColor = TitleBackColor;
 			m_lblMonth.ForeColor = TitleForeColor;
 			m_lblMonth.CurrentCulture = CurrentCulture;
 			m_lblMonth.TitleFormat = TitleFormat;
+			m_lblMonth.Date = _month;
 
 			DayLabel dl;
 
@@ -709,10 +708,10 @@ namespace C1.Win.GaldaZo
 				return null;
 
 			int j = DayOfWeekIndex(date.DayOfWeek) + 2;
-			// This is a cheap starting row, day / 7, since a day can't sit above that row. The
-			// search stops at the first cell whose date matches year, month and day, so leading
-			// and trailing copies in other rows are also found.
-			for (int i = c_dayStartRow + date.Day / 7; i < c_dayEndRow; i++)
+			// The search runs from the first week row and stops at the first cell whose date
+			// matches year, month and day, so leading and trailing copies in other rows are also
+			// found.
+			for (int i = c_dayStartRow; i < c_dayEndRow; i++)
 			{
 				DayLabel dl = m_table.GetControlFromPosition(j, i) as DayLabel;
 				if (dl != null && dl.DateTime.Day == date.Day && dl.DateTime.Month == date.Month && 
@@ -803,7 +802,7 @@ namespace C1.Win.GaldaZo
 					_showLeadingDays = value;
 					this.SuspendLayout();
 					m_table.SuspendLayout();
-					_fillLeadingDays();
+					_refresh();
 					m_table.ResumeLayout(true);
 					this.ResumeLayout(true);
 				}
@@ -1223,7 +1222,7 @@ namespace C1.Win.GaldaZo
 		
 		public bool ContainsDate(DateTime date)
 		{
-            DateTime sstart = CalendarHelper.GetMonthStart(date, Calendar);
+            DateTime sstart = CalendarHelper.GetMonthStart(_month, Calendar);
 			DateTime eend;
 			// December 9999 has no next month to add, so the range is closed at DateTime.MaxValue,
 			// which is inclusive only of earlier ticks.
