@@ -98,7 +98,7 @@ namespace C1.Win.GaldaZo
 			/// <summary>
 			/// Determines whether to persist the FocusBorderColor related properties
 			/// </summary>
-			protected bool ShouldSerializeFocusBorderColorr()
+			protected bool ShouldSerializeFocusBorderColor()
 			{
 				return (_rangeSlider.VisualStyle == VisualStyle.Custom) && _rangeSlider.VisualStyleRenderer.IsThemeProperty("Styles.FocusBorderColor") && !_rangeSlider.VisualStyleRenderer.TryGetThemeValue(_rangeSlider, "Styles.FocusBorderColor", _focusBorderColor);
 			}
@@ -106,7 +106,7 @@ namespace C1.Win.GaldaZo
 			/// <summary>
 			/// Resets the FocusBorderColor related properties
 			/// </summary>
-			protected void ResetShowFocusBorderColorr()
+			protected void ResetFocusBorderColor()
 			{
 				_focusBorderColor = _rangeSlider.VisualStyleRenderer.TrackColor;
 			}
