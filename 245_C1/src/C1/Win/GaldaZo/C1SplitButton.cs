@@ -68,10 +68,8 @@ namespace C1.Win.GaldaZo
 		/// </param>
 		protected override void Dispose(bool disposing)
 		{
-			// The base dispose runs first. IsDisposed is checked afterward, so the cleanup below
+			// IsDisposed is checked before the base dispose runs, so the cleanup below
 			// runs only while that flag is still false.
-			base.Dispose(disposing);
-
 			if (disposing)
 			{
 				if (!this.IsDisposed)
@@ -85,6 +83,8 @@ namespace C1.Win.GaldaZo
 						_splitButtonUiaElement.Unsubscribe();
 				}
 			}
+
+			base.Dispose(disposing);
 		}
 
 		internal void DestroyPopupForm()
@@ -576,7 +576,7 @@ namespace C1.Win.GaldaZo
 		// EN: perform paint of DropDownButtonPart
 		private void PaintDropDownPart(Message m)
 		{
-			Graphics graphics = Graphics.FromHwnd(m.HWnd);
+			using (Graphics graphics = Graphics.FromHwnd(m.HWnd))
 			VisualStyleRenderer.DrawDropDownSplitButton(graphics,
 				Theme[DropDownArrowState.Normal],
 				_dropDownButtonBounds,
