@@ -694,6 +694,8 @@ namespace C1.Win.GaldaZo
         /// <returns>A value indicating whether text was successfully converted to a value of the target type.</returns>
         public ErrorReasonEnum ParseContent(out Object parsedValue, ErrorInfo errorInfo)
         {
+            if (errorInfo == null)
+                errorInfo = this.ErrorInfo.Clone();
             return this.ParseContent(this.Text, out parsedValue, errorInfo, true);
         }
 
