@@ -1118,9 +1118,9 @@ public partial class C1TextBox : TextBox, ISupportInitialize, ICustomTypeDescrip
 		if (isStyleReset)
 		{
 			Brush visualStyleBrush = backgroundSetting.GetBrush(0, 0, 1, 1);
-			if (visualStyleBrush != null)
+			if (visualStyleBrush is SolidBrush solidVisualStyleBrush)
 			{
-				color = ((SolidBrush)visualStyleBrush).Color;
+				color = solidVisualStyleBrush.Color;
 			}
 		}
 		else
