@@ -1030,7 +1030,7 @@ namespace C1.Win.GaldaZo
                 string text = Text;
                 for (int i = 0; i < text.Length; i++)
                 {
-                    if (CharHelper.IsFullWidth(text[i]))
+                    if (length > 1 && CharHelper.IsFullWidth(text[i]))
                         length--;
                     // The loop stops once the remaining limit drops below 2, so the base limit
                     // never goes lower through this loop unless MaxLength itself starts lower.
