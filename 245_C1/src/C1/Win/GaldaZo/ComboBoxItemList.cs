@@ -56,8 +56,9 @@ namespace C1.Win.GaldaZo
             {
                 if (this.BoundList)
                 {
-                    // The internal list is written as well, so the index must also be valid there.
+                    // When bound, only the bound list is written.
                     this.boundItemList[index] = value;
+                    return;
                 }
                 this.internalList[index] = value;
             }
@@ -219,9 +220,8 @@ namespace C1.Win.GaldaZo
         /// <see cref="T:System.Collections.IList"/>.</param>
         public void Remove(object value)
         {
-            // The index comes from IndexOf, which searches the bound list when one is set, while
-            // the removal acts on the internal list.
-            int index = this.IndexOf(value);
+            // The index is taken from the internal list, where the removal acts.
+            int index = internalList.IndexOf(value);
             if (index >= 0)
             {
                 // Nothing is raised when the value is not in the internal list.
@@ -238,9 +238,8 @@ namespace C1.Win.GaldaZo
         /// <param name="index">The zero-based index of the item to remove.</param>
         public void RemoveAt(int index)
         {
-            // The reported item is read through the indexer, so when bound it comes from the bound
-            // list.
-            object item = this[index];
+            // The reported item is read from the internal list, where the removal acts.
+            object item = internalList[index];
             internalList.RemoveAt(index);
             OnCollectionChanged(NotifyCollectionChangedAction.Remove, item, index);
         }
