@@ -236,8 +236,8 @@ namespace C1.Win.GaldaZo
 
         #region Dispose
         /// <summary>
-        /// The explicit IDisposable path only detaches the panel and the string handler and empties
-        /// Controls. The child controls and the renderer are released through Dispose(bool).
+        /// The explicit IDisposable path detaches the panel and the string handler, empties
+        /// Controls, then runs Dispose(bool), which releases the child controls and the renderer.
         /// </summary>
         void System.IDisposable.Dispose()
         {
@@ -250,6 +250,7 @@ namespace C1.Win.GaldaZo
                 _uiStrings.CollectionChanged -= UIStrings_CollectionChanged;
             }
             Controls.Clear();
+            base.Dispose();
         }
 
         protected override void Dispose(bool disposing)
@@ -2616,9 +2617,8 @@ namespace C1.Win.GaldaZo
                 {
                     _parentForm.VisibleChanged -= ParentForm_VisibleChanged;
                 }
-                // The parent must be a Form or null; any other container throws
-                // InvalidCastException here.
-                _parentForm = (Form)Parent;
+                // Only a Form parent is watched; any other container leaves _parentForm null.
+                _parentForm = Parent as Form;
                 if (_parentForm != null)
                 {
                     _parentForm.VisibleChanged += ParentForm_VisibleChanged;
@@ -2646,12 +2646,9 @@ namespace C1.Win.GaldaZo
                     Initialize();
                 }
                 DateTime today = ClampDate(TodayDate);
-                // A today date outside the allowed range disables the Today button. ClampDate also
-                // strips the time, so only dates outside the range differ here.
-                if (TodayDate != today)
-                {
-                    _btnToday.Enabled = false;
-                }
+                // A today date outside the allowed range disables the Today button; one inside it
+                // enables the button. Dates are compared without their time of day.
+                _btnToday.Enabled = TodayDate.Date == today.Date;
             }
         }
 
