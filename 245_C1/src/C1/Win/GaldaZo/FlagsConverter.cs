@@ -180,7 +180,7 @@ namespace C1.Win.GaldaZo
 				}
 				// sort items based on specified order
 				nSpecified = items.Count;
-                // Shrinking-gap compare-and-swap pass keyed on v, which puts items in valueInfo
+                // Shrinking-gap compare-and-swap passes keyed on v, restarted after any swap, which put items in valueInfo
                 // row order; with 3 items the gap is 1 only, with 5 items gaps 2 then 1.
                 for (int k = nSpecified >> 1; k > 0; k--)
                 {
@@ -194,6 +194,7 @@ namespace C1.Win.GaldaZo
                             v[i] = v[j];
                             items[j] = s;
                             v[j] = vi;
+                            k = (nSpecified >> 1) + 1;
                         }
                         i++;
                     }
