@@ -83,9 +83,9 @@ namespace C1.Win.GaldaZo
 		/// </summary>
 		protected bool ShouldSerializeInherit()
 		{
-			// Serialized only when every bit of All is cleared, so a partly inherited mask is not
+			// Serialized whenever the mask differs from All, so a partly inherited mask is
 			// written.
-			return(m_inherit & FormatInfoInheritFlags.All) == 0;
+			return m_inherit != FormatInfoInheritFlags.All;
 		}
 
 		/// <summary>
