@@ -488,6 +488,16 @@ namespace C1.Win.GaldaZo
 
     #endregion
 
+    private ValueIntervalCollection CloneIntervals(ValueIntervalCollection source)
+    {
+      ValueIntervalCollection res = new ValueIntervalCollection(this.pvControlInherit, this.itemType);
+      foreach (ValueInterval vi in source)
+      {
+        res.Add((ValueInterval) ((ICloneable) vi).Clone());
+      }
+      return res;
+    }
+
     /// <summary>
     /// With permanently false, the current lists are stashed by type and any lists stashed for the
     /// new type are restored. With permanently true, the lists are converted in place and only
@@ -513,12 +523,13 @@ namespace C1.Win.GaldaZo
           {
             this.pvValuesExcluded = Array.CreateInstance(itemType, 0);
           }
-          if (this.pvIntervals != null)
+          if (this.pvIntervals != null && this.pvIntervalsByType[itemType] == null)
           {
-            // Interval conversion may fail for the new type; in that case the collection stashed
-            // for that type, if any, is used instead.
+            // A copy of the intervals is converted, so the stashed collection keeps its bounds; if
+            // conversion fails, the collection stashed for that type, if any, is used instead.
             try
             {
+              this.pvIntervals = CloneIntervals(this.pvIntervals);
               this.pvIntervals.SetItemType(itemType);
             }
             catch
@@ -750,9 +761,9 @@ namespace C1.Win.GaldaZo
       this.pvInherit = PostValidationInheritFlags.All;
       this.pvAllowDbNull = true;
       this.pvValidation = PostValidationTypeEnum.ValuesAndIntervals;
-      this.pvValues = Array.CreateInstance(typeof(string), 0);
-      this.pvValuesExcluded = Array.CreateInstance(typeof(string), 0);
-      // The collection keeps its current item type, while the value arrays go back to string.
+      this.pvValues = Array.CreateInstance(this.itemType, 0);
+      this.pvValuesExcluded = Array.CreateInstance(this.itemType, 0);
+      // The collection and the value arrays keep the current item type.
       this.pvIntervals.Clear();
       this.pvErrorMessage = "";
       this.pvCaseSensitive = false;
@@ -794,9 +805,15 @@ namespace C1.Win.GaldaZo
         }
         try
         {
-          // Only FormatException is caught, so other conversion failures such as
-          // InvalidCastException propagate to the caller.
+          // Only FormatException and OverflowException are caught, so other conversion failures
+          // such as InvalidCastException propagate to the caller.
           comparableValue = (IComparable) Convert.ChangeType(value, this.itemType, this.pvControlInherit.GetCulture());
+        }
+        catch (OverflowException)
+        {
+          if(errorInfo != null && TextHelper.IsNullOrEmptyString(errorInfo.ErrorMessage))
+            errorInfo.ErrorMessage = GaldaZoStrings.errValuesIntervalsError;
+          return false;
         }
         catch (FormatException)
         {
