@@ -35,9 +35,9 @@ namespace C1.Win.GaldaZo.GrapeCity.Framework.Input
 			ime.Enable = isEnable;
 			if (isEnable)
 			{
-				// An editor that is enabled but reports NotFound is opened, so that any later Off
+				// An editor that is enabled but not open is opened, so that any later Off
 				// or Close handling starts from an open state.
-				if (ime.StatusWindow.Status == Ime.ImeStatus.NotFound)
+				if (ime.StatusWindow.Status != Ime.ImeStatus.On)
 					ime.StatusWindow.Status = Ime.ImeStatus.On;
 			}
 			else if (ime.StatusWindow.Status == Ime.ImeStatus.On)
@@ -109,9 +109,9 @@ namespace C1.Win.GaldaZo.GrapeCity.Framework.Input
 			public const int CloseIndex = 3;
 			public const int NativeIndex = 4;
 			/// <summary>
-			/// This shares slot 4 with NativeIndex, so GetImeMode returns the same mode whether or
-			/// not FullShape is set on the native non-katakana branch. For Korean that mode is
-			/// HangulFull, and slot 5 is never read.
+			/// This shares slot 4 with NativeIndex; on the native non-katakana branch GetImeMode
+			/// reads slot 4 when FullShape is set and slot 5 otherwise. For Korean these are
+			/// HangulFull and Hangul.
 			/// </summary>
 			public const int NativeFullShapeIndex = 4;
 			public const int SecondNativeIndex = 5;
@@ -248,7 +248,7 @@ namespace C1.Win.GaldaZo.GrapeCity.Framework.Input
 				{
 					return (convMode & Ime.ImeConversionMode.FullShape) != 0 ?
 						imeModes[ImeModeRule.NativeFullShapeIndex] :
-						imeModes[ImeModeRule.NativeIndex];
+						imeModes[ImeModeRule.SecondNativeIndex];
 				}
 			}
 			else
