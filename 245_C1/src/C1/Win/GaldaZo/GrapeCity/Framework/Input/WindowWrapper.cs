@@ -225,8 +225,8 @@ namespace C1.Win.GaldaZo.GrapeCity.Framework.Input
 
 		public void Dispose()
 		{
-			// Once the window is cleared, a second call does nothing.
-			if (this.factWindow != null)
+			// Once the window and the hooks are cleared, a second call does nothing.
+			if (this.factWindow != null || this.hooks.Count > 0)
 			{
 				this.processors.Clear();
 
