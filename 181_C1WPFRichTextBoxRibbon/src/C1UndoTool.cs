@@ -36,8 +36,9 @@ namespace C1.WPF.RichTextBox.Ribbon
         }
 
         /// <summary>
-        /// Moves the HistoryChanged subscription when the editor or its history is replaced. With
-        /// no editor it unsubscribes but keeps the old reference.
+        /// Moves the HistoryChanged subscription when the editor or its history is replaced, and
+        /// enables the tool only when there is something to undo. With no editor it unsubscribes
+        /// but keeps the old reference.
         /// </summary>
         public void Update()
         {
@@ -58,6 +59,8 @@ namespace C1.WPF.RichTextBox.Ribbon
                 _documentHistory = RichTextBox.DocumentHistory;
                 _documentHistory.HistoryChanged += OnHistoryChanged;
             }
+
+            IsEnabled = _documentHistory.CanUndo;
         }
 
         protected override void Do(C1TextRange range)
