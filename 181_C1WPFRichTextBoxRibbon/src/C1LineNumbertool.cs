@@ -65,7 +65,8 @@ namespace C1.WPF.RichTextBox.Ribbon
 		private void OnLoaded(object sender, RoutedEventArgs e)
 		{
 			// Subscribed on load, so selection changes made during construction do not reach the
-			// editor.
+			// editor. Loaded can fire more than once, so any earlier handler is removed first.
+			SelectedItemChanged -= OnSelectedItemChanged;
 			SelectedItemChanged += OnSelectedItemChanged;
 		}
 
