@@ -40,6 +40,8 @@ namespace C1.WPF.RichTextBox
 
         void OnLoaded(object sender, RoutedEventArgs e)
         {
+            // Loaded can fire more than once, so any earlier handler is removed first.
+            SelectedItemChanged -= OnSelectedItemChanged;
             SelectedItemChanged += OnSelectedItemChanged; 
         }
 
