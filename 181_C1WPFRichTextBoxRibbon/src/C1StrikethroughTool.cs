@@ -43,7 +43,7 @@ namespace C1.WPF.RichTextBox.Ribbon
                 //Removing strikethrough
                 if (value == null)
                 {
-                    foreach (var decoration in run.TextDecorations)
+                    foreach (var decoration in run.TextDecorations ?? new C1TextDecorationCollection())
                     {
                         newDecorationValue.Add(decoration);
                     }
