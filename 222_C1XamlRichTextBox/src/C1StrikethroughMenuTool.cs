@@ -29,7 +29,7 @@ namespace C1.Xaml.RichTextBox
 				// becomes null.
 				if(_effectiveValue == null)
 				{
-					foreach (var v in item.TextDecorations)
+					foreach (var v in item.TextDecorations ?? new C1TextDecorationCollection())
 					{
 						value.Add(v);
 					}
