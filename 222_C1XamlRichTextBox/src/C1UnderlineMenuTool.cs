@@ -46,7 +46,7 @@ namespace C1.Xaml.RichTextBox
 				if (_effectiveValue == null)
 				{
 
-					foreach (var c in run.TextDecorations)
+					foreach (var c in run.TextDecorations ?? new C1TextDecorationCollection())
 					{
 						collection.Add(c);
 					}
