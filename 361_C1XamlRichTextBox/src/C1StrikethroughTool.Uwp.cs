@@ -21,9 +21,8 @@ namespace C1.Xaml.RichTextBox {
                 // changed in place.
                 C1TextDecorationCollection textDecorationCollection = new C1TextDecorationCollection();
                 if (value == null) {
-                    // This loop assumes the run already has decorations. A run with null
-                    // decorations would fail here.
-                    foreach (C1TextDecoration textDecoration in r.TextDecorations) {
+                    // A run with null decorations is read as an empty collection.
+                    foreach (C1TextDecoration textDecoration in r.TextDecorations ?? new C1TextDecorationCollection()) {
                         textDecorationCollection.Add(textDecoration);
                     }
                     // If strikethrough was not present, Remove does nothing and the other
