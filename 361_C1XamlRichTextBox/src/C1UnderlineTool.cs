@@ -12,9 +12,9 @@ namespace C1.Xaml.RichTextBox {
             foreach (C1Run r in range.Runs) {
                 C1TextDecorationCollection textDecorationCollection = new C1TextDecorationCollection();
                 if (_effectiveValue == null) {
-                    // This assumes the run already has decorations, as in the strikethrough
-                    // version.
-                    foreach (C1TextDecoration textDecoration in r.TextDecorations) {
+                    // A run with null decorations is read as an empty collection, as in the
+                    // strikethrough version.
+                    foreach (C1TextDecoration textDecoration in r.TextDecorations ?? new C1TextDecorationCollection()) {
                         textDecorationCollection.Add(textDecoration);
                     }
                     textDecorationCollection.Remove(C1TextDecorations.Underline[0]);
