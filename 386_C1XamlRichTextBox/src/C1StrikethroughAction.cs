@@ -12,7 +12,7 @@ namespace C1.Xaml.RichTextBox
 				C1TextDecorationCollection set = new C1TextDecorationCollection();
 				if (_effectiveValue == null)//Remove strikethrough
 				{
-					foreach (C1TextDecoration a in r.TextDecorations){
+					foreach (C1TextDecoration a in r.TextDecorations ?? new C1TextDecorationCollection()){
 						set.Add(a);
 					}
 					set.Remove(C1TextDecorations.Strikethrough[0]);
