@@ -15,7 +15,7 @@ namespace C1.Xaml.RichTextBox
                 var col = new C1TextDecorationCollection();
                 if (_effectiveValue == null)
                 {
-                    foreach (var d in run.TextDecorations)
+                    foreach (var d in run.TextDecorations ?? new C1TextDecorationCollection())
                     {
                         col.Add(d);
                     }
