@@ -35,7 +35,7 @@ namespace C1.Silverlight.RichTextBox
                 // strikethrough.
                 if (value == null)
                 {
-                    foreach (var t in r.TextDecorations)
+                    foreach (var t in r.TextDecorations ?? new C1TextDecorationCollection())
                     {
                         c.Add(t);
                     }
