@@ -27,7 +27,7 @@ namespace C1.Silverlight.RichTextBox
                 // are copied.
                 if (value == null)
                 {
-                    foreach (C1TextDecoration item in run.TextDecorations)
+                    foreach (C1TextDecoration item in run.TextDecorations ?? new C1TextDecorationCollection())
                     {
                         newValue.Add(item);
                     }
