@@ -32,7 +32,7 @@ namespace C1.Xaml.RichTextBox
                 // left with no decorations gets null rather than an empty collection.
                 if (value == null)
                 {
-                    foreach (var item2 in item.TextDecorations)
+                    foreach (var item2 in item.TextDecorations ?? new C1TextDecorationCollection())
                     {
                         itemValue.Add(item2);
                     }
