@@ -1332,7 +1332,7 @@ namespace C1.WPF
       }
 
       prev = (C1TreeViewItem)ParentPresenter.GetContainer(ParentCollection[index - 1]);
-      if (!visible || (prev != null && prev.IsExpanded == true))
+      if (prev != null && (!visible || prev.IsExpanded == true))
       {
         if (prev.Items.Count > 0)
         {
