@@ -1332,7 +1332,7 @@ namespace C1.Xaml
             tvi = (C1TreeViewItem)this.ParentPresenter.GetContainer(this.ParentCollection[i - 1]);
             // When visible is true, a collapsed previous sibling is returned itself, without
             // descending into it.
-            if (!visible || (tvi != null && tvi.IsExpanded))
+            if (tvi != null && (!visible || tvi.IsExpanded))
             {
                 if (tvi.Items.Count > 0)
                 {
