@@ -1347,7 +1347,7 @@ namespace C1.Silverlight
 
             // The previous node is the deepest last descendant of the previous sibling. It is
             // found by walking forward from the sibling's first child until this node is reached.
-            if (!visible || ((result != null) && result.IsExpanded))
+            if ((result != null) && (!visible || result.IsExpanded))
             {
                 // is sibling expanded? get it's last child
                 if (result.Items.Count > 0)
