@@ -1251,7 +1251,7 @@ namespace C1.WPF
 
       // previous sibling
       prev = (C1TreeViewItem)ParentPresenter.GetContainer(ParentCollection[index - 1]);
-      if (!visible || (prev != null && prev.IsExpanded))
+      if (prev != null && (!visible || prev.IsExpanded))
       {
         // last descendant
         if (prev.Items.Count > 0)
