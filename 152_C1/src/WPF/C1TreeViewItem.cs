@@ -353,7 +353,7 @@ namespace C1.WPF
       double height = defaultItemHeight;
       if (IsExpanded)
       {
-        for (int i = Items.Count - 1; i > 0; i--)
+        for (int i = Items.Count - 1; i >= 0; i--)
         {
           // Measuring with infinite size is meant to realize the items host so Panel can resolve.
           if (Panel == null)
