@@ -289,9 +289,9 @@ namespace C1.Silverlight
             double measuredHeight = defaultItemHeight;
             if (this.IsExpanded)
             {
-                // Walks children from the last index down to 1, so the child at index 0 is never
-                // measured here; the header itself counts once through defaultItemHeight.
-                for (int index = this.Items.Count - 1; index > 0; index--)
+                // Walks children from the last index down to 0; the header itself counts once
+                // through defaultItemHeight.
+                for (int index = this.Items.Count - 1; index >= 0; index--)
                 {
                     // Panel stays null until the items host exists, so a measure with infinite
                     // size is forced first to make the template and panel available.
