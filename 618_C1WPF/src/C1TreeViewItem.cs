@@ -339,9 +339,8 @@ namespace C1.WPF
       double height = defaultItemHeight;
       if (IsExpanded)
       {
-        // The loop stops at i > 0, so the child at index 0 is never measured here. The returned
-        // height covers the default height plus the children from index 1 upward.
-        for (int i = Items.Count - 1; i > 0; i--)
+        // The returned height covers the default height plus every child.
+        for (int i = Items.Count - 1; i >= 0; i--)
         {
           //if children items are not measured then measure them
           if (Panel == null)
