@@ -64,7 +64,7 @@ namespace C1.WPF.RichTextBox
         /// <param name="range">The text range.</param>
 		protected override void Do(C1.Silverlight.RichTextBox.Documents.C1TextRange range)
 		{
-			if (SpellChecker == null && RichTextBox.SpellChecker == null)
+			if (SpellChecker == null && !(RichTextBox.SpellChecker is LandeRoChecker))
 			{
 				C1.Silverlight.C1MessageBox.Show(Silverlight.RichTextBox.Resources.C1_Silverlight_RichTextBox_Toolbar.Tools_SpellCheck_NotConfigured,
 							"",
