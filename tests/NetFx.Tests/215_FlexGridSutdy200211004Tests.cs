@@ -21,5 +21,17 @@ namespace NetFx.Tests
             vm.ButtonShowGrid.Execute();
             Assert.Null(vm.Model.ItemList);
         }
+
+        [Fact]
+        public void ShowGridFillsTheCollectionTheViewAlreadyHolds()
+        {
+            // A binding reads ItemList once, before the command runs, and keeps that collection.
+            var vm = new MainViewModel(new MainModel());
+            var bound = vm.Model.ItemList;
+            vm.ButtonShowGrid.Execute();
+            vm.ButtonShowGrid.Execute();
+            Assert.Same(bound, vm.Model.ItemList);
+            Assert.Equal(100000, bound.Count);
+        }
     }
 }
