@@ -26,7 +26,7 @@ namespace C1.MisaVia
 		/// a new collection is never empty.
 		/// </summary>
 		internal CategoryCollection(object owner) :
-			base(null)
+			base(owner)
 		{
 			LoadDefaults();
 		}
