@@ -24,11 +24,11 @@ namespace C1.MisaVia
     }
 
     /// <summary>
-    /// The owner argument is not passed on, so OwnerInternal is null here and GetDefaults and
-    /// RefreshDefaults fall back to CalendarInfo.Culture.
+    /// The owner is passed on, so GetDefaults and RefreshDefaults read the culture of an owning
+    /// CategoryStorage, and CalendarInfo.Culture otherwise.
     /// </summary>
     internal CategoryCollection(object owner)
-      : base(null)
+      : base(owner)
     {
     }
 
