@@ -24,7 +24,7 @@ namespace C1.MisaVia
         /// </summary>
         /// <param name="owner">The owner of category collection.</param>
         internal CategoryCollection(object owner)
-            : base(null)
+            : base(owner)
         {
             // The collection starts with the twenty defaults. Being empty at this point,
             // MergeExisting finds no matches and every item is a new instance.
