@@ -627,11 +627,11 @@ namespace C1.Xaml.Schedule
 					{
 						var coverElement = GetCoverElement(p.Key);
 						coverElement.AddCoveredElements(this, p.Value);
-						// An element that covers nothing ends the whole load here: later entries
-						// are dropped and RebuildUI and the size handlers are skipped.
+						// An element that covers nothing is skipped; later entries are still
+						// loaded.
 						if (coverElement.CoveredElements.Count == 0)
 						{
-							return;
+							continue;
 						}
 						_dataCoverElements.Add(coverElement);
 					}
