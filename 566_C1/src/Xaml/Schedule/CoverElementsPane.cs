@@ -622,7 +622,7 @@ namespace C1.Xaml.Schedule
                         ce.AddCoveredElements(this, rec.Value);
                         if (ce.CoveredElements.Count == 0)
                         {
-                            return;
+                            continue;
                         }
                         _dataCoverElements.Add(ce);
                     }
