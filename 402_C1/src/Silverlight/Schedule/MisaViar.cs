@@ -309,8 +309,12 @@ namespace C1.Silverlight.Schedule
             index = Math.Max(0, index);
             index = Math.Min(index, maxIndex);
 
+            System.Collections.Generic.List<SchedulerGroupItem> updatingItems = new System.Collections.Generic.List<SchedulerGroupItem>();
             foreach (SchedulerGroupItem item in VisibleGroupItems)
+            {
                 item.BeginUpdate();
+                updatingItems.Add(item);
+            }
 
             VisibleGroupItems.Clear();
             int i;
@@ -350,6 +354,8 @@ namespace C1.Silverlight.Schedule
 
             RebuildVisualIntervals(false);
             VisibleGroupItems.EndUpdate();
+            foreach (SchedulerGroupItem item in updatingItems)
+                item.EndUpdate();
             UpdateCanNavigate();
             UpdateGroupScrollBar();
         }
