@@ -103,7 +103,7 @@ namespace C1.WPF.Core
         public static int GetKeyCode(this KeyEventArgs keyEvent)
         {
             // Converts the WPF key to its Win32 virtual-key code.
-            return KeyInterop.VirtualKeyFromKey(keyEvent.Key);
+            return KeyInterop.VirtualKeyFromKey(keyEvent.Key == Key.System ? keyEvent.SystemKey : keyEvent.Key);
         }
 
         /// <summary>
