@@ -417,7 +417,7 @@ namespace C1.WPF.Accordion
             }
             else if (ExpandMode == ExpandMode.One)
             {
-                _expanded = Items.OfType<C1Expander>().FirstOrDefault();
+                _expanded = Items.OfType<C1Expander>().FirstOrDefault() ?? Panel?.Children.OfType<C1Expander>().FirstOrDefault();
             }
             UpdateAccordionItemsIsExpanded();
         }
