@@ -392,12 +392,12 @@ namespace C1.WPF.Accordion
 		private void OnExpandModeChanged(ExpandMode oldValue)
 		{
 			// Switching to Any drops the single-item tracking. Switching to One picks the first
-			// item that is itself an expander; generated containers are not in Items. Collapsible
-			// keeps the current _expanded.
+			// item that is itself an expander, or else the first generated container in the panel.
+			// Collapsible keeps the current _expanded.
 			if (ExpandMode == ExpandMode.Any)
 				_expanded = null;
 			else if (ExpandMode == ExpandMode.One)
-				_expanded = Items.OfType<C1Expander>().FirstOrDefault();
+				_expanded = Items.OfType<C1Expander>().FirstOrDefault() ?? Panel?.Children.OfType<C1Expander>().FirstOrDefault();
 
 			// Runs for every mode change, but the helper itself skips Any mode.
 			UpdateAccordionItemsIsExpanded();
