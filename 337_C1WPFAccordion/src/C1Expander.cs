@@ -217,6 +217,12 @@ namespace C1.WPF.Accordion
                     _elementExpandButton.IsChecked = IsExpanded;
                 }
             }
+            else
+            {
+                // The button has toggled itself, but IsExpanded does not follow here, so the
+                // button is put back.
+                _elementExpandButton.IsChecked = IsExpanded;
+            }
         }
 
         #region Changing/Changed events
