@@ -44,6 +44,17 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void DateListFindsAStoredDayGivenWithATimeOfDay()
+        {
+            // the list keeps days only; the dates looked for may carry their time
+            var days = new DateList();
+            days.Add(Monday);
+            Assert.True(days.Contains(new[] { Monday.Date.AddDays(2), Monday.AddHours(3) }));
+            Assert.True(days.Contains(new System.Collections.Generic.List<DateTime> { Monday.AddHours(3) }));
+            Assert.False(days.Contains(new[] { Monday.AddDays(1) }));
+        }
+
+        [Fact]
         public void WeeklyPatternExpandsIntoOccurrencesWithExceptionsAndEnd()
         {
             MisaViaStorage storage = NewStorage();
