@@ -103,6 +103,16 @@ public class ScheduleDateListTests
         Assert.Equal(new DateTime(2024, 3, 5), list.GetNextDate(new DateTime(2024, 3, 1, 10, 0, 0)));
         Assert.Equal(DateTime.MaxValue, list.GetNextDate(new DateTime(2024, 3, 5)));
     }
+
+    [Fact]
+    public void AnyOfSeveralDatesIsFoundByItsDay()
+    {
+        var list = new C1.MisaVia.DateList();
+        list.Add(new DateTime(2024, 3, 5));
+        Assert.True(list.Contains(new[] { new DateTime(2024, 3, 1), new DateTime(2024, 3, 5, 12, 0, 0) }));
+        Assert.True(list.Contains(new System.Collections.Generic.List<DateTime> { new DateTime(2024, 3, 5, 12, 0, 0) }));
+        Assert.False(list.Contains(new[] { new DateTime(2024, 3, 6, 12, 0, 0) }));
+    }
 }
 
 // The schedule's object model (C1.MisaVia). Its storage (MisaViaStorage) can't be made on Linux: its built-in
