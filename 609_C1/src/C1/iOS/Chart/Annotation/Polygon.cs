@@ -118,7 +118,7 @@ namespace C1.iOS.Chart.Annotation
 					    // Dimension 1 holds X values and dimension 0 holds Y values.
 					    var xs = series.GetValues(1);
 					    var ys = series.GetValues(0);
-					    if ((xs == null || ind <= xs.Length - 1) && (ys == null || ind <= ys.Length - 1))
+					    if ((xs == null || ind <= xs.Length - 1) && (ys != null && ind <= ys.Length - 1))
 					    {
 						    // When the series has no X values, the point index itself is used as
 						    // the X value.
