@@ -136,9 +136,8 @@ namespace C1.UWP.Chart.Annotation
                         // In that case only the other array's length limits the index.
                         if (dataX == null || pointIndex <= dataX.Length - 1)
                         {
-                            if (dataY == null || pointIndex <= dataY.Length - 1)
+                            if (dataY != null && pointIndex <= dataY.Length - 1)
                             {
-                                // dataY is read here without a null check.
                                 var orgPoint = new _Point(dataX == null ? axisX.Convert(pointIndex) : axisX.Convert(dataX[pointIndex]), axisY.Convert(dataY[pointIndex]));
                                 // In DataIndex mode each polygon point is an offset in pixels from
                                 // the indexed data point.
