@@ -144,7 +144,7 @@ namespace C1.Xaml.Chart.Annotation
                         var ys = ser.GetValues(0);
                         if ((xs == null || pointIndex <= xs.Length - 1))
                         {
-                            if ((ys == null || pointIndex <= ys.Length - 1))
+                            if ((ys != null && pointIndex <= ys.Length - 1))
                             {
                                 var pos = new DorviRo._Point(
                                     xs == null ? axisX.Convert(pointIndex) : axisX.Convert(xs[pointIndex]),
