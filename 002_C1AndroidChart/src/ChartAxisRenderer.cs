@@ -1362,7 +1362,7 @@ namespace C1.Android.Chart
             double logBase = _axis.LogBase;
             AxisType axtype = _axis.AxisType;
 
-            if (double.IsNaN(logBase))
+            if (double.IsNaN(logBase) || logBase <= 0)
             {
                 if (_axis.Reversed)
                 {
@@ -2270,7 +2270,8 @@ namespace C1.Android.Chart
         }
 
         /// <summary>
-        /// Reversed axes mirror the custom result against the far edge. Y passes Top and Height
+        /// A reversed X axis mirrors the custom result within the axis rectangle, a reversed Y axis
+        /// against the bottom edge. Y passes Top and Height
         /// while X passes Left and Right, so the custom function must handle both forms.
         /// </summary>
         private double CustomConvertWrapper(double val)
@@ -2279,7 +2280,7 @@ namespace C1.Android.Chart
             {
                 if (_axis.Reversed)
                 {
-                    return _axrect.Right - _customConvert(val, _axrect.Left, _axrect.Right);
+                    return _axrect.Left + _axrect.Right - _customConvert(val, _axrect.Left, _axrect.Right);
                 }
                 return _customConvert(val, _axrect.Left, _axrect.Right);
             }
