@@ -1509,7 +1509,7 @@ namespace C1.iOS.Chart
             double d = _actualMax - _actualMin;
             double lb = _axis.LogBase;
             var tp = _axis.AxisType;
-            if (double.IsNaN(lb))
+            if (double.IsNaN(lb) || lb <= 0)
             { // Regular
                 if (_axis.Reversed)
                 {
@@ -2458,8 +2458,8 @@ namespace C1.iOS.Chart
         private double preDisplayedRange = double.NaN;
 
         /// <summary>
-        /// The custom function receives (Left, Right) on X, but (Top, Height) on Y. Reversal is
-        /// done by subtracting the result from the far edge.
+        /// The custom function receives (Left, Right) on X, but (Top, Height) on Y. A reversed X axis
+        /// mirrors the result within the axis rectangle, a reversed Y axis against the bottom edge.
         /// </summary>
         private double CustomConvertWrapper(double val)
         {
@@ -2467,7 +2467,7 @@ namespace C1.iOS.Chart
             {
                 if (_axis.Reversed)
                 {
-                    return _axrect.Right - _customConvert(val, _axrect.Left, _axrect.Right);
+                    return _axrect.Left + _axrect.Right - _customConvert(val, _axrect.Left, _axrect.Right);
                 }
                 return _customConvert(val, _axrect.Left, _axrect.Right);
             }
