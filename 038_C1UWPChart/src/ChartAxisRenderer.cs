@@ -1541,9 +1541,8 @@ namespace C1.UWP.Chart
             double logBase = _axis.LogBase;
             AxisType at = _axis.AxisType;
 
-            // Only a NaN LogBase takes the linear inverse here, whereas UpdateConvert also treats
-            // a non-positive base as linear.
-            if (double.IsNaN(logBase))
+            // A NaN or non-positive LogBase takes the linear inverse, as in UpdateConvert.
+            if (double.IsNaN(logBase) || logBase <= 0)
             {
                 //modified for: summary #6076
                 if (_axis.Reversed)
@@ -2575,7 +2574,7 @@ namespace C1.UWP.Chart
             {
                 if (_axis.Reversed)
                 {
-                    return _axrect.Right - _customConvert(val, _axrect.Left, _axrect.Right);
+                    return _axrect.Left + _axrect.Right - _customConvert(val, _axrect.Left, _axrect.Right);
                 }
                 else
                 {
