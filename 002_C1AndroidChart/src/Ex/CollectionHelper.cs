@@ -69,10 +69,8 @@ namespace C1.Android.Chart
 
         void RemoveNotification()
         {
-            if (_notifyingDataCollection == null)
+            if (_notifyingDataCollection != null)
             {
-                _notifyingDataCollection = _obj as IDataCollection<object>;
-                if (_notifyingDataCollection != null)
                 {
                     if (_notifyingCollection != null)
                     {
@@ -86,6 +84,9 @@ namespace C1.Android.Chart
                         _notifyingProperty.PropertyChanged -=
                             new PropertyChangedEventHandler(NotifyingProperty_PropertyChanged);
                     }
+                    _notifyingCollection = null;
+                    _notifyingProperty = null;
+                    _notifyingDataCollection = null;
                 }
             }
         }
