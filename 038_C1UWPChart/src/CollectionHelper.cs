@@ -68,17 +68,13 @@ namespace C1.UWP.Chart
                 
         }
         /// <summary>
-        /// Unsubscribes only when the stored view is null and the source itself is a view. A
-        /// wrapper created in AddNotification keeps its handlers, and after that AddNotification
-        /// does not subscribe again.
+        /// Unsubscribes from the stored view and clears it, so AddNotification watches the new
+        /// source.
         /// </summary>
         private void RemoveNotification()
         {
-            if (_notifyingCollectionView == null)
+            if (_notifyingCollectionView != null)
             {
-                _notifyingCollectionView = _obj as ICollectionView<object>;
-
-                if (_notifyingCollectionView != null)
                 {
                     if (_notifyingCollection != null)
                     {
@@ -89,6 +85,9 @@ namespace C1.UWP.Chart
                     {
                         _notifyingProperty.PropertyChanged -= NotifyingProperty_PropertyChanged;
                     }
+                    _notifyingCollection = null;
+                    _notifyingProperty = null;
+                    _notifyingCollectionView = null;
                 }
             }
         }
