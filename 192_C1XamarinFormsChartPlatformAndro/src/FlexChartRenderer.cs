@@ -197,6 +197,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             NElement.AxisX.NAxisPropertyChanging -= OnNativeAxisPropertyChanging;
             NElement.AxisY.NAxisPropertyChanging -= OnNativeAxisPropertyChanging;
             XElement.DataLabel.PropertyChanged -= OnDataLabelPropertyChanged;
+            XElement.DataLabel.Style.PropertyChanged -= DataLabel_Style_PropertyChanged;
+            XElement.DataLabel.BorderStyle.PropertyChanged -= DataLabel_BorderStyle_PropertyChanged;
             NElement.Rendering -= NElement_Rendering;
             // Each series and its own axes have their handlers removed, matching the subscriptions
             // made when the series were set up.
