@@ -149,6 +149,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
             NElement.RemoveBinding(C1.iOS.Chart.FlexPie.ScaleProperty, XElement, x => x.Scale, null, true, C1.iOS.Core.BindingMode.TwoWay);
             baseRenderer.FinalizeBaseElement(NElement,XElement);
             XElement.DataLabel.PropertyChanged -= OnDataLabelPropertyChanged;
+            XElement.DataLabel.Style.PropertyChanged -= DataLabel_Style_PropertyChanged;
+            XElement.DataLabel.BorderStyle.PropertyChanged -= DataLabel_BorderStyle_PropertyChanged;
             NElement.SelectionChanged -= OnSelectionChanged;
         }
 
