@@ -161,6 +161,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.UWP
         {
             baseRenderer.FinalizeBaseElement(NElement, XElement);
             XElement.DataLabel.PropertyChanged -= OnDataLabelPropertyChanged;
+            XElement.DataLabel.Style.PropertyChanged -= DataLabel_Style_PropertyChanged;
+            (XElement.DataLabel as DataLabelBase).BorderStyle.PropertyChanged -= DataLabel_BorderStyle_PropertyChanged;
             NElement.SelectionChanged -= OnSelectionChanged;
         }
 
