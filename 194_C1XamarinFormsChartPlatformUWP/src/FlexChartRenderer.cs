@@ -151,6 +151,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.UWP
             NElement.AxisX.NAxisPropertyChanging -= OnNativeAxisPropertyChanging;
             NElement.AxisY.NAxisPropertyChanging -= OnNativeAxisPropertyChanging;
             XElement.DataLabel.PropertyChanged -= OnDataLabelPropertyChanged;
+            XElement.DataLabel.Style.PropertyChanged -= DataLabel_Style_PropertyChanged;
+            XElement.DataLabel.BorderStyle.PropertyChanged -= DataLabel_BorderStyle_PropertyChanged;
             NElement.SelectionChanged -= OnSelectionChanged;
             foreach (var serie in XElement.Series)
             {
