@@ -260,7 +260,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             // SeriesName. This keeps the binding on SelectedSeriesProperty from pushing the same
             // selection back to the native chart. A null on either side always triggers the
             // assignment.
-            if(XElement.SelectedSeries == null || series == null || !XElement.SelectedSeries.SeriesName.Equals(series.SeriesName))
+            if(XElement.SelectedSeries == null || series == null || !string.Equals(XElement.SelectedSeries.SeriesName, series.SeriesName))
             {
                 XElement.SelectedSeries = series;
             }
@@ -824,6 +824,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                         // removal leaves the lower indices in place. For example, start 1 with 2
                         // items removes 2 and then 1.
                         NElement.Series.RemoveAt(e.OldStartingIndex + (e.OldItems.Count - 1 - i));
+                        ((ChartSeries)e.OldItems[i]).PropertyChanged -= OnSeriesPropertyChanged;
                     }
                     break;
                 case NotifyCollectionChangedAction.Replace:
