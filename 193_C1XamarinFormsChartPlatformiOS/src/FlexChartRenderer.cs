@@ -151,7 +151,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
 			// A new value is written back only when the series name differs or either side is
 			// null. This stops the selection binding from firing again on every native change.
 			if (XElement.SelectedSeries == null || xf_s == null ||
-				!XElement.SelectedSeries.SeriesName.Equals(xf_s.SeriesName))
+				!string.Equals(XElement.SelectedSeries.SeriesName, xf_s.SeriesName))
 			{
 				XElement.SelectedSeries = xf_s;
 			}
@@ -448,8 +448,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
                     ((IChartSeries)xf_sMarker).OnSymbolRendering(args);
 					if (defaultElement != plotElement)
 					{
-                        // Width is passed for both sizes, so the view is always square.
-                        AddViewToNaitive(plotElement.Content, x-(xDef*r), y-(yDef*r), xDef, xDef, (C1.iOS.Core.RenderEngine)e.Engine);
+                        AddViewToNaitive(plotElement.Content, x-(xDef*r), y-(yDef*r), xDef, yDef, (C1.iOS.Core.RenderEngine)e.Engine);
 					}
 				}
 				else
@@ -457,7 +456,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
 					if (!_XFlabelViewCache.ContainsKey(labelKey) && _labelViewCache.ContainsKey(labelKey))
 					{
 						var nView = _labelViewCache[labelKey];
-						baseRenderer.SetNativeView(nView, (C1.iOS.Core.RenderEngine)e.Engine, x-(xDef*r), y-(yDef*r), xDef, xDef);
+						baseRenderer.SetNativeView(nView, (C1.iOS.Core.RenderEngine)e.Engine, x-(xDef*r), y-(yDef*r), xDef, yDef);
 					}
 				}
 			}
