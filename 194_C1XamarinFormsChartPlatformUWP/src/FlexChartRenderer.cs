@@ -482,9 +482,9 @@ namespace C1.Xamarin.Forms.Chart.Platform.UWP
                     height = newSymbol.Content.HeightRequest;
                 }
 
-                labelKey = seriesIndex + ":" + e.Index;
+                labelKey = seriesIndex + "symbol" + e.Index;
                 // Same create-once, reposition-after pattern as the axis labels. The key has the
-                // form "seriesIndex:pointIndex".
+                // form "seriesIndexsymbolpointIndex", apart from the axis labels' keys.
                 if (!_labelViewCache.ContainsKey(labelKey) && !_XFlabelViewCache.ContainsKey(labelKey))
                 {
                     args.PlotElement = defaultSymbolSize;
@@ -590,9 +590,15 @@ namespace C1.Xamarin.Forms.Chart.Platform.UWP
                 case NotifyCollectionChangedAction.Add:
                     for (int i = 0; i < e.NewItems.Count; i++)
                     {
+                        ((ChartSeries)e.NewItems[i]).Chart = XElement;
                         var nSeries = Chart.XSeries.ToNative((ChartSeries)e.NewItems[i], NElement);
                         var XSeries = (ChartSeries)e.NewItems[i];
                         SetSeriesBinding(nSeries, XSeries);
+                        XSeries.PropertyChanged += OnSeriesPropertyChanged;
+                        if (XSeries.GetSymbolRendering())
+                            nSeries.SymbolRendering += OnSymbolRendering;
+                        if (XSeries.GetSymbolRendered())
+                            nSeries.SymbolRendered += OnSymbolRendered;
                         // Each new native series is inserted at the matching position, so the
                         // index alignment used elsewhere holds.
                         NElement.Series.Insert(e.NewStartingIndex + i, nSeries);
