@@ -809,11 +809,20 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                         var series = e.NewItems[i] as ChartSeries;
                         series.Chart = XElement;
                         SetSeriesBinding(item, series);
+                        series.PropertyChanged += this.OnSeriesPropertyChanged;
+                        if (((IChartSeries)series).HasCustomSymbolRendering)
+                        {
+                            item.SymbolRendering += OnSymbolRendering;
+                        }
+                        if (series.HasSymbolRendered())
+                        {
+                            item.SymbolRendered += OnSymbolRendered;
+                        }
                         // Each native series is inserted at the same index as its Forms series,
                         // keeping the two collections aligned by position, which the handlers here
-                        // depend on. Series added this way get bindings through SetSeriesBinding,
-                        // but do not get the histogram, symbol or axis event wiring that
-                        // InitFlexChartSeries sets up.
+                        // depend on. Series added this way get bindings, property changes and
+                        // symbol rendering events, but not the histogram, symbol loading or axis
+                        // event wiring that InitFlexChartSeries sets up.
                         NElement.Series.Insert(e.NewStartingIndex + i, item);
                     }
                     break;
