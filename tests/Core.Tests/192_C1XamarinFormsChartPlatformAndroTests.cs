@@ -61,6 +61,22 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ASeriesRemovedFromTheFormsChartNoLongerReachesTheAndroidChart()
+        {
+            var chart = Months();
+            var removed = new ChartSeries { SeriesName = "Amount", Binding = nameof(Sale.Amount) };
+            chart.Series.Add(removed);
+            var renderer = (FlexChartRenderer)Platform.CreateRendererWithContext(chart, new Activity());
+            chart.Series.Add(new ChartSeries { SeriesName = "Twice", Binding = nameof(Sale.Amount) });
+
+            chart.Series.Remove(removed);
+            removed.Visibility = ChartSeriesVisibilityType.Legend;
+            var left = Assert.Single(renderer.Control.Series);
+            Assert.Equal("Twice", left.SeriesName);
+            Assert.Equal(NChart.ChartSeriesVisibilityType.Visible, left.Visibility);
+        }
+
+        [Fact]
         public void FormsAnnotationsAndZoomReachTheAndroidChartAndItsZoomComesBack()
         {
             var chart = Months();

@@ -55,6 +55,20 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ASeriesRemovedFromTheFormsChartNoLongerReachesTheIOSChart()
+        {
+            var chart = SalesChart();
+            var renderer = (FlexChartRenderer)Xamarin.Forms.Platform.iOS.Platform.CreateRenderer(chart);
+            var removed = chart.Series[0];
+            chart.Series.Add(new ChartSeries { SeriesName = "Costs", Binding = "Sales" });
+
+            chart.Series.Remove(removed);
+            removed.ChartType = ChartType.Line;
+            Assert.Equal("Costs", Assert.Single(renderer.Control.Series).SeriesName);
+            Assert.Null(renderer.Control.Series[0].ChartType);
+        }
+
+        [Fact]
         public void AFormsPieIsRenderedByTheIOSPie()
         {
             var pie = new FlexPie { BindingName = "Name", Binding = "Sales" };
