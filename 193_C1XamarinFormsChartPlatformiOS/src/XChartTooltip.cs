@@ -55,10 +55,14 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
             }
             if (propertyName == null || propertyName == nameof(XTooltip.Point))
             {
-                // A null Point is skipped, so the native tooltip keeps its last point.
+                // When the Forms point is unset, the native point is cleared.
                 if (XTooltip.Point != null)
                 {
                     NTooltip.Point = XFlexChart.ToNative(XTooltip.Point);
+                }
+                else
+                {
+                    NTooltip.Point = null;
                 }
             }
             if (propertyName == null || propertyName == nameof(XTooltip.Padding))
