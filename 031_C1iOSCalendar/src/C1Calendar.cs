@@ -1683,7 +1683,7 @@ namespace C1.iOS.Calendar
                 try
                 {
                     _changingSelection = true;
-                    SelectedDate = ActualSelectedDates.FirstOrDefault();
+                    SelectedDate = ActualSelectedDates.Select(d => (DateTime?)d).FirstOrDefault();
                     Refresh(true);
                     OnSelectionChanged(new CalendarSelectionChangedEventArgs(SelectedDates));
                 }
