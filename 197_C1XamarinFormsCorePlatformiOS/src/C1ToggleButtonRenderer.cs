@@ -51,15 +51,25 @@ namespace C1.Xamarin.Forms.Core.Platform.iOS
 		}
 
 		/// <summary>
-		/// async void is needed to match the event signature; overlapping changes can finish out of
-		/// order, so the last loaded image wins, not the last set.
+		/// async void is needed to match the event signature; a load that finishes after a newer
+		/// source was set, or after teardown, is dropped, so the last set image wins.
 		/// </summary>
 		async void OnXElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
 		{
 			if (e.PropertyName == "CheckedImageSource")
-				NElement.CheckedImageSource = await XImage.ToNative(XElement.CheckedImageSource);
+			{
+				var source = XElement.CheckedImageSource;
+				var image = await XImage.ToNative(source);
+				if (NElement != null && XElement != null && XElement.CheckedImageSource == source)
+					NElement.CheckedImageSource = image;
+			}
 			if (e.PropertyName == "UncheckedImageSource")
-				NElement.UncheckedImageSource = await XImage.ToNative(XElement.UncheckedImageSource);
+			{
+				var source = XElement.UncheckedImageSource;
+				var image = await XImage.ToNative(source);
+				if (NElement != null && XElement != null && XElement.UncheckedImageSource == source)
+					NElement.UncheckedImageSource = image;
+			}
 		}
 	}
 }
