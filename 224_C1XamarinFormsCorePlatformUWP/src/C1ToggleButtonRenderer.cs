@@ -68,13 +68,19 @@ namespace C1.Xamarin.Forms.Core.Platform.UWP
         // current when the change arrived.
         var element = NElement;
         // Loading is asynchronous, so the image is set only when the conversion completes.
-        element.CheckedImageSource = await XImage.ToNative(XElement.CheckedImageSource);
+        var source = XElement.CheckedImageSource;
+        var image = await XImage.ToNative(source);
+        if (XElement != null && XElement.CheckedImageSource == source)
+          element.CheckedImageSource = image;
       }
 
       if (e.PropertyName == nameof(XElement.UncheckedImageSource))
       {
         var element = NElement;
-        element.UncheckedImageSource = await XImage.ToNative(XElement.UncheckedImageSource);
+        var source = XElement.UncheckedImageSource;
+        var image = await XImage.ToNative(source);
+        if (XElement != null && XElement.UncheckedImageSource == source)
+          element.UncheckedImageSource = image;
       }
     }
 
