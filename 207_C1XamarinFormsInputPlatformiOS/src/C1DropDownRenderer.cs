@@ -178,6 +178,15 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
 		/// </summary>
 		protected override void FinalizeNativeElement()
 		{
+			FinalizeNativeElement(XElement, NElement);
+		}
+
+		/// <summary>
+		/// Undoes InitializeNativeElement(XElement, NElement); the combo box and autocomplete
+		/// renderers call it for the drop-down part they set up through it.
+		/// </summary>
+		internal void FinalizeNativeElement(C1DropDown XElement, NControl NElement)
+		{
 			if (XElement.DropDown != null)
 			{
 				// Every RemoveBinding here mirrors a SetBinding in InitializeNativeElement, with
