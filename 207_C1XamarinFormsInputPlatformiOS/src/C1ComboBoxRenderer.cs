@@ -115,6 +115,19 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
         /// </summary>
         protected override void FinalizeNativeElement()
         {
+            FinalizeNativeElement(XElement, NElement);
+            // Handlers are detached last so a selection change raised while bindings are being
+            // removed still reaches the Forms element.
+            NElement.SelectedIndexChanged -= OnSelectedIndexChanged;
+            NElement.ItemLoading -= OnItemLoading;
+        }
+
+        /// <summary>
+        /// Undoes InitializeNativeElement(XElement, NElement), the drop-down bindings last; the
+        /// autocomplete renderer calls it for the combo-box part it sets up through it.
+        /// </summary>
+        internal void FinalizeNativeElement(C1ComboBox XElement, C1.iOS.Input.C1ComboBox NElement)
+        {
             // Each RemoveBinding repeats the property, source, converter and mode given to
             // SetBinding, and the null check mirrors which bindings are expected to be
             // present.
@@ -132,10 +145,7 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
             NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.SelectedIndexProperty, XElement, x => x.SelectedIndex, null, true, BindingMode.OneWay);
             NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.SelectedValueProperty, XElement, x => x.SelectedValue, null, true, BindingMode.OneWay);
             NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.SelectedValuePathProperty, XElement, x => x.SelectedValuePath, null, true, BindingMode.TwoWay);
-            // Handlers are detached last so a selection change raised while bindings are being
-            // removed still reaches the Forms element.
-            NElement.SelectedIndexChanged -= OnSelectedIndexChanged;
-            NElement.ItemLoading -= OnItemLoading;
+            baseRenderer?.FinalizeNativeElement(XElement, NElement);
         }
 
         /// <summary>
