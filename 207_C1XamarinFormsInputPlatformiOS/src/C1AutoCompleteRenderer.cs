@@ -73,6 +73,10 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
             // Cleared so the shared element does not read the filter string from a native control
             // that has been finalized.
             XElement.GetFilterStringAction = null;
+
+            // The combo-box settings applied by the shared renderer are removed last, reversing
+            // InitializeNativeElement.
+            baseRenderer.FinalizeNativeElement(XElement, NElement);
         }
 
         /// <inheritdoc />
