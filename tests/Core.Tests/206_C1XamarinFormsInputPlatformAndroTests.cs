@@ -121,6 +121,20 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ATornDownTextBoxRendererLetsTheFormsTextBoxChange()
+        {
+            var box = new C1TextBox { Placeholder = "fruit" };
+            var renderer = (C1TextBoxRenderer)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(box, activity);
+            var native = renderer.Control;
+
+            renderer.Dispose();
+            box.Placeholder = "vegetable";
+            box.Text = "Bean";
+
+            Assert.Equal("fruit", native.Placeholder);
+        }
+
+        [Fact]
         public void TheDropDownRendererSizesOnlyANonFullScreenDropDown()
         {
             var drop = new C1DropDown { DropDown = new Xamarin.Forms.Label { Text = "x", WidthRequest = 120, HeightRequest = 80 } };
