@@ -32,6 +32,19 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ClearingTheSelectedDatesClearsTheSelectedDate()
+        {
+            var calendar = new C1Calendar { SelectedDate = new DateTime(2024, 3, 5) };
+
+            calendar.SelectedDates = null;
+            Assert.Null(calendar.SelectedDate);
+
+            calendar.SelectedDate = new DateTime(2024, 3, 6);
+            calendar.SelectedDates = new DateTime[0];
+            Assert.Null(calendar.SelectedDate);
+        }
+
+        [Fact]
         public void DisplayDateIsClampedToTheRangeAndNavigationFollowsTheViewMode()
         {
             var calendar = new C1Calendar
