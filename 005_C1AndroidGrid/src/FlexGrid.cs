@@ -2872,7 +2872,7 @@ namespace C1.Android.Grid
                 }
 
                 // separator
-                if (sb.Length > 0)
+                if (sb.Length > 0 || columnCount > 0)
                 {
                     sb.Append(parms[0]);
                 }
