@@ -919,7 +919,7 @@ namespace C1.Silverlight.FlexGrid
                 {
                     continue;
                 }
-                if (sb.Length > 0) sb.Append(parms[0]);
+                if (sb.Length > 0 || c > 0) sb.Append(parms[0]);
                 var s = this.GetCellText(p, row, col, formatted, vcols);
                 s = s.Replace(parms[1], parms[2]);
                 sb.AppendFormat(parms[3], s);
