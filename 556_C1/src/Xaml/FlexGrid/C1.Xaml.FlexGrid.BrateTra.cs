@@ -512,7 +512,7 @@ namespace C1.Xaml.FlexGrid
 				// The separator test uses the whole builder, not this panel alone. Cells that
 				// follow row-header text in the same builder therefore get a separator in front of
 				// them.
-				if (sb.Length > 0)
+				if (sb.Length > 0 || colsAdded > 0)
 				{
 					sb.Append(parms[0]);
 				}
