@@ -141,6 +141,19 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void SavingAsTextKeepsTheColumnsOfARowWhoseFirstCellIsEmpty()
+        {
+            var grid = new FlexGrid { ItemsSource = new List<Person> { new Person { Age = 7 } } };
+            var stream = new System.IO.MemoryStream();
+
+            grid.Save(stream, GridFileFormat.Text);
+
+            var text = System.Text.Encoding.UTF8.GetString(stream.ToArray());
+            var lines = text.TrimStart('\uFEFF').Split('\n', StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(new[] { "", "7", "False", "" }, lines[1].TrimEnd('\r').Split('\t'));
+        }
+
+        [Fact]
         public void TheCheckListBehaviourPutsOneCheckBoxColumnFirstWhoseHeaderShowsWhetherAllAreChecked()
         {
             var people = People();
