@@ -84,6 +84,10 @@ namespace C1.Xamarin.Forms.Grid.Platform.iOS
             double width = C1.Xamarin.Forms.Grid.GridColumn.DEFAULT_COLUMN_WIDTH;
             double minWidth = _grid.ActualMinColumnWidth;
             double maxWidth = _grid.ActualMaxColumnWidth;
+            if (_grid.ActualDefaultColumnWidth.IsAbsolute)
+            {
+                width = _grid.ActualDefaultColumnWidth.Value;
+            }
             return new ColumnInfo(new C1.iOS.Grid.GridLength(width), minWidth, maxWidth, true);
         }
 
