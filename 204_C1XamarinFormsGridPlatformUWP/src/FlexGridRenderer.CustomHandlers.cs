@@ -80,6 +80,11 @@ namespace C1.Xamarin.Forms.Grid.Platform.UWP
             double minColumnWidth = _grid.ActualMinColumnWidth;
             double maxColumnWidth = _grid.ActualMaxColumnWidth;
 
+            if (_grid.ActualDefaultColumnWidth.IsAbsolute)
+            {
+                columnWidth = _grid.ActualDefaultColumnWidth.Value;
+            }
+
             return new ColumnInfo(new Windows.UI.Xaml.GridLength(columnWidth), minColumnWidth, maxColumnWidth, true);
         }
 
