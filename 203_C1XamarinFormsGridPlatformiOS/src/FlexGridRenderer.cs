@@ -144,6 +144,8 @@ namespace C1.Xamarin.Forms.Grid.Platform.iOS
             IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.FrozenRowsProperty, XElement, x => x.FrozenRows, null, true, NativeBindingMode.OneWay);
             IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.FrozenColumnsProperty, XElement, x => x.FrozenColumns, null, true, NativeBindingMode.OneWay);
             IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.ZoomModeProperty, XElement, x => x.ZoomMode, new DelegateConverter(value => XFlexGrid.ToNative((GridZoomMode)value)), true, NativeBindingMode.OneWay);
+            IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.AllowDraggingProperty, XElement, x => x.AllowDragging, null, true, NativeBindingMode.OneWay);
+            IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.AllowResizingProperty, XElement, x => x.AllowResizing, null, true, NativeBindingMode.OneWay);
             IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.AutoSizeModeProperty, XElement, x => x.AutoSizeMode, new DelegateConverter(value => XFlexGrid.ToNative((GridAutoSizeMode)value)), true, NativeBindingMode.OneWay);
             IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.TextColorProperty, XElement, x => x.TextColor, new DelegateConverter(value => Core.Platform.iOS.XColor.ToNative((Color)value, null)), true, NativeBindingMode.OneWay);
             IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.BorderWidthProperty, XElement, x => x.BorderWidth, null, true, NativeBindingMode.OneWay);
