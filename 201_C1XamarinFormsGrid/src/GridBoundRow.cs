@@ -57,7 +57,7 @@ namespace C1.Xamarin.Forms.Grid
         {
             get
             {
-                if (_dataItem == null)
+                if (_dataItem == null && CollectionView != null)
                 {
                     // Resolved lazily and cached, so the view is read once per row; the change
                     // subscription is made here if OnAttached has run before the item was known.
