@@ -61,7 +61,7 @@ namespace C1.WPF.Grid
             {
                 // Lazy fetch: the item is read from the collection only once, on first access, and
                 // subscribed to then if the row is attached. A null item is looked up again on each read and never subscribed.
-                if (_dataItem == null)
+                if (_dataItem == null && CollectionView != null)
                 {
                     _dataItem = CollectionView[DataIndex];
                     if (Rows != null && _dataItem is INotifyPropertyChanged notifyPropertyChanged)
