@@ -36,7 +36,7 @@ namespace C1.iOS.Grid
          {
             // The item is fetched by index on first access and subscribed for change notices at
             // that point if the row is attached; otherwise it is subscribed once the row is attached.
-            if (_dataItem == null)
+            if (_dataItem == null && CollectionView != null)
             {
                _dataItem = ((IReadOnlyList<object>)CollectionView)[DataIndex];
                var incp = _dataItem as INotifyPropertyChanged;
