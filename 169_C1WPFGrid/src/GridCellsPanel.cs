@@ -550,7 +550,7 @@ namespace C1.WPF.Grid
         internal void MoveRows(GridCellsPanelRange range, int count)
         {
             List<KeyValuePair<GridCellsPanelRange, CellHolder>> additional = new List<KeyValuePair<GridCellsPanelRange, CellHolder>>();
-            foreach (GridCellView cell in ViewEx.Children(this))
+            foreach (GridCellView cell in ViewEx.Children(this).ToArray())
             {
                 var cholder = cell.Holder;
                 if (cholder.IsRecycled || cholder.IsFrozen)
