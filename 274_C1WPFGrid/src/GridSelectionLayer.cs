@@ -102,6 +102,8 @@ namespace C1.WPF.Grid
                 this.RemoveChild(Marquee);
                 Marquee.Dispose();
             }
+            C1RenderThread.Rendering -= OnRendering;
+            _desiredMarqueeLocation = null;
             Grid = null;
             TopAdorner = null;
             BottomAdorner = null;
