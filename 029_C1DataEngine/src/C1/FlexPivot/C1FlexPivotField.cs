@@ -398,7 +398,7 @@ namespace C1.FlexPivot
             // Each pass handles the current node first and advances only at the end of the pass,
             // so a reader already on the Field start element is not skipped. The loop also stops
             // when the stream runs out.
-            for (var done = false; !done; done = !xr.Read())
+            for (var done = false; !done; done = done || !xr.Read())
             {
                 // Only the closing Field tag ends the loop. The Filter subtree is read through its
                 // own reader, so its end tags never reach this check.
