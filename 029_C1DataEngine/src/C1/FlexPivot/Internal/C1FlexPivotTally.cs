@@ -97,11 +97,18 @@ namespace C1.FlexPivot.Internal
 		/// <param name="value">Raw data.</param>
 		public void AddTally(C1FlexPivotTally value)
 		{
-			// Only a still-empty tally takes the other's first value; min and max are merged with
-			// Math.Max and Math.Min, so an empty tally's zeros can take part.
+			// An empty side keeps _min and _max at 0, so it does not take part in the Min, Max,
+			// First and Last merge; a still-empty tally takes the other's values.
+			if (value._cnt == 0)
+			{
+				_cntAll += value._cntAll;
+				return;
+			}
 			if (_cnt == 0)
 			{
 				_first = value._first;
+				_max = value._max;
+				_min = value._min;
 			}
 			_last = value._last;
 			_sum += value._sum;
@@ -134,8 +141,9 @@ namespace C1.FlexPivot.Internal
 					{
 						// Population variance equals the mean of the squares minus the square of
 						// the mean, e.g. values 1 and 3 give 5 - 4 = 1.
+						// Rounding can make the result slightly negative, so it is kept at 0 or more.
 						double sum = _sum / _cnt;
-						return _sum2 / _cnt - sum * sum;
+						return Math.Max(0, _sum2 / _cnt - sum * sum);
 					}
 					return 0;
 				case Subtotal.Var:
