@@ -79,7 +79,7 @@ namespace C1.Win.Olap
             }
 
             // try to parse
-            if (double.TryParse(text, NumberStyles.Any, CultureInfo.CurrentUICulture, out val))
+            if (double.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out val))
             {
                 if (asPercent) val /= 100.0;
                 _txtValue.Text = val.ToString();
