@@ -81,7 +81,7 @@ namespace C1.Win.Olap
 				txt = txt.Substring(0, txt.Length - 1);
 			}
 
-			if (double.TryParse(txt, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentUICulture, out val))
+			if (double.TryParse(txt, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture, out val))
 			{
 				if (prc)
 					val /= 100;
