@@ -107,7 +107,8 @@ namespace C1.WPF.Tile
 		{
 			if (newValue != null)
 			{
-				_contentEnumerator = ((System.Collections.IEnumerable)newValue).GetEnumerator();
+				_contentSource = (System.Collections.IEnumerable)newValue;
+				_contentEnumerator = _contentSource.GetEnumerator();
 				if (_contentEnumerator != null)
 				{
 					PrepareContentFromContentSource();
@@ -120,7 +121,7 @@ namespace C1.WPF.Tile
 		{
 			// At the end the enumerator is reset to start over; if the source still yields
 			// nothing, the prepared item is cleared and null comes back.
-			if (!_contentEnumerator.MoveNext())
+			if (!MoveNextItem())
 			{
 				// Enumerators that do not support Reset throw here.
 				_contentEnumerator.Reset();
@@ -133,6 +134,20 @@ namespace C1.WPF.Tile
 			var result = _contentEnumerator.Current;
 			LoadItem(result);
 			return result;
+		}
+
+		private bool MoveNextItem()
+		{
+			try
+			{
+				return _contentEnumerator.MoveNext();
+			}
+			catch (InvalidOperationException)
+			{
+				// The source was modified; enumerate it again from its start.
+				_contentEnumerator = _contentSource.GetEnumerator();
+				return _contentEnumerator.MoveNext();
+			}
 		}
 
 		private static void LoadItem(object item)
@@ -181,6 +196,7 @@ namespace C1.WPF.Tile
         private FrameworkElement _contentRoot;
         private ContentPresenter _backContentPresenter;
         private IEnumerator _contentEnumerator;
+        private IEnumerable _contentSource;
         private object _preparedNextObject;
 
         /// <summary>
