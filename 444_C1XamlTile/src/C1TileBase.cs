@@ -160,6 +160,7 @@ namespace C1.Xaml.Tile
 		/// refreshed when the template is applied.
 		/// </summary>
 		private bool _isEnabled;
+		private bool _disabledByCommand;
 
 
 		/// <summary>
@@ -202,8 +203,9 @@ namespace C1.Xaml.Tile
 		{
 			base.OnApplyTemplate();
 			// Takes the enabled state at template time as the value to restore after a command
-			// turns it off.
-			_isEnabled = this.IsEnabled;
+			// turns it off, unless the command has already forced it to false.
+			if (!_disabledByCommand)
+				_isEnabled = this.IsEnabled;
 		}
 
 		/// <summary>
@@ -241,13 +243,17 @@ namespace C1.Xaml.Tile
 				if (canExecute)
 				{
 					IsEnabled = _isEnabled;						
+					_disabledByCommand = false;
 				}
 				else
 				{
 					// Stores the current state before disabling, so it can be restored once
-					// CanExecute becomes true. A second false result stores false, so one true
-					// result may not bring back an earlier true.
-					_isEnabled = IsEnabled;
+					// CanExecute becomes true; a second false result keeps the stored state.
+					if (!_disabledByCommand)
+					{
+						_isEnabled = IsEnabled;
+						_disabledByCommand = true;
+					}
 					IsEnabled = false;
 				}
 			}
