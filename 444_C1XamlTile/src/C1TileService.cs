@@ -415,6 +415,11 @@ namespace C1.Xaml.Tile
       for (int i = _suspendedTiles.Count - 1; i >= 0; i--)
       {
         C1TileBase c1Tile = _suspendedTiles[i].Target as C1TileBase;
+        if (c1Tile == null)
+        {
+          _suspendedTiles.RemoveAt(i);
+          continue;
+        }
         c1Tile._suspendCount--;
         if (c1Tile._suspendCount == 0)
         {
@@ -434,6 +439,11 @@ namespace C1.Xaml.Tile
         {
           int index = _random.Next(_enabledTiles.Count);
           C1TileBase c1Tile = _enabledTiles[index].Target as C1TileBase;
+          if (c1Tile == null)
+          {
+            _enabledTiles.RemoveAt(index);
+            continue;
+          }
           c1Tile.UpdateTile();
           // A freshly updated tile sits out two ticks. Each tick decrements the count, and the
           // tile returns to _enabledTiles when it reaches 0.
