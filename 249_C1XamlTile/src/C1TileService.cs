@@ -392,6 +392,11 @@ namespace C1.Xaml.Tile
             for (int i = _suspendedTiles.Count - 1; i >= 0; i--)
             {
                 C1TileBase tile = _suspendedTiles[i].Target as C1TileBase;
+                if (tile == null)
+                {
+                    _suspendedTiles.RemoveAt(i);
+                    continue;
+                }
                 tile._suspendCount--;
                 if (tile._suspendCount == 0)
                 {
@@ -410,6 +415,11 @@ namespace C1.Xaml.Tile
 				{
 					int index = _random.Next(_enabledTiles.Count);
 					C1TileBase tile = _enabledTiles[index].Target as C1TileBase;
+					if (tile == null)
+					{
+						_enabledTiles.RemoveAt(index);
+						continue;
+					}
 					tile.UpdateTile();
 					// A tile moves from enabled to suspended as soon as it is updated. Because of
 					// this, it cannot be picked twice in the same tick, and it rests before its
