@@ -35,8 +35,9 @@ namespace C1.Xaml.RichTextBox
 		/// </summary>
 		protected override void SetEffectiveValue()
 		{
+			// Unchecking resets the runs to baseline.
 			_effectiveValue = (this.IsChecked)
-				? C1VerticalAlignment.Top
+				? C1VerticalAlignment.Baseline
 				: C1VerticalAlignment.Super;
 		}
 		/// <summary>
