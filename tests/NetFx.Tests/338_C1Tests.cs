@@ -225,6 +225,84 @@ namespace NetFx.Tests.Olap
             Assert.True(low.AppliesTo(4, 0, 10));
             Assert.False(low.AppliesTo(5, 0, 10));
         }
+
+        [Fact]
+        public void WeightedVarianceWeighsEachSquareOnceAndEqualValuesSpreadByZero()
+        {
+            var dt = new DataTable();
+            dt.Columns.Add("Group", typeof(string));
+            dt.Columns.Add("Value", typeof(double));
+            dt.Columns.Add("Weight", typeof(double));
+            dt.Rows.Add("A", 2.0, 1.0);
+            dt.Rows.Add("A", 4.0, 3.0);
+            dt.Rows.Add("B", 0.1, 1.0);
+            dt.Rows.Add("B", 0.1, 1.0);
+            dt.Rows.Add("B", 0.1, 1.0);
+            var engine = new C1OlapEngine();
+            engine.DataSource = dt.DefaultView;
+            engine.BeginUpdate();
+            engine.RowFields.Add("Group");
+            engine.ValueFields.Add("Value");
+            engine.ValueFields[0].WeightField = engine.Fields["Weight"];
+            engine.ValueFields[0].Subtotal = Subtotal.VarP;
+            engine.EndUpdate();
+            // 2 once and 4 three times: mean 3.5, mean of squares 13
+            Assert.Equal(0.75, (double)Cell(engine, "A", "Total"), 9);
+            engine.ValueFields[0].Subtotal = Subtotal.StdP;
+            Assert.Equal(0.0, (double)Cell(engine, "B", "Total"));
+        }
+
+        [Fact]
+        public void PercentKeysSortBesideAnEmptyValue()
+        {
+            var dt = new DataTable();
+            dt.Columns.Add("Rate", typeof(double));
+            dt.Columns.Add("Amount", typeof(double));
+            dt.Rows.Add(0.5, 1.0);
+            dt.Rows.Add(DBNull.Value, 2.0);
+            dt.Rows.Add(0.25, 4.0);
+            var engine = new C1OlapEngine();
+            engine.DataSource = dt.DefaultView;
+            engine.BeginUpdate();
+            engine.Fields["Rate"].Format = "p0";
+            engine.RowFields.Add("Rate");
+            engine.ValueFields.Add("Amount");
+            engine.EndUpdate();
+            Assert.Equal(4, engine.OlapTable.Rows.Count);
+            Assert.Equal(7.0, Cell(engine, "Total", "Total"));
+        }
+
+        [Fact]
+        public void AFieldReadsItsOwnElementAndLeavesTheNextOne()
+        {
+            var engine = Pivot("Region", null, "Amount");
+            var xr = XmlReader.Create(new StringReader(
+                "<Fields><Field name=\"Region\" caption=\"Area\"></Field><Field name=\"Product\" caption=\"Item\"></Field></Fields>"));
+            xr.ReadToFollowing("Field");
+            engine.Fields["Region"].ReadXml(xr);
+            Assert.Equal("Area", engine.Fields["Region"].Caption);
+            Assert.True(xr.Read());
+            Assert.Equal("Product", xr.GetAttribute("name"));
+        }
+
+        [Fact]
+        public void UpdateEndsForASourceWithoutFieldsAndForAnUpdatingHandlerThatChangesTheView()
+        {
+            var empty = new C1OlapEngine();
+            empty.DataSource = new System.Collections.ArrayList();
+            Assert.Empty(empty.Fields);
+
+            var engine = Pivot("Region", null, "Amount");
+            int calls = 0;
+            engine.Updating += (s, e) =>
+            {
+                calls++;
+                engine.ValueFields[0].Subtotal = calls % 2 == 1 ? Subtotal.Min : Subtotal.Max;
+            };
+            engine.ShowZeros = false;
+            Assert.Equal(1, calls);
+            Assert.Equal(3.0, Cell(engine, "Total", "Total"));      // the handler's Min
+        }
     }
 
     // The field settings dialog of C1.Win.Olap (what the panel's "Field Settings" command shows): its filter
