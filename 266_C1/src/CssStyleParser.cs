@@ -557,8 +557,12 @@ internal class CssStyleParser : object
 					flag = true;
 					// Relative sizes are resolved against the global default font size, not the
 					// inherited size.
+					// An unparseable size (-1) or zero is skipped and the running font is kept.
 					float pointSize = CssStyleParser.ParseFontSizePoints(obj.ToString(), size);
-					font = new Font(font.Name, pointSize, font.Style);
+					if (pointSize > 0f)
+					{
+						font = new Font(font.Name, pointSize, font.Style);
+					}
 					continue;
 				}
 				case CssStyleParser.StyleKey.Bold:
@@ -786,8 +790,7 @@ internal class CssStyleParser : object
 			return;
 		}
 		// Comments are removed first so that braces or an "@import" inside a comment are not read
-		// as rules. The pattern stops at the first "*", so a comment containing an asterisk is
-		// only partly removed.
+		// as rules. The pattern ends each comment at the first "*/" that follows its start.
 		source = CssStyleParser.rxStripMultiComment.Replace(source, string.Empty);
 		if (source.IndexOf("@import") > -1)
 		{
@@ -1337,8 +1340,7 @@ internal class CssStyleParser : object
 				}
 			}
 			// Two to four numeric tokens follow the usual CSS box order: two mean vertical then
-			// horizontal, three mean top, horizontal, bottom... but note that here three values
-			// set top and bottom together from the first. A token that fails to parse falls back
+			// horizontal, three mean top, horizontal, bottom. A token that fails to parse falls back
 			// to the side named in each second argument. A single token never reaches this branch,
 			// because it contains no space.
 			if (attrVal.IndexOf(' ') > -1 && num == array.Length)
@@ -1355,9 +1357,9 @@ internal class CssStyleParser : object
 				}
 				else if (num3 == 3)
 				{
-					thickness.Top = (thickness.Bottom = CssStyleParser.ParseLengthOr(array[0], 0));
-					thickness.Right = CssStyleParser.ParseLengthOr(array[1], thickness.Top);
-					thickness.Left = CssStyleParser.ParseLengthOr(array[2], thickness.Right);
+					thickness.Top = CssStyleParser.ParseLengthOr(array[0], 0);
+					thickness.Right = (thickness.Left = CssStyleParser.ParseLengthOr(array[1], thickness.Top));
+					thickness.Bottom = CssStyleParser.ParseLengthOr(array[2], thickness.Top);
 				}
 				else if (num3 == 4)
 				{
@@ -1663,9 +1665,8 @@ internal class CssStyleParser : object
 			float num4;
 			// This part holds the alpha when there is one. In the three-argument form it is the
 			// empty text after ")", so the parse fails and the alpha becomes fully opaque. If the
-			// color has no closing parenthesis there is no such part, and indexing it throws.
-			// ParseBrush catches that, but the "color" path in ApplyDeclaration does not.
-			if (!float.TryParse(array[4].Trim(), out num4))
+			// color has no closing parenthesis there is no such part, and the alpha is opaque too.
+			if (array.Length < 5 || !float.TryParse(array[4].Trim(), out num4))
 			{
 				num4 = 1f;
 			}
@@ -1877,7 +1878,7 @@ internal class CssStyleParser : object
 
 	static CssStyleParser()
 	{
-		CssStyleParser.rxStripMultiComment = new Regex("/\\*[^*]*\\*/", RegexOptions.Compiled);
+		CssStyleParser.rxStripMultiComment = new Regex("/\\*.*?\\*/", RegexOptions.Compiled | RegexOptions.Singleline);
 		CssStyleParser.rxImport = new Regex("@import\\s*(?:url\\(\\s*)?[\"']?([^\"'();]*[^\"'()\\s;])[\"']?\\s*\\)?\\s*;?", RegexOptions.Compiled);
 		CssStyleParser.converter = new ColorConverter();
 		CssStyleParser.alignValuesMap = new Hashtable(StringComparer.InvariantCultureIgnoreCase);
