@@ -210,8 +210,10 @@ namespace C1.Win.C1Sizer
 				_si._ctl.Layout -= new LayoutEventHandler(_layout);
 				_si = null;
 			}
-			// The value argument is not used, and this always attaches. A new snapshot is taken
-			// from the current layout, and that becomes the baseline for later scaling.
+			// False leaves the component detached. True takes a new snapshot from the current
+			// layout, and that becomes the baseline for later scaling.
+			if (!value)
+				return;
 			_si = new SizerInfo(frm);
 			_si._ctl.SizeChanged += new EventHandler(_sized);
 			_si._ctl.Layout += new LayoutEventHandler(_layout);
