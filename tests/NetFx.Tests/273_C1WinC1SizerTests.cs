@@ -17,6 +17,28 @@ namespace NetFx.Tests
             Assert.Throws<LicenseException>(() => new C1SizerLight());
         }
 
+        // behind the licence refusal: the constructor runs up to its check (the fields are set), then the form is
+        // hooked through the extender property; AutoResize set back to false stops the scaling
+        [Fact]
+        public void SizerLightScalesTheFormsChildrenOnlyWhileAutoResizeIsOn()
+        {
+            var light = (C1SizerLight)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(C1SizerLight));
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => typeof(C1SizerLight).GetConstructor(Type.EmptyTypes).Invoke(light, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            using (var form = new System.Windows.Forms.Form { ClientSize = new Size(200, 200) })
+            {
+                var button = new System.Windows.Forms.Button { Bounds = new Rectangle(10, 10, 50, 20) };
+                form.Controls.Add(button);
+                light.SetAutoResize(form, true);
+                form.ClientSize = new Size(400, 400);
+                Assert.Equal(100, button.Width);
+
+                light.SetAutoResize(form, false);
+                form.ClientSize = new Size(200, 200);
+                Assert.Equal(100, button.Width);
+            }
+        }
+
         [Fact]
         public void StylePaintsItsGradientAndNothingWhenTransparent()
         {
