@@ -189,6 +189,9 @@ namespace C1.Util.Localization
 			foreach(string topHtKeyStr in topht.Keys)
 			{
 				Hashtable ht = topht[topHtKeyStr];
+				// a loaded file's empty section has a null table
+				if(ht == null)
+					continue;
 
 				if(topHtKeyStr == HT_KEY_FORMS)
 				{
