@@ -224,9 +224,9 @@ namespace NetFx.Tests
             typeof(Control).GetMethod("OnMouse" + what, Private).Invoke(chart, new object[] { new MouseEventArgs(button, 1, x, y, 0) });
         }
 
-        // the view's interaction (234's Chart3DInteraction): the left button starts a drag and a move under the default
-        // map (no modifier, no button: 234's maps match a move's button exactly) turns the view through its BeforeRotate
-        // event; a view that is not interactive does not listen
+        // the view's interaction (234's Chart3DInteraction): the left button starts a drag and a move with it held under
+        // the default map (no modifier, the left button: 234's maps match a move's button exactly) turns the view through
+        // its BeforeRotate event; a view that is not interactive does not listen
         [Fact]
         public void DraggingAnInteractiveViewRotatesIt()
         {
@@ -238,7 +238,7 @@ namespace NetFx.Tests
                 int rx = view.RotationX, rz = view.RotationZ;
                 view.IsInteractive = false;
                 Mouse(chart, "Down", MouseButtons.Left, 100, 100);
-                Mouse(chart, "Move", MouseButtons.None, 140, 130);
+                Mouse(chart, "Move", MouseButtons.Left, 140, 130);
                 Mouse(chart, "Up", MouseButtons.Left, 140, 130);
                 Assert.Equal(rx, view.RotationX);
                 Assert.Equal(rz, view.RotationZ);
@@ -247,7 +247,7 @@ namespace NetFx.Tests
                 int rotations = 0;
                 view.BeforeRotate += (s, e) => rotations++;
                 Mouse(chart, "Down", MouseButtons.Left, 100, 100);
-                Mouse(chart, "Move", MouseButtons.None, 140, 130);
+                Mouse(chart, "Move", MouseButtons.Left, 140, 130);
                 Mouse(chart, "Up", MouseButtons.Left, 140, 130);
                 Assert.Equal(1, rotations);
                 Assert.True(view.RotationX != rx || view.RotationZ != rz, "rotation " + view.RotationX + "," + view.RotationZ);
