@@ -283,6 +283,33 @@ namespace NetFx.Tests
             }
         }
 
+        // point data saved to a .dat file and loaded back keeps its hole value, so its hole points stay holes
+        [Fact]
+        public void PointDataLoadedFromADatFileKeepsItsHole()
+        {
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dat");
+            try
+            {
+                using (VeldeRix chart = NewChart())
+                {
+                    var set = new Chart3DDataSetPoint();
+                    set.Hole = 99;
+                    set.AddSeries(new[] { new Chart3DPoint(0, 0, 1), new Chart3DPoint(1, 1, 99), new Chart3DPoint(2, 2, 3) });
+                    chart.ChartGroups[0].ChartData.Set = set;
+                    chart.ChartGroups[0].ChartData.SaveDataToFile(path);
+                }
+                using (VeldeRix chart = NewChart())
+                {
+                    chart.ChartGroups[0].ChartData.LoadDataFromFile(path);
+                    Assert.Equal(99, chart.ChartGroups[0].ChartData.Set.Hole);
+                }
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+        }
+
         // the chart on a DesignSurface: the host makes the chart's designer (073's ChartDesigner, named by the chart's
         // Designer attribute), which offers its verbs and tells the host of each change of the chart; its wizard verb
         // applies the chosen type on OK
