@@ -30,5 +30,16 @@ namespace NetFx.Tests
                 Assert.IsType<LicenseException>(e);
             }
         }
+
+        // behind the licence refusal (the constructor runs up to its check): UpdateBinding before any data source is
+        // given has no bindings to update and does nothing
+        [Fact]
+        public void ErrorProviderUpdatesNoBindingsBeforeADataSourceIsGiven()
+        {
+            var provider = (C1SuperErrorProvider)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(C1SuperErrorProvider));
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => typeof(C1SuperErrorProvider).GetConstructor(Type.EmptyTypes).Invoke(provider, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            provider.UpdateBinding();
+        }
     }
 }
