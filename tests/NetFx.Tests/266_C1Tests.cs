@@ -181,6 +181,22 @@ namespace NetFx.Tests
             label.FindForm().Close();
         }
 
+        // the super label's style sheet (266's CssStyleParser): three padding values set top, sides and bottom; a zero
+        // font size keeps the running font; a comment holding an asterisk is left out of the rules
+        [Fact]
+        public void SuperLabelReadsThreePaddingValuesAZeroFontSizeAndAStarredComment()
+        {
+            var plain = OnForm(new Label { Size = new Size(300, 150), Text = "<div>text</div>" });
+            var padded = OnForm(new Label { Size = new Size(300, 150), Text = "<div style='padding:0px 0px 40px'>text</div>" });
+            Size p = plain.Measure(), q = padded.Measure();
+            Assert.True(q.Height >= p.Height + 35 && q.Width < p.Width + 5, p + " " + q);
+            var zero = OnForm(new Label { Size = new Size(300, 150), Text = "<div style='font-size:0'>text</div>" });
+            Assert.Equal(p, zero.Measure());
+            var commented = OnForm(new Label { Size = new Size(300, 150), Text = "<style>/** big */ div { padding: 40px }</style><div>text</div>" });
+            Assert.True(commented.Measure().Height >= p.Height + 35);
+            foreach (var l in new[] { plain, padded, zero, commented }) l.FindForm().Close();
+        }
+
         static int Inked(C1Icon icon, int size)
         {
             IconElement e = IconElement.CreateElement(icon);
