@@ -30,13 +30,13 @@ namespace C1.Win.RenvaLin
 					{
 						CodeExpression prim;
 						// Decimal has no primitive code literal, so it is emitted as Decimal.Parse
-						// of its ToString text. That text depends on the current culture at design
-						// time.
+						// of its invariant text with the invariant culture.
 						if (pair.Value is decimal)
 						{
 							CodeMethodReferenceExpression mre = new CodeMethodReferenceExpression(new CodeTypeReferenceExpression(typeof(Decimal)), "Parse");
-							CodePrimitiveExpression cpe = new CodePrimitiveExpression(pair.Value.ToString());
-							prim = new CodeMethodInvokeExpression(mre, cpe);
+							CodePrimitiveExpression cpe = new CodePrimitiveExpression(((decimal)pair.Value).ToString(System.Globalization.CultureInfo.InvariantCulture));
+							CodePropertyReferenceExpression inv = new CodePropertyReferenceExpression(new CodeTypeReferenceExpression(typeof(System.Globalization.CultureInfo)), "InvariantCulture");
+							prim = new CodeMethodInvokeExpression(mre, cpe, inv);
 						}
 						else
 						{
