@@ -94,7 +94,7 @@ namespace C1.Win.RenvaLin
         {
             FilterItem curFilterItem = userFilterBinding.Current as FilterItem;
             if (curFilterItem != null)
-                new FilterCommand(_ganttView, curFilterItem.ActionObject).Execute();
+                ((ICommand)new FilterCommand(_ganttView, curFilterItem.ActionObject)).Execute();
         }
 
         private void btnClear_Click(object sender, EventArgs e)
