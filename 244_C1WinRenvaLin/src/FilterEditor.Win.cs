@@ -136,7 +136,7 @@ namespace C1.Win.RenvaLin
 
                         // Skipped when nothing changed, so saving again without edits does
                         // nothing.
-                        new ChangeAdvancedFilterCommand(_ganttView, _filter, newName, newConditions).Execute();
+                        ((ICommand)new ChangeAdvancedFilterCommand(_ganttView, _filter, newName, newConditions)).Execute();
                     }
                 }
                 else
@@ -162,7 +162,7 @@ namespace C1.Win.RenvaLin
                 // Apply sets DialogResult OK, so closing after Apply activates the filter; Cancel
                 // and Esc leave it untouched.
                 if (DialogResult == DialogResult.OK)                       
-                    new FilterCommand(_ganttView, _filter).Execute();
+                    ((ICommand)new FilterCommand(_ganttView, _filter)).Execute();
             }
 
             // The rows are cleared even when closing is cancelled, so a cancelled close leaves an
