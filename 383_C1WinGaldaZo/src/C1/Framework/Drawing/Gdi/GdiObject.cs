@@ -55,7 +55,7 @@ namespace C1.Framework.Drawing.Gdi
 		{
 			if (_handle != IntPtr.Zero)
 			{
-				if (!UnsafeNativeMethods.DeleteObject(_handle))
+				if (!UnsafeNativeMethods.DeleteObject(_handle) && disposing)
 					throw new SystemErrorException();
 				_handle = IntPtr.Zero;
 			}
