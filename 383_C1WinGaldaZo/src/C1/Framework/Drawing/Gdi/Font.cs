@@ -60,8 +60,8 @@ namespace C1.Framework.Drawing.Gdi
 		private static int					_Dpis	= -1;
 	
 		/// <summary>
-		/// Copies the LOGFONT of the given font and applies the style. Bold only raises the weight
-		/// to 700 and never lowers it, so a bold source stays bold.
+		/// Copies the LOGFONT of the given font and applies the style; without Bold the weight is
+		/// set to normal (400).
 		/// </summary>
 		public Font(Font font, FontStyle style)
 		{
@@ -71,6 +71,8 @@ namespace C1.Framework.Drawing.Gdi
 
 			if ((style & FontStyle.Bold) != 0)
 				logFont.lfWeight = 700;
+			else
+				logFont.lfWeight = 400;
 
 			if ((style & FontStyle.Italic) != 0)
 				logFont.lfItalic = 1;
@@ -100,7 +102,7 @@ namespace C1.Framework.Drawing.Gdi
 
 		/// <summary>
 		/// Keeps every attribute of the source font and replaces only the height, converting points
-		/// to pixels. At 96 DPI, 12 points gives (12 * 96) / 72 = 16.
+		/// to pixels. At 96 DPI, 12 points gives -((12 * 96) / 72) = -16, a character height.
 		/// </summary>
 		public Font(Font font, float size)
 		{
@@ -109,7 +111,7 @@ namespace C1.Framework.Drawing.Gdi
 			UnsafeNativeMethods.GetObject(font.Handle, Marshal.SizeOf(typeof(NativeMethods.LOGFONT)), ref logFont);
 
 			// Default mapping mode is MM_TEXT which maps one unit to one pixel by default.
-			logFont.lfHeight = (int)(size * DPIs) / 72;
+			logFont.lfHeight = -((int)(size * DPIs) / 72);
 
 			IntPtr handle = UnsafeNativeMethods.CreateFontIndirect(ref logFont);
 
