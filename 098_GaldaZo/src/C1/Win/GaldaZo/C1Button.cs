@@ -859,8 +859,7 @@ namespace C1.Win.GaldaZo
                         _themedFont = null;
                     }
 
-                    // For Default buttons the key stays as RootPath alone, so HasValue is asked
-                    // about the root path itself and ForeColor is usually left as it is.
+                    // Default buttons read the Default state fore color directly under RootPath.
                     string foreColorKey = RootPath;
                     switch (this.ButtonType)
                     {
@@ -871,6 +870,7 @@ namespace C1.Win.GaldaZo
                             foreColorKey += @"Subtle\Default\ForeColor";
                             break;
                         default:
+                            foreColorKey += @"Default\ForeColor";
                             break;
                     }
 
