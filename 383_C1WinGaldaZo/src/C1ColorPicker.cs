@@ -103,7 +103,7 @@ namespace C1.Win.GaldaZo
         [C1Description("C1ColorPicker.AllowEmpty", "Gets or sets a value indicating whether the empty color can be selected.")]
         [RefreshProperties(RefreshProperties.Repaint)]
         [MergableProperty(true)]
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         public bool AllowEmpty
         {
             get { return _allowEmpty; }
