@@ -403,11 +403,12 @@ namespace C1.Win.GaldaZo
             // One day; this is the step for the spin up button.
             TimeSpan decValue = new TimeSpan(1, 0, 0, 0);
             UpDownButtonClickEventArgs e = new UpDownButtonClickEventArgs(1, false);
-            // The overridable handler runs only while focused; the base handler still runs unless
-            // the click was marked Done.
+            // The overridable handler runs only while focused, and it completes the step itself;
+            // otherwise the base handler runs, and the step stops if the click was marked Done.
             if (Focused)
             {
                 OnUpDownButtonClick(e);
+                return;
             }
             if (e.Done)
             {
@@ -470,6 +471,7 @@ namespace C1.Win.GaldaZo
             if (Focused)
             {
                 OnUpDownButtonClick(e);
+                return;
             }
             if (e.Done)
             {
