@@ -375,9 +375,9 @@ namespace C1.Win.GaldaZo
         public override void SpinUp() {
             TimeSpan ts = new TimeSpan(1, 0, 0, 0);
             UpDownButtonClickEventArgs e2 = new UpDownButtonClickEventArgs(1, false);
-            // When focused the override steps the text field itself and marks Done, so the day
-            // step below is not applied twice.
-            if (Focused) OnUpDownButtonClick(e2);
+            // When focused the override steps the text field itself and completes the step, so
+            // the day step below is not applied twice.
+            if (Focused) { OnUpDownButtonClick(e2); return; }
             if (e2.Done) { return; }
 
             // The base handler may consume the step first; if it does the value is left to it.
@@ -414,7 +414,7 @@ namespace C1.Win.GaldaZo
             TimeSpan ts = new TimeSpan(1, 0, 0, 0);
 
             UpDownButtonClickEventArgs e2 = new UpDownButtonClickEventArgs(-1, false);
-            if (Focused) OnUpDownButtonClick(e2);
+            if (Focused) { OnUpDownButtonClick(e2); return; }
             if (e2.Done) { return; }
 
             base.OnUpDownButtonClick(e2);
