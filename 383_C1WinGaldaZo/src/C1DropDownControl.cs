@@ -360,13 +360,14 @@ namespace C1.Win.GaldaZo {
 					_image = value;
 					Size value_sz = Size.Empty;
 					// Setting an Image clears ImageList and its index and key, because an explicit
-					// image takes priority in GetImage. The size compared here then stays empty,
-					// so the handle is recreated.
+					// image takes priority in GetImage. The new image size then differs from the
+					// empty old size, so the layout is updated.
 					if (value != null && _imageList != null) {
 						_imageIndex = -1;
 						_imageKey = "";
 						_imageList = null;
-					} else if (_image != null) {
+					}
+					if (_image != null) {
 						value_sz = _image.Size;
 					}
 					if (old != value_sz) {
