@@ -327,7 +327,7 @@ namespace C1.Win.GaldaZo
                         _imageKey = "";
                         _imageList = null;
                     }
-                    else if (_image != null)
+                    if (_image != null)
                     {
                         newSize = _image.Size;
                     }
