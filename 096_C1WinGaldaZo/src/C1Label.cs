@@ -1936,6 +1936,7 @@ namespace C1.Win.GaldaZo
 
 				// In design mode a bound label ignores non-null Value assignments, so the designer
 				// cannot overwrite the bound value.
+				fieldDescriptor = null;
 				isDesignerGridDataType = this.DesignMode;
 				dataSource = b.DataSource;
 				localDataField = b.BindingMemberInfo.BindingMember;
@@ -1961,6 +1962,7 @@ namespace C1.Win.GaldaZo
 			}
 			else 
 			{
+				fieldDescriptor = null;
 				isDesignerGridDataType = false;
 				localDataField = "";
 			}
@@ -1984,8 +1986,8 @@ namespace C1.Win.GaldaZo
 		{
 			get 
 			{ 
-				// The descriptor is cached once found. It stays null while the Value binding has
-				// no CurrencyManager, and the lookup then runs again.
+				// The descriptor is cached once found until the Value binding changes. It stays
+				// null while the Value binding has no CurrencyManager, and the lookup then runs again.
 				if (fieldDescriptor == null) 
 				{
 					Binding b = DataBindings["Value"];
