@@ -562,6 +562,28 @@ namespace NetFx.Tests
             Assert.Equal("2/20/2024", date.Text);
         }
 
+        [Fact]
+        public void DateEdit_SpinsAFocusedDateOneDayWithOneClickEvent()
+        {
+            var date = Editor<C1DateEdit>();
+            date.FormatType = FormatTypeEnum.ShortDate;
+            date.DropDownStyle = DropDownStyle.DropDownList;
+            date.Value = new DateTime(2024, 2, 10);
+            int clicks = 0;
+            date.UpDownButtonClick += (o, a) => clicks++;
+            Show(date);
+            date.Focus();
+            Application.DoEvents();
+            Assert.True(date.Focused);
+
+            date.SpinUp();
+            Assert.Equal(new DateTime(2024, 2, 11), date.Value);
+            date.SpinDown();
+            date.SpinDown();
+            Assert.Equal(new DateTime(2024, 2, 9), date.Value);
+            Assert.Equal(3, clicks);
+        }
+
         // the drop-down's calendar as DropDownCalendar's InitializeComponent makes it, once the licence check of the
         // calendar's year box (a C1NumericEdit made in a field initializer, the calendar's first work) has passed
         static void GiveCalendar(DropDownCalendar dropDown)
