@@ -55,10 +55,8 @@ namespace C1.Win.GaldaZo
                 Marshal.WriteInt32(pceltFetched, j);
             }
 
-            // S_OK is 0 when at least one item was fetched. S_FALSE is 1 when nothing matched.
-            // This breaks the IEnumString rule that S_FALSE means fewer than celt items were
-            // returned.
-            return (j > 0) ? 1 : 0;
+            // S_OK (0) when all celt items were fetched, S_FALSE (1) when fewer were.
+            return (celt == 0) ? 0 : 1;
         }
 
         public int Skip(int celt)
