@@ -1063,13 +1063,13 @@ namespace C1.Win.GaldaZo
                 m_table.RowStyles[0].SizeType = SizeType.AutoSize;
             }
 
-            // Setting Date formats the title at once, before CurrentCulture and TitleFormat below
-            // are copied, so the title uses the label's earlier culture and format.
-            m_lblMonth.Date = _month;
+            // Setting Date formats the title at once, so CurrentCulture and TitleFormat are copied
+            // before it.
             m_lblMonth.BackColor = TitleBackColor;
             m_lblMonth.ForeColor = TitleForeColor;
             m_lblMonth.CurrentCulture = CurrentCulture;
             m_lblMonth.TitleFormat = TitleFormat;
+            m_lblMonth.Date = _month;
             _setDayNames();
             // The loop walks the days of the shown month and places each by weekday column, moving
             // to a new row when the first weekday comes round.
@@ -1223,7 +1223,7 @@ namespace C1.Win.GaldaZo
         {
             if (date == DateEditMonthCalendar.NoDate) return null;
             int ci = DayOfWeekIndex(date.DayOfWeek) + 2;
-            for (int ri = c_dayStartRow + date.Day / 7; ri < c_dayEndRow; ri++)
+            for (int ri = c_dayStartRow; ri < c_dayEndRow; ri++)
             {
                 DayLabel dl = m_table.GetControlFromPosition(ci, ri) as DayLabel; 
                 if (dl != null)
@@ -1345,7 +1345,7 @@ namespace C1.Win.GaldaZo
                     _showLeadingDays = value;
                     SuspendLayout();
                     m_table.SuspendLayout();
-                    _fillLeadingDays();
+                    _refresh();
                     m_table.ResumeLayout(true);
                     ResumeLayout(true);
                 }
@@ -2013,7 +2013,7 @@ namespace C1.Win.GaldaZo
         /// </returns>
         public bool ContainsDate(DateTime date)
         {
-            DateTime date1 = DateTimeCultureHelper.GetFirstDayOfMonth(date, Calendar);
+            DateTime date1 = DateTimeCultureHelper.GetFirstDayOfMonth(_month, Calendar);
             DateTime date2;
             if (date1.Year == 9999 && date1.Month == 12)
                 date2 = DateTime.MaxValue;
