@@ -368,13 +368,13 @@ namespace C1.Win.GaldaZo
 			}
 
 			// Get MonthYear
-			this.m_lblMonth.Date = _month;
 			this.m_lblMonth.BackColor = this.TitleBackColor;
 			this.m_lblMonth.ForeColor = this.TitleForeColor;
 
 			this.m_lblMonth.CurrentCulture = this.CurrentCulture;
 
 			this.m_lblMonth.TitleFormat = this.TitleFormat;
+			this.m_lblMonth.Date = _month;
 
 			// Get Weeknames
 			this._setDayNames();
@@ -538,9 +538,9 @@ namespace C1.Win.GaldaZo
 				return retVal;
 
 			int col = DayOfWeekIndex(date.DayOfWeek) + 2;
-			// Day d can never sit above row 3 + d/7, so the search starts there. Example: the 15th
-			// starts at row 5. The match compares Gregorian day, month and year.
-			for (int row = c_dayStartRow + date.Day / 7; row < c_dayEndRow; row++)
+			// The search starts at the first week row, since leading days and a month starting in
+			// the first column move a day's row. The match compares Gregorian day, month and year.
+			for (int row = c_dayStartRow; row < c_dayEndRow; row++)
 			{
 				if (m_table.GetControlFromPosition(col, row) is DayLabel DiCurCell)
 				{
@@ -639,7 +639,7 @@ namespace C1.Win.GaldaZo
 					this._showLeadingDays = value;
 					this.SuspendLayout();
 					m_table.SuspendLayout();
-					this._fillLeadingDays();
+					this._refresh();
 					m_table.ResumeLayout(true);
 					this.ResumeLayout(true);
 				}
@@ -1164,7 +1164,7 @@ namespace C1.Win.GaldaZo
 		#region Helper methods
 		public bool ContainsDate(DateTime date)
 		{
-			DateTime startOfMonth = CalendarHelper.GetFirstDayOfMonth(date, this.Calendar);
+			DateTime startOfMonth = CalendarHelper.GetFirstDayOfMonth(_month, this.Calendar);
 			DateTime endOfMonth;
 			// December 9999 has no following month to add, so its end is taken as
 			// DateTime.MaxValue.
