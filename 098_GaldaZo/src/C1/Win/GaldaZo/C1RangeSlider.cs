@@ -618,7 +618,7 @@ namespace C1.Win.GaldaZo
 			///<summary>
 			/// Checks whether FocusBorderColor property has been changed.
 			///</summary>
-			protected bool ShouldSerializeFocusBorderColorr()
+			protected bool ShouldSerializeFocusBorderColor()
 			{
 				return _rangeSlider.VisualStyle == VisualStyle.Custom && _rangeSlider.VisualStyleRenderer.CanChangeProperty("Styles.FocusBorderColor") &&
 					!_rangeSlider.VisualStyleRenderer.OnPropertyChanging(_rangeSlider, "Styles.FocusBorderColor", _focusBorderColor);
@@ -627,7 +627,7 @@ namespace C1.Win.GaldaZo
 			///<summary>
 			/// Resets FocusBorderColor property.
 			///</summary>
-			protected void ResetShowFocusBorderColorr()
+			protected void ResetFocusBorderColor()
 			{
 				_focusBorderColor = _rangeSlider.VisualStyleRenderer.FocusBorderColor;
 			}
