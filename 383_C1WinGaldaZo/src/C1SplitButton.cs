@@ -72,9 +72,8 @@ namespace C1.Win.GaldaZo
         /// <param name="disposing">true to release both managed and unmanaged resources; false to release only unmanaged resources.</param>
         protected override void Dispose(bool disposing)
         {
-            base.Dispose(disposing);
-            // The base Dispose runs first. This block is entered only if the control does not yet
-            // report IsDisposed after it.
+            // IsDisposed is checked before the base Dispose runs, which sets it, so a second call
+            // does not release the pane again.
             if (disposing && !this.IsDisposed)
             {
                 DestroyPopupForm();
@@ -84,6 +83,7 @@ namespace C1.Win.GaldaZo
                 if (_theme != null)
                     _theme.Dispose();
             }
+            base.Dispose(disposing);
         }
 
         internal void DestroyPopupForm()
