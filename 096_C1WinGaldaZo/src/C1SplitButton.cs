@@ -48,15 +48,14 @@ namespace C1.Win.GaldaZo
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
-			// Base disposal runs first, so IsDisposed may already be true here and the popup and
-			// pane cleanup below would then be skipped.
-			base.Dispose(disposing);
+			// IsDisposed is checked before the base disposal runs, which sets it.
 			if (disposing && !this.IsDisposed)
 			{
 				DestroyPopupForm();
 				_dropDownPane.Dispose();
 				_dropDownPane = null;
 			}
+			base.Dispose(disposing);
 		}
 		/// <summary>
 		/// Detaches the pane element from the popup's view before disposing the form, so the shared
@@ -526,13 +525,11 @@ namespace C1.Win.GaldaZo
 		}
 
 		/// <summary>
-		/// Draws the arrow straight onto the window handle after the native paint; the Graphics
-		/// object is not disposed here.
+		/// Draws the arrow straight onto the window handle after the native paint.
 		/// </summary>
 		private void PaintDropDownPart(Message m)
 		{
-			Graphics graphics = Graphics.FromHwnd(m.HWnd);
-
+			using (Graphics graphics = Graphics.FromHwnd(m.HWnd))
 			VisualStyleRenderer.DrawDropDownPortion(graphics, 
 				Theme[DropDownArrowState.Normal], 
 				this._dropDownButtonBounds,
