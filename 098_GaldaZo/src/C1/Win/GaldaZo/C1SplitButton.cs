@@ -561,7 +561,7 @@ namespace C1.Win.GaldaZo
 
 		private void PaintDropDownPart(System.Windows.Forms.Message m)
 		{
-			Graphics g = Graphics.FromHwnd(m.HWnd);
+			using (Graphics g = Graphics.FromHwnd(m.HWnd))
 			VisualStyleRenderer.Draw(g, this.Theme[DropDownArrowState.Normal], _dropDownButtonBounds, _buttonHot, _dropDownHot, _pressed, this.Enabled, RightToLeft == RightToLeft.Yes);
 		}
 
