@@ -1462,6 +1462,8 @@ namespace C1.Win.GaldaZo
         /// <returns><see cref="ErrorReasonEnum"/> data.</returns>
         public ErrorReasonEnum ParseContent(out object parsedValue, ErrorInfo errorInfo)
         {
+            if (errorInfo == null)
+                errorInfo = this.ErrorInfo.Clone();
             // The overload parses the displayed Text and raises the validation events.
             return ParseContent(Text, out parsedValue, errorInfo);
         }
