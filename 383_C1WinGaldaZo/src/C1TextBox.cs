@@ -186,7 +186,7 @@ namespace C1.Win.GaldaZo
 
 				for (int i = 0; i < str.Length; i++)
 				{
-					if (CharHelper.IsFullWidth(str[i]))
+					if (max > 1 && CharHelper.IsFullWidth(str[i]))
 						max--;
 					if (max < 2)
 						break;
