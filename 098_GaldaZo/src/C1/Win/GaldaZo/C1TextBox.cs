@@ -1271,7 +1271,7 @@ namespace C1.Win.GaldaZo
 				string txt = Text;
 				for (int idx = 0; idx < txt.Length; ++idx)
 				{
-					if (CharHelper.IsFullWidth(txt[idx]))
+					if (maxLength > 1 && CharHelper.IsFullWidth(txt[idx]))
 					{
 						--maxLength;
 					}
