@@ -49,11 +49,11 @@ namespace C1.Win.GaldaZo
 			}
 			set
 			{
-				// The setter writes to the bound list when bound, and also to _items at the same
-				// index.
+				// The setter writes to the bound list when bound, else to _items.
 				if (IsBound)
 					_boundItems[index] = value;
-				_items[index] = value;
+				else
+					_items[index] = value;
 			}
 		}
 
@@ -192,9 +192,9 @@ namespace C1.Win.GaldaZo
 		/// <param name="value">Value of removed item.</param>
 		public void Remove(object value)
 		{
-			// The index comes from IndexOf, which compares bound values when bound. Nothing is
-			// raised unless _items also removed the value.
-			int index = IndexOf(value);
+			// The index is taken from _items, where the removal acts. Nothing is raised unless
+			// _items removed the value.
+			int index = _items.IndexOf(value);
 			if (index >= 0 && _items.Remove(value))
 				OnCollectionChanged(NotifyCollectionChangedAction.Remove, value, index);
 		}
@@ -205,8 +205,9 @@ namespace C1.Win.GaldaZo
 		/// <param name="index">Zero-based index of removed item.</param>
 		public void RemoveAt(int index)
 		{
-			// The value is read through the indexer first, so the event carries it after removal.
-			var value = this[index];
+			// The value is read from _items first, where the removal acts, so the event carries it
+			// after removal.
+			var value = _items[index];
 			_items.RemoveAt(index);
 			OnCollectionChanged(NotifyCollectionChangedAction.Remove, value, index);
 		}
