@@ -143,9 +143,8 @@ namespace C1.Win.GaldaZo
         }
 
         /// <summary>
-        /// Explicit IDisposable implementation. It is separate from Dispose(bool): it only detaches
-        /// the base calendar and the UI string handler and empties Controls. It does not dispose
-        /// child controls.
+        /// Explicit IDisposable implementation. It detaches the base calendar and the UI string
+        /// handler, empties Controls, then runs Dispose(bool).
         /// </summary>
         void IDisposable.Dispose()
         {
@@ -154,6 +153,7 @@ namespace C1.Win.GaldaZo
             if (_uiStrings != null)
                 _uiStrings.CollectionChanged -= new EventHandler(UIStringsCollectionChanged);
             Controls.Clear();
+            base.Dispose();
         }
 
         // This method is supposed to be called only once 
@@ -3092,8 +3092,8 @@ namespace C1.Win.GaldaZo
             {
                 if (_parentForm != null)
                     _parentForm.VisibleChanged -= new EventHandler(ParentFormClosed);
-                // form is a parent of the control
-                _parentForm = (Form)Parent;
+                // only a form parent is watched; another container leaves _parentForm null
+                _parentForm = Parent as Form;
                 if (_parentForm != null)
                     _parentForm.VisibleChanged += new EventHandler(ParentFormClosed);
             }
@@ -3116,11 +3116,10 @@ namespace C1.Win.GaldaZo
                 if (!_initialized)
                     PostInitialize();
 
-                // The Today button is disabled when today falls outside MinDate to MaxDate.
-                // Nothing here enables it again.
+                // The Today button is enabled only when today falls within MinDate to MaxDate.
+                // Dates are compared without their time of day.
                 DateTime tod = AdjustDateForMinMax(TodayDate);
-                if (TodayDate != tod)
-                    _today.Enabled = false;
+                _today.Enabled = TodayDate.Date == tod.Date;
             }
         }
 
