@@ -32,8 +32,8 @@ namespace C1.Win.GaldaZo
 			Init();
 		}
 		/// <summary>
-		/// Explicit disposal detaches the owner and the strings handler, and removes the children
-		/// without disposing them.
+		/// Explicit disposal detaches the owner and the strings handler, removes the children, then
+		/// runs Dispose(bool).
 		/// </summary>
 		void IDisposable.Dispose()
 		{
@@ -42,6 +42,7 @@ namespace C1.Win.GaldaZo
 			if (_uiStrings != null)
 				_uiStrings.CollectionChanged -= new EventHandler(OnUIStringsChanged);
 			Controls.Clear();
+			base.Dispose();
 		}
 		#endregion
 
@@ -3521,7 +3522,7 @@ namespace C1.Win.GaldaZo
 			{
 				if (this.ownerForm != null)
 					this.ownerForm.VisibleChanged -= new EventHandler(this.parentForm_VisibleChanged);
-				this.ownerForm = (Form)this.Parent;
+				this.ownerForm = this.Parent as Form;
 				if (this.ownerForm != null)
 					this.ownerForm.VisibleChanged += new EventHandler(this.parentForm_VisibleChanged);
 			}
@@ -3552,11 +3553,10 @@ namespace C1.Win.GaldaZo
 			{
 				if (!this.handleCreatedField)
 					this.InitializeControls();
-				// The Today button is disabled when today lies outside MinDate..MaxDate, since
-				// clamping changed it.
+				// The Today button is enabled only when today lies within MinDate..MaxDate. Dates
+				// are compared without their time of day.
 				DateTime todayOrMin = TruncateDate(this.TodayDate);
-				if (this.TodayDate != todayOrMin)
-					buttonTodayField.Enabled = false;
+				buttonTodayField.Enabled = this.TodayDate.Date == todayOrMin.Date;
 			}
 		}
 
