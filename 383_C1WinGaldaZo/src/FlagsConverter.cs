@@ -154,8 +154,8 @@ namespace C1.Win.GaldaZo
 				}
 				//Sort vv elements
 				int length = acceptedValues.Count;
-				// Exchange sort by valueInfo row, shrinking the gap by one to 1, which finishes as
-				// a full bubble pass, so values come out in valueInfo order.
+				// Exchange sort by valueInfo row, shrinking the gap by one to 1 and restarting after
+				// any swap, so values come out in valueInfo order.
 				for (int gap = length / 2; gap > 0; gap--)
 				{
 					int jj = 0; 
@@ -169,6 +169,7 @@ namespace C1.Win.GaldaZo
 							sortKey[jj] = sortKey[kk];
 							acceptedValues[kk] = vv;
 							sortKey[kk] = kkk;
+							gap = length / 2 + 1;
 						}
 						jj++;
 					}
