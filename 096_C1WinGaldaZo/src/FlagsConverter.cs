@@ -191,8 +191,8 @@ namespace C1.Win.GaldaZo
                 // sort the items by order
                 count = items.Count; count2 = count >> 1;
                 // Gaps run from count/2 down to 1, and each pass swaps entries i apart when the
-                // earlier one has the later table row. For 5 items the gaps are 2 and 1. With
-                // fewer than 2 items no pass runs.
+                // earlier one has the later table row; any swap restarts the gaps. For 5 items the
+                // gaps are 2 and 1. With fewer than 2 items no pass runs.
                 for(i = count2; i > 0; i--)
                 {
                     j = 0;
@@ -207,6 +207,7 @@ namespace C1.Win.GaldaZo
                             ilist[j] = ilist[k];
                             items[k] = o;
                             ilist[k] = n;
+                            i = count2 + 1;
                         }
                         j++;
                     }
