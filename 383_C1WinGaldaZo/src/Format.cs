@@ -101,8 +101,9 @@ namespace C1.Win.GaldaZo
 		
 		protected bool ShouldSerializeInherit()
 		{
-			// Inherit is serialized only when no inherit flag is set at all.
-			return ((_inherit & FormatInfoInheritFlags.All) == 0);
+			// Inherit is serialized whenever it differs from All, so a partly inherited mask is
+			// written.
+			return _inherit != FormatInfoInheritFlags.All;
 		}
 
 		protected void ResetInherit()
