@@ -221,9 +221,9 @@ namespace C1.Win.GaldaZo
 		/// <returns>true if 'Inherit' have to be serialized; otherwise false.</returns>
 		protected bool ShouldSerializeInherit()
 		{
-			// Inherit is serialized only when none of the All bits are set; if any single flag is
-			// still set, the value is not written out.
-			return (_var & FormatInfoInheritFlags.All) == 0;
+			// Inherit is serialized whenever it differs from All, so a partly inherited mask is
+			// written.
+			return _var != FormatInfoInheritFlags.All;
 		}
 
 		/// <summary>
