@@ -81,6 +81,14 @@ namespace C1.Win.GaldaZo
 			return _uvInherit;
 		}
 
+		ValueIntervalCollection CloneIntervals(ValueIntervalCollection source)
+		{
+			ValueIntervalCollection res = new ValueIntervalCollection(_galdaZoControl, _itemType);
+			foreach (ValueInterval vi in source)
+				res.Add((ValueInterval)((ICloneable)vi).Clone());
+			return res;
+		}
+
 		/// <summary>
 		/// initStage is used during initialization. There the existing settings are kept and only
 		/// empty arrays are recreated with the new element type; the intervals are converted in
@@ -106,10 +114,13 @@ namespace C1.Win.GaldaZo
 					if (_valuesExcluded == null)
 						_valuesExcluded = Array.CreateInstance(itemType, 0);
 
-					if (_intervals != null)
+					if (_intervals != null && _intervalsHash[itemType] == null)
 					{
+						// A copy is converted, so the collection stored under the old type keeps
+						// its bounds.
 						try
 						{
+							_intervals = CloneIntervals(_intervals);
 							_intervals.SetNewItemType(itemType);
 						}
 						catch
@@ -364,8 +375,8 @@ namespace C1.Win.GaldaZo
 			_inherit = PostValidationInheritFlags.All;
 			_allowDbNull = true;
 			_validation = PostValidationTypeEnum.ValuesAndIntervals;
-			_values = Array.CreateInstance(typeof(string), 0);
-			_valuesExcluded = Array.CreateInstance(typeof(string), 0);
+			_values = Array.CreateInstance(_itemType, 0);
+			_valuesExcluded = Array.CreateInstance(_itemType, 0);
 			_intervals.Clear();
 			_errorMessage = "";
 			_caseSensitive = false;
@@ -406,9 +417,15 @@ namespace C1.Win.GaldaZo
                 }
                 try
                 {
-                    // Only FormatException is caught. Other conversion failures, such as overflow
-                    // or an invalid cast, propagate to the caller.
+                    // Only FormatException and OverflowException are caught. Other conversion
+                    // failures, such as an invalid cast, propagate to the caller.
                     convertedValue = (IComparable)Convert.ChangeType(value, _itemType, _galdaZoControl.GetCultureInfo());
+                }
+                catch (OverflowException)
+                {
+                    if (errorInfo != null && Util.IsStringEmpty(errorInfo.ErrorMessage))
+                        errorInfo.ErrorMessage = GaldaZoStrings.errValuesIntervalsError;
+                    return false;
                 }
                 catch (FormatException)
                 {
