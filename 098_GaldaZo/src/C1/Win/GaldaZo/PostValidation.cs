@@ -549,6 +549,14 @@ namespace C1.Win.GaldaZo
 		{			
 		}
 
+		ValueIntervalCollection CloneIntervals(ValueIntervalCollection source)
+		{
+			ValueIntervalCollection res = new ValueIntervalCollection(_ctrl, itemType);
+			foreach (ValueInterval vi in source)
+				res.Add((ValueInterval)((ICloneable)vi).Clone());
+			return res;
+		}
+
 		/// <summary>
 		/// Unless an IController is used, the values, exclusions and intervals for the old type are
 		/// stored per type, and those stored for the new type are restored, so switching back
@@ -570,13 +578,14 @@ namespace C1.Win.GaldaZo
 					_valuesExcluded = _htExcValues[value] as Array;
 					if (_valuesExcluded == null)
 						_valuesExcluded = Array.CreateInstance(value, 0);
-					if (_intervals != null)
+					if (_intervals != null && _htIntervals[value] == null)
 					{
 						try
 						{
-							// If existing intervals cannot be converted to the new type, the
-							// collection saved for that type is used instead, or a new empty one
-							// if none was saved.
+							// A copy is converted, so the collection saved for the old type keeps
+							// its bounds. If it cannot be converted to the new type, a new empty
+							// one is used.
+							_intervals = CloneIntervals(_intervals);
 							_intervals.ApplyItemType(value);
 						}
 						catch
@@ -819,14 +828,12 @@ namespace C1.Win.GaldaZo
 		/// </summary>
 		public void Reset()
 		{
-			// Reset restores string as the element type of the arrays but does not change
-			// itemType, so the arrays may disagree with a non-string item type until
-			// ChangeItemType runs again.
+			// The arrays are recreated with the current item type.
 			_inherit = PostValidationInheritFlags.All;
 			_allowDbNull = true;
 			_validation = PostValidationTypeEnum.ValuesAndIntervals;
-			_validValues = Array.CreateInstance(typeof(string), 0);
-			_valuesExcluded = Array.CreateInstance(typeof(string), 0);
+			_validValues = Array.CreateInstance(itemType, 0);
+			_valuesExcluded = Array.CreateInstance(itemType, 0);
 			_intervals.Clear();
 			_errMsg = "";
 			_caseSensitive = false;
@@ -869,9 +876,15 @@ namespace C1.Win.GaldaZo
 					{
 						// The input is converted to the item type with the control's culture, so
 						// "1,5" can become 1.5 under a culture that uses a comma decimal
-						// separator. Only FormatException is caught here; any other conversion
-						// exception reaches the caller.
+						// separator. Only FormatException and OverflowException are caught here;
+						// any other conversion exception reaches the caller.
 						iVal = (IComparable)Convert.ChangeType(value, itemType, _ctrl.GetFormatProvider());
+					}
+					catch (OverflowException)
+					{
+						if (errorInfo != null && StringHelper.IsNullOrEmpty(errorInfo.ErrorMessage))
+							errorInfo.ErrorMessage = GaldaZoStrings.errValuesIntervalsError;
+						return false;
 					}
 					catch (FormatException)
 					{
