@@ -151,9 +151,8 @@ namespace C1.Win.GaldaZo.GrapeCity.Framework.Input
 		/// </summary>
 		public void Dispose()
 		{
-			// With no FactWindow, hooks remain attached; setting FactWindow to null before Dispose
-			// leaves them in place.
-			if (this._factWindow != null)
+			// Once the window and the hooks are cleared, a second call does nothing.
+			if (this._factWindow != null || this._hookDictionary.Count > 0)
 			{
 				this._processors.Clear();
 				this._factWindow = null;
