@@ -907,7 +907,7 @@ namespace C1.Win.GaldaZo {
 			set {
 				if (m_showLiterals == value)
 					return;
-				if (m_editMask != null && !m_contentInvalid && RegexpMaskType != RegexpMaskType.RegexpMask) {
+				if (m_editMask != null && !m_contentInvalid && !IsRegexpMaskMode) {
 					if (!m_suspended) {
 						try {
 							// Content is parsed under the old literal mode before the mode
@@ -2770,14 +2770,14 @@ namespace C1.Win.GaldaZo {
 						{ "\\Ａ", "\\uff21-\\uff3a" },			//英大文字(ワイド)
 						{ "\\ａ", "\\uff41-\\uff5a" },			//英小文字(ワイド)
 						{ "\\Ｄ", "\\uff10-\\uff19" },
-						{ "\\Ｗ", "\\uff10-\\uff19\\uff21-\\uff3a\\uff41-\\uff5a\\uff3f]" },
+						{ "\\Ｗ", "\\uff10-\\uff19\\uff21-\\uff3a\\uff41-\\uff5a\\uff3f" },
 						{ "\\K", "\\uff65-\\uff9f" },			//カナ
 						{ "\\Ｋ", "\\u30a0-\\u30ff" },
 						{ "\\H", "\\u0020-\\u005e\\u0060-\\u10ff\\u1200-\\u2e7f\\u2f00-\\u2fff" +
 							"\\u3200-\\u32ff\\ua000-\\uabff\\ufb00-\\ufe2f\\ufe50-\\ufeff\\uff61-\\uffdf\\uffe8-\\uffff" },
 						{ "\\Ｊ", "\\u30fc\\u3040-\\u309f" },
 						{ "\\Ｚ", "\\u1100-\\u11ff\\u2e80-\\u2eff\\u3000-\\u31ff\\u3300-\\u9fff\\uac00-\\ufaff\\ufe30-\\ufe4f\\uff00-\\uff60\\uffe0-\\uffe7" },
-						{ "\\N", "\\uff65-\\uff66\\uff70 -\\uff9f" },
+						{ "\\N", "\\uff65-\\uff66\\uff70-\\uff9f" },
 						{ "\\Ｎ", "\\u30a2\\u30a4\\u30a6\\u30a8\\u30aa-\\u30c2\\u30c4-\\u30e2\\u30e4\\u30e6\\u30e8-\\u30ed\\u30ef-\\u30f4\\u30f7-\\u30ff" },
 						{ "\\Ｇ", "\\u3040\\u3042\\u3044\\u3046\\u3048\\u304a-\\u3062\\u3064-\\u3082\\u3084\\u3086\\u3088-\\u308d\\u308f-\\u3094\\u3097-\\u309f\\u30fc" },
 						{ "\\Ｔ", "\\ud800-\\udfff" },	// Surrogate Pair
