@@ -511,10 +511,10 @@ namespace C1.Win.GaldaZo
             Color backColor = BackColor;
             if (_useThemes)
             {
-                Brush brush = _themeDisabledBackHelper.GetBrush(0, 0, 1, 1);
+                SolidBrush brush = _themeDisabledBackHelper.GetBrush(0, 0, 1, 1) as SolidBrush;
                 if (brush != null)
                 {
-                    backColor = ((SolidBrush)brush).Color;
+                    backColor = brush.Color;
                 }
             }
             else
