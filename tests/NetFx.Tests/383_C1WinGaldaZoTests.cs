@@ -85,6 +85,47 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void PostValidation_RefusesAnOverflowingValueAndKeepsItsIntervalsWhenTheTypeChangesAndBack()
+        {
+            using (var host = new Host())
+            {
+                var post = host.NewPostValidation();
+                post.SetItemType(typeof(int), false);
+                post.Intervals.Add(new ValueInterval(1, 10, true, false));
+                Assert.False(post.Validate("99999999999", host.Errors));
+
+                post = host.NewPostValidation();
+                post.SetItemType(typeof(decimal), false);
+                post.Intervals.Add(new ValueInterval(1.5m, 2.5m, true, true));
+                post.SetItemType(typeof(int), false);
+                post.SetItemType(typeof(decimal), false);
+                Assert.True(post.Validate(1.6m, host.Errors));
+                Assert.False(post.Validate(3m, host.Errors));
+            }
+        }
+
+        [Fact]
+        public void MonthCalendar_MovesToADateSelectedInAnotherMonthAndKeepsTheFirstWeekWhenLeadingDaysAreShown()
+        {
+            using (var calendar = new C1OneMonthCalendar())
+            {
+                calendar.FirstDayOfWeek = Day.Sunday;
+                calendar.Month = new DateTime(2024, 2, 1);
+                calendar.SelectedDate = new DateTime(2024, 3, 5);
+                Assert.Equal(3, calendar.Month.Month);
+
+                // September 2024 starts on a Sunday, in the first column
+                calendar.ShowLeadingDays = false;
+                calendar.Month = new DateTime(2024, 9, 1);
+                calendar.ShowLeadingDays = true;
+                var days = calendar.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>())
+                    .OfType<C1OneMonthCalendar.DayLabel>().Select(d => d.DateTime).ToList();
+                for (int day = 1; day <= 7; day++)
+                    Assert.Contains(new DateTime(2024, 9, day), days);
+            }
+        }
+
+        [Fact]
         public void DateInput_ShowsTheFormatAndSpinsTheMonthWithinItsDays()
         {
             using (var host = new Host())
@@ -493,6 +534,34 @@ namespace NetFx.Tests
             Application.DoEvents();
             Assert.Equal(ErrorReasonEnum.EditMaskError, reason);
             Assert.Equal(DBNull.Value, phone.Value);
+        }
+
+        [Fact]
+        public void TextBox_ParsesWithoutAnErrorInfoAndHoldsAFullWidthCharacterUnderAByteLimitOfOne()
+        {
+            var phone = Editor<C1TextBox>();
+            phone.EditMask = "(999) 000-0000";
+            phone.ErrorInfo.ShowErrorMessage = false;
+            var name = Editor<C1TextBox>();
+            name.MaxLengthUnit = LengthUnit.Byte;
+            Show(phone, name);
+            KeyIn(phone, "555");
+            object value;
+            Assert.Equal(ErrorReasonEnum.EditMaskError, phone.ParseContent(out value, null));
+
+            name.Text = "\u3042";
+            name.MaxLength = 1;
+            KeyIn(name, "b");
+            Assert.Equal("\u3042", name.Text);
+        }
+
+        [Fact]
+        public void ComboBox_AnItemSetInItsBoundListIsShown()
+        {
+            var combo = Editor<C1ComboBox>();
+            combo.ItemsDataSource = new List<string> { "red", "green" };
+            combo.Items[1] = "blue";
+            Assert.Equal("blue", combo.Items[1]);
         }
 
         [Fact]
