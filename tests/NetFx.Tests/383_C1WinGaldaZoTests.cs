@@ -653,9 +653,26 @@ namespace NetFx.Tests
             Assert.Equal(3, clicks);
         }
 
+        [Fact]
+        public void DateEdit_ItsCalendarCanStandInAPanel()
+        {
+            var panel = new Panel();
+            panel.Controls.Add(Calendar());
+            Show(panel);
+        }
+
         // the drop-down's calendar as DropDownCalendar's InitializeComponent makes it, once the licence check of the
         // calendar's year box (a C1NumericEdit made in a field initializer, the calendar's first work) has passed
         static void GiveCalendar(DropDownCalendar dropDown)
+        {
+            var calendar = Calendar();
+            typeof(DropDownCalendar).GetField("m_monthCalendar", Private).SetValue(dropDown, calendar);
+            dropDown.Controls.Add(calendar);
+            var picked = typeof(DropDownCalendar).GetMethod("m_monthCalendar_DateSelected", Private);
+            calendar.DateValueSelected += (o, a) => picked.Invoke(dropDown, new[] { o, a });
+        }
+
+        static DateEditMonthCalendar Calendar()
         {
             var calendar = (DateEditMonthCalendar)FormatterServices.GetUninitializedObject(typeof(DateEditMonthCalendar));
             var e = Assert.Throws<TargetInvocationException>(() => typeof(DateEditMonthCalendar).GetConstructor(Type.EmptyTypes).Invoke(calendar, null));
@@ -664,10 +681,7 @@ namespace NetFx.Tests
             typeof(DateEditMonthCalendar).GetField("_rightToLeft", Private).SetValue(calendar, RightToLeft.Inherit);
             typeof(ContainerControl).GetConstructor(Type.EmptyTypes).Invoke(calendar, null);
             typeof(DateEditMonthCalendar).GetMethod("PreInitialize", Private).Invoke(calendar, null);
-            typeof(DropDownCalendar).GetField("m_monthCalendar", Private).SetValue(dropDown, calendar);
-            dropDown.Controls.Add(calendar);
-            var picked = typeof(DropDownCalendar).GetMethod("m_monthCalendar_DateSelected", Private);
-            calendar.DateValueSelected += (o, a) => picked.Invoke(dropDown, new[] { o, a });
+            return calendar;
         }
 
         static IEnumerable<Control> All(Control c)
