@@ -747,6 +747,8 @@ namespace C1.Win.GaldaZo
         /// <returns>Reason why the validation failed.</returns>
         public ErrorReasonEnum ParseContent(out object parsedValue, ErrorInfo errorInfo)
         {
+            if (errorInfo == null)
+                errorInfo = ErrorInfo.Clone();
             return this.ParseContent(this.Text, out parsedValue, errorInfo);
         }
         #endregion ParseContent
