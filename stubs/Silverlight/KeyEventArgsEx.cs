@@ -10,7 +10,7 @@ namespace System.Windows.Input
         extension(KeyEventArgs e)
         {
             /// <summary>The platform (Windows virtual-key) code of the key.</summary>
-            public int PlatformKeyCode => KeyInterop.VirtualKeyFromKey(e.Key);
+            public int PlatformKeyCode => KeyInterop.VirtualKeyFromKey(e.Key == Key.System ? e.SystemKey : e.Key);
         }
     }
 }
