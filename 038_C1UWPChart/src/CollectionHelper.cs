@@ -75,20 +75,18 @@ namespace C1.UWP.Chart
         {
             if (_notifyingCollectionView != null)
             {
+                if (_notifyingCollection != null)
                 {
-                    if (_notifyingCollection != null)
-                    {
-                        _notifyingCollection.CollectionChanged -= NotifyingCollection_CollectionChanged;
-                    }
-
-                    if (_notifyingProperty != null)
-                    {
-                        _notifyingProperty.PropertyChanged -= NotifyingProperty_PropertyChanged;
-                    }
-                    _notifyingCollection = null;
-                    _notifyingProperty = null;
-                    _notifyingCollectionView = null;
+                    _notifyingCollection.CollectionChanged -= NotifyingCollection_CollectionChanged;
                 }
+
+                if (_notifyingProperty != null)
+                {
+                    _notifyingProperty.PropertyChanged -= NotifyingProperty_PropertyChanged;
+                }
+                _notifyingCollection = null;
+                _notifyingProperty = null;
+                _notifyingCollectionView = null;
             }
         }
 

@@ -251,14 +251,13 @@ namespace C1.WPF.Core
                                     reader.ReadEndElement();
                                     break;
                                 }
-                                else if (reader.NodeType != XmlNodeType.EndElement || reader.Name != "GradientStops")
-                                {
-                                    throw new InvalidOperationException("Failed to deserialize brush");
-                                }
-
-                                if (reader.NodeType == XmlNodeType.EndElement && reader.Name == "GradientStops")
+                                else if (reader.NodeType == XmlNodeType.EndElement && reader.Name == "GradientStops")
                                 {
                                     break;
+                                }
+                                else
+                                {
+                                    throw new InvalidOperationException("Failed to deserialize brush");
                                 }
                             }
 

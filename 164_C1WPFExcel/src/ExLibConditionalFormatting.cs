@@ -1076,13 +1076,7 @@ namespace C1.WPF.Excel
 		
 		internal void Save(BiffWriter bw, int index)
 		{
-			// A group with no ranges or no rules writes nothing. The caller skips such groups,
-			// so it writes no rules for them.
-			if (this.Ranges.Count == 0 || this.Rules.Count == 0)
-			{
-				return;
-			}
-
+			// The caller passes only groups with at least one range and one rule.
 			XLRange commonRange = GetCommonRange(this.Ranges);
 
 			bw.Open(BiffCode.CONDFMT);

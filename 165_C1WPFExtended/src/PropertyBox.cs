@@ -496,14 +496,17 @@ namespace C1.WPF.Extended
         /// <summary>
         /// Apply the shared label width found during measure. This runs in arrange so that every
         /// row has already had a chance to raise the width first. A width of 0 or no parent grid
-        /// leaves the label untouched.
+        /// leaves the label untouched, as does an explicit LabelWidth (above 0).
         /// </summary>
         protected override Size ArrangeOverride(Size finalSize)
         {
-            var propertyGrid = this.GetAllParents().FirstOrDefault(e => e is C1PropertyGrid) as C1PropertyGrid;
-            var currentWidth = propertyGrid != null ? GetDesiredLabelWidth(propertyGrid) : 0;
-            if (propertyGrid != null && currentWidth > 0 && LabelWidth <= 0)
-                AdjustLabelWidth(currentWidth);
+            if (LabelWidth <= 0)
+            {
+                var propertyGrid = this.GetAllParents().FirstOrDefault(e => e is C1PropertyGrid) as C1PropertyGrid;
+                var currentWidth = propertyGrid != null ? GetDesiredLabelWidth(propertyGrid) : 0;
+                if (propertyGrid != null && currentWidth > 0)
+                    AdjustLabelWidth(currentWidth);
+            }
             return base.ArrangeOverride(finalSize);
         }
 

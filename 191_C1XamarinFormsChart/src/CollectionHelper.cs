@@ -69,23 +69,21 @@ namespace C1.Xamarin.Forms.Chart
         {
             if (_notifyingDataCollection != null)
             {
+                if (_notifyingCollection != null)
                 {
-                    if (_notifyingCollection != null)
-                    {
-                        // Removing through a new delegate works because delegates compare equal by
-                        // target and method.
-                        _notifyingCollection.CollectionChanged -=
-                            new NotifyCollectionChangedEventHandler(NotifyingCollection_CollectionChanged);
-                    }
-                    if (_notifyingProperty != null)
-                    {
-                        _notifyingProperty.PropertyChanged -=
-                            new PropertyChangedEventHandler(NotifyingProperty_PropertyChanged);
-                    }
-                    _notifyingCollection = null;
-                    _notifyingProperty = null;
-                    _notifyingDataCollection = null;
+                    // Removing through a new delegate works because delegates compare equal by
+                    // target and method.
+                    _notifyingCollection.CollectionChanged -=
+                        new NotifyCollectionChangedEventHandler(NotifyingCollection_CollectionChanged);
                 }
+                if (_notifyingProperty != null)
+                {
+                    _notifyingProperty.PropertyChanged -=
+                        new PropertyChangedEventHandler(NotifyingProperty_PropertyChanged);
+                }
+                _notifyingCollection = null;
+                _notifyingProperty = null;
+                _notifyingDataCollection = null;
             }
         }
 

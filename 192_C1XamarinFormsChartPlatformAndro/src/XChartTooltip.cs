@@ -35,15 +35,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
 			}
 			if (propertyName == null || propertyName == nameof(FormsChartTooltip.Point))
 			{
-				// When the Forms point is unset, the native point is cleared.
-				if (XTooltip.Point.HasValue)
-				{
-					NTooltip.Point = XFlexChart.ToNative(XTooltip.Point);
-				}
-				else
-				{
-					NTooltip.Point = null;
-				}
+				// When the Forms point is unset, the native point is cleared (ToNative maps null to null).
+				NTooltip.Point = XFlexChart.ToNative(XTooltip.Point);
 			}
 			if (propertyName == null || propertyName == nameof(FormsChartTooltip.Padding))
 			{

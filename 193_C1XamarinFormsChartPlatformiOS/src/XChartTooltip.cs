@@ -55,15 +55,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
             }
             if (propertyName == null || propertyName == nameof(XTooltip.Point))
             {
-                // When the Forms point is unset, the native point is cleared.
-                if (XTooltip.Point != null)
-                {
-                    NTooltip.Point = XFlexChart.ToNative(XTooltip.Point);
-                }
-                else
-                {
-                    NTooltip.Point = null;
-                }
+                // When the Forms point is unset, the native point is cleared (ToNative maps null to null).
+                NTooltip.Point = XFlexChart.ToNative(XTooltip.Point);
             }
             if (propertyName == null || propertyName == nameof(XTooltip.Padding))
             {

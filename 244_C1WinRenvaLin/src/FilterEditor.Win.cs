@@ -630,15 +630,16 @@ namespace C1.Win.RenvaLin
         {
             DataGridViewCell valueCell = new DataGridViewTextBoxCell();
             BaseTestOperator operatorSelected = _conditions[rowIndex].TestOperator;
+            // For Within and Not Within, dates stay in a text cell for free entry; otherwise a
+            // calendar is used.
+            bool datesUseCalendar = !(operatorSelected is IsWithinOperator || operatorSelected is IsNotWithinOperator);
             switch (filterField)
             {
                 case FilterField.ConstraintDate:
                 case FilterField.Deadline:
                 case FilterField.Finish:
                 case FilterField.Start:
-                    // For Within and Not Within, dates stay in a text cell for free entry;
-                    // otherwise a calendar is used.
-                    if (operatorSelected == null || !(operatorSelected is IsWithinOperator || operatorSelected is IsNotWithinOperator))
+                    if (datesUseCalendar)
                         valueCell = CreateCalendarCell();
                     break;
                 case FilterField.DurationOnly:
@@ -659,7 +660,7 @@ namespace C1.Win.RenvaLin
                     valueCell = CreateResourcesComboBoxCell();
                     break;
                 case FilterField.Custom:
-                    if (type == typeof(DateTime) && (operatorSelected == null || !(operatorSelected is IsWithinOperator || operatorSelected is IsNotWithinOperator)))
+                    if (type == typeof(DateTime) && datesUseCalendar)
                         valueCell = CreateCalendarCell();
                     else if (type == typeof(bool))
                         valueCell = CreateBooleanComboBoxCell();

@@ -410,14 +410,7 @@ namespace C1.Win.GaldaZo
                 OnUpDownButtonClick(e);
                 return;
             }
-            if (e.Done)
-            {
-                return;
-            }
-            else
-            {
-                base.OnUpDownButtonClick(e);
-            }
+            base.OnUpDownButtonClick(e);
 
             if (e.Done)
                 return;
@@ -473,14 +466,7 @@ namespace C1.Win.GaldaZo
                 OnUpDownButtonClick(e);
                 return;
             }
-            if (e.Done)
-            {
-                return;
-            }
-            else
-            {
-                base.OnUpDownButtonClick(e);
-            }
+            base.OnUpDownButtonClick(e);
 
             if (e.Done)
                 return;

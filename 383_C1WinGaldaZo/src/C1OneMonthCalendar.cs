@@ -1343,11 +1343,7 @@ namespace C1.Win.GaldaZo
                 if (_showLeadingDays != value)
                 {
                     _showLeadingDays = value;
-                    SuspendLayout();
-                    m_table.SuspendLayout();
                     _refresh();
-                    m_table.ResumeLayout(true);
-                    ResumeLayout(true);
                 }
             }
         }

@@ -193,10 +193,13 @@ namespace C1.Win.GaldaZo
 		public void Remove(object value)
 		{
 			// The index is taken from _items, where the removal acts. Nothing is raised unless
-			// _items removed the value.
+			// _items holds the value.
 			int index = _items.IndexOf(value);
-			if (index >= 0 && _items.Remove(value))
+			if (index >= 0)
+			{
+				_items.RemoveAt(index);
 				OnCollectionChanged(NotifyCollectionChangedAction.Remove, value, index);
+			}
 		}
 
 		/// <summary>

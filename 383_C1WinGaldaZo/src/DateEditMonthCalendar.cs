@@ -143,15 +143,13 @@ namespace C1.Win.GaldaZo
         }
 
         /// <summary>
-        /// Explicit IDisposable implementation. It detaches the base calendar and the UI string
-        /// handler, empties Controls, then runs Dispose(bool).
+        /// Explicit IDisposable implementation. It detaches the base calendar, empties Controls,
+        /// then runs Dispose(bool), which detaches the UI string handler.
         /// </summary>
         void IDisposable.Dispose()
         {
             if (_baseCalendar != null)
                 _baseCalendar = null;
-            if (_uiStrings != null)
-                _uiStrings.CollectionChanged -= new EventHandler(UIStringsCollectionChanged);
             Controls.Clear();
             base.Dispose();
         }

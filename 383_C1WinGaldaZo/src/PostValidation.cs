@@ -125,9 +125,9 @@ namespace C1.Win.GaldaZo
 						}
 						catch
 						{
-							// If the intervals cannot be converted, the collection saved for the
-							// new type is used instead, or a new empty one from the check below.
-							_intervals = _intervalsHash[itemType] as ValueIntervalCollection;
+							// Nothing is saved for the new type here, so intervals that cannot be
+							// converted are replaced by a new empty collection from the check below.
+							_intervals = null;
 						}
 					}
 					else
@@ -421,13 +421,7 @@ namespace C1.Win.GaldaZo
                     // failures, such as an invalid cast, propagate to the caller.
                     convertedValue = (IComparable)Convert.ChangeType(value, _itemType, _galdaZoControl.GetCultureInfo());
                 }
-                catch (OverflowException)
-                {
-                    if (errorInfo != null && Util.IsStringEmpty(errorInfo.ErrorMessage))
-                        errorInfo.ErrorMessage = GaldaZoStrings.errValuesIntervalsError;
-                    return false;
-                }
-                catch (FormatException)
+                catch (Exception e) when (e is FormatException || e is OverflowException)
                 {
                     if (errorInfo != null && Util.IsStringEmpty(errorInfo.ErrorMessage))
                         errorInfo.ErrorMessage = GaldaZoStrings.errValuesIntervalsError;

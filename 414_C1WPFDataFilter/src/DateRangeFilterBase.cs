@@ -217,9 +217,10 @@ namespace C1.WPF.DataFilter
                     if (upper != null && lower != null)
                     {
                         // A string is parsed with the current culture.
-                        if (Convert.ToDateTime(upper.Value, CultureInfo.CurrentCulture) < LowerValue)
+                        DateTime upperValue = Convert.ToDateTime(upper.Value, CultureInfo.CurrentCulture);
+                        if (upperValue < LowerValue)
                             LowerValue = Convert.ToDateTime(lower.Value, CultureInfo.CurrentCulture);
-                        UpperValue = Convert.ToDateTime(upper.Value, CultureInfo.CurrentCulture);
+                        UpperValue = upperValue;
                         LowerValue = Convert.ToDateTime(lower.Value, CultureInfo.CurrentCulture);
                         return;
                     }

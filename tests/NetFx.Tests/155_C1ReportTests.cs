@@ -461,10 +461,16 @@ End Function</Code>
     [Collection("C1PrintDocument")]
     public class FendaRioReportLayoutAndDataTests
     {
+        // the test report with its report items replaced by the given ones
+        private static string WithItems(string items)
+        {
+            string rdl = FendaRioReportTests.Rdl;
+            return rdl.Substring(0, rdl.IndexOf("<Textbox")) + items + rdl.Substring(rdl.IndexOf("</ReportItems>"));
+        }
+
         private static FendaRioReport Render(string items, DataTable table = null)
         {
-            string rdl = FendaRioReportTests.Rdl.Substring(0, FendaRioReportTests.Rdl.IndexOf("<Textbox")) + items +
-                FendaRioReportTests.Rdl.Substring(FendaRioReportTests.Rdl.IndexOf("</ReportItems>"));
+            string rdl = WithItems(items);
             if (table != null)
                 rdl = rdl.Replace("<Body>", DataSet + "<Body>");
             var r = FendaRioReportTests.NewReport();
@@ -615,8 +621,7 @@ End Function</Code>
         <ChartAreas><ChartArea Name=""Default"" /></ChartAreas>
         <DataSetName>Products</DataSetName><Top>0in</Top><Left>0in</Left><Height>2in</Height><Width>3in</Width>
       </Chart>";
-            string rdl = FendaRioReportTests.Rdl.Substring(0, FendaRioReportTests.Rdl.IndexOf("<Textbox")) + chart +
-                FendaRioReportTests.Rdl.Substring(FendaRioReportTests.Rdl.IndexOf("</ReportItems>"));
+            string rdl = WithItems(chart);
             var r = FendaRioReportTests.NewReport();
             r.Load(new MemoryStream(Encoding.UTF8.GetBytes(rdl)));
             var data = ((Chart)r.Body.ReportItems[0]).ChartData;

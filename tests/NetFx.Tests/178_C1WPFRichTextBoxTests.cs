@@ -22,6 +22,16 @@ namespace NetFx.Tests
             return CssSelector.Parse(CssTokenizer.Tokenize(css), ref i);
         }
 
+        // each token up to Eof as Type:Value, its parameter if it has one, and @ the group level after it
+        static List<string> RtfTokens(string rtf)
+        {
+            var parser = new RtfParser(rtf);
+            var tokens = new List<string>();
+            for (var t = parser.GetToken(); t.Type != RtfTokenType.Eof; t = parser.GetToken())
+                tokens.Add(t.Type + ":" + t.Value + (t.HasParameter ? t.Parameter.ToString() : "") + "@" + parser.Level);
+            return tokens;
+        }
+
         [Fact]
         public void HtmlIsParsedIntoABrowserTreeAndWrittenBack()
         {
@@ -60,19 +70,20 @@ namespace NetFx.Tests
                 CssToken.Hash, CssToken.S, CssToken.Char, CssToken.S, CssToken.S, CssToken.Ident, CssToken.Char, CssToken.Ident,
                 CssToken.Char, CssToken.Number, CssToken.Char, CssToken.Char, CssToken.Eof }, tokens.Select(t => t.Token).ToArray());
 
-            // a sheet of more than 300 rule sets is tokenized in chunks on the thread pool, joined in order
+            // a sheet of more than 300 rule sets is tokenized in chunks on the thread pool, joined in order; the joined
+            // list has one Eof, at its end, so the style sheet parser (which stops at Eof) reads the chunks after the first
             var rules = Enumerable.Range(0, 700).Select(n => ".c" + n + "{width:" + n + "px}").ToList();
-            var chunked = CssTokenizer.Tokenize(string.Concat(rules)).Where(t => t.Token != CssToken.Eof).Select(t => t.Value);
-            Assert.Equal(rules.SelectMany(r => CssTokenizer.Tokenize(r)).Where(t => t.Token != CssToken.Eof).Select(t => t.Value), chunked);
+            var chunked = CssTokenizer.Tokenize(string.Concat(rules));
+            Assert.Equal(rules.SelectMany(r => CssTokenizer.Tokenize(r)).Where(t => t.Token != CssToken.Eof).Select(t => t.Value),
+                chunked.Where(t => t.Token != CssToken.Eof).Select(t => t.Value));
+            Assert.Single(chunked, t => t.Token == CssToken.Eof);
+            Assert.Equal(CssToken.Eof, chunked.Last().Token);
         }
 
         [Fact]
         public void RtfIsReadAsGroupsControlWordsAndTextWithTheCodePageOfItsEscapes()
         {
-            var parser = new RtfParser(@"{\rtf1\ansi{\fonttbl{\f0 Arial;}}\pard\b bold\b0  \'80\li-120 x\par}");
-            var tokens = new List<string>();
-            for (var t = parser.GetToken(); t.Type != RtfTokenType.Eof; t = parser.GetToken())
-                tokens.Add(t.Type + ":" + t.Value + (t.HasParameter ? t.Parameter.ToString() : "") + "@" + parser.Level);
+            var tokens = RtfTokens(@"{\rtf1\ansi{\fonttbl{\f0 Arial;}}\pard\b bold\b0  \'80\li-120 x\par}");
 
             Assert.Equal(new[] { "GroupStart:@1", "Keyword:rtf1@1", "Keyword:ansi@1", "GroupStart:@2", "Keyword:fonttbl@2",
                 "GroupStart:@3", "Keyword:f0@3", "Text:Arial;@3", "GroupEnd:@2", "GroupEnd:@1", "Keyword:pard@1", "Keyword:b@1",
@@ -90,24 +101,8 @@ namespace NetFx.Tests
         [Fact]
         public void AnRtfControlSymbolIsOneTokenAndItsCharacterIsNotReadAgainAsText()
         {
-            var parser = new RtfParser(@"{a\~b\-c}");
-            var tokens = new List<string>();
-            for (var t = parser.GetToken(); t.Type != RtfTokenType.Eof; t = parser.GetToken())
-                tokens.Add(t.Type + ":" + t.Value + "@" + parser.Level);
-
-            Assert.Equal(new[] { "GroupStart:@1", "Text:a@1", "Control:~@1", "Text:b@1", "Control:-@1", "Text:c@1", "GroupEnd:@0" }, tokens);
-        }
-
-        // a sheet of more than 300 rule sets is tokenized in chunks; the joined list has one Eof, at its end, so the
-        // style sheet parser (which stops at Eof) reads the chunks after the first
-        [Fact]
-        public void AChunkedStyleSheetEndsWithOneEofAfterItsLastChunk()
-        {
-            var css = string.Concat(Enumerable.Range(0, 700).Select(n => ".c" + n + "{width:" + n + "px}"));
-            var tokens = CssTokenizer.Tokenize(css);
-
-            Assert.Single(tokens, t => t.Token == CssToken.Eof);
-            Assert.Equal(CssToken.Eof, tokens.Last().Token);
+            Assert.Equal(new[] { "GroupStart:@1", "Text:a@1", "Control:~@1", "Text:b@1", "Control:-@1", "Text:c@1", "GroupEnd:@0" },
+                RtfTokens(@"{a\~b\-c}"));
         }
 
         // lengths are written as invariant text ("12.5", "50%"); a culture with a decimal comma reads them the same

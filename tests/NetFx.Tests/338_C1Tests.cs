@@ -34,10 +34,10 @@ namespace NetFx.Tests.Olap
             return dt;
         }
 
-        internal static C1OlapEngine Pivot(string row, string col, string value)
+        internal static C1OlapEngine Pivot(string row, string col, string value, DataTable source = null)
         {
             var engine = new C1OlapEngine();
-            engine.DataSource = Sales().DefaultView;
+            engine.DataSource = (source ?? Sales()).DefaultView;
             engine.BeginUpdate();
             engine.RowFields.Add(row);
             if (col != null) engine.ColumnFields.Add(col);
@@ -238,14 +238,9 @@ namespace NetFx.Tests.Olap
             dt.Rows.Add("B", 0.1, 1.0);
             dt.Rows.Add("B", 0.1, 1.0);
             dt.Rows.Add("B", 0.1, 1.0);
-            var engine = new C1OlapEngine();
-            engine.DataSource = dt.DefaultView;
-            engine.BeginUpdate();
-            engine.RowFields.Add("Group");
-            engine.ValueFields.Add("Value");
+            var engine = Pivot("Group", null, "Value", dt);
             engine.ValueFields[0].WeightField = engine.Fields["Weight"];
             engine.ValueFields[0].Subtotal = Subtotal.VarP;
-            engine.EndUpdate();
             // 2 once and 4 three times: mean 3.5, mean of squares 13
             Assert.Equal(0.75, (double)Cell(engine, "A", "Total"), 9);
             engine.ValueFields[0].Subtotal = Subtotal.StdP;
@@ -261,13 +256,8 @@ namespace NetFx.Tests.Olap
             dt.Rows.Add(0.5, 1.0);
             dt.Rows.Add(DBNull.Value, 2.0);
             dt.Rows.Add(0.25, 4.0);
-            var engine = new C1OlapEngine();
-            engine.DataSource = dt.DefaultView;
-            engine.BeginUpdate();
+            var engine = Pivot("Rate", null, "Amount", dt);
             engine.Fields["Rate"].Format = "p0";
-            engine.RowFields.Add("Rate");
-            engine.ValueFields.Add("Amount");
-            engine.EndUpdate();
             Assert.Equal(4, engine.OlapTable.Rows.Count);
             Assert.Equal(7.0, Cell(engine, "Total", "Total"));
         }

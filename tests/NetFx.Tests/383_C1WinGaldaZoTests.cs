@@ -81,20 +81,16 @@ namespace NetFx.Tests
                 Assert.True(post.Validate(5, host.Errors));
                 Assert.False(post.Validate(10, host.Errors));
                 Assert.False(post.Validate(0, host.Errors));
+                Assert.False(post.Validate("99999999999", host.Errors));
             }
         }
 
         [Fact]
-        public void PostValidation_RefusesAnOverflowingValueAndKeepsItsIntervalsWhenTheTypeChangesAndBack()
+        public void PostValidation_KeepsItsIntervalsWhenTheTypeChangesAndBack()
         {
             using (var host = new Host())
             {
                 var post = host.NewPostValidation();
-                post.SetItemType(typeof(int), false);
-                post.Intervals.Add(new ValueInterval(1, 10, true, false));
-                Assert.False(post.Validate("99999999999", host.Errors));
-
-                post = host.NewPostValidation();
                 post.SetItemType(typeof(decimal), false);
                 post.Intervals.Add(new ValueInterval(1.5m, 2.5m, true, true));
                 post.SetItemType(typeof(int), false);

@@ -60,21 +60,14 @@ namespace NetFx.Tests
         [InlineData("-(1+2)")]
         [InlineData("\"a\"&\"b\"<>\"ab\"")]
         [InlineData("#DIV/0!")]
+        // a big number in a call under a leading minus keeps its own sign: -SUM(1,40000) is -40001, not SUM(1,-40000)
+        [InlineData("-SUM(1,40000)")]
+        [InlineData("-40000")]
         public void Formula_TextToRecordAndBack(string text)
         {
             byte[] data = BiffFormula.ToArray(BiffFormula.ToStack(null, text, FormulaType.Cell));
             Assert.Equal(data.Length - 2, data[0] + data[1] * 256);
             Assert.Equal(text, BiffFormula.ToString(BiffFormula.Parse(data.Skip(2).ToArray(), null)));
-        }
-
-        [Fact]
-        public void Formula_ABigNumberInAFunctionCallUnderALeadingMinusKeepsItsOwnSign()
-        {
-            // the minus belongs to the call: -SUM(1,40000) is -40001, SUM(1,-40000) would be -39999
-            byte[] data = BiffFormula.ToArray(BiffFormula.ToStack(null, "-SUM(1,40000)", FormulaType.Cell));
-            Assert.Equal("-SUM(1,40000)", BiffFormula.ToString(BiffFormula.Parse(data.Skip(2).ToArray(), null)));
-            data = BiffFormula.ToArray(BiffFormula.ToStack(null, "-40000", FormulaType.Cell));
-            Assert.Equal("-40000", BiffFormula.ToString(BiffFormula.Parse(data.Skip(2).ToArray(), null)));
         }
 
         [Fact]

@@ -56,7 +56,8 @@ public class HtmlCssImportTests
         Assert.False(Selector("[title]").Match(p));
     }
 
-    // Comments are dropped when asked; a sheet of more than 300 rule sets is tokenized in chunks, joined in order.
+    // Comments are dropped when asked; a sheet of more than 300 rule sets is tokenized in chunks, joined in order and
+    // ending with one Eof, after its last chunk: the style sheet parser stops at the first Eof.
     [Fact]
     public void CssIsTokenized()
     {
@@ -66,19 +67,11 @@ public class HtmlCssImportTests
             CssToken.Char, CssToken.Number, CssToken.Char, CssToken.Char, CssToken.Eof }, tokens.Select(t => t.Token).ToArray());
 
         var rules = Enumerable.Range(0, 700).Select(n => ".c" + n + "{width:" + n + "px}").ToList();
-        var chunked = CssTokenizer.Tokenize(string.Concat(rules)).Where(t => t.Token != CssToken.Eof).Select(t => t.Value);
-        Assert.Equal(rules.SelectMany(r => CssTokenizer.Tokenize(r)).Where(t => t.Token != CssToken.Eof).Select(t => t.Value), chunked);
-    }
-
-    // A sheet tokenized in chunks ends with one Eof, after its last chunk: the style sheet parser stops at the first Eof.
-    [Fact]
-    public void AChunkedStyleSheetEndsWithOneEofAfterItsLastChunk()
-    {
-        var css = string.Concat(Enumerable.Range(0, 700).Select(n => ".c" + n + "{width:" + n + "px}"));
-        var tokens = CssTokenizer.Tokenize(css);
-
-        Assert.Single(tokens, t => t.Token == CssToken.Eof);
-        Assert.Equal(CssToken.Eof, tokens.Last().Token);
+        var chunked = CssTokenizer.Tokenize(string.Concat(rules));
+        Assert.Equal(rules.SelectMany(r => CssTokenizer.Tokenize(r)).Where(t => t.Token != CssToken.Eof).Select(t => t.Value),
+            chunked.Where(t => t.Token != CssToken.Eof).Select(t => t.Value));
+        Assert.Single(chunked, t => t.Token == CssToken.Eof);
+        Assert.Equal(CssToken.Eof, chunked.Last().Token);
     }
 
     // \'hh in RTF is a byte of the document's code page (\ansicpg, 1252 unless it says otherwise).

@@ -176,6 +176,18 @@ namespace C1.TalleRen
 			_enumerator.MoveNext();
 		}
 
+		/// <summary>Replays the enumerator from the start so that Current matches record _cursor.</summary>
+		private void MoveEnumeratorToCursor()
+		{
+			ResetEnumerator();
+			// The enumerator was already advanced once by ResetEnumerator, so _cursor
+			// further moves bring it onto record _cursor.
+			for (int i = 0; i < _cursor; i++)
+			{
+				_enumerator.MoveNext();
+			}
+		}
+
 		private void GetProperties(object obj)
 		{
 			if (obj == null)
@@ -383,11 +395,7 @@ namespace C1.TalleRen
 			// move enumerator to last record
 			if (_enumerator != null)
 			{
-				ResetEnumerator();
-				for (int i = 0; i < _cursor; i++)
-				{
-					_enumerator.MoveNext();
-				}
+				MoveEnumeratorToCursor();
 			}
 		}
 		public void MovePrevious()
@@ -398,13 +406,7 @@ namespace C1.TalleRen
 				if (_enumerable != null)
 				{
 					// minimun performance impact on most common move/get operations is obtained if we reset and make N-1 moves nex on every call to MovePrevious()
-					ResetEnumerator();
-					// The enumerator was already advanced once by ResetEnumerator, so cursor
-					// further moves bring it onto record _cursor.
-					for (int i = 0; i < _cursor; i++)
-					{
-						_enumerator.MoveNext();
-					}
+					MoveEnumeratorToCursor();
 				}
 			}
 		}
@@ -435,11 +437,7 @@ namespace C1.TalleRen
 			if (_enumerable != null)
 			{
 				// minimun performance impact on most common move/get operations is obtained if we reset and make N-1 moves nex on every call to MovePrevious()
-				ResetEnumerator();
-				for (int i = 0; i < _cursor; i++)
-				{
-					_enumerator.MoveNext();
-				}
+				MoveEnumeratorToCursor();
 			}
 		}
         #region IListSource

@@ -1886,9 +1886,7 @@ namespace C1.WPF.RichTextBox.Documents
             C1Run span = e as C1Run;
             if (span != null)
             {
-                SolidColorBrush runBrush = span.Background as SolidColorBrush;
-                SolidColorBrush styleBrush = _currentStyle.Background as SolidColorBrush;
-                bool hasHighlight = runBrush != null && runBrush.Color != (styleBrush != null ? styleBrush.Color : Colors.Transparent);
+                bool hasHighlight = BackgroundDiffers(e);
                 RenderFormat(e, sb);
                 RenderText(span.Text, sb);
                 if (hasHighlight)
@@ -2505,33 +2503,36 @@ namespace C1.WPF.RichTextBox.Documents
             }
         }
 
-        private void SetBackground(C1TextElement e, StringBuilder sb)
+        // True when e has a solid background whose colour differs from the current style's
+        // background (Transparent when that is not solid): SetBackground then writes it.
+        private bool BackgroundDiffers(C1TextElement e)
         {
             SolidColorBrush brush = e.Background as SolidColorBrush;
-            if (brush != null)
+            SolidColorBrush currentBrush = _currentStyle.Background as SolidColorBrush;
+            return brush != null && brush.Color != (currentBrush != null ? currentBrush.Color : Colors.Transparent);
+        }
+
+        private void SetBackground(C1TextElement e, StringBuilder sb)
+        {
+            if (BackgroundDiffers(e))
             {
-                Color color = brush.Color;
-                SolidColorBrush currentBrush = _currentStyle.Background as SolidColorBrush;
-                Color currentColor = currentBrush != null ? currentBrush.Color : Colors.Transparent;
-                if (color != currentColor)
+                Color color = ((SolidColorBrush)e.Background).Color;
+                if (e is C1Paragraph)
                 {
-                    if (e is C1Paragraph)
+                    _currentStyle.Background = e.Background;
+                    if (color.R == 0 && color.G == 0 && color.B == 0 && color.A != 255)
                     {
-                        _currentStyle.Background = e.Background;
-                        if (color.R == 0 && color.G == 0 && color.B == 0 && color.A != 255)
-                        {
-                            sb.AppendFormat(@"\shading{0}", (color.A*10000)/255);
-                        }
-                        else
-                        {
-                            sb.AppendFormat(@"\cbpat{0}", GetColorKey(color));
-                        }
+                        sb.AppendFormat(@"\shading{0}", (color.A*10000)/255);
                     }
-                    else if (e is C1Run)
+                    else
                     {
-                        sb.Append('{');
-                        sb.AppendFormat(@"\highlight{0}", GetColorKey(color));
+                        sb.AppendFormat(@"\cbpat{0}", GetColorKey(color));
                     }
+                }
+                else if (e is C1Run)
+                {
+                    sb.Append('{');
+                    sb.AppendFormat(@"\highlight{0}", GetColorKey(color));
                 }
             }
         }

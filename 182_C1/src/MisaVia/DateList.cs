@@ -71,13 +71,13 @@ namespace C1.MisaVia
         public bool Contains(DateTime[] days)
         {
             foreach (DateTime day in days)
-                if (_items.BinarySearch(day.Date) >= 0) return true;
+                if (Contains(day)) return true;
             return false;
         }
         public bool Contains(IList<DateTime> days)
         {
             foreach (DateTime day in days)
-                if (_items.BinarySearch(day.Date) >= 0) return true;
+                if (Contains(day)) return true;
             return false;
         }
         /// <summary>

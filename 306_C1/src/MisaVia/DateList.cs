@@ -139,7 +139,7 @@ namespace C1.MisaVia
 		{
 			foreach (System.DateTime item in days)
 			{
-				if (this._items.BinarySearch(item.Date) >= 0)
+				if (this.Contains(item))
 				{
 					return true;
 				}
@@ -156,7 +156,7 @@ namespace C1.MisaVia
 		{
 			foreach (System.DateTime item in days)
 			{
-				if (this._items.BinarySearch(item.Date) >= 0)
+				if (this.Contains(item))
 				{
 					return true;
 				}

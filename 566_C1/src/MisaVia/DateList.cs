@@ -119,7 +119,7 @@ namespace C1.MisaVia
     {
       foreach (var day in days)
       {
-        if (_items.BinarySearch(day.Date) >= 0)
+        if (Contains(day))
         {
           return true;
         }
@@ -137,7 +137,7 @@ namespace C1.MisaVia
     {
       foreach (var day in days)
       {
-        if (_items.BinarySearch(day.Date) >= 0)
+        if (Contains(day))
         {
           return true;
         }

@@ -1787,9 +1787,7 @@ namespace C1.Silverlight.RichTextBox.Documents
             C1Run run = e as C1Run;
             if (run != null)
             {
-                SolidColorBrush runBrush = run.Background as SolidColorBrush;
-                SolidColorBrush styleBrush = _currentStyle.Background as SolidColorBrush;
-                bool hasHighlight = runBrush != null && runBrush.Color != (styleBrush != null ? styleBrush.Color : Colors.Transparent);
+                bool hasHighlight = BackgroundDiffers(e);
                 RenderFormat(e, sb);
                 RenderText(run.Text, sb);
                 // A run whose solid background differs from the paragraph's opens an extra brace
@@ -2297,26 +2295,29 @@ namespace C1.Silverlight.RichTextBox.Documents
             }
         }
 
-        private void SetBackground(C1TextElement e, StringBuilder sb)
+        // True when e has a solid background whose colour differs from the current style's
+        // background (Transparent when that is not solid): SetBackground then writes it.
+        private bool BackgroundDiffers(C1TextElement e)
         {
             SolidColorBrush br = e.Background as SolidColorBrush;
-            if (br != null)
+            SolidColorBrush cb = _currentStyle.Background as SolidColorBrush;
+            return br != null && br.Color != (cb == null ? Colors.Transparent : cb.Color);
+        }
+
+        private void SetBackground(C1TextElement e, StringBuilder sb)
+        {
+            if (BackgroundDiffers(e))
             {
-                Color crControl = br.Color;
-                SolidColorBrush cb = _currentStyle.Background as SolidColorBrush;
-                Color crCurrent = cb == null ? Colors.Transparent : cb.Color;
-                if (crControl != crCurrent)
+                Color crControl = ((SolidColorBrush)e.Background).Color;
+                if (e is C1Paragraph)
                 {
-                    if (e is C1Paragraph)
-                    {
-                        _currentStyle.Background = e.Background;
-                        sb.AppendFormat(@"\cbpat{0}", GetColorKey(crControl));
-                    }
-                    else if (e is C1Run)
-                    {
-                        sb.Append("{");
-                        sb.AppendFormat(@"\highlight{0}", GetColorKey(crControl));
-                    }
+                    _currentStyle.Background = e.Background;
+                    sb.AppendFormat(@"\cbpat{0}", GetColorKey(crControl));
+                }
+                else if (e is C1Run)
+                {
+                    sb.Append("{");
+                    sb.AppendFormat(@"\highlight{0}", GetColorKey(crControl));
                 }
             }
         }

@@ -1149,27 +1149,28 @@ namespace C1.FenleVel.Import
 			ro.Height	= (Unit)height;
 			ro.ZOrder	= GetInt(node, "ZIndex", 0);
 
-			// When the height was negative, the line runs from bottom-left to top-right instead of
-			// from the top-left corner to the bottom-right corner.
-			if (cy)
-			{
-				ro.Line.X1 = (Unit)LengthAbs.Predefined.Empty;
-				ro.Line.Y1 = (Unit)LengthRef.Predefined.SelfHeight;
-				ro.Line.X2 = (Unit)LengthRef.Predefined.SelfWidth;
-				ro.Line.Y2 = (Unit)LengthAbs.Predefined.Empty;
-			}
-			else
-			{
-				ro.Line.X1 = (Unit)LengthAbs.Predefined.Empty;
-				ro.Line.Y1 = (Unit)LengthAbs.Predefined.Empty;
-				ro.Line.X2 = (Unit)LengthRef.Predefined.SelfWidth;
-				ro.Line.Y2 = (Unit)LengthRef.Predefined.SelfHeight;
-			}
-			// When the width was negative, the line starts at the right edge and ends at the left.
+			// The line runs from the top-left corner to the bottom-right one, except that when the
+			// width was negative it starts at the right edge and ends at the left, and when the height
+			// was negative it starts at the bottom edge and ends at the top.
 			if (cx)
 			{
 				ro.Line.X1 = (Unit)LengthRef.Predefined.SelfWidth;
 				ro.Line.X2 = (Unit)LengthAbs.Predefined.Empty;
+			}
+			else
+			{
+				ro.Line.X1 = (Unit)LengthAbs.Predefined.Empty;
+				ro.Line.X2 = (Unit)LengthRef.Predefined.SelfWidth;
+			}
+			if (cy)
+			{
+				ro.Line.Y1 = (Unit)LengthRef.Predefined.SelfHeight;
+				ro.Line.Y2 = (Unit)LengthAbs.Predefined.Empty;
+			}
+			else
+			{
+				ro.Line.Y1 = (Unit)LengthAbs.Predefined.Empty;
+				ro.Line.Y2 = (Unit)LengthRef.Predefined.SelfHeight;
 			}
 
 			XmlNode nodeStyle = SelectSingleNode(node, "Style");

@@ -1203,27 +1203,29 @@ namespace C1.FenleVel.Import
             line.Y = y;
             line.Height = height;
             line.ZOrder = GetInt(node, "ZIndex", 0);
-            // When the height was negative, the line runs from bottom-left to top-right. This
-            // keeps the original direction after the box was flipped to a positive height.
-            if (haux)
-            {
-                line.Line.X1 = LengthAbs.Predefined.Empty;
-                line.Line.Y1 = LengthRef.Predefined.SelfHeight;
-                line.Line.X2 = LengthRef.Predefined.SelfWidth;
-                line.Line.Y2 = LengthAbs.Predefined.Empty;
-            }
-            else
-            {
-                line.Line.X1 = LengthAbs.Predefined.Empty;
-                line.Line.Y1 = LengthAbs.Predefined.Empty;
-                line.Line.X2 = LengthRef.Predefined.SelfWidth;
-                line.Line.Y2 = LengthRef.Predefined.SelfHeight;
-            }
-            // When the width was negative, the line starts at the right edge and ends at the left.
+            // The line runs from the top-left corner to the bottom-right one, except that each flip keeps
+            // the original direction after the box was made positive: when the width was negative, the
+            // line starts at the right edge and ends at the left; when the height was negative, it starts
+            // at the bottom edge and ends at the top.
             if (caux)
             {
                 line.Line.X1 = LengthRef.Predefined.SelfWidth;
                 line.Line.X2 = LengthAbs.Predefined.Empty;
+            }
+            else
+            {
+                line.Line.X1 = LengthAbs.Predefined.Empty;
+                line.Line.X2 = LengthRef.Predefined.SelfWidth;
+            }
+            if (haux)
+            {
+                line.Line.Y1 = LengthRef.Predefined.SelfHeight;
+                line.Line.Y2 = LengthAbs.Predefined.Empty;
+            }
+            else
+            {
+                line.Line.Y1 = LengthAbs.Predefined.Empty;
+                line.Line.Y2 = LengthRef.Predefined.SelfHeight;
             }
 
             XmlNode styleNode = SelectSingleNode(node, "Style");

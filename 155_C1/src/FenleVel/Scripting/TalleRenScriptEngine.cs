@@ -367,10 +367,7 @@ namespace C1.FenleVel.Scripting {
 					for (int ifld=0; ifld<db.Fields.Count; ifld++)
 					{
 						if (Utils.BracketEqual(db.Fields[ifld].Name, name))
-						{
-							Dependencies |= DependenciesEnum.DependsOnDataBinding;
 							return new DbField(db, ifld);
-						}
 					}
 				}
 				if (report != null)
@@ -400,10 +397,7 @@ namespace C1.FenleVel.Scripting {
 				for (int i = 0; i < s_AggregatesNames.Length; i++)
 				{
 					if (string.Compare(s_AggregatesNames[i], name, true) == 0)
-					{
-						Dependencies |= DependenciesEnum.DependsOnAggregate;
 						return new AggregateObject(db, s_Aggregates[i]);
-					}
 				}
 
 				if (string.Compare(name, "Report", true) == 0)
@@ -431,24 +425,24 @@ namespace C1.FenleVel.Scripting {
 				name = name.ToLower();
 				object result;
 				Dictionary<string, object> dict;
-				if (_objectsCache.TryGetValue(this.CurrentContext, out dict) && dict.TryGetValue(name, out result))
+				if (!_objectsCache.TryGetValue(this.CurrentContext, out dict) || !dict.TryGetValue(name, out result))
 				{
-					if (result is DbField)
-						Dependencies |= DependenciesEnum.DependsOnDataBinding;
-					else if (result is AggregateObject)
-						Dependencies |= DependenciesEnum.DependsOnAggregate;
-					return result;
+					result = GetObject(name);
+					if (result == null)
+						return null;
+					if (dict == null)
+					{
+						dict = new Dictionary<string,object>();
+						_objectsCache.Add(this.CurrentContext, dict);
+					}
+					dict.Add(name, result);
 				}
 
-				result = GetObject(name);
-				if (result == null)
-					return null;
-				if (dict == null)
-				{
-					dict = new Dictionary<string,object>();
-					_objectsCache.Add(this.CurrentContext, dict);
-				}
-				dict.Add(name, result);
+				// The dependency is recorded whether the object was just made or came from the cache.
+				if (result is DbField)
+					Dependencies |= DependenciesEnum.DependsOnDataBinding;
+				else if (result is AggregateObject)
+					Dependencies |= DependenciesEnum.DependsOnAggregate;
 				return result;
 			}
 

@@ -74,45 +74,25 @@ namespace C1.WPF.ReportViewer
 			object obj3 = null;
 			if (dic.TryGetValue("/Function", out obj3))
 			{
-				if (obj3 is PdfObject)
+				PdfFunction function;
+				if (obj3 is PdfObject || obj3 is Dictionary<string, object>)
 				{
-					Dictionary<string, object> dictionary = (obj3 as PdfObject).Content as Dictionary<string, object>;
-					if (dictionary != null)
+					// A PdfObject whose content is not a dictionary leaves the functions unchanged.
+					if (ShaderType3.TryReadFunction(obj3, out function))
 					{
-						this.functions = new PdfFunction[1];
-						PdfFunction function = PdfFunction.getFunction(dictionary);
-						if (function is FunctionType0)
-						{
-							FunctionType0 functionType = function as FunctionType0;
-							functionType.readSamples((obj3 as PdfObject).GetStreamData());
-							this.functions[0] = function;
-						}
-						else
-						{
-							this.functions[0] = function;
-						}
+						this.functions = new PdfFunction[] { function };
 					}
-				}
-				else if (obj3 is Dictionary<string, object>)
-				{
-					this.functions = new PdfFunction[] { PdfFunction.getFunction((Dictionary<string, object>)obj3) };
 				}
 				else if (obj3 is List<object>)
 				{
+					// An entry without a dictionary leaves its slot null.
 					List<object> list4 = (List<object>)obj3;
 					this.functions = new PdfFunction[list4.Count];
 					for (int i = 0; i < list4.Count; i++)
 					{
-						PdfObject pdfObject = list4[i] as PdfObject;
-						Dictionary<string, object> dictionary2 = pdfObject != null ? pdfObject.Content as Dictionary<string, object> : list4[i] as Dictionary<string, object>;
-						if (dictionary2 != null)
+						if (ShaderType3.TryReadFunction(list4[i], out function))
 						{
-							PdfFunction function2 = PdfFunction.getFunction(dictionary2);
-							if (function2 is FunctionType0 && pdfObject != null)
-							{
-								(function2 as FunctionType0).readSamples(pdfObject.GetStreamData());
-							}
-							this.functions[i] = function2;
+							this.functions[i] = function;
 						}
 					}
 				}
@@ -128,6 +108,28 @@ namespace C1.WPF.ReportViewer
 				this.ExtendStart = bool.Parse(list3[0].ToString());
 				this.ExtendEnd = bool.Parse(list3[1].ToString());
 			}
+		}
+
+		/// <summary>
+		/// Reads the function of a /Function entry: a PdfObject whose content is the function's dictionary, or a bare
+		/// dictionary. A sampled (type 0) function held by a PdfObject reads its samples from the object's stream.
+		/// Returns false, with a null function, when the entry has no dictionary.
+		/// </summary>
+		private static bool TryReadFunction(object obj, out PdfFunction function)
+		{
+			PdfObject pdfObject = obj as PdfObject;
+			Dictionary<string, object> dictionary = pdfObject != null ? pdfObject.Content as Dictionary<string, object> : obj as Dictionary<string, object>;
+			if (dictionary == null)
+			{
+				function = null;
+				return false;
+			}
+			function = PdfFunction.getFunction(dictionary);
+			if (function is FunctionType0 && pdfObject != null)
+			{
+				(function as FunctionType0).readSamples(pdfObject.GetStreamData());
+			}
+			return true;
 		}
 
 		public virtual ShaderType3.Circle StartCircle

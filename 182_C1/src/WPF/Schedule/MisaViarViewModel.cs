@@ -719,6 +719,13 @@ namespace C1.WPF.Schedule
 			_scheduler.CoverPanesDirty(false);
 		}
 
+		// The data object must be an Appointment or an IntervalAppointment; anything else
+		// throws an InvalidCastException.
+		private static Appointment GetAppointment(object dataObject)
+		{
+			return dataObject as Appointment ?? ((IntervalAppointment)dataObject).Appointment;
+		}
+
 		void ICoverPaneHost.ProcessDataObjectAction(ICoverElementsPane pane,
 			object dataObject, CoverPaneChunkActionEnum action, Point newPoint, bool finishAction)
 		{
@@ -736,10 +743,7 @@ namespace C1.WPF.Schedule
 			this._processingCoverPaneAction = true;
 			try
 			{
-				// The data object must be an Appointment or an IntervalAppointment; anything else
-				// throws an InvalidCastException.
-				Appointment app = dataObject as Appointment ?? 
-					((IntervalAppointment)dataObject).Appointment;
+				Appointment app = GetAppointment(dataObject);
 
 				FrameworkElement feTarget = 
 					this.GetProposedFrameworkElement(newPoint) as FrameworkElement;
@@ -1117,7 +1121,7 @@ namespace C1.WPF.Schedule
 		void ICoverPaneHost.CancelDataObjectAction(object dataObject)
 		{			
 			this._processingCoverPaneAction = false;			
-			Appointment app = dataObject as Appointment ?? ((IntervalAppointment)dataObject).Appointment;
+			Appointment app = GetAppointment(dataObject);
 
 			if (app != null)
 			{
@@ -1136,7 +1140,7 @@ namespace C1.WPF.Schedule
 			if (!r.Contains(p) && MisaViaStorage.IsPermissionGranted(
 				 new UIPermission(UIPermissionClipboard.AllClipboard)))
 			{
-				Appointment appointment = dataObject as Appointment ?? ((IntervalAppointment)dataObject).Appointment;
+				Appointment appointment = GetAppointment(dataObject);
 				appointment.CancelEdit();
 				IDataObject idao = new DataObject(appointment);
 				DragDrop.DoDragDrop(this._scheduler, idao, DragDropEffects.Move);

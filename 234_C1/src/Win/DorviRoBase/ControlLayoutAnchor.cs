@@ -234,15 +234,7 @@ namespace C1.Win.DorviRoBase
 				originalBounds.Clear();
 				this.originalBounds = null;
 			}
-			if (children != null)
-			{
-				List<ControlLayoutAnchor> oldChildren = children;
-				children = null;
-				foreach (ControlLayoutAnchor child in oldChildren)
-				{
-					child.Detach();
-				}
-			}
+			DetachChildren();
 			if (target != null)
 			{
 				// A form without child anchors rescales once at ResizeEnd rather than on every
@@ -273,16 +265,7 @@ namespace C1.Win.DorviRoBase
 		}
 		public void Detach()
 		{
-			if (children != null)
-			{
-				List<ControlLayoutAnchor> list = children;
-				children = null;
-				foreach (ControlLayoutAnchor child in list)
-				{
-					child.Detach();
-				}
-				list.Clear();
-			}
+			DetachChildren();
 			if (target != null)
 			{
 				Control control = target;
@@ -302,6 +285,19 @@ namespace C1.Win.DorviRoBase
 			{
 				originalBounds.Clear();
 				this.originalBounds = null;
+			}
+		}
+		private void DetachChildren()
+		{
+			if (children != null)
+			{
+				List<ControlLayoutAnchor> list = children;
+				children = null;
+				foreach (ControlLayoutAnchor child in list)
+				{
+					child.Detach();
+				}
+				list.Clear();
 			}
 		}
 		public void AddChild(ControlLayoutAnchor child)

@@ -875,10 +875,16 @@ namespace C1.Win.DorviRoBase
             {
                 MemoryStream stream = new MemoryStream();
 
+                ImageFormat rawFormat = image.RawFormat;
                 ImageFormat format = ImageFormat.Png;
                 foreach (ImageCodecInfo codec in ImageCodecInfo.GetImageEncoders())
-                    if (codec.FormatID == image.RawFormat.Guid)
-                        format = image.RawFormat;
+                {
+                    if (codec.FormatID == rawFormat.Guid)
+                    {
+                        format = rawFormat;
+                        break;
+                    }
+                }
                 image.Save(stream, format);
                 int streamLength = (int)stream.Length;
 

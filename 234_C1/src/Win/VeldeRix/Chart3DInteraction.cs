@@ -655,10 +655,10 @@ namespace C1.Win.VeldeRix
 			// axis.
 			eventMaps.AddMap( new MouseDownEventMap(System.Windows.Forms.MouseButtons.Left, ActionEnum.ModifyStart));		
 			eventMaps.AddMap( new MouseUpEventMap(System.Windows.Forms.MouseButtons.Left, ActionEnum.ModifyEnd));		
-			eventMaps.AddMap( LeftMoveMap(Keys.None, ActionEnum.Rotate));		
-			eventMaps.AddMap( LeftMoveMap(Keys.Shift, ActionEnum.Translate));		
-			eventMaps.AddMap( LeftMoveMap(Keys.Control, ActionEnum.Scale));	
-			eventMaps.AddMap( LeftMoveMap(Keys.Alt, ActionEnum.ZoomUpdate));		
+			eventMaps.AddMap( new MouseMoveEventMap(System.Windows.Forms.MouseButtons.Left, Keys.None, ActionEnum.Rotate));		
+			eventMaps.AddMap( new MouseMoveEventMap(System.Windows.Forms.MouseButtons.Left, Keys.Shift, ActionEnum.Translate));		
+			eventMaps.AddMap( new MouseMoveEventMap(System.Windows.Forms.MouseButtons.Left, Keys.Control, ActionEnum.Scale));	
+			eventMaps.AddMap( new MouseMoveEventMap(System.Windows.Forms.MouseButtons.Left, Keys.Alt, ActionEnum.ZoomUpdate));		
 
 			eventMaps.AddMap(new KeyPressEventMap('r', ActionEnum.Reset));
 			eventMaps.AddMap(new KeyPressEventMap('x', ActionEnum.SetAxisX));
@@ -666,13 +666,6 @@ namespace C1.Win.VeldeRix
 			eventMaps.AddMap(new KeyPressEventMap('z', ActionEnum.SetAxisZ));
 			eventMaps.AddMap(new KeyPressEventMap('n', ActionEnum.SetAxisNone));
 		}		
-
-		private static MouseMoveEventMap LeftMoveMap(Keys keys, ActionEnum act)
-		{
-			MouseMoveEventMap map = new MouseMoveEventMap(keys, act);
-			map.m_button = System.Windows.Forms.MouseButtons.Left;
-			return map;
-		}
 	}
 
 	/// <summary>
@@ -1093,6 +1086,17 @@ namespace C1.Win.VeldeRix
 		/// <param name="action">The resulting action</param>
 		public MouseMoveEventMap (ActionEnum action) 
 			: base(EventKind.MouseMove, Keys.None, action)
+		{
+		}
+
+		/// <summary>
+		/// Constructor of the MouseMoveEventMap object
+		/// </summary>
+		/// <param name="button">The mouse button</param>
+		/// <param name="modifiers">The keyboard modifier</param>
+		/// <param name="action">The resulting action</param>
+		internal MouseMoveEventMap (MouseButtons button, Keys modifiers, ActionEnum action) 
+			: base(EventKind.MouseMove, button, modifiers, action)
 		{
 		}
 	}

@@ -124,7 +124,7 @@ namespace C1.MisaVia
 		{
 			foreach (DateTime day in days)
 			{
-				if (_items.BinarySearch(day.Date) >= 0) return true;
+				if (Contains(day)) return true;
 			}
 			return false;
 		}
@@ -138,7 +138,7 @@ namespace C1.MisaVia
 		{
 			foreach (DateTime day in days)
 			{
-				if (_items.BinarySearch(day.Date) >= 0) return true;
+				if (Contains(day)) return true;
 			}
 			return false;
 		}

@@ -241,9 +241,10 @@ namespace C1.DataFilter
                 var cexpr = (CombinationExpression)value;
                 var opexpr = cexpr.Expressions.Cast<OperationExpression>().FirstOrDefault(x => x.FilterOperation == C1.DataCollection.FilterOperation.LessThanOrEqual);
                 var opexpr2 = cexpr.Expressions.Cast<OperationExpression>().FirstOrDefault(x => x.FilterOperation == C1.DataCollection.FilterOperation.GreaterThanOrEqual);
-                if (Convert.ToDateTime(opexpr.Value, System.Globalization.CultureInfo.CurrentCulture) < this.LowerValue)
+                DateTime upperValue = Convert.ToDateTime(opexpr.Value, System.Globalization.CultureInfo.CurrentCulture);
+                if (upperValue < this.LowerValue)
                     this.LowerValue = Convert.ToDateTime(opexpr2.Value, System.Globalization.CultureInfo.CurrentCulture);
-                this.UpperValue = Convert.ToDateTime(opexpr.Value, System.Globalization.CultureInfo.CurrentCulture);
+                this.UpperValue = upperValue;
                 this.LowerValue = Convert.ToDateTime(opexpr2.Value, System.Globalization.CultureInfo.CurrentCulture);
             }
         }

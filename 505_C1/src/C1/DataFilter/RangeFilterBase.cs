@@ -169,9 +169,10 @@ namespace C1.DataFilter
                 var cexpr = (CombinationExpression)value;
                 var upper = cexpr.Expressions.Cast<OperationExpression>().FirstOrDefault(x => x.FilterOperation == C1.DataCollection.FilterOperation.LessThanOrEqual);
                 var lower = cexpr.Expressions.Cast<OperationExpression>().FirstOrDefault(x => x.FilterOperation == C1.DataCollection.FilterOperation.GreaterThanOrEqual);
-                if (Convert.ToDouble(upper.Value, CultureInfo.CurrentCulture) < LowerValue)
+                double upperValue = Convert.ToDouble(upper.Value, CultureInfo.CurrentCulture);
+                if (upperValue < LowerValue)
                     LowerValue = Convert.ToDouble(lower.Value, CultureInfo.CurrentCulture);
-                UpperValue = Convert.ToDouble(upper.Value, CultureInfo.CurrentCulture);
+                UpperValue = upperValue;
                 LowerValue = Convert.ToDouble(lower.Value, CultureInfo.CurrentCulture);
             }
         }

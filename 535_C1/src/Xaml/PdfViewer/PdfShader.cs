@@ -42,6 +42,25 @@ namespace C1.Xaml.PdfViewer
         {
             this.type = type;
         }
+
+        /// <summary>
+        /// Reads /Function: one function, as an indirect stream (a sampled function with its
+        /// samples) or an inline dictionary, or an array of one function per colour component.
+        /// Null for any other value.
+        /// </summary>
+        protected static PdfFunction[] ReadFunctions(object obj)
+        {
+            List<object> list = obj as List<object>;
+            if (list == null)
+                return PdfObject.AsDict(obj) != null ? new PdfFunction[] { PdfFunction.FromObject(obj) } : null;
+            PdfFunction[] functions = new PdfFunction[list.Count];
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (PdfObject.AsDict(list[i]) != null)
+                    functions[i] = PdfFunction.FromObject(list[i]);
+            }
+            return functions;
+        }
         /**
          * This will create the correct subclass of Shader based on the /ShadingType attribute.
          *

@@ -72,44 +72,9 @@ namespace C1.Xaml.PdfViewer
 
             if (dic.TryGetValue("/Function", out obj))
             {
-                if (obj is PdfObject)
-                {
-                    Dictionary<string, object> o = (obj as PdfObject).Content as Dictionary<string, object>;
-
-                    if (null != o)
-                    {
-
-                        this.functions = new PdfFunction[1];
-
-                        PdfFunction function = PdfFunction.getFunction(o);
-
-                        // A sampled function needs its table read from the object's stream before
-                        // it can be used.
-                        if (function is FunctionType0)
-                        {
-                            FunctionType0 samped = function as FunctionType0;
-                            samped.readSamples((obj as PdfObject).GetStreamData());
-                            functions[0] = function;
-                        }
-                        else functions[0] = function;
-                    }
-                }
-                else if (obj is Dictionary<string, object>)
-                {
-                    this.functions = new PdfFunction[] { PdfFunction.FromObject(obj) };
-                }
-                else if (obj is List<object>)
-                {
-                    List<object> list = obj as List<object>;
-                    this.functions = new PdfFunction[list.Count];
-                    for (int i = 0; i < list.Count; i++)
-                    {
-                        if (PdfObject.AsDict(list[i]) != null)
-                        {
-                            functions[i] = PdfFunction.FromObject(list[i]);
-                        }
-                    }
-                }
+                PdfFunction[] functions = ReadFunctions(obj);
+                if (functions != null)
+                    this.functions = functions;
             }
             else
             {

@@ -378,7 +378,6 @@ namespace C1.Win.GaldaZo
             // When focused the override steps the text field itself and completes the step, so
             // the day step below is not applied twice.
             if (Focused) { OnUpDownButtonClick(e2); return; }
-            if (e2.Done) { return; }
 
             // The base handler may consume the step first; if it does the value is left to it.
             base.OnUpDownButtonClick(e2);
@@ -415,7 +414,6 @@ namespace C1.Win.GaldaZo
 
             UpDownButtonClickEventArgs e2 = new UpDownButtonClickEventArgs(-1, false);
             if (Focused) { OnUpDownButtonClick(e2); return; }
-            if (e2.Done) { return; }
 
             base.OnUpDownButtonClick(e2);
             if (e2.Done) { return; }

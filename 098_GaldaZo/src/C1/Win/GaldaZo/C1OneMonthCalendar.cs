@@ -637,11 +637,7 @@ namespace C1.Win.GaldaZo
 				if (_showLeadingDays != value)
 				{
 					this._showLeadingDays = value;
-					this.SuspendLayout();
-					m_table.SuspendLayout();
 					this._refresh();
-					m_table.ResumeLayout(true);
-					this.ResumeLayout(true);
 				}
 			}
 		}

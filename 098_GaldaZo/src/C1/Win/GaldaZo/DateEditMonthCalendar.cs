@@ -32,15 +32,13 @@ namespace C1.Win.GaldaZo
 			Init();
 		}
 		/// <summary>
-		/// Explicit disposal detaches the owner and the strings handler, removes the children, then
-		/// runs Dispose(bool).
+		/// Explicit disposal detaches the owner, removes the children, then runs Dispose(bool),
+		/// which detaches the strings handler.
 		/// </summary>
 		void IDisposable.Dispose()
 		{
 			if (owner != null)
 				owner = null;
-			if (_uiStrings != null)
-				_uiStrings.CollectionChanged -= new EventHandler(OnUIStringsChanged);
 			Controls.Clear();
 			base.Dispose();
 		}

@@ -590,7 +590,7 @@ namespace C1.Win.GaldaZo
 						}
 						catch
 						{
-							_intervals = _htIntervals[value] as ValueIntervalCollection;
+							_intervals = null;
 						}
 					}
 					else
@@ -880,13 +880,7 @@ namespace C1.Win.GaldaZo
 						// any other conversion exception reaches the caller.
 						iVal = (IComparable)Convert.ChangeType(value, itemType, _ctrl.GetFormatProvider());
 					}
-					catch (OverflowException)
-					{
-						if (errorInfo != null && StringHelper.IsNullOrEmpty(errorInfo.ErrorMessage))
-							errorInfo.ErrorMessage = GaldaZoStrings.errValuesIntervalsError;
-						return false;
-					}
-					catch (FormatException)
+					catch (Exception e) when (e is FormatException || e is OverflowException)
 					{
 						if (errorInfo != null && StringHelper.IsNullOrEmpty(errorInfo.ErrorMessage))
 							errorInfo.ErrorMessage = GaldaZoStrings.errValuesIntervalsError;

@@ -470,10 +470,6 @@ namespace C1.Win.GaldaZo
 				OnUpDownButtonClick(e);
 				return;
 			}
-			if (e.Done)
-			{
-				return;	
-			}
 			base.OnUpDownButtonClick(e);
 			if (e.Done)
 			{
@@ -527,10 +523,6 @@ namespace C1.Win.GaldaZo
 			if (Focused)
 			{
 				OnUpDownButtonClick(e);
-				return;
-			}
-			if (e.Done)
-			{
 				return;
 			}
 			base.OnUpDownButtonClick(e);

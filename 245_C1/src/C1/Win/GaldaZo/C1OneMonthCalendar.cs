@@ -800,11 +800,7 @@ namespace C1.Win.GaldaZo
 				if (_showLeadingDays != value)
 				{
 					_showLeadingDays = value;
-					this.SuspendLayout();
-					m_table.SuspendLayout();
 					_refresh();
-					m_table.ResumeLayout(true);
-					this.ResumeLayout(true);
 				}
 			}
 		}

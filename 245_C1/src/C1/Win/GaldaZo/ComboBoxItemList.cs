@@ -220,15 +220,13 @@ namespace C1.Win.GaldaZo
         /// <see cref="T:System.Collections.IList"/>.</param>
         public void Remove(object value)
         {
-            // The index is taken from the internal list, where the removal acts.
+            // The index is taken from the internal list, where the removal acts. Nothing is
+            // raised when the value is not in the internal list.
             int index = internalList.IndexOf(value);
             if (index >= 0)
             {
-                // Nothing is raised when the value is not in the internal list.
-                if (internalList.Remove(value))
-                {
-                    OnCollectionChanged(NotifyCollectionChangedAction.Remove, value, index);
-                }
+                internalList.RemoveAt(index);
+                OnCollectionChanged(NotifyCollectionChangedAction.Remove, value, index);
             }
         }
 

@@ -236,18 +236,15 @@ namespace C1.Win.GaldaZo
 
         #region Dispose
         /// <summary>
-        /// The explicit IDisposable path detaches the panel and the string handler, empties
-        /// Controls, then runs Dispose(bool), which releases the child controls and the renderer.
+        /// The explicit IDisposable path detaches the panel, empties Controls, then runs
+        /// Dispose(bool), which detaches the string handler and releases the child controls and
+        /// the renderer.
         /// </summary>
         void System.IDisposable.Dispose()
         {
             if (_calendarPanel != null)
             {
                 _calendarPanel = null;
-            }
-            if (_uiStrings != null)
-            {
-                _uiStrings.CollectionChanged -= UIStrings_CollectionChanged;
             }
             Controls.Clear();
             base.Dispose();

@@ -526,7 +526,7 @@ namespace C1.Win.GaldaZo
           if (this.pvIntervals != null && this.pvIntervalsByType[itemType] == null)
           {
             // A copy of the intervals is converted, so the stashed collection keeps its bounds; if
-            // conversion fails, the collection stashed for that type, if any, is used instead.
+            // conversion fails, an empty collection is created below.
             try
             {
               this.pvIntervals = CloneIntervals(this.pvIntervals);
@@ -534,7 +534,7 @@ namespace C1.Win.GaldaZo
             }
             catch
             {
-              this.pvIntervals = this.pvIntervalsByType[itemType] as ValueIntervalCollection;
+              this.pvIntervals = null;
             }
           }
           else
@@ -809,13 +809,7 @@ namespace C1.Win.GaldaZo
           // such as InvalidCastException propagate to the caller.
           comparableValue = (IComparable) Convert.ChangeType(value, this.itemType, this.pvControlInherit.GetCulture());
         }
-        catch (OverflowException)
-        {
-          if(errorInfo != null && TextHelper.IsNullOrEmptyString(errorInfo.ErrorMessage))
-            errorInfo.ErrorMessage = GaldaZoStrings.errValuesIntervalsError;
-          return false;
-        }
-        catch (FormatException)
+        catch (Exception e) when (e is FormatException || e is OverflowException)
         {
           if(errorInfo != null && TextHelper.IsNullOrEmptyString(errorInfo.ErrorMessage))
             errorInfo.ErrorMessage = GaldaZoStrings.errValuesIntervalsError;

@@ -2211,9 +2211,7 @@ namespace C1.Xaml.RichTextBox.Documents
             C1Run run = e as C1Run;
             if (run != null)
             {
-                SolidColorBrush runBrush = run.Background as SolidColorBrush;
-                SolidColorBrush styleBrush = _currentStyle.Background as SolidColorBrush;
-                bool hasHighlight = runBrush != null && runBrush.Color != (styleBrush != null ? styleBrush.Color : Colors.Transparent);
+                bool hasHighlight = BackgroundDiffers(e);
                 RenderFormat(e, sb);
                 RenderText(run.Text, sb);
 
@@ -2787,39 +2785,42 @@ namespace C1.Xaml.RichTextBox.Documents
             }
         }
 
-        private void SetBackground(C1TextElement e, StringBuilder sb)
+        // True when e has a solid background whose colour differs from the current style's
+        // background (Transparent when that is not solid): SetBackground then writes it.
+        private bool BackgroundDiffers(C1TextElement e)
         {
             SolidColorBrush brush = e.Background as SolidColorBrush;
-            if (brush != null)
+            SolidColorBrush currentBrush = _currentStyle.Background as SolidColorBrush;
+            return brush != null && brush.Color != (currentBrush != null ? currentBrush.Color : Colors.Transparent);
+        }
+
+        private void SetBackground(C1TextElement e, StringBuilder sb)
+        {
+            if (BackgroundDiffers(e))
             {
-                Color clr = brush.Color;
-                SolidColorBrush curBrush = _currentStyle.Background as SolidColorBrush;
-                Color curClr = (curBrush != null) ? curBrush.Color : Colors.Transparent;
-                if (clr != curClr)
+                Color clr = ((SolidColorBrush)e.Background).Color;
+                // effective for paragraphs - set entire text background..
+                if (e is C1Paragraph)
                 {
-                    // effective for paragraphs - set entire text background..
-                    if (e is C1Paragraph)
+                    _currentStyle.Background = e.Background;
+                    // Translucent black is written as \shading with its opacity, reversing the
+                    // read: alpha 127 gives 4980.
+                    if (clr.R == 0 && clr.G == 0 && clr.B == 0)
                     {
-                        _currentStyle.Background = e.Background;
-                        // Translucent black is written as \shading with its opacity, reversing the
-                        // read: alpha 127 gives 4980.
-                        if (clr.R == 0 && clr.G == 0 && clr.B == 0)
+                        if (clr.A != 255)
                         {
-                            if (clr.A != 255)
-                            {
-                                sb.AppendFormat(@"\shading{0}", clr.A * 10000 / 255);
-                                return;
-                            }
+                            sb.AppendFormat(@"\shading{0}", clr.A * 10000 / 255);
+                            return;
                         }
-                        sb.AppendFormat(@"\cbpat{0}", GetColorKey(clr));
                     }
-                        // highlight with text
-                    else if (e is C1Run)
-                    {
-                        // The group opened here is closed in RenderContent after the run's text.
-                        sb.Append("{");
-                        sb.AppendFormat(@"\highlight{0}", GetColorKey(clr));
-                    }
+                    sb.AppendFormat(@"\cbpat{0}", GetColorKey(clr));
+                }
+                    // highlight with text
+                else if (e is C1Run)
+                {
+                    // The group opened here is closed in RenderContent after the run's text.
+                    sb.Append("{");
+                    sb.AppendFormat(@"\highlight{0}", GetColorKey(clr));
                 }
             }
         }
