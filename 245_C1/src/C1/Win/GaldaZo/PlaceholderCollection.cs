@@ -85,6 +85,11 @@ namespace C1.Win.GaldaZo
     {
       base.OnInsert(index, value);
       CheckItemBeforeAdding((CustomPlaceholder)value);
+    }
+
+    protected override void OnInsertComplete(int index, object value)
+    {
+      base.OnInsertComplete(index, value);
       OnChanged(EventArgs.Empty);
     }
 
