@@ -176,13 +176,13 @@ namespace C1.Win.GaldaZo
                 }
                 else if (type == typeof(bool))
                 {
-                    // A null Checked, or any Checked that is not both bool and string (every
-                    // type), makes a true value map to Checked.
-                    if (Convert.ToBoolean(value) && (Checked == null || Checked.GetType() != typeof(bool) || Checked.GetType() != typeof(string) || ((Checked.GetType() == typeof(bool) || Checked.GetType() == typeof(string)) && Convert.ToBoolean(Checked))))
+                    // A null Checked, or any Checked that is neither bool nor string, makes a
+                    // true value map to Checked; otherwise the value must equal Checked.
+                    if ((Checked == null || (Checked.GetType() != typeof(bool) && Checked.GetType() != typeof(string))) ? Convert.ToBoolean(value) : Convert.ToBoolean(Checked) == Convert.ToBoolean(value))
                     {
                         result = CheckState.Checked;
                     }
-                    else if (Unchecked == null || Unchecked.GetType() != typeof(bool) || Unchecked.GetType() != typeof(string) || ((Unchecked.GetType() == typeof(bool) || Unchecked.GetType() == typeof(string)) && Convert.ToBoolean(Unchecked)))
+                    else if ((Unchecked == null || (Unchecked.GetType() != typeof(bool) && Unchecked.GetType() != typeof(string))) ? !Convert.ToBoolean(value) : Convert.ToBoolean(Unchecked) == Convert.ToBoolean(value))
                     {
                         result = CheckState.Unchecked;
                     }
