@@ -91,7 +91,7 @@ namespace C1.Win.GaldaZo.UIAutomation
 			// Visible is reported inverted as IsOffscreen, the same way GetPropertyValue answers.
 			bool isVisible = (sender as Control).Visible;
 			UiAutomationExt.RaiseUiaEvent(this,
-				new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsOffscreenProperty, !isVisible, isVisible));
+				new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsOffscreenProperty, isVisible, !isVisible));
 		}
 		private void OnFocusChanged(object sender, EventArgs e)
 		{
