@@ -596,7 +596,7 @@ internal class FormatMaskBuilder
 					}
 					else
 					{
-						maxIntegerDigits = (prec<=16)?prec:16;
+						maxIntegerDigits = 16;
 					}
 					integerBuffer.Append('0', prec);
 					maskBuffer.Append('1', prec);
