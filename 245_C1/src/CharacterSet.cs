@@ -91,7 +91,7 @@ abstract class CharacterSet
 
 	public override int GetHashCode()
 	{
-		return base.GetHashCode ();
+		return FullWidthCode.GetHashCode ();
 	}
 
 	public static bool operator == (CharacterSet left, CharacterSet right)
