@@ -139,13 +139,13 @@ internal class C1ColorListBox : ListBox
 
     private static string ColorToString(Color color)
     {
-        TypeConverter converter = new TypeConverter();
+        TypeConverter converter = new ColorConverter();
         return (string)converter.ConvertTo(null, System.Globalization.CultureInfo.InvariantCulture, color, typeof(string));
     }
 
     private static Color StringToColor(string str)
     {
-        TypeConverter converter = new TypeConverter();
+        TypeConverter converter = new ColorConverter();
         return (Color)converter.ConvertFrom(null, System.Globalization.CultureInfo.InvariantCulture, str);
     }
 
