@@ -125,6 +125,7 @@ internal class ColorPalette2 : Control
 	}
 	public void Rebuild()
 	{
+		this.swatches.Clear();
 		this.BuildSwatches(this);
 		this.SetCurrent(null);
 	}
@@ -207,7 +208,7 @@ internal class ColorPalette2 : Control
 	protected override void OnMouseClick(MouseEventArgs e)
 	{
 		base.OnMouseClick(e);
-		this.current = this.HitTest(e.Location);
+		this.SetCurrent(this.HitTest(e.Location));
 		if (this.current != null && this.ColorPicked2 != null)
 		{
 			this.ColorPicked2(this, EventArgs.Empty);
