@@ -86,8 +86,8 @@ internal class ComboBoxItemProvider : ElementProviderBase, ISelectionItemProvide
 		if (c1element != null)
 			state = c1element.Visible;
 
-		// The old value is sent as the inverse of the new visibility state.
-		UiAutomationExt.RaiseUiaEvent(this, new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsOffscreenProperty, !state, state));
+		// Off-screen is the inverse of visible, so the old value equals the new visibility state.
+		UiAutomationExt.RaiseUiaEvent(this, new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsOffscreenProperty, state, !state));
 	}
 
 	void UIAComboBoxItemProvider_FocusChanged(object sender, EventArgs e)
