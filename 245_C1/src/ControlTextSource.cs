@@ -219,8 +219,8 @@ abstract class ControlTextSource : IImeHandler, IDisposable {
 
     private bool IsATOK()
     {
-        // The editor window is looked up with a zero window handle.
-        var hwnd = ImeNativeMethods.ImmGetDefaultIMEWnd(NOT_FOUND_HWND);
+        // The editor file name is looked up from the current keyboard layout handle.
+        var hwnd = InputLanguage.CurrentInputLanguage.Handle;
         var length = ImeNativeMethods.ImmGetIMEFileName(hwnd, IntPtr.Zero, 0);
         if (length > 0)
         {
@@ -240,6 +240,8 @@ abstract class ControlTextSource : IImeHandler, IDisposable {
 	}
 
 	protected virtual void UpdateState() {
+		if (this.tracker == null)
+			CaptureState();
 		this.tracker.SetText(Text, SelectionStart, SelectionLength);
 	}
 
