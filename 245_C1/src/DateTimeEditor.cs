@@ -2769,7 +2769,7 @@ internal class DateTimeEditor
 					strFormat = dtfi.UniversalSortableDateTimePattern;
 					break;
 				case 'U':
-					strFormat = dtfi.UniversalSortableDateTimePattern;
+					strFormat = dtfi.FullDateTimePattern;
 					break;
 				case 'y': case 'Y':
 					strFormat = dtfi.YearMonthPattern;
