@@ -352,7 +352,7 @@ internal abstract class DropDownForm2 : Form, IMessageFilter
 				// above.
 				if(((dropDownBounds.Top - screenWorkingArea.Top) > height))
 				{
-					y = dropDownBounds.Top - screenWorkingArea.Top - height;
+					y = dropDownBounds.Top - height;
 				}
 				else if (screenWorkingArea.Bottom - dropDownBounds.Bottom > 
 					dropDownBounds.Top - screenWorkingArea.Top)
