@@ -368,6 +368,7 @@ internal class FontPicker : ListBox
             if (i == value && amount <= visibleAmount)
                 return;
 
+            i = value;
             amount = this.GetItemHeight(i);
             // An item taller than the client area is aligned to the top.
             if (amount >= visibleAmount)
@@ -385,7 +386,7 @@ internal class FontPicker : ListBox
                 i--;
             }
 
-            this.TopIndex = amount <= visibleAmount ? i : i + 1;
+            this.TopIndex = amount <= visibleAmount ? i + 1 : i + 2;
         }
     }
 
