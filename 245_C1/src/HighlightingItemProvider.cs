@@ -75,7 +75,7 @@ internal class HighlightingItemProvider : IRawElementProviderFragment, IInvokePr
     {
         bool isVisible = Item.Visible;
         UiAutomationExt.RaiseUiaEvent(this, new AutomationPropertyChangedEventArgs(
-            AutomationElementIdentifiers.IsOffscreenProperty, !isVisible, isVisible));
+            AutomationElementIdentifiers.IsOffscreenProperty, isVisible, !isVisible));
     }
     private void OnFocusChanged(object sender, EventArgs e)
     {
