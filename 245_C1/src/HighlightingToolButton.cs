@@ -24,11 +24,12 @@ internal class HighlightingToolButton : ToolStripButton
     }
 
     /// <summary>
-    /// Only unsubscribes the highlighter; base.Dispose is not called from here.
+    /// Unsubscribes the highlighter, then calls base.Dispose.
     /// </summary>
     protected override void Dispose(bool disposing)
     { 
         if (this.highlighter != null) this.highlighter.Unsubscribe();
+        base.Dispose(disposing);
     }
 
     internal event EventHandler FocusEntered
