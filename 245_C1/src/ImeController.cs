@@ -74,7 +74,14 @@ internal sealed class ImeController : Component, IExtenderProvider
     {
         get
         {
-            return ImeNativeMethods.ImmGetOpenStatus(ImeNativeMethods.ImmGetContext(IntPtr.Zero));
+            IntPtr handle = ImeNativeMethods.GetActiveWindow();
+            if (!ImeNativeMethods.IsWindow(handle))
+                return false;
+
+            using (Ime ime = new Ime(new HandleWindow(handle)))
+            {
+                return ime.StatusWindow.Status == Ime.ImeStatus.On;
+            }
         }
     }
 
@@ -1210,7 +1217,7 @@ internal sealed class ImeController : Component, IExtenderProvider
             switch (output.OutputMode)
             {
                 case ReadingStringOutputMode.Append:
-                    SetStringValueToReadingStringOutputTarget(ReadString(control) + result, output.Target);
+                    SetStringValueToReadingStringOutputTarget(ReadString(output.Target) + result, output.Target);
                     break;
                 case ReadingStringOutputMode.Replace:
                     SetStringValueToReadingStringOutputTarget(result, output.Target);
@@ -1218,7 +1225,7 @@ internal sealed class ImeController : Component, IExtenderProvider
                 case ReadingStringOutputMode.Intelligence:
                     if (!processed)
                     {
-                        SetStringValueToReadingStringOutputTarget(ReadString(control) + result, output.Target);
+                        SetStringValueToReadingStringOutputTarget(ReadString(output.Target) + result, output.Target);
                     }
                     break;
             }
@@ -1379,7 +1386,7 @@ internal sealed class ImeController : Component, IExtenderProvider
         public const int DisableIndex = 1;
         public const int OffIndex = 2;
         public const int CloseIndex = 3;
-        public const int NativeIndex = 4;
+        public const int NativeIndex = 5;
         public const int NativeFullShapeIndex = 4;
         public const int KatakanaIndex = 5;
         public const int KatakanaFullShapeIndex = 6;
