@@ -168,7 +168,9 @@ internal class ImeTextTracker : System.IDisposable {
 			foreach (char c in text) {
 				if (char.IsPunctuation(c)) {
 					if (buffer.Length > 0) {
-						fText.AddRange(ImeConversion.GetReadingSegments(buffer.ToString()));
+						var converted = ImeConversion.GetReadingSegments(buffer.ToString());
+						if (converted != null)
+							fText.AddRange(converted);
 					}
 					fText.Add(new TextSegment(c.ToString(), c.ToString()));
 					buffer = new System.Text.StringBuilder();
