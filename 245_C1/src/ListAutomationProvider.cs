@@ -158,14 +158,14 @@ internal class ListAutomationProvider : C1.Win.GaldaZo.UIAutomation.UiaControl, 
 	}
 
 	/// <summary>
-	/// Selection is reported as supported, though this class returns itself for it without that
-	/// interface appearing in its declaration.
+	/// Selection is not supported, because this class does not implement the selection provider
+	/// interface.
 	/// </summary>
 	public override object GetPatternProvider(int patternId)
 	{
 		if (patternId == System.Windows.Automation.SelectionPatternIdentifiers.Pattern.Id)
 		{
-			return this;
+			return null;
 		}
 		if (patternId == System.Windows.Automation.ScrollPatternIdentifiers.Pattern.Id)
 		{
@@ -261,11 +261,11 @@ internal class ListAutomationProvider : C1.Win.GaldaZo.UIAutomation.UiaControl, 
 		System.Windows.Automation.Provider.IRawElementProviderSimple[] embeddedFragmentRoots = GetEmbeddedFragmentRoots();
 		foreach (System.Windows.Automation.Provider.IRawElementProviderSimple child in embeddedFragmentRoots)
 		{
-			if (child is ListItemProvider itemProvider && itemProvider.IsInitialized)
+			if (child is ListItemProvider itemProvider && itemProvider.IsInitialized && true.Equals(child.GetPropertyValue(System.Windows.Automation.AutomationElementIdentifiers.HasKeyboardFocusProperty.Id)))
 			{
 				return child as System.Windows.Automation.Provider.IRawElementProviderFragment;
 			}
-			if (child is SeparatorItemProvider separatorProvider && separatorProvider.IsInitialized)
+			if (child is SeparatorItemProvider separatorProvider && separatorProvider.IsInitialized && true.Equals(child.GetPropertyValue(System.Windows.Automation.AutomationElementIdentifiers.HasKeyboardFocusProperty.Id)))
 			{
 				return child as System.Windows.Automation.Provider.IRawElementProviderFragment;
 			}

@@ -101,6 +101,10 @@ internal class ListItemProvider : ElementProviderBase, System.Windows.Automation
 		{
 			return System.Windows.Automation.ControlType.ListItem.Id;
 		}
+		if (propertyId == System.Windows.Automation.AutomationElementIdentifiers.HasKeyboardFocusProperty.Id)
+		{
+			return this.element.ContainsFocus;
+		}
 		return base.GetPropertyValue(propertyId);
 	}
 
