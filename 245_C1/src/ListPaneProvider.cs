@@ -52,7 +52,7 @@ internal class ListPaneProvider : C1.Win.GaldaZo.UIAutomation.UiaControl, System
 	public override System.Windows.Automation.Provider.IRawElementProviderFragment Navigate(System.Windows.Automation.Provider.NavigateDirection direction)
 	{
 		System.Windows.Automation.Provider.IRawElementProviderSimple[] childProviders = GetEmbeddedFragmentRoots();
-		System.Windows.Automation.Provider.IRawElementProviderSimple[] siblings = FragmentRoot.GetEmbeddedFragmentRoots();
+		System.Windows.Automation.Provider.IRawElementProviderSimple[] siblings = FragmentRoot?.GetEmbeddedFragmentRoots() ?? new System.Windows.Automation.Provider.IRawElementProviderSimple[0];
 		// When this pane is not found among its siblings, index equals the array length, so
 		// sibling navigation returns null.
 		int index = 0;
