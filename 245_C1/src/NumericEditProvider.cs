@@ -57,8 +57,9 @@ internal class NumericEditProvider : UiaDropDownControl, IRangeValueProvider
       this.editor.Value = (object) Convert.ToUInt64(value);
     else if (dataType == typeof (float))
       this.editor.Value = (object) Convert.ToSingle(value);
-    // This runs for every type, so the raw string replaces any converted value that was just set.
-    this.editor.Value = value;
+    // Any other type falls back to the raw string.
+    else
+      this.editor.Value = value;
   }
 
   /// <summary>
@@ -88,9 +89,10 @@ internal class NumericEditProvider : UiaDropDownControl, IRangeValueProvider
       this.editor.Value = (object) Convert.ToUInt64(value);
     else if (dataType == typeof (float))
       this.editor.Value = (object) Convert.ToSingle(value);
-    // This runs for every type, so the value always ends up as its string form. For example, 2.5
+    // Any other type gets the value's string form. For example, 2.5
     // becomes "2.5".
-    this.editor.Value = (object) value.ToString();
+    else
+      this.editor.Value = (object) value.ToString();
   }
 
   public double LargeChange => 1.0;
