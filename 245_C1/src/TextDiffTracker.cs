@@ -123,12 +123,14 @@ class TextDiffTracker {
             int max1 = Math.Min(NewString.Start, str.Start);
             {
                 // Prefix scanning stops at the selection starts and, after the first change, at
-                // the previous prefix, so the prefix can only shrink. Matched characters are
-                // counted even after a mismatch.
+                // the previous prefix, so the prefix can only shrink. Scanning stops at the
+                // first mismatch.
                 int max = (this.prefixLength == -1 ? max1 : Math.Min(this.prefixLength, max1));
                 for (int i = 0; i < max; i++) {
                     if (before[i] == next[i])
                         count++;
+                    else
+                        break;
                 }
             }
 
@@ -142,6 +144,8 @@ class TextDiffTracker {
                 for (int i = 0; i < max; i++) {
                     if (before[before.Length - 1 - i] == next[next.Length - 1 - i])
                         cnt++;
+                    else
+                        break;
                 }
             }
 
