@@ -273,6 +273,7 @@ internal class ThemeRenderer : IDisposable
     {
         if (useThemes && !disposed)
         {
+            bool drawn = false;
             IntPtr hdc = g.GetHdc();
             try
             {
@@ -285,23 +286,26 @@ internal class ThemeRenderer : IDisposable
                     // The theme state is the base plus the BorderState value minus 1, so a
                     // BorderState of 1 maps to the base state.
                     DrawThemeBackgroundPart(hdc, scrollBarTheme, bounds, 1, ScrollLeftBase + (int)state - 1);
+                    drawn = true;
                 }
             }
             finally
             {
                 g.ReleaseHdc(hdc);
             }
+            if (drawn)
+            {
+                return;
+            }
         }
-        else
-        {
-            ControlPaint.DrawScrollButton(g, bounds, ScrollButton.Left, GetButtonState(state, flat));
-        }
+        ControlPaint.DrawScrollButton(g, bounds, ScrollButton.Left, GetButtonState(state, flat));
     }
 
     internal void DrawRightScrollButton(Graphics g, Rectangle bounds, BorderState state, bool flat)
     {
         if (useThemes && !disposed)
         {
+            bool drawn = false;
             IntPtr hdc = g.GetHdc();
             try
             {
@@ -312,17 +316,19 @@ internal class ThemeRenderer : IDisposable
                 if (scrollBarTheme != IntPtr.Zero)
                 {
                     DrawThemeBackgroundPart(hdc, scrollBarTheme, bounds, 1, ScrollArrowOffset + (int)state - 1);
+                    drawn = true;
                 }
             }
             finally
             {
                 g.ReleaseHdc(hdc);
             }
+            if (drawn)
+            {
+                return;
+            }
         }
-        else
-        {
-            ControlPaint.DrawScrollButton(g, bounds, ScrollButton.Right, GetButtonState(state, flat));
-        }
+        ControlPaint.DrawScrollButton(g, bounds, ScrollButton.Right, GetButtonState(state, flat));
     }
 
     internal void DrawSpinButtons(Graphics g, Rectangle upBounds, Rectangle downBounds, BorderState upState, BorderState downState, bool flat)
