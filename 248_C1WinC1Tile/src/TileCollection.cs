@@ -194,6 +194,9 @@ namespace C1.Win.C1Tile
             if (tile == null)
                 throw new ArgumentNullException("tile");
 
+            if (tile.Group != null)
+                Util.ThrowAlreadyAdded("Tile");
+
             // This check does not stop the slide show of the incoming tile; it only resets checks
             // if the tile is checked.
             CheckTile(tile, false);
@@ -215,6 +218,8 @@ namespace C1.Win.C1Tile
             Tile oldItem = Items[index];
             if (tile != oldItem)
             {
+                if (tile.Group != null)
+                    Util.ThrowAlreadyAdded("Tile");
                 CheckTile(tile, false);
                 // The outgoing tile is checked while it still belongs to this group.
                 CheckTile(oldItem, true);
