@@ -255,13 +255,13 @@ namespace C1.DataCollection.BindingList
                     var isStringOperation = IsStringOperation(operation);
                     // Numeric and boolean columns are compared as their own type unless the
                     // operation is a string one; any other column that is not a string also keeps
-                    // its raw name.
+                    // its raw name unless the operation is a string one.
                     if (!isStringOperation && columnName.PropertyType.GetNonNullableType().IsNumeric()) break;
                     if (!isStringOperation && columnName.PropertyType.GetNonNullableType() == typeof(bool)) break;
-                    if (columnName.PropertyType != typeof(string)) break;
+                    if (!isStringOperation && columnName.PropertyType != typeof(string)) break;
 
-                    // String columns are wrapped in Convert(..., System.String), so the expression
-                    // is compared as text.
+                    // String columns, and any column under a string operation, are wrapped in
+                    // Convert(..., System.String), so the expression is compared as text.
                     return "Convert(" + EscapeColumn(filterPath) + ", System.String)";
                 }
             }
