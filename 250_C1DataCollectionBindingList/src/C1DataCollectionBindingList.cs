@@ -81,6 +81,11 @@ namespace C1.DataCollection.BindingList
                         new C1SelectDataCollection<object, object>(sequence, WrapSourceItem, GetSourceItem));
                     _baseDataCollection.CollectionChanged += OnCollectionChanged;
                 }
+                else
+                {
+                    _editableDataCollection = null;
+                    _baseDataCollection = null;
+                }
             }
         }
 
