@@ -645,8 +645,8 @@ namespace C1.FlexMap
             }
 
             // The target is clamped to MinZoom..MaxZoom, for example Zoom 3, delta 5, MaxZoom 6
-            // gives 6. The field is written directly, so ZoomAdjusted is not raised here.
-            _zoom = targetZoom;
+            // gives 6. The Zoom setter raises ZoomAdjusted when the value changes.
+            Zoom = targetZoom;
         }
 
         /// <summary>
