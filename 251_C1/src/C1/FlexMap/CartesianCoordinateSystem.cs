@@ -132,10 +132,9 @@ namespace C1.FlexMap
         {
             Rect bounds = this.EffectiveBounds;
             // Maps the bounds onto 0..1 per axis. For example, with the default bounds, X 0 gives
-            // |0 - (-180)| / 360 = 0.5. Because of Abs, points below the bounds fold back to
-            // positive values.
-            double x = Math.Abs(longLat.X - bounds.X) / bounds.Width;
-            double y = Math.Abs(longLat.Y - bounds.Y) / bounds.Height;
+            // (0 - (-180)) / 360 = 0.5. Points below the bounds give negative values.
+            double x = (longLat.X - bounds.X) / bounds.Width;
+            double y = (longLat.Y - bounds.Y) / bounds.Height;
 
             return new C1.Win.Interop.Point(x, y);
         }
