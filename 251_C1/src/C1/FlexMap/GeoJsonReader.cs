@@ -112,6 +112,8 @@ namespace C1.FlexMap
 
         private static GeoPoint ReadPoint(PointGeometry point)
         {
+            if (point.Point == null)
+                return null;
             return new GeoPoint(point.Point.X, point.Point.Y);
         }
 
