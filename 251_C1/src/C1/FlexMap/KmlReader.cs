@@ -326,6 +326,7 @@ namespace C1.FlexMap
         case SchemaFieldType.UInt:
           return GeoGeometryRecordFieldType.Long;
 
+        case SchemaFieldType.Int:
         case SchemaFieldType.Short:
         case SchemaFieldType.UShort:
           return GeoGeometryRecordFieldType.Integer;
@@ -469,6 +470,8 @@ namespace C1.FlexMap
       // Text.
       switch( s.Trim().ToUpper() )
       {
+        case "INT":
+          return SchemaFieldType.Int;
         case "UINT":
           return SchemaFieldType.UInt;
         case "SHORT":
@@ -506,6 +509,9 @@ namespace C1.FlexMap
       {
         switch( type )
         {
+          case SchemaFieldType.Int:
+            return System.Convert.ToInt32( s, CultureInfo.InvariantCulture );
+
           case SchemaFieldType.UInt:
             return System.Convert.ToUInt32( s, CultureInfo.InvariantCulture );
 
@@ -622,6 +628,7 @@ namespace C1.FlexMap
 
     private enum SchemaFieldType
     {
+      Int,
       UInt,
       Short,
       UShort,
