@@ -46,7 +46,7 @@ namespace C1.FlexMap
             {
                 // With no attribute stream, every shape is still returned, paired with null
                 // attribute data.
-                return shpEnumerable.Select(x => new GeoGeometryRecord(x, null));
+                return shpEnumerable.Where(x => x != null).Select(x => new GeoGeometryRecord(x, null));
             }
 
             IList<IDbfRecord> dbfRecords;
@@ -66,7 +66,7 @@ namespace C1.FlexMap
             catch (Exception)
             {
                 // invalid content, return shp records without dbf records
-                return shpEnumerable.Select(x => new GeoGeometryRecord(x, null));
+                return shpEnumerable.Where(x => x != null).Select(x => new GeoGeometryRecord(x, null));
             }
 
             // Attribute rows are matched to shapes by position. A shape beyond the last row gets a
@@ -75,8 +75,8 @@ namespace C1.FlexMap
             {
                 // dbf records are optional
                 var d = i <= dbfRecords.Count - 1 ? new RecordDataAdapter(dbfRecords[i]) : null;
-                return new GeoGeometryRecord(s, d);
-            });
+                return s == null ? null : new GeoGeometryRecord(s, d);
+            }).Where(r => r != null);
         }
 
         private static IEnumerable<GeoGeometry> ReadShpStream(Stream shp)
@@ -115,10 +115,10 @@ namespace C1.FlexMap
                     shapes.Add(shape);
                 }
             }
-            // Null geometries from Null and MultiPatch records are filtered out. This means the
-            // positions in the result can drift away from the attribute rows that are paired with
-            // them by index.
-            return shapes.Select(x => x.ToGeometry()).Where(x => x != null);
+            // Null geometries from Null and MultiPatch records are kept here, so the positions in
+            // the result stay aligned with the attribute rows that are paired with them by index.
+            // Read drops them after pairing.
+            return shapes.Select(x => x.ToGeometry());
         }
 
         private static double ReadDouble(byte[] buffer, ref int offset, ByteOrder byteOrder)
@@ -158,6 +158,56 @@ namespace C1.FlexMap
                 throw new Exception("Shapefile has invalid content.");
             }
             return count;
+        }
+
+        private static List<PointShapeRecord> ReadPoints(byte[] buffer, ref int offset, ShapeType pointType, int count, int contentRead, int contentLength)
+        {
+            // All X and Y pairs come first. Z and M values follow in separate arrays, each after a
+            // two-value range. M is optional after Z, so the record length decides.
+            var xyOffset = offset;
+            offset += count * 2 * DoubleSize;
+            var zOffset = -1;
+            if (pointType == ShapeType.PointZ)
+            {
+                zOffset = offset + 2 * DoubleSize;
+                offset = zOffset + count * DoubleSize;
+            }
+            var mOffset = -1;
+            if (pointType == ShapeType.PointM ||
+                (pointType == ShapeType.PointZ && contentLength * 2 >= contentRead + (offset - xyOffset) + (count + 2) * DoubleSize))
+            {
+                mOffset = offset + 2 * DoubleSize;
+                offset = mOffset + count * DoubleSize;
+            }
+            var noData = BitConverter.GetBytes(double.NaN);
+            if (!BitConverter.IsLittleEndian)
+            {
+                Array.Reverse(noData);
+            }
+            var points = new List<PointShapeRecord>(count);
+            for (int i = 0; i < count; i++)
+            {
+                var item = new byte[4 * DoubleSize];
+                Buffer.BlockCopy(buffer, xyOffset + i * 2 * DoubleSize, item, 0, 2 * DoubleSize);
+                if (zOffset >= 0)
+                {
+                    Buffer.BlockCopy(buffer, zOffset + i * DoubleSize, item, 2 * DoubleSize, DoubleSize);
+                }
+                var mTarget = zOffset >= 0 ? 3 * DoubleSize : 2 * DoubleSize;
+                if (mOffset >= 0)
+                {
+                    Buffer.BlockCopy(buffer, mOffset + i * DoubleSize, item, mTarget, DoubleSize);
+                }
+                else
+                {
+                    Buffer.BlockCopy(noData, 0, item, mTarget, DoubleSize);
+                }
+                var itemOffset = 0;
+                var point = new PointShapeRecord(pointType);
+                point.ReadContent(item, ref itemOffset);
+                points.Add(point);
+            }
+            return points;
         }
 
         private static byte[] ReadAllBytes(Stream input)
@@ -383,9 +433,8 @@ namespace C1.FlexMap
 
             public override void ReadContent(byte[] buffer, ref int offset)
             {
-                // Only the four-byte shape type is counted here, and it has already been read in
-                // ReadRecord. The record length from the header is not used to skip the content.
-                offset += sizeof(int);
+                // A Null record holds only the four-byte shape type, and it has already been read
+                // in ReadRecord, so nothing is left to read.
             }
         }
 
@@ -479,17 +528,8 @@ namespace C1.FlexMap
                 }
                 Parts = parts;
 
-                var points = new List<PointShapeRecord>(PointCount);
-                for (int i = 0; i < PointCount; i++)
-                {
-                    // Each vertex is read as a point of the matching dimension, so Z and M values
-                    // follow X and Y inline. An M or Z parent type therefore reads 24 or 32 bytes
-                    // per vertex, not 16.
-                    var point = new PointShapeRecord(GetPointType(ShapeType));
-                    point.ReadContent(buffer, ref offset);
-                    points.Add(point);
-                }
-                Points = points;
+                Points = ReadPoints(buffer, ref offset, GetPointType(ShapeType), PointCount,
+                    sizeof(int) + 4 * DoubleSize + 2 * IntSize + PartCount * IntSize, ContentLength);
             }
 
             private static ShapeType GetPointType(ShapeType type)
@@ -536,18 +576,9 @@ namespace C1.FlexMap
                 base.ReadContent(buffer, ref offset);
 
                 var count = ReadCount(buffer, ref offset, 2 * DoubleSize);
-                Points = new List<PointShapeRecord>(count);
-                for (int i = 0; i < count; i++)
-                {
-                    // Each item is read through ReadRecord, so it consumes a record header and a
-                    // shape type before its coordinates. Items that are not PointShapeRecord are
-                    // left out.
-                    var point = ReadRecord(buffer, ref offset) as PointShapeRecord;
-                    if (point != null)
-                    {
-                        Points.Add(point);
-                    }
-                }
+                Points = ReadPoints(buffer, ref offset,
+                    ShapeType == ShapeType.MultiPointZ ? ShapeType.PointZ : ShapeType == ShapeType.MultiPointM ? ShapeType.PointM : ShapeType.Point,
+                    count, sizeof(int) + 4 * DoubleSize + IntSize, ContentLength);
             }
         }
 
