@@ -235,9 +235,9 @@ namespace C1.FlexMap
 				return GetPointInternal(a, ref i, byteOrder, dimOptions);
 			}
 
-			private static GeoLine GetLineString(byte[] a, ref int i, WkbByteOrder byteOrder, DimensionFlags dimOptions)
+			private static GeoLineString GetLineString(byte[] a, ref int i, WkbByteOrder byteOrder, DimensionFlags dimOptions)
 			{
-				return new GeoLine(GetPoints(a, ref i, byteOrder, dimOptions));
+				return new GeoLineString(GetPoints(a, ref i, byteOrder, dimOptions));
 			}
 
 			private static GeoPolygon GetPolygon(byte[] a, ref int i, WkbByteOrder byteOrder, DimensionFlags dimOptions)
