@@ -154,9 +154,9 @@ namespace C1.Win.Map
         static string KmlColor(Color c)
         {
             // KML wants aabbggrr, so alpha and red swap places relative to ARGB. Example: opaque
-            // red (A=255,R=255) gives ff0000ff. Leading zeros are not padded, so a fully
-            // transparent colour yields fewer than eight digits.
-            return (c.A * 0x1000000 + c.B * 0x10000 + c.G * 0x100 + c.R).ToString("x", CultureInfo.InvariantCulture);
+            // red (A=255,R=255) gives ff0000ff. Leading zeros are padded, so the result always has
+            // eight digits.
+            return (c.A * 0x1000000 + c.B * 0x10000 + c.G * 0x100 + c.R).ToString("x8", CultureInfo.InvariantCulture);
         }
 
         static XElement KmlLineString(IEnumerable<GeoPoint> path, XNamespace ns)
