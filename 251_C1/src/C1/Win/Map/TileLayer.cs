@@ -52,7 +52,7 @@ namespace C1.Win.Map
                 if (_Timeout == value)
                     return;
 
-                if (_Timeout <= 0)
+                if (value <= 0)
                     throw new ArgumentOutOfRangeException("value", Strings.TimeoutShouldBePositive);
 
                 _Timeout = value;
