@@ -582,8 +582,8 @@ namespace C1.Win.Map
                     // among the types shown.
                     VectorPlacemark placemark = (VectorPlacemark)item;
 
-                    // A placemark whose LabelStyle was set to null throws here.
-                    if (placemark.LabelStyle.GetParentStyle() == null)
+                    // A placemark whose LabelStyle was set to null is skipped here.
+                    if (placemark.LabelStyle != null && placemark.LabelStyle.GetParentStyle() == null)
                     {
                         placemark.LabelStyle.SetParentStyle(this._layer.LabelStyle);
                     }
@@ -606,7 +606,7 @@ namespace C1.Win.Map
                 {
                     VectorPlacemark placemark = (VectorPlacemark)item;
 
-                    if (placemark.LabelStyle.GetParentStyle() == this._layer.LabelStyle)
+                    if (placemark.LabelStyle != null && placemark.LabelStyle.GetParentStyle() == this._layer.LabelStyle)
                     {
                         placemark.LabelStyle.SetParentStyle(null);
                     }
