@@ -15,7 +15,7 @@ namespace C1.Win.Map
     [TypeConverter(typeof(ExpandableObjectConverter))]
     public abstract class VirtualEarthSource : NotifyObject, ITileSource
     {
-        private const string IMAGEMETADATAURI = "http://dev.virtualearth.net/REST/v1/Imagery/Metadata/{0}?output=json&key={1}&c={2}";
+        private const string IMAGEMETADATAURI = "https://dev.virtualearth.net/REST/v1/Imagery/Metadata/{0}?output=json&key={1}&c={2}";
         private const string DEFAULTCULTURE = "en-US";
 
         private readonly string[] _subdomainRef = new string[] { "0", "1", "2", "3", "4", "5", "6", "7" };
