@@ -293,7 +293,7 @@ internal class DbfReader : IDisposable
                 case DbfFieldType.Float:
                     try
                     {
-                        string s = GetString(index);
+                        string s = GetString(index).Trim();
                         // An empty value, or one ending in '?', is treated as null instead of
                         // parsed.
                         return s.Length == 0 || s[s.Length - 1] == DbfConstants.QuestionMarkChar
@@ -308,7 +308,7 @@ internal class DbfReader : IDisposable
                 case DbfFieldType.Number:
                     try
                     {
-                        string s = GetString(index);
+                        string s = GetString(index).Trim();
                         return s.Length == 0 || s[s.Length - 1] == DbfConstants.QuestionMarkChar
                                    ? DBNull.Value
                                    : (object) decimal.Parse(s, NumberStyles.Float, CultureInfo.InvariantCulture);
