@@ -52,7 +52,7 @@ internal sealed class DefaultLegendLayout : ILayoutElement
 				break;
 			}
 		}
-		return widths;
+		return widths ?? new double[0];
 	}
 
 	public Size FitSize(IMapDevice device, Size availableSize, out bool fits)
