@@ -387,7 +387,7 @@ internal class ColumnFlowLayout : LegendLayoutBase
             // Calculate max row width
             var colWidthConstraint = constraintsValue.Width;
             if (Legend.IsCollapsed)
-                colWidthConstraint -= (column.Width - colWidth) * (columns.Count - 1);
+                colWidthConstraint -= (colWidth - column.Width) * (columns.Count - 1);
 
             // Fit row to constraints
             if (column.Height + height <= constraints.Height && colWidth <= colWidthConstraint)
@@ -452,8 +452,9 @@ internal class ColumnFlowLayout : LegendLayoutBase
                 // Can't create new column cause to height constraints
                 fit = false;
                 // The first row alone is taller than the area. Clearing the columns makes Arrange
-                // place nothing, but the loop keeps going on the now-detached column.
+                // place nothing, and no later row is laid out.
                 columns.Clear();
+                break;
             }
         }
 
