@@ -188,8 +188,8 @@ internal abstract class MapDeviceBase : C1.FlexMap.IMapDevice
 				// cases.
 				if (!brushOnly)
 				{
-					var backBrush = StyleHelper.Brush(style, path.GetBounds(), polygon.Opacity);
-					Canvas.FillPath(backBrush, path);
+					using (var backBrush = StyleHelper.Brush(style, path.GetBounds(), polygon.Opacity))
+						Canvas.FillPath(backBrush, path);
 				}
 				using (var pen = StyleHelper.Pen(style, polygon.Opacity))
 					Canvas.DrawPath(pen, path);
@@ -248,8 +248,8 @@ internal abstract class MapDeviceBase : C1.FlexMap.IMapDevice
 
 				// These margins are half the extent of the rotated box along each axis. For
 				// example, a 40x10 box at 90° gives a WidthMargin of 5 and a HeightMargin of 20.
-				float WidthMargin = (float)Math.Abs((layoutRect.Width * Math.Cos(rad) + layoutRect.Height * Math.Sin(rad)) / 2);
-				float HeightMargin = (float)Math.Abs((layoutRect.Width * Math.Sin(rad) + layoutRect.Height * Math.Cos(rad)) / 2);
+				float WidthMargin = (float)((layoutRect.Width * Math.Abs(Math.Cos(rad)) + layoutRect.Height * Math.Abs(Math.Sin(rad))) / 2);
+				float HeightMargin = (float)((layoutRect.Width * Math.Abs(Math.Sin(rad)) + layoutRect.Height * Math.Abs(Math.Cos(rad))) / 2);
 
 				float HalfWidthMargin = layoutRect.Width / 2;
 				float HalfHeightMargin = layoutRect.Height / 2;
