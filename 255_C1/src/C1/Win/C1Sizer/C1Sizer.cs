@@ -460,14 +460,14 @@ namespace C1.Win.C1Sizer
 			// 100-pixel columns and a 4-pixel splitter, column 0 ends at 108, so x 107 is column 0
 			// and x 108 is column 1.
 			int total = Padding.Left + this.Border.Thickness.Left;
-			for (ptCell.X = 0; ptCell.X < grid.Columns.Count; ptCell.X++)
+			for (ptCell.X = 0; ptCell.X < grid.Columns.Count - 1; ptCell.X++)
 			{
 				total += grid.Columns[ptCell.X].Size + SplitterWidth;
 				if (total > pt.X) break;
 			}
 
 			total = Padding.Top + this.Border.Thickness.Top;
-			for (ptCell.Y = 0; ptCell.Y < grid.Rows.Count; ptCell.Y++)
+			for (ptCell.Y = 0; ptCell.Y < grid.Rows.Count - 1; ptCell.Y++)
 			{
 				total += grid.Rows[ptCell.Y].Size + SplitterWidth;
 				if (total > pt.Y) break;
