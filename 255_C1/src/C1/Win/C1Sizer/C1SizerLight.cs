@@ -614,9 +614,12 @@ namespace C1.Win.C1Sizer {
                 _sizer = null;
             }
 
+            if (!value)
+                return;
+
             // Attach to new form.
             _sizer = new ControlLayoutNode(frm);
-            // Every call takes a fresh snapshot, so the form's current layout becomes the
+            // Every attach takes a fresh snapshot, so the form's current layout becomes the
             // baseline.
             _sizer.control.SizeChanged += new EventHandler(form_Resize);
             _sizer.control.Layout += new LayoutEventHandler(control_Layout);
