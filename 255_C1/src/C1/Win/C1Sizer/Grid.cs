@@ -522,15 +522,15 @@ namespace C1.Win.C1Sizer
             get { return _bands.Count; }
             set
             {
-                // Bands are always added and removed at index 0, so changing Count shifts the
-                // existing bands instead of appending or trimming at the end.
+                // Bands are added and removed at the end, so changing Count keeps the
+                // existing leading bands in place.
                 while (value > Count)
                 {
-                    Insert(0);
+                    Insert(Count);
                 }
-                while (value < Count)
+                while (value < Count && Count > 1)
                 {
-                    Remove(0);
+                    Remove(Count - 1);
                 }
             }
         }
