@@ -253,9 +253,9 @@ internal class TintedArrowImages : ColorPair
             return null;
         int width = image.Width;
         int height = image.Height;
-        // Buffer size uses the source format's bits per pixel, while the copies below read and
-        // write 32-bit ARGB. For a 16x16 picture at 32 bpp: 16*16*32/8 = 1024 bytes.
-        int size = width * height * System.Drawing.Image.GetPixelFormatSize(image.PixelFormat) / 8;
+        // Buffer size matches the 32-bit ARGB layout that the copies below read and write.
+        // For a 16x16 picture: 16*16*32/8 = 1024 bytes.
+        int size = width * height * System.Drawing.Image.GetPixelFormatSize(System.Drawing.Imaging.PixelFormat.Format32bppArgb) / 8;
         byte[] pixels = new byte[size];
         // Drawing onto a fresh 32bppArgb bitmap converts any source format to a fixed BGRA byte
         // layout for the loop below.
@@ -273,9 +273,9 @@ internal class TintedArrowImages : ColorPair
         // Memory order in Format32bppArgb is B, G, R, A, so byte i+3 (alpha) is left untouched.
         for (int i = 0; i < size; i += 4)
         {
-            pixels[i] = color.R;
+            pixels[i] = color.B;
             pixels[i + 1] = color.G;
-            pixels[i + 2] = color.B;
+            pixels[i + 2] = color.R;
         }
         bmp = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
         bmData = bmp.LockBits(new Rectangle(0, 0, width, height), System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
