@@ -179,9 +179,11 @@ namespace C1.Win.C1Tile
     /// <exclude />
     protected override void RemoveItem(int index)
     {
-      this.UpdateCheckedTiles(this.Items[index], true);
+      var group = this.Items[index];
+      this.UpdateCheckedTiles(group, true);
       base.RemoveItem(index);
-      // The removed group keeps its TileControl reference, since only layout is updated here.
+      // The removed group's TileControl reference is cleared, then layout is updated.
+      group.SetTileControl(null);
       this.owner.UpdateGroupLayout(false, false);
     }
 
