@@ -171,6 +171,11 @@ namespace C1.Win.C1Tile
 				throw new ArgumentNullException("tile");
 			}
 
+			if (tile.Group != null)
+			{
+				TileHelpers.ThrowAlreadyAdded("Tile");
+			}
+
 			// The tile is unassigned before insertion, so a checked tile becomes unselected in the
 			// control. Nothing is repositioned here.
 			UnassignFromCurrentOwner(tile, false);
@@ -190,6 +195,11 @@ namespace C1.Win.C1Tile
 			Tile originalTile = Items[index];
 			if (!ReferenceEquals(tile, originalTile))
 			{
+				if (tile.Group != null)
+				{
+					TileHelpers.ThrowAlreadyAdded("Tile");
+				}
+
 				UnassignFromCurrentOwner(tile, false);
 
 				UnassignFromCurrentOwner(originalTile, true);
@@ -247,8 +257,8 @@ namespace C1.Win.C1Tile
 		}
 
 		/// <summary>
-		/// Throws if the tile already has a group. This runs after the tile is inserted, so a
-		/// rejected tile is left in the list.
+		/// Throws if the tile already has a group. The callers check this before the tile is
+		/// inserted, so a rejected tile is not left in the list.
 		/// </summary>
 		private void AssignToNewOwner(Tile tile)
 		{
