@@ -470,6 +470,7 @@ internal class GestureDetector
         _scale = 1;
         _expansion = 0;
         _rotation = 0;
+        Update();
 
         if (Dragging)
         {
