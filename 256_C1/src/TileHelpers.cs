@@ -176,7 +176,7 @@ internal static class TileHelpers
 				{
 					int windowLong = Win32.GetWindowLong(intPtr, -16);
 					int windowLong2 = Win32.GetWindowLong(intPtr, -20);
-					if ((windowLong & int.MinValue) == int.MinValue && (windowLong & 0x2000000) == 33554432 && (windowLong2 & 8) == 8)
+					if ((windowLong & int.MinValue) == int.MinValue && (windowLong & 0x10000000) == 268435456 && (windowLong2 & 8) == 8)
 					{
 						return false;
 					}
