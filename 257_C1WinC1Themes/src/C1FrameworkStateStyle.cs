@@ -47,7 +47,7 @@ namespace C1.Win.C1Themes
 				case "BackImageAlignment": return new DefaultValue(ImageAlignment.LeftTop); 
 				case "BackImageScaling": return new DefaultValue(ImageScaling.TileStretch);
 
-				case "ForeColor": return new DefaultValue(_bcol_def);
+				case "ForeColor": return new DefaultValue(_fcol_def);
 
 				// Every side of Padding and Margins and every corner radius defaults to 0.
 				case "Padding\\Left": return new DefaultValue(0);
