@@ -1301,6 +1301,7 @@ namespace C1.Win.C1Themes
 			{ 
 				// Excluded names are stored as given, so the getter may return null, "" or
 				// "(none)".
+				_RaiseApplicationThemeChanging(themeName);
 				_applicationThemeName = themeName;
 				_ApplicationThemeInstance = null;
 			}
@@ -1310,6 +1311,7 @@ namespace C1.Win.C1Themes
 				{
 					if (_themes.TryGetValue(themeName, out _ThemeBundle theme))
 					{
+						_RaiseApplicationThemeChanging(themeName);
 						_applicationThemeName = themeName;
 						_ApplicationThemeInstance = theme.Theme;
 					}
@@ -1342,6 +1344,8 @@ namespace C1.Win.C1Themes
 			}
 
 			_UpdateThemeDependentControls();
+
+			_RaiseApplicationThemeChanged(themeName);
 
 			return null;
 		}
