@@ -302,7 +302,7 @@ namespace C1.Win.C1Themes.Design
                         if (uniqueName == startupName)
                             return prj;
                     }
-                    if (prj.Object != null) break;
+                    if (prj.Object != null) continue;
                 }
             }
             return Project.Empty;
@@ -787,7 +787,7 @@ namespace C1.Win.C1Themes.Design
                         catch
                         {
                             pis = pj.ProjectItems;
-                            dir = pi.FileName;
+                            dir = Path.GetDirectoryName(pj.FileName);
                         }
                     }
                     string themef = Path.Combine(dir, Path.GetFileName(ofd.FileName));
