@@ -122,9 +122,8 @@ namespace C1.Xaml.RichTextBox.PdfFilter
                         {
                             var data = ImageAttach.GetStream(source);
 
-                            // A picture with no attached bytes is fetched first; the fetch is not
-                            // awaited, so the second read can still be null and the picture is
-                            // then skipped.
+                            // A picture with no attached bytes is fetched first; if the fetch
+                            // fails the second read is null and the picture is then skipped.
                             if (data == null)
                             {
                                 GetImageStream(source);
@@ -223,10 +222,9 @@ namespace C1.Xaml.RichTextBox.PdfFilter
         }
 
         /// <summary>
-        /// Async void: the caller continues before drawing finishes, and exceptions here never
-        /// reach its catch block.
+        /// Draws the picture before returning to the caller.
         /// </summary>
-        static async void DrawImage(BitmapSource source, byte[] data, TorveRexDocument pdf, Point point)
+        static void DrawImage(BitmapSource source, byte[] data, TorveRexDocument pdf, Point point)
         {
             // An explicit size attached to the picture overrides its pixel size; the default value
             // means none was set.
@@ -241,7 +239,7 @@ namespace C1.Xaml.RichTextBox.PdfFilter
 
             using (var stream = new InMemoryRandomAccessStream())
             {
-                await stream.WriteAsync(data.AsBuffer());
+                stream.WriteAsync(data.AsBuffer()).AsTask().Wait();
 
                 stream.Seek(0);
                 wb.SetSource(stream);
@@ -250,7 +248,7 @@ namespace C1.Xaml.RichTextBox.PdfFilter
             }
         }
 
-        static async void GetImageStream(BitmapImage src)
+        static void GetImageStream(BitmapImage src)
         {
             try
             {
@@ -259,7 +257,7 @@ namespace C1.Xaml.RichTextBox.PdfFilter
                 if (uri != null && uri.IsAbsoluteUri && uri.Scheme == "http")
                 {
                     HttpClient client = new HttpClient();
-                    var response = await client.GetBufferAsync(uri);
+                    var response = client.GetBufferAsync(uri).AsTask().Result;
                     var buffer = response as IBuffer;
                     var data = new byte[buffer.Length];
 
