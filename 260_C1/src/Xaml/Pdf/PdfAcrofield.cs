@@ -86,7 +86,7 @@ namespace C1.Xaml.Pdf
                 {
                     count += 1; // zubat font
                 }
-                if (!radio)
+                if (!radio && _field is PdfRadioButton)
                 {
                     count += 1; // radio parent
                 }
@@ -333,12 +333,12 @@ namespace C1.Xaml.Pdf
                 // Name:
                 doc.AddDictEntry("T", _field.Name, true);
 
-                // DV:
+                // V:
                 if (_field.Value is bool)
                 {
-                    // A bool value is written under DV here as the on/off state name. The
-                    // DefaultValue block below may add a second DV entry.
-                    doc.AddDictEntry("DV", (bool)_field.Value ? "/Yes" : "/Off");
+                    // A bool value is written under V here as the on/off state name. The
+                    // DefaultValue block below may add a DV entry.
+                    doc.AddDictEntry("V", (bool)_field.Value ? "/Yes" : "/Off");
                 }
                 else if (_field is PdfComboListBase && _field.Text.Length > 0)
                 {
