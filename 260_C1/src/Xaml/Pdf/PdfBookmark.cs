@@ -141,9 +141,9 @@ namespace C1.UWP.Pdf
                             {
                                 break;
                             }
+                            if (bmlist[x].Level == bmlist[loc + 1].Level)
+                                rc = x;
                         }
-                        if ((x - 1) > loc)
-                            rc = x - 1;
 
                     } break;
                 case BookmarkInfoEnum.Next:
