@@ -477,9 +477,8 @@ namespace C1.Xaml.Pdf
 
                 public Enumerator(ActionCollection actions)
                 {
-                    // It starts at Released and relies on Released being the last
-                    // ButtonStateChange value.
-                    CurrentChange = ButtonStateChange.Released;
+                    // It starts at the lowest ButtonStateChange value and ends after the highest.
+                    CurrentChange = Enum.GetValues(typeof(ButtonStateChange)).Cast<ButtonStateChange>().Min();
                     Actions = actions;
                 }
 
@@ -497,8 +496,8 @@ namespace C1.Xaml.Pdf
 
                     while (list == null || list.Count == 0)
                     {
-                        // Nothing beyond Released is ever examined, which ends the enumeration.
-                        if (change >= ButtonStateChange.Released)
+                        // Nothing beyond the highest value is ever examined, which ends the enumeration.
+                        if (change >= Enum.GetValues(typeof(ButtonStateChange)).Cast<ButtonStateChange>().Max())
                             break;
 
                         change++;
@@ -527,7 +526,7 @@ namespace C1.Xaml.Pdf
 
                 public void Reset()
                 {
-                    CurrentChange = ButtonStateChange.Released;
+                    CurrentChange = Enum.GetValues(typeof(ButtonStateChange)).Cast<ButtonStateChange>().Min();
                     nextChange = false;
                 }
             }
