@@ -281,6 +281,10 @@ namespace C1.Xaml.Pdf
         { 
             get 
             { 
+                if (_fss == null)
+                {
+                    return 0;
+                }
                 return _fss.Height;
             } 
         }
@@ -880,7 +884,7 @@ namespace C1.Xaml.Pdf
 			doc.BeginDict();
 			doc.AddDictEntry("Type", "/Font");
 			doc.AddDictEntry("Subtype", "/TrueType");
-			doc.AddDictEntry("BaseFont", _faceName);
+			doc.AddDictEntry("BaseFont", GetBaseFontName());
 			if (_font.Name != "Symbol")
 			{
 				doc.AddDictEntry("Encoding", "/WinAnsiEncoding");
@@ -919,10 +923,10 @@ namespace C1.Xaml.Pdf
                 baseName = "/" + PdfFont.Prefix + gen.Substring(1, gen.Length - 1);
             }
 
-            name = _fss.BaseFont2Name;
-            if (!string.IsNullOrEmpty(name))
+            string name2 = _fss.BaseFont2Name;
+            if (!string.IsNullOrEmpty(name2))
             {
-                name = "/" + EncodeDBCS(name.Replace(' ', '-'));
+                name = "/" + EncodeDBCS(name2.Replace(' ', '-'));
             }
 
 			// Vertical fonts use Identity-V and all others use Identity-H. Both take the two-byte
