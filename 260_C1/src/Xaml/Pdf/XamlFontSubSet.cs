@@ -110,7 +110,18 @@ namespace C1.Xaml.Pdf
                         var entry = zip.Entries[name];
                         byte[] data = new byte[entry.SizeUncompressed];
                         using (Stream strm = entry.OpenReader())
-                        strm.Read(data, 0, data.Length);
+                        {
+                            int offset = 0;
+                            while (offset < data.Length)
+                            {
+                                int read = strm.Read(data, offset, data.Length - offset);
+                                if (read <= 0)
+                                {
+                                    break;
+                                }
+                                offset += read;
+                            }
+                        }
 
                         return new MemoryStream(data);
                     }
