@@ -392,7 +392,7 @@ namespace Ui.Util.VisualEffects
 			this.clbPresets.Location = new System.Drawing.Point(8, 24);
 			this.clbPresets.Name = "clbPresets";
 			this.clbPresets.Size = new System.Drawing.Size(172, 64);
-			this.clbPresets.Sorted = true;
+			this.clbPresets.Sorted = false;
 			this.clbPresets.TabIndex = 5;
 			this.clbPresets.SelectedIndexChanged += new EventHandler(clbPresets_SelectedIndexChanged);
 			this.clbPresets.ItemCheck += new ItemCheckEventHandler(clbPresets_ItemCheck);
