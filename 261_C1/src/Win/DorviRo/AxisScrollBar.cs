@@ -884,13 +884,21 @@ namespace C1.Win.DorviRo
 			if(start < Min) start = Min;
 			if(end > Max) end = Max;
 
-			// Inverse of the linear mapping in RefreshScrollRange. With Min 0, Max 100 and a
-			// transform to 40..60, Scale becomes 0.2 and Value becomes 40 / (100 * 0.8) = 0.5.
+			// Inverse of the mapping in RefreshScrollRange, done in log space on a logarithmic
+			// axis. With Min 0, Max 100 and a linear transform to 40..60, Scale becomes 0.2 and
+			// Value becomes 40 / (100 * 0.8) = 0.5.
 			// Value is left alone when Scale is 1, because 1 - Scale would be zero.
 			double gap = Max - Min;
-			Scale = (end - start) / gap;
+			double offset = start - Min, width = end - start;
+			if(this.Axis.Logarithmic() && Min > 0d && start > 0d && end > 0d)
+			{
+				gap = Math.Log(Max) - Math.Log(Min);
+				offset = Math.Log(start) - Math.Log(Min);
+				width = Math.Log(end) - Math.Log(start);
+			}
+			Scale = width / gap;
 			if(Scale < 1)
-				Value = (start - Min) / (gap * (1 - Scale));
+				Value = offset / (gap * (1 - Scale));
 		}
 
 		#endregion internal methods
