@@ -88,17 +88,16 @@ namespace C1.Win.DorviRo
 				
 				int xGroupCount = layout.GetGroupCount();
 				
-				// Starting width of one cluster in axis units: the largest series count per group
-				// times ClusterWidth, which arrives as a percentage and is divided by 100. With 4
-				// series and ClusterWidth 80 it is 3.2.
-				double barWidth = layout.GetMaxSeriesCount() * this.ClusterWidth;
+				// Starting width of one cluster in axis units: ClusterWidth, which arrives as a
+				// percentage and is divided by 100. With ClusterWidth 80 it is 0.8.
+				double barWidth = this.ClusterWidth;
 				float xOverlap = 0;
 				if (!b3d)
 					xOverlap = this.ClusterOverlap;
 				int numMultiRowsCount = layout.GetMaxRowCount();
 				// When several rows share a slot side by side, one bar is sized so that n bars
 				// overlapping by xOverlap fill the cluster: width / (n*(1-o)+o). With n=4, o=0.2
-				// that is 3.2 / 3.4.
+				// that is 0.8 / 3.4.
 				if (numMultiRowsCount > 1 && !bBarWithStacking && !multiRow)
 					barWidth /= numMultiRowsCount * (1 - xOverlap) + xOverlap;
 				
