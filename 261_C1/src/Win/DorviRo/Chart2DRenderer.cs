@@ -263,8 +263,8 @@ namespace C1.Win.DorviRo
 				g.SetClip(originalClipRect);
 				ChartData cd = chartGroup.ChartData;
 				Axis2 rectx	= GetPlotContext().GetAxisX();			
-				// The Y2 axis is used unless the group draws in SeriesData order.
-				Axis2 recty  = (chartGroup.DrawingOrder == DrawingOrderEnum.SeriesData) ? GetPlotContext().GetAxisY() : GetPlotContext().GetAxisY2();	
+				// The Y2 axis is used for every group but the first.
+				Axis2 recty  = (groupIndex == 0) ? GetPlotContext().GetAxisY() : GetPlotContext().GetAxisY2();	
 
 				bool isLogX	= rectx.Logarithmic();
 				bool isLogY	= recty.Logarithmic();
@@ -1346,8 +1346,8 @@ namespace C1.Win.DorviRo
 				}
 				else
 				{
-					this.GetStyleIndexFromDataIndices(seriesIndex, indices[i], dcs, ref range, ref start);
-					styleIndex = this.GetPointStyleIndexFromIndices(seriesIndex, indices[i], pds);
+					int _styleIndex = this.GetStyleIndexFromDataIndices(seriesIndex, indices[i], dcs, ref range, ref start);
+					styleIndex = this.GetPointStyleIndexFromIndices(seriesIndex, _styleIndex, pds);
 				}
 				
 				if (styleIndex != -1) 
