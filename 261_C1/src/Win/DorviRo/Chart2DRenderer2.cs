@@ -741,7 +741,7 @@ namespace C1.Win.DorviRo
 										DrawDataSeriesEventArgs e = null;
 										if (isDraw)
 										{
-											e = new DrawDataSeriesEventArgs(this.groupIndex, j, this.bounds);
+											e = new DrawDataSeriesEventArgs(this.groupIndex, idx, this.bounds);
 											this.GetChart().OnDrawDataSeries(chartDataArray[idx], e);
 											if (e.Brush != null)
 											{
@@ -780,7 +780,7 @@ namespace C1.Win.DorviRo
 													this.AddSeriesFill(path, cutValue, segment, null, cm);
 													path.CloseFigure();
 												}
-												_plotCache.Hits.Add(new C1.Win.DorviRo.SeriesRenderBase.PointGroup(j, path.PathPoints));
+												_plotCache.Hits.Add(new C1.Win.DorviRo.SeriesRenderBase.PointGroup(idx, path.PathPoints));
 												// 2.3.1) draw 'fills'
 												if (rd != null)
 												{
