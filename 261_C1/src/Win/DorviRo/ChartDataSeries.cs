@@ -2055,6 +2055,12 @@ namespace C1.Win.DorviRo
 					this.getPaSeries = new DataPoint[this.altPtArray.Count];
 					this.altPtArray.CopyTo(this.getPaSeries);
 				}
+				else
+				{
+					DataPoint[] few = new DataPoint[this.altPtArray.Count];
+					this.altPtArray.CopyTo(few);
+					return few;
+				}
 			}
 			return this.getPaSeries;
 		}
