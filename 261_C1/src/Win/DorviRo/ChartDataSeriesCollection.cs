@@ -301,6 +301,7 @@ namespace C1.Win.DorviRo
 			SetSeriesStyle(Series);
 			// InnerList skips OnInsert and OnInsertComplete, so the style is applied just before.
 			InnerList.Insert(index, Series);
+			NotifyParentChanged();
 		}
         
         /// <summary>
