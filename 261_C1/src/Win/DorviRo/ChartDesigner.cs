@@ -129,6 +129,8 @@ namespace C1.Win.DorviRo
                 // load from raising a change for every ChartChanged event it fires. A single
                 // change is raised below, and then normal forwarding is restored.
                 skipChanged = false;
+                try
+                {
                 string title = Util.Localization.LocalizationStrings.GetString("Load Chart and Images... ");
                 // One handler serves three verbs. The "and Images" caption is checked first, then
                 // "Template"; any other text loads the plain chart definition.
@@ -144,7 +146,11 @@ namespace C1.Win.DorviRo
                         cOneChart.LoadChartFromFile(dlg.FileName);
                 }
                 TryRaiseComponentChanged();
-                skipChanged = true;
+                }
+                finally
+                {
+                    skipChanged = true;
+                }
             }
         }
 
