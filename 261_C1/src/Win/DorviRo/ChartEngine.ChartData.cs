@@ -182,7 +182,7 @@ namespace C1.Win.DorviRo
 				if(series.IsHole(y))
 					continue;
 				// i is the position in the series' own points, with skipped holes still counted.
-				pdata.Points.Add(new SeriesPoint(dp[i].j(), seriesIndex, i, sameX));
+				pdata.Points.Add(new SeriesPoint(y, seriesIndex, i, sameX));
 			}
 		}
 		#endregion end of {S} add_series_data
