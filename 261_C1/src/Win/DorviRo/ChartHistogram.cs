@@ -328,8 +328,8 @@ namespace C1.Win.DorviRo
 			double lowEnd = mean + 3.5 * dev;
 			
 			if(lowEnd > max)
-				if(max * (_intervalNumber + 1)/_intervalNumber < lowEnd)
-					lowEnd = max * (_intervalNumber + 1)/_intervalNumber;
+				if(max + Math.Abs(max)/_intervalNumber < lowEnd)
+					lowEnd = max + Math.Abs(max)/_intervalNumber;
 
 			if(hiEnd == lowEnd)
 			{
