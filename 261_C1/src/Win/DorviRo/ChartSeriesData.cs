@@ -139,7 +139,7 @@ namespace C1.Win.DorviRo
 			{
 				// An index below Count is accepted even past this axis's own array; the missing
 				// value reads as the hole.
-				if (index < Count || index < values.Length)
+				if (index < Count || (values != null && index < values.Length))
 				{
 					value = GetValueOrDefault(values, index, GetHoleValue());
 					return true;
@@ -154,9 +154,9 @@ namespace C1.Win.DorviRo
 			double[] originalValues = values;
 			if (index >= 0)
 			{
-				if (index < Count || index < values.Length)
+				if (index < Count || (values != null && index < values.Length))
 				{
-					if (index >= values.Length)
+					if (values == null || index >= values.Length)
 					{
 						// Writing beyond this axis's array but within Count grows it with holes up
 						// to the index, then stores the grown array.
@@ -265,7 +265,7 @@ namespace C1.Win.DorviRo
 				}
 				double[] extended = null;
 				// Growing extends only X and returns without touching Y; shrinking cuts both.
-				if (count > this.XValues.Length)
+				if (this.XValues != null && count > this.XValues.Length)
 				{
 					extended = ExtendArraySafe(this.XValues, count, GetHoleValue());
 					this.XValues = extended;
@@ -375,14 +375,14 @@ namespace C1.Win.DorviRo
 				// A missing X array is replaced by a 0-based ramp before the new X is stored.
 				this.XValues = ChartSeriesData.CreateRamp(count);
 			}
-			if (index >= this.XValues.Length && !this.dataModel.a(point.k()))
+			if (index >= this.XValues.Length)
 			{
 				this.XValues = ChartSeriesData.ExtendArraySafe(this.XValues, count, hole);
 			}
 			this.XValues[index] = point.k();
-			if (index >= this.YValues.Length && !this.dataModel.a(point.j()))
+			if (this.YValues == null || index >= this.YValues.Length)
 			{
-				this.YValues = ChartSeriesData.ExtendArraySafe(this.YValues, count, hole);
+				this.YValues = ChartSeriesData.ExtendArray(this.YValues, count, hole);
 			}
 			this.YValues[index] = point.j();
 		}
@@ -424,14 +424,14 @@ namespace C1.Win.DorviRo
 					throw new ArgumentOutOfRangeException();
 				}
 				double hole = GetHoleValue();
-				if (index >= this.XValues.Length && !this.dataModel.a(value[0]))
+				if (this.XValues == null || index >= this.XValues.Length)
 				{
-					this.XValues = ChartSeriesData.ExtendArraySafe(this.XValues, count, hole);
+					this.XValues = ChartSeriesData.ExtendArray(this.XValues, count, hole);
 				}
 				this.XValues[index] = value[0];
-				if (index >= this.YValues.Length && !this.dataModel.a(value[1]))
+				if (this.YValues == null || index >= this.YValues.Length)
 				{
-					this.YValues = ChartSeriesData.ExtendArraySafe(this.YValues, count, hole);
+					this.YValues = ChartSeriesData.ExtendArray(this.YValues, count, hole);
 				}
 				this.YValues[index] = value[1];
 			}
