@@ -211,10 +211,10 @@ namespace C1.Win.DorviRo
 											}
 											tx = this.chartGroup.Polar.AngleToCartesian(tx);
 
-											// The test uses the absolute value, so a point of -5
-											// is compared as 5 against Min and Max.
-											clipped[i] = Math.Abs(points[i].Y) > yMax 
-												|| Math.Abs(points[i].Y) < yMin;
+											// The test uses the signed value, so a point of -5
+											// is compared as -5 against Min and Max.
+											clipped[i] = points[i].Y > yMax 
+												|| points[i].Y < yMin;
 
 											points[i].X = ty * Math.Cos(tx);
 											// Screen Y grows downward, so the sine term is negated
@@ -297,7 +297,7 @@ namespace C1.Win.DorviRo
 											{
 												PathEffectItem gb = new PathEffectItem(pen.Color, gpath, painterEngine.ScaleWidth(pen.Width), g.Clip);
 												gb.IsStraight = fit == FitTypeEnum.Line || lpoints.Length < 4;
-												this.showPutOnCircleVisualEffect.Add(gb);
+												showPutOnCircleVisualEffect.Add(gb);
 											}
 											else   // if no effect assigned, originally drawn
 											{
@@ -339,7 +339,7 @@ namespace C1.Win.DorviRo
 														{
 															if(showPutOnCircleVisualEffect != null)
 															{
-																this.showPutOnCircleVisualEffect.Add(new MarkerEffectItem(pptstyle.SymbolStyle.Color, lpoints[i], pptstyle.SymbolStyle.Shape, painterEngine.ScaleWidth(pptstyle.SymbolStyle.Size)));
+																showPutOnCircleVisualEffect.Add(new MarkerEffectItem(pptstyle.SymbolStyle.Color, lpoints[i], pptstyle.SymbolStyle.Shape, painterEngine.ScaleWidth(pptstyle.SymbolStyle.Size)));
 															}
 															else
 															{
@@ -350,7 +350,7 @@ namespace C1.Win.DorviRo
 														{
 															if(showPutOnCircleVisualEffect != null)
 															{
-																this.showPutOnCircleVisualEffect.Add(new MarkerEffectItem(symbol.Color, lpoints[i], series.SymbolStyle.Shape, painterEngine.ScaleWidth((float)symbol.Diameter)));
+																showPutOnCircleVisualEffect.Add(new MarkerEffectItem(symbol.Color, lpoints[i], series.SymbolStyle.Shape, painterEngine.ScaleWidth((float)symbol.Diameter)));
 															}
 															else
 															{
