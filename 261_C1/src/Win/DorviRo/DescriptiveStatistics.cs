@@ -341,6 +341,7 @@ namespace C1.Win.DorviRo
 			double sAvg = 0;
 			if(sARR == null)
 				sAvg = MeanExcludingValue( arr, hole );
+			int used = 0;
 
 			double variance = 0;
 			int count = arr.Length;
@@ -352,6 +353,7 @@ namespace C1.Win.DorviRo
 				// Holes are skipped in the sum.
 				if(y == hole)
 					continue;
+				used++;
 
 				if(sARR != null)
 					sAvg = sARR[i];
@@ -359,9 +361,9 @@ namespace C1.Win.DorviRo
 				variance += stdv*stdv;
 			}
 
-			// The divisor counts all elements, holes included. Example: {1, H, 3} sums 2 but
-			// divides by 2, not by 1.
-			variance /= count - 1;
+			// The divisor counts only the elements used, holes excluded. Example: {1, H, 3} sums 2
+			// and divides by 1.
+			variance /= used - 1;
 
 			return variance;
 		}
