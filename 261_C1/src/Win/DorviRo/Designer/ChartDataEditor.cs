@@ -249,6 +249,7 @@ namespace C1.Win.DorviRo.Designer
 				if (dsl.Count > 0)
 				{
 					dataGrid.DataSource = dataTable;
+					dataGrid.TableStyles.Clear();
 					dataGrid.TableStyles.Add(dgts);
 				}
 				isLoading = false;
