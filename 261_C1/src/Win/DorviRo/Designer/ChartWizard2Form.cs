@@ -4233,6 +4233,8 @@ namespace C1.Win.DorviRo.Designer
 		{
 			// Combo items run parallel to _allDataSources; index 0 holds null, meaning no data
 			// source.
+			if (cboxDataSource.SelectedIndex < 0)
+				return;
 			object o = _allDataSources[cboxDataSource.SelectedIndex];
 
 			if (_chart.m_webChart != null)
