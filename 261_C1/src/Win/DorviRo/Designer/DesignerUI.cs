@@ -1090,6 +1090,7 @@ namespace C1.Win.DorviRo.Designer
 					pen.Width = 2;
 					g.DrawRectangle(pen, labelRect);
 					pen.Dispose();
+					g.Dispose();
 					_frame_rect = labelRect;
 
 					return true;
