@@ -17,7 +17,6 @@ namespace C1.Win.DorviRo.Designer
 		#region constructor
 		public LinePatternListBase()
 		{
-			this.AddItems(Enum.GetValues(typeof(LinePatternEnum)));
 			_comboBox.DrawMode = DrawMode.OwnerDrawFixed;
 			_comboBox.DrawItem += new DrawItemEventHandler(ComboBox_DrawItem);
 		}
@@ -139,6 +138,8 @@ namespace C1.Win.DorviRo.Designer
 		void ComboBox_DrawItem(System.Object sender, System.Windows.Forms.DrawItemEventArgs e)
 		{
 			e.DrawBackground();
+			if (e.Index < 0)
+				return;
 			Rectangle rc = new Rectangle(e.Bounds.X + 2, e.Bounds.Y + 2, 30, e.Bounds.Height - 4);
 			this.PaintCGValue(e.Graphics, rc, e.ForeColor, e.Index);
 			using (SolidBrush textBrush = new SolidBrush(e.ForeColor))
