@@ -73,6 +73,9 @@ namespace C1.Win.DorviRo
         private static extern bool DeleteObject(IntPtr hObject);
 
         [DllImport("gdi32.dll")]
+        private static extern bool DeleteDC(IntPtr hdc);
+
+        [DllImport("gdi32.dll")]
         public static extern int SetGraphicsMode(IntPtr hdc, int iMode);
 
         #endregion
@@ -287,7 +290,7 @@ namespace C1.Win.DorviRo
             // GetHbitmap returns a separate GDI bitmap, so the line drawing changes that handle
             // and not the managed bitmap. The result has to be read back with FromHbitmap.
             IntPtr imgHandle = bitmap.GetHbitmap();
-            RubberBandOverlay.SelectObject(dcHandle, imgHandle);
+            IntPtr oldBitmap = RubberBandOverlay.SelectObject(dcHandle, imgHandle);
 
             // With NOTXORPEN each drawn pixel depends on the pixel under it, so the outline stays
             // visible on both light and dark backgrounds.
@@ -310,13 +313,15 @@ namespace C1.Win.DorviRo
             }
 
             RubberBandOverlay.SetROP2(dcHandle, oldRop);
+            RubberBandOverlay.SelectObject(dcHandle, oldBitmap);
             Bitmap bmp_res = Bitmap.FromHbitmap(imgHandle);
             // The temporary graphics is cleared first so the read-back image fully replaces the
             // copied control pixels.
             gr.Clear(Color.Transparent);
             gr.DrawImage(bmp_res, 0, 0);
+            bmp_res.Dispose();
             DeleteObject(imgHandle);
-            DeleteObject(dcHandle);
+            DeleteDC(dcHandle);
         }
     }
 }
