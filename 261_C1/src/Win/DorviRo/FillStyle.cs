@@ -129,6 +129,7 @@ namespace C1.Win.DorviRo
 			_image = fillStyle._image;
 			_outlineColor = fillStyle._outlineColor;
 			_outlineThickness = fillStyle._outlineThickness;
+			ResetBrushes();
 		}
 
 		#endregion
