@@ -530,7 +530,7 @@ namespace C1.Win.DorviRo
 					addRectToGp(gp, symbBounds);
 
 					EffectShape brighterColorT = new EffectShape(symbolColor, gp);
-					darkerColorT.Bounds = bounds;
+					brighterColorT.Bounds = bounds;
 					anAtts.AddEffect(brighterColorT);
 				}
 			}
