@@ -29,7 +29,7 @@ namespace C1.Win.DorviRo
 					case Chart2DTypeEnum.XYPlot:
 					case Chart2DTypeEnum.Step:
 					{
-						ChartDataSeries s = cg.ChartData[dataIndex];
+						ChartDataSeries s = cg.ChartData[seriesIndex];
 						return epsilon <= walker.ScaleFactor((float)s.SymbolStyle.Size);
 					}
 					case Chart2DTypeEnum.Bar:
@@ -45,13 +45,13 @@ namespace C1.Win.DorviRo
 						return epsilon == 0;
 					case Chart2DTypeEnum.Candle:
 					{
-						ChartDataSeries s = cg.ChartData[dataIndex];
+						ChartDataSeries s = cg.ChartData[seriesIndex];
 						return epsilon <= s.SymbolStyle.Size / 2;
 					}
 					case Chart2DTypeEnum.HiLo:
 					case Chart2DTypeEnum.HiLoOpenClose:
 					{
-						ChartDataSeries s = cg.ChartData[dataIndex];
+						ChartDataSeries s = cg.ChartData[seriesIndex];
 						return epsilon <= s.LineStyle.Thickness / 2;
 					}
 				}
