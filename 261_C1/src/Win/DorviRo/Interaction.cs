@@ -377,7 +377,7 @@ namespace C1.Win.DorviRo
 
 			if (_capture)
 			{
-				if (mousee != null)
+				if (mousee != null && _intState != DragMode.ZoomIn)
 				{
 					_endMousePoint.X = mousee.X;
 					_endMousePoint.Y = mousee.Y;
@@ -455,6 +455,7 @@ namespace C1.Win.DorviRo
 					_startMousePoint.X = mousee.X;
 					_startMousePoint.Y = mousee.Y;
 					_lastMousePoint = _startMousePoint;
+					_endMousePoint = _startMousePoint;
 				}
 				else
 				{
@@ -848,8 +849,8 @@ namespace C1.Win.DorviRo
 							scaleRangeX *= scale;
 							// Shrinking never goes below the minimum range captured at drag start.
 							if (scaleRangeX < _minRangeX) scaleRangeX = _minRangeX;
-							max = min + scaleRangeX;
 							min = xValOld - coordChangeX * scaleRangeX;
+							max = min + scaleRangeX;
 							DoLogConversionBack(_area.AxisX(), ref min, ref max);
 							e2.MinX = min;
 							e2.MaxX = max;
@@ -867,8 +868,8 @@ namespace C1.Win.DorviRo
 							coordChangeY = (yValOld - min) / scaleRangeY;
 							scaleRangeY *= scale;
 							if (scaleRangeY < _minRangeY) scaleRangeY = _minRangeY;
-							max = min + scaleRangeY;
 							min = yValOld - coordChangeY * scaleRangeY;
+							max = min + scaleRangeY;
 							DoLogConversionBack(_area.AxisY(), ref min, ref max);
 							e2.MinY = min;
 							e2.MaxY = max;
@@ -886,12 +887,12 @@ namespace C1.Win.DorviRo
 								max = _area.AxisX().Max();
 								xValOld = DoLogConversion(_area.AxisX(), ref min, ref max, xValOld);
 
-								scaleRangeX = _area.AxisX().Max() - _area.AxisX().Min();
-								coordChangeX = (xValOld - _area.AxisX().Min()) / scaleRangeX;
+								scaleRangeX = max - min;
+								coordChangeX = (xValOld - min) / scaleRangeX;
 								scaleRangeX *= scale;
 								if (scaleRangeX < _minRangeX) scaleRangeX = _minRangeX;
-								max = min + scaleRangeX;
 								min = xValOld - coordChangeX * scaleRangeX;
+								max = min + scaleRangeX;
 								DoLogConversionBack(_area.AxisX(), ref min, ref max);
 
 								e2.MinX = min;
@@ -906,8 +907,8 @@ namespace C1.Win.DorviRo
 							coordChangeY = (yValOld - min) / scaleRangeY;
 							scaleRangeY *= scale;
 							if (scaleRangeY < _minRangeY2) scaleRangeY = _minRangeY2;
-							max = min + scaleRangeY;
 							min = yValOld - coordChangeY * scaleRangeY;
+							max = min + scaleRangeY;
 							DoLogConversionBack(_area.AxisY2(), ref min, ref max);
 
 							e2.MinY2 = min;
