@@ -251,11 +251,17 @@ namespace C1.Win.DorviRo
 			y1 = ((y - _top) / yOffset);
 			if (xLogReversed)
 			{
-				x1 = ConvertX(x1);
+				if (_isHorz)
+					y1 = ConvertX(y1);
+				else
+					x1 = ConvertX(x1);
 			}
 			if (yLogReversed)
 			{
-				y1 = ConvertY(y1);
+				if (_isHorz)
+					x1 = ConvertY(x1);
+				else
+					y1 = ConvertY(y1);
 			}
 
 			PlotPoint indices;
