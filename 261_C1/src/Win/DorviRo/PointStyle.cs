@@ -79,9 +79,8 @@ namespace C1.Win.DorviRo
 		/// <returns>New <see cref="PointStyle"/> instance.</returns>
 		object ICloneable.Clone()
 		{
-			// Line and symbol styles are cloned and reattached to the clone; the fill style is not
-			// copied, so the clone keeps its own default fill. Select handlers are not copied
-			// either.
+			// Line and symbol styles are cloned and reattached to the clone; the fill settings are
+			// copied into the clone's own fill. Select handlers are not copied.
 			PointStyle clone=new PointStyle();
 
 			clone.legendEntry=legendEntry;
@@ -104,6 +103,11 @@ namespace C1.Win.DorviRo
 			{
 				clone.symbolStyle=(ChartSymbolStyle)((ICloneable)symbolStyle).Clone();
 				clone.symbolStyle.a(clone);
+			}
+
+			if(fillStyle!=null)
+			{
+				clone.fillStyle.CopyFrom(fillStyle);
 			}
 
 			clone.label=label;
