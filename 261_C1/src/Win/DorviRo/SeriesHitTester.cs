@@ -298,11 +298,11 @@ namespace C1.Win.DorviRo
 			double iY = (double)(y - OffsetY) / ScaleY;
 			if (LogScaleX)
 			{
-				iX = InverseX(iX);
+				if (Transposed) iY = InverseX(iY); else iX = InverseX(iX);
 			}
 			if (LogScaleY)
 			{
-				iY = InverseY(iY);
+				if (Transposed) iX = InverseY(iX); else iY = InverseY(iY);
 			}
 
 			aj rtn;
