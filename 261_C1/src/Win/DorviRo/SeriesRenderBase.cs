@@ -309,8 +309,8 @@ namespace C1.Win.DorviRo
         {
             Vector2D ret = new Vector2D(endX - centreX, endY - centreY);
             double l = Math.Sqrt(ret.U * ret.U + ret.V * ret.V);
-            ret.V = ret.U / l;
-            ret.U = ret.V / l ;
+            ret.U = ret.U / l;
+            ret.V = ret.V / l ;
             return ret;
         }
         #endregion
