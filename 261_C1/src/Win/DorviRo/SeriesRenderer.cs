@@ -109,7 +109,8 @@ namespace C1.Win.DorviRo
 			}
 			else 
 			{
-				System.Diagnostics.Debugger.Break();
+				if (System.Diagnostics.Debugger.IsAttached)
+					System.Diagnostics.Debugger.Break();
 			}
 
 			return color;
