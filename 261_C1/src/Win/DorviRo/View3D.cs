@@ -501,7 +501,7 @@ namespace C1.Win.DorviRo
 				case 2:
 				{
 					ellipseRect = this.EnsureMinSize(new System.Drawing.RectangleF(rect.X, rect.Y, rect.Width, System.Math.Abs(dy)));
-					skew = new Matrix(ellipseRect, new PointF[] { new PointF(ellipseRect.X, ellipseRect.Y), new PointF(ellipseRect.Right, ellipseRect.Y), new PointF(ellipseRect.Left + deltaX, ellipseRect.Bottom) });
+					skew = new Matrix(ellipseRect, new PointF[] { new PointF(ellipseRect.X, ellipseRect.Y), new PointF(ellipseRect.Right, ellipseRect.Y), new PointF(ellipseRect.Left + dx, ellipseRect.Bottom) });
 					shift.Translate(0, rect.Height);
 					startAngle = 0x5a;
 					break;
