@@ -157,6 +157,10 @@ namespace C1.Win.DorviRo
 				engine.g(savedSettings);
 				engine.d();
 			}
+
+			// once closed, later engine changes no longer touch this chart or context
+			chart = null;
+			context = null;
 		}
 
 		// invalidate the chart after changes are made to SmartPainter
