@@ -386,14 +386,14 @@ namespace C1.Win.DorviRo
 		}
 
 		/// <summary>
-		/// True when any corner of rect lies in this rectangle, edges included.
+		/// True when rect and this rectangle overlap, edges included.
 		/// </summary>
 		public bool IntersectsWith (DoubleRect rect)
 		{
-			return (ContainsPoint(rect.x, rect.y)
-				|| ContainsPoint(rect.GetRight(), rect.GetTop())
-				|| ContainsPoint(rect.GetLeft(), rect.GetBottom())
-				|| ContainsPoint(rect.GetRight(), rect.GetBottom()));
+			return (rect.GetLeft() <= GetRight()
+				&& rect.GetRight() >= GetLeft()
+				&& rect.GetTop() <= GetBottom()
+				&& rect.GetBottom() >= GetTop());
 		}
 
 		/// <summary>
