@@ -9,8 +9,8 @@ namespace C1.Win.DorviRoBase.Designer {
 	/// </summary>
 	internal class ResizeHandles {
 		/// <summary>
-		/// m_rectangle is the drawn rectangle; r1 is the hit area and is never set here, so hit
-		/// tests use an empty rectangle.
+		/// m_rectangle is the drawn rectangle; r1 is the hit area, covering the rectangle
+		/// and its handles.
 		/// </summary>
 		private Rectangle m_rectangle = Rectangle.Empty;
 		// rectangle holding the rectangle that handles work on
@@ -26,6 +26,7 @@ namespace C1.Win.DorviRoBase.Designer {
 		public void SetBounds(Rectangle rectangle)
 		{
 			this.m_rectangle = rectangle;
+			this.r1 = rectangle.IsEmpty ? Rectangle.Empty : Rectangle.Inflate(rectangle, 2, 2);
 		}
 		/// <summary>
 		/// Returns the rectangle used for hit testing
