@@ -293,7 +293,7 @@ namespace C1.Win.DataFilter.Model
             foreach (var prop in props)
             {
                 //// Ignore recursive property loops
-                if (prop.PropertyType == type && prop.Name == item.Property.Name)
+                if ((prop.PropertyType == type && prop.Name == item.Property.Name) || chain.Contains(prop))
                 {
                     continue;
                 }
