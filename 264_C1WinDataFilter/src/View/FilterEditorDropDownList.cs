@@ -173,6 +173,7 @@ namespace C1.Win.DataFilter.View
         private readonly C1.Framework.XView _xview;
         private readonly DropDownListElement _owner;
         private DropDownListItem _selectedItem;
+        private DropDownListItem _itemBeforeOpen;
 
         public DropDownList(DropDownListElement owner)
         {
@@ -360,6 +361,7 @@ namespace C1.Win.DataFilter.View
         {
             // Clearing the field on open means any click afterwards, even on the item shown
             // before, counts as a change.
+            _itemBeforeOpen = _selectedItem;
             _selectedItem = null;
 
             // Opening an empty list is cancelled, so no blank pop-up appears.
@@ -369,6 +371,19 @@ namespace C1.Win.DataFilter.View
             }
 
             base.OnOpening(e);
+            if (e.Cancel)
+            {
+                _selectedItem = _itemBeforeOpen;
+            }
+        }
+
+        protected override void OnClosed(ToolStripDropDownClosedEventArgs e)
+        {
+            if (_selectedItem == null)
+            {
+                _selectedItem = _itemBeforeOpen;
+            }
+            base.OnClosed(e);
         }
 
         protected override void OnRightToLeftChanged(EventArgs e)
