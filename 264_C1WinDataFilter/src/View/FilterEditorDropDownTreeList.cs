@@ -184,6 +184,14 @@ namespace C1.Win.DataFilter.View
         /// </summary>
         public PropertyItem SelectItem(string property)
         {
+            // Any earlier selection is dropped first, so an unmatched path leaves nothing selected.
+            _internalSelection = true;
+            foreach (var selected in _tree.SelectedNodes.ToArray())
+            {
+                selected.Selected = false;
+            }
+            _internalSelection = false;
+
             var names = property?.Split('.');
             if (names == null || names.Length == 0)
             {
