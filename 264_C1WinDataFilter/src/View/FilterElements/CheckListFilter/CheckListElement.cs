@@ -357,7 +357,7 @@ namespace C1.Win.DataFilter.View.FilterElements.CheckListFilter
                 else
                 {
                     // right-to-left
-                    pos.X += rect.Width;
+                    pos.X += rect.Width - elementWidth;
                     int borderLeft = pos.X;
                     foreach (Element el in Children)
                     {
