@@ -27,11 +27,11 @@ namespace C1.Win.DataFilter.View
                     var filterView = (DataFilterView)GetParentOfType(typeof(DataFilterView));
                     var e = new BeforeTooltipShowEventArgs(accordion.Filter, accordion.Filter.ToolTip) { ToolTip = accordion.Filter.ToolTip };
                     filterView.RaiseBeforeTooltipShow(e);
-                    // A handler can suppress the tooltip by setting Cancel; its own edits to
-                    // e.ToolTip are not used, since the filter's text is returned.
+                    // A handler can suppress the tooltip by setting Cancel, or change the
+                    // shown text through e.ToolTip.
                     if (e.Cancel)
                         return string.Empty;
-                    return accordion.Filter.ToolTip;
+                    return e.ToolTip;
                 }
                 return string.Empty;
             }
