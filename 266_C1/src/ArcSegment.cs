@@ -87,8 +87,8 @@ internal sealed class ArcSegment : PathCommand
 			return;
 		}
 
-		// When both radii are zero, the arc becomes a straight line.
-		if (RadiusX == 0 && RadiusY == 0)
+		// When either radius is zero, the arc becomes a straight line.
+		if (RadiusX == 0 || RadiusY == 0)
 		{
 			gp.AddLine(StartPoint, EndPoint);
 			return;
