@@ -97,8 +97,8 @@ internal struct CssLength {
 
         // If the given culture fails, the current culture is tried once before a FormatException.
         if (!ConvertNumeric(nr, culture, out nmr)
-            && culture != System.Globalization.CultureInfo.CurrentCulture
-            && !ConvertNumeric(nr, System.Globalization.CultureInfo.CurrentCulture, out nmr)) {
+            && (culture == System.Globalization.CultureInfo.CurrentCulture
+                || !ConvertNumeric(nr, System.Globalization.CultureInfo.CurrentCulture, out nmr))) {
             throw new FormatException("UnitParseNumericPart");
         }
         _value = nmr;
