@@ -259,15 +259,16 @@ namespace C1.Framework
                         this.Children.Offset(extra / 2, 0, first, count);
                         break;
                     case Alignment.Spread:
-                        // The first visible child stays in place and the i-th child moves by
+                        // The first visible child stays in place and the i-th visible child moves by
                         // extra*i/(total-1); with one visible child the loop does not run, so
                         // there is no division by zero.
+                        int vis = 0;
                         for (int i = 1; i < count; i++)
                         {
                             Element e = this.Children[first + i];
                             if (e.Visible)
                             {
-                                e.Offset(extra * i / (total - 1), 0);
+                                e.Offset(extra * ++vis / (total - 1), 0);
                             }
                         }
                         break;
@@ -285,12 +286,13 @@ namespace C1.Framework
                         this.Children.Offset(-extra / 2, 0, first, count);
                         break;
                     case Alignment.Spread:
+                        int vis = 0;
                         for (int i = 1; i < count; i++)
                         {
                             Element e = this.Children[first + i];
                             if (e.Visible)
                             {
-                                e.Offset(-extra * i / (total - 1), 0);
+                                e.Offset(-extra * ++vis / (total - 1), 0);
                             }
                         }
                         break;
@@ -341,12 +343,13 @@ namespace C1.Framework
                     this.Children.Offset(0, extra / 2, first, count);
                     break;
                 case Alignment.Spread:
+                    int vis = 0;
                     for (int i = 1; i < count; i++)
                     {
                         Element e = this.Children[first + i];
                         if (e.Visible)
                         {
-                            e.Offset(0, extra * i / (total - 1));
+                            e.Offset(0, extra * ++vis / (total - 1));
                         }
                     }
                     break;
