@@ -245,14 +245,15 @@ namespace C1.Framework
             if (ShowAsMonochrome == ShowAsMonochrome.Always)
                 cachedImage = image.ToMonochrome(Color, 0, 0);
 
-            // When the size already matches, the image is returned without being cached or flipped
-            // for right-to-left.
-            if (width == cachedImage.Width && height == cachedImage.Height)
+            // When the size already matches and no tint or flip is needed, the image is returned
+            // without being cached.
+            if (width == cachedImage.Width && height == cachedImage.Height && cachedImage == image && !RightToLeft)
                 return cachedImage;
 
-            cachedImage = new Bitmap(cachedImage, size);
+            if (width != cachedImage.Width || height != cachedImage.Height || cachedImage == image)
+                cachedImage = new Bitmap(cachedImage, size);
 
-            // The flip is applied to the resized copy only, which is then cached.
+            // The flip is applied to the renderer's own copy, which is then cached.
             if (RightToLeft)
                 cachedImage.RotateFlip(RotateFlipType.RotateNoneFlipX);
 
