@@ -246,9 +246,9 @@ namespace C1.Framework
         {
             C1BitmapIcon icon = obj as C1BitmapIcon;
             if ((icon != null) && Color.Equals(icon.Color) &&
-                (((Key == null) && (icon.Key == null)) || Key.Equals(icon.Key)) &&
+                (((Key == null) && (icon.Key == null)) || ((Key != null) && Key.Equals(icon.Key))) &&
                 Padding.Equals(icon.Padding) && Size.Equals(icon.Size) && ImageIndex.Equals(icon.ImageIndex) &&
-                ((ImageList == null) && (icon.ImageList == null) || ImageList.Equals(icon.ImageList)) &&
+                ((ImageList == null) && (icon.ImageList == null) || (ImageList != null) && ImageList.Equals(icon.ImageList)) &&
                 ShowAsMonochrome.Equals(icon.ShowAsMonochrome) && Stretch.Equals(icon.Stretch))
             {
                 // Images are compared by their base64 content, so two separate images with the
