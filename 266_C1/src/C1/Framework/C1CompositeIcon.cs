@@ -71,10 +71,16 @@ namespace C1.Framework
                         case "pathIcon":
                             newIcon = new C1FontIcon(); // workaround
                             break;
+                        case "compositeIcon":
+                            newIcon = new C1CompositeIcon();
+                            break;
                     }
 
-                    newIcon.ReadXml(icon);
-                    Icons.Add(newIcon);
+                    if (newIcon != null)
+                    {
+                        newIcon.ReadXml(icon);
+                        Icons.Add(newIcon);
+                    }
                 }
             }
         }
@@ -121,7 +127,7 @@ namespace C1.Framework
         {
             C1CompositeIcon icon = obj as C1CompositeIcon;
             int count = Icons.Count;
-            if ((icon != null) && Color.Equals(icon.Color) && (((Key == null) && (icon.Key == null)) || Key.Equals(icon.Key)) &&
+            if ((icon != null) && Color.Equals(icon.Color) && (((Key == null) && (icon.Key == null)) || ((Key != null) && Key.Equals(icon.Key))) &&
                 Padding.Equals(icon.Padding) && Size.Equals(icon.Size) && BackColor.Equals(icon.BackColor) && count == icon.Icons.Count)
             {
                 // Comparison goes by position, so the same icons in a different order are not
