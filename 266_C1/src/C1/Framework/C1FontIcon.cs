@@ -144,9 +144,9 @@ namespace C1.Framework
       C1FontIcon icon = obj as C1FontIcon;
       if (icon != null)
       {
-        if (Color.Equals(icon.Color) && (((Key == null) && (icon.Key == null)) || Key.Equals(icon.Key)))
+        if (Color.Equals(icon.Color) && (((Key == null) && (icon.Key == null)) || (Key != null && Key.Equals(icon.Key))))
         {
-          if (Padding.Equals(icon.Padding) && BackColor.Equals(icon.BackColor) && Size.Equals(icon.Size) && Font.Equals(icon.Font) && Text.Equals(icon.Text))
+          if (Padding.Equals(icon.Padding) && BackColor.Equals(icon.BackColor) && Size.Equals(icon.Size) && object.Equals(Font, icon.Font) && string.Equals(Text, icon.Text))
           {
             return true;
           }
@@ -293,11 +293,11 @@ namespace C1.Framework
             C1PathIcon icon = obj as C1PathIcon;
             if (icon != null)
             {
-                if (Color.Equals(icon.Color) && (((Key == null) && (icon.Key == null)) || Key.Equals(icon.Key)))
+                if (Color.Equals(icon.Color) && (((Key == null) && (icon.Key == null)) || (Key != null && Key.Equals(icon.Key))))
                 {
                     // BackColor is not part of this comparison.
                     if (Padding.Equals(icon.Padding) && Size.Equals(icon.Size) && ViewBox.Equals(icon.ViewBox)
-                        && AllowSmoothing.Equals(icon.AllowSmoothing) && Stroke.Equals(icon.Stroke) && StrokeThickness.Equals(icon.StrokeThickness) && Data.Equals(icon.Data))
+                        && AllowSmoothing.Equals(icon.AllowSmoothing) && Stroke.Equals(icon.Stroke) && StrokeThickness.Equals(icon.StrokeThickness) && string.Equals(Data, icon.Data))
                     {
                         return true;
                     }
