@@ -54,7 +54,7 @@ namespace C1.Framework
         return;
 
       // The base disposes the cached image and detaches the icon's PropertyChanged handler; this
-      // override only adds the collection handler.
+      // override adds the collection handler and the child renderers.
       base.Dispose(disposing);
 
       if (disposing)
@@ -62,6 +62,8 @@ namespace C1.Framework
         System.Collections.ObjectModel.ObservableCollection<C1Icon> icons = this.CompositeIcon?.Icons;
         if (icons != null)
           icons.CollectionChanged -= this.OnIconCollectionChanged;
+        foreach (IconRenderer iconRenderer in this.IconRenderers)
+          iconRenderer.Dispose();
       }
 
       this._disposed = true;
@@ -95,6 +97,7 @@ namespace C1.Framework
         // through the children.
         foreach (IconRenderer iconRenderer in this.IconRenderers)
           iconRenderer.Size = value;
+        this.ResetCache();
       }
     }
     /// <summary>
@@ -145,8 +148,10 @@ namespace C1.Framework
 
     private void UpdateIconRenderers()
     {
-      // The old child renderers are cleared without being disposed, so their icon subscriptions
-      // and cached images stay alive.
+      // The old child renderers are disposed before being cleared, so their icon subscriptions
+      // and cached images are released.
+      foreach (IconRenderer iconRenderer in this.IconRenderers)
+        iconRenderer.Dispose();
       this.IconRenderers.Clear();
       foreach (C1Icon icon in this.CompositeIcon.Icons)
         this.IconRenderers.Add(CreateRenderer(icon, this.DeviceDpi));
