@@ -438,7 +438,13 @@ namespace C1.Framework
 				// screen-fit checks account for the whole window.
 				height = _borderDrawer.Grip.AddGripSize(height);
 				AdjustDropDownFormBounds(ref x, ref y, ref width, ref height, r);
-				ApplyDropDownAlign(ref x, ref y, ref width, ref height, r);
+				if (!DropDownOwner.StickDropDownToSideBorder)
+				{
+					ApplyDropDownAlign(ref x, ref y, ref width, ref height, r);
+					bool above = y < r.Top;
+					_borderDrawer.Grip.GripAtBottom = !above;
+					_corners2 = above ? Corners.SwapTopBottom() : Corners;
+				}
 			}
 
 			var newBounds = new Rectangle(0, 0, width, height);
@@ -1649,7 +1655,7 @@ namespace C1.Framework
 				int y = Win32.GET_Y_LPARAM(m.LParam);
 
 				var cc = Control.FromHandle(m.HWnd);
-				var p = cc.PointToScreen(new Point(x, y));
+				var p = cc != null ? cc.PointToScreen(new Point(x, y)) : Control.MousePosition;
 
 				int dy = p.Y - this._mouseDownPoint.Y;
 				int dx = p.X - this._mouseDownPoint.X;
