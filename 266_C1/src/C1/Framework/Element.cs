@@ -1840,9 +1840,11 @@ namespace C1.Framework
 			if (image != null)
 			{
 				RenderImage(g, image, rect, style.ImageScaling, style.ImageAlignment, !IsEnabled, style.RightToLeft, style.ImageAllowFlip);
+				if (disposeFont)
+					image.Dispose();
 				return;
 			}
-			s = Style.FormatValue(content);
+			s = style.FormatValue(content);
 			if (s.Length == 0)
 				return;
 			if (ds != null)
