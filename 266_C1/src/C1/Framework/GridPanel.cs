@@ -151,8 +151,7 @@ namespace C1.Framework
             }
             set
             {
-                // Only the auto-size pass in GridPanel lowers this value, by taking the smaller of
-                // the current value and the measured minimum.
+                // Only the auto-size pass in GridPanel sets this value, to the measured minimum.
                 if (_minWidth != value)
                 {
                     _minWidth = value;
@@ -485,9 +484,9 @@ namespace C1.Framework
                     // own height.
                     gridRow.SpanHeight = -1;
 
-                    // Loops over the row's children, not over Columns. Columns[col] would throw if
-                    // a row held more children than the grid has columns.
-                    for (int col = 0; col < gridRow.Children.Count; col++)
+                    // Loops over the row's children, stopping at the last column. Columns[col] would
+                    // throw if a row held more children than the grid has columns.
+                    for (int col = 0; col < gridRow.Children.Count && col < Columns.Count; col++)
                     {
                         Element elt = gridRow.Children[col];
                         GridColumn gridCol = Columns[col];
@@ -807,9 +806,9 @@ namespace C1.Framework
                         }
                     }
                     gridCol.SetWidth(w);
-                    // Keeps the smallest minimum seen. Because it starts at -1, a column that has
-                    // never been set stays at -1.
-                    gridCol.EdgeMode = Math.Min(minw, gridCol.EdgeMode);
+                    // Stores the largest minimum measured in this pass. A column with no paragraph
+                    // content stays at -1.
+                    gridCol.EdgeMode = minw;
                     foundAutoCol = true;
                 }
             }
@@ -924,7 +923,7 @@ namespace C1.Framework
                 }
 
                 // -1 means no width limit, so the result is negative and no shrinking takes place.
-                int slack = p == null ? -1 : Parent.ContentBounds.Width;
+                int slack = p == null ? -1 : p.ContentBounds.Width;
                 slack -= (visibleColCount + 1) * this.CellSpacing;
                 slack -= this.RenderStyle.Border.Width;
                 // Fair share per visible column. Columns narrower than this count as fixed and are
