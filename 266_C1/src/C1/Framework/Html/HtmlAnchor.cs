@@ -41,7 +41,7 @@ internal class AnchorHandler : InlineSpanBuilder
 		// Runs while the start marker is still the last child. Anchors with only a name are styled
 		// as "span", not "a".
 		HyperlinkElement hp = owner.Children[owner.Children.Count - 1] as HyperlinkElement;
-		string t = hp != null && hp.HRef != null ? "a" : "span";
+		string t = hp != null && hp.HRef.Length > 0 ? "a" : "span";
 		style = parser.ParseTagStyle(style, owner, t);
 	}
 }
