@@ -253,15 +253,19 @@ namespace C1.Framework.Html
                     properties = MergeStyles(properties, declarations);
                 }
             }
-            // This fallback runs only when nothing matched. Each class overwrites the one before,
-            // so only the last class's tag.class lookup is kept.
+            // This fallback runs only when nothing matched. Each matching class overwrites the one
+            // before, so only the last matching class's tag.class lookup is kept.
             if ((properties == null) && (string.IsNullOrEmpty(className) == false))
             {
                 string[] classNames = className.Split(new char[] { ' ' });
                 for (int i = 0; i < classNames.Length; i++)
                 {
                     string part = classNames[i];
-                    properties = this.m_css.FindTagStyle(baseElement, tag + "." + part);
+                    Hashtable found = this.m_css.FindTagStyle(baseElement, tag + "." + part);
+                    if (found != null)
+                    {
+                        properties = found;
+                    }
                 }
             }
             if ((properties != null) && (properties.Count > 0))
