@@ -221,9 +221,9 @@ namespace C1.Framework
     {
       base.RescaleConstantsForDpi(deviceDpiOld, deviceDpiNew);
 
-      // Rescales only while the size still equals the original, unscaled size; a size set some
-      // other way is left alone.
-      if (this._originalSize.IsEmpty || !(this.Size == this._originalSize))
+      // Rescales only while the size still equals the original size scaled to the previous DPI;
+      // a size set some other way is left alone.
+      if (this._originalSize.IsEmpty || !(this.Size == C1.Win.Util.DpiHelper.ScaleToDPI(this._originalSize, deviceDpiOld)))
         return;
 
       Size currentSize = this.Size;
