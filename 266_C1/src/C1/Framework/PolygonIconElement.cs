@@ -88,8 +88,7 @@ namespace C1.Framework
             base.OnIconChanged(icon, e);
             var icn = icon as C1PolygonIcon;
             Points = icn.Points;
-            // Set through the field rather than the property, so changing only IsClosed does not
-            // mark the path dirty.
+            // Set through the field; base.OnIconChanged has already marked the path dirty.
             _isClosed = icn.IsClosed;
         }
 
@@ -117,9 +116,9 @@ namespace C1.Framework
                 {
                     gp.AddPolygon(_points);
                 }
-                else
+                else if (_points.Length > 0)
                 {
-                    // With zero points AddLines throws; only null is guarded above.
+                    // With zero points AddLines throws, so an empty array yields an empty path.
                     gp.AddLines(_points);
                 }
                 // Reached only when points exist; a null array returns an empty path and leaves
