@@ -45,12 +45,13 @@ namespace C1.Framework
 			get { return _min; }
 			set
 			{
-				// Minimum is capped at Maximum, but Value is not re-clamped; lowering Maximum
-				// likewise leaves Value as is.
+				// Minimum is capped at Maximum, and Value is raised to Minimum if needed;
+				// lowering Maximum likewise lowers Value.
 				value = Math.Min(value, _max);
 				if (value != _min)
 				{
 					_min = value;
+					_val = Math.Max(_val, _min);
 					SetDirty();
 					Invalidate();
 				}
@@ -69,6 +70,7 @@ namespace C1.Framework
 				if (value != _max)
 				{
 					_max = value;
+					_val = Math.Min(_val, _max);
 					SetDirty();
 					Invalidate();
 				}
