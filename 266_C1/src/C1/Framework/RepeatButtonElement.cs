@@ -71,7 +71,7 @@ namespace C1.Framework
             {
                 this._interval = Math.Max(0, value);
                 // A running timer picks up the new interval at once.
-                if (this._timer != null) this._timer.Interval = this._interval;
+                if (this._timer != null) this._timer.Interval = Math.Max(1, this._interval);
             }
         }
 
@@ -202,7 +202,7 @@ namespace C1.Framework
             {
                 this._timer = new Timer();
                 this._timer.Tick += new EventHandler(OnTimerTick);
-                this._timer.Interval = this._interval;
+                this._timer.Interval = Math.Max(1, this._interval);
             }
             // Toggling Enabled restarts the countdown so the first tick is a full interval away.
             this._timer.Enabled = false;
