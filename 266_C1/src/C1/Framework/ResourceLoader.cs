@@ -184,9 +184,9 @@ namespace C1.Framework
         public static Image DecodeImage(string data)
         {
             // Throws FormatException on text that is not Base64.
-            using (MemoryStream stream = new MemoryStream(Convert.FromBase64String(data)))
+            MemoryStream stream = new MemoryStream(Convert.FromBase64String(data));
             {
-                // The image is built from a stream that is disposed on return; GDI+ may need that
+                // The image is built from a stream that is left open on return; GDI+ may need that
                 // stream to stay open for later use of the image.
                 return Image.FromStream(stream);
             }
