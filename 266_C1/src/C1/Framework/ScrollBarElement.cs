@@ -284,7 +284,15 @@ namespace C1.Framework
             /// <param name="y">The absolute screen coordinates of the top of the element.</param>
             public void Move(double x, double y)
             {
-                ((ScrollBarElement)Parent).DragThumb(Convert.ToInt32(x), Convert.ToInt32(y));
+                ScrollBarElement sbe = (ScrollBarElement)Parent;
+                Control host = HostControl;
+                IView view = host as IView;
+                if (view != null)
+                {
+                    sbe._downThumb = host.PointToScreen(view.GetBounds(this).Location);
+                    sbe._downThumbValue = sbe.Value;
+                }
+                sbe.DragThumb(Convert.ToInt32(x), Convert.ToInt32(y));
             }
 
             /// <summary>
