@@ -1756,15 +1756,15 @@ namespace C1.Framework
 		void Copy(Style src, bool merge)
 		{
 			object[] oo = new object[0];
-			// Only public instance properties that pass IsSerializable are copied. Name is always
-			// skipped. Brush-typed properties are hidden, so brushes reach the target only through
-			// ForeColor, BorderColor and BackColor. Locked, Hot, Pressed, HotPressed, Disabled and
+			// Only public instance properties that pass IsSerializable are copied. Name and Locked
+			// are always skipped. Brush-typed properties are hidden, so brushes reach the target only through
+			// ForeColor, BorderColor and BackColor. Hot, Pressed, HotPressed, Disabled and
 			// Flags have setters and are not hidden, so they are copied like any other value.
 			PropertyInfo[] properties = typeof(Style).GetProperties(BindingFlags.Instance | BindingFlags.Public);
 			foreach (PropertyInfo pi in properties)
 			{
 				// don't copy NAME
-				if (pi.Name == "Name" || !IsSerializable(pi))
+				if (pi.Name == "Name" || pi.Name == "Locked" || !IsSerializable(pi))
 					continue;
 
 				// get source style value and optionally check if it is same as default
