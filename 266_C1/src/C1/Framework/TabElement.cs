@@ -205,7 +205,7 @@ namespace C1.Framework
             Element sel = SelectedTab;
             if (sel != null)
                 sel.Focus();
-            else if (_tabArea.Children[0] != null)
+            else if (_tabArea.Children.Count > 0 && _tabArea.Children[0] != null)
                 _tabArea.Children[0].Focus();
         }
 
