@@ -83,6 +83,7 @@ namespace C1.Framework
             if (IsDirty)
             {
                 bool isRTL = RightToLeft;
+                _checkboxWidth = 0;
 
                 // Order matters: widths must be known before auto heights are measured against
                 // them, and both before bounds are stacked.
@@ -530,7 +531,7 @@ namespace C1.Framework
                     }
                 }
 
-                int totalWidth = p == null ? -1 : Parent.ContentBounds.Width;
+                int totalWidth = p == null ? -1 : p.ContentBounds.Width;
                 // One pixel per splitter between and around the visible columns: three visible
                 // columns take 4 pixels.
                 totalWidth -= (aVisCols + 1); // Remove splitter width
