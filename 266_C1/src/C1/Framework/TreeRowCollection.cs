@@ -16,10 +16,13 @@ namespace C1.Framework
 
         protected override void ClearItems()
         {
-            // Unlike the column collection, a null row here would throw during clearing.
+            // Null rows are skipped during clearing.
             foreach (TreeRow item in this)
             {
-                item.ParentRow = null;
+                if (item != null)
+                {
+                    item.ParentRow = null;
+                }
             }
             base.ClearItems();
         }
