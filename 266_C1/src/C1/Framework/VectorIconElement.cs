@@ -158,15 +158,18 @@ namespace C1.Framework
             this.geometry?.Dispose();
             this.geometry = null;
 
-            lock (syncRoot)
+            if (this.direct2DInitialized)
             {
-                refCount--;
-                if (refCount <= 0)
+                lock (syncRoot)
                 {
-                    device?.Dispose();
-                    device = null;
-                    factory?.Dispose();
-                    factory = null;
+                    refCount--;
+                    if (refCount <= 0)
+                    {
+                        device?.Dispose();
+                        device = null;
+                        factory?.Dispose();
+                        factory = null;
+                    }
                 }
             }
 
