@@ -367,7 +367,10 @@ namespace C1.Framework
 
                 lock (s_resourceAccess)
                 {
-                    --s_libHandle;
+                    if (this._d2dRendererReady)
+                    {
+                        --s_libHandle;
+                    }
                     if (s_libHandle <= 0)
                     {
                         s_rendererGDI?.Dispose();
