@@ -574,7 +574,7 @@ namespace C1.Framework
                 if (IsRtlScroll)
                 {
                     if (r.Left < client.Left)
-                        newScrollPos.X = client.Left + r.Left;
+                        newScrollPos.X = r.Left - client.Left;
                     if (r.Right - newScrollPos.X > client.Right)
                         newScrollPos.X = r.Right - client.Right;
                 }
