@@ -510,7 +510,7 @@ namespace C1.Framework
 		/// When enabled, focused element is updated automatically when parent control gets or losts focus (such as when switching between between applications).
 		/// Tab/shift-tab navigation is enabled.
 		/// </summary>
-		protected bool HandleElementFocus { get; set; }
+		protected bool HandleElementFocus { get; set; } = true;
 		bool IView.HandleElementFocus
 		{
 			get { return HandleElementFocus; }
