@@ -123,15 +123,15 @@ namespace C1.Win.Accessibility.Items
         #endregion
 
         #region ITableItemProvider
-        public int Column => _tableItem.Column;
+        public int Column => _tableItem != null ? _tableItem.Column : _gridItem.Column;
 
-        public int ColumnSpan => _tableItem.ColumnSpan;
+        public int ColumnSpan => _tableItem != null ? _tableItem.ColumnSpan : _gridItem.ColumnSpan;
 
-        public IRawElementProviderSimple ContainingGrid => _tableItem.ContainingGrid;
+        public IRawElementProviderSimple ContainingGrid => _tableItem != null ? _tableItem.ContainingGrid : _gridItem.ContainingGrid;
 
-        public int Row => _tableItem.Row;
+        public int Row => _tableItem != null ? _tableItem.Row : _gridItem.Row;
 
-        public int RowSpan => _tableItem.RowSpan;
+        public int RowSpan => _tableItem != null ? _tableItem.RowSpan : _gridItem.RowSpan;
 
         public IRawElementProviderSimple[] GetColumnHeaderItems() => _tableItem.GetColumnHeaderItems();
 
