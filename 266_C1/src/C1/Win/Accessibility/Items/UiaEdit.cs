@@ -118,7 +118,7 @@ namespace C1.Win.Accessibility.Items
             // Coordinates are cast to int, dropping the fraction. The result is a one-character
             // range starting at the character found.
             var point = new System.Drawing.Point((int)screenLocation.X, (int)screenLocation.Y);
-            var location = _textBox != null ? _textBox.GetCharIndexFromPosition(point) : _sourceEdit.GetCharIndexFromPosition(point);
+            var location = _textBox != null ? _textBox.GetCharIndexFromPosition(_textBox.PointToClient(point)) : _sourceEdit.GetCharIndexFromPosition(point);
             return _textBox != null ? 
                 new UiaTextRangeProvider(_textBox.Text, location, location+1, _textBox, BoundingRectangle) :
                 new UiaTextRangeProvider(_sourceEdit.Value, location, location+1, _sourceEdit, BoundingRectangle);
