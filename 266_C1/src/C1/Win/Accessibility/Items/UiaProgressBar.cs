@@ -43,7 +43,7 @@ namespace C1.Win.Accessibility.Items
             {
                 return this;
             }
-            if ((mValueItem != null) && (patternId == ValuePatternIdentifiers.Pattern.Id))
+            if ((mValueItem != null) && (mRangeValueItem != null) && (patternId == ValuePatternIdentifiers.Pattern.Id))
             {
                 return this;
             }
