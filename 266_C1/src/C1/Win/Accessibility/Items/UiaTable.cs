@@ -35,8 +35,8 @@ namespace C1.Win.Accessibility.Items
         }
 
         /// <summary>
-        /// Only TableItem is checked, and base.GetPatternProvider is not called, so the Table and
-        /// Grid patterns from UiaTableBase are not returned here.
+        /// TableItem is checked first; other patterns, including Table and Grid from UiaTableBase,
+        /// are provided by base.GetPatternProvider.
         /// </summary>
         public override object GetPatternProvider(int patternId)
         {
@@ -44,7 +44,7 @@ namespace C1.Win.Accessibility.Items
             {
                 return this;
             }
-            return null;
+            return base.GetPatternProvider(patternId);
         }
 
         #region ITableItemProvider Members
