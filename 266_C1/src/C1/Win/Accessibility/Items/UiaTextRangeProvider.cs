@@ -324,6 +324,17 @@ namespace C1.Win.Accessibility.Items
                 }
                 moved++;
             }
+            while (moved > count)
+            {
+                if (MoveEndpointByUnit(TextPatternRangeEndpoint.Start, unit, -1) == 0)
+                    break;
+                if (MoveEndpointByUnit(TextPatternRangeEndpoint.End, unit, -1) == 0)
+                {
+                    MoveEndpointByUnit(TextPatternRangeEndpoint.Start, unit, 1);
+                    break;
+                }
+                moved--;
+            }
             return moved;
         }
 
@@ -337,16 +348,16 @@ namespace C1.Win.Accessibility.Items
                         textRange._start : textRange._end);
             if (endpoint == TextPatternRangeEndpoint.End)
             {
-                // The end is only moved when the target lies strictly inside the text, so it never
-                // reaches past the last character.
-                if (_text.Length > pos)
+                // The end is only moved when the target lies within the text, so it never
+                // reaches past the text end; it is kept at or after the start.
+                if (_text.Length >= pos)
                 {
-                    _end = pos;
+                    _end = Math.Max(pos, _start);
                 }
                 return;
             }
             // The start is capped at the end, so the range stays ordered.
-            if (pos < _end)
+            if (pos <= _end)
                 _start = pos;
             else if (pos > _end)
                 _start = _end;
@@ -496,10 +507,9 @@ namespace C1.Win.Accessibility.Items
             {
                 while (_start > 0)
                 {
-                    // When called at the text length, indexing at the current offset would go past
-                    // the end; the backward scan starts at the current position, not one character
-                    // before it.
-                    if (char.IsWhiteSpace(_text[_start]))
+                    // The backward scan reads the character just before the current position, so it
+                    // stays within the text even at the text length.
+                    if (char.IsWhiteSpace(_text[_start - 1]))
                         skippedWhitespace = true;
                     else if(skippedWhitespace)
                         break;
@@ -509,7 +519,7 @@ namespace C1.Win.Accessibility.Items
             }
             while (_end > _start)
             {
-                if (char.IsWhiteSpace(_text[_end]))
+                if (char.IsWhiteSpace(_text[_end - 1]))
                     skippedWhitespace = true;
                 else if (skippedWhitespace)
                     break;
