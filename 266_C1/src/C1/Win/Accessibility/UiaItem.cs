@@ -392,7 +392,7 @@ namespace C1.Win.Accessibility
         private void _VisibleChanged(object sender, EventArgs e)
         {
             if (!SuppressEvents)
-                this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsOffscreenProperty, !SourceItem.Visible, SourceItem.Visible));
+                this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsOffscreenProperty, SourceItem.Visible, !SourceItem.Visible));
         }
 
         private void _GotFocus(object sender, EventArgs e)
