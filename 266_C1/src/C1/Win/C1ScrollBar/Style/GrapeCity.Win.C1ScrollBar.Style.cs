@@ -320,7 +320,10 @@ namespace C1.Win.C1ScrollBar.Style
     private static Image GetImage(string base64)
     {
       var stream = new MemoryStream(Convert.FromBase64String(base64));
-      Image img = new Bitmap(stream);
+      Bitmap loaded = new Bitmap(stream);
+      Bitmap img = new Bitmap(loaded);
+      img.SetResolution(loaded.HorizontalResolution, loaded.VerticalResolution);
+      loaded.Dispose();
       stream.Dispose();
       return img;
     }
