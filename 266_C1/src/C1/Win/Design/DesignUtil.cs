@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 
@@ -85,9 +86,9 @@ namespace C1.Win.Design
                     _isInDesignMode = true;
                 else
                 {
-                    // This is null when there is no entry assembly, for example when called from
-                    // unmanaged code.
-                    string procName = Assembly.GetEntryAssembly()?.FullName;
+                    // This is the executable file name of the current process, or null when the
+                    // main module is unavailable.
+                    string procName = Process.GetCurrentProcess().MainModule?.ModuleName;
                     if (!string.IsNullOrEmpty(procName))
                     {
                         if (procName.ToLower().Equals("devenv.exe"))
