@@ -71,9 +71,9 @@ namespace C1.Win.Drawing
                     break;
             }
 
-            // Only an exact NoWrap value turns wrapping off; any other combination of format
-            // flags, including NoWrap together with other bits, still adds WordBreak.
-            if (stringFormat.FormatFlags != StringFormatFlags.NoWrap)
+            // Wrapping is turned off whenever the NoWrap flag is set, alone or together with
+            // other bits; otherwise WordBreak is added.
+            if ((stringFormat.FormatFlags & StringFormatFlags.NoWrap) == 0)
                 textFormatFlags |= TextFormatFlags.WordBreak;
 
             if (rightToLeft)
