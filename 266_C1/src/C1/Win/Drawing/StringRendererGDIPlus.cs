@@ -59,7 +59,7 @@ namespace C1.Win.Drawing
             {
                 // Each fill is limited to its own rectangle, and the original clip is put back
                 // before the next one.
-                graphics.SetClip(rects[i]);
+                graphics.SetClip(rects[i], CombineMode.Intersect);
                 graphics.FillRectangle(highlightBrush, rects[i]);
                 graphics.Clip = origClip;
             }
