@@ -86,7 +86,7 @@ namespace C1.Win.Localization
 			// properties.
 			foreach (Type type in types)
 			{
-				if (type.IsClass && type.Name == c_StringsClassName)
+				if (type != null && type.IsClass && type.Name == c_StringsClassName)
 				{
 					s_ResourceManagerPI = type.GetProperty(c_ResourceManagerPropertyName, BindingFlags.Public | BindingFlags.Static);
 					if (s_ResourceManagerPI != null && s_ResourceManagerPI.PropertyType == typeof(ResourceManager) && s_ResourceManagerPI.CanRead)
