@@ -403,7 +403,7 @@ namespace C1.Win.SuperTooltip
 				if (_backgroundImage != value)
 				{
 					_backgroundImage = value;
-					_UpdateStyle(RefreshFlags.BackImage);
+					_UpdateStyle(RefreshFlags.BackImage | RefreshFlags.BackImageLayout);
 					OnBackgroundImageChanged(EventArgs.Empty);
 				}
 			}
@@ -442,7 +442,7 @@ namespace C1.Win.SuperTooltip
 			// Acts only when this label and every ancestor are enabled and visible. The label
 			// cannot take focus itself, so the next control in tab order is selected, without
 			// wrapping and ignoring TabStop.
-			if (_CanSelect(this) && IsMnemonic(charCode, Text))
+			if (_useMnemonic && _CanSelect(this) && IsMnemonic(charCode, Text))
 			{
 				var parent = Parent;
 				if (parent != null)
