@@ -28,6 +28,7 @@ namespace C1.Win.SuperTooltip
         private DateTime _tHide = new DateTime(); // last hide time
         private DateTime _tShow = new DateTime(); // time the popup was armed
         private Control _ctrlPopup = null; // current popup control
+        private ToolStripItemHost _showHost = null; // host used by Show for an unregistered item
         private Point _ptLastHide = new Point(); // point where last hide occurred
 		private bool _isRtl;
 		private ImageCollection _images;
@@ -119,6 +120,12 @@ namespace C1.Win.SuperTooltip
                     _hideTimer.Dispose();
 
                     _hideTimer = null;
+                }
+
+                if (_showHost != null)
+                {
+                    _showHost.Dispose();
+                    _showHost = null;
                 }
 			}
 			base.Dispose(disposing);
@@ -971,6 +978,8 @@ namespace C1.Win.SuperTooltip
 		    {
                 // hide existing tooltip
                 OndHide();
+                if (_hideTimer != null)
+                    _hideTimer.Enabled = false;
 
                 // remember the control
                 _ctrlPopup = control;
@@ -1084,9 +1093,9 @@ namespace C1.Win.SuperTooltip
 		/// <param name="duration">The duration in milliseconds.</param>
 		public void Show(string text, ToolStripItem item, System.Drawing.Point pt, int duration)
         {
-			// Each call creates a new host, which subscribes to the item's mouse events and is not
-			// stored in _tooltips.
-			Show(text, (Control)new ToolStripItemHost(item), pt, duration);
+			// The registered host of the item is used when there is one; otherwise a single host
+			// is kept for the last shown item.
+			Show(text, GetShowHost(item), pt, duration);
 		}
 
 		/// <summary>
@@ -1099,7 +1108,7 @@ namespace C1.Win.SuperTooltip
 		/// <param name="duration">The duration in milliseconds.</param>
 		public void Show(string text, ToolStripItem item, int x, int y, int duration)
         {
-			Show(text, (Control)new ToolStripItemHost(item), x, y, duration);
+			Show(text, GetShowHost(item), x, y, duration);
 		}
 
 		/// <summary>
@@ -1111,7 +1120,7 @@ namespace C1.Win.SuperTooltip
 		/// <param name="duration">The duration in milliseconds.</param>
 		public void Show(string text, ToolStripItem item, int duration)
         {
-			Show(text, (Control)new ToolStripItemHost(item), duration);
+			Show(text, GetShowHost(item), duration);
 		}
 
 		/// <summary>
@@ -1122,7 +1131,7 @@ namespace C1.Win.SuperTooltip
 		/// <param name="pt">The position.</param>
 		public void Show(string text, ToolStripItem item, System.Drawing.Point pt)
         {
-			Show(text, (Control)new ToolStripItemHost(item), pt);
+			Show(text, GetShowHost(item), pt);
 		}
 
 		/// <summary>
@@ -1134,7 +1143,7 @@ namespace C1.Win.SuperTooltip
 		/// <param name="y">The position.</param>
 		public void Show(string text, ToolStripItem item, int x, int y)
         {
-			Show(text, (Control)new ToolStripItemHost(item), x, y);
+			Show(text, GetShowHost(item), x, y);
 		}
 
 		/// <summary>
@@ -1144,7 +1153,7 @@ namespace C1.Win.SuperTooltip
 		/// <param name="item">The ToolStripItem.</param>
 		public void Show(string text, ToolStripItem item)
         {
-			Show(text, (Control)new ToolStripItemHost(item));
+			Show(text, GetShowHost(item));
 		}
 
 		/// <summary>
@@ -1155,6 +1164,22 @@ namespace C1.Win.SuperTooltip
         {
 			if (GetHostedItem(this._ctrlPopup) == item)
 				Hide();
+		}
+
+		// returns the registered host of the item, or a reused host for Show
+		private Control GetShowHost(ToolStripItem item)
+		{
+			foreach (Control control in _tooltips.Keys)
+				if (control is ToolStripItemHost && ((ToolStripItemHost)control).HostedItem == item)
+					return control;
+
+			if (_showHost == null || _showHost.HostedItem != item)
+			{
+				if (_showHost != null)
+					_showHost.Dispose();
+				_showHost = new ToolStripItemHost(item);
+			}
+			return _showHost;
 		}
 
 		/// <summary>
@@ -2046,6 +2071,17 @@ namespace C1.Win.SuperTooltip
 			internal ToolStripItem HostedItem
 			{
 				get { return _item; }
+			}
+
+			protected override void Dispose(bool disposing)
+			{
+				if (disposing)
+				{
+					_item.MouseEnter -= new EventHandler(OnParentMouseOver);
+					_item.MouseMove -= new MouseEventHandler(OnParentMouseMove);
+					_item.MouseDown -= new MouseEventHandler(OnParentMouseDown);
+				}
+				base.Dispose(disposing);
 			}
 		}
 
