@@ -2813,9 +2813,9 @@ namespace C1.Win.Themes.Shared
 			}
 			else
 			{
-				// This differs from the vertical formula: half the track length is taken from the
-				// divisor rather than from the result.
-				HorizontalTrackPosition = point.X * (_horizontalMax - _horizontalMin) / (_control.Width - GetHorizontalTrackLength() / 2);
+				// This follows the vertical formula: half the track length is taken from the
+				// result.
+				HorizontalTrackPosition = point.X * (_horizontalMax - _horizontalMin) / _control.Width - GetHorizontalTrackLength() / 2;
 			}
 		}
 
