@@ -307,9 +307,8 @@ namespace C1.Win.Util
 						Insert(idxFirst, new CodeRange(first, last));
 						return;
 					}
-					// last lies past every range; the final range is the last one to swallow.
-					if (idxLast == Count)
-						idxLast--;
+					// The range at idxLast lies past last; the one before it is the last to swallow.
+					idxLast--;
 					for (int i = 0; i < idxLast - idxFirst; i++)
 						RemoveAt(idxFirst + 1);
 					this[idxFirst]._first = first;
@@ -413,9 +412,8 @@ namespace C1.Win.Util
 			List<char> chars = new List<char>();
 			foreach (CodeRange cr in this)
 			{
-				// A range ending at 0xFFFF makes the ushort counter wrap to 0 after the last step,
-				// so the condition stays true.
-				for (ushort i = cr._first; i <= cr._last; i++)
+				// An int counter is used so a range ending at 0xFFFF still ends the loop.
+				for (int i = cr._first; i <= cr._last; i++)
 					chars.Add((char)i);
 			}
 			return chars.ToArray();
