@@ -123,6 +123,11 @@ namespace C1.Win.GaldaZo
             // and is not added.
             base.OnInsert(index, value);
             CheckItemBeforeAdding((CustomPlaceholder)value);
+        }
+
+        protected override void OnInsertComplete(int index, object value)
+        {
+            base.OnInsertComplete(index, value);
             OnChanged(System.EventArgs.Empty);
         }
 
