@@ -152,11 +152,11 @@ namespace C1.Win.GaldaZo
 				}
 				else if (dataType == typeof(Boolean))
 				{
-					if (Convert.ToBoolean(value) && (this.Checked == null || this.Checked.GetType() != typeof(Boolean) || this.Checked.GetType() != typeof(string) || ((this.Checked.GetType() == typeof(Boolean) || this.Checked.GetType() == typeof(string)) && Convert.ToBoolean(this.Checked))))
+					if ((this.Checked == null || (this.Checked.GetType() != typeof(Boolean) && this.Checked.GetType() != typeof(string))) ? Convert.ToBoolean(value) : Convert.ToBoolean(this.Checked) == Convert.ToBoolean(value))
 					{
 						_checkState = CheckState.Checked;
 					}
-					else if (this.Unchecked == null || this.Unchecked.GetType() != typeof(Boolean) || this.Unchecked.GetType() != typeof(string) || ((this.Unchecked.GetType() == typeof(Boolean) || this.Unchecked.GetType() == typeof(string)) && Convert.ToBoolean(this.Unchecked)))
+					else if ((this.Unchecked == null || (this.Unchecked.GetType() != typeof(Boolean) && this.Unchecked.GetType() != typeof(string))) ? !Convert.ToBoolean(value) : Convert.ToBoolean(this.Unchecked) == Convert.ToBoolean(value))
 					{
 						_checkState = CheckState.Unchecked;
 					}
