@@ -83,13 +83,12 @@ namespace C1.Win.GaldaZo.UIAutomation
         }
         private void OnVisibleChanged(object sender, EventArgs e)
         {
-            // IsOffscreen is reported from Visible, so the old and new values carry Visible and
-            // not its inverse.
+            // IsOffscreen is the inverse of Visible, so the old value equals the new visibility.
             var value = (sender as Control).Visible;
             this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(
                 AutomationElementIdentifiers.IsOffscreenProperty, 
-                !value, 
-                value));
+                value, 
+                !value));
         }
 
         private void OnFocusHandler(object sender, EventArgs e)
