@@ -203,7 +203,7 @@ namespace C1.Win.GaldaZo
 			// retrieve date/time mask
 			DateTimeFormatInfo DTIFormat = _c1InputControl.GetCultureInfo().DateTimeFormat;
 			// A single character is a standard .NET pattern and is expanded from the control's
-			// culture. 'U' uses the universal sortable pattern here, the same as 'u'.
+			// culture.
 			if (customFormat.Length == 1)
 			{
 				switch (customFormat[0])
@@ -247,7 +247,7 @@ namespace C1.Win.GaldaZo
 						customFormat = DTIFormat.UniversalSortableDateTimePattern;
 						break;
 					case 'U':
-						customFormat = DTIFormat.UniversalSortableDateTimePattern;
+						customFormat = DTIFormat.FullDateTimePattern;
 						break;
 					case 'Y':
 					case 'y':
