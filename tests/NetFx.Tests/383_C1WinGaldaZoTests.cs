@@ -139,6 +139,35 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void DateInput_TheLongGmtFormatShowsTheFullDateAndTimePattern()
+        {
+            using (var host = new Host())
+            {
+                var dates = new DateTimeInputHelper(host);
+                Assert.True(dates.SetFormat(FormatTypeEnum.LongDateTimeGMT, ""));
+                var value = new DateTime(2024, 1, 31, 13, 2, 3);
+                dates.SetData(value, false);
+                dates.UpdateText();
+                CultureInfo culture = host.GetCultureInfo();
+                Assert.Equal(value.ToString(culture.DateTimeFormat.FullDateTimePattern, culture), host.Text);
+            }
+        }
+
+        [Fact]
+        public void CheckBoxValues_ABoolColumnFollowsAnInvertedMapping()
+        {
+            // as the designer sets them (strings) and as code sets them (bools)
+            foreach (var map in new[] { new TranslateValues { Checked = "False", Unchecked = "True" }, new TranslateValues { Checked = false, Unchecked = true } })
+            {
+                Assert.Equal(CheckState.Unchecked, map.ValueToCheckState(true, false));
+                Assert.Equal(CheckState.Checked, map.ValueToCheckState(false, false));
+            }
+            var plain = new TranslateValues();
+            Assert.Equal(CheckState.Checked, plain.ValueToCheckState(true, false));
+            Assert.Equal(CheckState.Unchecked, plain.ValueToCheckState(false, false));
+        }
+
+        [Fact]
         public void EditMask_ShowsLiteralsAndPromptsAndRequiresItsDigits()
         {
             using (var host = new Host())
