@@ -191,12 +191,12 @@ namespace C1.Util
 		{
 			var dic = new Dictionary<UInt16, UInt16>();
 			br.BaseStream.Position += 4; // Language and Format
-			br.ReadUInt16(); // FirstCode
+			UInt16 FirstCode = br.ReadUInt16();
 			int EntryCount = br.ReadUInt16();
 			for (UInt16 i = 0; i < EntryCount; i++)
 			{
 				var code = br.ReadUInt16();
-				dic.Add(i, code);
+				dic.Add((UInt16)(FirstCode + i), code);
 			}
 			return dic;
 		}
