@@ -215,15 +215,14 @@ namespace C1.Util
         private Dictionary<ushort, ushort> ReadFormat(BinaryReader br)
         {
             Dictionary<ushort, ushort> charset = new System.Collections.Generic.Dictionary<ushort, ushort>();
-            // Skips the length and language fields; firstCode is read but keys start at 0, not
-            // firstCode.
+            // Skips the length and language fields; keys start at firstCode.
             br.BaseStream.Position += 4L;
             ushort firstCode = br.ReadUInt16();
             int entryCount = br.ReadUInt16();
             for (ushort i = 0; i < entryCount; ++i)
             {
                 ushort ind = br.ReadUInt16();
-                charset.Add(i, ind);
+                charset.Add((ushort)(firstCode + i), ind);
             }
             return charset;
         }
