@@ -86,7 +86,7 @@ namespace C1.Silverlight.Pdf
                         break;
                     }
                 }
-                if (!existsSibling)
+                if (!existsSibling && _field is PdfRadioButton)
                     n++;
             }
             else if (_field is PdfPushButton)
@@ -291,10 +291,10 @@ namespace C1.Silverlight.Pdf
                     doc.AddDictEntry("Q", ((PdfTextBox)_field).Alignment == HorizontalAlignment.Center ? "1" : "2");
                 }
                 doc.AddDictEntry("T", _field.Name, true);
-                // The bool check comes first, so check boxes write a default appearance state
-                // here. DV may be written again below from DefaultValue.
+                // The bool check comes first, so check boxes write their current state here under
+                // V. DefaultValue may add a DV entry below.
                 if (_field.Value is bool)
-                    doc.AddDictEntry("DV", (bool)_field.Value ? "/Yes" : "/Off");
+                    doc.AddDictEntry("V", (bool)_field.Value ? "/Yes" : "/Off");
                 else if (_field is PdfComboListBase && _field.Text.Length > 0)
                     doc.AddDictEntry("V", string.Format("{0}", 1 + ((PdfComboListBase)_field).Items.IndexOf(_field.Text)), true);
                 else if (_field is PdfTextFieldBase && _field.Text.Length > 0)
