@@ -224,19 +224,16 @@ namespace C1.TorveRex
                     return -1;
 
                 case BookmarkInfoEnum.LastChild:
-                    int k = i + 1;
-                    for (; k < bm.Count; k++)
+                    int last = -1;
+                    for (int k = i + 1; k < bm.Count; k++)
                     {
                         if (bm[k]._level <= _level)
                             break;
+                        // The last direct child: the last entry at the first child's level.
+                        if (bm[k]._level == bm[i + 1]._level)
+                            last = k;
                     }
-                    // This returns the last entry of the subtree. For levels 0,1,2 it is the
-                    // level-2 entry for index 0.
-                    if (k - 1 > i)
-                    {
-                        return k - 1;
-                    }
-                    return -1;
+                    return last;
 
                 case BookmarkInfoEnum.Next:
                     for (int j = i + 1; j < bm.Count; j++)
