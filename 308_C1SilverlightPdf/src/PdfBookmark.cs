@@ -142,14 +142,13 @@ namespace C1.Silverlight.Pdf
                     if (i < bms.Count - 1 && bms[i + 1].Level > Level) return i + 1;
                     return -1;
                 case BookmarkInfoEnum.LastChild:
-                    var last = i + 1;
-                    for (; last < bms.Count; last++)
+                    var r = -1;
+                    for (var last = i + 1; last < bms.Count; last++)
                     {
                         if (bms[last].Level <= Level) break;
+                        if (bms[last].Level == bms[i + 1].Level) r = last;
                     }
-                    var r = last - 1;
-                    if (r > i) return r;
-                    return -1;
+                    return r;
                 case BookmarkInfoEnum.Next:
                     for (var n = i + 1; n < bms.Count; n++)
                     {
