@@ -168,14 +168,17 @@ namespace C1.TorveRex
 						return index + 1;
 					return -1;
 
-				// find last child: the last next bookmark with level > mine
+				// find last child: the last next bookmark with the first child's level, before one with level <= mine
 				case BookmarkInfoEnum.LastChild:
+					int last = -1;
 					for (i = index + 1; i < bookmarks.Count; i++)
 					{
 						if (bookmarks[i]._level <= _level)
 							break;
+						if (bookmarks[i]._level == bookmarks[index + 1]._level)
+							last = i;
 					}
-					return (i - 1 > index) ? i - 1 : -1;
+					return last;
 
 				// next sibling: the next bookmark with level == mine, abort if find one with lower level
 				case BookmarkInfoEnum.Next:
