@@ -93,9 +93,11 @@ namespace C1.Xaml.Pdf
 					byte[] buffer = new byte[zipEntry.SizeUncompressed];
 					using (Stream sIn = zipEntry.OpenReader())
 					{
-						// A single Read may return fewer bytes than requested, in which case the
-						// rest of the buffer stays zero.
-						sIn.Read(buffer, 0, buffer.Length);
+						// A single Read may return fewer bytes than requested, so reading repeats
+						// until the buffer is full or the stream ends.
+						int read, offset = 0;
+						while (offset < buffer.Length && (read = sIn.Read(buffer, offset, buffer.Length - offset)) > 0)
+							offset += read;
 					}
 					return new MemoryStream(buffer);
 				}
