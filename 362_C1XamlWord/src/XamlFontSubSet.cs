@@ -78,7 +78,11 @@ namespace C1.Xaml.Word
                     C1ZipEntry entry = zip.Entries[name];
                     byte[] bytes = new byte[entry.SizeUncompressed];
                     using (Stream fontStream = entry.OpenReader())
-                        fontStream.Read(bytes, 0, bytes.Length);
+                    {
+                        int read, offset = 0;
+                        while (offset < bytes.Length && (read = fontStream.Read(bytes, offset, bytes.Length - offset)) > 0)
+                            offset += read;
+                    }
                     return new MemoryStream(bytes);
                 }
 
