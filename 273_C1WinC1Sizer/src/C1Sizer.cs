@@ -430,15 +430,15 @@ namespace C1.Win.C1Sizer
 			Point res = Point.Empty;
 			int x = this.Padding.Left + this.Border.Thickness.Left;
 			// Each band counts the splitter after it, so a point on a splitter goes to the band
-			// before it. A point past the last band returns Count as its index.
-			for (res.X = 0; res.X < grid.Columns.Count; res.X++)
+			// before it. A point past the last band returns the last band.
+			for (res.X = 0; res.X < grid.Columns.Count - 1; res.X++)
 			{
 				x += grid.Columns[res.X].Size + this.SplitterWidth;
 				if (x > pt.X)
 					break;
 			}
 			int y = this.Padding.Top + this.Border.Thickness.Top;
-			for (res.Y = 0; res.Y < grid.Rows.Count; res.Y++)
+			for (res.Y = 0; res.Y < grid.Rows.Count - 1; res.Y++)
 			{
 				y += grid.Rows[res.Y].Size + this.SplitterWidth;
 				if (y > pt.Y)
