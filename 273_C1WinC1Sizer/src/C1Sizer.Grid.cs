@@ -33,11 +33,11 @@ namespace C1.Win.C1Sizer
 			{
 				while(value > Count)
 				{
-					this.Insert(0);
+					this.Insert(Count);
 				}
-				while(value < Count)
+				while(value < Count && Count > 1)
 				{
-					this.Remove(0);
+					this.Remove(Count - 1);
 				}
 			}
 		}
