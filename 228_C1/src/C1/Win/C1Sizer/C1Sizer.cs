@@ -246,8 +246,8 @@ namespace C1.Win.C1Sizer
 			// first column covers x below 58.
 			int offset = Padding.Left + Border.Thickness.Left;
 			
-			// A point past the last band returns Count for that axis, which is not a valid index.
-			for (pos.X = 0; pos.X < Columns.Count; pos.X ++ )
+			// A point past the last band returns the last band for that axis.
+			for (pos.X = 0; pos.X < Columns.Count - 1; pos.X ++ )
 			{
 				offset += Columns[pos.X].Size + SplitterWidth;
 				if (offset > pt.X)
@@ -255,7 +255,7 @@ namespace C1.Win.C1Sizer
 			}
 			
 			offset = Padding.Top + Border.Thickness.Top;
-			for (pos.Y = 0; pos.Y < Rows.Count; pos.Y ++ )
+			for (pos.Y = 0; pos.Y < Rows.Count - 1; pos.Y ++ )
 			{
 				offset += Rows[pos.Y].Size + SplitterWidth;
 				if (offset > pt.Y)
