@@ -53,10 +53,10 @@ namespace C1.Win.C1Sizer
             get { return _bands.Count; }
             set
             {
-                // At least one band always remains; bands are added or removed at index 0.
+                // At least one band always remains; bands are added or removed at the end.
                 if (value < 1) value = 1;
-                while (value > Count) Insert(0);
-                while (value < Count) Remove(0);
+                while (value > Count) Insert(Count);
+                while (value < Count) Remove(Count - 1);
             }
         }
 
