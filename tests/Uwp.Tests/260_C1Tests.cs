@@ -204,6 +204,48 @@ public class PdfWriterTests
             Assert.Contains(id + " 0 R", annots);
     }
 
+    // A checked check box stores its state under V (DV is the default value); the field written after it keeps its
+    // object numbers, its widget's appearance referring to its own stream.
+    [Fact]
+    public void WritesACheckBoxStateUnderVAndKeepsTheNextFieldsNumbers()
+    {
+        var doc = new C1.Xaml.Pdf.TorveRexDocument();
+        var font = new C1.Xaml.Pdf.Font(C1.Xaml.Pdf.PdfFontStyle.Regular, 10, File.ReadAllBytes(Fonts + "DejaVuSans.ttf"));
+        doc.AddField(new C1.Xaml.Pdf.PdfCheckBox { Name = "agree", Checked = true }, new Windows.Foundation.Rect(72, 110, 16, 16));
+        doc.AddField(new C1.Xaml.Pdf.PdfTextBox { Name = "city", Text = "Pittsburgh", Font = font }, new Windows.Foundation.Rect(72, 140, 200, 24));
+
+        var ms = new MemoryStream();
+        doc.Save(ms);
+        var objects = ReadObjects(Latin1(ms.ToArray()));
+        string check = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("(agree)"));
+        Assert.Contains("/V /Yes", check);
+        Assert.DoesNotContain("/DV /Yes", check);
+        string textBox = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("(city)"));
+        int ap = int.Parse(System.Text.RegularExpressions.Regex.Match(textBox, @"/AP\s*<<\s*/N (\d+) 0 R").Groups[1].Value);
+        Assert.Contains("/Subtype /Form", objects[ap]);
+    }
+
+    // A push button's actions are written for each change of its state, not only for the release.
+    [Fact]
+    public void WritesThePushButtonsActionsOfEveryStateChange()
+    {
+        var doc = new C1.Xaml.Pdf.TorveRexDocument();
+        var font = new C1.Xaml.Pdf.Font(C1.Xaml.Pdf.PdfFontStyle.Regular, 10, File.ReadAllBytes(Fonts + "DejaVuSans.ttf"));
+        var button = new C1.Xaml.Pdf.PdfPushButton { Name = "go", Text = "Go", Font = font };
+        button.Actions.Released.Add(new C1.Xaml.Pdf.PdfPushButton.Action(C1.Xaml.Pdf.ButtonAction.OpenUrl, "http://example.org/released"));
+        button.Actions.Pressed.Add(new C1.Xaml.Pdf.PdfPushButton.Action(C1.Xaml.Pdf.ButtonAction.OpenUrl, "http://example.org/pressed"));
+        doc.AddField(button, new Windows.Foundation.Rect(72, 72, 80, 24));
+
+        var ms = new MemoryStream();
+        doc.Save(ms);
+        var objects = ReadObjects(Latin1(ms.ToArray()));
+        string widget = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("(go)"));
+        int released = int.Parse(System.Text.RegularExpressions.Regex.Match(widget, @"/A (\d+) 0 R").Groups[1].Value);
+        int pressed = int.Parse(System.Text.RegularExpressions.Regex.Match(widget, @"/D (\d+) 0 R").Groups[1].Value);
+        Assert.Contains("(http://example.org/released)", objects[released]);
+        Assert.Contains("(http://example.org/pressed)", objects[pressed]);
+    }
+
     static string Dict(System.Collections.Generic.Dictionary<int, string> objects, string title) =>
         System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Title (" + title + ")"));
 
@@ -259,6 +301,25 @@ public class PdfWriterTests
         for (int i = 1; i < lines.Count; i++)
             Assert.Equal(10.0 * (sans.Height + sans.ExternalLeading) / 1000, double.Parse(lines[i - 1].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)
                 - double.Parse(lines[i].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), 3);
+    }
+
+    // The outline's Last is a bookmark's last direct child, also when that child has children of its own.
+    [Fact]
+    public void LastBookmarkIsTheLastDirectChild()
+    {
+        var doc = new C1.Xaml.Pdf.TorveRexDocument();
+        doc.DrawLine(new C1.Xaml.Pdf.Pen(Windows.UI.Color.FromArgb(255, 0, 0, 0), 1), 72, 72, 300, 72);
+        doc.AddBookmark("Chapter 1", 0, 72);
+        doc.AddBookmark("Section 1.1", 1, 100);
+        doc.AddBookmark("Section 1.2", 1, 200);
+        doc.AddBookmark("Part 1.2.1", 2, 300);
+
+        var ms = new MemoryStream();
+        doc.Save(ms);
+        var objects = ReadObjects(Latin1(ms.ToArray()));
+        string ch1 = Dict(objects, "Chapter 1"), s12 = Dict(objects, "Section 1.2"), p121 = Dict(objects, "Part 1.2.1");
+        Assert.Equal(Id(s12), Ref(ch1, "Last"));
+        Assert.Equal(Id(p121), Ref(s12, "Last"));
     }
 
     // The embedded font is a subset: the outlines of the glyphs drawn stay at their indices, every other glyph is
