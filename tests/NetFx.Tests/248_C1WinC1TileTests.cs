@@ -132,6 +132,24 @@ namespace NetFx.Tests
             Assert.Equal(0, b.Index);
         }
 
+        // a tile of another group is refused before it enters the list, by Add as by setting an item
+        [Fact]
+        public void ATileOfAnotherGroupIsRefusedAndLeftOutOfTheList()
+        {
+            var g1 = new Group { Text = "One" };
+            var g2 = new Group { Text = "Two" };
+            var a = new Tile { Text = "a" };
+            var b = new Tile { Text = "b" };
+            g1.Tiles.Add(a);
+            g2.Tiles.Add(b);
+            Assert.ThrowsAny<Exception>(() => g2.Tiles.Add(a));
+            Assert.Single(g2.Tiles);
+            Assert.ThrowsAny<Exception>(() => g2.Tiles[0] = a);
+            Assert.Same(b, g2.Tiles[0]);
+            Assert.Same(g2, b.Group);
+            Assert.Same(g1, a.Group);
+        }
+
         [Fact]
         public void CheckingATileRaisesCheckedChangedOnlyOnARealChange()
         {
