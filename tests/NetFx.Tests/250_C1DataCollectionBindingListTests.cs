@@ -138,5 +138,31 @@ namespace NetFx.Tests
             Assert.Equal(3, collection.Count);
             Assert.True(resets >= 2);
         }
+
+        // a text filter on a date column compares the column as text instead of failing
+        [Fact]
+        public async Task DataTableFiltersADateColumnAsText()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Name", typeof(string));
+            table.Columns.Add("Born", typeof(DateTime));
+            table.Rows.Add("Ann", new DateTime(1990, 5, 1));
+            table.Rows.Add("Bob", new DateTime(2001, 7, 2));
+            var collection = table.AsDataCollection();
+            await collection.FilterAsync("Born", FilterOperation.StringContains, "2001");
+            Assert.Equal(new[] { "Bob" }, collection.Select(r => (string)r.GetType().GetProperty("Name").GetValue(r)));
+        }
+
+        // a list whose source is taken away shows no rows
+        [Fact]
+        public void BindingListWithoutSourceIsEmpty()
+        {
+            var list = new C1DataCollectionBindingList(new C1DataCollection<P>(People()));
+            Assert.Equal(4, list.Count);
+            list.DataCollection = null;
+            // Count, not the enumerator: a list without source refuses to be enumerated
+            int count = list.Count;
+            Assert.Equal(0, count);
+        }
     }
 }
