@@ -71,6 +71,15 @@ namespace NetFx.Tests
             Assert.Throws<Exception>(() => label.Ref = theme.Children.GetItemByPath(@"WinForms\Labels\Font"));
         }
 
+        // a framework style's fore colour, and each state's, is black until a theme sets it
+        [Fact]
+        public void FrameworkStyleForeColorDefaultsToBlack()
+        {
+            var style = new C1FrameworkStylePropBag();
+            Assert.Equal(Color.Black, ((ColorProp)style.Children["ForeColor"]).Value);
+            Assert.Equal(Color.Black, ((ColorProp)style.Children["Hot"].Children["ForeColor"]).Value);
+        }
+
         [Fact]
         public void ThemeIsAppliedToTheControlTreeAndToAControlsOwnThemeChanged()
         {
