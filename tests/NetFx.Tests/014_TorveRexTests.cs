@@ -173,6 +173,22 @@ namespace NetFx.Tests
             Assert.Contains("/Prev 4 0 R", Obj(pdf, 6));
             Assert.DoesNotContain("Elsewhere", pdf);
         }
+
+        // Last is the last direct child, also when that child has children of its own
+        [Fact]
+        public void BookmarksLastIsTheLastDirectChild()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc._bookmarks.Add(new PdfBookmark("Chapter", 0, page, 700));
+            doc._bookmarks.Add(new PdfBookmark("Section 1", 1, page, 600));
+            doc._bookmarks.Add(new PdfBookmark("Section 2", 1, page, 500));
+            doc._bookmarks.Add(new PdfBookmark("Part", 2, page, 400));
+            string pdf = Save(doc, out byte[] bytes);
+
+            // 1 page, 2 page tree, 3 outlines, 4..7 bookmarks
+            Assert.Contains("/Last 6 0 R", Obj(pdf, 4));
+            Assert.Contains("/Last 7 0 R", Obj(pdf, 6));
+        }
             static int U16(byte[] b, int at) => (b[at] << 8) | b[at + 1];
         static uint U32(byte[] b, int at) => (uint)(b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3]);
 
