@@ -165,6 +165,25 @@ public class PdfWriterTests
         Assert.Contains(objects.Values, o => o.Contains("/Title (Second page)") && o.Contains("/Dest [ " + kids[1].Groups[1].Value + " 0 R /XYZ"));
     }
 
+    // A TrueType font written without embedding names itself the same way in the font and its descriptor, as a PDF
+    // name.
+    [Fact]
+    public void ANotEmbeddedTrueTypeFontNamesItsBaseFontAsItsDescriptor()
+    {
+        var doc = new C1.Xaml.Pdf.TorveRexDocument { EmbedTrueTypeFonts = false };
+        var font = new C1.Xaml.Pdf.Font(C1.Xaml.Pdf.PdfFontStyle.Regular, 12, File.ReadAllBytes(Fonts + "DejaVuSans.ttf"));
+        doc.DrawString("Hello", font, Windows.UI.Color.FromArgb(255, 0, 0, 0), new Windows.Foundation.Rect(72, 72, 300, 40));
+
+        var ms = new MemoryStream();
+        doc.Save(ms);
+        var objects = ReadObjects(Latin1(ms.ToArray()));
+        string trueType = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Subtype /TrueType"));
+        string descriptor = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Type /FontDescriptor"));
+        string name = System.Text.RegularExpressions.Regex.Match(descriptor, @"/FontName (\S+)").Groups[1].Value;
+        Assert.StartsWith("/", name);
+        Assert.Contains("/BaseFont " + name, trueType);
+    }
+
     // Form fields and notes: a text box and a check box become widgets of the page and fields of the document's
     // form (each with its appearance streams), a square note gets its popup and appearance; the page lists them all.
     [Fact]
