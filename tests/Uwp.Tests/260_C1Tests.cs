@@ -33,6 +33,35 @@ public class FontReaderTests
         Assert.Equal(3, sans.GetCountMetrics("a b\uE000"));
     }
 
+    // A trimmed (format 6) character map starts at its first code: DejaVu Sans's Macintosh table (first code 0) is
+    // made the Windows one and moved to start at 32, so 'A' (65) takes the glyph of entry 33, that of '!'.
+    [Fact]
+    public void ATrimmedCharacterMapStartsAtItsFirstCode()
+    {
+        byte[] ttf = File.ReadAllBytes(Fonts + "DejaVuSans.ttf");
+        int U16(int at) => (ttf[at] << 8) | ttf[at + 1];
+        int U32(int at) => (U16(at) << 16) | U16(at + 2);
+        int cmap = 0;
+        for (int i = 0; i < U16(4); i++)
+            if (System.Text.Encoding.ASCII.GetString(ttf, 12 + 16 * i, 4) == "cmap")
+                cmap = U32(12 + 16 * i + 8);
+        int windows = 0, mac = 0;
+        for (int i = 0; i < U16(cmap + 2); i++)
+        {
+            int rec = cmap + 4 + 8 * i;
+            if (U16(rec) == 3 && U16(rec + 2) == 1) windows = rec;
+            if (U16(rec) == 1 && U16(rec + 2) == 0) mac = rec;
+        }
+        int trimmed = cmap + U32(mac + 4);
+        Assert.Equal(6, U16(trimmed));
+        Assert.Equal(0, U16(trimmed + 6));
+        Array.Copy(ttf, mac + 4, ttf, windows + 4, 4);
+        ttf[trimmed + 7] = 32;
+
+        var font = RawFontSubSet.GetFontSubSet(ttf);
+        Assert.Equal(Read("DejaVuSans.ttf").GetMetrics('!', false).Index, font.GetMetrics('A', false).Index);
+    }
+
     // A vertical form comes from the font's vertical features only: DejaVu Sans has none, so its other single
     // substitutions (stylistic 'a' and 'l', dotless 'i' and 'j') leave the glyphs of vertical text as they are.
     [Fact]
