@@ -39,6 +39,18 @@ namespace NetFx.Tests
             }
         }
 
+        // behind the licence refusal: a grid's one row stays when the row count is set to 0, and the setter returns
+        [Fact]
+        public async System.Threading.Tasks.Task RowCountOfZeroKeepsTheLastRowAndReturns()
+        {
+            var grid = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(C1.Win.C1Sizer.Grid));
+            var rows = (RowCollection)typeof(RowCollection).GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic,
+                null, new[] { typeof(C1.Win.C1Sizer.Grid), typeof(int) }, null).Invoke(new object[] { grid, 1 });
+            var set = System.Threading.Tasks.Task.Run(() => rows.Count = 0);
+            Assert.Same(set, await System.Threading.Tasks.Task.WhenAny(set, System.Threading.Tasks.Task.Delay(5000)));
+            Assert.Equal(1, rows.Count);
+        }
+
         [Fact]
         public void StylePaintsItsGradientAndNothingWhenTransparent()
         {
