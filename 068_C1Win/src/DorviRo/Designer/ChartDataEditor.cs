@@ -284,6 +284,7 @@ namespace C1.Win.DorviRo.Designer
 			if( list.Count > 0 )
 			{
 				dataGrid.DataSource = dt;
+				dataGrid.TableStyles.Clear();
 				dataGrid.TableStyles.Add(tstyle);
 			}
 			
