@@ -246,6 +246,8 @@ namespace C1.Win.DorviRo.Designer
 		{
 			// A null entry in m_dataSources stands for the "none" item. For a web chart, the
 			// entry's text is resolved to a component through GetSelectedDataSource.
+			if (cboxDataSource.SelectedIndex < 0)
+				return;
 			object ds = m_dataSources[cboxDataSource.SelectedIndex];
 			if (m_originalChart.m_webChart != null)
 			{
