@@ -714,6 +714,25 @@ namespace NetFx.Tests
             }
         }
 
+        // the data page is loaded again when the series change: the grid takes the new table's columns
+        [Fact]
+        public void WizardDataPageReloadsAfterTheSeriesChange()
+        {
+            using (DorviRo chart = NewChart())
+            using (var page = new System.Windows.Forms.Form())
+            {
+                var editor = new C1.Win.DorviRo.Designer.ChartDataEditor();
+                page.Controls.Add(editor);
+                page.Show();
+                AddSeries(chart, new double[] { 1, 2 }, new double[] { 10, 20 }, Color.Red);
+                editor.Chart = chart;
+                AddSeries(chart, new double[] { 1, 2 }, new double[] { 30, 40 }, Color.Blue);
+                editor.Reload();
+                Assert.Equal(4, editor.DataTable.Columns.Count);
+                Assert.Equal(4, editor.DataGrid.TableStyles[0].GridColumnStyles.Count);
+            }
+        }
+
         // 261's StatisticalData on 069's data arrays: a series' values summed up, holes left out, the figures computed
         // again when the data changes
         [Fact]
