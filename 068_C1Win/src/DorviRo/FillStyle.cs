@@ -283,6 +283,7 @@ namespace C1.Win.DorviRo
 			_gradientStyle = style._gradientStyle;
 			_hatchStyle = style._hatchStyle;
 			_img = style._img;
+			ResetCache();
 		}
 		/// <summary>
 		/// Gets or sets the fill color.
