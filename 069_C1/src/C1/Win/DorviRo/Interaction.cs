@@ -348,6 +348,7 @@ namespace C1.Win.DorviRo
 					m_startPos.X = me.X;
 					m_startPos.Y = me.Y;
 					m_multipPos = m_startPos;
+					m_curPos = m_startPos;
 				}
 				else
 				{					
@@ -367,7 +368,7 @@ namespace C1.Win.DorviRo
 
 			if (m_capture)
 			{
-				if (me != null)
+				if (me != null && m_action != ActionKind.Zoom)
 				{
 					m_curPos.X = me.X;
 					m_curPos.Y = me.Y;
@@ -662,7 +663,7 @@ namespace C1.Win.DorviRo
 										if (tempYup < (double)m_rangeX)
 											tempYup = m_rangeX;
 										double newYmin = tempCurX - ytoZero * tempYup;
-										double newYmax = m_area.GetAxisX().Minimum() + tempYup;
+										double newYmax = newYmin + tempYup;
 										te.MinX = newYmin;
 										te.MaxX = newYmax;
 									}
@@ -675,7 +676,7 @@ namespace C1.Win.DorviRo
 										if (tempYup < (double)m_rangeY)
 											tempYup = m_rangeY;
 										double newYmin = tempCurY - ytoZero * tempYup;
-										double newYmax = m_area.GetAxisY().Minimum() + tempYup;
+										double newYmax = newYmin + tempYup;
 										te.MinY = newYmin;
 										te.MaxY = newYmax;
 									}
@@ -692,7 +693,7 @@ namespace C1.Win.DorviRo
 									if (tempYup < (double)m_rangeY2)
 										tempYup = m_rangeY2;
 									double newYmin = tempCurY - ytoZero * tempYup;
-									double newYmax = m_area.GetAxisY2().Minimum() + tempYup;
+									double newYmax = newYmin + tempYup;
 									te.MinY2 = newYmin;
 									te.MaxY2 = newYmax;
 								}
