@@ -891,6 +891,38 @@ namespace NetFx.Tests
             }
         }
 
+        [Fact]
+        public void ZoomFrameReleasedOutsideThePlotStopsAtItsEdge()
+        {
+            using (DorviRo chart = NewInteractiveChart("Zoom"))
+            {
+                double max = chart.ChartArea.AxisX.Max;
+                Point a = Pixel(chart, 2, 20), b = Pixel(chart, max, 80);
+                Mouse(chart, "Down", a.X, a.Y);
+                Mouse(chart, "Move", b.X + 40, b.Y);
+                Mouse(chart, "Up", b.X + 40, b.Y);
+                Assert.InRange(chart.ChartArea.AxisX.Min, 1.8, 2.2);
+                Assert.InRange(chart.ChartArea.AxisX.Max, max - 0.2, max + 0.2);
+            }
+        }
+
+        [Fact]
+        public void DraggingWithTheScaleActionKeepsThePressedPointInPlace()
+        {
+            using (DorviRo chart = NewInteractiveChart("Scale"))
+            {
+                double min = chart.ChartArea.AxisX.Min, max = chart.ChartArea.AxisX.Max;
+                double at = (5 - min) / (max - min);
+                Point a = Pixel(chart, 5, 50);
+                Mouse(chart, "Down", a.X, a.Y);
+                Mouse(chart, "Move", a.X, a.Y + 30);
+                Mouse(chart, "Up", a.X, a.Y + 30);
+                double newMin = chart.ChartArea.AxisX.Min, newMax = chart.ChartArea.AxisX.Max;
+                Assert.True(newMax - newMin > max - min);
+                Assert.Equal(at, (5 - newMin) / (newMax - newMin), 3);
+            }
+        }
+
         // the X axis' scroll bar over the scale 0 to 10, showing a fifth of it
         static AxisScrollBar ShowScrollBar(DorviRo chart, double value)
         {
