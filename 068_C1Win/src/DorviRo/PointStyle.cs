@@ -64,6 +64,9 @@ namespace C1.Win.DorviRo
 			ps.m_pointIndex = this.m_pointIndex;
 			ps.m_seriesIndex = this.m_seriesIndex;
 
+			if(m_fillStyle != null)
+				ps.m_fillStyle.CopyFrom(this.m_fillStyle);
+
 			return ps;
 		}
 
