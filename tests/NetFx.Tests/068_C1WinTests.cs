@@ -477,6 +477,18 @@ namespace NetFx.Tests
             }
         }
 
+        [Fact]
+        public void ClonedPointStyleKeepsItsFill()
+        {
+            var style = new PointStyle();
+            style.FillStyle.Color1 = Color.Orange;
+            style.FillStyle.FillType = FillTypeEnum.Hatch;
+            var clone = (PointStyle)((ICloneable)style).Clone();
+            Assert.Equal(Color.Orange.ToArgb(), clone.FillStyle.Color1.ToArgb());
+            Assert.Equal(FillTypeEnum.Hatch, clone.FillStyle.FillType);
+            Assert.NotSame(style.FillStyle, clone.FillStyle);
+        }
+
         static Bitmap PaintFace(System.Windows.Forms.Control control)
         {
             var bmp = new Bitmap(control.Width, control.Height);
