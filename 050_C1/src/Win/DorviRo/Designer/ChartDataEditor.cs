@@ -282,6 +282,7 @@ namespace C1.Win.DorviRo.Designer
 			if (seriesList.Count > 0)
 			{
 				dataGrid.DataSource = m_dataTable;
+				dataGrid.TableStyles.Clear();
 				dataGrid.TableStyles.Add(dgts);
 			}
 			dataChanged = true;
