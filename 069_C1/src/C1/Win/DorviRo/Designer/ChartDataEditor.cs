@@ -269,6 +269,7 @@ namespace C1.Win.DorviRo.Designer
 				if(sl.Count > 0)
 				{
 					this.dataGrid.DataSource = dt;
+					this.dataGrid.TableStyles.Clear();
 					this.dataGrid.TableStyles.Add(gridStyle);
 				}
 			}
