@@ -409,6 +409,7 @@ namespace C1.Win.DorviRo
 					prevPoint.X = e.X;
 					prevPoint.Y = e.Y;
 					stPoint = prevPoint;
+					curPoint = prevPoint;
 				}
 				else
 				{
@@ -431,7 +432,7 @@ namespace C1.Win.DorviRo
 			// capture is active.
 			if (_isCapture)
 			{
-				if (e != null)
+				if (e != null && m_action != ActionEnum.Zoom)
 				{
 					curPoint.X = e.X;
 					curPoint.Y = e.Y;
@@ -591,11 +592,8 @@ namespace C1.Win.DorviRo
 										// delta, so repeated scaling cannot collapse the axis.
 										if (xr < m_xmindelta)
 											xr = m_xmindelta;
-										x1 = x0 + xr;
-										// The new minimum is set last because x1 is built from the
-										// old x0 first and is then overwritten by the recentred
-										// range. Only x0 is recentred on the anchor.
 										x0 = xd - xn * xr;
+										x1 = x0 + xr;
 										maybeGetPowerValues(m_area.AxisX, ref x0, ref x1);
 										tr_args.MinX = x0;
 										tr_args.MaxX = x1;
@@ -613,8 +611,8 @@ namespace C1.Win.DorviRo
 										yr *= scaleStep;
 										if (yr < m_ymindelta)
 											yr = m_ymindelta;
-										y1 = y0 + yr;
 										y0 = yd - yn * yr;
+										y1 = y0 + yr;
 										maybeGetPowerValues(m_area.AxisY, ref y0, ref y1);
 										tr_args.MinY = y0;
 										tr_args.MaxY = y1;
@@ -631,15 +629,13 @@ namespace C1.Win.DorviRo
 										x0 = m_area.AxisX.Min;
 										x1 = m_area.AxisX.Max;
 										xd = maybeGetLogValues(m_area.AxisX, ref x0, ref x1, xd);
-										// This recomputes the span from the raw axis values, even
-										// when x0 and x1 have already been converted to log space.
-										xr = m_area.AxisX.Max - m_area.AxisX.Min;
-										xn = (xd - m_area.AxisX.Min)/xr;
+										xr = x1 - x0;
+										xn = (xd - x0)/xr;
 										xr *= scaleStep;
 										if (xr < m_xmindelta)
 											xr = m_xmindelta;
-										x1 = x0 + xr;
 										x0 = xd - xn * xr;
+										x1 = x0 + xr;
 										maybeGetPowerValues(m_area.AxisX, ref x0, ref x1);
 										tr_args.MinX = x0;
 										tr_args.MaxX = x1;
@@ -652,8 +648,8 @@ namespace C1.Win.DorviRo
 									yr *= scaleStep;
 									if (yr < m_y2mindelta)
 										yr = m_y2mindelta;
-									y1 = y0 + yr;
 									y0 = yd - yn * yr;
+									y1 = y0 + yr;
 									maybeGetPowerValues(m_area.AxisY2, ref y0, ref y1);
 									tr_args.MinY2 = y0;
 									tr_args.MaxY2 = y1;
