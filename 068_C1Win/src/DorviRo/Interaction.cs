@@ -405,6 +405,7 @@ namespace C1.Win.DorviRo
 					this.lastPoint.X = mouseArgs.X;
 					this.lastPoint.Y = mouseArgs.Y;
 					this.startPoint = this.lastPoint;
+					this.currentPoint = this.lastPoint;
 				}
 				else
 				{
@@ -425,9 +426,10 @@ namespace C1.Win.DorviRo
 			}
 			if (this.isCapturing)
 			{
-				if (mouseArgs != null)
+				if (mouseArgs != null && this.activeAction != ActionKind.Zoom)
 				{
-					// Must be updated before ApplyZoom, which reads currentPoint.
+					// A zoom keeps the point DoZoom clamped to the plot, which ApplyZoom reads; other
+					// actions take the release point.
 					this.currentPoint.X = mouseArgs.X;
 					this.currentPoint.Y = mouseArgs.Y;
 				}
@@ -563,7 +565,7 @@ namespace C1.Win.DorviRo
 											rangeX = this.minRangeX;
 										}
 										args.MinX = anchorX - relative * rangeX;
-										args.MaxX = this.area.GetXAxis().ao() + rangeX;
+										args.MaxX = args.MinX + rangeX;
 									}
 									if (useY)
 									{
@@ -575,7 +577,7 @@ namespace C1.Win.DorviRo
 											rangeY = this.minRangeY;
 										}
 										args.MinY = anchorY - relative * rangeY;
-										args.MaxY = this.area.GetYAxis().ao() + rangeY;
+										args.MaxY = args.MinY + rangeY;
 									}
 								}
 							}
@@ -589,7 +591,7 @@ namespace C1.Win.DorviRo
 									rangeY2 = this.minRangeY2;
 								}
 								args.MinY2 = anchorY - relativeY2 * rangeY2;
-								args.MaxY2 = this.area.GetZAxis().ao() + rangeY2;
+								args.MaxY2 = args.MinY2 + rangeY2;
 							}
 							this.area.GetOwnerChart().OnTransform(this, args);
 						}
