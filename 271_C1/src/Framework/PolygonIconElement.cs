@@ -95,7 +95,9 @@ namespace C1.Framework
 			{
 				// AddPolygon always closes the figure, whatever IsClosed is. IsClosed only selects
 				// fill or stroke.
-				path.AddPolygon(_points);
+				// An empty array has nothing to add; AddPolygon would throw.
+				if ( _points.Length > 0 )
+					path.AddPolygon(_points);
 				// setting this value afterwards in case 
 				// somebody resets the points inside other
 				// eventhandlers
