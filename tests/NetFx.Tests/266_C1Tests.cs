@@ -239,6 +239,41 @@ namespace NetFx.Tests
             Assert.Throws<ArgumentException>(() => set.Add(new C1PathIcon("c")));
             Assert.Equal("a", set[new Size(16, 16)].Key);
         }
+
+        // Icons without a key, an image list, a font or text compare unequal to (or equal with) others instead of throwing.
+        [Fact]
+        public void IconsWithoutKeyImageListOrFontCompareWithoutThrowing()
+        {
+            Assert.False(new C1BitmapIcon().Equals(new C1BitmapIcon("k", new Size(16, 16), Color.Empty, null)));
+            Assert.False(new C1BitmapIcon().Equals(new C1BitmapIcon { ImageList = new ImageList() }));
+            Assert.False(new C1FontIcon().Equals(new C1FontIcon { Key = "k" }));
+            Assert.True(new C1FontIcon().Equals(new C1FontIcon()));
+        }
+
+        // A composite icon holding another composite icon goes through XML with both levels.
+        [Fact]
+        public void CompositeIconWithANestedCompositeGoesThroughXml()
+        {
+            var inner = new C1CompositeIcon { Key = "inner" };
+            inner.Icons.Add(new C1PathIcon("p", new Size(16, 16), Color.Black, "M 0,0 L 1,1"));
+            var outer = new C1CompositeIcon { Key = "outer" };
+            outer.Icons.Add(inner);
+            var sb = new System.IO.StringWriter();
+            using (var w = System.Xml.XmlWriter.Create(sb))
+                outer.WriteXml(w);
+            var doc = new System.Xml.XmlDocument();
+            doc.LoadXml(sb.ToString());
+            var copy = new C1CompositeIcon();
+            copy.ReadXml(doc.DocumentElement);
+            Assert.Equal("inner", Assert.IsType<C1CompositeIcon>(Assert.Single(copy.Icons)).Key);
+        }
+
+        // A polygon icon with no points draws nothing instead of failing its layout.
+        [Fact]
+        public void PolygonIconWithoutPointsDrawsNothing()
+        {
+            Assert.Equal(0, Inked(new C1PolygonIcon("none") { Points = new PointF[0], Color = Color.Black, Size = new Size(10, 10) }, 10));
+        }
     
         [Fact]
         public void ButtonItemAnswersForTheElementAndInvokesIt()
@@ -316,6 +351,48 @@ namespace NetFx.Tests
                 } while (e.HasMorePages && pages < 10);
             }
             Assert.Equal(3, pages);
+        }
+
+        // A row holding a cell past the grid's last column is laid out; its cells in the columns take their places.
+        [Fact]
+        public void GridPanelLaysOutARowWithACellPastItsColumns()
+        {
+            var grid = new GridPanel(1, 1);
+            var first = new Element { Size = new Size(20, 10) };
+            grid.Rows[0][0].Element = first;
+            grid.Rows[0][1].Element = new Element { Size = new Size(20, 10) };
+            using (var bmp = new Bitmap(100, 100))
+            using (var g = Graphics.FromImage(bmp))
+                grid.Layout(g);
+            Assert.Equal(grid.Columns[0].Left, first.Left);
+        }
+
+        // Content that is neither text nor image is formatted with the style it is rendered with, also for an element
+        // without a style of its own.
+        [Fact]
+        public void ElementWithoutItsOwnStyleRendersANumber()
+        {
+            var e = new Element();
+            using (var bmp = new Bitmap(60, 30))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                e.RenderContent(new C1.Framework.Style(), g, 42, new Rectangle(0, 0, 60, 30));
+                Assert.Contains(true, System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 60 * 30),
+                    i => bmp.GetPixel(i % 60, i / 60).GetBrightness() < 0.5f));
+            }
+        }
+
+        // A repeat button whose interval is zero is pressed and released.
+        [Fact]
+        public void RepeatButtonWithAZeroIntervalIsPressed()
+        {
+            var button = new RepeatButtonElement((C1.Framework.Style)null) { Interval = 0 };
+            int clicks = 0;
+            button.Click += (s, e) => clicks++;
+            button.OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            button.OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            Assert.Equal(1, clicks);
         }
             [AttributeUsage(AttributeTargets.Class)]
         class EndUserLocalizeOptionsAttribute : Attribute
