@@ -353,6 +353,21 @@ namespace NetFx.Tests
             Assert.Equal(3, pages);
         }
 
+        // A row spread over its width with a hidden child between the visible ones puts the last child at the right edge.
+        [Fact]
+        public void RowSpreadWithAHiddenChildEndsAtTheRightEdge()
+        {
+            var row = new RowPanel(new C1.Framework.Style { HorizontalAlignment = Alignment.Spread }) { Size = new Size(100, 20) };
+            var last = new Element { Size = new Size(10, 10) };
+            row.Children.Add(new Element { Size = new Size(10, 10) });
+            row.Children.Add(new Element { Size = new Size(10, 10), Visible = false });
+            row.Children.Add(last);
+            using (var bmp = new Bitmap(100, 20))
+            using (var g = Graphics.FromImage(bmp))
+                row.Layout(g);
+            Assert.Equal(row.ContentBounds.Right, last.Bounds.Right);
+        }
+
         // A row holding a cell past the grid's last column is laid out; its cells in the columns take their places.
         [Fact]
         public void GridPanelLaysOutARowWithACellPastItsColumns()
