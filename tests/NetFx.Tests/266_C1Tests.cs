@@ -197,6 +197,32 @@ namespace NetFx.Tests
             foreach (var l in new[] { plain, padded, zero, commented }) l.FindForm().Close();
         }
 
+        // An anchor with a name and no href, in a block or in a span, is plain text, not a blue link.
+        [Fact]
+        public void SuperLabelShowsANamedAnchorWithoutHrefAsPlainText()
+        {
+            var label = OnForm(new Label { Size = new Size(200, 50), BackColor = Color.White, Text = "<a name='n'>named</a> <span><a name='m'>anchor</a></span>" });
+            using (var bmp = new Bitmap(label.Width, label.Height))
+            {
+                label.DrawToBitmap(bmp, new Rectangle(Point.Empty, label.Size));
+                Assert.Contains(true, System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, bmp.Width * bmp.Height),
+                    i => bmp.GetPixel(i % bmp.Width, i / bmp.Width).GetBrightness() < 0.5f));
+                Assert.DoesNotContain(true, System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, bmp.Width * bmp.Height),
+                    i => { Color c = bmp.GetPixel(i % bmp.Width, i / bmp.Width); return c.B > 150 && c.R < 100 && c.G < 100; }));
+            }
+            label.FindForm().Close();
+        }
+
+        // A tag.class rule matched by the element's first class holds while its later class matches none.
+        [Fact]
+        public void SuperLabelKeepsATagClassRuleOfAnEarlierClass()
+        {
+            var plain = OnForm(new Label { Size = new Size(300, 150), Text = "<div class='a b'>text</div>" });
+            var classed = OnForm(new Label { Size = new Size(300, 150), Text = "<style>div.a { padding: 40px }</style><div class='a b'>text</div>" });
+            Assert.True(classed.Measure().Height >= plain.Measure().Height + 35);
+            foreach (var l in new[] { plain, classed }) l.FindForm().Close();
+        }
+
         static int Inked(C1Icon icon, int size)
         {
             IconElement e = IconElement.CreateElement(icon);
