@@ -412,6 +412,7 @@ namespace C1.Win.GaldaZo
 				// Already visible: the rows from TopIndex up to indx fit in the client height.
 				if (index == indx && tot <= cl) return;
 
+				index = indx;
 				tot = GetItemHeight(index);
 				// An item at least as tall as the view is simply placed at the top.
 				if (tot >= cl)
@@ -427,7 +428,7 @@ namespace C1.Win.GaldaZo
 				}
 
 				// Stop at the last top index whose rows, through indx, still fit in one page.
-				TopIndex = (tot <= cl ? index : index + 1);
+				TopIndex = (tot <= cl ? index + 1 : index + 2);
 			}
 		}
 
