@@ -306,6 +306,7 @@ namespace C1.Win.GaldaZo
             }
             // The item already fits below TopIndex.
             if ((i == index) && (lastHeight <= h)) return;
+            i = index;
             lastHeight = this.GetItemHeight(i);
             // An item taller than the client area is shown from its top.
             if (lastHeight >= h)
@@ -318,8 +319,8 @@ namespace C1.Win.GaldaZo
             --i;
             for (; i >= 0 && lastHeight < h; lastHeight += this.GetItemHeight(i), --i) ;
             if (lastHeight <= h)
-                this.TopIndex = i;
-            else this.TopIndex = i + 1;
+                this.TopIndex = i + 1;
+            else this.TopIndex = i + 2;
         }
         /// <summary>
         /// Only families that report a Regular style are listed or accepted by the picker's key
