@@ -61,7 +61,7 @@ internal class NumericEditCalculatorProvider : UiaControl
   public override IRawElementProviderFragment Navigate(NavigateDirection direction)
   {
     IRawElementProviderSimple[] embeddedFragmentRoots1 = this.GetEmbeddedFragmentRoots();
-    IRawElementProviderSimple[] embeddedFragmentRoots2 = this.FragmentRoot.GetEmbeddedFragmentRoots();
+    IRawElementProviderSimple[] embeddedFragmentRoots2 = this.FragmentRoot?.GetEmbeddedFragmentRoots() ?? new IRawElementProviderSimple[0];
     int index = 0;
     while (index < embeddedFragmentRoots2.Length && embeddedFragmentRoots2[index] != this)
       ++index;
