@@ -267,6 +267,39 @@ namespace NetFx.Tests
             }
         }
 
+        // a calculator standing on its own (no drop-down around it) has no root: navigating from it finds nothing
+        [Fact]
+        public void UiAutomation_ACalculatorWithoutItsDropDownNavigatesToNothing()
+        {
+            using (var calculator = new NumericEditCalculator())
+            {
+                object calc = Uia(calculator);
+                Assert.Null(Call(calc, "Navigate", 0));            // NavigateDirection.Parent
+                Assert.Null(Call(calc, "Navigate", 1));            // NextSibling
+                Assert.Null(Call(calc, "Navigate", 3));            // FirstChild: its keys are no UI Automation children
+            }
+        }
+
+        // the typed text the IME or a paste leaves is compared with the text before it: the common prefix and suffix
+        // end at the first character that differs, so the changed span holds every character that changed
+        [Fact]
+        public void TextDiff_TheChangedSpanEndsTheCommonPrefixAndSuffixAtTheFirstDifference()
+        {
+            Type type = typeof(C1TextBox).Assembly.GetType("TextDiffTracker");
+            // "ab" of "abcd" pasted over by "xb", the caret after the paste
+            object tracker = Activator.CreateInstance(type, "abcd", 4, 0);
+            type.GetMethod("SetText").Invoke(tracker, new object[] { "xbcd", 2, 0 });
+            Assert.Equal(0, type.GetProperty("CommonPrefixLength").GetValue(tracker));
+            Assert.Equal("abcd", type.GetProperty("OldChangedText").GetValue(tracker));
+            Assert.Equal("xbcd", type.GetProperty("NewChangedText").GetValue(tracker));
+
+            // the caret at the start, "a" and "c" replaced after it
+            tracker = Activator.CreateInstance(type, "abcd", 0, 0);
+            type.GetMethod("SetText").Invoke(tracker, new object[] { "xbyd", 0, 0 });
+            Assert.Equal("abc", type.GetProperty("OldChangedText").GetValue(tracker));
+            Assert.Equal("xby", type.GetProperty("NewChangedText").GetValue(tracker));
+        }
+
         [Fact]
         public void VisualStyle_ButtonTakesItsContainersStyleUntilItsOwnIsSet()
         {
@@ -637,6 +670,19 @@ namespace NetFx.Tests
             Send(focused, WM_CHAR, '\r');
             Assert.False(number.DroppedDown);
             Assert.Equal(17m, number.Value);
+        }
+
+        // a UI Automation client sets the numeric editor's value as a number: the editor holds that number, not the
+        // number its text form gives back
+        [Fact]
+        public void NumericEdit_AValueSetThroughUiAutomationIsKeptWhole()
+        {
+            var number = Editor<C1NumericEdit>();
+            number.DataType = typeof(double);
+            object provider = typeof(C1NumericEdit).GetMethod("CreateUiaProvider", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(number, null);
+            provider.GetType().GetMethod("SetValue", new[] { typeof(double) }).Invoke(provider, new object[] { 1.0 / 3 });
+            Assert.Equal(1.0 / 3, Assert.IsType<double>(number.Value));
+            number.Dispose();
         }
 
         [Fact]
