@@ -300,6 +300,20 @@ namespace NetFx.Tests
             Assert.Equal("xby", type.GetProperty("NewChangedText").GetValue(tracker));
         }
 
+        // a navigator button disposed with its toolbar leaves it and lets its image go
+        [Fact]
+        public void NavigatorButton_DisposedLeavesItsToolbar()
+        {
+            using (var toolBar = new ToolStrip())
+            {
+                var button = (ToolStripItem)Activator.CreateInstance(typeof(C1TextBox).Assembly.GetType("HighlightingToolButton"), 1);
+                toolBar.Items.Add(button);
+                button.Dispose();
+                Assert.True(button.IsDisposed);
+                Assert.Empty(toolBar.Items);
+            }
+        }
+
         [Fact]
         public void VisualStyle_ButtonTakesItsContainersStyleUntilItsOwnIsSet()
         {
