@@ -69,7 +69,7 @@ internal class ListItemProvider : ElementProviderBase, System.Windows.Automation
 	{
 		bool visible = (sender as System.Windows.Forms.Control).Visible;
 		// Visibility is mapped to IsOffscreen, with the old value assumed to be the opposite.
-		this.RaiseUiaEvent(new System.Windows.Automation.AutomationPropertyChangedEventArgs(System.Windows.Automation.AutomationElementIdentifiers.IsOffscreenProperty, !visible, visible));
+		this.RaiseUiaEvent(new System.Windows.Automation.AutomationPropertyChangedEventArgs(System.Windows.Automation.AutomationElementIdentifiers.IsOffscreenProperty, visible, !visible));
 	}
 
 	private void OnFocusChanged(object sender, System.EventArgs e)
