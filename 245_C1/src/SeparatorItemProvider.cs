@@ -68,7 +68,7 @@ internal class SeparatorItemProvider : ElementProviderBase
 		bool visible = (sender as System.Windows.Forms.Control).Visible;
 		// A hidden element is reported through IsOffscreen, with the old value taken as the
 		// opposite of the new one.
-		this.RaiseUiaEvent(new System.Windows.Automation.AutomationPropertyChangedEventArgs(System.Windows.Automation.AutomationElementIdentifiers.IsOffscreenProperty, !visible, visible));
+		this.RaiseUiaEvent(new System.Windows.Automation.AutomationPropertyChangedEventArgs(System.Windows.Automation.AutomationElementIdentifiers.IsOffscreenProperty, visible, !visible));
 	}
 
 	private void OnFocusChanged(object sender, System.EventArgs e)
