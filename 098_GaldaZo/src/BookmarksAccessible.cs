@@ -84,7 +84,7 @@ internal class SeparatorItemProvider : ElementProviderBase
     private void SourceItem_VisibleChanged(object sender, EventArgs e)
     {
         var isVis = (sender as Control).Visible;
-        this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsOffscreenProperty, !isVis, isVis));
+        this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsOffscreenProperty, isVis, !isVis));
     }
 
     private void SourceItem_Focus(object sender, EventArgs e)
@@ -256,7 +256,7 @@ internal class ListItemProvider : ElementProviderBase, IScrollItemProvider
     private void SourceItem_VisibleChanged(object sender, EventArgs e)
     {
         var isVis = (sender as Control).Visible;
-        this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsOffscreenProperty, !isVis, isVis));
+        this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsOffscreenProperty, isVis, !isVis));
     }
 
     private void SourceItem_Focus(object sender, EventArgs e)
