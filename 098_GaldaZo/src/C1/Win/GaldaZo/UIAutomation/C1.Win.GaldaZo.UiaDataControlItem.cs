@@ -75,8 +75,8 @@ namespace C1.Win.GaldaZo.UIAutomation
             var value = Item.Visible;
             this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(
                 AutomationElementIdentifiers.IsOffscreenProperty,
-                !value,
-                value));
+                value,
+                !value));
         }
         private void OnFocusedChanged(object sender, EventArgs e)
         {
