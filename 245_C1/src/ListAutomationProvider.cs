@@ -193,7 +193,7 @@ internal class ListAutomationProvider : C1.Win.GaldaZo.UIAutomation.UiaControl, 
 
 	public override System.Windows.Automation.Provider.IRawElementProviderFragment Navigate(System.Windows.Automation.Provider.NavigateDirection direction)
 	{
-		System.Windows.Automation.Provider.IRawElementProviderSimple[] siblings = FragmentRoot.GetEmbeddedFragmentRoots();
+		System.Windows.Automation.Provider.IRawElementProviderSimple[] siblings = FragmentRoot?.GetEmbeddedFragmentRoots() ?? new System.Windows.Automation.Provider.IRawElementProviderSimple[0];
 		System.Windows.Automation.Provider.IRawElementProviderSimple[] childProviders = GetEmbeddedFragmentRoots();
 		// If this provider is not among its siblings, index ends equal to the array length and
 		// both sibling moves return null.
