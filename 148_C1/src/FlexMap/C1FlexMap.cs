@@ -557,13 +557,13 @@ namespace C1.FlexMap
 		public void ZoomDelta(double delta)
 		{
 			// Clamps to MinZoom..MaxZoom, whereas the Zoom setter only checks the fixed 0..20
-			// range. It writes the field directly, so ZoomChanged is not raised here.
+			// range. The Zoom setter raises ZoomChanged when the value changes.
 			double newZoom = _zoom + delta;
 			if (newZoom < MinZoom)
 				newZoom = MinZoom;
 			if (newZoom > MaxZoom)
 				newZoom = MaxZoom;
-			_zoom = newZoom;
+			Zoom = newZoom;
 		}
 
 		/// <summary>
