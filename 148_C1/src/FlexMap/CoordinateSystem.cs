@@ -122,9 +122,9 @@ namespace C1.FlexMap
 		{
 			var rawRect = ActualLimitBounds;
 			// Maps the bounds onto 0..1. Example with the fallback bounds: (0, 0) becomes (0.5,
-			// 0.5), and Unproject gives (0, 0) back. Math.Abs mirrors points left of or above the
-			// bounds' origin, so for those points Unproject does not return the input.
-			return new Point(Math.Abs(longLat.X - rawRect.X) / rawRect.Width, Math.Abs(longLat.Y - rawRect.Y) / rawRect.Height);
+			// 0.5), and Unproject gives (0, 0) back. Points left of or above the bounds' origin
+			// give negative values.
+			return new Point((longLat.X - rawRect.X) / rawRect.Width, (longLat.Y - rawRect.Y) / rawRect.Height);
 		}
 
 		public Point Unproject(Point point)
