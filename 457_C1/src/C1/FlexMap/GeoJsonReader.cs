@@ -125,6 +125,8 @@ namespace C1.FlexMap
 		{
 			// The first coordinate in GeoJSON is longitude and the second is latitude, and they
 			// are passed in that order.
+			if (point.Coordinates == null)
+				return null;
 			return new GeoPoint(point.Coordinates.X, point.Coordinates.Y);
 		}
 
