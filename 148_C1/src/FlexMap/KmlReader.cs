@@ -16,7 +16,7 @@ namespace C1.FlexMap
         private enum KmlDataType:int
         {
             Uint = 0, Short, Ushort, Float, Double, Bool, String,
-            Wstring, SharedString, SharedWstring, Vec2f, Vec3d, Icon
+            Wstring, SharedString, SharedWstring, Vec2f, Vec3d, Icon, Int
         }
 
         private class KmlSimpleField
@@ -336,6 +336,7 @@ namespace C1.FlexMap
             {
                 case KmlDataType.Uint:
                     return GeoGeometryRecordFieldType.Long;
+                case KmlDataType.Int:
                 case KmlDataType.Short:
                 case KmlDataType.Ushort:
                     return GeoGeometryRecordFieldType.Integer;
@@ -459,6 +460,8 @@ namespace C1.FlexMap
         {
             switch (typeString.Trim().ToUpper())
             {
+                case "INT":
+                    return KmlDataType.Int;
                 case "UINT":
                     return KmlDataType.Uint;
                 case "SHORT":
@@ -501,6 +504,8 @@ namespace C1.FlexMap
             {
                 switch (type)
                 {
+                    case KmlDataType.Int:
+                        return Convert.ToInt32(content, CultureInfo.InvariantCulture);
                     case KmlDataType.Uint:
                         return Convert.ToUInt32(content, CultureInfo.InvariantCulture);
                     case KmlDataType.Short:
