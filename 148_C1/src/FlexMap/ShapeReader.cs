@@ -43,7 +43,7 @@ namespace C1.FlexMap
 
             // Without a table each geometry still comes back, paired with null data.
             if (dbfStream == null)
-                return ret.Select(x => new GeoGeometryRecord(x, null));
+                return ret.Where(x => x != null).Select(x => new GeoGeometryRecord(x, null));
 
             IList<IDbfRecord> dbfRecords;
             try
@@ -57,17 +57,17 @@ namespace C1.FlexMap
             catch (Exception)
             {
                 // A table that cannot be read drops all attributes but keeps every geometry.
-                return ret.Select(x => new GeoGeometryRecord(x, null));
+                return ret.Where(x => x != null).Select(x => new GeoGeometryRecord(x, null));
             }
 
-            // Rows are matched to shapes by position. Null shapes were filtered out earlier, so a
-            // null shape in the file shifts every later row onto the wrong geometry. Shapes beyond
-            // the last row get null data.
+            // Rows are matched to shapes by position. Null shapes are still in place here, so each
+            // row stays with its own shape; they are dropped after pairing. Shapes beyond the last
+            // row get null data.
             return ret.Select((s, i) =>
                                        {
                                            var dbfData = i <= dbfRecords.Count - 1 ? new DbfRecordData(dbfRecords[i]) : null;
-                                           return new GeoGeometryRecord(s, dbfData);
-                                       });
+                                           return s == null ? null : new GeoGeometryRecord(s, dbfData);
+                                       }).Where(r => r != null);
         }
 
         private static IEnumerable<GeoGeometry> DecodeSpatial(Stream stream)
@@ -105,8 +105,9 @@ namespace C1.FlexMap
                 }
             }
 
-            // Null and MultiPatch records map to null geometry and are dropped here.
-            return records.Select(x => x.ToGeoGeometry()).Where(x => x != null);
+            // Null and MultiPatch records map to null geometry and are kept here, so positions stay
+            // aligned with the attribute rows; Read drops them after pairing.
+            return records.Select(x => x.ToGeoGeometry());
         }
 
         private enum ByteOrder
@@ -262,9 +263,7 @@ namespace C1.FlexMap
 
             public override void DecodeContent(byte[] data, ref int position)
             {
-                // The shape type int was already consumed by Decode. Adding 4 more bytes is kept
-                // as it stands.
-                position += IntSize;
+                // A Null record holds only the shape type int, which Decode already consumed.
             }
         }
 
@@ -356,17 +355,8 @@ namespace C1.FlexMap
 
                 Parts = parts;
 
-                var points = new List<EsriPointRecord>(NumPoints);
-                for (var i = 0; i < NumPoints; i++)
-                {
-                    // Points inside a part carry no per-point header. Each one is decoded with the
-                    // point type matching its parent so Z and M values are read.
-                    var record = new EsriPointRecord(ToPointType(Type));
-                    record.DecodeContent(data, ref position);
-                    points.Add(record);
-                }
-
-                Points = points;
+                Points = ReadPoints(data, ref position, ToPointType(Type), NumPoints,
+                    IntSize + 4 * DoubleSize + 2 * IntSize + NumParts * IntSize, ContentLength);
             }
 
             private static EsriShapeType ToPointType(EsriShapeType type)
@@ -412,19 +402,11 @@ namespace C1.FlexMap
             {
                 base.DecodeContent(data, ref position);
                 var pointCount = ReadInt(data, ref position, ByteOrder.LittleEndian);
-                // Each nested point is read with its own 12-byte header, so that size is the
-                // minimum per point. Non-point records inside the list are skipped, while their
-                // bytes are still consumed.
-                CheckCount(pointCount, data.Length - position, 3 * IntSize);
-                Points = new List<EsriPointRecord>(pointCount);
-                for (var i = 0; i < pointCount; i++)
-                {
-                    var record = Decode(data, ref position) as EsriPointRecord;
-                    if (record != null)
-                    {
-                        Points.Add(record);
-                    }
-                }
+                // Points carry no per-point header, so 16 bytes for X and Y is the minimum per point.
+                CheckCount(pointCount, data.Length - position, 2 * DoubleSize);
+                Points = ReadPoints(data, ref position,
+                    Type == EsriShapeType.MultiPointZ ? EsriShapeType.PointZ : Type == EsriShapeType.MultiPointM ? EsriShapeType.PointM : EsriShapeType.Point,
+                    pointCount, IntSize + 4 * DoubleSize + IntSize, ContentLength);
             }
         }
 
@@ -563,6 +545,49 @@ namespace C1.FlexMap
             // overflowing. A negative remainder means the header already ran past the data.
             if (count < 0 || remaining < 0 || count > remaining / itemSize)
                 throw new Exception("Shapefile has invalid content.");
+        }
+
+        private static List<EsriPointRecord> ReadPoints(byte[] data, ref int position, EsriShapeType pointType, int count, int contentRead, int contentLength)
+        {
+            // All X and Y pairs come first. Z and M values follow in separate arrays, each after a
+            // two-value range. M is optional after Z, so the record length decides.
+            var xyPosition = position;
+            position += count * 2 * DoubleSize;
+            var zPosition = -1;
+            if (pointType == EsriShapeType.PointZ)
+            {
+                zPosition = position + 2 * DoubleSize;
+                position = zPosition + count * DoubleSize;
+            }
+            var mPosition = -1;
+            if (pointType == EsriShapeType.PointM ||
+                (pointType == EsriShapeType.PointZ && contentLength * 2 >= contentRead + (position - xyPosition) + (count + 2) * DoubleSize))
+            {
+                mPosition = position + 2 * DoubleSize;
+                position = mPosition + count * DoubleSize;
+            }
+            var noData = BitConverter.GetBytes(double.NaN);
+            if (!BitConverter.IsLittleEndian)
+            {
+                Array.Reverse(noData);
+            }
+            var points = new List<EsriPointRecord>(count);
+            for (var i = 0; i < count; i++)
+            {
+                var item = new byte[4 * DoubleSize];
+                Buffer.BlockCopy(data, xyPosition + i * 2 * DoubleSize, item, 0, 2 * DoubleSize);
+                if (zPosition >= 0)
+                {
+                    Buffer.BlockCopy(data, zPosition + i * DoubleSize, item, 2 * DoubleSize, DoubleSize);
+                }
+                var mTarget = zPosition >= 0 ? 3 * DoubleSize : 2 * DoubleSize;
+                Buffer.BlockCopy(mPosition >= 0 ? data : noData, mPosition >= 0 ? mPosition + i * DoubleSize : 0, item, mTarget, DoubleSize);
+                var itemPosition = 0;
+                var record = new EsriPointRecord(pointType);
+                record.DecodeContent(item, ref itemPosition);
+                points.Add(record);
+            }
+            return points;
         }
 
         /// <summary>
