@@ -160,10 +160,10 @@ namespace C1.Win.Map
         private static string ColorToString(System.Drawing.Color clr)
         {
              // KML colours are ordered alpha, blue, green, red. Opaque red (A=255, R=255) gives
-             // ff0000ff. Components below 0x10 in A drop their leading zero, and any A of 0x80 or
-             // above makes the sum go negative as an int, but the "x" format still prints the full
-             // 8 hex digits.
-             return ((clr.A << 24) + (clr.B << 16) + (clr.G << 8) + clr.R).ToString("x", System.Globalization.CultureInfo.InvariantCulture);
+             // ff0000ff. Leading zeros are padded, so an A below 0x10 still gives 8 hex digits; any
+             // A of 0x80 or above makes the sum go negative as an int, and "x8" prints the same 8
+             // hex digits.
+             return ((clr.A << 24) + (clr.B << 16) + (clr.G << 8) + clr.R).ToString("x8", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private static XElement CreatePolyline(IEnumerable<GeoPoint> pts, XNamespace ns)
