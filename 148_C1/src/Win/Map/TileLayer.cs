@@ -49,7 +49,7 @@ namespace C1.Win.Map
 				// Setting the current value again returns without any check or notification.
 				if (_timeout == value)
 					return;
-				if (!(_timeout > 0))
+				if (!(value > 0))
 					throw new ArgumentOutOfRangeException("value", Strings.TileLayer.TimeoutShouldBePositive);
 				_timeout = value;
 			}
