@@ -60,8 +60,8 @@ namespace C1.Win.Map
                     // The cast holds because only VectorPlacemark reports VectorType.Placemark in
                     // the shown types.
                     VectorPlacemark placemark = (VectorPlacemark) item;
-                    // A placemark whose LabelStyle was set to null would fail here.
-                    if (placemark.LabelStyle.GetParent() == null) placemark.LabelStyle.SetParent(Layer.LabelStyle);
+                    // A placemark whose LabelStyle was set to null is skipped here.
+                    if (placemark.LabelStyle != null && placemark.LabelStyle.GetParent() == null) placemark.LabelStyle.SetParent(Layer.LabelStyle);
                 }
             }
         }
@@ -76,7 +76,7 @@ namespace C1.Win.Map
                 if (item.Type == VectorType.Placemark)
                 {
                     VectorPlacemark placemark = (VectorPlacemark)item;
-                    if (placemark.LabelStyle.GetParent() == Layer.LabelStyle) placemark.LabelStyle.SetParent(null);
+                    if (placemark.LabelStyle != null && placemark.LabelStyle.GetParent() == Layer.LabelStyle) placemark.LabelStyle.SetParent(null);
                 }
             }
         }
