@@ -31,7 +31,7 @@ namespace C1.Win.Map
 		// jsonp - Call from a web page by using the JSON with padding (JSONP) format
 		// ex:http://dev.virtualearth.net/REST/v1/Imagery/Metadata/{imagerySet}?output={outputType}&key={BingMapsKey}
 
-		private const string RestImageryServiceUri = "http://dev.virtualearth.net/REST/v1/Imagery/Metadata/{0}?output=json&key={1}&c={2}";
+		private const string RestImageryServiceUri = "https://dev.virtualearth.net/REST/v1/Imagery/Metadata/{0}?output=json&key={1}&c={2}";
 		private const string DefCulture = "en-US";
 
 		#endregion
