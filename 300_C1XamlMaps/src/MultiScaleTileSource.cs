@@ -194,7 +194,7 @@ namespace C1.Xaml.Maps
         /// <summary>
         /// Placeholders: {0} is the map style, {1} the key and {2} the culture name.
         /// </summary>
-        private const string ResetImageryServiceUri = "http://dev.virtualearth.net/REST/v1/Imagery/Metadata/{0}?output=json&key={1}&c={2}";
+        private const string ResetImageryServiceUri = "https://dev.virtualearth.net/REST/v1/Imagery/Metadata/{0}?output=json&key={1}&c={2}";
         /// <summary>
         /// Stays null until metadata is fetched and parsed. While it is null, tiles come from the
         /// fixed UriFormat.
