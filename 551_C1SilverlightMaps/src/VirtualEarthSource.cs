@@ -22,7 +22,7 @@ namespace C1.Silverlight.Maps
         /// </summary>
         ImageryMetadataResult _imageryMetadataResult;
 
-        const string ResetImageryServiceUri = "http://dev.virtualearth.net/REST/v1/Imagery/Metadata/{0}?output=json&key={1}&c={2}";
+        const string ResetImageryServiceUri = "https://dev.virtualearth.net/REST/v1/Imagery/Metadata/{0}?output=json&key={1}&c={2}";
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="VirtualEarthSource"/> class.
