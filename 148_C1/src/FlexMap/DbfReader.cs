@@ -89,7 +89,7 @@ namespace C1.FlexMap
 					case DbfType.Float:
 						try
 						{
-							var value = GetString(index);
+							var value = GetString(index).Trim();
 							// A field that is empty or ends in '?' is read as DBNull rather than
 							// as a number.
 							return value.Length == 0 || value[value.Length - 1] == DbfConsts.NumericDbNull
@@ -104,7 +104,7 @@ namespace C1.FlexMap
 					case DbfType.Numeric:
 						try
 						{
-							var value = GetString(index);
+							var value = GetString(index).Trim();
 							return value.Length == 0 || value[value.Length - 1] == DbfConsts.NumericDbNull
 								? DBNull.Value
 								: (object)Decimal.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
