@@ -252,7 +252,7 @@ namespace C1.FlexMap
 						{
 							try
 							{
-								var floatString = GetString(index);
+								var floatString = GetString(index).Trim();
 								// An empty value or one ending in '?' means no value; decimal
 								// points are parsed with the invariant culture.
 								return floatString.Length == 0 || floatString[floatString.Length - 1] == DbfConsts.NumericDbNull
@@ -268,7 +268,7 @@ namespace C1.FlexMap
 						{
 							try
 							{
-								var floatString = GetString(index);
+								var floatString = GetString(index).Trim();
 								return (floatString.Length == 0 || floatString[floatString.Length - 1] == DbfConsts.NumericDbNull)
 									? DBNull.Value
 									: (object)decimal.Parse(floatString, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
