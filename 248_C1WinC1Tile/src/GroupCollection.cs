@@ -236,9 +236,12 @@ namespace C1.Win.C1Tile
         /// <param name="index">The zero-based index of the element to remove.</param>
         protected override void RemoveItem(int index)
         {
-            CheckTiles(Items[index], true);
+            Group group = Items[index];
+            CheckTiles(group, true);
             base.RemoveItem(index);
-            // The layout is marked dirty without repaint flags after a group is removed.
+            // The removed group's TileControl reference is cleared, then the layout is marked
+            // dirty without repaint flags.
+            group.SetTileControl(null);
             _tc.SetDirty(false, false);
         }
 
