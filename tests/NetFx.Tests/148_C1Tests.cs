@@ -93,6 +93,57 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ShapeReaderReadsMultiPointsAroundANullRecord()
+        {
+            // a multi-point shapefile: two points, a Null record, then one point
+            var shp = new MemoryStream();
+            var w = new BinaryWriter(shp);
+            void BigEndian(int v) { w.Write(System.Net.IPAddress.HostToNetworkOrder(v)); }
+            BigEndian(9994);
+            for (int i = 0; i < 5; i++) BigEndian(0);
+            BigEndian(0); // file length, not read
+            w.Write(1000);
+            w.Write(8);
+            for (int i = 0; i < 8; i++) w.Write(0.0);
+            void MultiPoint(int number, params double[] xy)
+            {
+                BigEndian(number);
+                BigEndian((4 + 32 + 4 + 8 * xy.Length) / 2);
+                w.Write(8);
+                for (int i = 0; i < 4; i++) w.Write(0.0);
+                w.Write(xy.Length / 2);
+                foreach (var v in xy) w.Write(v);
+            }
+            MultiPoint(1, 1, 2, 3, 4);
+            BigEndian(2);
+            BigEndian(2);
+            w.Write(0);
+            MultiPoint(3, 5, 6);
+            w.Flush();
+            shp.Position = 0;
+
+            var records = ShapeReader.Read(shp, null).ToList();
+            Assert.Equal(2, records.Count);
+            var first = ((GeoMultiPoint)records[0].Geometry).Points.ToList();
+            Assert.Equal(new[] { 1.0, 3.0 }, first.Select(p => p.Location.X));
+            Assert.Equal(new[] { 2.0, 4.0 }, first.Select(p => p.Location.Y));
+            var last = ((GeoMultiPoint)records[1].Geometry).Points.Single();
+            Assert.Equal(5, last.Location.X);
+            Assert.Equal(6, last.Location.Y);
+        }
+
+        [Fact]
+        public void ZoomDeltaRaisesZoomChanged()
+        {
+            var map = NewMap(400, 300);
+            int raised = 0;
+            map.ZoomChanged += (s, e) => raised++;
+            map.ZoomDelta(2);
+            Assert.Equal(2, map.Zoom);
+            Assert.Equal(1, raised);
+        }
+
+        [Fact]
         public void LicenceCheckRefusesTheMapWithoutALicence()
         {
             Assert.Throws<LicenseException>(() => new C1Map());
