@@ -151,6 +151,29 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AGroupRemovedFromOneControlCanJoinAnother()
+        {
+            C1TileControl NewControl()
+            {
+                // behind the licence check, as TileControlPaintsItsGroupsAndTakesClicks does
+                var c = (C1TileControl)FormatterServices.GetUninitializedObject(typeof(C1TileControl));
+                Assert.Throws<TargetInvocationException>(() => typeof(C1TileControl).GetConstructor(Type.EmptyTypes).Invoke(c, null));
+                typeof(C1TileControl).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
+                return c;
+            }
+            using (var first = NewControl())
+            using (var second = NewControl())
+            {
+                var group = new Group { Text = "One" };
+                first.Groups.Add(group);
+                first.Groups.Remove(group);
+                second.Groups.Add(group);
+                Assert.Same(second, group.TileControl);
+                Assert.Empty(first.Groups);
+            }
+        }
+
+        [Fact]
         public void CheckingATileRaisesCheckedChangedOnlyOnARealChange()
         {
             var group = new Group();
