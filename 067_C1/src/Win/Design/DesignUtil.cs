@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 
@@ -76,8 +77,9 @@ namespace C1.Win.Design
                 }
                 else
                 {
-                    // With no managed entry assembly, the name is null and the result is false.
-                    var entryAssemblyName = Assembly.GetEntryAssembly()?.FullName;
+                    // This is the executable file name of the current process, or null when the
+                    // main module is unavailable, in which case the result is false.
+                    var entryAssemblyName = Process.GetCurrentProcess().MainModule?.ModuleName;
                     if (!string.IsNullOrEmpty(entryAssemblyName))
                     {
                         if (entryAssemblyName.ToLower().Equals("devenv.exe"))
