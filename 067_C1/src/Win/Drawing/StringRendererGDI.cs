@@ -48,9 +48,9 @@ namespace C1.Win.Drawing
                     break;
             }
 
-            // Any FormatFlags value other than exactly NoWrap turns on wrapping, including
-            // combinations that contain NoWrap together with other flags.
-            if (stringFormat.FormatFlags != StringFormatFlags.NoWrap)
+            // Wrapping is turned off whenever the NoWrap flag is set, alone or together with
+            // other bits; otherwise WordBreak is added.
+            if ((stringFormat.FormatFlags & StringFormatFlags.NoWrap) == 0)
                 textFormatFlags |= TextFormatFlags.WordBreak;
 
             if (rightToLeft)
