@@ -56,7 +56,7 @@ namespace C1.Win.Drawing
             for (int i = 0; i < highlightRects.Length; i++)
             {
                 // Set the clip area to highlight this range
-                graphics.SetClip(highlightRects[i]);
+                graphics.SetClip(highlightRects[i], CombineMode.Intersect);
 
                 // Draw the the highlight for the range
                 graphics.FillRectangle(highlightBrush, highlightRects[i]);
