@@ -276,9 +276,8 @@ namespace C1.Win.Localization
             // Suppose the only class defined in the resource manager assembly is Strings.
             foreach (Type type in rmTypes)
             {
-                // Short-circuit evaluation keeps a null entry from a partial load from being
-                // dereferenced in the name check.
-                if (type.IsClass && type.Name == c_StringsClassName)
+                // A partial load leaves null entries, which are skipped.
+                if (type != null && type.IsClass && type.Name == c_StringsClassName)
                 {
                     // Make sure there's an appropriate ResourceManager, static read-only property.
                     s_ResourceManagerPI = type.GetProperty(c_ResourceManagerPropertyName, BindingFlags.Static | BindingFlags.Public);
