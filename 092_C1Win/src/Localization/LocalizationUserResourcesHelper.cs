@@ -298,7 +298,7 @@ namespace C1.Win.Localization
 				// The first class named "Strings" that exposes readable static ResourceManager and
 				// UICulture properties becomes the fallback when a given strings type lacks either
 				// property.
-				if (type.IsClass && type.Name == c_StringsClassName)
+				if (type != null && type.IsClass && type.Name == c_StringsClassName)
 				{
 					s_ResourceManagerPI = type.GetProperty(
 						c_ResourceManagerPropertyName, BindingFlags.Public | BindingFlags.Static);
