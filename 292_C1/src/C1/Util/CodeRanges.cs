@@ -227,10 +227,8 @@ namespace C1.Util
 					}
 					else
 					{	// Careful here, the new range expands and overlaps existing ones
-						// Past the end, next2 is moved back to the last existing range, so the
-						// removal count stays within the list.
-						if (next2 == Count)
-							next2 -= 1;
+						// The range at next2 lies past last; the one before it is the last to swallow.
+						next2 -= 1;
 						for (int i = 0; i < next2 - next1; ++i)
 						{
 							RemoveAt(next1 + 1);
