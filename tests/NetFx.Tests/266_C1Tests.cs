@@ -319,6 +319,46 @@ namespace NetFx.Tests
             button.Enabled = false;
             Assert.Equal(false, item.GetPropertyValue(IsEnabledProperty));
         }
+
+        // A text range moves backward by a negative count, and an insertion point at the text end moves back a word.
+        [Fact]
+        public void TextRangeMovesBackward()
+        {
+            var type = typeof(UiaTextRangeProvider);
+            var ctor = System.Linq.Enumerable.Single(type.GetConstructors(), c => c.GetParameters()[3].ParameterType == typeof(TextBox));
+            var move = type.GetMethod("Move");
+            var byUnit = type.GetMethod("MoveEndpointByUnit");
+            var getText = type.GetMethod("GetText");
+            object character = Enum.Parse(move.GetParameters()[0].ParameterType, "Character");
+            object word = Enum.Parse(move.GetParameters()[0].ParameterType, "Word");
+            object start = Enum.Parse(byUnit.GetParameters()[0].ParameterType, "Start");
+            object range = ctor.Invoke(new object[] { "one two", 4, 5, null, null });
+            Assert.Equal(-2, move.Invoke(range, new object[] { character, -2 }));
+            Assert.Equal("e", getText.Invoke(range, new object[] { -1 }));
+            object caret = ctor.Invoke(new object[] { "one two", 7, 7, null, null });
+            Assert.Equal(-1, byUnit.Invoke(caret, new object[] { start, word, -1 }));
+            Assert.EndsWith("two", (string)getText.Invoke(caret, new object[] { -1 }));
+        }
+
+        // A tab element without pages takes the focus.
+        [Fact]
+        public void TabElementWithoutPagesTakesFocus()
+        {
+            var tabs = new TabElement(new Style());
+            Assert.Null(Record.Exception(() => tabs.OnGotFocus(EventArgs.Empty)));
+        }
+
+        // A code range spanning two gaps keeps the ranges past its end.
+        [Fact]
+        public void CodeRangeOverTwoGapsKeepsTheRangesPastIt()
+        {
+            var set = new C1.Win.Util.CodeRanges();
+            set.Add('a', 'c');
+            set.Add('k', 'm');
+            set.Add('x', 'z');
+            set.Add('e', 'p');
+            Assert.Equal("abcefghijklmnopxyz", new string(set.GetGlyphs()));
+        }
             class KeyListener
         {
             readonly string name; readonly System.Collections.Generic.List<string> log; readonly bool handles;
