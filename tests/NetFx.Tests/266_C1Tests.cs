@@ -340,6 +340,16 @@ namespace NetFx.Tests
             Assert.EndsWith("two", (string)getText.Invoke(caret, new object[] { -1 }));
         }
 
+        // A style copies the locked default style and stays editable.
+        [Fact]
+        public void StyleCopiesTheLockedDefaultStyle()
+        {
+            var style = new Style();
+            style.Copy(Style.DefaultStyle);
+            Assert.False(style.Locked);
+            Assert.Equal(Style.DefaultStyle.Font, style.Font);
+        }
+
         // A tab element without pages takes the focus.
         [Fact]
         public void TabElementWithoutPagesTakesFocus()
