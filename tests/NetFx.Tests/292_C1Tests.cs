@@ -311,6 +311,18 @@ namespace NetFx.Tests
             Assert.Null(Conv("ReadKeyValue", "A:1", "A"));
         }
 
+        // A code range spanning two gaps keeps the ranges past its end.
+        [Fact]
+        public void CodeRangeOverTwoGapsKeepsTheRangesPastIt()
+        {
+            var set = new C1.Util.CodeRanges();
+            set.Add('a', 'c');
+            set.Add('k', 'm');
+            set.Add('x', 'z');
+            set.Add('e', 'p');
+            Assert.Equal("abcefghijklmnopxyz", new string(set.GetGlyphs()));
+        }
+
         private class Holder { public DateTime When { get; set; } }
     }
 
