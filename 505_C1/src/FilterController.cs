@@ -276,9 +276,9 @@ internal class FilterController : IDisposable
     var nestedProperties = type.GetProperties(BindingFlags.Instance | BindingFlags.Public);
     foreach (var nestedProperty in nestedProperties)
     {
-      // Skips a property of the same type and name as its parent to stop one obvious
-      // self-reference; other cycles between types are not guarded against.
-      if (nestedProperty.PropertyType == type && nestedProperty.Name == propertyItem.Property.Name)
+      // Skips a property of the same type and name as its parent, and one already on the
+      // chain, so cycles between properties end.
+      if ((nestedProperty.PropertyType == type && nestedProperty.Name == propertyItem.Property.Name) || properties.Contains(nestedProperty))
       {
         continue;
       }
