@@ -241,6 +241,7 @@ class DropDownListPopup : ToolStripDropDown
     private readonly XView _xview;
     private readonly OperationSelector _parentTextBox;
     private LocalizedItem _selectedItem;
+    private LocalizedItem _itemBeforeOpen;
 
     /// <summary>
     /// The popup contains one ToolStripControlHost holding an XView that shows the item panel. Its
@@ -475,12 +476,26 @@ class DropDownListPopup : ToolStripDropDown
     {
         // Clearing the selection on each open lets a click on the already selected item still
         // raise ItemChanged. With no items, opening is cancelled.
+        _itemBeforeOpen = _selectedItem;
         _selectedItem = null;
         if (!_panel.HasChildren)
         {
             e.Cancel = true;
         }
         base.OnOpening(e);
+        if (e.Cancel)
+        {
+            _selectedItem = _itemBeforeOpen;
+        }
+    }
+
+    protected override void OnClosed(ToolStripDropDownClosedEventArgs e)
+    {
+        if (_selectedItem == null)
+        {
+            _selectedItem = _itemBeforeOpen;
+        }
+        base.OnClosed(e);
     }
 
     protected override void OnRightToLeftChanged(EventArgs e)
