@@ -185,6 +185,14 @@ internal class PropertyDropDown : ToolStripDropDown
 
     public PropertyItem FindItem(string path)
     {
+        // Any earlier selection is dropped first, so an unmatched path leaves nothing selected.
+        _isInSelectionSync = true;
+        foreach (var selected in _treeView.SelectedNodes.ToArray())
+        {
+            selected.Selected = false;
+        }
+        _isInSelectionSync = false;
+
         string[] segments = path?.Split('.');
         if (segments == null || segments.Length == 0)
         {
