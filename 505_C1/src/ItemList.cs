@@ -344,7 +344,7 @@ internal class ItemList : BasePanel
             {
                 // Right-to-left: columns step leftwards from the right edge, and each child is
                 // right-aligned within its pitch-wide slot.
-                pos.X += (bounds.Width);
+                pos.X += bounds.Width - maxChildWidth;
                 int originX = pos.X;
                 foreach (Element child in Children)
                 {
