@@ -65,8 +65,9 @@ internal class FilterHeader : DockPanel, IToolTipElement
                 var panel = (FilterEditorContainer)GetParentOfType(typeof(FilterEditorContainer));
                 var bt = new BeforeTooltipShowEventArgs(folder.Filter, folder.Filter.ToolTip) { ToolTip = folder.Filter.ToolTip };
                 panel.RaiseBeforeTooltipShow(bt);
-                // A TooltipShowing handler can suppress the tooltip by setting Cancel.
-                return bt.Cancel ? string.Empty : folder.Filter.ToolTip;
+                // A TooltipShowing handler can suppress the tooltip by setting Cancel, or change the
+                // shown text through ToolTip.
+                return bt.Cancel ? string.Empty : bt.ToolTip;
             }
             return string.Empty;
         }
