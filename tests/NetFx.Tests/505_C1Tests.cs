@@ -231,9 +231,42 @@ namespace NetFx.Tests
             }
         }
 
+        public class Link
+        {
+            public string Name { get; set; }
+            public Link Prev { get; set; }
+            public Link Next { get; set; }
+        }
+
+        [Fact]
+        public void NestedPropertiesEndWhereTwoPropertiesReferEachOther()
+        {
+            using (var editor = new FilterController { EnableNestedProperties = true })
+            {
+                editor.DataSource = new[] { new Link { Name = "a" } };
+                var prev = editor.GetListingProperties().Single(p => p.PropertyName == "Prev");
+                Assert.Equal(new[] { "Prev.Name", "Prev.Next" }, prev.NestedProperties.Select(p => p.PropertyName));
+                var next = prev.NestedProperties.Single(p => p.PropertyName == "Prev.Next");
+                Assert.Equal(new[] { "Prev.Next.Name" }, next.NestedProperties.Select(p => p.PropertyName));
+            }
+        }
+
         // the view's rows, one a filter, each with the filter's panel
         static FilterColumn2[] Rows(PriteVel filter) =>
             ((C1.Framework.Element)filter.View.Children[1]).Children.Cast<FilterColumn2>().ToArray();
+
+        [Fact]
+        public void AHeaderShowsTheTooltipTextTheHandlerSets()
+        {
+            using (var filter = NewFilter())
+            {
+                filter.DataSource = People();
+                filter.Filters.First(f => f.PropertyName == "City").ToolTip = "Town";
+                filter.View.TooltipShowing += (s, e) => e.ToolTip = e.ToolTip + " of birth";
+                var header = Rows(filter).First(r => r.Filter.PropertyName == "City").Header;
+                Assert.Equal("Town of birth", header.ToolTipText);
+            }
+        }
 
         [Fact]
         public async Task EachGeneratedFilterGetsItsPanelAndACheckedListItemFiltersTheList()
