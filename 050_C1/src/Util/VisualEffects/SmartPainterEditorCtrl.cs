@@ -476,7 +476,7 @@ namespace C1.Util.VisualEffects
 			this.clbPresets.Location = new System.Drawing.Point(8, 24);
 			this.clbPresets.Name = "clbPresets";
 			this.clbPresets.Size = new System.Drawing.Size(172, 64);
-			this.clbPresets.Sorted = true;
+			this.clbPresets.Sorted = false;
 			this.clbPresets.TabIndex = 5;
 			this.clbPresets.SelectedIndexChanged += new System.EventHandler(this.clbPresets_SelectedIndexChanged);
 			this.clbPresets.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.clbPresets_ItemCheck);
