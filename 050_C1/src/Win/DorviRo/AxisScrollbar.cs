@@ -873,15 +873,23 @@ namespace C1.Win.DorviRo
 			if (x2 > this.Max) x2 = this.Max;
 
 			double full = (Max - Min);
+			double offset = x1 - Min, width = x2 - x1;
+			// A logarithmic axis maps its window in log space, as UpdateAxis does.
+			if (_ax.IsLogarithmic && Min > 0 && x1 > 0 && x2 > 0)
+			{
+				full = Math.Log(Max) - Math.Log(Min);
+				offset = Math.Log(x1) - Math.Log(Min);
+				width = Math.Log(x2) - Math.Log(x1);
+			}
 			// Scale is assigned first because the Value formula below depends on the clamped
 			// Scale.
-			this.Scale = (x2 - x1) / full;
+			this.Scale = width / full;
 			if (this.Scale < 1)
 			{
 				// value maps min-max to 0-1
 				// x1 = min + (max-min) * value * 1-scale
 				// value = (x1-min) / ((max-min) * (1-scale))
-				this.Value = (x1 - Min) / (full * (1 - Scale));
+				this.Value = offset / (full * (1 - Scale));
 			}
 		}
 
