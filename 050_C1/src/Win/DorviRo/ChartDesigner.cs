@@ -144,6 +144,8 @@ namespace C1.Win.DorviRo
 				// Set only after the user picks a file, so a cancelled dialog leaves notifications
 				// enabled.
 				update = false;
+				try
+				{
 				string loadChartAndImages = C1.Util.Localization.C1Localizer.GetString("Load Chart and Images... ");
 				// All three load verbs share this handler, and the mode is chosen by matching the
 				// verb caption. The captions here must stay identical to the ones registered in
@@ -163,7 +165,11 @@ namespace C1.Win.DorviRo
 				// Raised before the flag is restored, so only this explicit notification reaches
 				// the host for the whole load.
 				TryRaiseComponentChanged();
-				update = true;
+				}
+				finally
+				{
+					update = true;
+				}
 			}
 		}
 
