@@ -102,11 +102,15 @@ namespace C1.Win.DorviRo
 			if(opendialog.ShowDialog() == DialogResult.OK)
 			{
 				isValid = false;
-				// If loading throws, isValid stays false and chart changes stop refreshing the
-				// designer until a later load or reset succeeds.
-				linkedChart.LoadChartFromFile(opendialog.FileName);
-				this.j();
-				isValid = true;
+				try
+				{
+					linkedChart.LoadChartFromFile(opendialog.FileName);
+					this.j();
+				}
+				finally
+				{
+					isValid = true;
+				}
 			}
 		}
 
