@@ -128,6 +128,8 @@ namespace C1.Win.DorviRo
 				// Suppresses per-change notifications while the file rewrites the chart; one
 				// ComponentChanged follows the load.
 				update = false;
+				try
+				{
                 // Three verbs share this handler, so the verb caption picks the load mode;
                 // captions must stay in step with the localized strings added in Initialize. Any
                 // caption that matches neither string falls back to a plain chart load.
@@ -137,10 +139,12 @@ namespace C1.Win.DorviRo
 					chart.LoadChartTemplateFromFile(fd.FileName);
 				else
 					chart.LoadChartFromFile(fd.FileName);
-				// If a load throws, update stays false and later chart changes stop reaching the
-				// designer.
 				TryRaiseComponentChanged();
-				update = true;
+				}
+				finally
+				{
+					update = true;
+				}
 			}
 		}
 
