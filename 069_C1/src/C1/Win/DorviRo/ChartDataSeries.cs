@@ -1226,9 +1226,10 @@ namespace C1.Win.DorviRo
 		public void Insert(int index, ChartDataSeries Series)
 		{
 			InitDataSeries(Series);
-			// Like Add, this bypasses OnInsert, so initialization is not repeated. Unlike Add, it
-			// does not notify the parent.
+			// Like Add, this bypasses OnInsert, so initialization is not repeated, and notifies
+			// the parent.
 			this.InnerList.Insert(index, (object) Series);
+			this.NotifyParent();
 		}
 #endregion
 #region Add & InsertNewSeries
