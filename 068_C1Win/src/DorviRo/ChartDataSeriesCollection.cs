@@ -207,8 +207,8 @@ namespace C1.Win.DorviRo
 		public void Insert(int index, ChartDataSeries Series)
 		{
 			AddSeries (Series);
-			// Unlike Add, this sends no change notice to the parent.
 			InnerList.Insert(index, Series);
+			NotifyParentChanged();
 		}
 
 		/// <summary>
