@@ -327,9 +327,9 @@ internal class PolarRenderer : SeriesRenderer
 												radius = points[i].Y - yMin;
 											}
 											angle = Group.Polar.ToRadiansIfDegrees(angle);
-											// The range test uses absolute values: with range
-											// 0..10, a Y of -5 is not flagged.
-											outOfRange[i] = System.Math.Abs(points[i].Y) > yMax || System.Math.Abs(points[i].Y) < yMin;
+											// The range test uses signed values: with range
+											// 0..10, a Y of -5 is flagged.
+											outOfRange[i] = points[i].Y > yMax || points[i].Y < yMin;
 											points[i].X = radius * System.Math.Cos(angle);
 											// Screen Y grows downward, hence the negation. A
 											// reversed X axis mirrors the plot vertically.
