@@ -130,16 +130,16 @@ namespace C1.Win.DorviRo
 				update = false;
 				try
 				{
-                // Three verbs share this handler, so the verb caption picks the load mode;
-                // captions must stay in step with the localized strings added in Initialize. Any
-                // caption that matches neither string falls back to a plain chart load.
-                if (((System.ComponentModel.Design.DesignerVerb)sender).Text.Contains(C1.Util.Localization.C1Localizer.GetString("Load Chart and Images... ")))
-					chart.LoadChartAndImagesFromFile(fd.FileName);
-				else if (((System.ComponentModel.Design.DesignerVerb)sender).Text.Contains(C1.Util.Localization.C1Localizer.GetString("Load Chart Template... ")))
-					chart.LoadChartTemplateFromFile(fd.FileName);
-				else
-					chart.LoadChartFromFile(fd.FileName);
-				TryRaiseComponentChanged();
+					// Three verbs share this handler, so the verb caption picks the load mode;
+					// captions must stay in step with the localized strings added in Initialize. Any
+					// caption that matches neither string falls back to a plain chart load.
+					if (((System.ComponentModel.Design.DesignerVerb)sender).Text.Contains(C1.Util.Localization.C1Localizer.GetString("Load Chart and Images... ")))
+						chart.LoadChartAndImagesFromFile(fd.FileName);
+					else if (((System.ComponentModel.Design.DesignerVerb)sender).Text.Contains(C1.Util.Localization.C1Localizer.GetString("Load Chart Template... ")))
+						chart.LoadChartTemplateFromFile(fd.FileName);
+					else
+						chart.LoadChartFromFile(fd.FileName);
+					TryRaiseComponentChanged();
 				}
 				finally
 				{

@@ -590,14 +590,10 @@ internal class FormatMaskBuilder
 					if (prec == -1)
 					{
 						prec = 1;
-						// With no precision at most 16 hex digits are allowed, enough for 64 bits;
-						// a larger precision still pads but the limit stays 16.
-						maxIntegerDigits = 16;
 					}
-					else
-					{
-						maxIntegerDigits = 16;
-					}
+					// At most 16 hex digits are allowed, enough for 64 bits; a larger precision
+					// still pads.
+					maxIntegerDigits = 16;
 					integerBuffer.Append('0', prec);
 					maskBuffer.Append('1', prec);
 					

@@ -185,8 +185,6 @@ abstract class ControlTextSource : IImeHandler, IDisposable {
 		}
 	}
 
-    private static readonly IntPtr NOT_FOUND_HWND = IntPtr.Zero;
-
     /// <summary>
     /// This applies only when the ATOK editor is active. The report is posted through BeginInvoke
     /// so that it runs after the pending text update; without a window handle it runs at once.
@@ -220,14 +218,14 @@ abstract class ControlTextSource : IImeHandler, IDisposable {
     private bool IsATOK()
     {
         // The editor file name is looked up from the current keyboard layout handle.
-        var hwnd = InputLanguage.CurrentInputLanguage.Handle;
-        var length = ImeNativeMethods.ImmGetIMEFileName(hwnd, IntPtr.Zero, 0);
+        var hkl = InputLanguage.CurrentInputLanguage.Handle;
+        var length = ImeNativeMethods.ImmGetIMEFileName(hkl, IntPtr.Zero, 0);
         if (length > 0)
         {
             // One extra character is added for the terminator of the file name.
             length++;
             StringBuilder sb = new StringBuilder(length);
-            ImeNativeMethods.ImmGetIMEFileName(hwnd, sb, length);
+            ImeNativeMethods.ImmGetIMEFileName(hkl, sb, length);
             string moduleName = sb.ToString();
             if (!string.IsNullOrEmpty(moduleName) && moduleName.IndexOf("ATOK", StringComparison.OrdinalIgnoreCase) >= 0)
                 return true;

@@ -2741,7 +2741,7 @@ internal class DateTimeEditor
 				case 'f':
 					strFormat = dtfi.LongDatePattern + " " + dtfi.ShortTimePattern;
 					break;
-				case 'F':
+				case 'F': case 'U':
 					strFormat = dtfi.FullDateTimePattern;
 					break;
 				case 'g':
@@ -2767,9 +2767,6 @@ internal class DateTimeEditor
 					break;
 				case 'u':
 					strFormat = dtfi.UniversalSortableDateTimePattern;
-					break;
-				case 'U':
-					strFormat = dtfi.FullDateTimePattern;
 					break;
 				case 'y': case 'Y':
 					strFormat = dtfi.YearMonthPattern;

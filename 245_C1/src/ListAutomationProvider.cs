@@ -158,15 +158,10 @@ internal class ListAutomationProvider : C1.Win.GaldaZo.UIAutomation.UiaControl, 
 	}
 
 	/// <summary>
-	/// Selection is not supported, because this class does not implement the selection provider
-	/// interface.
+	/// Only the scroll pattern is supported; this class does not implement the selection provider interface.
 	/// </summary>
 	public override object GetPatternProvider(int patternId)
 	{
-		if (patternId == System.Windows.Automation.SelectionPatternIdentifiers.Pattern.Id)
-		{
-			return null;
-		}
 		if (patternId == System.Windows.Automation.ScrollPatternIdentifiers.Pattern.Id)
 		{
 			return this;
@@ -262,10 +257,6 @@ internal class ListAutomationProvider : C1.Win.GaldaZo.UIAutomation.UiaControl, 
 		foreach (System.Windows.Automation.Provider.IRawElementProviderSimple child in embeddedFragmentRoots)
 		{
 			if (child is ListItemProvider itemProvider && itemProvider.IsInitialized && true.Equals(child.GetPropertyValue(System.Windows.Automation.AutomationElementIdentifiers.HasKeyboardFocusProperty.Id)))
-			{
-				return child as System.Windows.Automation.Provider.IRawElementProviderFragment;
-			}
-			if (child is SeparatorItemProvider separatorProvider && separatorProvider.IsInitialized && true.Equals(child.GetPropertyValue(System.Windows.Automation.AutomationElementIdentifiers.HasKeyboardFocusProperty.Id)))
 			{
 				return child as System.Windows.Automation.Provider.IRawElementProviderFragment;
 			}

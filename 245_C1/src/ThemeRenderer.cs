@@ -273,28 +273,23 @@ internal class ThemeRenderer : IDisposable
     {
         if (useThemes && !disposed)
         {
-            bool drawn = false;
-            IntPtr hdc = g.GetHdc();
-            try
+            if (scrollBarTheme == IntPtr.Zero)
             {
-                if (scrollBarTheme == IntPtr.Zero)
-                {
-                    scrollBarTheme = Win32.OpenThemeData(IntPtr.Zero, "SCROLLBAR");
-                }
-                if (scrollBarTheme != IntPtr.Zero)
+                scrollBarTheme = Win32.OpenThemeData(IntPtr.Zero, "SCROLLBAR");
+            }
+            if (scrollBarTheme != IntPtr.Zero)
+            {
+                IntPtr hdc = g.GetHdc();
+                try
                 {
                     // The theme state is the base plus the BorderState value minus 1, so a
                     // BorderState of 1 maps to the base state.
                     DrawThemeBackgroundPart(hdc, scrollBarTheme, bounds, 1, ScrollLeftBase + (int)state - 1);
-                    drawn = true;
                 }
-            }
-            finally
-            {
-                g.ReleaseHdc(hdc);
-            }
-            if (drawn)
-            {
+                finally
+                {
+                    g.ReleaseHdc(hdc);
+                }
                 return;
             }
         }
@@ -305,26 +300,21 @@ internal class ThemeRenderer : IDisposable
     {
         if (useThemes && !disposed)
         {
-            bool drawn = false;
-            IntPtr hdc = g.GetHdc();
-            try
+            if (scrollBarTheme == IntPtr.Zero)
             {
-                if (scrollBarTheme == IntPtr.Zero)
-                {
-                    scrollBarTheme = Win32.OpenThemeData(IntPtr.Zero, "SCROLLBAR");
-                }
-                if (scrollBarTheme != IntPtr.Zero)
+                scrollBarTheme = Win32.OpenThemeData(IntPtr.Zero, "SCROLLBAR");
+            }
+            if (scrollBarTheme != IntPtr.Zero)
+            {
+                IntPtr hdc = g.GetHdc();
+                try
                 {
                     DrawThemeBackgroundPart(hdc, scrollBarTheme, bounds, 1, ScrollArrowOffset + (int)state - 1);
-                    drawn = true;
                 }
-            }
-            finally
-            {
-                g.ReleaseHdc(hdc);
-            }
-            if (drawn)
-            {
+                finally
+                {
+                    g.ReleaseHdc(hdc);
+                }
                 return;
             }
         }

@@ -225,8 +225,7 @@ namespace C1.Win.C1Tile
                 CheckTile(oldItem, true);
 
                 base.SetItem(index, tile);
-                // The old tile is unlinked before InitTile, which throws if the new tile is
-                // already in another group.
+                // The old tile is unlinked only after its slot is overwritten.
                 oldItem.SetGroup(null);
                 InitTile(tile);
             }
@@ -280,8 +279,6 @@ namespace C1.Win.C1Tile
 
         private void InitTile(Tile tile)
         {
-            if (tile.Group != null)
-                Util.ThrowAlreadyAdded("Tile");
             tile.SetGroup(_group);
             if (tile.Site == null && _group.Site != null)
             {

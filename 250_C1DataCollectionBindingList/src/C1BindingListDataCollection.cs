@@ -253,11 +253,8 @@ namespace C1.DataCollection.BindingList
                 {
                     if (columnName.Name != filterPath) continue;
                     var isStringOperation = IsStringOperation(operation);
-                    // Numeric and boolean columns are compared as their own type unless the
-                    // operation is a string one; any other column that is not a string also keeps
-                    // its raw name unless the operation is a string one.
-                    if (!isStringOperation && columnName.PropertyType.GetNonNullableType().IsNumeric()) break;
-                    if (!isStringOperation && columnName.PropertyType.GetNonNullableType() == typeof(bool)) break;
+                    // Under a non-string operation, a column that is not a string keeps its raw
+                    // name.
                     if (!isStringOperation && columnName.PropertyType != typeof(string)) break;
 
                     // String columns, and any column under a string operation, are wrapped in

@@ -255,7 +255,7 @@ internal class TintedArrowImages : ColorPair
         int height = image.Height;
         // Buffer size matches the 32-bit ARGB layout that the copies below read and write.
         // For a 16x16 picture: 16*16*32/8 = 1024 bytes.
-        int size = width * height * System.Drawing.Image.GetPixelFormatSize(System.Drawing.Imaging.PixelFormat.Format32bppArgb) / 8;
+        int size = width * height * 4;
         byte[] pixels = new byte[size];
         // Drawing onto a fresh 32bppArgb bitmap converts any source format to a fixed BGRA byte
         // layout for the loop below.

@@ -142,13 +142,13 @@ namespace C1.Silverlight.Pdf
                     if (i < bms.Count - 1 && bms[i + 1].Level > Level) return i + 1;
                     return -1;
                 case BookmarkInfoEnum.LastChild:
-                    var r = -1;
-                    for (var last = i + 1; last < bms.Count; last++)
+                    var last = -1;
+                    for (var n = i + 1; n < bms.Count; n++)
                     {
-                        if (bms[last].Level <= Level) break;
-                        if (bms[last].Level == bms[i + 1].Level) r = last;
+                        if (bms[n].Level <= Level) break;
+                        if (bms[n].Level == bms[i + 1].Level) last = n;
                     }
-                    return r;
+                    return last;
                 case BookmarkInfoEnum.Next:
                     for (var n = i + 1; n < bms.Count; n++)
                     {

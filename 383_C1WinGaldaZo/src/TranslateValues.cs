@@ -152,11 +152,12 @@ namespace C1.Win.GaldaZo
 				}
 				else if (dataType == typeof(Boolean))
 				{
-					if ((this.Checked == null || (this.Checked.GetType() != typeof(Boolean) && this.Checked.GetType() != typeof(string))) ? Convert.ToBoolean(value) : Convert.ToBoolean(this.Checked) == Convert.ToBoolean(value))
+					bool boolValue = Convert.ToBoolean(value);
+					if ((this.Checked == null || (this.Checked.GetType() != typeof(Boolean) && this.Checked.GetType() != typeof(string))) ? boolValue : Convert.ToBoolean(this.Checked) == boolValue)
 					{
 						_checkState = CheckState.Checked;
 					}
-					else if ((this.Unchecked == null || (this.Unchecked.GetType() != typeof(Boolean) && this.Unchecked.GetType() != typeof(string))) ? !Convert.ToBoolean(value) : Convert.ToBoolean(this.Unchecked) == Convert.ToBoolean(value))
+					else if ((this.Unchecked == null || (this.Unchecked.GetType() != typeof(Boolean) && this.Unchecked.GetType() != typeof(string))) ? !boolValue : Convert.ToBoolean(this.Unchecked) == boolValue)
 					{
 						_checkState = CheckState.Unchecked;
 					}

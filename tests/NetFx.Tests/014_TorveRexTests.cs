@@ -189,6 +189,7 @@ namespace NetFx.Tests
             Assert.Contains("/Last 6 0 R", Obj(pdf, 4));
             Assert.Contains("/Last 7 0 R", Obj(pdf, 6));
         }
+
             static int U16(byte[] b, int at) => (b[at] << 8) | b[at + 1];
         static uint U32(byte[] b, int at) => (uint)(b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3]);
 

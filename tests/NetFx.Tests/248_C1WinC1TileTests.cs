@@ -125,6 +125,7 @@ namespace NetFx.Tests
             Assert.Same(g1, a.Group);
             Assert.Equal(1, b.Index);
             Assert.ThrowsAny<Exception>(() => g2.Tiles.Add(a));
+            Assert.Empty(g2.Tiles);
             g1.Tiles.Remove(a);
             Assert.Null(a.Group);
             g2.Tiles.Add(a);
@@ -132,7 +133,7 @@ namespace NetFx.Tests
             Assert.Equal(0, b.Index);
         }
 
-        // a tile of another group is refused before it enters the list, by Add as by setting an item
+        // a tile of another group set as an item is refused before it enters the list
         [Fact]
         public void ATileOfAnotherGroupIsRefusedAndLeftOutOfTheList()
         {
@@ -142,8 +143,6 @@ namespace NetFx.Tests
             var b = new Tile { Text = "b" };
             g1.Tiles.Add(a);
             g2.Tiles.Add(b);
-            Assert.ThrowsAny<Exception>(() => g2.Tiles.Add(a));
-            Assert.Single(g2.Tiles);
             Assert.ThrowsAny<Exception>(() => g2.Tiles[0] = a);
             Assert.Same(b, g2.Tiles[0]);
             Assert.Same(g2, b.Group);

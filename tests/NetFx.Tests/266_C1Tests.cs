@@ -89,6 +89,9 @@ namespace NetFx.Tests
         static int[] InView(C1ListBox list) => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(
             System.Linq.Enumerable.Range(0, list.Items.Count), i => list.ClientRectangle.Contains(list.GetBounds(list.Element.Children[i]))));
 
+        // Whether any pixel of the bitmap satisfies the predicate.
+        static bool AnyPixel(Bitmap b, Func<Color, bool> p) => System.Linq.Enumerable.Any(System.Linq.Enumerable.Range(0, b.Width * b.Height), i => p(b.GetPixel(i % b.Width, i / b.Width)));
+
         [Fact]
         public void ListBoxShowsItsItemsAndScrollsThroughThem()
         {
@@ -102,8 +105,7 @@ namespace NetFx.Tests
             using (var bmp = new Bitmap(list.Width, list.Height))
             {
                 list.DrawToBitmap(bmp, new Rectangle(Point.Empty, list.Size));
-                Assert.Contains(true, System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, bmp.Width * bmp.Height),
-                    i => bmp.GetPixel(i % bmp.Width, i / bmp.Width).GetBrightness() < 0.5f));
+                Assert.True(AnyPixel(bmp, c => c.GetBrightness() < 0.5f));
             }
 
             // a page down, to the last item, past the end (held at the end) and back up a page
@@ -205,10 +207,8 @@ namespace NetFx.Tests
             using (var bmp = new Bitmap(label.Width, label.Height))
             {
                 label.DrawToBitmap(bmp, new Rectangle(Point.Empty, label.Size));
-                Assert.Contains(true, System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, bmp.Width * bmp.Height),
-                    i => bmp.GetPixel(i % bmp.Width, i / bmp.Width).GetBrightness() < 0.5f));
-                Assert.DoesNotContain(true, System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, bmp.Width * bmp.Height),
-                    i => { Color c = bmp.GetPixel(i % bmp.Width, i / bmp.Width); return c.B > 150 && c.R < 100 && c.G < 100; }));
+                Assert.True(AnyPixel(bmp, c => c.GetBrightness() < 0.5f));
+                Assert.False(AnyPixel(bmp, c => c.B > 150 && c.R < 100 && c.G < 100));
             }
             label.FindForm().Close();
         }
@@ -355,7 +355,7 @@ namespace NetFx.Tests
         public void TabElementWithoutPagesTakesFocus()
         {
             var tabs = new TabElement(new Style());
-            Assert.Null(Record.Exception(() => tabs.OnGotFocus(EventArgs.Empty)));
+            tabs.OnGotFocus(EventArgs.Empty);
         }
 
         // A code range spanning two gaps keeps the ranges past its end.
@@ -469,8 +469,7 @@ namespace NetFx.Tests
             {
                 g.Clear(Color.White);
                 e.RenderContent(new C1.Framework.Style(), g, 42, new Rectangle(0, 0, 60, 30));
-                Assert.Contains(true, System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 60 * 30),
-                    i => bmp.GetPixel(i % 60, i / 60).GetBrightness() < 0.5f));
+                Assert.True(AnyPixel(bmp, c => c.GetBrightness() < 0.5f));
             }
         }
 

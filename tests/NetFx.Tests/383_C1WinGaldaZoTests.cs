@@ -300,7 +300,7 @@ namespace NetFx.Tests
             Assert.Equal("xby", type.GetProperty("NewChangedText").GetValue(tracker));
         }
 
-        // a navigator button disposed with its toolbar leaves it and lets its image go
+        // a navigator button disposed leaves its toolbar
         [Fact]
         public void NavigatorButton_DisposedLeavesItsToolbar()
         {
@@ -693,7 +693,7 @@ namespace NetFx.Tests
         {
             var number = Editor<C1NumericEdit>();
             number.DataType = typeof(double);
-            object provider = typeof(C1NumericEdit).GetMethod("CreateUiaProvider", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(number, null);
+            object provider = typeof(C1NumericEdit).GetMethod("CreateUiaProvider", Private).Invoke(number, null);
             provider.GetType().GetMethod("SetValue", new[] { typeof(double) }).Invoke(provider, new object[] { 1.0 / 3 });
             Assert.Equal(1.0 / 3, Assert.IsType<double>(number.Value));
             number.Dispose();

@@ -359,7 +359,7 @@ namespace C1.FlexMap
                     IntSize + 4 * DoubleSize + 2 * IntSize + NumParts * IntSize, ContentLength);
             }
 
-            private static EsriShapeType ToPointType(EsriShapeType type)
+            internal static EsriShapeType ToPointType(EsriShapeType type)
             {
                 switch (type)
                 {
@@ -402,11 +402,11 @@ namespace C1.FlexMap
             {
                 base.DecodeContent(data, ref position);
                 var pointCount = ReadInt(data, ref position, ByteOrder.LittleEndian);
-                // Points carry no per-point header, so 16 bytes for X and Y is the minimum per point.
+                // 16 bytes for X and Y is the least a point takes.
                 CheckCount(pointCount, data.Length - position, 2 * DoubleSize);
                 Points = ReadPoints(data, ref position,
-                    Type == EsriShapeType.MultiPointZ ? EsriShapeType.PointZ : Type == EsriShapeType.MultiPointM ? EsriShapeType.PointM : EsriShapeType.Point,
-                    pointCount, IntSize + 4 * DoubleSize + IntSize, ContentLength);
+                    EsriCompositeRecord.ToPointType(Type),
+                    pointCount, 2 * IntSize + 4 * DoubleSize, ContentLength);
             }
         }
 

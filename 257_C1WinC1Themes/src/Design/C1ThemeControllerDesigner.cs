@@ -302,7 +302,6 @@ namespace C1.Win.C1Themes.Design
                         if (uniqueName == startupName)
                             return prj;
                     }
-                    if (prj.Object != null) continue;
                 }
             }
             return Project.Empty;

@@ -875,7 +875,7 @@ namespace C1.Win.DorviRo
 			double full = (Max - Min);
 			double offset = x1 - Min, width = x2 - x1;
 			// A logarithmic axis maps its window in log space, as UpdateAxis does.
-			if (_ax.IsLogarithmic && Min > 0 && x1 > 0 && x2 > 0)
+			if (_ax.IsLogarithmic && Min > 0 && x2 > 0)
 			{
 				full = Math.Log(Max) - Math.Log(Min);
 				offset = Math.Log(x1) - Math.Log(Min);
@@ -888,7 +888,7 @@ namespace C1.Win.DorviRo
 			{
 				// value maps min-max to 0-1
 				// x1 = min + (max-min) * value * 1-scale
-				// value = (x1-min) / ((max-min) * (1-scale))
+				// value = offset / (full * (1-scale))
 				this.Value = offset / (full * (1 - Scale));
 			}
 		}

@@ -146,25 +146,25 @@ namespace C1.Win.DorviRo
 				update = false;
 				try
 				{
-				string loadChartAndImages = C1.Util.Localization.C1Localizer.GetString("Load Chart and Images... ");
-				// All three load verbs share this handler, and the mode is chosen by matching the
-				// verb caption. The captions here must stay identical to the ones registered in
-				// Initialize, including the trailing space, or the plain load is used.
-				if (((DesignerVerb)sender).Text.Contains(loadChartAndImages))
-				{
-					chart.LoadChartAndImagesFromFile(dialog.FileName);
-				}
-				else
-				{
-					string loadChartTemplate = C1.Util.Localization.C1Localizer.GetString("Load Chart Template... ");
-					if (((DesignerVerb)sender).Text.Contains(loadChartTemplate))
-						chart.LoadChartTemplateFromFile(dialog.FileName);
+					string loadChartAndImages = C1.Util.Localization.C1Localizer.GetString("Load Chart and Images... ");
+					// All three load verbs share this handler, and the mode is chosen by matching the
+					// verb caption. The captions here must stay identical to the ones registered in
+					// Initialize, including the trailing space, or the plain load is used.
+					if (((DesignerVerb)sender).Text.Contains(loadChartAndImages))
+					{
+						chart.LoadChartAndImagesFromFile(dialog.FileName);
+					}
 					else
-						chart.LoadChartFromFile(dialog.FileName);
-				}
-				// Raised before the flag is restored, so only this explicit notification reaches
-				// the host for the whole load.
-				TryRaiseComponentChanged();
+					{
+						string loadChartTemplate = C1.Util.Localization.C1Localizer.GetString("Load Chart Template... ");
+						if (((DesignerVerb)sender).Text.Contains(loadChartTemplate))
+							chart.LoadChartTemplateFromFile(dialog.FileName);
+						else
+							chart.LoadChartFromFile(dialog.FileName);
+					}
+					// Raised before the flag is restored, so only this explicit notification reaches
+					// the host for the whole load.
+					TryRaiseComponentChanged();
 				}
 				finally
 				{

@@ -69,7 +69,7 @@ namespace C1.Win.Design
         {
             if(_inDesignMode == null)
             {
-                // The design-time license mode is checked first. The entry assembly name is
+                // The design-time license mode is checked first. The process's executable name is
                 // consulted only when that check fails.
                 if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
                 {
@@ -79,10 +79,10 @@ namespace C1.Win.Design
                 {
                     // This is the executable file name of the current process, or null when the
                     // main module is unavailable, in which case the result is false.
-                    var entryAssemblyName = Process.GetCurrentProcess().MainModule?.ModuleName;
-                    if (!string.IsNullOrEmpty(entryAssemblyName))
+                    var procName = Process.GetCurrentProcess().MainModule?.ModuleName;
+                    if (!string.IsNullOrEmpty(procName))
                     {
-                        if (entryAssemblyName.ToLower().Equals("devenv.exe"))
+                        if (procName.ToLower().Equals("devenv.exe"))
                         {
                             _inDesignMode = true;
                         }

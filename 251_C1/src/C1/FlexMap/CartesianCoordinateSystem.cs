@@ -143,8 +143,7 @@ namespace C1.FlexMap
         {
             Rect bounds = this.EffectiveBounds;
 
-            // Inverse of Project for points inside the bounds. For example, 0.5 gives -180 + 360 *
-            // 0.5 = 0.
+            // Inverse of Project. For example, 0.5 gives -180 + 360 * 0.5 = 0.
             double x = bounds.X + bounds.Width * point.X;
             double y = bounds.Y + bounds.Height * point.Y;
 

@@ -532,7 +532,7 @@ namespace C1.FlexMap
                     sizeof(int) + 4 * DoubleSize + 2 * IntSize + PartCount * IntSize, ContentLength);
             }
 
-            private static ShapeType GetPointType(ShapeType type)
+            internal static ShapeType GetPointType(ShapeType type)
             {
                 switch (type)
                 {
@@ -577,8 +577,8 @@ namespace C1.FlexMap
 
                 var count = ReadCount(buffer, ref offset, 2 * DoubleSize);
                 Points = ReadPoints(buffer, ref offset,
-                    ShapeType == ShapeType.MultiPointZ ? ShapeType.PointZ : ShapeType == ShapeType.MultiPointM ? ShapeType.PointM : ShapeType.Point,
-                    count, sizeof(int) + 4 * DoubleSize + IntSize, ContentLength);
+                    PolyShapeRecord.GetPointType(ShapeType),
+                    count, 2 * IntSize + 4 * DoubleSize, ContentLength);
             }
         }
 

@@ -134,8 +134,7 @@ namespace C1.UWP.Pdf
                     } break;
                 case BookmarkInfoEnum.LastChild:
                     {
-                        int x;
-                        for (x = loc + 1; x < bmlist.Count; x++)
+                        for (int x = loc + 1; x < bmlist.Count; x++)
                         {
                             if (bmlist[x].Level <= this.Level)
                             {

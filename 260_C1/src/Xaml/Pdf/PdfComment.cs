@@ -36,7 +36,7 @@ namespace C1.UWP.Pdf
             doc.AddDictEntry("Subtype", "/Text");
             doc.Write("/Rect [{0} {1} {2} {3}]\r\n", doc.FmtDouble(_rc.Left), doc.FmtDouble(_rc.Top), doc.FmtDouble(_rc.Right), doc.FmtDouble(_rc.Bottom));
             doc.Write("/Contents {0}\r\n", HexText(_contents));
-            doc.Write("/C [{0} {1} {2}]\r\n", doc.FmtDouble(_backColor.R / 255.0), doc.FmtDouble(_backColor.G / 255.0), doc.FmtDouble(_backColor.B / 255.0));
+            doc.AddDictEntry("C", string.Format("[{0}]", doc.FmtColor(_backColor)));
             doc.Write("/CreationDate (D:{0})\r\n", _creation.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture));
             doc.Write("/M (D:{0})\r\n", _modified.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture));
             doc.EndDict();

@@ -477,8 +477,8 @@ namespace C1.Xaml.Pdf
 
                 public Enumerator(ActionCollection actions)
                 {
-                    // It starts at the lowest ButtonStateChange value and ends after the highest.
-                    CurrentChange = Enum.GetValues(typeof(ButtonStateChange)).Cast<ButtonStateChange>().Min();
+                    // It starts at Released, the lowest ButtonStateChange value.
+                    CurrentChange = ButtonStateChange.Released;
                     Actions = actions;
                 }
 
@@ -496,8 +496,8 @@ namespace C1.Xaml.Pdf
 
                     while (list == null || list.Count == 0)
                     {
-                        // Nothing beyond the highest value is ever examined, which ends the enumeration.
-                        if (change >= Enum.GetValues(typeof(ButtonStateChange)).Cast<ButtonStateChange>().Max())
+                        // LostFocus is the highest value; nothing beyond it is examined.
+                        if (change >= ButtonStateChange.LostFocus)
                             break;
 
                         change++;
@@ -526,7 +526,7 @@ namespace C1.Xaml.Pdf
 
                 public void Reset()
                 {
-                    CurrentChange = Enum.GetValues(typeof(ButtonStateChange)).Cast<ButtonStateChange>().Min();
+                    CurrentChange = ButtonStateChange.Released;
                     nextChange = false;
                 }
             }

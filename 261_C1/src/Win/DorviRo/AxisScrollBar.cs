@@ -890,7 +890,7 @@ namespace C1.Win.DorviRo
 			// Value is left alone when Scale is 1, because 1 - Scale would be zero.
 			double gap = Max - Min;
 			double offset = start - Min, width = end - start;
-			if(this.Axis.Logarithmic() && Min > 0d && start > 0d && end > 0d)
+			if(this.Axis.Logarithmic() && Min > 0d && end > 0d)
 			{
 				gap = Math.Log(Max) - Math.Log(Min);
 				offset = Math.Log(start) - Math.Log(Min);

@@ -2048,19 +2048,15 @@ namespace C1.Win.DorviRo
 					vx=yy[i];
 					vy=xx[i];
 				}
+				DataPoint[] filtered = new DataPoint[this.altPtArray.Count];
+				this.altPtArray.CopyTo(filtered);
 				// With fewer than two collected points nothing is cached, so the work is repeated
 				// on the next call.
 				if (this.altPtArray.Count>1)
 				{
-					this.getPaSeries = new DataPoint[this.altPtArray.Count];
-					this.altPtArray.CopyTo(this.getPaSeries);
+					this.getPaSeries = filtered;
 				}
-				else
-				{
-					DataPoint[] few = new DataPoint[this.altPtArray.Count];
-					this.altPtArray.CopyTo(few);
-					return few;
-				}
+				return filtered;
 			}
 			return this.getPaSeries;
 		}

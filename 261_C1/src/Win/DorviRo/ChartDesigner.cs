@@ -131,21 +131,21 @@ namespace C1.Win.DorviRo
                 skipChanged = false;
                 try
                 {
-                string title = Util.Localization.LocalizationStrings.GetString("Load Chart and Images... ");
-                // One handler serves three verbs. The "and Images" caption is checked first, then
-                // "Template"; any other text loads the plain chart definition.
-                DesignerVerb verb = sender as DesignerVerb;
-                if (verb.Text.Contains(title))
-                    cOneChart.LoadChartAndImagesFromFile(dlg.FileName);
-                else
-                {
-                    title = Util.Localization.LocalizationStrings.GetString("Load Chart Template... ");
+                    string title = Util.Localization.LocalizationStrings.GetString("Load Chart and Images... ");
+                    // One handler serves three verbs. The "and Images" caption is checked first, then
+                    // "Template"; any other text loads the plain chart definition.
+                    DesignerVerb verb = sender as DesignerVerb;
                     if (verb.Text.Contains(title))
-                        cOneChart.LoadChartTemplateFromFile(dlg.FileName);
+                        cOneChart.LoadChartAndImagesFromFile(dlg.FileName);
                     else
-                        cOneChart.LoadChartFromFile(dlg.FileName);
-                }
-                TryRaiseComponentChanged();
+                    {
+                        title = Util.Localization.LocalizationStrings.GetString("Load Chart Template... ");
+                        if (verb.Text.Contains(title))
+                            cOneChart.LoadChartTemplateFromFile(dlg.FileName);
+                        else
+                            cOneChart.LoadChartFromFile(dlg.FileName);
+                    }
+                    TryRaiseComponentChanged();
                 }
                 finally
                 {

@@ -139,7 +139,7 @@ namespace C1.Win.DorviRo
 			{
 				// An index below Count is accepted even past this axis's own array; the missing
 				// value reads as the hole.
-				if (index < Count || (values != null && index < values.Length))
+				if (index < Count)
 				{
 					value = GetValueOrDefault(values, index, GetHoleValue());
 					return true;
@@ -154,7 +154,7 @@ namespace C1.Win.DorviRo
 			double[] originalValues = values;
 			if (index >= 0)
 			{
-				if (index < Count || (values != null && index < values.Length))
+				if (index < Count)
 				{
 					if (values == null || index >= values.Length)
 					{

@@ -211,8 +211,8 @@ namespace C1.Win.DorviRo
 											}
 											tx = this.chartGroup.Polar.AngleToCartesian(tx);
 
-											// The test uses the signed value, so a point of -5
-											// is compared as -5 against Min and Max.
+											// A point outside Min..Max is clipped; with Min 0,
+											// a point of -5 is.
 											clipped[i] = points[i].Y > yMax 
 												|| points[i].Y < yMin;
 

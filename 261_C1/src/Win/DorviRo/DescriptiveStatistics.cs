@@ -341,10 +341,10 @@ namespace C1.Win.DorviRo
 			double sAvg = 0;
 			if(sARR == null)
 				sAvg = MeanExcludingValue( arr, hole );
-			int used = 0;
 
 			double variance = 0;
 			int count = arr.Length;
+			int used = 0;
 			double stdv = 0;
 
 			for (int i = 0; i < count; i++)

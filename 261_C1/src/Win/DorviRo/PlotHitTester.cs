@@ -245,36 +245,25 @@ namespace C1.Win.DorviRo
 		{
 			// take care of the inverse mapping
 			double x1, y1;
-			// This is the inverse of ToPixelPoint. It undoes scale and origin first, then the log
-			// mapping, then the horizontal swap.
+			// This is the inverse of ToPixelPoint. It undoes scale and origin first, then the
+			// horizontal swap, then the log mapping.
 			x1 = ((x - _left) / xOffset);
 			y1 = ((y - _top) / yOffset);
+			if (_isHorz)
+			{
+				double tmp = x1;
+				x1 = y1;
+				y1 = tmp;
+			}
 			if (xLogReversed)
 			{
-				if (_isHorz)
-					y1 = ConvertX(y1);
-				else
-					x1 = ConvertX(x1);
+				x1 = ConvertX(x1);
 			}
 			if (yLogReversed)
 			{
-				if (_isHorz)
-					x1 = ConvertY(x1);
-				else
-					y1 = ConvertY(y1);
+				y1 = ConvertY(y1);
 			}
-
-			PlotPoint indices;
-			if (_isHorz)
-			{
-				indices = new PlotPoint(y1, x1);
-				
-			}
-			else
-			{
-				indices = new PlotPoint(x1, y1);
-			}
-			return indices;
+			return new PlotPoint(x1, y1);
 		}
 
 		/// <summary>

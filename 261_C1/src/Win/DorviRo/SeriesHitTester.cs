@@ -292,31 +292,26 @@ namespace C1.Win.DorviRo
 		public override aj GetFallbackPoint(int x, int y)
 		{
 			// This is the exact reverse of ToScaledPoint: remove the offset, divide by the scale,
-			// undo the log, then swap back. For example, pixel 25 with ScaleX = 10 and OffsetX = 5
+			// swap back, then undo the log. For example, pixel 25 with ScaleX = 10 and OffsetX = 5
 			// gives 2. A ScaleX of zero gives an infinite or NaN result.
 			double iX = (double)(x - OffsetX) / ScaleX;
 			double iY = (double)(y - OffsetY) / ScaleY;
+			if (Transposed)
+			{
+				double t = iX;
+				iX = iY;
+				iY = t;
+			}
 			if (LogScaleX)
 			{
-				if (Transposed) iY = InverseX(iY); else iX = InverseX(iX);
+				iX = InverseX(iX);
 			}
 			if (LogScaleY)
 			{
-				if (Transposed) iX = InverseY(iX); else iY = InverseY(iY);
+				iY = InverseY(iY);
 			}
 
-			aj rtn;
-			// The swap comes last because the scale and offset were applied in screen order.
-			if (Transposed)
-			{
-				rtn = new aj(iY, iX);
-			}
-			else
-			{
-				rtn = new aj(iX, iY);
-			}
-
-			return rtn;
+			return new aj(iX, iY);
 		}
 
 		/// <summary>

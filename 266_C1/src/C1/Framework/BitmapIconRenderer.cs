@@ -245,12 +245,14 @@ namespace C1.Framework
             if (ShowAsMonochrome == ShowAsMonochrome.Always)
                 cachedImage = image.ToMonochrome(Color, 0, 0);
 
+            bool sizeMatches = width == cachedImage.Width && height == cachedImage.Height;
+
             // When the size already matches and no tint or flip is needed, the image is returned
             // without being cached.
-            if (width == cachedImage.Width && height == cachedImage.Height && cachedImage == image && !RightToLeft)
+            if (sizeMatches && cachedImage == image && !RightToLeft)
                 return cachedImage;
 
-            if (width != cachedImage.Width || height != cachedImage.Height || cachedImage == image)
+            if (!sizeMatches || cachedImage == image)
                 cachedImage = new Bitmap(cachedImage, size);
 
             // The flip is applied to the renderer's own copy, which is then cached.

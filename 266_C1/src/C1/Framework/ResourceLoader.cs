@@ -184,12 +184,8 @@ namespace C1.Framework
         public static Image DecodeImage(string data)
         {
             // Throws FormatException on text that is not Base64.
-            MemoryStream stream = new MemoryStream(Convert.FromBase64String(data));
-            {
-                // The image is built from a stream that is left open on return; GDI+ may need that
-                // stream to stay open for later use of the image.
-                return Image.FromStream(stream);
-            }
+            // The stream is left open; GDI+ may need it for later use of the image.
+            return Image.FromStream(new MemoryStream(Convert.FromBase64String(data)));
         }
     }
 }

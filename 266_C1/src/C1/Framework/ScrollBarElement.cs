@@ -289,8 +289,7 @@ namespace C1.Framework
                 IView view = host as IView;
                 if (view != null)
                 {
-                    sbe._downThumb = host.PointToScreen(view.GetBounds(this).Location);
-                    sbe._downThumbValue = sbe.Value;
+                    sbe.BeginThumbDrag(host.PointToScreen(view.GetBounds(this).Location));
                 }
                 sbe.DragThumb(Convert.ToInt32(x), Convert.ToInt32(y));
             }
@@ -867,9 +866,9 @@ namespace C1.Framework
             Value = val;
         }
 
-        internal void BeginThumbDrag()
+        internal void BeginThumbDrag(Point? downPoint = null)
         {
-            _downThumb = Control.MousePosition;
+            _downThumb = downPoint ?? Control.MousePosition;
             _downThumbValue = Value;
         }
 

@@ -1757,13 +1757,13 @@ namespace C1.Framework
 		{
 			object[] oo = new object[0];
 			// Only public instance properties that pass IsSerializable are copied. Name and Locked
-			// are always skipped. Brush-typed properties are hidden, so brushes reach the target only through
-			// ForeColor, BorderColor and BackColor. Hot, Pressed, HotPressed, Disabled and
-			// Flags have setters and are not hidden, so they are copied like any other value.
+			// are always skipped. Brush-typed properties are hidden, so brushes reach the target
+			// only through ForeColor, BorderColor and BackColor. Hot, Pressed, HotPressed, Disabled
+			// and Flags have setters and are not hidden, so they are copied like any other value.
 			PropertyInfo[] properties = typeof(Style).GetProperties(BindingFlags.Instance | BindingFlags.Public);
 			foreach (PropertyInfo pi in properties)
 			{
-				// don't copy NAME
+				// don't copy NAME or LOCKED
 				if (pi.Name == "Name" || pi.Name == "Locked" || !IsSerializable(pi))
 					continue;
 

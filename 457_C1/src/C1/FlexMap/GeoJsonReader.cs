@@ -123,10 +123,13 @@ namespace C1.FlexMap
 
 		private static GeoPoint ReadPoint(Point point)
 		{
+			if (point.Coordinates == null)
+			{
+				return null;
+			}
+
 			// The first coordinate in GeoJSON is longitude and the second is latitude, and they
 			// are passed in that order.
-			if (point.Coordinates == null)
-				return null;
 			return new GeoPoint(point.Coordinates.X, point.Coordinates.Y);
 		}
 

@@ -176,13 +176,14 @@ namespace C1.Win.GaldaZo
                 }
                 else if (type == typeof(bool))
                 {
+                    bool val = Convert.ToBoolean(value);
                     // A null Checked, or any Checked that is neither bool nor string, makes a
                     // true value map to Checked; otherwise the value must equal Checked.
-                    if ((Checked == null || (Checked.GetType() != typeof(bool) && Checked.GetType() != typeof(string))) ? Convert.ToBoolean(value) : Convert.ToBoolean(Checked) == Convert.ToBoolean(value))
+                    if ((Checked == null || (Checked.GetType() != typeof(bool) && Checked.GetType() != typeof(string))) ? val : Convert.ToBoolean(Checked) == val)
                     {
                         result = CheckState.Checked;
                     }
-                    else if ((Unchecked == null || (Unchecked.GetType() != typeof(bool) && Unchecked.GetType() != typeof(string))) ? !Convert.ToBoolean(value) : Convert.ToBoolean(Unchecked) == Convert.ToBoolean(value))
+                    else if ((Unchecked == null || (Unchecked.GetType() != typeof(bool) && Unchecked.GetType() != typeof(string))) ? !val : Convert.ToBoolean(Unchecked) == val)
                     {
                         result = CheckState.Unchecked;
                     }

@@ -257,16 +257,10 @@ namespace C1.Win.C1Tile
 		}
 
 		/// <summary>
-		/// Throws if the tile already has a group. The callers check this before the tile is
-		/// inserted, so a rejected tile is not left in the list.
+		/// Links the tile to this group and, at design time, sites it in the group's container.
 		/// </summary>
 		private void AssignToNewOwner(Tile tile)
 		{
-			if (tile.Group != null)
-			{
-				TileHelpers.ThrowAlreadyAdded("Tile");
-			}
-
 			tile.SetOwnerGroup(_owner);
 
 			if (tile.Site == null && _owner.Site != null)

@@ -439,9 +439,9 @@ namespace C1.Win.SuperTooltip
 		[UIPermission(SecurityAction.LinkDemand, Window = UIPermissionWindow.AllWindows)]
 		protected override bool ProcessMnemonic(char charCode)
 		{
-			// Acts only when this label and every ancestor are enabled and visible. The label
-			// cannot take focus itself, so the next control in tab order is selected, without
-			// wrapping and ignoring TabStop.
+			// Acts only when UseMnemonic is on and this label and every ancestor are enabled and
+			// visible. The label cannot take focus itself, so the next control in tab order is
+			// selected, without wrapping and ignoring TabStop.
 			if (_useMnemonic && _CanSelect(this) && IsMnemonic(charCode, Text))
 			{
 				var parent = Parent;

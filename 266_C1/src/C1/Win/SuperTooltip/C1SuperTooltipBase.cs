@@ -482,15 +482,7 @@ namespace C1.Win.SuperTooltip
         public void SetToolTipInt(ToolStripItem item, String text)
         {
             // reuse the host already registered for this item
-            foreach (Control control in _tooltips.Keys)
-            {
-                if (control is ToolStripItemHost && ((ToolStripItemHost)control).HostedItem == item)
-                {
-                    SetToolTipInt(control, text);
-                    return;
-                }
-            }
-            SetToolTipInt(new ToolStripItemHost(item), text);
+            SetToolTipInt(FindItemHost(item) ?? new ToolStripItemHost(item), text);
         }
 
 		/// <summary>
@@ -992,9 +984,6 @@ namespace C1.Win.SuperTooltip
                         _hideTimer = new System.Windows.Forms.Timer();
                         _hideTimer.Tick += new EventHandler(OnTimerHide);
                     }
-                    // Disabling the timer before changing Interval restarts the count for the new
-                    // duration.
-                    _hideTimer.Enabled = false;
                     _hideTimer.Interval = duration;
                     _hideTimer.Enabled = true;
                 }
@@ -1166,12 +1155,21 @@ namespace C1.Win.SuperTooltip
 				Hide();
 		}
 
-		// returns the registered host of the item, or a reused host for Show
-		private Control GetShowHost(ToolStripItem item)
+		// returns the host registered for the item, or null when there is none
+		private ToolStripItemHost FindItemHost(ToolStripItem item)
 		{
 			foreach (Control control in _tooltips.Keys)
 				if (control is ToolStripItemHost && ((ToolStripItemHost)control).HostedItem == item)
-					return control;
+					return (ToolStripItemHost)control;
+			return null;
+		}
+
+		// returns the registered host of the item, or a reused host for Show
+		private Control GetShowHost(ToolStripItem item)
+		{
+			ToolStripItemHost host = FindItemHost(item);
+			if (host != null)
+				return host;
 
 			if (_showHost == null || _showHost.HostedItem != item)
 			{

@@ -218,6 +218,7 @@ namespace C1.Win.GaldaZo
 						customFormat = DTIFormat.LongDatePattern + " " + DTIFormat.ShortTimePattern;
 						break;
 					case 'F':
+					case 'U':
 						customFormat = DTIFormat.FullDateTimePattern;
 						break;
 					case 'g':
@@ -245,9 +246,6 @@ namespace C1.Win.GaldaZo
 						break;
 					case 'u':
 						customFormat = DTIFormat.UniversalSortableDateTimePattern;
-						break;
-					case 'U':
-						customFormat = DTIFormat.FullDateTimePattern;
 						break;
 					case 'Y':
 					case 'y':

@@ -122,8 +122,9 @@ namespace C1.Xaml.RichTextBox.PdfFilter
                         {
                             var data = ImageAttach.GetStream(source);
 
-                            // A picture with no attached bytes is fetched first; if the fetch
-                            // fails the second read is null and the picture is then skipped.
+                            // A picture with no attached bytes is fetched first; if nothing is
+                            // fetched (not an http address, or the fetch fails), the second read
+                            // is null and the picture is skipped.
                             if (data == null)
                             {
                                 GetImageStream(source);
@@ -221,9 +222,6 @@ namespace C1.Xaml.RichTextBox.PdfFilter
             return Color.FromArgb(0xff, (byte)(red / gsc.Count), (byte)(green / gsc.Count), (byte)(blue / gsc.Count));
         }
 
-        /// <summary>
-        /// Draws the picture before returning to the caller.
-        /// </summary>
         static void DrawImage(BitmapSource source, byte[] data, TorveRexDocument pdf, Point point)
         {
             // An explicit size attached to the picture overrides its pixel size; the default value

@@ -123,15 +123,17 @@ namespace C1.Win.Accessibility.Items
         #endregion
 
         #region ITableItemProvider
-        public int Column => _tableItem != null ? _tableItem.Column : _gridItem.Column;
+        private IUiaGridItemProvider GridItem => _tableItem ?? _gridItem;
 
-        public int ColumnSpan => _tableItem != null ? _tableItem.ColumnSpan : _gridItem.ColumnSpan;
+        public int Column => GridItem.Column;
 
-        public IRawElementProviderSimple ContainingGrid => _tableItem != null ? _tableItem.ContainingGrid : _gridItem.ContainingGrid;
+        public int ColumnSpan => GridItem.ColumnSpan;
 
-        public int Row => _tableItem != null ? _tableItem.Row : _gridItem.Row;
+        public IRawElementProviderSimple ContainingGrid => GridItem.ContainingGrid;
 
-        public int RowSpan => _tableItem != null ? _tableItem.RowSpan : _gridItem.RowSpan;
+        public int Row => GridItem.Row;
+
+        public int RowSpan => GridItem.RowSpan;
 
         public IRawElementProviderSimple[] GetColumnHeaderItems() => _tableItem.GetColumnHeaderItems();
 

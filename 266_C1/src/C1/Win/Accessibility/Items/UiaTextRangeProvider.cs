@@ -357,10 +357,7 @@ namespace C1.Win.Accessibility.Items
                 return;
             }
             // The start is capped at the end, so the range stays ordered.
-            if (pos <= _end)
-                _start = pos;
-            else if (pos > _end)
-                _start = _end;
+            _start = Math.Min(pos, _end);
         }
 
         public int MoveEndpointByUnit(TextPatternRangeEndpoint endpoint, TextUnit unit, int count)
