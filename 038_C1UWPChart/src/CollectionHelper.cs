@@ -50,20 +50,17 @@ namespace C1.UWP.Chart
         /// </summary>
         private void AddNotification()
         {
-            if (_notifyingCollectionView == null)
+            _notifyingCollectionView = _obj as ICollectionView<object>;
+            if (_notifyingCollectionView == null && _obj is System.Collections.IEnumerable)
             {
-                _notifyingCollectionView = _obj as ICollectionView<object>;
-                if (_notifyingCollectionView == null && _obj is System.Collections.IEnumerable)
-                {
-                    var collection = _obj as System.Collections.IEnumerable;
-                    _notifyingCollectionView = new C1CollectionView<object>(collection);
-                    // Both casts assume the C1CollectionView implements both notification
-                    // interfaces.
-                    _notifyingCollection = (INotifyCollectionChanged)_notifyingCollectionView;
-                    _notifyingCollection.CollectionChanged += NotifyingCollection_CollectionChanged;
-                    _notifyingProperty = (INotifyPropertyChanged)_notifyingCollectionView;
-                    _notifyingProperty.PropertyChanged += NotifyingProperty_PropertyChanged;
-                }
+                var collection = _obj as System.Collections.IEnumerable;
+                _notifyingCollectionView = new C1CollectionView<object>(collection);
+                // Both casts assume the C1CollectionView implements both notification
+                // interfaces.
+                _notifyingCollection = (INotifyCollectionChanged)_notifyingCollectionView;
+                _notifyingCollection.CollectionChanged += NotifyingCollection_CollectionChanged;
+                _notifyingProperty = (INotifyPropertyChanged)_notifyingCollectionView;
+                _notifyingProperty.PropertyChanged += NotifyingProperty_PropertyChanged;
             }
                 
         }

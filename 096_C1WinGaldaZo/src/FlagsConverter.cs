@@ -188,32 +188,10 @@ namespace C1.Win.GaldaZo
                     }
                 }
 
-                // sort the items by order
-                count = items.Count; count2 = count >> 1;
-                // Gaps run from count/2 down to 1, and each pass swaps entries i apart when the
-                // earlier one has the later table row; any swap restarts the gaps. For 5 items the
-                // gaps are 2 and 1. With fewer than 2 items no pass runs.
-                for(i = count2; i > 0; i--)
-                {
-                    j = 0;
-                    for(int k = i; k < count; k++)
-                    {
-                        if(ilist[j] > ilist[k])
-                        {
-                            object o = items[j];
-                            int n = ilist[j];
-
-                            items[j] = items[k];
-                            ilist[j] = ilist[k];
-                            items[k] = o;
-                            ilist[k] = n;
-                            i = count2 + 1;
-                        }
-                        j++;
-                    }
-                }
-
-                _standardValues = new StandardValuesCollection(items);
+                // sort the items by order: ilist[n] holds the table row of items[n]
+                object[] ordered = items.ToArray();
+                Array.Sort(ilist, ordered, 0, ordered.Length);
+                _standardValues = new StandardValuesCollection(ordered);
             }
             return _standardValues;
         }

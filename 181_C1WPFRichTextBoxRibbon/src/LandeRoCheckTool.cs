@@ -12,7 +12,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         {
             // A checker set on the tool wins over the one on the editor; with no LandeRoChecker on
             // either, the user is told and nothing is checked.
-            if (SpellChecker == null && !(rtb.SpellChecker is LandeRoChecker))
+            LandeRoChecker SpellChecker2 = (SpellChecker ?? rtb.SpellChecker) as LandeRoChecker;
+            if (SpellChecker2 == null)
             {
                 var msga = ButtonToolAction.ShowCustomMessageBox(Resources.Resources.Tools_SpellCheck_NotConfigured, MessageBoxImage.Exclamation, sender);
                 // The custom box comes first; the plain box shows only when no custom box was
@@ -23,11 +24,6 @@ namespace C1.WPF.RichTextBox.Ribbon
                 }
                 return;
             }
-
-            ISpellChecker checker = SpellChecker ?? rtb.SpellChecker;
-            // Completion events are only reachable on LandeRoChecker, so the chosen checker is
-            // cast to that type.
-            LandeRoChecker SpellChecker2 = checker as LandeRoChecker;
 
             // Declared before assignment so the lambda can refer to itself and detach after one
             // completion, which stops handlers from piling up over repeated clicks.

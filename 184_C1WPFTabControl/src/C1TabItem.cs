@@ -807,14 +807,6 @@ namespace C1.WPF.TabControl
 			UpdateVisualState();
 		}
 
-		private void C1TabItem_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
-		{
-			// Showing or hiding the item changes whether it is selectable, so the parent's
-			// selection and menu items are updated either way.
-			OnIsReallySelectableChanged();
-			UpdateVisualState();
-		}
-
 		#endregion ** Internal Methods
 
 		#region ** Bubbled events
@@ -1491,7 +1483,7 @@ namespace C1.WPF.TabControl
 			}
 
 			IsEnabledChanged += C1TabItem_IsEnabledChanged;
-			IsVisibleChanged += C1TabItem_IsVisibleChanged;
+			IsVisibleChanged += C1TabItem_IsEnabledChanged;
 		}
 
 		private void FinalizeUI()
@@ -1507,6 +1499,7 @@ namespace C1.WPF.TabControl
 			}
 
 			IsEnabledChanged -= C1TabItem_IsEnabledChanged;
+			IsVisibleChanged -= C1TabItem_IsEnabledChanged;
 			var presenter = GetTemplateChild("C1TabItemPresenter") as C1TabItemPresenter;
 			if (presenter != null)
 			{

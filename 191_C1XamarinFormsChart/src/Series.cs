@@ -392,26 +392,27 @@ namespace C1.Xamarin.Forms.Chart
         public virtual double[] GetValues(int dim)
         {
             double[] ret = null;
+            var paths = MemberPaths;
 
             // Returns null when the bindings give no usable member paths or there is no source at
             // all.
-            if (MemberPaths != null && ActualItemsSource != null)
+            if (paths != null && ActualItemsSource != null)
             {
                 if (_boundSeriesArray == null)
                 {
                     // The callback goes through HandleItemsSourceChanged, which detaches the
                     // cached source and redraws.
-                    _boundSeriesArray = new BoundSeriesArrays(MemberPaths, ActualItemsSource, () => { HandleItemsSourceChanged(); });
+                    _boundSeriesArray = new BoundSeriesArrays(paths, ActualItemsSource, () => { HandleItemsSourceChanged(); });
                 }
                 else if (_boundSeriesArray.ItemsSource != ActualItemsSource || _boundSeriesArray.IsCollectionChanged
-                    || _boundSeriesArray.MemberPaths.Length != MemberPaths.Length)
+                    || _boundSeriesArray.MemberPaths.Length != paths.Length)
                 {
                     // A new source, one flagged IsCollectionChanged, or a different number of
                     // paths drops every cached
                     // dimension before rebinding. HandleItemsSourceChanged sets the cached source
                     // to null, so the next call that passes the check above lands here.
                     _boundSeriesArray.ResetAll();
-                    _boundSeriesArray.MemberPaths = MemberPaths;
+                    _boundSeriesArray.MemberPaths = paths;
                     _boundSeriesArray.ItemsSource = ActualItemsSource;
                 }
                 else
@@ -421,10 +422,10 @@ namespace C1.Xamarin.Forms.Chart
                     // dimension 1 only.
                     for (var i = 0; i < _boundSeriesArray.MemberPaths.Length; i++)
                     {
-                        if (_boundSeriesArray.MemberPaths[i] != MemberPaths[i])
+                        if (_boundSeriesArray.MemberPaths[i] != paths[i])
                         {
                             _boundSeriesArray.ClearCache(i);
-                            _boundSeriesArray.MemberPaths[i] = MemberPaths[i];
+                            _boundSeriesArray.MemberPaths[i] = paths[i];
                         }
                     }
                 }

@@ -302,17 +302,9 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                     (nseries as C1.Android.Chart.Histogram).BinWidthChanging += OnBinWidthChanging;
                     (series as Histogram).BinWidthChanging += this.OnBinWidthChanging;
                 }
-                series.PropertyChanged += this.OnSeriesPropertyChanged;
+                SubscribeSeries(series, nseries);
                 // Native symbol events are wired only when the Forms series has handlers or custom
                 // symbols, so series without them pay nothing per symbol.
-                if (((IChartSeries)series).HasCustomSymbolRendering)
-                {
-                    nseries.SymbolRendering += OnSymbolRendering;
-                }
-                if (series.HasSymbolRendered())
-                {
-                    nseries.SymbolRendered += OnSymbolRendered;
-                }
                 if (((IChartSeries)series).HasCustomSymbol)
                 {
                     nseries.SymbolLoading += OnSymbolLoading;
@@ -329,6 +321,24 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                 {
                     series.AxisY.PropertyChanged += OnSeriesAxisPropertyChanged;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Subscribes to a series' property changes and, when the Forms series has handlers or
+        /// custom symbols, its native series' symbol rendering events; used by InitFlexChartSeries
+        /// and when series are added.
+        /// </summary>
+        private void SubscribeSeries(ChartSeries series, C1.Android.Chart.ChartSeries nseries)
+        {
+            series.PropertyChanged += this.OnSeriesPropertyChanged;
+            if (((IChartSeries)series).HasCustomSymbolRendering)
+            {
+                nseries.SymbolRendering += OnSymbolRendering;
+            }
+            if (series.HasSymbolRendered())
+            {
+                nseries.SymbolRendered += OnSymbolRendered;
             }
         }
 
@@ -809,15 +819,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                         var series = e.NewItems[i] as ChartSeries;
                         series.Chart = XElement;
                         SetSeriesBinding(item, series);
-                        series.PropertyChanged += this.OnSeriesPropertyChanged;
-                        if (((IChartSeries)series).HasCustomSymbolRendering)
-                        {
-                            item.SymbolRendering += OnSymbolRendering;
-                        }
-                        if (series.HasSymbolRendered())
-                        {
-                            item.SymbolRendered += OnSymbolRendered;
-                        }
+                        SubscribeSeries(series, item);
                         // Each native series is inserted at the same index as its Forms series,
                         // keeping the two collections aligned by position, which the handlers here
                         // depend on. Series added this way get bindings, property changes and

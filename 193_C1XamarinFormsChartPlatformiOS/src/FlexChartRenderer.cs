@@ -174,19 +174,26 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
 				s.Chart = XChart;
 				C1.iOS.Chart.ChartSeries xf_s = XSeries.ToNative(s, NChart);
 				NChart.Series.Add(xf_s);
-				s.PropertyChanged += OnSeriesPropertyChanged;
-
-				if (((IChartSeries)s).HasCustomSymbolRendering)
-				{
-					xf_s.SymbolRendering += OnSymbolRendering;
-				}
-
-                // 191's series does not tell whether SymbolRendered has handlers: the native event is always
-                // followed, and IChartSeries.OnSymbolRendered does nothing without them
-                {
-                    xf_s.SymbolRendered += OnSymbolRendered;
-                }
+				SubscribeSeries(s, xf_s);
             }
+		}
+
+		/// <summary>
+		/// Subscribes to a series' property changes and its native series' symbol rendering
+		/// events; used by InitFlexChartSeries and when series are added.
+		/// </summary>
+		private void SubscribeSeries(ChartSeries s, C1.iOS.Chart.ChartSeries ns)
+		{
+			s.PropertyChanged += OnSeriesPropertyChanged;
+
+			if (((IChartSeries)s).HasCustomSymbolRendering)
+			{
+				ns.SymbolRendering += OnSymbolRendering;
+			}
+
+			// 191's series does not tell whether SymbolRendered has handlers: the native event is
+			// always followed, and IChartSeries.OnSymbolRendered does nothing without them.
+			ns.SymbolRendered += OnSymbolRendered;
 		}
 
 		private void OnSeriesPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -573,12 +580,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
 						C1.iOS.Chart.ChartSeries ncs = XSeries.ToNative((ChartSeries)e.NewItems[i], NElement);
 						XFC.ChartSeries nss = (ChartSeries)e.NewItems[i];
 						SetSeriesBinding(ncs, nss);
-						nss.PropertyChanged += OnSeriesPropertyChanged;
-						if (((IChartSeries)nss).HasCustomSymbolRendering)
-						{
-							ncs.SymbolRendering += OnSymbolRendering;
-						}
-						ncs.SymbolRendered += OnSymbolRendered;
+						SubscribeSeries(nss, ncs);
 						NElement.Series.Insert(e.NewStartingIndex + i, ncs);
 					}
 					break;

@@ -223,14 +223,23 @@ namespace C1.Xamarin.Forms.Chart.Platform.UWP
                 series.Chart = XChart;
                 var NSeries = Chart.XSeries.ToNative(series, NChart);
                 NChart.Series.Add(NSeries);
-                series.PropertyChanged += OnSeriesPropertyChanged;
-                // Symbol events are subscribed per series, and only when the Forms series reports
-                // that it has handlers. Points then avoid the callback cost otherwise.
-                if (series.GetSymbolRendering())
-                    NSeries.SymbolRendering += OnSymbolRendering;
-                if (series.GetSymbolRendered())
-                    NSeries.SymbolRendered += OnSymbolRendered;
+                SubscribeSeries(series, NSeries);
             }
+        }
+
+        /// <summary>
+        /// Subscribes to a series' property changes and its native series' symbol events; used by
+        /// InitFlexChartSeries and when series are added.
+        /// </summary>
+        private void SubscribeSeries(ChartSeries series, C1.UWP.Chart.ChartSeries NSeries)
+        {
+            series.PropertyChanged += OnSeriesPropertyChanged;
+            // Symbol events are subscribed per series, and only when the Forms series reports
+            // that it has handlers. Points then avoid the callback cost otherwise.
+            if (series.GetSymbolRendering())
+                NSeries.SymbolRendering += OnSymbolRendering;
+            if (series.GetSymbolRendered())
+                NSeries.SymbolRendered += OnSymbolRendered;
         }
 
         private void OnSeriesPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -594,11 +603,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.UWP
                         var nSeries = Chart.XSeries.ToNative((ChartSeries)e.NewItems[i], NElement);
                         var XSeries = (ChartSeries)e.NewItems[i];
                         SetSeriesBinding(nSeries, XSeries);
-                        XSeries.PropertyChanged += OnSeriesPropertyChanged;
-                        if (XSeries.GetSymbolRendering())
-                            nSeries.SymbolRendering += OnSymbolRendering;
-                        if (XSeries.GetSymbolRendered())
-                            nSeries.SymbolRendered += OnSymbolRendered;
+                        SubscribeSeries(XSeries, nSeries);
                         // Each new native series is inserted at the matching position, so the
                         // index alignment used elsewhere holds.
                         NElement.Series.Insert(e.NewStartingIndex + i, nSeries);

@@ -49,8 +49,14 @@ namespace C1.Xamarin.Forms.Core.Platform.Android
             }
             // These run async and return before the image loads, so initialization does not wait
             // on image decoding.
-            SetCheckedImageSource();
-            SetUncheckedImageSource();
+            if (XElement.CheckedImageSource != null)
+            {
+                SetCheckedImageSource();
+            }
+            if (XElement.UncheckedImageSource != null)
+            {
+                SetUncheckedImageSource();
+            }
             XElement.PropertyChanged += OnXElementPropertyChanged;
         }
 
@@ -62,52 +68,37 @@ namespace C1.Xamarin.Forms.Core.Platform.Android
         private async void SetUncheckedImageSource()
         {
             var source = XElement.UncheckedImageSource;
-            if (source != null)
+            var image = await XImage.ToNative(source);
+            if (NElement != null && XElement != null && XElement.UncheckedImageSource == source)
             {
-                var image = await XImage.ToNative(source);
-                if (NElement != null && XElement != null && XElement.UncheckedImageSource == source)
-                {
-                    NElement.UncheckedImageSource = image;
-                }
+                NElement.UncheckedImageSource = image;
             }
         }
 
         private async void SetCheckedImageSource()
         {
             var source = XElement.CheckedImageSource;
-            if (source != null)
+            var image = await XImage.ToNative(source);
+            if (NElement != null && XElement != null && XElement.CheckedImageSource == source)
             {
-                var image = await XImage.ToNative(source);
-                if (NElement != null && XElement != null && XElement.CheckedImageSource == source)
-                {
-                    NElement.CheckedImageSource = image;
-                }
+                NElement.CheckedImageSource = image;
             }
         }
 
         /// <summary>
-        /// async void: awaited image loads finish after the handler returns, and an exception here
+        /// Image changes go through the async void set methods, unguarded, so a null source clears
+        /// the image: the load finishes after the handler returns, and an exception while loading
         /// is not seen by the caller.
         /// </summary>
-        private async void OnXElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void OnXElementPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(C1ToggleButton.CheckedImageSource))
             {
-                var source = XElement.CheckedImageSource;
-                var image = await XImage.ToNative(source);
-                if (NElement != null && XElement != null && XElement.CheckedImageSource == source)
-                {
-                    NElement.CheckedImageSource = image;
-                }
+                SetCheckedImageSource();
             }
             if (e.PropertyName == nameof(C1ToggleButton.UncheckedImageSource))
             {
-                var source = XElement.UncheckedImageSource;
-                var image = await XImage.ToNative(source);
-                if (NElement != null && XElement != null && XElement.UncheckedImageSource == source)
-                {
-                    NElement.UncheckedImageSource = image;
-                }
+                SetUncheckedImageSource();
             }
             // Unlike startup, a change to null content is not guarded here.
             if (e.PropertyName == nameof(C1ToggleButton.CheckedContent))

@@ -84,8 +84,6 @@ namespace C1.Xamarin.Forms.Core.Platform.iOS
 
 				renderer = global::Xamarin.Forms.Platform.iOS.Platform.CreateRenderer(view);
 				var rendererType = renderer.GetType();
-				if (parent != null)
-					renderer.Element.Parent = parent;
 
 				// These renderer types are wrapped and are not registered with SetRenderer, so a
 				// later call creates a new renderer again.

@@ -76,8 +76,8 @@ namespace C1.Xamarin.Forms.Grid.Platform.iOS
         }
 
         /// <summary>
-        /// Columns always start at the shared default width; only the min and max limits come from
-        /// the grid.
+        /// Column width is DEFAULT_COLUMN_WIDTH unless the shared grid's default column width is
+        /// absolute; min and max come from the grid.
         /// </summary>
         public override ColumnInfo GetDefaultColumn()
         {

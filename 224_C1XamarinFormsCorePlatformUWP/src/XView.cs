@@ -29,8 +29,6 @@ namespace C1.Xamarin.Forms.Core.Platform.UWP
           view.Parent = parent;
         renderer = XPlatform.CreateRenderer(view);
         Type rendererType = renderer.GetType();
-        if(parent != null)
-          renderer.Element.Parent = parent;
         // Only the plain layout renderer is swapped; subclasses of it keep their own measuring.
         if (rendererType == typeof(LayoutRenderer))
         {

@@ -378,7 +378,6 @@ namespace C1.WPF.TileView
 			owner.Panel = this;
 			var children = Children;
 			CalculatedDock = owner.MinimizedItemsPosition;
-			var orientation = CalculatedDock.GetOrientation();
 
 			if (owner.MaximizedItem == null)
 			{
@@ -386,8 +385,8 @@ namespace C1.WPF.TileView
 					CalculatedDock = Dock.Top;
 				else if (CalculatedDock == Dock.Right)
 					CalculatedDock = Dock.Bottom;
-				orientation = CalculatedDock.GetOrientation();
 			}
+			var orientation = CalculatedDock.GetOrientation();
 
 			// bind scrollbar style to tileview
 			scrollBar.SetBinding(Control.StyleProperty,

@@ -113,11 +113,9 @@ namespace C1.Win.RenvaLin
             // Rebinding refreshes the list after removal; reselecting the old index moves the
             // selection to the next item.
             userFilterBinding.ResetBindings(false);
-            listBoxFilters.SelectedIndex = Math.Min(index, listBoxFilters.Items.Count - 1);
             // If the removed item was last, the old index is now out of range, so selection falls
             // back to the new last item, or -1 when the list is empty.
-            if (listBoxFilters.SelectedItem == null)
-                listBoxFilters.SelectedIndex = listBoxFilters.Items.Count - 1;
+            listBoxFilters.SelectedIndex = Math.Min(index, listBoxFilters.Items.Count - 1);
         }
 
         private void btnClose_Click(object sender, EventArgs e)

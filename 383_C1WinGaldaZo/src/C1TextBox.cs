@@ -184,12 +184,10 @@ namespace C1.Win.GaldaZo
 			{
 				String str = this.Text;
 
-				for (int i = 0; i < str.Length; i++)
+				for (int i = 0; i < str.Length && max > 1; i++)
 				{
-					if (max > 1 && CharHelper.IsFullWidth(str[i]))
+					if (CharHelper.IsFullWidth(str[i]))
 						max--;
-					if (max < 2)
-						break;
 				}
 			}
 

@@ -152,29 +152,10 @@ namespace C1.Win.GaldaZo
 						}
 					}
 				}
-				//Sort vv elements
-				int length = acceptedValues.Count;
-				// Exchange sort by valueInfo row, shrinking the gap by one to 1 and restarting after
-				// any swap, so values come out in valueInfo order.
-				for (int gap = length / 2; gap > 0; gap--)
-				{
-					int jj = 0; 
-					for (int kk = gap; kk < length; kk++)
-					{
-						if (sortKey[jj] > sortKey[kk])
-						{
-							object vv = acceptedValues[jj];
-							int kkk = sortKey[jj];
-							acceptedValues[jj] = acceptedValues[kk];
-							sortKey[jj] = sortKey[kk];
-							acceptedValues[kk] = vv;
-							sortKey[kk] = kkk;
-							gap = length / 2 + 1;
-						}
-						jj++;
-					}
-				}
-				_standardValues = new StandardValuesCollection(acceptedValues);
+				//Sort vv elements by sortKey, their valueInfo row
+				object[] sorted = acceptedValues.ToArray();
+				Array.Sort(sortKey, sorted, 0, sorted.Length);
+				_standardValues = new StandardValuesCollection(sorted);
 			}
 			return _standardValues;
 		}

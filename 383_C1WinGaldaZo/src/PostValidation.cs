@@ -81,9 +81,9 @@ namespace C1.Win.GaldaZo
 			return _uvInherit;
 		}
 
-		ValueIntervalCollection CloneIntervals(ValueIntervalCollection source)
+		ValueIntervalCollection CloneIntervals(ValueIntervalCollection source, System.Type type)
 		{
-			ValueIntervalCollection res = new ValueIntervalCollection(_galdaZoControl, _itemType);
+			ValueIntervalCollection res = new ValueIntervalCollection(_galdaZoControl, type);
 			foreach (ValueInterval vi in source)
 				res.Add((ValueInterval)((ICloneable)vi).Clone());
 			return res;
@@ -120,8 +120,7 @@ namespace C1.Win.GaldaZo
 						// its bounds.
 						try
 						{
-							_intervals = CloneIntervals(_intervals);
-							_intervals.SetNewItemType(itemType);
+							_intervals = CloneIntervals(_intervals, itemType);
 						}
 						catch
 						{

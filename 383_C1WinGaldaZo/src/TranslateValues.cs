@@ -153,11 +153,11 @@ namespace C1.Win.GaldaZo
 				else if (dataType == typeof(Boolean))
 				{
 					bool boolValue = Convert.ToBoolean(value);
-					if ((this.Checked == null || (this.Checked.GetType() != typeof(Boolean) && this.Checked.GetType() != typeof(string))) ? boolValue : Convert.ToBoolean(this.Checked) == boolValue)
+					if ((this.Checked is Boolean || this.Checked is string) ? Convert.ToBoolean(this.Checked) == boolValue : boolValue)
 					{
 						_checkState = CheckState.Checked;
 					}
-					else if ((this.Unchecked == null || (this.Unchecked.GetType() != typeof(Boolean) && this.Unchecked.GetType() != typeof(string))) ? !boolValue : Convert.ToBoolean(this.Unchecked) == boolValue)
+					else if ((this.Unchecked is Boolean || this.Unchecked is string) ? Convert.ToBoolean(this.Unchecked) == boolValue : !boolValue)
 					{
 						_checkState = CheckState.Unchecked;
 					}

@@ -12,6 +12,16 @@ namespace NetFx.Tests
 {
     public class TileTests
     {
+        // behind the licence check: the setup its constructor runs once the check has passed
+        static C1TileControl NewTileControl()
+        {
+            var tc = (C1TileControl)FormatterServices.GetUninitializedObject(typeof(C1TileControl));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(C1TileControl).GetConstructor(Type.EmptyTypes).Invoke(tc, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(C1TileControl).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tc, null);
+            return tc;
+        }
+
         [Fact]
         public void LicenceCheckRefusesTheTileControlAlsoAtDesignTime()
         {
@@ -30,10 +40,7 @@ namespace NetFx.Tests
         public void TileControlPaintsItsGroupsAndTakesClicks()
         {
             // behind the licence check: the setup its constructor runs once the check has passed
-            var tc = (C1TileControl)FormatterServices.GetUninitializedObject(typeof(C1TileControl));
-            var e = Assert.Throws<TargetInvocationException>(() => typeof(C1TileControl).GetConstructor(Type.EmptyTypes).Invoke(tc, null));
-            Assert.IsType<LicenseException>(e.InnerException);
-            typeof(C1TileControl).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tc, null);
+            var tc = NewTileControl();
             var groups = new[] { new Group { Text = "One" }, new Group { Text = "Two" } };
             for (int i = 0; i < 4; i++)
                 groups[i % 2].Tiles.Add(new Tile { HorizontalSize = 1 + i % 2, BackColor = i % 2 == 0 ? Color.SteelBlue : Color.SeaGreen });
@@ -85,10 +92,7 @@ namespace NetFx.Tests
         public void GroupTitlesAreDrawnLightOnTheDarkBackground()
         {
             // behind the licence check, on a shown form (whose fore colour is the system's dark text colour)
-            var tc = (C1TileControl)FormatterServices.GetUninitializedObject(typeof(C1TileControl));
-            var e = Assert.Throws<TargetInvocationException>(() => typeof(C1TileControl).GetConstructor(Type.EmptyTypes).Invoke(tc, null));
-            Assert.IsType<LicenseException>(e.InnerException);
-            typeof(C1TileControl).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tc, null);
+            var tc = NewTileControl();
             var group = new Group { Text = "WWWW MMMM" };
             group.Tiles.Add(new Tile());
             tc.Groups.Add(group);
@@ -152,16 +156,8 @@ namespace NetFx.Tests
         [Fact]
         public void AGroupRemovedFromOneControlCanJoinAnother()
         {
-            C1TileControl NewControl()
-            {
-                // behind the licence check, as TileControlPaintsItsGroupsAndTakesClicks does
-                var c = (C1TileControl)FormatterServices.GetUninitializedObject(typeof(C1TileControl));
-                Assert.Throws<TargetInvocationException>(() => typeof(C1TileControl).GetConstructor(Type.EmptyTypes).Invoke(c, null));
-                typeof(C1TileControl).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
-                return c;
-            }
-            using (var first = NewControl())
-            using (var second = NewControl())
+            using (var first = NewTileControl())
+            using (var second = NewTileControl())
             {
                 var group = new Group { Text = "One" };
                 first.Groups.Add(group);

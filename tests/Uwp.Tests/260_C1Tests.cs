@@ -126,6 +126,14 @@ public class PdfWriterTests
         return objects;
     }
 
+    // the objects of the document saved to a stream
+    static System.Collections.Generic.Dictionary<int, string> Saved(C1.Xaml.Pdf.TorveRexDocument doc)
+    {
+        var ms = new MemoryStream();
+        doc.Save(ms);
+        return ReadObjects(Latin1(ms.ToArray()));
+    }
+
     static string Inflate(string obj)
     {
         int start = obj.IndexOf("stream\r\n", StringComparison.Ordinal) + 8;
@@ -203,9 +211,7 @@ public class PdfWriterTests
         var font = new C1.Xaml.Pdf.Font(C1.Xaml.Pdf.PdfFontStyle.Regular, 12, File.ReadAllBytes(Fonts + "DejaVuSans.ttf"));
         doc.DrawString("Hello", font, Windows.UI.Color.FromArgb(255, 0, 0, 0), new Windows.Foundation.Rect(72, 72, 300, 40));
 
-        var ms = new MemoryStream();
-        doc.Save(ms);
-        var objects = ReadObjects(Latin1(ms.ToArray()));
+        var objects = Saved(doc);
         string trueType = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Subtype /TrueType"));
         string descriptor = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Type /FontDescriptor"));
         string name = System.Text.RegularExpressions.Regex.Match(descriptor, @"/FontName (\S+)").Groups[1].Value;
@@ -226,9 +232,7 @@ public class PdfWriterTests
         doc.AddField(new C1.Xaml.Pdf.PdfCheckBox { Name = "agree" }, new Windows.Foundation.Rect(72, 110, 16, 16));
         doc.AddNote(new C1.Xaml.Pdf.PdfSquareNote { Contents = "Look here" }, new Windows.Foundation.Rect(300, 300, 100, 50));
 
-        var ms = new MemoryStream();
-        doc.Save(ms);
-        var objects = ReadObjects(Latin1(ms.ToArray()));
+        var objects = Saved(doc);
 
         string form = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Fields ["));
         var fields = System.Text.RegularExpressions.Regex.Matches(form, @"(\d+) 0 R");
@@ -262,9 +266,7 @@ public class PdfWriterTests
         doc.AddField(new C1.Xaml.Pdf.PdfCheckBox { Name = "agree", Checked = true }, new Windows.Foundation.Rect(72, 110, 16, 16));
         doc.AddField(new C1.Xaml.Pdf.PdfTextBox { Name = "city", Text = "Pittsburgh", Font = font }, new Windows.Foundation.Rect(72, 140, 200, 24));
 
-        var ms = new MemoryStream();
-        doc.Save(ms);
-        var objects = ReadObjects(Latin1(ms.ToArray()));
+        var objects = Saved(doc);
         string check = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("(agree)"));
         Assert.Contains("/V /Yes", check);
         Assert.DoesNotContain("/DV /Yes", check);
@@ -284,9 +286,7 @@ public class PdfWriterTests
         button.Actions.Pressed.Add(new C1.Xaml.Pdf.PdfPushButton.Action(C1.Xaml.Pdf.ButtonAction.OpenUrl, "http://example.org/pressed"));
         doc.AddField(button, new Windows.Foundation.Rect(72, 72, 80, 24));
 
-        var ms = new MemoryStream();
-        doc.Save(ms);
-        var objects = ReadObjects(Latin1(ms.ToArray()));
+        var objects = Saved(doc);
         string widget = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("(go)"));
         int released = int.Parse(System.Text.RegularExpressions.Regex.Match(widget, @"/A (\d+) 0 R").Groups[1].Value);
         int pressed = int.Parse(System.Text.RegularExpressions.Regex.Match(widget, @"/D (\d+) 0 R").Groups[1].Value);
@@ -321,9 +321,7 @@ public class PdfWriterTests
         doc.ViewerPreferences.PageLayout = C1.Xaml.Pdf.PageLayout.TwoPageLeft;
         doc.ViewerPreferences.HideToolBar = true;
 
-        var ms = new MemoryStream();
-        doc.Save(ms);
-        var objects = ReadObjects(Latin1(ms.ToArray()));
+        var objects = Saved(doc);
         string catalog = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Type /Catalog"));
         Assert.Contains("/PageLayout /TwoPageLeft", catalog);
         Assert.Contains("/PageMode /UseOutlines", catalog);
@@ -362,9 +360,7 @@ public class PdfWriterTests
         doc.AddBookmark("Section 1.2", 1, 200);
         doc.AddBookmark("Part 1.2.1", 2, 300);
 
-        var ms = new MemoryStream();
-        doc.Save(ms);
-        var objects = ReadObjects(Latin1(ms.ToArray()));
+        var objects = Saved(doc);
         string ch1 = Dict(objects, "Chapter 1"), s12 = Dict(objects, "Section 1.2"), p121 = Dict(objects, "Part 1.2.1");
         Assert.Equal(Id(s12), Ref(ch1, "Last"));
         Assert.Equal(Id(p121), Ref(s12, "Last"));
@@ -379,9 +375,7 @@ public class PdfWriterTests
         byte[] ttf = File.ReadAllBytes(Fonts + "DejaVuSans.ttf");
         var doc = new C1.Xaml.Pdf.TorveRexDocument();
         doc.DrawString("Hi \u00e9", new C1.Xaml.Pdf.Font(C1.Xaml.Pdf.PdfFontStyle.Regular, 12, ttf), Windows.UI.Color.FromArgb(255, 0, 0, 0), new Windows.Foundation.Rect(72, 72, 300, 40));
-        var ms = new MemoryStream();
-        doc.Save(ms);
-        var objects = ReadObjects(Latin1(ms.ToArray()));
+        var objects = Saved(doc);
         byte[] font = System.Text.Encoding.Latin1.GetBytes(Inflate(System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Length1"))));
         Assert.True(font.Length < ttf.Length / 4);
 

@@ -46,24 +46,20 @@ namespace C1.Android.Chart
 
         void AddNotification()
         {
-            // Handlers are attached only while no data collection is held. A source that already
-            // is IDataCollection<object> is stored without handlers; only a plain IEnumerable is
-            // wrapped and subscribed. Null or non-enumerable sources get nothing.
-            if (_notifyingDataCollection == null)
+            // A source that already is IDataCollection<object> is stored without handlers; only a
+            // plain IEnumerable is wrapped and subscribed. Null or non-enumerable sources get nothing.
+            _notifyingDataCollection = (_obj as IDataCollection<object>);
+            if (_notifyingDataCollection == null && _obj is IEnumerable)
             {
-                _notifyingDataCollection = (_obj as IDataCollection<object>);
-                if (_notifyingDataCollection == null && _obj is IEnumerable)
-                {
-                    IEnumerable ie = (_obj as IEnumerable);
-                    // Wrapping gives one object that reports both collection and property changes.
-                    _notifyingDataCollection = new C1.DataCollection.C1DataCollection<object>(ie);
-                    _notifyingCollection = _notifyingDataCollection;
-                    _notifyingCollection.CollectionChanged +=
-                        new NotifyCollectionChangedEventHandler(NotifyingCollection_CollectionChanged);
-                    _notifyingProperty = _notifyingDataCollection as INotifyPropertyChanged;
-                    _notifyingProperty.PropertyChanged +=
-                        new PropertyChangedEventHandler(NotifyingProperty_PropertyChanged);
-                }
+                IEnumerable ie = (_obj as IEnumerable);
+                // Wrapping gives one object that reports both collection and property changes.
+                _notifyingDataCollection = new C1.DataCollection.C1DataCollection<object>(ie);
+                _notifyingCollection = _notifyingDataCollection;
+                _notifyingCollection.CollectionChanged +=
+                    new NotifyCollectionChangedEventHandler(NotifyingCollection_CollectionChanged);
+                _notifyingProperty = _notifyingDataCollection as INotifyPropertyChanged;
+                _notifyingProperty.PropertyChanged +=
+                    new PropertyChangedEventHandler(NotifyingProperty_PropertyChanged);
             }
         }
 

@@ -572,15 +572,15 @@ namespace C1.FlexMap
                 Array.Reverse(noData);
             }
             var points = new List<EsriPointRecord>(count);
+            var item = new byte[4 * DoubleSize];
+            var mTarget = zPosition >= 0 ? 3 * DoubleSize : 2 * DoubleSize;
             for (var i = 0; i < count; i++)
             {
-                var item = new byte[4 * DoubleSize];
                 Buffer.BlockCopy(data, xyPosition + i * 2 * DoubleSize, item, 0, 2 * DoubleSize);
                 if (zPosition >= 0)
                 {
                     Buffer.BlockCopy(data, zPosition + i * DoubleSize, item, 2 * DoubleSize, DoubleSize);
                 }
-                var mTarget = zPosition >= 0 ? 3 * DoubleSize : 2 * DoubleSize;
                 Buffer.BlockCopy(mPosition >= 0 ? data : noData, mPosition >= 0 ? mPosition + i * DoubleSize : 0, item, mTarget, DoubleSize);
                 var itemPosition = 0;
                 var record = new EsriPointRecord(pointType);

@@ -75,15 +75,7 @@ namespace C1.WPF.ReportViewer
 			if (dic.TryGetValue("/Function", out obj3))
 			{
 				PdfFunction function;
-				if (obj3 is PdfObject || obj3 is Dictionary<string, object>)
-				{
-					// A PdfObject whose content is not a dictionary leaves the functions unchanged.
-					if (ShaderType3.TryReadFunction(obj3, out function))
-					{
-						this.functions = new PdfFunction[] { function };
-					}
-				}
-				else if (obj3 is List<object>)
+				if (obj3 is List<object>)
 				{
 					// An entry without a dictionary leaves its slot null.
 					List<object> list4 = (List<object>)obj3;
@@ -95,6 +87,11 @@ namespace C1.WPF.ReportViewer
 							this.functions[i] = function;
 						}
 					}
+				}
+				// A PdfObject whose content is not a dictionary leaves the functions unchanged.
+				else if (ShaderType3.TryReadFunction(obj3, out function))
+				{
+					this.functions = new PdfFunction[] { function };
 				}
 			}
 			else

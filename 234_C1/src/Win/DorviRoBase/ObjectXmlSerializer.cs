@@ -451,14 +451,7 @@ namespace C1.Win.DorviRoBase
                 }
                 else
                 {
-                    // make xml element
-                    xmlWriter.WriteStartElement(name, typePrefix);
-
-                    SerializeNamespaces(xmlWriter, namespaces);
-                    SerializeType(xmlWriter, graph, typeSerialization, typeNameSupport);
-
-                    SerializeProperties(xmlWriter, graph);
-                    xmlWriter.WriteEndElement();
+                    WriteNestedObject(xmlWriter, graph, name, typePrefix, namespaces, typeSerialization, typeNameSupport);
 
                     return;
                 }
@@ -467,14 +460,7 @@ namespace C1.Win.DorviRoBase
             {
                 if (!(graph is ICollection))
                 {
-                    // make xml element for nested object
-                    xmlWriter.WriteStartElement(name, typePrefix);
-
-                    SerializeNamespaces(xmlWriter, namespaces);
-                    SerializeType(xmlWriter, graph, typeSerialization, typeSerialization == TypeSerialization.Custom ? typeNameSupport : null);
-
-                    SerializeProperties(xmlWriter, graph);
-                    xmlWriter.WriteEndElement();
+                    WriteNestedObject(xmlWriter, graph, name, typePrefix, namespaces, typeSerialization, typeSerialization == TypeSerialization.Custom ? typeNameSupport : null);
                 }
                 else if (((ICollection)graph).Count > 0)
                 {
@@ -501,6 +487,18 @@ namespace C1.Win.DorviRoBase
                     xmlWriter.WriteEndElement();
                 }
             }
+        }
+
+        private void WriteNestedObject(XmlTextWriter xmlWriter, object graph, string name, string typePrefix, XmlSerializerNamespaces namespaces, TypeSerialization typeSerialization, ICustomSerializer typeNameSupport)
+        {
+            // make xml element
+            xmlWriter.WriteStartElement(name, typePrefix);
+
+            SerializeNamespaces(xmlWriter, namespaces);
+            SerializeType(xmlWriter, graph, typeSerialization, typeNameSupport);
+
+            SerializeProperties(xmlWriter, graph);
+            xmlWriter.WriteEndElement();
         }
 
         #endregion

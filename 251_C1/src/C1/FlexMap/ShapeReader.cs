@@ -185,15 +185,15 @@ namespace C1.FlexMap
                 Array.Reverse(noData);
             }
             var points = new List<PointShapeRecord>(count);
+            var item = new byte[4 * DoubleSize];
+            var mTarget = zOffset >= 0 ? 3 * DoubleSize : 2 * DoubleSize;
             for (int i = 0; i < count; i++)
             {
-                var item = new byte[4 * DoubleSize];
                 Buffer.BlockCopy(buffer, xyOffset + i * 2 * DoubleSize, item, 0, 2 * DoubleSize);
                 if (zOffset >= 0)
                 {
                     Buffer.BlockCopy(buffer, zOffset + i * DoubleSize, item, 2 * DoubleSize, DoubleSize);
                 }
-                var mTarget = zOffset >= 0 ? 3 * DoubleSize : 2 * DoubleSize;
                 if (mOffset >= 0)
                 {
                     Buffer.BlockCopy(buffer, mOffset + i * DoubleSize, item, mTarget, DoubleSize);

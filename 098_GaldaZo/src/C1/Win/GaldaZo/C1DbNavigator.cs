@@ -3371,7 +3371,7 @@ namespace C1.Win.GaldaZo
 			// high word. They are converted to client space and then shifted by the border size,
 			// so the border band starts at zero. For example, with a 1-pixel FixedSingle border, a
 			// point on the outer frame maps to x = 0.
-			Point p = PointToClient(new Point((short)(m.LParam.ToInt64() & 0xFFFF), (short)((m.LParam.ToInt64() >> 16) & 0xFFFF)));
+			Point p = PointToClient(new Point(C1.Util.Win.Win32.GET_X_LPARAM(m.LParam), C1.Util.Win.Win32.GET_Y_LPARAM(m.LParam)));
 
 			Size bsize = DrawUtil.GetBorderSize(BorderStyle);
 			p.Offset(bsize.Width, bsize.Height);

@@ -1269,16 +1269,14 @@ namespace C1.Win.GaldaZo
 			if (MaxLengthUnit == LengthUnit.Byte)
 			{
 				string txt = Text;
-				for (int idx = 0; idx < txt.Length; ++idx)
+				// Decrementing stops once the limit falls below 2, so a long full-width text
+				// cannot drive the native limit far down.
+				for (int idx = 0; idx < txt.Length && maxLength > 1; ++idx)
 				{
-					if (maxLength > 1 && CharHelper.IsFullWidth(txt[idx]))
+					if (CharHelper.IsFullWidth(txt[idx]))
 					{
 						--maxLength;
 					}
-					// Decrementing stops once the limit falls below 2, so a long full-width text
-					// cannot drive the native limit far down.
-					if (maxLength < 2)
-						break;
 				}
 			}
 			this.MaxLengthInternal = maxLength;

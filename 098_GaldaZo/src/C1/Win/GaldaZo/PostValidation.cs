@@ -549,9 +549,9 @@ namespace C1.Win.GaldaZo
 		{			
 		}
 
-		ValueIntervalCollection CloneIntervals(ValueIntervalCollection source)
+		ValueIntervalCollection CloneIntervals(ValueIntervalCollection source, Type type)
 		{
-			ValueIntervalCollection res = new ValueIntervalCollection(_ctrl, itemType);
+			ValueIntervalCollection res = new ValueIntervalCollection(_ctrl, type);
 			foreach (ValueInterval vi in source)
 				res.Add((ValueInterval)((ICloneable)vi).Clone());
 			return res;
@@ -585,8 +585,7 @@ namespace C1.Win.GaldaZo
 							// A copy is converted, so the collection saved for the old type keeps
 							// its bounds. If it cannot be converted to the new type, a new empty
 							// one is used.
-							_intervals = CloneIntervals(_intervals);
-							_intervals.ApplyItemType(value);
+							_intervals = CloneIntervals(_intervals, value);
 						}
 						catch
 						{

@@ -3253,7 +3253,7 @@ namespace C1.Win.GaldaZo
 			// LParam holds screen coordinates: the low word is x and the high word is y. They are
 			// converted to client coordinates and shifted by the border so the border band can be
 			// detected.
-			Point pt = PointToClient(new Point((short)(m.LParam.ToInt64() & 0xFFFF), (short)((m.LParam.ToInt64() >> 16) & 0xFFFF)));
+			Point pt = PointToClient(new Point(C1.Util.Win.Win32.GET_X_LPARAM(m.LParam), C1.Util.Win.Win32.GET_Y_LPARAM(m.LParam)));
 			Size border = ImageRenderer.GetBorderSize(BorderStyle);
 			pt.Offset(border.Width, border.Height);
 			if (pt.X < 0 || pt.X >= Width || pt.Y < 0 || pt.Y >= Height)

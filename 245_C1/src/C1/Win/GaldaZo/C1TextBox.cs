@@ -1028,14 +1028,12 @@ namespace C1.Win.GaldaZo
             if (MaxLengthUnit == LengthUnit.Byte)
             {
                 string text = Text;
-                for (int i = 0; i < text.Length; i++)
+                // The loop stops once the remaining limit drops below 2, so the base limit
+                // never goes lower through this loop unless MaxLength itself starts lower.
+                for (int i = 0; i < text.Length && length > 1; i++)
                 {
-                    if (length > 1 && CharHelper.IsFullWidth(text[i]))
+                    if (CharHelper.IsFullWidth(text[i]))
                         length--;
-                    // The loop stops once the remaining limit drops below 2, so the base limit
-                    // never goes lower through this loop unless MaxLength itself starts lower.
-                    if (length < 2)
-                        break;
                 }
             }
             BaseMaxLength = length;

@@ -178,28 +178,10 @@ namespace C1.Win.GaldaZo
 						}
 					}
 				}
-				// sort items based on specified order
-				nSpecified = items.Count;
-                // Shrinking-gap compare-and-swap passes keyed on v, restarted after any swap, which put items in valueInfo
-                // row order; with 3 items the gap is 1 only, with 5 items gaps 2 then 1.
-                for (int k = nSpecified >> 1; k > 0; k--)
-                {
-                    for (int i = 0, j = k; j < nSpecified; j++)
-                    {
-                        if (v[i] > v[j])
-                        {
-                            object s = items[i];
-                            int vi = v[i];
-                            items[i] = items[j];
-                            v[i] = v[j];
-                            items[j] = s;
-                            v[j] = vi;
-                            k = (nSpecified >> 1) + 1;
-                        }
-                        i++;
-                    }
-                }
-				_standardValues = new TypeConverter.StandardValuesCollection(items);
+				// sort items based on specified order: v holds each item's valueInfo row
+				object[] sorted = items.ToArray();
+				Array.Sort(v, sorted, 0, sorted.Length);
+				_standardValues = new TypeConverter.StandardValuesCollection(sorted);
 			}
 			return _standardValues;
 		}

@@ -488,9 +488,9 @@ namespace C1.Win.GaldaZo
 
     #endregion
 
-    private ValueIntervalCollection CloneIntervals(ValueIntervalCollection source)
+    private ValueIntervalCollection CloneIntervals(ValueIntervalCollection source, System.Type type)
     {
-      ValueIntervalCollection res = new ValueIntervalCollection(this.pvControlInherit, this.itemType);
+      ValueIntervalCollection res = new ValueIntervalCollection(this.pvControlInherit, type);
       foreach (ValueInterval vi in source)
       {
         res.Add((ValueInterval) ((ICloneable) vi).Clone());
@@ -529,8 +529,7 @@ namespace C1.Win.GaldaZo
             // conversion fails, an empty collection is created below.
             try
             {
-              this.pvIntervals = CloneIntervals(this.pvIntervals);
-              this.pvIntervals.SetItemType(itemType);
+              this.pvIntervals = CloneIntervals(this.pvIntervals, itemType);
             }
             catch
             {

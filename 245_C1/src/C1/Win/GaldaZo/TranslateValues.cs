@@ -179,11 +179,11 @@ namespace C1.Win.GaldaZo
                     bool val = Convert.ToBoolean(value);
                     // A null Checked, or any Checked that is neither bool nor string, makes a
                     // true value map to Checked; otherwise the value must equal Checked.
-                    if ((Checked == null || (Checked.GetType() != typeof(bool) && Checked.GetType() != typeof(string))) ? val : Convert.ToBoolean(Checked) == val)
+                    if ((Checked is bool || Checked is string) ? Convert.ToBoolean(Checked) == val : val)
                     {
                         result = CheckState.Checked;
                     }
-                    else if ((Unchecked == null || (Unchecked.GetType() != typeof(bool) && Unchecked.GetType() != typeof(string))) ? !val : Convert.ToBoolean(Unchecked) == val)
+                    else if ((Unchecked is bool || Unchecked is string) ? Convert.ToBoolean(Unchecked) == val : !val)
                     {
                         result = CheckState.Unchecked;
                     }

@@ -35,15 +35,6 @@ internal class AnchorHandler : InlineSpanBuilder
 		for (int i = n1; i <= n2; i++)
 			owner.Children[i].HitTestable = true;
 	}
-
-	protected override void ApplyTagStyle(HtmlParser parser)
-	{
-		// Runs while the start marker is still the last child. Anchors with only a name are styled
-		// as "span", not "a".
-		HyperlinkElement hp = owner.Children[owner.Children.Count - 1] as HyperlinkElement;
-		string t = hp != null && hp.HRef.Length > 0 ? "a" : "span";
-		style = parser.ParseTagStyle(style, owner, t);
-	}
 }
 namespace C1.Framework.Html
 {

@@ -153,8 +153,7 @@ namespace C1.Framework.Html
                     {
 						childStyle = Framework.Style.SpanClone(Style);
                     }
-					// An anchor without href is styled as a span, as AnchorHandler does.
-					childStyle = parser.ParseTagStyle(childStyle, this, parser.Tag == "a" && string.IsNullOrEmpty(parser.Attributes["href"] as string) ? "span" : parser.Tag);
+					childStyle = parser.ParseTagStyle(childStyle, this);
 					// An inline element styled display:block gets its own centred paragraph. All
 					// later inline content in this block is added to that paragraph rather than to
 					// this element.

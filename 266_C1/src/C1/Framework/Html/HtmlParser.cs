@@ -174,7 +174,8 @@ namespace C1.Framework.Html
 
         public Style ParseTagStyle(Style baseStyle, Element baseElement)
         {
-            return this.ParseTagStyle(baseStyle, baseElement, this.Tag);
+            // An anchor without href (one with only a name) is styled as "span", not "a".
+            return this.ParseTagStyle(baseStyle, baseElement, this.Tag == "a" && string.IsNullOrEmpty(this.Attributes["href"] as string) ? "span" : this.Tag);
         }
 
         public Style ParseTagStyle(Style baseStyle, Element baseElement, string tag)

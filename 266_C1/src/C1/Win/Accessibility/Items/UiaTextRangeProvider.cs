@@ -311,8 +311,8 @@ namespace C1.Win.Accessibility.Items
         public int Move(TextUnit unit, int count)
         {
             int moved = 0;
-            // Moves the end before the start so the range can never invert; if the start fails,
-            // the end step is undone.
+            // The leading endpoint moves first (the end going forward, the start going back) so the
+            // range can never invert; if the other fails, the first step is undone.
             while (moved < count)
             {
                 if (MoveEndpointByUnit(TextPatternRangeEndpoint.End, unit, 1) == 0)

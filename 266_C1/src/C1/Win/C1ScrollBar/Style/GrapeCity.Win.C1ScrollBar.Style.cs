@@ -315,17 +315,11 @@ namespace C1.Win.C1ScrollBar.Style
       _glyphSet.Update(StyleGlyph.VThumbGrip, GetImage(strVGrip), true);
     }
     /// <summary>
-    /// Decodes a base64 image into a new Bitmap that the caller then owns.
+    /// Decodes a base64 image into a new image that the caller then owns.
     /// </summary>
     private static Image GetImage(string base64)
     {
-      var stream = new MemoryStream(Convert.FromBase64String(base64));
-      Bitmap loaded = new Bitmap(stream);
-      Bitmap img = new Bitmap(loaded);
-      img.SetResolution(loaded.HorizontalResolution, loaded.VerticalResolution);
-      loaded.Dispose();
-      stream.Dispose();
-      return img;
+      return C1.Framework.ResourceLoader.DecodeImage(base64);
     }
     #endregion defaults
   }

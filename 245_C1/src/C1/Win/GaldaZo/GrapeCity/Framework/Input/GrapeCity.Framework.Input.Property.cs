@@ -107,11 +107,9 @@ namespace C1.Win.GaldaZo.GrapeCity.Framework.Input
 			public const int DisableIndex = 1;
 			public const int OffIndex = 2;
 			public const int CloseIndex = 3;
-			public const int NativeIndex = 4;
 			/// <summary>
-			/// This shares slot 4 with NativeIndex; on the native non-katakana branch GetImeMode
-			/// reads slot 4 when FullShape is set and slot 5 otherwise. For Korean these are
-			/// HangulFull and Hangul.
+			/// On the native non-katakana branch GetImeMode reads this slot when FullShape is set
+			/// and SecondNativeIndex otherwise. For Korean these are HangulFull and Hangul.
 			/// </summary>
 			public const int NativeFullShapeIndex = 4;
 			public const int SecondNativeIndex = 5;
