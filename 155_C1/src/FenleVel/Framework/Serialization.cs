@@ -154,6 +154,7 @@ namespace C1.FenleVel.Serialization
             public MethodInfo ShouldSerialize;
             public bool IsReference;
             public bool IsReferenceDest;
+            public TypeConverter Converter;
 
             public object GetValue(object o)
             {
@@ -355,6 +356,10 @@ namespace C1.FenleVel.Serialization
                     e.ItemNames = (C1CollectionSerializationAttribute[])Attribute.GetCustomAttributes(m, typeof(C1CollectionSerializationAttribute));
                     e.IsReference = Attribute.IsDefined(m, typeof(C1ReferenceAttribute));
                     e.IsReferenceDest = Attribute.IsDefined(m, typeof(C1ReferenceDestAttribute));
+                    // a converter named on the member reads and writes its value in place of its type's converter
+                    TypeConverterAttribute tca = (TypeConverterAttribute)Attribute.GetCustomAttribute(m, typeof(TypeConverterAttribute));
+                    if (tca != null)
+                        e.Converter = (TypeConverter)Activator.CreateInstance(Type.GetType(tca.ConverterTypeName, true));
                     // ShouldSerializeX: X the member's XML name (015's Style: ShouldSerializeIA_AlignHorz) or its own
                     e.ShouldSerialize = type.GetMethod("ShouldSerialize" + e.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)
                         ?? type.GetMethod("ShouldSerialize" + MemberKey(m.Name), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
@@ -400,17 +405,17 @@ namespace C1.FenleVel.Serialization
 
         #region values as text
 
-        private bool IsText(Type type)
+        private bool IsText(Type type, TypeConverter converter = null)
         {
             if (type == typeof(string) || type.IsPrimitive || type.IsEnum || type == typeof(decimal) || type == typeof(DateTime))
                 return true;
             if (typeof(IList).IsAssignableFrom(type) || typeof(IC1SerializableObject).IsAssignableFrom(type))
                 return false;
-            TypeConverter tc = GetTypeConverter(type);
+            TypeConverter tc = converter ?? GetTypeConverter(type);
             return tc != null && tc.CanConvertFrom(typeof(string));
         }
 
-        private string ToText(object value)
+        private string ToText(object value, TypeConverter converter = null)
         {
             if (value == null)
                 return null;
@@ -421,13 +426,13 @@ namespace C1.FenleVel.Serialization
                 return (bool)value ? "true" : "false";
             if (type.IsEnum)
                 return value.ToString();
-            TypeConverter tc = GetTypeConverter(type);
+            TypeConverter tc = converter ?? GetTypeConverter(type);
             if (tc != null && !type.IsPrimitive && type != typeof(decimal) && tc.CanConvertTo(typeof(string)))
                 return tc.ConvertToString(null, CultureInfo.InvariantCulture, value);
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
-        private object FromText(Type type, string text)
+        private object FromText(Type type, string text, TypeConverter converter = null)
         {
             Type t = Nullable.GetUnderlyingType(type) ?? type;
             if (t == typeof(string))
@@ -438,7 +443,7 @@ namespace C1.FenleVel.Serialization
                 return XmlConvert.ToBoolean(text.Trim().ToLowerInvariant());
             if (t.IsPrimitive || t == typeof(decimal))
                 return Convert.ChangeType(text.Trim(), t, CultureInfo.InvariantCulture);
-            TypeConverter tc = GetTypeConverter(t);
+            TypeConverter tc = converter ?? GetTypeConverter(t);
             return tc.ConvertFrom(null, CultureInfo.InvariantCulture, text);
         }
 
@@ -502,8 +507,8 @@ namespace C1.FenleVel.Serialization
                     continue;
                 object value = e.GetValue(o);
                 // (a value whose text cannot be read back is not written: 017's RectangleProps.ResolvedBounds)
-                if (value != null && ShouldWrite(e, o, value) && (e.IsReference || IsText(value.GetType())))
-                    writer.WriteAttributeString(e.Name, e.IsReference ? Reference(value) : ToText(value));
+                if (value != null && ShouldWrite(e, o, value) && (e.IsReference || IsText(value.GetType(), e.Converter)))
+                    writer.WriteAttributeString(e.Name, e.IsReference ? Reference(value) : ToText(value, e.Converter));
             }
             IC1SerializableObject so = o as IC1SerializableObject;
             string text = so != null ? so.Text : null;
@@ -532,8 +537,8 @@ namespace C1.FenleVel.Serialization
                     SerializeTypeName(writer, value, e.TypeSerialization);
                 if (e.IsReferenceDest && _writeIds != null)
                     writer.WriteAttributeString(c_RefAttribute, GetWriteId(value).ToString(CultureInfo.InvariantCulture));
-                if (IsText(value.GetType()))
-                    writer.WriteString(ToText(value));
+                if (IsText(value.GetType(), e.Converter))
+                    writer.WriteString(ToText(value, e.Converter));
                 else
                     WriteContent(writer, value, e.ItemNames);
                 writer.WriteEndElement();
@@ -713,7 +718,7 @@ namespace C1.FenleVel.Serialization
                     continue;
                 }
                 object read;
-                try { read = FromText(e.Type, a.Value); }
+                try { read = FromText(e.Type, a.Value, e.Converter); }
                 catch (Exception ex) { throw new SerializationException(string.Format("Invalid value {0} of attribute {1} of element {2}: {3}", a.Value, a.LocalName, element.LocalName, ex.Message)); }
                 e.SetValue(o, read);
             }
@@ -789,10 +794,10 @@ namespace C1.FenleVel.Serialization
                 AddMethod(list.GetType()).Invoke(list, new object[] { item });
         }
 
-        private object ReadValue(XmlElement element, Type type, object existing, object parent, C1CollectionSerializationAttribute[] names)
+        private object ReadValue(XmlElement element, Type type, object existing, object parent, C1CollectionSerializationAttribute[] names, TypeConverter converter = null)
         {
-            if (IsText(type))
-                return FromText(type, element.InnerText);
+            if (IsText(type, converter))
+                return FromText(type, element.InnerText, converter);
             object o = existing ?? Create(type, parent);
             ReadContent(element, o, parent, names);
             return o;
@@ -821,7 +826,7 @@ namespace C1.FenleVel.Serialization
             // an existing object is read into: a member read as content, or one whose type has no setter to take a new one
             object existing = e.TypeSerialization == C1TypeSerializationEnum.Content || !e.CanSet ? e.GetValue(o) : null;
             Type type = TypeOf(element, e.Type);
-            object value = ReadValue(element, type, existing, o, e.ItemNames);
+            object value = ReadValue(element, type, existing, o, e.ItemNames, e.Converter);
             if (existing == null)
                 e.SetValue(o, value);
         }
