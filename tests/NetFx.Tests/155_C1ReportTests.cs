@@ -635,5 +635,36 @@ End Function</Code>
             Assert.Contains("<DerivedSeriesFormula>Median</DerivedSeriesFormula>", xml);
             Assert.DoesNotContain("<ChartFormulaParameters>", xml);
         }
+
+        // members of type RdlEnum<T> are read and written through the converter named on their fields
+        // (the chart is not rendered: Mono's chart control has no border skin)
+        [Fact]
+        public void ABoldCentredTextBoxAndALineSeriesLoadRenderAndSaveBack()
+        {
+            string textbox = @"<Textbox Name=""Bold""><Paragraphs><Paragraph><TextRuns><TextRun><Value>Bold</Value><Style><FontWeight>Bold</FontWeight></Style></TextRun></TextRuns>
+          <Style><TextAlign>Center</TextAlign></Style></Paragraph></Paragraphs><Top>0in</Top><Left>0in</Left><Height>0.5in</Height><Width>3in</Width></Textbox>";
+            string chart = @"<Chart Name=""Sales"">
+        <ChartData><ChartSeriesCollection><ChartSeries Name=""Qty""><ChartDataPoints><ChartDataPoint><ChartDataPointValues><Y>=1</Y></ChartDataPointValues></ChartDataPoint></ChartDataPoints>
+          <Type>Line</Type></ChartSeries></ChartSeriesCollection></ChartData>
+        <ChartAreas><ChartArea Name=""Default"" /></ChartAreas><Top>1in</Top><Left>0in</Left><Height>2in</Height><Width>3in</Width>
+      </Chart>";
+            RenderText bold = Find(Render(textbox), "Bold");
+            Assert.True(bold.Style.Font.Bold);
+            Assert.Equal(AlignHorzEnum.Center, bold.Style.TextAlignHorz);
+
+            var r = FendaRioReportTests.NewReport();
+            r.Load(new MemoryStream(Encoding.UTF8.GetBytes(WithItems(textbox + chart))));
+            var saved = new MemoryStream();
+            r.Save(saved);
+            string xml = Encoding.UTF8.GetString(saved.ToArray());
+            foreach (string element in new[] { "<FontWeight>Bold</FontWeight>", "<TextAlign>Center</TextAlign>", "<Type>Line</Type>" })
+                Assert.Contains(element, xml);
+            var again = FendaRioReportTests.NewReport();
+            again.Load(new MemoryStream(saved.ToArray()));
+            var paragraph = ((Textbox)again.Body.ReportItems[0]).Paragraphs[0];
+            Assert.Equal(FontWeight.Bold, paragraph.TextRuns[0].Style.FontWeight.Value);
+            Assert.Equal(TextAlign.Center, paragraph.Style.TextAlign.Value);
+            Assert.Equal(ChartSeriesType.Line, ((Chart)again.Body.ReportItems[1]).ChartData.Series[0].Type.Value);
+        }
     }
 }
