@@ -69,7 +69,6 @@ namespace Examples
         {
             string folder = args.Length > 0 ? args[0] : Path.GetTempPath();
             bool sqlite = args.Length > 1 && args[1] == "sqlite";
-            C1PrintDocument.UsePrinterForDefaultPageSettings = false;   // no printer here: the screen measures
 
             var report = (TalleRen)FormatterServices.GetUninitializedObject(typeof(TalleRen));
             try { typeof(TalleRen).GetConstructor(Type.EmptyTypes).Invoke(report, null); }

@@ -351,7 +351,8 @@ namespace C1.Util.Win
         /// <summary>Sets the FPU's exception masks and rounding back to the defaults.</summary>
         public static void FixFPU()
         {
-            _controlfp(_CW_DEFAULT, _MCW_EM | _MCW_RC);
+            if (IsWin32)
+                _controlfp(_CW_DEFAULT, _MCW_EM | _MCW_RC);
         }
 
         /// <summary>A scope around a call that may change the FPU state: the state is set back when it ends.</summary>
@@ -403,11 +404,11 @@ namespace C1.Util.Win
 
         public static IntPtr CreateDC(string driver, string device, string output, IntPtr initData) => Gdi32.CreateDC(driver, device);
 
-        /// <summary>An information context: the display's is the stand-in's screen DC (as CreateDC's), a printer's Windows'.</summary>
+        /// <summary>An information context: the display's is the stand-in's screen DC (as CreateDC's), a printer's Windows' (none off Win32).</summary>
         public static IntPtr CreateIC(string driver, string device, IntPtr output, IntPtr initData) =>
             string.Equals(driver, "DISPLAY", StringComparison.OrdinalIgnoreCase)
                 ? Gdi32.CreateDC(driver, device)
-                : CreateICNative(driver, device, output, initData);
+                : IsWin32 ? CreateICNative(driver, device, output, initData) : IntPtr.Zero;
 
         [DllImport("gdi32.dll", CharSet = CharSet.Unicode, EntryPoint = "CreateIC")]
         private static extern IntPtr CreateICNative(string driver, string device, IntPtr output, IntPtr initData);
@@ -576,8 +577,15 @@ namespace C1.Util.Win
         [DllImport("gdi32.dll")]
         public static extern bool RemoveFontMemResourceEx(IntPtr handle);
 
-        [DllImport("winspool.drv", CharSet = CharSet.Auto, SetLastError = true)]
-        public static extern bool EnumPrinters(int flags, string name, int level, IntPtr printerEnum, int size, out int needed, out int returned);
+        /// <summary>The printers through winspool (none off Win32).</summary>
+        public static bool EnumPrinters(int flags, string name, int level, IntPtr printerEnum, int size, out int needed, out int returned)
+        {
+            needed = returned = 0;
+            return IsWin32 && EnumPrintersNative(flags, name, level, printerEnum, size, out needed, out returned);
+        }
+
+        [DllImport("winspool.drv", CharSet = CharSet.Auto, SetLastError = true, EntryPoint = "EnumPrinters")]
+        private static extern bool EnumPrintersNative(int flags, string name, int level, IntPtr printerEnum, int size, out int needed, out int returned);
 
         [DllImport("winspool.drv", CharSet = CharSet.Auto, SetLastError = true)]
         public static extern bool OpenPrinter(string printerName, ref IntPtr printer, IntPtr defaults);
@@ -597,9 +605,11 @@ namespace C1.Util.Win
         [DllImport("winspool.drv", CharSet = CharSet.Auto, EntryPoint = "GetDefaultPrinter")]
         private static extern bool GetDefaultPrinterNative(System.Text.StringBuilder buffer, ref int size);
 
-        /// <summary>The name of the default printer, or null when there is none.</summary>
+        /// <summary>The name of the default printer, or null when there is none (off Win32, where winspool is not).</summary>
         public static string GetDefaultPrinter()
         {
+            if (!IsWin32)
+                return null;
             int size = 0;
             GetDefaultPrinterNative(null, ref size);
             if (size <= 0)
