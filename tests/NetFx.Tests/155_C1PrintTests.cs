@@ -39,6 +39,21 @@ namespace NetFx.Tests
             }
         }
 
+        // with UsePrinterForDefaultPageSettings at its default the measurement device is chosen among the printers
+        // (chosen anew here, as the process may have chosen it): the installed printer gives no Windows device
+        // context, so the document measures through the screen and generates its page
+        [Fact]
+        public void ADocumentGeneratesWithThePrinterAtTheDefault()
+        {
+            var doc = PrintDocumentGenerationTests.NewDocument();
+            C1.FenleVel.C1PrintDocument.UsePrinterForDefaultPageSettings = true;
+            C1.FenleVel.C1PrintDocument.SelectBestMeasurementDevice();
+            doc.Body.Children.Add(new C1.FenleVel.RenderText("Hello"));
+            doc.Generate();
+            Assert.Equal(1, doc.Pages.Count);
+            Assert.Equal(C1.FenleVel.MeasurementDeviceEnum.Screen, C1.FenleVel.C1PrintDocument.MeasurementDevice);
+        }
+
         // the print manager prints a print document, a multi-document or a list of page images, and refuses to
         // print without one
         [Fact]
