@@ -359,7 +359,7 @@ namespace C1.Win.Chart
 
         /// <summary>
         /// The series' styles: null (or "Series") the series style over the chart's palette colour, "Symbol" its
-        /// symbol style, "Alt" its alternate style.
+        /// symbol style, "AltStyle" its alternate style.
         /// </summary>
         protected virtual _Style GetStyle(string name = null)
         {
@@ -367,7 +367,7 @@ namespace C1.Win.Chart
             {
                 case "Symbol":
                     return _symbolStyle.ToStyle();
-                case "Alt":
+                case "AltStyle":
                     return _altStyle.ToStyle();
                 default:
                     var s = _style.ToStyle();
@@ -396,7 +396,7 @@ namespace C1.Win.Chart
                 case "Symbol":
                     _symbolStyle.FromStyle(style);
                     break;
-                case "Alt":
+                case "AltStyle":
                     _altStyle.FromStyle(style);
                     break;
                 default:

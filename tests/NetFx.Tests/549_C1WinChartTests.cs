@@ -247,6 +247,32 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AColumnBelowTheOriginIsFilledWithTheSeriesAltStyle()
+        {
+            var chart = BehindLicence<FlexChart>();
+            chart.BackColor = Color.White;
+            chart.ChartType = ChartType.Column;
+            chart.DataSource = new List<Sale>
+            {
+                new Sale { Country = "Kiel", Sales = 9 },
+                new Sale { Country = "Oslo", Sales = -4 },
+                new Sale { Country = "Rome", Sales = 31 },
+            };
+            chart.BindingX = "Country";
+            var series = new Series { Name = "Sales", Binding = "Sales" };
+            series.Style.Fill = Brushes.Blue;
+            series.AltStyle.Fill = Brushes.Red;
+            chart.Series.Add(series);
+            using (var bmp = Image(chart, 400, 300))
+            {
+                // each bar's middle: Oslo's, below the origin, in the alternate fill, the others in the series fill
+                Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel((int)chart.AxisX.Convert(0), (int)chart.AxisY.Convert(4.5)).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel((int)chart.AxisX.Convert(1), (int)chart.AxisY.Convert(-2)).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel((int)chart.AxisX.Convert(2), (int)chart.AxisY.Convert(15.5)).ToArgb());
+            }
+        }
+
+        [Fact]
         public void LineChartSavesAPngAndASvg()
         {
             var chart = NewSalesChart(ChartType.LineSymbols);
