@@ -36,7 +36,7 @@ namespace C1.Android.Grid
 						// AND option the whole string is matched, spaces included.
 						var texts  = _behavior.TreatSpacesAsAndOperator? str.Split(new[] {' '}, System.StringSplitOptions.RemoveEmptyEntries) : (new string[]{str});
 
-						textView.Highlight(texts, _behavior.HighlightColor, _highlighingFont, HighLightMode.Word, _behavior.MatchCase, _behavior.MatchWholeWord);
+						textView.Highlight(texts, _behavior.HighlightColor, _highlighingFont, HighLightMode.HighLightAll, _behavior.MatchCase, _behavior.MatchWholeWord);
 					}
 				}
 			}

@@ -3,7 +3,7 @@ namespace C1.Android.Core
 {
     public enum C1PointerDeviceType { Mouse, Touch, Pen }
     public enum BindingMode { OneTime, OneWay, TwoWay, OneWayToSource }
-    internal enum HighLightMode { HighLightAll, HighLightFirst, HighLightLast, Word }
+    internal enum HighLightMode { HighLightAll, HighLightFirst, HighLightLast }
     public enum C1SwipeDirection { Left, Right, Up, Down }
     internal enum C1DataType { Null, Object, String, Number, Boolean, Date, Array }
     internal enum DeviceType { Phone, Desktop, Other }
