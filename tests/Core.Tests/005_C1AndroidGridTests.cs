@@ -195,6 +195,51 @@ namespace Core.Tests
             Assert.Equal(3, grid.Rows.Count);
         }
 
+        public class Dish
+        {
+            public string Name { get; set; }
+            public string Note { get; set; }
+        }
+
+        static IEnumerable<Android.Widget.TextView> TextViews(View view)
+        {
+            if (view is Android.Widget.TextView text)
+                yield return text;
+            if (view is ViewGroup group)
+                for (int i = 0; i < group.ChildCount; i++)
+                    foreach (var found in TextViews(group.GetChildAt(i)))
+                        yield return found;
+        }
+
+        [Fact]
+        public async Task TheFullTextFilterHighlightsTheFilterTextInTheCells()
+        {
+            var grid = Shown(new FlexGrid(Application.Context)
+            {
+                ItemsSource = new List<Dish>
+                {
+                    new Dish { Name = "Apple pie", Note = "baked" },
+                    new Dish { Name = "Banana", Note = "pie topping" },
+                    new Dish { Name = "Cherry", Note = "fresh" },
+                }
+            });
+            var entry = new Android.Widget.EditText(Application.Context);
+            new FullTextFilterBehavior { FilterEntry = entry, HighlightColor = Color.Red }.Attach(grid);
+
+            entry.Text = "pie";
+            for (int i = 0; i < 100 && grid.Rows.Count == 3; i++)
+                await Task.Delay(20);
+            Assert.Equal("Apple pie,Banana", FirstColumn(grid));
+
+            // each cell's text with its spans in the highlight colour in brackets
+            var cells = TextViews(Shown(grid)).Where(t => t.Text != "").ToDictionary(t => t.Text, t =>
+                (t.TextFormatted?.Spans ?? new List<Tuple<int, int, object>>()).Where(s => s.Item3 is Android.Text.Style.ForegroundColorSpan c && c.ForegroundColor == Color.Red)
+                    .Reverse().Aggregate(t.Text, (text, s) => text.Insert(s.Item2, "]").Insert(s.Item1, "[")));
+            Assert.Equal("Apple [pie]", cells["Apple pie"]);
+            Assert.Equal("[pie] topping", cells["pie topping"]);
+            Assert.Equal("Banana", cells["Banana"]);
+        }
+
         [Fact]
         public async Task GroupingAddsAGroupRowAboveEachGroupsRows()
         {
