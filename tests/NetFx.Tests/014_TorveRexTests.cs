@@ -490,6 +490,33 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void CffGlyphOfA2048UnitEmHasTheSizeOfTheSameGlyphOfA1000UnitEm()
+        {
+            // a CFF font of one glyph, 0 0 rmoveto, a line of w along x and one of h up, under the Top DICT's FontMatrix
+            // (none: 1000 units an em); no charset, no Private DICT
+            byte[] Cff(byte[] fontMatrix, byte[] w, byte[] h)
+            {
+                var glyph = new byte[] { 139, 139, 21 }.Concat(w).Concat(new byte[] { 139, 5, 139 }).Concat(h).Concat(new byte[] { 5, 14 }).ToArray();
+                var top = fontMatrix.Concat(new byte[] { 29, 0, 0, 0, (byte)(25 + fontMatrix.Length), 17 }).ToArray();
+                return new byte[] { 1, 0, 4, 1, 0, 1, 1, 1, 2, (byte)'T', 0, 1, 1, 1, (byte)(1 + top.Length) }.Concat(top)
+                    .Concat(new byte[] { 0, 0, 0, 0, 0, 1, 1, 1, (byte)(1 + glyph.Length) }).Concat(glyph).ToArray();
+            }
+            // 0.00048828125 (1/2048) as a DICT real
+            var unit = new byte[] { 30, 0x0a, 0x00, 0x04, 0x88, 0x28, 0x12, 0x5f };
+            var matrix = unit.Concat(new byte[] { 139, 139 }).Concat(unit).Concat(new byte[] { 139, 139, 12, 7 }).ToArray();
+            // 250 by 500 in 1000 units, 512 by 1024 in 2048
+            var em1000 = new CffFont(Cff(new byte[0], new byte[] { 247, 142 }, new byte[] { 248, 136 })).GetGlyphOutline(0, 10);
+            var em2048 = new CffFont(Cff(matrix, new byte[] { 248, 148 }, new byte[] { 250, 148 })).GetGlyphOutline(0, 10);
+            C1.Win.Interop.Point[] Points(GlyphOutline o) => o.Contours.Cast<GlyphContour>()
+                .SelectMany(c => new[] { c.StartPoint }.Concat(c.Segments.OfType<PointSegment>().Select(p => p.Point))).ToArray();
+            // at size 10 both are 2.5 wide and 5 high, y down
+            Assert.Equal(new[] { 0.0, 2.5, 2.5 }, Points(em1000).Select(p => Math.Round(p.X, 6)));
+            Assert.Equal(new[] { 0.0, 0.0, -5.0 }, Points(em1000).Select(p => Math.Round(p.Y, 6)));
+            Assert.Equal(Points(em1000).Select(p => Math.Round(p.X, 6)), Points(em2048).Select(p => Math.Round(p.X, 6)));
+            Assert.Equal(Points(em1000).Select(p => Math.Round(p.Y, 6)), Points(em2048).Select(p => Math.Round(p.Y, 6)));
+        }
+
+        [Fact]
         public void SavedWidgetsReadBackAsTheirFields()
         {
             var doc = NewDoc(out PdfPage page);

@@ -15,12 +15,7 @@ internal static class CffOutline
         if (geometry == null || geometry.Figures == null)
             return outline;
         double scale = size / 1000.0;
-        C1Matrix matrix = geometry.TransformMatrix;
-        System.Func<Point, Point> map = p =>
-        {
-            Point q = matrix.Transform(p);
-            return new Point(q.X * scale, -q.Y * scale);
-        };
+        System.Func<Point, Point> map = p => new Point(p.X * scale, -p.Y * scale);
         foreach (C1PathFigure figure in geometry.Figures)
         {
             GlyphContour contour = new GlyphContour { StartPoint = map(figure.StartPoint), IsClosed = figure.IsClosed };
