@@ -26,7 +26,6 @@ namespace Examples
         public static void Run(string[] args)
         {
             string folder = args.Length > 0 ? args[0] : Path.GetTempPath();
-            C1PrintDocument.UsePrinterForDefaultPageSettings = false;   // no printer here: the screen measures
             var doc = NewDocument();
 
             var picture = new Bitmap(200, 100);

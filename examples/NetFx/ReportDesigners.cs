@@ -71,7 +71,6 @@ namespace Examples
 
         public static void Run(string[] args)
         {
-            C1PrintDocument.UsePrinterForDefaultPageSettings = false;   // no printer here: the screen measures
             var doc = BehindLicence<C1PrintDocument>("InitDocument");
             var report = BehindLicence<TalleRen>("Initialize");
 
