@@ -316,16 +316,7 @@ namespace Core.Tests
             Assert.Equal("A", grid.GetCellText(GridCellType.Cell, new GridCellRange(1, 3)));
         }
 
-        static Android.Widget.EditText Editor(View view)
-        {
-            if (view is Android.Widget.EditText editor)
-                return editor;
-            if (view is ViewGroup group)
-                for (int i = 0; i < group.ChildCount; i++)
-                    if (Editor(group.GetChildAt(i)) is Android.Widget.EditText found)
-                        return found;
-            return null;
-        }
+        static Android.Widget.EditText Editor(View view) => TextViews(view).OfType<Android.Widget.EditText>().FirstOrDefault();
 
         [Fact]
         public void EditingACellCommitsTheEditorsTextToTheItem()
