@@ -307,8 +307,8 @@ namespace C1.Win.Util
 		{
 			if (srcImage == null)
 				throw new ArgumentNullException(nameof(srcImage));
-			// Reads premultiplied data while writing straight ARGB; the channel bytes are copied
-			// without un-premultiplying.
+			// Premultiplied data is locked as straight ARGB, so the channel bytes match the
+			// straight-alpha target bitmap.
 			if (srcImage.PixelFormat != PixelFormat.Format32bppPArgb)
 				throw new ArgumentException("Source image has unexpected pixel format: " + srcImage.PixelFormat + " (expected Format32bppPArgb).", nameof(srcImage));
 
@@ -316,7 +316,7 @@ namespace C1.Win.Util
 			int h = srcImage.Height;
 			Bitmap dstImage = new Bitmap(w, h, PixelFormat.Format32bppArgb);
 
-			BitmapData srcdata = srcImage.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.ReadOnly, srcImage.PixelFormat);
+			BitmapData srcdata = srcImage.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 			BitmapData dstdata = dstImage.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.WriteOnly, dstImage.PixelFormat);
 
 			try
@@ -338,7 +338,7 @@ namespace C1.Win.Util
 							// are flattened onto the background and made opaque.
 							if (r == targetColor.R && g == targetColor.G && b == targetColor.B && a < 255)
 							{
-								float p = a / 255f; // Source(pre-multiplied alpha) * DestinationAlpha(100%) + Background(100%) * (1 - DestinationAlpha)
+								float p = a / 255f; // Source(straight alpha) * SourceAlpha + Background(100%) * (1 - SourceAlpha)
 								dstrow[(x * 4) + 0] = (byte)(b * p + background.B * (1 - p));
 								dstrow[(x * 4) + 1] = (byte)(g * p + background.G * (1 - p));
 								dstrow[(x * 4) + 2] = (byte)(r * p + background.R * (1 - p));
