@@ -32,8 +32,9 @@ namespace C1.Win.Util.Toolbox
 
 		private void loadBitmap()
 		{
-			// Draws onto the inherited Bitmap, so that bitmap must already exist when the
-			// constructor runs.
+			// Draws onto the inherited Bitmap; nothing is drawn when no bitmap exists yet.
+			if (this.Bitmap == null)
+				return;
 			Graphics g = Graphics.FromImage(this.Bitmap);
 			Image i = this.loadImageResource("ClassicIcon.png");
 			g.DrawImage(i, this.Bitmap.Width - i.Width, this.Bitmap.Height - i.Height);
@@ -45,7 +46,8 @@ namespace C1.Win.Util.Toolbox
 			Image img;
 			using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(path))
 			{
-				img = Image.FromStream(stream);
+				using (var tmp = Image.FromStream(stream))
+					img = new Bitmap(tmp);
 			}
 
 			return img;
