@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using System.Drawing.Design;
 using System.Reflection;
 using System.Drawing;
+using System.IO;
 
 namespace C1.Win.Util.Toolbox
 {
@@ -31,8 +32,9 @@ namespace C1.Win.Util.Toolbox
 		}
 		private void loadBitmap()
 		{
-			// Draws onto the inherited Bitmap, so that bitmap must already exist when the
-			// constructor runs.
+			// Draws onto the inherited Bitmap; nothing is drawn when no bitmap exists yet.
+			if (this.Bitmap == null)
+				return;
 			Graphics g = Graphics.FromImage(this.Bitmap);
 			Image i = this.loadImageResource("LegacyIcon.png");
 			g.DrawImage(i, this.Bitmap.Width - i.Width, this.Bitmap.Height - i.Height);
@@ -44,7 +46,9 @@ namespace C1.Win.Util.Toolbox
 			Image img;
 			using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(path))
 			{
-				img = Image.FromStream(stream);
+				var memory = new MemoryStream();
+				stream.CopyTo(memory);
+				img = Image.FromStream(memory);
 			}
 
 			return img;
