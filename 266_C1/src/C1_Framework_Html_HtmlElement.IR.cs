@@ -14,6 +14,8 @@ internal class InputElement : HtmlDiv
 	private string _name;
 	private string _src;
 	private Image _image;
+	private Image _srcImage;
+	private Image _pushImage;
 
 	public override void Render(Graphics gr, Rectangle bounds)
 	{
@@ -101,9 +103,12 @@ internal class InputElement : HtmlDiv
 				break;
 			case ActionKind.Submit:
 			case ActionKind.Reset:
-				_image = ( _image != null )
-					? ButtonElement.GetPushImage( _image, false, System.Windows.Forms.VisualStyles.PushButtonState.Default )
+				if ( _image != _pushImage )
+					_srcImage = _image;
+				_image = ( _srcImage != null )
+					? ButtonElement.GetPushImage( _srcImage, false, System.Windows.Forms.VisualStyles.PushButtonState.Default )
 					: ButtonElement.GetPushImage( Measure( Style, gr, CharacterSpacing ), CharacterSpacing, Style.Font, false, System.Windows.Forms.VisualStyles.PushButtonState.Default );
+				_pushImage = _image;
 				this.SetSize( _image.Width, _image.Height ); 
 				break;
 			case ActionKind.Text2:
