@@ -105,7 +105,7 @@ internal class ContentLoader
 	{
 		string key = _ResolveUrl (baseUrl, url);
 
-		if ( key.StartsWith( "http://" ) && _htmlCache[ key ] == null )
+		if ( ( key.StartsWith( "http://" ) || key.StartsWith( "https://" ) ) && _htmlCache[ key ] == null )
 			return false;
 		return true;
 	}
@@ -124,7 +124,15 @@ internal class ContentLoader
 		if ( text != null )
 			return text;
 
-		url = url.ToLower();
+		string lowerUrl = url.ToLower();
+		if ( lowerUrl.StartsWith( "http://" ) )
+			url = "http://" + url.Substring( 7 );
+		else if ( lowerUrl.StartsWith( "https://" ) )
+			url = "https://" + url.Substring( 8 );
+		else if ( lowerUrl.StartsWith( "www." ) )
+			url = "www." + url.Substring( 4 );
+		else
+			url = lowerUrl;
 
 		// look for this url in **THIS ASSEMBLY**
 		if ( url.StartsWith( "res://" ) )
@@ -137,7 +145,7 @@ internal class ContentLoader
 		if ( url.StartsWith( "www." ) )
 			url = "http://"+url;
 
-		if ( connected && url.StartsWith( "http://" ) )
+		if ( connected && ( url.StartsWith( "http://" ) || url.StartsWith( "https://" ) ) )
 		{
 			using (var client = new HttpClient())
 			{
@@ -176,14 +184,15 @@ internal class ContentLoader
 			if ( ( baseIndex > 11 ) && ( baseIndex < 17 ) )
 			{
 				using (var ms = new MemoryStream(Convert.FromBase64String(url.Substring(baseIndex + 8))))
-					return Image.FromStream(ms);
+				using (Image tmp = Image.FromStream(ms))
+					return new Bitmap(tmp);
 			}
 		}
 
 		if ( url.StartsWith( "res://" ) )
 			return ResourceLoader.GetImage( url.Substring( 6 ) );
 
-		if ( connected && url.StartsWith( "http://" ) )
+		if ( connected && ( url.StartsWith( "http://" ) || url.StartsWith( "https://" ) ) )
 		{
 			using (var client = new HttpClient())
 			{
@@ -191,8 +200,9 @@ internal class ContentLoader
 				if (response.IsSuccessStatusCode)
 				{
 					using (Stream s = response.Content.ReadAsStreamAsync().Result)
+					using (Image tmp = Image.FromStream(s))
 					{
-						img = Image.FromStream(s);
+						img = new Bitmap(tmp);
 						_htmlCache[url] = img;
 						return img;
 					}
@@ -236,16 +246,16 @@ internal class ContentLoader
 
 		// http://www.a.example/u/b
 		// href = http://www.c.example/d/e
-		if ( url.StartsWith( "http://" ) )
+		if ( url.StartsWith( "http://" ) || url.StartsWith( "https://" ) )
 			return url;
 
 		// http://www.a.example/u/b
 		// href = /directory/file
-		if ( baseUrl.StartsWith( "http://" ) )
+		if ( baseUrl.StartsWith( "http://" ) || baseUrl.StartsWith( "https://" ) )
 		{
 			int dir = baseUrl.IndexOf( '/', 8 );
 			if ( dir > -1 )
-				baseUrl = baseUrl.Substring( 0, dir );
+				baseUrl = url.StartsWith( "/" ) ? baseUrl.Substring( 0, dir ) : baseUrl.Substring( 0, baseUrl.LastIndexOf( '/' ) );
 			if ( !url.StartsWith( "/" ) )
 				url = "/" + url;
 			
