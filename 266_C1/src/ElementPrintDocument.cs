@@ -271,6 +271,8 @@ internal class ElementPrintDocument : PrintDocument
 		while (top < elBounds.Height)
 		{
 			int indicatedBoundaryThickness = DetermineOptimalBoundaryThickness(_printElement, top, pb.Height);
+			if (indicatedBoundaryThickness <= 0)
+				break;
 			top += indicatedBoundaryThickness;
 			yLayoutBoundaries.Add(top);
 		}
