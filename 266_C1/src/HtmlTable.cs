@@ -158,10 +158,10 @@ internal class HtmlTable : HtmlDiv {
 
                 if (parser.Tag == "td") {
                     div = new HtmlTableCell(false);
-                    div.Style = hori_centered ? row_style.Clone() : row_style;
+                    div.Style = hori_centered && row_style != null ? row_style.Clone() : row_style;
                 } else {
                     div = new HtmlTableCell(true);
-                    div.Style = hori_centered ? header_style.Clone() : header_style;
+                    div.Style = hori_centered && header_style != null ? header_style.Clone() : header_style;
                 }
                 if ((row_style != null) && (row_style.EnforceRtl))
                     div.RightToLeft = row_style.RightToLeft;
@@ -244,9 +244,11 @@ internal class HtmlTable : HtmlDiv {
 
             for (int r = 0; r < this.Grid.Rows.Count; r++) {
                 for (int c = 0; c < this.Grid.Columns.Count; c++) {
-                    // Every grid position is taken to hold an element here; a missing cell would
-                    // fail on its Style.
-                    Style cs = this.Grid[r, c].Element.Style;
+                    // Grid positions with no element or no style are skipped.
+                    Element ce = this.Grid[r, c].Element;
+                    if (ce == null || ce.Style == null)
+                        continue;
+                    Style cs = ce.Style;
                     Thickness b = cs.Border;
                     int border_left = c == 0 && !tableBorderLeft0 ? 0 : b.Left;
                     int border_top = r == 0 && !tableBorderTop0 ? 0 : b.Top;
