@@ -285,9 +285,9 @@ internal class HtmlTokenizer
                 if (!singleOpen && !doubleOpen)
                     return i;
             }
-            else if (c == '\'')
+            else if (c == '\'' && !doubleOpen)
                 singleOpen = !singleOpen;
-            else if (c == '"')
+            else if (c == '"' && !singleOpen)
                 doubleOpen = !doubleOpen;
         }
 
