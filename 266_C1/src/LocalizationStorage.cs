@@ -625,7 +625,7 @@ class NodeList : List<ResourceNode>
 					itemDstGroup.FullPath.Add(gfTmp);
 				}
 			}
-			else if (!NodeAttributes.ShouldExclude(attrTmp))
+			else if (value != null && !NodeAttributes.ShouldExclude(attrTmp))
 			{
 				itemDstGroup.FullPath.CollectMembers(itemDstGroup, gfTmp, value, localizationCollectionsType, attrTmp);
 			}
@@ -1296,7 +1296,7 @@ class ResourceRoot : ContainerNode
 							{
 								curFolderProjectItems = curFolder.ProjectItems;
 								ProjectItem checkProjectItem = curFolderProjectItems[fileIndex];
-								if (Path.GetFileName(checkProjectItem.FileName).ToLower() == shortFile.ToLower())
+								if (checkProjectItem.FileName != null && Path.GetFileName(checkProjectItem.FileName).ToLower() == shortFile.ToLower())
 								{
 									curProjectItem = checkProjectItem;
 									break;
