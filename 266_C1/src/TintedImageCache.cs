@@ -68,8 +68,9 @@ internal class TintedImageCache : System.IDisposable
         }
         Image image;
         using (var stream = OpenResourceStream(imageName))
+        using (var loaded = Image.FromStream(stream))
         {
-            _imagesStatic[imageName] = image = Image.FromStream(stream);
+            _imagesStatic[imageName] = image = new Bitmap(loaded);
         }
         return image;
     }
