@@ -51,8 +51,8 @@ namespace C1.Win.C1Win7Pack.Design
 			return _cf;
 		}
 		/// <summary>
-		/// The context menu is disposed once the dialog is hidden; CreateCollectionForm builds a
-		/// new one next time.
+		/// The context menu is disposed once the dialog is hidden and built again when the dialog
+		/// is shown next time.
 		/// </summary>
 		private void FormVisibleChanged(object sender, EventArgs e)
 		{
@@ -60,6 +60,11 @@ namespace C1.Win.C1Win7Pack.Design
 			{
 				_menuStrip.Dispose();
 				_menuStrip = null;
+			}
+			else if (((Form)sender).Visible && _menuStrip == null && _pg != null)
+			{
+				_menuStrip = CreateMenuStrip();
+				_pg.ContextMenuStrip = _menuStrip;
 			}
 		}
 		private void AddDuplicateButton()
@@ -438,7 +443,7 @@ namespace C1.Win.C1Win7Pack.Design
 					// An item whose Owner reads as null is not yet attached, so the list is
 					// repainted to pick up its text later.
 					PropertyDescriptor propValue = TypeDescriptor.GetProperties(value).Find("Owner", false);
-					if (propValue != null && (string)propValue.GetValue(value) == null && _listBox != null)
+					if (propValue != null && propValue.GetValue(value) == null && _listBox != null)
 					{
 						_listBox.Invalidate();
 					}
