@@ -35,11 +35,11 @@ namespace C1.Win.C1Win7Pack.Localization
                 if (_ci == null)
                 {
                     _ci = System.Globalization.CultureInfo.CurrentUICulture;
-                    // Only Korean, Chinese and English cultures are kept; every other culture
-                    // falls back to Japanese, not to the invariant culture.
-                    if (!_ci.Name.StartsWith("ko") && !_ci.Name.StartsWith("zh") && !_ci.Name.StartsWith("en"))
+                    // Only Japanese, Korean, Chinese and English cultures are kept; every other
+                    // culture falls back to the invariant culture.
+                    if (!_ci.Name.StartsWith("ja") && !_ci.Name.StartsWith("ko") && !_ci.Name.StartsWith("zh") && !_ci.Name.StartsWith("en"))
                     {
-                        _ci = new System.Globalization.CultureInfo("ja");
+                        _ci = System.Globalization.CultureInfo.InvariantCulture;
                     }
                 }
 
