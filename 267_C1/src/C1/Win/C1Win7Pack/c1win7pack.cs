@@ -753,7 +753,9 @@ namespace C1.Win.C1Win7Pack
 		}
 		private static IShellItemPath GetShellItemFromJumpPath(C1JumpPath jumpPath) {
 			IShellItemPath item = null;
-			string fullPath = Path.GetFullPath(jumpPath.Path);
+			string fullPath;
+			try { fullPath = Path.GetFullPath(jumpPath.Path); }
+			catch (Exception) { return null; }
 			// A failed parse returns null, which Apply reports as InvalidItem.
 			if (!ValidationHelper.IsBlank(fullPath) && NativeTaskbar.SHCreateItemPathFromParsingName(fullPath, IntPtr.Zero, ref ShellNativeGuids.IID_ISHELLITEM, out item) < 0) {
 				item = null;
