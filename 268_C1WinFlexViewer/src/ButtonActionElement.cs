@@ -95,11 +95,14 @@ namespace C1.Win.FlexViewer
                     //Remove the item from Qat
                     if (index >= 0)
                     {
-                        // The removed QAT entry is disposed right after removal; setting false
-                        // when the item is absent does nothing.
+                        // The removed QAT entry is disposed only when it is not this element's own
+                        // ribbon item; setting false when the item is absent does nothing.
                         var ri = qt[index];
                         qt.RemoveAt(index);
-                        ri.Dispose();
+                        if (!ReferenceEquals(ri, RibbonItem))
+                        {
+                            ri.Dispose();
+                        }
                     }
                 }
             }
