@@ -65,7 +65,7 @@ namespace C1.Framework
                     {
                         ilist = (bmpIcon.ImageList as IListSource).GetList();
                     }
-                    _source = ilist?[bmpIcon.ImageIndex] as Image;
+                    _source = ilist != null && bmpIcon.ImageIndex >= 0 ? ilist[bmpIcon.ImageIndex] as Image : null;
                 }
             }
 
@@ -153,7 +153,12 @@ namespace C1.Framework
             {
                 if (this.ShowAsMonochrome)
                 {
-                    image = this.Scale(Monochrome(this.Source, GetForeColor(this, false)), width, height, this.Stretch);
+                    var mono = Monochrome(this.Source, GetForeColor(this, false));
+                    image = mono == null ? null : this.Scale(mono, width, height, this.Stretch);
+                    if (mono != null && mono != image && mono != this.Source)
+                    {
+                        mono.Dispose();
+                    }
                 }
                 else
                 {
