@@ -205,7 +205,7 @@ namespace C1.Framework.Html
 				}
 			}
 
-			// Text inside h1 has its first character upper-cased. This fails on an empty Text,
+			// Text inside h1 has its first character upper-cased. An empty Text is skipped,
 			// because Char.IsUpper(s, 0) needs at least one character.
 			if (_tag.Equals("h1"))
 			{
@@ -214,7 +214,7 @@ namespace C1.Framework.Html
 					if (obj is TextElement)
 					{
 						string s = ((TextElement)obj).Text;
-						if (!Char.IsUpper(s, 0))
+						if (s.Length > 0 && !Char.IsUpper(s, 0))
 							((TextElement)obj).Text = s.Substring(0, 1).ToUpper() + s.Substring(1);
 					}
 				}
