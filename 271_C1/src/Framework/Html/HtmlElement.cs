@@ -330,6 +330,8 @@ namespace C1.Framework.Html
 			{
 				if (e.Style == null)
 					e.Style = _hotKeyStyle;
+				else
+					e.Style = e.Style.Clone();
 
 				e.Style.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Show;
 
