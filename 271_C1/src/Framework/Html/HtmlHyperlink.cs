@@ -50,7 +50,7 @@ namespace C1.Framework.Html
 			// The opening marker was added just before parsing, so it is the last child; only a
 			// link with an href gets the "a" style.
 			HyperlinkElement lnk = _div.Children[_div.Children.Count - 1] as HyperlinkElement;
-			string tag = (lnk != null && lnk.HRef != null) ? "a" : "span";
+			string tag = (lnk != null && !string.IsNullOrEmpty(lnk.HRef)) ? "a" : "span";
 
 			_style = parser.ParseTagStyle(_style, _div, tag);
 		}
