@@ -487,7 +487,7 @@ namespace C1.Framework
 				{
 					// check if right edge is above window
 					if ( r.Left < rWindow.Left )
-						delta.X = rWindow.Left + r.Left;
+						delta.X = r.Left - rWindow.Left;
 
 					// check if left edge is out of window
 					if ( r.Right - delta.X > rWindow.Right )
