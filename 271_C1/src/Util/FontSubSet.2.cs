@@ -1107,8 +1107,8 @@ namespace C1.Util
                     isEmoji = false;
                 }
 
-                // A CR, LF or Other on either side keeps the grapheme break, except for CR
-                // followed by LF.
+                // A CR or LF on either side keeps the grapheme break, except for CR followed by
+                // LF. An Other on either side keeps it too, unless GB9, GB9a or GB9b applies.
                 if (gbMinus1 == GraphemeBreak.CR && gb == GraphemeBreak.LF)
                 {
                     // GB3: CR x LF
@@ -1116,7 +1116,8 @@ namespace C1.Util
                 }
                 else if (gbMinus1 == GraphemeBreak.CR || gbMinus1 == GraphemeBreak.LF ||
                     gb == GraphemeBreak.CR || gb == GraphemeBreak.LF ||
-                    gbMinus1 == GraphemeBreak.Other || gb == GraphemeBreak.Other)
+                    (gbMinus1 == GraphemeBreak.Other && gb != GraphemeBreak.Extend && gb != GraphemeBreak.ZWJ &&
+                    gb != GraphemeBreak.SpacingMark) || (gb == GraphemeBreak.Other && gbMinus1 != GraphemeBreak.Prepend))
                 {
                     // Normal
                 }
