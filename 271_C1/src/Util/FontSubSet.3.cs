@@ -1154,15 +1154,15 @@ namespace C1.Util
                         {
                             if (IsAllowedScript(ScriptCode.Hani, extCodes))
                             {
-                                firstDefinite = ScriptCode.Hani;
+                                scCode = ScriptCode.Hani;
                             }
                             else if (IsAllowedScript(ScriptCode.Deva, extCodes))
                             {
-                                firstDefinite = ScriptCode.Deva;
+                                scCode = ScriptCode.Deva;
                             }
                             else
                             {
-                                firstDefinite = extCodes[0];
+                                scCode = extCodes[0];
                             }
                         }
                         else
