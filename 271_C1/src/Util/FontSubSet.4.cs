@@ -179,6 +179,7 @@ namespace C1.Util
 
 					for (int i = 0; i < rules.Length; i++)
 					{
+						ct = csub.Input;
 						gi = g.NextGlyph;
 						SubChainedGlyphRule rule = (SubChainedGlyphRule)rules[i];
 						ushort[] inputs = rule.Inputs;
@@ -941,7 +942,7 @@ namespace C1.Util
 
 		private void ApplyGPos()
 		{
-			for (var g0 = _clusterMap[0]; g0 != null; g0 = g0.NextGlyph)
+			for (var g0 = _clusterMap[0]; g0 != null; )
 			{
 				// first, find another GPos run which shares the same language system.
 				var gi1 = g0.NextGlyph;
@@ -1010,6 +1011,8 @@ namespace C1.Util
 						ApplyKern(g0, gi1);
 					}
 				}
+
+				g0 = gi1;
 			}
 		}
 
