@@ -468,6 +468,9 @@ namespace C1.Util
 			private void ReadFormat0(BinaryReader br)
 			{
 				int count = br.ReadUInt16();
+				br.ReadUInt16(); // search range
+				br.ReadUInt16(); // entry selector
+				br.ReadUInt16(); // range shift
 
 				this.PairCount = count;
 				this.KerningPairs = new uint[count];
@@ -486,11 +489,14 @@ namespace C1.Util
 			/// </summary>
 			private void ReadFormat2(BinaryReader br)
 			{
+				// Version, length and coverage (6 bytes) have been read from the subtable start.
+				long subtableStart = br.BaseStream.Position - 6;
+				br.ReadUInt16(); // row width
 				ushort leftTable = br.ReadUInt16();
 				ushort rightTable = br.ReadUInt16();
 				ushort kerningArray = br.ReadUInt16();
 
-				br.BaseStream.Position = leftTable;
+				br.BaseStream.Position = subtableStart + leftTable;
 
 				int firstGlyph = br.ReadUInt16();
 				int n1 = br.ReadUInt16();
@@ -507,7 +513,7 @@ namespace C1.Util
 					}
 				}
 
-				br.BaseStream.Position = rightTable;
+				br.BaseStream.Position = subtableStart + rightTable;
 
 				int firstGlyph2 = br.ReadUInt16();
 				int n2 = br.ReadUInt16();
@@ -548,7 +554,7 @@ namespace C1.Util
 							continue;
 
 						// Offset to a location in the kerning Values array
-						br.BaseStream.Position = kerningArray + rowOffset + colOffset;
+						br.BaseStream.Position = subtableStart + kerningArray + rowOffset + colOffset;
 
 						this.KerningPairs[j] = glyphs | (uint)(firstGlyph2 + row);
 						this.KerningValues[j] = br.ReadInt16();
@@ -823,7 +829,7 @@ namespace C1.Util
 					int langSysCount = br.ReadUInt16();
 					var langSyses = new LangSysTable[langSysCount];
 
-					offset = br.BaseStream.Position;
+					offset = br.BaseStream.Position - 4;
 					for (int i = 0; i < langSysCount; i++)
 					{
 						LangSysTag langSysTag = LangSysTable.FromValue(br.ReadUInt32());
