@@ -500,7 +500,7 @@ namespace C1.Util
                 {
                     var count = _list[k].Last - _list[k].First + 1;
                     if (index >= n && index < n + count)
-                        return (ushort)(_list[k].First + index - n + _list[k].Index);
+                        return (ushort)(_list[k].First + index - n);
 
                     n += count;
                 }
