@@ -111,7 +111,7 @@ namespace C1.Util
 
 			public override char[] ReadChars(int count)
 			{
-				char[] rtn = new char[count * 2];
+				char[] rtn = new char[count];
 				for (int i = 0; i < count; i++)
 				{
 					rtn[i] = ReadChar();
@@ -121,7 +121,7 @@ namespace C1.Util
 
 			public override float ReadSingle()
 			{
-				return (float)BitConverter.Int64BitsToDouble(ReadUInt32());
+				return BitConverter.ToSingle(BitConverter.GetBytes(ReadUInt32()), 0);
 			}
 
 			public override double ReadDouble()
