@@ -586,6 +586,7 @@ namespace C1.Util {
                     for (int j = 0; j < ruleCount; j++)
                         ruleOffsets[j] = br.ReadUInt16();
                     for (int j = 0; j < ruleCount; j++) {
+                        rule = (SubGlyphRule)Activator.CreateInstance(rule.GetType(), true);
                         int r = ruleOffsets[j];
                         if (r > 0) {
                             br.BaseStream.Position = offset + o + r;
