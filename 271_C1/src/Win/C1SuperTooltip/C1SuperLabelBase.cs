@@ -348,7 +348,7 @@ namespace C1.Win.C1SuperTooltip
 				if (_bkImage != value)
 				{
 					_bkImage = value;
-					UpdateLabelStyle(StyledProp.BackgroundImage);
+					UpdateLabelStyle(StyledProp.BackgroundImage | StyledProp.BackgroundImageLayout);
 					this.OnBackgroundImageChanged(EventArgs.Empty);
 				}
 			}
