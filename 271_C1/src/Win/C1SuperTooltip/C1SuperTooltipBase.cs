@@ -373,6 +373,12 @@ namespace C1.Win.C1SuperTooltip
                 }
 
                 _toolTips.Remove(control);
+                if (control is ToolStripItemControl)
+                {
+                    if (control == _control)
+                        HideTip();
+                    control.Dispose();
+                }
             }
 
             // If the cursor is already over a newly registered control, the timer is armed right
@@ -399,9 +405,16 @@ namespace C1.Win.C1SuperTooltip
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void SetToolTipInt(ToolStripItem item, string text)
         {
-            // A fresh wrapper is created on every call. Its lookups therefore go through the Item
-            // comparison below, not through hashtable key equality.
-            SetToolTipInt(new ToolStripItemControl(item), text);
+            // The wrapper already registered for the item is reused, so it is found again by
+            // hashtable key equality.
+            Control control = FindItemControl(item);
+            if (control == null)
+            {
+                if (text == null || text.Length == 0)
+                    return;
+                control = new ToolStripItemControl(item);
+            }
+            SetToolTipInt(control, text);
         }
 
         /// <summary>
@@ -1175,6 +1188,17 @@ namespace C1.Win.C1SuperTooltip
 
         #region Private methods
 
+        private Control FindItemControl(ToolStripItem item)
+        {
+            foreach (Control control in _toolTips.Keys)
+            {
+                ToolStripItemControl itc = control as ToolStripItemControl;
+                if (itc != null && itc.Item == item)
+                    return itc;
+            }
+            return null;
+        }
+
         internal static ToolStripItem GetToolStripItem(Control ctl)
         {
             ToolStripItemControl iitc = ctl as ToolStripItemControl;
@@ -1575,11 +1599,22 @@ namespace C1.Win.C1SuperTooltip
         /// </summary>
         private void HideTip()
         {
+            Control control = _control;
             _control = null;
 
             if (_timer != null && _timer.Enabled)
             {
                 _timer.Enabled = false;
+            }
+
+            if (_timerShow != null)
+            {
+                _timerShow.Enabled = false;
+            }
+
+            if (control is ToolStripItemControl && !_toolTips.ContainsKey(control))
+            {
+                control.Dispose();
             }
 
             if (_tipWindow != null && _tipWindow.Visible)
@@ -1656,6 +1691,17 @@ namespace C1.Win.C1SuperTooltip
                 _item.MouseMove += new MouseEventHandler(_item_MouseMove);
                 _item.MouseDown += new MouseEventHandler(_item_MouseDown);
                 UpdateItemBounds();
+            }
+
+            protected override void Dispose(bool disposing)
+            {
+                if (disposing)
+                {
+                    _item.MouseEnter -= new EventHandler(_item_MouseEnter);
+                    _item.MouseMove -= new MouseEventHandler(_item_MouseMove);
+                    _item.MouseDown -= new MouseEventHandler(_item_MouseDown);
+                }
+                base.Dispose(disposing);
             }
 
             public Control TopLevelControl
