@@ -880,7 +880,7 @@ namespace C1.Win.C1SuperTooltip
                     }
                 }
             }
-            else if ((styledProp & StyledProp.BackgroundGradient) != 0)
+            else if ((styledProp & (StyledProp.BackgroundGradient | StyledProp.BackgroundImage)) != 0)
             {
                 // A gradient that yields no image clears the background image, so an old gradient
                 // does not linger.
