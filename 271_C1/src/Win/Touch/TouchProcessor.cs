@@ -372,7 +372,7 @@ namespace C1.Win.Touch
 				case 581:
 				case 582:
 				case 583:
-					if (IsWindows8)
+					if (IsWindows8 && _enabled)
 					{
 						HandlePointer(ref m);
 					}
