@@ -146,10 +146,10 @@ namespace C1.Xaml.SpellChecker
             if (Enabled)
             {
                 String prev = null;
-                // endPos is measured from 0, so with anchorStart 10 and length 20 the scan stops
-                // at 20, not at 30. The two-argument overload passes text.Length, so the whole
-                // text is covered.
-                int endPos = start + length;
+                // endPos is measured from anchorStart, so with anchorStart 10 and length 20 the
+                // scan stops at 30. The two-argument overload passes text.Length, so the rest of
+                // the text is covered.
+                int endPos = anchorStart + length;
 
                 // The loop ends only when the parser returns null or a range past endPos. A range
                 // with empty Text would not advance start and would loop forever.
