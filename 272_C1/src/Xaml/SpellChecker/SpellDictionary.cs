@@ -181,9 +181,10 @@ namespace C1.Xaml.SpellChecker
             return Task.Run(() =>
             {
                 State = DictionaryState.Empty;
-                _entries = null;
-                _entries = new DictionaryEntries(150000);
-                State = _entries.Load(this, Password, stream);
+                var entries = new DictionaryEntries(150000);
+                var state = entries.Load(this, Password, stream);
+                _entries = entries;
+                State = state;
                 m_spell.RefreshAllMonitors(true);
                 return State == DictionaryState.Loaded;
             }).AsAsyncAction();
