@@ -333,14 +333,17 @@ namespace C1.Win.C1Sizer
                 g.DrawImage(img, rcImg);
                 return;
             }
+            Bitmap bmpCopy = null;
             if (img is Metafile)
-                img = new Bitmap(img);
+                img = bmpCopy = new Bitmap(img);
             // Reached only when the aligned image overflows rc. The clip is narrowed to rc and
             // then restored.
             Region clip = g.Clip;
             g.IntersectClip(rc);
             g.DrawImage(img, rcImg);
             g.Clip = clip;
+            if (bmpCopy != null)
+                bmpCopy.Dispose();
         }
 
         #region private
