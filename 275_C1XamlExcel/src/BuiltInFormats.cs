@@ -83,13 +83,14 @@ namespace C1.Xaml.Excel
 		#region japanese era
 
 		/// <summary>
-		/// Replaces "ee" before "e"; reversing the order would turn "ee" into two four-digit year
+		/// Replaces "ee" before "e"; reversing the order would turn "ee" into two era year
 		/// fields.
 		/// </summary>
 		internal static string FormatJapaneseDateTime(string fmt, System.DateTime value)
 		{
-			fmt = fmt.Replace("ee", "yyyy");
-			fmt = fmt.Replace("e", "yyyy");
+			int eraYear = (value < _minJpDate) ? value.Year : new JapaneseCalendar().GetYear(value);
+			fmt = fmt.Replace("ee", "'" + eraYear.ToString("00") + "'");
+			fmt = fmt.Replace("e", "'" + eraYear.ToString() + "'");
 			return value.ToString(fmt);
 		}
 
