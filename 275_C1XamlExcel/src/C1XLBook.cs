@@ -686,9 +686,8 @@ namespace C1.Xaml.Excel
             // MemberwiseClone shares every reference field with the source, so each collection
             // that needs to belong only to the copy has to be replaced after this line.
             var c = (C1XLBook)MemberwiseClone();
-            // The clone's style list is still the same object as the source's, so this Clear also
-            // empties the source's list before the cloned styles are added to it.
-            c._styles.Clear();
+            // The clone gets its own style list, so the source's list is left as it is.
+            c._styles = new List<XLStyle>();
             foreach (var s in this._styles)
             {
                 c._styles.Add(s.Clone(c));
@@ -979,8 +978,8 @@ namespace C1.Xaml.Excel
 
         async Task LoadInternalOpenXmlAsync(StorageFile file, bool fillSheets)
         {
-            // The file is opened read-write even when it is only being loaded.
-            using (var randomAccessStream = await file.OpenAsync(FileAccessMode.ReadWrite))
+            // The file is opened read-only because it is only being loaded.
+            using (var randomAccessStream = await file.OpenAsync(FileAccessMode.Read))
             {
                 using (var stream = randomAccessStream.AsStream())
                 {
@@ -1037,6 +1036,7 @@ namespace C1.Xaml.Excel
         {
             using (var randomAccessStream = await file.OpenAsync(FileAccessMode.ReadWrite))
             {
+                randomAccessStream.Size = 0;
                 using (var stream = randomAccessStream.AsStream())
                 {
                     await SaveInternalOpenXmlAsync(stream);
