@@ -504,8 +504,11 @@ namespace C1.Xaml.Excel
                     int cx = br.ReadInt32();
                     int cy = br.ReadInt32();
 
-                    _shape.StartPoint = new Windows.Foundation.Point(0, 0);
-                    _shape.EndPoint = new Windows.Foundation.Point(C1XLBook.PixelsToTwips(cx), C1XLBook.PixelsToTwips(cy));
+                    if (_shape != null)
+                    {
+                        _shape.StartPoint = new Windows.Foundation.Point(0, 0);
+                        _shape.EndPoint = new Windows.Foundation.Point(C1XLBook.PixelsToTwips(cx), C1XLBook.PixelsToTwips(cy));
+                    }
 
                     long len = br.Position - pos;
                     size -= (int)len;
