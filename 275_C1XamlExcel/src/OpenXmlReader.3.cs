@@ -101,7 +101,7 @@ namespace C1.Xaml.Excel
                                     switch (reader.Name)
                                     {
                                         case "fitToPage":
-                                            printSettings.AutoScale = reader.Value.Equals("0");
+                                            printSettings.AutoScale = ToBoolean(reader.Value);
                                             break;
                                     }
                                 break;
@@ -662,7 +662,8 @@ namespace C1.Xaml.Excel
                                 break;
 
                             case "x14:cfRule":
-                                XlsxAssert(conditionalFormattingRule != null);
+                                XlsxAssert(conditionalFormatting != null);
+                                conditionalFormattingRule = new XLConditionalFormattingRule();
                                 while (reader.MoveToNextAttribute())
                                     switch (reader.Name)
                                     {
@@ -692,6 +693,8 @@ namespace C1.Xaml.Excel
                                             XmlFormat(reader);
                                             break;
                                     }
+                                if (conditionalFormatting != null && conditionalFormattingRule.Type != XLConditionalFormattingType.Unknown)
+                                    conditionalFormatting.Rules.Add(conditionalFormattingRule);
                                 break;
 
                             case "x14:dxf":
