@@ -211,7 +211,7 @@ namespace C1.Xaml.Excel
 							}
 							sb.Append(reader.Value.Replace(Environment.NewLine, "\n"));
 						}
-						if (level == 0 && authorId == authors.Count && reader.Value.Length < 20)
+						if (level == 0 && authorId == authors.Count)
 							authors.Add(reader.Value);
 						break;
 					case XmlNodeType.EndElement:
@@ -308,7 +308,7 @@ namespace C1.Xaml.Excel
 								bool customHeight = false;
 								int level = -1;
 								int xfIndex = -1;
-								rowHeight = rowNumber = -1;
+								rowHeight = rowNumber = columnPosition = -1;
 								XlsxAssert(reader.Depth == depth + 1);
 								while (reader.MoveToNextAttribute())
 								{
