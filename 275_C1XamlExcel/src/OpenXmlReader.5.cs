@@ -255,8 +255,7 @@ namespace C1.Xaml.Excel
             lineColor = Color.FromArgb(0, 255, 255, 255);
             // An empty element has no EndElement, so the depth test below would never stop the
             // loop and it would consume the following siblings.
-            if (reader.IsEmptyElement)
-                return;
+            bool isEmpty = reader.IsEmptyElement;
             while (reader.MoveToNextAttribute())
             {
                 switch (reader.Name)
@@ -270,6 +269,8 @@ namespace C1.Xaml.Excel
                 }
             }
 
+            if (isEmpty)
+                return;
             while (reader.Read())
             {
                 XmlNodeType nodeType = reader.NodeType;
