@@ -23,7 +23,7 @@ namespace C1.Xaml.Excel
     {
         public async Task LoadAsync(StorageFile file, bool fillSheets = true)
         {
-            using(var stream = (await file.OpenAsync(FileAccessMode.ReadWrite)).AsStream())
+            using(var stream = (await file.OpenAsync(FileAccessMode.Read)).AsStream())
             {
                 await LoadAsync(stream, fillSheets);
             }
@@ -86,9 +86,18 @@ namespace C1.Xaml.Excel
                     using(var stream = entry.OpenReader())
                     {
                         var data = new byte[entry.SizeUncompressed];
-                        // A single Read call is relied on to fill the whole buffer sized from the
-                        // uncompressed length.
-                        stream.Read(data, 0, data.Length);
+                        // Read calls are repeated until the whole buffer sized from the
+                        // uncompressed length is filled.
+                        int total = 0;
+                        while(total < data.Length)
+                        {
+                            int read = stream.Read(data, total, data.Length - total);
+                            if(read <= 0)
+                            {
+                                break;
+                            }
+                            total += read;
+                        }
                         stream.Flush();
                         _book.vbaCodeData = data;
                     }
@@ -114,7 +123,7 @@ namespace C1.Xaml.Excel
         /// <param name="sheetIndex">Worksheet index</param>
         public async Task LoadSheetAsync(StorageFile file, Int32 sheetIndex)
         {
-            using(var randomAccessStream = await file.OpenAsync(FileAccessMode.ReadWrite))
+            using(var randomAccessStream = await file.OpenAsync(FileAccessMode.Read))
             using(var stream = randomAccessStream.AsStream())
             {
                 await LoadSheetAsync(stream, sheetIndex);
