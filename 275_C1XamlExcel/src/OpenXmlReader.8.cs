@@ -518,6 +518,7 @@ namespace C1.Xaml.Excel
             using (InMemoryRandomAccessStream randomAccessStream = new InMemoryRandomAccessStream())
             {
                 await RandomAccessStream.CopyAsync(stream.AsInputStream(), randomAccessStream);
+                randomAccessStream.Seek(0);
                 var wb = await ImageFromStream(randomAccessStream);
                 return wb;
             }
