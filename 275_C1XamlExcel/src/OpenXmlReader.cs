@@ -965,7 +965,7 @@ namespace C1.Xaml.Excel
                                                 index = ToInteger(reader.Value);
                                                 if (index >= 0 && index < fontList.Count)
                                                 {
-                                                    isDefault |= index != 0;
+                                                    isDefault &= index == 0;
                                                     xs._font = fontList[index];
                                                 }
                                                 break;
@@ -986,7 +986,7 @@ namespace C1.Xaml.Excel
                                                 break;
                                             case "borderId":
                                                 index = ToInteger(reader.Value);
-                                                isDefault |= index != 0;
+                                                isDefault &= index == 0;
 
                                                 var bdr = fillBorders[index];
 
