@@ -381,6 +381,7 @@ namespace C1.Xaml.Excel
 
             writer.WriteEndElement();
             writer.WriteEndElement();
+            writer.WriteEndElement();
             // The empty objectDefaults and extraClrSchemeLst elements close out the theme after
             // themeElements.
             writer.WriteStartElement("objectDefaults", _nsMainDrawing);
