@@ -76,11 +76,11 @@ namespace C1.Xaml.Excel
             if (!printSettings.OutlinesBelow || !printSettings.OutlinesRight)
             {
                 writer.WriteStartElement(XLExcelString.gOOXML_TAG_OUTLINEPR);
-                if (!printSettings.OutlinesBelow || !printSettings.OutlinesRight)
+                if (!printSettings.OutlinesBelow)
                 {
                     writer.WriteAttributeString(XLExcelString.gOOXML_VALUE_SUMBELOW, @"0");
                 }
-                if (!printSettings.OutlinesBelow || !printSettings.OutlinesRight)
+                if (!printSettings.OutlinesRight)
                 {
                     writer.WriteAttributeString(XLExcelString.gOOXML_VALUE_SUMRIGHT, @"0");
                 }
@@ -820,7 +820,7 @@ namespace C1.Xaml.Excel
                                     // scale 100 are left out.
                                     if (printSettings.PrintHeaders || printSettings.ScalingFactor != 100 || printSettings.StartPage != 1 || printSettings.BlackAndWhite ||
                                         printSettings.FitPagesAcross != 0 || printSettings.FitPagesDown != 0 || printSettings.DraftQuality || printSettings.Landscape ||
-                                        printSettings.PrintPagesInRows || printSettings.Copies > 1)
+                                        printSettings.PrintPagesInRows || printSettings.Copies > 1 || printSettings.PaperKind != 1)
                                     {
                                         writer.WriteStartElement(XLExcelString.gOOXML_VALUE_PAGESETUP);
                                         if (printSettings.PaperKind != 1)
