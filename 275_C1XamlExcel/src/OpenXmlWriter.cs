@@ -184,7 +184,11 @@ namespace C1.Xaml.Excel
                         Stream imgStream = await file.OpenStreamForReadAsync();
                         MemoryStream inStream = new MemoryStream();
                         await imgStream.CopyToAsync(inStream);
-                        zipFile.Create("xl/" + inStream, "xl/vbaProject.bin");
+                        inStream.Position = 0;
+                        using (Stream vbaStream = zipFile.Create("xl/vbaProject.bin"))
+                        {
+                            await inStream.CopyToAsync(vbaStream);
+                        }
                         // Registering the macro project here adds it to the list that
                         // SaveContextType walks when it writes overrides.
                         _relations["xl"].Add("vbaProject.bin");
@@ -889,12 +893,14 @@ namespace C1.Xaml.Excel
                 {
                     // The obtained image color is BGRA.
                     a = pixels[i + 3];
-                    // Blue and red swap places here, and each channel is scaled by alpha/255. For
-                    // example, a channel of 200 with alpha 128 becomes 200 * 128 / 255 = 100, and
-                    // a fully transparent pixel becomes 0, 0, 0, 0.
-                    pixels[j] = (byte)(pixels[i + 2] * a / 255);
-                    pixels[j + 1] = (byte)(pixels[i + 1] * a / 255);
-                    pixels[j + 2] = (byte)(pixels[i] * a / 255);
+                    // Blue and red swap places here, and each premultiplied channel is divided by
+                    // alpha/255 to give straight colour. For example, a channel of 100 with alpha
+                    // 128 becomes 100 * 255 / 128 = 199, and a fully transparent pixel becomes
+                    // 0, 0, 0, 0.
+                    byte b = pixels[i];
+                    pixels[j] = (byte)(a == 0 ? 0 : Math.Min(255, pixels[i + 2] * 255 / a));
+                    pixels[j + 1] = (byte)(a == 0 ? 0 : Math.Min(255, pixels[i + 1] * 255 / a));
+                    pixels[j + 2] = (byte)(a == 0 ? 0 : Math.Min(255, b * 255 / a));
                     pixels[j + 3] = a;
                 }
 
@@ -915,8 +921,8 @@ namespace C1.Xaml.Excel
         #endregion
         /// <summary>
         /// Writes [Content_Types].xml. It contains a Default entry for each registered extension,
-        /// an Override for the workbook and for each registered part that is not a hyperlink or
-        /// image, and then fixed overrides for the theme, styles, optional macro project and the
+        /// an Override for the workbook and for each registered part that is not a hyperlink,
+        /// image or macro project, and then fixed overrides for the theme, styles, optional macro project and the
         /// two property parts.
         /// </summary>
         private void SaveContextType(XmlWriter writer)
@@ -951,7 +957,7 @@ namespace C1.Xaml.Excel
             foreach (string partName in _relations[_domain])
             {
                 fileType = GetRelationType(partName);
-                if (fileType.StartsWith("hyperlink") || fileType.Equals("image"))
+                if (fileType.StartsWith("hyperlink") || fileType.Equals("image") || fileType.Equals("vbaProject"))
                     continue;
 
                 // Theme & styles must not be included here.
