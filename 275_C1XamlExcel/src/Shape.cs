@@ -405,7 +405,7 @@ namespace C1.Xaml.Excel
 						_foreColor = _sheet != null && _sheet.Book != null ? _sheet.Book.ColorFromIndex(value & ushort.MaxValue) : XLStyle.ColorFromIndex(value & ushort.MaxValue);
 						continue;
 					case ObjectPropertyIds.FillOpacity://3.4224
-						FillOpacity = (int)value & ushort.MaxValue;
+						FillOpacity = (int)value;
 						continue;
 					case ObjectPropertyIds.FillColor:
 						if (value == 14811135)
@@ -866,7 +866,7 @@ namespace C1.Xaml.Excel
 					case ObjectPropertyIds.PictureFileDetails:
 						// The stored value is a 1-based index into the workbook's images. A value
 						// of 0 would index -1.
-						if (value <= Workbook._images.Count)
+						if (value > 0 && value <= Workbook._images.Count)
 							_img = Workbook._images[value - 1];
 						break;
 					case ObjectPropertyIds.TransparentColor:
@@ -1085,6 +1085,12 @@ namespace C1.Xaml.Excel
 		/// </summary>
 		public bool Remove(XLShape shape)
 		{
+			int index = _list.IndexOf(shape);
+			if (index >= 0)
+			{
+				_list.RemoveAt(index);
+				return true;
+			}
 			return shape == null ? false : Remove(shape.Id);
 		}
 
