@@ -257,8 +257,9 @@ internal class GridExcelBridge
 			{
 				_g.SetDataBinding();
 				_g.Rows.Clear();
-				// Rows are added up front for every sheet row, header rows included.
-				_g.AddRows(mRow); // speed up...
+				// Rows are added up front for every data row; header rows and group header rows are not counted.
+				int maxLevel = Enumerable.Range(sRow, Math.Max(0, mRow - sRow)).Select(r => Math.Max(0, (int)_sh.Rows[r].OutlineLevel)).DefaultIfEmpty(0).Max();
+				_g.AddRows(Enumerable.Range(sRow, Math.Max(0, mRow - sRow)).Count(r => _sh.Rows[r].OutlineLevel == maxLevel)); // speed up...
 			}
 			else if (_g.DataSource is DataSet)
 			{
@@ -367,16 +368,16 @@ internal class GridExcelBridge
 
 			foreach (XLCellRange range in _sh.MergedCells)
 			{
-				// Only the first and last columns of each merged range get free merging; any
-				// columns between them keep their merge setting.
-				_g.Splits[0].DisplayColumns[range.ColumnFrom].Merge = ColumnMergeEnum.Free;
-				_g.Splits[0].DisplayColumns[range.ColumnTo].Merge = ColumnMergeEnum.Free;
+				// Every grid column covered by a merged range gets free merging.
+				for (int mc = range.ColumnFrom; mc <= range.ColumnTo && mc < _g.Splits[0].DisplayColumns.Count; mc++)
+					_g.Splits[0].DisplayColumns[mc].Merge = ColumnMergeEnum.Free;
 			}
 		}
 		finally
 		{
-			// EndUpdate and restoring the cursor run even when loading throws; the Error handler
-			// stays attached.
+			// EndUpdate, detaching the Error handler and restoring the cursor run even when
+			// loading throws.
+			_g.Error -= OnGridError;
 			_g.EndUpdate();
 			if (parentForm != null)
 				parentForm.Cursor = cursor;
@@ -485,10 +486,10 @@ internal class GridExcelBridge
 				//This code is meant for falling to right column when we have data nested
 				if ((dc.Visible || includeHiddenColumns) && _grpIndent == -1)
 					_grpIndent = c;
-				// Ends as the index of the last frozen column, and that index is then used as the
+				// Ends as the index of the last frozen column plus one, which is then used as the
 				// frozen column count.
 				if (dc.Frozen)
-					firstRow = c;
+					firstRow = c + 1;
 				
 				// One merge slot per exported column, all starting with no open run.
 				_toMerge.Add(-1);
