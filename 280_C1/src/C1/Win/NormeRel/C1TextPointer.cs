@@ -199,6 +199,8 @@ namespace C1.Win.NormeRel
 							}
 						}
 					}
+
+					this._copy(tp);
 				}
 			}
 		}
@@ -630,7 +632,11 @@ namespace C1.Win.NormeRel
 				// A colgroup holds no editable content, so the descent moves on to its next
 				// sibling.
 				if (string.Compare(block.Name, "colgroup", true) == 0)
+				{
 					block = block.NextSibling;
+					if (block == null)
+						break;
+				}
 				walk = block;
 				block = block.FirstChild;
 				ignoreRangeBrowser(ref block, false);
