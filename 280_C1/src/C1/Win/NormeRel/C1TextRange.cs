@@ -153,6 +153,7 @@ namespace C1.Win.NormeRel
 				else
 				{
 					List<Stack<XmlNode>> lst = new List<Stack<XmlNode>>();
+					XmlNode top = null;
 
 					foreach ( TextRangeStyler zone in m_zones )
 					{
@@ -170,12 +171,14 @@ namespace C1.Win.NormeRel
 								command = command.ParentNode;
 							}
 
+							if ( lst.Count == 0 )
+								top = command;
 							lst.Add( st );
 						}
 					}
 
 					// This throws when no zone yielded a node, because lst is then empty.
-					node = lst[ 0 ].Peek().ParentNode;
+					node = lst[ 0 ].Count > 0 ? lst[ 0 ].Peek().ParentNode : top;
 
 					while ( lst[ 0 ].Count > 0 )
 					{
