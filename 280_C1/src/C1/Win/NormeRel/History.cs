@@ -149,7 +149,7 @@ namespace C1.Win.NormeRel
                 string lastDescription = m_undoManager.GetLastUndoDescription();
                 // Plain MSHTML action entries are skipped. Only the enumerator finds the nearest
                 // named unit below them.
-                if (lastDescription != MSHTMLSpecialActions.Action) { return lastDescription; }
+                if (lastDescription != MSHTMLSpecialActions.Action) { return GetReadableTransactionName(lastDescription); }
 
                 HTML.IEnumOleUndoUnits undoEnum = m_undoManager.EnumUndoable();
                 lastDescription = GetTransactionName(undoEnum);
@@ -410,6 +410,7 @@ namespace C1.Win.NormeRel
                 // Searches from the oldest of the kept units toward the newest for the first
                 // transaction-named unit.
                 HTML.IOleUndoUnit curUnit = containers.GetValue(containers.Count - i, false) as HTML.IOleUndoUnit;
+                if (curUnit == null) { continue; }
                 curUnit.GetDescription(out strDescription);
                 if (strDescription.StartsWith(IDs.TransactionID))
                 {
@@ -459,6 +460,7 @@ namespace C1.Win.NormeRel
             for (int i = requiredNumber; i > 0; i--)
             {
                 HTML.IOleUndoUnit curUnit = containers.GetValue(containers.Count - i, false) as HTML.IOleUndoUnit;
+                if (curUnit == null) { continue; }
                 curUnit.GetDescription(out strDescription);
                 if (strDescription.StartsWith(IDs.TransactionID))
                 {
