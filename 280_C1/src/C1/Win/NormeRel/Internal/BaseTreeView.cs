@@ -424,6 +424,13 @@ internal class BaseTreeView : TreeView
 		base.OnMouseDown(e);
 	}
 
+	protected override void OnMouseUp(MouseEventArgs e)
+	{
+		base.OnMouseUp(e);
+		// A double click that expanded or collapsed nothing must not leave the flag set.
+		_cancelExpand = false;
+	}
+
 	protected override void OnBeforeExpand(TreeViewCancelEventArgs e)
 	{
 		// The flag is reset after each check, so it cancels only one expand or collapse.
