@@ -148,9 +148,8 @@ namespace C1.Win.NormeRel.Internal
 			r.moveToElementText(this.doc.body);
 			this.ms.MovePointersToRange(r, ptrHelper, null);
 			this.ms.MoveRangeToPointers(ptrHelper, ptrBackup, r);
-			// When the caret faces backward the range collapses to its start, otherwise to its
-			// end.
-			r.collapse(this.caretDirection == CaretDirectionBackward);
+			// The range collapses to its end, which is the caret, whatever the caret direction.
+			r.collapse(false);
 			// move returns a negative count when moving backward, so it is negated. For example, a
 			// caret 5 characters in moves -5 and gives an offset of 5.
 			this.currentPosition = -r.move("character", -2147483647);
