@@ -537,23 +537,38 @@ namespace C1.Win.NormeRel.Internal
 								}
 								// Fallback when pasteHTML threw or no range could be made. Inserts
 								// go through insertAdjacentHTML with the record's position
-								// keyword; changes replace innerHTML.
+								// keyword; changes replace innerHTML, or outerHTML for tables, maps
+								// and inline objects.
 								if (!applyResult)
 								{
 									if (changedNode.Action == XmlNodeChangedAction.Insert)
 									{
-										IHTMLElement parentEle = changedElement.parentElement;
-										changedElement.insertAdjacentHTML(changedNode.GetInsertKeyword(), changedNode.GetValidatedMarkup());
-										if (parentEle != null)
-											this.browser.AddChildHTMLDocItems(parentEle, true);
+										try
+										{
+											IHTMLElement parentEle = changedElement.parentElement;
+											changedElement.insertAdjacentHTML(changedNode.GetInsertKeyword(), changedNode.GetValidatedMarkup());
+											if (parentEle != null)
+												this.browser.AddChildHTMLDocItems(parentEle, true);
+										}
+										catch (COMException) { }
 									}
 									else
 									{
 										try
 										{
 											this.browser.DisposeChildHTMLDocItems(changedElement, true);
-											changedElement.innerHTML = changedNode.GetValidatedMarkup();
-											this.browser.AddChildHTMLDocItems(changedElement, true);
+											if (changedNode.IsTableOrMap())
+											{
+												IHTMLElement parentEle = changedElement.parentElement;
+												changedElement.outerHTML = changedNode.GetValidatedMarkup();
+												if (parentEle != null)
+													this.browser.AddChildHTMLDocItems(parentEle, true);
+											}
+											else
+											{
+												changedElement.innerHTML = changedNode.GetValidatedMarkup();
+												this.browser.AddChildHTMLDocItems(changedElement, true);
+											}
 										}
 										catch (COMException) { }
 									}
