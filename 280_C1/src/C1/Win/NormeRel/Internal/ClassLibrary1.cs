@@ -274,7 +274,7 @@ namespace C1.Win.NormeRel.Internal
                 if ((node == null) && (olddoc != null))
                 {
                     // we have nothing now
-                    _document.DocumentElement.PrependChild(olddoc);
+                    _document.DocumentElement.PrependChild(olddoc.CloneNode(true));
                 }
                 else if ((node != null) && (olddoc == null))
                 {
