@@ -204,8 +204,10 @@ namespace C1.Win.NormeRel.Internal
                     // match wins.
                     if (string.Equals(item.Value, value, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        _comboBoxStyleProperty.Text = null;
-                        _comboBoxStyleProperty.SelectedItem = item;
+                        if (_comboBoxStyleProperty.SelectedItem != item)
+                            _comboBoxStyleProperty.SelectedItem = item;
+                        if (_comboBoxStyleProperty.Text != item.ToString())
+                            _comboBoxStyleProperty.Text = item.ToString();
                         itemFound = true;
                         break;
                     }
