@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
 using C1.Win.NormeRel.Internal.HTML;
 using Presentation.Win.Xhtml;
 
@@ -33,7 +34,10 @@ namespace C1.Win.NormeRel.Internal
 		private readonly Color innerPenColorSelected = Color.FromArgb(181, 8, 46);
 
 		private readonly char separator = '|';
-		private readonly char[] separators = new char[] { '-', ':', '.' };
+		private readonly char[] separators = new char[] { '-', ':', '.', ' ' };
+
+		[DllImport("gdi32.dll")]
+		private static extern bool DeleteObject(IntPtr hObject);
 
 		private CommentDesigner m_editorView;
 		private C1WebBrowserBase m_webBrowser = null;
@@ -192,7 +196,18 @@ namespace C1.Win.NormeRel.Internal
 					{
 						// Light gray (211,211,211) is keyed as transparent, so the icon's gray
 						// background does not paint over the page.
-						g.DrawImage(Image.FromHbitmap(C1.Win.NormeRel.Resources.Resources.comment_reply_16x16.GetHbitmap()), MakeRect(drawingRect, x, y), 0, 0, 16, 16, GraphicsUnit.Pixel, m_imageAttributes);
+						IntPtr hReplyBitmap = C1.Win.NormeRel.Resources.Resources.comment_reply_16x16.GetHbitmap();
+						try
+						{
+							using (Image replyImage = Image.FromHbitmap(hReplyBitmap))
+							{
+								g.DrawImage(replyImage, MakeRect(drawingRect, x, y), 0, 0, 16, 16, GraphicsUnit.Pixel, m_imageAttributes);
+							}
+						}
+						finally
+						{
+							DeleteObject(hReplyBitmap);
+						}
 
 						if (drawing == this.m_replyElement && m_showReplyTooltip)
 						{
@@ -300,7 +315,7 @@ namespace C1.Win.NormeRel.Internal
 			int index = str.LastIndexOf(separator);
 			if (index >= 0)
 			{
-				// The text after the last '|' is split on '-', ':' and '.'. Parts are read as
+				// The text after the last '|' is split on '-', ':', '.' and ' '. Parts are read as
 				// month, day, year, then optional hour, minute and second. Example: "3-14-2020
 				// 9:05:30" gives 3, 14, 2020, 9, 5, 30. Fewer than three parts leaves the title
 				// untouched and returns an empty stamp.
