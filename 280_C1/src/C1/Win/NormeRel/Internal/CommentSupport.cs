@@ -1008,8 +1008,8 @@ namespace C1.Win.NormeRel.Internal
                 if (!isReply)
                 {
                     comment = _editor.Document.CreateElement(Const.CustomTags.Comment);
-                    // The ID is built from _id, which is never incremented here, so IDs stay
-                    // unique only if _id is advanced elsewhere.
+                    // The ID is built from _id, which is advanced once the markers are
+                    // inserted, so each new comment gets its own ID.
                     XmlNodeHelper.SetAttribute(comment, "id", Const.IDs.CommentID + _id.ToString());
                     // isReply is always false in this branch, so the class is always the top-level
                     // comment style.
@@ -1026,6 +1026,7 @@ namespace C1.Win.NormeRel.Internal
                         InsertCommentMarker(lastInsertRange.EndPosition, Const.IDs.CommentMarkerEndPrefix + _id.ToString(), false);
                     }
                     InsertCommentMarker(lastInsertRange.StartPosition, Const.IDs.CommentMarkerPrefix + _id.ToString(), true);
+                    _id++;
                 }
                 else
                 {
