@@ -332,9 +332,15 @@ namespace C1.Win.NormeRel.Internal
 			{
 				if (!tr)
 					m_owner.BeginTransaction(Strings.Transactions.AddComment);
+				List<XmlNode> beginMarkers = new List<XmlNode>();
 				foreach (XmlNode o in GetBeginMarkers())
+					beginMarkers.Add(o);
+				foreach (XmlNode o in beginMarkers)
 					XhtmlDomHelpers.RemoveNodeAndNormalize(o);
+				List<XmlNode> endMarkers = new List<XmlNode>();
 				foreach (XmlNode o in GetEndMarkers())
+					endMarkers.Add(o);
+				foreach (XmlNode o in endMarkers)
 					XhtmlDomHelpers.RemoveNodeAndNormalize(o);
 				XmlNode container = GetCommentContainer(false);
 				if (container != null)
@@ -958,6 +964,7 @@ namespace C1.Win.NormeRel.Internal
 					if (!empty)
 						InsertMarker(last.EndPointer, MarkupNames.EndMarkerPrefix + m_idGenerator.ToString(), false);
 					InsertMarker(last.StartPointer, MarkupNames.MarkerPrefix + m_idGenerator.ToString(), true);
+					m_idGenerator++;
 				}
 
 				// Markup is set after the box is in the document. With empty markup the box stays
