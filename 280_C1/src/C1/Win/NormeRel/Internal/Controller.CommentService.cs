@@ -954,6 +954,7 @@ namespace C1.Win.NormeRel.Internal
 					if (!empty)
 						InsertMarker(last.EndPointer, MarkupNames.EndMarkerPrefix + m_idGenerator.ToString(), false);
 					InsertMarker(last.StartPointer, MarkupNames.MarkerPrefix + m_idGenerator.ToString(), true);
+					m_idGenerator++;
 				}
 
 				// Markup is set after the box is in the document. With empty markup the box stays
@@ -1330,7 +1331,8 @@ namespace C1.Win.NormeRel.Internal
 
 			if (parentElement.tagName.ToLowerInvariant() == "body")
 			{
-				ComHelper.Release(parentElement);
+				if (parentElement != element)
+					ComHelper.Release(parentElement);
 				return null;
 			}
 			return parentElement;
