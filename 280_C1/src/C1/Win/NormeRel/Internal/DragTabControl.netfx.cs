@@ -354,6 +354,10 @@ namespace C1.Win.NormeRel.Internal
 
         public void NextPage()
         {
+            if (TabPages.Count == 0)
+            {
+                return;
+            }
             for (var i = SelectedIndex + 1; i != SelectedIndex; i++)
             {
                 if (i > TabPages.Count - 1)
@@ -370,6 +374,10 @@ namespace C1.Win.NormeRel.Internal
 
         public void PreviousPage()
         {
+            if (TabPages.Count == 0)
+            {
+                return;
+            }
             for (var i = SelectedIndex - 1; i != SelectedIndex; i--)
             {
                 if (i < 0)
