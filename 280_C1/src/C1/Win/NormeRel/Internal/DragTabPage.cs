@@ -270,6 +270,10 @@ namespace C1.Win.NormeRel.Internal
                         tabControl.TabCloseButton.Visible = false;
                     }
                 }
+                if (isSelected)
+                {
+                    font.Dispose();
+                }
             }
         }
 
