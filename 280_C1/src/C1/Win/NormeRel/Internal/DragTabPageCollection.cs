@@ -69,7 +69,7 @@ namespace C1.Win.NormeRel.Internal
                     return;
                 }
             }
-            for (int i = index; i < Count - 1; i++)
+            for (int i = Math.Max(index, 0); i < Count; i++)
             {
                 if (this[i].TabVisible)
                 {
