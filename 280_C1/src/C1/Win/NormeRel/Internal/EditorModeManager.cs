@@ -107,7 +107,7 @@ namespace C1.Win.NormeRel.Internal
 		{
 			get
 			{
-				return this.currentUri != null && this.currentUri.IsFile ? this.currentUri.LocalPath : currentUri.ToString();
+				return this.currentUri == null ? string.Empty : this.currentUri.IsFile ? this.currentUri.LocalPath : currentUri.ToString();
 			}
 		}
 
@@ -974,7 +974,12 @@ namespace C1.Win.NormeRel.Internal
             {
                 IHTMLDOMNode elementNode = element as IHTMLDOMNode;
 
+                List<IHTMLDOMNode> oldChildren = new List<IHTMLDOMNode>();
                 foreach (IHTMLDOMNode child in elementNode.childNodes)
+                {
+                    oldChildren.Add(child);
+                }
+                foreach (IHTMLDOMNode child in oldChildren)
                 {
                     elementNode.removeChild(child);
                 }
