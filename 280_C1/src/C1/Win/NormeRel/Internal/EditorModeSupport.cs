@@ -844,7 +844,10 @@ namespace C1.Win.NormeRel.Internal
 				IHTMLDOMNode elmNode = element as IHTMLDOMNode;
                 // 1. Remove all children
                 IHTMLDOMChildrenCollection elmChildren = elmNode.childNodes;
+				List<IHTMLDOMNode> oldChildren = new List<IHTMLDOMNode>();
 				foreach (IHTMLDOMNode child in elmChildren)
+					oldChildren.Add(child);
+				foreach (IHTMLDOMNode child in oldChildren)
 					elmNode.removeChild(child);
 
 			    // 2. Add our internal styles which are required for DesignMode.
