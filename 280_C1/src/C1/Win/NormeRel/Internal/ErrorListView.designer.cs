@@ -50,7 +50,7 @@ namespace C1.Win.NormeRel.Internal
 			this.GridLines = true;
 			base.HeaderStyle = ColumnHeaderStyle.Nonclickable;
 			this.ShowItemToolTips = true;
-			base.View = View.SmallIcon;
+			base.View = View.Details;
 			this._contextMenuStrip.ResumeLayout(false);
 			base.ResumeLayout(false);
 		}
