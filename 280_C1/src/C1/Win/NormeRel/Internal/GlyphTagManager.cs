@@ -58,6 +58,7 @@ namespace C1.Win.NormeRel.Internal
             }
 
             Size imageSize;
+            _tagGlyphs.Clear();
             XmlDocument doc = new XmlDocument();
             try
             {
