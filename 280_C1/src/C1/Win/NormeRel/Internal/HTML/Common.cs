@@ -24,7 +24,7 @@ namespace C1.Win.NormeRel.Internal.HTML
         /// SizeConst is 1, so only one ColorBytes element is described inline; Count can claim more
         /// entries than this marshaled array holds.
         /// </summary>
-        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPArray, SizeConst = 1)]
+        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = 1)]
         public ColorBytes[] Items;
     }
 
@@ -353,7 +353,7 @@ namespace C1.Win.NormeRel.Internal.HTML
         /// SizeConst = 1 describes a single inline byte; longer payloads are not carried by this
         /// declaration.
         /// </summary>
-        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPArray, SizeConst = 1)]
+        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = 1)]
         public byte[] Data;
     }
 
