@@ -453,12 +453,11 @@ namespace C1.Win.NormeRel.Internal
     /// </summary>
     internal void Refresh()
     {
-      // Only the flags are reset, not the behavior or CSS, so SetActive(true) adds a new behavior
-      // and appends the rules to the CSS again.
+      // Markers are turned off first, removing the behavior and restoring the CSS, then turned on
+      // again with a new behavior and freshly appended rules.
       if (IsActive)
       {
-        _shown = false;
-        _behaviorCookie = 0;
+        SetActive(false);
         SetActive(true);
       }
     }
