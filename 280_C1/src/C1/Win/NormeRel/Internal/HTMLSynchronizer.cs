@@ -219,13 +219,14 @@ namespace C1.Win.NormeRel.Internal
 			String range1HTML = range1.htmlText;
 			IHTMLElement rangeElement1 = range1.parentElement();
 			String tagName = rangeElement1.tagName.ToLowerInvariant();
+			Boolean isCommentOrMarker = CommentSupport.IsCommentOrMarkerElement(rangeElement1);
 			Common.ReleaseComObject(rangeElement1);
 
 			CreateComments(htmlDocument, xmlDocument, dirtyNodes);
 
 			// Plain text inside an element that may hold text (not the body, and not a comment or
 			// marker) needs no correction.
-			if (!String.IsNullOrEmpty(range1HTML) && !Common.TextContainsTags(range1HTML) && editor.ElementCanContainText(tagName) && tagName != "body" && !CommentSupport.IsCommentOrMarkerElement(rangeElement1))
+			if (!String.IsNullOrEmpty(range1HTML) && !Common.TextContainsTags(range1HTML) && editor.ElementCanContainText(tagName) && tagName != "body" && !isCommentOrMarker)
 			{
 				Common.ReleaseComObject(range1);
 				return false;
