@@ -83,11 +83,11 @@ namespace C1.Win.NormeRel.Internal
                 return;
             }
             // If current + count would pass the end, the target becomes the last index. For
-            // example, with Count 5, state 4 and count 1, the target is 5, so the check below
-            // returns without doing anything.
-            int u = _currentState + count <= _stateStorage.Count ? _currentState + count : _stateStorage.Count - 1;
+            // example, with Count 5, state 4 and count 1, the target is 4, the current state,
+            // so the check below returns without doing anything.
+            int u = _currentState + count < _stateStorage.Count ? _currentState + count : _stateStorage.Count - 1;
 
-            if (u >= _stateStorage.Count)
+            if (u >= _stateStorage.Count || u == _currentState)
             {
                 return;
             }
