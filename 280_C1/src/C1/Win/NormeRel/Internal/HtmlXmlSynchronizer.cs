@@ -98,7 +98,9 @@ namespace C1.Win.NormeRel.Internal
 				{
 					throw new HtmlEditException();
 				}
+				List<PendingNode> finalNodes = pending.FindAll(delegate(PendingNode item) { return item.IsFinal; });
 				pending = this.CollectNodesBetween(start, end);
+				pending.AddRange(finalNodes);
 				if (pass == 0)
 				{
 					// Only insert edits are normalized. Pasted is true only when NormalizeRange
@@ -234,13 +236,14 @@ namespace C1.Win.NormeRel.Internal
 			string rangeHtml = range.htmlText;
 			IHTMLElement parent = range.parentElement();
 			string parentTag = parent.tagName.ToLowerInvariant();
+			bool isCommentPart = CommentDesigner.IsCommentPart(parent);
 			ComHelper.b(parent);
 
 			this.SyncCommentMarkers(document, xmlDocument, pending);
 
 			// Text inside an element that can hold text, other than body or a comment part, needs
 			// no block normalization. Returning false means nothing was pasted.
-			if (!string.IsNullOrEmpty(rangeHtml) && !ComHelper.j(rangeHtml) && this.editor.ElementCanContainText(parentTag) && parentTag != @"body" && !CommentDesigner.IsCommentPart(parent))
+			if (!string.IsNullOrEmpty(rangeHtml) && !ComHelper.j(rangeHtml) && this.editor.ElementCanContainText(parentTag) && parentTag != @"body" && !isCommentPart)
 			{
 				ComHelper.b(range);
 				return false;
