@@ -325,7 +325,8 @@ namespace C1.Win.NormeRel.Internal
 
     public void InsertColumnCopy(int colIndex, bool beforeOrAfter)
     {
-      GetColumn(colIndex).CopyColumn(beforeOrAfter);
+      TableColumn newCol = GetColumn(colIndex).CopyColumn(beforeOrAfter);
+      _cols.Insert(beforeOrAfter ? colIndex : colIndex + 1, newCol);
     }
 
     /// <summary>
@@ -597,18 +598,22 @@ namespace C1.Win.NormeRel.Internal
                     // An empty value drops the span attribute, giving the default of 1.
                     XhtmlDomHelpers.SetAttributeValue(node, "span", (newSpan == 1) ? "" : newSpan.ToString());
                 }
-                while (node.NextSibling != null)
+                for (int j = cols.Count - 1; j > i; j--)
                 {
-                    node.ParentNode.RemoveChild(node.NextSibling);
+                    if (cols[j].ParentNode == node.ParentNode)
+                    {
+                        node.ParentNode.RemoveChild(cols[j]);
+                    }
                 }
                 break;
             }
         }
 
-        XmlNode referenceNode = cols[cols.Count - 1];
+        XmlNode referenceNode = cols.Count > 0 ? cols[cols.Count - 1] : _tableNode.SelectSingleNode("xhtml:caption", nsmgr);
+        XmlNode parentNode = cols.Count > 0 ? referenceNode.ParentNode : _tableNode;
         for (int i = 0; i < (columnCount - existingCount); i++)
         {
-            referenceNode.ParentNode.InsertAfter(CreateNode("col"), referenceNode);
+            parentNode.InsertAfter(CreateNode("col"), referenceNode);
         }
     }
 
@@ -817,6 +822,10 @@ namespace C1.Win.NormeRel.Internal
           newCell.HorizontalAlign = cell.HorizontalAlign;
           newCell.VerticalAlign = cell.VerticalAlign;
           _table.GetRow(rowIndex).InsertCell(before ? columnIndex : columnIndex + 1, newCell);
+          for (int ri = rowIndex + 1; ri < rowIndex + rowSpan && ri < _table.RowCount; ri++)
+          {
+            _table.GetRow(ri).InsertCell(before ? columnIndex : columnIndex + 1, new SpannedCell(newCell));
+          }
         }
         else if (cell.IsEmptyPlaceholder)
         {
