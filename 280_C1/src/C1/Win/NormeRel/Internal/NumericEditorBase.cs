@@ -232,7 +232,7 @@ namespace C1.Win.NormeRel.Internal
                     if (GetIsEditable() && !_updating)
                     {
                         ParsedValue unit;
-                        if (ParsedValue.TryParse(GetRawValue(), out unit, GetUnit()))
+                        if (ParsedValue.TryParse(GetRawValue(), out unit, GetUnit()) && GetUnitEditor() != null)
                         {
                             // The new unit takes its display settings from the previous unit's
                             // ParentCssStyle before it replaces it.
@@ -241,7 +241,7 @@ namespace C1.Win.NormeRel.Internal
                             GetUnitEditor().ValueUnit = unit;
                             RefreshFromEditor();
                         }
-                        else
+                        else if (GetUnitEditor() != null)
                             GetUnitEditor().ValueUnit = null;
                     }
                     UpdateState();
