@@ -153,7 +153,7 @@ namespace C1.Win.NormeRel.Internal
 		internal static void WriteFileTextWithEncoding(string fileName, string text, bool utf8)
 		{
 			string folder = Path.GetDirectoryName(fileName);
-			if (!Directory.Exists(folder))
+			if (!string.IsNullOrEmpty(folder) && !Directory.Exists(folder))
 			{
 				Directory.CreateDirectory(folder);
 			}
@@ -631,8 +631,8 @@ namespace C1.Win.NormeRel.Internal
 				if (firstInfo.Length != secondInfo.Length)
 					return false;
 
-				FileStream first = new FileStream(firstFile, FileMode.Open);
-				FileStream second = new FileStream(secondFile, FileMode.Open);
+				FileStream first = new FileStream(firstFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+				FileStream second = new FileStream(secondFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 				int firstByte, secondByte;
 
 				do
