@@ -94,7 +94,7 @@ namespace C1.Win.NormeRel.Internal
                     return false;
                 }
 
-                DirectoryInfo dir2 = new DirectoryInfo(file);
+                DirectoryInfo dir2 = File.Exists(file) ? new FileInfo(file).Directory : new DirectoryInfo(file);
                 while (dir2 != null)
                 {
                     // The upward walk stops at the first level that does not exist as a directory.
@@ -399,7 +399,8 @@ namespace C1.Win.NormeRel.Internal
                         // letter and colon again.
                         conveted = conveted.Substring(2);
                     }
-                    else if (Environment.CurrentDirectory.Length < conveted.Length)
+                    else if (Environment.CurrentDirectory.Length < conveted.Length
+                        && conveted.StartsWith(Environment.CurrentDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                     {
                         // This cuts off the current directory and its separator. With "C:\work"
                         // and "C:\work\a.htm" the result is "a.htm". If the directory already ends
@@ -409,7 +410,7 @@ namespace C1.Win.NormeRel.Internal
                     else
                     {
                         StringBuilder sb = new StringBuilder(MaxPathLength);
-                        // This is reached when the resolved path is not longer than the current
+                        // This is reached when the resolved path does not lie under the current
                         // directory, for example "..", so no prefix can be cut. The shell builds
                         // the relative form instead, and both ends are passed as directories.
                         ShellPathHelper.PathRelativePathTo(sb, Environment.CurrentDirectory, DirectoryAttribute, conveted, DirectoryAttribute);
