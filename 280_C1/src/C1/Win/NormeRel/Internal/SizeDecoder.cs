@@ -16,7 +16,7 @@ namespace C1.Win.NormeRel.Internal
 
             try
             {
-                using (FileStream fileStream = File.Open(fileName, FileMode.Open))
+                using (FileStream fileStream = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     fileStream.Seek(8, SeekOrigin.Begin);
                     fileStream.Read(bytes, 0, 17);
