@@ -656,8 +656,8 @@ namespace C1.Win.NormeRel.Internal
 			hResult = end.CurrentScope(out scope);
 			if (IsTag(scope, SpanTagName))
 			{
-				marker.MoveAdjacentToElement(scope, AdjacencyAfterEnd);
-				start.IsRightOfOrEqualTo(marker, out endMoved);
+				marker.MoveAdjacentToElement(scope, AdjacencyAfterBegin);
+				end.IsRightOfOrEqualTo(marker, out endMoved);
 				if (endMoved)
 				{
 					end.MoveAdjacentToElement(scope, AdjacencyBeforeBegin);
@@ -702,7 +702,9 @@ namespace C1.Win.NormeRel.Internal
 			bool result = false;
 			// Only direct children are examined; deeper matches stay.
 			IHTMLElementCollection collection = element.children as IHTMLElementCollection;
-			foreach (IHTMLElement child in collection)
+			List<IHTMLElement> children = new List<IHTMLElement>();
+			foreach (IHTMLElement child in collection) children.Add(child);
+			foreach (IHTMLElement child in children)
 			{
 				if (IsTag(child, tagName))
 				{
