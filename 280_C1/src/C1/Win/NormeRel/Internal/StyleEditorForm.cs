@@ -655,7 +655,7 @@ namespace C1.Win.NormeRel.Internal
 					else
 						((NumericEditorBase)ctl).SetValueAndData(null, null);
 					((NumericEditorBase)ctl).PropertyValue = value;
-					_initialValues[ctl.GetCaption()] = value;
+					_initialValues[de.Key] = value;
 				}
 
 				// Shorthand values are read after the per-side values, so UpdateControls fills
@@ -710,12 +710,12 @@ namespace C1.Win.NormeRel.Internal
 					{
 						if (!ComObjectHelper.AreEqual(ctl.HasValue() ? ctl.PropertyValue : null, _initialValues[dg.CommonAttributeName]))
 							scPi.SetValue(_support, ctl.HasValue() ? ctl.PropertyValue : null, null);
-						if (!ComObjectHelper.IsEmpty(_initialValues[ctl.GetCaption()]))
+						if (!ComObjectHelper.IsEmpty(_initialValues[de.Key]))
 							pi.SetValue(_support, null, null);
 					}
 					else
 					{
-						if (!ComObjectHelper.AreEqual(ctl.HasValue() ? ctl.PropertyValue : null, _initialValues[ctl.GetCaption()]))
+						if (!ComObjectHelper.AreEqual(ctl.HasValue() ? ctl.PropertyValue : null, _initialValues[de.Key]))
 							pi.SetValue(_support, ctl.HasValue() ? ctl.PropertyValue : null, null);
 						if (!ComObjectHelper.IsEmpty(_initialValues[dg.CommonAttributeName]))
 							scPi.SetValue(_support, null, null);
@@ -723,7 +723,7 @@ namespace C1.Win.NormeRel.Internal
 				}
 				else
 				{
-					if (!ComObjectHelper.AreEqual(ctl.HasValue() ? ctl.PropertyValue : null, _initialValues[ctl.GetCaption()]))
+					if (!ComObjectHelper.AreEqual(ctl.HasValue() ? ctl.PropertyValue : null, _initialValues[de.Key]))
 						pi.SetValue(_support, ctl.HasValue() ? ctl.PropertyValue : null, null);
 				}
 			}
