@@ -16,7 +16,7 @@ namespace C1.Win.NormeRel.Internal
 		/// 12 and "px". Only one to three digits with an optional minus sign are accepted.
 		/// </summary>
 		private static readonly Regex _cssLengthExpression = new Regex(
-			@"(?<css_length>(?<number>[-]?\d{1,3})(?<unit_identifier>em|ex|px|in|cm|mm|pt|pc|%))",
+			@"(?<css_length>(?<!\d)(?<number>[-]?\d{1,3})(?<unit_identifier>em|ex|px|in|cm|mm|pt|pc|%))",
 			RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.CultureInvariant
 			);
 
