@@ -425,6 +425,7 @@ namespace C1.Win.NormeRel.Internal
 		/// </summary>
 		public void ApplyClass(string xhtmlTagName, string className)
 		{
+			if (!HasTable) return;
 			//Update Table Properties
 			if (string.Compare(xhtmlTagName, HtmlTags.TableTag, true) == 0)
 			{
@@ -432,6 +433,7 @@ namespace C1.Win.NormeRel.Internal
 				return;
 			}
 			//Update Cell/Row/Col 
+			if (!HasCells) return;
 			IEnumerable<TableItem> cells;
 			if (string.Compare(xhtmlTagName, "col", true) == 0) cells = AllCols;
 			else if (string.Compare(xhtmlTagName, "tr", true) == 0) cells = AllRows;
