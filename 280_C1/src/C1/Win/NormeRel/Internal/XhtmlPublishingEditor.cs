@@ -192,8 +192,8 @@ namespace C1.Win.NormeRel.Internal
 				XmlTextWriter writer = xmlWriter = new XmlTextWriter(stream, Encoding.UTF8);
 				try
 				{
-					// Position is never reset here, so offsets follow on from the value left by
-					// the previous export.
+					// Position starts from zero on every export.
+					position = 0;
 					xmlWriter.WriteStartElement("html");
 					xmlWriter.WriteStartElement("head");
 					xmlWriter.WriteStartElement("style");
