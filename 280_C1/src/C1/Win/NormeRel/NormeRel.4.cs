@@ -48,7 +48,7 @@ namespace C1.Win.NormeRel
         }
         internal void LoadData(EditorMode mode)
         {
-            modeSwitcher.Release(Mode);
+            modeSwitcher.Release(mode);
         }
         internal void SetDocument(XmlDocument value)
         {
