@@ -1014,7 +1014,7 @@ namespace C1.Win.NormeRel
                 if (blockTagCache == null)
                 {
                     // The list is built on first use and cached for the life of this handler.
-                    blockTagCache = GetTagsByCategory(XhtmlConverter.ElementKind.Inline);
+                    blockTagCache = GetTagsByCategory(XhtmlConverter.ElementKind.Container);
                 }
                 return blockTagCache;
             }
@@ -1023,7 +1023,7 @@ namespace C1.Win.NormeRel
             {
                 if (inlineTagCache == null)
                 {
-                    inlineTagCache = GetTagsByCategory(XhtmlConverter.ElementKind.Container);
+                    inlineTagCache = GetTagsByCategory(XhtmlConverter.ElementKind.Inline);
                 }
                 return inlineTagCache;
             }
