@@ -164,7 +164,7 @@ namespace C1.Win.NormeRel {
                 string html = element.outerHTML ?? string.Empty;
                 html = html.Replace("&nbsp;", char.ConvertFromUtf32(1042) + ComHelper.byd);
 
-                int length = html.Length;
+                int length = Encoding.UTF8.GetByteCount(html);
 
                 // The old header values are formatted exactly as written: a label and a nine-digit
                 // zero-padded offset, e.g. "EndHTML:000001234". StringBuilder.Replace only matches
