@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml;
@@ -255,7 +256,10 @@ namespace C1.Win.NormeRel
             {
                 IHTMLDocument2 l_DestinationNodeDoc = designer.Document;
                 IHTMLDOMNode l_DestinationNode = headElement as IHTMLDOMNode;
+                List<IHTMLDOMNode> l_OldChildren = new List<IHTMLDOMNode>();
                 foreach (IHTMLDOMNode l_Child in l_DestinationNode.childNodes)
+                    l_OldChildren.Add(l_Child);
+                foreach (IHTMLDOMNode l_Child in l_OldChildren)
                     l_DestinationNode.removeChild(l_Child);
 
                 // Add necessary stylesheets
