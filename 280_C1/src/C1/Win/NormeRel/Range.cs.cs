@@ -81,6 +81,7 @@ namespace C1.Win.NormeRel
 				range.EndPosition.Move(MoveUnit.EndOfWord, true);
 			}
 			range.Normalize();
+			Range selection = range.Duplicate();
 			// FilterNodes returns the children of the common parent that lie between the start and
 			// end nodes, and always holds at least one node.
 			List<XmlNode> selectedNodes = FilterNodes(range.StartPosition.Node, range.EndPosition.Node);
@@ -133,7 +134,7 @@ namespace C1.Win.NormeRel
                                     C1TextRange nodeRange = m_editor.CreateRange(nodes[index]);
                                     // Overlap test: the node ends at or after the range start and
                                     // starts at or before the range end.
-                                    if (nodeRange.End.IsEqualOrRightTo(range.StartPosition) && nodeRange.Start.IsEqualOrLeftTo(range.EndPosition))
+                                    if (nodeRange.End.IsEqualOrRightTo(selection.StartPosition) && nodeRange.Start.IsEqualOrLeftTo(selection.EndPosition))
 									    this.ProcessSolelyWrappedNode(nodes[index], attributes, behaviour);
                                 }
 							}
@@ -164,9 +165,11 @@ namespace C1.Win.NormeRel
 							selectedNodes = XmlNodeHelper.GetLeaves(selectedNodes);
 							for (int selectedNodeIndex = 0; selectedNodeIndex < selectedNodes.Count; selectedNodeIndex++)
 							{
-								// A whitespace leaf yields null here, and node.Name below would
-								// then throw. The surrounding catch rolls back the transaction.
+								// A whitespace leaf or a leaf without a container yields null
+								// here and is skipped.
 								node = FindContainerForApplyAttributes(selectedNodes[selectedNodeIndex], styleType);
+								if (node == null)
+									continue;
 								if (styleType == C1StyleType.Paragraph)
 								{
 									// Paragraph attributes on an li or td go onto a new inner p
@@ -440,7 +443,7 @@ namespace C1.Win.NormeRel
 					string value = node.Value;
 					StringBuilder newValue = new StringBuilder();
 					for ( int i = 0 ; i < value.Length ; i++ )
-						newValue.Append( i < startInNode || i > endInNode ? value[i] :
+						newValue.Append( i < startInNode || i >= endInNode ? value[i] :
 							ChangeCharCasing(value[i], casing, ref firstChar, culture) );
 
 					node.Value = newValue.ToString();
@@ -1047,7 +1050,7 @@ namespace C1.Win.NormeRel
 			XmlNode lastChild = node.LastChild;
 			bool isLastChildText = (lastChild != null && XmlNodeHelper.IsTextNode(lastChild));
 			this.m_startPosition = new C1TextPointer(this.m_editor, isFirstChildText ? firstChild : node, 0, isFirstChildText ? null : node, isFirstChildText ? null : (firstChild != null ? firstChild : node));
-			this.m_endPosition = new C1TextPointer(this.m_editor, isLastChildText ? lastChild : node, isLastChildText ? lastChild.Value.Length : 0, isLastChildText ? null : (lastChild != null ? lastChild : node), isFirstChildText ? null : node);
+			this.m_endPosition = new C1TextPointer(this.m_editor, isLastChildText ? lastChild : node, isLastChildText ? lastChild.Value.Length : 0, isLastChildText ? null : (lastChild != null ? lastChild : node), isLastChildText ? null : node);
 		}
 
 		/// <summary>
@@ -2486,9 +2489,9 @@ namespace C1.Win.NormeRel
 				canContain = parentElement != null && parentElement.CanContainTag(elementName);
 			}
 			// If the parent's schema forbids the inline element, the wrapper is removed and its
-			// gathered children stay inside it, detached from the document.
+			// gathered children are put back in its place.
 			if (!canContain || (cursor == firstNode && (IsBlockElement(cursor) || IsContainerWithCollectedContent(cursor))))
-				XmlNodeHelper.RemoveNode(wrapper);
+				RemoveElementFromDocumnet(wrapper);
 			else
 			{
 				ApplyStyleAction action = ApplyStyleAction.Apply;
