@@ -523,7 +523,7 @@ namespace C1.Win.NormeRel.ToolStrips
             try
             {
                 // Listed sizes map to their CSS keyword values; any other non-empty text is
-                // applied as typed, and empty text just removes the size.
+                // applied as typed, and empty text or the default entry just removes the size.
                 editor.Selection.RemoveStyle(CssPropertyNames.FontSize, null);
                 if (string.Compare(value, Strings.ToolStrips.Style.FontSize8pt, true) == 0)
                 {
@@ -567,7 +567,7 @@ namespace C1.Win.NormeRel.ToolStrips
                                         }
                                         else
                                         {
-                                            if (!string.IsNullOrEmpty(value))
+                                            if (!string.IsNullOrEmpty(value) && string.Compare(value, Strings.ToolStrips.Style.DefaultFontSize, true) != 0)
                                             {
                                                 editor.Selection.ApplyStyle(CssPropertyNames.FontSize, value);
                                             }     
