@@ -65,7 +65,7 @@ namespace C1.Win.NormeRel.ToolStrips
             Register(CommandFlags.V1, Keys.Y, CommandButton.Redo);
             Register(CommandFlags.V1, Keys.A, CommandButton.SelectAll);
             Register(CommandFlags.V1, Keys.C, CommandButton.Copy);
-            Register(CommandFlags.V5, Keys.Insert, CommandButton.Copy);
+            Register(CommandFlags.V1, Keys.Insert, CommandButton.Copy);
             Register(CommandFlags.V1, Keys.X, CommandButton.Cut);
             Register(CommandFlags.V1, Keys.Delete, CommandButton.Cut);
             Register(CommandFlags.V1, Keys.V, CommandButton.Paste);
