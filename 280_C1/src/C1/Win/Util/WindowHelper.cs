@@ -43,7 +43,7 @@ namespace C1.Win.Util
 		#endregion
 
 		#region Dll Imports
-		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto, Pack = 1)]
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
 		private struct TreeViewItem
 		{
 			public int Mask;
@@ -60,7 +60,7 @@ namespace C1.Win.Util
 
 		[System.Runtime.InteropServices.DllImport("user32.dll")]
 		private static extern IntPtr RemoveMenu(Int32 menuHandle,
-			Int32 position, long flags);
+			Int32 position, int flags);
 
 		[System.Runtime.InteropServices.DllImport("User32.dll")]
 		private static extern IntPtr GetSystemMenu(Int32 windowHandle, bool revert);
@@ -84,9 +84,9 @@ namespace C1.Win.Util
 			IntPtr itemCount = GetMenuItemCount(menuHandle.ToInt32());
 
 			RemoveMenu(menuHandle.ToInt32(),
-				itemCount.ToInt32() - 1, (long)(MF_BYPOSITION | MF_DISABLED));
+				itemCount.ToInt32() - 1, (int)(MF_BYPOSITION | MF_DISABLED));
 			RemoveMenu(menuHandle.ToInt32(),
-				itemCount.ToInt32() - 2, (long)(MF_BYPOSITION | MF_DISABLED));			
+				itemCount.ToInt32() - 2, (int)(MF_BYPOSITION | MF_DISABLED));			
 			DrawMenuBar(form.Handle.ToInt32());
 		}
 		#endregion
