@@ -1535,7 +1535,7 @@ namespace Presentation.Win.Xhtml
 			Attribute selected = new Attribute("selected", Attribute.ValueKind.Enumerated, Attribute.DefaultKind.Optional, "selected", new string[] { "selected" });
 
 			//<colgroup>, <col>
-			Attribute span = new Attribute("span", Attribute.ValueKind.Enumerated, Attribute.DefaultKind.Optional, "1", null);
+			Attribute span = new Attribute("span", Attribute.ValueKind.Text, Attribute.DefaultKind.Optional, "1", null);
 
 			//table data cell
 			Attribute abbr = new Attribute("abbr", Attribute.ValueKind.Text, Attribute.DefaultKind.Optional, null, null);
