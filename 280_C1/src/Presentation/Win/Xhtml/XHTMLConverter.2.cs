@@ -324,7 +324,7 @@ namespace Presentation.Win.Xhtml
 			// Figure out if the XHTML is missing anything and add them accordingly.
 			XmlElement htmlElement = rootElement;
 			if(String.Compare(htmlElement.Name, "html", true) != 0)
-				rootElement = rootElement.SelectSingleNode("//xhtml:html", nsMgr) as XmlElement;
+				htmlElement = rootElement.SelectSingleNode("//xhtml:html", nsMgr) as XmlElement;
 
 			if(htmlElement == null)
 				return;
