@@ -5,6 +5,7 @@ using System.Text;
 using System.Xml;
 using System.Text.RegularExpressions;
 using System.Collections;
+using System.Linq;
 using CustomTagNames = Presentation.Win.Xhtml.XhtmlConstants.CustomTagNames;
 using XmlNamespaces = Presentation.Win.Xhtml.XhtmlConstants.XmlNamespaces;
 
@@ -42,6 +43,7 @@ namespace Presentation.Win.Xhtml
 		private List<string> _customContainer;
 
 		private ConversionSettings _options = new ConversionSettings();
+		private HashSet<string> _readingStylesheets = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 		#endregion
 
 		#region Constructor
@@ -593,7 +595,7 @@ namespace Presentation.Win.Xhtml
 			// Replacements and removals are only recorded while iterating. They are applied after
 			// the loop, because changing ChildNodes while enumerating it would break the
 			// enumeration.
-			foreach (XmlNode node in element.ChildNodes)
+			foreach (XmlNode node in new List<XmlNode>(element.ChildNodes.Cast<XmlNode>()))
 			{
 				// return null or the same or new XmlElement (if current need to be changed)
 				XmlNode newNode = _parseNode(node, mode, ref hasCustomDef);
@@ -866,7 +868,7 @@ namespace Presentation.Win.Xhtml
 					}
 				}
 
-				XmlElement newNode = _doc.CreateElement("img");
+				XmlElement newNode = element.OwnerDocument.CreateElement("img");
 				newNode.SetAttribute("src", src);
 				if (!string.IsNullOrEmpty(width))
 				{
@@ -901,7 +903,7 @@ namespace Presentation.Win.Xhtml
 		internal string ReadStylesheet(string href, string directory)
 		{
 			string filename = PathResolver.CorrectJsFileRef(directory, true, href);
-			if (!File.Exists(filename))
+			if (!File.Exists(filename) || _readingStylesheets.Contains(Path.GetFullPath(filename)))
 			{
 				return "";
 			}
@@ -942,15 +944,23 @@ namespace Presentation.Win.Xhtml
 					string str = firstString.Trim().ToLowerInvariant();
 					// @import lines are replaced by the content of the imported file, resolved
 					// relative to the importing file's folder. An import that fails to resolve is
-					// skipped without notice. Imports that form a cycle have no guard against
-					// them.
+					// skipped without notice. An import that leads back to a file still being
+					// read is skipped.
 					if (str.StartsWith("@import"))
 					{
 						try
 						{
 							// this is new file that must be added
 							string innerString = PathResolver.JsGetHref(str);
-							sb.Append(ReadStylesheet(innerString, Path.GetDirectoryName(filename)));
+							_readingStylesheets.Add(Path.GetFullPath(filename));
+							try
+							{
+								sb.Append(ReadStylesheet(innerString, Path.GetDirectoryName(filename)));
+							}
+							finally
+							{
+								_readingStylesheets.Remove(Path.GetFullPath(filename));
+							}
 						}
 						catch
 						{
@@ -1068,9 +1078,9 @@ namespace Presentation.Win.Xhtml
 							// Replaces the match in place and resumes scanning right after the
 							// inserted text, so a replacement that contains the search string is
 							// not matched again. Example: with start 4, fromLen 1 and toLen 4, the
-							// scan resumes at index 7.
+							// scan resumes at index 8.
 							toFind = toFind.Substring(0, startFirst + 1) + to + toFind.Substring(startLast);
-							start = startFirst + toLen;
+							start = startFirst + 1 + toLen;
 							continue;
 						}
 						// When the match is part of a longer name, the scan skips past it and
