@@ -601,7 +601,7 @@ namespace Presentation.Win.Xhtml
 
                 if (cols.Count == 0)
                 {
-                    XmlNode elCol = n.PrependChild(this.CreateNode(XhtmlColgroupTag));
+                    XmlNode elCol = n.InsertAfter(this.CreateNode(XhtmlColgroupTag), n.SelectSingleNode("xhtml:caption", nsmgr));
                     for (int i = 0; i < columns; i++)
                     {
                         XmlNode el = this.CreateNode(XhtmlColTag);
