@@ -63,7 +63,9 @@ namespace Presentation.Win.Xhtml
                 sr = null;
             }
             catch
-            {}
+            {
+                throw;
+            }
             finally
             {
                 if (sr != null)
