@@ -346,7 +346,7 @@ namespace C1.WPF.ListView
                     _captionThickness = _elementCaption.Margin;
                 if (HorizontalContentAlignment == HorizontalAlignment.Right)
                 {
-                    var margin = _elementCaption.Margin;
+                    var margin = _captionThickness.Value;
                     _elementCaption.Margin = new Thickness(margin.Left, margin.Top,
                         margin.Right + ScrollViewer.GetScrollBarSize(Orientation != Orientation.Horizontal), margin.Bottom);
                 }
@@ -1720,7 +1720,7 @@ namespace C1.WPF.ListView
 
         internal int GetNextAvailableItemIndex(int currentIndex)
         {
-            for (int i = currentIndex; i < Items.Count - 1; i++)
+            for (int i = currentIndex; i < Items.Count; i++)
                 if (Items[i].IsEnabled) return i;
             return -1;
         }
