@@ -52,7 +52,7 @@ namespace C1.WPF.ListView
             DependencyPropertyEx.Register<ListViewItemView, C1ListBoxItemState>(nameof(State),
                 C1ListBoxItemState.Full,
                 null,
-                (ListViewItemView c, C1ListBoxItemState o, C1ListBoxItemState n) => { }
+                (ListViewItemView c, C1ListBoxItemState o, C1ListBoxItemState n) => { c.ChangeVisualStatePreview(true); }
                 );
 
         [C1DependencyProperty]
@@ -473,6 +473,7 @@ namespace C1.WPF.ListView
             _elementCheckBox.SetBinding(Control.VerticalContentAlignmentProperty, new Binding().From(this, x => x.VerticalContentAlignment));
             _elementCheckBox.Click += _elementCheckBox_Click;
             _elementCheckBox.TouchDown += _elementCheckBox_TouchDown;
+            _elementCheckBox.IsChecked = IsSelected;
 
             if (_elementContent != null)
             {
