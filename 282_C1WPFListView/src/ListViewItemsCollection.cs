@@ -14,6 +14,7 @@ namespace C1.WPF.ListView
     {
         #region Fields
         private C1ListView _listView;
+        private IDataCollection<ListViewItem> _dataCollection;
         #endregion Fields
 
         #region Ctor
@@ -33,7 +34,7 @@ namespace C1.WPF.ListView
         /// <summary>
         /// Gets the DataCollection for underlying source.
         /// </summary>
-        protected override IDataCollection<ListViewItem> DataCollection => new System.Collections.ObjectModel.ObservableCollection<ListViewItem>().AsDataCollection();
+        protected override IDataCollection<ListViewItem> DataCollection => _dataCollection ?? (_dataCollection = new System.Collections.ObjectModel.ObservableCollection<ListViewItem>().AsDataCollection());
         #endregion Public properties
 
         #region Methods
