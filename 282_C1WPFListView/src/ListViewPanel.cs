@@ -538,6 +538,11 @@ namespace C1.WPF.ListView
 		/// </summary>
 		private void CalculateNextIndex(ref int nextIndex)
         {
+			if (nextIndex < 0 || nextIndex >= TotalItems.Count)
+			{
+				nextIndex = -1;
+				return;
+			}
 			if (Owner.Items[nextIndex].IsEnabled == false)
             {
 				int next = Owner.GetNextAvailableItemIndex(nextIndex);
@@ -551,6 +556,10 @@ namespace C1.WPF.ListView
 
 		private void JumpToItem(int index, bool isUp)
         {
+			if (index < 0 || index >= TotalItems.Count)
+			{
+				return;
+			}
 			if (Owner.Items[index].IsEnabled == false)
 			{
 				// End (isUp true) searches backward from the last item and Home searches forward
@@ -1003,7 +1012,7 @@ namespace C1.WPF.ListView
 					sizeY = isFixedItemHeight ? ItemHeight : Math.Max(item.DesiredSize.Height, finalSize.Height);
 					// Math.Max(1, ...) keeps every arranged item at least one unit in each
 					// direction.
-					item.Arrange(new Rect(Padding.Left + offset, Padding.Top, Math.Max(1, sizeX), Math.Max(1, sizeY) - scrollbarSize));
+					item.Arrange(new Rect(Padding.Left + offset, Padding.Top, Math.Max(1, sizeX), Math.Max(1, sizeY - scrollbarSize)));
 					offset += item.ActualWidth;
 				}
 				else
@@ -1013,7 +1022,7 @@ namespace C1.WPF.ListView
 					sizeX = isFixedItemWidth ? ItemWidth : Math.Max(Viewport.Width, finalSize.Width);
 					sizeY = isFixedItemHeight ? ItemHeight : item.DesiredSize.Height;
 
-					var r = new Rect(Padding.Left, Padding.Top + offset, Math.Max(1, sizeX) - scrollbarSize, Math.Max(1, sizeY));
+					var r = new Rect(Padding.Left, Padding.Top + offset, Math.Max(1, sizeX - scrollbarSize), Math.Max(1, sizeY));
 					item.Arrange(r);
 					offset += item.ActualHeight;
 				}
@@ -1103,13 +1112,14 @@ namespace C1.WPF.ListView
 				if (item is ListViewItem)
 				{
 					var viewItem = item as ListViewItem;
+					var viewItemIndex = Owner.IndexOf(viewItem);
 					if (this.UsedItems.Count > 0)
 					{
 						foreach (var key in UsedItems.Keys)
 						{
 							if (UsedItems[key] != null && UsedItems[key].Content != null)
 							{
-								if (UsedItems[key].Content.Equals(viewItem.Content))
+								if (UsedItems[key].Content.Equals(viewItem.Content) && (viewItemIndex < 0 || viewItemIndex == key))
 								{ return key; }
 								else if (UsedItems[key].Content.Equals(item))
 								{ return key; }
