@@ -65,7 +65,7 @@ namespace C1.Silverlight.DataGrid
                 {
                     return dt;
                 }
-                if (DateTime.TryParse((string)value, out dt))
+                if (DateTime.TryParse((string)value, culture, DateTimeStyles.None, out dt))
                 {
                     return dt;
                 }
@@ -83,8 +83,8 @@ namespace C1.Silverlight.DataGrid
                 else
                 {
                     // For a non-nullable target, NaN becomes DateTime.MinValue and the ticks are
-                    // used without clamping.
-                    return Double.IsNaN(d) ? DateTime.MinValue : new DateTime((long)d);
+                    // clamped to the DateTime tick range.
+                    return Double.IsNaN(d) ? DateTime.MinValue : new DateTime((long)Math.Max(DateTime.MinValue.Ticks, Math.Min(DateTime.MaxValue.Ticks, (long)d)));
                 }
             }
             else
