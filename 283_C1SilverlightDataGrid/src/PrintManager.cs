@@ -233,7 +233,7 @@ namespace C1.Silverlight.DataGrid
       bool horzSplit = ScaleMode != ScaleMode.ActualSize;
       // When this is true, rows are never broken into pages, and the whole grid is scaled onto a
       // single page.
-      bool vertSplit = ScaleMode == ScaleMode.SinglePage && elementRoot.ActualHeight > _contentAreaSize.Height;
+      bool vertSplit = ScaleMode == ScaleMode.SinglePage;
 
       var sortedColumns = new List<DataGridColumn>(this.DataGrid.Columns);
       sortedColumns.Sort(CompareColumnOrder);
@@ -326,6 +326,18 @@ namespace C1.Silverlight.DataGrid
         }
       }
 
+      // with no non-frozen columns, a single block holds whatever columns exist
+      if (SubPages.Count == 0)
+      {
+        printGrid = CloneDataGrid(this.DataGrid, sortedColumns);
+        PrintingRoot.Children.Add(printGrid);
+        printGrid.FrozenColumnCount = frozenColsCount;
+        SubPages.Add(new HorzSubpageInfo(printGrid, frozenColsCount, sortedColumns.Count - 1));
+        printGrid.Width = curWidth;
+        printGrid.UpdateLayout();
+        printGrid = null;
+      }
+
       // hide not printable columns in column blocks
 
       if(SubPages.Count > 0)
@@ -408,7 +420,7 @@ namespace C1.Silverlight.DataGrid
       }
 
       double maxPageWidthRatio = 1;
-      if (horzSplit && !vertSplit && firstPrintGridPart.Width > _contentAreaSize.Width)
+      if (horzSplit && firstPrintGridPart.Width > _contentAreaSize.Width)
       {
         // For example, a 1500 px wide block on a 1000 px content width gives a ratio of 1.5. The
         // height budget grows by 1.5 as well, so after the 1/1.5 zoom the rows still fill the
