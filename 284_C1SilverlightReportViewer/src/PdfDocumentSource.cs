@@ -1285,7 +1285,7 @@ namespace C1.Silverlight.ReportViewer
             internal void UpdateBitmapCache(double newZoom)
             {
                 // With GPU acceleration enabled, page bitmap caching is left untouched.
-                if (RemoveFromVisualTree)
+                if (RemoveFromVisualTree || PageElement == null)
                     return;
 
                 var cacheLevels = TalleRenViewer.FixedZoomCacheValues;
