@@ -812,7 +812,7 @@ namespace C1.WPF.ListView
                     break;
                 case C1SelectionMode.Single:
                     _updatingSelectionManager = true;
-                    foreach (var selectedItem in SelectedItems)
+                    foreach (var selectedItem in SelectedItems ?? Enumerable.Empty<object>())
                     {
                         if (!selectedItem.Equals(SelectedItem))
                         {
