@@ -563,6 +563,8 @@ namespace C1.WPF.ListView
         /// <returns></returns>
         protected override Size ArrangeOverride(Size finalSize)
         {
+            if (Owner == null)
+                return finalSize;
             double offset, size, size2;
             bool isWidthSet = !double.IsNaN(ItemWidth), isHeightSet = !double.IsNaN(ItemHeight);
             foreach (ListViewItemView child in Children)
