@@ -59,7 +59,7 @@ namespace C1.WPF.ListView
                 // across the fixed height. Columns are ceilinged so that a partly visible trailing
                 // column is still created.
                 _rows = Math.Max(1, (int)Math.Floor(Viewport.Height / ActualItemHeight));
-                _columns = Math.Max(1, (int)Math.Ceiling(Viewport.Width / ActualItemWidth));
+                _columns = Math.Max(1, (int)Math.Ceiling((viewportStart % ActualItemWidth + Viewport.Width) / ActualItemWidth));
                 // Horizontal mode fills each column top to bottom, so the first visible index is
                 // the first visible column times the rows per column. With width 150 and
                 // Viewport.Left 460, that is column 3, and with 2 rows it is index 6.
@@ -67,7 +67,7 @@ namespace C1.WPF.ListView
             }
             else
             {
-                _rows = Math.Max(1, (int)Math.Ceiling(Viewport.Height / ActualItemHeight));
+                _rows = Math.Max(1, (int)Math.Ceiling((viewportStart % ActualItemHeight + Viewport.Height) / ActualItemHeight));
                 _columns = Math.Max(1, (int)Math.Floor(Viewport.Width / ActualItemWidth));
                 // Vertical mode fills each row left to right, so the first visible index is the
                 // first visible row times the columns per row. With height 35 and Viewport.Top
