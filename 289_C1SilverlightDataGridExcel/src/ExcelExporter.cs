@@ -778,7 +778,7 @@ namespace C1.Silverlight.DataGrid.Excel
                 }
 
                 if (aggregateTextSB.Length > 0)
-                    aggregateTextSB.Insert(0, @"{\rtf1}\pard ");
+                    aggregateTextSB.Insert(0, @"{\rtf1\pard ").Append("}");
 
                 string aggregateCellValue = aggregateTextSB.ToString();
 
