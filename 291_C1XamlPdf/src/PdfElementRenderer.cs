@@ -236,6 +236,8 @@ namespace C1.Xaml.Pdf
                 List<byte> startpoints = new List<byte>();
                 foreach (PathFigure figure in data.Figures)
                 {
+                    points.Clear();
+                    startpoints.Clear();
                     points.Add(new Point(bounds.X + figure.StartPoint.X.ToPoints(), bounds.Y + figure.StartPoint.Y.ToPoints()));
                     startpoints.Add(0);
                     bool flag = figure.IsClosed;
@@ -301,7 +303,7 @@ namespace C1.Xaml.Pdf
                             double cy = bounds.Y + ((ArcSegment)segment).Point.Y.ToPoints();
                             double rx = ((ArcSegment)segment).Size.Width.ToPoints();
                             double ry = ((ArcSegment)segment).Size.Height.ToPoints();
-                            double a = ((ArcSegment)segment).RotationAngle;
+                            double a = ((ArcSegment)segment).RotationAngle * Math.PI / 180;
                             var dir = ((ArcSegment)segment).SweepDirection;
 
                             // This is a quarter turn, positive for clockwise and negative for
@@ -310,11 +312,11 @@ namespace C1.Xaml.Pdf
                             double d = Math.PI * (dir == SweepDirection.Clockwise ? 0.5 : -0.5);
 
                             // The arc is approximated as one cubic segment of three points around
-                            // the segment point. RotationAngle goes to Math.Cos and Math.Sin as
-                            // is, so it is treated as radians here.
-                            points.Add(new Point(cx + (Math.Cos(a) * rx).ToPoints(), cy + (Math.Sin(a) * ry).ToPoints()));
-                            points.Add(new Point(cx - (Math.Sin(a) * rx).ToPoints(), cy + (Math.Cos(a) * ry).ToPoints()));
-                            points.Add(new Point(cx + (Math.Cos(a + d) * rx).ToPoints(), cy + (Math.Sin(a + d) * ry).ToPoints()));
+                            // the segment point. RotationAngle is given in degrees and is
+                            // converted to radians before Math.Cos and Math.Sin.
+                            points.Add(new Point(cx + Math.Cos(a) * rx, cy + Math.Sin(a) * ry));
+                            points.Add(new Point(cx - Math.Sin(a) * rx, cy + Math.Cos(a) * ry));
+                            points.Add(new Point(cx + Math.Cos(a + d) * rx, cy + Math.Sin(a + d) * ry));
 
                             startpoints.Add(3);
                         }
@@ -329,8 +331,8 @@ namespace C1.Xaml.Pdf
                         // the low bits hold only the segment kind (0 to 3), so both can share one
                         // byte.
                         starts[starts.Length - 1] += 128;// close the path
-                        // Only the IsClosed value of the last figure reaches this point. With
-                        // several figures, the fill and close decision follows the final one.
+                        // Each figure is drawn on its own, so the fill and close decision follows
+                        // that figure's IsClosed value.
                         if (flag)
                         {
                             pdf.FillPath(fill, pts, starts, true);
