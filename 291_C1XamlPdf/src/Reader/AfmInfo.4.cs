@@ -1,6 +1,6 @@
 namespace C1.Xaml.Pdf.Reader
 {
-    internal class AfmInfo
+    internal partial class AfmInfo
     {
         public class GlyphMetrics
         {
