@@ -61,7 +61,7 @@ namespace C1.Xaml.Pdf.Reader.Font
           {
              FontStretch = null;
           }
-          else if (Enum.TryParse(fstr, out PdfFontStretch fstretch))
+          else if (Enum.TryParse(fstr.TrimStart('/'), out PdfFontStretch fstretch))
           {
             FontStretch = fstretch;
           }
