@@ -338,7 +338,7 @@ namespace C1.Xaml.Pdf.Reader
                                     }
                                 }
                                 var a = GetAlpha(r, g, b, rgbMask);
-                                image.SetPixel(x, y, C1Colors.FromArgb(a,r, g, b));
+                                image.SetPixel(x, y, C1Colors.FromArgb(a, (byte)(r * 255 / mask), (byte)(g * 255 / mask), (byte)(b * 255 / mask)));
         
                             }
                             if (bufIdx != maxIdx - 1)
@@ -549,7 +549,7 @@ namespace C1.Xaml.Pdf.Reader
                       object.Equals(valueIndexed[1], "/DeviceRGB") && object.Equals(valueIndexed[2], "1"))
                     {
                         useDeviceRGB = true;
-                        rgb = valueIndexed[3] as byte[];
+                        rgb = valueIndexed[3] as byte[] ?? (valueIndexed[3] as PdfObject)?.GetStreamData();
                     }
                     else if(valueColorSpace !=null && valueColorSpace is string)
                     {
@@ -787,6 +787,7 @@ namespace C1.Xaml.Pdf.Reader
                         byte color = (byte)(bitBuffer >> (bitCount - bpc));
                         bitBuffer ^= color << (bitCount - bpc);
                         bitCount -= bpc;
+                        color = (byte)(color * 255 / ((1 << bpc) - 1));
                         if (isBlack)
                         {
                             color = (byte)(255 ^ color);
@@ -857,7 +858,7 @@ namespace C1.Xaml.Pdf.Reader
             }
             if (colorSpace == "/DeviceGray" | fromICCBased)
             {
-                double c = 255 / (Math.Pow(2.0, bpc) - 1);
+                double c = 255 / (Math.Pow(2.0, Math.Min(bpc, 8)) - 1);
                 List<object> obj_decode = null;
                 List<byte> decodeMap = null;
                 var valueDecode = obj.GetValue("/Decode");
@@ -885,20 +886,21 @@ namespace C1.Xaml.Pdf.Reader
                     int bitCount = 0;
                     for (int i = 0; i < width; i++)
                     {
-                        if (bitCount < bpc)
+                        while (bitCount < bpc)
                         {
                             bitBuffer <<= 8;
                             bitBuffer |= data.ReadByte();
                             bitCount += 8;
                         }
-                        byte color = (byte)(bitBuffer >> (bitCount - bpc));
-                        bitBuffer ^= color << (bitCount - bpc);
+                        int sample = bitBuffer >> (bitCount - bpc);
+                        bitBuffer ^= sample << (bitCount - bpc);
                         bitCount -= bpc;
+                        byte color = (byte)(bpc > 8 ? sample >> (bpc - 8) : sample);
                         if (decodeMap!=null)
                         {
-                            if (decodeMap.Contains(color))
+                            if (decodeMap.Count >= 2)
                             {
-                                color = decodeMap[color];
+                                color = (byte)(decodeMap[0] * ((1 << Math.Min(bpc, 8)) - 1) + color * (decodeMap[1] - decodeMap[0]));
                             }
                         }
 
