@@ -41,7 +41,7 @@ namespace C1.Xaml.Pdf.Reader
                 List<object> names = pdfObject.GetList("/Names");
                 if (names != null)
                 {
-                    for (int i = 0; i < names.Count; i++)
+                    for (int i = 0; i + 1 < names.Count; i += 2)
                     {
                         string key = names[i] as string;
                         if (key == null)
@@ -54,7 +54,7 @@ namespace C1.Xaml.Pdf.Reader
                         }
                         if (!string.IsNullOrEmpty(key))
                         {
-                            nameTree.Add(key, names[i + 1]);
+                            nameTree[key] = names[i + 1];
                         }
                     }
                 }
