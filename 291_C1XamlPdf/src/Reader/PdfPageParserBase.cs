@@ -708,7 +708,7 @@ namespace C1.Xaml.Pdf.Reader
         /// </summary>
         protected virtual void PC_AppendBezier3(double x1, double y1, double x3, double y3)
         {
-            this.m_CurrentPath.AppendBezier2(x1, y1, x3, y3);
+            this.m_CurrentPath.AppendBezier1(x1, y1, x3, y3, x3, y3);
         }
 
         /// <summary>
@@ -1375,7 +1375,7 @@ namespace C1.Xaml.Pdf.Reader
                 case 180:
                     return new Matrix(-x, 0, 0, y, pageWidth * x, 0);
                 case 270:
-                    return new Matrix(0, -x, -y, 0, pageWidth * x, pageHeight * y);
+                    return new Matrix(0, -x, -y, 0, pageHeight * y, pageWidth * x);
                 default:
                     return new Matrix(x, 0, 0, -y, 0, pageHeight * y);
             }
