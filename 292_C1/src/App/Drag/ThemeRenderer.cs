@@ -94,8 +94,8 @@ namespace App.Drag
 		internal void DrawTreeViewItem(System.Drawing.Graphics graphics, System.Drawing.Rectangle bounds, bool expanded)
 		{
 			Rectangle clipBounds = Rectangle.Round(graphics.ClipBounds);
-			// The state ID is 1 for expanded and 2 for collapsed.
-			this.Renderer().SetParameters("TREEVIEW", 2, !expanded ? 2 : 1);
+			// The state ID is 2 for expanded and 1 for collapsed.
+			this.Renderer().SetParameters("TREEVIEW", 2, expanded ? 2 : 1);
 			this.Renderer().DrawBackground(graphics, bounds, clipBounds);
 		}
 
