@@ -657,6 +657,7 @@ namespace App.Grid
 				}
 				// X returns to the left edge for each new grid row.
 				rect.X = bounds.X;
+				rect.Width = bounds.Width;
 				rect.Offset(0, rect.Height + height);
 			}
 		}
