@@ -29,7 +29,7 @@ namespace App.Masking
 				this.MaskProvider = new MaskedTextProvider(value);
 				this.MaskProvider.PromptChar = this.promptChar;
 				this.MaskProvider.ResetOnSpace = false;
-				string s = this.Text;
+				string s = base.Text;
 				if (s.Length > 0)
 				{
 					this.MaskProvider.Set(s);
@@ -423,9 +423,9 @@ namespace App.Masking
 			}
 			this.caretPosition = start;
 			this.SelectionStart = start;
-			// The whole text is selected after inserting, starting from just past the last applied
-			// character.
-			this.SelectionLength = this.MaskProvider.Length;
+			// After inserting, the caret sits just past the last applied character with nothing
+			// selected.
+			this.SelectionLength = 0;
 		}
 
 		/// <summary>
@@ -537,7 +537,7 @@ namespace App.Masking
 			int msg = m.Msg;
 			// 770 is WM_PASTE. With a mask set, the paste goes through the provider instead of the
 			// native control.
-			if (msg == 770 && this.GetMask().Length > 0)
+			if (msg == 770 && this.GetMask().Length > 0 && !base.ReadOnly)
 			{
 				this.PasteFromClipboard();
 				return;
