@@ -88,10 +88,8 @@ namespace C1.FenleVelClient
         /// Removes a specified <see cref="ParagraphObject"/> from this collection.
         /// </summary>
         /// <param name="paragraphObject">The <see cref="ParagraphObject"/> to remove.</param>
-        public void Add(ParagraphObject paragraphObject)
+        public void Remove(ParagraphObject paragraphObject)
         {
-            // Despite its name, this method removes the given object through RemoveItem. Nothing
-            // is added.
             RemoveItem(paragraphObject);
         }
 
