@@ -289,7 +289,7 @@ namespace C1.FenleVelClient
 							NativePrinterApi.DevModeSettings mode = new NativePrinterApi.DevModeSettings();
 							Marshal.PtrToStructure(devmode, mode);
 
-							if((mode.dmFields | DM_DEFAULTSOURCE)!=0)
+							if((mode.dmFields & DM_DEFAULTSOURCE)!=0)
 							{
 								rawPaperSource = mode.dmDefaultSource;
 								switch(mode.dmDefaultSource)
@@ -311,13 +311,13 @@ namespace C1.FenleVelClient
 								}
 							}
 
-							if((mode.dmFields | DM_PRINTQUALITY)!=0)
+							if((mode.dmFields & DM_PRINTQUALITY)!=0)
 							{
 								if(mode.dmPrintQuality>0)
 								{
 									resKind = PrinterResolutionKind.Custom;
 									resx = mode.dmPrintQuality;
-									resy = (mode.dmFields | DM_YRESOLUTION)!=0 ? mode.dmYResolution : resx;
+									resy = (mode.dmFields & DM_YRESOLUTION)!=0 ? mode.dmYResolution : resx;
 								}
 								else			// constants
 								{
@@ -333,10 +333,12 @@ namespace C1.FenleVelClient
 								}
 							}
 
-							landscape = (mode.dmFields | DM_COLOR)!=0 && mode.dmColor==DMCOLOR_COLOR;
-							duplex = (mode.dmOrientation | DM_ORIENTATION)!=0 && mode.dmOrientation==DMORIENT_LANDSCAPE;
+							// The first flag is the colour one and the second the orientation, as 017's and 519's
+							// ReadPrinterDefaults name them (color, landscape).
+							landscape = (mode.dmFields & DM_COLOR)!=0 && mode.dmColor==DMCOLOR_COLOR;
+							duplex = (mode.dmFields & DM_ORIENTATION)!=0 && mode.dmOrientation==DMORIENT_LANDSCAPE;
 
-							if((mode.dmFields | DM_PAPERSIZE)==0)
+							if((mode.dmFields & DM_PAPERSIZE)==0)
 							{
 								paperKind = PaperKind.Custom;
 								width = mode.dmPaperLength;
