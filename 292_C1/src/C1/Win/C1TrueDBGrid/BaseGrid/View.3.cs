@@ -1206,7 +1206,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		internal void ScrollToColumnEnd(int col)
 		{
 			int num = DataArea.Width;
-			int num2 = num + Columns[col].Left + Columns[col].Width;
+			int num2 = Columns[col].Left + Columns[col].Width - num;
 			if (num2 > 0)
 			{
 				SetHorizontalOffset(num2);
