@@ -306,6 +306,10 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
             if (CurrentRow < MaxRows - 1)
             {
                 int nextRow = FindVisibleRow(CurrentRow + 1);
+                if (nextRow < 0)
+                {
+                    return false;
+                }
                 if (eval)
                 {
                     Grid.c6.a(Grid.rx.IndexOf(this), nextRow, CurrentCol);
