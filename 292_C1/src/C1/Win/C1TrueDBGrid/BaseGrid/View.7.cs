@@ -382,9 +382,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			}
 			else if (row == -1 && col != -1)
 			{
-				// A point below the last row is only an empty-row hit if it lies in the corner box
-				// between the two scroll bars. Any other such point is reported as outside the
-				// grid.
+				// A point below the last row is an empty-row hit unless it lies in the corner box
+				// between the two scroll bars, which is reported as outside the grid.
 				if (HorizontalScrollBar.Visible && VerticalScrollBar.Visible)
 				{
 					Rectangle rect = ClientArea;
@@ -392,7 +391,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 					rect.Height = HorizontalScrollBar.Height;
 					rect.Y = ClientArea.Bottom - rect.Height;
 					rect.X = ClientArea.Right - rect.Width;
-					if (!rect.Contains(pt))
+					if (rect.Contains(pt))
 						return PointAtEnum.NotInGrid;
 				}
 
@@ -1402,9 +1401,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
                     if (IsComboDropped)
                     {
                         CloseDropDown();
-                        ((IGridHost)this).textSelect();
                         if (!comboCancelled)
-                            CommitComboSelection();
+                            ((IGridHost)this).textSelect();
                     }
                     else
                     {
