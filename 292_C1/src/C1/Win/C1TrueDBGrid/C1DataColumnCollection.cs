@@ -343,9 +343,9 @@ namespace C1.Win.C1TrueDBGrid {
 
 		internal void MoveColumn(int srcIdx, int dstIdx, C1DataColumn dc) {
 			// The insert is done before the remove, so when dstIdx <= srcIdx the item to remove
-			// has moved to srcIdx + 1, yet srcIdx is still removed.
+			// has moved to srcIdx + 1, and that position is removed instead.
 			InnerList.Insert(dstIdx, dc);
-			InnerList.RemoveAt(srcIdx);			
+			InnerList.RemoveAt(dstIdx <= srcIdx ? srcIdx + 1 : srcIdx);			
 		}
 
 		internal void RemoveGroupedAt(int index) {
