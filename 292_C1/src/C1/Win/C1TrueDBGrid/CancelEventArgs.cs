@@ -1441,11 +1441,10 @@ namespace C1.Win.C1TrueDBGrid
 			this.endIndex = original.endIndex;
 			this.groupedText = original.groupedText;
 			this.level = original.level;
+			this.rowType = original.rowType;
 			// The copy gets its own ViewRowList built from the original's child rows, so adding or
-			// removing rows in the clone's list does not change the original's list. groupTable,
-			// rowTable and rowType are not copied here; the clone starts with empty tables and the
-			// default rowType, which makes its RowType report a group row even when the original
-			// is a footer row.
+			// removing rows in the clone's list does not change the original's list. groupTable
+			// and rowTable are not copied here; the clone starts with empty tables.
 			childRows = new C1.Win.C1TrueDBGrid.BaseGrid.ViewRowList(null, original.childRows);
 			// Reads through the Opened property rather than the field; both give the same value
 			// because the property has no logic of its own.
