@@ -89,9 +89,11 @@ namespace C1.Win.C1TrueDBGrid.Util
 				object inst = null;
 				if(context != null)
 				{
-					// With a context, the instance comes from the service provider and may be
-					// null, so the reflection calls below would then fail.
+					// With a context, the instance comes from the service provider; when it
+					// supplies none, a new instance is used instead.
 					inst = context.GetService(typeof(GridLines));
+					if(inst == null)
+						inst = new GridLines();
 				}
 				else
 				{
