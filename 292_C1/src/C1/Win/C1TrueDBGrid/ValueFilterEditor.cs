@@ -156,9 +156,9 @@ namespace C1.Win.C1TrueDBGrid
             if (_doSelectAll)
                 return; // infinite reentry (since we're manipulating the controls here)
             {
-                // Indeterminate and Unchecked old states both map to Unchecked.
-                CheckState checkState = ((e.OldState == CheckState.Checked) ? CheckState.Checked :
-                    CheckState.Unchecked);
+                // Indeterminate and Unchecked old states both map to Checked.
+                CheckState checkState = ((e.OldState == CheckState.Checked) ? CheckState.Unchecked :
+                    CheckState.Checked);
                 _doSelectAll = true;
                 _lbValues.BeginUpdate();
                 for (int n = 0; n < _lbValues.Items.Count; n++)
