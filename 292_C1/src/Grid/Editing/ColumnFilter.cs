@@ -39,7 +39,7 @@ namespace Grid.Editing
 		}
 
 		public void Reset()
-		{ valueFilter.b();
+		{ valueFilter = new ae();
 			listFilter.a();
 		}
 
