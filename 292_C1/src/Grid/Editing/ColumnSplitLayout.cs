@@ -697,7 +697,7 @@ namespace Grid.Editing
 
 			// This turns a whole-record height into the height of one sub-line. When the result is
 			// zero or less, the value is used as given.
-			int NewHeight = (value / TotalSubLines - (TotalSubLines-1) * RowDivider.Width);
+			int NewHeight = ((value - (TotalSubLines-1) * RowDivider.Width) / TotalSubLines);
 
 			Grid.RowHeight = (NewHeight <= 0) ? value : NewHeight;
 		}
