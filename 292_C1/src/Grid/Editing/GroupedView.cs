@@ -1781,6 +1781,8 @@ namespace Grid.Editing
                     if (!gr.Opened && ordinal >= gr.startIndex && ordinal <= gr.endIndex)
                     {
                         this.ToggleGroupRow(i);
+                        if (!gr.Opened)
+                            return;
                         SetCurrentRowIndex(ordinal, flag);
                         return;
                     }
@@ -1804,7 +1806,10 @@ namespace Grid.Editing
             // Editing is left first; when that is refused, the current cell stays as it is.
             base.i = !ya || col != CurrentCol;
             if (!ExitEdit())
+            {
+                Grid.dv = false;
                 return;
+            }
 
             bool changed = false;
             // The column only changes when it can take focus.
@@ -1823,11 +1828,17 @@ namespace Grid.Editing
                     if (Grid.ak())
                     {
                         if (!Grid.c(true))
+                        {
+                            Grid.dv = false;
                             return;
+                        }
                         RefreshRow(CurrentRow);
                     }
                     if (Grid.ak() && !Grid.c(true))
+                    {
+                        Grid.dv = false;
                         return;
+                    }
                     if (CurrentRow != row)
                         changed = true;
                     CurrentRow = row;
@@ -1839,6 +1850,7 @@ namespace Grid.Editing
                         // The AddNew row goes to the base class, which handles adding.
                         gdLastCurrentRow = vr.ordinal;
                         base.SetCurrentCell(row, col, true);
+                        Grid.dv = false;
                         return;
                     }
                     changed = true;
