@@ -245,13 +245,21 @@ namespace Grid.Editing {
                 RebuildRowLayout();
             }
 
-            isPropagating = true;
+            bool lvForwarded = false;
             foreach (HierarchicalGridSplit chView in Grid.rx) {
-                if (chView != this && chView.cachedRowCount == cachedRowCount) {
-                    chView.SetRowExpansion(row, col, bc);
+                if (chView.isPropagating) {
+                    lvForwarded = true;
                 }
             }
-            isPropagating = false;
+            if (!lvForwarded) {
+                isPropagating = true;
+                foreach (HierarchicalGridSplit chView in Grid.rx) {
+                    if (chView != this && chView.cachedRowCount == cachedRowCount) {
+                        chView.SetRowExpansion(row, col, bc);
+                    }
+                }
+                isPropagating = false;
+            }
             // Marks that this mouse action was an expander click; see OnClickCurrent.
             expansionClicked = true;
             ApplyFilterVisibility();
@@ -376,11 +384,11 @@ namespace Grid.Editing {
         internal void DetachChildView(ChildRow row, int level) {
             row.FormatGroupValue(level);
 
-            // The call with false only looks the list up. If it returns null, ContainsKey fails
-            // with an ArgumentNullException, because Hashtable does not accept null keys.
+            // The call with false only looks the list up. If it returns null, there is nothing to
+            // detach, because Hashtable does not accept null keys.
             IBindingList lvChildDataSource = Grid.a(row.GetGroupValues(), level, false);
 
-            if (childViews.ContainsKey(lvChildDataSource)) {
+            if (lvChildDataSource != null && childViews.ContainsKey(lvChildDataSource)) {
                 if (lvChildDataSource.SupportsChangeNotification) {
                     // Removing a newly created delegate works because delegates that wrap the same
                     // method on the same instance compare equal.
@@ -956,7 +964,7 @@ namespace Grid.Editing {
                 bool lvResult = base.SetData(lvRow.GetGroupValues(), column, value);
                 if (lvResult) {
                     if (column.y.RelationState == RelationState.Parent) {
-                        ApplyChildExpansion(new ChildViewEntry(lvRow, column.y.Level));
+                        ApplyChildExpansion(new ChildViewEntry(lvRow, column.y.Level + 1));
                     }
                 }
 
@@ -1569,7 +1577,7 @@ namespace Grid.Editing {
 
             while (startRow < MaxRows) {
                 if (TryGetExpandState(startRow, lvDrawColumn, out lvChild)) {
-                    if (lvChild) {
+                    if (!lvChild) {
                         SetRowExpansion(startRow, lvDrawColumn, false);
                     }
                 }
