@@ -155,11 +155,10 @@ namespace Grid.Editing
                     builder.Append(GetLikeClause(dc, val));
                 else
                 {
-					val = SqlFilterBuilder.EscapeFilterValue(val, dc.FilterEscape);
                     if (m_grid != null && m_grid.FilterBar)
-                        builder.AppendFormat(" LIKE '{0}*'", val);
+                        builder.AppendFormat(" LIKE '{0}*'", SqlFilterBuilder.EscapeFilterValue(val, dc.FilterEscape));
                     else
-                        builder.AppendFormat(" = '{0}'", val);
+                        builder.AppendFormat(" = '{0}'", EscapeQuotes(val));
                 }
             }
                 
@@ -354,7 +353,7 @@ namespace Grid.Editing
 							}
 							else
 							{
-								f = string.Format("'{0}'", SqlFilterBuilder.EscapeFilterValue(f, dc.FilterEscape));
+								f = string.Format("'{0}'", EscapeQuotes(f));
 							}
 							break;
 						case TypeCode.DateTime:
@@ -573,7 +572,7 @@ namespace Grid.Editing
 			{
                 // Several OR-ed conditions are put in parentheses so the AND used across columns
                 // does not split them.
-                if (valueList.Count > 1) {
+                if (valueList.Count > 1 && builder.Length > 0) {
 					builder.Insert(0, "(");
 					builder.Append(")");
 				}
