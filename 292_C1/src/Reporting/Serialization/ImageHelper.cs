@@ -205,7 +205,7 @@ namespace Reporting.Serialization
 				if (!saved)
 				{
 					// Formats without an encoder are written as PNG.
-					if ((ImageCodecInfo)_findEncoderMethod.Invoke(format, null) == null)
+					if (FindEncoder(format) == null)
 					{
 						image.Save(stream, ImageFormat.Png);
 					}
