@@ -1526,7 +1526,8 @@ namespace Reporting.Serialization.Pairs
             {
                 System.ComponentModel.TypeConverter converter;
                 converter = this.GetConverter(value.GetType(), member);
-                if (converter != null && converter.CanConvertTo(typeof(string)))
+                if (converter != null && converter.CanConvertTo(typeof(string))
+                    && (!member.isTyped || converter.CanConvertFrom(typeof(string))))
                 {
                     // A typed member also needs a converter that can read the text back. Without
                     // one, the value falls through to be written element by element.
