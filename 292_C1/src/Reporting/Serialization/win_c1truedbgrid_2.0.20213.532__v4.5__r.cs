@@ -43,6 +43,7 @@ namespace Reporting.Serialization {
         /// </summary>
         internal static string GetQualifiedTypeName(System.Type type, bool includeAssembly) {
             string assemblyName = null;
+            bool includeArgumentAssembly = includeAssembly;
             if (includeAssembly) {
                 assemblyName = type.Assembly.GetName().Name;
                 // Names are lowered before lookup, so the unqualified set must hold lowercase
@@ -62,9 +63,9 @@ namespace Reporting.Serialization {
                 builder.Append('[');
                 foreach (System.Type argument in type.GetGenericArguments()) {
                     builder.Append('[');
-                    // The flag passed down is the parent's flag after the mscorlib check, so
-                    // arguments of an mscorlib generic are written without assembly names too.
-                    builder.Append(GetQualifiedTypeName(argument, includeAssembly));
+                    // The flag passed down is the caller's original flag, so each argument
+                    // makes its own mscorlib check.
+                    builder.Append(GetQualifiedTypeName(argument, includeArgumentAssembly));
                     builder.Append(']');
                 }
                 builder.Append(']');
