@@ -159,20 +159,22 @@ namespace C1.UWP.Gauge
 		private GaugeRange _rangeTarget = new GaugeRange
 		{
 			Color = DefaultTargetColor,
-			Thickness = DefaultTargetThickness
+			Thickness = DefaultTargetThickness,
+			Max = 0d
 		};
 
 		/// <summary>
-		/// Until Good, Bad or Target is first set to a new value, its range keeps the GaugeRange
-		/// default Max of 100, while the property itself reads 0.
+		/// Each range starts with a Max of 0, matching the default value of Good, Bad or Target.
 		/// </summary>
 		private GaugeRange _rangeGood = new GaugeRange
 		{
 			Color = DefaultGoodColor,
+			Max = 0d,
 		};
 		private GaugeRange _rangeBad = new GaugeRange
 		{
 			Color = DefaultBadColor,
+			Max = 0d,
 		};
 
 		/// <summary>
