@@ -62,20 +62,19 @@ namespace C1.Xaml.Gauge
                 // context through Context and the old one only through the argument.
                 GaugeDrawingContext oldValue = _context;
                 _context = value;
-                this.OnContextChanged(oldValue);
-                // Cached presenters are removed from the old context's surface, but the cache
-                // itself is kept. GetPresenter will hand those same instances back later for the
-                // same values.
+                // Cached presenters are removed from the old context's surface and the cache is
+                // cleared, so GetPresenter creates new instances on the new context.
                 if (oldValue != null)
                 {
-                    // This runs after OnContextChanged, so the old context has already lost its
-                    // LayoutChanged subscription and repeater registration by the time its
-                    // elements are removed.
+                    // This runs before OnContextChanged, so the new context's first layout pass
+                    // starts with an empty cache.
                     foreach (ContentPresenter contentPresenter in _cache.Values)
                     {
                         oldValue.RemoveElement(contentPresenter);
                     }
+                    _cache.Clear();
                 }
+                this.OnContextChanged(oldValue);
             }
         }
         /// <summary>
