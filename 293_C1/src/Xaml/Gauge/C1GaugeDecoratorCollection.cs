@@ -90,8 +90,10 @@ namespace C1.Xaml.Gauge
             C1GaugeDecorator prev = this[index];
             base.SetItem(index, item);
 
-            // The new item is not given the context here, unlike InsertItem.
             prev.Context = null;
+            // The new item is given the context and laid out here, as in InsertItem.
+            item.Context = Gauge.Context;
+            item.UpdateLayout(UpdateLayoutReason.DefinitionChanged);
 
             Gauge.Context.FixDecoratorPanels();
             Gauge.UpdateLayout();
