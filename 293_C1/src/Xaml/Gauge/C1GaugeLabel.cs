@@ -192,7 +192,7 @@ namespace C1.Xaml.Gauge
         /// Identifies the <see cref="Interval"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty IntervalProperty =
-            DependencyProperty.Register("Interval", typeof(double), typeof(C1GaugeLabel), new PropertyMetadata(null, OnIntervalPropertyChanged));
+            DependencyProperty.Register("Interval", typeof(double), typeof(C1GaugeLabel), new PropertyMetadata(0.0, OnIntervalPropertyChanged));
 
         /// <summary>
         /// Specifies the distance between displayed labels.
@@ -324,7 +324,7 @@ namespace C1.Xaml.Gauge
         /// Identifies the <see cref="FontStretch"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty FontStretchProperty =
-            DependencyProperty.Register("FontStretch", typeof(FontStretch), typeof(C1GaugeLabel), new PropertyMetadata(null, OnFontStretchPropertyChanged));
+            DependencyProperty.Register("FontStretch", typeof(FontStretch), typeof(C1GaugeLabel), new PropertyMetadata(FontStretch.Normal, OnFontStretchPropertyChanged));
 
         /// <summary>
         /// Gets or sets a value that determines the font stretch of the <see cref="C1GaugeLabel" />.
@@ -351,7 +351,7 @@ namespace C1.Xaml.Gauge
         /// Identifies the <see cref="FontStyle"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty FontStyleProperty =
-            DependencyProperty.Register("FontStyle", typeof(FontStyle), typeof(C1GaugeLabel), new PropertyMetadata(null, OnFontStylePropertyChanged));
+            DependencyProperty.Register("FontStyle", typeof(FontStyle), typeof(C1GaugeLabel), new PropertyMetadata(FontStyle.Normal, OnFontStylePropertyChanged));
 
         /// <summary>
         /// Gets or sets a value that determines the font style of the <see cref="C1GaugeLabel" />.
@@ -378,7 +378,7 @@ namespace C1.Xaml.Gauge
         /// Identifies the <see cref="FontWeight"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty FontWeightProperty =
-            DependencyProperty.Register("FontWeight", typeof(FontWeight), typeof(C1GaugeLabel), new PropertyMetadata(null, OnFontWeightPropertyChanged));
+            DependencyProperty.Register("FontWeight", typeof(FontWeight), typeof(C1GaugeLabel), new PropertyMetadata(FontWeights.Normal, OnFontWeightPropertyChanged));
 
         /// <summary>
         /// Gets or sets a value that determines the font weight of the <see cref="C1GaugeLabel" />.
