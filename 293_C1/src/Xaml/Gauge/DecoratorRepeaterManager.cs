@@ -79,6 +79,7 @@ namespace C1.Xaml.Gauge
                             break;
                         }
                     }
+                    if (i == 0 && _data[value].Count > 0) _data[value][0].HideVisual(context, value);
                     _data[value].Insert(i, dec);
                 }
                 // Only the owner draws, so overlapping marks never stack.
