@@ -134,6 +134,8 @@ namespace C1.LightSwitch.PdfViewer.Classes
                 {
                     var newFolder = new ReportItem();
                     newFolder.Name = ss[i];
+                    newFolder.ItemType = ItemTypeEnum.Folder;
+                    newFolder.Path = string.Join("/", ss, 0, i + 1);
                     list.Add(newFolder);
                     list = newFolder.Children;
                 }
