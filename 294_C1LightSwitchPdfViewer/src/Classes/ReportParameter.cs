@@ -141,6 +141,12 @@ namespace C1.LightSwitch.PdfViewer.Classes
                 return false;
             }
 
+            // try the invariant form written by ParameterValueToString
+            if (double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                return true;
+            }
+
             // try in the current culture
             if (double.TryParse(s, NumberStyles.Any, CurrentCulture, out value))
             {
@@ -167,6 +173,12 @@ namespace C1.LightSwitch.PdfViewer.Classes
                 return false;
             }
 
+            // try the invariant form written by ParameterValueToString
+            if (DateTime.TryParseExact(s, "G", CultureInfo.InvariantCulture, DateTimeStyles.None, out value))
+            {
+                return true;
+            }
+
             // try in the current culture
             if (DateTime.TryParse(s, CurrentCulture, DateTimeStyles.None, out value))
             {
@@ -185,7 +197,7 @@ namespace C1.LightSwitch.PdfViewer.Classes
 
         /// <summary>
         /// Dates, floats and integers are written in the invariant culture, so the result reads
-        /// back through the invariant fallback in StringToParameterValue. A mismatch between v's
+        /// back through the invariant parse in StringToParameterValue. A mismatch between v's
         /// runtime type and rp.Type throws InvalidCastException.
         /// </summary>
         public static string ParameterValueToString(ReportingService.ReportParameter rp, object v)
