@@ -731,7 +731,7 @@ internal class CssStyleParser : object
 
 	/// <summary>
 	/// Returns the image alignment with its row moved to match the given vertical alignment. Note
-	/// that Center with LeftTop or LeftBottom gives CenterTop, not LeftCenter.
+	/// that Center with LeftTop or LeftBottom gives LeftCenter.
 	/// </summary>
 	private static ImageAlignment AdjustImageAlignmentVertical(ImageAlignment ialign, Alignment align)
 	{
@@ -756,7 +756,7 @@ internal class CssStyleParser : object
 			{
 			case ImageAlignment.LeftTop:
 			case ImageAlignment.LeftBottom:
-				return ImageAlignment.CenterTop;
+				return ImageAlignment.LeftCenter;
 			case ImageAlignment.CenterTop:
 			case ImageAlignment.CenterBottom:
 				return ImageAlignment.CenterCenter;
@@ -1732,11 +1732,11 @@ internal class CssStyleParser : object
 				{
 				}
 			}
-			// Three-digit hex colors are widened by putting a zero after each digit, so "#abc"
-			// becomes "#a0b0c0", not "#aabbcc".
+			// Three-digit hex colors are widened by doubling each digit, so "#abc"
+			// becomes "#aabbcc".
 			if (color.Length == 4 && color[0] == '#')
 			{
-				color = string.Format("#{0}0{1}0{2}0", color[1], color[2], color[3]);
+				color = string.Format("#{0}{0}{1}{1}{2}{2}", color[1], color[2], color[3]);
 			}
 			try
 			{
