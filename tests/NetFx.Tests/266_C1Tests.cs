@@ -223,6 +223,28 @@ namespace NetFx.Tests
             foreach (var l in new[] { plain, classed }) l.FindForm().Close();
         }
 
+        // The super label's HTML (266's tokenizer, table and style sheet): an apostrophe inside a double-quoted
+        // attribute value does not swallow the text after the tag; a collapsed-border table whose second row is short,
+        // or whose first cell comes before any row tag, is shown; a three-digit hex colour doubles each digit.
+        [Fact]
+        public void SuperLabelReadsQuotesShortTableRowsAndShortHexColours()
+        {
+            var plain = OnForm(new Label { Size = new Size(300, 150), Text = "<div>text</div>" });
+            var quoted = OnForm(new Label { Size = new Size(300, 150), Text = "<div title=\"it's\">text</div>" });
+            Assert.Equal(plain.Measure(), quoted.Measure());
+            const string collapse = "<style>table { border-collapse: collapse }</style>";
+            var ragged = OnForm(new Label { Size = new Size(300, 150), Text = collapse + "<table><tr><td>a</td><td>b</td></tr><tr><td>c</td></tr></table>" });
+            var early = OnForm(new Label { Size = new Size(300, 150), Text = collapse + "<table><td>a</td></table>" });
+            Assert.True(ragged.Measure().Height > plain.Measure().Height && early.Measure().Height > 0);
+            var white = OnForm(new Label { Size = new Size(100, 40), BackColor = Color.Black, Text = "<div style='background-color:#fff'>text</div>" });
+            using (var bmp = new Bitmap(white.Width, white.Height))
+            {
+                white.DrawToBitmap(bmp, new Rectangle(Point.Empty, white.Size));
+                Assert.True(AnyPixel(bmp, c => c.ToArgb() == Color.White.ToArgb()));
+            }
+            foreach (var l in new[] { plain, quoted, ragged, early, white }) l.FindForm().Close();
+        }
+
         static int Inked(C1Icon icon, int size)
         {
             IconElement e = IconElement.CreateElement(icon);
@@ -427,6 +449,31 @@ namespace NetFx.Tests
                 } while (e.HasMorePages && pages < 10);
             }
             Assert.Equal(3, pages);
+        }
+
+        // A header and footer that fill the margin area leave no room for the element: the job ends instead of
+        // cutting zero-high slices for ever.
+        [Fact]
+        public void ElementPrintDocumentEndsWhenHeaderAndFooterFillThePage()
+        {
+            var element = new ColumnPanel();
+            element.Children.Add(new Element { Size = new Size(400, 500) });
+            var header = new ColumnPanel();
+            header.Children.Add(new Element { Size = new Size(100, 500) });
+            var footer = new ColumnPanel();
+            footer.Children.Add(new Element { Size = new Size(100, 500) });
+            var docType = typeof(Element).Assembly.GetType("C1.Framework.ElementPrintDocument") ?? typeof(Element).Assembly.GetType("ElementPrintDocument");
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            var doc = (System.Drawing.Printing.PrintDocument)Activator.CreateInstance(docType, flags, null, new object[] { element, header, footer }, null);
+            docType.GetMethod("OnBeginPrint", flags).Invoke(doc, new object[] { new System.Drawing.Printing.PrintEventArgs() });
+            using (var bmp = new Bitmap(850, 1100))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                var e = new System.Drawing.Printing.PrintPageEventArgs(g, new Rectangle(50, 50, 750, 1000), new Rectangle(0, 0, 850, 1100), new System.Drawing.Printing.PageSettings());
+                var job = System.Threading.Tasks.Task.Run(() => docType.GetMethod("OnPrintPage", flags).Invoke(doc, new object[] { e }));
+                Assert.True(job.Wait(TimeSpan.FromSeconds(20)));
+                Assert.False(e.HasMorePages);
+            }
         }
 
         // A row spread over its width with a hidden child between the visible ones puts the last child at the right edge.
