@@ -42,6 +42,18 @@ namespace NetFx.Tests
             Assert.Equal("", dialog.CustomButtons[3].Name);
         }
 
+        // The collection editor lists a custom button that has no name but has its dialog as owner by its type.
+        [Fact]
+        public void CollectionEditorListsAnUnnamedOwnedButton()
+        {
+            var dialog = new C1TaskDialog { AutoGenerateButtonName = false };
+            dialog.CustomButtons.Add(new C1CustomButton());
+            var editorType = typeof(C1TaskDialog).Assembly.GetType("C1.Win.C1Win7Pack.Design.CustomButtonCollectionEditor", true);
+            var editor = Activator.CreateInstance(editorType, typeof(CustomButtonCollection));
+            var text = editorType.GetMethod("GetDisplayText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Assert.Equal("CustomButton", text.Invoke(editor, new object[] { dialog.CustomButtons[0] }));
+        }
+
         [Fact]
         public void RadioButtonsGetIdsAndNamesWithCommandLinks()
         {
