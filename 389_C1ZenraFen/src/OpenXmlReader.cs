@@ -2673,7 +2673,7 @@ namespace C1.ZenraFen
                         }
                         if (commentsDepth == 0)
                         {
-                            if (authorId == authors.Count && reader.Value.Length < 20)
+                            if (authorId == authors.Count)
                             {
                                 authors.Add(reader.Value);
                             }
