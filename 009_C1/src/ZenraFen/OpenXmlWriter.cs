@@ -2437,11 +2437,11 @@ namespace C1.ZenraFen
             if (!ps.OutlinesBelow || !ps.OutlinesRight)
             {
                 writer.WriteStartElement("outlinePr");
-                if (!ps.OutlinesBelow || !ps.OutlinesRight)
+                if (!ps.OutlinesBelow)
                 {
                     writer.WriteAttributeString("summaryBelow", "0");
                 }
-                if (!ps.OutlinesBelow || !ps.OutlinesRight)
+                if (!ps.OutlinesRight)
                 {
                     writer.WriteAttributeString("summaryRight", "0");
                 }
