@@ -1198,6 +1198,7 @@ namespace C1.Xaml.Excel
             // before the stream wrappers are disposed.
             using (var stream = await file.OpenAsync(FileAccessMode.ReadWrite))
             {
+                stream.Size = 0;
                 using (var zStream = stream.AsStream())
                 {
                     SaveInternalOpenXml(zStream);
