@@ -1047,6 +1047,7 @@ namespace C1.Xaml.Excel
         {
             using (var storageStream = await file.OpenAsync(Windows.Storage.FileAccessMode.ReadWrite))
             {
+                storageStream.Size = 0;
                 var stream = storageStream.AsStream(1024);
                 this.SaveCsv(stream);
                 // The writer inside SaveCsv is only flushed, so the storage stream is flushed here
