@@ -439,7 +439,7 @@ namespace C1.ZenraFen
 						_foreColor = _sheet != null && _sheet.Book != null ? _sheet.Book.ColorFromIndex(value & 0xFFFF) : XLStyle.ColorFromIndex(value & 0xFFFF);
 						break;
 					case 386:
-						FillOpacity = value & 0xFFFF;
+						FillOpacity = value;
 						break;
 					case 387:
 						if (value == 14811135)
