@@ -464,9 +464,8 @@ namespace C1.Xaml.Excel
                         break;
 
                     case BiffEscher.FILL_OPACITY:
-                        // Only the low 16 bits are kept and then clamped, so a stored 0x10000
-                        // reads as 0.
-                        FillOpacity = (value & 0xFFFF);
+                        // The value is clamped, so a stored 0x10000 reads as fully opaque.
+                        FillOpacity = value;
                         break;
 
                     case BiffEscher.FILL_COLOR:
