@@ -657,9 +657,8 @@ namespace C1.Xaml.Excel
                         break;
                     case 0x104:
                         // Image references are 1-based into the workbook's image list. A value of
-                        // 0 or less would index out of range, and a value past the count leaves
-                        // _img unchanged.
-                        if (value <= Workbook._images.Count)
+                        // 0 or past the count leaves _img unchanged.
+                        if (value > 0 && value <= Workbook._images.Count)
                         {
                             _img = Workbook._images[value - 1];
                         }
