@@ -112,6 +112,13 @@ namespace C1.ZenraFen
 			// A null shape gives false, while Contains and IndexOf with a null shape throw when
 			// they read Id.
 			if (shape == null) return false;
+			// The shape itself is removed first; new shapes all share the Id -1.
+			int index = this.List.IndexOf(shape);
+			if (index >= 0)
+			{
+				this.RemoveAt(index);
+				return true;
+			}
 			return this.Remove (shape.Id);
 		}
 
