@@ -10,7 +10,8 @@ namespace C1.Xaml.Excel
   public class ShapeCollection : IEnumerable
   {
     /// <summary>
-    /// A shape's Id decides lookup, containment and removal, not the object reference.
+    /// A shape's Id decides lookup and containment, not the object reference; removal looks for
+    /// the shape itself first.
     /// </summary>
     private XLSheet _sheet;
     private List<XLShape> _list;
@@ -120,8 +121,13 @@ namespace C1.Xaml.Excel
     /// <returns>true if a shape was removed, otherwise false.</returns>
     public bool Remove(XLShape shape)
     {
-      // Removes the first shape with the same Id, which may be a different object than the one
-      // passed in.
+      // Removes the shape itself; a shape not in the list removes the first one with its Id.
+      int index = _list.IndexOf(shape);
+      if (index >= 0)
+      {
+        _list.RemoveAt(index);
+        return true;
+      }
       return shape == null ? false : Remove(shape.Id);
 
     }
