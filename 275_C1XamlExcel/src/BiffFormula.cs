@@ -1882,31 +1882,30 @@ namespace C1.Xaml.Excel
 
 				for (int i = 0; i < c0; i++)
 				{
+					// Only the last token of an argument gets the Isnt (or the jump table): the
+					// tokens of a choice such as 1+2 stay together before it.
+					bool argEnd = i == 0 || args.IndexOf(_tokens.Count) > 0;
 					var tkn = _tokens.Pop();
 					AddChild(choose.Children, tkn);
 
-					if (i < c1)
+					if (argEnd && i < c1)
 					{
 						// Each Isnt is 4 bytes long. Its value is the distance already collected
 						// plus 3, so it points at the end of the structure built so far.
 						tknStack.Push(new AttributeToken(Book, TokenAttributes.Isnt, length + 3));
 						length += 4;
 					}
-					else
+					else if (argEnd)
 					{
 						tknStack.Push(attr);
 						length += attr.Length;
 					}
 
-					offsets.Add(length);
+					if (argEnd)
+						offsets.Add(length);
 					length += tkn.Length;
 
 					tknStack.Push(tkn);
-					foreach (var t in tkn.Children)
-					{
-						length += t.Length;
-						tknStack.Push(tkn);
-					}
 				}
 
 				if (offsets.Count > 0)
@@ -2581,7 +2580,11 @@ namespace C1.Xaml.Excel
 				while (!(this._tokens.Peek() is ConstantToken))
 				{
 					if (this._tokens.Count <= 1)
+					{
+						for (int i = tkns.Count - 1; i >= 0; i--)
+							_tokens.Push(tkns[i]);
 						return;
+					}
 
 					tkns.Add(_tokens.Pop());
 				}
