@@ -1804,24 +1804,26 @@ namespace C1.ZenraFen
         AttributeToken answerToken = new AttributeToken(Book, TokenAttributes.OptimizedChoose, count - 1);
         for (int i = 0; i < ttlength; i++)
         {
+          // Only the last token of an argument gets the goto (or the jump table): the tokens of a
+          // choice such as 1+2 stay together before it.
+          bool argEnd = i == 0 || args.IndexOf(_tokens.Count) > 0;
           Token end = _tokens.Pop();
           AddChild(chooseToken.Children, end);
 
-          if (i < length)
+          if (argEnd && i < length)
           {
             lstr.Push(new AttributeToken(Book, TokenAttributes.Goto, tlength + 3));
             tlength += 4;
           }
-          else
+          else if (argEnd)
           {
             lstr.Push(answerToken);
             tlength += answerToken.Length;
           }
-          lenlst.Add(tlength);
+          if (argEnd)
+            lenlst.Add(tlength);
           tlength += end.Length;
           lstr.Push(end);
-          foreach (var tkn in end.Children)
-            tlength += tkn.Length;
         }
         if (lenlst.Count > 0)
         {
@@ -2486,7 +2488,12 @@ namespace C1.ZenraFen
         while (!(_tokens.Peek() is ConstantToken))
         {
           if (_tokens.Count <= 1)
+          {
+            // The tokens taken off are put back as they were.
+            for (int i = lst.Count - 1; i >= 0; i--)
+              _tokens.Push(lst[i]);
             return;
+          }
           lst.Add(_tokens.Pop());
         }
         _tokens.Push(new PercentToken(Book));
