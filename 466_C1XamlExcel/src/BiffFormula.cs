@@ -874,28 +874,29 @@ namespace C1.Xaml.Excel
 
 				for (int i = 0; i < onTokenCount; ++i)
 				{
+					// Only the last token of an argument gets the goto (or the skip): the tokens
+					// of a choice such as 1+2 stay together before it.
+					bool argEnd = i == 0 || args.IndexOf(_tokens.Count) > 0;
 					var token = _tokens.Pop();
 					AddChild(fvt.Children, token);
-					if (i < onStackCount)
+					if (argEnd && i < onStackCount)
 					{
 						// Each choice is followed by a 4-byte goto that jumps to the end. The +3
 						// relates the jump distance to the end of the goto itself.
 						stack.Push(new AttributeToken(Book, TokenAttributes.Goto, memErrAddress + 3));
 						memErrAddress += 4;
 					}
-					else
+					else if (argEnd)
 					{
 						stack.Push(skip);
 						memErrAddress += skip.Length;
 					}
 
-					addresses.Add(memErrAddress);
+					if (argEnd)
+						addresses.Add(memErrAddress);
 
 					memErrAddress += token.Length;
 					stack.Push(token);
-
-					foreach (var t in token.Children)
-						memErrAddress += t.Length;
 				}
 
 				if (addresses.Count > 0)
@@ -1648,7 +1649,12 @@ namespace C1.Xaml.Excel
 				while (!(_tokens.Peek() as ConstantToken != null))
 				{
 					if (_tokens.Count <= 1)
+					{
+						// The tokens taken off are put back as they were.
+						for (int i = stack.Count - 1; i >= 0; i--)
+							_tokens.Push(stack[i]);
 						return;
+					}
 					stack.Add(_tokens.Pop());
 				}
 
