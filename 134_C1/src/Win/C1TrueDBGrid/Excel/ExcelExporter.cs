@@ -180,11 +180,26 @@ namespace C1.Win.C1TrueDBGrid.Excel
 				{
 					col.Visible = true;
 				}
+				// Only rows at the deepest outline level are imported as data rows; higher levels
+				// are taken as group summaries.
+				int maxOutlevel = 0;
+				for (int rowIndex = sheetRowStart; rowIndex < sheetRows; rowIndex++)
+				{
+					XLRow sheetRow = _sheet.Rows[rowIndex];
+					if (sheetRow.OutlineLevel > maxOutlevel)
+						maxOutlevel = sheetRow.OutlineLevel;
+				}
 				if (!((BaseGrid.Frame)_grid).IsBoundMode)
 				{
 					((BaseGrid.Frame)_grid).SetDataBinding();
 					((BaseGrid.Frame)_grid).Rows.Clear();
-					((BaseGrid.Frame)_grid).AddRows(sheetRows);
+					// one grid row for each data row: the header rows and group rows are left out
+					int dataRows = 0;
+					for (int rowIndex = sheetRowStart; rowIndex < sheetRows; rowIndex++)
+						if (_sheet.Rows[rowIndex].OutlineLevel == maxOutlevel)
+							dataRows++;
+					if (dataRows > 0)
+						((BaseGrid.Frame)_grid).AddRows(dataRows);
 				}
 				else if (((BaseGrid.Frame)_grid).DataSource is DataSet)
 				{
@@ -200,15 +215,6 @@ namespace C1.Win.C1TrueDBGrid.Excel
 					{
 						_grid.Delete();
 					}
-				}
-				// Only rows at the deepest outline level are imported as data rows; higher levels
-				// are taken as group summaries.
-				int maxOutlevel = 0;
-				for (int rowIndex = sheetRowStart; rowIndex < sheetRows; rowIndex++)
-				{
-					XLRow sheetRow = _sheet.Rows[rowIndex];
-					if (sheetRow.OutlineLevel > maxOutlevel)
-						maxOutlevel = sheetRow.OutlineLevel;
 				}
 				int visibleRowIndex = 0;
 				for (int rowIndex = sheetRowStart; rowIndex < sheetRows; rowIndex++)
@@ -270,15 +276,17 @@ namespace C1.Win.C1TrueDBGrid.Excel
 				//Case 74401: Import Excel file: Does not import cell merge [ID:14402]
 				foreach (XLCellRange item in _sheet.MergedCells)
 				{
-					// Only the first and last column of each merged range get free merging.
-					_split.DisplayColumns[item.ColumnFrom].Merge = ColumnMergeEnum.Free;
-					_split.DisplayColumns[item.ColumnTo].Merge = ColumnMergeEnum.Free;
+					// Every grid column the merged range covers gets free merging.
+					for (int i = item.ColumnFrom; i <= item.ColumnTo && i < _split.DisplayColumns.Count; i++)
+						_split.DisplayColumns[i].Merge = ColumnMergeEnum.Free;
 				}
 
 			}
 			finally
             {
-				// Runs even when loading fails, so updates resume and the cursor is restored.
+				// Runs even when loading fails, so the error handler goes, updates resume and the
+				// cursor is restored.
+				_grid.Error -= new ErrorEventHandler(_grid_Error);
 				_grid.EndUpdate();
 				if (frm != null)
 					frm.Cursor = c;
@@ -357,7 +365,7 @@ namespace C1.Win.C1TrueDBGrid.Excel
 							_firstVisibleCol = i;
 					}
 					if (displayCol.Frozen)
-						frozenCol = i;
+						frozenCol = i + 1;
 					_mergeList.Add(-1);
 				}
 				if (_firstVisibleCol == -1)
