@@ -10,6 +10,7 @@ using C1.ZenraFen;
 using C1.ZenraFen.Tokens;
 using Xunit;
 using BiffReader = P389_C1ZenraFen::C1.ZenraFen.BiffReader;
+using ShapeCollection = P389_C1ZenraFen::C1.ZenraFen.ShapeCollection;
 
 namespace NetFx.Tests
 {
@@ -94,6 +95,43 @@ namespace NetFx.Tests
         {
             Assert.Equal("40000", BiffFormula.ToString(BiffFormula.Parse(new byte[] { 0x1E, 0x40, 0x9C }, null)));   // ptgInt is unsigned
             Assert.Equal("\"café\"", BiffFormula.ToString(BiffFormula.Parse(new byte[] { 0x17, 4, 0, 0x63, 0x61, 0x66, 0xE9 }, null)));   // one-byte (Latin-1) text
+        }
+
+        [Fact]
+        public void Formula_ChoicesAndPercentKeepTheirTokens()
+        {
+            // a choice of more than one token keeps them together before its goto, as Excel lays it out:
+            // index, choose table (offsets to each choice and to the end), 1 2 +, goto, 3, goto, CHOOSE
+            byte[] data = BiffFormula.ToArray(BiffFormula.ToStack(null, "CHOOSE(2,1+2,3)", FormulaType.Cell));
+            Assert.Equal(new byte[] { 0x1E, 2, 0, 0x19, 0x04, 2, 0, 6, 0, 17, 0, 24, 0, 0x1E, 1, 0, 0x1E, 2, 0, 0x03,
+                0x19, 0x08, 10, 0, 0x1E, 3, 0, 0x19, 0x08, 3, 0, 0x42, 3, 100, 0 }, data.Skip(2).ToArray());
+            foreach (string text in new[] { "CHOOSE(2,1+2,3)", "CHOOSE(2,SUM(1,2),3)" })
+            {
+                data = BiffFormula.ToArray(BiffFormula.ToStack(null, text, FormulaType.Cell));
+                Assert.Equal(text, BiffFormula.ToString(BiffFormula.Parse(data.Skip(2).ToArray(), null)));
+            }
+
+            // a percent with no constant below it keeps the tokens it looked through
+            data = BiffFormula.ToArray(BiffFormula.ToStack(null, "PI()+PI()%", FormulaType.Cell));
+            Assert.StartsWith("PI()+PI()", BiffFormula.ToString(BiffFormula.Parse(data.Skip(2).ToArray(), null)));
+        }
+
+        [Fact]
+        public void Shapes_ReadAndRemoved()
+        {
+            // two new pictures both have the id -1: removing the second leaves the first
+            var shapes = new ShapeCollection(null);
+            var first = new XLPictureShape(new System.Drawing.Bitmap(1, 1));
+            var second = new XLPictureShape(new System.Drawing.Bitmap(1, 1));
+            shapes.Add(first);
+            shapes.Add(second);
+            Assert.True(shapes.Remove(second));
+            Assert.Same(first, Assert.Single(shapes.Cast<XLShape>()));
+
+            // a fill opacity stored as 65536 is fully opaque
+            var opaque = new XLPictureShape(new System.Drawing.Bitmap(1, 1));
+            opaque.ParseProperties(new System.Collections.Hashtable { { (ushort)386, 65536 } });
+            Assert.Equal(65536, opaque.FillOpacity);
         }
 
         [Fact]
