@@ -505,6 +505,7 @@ namespace C1.WPF.ListView
             // Paired with the removal in FinalizeUI, which runs before the next template's parts
             // are fetched.
             _elementCheckBox.Click += _elementCheckBox_Click;
+            _elementCheckBox.IsChecked = IsSelected;
         }
 
         private void FinalizeUI()
