@@ -635,12 +635,13 @@ namespace C1.WPF.ListView
             {
                 if (item is ListViewItem lvItem)
                 {
+                    var lvIndex = TotalItems.IndexOf(lvItem);
                     foreach (int key in UsedItems.Keys)
                     {
-                        if (UsedItems[key].Content.Equals(lvItem.Content))
+                        if (UsedItems[key].Content.Equals(lvItem.Content) && (lvIndex < 0 || lvIndex == key))
                             return key;
                     }
-                    return TotalItems.IndexOf(lvItem);
+                    return lvIndex;
                 }
                 foreach (int key in UsedItems.Keys)
                 {
