@@ -988,6 +988,8 @@ namespace C1.WPF.ListView
 
 		protected override Size ArrangeOverride(Size finalSize)
 		{
+			if (Owner == null)
+				return finalSize;
 
 			double sizeX, sizeY;
 			var isFixedItemWidth = !double.IsNaN(ItemWidth);
