@@ -784,6 +784,7 @@ namespace C1.Xaml.PdfViewer
                         byte gray = (byte)(buf >> (bitpos - iBpc));
                         buf ^= gray << (bitpos - iBpc);
                         bitpos -= iBpc;
+                        gray = (byte)(gray * 255 / ((1 << iBpc) - 1));
                         if (isBlack)
                             gray = (byte)(255 ^ gray);
                         Color c = Color.FromArgb(255, gray, gray, gray);
@@ -848,7 +849,7 @@ namespace C1.Xaml.PdfViewer
                 WriteableBitmap bmp = CreateBitmap(width, height);
                 Stream s = bmp.PixelBuffer.AsStream();
                 byte[] buffer = new byte[s.Length];
-                double max = 255.0 / (Math.Pow(2, iBpc) - 1);
+                double max = 255.0 / (Math.Pow(2, Math.Min(iBpc, 8)) - 1);
                 List<object> decode = null;
                 List<byte> decodeByteVals = null;
                 object oDecode = obj.GetValue("/Decode");
@@ -875,17 +876,18 @@ namespace C1.Xaml.PdfViewer
                     int buf = 0;
                     for (int x = 0; x < width; ++x)
                     {                        
-                        if (bitpos < iBpc)
+                        while (bitpos < iBpc)
                         {
                             buf <<= 8;
                             buf |= data.ReadByte();
                             bitpos += 8;
                         }
-                        byte gray = (byte)(buf >> (bitpos - iBpc));
-                        buf ^= gray << (bitpos - iBpc);
+                        int sample = buf >> (bitpos - iBpc);
+                        buf ^= sample << (bitpos - iBpc);
                         bitpos -= iBpc;
-                        if (decodeByteVals != null)
-                            gray = decodeByteVals[gray];
+                        byte gray = (byte)(iBpc > 8 ? sample >> (iBpc - 8) : sample);
+                        if (decodeByteVals != null && decodeByteVals.Count >= 2)
+                            gray = (byte)(decodeByteVals[0] * ((1 << Math.Min(iBpc, 8)) - 1) + gray * (decodeByteVals[1] - decodeByteVals[0]));
                         gray = (byte)(gray * max);
 
                         Color c = mask ? Color.FromArgb(gray, 255, 255, 255) : Color.FromArgb(255, gray, gray, gray);
