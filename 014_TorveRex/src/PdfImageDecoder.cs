@@ -441,7 +441,7 @@ internal static class PdfImageDecoder
                         }
                         byte alpha = Alpha(r, g, b1, mask);
 
-                        image.SetPixel(j, i1, C1.Win.Interop.C1Colors.FromArgb(alpha, r, g, b1));
+                        image.SetPixel(j, i1, C1.Win.Interop.C1Colors.FromArgb(alpha, (byte)(r * 255 / hexA), (byte)(g * 255 / hexA), (byte)(b1 * 255 / hexA)));
                     }
 
                     // Move onto the next line. A line must start with a new byte.
@@ -726,7 +726,7 @@ internal static class PdfImageDecoder
             if (col != null && col.Count == 4 && object.Equals(col[0], "/Indexed") && object.Equals(col[1], "/DeviceRGB") && object.Equals(col[2], "1"))
             {
                 indexedRgb = true;
-                buf = col[3] as byte[];
+                buf = col[3] as byte[] ?? (col[3] as PdfObject)?.GetDecodedBytes();
             }
             else if (cs != null && cs is string)
             {
@@ -1011,6 +1011,7 @@ internal static class PdfImageDecoder
                     byte index = (byte)(source >> sourceBits - bitsPerComponent);
                     source = source ^ (index << (sourceBits - bitsPerComponent));
                     sourceBits -= bitsPerComponent;
+                    index = (byte)(index * 255 / ((1 << bitsPerComponent) - 1));
 
                     if (isBlack)
                     {
@@ -1112,7 +1113,7 @@ internal static class PdfImageDecoder
 
         if (csString == "/DeviceGray" | isMask)
         {
-            double coeff = 255.0 / (Math.Pow(2, bitsPerComponent) - 1);
+            double coeff = 255.0 / (Math.Pow(2, Math.Min(bitsPerComponent, 8)) - 1);
 
             System.Collections.Generic.List<object> decodeList = null;
             System.Collections.Generic.List<byte> doInverse = null;
@@ -1142,7 +1143,7 @@ internal static class PdfImageDecoder
                 int sourceBits = 0;
                 for (int j = 0; j < width; j++)
                 {
-                    if (sourceBits < bitsPerComponent)
+                    while (sourceBits < bitsPerComponent)
                     {
                         source <<= 8;
                         source |= da.ReadByte();
@@ -1150,13 +1151,14 @@ internal static class PdfImageDecoder
                     }
 
                     // Shift the bits
-                    byte index = (byte)(source >> sourceBits - bitsPerComponent);
-                    source = source ^ (index << (sourceBits - bitsPerComponent));
+                    int sample = source >> sourceBits - bitsPerComponent;
+                    source = source ^ (sample << (sourceBits - bitsPerComponent));
                     sourceBits -= bitsPerComponent;
+                    byte index = (byte)(bitsPerComponent > 8 ? sample >> (bitsPerComponent - 8) : sample);
 
-                    if (doInverse != null && doInverse.Contains(index))
+                    if (doInverse != null && doInverse.Count >= 2)
                     {
-                        index = doInverse[index];
+                        index = (byte)(doInverse[0] * ((1 << Math.Min(bitsPerComponent, 8)) - 1) + index * (doInverse[1] - doInverse[0]));
                     }
 
                     // Convert to RGB
