@@ -33,8 +33,8 @@ internal class FontDescriptor2
         Dictionary = props;
         FontName = props.GetName("/FontName");
         FontFamily = props.GetName("/FontFamily");
-        // A stretch name that does not parse, including the leading '/' that PDF names carry,
-        // leaves Stretch null rather than failing.
+        // A stretch name that does not parse, once the leading '/' that PDF names carry is
+        // dropped, leaves Stretch null rather than failing.
         string stretchName = props.GetName("/FontStretch");
         int weight;
         if (string.IsNullOrEmpty(stretchName))
@@ -44,7 +44,7 @@ internal class FontDescriptor2
         else
         {
             PdfFontStretch stretch;
-            if (Enum.TryParse<PdfFontStretch>(stretchName, out stretch))
+            if (Enum.TryParse<PdfFontStretch>(stretchName.TrimStart('/'), out stretch))
             {
                 this.Stretch = stretch;
             }
