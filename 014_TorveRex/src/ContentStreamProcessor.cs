@@ -1142,7 +1142,7 @@ internal abstract class ContentStreamProcessor
             case 180:
                 return new Matrix(-scaleX, 0, 0, scaleY, bounds.Width * scaleX, 0);
             case 270:
-                return new Matrix(0, -scaleX, -scaleY, 0, bounds.Width * scaleX, bounds.Height * scaleY);
+                return new Matrix(0, -scaleX, -scaleY, 0, bounds.Height * scaleY, bounds.Width * scaleX);
             default:
                 return new Matrix(scaleX, 0, 0, -scaleY, 0, bounds.Height * scaleY);
         }
