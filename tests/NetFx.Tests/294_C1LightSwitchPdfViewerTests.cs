@@ -26,6 +26,15 @@ public class C1LightSwitchPdfViewer294Tests
         Assert.Same(q1, reports.FindOrAdd("/Sales/2020/Q1", ItemTypeEnum.Report));
     }
 
+    // a folder made on the way to a report is a folder with its own path, found by path and type
+    [Fact]
+    public void FoldersMadeForAReportAreFoundByPath()
+    {
+        var reports = new ReportItemList();
+        reports.FindOrAdd("/Sales/Q1", ItemTypeEnum.Report);
+        Assert.Same(reports[0], reports.FindByPath("/Sales", ItemTypeEnum.Folder));
+    }
+
     // only reports and folders go into the tree
     [Fact]
     public void FindOrAddSkipsOtherCatalogItems()
@@ -52,6 +61,26 @@ public class C1LightSwitchPdfViewer294Tests
 
             Assert.Equal(new[] { "Rate", "Rate" }, new[] { values[0].Name, values[1].Name });
             Assert.Equal(new[] { "1.5", "3" }, new[] { values[0].Value, values[1].Value });
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = old;
+        }
+    }
+
+    // values sent in the invariant form read back the same in a culture that writes 1,5 and puts the day first
+    [Fact]
+    public void InvariantValuesReadBackInTheUsersCulture()
+    {
+        var old = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var rate = new RsParameter { Name = "Rate", Type = ParameterTypeEnum.Float };
+            var day = new RsParameter { Name = "Day", Type = ParameterTypeEnum.DateTime };
+            var date = new System.DateTime(2020, 1, 2);
+            Assert.Equal(1.5, ViewerParameter.StringToParameterValue(rate, ViewerParameter.ParameterValueToString(rate, 1.5)));
+            Assert.Equal(date, ViewerParameter.StringToParameterValue(day, ViewerParameter.ParameterValueToString(day, date)));
         }
         finally
         {
