@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using C1.Xaml.Pdf.Reader;
 using C1.Xaml.PdfViewer;
 using Xunit;
@@ -50,5 +51,25 @@ public class UwpPdfReaderAnnotationTests
         var parser = Open();
         Assert.Null(PdfAnnotationBase.Parse(parser.Objects[7]));
         Assert.Null(PdfAnnotationBase.Parse(parser.Objects[8]));
+    }
+}
+
+// 291's name tree reader (PdfNameDict): a leaf's /Names list is read as key/value pairs.
+public class UwpPdfReaderNameTreeTests
+{
+    [Fact]
+    public void ReadsALeafsKeysAndValuesInPairs()
+    {
+        var parser = new PdfParser();
+        parser.Parse(new MemoryStream(UwpPdfFile.Write(
+            "<< /Type /Catalog /Pages 2 0 R /Names 3 0 R >>",
+            "<< /Type /Pages /Kids [5 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+            "<< /URLS 4 0 R >>",
+            "<< /Names [(home) (https://example.org/) (help) (https://example.org/help)] >>",
+            "<< /Type /Page /Parent 2 0 R >>")));
+
+        var tree = new PdfNameDict(parser.Objects[3].Dictionary).GetNameTree("/URLS");
+
+        Assert.Equal(new[] { "help", "home" }, tree.Keys.OrderBy(k => k));
     }
 }
