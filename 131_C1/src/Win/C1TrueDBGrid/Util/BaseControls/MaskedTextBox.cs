@@ -63,11 +63,9 @@ namespace C1.Win.C1TrueDBGrid.Util.BaseControls {
               _maskprovider.ResetOnSpace = false;
 
               // Load current text into the masked text provider
-              string currentText = Text;
+              string currentText = base.Text;
               if (currentText.Length > 0)
               {
-                 // Text still returns the unmasked window text here only if the mask was empty
-                 // before; otherwise it returns the old provider's string.
                  _maskprovider.Set(currentText);
                  base.Text = _maskprovider.ToString(true, true);
               }
@@ -527,9 +525,8 @@ namespace C1.Win.C1TrueDBGrid.Util.BaseControls {
 				SetWindowText(_maskprovider.ToString(true, true), true, false);
 			_caretTestPos = startPosition;
 			SelectionStart = startPosition;
-			// After a replace the selection spans from the end of the new text to the end of the
-			// control.
-			SelectionLength = _maskprovider.Length;
+			// After a replace the caret sits at the end of the new text with nothing selected.
+			SelectionLength = 0;
 		}
         #endregion
         
@@ -660,7 +657,7 @@ namespace C1.Win.C1TrueDBGrid.Util.BaseControls {
 		protected override void WndProc(ref Message m)
 		{
 			// Specifically handle the WM_PASTE messages.
-			if(m.Msg == C1.Util.Win32.WM_PASTE && Mask.Length > 0)
+			if(m.Msg == C1.Util.Win32.WM_PASTE && Mask.Length > 0 && ReadOnly == false)
 			{
 				WmPaste();
 				return;
