@@ -111,9 +111,11 @@ namespace C1.Win.C1TrueDBGrid.Util
 				Object o = null;
 				if(context != null)
 				{
-					// With a context, the instance comes from the context's service lookup and may
-					// be null, which would fail at the reflection calls below.
+					// With a context, the instance comes from the context's service lookup; when it
+					// supplies none, a new instance is used instead.
 					o = context.GetService(typeof(GridLines));
+					if(o == null)
+						o = new GridLines();
 				}else{
 					o = new GridLines();
 				}
