@@ -39,6 +39,7 @@ namespace C1.Win.C1TrueDBGrid
 			m_endRow = other.m_endRow;
 			m_data = other.m_data;
 			m_level = other.m_level;
+			_rowType = other._rowType;
 			m_rows = new BaseGrid.ViewRowList(null, other.m_rows);
 			_opened = other.Opened;
 		}
