@@ -92,6 +92,26 @@ namespace NetFx.Tests
             Assert.Equal(new GridLines().Style, ((GridLines)conv.ConvertFromString("")).Style);
         }
 
+        // a property grid's context: its services hold no GridLines
+        private class GridContext : ITypeDescriptorContext
+        {
+            public IContainer Container { get { return null; } }
+            public object Instance { get { return null; } }
+            public PropertyDescriptor PropertyDescriptor { get { return null; } }
+            public bool OnComponentChanging() { return true; }
+            public void OnComponentChanged() { }
+            public object GetService(Type serviceType) { return null; }
+        }
+
+        [Fact]
+        public void ColumnDividerLinesTypedInThePropertyGridAreRead()
+        {
+            TypeConverter conv = TypeDescriptor.GetConverter(typeof(GridLines));
+            var back = (GridLines)conv.ConvertFrom(new GridContext(), null, "64, 64, 64,Double");
+            Assert.Equal(Color.FromArgb(64, 64, 64).ToArgb(), back.Color.ToArgb());
+            Assert.Equal(LineStyleEnum.Double, back.Style);
+        }
+
         private static object ValueEditor(Control control, Type type)
         {
             Type t = typeof(GridLines).Assembly.GetType("C1.Win.C1TrueDBGrid.ConditionValueEditor");
@@ -241,6 +261,19 @@ namespace NetFx.Tests
                 MethodInfo match = t.GetMethod("charMatch", BindingFlags.Instance | BindingFlags.NonPublic);
                 Assert.True((bool)match.Invoke(box, new object[] { '7', 0 }));
                 Assert.False((bool)match.Invoke(box, new object[] { 'x', 0 }));   // a digit slot refuses a letter
+            }
+        }
+
+        [Fact]
+        public void MaskedCellEditorKeepsItsTextUnderANewMask()
+        {
+            using (var box = (TextBox)Activator.CreateInstance(Grid.GetType("C1.Win.C1TrueDBGrid.Util.BaseControls.MaskedTextBox"), true))
+            {
+                PropertyInfo mask = box.GetType().GetProperty("Mask");
+                box.Text = "5551234";
+                // the text the box holds goes through the mask it is given
+                mask.SetValue(box, "000-0000");
+                Assert.Equal("555-1234", box.Text);
             }
         }
 
