@@ -76,7 +76,7 @@ namespace C1.WPF.ListView
                 // realized. Both are clamped to at least 1 so the index arithmetic never divides
                 // by zero.
                 _rows = Math.Max(1, (int)Math.Floor(Viewport.Height / ActualItemHeight));
-                _columns = Math.Max(1, (int)Math.Ceiling(Viewport.Width / ActualItemWidth));
+                _columns = Math.Max(1, (int)Math.Ceiling((viewportStart % ActualItemWidth + Viewport.Width) / ActualItemWidth));
                 // The first realized index is the first visible column times the rows per column.
                 // Example: Left 320, tile width 150, 3 rows gives column 2 and start index 6.
                 startIndex = (int)Math.Floor(viewportStart / ActualItemWidth) * _rows;
@@ -85,7 +85,7 @@ namespace C1.WPF.ListView
             {
                 // Vertical growth mirrors the horizontal case: columns are the whole tiles that
                 // fit the width, and rows round up to cover a partly visible last row.
-                _rows = Math.Max(1, (int)Math.Ceiling(Viewport.Height / ActualItemHeight));
+                _rows = Math.Max(1, (int)Math.Ceiling((viewportStart % ActualItemHeight + Viewport.Height) / ActualItemHeight));
                 _columns = Math.Max(1, (int)Math.Floor(Viewport.Width / ActualItemWidth));
                 startIndex = (int)Math.Floor(viewportStart / ActualItemHeight) * _columns;
             }
