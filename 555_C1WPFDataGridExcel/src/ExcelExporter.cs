@@ -870,7 +870,7 @@ namespace C1.WPF.DataGrid.Excel
 				{
 					// Compute the Rich Text representation so that the aggregate
 					// shows fine in Excel, and the linebreaks are honored
-					sb.Insert(0, @"{\rtf1}\pard ");
+					sb.Insert(0, @"{\rtf1\pard ").Append("}");
 				}
 				string text = sb.ToString();
 
