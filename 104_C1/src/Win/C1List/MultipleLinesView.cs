@@ -646,7 +646,7 @@ namespace C1.Win.C1List
 			}
 			
 			// Turns a record height into a single sub-row height.
-			height = (height / SubRows - ( (SubRows - 1) * RowDivider.Width));
+			height = (height - SubRows * RowDivider.Width) / SubRows;
 			m_owner._rowHeight = height;
 		}
 		
