@@ -61,7 +61,7 @@ internal class PdfNameTree
             System.Collections.Generic.List<object> names = pdfNameNode.GetList("/Names");
             if (names != null)
             {
-                for (int i = 0; i < names.Count; i++)
+                for (int i = 0; i + 1 < names.Count; i += 2)
                 {
                     string name = names[i] as string;
                     if (name == null)
@@ -75,7 +75,7 @@ internal class PdfNameTree
                     }
                     if (!string.IsNullOrEmpty(name))
                     {
-                        foundNames.Add(name, names[i + 1]);
+                        foundNames[name] = names[i + 1];
                     }
                 }
             }
