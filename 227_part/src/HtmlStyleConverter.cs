@@ -683,9 +683,7 @@ internal class HtmlStyleConverter
                 {
                     case ImageAlignment.LeftTop:
                     case ImageAlignment.LeftBottom:
-                        // Left column values map to CenterTop here, not to LeftCenter, so the
-                        // column is not kept for them.
-                        return ImageAlignment.CenterTop;
+                        return ImageAlignment.LeftCenter;
                     case ImageAlignment.CenterTop:
                     case ImageAlignment.CenterBottom:
                         return ImageAlignment.CenterCenter;
