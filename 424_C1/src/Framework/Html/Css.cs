@@ -1103,12 +1103,11 @@ namespace C1.Framework.Html
                     }
                 }
 
-                // #rgb is handled as #r0g0b0
+                // #rgb is handled as #rrggbb
                 if (value.Length == 4 && value[0] == '#') //#rgb
                 {
-                    // Each digit gets a zero appended, so "#f80" becomes "#f08000" before
-                    // conversion.
-                    value = string.Format("#{0}0{1}0{2}0", value[1], value[2], value[3]);
+                    // Each digit is doubled, so "#f80" becomes "#ff8800" before conversion.
+                    value = string.Format("#{0}{0}{1}{1}{2}{2}", value[1], value[2], value[3]);
                 }
 
                 try
