@@ -42,15 +42,16 @@ namespace C1.Win.C1Sizer.Localization
         if (resourceCulture == null)
         {
           resourceCulture = System.Globalization.CultureInfo.CurrentUICulture;
-          // Any culture outside Korean, Chinese or English falls back to Japanese, so a German or
-          // French UI resolves to "ja" rather than to the thread's own culture.
-          if (!resourceCulture.Name.StartsWith("ko") &&
+          // Any culture outside Japanese, Korean, Chinese or English falls back to the invariant
+          // culture.
+          if (!resourceCulture.Name.StartsWith("ja") &&
+            !resourceCulture.Name.StartsWith("ko") &&
             !resourceCulture.Name.StartsWith("zh") &&
             !resourceCulture.Name.StartsWith("en"))
           {
             // The check is a plain prefix test on the culture name, so "en-US", "zh-Hant" and
             // "ko-KR" all pass unchanged.
-            resourceCulture = new System.Globalization.CultureInfo("ja");
+            resourceCulture = System.Globalization.CultureInfo.InvariantCulture;
           }
         }
         return resourceCulture;
