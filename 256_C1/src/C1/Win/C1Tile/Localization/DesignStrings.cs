@@ -42,8 +42,8 @@ namespace C1.Win.C1Tile.Localization
 					_ci = System.Globalization.CultureInfo.CurrentUICulture;
 					// Prefix checks on the culture name, so for example "en-GB" and "zh-Hant" both
 					// count as supported.
-					if (!_ci.Name.StartsWith("ko") && !_ci.Name.StartsWith("zh") && !_ci.Name.StartsWith("en"))
-						_ci = new CultureInfo("ja"); // the Japanese language
+					if (!_ci.Name.StartsWith("ja") && !_ci.Name.StartsWith("ko") && !_ci.Name.StartsWith("zh") && !_ci.Name.StartsWith("en"))
+						_ci = CultureInfo.InvariantCulture;
 				}
 				return _ci;
 			}
