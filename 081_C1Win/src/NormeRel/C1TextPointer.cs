@@ -730,7 +730,11 @@ namespace C1.Win.NormeRel
                 // A colgroup is stepped over so the descent enters table content rather than
                 // column definitions.
                 if (enteredParentNode != null && string.Compare(enteredParentNode.Name, "colgroup", true) == 0)
+                {
                     enteredParentNode = enteredParentNode.NextSibling;
+                    if (enteredParentNode == null)
+                        break;
+                }
 
                 visitedElement = enteredParentNode;
                 enteredParentNode = enteredParentNode.FirstChild;
