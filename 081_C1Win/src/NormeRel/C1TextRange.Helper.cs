@@ -353,6 +353,7 @@ namespace C1.Win.NormeRel
                     // outermost ancestor ends up on top, so popping walks all parts downward in
                     // step.
                     List<Stack<XmlNode>> scope = new List<Stack<XmlNode>>();
+                    XmlNode top = null;
                     foreach (Range range in _subRanges)
                     {
                         XmlNode curScope = GetCurrentScope(range);
@@ -364,12 +365,15 @@ namespace C1.Win.NormeRel
                                 fillStack.Push(curScope);
                                 curScope = curScope.ParentNode;
                             }
+                            if (scope.Count == 0)
+                                top = curScope;
                             scope.Add(fillStack);
                         }
                     }
                     // Starts from the parent of the first part's outermost ancestor below body, so
-                    // at least that level is returned when the parts share nothing deeper.
-                    result = scope[0].Peek().ParentNode;
+                    // at least that level is returned when the parts share nothing deeper; a first
+                    // part whose scope is body itself starts from body.
+                    result = scope[0].Count > 0 ? scope[0].Peek().ParentNode : top;
                     while (scope[0].Count > 0)
                     {
                         XmlNode current = scope[0].Pop();
