@@ -79,9 +79,8 @@ namespace C1.Win.NormeRel.Internal
                 markupPointerCaret,
                 tmpRange);
 
-            // The caret direction decides which end of the range the collapse keeps. A direction
-            // of 2 keeps the start; any other value keeps the end.
-            tmpRange.collapse(_caretDirection == 2);
+            // The range collapses to its end, which is the caret, whatever the caret direction.
+            tmpRange.collapse(false);
             // move returns a negative count when moving backwards, so negating it gives the
             // offset. For example, if it moves -42 characters, the offset is 42.
             _offset = -tmpRange.move("character", -Int32.MaxValue);
