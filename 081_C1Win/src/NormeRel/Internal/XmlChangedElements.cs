@@ -527,17 +527,24 @@ namespace C1.Win.NormeRel.Internal
 
                                     // If pasting into a text range fails or no range exists,
                                     // inserts fall back to insertAdjacentHTML on the anchor and
-                                    // changes fall back to setting innerHTML.
+                                    // changes fall back to setting innerHTML, or outerHTML for
+                                    // tables, maps and objects, whose string is their outer markup.
                                     if (!success)
                                     {
                                         // paste html text with inserted insertAdjacentHTML
                                         if (nodeAction.Action == XmlNodeChangedAction.Insert)
                                         {
-                                            IHTMLElement parentElement = htmlElement.parentElement;
-                                            htmlElement.insertAdjacentHTML(nodeAction.InsertWhere, nodeAction.HTMLString);
+                                            try
+                                            {
+                                                IHTMLElement parentElement = htmlElement.parentElement;
+                                                htmlElement.insertAdjacentHTML(nodeAction.InsertWhere, nodeAction.HTMLString);
 
-                                            if (parentElement != null)
-                                                _browser.AddElementEventHandler(parentElement, true);
+                                                if (parentElement != null)
+                                                    _browser.AddElementEventHandler(parentElement, true);
+                                            }
+                                            catch (System.Runtime.InteropServices.COMException)
+                                            {
+                                            }
                                         }
                                         else
                                         {
@@ -545,8 +552,18 @@ namespace C1.Win.NormeRel.Internal
                                             try
                                             {
                                                 _browser.RemoveElementEventHandler(htmlElement, true);
-                                                htmlElement.innerHTML = nodeAction.HTMLString;
-                                                _browser.AddElementEventHandler(htmlElement, true);
+                                                if (nodeAction.IsSolidNode())
+                                                {
+                                                    IHTMLElement parentElement = htmlElement.parentElement;
+                                                    htmlElement.outerHTML = nodeAction.HTMLString;
+                                                    if (parentElement != null)
+                                                        _browser.AddElementEventHandler(parentElement, true);
+                                                }
+                                                else
+                                                {
+                                                    htmlElement.innerHTML = nodeAction.HTMLString;
+                                                    _browser.AddElementEventHandler(htmlElement, true);
+                                                }
                                             }
                                             catch (System.Runtime.InteropServices.COMException)
                                             {
