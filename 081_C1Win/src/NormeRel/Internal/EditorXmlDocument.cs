@@ -239,7 +239,7 @@ namespace C1.Win.NormeRel.Internal
 				XmlNode headElement = XmlNodeHelper.GetHeadElement(_xmlDocument);
 				if ((headElement == null) && (headElementCopy != null))
 				{
-					_xmlDocument.DocumentElement.PrependChild(headElementCopy);
+					_xmlDocument.DocumentElement.PrependChild(headElementCopy.CloneNode(true));
 				}
 				else if ((headElement != null) && (headElementCopy == null))
 				{
