@@ -153,10 +153,12 @@ namespace C1.Win.NormeRel.Internal
                 {
                     if(string.Equals(item.Value, value, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        // The text and selection changes raise TextChanged, which raises the
-                        // change notification, so one set may notify more than once.
-                        _comboBoxStyleProperty.Text = null;
-                        _comboBoxStyleProperty.SelectedItem = item;
+                        // Only what differs is set, so the box never passes through an empty
+                        // text and an unchanged value raises no change notification.
+                        if (_comboBoxStyleProperty.SelectedItem != item)
+                            _comboBoxStyleProperty.SelectedItem = item;
+                        if (_comboBoxStyleProperty.Text != item.ToString())
+                            _comboBoxStyleProperty.Text = item.ToString();
                         wasFound = true;
                         break;
                     }
