@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
 using C1.Win.NormeRel.Internal.HTML;
 using static C1.Win.Xhtml.Const;
 
@@ -27,6 +28,9 @@ namespace C1.Win.NormeRel.Internal
 		private readonly Color HoverColor = Color.FromArgb(181, 8, 46);
 		private readonly Char DateTimeSeparator = '|';
 		private readonly Char[] DateTimePartSeparators = new Char[] { '-', ':', '.' };
+
+		[DllImport("gdi32.dll")]
+		private static extern bool DeleteObject(IntPtr hObject);
 
 		private CommentSupport _parent;
 		private C1WebBrowserBase _browser;
@@ -199,12 +203,23 @@ namespace C1.Win.NormeRel.Internal
 				// which differs from the check used to choose elements for drawing.
 				if ((element == _selectedComment || element == _hoverComment) && _parent.IsCommentElement(element, false))
 				{
-					g.DrawImage(Image.FromHbitmap(Resources.Resources.comment_reply_16x16.GetHbitmap()),
-						CorrectRect(replyRect, leftBounds, topBounds),
-						0, 0,
-						16, 16,
-						GraphicsUnit.Pixel,
-						_replyButtonAttrs);
+					IntPtr hReplyBitmap = Resources.Resources.comment_reply_16x16.GetHbitmap();
+					try
+					{
+						using (Image replyImage = Image.FromHbitmap(hReplyBitmap))
+						{
+							g.DrawImage(replyImage,
+								CorrectRect(replyRect, leftBounds, topBounds),
+								0, 0,
+								16, 16,
+								GraphicsUnit.Pixel,
+								_replyButtonAttrs);
+						}
+					}
+					finally
+					{
+						DeleteObject(hReplyBitmap);
+					}
 
 					if (element == _hoverComment && _showReplyButtonTooltip)
 					{
