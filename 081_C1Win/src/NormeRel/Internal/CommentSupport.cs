@@ -402,14 +402,20 @@ namespace C1.Win.NormeRel.Internal
 				if (existingTransaction == false)
 					_editor.BeginTransaction(Strings.Transactions.AddComment);
 
-				// remove all start markers:
+				// remove all start markers (the query's list is read lazily, so it is copied
+				// before any marker leaves the document):
+				List<XmlElement> markers = new List<XmlElement>();
 				foreach (XmlElement marker in GetStartMarkers())
 				{
-					XmlNodeHelper.RemoveNode(marker);
+					markers.Add(marker);
 				}
 
 				// remove all end markers:
 				foreach (XmlElement marker in GetEndMarkers())
+				{
+					markers.Add(marker);
+				}
+				foreach (XmlElement marker in markers)
 				{
 					XmlNodeHelper.RemoveNode(marker);
 				}
@@ -1229,6 +1235,7 @@ namespace C1.Win.NormeRel.Internal
 						CreateMarker(lastRange.EndPosition, Const.IDs.CommentMarkerEndPrefix + _currentID.ToString(), false);
 					}
 					CreateMarker(lastRange.StartPosition, Const.IDs.CommentMarkerPrefix + _currentID.ToString(), true);
+					_currentID++;
 				}
 				
 				// set comment text
@@ -1759,7 +1766,10 @@ namespace C1.Win.NormeRel.Internal
 			// Reaching the body means no comment encloses the element, so null is returned.
 			if (currentElement.tagName.ToLowerInvariant() == "body")
 			{
-				Common.ReleaseComObject(currentElement);
+				if (currentElement != element)
+				{
+					Common.ReleaseComObject(currentElement);
+				}
 				return null;
 			}
 
