@@ -328,9 +328,15 @@ namespace C1.Win.NormeRel.Internal
 			{
 				if (!tr)
 					m_owner.BeginTransaction(Strings.Transactions.AddComment);
+				List<XmlNode> beginMarkers = new List<XmlNode>();
 				foreach (XmlNode o in GetBeginMarkers())
+					beginMarkers.Add(o);
+				foreach (XmlNode o in beginMarkers)
 					XhtmlDomHelpers.RemoveNodeAndNormalize(o);
+				List<XmlNode> endMarkers = new List<XmlNode>();
 				foreach (XmlNode o in GetEndMarkers())
+					endMarkers.Add(o);
+				foreach (XmlNode o in endMarkers)
 					XhtmlDomHelpers.RemoveNodeAndNormalize(o);
 				XmlNode container = GetCommentContainer(false);
 				if (container != null)
