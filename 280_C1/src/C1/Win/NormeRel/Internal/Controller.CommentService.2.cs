@@ -1341,7 +1341,8 @@ namespace C1.Win.NormeRel.Internal
 
 			if (parentElement.tagName.ToLowerInvariant() == "body")
 			{
-				ComHelper.Release(parentElement);
+				if (parentElement != element)
+					ComHelper.Release(parentElement);
 				return null;
 			}
 			return parentElement;
