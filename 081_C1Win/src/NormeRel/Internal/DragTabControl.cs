@@ -315,6 +315,10 @@ namespace C1.Win.NormeRel.Internal
 
         public void NextPage()
         {
+            if (TabPages.Count == 0)
+            {
+                return;
+            }
             int initialIndex = SelectedIndex;
             // Wraps past the end to index 0. With no selection the start is -1, so the wrap never
             // returns to -1 and the loop ends only when a visible page is found.
@@ -334,6 +338,10 @@ namespace C1.Win.NormeRel.Internal
 
         public void PreviousPage()
         {
+            if (TabPages.Count == 0)
+            {
+                return;
+            }
             int initialIndex = SelectedIndex;
             // Mirror of NextPage, wrapping from 0 to the last index.
             for (int i = initialIndex - 1; i != initialIndex; i--)
