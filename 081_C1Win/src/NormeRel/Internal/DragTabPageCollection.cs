@@ -62,7 +62,7 @@ namespace C1.Win.NormeRel.Internal
 					return;
 				}
 			}
-			for (int i = selectedIndex; i < Count - 1; i++)
+			for (int i = Math.Max(selectedIndex, 0); i < Count; i++)
 			{
 				if (this[i].TabVisible)
 				{
