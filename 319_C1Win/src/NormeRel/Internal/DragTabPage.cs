@@ -234,6 +234,9 @@ namespace C1.Win.NormeRel.Internal
                         dragTabControl.TabCloseButton.Visible = false;
                     }
                 }
+                if (isSelected) {
+                    font.Dispose();
+                }
             }
         }
 
