@@ -72,7 +72,10 @@ namespace C1.Win.NormeRel.Internal
 			private void ReplaceHead(HTML.IHTMLElement head)
 			{
 				HTML.IHTMLDOMNode htmlHead = head as HTML.IHTMLDOMNode;
+				List<HTML.IHTMLDOMNode> oldChildren = new List<HTML.IHTMLDOMNode>();
 				foreach (HTML.IHTMLDOMNode node in htmlHead.childNodes)
+					oldChildren.Add(node);
+				foreach (HTML.IHTMLDOMNode node in oldChildren)
 					htmlHead.removeChild(node);
 
 				// Editor styles go first, then the document's own head elements, then runtime,
@@ -270,7 +273,7 @@ namespace C1.Win.NormeRel.Internal
 
 		public string Path
 		{
-			get { return _uri != null && _uri.IsFile ? _uri.LocalPath : _uri.ToString();}
+			get { return _uri == null ? string.Empty : _uri.IsFile ? _uri.LocalPath : _uri.ToString();}
 		}
 
 		public Uri Uri
