@@ -203,7 +203,7 @@ namespace C1.Win.NormeRel.Internal
             this.GridLines = true;
             this.HeaderStyle = ColumnHeaderStyle.Nonclickable;
             this.ShowItemToolTips = true;
-            this.View = View.SmallIcon;
+            this.View = View.Details;
             this._contextMenuStrip.ResumeLayout(false);
             this.ResumeLayout(false);
         }
