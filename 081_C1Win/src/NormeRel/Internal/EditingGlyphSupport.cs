@@ -55,10 +55,11 @@ namespace C1.Win.NormeRel.Internal
 		private void Parse()
 		{
 			// Runs only once both Info and Path are set, so either may be assigned first. Each
-			// rerun adds to the same dictionary.
+			// rerun replaces the entries of the last one.
 			if (string.IsNullOrEmpty(_glyphsInfo) || string.IsNullOrEmpty(_glyphsPath))
 				return;
 
+			_tagsResources.Clear();
 			XmlDocument doc = new XmlDocument();
 
 			try
