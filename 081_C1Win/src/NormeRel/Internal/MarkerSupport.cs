@@ -109,15 +109,14 @@ namespace C1.Win.NormeRel.Internal
         }
 
         /// <summary>
-        /// Rebuilds the markers after a marker list or document change by forcing a fresh
-        /// activation. The old cookie is discarded and removeBehavior is not called for it.
+        /// Rebuilds the markers after a marker list or document change: they are turned off,
+        /// which removes the behavior and restores the CSS, and on again.
         /// </summary>
         internal void Refresh()
         {
             if (Active)
             {
-                _isActive = false;
-                _pointerOnMarkerBehavior = 0;
+                Active = false;
                 Active = true;
             }
         }
