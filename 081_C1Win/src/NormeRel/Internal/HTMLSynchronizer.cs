@@ -952,6 +952,7 @@ namespace C1.Win.NormeRel.Internal
 			string htmlText = htmlRange.htmlText;
 			HTMLElement rangeHTMLElement = htmlRange.parentElement();
 			string rangeTagName = rangeHTMLElement.tagName.ToLowerInvariant();
+			bool isCommentOrMarker = CommentSupport.IsCommentOrMarkerElement(rangeHTMLElement);
 			Common.ReleaseComObject(rangeHTMLElement);
 
 			// Fix IDs, etc.
@@ -960,7 +961,7 @@ namespace C1.Win.NormeRel.Internal
 			// Plain text typed inside an element that may hold text needs no correction, and the
 			// method returns early; body and comment elements are still corrected.
 			if (!string.IsNullOrEmpty(htmlText) && !Common.TextContainsTags(htmlText) && _editor.ElementCanContainText(rangeTagName) && 
-				rangeTagName != "body" && !CommentSupport.IsCommentOrMarkerElement(rangeHTMLElement))
+				rangeTagName != "body" && !isCommentOrMarker)
 			{
 				Common.ReleaseComObject(htmlRange);
 				return false;
