@@ -228,8 +228,8 @@ namespace C1.Win.NormeRel.Internal
             if (_browser == null)
                 return;
             // If count goes past the end, redo stops at the last snapshot.
-            int index = ((cursor + count) <= (_snapshots.Count)) ? cursor + count : _snapshots.Count - 1;
-            if (index >= _snapshots.Count) return;
+            int index = ((cursor + count) < (_snapshots.Count)) ? cursor + count : _snapshots.Count - 1;
+            if (index >= _snapshots.Count || index == cursor) return;
             UndoRedoTo(index, false);
         }
 
