@@ -765,4 +765,95 @@ namespace NetFx.Tests
             item.CheckCurrentBookmark();
         }
     }
+
+    // The editor's tab strip, its undo of the head section and its tag glyph table, on plain input.
+    public class NormeRelTabsUndoAndGlyphTests
+    {
+        static readonly Assembly Asm = Assembly.Load("C1.Win.NormeRel.4");
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+
+        // Ctrl+Tab and Ctrl+Shift+Tab on a strip with no pages, and removing a page while no page is selected (all
+        // hidden), leave the strip as it is.
+        [Fact]
+        public void TheTabStripSwitchesAndRemovesPagesWithNoPageSelected()
+        {
+            var stripType = Asm.GetType("C1.Win.NormeRel.Internal.DragTabControl", true);
+            using (var strip = (System.Windows.Forms.Control)Activator.CreateInstance(stripType, true))
+            {
+                stripType.GetMethod("NextPage").Invoke(strip, null);
+                stripType.GetMethod("PreviousPage").Invoke(strip, null);
+
+                var pages = stripType.GetProperty("TabPages").GetValue(strip);
+                var add = pages.GetType().GetMethod("Add", new[] { typeof(string) });
+                var item = pages.GetType().GetProperty("Item");
+                foreach (string text in new[] { "One", "Two", "Three" })
+                    add.Invoke(pages, new object[] { text });
+                for (int i = 0; i < 3; i++)
+                {
+                    var page = item.GetValue(pages, new object[] { i });
+                    page.GetType().GetProperty("TabVisible").SetValue(page, false);
+                }
+                Assert.Equal(-1, stripType.GetProperty("SelectedIndex").GetValue(strip));
+
+                pages.GetType().GetMethod("Remove").Invoke(pages, new[] { item.GetValue(pages, new object[] { 0 }) });
+                Assert.Equal(2, ((System.Collections.ICollection)pages).Count);
+                Assert.Equal(-1, stripType.GetProperty("SelectedIndex").GetValue(strip));
+            }
+        }
+
+        // Undo puts a removed head back from its saved version; editing that head afterwards must not change the
+        // saved version, so the next undo to it brings back the head as it was saved.
+        [Fact]
+        public void UndoingAHeadRemovalTwiceRestoresTheSavedHeadBothTimes()
+        {
+            var docType = Asm.GetType("C1.Win.NormeRel.Internal.EditorXmlDocument", true);
+            var editorDoc = Activator.CreateInstance(docType, Any, null, new object[] { null }, null);
+            docType.GetMethod("Lock", Any).Invoke(editorDoc, null);
+            var doc = (XmlDocument)docType.GetProperty("Document", Any).GetValue(editorDoc);
+            doc.LoadXml("<html><head><title>Saved</title></head><body><p>text</p></body></html>");
+            string version = (string)docType.GetMethod("SaveVersion", Any).Invoke(editorDoc, new object[] { "Edit", true, false });
+            var restore = docType.GetMethod("RestoreVersion", Any);
+
+            doc.DocumentElement.RemoveChild(doc.DocumentElement["head"]);
+            restore.Invoke(editorDoc, new object[] { version });
+            Assert.Equal("Saved", doc.DocumentElement["head"]["title"].InnerText);
+
+            doc.DocumentElement["head"]["title"].InnerText = "Edited";
+            doc.DocumentElement.RemoveChild(doc.DocumentElement["head"]);
+            restore.Invoke(editorDoc, new object[] { version });
+            Assert.Equal("Saved", doc.DocumentElement["head"]["title"].InnerText);
+        }
+
+        // The glyph table is read again when the glyph folder changes: a tag takes the image of the new folder.
+        [Fact]
+        public void TagGlyphsAreReadAgainFromANewFolder()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "nr_glyph_" + Guid.NewGuid().ToString("N"));
+            string first = Path.Combine(root, "first"), second = Path.Combine(root, "second");
+            try
+            {
+                foreach (var dir in new[] { first, second })
+                {
+                    Directory.CreateDirectory(dir);
+                    using (var bmp = new System.Drawing.Bitmap(16, 12))
+                        bmp.Save(Path.Combine(dir, "p.png"), System.Drawing.Imaging.ImageFormat.Png);
+                }
+                var glyphType = Asm.GetType("C1.Win.NormeRel.Internal.EditingGlyphSupport", true);
+                var glyphs = Activator.CreateInstance(glyphType, true);
+                glyphType.GetProperty("Info").SetValue(glyphs,
+                    "<glyphs><glyph><tag-name>p</tag-name><open-tag-image>p.png</open-tag-image></glyph></glyphs>");
+                glyphType.GetProperty("Path").SetValue(glyphs, first);
+                var table = (System.Collections.Generic.Dictionary<string, string>)glyphType.GetField("_tagsResources", Any).GetValue(glyphs);
+                Assert.Contains(Path.Combine(first, "p.png"), table["p"]);
+
+                glyphType.GetProperty("Path").SetValue(glyphs, second);
+                Assert.Single(table);
+                Assert.Contains(Path.Combine(second, "p.png"), table["p"]);
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+    }
 }
