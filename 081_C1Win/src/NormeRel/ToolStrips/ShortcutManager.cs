@@ -92,8 +92,7 @@ namespace C1.Win.NormeRel.ToolStrips
 	}
 
 	/// <summary>
-	/// Several entries may share a command (Copy has Ctrl+C and Ctrl+Shift+Insert), and the same
-	/// key combination may map to more than one command.
+	/// Several entries may share a command (Copy has Ctrl+C and Ctrl+Insert).
 	/// </summary>
 	internal static class ToolStripsShortcutManager
 	{
@@ -108,12 +107,10 @@ namespace C1.Win.NormeRel.ToolStrips
 			Add(Modifiers.Control, Keys.Y, CommandButton.Redo);
 			Add(Modifiers.Control, Keys.A, CommandButton.SelectAll);
 			Add(Modifiers.Control, Keys.C, CommandButton.Copy);
-			Add(Modifiers.ControlShift, Keys.Insert, CommandButton.Copy);
+			Add(Modifiers.Control, Keys.Insert, CommandButton.Copy);
 			Add(Modifiers.Control, Keys.X, CommandButton.Cut);
 			Add(Modifiers.Control, Keys.Delete, CommandButton.Cut);
 			Add(Modifiers.Control, Keys.V, CommandButton.Paste);
-			// Same combination as the Copy entry above, so a single Ctrl+Shift+Insert keystroke
-			// matches both the Copy and the Paste buttons.
 			Add(Modifiers.ControlShift, Keys.Insert, CommandButton.Paste);
 			Add(Modifiers.Control, Keys.Space, CommandButton.ClearFormatting);
 			Add(Modifiers.Control, Keys.F, CommandButton.Find);
