@@ -94,7 +94,7 @@ class FormMenuHelper
     const int DISABLED = 0x00000002;
 
     [DllImport("user32.Dll", EntryPoint = "RemoveMenu")]
-    private static extern IntPtr RemoveMenu(int hMenu, int nPosition, long wFlags);
+    private static extern IntPtr RemoveMenu(int hMenu, int nPosition, int wFlags);
 
     [DllImport("User32.Dll", EntryPoint = "GetSystemMenu")]
     private static extern IntPtr GetSystemMenu(int hWnd, bool bRevert);
@@ -205,7 +205,7 @@ class FormMenuHelper
     /// Field order must match the native TVITEM layout, since the struct is passed by ref to
     /// SendMessage.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Auto)]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
     private struct TreeViewItem
     {
         public int Mask;
