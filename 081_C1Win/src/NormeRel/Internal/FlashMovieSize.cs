@@ -18,7 +18,7 @@ namespace C1.Win.NormeRel.Internal
             byte[] buffer = new byte[17];
             try
             {
-                using (FileStream file = File.Open(fileName, FileMode.Open, FileAccess.Read))
+                using (FileStream file = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     // Flash version 6 stores RECT details at 9th byte, so seek to there from the beginning.                    
                     file.Seek(8, SeekOrigin.Begin);
