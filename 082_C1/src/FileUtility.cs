@@ -166,7 +166,7 @@ internal sealed class FileUtility
 		// The parent folder is created first, so a new document can be saved into a folder that
 		// does not exist yet.
 		string folderPath = Path.GetDirectoryName(file);
-		if (!Directory.Exists(folderPath))
+		if (!string.IsNullOrEmpty(folderPath) && !Directory.Exists(folderPath))
 			Directory.CreateDirectory(folderPath);
 
 		// FileMode.Create truncates an existing file, so a shorter text leaves no tail from the
@@ -597,8 +597,8 @@ internal sealed class FileUtility
 			if (f1.Length != f2.Length)
 				return false;
 
-			FileStream fs1 = new FileStream(file1, FileMode.Open);
-			FileStream fs2 = new FileStream(file2, FileMode.Open);
+			FileStream fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+			FileStream fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 
 			int b1 = fs1.ReadByte();
 			int b2 = fs2.ReadByte();
