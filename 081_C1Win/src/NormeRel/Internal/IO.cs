@@ -280,14 +280,15 @@ namespace C1.Win.NormeRel.Internal
             // contains only the volume --> drop it
             normalized = normalized.Substring(2);
           }
-          else if (Environment.CurrentDirectory.Length < normalized.Length)
+          else if (Environment.CurrentDirectory.Length < normalized.Length
+            && normalized.StartsWith(Environment.CurrentDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
           {
             // we must compute a relative path from the current directory to the path
             normalized = normalized.Substring(Environment.CurrentDirectory.Length + (Environment.CurrentDirectory.EndsWith("\\") ? 0 : 1));
           }
           else
           {
-            // Reached when the result is not longer than the current directory. With C:\work\a,
+            // Reached when the result does not lie under the current directory. With C:\work\a,
             // ..\x resolves to C:\work\x and the shell gives ..\x.
             StringBuilder relative = new StringBuilder(MAX_PATH);
             PathRelativePathTo(relative, Environment.CurrentDirectory, FILE_ATTRIBUTE_DIRECTORY, normalized, FILE_ATTRIBUTE_DIRECTORY);
