@@ -339,7 +339,8 @@ internal class ShellPathUtilities
 					// leading slash; simply remove drive
 					correctedPath = correctedPath.Substring(2);
 				}
-				else if (Environment.CurrentDirectory.Length < correctedPath.Length)
+				else if (Environment.CurrentDirectory.Length < correctedPath.Length
+					&& correctedPath.StartsWith(Environment.CurrentDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
 				{
 					// Skips the current directory plus its separator; e.g. "C:\w" with
 					// "C:\w\f.txt" gives pos 5 and "f.txt".
