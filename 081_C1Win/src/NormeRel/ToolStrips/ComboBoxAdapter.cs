@@ -445,8 +445,8 @@ namespace C1.Win.NormeRel.ToolStrips
             try
             {
                 // The existing size is always cleared. A preset label maps to its style constant,
-                // any other non-empty text is applied as typed, and empty text only clears the
-                // size.
+                // any other non-empty text is applied as typed, and empty text or the default entry
+                // only clears the size.
                 editor.Selection.RemoveStyle(HTMLStyleAttributes.FontSize, null);
                 if (String.Compare(value, Strings.ToolStrips.Style.FontSize8pt, true) == 0)
                     editor.Selection.ApplyStyle(HTMLStyleAttributes.FontSize, HTMLStyleAttributeValue.Width8pt);
@@ -465,7 +465,7 @@ namespace C1.Win.NormeRel.ToolStrips
                 else
                 {
                     // Custom font size
-                    if (!string.IsNullOrEmpty(value))
+                    if (!string.IsNullOrEmpty(value) && String.Compare(value, Strings.ToolStrips.Style.DefaultFontSize, true) != 0)
                         editor.Selection.ApplyStyle(HTMLStyleAttributes.FontSize, value);
                 }
                 editor.CommitTransaction();
