@@ -485,8 +485,8 @@ internal static class EditorComboBoxBinder
     editor.BeginTransaction(Localization.DesignStrings.Transactions.ApplyFormatting);
     try
     {
-      // The old size is removed first. An empty or null value leaves no size at all, and unknown
-      // text is applied verbatim as the CSS value.
+      // The old size is removed first. An empty or null value or the default entry leaves no size
+      // at all, and unknown text is applied verbatim as the CSS value.
       editor.Selection.RemoveStyle(EditorConstants.CssPropertyNames.FontSize, null);
       // Labels are compared ignoring case and mapped to fixed CSS values. This mirrors the mapping
       // in FillFontSizeCommandComboValue, so both must change together.
@@ -518,7 +518,7 @@ internal static class EditorComboBoxBinder
       {
         editor.Selection.ApplyStyle(EditorConstants.CssPropertyNames.FontSize, EditorConstants.CssValues.ThirtySixPt);
       }
-      else if (!string.IsNullOrEmpty(selectedValue))
+      else if (!string.IsNullOrEmpty(selectedValue) && string.Compare(selectedValue, Localization.Strings.ToolStrips.Style.DefaultFontSize, true) != 0)
       {
         editor.Selection.ApplyStyle(EditorConstants.CssPropertyNames.FontSize, selectedValue);
       }
