@@ -312,7 +312,7 @@ namespace C1.Win.NormeRel
 
         internal void LoadData(EditorMode mode)
         {
-            this._modeSupport.LoadData(this.Mode);
+            this._modeSupport.LoadData(mode);
         }
 
         #endregion
