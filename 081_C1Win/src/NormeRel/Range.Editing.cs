@@ -87,6 +87,7 @@ namespace C1.Win.NormeRel
             // Normalizing first makes the start and end nodes the innermost nodes around the
             // boundaries, so the common-parent search below does not pick up outer containers.
             Normalize();
+            Range selection = Duplicate();
             List<XmlNode> childrenFromCommonParentNode = GetChildrenFromCommonParentNode(StartPosition.Node, EndPosition.Node);
 
             // Nested calls reuse the caller's transaction, so the whole operation commits or rolls
@@ -138,7 +139,7 @@ namespace C1.Win.NormeRel
                                 if (CanApply(attributes, new List<XmlNode>(new XmlNode[] { childrenWithNames[i] })))
                                 {
                                     C1TextRange range = _editor.CreateRange(childrenWithNames[i]);
-                                    if (range.End.IsEqualOrRightTo(StartPosition) && range.Start.IsEqualOrLeftTo(EndPosition))
+                                    if (range.End.IsEqualOrRightTo(selection.StartPosition) && range.Start.IsEqualOrLeftTo(selection.EndPosition))
                                         ApplyAttributesToSingleNode(childrenWithNames[i], attributes, applyStyleBehaviour);
                                 }
                             }
@@ -167,9 +168,10 @@ namespace C1.Win.NormeRel
                         for (int i = 0; i < childrenFromCommonParentNode.Count; i++)
                         {
                             // GetParentNodeByType returns null for whitespace nodes and when no
-                            // ancestor matches. In both cases node is null, and the dereferences
-                            // below will throw.
+                            // ancestor matches; such a leaf is skipped.
                             XmlNode node = GetParentNodeByType(childrenFromCommonParentNode[i], styleType);
+                            if (node == null)
+                                continue;
                             if (styleType == C1StyleType.Paragraph)
                             {
                                 // li and td are declared as paragraph by schema,
@@ -587,9 +589,9 @@ namespace C1.Win.NormeRel
                     StringBuilder sb = new StringBuilder();
                     for (int i = 0; i < text.Length; i++)
                     {
-                        // Both bounds are inclusive here. With start offset 2 and end offset 4 on
-                        // "abcdef", the indices 2, 3 and 4 ("cde") are changed.
-                        if (i < startIndex || i > endIndex)
+                        // The end offset is exclusive. With start offset 2 and end offset 4 on
+                        // "abcdef", the indices 2 and 3 ("cd") are changed.
+                        if (i < startIndex || i >= endIndex)
                             sb.Append(text[i]);
                         else
                             sb.Append(ChangeCase(text[i], casing, ref upper, culture));
@@ -1994,7 +1996,7 @@ namespace C1.Win.NormeRel
                     if (!canInsertElement 
                         || (node == firstNode && (IsNodeBlockElement(node) || HasNodeNestedBlockElements(node))))
                     {
-                        XmlNodeHelper.RemoveNode(newElement);
+                        XmlNodeHelper.RemoveNode(newElement, false);
                     }
                     else
                     {
