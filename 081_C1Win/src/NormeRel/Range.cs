@@ -110,7 +110,7 @@ namespace C1.Win.NormeRel
             bool isLastNodeTextNode = lastNode != null && XmlNodeHelper.IsTextNode(lastNode);
 
             _startPosition = new C1TextPointer(_editor, isFirstNodeTextNode ? firstNode : node, 0, isFirstNodeTextNode ? null : node, isFirstNodeTextNode ? null : firstNode != null ? firstNode : node);
-            _endPosition = new C1TextPointer(_editor, isLastNodeTextNode ? lastNode : node, isLastNodeTextNode ? lastNode.Value.Length : 0, isLastNodeTextNode ? null : lastNode != null ? lastNode : node, isFirstNodeTextNode ? null : node);
+            _endPosition = new C1TextPointer(_editor, isLastNodeTextNode ? lastNode : node, isLastNodeTextNode ? lastNode.Value.Length : 0, isLastNodeTextNode ? null : lastNode != null ? lastNode : node, isLastNodeTextNode ? null : node);
         }
 
         public void MoveStart(MoveUnit moveUnitAction, int count)
