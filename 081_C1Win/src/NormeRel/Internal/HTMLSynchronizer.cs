@@ -800,7 +800,9 @@ namespace C1.Win.NormeRel.Internal
 				// Prepare nodes for deletion before syncing, 
 				// because the attribute like "size" have "name" for left ("name1");
 				// but another left element could have "name" or "name2", or "name3"
+				List<DirtyNode> commentNodes = dirtyNodes.FindAll(delegate(DirtyNode node) { return node.IsComment; });
 				dirtyNodes = GetDirtyNodes(leftSyncElement, rightSyncElement);
+				dirtyNodes.AddRange(commentNodes);
 
 				// Correct orignial HTML - spaces, anchors added for TOC, etc.
 				if (pass == 0)
