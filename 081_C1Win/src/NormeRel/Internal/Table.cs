@@ -286,16 +286,20 @@ namespace C1.Win.NormeRel.Internal
 						validSpanValue.ToString());
 				}
 
-				// Every sibling after the last col that is kept is removed, not only col elements.
-				for (; column.NextSibling != null; column.ParentNode.RemoveChild(column.NextSibling)) ;
+				// The col elements after the last one kept in its parent are removed.
+				for (int j = listColumns.Count - 1; j > i; j--)
+					if (listColumns[j].ParentNode == column.ParentNode)
+						column.ParentNode.RemoveChild(listColumns[j]);
 				break;
 			}
 
 			// Extra col elements are added after the last existing one until the column count
 			// matches.
-			XmlNode lastColumn = listColumns[listColumns.Count - 1];
+			// With no col element they go first in the table, after its caption.
+			XmlNode lastColumn = listColumns.Count > 0 ? listColumns[listColumns.Count - 1] : _node.SelectSingleNode("xhtml:caption", _nsManager);
+			XmlNode columnParent = listColumns.Count > 0 ? lastColumn.ParentNode : _node;
 			for (int i = 0; i < columnCount - currentCount; i++)
-				lastColumn.ParentNode.InsertAfter(CreateElement("col"), lastColumn);
+				columnParent.InsertAfter(CreateElement("col"), lastColumn);
 		}
 
 		#endregion
@@ -443,7 +447,8 @@ namespace C1.Win.NormeRel.Internal
 		/// <summary>Insert new column before or after <c>columnIndex</c>.</summary>
 		public void InsertColumn(int columnIndex, bool before)
 		{
-			Column(columnIndex).InsertColumn(before);
+			TableColumn newColumn = Column(columnIndex).InsertColumn(before);
+			_columns.Insert(before ? columnIndex : columnIndex + 1, newColumn);
 		}
 
 		/// <summary>
@@ -847,6 +852,8 @@ namespace C1.Win.NormeRel.Internal
 					newCell.HAlignment = cell.HAlignment;
 					newCell.VAlignment = cell.VAlignment;
 					_owner.Row(i).Insert(before ? currentIndex : currentIndex + 1, newCell);
+					for (int j = i + 1; j < i + rowSpan && j < _owner.RowCount; j++)
+						_owner.Row(j).Insert(before ? currentIndex : currentIndex + 1, new DummyTableCell(newCell));
 				}
 				else if (cell.IsNull)
 				{
