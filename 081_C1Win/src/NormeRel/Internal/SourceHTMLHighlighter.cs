@@ -1027,10 +1027,9 @@ namespace C1.Win.NormeRel.Internal
             _hResult = endPointer.CurrentScope(out el);
             if (IsElementType(el, _span))
             {
-                buffPointer.MoveAdjacentToElement(el, (uint)_ELEMENT_ADJACENCY.ELEM_ADJ_AfterEnd);
-                // The end test uses startPointer, not endPointer, so the end moves before the span
-                // only when the start lies at or after that span's end.
-                startPointer.IsRightOfOrEqualTo(buffPointer, out isInsideEnd);
+                buffPointer.MoveAdjacentToElement(el, (uint)_ELEMENT_ADJACENCY.ELEM_ADJ_AfterBegin);
+                // An end inside a span moves out before the span's beginning.
+                endPointer.IsRightOfOrEqualTo(buffPointer, out isInsideEnd);
                 if (isInsideEnd)
                     endPointer.MoveAdjacentToElement(el, (uint)_ELEMENT_ADJACENCY.ELEM_ADJ_BeforeBegin);
             }
@@ -1068,9 +1067,11 @@ namespace C1.Win.NormeRel.Internal
         {
             bool result = false;
             IHTMLElementCollection children = parent.children as IHTMLElementCollection;
-            // Elements are released while the live collection is iterated; removing a node can
-            // shift the collection.
+            // The children are copied first: removing a node shifts the live collection.
+            List<IHTMLElement> elements = new List<IHTMLElement>();
             foreach (IHTMLElement el in children)
+                elements.Add(el);
+            foreach (IHTMLElement el in elements)
             {
                 if (IsElementType(el, typeName))
                 {
