@@ -507,9 +507,9 @@ namespace C1.Win.NormeRel
 											 Common.NBSP );
 				// Because the numbers are fixed-width, rewriting the headers does not change their
 				// length. That keeps _endSelection a valid index for the insert below, as long as
-				// the new values still fit in 9 digits. For example, EndSelection 000000500 plus a
-				// 20-character cell becomes 000000520.
-				int cIncr = str.Length;
+				// the new values still fit in 9 digits. The header values count UTF-8 bytes, so a
+				// cell of 20 bytes turns EndSelection 000000500 into 000000520.
+				int cIncr = System.Text.Encoding.UTF8.GetByteCount( str );
 				//prepare current clipboard adjusted params
 				string currEndFragm = String.Format( "{0:s}:{1:000000000}", EndFragmentParamName, _endFragment );
 				string currEndSelect = String.Format( "{0:s}:{1:000000000}", EndSelectionParamName, _endSelection );
