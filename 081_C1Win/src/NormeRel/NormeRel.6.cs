@@ -777,8 +777,11 @@ namespace C1.Win.NormeRel
                 IHTMLDocument2 doc = _browser.Document;
                 IHTMLDOMNode headElem = headElement as IHTMLDOMNode;
 
-                // This removes children while enumerating the live childNodes collection.
+                // The children are copied first: removing them shifts the live childNodes.
+                List<IHTMLDOMNode> oldChildren = new List<IHTMLDOMNode>();
                 foreach (IHTMLDOMNode node in headElem.childNodes)
+                    oldChildren.Add(node);
+                foreach (IHTMLDOMNode node in oldChildren)
                 {
                     headElem.removeChild(node);
                 }
