@@ -1848,7 +1848,7 @@ namespace C1.Win.Xhtml
 			Attribute a_cellspacing = new Attribute("cellspacing", Attribute.Type.CDATA, Attribute.Default.Implied, null, null);
 			Attribute a_cellpadding = new Attribute("cellpadding", Attribute.Type.CDATA, Attribute.Default.Implied, null, null);
 			Attribute a_selected = new Attribute("selected", Attribute.Type.ENUM, Attribute.Default.Implied, "selected", new string[] { "selected" });
-			Attribute a_span = new Attribute("span", Attribute.Type.ENUM, Attribute.Default.Implied, "1", null);
+			Attribute a_span = new Attribute("span", Attribute.Type.CDATA, Attribute.Default.Implied, "1", null);
 			Attribute a_abbr = new Attribute("abbr", Attribute.Type.CDATA, Attribute.Default.Implied, null, null);
 			Attribute a_axis = new Attribute("axis", Attribute.Type.CDATA, Attribute.Default.Implied, null, null);
 			Attribute a_headers = new Attribute("headers", Attribute.Type.IDREFS, Attribute.Default.Implied, null, null);
