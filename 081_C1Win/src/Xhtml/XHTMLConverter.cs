@@ -282,11 +282,10 @@ namespace C1.Win.Xhtml
             ns.AddNamespace("xhtml", html.NamespaceURI);
 
             XmlElement real = html;
-            // When the root is not "html", a nested html element is searched for, but head and
-            // body are still looked up under the root.
+            // When the root is not "html", head and body are looked up under a nested html element.
             if (0 != string.Compare(real.Name, "html", true))
             {
-                html = real.SelectSingleNode("//xhtml:html", ns) as XmlElement;
+                real = html.SelectSingleNode("//xhtml:html", ns) as XmlElement;
             }
             if (real == null) return;
             try
