@@ -193,7 +193,7 @@ namespace C1.Win.Xhtml
                 int columnCount = GetColumnCount(table, out correctWidthList);
                 if (colNodeList.Count == 0)
                 {
-                    XmlNode colGroup = table.PrependChild(AppendElement(colGroupName));
+                    XmlNode colGroup = table.InsertAfter(AppendElement(colGroupName), table.SelectSingleNode("xhtml:caption", this.fNSManager));
                     for (int i = 0; i < columnCount; i++)
                     {
                         XmlNode colNode = AppendElement(colName);
