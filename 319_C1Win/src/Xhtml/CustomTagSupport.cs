@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -516,7 +517,7 @@ namespace C1.Win.Xhtml
 		{
 			Hashtable hash = new Hashtable();
 			List<XmlNode> remNodes = new List<XmlNode>();
-			foreach (XmlNode n in node.ChildNodes)
+			foreach (XmlNode n in new List<XmlNode>(node.ChildNodes.Cast<XmlNode>()))
 			{
 				XmlNode newNode = ConvertNode(n, mode, ref isCorrected);
 				if (newNode == null) remNodes.Add(n);
@@ -773,7 +774,7 @@ namespace C1.Win.Xhtml
 
 				}
 
-				XmlElement img = m_doc.CreateElement("img");
+				XmlElement img = shape.OwnerDocument.CreateElement("img");
 				img.SetAttribute("src", src);
 				if (!string.IsNullOrEmpty(width))
 				{
@@ -802,7 +803,7 @@ namespace C1.Win.Xhtml
 		internal string GetImportCSSString(string href, string path)
 		{
 			string hrefAbsolute = Common.MakeAbsolutePath(path, true, href);
-			if (!File.Exists(hrefAbsolute))
+			if (!File.Exists(hrefAbsolute) || m_readingStylesheets.Contains(Path.GetFullPath(hrefAbsolute)))
 				return string.Empty;
 
 			string line = null;
@@ -841,7 +842,16 @@ namespace C1.Win.Xhtml
 						try
 						{
 							string importHref = Common.GetImportedFileName(lineLowercase);
-							sb.Append(GetImportCSSString(importHref, Path.GetDirectoryName(hrefAbsolute)));
+							// A file still being read is not imported again.
+							m_readingStylesheets.Add(Path.GetFullPath(hrefAbsolute));
+							try
+							{
+								sb.Append(GetImportCSSString(importHref, Path.GetDirectoryName(hrefAbsolute)));
+							}
+							finally
+							{
+								m_readingStylesheets.Remove(Path.GetFullPath(hrefAbsolute));
+							}
 						}
 						catch
 						{
@@ -911,8 +921,8 @@ namespace C1.Win.Xhtml
 		/// <summary>
 		/// Renames custom tag names inside a selector, only where the name stands as a whole token
 		/// between separators. In ToHTML mode "x" becomes prefix\:x, and ToXML reverses this. The
-		/// colon is escaped as CSS selectors require. After a replacement, the search continues at
-		/// the end of the new tag.
+		/// colon is escaped as CSS selectors require. After a replacement, the search continues
+		/// just past the new tag.
 		/// </summary>
 		private string ConvertSelector(string selector, ConvertMode mode)
 		{
@@ -940,7 +950,7 @@ namespace C1.Win.Xhtml
 						{
 							// we can replace it
 							repl = repl.Substring(0, prevPos + 1) + newTag + repl.Substring(nextPos);
-							pos = prevPos + newLen;
+							pos = prevPos + 1 + newLen;
 						}
 						else
 						{
@@ -1137,6 +1147,7 @@ return ret.ToString();
 		private Hashtable m_customElementsAndAttributes;
 		private List<string> m_attributes;
 		private XmlDocument m_doc;
+		private HashSet<string> m_readingStylesheets = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 		private List<string> m_blockTags;
 		private List<string> m_inlineTags;
 		private List<string> m_emptyTags;
