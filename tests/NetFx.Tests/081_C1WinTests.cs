@@ -856,4 +856,153 @@ namespace NetFx.Tests
             }
         }
     }
+
+    // The editor's table model, schema, length parser, shortcuts, range and style sheet reader on input they once got
+    // wrong (the mends of 280_C1's files, in the classes built from 081_C1Win).
+    public class NormeRelMendedJobsTests
+    {
+        static readonly Assembly Asm = Assembly.Load("C1.Win.NormeRel.4");
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+
+        static XmlDocument Doc(string table)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<html xmlns=\"http://www.w3.org/1999/xhtml\"><body>" + table + "</body></html>");
+            return doc;
+        }
+
+        static object NewTable(XmlDocument doc) =>
+            Activator.CreateInstance(Asm.GetType("C1.Win.NormeRel.Internal.Table", true), Any, null, new object[] { doc.GetElementsByTagName("td")[0] }, null);
+
+        static object Call(object target, string name, params object[] args) => target.GetType().GetMethod(name).Invoke(target, args);
+
+        static string Rows(XmlDocument doc) => string.Join("|", doc.GetElementsByTagName("tr").Cast<XmlNode>().Select(tr =>
+            string.Join(",", tr.ChildNodes.Cast<XmlNode>().Select(td => td.InnerText.Trim() +
+                (((XmlElement)td).HasAttribute("colspan") ? "c" + ((XmlElement)td).GetAttribute("colspan") : "") +
+                (((XmlElement)td).HasAttribute("rowspan") ? "r" + ((XmlElement)td).GetAttribute("rowspan") : "")))));
+
+        static string Children(XmlNode table) => string.Join(",", table.ChildNodes.Cast<XmlNode>().Select(n => n.LocalName));
+
+        // The col elements are fitted to the columns: the rows after them stay, and a table without any gets them
+        // after its caption.
+        [Fact]
+        public void FittingTheColElementsKeepsTheRowsAndFillsATableWithoutCols()
+        {
+            var doc = Doc("<table><col /><col /><col /><tbody><tr><td>a</td><td>b</td></tr></tbody></table>");
+            Call(NewTable(doc), "RecalculateTable", true);
+            Assert.Equal("col,col,tbody", Children(doc.GetElementsByTagName("table")[0]));
+            Assert.Equal("a,b", Rows(doc));
+
+            doc = Doc("<table><caption>c</caption><tbody><tr><td>a</td><td>b</td></tr></tbody></table>");
+            Call(NewTable(doc), "RecalculateTable", true);
+            Assert.Equal("caption,col,col,tbody", Children(doc.GetElementsByTagName("table")[0]));
+        }
+
+        // Columns inserted one after another, beside a cell spanning two rows, keep the grid aligned: the new cell
+        // spans the same rows, and a later column can be deleted.
+        [Fact]
+        public void ColumnsInsertedOneAfterAnotherKeepTheGridAligned()
+        {
+            var doc = Doc("<table><col /><col /><tbody><tr><td rowspan=\"2\">a</td><td>b</td></tr><tr><td>d</td></tr></tbody></table>");
+            object table = NewTable(doc);
+            Call(table, "InsertColumn", 0, false);
+            Call(table, "InsertColumn", 2, false);
+            Assert.Equal("ar2,r2,b,|d,", Rows(doc));
+            Call(table, "DeleteColumn", 3);
+            Assert.Equal("ar2,r2,b|d", Rows(doc));
+            Assert.Equal(3, doc.GetElementsByTagName("col").Count);
+        }
+
+        static string CheckText(string xml)
+        {
+            var validator = Activator.CreateInstance(Asm.GetType("C1.Win.Xhtml.XmlValidator", true), new object[] { "" });
+            var customTags = Activator.CreateInstance(Asm.GetType("C1.Win.Xhtml.CustomTagSupport", true), true);
+            var schemaType = Asm.GetType("C1.Win.Xhtml.XHTMLSchema", true);
+            var schema = Activator.CreateInstance(schemaType, Any, null, new object[] { validator, customTags, true }, null);
+            var node = (XmlNode)schemaType.GetMethod("CheckText").Invoke(schema, new object[] { xml, false, true });
+            return System.Text.RegularExpressions.Regex.Replace(node.InnerXml, " id=\"c1-id-[0-9]+\"", "");
+        }
+
+        // The schema keeps a column's span, and a document loaded with its fixes gets a missing colgroup after the
+        // table's caption.
+        [Fact]
+        public void TheSchemaKeepsColumnSpansAndPutsTheColgroupAfterTheCaption()
+        {
+            Assert.Contains("<col span=\"2\" />", CheckText("<table><colgroup><col span=\"2\" /></colgroup><tbody><tr><td><p>1</p></td><td><p>2</p></td></tr></tbody></table>"));
+
+            var validatorType = Asm.GetType("C1.Win.Xhtml.XmlValidator", true);
+            var validator = Activator.CreateInstance(validatorType, new object[] { "" });
+            var mode = Enum.Parse(Asm.GetType("C1.Win.Xhtml.ConvertExtraWhitespacesMode", true), "Remove");
+            var doc = new XmlDocument();
+            validatorType.GetMethod("LoadXmlDocument", new[] { typeof(XmlDocument), typeof(string), typeof(bool), typeof(bool), mode.GetType() }).Invoke(validator,
+                new object[] { doc, "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>t</title></head><body><table><caption>c</caption>" +
+                    "<tr><td>1</td></tr></table></body></html>", true, true, mode });
+            Assert.Equal("caption,colgroup,tbody", Children(doc.GetElementsByTagName("table")[0]));
+        }
+
+        // A length of more digits than a CSS length box takes is not read as the digits it ends with.
+        [Fact]
+        public void ALongLengthIsNotReadAsItsLastDigits()
+        {
+            var args = new object[] { "1000px", 0, null };
+            Assert.False((bool)Asm.GetType("C1.Win.NormeRel.Internal.StyleParseHelper", true).GetMethod("ParseCssLength").Invoke(null, args));
+            args = new object[] { "100px", 0, null };
+            Assert.True((bool)Asm.GetType("C1.Win.NormeRel.Internal.StyleParseHelper", true).GetMethod("ParseCssLength").Invoke(null, args));
+            Assert.Equal(100, args[1]);
+        }
+
+        // Ctrl+Insert copies and Ctrl+Shift+Insert pastes: no keystroke runs both buttons.
+        [Fact]
+        public void CopyAndPasteHaveTheirOwnInsertShortcuts()
+        {
+            var test = Asm.GetType("C1.Win.NormeRel.ToolStrips.ToolStripsShortcutManager", true).GetMethod("TestKeystroke", Any);
+            Func<bool, bool, string, bool> key = (ctrl, shift, command) => (bool)test.Invoke(null, new object[] { ctrl, false, shift,
+                System.Windows.Forms.Keys.Insert, Enum.Parse(Asm.GetType("C1.Win.NormeRel.ToolStrips.CommandButton", true), command) });
+            Assert.True(key(true, false, "Copy"));
+            Assert.False(key(true, true, "Copy"));
+            Assert.True(key(true, true, "Paste"));
+        }
+
+        // A change of case stops at the end of the selection.
+        [Fact]
+        public void AChangeOfCaseStopsAtTheEndOfTheSelection()
+        {
+            var editor = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(Asm.GetType("C1.Win.NormeRel.NormeRel", true));
+            var docType = Asm.GetType("C1.Win.NormeRel.Internal.EditorXmlDocument", true);
+            var editorDoc = Activator.CreateInstance(docType, editor);
+            editor.GetType().GetField("_editorXmlDocument", Any).SetValue(editor, editorDoc);
+            docType.GetMethod("Lock", Any).Invoke(editorDoc, null);
+            var doc = (XmlDocument)docType.GetProperty("Document", Any).GetValue(editorDoc);
+            doc.LoadXml("<html xmlns=\"http://www.w3.org/1999/xhtml\"><body><p>hello world</p></body></html>");
+            XmlNode text = doc.GetElementsByTagName("p")[0].FirstChild;
+
+            var pointerType = Asm.GetType("C1.Win.NormeRel.C1TextPointer", true);
+            Func<int, object> at = offset => Activator.CreateInstance(pointerType, Any, null, new object[] { editor, text, offset, null, null }, null);
+            var range = Activator.CreateInstance(Asm.GetType("C1.Win.NormeRel.Range", true), Any, null, new object[] { editor, at(0), at(4) }, null);
+            range.GetType().GetMethod("ChangeCase", new[] { Asm.GetType("C1.Win.NormeRel.Internal.CharCasing", true), typeof(System.Globalization.CultureInfo) })
+                .Invoke(range, new object[] { Enum.Parse(Asm.GetType("C1.Win.NormeRel.Internal.CharCasing", true), "UpperCase"), System.Globalization.CultureInfo.InvariantCulture });
+            Assert.Equal("HELLo world", text.Value);
+        }
+
+        // Two style sheets that import each other are read once each instead of without end.
+        [Fact]
+        public void StyleSheetsThatImportEachOtherAreReadOnce()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "nr_css_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                File.WriteAllText(Path.Combine(dir, "a.css"), "@import url(\"b.css\");\np { color: red }\n");
+                File.WriteAllText(Path.Combine(dir, "b.css"), "@import url(\"a.css\");\nh1 { color: blue }\n");
+                var tags = Activator.CreateInstance(Asm.GetType("C1.Win.Xhtml.CustomTagSupport", true), true);
+                var css = (string)tags.GetType().GetMethod("GetImportCSSString", Any, null, new[] { typeof(string), typeof(string) }, null)
+                    .Invoke(tags, new object[] { "a.css", dir });
+                Assert.Equal("h1 { color: blue }\np { color: red }\n", css);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+    }
 }
