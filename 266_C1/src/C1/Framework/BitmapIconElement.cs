@@ -65,7 +65,7 @@ namespace C1.Framework
                     var il = icn.ImageList as System.Collections.IList;
                     if (il == null && icn.ImageList is IListSource)
                         il = ((IListSource)icn.ImageList).GetList();
-                    _image = (il != null ? il[icn.ImageIndex] : null) as Image;
+                    _image = (il != null && icn.ImageIndex >= 0 ? il[icn.ImageIndex] : null) as Image;
                 }
             }
             // Only Always turns on monochrome here; every other value turns it off, even though
@@ -173,7 +173,10 @@ namespace C1.Framework
                 {
                     // Recoloured to the current fore colour before scaling, so the tint follows
                     // the element's style.
-                    image = ScaleImage(ImageUtil.ToMonochrome(Source, Element.GetForeColor(this, false), 0, 0), width, height, Stretch);
+                    var mono = ImageUtil.ToMonochrome(Source, Element.GetForeColor(this, false), 0, 0);
+                    image = ScaleImage(mono, width, height, Stretch);
+                    if (mono != image)
+                        mono.Dispose();
                 }
                 else
                 {
