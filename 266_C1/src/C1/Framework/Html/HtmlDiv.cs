@@ -200,7 +200,7 @@ namespace C1.Framework.Html
 				}
 			}
 			// Capitalises the first letter of each direct text child of an h1. An empty text child
-			// would throw at index 0.
+			// is skipped, as index 0 needs one character.
 			if (m_tag.Equals("h1"))
 			{
 				foreach(object o in this.Children)
@@ -208,7 +208,7 @@ namespace C1.Framework.Html
 					if (o is TextElement)
 					{
 						string s = ((TextElement)o).Text;
-						if (!char.IsUpper(s, 0))
+						if (s.Length > 0 && !char.IsUpper(s, 0))
 						{
 							((TextElement)o).Text = s.Substring(0, 1).ToUpper() + s.Substring(1);
 						}
