@@ -1174,6 +1174,8 @@ namespace C1.Framework.Html
 				// global among them.
 				if (e.Style == null)
 					e.Style = _shk;
+				else
+					e.Style = e.Style.Clone();
 				e.Style.HotkeyPrefix = HotkeyPrefix.Show;
 				if (e.HasChildren)
 					foreach(Element child in e.Children)
