@@ -598,7 +598,7 @@ class TooltipWindow : Control, ISupportUia, ISupportUiaContainer
 					case C1.Win.SuperTooltip.BackgroundImageLayout.TileStretch: st.BackImageScaling = ImageScaling.TileStretch; break;
 				}
 		}
-		else if ((changes & RefreshFlags.Gradient) != 0)
+		else if ((changes & (RefreshFlags.Gradient | RefreshFlags.BackImage)) != 0)
 		{
 			Image gradient = C1.Win.SuperTooltip.C1SuperTooltipBase.GetGradientImage(this.BackgroundGradient);
 			if (gradient != null)
