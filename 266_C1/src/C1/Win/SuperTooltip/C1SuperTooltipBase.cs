@@ -482,7 +482,17 @@ namespace C1.Win.SuperTooltip
         public void SetToolTipInt(ToolStripItem item, String text)
         {
             // reuse the host already registered for this item
-            SetToolTipInt(FindItemHost(item) ?? new ToolStripItemHost(item), text);
+            ToolStripItemHost host = FindItemHost(item);
+            if (host == null && String.IsNullOrEmpty(text))
+                return;
+            SetToolTipInt(host ?? new ToolStripItemHost(item), text);
+            // a host whose text was removed is released, with its handlers on the item
+            if (host != null && !_tooltips.ContainsKey(host))
+            {
+                if (host == _ctrlPopup)
+                    OndHide();
+                host.Dispose();
+            }
         }
 
 		/// <summary>
@@ -1907,6 +1917,10 @@ namespace C1.Win.SuperTooltip
             // stop timer forInnerTick (after 10 ms)
             if (_autoTimer != null && _autoTimer.Enabled)
                 _autoTimer.Enabled = false;
+
+            // stop the hide timer of an earlier Show, so it cannot hide the next tooltip
+            if (_hideTimer != null)
+                _hideTimer.Enabled = false;
 
             // hide window
             if (_tooltipWindow != null && _tooltipWindow.IsShowing == true)
