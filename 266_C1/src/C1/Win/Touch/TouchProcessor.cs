@@ -409,7 +409,7 @@ namespace C1.Win.Touch
 					case NativeTypes.WmTouchMove:
 					case NativeTypes.WmTouchHover:
 					case NativeTypes.WmTouchLeave: // Windows 8
-						if (TouchProcessor.IsWindows8)
+						if (TouchProcessor.IsWindows8 && _enabled)
 							_ProcessPointerInput(ref m);
 						break;
 					// Each frame message forces all sessions to complete on Windows 8.
