@@ -1626,7 +1626,7 @@ namespace C1.Util
 
 			public override Char[] ReadChars(int count)
 			{
-				Char[] value = new Char[count * 2];
+				Char[] value = new Char[count];
 				for (int i = 0; i < count; i++)
 				{
 					value[i] = ReadChar();
@@ -1636,7 +1636,7 @@ namespace C1.Util
 
 			public override Single ReadSingle()
 			{
-				return (Single)BitConverter.Int64BitsToDouble(ReadUInt32());
+				return BitConverter.ToSingle(BitConverter.GetBytes(ReadUInt32()), 0);
 			}
 
 			public override Double ReadDouble()
