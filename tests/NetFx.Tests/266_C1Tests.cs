@@ -645,3 +645,35 @@ namespace NetFx.Tests.LocalizerData
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    // 271_C1's mends as they stand in the built copies of the framework.
+    public class FrameworkCopiesTests
+    {
+        // An icon over an image list given as a plain list, its index left unset, shows no image instead of failing.
+        [Fact]
+        public void BitmapIconOverAListWithoutIndexShowsNoImage()
+        {
+            using (var bmp = new Bitmap(8, 8))
+            {
+                var icon = new C1BitmapIcon { ImageList = new System.Collections.Generic.List<Image> { bmp } };
+                Assert.Null(((BitmapIconElement)IconElement.CreateElement(icon)).Source);
+            }
+        }
+
+        // Hot keys turned off are no longer shown, and the style handed to the element stays as it was.
+        [Fact]
+        public void HotKeysTurnedOffAreNotShown()
+        {
+            var style = new Style();
+            var prefix = style.HotkeyPrefix;
+            var html = new C1.Framework.Html.HtmlElement(style, "&File", false) { ShowHotKeys = true };
+            Assert.Equal(System.Drawing.Text.HotkeyPrefix.Show, html.Style.HotkeyPrefix);
+            Assert.Equal(prefix, style.HotkeyPrefix);
+            html = new C1.Framework.Html.HtmlElement(null, "&File", false) { ShowHotKeys = true };
+            html.ShowHotKeys = false;
+            Assert.NotEqual(System.Drawing.Text.HotkeyPrefix.Show, html.Style.HotkeyPrefix);
+        }
+    }
+}
