@@ -435,10 +435,10 @@ namespace NetFx.Tests
         }
             // The table commands (insert, merge, split, delete) work on the document's table model: 081's Table reads the
         // rows and the spans of the XHTML table and rewrites its cells.
-        static object NewTable(XmlDocument doc) =>
+        internal static object NewTable(XmlDocument doc) =>
             Activator.CreateInstance(Asm.GetType("C1.Win.NormeRel.Internal.Table", true), Any, null, new object[] { doc.GetElementsByTagName("td")[0] }, null);
 
-        static string Rows(XmlDocument doc) => string.Join("|", doc.GetElementsByTagName("tr").Cast<XmlNode>().Select(tr =>
+        internal static string Rows(XmlDocument doc) => string.Join("|", doc.GetElementsByTagName("tr").Cast<XmlNode>().Select(tr =>
             string.Join(",", tr.ChildNodes.Cast<XmlNode>().Select(td => td.InnerText.Trim() +
                 (((XmlElement)td).HasAttribute("colspan") ? "c" + ((XmlElement)td).GetAttribute("colspan") : "") +
                 (((XmlElement)td).HasAttribute("rowspan") ? "r" + ((XmlElement)td).GetAttribute("rowspan") : "")))));
@@ -871,15 +871,7 @@ namespace NetFx.Tests
             return doc;
         }
 
-        static object NewTable(XmlDocument doc) =>
-            Activator.CreateInstance(Asm.GetType("C1.Win.NormeRel.Internal.Table", true), Any, null, new object[] { doc.GetElementsByTagName("td")[0] }, null);
-
         static object Call(object target, string name, params object[] args) => target.GetType().GetMethod(name).Invoke(target, args);
-
-        static string Rows(XmlDocument doc) => string.Join("|", doc.GetElementsByTagName("tr").Cast<XmlNode>().Select(tr =>
-            string.Join(",", tr.ChildNodes.Cast<XmlNode>().Select(td => td.InnerText.Trim() +
-                (((XmlElement)td).HasAttribute("colspan") ? "c" + ((XmlElement)td).GetAttribute("colspan") : "") +
-                (((XmlElement)td).HasAttribute("rowspan") ? "r" + ((XmlElement)td).GetAttribute("rowspan") : "")))));
 
         static string Children(XmlNode table) => string.Join(",", table.ChildNodes.Cast<XmlNode>().Select(n => n.LocalName));
 
@@ -889,12 +881,12 @@ namespace NetFx.Tests
         public void FittingTheColElementsKeepsTheRowsAndFillsATableWithoutCols()
         {
             var doc = Doc("<table><col /><col /><col /><tbody><tr><td>a</td><td>b</td></tr></tbody></table>");
-            Call(NewTable(doc), "RecalculateTable", true);
+            Call(NormeRelXhtmlTests.NewTable(doc), "RecalculateTable", true);
             Assert.Equal("col,col,tbody", Children(doc.GetElementsByTagName("table")[0]));
-            Assert.Equal("a,b", Rows(doc));
+            Assert.Equal("a,b", NormeRelXhtmlTests.Rows(doc));
 
             doc = Doc("<table><caption>c</caption><tbody><tr><td>a</td><td>b</td></tr></tbody></table>");
-            Call(NewTable(doc), "RecalculateTable", true);
+            Call(NormeRelXhtmlTests.NewTable(doc), "RecalculateTable", true);
             Assert.Equal("caption,col,col,tbody", Children(doc.GetElementsByTagName("table")[0]));
         }
 
@@ -904,12 +896,12 @@ namespace NetFx.Tests
         public void ColumnsInsertedOneAfterAnotherKeepTheGridAligned()
         {
             var doc = Doc("<table><col /><col /><tbody><tr><td rowspan=\"2\">a</td><td>b</td></tr><tr><td>d</td></tr></tbody></table>");
-            object table = NewTable(doc);
+            object table = NormeRelXhtmlTests.NewTable(doc);
             Call(table, "InsertColumn", 0, false);
             Call(table, "InsertColumn", 2, false);
-            Assert.Equal("ar2,r2,b,|d,", Rows(doc));
+            Assert.Equal("ar2,r2,b,|d,", NormeRelXhtmlTests.Rows(doc));
             Call(table, "DeleteColumn", 3);
-            Assert.Equal("ar2,r2,b|d", Rows(doc));
+            Assert.Equal("ar2,r2,b|d", NormeRelXhtmlTests.Rows(doc));
             Assert.Equal(3, doc.GetElementsByTagName("col").Count);
         }
 
