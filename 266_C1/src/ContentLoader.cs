@@ -105,7 +105,7 @@ internal class ContentLoader
 	{
 		string key = _ResolveUrl (baseUrl, url);
 
-		if ( ( key.StartsWith( "http://" ) || key.StartsWith( "https://" ) ) && _htmlCache[ key ] == null )
+		if ( _IsWebUrl( key ) && _htmlCache[ key ] == null )
 			return false;
 		return true;
 	}
@@ -145,7 +145,7 @@ internal class ContentLoader
 		if ( url.StartsWith( "www." ) )
 			url = "http://"+url;
 
-		if ( connected && ( url.StartsWith( "http://" ) || url.StartsWith( "https://" ) ) )
+		if ( connected && _IsWebUrl( url ) )
 		{
 			using (var client = new HttpClient())
 			{
@@ -192,7 +192,7 @@ internal class ContentLoader
 		if ( url.StartsWith( "res://" ) )
 			return ResourceLoader.GetImage( url.Substring( 6 ) );
 
-		if ( connected && ( url.StartsWith( "http://" ) || url.StartsWith( "https://" ) ) )
+		if ( connected && _IsWebUrl( url ) )
 		{
 			using (var client = new HttpClient())
 			{
@@ -223,6 +223,14 @@ internal class ContentLoader
 	}
 
 	/// <summary>
+	/// Whether the url is a web address (http or https).
+	/// </summary>
+	private static bool _IsWebUrl(string url)
+	{
+		return url.StartsWith( "http://" ) || url.StartsWith( "https://" );
+	}
+
+	/// <summary>
 	/// Ensures that the provided url is completely resolved.  It handles changing local files
 	/// into URLs
 	/// </summary>
@@ -246,12 +254,12 @@ internal class ContentLoader
 
 		// http://www.a.example/u/b
 		// href = http://www.c.example/d/e
-		if ( url.StartsWith( "http://" ) || url.StartsWith( "https://" ) )
+		if ( _IsWebUrl( url ) )
 			return url;
 
 		// http://www.a.example/u/b
 		// href = /directory/file
-		if ( baseUrl.StartsWith( "http://" ) || baseUrl.StartsWith( "https://" ) )
+		if ( _IsWebUrl( baseUrl ) )
 		{
 			int dir = baseUrl.IndexOf( '/', 8 );
 			if ( dir > -1 )

@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using System.Drawing.Design;
 using System.Reflection;
 using System.Drawing;
-using System.IO;
 
 namespace C1.Win.Util.Toolbox
 {
@@ -46,9 +45,8 @@ namespace C1.Win.Util.Toolbox
 			Image img;
 			using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(path))
 			{
-				var memory = new MemoryStream();
-				stream.CopyTo(memory);
-				img = Image.FromStream(memory);
+				using (var tmp = Image.FromStream(stream))
+					img = new Bitmap(tmp);
 			}
 
 			return img;
