@@ -803,7 +803,10 @@ namespace C1.Win.Xhtml
 		internal string GetImportCSSString(string href, string path)
 		{
 			string hrefAbsolute = Common.MakeAbsolutePath(path, true, href);
-			if (!File.Exists(hrefAbsolute) || m_readingStylesheets.Contains(Path.GetFullPath(hrefAbsolute)))
+			if (!File.Exists(hrefAbsolute))
+				return string.Empty;
+			string fullPath = Path.GetFullPath(hrefAbsolute);
+			if (m_readingStylesheets.Contains(fullPath))
 				return string.Empty;
 
 			string line = null;
@@ -843,14 +846,14 @@ namespace C1.Win.Xhtml
 						{
 							string importHref = Common.GetImportedFileName(lineLowercase);
 							// A file still being read is not imported again.
-							m_readingStylesheets.Add(Path.GetFullPath(hrefAbsolute));
+							m_readingStylesheets.Add(fullPath);
 							try
 							{
 								sb.Append(GetImportCSSString(importHref, Path.GetDirectoryName(hrefAbsolute)));
 							}
 							finally
 							{
-								m_readingStylesheets.Remove(Path.GetFullPath(hrefAbsolute));
+								m_readingStylesheets.Remove(fullPath);
 							}
 						}
 						catch
