@@ -849,6 +849,9 @@ namespace C1.LightSwitch.PdfViewer.Presentation.Controls
             {
                 _reportingService.Abort();
             }
+
+            // Aborted clients cannot be reused, so the next SSRS location builds new ones.
+            _currentSSRSServer = null;
         }
 
         #region LoadFrom... methods
@@ -1290,6 +1293,7 @@ namespace C1.LightSwitch.PdfViewer.Presentation.Controls
 
             //////////////////////////////////////////////////////////////
             // create parameters controls
+            int promptIndex = 0;
             for (int i0 = 0; i0 < ri.Parameters.Count; i0++)
             {
                 Classes.ReportParameter rp = ri.Parameters[i0];
@@ -1302,11 +1306,12 @@ namespace C1.LightSwitch.PdfViewer.Presentation.Controls
 
                 ParameterControl pc = null;
                 // Each logical row takes two grid rows (content plus a 4-pixel spacer), so
-                // parameter index 5 lands in grid row (5/2)*2 = 4.
-                int row = (i0 / c_ParametersGridColCount) * 2;
+                // prompted parameter index 5 lands in grid row (5/2)*2 = 4.
+                int row = (promptIndex / c_ParametersGridColCount) * 2;
                 // Each logical column takes three grid columns (caption, editor, 10-pixel gap), so
-                // parameter index 5 gets caption column (5%2)*3 = 3 and editor column 4.
-                int col = (i0 % c_ParametersGridColCount) * 3;
+                // prompted parameter index 5 gets caption column (5%2)*3 = 3 and editor column 4.
+                int col = (promptIndex % c_ParametersGridColCount) * 3;
+                promptIndex++;
 
                 //////////////////////////////////////////////////////////////
                 // (first case)
