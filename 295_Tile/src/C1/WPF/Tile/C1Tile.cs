@@ -238,10 +238,10 @@ namespace C1.WPF.Tile
             {
                 foreach (var k in _root.Resources.Keys)
                 {
-                    // All resource keys are cast to string, so a key of any other type throws.
+                    // Only string resource keys are considered; keys of any other type are skipped.
                     // Every storyboard whose key starts with the animation prefix joins the random
                     // pool.
-                    if (((string)k).StartsWith(ContentChangeAnimationName))
+                    if (k is string && ((string)k).StartsWith(ContentChangeAnimationName))
                     {
                         var sb = _root.Resources[k] as Storyboard;
                         if (sb != null)
@@ -302,7 +302,7 @@ namespace C1.WPF.Tile
 				{
 					// Swaps front and back: the side now shown in the front presenter is moved to
 					// the back.
-					if (_contentPresenter.Content != null && _contentPresenter.Content.Equals(Content))
+					if (_contentPresenter != null && _contentPresenter.Content != null && _contentPresenter.Content.Equals(Content))
 					{
                         OnContentChanged(Content, BackContent);
                     }
