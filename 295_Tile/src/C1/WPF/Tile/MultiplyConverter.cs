@@ -41,7 +41,7 @@ namespace C1.WPF.Tile
 				if (val is double)
 				{
 					// Unset sizes come in as NaN and are mapped to 0 so layout math stays finite.
-					if (Double.IsNaN((double)val)) return 0; //if width is double NaN then to be used as 0
+					if (Double.IsNaN((double)val)) return 0.0; //if width is double NaN then to be used as 0
 					return (double)val * Double.Parse(parameter.ToString(), CultureInfo.InvariantCulture);
 				}
 
