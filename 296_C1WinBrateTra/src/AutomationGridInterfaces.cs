@@ -439,7 +439,7 @@ namespace C1.Win.BrateTra
 			// cell has moved, but the stored position is always updated.
 			if (_oldFocus.X != row || _oldFocus.Y != column)
 			{
-				GetCell(row, column).RaiseUiaEvent(AutomationElementIdentifiers.AutomationFocusChangedEvent, null);
+				GetCell(row, column)?.RaiseUiaEvent(AutomationElementIdentifiers.AutomationFocusChangedEvent, null);
 			}
 			_oldFocus = new System.Windows.Point(row, column);
 		}
