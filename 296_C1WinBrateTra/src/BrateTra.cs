@@ -156,8 +156,8 @@ namespace C1.Win.BrateTra {
       else
       {
         ResetThemedFont();
-        Font f = tp.GetMergedFont(path, footer.Font);
-        if (!Object.Equals(f, footer.Font)) _themedFont = f;        
+        Font f = tp.GetMergedFont(path, this.Font);
+        if (!Object.Equals(f, this.Font)) _themedFont = f;        
       }
 
       // Tree
@@ -693,12 +693,12 @@ namespace C1.Win.BrateTra {
     CellRange GetSpillRange(CellRange rg, bool measure)
     {
       // if there's a spill already, return it
-      CellRange spill = GetSpillRange(rg, true, true);
+      CellRange spill = GetSpillRange(rg, measure, true);
       if (spill.ContainsCol(rg.c1) && spill != rg) return spill;
       // Only Spill mode grows a new spill rightward from this cell. Nodes mode only joins a spill
       // that already exists.
       if (this.AllowMerging == AllowMergingEnum.Spill)
-        return GetSpillRange(rg, true, false);
+        return GetSpillRange(rg, measure, false);
       return rg;
     }
     CellRange GetSpillRange(CellRange rg, bool measure, bool searchToLeft)
