@@ -875,7 +875,10 @@ namespace C1.Win.BrateTra
 				if (value >= Cols.Count)
 					value = Cols.Count - 1;
 				if (value < col0)
+				{
+					UpdateCount = localUpdateCount;
 					return;
+				}
 
 				// correct value if going out of the scrollable area
 				int pos = Cols[value].Left - Cols[col0].Left;
