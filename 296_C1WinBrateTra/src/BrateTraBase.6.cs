@@ -852,7 +852,7 @@ namespace C1.Win.BrateTra
 					}
 					else
 					{
-						r.X = (rc.Width - imgFilter.Width) / 2;
+						r.X = rc.X + (rc.Width - imgFilter.Width) / 2;
 						r.Width = imgFilter.Width;
 						_glyphStyle.Render(g, r, imgFilter, colorMode);
 						r.X += imgFilter.Width;
