@@ -219,7 +219,7 @@ namespace C1.Win.BrateTra
                             // measure against the narrower view.
                             if (!VerticalScrollBarIsVisible)
                             {
-                                if (ClientSize.Height + 1 > ScrollSize.Height)
+                                if (ScrollSize.Height > ClientSize.Height)
                                     availableColWidth -= VerticalScrollBarWidth;
                             }
                             
