@@ -60,7 +60,8 @@ namespace C1.Win
 
             using (var sm = Assembly.GetExecutingAssembly().GetManifestResourceStream(fullResourceName))
             {
-                _resources[resourceName] = System.Drawing.Image.FromStream(sm);
+                using (var img = System.Drawing.Image.FromStream(sm))
+                    _resources[resourceName] = new System.Drawing.Bitmap(img);
                 return _resources[resourceName];
             }
 
