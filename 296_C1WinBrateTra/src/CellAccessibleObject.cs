@@ -64,9 +64,12 @@ namespace C1.Win.BrateTra
                 if (_rowIndex < 0 || rows.Count <= _rowIndex)
                     return AccessibleRole.Default;
                 // Every cell in a fixed row reports ColumnHeader, fixed columns included. Cells in
-                // fixed columns of scrollable rows still report Cell.
+                // fixed columns of scrollable rows report RowHeader.
                 if (_rowIndex < rows.Fixed)
                     return AccessibleRole.ColumnHeader;
+                var cols = Grid?.Cols;
+                if (cols != null && _columnIndex >= 0 && _columnIndex < cols.Fixed)
+                    return AccessibleRole.RowHeader;
                 return AccessibleRole.Cell;
             }
         }
