@@ -85,7 +85,9 @@ namespace C1.Win.BrateTra.CoditionalFormatting
             if (img!=null && contentRect.Width > 0 && contentRect.Height > 0)
             {
                 Rectangle dstR, srcR;
-                StringAlignment lineAlign = GetStringFormat(style, e.Style, null, false).LineAlignment;
+                StringAlignment lineAlign;
+                using (StringFormat sf = GetStringFormat(style, e.Style, null, false))
+                    lineAlign = sf.LineAlignment;
                 GetImageRect(img, contentRect, lineAlign, out dstR, out srcR);
                 return dstR.Width;
             }
@@ -181,7 +183,9 @@ namespace C1.Win.BrateTra.CoditionalFormatting
             if (img != null)
             {
                 Rectangle dstR, srcR;
-                StringAlignment lineAlign = GetStringFormat(ode.StyleDisplay, style, ode.Text, false).LineAlignment;
+                StringAlignment lineAlign;
+                using (StringFormat sf = GetStringFormat(ode.StyleDisplay, style, ode.Text, false))
+                    lineAlign = sf.LineAlignment;
                 GetImageRect(img, rect, lineAlign, out dstR, out srcR);
                 
                 ode.Graphics.DrawImage(img, dstR, srcR, GraphicsUnit.Pixel);
