@@ -24,6 +24,7 @@ namespace C1.Win.BrateTra.ColumnPicker
     private ColumnPanelWithAutoHeight _commonPanel;
     private BrateTraBase _flexGrid;
     private bool _viewShown;
+    private bool _gridRebuildPending;
 
     #region ** properties
     internal bool Initialized
@@ -212,9 +213,10 @@ namespace C1.Win.BrateTra.ColumnPicker
       if (GridColumns.IsDirty)
       {
         var hiddenItemsCount = GridColumnItems.Values.Count(x => !x.Visible);
-        if (hiddenItemsCount > 0)
+        if (hiddenItemsCount > 0 || _gridRebuildPending)
         {
           RecreateGridColumns();
+          _gridRebuildPending = false;
         }
       }
 
@@ -523,6 +525,7 @@ namespace C1.Win.BrateTra.ColumnPicker
 
       if (needUpdate)
       {
+        _gridRebuildPending = true;
         GridColumns.SetDirty();
       }
     }
