@@ -17,7 +17,7 @@ namespace C1.Win.BrateTra.ColumnPicker
         private CheckBoxButtonWithEvents _checkBoxButtonElement;
         /// <summary>
         /// Tracked locally because the change event carries no value; assumes each event means the
-        /// state flipped and that it starts at false.
+        /// state flipped and that it starts at the item's state when this provider is created.
         /// </summary>
         private bool _lastEnabled;
         private int _id;
@@ -58,6 +58,7 @@ namespace C1.Win.BrateTra.ColumnPicker
         public UiaCheckBoxButtonElement(CheckBoxButtonWithEvents checkBoxButtonElement, UiaColumnPickerListView parent, int id)
         {
             _checkBoxButtonElement = checkBoxButtonElement;
+            _lastEnabled = _checkBoxButtonElement.Enabled;
             _checkBoxButtonElement.FocusChanged += CheckBoxButtonElement_FocusChanged;
             _checkBoxButtonElement.EnabledChanged += CheckBoxButtonElement_EnabledChanged;
             _id = id;
