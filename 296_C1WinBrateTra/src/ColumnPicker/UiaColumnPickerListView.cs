@@ -243,9 +243,11 @@ namespace C1.Win.BrateTra.ColumnPicker
             }
 
             _columnUiaItems.ForEach(x => x.ReleaseResources());
+            _columnUiaItems.Clear();
+            _uiaItems.Clear();
 
-            // Resetting lets Initialize run again, but the item lists are not cleared, so a
-            // re-initialize appends to them.
+            // Resetting lets Initialize run again, and the item lists are cleared, so a
+            // re-initialize rebuilds them.
             Initialized = false;
 
         }
