@@ -354,6 +354,19 @@ namespace C1.Win.BrateTra.Design
 			_styles = styles;
 			_justAdded = new List<SellaRex>();
 			_undoInfo = styles.BuildString(true);
+			this.FormClosing += new FormClosingEventHandler(this.GridStyleEditorForm_FormClosing);
+		}
+
+		private void GridStyleEditorForm_FormClosing(object sender, FormClosingEventArgs e)
+		{
+			// Closing without OK, for example with the window close box, restores the snapshot.
+			if (DialogResult != System.Windows.Forms.DialogResult.OK && _undoInfo != null)
+			{
+				for (int i = 0; i < _justAdded.Count; i++)
+					_styles.Remove(_justAdded[i]);
+				_styles.ParseString(_undoInfo);
+				_undoInfo = null;
+			}
 		}
 
 		protected override void Dispose(bool disposing)
@@ -770,6 +783,7 @@ namespace C1.Win.BrateTra.Design
 				for (int i = 0; i < _justAdded.Count; i++)
 					_styles.Remove(_justAdded[i]);
 				_styles.ParseString(_undoInfo);
+				_undoInfo = null;
 			}
 			else
 			{
