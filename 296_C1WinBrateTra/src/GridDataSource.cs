@@ -1677,9 +1677,8 @@ namespace C1.Win.BrateTra
 
             if (RecordIndex(_view.TopRow) != _currencyManager.Position)
             {
-                // This assigns a grid row index to the currency position, so with fixed rows the
-                // two differ by the number of fixed rows.
-                _currencyManager.Position = _view.TopRow;
+                // This assigns the record index of the top grid row to the currency position.
+                _currencyManager.Position = RecordIndex(_view.TopRow);
             }
         }        
         #endregion //INTERFACE TO C1DataSource--------------------------------------------
