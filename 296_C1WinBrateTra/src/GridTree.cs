@@ -694,7 +694,7 @@ namespace C1.Win.BrateTra
             Rectangle rcBtn = GetSymbolRect(rc, level, view.Rtl);
 
             // node is visible if necessary by handling invisible children
-            bool visible = !_handleInvisibleChildren || nd.HasVisibleChildren;
+            bool visible = !_handleInvisibleChildren || nd == null || nd.HasVisibleChildren;
 
             // draw lines
             if (this.IsFlagSet(TreeStyleFlags.Lines))
