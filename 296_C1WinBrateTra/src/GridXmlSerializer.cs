@@ -129,12 +129,12 @@ namespace C1.Win.BrateTra
 
                 // DataMap
                 n = node.SelectSingleNode("DataMap");
-                if (n != null)
+                if (n != null && int.Parse(n.InnerText) >= 0 && int.Parse(n.InnerText) < maps.Count)
                     cs.DataMap = (IDictionary)maps[int.Parse(n.InnerText)];
 
                 // ImageMap
                 n = node.SelectSingleNode("ImageMap");
-                if (n != null)
+                if (n != null && int.Parse(n.InnerText) >= 0 && int.Parse(n.InnerText) < maps.Count)
                     cs.ImageMap = (IDictionary)maps[int.Parse(n.InnerText)];
 
                 return cs;
