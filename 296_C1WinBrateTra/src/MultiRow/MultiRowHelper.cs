@@ -125,15 +125,14 @@ namespace C1.Win.BrateTra.MultiRow
                 IMultiRowFieldInfo field = item.Value;
                 // Sticky across calls; once a field spans columns the flag stays set.
                 _isMultiCol |= field.FirstCol != field.LastCol;
-                len = AddField(_fieldMatrix, item.Value);
+                len = System.Math.Max(len, AddField(_fieldMatrix, item.Value));
             }
             // Row count equals the highest LastRow plus one, e.g. fields ending at rows 0 and 2
             // give a span of 3.
             RecordRowSpan = _fieldMatrix.Count();
             foreach (var row in _fieldMatrix)
             {
-                // Pads every row to the width returned for the last field added, not the widest
-                // field.
+                // Pads every row to the width of the widest field.
                 FillWithNull(row, len);
             }
         }
