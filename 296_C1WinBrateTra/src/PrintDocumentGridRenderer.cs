@@ -126,6 +126,7 @@ namespace C1.Win.BrateTra
             // draw image onto page
             if (img != null)
             {
+                _currentPage = pageIndex;
                 var rc = GetRenderRectangle(e, img);
                 e.Graphics.DrawImage(img, rc);
                 img.Dispose();
@@ -362,9 +363,12 @@ namespace C1.Win.BrateTra
                 rc.Height = (int)(rc.Height * k);
             }
 
-            // Reads _currentPage before PrintPage advances it. Pages whose index is a multiple of
-            // the row-band count start at _firstY.
-            if (_currentPage % _rowBreaks.Count == 0 && _firstY > 0)
+            // Reads _currentPage before PrintPage advances it. Pages in the first row band start
+            // at _firstY.
+            var firstRowBand = this.PageOrder == PageOrder.DownThenOver
+                ? _currentPage % _rowBreaks.Count == 0
+                : _currentPage < _colBreaks.Count;
+            if (firstRowBand && _firstY > 0)
             {
                 rc.Y = _firstY;
             }
