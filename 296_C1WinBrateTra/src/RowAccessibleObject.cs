@@ -203,7 +203,7 @@ namespace C1.Win.BrateTra
                         // Extend also marks the rows between the cursor row and this one. For
                         // example, cursor row 3 and this row 6 mark rows 3 to 6. Row mode marks
                         // only this row.
-                        if ((flags & AccessibleSelection.ExtendSelection) != 0 && grid.SelectionMode != SelectionModeEnum.Row)
+                        if ((flags & AccessibleSelection.ExtendSelection) != 0 && grid.SelectionMode != SelectionModeEnum.Row && grid.Row >= 0)
                         {
                             var range = grid.GetCellRange(grid.Row, 0, _rowIndex, 0);
                             for (var ri = range.TopRow; ri <= range.BottomRow; ri++)
