@@ -14,6 +14,8 @@ namespace C1.Win.BrateTra
 
         // original indices for Stable sorting
         IDictionary<T, int> _dctStable;
+        // original index of a null item, which cannot be a dictionary key
+        int _nullStable;
         /// <summary>
         /// Null or empty means the list is unsorted; entry 0 is the primary key reported through
         /// SortPropertyCore and SortDirectionCore.
@@ -112,7 +114,10 @@ namespace C1.Win.BrateTra
                 _dctStable = new Dictionary<T, int>();
                 for (var i = 0; i < list.Count; i++)
                 {
-                    _dctStable[list[i]] = i;
+                    if (list[i] == null)
+                        _nullStable = i;
+                    else
+                        _dctStable[list[i]] = i;
                 }
 
                 // sort it
@@ -168,7 +173,12 @@ namespace C1.Win.BrateTra
             }
 
             // KIDS AT HOME: if we don't do this, resulting order is not stable!!
-            return _dctStable[lhs] - _dctStable[rhs];
+            return StableIndex(lhs) - StableIndex(rhs);
+        }
+
+        int StableIndex(T item)
+        {
+            return item == null ? _nullStable : _dctStable[item];
         }
 
         /// <summary>
