@@ -238,6 +238,7 @@ namespace C1.Win.BrateTra.Util.BaseControls
 			if (_updateCount <= 0) 
 			{
 				_updateCount = 0;
+				_clientSize = Size.Empty;
 				ScrollSize = _scrollSize;
 				ScrollPosition = _scrollPos;
 				Invalidate();
@@ -980,11 +981,13 @@ namespace C1.Win.BrateTra.Util.BaseControls
 		{
 			IntPtr region = m.WParam;
 			// DCX_WINDOW | DCX_CLIPSIBLINGS | DCX_PARENTCLIP | DCX_INTERSECTRGN
-			IntPtr hdc = Win32.GetDCEx(m.HWnd, region, 0xB1u);
+			IntPtr hdc;
 			// A WParam of 1 means the whole frame needs painting and there is no update region, so
 			// the full window DC is used.
 			if (m.WParam == (IntPtr)1)
 				hdc = Win32.GetWindowDC(m.HWnd);
+			else
+				hdc = Win32.GetDCEx(m.HWnd, region, 0xB1u);
 			return hdc;
 		}
 
@@ -1339,9 +1342,9 @@ namespace C1.Win.BrateTra.Util.BaseControls
 					if (dy > 0)
 						r.bottom = r.top + dy;
 					if (dx < 0)
-						r.left = r.Width + dx;
+						r.left = r.right + dx;
 					if (dy < 0)
-						r.top = r.Height + dy;
+						r.top = r.bottom + dy;
 
 					// OnInvalidated is called directly, so the uncovered strip is recorded as
 					// dirty before the base method raises Invalidated.
