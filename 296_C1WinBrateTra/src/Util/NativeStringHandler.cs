@@ -146,6 +146,8 @@ namespace C1.Win.BrateTra.Util
 			// delete handles to avoid leak
 			if (_fontHandle != IntPtr.Zero) Win32.DeleteObject(_fontHandle);
 			if (_fontUnderlineHandle != IntPtr.Zero) Win32.DeleteObject(_fontUnderlineHandle);
+			_fontHandle = IntPtr.Zero;
+			_fontUnderlineHandle = IntPtr.Zero;
 		}
 		#endregion IDisposable interface methods
 
@@ -182,6 +184,7 @@ namespace C1.Win.BrateTra.Util
 		#region for search highlighting text
 		private void InitFontGDI(Font font)
 		{
+			DisposeFonts();
 			_fontStyle = font.Style;
 			// create native font handle
 			_fontHandle = CreateFontGDI(font);
@@ -370,6 +373,9 @@ namespace C1.Win.BrateTra.Util
 		private void CreateTextLinesGDI()
 		{
 			_lines = new TextLines(this);
+			_pos = 0;
+			_linepos = 0;
+			_drawTop = 0;
 			if (!_isMultiline) {
 				if (_text.IndexOf(c_newLineChar) > -1) {
 					CreateReturnLinesGDI();
