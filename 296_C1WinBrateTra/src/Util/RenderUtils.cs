@@ -124,7 +124,8 @@ namespace C1.Win.BrateTra.Util
                 // left-to-right layout, the right edge in right-to-left.
                 if (!rightToLeft)
                 {
-                    r.Offset(checkImage.Width + spacing, 0);
+                    r.X += checkImage.Width + spacing;
+                    r.Width -= checkImage.Width + spacing;
                 }
                 else
                 {
