@@ -130,7 +130,7 @@ namespace C1.Win.BrateTra.Util.Styles
         /// </summary>
         internal Rectangle InnerRect(Rectangle r, bool rtl)
         {
-            return StyleContext.InnerRect(r, _insets, rtl);
+            return StyleContext.InnerRect(r, GetInsets(), rtl);
         }
 
         #endregion
