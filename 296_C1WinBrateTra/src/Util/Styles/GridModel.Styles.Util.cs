@@ -223,7 +223,7 @@ namespace C1.Win.BrateTra.Util.Styles
 
         internal Style Clone()
         {
-            return new Style(Context, this._parent, Atts);
+            return new Style(Context, this._parent, Atts == null ? null : (Hashtable)Atts.Clone());
         }
 
         internal bool IsValidParent(Style parent)
