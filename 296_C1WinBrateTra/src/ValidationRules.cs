@@ -248,6 +248,9 @@ namespace C1.Win.BrateTra
             }
             set
             {
+                var old = _list[index];
+                if (old != null) old.ParentCollection = null;
+                if (value != null) value.ParentCollection = this;
                 _list[index] = value;
             }
         }
