@@ -77,12 +77,11 @@ namespace C1.Web.Mvc.Sheet
                 /// <returns>An enumerable list of resource paths.</returns>
                 public IEnumerable<string> GetScripts()
                 {
-                    // The CSS path is returned from GetScripts as well as GetStyles, so callers of
-                    // both get the stylesheet twice unless they remove duplicates.
+                    // The CSS path is returned from GetStyles only, so callers of
+                    // both get the stylesheet once.
                     return new[]{
                         
-                        FlexSheetWebResourcesHelper.ROOT + "FlexSheet.js",
-                        FlexSheetWebResourcesHelper.ROOT + "FlexSheet.css"
+                        FlexSheetWebResourcesHelper.ROOT + "FlexSheet.js"
                     };
                 }
                 /// <summary>
@@ -118,11 +117,10 @@ namespace C1.Web.Mvc.Sheet
                 /// <returns>An enumerable list of resource paths.</returns>
                 public IEnumerable<string> GetScripts()
                 {
-                    // As with FlexSheet, the stylesheet is listed among the scripts too.
+                    // As with FlexSheet, the stylesheet is listed among the styles only.
                     return new[]{
                         
-                        FlexSheetWebResourcesHelper.ROOT + "FormulaBar.js",
-                        FlexSheetWebResourcesHelper.ROOT + "FormulaBar.css"
+                        FlexSheetWebResourcesHelper.ROOT + "FormulaBar.js"
                     };
                 }
                 /// <summary>
