@@ -497,9 +497,9 @@ namespace C1.Xaml.Maps
             {
                 xel.Add(new XElement(ns + "name", pm.Label.ToString()));
             }
-            // Point.ToString writes X and Y with the current culture's list separator. Under
-            // cultures that use a decimal comma, the reader will mis-split this.
-            XElement pnt = new XElement(ns + "coordinates", pm.GeoPoint.ToString());
+            // X and Y are written with the invariant culture and separated by a comma, which is
+            // how the reader splits them.
+            XElement pnt = new XElement(ns + "coordinates", string.Format(CultureInfo.InvariantCulture, "{0},{1}", pm.GeoPoint.X, pm.GeoPoint.Y));
             XElement pt = new XElement(ns + "Point");
             pt.Add(pnt);
             xel.Add(pt);
