@@ -176,12 +176,15 @@ namespace C1.Xaml.Maps
             // the rest of the scene.
             var bitmap = context.CreateBitmapFromWicBitmap(formatConverter, new BitmapProperties(new C1.Util.DX.Direct2D.PixelFormat(), this._device.Dpi, this._device.Dpi));
 
-            // The transform is set on the shared context and never restored, so later draws on
-            // this context inherit it.
+            // The transform is set on the shared context only for this bitmap; the previous one is
+            // put back after drawing.
+            Matrix3x2 previousTransform;
+            context.GetTransform(out previousTransform);
             context.SetTransform(ref transform);
             // The source rect is as large as the destination rect, so only the image's top-left
             // part of that size is sampled, without stretching to fit.
             context.DrawBitmap(bitmap, destinationBounds, 1f, InterpolationMode.HighQualityCubic, new RectF(0f, 0f, destinationBounds.Width, destinationBounds.Height), null);
+            context.SetTransform(ref previousTransform);
             stream.Flush();
 
             DXUtil.Dispose<BitmapDecoder>(ref bitmapDecoder);
