@@ -479,14 +479,20 @@ namespace C1.Xaml.Maps
         {
             if (_requests == null)
                 return;
-            _requests.Insert(0, tile);
+            lock (_requests)
+                _requests.Insert(0, tile);
 
         }
         private VectorTile PopRequest()
         {
-            if (_requests == null || _requests.Count == 0)
+            if (_requests == null)
                 return null;
-            return _requests[0];
+            lock (_requests)
+            {
+                if (_requests.Count == 0)
+                    return null;
+                return _requests[0];
+            }
         }
         /// <summary>
         /// Sets the static draw offsets, which are shared by every layer instance and later read
@@ -669,6 +675,7 @@ namespace C1.Xaml.Maps
                 _canvas.DoubleTapped += OnCanvasDoubleTapped;
                 _canvas.RightTapped += OnCanvasRightTapped;
                 _canvas.PointerPressed += OnCanvasPointerPressed;
+                _canvas.PointerReleased += OnCanvasPointerReleased;
                 _canvas.PointerMoved += OnCanvasPointerMoved;
                 _canvas.PointerExited += OnCanvasPointerExited;
                 _canvas.ManipulationStarted += OnCanvasManipulationStarted;
@@ -1001,11 +1008,14 @@ namespace C1.Xaml.Maps
                     // Removes this tile and every entry after it. Newer requests are inserted at
                     // the front, so everything after the tile is older and no longer worth
                     // drawing.
-                    int index = _requests.IndexOf(tile);
-                    if (index != -1)
+                    lock (_requests)
                     {
-                        for (int i = _requests.Count - 1; i >= index; i--)
-                            _requests.RemoveAt(i);
+                        int index = _requests.IndexOf(tile);
+                        if (index != -1)
+                        {
+                            for (int i = _requests.Count - 1; i >= index; i--)
+                                _requests.RemoveAt(i);
+                        }
                     }
                 }
                 await Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
@@ -1246,6 +1256,7 @@ namespace C1.Xaml.Maps
                     //first checking if the file's kmz file or not
                     if (txt.StartsWith("PK", StringComparison.OrdinalIgnoreCase))
                     {
+                        stream.Position = 0;
                         vectors = KmzReader.Read(stream);
 
                     }
@@ -1319,7 +1330,7 @@ namespace C1.Xaml.Maps
                 if (item.Style == args.OldValue)
                 {
                     Style newStyle = (Style)args.NewValue;
-                    if (newStyle.TargetType != null
+                    if (newStyle != null && newStyle.TargetType != null
                         && newStyle.TargetType.GetTypeInfo().IsAssignableFrom(item.GetType().GetTypeInfo()))
                         item.Style = newStyle;
                 }
