@@ -156,6 +156,7 @@ namespace C1.WinUI.Maps
                 p._points = new List<Point>();
             else
                 p._points.Clear();
+            if (p.Points != null)
             foreach (var point in p.Points)
             {
                 p._points.Add(point);
