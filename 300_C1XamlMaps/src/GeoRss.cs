@@ -148,9 +148,9 @@ namespace C1.Xaml.Maps
 			var p = new Point();
 			if (!string.IsNullOrEmpty(s))
 			{
-				// Split does not drop empty entries, so "1, 2" splits into "1", "", "2" and the
-				// empty second entry makes Parse throw.
-				var array = s.Split(new[] {' ', ','});
+				// Empty entries are dropped, so repeated separators and whitespace between values
+				// are tolerated.
+				var array = s.Split(new[] {' ', ',', '\t', '\r', '\n'}, StringSplitOptions.RemoveEmptyEntries);
 				if (array.Length >= 2)
 				{
 					// Text is "lat lon" (space or comma separated), so the second value becomes X
