@@ -209,7 +209,7 @@ namespace C1.Xaml.Maps
         protected VirtualEarthSource(string uriFormat, string key)
             : base(uriFormat, "0213", 134217728, 256)
         {
-            // Culture is set only here. The parameterless constructor leaves both Culture and
+            // Culture is set to en-US here and in the parameterless constructor, which leaves
             // ApplicationId unset.
             this.ApplicationId = key;
             this.Culture = new CultureInfo("en-US");
@@ -222,6 +222,7 @@ namespace C1.Xaml.Maps
         protected VirtualEarthSource(string uriFormat)
             : base(uriFormat, "0213", 134217728, 256)
         {
+            this.Culture = new CultureInfo("en-US");
         }
 
         /// <summary>
@@ -241,8 +242,6 @@ namespace C1.Xaml.Maps
         /// </summary>
         public override void Initialize()
         {
-            base.Initialize();
-
             // Without a key no request is made, and tiles use the fixed format.
             if (!string.IsNullOrEmpty(this.ApplicationId))
             {
