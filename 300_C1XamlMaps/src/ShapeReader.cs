@@ -324,16 +324,30 @@ namespace C1.Xaml.Maps
                 return new Dictionary<C1VectorItemBase, C1ShapeAttributes>();
             }
             byte[] bytes = new byte[stream.Length];
-            stream.Read(bytes, 0, bytes.Length);
+            ReadFully(stream, bytes);
 
             byte[] dbfBytes = null;
             if (dbfStream != null && dbfStream.Length != 0)
             {
                 dbfBytes = new byte[dbfStream.Length];
-                dbfStream.Read(dbfBytes, 0, dbfBytes.Length);
+                ReadFully(dbfStream, dbfBytes);
             }
 
             return Read(bytes, dbfBytes);
+        }
+
+        private static void ReadFully(Stream source, byte[] buffer)
+        {
+            int total = 0;
+            while (total < buffer.Length)
+            {
+                int read = source.Read(buffer, total, buffer.Length - total);
+                if (read <= 0)
+                {
+                    break;
+                }
+                total += read;
+            }
         }
 
         /// <summary>
