@@ -1746,8 +1746,7 @@ namespace C1.C1Rtf
         }
 
         /// <summary>
-        /// Returns the point that lies kappa times the unit length from pt1 toward pt2. If pt1
-        /// equals pt2, the length is 0 and the result is NaN.
+        /// Returns the point that lies kappa times the distance from pt1 toward pt2.
         /// </summary>
         private PointF SetLength(PointF pt1, PointF pt2, float kappa)
         {
@@ -1759,7 +1758,7 @@ namespace C1.C1Rtf
             dy = (pt.Y - pt1.Y);
             length = (float)Math.Sqrt(dx * dx + dy * dy) * kappa;
 
-            return new PointF(pt1.X + dx * length, pt1.Y + dy * length);
+            return new PointF(pt1.X + (pt2.X - pt1.X) * kappa, pt1.Y + (pt2.Y - pt1.Y) * kappa);
         }
 
         #region ** measure string routines
@@ -1943,9 +1942,9 @@ namespace C1.C1Rtf
         {
             // Clipping is on unless the format asks for NoClip.
             bool clipped = (sf.FormatFlags & StringFormatFlags.NoClip) == 0;
-            // The WordWrap flag is true when the format's NoWrap flag is set. DrawParagraph reads
+            // The WordWrap flag is true unless the format's NoWrap flag is set. DrawParagraph reads
             // this property, so the two must be changed together.
-            bool wordWrap = (sf.FormatFlags & StringFormatFlags.NoWrap) != 0;
+            bool wordWrap = (sf.FormatFlags & StringFormatFlags.NoWrap) == 0;
             bool verticalText = (sf.FormatFlags & StringFormatFlags.DirectionVertical) != 0;
 
             RtfParagraph paragraph = new RtfParagraph(this._section);
@@ -2182,9 +2181,8 @@ namespace C1.C1Rtf
                 height = limitheight;
             }
             RectangleF rc = new RectangleF(x, y, width, height);
-            // The page size is passed as the target size here, so the scale factors come from the
-            // page size and not from rc.
-            DrawMetafile(image, rc, this.PageSize, szImage);
+            // The fitted size is passed as the target size here, so the scale factors come from rc.
+            DrawMetafile(image, rc, rc.Size, szImage);
         }
 
         public void DrawMetafile(Metafile image, RectangleF rc)
