@@ -100,32 +100,45 @@ namespace C1.C1Rtf.Objects
         }
 
         /// <summary>
-        /// The name map is not updated here, so indexes past the insertion point keep their old
-        /// values.
+        /// The name map is updated here, so indexes past the insertion point are shifted.
         /// </summary>
         public void Insert(int index, RtfBookmark obj)
         {
             if (this.Validate(obj))
+            {
                 _list.Insert(index, obj);
+                ShiftIndexes(index, 1);
+                _hash[obj.Name] = index;
+            }
         }
 
         public void Remove(RtfBookmark obj)
         {
             // Removing by name drops the map entry even if obj was not in the list. Later map
-            // indexes are not shifted.
+            // indexes are shifted.
+            int index = _list.IndexOf(obj);
             _hash.Remove(obj.Name);
-            _list.Remove(obj);
+            if (_list.Remove(obj))
+                ShiftIndexes(index + 1, -1);
         }
 
         public void RemoveAt(int index)
         {
             _hash.Remove(_list[index].Name);
             _list.RemoveAt(index);
+            ShiftIndexes(index + 1, -1);
         }
 
         #endregion
 
         #region ** object operations
+
+        private void ShiftIndexes(int from, int delta)
+        {
+            foreach (string key in new List<string>(_hash.Keys))
+                if (_hash[key] >= from)
+                    _hash[key] += delta;
+        }
 
         /// <summary>
         /// Throws FormatException for an end whose start is unknown, or if either side is already
