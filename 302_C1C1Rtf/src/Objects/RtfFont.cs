@@ -312,8 +312,8 @@ namespace C1.C1Rtf.Objects
                 writer.WriteEndGroup();
             }
 
-            // The face name is followed by the group close, and no semicolon terminator is written
-            // here.
+            // The face name is followed by the optional alternative name and then the semicolon
+            // terminator.
             writer.WriteText(_fontName);
 
             // Alternative name
@@ -325,6 +325,7 @@ namespace C1.C1Rtf.Objects
                 writer.WriteEndGroup();
             }
 
+            writer.WriteText(";");
             writer.WriteEndGroup();
         }
         internal override void Read(XmlReader reader)
@@ -468,8 +469,8 @@ namespace C1.C1Rtf.Objects
                     }
                 }
             }
-            // Bit 0 of tmPitchAndFamily is tested as the fixed-pitch flag.
-            _fixedPitch = (metric.otmTextMetrics.tmPitchAndFamily & 1) == 1;
+            // Bit 0 of tmPitchAndFamily is set for variable-pitch fonts, so a clear bit means fixed pitch.
+            _fixedPitch = (metric.otmTextMetrics.tmPitchAndFamily & 1) == 0;
             // The high nibble holds the family: 16 is roman, 32 swiss, 48 modern, 64 script and 80
             // decor.
             if ((metric.otmTextMetrics.tmPitchAndFamily & 0xF0) == 16)
@@ -510,7 +511,7 @@ namespace C1.C1Rtf.Objects
             sb.Append(p.bArmStyle.ToString("X2"));
             sb.Append(p.bLetterform.ToString("X2"));
             sb.Append(p.bMidline.ToString("X2"));
-            sb.Append(p.bMidline.ToString("X2"));
+            sb.Append(p.bXHeight.ToString("X2"));
             _panose = sb.ToString();
 
             // Charset auto calculate if it was not explicitly specified.
