@@ -25,9 +25,9 @@ namespace C1.C1Rtf.Objects
 
         internal override void Write(RtfWriter writer)
         {
-            // Outside a cell and inside a paragraph this is a soft line break. Otherwise a
+            // Inside a paragraph this is a soft line break. Otherwise a
             // paragraph mark is written.
-            if (this.CellOwner == null && this.ParagraphOwner != null)
+            if (this.ParagraphOwner != null)
                 writer.WriteName("line");
             else
                 writer.WriteName("par");
