@@ -435,7 +435,7 @@ namespace C1.C1Rtf.Objects {
 								reader.Repeat ();
 								return;
 							default:
-								if (! ReadAttribure (reader)) RtfInnerDocument.RtfFormat (reader);
+								if (ReadAttribure (reader)) SetFont (reader, _font); else RtfInnerDocument.RtfFormat (reader);
 								break;
 						}
 						break;
