@@ -239,7 +239,14 @@ namespace C1.C1Rtf.Objects
 			// A style added with the default id of -1 gets the next free number. Paragraph styles
 			// count up from 0 and every other kind counts up from 10, for example the first
 			// character style becomes 10 and the next table style 11. Styles that already carry an
-			// id are left alone and do not move the counters.
+			// id keep it, and the counter of their kind moves past it.
+			if (((RtfStyle)value).Id >= 0)
+			{
+				if (value is RtfParagraphStyle)
+					_ordinary = Math.Max(_ordinary, ((RtfStyle)value).Id + 1);
+				else
+					_specific = Math.Max(_specific, ((RtfStyle)value).Id + 1);
+			}
 			if (((RtfStyle)value).Id < 0)
 			{
 				if (value is RtfParagraphStyle)
@@ -563,6 +570,10 @@ namespace C1.C1Rtf.Objects
 			this._str.WriteFont(writer);
 			this._str.WriteLanguage(writer);
 		}
+		internal bool ReadAttributes(RtfReader reader)
+		{
+			return this._paragraph.ReadAttribure(reader) || this._str.ReadAttribure(reader);
+		}
 		internal override void Read(XmlReader reader)
 		{
 		}
@@ -729,8 +740,8 @@ namespace C1.C1Rtf.Objects
 		#region Fields
 		/// <summary>
 		/// These fields hide the base class's paragraph and string, so the base formatting and this
-		/// table cell's formatting are separate objects. Read and Write here use the table cell's
-		/// copies, but WriteAttributes writes the base copies.
+		/// table cell's formatting are separate objects. Read and Write here take the text
+		/// formatting to and from the base copies (Paragraph, String), as the DOCX reader does.
 		/// </summary>
 		private RtfParagraph _paragraph;
 		private RtfString _str;
@@ -827,8 +838,7 @@ namespace C1.C1Rtf.Objects
 						// true, while the paragraph and string are always tried.
 						if (isHeaderRow
 							&& this._row.ReadAttribure(reader)
-							|| this._paragraph.ReadAttribure(reader)
-							|| this._str.ReadAttribure(reader))
+							|| this.ReadAttributes(reader))
 							continue;
 						RtfInnerDocument.RtfFormat(reader);
 						break;
@@ -855,8 +865,7 @@ namespace C1.C1Rtf.Objects
 						}
 						if (isHeaderRow
 							&& this._row.ReadAttribure(reader)
-							|| this._paragraph.ReadAttribure(reader)
-							|| this._str.ReadAttribure(reader))
+							|| this.ReadAttributes(reader))
 							continue;
 						RtfInnerDocument.RtfFormat(reader);
 						break;
