@@ -258,6 +258,7 @@ namespace C1.C1Rtf.Objects
 						r.Add(cell.RightInternal);
 				}
 			}
+			r.Sort();
 			// The column count is the larger of the widest row and the number of distinct edges.
 			// If edges are short, the last edge is repeated, which assumes at least one edge was
 			// found.
