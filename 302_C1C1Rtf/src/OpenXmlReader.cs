@@ -893,6 +893,7 @@ namespace C1.C1Rtf
             // Only left tabs are kept. val must come before pos in attribute order, because the
             // type is checked when pos is read. The position is kept as read, so pos="2160" gives
             // 2160.
+            int xmlDepth = reader.Depth;
             List<float> indents = new List<float>();
             while (reader.Read())
             {
@@ -922,6 +923,10 @@ namespace C1.C1Rtf
                         }
 
                         break;
+                    case XmlNodeType.EndElement:
+                        if (reader.Depth <= xmlDepth)
+                            return indents.ToArray();
+                        break;
                 }
             }
 
@@ -942,6 +947,8 @@ namespace C1.C1Rtf
             int xmlDepth = reader.Depth;
 
             RtfParagraph paragraph = new RtfParagraph(owner);
+            if (reader.IsEmptyElement)
+                return paragraph;
             Color color = Color.FromArgb(0, 0, 0, 0);
             string styleName = string.Empty;
             CultureInfo statedCulture = _document.CurrentCulture;
@@ -1073,7 +1080,7 @@ namespace C1.C1Rtf
                                     switch (GetName(reader))
                                     {
                                         case "val":
-                                            GetAlignment(reader.Value);
+                                            paragraph.Alignment = GetAlignment(reader.Value);
                                             break;
                                         default:
                                             break;
@@ -1132,6 +1139,7 @@ namespace C1.C1Rtf
             CultureInfo statedCulture = _document.CurrentCulture;
 
             StringBuilder builder = new StringBuilder();
+            bool spacePlaceholder = false;
 
             while (reader.Read())
             {
@@ -1319,11 +1327,14 @@ namespace C1.C1Rtf
                                             break;
                                         // xml:space keeps its prefix because GetName strips only
                                         // w. With preserve, a placeholder space is appended, and a
-                                        // following SignificantWhitespace node replaces it so that
-                                        // a run holding only spaces does not gain an extra one.
+                                        // following text or SignificantWhitespace node replaces it
+                                        // so that the run does not gain an extra one.
                                         case "xml:space":
                                             if (reader.Value.ToLower().Equals("preserve"))
+                                            {
                                                 builder.Append(' ');
+                                                spacePlaceholder = true;
+                                            }
                                             break;
                                         default:
                                             break;
@@ -1359,11 +1370,15 @@ namespace C1.C1Rtf
                     // Drops the placeholder space added for xml:space="preserve" before appending
                     // the whitespace itself.
                     case XmlNodeType.SignificantWhitespace:
+                        spacePlaceholder = false;
                         if (builder.Length > 0 && builder[builder.Length - 1] == ' ')
                             builder.Remove(builder.Length - 1, 1);
                         builder.Append(reader.Value);
                         break;
                     case XmlNodeType.Text:
+                        if (spacePlaceholder)
+                            builder.Remove(builder.Length - 1, 1);
+                        spacePlaceholder = false;
                         builder.Append(reader.Value);
                         break;
                     case XmlNodeType.EndElement:
@@ -2083,7 +2098,8 @@ namespace C1.C1Rtf
                                             break;
                                     }
                                 }
-                                section.PageSize = margin;
+                                if (!margin.IsEmpty)
+                                    section.PageSize = margin;
                                 break;
 
                             case "cols":
@@ -2981,7 +2997,7 @@ namespace C1.C1Rtf
                             case "wpc":
                                 continue;
                             // The first wsp shape whose rectangle starts at 0,0, read while the
-                            // canvas has no shapes yet, is held in drawingobject instead of
+                            // canvas has no shapes yet, is also held in drawingobject and added to
                             // Shapes. Every later shape is added wherever it sits. A null result
                             // from ReadDrawingShape is skipped.
                             case "wsp":
@@ -2994,6 +3010,7 @@ namespace C1.C1Rtf
                                     if (rectangle.X == 0 && rectangle.Y == 0)
                                     {
                                         drawingobject = shape;
+                                        canvas.Shapes.Add(shape);
                                         continue;
                                     }
                                 }
@@ -4038,7 +4055,7 @@ namespace C1.C1Rtf
                                             break;
                                         case "color":
                                             // auto gives opaque black.
-                                            bo.TopBorderColor = reader.Value.Equals("auto") ? Color.FromArgb(255, 0, 0, 0) : ToRgbColor(reader.Value, 256);
+                                            bo.TopBorderColor = reader.Value.Equals("auto") ? Color.FromArgb(255, 0, 0, 0) : ToRgbColor(reader.Value, 255);
                                             break;
                                         default:
                                             break;
@@ -4058,7 +4075,7 @@ namespace C1.C1Rtf
                                             bo.BottomBorderWidth = (float)ToDouble(reader.Value) / 8.0f;
                                             break;
                                         case "color":
-                                            bo.BottomBorderColor = reader.Value.Equals("auto") ? Color.FromArgb(255, 0, 0, 0) : ToRgbColor(reader.Value, 256);
+                                            bo.BottomBorderColor = reader.Value.Equals("auto") ? Color.FromArgb(255, 0, 0, 0) : ToRgbColor(reader.Value, 255);
                                             break;
                                         default:
                                             break;
@@ -4078,7 +4095,7 @@ namespace C1.C1Rtf
                                             bo.LeftBorderWidth = (float)ToDouble(reader.Value) / 8.0f;
                                             break;
                                         case "color":
-                                            bo.LeftBorderColor = reader.Value.Equals("auto") ? Color.FromArgb(255, 0, 0, 0) : ToRgbColor(reader.Value, 256);
+                                            bo.LeftBorderColor = reader.Value.Equals("auto") ? Color.FromArgb(255, 0, 0, 0) : ToRgbColor(reader.Value, 255);
                                             break;
                                         default:
                                             break;
@@ -4098,7 +4115,7 @@ namespace C1.C1Rtf
                                             bo.RightBorderWidth = (float)ToDouble(reader.Value) / 8.0f;
                                             break;
                                         case "color":
-                                            bo.RightBorderColor = reader.Value.Equals("auto") ? Color.FromArgb(255, 0, 0, 0) : ToRgbColor(reader.Value, 256);
+                                            bo.RightBorderColor = reader.Value.Equals("auto") ? Color.FromArgb(255, 0, 0, 0) : ToRgbColor(reader.Value, 255);
                                             break;
                                         default:
                                             break;
