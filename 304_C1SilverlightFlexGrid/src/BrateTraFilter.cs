@@ -630,6 +630,7 @@ namespace C1.Silverlight.FlexGrid
                 {
                     if (xr.Name == "ColumnFilter")
                     {
+                        c = null;
                         string id = xr.GetAttribute("ColumnName");
                         // ColumnName is tried first, then BoundPropertyName.
                         if (!string.IsNullOrEmpty(id) && cols.Contains(id))
@@ -753,9 +754,9 @@ namespace C1.Silverlight.FlexGrid
             }
             if (xr.MoveToAttribute("val"))
             {
-                // Unlike value filters, condition parameters use the column's culture, not the
-                // invariant culture used when saving.
-                cond.Parameter = ColumnFilterEditor.ConvertType(xr.Value, cf.DataType, cf.Column.GetCultureInfo());
+                // Like value filters, condition parameters use the invariant culture used when
+                // saving.
+                cond.Parameter = ColumnFilterEditor.ConvertType(xr.Value, cf.DataType, CultureInfo.InvariantCulture);
             }
         }
         #endregion
