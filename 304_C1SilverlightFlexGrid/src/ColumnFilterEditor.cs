@@ -663,7 +663,7 @@ namespace C1.Silverlight.FlexGrid
                 // Once any filter value exists, a box stays checked only if one of those values
                 // formats to the same text.
                 bool wasFound = true;
-                foreach (var fV in f.Values)
+                if (f.Values != null) foreach (var fV in f.Values)
                 {
                     wasFound = false;
                     // get filter's converted value
