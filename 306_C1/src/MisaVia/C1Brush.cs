@@ -204,7 +204,7 @@ namespace C1.MisaVia
 		/// </summary>
 		private void OnPropertyChanged()
 		{
-			if (this._brush != null)
+			if (this._brush != null && !this._brush.Equals(Brushes.Transparent))
 			{
 				this._brush.Dispose();
 			}
