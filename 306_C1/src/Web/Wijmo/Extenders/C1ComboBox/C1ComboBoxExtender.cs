@@ -157,9 +157,9 @@ namespace C1.Web.Wijmo.Extenders.C1ComboBox
 			get
 			{
 				int selectedIndex = SelectedIndex;
-				// Returns null when there are no items or SelectedIndex is negative; an index at
-				// or past Items.Count is not checked and would throw.
-				if (Data != null && Data.Items.Count > 0 && selectedIndex >= 0)
+				// Returns null when there are no items or SelectedIndex is negative or at or
+				// past Items.Count.
+				if (Data != null && Data.Items.Count > 0 && selectedIndex >= 0 && selectedIndex < Data.Items.Count)
 				{
 					return Data.Items[selectedIndex].Value;
 				}
