@@ -187,13 +187,13 @@ namespace C1.Web.Wijmo.Extenders.C1Gauge
         }
 
         /// <summary>
-        /// Returns true as soon as one setting differs from its default: Length 1, Width 4, Offset
-        /// 0, Visible true, an empty Template, or a style with content. Shape is not compared here,
-        /// so changing only Shape keeps this false.
+        /// Returns true as soon as one setting differs from its default: Length 1, Shape Tri,
+        /// Width 4, Offset 0, Visible true, an empty Template, or a style with content.
         /// </summary>
         internal bool ShouldSerialize()
         {
             return Length != 1d ||
+                Shape != Shape.Tri ||
                 this.PointerStyle.ShouldSerialize() ||
                 Width != 4d ||
                 this.Offset != 0d ||
