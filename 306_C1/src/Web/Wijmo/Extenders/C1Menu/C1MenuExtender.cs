@@ -420,9 +420,8 @@ namespace C1.Web.Wijmo.Extenders.C1Menu
 			}
 			set
 			{
-				// The check reads the currently stored MaxHeight through the getter rather than
-				// the incoming value.
-				if (this.MaxHeight < 0)
+				// The check reads the incoming value before it is stored.
+				if (value < 0)
 				{
 					throw new ArgumentOutOfRangeException("Value", " 'Value' should not be less than 0.");
 				}
