@@ -197,7 +197,7 @@ namespace C1.Web.Wijmo.Extenders.GaldaZo
 			// is clamped rather than rejected.
 			if (startIndex + length > stringInfo.LengthInTextElements)
 			{
-				return stringInfo.SubstringByTextElements(startIndex);
+				return Substring(text, startIndex);
 			}
 			return stringInfo.SubstringByTextElements(startIndex, length);
 		}
@@ -438,9 +438,9 @@ namespace C1.Web.Wijmo.Extenders.GaldaZo
 
 			GraphicsUnit fontUnit = GraphicsUnit.Pixel;
 			double fontSizeValue = GetFontSizeUnitValue(font.Size);
-			// An empty size is measured as 10 points, and the pixel value computed above is
-			// discarded.
-			if (font.Size.IsEmpty)
+			// An empty size, or one with no fixed pixel size, is measured as 10 points, and the
+			// pixel value computed above is discarded.
+			if (font.Size.IsEmpty || fontSizeValue < 0)
 			{
 				fontSizeValue = CONST_FONT_SMALL;
 				fontUnit = GraphicsUnit.Point;
@@ -448,7 +448,7 @@ namespace C1.Web.Wijmo.Extenders.GaldaZo
 
 			if (font.Size.Unit.Type == UnitType.Cm)
 			{
-				fontSizeValue *= 10f;
+				fontSizeValue *= 1f;
 			}
 
 			Font requiredFont = null;
@@ -624,20 +624,24 @@ namespace C1.Web.Wijmo.Extenders.GaldaZo
 		}
 
 		static private Bitmap _refBitmap = null;
+		static private readonly object _refBitmapLock = new object();
 		private static Size MeasureStringSingleLineForAzureError(string text, Font font)
 		{
 			// A single 1x1 bitmap is kept in a static field only to obtain a Graphics. The
 			// Graphics is disposed after each call, but the bitmap is kept.
-			if (_refBitmap == null)
+			lock (_refBitmapLock)
 			{
-				_refBitmap = new Bitmap(1, 1);
-			}
-			using (Graphics newG = Graphics.FromImage(_refBitmap))
-			{
-				// MeasureString adds padding around the text by default, and ToSize truncates, so
-				// a width of 10.7 px becomes 10.
-				SizeF foo = newG.MeasureString(text, font);
-				return foo.ToSize();
+				if (_refBitmap == null)
+				{
+					_refBitmap = new Bitmap(1, 1);
+				}
+				using (Graphics newG = Graphics.FromImage(_refBitmap))
+				{
+					// MeasureString adds padding around the text by default, and ToSize truncates, so
+					// a width of 10.7 px becomes 10.
+					SizeF foo = newG.MeasureString(text, font);
+					return foo.ToSize();
+				}
 			}
 		}
 		#endregion
