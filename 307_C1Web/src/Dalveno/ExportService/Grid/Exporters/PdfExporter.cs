@@ -180,15 +180,17 @@ namespace C1.Web.Wijmo.ExportService.Grid.Exporters
                     for (; i < rowCount; i++)
                     {
                         var bodyRowHeight = rows[i].Height;
-                        // A row that would overflow the page is left for the next page. The i--
-                        // keeps i on the last row that fit.
-                        if (bodyRowHeight + pdfAllPagesSize > pdfOnePageSize)
+                        // A row that would overflow the page is left for the next page, unless no
+                        // body row is on this page yet. The i-- keeps i on the last row that fit.
+                        if (bodyRowHeight + pdfAllPagesSize > pdfOnePageSize && CurrentPageBodyRowCount > 0)
                         {
                             i--;
                             break;
                         }
-                        pdfAllPagesSize += bodyRowHeight;
-                        CurrentPageBodyHeight += bodyRowHeight;
+                        // A row taller than an empty page is placed anyway and cut at the page bottom.
+                        float placedHeight = Math.Min(bodyRowHeight, Math.Max(0, pdfOnePageSize - pdfAllPagesSize));
+                        pdfAllPagesSize += placedHeight;
+                        CurrentPageBodyHeight += placedHeight;
                         CurrentPageBodyRowCount++;
                         // try next row
                     }
