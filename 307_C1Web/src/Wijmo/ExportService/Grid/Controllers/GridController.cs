@@ -52,13 +52,16 @@ namespace C1.Web.Wijmo.ExportService.Grid.Controllers
         public HttpResponseMessage ExportChunk([ExportSourceChunkBindingEx] ExportSourceChunk chunk)
         {
             var token = chunk.Token ?? Guid.NewGuid().ToString();
-            if (!Cache.ContainsKey(token))
+            lock (Cache)
             {
-                Cache.Add(token, chunk.Rows);
-            }
-            else
-            {
-                Cache[token].AddRange(chunk.Rows);
+                if (!Cache.ContainsKey(token))
+                {
+                    Cache.Add(token, chunk.Rows);
+                }
+                else
+                {
+                    Cache[token].AddRange(chunk.Rows);
+                }
             }
             var response = new HttpResponseMessage
             {
@@ -70,10 +73,19 @@ namespace C1.Web.Wijmo.ExportService.Grid.Controllers
         [HttpPost]
         public HttpResponseMessage ExportAllPages(string token, [ExportSourceBinding] ExportSource value)
         {
-            value.Grid.Body.Rows.InsertRange(0, Cache[token]);
+            lock (Cache)
+            {
+                try
+                {
+                    value.Grid.Body.Rows.InsertRange(0, Cache[token]);
+                }
+                finally
+                {
+                    Cache.Remove(token);
+                }
+            }
             ExportSourceRunner.Run(value);
             HttpResponseMessage response = Post(value);
-            Cache.Remove(token);
             return response;
         }
         #endregion
