@@ -111,7 +111,7 @@ namespace C1.Web.Wijmo.ExportService.Grid.Models
             Uri uri;
             try
             {
-                uri = new Uri(url);
+                uri = new Uri(url, UriKind.RelativeOrAbsolute);
             }
             catch (UriFormatException)
             {
@@ -119,6 +119,7 @@ namespace C1.Web.Wijmo.ExportService.Grid.Models
             }
             if (!uri.IsAbsoluteUri)
             {
+                if (baseUri == null) return url;
                 uri = new Uri(baseUri, uri);
             }
             return uri.AbsoluteUri;
@@ -235,7 +236,7 @@ namespace C1.Web.Wijmo.ExportService.Grid.Models
             internal Cell GetTemplateCell(Row template, int colIndex)
             {
                 if (template == null) return null;
-                return template.GetColumn(colIndex) ?? _templateRow.GetColumn(colIndex);
+                return template.GetColumn(colIndex) ?? (_templateRow == null ? null : _templateRow.GetColumn(colIndex));
             }
         }
     }
