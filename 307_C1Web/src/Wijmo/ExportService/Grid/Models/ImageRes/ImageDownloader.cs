@@ -38,7 +38,7 @@ namespace C1.Web.Wijmo.ExportService.Grid.Models.ImageRes
 			}
 			using (WebDownload web = new WebDownload())
 			{
-				web.Credentials = CredentialCache.DefaultCredentials;
+				web.Credentials = null;
 				Stream stream = null;
 				try
 				{
