@@ -129,7 +129,7 @@ namespace C1.Web.Wijmo.ExportService.Grid.Models.ImageRes
 			if (uri.Scheme == Uri.UriSchemeFile) //for local images
 			{
 				ImageResourceStatus subStatus;
-				Image = LoadLocalImage(uri.AbsolutePath, out subStatus);
+				Image = LoadLocalImage(uri.LocalPath, out subStatus);
 			}
 			else if (uri.Scheme == Uri.UriSchemeFtp ||
 				uri.Scheme == Uri.UriSchemeHttp ||
