@@ -149,7 +149,7 @@ namespace C1.Web.Wijmo.ExportService.WebBrowserExport.Exporters
             sb.AppendLine(".wijmo-wijsuperpanel-templateouterwrapper{overflow:visible;}");
             if (Source.StyleString != null)
             {
-                sb.AppendLine("," + Source.StyleString);
+                sb.AppendLine(Source.StyleString);
             }
             sb.AppendLine("</style>");
             if (!string.IsNullOrEmpty(Source.Theme))
