@@ -93,15 +93,16 @@ namespace C1.MisaVia {
                 return _mappings;
             }
             set {
+                TMappingCollection oldMappings = _mappings;
                 _mappings = value;
                 if(_mappings != null) {
                     // The Id and Index properties are re-pointed at the entries in the new
                     // collection so they match its keyed items.
                     Mappings.IdMapping = _mappings["Id"];
                     Mappings.IndexMapping = _mappings["Index"];
-                } else {
-                    Mappings.IdMapping = null;
-                    Mappings.IndexMapping = null;
+                } else if(oldMappings != null) {
+                    oldMappings.IdMapping = null;
+                    oldMappings.IndexMapping = null;
                 }
             }
         }
