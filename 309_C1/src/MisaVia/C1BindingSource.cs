@@ -564,6 +564,7 @@ namespace C1.MisaVia {
 		void ReDetermineSource() {
 			var deferableSource = ActualDataSource as ISupportInitializeNotification;
 
+			DetachFromList();
 			_sourceCollectionChanged = null;
 			_initialSource = null;
 			// A source still initializing is awaited through its Initialized event; until then the
