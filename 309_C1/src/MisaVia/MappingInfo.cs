@@ -197,7 +197,16 @@ namespace C1.MisaVia
                 // If no property matches the mapping name, the write is silently skipped.
                 if (_propertyInfo != null)
                 {
-                    object testVal = _propertyInfo.GetValue(obj, null);
+                    object testVal;
+                    try
+                    {
+                        testVal = _propertyInfo.GetValue(obj, null);
+                    }
+                    catch
+                    {
+                        _propertyInfo = FindPropertyInfo(obj);
+                        testVal = _propertyInfo.GetValue(obj, null);
+                    }
                     // The setter is called only when the value differs, so an unchanged value
                     // raises no property change on the bound object.
                     if ((testVal != null && !testVal.Equals(value))
