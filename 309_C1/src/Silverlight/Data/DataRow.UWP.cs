@@ -112,11 +112,20 @@ namespace C1.Silverlight.Data
             {
                 // The old values are dropped first, so columns beyond the supplied array end up
                 // null. Change events are not raised for the dropped values.
+                var saved = new Dictionary<DataColumn, object>(_items);
                 _items.Clear();
-                for (int i = 0; i < Math.Min(value.Length, _table.Columns.Count); i++)
+                try
                 {
-                    var col = _table.Columns[i];
-                    SetValue(col, value[i]);
+                    for (int i = 0; i < Math.Min(value.Length, _table.Columns.Count); i++)
+                    {
+                        var col = _table.Columns[i];
+                        SetValue(col, value[i]);
+                    }
+                }
+                catch
+                {
+                    _items = saved;
+                    throw;
                 }
             }
         }        
