@@ -357,8 +357,7 @@ namespace C1.Xaml.Schedule
        
         private void _weekendExceptions_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // Only Add and Remove are mirrored; Replace, Move and Reset leave _info unchanged,
-            // though the notification still fires.
+            // Add and Remove are mirrored item by item; other actions copy the whole list into _info.
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
@@ -374,6 +373,8 @@ namespace C1.Xaml.Schedule
                     }
                     break;
                 default:
+                    _info.WeekendExceptions.Clear();
+                    _info.WeekendExceptions.AddRange(_weekendExceptions);
                     break;
             }
             OnPropertyChanged("WeekendExceptions");
@@ -396,6 +397,8 @@ namespace C1.Xaml.Schedule
                     }
                     break;
                 default:
+                    _info.Holidays.Clear();
+                    _info.Holidays.AddRange(_holidays);
                     break;
             }
             OnPropertyChanged("Holidays");
