@@ -161,6 +161,7 @@ namespace C1.Xaml.Schedule
 			// SelectedIndex here cannot feed back into that handler halfway through.
 			if (_appointment == null || _updatingRecurrence)
 				return;
+			_updatingRecurrence = true;
 
 			if (_appointment.RecurrenceState == RecurrenceStateEnum.NotRecurring)
 			{
@@ -233,11 +234,12 @@ namespace C1.Xaml.Schedule
 					howOften.IsEnabled = false;
 				}
 			}
+			_updatingRecurrence = false;
 		}
 
 		private void howOften_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			if (_appointment == null)
+			if (_appointment == null || _updatingRecurrence)
 				return;
 
 			// Guards UpdateRecurrenceState until the pattern is fully written. It is then called
