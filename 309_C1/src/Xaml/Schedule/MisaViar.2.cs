@@ -1094,10 +1094,16 @@ namespace C1.Xaml.Schedule
         var file = await filePicker.PickSingleFileAsync();
         if (file != null)
         {
-          // If ImportAsync throws, EndUpdate is skipped, so the update stays open.
+          // EndUpdate runs even if ImportAsync throws, so the update is always closed.
           BeginUpdate();
-          await DataStorage.Storage.ImportAsync(file);
-          EndUpdate();
+          try
+          {
+            await DataStorage.Storage.ImportAsync(file);
+          }
+          finally
+          {
+            EndUpdate();
+          }
         }
       }
       catch (Exception ex)
