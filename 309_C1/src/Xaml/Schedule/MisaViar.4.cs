@@ -686,6 +686,7 @@ namespace C1.Xaml.Schedule
     {
       if (rebuildVisibleDates || _visibleDates.Count == 0)
       {
+        _visibleDatesChanged = false;
         _visibleDates.Clear();
         // if VisualStartTime hasn't been set by user and the style isn't one day, then make VisualStartTime at the beginning of week
         if (_selStartDateInitiator == null)
@@ -732,6 +733,7 @@ namespace C1.Xaml.Schedule
       }
       else if (_visibleDatesChanged)
       {
+        _visibleDatesChanged = false;
         // This branch handles a visible-date list that was edited from outside, such as a date
         // range picked in a calendar. The style and the date range are derived from the dates
         // themselves.
