@@ -31,7 +31,7 @@ namespace C1.Xaml.Schedule
                 if (item.Height != AllDayAreaHeight && !_scrollViewers.Contains(item))
                 {
                     // sync current scroll viewer with time ruler ()
-                    if (!((item.Content is TimeRuler && item.ExtentHeight > 0)))
+                    if (!(item.Content is TimeRuler) && item.ExtentHeight > 0)
                     {
                         // A newly found pane resizes the time ruler to the pane's extent and
                         // scrolls it to the pane's offset. This keeps them aligned after paging to
