@@ -407,21 +407,35 @@ namespace C1.Xaml.Schedule
                 // called.
                 CachedFileManager.DeferUpdates(file);
                 var apps = parameter as IList<Appointment>;
-                using (var stream = await file.OpenStreamForWriteAsync())
+                try
                 {
-                    // Truncate so a replaced, longer file leaves no old bytes after the new
-                    // content.
-                    stream.SetLength(0);
-                    if (apps == null)
+                    using (var stream = await file.OpenStreamForWriteAsync())
                     {
-                        await _dataStorage.ExportAsync(stream, fileFormat);
-                    }
-                    else
-                    {
-                        await _dataStorage.ExportAsync(stream, apps, fileFormat);
+                        // Truncate so a replaced, longer file leaves no old bytes after the new
+                        // content.
+                        stream.SetLength(0);
+                        if (apps == null)
+                        {
+                            await _dataStorage.ExportAsync(stream, fileFormat);
+                        }
+                        else
+                        {
+                            await _dataStorage.ExportAsync(stream, apps, fileFormat);
+                        }
                     }
                 }
-                await CachedFileManager.CompleteUpdatesAsync(file);
+                catch (Exception exc)
+                {
+                    ShowErrorMessage(exc.Message);
+                }
+                try
+                {
+                    await CachedFileManager.CompleteUpdatesAsync(file);
+                }
+                catch (Exception exc)
+                {
+                    ShowErrorMessage(exc.Message);
+                }
             }
         }
 
