@@ -151,7 +151,7 @@ namespace C1.Xaml.Schedule
         /// Identifies dependency property <see cref="LargeStartTimeChange"/>.
         /// </summary>
         public static readonly DependencyProperty LargeStartTimeChangeProperty =
-            DependencyProperty.Register("LargeStartTimeChange", typeof(TimeSpan), typeof(MisaViar), new PropertyMetadata(null));
+            DependencyProperty.Register("LargeStartTimeChange", typeof(TimeSpan), typeof(MisaViar), new PropertyMetadata(TimeSpan.Zero));
 
         /// <summary>
         /// Identifies dependency property <see cref="SmallStartTimeChange"/>.
