@@ -210,12 +210,12 @@ namespace C1.Xaml.Schedule
             if(SchedulerGroup != null && sender == SchedulerGroup.VisualIntervals)         
                  UpdateGroups();
 
-            // Returns unless the sender is SelectedItems; with a group present, it also returns
-            // unless the sender is the interval collection.
-            if (sender != SelectedItems || (SchedulerGroup != null && sender != SchedulerGroup.VisualIntervals))
+            // Returns unless the sender is SelectedItems or, with a group present, the interval
+            // collection.
+            if (sender != SelectedItems && (SchedulerGroup == null || sender != SchedulerGroup.VisualIntervals))
                 return;
 
-            if (SchedulerGroup != null && sender == SchedulerGroup.VisualIntervals)
+            if (SchedulerGroup != null)
                  UpdateSelection();
         }
 
