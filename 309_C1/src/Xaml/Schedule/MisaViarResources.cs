@@ -131,7 +131,8 @@ namespace C1.Xaml.Schedule
             // Application resources can therefore override the default theme but not a custom one.
             if (!this._isDefaulted)
             {
-                value = this.Theme[key];
+                if (this.Theme.ContainsKey(key))
+                    value = this.Theme[key];
             }
 
 
