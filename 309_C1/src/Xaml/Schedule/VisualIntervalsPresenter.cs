@@ -142,7 +142,7 @@ namespace C1.Xaml.Schedule
                         selectedSpan = end - end.Date; // #16541
                     if (start != start.Date) // #16535
                     {
-                        TimeSpan otherDaySpan = start.AddDays(1) - start;
+                        TimeSpan otherDaySpan = start.Date.AddDays(1) - start;
                         if (otherDaySpan < selectedSpan)
                             selectedSpan = otherDaySpan;
                     }
@@ -217,8 +217,10 @@ namespace C1.Xaml.Schedule
                 ((VisualInterval)this.SelectedItem).IsSelected = false;
             }
 
-            // IsSelected is reset by hand for the anchor and the current item, since
-            // SelectedItems.Clear alone does not update the VisualInterval flags.
+            // IsSelected is reset by hand for the anchor, the current item and every selected item,
+            // since SelectedItems.Clear alone does not update the VisualInterval flags.
+            foreach (VisualInterval item in this.SelectedItems.OfType<VisualInterval>())
+                item.IsSelected = false;
             this.SelectedItems.Clear();
         }
 
