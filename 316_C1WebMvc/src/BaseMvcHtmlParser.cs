@@ -35,7 +35,8 @@ namespace C1.Web.Mvc
             resultBuilder.Append(c);
             // The loop also ends on NUL; an apostrophe inside the text drops the rest of the line
             // and returns empty.
-            while (c != this.Reader.Peek() && '\0' != c)
+            var quote = c;
+            while (quote != this.Reader.Peek() && '\0' != c && this.Reader.Peek() != -1)
             {
                 c = (char)this.Reader.Read();
                 resultBuilder.Append(c);
@@ -44,6 +45,10 @@ namespace C1.Web.Mvc
                     this.Reader.ReadLine();
                     return "";
                 }
+            }
+            if (this.Reader.Peek() == quote)
+            {
+                resultBuilder.Append((char)this.Reader.Read());
             }
             if (supportConnect)
             {
