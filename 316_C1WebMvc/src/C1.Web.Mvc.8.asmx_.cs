@@ -677,12 +677,13 @@ namespace C1.Web.Mvc
         /// <returns>List of createClientEvents</returns>
         protected override List<ClientEvent> CreateClientEvents()
         {
-            // Builds a new list instead of extending the base events. OnClientLayoutChanged is not
+            // Builds a new list instead of extending the base events. OnClientLayoutChanged is
             // part of this list.
             return new string[] {
                 "OnClientFormatTile",
                 "OnClientTileActivated",
                 "OnClientTileSizeChanged",
+                "OnClientLayoutChanged",
             }.Select(e => new ClientEvent(e)).ToList();
         }
         #endregion
