@@ -448,6 +448,12 @@ namespace C1.Web.Mvc
                         }
                         break;
                     default:
+                        if (Reader.Peek() == -1)
+                        {
+                            originText += sb;
+                            enoughParam = true;
+                            break;
+                        }
                         txt = ReadStringItem(ref needParseAsComplex, true);
                         sb += txt;
                         break;
@@ -604,6 +610,16 @@ namespace C1.Web.Mvc
                         ReadIgnoreCharacter();
                         break;
                     default:
+                        if (Reader.Peek() == -1)
+                        {
+                            if (subexpressionControl != null)
+                            {
+                                rvl.Items.Add(subexpressionControl);
+                            }
+
+                            originText += tempProcess;
+                            return rvl;
+                        }
                         lastElement = ReadStringItem(ref needParseAsComplex);
                         tempProcess += lastElement;
                         break;
