@@ -98,14 +98,14 @@ namespace C1.Web.Mvc
 		}
 
 		/// <summary>
-		/// Returns null for an axis without an owner, so an axis made through the public
-		/// constructor has no items source until one is assigned.
+		/// Returns the assigned value for an axis without an owner, so an axis made through the
+		/// public constructor has no items source until one is assigned.
 		/// </summary>
 		private IItemsSource<T> _GetItemsSource()
 		{
 			if (this._owner == null)
 			{
-				return null;
+				return this._itemsSource;
 			}
 
 			// Created on first read with a null argument and then reused for later reads.
@@ -146,7 +146,7 @@ namespace C1.Web.Mvc
 			// The concatenated strings are empty only when all six are null or empty, so one
 			// non-empty value makes the axis non-default. MajorUnit and MinorUnit count as unset
 			// at 0.
-			if (((isHorizontal && Position == Position.Bottom && !MajorGrid && MajorTickMarks == AxisTickMark.Outside && AxisLine)
+			if (((isHorizontal && Position == Position.Bottom && !MajorGrid && !MinorGrid && MajorTickMarks == AxisTickMark.Outside && AxisLine)
 				|| (!isHorizontal && Position == Position.Left && MajorGrid && !MinorGrid && MajorTickMarks == AxisTickMark.None && !AxisLine))
 				&& MinorTickMarks == AxisTickMark.None
 				&& Min == null
