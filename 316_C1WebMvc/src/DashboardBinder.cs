@@ -95,14 +95,15 @@ namespace C1.Web.Mvc
             {
                 try
                 {
-                    // This creates an instance of the PropertyInfo's own type, not the property's
-                    // value type.
-                    itemValue = Activator.CreateInstance(instance.GetType().GetProperty(property.Name).GetType());
+                    // This creates an instance of the property's value type.
+                    itemValue = Activator.CreateInstance(itemProperty.PropertyType);
                 }
                 catch (MissingMethodException)
                 {
-                    itemValue = FormatterServices.GetUninitializedObject(instance.GetType().GetProperty(property.Name).GetType());
+                    itemValue = FormatterServices.GetUninitializedObject(itemProperty.PropertyType);
                 }
+                if (itemProperty.CanWrite)
+                    itemProperty.SetValue(instance, itemValue, null);
             }
 
             try
