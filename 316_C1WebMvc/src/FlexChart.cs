@@ -196,16 +196,16 @@ namespace C1.Web.Mvc
 			int index = 0;
 			foreach (ChartSeriesBase<T> seriesitem in Series)
 			{
-				// The type checks are against the object instantiation, so a function series with
-				// any other type argument matches neither branch and keeps its names.
-				if ((object)seriesitem is YFunctionSeries<object>)
+				// The type checks are against the chart's own model type, so a function series of
+				// this chart matches its branch and gets its names.
+				if ((object)seriesitem is YFunctionSeries<T>)
 				{
-					((object)seriesitem as YFunctionSeries<object>).Func = Id + "_YFunctionSeries_Func" + index;
+					((object)seriesitem as YFunctionSeries<T>).Func = Id + "_YFunctionSeries_Func" + index;
 				}
-				else if ((object)seriesitem is ParametricFunctionSeries<object>)
+				else if ((object)seriesitem is ParametricFunctionSeries<T>)
 				{
-					((object)seriesitem as ParametricFunctionSeries<object>).XFunc = Id + "_ParametricFunctionSeries_XFunc" + index;
-					((object)seriesitem as ParametricFunctionSeries<object>).YFunc = Id + "_ParametricFunctionSeries_YFunc" + index;
+					((object)seriesitem as ParametricFunctionSeries<T>).XFunc = Id + "_ParametricFunctionSeries_XFunc" + index;
+					((object)seriesitem as ParametricFunctionSeries<T>).YFunc = Id + "_ParametricFunctionSeries_YFunc" + index;
 				}
 				index++;
 			}
