@@ -1609,10 +1609,10 @@ namespace C1.Web.Mvc
         #region DefaultTypeWidth
 
         /// <summary>
-        /// This dictionary is static, so every grid instance returns the same object, and entries
-        /// added through any grid appear in all of them.
+        /// Each grid instance has its own dictionary, so entries added through one grid do not
+        /// appear in others.
         /// </summary>
-        private static readonly Dictionary<string, int> _defaultTypeWidth = new Dictionary<string, int>();
+        private readonly Dictionary<string, int> _defaultTypeWidth = new Dictionary<string, int>();
         
         private Dictionary<string, int> _GetDefaultTypeWidth()
         {
@@ -2068,7 +2068,7 @@ namespace C1.Web.Mvc
         {
             get
             {
-                return DesignColumns != null;
+                return designColumns != null && designColumns.Any();
             }
         }
 
