@@ -51,11 +51,15 @@ namespace C1.Web.Mvc
                     }
                     else if (instance is InputNumber)
                     {
-                        // For InputNumber, Min sets Min and every other listed name sets Max; the
-                        // cast throws unless the value is already a boxed double.
+                        // For InputNumber, Min sets Min, Value sets Value and every other listed name
+                        // sets Max; the cast throws unless the value is already a boxed double.
                         if (property.Name.Equals("Min"))
                         {
                             ((InputNumber)instance).Min = (double)propertyValue;
+                        }
+                        else if (property.Name.Equals("Value"))
+                        {
+                            ((InputNumber)instance).Value = (double)propertyValue;
                         }
                         else
                         {
