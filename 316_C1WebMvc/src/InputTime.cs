@@ -22,8 +22,8 @@ namespace C1.Web.Mvc
     }
     void Initialize()
     {
-        // "d" matches DefaultValue("d") on Format, and 15 matches DefaultValue(15) on Step.
-        this.Format = "d";
+        // "t" matches DefaultValue("t") on Format, and 15 matches DefaultValue(15) on Step.
+        this.Format = "t";
         this.Step = 15;
         this.InputType = "tel";
 
@@ -53,7 +53,7 @@ namespace C1.Web.Mvc
     /// <summary>
     /// Gets or sets a format string used to convert time values into strings, or a function that takes a date value and a culture and returns a string.
     /// </summary>
-    [DefaultValue("d")]
+    [DefaultValue("t")]
     public string Format { get; set; }
 
     /// <summary>
