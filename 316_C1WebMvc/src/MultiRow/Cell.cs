@@ -134,6 +134,7 @@ namespace C1.Web.Mvc.MultiRow
 
             // column properties
             c.Colspan = this.Colspan;
+            c.Rowspan = this.Rowspan;
 
             // multirow cell properties
             c.AllowDragging = this.AllowDragging;
