@@ -418,6 +418,8 @@ namespace C1.Web.Mvc.MultiRow
                 // groups and descriptions are cleared first so a repeated call does not add
                 // duplicates.
                 ClearDesignColumns();
+                if (this.DesignCellGroups == null)
+                    this.DesignCellGroups = new List<CellGroup>();
                 DesignGroupDescriptions.Clear();
                 DesignSortDescriptions.Clear();
                 DesignAutoGenerateColumns = false;
