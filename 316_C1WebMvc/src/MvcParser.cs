@@ -90,7 +90,7 @@ namespace C1.Web.Mvc
             else
             {
                 var openTagIndex = html.LastIndexOf("@*");
-                return openTagIndex >= 0 && html.LastIndexOf("*@", openTagIndex + 1) < 0;
+                return openTagIndex >= 0 && html.IndexOf("*@", openTagIndex + 2) < 0;
             }
         }
 
