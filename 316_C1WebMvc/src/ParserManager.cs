@@ -128,8 +128,8 @@ namespace C1.Web.Mvc
         public MVCControl GetMVCControl(ITextBuffer textBuffer, ITextView textView)
         {
             ITextCaret caretPosition = textView.Caret;
-            // GetFileName can return null, and then this call throws.
-            var filename = GetFileName(textBuffer).ToLowerInvariant();
+            // GetFileName can return null, and then no file name is matched.
+            var filename = (GetFileName(textBuffer) ?? string.Empty).ToLowerInvariant();
 
             MVCControl mvcControl = null;
 
@@ -140,8 +140,8 @@ namespace C1.Web.Mvc
                 {
                     int pos = point.Position, key;
                     var fname = filename.EndsWith(".cshtml");
-                    // Reads the file from disk, so unsaved edits in the buffer are not seen.
-                    RazorParser parser = new RazorParser(File.ReadAllText(filename),
+                    // Reads the current buffer text, so unsaved edits in the buffer are seen.
+                    RazorParser parser = new RazorParser(textBuffer.CurrentSnapshot.GetText(),
                         fname ? BlockCodeType.CSharp : BlockCodeType.VB);
                     var blocks = parser.GetControlBlocks();
                     // The loop does not stop at a match, so when blocks overlap the last one
