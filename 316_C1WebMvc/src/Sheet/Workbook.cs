@@ -107,7 +107,7 @@ namespace C1.Web.Mvc.Sheet
         /// <summary>
         /// Parameterless constructor for table object.
         /// </summary>
-        public WorkbookTable() { }
+        public WorkbookTable() { this.Columns = new List<WorkbookTableColumn>(); }
 
         /// <summary>
         /// Parameterized constructor for table object.
