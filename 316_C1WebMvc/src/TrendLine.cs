@@ -679,7 +679,6 @@ namespace C1.Web.Mvc
         /// Gets or sets a value indicating whether series should display mean marker.
         /// Used only when <see cref="BoxWhiskerSeries{T}.Type"/> is Exclusive or Inclusive.
         /// </summary>
-        [C1Ignore]
         [C1Description("BoxWhisker_ShowMeanMarker")]
         public bool ShowMeanMarker { get; set; }
 
