@@ -354,6 +354,11 @@ namespace C1.Web.Mvc
                             originText += c.ToString();
                             isParamRead = (--openParamCount == 0);
                         }
+                        else
+                        {
+                            Reader.Read();
+                            originText += c.ToString();
+                        }
                         break;
                     case '\t':
                     case '\n':
@@ -368,7 +373,7 @@ namespace C1.Web.Mvc
                             break;
                         }
                 }
-            } while (!isParamRead);
+            } while (!isParamRead && Reader.Peek() >= 0);
             if (values.Count == 0)
             {
                 return null;
@@ -386,7 +391,7 @@ namespace C1.Web.Mvc
         /// <summary>
         /// Parses a Sub lambda body such as "x.Add().Prop(1)"; each chain that starts with the
         /// variable name becomes one item. Returns when the lambda's closing ')' takes the depth
-        /// below zero.
+        /// below zero, or at the end of the text.
         /// </summary>
         private MVCControlCollection ReadComplexSettings(String variableName, ref string originText)
         {
@@ -398,7 +403,7 @@ namespace C1.Web.Mvc
             int openParamCount = 0;
             string endText = "";
 
-            while (true)
+            while (Reader.Peek() >= 0)
             {
                 char c = (char)Reader.Peek();
                 switch (c)
@@ -513,6 +518,12 @@ namespace C1.Web.Mvc
                         break;
                 }
             }
+            if (currentItem != null)
+            {
+                collection.Items.Add(currentItem);
+            }
+            originText += endText;
+            return collection;
         }
 
         protected override bool IsStartCommentLine(char c)
