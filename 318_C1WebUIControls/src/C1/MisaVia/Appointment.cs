@@ -493,6 +493,15 @@ namespace C1.MisaVia
 						{
 							_previousStart = _start;
 							_start = start;
+							if (this.ReminderSet)
+							{
+								if (IsEdit)
+									_reminderChanged = true;
+								else if (!IsRecurring)
+									_reminder.Update();
+								else if (_inCollection)
+									_owner.Reminders.OnReminderChange(this, new ReminderEventArgs(_reminder));
+							}
 						}
 						if(durationChanged)
 							_duration = duration;
@@ -585,8 +594,8 @@ namespace C1.MisaVia
 							if (ParentRecurrence != null && ParentRecurrence._inCollection)
 							{
 								_owner.Reminders.Remove(_reminder);
-								_reminder = null;
 							}
+							_reminder = null;
 						}
 
 					}
@@ -1586,9 +1595,9 @@ namespace C1.MisaVia
 						// raises notifications for this appointment.
 						DetachFromRecPattern();
 						_recurrencePattern = new RecurrencePattern(this);
-						// This needs an owner; reading a pattern while the appointment is detached
-						// throws here.
-						_recurrencePattern.Info = this._owner.CalendarInfo;
+						// The calendar info is taken from the owner when the appointment has one.
+						if (this._owner != null)
+							_recurrencePattern.Info = this._owner.CalendarInfo;
 						_recurrenceState = RecurrenceStateEnum.Master;
 						using (var recReader = reader.ReadSubtree())
 						{
@@ -1642,7 +1651,10 @@ namespace C1.MisaVia
 												SetReminder();
 											else
 											{
-												_reminder = null;
+												if (IsEdit)
+													_reminderAdded = false;
+												else
+													_reminder = null;
 												_reminderRemoved = true;
 											}
 										}
@@ -1805,7 +1817,10 @@ namespace C1.MisaVia
 			if (!remInitialized && this._reminder != null)
 			{
 				propsChanged = true;
-				_reminder = null;
+				if (IsEdit)
+					_reminderAdded = false;
+				else
+					_reminder = null;
 				_reminderRemoved = true;
 			}
 			if (!categoriesInitialized)
