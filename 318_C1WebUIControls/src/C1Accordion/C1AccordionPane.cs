@@ -164,7 +164,13 @@ namespace C1.Web.UI.Controls.C1Accordion
 			// it is recorded as Removed instead.
 			set
 			{
+				bool wasRemoved = Removed;
 				Removed = !value;
+				// Showing a hidden pane again undoes the DisplayVisible that hiding it cleared.
+				if ( value && wasRemoved )
+				{
+					DisplayVisible = true;
+				}
 				// A hidden pane must not stay expanded, or the accordion could keep an invisible
 				// open pane.
 				if ( value == false && Expanded )
