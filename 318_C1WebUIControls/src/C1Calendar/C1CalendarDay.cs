@@ -366,9 +366,17 @@ namespace C1.Web.UI.Controls.C1Calendar
 		/// </summary>
 		public virtual void Sort()
 		{
-			// Uses each element's IComparable; C1CalendarDay does not implement it, so sorting two
-			// or more days without a comparer throws InvalidOperationException.
-			this.InnerList.Sort();
+			// Orders the days by their Date values.
+			this.InnerList.Sort(new DayDateComparer());
+		}
+
+
+		private class DayDateComparer : IComparer
+		{
+			public int Compare(object x, object y)
+			{
+				return ((C1CalendarDay)x).Date.CompareTo(((C1CalendarDay)y).Date);
+			}
 		}
 
 
