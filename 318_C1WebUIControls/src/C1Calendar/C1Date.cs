@@ -137,9 +137,9 @@ namespace C1.Web.UI.Controls.C1Calendar
 				start = d;
 			}
 			DateTime date = start.Date;
-			// The end date is excluded: from 1 March to 4 March adds 1, 2 and 3 March; equal start
-			// and end add nothing.
-			while(date < end.Date)
+			// The end date is included: from 1 March to 4 March adds 1, 2, 3 and 4 March; equal start
+			// and end add that one day.
+			while(date <= end.Date)
 			{
 				Add(new C1Date(date));
 				date = date.AddDays(1);
