@@ -171,11 +171,13 @@ namespace C1.Web.UI.Controls.C1Calendar
 		/// <param name="date"></param>
 		internal void CalcDates(DateTime date)
 		{
-			int days = Calendar.GetDaysInMonth(date.Year, date.Month);
+			int year = Calendar.GetYear(date);
+			int month = Calendar.GetMonth(date);
+			int days = Calendar.GetDaysInMonth(year, month);
 
 			// The first day is built in the culture's calendar, so the year and month of date are
-			// read as values of that calendar.
-			_startDateInMonth = new DateTime(date.Year, date.Month, 1, Calendar);
+			// taken from that calendar.
+			_startDateInMonth = new DateTime(year, month, 1, Calendar);
 			_endDateInMonth = Calendar.AddDays(_startDateInMonth, days - 1);
 
 			// The grid starts on the first-day-of-week on or before the 1st, so earlier days of
@@ -547,8 +549,8 @@ namespace C1.Web.UI.Controls.C1Calendar
                 css += " CustomDay";
                 if (!string.IsNullOrEmpty(customDay.ClassName))
                     css = css + " " + customDay.ClassName;
-                // The template is instantiated here only at design time; otherwise only the CSS
-                // classes mark the day and the content panel stays empty.
+                // The template is instantiated here only at design time; otherwise a templated day
+                // is marked only by the CSS classes and a day without a template shows its number.
                 if (!string.IsNullOrEmpty(customDay.TemplateID) &&
                     DesignMode)
                 {
@@ -561,6 +563,8 @@ namespace C1.Web.UI.Controls.C1Calendar
                         p.ContentPanel.Controls.Add(container);
                     }
                 }
+                else if (string.IsNullOrEmpty(customDay.TemplateID))
+                    p.ContentPanel.Controls.Add(t);
             }
             else 
                 p.ContentPanel.Controls.Add(t);
