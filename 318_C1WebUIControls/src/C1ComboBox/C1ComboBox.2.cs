@@ -361,6 +361,14 @@ namespace C1.Web.UI.Controls.C1ComboBox
                 foreach (object datarow in dataSource)
                 {
                     C1ComboBoxItem li = new C1ComboBoxItem(count, datarow);
+                    if (dataBinding && DataTextField.Trim() != "")
+                    {
+                        li.Text = DataBinder.GetPropertyValue(datarow, DataTextField.Trim(), null);
+                    }
+                    if (dataBinding && DataValueField.Trim() != "")
+                    {
+                        li.Value = DataBinder.GetPropertyValue(datarow, DataValueField.Trim(), null);
+                    }
                     count++;
                     Items.Add(li);
                     _ul.Controls.Add(li);
@@ -660,7 +668,10 @@ namespace C1.Web.UI.Controls.C1ComboBox
                     {
                         Items.Clear();
                     }
-                    PerformListData(data);
+                    if (_itemTemplate == null)
+                    {
+                        PerformListData(data);
+                    }
                 }
             }
             if (_itemTemplate != null)
