@@ -534,7 +534,7 @@ namespace C1.Web.UI.Controls.C1ComboBox
         }
         [Json(true, true, true)]
         [C1Category("Category.Behavior")]
-        [DefaultValue(false)]
+        [DefaultValue(true)]
         [C1Description("C1ComboBox.TemplateItemHighlighted")]
         [Bindable(false)]
         [Layout(LayoutType.Behavior)]
