@@ -460,27 +460,31 @@ namespace C1.Web.UI.Controls.C1ComboBox
 				cls += " C1cmbListItem-Separator";
 			}
 
+			string userCss = this.CssClass;
+			bool classWritten = false;
 			if (this.ParentComboBox != null)
 			{
 				// For templated items the class attribute goes out only when the combo box asks
 				// for template items to be highlighted.
 				if (!this.Templated || this.ParentComboBox.TemplateItemHighlighted)
 				{
-					writer.AddAttribute(HtmlTextWriterAttribute.Class, cls);
+					writer.AddAttribute(HtmlTextWriterAttribute.Class, userCss.Equals(string.Empty) ? cls : string.Format("{0} {1}", cls, userCss));
+					classWritten = true;
 				}
 			}
-			// CssClass is rewritten on each render with the built classes in front, so the prefix
-			// is added again every time this runs on the same instance.
-			if (!this.CssClass.Equals(string.Empty))
+			// When the built classes already carry CssClass, it is held back from the base while
+			// it writes its attributes and restored afterwards.
+			if (classWritten)
 			{
-				this.CssClass = string.Format("{0} {1}", cls, this.CssClass);
-			}
-			else
-			{
-				CssClass = cls;	
+				this.CssClass = string.Empty;
 			}
 			
 			base.AddAttributesToRender(writer);
+
+			if (classWritten)
+			{
+				this.CssClass = userCss;
+			}
 		}
 
 		/// <summary>
