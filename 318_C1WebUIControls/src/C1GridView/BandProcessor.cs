@@ -5,15 +5,20 @@ namespace C1.Web.UI.Controls.C1GridView
 {
 	/// <summary>
 	/// Lays out nested bands as a header table: one row per band depth and one column per leaf
-	/// field. All layout state is static, so it is shared across instances and threads during a
-	/// call.
+	/// field. All layout state is static and kept per thread, so it is shared across instances
+	/// on the same thread during a call.
 	/// </summary>
 	internal class BandProcessor
 	{
+		[ThreadStatic]
 		private static int shift = 0;
+		[ThreadStatic]
 		private static int height = 0;
+		[ThreadStatic]
 		private static int width = 0;
+		[ThreadStatic]
 		private static int inc = 0;
+		[ThreadStatic]
 		private static Dictionary<C1BaseField, int> savedXPos = null;
 
 		public struct RowColSpan
@@ -30,6 +35,7 @@ namespace C1.Web.UI.Controls.C1GridView
 			}
 		}
 
+		[ThreadStatic]
 		private static RowColSpan[,] table = null;
 
 		public RowColSpan[,] GenerateTable(C1BaseFieldCollection root, List<C1BaseField> leaves, bool parentVisibility)
