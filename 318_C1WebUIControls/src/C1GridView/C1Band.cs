@@ -336,11 +336,13 @@ namespace C1.Web.UI.Controls.C1GridView
         {
             if (savedState != null)
             {
-                // Slot 1 holds the columns' state, and it is not restored here. The slot order
+                // Slot 1 holds the columns' state. The slot order
                 // must match SaveViewState: base, columns, footer, header, item, control, filter.
                 Object[] array = (Object[])savedState;
                 if (array[0] != null)
                     base.LoadViewState(array[0]);
+                if (array[1] != null)
+                    ((IStateManager)Columns).LoadViewState(array[1]);
                 if (array[2] != null)
                     ((IStateManager)ChildFooterStyle).LoadViewState(array[2]);
                 if (array[3] != null)
