@@ -757,7 +757,7 @@ namespace C1.Web.UI.Controls.C1GridView
 					filterString = string.Format("([{0}] = '') OR ([{0}] is null)", columnName);
 					break;
 				case FilterOperator.NotIsEmpty:
-					filterString = string.Format("([{0}] <> '') AND ([{0}] not is null)", columnName);
+					filterString = string.Format("([{0}] <> '') AND ([{0}] is not null)", columnName);
 					break;
 				case FilterOperator.IsNull:
 					filterString = string.Format("[{0}] is null", columnName);
@@ -940,7 +940,7 @@ namespace C1.Web.UI.Controls.C1GridView
 			value = map["FilterCustomOperator"];
 			this._filterCustomOperator = (value == null) ? DEF_FILTERCUSTOMOPERATOR : (string)value;
 			value = map["FilterOperator"];
-			this._filterOperator = (value == null) ? FilterOperator.None : (FilterOperator)value;
+			this._filterOperator = (value == null) ? DEF_FILTEROPERATOR : (FilterOperator)value;
 			value = map["FilterValue"];
 			this._filterValue = (value == null) ? DEF_FILTERVALUE : (string)value;
 			value = map["HtmlEncode"];
