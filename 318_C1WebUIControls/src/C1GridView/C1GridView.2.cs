@@ -1291,12 +1291,13 @@ namespace C1.Web.UI.Controls.C1GridView{
                 // VSplitPos counts every leaf column, while the returned index counts only columns
                 // whose parents are visible. Example: VSplitPos 4 with leaves 1 and 3 hidden gives
                 // 2.
-                int colInd = VSplitPos;
+                int splitPos = VSplitPos;
+                int colInd = splitPos;
                 // A negative VSplitPos is returned unchanged, so callers see the same negative
                 // value whether or not any columns are hidden.
                 if (colInd >= 0)
                 {
-                    for (int i = 0; i < colInd; i++)
+                    for (int i = 0; i < splitPos; i++)
                     {
                         // Only leaves before the split are checked, so hidden columns to the right
                         // of the splitter never shift the index.
