@@ -907,7 +907,7 @@ namespace C1.Web.UI.Controls.C1GridView
 					// A range not yet seen starts in the opposite state to the outline default,
 					// because this click is its first toggle. Example: StartExpanded gives false,
 					// so the group collapses.
-					groupInfo.ExpandInfo[expandItem].IsExpanded = ((C1Field)_leaves[idx]).GroupInfo.OutlineMode != OutlineMode.StartExpanded;
+					groupInfo.ExpandInfo[expandItem].IsExpanded = groupInfo.OutlineMode != OutlineMode.StartExpanded;
 				}
 			}
 		}
