@@ -335,9 +335,13 @@ namespace C1.Web.UI.Controls.C1GridView
 
             set
             {
-                // Unlike every other property of this class, Visible raises no PropertyChanged, so
-                // listeners are not told when the pager is hidden or shown.
-                _visible = value;
+                // Like every other property of this class, Visible raises PropertyChanged, so
+                // listeners are told when the pager is hidden or shown.
+                if (_visible != value)
+                {
+                    _visible = value;
+                    OnPropertyChanged();
+                }
             }
         }
         #endregion
