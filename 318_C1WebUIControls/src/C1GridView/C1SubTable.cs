@@ -99,8 +99,12 @@ namespace C1.Web.UI.Controls.C1GridView
 			int zIndex = 3 - ((_fixedRowArea ? 0 : 1) * 2 + (_fixedColArea ? 0 : 1));
 			if (_owner.Style[HtmlTextWriterStyle.ZIndex] != null)
 			{
-				// Throws if the owner's z-index style is not a plain integer, such as "auto".
-				zIndex += int.Parse(_owner.Style[HtmlTextWriterStyle.ZIndex]);
+				// An owner z-index style that is not a plain integer, such as "auto", adds nothing.
+				int ownerZIndex;
+				if (int.TryParse(_owner.Style[HtmlTextWriterStyle.ZIndex], out ownerZIndex))
+				{
+					zIndex += ownerZIndex;
+				}
 			}
 			Style.Add(HtmlTextWriterStyle.ZIndex, zIndex.ToString());
 
