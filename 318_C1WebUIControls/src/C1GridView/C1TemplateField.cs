@@ -199,10 +199,10 @@ namespace C1.Web.UI.Controls.C1GridView
 			{
 
 				// The template is picked the same way InitializeCell picks it, so the values are
-				// read from the controls that were actually created. An edit template wins over an
-				// alternating one when both flags are set.
+				// read from the controls that were actually created. In edit state the alternating
+				// template is never used.
 				ITemplate template = ItemTemplate;
-				if ((rowState & C1GridViewRowState.Alternate) != 0 && AlternatingItemTemplate != null)
+				if ((rowState & C1GridViewRowState.Edit) == 0 && (rowState & C1GridViewRowState.Alternate) != 0 && AlternatingItemTemplate != null)
 				{
 					template = AlternatingItemTemplate;
 				}
