@@ -153,7 +153,7 @@ namespace C1.Web.UI.Controls.C1GridView
 			// Restricted merging clips the run to the range of the column on the left, found
 			// recursively. If column 0 spans rows 2..3 and this column would span 2..5, it spans
 			// 2..3.
-			if (col > 0 && ((C1Field)_columns[col]).RowMerge == RowMerge.Restricted)
+			if (col > 0 && _columns[col] is C1Field && ((C1Field)_columns[col]).RowMerge == RowMerge.Restricted)
 			{
 				CellRange restrictRange = getCellRange(row, col - 1);
 				range.r2 = Math.Min(range.r2, restrictRange.r2);
