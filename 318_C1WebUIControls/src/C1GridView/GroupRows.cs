@@ -131,6 +131,8 @@ using System.Diagnostics;
                     {
                         _ExpandInfo ei = new _ExpandInfo(gi);
                         _expandInfos.Add(ei);
+                        _groupIdx = 0;
+                        _footerIdx = 0;
                         this.processRowGroup(_leaves.IndexOf(_grid.GroupedColumns[i]), level++);
                     }
                 }
@@ -641,7 +643,7 @@ using System.Diagnostics;
                 }
                 else if (format != null && format.IndexOf("{0}") > -1)
                 {
-                    format = string.Format(format, text, _leaves[cr.c1].HeaderText);
+                    format = string.Format(format, text, _leaves[cr.c1].HeaderText, "{2}");
                 }
                 TableItemStyle style = header ? group._hdrStyle : group._ftrStyle;
                 C1GridViewRow row;
