@@ -62,7 +62,7 @@ namespace C1.Web.UI.Controls.C1GridView
         void IJsonRestore.RestoreStateFromJson(object state)
         {
             Hashtable table = (Hashtable)state;
-            _step = (table != null && table["Step"] != null) ? _step : DEF_STEP; // default
+            _step = (table != null && table["Step"] != null) ? Convert.ToInt32(table["Step"]) : DEF_STEP; // default
 
         }
 
