@@ -35,7 +35,7 @@ namespace C1.Web.UI.Controls.C1Menu
 
 		/// <summary>
 		/// A replacement that qualifies as a default takes over the cache; one that does not leaves
-		/// the old cache in place.
+		/// the old cache in place while it is still in the collection, and searches afresh otherwise.
 		/// </summary>
 		private void C1MenuItemBindingCollection_ItemReplaced(object sender, C1.Web.UI.Collections.C1ObservableItemCollection<C1Menu, C1MenuItemBinding>.CollectionChangedEventArgs e)
 		{
@@ -43,6 +43,22 @@ namespace C1.Web.UI.Controls.C1Menu
 			if (binding != null && binding.DataMember.Length == 0 && binding.Depth == -1)
 			{
 				_defaultBinding = binding;
+			}
+			else if (_defaultBinding != null)
+			{
+				bool found = false;
+				foreach (C1MenuItemBinding item in this)
+				{
+					if (item == _defaultBinding)
+					{
+						found = true;
+						break;
+					}
+				}
+				if (!found)
+				{
+					FindDefaultBinding();
+				}
 			}
 		}
 
