@@ -860,13 +860,14 @@ namespace C1.Web.UI.Controls.C1MultiPage
 		/// <param name="index">The zero-based index of the panel to remove.</param>
 		public void RemovePageView(int index)
 		{
-			// RemoveAt runs before the index is compared. Removing a panel before the selection
+			// The selection is read before RemoveAt runs. Removing a panel before the selection
 			// shifts the selection down one, so the same panel stays selected. Removing the
 			// selected panel itself leaves the index on whatever panel moved into its slot.
+			int selectedIndex = SelectedIndex;
 			PageViews.RemoveAt(index);
-			if (index < SelectedIndex)
+			if (index < selectedIndex)
 			{
-				SelectedIndex = Math.Max(0, SelectedIndex - 1);
+				SelectedIndex = Math.Max(0, selectedIndex - 1);
 			}
 		}
 
@@ -932,12 +933,10 @@ namespace C1.Web.UI.Controls.C1MultiPage
 
 				CurrentScriptManager.RegisterScriptControl(this);
 
-				// Registering for both postback data and raised events makes LoadPostData and
-				// RaisePostBackEvent run on every postback, even when the form posted no field for
-				// this control.
+				// Registering for postback data makes LoadPostData run on every postback, even
+				// when the form posted no field for this control.
 				if (Page != null)
 				{
-					Page.RegisterRequiresRaiseEvent(this);
 					Page.RegisterRequiresPostBack(this);
 				}
 			}
