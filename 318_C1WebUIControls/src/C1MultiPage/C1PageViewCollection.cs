@@ -145,7 +145,8 @@ namespace C1.Web.UI.Controls.C1MultiPage
 			// The index has to be read before removal, because afterwards IndexOf no longer finds
 			// the view.
 			int index = this.IndexOf(value);
-			base.Remove(value);
+			if (index >= 0)
+				base.RemoveAt(index);
 			this.AjustIndex(index);
 		}
 
