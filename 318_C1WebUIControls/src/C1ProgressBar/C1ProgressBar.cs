@@ -1137,6 +1137,8 @@ namespace C1.Web.UI.Controls.C1ProgressBar
 						bResult = true;
 					}
 				}
+				if(hashtable["MinimumValue"] != null && hashtable["MaximumValue"] != null && Convert.ToInt32(hashtable["MinimumValue"]) >= this.MaximumValue)
+					this.MaximumValue = Convert.ToInt32(hashtable["MaximumValue"]);
 				if(hashtable["MinimumValue"] != null)
 					this.MinimumValue = Convert.ToInt32(hashtable["MinimumValue"]);
 				if(hashtable["MaximumValue"] != null)
