@@ -880,7 +880,7 @@ namespace C1.Web.UI.Controls.C1Slider {
 			}
 			set
 			{
-				if (value >= this.MaximumValue)
+				if (ViewState["MaximumValue"] != null && value >= this.MaximumValue)
 				{
 					throw new Exception("MinimumValue of C1Silder can't be more than or equal to MaximumValue");
 				}
@@ -1583,7 +1583,7 @@ namespace C1.Web.UI.Controls.C1Slider {
 			System.Collections.Hashtable jsonData = _JsonSerializableImpl.GetJsonData(postCollection);
 			if (jsonData != null)
 			{
-				if (jsonData["Value"] != null && Convert.ToInt32(jsonData["Value"]) != this.Value)
+				if (this.Enabled && jsonData["Value"] != null && Convert.ToInt32(jsonData["Value"]) != this.Value)
 				{
 					this.Value = Convert.ToInt32(jsonData["Value"]);
 					dataCHanged = true;
@@ -1608,7 +1608,7 @@ namespace C1.Web.UI.Controls.C1Slider {
 				{
 					this.Orientation = (Orientation)Convert.ToInt32(jsonData["Orientation"]);
 				}
-				if (jsonData["Enabled"] != null)
+				if (jsonData["Enabled"] != null && this.Enabled)
 				{
 					this.Enabled = Convert.ToBoolean(jsonData["Enabled"]);
 				}
