@@ -1130,6 +1130,10 @@ namespace C1.Web.UI.Controls.C1TabControl
 		/// </summary>
 		private void LoadClientProperties()
 		{
+			if (this._tabStrip.SelectedIndex == this.SelectedIndex)
+			{
+				return;
+			}
 			System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
 			this.OnBeforeSelectedIndexChange(e);
 			if (e.Cancel)
