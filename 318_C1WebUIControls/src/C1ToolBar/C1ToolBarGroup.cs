@@ -216,11 +216,13 @@ namespace C1.Web.UI.Controls.C1ToolBar
 			{
 				ccl.Add("C1tbNoRoundedCorner");
 			}
-			// The group classes go in front of whatever CssClass already holds, and the result is
-			// written back to CssClass. Each call therefore adds them again; for example, "x"
-			// becomes "C1tbGroup x".
+			// The group classes go in front of whatever CssClass already holds for this render
+			// only; the stored CssClass is restored afterwards. For example, "x" renders as
+			// "C1tbGroup x" and stays "x".
+			string cssClass = CssClass;
 			CssClass = String.Format("{0} {1}", ccl.ToString(),CssClass);
 			base.AddAttributesToRender(writer);
+			CssClass = cssClass;
 			// Child controls are made sure to exist once the tag attributes are added, so the
 			// nested list is present before the contents are rendered.
 			EnsureChildControls();
@@ -370,8 +372,8 @@ namespace C1.Web.UI.Controls.C1ToolBar
 				newCSS = (string)jsonItem["CssClass"];
 			}
 			// This compares the stored CssClass against the posted one. AddAttributesToRender
-			// prefixes CssClass with the group classes, so the two may not match even when the
-			// client sent the class back unchanged.
+			// prefixes the group classes only while rendering, so the stored value keeps the
+			// class alone.
 			if (CssClass != newCSS)
 			{
 				CssClass = newCSS;
