@@ -20,12 +20,6 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		private IC1ToolBarItemCollectionOwner _owner;
 		private C1ToolBarItemCollection _items;
 		private int _index;
-		/// <summary>
-		/// Text and Name live in fields, not in ViewState, so base.SaveViewState does not carry
-		/// them across a round trip.
-		/// </summary>
-		private string _text;
-		private string _name;
 		private string _staticKey;
 
 		public C1ToolBarItemBase()
@@ -66,11 +60,11 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		{
 			get
 			{
-				return _text;
+				return (string)ViewState["Text"];
 			}
 			set
 			{
-				_text = value;
+				ViewState["Text"] = value;
 			}
 		}
 		#endregion
@@ -137,11 +131,11 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		{
 			get
 			{
-				return _name;
+				return (string)ViewState["Name"];
 			}
 			set
 			{
-				_name = value;
+				ViewState["Name"] = value;
 			}
 		}
 
@@ -253,12 +247,11 @@ namespace C1.Web.UI.Controls.C1ToolBar
 				{
 					base.LoadViewState(states[1]);
 				}
-				// Child state is loaded only when the child collection already exists; if it has
-				// not been created yet, saved child state is skipped rather than creating the
-				// collection.
-				if (statesLength > 2 && states[2] != null && _items != null)
+				// Saved child state is loaded into the child collection, which is created here if
+				// it does not exist yet.
+				if (statesLength > 2 && states[2] != null)
 				{
-					((IStateManager)_items).LoadViewState(states[2]);
+					((IStateManager)InnerItems).LoadViewState(states[2]);
 				}
 			}
 		}
