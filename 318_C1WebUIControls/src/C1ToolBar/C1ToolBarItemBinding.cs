@@ -704,7 +704,7 @@ namespace C1.Web.UI.Controls.C1ToolBar
 			// Each value is copied through its public getter. The Text and Value fallbacks
 			// therefore turn into explicit entries on the clone: a source with only Text set
 			// produces a clone with both set. IDataSourceViewSchemaAccessor.DataSourceViewSchema
-			// and Value are not copied.
+			// is not copied.
 			return new C1ToolBarItemBinding
 			{
 				DataMember = this.DataMember,
@@ -732,7 +732,9 @@ namespace C1.Web.UI.Controls.C1ToolBar
 				SelectedDisabledImageUrl = this.SelectedDisabledImageUrl,
 				SelectedDisabledImageUrlField = this.SelectedDisabledImageUrlField,
 				SelectedHoverImageUrl = this.SelectedHoverImageUrl,
-				SelectedHoverImageUrlField = this.SelectedHoverImageUrlField
+				SelectedHoverImageUrlField = this.SelectedHoverImageUrlField,
+				Value = this.Value,
+				ValueField = this.ValueField
 			};
 		}
 		#endregion
