@@ -206,6 +206,7 @@ namespace C1.Web.UI.Controls.C1ToolBar
         protected override void SetItem(int index, IC1ToolBarItemCollectionOwner item)
         {
             base.SetItem(index, item);
+            item.Owner = base.Owner;
             if (this._itemChanged != null)
             {
                 this._itemChanged(this, System.EventArgs.Empty);
