@@ -58,9 +58,8 @@ namespace C1.Web.UI.Controls.C1ToolBar
         {
             get
             {
-                // A missing ViewState entry reads as false even though the declared default is
-                // true, so the image swap stays off until this is set.
-                return this.ViewState["EnabledDefaultButton"] != null &&
+                // A missing ViewState entry reads as true, matching the declared default of true.
+                return this.ViewState["EnabledDefaultButton"] == null ||
                        (bool)this.ViewState["EnabledDefaultButton"];
             }
             set
