@@ -196,11 +196,13 @@ namespace C1.Web.UI.Controls.C1ToolBar
 			}
 
 			// The state classes go before any user classes. For example, a checked button with
-			// CssClass "my" renders "C1tbCheckButton C1tbChecked my". This assignment changes
-			// CssClass itself, so each render adds the prefix again to whatever CssClass holds.
+			// CssClass "my" renders "C1tbCheckButton C1tbChecked my". The original CssClass is
+			// restored after the attributes are written.
+			string cssClass = this.CssClass;
 			this.CssClass = string.Format("{0} {1}", cssGroup.ToString(), this.CssClass);
 
 			base.AddAttributesToRender(writer);
+			this.CssClass = cssClass;
 		}
 
 		/// <summary>
@@ -1023,11 +1025,13 @@ namespace C1.Web.UI.Controls.C1ToolBar
 				cssGroup.Add(C1ToolBarConstant.CSS.CONST_C1DROPDOWNLIST_C1NoRoundedCorner);
 			}
 
-			// Prepends the built classes to CssClass and writes the result back. The prefix is
-			// added again on every call.
+			// Prepends the built classes to CssClass for rendering, then restores the original
+			// CssClass.
+			string cssClass = this.CssClass;
 			this.CssClass = string.Format("{0} {1}", cssGroup.ToString(), this.CssClass);
 
 			base.AddAttributesToRender(writer);
+			this.CssClass = cssClass;
 		}
 
 		#endregion
