@@ -550,7 +550,7 @@ namespace C1.Web.UI.Controls.C1ToolTip
 
 		[C1Description("C1ToolTip.Position")]
 		[Json(true, true, C1.Web.UI.Controls.C1ToolTip.Position.Auto)]
-		[DefaultValue(C1.Web.UI.Controls.C1ToolTip.Position.TopLeft)]
+		[DefaultValue(C1.Web.UI.Controls.C1ToolTip.Position.Auto)]
 		[Layout(LayoutType.Sizing)]
 		[C1Category("Category.Appearance")]
 		public C1.Web.UI.Controls.C1ToolTip.Position Position
