@@ -56,6 +56,8 @@ namespace C1.Web.UI.Controls.C1TreeView
 			n.Depth = this.Depth;
 			n.Text = this.Text;
 			n.TextField = this.TextField;
+			n.ValueField = this.ValueField;
+			n.FormatString = this.FormatString;
 			n.NavigateUrl = this.NavigateUrl;
 			n.NavigateUrlField = this.NavigateUrlField;
 			n.ImageUrl = this.ImageUrl;
