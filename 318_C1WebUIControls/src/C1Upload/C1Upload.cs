@@ -715,7 +715,7 @@ namespace C1.Web.UI.Controls.C1Upload
 
         private bool IsValidSize(C1FileInfo file)
         {
-            return file.Size <= MaximumFileSize;
+            return file.Size <= MaximumFileSize * 1024L;
         }
 
         private bool IsValidExtension(C1FileInfo file)
