@@ -1595,7 +1595,7 @@ namespace C1.Web.UI.Controls.C1Window
 				_c1icon.Style.Add(HtmlTextWriterStyle.Width, ImageWidth + "px");
 			}
 
-			_c1textnode.InnerHtml = Text;
+			_c1textnode.InnerText = Text;
 		}
 
 		private void SetDesignerUpdateContainerBound()
