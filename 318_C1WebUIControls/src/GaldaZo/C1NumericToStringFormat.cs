@@ -148,7 +148,10 @@ namespace C1.Web.UI.Controls.GaldaZo
             int aDecimalDegitsCount,
             int[] aGroupSizes)
         {
-            string sValue = Math.Abs(value).ToString();
+            double absValue = Math.Abs(value);
+            if (aDecimalDegitsCount >= 0 && aDecimalDegitsCount <= 15)
+                absValue = Math.Round(absValue, aDecimalDegitsCount, MidpointRounding.AwayFromZero);
+            string sValue = absValue.ToString();
             int decimalSepIndex = sValue.IndexOf(aDecimalSeparator);
             if(decimalSepIndex==-1)
                 decimalSepIndex = sValue.IndexOf(".");
