@@ -761,6 +761,10 @@ namespace C1.Web.UI.Controls.GaldaZo
                 if (propInfo == null || !propInfo.CanWrite)
                     continue;
 
+                // only serializable, non client handler properties may be loaded from client data.
+                if (!Attribute.IsDefined(propInfo, typeof(JsonAttribute)) || Attribute.IsDefined(propInfo, typeof(ClientSideHandlerArgsAttribute)))
+                    continue;
+
                 if (propInfo.PropertyType == typeof(Color))
                     continue;
 				
