@@ -54,10 +54,10 @@ namespace C1.Web.UI.Controls.MisaVia.C1WebDataStorage
 			} 
 			set 
 			{
-				// Setting null throws, since Value is read before anything is stored; the getter
-				// returns null only when nothing was ever set.
-				ViewState["C1WebCalendarInfo_FirstDate"] = value.Value;
-				this.winStorage.Info.FirstDate = value.Value;
+				// Setting null clears the stored value, so the getter returns null; the engine
+				// storage takes MinValue, its "use the default" value.
+				ViewState["C1WebCalendarInfo_FirstDate"] = value;
+				this.winStorage.Info.FirstDate = value.HasValue ? value.Value : DateTime.MinValue;
 			} 
 		}
 
