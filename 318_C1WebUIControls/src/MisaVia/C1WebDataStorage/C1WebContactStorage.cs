@@ -418,6 +418,7 @@ namespace C1.Web.UI.Controls.MisaVia.C1WebDataStorage
 						((IStateManager)this.ViewState).LoadViewState(savedState[0]);
 					}
 				}
+				WebMappingInfo.ApplyStoredMappingNames(this.Mappings);
 			}
 			catch(Exception)
 			{
@@ -657,11 +658,32 @@ namespace C1.Web.UI.Controls.MisaVia.C1WebDataStorage
 			{
 				// The value is written to two places: the StateBag, so it survives postbacks, and
 				// the underlying MappingInfo, so the storage uses it now. On a postback, the
-				// StateBag value comes back through LoadViewState but is not pushed to
-				// pMappingInfo. The getter returns the stored name, while IsMapped, DataType and
-				// the other read-only members reflect pMappingInfo.
+				// StateBag value comes back through the storage's LoadViewState, which pushes it
+				// to pMappingInfo (ApplyStoredMappingNames).
 				this.pStateBag[this.mappingInfoName+"MappingName"] = value;
 				this.pMappingInfo.MappingName = value;
+			}
+		}
+
+		private void ApplyStoredMappingName()
+		{
+			object obj = pStateBag[this.mappingInfoName+"MappingName"];
+			if (obj != null && (string)obj != this.pMappingInfo.MappingName)
+			{
+				this.pMappingInfo.MappingName = (string)obj;
+			}
+		}
+
+		/// <summary>
+		/// Pushes the names a storage's LoadViewState restored to each WebMappingInfo of its
+		/// mappings object into the wrapped MappingInfo.
+		/// </summary>
+		internal static void ApplyStoredMappingNames(object mappings)
+		{
+			foreach (System.Reflection.PropertyInfo property in mappings.GetType().GetProperties())
+			{
+				if (property.PropertyType == typeof(WebMappingInfo))
+					((WebMappingInfo)property.GetValue(mappings, null)).ApplyStoredMappingName();
 			}
 		}
 
@@ -960,6 +982,7 @@ namespace C1.Web.UI.Controls.MisaVia.C1WebDataStorage
 						((IStateManager)this.ViewState).LoadViewState(savedState[0]);
 					}
 				}
+				WebMappingInfo.ApplyStoredMappingNames(this.Mappings);
 			}
 			catch(Exception)
 			{

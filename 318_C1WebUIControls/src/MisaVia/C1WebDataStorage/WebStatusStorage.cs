@@ -252,6 +252,7 @@ namespace C1.Web.UI.Controls.MisaVia.C1WebDataStorage
 						if( objArray[0] != null) 
 							((IStateManager)this.ViewState).LoadViewState(objArray[0]);
 				}
+				WebMappingInfo.ApplyStoredMappingNames(this.Mappings);
 			} 
 			catch ( Exception)
 			{

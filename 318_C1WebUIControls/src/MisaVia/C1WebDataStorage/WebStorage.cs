@@ -252,6 +252,7 @@ namespace C1.Web.UI.Controls.MisaVia.C1WebDataStorage
 					if (count>0 && state[0] != null)
 						((IStateManager)(this.ViewState)).LoadViewState(state[0]);
 				}
+				WebMappingInfo.ApplyStoredMappingNames(this.Mappings);
 			}
 			catch(Exception) 
 			{
@@ -711,6 +712,7 @@ namespace C1.Web.UI.Controls.MisaVia.C1WebDataStorage
 					if (count>0 && state[0] != null)
 						((IStateManager)(this.ViewState)).LoadViewState(state[0]);
 				}
+				WebMappingInfo.ApplyStoredMappingNames(this.Mappings);
 			}
 			catch(Exception) 
 			{
@@ -1043,6 +1045,7 @@ namespace C1.Web.UI.Controls.MisaVia.C1WebDataStorage
 					if (count>0 && state[0] != null)
 						((IStateManager)(this.ViewState)).LoadViewState(state[0]);
 				}
+				WebMappingInfo.ApplyStoredMappingNames(this.Mappings);
 			}
 			catch(Exception) 
 			{
