@@ -1421,8 +1421,10 @@ namespace C1.Web.UI.Controls.MisaVia.C1WebDataStorage
 							}
 							else
 							{
-								// This returns while changes may already be applied to the
-								// appointment, and before EndEdit or the create step runs.
+								// This returns before EndEdit or the create step runs. The edit
+								// of an existing appointment is cancelled first.
+								if (id != "Generate")
+									appointment.CancelEdit();
 								return "{\"type_name\":\"error\",\"message\":\"can't update or create new appointment, Category not found " + QuoteJScriptString(node.ToString()) + "\"}";
 							}
 						}
@@ -1448,6 +1450,8 @@ namespace C1.Web.UI.Controls.MisaVia.C1WebDataStorage
 							}
 							else
 							{
+								if (id != "Generate")
+									appointment.CancelEdit();
 								return "{\"type_name\":\"error\",\"message\":\"can't update or create new appointment, Resource not found " + QuoteJScriptString(node.ToString()) + "\"}";
 							}
 						}
