@@ -263,7 +263,8 @@ namespace C1.Web.UI.Controls.MisaVia.Commands
             // The data is saved and then reloaded before rendering, so the HTML reflects the
             // stored state.
             this.Control.SaveScheduleDataToLocalFile();
-            Control.SelectedDate = app.Start;
+            if (app != null)
+                Control.SelectedDate = app.Start;
 
             StringBuilder output = new StringBuilder();
             StringWriter stringWriter = new StringWriter(output);
