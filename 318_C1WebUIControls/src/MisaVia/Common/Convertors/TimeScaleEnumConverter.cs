@@ -31,9 +31,9 @@ namespace C1.Web.UI.Controls.MisaVia.Common.Convertors
             {
                 // Input is trimmed and lowercased before matching, so " 30 Minutes " matches.
                 string s = ((string)value).Trim().ToLower();
-                // Parsing checks the fixed text "1 hour", while ConvertTo emits the localized
-                // string, so a translated label may not read back.
-                if ("1 hour" == s)
+                // Parsing accepts the fixed text "1 hour" and the localized string that
+                // ConvertTo emits.
+                if ("1 hour" == s || C1Localizer.GetString("1 hour").Trim().ToLower() == s)
                     return TimeScaleEnum.OneHour;
 
                 if (String.Format("{0} minutes", (int)TimeScaleEnum.FiveMinutes) == s)
