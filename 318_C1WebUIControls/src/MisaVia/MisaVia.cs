@@ -1624,7 +1624,9 @@ namespace C1.Web.UI.Controls.MisaVia
 				if (DataStorage.IsNeedSaveDataToFile())
 				{
 					if (!this.SaveScheduleDataToLocalFile())
-					{ }
+					{
+						throw new InvalidOperationException(C1.Util.Localization.C1Localizer.GetString("Schedule data could not be saved to the data file."));
+					}
 				}
 				else
 				{
