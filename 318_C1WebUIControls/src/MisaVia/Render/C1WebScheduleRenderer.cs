@@ -1080,10 +1080,10 @@ namespace C1.Web.UI.Controls.MisaVia.Render
         {
             foreach (Appointment item in this.aAppointmentList)
             {
-                // A slot matches any appointment starting within 30 minutes either side of it. The
+                // A slot matches any appointment starting within the 30 minutes from its own time. The
                 // first match in list order wins, so a half-hour cell shows at most one
                 // appointment.
-                if (Math.Abs(item.Start.Subtract(date).TotalMinutes) < 30)
+                if (item.Start >= date && item.Start < date.AddMinutes(30))
                 {
                     DateTime dateToCompare = new DateTime(item.Start.Year, item.Start.Month, item.Start.Day, 23, 59, 59);
                     TimeSpan fDiff = dateToCompare.Subtract(item.Start);
