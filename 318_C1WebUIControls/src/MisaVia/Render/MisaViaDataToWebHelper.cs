@@ -119,9 +119,9 @@ namespace C1.Web.UI.Controls.MisaVia.Render
 		}
 		internal static DateTime getDateFromUnixMilliseconds(double ms)
 		{
-			// The offset used is today's, not the target date's, so dates across a daylight saving
-			// change can be off by the shift.
-			TimeSpan tmsTmp = System.TimeZone.CurrentTimeZone.GetUtcOffset(System.DateTime.Now);
+			// The offset used is the one in force at the target date, so daylight saving at that
+			// date is applied.
+			TimeSpan tmsTmp = System.TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.SpecifyKind(new DateTime(1970, 1, 1).AddTicks((long)(ms) * 10000), DateTimeKind.Utc).ToLocalTime());
 			// Fractional milliseconds are truncated before scaling to ticks (10000 per
 			// millisecond).
 			long tt = (long)(ms) * 10000;
