@@ -21,7 +21,7 @@ namespace C1.Web.UI.Controls.NormeRel.DialogControls
             _pl_ShowColor = this.FindControlRecursive("ShowColor") as Panel;
             _hid_CmdID = this.FindControlRecursive("hid_CmdID") as HiddenField;
             _btn_OK.OnClientClick = "UpdateActionForm('" +
-                    this.Page.Request.QueryString["id"].ToString() +
+                    System.Web.HttpUtility.JavaScriptStringEncode(this.Page.Request.QueryString["id"].ToString()) +
                     "');return false;";
         }
 
