@@ -56,10 +56,10 @@ namespace C1.Web.UI.Controls.NormeRel.DialogControls
             _btn_Cancel = this.FindControlRecursive("btn_Cancel") as Button;
 
             _btn_Cancel.OnClientClick = "CloseDialog('" +
-             this.Page.Request.QueryString["id"].ToString() +
+             HttpUtility.JavaScriptStringEncode(this.Page.Request.QueryString["id"].ToString()) +
              "');return false;";
             _btn_OK.OnClientClick = "UpdateActionForm('" +
-             this.Page.Request.QueryString["id"].ToString() +
+             HttpUtility.JavaScriptStringEncode(this.Page.Request.QueryString["id"].ToString()) +
              "');return false;";
 
             _btn_Upload.Click += new EventHandler(Btn_Upload_Click);
@@ -73,7 +73,7 @@ namespace C1.Web.UI.Controls.NormeRel.DialogControls
 
             if (!IsInsideAppPath(_hid_RootFolder.Value))
             {
-                this.Page.Response.Write("Could not find the folder '" + rF + "'! Please config for the dialog.");
+                this.Page.Response.Write("Could not find the folder '" + HttpUtility.HtmlEncode(rF) + "'! Please config for the dialog.");
                 this.Page.Response.End();
             }
             if (!Directory.Exists(GetAppPath() + _hid_RootFolder.Value))
@@ -82,7 +82,7 @@ namespace C1.Web.UI.Controls.NormeRel.DialogControls
             }
             if (!Directory.Exists(GetAppPath() + _hid_RootFolder.Value))
             {
-                this.Page.Response.Write("Could not find the folder '" + rF + "'! Please config for the dialog.");
+                this.Page.Response.Write("Could not find the folder '" + HttpUtility.HtmlEncode(rF) + "'! Please config for the dialog.");
                 this.Page.Response.End();
             }
 
@@ -117,6 +117,11 @@ namespace C1.Web.UI.Controls.NormeRel.DialogControls
                         sTmpFN = _file_Upload.PostedFile.FileName;
                         sTmpFN = sTmpFN.Substring(sTmpFN.LastIndexOf("\\") + 1);
                         sTmpFN = Path.GetFileName(sTmpFN);
+                        if (IsServerExecutable(sTmpFN))
+                        {
+                            _li_ResultsMessage.Text = UploadFailureMessage;
+                            return;
+                        }
                         localPath = System.Web.HttpContext.Current.Request.PhysicalApplicationPath;
                         localPath = localPath + _hid_RootFolder.Value;
                         localPath = localPath + "\\";
@@ -149,6 +154,15 @@ namespace C1.Web.UI.Controls.NormeRel.DialogControls
         {
             string k = System.Web.HttpContext.Current.Request.PhysicalApplicationPath;
             return k;
+        }
+
+        private bool IsServerExecutable(string fileName)
+        {
+            string ext = Path.GetExtension(fileName.Trim().TrimEnd('.', ' ')).ToLowerInvariant();
+            string[] blocked = { ".aspx", ".asp", ".ashx", ".asmx", ".asax", ".ascx", ".axd", ".master",
+                ".config", ".cshtml", ".vbhtml", ".svc", ".rem", ".soap", ".cs", ".vb", ".asa", ".cer",
+                ".shtml", ".shtm", ".stm", ".php", ".pl", ".cgi" };
+            return Array.IndexOf(blocked, ext) >= 0;
         }
 
         private bool IsInsideAppPath(string folder)
