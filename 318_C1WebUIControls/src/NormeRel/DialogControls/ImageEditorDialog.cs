@@ -54,10 +54,10 @@ namespace C1.Web.UI.Controls.NormeRel.DialogControls
             _btn_OK = this.FindControlRecursive("btn_OK") as Button;
 
             _btn_Cancel.OnClientClick = "CloseDialog('" +
-             this.Page.Request.QueryString["id"].ToString() +
+             HttpUtility.JavaScriptStringEncode(this.Page.Request.QueryString["id"].ToString()) +
              "');return false;";
             _btn_OK.OnClientClick = "UpdateActionForm('" +
-             this.Page.Request.QueryString["id"].ToString() +
+             HttpUtility.JavaScriptStringEncode(this.Page.Request.QueryString["id"].ToString()) +
              "');return false;";
 
             _btn_Upload.Click += new EventHandler(Btn_Upload_Click);
@@ -71,7 +71,7 @@ namespace C1.Web.UI.Controls.NormeRel.DialogControls
 
             if (!IsInsideAppPath(_hid_RootImagesFolder.Value))
             {
-                this.Page.Response.Write("Could not find the folder '" + rF + "'! Please config for the dialog.");
+                this.Page.Response.Write("Could not find the folder '" + HttpUtility.HtmlEncode(rF) + "'! Please config for the dialog.");
                 this.Page.Response.End();
             }
             if (!Directory.Exists(GetAppPath() + _hid_RootImagesFolder.Value))
@@ -80,7 +80,7 @@ namespace C1.Web.UI.Controls.NormeRel.DialogControls
             }
             if (!Directory.Exists(GetAppPath() + _hid_RootImagesFolder.Value))
             {
-                this.Page.Response.Write("Could not find the folder '" + rF + "'! Please config for the dialog.");
+                this.Page.Response.Write("Could not find the folder '" + HttpUtility.HtmlEncode(rF) + "'! Please config for the dialog.");
                 this.Page.Response.End();
             }
         }
@@ -147,6 +147,11 @@ namespace C1.Web.UI.Controls.NormeRel.DialogControls
             filenames = ReturnFilesArray();
 
             this._list_Files.Items.Clear();
+
+            if (filenames == null)
+            {
+                return;
+            }
 
             foreach (string filename in filenames)
             {
