@@ -193,6 +193,8 @@ namespace C1.Web.UI.Controls.NormeRel.DialogControls
                 {
                     string sAppPath = HttpContext.Current.Request.PhysicalApplicationPath;
                     string RootFolder = sAppPath + _hid_RootTemplateFolder.Value;
+                    if (!IsPathInside(RootFolder, sAppPath))
+                        return null;
                     string[] m_DocFiles = System.IO.Directory.GetFiles(RootFolder, "*");
                     return m_DocFiles;
                 }
