@@ -20,6 +20,8 @@ namespace C1.Web.UI.Controls.NormeRel
 
 		private string _rootFolder = "";
 
+		private static readonly string[] BlockedExtensions = { ".aspx", ".asp", ".asa", ".ascx", ".ashx", ".asmx", ".asax", ".axd", ".config", ".cs", ".vb", ".cshtml", ".vbhtml", ".master", ".svc", ".soap", ".rem", ".resx", ".shtml", ".shtm", ".stm", ".php", ".jsp", ".cgi", ".pl", ".py" };
+
 		#endregion Fields 
 
 		#region Constructors (1) 
@@ -76,6 +78,12 @@ namespace C1.Web.UI.Controls.NormeRel
 			return appUrl;
 		}
 
+		private static bool IsBlockedExtension(string fileName)
+		{
+			string ext = Path.GetExtension(fileName.TrimEnd('.', ' '));
+			return Array.IndexOf(BlockedExtensions, ext.ToLowerInvariant()) >= 0;
+		}
+
 		#endregion Methods 
 
          #region Upload Methods
@@ -110,7 +118,7 @@ namespace C1.Web.UI.Controls.NormeRel
                         string fullPath = Path.GetFullPath(savePath + fileName);
                         string folderPath = Path.GetFullPath(savePath).TrimEnd('\\', '/');
                         string fileFolder = Path.GetDirectoryName(fullPath);
-                        if (fileName == "" || fileFolder == null ||
+                        if (fileName == "" || fileFolder == null || IsBlockedExtension(fileName) ||
                             !string.Equals(fileFolder.TrimEnd('\\', '/'), folderPath, StringComparison.OrdinalIgnoreCase))
                         {
                             //Report that the upload failed
