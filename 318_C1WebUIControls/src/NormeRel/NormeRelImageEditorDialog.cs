@@ -215,12 +215,14 @@ namespace C1.Web.UI.Controls.NormeRel
 				try
 				{
 					// Open the file
-					Image img = System.Drawing.Image.FromFile(fullpath);
-					width = img.Size.Width.ToString();
-					height = img.Size.Height.ToString();
-					horizontalResolution = img.HorizontalResolution + " pixels per inch";
-					verticalResolution = img.VerticalResolution + " pixels per inch";
-					pixelFormat = img.PixelFormat.ToString();
+					using (Image img = System.Drawing.Image.FromFile(fullpath))
+					{
+						width = img.Size.Width.ToString();
+						height = img.Size.Height.ToString();
+						horizontalResolution = img.HorizontalResolution + " pixels per inch";
+						verticalResolution = img.VerticalResolution + " pixels per inch";
+						pixelFormat = img.PixelFormat.ToString();
+					}
 					FileInfo selectedFile = new FileInfo(fullpath);
 					lastModified = selectedFile.LastWriteTime.ToString();
 					long fileLength = selectedFile.Length;
@@ -237,7 +239,7 @@ namespace C1.Web.UI.Controls.NormeRel
 
 					String formatedValueField = valueField + "|" + width + "," + height + "," + lastModified + "," + fileSize + "," + horizontalResolution + "," + verticalResolution + "," + pixelFormat;
 
-                    ret += "<option value='" + formatedValueField + "'>" + filename + "</option>";
+                    ret += "<option value='" + HttpUtility.HtmlEncode(formatedValueField) + "'>" + HttpUtility.HtmlEncode(filename) + "</option>";
 				}
 			}
 			return ret;
@@ -279,12 +281,14 @@ namespace C1.Web.UI.Controls.NormeRel
                 try
                 {
                     // Open the file
-                    Image img = System.Drawing.Image.FromFile(fullpath);
-                    width = img.Size.Width.ToString();
-                    height = img.Size.Height.ToString();
-                    horizontalResolution = img.HorizontalResolution + " pixels per inch";
-                    verticalResolution = img.VerticalResolution + " pixels per inch";
-                    pixelFormat = img.PixelFormat.ToString();
+                    using (Image img = System.Drawing.Image.FromFile(fullpath))
+                    {
+                        width = img.Size.Width.ToString();
+                        height = img.Size.Height.ToString();
+                        horizontalResolution = img.HorizontalResolution + " pixels per inch";
+                        verticalResolution = img.VerticalResolution + " pixels per inch";
+                        pixelFormat = img.PixelFormat.ToString();
+                    }
                     FileInfo selectedFile = new FileInfo(fullpath);
                     lastModified = selectedFile.LastWriteTime.ToString();
                     long fileLength = selectedFile.Length;
