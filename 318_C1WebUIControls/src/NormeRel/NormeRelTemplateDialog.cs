@@ -19,7 +19,7 @@ namespace C1.Web.UI.Controls.NormeRel
 		public NormeRelTemplateDialog(string templateFolder)
 		{
 			// Set current upload folder.
-			_rootTemplateFolder = Page.ResolveClientUrl(templateFolder);
+			_rootTemplateFolder = VirtualPathUtility.ToAppRelative(Page.ResolveUrl(templateFolder)).TrimStart('~', '/');
 
 			if (!Directory.Exists(GetAppPath() + _rootTemplateFolder))
 			{
@@ -162,7 +162,7 @@ namespace C1.Web.UI.Controls.NormeRel
 
 					String formatedValueField = valueField + "|"  + lastModified + "," + fileSize;
 
-                    ret += "<option value='" + formatedValueField + "'>" + filename.Split('.')[0] + "</option>";
+                    ret += "<option value='" + HttpUtility.HtmlAttributeEncode(formatedValueField) + "'>" + HttpUtility.HtmlEncode(filename.Split('.')[0]) + "</option>";
 				}
 			}
 			return ret;
