@@ -240,11 +240,11 @@ namespace C1.Web.UI.Controls.NormeRel.UI
         private int GetBodyPanelHeight()
         {
             // The height left for the body is the editor height minus the 100px header and the
-            // 60px footer. For example, 500 gives 340. An editor 160px tall or less gives zero or
-            // a negative value. Only the numeric Value of the Unit is used, so the unit type is
+            // 60px footer. For example, 500 gives 340. An editor 160px tall or less gives zero.
+            // Only the numeric Value of the Unit is used, so the unit type is
             // ignored.
             int bodyPanelHeight = System.Convert.ToInt32(this._editor.Height.Value) - 100 - 60 ;
-            return bodyPanelHeight;
+            return Math.Max(0, bodyPanelHeight);
         }
 
         private System.Web.UI.Control CreatePathSelector()
