@@ -108,7 +108,7 @@ namespace C1.Win.Localization.Design
                 else
                 {
                     bool bExclude = Utils.GetExclude(fieldEndUserLocalizeOptions);
-                    if (!bExclude)
+                    if (!bExclude && fieldValue != null)
                     {
                         // The nested call adds fieldGroup to controlGroup.Children by itself, and
                         // only when it found strings.
