@@ -74,11 +74,11 @@ namespace C1.Win.Localization
             {
                 throw;
             }
-            // The entries in ex.Types for types that failed to load are null, so this loop expects
-            // GetTypes to have succeeded or every listed type to be present.
+            // The entries in ex.Types for types that failed to load are null, so this loop skips
+            // null entries.
             foreach (var type in assemblyTypes)
             {
-                if (type.IsClass && type.Name == c_StringsClassName)
+                if (type != null && type.IsClass && type.Name == c_StringsClassName)
                 {
                     s_ResourceManagerPI = type.GetProperty(c_ResourceManagerPropertyName, BindingFlags.Static | BindingFlags.Public);
                     if (s_ResourceManagerPI != null && s_ResourceManagerPI.PropertyType == typeof(ResourceManager) && s_ResourceManagerPI.CanRead)
