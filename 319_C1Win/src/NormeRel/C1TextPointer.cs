@@ -199,6 +199,7 @@ namespace C1.Win.NormeRel
 						owningPointer = _owner[0].StartPosition;
 					}
 				}
+				SetPosition(owningPointer);
 				return;
 			}
 
@@ -1209,7 +1210,7 @@ namespace C1.Win.NormeRel
 			// of travel, so the word search continues in the text they contain.
 			while (adjacentToCurrent != null && Editor.IsInlineElement(adjacentToCurrent.Name))
 			{
-				adjacentToCurrent = forward ? adjacentToCurrent.LastChild : adjacentToCurrent.FirstChild;
+				adjacentToCurrent = forward ? adjacentToCurrent.FirstChild : adjacentToCurrent.LastChild;
 			}
 			if (adjacentToCurrent != null && XmlNodeHelper.IsTextNode(adjacentToCurrent))
 			{
