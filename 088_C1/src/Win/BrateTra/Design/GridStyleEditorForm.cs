@@ -37,6 +37,17 @@ namespace C1.Win.BrateTra.Design
             // Snapshot of every style, taken before any edit, so Cancel can rebuild the collection
             // exactly as it was.
             this._undoInfo = styles.BuildString(true);
+            this.FormClosing += new FormClosingEventHandler(this.GridStyleEditorForm_FormClosing);
+        }
+
+        private void GridStyleEditorForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // Closing without OK, with Cancel or the window close box, restores the snapshot.
+            if (this.DialogResult != DialogResult.OK)
+            {
+                this._styles.Clear();
+                this._styles.ParseString(this._undoInfo);
+            }
         }
 
         protected override void Dispose(bool disposing)
@@ -390,8 +401,6 @@ namespace C1.Win.BrateTra.Design
             if (sender == this._btnCancel)
             {
                 this.DialogResult = DialogResult.Cancel;
-                this._styles.Clear();
-                this._styles.ParseString(this._undoInfo);
             }
             else
                 this.DialogResult = DialogResult.OK;
