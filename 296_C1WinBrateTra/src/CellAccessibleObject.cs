@@ -477,7 +477,7 @@ namespace C1.Win.BrateTra
                                     // one. For example, cursor row 3 and this row 6 mark rows 3 to
                                     // 6. Row mode skips this.
                                     if ((flags & AccessibleSelection.ExtendSelection) != 0 &&
-                                        Grid.SelectionMode != SelectionModeEnum.Row)
+                                        Grid.SelectionMode != SelectionModeEnum.Row && grid.Row >= 0)
                                     {
                                         var range = grid.GetCellRange(grid.Row, 0, _rowIndex, 0);
                                         for (var ri = range.TopRow; ri <= range.BottomRow; ri++)
