@@ -109,6 +109,7 @@ namespace C1.Win.BrateTra
 			// print the image
 			if (img != null)
 			{
+				_currentPage = pageIndex;
 				var rc = CalcImageSize(e, img);
 				e.Graphics.DrawImage(img, rc);
 			}
