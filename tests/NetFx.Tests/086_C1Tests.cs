@@ -663,6 +663,41 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void CompareRuleSetByIndexFindsItsColumn()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid.Cols.Count = 4;
+                grid.Cols[2].Name = "Qty";
+                form.Show();
+                // a compare rule put in another's place reads the other column as an added one does
+                var compare = new CompareRule { OtherProperty = "Qty" };
+                grid.Cols[3].EditorValidation.Add(new RequiredRule());
+                grid.Cols[3].EditorValidation[0] = compare;
+                Assert.True(grid.StartEditing(1, 3));
+                Assert.Equal(EditorValidationFailedReason.None, compare.Validate("10"));
+            }
+        }
+
+        public class Named { public string Name { get; set; } }
+
+        [Fact]
+        public void SortableListSortsWithANullItem()
+        {
+            var list = new SortableBindingList<Named>();
+            list.Add(new Named { Name = "b" });
+            list.Add(null);
+            list.Add(new Named { Name = "a" });
+            // the null item sorts first, before any value
+            ((IBindingList)list).ApplySort(TypeDescriptor.GetProperties(typeof(Named))["Name"], ListSortDirection.Ascending);
+            Assert.Null(list[0]);
+            Assert.Equal("a", list[1].Name);
+            Assert.Equal("b", list[2].Name);
+        }
+
+        [Fact]
         public void EditsAColumnFilterInItsEditor()
         {
             using (var form = new Form())
