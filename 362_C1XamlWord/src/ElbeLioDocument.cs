@@ -2558,7 +2558,7 @@ namespace C1.ElbeLio
 			}
 
 			bool clip = (sf.FormatFlags & StringFormatFlags.NoClip) == 0;
-			bool wordWrap = (sf.FormatFlags & StringFormatFlags.NoWrap) != 0;
+			bool wordWrap = (sf.FormatFlags & StringFormatFlags.NoWrap) == 0;
 			bool vertical = (sf.FormatFlags & StringFormatFlags.DirectionVertical) != 0;
 			paragraph.ForeColor = _color;
 			paragraph.Clipped = clip;
