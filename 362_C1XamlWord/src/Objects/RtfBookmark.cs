@@ -173,10 +173,13 @@ namespace C1.ElbeLio.Objects
         /// </remarks>
         public void Insert(int index, RtfBookmark obj)
         {
-            // Inserting does not update _hash, so indexes stored for later items go stale after
-            // the insert.
+            // Inserting shifts the indexes stored in _hash for the items after it.
             if (Validate(obj))
+            {
                 _list.Insert(index, obj);
+                ShiftIndexes(index, 1);
+                _hash[obj.Name] = index;
+            }
         }
 
         /// <summary>
@@ -185,10 +188,12 @@ namespace C1.ElbeLio.Objects
         /// <param name="obj">The bookmark to remove from the array list.</param>
         public void Remove(RtfBookmark obj)
         {
-            // The name is removed from the map, but the indexes of the items after it are not
+            // The name is removed from the map, and the indexes of the items after it are
             // shifted.
+            int index = _list.IndexOf(obj);
             _hash.Remove(obj.Name);
-            _list.Remove(obj);
+            if (_list.Remove(obj))
+                ShiftIndexes(index + 1, -1);
         }
 
         /// <summary>
@@ -200,6 +205,14 @@ namespace C1.ElbeLio.Objects
         {
             _hash.Remove(_list[index].Name);
             _list.RemoveAt(index);
+            ShiftIndexes(index + 1, -1);
+        }
+
+        void ShiftIndexes(int from, int delta)
+        {
+            foreach (string key in new List<string>(_hash.Keys))
+                if (_hash[key] >= from)
+                    _hash[key] += delta;
         }
 
         /// <summary>
