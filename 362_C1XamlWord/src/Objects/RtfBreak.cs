@@ -91,9 +91,9 @@ namespace C1.ElbeLio.Objects
 
         internal override void Write(RtfWriter generator)
         {
-            // Inside a paragraph and outside a table cell this writes a line break (\line).
+            // Inside a paragraph, in a table cell too, this writes a line break (\line).
             // Everywhere else it writes \par.
-            if (this.CellOwner == null && this.ParagraphOwner != null)
+            if (this.ParagraphOwner != null)
                 generator.WriteName("line");
             else
                 generator.WriteName("par");
