@@ -1788,6 +1788,7 @@ namespace C1.ElbeLio
             int pDepth = reader.Depth;
             RtfString strText = new RtfString(owner);
             StringBuilder content = new StringBuilder();
+            bool spacePlaceholder = false;
             bool isFirst = false;
             RtfParagraphContent iContent = null;
             // Inside a table of contents the field found there becomes the current field, so
@@ -1870,10 +1871,13 @@ namespace C1.ElbeLio
                                 while (reader.MoveToNextAttribute())
                                 {
                                     // xml:space="preserve" puts one space in front of the text; a
-                                    // following whitespace node drops it again so the whitespace
+                                    // following text or whitespace node drops it again so the text
                                     // itself is used.
                                     if (GetName(reader, new string[] { "xml" }) == "space" && reader.Value.ToLower().Equals("preserve"))
+                                    {
                                         content.Append(' ');
+                                        spacePlaceholder = true;
+                                    }
                                 }
                                 break;
                             case "fldChar":
@@ -1937,11 +1941,15 @@ namespace C1.ElbeLio
                         }
                         break;
                     case XmlNodeType.SignificantWhitespace:
+                        spacePlaceholder = false;
                         if (content.Length > 0 && content[content.Length - 1] == ' ')
                             content.Remove(content.Length - 1, 1);
                         content.Append(RtfString.GetInside(reader.Value, true));
                         break;
                     case XmlNodeType.Text:
+                        if (spacePlaceholder)
+                            content.Remove(content.Length - 1, 1);
+                        spacePlaceholder = false;
                         // Inside a field instruction the first word picks the field type; the
                         // whole split instruction is handed to fields that take parameters.
                         if (beginCharType && instString)
