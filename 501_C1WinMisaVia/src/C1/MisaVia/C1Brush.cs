@@ -268,7 +268,7 @@ namespace C1.MisaVia
 		#region ** helpers
 		void OnPropertyChanged()
 		{
-			if (_brush != null)
+			if (_brush != null && !_brush.Equals(Brushes.Transparent))
 			{
 				_brush.Dispose();
 			}
