@@ -76,8 +76,8 @@ namespace C1.Win.Localization
             }
             foreach (Type t in types)
             {
-                // A null entry from a partial type load would throw here.
-                if (t.IsClass && t.Name == c_StringsClassName)
+                // A partial type load leaves null entries, which are skipped.
+                if (t != null && t.IsClass && t.Name == c_StringsClassName)
                 {
 
                     s_ResourceManagerPI = t.GetProperty(c_ResourceManagerPropertyName, BindingFlags.Static | BindingFlags.Public);
