@@ -233,6 +233,7 @@ namespace C1.Win.NormeRel
                         markupPointer = _owner[0].StartPosition;
                     }
                 }
+                InitByMarkupPointer(markupPointer);
                 return;
             }
             if (!isStart)
@@ -1187,8 +1188,8 @@ namespace C1.Win.NormeRel
             }
         }
         /// <summary>
-        /// Enters inline elements until a text node is found: the last child going forward, the
-        /// first child going backward. Returns false, leaving the pointer unchanged, if the node
+        /// Enters inline elements until a text node is found: the first child going forward, the
+        /// last child going backward. Returns false, leaving the pointer unchanged, if the node
         /// found is not text.
         /// </summary>
         private bool MoveToNextTextNode(bool forward)
@@ -1198,7 +1199,7 @@ namespace C1.Win.NormeRel
             XmlNode nextTextNode = forward ? _currentScope.GetNextXmlNode(bodyElement, true) : _currentScope.GetPreviousXmlNode(bodyElement, true);
             while (nextTextNode != null && _editor.IsInlineElement(nextTextNode.Name))
             {
-                XmlNode element = forward ? nextTextNode.LastChild : nextTextNode.FirstChild;
+                XmlNode element = forward ? nextTextNode.FirstChild : nextTextNode.LastChild;
                 nextTextNode = element;
             }
 
