@@ -172,6 +172,18 @@ namespace NetFx.Tests
             Assert.Equal(new Rectangle(100, 200, 1440, 720), shape.DrawingShape.Rectangle);
         }
 
+        // DOCX marks a run with a trailing space xml:space="preserve"; it comes back without a leading one
+        [Fact]
+        public void DocxKeepsARunWithATrailingSpaceAsItIs()
+        {
+            var doc = new ElbeLioDocument();
+            doc.AddParagraph("Hello ", new Font("DejaVu Sans", 12), Color.FromArgb(255, 0, 0, 0));
+
+            var copy = SaveAndLoad(doc, FileFormat.OpenXml);
+
+            Assert.Contains("Hello ", Paragraphs(copy).Select(Text));
+        }
+
         [Fact]
         public void RtfWithABadColourTableIsRefused()
         {
