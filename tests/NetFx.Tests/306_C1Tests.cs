@@ -169,6 +169,9 @@ namespace NetFx.Tests
 			combo.SelectedValue = "nine";
 			Assert.Equal(-1, combo.SelectedIndex);
 			Assert.Null(combo.SelectedValue);
+			// an index past the items selects nothing
+			combo.SelectedIndex = 3;
+			Assert.Null(combo.SelectedValue);
 			var bound = new C1ComboBoxExtender();
 			bound.Data.DataSourceID = "source";
 			Assert.Contains("\"data\":source", bound.GetWidgetScript("c"));
