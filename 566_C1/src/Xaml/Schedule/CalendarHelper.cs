@@ -424,6 +424,11 @@ namespace C1.Xaml.Schedule
 						_info.WeekendExceptions.Remove(item);
 					}
 					break;
+
+				default:
+					_info.WeekendExceptions.Clear();
+					_info.WeekendExceptions.AddRange(_weekendExceptions);
+					break;
 			}
 			OnPropertyChanged("WeekendExceptions");
 		}
@@ -444,6 +449,11 @@ namespace C1.Xaml.Schedule
 					{
 						_info.Holidays.Remove(item);
 					}
+					break;
+
+				default:
+					_info.Holidays.Clear();
+					_info.Holidays.AddRange(_holidays);
 					break;
 			}
 			OnPropertyChanged("Holidays");
