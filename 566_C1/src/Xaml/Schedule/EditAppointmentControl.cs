@@ -164,6 +164,7 @@ namespace C1.Xaml.Schedule
         {
             if (_appointment == null || _updatingRecurrence ) 
                 return;
+            _updatingRecurrence = true;
 
             // update how often
             if (_appointment.RecurrenceState == RecurrenceStateEnum.NotRecurring)
@@ -238,12 +239,13 @@ namespace C1.Xaml.Schedule
                     howOften.IsEnabled = false;
                 }
             }
+            _updatingRecurrence = false;
         }
 
 		private void howOften_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			// clear reccurence, if combo set to first index
-			if (_appointment != null)
+			if (_appointment != null && !_updatingRecurrence)
 			{
                 _updatingRecurrence = true;
                 // Index 0 is the "once" entry; it removes the pattern, and the appointment then
