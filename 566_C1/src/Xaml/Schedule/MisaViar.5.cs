@@ -38,6 +38,7 @@ namespace C1.Xaml.Schedule
 		{
 			if (rebuildVisibleDates || _visibleDates.Count == 0)
 			{
+				_visibleDatesChanged = false;
 				_visibleDates.Clear();
 
 				// associate style with span (weak relation):
@@ -78,6 +79,7 @@ namespace C1.Xaml.Schedule
 			}
 			else if (_visibleDatesChanged)
 			{
+				_visibleDatesChanged = false;
 				var newDates = new List<DateTime>();
 				newDates.AddRange(_visibleDates);
 				var args = new BeforeViewChangeEventArgs();
