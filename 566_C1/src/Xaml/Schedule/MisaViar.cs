@@ -552,7 +552,7 @@ namespace C1.Xaml.Schedule
                                                                   typeof(MisaViar), null);
             // LargeStartTimeChangeProperty
             LargeStartTimeChangeProperty = DependencyProperty.Register("LargeStartTimeChange",
-                typeof(TimeSpan), typeof(MisaViar), new PropertyMetadata(null));
+                typeof(TimeSpan), typeof(MisaViar), new PropertyMetadata(TimeSpan.Zero));
 
             // SmallStartTimeChangeProperty
             SmallStartTimeChangeProperty = DependencyProperty.Register("SmallStartTimeChange",
