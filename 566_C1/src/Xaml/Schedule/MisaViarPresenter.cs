@@ -251,9 +251,9 @@ namespace C1.Xaml.Schedule
             if (SchedulerGroup != null && sender == SchedulerGroup.VisualIntervals)
                 UpdateGroups();
 
-            if (sender != SelectedItems || (SchedulerGroup != null && sender != SchedulerGroup.VisualIntervals))
+            if (sender != SelectedItems && (SchedulerGroup == null || sender != SchedulerGroup.VisualIntervals))
                 return;
-            if (SchedulerGroup != null && sender == SchedulerGroup.VisualIntervals)
+            if (SchedulerGroup != null)
                 UpdateSelection();
         }
 
