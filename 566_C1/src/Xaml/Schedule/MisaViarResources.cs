@@ -73,7 +73,7 @@ namespace C1.Xaml.Schedule
             // Lookup order: the custom theme, then application resources, then the default theme.
             // When the default is active, its own lookup is deferred so application resources can
             // override it.
-            if (!_isDefaulted)
+            if (!_isDefaulted && Theme.ContainsKey(key))
                 result = Theme[key];
             return result ?? TryFindResource(key) ?? DefaultTheme[key];
         }
