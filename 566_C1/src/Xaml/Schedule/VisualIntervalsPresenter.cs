@@ -144,9 +144,8 @@ namespace C1.Xaml.Schedule
                     }
                     if (start != start.Date)
                     {
-                        // start.AddDays(1) - start is always one day here, so this only caps span
-                        // at 24 hours.
-                        var time = start.AddDays(1) - start;
+                        // The start day counts only up to midnight, e.g. 23:00 gives one hour.
+                        var time = start.Date.AddDays(1) - start;
                         if (time < span)
                         {
                             span = time;
@@ -217,6 +216,8 @@ namespace C1.Xaml.Schedule
             {
                 ((VisualInterval)SelectedItem).IsSelected = false;
             }
+            foreach (VisualInterval item in SelectedItems.OfType<VisualInterval>())
+                item.IsSelected = false;
             ((IList<object>)SelectedItems).Clear();
         }
 
