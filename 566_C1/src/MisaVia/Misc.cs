@@ -941,7 +941,16 @@ namespace C1.MisaVia
                 // A name that matches no property is skipped silently when writing.
                 if (_propertyInfo != null)
                 {
-                    object objValue = _propertyInfo.GetValue(obj, null);
+                    object objValue;
+                    try
+                    {
+                        objValue = _propertyInfo.GetValue(obj, null);
+                    }
+                    catch
+                    {
+                        _propertyInfo = FindPropertyInfo(obj);
+                        objValue = _propertyInfo.GetValue(obj, null);
+                    }
                     // The value is written only when it differs, so unchanged fields raise no
                     // change notifications in the bound object.
                     if ((objValue != null && !objValue.Equals(value)) || (objValue == null && value != null))
