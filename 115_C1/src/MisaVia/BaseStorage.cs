@@ -97,6 +97,7 @@ namespace C1.MisaVia
 			}
 			set
 			{
+				TMappingCollection oldMappings = _mappings;
 				_mappings = value;
 				if (_mappings != null)
 				{
@@ -105,10 +106,10 @@ namespace C1.MisaVia
 					Mappings.IdMapping = _mappings["Id"];
 					Mappings.IndexMapping = _mappings["Index"];
 				}
-				else
+				else if (oldMappings != null)
 				{
-					Mappings.IdMapping = null;
-					Mappings.IndexMapping = null;
+					oldMappings.IdMapping = null;
+					oldMappings.IndexMapping = null;
 				}
 			}
 		}
