@@ -191,5 +191,58 @@ namespace NetFx.Tests
 			var text = System.Text.Encoding.GetEncoding(28591).GetString(response.Content.ReadAsByteArrayAsync().Result);
 			Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(text, @"/Type\s*/Page\b").Count);
 		}
+
+		[Fact]
+		public void ARowTallerThanAPageIsCutAtThePageBottom()
+		{
+			// 523pt a page: a 600pt row fits on no page, so it is placed alone and cut, and the next row goes on page 2
+			var grid = Newtonsoft.Json.Linq.JObject.Parse(PostedGrid("Pdf", 2));
+			grid["grid"]["body"]["rows"][0]["height"] = 600;
+			var export = System.Threading.Tasks.Task.Run(() => Export(grid.ToString()).Content.ReadAsByteArrayAsync().Result);
+			Assert.True(export.Wait(TimeSpan.FromSeconds(60)), "the export keeps adding pages");
+			var text = System.Text.Encoding.GetEncoding(28591).GetString(export.Result);
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(text, @"/Type\s*/Page\b").Count);
+		}
+
+		[Fact]
+		public void AnAltTemplateRowWithoutAPlainOneExports()
+		{
+			// the first body row is the alternate rows' template, with a cell for the first column only
+			var grid = Newtonsoft.Json.Linq.JObject.Parse(PostedGrid("Pdf", 3));
+			var template = grid["grid"]["body"]["rows"][0];
+			template["templateType"] = "AltTemplate";
+			((Newtonsoft.Json.Linq.JArray)template["cells"]).RemoveAt(1);
+			var response = Export(grid.ToString());
+			var pdf = response.Content.ReadAsByteArrayAsync().Result;
+			Assert.True(response.IsSuccessStatusCode, System.Text.Encoding.UTF8.GetString(pdf));
+			Assert.StartsWith("%PDF-", System.Text.Encoding.GetEncoding(28591).GetString(pdf));
+		}
+
+		// an image cell may name a file of the server by its file address, whose path is escaped (a space as %20)
+		[Fact]
+		public void ALocalImageIsReadFromAFileAddressWithASpace()
+		{
+			var dir = Path.Combine(Path.GetTempPath(), "export images " + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			try
+			{
+				var path = Path.Combine(dir, "logo.png");
+				using (var bmp = new Bitmap(7, 5))
+					bmp.Save(path, ImageFormat.Png);
+				var type = typeof(Row).Assembly.GetType("C1.Web.Wijmo.ExportService.Grid.Models.ImageRes.ImageResourceManager");
+				object manager = Activator.CreateInstance(type, true);
+				var url = new Uri(path).AbsoluteUri;
+				type.GetMethod("RegistImage").Invoke(manager, new object[] { url });
+				using (var image = (Image)type.GetMethod("GetImage").Invoke(manager, new object[] { url }))
+				{
+					Assert.NotNull(image);
+					Assert.Equal(new Size(7, 5), image.Size);
+				}
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
 	}
 }
