@@ -81,6 +81,20 @@ public class ScheduleDataTableTests
         row["Subject"] = "B";
         Assert.Equal("changing:A>B;changed:B;", seen);
     }
+
+    // A whole row assigned over an accepted row is refused by a read-only column; the row keeps its values.
+    [Fact]
+    public void ARefusedItemArrayLeavesTheRowAsItWas()
+    {
+        var table = Table();
+        var row = table.NewRow();
+        row["Subject"] = "Meeting";
+        table.Rows.Add(row);
+        table.AcceptChanges();
+        table.Columns["Id"].ReadOnly = true;
+        Assert.Throws<InvalidOperationException>(() => row.ItemArray = new object[] { 9, "Review" });
+        Assert.Equal(new object[] { 5, "Meeting" }, row.ItemArray);
+    }
 }
 
 // A recurrence's dates (its exceptions, the bolded days) are kept in a DateList: one entry a day, in order, with the
@@ -197,6 +211,41 @@ public class ScheduleObjectModelTests
         Assert.Equal(new[] { 0, 2, 7 }.Select(d => Monday.Date.AddDays(d)), pattern.GetValidDates(Monday.Date, Monday.Date.AddDays(28), null));
 
         Assert.False(C1.MisaVia.PatternInfo.ReadPattern("FREQ=FORTNIGHTLY", new System.Collections.Generic.List<C1.MisaVia.ICalPattern>()));
+    }
+
+    class Person : System.ComponentModel.INotifyPropertyChanged
+    {
+        public string Name { get; set; }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged { add { } remove { } }
+    }
+    class Room { public string Name { get; set; } }
+
+    // A storage's binding source moved from one observable list to another hears the new list only.
+    [Fact]
+    public void ABindingSourceLeavesTheListItWasMovedFrom()
+    {
+        var first = new System.Collections.ObjectModel.ObservableCollection<Person> { new Person() };
+        var second = new System.Collections.ObjectModel.ObservableCollection<Person>();
+        var source = new C1.MisaVia.C1BindingSource(first, "");
+        source.DataSource = second;
+        int changes = 0;
+        source.ListChanged += (s, e) => changes++;
+        first.Add(new Person());
+        Assert.Equal(0, changes);
+        second.Add(new Person());
+        Assert.Equal(1, changes);
+    }
+
+    // A mapping writes its field on objects of different types in turn, as it reads them.
+    [Fact]
+    public void AMappingWritesObjectsOfAnotherType()
+    {
+        var mapping = new C1.MisaVia.MappingInfo(typeof(C1.MisaVia.Appointment), "Subject", false, "") { MappingName = "Name" };
+        var person = new Person { Name = "Ann" };
+        var room = new Room { Name = "Blue" };
+        mapping.SetPropertyValue(person, "Bob");
+        mapping.SetPropertyValue(room, "Red");
+        Assert.Equal(("Bob", "Red"), (person.Name, room.Name));
     }
 }
 
