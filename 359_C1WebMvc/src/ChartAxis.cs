@@ -135,12 +135,12 @@ namespace C1.Web.Mvc
 		#region Serialization
 
 		/// <summary>
-		/// Without an owner there is no helper to build a service, so null is returned and nothing
-		/// is cached.
+		/// Without an owner there is no helper to build a service, so the assigned value (null until
+		/// one is assigned) is returned and nothing is created.
 		/// </summary>
 		IItemsSource<T> _GetItemsSource()
 		{
-			if (this._owner == null) return null;
+			if (this._owner == null) return this._itemsSource;
 			// Creates the service once and caches it, so later reads return the same instance.
 			return this._itemsSource ?? (this._itemsSource = new CollectionViewService<T>(this._owner.Helper, null));
 		}
