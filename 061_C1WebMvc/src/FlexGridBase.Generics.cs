@@ -32,10 +32,10 @@ namespace C1.Web.Mvc
 		/// </summary>
 		static readonly CellRange _defaultSelection = new CellRange(0, 0);
 		/// <summary>
-		/// This dictionary is static. DefaultTypeWidth returns this one instance for every grid, so
-		/// an entry added through one grid is seen by all of them.
+		/// Each grid has its own dictionary, so an entry added through one grid is not seen by
+		/// others.
 		/// </summary>
-		static readonly Dictionary<string, int> _defaultTypeWidth = new Dictionary<string, int>();
+		readonly Dictionary<string, int> _defaultTypeWidth = new Dictionary<string, int>();
 
 		/// <summary>
 		/// Each grid starts from its own Clone of the shared default, not the shared object itself.
@@ -1168,7 +1168,7 @@ namespace C1.Web.Mvc
 		}
 
 		/// <summary>
-		/// This returns the shared static dictionary, not a per-grid copy.
+		/// This returns the grid's own dictionary, not a copy.
 		/// </summary>
 		Dictionary<string, int> _GetDefaultTypeWidth()
 		{
