@@ -862,10 +862,10 @@ namespace C1.Web.Mvc
         public virtual AllowSorting SortingType { get; set; }
 
         /// <summary>
-        /// Static, so this dictionary is shared by every grid instance of the same T. A change made
-        /// through DefaultTypeWidth on one grid affects all of them.
+        /// Each grid instance has its own dictionary, so a change made through DefaultTypeWidth on
+        /// one grid does not affect others.
         /// </summary>
-        static readonly Dictionary<string, int> _defaultTypeWidth = new Dictionary<string, int>();
+        readonly Dictionary<string, int> _defaultTypeWidth = new Dictionary<string, int>();
 
         public virtual IDictionary<string, int> DefaultTypeWidth { get { return _GetDefaultTypeWidth(); } }
 
@@ -1073,7 +1073,7 @@ namespace C1.Web.Mvc
         }
 
         /// <summary>
-        /// Returns the shared static dictionary itself, not a copy.
+        /// Returns the grid's own dictionary itself, not a copy.
         /// </summary>
         Dictionary<string, int> _GetDefaultTypeWidth()
         {
