@@ -407,6 +407,12 @@ namespace C1.Web.Mvc
                             originText += peekChar.ToString();
                             enoughParam = (--parentCounter) == 0;
                         }
+                        else
+                        {
+                            // An empty value before a comma is dropped.
+                            Reader.Read();
+                            sb += peekChar.ToString();
+                        }
                         break;
                     case '=':
                         // getter=""
