@@ -97,6 +97,44 @@ namespace NetFx.Tests
         {
             Assert.Throws<FormatException>(() => new CSHtmlParser().GetControlSetting("Html.C1().FlexGrid().Id(\"grid"));
         }
+
+        // Reads a view's helper text on a worker and fails if the parser does not come back.
+        private static MVCControl ParseWithin(BaseMvcHtmlParser parser, string text)
+        {
+            var task = System.Threading.Tasks.Task.Run(() => parser.GetControlSetting(text));
+            Assert.True(task.Wait(10000), "the parser did not return for: " + text);
+            return task.Result;
+        }
+
+        // Text still being typed, its argument list or lambda not yet closed, is read up to its end.
+        [Fact]
+        public void UnclosedArgumentListEndsTheParse()
+        {
+            Assert.Equal("FlexChart", ParseWithin(new CSHtmlParser(), "Html.C1().FlexChart().Height(300").Name);
+            Assert.Equal("FlexGrid", ParseWithin(new CSHtmlParser(), "Html.C1().FlexGrid().Columns(cs => cs.Add().Binding(\"Name\")").Name);
+            Assert.Equal("InputNumber", ParseWithin(new VBHtmlParser(), "Html.C1().InputNumber().Value(3").Name);
+            Assert.Equal("FlexGrid", ParseWithin(new VBHtmlParser(), "Html.C1().FlexGrid().Columns(Sub(cs) cs.Add().Binding(\"Name\")").Name);
+        }
+
+        // An empty value before a comma is dropped and the list goes on.
+        [Fact]
+        public void EmptyArgumentBeforeCommaIsSkipped()
+        {
+            foreach (var parser in new BaseMvcHtmlParser[] { new VBHtmlParser(), new CSHtmlParser() })
+            {
+                var control = ParseWithin(parser, "Html.C1().FlexGrid().Id(\"g\").Foo(1,,2).Height(5)");
+                Assert.Equal(new object[] { 1, 2 }, (object[])control.Properties["Foo"].Value);
+                Assert.Equal(5, control.Properties["Height"].Value);
+            }
+        }
+
+        // A Razor comment opened and closed in the same text hides nothing after it.
+        [Fact]
+        public void ClosedRazorCommentKeepsFollowingTag()
+        {
+            var controls = ParseView("@* note *@\r\n<c1-input-number id=\"n\"></c1-input-number>\r\n", BlockCodeType.CSharp);
+            Assert.Equal("InputNumber", controls.Single().Name);
+        }
     
         private class HelperModel
         {
