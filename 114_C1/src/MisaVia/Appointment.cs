@@ -305,6 +305,15 @@ namespace C1.MisaVia
 						{
 							originalStartDate = _startTime;
 							_startTime = newStart;
+							if (ReminderSet)
+							{
+								if (IsEdit)
+									_isChanged = true;
+								else if (!IsRecurring)
+									_reminder.UpdateNextReminderDate();
+								else if (isAttached)
+									_parentCollection.Reminders._Update_AppointmentEventArgs(this, new ReminderEventArgs(_reminder));
+							}
 						}
 						if (raiseDuration)
 							_duration = newDuration;
@@ -2290,7 +2299,10 @@ namespace C1.MisaVia
 											else
 											{
 												_clearReminder = true;
-												_reminder = null;
+												if (IsEdit)
+													_isBeginEditReminder = false;
+												else
+													_reminder = null;
 											}
 										}
 										else if (IsEdit)
@@ -2484,7 +2496,10 @@ namespace C1.MisaVia
 			if (!reminderRead && _reminder != null)
 			{
 				modified = true;
-				_reminder = null;
+				if (IsEdit)
+					_isBeginEditReminder = false;
+				else
+					_reminder = null;
 				_clearReminder = true;
 			}
 			// Missing lists clear the built list in place and drop the stored arrays; this does
