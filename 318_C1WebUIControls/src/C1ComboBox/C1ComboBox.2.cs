@@ -413,6 +413,7 @@ namespace C1.Web.UI.Controls.C1ComboBox
 
             base.AddAttributesToRender(writer);
 
+            base.CssClass = originalStrCssClass;
             Enabled = originalenabled;
             Height = originalheight;
             base.AccessKey = originalAccessKey;
