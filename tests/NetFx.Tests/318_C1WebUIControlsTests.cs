@@ -877,4 +877,119 @@ namespace NetFx.Tests
             }
         }
     }
+
+    // issue 107, group F: the calendar, accordion, combo box and grid view mends
+    public class WebUIControlsMendsFTests
+    {
+        static string Render(Control control)
+        {
+            var sw = new StringWriter();
+            control.RenderControl(new HtmlTextWriter(sw));
+            return sw.ToString();
+        }
+
+        // the page's ScriptManager, registered with the control as its PreRender does
+        static void OnPageWithScriptManager(Control control)
+        {
+            var page = new Page();
+            var sm = new ScriptManager { Page = page };
+            typeof(Control).GetMethod("OnInit", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(sm, new object[] { System.EventArgs.Empty });
+            control.Page = page;
+            sm.RegisterScriptControl((C1GridView)control);
+        }
+
+        class TextTemplate : ITemplate
+        {
+            public void InstantiateIn(Control container) { container.Controls.Add(new LiteralControl("*")); }
+        }
+
+        static DataTable People()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Name", typeof(string));
+            table.Columns.Add("Age", typeof(int));
+            foreach (var p in new[] { ("Ann", 31), ("Bob", 25), ("Cid", 47) })
+                table.Rows.Add(p.Item1, p.Item2);
+            return table;
+        }
+
+        [Fact]
+        public void CalendarSortsItsCustomDaysByDate()
+        {
+            var calendar = new C1Calendar();
+            calendar.CustomDays.Add(new C1CalendarDay(new System.DateTime(2024, 2, 14), "b"));
+            calendar.CustomDays.Add(new C1CalendarDay(new System.DateTime(2024, 2, 3), "a"));
+            calendar.CustomDays.Sort();
+            Assert.Equal(new[] { "a", "b" }, calendar.CustomDays.Cast<C1CalendarDay>().Select(d => d.ClassName).ToArray());
+        }
+
+        [Fact]
+        public void CalendarDateRangeIncludesItsEndDate()
+        {
+            var calendar = new C1Calendar();
+            calendar.SelectedDates.AddRange(new System.DateTime(2024, 3, 1), new System.DateTime(2024, 3, 4));
+            Assert.Equal(4, calendar.SelectedDates.Count);
+            calendar.SelectedDates.Clear();
+            calendar.SelectedDates.AddRange(new System.DateTime(2024, 3, 1), new System.DateTime(2024, 3, 1));
+            Assert.Equal(1, calendar.SelectedDates.Count);
+        }
+
+        // a custom day with only a class name shows its number like any other day
+        [Fact]
+        public void CalendarShowsTheNumberOfACustomDayWithoutTemplate()
+        {
+            var calendar = new C1Calendar { ID = "cal", ClientIDMode = ClientIDMode.Static, DisplayDate = new System.DateTime(2024, 2, 10) };
+            calendar.CustomDays.Add(new C1CalendarDay(new System.DateTime(2024, 2, 14), "Holiday"));
+            Assert.Matches("class=\"Day CustomDay Holiday\"[^>]*>(<div[^>]*>){4}<table[^>]*><tr[^>]*><td[^>]*>14</td>", Render(calendar));
+        }
+
+        [Fact]
+        public void AccordionShowsAPaneAgainThatWasHiddenAndThenMadeVisible()
+        {
+            var accordion = new C1.Web.UI.Controls.C1Accordion.C1Accordion { ID = "acc", ClientIDMode = ClientIDMode.Static };
+            var pane = new C1.Web.UI.Controls.C1Accordion.C1AccordionPane(accordion) { ID = "b" };
+            accordion.Panes.Add(new C1.Web.UI.Controls.C1Accordion.C1AccordionPane(accordion) { ID = "a" });
+            accordion.Panes.Add(pane);
+            pane.Visible = false;
+            pane.Visible = true;
+            // no display:none in its style
+            Assert.Matches("<div id=\"b\" [^>]*style=\"overflow:visible;\">", Render(accordion));
+        }
+
+        [Fact]
+        public void ComboBoxWithAnItemTemplateBindsEachRowOnce()
+        {
+            var combo = new C1ComboBox { ID = "combo", ClientIDMode = ClientIDMode.Static, DataSource = People().DefaultView, DataTextField = "Name", DataValueField = "Age", ItemsTemplate = new TextTemplate() };
+            combo.DataBind();
+            Assert.Equal(3, combo.Items.Count);
+            Assert.Equal("Cid", combo.Items[2].Text);
+            Assert.Equal("47", combo.Items[2].Value);
+        }
+
+        [Fact]
+        public void ComboBoxItemKeepsItsClassesOnEveryRender()
+        {
+            var combo = new C1ComboBox { ID = "combo", ClientIDMode = ClientIDMode.Static };
+            combo.Items.Add(new C1ComboBoxItem("Ann") { CssClass = "mine" });
+            string first = Render(combo);
+            Assert.Contains("<li class=\"C1cmbListItem mine\">", first);
+            Assert.Equal(first, Render(combo));
+        }
+
+        // a group header text with the aggregate placeholder {2} beside the value's {0}
+        [Fact]
+        public void GridViewRendersAGroupHeaderWithItsValueAndAggregate()
+        {
+            var grid = new C1GridView { ID = "grid", ClientIDMode = ClientIDMode.Static, DataSource = People().DefaultView, AutoGenerateColumns = false };
+            var name = new C1BoundField { DataField = "Name", Aggregate = AggregateEnum.Count };
+            name.GroupInfo.Position = GroupPosition.Header;
+            name.GroupInfo.HeaderText = "{0} ({2})";
+            grid.Columns.Add(name);
+            grid.Columns.Add(new C1BoundField { DataField = "Age" });
+            OnPageWithScriptManager(grid);
+            grid.DataBind();
+            Assert.Contains("<span>Ann (1)</span>", Render(grid));
+        }
+    }
 }
