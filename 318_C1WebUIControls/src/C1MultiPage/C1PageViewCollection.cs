@@ -145,9 +145,10 @@ namespace C1.Web.UI.Controls.C1MultiPage
 			// The index has to be read before removal, because afterwards IndexOf no longer finds
 			// the view.
 			int index = this.IndexOf(value);
+			int selected = this.MultiPage.SelectedIndex;
 			if (index >= 0)
 				base.RemoveAt(index);
-			this.AjustIndex(index);
+			this.AjustIndex(index, selected);
 		}
 
 		/// <summary>
@@ -156,11 +157,16 @@ namespace C1.Web.UI.Controls.C1MultiPage
 		/// <param name="index">The zero-based index of the item to remove from the <see cref="C1PageViewCollection"/> collection.</param>
 		public override void RemoveAt(int index)
 		{
+			int selected = this.MultiPage.SelectedIndex;
 			base.RemoveAt(index);
-			this.AjustIndex(index);
+			this.AjustIndex(index, selected);
 		}
 
-		private void AjustIndex(int index)
+		/// <summary>
+		/// The selection is read before the removal: afterwards a stored index past the new end
+		/// reads as 0.
+		/// </summary>
+		private void AjustIndex(int index, int selected)
 		{
 			C1MultiPage multiPage = this.MultiPage;
 
@@ -168,7 +174,6 @@ namespace C1.Web.UI.Controls.C1MultiPage
 			// as it is.
 			if (index < 0 || index > this.Count)
 				return;
-			int selected = multiPage.SelectedIndex;
 			if (selected >= 0)
 			{
 				// Removing a view before the selected one shifts it left by one; removing the
