@@ -281,7 +281,7 @@ namespace C1.Web.UI.Controls.C1ProgressBar
 			}
 			set
 			{
-				if (value >= this.MaximumValue)
+				if (this.ViewState["MaximumValue"] != null && value >= this.MaximumValue)
 				{
 					throw new Exception("MinimumValue of C1ProgressBar can't be more than or equal to MaximumValue");
 				}
