@@ -1592,6 +1592,10 @@ namespace C1.Web.UI.Controls.C1Slider {
 				{
 					this.Length = Convert.ToInt32(jsonData["Length"]);
 				}
+				if (jsonData["MinimumValue"] != null && jsonData["MaximumValue"] != null && Convert.ToInt32(jsonData["MinimumValue"]) >= this.MaximumValue)
+				{
+					this.MaximumValue = Convert.ToInt32(jsonData["MaximumValue"]);
+				}
 				if (jsonData["MinimumValue"] != null)
 				{
 					this.MinimumValue = Convert.ToInt32(jsonData["MinimumValue"]);
