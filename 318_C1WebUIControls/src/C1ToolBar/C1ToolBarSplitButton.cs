@@ -117,10 +117,12 @@ namespace C1.Web.UI.Controls.C1ToolBar
                 group.Add("C1tbSplitButton-NoRoundedCorner");
             }
             // The group classes go before any classes the page already set, e.g. "C1tbSplitButton
-            // C1tbSplitButton-Selected custom".
+            // C1tbSplitButton-Selected custom", for this render only.
+            string cssClass = this.CssClass;
             this.CssClass = string.Format("{0} {1}",group,this.CssClass);
             // CssClass must be final before the base writes the attributes.
             base.AddAttributesToRender(writer);
+            this.CssClass = cssClass;
         }
 
         protected override void CreateChildControls()
