@@ -30,8 +30,10 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		/// </summary>
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
+			string cssClass = this.CssClass;
 			this.CssClass = string.Format("{0} {1}", C1ToolBarConstant.CSS.CONST_C1SEPARATOR, this.CssClass);
 			base.AddAttributesToRender(writer);
+			this.CssClass = cssClass;
 		}
 	}
 }
