@@ -56,6 +56,7 @@ namespace C1.Web.UI.Controls.C1TreeView
 			n.Depth = this.Depth;
 			n.Text = this.Text;
 			n.TextField = this.TextField;
+			n.Value = this.Value;
 			n.ValueField = this.ValueField;
 			n.FormatString = this.FormatString;
 			n.NavigateUrl = this.NavigateUrl;
