@@ -881,7 +881,7 @@ namespace NetFx.Tests
     // issue 107, group F: the calendar, accordion, combo box and grid view mends
     public class WebUIControlsMendsFTests
     {
-        static string Render(Control control)
+        internal static string Render(Control control)
         {
             var sw = new StringWriter();
             control.RenderControl(new HtmlTextWriter(sw));
@@ -990,6 +990,83 @@ namespace NetFx.Tests
             OnPageWithScriptManager(grid);
             grid.DataBind();
             Assert.Contains("<span>Ann (1)</span>", Render(grid));
+        }
+    }
+
+    // issue 107, group G: the menu's, multi page's, progress bar's, slider's, toolbar's and numeric input's mends
+    public class WebUIControlsMendTestsG
+    {
+        static string Render(Control control) => WebUIControlsMendsFTests.Render(control);
+
+        [Fact]
+        public void MultiPageKeepsTheSelectedPanelWhenAnEarlierOneIsRemoved()
+        {
+            var pages = new C1.Web.UI.Controls.C1MultiPage.C1MultiPage { ID = "pages" };
+            var views = new C1.Web.UI.Controls.C1MultiPage.C1PageView[4];
+            for (int i = 0; i < views.Length; i++)
+            {
+                views[i] = new C1.Web.UI.Controls.C1MultiPage.C1PageView { ID = "view" + i };
+                pages.PageViews.Add(views[i]);
+            }
+            pages.SelectedIndex = 3;
+            pages.RemovePageView(0);
+            Assert.Same(views[3], pages.SelectedPageView);
+            // through the collection itself
+            pages.PageViews.RemoveAt(0);
+            Assert.Same(views[3], pages.SelectedPageView);
+        }
+
+        [Fact]
+        public void ARangeAbove100IsTakenWithItsMinimumSetFirst()
+        {
+            var slider = new C1Slider { MinimumValue = 150, MaximumValue = 300 };
+            Assert.Equal(150, slider.MinimumValue);
+            Assert.Equal(300, slider.MaximumValue);
+            var bar = new C1.Web.UI.Controls.C1ProgressBar.C1ProgressBar { MinimumValue = 150, MaximumValue = 300 };
+            Assert.Equal(150, bar.MinimumValue);
+            Assert.Equal(300, bar.MaximumValue);
+        }
+
+        [Fact]
+        public void APostedRangeAboveTheOldMaximumIsTaken()
+        {
+            var bar = new C1.Web.UI.Controls.C1ProgressBar.C1ProgressBar { ID = "p", ClientIDMode = ClientIDMode.Static, MaximumValue = 200 };
+            ((IPostBackDataHandler)bar).LoadPostData("p", new NameValueCollection { { "p_data", "{\"MinimumValue\":250,\"MaximumValue\":400}" } });
+            Assert.Equal(250, bar.MinimumValue);
+            Assert.Equal(400, bar.MaximumValue);
+            var slider = new C1Slider { ID = "s", ClientIDMode = ClientIDMode.Static, MaximumValue = 200 };
+            ((IPostBackDataHandler)(object)slider).LoadPostData("s", new NameValueCollection { { "s_data", "{\"MinimumValue\":250,\"MaximumValue\":400}" } });
+            Assert.Equal(250, slider.MinimumValue);
+            Assert.Equal(400, slider.MaximumValue);
+        }
+
+        // the classes each kind adds are rendered, but the item's own CssClass (posted back with it) stays as it was
+        [Fact]
+        public void ToolBarItemsKeepTheirCssClassWhenRendered()
+        {
+            var bar = new C1ToolBar { ID = "bar" };
+            var group = new C1ToolBarGroup { CssClass = "g" };
+            group.Items.Add(new C1ToolBarButton { Text = "Open" });
+            var split = new C1ToolBarSplitButton { Text = "Paste", CssClass = "s" };
+            split.Items.Add(new C1ToolBarButton { Text = "Paste special" });
+            var separator = new C1ToolBarSeparator { CssClass = "sep" };
+            var check = new C1ToolBarCheckButton { Text = "Bold", CheckState = CheckState.Checked, CssClass = "c" };
+            bar.Items.Add(group);
+            bar.Items.Add(split);
+            bar.Items.Add(separator);
+            bar.Items.Add(check);
+            string html = Render(bar);
+            Assert.Contains("C1tbGroup", html);
+            Assert.Contains("C1tbSplitButton", html);
+            Assert.Contains("C1tbCheckButton C1tbChecked", html);
+            Assert.Equal(new[] { "g", "s", "sep", "c" }, new[] { group.CssClass, split.CssClass, separator.CssClass, check.CssClass });
+        }
+
+        [Fact]
+        public void NumericInputRoundsItsValueToItsDecimalPlaces()
+        {
+            var input = new C1NumericInput { ID = "num", ClientIDMode = ClientIDMode.Static, Value = 1.999 };
+            Assert.Contains("<input type=\"text\" value=\"2.00\" name=\"num_C1TextBox\"", Render(input));
         }
     }
 }
