@@ -998,6 +998,20 @@ namespace NetFx.Tests
     {
         static string Render(Control control) => WebUIControlsMendsFTests.Render(control);
 
+        // the default binding, replaced through the indexer by one for the top level only, no longer binds the submenu
+        [Fact]
+        public void MenuBindsNoLongerThroughAReplacedDefaultBinding()
+        {
+            var xml = new System.Web.UI.WebControls.XmlDataSource { ID = "xml", EnableCaching = false, Data = "<m><i t=\"File\"><i t=\"Open\" u=\"open.aspx\"/></i></m>", XPath = "/m/i" };
+            var menu = new C1Menu { ID = "menu", DataSource = xml };
+            menu.DataBindings.Add(new C1MenuItemBinding { TextField = "t", NavigateUrlField = "u" });
+            menu.DataBindings[0] = new C1MenuItemBinding { Depth = 0, TextField = "t" };
+            menu.DataBind();
+            var file = (C1MenuItem)menu.Items[0];
+            Assert.Equal("File", file.Text);
+            Assert.True(string.IsNullOrEmpty(((C1MenuItem)file.Items[0]).NavigateUrl));
+        }
+
         [Fact]
         public void MultiPageKeepsTheSelectedPanelWhenAnEarlierOneIsRemoved()
         {
