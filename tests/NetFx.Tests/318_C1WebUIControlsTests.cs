@@ -1083,4 +1083,45 @@ namespace NetFx.Tests
             Assert.Contains("<input type=\"text\" value=\"2.00\" name=\"num_C1TextBox\"", Render(input));
         }
     }
+
+    #region issue 107, group H: the web schedule's storage and the editor's ribbon
+    public class WebScheduleStorageAndEditorTests
+    {
+        // a schedule's minimum date, once set, can be cleared again
+        [Fact]
+        public void TheSchedulesFirstDateCanBeCleared()
+        {
+            var schedule = new C1.Web.UI.Controls.MisaVia.MisaVia { ID = "schedule1" };
+            schedule.CalendarInfo.FirstDate = new System.DateTime(2027, 3, 1);
+            schedule.CalendarInfo.FirstDate = null;
+            Assert.Null(schedule.CalendarInfo.FirstDate);
+        }
+
+        // a mapping set in code on the first request only is mapped again after the postback restores its name
+        [Fact]
+        public void AMappingSetOnTheFirstRequestStaysMappedAfterAPostBack()
+        {
+            var first = new C1.Web.UI.Controls.MisaVia.MisaVia { ID = "schedule" };
+            ((IStateManager)first.DataStorage).TrackViewState();
+            first.DataStorage.AppointmentStorage.Mappings.SubjectMapping.MappingName = "Subject";
+            first.DataStorage.ResourceStorage.Mappings.CaptionMapping.MappingName = "Name";
+            object state = ((IStateManager)first.DataStorage).SaveViewState();
+
+            var postBack = new C1.Web.UI.Controls.MisaVia.MisaVia { ID = "schedule" };
+            ((IStateManager)postBack.DataStorage).LoadViewState(state);
+            Assert.True(postBack.DataStorage.AppointmentStorage.Mappings.SubjectMapping.IsMapped);
+            Assert.True(postBack.DataStorage.ResourceStorage.Mappings.CaptionMapping.IsMapped);
+        }
+
+        // an editor too short for its header and footer renders with an empty body instead of failing
+        [Fact]
+        public void AShortEditorRendersWithAnEmptyBody()
+        {
+            var editor = new C1.Web.UI.Controls.NormeRel.NormeRel { ID = "ed", Height = Unit.Pixel(150), EditorMode = C1.Web.UI.Controls.NormeRel.EditorMode.Split };
+            var sw = new StringWriter();
+            editor.RenderControl(new HtmlTextWriter(sw));
+            Assert.Contains("<div id=\"ed_Content\" class=\"NormeRelContentContainer\" style=\"overflow:hidden;display:block;width:800px;height:0px;\">", sw.ToString());
+        }
+    }
+    #endregion
 }
