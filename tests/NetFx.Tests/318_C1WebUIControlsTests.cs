@@ -1113,6 +1113,22 @@ namespace NetFx.Tests
             Assert.True(postBack.DataStorage.ResourceStorage.Mappings.CaptionMapping.IsMapped);
         }
 
+        // the day view shows an appointment that starts between its half-hour slots once, in the slot it starts in
+        [Fact]
+        public void TheDayViewShowsAQuarterPastAppointmentOnce()
+        {
+            var schedule = new C1.Web.UI.Controls.MisaVia.MisaVia { ID = "schedule", SelectedDate = new System.DateTime(2027, 3, 1) };
+            schedule.ViewType = C1.Web.UI.Controls.MisaVia.ScheduleViewEnum.DayView;
+            var standup = new C1.MisaVia.Appointment(new System.DateTime(2027, 3, 1, 9, 15, 0), System.TimeSpan.FromMinutes(30)) { Subject = "Standup" };
+            schedule.DataStorage.AppointmentStorage.Appointments.Add(standup);
+            var sw = new StringWriter();
+            schedule.RenderControl(new HtmlTextWriter(sw));
+            string html = sw.ToString();
+            int shown = html.IndexOf(">Standup</span>");
+            Assert.Equal(shown, html.LastIndexOf(">Standup</span>"));
+            Assert.True(html.IndexOf("\"2027,3,1,9,0\"") < shown && shown < html.IndexOf("\"2027,3,1,9,30\""));
+        }
+
         // an editor too short for its header and footer renders with an empty body instead of failing
         [Fact]
         public void AShortEditorRendersWithAnEmptyBody()
