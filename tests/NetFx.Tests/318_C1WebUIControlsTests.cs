@@ -1129,6 +1129,21 @@ namespace NetFx.Tests
             Assert.True(html.IndexOf("\"2027,3,1,9,0\"") < shown && shown < html.IndexOf("\"2027,3,1,9,30\""));
         }
 
+        // saving an exception of a daily series on a day where the series holds no exception yet answers with the view
+        [Fact]
+        public void SavingAnExceptionOnADayWithoutOneAnswersWithTheView()
+        {
+            var schedule = new C1.Web.UI.Controls.MisaVia.MisaVia { ID = "schedule", SelectedDate = new System.DateTime(2027, 3, 1) };
+            var daily = new C1.MisaVia.Appointment(new System.DateTime(2027, 3, 1, 9, 0, 0), System.TimeSpan.FromMinutes(30)) { Subject = "Standup" };
+            schedule.DataStorage.AppointmentStorage.Appointments.Add(daily);
+            daily.GetRecurrencePattern();
+            string appointment = "{\\\"ViewType\\\":0,\\\"Appointment\\\":{\\\"Id\\\":\\\"" + daily.Id + "_!_1\\\",\\\"RecurrenceState\\\":3,\\\"StartDate\\\":\\\"2027-03-02T09:00:00\\\"}}";
+            schedule.RaiseCallbackEvent("{\"Command\":\"SaveAppointment\",\"Args\":\"" + appointment + "\"}");
+            var answer = JsonHelper.StringToObject(schedule.GetCallbackResult());
+            Assert.Equal("SaveAppointment", answer["Command"]);
+            Assert.Contains(">Standup</span>", C1.Web.UI.Utils.UTFSupport.DecodeString((string)answer["Result"]));
+        }
+
         // an editor too short for its header and footer renders with an empty body instead of failing
         [Fact]
         public void AShortEditorRendersWithAnEmptyBody()
