@@ -659,7 +659,7 @@ namespace C1.Win.BrateTra
                             {
                                 // If content will be taller than the client area, a vertical
                                 // scroll bar is expected to appear, so its width is reserved now.
-                                if (ClientSize.Height + 1 > ScrollSize.Height)
+                                if (ScrollSize.Height > ClientSize.Height)
                                     freeSpace -= VerticalScrollBarWidth;
                             }
                             Cols[autoStarCol].Width = freeSpace;
