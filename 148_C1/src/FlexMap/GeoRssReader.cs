@@ -149,9 +149,9 @@ namespace C1.FlexMap
 
             if (!string.IsNullOrEmpty(s))
             {
-                // Splitting on both characters accepts "lat lon" and "lat,lon". A doubled
-                // separator leaves an empty token that double.Parse rejects.
-                string[] pp = s.Split(new char[] { ' ', ',' });
+                // Splitting on spaces and commas accepts "lat lon" and "lat,lon". Empty entries are
+                // dropped, so repeated separators and whitespace between values are tolerated.
+                string[] pp = s.Split(new char[] { ' ', ',', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                 if (pp.Length >= 2)
                 {
                     point = new GeoPoint(
