@@ -31,8 +31,7 @@ namespace C1.Silverlight.Maps
 		protected VirtualEarthSource(string uriFormat, string key)
             : base(uriFormat, "0213", 1 << 27, 1 << 8)
 		{
-            // The culture is only set in this overload; the keyless constructor leaves Culture
-            // unset.
+            // The culture is set to en-US here and in the keyless constructor.
             this.ApplicationId = key;
             this.Culture = new CultureInfo("en-US");
 		}
@@ -44,6 +43,7 @@ namespace C1.Silverlight.Maps
         protected VirtualEarthSource(string uriFormat)
             : base(uriFormat, "0213", 1 << 27, 1 << 8)
         {
+            this.Culture = new CultureInfo("en-US");
         }
 
         /// <summary>
@@ -67,10 +67,6 @@ namespace C1.Silverlight.Maps
 		/// </summary>
 		public override void Initialize()
 		{
-			// base.Initialize already raises InitializeCompleted, so subscribers receive the event
-			// a second time once the branch below finishes.
-			base.Initialize();
-
             if (!string.IsNullOrEmpty(this.ApplicationId))
             {
                 this.InitializeImageryService();
