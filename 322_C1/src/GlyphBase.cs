@@ -550,12 +550,14 @@ internal abstract class GlyphBase : Glyph, IGlyphHost
             Rectangle rc = HitAreaRects[0];
             for (int i = 1; i < HitAreaRects.Length; i++)
             {
+                // Right and Bottom are read before X and Y are updated, because they are computed
+                // from the old X and Y.
+                int right = Math.Max(rc.Right, HitAreaRects[i].Right);
+                int bottom = Math.Max(rc.Bottom, HitAreaRects[i].Bottom);
                 rc.X = Math.Min(rc.X, HitAreaRects[i].X);
                 rc.Y = Math.Min(rc.Y, HitAreaRects[i].Y);
-                // Right and Bottom are read before X and Y are updated, because Width is computed
-                // from the old X.
-                rc.Width = Math.Max(rc.Right, HitAreaRects[i].Right) - rc.X;
-                rc.Height = Math.Max(rc.Bottom, HitAreaRects[i].Bottom) - rc.Y;
+                rc.Width = right - rc.X;
+                rc.Height = bottom - rc.Y;
             }
             return rc;
         }
