@@ -398,10 +398,12 @@ namespace C1.Win.FenleVel.Design
 
 				for (int i = 1; i < m_Areas.Length; i++)
 				{
+					int right = Math.Max(bounds.Right, m_Areas[i].Right);
+					int bottom = Math.Max(bounds.Bottom, m_Areas[i].Bottom);
 					bounds.X = Math.Min(bounds.X, m_Areas[i].X);
 					bounds.Y = Math.Min(bounds.Y, m_Areas[i].Y);
-					bounds.Width = Math.Max(bounds.Right, m_Areas[i].Right) - bounds.X;
-					bounds.Height = Math.Max(bounds.Bottom, m_Areas[i].Bottom) - bounds.Y;
+					bounds.Width = right - bounds.X;
+					bounds.Height = bottom - bounds.Y;
 				}
 
 				return bounds;
