@@ -16,6 +16,18 @@ public class C1XamlMapsTests
         Assert.Equal(new Uri("http://ecn.t3.tiles.virtualearth.net/tiles/r123.png?g=1769"), source.InternalGetTileLayers(11, 5, 3));
     }
 
+    // The map waits for its tile source's InitializeCompleted; a source without a key has no metadata to fetch and
+    // reports completion once.
+    [Fact]
+    public void TileSourceCompletesInitializationOnce()
+    {
+        var source = new VirtualEarthRoadSource();
+        int completed = 0;
+        source.InitializeCompleted += (s, e) => completed++;
+        source.Initialize();
+        Assert.Equal(1, completed);
+    }
+
     [Fact]
     public void NoTileAtOrBelowLevelEight()
     {
