@@ -659,21 +659,8 @@ namespace NetFx.Tests.Grid
                 Assert.Equal(EditorValidationFailedReason.Compare, compare.Validate("10"));
                 // and a column that does not exist never matches
                 Assert.Equal(EditorValidationFailedReason.Compare, new CompareRule { OtherProperty = "Nope" }.Validate("10"));
-            }
-        }
 
-        [Fact]
-        public void CompareRuleSetByIndexFindsItsColumn()
-        {
-            using (var form = new Form())
-            using (var grid = NewGrid(form))
-            {
-                Fill(grid);
-                grid.Cols.Count = 4;
-                grid.Cols[2].Name = "Qty";
-                form.Show();
-                // a compare rule put in another's place reads the other column as an added one does
-                var compare = new CompareRule { OtherProperty = "Qty" };
+                // a compare rule put in another's place by index reads the other column as an added one does
                 grid.Cols[3].EditorValidation.Add(new RequiredRule());
                 grid.Cols[3].EditorValidation[0] = compare;
                 Assert.True(grid.StartEditing(1, 3));
