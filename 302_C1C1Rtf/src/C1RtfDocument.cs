@@ -1750,14 +1750,6 @@ namespace C1.C1Rtf
         /// </summary>
         private PointF SetLength(PointF pt1, PointF pt2, float kappa)
         {
-            float dx = (pt2.X - pt1.X);
-            float dy = (pt2.Y - pt1.Y);
-            float length = (float)Math.Sqrt(dx * dx + dy * dy);
-            PointF pt = new PointF(pt1.X + dx / length, pt1.Y + dy / length); // get vector of length 1
-            dx = (pt.X - pt1.X);
-            dy = (pt.Y - pt1.Y);
-            length = (float)Math.Sqrt(dx * dx + dy * dy) * kappa;
-
             return new PointF(pt1.X + (pt2.X - pt1.X) * kappa, pt1.Y + (pt2.Y - pt1.Y) * kappa);
         }
 
