@@ -370,10 +370,9 @@ namespace C1.Win.NormeRel
                             scope.Add(fillStack);
                         }
                     }
-                    // Starts from the parent of the first part's outermost ancestor below body, so
-                    // at least that level is returned when the parts share nothing deeper; a first
-                    // part whose scope is body itself starts from body.
-                    result = scope[0].Count > 0 ? scope[0].Peek().ParentNode : top;
+                    // Starts from where the first part's chain stops (body), so at least that level
+                    // is returned when the parts share nothing deeper.
+                    result = top;
                     while (scope[0].Count > 0)
                     {
                         XmlNode current = scope[0].Pop();
