@@ -489,8 +489,7 @@ namespace C1.Win.SuperTooltip
             // a host whose text was removed is released, with its handlers on the item
             if (host != null && !_tooltips.ContainsKey(host))
             {
-                if (host == _ctrlPopup)
-                    OndHide();
+                Hide(host);
                 host.Dispose();
             }
         }
