@@ -152,7 +152,7 @@ namespace NetFx.Tests
             Assert.Equal("Warning:3;", log.ToString());
         }
 
-        static string CheckText(string xml, out bool corrected)
+        internal static string CheckText(string xml, out bool corrected)
         {
             var validator = Activator.CreateInstance(Asm.GetType("C1.Win.Xhtml.XmlValidator", true), new object[] { "" });
             var customTags = Activator.CreateInstance(Asm.GetType("C1.Win.Xhtml.CustomTagSupport", true), true);
@@ -210,7 +210,7 @@ namespace NetFx.Tests
             Assert.Throws<System.ComponentModel.LicenseException>(() => new C1.Win.NormeRel.ToolStrips.NormeRelToolStripTable());
         }
 
-        static object NewValidator(out Type type)
+        internal static object NewValidator(out Type type)
         {
             type = Asm.GetType("C1.Win.Xhtml.XmlValidator", true);
             return Activator.CreateInstance(type, new object[] { "" });
@@ -226,7 +226,7 @@ namespace NetFx.Tests
             return (System.Collections.IList)args[1];
         }
 
-        const string Head = "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>t</title></head><body>";
+        internal const string Head = "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>t</title></head><body>";
 
         [Fact]
         public void TheValidatorChecksADocumentAgainstTheXhtmlDtd()
@@ -636,7 +636,7 @@ namespace NetFx.Tests
             (T)Activator.CreateInstance(typeof(T), Any, null, new[] { editor }, null);
 
         // an unsaved editor with its document layer only (FileName null: sources are written as entered)
-        static object DocumentOnlyEditor(out XmlDocument doc)
+        internal static object DocumentOnlyEditor(out XmlDocument doc)
         {
             var asm = typeof(C1.Win.NormeRel.UICustomization.XHTMLItemBase).Assembly;
             var editor = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(asm.GetType("C1.Win.NormeRel.NormeRel", true));
@@ -905,30 +905,18 @@ namespace NetFx.Tests
             Assert.Equal(3, doc.GetElementsByTagName("col").Count);
         }
 
-        static string CheckText(string xml)
-        {
-            var validator = Activator.CreateInstance(Asm.GetType("C1.Win.Xhtml.XmlValidator", true), new object[] { "" });
-            var customTags = Activator.CreateInstance(Asm.GetType("C1.Win.Xhtml.CustomTagSupport", true), true);
-            var schemaType = Asm.GetType("C1.Win.Xhtml.XHTMLSchema", true);
-            var schema = Activator.CreateInstance(schemaType, Any, null, new object[] { validator, customTags, true }, null);
-            var node = (XmlNode)schemaType.GetMethod("CheckText").Invoke(schema, new object[] { xml, false, true });
-            return System.Text.RegularExpressions.Regex.Replace(node.InnerXml, " id=\"c1-id-[0-9]+\"", "");
-        }
-
         // The schema keeps a column's span, and a document loaded with its fixes gets a missing colgroup after the
         // table's caption.
         [Fact]
         public void TheSchemaKeepsColumnSpansAndPutsTheColgroupAfterTheCaption()
         {
-            Assert.Contains("<col span=\"2\" />", CheckText("<table><colgroup><col span=\"2\" /></colgroup><tbody><tr><td><p>1</p></td><td><p>2</p></td></tr></tbody></table>"));
+            Assert.Contains("<col span=\"2\" />", NormeRelXhtmlTests.CheckText("<table><colgroup><col span=\"2\" /></colgroup><tbody><tr><td><p>1</p></td><td><p>2</p></td></tr></tbody></table>", out _));
 
-            var validatorType = Asm.GetType("C1.Win.Xhtml.XmlValidator", true);
-            var validator = Activator.CreateInstance(validatorType, new object[] { "" });
+            var validator = NormeRelXhtmlTests.NewValidator(out Type validatorType);
             var mode = Enum.Parse(Asm.GetType("C1.Win.Xhtml.ConvertExtraWhitespacesMode", true), "Remove");
             var doc = new XmlDocument();
             validatorType.GetMethod("LoadXmlDocument", new[] { typeof(XmlDocument), typeof(string), typeof(bool), typeof(bool), mode.GetType() }).Invoke(validator,
-                new object[] { doc, "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>t</title></head><body><table><caption>c</caption>" +
-                    "<tr><td>1</td></tr></table></body></html>", true, true, mode });
+                new object[] { doc, NormeRelXhtmlTests.Head + "<table><caption>c</caption><tr><td>1</td></tr></table></body></html>", true, true, mode });
             Assert.Equal("caption,colgroup,tbody", Children(doc.GetElementsByTagName("table")[0]));
         }
 
@@ -959,12 +947,7 @@ namespace NetFx.Tests
         [Fact]
         public void AChangeOfCaseStopsAtTheEndOfTheSelection()
         {
-            var editor = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(Asm.GetType("C1.Win.NormeRel.NormeRel", true));
-            var docType = Asm.GetType("C1.Win.NormeRel.Internal.EditorXmlDocument", true);
-            var editorDoc = Activator.CreateInstance(docType, editor);
-            editor.GetType().GetField("_editorXmlDocument", Any).SetValue(editor, editorDoc);
-            docType.GetMethod("Lock", Any).Invoke(editorDoc, null);
-            var doc = (XmlDocument)docType.GetProperty("Document", Any).GetValue(editorDoc);
+            var editor = NormeRelItemDialogTests.DocumentOnlyEditor(out XmlDocument doc);
             doc.LoadXml("<html xmlns=\"http://www.w3.org/1999/xhtml\"><body><p>hello world</p></body></html>");
             XmlNode text = doc.GetElementsByTagName("p")[0].FirstChild;
 
