@@ -425,6 +425,23 @@ namespace NetFx.Tests
             Assert.Equal(new[] { "high:A" }, run("KeyDown", true));
             Assert.Equal(new[] { "high:A", "unranked:A", "low:A" }, run("KeyUp", false));
         }
+        // Begins printing an element print document of the arguments; `print` gets a function printing its next letter page.
+        static void PrintOnLetterSheets(object[] args, Action<Func<System.Drawing.Printing.PrintPageEventArgs>> print)
+        {
+            var docType = typeof(Element).Assembly.GetType("C1.Framework.ElementPrintDocument") ?? typeof(Element).Assembly.GetType("ElementPrintDocument");
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            var doc = (System.Drawing.Printing.PrintDocument)Activator.CreateInstance(docType, flags, null, args, null);
+            docType.GetMethod("OnBeginPrint", flags).Invoke(doc, new object[] { new System.Drawing.Printing.PrintEventArgs() });
+            using (var bmp = new Bitmap(850, 1100))
+            using (var g = Graphics.FromImage(bmp))
+                print(() =>
+                {
+                    var e = new System.Drawing.Printing.PrintPageEventArgs(g, new Rectangle(50, 50, 750, 1000), new Rectangle(0, 0, 850, 1100), new System.Drawing.Printing.PageSettings());
+                    docType.GetMethod("OnPrintPage", flags).Invoke(doc, new object[] { e });
+                    return e;
+                });
+        }
+
             // The element print document cuts a tall element into page-high slices and prints one a page.
         [Fact]
         public void ElementPrintDocumentPrintsATallElementOnSeveralPages()
@@ -432,22 +449,16 @@ namespace NetFx.Tests
             var element = new ColumnPanel();
             for (int i = 0; i < 5; i++)
                 element.Children.Add(new Element { Size = new Size(400, 500) });
-            var docType = typeof(Element).Assembly.GetType("C1.Framework.ElementPrintDocument") ?? typeof(Element).Assembly.GetType("ElementPrintDocument");
-            var doc = (System.Drawing.Printing.PrintDocument)Activator.CreateInstance(docType, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, new object[] { element }, null);
-            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            docType.GetMethod("OnBeginPrint", flags).Invoke(doc, new object[] { new System.Drawing.Printing.PrintEventArgs() });
             int pages = 0;
-            using (var bmp = new Bitmap(850, 1100))
-            using (var g = Graphics.FromImage(bmp))
+            PrintOnLetterSheets(new object[] { element }, printPage =>
             {
                 System.Drawing.Printing.PrintPageEventArgs e;
                 do
                 {
-                    e = new System.Drawing.Printing.PrintPageEventArgs(g, new Rectangle(50, 50, 750, 1000), new Rectangle(0, 0, 850, 1100), new System.Drawing.Printing.PageSettings());
-                    docType.GetMethod("OnPrintPage", flags).Invoke(doc, new object[] { e });
+                    e = printPage();
                     pages++;
                 } while (e.HasMorePages && pages < 10);
-            }
+            });
             Assert.Equal(3, pages);
         }
 
@@ -462,18 +473,12 @@ namespace NetFx.Tests
             header.Children.Add(new Element { Size = new Size(100, 500) });
             var footer = new ColumnPanel();
             footer.Children.Add(new Element { Size = new Size(100, 500) });
-            var docType = typeof(Element).Assembly.GetType("C1.Framework.ElementPrintDocument") ?? typeof(Element).Assembly.GetType("ElementPrintDocument");
-            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
-            var doc = (System.Drawing.Printing.PrintDocument)Activator.CreateInstance(docType, flags, null, new object[] { element, header, footer }, null);
-            docType.GetMethod("OnBeginPrint", flags).Invoke(doc, new object[] { new System.Drawing.Printing.PrintEventArgs() });
-            using (var bmp = new Bitmap(850, 1100))
-            using (var g = Graphics.FromImage(bmp))
+            PrintOnLetterSheets(new object[] { element, header, footer }, printPage =>
             {
-                var e = new System.Drawing.Printing.PrintPageEventArgs(g, new Rectangle(50, 50, 750, 1000), new Rectangle(0, 0, 850, 1100), new System.Drawing.Printing.PageSettings());
-                var job = System.Threading.Tasks.Task.Run(() => docType.GetMethod("OnPrintPage", flags).Invoke(doc, new object[] { e }));
+                var job = System.Threading.Tasks.Task.Run(printPage);
                 Assert.True(job.Wait(TimeSpan.FromSeconds(20)));
-                Assert.False(e.HasMorePages);
-            }
+                Assert.False(job.Result.HasMorePages);
+            });
         }
 
         // A row spread over its width with a hidden child between the visible ones puts the last child at the right edge.
