@@ -253,13 +253,26 @@ internal class GridExcelBridge
 			}
 
 			// rows
+			// get max outline level...
+			grpLevel = 0;
+			for (int r = sRow; r < mRow; r++)
+			{
+				XLRow row = _sh.Rows[r];
+				if (row.OutlineLevel > grpLevel)
+					grpLevel = row.OutlineLevel;
+			}
 			if (!_g.IsBoundMode)
 			{
 				_g.SetDataBinding();
 				_g.Rows.Clear();
 				// Rows are added up front for every data row; header rows and group header rows are not counted.
-				int maxLevel = Enumerable.Range(sRow, Math.Max(0, mRow - sRow)).Select(r => Math.Max(0, (int)_sh.Rows[r].OutlineLevel)).DefaultIfEmpty(0).Max();
-				_g.AddRows(Enumerable.Range(sRow, Math.Max(0, mRow - sRow)).Count(r => _sh.Rows[r].OutlineLevel == maxLevel)); // speed up...
+				int dataRows = 0;
+				for (int r = sRow; r < mRow; r++)
+				{
+					if (_sh.Rows[r].OutlineLevel == grpLevel)
+						dataRows++;
+				}
+				_g.AddRows(dataRows); // speed up...
 			}
 			else if (_g.DataSource is DataSet)
 			{
@@ -278,14 +291,6 @@ internal class GridExcelBridge
 				}
 			}
 
-			// get max outline level...
-			grpLevel = 0;
-			for (int r = sRow; r < mRow; r++)
-			{
-				XLRow row = _sh.Rows[r];
-				if (row.OutlineLevel > grpLevel)
-					grpLevel = row.OutlineLevel;
-			}
 			int curGrpLevel = 0;
 
 			for (int r = sRow; r < mRow; r++)
