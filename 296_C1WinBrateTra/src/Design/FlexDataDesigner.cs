@@ -362,6 +362,8 @@ namespace C1.Win.BrateTra.Design
 			// Closing without OK, for example with the window close box, restores the snapshot.
 			if (DialogResult != System.Windows.Forms.DialogResult.OK && _undoInfo != null)
 			{
+				// The snapshot was taken when the dialog opened, so it has no styles added since.
+				// Those are removed explicitly before the snapshot is reapplied.
 				for (int i = 0; i < _justAdded.Count; i++)
 					_styles.Remove(_justAdded[i]);
 				_styles.ParseString(_undoInfo);
@@ -778,12 +780,7 @@ namespace C1.Win.BrateTra.Design
 				// DialogResult is set before Close so the caller's ShowDialog sees which button
 				// ended the dialog.
 				DialogResult = System.Windows.Forms.DialogResult.Cancel;
-				// The snapshot was taken when the dialog opened, so it has no styles added since.
-				// Those are removed explicitly before the snapshot is reapplied.
-				for (int i = 0; i < _justAdded.Count; i++)
-					_styles.Remove(_justAdded[i]);
-				_styles.ParseString(_undoInfo);
-				_undoInfo = null;
+				// Close below raises FormClosing, which restores the snapshot.
 			}
 			else
 			{
