@@ -1023,8 +1023,11 @@ namespace NetFx.Tests
                 pages.PageViews.Add(views[i]);
             }
             pages.SelectedIndex = 3;
+            int changes = 0;
+            pages.BeforeSelectedIndexChange += (s, e) => changes++;
             pages.RemovePageView(0);
             Assert.Same(views[3], pages.SelectedPageView);
+            Assert.Equal(1, changes);
             // through the collection itself
             pages.PageViews.RemoveAt(0);
             Assert.Same(views[3], pages.SelectedPageView);

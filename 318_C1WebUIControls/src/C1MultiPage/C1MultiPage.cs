@@ -860,15 +860,10 @@ namespace C1.Web.UI.Controls.C1MultiPage
 		/// <param name="index">The zero-based index of the panel to remove.</param>
 		public void RemovePageView(int index)
 		{
-			// The selection is read before RemoveAt runs. Removing a panel before the selection
-			// shifts the selection down one, so the same panel stays selected. Removing the
-			// selected panel itself leaves the index on whatever panel moved into its slot.
-			int selectedIndex = SelectedIndex;
+			// The collection's RemoveAt shifts the selection itself: removing a panel before the
+			// selection moves it down one, so the same panel stays selected; removing the selected
+			// last panel selects the new last one.
 			PageViews.RemoveAt(index);
-			if (index < selectedIndex)
-			{
-				SelectedIndex = Math.Max(0, selectedIndex - 1);
-			}
 		}
 
 		#endregion
