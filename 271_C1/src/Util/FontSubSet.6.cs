@@ -829,7 +829,7 @@ namespace C1.Util
 					int langSysCount = br.ReadUInt16();
 					var langSyses = new LangSysTable[langSysCount];
 
-					offset = br.BaseStream.Position - 4;
+					// Record offsets count from the script table start, which offset still holds.
 					for (int i = 0; i < langSysCount; i++)
 					{
 						LangSysTag langSysTag = LangSysTable.FromValue(br.ReadUInt32());
