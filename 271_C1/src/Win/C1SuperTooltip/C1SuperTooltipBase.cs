@@ -327,14 +327,10 @@ namespace C1.Win.C1SuperTooltip
         [EditorBrowsable(EditorBrowsableState.Never)]
         public string GetToolTipInt(ToolStripItem item)
         {
-            foreach (Control control in _toolTips.Keys)
-            {
-                // ToolStripItems are stored under wrapper controls, so finding one means a linear
-                // scan over all keys.
-                if (control is ToolStripItemControl && ((ToolStripItemControl)control).Item == item)
-                    return (string)_toolTips[control];
-            }
-            return string.Empty;
+            // ToolStripItems are stored under wrapper controls, so finding one means a linear
+            // scan over all keys.
+            Control control = FindItemControl(item);
+            return control != null ? (string)_toolTips[control] : string.Empty;
         }
 
         /// <summary>
