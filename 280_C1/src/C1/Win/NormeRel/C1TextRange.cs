@@ -177,9 +177,11 @@ namespace C1.Win.NormeRel
 						}
 					}
 
-					// This throws when no zone yielded a node, because lst is then empty.
-					node = lst[ 0 ].Count > 0 ? lst[ 0 ].Peek().ParentNode : top;
+					// Starts from where the first zone's chain stops (body), so at least that level
+					// is returned when the zones share nothing deeper.
+					node = top;
 
+					// This throws when no zone yielded a node, because lst is then empty.
 					while ( lst[ 0 ].Count > 0 )
 					{
 						XmlNode parentCommand = lst[ 0 ].Pop();
