@@ -903,7 +903,12 @@ namespace Presentation.Win.Xhtml
 		internal string ReadStylesheet(string href, string directory)
 		{
 			string filename = PathResolver.CorrectJsFileRef(directory, true, href);
-			if (!File.Exists(filename) || _readingStylesheets.Contains(Path.GetFullPath(filename)))
+			if (!File.Exists(filename))
+			{
+				return "";
+			}
+			string fullPath = Path.GetFullPath(filename);
+			if (_readingStylesheets.Contains(fullPath))
 			{
 				return "";
 			}
@@ -952,14 +957,14 @@ namespace Presentation.Win.Xhtml
 						{
 							// this is new file that must be added
 							string innerString = PathResolver.JsGetHref(str);
-							_readingStylesheets.Add(Path.GetFullPath(filename));
+							_readingStylesheets.Add(fullPath);
 							try
 							{
 								sb.Append(ReadStylesheet(innerString, Path.GetDirectoryName(filename)));
 							}
 							finally
 							{
-								_readingStylesheets.Remove(Path.GetFullPath(filename));
+								_readingStylesheets.Remove(fullPath);
 							}
 						}
 						catch
