@@ -129,13 +129,21 @@ namespace C1.Win.BrateTra
 
                 // DataMap
                 n = node.SelectSingleNode("DataMap");
-                if (n != null && int.Parse(n.InnerText) >= 0 && int.Parse(n.InnerText) < maps.Count)
-                    cs.DataMap = (IDictionary)maps[int.Parse(n.InnerText)];
+                if (n != null)
+                {
+                    int mapIndex = int.Parse(n.InnerText);
+                    if (mapIndex >= 0 && mapIndex < maps.Count)
+                        cs.DataMap = (IDictionary)maps[mapIndex];
+                }
 
                 // ImageMap
                 n = node.SelectSingleNode("ImageMap");
-                if (n != null && int.Parse(n.InnerText) >= 0 && int.Parse(n.InnerText) < maps.Count)
-                    cs.ImageMap = (IDictionary)maps[int.Parse(n.InnerText)];
+                if (n != null)
+                {
+                    int mapIndex = int.Parse(n.InnerText);
+                    if (mapIndex >= 0 && mapIndex < maps.Count)
+                        cs.ImageMap = (IDictionary)maps[mapIndex];
+                }
 
                 return cs;
             }
