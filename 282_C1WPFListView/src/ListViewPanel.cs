@@ -1138,7 +1138,7 @@ namespace C1.WPF.ListView
 							}
 						}
                     }
-					return Owner.IndexOf(viewItem);
+					return viewItemIndex;
 				}
 				foreach (var key in UsedItems.Keys)
 				{
