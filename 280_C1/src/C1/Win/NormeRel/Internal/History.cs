@@ -87,7 +87,7 @@ namespace C1.Win.NormeRel.Internal
             // so the check below returns without doing anything.
             int u = _currentState + count < _stateStorage.Count ? _currentState + count : _stateStorage.Count - 1;
 
-            if (u >= _stateStorage.Count || u == _currentState)
+            if (u == _currentState)
             {
                 return;
             }
