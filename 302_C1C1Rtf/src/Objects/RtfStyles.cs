@@ -475,8 +475,7 @@ namespace C1.C1Rtf.Objects
 					case RtfElementType.NameAttribure:
 						// Each keyword goes to the paragraph format first, then to the character
 						// format. Anything neither accepts is handed to the shared format handler.
-						if (this._paragraph.ReadAttribure(reader)
-							|| this._str.ReadAttribure(reader))
+						if (this.ReadAttributes(reader))
 							continue;
 						RtfInnerDocument.RtfFormat(reader);
 						break;
@@ -504,8 +503,7 @@ namespace C1.C1Rtf.Objects
 								this.StyleNext = nm.Number;
 								continue;
 						}
-						if (this._paragraph.ReadAttribure(reader)
-							|| this._str.ReadAttribure(reader))
+						if (this.ReadAttributes(reader))
 							continue;
 						RtfInnerDocument.RtfFormat(reader);
 						break;
@@ -738,13 +736,6 @@ namespace C1.C1Rtf.Objects
 	public class RtfTableStyle : RtfParagraphStyle
 	{
 		#region Fields
-		/// <summary>
-		/// These fields hide the base class's paragraph and string, so the base formatting and this
-		/// table cell's formatting are separate objects. Read and Write here take the text
-		/// formatting to and from the base copies (Paragraph, String), as the DOCX reader does.
-		/// </summary>
-		private RtfParagraph _paragraph;
-		private RtfString _str;
 		private RtfTable _table;
 		private RtfRow _row;
 		#endregion
@@ -770,10 +761,9 @@ namespace C1.C1Rtf.Objects
 			// paragraph holds the text formatting.
 			_row = new RtfRow(_table.Rows, 1);
 			_table.Rows.Add(_row);
-			_paragraph = new RtfParagraph(this);
-			_str = new RtfString(_paragraph);
-			_paragraph.Add(_str);
-			_table[0, 0].Content.Add(_paragraph);
+			RtfParagraph paragraph = new RtfParagraph(this);
+			paragraph.Add(new RtfString(paragraph));
+			_table[0, 0].Content.Add(paragraph);
 		}
 		#endregion
 		#region Public properties
