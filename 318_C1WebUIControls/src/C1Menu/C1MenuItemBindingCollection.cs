@@ -44,21 +44,9 @@ namespace C1.Web.UI.Controls.C1Menu
 			{
 				_defaultBinding = binding;
 			}
-			else if (_defaultBinding != null)
+			else if (_defaultBinding != null && !Contains(_defaultBinding))
 			{
-				bool found = false;
-				foreach (C1MenuItemBinding item in this)
-				{
-					if (item == _defaultBinding)
-					{
-						found = true;
-						break;
-					}
-				}
-				if (!found)
-				{
-					FindDefaultBinding();
-				}
+				FindDefaultBinding();
 			}
 		}
 
