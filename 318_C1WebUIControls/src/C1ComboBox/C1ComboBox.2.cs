@@ -361,13 +361,9 @@ namespace C1.Web.UI.Controls.C1ComboBox
                 foreach (object datarow in dataSource)
                 {
                     C1ComboBoxItem li = new C1ComboBoxItem(count, datarow);
-                    if (dataBinding && DataTextField.Trim() != "")
+                    if (dataBinding)
                     {
-                        li.Text = DataBinder.GetPropertyValue(datarow, DataTextField.Trim(), null);
-                    }
-                    if (dataBinding && DataValueField.Trim() != "")
-                    {
-                        li.Value = DataBinder.GetPropertyValue(datarow, DataValueField.Trim(), null);
+                        BindItemFields(li, datarow);
                     }
                     count++;
                     Items.Add(li);
@@ -699,17 +695,26 @@ namespace C1.Web.UI.Controls.C1ComboBox
             foreach (object curitem in data)
             {
                 C1ComboBoxItem _listItem = new C1ComboBoxItem();
-                if (DataTextField.Trim() != "")
-                {
-                    _listItem.Text = DataBinder.GetPropertyValue(curitem, DataTextField.Trim(), null);
-                }
-                if (DataValueField.Trim() != "")
-                {
-                    _listItem.Value = DataBinder.GetPropertyValue(curitem, DataValueField.Trim(), null);
-                }
+                BindItemFields(_listItem, curitem);
                 C1ComboBoxItemEventArgs e = new C1ComboBoxItemEventArgs(_listItem);
                 OnItemDataBinding(e);
                 Items.Add(_listItem);
+            }
+        }
+
+        /// <summary>
+        /// Copies the DataTextField and DataValueField values of a data row onto an item; a blank
+        /// field name leaves that property as it is.
+        /// </summary>
+        private void BindItemFields(C1ComboBoxItem item, object row)
+        {
+            if (DataTextField.Trim() != "")
+            {
+                item.Text = DataBinder.GetPropertyValue(row, DataTextField.Trim(), null);
+            }
+            if (DataValueField.Trim() != "")
+            {
+                item.Value = DataBinder.GetPropertyValue(row, DataValueField.Trim(), null);
             }
         }
         #endregion
