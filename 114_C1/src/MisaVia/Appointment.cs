@@ -305,15 +305,7 @@ namespace C1.MisaVia
 						{
 							originalStartDate = _startTime;
 							_startTime = newStart;
-							if (ReminderSet)
-							{
-								if (IsEdit)
-									_isChanged = true;
-								else if (!IsRecurring)
-									_reminder.UpdateNextReminderDate();
-								else if (isAttached)
-									_parentCollection.Reminders._Update_AppointmentEventArgs(this, new ReminderEventArgs(_reminder));
-							}
+							ReminderTimingChanged();
 						}
 						if (raiseDuration)
 							_duration = newDuration;
@@ -575,19 +567,7 @@ namespace C1.MisaVia
 					// PropagateToWinners. Outside an edit, a single appointment updates its own
 					// reminder, while a master is refreshed through the collection's reminder
 					// list, and only when attached.
-					if (ReminderSet)
-					{
-						if (IsEdit)
-							_isChanged = true;
-						else 
-						{
-							if (!IsRecurring)
-								_reminder.UpdateNextReminderDate();
-							else 
-								if (isAttached)
-									_parentCollection.Reminders._Update_AppointmentEventArgs(this, new ReminderEventArgs(_reminder));
-						}
-					}
+					ReminderTimingChanged();
 					RaisePropertyChanged("Start");
 					// End is derived from Start, so its notification goes straight to the base and
 					// skips the sync logic in the override.
@@ -819,6 +799,32 @@ namespace C1.MisaVia
 				_isBeginEditReminder = true;
 		}
 
+		// The counterpart of CreateReminder: inside an edit the reminder stays allocated until
+		// EndEdit.
+		void ClearReminder()
+		{
+			if (IsEdit)
+				_isBeginEditReminder = false;
+			else
+				_reminder = null;
+			_clearReminder = true;
+		}
+
+		// A new start or lead time moves the reminder: inside an edit it is marked changed,
+		// otherwise it is updated (a master's through the collection's reminder list, when
+		// attached).
+		void ReminderTimingChanged()
+		{
+			if (!ReminderSet)
+				return;
+			if (IsEdit)
+				_isChanged = true;
+			else if (!IsRecurring)
+				_reminder.UpdateNextReminderDate();
+			else if (isAttached)
+				_parentCollection.Reminders._Update_AppointmentEventArgs(this, new ReminderEventArgs(_reminder));
+		}
+
 		// the name the iCal reader (ICalExchanger, ICalUtils) gives CreateReminder
 		internal void SetReminder()
 		{
@@ -926,19 +932,7 @@ namespace C1.MisaVia
 				{
 					RaiseItemPropertyChanged("ReminderTimeBeforeStart", _reminderTimeBeforeStart);
 					_reminderTimeBeforeStart = value;
-					if (ReminderSet)
-					{
-						if (IsEdit)
-							_isChanged = true;
-						else
-						{
-							if (!IsRecurring)
-								_reminder.UpdateNextReminderDate();
-							else
-								if (isAttached)
-									_parentCollection.Reminders._Update_AppointmentEventArgs(this, new ReminderEventArgs(_reminder));
-						}
-					}
+					ReminderTimingChanged();
 					RaisePropertyChanged("ReminderTimeBeforeStart");
 				}
 			}
@@ -2297,13 +2291,7 @@ namespace C1.MisaVia
 												CreateReminder();
 											}
 											else
-											{
-												_clearReminder = true;
-												if (IsEdit)
-													_isBeginEditReminder = false;
-												else
-													_reminder = null;
-											}
+												ClearReminder();
 										}
 										else if (IsEdit)
 										{
@@ -2496,11 +2484,7 @@ namespace C1.MisaVia
 			if (!reminderRead && _reminder != null)
 			{
 				modified = true;
-				if (IsEdit)
-					_isBeginEditReminder = false;
-				else
-					_reminder = null;
-				_clearReminder = true;
+				ClearReminder();
 			}
 			// Missing lists clear the built list in place and drop the stored arrays; this does
 			// not set modified.

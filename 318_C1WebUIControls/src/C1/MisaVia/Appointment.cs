@@ -286,21 +286,7 @@ namespace C1.MisaVia
 				if (!IsEdit)
 					_previousStart = _start;
 				_start = value;
-				if (this.ReminderSet)
-				{
-					if (IsEdit)
-						_reminderChanged = true;
-					else
-					{
-						if (!IsRecurring)
-							_reminder.Update();
-						else
-						{
-							if (_inCollection)
-								_owner.Reminders.OnReminderChange(this, new ReminderEventArgs(_reminder));
-						}
-					}
-				}
+				ReminderTimingChanged();
 				this.OnPropertyChanged("Start");
 				// End depends on Start, since End is Start plus Duration, so both are raised.
 				base.OnPropertyChanged("End");
@@ -493,15 +479,7 @@ namespace C1.MisaVia
 						{
 							_previousStart = _start;
 							_start = start;
-							if (this.ReminderSet)
-							{
-								if (IsEdit)
-									_reminderChanged = true;
-								else if (!IsRecurring)
-									_reminder.Update();
-								else if (_inCollection)
-									_owner.Reminders.OnReminderChange(this, new ReminderEventArgs(_reminder));
-							}
+							ReminderTimingChanged();
 						}
 						if(durationChanged)
 							_duration = duration;
@@ -530,6 +508,28 @@ namespace C1.MisaVia
 			_reminder = new Reminder(this);
 			if(IsEdit)
 				_reminderAdded = true;
+		}
+		// The counterpart of SetReminder: inside an edit the reminder stays allocated until EndEdit.
+		void ClearReminder()
+		{
+			if (IsEdit)
+				_reminderAdded = false;
+			else
+				_reminder = null;
+			_reminderRemoved = true;
+		}
+		// A new start or lead time moves the reminder: inside an edit it is marked changed,
+		// otherwise it is updated (a master's through the owner's reminder list).
+		void ReminderTimingChanged()
+		{
+			if (!this.ReminderSet)
+				return;
+			if (IsEdit)
+				_reminderChanged = true;
+			else if (!IsRecurring)
+				_reminder.Update();
+			else if (_inCollection)
+				_owner.Reminders.OnReminderChange(this, new ReminderEventArgs(_reminder));
 		}
 		/// <summary> 
 		/// Gets or sets a value that indicates if a reminder is enabled for this appointment.
@@ -616,21 +616,7 @@ namespace C1.MisaVia
 				if (_reminderTimeBeforeStart == value)
 					return;
 				_reminderTimeBeforeStart = value;
-				if (this.ReminderSet)
-				{
-					if (IsEdit)
-						_reminderChanged = true;
-					else
-					{
-						if (!IsRecurring)
-							_reminder.Update();
-						else
-						{
-							if (_inCollection)
-								_owner.Reminders.OnReminderChange(this, new ReminderEventArgs(_reminder));
-						}
-					}
-				}
+				ReminderTimingChanged();
 				OnPropertyChanged("ReminderTimeBeforeStart");
 			}
 		}
@@ -1650,13 +1636,7 @@ namespace C1.MisaVia
 											if (set)
 												SetReminder();
 											else
-											{
-												if (IsEdit)
-													_reminderAdded = false;
-												else
-													_reminder = null;
-												_reminderRemoved = true;
-											}
+												ClearReminder();
 										}
 										else if (IsEdit)
 										{
@@ -1817,11 +1797,7 @@ namespace C1.MisaVia
 			if (!remInitialized && this._reminder != null)
 			{
 				propsChanged = true;
-				if (IsEdit)
-					_reminderAdded = false;
-				else
-					_reminder = null;
-				_reminderRemoved = true;
+				ClearReminder();
 			}
 			if (!categoriesInitialized)
 			{
