@@ -119,16 +119,13 @@ namespace C1.Web.UI.Controls.MisaVia.Render
 		}
 		internal static DateTime getDateFromUnixMilliseconds(double ms)
 		{
+			// Fractional milliseconds are truncated before scaling to ticks (10000 per
+			// millisecond). The result keeps the unspecified Kind of the epoch date.
+			DateTime utc = new DateTime(1970, 1, 1).AddTicks((long)(ms) * 10000);
 			// The offset used is the one in force at the target date, so daylight saving at that
 			// date is applied.
-			TimeSpan tmsTmp = System.TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.SpecifyKind(new DateTime(1970, 1, 1).AddTicks((long)(ms) * 10000), DateTimeKind.Utc).ToLocalTime());
-			// Fractional milliseconds are truncated before scaling to ticks (10000 per
-			// millisecond).
-			long tt = (long)(ms) * 10000;
-			DateTime dtTmp = new DateTime(1970, 1, 1);
-			TimeSpan tsTmp = new TimeSpan(tt);
-			DateTime result = dtTmp.Add(tsTmp.Add(tmsTmp));
-			return result;
+			TimeSpan tmsTmp = System.TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.SpecifyKind(utc, DateTimeKind.Utc).ToLocalTime());
+			return utc.Add(tmsTmp);
 		}
 		#endregion common ------------------------------
 		#endregion Common string/bool conversions
