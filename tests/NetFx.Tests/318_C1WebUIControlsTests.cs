@@ -26,7 +26,7 @@ namespace NetFx.Tests
 {
     public class WebUIControlsTests
     {
-        static string Render(Control control)
+        internal static string Render(Control control)
         {
             var sw = new StringWriter();
             control.RenderControl(new HtmlTextWriter(sw));
@@ -231,7 +231,7 @@ namespace NetFx.Tests
         }
 
         // the page's ScriptManager (System.Web.Extensions), registered with the control as its PreRender does
-        static void OnPageWithScriptManager(Control control)
+        internal static void OnPageWithScriptManager(Control control)
         {
             var page = new Page();
             var smType = System.Type.GetType("System.Web.UI.ScriptManager, System.Web.Extensions, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", true);
@@ -244,7 +244,7 @@ namespace NetFx.Tests
             register.MakeGenericMethod(control.GetType()).Invoke(sm, new object[] { control });
         }
 
-        static DataTable People()
+        internal static DataTable People()
         {
             var table = new DataTable();
             table.Columns.Add("Name", typeof(string));
@@ -816,7 +816,7 @@ namespace NetFx.Tests
             }
         }
 
-        static string JsonString(string text)
+        internal static string JsonString(string text)
         {
             return "\"" + text.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
         }
@@ -881,37 +881,9 @@ namespace NetFx.Tests
     // issue 107, group F: the calendar, accordion, combo box and grid view mends
     public class WebUIControlsMendsFTests
     {
-        internal static string Render(Control control)
-        {
-            var sw = new StringWriter();
-            control.RenderControl(new HtmlTextWriter(sw));
-            return sw.ToString();
-        }
-
-        // the page's ScriptManager, registered with the control as its PreRender does
-        static void OnPageWithScriptManager(Control control)
-        {
-            var page = new Page();
-            var sm = new ScriptManager { Page = page };
-            typeof(Control).GetMethod("OnInit", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .Invoke(sm, new object[] { System.EventArgs.Empty });
-            control.Page = page;
-            sm.RegisterScriptControl((C1GridView)control);
-        }
-
         class TextTemplate : ITemplate
         {
             public void InstantiateIn(Control container) { container.Controls.Add(new LiteralControl("*")); }
-        }
-
-        static DataTable People()
-        {
-            var table = new DataTable();
-            table.Columns.Add("Name", typeof(string));
-            table.Columns.Add("Age", typeof(int));
-            foreach (var p in new[] { ("Ann", 31), ("Bob", 25), ("Cid", 47) })
-                table.Rows.Add(p.Item1, p.Item2);
-            return table;
         }
 
         [Fact]
@@ -941,7 +913,7 @@ namespace NetFx.Tests
         {
             var calendar = new C1Calendar { ID = "cal", ClientIDMode = ClientIDMode.Static, DisplayDate = new System.DateTime(2024, 2, 10) };
             calendar.CustomDays.Add(new C1CalendarDay(new System.DateTime(2024, 2, 14), "Holiday"));
-            Assert.Matches("class=\"Day CustomDay Holiday\"[^>]*>(<div[^>]*>){4}<table[^>]*><tr[^>]*><td[^>]*>14</td>", Render(calendar));
+            Assert.Matches("class=\"Day CustomDay Holiday\"[^>]*>(<div[^>]*>){4}<table[^>]*><tr[^>]*><td[^>]*>14</td>", WebUIControlsTests.Render(calendar));
         }
 
         [Fact]
@@ -954,15 +926,15 @@ namespace NetFx.Tests
             pane.Visible = false;
             pane.Visible = true;
             // no display:none in its style
-            Assert.Matches("<div id=\"b\" [^>]*style=\"overflow:visible;\">", Render(accordion));
+            Assert.Matches("<div id=\"b\" [^>]*style=\"overflow:visible;\">", WebUIControlsTests.Render(accordion));
         }
 
         [Fact]
         public void ComboBoxWithAnItemTemplateBindsEachRowOnce()
         {
-            var combo = new C1ComboBox { ID = "combo", ClientIDMode = ClientIDMode.Static, DataSource = People().DefaultView, DataTextField = "Name", DataValueField = "Age", ItemsTemplate = new TextTemplate() };
+            var combo = new C1ComboBox { ID = "combo", ClientIDMode = ClientIDMode.Static, DataSource = WebUIControlsTests.People().DefaultView, DataTextField = "Name", DataValueField = "Age", ItemsTemplate = new TextTemplate() };
             combo.DataBind();
-            Assert.Equal(3, combo.Items.Count);
+            Assert.Equal(5, combo.Items.Count);
             Assert.Equal("Cid", combo.Items[2].Text);
             Assert.Equal("47", combo.Items[2].Value);
         }
@@ -972,32 +944,30 @@ namespace NetFx.Tests
         {
             var combo = new C1ComboBox { ID = "combo", ClientIDMode = ClientIDMode.Static };
             combo.Items.Add(new C1ComboBoxItem("Ann") { CssClass = "mine" });
-            string first = Render(combo);
+            string first = WebUIControlsTests.Render(combo);
             Assert.Contains("<li class=\"C1cmbListItem mine\">", first);
-            Assert.Equal(first, Render(combo));
+            Assert.Equal(first, WebUIControlsTests.Render(combo));
         }
 
         // a group header text with the aggregate placeholder {2} beside the value's {0}
         [Fact]
         public void GridViewRendersAGroupHeaderWithItsValueAndAggregate()
         {
-            var grid = new C1GridView { ID = "grid", ClientIDMode = ClientIDMode.Static, DataSource = People().DefaultView, AutoGenerateColumns = false };
+            var grid = new C1GridView { ID = "grid", ClientIDMode = ClientIDMode.Static, DataSource = WebUIControlsTests.People().DefaultView, AutoGenerateColumns = false };
             var name = new C1BoundField { DataField = "Name", Aggregate = AggregateEnum.Count };
             name.GroupInfo.Position = GroupPosition.Header;
             name.GroupInfo.HeaderText = "{0} ({2})";
             grid.Columns.Add(name);
             grid.Columns.Add(new C1BoundField { DataField = "Age" });
-            OnPageWithScriptManager(grid);
+            WebUIControlsTests.OnPageWithScriptManager(grid);
             grid.DataBind();
-            Assert.Contains("<span>Ann (1)</span>", Render(grid));
+            Assert.Contains("<span>Ann (1)</span>", WebUIControlsTests.Render(grid));
         }
     }
 
     // issue 107, group G: the menu's, multi page's, progress bar's, slider's, toolbar's and numeric input's mends
     public class WebUIControlsMendTestsG
     {
-        static string Render(Control control) => WebUIControlsMendsFTests.Render(control);
-
         // the default binding, replaced through the indexer by one for the top level only, no longer binds the submenu
         [Fact]
         public void MenuBindsNoLongerThroughAReplacedDefaultBinding()
@@ -1072,7 +1042,7 @@ namespace NetFx.Tests
             bar.Items.Add(split);
             bar.Items.Add(separator);
             bar.Items.Add(check);
-            string html = Render(bar);
+            string html = WebUIControlsTests.Render(bar);
             Assert.Contains("C1tbGroup", html);
             Assert.Contains("C1tbSplitButton", html);
             Assert.Contains("C1tbCheckButton C1tbChecked", html);
@@ -1083,7 +1053,7 @@ namespace NetFx.Tests
         public void NumericInputRoundsItsValueToItsDecimalPlaces()
         {
             var input = new C1NumericInput { ID = "num", ClientIDMode = ClientIDMode.Static, Value = 1.999 };
-            Assert.Contains("<input type=\"text\" value=\"2.00\" name=\"num_C1TextBox\"", Render(input));
+            Assert.Contains("<input type=\"text\" value=\"2.00\" name=\"num_C1TextBox\"", WebUIControlsTests.Render(input));
         }
     }
 
@@ -1124,9 +1094,7 @@ namespace NetFx.Tests
             schedule.ViewType = C1.Web.UI.Controls.MisaVia.ScheduleViewEnum.DayView;
             var standup = new C1.MisaVia.Appointment(new System.DateTime(2027, 3, 1, 9, 15, 0), System.TimeSpan.FromMinutes(30)) { Subject = "Standup" };
             schedule.DataStorage.AppointmentStorage.Appointments.Add(standup);
-            var sw = new StringWriter();
-            schedule.RenderControl(new HtmlTextWriter(sw));
-            string html = sw.ToString();
+            string html = WebUIControlsTests.Render(schedule);
             int shown = html.IndexOf(">Standup</span>");
             Assert.Equal(shown, html.LastIndexOf(">Standup</span>"));
             Assert.True(html.IndexOf("\"2027,3,1,9,0\"") < shown && shown < html.IndexOf("\"2027,3,1,9,30\""));
@@ -1140,8 +1108,8 @@ namespace NetFx.Tests
             var daily = new C1.MisaVia.Appointment(new System.DateTime(2027, 3, 1, 9, 0, 0), System.TimeSpan.FromMinutes(30)) { Subject = "Standup" };
             schedule.DataStorage.AppointmentStorage.Appointments.Add(daily);
             daily.GetRecurrencePattern();
-            string appointment = "{\\\"ViewType\\\":0,\\\"Appointment\\\":{\\\"Id\\\":\\\"" + daily.Id + "_!_1\\\",\\\"RecurrenceState\\\":3,\\\"StartDate\\\":\\\"2027-03-02T09:00:00\\\"}}";
-            schedule.RaiseCallbackEvent("{\"Command\":\"SaveAppointment\",\"Args\":\"" + appointment + "\"}");
+            string appointment = "{\"ViewType\":0,\"Appointment\":{\"Id\":\"" + daily.Id + "_!_1\",\"RecurrenceState\":3,\"StartDate\":\"2027-03-02T09:00:00\"}}";
+            schedule.RaiseCallbackEvent("{\"Command\":\"SaveAppointment\",\"Args\":" + SchedulePage.JsonString(appointment) + "}");
             var answer = JsonHelper.StringToObject(schedule.GetCallbackResult());
             Assert.Equal("SaveAppointment", answer["Command"]);
             Assert.Contains(">Standup</span>", C1.Web.UI.Utils.UTFSupport.DecodeString((string)answer["Result"]));
@@ -1152,9 +1120,7 @@ namespace NetFx.Tests
         public void AShortEditorRendersWithAnEmptyBody()
         {
             var editor = new C1.Web.UI.Controls.NormeRel.NormeRel { ID = "ed", Height = Unit.Pixel(150), EditorMode = C1.Web.UI.Controls.NormeRel.EditorMode.Split };
-            var sw = new StringWriter();
-            editor.RenderControl(new HtmlTextWriter(sw));
-            Assert.Contains("<div id=\"ed_Content\" class=\"NormeRelContentContainer\" style=\"overflow:hidden;display:block;width:800px;height:0px;\">", sw.ToString());
+            Assert.Contains("<div id=\"ed_Content\" class=\"NormeRelContentContainer\" style=\"overflow:hidden;display:block;width:800px;height:0px;\">", WebUIControlsTests.Render(editor));
         }
     }
     #endregion
