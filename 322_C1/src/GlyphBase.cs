@@ -549,16 +549,7 @@ internal abstract class GlyphBase : Glyph, IGlyphHost
             // (0,0,30,15).
             Rectangle rc = HitAreaRects[0];
             for (int i = 1; i < HitAreaRects.Length; i++)
-            {
-                // Right and Bottom are read before X and Y are updated, because they are computed
-                // from the old X and Y.
-                int right = Math.Max(rc.Right, HitAreaRects[i].Right);
-                int bottom = Math.Max(rc.Bottom, HitAreaRects[i].Bottom);
-                rc.X = Math.Min(rc.X, HitAreaRects[i].X);
-                rc.Y = Math.Min(rc.Y, HitAreaRects[i].Y);
-                rc.Width = right - rc.X;
-                rc.Height = bottom - rc.Y;
-            }
+                rc = Rectangle.Union(rc, HitAreaRects[i]);
             return rc;
         }
     }

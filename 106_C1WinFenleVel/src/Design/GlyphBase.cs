@@ -397,14 +397,7 @@ namespace C1.Win.FenleVel.Design
 				Rectangle bounds = m_Areas[0];
 
 				for (int i = 1; i < m_Areas.Length; i++)
-				{
-					int right = Math.Max(bounds.Right, m_Areas[i].Right);
-					int bottom = Math.Max(bounds.Bottom, m_Areas[i].Bottom);
-					bounds.X = Math.Min(bounds.X, m_Areas[i].X);
-					bounds.Y = Math.Min(bounds.Y, m_Areas[i].Y);
-					bounds.Width = right - bounds.X;
-					bounds.Height = bottom - bounds.Y;
-				}
+					bounds = Rectangle.Union(bounds, m_Areas[i]);
 
 				return bounds;
 			}

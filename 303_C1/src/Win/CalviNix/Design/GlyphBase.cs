@@ -438,19 +438,11 @@ namespace C1.Win.CalviNix.Design
 				if (!HasAreas)
 					return Rectangle.Empty;
 
-				// Grows r to the bounding box of all areas. X and Y are lowered first, then Width
-				// and Height are recomputed against the new origin. For example, {0,0,10,10} and
-				// {20,5,5,20} give {0,0,25,25}.
+				// The bounding box of all areas. For example, {0,0,10,10} and {20,5,5,20} give
+				// {0,0,25,25}.
 				Rectangle r = m_Areas[0];
 				for (int i = 1; i < m_Areas.Length; i++)
-				{
-					int right = Math.Max(r.Right, m_Areas[i].Right);
-					int bottom = Math.Max(r.Bottom, m_Areas[i].Bottom);
-					r.X = Math.Min(r.X, m_Areas[i].X);
-					r.Y = Math.Min(r.Y, m_Areas[i].Y);
-					r.Width = right - r.X;
-					r.Height = bottom - r.Y;
-				}
+					r = Rectangle.Union(r, m_Areas[i]);
 				return r;
 			}
 		}
