@@ -155,15 +155,7 @@ namespace C1.MisaVia
                 // object of another type makes GetValue throw, and the catch resolves it again for
                 // that object.
                 _propertyInfo = _propertyInfo ?? FindPropertyInfo(obj);
-                try
-                {
-                    val = _propertyInfo.GetValue(obj, null);
-                }
-                catch
-                {
-                    _propertyInfo = FindPropertyInfo(obj);
-                    val = _propertyInfo.GetValue(obj, null);
-                }
+                val = GetCachedPropertyValue(obj);
 
                 // Null and DBNull both fall back to the default given at construction, so callers
                 // never receive DBNull from a mapped property.
@@ -184,6 +176,21 @@ namespace C1.MisaVia
             return C1BindingSource.GetListOrTypeItemProperty(source, MappingName);
         }
 
+        // Reads obj's value through the cached PropertyInfo; when that throws, the property is
+        // looked up again for obj and read once more.
+        object GetCachedPropertyValue(object obj)
+        {
+            try
+            {
+                return _propertyInfo.GetValue(obj, null);
+            }
+            catch
+            {
+                _propertyInfo = FindPropertyInfo(obj);
+                return _propertyInfo.GetValue(obj, null);
+            }
+        }
+
         internal void SetPropertyValue(object obj, object value)
         {
             if (IsMapped)
@@ -197,16 +204,7 @@ namespace C1.MisaVia
                 // If no property matches the mapping name, the write is silently skipped.
                 if (_propertyInfo != null)
                 {
-                    object testVal;
-                    try
-                    {
-                        testVal = _propertyInfo.GetValue(obj, null);
-                    }
-                    catch
-                    {
-                        _propertyInfo = FindPropertyInfo(obj);
-                        testVal = _propertyInfo.GetValue(obj, null);
-                    }
+                    object testVal = GetCachedPropertyValue(obj);
                     // The setter is called only when the value differs, so an unchanged value
                     // raises no property change on the bound object.
                     if ((testVal != null && !testVal.Equals(value))

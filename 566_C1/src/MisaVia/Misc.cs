@@ -889,17 +889,7 @@ namespace C1.MisaVia
                 // The property found for the first bound object is cached and reused for later
                 // ones.
                 _propertyInfo = _propertyInfo ?? FindPropertyInfo(obj);
-                try
-                {
-                    value = _propertyInfo.GetValue(obj, null);
-                }
-                catch
-                {
-                    // When the cached property does not fit this object (a different item type,
-                    // for example), it is looked up again once. A second failure propagates.
-                    _propertyInfo = FindPropertyInfo(obj);
-                    value = _propertyInfo.GetValue(obj, null);
-                }
+                value = GetCachedPropertyValue(obj);
 
                 // Missing values fall back to the default, so readers can cast the result without
                 // a null check.
@@ -918,6 +908,21 @@ namespace C1.MisaVia
         private System.Reflection.PropertyInfo FindPropertyInfo(object source)
         {
             return C1BindingSource.GetListOrTypeItemProperty(source, this.MappingName);
+        }
+
+        private object GetCachedPropertyValue(object obj)
+        {
+            try
+            {
+                return _propertyInfo.GetValue(obj, null);
+            }
+            catch
+            {
+                // When the cached property does not fit this object (a different item type,
+                // for example), it is looked up again once. A second failure propagates.
+                _propertyInfo = FindPropertyInfo(obj);
+                return _propertyInfo.GetValue(obj, null);
+            }
         }
 
         /// <summary>
@@ -941,16 +946,7 @@ namespace C1.MisaVia
                 // A name that matches no property is skipped silently when writing.
                 if (_propertyInfo != null)
                 {
-                    object objValue;
-                    try
-                    {
-                        objValue = _propertyInfo.GetValue(obj, null);
-                    }
-                    catch
-                    {
-                        _propertyInfo = FindPropertyInfo(obj);
-                        objValue = _propertyInfo.GetValue(obj, null);
-                    }
+                    object objValue = GetCachedPropertyValue(obj);
                     // The value is written only when it differs, so unchanged fields raise no
                     // change notifications in the bound object.
                     if ((objValue != null && !objValue.Equals(value)) || (objValue == null && value != null))
