@@ -1810,18 +1810,20 @@ namespace C1.ZenraFen
           Token end = _tokens.Pop();
           AddChild(chooseToken.Children, end);
 
-          if (argEnd && i < length)
-          {
-            lstr.Push(new AttributeToken(Book, TokenAttributes.Goto, tlength + 3));
-            tlength += 4;
-          }
-          else if (argEnd)
-          {
-            lstr.Push(answerToken);
-            tlength += answerToken.Length;
-          }
           if (argEnd)
+          {
+            if (i < length)
+            {
+              lstr.Push(new AttributeToken(Book, TokenAttributes.Goto, tlength + 3));
+              tlength += 4;
+            }
+            else
+            {
+              lstr.Push(answerToken);
+              tlength += answerToken.Length;
+            }
             lenlst.Add(tlength);
+          }
           tlength += end.Length;
           lstr.Push(end);
         }

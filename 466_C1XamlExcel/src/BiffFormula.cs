@@ -879,21 +879,23 @@ namespace C1.Xaml.Excel
 					bool argEnd = i == 0 || args.IndexOf(_tokens.Count) > 0;
 					var token = _tokens.Pop();
 					AddChild(fvt.Children, token);
-					if (argEnd && i < onStackCount)
-					{
-						// Each choice is followed by a 4-byte goto that jumps to the end. The +3
-						// relates the jump distance to the end of the goto itself.
-						stack.Push(new AttributeToken(Book, TokenAttributes.Goto, memErrAddress + 3));
-						memErrAddress += 4;
-					}
-					else if (argEnd)
-					{
-						stack.Push(skip);
-						memErrAddress += skip.Length;
-					}
-
 					if (argEnd)
+					{
+						if (i < onStackCount)
+						{
+							// Each choice is followed by a 4-byte goto that jumps to the end. The +3
+							// relates the jump distance to the end of the goto itself.
+							stack.Push(new AttributeToken(Book, TokenAttributes.Goto, memErrAddress + 3));
+							memErrAddress += 4;
+						}
+						else
+						{
+							stack.Push(skip);
+							memErrAddress += skip.Length;
+						}
+
 						addresses.Add(memErrAddress);
+					}
 
 					memErrAddress += token.Length;
 					stack.Push(token);
