@@ -207,12 +207,9 @@ namespace C1.Xaml.Maps
         /// <param name="uriFormat">uri format</param>
         /// <param name="key">key</param>
         protected VirtualEarthSource(string uriFormat, string key)
-            : base(uriFormat, "0213", 134217728, 256)
+            : this(uriFormat)
         {
-            // Culture is set to en-US here and in the parameterless constructor, which leaves
-            // ApplicationId unset.
             this.ApplicationId = key;
-            this.Culture = new CultureInfo("en-US");
         }
 
         /// <summary>

@@ -29,11 +29,9 @@ namespace C1.Silverlight.Maps
 		/// </summary>
 		/// <param name="uriFormat">The URI format.</param>
 		protected VirtualEarthSource(string uriFormat, string key)
-            : base(uriFormat, "0213", 1 << 27, 1 << 8)
+            : this(uriFormat)
 		{
-            // The culture is set to en-US here and in the keyless constructor.
             this.ApplicationId = key;
-            this.Culture = new CultureInfo("en-US");
 		}
 
         /// <summary>
