@@ -446,11 +446,6 @@ namespace C1.Web.Wijmo.Extenders.GaldaZo
 				fontUnit = GraphicsUnit.Point;
 			}
 
-			if (font.Size.Unit.Type == UnitType.Cm)
-			{
-				fontSizeValue *= 1f;
-			}
-
 			Font requiredFont = null;
 			if (font.Name.Equals(string.Empty))
 			{
