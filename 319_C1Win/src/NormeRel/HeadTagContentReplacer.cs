@@ -123,9 +123,9 @@ namespace C1.Win.NormeRel
 				IHTMLDOMNode headDOMNode = headElement as IHTMLDOMNode;
 				// Every existing child is removed first, so calling this again does not duplicate
 				// style elements.
-				foreach (IHTMLDOMNode childNode in headDOMNode.childNodes)
+				while (headDOMNode.hasChildNodes())
 				{
-					headDOMNode.removeChild(childNode);
+					headDOMNode.removeChild(headDOMNode.firstChild);
 				}
 
 				//Then insert predefined stylesheets elements
