@@ -1817,6 +1817,8 @@ namespace C1.Win.NormeRel.Internal
                             ci.Dispose();
                     }
                 }
+                else
+                    --m_lockNotifyChangesCount;
                 Application.DoEvents();
                 // For images and frame which are loaded after DOM create event
                 while (browser.ReadyState != tagREADYSTATE.READYSTATE_COMPLETE &&
