@@ -62,9 +62,9 @@ namespace C1.Win.NormeRel.Internal
 			range.moveToElementText( _document.body );
 			_ms.MovePointersToRange( range, endPt, null );
 			_ms.MoveRangeToPointers( endPt, startPt, range );
-			// For a backward caret the range collapses to its start, otherwise to its end, so the
-			// measured point matches the side the caret faces.
-			range.collapse( (int)HTML.CARET_DIRECTION.CARET_DIRECTION_BACKWARD == _direction );
+			// The range collapses to its end, which is the caret position, so the measured point
+			// is the caret itself.
+			range.collapse( false );
 			// Moving by -int.MaxValue walks back to the body start; move returns a negative count,
 			// so negating it gives the offset, e.g. -12 becomes 12.
 			_offset = -range.move( "character", -int.MaxValue );
