@@ -3,6 +3,7 @@ namespace C1.Win.NormeRel.Internal
   using System;
   using System.Drawing;
   using System.Drawing.Imaging;
+  using System.Runtime.InteropServices;
 
   using Win = System.Windows.Forms;
   using Internal.HTML;
@@ -50,6 +51,9 @@ namespace C1.Win.NormeRel.Internal
 
     private ImageAttributes _imgAttr;
     private bool _showReplyButtonTooltip = false;
+
+    [DllImport( "gdi32.dll" )]
+    private static extern bool DeleteObject( IntPtr hObject );
     #endregion
 
     public CommentBehavior( CommentSupport parent, C1WebBrowserBase browser, Font font )
@@ -231,8 +235,17 @@ namespace C1.Win.NormeRel.Internal
         {
           // Pixels in the key colour (211, 211, 211) in the reply icon are drawn as transparent
           // through _imgAttr.
-          g.DrawImage( ( Image )Image.FromHbitmap( ( ( System.Drawing.Bitmap )( global::C1.Win.NormeRel.Resources.Resources.comment_reply_16x16 ) ).GetHbitmap() ),
-            this.OffsetRectangle( replyButtonRect, leftBlank, topBlank ), 0, 0, 16, 16, GraphicsUnit.Pixel, this._imgAttr );
+          IntPtr hbmp = ( ( System.Drawing.Bitmap )( global::C1.Win.NormeRel.Resources.Resources.comment_reply_16x16 ) ).GetHbitmap();
+          try
+          {
+            using( Image replyImage = Image.FromHbitmap( hbmp ) )
+              g.DrawImage( replyImage,
+                this.OffsetRectangle( replyButtonRect, leftBlank, topBlank ), 0, 0, 16, 16, GraphicsUnit.Pixel, this._imgAttr );
+          }
+          finally
+          {
+            DeleteObject( hbmp );
+          }
           if( comment == this._hoverComment && this._showReplyButtonTooltip )
           {
             SizeF textSize = g.MeasureString( global::C1.Win.NormeRel.Strings.Comments.ReplyCommentToopTip, this._timeFont );
