@@ -2,6 +2,7 @@ using C1.Win.Xhtml;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
@@ -404,12 +405,12 @@ namespace C1.Win.NormeRel.Internal
 					_editor.BeginTransaction(Strings.Transactions.AddComment);
 				}
 
-				foreach (XmlNode node in GetListOfCommentMarkerStartElements())
+				foreach (XmlNode node in GetListOfCommentMarkerStartElements().Cast<XmlNode>().ToList())
 				{
 					XmlNodeHelper.RemoveNode(node);
 				}
 
-				foreach (XmlNode node in GetListOfCommentMarkerEndElements())
+				foreach (XmlNode node in GetListOfCommentMarkerEndElements().Cast<XmlNode>().ToList())
 				{
 					XmlNodeHelper.RemoveNode(node);
 				}
@@ -1086,6 +1087,7 @@ namespace C1.Win.NormeRel.Internal
 					// Lookups such as GetMarkerElementsByComment rebuild the marker ids from that
 					// suffix.
 					this.InsertCommentMarker((C1TextPointer)commentEnd.StartPosition, Const.IDs.CommentMarkerPrefix + _transactionID.ToString(), true);
+					_transactionID++;
 				}
 
 				if (!string.IsNullOrEmpty(innerText))
