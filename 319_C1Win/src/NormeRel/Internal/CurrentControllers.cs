@@ -592,7 +592,8 @@ namespace C1.Win.NormeRel.Internal
 					sb.Append(string.Format(_messageFormatString, error.Message, error.Line, error.Column));
 				}
 			}
-			Clipboard.SetText(sb.ToString());
+			if (sb.Length > 0)
+				Clipboard.SetText(sb.ToString());
 		}
 		#endregion
 
@@ -677,7 +678,7 @@ namespace C1.Win.NormeRel.Internal
 			this.GridLines = true;
 			this.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
 			this.ShowItemToolTips = true;
-			this.View = System.Windows.Forms.View.SmallIcon;
+			this.View = System.Windows.Forms.View.Details;
 
 			this._contextMenuStrip.ResumeLayout(false);
 			this.ResumeLayout(false);
