@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using C1.Win.NormeRel.Internal.HTML;
 
 namespace C1.Win.NormeRel.Internal
@@ -157,10 +158,11 @@ namespace C1.Win.NormeRel.Internal
             IDisplayPointer endDisplayPointer = GetDisplayPointer(endPointer);
             if (!selectionDictionary.ContainsKey(element))
             {
-                // The key is a fresh reference fetched by id, which is separate from the caller's
-                // reference the caller then releases. Elements without a unique id can map to the
-                // wrong or a null key.
-                IHTMLElement elem = htmlDoc3.getElementById(element.id);
+                // The key holds its own reference to the same wrapper, separate from the caller's
+                // reference the caller then releases.
+                IntPtr unknown = Marshal.GetIUnknownForObject(element);
+                IHTMLElement elem = (IHTMLElement) Marshal.GetObjectForIUnknown(unknown);
+                Marshal.Release(unknown);
                 selectionDictionary.Add(elem, new ElementSelection());
             }
             ElementSelection ls = selectionDictionary[element];
