@@ -269,9 +269,12 @@ namespace C1.Win.NormeRel.Internal
                 IHTMLElement captionElement = captionObj as IHTMLElement;
                 if (captionElement != null)
                 {
-                    // The caption id is added even when it is empty, unlike the ids collected
+                    // The caption id is added only when it is not empty, like the ids collected
                     // through AddElementsByTagName.
-                    m_selectedIds.Add(captionElement.id);
+                    if (!String.IsNullOrEmpty(captionElement.id))
+                    {
+                        m_selectedIds.Add(captionElement.id);
+                    }
                 }
                 Common.ReleaseComObject(captionObj);
             }
@@ -395,7 +398,7 @@ namespace C1.Win.NormeRel.Internal
                     if (captionObj != null)
                     {
                         IHTMLElement captionElement = captionObj as IHTMLElement;
-                        if (captionElement != null)
+                        if (captionElement != null && !String.IsNullOrEmpty(captionElement.id))
                         {
                             m_selectedIds.Add(captionElement.id);
                         }
