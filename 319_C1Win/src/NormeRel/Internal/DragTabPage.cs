@@ -336,6 +336,7 @@ namespace C1.Win.NormeRel.Internal
         protected override void OnTextChanged(EventArgs e)
         {
             // Tells the parent strip to lay out its headers again whenever the text changes.
+            base.OnTextChanged(e);
             DragTabControl dragTabControl = Parent as DragTabControl;
             if (dragTabControl != null) {
                 dragTabControl.ItemsChanged();
