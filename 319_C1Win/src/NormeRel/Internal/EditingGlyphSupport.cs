@@ -44,6 +44,7 @@ namespace C1.Win.NormeRel.Internal
 			if (string.IsNullOrEmpty(_info) || string.IsNullOrEmpty(_path))
 				return;
 
+			info.Clear();
 			Size sz;
 			XmlDocument document = new XmlDocument();
 			try
@@ -80,8 +81,8 @@ namespace C1.Win.NormeRel.Internal
 						}
 						if (!string.IsNullOrEmpty(str))
 						{
-							// Add throws on a tag name already in the dictionary, including one
-							// left from an earlier parse. The catch below then ends parsing of the
+							// Add throws on a tag name repeated in the XML. The catch below then
+							// ends parsing of the
 							// remaining glyphs.
 							info.Add(elem.InnerText.ToLowerInvariant(), str);
 						}
