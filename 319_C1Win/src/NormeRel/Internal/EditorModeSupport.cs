@@ -170,7 +170,7 @@ namespace C1.Win.NormeRel.Internal
                    ? Uri.IsFile
                          ? Uri.LocalPath
                          : Uri.ToString()
-                   : Uri.ToString();
+                   : string.Empty;
       }
     }
 
@@ -971,7 +971,12 @@ namespace C1.Win.NormeRel.Internal
       {
         IHTMLDOMNode head = _head as IHTMLDOMNode;
         // delete all child nodes
+        List<IHTMLDOMNode> oldChildren = new List<IHTMLDOMNode>();
         foreach (IHTMLDOMNode node in head.childNodes)
+        {
+          oldChildren.Add(node);
+        }
+        foreach (IHTMLDOMNode node in oldChildren)
         {
           head.removeChild(node);
         }
