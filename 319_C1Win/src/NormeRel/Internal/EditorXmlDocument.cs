@@ -231,7 +231,7 @@ namespace C1.Win.NormeRel.Internal
 
 				if (currenHead == null && head != null)
 				{
-					this._xmlDocument.DocumentElement.PrependChild(head);
+					this._xmlDocument.DocumentElement.PrependChild(head.CloneNode(true));
 					return;
 				}
 
