@@ -20,9 +20,22 @@ namespace C1.Win.NormeRel.Internal
 			{
 				using (System.IO.FileStream fs = System.IO.File.Open(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
 				{
+					int signature = fs.ReadByte();
 					// skip SWF header
 					fs.Seek(8, System.IO.SeekOrigin.Begin);
-					fs.Read(buffer, 0, 17);
+					if (signature == 'C')
+					{
+						// the body is a zlib stream: skip its 2-byte header and inflate
+						fs.Seek(2, System.IO.SeekOrigin.Current);
+						using (System.IO.Compression.DeflateStream ds = new System.IO.Compression.DeflateStream(fs, System.IO.Compression.CompressionMode.Decompress, true))
+						{
+							int n = 0, r;
+							while (n < 17 && (r = ds.Read(buffer, n, 17 - n)) > 0)
+								n += r;
+						}
+					}
+					else
+						fs.Read(buffer, 0, 17);
 				}
 				Calculate(buffer);
 			}
