@@ -886,7 +886,7 @@ namespace C1.Win.NormeRel.Internal
 					if ( eventObj.ShiftKey )
 					{
 						// Shift pressed - it may be rectangular selection of table cells
-						IHTMLTableCell tableCell2 = eventObj.SrcElement as IHTMLTableCell;
+						IHTMLTableCell tableCell2 = GetTableCellFromCell( eventObj.SrcElement ) as IHTMLTableCell;
 
 						_mouseSelection.Clear();
 
@@ -895,6 +895,11 @@ namespace C1.Win.NormeRel.Internal
 						if ( _mouseSelection.FirstCell != null && tableCell2 != null )
 						{
 							_mouseSelection.SelectRectRange( _mouseSelection.FirstCell, tableCell2 );
+						}
+
+						if ( tableCell2 != null && ( object )tableCell2 != ( object )eventObj.SrcElement )
+						{
+							Common.ReleaseComObject( tableCell2 );
 						}
 					}
 					else if ( eventObj.CtrlKey )
