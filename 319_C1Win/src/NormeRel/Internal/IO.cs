@@ -280,7 +280,8 @@ namespace C1.Win.NormeRel.Internal
 					}
 					else if(Path.IsPathRooted(path))
 						normalized = normalized.Substring(2);
-					else if(Environment.CurrentDirectory.Length < normalized.Length)
+					else if(Environment.CurrentDirectory.Length < normalized.Length &&
+						normalized.StartsWith(Environment.CurrentDirectory.EndsWith("\\") ? Environment.CurrentDirectory : Environment.CurrentDirectory + "\\", StringComparison.OrdinalIgnoreCase))
 						normalized = normalized.Substring(Environment.CurrentDirectory.Length  + 
 							(Environment.CurrentDirectory.EndsWith("\\") ? 0 : 1));
 					else
