@@ -533,16 +533,14 @@ namespace C1.Win.NormeRel.Internal
 		#endregion
 
 		/// <summary>
-		/// Forces Active back on to rebuild the widths and CSS. The old behavior is not removed
-		/// here and the saved CSS is replaced by the current CSS, which still has the previous
-		/// marker rules.
+		/// Turns Active off and back on to rebuild the widths and CSS. The old behavior is removed
+		/// and the saved CSS is restored before the marker rules are added again.
 		/// </summary>
 		internal void Refresh()
 		{
 			if (Active)
 			{
-				_active = false;
-				_behaviorCookie = 0;
+				Active = false;
 				Active = true;
 			}
 		}
