@@ -151,11 +151,16 @@ namespace C1.Win.NormeRel.Internal
 				{
 					double doubleValue;
 					// The fallback handles a bare number, so "1.5" gives 1.5 in defaultUnitType.
-					// It parses with the current culture.
-					if ((flag = double.TryParse(cssValue, out doubleValue)) == true)
+					// It parses with the invariant culture, matching the dot that ToString writes.
+					if ((flag = double.TryParse(cssValue, NumberStyles.Float, CultureInfo.InvariantCulture, out doubleValue)) == true)
 					{
 						val = doubleValue;
 						unitType = defaultUnitType;
+					}
+					else if ((flag = TryParseFractionalLength(cssValue, out doubleValue, out unitString)) == true)
+					{
+						val = doubleValue;
+						unitType = (StyleUnitType)(unitString == "%" ? StyleUnitType.Percentage : Enum.Parse(typeof(StyleUnitType), unitString, true));
 					}
 				}
 
@@ -170,6 +175,22 @@ namespace C1.Win.NormeRel.Internal
 
 			number = null;
 			return false;
+		}
+
+		private static bool TryParseFractionalLength(string cssValue, out double value, out string unit)
+		{
+			value = 0;
+			unit = null;
+			if (cssValue == null)
+				return false;
+			string s = cssValue.Trim();
+			int i = s.Length;
+			while (i > 0 && (char.IsLetter(s[i - 1]) || s[i - 1] == '%'))
+				i--;
+			if (i == 0 || i == s.Length)
+				return false;
+			unit = s.Substring(i);
+			return double.TryParse(s.Substring(0, i), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 		}
 
 		/// <summary>
