@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
+using System.Collections.Generic;
 
 namespace C1.Win.NormeRel.Internal
 {
@@ -123,14 +124,24 @@ namespace C1.Win.NormeRel.Internal
                 HTML.IHTMLElementCollection coll = body.all as HTML.IHTMLElementCollection;
                 if (coll != null)
                 {
+                    List<HTML.IHTMLElement> toRemove = new List<HTML.IHTMLElement>();
                     foreach (HTML.IHTMLElement element in coll)
                     {
                         if (CommentSupport.IsCommentOrMarkerElement(element))
-                            Common.RemoveHTMLElement(element);
+                        {
+                            toRemove.Add(element);
+                            continue;
+                        }
 
                         // Each element's COM reference is released whether or not the element was
                         // removed.
                         Common.ReleaseComObject(element);
+                    }
+
+                    for (int i = toRemove.Count - 1; i >= 0; i--)
+                    {
+                        Common.RemoveHTMLElement(toRemove[i]);
+                        Common.ReleaseComObject(toRemove[i]);
                     }
 
                     Common.ReleaseComObject(coll);
