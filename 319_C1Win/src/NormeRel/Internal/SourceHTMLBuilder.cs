@@ -50,6 +50,7 @@ namespace C1.Win.NormeRel.Internal
         {
             _designSelection = designSelection;
             _sourceSelection = sourceSelection;
+            _actualOffset = 0;
             _emitTextWithoutProcess = false;
             if (document.DocumentElement == null)
             {
