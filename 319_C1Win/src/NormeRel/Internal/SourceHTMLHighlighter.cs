@@ -1100,11 +1100,15 @@ namespace C1.Win.NormeRel.Internal
 			_comResult = ptrEnd.CurrentScope(out parent);
 			if (IsTag(parent, TAG_SPAN))
 			{
-				ptrTemp.MoveAdjacentToElement(parent, _ELEMENT_ADJACENCY.ELEM_ADJ_AfterEnd);
-				ptrStart.IsRightOfOrEqualTo(ptrTemp, out checkEnd);
+				ptrTemp.MoveAdjacentToElement(parent, _ELEMENT_ADJACENCY.ELEM_ADJ_AfterBegin);
+				ptrEnd.IsRightOfOrEqualTo(ptrTemp, out checkEnd);
 				if (checkEnd)
 				{
 					ptrEnd.MoveAdjacentToElement(parent, _ELEMENT_ADJACENCY.ELEM_ADJ_BeforeBegin);
+					bool inverted;
+					ptrEnd.IsLeftOf(ptrStart, out inverted);
+					if (inverted)
+						_comResult = ptrEnd.MoveToPointer(ptrStart);
 				}
 			}
 
