@@ -10,7 +10,7 @@ namespace C1.Win.NormeRel.Internal
 		#region css length parser
 
 		static readonly Regex CssLengthFormatRegex = new Regex(
-			@"(?<css_length>(?<number>[-]?\d{1,3})(?<unit_identifier>em|ex|px|in|cm|mm|pt|pc|%))", 
+			@"(?<css_length>(?<![\d.])(?<number>[-]?\d+)(?<unit_identifier>em|ex|px|in|cm|mm|pt|pc|%))", 
 			  RegexOptions.Compiled | RegexOptions.CultureInvariant | RegexOptions.IgnoreCase);
 
 		/// <returns>true if a length with a number and a unit identifier was parsed.</returns>
@@ -24,9 +24,8 @@ namespace C1.Win.NormeRel.Internal
 			unitIdentifier = null;
 
 			bool ret = false;
-			// Match finds the first length anywhere in the text, so "width:12px" or "1234px" (read
-			// as "234px") also parse. Only one to three digits are taken, so the number always
-			// fits in an int.
+			// Match finds the first length anywhere in the text, so "width:12px" also parses.
+			// A number with a fractional part, or one too large for an int, is not parsed.
 			Match match = CssLengthFormatRegex.Match(text);
 			if (match != null && match.Success && match.Groups["css_length"].Success &&
 				match.Groups["number"].Success && match.Groups["unit_identifier"].Success && 
