@@ -260,16 +260,17 @@ namespace C1.Win.NormeRel.Internal
 		public void DeleteRow(int rowIndex)
 		{
 			TableRow row = Row(rowIndex);
-			// The index moves by whole spans so each spanning cell has its RowSpan reduced once.
-			// For a real cell with colspan 3, the step is 2, landing on its last dummy, which
-			// points at the same node and is skipped on the following step.
-			for (int index = 0; index < row.Count; )
+			// Every entry is visited, since a cell's dummies need not follow it directly (another
+			// cell's dummy can sit between them), and each spanning cell has its RowSpan reduced once.
+			List<XmlNode> reduced = new List<XmlNode>();
+			for (int index = 0; index < row.Count; index++)
 			{
 				TableCell cell = row[index];
-				if (cell.RowSpan > 1)
+				if (cell.RowSpan > 1 && !reduced.Contains(cell.Node))
+				{
+					reduced.Add(cell.Node);
 					cell.RowSpan -= 1;
-				int colSpan = cell.ColSpan;
-				index += cell.IsDummy || colSpan == 1 ? colSpan : colSpan - 1;
+				}
 			}
 
 			row.RemoveFromXml();
@@ -505,7 +506,8 @@ namespace C1.Win.NormeRel.Internal
 
 		/// <summary>
 		/// Trims or extends the col definitions so their total span equals colCount. Example: spans
-		/// 2 and 3 with colCount 4 leave the second col at span 2 and drop every later sibling.
+		/// 2 and 3 with colCount 4 leave the second col at span 2 and drop every later col in the
+		/// same parent.
 		/// </summary>
 		private void FixColumnDefinition(int colCount)
 		{
@@ -526,7 +528,9 @@ namespace C1.Win.NormeRel.Internal
 			    if (newSpan != span)
 			        node.SetAttribute("span", newSpan == 1 ? "" : newSpan.ToString());
 
-                for( ; node.NextSibling != null; node.ParentNode.RemoveChild(node.NextSibling)) {}
+                for (int j = i + 1; j < nodes.Count; j++)
+                    if (nodes[j].ParentNode == node.ParentNode)
+                        node.ParentNode.RemoveChild(nodes[j]);
 
 			    break;
 			}
@@ -627,6 +631,7 @@ namespace C1.Win.NormeRel.Internal
 					if (IsSpanedRec(row, idx, cell))
 					{
 						idx++;
+						i--;
 						continue;
 					}
 
