@@ -68,6 +68,11 @@ namespace C1.Win.NormeRel.Internal
 
                     _owner.Row(rowIndex)
                         .Insert(before ? columnIndex : columnIndex + 1, newCell);
+                    for (int index = rowIndex + 1; index < rowIndex + rowSpan && index < _owner.RowCount; index++)
+                    {
+                        _owner.Row(index)
+                            .Insert(before ? columnIndex : columnIndex + 1, new DummyTableCell(newCell));
+                    }
                 }
                 else if (cell.IsNull)
                 {
