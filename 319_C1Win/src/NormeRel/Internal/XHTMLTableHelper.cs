@@ -452,7 +452,7 @@ namespace C1.Win.NormeRel.Internal
 						_table.InsertColumn(_rightColumn, false);
 						break;
 					case TableAction.Merge:
-						cellForSelection = _firstNode;
+						cellForSelection = _table[_firstRow, _leftColumn].Node;
 						_table.MergeCells(_firstRow, _leftColumn, _lastRow, _rightColumn);
 						break;
 					case TableAction.Split:
@@ -581,7 +581,7 @@ namespace C1.Win.NormeRel.Internal
 		//-----------------------------------------------------------------------
 		public void ClearFormat()
 		{
-			if (_table == null)
+			if (_table == null || !_showCellSel)
 			{
 				return;
 			}
