@@ -179,7 +179,7 @@ namespace C1.Win.NormeRel.Internal
                         case CreateElementMethod.LeftInside:
                             return "afterBegin";
                         case CreateElementMethod.RightInside:
-                            return "beforeBegin";
+                            return "beforeEnd";
                         case CreateElementMethod.LeftNeighbour:
                             return "beforeBegin";
                         case CreateElementMethod.RightNeighbour:
