@@ -335,10 +335,11 @@ namespace C1.Win.NormeRel
                 if (this.bh != value)
                 {
                     this.bh = value;
-                    // Both views receive the new state. They must already exist when the value
-                    // changes.
-                    this.b0.ReadOnly = this.bh;
-                    this.bo.ReadOnly = this.bh;
+                    // Each view that already exists receives the new state.
+                    if (this.b0 != null)
+                        this.b0.ReadOnly = this.bh;
+                    if (this.bo != null)
+                        this.bo.ReadOnly = this.bh;
                 }
             }
         }
