@@ -497,7 +497,7 @@ namespace C1.Win.NormeRel
 				// Every offset at or after the insertion point moves by the length of the inserted
 				// cell markup. EndFragment, EndSelection and EndHTML are all shifted by this
 				// amount.
-				int changedLen = outerHTML.Length;
+				int changedLen = Encoding.UTF8.GetByteCount(outerHTML);
 
 				string endFragment = string.Format("{0:s}:{1:000000000}", SCRIPTFRAGMENT_ENDFRAGMENT, _endFragment);
 				string endSelection = string.Format("{0:s}:{1:000000000}", SCRIPTFRAGMENT_ENDSELECTION, _endSelection);
