@@ -673,7 +673,7 @@ namespace C1.Win.NormeRel {
             string currentTitle = titleElement.InnerText ?? string.Empty;
             //next line removes an extra number that is added, need for comparison
             if (currentTitle.EndsWith(" 1")) currentTitle = currentTitle.Substring(0, currentTitle.Length - 2);
-            if (string.Equals(currentTitle, this.DefaultTitle)) return;
+            if (!string.Equals(currentTitle, this.DefaultTitle)) return;
 
             this.BeginTransaction(C1.Win.NormeRel.Internal.StringResources.sTransactionDefaultName);
             try {
