@@ -57,7 +57,7 @@ namespace C1.Win.NormeRel
 		/// </summary>
 		private const string PAGE_TEMPLATE = "<html><head><title>{0}</title></head><body><p>&nbsp;</p></body></html>";
 		private string _sourceText = "";
-		private const char NBSP = '\0';
+		private const char NBSP = '\u00A0';
 		/// <summary>
 		/// U+00A0, the no-break space that the &amp;nbsp; entities in the templates stand for.
 		/// </summary>
