@@ -68,7 +68,7 @@ namespace C1.Win.NormeRel
 				// Any Ctrl+Tab, with or without Shift, is forwarded to the parent form as a Tab
 				// keydown so focus can leave the control.
 				bool isCtrlShiftTab = pIEventObj.CtrlKey && !pIEventObj.AltKey && pIEventObj.EventType == "keydown" && pIEventObj.keyCode == 9;
-				bool isShiftTab = pIEventObj.ShiftKey && !pIEventObj.AltKey && pIEventObj.EventType == "keydown" && pIEventObj.keyCode == 9;
+				bool isShiftTab = pIEventObj.ShiftKey && !pIEventObj.CtrlKey && !pIEventObj.AltKey && pIEventObj.EventType == "keydown" && pIEventObj.keyCode == 9;
 				// Backspace is swallowed for any event type and modifier; it is not limited to
 				// keydown.
 				bool isBackSpace = pIEventObj.keyCode == 8;
