@@ -1119,7 +1119,7 @@ namespace C1.Win.NormeRel {
       _end = new C1TextPointer(_editor, isLastText ? lastChild : node,
         isLastText ? lastChild.Value.Length : 0,
         isLastText ? null : lastChild != null ? lastChild : node,
-        isFirstText ? null : node);
+        isLastText ? null : node);
     }
 
     /// <summary>
