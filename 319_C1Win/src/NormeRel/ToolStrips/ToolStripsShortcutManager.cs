@@ -65,9 +65,8 @@ namespace C1.Win.NormeRel.ToolStrips
 			Add( Modifiers.Control, Keys.A, CommandButton.SelectAll );
 
 			Add( Modifiers.Control, Keys.C, CommandButton.Copy );
-			// The same key combination is also listed for Paste below. TestKeystroke reports true
-			// for both commands.
-			Add( Modifiers.ControlShift, Keys.Insert, CommandButton.Copy );
+			// Ctrl+Insert is the alternative Copy shortcut; Paste uses Ctrl+Shift+Insert below.
+			Add( Modifiers.Control, Keys.Insert, CommandButton.Copy );
 			Add( Modifiers.Control, Keys.X, CommandButton.Cut );
 			Add( Modifiers.Control, Keys.Delete, CommandButton.Cut );
 			Add( Modifiers.Control, Keys.V, CommandButton.Paste );
