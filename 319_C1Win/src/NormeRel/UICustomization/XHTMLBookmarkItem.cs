@@ -344,7 +344,7 @@ namespace C1.Win.NormeRel.UICustomization
         #region Internal
 
         /// <summary>
-        /// Selects the entry after the first one that follows currentBookmark. If the list ends
+        /// Selects the first live entry that follows currentBookmark. If the list ends
         /// first, it selects the last live bookmark seen before currentBookmark. Nothing here
         /// clears other selections.
         /// </summary>
@@ -354,12 +354,12 @@ namespace C1.Win.NormeRel.UICustomization
             bool isBookmarkFound = false;
             foreach (Bookmark bookmark in Bookmarks)
             {
-                if (isBookmarkFound)
+                if (isBookmarkFound && !bookmark.IsRemoved)
                 {
                     bookmark.SetSelected(true);
                     return;
                 }
-                else if (currentBookmark == prevBookmark)
+                else if (currentBookmark == bookmark)
                 {
                     isBookmarkFound = true;
                 }
