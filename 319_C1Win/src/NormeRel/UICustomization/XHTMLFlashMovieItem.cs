@@ -150,7 +150,7 @@ namespace C1.Win.NormeRel.UICustomization
             // A movie wrapped in a paragraph is edited through its inner object element.
             if (_sourceNode.Name.Equals(HTMLTag.P))
             {
-                _sourceNode = _sourceNode.SelectSingleNode(HTMLTag.Object);
+                _sourceNode = _sourceNode.SelectSingleNode("child::*[local-name()='" + HTMLTag.Object + "']");
             }
 
             XmlAttributeCollection srcAttributes = _sourceNode.Attributes;
