@@ -99,8 +99,16 @@ namespace C1.Win.NormeRel.UICustomization
             WriteAttribute("title", Title, String.IsNullOrEmpty(Title));
             WriteAttribute("accesskey", AccessKey, String.IsNullOrEmpty(AccessKey));
             WriteAttribute("tabindex", TabIndex.ToString(), TabIndex == 0);
-            WriteAttribute("target", _target, String.IsNullOrEmpty(_target));
-            WriteAttribute("rel", _tmpRel, String.IsNullOrEmpty(_tmpRel));
+            if (_editor.XhtmlType == XhtmlType.Xhtml10Strict && !String.IsNullOrEmpty(_target))
+            {
+                WriteAttribute("target", _target, true);
+                WriteAttribute("rel", CstRelBase + _target, false);
+            }
+            else
+            {
+                WriteAttribute("target", _target, String.IsNullOrEmpty(_target));
+                WriteAttribute("rel", _tmpRel, String.IsNullOrEmpty(_tmpRel));
+            }
 
             // text content
             if (IsEmpty)
