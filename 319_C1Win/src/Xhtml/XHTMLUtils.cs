@@ -277,8 +277,7 @@ namespace C1.Win.Xhtml
             try
             {
                 sr = new StreamReader(fileName, encoding);
-                // Any failure during loading is swallowed, so the caller may get an empty or
-                // partly filled document with no error.
+                // Any failure during loading is passed on to the caller.
                 doc.Load(sr);
 
                 sr.Close();
@@ -286,6 +285,7 @@ namespace C1.Win.Xhtml
             }
             catch
             {
+                throw;
             }
             finally
             {
