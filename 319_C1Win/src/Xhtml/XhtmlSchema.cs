@@ -818,7 +818,7 @@ namespace C1.Win.Xhtml
 				if (done)
 				{
 					_ids[nextId] = element;
-					if (num > 1)
+					if (nextId != id)
 					{
 						element.SetAttribute("id", nextId);
 					}
@@ -1115,7 +1115,7 @@ namespace C1.Win.Xhtml
 
 		private void CheckChildNodes(XmlElement element, int level, List<XmlNode> parentNodesToCheck)
 		{
-			foreach (XmlNode child in element.ChildNodes)
+			foreach (XmlNode child in XmlNodeHelper.GetChildrenArray(element))
 			{
 				CheckNode(child, level+1, parentNodesToCheck);
 			}
@@ -2049,7 +2049,7 @@ namespace C1.Win.Xhtml
 				"selected",
 				new string[]{"selected"});
 			Attribute attrSpan = new Attribute("span",
-				Attribute.Type.ENUM, 
+				Attribute.Type.CDATA, 
 				Attribute.Default.Implied, 
 				"1",
 				null);
