@@ -78,7 +78,7 @@ namespace C1.Silverlight.FlexGrid
                 StringBuilder sb = new StringBuilder();
                 if (saveRowHeaders)
                 {
-                    SaveRowHtml(sb, RowHeaders, i, options, "td");
+                    SaveRowHtml(sb, BottomLeftCells, i, options, "td");
                 }
                 SaveRowHtml(sb, ColumnFooters, i, options, "td");
                 if (sb.Length > 0)
