@@ -867,6 +867,15 @@ namespace C1.Win.CalviNix
             }
             else
             {
+                CalviNix cmdOld = GetCalviNix(control);
+                if (cmdOld != null && !DesignMode)
+                {
+                    eventInfo.RemoveEventHandler(control, new System.EventHandler(OnExtenderEvent));
+
+                    cmdOld.VisibleChanged -= new System.EventHandler(OnCommandVisibleChanged);
+                    cmdOld.EnabledChanged -= new System.EventHandler(OnCommandEnabledChanged);
+                    cmdOld.CheckedChanged -= new CheckedChangedEventHandler(OnCommandCheckedChanged);
+                }
                 _extenderCommands[control] = value;
                 if (!DesignMode)
                 {
@@ -1570,11 +1579,11 @@ namespace C1.Win.CalviNix
             if (holder == null || holder.Owner == null)
                 return;
 
-            System.Windows.Forms.Form form = holder.Owner as System.Windows.Forms.Form;
+            System.Windows.Forms.Control form = holder.Owner;
             if (restore)
                 result.RestoreOriginalLinks(true);
 
-            if (result.RegisterMergeSource(links1) || result.RegisterMergeSource(links2))
+            if (result.RegisterMergeSource(links1) | result.RegisterMergeSource(links2))
             {
                 form.SuspendLayout();
                 result.BeginUpdate();
