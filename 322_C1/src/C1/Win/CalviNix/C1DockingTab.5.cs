@@ -226,8 +226,9 @@ namespace C1.Win.CalviNix
         private int ValidateVisibleTabIndex(int i)
         {
             // The number of passes is bounded by _pages.Count, so the search always ends. Once it
-            // turns back from the end it tests the last two indexes in turn, so it may give up and
-            // return -1 even when an earlier tab is visible.
+            // turns back from the end it continues below the starting index, so every index is
+            // tested once.
+            int start = -1;
             for (int count = 0; count < _pages.Count; count++)
             {
                 // Out-of-range input is clamped first: values below -1 become -1, and values past
@@ -244,14 +245,21 @@ namespace C1.Win.CalviNix
                 if (i == -1)
                     return i;
 
+                if (start == -1)
+                    start = i;
+
                 if (_pages[i].TabVisible)
                 {
                     return i;
                 }
 
-                if (i + 1 < _pages.Count)
+                if (i >= start && i + 1 < _pages.Count)
                 {
                     i++;
+                }
+                else if (i >= start)
+                {
+                    i = start - 1;
                 }
                 else
                 {
