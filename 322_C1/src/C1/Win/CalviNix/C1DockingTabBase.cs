@@ -1213,8 +1213,8 @@ namespace C1.Win.CalviNix
 						if(srcDel != null)
 						{
 							// Handlers without a target, such as static ones, are skipped; a
-							// target that is not a Component causes an invalid cast.
-							System.ComponentModel.Component comp = (System.ComponentModel.Component)srcDel.Handler.Target;
+							// target that is not a Component is skipped as well.
+							System.ComponentModel.Component comp = srcDel.Handler.Target as System.ComponentModel.Component;
 							if(comp != null)
 							{
 								System.Reflection.MethodInfo setToolTipMethod = FindToolTipMethod(comp, "SetToolTip", new Type[] { typeof(Control), typeof(string) });
