@@ -1841,8 +1841,10 @@ namespace C1.Win.CalviNix
 				VisualStyle visualStyle = this._themeProxy.GetEnum<VisualStyle>("CalviNix\\C1MainMenu\\VisualStyle", VisualStyle.Custom);
 				if (visualStyle == VisualStyle.System)
 				{
-					_useThemes = true;
+					ThemeReader themeProxy = this._themeProxy;
 					this.VisualStyle = VisualStyle.Custom;
+					this._themeProxy = themeProxy;
+					_useThemes = true;
 	                if (this._themeProxy.HasValue("CalviNix\\C1MainMenu\\Font"))
 	                {
 	                    // The themed font is remembered so it can later be told apart from a font
