@@ -4064,12 +4064,14 @@ namespace C1.Win.CalviNix
 
 		/// <summary>
 		/// Walks at most Panels.Count steps from index to find a panel whose button is visible. It
-		/// moves forward and steps back only at the last slot, so it can bounce between the last
-		/// two panels. It returns -1 on an empty collection, for an index below zero, or when no
+		/// moves forward and, after the last slot, continues backward from the panel before the
+		/// starting one. It returns -1 on an empty collection, for an index below zero, or when no
 		/// button is visible within the step budget.
 		/// </summary>
 		private int GetClosestVisiblePanelIndex(int index)
 		{
+			int start = Math.Min(index, _panels.Count - 1);
+			bool back = false;
 			for (int i = 0; i < _panels.Count; i++)
 			{
 				if (index < -1)
@@ -4083,8 +4085,13 @@ namespace C1.Win.CalviNix
 				if (_panels[index].Button.Visible)
 					return index;
 
-				if (index + 1 < _panels.Count)
+				if (!back && index + 1 < _panels.Count)
 					index++;
+				else if (!back)
+				{
+					back = true;
+					index = start - 1;
+				}
 				else
 					index--;
 			}
