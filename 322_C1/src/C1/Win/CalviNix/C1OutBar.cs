@@ -510,7 +510,7 @@ namespace C1.Win.CalviNix
 				// Animation needs a valid previous page. It is skipped in the designer and on
 				// semi-transparent forms, because DoAnimate is false there.
 				bool doAnimate = this.DoAnimate && !this.DesignMode && ( index != oldIndex ) &&
-					( oldIndex >= 0 && oldIndex < m_Pages.Count );
+					( oldIndex >= 0 && oldIndex < m_Pages.Count ) && this.Parent != null;
 
 				C1OutPage oldPage = null;
 
