@@ -719,7 +719,7 @@ namespace C1.Win.CalviNix
         /// <seealso cref="C1TopicBarHitTestInfo"/>
 		public C1TopicBarHitTestInfo HitTest(Point p)
 		{
-			if (!Bounds.Contains(p))
+			if (!ClientRectangle.Contains(p))
 				return new C1TopicBarHitTestInfo(C1TopicBarHitTestTypeEnum.None, null, null);
 			// AutoScrollPosition is negative when the bar is scrolled, so this moves the point
 			// into content coordinates. For example, when scrolled down 40 pixels, a y of 10
