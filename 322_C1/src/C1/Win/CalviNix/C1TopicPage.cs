@@ -294,9 +294,9 @@ namespace C1.Win.CalviNix
 				if (_imageIndex == value)
 					return;
 				_imageIndex = value;
-				// Only the title strip is repainted; the image changes the caption's top margin
-				// and text offset, which are recomputed from HasImage on demand.
-				this.InvalidateBounds();
+				// The image changes the caption's top margin and text offset, so the layout is
+				// refreshed and the bar repainted.
+				RefreshState(false, false);
 			}
 		}
 
@@ -778,7 +778,7 @@ namespace C1.Win.CalviNix
 			if (!this.Collapsed)
 			{
 				foreach (C1TopicLink link in this.Links)
-					res = res || link.HandleMouseMove(e);
+					res = link.HandleMouseMove(e) || res;
 			}
 			return res;
 		}
