@@ -164,12 +164,13 @@ namespace C1.Win.CalviNix
 		{
 			// Every item is checked before any item is stored. A non-command throws partway
 			// through, and the items checked before it already have their owner changed. A
-			// duplicate makes the method return, so none of the collection is added.
+			// duplicate is skipped, and the other items of the collection are still added.
+			ArrayList accepted = new ArrayList();
 			foreach (object o in c)
-				if (!CheckAdd(o))
-					return;
+				if (CheckAdd(o))
+					accepted.Add(o);
 
-			base.AddRange(c);
+			base.AddRange(accepted);
 		}
 
 		/// <summary>
@@ -191,13 +192,14 @@ namespace C1.Win.CalviNix
 		/// <param name="c">The ICollection whose elements should be inserted into the ArrayList.</param>
 		public override void InsertRange(int index, ICollection c)
 		{
-			// Same pre-check as AddRange: one duplicate cancels the whole insert, but the
-			// ownership changes already made by CheckAdd are kept.
+			// Same pre-check as AddRange: a duplicate is skipped, and the other items of the
+			// collection are still inserted.
+			ArrayList accepted = new ArrayList();
 			foreach (object o in c)
-				if (!CheckAdd(o))
-					return;
+				if (CheckAdd(o))
+					accepted.Add(o);
 
-			base.InsertRange (index, c);
+			base.InsertRange (index, accepted);
 		}
 
 		/// <summary>
