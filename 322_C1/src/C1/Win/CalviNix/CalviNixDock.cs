@@ -1112,14 +1112,14 @@ namespace C1.Win.CalviNix {
 			}
 						
 			// Bring specified secondary dock to top
-			this.Parent.Controls.Add(commandDockAutoNew);
+			secondaryParent.Controls.Add(commandDockAutoNew);
 			// The new side dock is brought to the front before the fill docks. WinForms lays out
 			// front-most controls last, so the new dock becomes the innermost side dock and the
 			// fill docks still take the remaining space.
 			commandDockAutoNew.BringToFront();
 		
 			// Bring all fill CalviNixDocks in this group (current and top level) to top
-			this.BringFillDocksToTop(this.Parent);
+			this.BringFillDocksToTop(secondaryParent);
 			return commandDockAutoNew;
 		}
 		
