@@ -586,10 +586,9 @@ namespace C1.Win.CalviNix
 		/// <param name="e"></param>
 		protected virtual void OnForeColorChanged(EventArgs e)
 		{
-			// ForeColor is compared with the Control default rather than with Empty, so a reset,
-			// which gives a non-default color from the descriptor, can still switch the style to
-			// Custom.
-			if (this.ForeColor != Control.DefaultForeColor)
+			// Only the menu's own ForeColor switches the style to Custom; a reset, which gives the
+			// color from the descriptor, does not.
+			if (ShouldSerializeForeColor())
 				this.VisualStyle = VisualStyle.Custom;
 
 			if (m_foreColorEvent != null)
