@@ -112,6 +112,11 @@ namespace C1.Win.CalviNix.Design
 				CalviNixHolder holder = DesignHelper.GetOrCreateCommandHolder(link, true);
 				if (null != holder)
 				{
+					this.cmbCommand.Items.Add( new ExistingCommandItem(null) );
+					if (CalviNix.Empty == link.Command)
+					{
+						this.cmbCommand.SelectedIndex = 0;
+					}
 					foreach(CalviNix c in holder.Commands)
 					{
 						this.cmbCommand.Items.Add( new ExistingCommandItem(c) );
@@ -152,8 +157,7 @@ namespace C1.Win.CalviNix.Design
 			this.chkDelimiter.Checked = (bool)GetValue("Delimiter");
 			this.chkNewColumn.Checked = (bool)GetValue("NewColumn");
 			this.chkOwnerDraw.Checked = (bool)GetValue("OwnerDraw");
-			// Throws if MergeOrder lies outside the up-down's Minimum and Maximum, which keep
-			// their default range here.
+			// The up-down's Minimum and Maximum span the whole int range, so any MergeOrder fits.
 			this.nudMergeOrder.Value = (int)GetValue("MergeOrder");
 			this.InitComboBox("MergeType", this.cmbMergeType);
 			this.InitComboBox("ButtonLook", this.cmbButtonLook);
@@ -510,6 +514,8 @@ namespace C1.Win.CalviNix.Design
 			// nudMergeOrder
 			// 
 			this.nudMergeOrder.Location = new System.Drawing.Point(328, 20);
+			this.nudMergeOrder.Minimum = int.MinValue;
+			this.nudMergeOrder.Maximum = int.MaxValue;
 			this.nudMergeOrder.Name = "m_nudMergeOrder";
 			this.nudMergeOrder.Size = new System.Drawing.Size(60, 21);
 			this.nudMergeOrder.TabIndex = 5;
