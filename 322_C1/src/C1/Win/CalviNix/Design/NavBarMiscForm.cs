@@ -73,8 +73,9 @@ namespace C1.Win.CalviNix.Design
 
 			chkLocked.Checked = (bool)GetValue("Locked");
 
-            // This spinner keeps the default 0..100 range, so an index of -1 or above 100 throws.
+            // This spinner accepts down to -1 (no default button) and up to the default 100.
             // The two stack spinners accept down to -1 and up to the default 100.
+            nudDefaultButtonIndex.Minimum = -1;
             nudDefaultButtonIndex.Value = (int)GetValue("DefaultButtonIndex");
             nudMaxStackButtons.Value = (int)GetValue("MaxStackButtons");
             nudStackButtonCount.Value = (int)GetValue("StackButtonCount");
