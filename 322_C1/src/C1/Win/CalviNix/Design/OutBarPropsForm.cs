@@ -217,7 +217,8 @@ namespace C1.Win.CalviNix.Design
 			// SelectedItem is null or a string when nothing matched or the error entry is picked,
 			// so i can be null here.
 			ImageListItem i = m_cmbImageList.SelectedItem as ImageListItem;
-			SetValue("ImageList", i.List);
+			if (i != null)
+				SetValue("ImageList", i.List);
 		}
 
 		private void m_cmbVisualStyle_SelectedIndexChanged(object sender, EventArgs e)
