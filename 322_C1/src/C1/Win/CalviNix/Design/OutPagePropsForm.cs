@@ -268,6 +268,9 @@ namespace C1.Win.CalviNix.Design
 		private void nudPadding_All_ValueChanged(object sender, System.EventArgs e)
 		{
 			// Sets all four sides to the same value. Entering 4 gives 4,4,4,4.
+			// -1 only shows that the sides differ, so it is not written.
+			if (nudPadding_All.Value < 0)
+				return;
 			Padding p = new Padding((int)nudPadding_All.Value);
 			SetValue("Padding", p);
 		}
