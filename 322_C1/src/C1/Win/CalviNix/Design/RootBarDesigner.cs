@@ -929,7 +929,8 @@ namespace C1.Win.CalviNix.Design
           _componentChangeService.OnComponentChanging(this.Component, null);
           // The source bar is notified as well, because a move can take the link out of another
           // bar.
-          _componentChangeService.OnComponentChanging(((IC1StyledControl)s_sourceLink.Bar).Control, null);
+          Control sourceBarControl = ((IC1StyledControl)s_sourceLink.Bar).Control;
+          _componentChangeService.OnComponentChanging(sourceBarControl, null);
           _componentChangeService.OnComponentChanging(s_sourceLink, null);
 
           // The index is read before RemoveSelection clears s_overLink; -1 means append.
@@ -947,7 +948,7 @@ namespace C1.Win.CalviNix.Design
           }
 
           _componentChangeService.OnComponentChanged(s_sourceLink, null, null, null);
-          _componentChangeService.OnComponentChanged(((IC1StyledControl)s_sourceLink.Bar).Control, null, null, null);
+          _componentChangeService.OnComponentChanged(sourceBarControl, null, null, null);
           _componentChangeService.OnComponentChanged(this.Component, null, null, null);
           t.Commit();
         }
