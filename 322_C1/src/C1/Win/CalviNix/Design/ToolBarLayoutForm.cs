@@ -109,8 +109,8 @@ namespace C1.Win.CalviNix.Design
 			chkButtonLookEnforceHorz.Checked = (bool)GetValue("ButtonLookEnforceHorz");
 			chkButtonLookEnforceVert.Checked = (bool)GetValue("ButtonLookEnforceVert");
 			// nudMinButtonSize has a Minimum of 16, and NumericUpDown throws
-			// ArgumentOutOfRangeException for a value outside its range. The same applies to
-			// nudButtonWidth, which keeps the default Maximum of 100.
+			// ArgumentOutOfRangeException for a value outside its range. Both spin boxes have
+			// a Maximum of int.MaxValue.
 			nudMinButtonSize.Value = (int)GetValue("MinButtonSize");
 			// This write fires nudButtonWidth_ValueChanged, which runs the snap logic and updates
 			// _oldWidth.
@@ -360,6 +360,7 @@ namespace C1.Win.CalviNix.Design
 			// nudMinButtonSize
 			// 
 			this.nudMinButtonSize.Location = new System.Drawing.Point(388, 20);
+			this.nudMinButtonSize.Maximum = int.MaxValue;
 			this.nudMinButtonSize.Minimum = new decimal(new int[] {16, 0, 0, 0});
 			this.nudMinButtonSize.Name = "m_nudMinButtonSize";
 			this.nudMinButtonSize.Size = new System.Drawing.Size(60, 21);
@@ -371,6 +372,7 @@ namespace C1.Win.CalviNix.Design
 			// nudButtonWidth
 			// 
 			this.nudButtonWidth.Location = new System.Drawing.Point(97, 47);
+			this.nudButtonWidth.Maximum = int.MaxValue;
 			this.nudButtonWidth.Name = "m_nudButtonWidth";
 			this.nudButtonWidth.Size = new System.Drawing.Size(60, 21);
 			this.nudButtonWidth.TabIndex = 5;
