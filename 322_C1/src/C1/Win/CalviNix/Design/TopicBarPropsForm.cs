@@ -104,6 +104,7 @@ namespace C1.Win.CalviNix.Design
 			{
 				nudAll.Value = 0;
 			}
+			_padding = (Padding)GetValue("PagePadding");
 			nudLeft.Value = _padding.Left;
 			nudTop.Value = _padding.Top;
 			nudRight.Value = _padding.Right;
