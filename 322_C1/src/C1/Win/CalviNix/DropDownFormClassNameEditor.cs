@@ -108,7 +108,7 @@ namespace C1.Win.CalviNix
 
         /// <summary>
         /// Lists the non-abstract classes derived from BaseFormClassName and returns the full name
-        /// of the picked class. Picking the first entry returns "", and closing without a selection
+        /// of the picked class. Picking the "(none)" entry returns "", and closing without a selection
         /// returns the original value.
         /// </summary>
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
@@ -164,9 +164,9 @@ namespace C1.Win.CalviNix
             // so SelectedIndex holds the user's choice here.
             index = _listBox.SelectedIndex;
 
-            // Index 0 means "clear the value", even when IncludeNoneInList is false and index 0 is
-            // a real class name.
-            if (index == 0)
+            // Index 0 means "clear the value" only when IncludeNoneInList is true; otherwise index 0
+            // is a real class name.
+            if (index == 0 && IncludeNoneInList)
             {
                 value = "";
             }
