@@ -551,6 +551,10 @@ namespace C1.Win.CalviNix
 					r.Height += this._scrollButtonHeight;
 				}
 			}
+			else
+			{
+				this._scrollUpShown = this._scrollDownShown = false;
+			}
 			r.Width += this.ItemExtent - this._paddingH;
 
 			//parent menu width check
@@ -667,7 +671,7 @@ namespace C1.Win.CalviNix
 			{
 				// Hosted controls are detached before Close, so they are not disposed along with
 				// the popup.
-				foreach (Control control in this._popup.Controls)
+				foreach (Control control in new ArrayList(this._popup.Controls))
 				{
 					control.Parent = null;
 				}
