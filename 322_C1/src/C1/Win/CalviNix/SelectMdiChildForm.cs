@@ -159,7 +159,7 @@ namespace C1.Win.CalviNix
 					// The form that is currently the active MDI child becomes the initial
 					// selection. Setting SelectedIndex also raises SelectedIndexChanged, which
 					// assigns the same form again.
-					if (f.MdiParent.ActiveMdiChild == f)
+					if (f != null && f.MdiParent != null && f.MdiParent.ActiveMdiChild == f)
 					{
 						_selectedForm = f;
 						m_windowsList.SelectedIndex = m_windowsList.Items.Count - 1;
