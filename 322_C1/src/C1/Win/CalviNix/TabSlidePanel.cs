@@ -296,7 +296,7 @@ namespace C1.Win.CalviNix
 			base.OnPaint(e);
 
 			Rectangle bounds = this.ClientRectangle;
-			if (bounds.IsEmpty)
+			if (bounds.IsEmpty || dockingTab == null || dockingTab.Parent == null)
 				return;
 
 			dockingTab.TabRenderer.DrawTabSlide(dockingTab, e.Graphics, bounds, this.CommandDock.Dock);
@@ -304,9 +304,13 @@ namespace C1.Win.CalviNix
 
 		protected override void WndProc(ref Message a)
 		{
-			// Messages are dropped entirely once the tab is detached or disposed, because the code
-			// below reads CommandDock.Dock.
-			if (dockingTab == null || dockingTab.Parent == null) return;
+			// Messages only get default handling once the tab is detached or disposed, because the
+			// code below reads CommandDock.Dock.
+			if (dockingTab == null || dockingTab.Parent == null)
+			{
+				base.WndProc(ref a);
+				return;
+			}
 
 			// Implment resizable slide panel by listening to hit-tests on the panel.
 			if (a.Msg == Win32.WM_NCHITTEST)
