@@ -169,7 +169,7 @@ namespace C1.Win.CalviNix
                 progress = (DateTime.Now.Ticks - eventArgs.StartTime.Ticks) / TOTAL_ANIMATION_DURATION_IN_TICKS;
                 // |cos(π/2·(1+p))| equals sin(π/2·p). It eases from 0 to 1: p = 0.5 gives about
                 // 0.707, p = 1 gives 1.
-                eventArgs.Progress = Math.Abs(Math.Cos(Math.PI / 2 * (1 + progress)));
+                eventArgs.Progress = Math.Abs(Math.Cos(Math.PI / 2 * (1 + Math.Min(progress, 1d))));
                 worker.ReportProgress(0, eventArgs);
 
                 Thread.Sleep(ANIMATION_FRAME_PERIOD_IN_MILLISECONDS);
