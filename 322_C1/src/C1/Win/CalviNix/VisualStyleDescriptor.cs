@@ -981,7 +981,7 @@ namespace C1.Win.CalviNix
 		/// </summary>
 		private Brush GetLinearGradientBrush(Color a, Color b, Rectangle c, bool d)
 		{
-			int h = a.GetHashCode() ^ b.GetHashCode() ^ c.GetHashCode() ^ d.GetHashCode();
+			int h = unchecked(a.GetHashCode() * 31) ^ b.GetHashCode() ^ c.GetHashCode() ^ d.GetHashCode();
 			Brush brush = brushes[h] as Brush;
 			if (brush == null)
 			{
@@ -992,12 +992,19 @@ namespace C1.Win.CalviNix
 		}
 
 		/// <summary>
-		/// Array hash codes are reference identities, so only the same array instances hit the
-		/// cache; new arrays each call add a new brush.
+		/// The key is built from the array contents, so arrays holding equal colors and positions
+		/// share one cached brush.
 		/// </summary>
 		private Brush GetLinearGradientBrush(Color[] a, float[] b, Rectangle c, bool d)
 		{
-			int h = a.GetHashCode() ^ b.GetHashCode() ^ c.GetHashCode() ^ d.GetHashCode();
+			int h = c.GetHashCode() ^ d.GetHashCode();
+			unchecked
+			{
+				for (int i = 0; i < a.Length; i++)
+					h = h * 31 + a[i].GetHashCode();
+				for (int i = 0; i < b.Length; i++)
+					h = h * 31 + b[i].GetHashCode();
+			}
 			LinearGradientBrush brush = brushes[h] as LinearGradientBrush;
 			if (brush == null)
 			{
