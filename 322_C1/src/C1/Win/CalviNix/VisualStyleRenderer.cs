@@ -110,7 +110,7 @@ namespace C1.Win.CalviNix
 			if (r == null)
 			{
 				// There is no default case: an unlisted style (for example Custom) leaves r null,
-				// so a null is cached and ResetTheme throws. The OutBar and TopicBar getters cache
+				// so a null is cached and returned. The OutBar and TopicBar getters cache
 				// and return null for such styles.
 				switch (style)
 				{
@@ -129,9 +129,10 @@ namespace C1.Win.CalviNix
 						r = new Office2010NavBarRenderer(style);
 						break;
 				}
-				_NavBarRenderers.Add(style, r);
+				_NavBarRenderers[style] = r;
 			}
-			r.ResetTheme(style);
+			if (r != null)
+				r.ResetTheme(style);
 			return r;
 		}
 
@@ -158,7 +159,7 @@ namespace C1.Win.CalviNix
 						r = new Office2007ClassicOutBarRenderer(style);
 						break;
 				}
-				_OutBarRenderers.Add(style, r);
+				_OutBarRenderers[style] = r;
 			}
 
 			return r;
@@ -187,7 +188,7 @@ namespace C1.Win.CalviNix
 						r = new DefaultOffice2007TopicBarRenderer(style);
 						break;
 				}
-				_TopicBarRenderers.Add(style, r);
+				_TopicBarRenderers[style] = r;
 			}
 
 			return r;
