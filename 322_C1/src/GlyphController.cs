@@ -79,7 +79,8 @@ internal class GlyphController : IGlyphHost, IDisposable
         currentGlyph = activeGlyph;
         // Stored as the glyph to restore when a tool window or menu closes.
         currentRefGlyph = activeGlyph;
-        hoverTooltip.TipText = currentGlyph == null ? string.Empty : currentGlyph.HintText;
+        if (hoverTooltip != null)
+            hoverTooltip.TipText = currentGlyph == null ? string.Empty : currentGlyph.HintText;
 
         OnActiveGlyphChanged();
     }
