@@ -134,9 +134,9 @@ internal static class GraphicsHelpers
         for (int n = 0; n < 7; n++)
         {
             graphics.FillRectangle(brush, new Rectangle(
-                x + n, y + n, 2, 1));
+                x + n / 2, y + n, 2, 1));
             graphics.FillRectangle(brush, new Rectangle(
-                x + 6 - n , y + n, 2, 1));
+                x + 6 - n / 2, y + n, 2, 1));
         }
     }
 
