@@ -63,9 +63,12 @@ internal class ImageTintCache : IDisposable
         using (Stream stream = GetResourceStream(name))
         {
             // The result is cached for the life of the process and shared. Callers must not
-            // dispose it. GetResourceStream returns null for an unknown name, and Image.FromStream
-            // then throws.
-            _resourceImages[name] = image = Image.FromStream(stream);
+            // dispose it. GetResourceStream returns null for an unknown name, and the copy
+            // then throws. The in-memory copy stays open for the life of the image.
+            MemoryStream memory = new MemoryStream();
+            stream.CopyTo(memory);
+            memory.Position = 0;
+            _resourceImages[name] = image = Image.FromStream(memory);
         }
         return image;
     }
