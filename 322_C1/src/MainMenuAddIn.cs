@@ -531,9 +531,9 @@ internal class MainMenuAddIn : BarAddIn
 			CalviNixLink cl = _layoutLinks[curLink] as CalviNixLink;
 			for (int j = 0; j < this._wrapPositions.Length; j++)
 			{
-				// The comparison uses the index in _layoutLinks while the wrap positions hold
-				// CommandLinks indices, and the two match only when no links were skipped.
-				if (curLink == (int)this._wrapPositions[j])
+				// The wrap positions hold CommandLinks indices, so the link at each one is
+				// compared with the current laid out link.
+				if (_bar.CommandLinks[(int)this._wrapPositions[j]] == cl)
 				{
 					tmp = r;
 					break;
