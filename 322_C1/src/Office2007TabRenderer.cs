@@ -572,7 +572,7 @@ internal class Office2007TabRenderer : DockingTabRenderer
 			}
 		}
 		g.DrawPolygon(buttonPen, points);
-		if (vertical)
+		if (vertical && tab.IsHorizontal)
 		{
 			if (tab.CanScrollForward())
 			{
@@ -636,7 +636,7 @@ internal class Office2007TabRenderer : DockingTabRenderer
 			}
 		}
 		g.DrawPolygon(buttonPen, points);
-		if (vertical)
+		if (vertical && tab.IsHorizontal)
 		{
 			if (tab.CanScrollBack())
 			{
@@ -809,9 +809,9 @@ internal class Office2007TabRenderer : DockingTabRenderer
 	{
 		Color color = Color.Empty;
            
-		if (descriptor is Office2007ThemeRenderer)
+		if (descriptor is VsdOffice2007)
 		{
-			color = ((hot) ? ((Office2007ThemeRenderer) descriptor).TabColor.ArrowColorSelected : ((Office2007ThemeRenderer)descriptor).TabColor.ArrowColor);
+			color = ((hot) ? ((VsdOffice2007) descriptor).TabColor.ArrowColorSelected : ((VsdOffice2007)descriptor).TabColor.ArrowColor);
 		}
 		return color;
 	}
