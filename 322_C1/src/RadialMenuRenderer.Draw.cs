@@ -46,7 +46,7 @@ internal partial class RadialMenuControl
         {
             // Moving the window shifts the stored center through OnMoved, so the custom point is
             // refreshed only after the move.
-            MoveBy(value.X - _centerPoint.X, value.Y - _centerPoint.Y);
+            MoveBy(value.X - Center.X, value.Y - Center.Y);
             UpdateCustomPoint();
         }
     }
