@@ -475,12 +475,12 @@ internal partial class RadialMenuControl
             // Converts pixel info
             for (int i = 0; i < len; i += 4)
             {
-                // Every pixel gets the new color, alpha included, so the result is a solid block
-                // of the image's size; GDI+ stores the bytes in B, G, R, A order.
+                // Every pixel gets the new color while the source alpha is kept, so the image's
+                // shape remains; GDI+ stores the bytes in B, G, R, A order.
                 bytes[i] = newColor.B;
                 bytes[i + 1] = newColor.G;
                 bytes[i + 2] = newColor.R;
-                bytes[i + 3] = newColor.A;
+                bytes[i + 3] = (byte)(bytes[i + 3] * newColor.A / 255);
             }
         }
 
