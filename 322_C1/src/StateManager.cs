@@ -678,6 +678,8 @@ internal class LayoutSerializer
 						DockHost tForm = oldParent as DockHost;
 						if (tForm != null)
 						{
+							tForm.StopTimers();
+							CalviNixDock.DockManagerInstance.Unregister(tForm);
 							tForm.Close();
 							tForm.Dispose();
 						}
