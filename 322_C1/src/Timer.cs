@@ -71,10 +71,14 @@ internal class AdaptiveTimer : Timer
 					// keeps the current Interval.
 					if (this.StartInterval > 0)
 						Interval = this.StartInterval;
-					// The immediate tick runs before the timer starts and already shortens the
+					// The immediate tick runs just after the timer starts and already shortens the
 					// first wait, for example from 500 to 450.
 					if (this.RepeatTickOnStart)
+					{
+						base.Enabled = value;
 						OnTick(EventArgs.Empty);
+						return;
+					}
 				}
 				base.Enabled = value;
 			}
