@@ -273,7 +273,7 @@ internal class TopicBarStyleFactory
         TopicPageCaptionStyle defaultCaptionStylePressed = new TopicPageCaptionStyle(
             appearance.PagePressedForeColor,
             appearance.PagePressedFont,
-            appearance.PagePressedForeColor,
+            appearance.PagePressedBackColor,
             appearance.PagePressedArrowColor);
         TopicPageCaptionStyle specialCaptionStyle = new TopicPageCaptionStyle(
             appearance.SpecialDefaultForeColor,
