@@ -159,7 +159,8 @@ namespace C1.DataCollection
         public int IndexOf(T item)
         {
             var indexArray = IndexOf(_root, 0, item);
-            return indexArray == null ? -1 : GetIndexFromIndexArray(indexArray.ToArray());
+            var index = indexArray == null ? -1 : GetIndexFromIndexArray(indexArray.ToArray());
+            return index < Count ? index : -1;
         }
 
         public int IndexOf(object value)
@@ -174,9 +175,9 @@ namespace C1.DataCollection
             {
                 if (depth == _depth - 1)
                 {
-                    // Items are matched with reference equality on object, so value types and
-                    // types that override Equals do not match copies that are equal.
-                    if (array[i] == item) return new[] { i };
+                    // Items are matched with object.Equals, so value types and types that
+                    // override Equals match copies that are equal.
+                    if (Equals(array[i], item)) return new[] { i };
                 }
                 else
                 {
@@ -426,7 +427,7 @@ namespace C1.DataCollection
 
             int index = indexArray[depth];
             if (depth == indexArray.Length - 1)
-                return (T)array[index];
+                return array[index] is T item ? item : default(T);
 
             if (array[index] is object[] tmp)
                 return GetItem(tmp, indexArray, depth + 1);
