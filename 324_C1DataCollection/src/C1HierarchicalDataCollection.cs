@@ -450,17 +450,22 @@ namespace C1.DataCollection
             // Reset is raised at the end instead.
             SuppressNotifications = true;
 
-            foreach (var collection in InternalCollections)
+            try
             {
-                if (collection.CanSort(sortDescriptions))
+                foreach (var collection in InternalCollections)
                 {
-                    tasks.Add(collection.SortAsync(sortDescriptions, cancellationToken));
+                    if (collection.CanSort(sortDescriptions))
+                    {
+                        tasks.Add(collection.SortAsync(sortDescriptions, cancellationToken));
+                    }
                 }
+
+                await Task.WhenAll(tasks);
             }
-
-            await Task.WhenAll(tasks);
-
-            SuppressNotifications = false;
+            finally
+            {
+                SuppressNotifications = false;
+            }
 
             var awaiter = NotifyCollectionChangedAsyncEventArgs.Create(NotifyCollectionChangedAction.Reset, cancellationToken);
             OnCollectionChanged(this, awaiter.EventArgs);
@@ -1024,7 +1029,8 @@ namespace C1.DataCollection
                                     throw new Exception("Unexpected null data collection received in Remove notification of C1HierarchicalDataCollection.");
                                 }
 
-                                var collectionStartingIndex = InternalCollections.Take(e.OldStartingIndex + i).Sum(c => c.Count);
+                                var collectionStartingIndex = InternalCollections.Take(e.OldStartingIndex).Sum(c => c.Count)
+                                    + e.OldItems.Cast<IDataCollection<T>>().Take(i).Sum(c => c.Count);
 
                                 // The handler is removed before the notice, so a change raised by
                                 // the removed part during the awaited deferrals is not forwarded.
