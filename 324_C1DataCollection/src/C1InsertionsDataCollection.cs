@@ -197,21 +197,25 @@ namespace C1.DataCollection
 
             for (int i = 0; i < count;)
             {
-                // On a hit, the whole list at that key is dropped. i is not advanced, because the
-                // later view positions shift down onto index + i.
-                var indexNotInSource = TryGetInsertionList(index + i, false, out List<T> list, out _, out var map);
+                // On a hit, the pending items of that list that fall in the range are removed. i is
+                // not advanced, because the later view positions shift down onto index + i.
+                var indexNotInSource = TryGetInsertionList(index + i, false, out List<T> list, out var localIndex, out var map);
                 if (i == 0)
                     sourceStartingIndex = map;
 
                 if (indexNotInSource)
                 {
-                    _insertions!.Remove(map);
-                    var deferral = NotifyCollectionChangedAsyncEventArgs.Create(NotifyCollectionChangedAction.Remove, list!, index + i, cancellationToken);
+                    var removeCount = Math.Min(list.Count - localIndex, count - i);
+                    var removedItems = list.GetRange(localIndex, removeCount);
+                    list.RemoveRange(localIndex, removeCount);
+                    if (list.Count == 0)
+                        _insertions!.Remove(map);
+                    var deferral = NotifyCollectionChangedAsyncEventArgs.Create(NotifyCollectionChangedAction.Remove, removedItems, index + i, cancellationToken);
                     OnCollectionChanged(this, deferral.EventArgs!);
                     await deferral.WaitDeferralsAsync();
 
-                    sourceCount -= list.Count;
-                    count -= list.Count;
+                    sourceCount -= removeCount;
+                    count -= removeCount;
                 }
                 else
                 {
@@ -445,6 +449,7 @@ namespace C1.DataCollection
                         {
                             int insertIndex = insertion.Key + offset;
                             int index = await base.InsertRangeAsync(insertIndex, insertion.Value, cancellationToken);
+                            insertedIndexesChange |= (insertIndex != index);
                             offset += insertion.Value.Count;
                             _insertions.Remove(insertion.Key);
 
@@ -464,12 +469,12 @@ namespace C1.DataCollection
                     int listIndex = 0;
                     foreach (var item in insertion.Value)
                     {
-                        int uncommittedIndex = insertion.Key + listIndex;
+                        int uncommittedIndex = insertion.Key + offset;
                         using var context = SuppressSourceNotifications();
                         var committedIndex = await base.InsertAsync(uncommittedIndex, item, cancellationToken);
                         insertedIndexesChange |= (uncommittedIndex != committedIndex);
                         listIndex++;
-                        offset += insertion.Value.Count;
+                        offset++;
                         _insertions.Remove(insertion.Key);
                         if (uncommittedIndex != committedIndex)
                         {
@@ -563,17 +568,17 @@ namespace C1.DataCollection
                             int removeOffset = 0;
                             do
                             {
-                                var index = GetIndexFromSourceIndex(e.OldStartingIndex + removeOffset);
+                                var index = GetIndexFromSourceIndex(e.OldStartingIndex);
 
                                 int removeCount = 0;
                                 var unremovedCount = e.OldItems.Count - removeOffset;
                                 var nextInsertionKey = _insertions!.Select(i => (int?)i.Key).FirstOrDefault(i => i > e.OldStartingIndex);
-                                removeCount = Math.Min(unremovedCount, nextInsertionKey ?? int.MaxValue);
+                                removeCount = Math.Min(unremovedCount, (nextInsertionKey - e.OldStartingIndex) ?? int.MaxValue);
 
-                                foreach (var insertion in _insertions.Where(i => i.Key >= e.OldStartingIndex + removeOffset + removeCount).ToArray())
+                                foreach (var insertion in _insertions.Where(i => i.Key >= e.OldStartingIndex + removeCount).ToArray())
                                 {
                                     _insertions.Remove(insertion.Key);
-                                    _insertions[insertion.Key - e.OldItems.Count] = insertion.Value;
+                                    GetOrCreateInsertionList(_insertions, insertion.Key - removeCount).AddRange(insertion.Value);
                                 }
 
                                 var args = NotifyCollectionChangedAsyncEventArgs.Create(NotifyCollectionChangedAction.Remove, new C1DelegateList<object>(removeCount, i => e.OldItems[i + removeOffset]), index, deferral.CancellationToken);
@@ -618,19 +623,19 @@ namespace C1.DataCollection
                                     {
                                         _insertions.Remove(insertion.Key);
                                         if (insertion.Key > e.OldStartingIndex + e.OldItems!.Count)
-                                            AddItemsToInsertionList(insertion.Key + countChange, insertion.Value);
+                                            GetOrCreateInsertionList(_insertions, insertion.Key + countChange).AddRange(insertion.Value);
                                         else
-                                            AddItemsToInsertionList(e.NewStartingIndex + e.NewItems.Count, insertion.Value);
+                                            GetOrCreateInsertionList(_insertions, e.NewStartingIndex + e.NewItems.Count).AddRange(insertion.Value);
                                     }
                                 }
                             }
 
                             if (countChange != 0)
                             {
-                                foreach (var insertion in insertionsAfterChange)
+                                foreach (var insertion in countChange > 0 ? Enumerable.Reverse(insertionsAfterChange) : insertionsAfterChange)
                                 {
                                     _insertions.Remove(insertion.Key);
-                                    AddItemsToInsertionList(insertion.Key + countChange, insertion.Value);
+                                    GetOrCreateInsertionList(_insertions, insertion.Key + countChange).AddRange(insertion.Value);
                                 }
                             }
 
