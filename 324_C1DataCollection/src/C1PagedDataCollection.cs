@@ -90,11 +90,11 @@ namespace C1.DataCollection
         /// <param name="cancellationToken">The optional token to cancel the operation.</param>
         public override async Task MoveToPageAsync(int pageIndex, CancellationToken cancellationToken = default)
         {
-            // Only indexes above PagesCount are rejected, so pageIndex equal to PagesCount and
-            // negative values get through here.
-            if (pageIndex > PagesCount)
+            // Negative indexes and indexes at or above PagesCount are rejected; page 0 stays valid
+            // when there are no items.
+            if (pageIndex < 0 || pageIndex >= Math.Max(PagesCount, 1))
             {
-                throw new ArgumentOutOfRangeException(nameof(pageIndex), "pageIndex is greater than the total number of pages available.");
+                throw new ArgumentOutOfRangeException(nameof(pageIndex), "pageIndex is outside the range of pages available.");
             }
 
             var starting = pageIndex * PageSize;
