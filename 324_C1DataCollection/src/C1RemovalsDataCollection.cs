@@ -44,9 +44,9 @@ namespace C1.DataCollection
 		private int GetIndex(int sourceIndex)
 		{
 			// Counts removals strictly below sourceIndex; with removals {1,3}, source 4 maps to
-			// view 2. Math.Max keeps the lower bound at or below the upper one, as GetViewBetween
-			// throws otherwise.
-			return sourceIndex - _removals.GetViewBetween(0, Math.Max(0, sourceIndex - 1)).Count;
+			// view 2. Source index 0 and below have no removals beneath them, and GetViewBetween
+			// throws when the upper bound is below the lower one.
+			return sourceIndex <= 0 ? sourceIndex : sourceIndex - _removals.GetViewBetween(0, sourceIndex - 1).Count;
 		}
 
 		public override int IndexOf(T item)
@@ -89,7 +89,17 @@ namespace C1.DataCollection
 			// Snapshot taken before the loop below adds entries, so the delegate steps only over
 			// items hidden earlier.
 			var sourceremovals = _removals.GetViewBetween(removalsStart, removalsEnd).ToArray();
-			var items = new C1DelegateList<T>(count, i => Source[removalsStart + i + sourceremovals.Count(r => r <= removalsStart + i)]);
+			var items = new C1DelegateList<T>(count, i =>
+			{
+				var s = removalsStart + i;
+				foreach (var r in sourceremovals)
+				{
+					if (r > s)
+						break;
+					s++;
+				}
+				return Source[s];
+			});
 
 			var j = 0;
 			var srcIndex = removalsStart;
@@ -388,7 +398,8 @@ namespace C1.DataCollection
 					break;
 
 				case NotifyCollectionChangedAction.Reset:
-					// Pending removals are kept as they stand.
+					// Pending removals refer to source indexes that no longer hold, so they are dropped.
+					_removals.Clear();
 					base.OnSourceCollectionChanged(sender, e);
 					break;
 			}
