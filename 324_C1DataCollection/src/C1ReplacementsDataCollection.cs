@@ -142,7 +142,7 @@ namespace C1.DataCollection
                         {
                             // ToList takes a snapshot, because the loop changes the dictionary it
                             // filters. Example: adding 2 items at 3 moves a swap at 5 to 7.
-                            foreach (var kv in _replacements.Where(r => r.Key >= e.NewStartingIndex).ToList())
+                            foreach (var kv in _replacements.Where(r => r.Key >= e.NewStartingIndex).OrderByDescending(r => r.Key).ToList())
                             {
                                 _replacements.Remove(kv.Key);
                                 _replacements.Add(kv.Key + e.NewItems.Count, kv.Value);
@@ -200,10 +200,10 @@ namespace C1.DataCollection
 
                         try
                         {
-                            var offset = e.NewItems.Count - e.OldItems.Count;
-                            // Only pending swaps inside the replaced source range are collected
-                            // and removed, so the source's new items show at those positions.
-                            var replacements = _replacements.Where(r => r.Key >= e.OldStartingIndex && r.Key < e.OldStartingIndex + e.OldItems.Count).ToList();
+                            var offset = e.OldItems.Count - e.NewItems.Count;
+                            // Pending swaps inside the replaced source range are removed, so the
+                            // source's new items show at those positions. Later swaps are shifted.
+                            var replacements = _replacements.Where(r => r.Key >= e.OldStartingIndex).ToList();
                             var orderedReplacements = offset < 0 ? Enumerable.Reverse(replacements) : replacements;
 
                             foreach (var replacement in orderedReplacements)
