@@ -47,7 +47,7 @@ namespace C1.DataCollection
         // assigned; the constructors set it first.
         InternalCollections = new C1SelectDataCollection<S, IDataCollection<T>>(
             Source,
-            (source, index) => GetOrCreateItemCollection(source, index, _selectMany));
+            (source, index) => GetOrCreateItemCollection(source, index, SelectMany));
       }
     }
 
