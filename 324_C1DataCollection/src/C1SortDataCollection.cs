@@ -219,14 +219,14 @@ namespace C1.DataCollection
         if (sortDescription.Direction == SortDirection.Ascending)
         {
           if (UseCPUsInParallel)
-            list = list.AsParallel().WithCancellation(cancellationToken).OrderBy(sortSelector).ToList();
+            list = list.Select((item, position) => new { item, position }).AsParallel().WithCancellation(cancellationToken).OrderBy(x => sortSelector(x.item)).ThenBy(x => x.position).Select(x => x.item).ToList();
           else
             list = list.WithCancellation(cancellationToken).OrderBy(sortSelector).ToList();
         }
         else
         {
           if (UseCPUsInParallel)
-            list = list.AsParallel().WithCancellation(cancellationToken).OrderByDescending(sortSelector).ToList();
+            list = list.Select((item, position) => new { item, position }).AsParallel().WithCancellation(cancellationToken).OrderByDescending(x => sortSelector(x.item)).ThenBy(x => x.position).Select(x => x.item).ToList();
           else
             list = list.WithCancellation(cancellationToken).OrderByDescending(sortSelector).ToList();
         }
