@@ -225,7 +225,7 @@ namespace C1.DataCollection
                                 int offset = Math.Max(0, minLimit - e.NewStartingIndex);
                                 // The replaced range is clipped to the slice; a count of zero or
                                 // less means the replacement lies outside it and is not reported.
-                                int count = MathEx.Between(index, (Length ?? int.MaxValue) - index, e.NewStartingIndex + e.NewItems.Count - minLimit, true);
+                                int count = MathEx.Between(0, (Length ?? int.MaxValue) - index, e.NewStartingIndex + e.NewItems.Count - minLimit - index, true);
                                 if (count > 0)
                                 {
                                     var args = NotifyCollectionChangedAsyncEventArgs.Create(NotifyCollectionChangedAction.Replace, new C1DelegateList<T>(count, index => (T)e.NewItems[offset + index]), new C1DelegateList<T>(count, index => (T)e.OldItems[offset + index]), index, deferral.CancellationToken);
