@@ -190,11 +190,11 @@ namespace C1.DataCollection
                 await _sorting.SortAsync(sortDescriptions, cancellationToken);
 
                 var tasks = new List<Task>();
-                // Only children of items that pass the filter are sorted, and only those that
-                // accept the sort descriptions.
-                for (int index = 0; index < _filtering.Count; index++)
+                // Children of every item are sorted, including those hidden by the filter, but
+                // only those that accept the sort descriptions.
+                for (int index = 0; index < _children.Count; index++)
                 {
-                    var childItems = _children.GetChildren(_filtering.GetSourceIndex(index));
+                    var childItems = _children.GetChildren(index);
                     if (childItems.CanSort(sortDescriptions))
                     {
                         tasks.Add(childItems.SortAsync(sortDescriptions, cancellationToken));
