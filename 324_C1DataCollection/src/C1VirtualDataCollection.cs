@@ -508,10 +508,11 @@ namespace C1.DataCollection
                 else
                 {
                     InternalList.MoveRange(index, replacedIndex, 1);
-                    var awaiter = NotifyCollectionChangedAsyncEventArgs.Create(NotifyCollectionChangedAction.Move, item, index, replacedIndex, cancellationToken);
+                    var awaiter = NotifyCollectionChangedAsyncEventArgs.Create(NotifyCollectionChangedAction.Move, item, replacedIndex, index, cancellationToken);
                     OnCollectionChanged(this, awaiter.EventArgs);
                     await awaiter.WaitDeferralsAsync();
 
+                    InternalList[replacedIndex] = item;
                     awaiter = NotifyCollectionChangedAsyncEventArgs.Create(NotifyCollectionChangedAction.Replace, item, oldItem, replacedIndex, cancellationToken);
                     OnCollectionChanged(this, awaiter.EventArgs);
                     await awaiter.WaitDeferralsAsync();
