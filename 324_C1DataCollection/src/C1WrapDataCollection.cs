@@ -121,7 +121,7 @@ namespace C1.DataCollection
         /// </summary>
         private void SetSource(IEnumerable source)
         {
-            DetachFromSource(_source);
+            DetachFromSource(_originalSource);
 
             // Computed from the object passed in, not from the adapted list, because only the
             // original raises events.
@@ -129,6 +129,8 @@ namespace C1.DataCollection
             AttachToSource(source);
 
             _originalSource = source;
+            _sourceIsObservableCollection = null;
+            _sourceIsDataCollectionList = null;
             // A typed read-only list is used as it is, with no copy, so later changes to it show
             // through immediately.
             if (source is IReadOnlyList<S> typedSource)
@@ -265,10 +267,9 @@ namespace C1.DataCollection
 
         public virtual bool CanGroup(params GroupDescription[] groupDescriptions) => (Source as ISupportGrouping)?.CanGroup(groupDescriptions) == true;
         /// <summary>
-        /// Reports false, meaning grouped, when the source has no grouping support, because the
-        /// null-conditional result is compared with true.
+        /// Reports true, meaning not grouped, when the source has no grouping support.
         /// </summary>
-        public virtual bool IsPlain => (Source as ISupportGrouping)?.IsPlain == true;
+        public virtual bool IsPlain => (Source as ISupportGrouping)?.IsPlain ?? true;
         public virtual IReadOnlyList<GroupDescription> GroupDescriptions => (Source as ISupportGrouping)?.GroupDescriptions ?? Array.Empty<GroupDescription>();
         public event EventHandler GroupChanged;
         protected virtual void OnGroupChanged()
@@ -812,15 +813,14 @@ namespace C1.DataCollection
                     itemProperty = typeof(IList).GetProperty("Item");
                 }
 
-                // The notification's new-items list; the loop below enumerates items a second
-                // time.
+                // Materialized once, so the same items fill the list and the notification.
                 var itemList = items.ToList();
 
                 var oldItems = new List<object>();
                 using (SuppressSourceNotifications())
                 {
                     int itemIndex = startingIndex;
-                    foreach (var item in items)
+                    foreach (var item in itemList)
                     {
                         var oldItem = itemProperty.GetValue(_originalSource, new object[] { itemIndex });
                         oldItems.Add(oldItem);
@@ -1058,7 +1058,7 @@ namespace C1.DataCollection
         {
             if (disposing)
             {
-                DetachFromSource(_source);
+                DetachFromSource(_originalSource);
                 _source = null;
             }
             base.Dispose(disposing);
