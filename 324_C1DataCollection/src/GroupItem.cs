@@ -66,10 +66,10 @@ namespace C1.DataCollection
 
         private async Task<int> ReplaceAsync(S oldItem, S newItem, CancellationToken cancellationToken)
         {
-            // Only a direct C1GroupDataCollection parent yields a real index; every other path
-            // returns -1.
+            // The index comes from the owning C1GroupDataCollection up the parent chain; any other
+            // parent returns -1.
             if (this.Parent is GroupItem<object, S> gi)
-                await gi.ReplaceAsync(oldItem, newItem, cancellationToken);
+                return await gi.ReplaceAsync(oldItem, newItem, cancellationToken);
             else if (this.Parent is C1GroupDataCollection<S> gc)
                 return await gc.ReplaceAsync(oldItem, newItem, cancellationToken);
             return -1;
