@@ -74,56 +74,56 @@ internal class ConcatFormatter : FilterFormatter
 				return "\"{0} <> \" & {1}";
 
 			case CrSelectionOperationEnum.crLessThan:
-				// The less-than and greater-than formats put {1} directly after the closing quote
-				// without " & ", unlike the equal formats.
+				// The less-than and greater-than formats join {1} with " & ", like the equal formats.
 				if (!InRange)
-					return "\"{0} < \"{1}";
+					return "\"{0} < \" & {1}";
 				else// <=
-					return "\"{0} <= \"{1}";
+					return "\"{0} <= \" & {1}";
 			case CrSelectionOperationEnum.crGreaterThan:
 				if (!InRange)
-					return "\"{0} > \"{1}";
+					return "\"{0} > \" & {1}";
 				else
-					return "\"{0} >= \"{1}";
+					return "\"{0} >= \" & {1}";
 			case CrSelectionOperationEnum.crLessThanOrEqual:
-				return "\"{0} <= \"{1}";
+				return "\"{0} <= \" & {1}";
 			case CrSelectionOperationEnum.crGreaterThanOrEqual:
-				return "\"{0} >= \"{1}";
+				return "\"{0} >= \" & {1}";
 			// The between formats repeat {0} inside each literal, so the field text appears twice
 			// in the clause.
 			case CrSelectionOperationEnum.crBetween:
 				if (!InRange)
-					return "\"{0} > \"{1} AND \"{0} < \"{2}";
+					return "\"{0} > \" & {1} & \" AND {0} < \" & {2}";
 				else
-					return "\"{0} >= \"{1} AND \"{0} <= \"{2}";
+					return "\"{0} >= \" & {1} & \" AND {0} <= \" & {2}";
 			case CrSelectionOperationEnum.crNotBetween:
 				// Here Inclusive false means the excluded range is open, so the ends of the range
-				// still pass through strict comparisons.
+				// still pass the filter.
 				if (!InRange)//i.e. out range
-					return "\"{0} < \"{1} OR \"{0} > \"{2}";
+					return "\"{0} <= \" & {1} & \" OR {0} >= \" & {2}";
 				else
-					return "\"{0}<= \"{1} OR \"{0} >= \"{2}";
+					return "\"{0} < \" & {1} & \" OR {0} > \" & {2}";
 			case CrSelectionOperationEnum.crInList:
-				// List and LIKE formats keep the keyword and brackets outside the string literal.
-				return "\"{0} \" in [{1}]";
+				// List formats keep the keyword and brackets inside the string literal; LIKE formats
+				// keep them outside.
+				return "\"{0} in [\" & {1} & \"]\"";
 			case CrSelectionOperationEnum.crNotInList:
-				return "NOT (\"{0} \" in [{1}])";
+				return "\"NOT ({0} in [\" & {1} & \"])\"";
 			case CrSelectionOperationEnum.crIEqual: // Not supported !!!
 				break;
 			case CrSelectionOperationEnum.crGreaterOrLessThan:
 				if (!InRange)
-					return "\"{0} > \"{1} AND \"{0} < \"{2}";
+					return "\"{0} > \" & {1} & \" AND {0} < \" & {2}";
 				else
-					return "\"{0} >= \"{1} AND \"{0} <= \"{2}";
+					return "\"{0} >= \" & {1} & \" AND {0} <= \" & {2}";
 			case CrSelectionOperationEnum.crNotGreaterOrLessThan:
 				if (!InRange)
-					return "\"{0} < \"{1} OR \"{0} > \"{2}";
+					return "\"{0} <= \" & {1} & \" OR {0} >= \" & {2}";
 				else
-					return "\"{0} <= \"{1} OR \"{0} >= \"{2}"; 
+					return "\"{0} < \" & {1} & \" OR {0} > \" & {2}"; 
 			case CrSelectionOperationEnum.crIsTrue:
-				return "\"{0} = \" TRUE";
+				return "\"{0} = TRUE\"";
 			case CrSelectionOperationEnum.crIsFalse:
-				return "\"{0} = \" FALSE";
+				return "\"{0} = FALSE\"";
 			case CrSelectionOperationEnum.crStartsWith:
 				return "\"{0} \" LIKE {1}";
 			case CrSelectionOperationEnum.crDoesNotStartWith:
