@@ -154,9 +154,8 @@ internal class PlainFormatter : FilterFormatter
 	/// <returns></returns>
 	protected override string QuoteValue(string text)
 	{
-		// The value is wrapped in single quotes as given; quotes already inside it are not
-		// escaped.
-		return "'" + text + "'";
+		// The value is wrapped in single quotes; quotes already inside it are doubled.
+		return "'" + text.Replace("'", "''") + "'";
 	}
 
 	/// <summary>
