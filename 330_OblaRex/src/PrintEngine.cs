@@ -123,6 +123,20 @@ internal class PrintEngine
         //Buffer[10~13] 오프셋 위치
         int offsetSize = GetInt32(Buffer, 14);
         var off = 14 + offsetSize;
+        if (offsetSize == 12)
+        {
+            int coreBits = Buffer[24] | Buffer[25] << 8;
+            if (coreBits <= 8) off += 3 * (1 << coreBits);
+        }
+        else
+        {
+            int bitCount = Buffer[28] | Buffer[29] << 8;
+            int compression = GetInt32(Buffer, 30);
+            int colorsUsed = GetInt32(Buffer, 46);
+            if (colorsUsed == 0 && bitCount > 0 && bitCount <= 8) colorsUsed = 1 << bitCount;
+            off += 4 * colorsUsed;
+            if (offsetSize == 40 && compression == 3) off += 12;
+        }
         SetInt32(Buffer, 10, off);
     }
 
