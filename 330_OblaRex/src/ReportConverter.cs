@@ -107,6 +107,7 @@ internal class ReportConverter
       }
     }
     catch (BadImageFormatException) { }
+    catch (System.IO.IOException) { }
 
     bool hasAllAssemblies = (assemblyConnection != null)
       && (assemblyController != null) && (assemblyDataDef != null)
