@@ -528,10 +528,11 @@ internal class ReportImporter
     Dictionary<string, List<string>> usedFields = new Dictionary<string, List<string>>();
 
     ConnectionInfo mainConn = db.Tables[0].ConnectionInfo;
+    allTables.Add(db.Tables[0].Name, false);
+    _aliasToTable.Add(db.Tables[0].Alias, db.Tables[0].Name);
 
-    // Starts at 1 because table 0 supplies the reference connection. Table 0 is therefore never
-    // added to allTables or _aliasToTable, so it is missing from the cross-table list and from
-    // alias lookups in the sort order.
+    // Starts at 1 because table 0 supplies the reference connection. Table 0 is added to
+    // allTables and _aliasToTable before the loop.
     for (int i = 1; i < db.Tables.Count; i++)
     {
       ISCRTable table = db.Tables[i];
@@ -655,8 +656,10 @@ internal class ReportImporter
         else if (sourceInfo == null && targetInfo != null)
         {
           // check equal indexes
-          if (!AppendJoinInformation(new StringBuilder("[" + sourceTable + "]"), targetInfo, tableLink, db))
+          StringBuilder join = new StringBuilder("[" + sourceTable + "]");
+          if (!AppendJoinInformation(join, targetInfo, tableLink, db))
             return;
+          targetInfo.Clear().Append(join.ToString());
 
           pairJoins[targetSub].Add(sourceTable, targetInfo);
         }
