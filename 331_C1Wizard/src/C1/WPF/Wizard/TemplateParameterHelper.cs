@@ -5,8 +5,8 @@ namespace C1.WPF.Wizard
     internal class TemplateParameterHelper
     {
         /// <summary>
-        /// Compares dotted numeric versions one part at a time. Extra parts on the longer string
-        /// are ignored, so "4.6" against "4.6.2" returns true. Examples: "4.7.2" against "4.6.2"
+        /// Compares dotted numeric versions one part at a time. Missing parts on the shorter string
+        /// count as 0, so "4.6" against "4.6.2" returns false. Examples: "4.7.2" against "4.6.2"
         /// gives true (7 &gt; 6), and "4.5.2" gives false (5 &lt; 6). int.Parse throws on any
         /// non-numeric part.
         /// </summary>
@@ -14,10 +14,10 @@ namespace C1.WPF.Wizard
         {
             string[] currentParts = currentVersion.Split('.');
             string[] targetParts = targetVersion.Split('.');
-            for (int i = 0; i < currentParts.Length && i < targetParts.Length; i++)
+            for (int i = 0; i < currentParts.Length || i < targetParts.Length; i++)
             {
-                int current = int.Parse(currentParts[i]);
-                int target = int.Parse(targetParts[i]);
+                int current = i < currentParts.Length ? int.Parse(currentParts[i]) : 0;
+                int target = i < targetParts.Length ? int.Parse(targetParts[i]) : 0;
                 if (current > target)
                 {
                     return true;
