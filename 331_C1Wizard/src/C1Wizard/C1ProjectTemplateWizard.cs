@@ -109,14 +109,19 @@ namespace C1Wizard
 
         /// <summary>
         /// If the solution directory path contains the project name (a case-sensitive substring
-        /// check), the whole solution directory is removed. Otherwise only the project's
+        /// check) and a new solution is being created with the project, the whole solution
+        /// directory is removed. Otherwise only the project's
         /// destination directory is removed. For example, solution directory C:\src\App with
         /// project App means C:\src\App is deleted.
         /// </summary>
         private string GetCleanUpPath(Dictionary<string, string> replacementsDictionary)
         {
             string projectName = replacementsDictionary["$projectname$"];
-            if (!replacementsDictionary["$solutiondirectory$"].Contains(projectName))
+            string exclusiveValue;
+            bool exclusiveProject;
+            bool newSolution = replacementsDictionary.TryGetValue("$exclusiveproject$", out exclusiveValue)
+                && bool.TryParse(exclusiveValue, out exclusiveProject) && exclusiveProject;
+            if (!newSolution || !replacementsDictionary["$solutiondirectory$"].Contains(projectName))
             {
                 return replacementsDictionary["$destinationdirectory$"];
             }
