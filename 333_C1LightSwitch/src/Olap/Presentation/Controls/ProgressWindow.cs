@@ -14,13 +14,14 @@ namespace C1.LightSwitch.Olap.Presentation.Controls
     public static class ProgressWindow
     {
         /// <summary>
-        /// Created lazily by Show; Update and Close called before any Show would hit a null
-        /// dictionary inside FindWindow.
+        /// Created lazily by Show; before any Show, FindWindow treats the missing
+        /// dictionary as empty.
         /// </summary>
         static Dictionary<IScreenCollectionProperty, C1Window> _progress;
 
         static C1Window FindWindow(IScreenCollectionProperty property)
         {
+            if (_progress == null) return null;
             foreach (var p in _progress.Keys)
             {
                 // Looks the key up with Equals on each entry rather than by hash lookup, so
