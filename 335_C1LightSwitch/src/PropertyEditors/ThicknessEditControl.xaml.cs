@@ -82,7 +82,7 @@ namespace C1.LightSwitch.PropertyEditors
         /// </summary>
         bool ToDouble(string s, out double v)
         {
-            return double.TryParse(s, NumberStyles.Any, CultureInfo.InvariantCulture, out v) ||
+            return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ||
                    double.TryParse(s, NumberStyles.Any, CultureInfo.CurrentCulture, out v);
         }
 
