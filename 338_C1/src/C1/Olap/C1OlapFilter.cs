@@ -80,7 +80,7 @@ namespace C1.Olap
             }
 
             // check condition 2
-            if (value == null && Condition2.Operator == ConditionOperator.None)
+            if (value == null && _values != null && Condition2.Operator == ConditionOperator.None)
                 return false;
             return Condition2.Apply(value);
         }
