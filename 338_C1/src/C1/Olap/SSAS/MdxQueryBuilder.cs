@@ -59,7 +59,7 @@ namespace C1.Olap.SSAS
 
         private string BuildAxisQuery(C1OlapFieldList valueFields, C1OlapFieldList filterFields)
         {
-            // There is no WHERE clause only when there are no filter fields and the number of
+            // There is no WHERE clause when there are no filter fields and the number of
             // value fields isn't exactly one. With one measure and no filter, the result is "
             // WHERE ({[Measures].[X]})".
             if (valueFields.Count != 1 && filterFields.Count == 0)
@@ -68,7 +68,7 @@ namespace C1.Olap.SSAS
             }
 
             QueryTextBuilder axisQuery = new QueryTextBuilder();
-            axisQuery.Append(BuildAxisQueryForMeasures(valueFields));
+            axisQuery.Append(valueFields.Count == 1 ? BuildAxisQueryForMeasures(valueFields) : string.Empty);
 
             string tmpAxisQuery = string.Empty;
 
@@ -85,7 +85,7 @@ namespace C1.Olap.SSAS
             if (valueFields.Count != 1)
             {
                 // Drops the trailing comma that Enclose left after the filter set.
-                tmpAxisQuery = tmpAxisQuery.Substring(0, tmpAxisQuery.Length - 1);
+                tmpAxisQuery = tmpAxisQuery.TrimEnd(',');
                 axisQuery.Append(tmpAxisQuery);
                 axisQuery.Wrap("(", ")");
             }
@@ -134,6 +134,7 @@ namespace C1.Olap.SSAS
         private string BuildSelectSetStringForRowsAndCols()
         {
             QueryTextBuilder builder = new QueryTextBuilder();
+            int axisIndex = 0;
 
             string queryForRows = BuildSelectSetForList(this._viewDefinition.RowFields);
             string queryForCols = BuildSelectSetForList(this._viewDefinition.ColumnFields);
@@ -156,7 +157,7 @@ namespace C1.Olap.SSAS
                 if (sVirtualFilter != string.Empty)
                 {
                     sVirtualFilter = "(" + sVirtualFilter + ")";
-                    sVirtualFilter = "" + sVirtualFilter + " ON COLUMNS ";
+                    sVirtualFilter = "" + sVirtualFilter + " ON " + axisIndex++ + " ";
                     builder.Append(sVirtualFilter);
                 }
             }
@@ -165,26 +166,26 @@ namespace C1.Olap.SSAS
             if (queryForVals != string.Empty)
             {
                 queryForVals = "(" + queryForVals + ")";
-                queryForVals = "" + queryForVals + " ON COLUMNS ";
+                queryForVals = (axisIndex > 0 ? "," : "") + queryForVals + " ON " + axisIndex++ + " ";
                 builder.Append(queryForVals);
             }
 
             if (queryForCols != string.Empty)
             {
                 queryForCols = "(" + queryForCols + ")";
-                queryForCols = "" + queryForCols + " ON COLUMNS ";
+                queryForCols = (axisIndex > 0 ? "," : "") + queryForCols + " ON " + axisIndex++ + " ";
 
                 builder.Append(queryForCols);
             }
 
-            // Rows go ON ROWS only if the column fields produced a set. Otherwise the row set
+            // Rows take the next axis if an earlier set was produced. Otherwise the row set
             // alone takes ON COLUMNS.
             if (queryForRows != string.Empty)
             {
                 queryForRows = "(" + queryForRows + ")";
-                if (queryForCols != string.Empty)
+                if (axisIndex > 0)
                 {
-                    queryForRows = "" + "," + queryForRows + " ON ROWS ";
+                    queryForRows = "" + "," + queryForRows + " ON " + axisIndex++ + " ";
                 }
                 else
                 {
@@ -519,9 +520,8 @@ namespace C1.Olap.SSAS
 
             string binding = olapField.Binding;
 
-            // Only Hierarchy fields produce text, as HIERARCHIZE({b.ALLMEMBERS}). Attribute fields
-            // return empty here and are dropped by AppendItem.
-            if (olapField.DimensionType == DimensionType.Hierarchy)
+            // Hierarchy and Attribute fields produce text, as HIERARCHIZE({b.ALLMEMBERS}).
+            if (olapField.DimensionType == DimensionType.Hierarchy || olapField.DimensionType == DimensionType.Attribute)
             {
                 builder.Append(binding);
                 builder.Append(".ALLMEMBERS");
