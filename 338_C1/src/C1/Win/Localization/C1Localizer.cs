@@ -254,7 +254,7 @@ namespace C1.Win.Localization
             }
             foreach (Type type in types)
 			{
-				if (type.IsClass && (type.Name == c_StringsClassName))
+				if (type != null && type.IsClass && (type.Name == c_StringsClassName))
 				{
 					s_ResourceManagerPI = type.GetProperty(c_ResourceManagerPropertyName, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
 					if (s_ResourceManagerPI != null)
