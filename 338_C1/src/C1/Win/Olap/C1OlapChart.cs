@@ -79,9 +79,9 @@ namespace C1.Win.Olap
                 chartTitle = value;
                 if (Header != null)
                 {
-                    // A null title means the view title from the engine is used. This throws if no
-                    // DataSource has been assigned yet while Header exists.
-                    Header.Text = chartTitle != null ? chartTitle : DataSource.OlapEngine.GetViewTitle();
+                    // A null title means the view title from the engine is used, or an empty title
+                    // if no DataSource has been assigned yet.
+                    Header.Text = chartTitle != null ? chartTitle : (DataSource != null ? DataSource.OlapEngine.GetViewTitle() : string.Empty);
                 }
             }
         }
@@ -283,6 +283,7 @@ namespace C1.Win.Olap
 
 		protected override void OnVisibleChanged(EventArgs e)
 		{
+			base.OnVisibleChanged(e);
 			// Only a hidden change marks the chart dirty, so showing an unchanged chart skips the
 			// rebuild.
 			if (base.Visible && forceUpdate)
@@ -359,12 +360,15 @@ namespace C1.Win.Olap
                         this.ShowGridLines = XmlAttributeReader.ReadBoolAttribute(xr, "ShowGridLines", true);
                         this.Stacked = XmlAttributeReader.ReadBoolAttribute(xr, "Stacked", true);
                         this.ChartTotals = XmlAttributeReader.ReadBoolAttribute(xr, "ChartTotals", false);
+                        if (xr.IsEmptyElement)
+                        {
+                            return;
+                        }
 					}
 				}
 
 				// Stops at the closing tag of C1OlapChart, or at the end of the input. A
-				// self-closing element gives no EndElement, so reading continues to the end of the
-				// input.
+				// self-closing element gives no EndElement, so reading stops on the element itself.
 				if (xr.NodeType == XmlNodeType.EndElement && xr.Name == "C1OlapChart")
 				{
 					done = true;
