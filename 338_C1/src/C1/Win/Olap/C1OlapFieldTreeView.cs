@@ -26,7 +26,8 @@ namespace C1.Win.Olap
 			if (SelectedNode != null && SelectedNode.Nodes.Count == 0)
 			{
 				C1OlapField field = SelectedNode.Tag as C1OlapField;
-				field.IsActive = !field.IsActive;
+				if (field != null)
+					field.IsActive = !field.IsActive;
 				Invalidate();
 			}
 		}
@@ -113,41 +114,41 @@ namespace C1.Win.Olap
 		{
 			for (int i = 0; i < list.Count; i++)
 			{
-				nodes.Add(new TreeNode());
+				int n = nodes.Add(new TreeNode());
 				if (list[i] is ComputedField)
 				{
 					if ((list[i] as ComputedField).Levels.Count > 0)
 					{
-						Fill(nodes[i].Nodes, (list[i] as ComputedField).Levels);
+						Fill(nodes[n].Nodes, (list[i] as ComputedField).Levels);
 					}
-					nodes[i].Tag = list[i];
-					nodes[i].Text = (list[i] as ComputedField).Caption;
+					nodes[n].Tag = list[i];
+					nodes[n].Text = (list[i] as ComputedField).Caption;
 					// Only nodes with children get a type icon; leaves always use the no-image
 					// index.
-					if (nodes[i].Nodes.Count > 0)
+					if (nodes[n].Nodes.Count > 0)
 					{
 						switch((list[i] as ComputedField).DimensionType)
 						{
 							case DimensionType.Dimension:
-								nodes[i].ImageIndex = nodes[i].SelectedImageIndex = 0;
+								nodes[n].ImageIndex = nodes[n].SelectedImageIndex = 0;
 								break;
 							case DimensionType.Measure:
-								nodes[i].ImageIndex = nodes[i].SelectedImageIndex = 1;
+								nodes[n].ImageIndex = nodes[n].SelectedImageIndex = 1;
 								break;
 							case DimensionType.Kpi:
-								nodes[i].ImageIndex = nodes[i].SelectedImageIndex = 2;
+								nodes[n].ImageIndex = nodes[n].SelectedImageIndex = 2;
 								break;
 							case DimensionType.Folder:
-								nodes[i].ImageIndex = nodes[i].SelectedImageIndex = 3;
+								nodes[n].ImageIndex = nodes[n].SelectedImageIndex = 3;
 								break;
 							default:
-								nodes[i].ImageIndex = nodes[i].SelectedImageIndex = fieldImageIndex;
+								nodes[n].ImageIndex = nodes[n].SelectedImageIndex = fieldImageIndex;
 								break;
 						}
 					}
 					else
 					{
-						nodes[i].ImageIndex = nodes[i].SelectedImageIndex = fieldImageIndex;
+						nodes[n].ImageIndex = nodes[n].SelectedImageIndex = fieldImageIndex;
 					}
 				}
 			}
@@ -254,7 +255,7 @@ namespace C1.Win.Olap
 			{
 				string text = e.Node.Text;
 				ComputedField node = e.Node.Tag as ComputedField;
-				CheckState state = GetCheckState(node);
+				CheckState state = node != null ? GetCheckState(node) : CheckState.Unchecked;
 				Rectangle glyph = GetGlyphBounds(e.Node.Bounds, true);
 				DrawCheckBox(e.Graphics, glyph, state);
 				Rectangle textbounds = e.Node.Bounds;
