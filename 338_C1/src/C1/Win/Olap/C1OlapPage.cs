@@ -452,7 +452,7 @@ namespace C1.Win.Olap
 		[DefaultValue(true)]
 		public bool ShowUndoRedo
 		{
-			get { return this._btnUndo.Visible; }
+			get { return this._btnUndo.Available; }
 			set
 			{
 				// The guard avoids setting three Visible properties when nothing changes. The
