@@ -52,6 +52,10 @@ namespace C1.Win.Olap
 		/// actually differs.
 		/// </summary>
 		string _viewDefinition;
+		/// <summary>
+		/// Last drag cursor shown by drag-enter; its handle is destroyed once a newer one replaces it.
+		/// </summary>
+		Cursor _dragCursor;
 
 
 		#region ** Dialogs support
@@ -512,7 +516,11 @@ namespace C1.Win.Olap
 				}
 				// The custom cursor needs the box, so when the target is not a FieldCheckListBox,
 				// box is null here.
-				System.Windows.Forms.Cursor.Current = GetDragCursor(box, fld, e.Effect);
+				Cursor prev = _dragCursor;
+				_dragCursor = GetDragCursor(box, fld, e.Effect);
+				System.Windows.Forms.Cursor.Current = _dragCursor;
+				if (prev != null && prev != System.Windows.Forms.Cursors.No && prev != _dragCursor)
+					DestroyCursor(prev.Handle);
 			}
 		}
 		void OnListBoxDragDrop(object sender, DragEventArgs e)
@@ -892,13 +900,25 @@ namespace C1.Win.Olap
 			CursorIconInfo tmp = new CursorIconInfo();
 			// The bitmap becomes an icon handle; its info is copied so the hotspot can be changed
 			// and a cursor built.
-			GetIconInfo(bmp.GetHicon(), ref tmp);
+			IntPtr hIcon = bmp.GetHicon();
+			GetIconInfo(hIcon, ref tmp);
+			DestroyIcon(hIcon);
 			tmp.HotspotX = hotSpot.X;
 			tmp.HotspotY = hotSpot.Y;
 			// IsIcon false makes CreateIconIndirect treat the hotspot fields as a cursor hotspot.
 			tmp.IsIcon = false;
-			return new Cursor(CreateIconIndirect(ref tmp));
+			IntPtr hCursor = CreateIconIndirect(ref tmp);
+			DeleteObject(tmp.MaskHandle);
+			DeleteObject(tmp.ColorHandle);
+			return new Cursor(hCursor);
 		}
+
+		[System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "DestroyIcon")]
+		private static extern bool DestroyIcon(IntPtr hIcon);
+		[System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "DestroyCursor")]
+		private static extern bool DestroyCursor(IntPtr hCursor);
+		[System.Runtime.InteropServices.DllImport("gdi32.dll", EntryPoint = "DeleteObject")]
+		private static extern bool DeleteObject(IntPtr hObject);
 
 		[System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "CreateIconIndirect")]
 		private static extern IntPtr CreateIconIndirect(ref CursorIconInfo icon);
