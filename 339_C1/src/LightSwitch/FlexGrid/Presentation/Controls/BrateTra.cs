@@ -644,9 +644,10 @@ namespace C1.LightSwitch.FlexGrid.Presentation.Controls
             }
 
             var sb = new StringBuilder();
-            // The writer is not flushed or closed before the builder is read.
+            // The writer is flushed before the builder is read.
             XmlWriter xw = XmlWriter.Create(sb);
             FlexGrid.SaveColumnLayout(xw);
+            xw.Flush();
             ServiceProxy.UserSettingsService.SetSetting(_layoutName, sb.ToString());
         }
 
@@ -703,6 +704,7 @@ namespace C1.LightSwitch.FlexGrid.Presentation.Controls
             var sb = new StringBuilder();
             XmlWriter xw = XmlWriter.Create(sb);
             FlexGridFilter.SaveFilterDefinition(xw);
+            xw.Flush();
             ServiceProxy.UserSettingsService.SetSetting(_filterName, sb.ToString());
         }
 
