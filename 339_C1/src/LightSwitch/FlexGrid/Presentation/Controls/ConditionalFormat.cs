@@ -326,8 +326,9 @@ namespace C1.LightSwitch.FlexGrid.Presentation.Controls
         {
             get
             {
-                // Validity depends only on the operator; a null Value passes this check.
-                return (Operator != ConditionOperator.None);
+                // An operator is required; a null Value is accepted only for Equal and NotEqual.
+                return (Operator != ConditionOperator.None)
+                    && (Value != null || Operator == ConditionOperator.Equal || Operator == ConditionOperator.NotEqual);
             }
         }
 
@@ -466,17 +467,17 @@ namespace C1.LightSwitch.FlexGrid.Presentation.Controls
                     case DateRange.LastMonth:
                         {
                             startDate = RelativeDates.StartOfMonth().AddMonths(-1);
-                            // The day before the start of this month is the last day of the
+                            // The last instant before the start of this month ends the
                             // previous month.
-                            endDate = RelativeDates.StartOfMonth().AddDays(-1);
+                            endDate = RelativeDates.StartOfMonth().AddTicks(-1);
                         }
                         break;
                     case DateRange.NextMonth:
                         {
                             startDate = RelativeDates.StartOfMonth().AddMonths(1);
                             // For example, if this month is January, the range runs from February
-                            // 1 to the day before March 1.
-                            endDate = RelativeDates.StartOfMonth().AddMonths(2).AddDays(-1);
+                            // 1 to the last instant before March 1.
+                            endDate = RelativeDates.StartOfMonth().AddMonths(2).AddTicks(-1);
                         }
                         break;
 					default:
