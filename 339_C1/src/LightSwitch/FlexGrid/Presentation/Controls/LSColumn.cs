@@ -250,7 +250,7 @@ namespace C1.LightSwitch.FlexGrid.Presentation.Controls
                 if (item.ResultingDataType is INullableType)
                 {
                     // use the nullable hack
-                    DataType = typeof(Nullable<DateTime>);
+                    DataType = (DataType == typeof(DateTimeOffset)) ? typeof(Nullable<DateTimeOffset>) : typeof(Nullable<DateTime>);
                 }
 
                 // Format and picker defaults come from the LightSwitch view only when no C1 column
@@ -501,7 +501,10 @@ namespace C1.LightSwitch.FlexGrid.Presentation.Controls
         {
             IVisualCollection vc = UserChoices.Value;
             IEnumerable<object> newChoices = vc.Cast<object>().Select(x => { return x; });
-            _choices.Clear();
+            if (!UserChoices.Loader.SupportsPaging || UserChoices.Loader.PageNumber <= 1)
+            {
+                _choices.Clear();
+            }
             _choices.AddRange(newChoices.ToList());
 
             var loader = UserChoices.Loader;
@@ -564,9 +567,9 @@ namespace C1.LightSwitch.FlexGrid.Presentation.Controls
             {
                 var converter = (ChoicesColumnConverter)Binding.Converter;
                 List<object> values = (List<object>)converter.Values;
-                // The match compares each value's text with the editor text. SingleOrDefault
-                // throws if two choices have the same text.
-                var target = values.SingleOrDefault(x => x.ToString().Equals(editor.Text));
+                // The match compares each value's text with the editor text. The first choice
+                // with matching text is picked.
+                var target = values.FirstOrDefault(x => x.ToString().Equals(editor.Text));
                 if (target != null)
                 {
                     editor.SelectedIndex = values.IndexOf(target);
