@@ -186,6 +186,7 @@ namespace C1.LightSwitch.FlexGrid.Presentation.Controls
                     ievw.AddNew();
                 }
             }
+            base.OnBeginningEdit(e);
         }
 
         protected override void OnSelectionChanging(CellRangeEventArgs e)
