@@ -70,9 +70,11 @@ namespace C1.LightSwitch.FlexGrid.Presentation.Controls
                                     // searched for an exact id match.
                                     if (entityProperty is INavigationPropertyDefinition && mapping.KeyProperty.StartsWith(entityProperty.PropertyType.Id))
                                     {
-                                        // Assumes the navigation value is set and carries entity
-                                        // details; a null related entity would throw here.
+                                        // Skips the property when no related entity is set; a set
+                                        // value is assumed to carry entity details.
                                         IObjectWithDetails details = (IObjectWithDetails)property.Value;
+                                        if (details == null)
+                                            continue;
                                         IEntityDetails entityDetails = (IEntityDetails)details.Details;
                                         foreach (IEntityProperty ep in entityDetails.Properties.All())
                                         {
