@@ -320,9 +320,10 @@ namespace C1.Silverlight.FlexGridExcel
         }
         private static void LoadFlexGrid(XLWorkbook book, BrateTra flex, bool headersInFirstRow)
         {
-            // Unbinds the grid so rows and columns can be added by hand; columns it already has
-            // are kept and new ones are appended after them.
+            // Unbinds the grid and clears its rows and columns so they can be added by hand.
             flex.ItemsSource = null;
+            flex.Rows.Clear();
+            flex.Columns.Clear();
             // load columns
             foreach (var col in book.Sheet.Columns)
             {
@@ -350,8 +351,8 @@ namespace C1.Silverlight.FlexGridExcel
                     // use first row as headers if the user chose that option
                     if (headersInFirstRow && r == 0)
                     {
-                        // ToString throws if GetValue returns null for a header cell.
-                        flex.Columns[c].Header = GetValue(cell, book).ToString();
+                        // A null header value becomes an empty header.
+                        flex.Columns[c].Header = (GetValue(cell, book) ?? string.Empty).ToString();
                     }
                     else
                     {
@@ -441,7 +442,7 @@ namespace C1.Silverlight.FlexGridExcel
                 if (int.TryParse(fmt, out indexCode) && indexCode >= 14 && indexCode <= 22
                     || fmt.Contains("m") || fmt.Contains("d") || fmt.Contains("yy"))
                 {
-                    if (double.TryParse(cell.Value.ToString(), out val))
+                    if (double.TryParse(cell.Value.ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out val))
                     {
                         try
                         {
