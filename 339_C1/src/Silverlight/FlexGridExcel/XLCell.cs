@@ -63,7 +63,7 @@ namespace C1.Silverlight.FlexGridExcel
                     else if (value is bool)
                     {
                         Element.SetAttributeValue(XLConstants.DATA_TYPE, XLConstants.BOOLEAN);
-                        Element.Add(new XElement(XLWorkbook.SheetNS + XLConstants.CELL_VALUE, value));
+                        Element.Add(new XElement(XLWorkbook.SheetNS + XLConstants.CELL_VALUE, (bool)value ? "1" : "0"));
                     }
                     else if (value.GetType().IsNumeric())
                     {
