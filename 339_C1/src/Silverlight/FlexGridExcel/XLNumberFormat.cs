@@ -61,7 +61,8 @@ namespace C1.Silverlight.FlexGridExcel
             {
                 // An empty format on a DateTime column becomes "d", and the later date handling
                 // expands that to the short date pattern.
-                return dataType == typeof(DateTime) ? "d" : string.Empty;
+                if (dataType != typeof(DateTime)) return string.Empty;
+                fmt = "d";
             }
 
             // figure out if this is a date/number format
@@ -112,8 +113,8 @@ namespace C1.Silverlight.FlexGridExcel
                     return string.Format("0{0}%", strDigits);
                 case "e":
                 case "E":
-                    // With no decimals this returns a fixed six-digit mantissa pattern.
-                    return strDigits.Length > 0 ? string.Format("0{0}E+000", strDigits) : "000000E+000";
+                    // With no decimals this returns a single-digit mantissa pattern.
+                    return strDigits.Length > 0 ? string.Format("0{0}E+000", strDigits) : "0E+000";
                 case "x":
                 case "X":
                     // An empty result means no number format is stored, so cells use the default
