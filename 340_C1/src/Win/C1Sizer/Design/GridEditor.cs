@@ -243,8 +243,10 @@ namespace C1.Win.C1Sizer.Design
                 _listRows.Items.Add(row);
             foreach (Column col in _grid.Columns)
                 _listCols.Items.Add(col);
-            _listRows.SelectedIndex = 0;
-            _listCols.SelectedIndex = 0;
+            if (_listRows.Items.Count > 0)
+                _listRows.SelectedIndex = 0;
+            if (_listCols.Items.Count > 0)
+                _listCols.SelectedIndex = 0;
         }
         /// <summary>
         /// Returns the selected bands of the active tab in list order. The array is empty when
@@ -329,7 +331,8 @@ namespace C1.Win.C1Sizer.Design
                     bands.Remove(n);
             UpdateLists();
             box.ClearSelected();
-            box.SelectedIndex = i > 0 ? i - 1 : 0;
+            if (box.Items.Count > 0)
+                box.SelectedIndex = i > 0 ? i - 1 : 0;
             UpdatePropertyGrid();
         }
         private void _btnClear_Click(object sender, System.EventArgs e)
