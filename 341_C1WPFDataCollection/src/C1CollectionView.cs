@@ -348,7 +348,7 @@ namespace C1.WPF.DataCollection
 		#region Current Item Management
 
 		/// <inheritdoc />
-		public object? CurrentItem => (CurrentPosition >= 0 && CurrentPosition < Items!.Count) ? Items![CurrentPosition] : null;
+		public object? CurrentItem => (CurrentPosition - DataOffset >= 0 && CurrentPosition - DataOffset < Items!.Count) ? Items![CurrentPosition - DataOffset] : null;
 
 		/// <inheritdoc />
 		public int CurrentPosition { get; private set; }
@@ -398,7 +398,7 @@ namespace C1.WPF.DataCollection
 		public bool MoveCurrentToFirst() => MoveCurrentToPosition(0);
 
 		/// <inheritdoc />
-		public bool MoveCurrentToLast() => MoveCurrentToPosition(Items!.Count - 1);
+		public bool MoveCurrentToLast() => MoveCurrentToPosition(DataOffset + Items!.Count - 1);
 
 		/// <inheritdoc />
 		public bool MoveCurrentToNext() => MoveCurrentToPosition(CurrentPosition + 1);
