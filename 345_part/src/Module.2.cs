@@ -36,10 +36,10 @@ internal partial class Module
 	public static unsafe bool elf(K* c, l* DC)
 	{
 		int result = 0;
-		// Reports a raster printer: GetDeviceCaps index 2 (TECHNOLOGY) must equal 1
+		// Reports a raster printer: GetDeviceCaps index 2 (TECHNOLOGY) must equal 2
 		// (DT_RASPRINTER) and index 1 (DRIVERVERSION) must be nonzero. Any other device, or a
 		// driver version of zero, gives false.
-		if (GetDeviceCaps(DC, 2) == 1 && GetDeviceCaps(DC, 1) != 0)
+		if (GetDeviceCaps(DC, 2) == 2 && GetDeviceCaps(DC, 1) != 0)
 		{
 			result = 1;
 		}
