@@ -286,12 +286,13 @@ namespace C1.Win.CalviNix
 
         /// <summary>
         /// Clamps idx to the range -1 to _pages.Count - 1, then steps to a page whose tab is
-        /// visible, moving forward, and backward from the last page. The loop runs at most
-        /// _pages.Count times, so it always ends. It returns -1 for -1, for an empty list, or when
-        /// no visible page is reached. Example: with 3 pages, 5 clamps to 2.
+        /// visible, moving forward, then, after the last page, backward from below the start. The
+        /// loop runs at most _pages.Count times, so it always ends. It returns -1 for -1, for an
+        /// empty list, or when no visible page is reached. Example: with 3 pages, 5 clamps to 2.
         /// </summary>
         private int _validatePageIndex(int idx)
         {
+            int start = -1;
             for (int i = 0; i < _pages.Count; i++)
             {
                 if (idx < -1)
@@ -304,8 +305,13 @@ namespace C1.Win.CalviNix
                 else if (_pages[idx].TabVisible)
                     return idx;
 
-                if (idx + 1 < _pages.Count)
+                if (start == -1)
+                    start = idx;
+
+                if (idx >= start && idx + 1 < _pages.Count)
                     idx++;
+                else if (idx >= start)
+                    idx = start - 1;
                 else
                     idx--;
             }
@@ -869,6 +875,12 @@ namespace C1.Win.CalviNix
 
                     if (page == null)
                         continue;
+
+                    if (!page.TabVisible)
+                    {
+                        page.TabRect = Rectangle.Empty;
+                        continue;
+                    }
 
                     Size size = page.TabRect.Size;
 
