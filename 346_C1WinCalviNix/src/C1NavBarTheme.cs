@@ -228,7 +228,7 @@ namespace C1.Win.CalviNix
         /// <summary>
         /// Overwrites every colour with the preset that matches the given VisualStyle, whether or
         /// not the user customised it. This differs from SetBaseStyle, which keeps custom colours.
-        /// Only _baseStyle and the colour fields change here, and the owner is not invalidated. No
+        /// Only _baseStyle, _baseTheme and the colour fields change here, and the owner is not invalidated. No
         /// case maps to Royale. Values that are not listed fall through to Classic.
         /// </summary>
         internal void SetVisualStyle(VisualStyle visualStyle)
@@ -240,6 +240,7 @@ namespace C1.Win.CalviNix
             {
                 case VisualStyle.Office2003Blue:
                     _baseStyle = C1NavBarVisualStyle.Blue;
+                    _baseTheme = C1NavBarTheme.BlueTheme;
 
                     _panelHeaderForeColor = Color.FromArgb(255, 255, 255);
                     _panelHeaderGradientBegin = Color.FromArgb(89, 135, 214);
@@ -272,6 +273,7 @@ namespace C1.Win.CalviNix
                     break;
                 case VisualStyle.Office2003Olive:
                     _baseStyle = C1NavBarVisualStyle.OliveGreen;
+                    _baseTheme = C1NavBarTheme.OliveGreenTheme;
 
                     _panelHeaderForeColor = Color.FromArgb(255, 255, 255);
                     _panelHeaderGradientBegin = Color.FromArgb(175, 192, 130);
@@ -304,6 +306,7 @@ namespace C1.Win.CalviNix
                     break;
                 case VisualStyle.Office2003Silver:
                     _baseStyle = C1NavBarVisualStyle.Silver;
+                    _baseTheme = C1NavBarTheme.SilverTheme;
 
                     _panelHeaderForeColor = Color.FromArgb(255, 255, 255);
                     _panelHeaderGradientBegin = Color.FromArgb(168, 167, 191);
@@ -342,6 +345,7 @@ namespace C1.Win.CalviNix
                 // colours.
                 default:
                     _baseStyle = C1NavBarVisualStyle.Classic;
+                    _baseTheme = C1NavBarTheme.ClassicTheme;
 
             _panelHeaderForeColor = Color.FromArgb(255, 255, 255);
             _panelHeaderGradientBegin = Color.FromArgb(128, 128, 128);
