@@ -747,12 +747,12 @@ namespace C1.Win.CalviNix
                 if (tp.HasValue(propPath))
                 {
                     int newThemedValue = tp.GetInt(propPath);
-                    // A theme value replaces the current one only if the current one still equals
-                    // the value the previous theme applied; a differing value was set by the user
-                    // and is kept. Example: ButtonRadius 28, previous themed value -1, theme gives
-                    // 32: 28 != -1, so 28 stays. Once a theme has set 32 and recorded it, a later
-                    // theme giving 36 replaces it, but a user change to 40 survives.
-                    return (currentValue != oldThemedValue) ? currentValue : newThemedValue;
+                    // A theme value replaces the current one if no theme has applied one yet, or if
+                    // the current one still equals the value the previous theme applied; a differing
+                    // value was set by the user and is kept. Example: ButtonRadius 28, previous
+                    // themed value -1, theme gives 32: 32 is applied. Once a theme has set 32 and
+                    // recorded it, a later theme giving 36 replaces it, but a user change to 40 survives.
+                    return (oldThemedValue != -1 && currentValue != oldThemedValue) ? currentValue : newThemedValue;
                 }
 
                 return currentValue;
