@@ -183,7 +183,7 @@ namespace C1.Win.CalviNix
 				{
 					m_windowsList.Items.Add(new WindowItem(frm));
 					// see if this form is active, if it is, default select..
-                    if (frm.MdiParent.ActiveMdiChild == frm)
+                    if (frm != null && frm.MdiParent != null && frm.MdiParent.ActiveMdiChild == frm)
                     {
                         _selectedForm = frm;
                         // Setting the index raises SelectedIndexChanged, which stores the same
