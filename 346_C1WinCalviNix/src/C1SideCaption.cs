@@ -616,10 +616,13 @@ namespace C1.Win.CalviNix
 			if (ThemeBackground != null)
 				bg = ThemeBackground.GetBrush(_drawRect);
 
-			if (bg == null)
+			bool ownBrush = (bg == null);
+			if (ownBrush)
 				bg = new LinearGradientBrush(_drawRect, BarGradientBegin, BarGradientEnd, GradientDirection);
 
 			g.FillRectangle(bg, _drawRect);
+			if (ownBrush)
+				bg.Dispose();
 
 			if ((Image != null) || (_icon != null))
 			{
@@ -644,6 +647,8 @@ namespace C1.Win.CalviNix
 						}
 					}
 					g.DrawImage(image, _imgRect, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, null);
+					if (_icon != null)
+						image.Dispose();
 				}
 			}
 			// Text is skipped when its area is 6 pixels tall or less.
