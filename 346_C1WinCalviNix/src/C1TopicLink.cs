@@ -1040,11 +1040,12 @@ namespace C1.Win.CalviNix
         }
 
         /// <summary>
-        /// Replacing an item refreshes the bounds but does not invalidate the bar or rebind the new
-        /// link. The getter on TopicBar fills in the bar later, but the page stays unset.
+        /// Replacing an item binds the new link to this page and bar and refreshes the bounds, but
+        /// does not invalidate the bar.
         /// </summary>
         protected override void OnSetComplete(int index, object oldValue, object newValue)
         {
+            ((C1TopicLink)newValue).SetInCollection(_topicPage.TopicBar, _topicPage);
             if (_topicPage.TopicBar != null)
             {
                 _topicPage.TopicBar.RefreshBounds();
