@@ -890,7 +890,7 @@ namespace C1.Win.CalviNix
 			// pages against the new text.
 			foreach (C1TopicPage p in _topicBar.Pages)
 			{
-				if (p.Text.ToUpper() == s.ToUpper())
+				if (p.Text != null && p.Text.ToUpper() == s.ToUpper())
 				{
 					s = string.Format(CommandStrings.Strings.DsgnPageTextFmt, num + 1);
 					CheckRepeat(ref s, num + 1);
