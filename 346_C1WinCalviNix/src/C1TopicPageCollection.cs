@@ -172,9 +172,14 @@ namespace C1.Win.CalviNix
 		/// <param name="newValue">The new value of the element at index.</param>
 		protected override void OnSetComplete( int index, object oldValue, object newValue )
 		{
+			( (C1TopicPage)newValue ).SetInCollection( _topicBar );
 			if ( _topicBar == null )
 			{
 				return;
+			}
+			if ( _topicBar.Selected == oldValue )
+			{
+				_topicBar.Selected = null;
 			}
 			// Replacing a page changes layout but, unlike insert and remove, this path does not
 			// invalidate the bar.
