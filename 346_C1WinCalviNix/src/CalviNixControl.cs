@@ -73,10 +73,12 @@ namespace C1.Win.CalviNix
 			
 			set
 			{
+				// The replaced command is detached first, so a shared shortcut stays registered
+				// for the new one.
+				if (value != null && !Contains(value))
+					ClearOwner(base[idx]);
 				if (SetOwner(value))
-				{
 					base[idx] = value;
-				}
 			}
 		}
 
@@ -143,16 +145,16 @@ namespace C1.Win.CalviNix
 		/// <include file='Doc/CalviNixsDoc.xml' path='docs/AddRange/*'/>
 		public override void AddRange(System.Collections.ICollection c)
 		{
+			System.Collections.ArrayList added = new System.Collections.ArrayList();
 			foreach (object o in c)
 			{
-				// The first command already in this holder stops the whole range, yet commands
-				// before it have already been re-owned without being appended.
-				if (! SetOwner(o))
+				// Commands already in this holder are skipped; the others are appended in order.
+				if (SetOwner(o))
 				{
-					return;
+					added.Add(o);
 				}
 			}
-            base.AddRange(c);
+            base.AddRange(added);
 		}
 
 		/// <include file='Doc/CalviNixsDoc.xml' path='docs/Insert/*'/>
@@ -165,14 +167,15 @@ namespace C1.Win.CalviNix
 		/// <include file='Doc/CalviNixsDoc.xml' path='docs/InsertRange/*'/>
 		public override void InsertRange(int index, System.Collections.ICollection c)
 		{
+			System.Collections.ArrayList inserted = new System.Collections.ArrayList();
 			foreach (object o in c)
 			{
-				if (!SetOwner(o))
+				if (SetOwner(o))
 				{
-					return;
+					inserted.Add(o);
 				}
 			}
-			base.InsertRange(index, c);
+			base.InsertRange(index, inserted);
 		}
 
 		/// <include file='Doc/CalviNixsDoc.xml' path='docs/RemoveAt/*'/>
@@ -197,12 +200,14 @@ namespace C1.Win.CalviNix
 		/// <include file='Doc/CalviNixsDoc.xml' path='docs/SetRange/*'/>
 		public override void SetRange(int index, System.Collections.ICollection c)
 		{
+			System.Collections.ArrayList replaced = base.GetRange(index, c.Count);
+			foreach (object o in replaced)
+			{
+				ClearOwner(o);
+			}
 			foreach (object o in c)
 			{
-				if (!SetOwner(o))
-				{
-					return;
-				}
+				SetOwner(o);
 			}
 			base.SetRange(index, c);
 		}
