@@ -1866,7 +1866,7 @@ namespace C1.Win.CalviNix
             if (ch == null || ch.Owner == null)
                 return;
 
-            Form info = ch.Owner as Form;
+            Control info = ch.Owner;
             // Any earlier merge into result is undone first, so merges do not stack on top of each
             // other.
             if (restore)
