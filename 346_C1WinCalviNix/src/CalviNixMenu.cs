@@ -572,7 +572,7 @@ namespace C1.Win.CalviNix
 		/// <param name="e"></param>
 		protected virtual void OnForeColorChanged(EventArgs e)
 		{
-			if (this.ForeColor != Control.DefaultForeColor)
+			if (this.ShouldSerializeForeColor())
 				this.VisualStyle = VisualStyle.Custom;
 
 			if (this._foreColorChangedEvent != null)
