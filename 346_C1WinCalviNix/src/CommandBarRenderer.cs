@@ -172,7 +172,8 @@ namespace C1.Win.CalviNix
 				if (corners > 0)
 					gp.AddArc(rb.Left, rb.Top, corners * 2, corners * 2, 180, 90);
 				gp.CloseFigure();
-				g.FillPath(b, gp);
+				if (b != null)
+					g.FillPath(b, gp);
 
 				Color colorT = border.Color;
 				Color colorR = border.Color;
