@@ -274,6 +274,8 @@ namespace C1.Win.CalviNix
 						goto case ItemStateEnum.Normal;
 					}
 				}
+			if (!object.ReferenceEquals(font, bar.Font))
+				font.Dispose();
 		}
 		public override void DrawCaptionText(CalviNixLink cl, System.Drawing.Graphics g, System.Drawing.Rectangle r)
 		{
