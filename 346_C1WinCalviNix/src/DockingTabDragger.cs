@@ -410,11 +410,11 @@ namespace C1.Win.CalviNix
 				// A control count above zero means the tab is still hosted here. It goes back,
 				// hidden, to the source dock unless it is Dummy or the dock is disposed. Clear
 				// detaches whatever remains, so base disposal does not dispose it with the form.
+				_sourceTab.TextChanged -= _sourceTab_TextChanged;
+				if (_sourceDock != null)
+					_sourceDock.RemoveTabDragger(this);
 				if (Controls.Count > 0)
 				{
-					_sourceTab.TextChanged -= _sourceTab_TextChanged;
-					if (_sourceDock != null)
-						_sourceDock.RemoveTabDragger(this);
 						
 					if (!_sourceTab.Dummy && _sourceDock != null
 					    && !_sourceDock.IsDisposed)
@@ -803,9 +803,9 @@ namespace C1.Win.CalviNix
 
 		private void DropFloatingDockingTabVs2005(Point screenPt)
 		{
-			// Merge branch. _overTab must be set, because it is used without a check.
-			if (DockingTabWindowHelper.Highlight == HighligntedAnchor.CenterCenter
-			    || (DockingTabWindowHelper.Highlight == HighligntedAnchor.OnlyCenterCenter && _overTab != null))
+			// Merge branch, taken only when _overTab is set.
+			if ((DockingTabWindowHelper.Highlight == HighligntedAnchor.CenterCenter
+			    || DockingTabWindowHelper.Highlight == HighligntedAnchor.OnlyCenterCenter) && _overTab != null)
 			{
 				//add tab to existed
 				Control oldTabCont = _sourceTab.Parent;
