@@ -234,6 +234,7 @@ namespace C1.Win.CalviNix
 				for (int inc = ViSize >> 1; inc > 0; inc--)
 				{
 					int k = 0;
+					bool swapped = false;
 					for (int i = inc; i < ViSize; i++)
 					{
 						if (orders[k] > orders[i])
@@ -244,8 +245,14 @@ namespace C1.Win.CalviNix
 							orders[k]   = orders[i];
 							ar[i]       = t1;
 							orders[i]   = t2;
+							swapped     = true;
 						}
 						k++;
+					}
+					// The adjacent pass is repeated until nothing moves.
+					if (inc == 1 && swapped)
+					{
+						inc++;
 					}
 				}
 
