@@ -148,6 +148,7 @@ namespace C1.Win.CalviNix
 			for (int inc = count >> 1; inc > 0; inc--)
 			{
 				int k = 0;
+				bool swapped = false;
 				for (int i = inc; i < count; i++)
 				{
 					// Parenthesized items sort first, and within each group the table order
@@ -163,8 +164,14 @@ namespace C1.Win.CalviNix
 						specialItems[i] = t1;
 						orders[i] = t2;
 						propertyOrder[i] = t3;
+						swapped = true;
 					}
 					k++;
+				}
+				// Repeat the same gap until a pass makes no exchange.
+				if (swapped)
+				{
+					inc++;
 				}
 			}
 
