@@ -152,8 +152,8 @@ namespace C1.Win.CalviNix
 
 		public static Image GetImage(Image image, Color transparentColor, Color foreColor, ref Rectangle rect)
 		{
-			// The key has no rectangle in it. The rect is adjusted only on a cache miss, so on a
-			// hit the caller's rect is returned unchanged, and a null result is cached as well.
+			// The key has no rectangle in it. The rect is adjusted on a cache miss and on a hit
+			// alike, and a null result is not cached.
 			string key = string.Format("{0}:{1}:{2}", image.GetHashCode(), transparentColor.ToString(), foreColor.ToString());
 
 			Image tgtImg = null;
@@ -162,11 +162,22 @@ namespace C1.Win.CalviNix
 			{
 				tgtImg = PrepareImageNoScale(image, transparentColor, foreColor, ref rect);
 
-				ImageDisctionary.Add(key, tgtImg);
+				if (tgtImg != null)
+					ImageDisctionary.Add(key, tgtImg);
 			}
 			else
 			{
+				if (rect.Equals(Rectangle.Empty))
+					return null;
+
 				tgtImg = ImageDisctionary[key];
+
+				// truncate source rect to image size and center image
+				int cx = Math.Min(rect.Width,  tgtImg.Width);
+				int cy = Math.Min(rect.Height, tgtImg.Height);
+				rect.Offset((rect.Width - cx)/2, (rect.Height - cy)/2);
+				rect.Width  = cx;
+				rect.Height = cy;
 			}
 
 			return tgtImg;
