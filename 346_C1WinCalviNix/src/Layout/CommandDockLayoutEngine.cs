@@ -561,7 +561,7 @@ namespace C1.Win.CalviNix.Layout
 									break;
 							}
 						}
-						if (c0.Bounds.Right == c.Bounds.Bottom && c0.Bounds.Left == c.Bounds.Left)
+						if (c0.Bounds.Bottom == c.Bounds.Bottom && c0.Bounds.Left == c.Bounds.Left)
 						{
 							switch (Dock)
 							{
