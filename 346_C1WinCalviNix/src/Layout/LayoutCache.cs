@@ -48,7 +48,7 @@ namespace C1.Win.CalviNix.Layout
                     for (int i = 0; i < Count; i++)
                     {
                         Rectangle rect = this[i].Bounds;
-                        intersect |= Bounds.Contains(rect);
+                        intersect |= !Bounds.Contains(rect);
                         cArea += rect.Width * rect.Height;
                         for (int j = i + 1; j < Count; j++)
                         {
