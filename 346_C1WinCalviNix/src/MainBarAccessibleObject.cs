@@ -122,7 +122,7 @@ namespace C1.Win.CalviNix
 
             // When the bar is on the stack but not on top, focus is reported on its current link,
             // if any.
-            CalviNixLink cl = ((IBarInternal)Owner).BarAddIn.CurrentCL;
+            CalviNixLink cl = _bar.BarAddIn.CurrentCL;
 
             if (cl != null)
             {
