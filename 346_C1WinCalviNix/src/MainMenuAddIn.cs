@@ -368,7 +368,7 @@ namespace C1.Win.CalviNix
                             // The next row starts one item height below the top of the row just
                             // finished.
                             p.Y = _itemSize + branch.Bounds.Top;
-                            _menuWraps.Push(i);
+                            _menuWraps.Push(_testLinks.Count);
                         }
                         else
                         {
