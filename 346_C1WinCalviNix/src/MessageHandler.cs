@@ -301,6 +301,8 @@ namespace C1.Win.CalviNix
 						// is then derived from the caret or the control center.
 						if(pt.X<0 && pt.Y<0)
 							pt=FindContextLocation(fc);
+						else
+							pt=fc.PointToClient(pt);
 						used=ShowContextMenu(fc,pt);
 					}
 					break;
