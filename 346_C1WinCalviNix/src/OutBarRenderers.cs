@@ -126,7 +126,7 @@ namespace C1.Win.CalviNix
 		public override void DrawTitleBackground(C1OutBar bar, C1OutPage page, Graphics g, Rectangle r)
 		{
 			// A disabled page stays PBS_DISABLED whether or not it is pressed or hot; enabled
-			// pages that are neither pressed nor hot keep this value as well.
+			// pages that are neither pressed nor hot use PBS_NORMAL.
 			PUSHBUTTON state = PUSHBUTTON.PBS_DISABLED;
 			if (page.Enabled)
 			{
@@ -137,6 +137,10 @@ namespace C1.Win.CalviNix
 				else if (bar.IsHot(page))
 				{
 					state = PUSHBUTTON.PBS_HOT;
+				}
+				else
+				{
+					state = PUSHBUTTON.PBS_NORMAL;
 				}
 			}
 			_theme.DrawPartState(g, r, (int)(BP.BP_PUSHBUTTON), (int)state, CLASSES.BUTTON);
@@ -156,6 +160,10 @@ namespace C1.Win.CalviNix
 				else if (hot)
 				{
 					state = PUSHBUTTON.PBS_HOT;
+				}
+				else
+				{
+					state = PUSHBUTTON.PBS_NORMAL;
 				}
 			}
 
