@@ -24,7 +24,7 @@ namespace C1.Win.CalviNix
 					return string.Empty;
 				return command.ShortcutText;
 			}
-			return ShortcutToString(command.Shortcut);
+			return (int)command.Shortcut==0 ? string.Empty : ShortcutToString(command.Shortcut);
 		}
 
 		private static readonly Regex s_splitter=new Regex(@"(Alt|Ctrl|Shift)(?=.)",RegexOptions.IgnoreCase|RegexOptions.Compiled);
