@@ -109,9 +109,9 @@ namespace C1.Win.CalviNix
 				}
 				else
 				{
-					// Disabled images are drawn into the full rectangle r, not the fitted
-					// rectangle cr used for enabled images.
-					CommandBarRenderer.DrawDisabledImage( g, r, img );
+					// Disabled images are drawn into the same fitted rectangle cr used for
+					// enabled images.
+					CommandBarRenderer.DrawDisabledImage( g, cr, img );
 				}
 			}
 		}
