@@ -1557,6 +1557,8 @@ namespace C1.Win.NormeRel.Internal
 						if (currentPosition != null) currentPosition.Dispose();
 					}
 				}
+				else
+					this._lockNotifyChanges--;
 
 				Application.DoEvents();
 				// Handlers may trigger a reload. The loop pumps messages until either the control
