@@ -138,7 +138,8 @@ namespace C1.Win.NormeRel.Internal
                     sb.Append( String.Format(ClipboardErrorFormat, error.Message, error.Line, error.Column));
                 }
             }
-            Clipboard.SetText(sb.ToString());
+            if (sb.Length > 0)
+                Clipboard.SetText(sb.ToString());
         }
 
         private void _contextMenuStrip_Opening(object sender, CancelEventArgs e)
