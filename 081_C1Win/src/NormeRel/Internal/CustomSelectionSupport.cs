@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using C1.Win.NormeRel.Internal.HTML;
 
 namespace C1.Win.NormeRel.Internal
@@ -238,11 +239,11 @@ namespace C1.Win.NormeRel.Internal
             IDisplayPointer endDPointer = CreateDisplayPointer(endPointer);
             if (!_selectedElements.ContainsKey(element))
             {
-                // The key stored is the element found again by id, while the lookup just below
-                // uses the element that was passed in. If an element has no id, or its id is
-                // shared, the stored key can differ from the passed element, and the indexer below
-                // then throws KeyNotFoundException.
-                IHTMLElement foundElement = _htmlDocument3.getElementById(element.id);
+                // The key holds its own reference to the same wrapper as the element passed in,
+                // separate from the caller's reference the caller then releases.
+                IntPtr unknown = Marshal.GetIUnknownForObject(element);
+                IHTMLElement foundElement = (IHTMLElement)Marshal.GetObjectForIUnknown(unknown);
+                Marshal.Release(unknown);
                 _selectedElements.Add(foundElement, new ElementSelection());
             }
             ElementSelection selection = _selectedElements[element];
