@@ -254,7 +254,7 @@ namespace C1.Win.NormeRel.Internal
             if (captionObject != null)
             {
                 IHTMLElement captionElement = captionObject as IHTMLElement;
-                if (captionElement != null)
+                if (captionElement != null && !string.IsNullOrEmpty(captionElement.id))
                 {
                     _ids.Add(captionElement.id);
                 }
@@ -369,7 +369,7 @@ namespace C1.Win.NormeRel.Internal
                     if (captionObject != null)
                     {
                         IHTMLElement captionElement = captionObject as IHTMLElement;
-                        if (captionElement != null)
+                        if (captionElement != null && !string.IsNullOrEmpty(captionElement.id))
                         {
                             _ids.Add(captionElement.id);
                         }
