@@ -20,10 +20,23 @@ namespace C1.Win.NormeRel.Internal
             {
                 using (FileStream file = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
+                    int signature = file.ReadByte();
                     // Flash version 6 stores RECT details at 9th byte, so seek to there from the beginning.                    
                     file.Seek(8, SeekOrigin.Begin);
-                    // 17 bytes should be enough to get what we need, perhaps we should read more in the future.
-                    file.Read(buffer, 0, 17);
+                    if (signature == 'C')
+                    {
+                        // the body is a zlib stream: skip its 2-byte header and inflate
+                        file.Seek(2, SeekOrigin.Current);
+                        using (System.IO.Compression.DeflateStream inflater = new System.IO.Compression.DeflateStream(file, System.IO.Compression.CompressionMode.Decompress, true))
+                        {
+                            int read = 0, count;
+                            while (read < 17 && (count = inflater.Read(buffer, read, 17 - read)) > 0)
+                                read += count;
+                        }
+                    }
+                    else
+                        // 17 bytes should be enough to get what we need, perhaps we should read more in the future.
+                        file.Read(buffer, 0, 17);
                 }
                 Parse(buffer);
             }
