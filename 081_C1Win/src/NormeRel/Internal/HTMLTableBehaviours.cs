@@ -724,7 +724,7 @@ namespace C1.Win.NormeRel.Internal
           _editor.LockSelectionChanged();
           if (e.ShiftKey)
           {
-            IHTMLTableCell endCell = e.SrcElement as IHTMLTableCell;
+            IHTMLTableCell endCell = GetTableCellElement(e.SrcElement) as IHTMLTableCell;
             _mouseTableSelection.Clear();
             // Shift click extends from the cell remembered at the last plain mouse down to the
             // clicked cell.
@@ -732,6 +732,8 @@ namespace C1.Win.NormeRel.Internal
             {
               _mouseTableSelection.SelectRectRange(_mouseTableSelection.FirstCell, endCell);
             }
+            if (endCell != null && !object.ReferenceEquals(endCell, e.SrcElement))
+              Common.ReleaseComObject(endCell);
           }
           else if (e.CtrlKey)
           {
