@@ -14,7 +14,7 @@ namespace C1.Win.NormeRel.Internal
         // A valid CSS length regex. We use a regex for this case, because 
         // it's easier to use it rather than to create a character parser.
         private static readonly Regex rxCssLength = new Regex(
-            @"(?<css_length>(?<!\d)(?<number>[-]?\d{1,3})(?<unit_identifier>em|ex|px|in|cm|mm|pt|pc|%))",
+            @"(?<css_length>(?<![\d.])(?<number>[-]?\d{1,3})(?<unit_identifier>em|ex|px|in|cm|mm|pt|pc|%))",
             RegexOptions.IgnoreCase | RegexOptions.CultureInvariant | RegexOptions.Compiled);
 
         /// <summary>
