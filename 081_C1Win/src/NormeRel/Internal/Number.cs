@@ -140,10 +140,17 @@ namespace C1.Win.NormeRel.Internal
 				else
 				{
 					double d;
-					if (double.TryParse(cssValue, out d))
+					// Invariant culture, matching the dot that ToString writes.
+					if (double.TryParse(cssValue, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
 					{
 						n = d;
 						u = defaultUnitType;
+						result = true;
+					}
+					else if (TryParseFractionalLength(cssValue, out d, out s))
+					{
+						n = d;
+						u = s != "%" ? (StyleUnitType)Enum.Parse(typeof(StyleUnitType), s, true) : StyleUnitType.Percentage;
 						result = true;
 					}
 				}
@@ -162,6 +169,22 @@ namespace C1.Win.NormeRel.Internal
 			}
 			number = null;
 			return false;
+		}
+
+		private static bool TryParseFractionalLength(string cssValue, out double value, out string unit)
+		{
+			value = 0;
+			unit = null;
+			if (cssValue == null)
+				return false;
+			string text = cssValue.Trim();
+			int i = text.Length;
+			while (i > 0 && (char.IsLetter(text[i - 1]) || text[i - 1] == '%'))
+				i--;
+			if (i == 0 || i == text.Length)
+				return false;
+			unit = text.Substring(i);
+			return double.TryParse(text.Substring(0, i), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 		}
 
 		#endregion
