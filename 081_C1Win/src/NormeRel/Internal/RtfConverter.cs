@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -122,13 +123,22 @@ namespace C1.Win.NormeRel.Internal
                 IHTMLElementCollection all = body.all as IHTMLElementCollection;
                 if (all != null)
                 {
+                    // Removing shifts the live collection, so the elements are removed after it
+                    // was walked.
+                    List<IHTMLElement> toRemove = new List<IHTMLElement>();
                     foreach (IHTMLElement elem in all)
                     {
                         if (CommentSupport.IsCommentOrMarkerElement(elem))
                         {
-                            Common.RemoveHTMLElement(elem);
+                            toRemove.Add(elem);
+                            continue;
                         }
                         Common.ReleaseComObject(elem);
+                    }
+                    for (int i = toRemove.Count - 1; i >= 0; i--)
+                    {
+                        Common.RemoveHTMLElement(toRemove[i]);
+                        Common.ReleaseComObject(toRemove[i]);
                     }
                     Common.ReleaseComObject(all);
                 }
