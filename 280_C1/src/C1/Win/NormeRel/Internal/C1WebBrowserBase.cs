@@ -1022,7 +1022,7 @@ public class C1WebBrowserBase : UserControl, HTML.IOleClientSite, HTML.IDocHostU
 					_notChanged--;
 					if (range != null) range.Dispose();
 				}
-			}
+			} else _notChanged--;
 			Application.DoEvents();
 			// The handler may reload or rebuild content, so messages are pumped until the engine
 			// reports the document complete again.
