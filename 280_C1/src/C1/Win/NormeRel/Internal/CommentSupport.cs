@@ -331,13 +331,20 @@ namespace C1.Win.NormeRel.Internal
                 {
                     _editor.BeginTransaction(C1.Win.NormeRel.Strings.Transactions.AddComment);
                 }
+                // The query's node lists are read lazily, so the markers are copied before any
+                // of them leaves the document.
+                List<XmlNode> markers = new List<XmlNode>();
                 foreach (XmlNode startMarker in GetAllCommentStartMarkers())
                 {
-                    XmlNodeHelper.RemoveNode(startMarker);
+                    markers.Add(startMarker);
                 }
                 foreach (XmlNode endMarker in GetAllCommentEndMarkers())
                 {
-                    XmlNodeHelper.RemoveNode(endMarker);
+                    markers.Add(endMarker);
+                }
+                foreach (XmlNode marker in markers)
+                {
+                    XmlNodeHelper.RemoveNode(marker);
                 }
                 XmlNode container = GetCommentContainerElement(false);
                 if (container != null)
