@@ -128,7 +128,8 @@ namespace C1.Win.NormeRel.Internal
 						validateErrorDescription.Message, validateErrorDescription.ErrorCode, validateErrorDescription.Column));
 				}
 			}
-			Clipboard.SetText(stringBuilder.ToString());
+			if (stringBuilder.Length > 0)
+				Clipboard.SetText(stringBuilder.ToString());
 		}
 
 		/// <summary>
