@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using C1.Win.NormeRel;
 using C1.Win.NormeRel.Internal.HTML;
 
@@ -208,12 +209,13 @@ namespace C1.Win.NormeRel.Internal
 			IMarkupPointer endPointer = this.CreatePointer(element, ElementBoundary.c);
 			IDisplayPointer startDisplay = this.CreateDisplayPointer(startPointer);
 			IDisplayPointer endDisplay = this.CreateDisplayPointer(endPointer);
-			// The entry key comes from getElementById on the element's id, so this relies on
-			// highlighted elements having ids that can be found. The lookup just after uses the
-			// passed element, which assumes both references compare equal as dictionary keys.
+			// The entry key holds its own reference to the same wrapper as the element passed in,
+			// separate from the caller's reference the caller then releases.
 			if (!this.entries.ContainsKey(element))
 			{
-				IHTMLElement ownElement = this.document3.getElementById(element.id);
+				IntPtr unknown = Marshal.GetIUnknownForObject(element);
+				IHTMLElement ownElement = (IHTMLElement)Marshal.GetObjectForIUnknown(unknown);
+				Marshal.Release(unknown);
 				this.entries.Add(ownElement, new ElementHighlighter.HighlightEntry());
 			}
 			ElementHighlighter.HighlightEntry entry = this.entries[element];
