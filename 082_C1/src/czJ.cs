@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using C1.Win.NormeRel.Internal;
 using C1.Win.NormeRel.Internal.HTML;
 
@@ -153,10 +154,11 @@ internal class HighlightManager : IDisposable
 
         if (!_highlightData.ContainsKey(element))
         {
-            // The key is looked up again by id; the caller's reference is released after
-            // selection, so the store needs its own. Elements with no or duplicate ids may resolve
-            // to another element.
-            IHTMLElement e = _document3.getElementById(element.id);
+            // The caller's reference is released after selection, so the store takes its own
+            // reference to the same wrapper.
+            IntPtr unknown = Marshal.GetIUnknownForObject(element);
+            IHTMLElement e = (IHTMLElement)Marshal.GetObjectForIUnknown(unknown);
+            Marshal.Release(unknown);
             _highlightData.Add(e, new HighlightEntry());
         }
         HighlightEntry data = _highlightData[element];
