@@ -258,7 +258,7 @@ namespace C1.Win.NormeRel.Internal
             if (oCap != null)
             {
                 IHTMLElement elemCap = oCap as IHTMLElement;
-                if (elemCap != null) _selectedIDs.Add(elemCap.id);
+                if (elemCap != null && !String.IsNullOrEmpty(elemCap.id)) _selectedIDs.Add(elemCap.id);
                 ComHelper.DisposeIfIComObject(oCap);
             }
         }
@@ -378,7 +378,7 @@ namespace C1.Win.NormeRel.Internal
                         if (oCap != null)
                         {
                             IHTMLElement elemCap = oCap as IHTMLElement;
-                            if (elemCap != null) _selectedIDs.Add(elemCap.id);
+                            if (elemCap != null && !String.IsNullOrEmpty(elemCap.id)) _selectedIDs.Add(elemCap.id);
                             ComHelper.DisposeIfIComObject(oCap);
                         }
                     }
