@@ -312,7 +312,7 @@ internal class TableHighlighter : IDisposable
 		if (tableCaption != null)
 		{
 			HTML.IHTMLElement tableCaptionElement = tableCaption as HTML.IHTMLElement;
-			if (tableCaptionElement != null)
+			if (tableCaptionElement != null && !string.IsNullOrEmpty(tableCaptionElement.id))
 			{
 				// Add caption id
 				_selElements.Add(tableCaptionElement.id);
@@ -458,7 +458,7 @@ internal class TableHighlighter : IDisposable
 				if (tableCaption != null)
 				{
 					HTML.IHTMLElement tableCaptionElement = tableCaption as HTML.IHTMLElement;
-					if (tableCaptionElement != null)
+					if (tableCaptionElement != null && !string.IsNullOrEmpty(tableCaptionElement.id))
 					{
 						// Add caption id
 						_selElements.Add(tableCaptionElement.id);
