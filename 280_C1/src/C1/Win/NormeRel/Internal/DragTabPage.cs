@@ -387,8 +387,8 @@ namespace C1.Win.NormeRel.Internal
         /// <param name="e"><see cref="EventArgs"/> that contains the event data.</param>
         protected override void OnTextChanged(EventArgs e)
         {
-            // The base method is not called, so change notice reaches only the owning control
-            // through ItemsChanged, not TextChanged subscribers of this page.
+            // The base method raises TextChanged; the owning control is told through ItemsChanged.
+            base.OnTextChanged(e);
             DragTabControl tabControl = Parent as DragTabControl;
             if (tabControl != null)
             {
