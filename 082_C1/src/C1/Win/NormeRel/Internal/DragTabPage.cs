@@ -358,11 +358,11 @@ namespace C1.Win.NormeRel.Internal
         /// <param name="e">event data</param>
         protected override void OnTextChanged(System.EventArgs e)
         {
+            base.OnTextChanged(e);
             DragTabControl dragtab = this.Parent as DragTabControl;
             if (dragtab != null)
             {
-                // The base handler is not called, so the TextChanged event is not raised from
-                // here. The owner is notified instead.
+                // The owner is notified as well, so it lays out its headers again.
                 dragtab.ItemsChanged();
             }
         }
