@@ -752,12 +752,16 @@ namespace C1.Win.NormeRel.Internal
                     m_editor.LockSelectionChanged();
                     if (evtObj.ShiftKey)
                     {
-                        IHTMLTableCell currentCell = evtObj.SrcElement as IHTMLTableCell;
+                        IHTMLTableCell currentCell = this.IterateFindTableCell(evtObj.SrcElement) as IHTMLTableCell;
                         this.m_tableEditor.ClearSelection();
 
                         if (this.m_tableEditor.CurrentCell != null && currentCell != null)
                         {
                             this.m_tableEditor.SelectCellRange(this.m_tableEditor.CurrentCell, currentCell);
+                        }
+                        if (currentCell != null && (object)currentCell != (object)evtObj.SrcElement)
+                        {
+                            ComHelper.b(currentCell);
                         }
                     }
                     else if (evtObj.CtrlKey)
