@@ -619,12 +619,14 @@ internal class TableSelectionDesigner : IDisposable, IHTMLEditDesigner
 				IHTMLTableCell dst;
 				if (eventObj.ShiftKey)
 				{
-					dst = eventObj.SrcElement as IHTMLTableCell;
+					dst = GetParentCell(eventObj.SrcElement) as IHTMLTableCell;
 					this.cellSelector.ClearHighlights();
 					// Shift extends from the anchor set by the last plain press to the clicked
 					// cell.
 					if (this.cellSelector.AnchorCell != null && dst != null)
 						cellSelector.SelectBetweenCells(this.cellSelector.AnchorCell, dst);
+					if (dst != null && (object)dst != (object)eventObj.SrcElement)
+						ComHelper.ReleaseComObject(dst);
 				}
 				else if (eventObj.CtrlKey)
 				{
