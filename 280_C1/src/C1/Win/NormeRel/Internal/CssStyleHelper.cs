@@ -8,9 +8,10 @@ namespace C1.Win.NormeRel.Internal
     {
         /// <summary>
         /// Matches an optional minus sign, 1 to 3 digits and a unit, without regard to case. For
-        /// example, "12PX" gives 12 and "px". Longer numbers only match their last three digits.
+        /// example, "12PX" gives 12 and "px". Digits that follow another digit or a dot, as in
+        /// "1000px" or "1.5px", are not taken as a length.
         /// </summary>
-        private static readonly Regex regexCssLength = new Regex(@"(?<css_length>(?<number>[-]?\d{1,3})(?<unit_identifier>em|ex|px|in|cm" +
+        private static readonly Regex regexCssLength = new Regex(@"(?<css_length>(?<![\d.])(?<number>[-]?\d{1,3})(?<unit_identifier>em|ex|px|in|cm" +
                                                                @"|mm|pt|pc|%))", RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
         public static bool TryParseLength(string text, out int number, out string unit)
