@@ -89,10 +89,11 @@ namespace C1.Win.NormeRel.Internal
         #endregion
         #region Public Method : TryParse
         /// <summary>
-        /// Tries the CSS length form first. If that fails, it tries a bare number in the current
-        /// culture and gives it defaultType; for example, "12" with px gives 12px. A unit that is
-        /// not a StyleUnitType name throws inside and yields null and false. If neither form
-        /// parses, size is 0% (not null) and the method returns false.
+        /// Tries the CSS length form first. If that fails, it tries a bare number in the invariant
+        /// culture and gives it defaultType; for example, "12" with px gives 12px; then a
+        /// fractional length such as "1.5px". A unit that is not a StyleUnitType name throws
+        /// inside and yields null and false. If no form parses, size is 0% (not null) and the
+        /// method returns false.
         /// </summary>
         public static bool TryParse(string snValue, out ParsedValue size, StyleUnitType defaultType)
         {
@@ -113,10 +114,18 @@ namespace C1.Win.NormeRel.Internal
                 else
                 {
                     double val;
-                    if (double.TryParse(snValue, out val))
+                    // Invariant culture, matching the dot that ToString writes.
+                    if (double.TryParse(snValue, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
                     {
                         Value = val;
                         UnitType = defaultType;
+                        _bSuccess = true;
+                    }
+                    else if (TryParseFractionalLength(snValue, out val, out _sUnit))
+                    {
+                        Value = val;
+                        UnitType = ((_sUnit == "%") ? StyleUnitType.Percentage
+                            : (StyleUnitType)Enum.Parse(typeof(StyleUnitType), _sUnit, true));
                         _bSuccess = true;
                     }
                 }
@@ -128,6 +137,22 @@ namespace C1.Win.NormeRel.Internal
 
             size = null;
             return false;
+        }
+
+        private static bool TryParseFractionalLength(string snValue, out double value, out string unit)
+        {
+            value = 0;
+            unit = null;
+            if (snValue == null)
+                return false;
+            string text = snValue.Trim();
+            int i = text.Length;
+            while (i > 0 && (char.IsLetter(text[i - 1]) || text[i - 1] == '%'))
+                i--;
+            if (i == 0 || i == text.Length)
+                return false;
+            unit = text.Substring(i);
+            return double.TryParse(text.Substring(0, i), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
         }
         #endregion
         #region Public Method : ToDisplayString
