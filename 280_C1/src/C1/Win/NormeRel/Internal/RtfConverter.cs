@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
@@ -146,14 +147,22 @@ namespace C1.Win.NormeRel.Internal
                 IHTMLElementCollection all = body.all as IHTMLElementCollection;
                 if (all != null)
                 {
-                    // Every enumerated element is released, whether or not it was removed.
+                    // Every enumerated element is released, whether or not it was removed. Removing
+                    // shifts the live collection, so the elements are removed after it was walked.
+                    List<IHTMLElement> toRemove = new List<IHTMLElement>();
                     foreach (IHTMLElement element in all)
                     {
                         if (CommentDesigner.IsCommentPart(element))
                         {
-                            ComHelper.RemoveElement(element);
+                            toRemove.Add(element);
+                            continue;
                         }
                         ComHelper.ReleaseComObject(element);
+                    }
+                    for (int i = toRemove.Count - 1; i >= 0; i--)
+                    {
+                        ComHelper.RemoveElement(toRemove[i]);
+                        ComHelper.ReleaseComObject(toRemove[i]);
                     }
                     ComHelper.ReleaseComObject(all);
                 }
