@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -107,12 +108,23 @@ internal class RtfConverter : UserControl
 			IHTMLElementCollection all = body.all as IHTMLElementCollection;
 			if (all != null)
 			{
+				// Removing shifts the live collection, so the elements are removed after it was
+				// walked.
+				List<IHTMLElement> toRemove = new List<IHTMLElement>();
 				foreach (IHTMLElement el in all)
 				{
 					if (HtmlCommentDesigner.IsMarkerOrComment(el))
-						ComHelper.RemoveAnnotation(el);
+					{
+						toRemove.Add(el);
+						continue;
+					}
 
 					ComHelper.ReleaseComObject(el);
+				}
+				for (int i = toRemove.Count - 1; i >= 0; i--)
+				{
+					ComHelper.RemoveAnnotation(toRemove[i]);
+					ComHelper.ReleaseComObject(toRemove[i]);
 				}
 				ComHelper.ReleaseComObject(all);
 			}
