@@ -47,9 +47,8 @@ internal class CaretHelper : System.IDisposable
         // characters is the caret offset.
         this.markupServices.MovePointersToRange(range, bodyPointer, null);
         this.markupServices.MoveRangeToPointers(bodyPointer, caretPointer, range);
-        // Direction 2 collapses to the start of the range, and any other direction collapses to
-        // the end.
-        range.collapse(this.caretDirection == 2);
+        // The range collapses to its end, which is the caret, whatever the caret direction.
+        range.collapse(false);
         // The range is moved back as far as possible, so the count actually moved, negated, is the
         // distance from the body start. Moving back 5 characters returns -5, giving offset 5.
         this.offset = -range.move("character", -2147483647);
