@@ -27,6 +27,9 @@ internal class CommentOverlayRenderer : HtmlPainterBase
     private readonly Pen _tooltipBorder;
     private readonly ImageAttributes imgAttr;
 
+    [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+    private static extern bool DeleteObject(IntPtr hObject);
+
     private readonly char _profileNameDateSeparator = '|';
     private readonly char[] _dateSeparators = new char[] { '-', ':', '.' };
 
@@ -185,7 +188,16 @@ internal class CommentOverlayRenderer : HtmlPainterBase
                 {
                     // The icon is drawn into the close-button bounds, scaled from its 16x16
                     // source.
-                    gr.DrawImage(Image.FromHbitmap(Resources.comment_reply_16x16.GetHbitmap()), r, 0, 0, 16, 16, GraphicsUnit.Pixel, imgAttr);
+                    IntPtr hReplyBitmap = Resources.comment_reply_16x16.GetHbitmap();
+                    try
+                    {
+                        using (Image replyImage = Image.FromHbitmap(hReplyBitmap))
+                            gr.DrawImage(replyImage, r, 0, 0, 16, 16, GraphicsUnit.Pixel, imgAttr);
+                    }
+                    finally
+                    {
+                        DeleteObject(hReplyBitmap);
+                    }
                     if (comment == _hoverComment && _showReplyTooltip)
                     {
                         SizeF sz = gr.MeasureString(DesignStrings.Comments.ReplyCommentToopTip, _tootipFont);
