@@ -283,14 +283,19 @@ internal sealed class HtmlCommentDesigner : IHTMLEditDesigner, IDisposable {
                 _editor.BeginTransaction(DesignStrings.Transactions.AddComment);
             }
 
-            // remove all the markers
+            // remove all the markers (the query's lists are read lazily, so they are copied
+            // before any marker leaves the document)
+            List<XmlNode> markers = new List<XmlNode>();
             foreach (XmlNode startMarker in GetAllStartMarkers()) {
-                DomHelper.DetachNode(startMarker);
+                markers.Add(startMarker);
             }
 
             // remove all the end markers
             foreach (XmlNode endMarker in GetAllEndMarkers()) {
-                DomHelper.DetachNode(endMarker);
+                markers.Add(endMarker);
+            }
+            foreach (XmlNode marker in markers) {
+                DomHelper.DetachNode(marker);
             }
 
             // remove all comments
@@ -930,6 +935,7 @@ internal sealed class HtmlCommentDesigner : IHTMLEditDesigner, IDisposable {
                     InsertMarker(lastSegment.End, AttributeNames.EndMarkerPrefix + _commentCounter.ToString(), false);
                 }
                 InsertMarker(lastSegment.Start, AttributeNames.StartMarkerPrefix + _commentCounter.ToString(), true);
+                _commentCounter++;
             }
 
             if (!string.IsNullOrEmpty(text)) {
