@@ -250,7 +250,7 @@ internal class ErrorListView : ListView
 		this.GridLines = true;
 		this.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
 		this.ShowItemToolTips = true;
-		this.View = System.Windows.Forms.View.SmallIcon;
+		this.View = System.Windows.Forms.View.Details;
 		this.formatMenu.ResumeLayout(false);
 		this.ResumeLayout(false);
 
