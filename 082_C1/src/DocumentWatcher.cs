@@ -59,6 +59,7 @@ internal class DocumentWatcher : IDisposable
 		// may run first.
 		if (string.IsNullOrEmpty(_sGlyphsFilePath) || string.IsNullOrEmpty(_RootPath)) return;
 
+		_glyphDictionary.Clear();
 		Size sz = Size.Empty;
 		XmlDocument doc = new XmlDocument();
 		doc.XmlResolver = null;
