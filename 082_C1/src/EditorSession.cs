@@ -982,7 +982,13 @@ internal class EditorSession : IDisposable
 
 			// Every head child is removed, then the editor's internal style blocks are re-added
 			// around the source head children; their order matters for the cascade.
+			// The children are copied first: removing them shifts the live childNodes.
+			List<IHTMLDOMNode> oldChildren = new List<IHTMLDOMNode>();
 			foreach (IHTMLDOMNode node in nodeHead.childNodes)
+			{
+				oldChildren.Add(node);
+			}
+			foreach (IHTMLDOMNode node in oldChildren)
 			{
 				nodeHead.removeChild(node);
 			}
