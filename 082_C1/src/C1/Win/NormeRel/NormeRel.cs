@@ -6398,7 +6398,13 @@ namespace C1.Win.NormeRel {
                 // added. The order of the AddStyleElement calls sets CSS precedence: table and
                 // document styles first, then document head content, then custom, base and header
                 // styles last.
+                // The children are copied first: removing them shifts the live childNodes.
+                List<IHTMLDOMNode> oldChildren = new List<IHTMLDOMNode>();
                 foreach (IHTMLDOMNode child in headNode.childNodes)
+                {
+                    oldChildren.Add(child);
+                }
+                foreach (IHTMLDOMNode child in oldChildren)
                 {
                     headNode.removeChild(child);
                 }
