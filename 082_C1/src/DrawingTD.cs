@@ -238,10 +238,9 @@ internal class MarkerManager : IDisposable
 	{
 		if (Active)
 		{
-			// Clears the state without detaching, so Active then attaches a new behavior and
-			// rebuilds the CSS from the current markers.
-			_active = false;
-			_behavior = 0;
+			// Turning off detaches the behavior and restores the saved CSS, so Active then
+			// attaches a new behavior and rebuilds the CSS from the current markers.
+			Active = false;
 			Active = true;
 		}
 	}
