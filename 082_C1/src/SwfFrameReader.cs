@@ -34,10 +34,23 @@ internal class SwfFrameReader
 		{
 			using (FileStream fs = File.Open(flashFilePathShb, FileMode.Open, FileAccess.Read))
 			{
+				int signature = fs.ReadByte();
 				fs.Seek(_firstIndex, SeekOrigin.Begin);
-				// The bytes read are not checked; a short file leaves trailing zeros, which
-				// Process then decodes.
-				fs.Read(data, 0, _dataLength);
+				if (signature == 'C')
+				{
+					// the body is a zlib stream: skip its 2-byte header and inflate
+					fs.Seek(2, SeekOrigin.Current);
+					using (System.IO.Compression.DeflateStream inflater = new System.IO.Compression.DeflateStream(fs, System.IO.Compression.CompressionMode.Decompress, true))
+					{
+						int read = 0, count;
+						while (read < _dataLength && (count = inflater.Read(data, read, _dataLength - read)) > 0)
+							read += count;
+					}
+				}
+				else
+					// The bytes read are not checked; a short file leaves trailing zeros, which
+					// Process then decodes.
+					fs.Read(data, 0, _dataLength);
 			}
 
 			this.Process(data);
