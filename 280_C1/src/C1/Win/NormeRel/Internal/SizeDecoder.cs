@@ -18,8 +18,21 @@ namespace C1.Win.NormeRel.Internal
             {
                 using (FileStream fileStream = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
+                    int signature = fileStream.ReadByte();
                     fileStream.Seek(8, SeekOrigin.Begin);
-                    fileStream.Read(bytes, 0, 17);
+                    if (signature == 'C')
+                    {
+                        // the body is a zlib stream: skip its 2-byte header and inflate
+                        fileStream.Seek(2, SeekOrigin.Current);
+                        using (System.IO.Compression.DeflateStream inflater = new System.IO.Compression.DeflateStream(fileStream, System.IO.Compression.CompressionMode.Decompress, true))
+                        {
+                            int read = 0, count;
+                            while (read < 17 && (count = inflater.Read(bytes, read, 17 - read)) > 0)
+                                read += count;
+                        }
+                    }
+                    else
+                        fileStream.Read(bytes, 0, 17);
                 }
                 this.FillListValues(bytes);
             }
