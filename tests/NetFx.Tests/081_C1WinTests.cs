@@ -200,6 +200,18 @@ namespace NetFx.Tests
             Assert.Equal("2in", ParseLength("2IN"));
             Assert.Equal("7px", ParseLength("7"));
             Assert.Equal("invalid:0%", ParseLength("wide"));
+            // a length as ToString writes it, read back whole, also where the decimal separator is a comma
+            Assert.Equal("1.5px", ParseLength("1.5px"));
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                Assert.Equal("1.5px", ParseLength("1.5"));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         // The tool strips check their licence first; with no licence to be had, they refuse.
