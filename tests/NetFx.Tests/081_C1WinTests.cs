@@ -255,6 +255,22 @@ namespace NetFx.Tests
             Assert.Contains(errors.Cast<object>(), e => (int)line.GetValue(e) == 2);
         }
 
+        // The error list's copy, which its Copy item's Ctrl+C shortcut runs without the menu opening, copies nothing when no error
+        // is selected.
+        [Fact]
+        public void TheErrorListCopiesNothingWhenNoErrorIsSelected()
+        {
+            var errors = Validate(Head + "<p>x</p>\n<li>loose</li></body></html>", out bool valid);
+            var gridType = Asm.GetType("C1.Win.NormeRel.Internal.ValidateErrorGrid", true);
+            using (var grid = (System.Windows.Forms.ListView)Activator.CreateInstance(gridType, true))
+            {
+                gridType.GetMethod("Fill").Invoke(grid, new object[] { errors });
+                Assert.NotEmpty(grid.Items);
+                Assert.Empty(grid.SelectedItems);
+                gridType.GetMethod("CopySelectedItemsToClipboard", Any).Invoke(grid, null);
+            }
+        }
+
         [Fact]
         public void LoadingWithAutofixRepairsWhatTheDtdRejects()
         {
