@@ -36,6 +36,7 @@ namespace C1.Win.NormeRel.Internal
 		{
 			_designSelection = designSelection;
 			_sourceSelection = sourceSelection;
+			_position = 0;
 			_keepFormatting = false;
 
 			// An empty document yields an empty string and leaves nodesInfo and the selection
