@@ -1031,7 +1031,14 @@ namespace C1.Win.NormeRel.Internal
                 // An end inside a span moves out before the span's beginning.
                 endPointer.IsRightOfOrEqualTo(buffPointer, out isInsideEnd);
                 if (isInsideEnd)
+                {
                     endPointer.MoveAdjacentToElement(el, (uint)_ELEMENT_ADJACENCY.ELEM_ADJ_BeforeBegin);
+                    // When the start was moved out of the same span the range would be inverted.
+                    bool inverted;
+                    endPointer.IsLeftOf(startPointer, out inverted);
+                    if (inverted)
+                        _hResult = endPointer.MoveToPointer(startPointer);
+                }
             }
             if (isInsideStart || isInsideEnd)
                 _markupServices.MoveRangeToPointers(startPointer, endPointer, range);
