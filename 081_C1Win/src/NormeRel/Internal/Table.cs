@@ -149,7 +149,10 @@ namespace C1.Win.NormeRel.Internal
 					// A dummy of another spanned cell already holds this slot, so the span's dummy
 					// moves one column right instead of displacing it.
 					if (RowHasForeignDummyCell(row, col, cell))
+					{
 						col++;
+						j--;
+					}
 					else
 						row.Insert(col, new DummyTableCell(cell));
 				}
@@ -512,17 +515,17 @@ namespace C1.Win.NormeRel.Internal
 		{
 			//recalculate spans
 			TableRow row = Row(rowIndex);
-			for (int j = 0; j < row.Count; )
+			// Every entry is visited, since a cell's dummies need not follow it directly (another
+			// cell's dummy can sit between them), and each spanning cell is shortened once.
+			List<XmlNode> reduced = new List<XmlNode>();
+			for (int j = 0; j < row.Count; j++)
 			{
 				TableCell cell = row[j];
-				if (cell.RowSpan > 1)
+				if (cell.RowSpan > 1 && !reduced.Contains(cell.Node))
+				{
+					reduced.Add(cell.Node);
 					cell.RowSpan = cell.RowSpan - 1;
-
-				int colSpan = cell.ColSpan;
-				// A real cell with colspan n that is not a dummy advances only n - 1, so j lands
-				// on its last dummy and that dummy's RowSpan is also decremented. Dummies read the
-				// owner's node, so the same span can be decremented more than once.
-				j += cell.IsDummy || colSpan == 1 ? colSpan : colSpan - 1;
+				}
 			}
 
 			row.RemoveFromXml();
