@@ -347,7 +347,8 @@ namespace C1.Win.NormeRel.Internal
 						_tableStructure.InsertColumn(_maxColumnIndex, false);
 						break;
 					case TableAction.Merge:
-						cellForSelection = _startCell;
+						// The top-left cell is the one the merge keeps.
+						cellForSelection = _tableStructure[_minRowIndex, _minColumnIndex].Node;
 						_tableStructure.MergeCells(_minRowIndex, _minColumnIndex, _maxRowIndex, _maxColumnIndex);
 						break;
 					case TableAction.Split:
@@ -455,7 +456,7 @@ namespace C1.Win.NormeRel.Internal
 
 		public void ClearFormat()
 		{
-			if (_tableStructure == null)
+			if (_tableStructure == null || !_onlyCellsSelected)
 				return;
 			bool
 				fullColumns = (_maxColumnIndex - _minColumnIndex + 1 == _tableStructure.ColumnCount),
