@@ -176,10 +176,9 @@ namespace C1.Win.NormeRel.Internal
                         case CreateElementMethod.LeftInside:
                             return "afterBegin";
                         case CreateElementMethod.RightInside:
-                            // RightInside maps to "beforeBegin" here, while LeftPosition maps it
-                            // to BeforeEnd. This string feeds insertAdjacentHTML on the anchor,
-                            // which for RightInside is the parent.
-                            return "beforeBegin";
+                            // Like LeftPosition's BeforeEnd: this string feeds insertAdjacentHTML
+                            // on the anchor, which for RightInside is the parent.
+                            return "beforeEnd";
                         case CreateElementMethod.LeftNeighbour:
                             return "beforeBegin";
                         case CreateElementMethod.RightNeighbour:
