@@ -947,7 +947,7 @@ namespace C1.Win.NormeRel
             }
             // A title that differs from the default is kept. Only a default title is replaced with
             // NextDocumentTitle.
-            if (string.Equals(title, DefaultTitle)) // reality check!
+            if (!string.Equals(title, DefaultTitle)) // reality check!
             {
                 return;
             }
