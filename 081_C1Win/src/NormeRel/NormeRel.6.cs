@@ -125,14 +125,13 @@ namespace C1.Win.NormeRel
                     && pIEventObj.keyCode == 9
                     ); // {ctrl} + {tab} or {shift} + {ctrl} + {tab}
 
-                // This also matches Shift+Ctrl+Tab, but the Ctrl+Tab branch comes first in the
-                // else-if chain. It can still reach the trailing AcceptsTab check below, which
-                // sends a tab with Shift.
+                // Shift+Ctrl+Tab is left to the Ctrl+Tab branch, so it does not also reach the
+                // trailing AcceptsTab check below, which sends a tab with Shift.
                 bool isShiftTabCtlAndXEvent = (
-                    pIEventObj.ShiftKey && !pIEventObj.AltKey
+                    pIEventObj.ShiftKey && !pIEventObj.CtrlKey && !pIEventObj.AltKey
                     && pIEventObj.EventType == "keydown"
                     && pIEventObj.keyCode == 9
-                    ); // {shift} + {tab} or {shift} + {ctrl} + {tab}
+                    ); // {shift} + {tab}
 
                 bool isTabEvent = (
                     !pIEventObj.CtrlKey && !pIEventObj.AltKey && !pIEventObj.ShiftKey
@@ -313,8 +312,7 @@ namespace C1.Win.NormeRel
 
                 // When AcceptsTab is false, Tab and Shift+Tab move focus through SendTab. This
                 // runs after the else-if chain, and with AcceptsTab false that chain changes
-                // nothing for these keys, so it only needs to force result to 0. Ctrl+Shift+Tab
-                // also satisfies isShiftTabCtlAndXEvent, so it reaches SendTab as well.
+                // nothing for these keys, so it only needs to force result to 0.
                 if ((isTabEvent || isShiftTabCtlAndXEvent) && !_editor.AcceptsTab)
                 {
                     _editor.SendTab(isShiftTabCtlAndXEvent);
@@ -436,10 +434,10 @@ namespace C1.Win.NormeRel
                     ); // {ctrl} + {tab} or {shift} + {ctrl} + {tab}
 
                 bool isShiftTabCtlAndXEvent = (
-                    pIEventObj.ShiftKey && !pIEventObj.AltKey
+                    pIEventObj.ShiftKey && !pIEventObj.CtrlKey && !pIEventObj.AltKey
                     && pIEventObj.EventType == "keydown"
                     && pIEventObj.keyCode == 0x09
-                    ); // {shift} + {tab} or {shift} + {ctrl} + {tab}
+                    ); // {shift} + {tab}
 
                 bool isTabEvent = (
                     !pIEventObj.CtrlKey && !pIEventObj.AltKey && !pIEventObj.ShiftKey
@@ -609,10 +607,10 @@ namespace C1.Win.NormeRel
                     ); // {ctrl} + {tab} or {shift} + {ctrl} + {tab}
 
                 bool isShiftTabCtlAndXEvent = (
-                    pIEventObj.ShiftKey && !pIEventObj.AltKey
+                    pIEventObj.ShiftKey && !pIEventObj.CtrlKey && !pIEventObj.AltKey
                     && pIEventObj.EventType == "keydown"
                     && pIEventObj.keyCode == 0x09
-                    ); // {shift} + {tab} or {shift} + {ctrl} + {tab}
+                    ); // {shift} + {tab}
 
                 bool isTabEvent = (
                     !pIEventObj.CtrlKey && !pIEventObj.AltKey && !pIEventObj.ShiftKey
