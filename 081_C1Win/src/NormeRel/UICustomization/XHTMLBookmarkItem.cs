@@ -251,12 +251,12 @@ namespace C1.Win.NormeRel.UICustomization
             bool markSelected = false;
             foreach(Bookmark bookmark in _bookmarks)
             {
-                if (markSelected)
+                if (markSelected && !bookmark.IsRemoved)
                 {
                     bookmark.SetSelected(true);
                     return;
                 }
-                if (currentBookmark == correspondBookmark)
+                if (currentBookmark == bookmark)
                 {
                     markSelected = true;
                 }
