@@ -150,7 +150,7 @@ namespace C1.Win.NormeRel.UICustomization
 			// The movie may be wrapped in a paragraph; the object inside it becomes the source
 			// node.
 			if (_sourceNode.Name.Equals(HTMLTag.P))
-				_sourceNode = _sourceNode.SelectSingleNode(HTMLTag.Object);
+				_sourceNode = _sourceNode.SelectSingleNode("child::*[local-name()='" + HTMLTag.Object + "']");
 
 			XmlAttributeCollection attributes = _sourceNode.Attributes;
 			ReadSizeAttribute(attributes, "width", ref _useWidth, ref _widthType, ref _widthValue);
