@@ -30,8 +30,7 @@ namespace C1.Win.Xhtml
             StreamReader sr = null;
             try
             {
-                // Any failure to open or parse is swallowed, leaving doc empty or partly loaded;
-                // the caller gets no error.
+                // Any failure to open or parse is passed on to the caller.
                 sr = new StreamReader(fileName, encoding);
                 doc.Load(sr);
                 // Nulling sr after closing stops finally from closing it a second time.
@@ -40,6 +39,7 @@ namespace C1.Win.Xhtml
             }
             catch
             {
+                throw;
             }
             finally
             {
