@@ -1052,9 +1052,8 @@ namespace C1.Win.Xhtml
 				if (exitFlag)
 				{
 					this._ids[testID] = element;
-					// i is still 1 only when the original id was free, so the attribute is
-					// rewritten only when it had to change.
-					if (i > 1)
+					// The attribute is rewritten only when the id had to change.
+					if (testID != id)
 					{
 						element.SetAttribute("id", testID);
 					}
@@ -1409,9 +1408,8 @@ namespace C1.Win.Xhtml
 		/// <param name="parentNodesToCheck">Parent nodes list to be checked further.</param>
 		private void CheckChildrenNodes(XmlElement element, int level, List<XmlNode> parentNodesToCheck)
 		{
-			// CheckNode can remove the current child, which changes the collection while it is
-			// being enumerated.
-			foreach (XmlNode childNode in element.ChildNodes)
+			// CheckNode can remove the current child, so a copy of the children is enumerated.
+			foreach (XmlNode childNode in XmlNodeHelper.GetChildrenArray(element))
 				this.CheckNode(childNode, level + 1, parentNodesToCheck);
 		}
 
