@@ -152,7 +152,7 @@ namespace NetFx.Tests
             Assert.Equal("Warning:3;", log.ToString());
         }
 
-        internal static string CheckText(string xml, out bool corrected)
+        internal static string CheckText(string xml, out bool corrected, bool keepIds = false)
         {
             var validator = Activator.CreateInstance(Asm.GetType("C1.Win.Xhtml.XmlValidator", true), new object[] { "" });
             var customTags = Activator.CreateInstance(Asm.GetType("C1.Win.Xhtml.CustomTagSupport", true), true);
@@ -162,7 +162,7 @@ namespace NetFx.Tests
             var node = (XmlNode)schemaType.GetMethod("CheckText").Invoke(schema, args);
             corrected = (bool)args[1];
             // the ids the schema gives the elements it touched are left out
-            return System.Text.RegularExpressions.Regex.Replace(node.InnerXml, " id=\"c1-id-[0-9]+\"", "");
+            return keepIds ? node.InnerXml : System.Text.RegularExpressions.Regex.Replace(node.InnerXml, " id=\"c1-id-[0-9]+\"", "");
         }
 
         [Fact]
@@ -728,6 +728,19 @@ namespace NetFx.Tests
             }
         }
 
+        // The flash movie dialog reads a movie wrapped in a paragraph through the object inside it.
+        [Fact]
+        public void TheFlashMovieDialogReadsAMovieWrappedInAParagraph()
+        {
+            var editor = DocumentOnlyEditor(out XmlDocument doc);
+            doc.LoadXml("<body xmlns=\"http://www.w3.org/1999/xhtml\"><p><object width=\"120\" height=\"80\" title=\"Intro\">" +
+                "<param name=\"movie\" value=\"intro.swf\"/></object></p></body>");
+            var item = NewItem<C1.Win.NormeRel.UICustomization.XHTMLFlashMovieItem>(editor);
+            Load(item, doc.GetElementsByTagName("p")[0]);
+            Assert.Equal(120, item.WidthValue);
+            Assert.Equal("intro.swf", item.Data);
+        }
+
         // The hyperlink dialog: in HTML5 a target is kept as a "c1"-prefixed rel, read back as the target; a known target
         // is shown by its description and set back from it; an empty address is written as "#".
         [Fact]
@@ -933,6 +946,21 @@ namespace NetFx.Tests
             Assert.Equal(3, doc.GetElementsByTagName("col").Count);
         }
 
+        // Deleting a row that holds a cell spanning columns shortens once each cell that crosses the row from above,
+        // wherever the table model keeps its placeholders.
+        [Fact]
+        public void DeletingARowShortensEachSpanThatCrossesIt()
+        {
+            var doc = Doc("<table><tbody><tr><td>p</td><td colspan=\"2\">q</td><td rowspan=\"2\">x</td></tr><tr><td colspan=\"3\">a</td></tr></tbody></table>");
+            Call(NormeRelXhtmlTests.NewTable(doc), "DeleteRow", 1);
+            Assert.Equal("p,qc2,x", NormeRelXhtmlTests.Rows(doc));
+
+            doc = Doc("<table><tbody><tr><td>p</td><td>q</td><td rowspan=\"3\">x</td></tr><tr><td colspan=\"2\">a</td></tr>" +
+                "<tr><td>r</td><td>s</td></tr></tbody></table>");
+            Call(NormeRelXhtmlTests.NewTable(doc), "DeleteRow", 1);
+            Assert.Equal("p,q,xr2|r,s", NormeRelXhtmlTests.Rows(doc));
+        }
+
         // The schema keeps a column's span, and a document loaded with its fixes gets a missing colgroup after the
         // table's caption.
         [Fact]
@@ -948,11 +976,34 @@ namespace NetFx.Tests
             Assert.Equal("caption,colgroup,tbody", Children(doc.GetElementsByTagName("table")[0]));
         }
 
-        // A length of more digits than a CSS length box takes is not read as the digits it ends with.
+        // An unknown tag removed from the top of a fragment leaves the elements after it checked and repaired, and a
+        // second element with the same temporary id gets a fresh one.
+        [Fact]
+        public void TheSchemaRepairsWhatFollowsARemovedTagAndRenumbersADuplicateId()
+        {
+            Assert.Equal("<ul><li>t</li><li>b</li></ul>", NormeRelXhtmlTests.CheckText("<blink>a</blink><ul>t<li>b</li></ul>", out _));
+            Assert.Equal("<p id=\"c1-id-1\">a</p><p id=\"c1-id-2\">b</p>",
+                NormeRelXhtmlTests.CheckText("<p id=\"c1-id-1\">a</p><p id=\"c1-id-1\">b</p>", out _, true));
+        }
+
+        // A document title the user set is kept when the editor ends its initialization.
+        [Fact]
+        public void AUserSetTitleIsKeptAtTheEndOfInitialization()
+        {
+            var editor = NormeRelItemDialogTests.DocumentOnlyEditor(out XmlDocument doc);
+            editor.GetType().GetField("_defaultTitle", Any).SetValue(editor, "Document Title");
+            doc.LoadXml("<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>Price list</title></head><body><p>a</p></body></html>");
+            editor.GetType().GetMethod("SetDocumentTitle", Any).Invoke(editor, null);
+            Assert.Equal("Price list", doc.GetElementsByTagName("title")[0].InnerText);
+        }
+
+        // A length of more digits than a CSS length box takes, or a decimal one, is not read as the digits it ends with.
         [Fact]
         public void ALongLengthIsNotReadAsItsLastDigits()
         {
             var args = new object[] { "1000px", 0, null };
+            Assert.False((bool)Asm.GetType("C1.Win.NormeRel.Internal.StyleParseHelper", true).GetMethod("ParseCssLength").Invoke(null, args));
+            args = new object[] { "1.5em", 0, null };
             Assert.False((bool)Asm.GetType("C1.Win.NormeRel.Internal.StyleParseHelper", true).GetMethod("ParseCssLength").Invoke(null, args));
             args = new object[] { "100px", 0, null };
             Assert.True((bool)Asm.GetType("C1.Win.NormeRel.Internal.StyleParseHelper", true).GetMethod("ParseCssLength").Invoke(null, args));
