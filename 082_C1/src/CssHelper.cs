@@ -8,9 +8,9 @@ internal static class CssHelper
 {
 	/// <summary>
 	/// Accepts an optional '-', one to three digits and a unit, matched anywhere in the text.
-	/// Decimals are not matched in full, so "1.5em" yields 5 with em.
+	/// Longer numbers and decimals do not match, so "1.5em" yields no length.
 	/// </summary>
-	private static readonly Regex CssLengthRegex = new Regex("(?<css_length>(?<number>[-]?\\d{1,3})(?<unit_identifier>em|ex|px|in|cm|mm|pt|pc|%))", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+	private static readonly Regex CssLengthRegex = new Regex("(?<css_length>(?<![\\d.])(?<number>[-]?\\d{1,3})(?<unit_identifier>em|ex|px|in|cm|mm|pt|pc|%))", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
 	public static bool TryParseCssLength(string text, out int value, out string unit)
 	{
