@@ -339,7 +339,9 @@ namespace C1.Win.CalviNix.Design
         private void nudMargin_All_ValueChanged(object sender, EventArgs e)
         {
             // This builds a uniform Padding, so it overwrites any per-side values the margin had
-            // before.
+            // before. -1 only shows that the sides differ, so it is not written.
+            if (nudMargin_All.Value < 0)
+                return;
             Padding flags = new Padding((int)nudMargin_All.Value);
 
             this.SetValue("Margin", flags);
