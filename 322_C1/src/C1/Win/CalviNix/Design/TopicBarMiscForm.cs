@@ -261,7 +261,10 @@ namespace C1.Win.CalviNix.Design
         {
             // Setting All overwrites all four sides with one value. Example: All = 4 gives a
             // Padding of 4,4,4,4. The per-side spinners only show that value after
-            // RefreshControlsValues runs again.
+            // RefreshControlsValues runs again. -1 only shows that the sides differ, so it is
+            // not written.
+            if (nudPadding_All.Value < 0)
+                return;
             var p = new System.Windows.Forms.Padding((int)nudPadding_All.Value);
             SetValue("Padding", p);
         }
