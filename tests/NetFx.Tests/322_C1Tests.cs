@@ -118,6 +118,18 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void OutlookBarWithoutAParentChangesItsPageWithAnimationOn()
+        {
+            var bar = Licensed<C1OutBar>("SetMethods");
+            bar.Pages.Add(new C1OutPage { Text = "Mail" });
+            bar.Pages.Add(new C1OutPage { Text = "Notes" });
+            bar.SelectedIndex = 0;
+            Assert.True(bar.Animate);
+            bar.SelectedIndex = 1;
+            Assert.Equal("Notes", bar.SelectedPage.Text);
+        }
+
+        [Fact]
         public void ClickTogglesAnAutoToggleCommandBeforeItsClickHandlersRun()
         {
             var command = new Command { Text = "Bold", CheckAutoToggle = true, Shortcut = Shortcut.CtrlB };
@@ -137,6 +149,41 @@ namespace NetFx.Tests
             command.Click += (s, e) => clicks++;
             command.PerformClick();
             Assert.Equal(0, clicks);
+        }
+
+        [Fact]
+        public void ControlGivenAnotherCommandRunsOnlyThatOneOnceAClick()
+        {
+            using (var form = new Form())
+            {
+                var holder = Licensed<CalviNixHolder>("Initialize");
+                var button = new Button();
+                form.Controls.Add(button);
+                form.Show();
+                var first = new Command();
+                var second = new Command();
+                int firstClicks = 0, secondClicks = 0;
+                first.Click += (s, e) => firstClicks++;
+                second.Click += (s, e) => secondClicks++;
+                holder.SetCalviNix(button, first);
+                holder.SetCalviNix(button, second);
+                button.PerformClick();
+                Assert.Equal(0, firstClicks);
+                Assert.Equal(1, secondClicks);
+            }
+        }
+
+        [Fact]
+        public void HolderAddsTheNewCommandsOfARangeThatRepeatsOneItHolds()
+        {
+            var holder = Licensed<CalviNixHolder>("Initialize");
+            var open = new Command { Text = "Open" };
+            var save = new Command { Text = "Save" };
+            var close = new Command { Text = "Close" };
+            holder.Commands.Add(save);
+            holder.Commands.AddRange(new[] { open, save });
+            holder.Commands.InsertRange(0, new[] { close, save });
+            Assert.Equal(new[] { close, save, open }, holder.Commands.Cast<Command>());
         }
 
         [Fact]
