@@ -1086,6 +1086,14 @@ namespace C1.Win.CalviNix
             }
             else
             {
+                CalviNix old = GetCalviNix(control);
+                if (old != null && !DesignMode)
+                {
+                    info.RemoveEventHandler(control, new EventHandler(_handleExtenderCommand));
+                    old.VisibleChanged -= new EventHandler(_extenderCmdVisibleChanged);
+                    old.EnabledChanged -= new EventHandler(_extenderCmdEnabledChanged);
+                    old.CheckedChanged -= new CheckedChangedEventHandler(_extenderCmdCheckedChanged);
+                }
                 _extenderCommands[control] = value;
                 if (!DesignMode)
                 {
@@ -1873,7 +1881,7 @@ namespace C1.Win.CalviNix
                 result.RestoreAfterMerge(true);
 
             // preserve any pre-existing merge
-            if (result.AddMergedHandle(links1) || result.AddMergedHandle(links2))
+            if (result.AddMergedHandle(links1) | result.AddMergedHandle(links2))
             {
                 // suspend layout/update while merging
                 info.SuspendLayout();
