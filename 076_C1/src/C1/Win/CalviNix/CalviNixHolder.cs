@@ -997,6 +997,15 @@ namespace C1.Win.CalviNix {
 			}
 			else
 			{
+				CalviNix old = GetCalviNix(control);
+				if(old != null && !DesignMode)
+				{
+					ei.RemoveEventHandler(control, new EventHandler(ControlEventFire));
+					old.VisibleChanged -= new EventHandler(CommandVisibleChanged);
+					old.EnabledChanged -= new EventHandler(CommandEnabledChanged);
+					if(pi != null)
+						old.CheckedChanged -= new CheckedChangedEventHandler(CommandCheckedChanged);
+				}
 				_map_Command[control] = value;
 				if(!DesignMode)
 				{
@@ -1642,16 +1651,15 @@ namespace C1.Win.CalviNix {
 		}
 
 		/// <summary>
-		/// Runs only when the result's host resolves to a holder that has an owner. Form is taken
-		/// from Owner as Form and is used without a null check, so the owner must be a Form when a
-		/// merge actually happens.
+		/// Runs only when the result's host resolves to a holder that has an owner. The owner's
+		/// layout is suspended while the merge runs; it may be a form or a user control.
 		/// </summary>
 		public static void MergeCommandLinks(CalviNixLinks result, CalviNixLinks links1, CalviNixLinks links2, bool restore)
 		{
 			CalviNixHolder cholder = CalviNixHolder.GetHolderFor(result.Host);
 			if(cholder == null || cholder.Owner == null)
 				return;
-			Form form = cholder.Owner as Form;
+			Control form = cholder.Owner;
 
 			// Puts result back to its pre-merge snapshot before merging again, so repeated merges
 			// do not stack.
@@ -1659,9 +1667,9 @@ namespace C1.Win.CalviNix {
 				result.RestoreSnapshot(true);
 
 			bool shouldMerge = result.RegisterMergeSource(links1);
-			// The || short-circuits. When links1's registration returns true, links2 is never
-			// registered.
-			shouldMerge		 = shouldMerge || result.RegisterMergeSource(links2);
+			// The | does not short-circuit, so links2 is registered even when links1's
+			// registration returns true.
+			shouldMerge		 = shouldMerge | result.RegisterMergeSource(links2);
 
 			if(shouldMerge)
 			{	
