@@ -2674,6 +2674,8 @@ namespace C1.Win.CalviNix {
 		/// </summary>
 		private int _SearchVisibleIndex(int idx)
 		{
+			int start = Math.Min(idx, _pages.Count - 1);
+			bool back = false;
 			for (int i = 0; i < _pages.Count; i++)
 			{
 				if (idx < -1)
@@ -2685,8 +2687,13 @@ namespace C1.Win.CalviNix {
 				C1DockingTabPage page = _pages[idx];
 				if (page.TabVisible)
 					return idx;
-				if (idx + 1 < _pages.Count)
+				if (!back && idx + 1 < _pages.Count)
 					idx++;
+				else if (!back)
+				{
+					back = true;
+					idx = start - 1;
+				}
 				else
 					idx--;
 			}
