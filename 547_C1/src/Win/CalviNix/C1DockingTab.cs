@@ -190,6 +190,8 @@ namespace C1.Win.CalviNix
 		/// </summary>
 		private int _validatePageIndex(int idx)
 		{
+			int start = Math.Min(idx, _pages.Count - 1);
+			bool back = false;
 			for (int ii = 0; ii < _pages.Count; ii++)
 			{
 				if (idx < -1)
@@ -200,8 +202,13 @@ namespace C1.Win.CalviNix
 				if (idx == -1 || _pages[idx].TabVisible)
 					return idx;
 
-				if (idx + 1 < _pages.Count)
+				if (!back && idx + 1 < _pages.Count)
 					idx++;
+				else if (!back)
+				{
+					back = true;
+					idx = start - 1;
+				}
 				else
 					idx--;
 			}
