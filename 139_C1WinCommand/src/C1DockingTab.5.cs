@@ -187,6 +187,8 @@ namespace C1.Win.Command
         /// </summary>
         private int _validatePageIndex(int idx)
         {
+            int start = Math.Min(idx, _pages.Count - 1);
+            bool back = false;
             for (int i = 0; i < _pages.Count; i++)
             {
                 if (idx < -1)
@@ -201,8 +203,15 @@ namespace C1.Win.Command
                 // of range, so idx becomes 1, which is returned.
                 if (_pages[idx].TabVisible)
                     return idx;
+                else if (!back && idx + 1 < _pages.Count)
+                    idx++;
+                else if (!back)
+                {
+                    back = true;
+                    idx = start - 1;
+                }
                 else
-                    idx = (idx + 1 < _pages.Count) ? idx + 1 : idx - 1;
+                    idx--;
             }
 
             return -1;
