@@ -3394,6 +3394,8 @@ namespace C1.Win.CalviNix
 		private int _validatePanelIndex(int idx)
 		{
 			// Select the appropriate button if none is selected or the selected button is invisible.
+			int start = Math.Min(idx, _panels.Count - 1);
+			bool back = false;
 			for (int i = 0; i < _panels.Count; i++)
 			{
 				if (idx < -1) idx = -1;
@@ -3402,7 +3404,8 @@ namespace C1.Win.CalviNix
 					return idx;
 				if (_panels[idx].Button.Visible)
 					return idx;
-				if (idx + 1 < _panels.Count) idx++;
+				if (!back && idx + 1 < _panels.Count) idx++;
+				else if (!back) { back = true; idx = start - 1; }
 				else idx--;
 			}
 			return -1;
