@@ -3793,6 +3793,8 @@ namespace C1.Win.Command {
 
 			// find the panel
 			int cnt = _panels.Count;
+			int start = Math.Min(idx, cnt - 1);
+			bool back = false;
 			for (int i = 0; i < cnt; i++)
 			{
 				if (idx < -1)
@@ -3807,8 +3809,13 @@ namespace C1.Win.Command {
 					return idx;
 				if (_panels[idx].Button.Visible)
 					return idx;
-				if (idx + 1 < cnt)
+				if (!back && idx + 1 < cnt)
 					idx++;
+				else if (!back)
+				{
+					back = true;
+					idx = start - 1;
+				}
 				else
 					idx--;
 			}
