@@ -1117,7 +1117,7 @@ namespace C1.Win.Command
         public C1TopicBarHitTestInfo HitTest( Point p )
         {
             // first of all we check out if hit is in C1TopicBar:
-            if( this.Bounds.Contains( p ) == false )
+            if( this.ClientRectangle.Contains( p ) == false )
                 // returning "none" state:
                 return new C1TopicBarHitTestInfo( C1TopicBarHitTestTypeEnum.None, null, null );
 
