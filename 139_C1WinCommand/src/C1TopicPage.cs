@@ -283,7 +283,8 @@ namespace C1.Win.Command
 				if (_imageIndex == value)
 					return;
 				_imageIndex = value;
-				InvalidateCaption();
+				// The image changes the caption's margins, so the layout is refreshed.
+				Invalidate(false, false);
 			}
 		}
 
@@ -696,9 +697,8 @@ namespace C1.Win.Command
 			{
 				foreach (C1TopicLink link in Links)
 				{
-					// Once isChanged is true, the short-circuit skips the OnMouseMove calls of the
-					// links after it. Those links get no move notification for this event.
-					isChanged = isChanged || link.OnMouseMove(e);
+					// Every link gets the move notification, also once isChanged is true.
+					isChanged = link.OnMouseMove(e) || isChanged;
 				}
 			}
 
