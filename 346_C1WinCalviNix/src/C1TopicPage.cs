@@ -318,7 +318,8 @@ namespace C1.Win.CalviNix
 			{
 				if (_imageIndex == value) return;
 				_imageIndex = value;
-				InvalidateCaption();
+				// The image changes the caption's margins, so the layout is refreshed.
+				Invalidate(false, false);
 			}
 		}
 
@@ -741,9 +742,8 @@ namespace C1.Win.CalviNix
 
             if (Collapsed != true)
             {
-                // Because of the short-circuit, once something has handled the move, the remaining
-                // links do not get OnMouseMove.
-                foreach (C1TopicLink link in Links) handled = handled || link.OnMouseMove(e);
+                // Every link gets OnMouseMove, also once something has handled the move.
+                foreach (C1TopicLink link in Links) handled = link.OnMouseMove(e) || handled;
             }
 
             return handled;
