@@ -1407,12 +1407,12 @@ namespace C1.Win.CalviNix
 
 		public override void AddRange( ICollection c )
 		{
-			// Validation stops at the first command already present, and then nothing is added.
-			// Commands validated before that point stay attached to this holder.
+			// A command already present is skipped; the others are added.
+			ArrayList added = new ArrayList();
 			foreach ( object o in c )
-				if( !_ValidateAdd(o) )
-					return;
-			base.AddRange( c );
+				if( _ValidateAdd(o) )
+					added.Add( o );
+			base.AddRange( added );
 		}
 
 		/// <summary>
@@ -1428,12 +1428,13 @@ namespace C1.Win.CalviNix
 
 		public override void InsertRange( int index, ICollection c )
 		{
-			// This follows the same rule as AddRange: the first duplicate aborts the insert, but
-			// earlier items keep their new holder.
+			// This follows the same rule as AddRange: a duplicate is skipped, and the others are
+			// inserted.
+			ArrayList added = new ArrayList();
 			foreach ( object o in c )
-				if ( !_ValidateAdd(o) )
-					return;
-			base.InsertRange( index, c );
+				if ( _ValidateAdd(o) )
+					added.Add( o );
+			base.InsertRange( index, added );
 		}
 
 		/// <summary>
