@@ -968,7 +968,8 @@ namespace C1.Win.CalviNix.Design
 					// Both bars and the link are announced as changing so the move across bars
 					// serializes and undoes as one step.
 					_componentChangeService.OnComponentChanging(Component, null);
-					_componentChangeService.OnComponentChanging((Control)s_sourceLink.Bar.LinksContainer, null);
+					Control sourceBarControl = (Control)s_sourceLink.Bar.LinksContainer;
+					_componentChangeService.OnComponentChanging(sourceBarControl, null);
 					_componentChangeService.OnComponentChanging(s_sourceLink, null);
 
 					int index = _bar.CommandLinks.IndexOf (s_overLink);
@@ -983,7 +984,7 @@ namespace C1.Win.CalviNix.Design
 						_bar.CommandLinks.Add (s_sourceLink);
 
 					_componentChangeService.OnComponentChanged(s_sourceLink, null, null, null);
-					_componentChangeService.OnComponentChanged((Control)s_sourceLink.Bar.LinksContainer, null, null, null);
+					_componentChangeService.OnComponentChanged(sourceBarControl, null, null, null);
 					_componentChangeService.OnComponentChanged(Component, null, null, null);
 
 					dt.Commit();
