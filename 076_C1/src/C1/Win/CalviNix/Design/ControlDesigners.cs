@@ -693,7 +693,8 @@ namespace C1.Win.CalviNix.Design
 				{
 					// all changes are below this point, so changing-- now
 					_componentChangeService.OnComponentChanging(this.Component, null);
-					_componentChangeService.OnComponentChanging(s_sourceLink.OwnerBar.Control, null);
+					Control sourceBarControl = s_sourceLink.OwnerBar.Control;
+					_componentChangeService.OnComponentChanging(sourceBarControl, null);
 					_componentChangeService.OnComponentChanging(s_sourceLink, null);
 
 					// remember where to drop (ie, wherever s_overLink is)
@@ -716,7 +717,7 @@ namespace C1.Win.CalviNix.Design
 
 					// changing-- now
 					_componentChangeService.OnComponentChanged(s_sourceLink, null, null, null);
-					_componentChangeService.OnComponentChanged(s_sourceLink.OwnerBar.Control, null, null, null);
+					_componentChangeService.OnComponentChanged(sourceBarControl, null, null, null);
 					_componentChangeService.OnComponentChanged(this.Component, null, null, null);
 					tran.Commit();
 				}
