@@ -1102,8 +1102,9 @@ namespace C1.Win.CalviNix
 				return null;
 
 			// When vs2005 is true, the search covers only Parent's children. Otherwise it covers
-			// the master parent's children, but a new dock is still added to Parent.
-			foreach (Control c in (vs2005 ? Parent : MiscHelper.MasterParent(this)).Controls)
+			// the master parent's children, and a new dock is added to the same container.
+			Control container = vs2005 ? Parent : MiscHelper.MasterParent(this);
+			foreach (Control c in container.Controls)
 			{
         var d = c as CalviNixDock;
 				if (d != null && d._predefinedDock == predefinedDock)
@@ -1130,9 +1131,9 @@ namespace C1.Win.CalviNix
 
 			// Sibling Fill controls are brought to the front next. WinForms docks front-most
 			// controls last, so Fill then takes only the space left after the new edge dock.
-			Parent.Controls.Add(dock);
+			container.Controls.Add(dock);
 			dock.BringToFront();
-			CorrectLayout(Parent);
+			CorrectLayout(container);
 			return dock;
 		}
 
