@@ -962,7 +962,7 @@ namespace C1.Win.CalviNix
 			// A dock created from another auto-created dock refers to the main dock, so all of
 			// them share one owner for the forwarded properties.
 			CalviNixDock newDock = new CalviNixDock(AutoCreated ? _mainDock : this, target);
-			Parent.Controls.Add(newDock);
+			topLevel.Controls.Add(newDock);
 			EnsureDockChildrenAreProtected(newDock);
 			return newDock;
 		}
