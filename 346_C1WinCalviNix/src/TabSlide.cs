@@ -225,14 +225,17 @@ namespace C1.Win.CalviNix
 		{
 			base.OnPaint (e);
 			Rectangle rect = ClientRectangle;
-			if(rect.IsEmpty)
+			if(rect.IsEmpty || _owner == null || _owner.Parent == null)
 				return;
 			_owner.Renderer.DrawTabSlide(_owner, e.Graphics, rect, MasterDock.Dock);}
 
 		protected override void WndProc(ref Message m)
 		{
 			if(_owner == null || _owner.Parent == null)
+			{
+				base.WndProc (ref m);
 				return;
+			}
 
 			if(m.Msg == Win32.WM_NCHITTEST)
 			{
