@@ -149,7 +149,7 @@ namespace C1.Win.CalviNix
 				persent = (DateTime.Now.Ticks - args.BeginTime.Ticks) / _ticks;
 				// |cos(pi/2 * (1 + p))| eases from 0 to 1: p = 0.5 gives about 0.71, p = 1 gives
 				// 1.
-				args.VisiblePersent = Math.Abs(Math.Cos((Math.PI / 2) * (1 + persent)));
+				args.VisiblePersent = Math.Abs(Math.Cos((Math.PI / 2) * (1 + Math.Min(persent, 1.0))));
 				thread.ReportProgress(0, args);
 				Thread.Sleep(_delay);
 			}
