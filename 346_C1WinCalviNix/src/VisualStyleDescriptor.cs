@@ -552,7 +552,7 @@ namespace C1.Win.CalviNix
 		{
 			// The key mixes colors, rectangle and direction, so each distinct rectangle adds a new
 			// gradient brush until the next reset.
-			int hc = c1.GetHashCode() ^ c2.GetHashCode() ^ r.GetHashCode() ^ hz.GetHashCode();
+			int hc = unchecked(c1.GetHashCode() * 31) ^ c2.GetHashCode() ^ r.GetHashCode() ^ hz.GetHashCode();
 			Brush brush = _brushes[hc] as Brush;
 			if (brush == null)
 			{
@@ -563,9 +563,16 @@ namespace C1.Win.CalviNix
 		}
 		private Brush FindBrush(Color[] c, float[] koef, Rectangle r, bool hz)
 		{
-			// Array hash codes are reference-based, so equal color arrays passed as new instances
-			// never hit the cache and each call adds another brush.
-			int hc = c.GetHashCode() ^ koef.GetHashCode() ^ r.GetHashCode() ^ hz.GetHashCode();
+			// The key is built from the array contents, so equal color arrays passed as new
+			// instances share one cached brush.
+			int hc = r.GetHashCode() ^ hz.GetHashCode();
+			unchecked
+			{
+				for (int i = 0; i < c.Length; i++)
+					hc = hc * 31 + c[i].GetHashCode();
+				for (int i = 0; i < koef.Length; i++)
+					hc = hc * 31 + koef[i].GetHashCode();
+			}
 			LinearGradientBrush brush = _brushes[hc] as LinearGradientBrush;
 			if (brush == null)
 			{
