@@ -491,6 +491,10 @@ namespace C1.Win.CalviNix
                     size.Height += scrollButtonHeight;
                 }
             }
+            else
+            {
+                scrollMode = showBottomButton = false;
+            }
             size.Width += ColumnMargin - this.horizontalPadding;
             CalviNixMenu calviNixMenu = (CalviNixMenu)this.owner;
             int menuWidth = calviNixMenu.Width;
@@ -607,7 +611,7 @@ namespace C1.Win.CalviNix
             {
                 // Child controls are detached before the popup closes, so they are not disposed
                 // with it.
-                foreach (Control control in this.Popup.Controls)
+                foreach (Control control in new ArrayList(this.Popup.Controls))
                 {
                     control.Parent = null;
                 }
