@@ -281,6 +281,50 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void SelectWindowDialogListsAnEmptyEntryAndAFormOutsideTheMdiParent()
+        {
+            using (var loose = new Form { Text = "Loose" })
+            using (var dialog = new C1SelectMdiChildForm { ChildForms = new[] { null, loose } })
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    timer.Stop();
+                    dialog.WindowsList.SelectedIndex = 1;
+                    dialog.ButtonOk.PerformClick();
+                };
+                timer.Start();
+                Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+                Assert.Equal(2, dialog.WindowsList.Items.Count);
+                Assert.Same(loose, dialog.SelectedForm);
+            }
+        }
+
+        // a form class editor of an application that lists its base form and no "(none)" entry
+        sealed class BaseFormClassEditor : DropDownFormClassNameEditor
+        {
+            protected override string BaseFormClassName => "App.BaseForm";
+            protected override bool IncludeNoneInList => false;
+            protected override bool IncludeBaseFormClassInList => true;
+        }
+
+        // the drop-down of the property grid, where the user clicks the first entry
+        sealed class PickFirst : IServiceProvider, IWindowsFormsEditorService
+        {
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+            public void DropDownControl(Control control) => ((ListBox)control).SelectedIndex = 0;
+            public void CloseDropDown() { }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+        }
+
+        [Fact]
+        public void FormClassEditorWithoutANoneEntryReturnsTheFirstClassPicked()
+        {
+            using (var form = new Form())
+                Assert.Equal("App.BaseForm", new BaseFormClassEditor().EditValue(new PropertyContext(form, null), new PickFirst(), "App.OtherForm"));
+        }
+
+        [Fact]
         public void NewCommandDialogLinksTheExistingCommandFirstPicked()
         {
             // the designer's select-command action on a link to cmdExport: the user turns to a new command, then picks
@@ -348,6 +392,22 @@ namespace NetFx.Tests
                 timer.Start();
                 Assert.Equal(DialogResult.OK, dialog.ShowDialog());
                 Assert.Equal("Formatting", dialog.ToolbarName);
+            }
+        }
+
+        [Theory]
+        [InlineData("AdaptiveTimer")]
+        [InlineData("C1.Win.CalviNix.C1AutoTimer")]
+        public void RepeatTimerStoppedByTheTickRaisedOnStartStaysStopped(string type)
+        {
+            using (var timer = (Timer)Activator.CreateInstance(typeof(Command).Assembly.GetType(type, true)))
+            {
+                int ticks = 0;
+                timer.Tick += (s, e) => { ticks++; timer.Stop(); };
+                timer.Start();
+                Pump();
+                Assert.Equal(1, ticks);
+                Assert.False(timer.Enabled);
             }
         }
 
