@@ -570,9 +570,7 @@ namespace C1.Silverlight.FlexGrid
                 {
                     for (int c = 0; c < RowHeaders.Columns.Count; c++)
                     {
-                        if (!Columns[c].Visible)
-                            continue;
-                        if (bColumns && !Columns[c].Selected)
+                        if (!RowHeaders.Columns[c].Visible)
                             continue;
 
                         object o = RowHeaders.GetDataFormatted(r, c);
