@@ -477,15 +477,13 @@ namespace C1.Xaml.FlexGrid {
                     if (!row || Rows[r].Selected) {
                         if (copyMode == ClipboardCopyMode.IncludeRowHeaders || copyMode == ClipboardCopyMode.IncludeAllHeaders) {
                             for (int c = 0; c < RowHeaders.Columns.Count; c++) {
-                                // Row-header cells are filtered by the visibility and selection of
-                                // the data column at the same index.
-                                if (Columns[c].Visible) {
-                                    if (!column || Columns[c].Selected) {
-                                        var obj = RowHeaders.GetDataFormatted(r, c);
-                                        string txt = obj != null ? obj.ToString() : string.Empty;
-                                        txt = txt.Replace('\t', ' ');
-                                        sb.AppendFormat("{0}\t", txt);
-                                    }
+                                // Row-header cells are filtered by the visibility of their own
+                                // row-header column.
+                                if (RowHeaders.Columns[c].Visible) {
+                                    var obj = RowHeaders.GetDataFormatted(r, c);
+                                    string txt = obj != null ? obj.ToString() : string.Empty;
+                                    txt = txt.Replace('\t', ' ');
+                                    sb.AppendFormat("{0}\t", txt);
                                 }
                             }
                         }
