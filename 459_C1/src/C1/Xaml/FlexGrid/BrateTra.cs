@@ -4193,16 +4193,13 @@ namespace C1.Xaml.FlexGrid
                         {
                             for (int c = 0; c < RowHeaders.Columns.Count; c++)
                             {
-                                // skip hidden/deselected columns
-                                if (Columns[c].Visible)
+                                // skip hidden row header columns
+                                if (RowHeaders.Columns[c].Visible)
                                 {
-                                    if (!chkCol || Columns[c].Selected)
-                                    {
-                                        var ci = RowHeaders.GetDataFormatted(r, c);
-                                        var s = ci != null ? ci.ToString() : string.Empty;
-                                        s = s.Replace('\t', ' ');
-                                        sb.AppendFormat("{0}\t", s);
-                                    }
+                                    var ci = RowHeaders.GetDataFormatted(r, c);
+                                    var s = ci != null ? ci.ToString() : string.Empty;
+                                    s = s.Replace('\t', ' ');
+                                    sb.AppendFormat("{0}\t", s);
                                 }
                             }
                         }
