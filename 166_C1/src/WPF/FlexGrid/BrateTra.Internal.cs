@@ -2456,14 +2456,8 @@ namespace C1.WPF.FlexGrid
                 {
                     for (int c = 0; c < this.RowHeaders.Columns.Count; c++)
                     {
-                        // ignore invisible columns
-                        if (!Columns[c].Visible)
-                        {
-                            continue;
-                        }
-
-                        // export only selected columns?
-                        if (selectedCol && !Columns[c].Selected)
+                        // ignore invisible row header columns
+                        if (!RowHeaders.Columns[c].Visible)
                         {
                             continue;
                         }
