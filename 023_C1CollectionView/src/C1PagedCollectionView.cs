@@ -60,11 +60,11 @@ namespace C1.CollectionView
         /// </summary>
         public override async Task MoveToPageAsync(int pageIndex, CancellationToken cancellationToken = default)
         {
-            // Only values above PagesCount are rejected, so pageIndex equal to PagesCount is
-            // accepted, and negative values are not checked here.
-            if (pageIndex > PagesCount)
+            // Negative indexes and indexes at or above PagesCount are rejected; page 0 stays valid
+            // when there are no items.
+            if (pageIndex < 0 || pageIndex >= Math.Max(PagesCount, 1))
             {
-                throw new ArgumentOutOfRangeException(nameof(pageIndex), "pageIndex is greater than the total number of pages available.");
+                throw new ArgumentOutOfRangeException(nameof(pageIndex), "pageIndex is outside the range of pages available.");
             }
             if (Source is ISupportAsyncLoading<T> asyncLoadSource)
             {
@@ -220,9 +220,9 @@ namespace C1.CollectionView
                             // left on the page; a count of zero or less means the page is
                             // untouched.
                             var count = MathEx.Between(
-                                startingIndex,
+                                0,
                                 PageSize - startingIndex,
-                                e.NewStartingIndex + e.NewItems.Count - minLimit,
+                                e.NewStartingIndex + e.NewItems.Count - minLimit - startingIndex,
                                 true);
 
                             if (count > 0)
