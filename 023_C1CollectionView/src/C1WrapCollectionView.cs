@@ -28,6 +28,7 @@ namespace C1.CollectionView
         /// changes to that sequence are not seen.
         /// </summary>
         private IReadOnlyList<S> _source;
+        private IEnumerable _originalSource;
 
         /// <summary>
         /// Gets a source collection.
@@ -144,20 +145,21 @@ namespace C1.CollectionView
         void SetSource(IEnumerable source)
         {
             // unsubscribe from old source events
-            if (_source is INotifyCollectionChanged notifyOldSource)
+            if (_originalSource is INotifyCollectionChanged notifyOldSource)
                 notifyOldSource.CollectionChanged -= OnSourceCollectionChangedInternal;
             // Sort, filter, group and page events of a wrapped view are forwarded as this view's
             // own events.
-            if (_source is ISupportSorting sortingOldSource)
+            if (_originalSource is ISupportSorting sortingOldSource)
                 sortingOldSource.SortChanged -= OnSourceSortChanged;
-            if (_source is ISupportFiltering filteringOldSource)
+            if (_originalSource is ISupportFiltering filteringOldSource)
                 filteringOldSource.FilterChanged -= OnSourceFilterChanged;
-            if (_source is ISupportGrouping groupingOldSource)
+            if (_originalSource is ISupportGrouping groupingOldSource)
                 groupingOldSource.GroupChanged -= OnSourceGroupChanged;
-            if (_source is ISupportPaging pagingOldSource)
+            if (_originalSource is ISupportPaging pagingOldSource)
                 pagingOldSource.PageChanged -= OnSourcePageChanged;
 
             // subscribe to new source events
+            _originalSource = source;
             SourceNotifiesChanges = source is INotifyCollectionChanged;
             // Change events go through OnSourceCollectionChangedInternal so that edits made by
             // this view can suppress the source's own echo.
@@ -273,7 +275,7 @@ namespace C1.CollectionView
             => Source is ISupportGrouping groupable && groupable.CanGroup(groupDescriptions);
 
         /// <inheritdoc />
-        public virtual bool IsPlain => Source is ISupportGrouping groupable && groupable.IsPlain;
+        public virtual bool IsPlain => !(Source is ISupportGrouping groupable) || groupable.IsPlain;
 
         /// <inheritdoc />
         public virtual IReadOnlyList<GroupDescription> GroupDescriptions => ((Source as ISupportGrouping)?.GroupDescriptions) ?? new GroupDescription[0];
