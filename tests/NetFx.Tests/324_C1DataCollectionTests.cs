@@ -109,6 +109,12 @@ namespace NetFx.Tests
             people.Add(new P { Name = "Eve" });
             Assert.Equal("Dan,Eve", Names(paged));
             Assert.Equal(5, paged.TotalCount);
+            // a replace inside the page reports only the replaced item
+            var replaced = new List<int>();
+            paged.CollectionChanged += (s, e) => { if (e.Action == NotifyCollectionChangedAction.Replace) replaced.Add(e.NewItems.Count); };
+            people[4] = new P { Name = "Fay" };
+            Assert.Equal(new[] { 1 }, replaced);
+            Assert.Equal("Dan,Fay", Names(paged));
         }
 
         [Fact]
@@ -124,6 +130,19 @@ namespace NetFx.Tests
             await collection.RemoveAsync(3);
             Assert.Equal("Fay,Bob,Abe,Dan", Names(people));
             Assert.Equal(new[] { "Add1-1", "Replace00", "Move20", "Remove-13" }, events);
+        }
+
+        [Fact]
+        public async Task PendingInsertionsRemoveAndCommit()
+        {
+            var people = People();
+            var editable = new C1EditableDataCollection<P>(people);
+            await editable.InsertRangeAsync(1, new[] { new P { Name = "X" }, new P { Name = "Y" }, new P { Name = "Z" } });
+            // removing one pending item keeps the rest of its list
+            await editable.RemoveRangeAsync(2, 1);
+            Assert.Equal("Ann,X,Z,Bob,Cid,Dan", Names(editable));
+            await editable.CommitChangesAsync();
+            Assert.Equal("Ann,X,Z,Bob,Cid,Dan", Names(people));
         }
 
         [Fact]
