@@ -87,6 +87,12 @@ namespace NetFx.Tests
             people.Add(new P { Name = "Eve" });
             Assert.Equal("Dan,Eve", Names(paged));
             Assert.Equal(5, paged.TotalCount);
+            // a replace inside the page reports only the replaced item
+            var replaced = new List<int>();
+            paged.CollectionChanged += (s, e) => { if (e.Action == NotifyCollectionChangedAction.Replace) replaced.Add(e.NewItems.Count); };
+            people[4] = new P { Name = "Fay" };
+            Assert.Equal(new[] { 1 }, replaced);
+            Assert.Equal("Dan,Fay", Names(paged));
         }
 
         [Fact]
