@@ -179,15 +179,21 @@ namespace C1.CollectionView
         {
             var tasks = new List<Task>();
             SuppressNotifications = true;
-            foreach (var collection in InternalCollections)
+            try
             {
-                if (collection.CanSort(sortDescriptions))
+                foreach (var collection in InternalCollections)
                 {
-                    tasks.Add(collection.SortAsync(sortDescriptions));
+                    if (collection.CanSort(sortDescriptions))
+                    {
+                        tasks.Add(collection.SortAsync(sortDescriptions));
+                    }
                 }
+                await Task.WhenAll(tasks);
             }
-            await Task.WhenAll(tasks);
-            SuppressNotifications = false;
+            finally
+            {
+                SuppressNotifications = false;
+            }
 
             // Listeners see a single Reset after every inner sort has finished. SortChanged is
             // raised only after they have finished handling it.
@@ -408,7 +414,8 @@ namespace C1.CollectionView
                             var removedCollection = e.OldItems[i] as ICollectionView<T>;
                             // Takes the counts of the views that come before the removed one, as
                             // the list now stands once the removal has happened.
-                            var collectionIndex = InternalCollections.Take(e.OldStartingIndex + i).Sum(c => c.Count);
+                            var collectionIndex = InternalCollections.Take(e.OldStartingIndex).Sum(c => c.Count)
+                                + e.OldItems.Cast<ICollectionView<T>>().Take(i).Sum(c => c.Count);
                             removedCollection.CollectionChanged -= OnCollectionChanged;
                             if (removedCollection.Count > 0)
                             {
