@@ -140,13 +140,14 @@ namespace C1.CollectionView
                             {
                                 case SortDirection.Ascending:
                                     // ToList after every pass materializes the order before the
-                                    // next key is applied. PLINQ OrderBy is also stable, and
-                                    // materializing keeps a parallel pass from being merged into a
-                                    // single query with the next one.
-                                    orderedEnumerable = UseCPUsInParallel ? orderedEnumerable.AsParallel().OrderBy(sortSelector).ToList() : orderedEnumerable.OrderBy(sortSelector).ToList();
+                                    // next key is applied. PLINQ OrderBy is not stable, so the
+                                    // parallel pass breaks ties by position, and materializing
+                                    // keeps it from being merged into a single query with the next
+                                    // one.
+                                    orderedEnumerable = UseCPUsInParallel ? orderedEnumerable.Select((item, position) => new { item, position }).AsParallel().OrderBy(x => sortSelector(x.item)).ThenBy(x => x.position).Select(x => x.item).ToList() : orderedEnumerable.OrderBy(sortSelector).ToList();
                                     break;
                                 default:
-                                    orderedEnumerable = UseCPUsInParallel ? orderedEnumerable.AsParallel().OrderByDescending(sortSelector).ToList() : orderedEnumerable.OrderByDescending(sortSelector).ToList();
+                                    orderedEnumerable = UseCPUsInParallel ? orderedEnumerable.Select((item, position) => new { item, position }).AsParallel().OrderByDescending(x => sortSelector(x.item)).ThenBy(x => x.position).Select(x => x.item).ToList() : orderedEnumerable.OrderByDescending(sortSelector).ToList();
                                     break;
                             }
                         }
