@@ -162,8 +162,9 @@ internal class ConcatFormatter : FilterFormatter
 	protected override string QuoteValue(string text)
 	{
 		// A text value is itself an expression, so the single quotes are added as literal pieces
-		// around it: for value v the result is "'" & v & "'".
-		return "\"'\" & " + text + " & \"'\"";
+		// around it and quotes inside it are doubled: for value v the result is
+		// "'" & Replace(v, "'", "''") & "'".
+		return "\"'\" & Replace(" + text + ", \"'\", \"''\") & \"'\"";
 	}
 
 	/// <summary>
