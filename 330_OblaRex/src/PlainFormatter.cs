@@ -89,12 +89,12 @@ internal class PlainFormatter : FilterFormatter
 				else
 					return "{0} >= {1} AND {0} <= {2}";
 			case CrSelectionOperationEnum.crNotBetween:
-				// With Inclusive false the range ends are tested strictly, so values on the ends
-				// of the range do not pass.
+				// With Inclusive false the excluded range is open, so values on the ends of the
+				// range pass.
 				if (!InRange)//i.e. out range
-					return "{0} < {1} OR {0} > {2}";
+					return "{0} <= {1} OR {0} >= {2}";
 				else
-					return "{0}<= {1} OR {0} >= {2}";
+					return "{0} < {1} OR {0} > {2}";
 			case CrSelectionOperationEnum.crInList:
 				return "{0} in [{1}]";
 			case CrSelectionOperationEnum.crNotInList:
@@ -110,9 +110,9 @@ internal class PlainFormatter : FilterFormatter
 					return "{0} >= {1} AND {0} <= {2}";
 			case CrSelectionOperationEnum.crNotGreaterOrLessThan:
 				if (!InRange)
-					return "{0} < {1} OR {0} > {2}";
-				else
 					return "{0} <= {1} OR {0} >= {2}";
+				else
+					return "{0} < {1} OR {0} > {2}";
 			case CrSelectionOperationEnum.crIsTrue:
 				return "{0} = TRUE";
 			case CrSelectionOperationEnum.crIsFalse:
