@@ -278,8 +278,14 @@ namespace C1.Win.C1Sizer.Design
 				_listCols.Items.Add(col);
 			}
 			// Setting the index raises SelectedValueChanged, which refreshes the property grid.
-			_listRows.SelectedIndex = 0;
-			_listCols.SelectedIndex = 0;
+			if (_listRows.Items.Count > 0)
+			{
+				_listRows.SelectedIndex = 0;
+			}
+			if (_listCols.Items.Count > 0)
+			{
+				_listCols.SelectedIndex = 0;
+			}
 		}
 
 		// get the objects currently selected in the rows/cols lists
@@ -422,7 +428,10 @@ namespace C1.Win.C1Sizer.Design
 			lb.ClearSelected();
 			// SelectedIndex was the lowest selected index. Deleting bands 2 and 3 of five selects
 			// 1, and a deletion starting at 0 selects 0.
-			lb.SelectedIndex = index > 0 ? index - 1 : 0;
+			if (lb.Items.Count > 0)
+			{
+				lb.SelectedIndex = index > 0 ? index - 1 : 0;
+			}
 			UpdatePropertyGrid();
 		}
 
