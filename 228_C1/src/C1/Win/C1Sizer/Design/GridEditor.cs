@@ -294,9 +294,11 @@ namespace C1.Win.C1Sizer.Design
 				_listCols.Items.Add(c);
 			}
 			// Setting the selected index raises SelectedValueChanged, which refreshes the property
-			// grid. Both collections must have at least one band, or index 0 is out of range.
-			_listRows.SelectedIndex = 0;
-			_listCols.SelectedIndex = 0;
+			// grid. An empty collection leaves its list without a selection.
+			if (_listRows.Items.Count > 0)
+				_listRows.SelectedIndex = 0;
+			if (_listCols.Items.Count > 0)
+				_listCols.SelectedIndex = 0;
 		}
 
 		/// <summary>
@@ -407,7 +409,8 @@ namespace C1.Win.C1Sizer.Design
 			lb.ClearSelected();
 			// Selects the band before the first selected one, or the first band when that was
 			// index 0 or nothing was selected.
-			lb.SelectedIndex = (tmpindex > 0) ? tmpindex - 1 : 0;
+			if (lb.Items.Count > 0)
+				lb.SelectedIndex = (tmpindex > 0) ? tmpindex - 1 : 0;
 			UpdatePropertyGrid();
 		}
 		private void _btnClear_Click(object sender, EventArgs e)
