@@ -255,8 +255,10 @@ namespace C1.Win.C1Sizer.Design
 			foreach(Column col in _grid.Columns)
 				_listCols.Items.Add(col);
 
-			_listRows.SelectedIndex = 0;
-			_listCols.SelectedIndex = 0;
+			if(_listRows.Items.Count > 0)
+				_listRows.SelectedIndex = 0;
+			if(_listCols.Items.Count > 0)
+				_listCols.SelectedIndex = 0;
 		}
 
 		object[] SelectedObjects()
@@ -356,7 +358,8 @@ namespace C1.Win.C1Sizer.Design
 			list.ClearSelected();
 			// Select the band just before the first one that was selected, or the first band. For
 			// example, deleting from index 3 selects index 2.
-			list.SelectedIndex = n>0? n-1 : 0;
+			if(list.Items.Count > 0)
+				list.SelectedIndex = n>0? n-1 : 0;
 			UpdateProperyGrid();
 		}
 
