@@ -146,8 +146,9 @@ namespace C1.Win.Design.Client.Editors.Sizer
                 band.Name = string.Format("{0} {1}", _viewModel.Row, counter++);
                 _listRows.Items.Add(band);
             }
-            // Setting index 0 throws if the server returns no rows.
-            _listRows.SelectedIndex = 0;
+            // No row is selected if the server returns no rows.
+            if (_listRows.Items.Count > 0)
+                _listRows.SelectedIndex = 0;
         }
 
         private void UpdateCols()
@@ -161,8 +162,9 @@ namespace C1.Win.Design.Client.Editors.Sizer
                 band.Name = string.Format("{0} {1}", _viewModel.Column, counter++);
                 _listCols.Items.Add(band);
             }
-            // Setting index 0 throws if the server returns no columns.
-            _listCols.SelectedIndex = 0;
+            // No column is selected if the server returns no columns.
+            if (_listCols.Items.Count > 0)
+                _listCols.SelectedIndex = 0;
         }
         
         private void SelectedListValueChanged(object sender, EventArgs e)
@@ -228,7 +230,8 @@ namespace C1.Win.Design.Client.Editors.Sizer
 
             box.ClearSelected();
             // Moves the selection to the band just above the first one that was selected, or to 0.
-            box.SelectedIndex = itemIx > 0 ? itemIx - 1 : 0;
+            if (box.Items.Count > 0)
+                box.SelectedIndex = itemIx > 0 ? itemIx - 1 : 0;
 
             UpdatePropertyGrid();
         }
