@@ -235,6 +235,11 @@ namespace C1.WPF.Accordion
 					// do not allow to collapse the active expanded head.
 					_expanded.IsExpanded = true;
 				}
+				else if (sender == _expanded)
+				{
+					// Collapsible: the open item was closed, so no item is open.
+					_expanded = null;
+				}
 			}
 			else
 			{
