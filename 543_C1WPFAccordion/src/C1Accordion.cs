@@ -381,6 +381,11 @@ namespace C1.WPF.Accordion
                 {
                     _expanded.IsExpanded = true;
                 }
+                else if (sender == _expanded)
+                {
+                    // Collapsible: the open item was closed, so no item is open.
+                    _expanded = null;
+                }
             }
             else
             {
