@@ -171,6 +171,11 @@ namespace C1.WPF.Accordion
                     // In One mode, the only open item cannot be closed, so it is reopened at once.
                     _expanded.IsExpanded = true;
                 }
+				else if (sender == _expanded)
+				{
+					// Collapsible: the open item was closed, so no item is open.
+					_expanded = null;
+				}
 			}
 			else
 			{
