@@ -1363,8 +1363,8 @@ namespace C1.ZenraFen
 		}
 
 		/// <summary>
-		/// Converts a .NET format to spreadsheet notation. Empty input gives "d" for DateTime and
-		/// "" otherwise. A null or object type is treated as a possible date.
+		/// Converts a .NET format to spreadsheet notation. Empty input is read as "d" for DateTime
+		/// and gives "" otherwise. A null or object type is treated as a possible date.
 		/// </summary>
 		private static string ConvertFromNetFormat(string format, Type type, CultureInfo culture)
 		{
@@ -1374,7 +1374,7 @@ namespace C1.ZenraFen
 				{
 					return string.Empty;
 				}
-				return "d";
+				format = "d";
 			}
 			bool isDate = type == null || type == typeof(object) || type == typeof(DateTime);
 			NumberFormatInfo numberInfo = culture.NumberFormat;
@@ -1413,8 +1413,8 @@ namespace C1.ZenraFen
 					{
 						return string.Format("0{0}E+000", decimals);
 					}
-					// Without decimals, the exponent form uses six integer zeros.
-					return "000000E+000";
+					// Without decimals, the exponent form uses a single-digit mantissa.
+					return "0E+000";
 				case "x":
 				case "X":
 					return string.Empty;
