@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using C1Wizard;
 using Xunit;
 
@@ -41,9 +43,40 @@ namespace NetFx.Tests
             var replacements = Replacements("4.5.2");
             var model = new WPFDialogContentViewModel(replacements);
             Assert.DoesNotContain(model.Themes, t => t.Name.StartsWith("Material"));
+            // a two-part version such as 4.6 is before 4.6.2 too
+            Assert.DoesNotContain(new WPFDialogContentViewModel(Replacements("4.6")).Themes, t => t.Name.StartsWith("Material"));
             model.SelectedTheme = model.Themes.Single(t => t.Name == "Cosmopolitan");
             Assert.False(model.IsApplyToMainWindowEnable);
             Assert.Equal("<Reference Include=\"C1.WPF.Theming.CosmopolitanDark.4\" />", replacements["$seriesrefernces$"]);
+        }
+
+        // cancelling a project added to an existing solution, whose folder name contains the project's, deletes only
+        // the project's folder, not the solution's other projects
+        [Fact]
+        public void CancelInAnExistingSolutionDeletesOnlyTheProjectFolder()
+        {
+            var solution = Path.Combine(Path.GetTempPath(), "AppSolution" + System.Guid.NewGuid().ToString("N"));
+            var project = Path.Combine(solution, "App");
+            Directory.CreateDirectory(Path.Combine(solution, "Other"));
+            Directory.CreateDirectory(project);
+            try
+            {
+                var replacements = new Dictionary<string, string>
+                {
+                    ["$projectname$"] = "App", ["$solutiondirectory$"] = solution,
+                    ["$destinationdirectory$"] = project, ["$exclusiveproject$"] = "False",
+                };
+                // called without an instance: the wizard classes, with EnvDTE in their signatures, cannot be made on Mono
+                var cleanUp = typeof(C1ProjectTemplateWizard).GetMethod("CleanUp", BindingFlags.NonPublic | BindingFlags.Instance);
+                ((System.Action<Dictionary<string, string>>)System.Delegate.CreateDelegate(
+                    typeof(System.Action<Dictionary<string, string>>), null, cleanUp))(replacements);
+                Assert.False(Directory.Exists(project));
+                Assert.True(Directory.Exists(Path.Combine(solution, "Other")));
+            }
+            finally
+            {
+                if (Directory.Exists(solution)) Directory.Delete(solution, true);
+            }
         }
     }
 }
