@@ -181,6 +181,23 @@ public class ShowScreenCommand339Tests
         Assert.Equal(new object[] { "C9" }, app.Args);
     }
 
+    // a navigation property with no related entity set: the entity's default screen opens
+    [Fact]
+    public void LinkThroughAnEmptyNavigationPropertyOpensTheDefaultScreen()
+    {
+        var app = Host("CustomerDetail");
+        var order = new Entity();
+        order.Props.Add(new Property
+        {
+            Model = new NavigationDefinition { Id = "App:Order/Properties[Customer]", Name = "Customer", PropertyType = new DataType { Id = "App:Customer" } }
+        });
+
+        new ShowScreenCommand(order, Link("CustomerDetail", "App:Customer/Properties[Code]")).Execute(null);
+
+        Assert.Same(order, app.DefaultFor);
+        Assert.Null(app.Shown);
+    }
+
     // no settings, or a screen the model lacks: the entity's default screen
     [Fact]
     public void WithoutAMatchingScreenTheDefaultScreenOpens()
@@ -220,6 +237,9 @@ public class FlexGridExcel339Tests
         Assert.Equal("0.0%", ToExcel("p1", typeof(double)));
         Assert.Equal("000", ToExcel("d3", typeof(int)));
         Assert.Equal("", ToExcel("x", typeof(int)));
+        Assert.Equal("0E+000", ToExcel("e0", typeof(double)));
+        // a date column without a format takes the short date pattern
+        Assert.Equal(ToExcel("d", typeof(DateTime)), ToExcel("", typeof(DateTime)));
     }
 
     // an Excel date-time code reads back as .NET's: months upper case, minutes after a colon lower case, 24-hour clock
@@ -243,6 +263,7 @@ public class FlexGridExcel339Tests
 
         cell.Value = true;
         Assert.Equal("b", (string)cell.Element.Attribute("t"));
+        Assert.Equal("1", cell.Element.Element(Main + "v").Value);
 
         cell.Value = "Total";
         Assert.Equal("inlineStr", (string)cell.Element.Attribute("t"));
