@@ -780,6 +780,7 @@ namespace C1.Win.CalviNix
 			{
 				g.FillRectangle(brush, _crect);
 			}
+			brush.Dispose();
 
 			if (Image != null || _icon != null)
 			{
@@ -801,6 +802,8 @@ namespace C1.Win.CalviNix
 							((Bitmap)img).MakeTransparent(bgColor);
 					}
 					g.DrawImage(img, _rctImage, 0, 0, img.Width, img.Height, GraphicsUnit.Pixel);
+					if (_icon != null)
+						img.Dispose();
 				}
 			}
 
