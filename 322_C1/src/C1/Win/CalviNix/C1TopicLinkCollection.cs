@@ -136,8 +136,9 @@ namespace C1.Win.CalviNix
 
 		protected override void OnSetComplete(int index, object oldValue, object newValue)
 		{
-			// A replaced item is not attached to the page and not repainted here; only the scroll
+			// The new item is attached to the page; it is not repainted here, only the scroll
 			// layout is rebuilt.
+			((C1TopicLink)newValue).Attach(_ownerPage.TopicBar, _ownerPage);
 			if (_ownerPage.TopicBar != null)
 			{
 				_ownerPage.TopicBar.UpdateScrollLayout();
