@@ -27,8 +27,8 @@ namespace C1.Win.CalviNix
             // The cast throws InvalidCastException if a non-C1TopicLink item was stored through
             // the untyped IList view.
             get { return (C1TopicLink)List[index]; }
-            // A set runs OnSet and OnSetComplete, not OnInsert, so the new link is not tied to
-            // this page or bar by the collection.
+            // A set runs OnSet and OnSetComplete, not OnInsert; OnSetComplete ties the new link
+            // to this page and bar.
             set { List[index] = value; }
         }
 
@@ -194,6 +194,7 @@ namespace C1.Win.CalviNix
         {
             // Replacing a link refreshes the layout but does not repaint or clear a selection that
             // pointed at the old link, unlike removal.
+            ((C1TopicLink)newValue).Control(this._topicPage.TopicBar, this._topicPage);
             if (this._topicPage.TopicBar != null)
             {
                 this._topicPage.TopicBar.UpdateControl();
