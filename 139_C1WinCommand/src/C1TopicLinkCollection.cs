@@ -158,8 +158,9 @@ namespace C1.Win.Command
 		/// <param name="newValue">The new value of the element at index.</param>
 		protected override void OnSetComplete(int index, object oldValue, object newValue)
 		{
-			// Replacing through the indexer calls OnSet, not OnInsert, so the new link is not
-			// bound to this page here and the old one is not deselected.
+			// Replacing through the indexer calls OnSet, not OnInsert, so the new link is bound
+			// to this page here; the old one is not deselected.
+			((C1TopicLink)(newValue)).SetInCollection(_topicPage.TopicBar, _topicPage);
 			if (_topicPage.TopicBar != null)
 			{
 				_topicPage.TopicBar.RefreshBounds();
