@@ -922,7 +922,7 @@ namespace C1.Win.CalviNix
 				// On a clash the whole search restarts recursively with the next number, so the
 				// result differs from every caption, including this page's own. The recursion
 				// depth grows with the number of consecutive clashing captions.
-				if (page.Text.ToUpper() == text.ToUpper())
+				if (page.Text != null && page.Text.ToUpper() == text.ToUpper())
 				{
 					text = string.Format(Strings.DsgnPageTextFmt, number + 1);
 					this.MakeUniqueText(ref text, number + 1);
