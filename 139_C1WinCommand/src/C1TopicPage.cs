@@ -834,7 +834,7 @@ namespace C1.Win.Command
 		{
 			foreach (C1TopicPage page in TopicBar.Pages)
 			{
-				if (page.Text.ToUpper() == s.ToUpper())
+				if (page.Text != null && page.Text.ToUpper() == s.ToUpper())
 				{
 					s = string.Format(Strings.DsgnPageTextFmt, num+1);
 					CheckRepeat(ref s, num+1);
