@@ -158,11 +158,16 @@ namespace C1.Win.CalviNix
 		/// </summary>
 		protected override void OnSetComplete(int index, object oldValue, object newValue)
 		{
+			((C1TopicPage)newValue).SetOwner(_owner);
 			if (_owner == null)
 				return;
 
-			// Replacing a page only relayouts and does not repaint or reset the pressed target
-			// here.
+			// The replaced page must not stay the pressed target. Replacing a page relayouts but
+			// does not repaint here.
+			if (_owner.MouseDownTarget == oldValue)
+			{
+				_owner.MouseDownTarget = null;
+			}
 			_owner.UpdateScrollLayout();
 
 			base.OnSetComplete(index, oldValue, newValue);
