@@ -165,8 +165,11 @@ namespace C1.Win.CalviNix
 		/// <param name="newValue"></param>
 		protected override void OnSetComplete(int index, object oldValue, object newValue)
 		{
+			((C1TopicPage)newValue).SetInCollection(_topicBar);
 			if (_topicBar == null)
 				return;
+			if (_topicBar.Selected == oldValue)
+				_topicBar.Selected = null;
 			// Replacing a page only recomputes bounds here; unlike insert, clear and remove, no
 			// Invalidate call follows.
 			_topicBar.RefreshBounds();
