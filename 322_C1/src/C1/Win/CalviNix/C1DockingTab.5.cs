@@ -935,6 +935,12 @@ namespace C1.Win.CalviNix
                         continue;
                     }
 
+                    if (!page.TabVisible)
+                    {
+                        page.TabRectangle = Rectangle.Empty;
+                        continue;
+                    }
+
                     //get tab size
                     Size hdsz = page.TabRectangle.Size;
                     if (hdsz.IsEmpty)
