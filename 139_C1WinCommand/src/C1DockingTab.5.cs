@@ -181,9 +181,9 @@ namespace C1.Win.Command
         }
 
         /// <summary>
-        /// Clamps idx to the range -1 to Count-1. From a hidden tab it steps forward, or back from
-        /// the last tab. It gives up and returns -1 after Count steps, and also when there are no
-        /// pages.
+        /// Clamps idx to the range -1 to Count-1. From a hidden tab it steps forward, then, after
+        /// the last tab, back from below the start. It gives up and returns -1 after Count steps,
+        /// and also when there are no pages.
         /// </summary>
         private int _validatePageIndex(int idx)
         {
@@ -689,6 +689,12 @@ namespace C1.Win.Command
                 {
                     if (_pages[i] == null)
                         continue;
+
+                    if (!_pages[i].TabVisible)
+                    {
+                        _pages[i].TabRect = Rectangle.Empty;
+                        continue;
+                    }
 
                     Size ts = _pages[i].TabRect.Size;
                     if (ts.IsEmpty)
