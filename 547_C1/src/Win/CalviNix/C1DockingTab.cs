@@ -185,8 +185,8 @@ namespace C1.Win.CalviNix
 		#region helpers
 		/// <summary>
 		/// The index is clamped into [-1, Count-1], and the method walks forward to the next
-		/// visible tab, or backward once the last index is reached. It returns -1 when the index is
-		/// -1 or there are no pages. The loop runs at most Count times.
+		/// visible tab, or, once the last index is reached, backward from below the start. It
+		/// returns -1 when the index is -1 or there are no pages. The loop runs at most Count times.
 		/// </summary>
 		private int _validatePageIndex(int idx)
 		{
@@ -700,6 +700,11 @@ namespace C1.Win.CalviNix
 					C1DockingTabPage page = _pages[i];
 					if (page == null)
 						continue;
+					if (!page.TabVisible)
+					{
+						page.TabRect = Rectangle.Empty;
+						continue;
+					}
 					Size tabSize = page.TabRect.Size;
 					if (tabSize.IsEmpty)
 						continue;
