@@ -2668,9 +2668,9 @@ namespace C1.Win.CalviNix {
 		}
 
 		/// <summary>
-		/// Scans at most Count steps, moving forward and stepping back at the end of the list. The
-		/// result is the index of a page with a visible tab, or -1 if there is none or -1 was
-		/// requested.
+		/// Scans at most Count steps, moving forward and, at the end of the list, back from below
+		/// the start. The result is the index of a page with a visible tab, or -1 if there is none
+		/// or -1 was requested.
 		/// </summary>
 		private int _SearchVisibleIndex(int idx)
 		{
