@@ -268,12 +268,12 @@ namespace C1.Win.Command
 		{
 			switch (visualStyle)
 			{
-				// Only _baseStyle is set here and _baseTheme is left as it was, so the
-				// ShouldSerialize and Reset members still compare against the previous base
-				// scheme.
+				// _baseTheme follows _baseStyle, so the ShouldSerialize and Reset members compare
+				// against the scheme just applied.
 				case (VisualStyle.Office2003Blue):
 				{
 					_baseStyle = C1NavBarVisualStyle.Blue;
+					_baseTheme = C1NavBarTheme.BlueTheme;
 
 					_panelHeaderForeColor = Color.FromArgb(255,255,255);
 					_panelHeaderGradientBegin = Color.FromArgb(89,135,214);
@@ -312,6 +312,7 @@ namespace C1.Win.Command
 				case (VisualStyle.Office2003Olive):
 				{
 					_baseStyle = C1NavBarVisualStyle.OliveGreen;
+					_baseTheme = C1NavBarTheme.OliveGreenTheme;
 
 					_panelHeaderForeColor = Color.FromArgb(255,255,255);
 					_panelHeaderGradientBegin = Color.FromArgb(175,192,130);
@@ -350,6 +351,7 @@ namespace C1.Win.Command
 				case (VisualStyle.Office2003Silver):
 				{
 					_baseStyle = C1NavBarVisualStyle.Silver;
+					_baseTheme = C1NavBarTheme.SilverTheme;
 
 					_panelHeaderForeColor = Color.FromArgb(255,255,255);
 					_panelHeaderGradientBegin = Color.FromArgb(168,167,191);
@@ -392,6 +394,7 @@ namespace C1.Win.Command
 				default:
 				{
 					_baseStyle = C1NavBarVisualStyle.Classic;
+					_baseTheme = C1NavBarTheme.ClassicTheme;
 
 					_panelHeaderForeColor = Color.FromArgb(255,255,255);
 					_panelHeaderGradientBegin = Color.FromArgb(128,128,128);
