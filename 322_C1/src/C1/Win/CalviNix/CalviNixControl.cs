@@ -83,6 +83,10 @@ namespace C1.Win.CalviNix
 			}
 			set
 			{
+				// The replaced command is released first, so a shared shortcut stays registered
+				// for the new one.
+				if (value != null && !Contains(value))
+					CheckRemove(base[idx]);
 				if(CheckAdd(value))
 					base[idx] = value;
 			}
@@ -237,11 +241,12 @@ namespace C1.Win.CalviNix
 		/// <exception cref="ArgumentNullException">collection is a null reference.</exception>
 		public override void SetRange(int index, ICollection c)
 		{
-			// Same pre-check as AddRange. The elements being overwritten are not passed to
-			// CheckRemove, so they keep this owner.
+			// The elements being overwritten are released first, then every new element is
+			// owned and stored.
+			foreach (object o in GetRange(index, c.Count))
+				CheckRemove(o);
 			foreach (object o in c)
-				if (!CheckAdd(o))
-					return;
+				CheckAdd(o);
 
 			base.SetRange (index, c);
 		}
