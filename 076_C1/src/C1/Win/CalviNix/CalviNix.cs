@@ -1374,7 +1374,10 @@ namespace C1.Win.CalviNix
 			}
 			set
 			{
-				// Assigning a command already in the list leaves the slot unchanged.
+				// Assigning a command already in the list leaves the slot unchanged. The replaced
+				// command is detached first, so a shared shortcut stays registered for the new one.
+				if( value != null && !Contains(value) )
+					_ValidateRemove( base[idx] );
 				if( _ValidateAdd(value) )
 					base[idx] = value;
 			}
@@ -1458,11 +1461,11 @@ namespace C1.Win.CalviNix
 
 		public override void SetRange( int index, ICollection c )
 		{
-			// The first duplicate aborts the whole replacement. The replaced commands are not
-			// detached.
+			// The replaced commands are detached first, then every new command is attached.
+			foreach ( object o in GetRange( index, c.Count ) )
+				_ValidateRemove( o );
 			foreach ( object o in c )
-				if ( !_ValidateAdd(o) )
-					return;
+				_ValidateAdd( o );
 			base.SetRange( index, c );
 		}
 	}
