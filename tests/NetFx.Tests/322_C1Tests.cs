@@ -248,6 +248,43 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TopicBarLaysOutAndDrawsALinkPutInPlaceOfAnother()
+        {
+            using (var form = new Form { ClientSize = new Size(300, 300) })
+            {
+                var bar = Licensed<C1TopicBar>("Init");
+                bar.Dock = DockStyle.Fill;
+                form.Controls.Add(bar);
+                var tasks = new C1TopicPage("Tasks");
+                bar.Pages.Add(tasks);
+                tasks.Links.Add(new C1TopicLink("Old task"));
+                form.Show();
+                Pump();
+
+                tasks.Links[0] = new C1TopicLink("New task");
+                Pump();
+                using (var bmp = new Bitmap(bar.Width, bar.Height))
+                    bar.DrawToBitmap(bmp, new Rectangle(Point.Empty, bar.Size));
+                Assert.Equal("New task", tasks.Links[0].Text);
+            }
+        }
+
+        [Fact]
+        public void CommandsInsertedOrPutInPlaceOfOthersStayInTheHolderAndTheReplacedOnesLeaveIt()
+        {
+            var holder = Licensed<CalviNixHolder>("Initialize");
+            Command open = new Command { Text = "Open" }, save = new Command { Text = "Save" }, close = new Command { Text = "Close" };
+            holder.Commands.Add(open);
+            holder.Commands.InsertRange(0, new[] { save, open });   // Open is already held
+            Assert.Equal(new[] { save, open }, holder.Commands.Cast<Command>());
+
+            holder.Commands[0] = close;
+            Assert.Equal(new[] { close, open }, holder.Commands.Cast<Command>());
+            Assert.Same(holder, close.Owner);
+            Assert.Null(save.Owner);
+        }
+
+        [Fact]
         public void SelectWindowDialogListsTheMdiChildrenAndReturnsThePickedOne()
         {
             using (var parent = new Form { IsMdiContainer = true })
