@@ -577,9 +577,9 @@ namespace C1.Win.CalviNix
 					modifierTimer.Stop();
 				}
 
+				tab.TextChanged -= OnTabTextChanged;
 				if (Controls.Count > 0)
 				{
-					tab.TextChanged -= OnTabTextChanged;
 					if (commandDock != null)
 						commandDock.RelayoutChild(this);
 					// When it is closed, the floating tab is handed back to its dock in a hidden
@@ -1058,7 +1058,7 @@ namespace C1.Win.CalviNix
 			// Center, or Outer over a target tab, merges the dragged tab's pages into that tab.
 			// Pages are moved from the last to the first and all inserted at the old page count,
 			// so they keep their order and end up after the target's existing pages.
-			if (VerticalGuide.HotZone == DockGuideZone.Center || (VerticalGuide.HotZone == DockGuideZone.Outer && targetTab != null))
+			if ((VerticalGuide.HotZone == DockGuideZone.Center || VerticalGuide.HotZone == DockGuideZone.Outer) && targetTab != null)
 			{
 				Control parent = tab.Parent;
 				CalviNixDock calviNixDock = tab.MasterDock;
