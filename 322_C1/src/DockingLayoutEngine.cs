@@ -617,8 +617,8 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
               break;
             }
           }
-          // This compares the child's right edge with the mark's bottom edge.
-          if (child.Bounds.Right.Equals(mark.Bounds.Bottom) &&
+          // This compares the child's bottom edge with the mark's bottom edge.
+          if (child.Bounds.Bottom.Equals(mark.Bounds.Bottom) &&
               child.Bounds.Left.Equals(mark.Bounds.Left)) {
             switch (Dock) {
             case DockStyle.Left:
