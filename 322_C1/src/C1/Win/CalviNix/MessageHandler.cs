@@ -428,6 +428,10 @@ namespace C1.Win.CalviNix
                             {
                                 pMenu = PointOfCurrentSelection(ctrlFromWnd);
                             }
+                            else
+                            {
+                                pMenu = ctrlFromWnd.PointToClient(pMenu);
+                            }
                             handled = PopupContextMenu(ctrlFromWnd, pMenu);
                         }
                         break;
