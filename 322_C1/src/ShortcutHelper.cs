@@ -25,13 +25,13 @@ internal class ShortcutHelper
 
     /// <summary>
     /// Custom text is shown only while a shortcut is assigned. Without custom text the formatted
-    /// shortcut is used, which also happens for None.
+    /// shortcut is used, and None gives an empty text.
     /// </summary>
     public static string GetCommandShortcutText(C1.Win.CalviNix.CalviNix command)
     {
         if (string.IsNullOrEmpty(command.ShortcutText))
         {
-            return FormatShortcut(command.Shortcut);
+            return command.Shortcut == Shortcut.None ? string.Empty : FormatShortcut(command.Shortcut);
         }
 
         if (command.Shortcut != Shortcut.None)
