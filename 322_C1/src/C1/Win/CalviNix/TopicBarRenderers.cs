@@ -319,7 +319,7 @@ namespace C1.Win.CalviNix
 				if( link.Enabled )
 					g.DrawImage( img, rect, 0, 0, img.Width, img.Height, GraphicsUnit.Pixel );
 				else
-					CommandBarRenderer.DrawDisabledImage( g, r, img );
+					CommandBarRenderer.DrawDisabledImage( g, rect, img );
 			}
 		}
 		#endregion
