@@ -123,6 +123,8 @@ internal class CommandLinkRenderer : CommandBarRenderer {
 					}
 					goto case ItemStateEnum.Normal;
 			}
+			if (!object.ReferenceEquals(font, bar.Font))
+				font.Dispose();
 		}
 
 		/// <summary>
