@@ -229,6 +229,10 @@ internal class Office2007BarRenderer : CommandBarRenderer
         {
             g.DrawString(ShortcutHelper.GetCommandShortcutText(link.Command), font, brush, rect, bar.ShortcutFormat);
         }
+        if (!object.ReferenceEquals(font, bar.Font))
+        {
+            font.Dispose();
+        }
     }
     /// <summary>
     /// Fills the caption strip with the caption area colour, then writes the caption text over it
