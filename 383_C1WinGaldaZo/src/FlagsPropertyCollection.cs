@@ -134,11 +134,13 @@ namespace C1.Win.GaldaZo
 			for (int gap = ccnt / 2; gap > 0; gap--)
 			{
 				int jj = 0;
+				bool swapped = false;
 				for (int kk = gap; kk < ccnt; kk++)
 				{
 					if (!usedArr[jj] && usedArr[kk] ||
 						usedArr[jj] == usedArr[kk] && ii[jj] > ii[kk])
 					{
+						swapped = true;
 						bool bb = usedArr[jj];
 						int iii = ii[jj];
 						string ss = namesArr[jj];
@@ -151,6 +153,9 @@ namespace C1.Win.GaldaZo
 					}
 					jj++;
 				}
+				// The adjacent pass is repeated until nothing moves.
+				if (gap == 1 && swapped)
+					gap++;
 			}
 			
 			pdc = new PropertyDescriptorCollection(pdArr)
