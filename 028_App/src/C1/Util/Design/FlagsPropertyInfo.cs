@@ -136,11 +136,13 @@ namespace C1.Util.Design
 			// Parenthesised names come first, then the rest by table row.
 			for (int size = count >> 1; size > 0; size--)
 			{				
+				bool swapped = false;
 				for (int i = 0, j = size; j < count; i++, j++)
 				{
 					if ((hasNames[i] == false && hasNames[j]) ||
 						(hasNames[i] == hasNames[j] && order[i] > order[j]))
 					{
+						swapped = true;
 						bool hasName = hasNames[i];
 						int order0 = order[i];
 						string name = names[i];
@@ -152,6 +154,9 @@ namespace C1.Util.Design
 						names[j] = name;
 					}
 				}
+				// The adjacent pass is repeated until nothing moves.
+				if (size == 1 && swapped)
+					size++;
 			}
 			this.Properties = new PropertyDescriptorCollection(pdArray).Sort(names);
 		}
