@@ -202,10 +202,12 @@ namespace C1.Util.Design
 				// example, with 5 values the gaps are 2 then 1.
 				for (int size = valueInfoGLength >> 1; size > 0; size--)
 				{				
+					bool swapped = false;
 					for (int i = 0, j = size; j < valueInfoGLength; i++, j++)
 					{
 						if (indexes[i] > indexes[j])
 						{
+							swapped = true;
 							object t = array[i];
 							int t2 = indexes[i];
 							array[i] = array[j];
@@ -214,6 +216,9 @@ namespace C1.Util.Design
 							indexes[j] = t2;
 						}
 					}
+					// The adjacent pass is repeated until nothing moves.
+					if (size == 1 && swapped)
+						size++;
 				}
 				_standardValues = new StandardValuesCollection(array);
 			}
