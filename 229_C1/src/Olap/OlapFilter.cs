@@ -97,9 +97,9 @@ namespace C1.Olap
                     return _cond1.Apply(value);
                 }
             }
-            else if (value == null && _cond2.Operator == ConditionOperator.None)
+            else if (value == null && _showValues != null && _cond2.Operator == ConditionOperator.None)
             {
-                return false; // if value is null and there are no conditions, filter out
+                return false; // if value is null, with a value list and no conditions, filter out
             }
             else
             {
