@@ -108,9 +108,9 @@ namespace C1.FlexPivot
                     return Condition1.Apply(value);
                 }
             }
-            else if (value == null && Condition2.Operator == ConditionOperator.None)
+            else if (value == null && _showValues != null && Condition2.Operator == ConditionOperator.None)
             {
-                // No condition is active, so null values are rejected. Non-null values reach
+                // A value list without conditions rejects null values. Non-null values reach
                 // Condition2.Apply, which returns true for None.
                 return false;
             }
