@@ -46,8 +46,8 @@ namespace C1.FlexPivot.SSAS {
 
 		/// <summary>
 		/// Returns empty when the value shelf holds zero or several measures and there are no
-		/// filters; otherwise the WHERE tuple holds the measure set, then the first filter field's
-		/// set.
+		/// filters; otherwise the WHERE tuple holds the measure set of a single measure (several
+		/// stand on the column axis), then the first filter field's set.
 		/// </summary>
 		private string BuildWhereSection(C1FlexPivotFieldList measureShelf, C1FlexPivotFieldList filterShelf) {
 			//if not exactly one measure in values and also no filters then return
@@ -57,7 +57,7 @@ namespace C1.FlexPivot.SSAS {
 			TextBuilder retVal = new TextBuilder();
 
 			//add(Measures)
-			retVal.Append(BuildSetForMeasuresShelf(measureShelf));
+			retVal.Append(measureShelf.Count == 1 ? BuildSetForMeasuresShelf(measureShelf) : string.Empty);
 
 			// add the first filter field to the where clause
 			string _slicerCollectionText = string.Empty;
@@ -71,7 +71,7 @@ namespace C1.FlexPivot.SSAS {
 			// Trims the trailing comma left by the "}," wrap; with exactly one measure the comma
 			// stays as the separator between the filter set and the measure set.
 			if (measureShelf.Count != 1) {
-				_slicerCollectionText = _slicerCollectionText.Substring(0, _slicerCollectionText.Length - 1);
+				_slicerCollectionText = _slicerCollectionText.TrimEnd(',');
 				retVal.Append(_slicerCollectionText);
 				retVal.Wrap("(", ")");
 			}
@@ -108,6 +108,7 @@ namespace C1.FlexPivot.SSAS {
 
 		private string BuildSubcubeExpression() {
 			TextBuilder retVal = new TextBuilder();
+			int axisIndex = 0;
 			string axisRow = BuildFilterAttributeSet(_fp.RowFields);
 			string axisCol = BuildFilterAttributeSet(_fp.ColumnFields);
 			string axisMeasure = BuildFilterMeasureSet(_fp.ValueFields);
@@ -124,26 +125,26 @@ namespace C1.FlexPivot.SSAS {
 				string axisFilter = BuildFilterAttributeSet(selectedFields);
 				if (axisFilter != string.Empty) {
 					axisFilter = TextBuilder.Wrap("(", axisFilter, ")");
-					axisFilter = TextBuilder.Wrap("", axisFilter, " ON COLUMNS ");
+					axisFilter = TextBuilder.Wrap("", axisFilter, " ON " + axisIndex++ + " ");
 					retVal.Append(axisFilter);
 				}
 			}
 			if (axisMeasure != string.Empty) {
 				axisMeasure = TextBuilder.Wrap("(", axisMeasure, ")");
-				axisMeasure = TextBuilder.Wrap("", axisMeasure, " ON COLUMNS ");
+				axisMeasure = TextBuilder.Wrap(axisIndex > 0 ? "," : "", axisMeasure, " ON " + axisIndex++ + " ");
 				retVal.Append(axisMeasure);
 			}
 			if (axisCol != string.Empty) {
 				axisCol = TextBuilder.Wrap("(", axisCol, ")");
-				axisCol = TextBuilder.Wrap("", axisCol, " ON COLUMNS ");
+				axisCol = TextBuilder.Wrap(axisIndex > 0 ? "," : "", axisCol, " ON " + axisIndex++ + " ");
 				retVal.Append(axisCol);
 			}
 			if (axisRow != string.Empty) {
 				axisRow = TextBuilder.Wrap("(", axisRow, ")");
-				// Rows go ON ROWS only when a column set precedes them; otherwise the row set
+				// Rows take the next axis when an earlier set precedes them; otherwise the row set
 				// becomes the single ON COLUMNS axis.
-				if (axisCol != string.Empty) {
-					axisRow = TextBuilder.Wrap(",", axisRow, " ON ROWS ");
+				if (axisIndex > 0) {
+					axisRow = TextBuilder.Wrap(",", axisRow, " ON " + axisIndex++ + " ");
 				}
 				else{
 					axisRow = TextBuilder.Wrap("", axisRow, " ON COLUMNS ");
@@ -424,7 +425,7 @@ namespace C1.FlexPivot.SSAS {
 		private string BuildAttributeSetForAxis(C1CubeField field) {
 			TextBuilder retVal = new TextBuilder();
 			string fieldName = field.UniqueName;
-			if (field.DimensionType == DimensionType.Hierarchy) {
+			if (field.DimensionType == DimensionType.Hierarchy || field.DimensionType == DimensionType.Attribute) {
 				retVal.Append(fieldName);
 				retVal.Append(".ALLMEMBERS");
                 retVal.Wrap("{", "}");
