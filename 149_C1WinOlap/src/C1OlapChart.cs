@@ -304,6 +304,7 @@ namespace C1.Win.Olap
 		}
         protected override void OnVisibleChanged(EventArgs e)
         {
+            base.OnVisibleChanged(e);
             if (Visible && _dirty)
             {
                 UpdateChart();
@@ -370,6 +371,11 @@ namespace C1.Win.Olap
                     ShowGridLines = XmlHelper.GetBoolAttribute(xr, "ShowGridLines", true);
                     Stacked = XmlHelper.GetBoolAttribute(xr, "Stacked", true);
                     ChartTotals = XmlHelper.GetBoolAttribute(xr, "ChartTotals", false);
+                    // A self-closing element has no closing tag to stop at.
+                    if (xr.IsEmptyElement)
+                    {
+                        break;
+                    }
                 }
                 if (xr.NodeType == XmlNodeType.EndElement &&
                     xr.Name == "C1OlapChart")
