@@ -561,7 +561,7 @@ namespace C1.Win.Olap
 		, C1Description("C1OlapPage.ShowUndoRedo", "Whether the toolbar should include undo/redo buttons.") ]
 		public bool ShowUndoRedo 
 		{
-			get { return _btnUndo.Visible; }
+			get { return _btnUndo.Available; }
 			set 
 			{ 
 				// All three items share one visibility, so the state is read from the undo button
