@@ -36,7 +36,8 @@ namespace C1.Win.Olap
             if (SelectedNode != null && SelectedNode.Nodes.Count == 0)
             {
                 C1OlapField field = SelectedNode.Tag as C1OlapField;
-                field.IsActive = !field.IsActive;
+                if (field != null)
+                    field.IsActive = !field.IsActive;
                 // Repaint so the check glyph, which is read from the field, shows the new state.
                 Invalidate();
             }
