@@ -75,39 +75,39 @@ namespace C1.Win.Olap
         {
             for (int i = 0; i < dataSource.Count; i++)
             {
-                // A node is added for every entry so that nodes[i] stays aligned with
+                // A node is added for every entry, and nodes[n] is the one added for
                 // dataSource[i]. Entries that are not C1CubeField remain blank nodes.
-                nodes.Add(new TreeNode());
+                int n = nodes.Add(new TreeNode());
                 if (dataSource[i] is C1.Olap.C1CubeField)
                 {
                     if((dataSource[i] as C1.Olap.C1CubeField).SubFields.Count > 0)
-                        CreateNodes(nodes[i].Nodes, (dataSource[i] as C1.Olap.C1CubeField).SubFields);
-                    nodes[i].Tag = dataSource[i] as C1.Olap.C1CubeField;
-                    nodes[i].Text = (dataSource[i] as C1.Olap.C1CubeField).Caption;
+                        CreateNodes(nodes[n].Nodes, (dataSource[i] as C1.Olap.C1CubeField).SubFields);
+                    nodes[n].Tag = dataSource[i] as C1.Olap.C1CubeField;
+                    nodes[n].Text = (dataSource[i] as C1.Olap.C1CubeField).Caption;
                     // Only fields with subfields get a type icon. Leaves get none, since their
                     // checkbox is drawn in the icon area.
-                    if (nodes[i].Nodes.Count > 0)
+                    if (nodes[n].Nodes.Count > 0)
                     {   
                         switch ((dataSource[i] as C1.Olap.C1CubeField).DimensionType)
                         {
                             case C1.Olap.DimensionType.Dimension:
-                                nodes[i].ImageIndex = nodes[i].SelectedImageIndex = 0;
+                                nodes[n].ImageIndex = nodes[n].SelectedImageIndex = 0;
                                 break;
                             case C1.Olap.DimensionType.Measure:
-                                nodes[i].ImageIndex = nodes[i].SelectedImageIndex = 1;
+                                nodes[n].ImageIndex = nodes[n].SelectedImageIndex = 1;
                                 break;
                             case C1.Olap.DimensionType.Kpi:
-                                nodes[i].ImageIndex = nodes[i].SelectedImageIndex = 2;
+                                nodes[n].ImageIndex = nodes[n].SelectedImageIndex = 2;
                                 break;
                             case C1.Olap.DimensionType.Folder:
-                                nodes[i].ImageIndex = nodes[i].SelectedImageIndex = 3;
+                                nodes[n].ImageIndex = nodes[n].SelectedImageIndex = 3;
                                 break;
                             default:
-                                nodes[i].ImageIndex = nodes[i].SelectedImageIndex = NOIMAGE;
+                                nodes[n].ImageIndex = nodes[n].SelectedImageIndex = NOIMAGE;
                                 break;
                          }
                     }else
-                        nodes[i].ImageIndex = nodes[i].SelectedImageIndex = NOIMAGE;
+                        nodes[n].ImageIndex = nodes[n].SelectedImageIndex = NOIMAGE;
                 }
             }
         }
@@ -183,7 +183,7 @@ namespace C1.Win.Olap
             }
             string text = e.Node.Text;
             C1.Olap.C1CubeField item = e.Node.Tag as C1.Olap.C1CubeField;
-            CheckState cs = GetObjectCheckState(item);
+            CheckState cs = item != null ? GetObjectCheckState(item) : CheckState.Unchecked;
             Rectangle rcBox = GetCheckBoxRectangle(e.Node.Bounds, true);
 
             // draw node
