@@ -67,6 +67,10 @@ namespace C1.Win.Olap
         /// null.
         /// </summary>
         string _lastViewDefinition;
+        /// <summary>
+        /// Last drag cursor made by _dragEnter; its handle is destroyed once a newer one replaces it.
+        /// </summary>
+        Cursor _dragCursor;
         #endregion
 
         // construction
@@ -521,7 +525,13 @@ namespace C1.Win.Olap
                 }
 
                 // use "hand" cursor
-                Cursor.Current = CreateCursor(lst, field, e.Effect);
+                Cursor prev = _dragCursor;
+                _dragCursor = CreateCursor(lst, field, e.Effect);
+                Cursor.Current = _dragCursor;
+                if (prev != null && prev != Cursors.No && prev != _dragCursor)
+                {
+                    DestroyCursor(prev.Handle);
+                }
             }
         }
 
@@ -926,6 +936,12 @@ namespace C1.Win.Olap
         static extern IntPtr CreateIconIndirect(ref IconInfo icon);
         [DllImport("user32.dll")]
         static extern bool GetIconInfo(IntPtr hIcon, ref IconInfo pIconInfo);
+        [DllImport("user32.dll")]
+        static extern bool DestroyIcon(IntPtr hIcon);
+        [DllImport("user32.dll")]
+        static extern bool DestroyCursor(IntPtr hCursor);
+        [DllImport("gdi32.dll")]
+        static extern bool DeleteObject(IntPtr hObject);
         /// <summary>
         /// GetIconInfo copies the mask and colour bitmaps of an icon made from the bitmap. The hot
         /// spot is then replaced, and fIcon = false makes CreateIconIndirect build a cursor rather
@@ -934,11 +950,16 @@ namespace C1.Win.Olap
         static Cursor CreateCursor(Bitmap bmp, Point hotSpot)
         {
             IconInfo tmp = new IconInfo();
-            GetIconInfo(bmp.GetHicon(), ref tmp);
+            IntPtr hIcon = bmp.GetHicon();
+            GetIconInfo(hIcon, ref tmp);
+            DestroyIcon(hIcon);
             tmp.xHotspot = hotSpot.X;
             tmp.yHotspot = hotSpot.Y;
             tmp.fIcon = false;
-            return new Cursor(CreateIconIndirect(ref tmp));
+            IntPtr hCursor = CreateIconIndirect(ref tmp);
+            DeleteObject(tmp.hbmMask);
+            DeleteObject(tmp.hbmColor);
+            return new Cursor(hCursor);
         }
         #endregion
         //---------------------------------------------------------------------
