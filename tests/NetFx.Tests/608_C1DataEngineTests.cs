@@ -157,6 +157,12 @@ namespace NetFx.Tests
             fp.ValueFields.Add(orders);
             Assert.Equal("SELECT NON EMPTY HIERARCHIZE({[Product].[Category].ALLMEMBERS}) ON ROWS,{[Measures].[Amount],[Measures].[Orders]} ON COLUMNS FROM [Sales] CELL PROPERTIES VALUE, FORMAT_STRING",
                 builder.BuildQuery());
+            // a filter field that gives no slicer set (no hierarchy) beside the two measures, which stay on their axis
+            var region = new C1.FlexPivot.Internal.C1CubeField(fp, "Region", C1.FlexPivot.Internal.DimensionType.Hierarchy, true) { UniqueName = "[Store].[Region]" };
+            fp.Fields.Add(region);
+            fp.FilterFields.Add(region);
+            Assert.Equal("SELECT NON EMPTY HIERARCHIZE({[Product].[Category].ALLMEMBERS}) ON ROWS,{[Measures].[Amount],[Measures].[Orders]} ON COLUMNS FROM [Sales] CELL PROPERTIES VALUE, FORMAT_STRING",
+                builder.BuildQuery());
         }
 
         [Fact]
