@@ -485,6 +485,13 @@ namespace NetFx.Tests.Olap
                 chart.ReadXml(XmlReader.Create(new StringReader(sw.ToString())));
                 Assert.True(chart.ChartTotals);
                 Assert.Equal(C1.Win.DorviRo.ColorGeneration.System, chart.ColorGeneration);
+                // read from inside a larger document, the chart takes its own element and leaves the next one
+                var xr = XmlReader.Create(new StringReader("<View><C1OlapChart ChartTotals=\"False\" /><C1OlapChart ChartTotals=\"True\" /></View>"));
+                xr.ReadToFollowing("C1OlapChart");
+                chart.ReadXml(xr);
+                Assert.False(chart.ChartTotals);
+                Assert.True(xr.Read());
+                Assert.Equal("True", xr.GetAttribute("ChartTotals"));
             }
         }
 
