@@ -809,9 +809,9 @@ internal class Office2007TabRenderer : DockingTabRenderer
 	{
 		Color color = Color.Empty;
            
-		if (descriptor is VsdOffice2007)
+		if (descriptor is Office2007ThemeRenderer)
 		{
-			color = ((hot) ? ((VsdOffice2007) descriptor).TabColor.ArrowColorSelected : ((VsdOffice2007)descriptor).TabColor.ArrowColor);
+			color = ((hot) ? ((Office2007ThemeRenderer) descriptor).TabColor.ArrowColorSelected : ((Office2007ThemeRenderer)descriptor).TabColor.ArrowColor);
 		}
 		return color;
 	}
