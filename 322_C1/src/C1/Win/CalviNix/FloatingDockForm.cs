@@ -1055,7 +1055,7 @@ namespace C1.Win.CalviNix
 
 		void DropWithGuides(Point point)
 		{
-			// Center, or Outer over a target tab, merges the dragged tab's pages into that tab.
+			// Center or Outer, over a target tab, merges the dragged tab's pages into that tab.
 			// Pages are moved from the last to the first and all inserted at the old page count,
 			// so they keep their order and end up after the target's existing pages.
 			if ((VerticalGuide.HotZone == DockGuideZone.Center || VerticalGuide.HotZone == DockGuideZone.Outer) && targetTab != null)
