@@ -144,8 +144,8 @@ namespace C1.Win.NormeRel.Internal
 
         private void _contextMenuStrip_Opening(object sender, CancelEventArgs e)
         {
-            // With no selection the menu does not open, so neither item can run without a
-            // selection.
+            // With no selection the menu does not open; Copy's Ctrl+C shortcut can still run
+            // with none.
             if (this.SelectedItems.Count == 0)
                 e.Cancel = true;
         }
