@@ -329,7 +329,7 @@ namespace C1.Win.NormeRel.Internal
 						cellForSelection = DeleteColumns();
 						break;
 					case TableAction.InsertAbove:
-						// For insertions and Merge, the original end cell is returned so the caret
+						// For insertions, the original start or end cell is returned so the caret
 						// stays on existing content.
 						cellForSelection = _startCell;
 						_tableStructure.InsertRow(_minRowIndex, true);
