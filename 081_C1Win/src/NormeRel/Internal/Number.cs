@@ -117,9 +117,9 @@ namespace C1.Win.NormeRel.Internal
 		}
 
 		/// <summary>
-		/// A length such as "12px" is tried first and a bare number second, with defaultUnitType.
-		/// When neither matches, false is returned and number is set to 0%. Number is null only
-		/// when the unit text is not a StyleUnitType name.
+		/// A length such as "12px" is tried first, a bare number second, with defaultUnitType, and
+		/// a fractional length such as "1.5px" third. When none matches, false is returned and
+		/// number is set to 0%. Number is null only when the unit text is not a StyleUnitType name.
 		/// </summary>
 		public static bool TryParse(string cssValue, out Number number, StyleUnitType defaultUnitType)
 		{
@@ -175,8 +175,6 @@ namespace C1.Win.NormeRel.Internal
 		{
 			value = 0;
 			unit = null;
-			if (cssValue == null)
-				return false;
 			string text = cssValue.Trim();
 			int i = text.Length;
 			while (i > 0 && (char.IsLetter(text[i - 1]) || text[i - 1] == '%'))
