@@ -333,8 +333,8 @@ namespace C1.Win.CalviNix
 			{
 				if (_text != value)
 				{
-					// Null is stored as an empty string, so Text never returns null and the
-					// comparisons in FindLink and MakeUniqueText can call methods on it.
+					// The setter stores null as an empty string; a page constructed with null text
+					// keeps null, which MakeUniqueText skips.
 					_text = value == null ? string.Empty : value;
 					this.InvalidateBounds();
 				}
