@@ -143,8 +143,6 @@ namespace C1.Win.NormeRel.Internal
         {
             value = 0;
             unit = null;
-            if (snValue == null)
-                return false;
             string text = snValue.Trim();
             int i = text.Length;
             while (i > 0 && (char.IsLetter(text[i - 1]) || text[i - 1] == '%'))
