@@ -319,7 +319,8 @@ namespace C1.Win.Command
 			{
 				if (_text != value)
 				{
-					// A null value is stored as an empty string, so Text is never null.
+					// The setter stores null as an empty string; a page constructed with null text
+					// keeps null, which CheckRepeat skips.
 					_text = value == null ? string.Empty : value;
 					InvalidateCaption();
 				}
