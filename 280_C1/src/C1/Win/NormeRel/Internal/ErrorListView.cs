@@ -133,8 +133,8 @@ namespace C1.Win.NormeRel.Internal
 		}
 
 		/// <summary>
-		/// The menu is cancelled when nothing is selected, so Go to error and Copy always act on at
-		/// least one row.
+		/// The menu is cancelled when nothing is selected, so the menu never offers Go to error or
+		/// Copy without a row; Copy's Ctrl+C shortcut can still run with none.
 		/// </summary>
 		private void OnContextMenuStripOpening(object sender, System.ComponentModel.CancelEventArgs e)
 		{
