@@ -8,7 +8,8 @@ namespace C1.Win.NormeRel.Internal
         int[] listValues = new int[4] { 0,0,0,0 };
 
         /// <summary>
-        /// Reads 17 bytes from offset 8 of the file; any failure leaves all four values at zero.
+        /// Reads the 17 rectangle bytes after the 8-byte header, inflating the body first for a
+        /// compressed (CWS) file; any failure leaves all four values at zero.
         /// </summary>
         public SizeDecoder(string fileName)
         {
