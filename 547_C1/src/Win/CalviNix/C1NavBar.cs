@@ -3387,9 +3387,10 @@ namespace C1.Win.CalviNix
 		#region Visibility
 
 		/// <summary>
-		/// Clamps idx into [-1, Count-1]. If that button is hidden, it walks forward, and from the
-		/// last one backward, to a visible one. The loop runs at most Count times, so it ends even
-		/// when everything is hidden, returning -1.
+		/// Clamps idx into [-1, Count-1]. If that button is hidden, it walks forward to a visible
+		/// one and, after the last button, backward from the one before the start. It returns -1
+		/// for an idx of -1 or less and when there are no panels. The loop runs at most Count times,
+		/// so it ends even when everything is hidden, returning -1.
 		/// </summary>
 		private int _validatePanelIndex(int idx)
 		{
