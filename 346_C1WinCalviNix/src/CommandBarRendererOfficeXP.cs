@@ -174,6 +174,7 @@ namespace C1.Win.CalviNix
 			ICalviNixBar bar = cl.CommandBar;
 			bool barLikeManMenu = bar.BarLikeMenu;
 			Font font = bar.Font;
+			bool ownFont = false;
 			
 			
 			if (barLikeManMenu)
@@ -185,10 +186,12 @@ namespace C1.Win.CalviNix
                     if (!bar.Font.Bold)
                     {
                         font = new Font(bar.Font, FontStyle.Bold);
+                        ownFont = true;
                     }
                     else if (!bar.Font.Underline)
                     {
                         font = new Font(bar.Font, FontStyle.Underline);
+                        ownFont = true;
                     }
                 }
 			}
@@ -274,7 +277,7 @@ namespace C1.Win.CalviNix
 						goto case ItemStateEnum.Normal;
 					}
 				}
-			if (!object.ReferenceEquals(font, bar.Font))
+			if (ownFont)
 				font.Dispose();
 		}
 		public override void DrawCaptionText(CalviNixLink cl, System.Drawing.Graphics g, System.Drawing.Rectangle r)
