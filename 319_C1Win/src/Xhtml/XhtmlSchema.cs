@@ -794,8 +794,8 @@ namespace C1.Win.Xhtml
 
 		/// <summary>
 		/// A duplicate user id gets a numeric suffix. For example, with "x" taken it tries "x1",
-		/// then "x2". The new id is written back only when a suffix was used. Ids with the temp
-		/// prefix ask the validator for a fresh id instead.
+		/// then "x2". Ids with the temp prefix ask the validator for a fresh id instead. The new
+		/// id is written back whenever it changed (a suffix or a fresh temp id).
 		/// </summary>
 		private void ProofreadIDAttribute(XmlElement element)
 		{
