@@ -58,13 +58,17 @@ internal class CommandLinkRenderer : CommandBarRenderer {
 			bool bShortCutVisible = (cl.Command.Shortcut != Shortcut.None) && cl.Command.ShowShortcut;
 			bool bBarLikeMenu = bar.BarLikeMenu;
 			Font font = bar.Font;
+			bool ownFont = false;
 			// A default item in a menu-like bar is emphasised: bold, or underlined if the bar font
 			// is already bold; a bold and underlined font gets no extra mark.
 			if (bBarLikeMenu && cl.DefaultItem) {
-				if (!bar.Font.Bold)
+				if (!bar.Font.Bold) {
 					font = new Font(bar.Font, FontStyle.Bold);
-				else if (!bar.Font.Underline)
+					ownFont = true;
+				} else if (!bar.Font.Underline) {
 					font = new Font(bar.Font, FontStyle.Underline);
+					ownFont = true;
+				}
 			}
 
 			// The cast yields null for a descriptor that is not classic, and every color lookup
@@ -123,7 +127,7 @@ internal class CommandLinkRenderer : CommandBarRenderer {
 					}
 					goto case ItemStateEnum.Normal;
 			}
-			if (!object.ReferenceEquals(font, bar.Font))
+			if (ownFont)
 				font.Dispose();
 		}
 
