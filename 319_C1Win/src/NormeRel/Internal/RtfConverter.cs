@@ -133,8 +133,8 @@ namespace C1.Win.NormeRel.Internal
                             continue;
                         }
 
-                        // Each element's COM reference is released whether or not the element was
-                        // removed.
+                        // Kept elements are released here; those to remove are released after
+                        // removal below.
                         Common.ReleaseComObject(element);
                     }
 
