@@ -168,6 +168,7 @@ internal class Office2007BarRenderer : CommandBarRenderer
         var isMenu = bar is CalviNixMenu;
         var isMainMenu = bar is C1MainMenu;
         var font = bar.Font;
+        var ownFont = false;
         // The default item of a menu-like bar is set in bold. If the bar font is already bold it
         // is underlined instead, and left unchanged if it is both.
         if (barLikeMenu)
@@ -177,10 +178,12 @@ internal class Office2007BarRenderer : CommandBarRenderer
                 if (!bar.Font.Bold)
                 {
                     font = new Font(bar.Font, FontStyle.Bold);
+                    ownFont = true;
                 }
                 else if (!bar.Font.Underline)
                 {
                     font = new Font(bar.Font, FontStyle.Underline);
+                    ownFont = true;
                 }
             }
         }
@@ -229,7 +232,7 @@ internal class Office2007BarRenderer : CommandBarRenderer
         {
             g.DrawString(ShortcutHelper.GetCommandShortcutText(link.Command), font, brush, rect, bar.ShortcutFormat);
         }
-        if (!object.ReferenceEquals(font, bar.Font))
+        if (ownFont)
         {
             font.Dispose();
         }
