@@ -335,8 +335,8 @@ namespace C1.Win.NormeRel.Internal
         /// <inherited />
         protected override void OnTextChanged(EventArgs e)
         {
-            // Tells the parent strip to lay out its headers again whenever the text changes.
             base.OnTextChanged(e);
+            // Tells the parent strip to lay out its headers again whenever the text changes.
             DragTabControl dragTabControl = Parent as DragTabControl;
             if (dragTabControl != null) {
                 dragTabControl.ItemsChanged();
