@@ -209,7 +209,7 @@ namespace C1.DataCollection
                             foreach (var replacement in orderedReplacements)
                             {
                                 _replacements.Remove(replacement.Key);
-                                if (offset != 0 && replacement.Key >= e.OldStartingIndex + e.OldItems.Count)
+                                if (replacement.Key >= e.OldStartingIndex + e.OldItems.Count)
                                 {
                                     _replacements.Add(replacement.Key - offset, replacement.Value);
                                 }
