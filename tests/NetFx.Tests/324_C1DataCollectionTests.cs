@@ -146,6 +146,17 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public async Task PendingReplacementStaysAfterSourceReplace()
+        {
+            var people = People();
+            var editable = new C1EditableDataCollection<P>(people);
+            await editable.ReplaceAsync(2, new P { Name = "Zed" });
+            // a same-size replace before the pending swap leaves it where it was
+            people[0] = new P { Name = "Abe" };
+            Assert.Equal("Abe,Bob,Zed,Dan", Names(editable));
+        }
+
+        [Fact]
         public async Task ChangeWaitsForHandlerDeferral()
         {
             var collection = new C1WrapDataCollection<P>(People());
