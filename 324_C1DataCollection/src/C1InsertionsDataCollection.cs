@@ -157,14 +157,15 @@ namespace C1.DataCollection
 
             for (int i = 0; i < count; i++)
             {
-                var indexInInsertionKeySpace = TryGetInsertionList(index + i, false, out var list, out _, out var map);
+                var indexInInsertionKeySpace = TryGetInsertionList(index + i, false, out var list, out var localIndex, out var map);
                 if (i == 0)
                     startingMap = map;
 
                 if (indexInInsertionKeySpace)
                 {
-                    remainingCount -= list.Count;
-                    i += list.Count;
+                    var n = Math.Min(list.Count - localIndex, count - i);
+                    remainingCount -= n;
+                    i += n - 1;
                 }
             }
 
@@ -466,14 +467,12 @@ namespace C1.DataCollection
                         continue;
                     }
 
-                    int listIndex = 0;
                     foreach (var item in insertion.Value)
                     {
                         int uncommittedIndex = insertion.Key + offset;
                         using var context = SuppressSourceNotifications();
                         var committedIndex = await base.InsertAsync(uncommittedIndex, item, cancellationToken);
                         insertedIndexesChange |= (uncommittedIndex != committedIndex);
-                        listIndex++;
                         offset++;
                         _insertions.Remove(insertion.Key);
                         if (uncommittedIndex != committedIndex)
