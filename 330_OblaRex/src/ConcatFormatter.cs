@@ -103,11 +103,10 @@ internal class ConcatFormatter : FilterFormatter
 				else
 					return "\"{0} < \" & {1} & \" OR {0} > \" & {2}";
 			case CrSelectionOperationEnum.crInList:
-				// List formats keep the keyword and brackets inside the string literal; LIKE formats
-				// keep them outside.
-				return "\"{0} in [\" & {1} & \"]\"";
+				// List and LIKE formats keep the keyword and brackets outside the string literal.
+				return "\"{0} \" in [{1}]";
 			case CrSelectionOperationEnum.crNotInList:
-				return "\"NOT ({0} in [\" & {1} & \"])\"";
+				return "NOT (\"{0} \" in [{1}])";
 			case CrSelectionOperationEnum.crIEqual: // Not supported !!!
 				break;
 			case CrSelectionOperationEnum.crGreaterOrLessThan:
