@@ -116,7 +116,7 @@ namespace C1.DataCollection
         public bool IsVirtualizing => Source is ISupportVirtualization supportVirtualization && supportVirtualization.IsVirtualizing;
 
         /// <summary>
-        /// Order matters: handlers are detached from the old typed source before any field is
+        /// Order matters: handlers are detached from the old source object before any field is
         /// overwritten, otherwise the old source would keep calling this instance.
         /// </summary>
         private void SetSource(IEnumerable source)
