@@ -108,14 +108,13 @@ namespace C1.Win.CalviNix
 							}
 							current._description = (string)valueInfo[j, 3];
 
-							// Special items such as "none" or "all" are not given a complement.
+							// Only the special "none" item gets the first "all" value as its complement;
+							// FlagPropertyDescriptor uses it only when the mask is zero.
 							if (GetFlagsSpecial(j) != FlagsSpecial.IsNone)
 							{
 								break;
 							}
 
-							// Every plain item gets the first "all" value as its complement, but
-							// FlagPropertyDescriptor uses it only when the mask is zero.
 							for (int h = 0; h < ViSize; h++)
 							{
 								if(GetFlagsSpecial(h) == FlagsSpecial.IsAll)
@@ -168,8 +167,8 @@ namespace C1.Win.CalviNix
 					}
 					k++;
 				}
-				// Repeat the same gap until a pass makes no exchange.
-				if (swapped)
+				// The adjacent pass is repeated until nothing moves.
+				if (inc == 1 && swapped)
 				{
 					inc++;
 				}
