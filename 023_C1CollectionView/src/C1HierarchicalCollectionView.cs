@@ -412,8 +412,8 @@ namespace C1.CollectionView
                         for (var i = e.OldItems.Count - 1; i >= 0; i--)
                         {
                             var removedCollection = e.OldItems[i] as ICollectionView<T>;
-                            // Takes the counts of the views that come before the removed one, as
-                            // the list now stands once the removal has happened.
+                            // Takes the counts of the views before the removed range, as the list
+                            // now stands, plus those of the removed views before this one.
                             var collectionIndex = InternalCollections.Take(e.OldStartingIndex).Sum(c => c.Count)
                                 + e.OldItems.Cast<ICollectionView<T>>().Take(i).Sum(c => c.Count);
                             removedCollection.CollectionChanged -= OnCollectionChanged;
