@@ -112,7 +112,7 @@ namespace C1Wizard
         /// check) and a new solution is being created with the project, the whole solution
         /// directory is removed. Otherwise only the project's
         /// destination directory is removed. For example, solution directory C:\src\App with
-        /// project App means C:\src\App is deleted.
+        /// project App, created with a new solution, means C:\src\App is deleted.
         /// </summary>
         private string GetCleanUpPath(Dictionary<string, string> replacementsDictionary)
         {
