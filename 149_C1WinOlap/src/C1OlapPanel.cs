@@ -528,7 +528,7 @@ namespace C1.Win.Olap
                 Cursor prev = _dragCursor;
                 _dragCursor = CreateCursor(lst, field, e.Effect);
                 Cursor.Current = _dragCursor;
-                if (prev != null && prev != Cursors.No && prev != _dragCursor)
+                if (prev != null && prev != Cursors.No)
                 {
                     DestroyCursor(prev.Handle);
                 }
