@@ -519,7 +519,7 @@ namespace C1.Win.Olap
 				Cursor prev = _dragCursor;
 				_dragCursor = GetDragCursor(box, fld, e.Effect);
 				System.Windows.Forms.Cursor.Current = _dragCursor;
-				if (prev != null && prev != System.Windows.Forms.Cursors.No && prev != _dragCursor)
+				if (prev != null && prev != System.Windows.Forms.Cursors.No)
 					DestroyCursor(prev.Handle);
 			}
 		}
