@@ -46,8 +46,8 @@ namespace C1.FlexPivot.SSAS {
 
 		/// <summary>
 		/// Returns empty when the value shelf holds zero or several measures and there are no
-		/// filters; otherwise the WHERE tuple holds the measure set of a single measure (several
-		/// stand on the column axis), then the first filter field's set.
+		/// filters; otherwise the WHERE tuple holds the first filter field's set, then the measure
+		/// set of a single measure (several stand on the column axis).
 		/// </summary>
 		private string BuildWhereSection(C1FlexPivotFieldList measureShelf, C1FlexPivotFieldList filterShelf) {
 			//if not exactly one measure in values and also no filters then return
