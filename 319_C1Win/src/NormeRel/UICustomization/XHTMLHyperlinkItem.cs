@@ -66,7 +66,7 @@ namespace C1.Win.NormeRel.UICustomization
                 && String.IsNullOrEmpty(_target))
             {
                 // A rel that does not start with the prefix is kept in _tmpRel and written back
-                // unchanged by BuildXml.
+                // unchanged by BuildXml, unless a target is set, which then takes rel.
                 if (!String.IsNullOrEmpty(_tmpRel) && _tmpRel.StartsWith(CstRelBase))
                 {
                     _target = _tmpRel.Remove(0, CstRelBase.Length);
