@@ -118,8 +118,11 @@ namespace C1.C1Rtf.Objects
             // indexes are shifted.
             int index = _list.IndexOf(obj);
             _hash.Remove(obj.Name);
-            if (_list.Remove(obj))
+            if (index >= 0)
+            {
+                _list.RemoveAt(index);
                 ShiftIndexes(index + 1, -1);
+            }
         }
 
         public void RemoveAt(int index)

@@ -192,8 +192,11 @@ namespace C1.ElbeLio.Objects
             // shifted.
             int index = _list.IndexOf(obj);
             _hash.Remove(obj.Name);
-            if (_list.Remove(obj))
+            if (index >= 0)
+            {
+                _list.RemoveAt(index);
                 ShiftIndexes(index + 1, -1);
+            }
         }
 
         /// <summary>
