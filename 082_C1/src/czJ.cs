@@ -11,7 +11,6 @@ using C1.Win.NormeRel.Internal.HTML;
 internal class HighlightManager : IDisposable
 {
     private C1WebBrowserBase _webBrowser = null;
-    private IHTMLDocument3 _document3 = null;
     private IHTMLDocument4 _document4 = null;
     private IDisplayServices _displayServices = null;
     private IMarkupServices _markupServices = null;
@@ -111,7 +110,6 @@ internal class HighlightManager : IDisposable
 
     private void InitializeServices()
     {
-        _document3 = _webBrowser.Document as IHTMLDocument3;
         _document4 = _webBrowser.Document as IHTMLDocument4;
         _displayServices = (_document4 as IDisplayServices);
         _markupServices = (_document4 as IMarkupServices);

@@ -14,7 +14,6 @@ namespace C1.Win.NormeRel.Internal
     {
         //NormeRel has customized selection - if you select something that is in HTML table, you get the whole table highlighted
         private C1WebBrowserBase _browser; 
-        private IHTMLDocument3 _htmlDocument3;
         private IHTMLDocument4 _htmlDocument4;
         private IDisplayServices _displayServices;
         private IMarkupServices _markupServices;
@@ -145,7 +144,6 @@ namespace C1.Win.NormeRel.Internal
         /// </summary>
         private void Initialize()
         {
-            _htmlDocument3 = _browser.Document as IHTMLDocument3;
             _htmlDocument4 = _browser.Document as IHTMLDocument4;
             _displayServices = _htmlDocument4 as IDisplayServices;
             _markupServices = _htmlDocument4 as IMarkupServices;

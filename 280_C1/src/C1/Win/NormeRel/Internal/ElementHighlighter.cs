@@ -73,8 +73,6 @@ namespace C1.Win.NormeRel.Internal
 
 		private C1WebBrowserBase browser;
 
-		private IHTMLDocument3 document3;
-
 		private IHTMLDocument4 document4;
 
 		private IDisplayServices displayServices;
@@ -173,7 +171,6 @@ namespace C1.Win.NormeRel.Internal
 
 		private void InitializeServices()
 		{
-			this.document3 = ((object)this.browser.Document as IHTMLDocument3);
 			this.document4 = ((object)this.browser.Document as IHTMLDocument4);
 			this.displayServices = ((object)this.document4 as IDisplayServices);
 			this.markupServices = ((object)this.document4 as IMarkupServices);
