@@ -1067,33 +1067,25 @@ namespace C1.Win.CalviNix
             if (info == null)
                 throw new CalviNixException(CommandStrings.Strings.CannotSetCalviNixExtender);
 
+            // The command mapped so far is unhooked first, whether value is null or a new command.
+            // In design mode only the table changes, so no runtime handlers are attached to or
+            // removed from design-time objects.
+            CalviNix old = GetCalviNix(control);
+            if (old != null && !DesignMode)
+            {
+                info.RemoveEventHandler(control, new EventHandler(_handleExtenderCommand));
+                old.VisibleChanged -= new EventHandler(_extenderCmdVisibleChanged);
+                old.EnabledChanged -= new EventHandler(_extenderCmdEnabledChanged);
+                old.CheckedChanged -= new CheckedChangedEventHandler(_extenderCmdCheckedChanged);
+            }
+
             if (value == null)
             {
-                CalviNix old = GetCalviNix(control);
                 if (old != null)
-                {
                     _extenderCommands.Remove(control);
-                    // In design mode only the table changes, so no runtime handlers are attached
-                    // to or removed from design-time objects.
-                    if (!DesignMode)
-                    {
-                        info.RemoveEventHandler(control, new EventHandler(_handleExtenderCommand));
-                        old.VisibleChanged -= new EventHandler(_extenderCmdVisibleChanged);
-                        old.EnabledChanged -= new EventHandler(_extenderCmdEnabledChanged);
-                        old.CheckedChanged -= new CheckedChangedEventHandler(_extenderCmdCheckedChanged);
-                    }
-                }
             }
             else
             {
-                CalviNix old = GetCalviNix(control);
-                if (old != null && !DesignMode)
-                {
-                    info.RemoveEventHandler(control, new EventHandler(_handleExtenderCommand));
-                    old.VisibleChanged -= new EventHandler(_extenderCmdVisibleChanged);
-                    old.EnabledChanged -= new EventHandler(_extenderCmdEnabledChanged);
-                    old.CheckedChanged -= new CheckedChangedEventHandler(_extenderCmdCheckedChanged);
-                }
                 _extenderCommands[control] = value;
                 if (!DesignMode)
                 {

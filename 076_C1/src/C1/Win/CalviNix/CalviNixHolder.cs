@@ -975,37 +975,28 @@ namespace C1.Win.CalviNix {
 			if(ei == null)
 				throw new CalviNixException(UiStrings.ExtenderPropertyTargetError);
 
-			// Setting null unbinds. It removes the handlers only when a command was mapped.
+			// The handlers of the command mapped so far are removed first, whether value is null
+			// or a new command.
+			CalviNix old = GetCalviNix(control);
+			if(old != null && !DesignMode)
+			{
+				ei.RemoveEventHandler(control, new EventHandler(ControlEventFire));
+				old.VisibleChanged -= new EventHandler(CommandVisibleChanged);
+				old.EnabledChanged -= new EventHandler(CommandEnabledChanged);
+				if(pi != null)
+				{
+					old.CheckedChanged -= new CheckedChangedEventHandler(CommandCheckedChanged);
+				}
+			}
+
+			// Setting null unbinds.
 			if(value == null)
 			{
-				CalviNix command = GetCalviNix(control);
-				if(command != null)
-				{
+				if(old != null)
 					_map_Command.Remove(control);
-				
-					if(!DesignMode)
-					{
-						ei.RemoveEventHandler(control, new EventHandler(ControlEventFire));
-						command.VisibleChanged -= new EventHandler(CommandVisibleChanged);
-						command.EnabledChanged -= new EventHandler(CommandEnabledChanged);
-						if(pi != null)
-						{
-							command.CheckedChanged -= new CheckedChangedEventHandler(CommandCheckedChanged);
-						}
-					}
-				}
 			}
 			else
 			{
-				CalviNix old = GetCalviNix(control);
-				if(old != null && !DesignMode)
-				{
-					ei.RemoveEventHandler(control, new EventHandler(ControlEventFire));
-					old.VisibleChanged -= new EventHandler(CommandVisibleChanged);
-					old.EnabledChanged -= new EventHandler(CommandEnabledChanged);
-					if(pi != null)
-						old.CheckedChanged -= new CheckedChangedEventHandler(CommandCheckedChanged);
-				}
 				_map_Command[control] = value;
 				if(!DesignMode)
 				{

@@ -848,34 +848,23 @@ namespace C1.Win.CalviNix
             if (eventInfo == null)
                 throw new CalviNixException(C1.Win.CalviNix.Localization.Strings.CannotSetCalviNixExtender);
 
+            CalviNix cmdOld = GetCalviNix(control);
+            if (cmdOld != null && !DesignMode)
+            {
+                eventInfo.RemoveEventHandler(control, new System.EventHandler(OnExtenderEvent));
+
+                cmdOld.VisibleChanged -= new System.EventHandler(OnCommandVisibleChanged);
+                cmdOld.EnabledChanged -= new System.EventHandler(OnCommandEnabledChanged);
+                cmdOld.CheckedChanged -= new CheckedChangedEventHandler(OnCommandCheckedChanged);
+            }
+
             if (value == null)
             {
-                CalviNix cmdTmp = GetCalviNix(control);
-                if (cmdTmp != null)
-                {
+                if (cmdOld != null)
                     _extenderCommands.Remove(control);
-
-                    if (!DesignMode)
-                    {
-                        eventInfo.RemoveEventHandler(control, new System.EventHandler(OnExtenderEvent));
-
-                        cmdTmp.VisibleChanged -= new System.EventHandler(OnCommandVisibleChanged);
-                        cmdTmp.EnabledChanged -= new System.EventHandler(OnCommandEnabledChanged);
-                        cmdTmp.CheckedChanged -= new CheckedChangedEventHandler(OnCommandCheckedChanged);
-                    }
-                }
             }
             else
             {
-                CalviNix cmdOld = GetCalviNix(control);
-                if (cmdOld != null && !DesignMode)
-                {
-                    eventInfo.RemoveEventHandler(control, new System.EventHandler(OnExtenderEvent));
-
-                    cmdOld.VisibleChanged -= new System.EventHandler(OnCommandVisibleChanged);
-                    cmdOld.EnabledChanged -= new System.EventHandler(OnCommandEnabledChanged);
-                    cmdOld.CheckedChanged -= new CheckedChangedEventHandler(OnCommandCheckedChanged);
-                }
                 _extenderCommands[control] = value;
                 if (!DesignMode)
                 {
