@@ -56,9 +56,6 @@ namespace C1.FlexPivot.SSAS {
 
 			TextBuilder retVal = new TextBuilder();
 
-			//add(Measures)
-			retVal.Append(measureShelf.Count == 1 ? BuildSetForMeasuresShelf(measureShelf) : string.Empty);
-
 			// add the first filter field to the where clause
 			string _slicerCollectionText = string.Empty;
 			// Only the first filter field goes into the slicer; the remaining active filters go
@@ -75,8 +72,11 @@ namespace C1.FlexPivot.SSAS {
 				retVal.Append(_slicerCollectionText);
 				retVal.Wrap("(", ")");
 			}
-			else
+			else {
+				//add(Measures)
+				retVal.Append(BuildSetForMeasuresShelf(measureShelf));
 				retVal.Wrap("(" + _slicerCollectionText, ")");
+			}
 
 			//wrap it all with WHERE
 			return retVal.Wrap(" WHERE ", "");

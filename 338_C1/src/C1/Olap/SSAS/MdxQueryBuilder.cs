@@ -68,7 +68,6 @@ namespace C1.Olap.SSAS
             }
 
             QueryTextBuilder axisQuery = new QueryTextBuilder();
-            axisQuery.Append(valueFields.Count == 1 ? BuildAxisQueryForMeasures(valueFields) : string.Empty);
 
             string tmpAxisQuery = string.Empty;
 
@@ -93,6 +92,7 @@ namespace C1.Olap.SSAS
             {
                 // With one value field, the filter set goes before the measure set. For example
                 // "{[A].&[1]}," and "{[Measures].[X]}" give "({[A].&[1]},{[Measures].[X]})".
+                axisQuery.Append(BuildAxisQueryForMeasures(valueFields));
                 axisQuery.Wrap("(" + tmpAxisQuery, ")");
             }
 
