@@ -238,7 +238,6 @@ namespace C1.Win.BrateTra.Util.BaseControls
 			if (_updateCount <= 0) 
 			{
 				_updateCount = 0;
-				_clientSize = Size.Empty;
 				ScrollSize = _scrollSize;
 				ScrollPosition = _scrollPos;
 				Invalidate();
@@ -490,10 +489,11 @@ namespace C1.Win.BrateTra.Util.BaseControls
                     if (IsHandleCreated)
                     {
                         // Inside BeginUpdate/EndUpdate only the value is stored; EndUpdate applies
-                        // it.
+                        // it. The cached client size is cleared so that later call rebuilds the bars.
                         if (_updateCount > 0)
                         {
                             _scrollSize = value;
+                            _clientSize = Size.Empty;
                             return;
                         }
 
