@@ -245,7 +245,7 @@ namespace C1.Win.CalviNix
 				// WM_NCHITTEST packs screen coordinates into LParam: X in the low 16 bits, Y in
 				// the high 16 bits, so they are converted to client coordinates before testing the
 				// splitter strip.
-				Point mp = this.PointToClient(new Point(unchecked((short)(m.LParam.ToInt64() & 0xFFFF)), unchecked((short)((m.LParam.ToInt64() >> 0x10) & 0xFFFF))));
+				Point mp = this.PointToClient(MessageHandler.PointFromDword(m.LParam));
 				Rectangle rect = ClientRectangle;
 				int swidth = _owner.SplitterWidth;
 				// Reset on every hit test so a press away from the splitter strip never starts a

@@ -320,7 +320,7 @@ namespace C1.Win.CalviNix
 				base.WndProc(ref a);
 
 				// Determine if cursor is residing on the slide panel resizable boundary.
-				Point mPos = this.PointToClient(new Point((short)(a.LParam.ToInt64() & 0xFFFF), (short)((a.LParam.ToInt64() >> 16) & 0xFFFF)));
+				Point mPos = this.PointToClient(C1DockingTab.GetPointFromLParam(a.LParam));
 				Rectangle bounds = this.ClientRectangle;
 				int splitterWidth = dockingTab.SplitterWidth;
 				// Reset on every hit-test so the edge only stays set while the cursor is inside
