@@ -17,14 +17,12 @@ namespace C1.Win.CalviNix
 			return ShortcutToString(sc);
 		}
 		public static string GetShortcutText(CalviNix command){
+			// Nothing is shown when no shortcut is assigned, not even a custom ShortcutText.
+			if((int)command.Shortcut==0)
+				return string.Empty;
 			if(! string.IsNullOrEmpty(command.ShortcutText))
-			{
-				// A custom ShortcutText is hidden when no shortcut is assigned.
-				if((int)command.Shortcut==0)
-					return string.Empty;
 				return command.ShortcutText;
-			}
-			return (int)command.Shortcut==0 ? string.Empty : ShortcutToString(command.Shortcut);
+			return ShortcutToString(command.Shortcut);
 		}
 
 		private static readonly Regex s_splitter=new Regex(@"(Alt|Ctrl|Shift)(?=.)",RegexOptions.IgnoreCase|RegexOptions.Compiled);
