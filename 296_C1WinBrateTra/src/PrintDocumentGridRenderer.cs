@@ -126,8 +126,7 @@ namespace C1.Win.BrateTra
             // draw image onto page
             if (img != null)
             {
-                _currentPage = pageIndex;
-                var rc = GetRenderRectangle(e, img);
+                var rc = GetRenderRectangle(e, img, pageIndex);
                 e.Graphics.DrawImage(img, rc);
                 img.Dispose();
             }
@@ -347,7 +346,7 @@ namespace C1.Win.BrateTra
         /// screen scaling factor. For example, at zoom 2 an image of 1600x2000 becomes 800x1000;
         /// margins of 800x900 with factor 1 give k=0.9, so 720x900.
         /// </summary>
-        Rectangle GetRenderRectangle(PrintPageEventArgs e, Image img)
+        Rectangle GetRenderRectangle(PrintPageEventArgs e, Image img, int pageIndex)
         {
             var z = _zoom;
             var rc = e.MarginBounds;
@@ -363,11 +362,10 @@ namespace C1.Win.BrateTra
                 rc.Height = (int)(rc.Height * k);
             }
 
-            // Reads _currentPage before PrintPage advances it. Pages in the first row band start
-            // at _firstY.
+            // Pages in the first row band start at _firstY.
             var firstRowBand = this.PageOrder == PageOrder.DownThenOver
-                ? _currentPage % _rowBreaks.Count == 0
-                : _currentPage < _colBreaks.Count;
+                ? pageIndex % _rowBreaks.Count == 0
+                : pageIndex < _colBreaks.Count;
             if (firstRowBand && _firstY > 0)
             {
                 rc.Y = _firstY;
