@@ -874,18 +874,15 @@ namespace C1.Win.BrateTra
 					value = col0;
 				if (value >= Cols.Count)
 					value = Cols.Count - 1;
-				if (value < col0)
+				if (value >= col0)
 				{
-					UpdateCount = localUpdateCount;
-					return;
+					// correct value if going out of the scrollable area
+					int pos = Cols[value].Left - Cols[col0].Left;
+					int max = ScrollSize.Width;
+					if (pos > max)
+						pos = max;
+					ScrollPosition = new Point(-pos, ScrollPosition.Y);
 				}
-
-				// correct value if going out of the scrollable area
-				int pos = Cols[value].Left - Cols[col0].Left;
-				int max = ScrollSize.Width;
-				if (pos > max)
-					pos = max;
-				ScrollPosition = new Point(-pos, ScrollPosition.Y);
 				UpdateCount = localUpdateCount;
 			}
 		}
