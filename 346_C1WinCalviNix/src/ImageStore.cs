@@ -77,6 +77,19 @@ namespace C1.Win.CalviNix
 			((Bitmap)TransparentGripHorz).RotateFlip(RotateFlipType.Rotate270FlipNone);
         }
 
+		private static void FitToImage(Image bm, ref Rectangle r)
+		{
+			// truncate source rect to image size
+			int cx = Math.Min(r.Width,  bm.Width);
+			int cy = Math.Min(r.Height, bm.Height);
+
+			// center image
+			r.Offset((r.Width - cx)/2, (r.Height - cy)/2);
+
+			r.Width  = cx; // use new size
+			r.Height = cy;
+		}
+
 		private static Image PrepareImageNoScale(Image img, Color transpColor, ref Rectangle r)
 		{
 			if (r.Equals(Rectangle.Empty))
@@ -112,16 +125,7 @@ namespace C1.Win.CalviNix
 				((Bitmap)bm).MakeTransparent(color);
 			}
 
-
-			// truncate source rect to image size
-			int cx = Math.Min(r.Width,  bm.Width);
-			int cy = Math.Min(r.Height, bm.Height);
-
-			// center image
-			r.Offset((r.Width - cx)/2, (r.Height - cy)/2);
-
-			r.Width  = cx; // use new size
-			r.Height = cy;
+			FitToImage(bm, ref r);
 
 			return bm;
 		}
@@ -171,13 +175,7 @@ namespace C1.Win.CalviNix
 					return null;
 
 				tgtImg = ImageDisctionary[key];
-
-				// truncate source rect to image size and center image
-				int cx = Math.Min(rect.Width,  tgtImg.Width);
-				int cy = Math.Min(rect.Height, tgtImg.Height);
-				rect.Offset((rect.Width - cx)/2, (rect.Height - cy)/2);
-				rect.Width  = cx;
-				rect.Height = cy;
+				FitToImage(tgtImg, ref rect);
 			}
 
 			return tgtImg;
