@@ -71,16 +71,12 @@ internal class AdaptiveTimer : Timer
 					// keeps the current Interval.
 					if (this.StartInterval > 0)
 						Interval = this.StartInterval;
-					// The immediate tick runs just after the timer starts and already shortens the
-					// first wait, for example from 500 to 450.
-					if (this.RepeatTickOnStart)
-					{
-						base.Enabled = value;
-						OnTick(EventArgs.Empty);
-						return;
-					}
 				}
 				base.Enabled = value;
+				// The immediate tick runs just after the timer starts and already shortens the
+				// first wait, for example from 500 to 450.
+				if (value && this.RepeatTickOnStart)
+					OnTick(EventArgs.Empty);
 			}
 		}
 	}

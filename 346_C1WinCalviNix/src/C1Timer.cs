@@ -61,16 +61,11 @@ namespace C1.Win.CalviNix
                         // Each start resets the interval to DefaultInterval, so the speed-up
                         // begins again; 0 or less keeps the current Interval.
                         if (DefaultInterval > 0) Interval = DefaultInterval;
-                        // The first tick fires at once, just after the timer is enabled, and it
-                        // already shortens the interval once.
-                        if (InitialTick)
-                        {
-                            base.Enabled = value;
-                            OnTick(EventArgs.Empty);
-                            return;
-                        }
                     }
                     base.Enabled = value;
+                    // The first tick fires at once, just after the timer is enabled, and it
+                    // already shortens the interval once.
+                    if (value && InitialTick) OnTick(EventArgs.Empty);
                 }
             }
         }
