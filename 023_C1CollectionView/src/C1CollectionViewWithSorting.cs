@@ -144,11 +144,11 @@ namespace C1.CollectionView
                             {
                                 // The ToList after each pass is needed because each pass must be
                                 // fully sorted before the next one starts.
-                                orderableCollection = this.UseCPUsInParallel ? orderableCollection.Select((item, position) => new { item, position }).AsParallel().OrderBy(x => sortSelector(x.item)).ThenBy(x => x.position).Select(x => x.item).ToList() : orderableCollection.OrderBy(sortSelector).ToList();
+                                orderableCollection = this.UseCPUsInParallel ? orderableCollection.ToListSortedInParallel(sortSelector, descending: false) : orderableCollection.OrderBy(sortSelector).ToList();
                             }
                             else // sortDescription.Direction == SortDirection.Descending
                             {
-                                orderableCollection = this.UseCPUsInParallel ? orderableCollection.Select((item, position) => new { item, position }).AsParallel().OrderByDescending(x => sortSelector(x.item)).ThenBy(x => x.position).Select(x => x.item).ToList() : orderableCollection.OrderByDescending(sortSelector).ToList();
+                                orderableCollection = this.UseCPUsInParallel ? orderableCollection.ToListSortedInParallel(sortSelector, descending: true) : orderableCollection.OrderByDescending(sortSelector).ToList();
                             }
                         }
                         return orderableCollection.ToList();

@@ -144,10 +144,10 @@ namespace C1.CollectionView
                                     // parallel pass breaks ties by position, and materializing
                                     // keeps it from being merged into a single query with the next
                                     // one.
-                                    orderedEnumerable = UseCPUsInParallel ? orderedEnumerable.Select((item, position) => new { item, position }).AsParallel().OrderBy(x => sortSelector(x.item)).ThenBy(x => x.position).Select(x => x.item).ToList() : orderedEnumerable.OrderBy(sortSelector).ToList();
+                                    orderedEnumerable = UseCPUsInParallel ? orderedEnumerable.ToListSortedInParallel(sortSelector, descending: false) : orderedEnumerable.OrderBy(sortSelector).ToList();
                                     break;
                                 default:
-                                    orderedEnumerable = UseCPUsInParallel ? orderedEnumerable.Select((item, position) => new { item, position }).AsParallel().OrderByDescending(x => sortSelector(x.item)).ThenBy(x => x.position).Select(x => x.item).ToList() : orderedEnumerable.OrderByDescending(sortSelector).ToList();
+                                    orderedEnumerable = UseCPUsInParallel ? orderedEnumerable.ToListSortedInParallel(sortSelector, descending: true) : orderedEnumerable.OrderByDescending(sortSelector).ToList();
                                     break;
                             }
                         }

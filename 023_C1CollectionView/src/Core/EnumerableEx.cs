@@ -86,6 +86,17 @@ namespace C1.Core
         }
 
         /// <summary>
+        /// Sorts the items by the key on all CPUs (PLINQ) into a new list. PLINQ OrderBy is not
+        /// stable, so items with equal keys are ordered by their position in the source.
+        /// </summary>
+        internal static List<T> ToListSortedInParallel<T>(this IEnumerable<T> source, Func<T, object> keySelector, bool descending)
+        {
+            var positioned = source.Select((item, position) => new { item, position }).AsParallel();
+            var ordered = descending ? positioned.OrderByDescending(x => keySelector(x.item)) : positioned.OrderBy(x => keySelector(x.item));
+            return ordered.ThenBy(x => x.position).Select(x => x.item).ToList();
+        }
+
+        /// <summary>
         /// Converts a value to the given type (enums by name or number), with the invariant culture.
         /// </summary>
         public static object Convert(this object value, Type type)
