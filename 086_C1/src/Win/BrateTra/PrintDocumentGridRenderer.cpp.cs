@@ -109,8 +109,7 @@ namespace C1.Win.BrateTra
 			// print the image
 			if (img != null)
 			{
-				_currentPage = pageIndex;
-				var rc = CalcImageSize(e, img);
+				var rc = CalcImageSize(e, img, pageIndex);
 				e.Graphics.DrawImage(img, rc);
 			}
 
@@ -282,7 +281,7 @@ namespace C1.Win.BrateTra
 
 		//
 		// Determine size of image based on page size and scale.
-		private Rectangle CalcImageSize(PrintPageEventArgs e, Image img)
+		private Rectangle CalcImageSize(PrintPageEventArgs e, Image img, int pageIndex)
 		{
 			// get page
 			var rc = e.MarginBounds;
@@ -300,7 +299,7 @@ namespace C1.Win.BrateTra
 			}
 
 			// adjust first page so it starts at the right Y coordinate
-			if (_currentPage % _rows.Count == 0 && _firstPageY > 0)
+			if (pageIndex % _rows.Count == 0 && _firstPageY > 0)
 				rc.Y = _firstPageY;
 
 			// done
