@@ -210,12 +210,8 @@ namespace C1.Xaml.Schedule
             if(SchedulerGroup != null && sender == SchedulerGroup.VisualIntervals)         
                  UpdateGroups();
 
-            // Returns unless the sender is SelectedItems or, with a group present, the interval
-            // collection.
-            if (sender != SelectedItems && (SchedulerGroup == null || sender != SchedulerGroup.VisualIntervals))
-                return;
-
-            if (SchedulerGroup != null)
+            // With a group present, the selection follows SelectedItems and the interval collection.
+            if (SchedulerGroup != null && (sender == SelectedItems || sender == SchedulerGroup.VisualIntervals))
                  UpdateSelection();
         }
 

@@ -251,9 +251,7 @@ namespace C1.Xaml.Schedule
             if (SchedulerGroup != null && sender == SchedulerGroup.VisualIntervals)
                 UpdateGroups();
 
-            if (sender != SelectedItems && (SchedulerGroup == null || sender != SchedulerGroup.VisualIntervals))
-                return;
-            if (SchedulerGroup != null)
+            if (SchedulerGroup != null && (sender == SelectedItems || sender == SchedulerGroup.VisualIntervals))
                 UpdateSelection();
         }
 
