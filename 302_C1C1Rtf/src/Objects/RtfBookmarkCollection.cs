@@ -117,12 +117,10 @@ namespace C1.C1Rtf.Objects
             // Removing by name drops the map entry even if obj was not in the list. Later map
             // indexes are shifted.
             int index = _list.IndexOf(obj);
-            _hash.Remove(obj.Name);
             if (index >= 0)
-            {
-                _list.RemoveAt(index);
-                ShiftIndexes(index + 1, -1);
-            }
+                RemoveAt(index);
+            else
+                _hash.Remove(obj.Name);
         }
 
         public void RemoveAt(int index)

@@ -191,12 +191,10 @@ namespace C1.ElbeLio.Objects
             // The name is removed from the map, and the indexes of the items after it are
             // shifted.
             int index = _list.IndexOf(obj);
-            _hash.Remove(obj.Name);
             if (index >= 0)
-            {
-                _list.RemoveAt(index);
-                ShiftIndexes(index + 1, -1);
-            }
+                RemoveAt(index);
+            else
+                _hash.Remove(obj.Name);
         }
 
         /// <summary>
