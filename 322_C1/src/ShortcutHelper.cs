@@ -24,21 +24,21 @@ internal class ShortcutHelper
     }
 
     /// <summary>
-    /// Custom text is shown only while a shortcut is assigned. Without custom text the formatted
-    /// shortcut is used, and None gives an empty text.
+    /// Nothing is shown while no shortcut is assigned, not even custom text. Otherwise the custom
+    /// text is shown, or else the formatted shortcut.
     /// </summary>
     public static string GetCommandShortcutText(C1.Win.CalviNix.CalviNix command)
     {
-        if (string.IsNullOrEmpty(command.ShortcutText))
+        if (command.Shortcut == Shortcut.None)
         {
-            return command.Shortcut == Shortcut.None ? string.Empty : FormatShortcut(command.Shortcut);
+            return string.Empty;
         }
 
-        if (command.Shortcut != Shortcut.None)
+        if (string.IsNullOrEmpty(command.ShortcutText))
         {
-            return command.ShortcutText;
+            return FormatShortcut(command.Shortcut);
         }
-        return string.Empty;
+        return command.ShortcutText;
     }
 
     public static Shortcut BuildShortcut(int keyCode, bool alt, bool ctrl, bool shift)
