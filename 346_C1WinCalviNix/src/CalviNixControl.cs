@@ -145,16 +145,8 @@ namespace C1.Win.CalviNix
 		/// <include file='Doc/CalviNixsDoc.xml' path='docs/AddRange/*'/>
 		public override void AddRange(System.Collections.ICollection c)
 		{
-			System.Collections.ArrayList added = new System.Collections.ArrayList();
-			foreach (object o in c)
-			{
-				// Commands already in this holder are skipped; the others are appended in order.
-				if (SetOwner(o))
-				{
-					added.Add(o);
-				}
-			}
-            base.AddRange(added);
+			// An insert at the end, with InsertRange's checks.
+			InsertRange(Count, c);
 		}
 
 		/// <include file='Doc/CalviNixsDoc.xml' path='docs/Insert/*'/>
@@ -170,6 +162,7 @@ namespace C1.Win.CalviNix
 			System.Collections.ArrayList inserted = new System.Collections.ArrayList();
 			foreach (object o in c)
 			{
+				// Commands already in this holder are skipped; the others are inserted in order.
 				if (SetOwner(o))
 				{
 					inserted.Add(o);

@@ -1410,12 +1410,8 @@ namespace C1.Win.CalviNix
 
 		public override void AddRange( ICollection c )
 		{
-			// A command already present is skipped; the others are added.
-			ArrayList added = new ArrayList();
-			foreach ( object o in c )
-				if( _ValidateAdd(o) )
-					added.Add( o );
-			base.AddRange( added );
+			// An insert at the end, with InsertRange's checks.
+			InsertRange( Count, c );
 		}
 
 		/// <summary>
@@ -1431,8 +1427,7 @@ namespace C1.Win.CalviNix
 
 		public override void InsertRange( int index, ICollection c )
 		{
-			// This follows the same rule as AddRange: a duplicate is skipped, and the others are
-			// inserted.
+			// A command already present is skipped; the others are inserted.
 			ArrayList added = new ArrayList();
 			foreach ( object o in c )
 				if ( _ValidateAdd(o) )

@@ -166,15 +166,8 @@ namespace C1.Win.CalviNix
 		/// <param name="c">The ICollection whose elements should be added to the end of the ArrayList.</param>
 		public override void AddRange(ICollection c)
 		{
-			// Every item is checked before any item is stored. A non-command throws partway
-			// through, and the items checked before it already have their owner changed. A
-			// duplicate is skipped, and the other items of the collection are still added.
-			ArrayList accepted = new ArrayList();
-			foreach (object o in c)
-				if (CheckAdd(o))
-					accepted.Add(o);
-
-			base.AddRange(accepted);
+			// An insert at the end, with InsertRange's checks.
+			InsertRange(Count, c);
 		}
 
 		/// <summary>
@@ -196,8 +189,9 @@ namespace C1.Win.CalviNix
 		/// <param name="c">The ICollection whose elements should be inserted into the ArrayList.</param>
 		public override void InsertRange(int index, ICollection c)
 		{
-			// Same pre-check as AddRange: a duplicate is skipped, and the other items of the
-			// collection are still inserted.
+			// Every item is checked before any item is stored. A non-command throws partway
+			// through, and the items checked before it already have their owner changed. A
+			// duplicate is skipped, and the other items of the collection are still inserted.
 			ArrayList accepted = new ArrayList();
 			foreach (object o in c)
 				if (CheckAdd(o))
