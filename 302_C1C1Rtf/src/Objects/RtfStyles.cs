@@ -240,13 +240,6 @@ namespace C1.C1Rtf.Objects
 			// count up from 0 and every other kind counts up from 10, for example the first
 			// character style becomes 10 and the next table style 11. Styles that already carry an
 			// id keep it, and the counter of their kind moves past it.
-			if (((RtfStyle)value).Id >= 0)
-			{
-				if (value is RtfParagraphStyle)
-					_ordinary = Math.Max(_ordinary, ((RtfStyle)value).Id + 1);
-				else
-					_specific = Math.Max(_specific, ((RtfStyle)value).Id + 1);
-			}
 			if (((RtfStyle)value).Id < 0)
 			{
 				if (value is RtfParagraphStyle)
@@ -260,6 +253,10 @@ namespace C1.C1Rtf.Objects
 					_specific++;
 				}
 			}
+			else if (value is RtfParagraphStyle)
+				_ordinary = Math.Max(_ordinary, ((RtfStyle)value).Id + 1);
+			else
+				_specific = Math.Max(_specific, ((RtfStyle)value).Id + 1);
 			return base.OnValidate(value);
 		}
 		/// <summary>
