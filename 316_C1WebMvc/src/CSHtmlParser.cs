@@ -380,39 +380,27 @@ namespace C1.Web.Mvc
                         break;
                     case ',':
                     case ')':
-                        // Each completed token is converted with TryGetCorrectType. A comma resets
-                        // the token and keeps the list open.
+                        // Each completed token is converted with TryGetCorrectType; an empty one
+                        // (as in "()" or two adjacent commas) is dropped. A comma resets the token
+                        // and keeps the list open.
                         if (txt != "")
                         {
                             paramList.Add(TryGetCorrectType(txt));
-                            Reader.Read();
-                            sb += peekChar.ToString();
-                            if (peekChar == ',')
-                            {
-                                txt = "";
-                                break;
-                            }
+                        }
 
-                            originText += sb;
-                            sb = "";
-                            // The list is finished when the depth returns to zero at the closing
-                            // ')'.
-                            enoughParam = (--parentCounter) == 0;
-                        }
-                        else if (peekChar == ')')
+                        Reader.Read();
+                        sb += peekChar.ToString();
+                        if (peekChar == ',')
                         {
-                            Reader.Read();
-                            originText += sb;
-                            sb = "";
-                            originText += peekChar.ToString();
-                            enoughParam = (--parentCounter) == 0;
+                            txt = "";
+                            break;
                         }
-                        else
-                        {
-                            // An empty value before a comma is dropped.
-                            Reader.Read();
-                            sb += peekChar.ToString();
-                        }
+
+                        originText += sb;
+                        sb = "";
+                        // The list is finished when the depth returns to zero at the closing
+                        // ')'.
+                        enoughParam = (--parentCounter) == 0;
                         break;
                     case '=':
                         // getter=""

@@ -337,27 +337,17 @@ namespace C1.Web.Mvc
                         if (val != "")
                         {
                             values.Add(TryGetCorrectType(val));
-                            Reader.Read();
-                            originText += c.ToString();
-                            if (c == ',')
-                            {
-                                val = "";
-                            }
-                            else
-                            {
-                                isParamRead = (--openParamCount == 0);
-                            }
                         }
-                        else if (c == ')')
+
+                        Reader.Read();
+                        originText += c.ToString();
+                        if (c == ',')
                         {
-                            Reader.Read();
-                            originText += c.ToString();
-                            isParamRead = (--openParamCount == 0);
+                            val = "";
                         }
                         else
                         {
-                            Reader.Read();
-                            originText += c.ToString();
+                            isParamRead = (--openParamCount == 0);
                         }
                         break;
                     case '\t':
