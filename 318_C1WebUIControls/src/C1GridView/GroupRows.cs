@@ -94,8 +94,6 @@ using System.Diagnostics;
                         GroupInfo gi = col.GroupInfo;
                         _ExpandInfo ei = new _ExpandInfo(gi);
                         _expandInfos.Add(ei);
-                        _groupIdx = 0;
-                        _footerIdx = 0;
                         int leafIdx = _leaves.IndexOf(col);
 
                         gi.Level = level;
@@ -112,8 +110,6 @@ using System.Diagnostics;
                         GroupInfo gi = col._groupInfo;
                         _ExpandInfo ei = new _ExpandInfo(gi);
                         _expandInfos.Add(ei);
-                        _groupIdx = 0;
-                        _footerIdx = 0;
 
                         col.GroupInfo.Level = level;
                         this.processRowGroup(ig, level++);
@@ -131,8 +127,6 @@ using System.Diagnostics;
                     {
                         _ExpandInfo ei = new _ExpandInfo(gi);
                         _expandInfos.Add(ei);
-                        _groupIdx = 0;
-                        _footerIdx = 0;
                         this.processRowGroup(_leaves.IndexOf(_grid.GroupedColumns[i]), level++);
                     }
                 }
@@ -206,6 +200,8 @@ using System.Diagnostics;
             /// <param name="level"></param>
             private void processRowGroup(int col, int level)
             {
+                _groupIdx = 0;
+                _footerIdx = 0;
                 if (col == -1)
                 {
                     return;
