@@ -12,10 +12,9 @@ namespace C1.Win.NormeRel.Internal
     /// </summary>
     internal class CustomSelectionSupport : IDisposable
     {
-        #region Fields (10)
+        #region Fields (9)
 
         private C1WebBrowserBase browser;
-        private IHTMLDocument3 htmlDoc3;
         private IHTMLDocument4 htmlDoc4;
         private IDisplayServices displayService;
         private IMarkupServices tableService;
@@ -117,7 +116,6 @@ namespace C1.Win.NormeRel.Internal
 
         private void SetupServices()
         {
-            htmlDoc3 = browser.Document as IHTMLDocument3;
             htmlDoc4 = browser.Document as IHTMLDocument4;
             displayService = htmlDoc4 as IDisplayServices;
             tableService = htmlDoc4 as IMarkupServices;
