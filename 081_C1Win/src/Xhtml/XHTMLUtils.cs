@@ -37,10 +37,6 @@ namespace C1.Win.Xhtml
                 sr.Close();
                 sr = null;
             }
-            catch
-            {
-                throw;
-            }
             finally
             {
                 if (sr != null)

@@ -283,10 +283,6 @@ namespace C1.Win.Xhtml
                 sr.Close();
                 sr = null;
             }
-            catch
-            {
-                throw;
-            }
             finally
             {
                 if (sr != null)
