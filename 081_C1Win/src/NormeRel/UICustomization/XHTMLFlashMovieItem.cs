@@ -27,6 +27,7 @@ namespace C1.Win.NormeRel.UICustomization
 			public const string NamedParam = "child::xhtml:param[translate(attribute::name, 'ABCDEFGHIJKLMNOPQRSTUVWXYZ', 'abcdefghijklmnopqrstuvwxyz')='{0}']";
 			public const string NamedParamValue = "child::xhtml:param[translate(attribute::name, 'ABCDEFGHIJKLMNOPQRSTUVWXYZ', 'abcdefghijklmnopqrstuvwxyz')='{0}']/@value";
 			public const string Embed = "child::xhtml:embed";
+			public const string Object = "child::xhtml:object";
 		}
 
 		private const string _type = "application/x-shockwave-flash";
@@ -150,7 +151,7 @@ namespace C1.Win.NormeRel.UICustomization
 			// The movie may be wrapped in a paragraph; the object inside it becomes the source
 			// node.
 			if (_sourceNode.Name.Equals(HTMLTag.P))
-				_sourceNode = _sourceNode.SelectSingleNode("child::*[local-name()='" + HTMLTag.Object + "']");
+				_sourceNode = SelectSingleNode(NodePath.Object);
 
 			XmlAttributeCollection attributes = _sourceNode.Attributes;
 			ReadSizeAttribute(attributes, "width", ref _useWidth, ref _widthType, ref _widthValue);

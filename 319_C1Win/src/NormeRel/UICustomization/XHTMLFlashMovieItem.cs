@@ -29,6 +29,7 @@ namespace C1.Win.NormeRel.UICustomization
             public const string NamedParam = "child::xhtml:param[translate(attribute::name, 'ABCDEFGHIJKLMNOPQRSTUVWXYZ', 'abcdefghijklmnopqrstuvwxyz')='{0}']";
             public const string NamedParamValue = "child::xhtml:param[translate(attribute::name, 'ABCDEFGHIJKLMNOPQRSTUVWXYZ', 'abcdefghijklmnopqrstuvwxyz')='{0}']/@value";
             public const string Embed = "child::xhtml:embed";
+            public const string Object = "child::xhtml:object";
         }
 
         private const string FlashMimeType = "application/x-shockwave-flash";
@@ -150,7 +151,7 @@ namespace C1.Win.NormeRel.UICustomization
             // A movie wrapped in a paragraph is edited through its inner object element.
             if (_sourceNode.Name.Equals(HTMLTag.P))
             {
-                _sourceNode = _sourceNode.SelectSingleNode("child::*[local-name()='" + HTMLTag.Object + "']");
+                _sourceNode = SelectSingleNode(NodePath.Object);
             }
 
             XmlAttributeCollection srcAttributes = _sourceNode.Attributes;
