@@ -298,8 +298,6 @@ internal class TableHighlighter : IDisposable
 	/// <param name="table">The table.</param>
 	private void AddTable(HTML.IHTMLElement table)
 	{
-		object tableCaption;
-
 		// Traverse each row and put every cell id into list
 		foreach (HTML.IHTMLElement cell in this.GetVisibleCellsInTable(table))
 		{
@@ -307,8 +305,17 @@ internal class TableHighlighter : IDisposable
 			ComHelper.ReleaseComObject(cell);
 		}
 
-		// The caption id is added after the cells, and only when the caption is a real element.
-		tableCaption = ((HTML.IHTMLTable)table).caption;
+		// The caption id is added after the cells.
+		this.AddCaption(table);
+	}
+
+	/// <summary>
+	/// Adds the caption id of the table, only when the caption is a real element with a non-empty id.
+	/// </summary>
+	/// <param name="table">The table.</param>
+	private void AddCaption(HTML.IHTMLElement table)
+	{
+		object tableCaption = ((HTML.IHTMLTable)table).caption;
 		if (tableCaption != null)
 		{
 			HTML.IHTMLElement tableCaptionElement = tableCaption as HTML.IHTMLElement;
@@ -454,18 +461,7 @@ internal class TableHighlighter : IDisposable
 			// if all cells are selected then add the caption
 			if (_selElements.Count == tableCells.Count)
 			{
-				object tableCaption = ((HTML.IHTMLTable)table).caption;
-				if (tableCaption != null)
-				{
-					HTML.IHTMLElement tableCaptionElement = tableCaption as HTML.IHTMLElement;
-					if (tableCaptionElement != null && !string.IsNullOrEmpty(tableCaptionElement.id))
-					{
-						// Add caption id
-						_selElements.Add(tableCaptionElement.id);
-					}
-
-					ComHelper.ReleaseComObject(tableCaption);
-				}
+				this.AddCaption(table);
 			}
 		}
 

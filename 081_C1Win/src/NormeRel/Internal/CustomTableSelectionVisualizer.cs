@@ -250,6 +250,12 @@ namespace C1.Win.NormeRel.Internal
                 AddCellWithChildTagsIds(cell);
                 Common.ReleaseComObject(cell);
             }
+            AddCaptionId(table);
+        }
+
+        //Add the id of the HTML table's caption, if it has a non-empty one
+        private void AddCaptionId(IHTMLElement table)
+        {
             object captionObject = (table as IHTMLTable).caption;
             if (captionObject != null)
             {
@@ -365,16 +371,7 @@ namespace C1.Win.NormeRel.Internal
                 // extra ids, so this count can differ from the table's own cell count.
                 if (_ids.Count == cells.Count)
                 {//highlight whole table, not partial, add caption
-                    object captionObject = (table as IHTMLTable).caption;
-                    if (captionObject != null)
-                    {
-                        IHTMLElement captionElement = captionObject as IHTMLElement;
-                        if (captionElement != null && !string.IsNullOrEmpty(captionElement.id))
-                        {
-                            _ids.Add(captionElement.id);
-                        }
-                        Common.ReleaseComObject(captionObject);
-                    }
+                    AddCaptionId(table);
                 }
             }
             if(startCell != null)

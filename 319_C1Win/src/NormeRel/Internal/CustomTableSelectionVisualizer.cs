@@ -262,19 +262,23 @@ namespace C1.Win.NormeRel.Internal
                 Add(el);
                 Common.ReleaseComObject(el);
             }
-            // add caption
+            AddCaption(table);
+        }
+
+        /// <summary>
+        /// Adds the id of the table caption to m_selectedIds, only when it is not empty, like the
+        /// ids collected through AddElementsByTagName.
+        /// </summary>
+        /// <param name="table">the table element</param>
+        private void AddCaption(IHTMLElement table)
+        {
             object captionObj = (table as IHTMLTable).caption;
             if (captionObj != null)
             {
                 IHTMLElement captionElement = captionObj as IHTMLElement;
-                if (captionElement != null)
+                if (captionElement != null && !String.IsNullOrEmpty(captionElement.id))
                 {
-                    // The caption id is added only when it is not empty, like the ids collected
-                    // through AddElementsByTagName.
-                    if (!String.IsNullOrEmpty(captionElement.id))
-                    {
-                        m_selectedIds.Add(captionElement.id);
-                    }
+                    m_selectedIds.Add(captionElement.id);
                 }
                 Common.ReleaseComObject(captionObj);
             }
@@ -394,16 +398,7 @@ namespace C1.Win.NormeRel.Internal
                 // hold when tables are nested.
                 if (m_selectedIds.Count == cellsInTable.Count)
                 {
-                    object captionObj = (table as IHTMLTable).caption;
-                    if (captionObj != null)
-                    {
-                        IHTMLElement captionElement = captionObj as IHTMLElement;
-                        if (captionElement != null && !String.IsNullOrEmpty(captionElement.id))
-                        {
-                            m_selectedIds.Add(captionElement.id);
-                        }
-                        Common.ReleaseComObject(captionObj);
-                    }
+                    AddCaption(table);
                 }
             }
 
