@@ -290,7 +290,7 @@ internal sealed class HtmlCommentDesigner : IHTMLEditDesigner, IDisposable {
                 markers.Add(startMarker);
             }
 
-            // remove all the end markers
+            // and the end markers
             foreach (XmlNode endMarker in GetAllEndMarkers()) {
                 markers.Add(endMarker);
             }
