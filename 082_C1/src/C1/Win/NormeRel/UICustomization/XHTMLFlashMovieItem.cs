@@ -32,6 +32,7 @@ namespace C1.Win.NormeRel.UICustomization
             public const string ParamByNameXPath = "child::xhtml:param[translate(attribute::name, 'ABCDEFGHIJKLMNOPQRSTUVWXYZ', 'abcdefghijklmnopqrstuvwxyz')='{0}']";
             public const string ParamValueXPath = "child::xhtml:param[translate(attribute::name, 'ABCDEFGHIJKLMNOPQRSTUVWXYZ', 'abcdefghijklmnopqrstuvwxyz')='{0}']/@value";
             public const string EmbedXPath = "child::xhtml:embed";
+            public const string ObjectXPath = "child::xhtml:object";
         }
 
 
@@ -191,7 +192,7 @@ namespace C1.Win.NormeRel.UICustomization
 
             if (_sourceNode.Name.Equals(ElementNames.ParagraphTag))
             {
-                _sourceNode = _sourceNode.SelectSingleNode(ElementNames.ObjectTag);
+                _sourceNode = SelectSingleNode(ParamXPaths.ObjectXPath);
             }
 
             XmlAttributeCollection attributes = _sourceNode.Attributes;
