@@ -28,11 +28,13 @@ namespace C1.DataCollection
 
 		public override T this[int index] => base[GetSourceIndex(index)];
 
-		private int GetSourceIndex(int index)
+		private int GetSourceIndex(int index) => GetSourceIndex(index, _removals);
+
+		private static int GetSourceIndex(int index, IEnumerable<int> removals)
 		{
 			// Each removal at or below the running index pushes it one slot further; with removals
 			// {1,2}, view index 1 maps to source index 3.
-			foreach(var r in _removals)
+			foreach(var r in removals)
 			{
 				if (r > index)
 					break;
@@ -89,17 +91,7 @@ namespace C1.DataCollection
 			// Snapshot taken before the loop below adds entries, so the delegate steps only over
 			// items hidden earlier.
 			var sourceremovals = _removals.GetViewBetween(removalsStart, removalsEnd).ToArray();
-			var items = new C1DelegateList<T>(count, i =>
-			{
-				var s = removalsStart + i;
-				foreach (var r in sourceremovals)
-				{
-					if (r > s)
-						break;
-					s++;
-				}
-				return Source[s];
-			});
+			var items = new C1DelegateList<T>(count, i => Source[GetSourceIndex(removalsStart + i, sourceremovals)]);
 
 			var j = 0;
 			var srcIndex = removalsStart;
