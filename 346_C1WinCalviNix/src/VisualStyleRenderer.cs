@@ -119,7 +119,7 @@ namespace C1.Win.CalviNix
 	                break;
 
 	            case VisualStyle.System:
-	                laf = LookAndFeelEnum.Office2010;
+	                laf = LookAndFeelEnum.WindowsXP;
 	                break;
 
                 case VisualStyle.WindowsXP:
