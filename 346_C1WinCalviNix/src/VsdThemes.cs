@@ -228,7 +228,7 @@ namespace C1.Win.CalviNix
 			bc.LightTopDownColors[bc.LightTopDownColors.Length-1] = _themeProxy.GetColor(_rootInternal + @"Buttons\HotChecked\LightTopDownColors\BackColor2", bc.LightTopDownColors[bc.LightTopDownColors.Length-1]); 
 
 			bc.TopDownPositions = new float[2] { 0f, 1f};
-			bc.TopDownBrush.ThemeBrush = _themeProxy.CreateThemeBrush(_rootInternal + @"Buttons\Hot\TopDownColors\Background"); 
+			bc.TopDownBrush.ThemeBrush = _themeProxy.CreateThemeBrush(_rootInternal + @"Buttons\HotChecked\TopDownColors\Background"); 
 
 			if (!_themeProxy.IsTreeEmpty(_rootInternal + @"Buttons\HotChecked\Border"))
 				bc.Border.ReadBorder(_themeProxy, _rootInternal + @"Buttons\HotChecked\Border");
