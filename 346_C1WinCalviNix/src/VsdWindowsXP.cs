@@ -35,9 +35,10 @@ namespace C1.Win.CalviNix
 				// from COLORREF 0.
 				int colorRef = 0;
 				CLASSES cLASS = CLASSES.EXPLORERBAR;
-				// A theme handle is opened on every get and not closed here.
+				// A theme handle is opened on every get and closed once the colour is read.
 				IntPtr theme = XPTheme.OpenThemeData(IntPtr.Zero, cLASS.ToString());
 				XPTheme.GetThemeColor(theme, 5, 2, 3803, ref colorRef);
+				XPTheme.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(colorRef);
 			}
 		}
@@ -51,6 +52,7 @@ namespace C1.Win.CalviNix
 				CLASSES cLASS = CLASSES.EXPLORERBAR;
 				IntPtr theme = XPTheme.OpenThemeData(IntPtr.Zero, cLASS.ToString());
 				XPTheme.GetThemeColor(theme, 5, 1, 3803, ref colorRef);
+				XPTheme.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(colorRef);
 			}
 		}
@@ -63,6 +65,7 @@ namespace C1.Win.CalviNix
 				CLASSES cLASS = CLASSES.EXPLORERBAR;
 				IntPtr theme = XPTheme.OpenThemeData(IntPtr.Zero, cLASS.ToString());
 				XPTheme.GetThemeColor(theme, 8, 1, 3803, ref colorRef);
+				XPTheme.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(colorRef);
 			}
 		}
@@ -79,6 +82,7 @@ namespace C1.Win.CalviNix
 				CLASSES cLASS = CLASSES.EXPLORERBAR;
 				IntPtr theme = XPTheme.OpenThemeData(IntPtr.Zero, cLASS.ToString());
 				XPTheme.GetThemeColor(theme, 8, 1, 3803, ref colorRef);
+				XPTheme.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(colorRef);
 			}
 		}
@@ -91,6 +95,7 @@ namespace C1.Win.CalviNix
 				CLASSES cLASS = CLASSES.EXPLORERBAR;
 				IntPtr theme = XPTheme.OpenThemeData(IntPtr.Zero, cLASS.ToString());
 				XPTheme.GetThemeColor(theme, 8, 3, 3803, ref colorRef);
+				XPTheme.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(colorRef);
 			}
 		}
@@ -103,6 +108,7 @@ namespace C1.Win.CalviNix
 				CLASSES cLASS = CLASSES.EXPLORERBAR;
 				IntPtr theme = XPTheme.OpenThemeData(IntPtr.Zero, cLASS.ToString());
 				XPTheme.GetThemeColor(theme, 12, 1, 3803, ref colorRef);
+				XPTheme.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(colorRef);
 			}
 		}
@@ -119,6 +125,7 @@ namespace C1.Win.CalviNix
 				CLASSES cLASS = CLASSES.EXPLORERBAR;
 				IntPtr theme = XPTheme.OpenThemeData(IntPtr.Zero, cLASS.ToString());
 				XPTheme.GetThemeColor(theme, 12, 1, 3803, ref colorRef);
+				XPTheme.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(colorRef);
 			}
 		}
@@ -131,6 +138,7 @@ namespace C1.Win.CalviNix
 				CLASSES cLASS = CLASSES.EXPLORERBAR;
 				IntPtr theme = XPTheme.OpenThemeData(IntPtr.Zero, cLASS.ToString());
 				XPTheme.GetThemeColor(theme, 12, 3, 3803, ref colorRef);
+				XPTheme.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(colorRef);
 			}
 		}
