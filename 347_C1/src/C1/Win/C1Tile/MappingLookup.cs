@@ -281,10 +281,15 @@ namespace C1.Win.C1Tile
             _displayMemberProperty = null;
             _valueMemberProperty = null;
 
-            if (_dataSource == null || !_initialized)
-                return;
-
             C1TileControl tc = _mapping.TileControl;
+
+            if (_dataSource == null || !_initialized)
+            {
+                if (initComplete && tc != null && !tc.IsDisposed)
+                    _mapping.NotifyTileControl();
+                return;
+            }
+
             bool hasDisplay = _displayMember.BindingMember.Length > 0;
             string bindingPath = _valueMember.BindingPath;
 
@@ -294,6 +299,8 @@ namespace C1.Win.C1Tile
                 _valueMember.BindingMember.Length == 0 ||
                 hasDisplay && _displayMember.BindingPath != bindingPath)
             {
+                if (initComplete && tc != null && !tc.IsDisposed)
+                    _mapping.NotifyTileControl();
                 return;
             }
 
