@@ -23,8 +23,8 @@ namespace Win.Touch
 		}
 
 		/// <summary>
-		/// ScaleY is zero here, not one.
+		/// ScaleX and ScaleY are one here.
 		/// </summary>
-		internal static readonly AffineTransform Identity = new AffineTransform(0f, 0f, 1f, 0f, 0f);
+		internal static readonly AffineTransform Identity = new AffineTransform(0f, 0f, 1f, 1f, 0f);
 	}
 }
