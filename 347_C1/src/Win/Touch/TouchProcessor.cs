@@ -550,9 +550,9 @@ namespace Win.Touch
 			{
 				TouchTypes.CursorInfo cursorInfo = default(TouchTypes.CursorInfo);
 				// The size field must be filled in before the call. Only a flags value of exactly
-				// 2 counts as showing.
+				// 1 counts as showing.
 				cursorInfo.Size = TouchTypes.CursorInfoSize;
-				if (NativeMethods.GetCursorInfo(ref cursorInfo) && cursorInfo.Flags == 2)
+				if (NativeMethods.GetCursorInfo(ref cursorInfo) && cursorInfo.Flags == 1)
 				{
 					return true;
 				}
