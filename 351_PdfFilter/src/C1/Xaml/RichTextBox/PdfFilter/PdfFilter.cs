@@ -93,7 +93,7 @@ namespace C1.Xaml.RichTextBox.PdfFilter
             return Color.FromArgb(255, (byte)(r / gsc.Count), (byte)(g / gsc.Count), (byte)(b / gsc.Count));
         }
 
-        private async static void DrawImage(BitmapSource source, byte[] data, TorveRexDocument pdf, Point point)
+        private static void DrawImage(BitmapSource source, byte[] data, TorveRexDocument pdf, Point point)
         {
             // The attached width is used only when it differs from its default; otherwise the
             // bitmap's pixel width applies.
@@ -104,7 +104,7 @@ namespace C1.Xaml.RichTextBox.PdfFilter
             {
                 // The stream is rewound after writing so the bitmap reads the image from its
                 // start.
-                await ms.WriteAsync(data.AsBuffer());
+                ms.WriteAsync(data.AsBuffer()).AsTask().Wait();
                 ms.Seek(0);
                 wb.SetSource(ms);
                 pdf.DrawImage(wb, new Rect(point, TorveRexDocument.ToPoints(new Size(width, height))));
