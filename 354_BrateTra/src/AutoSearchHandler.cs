@@ -446,6 +446,13 @@ internal class AutoSearchHandler : IDisposable
 			{
 				int sr = Grid.Row, sc = Grid.Col;
 				int cr = sr, cc = sc;
+				int n = (Grid.Rows.Count - Grid.Rows.Fixed) * (Grid.Cols.Count - Grid.Cols.Fixed);
+				// From outside the scrollable cells, the walk begins at the wrap point and tests each cell once.
+				if (sr < Grid.Rows.Fixed || sc < Grid.Cols.Fixed)
+				{
+					cr = isShiftPressed ? Grid.Rows.Fixed : Grid.Rows.Count - 1;
+					cc = isShiftPressed ? Grid.Cols.Fixed : Grid.Cols.Count - 1;
+				}
 				// Walks the cells in row order from the current cell and wraps between the last
 				// cell and (Rows.Fixed, Cols.Fixed), so fixed cells are never visited. It stops on
 				// returning to the start cell, which is never tested. For example, with 5 columns
@@ -482,7 +489,7 @@ internal class AutoSearchHandler : IDisposable
 						else
 							cc--;
 					}
-					if (cc == sc && cr == sr)
+					if ((cc == sc && cr == sr) || n-- <= 0)
 						break;
 					string dd = Grid.GetDataDisplay(cr, cc);
 					if (Grid._getCellMatchList(dd, cr, cc).Count > 0)
