@@ -318,6 +318,10 @@ namespace C1.Win.BrateTra
 
         object IRawElementProviderSimple.GetPatternProvider(int patternId)
         {
+            if (patternId == InvokePatternIdentifiers.Pattern.Id)
+            {
+                return this;
+            }
             return null;
         }
 
@@ -365,7 +369,8 @@ namespace C1.Win.BrateTra
 
         int[] IRawElementProviderFragment.GetRuntimeId()
         {
-            return new int[] { 3, this._rowIndex };
+            int[] parentId = ((IRawElementProviderFragment)this._parent).GetRuntimeId();
+            return parentId.Concat(new int[] { this._colIndex }).ToArray();
         }
 
         IRawElementProviderSimple[] IRawElementProviderFragment.GetEmbeddedFragmentRoots()
