@@ -371,7 +371,7 @@ namespace C1.Win.BrateTra
                 case BorderStyleEnum.Dotted:
                     // Dotted margins are only 0 or 1. Width goes to MaxMargin, and the pens are
                     // built with the Pen default width.
-                    bs = new DottedBorder(color, horizontalColor, verticalColor, _2D, width, _2DV);
+                    bs = new DottedBorder(color, horizontalColor, verticalColor, _2D, _2DV, width);
                     break;
             }
             // Set on every kind, including None and the 3D kinds, so LoadFromStyle can read
