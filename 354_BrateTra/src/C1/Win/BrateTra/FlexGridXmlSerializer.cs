@@ -359,12 +359,20 @@ namespace C1.Win.BrateTra
                 node = root.SelectSingleNode("BrateTra/Styles/FocusRect");
                 if (node != null)
                 {
-                    this.ReadProperties(node.ChildNodes, this._flex.FocusRect, XmlOptions.All, null, null);
+                    FocusRectEnum focusRect;
+                    if (Enum.TryParse(node.InnerText, out focusRect))
+                    {
+                        this._flex.FocusRect = focusRect;
+                    }
                 }
                 node = root.SelectSingleNode("BrateTra/Styles/IconsStyle");
                 if (node != null)
                 {
-                    this.ReadProperties(node.ChildNodes, this._flex.IconsStyle, XmlOptions.All, null, null);
+                    IconsStyleEnum iconsStyle;
+                    if (Enum.TryParse(node.InnerText, out iconsStyle))
+                    {
+                        this._flex.IconsStyle = iconsStyle;
+                    }
                 }
                 node = root.SelectSingleNode("BrateTra/Styles/MarqueeStyle");
                 if (node != null)
@@ -508,7 +516,7 @@ namespace C1.Win.BrateTra
                 }
                 if (this._flex.AllowSorting != AllowSortingEnum.None)
                 {
-                    this._flex.Sort(SortFlags.UseColSort, this._flex.Cols.Fixed, flex.Cols.Count - 1);
+                    this._flex.Sort(SortFlags.UseColSort, this._flex.Cols.Fixed, this._flex.Cols.Count - 1);
                 }
 
                 node = root.SelectSingleNode("BrateTra/ColumnFilters");
@@ -1298,17 +1306,17 @@ namespace C1.Win.BrateTra
                     sellaRex.ParseString(xmlNode.InnerText);
                 }
                 xmlNode = node.SelectSingleNode("BackgroundImage");
-                if (xmlNode != null)
+                if (xmlNode != null && images.Count > 0)
                 {
                     sellaRex.BackgroundImage = (Image)images[int.Parse(xmlNode.InnerText)];
                 }
                 xmlNode = node.SelectSingleNode("DataMap");
-                if (xmlNode != null)
+                if (xmlNode != null && maps.Count > 0)
                 {
                     sellaRex.DataMap = (IDictionary)maps[int.Parse(xmlNode.InnerText)];
                 }
                 xmlNode = node.SelectSingleNode("ImageMap");
-                if (xmlNode != null)
+                if (xmlNode != null && maps.Count > 0)
                 {
                     sellaRex.ImageMap = (IDictionary)maps[int.Parse(xmlNode.InnerText)];
                 }
