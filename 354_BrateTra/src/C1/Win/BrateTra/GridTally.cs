@@ -164,7 +164,7 @@ namespace C1.Win.BrateTra
 
 						decimal avg = _sum / _cnt;
             // Mean of squares minus squared mean. For 2 and 4: 20/2 - 3*3 = 1.
-            return (decimal)_sum2 / (decimal)_cnt - avg * avg;
+            return Math.Max(0m, (decimal)_sum2 / (decimal)_cnt - avg * avg);
 					}
 
 					case AggregateEnum.StdPop:
