@@ -634,7 +634,7 @@ namespace C1.Win.BrateTra
 
                 // m.RemoveRange runs after the detail controls in the range have been disposed.
                 // Disposing first means no control is left attached to a row that is gone.
-                m.RemoveRange(firstRow, deplete);
+                m.RemoveRange(firstRow, footerRows - firstRow);
                 SetUpdateRequired();
                 if (raiseEvent)
                     OnModified(GridChangedTypeEnum.RowRemoved);
