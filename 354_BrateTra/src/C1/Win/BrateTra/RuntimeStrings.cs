@@ -164,9 +164,9 @@ namespace C1.Win.BrateTra
                 case Language.Spanish: cultureInfo = "es"; break;
                 case Language.Swedish: cultureInfo = "sv"; break;
                 case Language.Chinese: cultureInfo = "zh"; break;
-                // Note that ChineseTraditional maps to zh-CN here while the region check above
-                // maps Traditional regions to zh-TW.
-                case Language.ChineseTraditional: cultureInfo = "zh-CN"; break;
+                // Note that ChineseTraditional maps to zh-TW here, matching the region check above
+                // that maps Traditional regions to zh-TW.
+                case Language.ChineseTraditional: cultureInfo = "zh-TW"; break;
                 case Language.Turkish: cultureInfo = "tr"; break;
                 case Language.Persian: cultureInfo = "fa"; break;
                 case Language.Korean: cultureInfo = "ko"; break;
