@@ -257,12 +257,17 @@ internal class CellRenderer
 
             CalcIconLayout(icon, bounds, lineAlignment, out iconDst, out iconSrc);
 
+            if (_flexImpl._flex.IsRightToLeft)
+            {
+                iconDst.X = bounds.Right - iconDst.Width;
+            }
+
             e.Graphics.DrawImage(icon, iconDst, iconSrc, GraphicsUnit.Pixel);
 
             // exclude area used by the icon
             bounds.Width -= iconDst.Width;
-            // In right-to-left layout the icon sits at the left, but the text area only shrinks
-            // from the right, so X stays put.
+            // In right-to-left layout the icon sits at the right, so the text area only shrinks
+            // from the right and X stays put.
             if (!_flexImpl._flex.IsRightToLeft)
             {
                 bounds.X += iconDst.Width;
