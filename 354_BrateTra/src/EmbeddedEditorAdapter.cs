@@ -174,7 +174,7 @@ internal class EmbeddedEditorAdapter : IC1EmbeddedEditor
             }
             catch { }
         }
-        return value.ToString();
+        return value != null ? value.ToString() : string.Empty;
     }
 
     static Type[] _InitSig = new Type[] { typeof(object), typeof(IDictionary) };
