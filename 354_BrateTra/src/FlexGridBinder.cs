@@ -1545,12 +1545,12 @@ internal class FlexGridBinder
 		int rcount = ListManager.List.Count;
 		// adjust for inequality of row counts
 		if (rowCount != rcount)
-			firstVisibleRow *= rcount / rowCount;
+			firstVisibleRow = (int)((long)firstVisibleRow * rcount / rowCount);
 		if (firstVisibleRow >= rcount)
-			firstVisibleRow = rcount;
+			firstVisibleRow = rcount - 1;
 		Grid.TopRow = ItemIndexToRow(firstVisibleRow);
 		if (RowToItemIndex(Grid.TopRow) != ListManager.Position)
-			ListManager.Position = Grid.TopRow;
+			ListManager.Position = RowToItemIndex(Grid.TopRow);
 	}
 	#endregion
 	#region Multi-row record layout
