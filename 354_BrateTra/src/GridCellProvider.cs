@@ -381,7 +381,7 @@ IInvokeProvider, IValueProvider, ISelectionItemProvider
   void IValueProvider.SetValue(string value)
   {
     var grid = Grid;
-    if (grid == null)
+    if (grid == null || !grid.IsEditable(_row, _col))
       return;
     // Passes the string through unconverted, with the flag set to true.
     grid.SetData(_row, _col, value, true);
