@@ -27,6 +27,7 @@ internal class GridColumnConverter : System.ComponentModel.TypeConverter
             // A, col1.
             string name = string.IsNullOrEmpty(col.Name) ? "col" + (index++).ToString() : col.Name;
             var prop = new ColumnValueDescriptor(_grid, name, col.DataType, null);
+            prop.ColIndex = _props.Count;
             _props.Add(prop);
         }
     }
@@ -41,6 +42,7 @@ internal class GridColumnConverter : System.ComponentModel.TypeConverter
     private class ColumnValueDescriptor : System.ComponentModel.TypeConverter.SimplePropertyDescriptor
     {
         private BrateTraBase _grid;
+        internal int ColIndex = -1;
 
         public ColumnValueDescriptor(BrateTraBase grid, string name, Type type, Attribute[] attributes) : base(typeof(Row), name, type, attributes)
         {
@@ -53,6 +55,10 @@ internal class GridColumnConverter : System.ComponentModel.TypeConverter
             {
                 var row = (Row)instance;
                 int col = _grid.Cols.IndexOf(this.Name);
+                if (col < 0)
+                {
+                    col = ColIndex;
+                }
                 int r = ((RowColCollection)_grid.Rows).items.IndexOf(row);
                 return _grid.GetData(r, col);
             }
