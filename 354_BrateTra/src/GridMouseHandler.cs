@@ -1119,7 +1119,7 @@ class GridMouseHandler : IDisposable
 			return false; // row not located
 
 		BrateTra g3 = _g2 as BrateTra;
-		Row _row = g3.Rows[row];
+		Row _row = _g2.Rows[row];
 
 		// The details glyph is only looked for in column 0 when there are fixed columns. It is
 		// centred in the cell. Example: a cell 30 wide and a 16 px icon give x 7..23 in
@@ -2119,12 +2119,12 @@ class GridMouseHandler : IDisposable
 				working = pos.Y - 1;
 		}
 
-		// Rows whose cachedIndex is 0 are stepped over, the same way zero-width columns are in
+		// Zero-height rows are stepped over, the same way zero-width columns are in
 		// ColResizeOffset.
-		while (working > 0 && _g2.Rows[working].cachedIndex == 0)
+		while (working > 0 && _g2.Rows[working].HeightDisplay == 0)
 			--working;
 
-		if (working < 0 || _g2.Rows[working].AllowResizing == false || _g2.Rows[working].cachedIndex == 0)
+		if (working < 0 || _g2.Rows[working].AllowResizing == false || _g2.Rows[working].HeightDisplay == 0)
 			return -1;
 
 		return working;
