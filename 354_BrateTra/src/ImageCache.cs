@@ -76,7 +76,8 @@ internal class ImageCache : IDisposable
     {
       return _dataSources[name];
     }
-    using (Stream stream = GetResourceStream(name))
+    // The stream stays open for the lifetime of the cached image, as GDI+ requires.
+    Stream stream = GetResourceStream(name);
     {
       return _dataSources[name] = Image.FromStream(stream);
     }
