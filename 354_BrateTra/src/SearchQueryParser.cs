@@ -56,9 +56,8 @@ internal class SearchQueryParser
         if (index != -1 && index != 0 && index != s.Length - 1)
         {
             KeyValuePair<string, string> keyValuePair;
-            // A quoted value loses its quotes: 'name:"a b"' gives key "name" and value "a b"; a
-            // single-character key keeps the quotes in the value.
-            if (index != 1 && index < s.Length - 2 && s[index + 1] == '\"' && s.EndsWith("\""))
+            // A quoted value loses its quotes: 'name:"a b"' gives key "name" and value "a b".
+            if (index < s.Length - 2 && s[index + 1] == '\"' && s.EndsWith("\""))
                 keyValuePair = new KeyValuePair<string, string>(s.Substring(0, index), s.Substring(index + 2, s.Length - index - 3));
             else
                 keyValuePair = new KeyValuePair<string, string>(s.Substring(0, index), s.Substring(index + 1));
