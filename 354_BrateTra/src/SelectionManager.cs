@@ -187,11 +187,15 @@ internal class SelectionManager
                 r2 = new CellRange(Owner, fr, cr.c1, last_row, cr.c2);
                 break;
             default:
-                // Default modes repaint only the overlap of old and new when they overlap;
+                // Default modes repaint the span covering old and new when they overlap;
                 // otherwise old and new are repainted separately below.
                 CellRange rg = r1.Intersect(cr);
                 if (rg.IsValid)
-                    r1 = r2 = rg;
+                    r1 = new CellRange(Owner,
+                        Math.Min(Math.Min(r1.r1, r1.r2), Math.Min(cr.r1, cr.r2)),
+                        Math.Min(Math.Min(r1.c1, r1.c2), Math.Min(cr.c1, cr.c2)),
+                        Math.Max(Math.Max(r1.r1, r1.r2), Math.Max(cr.r1, cr.r2)),
+                        Math.Max(Math.Max(r1.c1, r1.c2), Math.Max(cr.c1, cr.c2)));
                 break;
         }
 
@@ -573,10 +577,10 @@ internal class SelectionManager
         // assign selection range
         SelectedRange = cr;
         // set internal RowCols
-        FirstRow = g.IsValidRow(cr.r1) ? null : g.Rows[cr.r1];
-        LastRow = g.IsValidRow(cr.r2) ? null : g.Rows[cr.r2];
-        FirstCol = g.IsValidCol(cr.c1) ? null : g.Cols[cr.c1];
-        LastCol = g.IsValidCol(cr.c2) ? null : g.Cols[cr.c2];
+        FirstRow = g.IsValidRow(cr.r1) ? g.Rows[cr.r1] : null;
+        LastRow = g.IsValidRow(cr.r2) ? g.Rows[cr.r2] : null;
+        FirstCol = g.IsValidCol(cr.c1) ? g.Cols[cr.c1] : null;
+        LastCol = g.IsValidCol(cr.c2) ? g.Cols[cr.c2] : null;
     }
 
     internal void AddCurrentRange()
