@@ -535,7 +535,7 @@ internal class CheckListBox : ListBox
     /// </summary>
     public string NullEmptyString
     {
-        get { return string.Join(";", _nullEmptyStrings); }
+        get { return _nullEmptyStrings == null ? null : string.Join(";", _nullEmptyStrings); }
         set { this._nullEmptyStrings = value.Split(';'); }
     }
 
