@@ -507,14 +507,15 @@ namespace C1.Web.Wijmo.Controls.Design
                     IntPtr hbitmap = GDI32.CreateCompatibleBitmap(HDC, rc.right - rc.left, rc.bottom - rc.top);
                     if (hbitmap != IntPtr.Zero)
                     {
-                        GDI32.SelectObject(hMemDc, hbitmap);
+                        IntPtr hOldBitmap = GDI32.SelectObject(hMemDc, hbitmap);
                         User32.PrintWindow(hwnd, hMemDc, 0);
                         // FromHbitmap copies the pixels, so the GDI bitmap can be deleted right
                         // afterwards.
                         bitmap = (Bitmap)System.Drawing.Image.FromHbitmap(hbitmap);
+                        GDI32.SelectObject(hMemDc, hOldBitmap);
                         GDI32.DeleteObject(hbitmap);
                     }
-                    GDI32.DeleteObject(hMemDc);
+                    GDI32.DeleteDC(hMemDc);
                 }
                 User32.ReleaseDC(hwnd, HDC);
             }
