@@ -75,7 +75,7 @@ namespace C1.Web.Wijmo.Controls.Design.C1SiteMapDataSource
 		{
 			// When the file changes, the provider's cached nodes are cleared before it is pointed
 			// at the new file so stale nodes are not served.
-			if (string.Compare(e.Member.Name, "SiteMapFile") == 0)
+			if (e.Member != null && string.Compare(e.Member.Name, "SiteMapFile") == 0)
 			{
 				_designTimeSiteMapProvider.Clear();
 				_designTimeSiteMapProvider.SiteMapFile = (string)e.NewValue;
