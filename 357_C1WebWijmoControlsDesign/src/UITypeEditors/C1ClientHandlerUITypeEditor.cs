@@ -98,6 +98,7 @@ namespace C1.Web.Wijmo.Controls.Design.UITypeEditors
 
         private IComponentChangeService _componentChangeService = null;
         private ComponentChangedEventHandler _componentChangedEventHandler = null;
+        private System.Web.UI.Control _changedControl = null;
 
 		#endregion
 
@@ -133,15 +134,13 @@ namespace C1.Web.Wijmo.Controls.Design.UITypeEditors
 		{
             // get the current object and cast it to the appropriate type
             // locate all javascript functions and display them in the drop down list
-            if (_inspectedControl == null)
+            System.Web.UI.Control inspectedControl = _inspectedControl ?? context.Instance as System.Web.UI.Control;
+            _inspectedControl = null;
+            if (inspectedControl == null)
             {
-                _inspectedControl = context.Instance as System.Web.UI.Control;
-                if (_inspectedControl == null)
-                {
-                    return value;
-                }
+                return value;
             }
-            string controlId = _inspectedControl.ID;
+            string controlId = inspectedControl.ID;
 
 			_provider = provider;
 			_context = context;
@@ -149,7 +148,7 @@ namespace C1.Web.Wijmo.Controls.Design.UITypeEditors
 			IDesignerHost host = provider.GetService(typeof(IDesignerHost)) as IDesignerHost;
 
 			// locate the control designer and get the list of client scripts
-            System.Web.UI.Design.ControlDesigner designer = (System.Web.UI.Design.ControlDesigner)host.GetDesigner(_inspectedControl);
+            System.Web.UI.Design.ControlDesigner designer = (System.Web.UI.Design.ControlDesigner)host.GetDesigner(inspectedControl);
 
 			this._listBoxJsFunctionsNames.Items.Clear();
 			this._listBoxJsFunctionsNames.Sorted = false;
@@ -315,9 +314,9 @@ namespace C1.Web.Wijmo.Controls.Design.UITypeEditors
             // ensure that designer catches our change so it could generate the wijmo widget initialization
             _componentChangeService = host.GetService(typeof(IComponentChangeService)) as IComponentChangeService;
             _componentChangedEventHandler = new ComponentChangedEventHandler(_componentChangeService_ComponentChanged);
+            // Keeps the edited control for the change handler.
+            _changedControl = inspectedControl;
             _componentChangeService.ComponentChanged += _componentChangedEventHandler;
-            // Clearing the field makes the next edit read the control from context.Instance again.
-            _inspectedControl = null;
 
             return _selectedJsFunctionName;
 		}
@@ -333,7 +332,7 @@ namespace C1.Web.Wijmo.Controls.Design.UITypeEditors
                 //need for calculate selected procedure (in the `SwitchToHtmlViewAndSelectFunction` method)
                 if (!IsVS2008)
                 {
-                    _componentChangeService.OnComponentChanged(_inspectedControl, null, null, null);
+                    _componentChangeService.OnComponentChanged(_changedControl, null, null, null);
                 }
 
 				// to supress the action in the method C1BaseItemEditorForm.ComponentChanged(..) in the cases when invoke via wijInputDateBaseItemEditorForm
