@@ -74,18 +74,20 @@ namespace C1.Web.Wijmo.Controls.Design
             HttpHandlersSection handlerSection = WebConfiguration.GetSection("system.web/httpHandlers") as HttpHandlersSection;
             if (handlerSection == null)
                 return false;
+            List<HttpHandlerAction> staleActions = new List<HttpHandlerAction>();
             foreach (HttpHandlerAction action in handlerSection.Handlers)
             {
                 if (action.Path == path)
                 {
                     if (action.Type == typeString)
                         return true;
-                    // Removing while enumerating Handlers may throw; the caller's catch swallows
-                    // that and skips the IIS6 registration.
+                    // Stale entries are removed once the enumeration of Handlers has finished.
                     if (action.Type.Contains(type.FullName))
-                        handlerSection.Handlers.Remove(action);
+                        staleActions.Add(action);
                 }
             }
+            foreach (HttpHandlerAction staleAction in staleActions)
+                handlerSection.Handlers.Remove(staleAction);
             return false;
         }
 
