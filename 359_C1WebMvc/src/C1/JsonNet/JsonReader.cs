@@ -174,9 +174,10 @@ namespace C1.JsonNet
       if (Utility.IsNullableType(type))
       {
         // An explicit JSON null on a nullable member clears it to null.
-        if (currentValue == null && pd != null && parent != null)
+        if (currentValue == null)
         {
-          JsonUtility.SetValue(pd, parent, null);
+          if (pd != null && parent != null)
+            JsonUtility.SetValue(pd, parent, null);
           return null;
         }
         type = Nullable.GetUnderlyingType(type);
@@ -230,7 +231,8 @@ namespace C1.JsonNet
         var temp = (currentValue as List<object>).ToList(); // use converted instance, current reader object will be changed
 
         var typeOfList = typeof(List<>).MakeGenericType(itemType);
-        var tarray = value as IList ?? Utility.GetInstance<IList>(typeOfList);
+        var existingList = value as IList;
+        var tarray = (existingList != null && !existingList.IsFixedSize ? existingList : null) ?? Utility.GetInstance<IList>(typeOfList);
         Utility.ValidNullParameter(tarray, "type", "Cannot create an instance of " + type.FullName);
         // Fixed-size lists such as arrays cannot be cleared or added to.
         if (!tarray.IsFixedSize)
@@ -582,6 +584,23 @@ namespace C1.JsonNet
               break;
             case 't':
               sb.Append('\t');
+              break;
+            case 'b':
+              sb.Append('\b');
+              break;
+            case 'f':
+              sb.Append('\f');
+              break;
+            case 'u':
+              var hex = new char[4];
+              for (var k = 0; k < 4; k++)
+              {
+                var h = Reader.Read();
+                if (h < 0)
+                  throw new FormatException(string.Format(Resources.C1JsonReadUnterminatedLiteral, "string"));
+                hex[k] = (char)h;
+              }
+              sb.Append((char)int.Parse(new string(hex), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture));
               break;
             default:
               sb.Append(ch);
