@@ -195,7 +195,7 @@ namespace C1.Web.Mvc
 							this.OnClientRangeChanged + this.Binding) && this.Labels == true)
 						{
 							if (this.LabelAngle == null && this.Origin == null && OverlappingLabels == 0 && _logBase == null &&
-								this.PlotAreaIndex == null && !_ShouldSerializeItemsSource())
+								this.PlotAreaIndex == null && !_ShouldSerializeItemsSource() && this.LabelPadding == 2 && string.IsNullOrEmpty(this.LabelAlign))
 							{
 								return true;
 							}
@@ -213,7 +213,7 @@ namespace C1.Web.Mvc
 						this.OnClientRangeChanged + this.Binding) && this.Labels == true)
 					{
 						if (this.LabelAngle == null && this.Origin == null && OverlappingLabels == 0 && _logBase == null &&
-							this.PlotAreaIndex == null && !_ShouldSerializeItemsSource())
+							this.PlotAreaIndex == null && !_ShouldSerializeItemsSource() && this.LabelPadding == 2 && string.IsNullOrEmpty(this.LabelAlign))
 						{
 							return true;
 						}
