@@ -196,7 +196,7 @@ namespace C1.Web.Mvc
 				return value;
 			}
 
-			var dprop = result.GetType().GetProperty(DisplayMemberPath);
+			var dprop = DisplayMemberPath == null ? null : result.GetType().GetProperty(DisplayMemberPath);
 			// A missing DisplayMemberPath property gives null, not the raw value.
 			return dprop == null ? null : dprop.GetValue(result, null);
 		}
