@@ -185,6 +185,10 @@ namespace C1.Web.Mvc
 					// to run against.
 					_collectionView.SourceCollection = new List<T>();
 				}
+#if MVC5
+				// The MVC 5 service raises BeginningQuery when the grid's callback queries it.
+				cvService.BeginningQuery += cvService_BeginningQuery;
+#endif
 			}
 			Initialize();
 		}
