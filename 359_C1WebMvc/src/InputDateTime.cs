@@ -30,9 +30,9 @@ namespace C1.Web.Mvc
 
         private void Initialize()
         {
-            // Must match DefaultValue("g") and DefaultValue(15) on the properties. For example, a
+            // Must match DefaultValue("t") and DefaultValue(15) on the properties. For example, a
             // step of 15 gives four entries per hour.
-            TimeFormat = "g";
+            TimeFormat = "t";
             TimeStep = 15;
         }
 
@@ -41,7 +41,7 @@ namespace C1.Web.Mvc
         /// <summary>
         /// Gets or sets the format that is displayed in the time list.
         /// </summary>
-        [System.ComponentModel.DefaultValue("g")]
+        [System.ComponentModel.DefaultValue("t")]
         public string TimeFormat { get; set; }
 
         /// <summary>
