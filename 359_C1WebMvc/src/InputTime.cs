@@ -38,9 +38,9 @@ namespace C1.Web.Mvc
         /// <summary>
         /// Gets or sets the date format used to display the values in the list, using the
         /// .NET date and time format specifications.<br />
-        /// The default value is "d", corresponding to the short date format.
+        /// The default value is "t", corresponding to the short time format.
         /// </summary>
-        [DefaultValue("d")]
+        [DefaultValue("t")]
         public string Format { get; set; }
 
         /// <summary>
@@ -117,9 +117,9 @@ namespace C1.Web.Mvc
 
         private void Initialize()
         {
-            // Format "d", the short date pattern, is the default here, as documented, even though
+            // Format "t", the short time pattern, is the default here, as documented, since
             // this is a time picker.
-            Format = "d";
+            Format = "t";
             // Step is in minutes. 15 gives 96 entries over a full day.
             Step = 15;
             InputType = "tel";
