@@ -241,15 +241,19 @@ namespace C1.Web.Mvc
                     {
                         object value = GetValue(binding, item);
                         // Get the display value by mapping
-                        object mapValue = null;
+                        object mapValue = value;
                         if (column.DataMap != null)
                         {
                             mapValue = column.DataMap.GetDisplayValue(value);
                         }
                         // Apply format
-                        if (value == mapValue && !string.IsNullOrEmpty(column.Format))
+                        if (object.Equals(value, mapValue) && !string.IsNullOrEmpty(column.Format))
                         {
                             value = string.Format("{0:" + column.Format + "}", value);
+                        }
+                        else
+                        {
+                            value = mapValue;
                         }
                         if (value is bool)
                         {
