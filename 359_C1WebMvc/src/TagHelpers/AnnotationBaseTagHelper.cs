@@ -51,7 +51,7 @@ namespace C1.Web.Mvc.TagHelpers
         {
             get
             {
-                return InnerHelper.GetPropertyValue<bool>("IsVisible", false);
+                return InnerHelper.GetPropertyValue<bool>("IsVisible", true);
             }
             set
             {
