@@ -80,7 +80,7 @@ namespace C1.Web.Mvc.TagHelpers
         {
             get
             {
-                // Position and scale values read as 0 when not set.
+                // Position values read as 0 when not set.
                 return InnerHelper.GetPropertyValue(nameof(PosX), 0f);
             }
             set
@@ -111,7 +111,7 @@ namespace C1.Web.Mvc.TagHelpers
         {
             get
             {
-                return InnerHelper.GetPropertyValue(nameof(ScaleX), 0f);
+                return InnerHelper.GetPropertyValue(nameof(ScaleX), 1f);
             }
             set
             {
@@ -126,7 +126,7 @@ namespace C1.Web.Mvc.TagHelpers
         {
             get
             {
-                return InnerHelper.GetPropertyValue(nameof(ScaleY), 0f);
+                return InnerHelper.GetPropertyValue(nameof(ScaleY), 1f);
             }
             set
             {
