@@ -79,7 +79,7 @@ namespace C1.Web.Mvc
 #if ASPNETCORE3
                     , default
 #endif
-                    );
+                    ).GetAwaiter().GetResult();
             }
         }
         #endregion
