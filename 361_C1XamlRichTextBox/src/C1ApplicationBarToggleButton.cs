@@ -78,14 +78,15 @@ namespace C1.Xaml.RichTextBox
                         _rtb.DocumentChanged += rtb_DocumentChanged;
                         _rtb.ViewModeChanged += rtb_ViewModeChanged;
 
-                        // The read-only handler is attached only once the editor has loaded, and
-                        // this lambda is never removed.
+                        // The read-only handler is attached now and again whenever the editor loads,
+                        // at most once at a time; this lambda is never removed.
+                        _rtb.IsReadOnlyChanged += rtb_IsReadOnlyChanged;
                         _rtb.Loaded += (s, e) =>
                         {
+                            _rtb.IsReadOnlyChanged -= rtb_IsReadOnlyChanged;
                             _rtb.IsReadOnlyChanged += rtb_IsReadOnlyChanged;
                         };
-                        // The enabled state is copied at once because no read-only event may come
-                        // before Loaded.
+                        // The enabled state is copied at once to match the current read-only value.
                         this.IsEnabled = !_rtb.IsReadOnly;
                     }
                     this.Update();
