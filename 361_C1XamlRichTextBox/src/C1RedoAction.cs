@@ -10,6 +10,9 @@ namespace C1.Xaml.RichTextBox
     {
         internal C1RichTextBox _rtb;
 
+        // C1RedoTool applies each result to its enabled state, also when the history changes.
+        internal Action<bool> Changed;
+
         private DocumentHistory _documentHistory;
 
         internal bool Update()
@@ -33,13 +36,14 @@ namespace C1.Xaml.RichTextBox
                 _documentHistory = _rtb.DocumentHistory;
                 _documentHistory.HistoryChanged += OnHistoryChanged;
             }
-            // The result is dropped by callers shown here, including the history handler.
             return IsEnable();
         }
 
         private void OnHistoryChanged(object sender, EventArgs e)
         {
-            Update();
+            bool enabled = Update();
+            if (Changed != null)
+                Changed(enabled);
         }
 
         internal bool IsEnable()

@@ -19,23 +19,22 @@ namespace C1.Xaml.RichTextBox
             // Redo does not trim runs, since it does not format the selection.
             this.TrimRuns = false;
 
-            _redoAction = new C1RedoAction();
+            _redoAction = new C1RedoAction { Changed = enabled => this.IsEnabled = enabled };
         }
 
         public void Update()
         {
-            // The editor is bound lazily and never rebound, so a later change to RichTextBox is
-            // not picked up.
-            if (_redoAction._rtb == null)
+            // The editor is bound lazily and rebound whenever RichTextBox changes.
+            if (_redoAction._rtb != this.RichTextBox)
             {
                 _redoAction._rtb = this.RichTextBox;
             }
-            _redoAction.Update();
+            this.IsEnabled = _redoAction.Update();
         }
 
         protected override void Do(C1TextRange range)
         {
-            if (_redoAction._rtb == null)
+            if (_redoAction._rtb != this.RichTextBox)
             {
                 _redoAction._rtb = this.RichTextBox;
             }
