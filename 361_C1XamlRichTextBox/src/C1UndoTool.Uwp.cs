@@ -18,8 +18,9 @@ namespace C1.Xaml.RichTextBox {
         internal bool Update() {
             if (_rtb == null) {
                 // When _rtb is null and no history has been taken yet, _documentHistory is also
-                // null and this line throws.
-                _documentHistory.HistoryChanged -= OnHistoryChanged;
+                // null and there is nothing to unsubscribe.
+                if (_documentHistory != null)
+                    _documentHistory.HistoryChanged -= OnHistoryChanged;
                 return false;
             }
             // The editor may swap in a new history object, for example with a new document, so the
