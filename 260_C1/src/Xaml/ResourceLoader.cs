@@ -52,8 +52,8 @@ namespace C1.Xaml
 		public static async Task<StorageFile> GetWebResourceAsync(Uri fileUri, StorageFolder folder, string fileName = null)
 		{
 			// The file is created before the download so the downloader has a target; a null name
-			// leaves the naming to the platform.
-			var file = await folder.CreateFileAsync(fileName, CreationCollisionOption.GenerateUniqueName);
+			// is replaced by a generated placeholder.
+			var file = await folder.CreateFileAsync(string.IsNullOrEmpty(fileName) ? Guid.NewGuid().ToString("N") : fileName, CreationCollisionOption.GenerateUniqueName);
 
 			// Download the file.
 			var downloader = new BackgroundDownloader();
