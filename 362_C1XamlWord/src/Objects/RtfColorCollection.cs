@@ -205,10 +205,10 @@ namespace C1.ElbeLio.Objects
                         break;
                     case RtfElementType.Semicolon:
                         _clr = Color.FromArgb(alpha, red, green, blue);
-                        // \ctint is scaled to 0..1 by dividing by 255, e.g. 191 gives 0.749.
-                        // GetTintColor rounds 1 - 0.749 to 0.25, so red 0 becomes round(0 * 0.25 +
-                        // 255 * 0.75) = 191.
-                        if (tint != 0) _clr = GetTintColor(_clr, ((double)tint) / 255);
+                        // \ctint 255 is full intensity; 255 - \ctint is scaled to 0..1 by dividing by
+                        // 255, e.g. 191 gives 0.251. GetTintColor rounds 1 - 0.251 to 0.75, so red 0
+                        // becomes round(0 * 0.75 + 255 * 0.25) = 64.
+                        if (tint != 0) _clr = GetTintColor(_clr, ((double)(255 - tint)) / 255);
 
                         return;
                     case RtfElementType.OrdinaryGroup:
