@@ -44,6 +44,7 @@ namespace C1.ElbeLio.Objects
 		{
 			_content = new RtfParagraphContent(this);
 			_tabIndents = new List<float>();
+			Init();
 		}
 
 		/// <summary>
