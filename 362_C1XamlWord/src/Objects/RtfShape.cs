@@ -1529,9 +1529,9 @@ namespace C1.ElbeLio.Objects
             }
             set
             {
-                // The NoneShape is updated only when it already holds segment info. The stored
+                // The NoneShape is updated whenever the current shape is one. The stored
                 // copy is always updated.
-                if (_shape is NoneShape && (_shape as NoneShape).SegmentInfo != null)
+                if (_shape is NoneShape)
                 {
                     (_shape as NoneShape).SegmentInfo = value;
                 }
@@ -1754,6 +1754,7 @@ namespace C1.ElbeLio.Objects
 
             writer.WriteName("shp");
             writer.WriteStartSpecificGroup();
+            writer.WriteName("shpinst");
 
 
 			{
@@ -2174,7 +2175,13 @@ namespace C1.ElbeLio.Objects
 
 					// The rectangle is set before the type. The type change copies the rectangle,
 					// so the geometry survives the replacement.
+#if WINDOWS_UWP
+					// A line drawn up or to the left gives right < left or bottom < top, which Rect
+					// refuses as a negative size; the two corners make the rectangle instead.
+					Rectangle = new Rect(new Point(left, top), new Point(right, bottom));
+#else
 					Rectangle = new Rect(left, top, right - left, bottom - top);
+#endif
 				}
 
                 if (value.Contains("fRelFlipH"))
