@@ -158,9 +158,9 @@ namespace C1.ElbeLio.Objects
             if (_borderStyle != other._borderStyle)
                 return false;
 
-            // Direction checks run only after all formatting matches. Since IsPunctuation never
-            // returns true, two runs are equal here only when neither text has two adjacent Hebrew
-            // or two adjacent Arabic characters.
+            // Direction checks run only after all formatting matches. When either text is
+            // right-to-left, both texts must be right-to-left and contain punctuation or
+            // whitespace for the runs to count as equal.
             bool left1 = IsRightToLeft(_text);
             bool left2 = IsPunctuation(_text);
             bool right1 = IsRightToLeft(other._text);
@@ -734,7 +734,7 @@ namespace C1.ElbeLio.Objects
             {
                 // These font names are written in symbol mode so their characters keep their byte
                 // codes instead of being escaped as Unicode.
-                var isSymbol = Font.Name.StartsWith("Symbol") || Font.Name.Equals("Wingdings") || Font.Name.Equals("Trebuchet MS");
+                var isSymbol = Font.Name.StartsWith("Symbol") || Font.Name.Equals("Wingdings");
                 writer.CharSet = Font.GdiCharSet;
                 writer.WriteText(text, true, isSymbol);
             }
@@ -1040,7 +1040,7 @@ namespace C1.ElbeLio.Objects
             switch (currentUnderline)
             {
                 case RtfUnderlineStyle.Single:
-                    writer.WriteStartElement("w", "sibgle", uri);
+                    writer.WriteStartElement("w", "single", uri);
                     writer.WriteEndElement();
                     break;
 
@@ -1297,11 +1297,10 @@ namespace C1.ElbeLio.Objects
         {
             for (var i = 0; i < text.Length; i++)
             {
-                // A character counts only if it is both punctuation and whitespace, which no
-                // character is, so the first character always returns false and an empty string
-                // also returns false; as written this method never returns true.
-                if (!char.IsPunctuation(text, i) || !char.IsWhiteSpace(text, i))
-                    return false;
+                // A character counts if it is punctuation or whitespace; an empty string returns
+                // false.
+                if (char.IsPunctuation(text, i) || char.IsWhiteSpace(text, i))
+                    return true;
             }
 
             return false;
