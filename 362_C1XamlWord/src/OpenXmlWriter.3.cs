@@ -83,7 +83,7 @@ namespace C1.ElbeLio
             writer.WriteEndElement();
 
             writer.WriteStartElement("pPrDefault", _nsMain);
-            writer.WriteStartElement("rPr", _nsMain);
+            writer.WriteStartElement("pPr", _nsMain);
 
             //Paragraph spacing
             writer.WriteStartElement("spacing", _nsMain);
@@ -273,7 +273,7 @@ namespace C1.ElbeLio
                 // keeps the defUIPriority of 99 from the parent.
                 if ((int)defStyleList[i, 2] >= 0)
                 {
-                    writer.WriteAttributeString("w", "defUIPriority", _nsMain, ((int)defStyleList[i, 2]).ToString());
+                    writer.WriteAttributeString("w", "uiPriority", _nsMain, ((int)defStyleList[i, 2]).ToString());
                 }
                 if (!(bool)defStyleList[i, 3])
                 {
@@ -490,10 +490,9 @@ namespace C1.ElbeLio
             writer.WriteEndElement();
 
             writer.WriteStartElement("characterSpacingControl", _nsMain);
-            // ShapesWord2007Compatible selects the attribute value here, and below it also selects
-            // which compatibility children are written.
-            writer.WriteAttributeString("w", "val", _nsMain,
-                _document.ShapesWord2007Compatible ? "dontCompress" : "doNotCompress");
+            // doNotCompress in either mode (ShapesWord2007Compatible selects only which
+            // compatibility children are written below).
+            writer.WriteAttributeString("w", "val", _nsMain, "doNotCompress");
             writer.WriteEndElement();
 
             writer.WriteStartElement("compat", _nsMain);
@@ -728,9 +727,6 @@ namespace C1.ElbeLio
 
                 writer.WriteEndElement();
             }
-
-            writer.WriteStartElement("allowPNG", _nsMain);
-            writer.WriteEndElement();
 
             writer.WriteEndElement();
             #endregion
