@@ -375,10 +375,7 @@ namespace C1.ElbeLio
                 writer.WriteAttributeString("w", "abstractNumId", _nsMain, template.NumId.ToString());
 
                 writer.WriteStartElement("multiLevelType", _nsMain);
-                if (template.LevelCount > 0 && template.LevelCount < 9)
-                    writer.WriteAttributeString("w", "levelCount", _nsMain, template.LevelCount.ToString());
-                else
-                    writer.WriteAttributeString("w", "val", _nsMain, listTable.IsHybrid ? "hybridMultilevel" : "multilevel");
+                writer.WriteAttributeString("w", "val", _nsMain, listTable.IsHybrid ? "hybridMultilevel" : "multilevel");
                 writer.WriteEndElement();
 
                 writer.WriteStartElement("tmpl", _nsMain);
