@@ -51,11 +51,12 @@ namespace C1.ElbeLio
             {
                 switch (segments[j])
                 {
-                    // moveTo reuses pathOrigin as its buffer, so the point read next becomes the
-                    // origin that close compares against.
+                    // moveTo gets a new buffer, which also becomes pathOrigin, the origin that
+                    // close compares against; arrays already stored for earlier figures (their
+                    // moveTo and close) are left as they are.
                     case 0x4000:
                         gdCommand = @"moveTo";
-                        cachedPoints = pathOrigin;
+                        cachedPoints = pathOrigin = new Point[1];
                         break;
                     case 0x6001:
                         gdCommand = @"close";
@@ -444,6 +445,13 @@ namespace C1.ElbeLio
             }
             else
             {
+                var isParagraphRequired = canvas.ParagraphOwner == null;
+                if (isParagraphRequired)
+                {
+                    writer.WriteStartElement("p", _nsMain);
+                    WriteParagraphProperties(writer, new RtfParagraph(canvas.Owner), null, true, false);
+                }
+                writer.WriteStartElement("r", _nsMain);
                 writer.WriteStartElement("pict", _nsMain);
 
                 var posHRelation = string.Empty;
@@ -587,6 +595,11 @@ namespace C1.ElbeLio
                 }
                 writer.WriteEndElement(); // End of group
                 writer.WriteEndElement(); // End of pict
+                writer.WriteEndElement(); // End of r
+                if (isParagraphRequired)
+                {
+                    writer.WriteEndElement(); // End of p
+                }
             }
         }
     }
