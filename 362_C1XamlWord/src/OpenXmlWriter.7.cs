@@ -774,8 +774,8 @@ namespace C1.ElbeLio
                         Point start = shape.DrawingShape.StartPoint;
                         Point end = shape.DrawingShape.EndPoint;
                         properites.Add("style", string.Format("position:{0}", "absolute"));
-                        properites.Add("from", string.Format("{0},{1}", start.X, start.Y));
-                        properites.Add("to", string.Format("{0},{1}", end.X, end.Y));
+                        properites.Add("from", string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1}", start.X, start.Y));
+                        properites.Add("to", string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1}", end.X, end.Y));
                         break;
                     case ShapeType.Rectangle:
                         tag = "rect";
