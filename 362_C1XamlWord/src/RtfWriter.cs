@@ -245,9 +245,9 @@ namespace C1.ElbeLio
                 {
                     _bw.Write('\\');
                     _bw.Write('\'');
-                    // Other control characters come out as two decimal digits after \', so a char
+                    // Other control characters come out as two hex digits after \', so a char
                     // of value 9 gives \'09 when replace is off.
-                    _bw.Write(((int)value2).ToString("D2").ToCharArray());
+                    _bw.Write(((int)value2).ToString("x2").ToCharArray());
                 }
                 else if (value2 == 151) // emdash
                 {
