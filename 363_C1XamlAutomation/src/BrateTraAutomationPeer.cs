@@ -271,10 +271,14 @@ namespace C1.Xaml.Automation
                 EnsureChildren();
                 if (_horizonalScrollBar != null)
                 {
-                    // Scales the value into 0 to 1 across the bar's range. For example, Minimum 0,
-                    // Maximum 200, Value 50 gives 0.25. When Maximum equals Minimum the division
-                    // is by zero, giving NaN or infinity.
-                    return (_horizonalScrollBar.Value - _horizonalScrollBar.Minimum)
+                    // Scales the value into 0 to 100 across the bar's range. For example, Minimum 0,
+                    // Maximum 200, Value 50 gives 25. When Maximum equals Minimum there is nothing
+                    // to scroll and NoScroll is returned.
+                    if (_horizonalScrollBar.Maximum == _horizonalScrollBar.Minimum)
+                    {
+                        return ScrollPatternIdentifiers.NoScroll;
+                    }
+                    return 100 * (_horizonalScrollBar.Value - _horizonalScrollBar.Minimum)
                         / (_horizonalScrollBar.Maximum - _horizonalScrollBar.Minimum);
                 }
                 return 0;
@@ -288,9 +292,9 @@ namespace C1.Xaml.Automation
                 EnsureChildren();
                 if (_horizonalScrollBar != null)
                 {
-                    // Viewport size as a fraction of the range. For example, ViewportSize 100 over
-                    // a range of 0 to 200 gives 0.5.
-                    return _horizonalScrollBar.ViewportSize / (_horizonalScrollBar.Maximum - _horizonalScrollBar.Minimum);
+                    // Viewport size as a percent of the range plus the viewport. For example,
+                    // ViewportSize 100 over a range of 0 to 200 gives about 33.3.
+                    return 100 * _horizonalScrollBar.ViewportSize / (_horizonalScrollBar.Maximum - _horizonalScrollBar.Minimum + _horizonalScrollBar.ViewportSize);
                 }
                 return 0;
             }
@@ -316,7 +320,11 @@ namespace C1.Xaml.Automation
                 EnsureChildren();
                 if (_verticalScrollBar != null)
                 {
-                    return (_verticalScrollBar.Value - _verticalScrollBar.Minimum)
+                    if (_verticalScrollBar.Maximum == _verticalScrollBar.Minimum)
+                    {
+                        return ScrollPatternIdentifiers.NoScroll;
+                    }
+                    return 100 * (_verticalScrollBar.Value - _verticalScrollBar.Minimum)
                         / (_verticalScrollBar.Maximum - _verticalScrollBar.Minimum);
                 }
                 return 0;
@@ -330,7 +338,7 @@ namespace C1.Xaml.Automation
                 EnsureChildren();
                 if (_verticalScrollBar != null)
                 {
-                    return _verticalScrollBar.ViewportSize / (_verticalScrollBar.Maximum - _verticalScrollBar.Minimum);
+                    return 100 * _verticalScrollBar.ViewportSize / (_verticalScrollBar.Maximum - _verticalScrollBar.Minimum + _verticalScrollBar.ViewportSize);
                 }
                 return 0;
             }
@@ -420,12 +428,16 @@ namespace C1.Xaml.Automation
             Point position = new Point();
             if (_horizonalScrollBar != null)
             {
-                position.X = horizontalPercent * 0.01 * _horizonalScrollBar.Maximum;
+                position.X = horizontalPercent == ScrollPatternIdentifiers.NoScroll
+                    ? ((Point)_owner.ScrollPosition).X
+                    : horizontalPercent * 0.01 * _horizonalScrollBar.Maximum;
             }
 
             if (_verticalScrollBar != null)
             {
-                position.Y = verticalPercent * 0.01 * _verticalScrollBar.Maximum;
+                position.Y = verticalPercent == ScrollPatternIdentifiers.NoScroll
+                    ? ((Point)_owner.ScrollPosition).Y
+                    : verticalPercent * 0.01 * _verticalScrollBar.Maximum;
             }
 
             _owner.ScrollPosition = position;
