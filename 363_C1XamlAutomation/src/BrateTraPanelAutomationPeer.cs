@@ -110,7 +110,7 @@ namespace C1.Xaml.Automation
             topRow = Math.Max(topRow, 0);
             leftColumn = Math.Max(leftColumn, 0);
 
-            EnsureRowPeers(topRow, bottomRow);
+            EnsureRowPeers(topRow, Math.Min(bottomRow, (int)Grid.Rows.Count - 1));
 
             for (var row = topRow; row <= bottomRow; row++)
             {
