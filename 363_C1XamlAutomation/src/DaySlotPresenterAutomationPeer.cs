@@ -229,15 +229,13 @@ namespace C1.Xaml.Automation
         }
 
         /// <summary>
-        /// This method always returns Windows.Foundation.Rect.Empty, because TextBlock does not support being scrolled into view.
-        /// This method is copied from TextBlockAutomationPeer.GetBoundingRectangleCore().
+        /// Gets the screen bounds of the DaySlotPresenter from the base peer.
         /// </summary>
-        /// <returns>An empty Windows.Foundation.Rect.</returns>
+        /// <returns>The bounding Windows.Foundation.Rect of the day.</returns>
         protected override Rect GetBoundingRectangleCore()
         {
-            // An empty rectangle is reported even though the cell is on screen, so clients cannot
-            // locate it by bounds.
-            return Rect.Empty;
+            // The base peer reports the on-screen bounds of the cell so clients can locate it.
+            return base.GetBoundingRectangleCore();
         }
 
         /// <summary>
