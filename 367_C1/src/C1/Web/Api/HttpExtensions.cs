@@ -68,7 +68,7 @@ namespace C1.Web.Api
 
                     double w = 0.0;
                     // An unparsable weight leaves the quality at 0, which ranks the entry last.
-                    double.TryParse(ws, out w);
+                    double.TryParse(ws, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out w);
                     return new LanguageWithQuality(name, w);
                 }
 
