@@ -65,6 +65,7 @@ namespace C1.Web.Api
                 try
                 {
                     origin.CopyTo(quantum);
+                    quantum.Position = 0;
                     return quantum;
                 }
                 catch (Exception)
@@ -223,8 +224,8 @@ namespace C1.Web.Api
         }
 
         /// <summary>
-        /// A single value becomes a one-element array. Elements are stored unconverted, and
-        /// SetValue throws when one is not assignable to elementType.
+        /// A single value becomes a one-element array. Elements not assignable to elementType are
+        /// converted, and one that cannot be converted stays at the default.
         /// </summary>
         static Array GetArray(object value, Type elementType)
         {
@@ -241,7 +242,9 @@ namespace C1.Web.Api
             var array = Array.CreateInstance(elementType, count);
             for (var i = 0; i < count; i++)
             {
-                array.SetValue(valueList[i], i);
+                object element = valueList[i];
+                if (element == null || elementType.IsInstanceOfType(element) || GetSerializedObj(element, elementType, out element))
+                    array.SetValue(element, i);
             }
             return array;
         }
