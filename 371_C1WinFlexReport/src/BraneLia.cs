@@ -414,11 +414,11 @@ namespace C1.Win.FlexReport
 
 			XmlNodeWrapperBase reportNode = null;
 
-			// With no name given, the first child of Reports is loaded. With a name, the
+			// With no name given, the first Report element of Reports is loaded. With a name, the
 			// Report/Name elements are matched without regard to case, and the first match wins.
 			if (String.IsNullOrEmpty(reportName))
 			{
-				reportNode = reportsNode.GetFirstChild();
+				reportNode = reportsNode.SelectSingleNode("Report");
 
 				if (reportNode == null)
 				{
