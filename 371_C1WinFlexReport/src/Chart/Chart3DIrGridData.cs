@@ -2,6 +2,7 @@ namespace C1.Win.FlexReport.Chart
 {
     using System;
     using System.ComponentModel;
+    using System.Globalization;
     using System.Drawing.Design;
     using System.Collections.Generic;
     using System.Linq;
@@ -43,7 +44,7 @@ namespace C1.Win.FlexReport.Chart
 
         /// <summary>
         /// A null array becomes an empty string. For example, {0, 2, 1.5} becomes "0,2,1.5" using
-        /// the current culture's number format.
+        /// the invariant culture's number format.
         /// </summary>
         private string GetDeltaArrayString(double[] deltaArray)
         {
@@ -51,7 +52,7 @@ namespace C1.Win.FlexReport.Chart
             {
                 return "";
             }
-            return String.Join(",", deltaArray);
+            return String.Join(",", deltaArray.Select(d => d.ToString(CultureInfo.InvariantCulture)));
         }
 
         private double[] CreateDeltaArray(string content)
@@ -69,7 +70,7 @@ namespace C1.Win.FlexReport.Chart
                 // If an entry fails to parse, TryParse sets the out value to zero, so the 0 or 1
                 // placed here is never kept. For example, "0,x,2" loads as {0, 0, 2}.
                 double value = i == 0 ? 0 : 1;
-                Double.TryParse(spList[i], out value);
+                Double.TryParse(spList[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
                 result[i] = value;
             }
             return result;
