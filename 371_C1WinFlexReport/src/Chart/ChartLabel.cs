@@ -139,7 +139,7 @@ namespace C1.Win.FlexReport.Chart
             {
                 if (_connected == value) return;
                 _connected = value;
-                OnPropertyChanged(c_Connected);
+                OnPropertyChanged("Connected");
             }
         }
 
@@ -157,7 +157,7 @@ namespace C1.Win.FlexReport.Chart
             {
                 if (_name == value) return;
                 _name = value;
-                OnPropertyChanged(c_Name);
+                OnPropertyChanged("Name");
             }
         }
 
