@@ -97,9 +97,14 @@ namespace C1.Win.FlexReport.FlexChart
 			_bubbleMinSize = src._bubbleMinSize;
 			_bubbleMaxSize = src._bubbleMaxSize;
 			_interpolateNulls = src._interpolateNulls;
-			// The cluster size is shared by reference, not copied, so changing its parts on one
-			// object changes the other as well.
-			_clusterSize = src._clusterSize;
+			// The cluster size is copied into a new instance, so changing its parts on one
+			// object does not change the other.
+			_clusterSize = src._clusterSize == null ? null :
+				new Chart.ElementSize()
+				{
+					SizeType = src._clusterSize.SizeType,
+					Value = src._clusterSize.Value
+				};
 		}
 
 		public override object CreateSame()
