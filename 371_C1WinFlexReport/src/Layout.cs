@@ -580,9 +580,9 @@ namespace C1.Win.FlexReport
 					throw new ArgumentException(DevStrings.InvalidColumnCount);
 				}
 				if (_columns == value) return;
-				// The column count is not used in the cached page size computation. Changing it
-				// does not clear the cache, even though Auto orientation reads it.
+				// Auto orientation reads the column count, so changing it clears the cached page size.
 				_columns = value;
+				OnPageLayoutChanged();
 				OnPropertyChanged();
 			}
 		}
