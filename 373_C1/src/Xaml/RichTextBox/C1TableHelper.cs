@@ -94,12 +94,12 @@ namespace C1.Xaml.RichTextBox
                 if (rowGroup.Key != null)
                 {
                     int colCount = 0;
-                    for (int r = startRow; r < row && r < _grid.Count; r++)
+                    for (int r = startRow; r < row && 2 * r + 1 < _grid.Count; r++)
                     {
                         // Row lists grow to index 2c+1 for a cell and 2c+2 for its right edge, so
                         // (Count - 1) / 2 recovers the column count; for example a count of 7
                         // gives 3 columns.
-                        colCount = Math.Max((_grid[r].Count - 1) / 2, colCount);
+                        colCount = Math.Max((_grid[2 * r + 1].Count - 1) / 2, colCount);
                     }
                     CollapseBorders(startRow, 0, row - startRow, colCount, rowGroup.Key);
                 }
