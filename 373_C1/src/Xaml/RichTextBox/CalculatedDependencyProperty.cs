@@ -24,7 +24,7 @@ namespace C1.Xaml.RichTextBox
 
             DependencyProperty p = DependencyProperty.Register(
                 name, typeof(Property), typeof(Owner),
-                new PropertyMetadata("", (s, e) =>
+                new PropertyMetadata(typeof(Property) == typeof(string) ? (object)"" : default(Property), (s, e) =>
                 {
                     // Writes made by Update itself are marked in _updating, so they don't call
                     // back onChanged.
