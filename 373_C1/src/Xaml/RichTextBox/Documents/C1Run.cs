@@ -157,7 +157,7 @@ namespace C1.Xaml.RichTextBox.Documents
                        p =>
                        {
                            // The split copies this run's style onto the new part. Keys the sibling
-                           // lacked are cleared, and its own keys that are missing are set again.
+                           // lacked are cleared, and its own keys that are missing or differ are set again.
                            var sp = p.Element.Split(oldEnd, true);
                            var elem = sp.Element.Children[sp.Offset];
                            foreach (var s in elem.Style.ToList())
@@ -169,7 +169,7 @@ namespace C1.Xaml.RichTextBox.Documents
                            }
                            foreach (var s in oldStyle)
                            {
-                               if (!elem.Style.ContainsKey(s.Key))
+                               if (!elem.Style.Any(e => Equals(e.Key, s.Key) && Equals(e.Value, s.Value)))
                                {
                                    elem.SetValue(s.Key, s.Value);
                                }
