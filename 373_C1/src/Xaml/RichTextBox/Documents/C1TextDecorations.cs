@@ -67,7 +67,7 @@ namespace C1.Xaml.RichTextBox.Documents
         /// </summary>
         public static C1TextDecorationCollection Baseline
         {
-            get { return _baseline; }
+            get { EnsureCreated(); return _baseline; }
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace C1.Xaml.RichTextBox.Documents
         /// </summary>
         public static C1TextDecorationCollection OverLine
         {
-            get { return _overLine; }
+            get { EnsureCreated(); return _overLine; }
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace C1.Xaml.RichTextBox.Documents
         /// </summary>
         public static C1TextDecorationCollection Strikethrough
         {
-            get { return _strikethrough; }
+            get { EnsureCreated(); return _strikethrough; }
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace C1.Xaml.RichTextBox.Documents
         /// </summary>
         public static C1TextDecorationCollection Underline
         {
-            get { return _underline; }
+            get { EnsureCreated(); return _underline; }
         }
 
         /// <summary>
@@ -99,14 +99,16 @@ namespace C1.Xaml.RichTextBox.Documents
         /// </summary>
         public static C1TextDecorationCollection ErrorUnderline
         {
-            get { return _errorUnderline; }
+            get { EnsureCreated(); return _errorUnderline; }
         }
 
         /// <summary>
-        /// Each preset is created once here, and the property getters return that stored instance.
+        /// Each preset is created once per thread here, and the property getters return that thread's stored instance.
         /// </summary>
-        static C1TextDecorations()
+        private static void EnsureCreated()
         {
+            if (_errorUnderline != null)
+                return;
             // Each preset carries a name string and one decoration at its location, with default
             // thickness and style.
             _underline = new C1TextDecorationCollection("Underline")
