@@ -28,7 +28,7 @@ namespace C1.Xaml.RichTextBox.Documents
     const string string_ = "(\"(" + stringchar + "|')*\"|'(" + stringchar + "|\")*')";
 
     //stringchar    {urlchar}|[ ]|\\{nl}
-    const string stringchar = @"([^\n\r\f\\""']|\\(\n|\r\n|\r|\f)|" + escape + ")*";
+    const string stringchar = @"([^\n\r\f\\""']|\\(\n|\r\n|\r|\f)|" + escape + ")";
     //urlchar       [#9#33#35-126{nonascii}]|{escape}
     const string urlchar = @"(" + escape + @"|[\x09\x21\x23-\x26\x27-\x7E]|" + nonascii + @")";
     //wc            [#x20#x9#xD#xA#xC]
@@ -171,6 +171,8 @@ namespace C1.Xaml.RichTextBox.Documents
         return list;
       }
       bool empty = true;
+      bool comment = false;
+      char quote = '\0';
       StringBuilder temp = null;
       for (int i = 0; i < css.Length; i++)
       {
@@ -180,7 +182,35 @@ namespace C1.Xaml.RichTextBox.Documents
           empty = false;
         }
         temp.Append(css[i]);
-        if (css[i]=='}')
+        if (comment)
+        {
+          if (css[i] == '*' && i + 1 < css.Length && css[i + 1] == '/')
+          {
+            temp.Append(css[++i]);
+            comment = false;
+          }
+        }
+        else if (quote != '\0')
+        {
+          if (css[i] == '\\' && i + 1 < css.Length)
+          {
+            temp.Append(css[++i]);
+          }
+          else if (css[i] == quote || css[i] == '\n')
+          {
+            quote = '\0';
+          }
+        }
+        else if (css[i] == '/' && i + 1 < css.Length && css[i + 1] == '*')
+        {
+          temp.Append(css[++i]);
+          comment = true;
+        }
+        else if (css[i] == '"' || css[i] == '\'')
+        {
+          quote = css[i];
+        }
+        else if (css[i]=='}')
         {
        
           list.Add(temp);
