@@ -902,7 +902,8 @@ namespace C1.Xaml.RichTextBox.Documents
                             element.ComputedStyle[CssProperty.FontSize] = "smaller";
 
                         double value;
-                        if (double.TryParse(size, NumberStyles.Number, CultureInfo.InvariantCulture, out value))
+                        if (!size.StartsWith("+", StringComparison.Ordinal) && !size.StartsWith("-", StringComparison.Ordinal)
+                            && double.TryParse(size, NumberStyles.Number, CultureInfo.InvariantCulture, out value))
                         {
                             // Clamped to the HTML size range, so "9" is treated as 7, which is
                             // 48px, and "0" as 1, which is 10px.
