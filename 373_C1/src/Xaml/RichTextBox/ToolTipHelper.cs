@@ -18,7 +18,8 @@ namespace C1.Xaml.RichTextBox
         private const int _betweenShowDelay = 100;
         private const int _initialShowDelay = 400;
         private const int _showDuration = 5000;
-        private static VirtualKey[] _specialKeys;
+        private static VirtualKey[] _specialKeys = new VirtualKey[0];
+        private static bool _createdToolTip;
         private static DispatcherTimer _openTimer;
         private static DispatcherTimer _closeTimer;
         private static ToolTip _currentToolTip;
@@ -130,6 +131,7 @@ namespace C1.Xaml.RichTextBox
             // _owner is cleared when the pointer leaves, which cancels an open that fires late.
             if (_owner == null) return;
             
+            _createdToolTip = !(content is ToolTip);
             _currentToolTip = content as ToolTip ?? new ToolTip { Content = content };
             _currentToolTip.Placement = PlacementMode.Mouse;
             _currentToolTip.PlacementTarget = _target;
@@ -154,7 +156,7 @@ namespace C1.Xaml.RichTextBox
         {
             _closeTimer.Stop();
             _currentToolTip.IsOpen = false;
-            if (_currentToolTip.Content != null)
+            if (_createdToolTip && _currentToolTip.Content != null)
             {
                 // Clearing Content releases the hosted element so the same content can be parented
                 // by a later tooltip.
