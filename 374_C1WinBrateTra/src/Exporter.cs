@@ -1414,8 +1414,9 @@ namespace C1.Win.BrateTra
 			{
 				 object val = _grid.GetData(row, col);
 				 // A row counts as empty unless it has non-empty string data, an image or a check
-				 // box. Non-string values such as numbers don't stop a row from counting as empty.
+				 // box. Non-string values such as numbers also stop a row from counting as empty.
 				 if (val is string && ((string)val).Length != 0) return false;
+				 if (val != null && !(val is string) && !(val is DBNull)) return false;
 				 if (_grid.GetCellImage(row, col) != null) return false;
 				 if (_grid.IsCellCheckBox(row, col)) return false;
 			}
