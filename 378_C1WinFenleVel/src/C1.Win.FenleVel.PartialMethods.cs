@@ -210,7 +210,7 @@ namespace C1.Win.FenleVel
             C1.Win.Interop.Point seg;
             this.RecalcMousePosition(p.X, p.Y, out seg);
 
-            HitTestInfo hti = _rplPage.HitTest(_tmContext, seg);
+            HitTestInfo hti = _rplPage.HitTest(_tmContext, this.PointToUnits(seg));
 
             if (hti.IsInsideText)
             {
