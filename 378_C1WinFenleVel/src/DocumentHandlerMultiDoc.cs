@@ -111,6 +111,11 @@ namespace C1.Win.FenleVel
                     _doc.LongOperation -= new LongOperationEventHandler(DocLongOperation);
                 _doc = null;
             }
+            if (_paneBusySection != null)
+            {
+                _paneBusySection.Dispose();
+                _paneBusySection = null;
+            }
             base.Disposing();
         }
 
