@@ -173,6 +173,8 @@ namespace C1.Win.FenleVel
         {
             foreach (Image img in _doc)
             {
+                if (img == null)
+                    continue;
                 MemoryStream memoryStream = GraphicsUtils.SaveImageToStream(img, img.RawFormat);
                 if (memoryStream != null)
                 {
@@ -211,12 +213,10 @@ namespace C1.Win.FenleVel
                 }
                 else
                 {
-                    // The image is created while the memory stream is open and the stream is
-                    // disposed afterwards.
-                    using (MemoryStream memStream = new MemoryStream(data))
-                    {
-                        image = Image.FromStream(memStream);
-                    }
+                    // The image is created from a memory stream that stays open for the image's
+                    // lifetime.
+                    MemoryStream memStream = new MemoryStream(data);
+                    image = Image.FromStream(memStream);
                 }
                 if (image != null)
                     res.Add(image);
