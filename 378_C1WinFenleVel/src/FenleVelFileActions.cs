@@ -353,7 +353,9 @@ namespace C1.Win.FenleVel
                         status = task.Status;
                     }
                     while (status != TaskStatus.Canceled && status != TaskStatus.Faulted && status != TaskStatus.RanToCompletion);
-                    return true;
+                    if (status == TaskStatus.Faulted)
+                        throw task.Exception.GetBaseException();
+                    return status == TaskStatus.RanToCompletion;
                 }
                 catch (Exception ex)
                 {
@@ -456,7 +458,7 @@ namespace C1.Win.FenleVel
             // if export provider is null try and find it basing on file extension
             if (exportProvider == null && !string.IsNullOrEmpty(fileName))
             {
-                string ext = Path.GetExtension(fileName).ToLower();
+                string ext = Path.GetExtension(fileName).ToLower().TrimStart('.');
                 foreach (ExportProvider prov in providers)
                 {
                     if (prov.DefaultExtension.ToLower() == ext)
