@@ -634,7 +634,7 @@ namespace C1.Win.FenleVel
 				}
 			}
 			else
-				_scroll(dx * ZoomFactor, dy * ZoomFactor, allowRowChange);
+				_scroll(dx / ZoomFactor, dy / ZoomFactor, allowRowChange);
 		}
 
 		/// <summary>
