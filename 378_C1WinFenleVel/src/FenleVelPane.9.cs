@@ -273,7 +273,7 @@ namespace C1.Win.FenleVel
 						try
 						{
 							_ssrsSource.ValidateParameters();
-							_parametersSet = false;
+							_parametersSet = true;
 						}
 						catch (Exception e)
 						{
@@ -1089,7 +1089,8 @@ namespace C1.Win.FenleVel
 					return null;
 
 				List<C1FragmentHighlight> list = new List<C1FragmentHighlight>();
-				Owner._textSearchManager.GetFragmentHighligh(list, fragment, Owner._findMatchHighlight, Owner._activeFindMatchHighlight);
+				if (Owner._textSearchManager != null)
+					Owner._textSearchManager.GetFragmentHighligh(list, fragment, Owner._findMatchHighlight, Owner._activeFindMatchHighlight);
 
 				if (Owner._selectedRange != null)
 				{
