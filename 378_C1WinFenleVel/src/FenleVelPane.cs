@@ -445,15 +445,15 @@ namespace C1.Win.FenleVel
                 _contextMenuItems[CtxtMenuItemIds.Find].Enabled = (ToolsIntegrator != null && ToolsIntegrator.PreviewTextSearchPanel != null);
 
             _contextMenuItems[CtxtMenuItemIds.Print].Enabled = Document != null;
-            // Under SSRS the current factor is rounded to a whole number, while the limit keeps
-            // two decimals. For example, 9.6 rounds to 10, which is not less than 10.0, so Zoom In
-            // is disabled.
+            // Under SSRS the Zoom In check rounds the current factor to a whole number, while the
+            // limit keeps two decimals. For example, 9.6 rounds to 10, which is not less than 10.0,
+            // so Zoom In is disabled. The Zoom Out check keeps two decimals on both sides.
             if (SsrsLayout)
                 _contextMenuItems[CtxtMenuItemIds.ZoomIn].Enabled = SsrsOpened && (Math.Round(RplMode ? RplZoomFactor : ZoomFactor) < Math.Round(MaxZoomFactor, 2));
             else
                 _contextMenuItems[CtxtMenuItemIds.ZoomIn].Enabled = ZoomFactor < MaxZoomFactor;
             if (SsrsLayout)
-                _contextMenuItems[CtxtMenuItemIds.ZoomOut].Enabled = SsrsOpened && (Math.Round(RplMode ? RplZoomFactor : ZoomFactor) > Math.Round(MinZoomFactor, 2));
+                _contextMenuItems[CtxtMenuItemIds.ZoomOut].Enabled = SsrsOpened && (Math.Round(RplMode ? RplZoomFactor : ZoomFactor, 2) > Math.Round(MinZoomFactor, 2));
             else
                 _contextMenuItems[CtxtMenuItemIds.ZoomOut].Enabled = ZoomFactor > MinZoomFactor;
 
