@@ -446,11 +446,13 @@ namespace C1.Win.FenleVel
 					}
 				}
 			}
+			Margins savedMargins = null;
 			if (IsCurrentLocaleMetric())
 			{
 				// PageSetupDialog doesn't recognize system locale is metric and always expects input values in imperial system
 				// so need to convert values to tenths of a millimeter.
 				Margins m = dialog.PageSettings.Margins;
+				savedMargins = (Margins)m.Clone();
 				// Changes the dialog's own Margins in place. Example: 100 hundredths of an inch (1
 				// in) becomes 254 tenths of a millimetre.
 				m.Left = (int)Math.Round(m.Left / 100f * 25.4 * 10);
@@ -458,7 +460,12 @@ namespace C1.Win.FenleVel
 				m.Right = (int)Math.Round(m.Right / 100f * 25.4 * 10);
 				m.Bottom = (int)Math.Round(m.Bottom / 100f * 25.4 * 10);
 			}
-			return dialog.ShowDialog(ownerForm);
+			DialogResult result = dialog.ShowDialog(ownerForm);
+			if (savedMargins != null && result != DialogResult.OK)
+			{
+				dialog.PageSettings.Margins = savedMargins;
+			}
+			return result;
 		}
 
 		#endregion
