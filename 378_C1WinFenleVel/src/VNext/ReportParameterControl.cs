@@ -107,7 +107,10 @@ namespace C1.Win.FenleVel.VNext
                 m_Tooltip.SetToolTip(m_pbCheckValueResult, result);
             }
             // Form is null unless the control sits on a ReportParametersForm.
-            this.Form.UpdateParameters();
+            if (this.Form != null)
+            {
+                this.Form.UpdateParameters();
+            }
             this.EndUpdate();
         }
 
@@ -211,6 +214,7 @@ namespace C1.Win.FenleVel.VNext
                     DisableContent();
                     return;
                 }
+                EnableContent();
             }
             InternalCopyValueToControl();
         }
