@@ -179,9 +179,9 @@ namespace C1.Xaml.Automation
         {
             get
             {
-                // Multiple selection is reported only for the selection mode whose name is exactly
-                // "Cell". The mode is compared by its enum name.
-                return _owner.SelectionMode.ToString() == "Cell";
+                // Multiple selection is reported for every selection mode except the one whose name
+                // is exactly "Cell". The mode is compared by its enum name.
+                return _owner.SelectionMode.ToString() != "Cell";
                 // True if more than one child element can be selected at the same time; otherwise, false.
             }
         }
@@ -330,8 +330,8 @@ namespace C1.Xaml.Automation
                 if (_horizonalScrollBar != null)
                 {
                     // Maps Value into the Minimum to Maximum range. With Minimum 0, Maximum 400
-                    // and Value 100, the result is 0.25.
-                    return (_horizonalScrollBar.Value - _horizonalScrollBar.Minimum) / (_horizonalScrollBar.Maximum - _horizonalScrollBar.Minimum);
+                    // and Value 100, the result is 25.
+                    return 100 * (_horizonalScrollBar.Value - _horizonalScrollBar.Minimum) / (_horizonalScrollBar.Maximum - _horizonalScrollBar.Minimum);
                 }
                 return 0;
                 // The horizontal scroll position.
@@ -379,7 +379,7 @@ namespace C1.Xaml.Automation
                 if (_verticalScrollBar != null)
                 {
                     // Same mapping as the horizontal percent, using the vertical scroll bar.
-                    return (_verticalScrollBar.Value - _verticalScrollBar.Minimum) / (_verticalScrollBar.Maximum - _verticalScrollBar.Minimum);
+                    return 100 * (_verticalScrollBar.Value - _verticalScrollBar.Minimum) / (_verticalScrollBar.Maximum - _verticalScrollBar.Minimum);
                 }
                 return 0;
                 // The vertical scroll position.
@@ -480,23 +480,23 @@ namespace C1.Xaml.Automation
                 throw new ElementNotEnabledException();
             }
 
-            // Starts at (0, 0). An axis whose scroll bar has not been found is written as 0 rather
-            // than keeping its current offset.
-            Point scrollPosition = new Point();
+            // Starts at the current offset. An axis whose scroll bar has not been found, or whose
+            // percent is NoScroll, keeps its current offset.
+            Point scrollPosition = _owner.ScrollPosition;
 
             // The grid's scroll offsets are inverted.
-            if (_horizonalScrollBar != null)
+            if (_horizonalScrollBar != null && horizontalPercent != ScrollPatternIdentifiers.NoScroll)
             {
                 // Percent is negated to match the grid's inverted offsets and is scaled by Maximum
-                // alone. With a Maximum of 400, a horizontalPercent of 0.5 gives an X of -200.
-                scrollPosition.X = -horizontalPercent * _horizonalScrollBar.Maximum;
+                // alone. With a Maximum of 400, a horizontalPercent of 50 gives an X of -200.
+                scrollPosition.X = -horizontalPercent / 100 * _horizonalScrollBar.Maximum;
 
             }
 
             // The grid's scroll offsets are inverted.
-            if (_verticalScrollBar != null)
+            if (_verticalScrollBar != null && verticalPercent != ScrollPatternIdentifiers.NoScroll)
             {
-                scrollPosition.Y = -verticalPercent * _verticalScrollBar.Maximum;
+                scrollPosition.Y = -verticalPercent / 100 * _verticalScrollBar.Maximum;
             }
 
             // Always assigned, even when the position is unchanged, unlike in Scroll.
