@@ -59,6 +59,11 @@ namespace C1.Xaml.Automation
 
         protected override object GetPatternCore(PatternInterface patternInterface)
         {
+            return base.GetPatternCore(patternInterface);
+        }
+
+        protected override IList<AutomationPeer> GetChildrenCore()
+        {
             var children = base.GetChildrenCore();
 
             // Zone peers are built on first use and then reused, so the same four instances are
