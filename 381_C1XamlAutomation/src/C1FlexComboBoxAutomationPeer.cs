@@ -100,9 +100,9 @@ namespace C1.Xaml.Automation
         }
         private SelectorItemAutomationPeer GetPeerForSelectedItem(int index)
         {
-            var list = base.GetChildrenCore();
+            var list = GetChildrenCore();
             // An index at or past the child count yields null.
-            if (index < list.Count)
+            if (list != null && index < list.Count)
                 return list[index] as SelectorItemAutomationPeer;
             else
                 return null;
