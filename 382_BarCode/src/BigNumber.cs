@@ -272,20 +272,20 @@ internal class BigNumber
         }
 
         // remove high order 0's
-        for(i2 = imax - 1; (i2 >= 0) && (ret.limbs[i2] == 0); i2--)
+        for(i2 = imax - 1; (i2 > 0) && (ret.limbs[i2] == 0); i2--)
         {
             imax--;
         }
 
         // Leading zero limbs are trimmed so that Compare, which tests limb count first, sees
-        // canonical numbers. A zero product ends with no limbs.
+        // canonical numbers. A zero product keeps one zero limb.
         if(ret.limbs.Count != imax)
         {
             // remove the unused portions
             ret.limbs.RemoveRange(imax, ret.limbs.Count - imax);
         }
         // neg * neg is pos, neg * pos is neg, pos * pos is pos
-        ret.isNegative = (num1.isNegative != num2.isNegative);
+        ret.isNegative = (num1.isNegative != num2.isNegative) && !(imax == 1 && ret.limbs[0] == 0);
         return ret;
     }
     // divides an integer by a bignum
@@ -665,7 +665,7 @@ internal class BigNumber
         }
 
         // remove high order 0's, count size
-        for(i = i1 - 1; (i >= 0) && (bigint.limbs[i] == 0); i--)
+        for(i = i1 - 1; (i > 0) && (bigint.limbs[i] == 0); i--)
         {
             i1--;
         }
@@ -746,8 +746,10 @@ internal class BigNumber
             bigint_rem = BigNumber.AddMagnitudes(bigint_rem, val);
         }
         BigNumber bigint = do_divide ? bigint_rem : bigint_num1;
-        // Both the quotient and the remainder take the XOR of the input signs.
-        bigint.isNegative = (num1.isNegative != num2.isNegative);
+        // The quotient takes the XOR of the input signs and the remainder takes the dividend's
+        // sign; a zero result is never negative.
+        bigint.isNegative = (do_divide ? (num1.isNegative != num2.isNegative) : num1.isNegative)
+            && BigNumber.Compare(bigint, new BigNumber(0L), false) != 0;
         return bigint; // done
     }
 } // class BigNumber
