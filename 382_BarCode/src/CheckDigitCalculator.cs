@@ -10,12 +10,12 @@ internal struct CheckDigitCalculator
     // this version assumes you fixed the length
     public static char ComputeCheckDigit(string buffer)
     {
-        // Leading zeros are removed first, so weighting begins at the first significant digit: its
-        // first digit gets weight 3, the next 1, and so on. For "036" the sum is 3*3 + 6 = 15 and
-        // the result is '5'.
+        // Leading zeros are removed first, but weighting still follows each digit's position,
+        // counted from the right as GS1 does: the last digit gets weight 3, the one before it 1,
+        // and so on. For "036" the sum is 3*1 + 6*3 = 21 and the result is '9'.
         buffer = buffer.TrimStart(new char[] { '0' });
         // digits are either added,or addBy3 depending on its position
-        bool add = true; // instead of checking odd or even, this is better
+        bool add = buffer.Length % 2 == 1; // instead of checking odd or even, this is better
         int total = 0;
         foreach (char ch in buffer)
         {
