@@ -139,7 +139,7 @@ internal class MicroPdf417Barcode : BarCodeBase
     {
         // Each row is drawn as a band two module widths tall, matching the height reported by
         // GetSymbolSize.
-        var squareSize = m_f(this.m * 2d);
+        var squareSize = m_f(this.k * 2d);
         double left = 0;
         double top = 0;
 
@@ -158,7 +158,7 @@ internal class MicroPdf417Barcode : BarCodeBase
                 x += m_f(this.m);
             }
 
-            top += m_f(squareSize);
+            top += squareSize;
         }
     }
 
