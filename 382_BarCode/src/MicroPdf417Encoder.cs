@@ -177,7 +177,7 @@ internal class MicroPdf417Encoder : MicroPdf417Encoder2
             }
 
             // lot number data AIs
-            if (lotNumber != string.Empty) {
+            if (lotNumber != string.Empty && noDate == string.Empty) {
                 position += 2;
             }
             else if (!string.IsNullOrEmpty(productDate) || !string.IsNullOrEmpty(expireDate)) {
