@@ -187,7 +187,7 @@ internal class Pdf417Barcode : RowBarCodeBase
             {
                 // The two guard bars come before the data; isEvenbit alternates bar and space, so
                 // the entries in m_byBarCodes are read as alternating widths.
-                m_nDrawRectangleStroke(context, colLinesColor, firstX + cIquz + offsIquzWhite, stB, firstX + cIquz + m_nDDistanceToBarHeight(denominatorIquz), stB + m_db_HEIGHT + offsIquzWhite);
+                m_nDrawRectangleStroke(context, colLinesColor, firstX + cIquz, stB + offsIquzWhite, firstX + cIquz + m_nDDistanceToBarHeight(denominatorIquz), stB + m_db_HEIGHT + offsIquzWhite);
             }
             isEvenbit = !isEvenbit;
             cIquz += denominatorIquz;
