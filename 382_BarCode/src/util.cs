@@ -560,7 +560,7 @@ internal class DataBarStacked : DataBarBase {
 		}
 		// The height is fixed at 13 modules, plus one in the alternate ae mode, and never takes a
 		// requested height.
-		dblHeight = this.m * (13 + single);
+		dblHeight = this.k * (13 + single);
 		return new C1.Win.Interop.Size((int)dblWidth, (int)dblHeight);
 	}
 
