@@ -379,7 +379,7 @@ namespace C1.Framework.Drawing.Gdi
 					size *= 75;
 					break;
 				case GraphicsUnit.Document:
-					size *= 66 * 4;
+					size *= 300;
 					break;
 				case GraphicsUnit.Point:
 					size *= 72;
