@@ -610,9 +610,9 @@ namespace C1.Win.GaldaZo
 			GoToFirstField(false);
 			do
 			{
-				// This throws if the format has no selectable field, because GoToFirstField then
-				// leaves _item null.
-				if (_item.GetType() == type)
+				// If the format has no selectable field, GoToFirstField leaves _item null and
+				// nothing is found.
+				if (_item != null && _item.GetType() == type)
 				{
 					found = true;
 					break;
@@ -3782,10 +3782,10 @@ namespace C1.Win.GaldaZo
 
 			internal override void Inc()
 			{
-				// With WrapDateTimeFields off, the hour magnitude cycles from 0 to 23 and the sign
-				// is kept. In wrap mode the signed offset moves towards east: western offsets
+				// In wrap mode, the hour magnitude cycles from 0 to 23 and the sign is kept. With
+				// WrapDateTimeFields off the signed offset moves towards east: western offsets
 				// shrink towards zero and cross to positive.
-				if (!DTI.WrapDateTimeFields)
+				if (DTI.WrapDateTimeFields)
 				{
 					if (_zoneHours < 23)
 					{
