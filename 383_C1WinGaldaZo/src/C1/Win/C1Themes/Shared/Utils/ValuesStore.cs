@@ -13,6 +13,7 @@ namespace C1.Win.C1Themes.Shared.Utils
         private StringBuilder _sb;
         private string _value;
         private int _pos = -1;
+        private bool _hasEntries;
 
         public ValuesStore()
         {
@@ -31,12 +32,13 @@ namespace C1.Win.C1Themes.Shared.Utils
 
         public void Add(string s)
         {
-            // No separator before the first entry. Because of this, adding an empty or null first
-            // entry leaves the buffer empty, so that entry is lost.
-            if (_sb.Length > 0)
+            // No separator before the first entry. Every later entry gets one, even when the
+            // earlier entries were empty, so an empty or null first entry keeps its place.
+            if (_sb.Length > 0 || _hasEntries)
             {
                 _sb.Append("\r");
             }
+            _hasEntries = true;
             if (s != null)
             {
                 _sb.Append(s);
