@@ -1680,9 +1680,8 @@ namespace C1.Win.GaldaZo
                     List<string> list = new List<string>();
                     for (int i = 0; i < Items.Count; i++)
                     {
-                        // GetText must not return null for any item. A null display value throws
-                        // here.
-                        list.Add(GetText(Items.GetBoundItem(i)).ToString());
+                        // A null display value is added as an empty string.
+                        list.Add(System.Convert.ToString(GetText(Items.GetBoundItem(i))));
                     }
 
                     AutoCompleteListItems.AddRange(list.ToArray());
@@ -2472,12 +2471,11 @@ namespace C1.Win.GaldaZo
 
         protected override void Dispose(bool disposing)
         {
-            base.Dispose(disposing);
-
             if(disposing)
             {
-                // IsDisposed is checked after base.Dispose. Unlike ListChanged, the
-                // PositionChanged handler is not detached here.
+                // IsDisposed is checked before base.Dispose. Both binding source handlers
+                // are detached here. The drop-down form stays set (the combo refuses a null
+                // DropDownForm); base.Dispose disposes it.
                 if(!IsDisposed)
                 {
                     _comboBoxSearchItemHelper.Dispose();
@@ -2487,15 +2485,17 @@ namespace C1.Win.GaldaZo
                         DropDownForm.KeyPress -= DropDownForm_KeyPress;
                         DropDownForm.KeyDown -= DropDownForm_KeyDown;
                         DropDownForm.TooltipShowing -= DropDownForm_TooltipShowing;
-                        DropDownForm = null;
                     }
 
                     if (_bindingSource != null)
                     {
                         _bindingSource.ListChanged -= _bindingSource_ListChanged;
+                        _bindingSource.PositionChanged -= _bindingSource_PositionChanged;
                     }
                 }
             }
+
+            base.Dispose(disposing);
         }
 
         protected override string DefaultDropDownFormClassName
