@@ -524,6 +524,7 @@ namespace C1.Win.GaldaZo
                     }
                 }
             }
+            int groupItemCount = this.Items.Count;
             for (int i = 0; i < C1FontInfoCollection.InstalledFonts.Count; ++i)
             {
                 C1FontInfo fi = C1FontInfoCollection.InstalledFonts[i];
@@ -536,9 +537,9 @@ namespace C1.Win.GaldaZo
                 {
                     Item item = new Item();
                     item.Info = fi;
-                    // The "all fonts" caption is added only when the first installed font passes
-                    // the filter and group items precede it.
-                    if ((i == 0) && (this.Items.Count > 0))
+                    // The "all fonts" caption is added to the first installed font that passes
+                    // the filter when group items precede it.
+                    if ((this.Items.Count == groupItemCount) && (groupItemCount > 0))
                         item.Caption = C1.Win.GaldaZo.Localization.Strings.FontPickerUIStrings.AllFonts;
                     this.Items.Add(item);
                 }
