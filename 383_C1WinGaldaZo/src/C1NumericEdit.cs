@@ -525,6 +525,7 @@ namespace C1.Win.GaldaZo
 			if (Focused)
 			{
 				OnUpDownButtonClick(e);
+				return;
 			}
 
 			// A handler that sets Done stops the spin here, before Value is touched.
@@ -555,6 +556,7 @@ namespace C1.Win.GaldaZo
 			if (Focused)
 			{
 				OnUpDownButtonClick(e);
+				return;
 			}
 
 			if (e.Done)
@@ -585,6 +587,7 @@ namespace C1.Win.GaldaZo
 			if (Focused)
 			{
 				OnUpDownButtonClick(e);
+				return;
 			}
 
 			if (e.Done)
@@ -613,6 +616,7 @@ namespace C1.Win.GaldaZo
 			if (Focused)
 			{
 				OnUpDownButtonClick(e);
+				return;
 			}
 
 			if (e.Done)
