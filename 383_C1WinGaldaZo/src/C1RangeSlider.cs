@@ -249,8 +249,8 @@ namespace C1.Win.GaldaZo
 
 				// The values are re-clamped through their setters so change events fire when the
 				// new bound moves them.
-				LowerValue = Math.Max(_minimum, _lowerValue);
 				UpperValue = Math.Max(_minimum, _upperValue);
+				LowerValue = Math.Max(_minimum, _lowerValue);
 
 				if (oldMin != _minimum)
 					Invalidate();
@@ -277,11 +277,11 @@ namespace C1.Win.GaldaZo
 				double oldMax = _maximum;
 
 				// Maximum cannot drop below Minimum. If it would equal Minimum, it is reset to
-				// 100.
+				// 100, or keeps its old value when 100 is not above Minimum.
 				_maximum = Math.Max(value, _minimum);
 
 				if (_minimum == _maximum)
-					_maximum = 100.0;
+					_maximum = (_minimum < 100.0) ? 100.0 : oldMax;
 
 				LowerValue = Math.Min(_maximum, _lowerValue);
 				UpperValue = Math.Min(_maximum, _upperValue);
