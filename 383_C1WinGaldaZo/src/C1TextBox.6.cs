@@ -105,6 +105,7 @@ namespace C1.Win.GaldaZo
 					VisualStyle = vs;
 
 					this.Padding = new Padding();
+					_changingTheme = false;
 				}
 
 				OnThemeChanged(theme, themeDescriptor, vs);
