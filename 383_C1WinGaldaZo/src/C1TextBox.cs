@@ -1178,9 +1178,10 @@ namespace C1.Win.GaldaZo
 			try
 			{
 				String text = Text;
-				// The same text was parsed successfully before, so the cached value is returned
-				// without running parsing and validation again.
-				if (_lastParsedText != null && text != null && _lastParsedText == text)
+				// Under FireOnAnyChange the stored value holds the last successful parse, so the same
+				// text returns it without parsing and validating again.
+				if (_valueChangedBehavior == ValueChangedBehaviorEnum.FireOnAnyChange
+					&& _lastParsedText != null && text != null && _lastParsedText == text)
 				{
 					value = _value;
 					return true;
