@@ -263,7 +263,7 @@ namespace C1.Win.GaldaZo
 				// A char is kept only when the filter leaves Handled false.
 				if (!e.Handled)
 				{
-					arrChars[length++] = c;
+					arrChars[length++] = e.KeyChar;
 				}
 			}
 
