@@ -125,9 +125,9 @@ namespace C1.Win.GaldaZo
         /// <param name="size">The size of the element.</param>
         protected void HeightToContent(Graphics g, bool updateChildren, Size size)
         {
-            // The starting width is the current Width, so the content width stays fixed and only
-            // the height is derived from the children.
-            Size childSize = new Size(Width, 0);
+            // The starting width is the passed content width, so the content width stays fixed and
+            // only the height is derived from the children.
+            Size childSize = new Size(size.Width, 0);
 
             if (Children != null)
             {
@@ -152,7 +152,6 @@ namespace C1.Win.GaldaZo
 
                     // Subtracting the content offset turns the lowest child Bottom into a
                     // content-relative size. Example: Bottom 120, content Y 4 gives height 116.
-                    childSize.Width -= bounds.X;
                     childSize.Height -= bounds.Y;
                 }
                 if (childSize.Height != ContentBounds.Height)
