@@ -209,9 +209,9 @@ namespace C1.Win.GaldaZo
 		protected virtual void ResetFont()
 		{
 			this._font = null;
-			// The cached hot item style is not rebuilt here, so it can still carry the old font
-			// until another hot item property changes or Reset clears it.
+			// Both cached item styles embed the font, so both are rebuilt.
 			this.UpdateDefaultItemStyle();
+			this.UpdateHotItemStyle();
 		}
 
 		#endregion
