@@ -1174,9 +1174,9 @@ namespace C1.Win.GaldaZo
                 {
                     _selectedDate = _date;
 
-                    // The second argument marks the date as null when its year in the active
-                    // calendar is below 2. The NoDate sentinel is one such value.
-                    OnDateValueChanged(new NullableDateTimeEventArgs(_date, DateTimeCultureHelper.GetYear(_date, Calendar) < 2));
+                    // The second argument marks the date as null when it is the NoDate sentinel
+                    // or its year in the active calendar is below 2.
+                    OnDateValueChanged(new NullableDateTimeEventArgs(_date, _date == NoDate || DateTimeCultureHelper.GetYear(_date, Calendar) < 2));
                     // update calendars
                     _updateCalendars(_selectedDate, true, CurrentMonthDisplayOffset);
                 }
