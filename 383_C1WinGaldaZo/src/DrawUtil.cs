@@ -206,7 +206,7 @@ namespace C1.Win.GaldaZo
 				case System.Windows.Forms.BorderStyle.FixedSingle:
 					return SystemInformation.BorderSize;
 				case System.Windows.Forms.BorderStyle.Fixed3D:
-					return SystemInformation.BorderSize;
+					return SystemInformation.Border3DSize;
 				default:
 					return Size.Empty;
 			}
