@@ -214,7 +214,7 @@ namespace C1.Win.GaldaZo {
 				// Decide by the root window of the clicked window, so clicks inside nested child
 				// controls are judged by their top-level form.
 				IntPtr mWindow = Win32.GetAncestor(m.HWnd, GA_ROOT);
-				int exStyle = Win32.GetWindowLong(m.HWnd, GWL_EXSTYLE);
+				int exStyle = Win32.GetWindowLong(mWindow, GWL_EXSTYLE);
 				int topmostToolWindow = (int)WindowFormExStyles.WS_EX_TOPMOST | (int)WindowFormExStyles.WS_EX_TOOLWINDOW;
 				// Topmost tool windows, such as other popups, do not close this form. The
 				// exception is the parent dropdown form (or a parent whose handle is gone), which
