@@ -85,7 +85,7 @@ namespace C1.Win.GaldaZo.GrapeCity.Framework.Input
 			// message's HWnd.
 			if (m.HWnd == ((IWin32Window)this).Handle)
 			{
-				foreach (IMessageProcessor pr in this._processors)
+				foreach (IMessageProcessor pr in this._processors.ToArray())
 				{
 					// The first processor returning true consumes the message; later processors
 					// and normal dispatch are skipped.
