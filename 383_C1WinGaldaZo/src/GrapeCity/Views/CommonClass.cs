@@ -125,9 +125,9 @@ namespace C1.Win.GaldaZo.GrapeCity.Views
                 int startMinLength = _changedPosition == -1 ? endMinLength : Math.Min(_changedPosition, endMinLength);
                 for (int i = 0; i < startMinLength; i++)
                 {
-                    // Counts every matching character up to the bound rather than stopping at the
-                    // first mismatch, so a mismatch inside the prefix does not cut it short.
+                    // Counts matching characters up to the bound and stops at the first mismatch.
                     if (oldText[i] == curText[i]) startLength++;
+                    else break;
                 }
                 int endLength = 0;
                 // The suffix bound is the text left after each selection end, kept within the text
@@ -137,6 +137,7 @@ namespace C1.Win.GaldaZo.GrapeCity.Views
                 for (int i = 0; i < endMinLength2; i++)
                 {
                     if (oldText[oldText.Length - 1 - i] == curText[curText.Length - 1 - i]) endLength++;
+                    else break;
                 }
                 // The region start is the prefix length, and the offset is what remains of the
                 // original text between prefix and suffix.
