@@ -357,7 +357,9 @@ namespace C1.Win.GaldaZo
 			_number = new UniversalNumber(true, "", "", "", false, _fieldFormat._isHex, _fieldFormat._scaleShift);
 			UpdateText(false);
 			PopCursorPosition();
-			_formatStr = "0";
+			if (_formatStr.Length == 0) {
+				_formatStr = "0";
+			}
 			return;
 		}
 
