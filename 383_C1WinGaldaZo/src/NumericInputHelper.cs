@@ -584,8 +584,8 @@ namespace C1.Win.GaldaZo
 
 						_stdFormat = specifier;
 						// 'x' allows at most 16 hex digits, enough for a 64-bit value. A given
-						// precision sets the minimum width, for example "X4" gives 4 slots, and it
-						// also caps the maximum at 16.
+						// precision sets the minimum width, for example "X4" gives 4 slots, and the
+						// maximum stays 16 unless the width is larger.
 						if (prec == -1)
 						{
 							prec = 1;
@@ -593,7 +593,7 @@ namespace C1.Win.GaldaZo
 						}
 						else
 						{
-							_maxIntDigitCount = prec <= 16 ? prec : 16;
+							_maxIntDigitCount = prec <= 16 ? 16 : prec;
 						}
 						_format.Append('0', prec);
 						_formatMap.Append(IntDigit, prec);
