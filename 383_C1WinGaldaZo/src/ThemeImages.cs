@@ -101,6 +101,10 @@ namespace C1.Win.GaldaZo
         /// </summary>
         private Image GetStateImage(Image batchImage, bool isVerticalBatch, int state, int count)
         {
+            if (batchImage == null)
+            {
+                return null;
+            }
             if (!_stateImages.ContainsKey(batchImage))
             {
                 // Each strip gets an array sized for both the plain and the mirrored halves, keyed
