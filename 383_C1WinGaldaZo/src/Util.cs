@@ -234,14 +234,14 @@ namespace C1.Win.GaldaZo
 			// A bool, or a string that parses as a bool, maps to 1 or 0 for integral targets.
 			if((dataType.Equals(typeof(short)) || dataType.Equals(typeof(int)) || dataType.Equals(typeof(long)))
 				&& value.GetType().Equals(typeof(bool)))
-				return ((bool)value) ? 1 : 0;
+				return Convert.ChangeType(((bool)value) ? 1 : 0, dataType, CultureInfo.InvariantCulture);
 
 			if ((dataType.Equals(typeof(short)) || dataType.Equals(typeof(int)) || dataType.Equals(typeof(long)))
 				&& value.GetType().Equals(typeof(string)))
 			{
 				bool boolVal;
 				if(bool.TryParse((string)value, out boolVal))
-					return boolVal ? 1 : 0;
+					return Convert.ChangeType(boolVal ? 1 : 0, dataType, CultureInfo.InvariantCulture);
 			}
 
 			tc = TypeDescriptor.GetConverter(dataType);
