@@ -124,6 +124,7 @@ namespace C1.Win.GaldaZo
 						_maxValue = Util.ChangeType(_maxValue, value, cultureInfo);
 					}
 					_dataType = value;
+					AdjustMinMax();
 				}
 			}
 		}
