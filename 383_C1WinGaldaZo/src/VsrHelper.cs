@@ -61,9 +61,9 @@ namespace C1.Win.GaldaZo
 						props = TypeDescriptor.GetProperties(target);
 					}
 				}
-				// Writes only when the value differs, to avoid needless change notifications. This
-				// throws if the current value is null, since Equals is called on it.
-				if (i == names.Length && !props[names[i - 1]].GetValue(target).Equals(nameValue.Value))
+				// Writes only when the value differs, to avoid needless change notifications. A null
+				// current value is compared safely.
+				if (i == names.Length && !object.Equals(props[names[i - 1]].GetValue(target), nameValue.Value))
 					props[names[i - 1]].SetValue(target, nameValue.Value);
 			}
 
