@@ -115,7 +115,7 @@ namespace C1.Win.BrateTra
 					decimal avg = _sum / _cnt;
 					// Uses mean of squares minus square of mean. For example, the values 1 and 3
 					// give 10/2 - 4 = 1.
-					return (decimal)_sum2 / _cnt - avg * avg;
+					return System.Math.Max(0m, (decimal)_sum2 / _cnt - avg * avg);
 				case AggregateEnum.StdPop:
 					if (_cnt <= 1)
 						return 0;
