@@ -19,6 +19,10 @@ namespace C1.Win.BrateTra
 		#region IRawElementProviderSimple
 		object IRawElementProviderSimple.GetPatternProvider(int patternId)
 		{
+			if (patternId == InvokePatternIdentifiers.Pattern.Id)
+			{
+				return this;
+			}
 			return null;
 		}
 		object IRawElementProviderSimple.GetPropertyValue(int propertyId)
@@ -72,12 +76,12 @@ namespace C1.Win.BrateTra
 			return null;
 		}
 		/// <summary>
-		/// 3 is the UIA AppendRuntimeId marker, so UIA puts the host's id in front of the row
-		/// index.
+		/// 3 is the UIA AppendRuntimeId marker, so UIA puts the host's id in front of the row and
+		/// column indexes.
 		/// </summary>
 		int[] IRawElementProviderFragment.GetRuntimeId()
 		{
-			return new[] { 3, _rowIndex };
+			return new[] { 3, _rowIndex, _columnIndex };
 		}
 		IRawElementProviderSimple[] IRawElementProviderFragment.GetEmbeddedFragmentRoots()
 		{
