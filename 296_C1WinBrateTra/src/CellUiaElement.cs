@@ -423,7 +423,7 @@ namespace C1.Win.BrateTra
         void RawUi.IValueProvider.SetValue(string value)
         {
             BrateTraBase grid = Grid;
-            if (grid == null) return;
+            if (grid == null || !grid.CanEditCell2(_rowIndex, _columnIndex)) return;
 
             grid.SetData(_rowIndex, _columnIndex, value, true);
         }
