@@ -1484,9 +1484,8 @@ namespace C1.Win.BrateTra
             }
             if (position >= count)
             {
-                // The position is clamped to count, which is one past the last item, so
-                // RowFromDataIndex returns -1 there.
-                position = count;
+                // The position is clamped to the last item.
+                position = count - 1;
             }
             Grid.TopRow = this.RowFromDataIndex(position);
             int dataIndex = this.DataIndexFromRow(Grid.TopRow);
