@@ -77,10 +77,9 @@ internal class ImageCache : IDisposable
 
 		Image ret;
 
-		using (Stream stream = OpenResourceStream(name))
-		{
-			_images[name] = ret = Image.FromStream(stream);
-		}
+		// The stream stays open for the lifetime of the cached image, as GDI+ requires.
+		Stream stream = OpenResourceStream(name);
+		_images[name] = ret = Image.FromStream(stream);
 
 		return ret;
 	}
