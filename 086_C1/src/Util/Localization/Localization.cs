@@ -69,7 +69,7 @@ namespace C1.Util.Localization {
                     case Language.Spanish: cultureName = "es"; break;
                     case Language.Swedish: cultureName = "sv"; break;
                     case Language.Chinese: cultureName = "zh"; break;
-                    case Language.ChineseTraditional: cultureName = "zh-CN"; break;
+                    case Language.ChineseTraditional: cultureName = "zh-TW"; break;
                     case Language.Turkish: cultureName = "tr"; break;
                     case Language.Persian: cultureName = "fa"; break;
                     case Language.Korean: cultureName = "ko"; break;
