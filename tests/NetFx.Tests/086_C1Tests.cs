@@ -424,6 +424,22 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void TheSpreadOfEqualValuesIsZero()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                grid.Rows.Count = 3;
+                grid.Cols.Count = 2;
+                grid[1, 1] = 10000000.1;
+                grid[2, 1] = 10000000.1;
+                // the sum of squares, kept as a double, rounds below the squared mean: the spread is still 0
+                Assert.Equal(0, grid.Aggregate(AggregateEnum.StdPop, 1, 1, 2, 1));
+                Assert.Equal(0, grid.Aggregate(AggregateEnum.Std, 1, 1, 2, 1));
+            }
+        }
+
+        [Fact]
         public void ItsOutlineButtonsCollapseThroughAccessibility()
         {
             using (var form = new Form())
@@ -1171,6 +1187,57 @@ namespace NetFx.Tests.Grid
                 Assert.Equal(2, Call(first, "IGridItemProvider", "Row"));
                 Assert.Equal(1, Call(first, "IGridItemProvider", "Column"));
                 Assert.True((bool)Call(first, "ISelectionItemProvider", "IsSelected"));
+            }
+        }
+
+        [Fact]
+        public void AReadOnlyCellKeepsItsValueThroughAutomation()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                Fill(grid);
+                grid.Cols[1].AllowEditing = false;
+                var tea = Call(Root(grid), "IGridProvider", "GetItem", 1, 1);
+                Assert.True((bool)Call(tea, "IValueProvider", "IsReadOnly"));
+                Call(tea, "IValueProvider", "SetValue", "Chai");
+                Assert.Equal("Tea", grid[1, 1]);
+            }
+        }
+
+        // moves from an element the way a client does (Parent, FirstChild, ...)
+        static object Navigate(object element, string direction)
+        {
+            var t = element.GetType().GetInterfaces().Single(i => i.Name == "IRawElementProviderFragment");
+            var m = t.GetMethod("Navigate");
+            return m.Invoke(element, new[] { Enum.Parse(m.GetParameters()[0].ParameterType, direction) });
+        }
+
+        [Fact]
+        public void AnOutlineButtonCollapsesThroughItsInvokePattern()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                Fill(grid);
+                grid.Tree.Column = 1;
+                grid.Subtotal(AggregateEnum.Sum, 0, 1, 2, "Total {0}");
+                form.Show();
+                int node = Enumerable.Range(1, grid.Rows.Count - 1).First(r => grid.Rows[r].IsNode);
+
+                var cell = Call(Root(grid), "IGridProvider", "GetItem", node, 1);
+                var button = Navigate(cell, "FirstChild");
+                Assert.NotNull(button);
+                // the button is an element of its own, apart from its row
+                var rowId = (int[])Call(Navigate(cell, "Parent"), "IRawElementProviderFragment", "GetRuntimeId");
+                var buttonId = (int[])Call(button, "IRawElementProviderFragment", "GetRuntimeId");
+                Assert.NotEqual(rowId, buttonId);
+
+                // 10000 is UI Automation's invoke pattern: invoking it collapses the node
+                var invoke = Call(button, "IRawElementProviderSimple", "GetPatternProvider", 10000);
+                Assert.NotNull(invoke);
+                Call(invoke, "IInvokeProvider", "Invoke");
+                Assert.True(grid.Rows[node].Node.Collapsed);
             }
         }
     }
