@@ -988,7 +988,7 @@ namespace C1.Win.BrateTra
 				{
 				}
 			}
-			return value.ToString();
+			return value != null ? value.ToString() : string.Empty;
 		}
 		private MethodInfo GetMethodInfo(string name, Type returnType, Type[] args)
 		{
