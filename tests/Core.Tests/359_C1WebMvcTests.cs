@@ -232,6 +232,38 @@ namespace Core.Tests
             Assert.Throws<FormatException>(() => JsonHelper.DeserializeObject<Options>("{\"title\":"));
         }
 
+        public class Scores
+        {
+            public string Note { get; set; }
+            public List<int?> Values { get; set; }
+            public int[] Ranks { get; set; } = new int[0];
+        }
+
+        [Fact]
+        public void EscapedTextNullItemsAndArraysAreReadBack()
+        {
+            // the writer escapes "<", "'" and "&" as \uXXXX; the reader gives the text back
+            var written = JsonHelper.SerializeObject(new Scores { Note = "<b>'x' & y</b>" });
+            Assert.Contains("\\u003c", written);
+            Assert.Equal("<b>'x' & y</b>", JsonHelper.DeserializeObject<Scores>(written).Note);
+            var read = JsonHelper.DeserializeObject<Scores>("{\"note\":\"a\\tb\\u00e9\",\"values\":[1,null,3],\"ranks\":[2,1]}");
+            Assert.Equal("a\tb\u00e9", read.Note);
+            Assert.Equal(new int?[] { 1, null, 3 }, read.Values);
+            // an array member already set is replaced by the one read
+            Assert.Equal(new[] { 2, 1 }, read.Ranks);
+        }
+
+        [Fact]
+        public void AnAxisWithOnlyItsLabelPaddingOrAlignmentSetIsWritten()
+        {
+            var chart = new FlexChart<Row>(NewHtmlHelper());
+            chart.AxisX.LabelPadding = 6;
+            chart.AxisY.LabelAlign = "top";
+            var json = JsonHelper.SerializeObject(chart, new JsonSetting { IsPropertyNameCamel = true });
+            Assert.Contains("\"labelPadding\":6", json);
+            Assert.Contains("\"labelAlign\":\"top\"", json);
+        }
+
         static IHtmlHelper NewHtmlHelper()
         {
             var html = Services.Value.GetRequiredService<IHtmlHelper>();
