@@ -19,13 +19,13 @@ namespace C1.Web.Mvc
         /// <param name="selector">The selector of the host element.</param>
         public InputDateTime(HtmlHelper helper, string selector = null) : base(helper, selector)
         {
-            // Runs after InputDateBase, so Format stays "d" while TimeFormat becomes "g".
+            // Runs after InputDateBase, so Format stays "d" while TimeFormat becomes "t".
             Initialize();
         }
 
         private void Initialize()
         {
-            TimeFormat = "g";
+            TimeFormat = "t";
             // The time list steps every 15 minutes; for example, one hour gives 4 entries.
             TimeStep = 15;
         }
@@ -34,9 +34,9 @@ namespace C1.Web.Mvc
         /// Gets or sets the format used to display the text in the time input element. 
         /// </summary>
         /// <remarks>
-        /// By default, the format is set to "g". 
+        /// By default, the format is set to "t". 
         /// </remarks>
-        [DefaultValue("g")]
+        [DefaultValue("t")]
         public string TimeFormat { get; set; }
 
         /// <summary>
