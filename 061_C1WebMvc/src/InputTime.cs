@@ -34,8 +34,8 @@ namespace C1.Web.Mvc
 		}
 		private void Initialize()
 		{
-			// Format "d" and Step 15 must match their DefaultValue attributes.
-			Format = "d";
+			// Format "t" and Step 15 must match their DefaultValue attributes.
+			Format = "t";
 			Step = 15;
 			InputType = "tel";
             // Called last, so its Value and flag settings come after the other defaults.
@@ -67,9 +67,9 @@ namespace C1.Web.Mvc
         /// Gets or sets the format used to display the text in the input element. 
         /// </summary>
         /// <remarks>
-        /// By default, "d" format is used.
+        /// By default, "t" format is used.
         /// </remarks>
-        [DefaultValue("d")]
+        [DefaultValue("t")]
         public string Format { get; set; }
 
         /// <summary>
