@@ -39,6 +39,8 @@ namespace C1.Web.UI.Design.UITypeEditors
 
         IComponentChangeService _componentChangeService;
         ComponentChangedEventHandler _componentChangedEventHandler;
+        // the control the new handler was added for, raised as changed once the property is set
+        System.Web.UI.Control _changedControl;
 
         public C1ClientHandlerUITypeEditor()
 			: base()
@@ -206,6 +208,7 @@ namespace C1.Web.UI.Design.UITypeEditors
 
             _componentChangeService = host.GetService(typeof(IComponentChangeService)) as IComponentChangeService;
             _componentChangedEventHandler = new ComponentChangedEventHandler(_componentChangeService_ComponentChanged);
+            _changedControl = _inspectedControl;
             // This one-time subscription reacts to the next component change, which follows the
             // returned new value, and then jumps to the new function.
             _componentChangeService.ComponentChanged += _componentChangedEventHandler;
@@ -225,7 +228,7 @@ namespace C1.Web.UI.Design.UITypeEditors
 
                 if (!C1.Web.Wijmo.Controls.Design.Utils.Common.IsVS2008)
                 {
-                    _componentChangeService.OnComponentChanged(_inspectedControl, (System.ComponentModel.MemberDescriptor)null, null, null);
+                    _componentChangeService.OnComponentChanged(_changedControl, (System.ComponentModel.MemberDescriptor)null, null, null);
                 }
                 if (!C1BaseItemEditorForm.isInModalMode)
                 {
