@@ -370,7 +370,10 @@ namespace NetFx.Tests
 			public event ComponentChangedEventHandler ComponentChanged;
 			public event ComponentChangingEventHandler ComponentChanging;
 			public event ComponentRenameEventHandler ComponentRename;
-			public void OnComponentChanged(object component, MemberDescriptor member, object oldValue, object newValue) { }
+			public void OnComponentChanged(object component, MemberDescriptor member, object oldValue, object newValue) { Changed = component; }
+			// what the designer last heard as changed; the property grid's word that it set the edited property
+			public object Changed;
+			public void PropertySet() { ComponentChanged(this, new ComponentChangedEventArgs(Control, PropertyDescriptor, null, null)); }
 			public void OnComponentChanging(object component, MemberDescriptor member) { }
 		}
 
@@ -414,6 +417,17 @@ namespace NetFx.Tests
 			// named for this bar (not the one edited before), with the property's client arguments and the next free script ID
 			Assert.Equal("VelteNorClientScript2", added.Id);
 			Assert.Equal("\nfunction Bar1_OnClientBeforeProgressChanging1(sender, eventargs){\n  //\r\n  // Put your code here.\r\n  //\n};\n", added.Text);
+		}
+
+		[Fact]
+		public void ANewHandlerRaisesItsControlAsChangedOnceThePropertyIsSet()
+		{
+			var host = new Host(new C1.Web.UI.Controls.C1ProgressBar.C1ProgressBar { ID = "Bar2" }, "OnClientBeforeProgressChanging");
+			host.User = shown => 0;
+			Assert.Equal("Bar2_OnClientBeforeProgressChanging", EditHandler(host));
+			// the designer is told that the bar changed, so that it writes the bar's client setup again
+			host.PropertySet();
+			Assert.Same(host.Control, host.Changed);
 		}
 
 		// A designer as a design surface makes it from its control's [Designer] attribute: the surface's host finds the
