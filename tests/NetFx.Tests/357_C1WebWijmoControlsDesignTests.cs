@@ -63,6 +63,25 @@ namespace NetFx.Tests
 			finally { Directory.Delete(dir, true); }
 		}
 
+		[Fact]
+		public void DesignerReplacesTheHandlerOfAnOlderVersionInWebConfig()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "wijdesign" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			try
+			{
+				var site = new Site { ConfigPath = Path.Combine(dir, "web.config") };
+				// the site's web.config still names the handler of an older version of the controls
+				string old = typeof(WijmoHttpHandler).FullName + ", " + typeof(WijmoHttpHandler).Assembly.GetName().Name + ", Version=0.9.0.0, Culture=neutral, PublicKeyToken=null";
+				File.WriteAllText(site.ConfigPath, "<?xml version=\"1.0\"?>\n<configuration>\n  <system.web>\n    <httpHandlers>\n      <add path=\"WijmoControlsResource.axd\" verb=\"*\" type=\"" + old + "\" validate=\"false\" />\n    </httpHandlers>\n  </system.web>\n</configuration>\n");
+				new C1ControlDesignerHelper(site).RegisterHandlesForResources();
+				var doc = System.Xml.Linq.XDocument.Load(site.ConfigPath);
+				var iis6 = doc.Root.Element("system.web").Element("httpHandlers").Elements("add").ToList();
+				Assert.Equal(typeof(WijmoHttpHandler).AssemblyQualifiedName, (string)Assert.Single(iis6).Attribute("type"));
+			}
+			finally { Directory.Delete(dir, true); }
+		}
+
 		// the property grid's drop-down: hands the editor's list to the "user", who changes the ticks
 		class DropDown : IWindowsFormsEditorService, IServiceProvider
 		{
