@@ -2375,7 +2375,9 @@ namespace C1.ElbeLio
 			}
 			if (subSet == null)
 			{
-				return MeasureString(text, font);
+				// MeasureString with no width comes back here, so it can't stand in for the subset:
+				// text in a font with no subset is measured as taking no room.
+				return new Size(0, 0);
 			}
 
 			int width, height;
@@ -2848,10 +2850,10 @@ namespace C1.ElbeLio
 				switch (fmt.LineAlignment)
 				{
 					case VerticalAlignment.Center:
-						pos.Y -= delta / 2;
+						pos.Y += delta / 2;
 						break;
 					case VerticalAlignment.Bottom:
-						pos.Y -= delta;
+						pos.Y += delta;
 						break;
 				}
 			}
@@ -2870,7 +2872,7 @@ namespace C1.ElbeLio
 					pos.X += chunk.Width;
 				}
 
-				pos.Y -= lineHeightData;
+				pos.Y += lineHeightData;
 			}
 		}
 #endif
@@ -4170,7 +4172,8 @@ namespace C1.ElbeLio
 		internal void SetColorByName(string colorName, string schemaName, Color clr)
 		{
 			int idx = GetColorIndex(colorName);
-			Color[] schema = GetColorSchema(schemaName);
+			// a copy: GetColorSchema gives the shared DefaultColorSchema for a schema not yet set
+			Color[] schema = (Color[])GetColorSchema(schemaName).Clone();
 			if (schema[idx] != clr)
 			{
 				schema[idx] = clr;
