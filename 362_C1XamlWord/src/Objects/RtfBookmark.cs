@@ -50,12 +50,12 @@ namespace C1.ElbeLio.Objects
             {
                 return _list[index];
             }
-            // The name-to-index map is updated for the new item, but the old item's name stays
-            // mapped to this index.
+            // The old item's name is unmapped and the new item's name is mapped to this index.
             set
             {
                 if (_list[index] != value && this.Validate(value))
                 {
+                    _hash.Remove(_list[index].Name);
                     _hash[value.Name] = index;
                     _list[index] = value;
                 }
