@@ -9,10 +9,12 @@ namespace C1.Xaml.RichTextBox {
     /// </summary>
     internal class C1UndoAction {
         /// <summary>
-        /// This is set once by C1UndoTool and never reset to null in the code shown.
+        /// C1UndoTool sets it to its current editor (null when none is set).
         /// </summary>
         internal C1RichTextBox _rtb;
         private DocumentHistory _documentHistory;
+        // C1UndoTool applies each result to its enabled state, also when the history changes.
+        internal Action<bool> Changed;
 
 
         internal bool Update() {
@@ -31,13 +33,13 @@ namespace C1.Xaml.RichTextBox {
                 _documentHistory = _rtb.DocumentHistory;
                 _documentHistory.HistoryChanged += OnHistoryChanged;
             }
-            // The result only reports whether undo is possible. The tool does not apply it to its
-            // own enabled state here.
             return IsEnable();
         }
 
         private void OnHistoryChanged(object sender, EventArgs e) {
-            Update();
+            bool enabled = Update();
+            if (Changed != null)
+                Changed(enabled);
         }
 
         internal bool IsEnable() {
@@ -68,18 +70,17 @@ namespace C1.Xaml.RichTextBox {
             // Undo acts on the history and not on the text, so the selection is not trimmed before
             // Do runs.
             TrimRuns = false;
-            _undoAction = new C1UndoAction();
+            _undoAction = new C1UndoAction { Changed = enabled => IsEnabled = enabled };
         }
 
         /// <summary>
         /// Updates the tool with data taken from RichTextBox.
         /// </summary>
         public void Update() {
-            // The first editor seen is kept, so a later editor change does not retarget this
-            // action.
-            if (_undoAction._rtb == null)
+            // The editor is rebound whenever RichTextBox changes, and the result enables the tool.
+            if (_undoAction._rtb != RichTextBox)
                 _undoAction._rtb = RichTextBox;
-            _undoAction.Update();
+            IsEnabled = _undoAction.Update();
         }
 
         /// <summary>
@@ -87,6 +88,8 @@ namespace C1.Xaml.RichTextBox {
         /// </summary>
         /// <param name="range">C1TextRange items.</param>
         protected override void Do(C1TextRange range) {
+            if (_undoAction._rtb != RichTextBox)
+                _undoAction._rtb = RichTextBox;
             _undoAction.Do();
         }
     }
