@@ -49,6 +49,8 @@ namespace C1.C1Rtf.Objects
                 // Validate but not stored.
                 if (_list[index] != value && this.Validate(value))
                 {
+                    // the replaced bookmark's name no longer maps to this index
+                    _hash.Remove(_list[index].Name);
                     _hash[value.Name] = index;
                     _list[index] = value;
                 }
