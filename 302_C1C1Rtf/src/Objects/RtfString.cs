@@ -655,7 +655,7 @@ namespace C1.C1Rtf.Objects {
 			}
 			switch (underline) {
 				case RtfUnderlineEnum.Single:
-					writer.WriteStartElement ("w", "sibgle", wordUri);
+					writer.WriteStartElement ("w", "single", wordUri);
 					writer.WriteEndElement ();
 					break;
 				case RtfUnderlineEnum.ByWord:
@@ -814,7 +814,7 @@ namespace C1.C1Rtf.Objects {
 		public static bool IsPunctuation (string text)
 		{
 			for (int i = 0; i < text.Length; i++) {
-				if (! Char.IsPunctuation (text, i) || ! Char.IsWhiteSpace (text, i)) return false;
+				if (Char.IsPunctuation (text, i) || Char.IsWhiteSpace (text, i)) return true;
 			}
 			return false;
 		}
