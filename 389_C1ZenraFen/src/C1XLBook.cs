@@ -555,9 +555,9 @@ namespace C1.ZenraFen
         internal void SetColorByName(string colorName, string schemaName, Color clr)
         {
             int index = GetColorIndex(colorName);
-            Color[] schema = GetColorSchema(schemaName);
-            // GetColorSchema may return the shared default array, so this write can alter
-            // XLStyle.DefaultColorSchema itself when no schema is stored.
+            // A copy: GetColorSchema may return the shared default array, which this write must
+            // not alter (XLStyle.DefaultColorSchema) when no schema is stored.
+            Color[] schema = (Color[])GetColorSchema(schemaName).Clone();
             if (schema[index] != clr)
             {
                 schema[index] = clr;
