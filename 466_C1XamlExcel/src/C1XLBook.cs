@@ -600,9 +600,9 @@ namespace C1.Xaml.Excel
         internal void SetColorByName(string colorName, string schemaName, Color clr)
         {
             int index = GetColorIndex(colorName);
-            Color[] colorSchema = GetColorSchema(schemaName);
-            // GetColorSchema can return the shared default array, so this assignment may change it
-            // before SetColorSchema stores a copy under the name.
+            // A copy: GetColorSchema can return the shared default array, which this assignment
+            // must not change before SetColorSchema stores a copy under the name.
+            Color[] colorSchema = (Color[])GetColorSchema(schemaName).Clone();
             if (colorSchema[index] != clr)
             {
                 colorSchema[index] = clr;
