@@ -364,6 +364,44 @@ public class C1XamlWordTests
         Assert.Equal(new[] { "plain |None|False", "under|Single|True", " again|None|False" }, runs.Select(r => r.Text + "|" + r.Underline + "|" + r.Font.Underline));
     }
 
+    // RTF: a theme colour's \ctint is its intensity (255 the full colour), so \ctint191 mixes a quarter of white
+    // into black: 64, not 191.
+    [Fact]
+    public void RtfColourTintIsTheColoursIntensity()
+    {
+        var doc = new ElbeLioDocument();
+        doc.ParseRtfText(@"{\rtf1{\colortbl;\red0\green0\blue0\ctint191;\red0\green0\blue255\ctint255;}\pard\plain {\cf1 a}{\cf2 b}\par}");
+
+        var runs = Paragraphs(doc).SelectMany(p => p.Content.List.OfType<RtfString>()).Where(r => r.Text.Length > 0).ToArray();
+        Assert.Equal(Color.FromArgb(255, 64, 64, 64), runs.Single(r => r.Text == "a").ForeColor);
+        Assert.Equal(Blue, runs.Single(r => r.Text == "b").ForeColor);
+    }
+
+    // RTF: a control character in a run is written as \'hh in hex and comes back as itself.
+    [Fact]
+    public void RtfKeepsAControlCharacter()
+    {
+        var doc = new ElbeLioDocument();
+        doc.AddParagraph("a\u001Fb", new Font("Arial", 12), Red);
+
+        Assert.Contains("a\u001Fb", Paragraphs(SaveAndLoad(doc, FileFormat.Rtf)).Select(Text));
+    }
+
+    // RTF: a line of a drawing canvas whose end point lies above and left of its start (relRight and relBottom below
+    // relLeft and relTop) is read within the bounds of its two points.
+    [Fact]
+    public void RtfReadsALineDrawnUpward()
+    {
+        var doc = new ElbeLioDocument();
+        doc.ParseRtfText(@"{\rtf1\ansi{\shpgrp{\*\shpinst\shpleft0\shptop0\shpright9354\shpbottom14570\shplid1025" +
+            @"{\sp{\sn groupLeft}{\sv 0}}{\sp{\sn groupTop}{\sv 0}}{\sp{\sn groupRight}{\sv 9354}}{\sp{\sn groupBottom}{\sv 14570}}" +
+            @"{\shp{\*\shpinst\shplid1026{\sp{\sn relLeft}{\sv 1200}}{\sp{\sn relTop}{\sv 1000}}{\sp{\sn relRight}{\sv 200}}" +
+            @"{\sp{\sn relBottom}{\sv 400}}{\sp{\sn shapeType}{\sv 20}}}}}}}");
+
+        var line = Shapes(doc).Single(s => s.ShapeType == C1.Xaml.Word.Canvas.ShapeType.Line);
+        Assert.Equal(new[] { 10f, 20f, 60f, 50f }, new[] { line.Left, line.Top, line.Right, line.Bottom });
+    }
+
     // A colour table with a group inside it is no RTF that the reader takes.
     [Fact]
     public void RtfWithABadColourTableIsRefused()
