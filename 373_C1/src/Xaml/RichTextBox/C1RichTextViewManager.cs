@@ -23,7 +23,7 @@ namespace C1.Xaml.RichTextBox
 		private ObservableCollection<C1RichTextPresenterSource> _presenters = new ObservableCollection<C1RichTextPresenterSource>();
 		private BeldaTor _document;
 		private C1TextPointer _maxValidPosition;
-		private double _maxValidHeight = double.PositiveInfinity;
+		private double _maxValidHeight = double.NegativeInfinity;
 		private IStyleOverride _styleOverride;
 		private IRichTextPainter _painter;
 		private RangeList<C1TextRange, C1TextPointer> _deferredInvalidateLayout = new RangeList<C1TextRange, C1TextPointer>((s, e) => new C1TextRange(s, e), r => r.Start, r => r.End);
@@ -70,6 +70,7 @@ namespace C1.Xaml.RichTextBox
 				}
 				_document = value;
 				_maxValidPosition = null;
+				_maxValidHeight = double.NegativeInfinity;
 				_deferredInvalidateLayout.Clear();
 				_views.Clear();
 				CreateView(_document);
