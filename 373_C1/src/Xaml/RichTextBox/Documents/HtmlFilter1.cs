@@ -130,6 +130,7 @@ namespace C1.Xaml.RichTextBox.Documents
         {
             // The col element adds property to all cells in the column which has not been copied by another previous col sibling
             var colHasSibling = false;
+            var rowColumnsAdded = false;
             foreach (var child in element.Children.OfType<C1HtmlElement>())
             {
                 object display;
@@ -185,9 +186,10 @@ namespace C1.Xaml.RichTextBox.Documents
                     // row group may contain table-column directly (without table-column-group)
                     AddColumns(child.Children.OfType<C1HtmlElement>().First(), table, defaultWidth);
                 }
-                else if ("table-row".Equals(display))
+                else if ("table-row".Equals(display) && !rowColumnsAdded)
                 {
-                    // table rows without thead or tbody need add columns
+                    // table rows without thead or tbody need add columns, from the first row only
+                    rowColumnsAdded = true;
                     AddColumns(child, table, defaultWidth);
                 }
             }
@@ -507,17 +509,24 @@ namespace C1.Xaml.RichTextBox.Documents
         }
 
         /// <summary>
-        /// This is async void, so a failure does not reach the caller.
+        /// This is async void, so a failure does not reach the caller; data that is not an image
+        /// leaves the bitmap blank.
         /// </summary>
         private async void SetSource(BitmapImage bmp, byte[] data)
         {
             if (data.Length == 0) return;
-            using (var ms = new MemoryStream(data))
-            using (var frames = new InMemoryRandomAccessStream())
-            using (var stream = frames.GetOutputStreamAt(0))
+            try
             {
-                await RandomAccessStream.CopyAsync(ms.AsInputStream(), stream);
-                await bmp.SetSourceAsync(frames);
+                using (var ms = new MemoryStream(data))
+                using (var frames = new InMemoryRandomAccessStream())
+                using (var stream = frames.GetOutputStreamAt(0))
+                {
+                    await RandomAccessStream.CopyAsync(ms.AsInputStream(), stream);
+                    await bmp.SetSourceAsync(frames);
+                }
+            }
+            catch (Exception)
+            {
             }
         }
 
