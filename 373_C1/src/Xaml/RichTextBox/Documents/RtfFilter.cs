@@ -651,6 +651,8 @@ namespace C1.Xaml.RichTextBox.Documents
                         if (nextToken == null || nextToken.Value != "shppict")
                         {
                             SkipGroup();
+                            // The group's opening brace pushed a state, which its skipped end pops.
+                            PopState();
                         }
                     }
                     break;
@@ -667,6 +669,7 @@ namespace C1.Xaml.RichTextBox.Documents
                 case "footerr":
                 case "footerf":
                     SkipGroup();
+                    PopState();
                     break;
 
                 case "paperw":
@@ -710,6 +713,7 @@ namespace C1.Xaml.RichTextBox.Documents
 
                         if (!_isTableStart)
                         {
+                            _mergedRowCells.Clear();
                             GetNewTable();
                         }
                         else
@@ -835,6 +839,14 @@ namespace C1.Xaml.RichTextBox.Documents
                         // The start cell remembers its column so continuation cells in later rows
                         // can find it.
                         mergeCell.BeginIndexOfColSpan = _cellIndex;
+                        // A new merge in the same column ends the previous one, which this row
+                        // was counted in.
+                        C1TableCell previous = _mergedRowCells.Where(e => e.BeginIndexOfColSpan == _cellIndex).FirstOrDefault();
+                        if (previous != null)
+                        {
+                            previous.RowSpan--;
+                            _mergedRowCells.Remove(previous);
+                        }
                         _mergedRowCells.Add(mergeCell);
                     }
                     break;
@@ -850,15 +862,8 @@ namespace C1.Xaml.RichTextBox.Documents
                         // row.
                         mergeCell.IsEndMerged = true;
 
-                        // searches the cell that will perform actual process at C1Table and C1TableView.
-                        C1TableCell s = _mergedRowCells.Where(e => e.BeginIndexOfColSpan == _cellIndex).FirstOrDefault();
-                        if (s == null)
-                        {
-                            break;
-                        }
-
-                        _mergedRowCells.Remove(s);
-
+                        // The start cell stays tracked, so each later row extends it until a cell
+                        // without a merge flag, or a new merge start, in its column ends it.
                         break;
                     }
 
