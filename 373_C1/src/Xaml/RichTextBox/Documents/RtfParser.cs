@@ -149,6 +149,11 @@ namespace C1.Xaml.RichTextBox.Documents
           }
         }
 
+        // A single whitespace delimiter after a keyword is consumed and does not become text.
+        if (_index < _rtf.Length && char.IsWhiteSpace(_rtf, _index))
+          _index++;
+
+        // The fallback character of \u follows its delimiter.
         if (token.Value == "u" && _index < _rtf.Length)
         {
           if (_rtf[_index] == '\\')
@@ -156,10 +161,6 @@ namespace C1.Xaml.RichTextBox.Documents
           else
             _index++;
         }
-
-        // A single whitespace delimiter after a keyword is consumed and does not become text.
-        if (_index < _rtf.Length && char.IsWhiteSpace(_rtf, _index))
-          _index++;
       }
       else if (c == '\\' || c == '{' || c == '}')
       {
