@@ -148,9 +148,9 @@ namespace C1.Xaml.Automation
         {
             get
             {
-                // Multiple selection is reported only when the selection mode's name is exactly
-                // "Cell".
-                return _owner.SelectionMode.ToString() == "Cell";
+                // Multiple selection is reported for every selection mode except the one whose
+                // name is exactly "Cell".
+                return _owner.SelectionMode.ToString() != "Cell";
             }
         }
 
