@@ -70,7 +70,16 @@ namespace C1.Xaml.Automation
         /// <returns></returns>
         protected override object GetPatternCore(PatternInterface patternInterface)
         {
-            var childs = GetChildrenCore();
+            return base.GetPatternCore(patternInterface);
+        }
+
+        /// <summary>
+        /// Returns the book's children followed by its four zone peers.
+        /// </summary>
+        /// <returns></returns>
+        protected override IList<AutomationPeer> GetChildrenCore()
+        {
+            var childs = base.GetChildrenCore();
             if (_zonePeers.Count == 0)
                 CreateZonePeers();
             foreach (var peer in _zonePeers)
