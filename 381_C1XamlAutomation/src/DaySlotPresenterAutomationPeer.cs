@@ -111,7 +111,7 @@ namespace C1.Xaml.Automation
 
         protected override Rect GetBoundingRectangleCore()
         {
-            return Rect.Empty;
+            return base.GetBoundingRectangleCore();
         }
 
         protected override AutomationPeer GetLabeledByCore()
