@@ -330,7 +330,11 @@ namespace C1.Xaml.Automation
                 if (_horizonalScrollBar != null)
                 {
                     // Maps Value into the Minimum to Maximum range. With Minimum 0, Maximum 400
-                    // and Value 100, the result is 25.
+                    // and Value 100, the result is 25. With nothing to scroll it is NoScroll.
+                    if (_horizonalScrollBar.Maximum == _horizonalScrollBar.Minimum)
+                    {
+                        return ScrollPatternIdentifiers.NoScroll;
+                    }
                     return 100 * (_horizonalScrollBar.Value - _horizonalScrollBar.Minimum) / (_horizonalScrollBar.Maximum - _horizonalScrollBar.Minimum);
                 }
                 return 0;
@@ -346,9 +350,9 @@ namespace C1.Xaml.Automation
 
                 if (_horizonalScrollBar != null)
                 {
-                    // The viewport as a fraction of the scroll range. With a ViewportSize of 200
-                    // over a range of 0 to 400, the result is 0.5.
-                    return _horizonalScrollBar.ViewportSize / (_horizonalScrollBar.Maximum - _horizonalScrollBar.Minimum);
+                    // The viewport as a percent of the scroll range plus the viewport. With a
+                    // ViewportSize of 200 over a range of 0 to 400, the result is about 33.3.
+                    return 100 * _horizonalScrollBar.ViewportSize / (_horizonalScrollBar.Maximum - _horizonalScrollBar.Minimum + _horizonalScrollBar.ViewportSize);
                 }
                 return 0;
                 // The horizontal viewable size.
@@ -379,6 +383,10 @@ namespace C1.Xaml.Automation
                 if (_verticalScrollBar != null)
                 {
                     // Same mapping as the horizontal percent, using the vertical scroll bar.
+                    if (_verticalScrollBar.Maximum == _verticalScrollBar.Minimum)
+                    {
+                        return ScrollPatternIdentifiers.NoScroll;
+                    }
                     return 100 * (_verticalScrollBar.Value - _verticalScrollBar.Minimum) / (_verticalScrollBar.Maximum - _verticalScrollBar.Minimum);
                 }
                 return 0;
@@ -394,8 +402,8 @@ namespace C1.Xaml.Automation
 
                 if (_verticalScrollBar != null)
                 {
-                    // Same fraction as the horizontal view size, using the vertical scroll bar.
-                    return _verticalScrollBar.ViewportSize / (_verticalScrollBar.Maximum - _verticalScrollBar.Minimum);
+                    // Same percent as the horizontal view size, using the vertical scroll bar.
+                    return 100 * _verticalScrollBar.ViewportSize / (_verticalScrollBar.Maximum - _verticalScrollBar.Minimum + _verticalScrollBar.ViewportSize);
                 }
                 return 0;
                 // The vertical viewable size.
