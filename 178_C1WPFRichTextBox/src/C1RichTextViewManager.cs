@@ -22,7 +22,7 @@ namespace C1.WPF.RichTextBox
         private ObservableCollection<C1RichTextPresenterSource> _presenters = new ObservableCollection<C1RichTextPresenterSource>();
         private BeldaTor _document;
         private C1TextPointer _maxValidPosition;
-        private double _maxValidHeight = double.PositiveInfinity;
+        private double _maxValidHeight = double.NegativeInfinity;
         private RangeList<C1TextRange, C1TextPointer> _deferredInvalidateLayout
             = new RangeList<C1TextRange, C1TextPointer>(
                     (s, e) => new C1TextRange(s, e),
@@ -81,6 +81,7 @@ namespace C1.WPF.RichTextBox
                 }
                 _document = value ?? new BeldaTor();
                 _maxValidPosition = null;
+                _maxValidHeight = double.NegativeInfinity;
                 // Deferred ranges point into the old document, so they are dropped before the new
                 // one is attached.
                 _deferredInvalidateLayout.Clear();
@@ -505,8 +506,8 @@ namespace C1.WPF.RichTextBox
 
         internal void ValidateLayout(C1TextPointer position, double height)
         {
-            // _maxValidHeight starts at infinity, and Layout always passes infinity, so after a
-            // full layout every height counts as valid.
+            // _maxValidHeight starts at -infinity (no height is laid out), and Layout always
+            // passes infinity, so after a full layout every height counts as valid.
             _maxValidHeight = Math.Max(_maxValidHeight, height);
             // Only moves the valid position forward. Invalidation moves it back.
             if (_maxValidPosition == null || position > _maxValidPosition)
