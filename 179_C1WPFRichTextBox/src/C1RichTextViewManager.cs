@@ -21,7 +21,7 @@ namespace C1.WPF.RichTextBox
 		private Dictionary<Type, Func<C1TextElement, C1TextElementView>> _viewTypes;
 		private BeldaTor _document;
 		private ObservableCollection<C1RichTextPresenterSource> _presenters = new ObservableCollection<C1RichTextPresenterSource>();
-		private double _maxValidHeight = double.PositiveInfinity;
+		private double _maxValidHeight = double.NegativeInfinity;
 		private C1TextPointer _maxValidPosition;
 		private IStyleOverride _styleOverride;
 		private IRichTextPainter _painter;
@@ -81,6 +81,7 @@ namespace C1.WPF.RichTextBox
 
 				this._document = value;
 				this._maxValidPosition = null;
+				this._maxValidHeight = double.NegativeInfinity;
 				this._deferredInvalidateLayout.Clear();
 
 				this._views.Clear();
