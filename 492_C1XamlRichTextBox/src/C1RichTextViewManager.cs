@@ -31,7 +31,7 @@ namespace C1.Xaml.RichTextBox
         private Dictionary<C1TextElement, C1TextElementView> _views = new Dictionary<C1TextElement, C1TextElementView>();
         private BeldaTor _document;
         private C1TextPointer _maxValidPosition;
-        private double _maxValidHeight = double.PositiveInfinity;
+        private double _maxValidHeight = double.NegativeInfinity;
         private RangeList<C1TextRange, C1TextPointer> _deferredInvalidateLayout = new RangeList<C1TextRange, C1TextPointer>((s, e) => new C1TextRange(s, e), r => r.Start, r => r.End);
         private ObservableCollection<C1RichTextPresenterSource> _presenters = new ObservableCollection<C1RichTextPresenterSource>();
         private IStyleOverride _styleOverride;
@@ -92,6 +92,7 @@ namespace C1.Xaml.RichTextBox
                 // its ContentRange is read right away.
                 _document = value;
                 _maxValidPosition = null;
+                _maxValidHeight = double.NegativeInfinity;
                 _deferredInvalidateLayout.Clear();
                 _views.Clear();
                 CreateView(_document);
