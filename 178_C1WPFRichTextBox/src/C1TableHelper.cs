@@ -70,10 +70,10 @@ namespace C1.WPF.RichTextBox
                 if (gr.Key != null)
                 {
                     var groupColCount = 0;
-                    // Each raw row list is 2*cols+1 long once its right border is set, so
-                    // (Count-1)/2 gives the column count. For example, a count of 7 gives 3.
-                    for (var row = firstRowIdx; row < rowIdx && row < _grid.Count; row++)
-                        groupColCount = Math.Max((_grid[row].Count - 1) / 2, groupColCount);
+                    // Each raw cell row list (2*row+1) is 2*cols+1 long once its right border is
+                    // set, so (Count-1)/2 gives the column count. For example, a count of 7 gives 3.
+                    for (var row = firstRowIdx; row < rowIdx && 2 * row + 1 < _grid.Count; row++)
+                        groupColCount = Math.Max((_grid[2 * row + 1].Count - 1) / 2, groupColCount);
                     CollapseBorders(firstRowIdx, 0, rowIdx - firstRowIdx, groupColCount, gr.Key);
                 }
             }
