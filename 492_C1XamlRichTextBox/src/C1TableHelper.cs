@@ -81,8 +81,8 @@ namespace C1.Xaml.RichTextBox
                     var rgcol = 0;
                     // Raw row length (2n+1 for n cells) gives the column count of the widest row
                     // in the group.
-                    for (var r = rgrow; r < row && r < this._grid.Count; r++)
-                        rgcol = Math.Max((this._grid[r].Count - 1) / 2, rgcol);
+                    for (var r = rgrow; r < row && 2 * r + 1 < this._grid.Count; r++)
+                        rgcol = Math.Max((this._grid[2 * r + 1].Count - 1) / 2, rgcol);
 
                     this.CollapseBorders(rgrow, 0, row - rgrow, rgcol, rgroup.Key);
                 }
