@@ -20,7 +20,7 @@ namespace C1.Xaml.RichTextBox
             };
             var property = DependencyProperty.Register
             (name, typeof(Property), typeof(Owner),
-                new PropertyMetadata("", (s, e) =>
+                new PropertyMetadata(typeof(Property) == typeof(string) ? (object)"" : default(Property), (s, e) =>
                 {
                     // Changes made by Update itself are ignored here, so writing a computed value
                     // does not call onChanged again.
