@@ -119,7 +119,7 @@ namespace C1.WPF.RichTextBox.Documents
 
             // Undo splits again at the old end with splitEdges true. It then aligns the new run's
             // style with the sibling's saved style: keys the sibling lacked are cleared and
-            // missing keys are added.
+            // missing or differing keys are set.
             var oldEnd = ContentEnd.Offset;
             var oldStyle = new C1TextElementStyle(NextSibling.Style);
             TextChange(TextChangedAction.Remove,
@@ -138,7 +138,7 @@ namespace C1.WPF.RichTextBox.Documents
                     }
                     foreach (var kv in oldStyle)
                     {
-                        if (!newSibling.Style.ContainsKey(kv.Key))
+                        if (!newSibling.Style.ContainsKey(kv.Key) || !Equals(newSibling.Style[kv.Key], kv.Value))
                         {
                             newSibling.SetValue<object>(kv.Key, kv.Value);
                         }
