@@ -38,7 +38,7 @@ namespace C1.WPF.RichTextBox.Documents
 		const string num = @"((\+|-)?([0-9]*\.[0-9]+|[0-9]+))";
 
 		// @"(\""({stringchar}|\')*\""|\'({stringchar}|\"")*\')";
-		const string string_ = @"(""(([^\n\r\f\\""']|\\(\n|\r\n|\r|\f)|((\\[0-9a-fA-F]{1,6}(\r\n|[ \n\r\t\f])?)|\\[\x20-\x7E\x80-\uD7FF\uE000-\uFFFD]))*|')*""|'(([^\n\r\f\\""']|\\(\n|\r\n|\r|\f)|((\\[0-9a-fA-F]{1,6}(\r\n|[ \n\r\t\f])?)|\\[\x20-\x7E\x80-\uD7FF\uE000-\uFFFD]))*|"")*')";
+		const string string_ = @"(""(([^\n\r\f\\""']|\\(\n|\r\n|\r|\f)|((\\[0-9a-fA-F]{1,6}(\r\n|[ \n\r\t\f])?)|\\[\x20-\x7E\x80-\uD7FF\uE000-\uFFFD]))|')*""|'(([^\n\r\f\\""']|\\(\n|\r\n|\r|\f)|((\\[0-9a-fA-F]{1,6}(\r\n|[ \n\r\t\f])?)|\\[\x20-\x7E\x80-\uD7FF\uE000-\uFFFD]))|"")*')";
 
 		// @"({escape}|\\{nl}|\""|\'|[^\n\r\f\\\""\'])*";
 		const string stringchar = @"([^\n\r\f\\""']|\\(\n|\r\n|\r|\f)|((\\[0-9a-fA-F]{1,6}(\r\n|[ \n\r\t\f])?)|\\[\x20-\x7E\x80-\uD7FF\uE000-\uFFFD]))*";
@@ -211,6 +211,8 @@ namespace C1.WPF.RichTextBox.Documents
 		{
 			List<StringBuilder> result = new List<StringBuilder>();
 			bool create = true;
+			bool comment = false;
+			char quote = '\0';
 			StringBuilder sb = null;
 			for (int i = 0; i < css.Length; i++)
 			{
@@ -221,7 +223,36 @@ namespace C1.WPF.RichTextBox.Documents
 				}
 				sb.Append(css[i]);
 
-				if (css[i] == '}')
+				// A '}' inside a comment or a string ends no piece.
+				if (comment)
+				{
+					if (css[i] == '*' && i + 1 < css.Length && css[i + 1] == '/')
+					{
+						sb.Append(css[++i]);
+						comment = false;
+					}
+				}
+				else if (quote != '\0')
+				{
+					if (css[i] == '\\' && i + 1 < css.Length)
+					{
+						sb.Append(css[++i]);
+					}
+					else if (css[i] == quote || css[i] == '\n')
+					{
+						quote = '\0';
+					}
+				}
+				else if (css[i] == '/' && i + 1 < css.Length && css[i + 1] == '*')
+				{
+					sb.Append(css[++i]);
+					comment = true;
+				}
+				else if (css[i] == '"' || css[i] == '\'')
+				{
+					quote = css[i];
+				}
+				else if (css[i] == '}')
 				{
 					result.Add(sb);
 					create = true;
