@@ -21,7 +21,7 @@ namespace C1.Silverlight.RichTextBox.Documents {
 		const string escape = @"((\\[0-9a-fA-F]{1,6}(\r\n|[ \n\r\t\f])?)|\\[\x20-\x7E\x80-\uD7FF\uE000-\uFFFD])";
 		const string nmchar = @"(((\\[0-9a-fA-F]{1,6}(\r\n|[ \n\r\t\f])?)|\\[\x20-\x7E\x80-\uD7FF\uE000-\uFFFD])|[_a-zA-Z0-9-]|[^\0-\177])";
 		const string num = @"((\+|-)?([0-9]*\.[0-9]+|[0-9]+))";
-		const string string_ = "(\"(([^\\n\\r\\f\\\\\"']|\\\\(\\n|\\r\\n|\\r|\\f)|((\\\\[0-9a-fA-F]{1,6}(\\r\\n|[ \\n\\r\\t\\f])?)|\\\\[\\x20-\\x7E\\x80-\\uD7FF\\uE000-\\uFFFD]))*|')*\"|'(([^\\n\\r\\f\\\\\"']|\\\\(\\n|\\r\\n|\\r|\\f)|((\\\\[0-9a-fA-F]{1,6}(\\r\\n|[ \\n\\r\\t\\f])?)|\\\\[\\x20-\\x7E\\x80-\\uD7FF\\uE000-\\uFFFD]))*|\")*')";
+		const string string_ = "(\"(([^\\n\\r\\f\\\\\"']|\\\\(\\n|\\r\\n|\\r|\\f)|((\\\\[0-9a-fA-F]{1,6}(\\r\\n|[ \\n\\r\\t\\f])?)|\\\\[\\x20-\\x7E\\x80-\\uD7FF\\uE000-\\uFFFD]))|')*\"|'(([^\\n\\r\\f\\\\\"']|\\\\(\\n|\\r\\n|\\r|\\f)|((\\\\[0-9a-fA-F]{1,6}(\\r\\n|[ \\n\\r\\t\\f])?)|\\\\[\\x20-\\x7E\\x80-\\uD7FF\\uE000-\\uFFFD]))|\")*')";
 		const string stringchar = "([^\\n\\r\\f\\\\\"']|\\\\(\\n|\\r\\n|\\r|\\f)|((\\\\[0-9a-fA-F]{1,6}(\\r\\n|[ \\n\\r\\t\\f])?)|\\\\[\\x20-\\x7E\\x80-\\uD7FF\\uE000-\\uFFFD]))*";
 		const string urlchar = @"(((\\[0-9a-fA-F]{1,6}(\r\n|[ \n\r\t\f])?)|\\[\x20-\x7E\x80-\uD7FF\uE000-\uFFFD])|[\x09\x21\x23-\x26\x27-\x7E]|[^\0-\177])";
 		const string wc = @"[ \t\r\n\f]";
@@ -166,6 +166,8 @@ namespace C1.Silverlight.RichTextBox.Documents {
 			//Collect all of the small css.
 			var cssList = new List<StringBuilder>();
 			var flag = true;
+			var comment = false;
+			var quote = '\0';
 			StringBuilder currentCss = null;
 
 			// Characters after the last '}' are never added to a piece, so trailing text without a
@@ -178,8 +180,24 @@ namespace C1.Silverlight.RichTextBox.Documents {
 
 				currentCss.Append(css[i]);
 				
-				//A closing brace ends a small css.
-				if (css[i] == '}') {
+				//A closing brace ends a small css, unless it is inside a comment or a string.
+				if (comment) {
+					if (css[i] == '*' && i + 1 < css.Length && css[i + 1] == '/') {
+						currentCss.Append(css[++i]);
+						comment = false;
+					}
+				} else if (quote != '\0') {
+					if (css[i] == '\\' && i + 1 < css.Length) {
+						currentCss.Append(css[++i]);
+					} else if (css[i] == quote || css[i] == '\n') {
+						quote = '\0';
+					}
+				} else if (css[i] == '/' && i + 1 < css.Length && css[i + 1] == '*') {
+					currentCss.Append(css[++i]);
+					comment = true;
+				} else if (css[i] == '"' || css[i] == '\'') {
+					quote = css[i];
+				} else if (css[i] == '}') {
 					cssList.Add(currentCss);
 					flag = true;
 				}
