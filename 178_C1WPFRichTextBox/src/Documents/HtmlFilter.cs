@@ -951,7 +951,8 @@ namespace C1.WPF.RichTextBox.Documents
                         }
 
                         double n;
-                        if (double.TryParse(size, NumberStyles.Number, CultureInfo.InvariantCulture, out n))
+                        if (!size.StartsWith("+", StringComparison.Ordinal) && !size.StartsWith("-", StringComparison.Ordinal)
+                            && double.TryParse(size, NumberStyles.Number, CultureInfo.InvariantCulture, out n))
                         {
                             n = Math.Max(1, Math.Min(7, n));
                             switch ((int)n)
@@ -1434,6 +1435,7 @@ namespace C1.WPF.RichTextBox.Documents
         private void AddColumns(C1HtmlElement element, C1Table table, C1Length defaultWidth)
         {
             bool stop = false;
+            bool rowColumnsAdded = false;
 
             foreach (C1HtmlElement child in element.Children.OfType<C1HtmlElement>())
             {
@@ -1496,8 +1498,10 @@ namespace C1.WPF.RichTextBox.Documents
                 {
                     AddColumns(child.Children.OfType<C1HtmlElement>().First(), table, defaultWidth);
                 }
-                else if ("table-row".Equals(display))
+                else if ("table-row".Equals(display) && !rowColumnsAdded)
                 {
+                    // rows without a row group add columns from the first row only
+                    rowColumnsAdded = true;
                     AddColumns(child, table, defaultWidth);
                 }
             }
