@@ -617,6 +617,8 @@ namespace C1.WPF.RichTextBox.Documents
                         break;
 
                     SkipGroup();
+                    // The group's opening brace pushed a state, which its skipped end pops.
+                    PopState();
                     break;
 
                 case "nonshppict":
@@ -631,6 +633,7 @@ namespace C1.WPF.RichTextBox.Documents
                 case "footerr":
                 case "footerf":
                     SkipGroup();
+                    PopState();
                     break;
 
                 case "paperw":
@@ -691,6 +694,7 @@ namespace C1.WPF.RichTextBox.Documents
 
                     if (!_isTableStart)
                     {
+                        _mergedRowCells.Clear();
                         GetNewTable();
                     }
                     else
@@ -794,6 +798,14 @@ namespace C1.WPF.RichTextBox.Documents
 
                     _cells[_cellIndex].IsEndMerged = false;
                     _cells[_cellIndex].BeginIndexOfColSpan = _cellIndex;
+                    // A new merge in the same column ends the previous one, which this row was
+                    // counted in.
+                    var previousCell = _mergedRowCells.Where(e => e.BeginIndexOfColSpan == (int?)_cellIndex).FirstOrDefault();
+                    if (previousCell != null)
+                    {
+                        previousCell.RowSpan--;
+                        _mergedRowCells.Remove(previousCell);
+                    }
                     _mergedRowCells.Add(_cells[_cellIndex]);
                     break;
 
@@ -806,13 +818,8 @@ namespace C1.WPF.RichTextBox.Documents
 
                     _cells[_cellIndex].IsEndMerged = true;
 
-                    var beginCell = _mergedRowCells.Where(e => e.BeginIndexOfColSpan == (int?)_cellIndex).FirstOrDefault();
-                    if (beginCell == null)
-                    {
-                        break;
-                    }
-
-                    _mergedRowCells.Remove(beginCell);
+                    // The start cell stays tracked, so each later row extends it until a cell
+                    // without a merge flag, or a new merge start, in its column ends it.
                     break;
 
                 // Close a cell and append it to the children collection of the current row

@@ -614,6 +614,7 @@ namespace C1.Silverlight.RichTextBox.Documents
                     }
                     if (_isTableStart == false)
                     {
+                        _mergedRowCells.Clear();
                         GetNewTable();
                     }
                     else
