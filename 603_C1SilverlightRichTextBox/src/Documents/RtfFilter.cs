@@ -557,6 +557,8 @@ namespace C1.Silverlight.RichTextBox.Documents
                     if (tgroup == null || tgroup.Value != "shppict")
                     {
                         SkipGroup();
+                        // The group's opening brace pushed a state, which its skipped end pops.
+                        PopState();
                     }
                     break;
                 // ignored groups
@@ -565,6 +567,7 @@ namespace C1.Silverlight.RichTextBox.Documents
                 case "info":
                 case "header": case "footer": case "headerl": case "headerr": case "headerf": case "footerl": case "footerr": case "footerf":
                     SkipGroup();
+                    PopState();
                     break;
                 // print page layout
                 case "paperw":
@@ -713,18 +716,22 @@ namespace C1.Silverlight.RichTextBox.Documents
                     if (_mergedRowCells.Contains(startCell)) break;
                     startCell.IsEndMerged = false;
                     startCell.BeginIndexOfColSpan = _cellIndex;
+                    // A new merge in the same column ends the previous one, which this row was
+                    // counted in.
+                    var previousStart = _mergedRowCells.Where(e => e.BeginIndexOfColSpan == _cellIndex).FirstOrDefault();
+                    if (previousStart != null)
+                    {
+                        previousStart.RowSpan -= 1;
+                        _mergedRowCells.Remove(previousStart);
+                    }
                     _mergedRowCells.Add(startCell);
                     break;
                 case "clvmrg": // merge cell
                     var mergeCell = GetCell(_cellIndex, false);
                     if (_mergedRowCells.Contains(mergeCell)) break;
                     mergeCell.IsEndMerged = true;
-                    // The end of a merge closes the start recorded at the same column index.
-                    var firstCell = _mergedRowCells.Where(e => e.BeginIndexOfColSpan == _cellIndex).FirstOrDefault();
-                    if (firstCell != null)
-                    {
-                        _mergedRowCells.Remove(firstCell);
-                    }
+                    // The start cell stays tracked, so each later row extends it until a cell
+                    // without a merge flag, or a new merge start, in its column ends it.
                     break;
 
                 case "cell": // table cell
