@@ -144,7 +144,13 @@ namespace C1.WPF.RichTextBox.Documents
                     }
                 }
 
-                // skip unicode character
+                // skip the separating whitespace
+                if (_index < _rtf.Length && char.IsWhiteSpace(_rtf, _index))
+                {
+                    _index++;
+                }
+
+                // skip unicode character, the fallback that follows the delimiter
                 if (token.Value == "u" && _index < _rtf.Length)
                 {
                     if (_rtf[_index] == '\\')
@@ -155,12 +161,6 @@ namespace C1.WPF.RichTextBox.Documents
                     {
                         _index++;
                     }
-                }
-
-                // skip the separating whitespace
-                if (_index < _rtf.Length && char.IsWhiteSpace(_rtf, _index))
-                {
-                    _index++;
                 }
             }
 
