@@ -195,6 +195,14 @@ namespace C1.WPF.RichTextBox.Documents
                     }
                 }
 
+                // A single space or other whitespace ending a keyword is a delimiter, not text, so
+                // it is consumed.
+                if ((_index < _rtf.Length) && (char.IsWhiteSpace(_rtf, _index)))
+                {
+                    _index++;
+                }
+
+                // The fallback character of \u follows its delimiter.
                 if ((token.Value == "u") && (_index < _rtf.Length))
                 {
                     if (_rtf[_index] == '\\')
@@ -203,13 +211,6 @@ namespace C1.WPF.RichTextBox.Documents
                     }
                     else
                         _index++;
-                }
-
-                // A single space or other whitespace ending a keyword is a delimiter, not text, so
-                // it is consumed.
-                if ((_index < _rtf.Length) && (char.IsWhiteSpace(_rtf, _index)))
-                {
-                    _index++;
                 }
             }
 
