@@ -90,18 +90,19 @@ namespace C1.Xaml.RichTextBox.Documents {
                             _index++;
                     }
                 }
+                // A single whitespace character after a keyword is its delimiter and is not part
+                // of the following text.
+                if (_index < _rtf.Length && char.IsWhiteSpace(_rtf, _index))
+                    _index++;
                 if (tok.Value == "u" && _index < _rtf.Length) {
-                    // Unicode, continue processing the text/code (see '\uc' command).
+                    // Unicode, continue processing the text/code (see '\uc' command): the
+                    // fallback follows the delimiter.
                     if (_rtf[_index] == '\\') {
                         GetToken();
                     } else {
                         _index++;
                     }
                 }
-                // A single whitespace character after a keyword is its delimiter and is not part
-                // of the following text.
-                if (_index < _rtf.Length && char.IsWhiteSpace(_rtf, _index))
-                    _index++;
             } else if (ch == '\\' || ch == '{' || ch == '}') {
                 _index++;
                 tok = new RtfToken(RtfTokenType.Text, ch.ToString());
