@@ -717,7 +717,7 @@ namespace C1.WPF.RichTextBox
 					{
 						var topHyperlink = run.GetTopParent(p => p is C1Hyperlink);
 						run = new C1Run();
-						topHyperlink.Parent.Children.Insert(topHyperlink.ContentStart.Offset, run);
+						topHyperlink.Parent.Children.Insert(topHyperlink.Index, run);
 						position = run.ContentStart;
 					}
 					else
