@@ -532,12 +532,12 @@ namespace C1.WPF.RichTextBox
         internal static double Measure(string str, uint fontpack, double fontsize)
         {
             double width;
-            // fontpack is XORed in once per character, so strings of even and odd length carry
-            // different font bits in the key.
+            // fontpack is XORed in once per character, and the key is rotated between characters
+            // so the font bits do not cancel for strings of even length.
             uint key = fontpack ^ str[0];
             for (int i = 1; i < str.Length; i++)
             {
-                key ^= fontpack ^ str[i]; ; // unique key for this character and font combination (xor)
+                key = ((key << 1) | (key >> 31)) ^ fontpack ^ str[i]; // unique key for this character and font combination (xor)
             }
             // Unlike the single-character overload, a cached zero is returned as is.
             if (_charWidth.TryGetValue(key, out width)) // return cached value if we got one
