@@ -669,7 +669,7 @@ namespace C1.Xaml.RichTextBox
                 {
                     var link = run.GetParents().Where((C1TextElement p) => p is C1Hyperlink).FirstOrDefault();
                     run = new C1Run();
-                    link.Parent.Children.Insert(link.ContentStart.Offset, run);
+                    link.Parent.Children.Insert(link.Index, run);
 
                     position = run.ContentStart;
                 }
