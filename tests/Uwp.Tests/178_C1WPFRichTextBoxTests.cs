@@ -74,6 +74,29 @@ public class HtmlCssImportTests
         Assert.Equal(CssToken.Eof, chunked.Last().Token);
     }
 
+    // A quoted string left open before a line break, with a quoted pair later in the sheet, is not a string token;
+    // the tokenizer finds that out at once and stops there.
+    [Fact]
+    public void AStringLeftOpenStopsTheTokensWithoutHanging()
+    {
+        var css = "p { content: \"" + new string('a', 40) + "\n}\nb { content: \"x\" }";
+        var task = System.Threading.Tasks.Task.Run(() => CssTokenizer.Tokenize(css));
+        Assert.True(task.Wait(System.TimeSpan.FromSeconds(30)));
+        Assert.Equal(new[] { CssToken.Ident, CssToken.S, CssToken.Char, CssToken.S, CssToken.Ident, CssToken.Char, CssToken.S,
+            CssToken.Eof }, task.Result.Select(t => t.Token).ToArray());
+    }
+
+    // A '}' inside a comment ends no rule set, so a comment that falls where a sheet of more than 300 rule sets is
+    // cut into chunks stays one comment token.
+    [Fact]
+    public void ACommentOnAChunkBoundaryStaysOneToken()
+    {
+        var rules = Enumerable.Range(0, 299).Select(n => ".c" + n + "{width:" + n + "px}").ToList();
+        var tokens = CssTokenizer.Tokenize(string.Concat(rules) + "/* a } b */" + string.Concat(rules.Take(10)));
+        Assert.Equal(new[] { "/* a } b */" }, tokens.Where(t => t.Token == CssToken.Comment).Select(t => t.Value).ToArray());
+        Assert.DoesNotContain(tokens, t => t.Value == "b");
+    }
+
     // \'hh in RTF is a byte of the document's code page (\ansicpg, 1252 unless it says otherwise).
     [Fact]
     public void RtfEscapesReadThroughTheCodePage()
@@ -140,6 +163,16 @@ public class RtfParserTests
         var tokens = Tokens("a\\~b\\-c");
         Assert.Equal(new[] { (RtfTokenType.Text, "a"), (RtfTokenType.Control, "~"), (RtfTokenType.Text, "b"), (RtfTokenType.Control, "-"),
             (RtfTokenType.Text, "c"), (RtfTokenType.Eof, (string)null) }, tokens.Select(t => (t.Type, t.Value)).ToArray());
+    }
+
+    // \u gives a character and skips its fallback character, which follows the space that delimits the keyword.
+    [Fact]
+    public void TheFallbackOfAUnicodeCharacterIsSkippedAfterItsDelimiter()
+    {
+        var tokens = Tokens("a\\u233 ex\\u8364\\'80y");
+        Assert.Equal(new[] { (RtfTokenType.Text, "a", 0), (RtfTokenType.Keyword, "u", 233), (RtfTokenType.Text, "x", 0),
+            (RtfTokenType.Keyword, "u", 8364), (RtfTokenType.Text, "y", 0), (RtfTokenType.Eof, (string)null, 0) },
+            tokens.Select(t => (t.Type, t.Value, t.Parameter)).ToArray());
     }
 
     // Peeking gives the next token and leaves the position and the group depth as they were.
