@@ -105,6 +105,26 @@ namespace NetFx.Tests
                 RtfTokens(@"{a\~b\-c}"));
         }
 
+        // \u gives a character and skips its fallback character, which follows the space that delimits the keyword
+        [Fact]
+        public void TheFallbackOfAnRtfUnicodeCharacterIsSkippedAfterItsDelimiter()
+        {
+            Assert.Equal(new[] { "Text:a@0", "Keyword:u233@0", "Text:x@0", "Keyword:u8364@0", "Text:y@0" },
+                RtfTokens(@"a\u233 ex\u8364\'80y"));
+        }
+
+        // a quoted string left open before a line break, with a quoted pair later in the sheet, is not a string
+        // token; the tokenizer finds that out at once and stops there
+        [Fact]
+        public void ACssStringLeftOpenStopsTheTokensWithoutHanging()
+        {
+            var css = "p { content: \"" + new string('a', 40) + "\n}\nb { content: \"x\" }";
+            var task = System.Threading.Tasks.Task.Run(() => CssTokenizer.Tokenize(css));
+            Assert.True(task.Wait(System.TimeSpan.FromSeconds(30)));
+            Assert.Equal(new[] { CssToken.Ident, CssToken.S, CssToken.Char, CssToken.S, CssToken.Ident, CssToken.Char, CssToken.S,
+                CssToken.Eof }, task.Result.Select(t => t.Token).ToArray());
+        }
+
         // lengths are written as invariant text ("12.5", "50%"); a culture with a decimal comma reads them the same
         [Fact]
         public void ALengthsInvariantTextIsReadTheSameUnderACultureWithADecimalComma()
