@@ -615,8 +615,8 @@ namespace C1.Win.FenleVel
 
 		public void ScrollClient(int dx, int dy, bool allowRowChange)
 		{
-			// The client deltas are multiplied by zoom before being passed to the preview scroll.
-			this._scroll(dx * this.ZoomFactor, dy * this.ZoomFactor, allowRowChange);
+			// The client deltas are divided by zoom to give the preview-space scroll distance.
+			this._scroll(dx / this.ZoomFactor, dy / this.ZoomFactor, allowRowChange);
 		}
 
 		public void ScrollClient(int dx, int dy)
