@@ -407,6 +407,8 @@ namespace C1.Win.FenleVel
 		/// </summary>
 		protected override void SaveDocumentToStream(Stream stream) {
 			foreach(Image img in _doc) {
+				if(img == null)
+					continue;
 				MemoryStream imageStream = GraphicsUtils.SaveImageToStream(img, img.RawFormat);
 				if(imageStream != null) {
 					byte[] exportedRawData = imageStream.ToArray();
