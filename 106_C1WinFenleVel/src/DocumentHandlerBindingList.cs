@@ -361,10 +361,8 @@ namespace C1.Win.FenleVel
 					image = GraphicsUtils.ReadMetafileFromMemory(data);
 				else
 				{
-					using (MemoryStream ms = new MemoryStream(data))
-					{
-						image = Image.FromStream(ms);
-					}
+					// The stream stays open for the image's lifetime, as Image.FromStream requires.
+					image = Image.FromStream(new MemoryStream(data));
 				}
 				if (image != null)
 					a.Add(image);
