@@ -179,6 +179,11 @@ namespace C1.Win.FenleVel
 
 				if (_pane != null) _pane.PropertyChanged -= new PropertyChangedEventHandler(_pane_PropertyChanged);
 			}
+			if (_paneBusySection != null)
+			{
+				_paneBusySection.Dispose();
+				_paneBusySection = null;
+			}
 
 			base.Disposing();
 		}
