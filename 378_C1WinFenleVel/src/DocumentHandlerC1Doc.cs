@@ -68,6 +68,11 @@ namespace C1.Win.FenleVel
                     _pane.PropertyChanged -= new PropertyChangedEventHandler(_pane_PropertyChanged);
                 }
             }
+            if (_paneBusySection != null)
+            {
+                _paneBusySection.Dispose();
+                _paneBusySection = null;
+            }
             base.Disposing();
         }
 
