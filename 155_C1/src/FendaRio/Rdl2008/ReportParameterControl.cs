@@ -179,6 +179,7 @@ namespace C1.FendaRio.Rdl2008
 					DisableContent();
 					return;
 				}
+				EnableContent();
 			}
 			InternalCopyValueToControl();
 		}
