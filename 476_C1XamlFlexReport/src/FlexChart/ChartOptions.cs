@@ -95,7 +95,9 @@ namespace C1.Xaml.FlexReport.FlexChart
             _bubbleMinSize = src._bubbleMinSize;
             _bubbleMaxSize = src._bubbleMaxSize;
             _interpolateNulls = src._interpolateNulls;
-            _clusterSize = src._clusterSize;
+            // A copy of the cluster size, so changing its parts on one object leaves the other alone.
+            _clusterSize = src._clusterSize == null ? null
+                : new ElementSize { SizeType = src._clusterSize.SizeType, Value = src._clusterSize.Value };
             _histogramNormalCurve = src._histogramNormalCurve;
             _histogramBinWidth = src._histogramBinWidth;
             _histogramAppearance = src._histogramAppearance;
