@@ -103,6 +103,24 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void APageListWithANullEntryIsKeptInTheHistory()
+        {
+            // the pane shows a page list's images and skips its null entries; keeping it in the history does too
+            using (FenleVelPane pane = NewPane())
+            {
+                ArrayList first = Pages(2, Color.White);
+                first.Insert(1, null);
+                pane.Document = first;
+                Assert.Equal(2, pane.Pages.Count);
+                pane.Document = Pages(1, Color.Gray);
+                Assert.Equal(2, pane.VisitedDocuments.Count);
+
+                pane.HistoryBack();
+                Assert.Equal(2, pane.Pages.Count);
+            }
+        }
+
+        [Fact]
         public void ViewStatesAreEqualWhenTheViewIs()
         {
             using (FenleVelPane pane = NewPane())
