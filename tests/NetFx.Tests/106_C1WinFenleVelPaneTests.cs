@@ -115,5 +115,19 @@ namespace NetFx.Tests
                 Assert.Equal(0.75, pane.ZoomFactor, 3);
             }
         }
+
+        [Fact]
+        public void ScrollClientMovesByClientPixelsAtTheZoom()
+        {
+            // at zoom 2 a scroll of 100 client pixels is 50 in preview space, as a drag of the hand tool
+            using (var pane = PaneHistoryTests.NewPane())
+            {
+                pane.Document = ThreePages();
+                pane.ZoomFactor = 2;
+                float y0 = pane.PreviewScrollPosition.Y;
+                pane.ScrollClient(0, 100);
+                Assert.Equal(-50, pane.PreviewScrollPosition.Y - y0, 3);
+            }
+        }
     }
 }
