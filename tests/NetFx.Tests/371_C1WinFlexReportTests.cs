@@ -384,6 +384,29 @@ namespace NetFx.Tests.FlexReport
             Assert.Equal("Report not found within report definition for rendering with name: \"Missing\"", e.Message);
         }
 
+        // With no report name, the first report of a saved definition is loaded (the file's format version element,
+        // written before the reports, is not taken for one).
+        [Fact]
+        public void WithoutANameTheFirstReportIsLoaded()
+        {
+            var report = new BraneLia();
+            report.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(Definition)), null);
+            Assert.Equal("Orders", report.ReportName);
+            Assert.NotNull(report.Fields["fPrice"]);
+        }
+
+        // Auto orientation follows the column count: a second column that no longer fits turns the page to landscape.
+        [Fact]
+        public void MoreColumnsTurnAnAutoPageToLandscape()
+        {
+            var report = new BraneLia();
+            report.Layout.PaperSize = System.Drawing.Printing.PaperKind.Letter;
+            report.Layout.Width = 6000;
+            Assert.True(report.Layout.PageSize.Width < report.Layout.PageSize.Height);
+            report.Layout.Columns = 2;
+            Assert.True(report.Layout.PageSize.Width > report.Layout.PageSize.Height);
+        }
+
         // A report built in code: rows grouped by category with each group's total, a page header, and a page footer
         // numbering the pages "Page n of m" (the second pass fills the count in).
         [Fact]
