@@ -245,7 +245,7 @@ namespace C1.Win.GaldaZo
 			var items = _items.GetRange(index, count);
 			_items.RemoveRange(index, count);
 			if (Count != oldCount)
-				OnCollectionChanged(NotifyCollectionChangedAction.Remove, items);
+				OnCollectionChanged(NotifyCollectionChangedAction.Remove, items, index);
 		}
 		#endregion
 
@@ -372,7 +372,7 @@ namespace C1.Win.GaldaZo
 		/// <param name="items">items that is affected by the change.</param>
 		protected void OnCollectionChanged(NotifyCollectionChangedAction action, IEnumerable<object> items)
 		{
-            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(action, items));
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(action, new List<object>(items)));
 		}
 
 		/// <summary>
@@ -383,7 +383,7 @@ namespace C1.Win.GaldaZo
 		/// <param name="index">Index where the change occurred.</param>
 		protected void OnCollectionChanged(NotifyCollectionChangedAction action, IEnumerable<object> items, int index)
 		{
-            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(action, items, index));
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(action, new List<object>(items), index));
 		}
 
 		/// <summary>
