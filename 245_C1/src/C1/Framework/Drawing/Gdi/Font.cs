@@ -441,7 +441,7 @@ namespace C1.Framework.Drawing.Gdi
 					size *= 75.0f;
 					break;
 				case GraphicsUnit.Document:
-					size *= 264.0f;
+					size *= 300.0f;
 					break;
 				case GraphicsUnit.Point:
 					size *= 72.0f;
