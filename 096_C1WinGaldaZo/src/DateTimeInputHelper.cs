@@ -3385,9 +3385,9 @@ namespace C1.Win.GaldaZo
 			internal override void Inc()
 			{
 
-				// When fields do not wrap, the zone hour simply cycles from 0 to 23. When they
-				// wrap, Up moves the signed offset toward east, through zero and across the sign.
-				if (!DTI.WrapDateTimeFields)
+				// When fields wrap, the zone hour simply cycles from 0 to 23. When they do not,
+				// Up moves the signed offset toward east, through zero and across the sign.
+				if (DTI.WrapDateTimeFields)
 				{
 					if (_hour < 23)
 					{
