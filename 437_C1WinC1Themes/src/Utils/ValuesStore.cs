@@ -19,6 +19,7 @@ namespace C1.Win.C1Themes.Utils
         /// -1 means before the first value; Next adds one to step past the separator.
         /// </summary>
         private int _currentPos = -1;
+        private bool _hasValues;
 
         /// <summary>
         /// Constructs a new instance of <see cref="ValuesStore"/>.
@@ -53,9 +54,10 @@ namespace C1.Win.C1Themes.Utils
         public void Add(string s)
         {
             // The separator is added even for a null value, so null is stored as an empty entry
-            // and reads back as "".
-            if (_data.Length > 0)
+            // and reads back as "", also when it is the first value.
+            if (_data.Length > 0 || _hasValues)
                 _data.Append("\r");
+            _hasValues = true;
             if (s != null)
                 _data.Append(s);
         }
