@@ -59,9 +59,8 @@ namespace C1.Win.GaldaZo
         /// <param name="disposing">True to release both managed and unmanaged resources.</param>
         protected override void Dispose(bool disposing)
         {
-            base.Dispose(disposing);
-            // This runs after base.Dispose. The cleanup only happens if IsDisposed is still false
-            // at that point.
+            // This runs before base.Dispose, while IsDisposed is still false. The drop-down form
+            // stays set (the combo refuses a null DropDownForm); base.Dispose disposes it.
             if (disposing && !IsDisposed)
             {
                 _comboBoxSearchItemHelper.Dispose();
@@ -70,17 +69,18 @@ namespace C1.Win.GaldaZo
                     DropDownForm.KeyPress -= DropDownForm_KeyPress;
                     DropDownForm.KeyDown -= DropDownForm_KeyDown;
                     DropDownForm.TooltipShowing2 -= DropDownForm_TooltipShowing;
-                    DropDownForm = null;
                 }
                 if (_bindingSource != null)
                 {
                     _bindingSource.ListChanged -= _bindingSource_ListChanged;
+                    _bindingSource.PositionChanged -= _bindingSource_PositionChanged;
                 }
                 if (_comboBoxUiaElement != null)
                 {
                     _comboBoxUiaElement.Release();
                 }
             }
+            base.Dispose(disposing);
         }
     }
 }
