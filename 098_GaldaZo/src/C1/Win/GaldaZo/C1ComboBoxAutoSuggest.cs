@@ -921,14 +921,14 @@ namespace C1.Win.GaldaZo
             if (AutoCompleteSource == AutoCompleteSource.ListItems)
             {
                 // Rebuilds the emulated ListItems source from the current display texts. A null
-                // display value throws NullReferenceException.
+                // display value is added as an empty string.
                 AutoCompleteListItems.Clear();
                 if (Items.Count > 0)
                 {
                     List<string> items = new List<string>();
                     for (int i = 0; i < Items.Count; i++)
                     {
-                        items.Add(GetText(Items.GetBoundItem(i)).ToString());
+                        items.Add(System.Convert.ToString(GetText(Items.GetBoundItem(i))));
                     }
                     AutoCompleteListItems.AddRange(items.ToArray());
                 }
