@@ -1349,7 +1349,7 @@ namespace C1.Win.GaldaZo
 				AutoCompleteListItems.Clear();
 				foreach (object item in BoundItems)
 				{
-					AutoCompleteListItems.Add(GetText(item).ToString());
+					AutoCompleteListItems.Add(System.Convert.ToString(GetText(item)));
 				}
 				base.AutoCompleteCustomSource = AutoCompleteListItems;
 			}
@@ -1554,20 +1554,21 @@ namespace C1.Win.GaldaZo
 		protected override void
 		  Dispose(bool disposing)
 		{
-			base.Dispose(disposing);
-
-			// Detaching ListChanged stops the BindingSource from reloading into this control after
-			// disposal.
+			// Runs before base.Dispose, while IsDisposed is still false. Detaching the handlers
+			// stops the BindingSource from reloading into this control after disposal. The
+			// drop-down form is left to base.Dispose, which disposes it.
 			if (disposing && !IsDisposed)
 			{
 				_comboBoxSearchItemHelper.Dispose();
-				base.DropDownForm = null;
 
 				if (_bindingSource != null)
 				{
 					_bindingSource.ListChanged -= new ListChangedEventHandler(_bindingSource_ListChanged);
+					_bindingSource.PositionChanged -= new EventHandler(_bindingSource_PositionChanged);
 				}
 			}
+
+			base.Dispose(disposing);
 		}
 		#endregion
 
