@@ -422,14 +422,15 @@ namespace C1.Win.GaldaZo
 		/// </summary>
 		public override void SpinUp()
 		{
-			// The spin runs through up to three stages, each of which can set e.Done to stop the
-			// rest: the override below (only while focused, since it edits the text being typed),
-			// the base handler, and finally a direct change of Value. The same pattern repeats in
-			// the other three spin methods.
+			// While focused, the override below does the whole step, since it edits the text being
+			// typed. Otherwise the spin runs through two stages: the base handler, which can set
+			// e.Done to stop it, and a direct change of Value. The same pattern repeats in the
+			// other three spin methods.
 			UpDownButtonClickEventArgs e = new UpDownButtonClickEventArgs(1, false);
 			if(Focused)
 			{
 				OnUpDownButtonClick(e);
+				return;
 			}
 			if(e.Done)
 				return;
@@ -452,6 +453,7 @@ namespace C1.Win.GaldaZo
 			if(Focused)
 			{
 				OnUpDownButtonClick(e);
+				return;
 			}
 			if(e.Done)
 				return;
@@ -472,6 +474,7 @@ namespace C1.Win.GaldaZo
 			if(Focused)
 			{
 				OnUpDownButtonClick(e);
+				return;
 			}
 			if(e.Done)
 				return;
@@ -492,6 +495,7 @@ namespace C1.Win.GaldaZo
 			if(Focused)
 			{
 				OnUpDownButtonClick(e);
+				return;
 			}
 			if(e.Done)
 				return;
