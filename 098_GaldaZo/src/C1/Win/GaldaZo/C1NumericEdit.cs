@@ -480,10 +480,12 @@ namespace C1.Win.GaldaZo
 			UpDownButtonClickEventArgs e = new UpDownButtonClickEventArgs(1, false);
 
 			// Only with focus does the override parse the typed text and propose the stepped value
-			// through validation. Once e.Done is set, this method stops before changing Value.
+			// through validation; that completes the step. Otherwise, once e.Done is set, this
+			// method stops before changing Value.
 			if (Focused)
 			{
 				OnUpDownButtonClick(e);
+				return;
 			}
 
 			if (e.Done)
@@ -519,6 +521,7 @@ namespace C1.Win.GaldaZo
 			if (Focused)
 			{
 				OnUpDownButtonClick(e);
+				return;
 			}
 
 			if (e.Done)
@@ -551,6 +554,7 @@ namespace C1.Win.GaldaZo
 			if (Focused)
 			{
 				OnUpDownButtonClick(e);
+				return;
 			}
 
 			if (e.Done)
@@ -584,6 +588,7 @@ namespace C1.Win.GaldaZo
 			if (Focused)
 			{
 				OnUpDownButtonClick(e);
+				return;
 			}
 
 			if (e.Done)
