@@ -471,10 +471,13 @@ namespace C1.Win.GaldaZo
 		public override void SpinUp()
 		{
 			UpDownButtonClickEventArgs args = new UpDownButtonClickEventArgs(1, false);
-			// The override runs only while the control has focus. A handler that sets Done stops
-			// the method before Value is changed.
+			// The override runs only while the control has focus, and completes the step. A
+			// handler that sets Done stops the method before Value is changed.
 			if(this.Focused)
+			{
 				OnUpDownButtonClick(args);
+				return;
+			}
 			if (args.Done) return;
 			base.OnUpDownButtonClick(args);
 			if (args.Done) return;
@@ -493,7 +496,10 @@ namespace C1.Win.GaldaZo
 			// stored increment inside AddToValue.
 			UpDownButtonClickEventArgs args = new UpDownButtonClickEventArgs(1, false);
 			if(this.Focused)
+			{
 				OnUpDownButtonClick(args);
+				return;
+			}
 			if (args.Done) return;
 			base.OnUpDownButtonClick(args);
 			if (args.Done) return;
@@ -509,7 +515,10 @@ namespace C1.Win.GaldaZo
 		{
 			UpDownButtonClickEventArgs args = new UpDownButtonClickEventArgs(-1, false);
 			if(this.Focused)
+			{
 				OnUpDownButtonClick(args);
+				return;
+			}
 			if (args.Done) return;
 			base.OnUpDownButtonClick(args);
 			if (args.Done) return;
@@ -527,7 +536,10 @@ namespace C1.Win.GaldaZo
 			// stored increment inside AddToValue.
 			UpDownButtonClickEventArgs args = new UpDownButtonClickEventArgs(-1, false);
 			if(this.Focused)
+			{
 				OnUpDownButtonClick(args);
+				return;
+			}
 			if (args.Done) return;
 			base.OnUpDownButtonClick(args);
 			if (args.Done) return;
