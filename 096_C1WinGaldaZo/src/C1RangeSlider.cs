@@ -191,10 +191,10 @@ namespace C1.Win.GaldaZo
                 // Minimum cannot exceed Maximum. Both values are then pushed up to it. Their
                 // setters raise events, so changing Minimum can raise ValueChanged.
                 _minimum = Math.Min(value, this._maximum);
-                // Clamp LowerValue first. Because of this order, UpperValue's setter already sees
-                // the new lower bound.
-                LowerValue = Math.Max(_minimum, this._lowerValue);
+                // Clamp UpperValue first. Because of this order, LowerValue's setter already sees
+                // the new upper bound and is not held below the new Minimum by the old one.
                 UpperValue = Math.Max(_minimum, this._upperValue);
+                LowerValue = Math.Max(_minimum, this._lowerValue);
 
                 if (prev != _minimum)
                 {
