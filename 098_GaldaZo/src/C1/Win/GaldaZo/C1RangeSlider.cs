@@ -227,8 +227,8 @@ namespace C1.Win.GaldaZo
 				}
 				// Goes through the value setters so any clamping raises the value events.
 				// UpperValue is kept at least Minimum here too.
-				LowerValue = Math.Max(_minimum, _lowerValue);
 				UpperValue = Math.Max(_minimum, _upperValue);
+				LowerValue = Math.Max(_minimum, _lowerValue);
 
 				if (oldValue != _minimum)
 				{
@@ -254,11 +254,11 @@ namespace C1.Win.GaldaZo
 			{
 				double oldValue = _maximum;
 				// Maximum is never below Minimum. When they would be equal, Maximum falls back to
-				// 100.
+				// 100, or keeps its old value when 100 is not above Minimum.
 				_maximum = Math.Max(value, _minimum);
 				if (_minimum == _maximum)
 				{
-					_maximum = 100;
+					_maximum = (_minimum < 100) ? 100 : oldValue;
 				}
 				// Pulls both values under the new Maximum through their setters, raising events if
 				// they move.
