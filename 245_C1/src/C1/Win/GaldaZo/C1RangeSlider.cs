@@ -364,10 +364,10 @@ namespace C1.Win.GaldaZo
 					_minimum = 0;
 				}
 
-				// Pulls existing values up into the new range. The lower value is set first so the
-				// upper clamp sees the new lower value.
-				LowerValue = Math.Max(_minimum, _lowerValue);
+				// Pulls existing values up into the new range. The upper value is set first so the
+				// lower clamp sees the new upper value.
 				UpperValue = Math.Max(_minimum, _upperValue);
+				LowerValue = Math.Max(_minimum, _lowerValue);
 
 				if (lastValue != _minimum)
 				{
@@ -388,12 +388,12 @@ namespace C1.Win.GaldaZo
 			{
 				double lastValue = _maximum;
 
-				// Same rule as Minimum. An equal pair resets Maximum to 100, which does not help
+				// Same rule as Minimum. An equal pair resets Maximum to 100, or keeps its old value
 				// when Minimum is 100 or more.
 				_maximum = Math.Max(value, _minimum);
 				if (_minimum == _maximum)
 				{
-					_maximum = 100;
+					_maximum = (_minimum < 100) ? 100 : lastValue;
 				}
 
 				// Pulls values down into the new range. Lower is clamped first, and UpperValue is
