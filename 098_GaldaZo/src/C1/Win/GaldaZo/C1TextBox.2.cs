@@ -908,8 +908,9 @@ namespace C1.Win.GaldaZo
 			{
 				string t = base.Text;
 				// BorderMetrics holds the text that currentValue was last parsed from or shown as.
-				// Unchanged text skips the parse.
-				if (BorderMetrics != null && t != null && BorderMetrics == t)
+				// Unchanged text skips the parse when currentValue holds that parse.
+				if (valueChangedBehavior == ValueChangedBehaviorEnum.FireOnAnyChange
+					&& BorderMetrics != null && t != null && BorderMetrics == t)
 				{
 					value = currentValue;
 					return true;
