@@ -274,7 +274,7 @@ namespace C1.Win.GaldaZo
             internalList.RemoveRange(index, count);
             if (Count != oldCount)
             {
-                OnCollectionChanged(NotifyCollectionChangedAction.Remove, removedItems);
+                OnCollectionChanged(NotifyCollectionChangedAction.Remove, removedItems, index);
             }
         }
 
@@ -410,16 +410,15 @@ namespace C1.Win.GaldaZo
 
         protected void OnCollectionChanged(NotifyCollectionChangedAction action, IEnumerable<object> items)
         {
-            // The cast makes the event take the single-item constructor, so the sequence is
-            // reported as one changed item.
+            // The items are passed as a list, so the event reports each changed item.
             if (CollectionChanged != null)
-                CollectionChanged(this, new NotifyCollectionChangedEventArgs(action, (object)items));
+                CollectionChanged(this, new NotifyCollectionChangedEventArgs(action, new List<object>(items)));
         }
 
         protected void OnCollectionChanged(NotifyCollectionChangedAction action, IEnumerable<object> items, int index)
         {
             if (CollectionChanged != null)
-                CollectionChanged(this, new NotifyCollectionChangedEventArgs(action, (object)items, index));
+                CollectionChanged(this, new NotifyCollectionChangedEventArgs(action, new List<object>(items), index));
         }
 
         protected void OnCollectionReset()
