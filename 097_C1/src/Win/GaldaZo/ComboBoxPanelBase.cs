@@ -87,8 +87,8 @@ namespace C1.Win.GaldaZo
 
         protected void HeightToContent(Graphics g, bool updateChildren, Size size)
 		{
-            // The width is kept, and only the height follows the visible items.
-            Size contentSize = new Size(this.Width, 0);
+            // The passed content width is kept, and only the height follows the visible items.
+            Size contentSize = new Size(size.Width, 0);
 			if (this.Children != null)
 			{
 				bool hasVisibleElement = false;
@@ -106,7 +106,6 @@ namespace C1.Win.GaldaZo
 					Rectangle contentBounds = this.ContentBounds;
                     // Child bottoms are absolute, so subtracting the content origin turns them
                     // into a size measured from the content area.
-                    contentSize.Width -= contentBounds.X;
 					contentSize.Height -= contentBounds.Y;
 				}
                 if (contentSize.Height != this.ContentBounds.Height)
