@@ -158,9 +158,9 @@ namespace C1.Win.GaldaZo
         protected virtual void ResetFont()
         {
             _font = null;
-            // Only the normal item style is rebuilt here; the hot item style keeps the old font
-            // until it is rebuilt elsewhere, as Reset does by clearing it.
+            // Both the normal and the hot item styles embed the font, so both are rebuilt.
             UpdateDefaultItemStyle();
+            UpdateHotItemStyle();
         }
 
         /// <summary>
