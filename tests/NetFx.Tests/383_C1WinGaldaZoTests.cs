@@ -454,12 +454,19 @@ namespace NetFx.Tests
             Assert.Empty(_errors);
         }
 
+        // the constructor up to the licence check that refuses it
+        static T Refused<T>() where T : Control
+        {
+            var control = (T)FormatterServices.GetUninitializedObject(typeof(T));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(T).GetConstructor(Type.EmptyTypes).Invoke(control, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            return control;
+        }
+
         // each class's Init from C1TextBox down (and the combo's Initialize, which comes before its own check)
         static T Editor<T>() where T : C1TextBox
         {
-            var box = (T)FormatterServices.GetUninitializedObject(typeof(T));
-            var e = Assert.Throws<TargetInvocationException>(() => typeof(T).GetConstructor(Type.EmptyTypes).Invoke(box, null));
-            Assert.IsType<LicenseException>(e.InnerException);
+            var box = Refused<T>();
             var types = new List<Type>();
             for (Type t = typeof(T); t != typeof(TextBox); t = t.BaseType)
                 types.Insert(0, t);
@@ -810,6 +817,71 @@ namespace NetFx.Tests
             Assert.False(combo.DroppedDown);
             Assert.False(combo.DropDownForm.Visible);
             Assert.Equal(-1, combo.SelectedIndex);
+        }
+
+        void ShowFocused(Control control)
+        {
+            Show(control);
+            control.Focus();
+            Application.DoEvents();
+            Assert.True(control.Focused);
+        }
+
+        [Fact]
+        public void NumericEdit_SpinsAFocusedValueOneIncrementWithOneClickEvent()
+        {
+            var number = Editor<C1NumericEdit>();
+            number.Value = 5m;
+            int clicks = 0;
+            number.UpDownButtonClick += (o, a) => clicks++;
+            ShowFocused(number);
+
+            number.SpinUp();
+            Assert.Equal(6m, number.Value);
+            number.SpinDown();
+            number.SpinDown();
+            Assert.Equal(4m, number.Value);
+            Assert.Equal(3, clicks);
+        }
+
+        // a weekday name alone has no field the caret can select, so the initial field is not found
+        [Fact]
+        public void DateEdit_AWeekdayOnlyFormatTakesTheFocus()
+        {
+            var date = Editor<C1DateEdit>();
+            date.FormatType = FormatTypeEnum.CustomFormat;
+            date.CustomFormat = "dddd";
+            date.InitialField = DateTimeField.DayOfMonth;
+            date.Value = new DateTime(2024, 2, 10);
+            ShowFocused(date);
+            Assert.Equal("Saturday", date.Text);
+        }
+
+        [Fact]
+        public void ComboBox_ClearingItsItemsClearsASelectionPastTheFirstItem()
+        {
+            var combo = Editor<C1ComboBox>();
+            combo.Items.AddRange(new object[] { "red", "green", "blue" });
+            combo.SelectedIndex = 2;
+            combo.Items.Clear();
+            Assert.Equal(-1, combo.SelectedIndex);
+        }
+
+        [Fact]
+        public void RangeSlider_AMinimumAboveTheRangeMovesBothValuesUpToIt()
+        {
+            var slider = Refused<C1RangeSlider>();
+            slider.UpperValue = 50;
+            slider.LowerValue = 20;
+            slider.Minimum = 80;
+            Assert.Equal(80, slider.LowerValue);
+            Assert.Equal(80, slider.UpperValue);
+
+            slider.Maximum = 200;
+            slider.Minimum = 150;
+            slider.Maximum = 120;
+            Assert.Equal(150, slider.Minimum);
+            Assert.True(slider.Maximum > slider.Minimum);
         }
     }
 }
