@@ -237,11 +237,15 @@ namespace C1.Win.C1Tile
       this.currencyManager = null;
       this.displayProperty = null;
       this.valueProperty = null;
+      var tile = this.mapping.TileControl;
       if (this.dataSource == null || !this.isInitialized)
       {
+        if (refreshMappings && tile != null && !tile.IsDisposed)
+        {
+          this.mapping.InvalidateTiles();
+        }
         return;
       }
-      var tile = this.mapping.TileControl;
       var flag = this.displayMemberInfo.BindingMember.Length > 0;
       var bindingPath = this.valueMemberInfo.BindingPath;
       // Value and display members must share one binding path, because both descriptors are taken
@@ -249,6 +253,10 @@ namespace C1.Win.C1Tile
       // "Orders", while "Id" with "Orders.Name" does not bind.
       if (tile == null || tile.IsDisposed || this.valueMemberInfo.BindingMember.Length == 0 || (flag && this.displayMemberInfo.BindingPath != bindingPath))
       {
+        if (refreshMappings && tile != null && !tile.IsDisposed)
+        {
+          this.mapping.InvalidateTiles();
+        }
         return;
       }
       var bindingContext = tile.BindingContext;
