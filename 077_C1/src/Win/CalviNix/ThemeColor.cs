@@ -67,7 +67,9 @@ namespace C1.Win.CalviNix
 			{
 				int color = 0;
 				CLASSES id = CLASSES.EXPLORERBAR;
-				ThemeRenderer.GetThemeColor(ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString()), 5, 2, 3803, ref color);
+				IntPtr theme = ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString());
+				ThemeRenderer.GetThemeColor(theme, 5, 2, 3803, ref color);
+				ThemeRenderer.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(color);
 			}
 		}
@@ -78,7 +80,9 @@ namespace C1.Win.CalviNix
 			{
 				int color = 0;
 				CLASSES id = CLASSES.EXPLORERBAR;
-				ThemeRenderer.GetThemeColor(ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString()), 5, 1, 3803, ref color);
+				IntPtr theme = ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString());
+				ThemeRenderer.GetThemeColor(theme, 5, 1, 3803, ref color);
+				ThemeRenderer.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(color);
 			}
 		}
@@ -89,7 +93,9 @@ namespace C1.Win.CalviNix
 			{
 				int color = 0;
 				CLASSES id = CLASSES.EXPLORERBAR;
-				ThemeRenderer.GetThemeColor(ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString()), 8, 1, 3803, ref color);
+				IntPtr theme = ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString());
+				ThemeRenderer.GetThemeColor(theme, 8, 1, 3803, ref color);
+				ThemeRenderer.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(color);	
 			}
 		}
@@ -99,7 +105,9 @@ namespace C1.Win.CalviNix
 			{
 				int color = 0;
 				CLASSES id = CLASSES.EXPLORERBAR;
-				ThemeRenderer.GetThemeColor(ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString()), 8, 1, 3803, ref color);
+				IntPtr theme = ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString());
+				ThemeRenderer.GetThemeColor(theme, 8, 1, 3803, ref color);
+				ThemeRenderer.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(color);
 			}
 		}
@@ -110,7 +118,9 @@ namespace C1.Win.CalviNix
 			{
 				int color = 0;
 				CLASSES id = CLASSES.EXPLORERBAR;
-				ThemeRenderer.GetThemeColor(ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString()), 8, 3, 3803, ref color);
+				IntPtr theme = ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString());
+				ThemeRenderer.GetThemeColor(theme, 8, 3, 3803, ref color);
+				ThemeRenderer.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(color);	
 			}
 		}
@@ -121,7 +131,9 @@ namespace C1.Win.CalviNix
 			{
 				int color = 0;
 				CLASSES id = CLASSES.EXPLORERBAR;
-				ThemeRenderer.GetThemeColor(ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString()), 12, 1, 3803, ref color);
+				IntPtr theme = ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString());
+				ThemeRenderer.GetThemeColor(theme, 12, 1, 3803, ref color);
+				ThemeRenderer.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(color);	
 			}
 		}
@@ -132,7 +144,9 @@ namespace C1.Win.CalviNix
 			{
 				int color = 0;
 				CLASSES id = CLASSES.EXPLORERBAR;
-				ThemeRenderer.GetThemeColor(ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString()), 12, 1, 3803, ref color);
+				IntPtr theme = ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString());
+				ThemeRenderer.GetThemeColor(theme, 12, 1, 3803, ref color);
+				ThemeRenderer.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(color);	
 			}
 		}
@@ -143,7 +157,9 @@ namespace C1.Win.CalviNix
 			{
 				int color = 0;
 				CLASSES id = CLASSES.EXPLORERBAR;
-				ThemeRenderer.GetThemeColor(ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString()), 12, 3, 3803, ref color);
+				IntPtr theme = ThemeRenderer.OpenThemeData(IntPtr.Zero, id.ToString());
+				ThemeRenderer.GetThemeColor(theme, 12, 3, 3803, ref color);
+				ThemeRenderer.CloseThemeData(theme);
 				return ColorTranslator.FromWin32(color);
 			}
 		}
