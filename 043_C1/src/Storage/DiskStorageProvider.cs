@@ -39,7 +39,9 @@ namespace C1.Storage
         /// </summary>
         private static bool Match(string root, string name)
         {
-            return (root == string.Empty || name.StartsWith(root, StringComparison.OrdinalIgnoreCase));
+            return root == string.Empty || (name.StartsWith(root, StringComparison.OrdinalIgnoreCase)
+                && (name.Length == root.Length || root.EndsWith("/") || root.EndsWith("\\")
+                    || name[root.Length] == '/' || name[root.Length] == '\\'));
         }
 
         /// <summary>
