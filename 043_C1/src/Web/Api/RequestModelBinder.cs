@@ -68,6 +68,7 @@ namespace C1.Web.Api
         try
         {
           origin.CopyTo(clone);
+          clone.Position = 0;
           return clone;
         }
         catch (Exception)
@@ -274,8 +275,11 @@ namespace C1.Web.Api
       var ret = Array.CreateInstance(elementType, count);
       for (int i = 0; i < count; i++)
       {
-        // Elements are stored without conversion, so they must already be of elementType.
-        ret.SetValue(list[i], i);
+        // Elements not already of elementType are converted; one that cannot be converted stays at
+        // the default.
+        object element = list[i];
+        if (element == null || elementType.IsInstanceOfType(element) || GetSerializedObj(element, elementType, out element))
+          ret.SetValue(element, i);
       }
       return ret;
     }
