@@ -891,8 +891,8 @@ namespace C1.Win.BrateTra
         #endregion
 
         /// <summary>
-        /// A row counts as non-empty if any cell from colStart on holds a non-empty string, an
-        /// image or a check box. Values that are not strings, such as numbers, do not count.
+        /// A row counts as non-empty if any cell from colStart on holds a non-empty string, any
+        /// other value but null or DBNull, an image or a check box.
         /// </summary>
         private bool IsRowEmpty(int row, int colStart, int colCount)
         {
@@ -900,6 +900,8 @@ namespace C1.Win.BrateTra
             {
                 object data = _grid.GetData(row, i);
                 if ((data is string && ((string)data).Length != 0))
+                    return false;
+                if (data != null && !(data is string) && !(data is DBNull))
                     return false;
                 if (_grid.GetCellImage(row, i) != null)
                     return false;
