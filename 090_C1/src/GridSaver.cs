@@ -1359,6 +1359,7 @@ internal partial class GridSaver
         {
             object value = _g.GetData(r, c);
             if (value is string && ((string)value).Length != 0) return false;
+            if (value != null && !(value is string) && !(value is DBNull)) return false;
             if (_g.GetCellImage(r, c) != null) return false;
             if (_g.IsCellCheckBox(r, c)) return false;
         }
