@@ -129,7 +129,7 @@ internal class MicroPdf417Barcode2 : BarCodeBase
                 }
                 num2 += this.m_f(this.m);
             }
-            num5 += this.m_f(this.rowHeight);
+            num5 += this.rowHeight;
         }
     }
 
