@@ -224,7 +224,7 @@ namespace C1.BarCode
 					cur += 2;
 				}
 
-				if (LotNumber != "")
+				if (LotNumber != "" && NoDate == "")
 				{
 					cur += 2;
 				}
