@@ -162,7 +162,7 @@ namespace C1.BarCode
                     startPos += 2;
                 }
 
-                if (!string.IsNullOrEmpty(LotNumber))
+                if (!string.IsNullOrEmpty(LotNumber) && string.IsNullOrEmpty(NoDate))
                 {
                     startPos += 2;
                 }
