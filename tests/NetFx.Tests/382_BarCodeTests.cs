@@ -78,6 +78,15 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void DataBarPrintsTheCheckDigitOfAGtinThatStartsWithAZero()
+        {
+            // The EAN-13 4006381333931 as the GTIN 04006381333931: its check digit is 1.
+            var code = new DataBarBase { Value = "400638133393" };
+            code.Measure();
+            Assert.Equal("(01)04006381333931", code.DisplayText);
+        }
+
+        [Fact]
         public void TurnedDeviceDrawsTheBarsAcross()
         {
             using (var flat = Draw(new DataBarBase(), "0112345678901231", 192))
