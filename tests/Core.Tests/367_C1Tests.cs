@@ -37,6 +37,22 @@ namespace Core.Tests
         }
     }
 
+    public class WebApiUploadForm
+    {
+        public int[] Pages { get; set; }
+        public FormFile Data { get; set; }
+    }
+
+    public class WebApiUploadController : Controller
+    {
+        [HttpPost, Route("api/test/upload")]
+        public IActionResult Post([ModelBinder(BinderType = typeof(RequestModelBinder<WebApiUploadForm>))] WebApiUploadForm form)
+        {
+            using (var reader = new StreamReader(form.Data.GetStream()))
+                return Content(string.Join(",", form.Pages) + "|" + reader.ReadToEnd());
+        }
+    }
+
     public class WebApiImportController : Controller
     {
         [HttpPost, Route("api/test/import")]
@@ -156,6 +172,31 @@ namespace Core.Tests
                 content.Add(new StringContent("x;y"), "data", "\"book.csv\"");
                 var response = await app.GetTestClient().PostAsync("/api/test/form", content);
                 Assert.Equal("sales|12|Id,Name|.csv|x;y", await response.Content.ReadAsStringAsync());
+            }
+            finally
+            {
+                await app.StopAsync();
+            }
+        }
+
+        // Numbers posted for an array property are converted, and the uploaded file is read from its start.
+        [Fact]
+        public async Task PostedNumbersAndFileAreBoundReadyToUse()
+        {
+            var builder = WebApplication.CreateBuilder();
+            builder.WebHost.UseTestServer();
+            builder.Services.AddControllers().AddApplicationPart(typeof(WebApiUploadController).Assembly);
+            var app = builder.Build();
+            app.MapControllers();
+            await app.StartAsync();
+            try
+            {
+                var content = new MultipartFormDataContent();
+                content.Add(new StringContent("1"), "pages");
+                content.Add(new StringContent("3"), "pages");
+                content.Add(new StringContent("x;y"), "data", "\"book.csv\"");
+                var response = await app.GetTestClient().PostAsync("/api/test/upload", content);
+                Assert.Equal("1,3|x;y", await response.Content.ReadAsStringAsync());
             }
             finally
             {
