@@ -67,6 +67,22 @@ namespace NetFx.Tests.GridImportExport
             }
         }
 
+        // with ExcludeEmptyRows a row holding only a number is kept; a row with nothing in it is left out
+        [Fact]
+        public void ExcludingEmptyRowsKeepsARowOfNumbersOnly()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                grid.Rows.Count = 5;
+                grid[3, 2] = 7;
+                var stream = new MemoryStream();
+                Extensions.SaveGrid(grid, stream, FileFormatEnum.TextTab, FileFlags.ExcludeEmptyRows, Encoding.UTF8);
+                var lines = new StreamReader(new MemoryStream(stream.ToArray())).ReadToEnd().Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                Assert.Equal(new[] { "Tea\t10", "Coffee\t4", "\t7" }, lines);
+            }
+        }
+
         // the exporter (374's) behind the workbook's licence check: fills the named sheet of a book made behind it
         static void ExportSheet(BrateTra grid, C1XLBook book, string sheetName, FileFlags flags, bool bookLoaded)
         {
