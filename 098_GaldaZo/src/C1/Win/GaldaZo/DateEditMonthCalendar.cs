@@ -1082,9 +1082,9 @@ namespace C1.Win.GaldaZo
 				if (selectedDateField != newDate || !ContainsDate(newDate))
 				{
 					selectedDateField = newDate;
-					// The flag passed as "is null" is true for years below 2 in the active
-					// calendar, which covers the clamped low end of the range.
-					OnDateValueChanged(new NullableDateTimeEventArgs(newDate, CalendarHelper.GetYearNumber(newDate, ActiveCalendar) < 2));
+					// The flag passed as "is null" is true for the NullDate sentinel and for years
+					// below 2 in the active calendar, which covers the clamped low end of the range.
+					OnDateValueChanged(new NullableDateTimeEventArgs(newDate, newDate == NullDate || CalendarHelper.GetYearNumber(newDate, ActiveCalendar) < 2));
 					UpdateWithDate(selectedDateField, true, this.CurrentMonthDisplayOffset);
 				}
 				// Month cells are refreshed also when the input was clamped or had a time part
