@@ -1018,7 +1018,7 @@ namespace C1.Win.GaldaZo
                 if (_selectedDate != date || !ContainsDate(date))
                 {
                     _selectedDate = date;
-                    OnDateValueChanged(new NullableDateTimeEventArgs(date, CalendarHelper.GetYear(date, CalendarSystem) < 2));
+                    OnDateValueChanged(new NullableDateTimeEventArgs(date, date == NullDate || CalendarHelper.GetYear(date, CalendarSystem) < 2));
                     ShowMonth(_selectedDate, true, CurrentMonthDisplayOffset);
                 }
                 if (_selectedDate != date || !ContainsDate(date) || value != date)
