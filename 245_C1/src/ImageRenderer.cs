@@ -169,8 +169,9 @@ internal static class ImageRenderer {
   public static Size GetBorderSize(BorderStyle borderstyle) {
     switch (borderstyle) {
       case BorderStyle.FixedSingle:
-      case BorderStyle.Fixed3D:
         return SystemInformation.BorderSize;
+      case BorderStyle.Fixed3D:
+        return SystemInformation.Border3DSize;
       default:
         return Size.Empty;
     }
