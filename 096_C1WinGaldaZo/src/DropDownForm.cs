@@ -181,7 +181,7 @@ namespace C1.Win.GaldaZo
 						Win32.IsChild(Win32.GetAncestor(_dropDownControl.Handle, GA_ROOT), m.HWnd))
 					{
 						IntPtr rootWnd = Win32.GetAncestor(m.HWnd, GA_ROOT);
-						int exStyle = Win32.GetWindowLong(m.HWnd, Win32.GWL_EXSTYLE);
+						int exStyle = Win32.GetWindowLong(rootWnd, Win32.GWL_EXSTYLE);
 
 						// Clicks inside a nested child drop-down of this form do not close it.
 						if (!(rootWnd == this.Handle || Win32.IsChild(this.Handle, rootWnd)))
