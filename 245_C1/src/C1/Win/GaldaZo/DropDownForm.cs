@@ -225,7 +225,7 @@ namespace C1.Win.GaldaZo
                         || (OwnerControl.IsHandleCreated && C1.Util.Win.Win32.IsChild(C1.Util.Win.Win32.GetAncestor(OwnerControl.Handle, GA_ROOT), m.HWnd)))
                     {
                         IntPtr root = C1.Util.Win.Win32.GetAncestor(m.HWnd, GA_ROOT);
-                        int ws = C1.Util.Win.Win32.GetWindowLong(m.HWnd, GWL_EXSTYLE);
+                        int ws = C1.Util.Win.Win32.GetWindowLong(root, GWL_EXSTYLE);
                         if (root != Handle && !C1.Util.Win.Win32.IsChild(Handle, root))
                         {
                             // Bit 8 is WS_EX_TOPMOST and bit 128 is WS_EX_TOOLWINDOW, the same
