@@ -450,14 +450,14 @@ namespace C1.Win.GaldaZo
 						{
 							precision = 1;
 							// Without a precision, up to 16 hex digits are allowed, enough for 64
-							// bits. With one, the same limit is also the minimum, so "X20" is cut
-							// to 16.
+							// bits. A precision only sets the minimum width; the maximum stays 16
+							// unless the width is larger.
 							this.MaxIntegerDigits = 16; 
 						}
 						else
 						{
 							this.MaxIntegerDigits = 
-								(precision <= 16 ? precision : 16); 
+								(precision <= 16 ? 16 : precision); 
 						}
 						this.DisplayBuffer.Append('0', precision);
 						this.MaskBuffer.Append('1', precision);
