@@ -701,7 +701,7 @@ namespace C1.Win.GaldaZo
                         }
                         else
                         {
-                            _maxIntDigitCount = (precision <= 16) ? precision : 16;
+                            _maxIntDigitCount = (precision <= 16) ? 16 : precision;
                         }
                         this._format.Append('0', precision);
                         this._formatMap.Append(IntDigit, precision);
