@@ -251,12 +251,12 @@ internal class TextHelper
         {
             if (value.GetType().Equals(typeof(bool)))
             {
-                return (bool)value ? 1 : 0;
+                return Convert.ChangeType((bool)value ? 1 : 0, targetType, CultureInfo.InvariantCulture);
             }
             bool parsed;
             if (value.GetType().Equals(typeof(string)) && bool.TryParse((string)value, out parsed))
             {
-                return parsed ? 1 : 0;
+                return Convert.ChangeType(parsed ? 1 : 0, targetType, CultureInfo.InvariantCulture);
             }
         }
         converter = TypeDescriptor.GetConverter(targetType);
