@@ -65,15 +65,14 @@ namespace C1.Win.GaldaZo
 				// giving 1, before the int converter would reject it.
 				if (value.GetType().Equals(typeof(bool)))
 				{
-					// The result is a boxed int even when short or long was asked for.
-					return ((bool) value) ? 1 : 0;
+					return Convert.ChangeType(((bool) value) ? 1 : 0, dataType, CultureInfo.InvariantCulture);
 				}
 				if (value.GetType().Equals(typeof(string)))
 				{
 					bool boolValue;
 					if (Boolean.TryParse((string) value, out boolValue))
 					{
-						return boolValue ? 1 : 0;
+						return Convert.ChangeType(boolValue ? 1 : 0, dataType, CultureInfo.InvariantCulture);
 					}
 				}
 			}
