@@ -179,6 +179,7 @@ namespace C1.Win.GaldaZo
 					if (!Util.IsObjectDbNull(_maxValue) && !value.Equals(typeof(object)))
 						_maxValue = Util.ChangeType(_maxValue, value, culture);
 					_dataType = value;
+					FixMinMax();
 				}
 			}
 		}
@@ -761,8 +762,8 @@ namespace C1.Win.GaldaZo
 			_inherit = PostValidationInheritFlags.All;
 			_allowDbNull = true;
 			_validationType = PostValidationTypeEnum.ValuesAndIntervals;
-			_values = Array.CreateInstance(typeof(string), 0);
-			_valuesExcluded = Array.CreateInstance(typeof(string), 0);
+			_values = Array.CreateInstance(_itemType, 0);
+			_valuesExcluded = Array.CreateInstance(_itemType, 0);
 			// Intervals are cleared in place rather than replaced, so references already held to
 			// the collection stay valid. Stored per-type lists are not cleared.
 			_intervals.Clear();
