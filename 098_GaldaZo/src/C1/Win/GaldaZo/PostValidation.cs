@@ -181,6 +181,7 @@ namespace C1.Win.GaldaZo
 					if (!StringHelper.IsNull(_max) && !value.Equals(typeof(object)))
 						_max = StringHelper.ConvertObject(_max, value, ci);
 					_type = value;
+					AdjustMinMax();
 				}
 			}
 		}
