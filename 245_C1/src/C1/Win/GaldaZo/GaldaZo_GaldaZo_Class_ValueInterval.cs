@@ -106,6 +106,7 @@ namespace C1.Win.GaldaZo
           if (!TextHelper.IsNullOrDBNull(this.pvMaxValue) && !value.Equals(typeof(object)))
             this.pvMaxValue = TextHelper.ConvertValue(this.pvMaxValue, value, culture);
           this.pvDataType = value;
+          EnsureProperOrder();
         }
       }
     }
