@@ -120,6 +120,7 @@ namespace C1.Win.GaldaZo
 					if (!InternalUtils.IsNullOrDBNull(maxValue) && !value.Equals(typeof(object)))
 						maxValue = InternalUtils.ConvertValue(maxValue, value, rccm);
 					dataType = value;
+					CheckIntervalMinMaxOrder();
 				}
 			}
 		}
