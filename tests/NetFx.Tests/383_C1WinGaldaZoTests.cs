@@ -100,6 +100,23 @@ namespace NetFx.Tests
             }
         }
 
+        // bounds typed as text (which orders "10" before "5") hold the values between them once the type turns numeric
+        [Fact]
+        public void PostValidation_TextBoundsTurnedNumericHoldTheValuesBetweenThem()
+        {
+            using (var host = new Host())
+            {
+                var post = host.NewPostValidation();
+                var interval = new ValueInterval();
+                post.Intervals.Add(interval);           // as the collection editor adds it, then sets its bounds
+                interval.MinValue = "5";
+                interval.MaxValue = "10";
+                post.SetItemType(typeof(int), false);
+                Assert.True(post.Validate(7, host.Errors));
+                Assert.False(post.Validate(11, host.Errors));
+            }
+        }
+
         [Fact]
         public void MonthCalendar_MovesToADateSelectedInAnotherMonthAndKeepsTheFirstWeekWhenLeadingDaysAreShown()
         {
@@ -632,6 +649,16 @@ namespace NetFx.Tests
             name.MaxLength = 1;
             KeyIn(name, "b");
             Assert.Equal("\u3042", name.Text);
+        }
+
+        // a bool (a bit column's value, say) set on a long editor is held as a long
+        [Fact]
+        public void TextBox_ABoolSetOnALongEditorIsHeldAsALong()
+        {
+            var flag = Editor<C1TextBox>();
+            flag.DataType = typeof(long);
+            flag.Value = true;
+            Assert.Equal(1L, Assert.IsType<long>(flag.Value));
         }
 
         [Fact]
