@@ -116,7 +116,7 @@ internal class DropDownPanel : StackPanel
     /// </summary>
     protected void FitToChildren(Graphics g, bool minimize, Size proposed)
     {
-        var size = new Size(Width, 0);
+        var size = new Size(proposed.Width, 0);
 
         if (Children != null)
         {
@@ -134,7 +134,6 @@ internal class DropDownPanel : StackPanel
             if (visible)
             {
                 var contentBounds = ContentBounds;
-                size.Width -= contentBounds.X;
                 size.Height -= contentBounds.Y;
             }
 
