@@ -46,6 +46,9 @@ namespace C1.Win.C1DynamicHelp.Design
 					break;
 				}
 			}
+			// an EnvDTE that forwards its types to another assembly lists none of them
+			if (_dteType == null)
+				_dteType = dte.GetType("EnvDTE.ProjectItem");
             // is initialized, if the EnvDTE is not loaded by if is not in runtime
             // always initialized with this values.
 			_dteFinded = true;
