@@ -54,6 +54,9 @@ namespace C1.Win.C1DynamicHelp.Design
                     break;
                 }
             }
+            // an EnvDTE that forwards its types to another assembly lists none of them
+            if (_projectItemType == null)
+                _projectItemType = a.GetType("EnvDTE.ProjectItem");
 
             // Set even if no ProjectItem type was found.
             _initialized = true;
