@@ -33,6 +33,9 @@ internal class DteProjectLocator
                 _projectItem = types[i];
                 break;
             }
+        // an EnvDTE that forwards its types to another assembly lists none of them
+        if (_projectItem == null)
+            _projectItem = dteA.GetType("EnvDTE.ProjectItem");
         // Marked as loaded even if no ProjectItem type was found, so the search runs at most once
         // after assemblies are found; if none are found it is retried on the next call.
         _vsAssembliesLoaded = true;
