@@ -50,6 +50,9 @@ namespace C1.Win.Chart.Design
                     break;
                 }                           
             }
+            // an EnvDTE that forwards its types to another assembly lists none of them
+            if (_projectItemType == null)
+                _projectItemType = dteAssembly.GetType("EnvDTE.ProjectItem");
             _initialized = true;            
         }
 
