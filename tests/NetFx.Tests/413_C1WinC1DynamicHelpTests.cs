@@ -87,6 +87,8 @@ namespace NetFx.Tests
                 help.HelpSource = file;
                 var button = (Button)((IDesignerHost)surface.GetService(typeof(IDesignerHost))).CreateComponent(typeof(Button), "button1");
                 PropertyDescriptor property = TypeDescriptor.GetProperties(button)["HelpTopic"];
+                // Visual Studio has EnvDTE loaded; the package's forwards its ProjectItem to another assembly
+                Assembly.Load("envdte");
                 var editor = (UITypeEditor)property.GetEditor(typeof(UITypeEditor));
 
                 // the dialog, once shown, is read and closed
