@@ -232,11 +232,10 @@ namespace C1.JsonNet
 
         var typeOfList = typeof(List<>).MakeGenericType(itemType);
         var existingList = value as IList;
-        var tarray = (existingList != null && !existingList.IsFixedSize ? existingList : null) ?? Utility.GetInstance<IList>(typeOfList);
+        // Fixed-size lists such as arrays cannot be cleared or added to: a new list takes the items.
+        var tarray = existingList != null && !existingList.IsFixedSize ? existingList : Utility.GetInstance<IList>(typeOfList);
         Utility.ValidNullParameter(tarray, "type", "Cannot create an instance of " + type.FullName);
-        // Fixed-size lists such as arrays cannot be cleared or added to.
-        if (!tarray.IsFixedSize)
-          tarray.Clear();
+        tarray.Clear();
         foreach (var i in temp)
         {
           SetCurrent(i);
@@ -245,7 +244,7 @@ namespace C1.JsonNet
         }
 
         // for array
-        if (tarray.IsFixedSize || type.IsArray)
+        if (type.IsArray || existingList != null && existingList.IsFixedSize)
           value = typeOfList.GetMethod("ToArray").Invoke(tarray, null);
         else if (value == null)
           value = tarray;
