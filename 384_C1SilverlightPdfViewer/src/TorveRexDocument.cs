@@ -761,11 +761,13 @@ namespace C1.Silverlight.PdfViewer
             var currentPage = this[j];
             // Only loaded pages are blanked; matches on unloaded pages are skipped but their
             // length still counts against selectionLength.
-            if (selectionStart < nextPageStart && currentPage.IsPageLoaded)
+            if (selectionStart < nextPageStart)
             {
-
-              PdfPageElement currentPageElement = this[j].Page as PdfPageElement;
-              this.ReplaceBlackoutWordsCore(currentPageElement, selectionStart, selectionLength);
+              if (currentPage.IsPageLoaded)
+              {
+                PdfPageElement currentPageElement = this[j].Page as PdfPageElement;
+                this.ReplaceBlackoutWordsCore(currentPageElement, selectionStart, selectionLength);
+              }
 
               selectionLength -= (nextPageStart - selectionStart);
             }
