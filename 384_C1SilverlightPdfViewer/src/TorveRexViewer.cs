@@ -783,6 +783,7 @@ namespace C1.Silverlight.PdfViewer
                 // The current FastMode is passed here so the new document starts with it.
                 // IsPageInViewport and GoToDestination are handed over as callbacks.
                 Document = new TorveRexDocument(stream, password, RenderMode, IsPageInViewport, _fastMode, GoToDestination);
+                Document.AutoContentRotation = _autoContentRotation;
                 // Without a page list, the gesture and timer setup is left to OnPageListLoaded.
                 if (_elementPageList != null)
                 {
@@ -1693,7 +1694,7 @@ namespace C1.Silverlight.PdfViewer
                 contents = Document._pdfParser.Pages[pageindex].PageText;
                 // Blanking keeps the text length, so match offsets still line up with the page
                 // text. A page that throws contributes no matches.
-                if (_blackoutWords != null && _blackoutWords.Contains(_findText, new StringEqualityComparer(false)))
+                if (_blackoutWords != null)
                 {
                     for (int j = 0; j < _blackoutWords.Length; j++)
                     {
