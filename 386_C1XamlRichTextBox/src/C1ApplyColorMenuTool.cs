@@ -33,9 +33,8 @@ namespace C1.Xaml.RichTextBox
         /// <param name="e">Event's args.</param>
         protected virtual void OnClick(object sender, SourcedEventArgs e)
         {
-            // Acts only when the item carries a Brush in Tag. Index < 0 is an additional required
-            // condition for applying the color.
-            if (RichTextBox != null && Tag is Brush && Index < 0)
+            // Acts only when the item carries a Brush in Tag, whatever its position in the menu.
+            if (RichTextBox != null && Tag is Brush)
             {
                 Update();
             }
