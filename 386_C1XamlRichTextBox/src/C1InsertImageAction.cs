@@ -157,8 +157,11 @@ namespace C1.Xaml.RichTextBox
 					};
 
 					IRandomAccessStream stream = await file.OpenAsync(FileAccessMode.Read);
+					source.ImageOpened += (s, args) =>
+					{
+						SetMaxSize(rtb, newElement, source);
+					};
 					source.SetSource(stream);
-					SetMaxSize(rtb, newElement, source);
 					using (DataReader reader = new DataReader(stream))
 					{
 						// Rewinds so all Size bytes are copied regardless of the position
