@@ -6,6 +6,8 @@ namespace C1.Xaml.RichTextBox
 	internal class C1RedoAction
 	{
 		internal C1RichTextBox _rtb;
+		// C1RedoMenuTool applies each result to its enabled state, also when the history changes.
+		internal Action<bool> Changed;
 		DocumentHistory _documentHistory;
 
 		internal bool Update()
@@ -31,7 +33,9 @@ namespace C1.Xaml.RichTextBox
 		}
 		void OnHistoryChanged(object sender, EventArgs e)
 		{
-			Update();
+			bool enabled = Update();
+			if (Changed != null)
+				Changed(enabled);
 		}
 		internal bool IsEnable()
 		{

@@ -17,7 +17,7 @@ namespace C1.Xaml.RichTextBox
 		{
 			this.DefaultStyleKey = typeof(C1RedoMenuTool);
 			this.TrimRuns = false;
-			_redoAction = new C1RedoAction();
+			_redoAction = new C1RedoAction { Changed = enabled => IsEnabled = enabled };
 		}
 		/// <summary>
 		/// Update the control status.
@@ -28,7 +28,7 @@ namespace C1.Xaml.RichTextBox
 			{
 				_redoAction._rtb = RichTextBox;
 			}
-			_redoAction.Update();
+			IsEnabled = _redoAction.Update();
 		}
 		/// <summary>
 		/// Perform the tool's action on the given range.
