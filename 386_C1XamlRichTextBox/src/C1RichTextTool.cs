@@ -125,9 +125,7 @@ namespace C1.Xaml.RichTextBox
 					}
 				};
 
-				newValue.Loaded += delegate(object sender, RoutedEventArgs arg) {
-					newValue.IsReadOnlyChanged += isReadOnlyChangedHandler;
-				};
+				newValue.IsReadOnlyChanged += isReadOnlyChangedHandler;
 				d.SetValue(IsReadOnlyChangedHandlerProperty, isReadOnlyChangedHandler);
 			}
 		}
