@@ -112,14 +112,18 @@ namespace C1.Xaml.RichTextBox
 				d.SetValue(ViewModeChangedHandlerProperty, viewModeChangedHandler);
 
 				Control control = d as Control;
-				// Copy tool is always enabled
-				if (!(control is C1CopyMenuTool))
+				// Copy tool is always enabled; the undo and redo tools take their state from Update
+				if (!(control is C1CopyMenuTool || tool is C1RedoMenuTool || tool is C1UndoMenuTool))
 				{
 					control.IsEnabled = !newValue.IsReadOnly;
 				}
 				EventHandler isReadOnlyChangedHandler = delegate(object s, EventArgs e)
 				{
-					if (!(control is C1CopyMenuTool))
+					if (tool is C1RedoMenuTool || tool is C1UndoMenuTool)
+					{
+						tool.Update();
+					}
+					else if (!(control is C1CopyMenuTool))
 					{
 						control.IsEnabled = !newValue.IsReadOnly;
 					}

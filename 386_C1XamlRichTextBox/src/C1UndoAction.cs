@@ -9,6 +9,8 @@ namespace C1.Xaml.RichTextBox
     internal class C1UndoAction
     {
         internal C1RichTextBox _rtb;
+        // C1UndoMenuTool applies each result to its enabled state, also when the history changes.
+        internal Action<bool> Changed;
         private DocumentHistory _documentHistory;
 
         /// <summary>
@@ -44,9 +46,11 @@ namespace C1.Xaml.RichTextBox
 
         private void OnHistoryChanged(object sender, EventArgs e)
         {
-            // Each history change re-evaluates enablement and re-checks the subscription. The
-            // returned value is discarded here.
-            Update();
+            // Each history change re-evaluates enablement and re-checks the subscription, and hands
+            // the result to the tool.
+            bool enabled = Update();
+            if (Changed != null)
+                Changed(enabled);
         }
 
         /// <summary>

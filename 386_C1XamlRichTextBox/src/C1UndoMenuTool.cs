@@ -18,7 +18,7 @@ namespace C1.Xaml.RichTextBox
             // Undo acts on the history, not on the selection, so the selection runs are left
             // untouched.
             TrimRuns = false;
-            _undoAction = new C1UndoAction();
+            _undoAction = new C1UndoAction { Changed = enabled => IsEnabled = enabled };
         }
         
         /// <summary>
@@ -33,7 +33,7 @@ namespace C1.Xaml.RichTextBox
             {
                 _undoAction._rtb = RichTextBox;
             }
-            _undoAction.Update();
+            IsEnabled = _undoAction.Update();
         }
 
 
