@@ -55,8 +55,7 @@ namespace C1.Xaml.RichTextBox
         /// <param name="range">The range.</param>
         protected override void SetValue(C1TextRange range)
         {
-            // This applies the value chosen by SetEffectiveValue, which may still be null if that
-            // method has not run yet.
+            // This applies the value chosen by SetEffectiveValue, which the click runs first.
             range.VerticalAlignment = _effectiveValue;
         }
 

@@ -55,8 +55,8 @@ namespace C1.Xaml.RichTextBox
         /// </summary>
         private void OnClick(object sender, SourcedEventArgs e)
         {
-            // SetEffectiveValue is not called here, so the value that SetValue applies depends on
-            // the subclass having called it earlier.
+            // SetEffectiveValue is called first, so SetValue applies the value set for this click.
+            SetEffectiveValue();
             ToggleButtonAction.OnToggleButtonClick(RichTextBox, IsAlignTool, (range) => SetValue(range));
         }
 
