@@ -531,7 +531,8 @@ namespace C1.Framework
             public override object GetValue()
             {
                 // Values are CheckBoxState numbers: 1 to 4 unchecked normal, hot, pressed,
-                // disabled, plus 4 for the checked variants; e.g. hot and checked gives 6.
+                // disabled, plus 4 for the checked variants or 8 for the mixed (indeterminate) ones;
+                // e.g. hot and checked gives 6.
                 int index = 1;
                 CheckButtonElement b = Parent as CheckButtonElement;
                 if (b != null)
@@ -545,7 +546,11 @@ namespace C1.Framework
                         // Hot with the left mouse button down shows the pressed glyph.
                         index = (Control.MouseButtons & MouseButtons.Left) != 0 ? 3 : 2;
                     }
-                    if (b.Checked)
+                    if (b.CheckState == CheckState.Indeterminate)
+                    {
+                        index += 8;
+                    }
+                    else if (b.Checked)
                     {
                         index += 4;
                     }
