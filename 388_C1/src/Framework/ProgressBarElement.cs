@@ -43,6 +43,7 @@ namespace C1.Framework
 				if (_min != value)
 				{
 					_min = value;
+					_value = Math.Max(_value, _min);
 					SetDirty();
 					Invalidate();
 				}
@@ -62,6 +63,7 @@ namespace C1.Framework
 				if (_max != value)
 				{
 					_max = value;
+					_value = Math.Min(_value, _max);
 					SetDirty();
 					Invalidate();
 				}
