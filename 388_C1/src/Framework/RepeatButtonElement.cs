@@ -66,7 +66,7 @@ namespace C1.Framework
             }
             set
             {
-                _interval = Math.Max(0, value);
+                _interval = Math.Max(1, value);
 
                 if (_timer != null)
                     _timer.Interval = _interval;
