@@ -116,7 +116,7 @@ namespace C1.Framework
 			foreach (var element in TabArea.Children)
 			{
 				var tab = element as TabPageElement;
-				if (tab == null)
+				if (tab == null || tab.Content == null)
 					continue;
 
 				// if the element in the tab area doesn't exist then we need to add it.
