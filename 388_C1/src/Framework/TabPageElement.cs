@@ -64,8 +64,8 @@ namespace C1.Framework
 		public override Element Clone()
 		{
 			var e = (TabPageElement)base.Clone();
-			// Content is cloned with the page. A page with null content throws here.
-			e.Content = Content.Clone();
+			// Content is cloned with the page. A page with null content gets null content.
+			e.Content = Content != null ? Content.Clone() : null;
 
 			return e;
 		}
