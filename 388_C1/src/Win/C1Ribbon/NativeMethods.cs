@@ -23,11 +23,11 @@ namespace C1.Win.C1Ribbon
 		/// </summary>
 		private static bool _x64 = (System.IntPtr.Size == 8);
 		/// <summary>
-		/// With PreserveSig false, a failing HRESULT is thrown as an exception instead of being
-		/// returned, so the Int32 here is the API's boolean result.
+		/// The native call returns a BOOL and writes the pointer-sized LRESULT through its last
+		/// argument; the Int32 returned here is the API's boolean result.
 		/// </summary>
-		[DllImport("dwmapi.dll", ExactSpelling = true, PreserveSig = false, EntryPoint = "DwmDefWindowProc")]
-		internal static extern System.Int32 DwmDefWindowProc(System.IntPtr hWnd, System.Int32 msg, System.IntPtr wParam, System.IntPtr lParam);
+		[DllImport("dwmapi.dll", ExactSpelling = true, EntryPoint = "DwmDefWindowProc")]
+		internal static extern System.Int32 DwmDefWindowProc(System.IntPtr hWnd, System.Int32 msg, System.IntPtr wParam, System.IntPtr lParam, out System.IntPtr plResult);
 		[DllImport("dwmapi.dll", ExactSpelling = true, EntryPoint = "DwmExtendFrameIntoClientArea")]
 		internal static extern void DwmExtendFrameIntoClientArea(System.IntPtr hWnd, ref C1.Win.C1Ribbon.Win32.MARGINS pMarInset);
 		[DllImport("dwmapi.dll", ExactSpelling = true, EntryPoint = "DwmGetWindowAttribute")]
