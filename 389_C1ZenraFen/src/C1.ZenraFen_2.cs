@@ -65,8 +65,8 @@ namespace C1.ZenraFen
             switch (br.Code)
             {
                 case BiffCode.DVAL:
-                    // The first 10 bytes of DVAL are skipped here, and Save writes 10 zero bytes
-                    // in their place.
+                    // The first 10 bytes of DVAL are skipped here, and Save writes the prompt
+                    // flags and window coordinates in their place.
                     br.ReadBytes(10);
                     ObjectId = br.ReadInt32();
                     // The count read here is only stored; entries are added by the DV records that
@@ -96,10 +96,10 @@ namespace C1.ZenraFen
             }
 
             bw.Open(BiffCode.DVAL);
-            for (int i = 0; i < 10; i++)
-            {
-                bw.Write((byte)0);
-            }
+            bw.Write((byte)(DisablePrompts ? 1 : 0));
+            bw.Write((byte)0);
+            bw.Write(XWindow);
+            bw.Write(YWindow);
 
             bw.Write(ObjectId);
             // The count written is the real number of entries, not the count read from the file,
