@@ -302,9 +302,7 @@ namespace C1.ZenraFen.Tokens
         {
             if (sheet == null || row < 0 || delta == 0) return;
             base.RowCorrect(sheet, row, delta);
-            // For a deletion, the change point is moved back by the deleted count before the test.
-            // For example, deleting 2 rows at 10 shifts a last row of 8 or more.
-            if (row + (delta < 0 ? delta : 0) <= _rowLast)
+            if (row <= _rowLast)
             {
                 _rowLast += delta;
             }
@@ -314,7 +312,7 @@ namespace C1.ZenraFen.Tokens
         {
             if (sheet == null || col < 0 || delta == 0) return;
             base.ColumnCorrect(sheet, col, delta);
-            if (col + (delta < 0 ? delta : 0) <= _colLast)
+            if (col <= _colLast)
             {
                 _colLast += delta;
             }
