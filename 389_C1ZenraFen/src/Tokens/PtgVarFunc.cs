@@ -80,11 +80,10 @@ namespace C1.ZenraFen.Tokens
             if (Index != FuncItemType.UNKNOWN)
             {
                 FuncItem item = GetItem(Index);
-                // The class of the first parameter is used, and only when the item lists at least
-                // one parameter class.
-                if (!item.IsEmpty && item.ParamClasses != null && item.ParamClasses.Length > 0)
+                // The function's return class is used.
+                if (!item.IsEmpty)
                 {
-                    ParamClass = item.ParamClasses[0];
+                    ParamClass = item.ReturnClass;
                 }
             }
         }
