@@ -200,6 +200,7 @@ namespace C1.ZenraFen
                 }
                 
                 _parameters = ps.ToArray();
+                rs = ss[0].Trim();
             }
             string[] aradd = rs.Split(new Char[]{'!'});
             string rowcol;
@@ -594,13 +595,18 @@ namespace C1.ZenraFen
                                     sb.Append(((string)o).Replace(System.Environment.NewLine, "\n"));
                                 else if (o is double || o is float)
                                 {
+                                    double d = Convert.ToDouble(o);
                                     if (style != null && style.Format.IndexOf("$") > -1)
-                                        sb.Append(((double)o).ToString("c", System.Globalization.CultureInfo.InvariantCulture));
+                                    {
+                                        System.Globalization.NumberFormatInfo nfi = (System.Globalization.NumberFormatInfo)System.Globalization.CultureInfo.InvariantCulture.NumberFormat.Clone();
+                                        nfi.CurrencySymbol = "$";
+                                        sb.Append(d.ToString("c", nfi));
+                                    }
                                     else if (style != null && style.Format.IndexOf(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencySymbol) > -1)
-                                        sb.Append(((double)o).ToString("c", System.Globalization.CultureInfo.CurrentCulture));
+                                        sb.Append(d.ToString("c", System.Globalization.CultureInfo.CurrentCulture));
                                     else if (style != null && style.Format.IndexOf(System.Globalization.CultureInfo.CurrentUICulture.NumberFormat.CurrencySymbol) > -1)
-                                        sb.Append(((double)o).ToString("c", System.Globalization.CultureInfo.CurrentUICulture));
-                                    else sb.Append(((double)o).ToString("f"));
+                                        sb.Append(d.ToString("c", System.Globalization.CultureInfo.CurrentUICulture));
+                                    else sb.Append(d.ToString("f"));
                                 }
                                 else sb.Append(o.ToString());
                             }
@@ -612,12 +618,13 @@ namespace C1.ZenraFen
             set
             {
                 if (Book == null) return;
-                Book._loading = true;
                 XLSheet[] sheets = Sheets;
                 if (sheets.Length == 0) return;
+                Book._loading = true;
                 if (sheets.Length == 1 && sheets[0].MergedCells.Contains(this))
                 {
                     sheets[0][_rowFrom, _colFrom].Value = value;
+                    Book._loading = false;
                     return;
                 }
                 foreach (XLSheet sheet in sheets)
@@ -802,7 +809,7 @@ namespace C1.ZenraFen
         }
         internal void Union(XLCellRange cr)
         {
-            if (Book != null && cr.Book != null && Book != cr.Book)
+            if (Book != null && cr.Book != null && Book == cr.Book)
             {
                 _sheetFrom = Math.Min(_sheetFrom, cr.SheetFrom);
                 _sheetTo = Math.Max(_sheetTo, cr.SheetTo);

@@ -126,6 +126,17 @@ public class C1XamlExcelTests
     }
 
     [Fact]
+    public void ARangeHoldingAFloatGivesItsText()
+    {
+        // 389's XLCellRange (the UWP target's range): the text of a range of several cells, one a float
+        var book = NewBook();
+        XLSheet sheet = book.Sheets[0];
+        sheet[0, 0].Value = 1.5f;
+        sheet[0, 1].Value = 2.25;
+        Assert.Equal((1.5).ToString("f") + "\n" + (2.25).ToString("f"), new XLCellRange(sheet, "A1:B1").Value);
+    }
+
+    [Fact]
     public void LoadingSomethingThatIsNoWorkbookFails()
     {
         var book = NewBook();
