@@ -174,8 +174,8 @@ namespace C1.ZenraFen
         }
         internal void Save(BiffWriter bw)
         {
-            // Flags are always written as zero, so IsShow is not saved.
-            int flag = 0;
+            // Bit 0 of the flags marks the comment as shown.
+            int flag = IsShow ? 0x0001 : 0;
             bw.Open(BiffCode.NOTE);
             // Casting to UInt16 wraps indexes above 65535.
             bw.Write((UInt16)RowIndex);
