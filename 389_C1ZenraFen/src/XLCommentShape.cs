@@ -113,8 +113,8 @@ namespace C1.ZenraFen
 		}
 		protected internal override void CreateProperties(IDictionary properties)
 		{
-			// Visibility is always written as 0x20002 regardless of Visible.
-			properties.Add((ushort)959, 0x20002);
+			// Visibility is written as 0x20002 when hidden, and with the hidden bit cleared when Visible.
+			properties.Add((ushort)959, Visible ? 0x20000 : 0x20002);
 			properties.Add((ushort)575, 0x30003);
 			// Only the RGB part of the shadow color is written and its alpha is dropped.
 			properties.Add((ushort)513, ShadowColor.ToArgb() & 0xffffff);
