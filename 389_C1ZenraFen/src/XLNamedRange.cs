@@ -198,9 +198,10 @@ namespace C1.ZenraFen
 			if (this._definition != null)
 			{
 				nr._definition = new Stack<Tokens.Token>();
-				// ToArray lists items from top to bottom, so pushing them in that order leaves the
-				// copied stack reversed.
+				// ToArray lists items from top to bottom, so they are reversed before pushing to
+				// keep the copied stack in the same order.
 				Tokens.Token[] newDefinition = this._definition.ToArray();
+				Array.Reverse(newDefinition);
 				foreach (Tokens.Token token in newDefinition)
 				{
 					nr._definition.Push(token.Clone(book));
@@ -524,13 +525,13 @@ namespace C1.ZenraFen
 				// help file says: "from the range. If the sheet was the only sheet in the range, delete the named range"
 				// from excel: "from and including the range."
 				if (idx > range.SheetTo)
-					return false;
+					continue;
 				else if (idx < range.SheetFrom)
 				{
 					range.SheetFrom--;
 					range.SheetTo--;
 
-					return false;
+					continue;
 				}
 				else if (range.SheetCount == 1)
 				{
