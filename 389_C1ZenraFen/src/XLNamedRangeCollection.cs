@@ -340,10 +340,11 @@ namespace C1.ZenraFen
 			if (namedRange.Book == null || namedRange.IsBuiltInName || namedRange._tabSheet < 0)
 				return false;
 
-			int i = IndexOf(namedRange.Name);
-			if (i != -1)
+			for (int i = 0; i < _list.Count; i++)
 			{
 				XLNamedRange nr = _list[i];
+				if (!nr.Name.ToUpper().Equals(namedRange.Name.ToUpper()))
+					continue;
 				if (nr._tabSheet >= 0 && namedRange._tabSheet >= 0 && nr._tabSheet == namedRange._tabSheet)
 					return true;
 			}
