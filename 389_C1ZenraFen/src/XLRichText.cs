@@ -100,7 +100,7 @@ namespace C1.ZenraFen
 			_book._defaultFont = font;
 			LoadText();
 			_book._defaultFont = tmp;
-			return _rtf.ToString();
+			return _rtf != null ? _rtf.ToString() : Text;
 		}
 
 		/// <summary>
@@ -1110,6 +1110,7 @@ namespace C1.ZenraFen
 				sb.Append(ch);
 				return true;
 			}
+			_position--;
 			if (ReadTest("tab"))
 			{
 				sb.Append('\t');
@@ -1143,6 +1144,7 @@ namespace C1.ZenraFen
 				sb.Append('\x92');
 				return true;
 			}
+			_position++;
 			if (ch == '\'')
 			{
 				// hex
@@ -1330,7 +1332,10 @@ namespace C1.ZenraFen
 					nblocks.Add(startPos, pos + offset - startPos);
 				}
 				offset += sb.Length;
-				startPos = pos + offset;
+				if (sb.Length > 0)
+				{
+					startPos = pos + offset;
+				}
 			}
 			nblocks.Add(startPos, _rtf.Length - startPos);
 			TextToRtf(nblocks);
