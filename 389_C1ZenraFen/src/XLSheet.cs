@@ -136,6 +136,7 @@ namespace C1.ZenraFen
 			clone._rows	= Rows.Clone(clone);
 			clone._cols	= Columns.Clone(clone);
 			clone._merged = MergedCells.Clone(clone);
+			clone._selected = SelectedCells.Clone(clone);
 			int iSheet = _book.Sheets.IndexOf(this);
 
 			foreach (XLCellRange cr in clone._merged)
@@ -982,11 +983,12 @@ namespace C1.ZenraFen
 
 			if (_book == null || !_book.UseDefaultCsvEncoding)
 			{
-				// Only row 1 is scanned for characters above 255 when choosing UTF-16 over the
+				// Every row is scanned for characters above 255 when choosing UTF-16 over the
 				// default code page.
+				for (int r = 0; r < Rows.Count && !unicode; r++)
 				for (int i = 0; i < Columns.Count; i++)
 				{
-					string txt = GetFormattedText(1, i);
+					string txt = GetFormattedText(r, i);
 					for (int j = 0; j < txt.Length; j++)
 					{
 						if (txt[j] > 255)
