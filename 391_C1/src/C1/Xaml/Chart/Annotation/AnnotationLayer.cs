@@ -224,6 +224,7 @@ namespace C1.Xaml.Chart.Annotation
                     if (engine is CanvasRenderEngine en)
                     {
                         en.DrawUIElement(obj, x, y);
+                        list.Add(obj);
                     }
 
                     // Records the bounds so that HitTest can find this template for tooltips.
