@@ -123,7 +123,7 @@ namespace C1.Xaml.Chart.Annotation
         }
 
         /// <summary>
-        /// The lookup ignores case, and any extension not listed, ".jpg" and ".tif" included, falls
+        /// The lookup ignores case, and any extension not listed falls
         /// back to the PNG decoder.
         /// </summary>
         private Guid GetDecoderId(string fileType)
@@ -136,8 +136,10 @@ namespace C1.Xaml.Chart.Annotation
                     return BitmapDecoder.GifDecoderId;
                 case ".ico":
                     return BitmapDecoder.IcoDecoderId;
+                case ".tif":
                 case ".tiff":
                     return BitmapDecoder.TiffDecoderId;
+                case ".jpg":
                 case ".jpeg":
                     return BitmapDecoder.JpegDecoderId;
                 case ".jxr":
