@@ -22,7 +22,7 @@ namespace C1.Xaml.Chart.Annotation
         /// </summary>
         // Using a DependencyProperty as the backing store for StartProperty.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty StartProperty =
-          DependencyProperty.Register("Start", typeof(Point), typeof(C1.Xaml.Chart.Annotation.Line), new PropertyMetadata(null));
+          DependencyProperty.Register("Start", typeof(Point), typeof(C1.Xaml.Chart.Annotation.Line), new PropertyMetadata(default(Point)));
 
         public Point End
         {
@@ -37,7 +37,7 @@ namespace C1.Xaml.Chart.Annotation
         /// </summary>
         // Using a DependencyProperty as the backing store for EndProperty.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty EndProperty =
-          DependencyProperty.Register("End", typeof(Point), typeof(C1.Xaml.Chart.Annotation.Line), new PropertyMetadata(null));
+          DependencyProperty.Register("End", typeof(Point), typeof(C1.Xaml.Chart.Annotation.Line), new PropertyMetadata(default(Point)));
         #endregion Dependency Property Handling
         public Line() : base()
         {
