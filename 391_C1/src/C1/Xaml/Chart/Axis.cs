@@ -806,7 +806,7 @@ namespace C1.Xaml.Chart
             var s = Style.ToStyle();
             if (name == "MajorGrid")
             {
-                return MajorGridStyle.ToStyle().Combine(s).Combine(((IStyleProvider)Chart).GetStyle(null));
+                return (MajorGridStyle != null ? MajorGridStyle.ToStyle().Combine(s) : s).Combine(((IStyleProvider)Chart).GetStyle(null));
             }
             if (name == "MinorGrid")
             {
