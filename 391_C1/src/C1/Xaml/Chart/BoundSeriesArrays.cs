@@ -71,6 +71,8 @@ namespace C1.Xaml.Chart
                 if (_itemsSource != value)
                 {
                     _itemsSource = value;
+                    _values = null;
+                    _dataTypes = null;
                     // A new source starts with no pending change, because its arrays will be built
                     // fresh.
                     _collectionChanged = false;
