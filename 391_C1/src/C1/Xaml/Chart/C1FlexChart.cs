@@ -128,6 +128,8 @@ namespace C1.Xaml.Chart
     internal const string CanvasElementName = "canvas";
     internal const string LayersElementName = "Layers";
     private DataLabel _dataLabel;
+    private readonly List<IBehavior> _attachedBehaviors = new List<IBehavior>();
+    private readonly List<IChartLayer> _attachedLayers = new List<IChartLayer>();
     #endregion
 
     #region ** dependency properties
@@ -915,7 +917,7 @@ namespace C1.Xaml.Chart
       {
         // get X values from the binding
         x = new List<object>();
-        if (ItemsSource is System.Collections.IEnumerable src)
+        if (data is System.Collections.IEnumerable src)
         {
           foreach (var o in src)
           {
@@ -987,8 +989,8 @@ namespace C1.Xaml.Chart
     {
       int index = _legend.HitTest(pt.X, pt.Y);
       // A funnel chart has its items in a single series, so every legend toggle targets series 0.
-      index = ChartType == ChartType.Funnel ? 0 : index;
-      if (index >= 0 && index < Series.Count || ChartType == ChartType.Funnel)
+      index = ChartType == ChartType.Funnel && index >= 0 ? 0 : index;
+      if (index >= 0 && index < Series.Count)
       {
         Series s = Series[index];
         // Visibility only toggles between Visible and Legend. Series in any other visibility state
@@ -1097,9 +1099,9 @@ namespace C1.Xaml.Chart
 
       foreach (var s in this.Series)
       {
-        if (s.AxisX != null)
+        if (s.AxisX != null && !axes.Contains(s.AxisX))
           axes.Add(s.AxisX);
-        if (s.AxisY != null)
+        if (s.AxisY != null && !axes.Contains(s.AxisY))
           axes.Add(s.AxisY);
       }
 
@@ -1241,6 +1243,7 @@ namespace C1.Xaml.Chart
               // attachment.
               beh.Chart = this;
               beh.OnAttach();
+              _attachedBehaviors.Add(beh);
             }
           }
         }
@@ -1248,9 +1251,10 @@ namespace C1.Xaml.Chart
       else if (e.Action == NotifyCollectionChangedAction.Remove
           || e.Action == NotifyCollectionChangedAction.Reset)
       {
-        if (e.OldItems != null)
+        var oldItems = e.Action == NotifyCollectionChangedAction.Reset ? (System.Collections.IList)_attachedBehaviors.ToArray() : e.OldItems;
+        if (oldItems != null)
         {
-          foreach (object o in e.OldItems)
+          foreach (object o in oldItems)
           {
             var beh = o as IBehavior;
             if (beh != null)
@@ -1258,6 +1262,7 @@ namespace C1.Xaml.Chart
               // The chart reference is cleared before OnDetach is called.
               beh.Chart = null;
               beh.OnDetach();
+              _attachedBehaviors.Remove(beh);
             }
           }
         }
@@ -1278,6 +1283,7 @@ namespace C1.Xaml.Chart
               // Every layer is linked to the chart. Only non-annotation layers become children of
               // the layers canvas, and only once the template has been applied.
               layer.Chart = this;
+              _attachedLayers.Add(layer);
               if (_layersCanvas != null && !(layer is IAnnotationLayer))
               {
                 _layersCanvas.Children.Add(o as Control);
@@ -1289,9 +1295,10 @@ namespace C1.Xaml.Chart
       else if (e.Action == NotifyCollectionChangedAction.Remove
           || e.Action == NotifyCollectionChangedAction.Reset)
       {
-        if (e.OldItems != null)
+        var oldItems = e.Action == NotifyCollectionChangedAction.Reset ? (System.Collections.IList)_attachedLayers.ToArray() : e.OldItems;
+        if (oldItems != null)
         {
-          foreach (object o in e.OldItems)
+          foreach (object o in oldItems)
           {
             var layer = o as IChartLayer;
             if (layer != null)
@@ -1299,6 +1306,7 @@ namespace C1.Xaml.Chart
               // Unlinking mirrors the add path: annotation layers were never put on the canvas, so
               // only other layers are removed.
               layer.Chart = null;
+              _attachedLayers.Remove(layer);
               if (_layersCanvas != null && !(layer is IAnnotationLayer))
               {
                 _layersCanvas.Children.Remove(o as Control);
