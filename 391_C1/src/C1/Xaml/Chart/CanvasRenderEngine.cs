@@ -280,7 +280,8 @@ namespace C1.Xaml.Chart
                         byte[] bins = new byte[photoStream.Length];
                         photoStream.Read(bins, 0, bins.Length);
                         var buf = bins.AsBuffer();
-                        raStream.WriteAsync(buf);
+                        raStream.WriteAsync(buf).AsTask().Wait();
+                        raStream.Seek(0);
                         bmp.SetSource(raStream);
                         image.Source = bmp;
                     }
