@@ -379,13 +379,16 @@ namespace C1.Xaml.Chart
             // DrawStringRotated.
             var layout = TextLayout.Create(_resourceManager.DwFactory, s, _textFormat, 1000, 1000);
 
-            this.RenderTarget.DrawTextLayout(new Point2F((float)pos.X, (float)pos.Y), layout, _fill);
+            if (_fill != null)
+                this.RenderTarget.DrawTextLayout(new Point2F((float)pos.X, (float)pos.Y), layout, _fill);
 
             DXUtil.Dispose(ref layout);
         }
 
         public void DrawString(string s, _Rect area, TextWrapping textWrapping = TextWrapping.None)
         {
+            if (_fill == null)
+                return;
             var layout = TextLayout.Create(_resourceManager.DwFactory, s, _textFormat, (float)area.Width, (float)area.Height);
             // The Truncate setting clips glyphs to the layout box. Other wrapping values draw
             // without clipping.
@@ -479,7 +482,7 @@ namespace C1.Xaml.Chart
         public void SetFill(object brush)
         {
             // The previous brush is disposed first. An unrecognized brush type leaves the fill
-            // null, so shapes are then only stroked and text uses a null brush.
+            // null, so shapes are then only stroked and text is not drawn.
             DXUtil.Dispose(ref this._fill);
 
             if (brush is int)
