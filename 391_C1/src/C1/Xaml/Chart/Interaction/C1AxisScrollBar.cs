@@ -125,6 +125,7 @@ namespace C1.Xaml.Chart.Interaction
             if (ParentChart == null)
                 return;
             ParentChart.AddScrollbar(this);
+            ValueChanged -= OnAxisScrollbarValueChanged;
 
             if (ParentAxis != null)
             {
