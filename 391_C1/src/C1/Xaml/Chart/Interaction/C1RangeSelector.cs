@@ -239,7 +239,7 @@ namespace C1.Xaml.Chart.Interaction
                     }
                     else if (col5Width != x3)
                     {
-                        col5Width = col5Width + (thumbWidth - col3Width);
+                        col5Width = col5Width - (thumbWidth - col3Width);
                         col3Width = thumbWidth;
                         var max = ParentChart.AxisX.ConvertBack(ParentChart.AxisX.Convert(Maximum) - col5Width);
                         // The upper value is applied only while it stays above Minimum.
