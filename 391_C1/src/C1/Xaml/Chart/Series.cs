@@ -17,13 +17,14 @@ namespace C1.Xaml.Chart
         #region Constructor
 
         /// <summary>
-        /// Cache of the last hierarchical grouping result, keyed by the source, binding, group
-        /// names and items path that produced it.
+        /// Cache of the last hierarchical grouping result, keyed by the source, X binding, binding,
+        /// group names and items path that produced it.
         /// </summary>
         internal class AxisGroupInfo
         {
             public object OriginalSource { get; set; }
             public string Binding { get; set; }
+            public string BindingX { get; set; }
             public string GroupNames { get; set; }
             public string ItemsPath { get; set; }
             public object Data { get; set; }
@@ -96,11 +97,12 @@ namespace C1.Xaml.Chart
             // items source is bound directly.
             if (CategoryAxis != null && !string.IsNullOrEmpty(CategoryAxis.GroupNames))
             {
-                // The grouped data is reused only when all four keys still match. A change to any
+                // The grouped data is reused only when all five keys still match. A change to any
                 // of them regroups the data.
                 if (GroupInfo != null &&
                     GroupInfo.OriginalSource == ActualItemsSource &&
                     GroupInfo.Binding == ActualBinding &&
+                    GroupInfo.BindingX == ActualBindingX &&
                     GroupInfo.GroupNames == CategoryAxis.GroupNames &&
                     GroupInfo.ItemsPath == CategoryAxis.GroupItemsPath)
                 {
@@ -121,6 +123,7 @@ namespace C1.Xaml.Chart
                             }
                             GroupInfo.OriginalSource = ActualItemsSource;
                             GroupInfo.Binding = ActualBinding;
+                            GroupInfo.BindingX = ActualBindingX;
                             GroupInfo.GroupNames = CategoryAxis.GroupNames;
                             GroupInfo.ItemsPath = CategoryAxis.GroupItemsPath;
                             itemsSource = GroupInfo.Data = src;
