@@ -118,6 +118,12 @@ namespace DorviRo.Annotation
                 end = start;
                 start = x;
             }
+            if (start.X == end.X)
+            {
+                return Math.Abs(pt.X - start.X) < minDist &&
+                    pt.Y >= Math.Min(start.Y, end.Y) &&
+                    pt.Y <= Math.Max(start.Y, end.Y);
+            }
             double m = (start.Y - end.Y) / (start.X - end.X);
             var a = start.Y - (m * start.X);
             return ((m * pt.X) + a - minDist) < pt.Y && 
