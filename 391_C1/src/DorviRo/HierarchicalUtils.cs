@@ -177,7 +177,7 @@ namespace DorviRo
                 {
                     treeItem.Value = GetValidDouble(item, binding);
                 }
-                else if (childItems != null && childItems.GetType().GetTypeInfo().IsGenericType)
+                else if (childItems is IEnumerable && !(childItems is string))
                 {
                     IEnumerable children = childItems as IEnumerable;
                     if (children.GetEnumerator().MoveNext())
@@ -227,6 +227,7 @@ namespace DorviRo
         /// </summary>
         static private void ParseFlatItem(List<TreeItem> items, object item, string binding, List<string> bindingName)
         {
+            if (bindingName.Count == 0) { return; }
             var nextBinds = Slice(bindingName);
             string curBind = Shift(nextBinds).Trim();
             string itemName = DataUtils.GetValue(item, curBind) as string;
