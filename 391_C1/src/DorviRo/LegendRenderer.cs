@@ -593,14 +593,14 @@ namespace DorviRo
             {
                 int sum = 0;
                 currentScroll = heights.Count - 1;
-                // Walks heights backwards and adds them up until the sum reaches the visible
+                // Walks heights backwards and adds them up until the sum passes the visible
                 // height; the index reached there sets the clamped position.
                 for (; currentScroll >= 0; currentScroll--)
                 {
                     sum += heights[currentScroll];
-                    if (sum >= rc.Height)
+                    if (sum > rc.Height)
                     {
-                        currentScroll += 2;
+                        currentScroll += 1;
                         break;
                     }
 
