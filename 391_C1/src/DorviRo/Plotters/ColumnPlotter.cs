@@ -204,7 +204,7 @@ namespace DorviRo.Plotters
                 var groupSeriesCount = 0;
                 foreach (var group in _dataInfo.GroupData.Select(p => p.Value).Distinct())
                 {
-                    if (_dataInfo.GroupData.Where(p => p.Value == group).Select(p => p.Key).All(p => slist[p].ChartType == null && Chart.ChartType == ChartType.Column || Chart.ChartType == ChartType.Bar))
+                    if (_dataInfo.GroupData.Where(p => p.Value == group).Select(p => p.Key).All(p => slist[p].ChartType == null && (Chart.ChartType == ChartType.Column || Chart.ChartType == ChartType.Bar)))
                         groupSeriesCount++;
                 }
                 groupCount = groupSeriesCount > 0 ? groupSeriesCount : 1;
@@ -408,6 +408,7 @@ namespace DorviRo.Plotters
                                 }
 
                                 rect = GetStackedItemRect(axisy, xi, yi, xmn, xmx, si, groupCount);
+                                stackny = axisy.Convert(y0 + yi);
                             }
                             else
                             {
@@ -598,6 +599,7 @@ namespace DorviRo.Plotters
                                     groupCol?.TryGetValue(g, out px);
                                 }
                                 rect = GetStackedItemRect(axisx, xi, yi, ymn, ymx, si, groupCount, isTransposed);
+                                stackny = axisx.Convert(px + yi);
                             }
                             else
                             {
