@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -120,8 +121,8 @@ namespace DorviRo
                 if (labs != null)
                 {
                     int insertmentPosition;
-                    // Labels are matched to positions from the end, so the label list needs at
-                    // least as many entries as there are positions.
+                    // Labels are matched to positions from the end; positions without a
+                    // matching label get an empty label.
                     int labCount = itpInt - 1;
                     List<string> tempList = new List<string>();
 
@@ -129,17 +130,17 @@ namespace DorviRo
                     {
                         tempList = labs.ToString().Split(new[] { ',' }).ToList();
                     }
-                    else if (labs is IEnumerable<string>)
+                    else if (labs is IEnumerable)
                     {
-                        foreach (var label in (labs as IEnumerable<string>))
+                        foreach (var label in (labs as IEnumerable))
                         {
-                            tempList.Add(label);
+                            tempList.Add(Convert.ToString(label));
                         }
                     }
                     for (int i = itpInt - 1; i >= 0; i--)
                     {
                         insertmentPosition = _waterfall.IntermediateTotalPositions[i];
-                        var toEnter = tempList[labCount];
+                        var toEnter = labCount >= 0 && labCount < tempList.Count ? tempList[labCount] : string.Empty;
                         if (items.Count > insertmentPosition)
                             items.Insert(insertmentPosition, toEnter);
                         else
