@@ -19,6 +19,8 @@ namespace C1.Xaml
         public C1CircularGradientBrushBuilder()
         {
             CreateElements();
+            SizeChanged += OnSizeChanged;
+            LayoutUpdated += C1CircularGradientBrushBuilder_LayoutUpdated;
         }
 
         private Grid _grid;
@@ -155,6 +157,7 @@ namespace C1.Xaml
             // Rotating about the centre moves the seam between Color1 and Color2 without re-laying
             // out the sides.
             _grid.RenderTransformOrigin = new Point(.5, .5);
+            _rotateTransform = new RotateTransform() { Angle = 135 };
             _grid.RenderTransform = _rotateTransform;
             // The rotated grid is wrapped in an outer grid, and _grid then refers to the wrapper.
             // Rendering the wrapper captures the already rotated content.
