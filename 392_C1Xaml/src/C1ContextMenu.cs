@@ -614,13 +614,13 @@ namespace C1.Xaml
         /// </summary>
         public static readonly DependencyProperty OffsetProperty =
             DependencyProperty.Register("Offset", typeof(Point), typeof(C1ContextMenu),
-                new PropertyMetadata(null, OnOffsetPropertyChanged));
+                new PropertyMetadata(new Point(), OnOffsetPropertyChanged));
 
         private static void OnOffsetPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var ctl = d as C1ContextMenu;
-            // The old value is unboxed as Point. The default metadata value is null, so the very
-            // first change is the case to watch.
+            // The old value is unboxed as Point. The default metadata value is an empty Point, so
+            // the very first change also unboxes safely.
             Point oldValue = (Point)e.OldValue;
             ctl.OnOffsetChanged(oldValue);
 
