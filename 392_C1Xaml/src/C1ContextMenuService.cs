@@ -101,8 +101,10 @@ namespace C1.Xaml
         {
             var owner = (UIElement)d;
             
+            var menu = owner.GetValue(ContextMenuObjectProperty) as IC1ContextMenu;
             UnregisterContextMenu(owner);
-            RegisterContextMenu(owner, owner.GetValue(ContextMenuObjectProperty) as IC1ContextMenu);
+            if (menu != null)
+                RegisterContextMenu(owner, menu);
         }
 
         /// <summary>
