@@ -466,9 +466,9 @@ namespace C1.Xaml
 				switch (EditMode)
 				{
 					case C1DateTimePickerEditMode.Date:
-						return _elementDateEditor.ToString();
+						return _elementDateEditor?.ToString() ?? string.Empty;
 					case C1DateTimePickerEditMode.Time:
-						return _elementTimeEditor.ToString();
+						return _elementTimeEditor?.ToString() ?? string.Empty;
 					default:
 						return _elementDateEditor + " " + _elementTimeEditor;
 				}
