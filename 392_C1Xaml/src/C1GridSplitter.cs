@@ -299,7 +299,7 @@ namespace C1.Xaml
     {
       // A preview splitter losing capture commits its result to the owning splitter, so the drag
       // still ends if release is never delivered.
-      if (_parentSplitter != null)
+      if (_parentSplitter != null && _resizeData != null)
       {
         _parentSplitter.PreviewGridSplitter_DraggingCompleted(this, null);
       }
@@ -934,6 +934,7 @@ namespace C1.Xaml
       // sizes.
       if (_parentSplitter != null)
       {
+        this.FinishDragging();
         _parentSplitter.CancelDragging();
       }
       else
