@@ -84,7 +84,7 @@ namespace C1.Xaml
         /// Identifies the <see cref="IsMouseOver"/> dependency property.
         /// </summary>
 	    public static readonly DependencyProperty IsMouseOverProperty = DependencyProperty.Register("IsMouseOver",
-            typeof(Boolean), typeof(C1HierarchicalPresenter), new PropertyMetadata(null, OnIsMouseOverPropertyChanged));
+            typeof(Boolean), typeof(C1HierarchicalPresenter), new PropertyMetadata(false, OnIsMouseOverPropertyChanged));
 
         /// <summary>
         /// Starts false and is never set true in this class, so IsMouseOverChanged is only raised
@@ -96,7 +96,7 @@ namespace C1.Xaml
         /// Identifies the <see cref="ForceMouseOver"/> dependency property.
         /// </summary>
         internal static readonly DependencyProperty ForceMouseOverProperty = DependencyProperty.Register("ForceMouseOver",
-            typeof(Boolean), typeof(C1HierarchicalPresenter), new PropertyMetadata(null, OnForceMouseOverPropertyChanged));
+            typeof(Boolean), typeof(C1HierarchicalPresenter), new PropertyMetadata(false, OnForceMouseOverPropertyChanged));
 
         /// <summary>
         /// Changes to the correct visual state of <see cref="C1HierarchicalPresenter"/>. 
@@ -430,9 +430,9 @@ namespace C1.Xaml
                     // The selector is handed down so every level chooses templates the same way.
                     this.ItemTemplateSelector = itemTemplateSelector;
                 }
-                else if (!string.IsNullOrEmpty(DisplayMemberPath))
+                else if (parent != null && !string.IsNullOrEmpty(parent.DisplayMemberPath))
                 {
-                    var path = new PropertyPath(DisplayMemberPath);
+                    var path = new PropertyPath(parent.DisplayMemberPath);
                     var binding = new Binding { Path = path };
                     // The binding path resolves against this presenter's DataContext, so Header
                     // follows that member and is not overwritten with the raw item below.
@@ -603,10 +603,9 @@ namespace C1.Xaml
         {
             foreach (var item in startPresenter.Items)
             {
-                // Uses this presenter's generator rather than startPresenter's, unlike ForEach and
-                // First, so containers below the first level resolve only for items that are their
-                // own containers.
-                var container = GetContainer(item);
+                // Uses startPresenter's generator, like ForEach and First, so containers resolve
+                // at every level.
+                var container = startPresenter.GetContainer(item);
 
                 if (criteria(container, tag))
                     matchingItems.Add(container);
