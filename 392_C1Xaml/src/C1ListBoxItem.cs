@@ -69,7 +69,8 @@ namespace C1.Xaml
 			}
 			// The check mark shows for any offset, including zero; StopHinting is the only place
 			// it is hidden.
-			_elementHintingCheckMark.Opacity = 1;
+			if (_elementHintingCheckMark != null)
+				_elementHintingCheckMark.Opacity = 1;
 		}
 
 		internal void StopHinting()
@@ -77,11 +78,14 @@ namespace C1.Xaml
 			var hintingTransform = GetHintingTransform();
 			hintingTransform.X = 0;
 			hintingTransform.Y = 0;
-			_elementHintingCheckMark.Opacity = 0;
+			if (_elementHintingCheckMark != null)
+				_elementHintingCheckMark.Opacity = 0;
 		}
 
 		private TranslateTransform GetHintingTransform()
 		{
+			if (_elementHinting == null)
+				return new TranslateTransform();
 			var tt = _elementHinting.RenderTransform as TranslateTransform;
 			if (tt == null)
 			{
@@ -217,8 +221,8 @@ namespace C1.Xaml
 			base.OnApplyTemplate();
 			_isLoaded = true;
 
-			_elementHinting = GetTemplateChild<FrameworkElement>(HintingElementName, true, ref errors);
-			_elementHintingCheckMark = GetTemplateChild<FrameworkElement>(HintingCheckMarkElementName, true, ref errors);
+			_elementHinting = GetTemplateChild<FrameworkElement>(HintingElementName, false, ref errors);
+			_elementHintingCheckMark = GetTemplateChild<FrameworkElement>(HintingCheckMarkElementName, false, ref errors);
 
 			if (!string.IsNullOrEmpty(errors))
 			{
