@@ -160,6 +160,9 @@ namespace C1.Xaml
 
       base.OnApplyTemplate();
 
+      this.IsEnabledChanged -= OnIsEnabledChanged;
+      this.IsEnabledChanged += OnIsEnabledChanged;
+
       // _isLoaded is set before validation and cleared again on failure, so it ends true only when
       // the template applied without errors.
       this._isLoaded = true;
