@@ -512,7 +512,12 @@ namespace C1.Xaml
 
         protected override Size ArrangeOverride(Size finalSize)
         {
-            var viewport = GetViewport();
+            if (Owner == null)
+            {
+                return finalSize;
+            }
+
+            var viewport = ScrollViewer != null ? GetViewport() : Rect.Empty;
             double visibleHeight, visibleTop, visibleLeft;
             if (Orientation == Orientation.Vertical)
             {
@@ -821,6 +826,11 @@ namespace C1.Xaml
         /// </summary>
         private void UpdateZoom()
         {
+            if (Owner == null)
+            {
+                return;
+            }
+
             double newZoom = 1.0;
             if (Zoom.IsFixed)
             {
