@@ -882,7 +882,7 @@ namespace C1.Xaml
 							{
 								// A comma between digit placeholders turns on thousands grouping.
 								// Commas directly before the decimal point scale by 1000 each
-								// instead; that count is taken at '.' or at the exponent.
+								// instead; that count is taken at '.', at the exponent or at the end.
 								if (commaCount > 0)
 								{
 									thousands = true;
@@ -927,6 +927,8 @@ namespace C1.Xaml
 				}
 
 
+				if (!inDecimals && !inExponent)
+					scaleCount = commaCount;
 				var digitFormat = _decimals == 0;
 				// Grouping is dropped when an exponent is present, as numeric formatting does not
 				// group exponential output.
