@@ -242,7 +242,7 @@ namespace C1.Xaml
                     Range<int>[] newRange;
                     if (range.LowerBound < change.LowerBound)
                     {
-                        if (range.UpperBound <= change.LowerBound)
+                        if (range.UpperBound <= change.UpperBound)
                         {
                             newRange = new[]
                             {
