@@ -1008,7 +1008,7 @@ namespace C1.Xaml
 				// standalone Popup.
 				if (Parent == null && VisualTreeHelper.GetParent(this) == null)
 				{
-					FrameworkElement placementCorrected = placementTarget ?? _root;
+					FrameworkElement placementCorrected = placementTarget ?? _root ?? Window.Current.Content as FrameworkElement;
 
 					Panel panel = placementCorrected as Panel
 						                                      ?? placementCorrected.GetChildren<Panel>().FirstOrDefault()
