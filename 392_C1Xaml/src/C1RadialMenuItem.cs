@@ -584,7 +584,7 @@ namespace C1.Xaml
                 // old child until then. SelectedIndex must be below the number of containers; for
                 // example, SelectedIndex 2 with three items gives the third container.
                 if (_selectedItem == null && ShowSelectedItem && 
-                    SelectedIndex >= 0 && MenuItems.Count > 0)
+                    SelectedIndex >= 0 && SelectedIndex < MenuItems.Count)
                 {
                     // MenuItems builds a new list on every read, so the child is taken once here
                     // and kept in the field instead of being looked up again.
