@@ -49,7 +49,7 @@ namespace C1.Xaml
 		public static readonly DependencyProperty MarkEndAngleProperty =
 		  DependencyProperty.Register("MarkEndAngle", typeof(double), typeof(C1RadialNumericItem), new PropertyMetadata(180.0, OnMarkEndAnglePropertyChanged));
 		public static readonly DependencyProperty SliderMarginProperty =
-		  DependencyProperty.Register("SliderMargin", typeof(Thickness), typeof(C1RadialNumericItem), new PropertyMetadata(null, OnSliderMarginPropertyChanged));
+		  DependencyProperty.Register("SliderMargin", typeof(Thickness), typeof(C1RadialNumericItem), new PropertyMetadata(default(Thickness), OnSliderMarginPropertyChanged));
 		public static readonly DependencyProperty PointerStyleProperty =
 		  DependencyProperty.Register("PointerStyle", typeof(Style), typeof(C1RadialNumericItem), new PropertyMetadata(null, OnPointerStylePropertyChanged));
 		public static readonly DependencyProperty MarkStyleProperty =
