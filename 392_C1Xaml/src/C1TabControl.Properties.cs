@@ -366,7 +366,7 @@ namespace C1.Xaml
         /// </summary>
         public static readonly DependencyProperty IsMouseOverProperty =
             DependencyProperty.Register("IsMouseOver", typeof(bool), typeof(C1TabControl),
-            new PropertyMetadata(null, OnIsMouseOverPropertyChanged));
+            new PropertyMetadata(false, OnIsMouseOverPropertyChanged));
 
         public bool IsMouseOver
         {
@@ -390,7 +390,7 @@ namespace C1.Xaml
         /// </summary>
         internal static readonly DependencyProperty ForceMouseOverProperty =
             DependencyProperty.Register("ForceMouseOver", typeof(bool), typeof(C1TabControl),
-            new PropertyMetadata(null, OnForceMouseOverPropertyChanged));
+            new PropertyMetadata(false, OnForceMouseOverPropertyChanged));
 
         internal bool ForceMouseOver
         {
