@@ -1552,7 +1552,7 @@ namespace C1.Xaml
             var item = TabItemFromIndex(index);
             if (item != null && !item.CanUserClose)
                 return;
-            if (index == Items.Count - 1 && index > 0 && item.IsSelected)
+            if (index == Items.Count - 1 && index > 0 && item != null && item.IsSelected)
                 TabItemFromIndex(index - 1).Focus();
             UpdateCloseButtons();
 
