@@ -1203,7 +1203,7 @@ namespace C1.Xaml
 					// When moving forward, items between the old and new slots shift back by one.
 					// Example: unpinning moves index 0 to 2 while index 1 is selected, so the
 					// selection becomes 0.
-					if (oldSelectedIndex <= newIndex)
+					if ((oldSelectedIndex > oldIndex) && (oldSelectedIndex <= newIndex))
 					{
 						newSelectedIndex = oldSelectedIndex - 1;
 					}
@@ -1231,7 +1231,7 @@ namespace C1.Xaml
 						selectedTabItem = owner.TabItemFromItem(owner.SelectedItem);
 					}
 
-					selectedTabItem.Focus();
+					selectedTabItem?.Focus();
 				}
 
 				owner.IsPinnedChanging = false;
