@@ -101,6 +101,7 @@ namespace C1.Xaml
                         continue;
                     }
 
+                    item.RootIsVisible = true;
                     item.Measure(finalSize);
                     if (item.Visibility == Visibility.Visible)
                     {
@@ -533,9 +534,9 @@ namespace C1.Xaml
             {
                 selectedIndex = 0;
             }
-            // With RightLeftFromSelected, an unranked selected tab gives -1 here, which skips the
-            // first loop.
-            int selectedIndexRank = this.TabControl.Ranking.RankFromIndex(selectedIndex);
+            // With RightLeftFromSelected, an unranked selected tab is treated as rank 0 here, which
+            // skips the first loop.
+            int selectedIndexRank = Math.Max(0, this.TabControl.Ranking.RankFromIndex(selectedIndex));
             switch (this.OverlapDirection)
             {
                 case C1TabPanelOverlapDirection.Right:
@@ -651,11 +652,11 @@ namespace C1.Xaml
         }
 
         internal static readonly DependencyProperty OverlapProperty = DependencyProperty.Register("Overlap",
-                typeof(Int32), typeof(C1TabPanel), new PropertyMetadata(null, OnOverlapPropertyChanged));
+                typeof(Int32), typeof(C1TabPanel), new PropertyMetadata(0, OnOverlapPropertyChanged));
 
         /// <summary>
-        /// The property is registered with a null default, so reading it before a value is set
-        /// fails the Int32 unbox.
+        /// The property is registered with a default of 0, so reading it before a value is set
+        /// yields no overlap.
         /// </summary>
         internal int Overlap
         {
