@@ -170,7 +170,10 @@ namespace C1.Xaml
                 if (_timeFormat != sTimeFormat)
                 {
                     _timeFormat = sTimeFormat;
+                    UpdateHours();
+                    UpdateMinutes();
                     UpdateEditMode();
+                    UpdateSelectionInLists();
                 }
             }
         }
@@ -220,7 +223,7 @@ namespace C1.Xaml
         {
             if (_elementAMPMList != null)
             {
-                _elementAMPMList.Visibility = UsesTwentyFourHourClock ? Visibility.Collapsed : Visibility.Visible;
+                _elementAMPMList.Visibility = (UsesTwentyFourHourClock || string.IsNullOrEmpty(Culture.DateTimeFormat.AMDesignator)) ? Visibility.Collapsed : Visibility.Visible;
             }
             UpdateListsOrder();
         }
@@ -416,7 +419,6 @@ namespace C1.Xaml
                 if (string.IsNullOrEmpty(Culture.DateTimeFormat.AMDesignator))
                 {
                     _elementAMPMList.Visibility = Visibility.Collapsed;
-                    return;
                 }
                 _elementAMPMList.ItemsSource = new AMPMItem[]{ new AMPMItem(Culture.DateTimeFormat.AMDesignator), new AMPMItem(Culture.DateTimeFormat.PMDesignator) };
             }
@@ -472,7 +474,7 @@ namespace C1.Xaml
         /// Identifies the <see cref="SelectedTime"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty SelectedTimeProperty =
-            DependencyProperty.Register("SelectedTime", typeof(TimeSpan), typeof(C1TimeSelector), new PropertyMetadata(null, OnSelectedTimePropertyChanged));
+            DependencyProperty.Register("SelectedTime", typeof(TimeSpan), typeof(C1TimeSelector), new PropertyMetadata(TimeSpan.Zero, OnSelectedTimePropertyChanged));
 
         /// <summary>
         /// Identifies the <see cref="ItemStyle"/> dependency property.
