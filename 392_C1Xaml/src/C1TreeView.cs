@@ -196,7 +196,7 @@ namespace C1.Xaml
                 "DisabledCuesVisibility", typeof(Visibility), typeof(C1TreeView), new PropertyMetadata(Visibility.Visible));
 
             IsFocusedProperty = DependencyProperty.Register(
-                "IsFocused", typeof(bool), typeof(C1TreeView), new PropertyMetadata(null, OnIsFocusedPropertyChanged));
+                "IsFocused", typeof(bool), typeof(C1TreeView), new PropertyMetadata(false, OnIsFocusedPropertyChanged));
 
             ValidationDecoratorStyleProperty = DependencyProperty.Register(
                 "ValidationDecoratorStyle", typeof(Style), typeof(C1TreeView), null);
@@ -964,7 +964,7 @@ namespace C1.Xaml
         {
             // String headers are used as they are. Other headers go through ConvertToString, which
             // uses the header's own ToString.
-            return (item.Header is string ? item.Header.ToString() : ConvertToString(item.Header as C1HierarchicalPresenter));
+            return (item.Header is string ? item.Header.ToString() : ConvertToString(item));
         }
 
         public C1TreeViewItem FindItem(string text)
@@ -1132,7 +1132,7 @@ namespace C1.Xaml
             int end = 0;
             // The range always runs from the lower index to the higher one. For example, an anchor
             // of 2 and a click on 5 covers 2 to 5, and a click on 0 covers 0 to 2.
-            if (item.Index > _rangeSelectedItem)
+            if (_itemList.IndexOf(item) > _rangeSelectedItem)
             {
                 start = _rangeSelectedItem;
                 end = _itemList.IndexOf(item);
@@ -2430,9 +2430,9 @@ namespace C1.Xaml
             if (tvItem != null)
             {
                 C1TreeViewItem parent = tvItem.ParentItem;
-                // The found item is selected only when its parent is expanded. Once the item is
-                // found, true is returned either way, so the search buffer is kept.
-                if (parent != null && parent.IsExpanded)
+                // The found item is selected when it is a root item or its parent is expanded. Once
+                // the item is found, true is returned either way, so the search buffer is kept.
+                if (parent == null || parent.IsExpanded)
                 {
                     tvItem.IsSelected = true;
                     return true;
