@@ -330,9 +330,8 @@ namespace C1.Xaml
                 try
                 {
                     // The delegate's target and method are called directly with param. For a
-                    // static method the target is null, and that constant is passed as the
-                    // instance.
-                    result = Expression.Call(Expression.Constant(predicateExpression.Predicate.Target),
+                    // static method the target is null, and no instance is passed.
+                    result = Expression.Call(predicateExpression.Predicate.Target == null ? null : Expression.Constant(predicateExpression.Predicate.Target),
                                              predicateExpression.Predicate.GetMethodInfo(),
                                              param);
                 }
@@ -368,7 +367,7 @@ namespace C1.Xaml
             if (forceConvertion)
             {
                 left = Expression.Call(typeof(System.Convert).GetMethod("ChangeType", new[] { typeof(object), typeof(Type), typeof(IFormatProvider) })
-                    , new[] { left, Expression.Constant(right.Type, typeof(Type)), Expression.Constant(null, typeof(IFormatProvider)) });
+                    , new Expression[] { Expression.Convert(left, typeof(object)), Expression.Constant(right.Type, typeof(Type)), Expression.Constant(null, typeof(IFormatProvider)) });
                 left = Expression.Convert(left, right.Type);
             }
 
