@@ -77,7 +77,7 @@ namespace C1.Xaml
             "IsMouseOver",
             typeof(bool),
             typeof(C1NumericBox),
-            new PropertyMetadata(null, new PropertyChangedCallback(OnIsMouseOverPropertyChanged)));
+            new PropertyMetadata(false, new PropertyChangedCallback(OnIsMouseOverPropertyChanged)));
 
         /// <summary>
         /// Must be true for IsMouseOverChanged to be raised; the shown code never sets it.
@@ -94,7 +94,7 @@ namespace C1.Xaml
             "ForceMouseOver",
             typeof(bool),
             typeof(C1NumericBox),
-            new PropertyMetadata(null, new PropertyChangedCallback(OnForceMouseOverPropertyChanged)));
+            new PropertyMetadata(false, new PropertyChangedCallback(OnForceMouseOverPropertyChanged)));
 
         #endregion ForceMouseOver
 
@@ -107,7 +107,7 @@ namespace C1.Xaml
             "IsFocused",
             typeof(bool),
             typeof(C1NumericBox),
-            new PropertyMetadata(null, new PropertyChangedCallback(OnIsFocusedPropertyChanged)));
+            new PropertyMetadata(false, new PropertyChangedCallback(OnIsFocusedPropertyChanged)));
 
         #endregion IsFocused
 
