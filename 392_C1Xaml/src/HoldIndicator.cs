@@ -113,19 +113,19 @@ namespace C1.Xaml
 
         /// <summary>
         /// Show and Hide may interleave quickly when a hold is followed by a press. Each one first
-        /// settles the opposite storyboard if it is still holding its end value, then starts its
+        /// settles the opposite storyboard if it is still running, then starts its
         /// own from the current values.
         /// </summary>
         public void Show()
         {
-            if (_close.GetCurrentState() == ClockState.Filling)
+            if (_close.GetCurrentState() == ClockState.Active)
                 _close.SkipToFill();
             _open.Begin();
         }
 
         public void Hide()
         {
-            if (_open.GetCurrentState() == ClockState.Filling)
+            if (_open.GetCurrentState() == ClockState.Active)
                 _open.SkipToFill();
             _close.Begin();
         }
