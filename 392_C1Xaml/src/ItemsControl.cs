@@ -607,6 +607,10 @@ namespace C1.Xaml
             var child = ContainerFromIndex(generatorPosition.Index);
             var item = ItemFromContainer(child);
             _itemsControl.ClearContainerForItem(child, item);
+            if (child != null)
+            {
+                _cache[generatorPosition.Index] = null;
+            }
         }
 
         /// <summary>
