@@ -263,7 +263,7 @@ namespace C1.Xaml
 
 		private static object GetResource(string resourceKey)
 		{
-			return Application.Current.Resources.ThemeDictionaries[resourceKey];
+			return Application.Current.Resources[resourceKey];
 		}
 
 		#endregion private *******************************************************
