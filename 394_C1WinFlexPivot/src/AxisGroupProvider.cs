@@ -62,9 +62,9 @@ namespace C1.Win.FlexPivot
                         width = pivotKey.Fields[eng.RowFields.Count - level - 1].Width;
                     }
                 }
-                // The last group is added only when it starts before the final row, and it extends
+                // The last group is added when it starts within the view, and it extends
                 // to the end of the view.
-                if (key != null && startIndex < bindList.Count - 1)
+                if (key != null && startIndex < bindList.Count)
                 {
                     ranges.Add(new DoubleRange(Wrap(key, width), startIndex - 0.5, bindList.Count - 0.5));
                 }
