@@ -446,7 +446,7 @@ namespace C1.Win.C1SuperTooltip
 						{
 							try
 							{
-								_currentManager = _parentControl.BindingContext[value, _dataMember];
+								BindingManagerBase newManager = _parentControl.BindingContext[value, _dataMember];
 							}
 							catch (ArgumentException)
 							{
@@ -653,6 +653,11 @@ namespace C1.Win.C1SuperTooltip
 								this.BlinkStyle = ErrorBlinkStyle.NeverBlink;
 							else if (_blinkTimer != null && _blinkTimer.Enabled)
 								_blinkTimer.Interval = value;
+							else if (_blinkStyle == ErrorBlinkStyle.AlwaysBlink)
+							{
+								_showIcon = true;
+								this.StartBlinkTimer();
+							}
 						}
 					}
 				}
@@ -684,7 +689,7 @@ namespace C1.Win.C1SuperTooltip
 							// AlwaysBlink starts the timer immediately with icons in the shown
 							// phase. Leaving AlwaysBlink stops the timer, even if some countdowns
 							// remain.
-							if (value == ErrorBlinkStyle.AlwaysBlink)
+							if (value == ErrorBlinkStyle.AlwaysBlink && _blinkRate != 0)
 							{
 								_showIcon = true;
 								this.StartBlinkTimer();
