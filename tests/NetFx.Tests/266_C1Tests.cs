@@ -213,6 +213,27 @@ namespace NetFx.Tests
             label.FindForm().Close();
         }
 
+        // The images of an image list, one without a key and two under one key, each come to the label's images.
+        [Fact]
+        public void SuperLabelTakesEachImageOfAnImageList()
+        {
+            using (var list = new ImageList())
+            {
+                foreach (var (key, color) in new[] { ((string)null, Color.Red), ("x", Color.Lime), ("x", Color.Blue) })
+                {
+                    var bmp = new Bitmap(16, 16);
+                    using (var g = Graphics.FromImage(bmp)) g.Clear(color);
+                    if (key == null) list.Images.Add(bmp); else list.Images.Add(key, bmp);
+                }
+                var label = new Label();
+                label.Images.Add(list);
+                Assert.Equal(3, label.Images.Count);
+                Assert.NotNull(label.Images[0].Image);
+                Assert.True(((Bitmap)label.Images[0].Image).GetPixel(8, 8).R > 200);
+                Assert.True(((Bitmap)label.Images[2].Image).GetPixel(8, 8).B > 200);
+            }
+        }
+
         // A tag.class rule matched by the element's first class holds while its later class matches none.
         [Fact]
         public void SuperLabelKeepsATagClassRuleOfAnEarlierClass()

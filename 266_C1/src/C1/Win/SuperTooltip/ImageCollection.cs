@@ -63,8 +63,8 @@ namespace C1.Win.SuperTooltip
 		/// <param name="list"></param>
 		public void Add( System.Windows.Forms.ImageList list )
 		{
-			foreach( string key in list.Images.Keys )
-				Add( key, list.Images[ key ] );
+			for( int i=0; i<list.Images.Count; i++ )
+				Add( list.Images.Keys[ i ], list.Images[ i ] );
 		}
 
 		/// <summary>Insert image in the collection</summary>
