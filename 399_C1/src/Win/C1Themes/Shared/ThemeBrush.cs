@@ -413,12 +413,14 @@ namespace C1.Win.C1Themes.Shared
 		{
 			if (bounds.Width == 0 || bounds.Height == 0)
 				return (Brush)null;
-			// White and Black are placeholders only, because InterpolationColors replaces them.
-			return (Brush)new LinearGradientBrush(bounds, Color.White, Color.Black, Angle)
+			// White and Black are placeholders, replaced by InterpolationColors when they are set.
+			var Result = new LinearGradientBrush(bounds, Color.White, Color.Black, Angle);
+			Result.GammaCorrection = GammaCorrection;
+			if (interpolationColors != null)
 			{
-				GammaCorrection = GammaCorrection,
-				InterpolationColors = interpolationColors
-			};
+				Result.InterpolationColors = interpolationColors;
+			}
+			return (Brush)Result;
 		}
 
 		public override int GetHashCode()
