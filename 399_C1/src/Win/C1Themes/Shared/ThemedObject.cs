@@ -290,6 +290,7 @@ namespace C1.Win.C1Themes.Shared
 			// on the bounds and are rebuilt for a new size.
 			if (_isDirty && (_brush == null || !_brush.IsGradient() || _tempSize == bounds))
 				return _outData;
+			Free();
 			if (_brush == null)
 				_outData = null;
 			else
