@@ -207,13 +207,8 @@ namespace C1.MisaVia
 				ThrowInalidVCalInfo();
 			}
 
-			// This throws only after every event has been read, so events that parsed are already
-			// in _appointments when the exception is raised.
-			if (_importErrorPresent)
-			{
-                throw new Exception(Silverlight.Schedule.Resources.MisaVia_Exceptions.NotAllInforImported);
-			}
-
+			// The error for malformed events is thrown only after every event has been read and
+			// grouped, so events that parsed are already in _appointments when it is raised.
 			// Groups events by UID so a recurring master and its changed occurrences end up
 			// together.
 			Dictionary<string, List<Appointment>> newAppointments = new Dictionary<string, List<Appointment>>();
@@ -340,6 +335,11 @@ namespace C1.MisaVia
 						_appointments.Add(app);
 					}
 				}
+			}
+
+			if (_importErrorPresent)
+			{
+                throw new Exception(Silverlight.Schedule.Resources.MisaVia_Exceptions.NotAllInforImported);
 			}
 		}
 
@@ -520,9 +520,9 @@ namespace C1.MisaVia
 				foreach (DateTime date in info._rdates)
 				{
 					Appointment app = master.CopyForPattern();
-					// Without a pattern, RDATE values are taken as days and placed at the master's
-					// time of day.
-					app.SetStart(date.Add(master.Start.TimeOfDay));
+					// Without a pattern, each RDATE keeps its own time; an RDATE that is only a day is
+					// placed at the master's time of day.
+					app.SetStart(date.TimeOfDay == TimeSpan.Zero ? date.Add(master.Start.TimeOfDay) : date);
 					app.SetDuration(master.Duration);
 					app.RecurrenceState = RecurrenceStateEnum.NotRecurring;
 					if (master.Reminder != null)
