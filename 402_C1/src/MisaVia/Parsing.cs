@@ -241,13 +241,12 @@ namespace C1.MisaVia
             // date before searching again.
             GenerateZones(date, _storage.Info);
 
-            // This walks the dictionary in enumeration order, not through the sorted
-            // _histZoneKeys, so the result depends on that order matching start order.
-            foreach (System.Collections.Generic.KeyValuePair<DateTime, HistoricalZone> zone in _historicalZones)
+            // This walks the sorted _histZoneKeys, so the starts are visited in date order.
+            foreach (DateTime zoneKey in _histZoneKeys.Items)
             {
-                if (date >= zone.Key)
+                if (date >= zoneKey)
                 {
-                    key = zone.Key;
+                    key = zoneKey;
                 }
                 else
                 {
@@ -281,11 +280,12 @@ namespace C1.MisaVia
         {
             // Counts the zones before expansion, so zones created from RDATEs are not themselves
             // expanded for RDATEs.
-            int count = _historicalZones.Count;
+            List<DateTime> keys = new List<DateTime>(_histZoneKeys.Items);
+            int count = keys.Count;
             for (int i = 0; i < count; i++)
             {
-                DateTime key = _histZoneKeys[i];
-                while (_historicalZones[key]._rdates.Count > 0)
+                DateTime key = keys[i];
+                while (_historicalZones[key]._rdates != null && _historicalZones[key]._rdates.Count > 0)
                 {
                     DateTime datekey = _historicalZones[key]._rdates[0];
 
@@ -405,13 +405,14 @@ namespace C1.MisaVia
                         if (_rules.Count > 0)
                         {
                             // Rules other than Yearly and YearlyNth are dropped. After RemoveAt
-                            // the next rule moves to index i and is skipped.
+                            // the next rule moves to index i and is checked next.
                             for (int i = 0; i < _rules.Count; i++)
                             {
                                 ICalPattern rule = _rules[i];
                                 if (rule.RecurrenceType != RecurrenceTypeEnum.Yearly && rule.RecurrenceType != RecurrenceTypeEnum.YearlyNth)
                                 {
                                     _rules.RemoveAt(i);
+                                    i--;
                                     continue;
                                 }
                                 if (rule.RecurrenceType == RecurrenceTypeEnum.Yearly && rule.DayOfMonth == 0)
