@@ -818,7 +818,7 @@ namespace C1.Silverlight.Schedule
         /// </summary>
         public static readonly DependencyProperty MonthHeaderFontWeightProperty =
             DependencyProperty.Register("MonthHeaderFontWeight", typeof(FontWeight), typeof(C1Calendar),
-            new PropertyMetadata(null));
+            new PropertyMetadata(FontWeights.Normal));
 
         /// <summary>
         /// Gets or sets a <see cref="FontWeight"/> object used to display month header text.
