@@ -126,7 +126,7 @@ namespace C1.Silverlight.Schedule
         private void combo_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Selection changes made while the drop-down is hidden leave the target untouched.
-            if (combo.Visibility == System.Windows.Visibility.Visible && _targetCollection != null)
+            if (combo.Visibility == System.Windows.Visibility.Visible && _targetCollection != null && combo.SelectedIndex >= 0)
             {
                 if (_targetCollection.Count > 0)
                 {
