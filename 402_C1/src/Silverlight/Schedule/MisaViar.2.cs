@@ -268,6 +268,8 @@ namespace C1.Silverlight.Schedule
                 else
                 {
                     var initialGroupCount = 0;
+                    if (VisibleGroupItems.Count == 0)
+                        return;
                     var initialGroupItem = VisibleGroupItems[0];
                     foreach(var groupItem in this.GroupItems)
                     {
