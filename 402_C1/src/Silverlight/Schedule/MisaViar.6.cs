@@ -291,7 +291,7 @@ namespace C1.Silverlight.Schedule
                 // In time-slot views (intervals shorter than a day), occurrences that only overlap
                 // the range are dropped, and only those starting inside it are kept. Day-based
                 // views keep every overlapping occurrence.
-                if (VisualIntervalScale.Hours < 24)
+                if (VisualIntervalScale.TotalHours < 24)
                 {
                     // note: for day intervals we don't remove appointments ending at visible interval.end
                     for (i = items.Count - 1; i >= 0; i--)
