@@ -457,33 +457,36 @@ namespace C1.Silverlight.Schedule
 			{
 				return;
 			}
-			string fileExt = oFD.File.Extension;
-			FileFormatEnum fileFormat = FileFormatEnum.XML;
-			// The match is case-sensitive. Any other extension, ".XML" included, is imported as
-			// XML.
-			switch (fileExt)
+			foreach (FileInfo file in oFD.Files)
 			{
-				case ".xml":
-					fileFormat = FileFormatEnum.XML;
-					break;
-				case ".ics":
-					fileFormat = FileFormatEnum.iCal;
-					break;
-			}
-			try
-			{
-				using (Stream stream = oFD.File.OpenRead())
+				string fileExt = file.Extension;
+				FileFormatEnum fileFormat = FileFormatEnum.XML;
+				// The match is case-sensitive. Any other extension, ".XML" included, is imported as
+				// XML.
+				switch (fileExt)
 				{
-					DataStorage.Import(stream, fileFormat);
+					case ".xml":
+						fileFormat = FileFormatEnum.XML;
+						break;
+					case ".ics":
+						fileFormat = FileFormatEnum.iCal;
+						break;
 				}
-			}
-			catch (FileNotFoundException exc)
-			{
-				ShowErrorMessage(exc.Message);
-			}
-			catch (Exception)
-			{
-				ShowErrorMessage(Resources.MisaVia_Exceptions.ImportError);
+				try
+				{
+					using (Stream stream = file.OpenRead())
+					{
+						DataStorage.Import(stream, fileFormat);
+					}
+				}
+				catch (FileNotFoundException exc)
+				{
+					ShowErrorMessage(exc.Message);
+				}
+				catch (Exception)
+				{
+					ShowErrorMessage(Resources.MisaVia_Exceptions.ImportError);
+				}
 			}
 		}
 
