@@ -122,6 +122,40 @@ namespace NetFx.Tests
             Assert.False(File.Exists(Path.Combine(_dir, "evil.txt")));
         }
 
+        // a stored entry whose local extra field ends in zero padding shorter than a block header, as zipalign leaves it
+        [Fact]
+        public void EntryWithPaddingAfterItsExtraFieldIsRead()
+        {
+            byte[] name = Encoding.ASCII.GetBytes("a.txt"), data = Encoding.ASCII.GetBytes("aligned");
+            byte[] extra = { 0x55, 0x54, 5, 0, 1, 0, 0, 0, 0, 0, 0, 0 };   // a 5-byte timestamp block, 3 bytes of padding
+            uint crc = 0xFFFFFFFF;
+            foreach (byte x in data)
+            {
+                crc ^= x;
+                for (int k = 0; k < 8; k++)
+                    crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
+            }
+            crc = ~crc;
+            var ms = new MemoryStream();
+            var w = new BinaryWriter(ms);
+            w.Write(0x04034b50); w.Write((short)10); w.Write((short)0); w.Write((short)0); w.Write((short)0); w.Write((short)0x21);
+            w.Write(crc); w.Write(data.Length); w.Write(data.Length); w.Write((short)name.Length); w.Write((short)extra.Length);
+            w.Write(name); w.Write(extra); w.Write(data);
+            int cd = (int)ms.Position;
+            w.Write(0x02014b50); w.Write((short)10); w.Write((short)10); w.Write((short)0); w.Write((short)0); w.Write((short)0); w.Write((short)0x21);
+            w.Write(crc); w.Write(data.Length); w.Write(data.Length); w.Write((short)name.Length); w.Write((short)0); w.Write((short)0);
+            w.Write((short)0); w.Write((short)0); w.Write(0); w.Write(0);
+            w.Write(name);
+            int cdSize = (int)ms.Position - cd;
+            w.Write(0x06054b50); w.Write((short)0); w.Write((short)0); w.Write((short)1); w.Write((short)1); w.Write(cdSize); w.Write(cd); w.Write((short)0);
+            File.WriteAllBytes(_zip, ms.ToArray());
+
+            var read = new C1ZipFile();
+            read.Open(_zip);
+            Assert.Equal("aligned", Read(read.Entries["a.txt"]));
+            Assert.True(read.Entries["a.txt"].CheckCRC32());
+        }
+
         [Fact]
         public void BadArgumentsAndFilesAreRefused()
         {

@@ -331,9 +331,9 @@ namespace C1.Zip
                 {
                     using (var br = new BinaryReader(s))
                     {
-                        // PeekChar decodes a character from the remaining bytes; the loop ends
-                        // when nothing is left to read.
-                        while (br.PeekChar() > -1)  // not end of stream: 
+                        // The loop ends when fewer bytes are left than a block id and size
+                        // need.
+                        while (s.Length - s.Position >= 4)  // not end of stream: 
                         {
                             UInt16 headerID = br.ReadUInt16();
                             UInt16 datasize = br.ReadUInt16();
