@@ -122,6 +122,27 @@ namespace NetFx.Tests
             Assert.False(File.Exists(Path.Combine(_dir, "evil.txt")));
         }
 
+        // an archive after other data (a self-extractor's stub): an entry added to it is read back with the old one
+        [Fact]
+        public void EntryAddedToAnArchiveAfterOtherDataIsReadBack()
+        {
+            var zip = new C1ZipFile();
+            zip.Create(_zip);
+            zip.Entries.Add(Data("first"), "a.txt");
+            var stubbed = Path.Combine(_dir, "stubbed.zip");
+            File.WriteAllBytes(stubbed, Encoding.ASCII.GetBytes(new string('x', 100)).Concat(File.ReadAllBytes(_zip)).ToArray());
+
+            var open = new C1ZipFile();
+            open.Open(stubbed);
+            open.Entries.Add(Data("second"), "b.txt");
+
+            var read = new C1ZipFile();
+            read.Open(stubbed);
+            Assert.Equal(new[] { "a.txt", "b.txt" }, read.Entries.Select(e => e.FileName));
+            Assert.Equal("first", Read(read.Entries["a.txt"]));
+            Assert.Equal("second", Read(read.Entries["b.txt"]));
+        }
+
         // a stored entry whose local extra field ends in zero padding shorter than a block header, as zipalign leaves it
         [Fact]
         public void EntryWithPaddingAfterItsExtraFieldIsRead()

@@ -106,11 +106,11 @@ namespace C1.Zip
                 _owner.Entries.Add(ci);
 
                 // set entry HeaderOffset
-                ci.HeaderOffset = _owner.ArchiveOffset + _owner.CentralDirOffset;
+                ci.HeaderOffset = _owner.CentralDirOffset;
 
                 // Drops the old central directory: the new entry's local header starts where the
                 // directory began, and the directory is rewritten after the data.
-                workStream.SetLength(ci.HeaderOffset);
+                workStream.SetLength(_owner.ArchiveOffset + ci.HeaderOffset);
 
                 // Provisional sizes so the first local header has values; the 12 counts the
                 // encryption header that precedes encrypted data.
@@ -118,7 +118,7 @@ namespace C1.Zip
                 ci.UncompressedSize = SizeUncompressedLong;
 
                 // write LocalHeader
-                workStream.Position = ci.HeaderOffset;
+                workStream.Position = _owner.ArchiveOffset + ci.HeaderOffset;
                 // Written before the data only to reserve space; CRC and final sizes are known
                 // only after copying, so it is rewritten below.
                 ci.WriteLocalHeader(workStream);
@@ -152,14 +152,14 @@ namespace C1.Zip
                 ci.Crc32Value = Checksum;
 
                 // rewrite LocalHeader 
-                workStream.Position = ci.HeaderOffset;
+                workStream.Position = _owner.ArchiveOffset + ci.HeaderOffset;
                 ci.WriteLocalHeader(workStream);
 
                 // return to the end of workStream
                 workStream.Position = workStream.Length;
 
                 // set CentralDir offset
-                _owner.CentralDirOffset = workStream.Position;
+                _owner.CentralDirOffset = workStream.Position - _owner.ArchiveOffset;
 
                 // write CDR
                 _owner.WriteCentralDir(workStream);
