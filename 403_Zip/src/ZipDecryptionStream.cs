@@ -73,7 +73,10 @@ internal class ZipDecryptionStream : Stream
 	public override int Read(byte[] buffer, int offset, int count)
 	{
 		count = baseStream.Read(buffer, offset, count);
-		DecryptBuffer(buffer, count);
+		for (int i = 0; i < count; i++)
+		{
+			buffer[offset + i] = DecryptByte(buffer[offset + i]);
+		}
 		return count;
 	}
 
