@@ -530,7 +530,10 @@ namespace C1.WPF.Core
                 _path.Data = _geometry;
 
                 // A null Foreground or StrokeBrush falls back to the theme's foreground colour.
-                BindingEx.SetBinding(_path, System.Windows.Shapes.Shape.FillProperty, this, nameof(Foreground), System.Windows.Data.BindingMode.Default, DelegateConverter.Create((color) => color ?? ThemeEx.ForegroundColor), true);
+                if (IsFilled)
+                    BindingEx.SetBinding(_path, System.Windows.Shapes.Shape.FillProperty, this, nameof(Foreground), System.Windows.Data.BindingMode.Default, DelegateConverter.Create((color) => color ?? ThemeEx.ForegroundColor), true);
+                else
+                    _path.Fill = null;
                 BindingEx.SetBinding(_path, System.Windows.Shapes.Shape.StrokeProperty, this, nameof(StrokeBrush), System.Windows.Data.BindingMode.Default, DelegateConverter.Create((color) => color ?? ThemeEx.ForegroundColor), true);
                 _path.StrokeThickness = ActualStrokeThickness;
 
