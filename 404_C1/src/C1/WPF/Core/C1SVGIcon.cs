@@ -187,6 +187,12 @@ namespace C1.WPF.Core
             }
             catch
             {
+                // Shapes parsed before the error are attached, so the list and the visual tree agree.
+                foreach (var element in _elements)
+                {
+                    if (VisualTreeHelper.GetParent(element) == null) AddVisualChild(element);
+                }
+                InvalidateVisual();
             }
         }
 
@@ -220,8 +226,8 @@ namespace C1.WPF.Core
                     {
                         Children =
                             {
-                                new TranslateTransform(),
-                                new ScaleTransform()
+                                new ScaleTransform(),
+                                new TranslateTransform()
                             }
                     },
                     Opacity = opacity,
@@ -387,15 +393,15 @@ namespace C1.WPF.Core
         /// <summary>
         /// Uses a uniform scale that fits the ViewBox and centres it. With bounds of 48x32 and a
         /// ViewBox of 0,0,24,24, the scale is min(2, 1.333) = 1.333, x = (48 - 32) / 2 = 8 and y =
-        /// 0. The offset is then shifted by -Left and -Top.
+        /// 0. The offset is then shifted by -Left and -Top, scaled.
         /// </summary>
         protected override Size ArrangeOverride(Size arrangeBounds)
         {
             var scale = Math.Min(arrangeBounds.Width / ViewBox.Width, arrangeBounds.Height / ViewBox.Height);
             var x = (arrangeBounds.Width - ViewBox.Width * scale) / 2;
             var y = (arrangeBounds.Height - ViewBox.Height * scale) / 2;
-            x -= ViewBox.Left;
-            y -= ViewBox.Top;
+            x -= ViewBox.Left * scale;
+            y -= ViewBox.Top * scale;
             foreach (var element in _elements)
             {
                 // Each shape is arranged at the ViewBox's right and bottom without stretching, so
