@@ -92,11 +92,9 @@ namespace C1.WPF.Core
         /// </summary>
         public override void OnApplyTemplate()
         {
-            // A second template pass goes through FinalizeUI before the children are built again.
-            if (_isTemplateApplied) FinalizeUI();
+            // The constructor builds the children once; applying the template again keeps them.
             base.OnApplyTemplate();
             _isTemplateApplied = true;
-            InitializeUI();
         }
 
         private void InitializeUI()
@@ -924,10 +922,22 @@ namespace C1.WPF.Core
 
         private void UpdateVerticalScrollBarVisibility()
         {
+            _verticalScrollBar.CanMinimize = VerticalScrollBarVisibility == ScrollBarVisibility.Auto;
+            if (VerticalScrollBarVisibility == ScrollBarVisibility.Visible)
+                ShowVerticalScrollbar();
+            else
+                HideVerticalScrollbar();
+            UpdateScrollbarsVisibility();
         }
 
         private void UpdateHorizontalScrollBarVisibility()
         {
+            _horizontalScrollbar.CanMinimize = HorizontalScrollBarVisibility == ScrollBarVisibility.Auto;
+            if (HorizontalScrollBarVisibility == ScrollBarVisibility.Visible)
+                ShowHorizontalScrollbar();
+            else
+                HideHorizontalScrollbar();
+            UpdateScrollbarsVisibility();
         }
 
         private void UpdateZoomFactor()
