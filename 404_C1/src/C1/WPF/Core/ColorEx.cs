@@ -135,15 +135,14 @@ namespace C1.WPF.Core
 
 			if (am1 < 1 && am2 < 1)
 			{
-				// This branch's result is discarded, so translucent over translucent falls through
-				// and returns the foreground color.
-				double alpha = am1 * (1 - am1) * am2;
+				// Translucent over translucent: "over" compositing with a translucent result.
+				double alpha = am1 + (1 - am1) * am2;
 				double amn = ((1 - am1) * am2);
 
-				double r3 = am1 * r1 + amn * r2;
-				double gg3 = am1 * g1 + amn * g2;
-				double b3 = am1 * b1 + amn * b2;
-				FromARGB((byte)Math.Round(alpha * 255), (byte)Math.Round(r3), (byte)Math.Round(gg3), (byte)Math.Round(b3));
+				double r3 = (am1 * r1 + amn * r2) / alpha;
+				double gg3 = (am1 * g1 + amn * g2) / alpha;
+				double b3 = (am1 * b1 + amn * b2) / alpha;
+				return FromARGB((byte)Math.Round(alpha * 255), (byte)Math.Round(r3), (byte)Math.Round(gg3), (byte)Math.Round(b3));
 			}
 
 			return color;
@@ -411,9 +410,9 @@ namespace C1.WPF.Core
 						r = (byte)int.Parse(rgbs[0], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
 						g = (byte)int.Parse(rgbs[1], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
 						b = (byte)int.Parse(rgbs[2], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
-						// Alpha is parsed as an int here, so a fractional alpha like "0.5" throws
-						// rather than scaling to 0..255.
-						a = (byte)(rgbs.Length > 3 ? int.Parse(rgbs[3], System.Globalization.CultureInfo.InvariantCulture.NumberFormat) : 255);
+						// RGBA alpha is a 0..1 fraction scaled to 0..255, so 0.5 gives 127 after
+						// truncation.
+						a = (byte)((rgbs.Length > 3 ? double.Parse(rgbs[3], System.Globalization.CultureInfo.InvariantCulture.NumberFormat) : 1) * 255d);
 						return true;
 					}
 				}
