@@ -185,13 +185,14 @@ namespace C1.WPF.Core
 
                     v += curLineSize.V;
                     curLineSize = sz;
+                    lineStart = i;
                     if (sz.U > uvFinalSize.U) { // really large
                         // The oversized child is arranged alone on its own line.
-                        ArrangeLine(v, sz.V, i, ++i, useItemU, itemU);
+                        ArrangeLine(v, sz.V, i, i + 1, useItemU, itemU);
                         v += sz.V;
                         curLineSize = new UVSize(Orientation);
+                        lineStart = i + 1;
                     }
-                    lineStart = i;
                 }
                 else { // continue to accumulate a line
                     curLineSize.U += sz.U;
