@@ -433,6 +433,7 @@ namespace C1.Xaml.OrgChart
                 // A hierarchical template renders the header through its Template property rather
                 // than through its own content.
                 if (template is C1HierarchicalDataTemplate) cnt = (template as C1HierarchicalDataTemplate).Template.LoadContent() as FrameworkElement;
+                else if (template is HierarchicalDataTemplate) cnt = (template as HierarchicalDataTemplate).Template.LoadContent() as FrameworkElement;
                 else cnt = template.LoadContent() as FrameworkElement;
                 _gHdr.Children.Add(cnt);
             }
@@ -634,7 +635,7 @@ namespace C1.Xaml.OrgChart
             ln.Stroke = owner.ConnectorStroke;
             ln.StrokeThickness = owner.ConnectorThickness;
             ln.StrokeDashArray.Clear();
-            if (this.ConnectorDashArray != null)
+            if (owner.ConnectorDashArray != null)
                 foreach (double dbVal in owner.ConnectorDashArray)
                     ln.StrokeDashArray.Add(dbVal);
             ln.StrokeDashCap = owner.ConnectorDashCap;
