@@ -177,7 +177,7 @@ namespace C1.Win.C1DynamicHelp
 		internal bool ShowTopic(object control)
 		{
 			MapItem event_MapItem = TopicMap[control];
-			if (event_MapItem != null && !string.IsNullOrEmpty(Provider.GetFullUrl(event_MapItem.Url)))
+			if (event_MapItem != null && Provider != null && !string.IsNullOrEmpty(Provider.GetFullUrl(event_MapItem.Url)))
 			{
 				OnActiveControlChanged(new CurrentUIElementEventArgs(control, HelpTopicTrigger.None));
 				return true;

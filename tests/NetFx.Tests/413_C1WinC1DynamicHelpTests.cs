@@ -121,4 +121,21 @@ namespace NetFx.Tests
             }
         }
     }
+
+    // The help source behind the control (its topic map and resolver), as the control and the example drive it.
+    public class DynamicHelpSourceTests
+    {
+        [Fact]
+        public void AMappedElementShowsNoTopicWhileNoHelpFileIsSet()
+        {
+            var source = new C1HelpSource();
+            using (var form = new Form { Name = "OrderForm" })
+            {
+                var panel = new Panel { Name = "customerPanel" };
+                form.Controls.Add(panel);
+                source.TopicMap.Add(panel, new MapItem { UIElement = panel, Url = "customers.htm", ItemType = MapItemType.Dynamic });
+                Assert.False(source.ShowTopic(panel));
+            }
+        }
+    }
 }
