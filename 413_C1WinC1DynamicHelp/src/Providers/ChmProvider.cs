@@ -157,9 +157,9 @@ namespace C1.Win.C1DynamicHelp.Providers
 
             Uri uri;
             bool isUri = Uri.TryCreate(url, UriKind.RelativeOrAbsolute, out uri);
-            // An absolute URI is returned as is, so only links that parse as relative URIs are
-            // re-rooted at the current source path.
-            if (!isUri || uri.IsAbsoluteUri) return url;
+            // An absolute URI with a scheme other than a help storage scheme is returned as is;
+            // storage links and all other links are re-rooted at the current source path.
+            if (isUri && uri.IsAbsoluteUri && !u.StartsWith("its:") && !u.StartsWith("ms-its:") && !u.StartsWith("mk:@msitstore:")) return url;
             
             // The part after the last "::" is kept, so "its:old\app.chm::x.htm" becomes
             // "its:<source>::x.htm".
