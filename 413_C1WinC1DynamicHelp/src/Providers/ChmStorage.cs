@@ -61,9 +61,10 @@ namespace C1.Win.C1DynamicHelp.Providers
                         Match m2 = m.Success ? rgxValueClean.Match(m.Value) : m;
                         if (m2.Success)
                         {
-                            // Any failure here, such as an unknown charset name, is caught below
-                            // and the whole read returns an empty string.
-                            Encoding enc = Encoding.GetEncoding(m2.Value.Replace("\"", "").Replace("=", ""));
+                            // An unknown charset name keeps the text decoded with the default encoding.
+                            Encoding enc;
+                            try { enc = Encoding.GetEncoding(m2.Value.Replace("\"", "").Replace("=", "")); }
+                            catch (ArgumentException) { break; }
                             using (MemoryStream memStream = new MemoryStream(b))
                             using (StreamReader st = new StreamReader(memStream, enc))
                             {
