@@ -99,10 +99,10 @@ namespace C1.Win.C1DynamicHelp
                     }
                     else
                         SetUIElementHandlers(uiElement);
+                    // Runs for every non-null assignment, so assigning the same item again adds another Changed
+                    // handler. A null value does not reach this call.
+                    SubscribeToItemChangedEvent(value);
                 }
-                // Runs for every assignment, so assigning the same item again adds another Changed
-                // handler. A null value also reaches this call.
-                SubscribeToItemChangedEvent(value);
 			}
 		}
 

@@ -137,5 +137,20 @@ namespace NetFx.Tests
                 Assert.False(source.ShowTopic(panel));
             }
         }
+
+        [Fact]
+        public void AnElementsMappingIsClearedWithNull()
+        {
+            var source = new C1HelpSource();
+            using (var form = new Form { Name = "OrderForm" })
+            {
+                var panel = new Panel { Name = "customerPanel" };
+                form.Controls.Add(panel);
+                source.TopicMap.Add(panel, new MapItem { UIElement = panel, Url = "customers.htm", ItemType = MapItemType.Static });
+                source.TopicMap[panel] = null;
+                Assert.Null(source.TopicMap[panel]);
+                Assert.False(source.ShowTopic(panel));
+            }
+        }
     }
 }
