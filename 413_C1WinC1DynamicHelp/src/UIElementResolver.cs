@@ -379,7 +379,7 @@ namespace C1.Win.C1DynamicHelp
 				else 
 					return n.TreeView;
 			}
-			if(control is Control)
+			if(control is Control && !(control is ContextMenuStrip))
 				return ((Control)control).Parent;
 			if(control is ToolStripItem)
 				return ((ToolStripItem)control).Owner;
@@ -487,14 +487,25 @@ namespace C1.Win.C1DynamicHelp
 			// Selectable items report through their container's selection events, because items
 			// have no focus events of their own.
 			if(control is TreeNode)
-				((TreeNode)control).TreeView.AfterSelect += new TreeViewEventHandler(tv_AfterSelect);
+			{
+				TreeView tv = ((TreeNode)control).TreeView;
+				tv.AfterSelect -= new TreeViewEventHandler(tv_AfterSelect);
+				tv.AfterSelect += new TreeViewEventHandler(tv_AfterSelect);
+				tv.BeforeSelect -= new TreeViewCancelEventHandler(tv_BeforeSelect);
+				tv.BeforeSelect += new TreeViewCancelEventHandler(tv_BeforeSelect);
+			}
 			else if(control is ListViewItem)
 			{
+				((ListViewItem)control).ListView.ItemSelectionChanged -= new ListViewItemSelectionChangedEventHandler(lv_ItemSelectionChanged);
 				((ListViewItem)control).ListView.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(lv_ItemSelectionChanged);
 				result = true;
 			}
 			else if(GetUIElementInfo(control).Parent is ListBox)
-				(GetUIElementInfo(control).Parent as ListBox).SelectedIndexChanged += new EventHandler(lb_SelectedIndexChanged);
+			{
+				ListBox lbx = GetUIElementInfo(control).Parent as ListBox;
+				lbx.SelectedIndexChanged -= new EventHandler(lb_SelectedIndexChanged);
+				lbx.SelectedIndexChanged += new EventHandler(lb_SelectedIndexChanged);
+			}
 			else if(control is Control)
 			{
 			    Control co = (Control)control;

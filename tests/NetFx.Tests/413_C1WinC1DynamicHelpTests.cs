@@ -152,5 +152,26 @@ namespace NetFx.Tests
                 Assert.False(source.ShowTopic(panel));
             }
         }
+
+        [Fact]
+        public void MovingTheSelectionBetweenMappedNodesReportsEachNodeOnce()
+        {
+            var resolver = new UIElementResolver();
+            var seen = new System.Collections.Generic.List<string>();
+            resolver.UIElementEventOccured += (s, e) => seen.Add(((TreeNode)e.UIelement).Text + ":" + e.Event);
+            using (var form = new Form { Name = "OrderForm", ShowInTaskbar = false })
+            {
+                var tree = new TreeView { Name = "orders" };
+                TreeNode first = tree.Nodes.Add("first"), second = tree.Nodes.Add("second");
+                form.Controls.Add(tree);
+                form.Show();
+                tree.SelectedNode = first;
+                resolver.ActivateUIElement(first);
+                resolver.ActivateUIElement(second);
+
+                tree.SelectedNode = second;
+                Assert.Equal(new[] { "first:Leave", "second:Enter" }, seen);
+            }
+        }
     }
 }
