@@ -354,6 +354,7 @@ namespace C1.WPF.DataFilter
 				{
 					if (!multipleConditions.SequenceEqual(((ObservableCollection<object>)_multiEditor.SelectedItems).Cast<object>().ToArray()))
 					{
+						((ObservableCollection<object>)_multiEditor.SelectedItems).Clear();
 						foreach (object o in multipleConditions)
 						{
 							((ObservableCollection<object>)_multiEditor.SelectedItems).Add(o);
@@ -648,7 +649,7 @@ namespace C1.WPF.DataFilter
 
 				foreach (DataRow r in dt.Rows)
 				{
-					string val = r[model.PropertyName] as string;
+					string val = r[model.PropertyName] is DBNull ? null : r[model.PropertyName]?.ToString();
 					if (!items.Contains(val))
 					{
 						items.Add(val);
