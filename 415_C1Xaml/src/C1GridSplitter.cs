@@ -251,7 +251,7 @@ namespace C1.Xaml
         {
             // A preview splitter losing capture commits its grid to the owning splitter, so the
             // preview result is applied even when the drag ends without a normal release.
-            if (_parentSplitter != null)
+            if (_parentSplitter != null && _resizeData != null && _dragPointer == e.Pointer.PointerId)
             {
                 _parentSplitter.PreviewGridSplitter_DraggingCompleted(this, null);
             }
@@ -272,8 +272,8 @@ namespace C1.Xaml
             // ignored.
             if (_resizeData != null && _dragPointer == e.Pointer.PointerId)
             {
-                ReleasePointerCapture(e.Pointer);
                 FinishDragging();
+                ReleasePointerCapture(e.Pointer);
                 if (DraggingCompleted != null)
                     DraggingCompleted(this, EventArgs.Empty);
             }
@@ -324,6 +324,9 @@ namespace C1.Xaml
             // overwrite the drag's resize data.
             if (_resizeData != null)
                 return false;
+
+            if (_parentGrid == null)
+                _parentGrid = Parent as Grid;
 
             InitializeData();
             if (_resizeData == null)
@@ -650,6 +653,7 @@ namespace C1.Xaml
             // The position is taken relative to the preview grid, which has the same size as the
             // parent, so the deltas match the real layout.
             _previewGridSplitter._lastPosition = e.GetCurrentPoint(_previewGrid).Position;
+            _previewGrid.UpdateLayout();
             _previewGridSplitter.StartDirectDragging(e);
 
             _previewGridSplitter.DraggingCompleted += PreviewGridSplitter_DraggingCompleted;
@@ -802,7 +806,10 @@ namespace C1.Xaml
             // A preview splitter delegates cancel to its owner, which only removes the overlay.
             // The real grid was never changed, so there is nothing to restore.
             if (_parentSplitter != null)
+            {
+                FinishDragging();
                 _parentSplitter.CancelDragging();
+            }
             else if (!ShowsPreview)
                 SetLengths(_resizeData.OriginalDefinition1ActualLength, _resizeData.OriginalDefinition2ActualLength);
 
@@ -825,6 +832,8 @@ namespace C1.Xaml
             if (_previewGridSplitter != null && _parentGrid != null)
             {
                 _previewGridSplitter.DraggingCompleted -= PreviewGridSplitter_DraggingCompleted;
+                if (_previewPopup != null)
+                    _previewPopup.IsOpen = false;
                 _parentGrid.Children.Remove(_previewPopupHostGrid);
             }
         }
