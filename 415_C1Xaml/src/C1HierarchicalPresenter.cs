@@ -198,11 +198,12 @@ namespace C1.Xaml
         }
         internal void ForEach(Action<C1HierarchicalPresenter, object> action, object tag, C1HierarchicalPresenter startPresenter)
         {
-            // Depth-first, parent before children. A null container from GetContainer is passed to
-            // the action, and then the recursion throws on its Items.
+            // Depth-first, parent before children. Items with no container from GetContainer are
+            // skipped.
             foreach (var item in startPresenter.Items)
             {
                 var container = startPresenter.GetContainer(item);
+                if (container == null) continue;
                 action(container, tag);
                 ForEach(action, tag, container);
             }
@@ -213,6 +214,7 @@ namespace C1.Xaml
             foreach (var item in startPresenter.Items)
             {
                 var container = startPresenter.GetContainer(item);
+                if (container == null) continue;
                 // Preorder depth-first search. A node that matches wins over its own descendants,
                 // and earlier siblings' subtrees are searched before later siblings.
                 if (criteria(container, tag))
@@ -506,6 +508,7 @@ namespace C1.Xaml
             foreach (var item in startPresenter.Items)
             {
                 var container = startPresenter.GetContainer(item);
+                if (container == null) continue;
                 if (criteria(container, tag))
                 {
                     matchingItems.Add(container);
@@ -536,6 +539,7 @@ namespace C1.Xaml
                     // Depth-first search for the target. Stops at the first branch that reaches
                     // it, so siblings after that branch are left uninitialized.
                     var next = current.GetContainer(item); //target presenter may not have been initialized before this....ensure it is
+                    if (next == null) continue;
                     done = InitializeBranch(root, current, target, next);
                     if (done) break;
                 }
@@ -695,7 +699,7 @@ namespace C1.Xaml
             "IsMouseOver",
             typeof(bool),
             typeof(C1HierarchicalPresenter),
-            new PropertyMetadata(null, OnIsMouseOverPropertyChanged));
+            new PropertyMetadata(false, OnIsMouseOverPropertyChanged));
 
         /// <summary>
         /// Ocurs when <see cref="IsMouseOver"/> property value changes.
@@ -724,7 +728,7 @@ namespace C1.Xaml
             "ForceMouseOver",
             typeof(bool),
             typeof(C1HierarchicalPresenter),
-            new PropertyMetadata(null, OnForceMouseOverPropertyChanged));
+            new PropertyMetadata(false, OnForceMouseOverPropertyChanged));
 
         private static void OnForceMouseOverPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
