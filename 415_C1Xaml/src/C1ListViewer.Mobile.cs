@@ -677,13 +677,22 @@ namespace C1.Xaml
 			// offsets are absolute content coordinates multiplied by that zoom, giving scroll
 			// offsets in zoomed space. Example: X 100 at zoom 2 scrolls to 200.
 			float z = finalZoom.HasValue ? (float)finalZoom.Value : ScrollViewer.ZoomFactor;
+			double? targetX = finalPosition.HasValue ? finalPosition.Value.X * z : (double?)null;
+			double? targetY = finalPosition.HasValue ? finalPosition.Value.Y * z : (double?)null;
+			if (!finalPosition.HasValue && anchoredScreenPosition.HasValue)
+			{
+				double ratio = z / ScrollViewer.ZoomFactor;
+				targetX = (ScrollViewer.HorizontalOffset + anchoredScreenPosition.Value.X) * ratio - anchoredScreenPosition.Value.X;
+				targetY = (ScrollViewer.VerticalOffset + anchoredScreenPosition.Value.Y) * ratio - anchoredScreenPosition.Value.Y;
+			}
 			// A null offset leaves that axis where it is. The change is requested with animation,
 			// so the view is still moving when this method returns.
-			ScrollViewer.ChangeView(finalPosition.HasValue ? finalPosition.Value.X * z : (double?)null,
-														finalPosition.HasValue ? finalPosition.Value.Y * z : (double?)null,
+			ScrollViewer.ChangeView(targetX,
+														targetY,
 														z);
 			// The completed callback runs right after ChangeView is requested, not when the
-			// animated move finishes. The anchoredScreenPosition argument is not used here.
+			// animated move finishes. Without a final position, the content under
+			// anchoredScreenPosition stays at that point.
 			if (completed != null)
 				completed();
 		}
@@ -698,7 +707,7 @@ namespace C1.Xaml
 		/// <param name="completed">The call back after the animation completed.</param>
 		public void BringIntoView(Rect area, bool changeZoomIfNecessary = true, Action completed = null)
 		{
-			if (ScrollViewer != null)
+			if (ScrollViewer != null && Panel != null)
 			{
 				double zoom = this.ActualZoom;
 				Point finalPosition;
