@@ -799,6 +799,10 @@ namespace C1.Xaml
         #region Zoom value evaluation
         private void UpdateZoom()
         {
+            if (Owner == null)
+            {
+                return;
+            }
             double zoom = 1.0;
             // A fixed zoom is clamped to the owner's min and max zoom; the fill and one-item zooms
             // are clamped inside their getters.
