@@ -254,7 +254,7 @@ namespace C1.Xaml
                 else if (_progressBar.ActualWidth > 280)
                     return -63;
                 else
-                    return 50.5;
+                    return -50.5;
             }
         }
 
