@@ -105,7 +105,7 @@ namespace C1.Xaml
         name: "Offset",
         propertyType: typeof(Point),
         ownerType: typeof(C1RadialMenu),
-        typeMetadata: new PropertyMetadata(defaultValue: null, propertyChangedCallback: OnOffsetPropertyChanged));
+        typeMetadata: new PropertyMetadata(defaultValue: default(Point), propertyChangedCallback: OnOffsetPropertyChanged));
 
     /// <summary>
     /// Identifies the <see cref="PlacementTarget"/> dependency property.
