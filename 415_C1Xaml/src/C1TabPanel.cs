@@ -88,7 +88,7 @@ namespace C1.Xaml
             "Overlap",
             typeof(int),
             typeof(C1TabPanel),
-            new PropertyMetadata(null, new PropertyChangedCallback(OnOverlapPropertyChanged)));
+            new PropertyMetadata(0, new PropertyChangedCallback(OnOverlapPropertyChanged)));
 
         /// <summary>
         /// OverlapProperty property changed handler.
@@ -367,7 +367,7 @@ namespace C1.Xaml
             if (((this.Orientation == Orientation.Horizontal) && (nextLocation.X <= (finalSize.Width - safeOverlap)))
                 || ((this.Orientation == Orientation.Vertical) && (nextLocation.Y <= (finalSize.Height - safeOverlap))))
             {
-                for (startItemId = this.StartRank - 1; startItemId >= 0; startItemId--)
+                for (startItemId = this.StartRank + this.TabControl.PinnedItemsCount - 1; startItemId >= this.TabControl.PinnedItemsCount; startItemId--)
                 {
                     startItemIndex = this.TabControl.Ranking.IndexFromRank(startItemId);
 
@@ -572,8 +572,11 @@ namespace C1.Xaml
                                 this._startRank--;
                                 if (this._startRank != -1)
                                 {
-                                    int firstTabIndex = this.TabControl.Ranking.IndexFromRank(this._startRank);
-                                    (this.Children[firstTabIndex] as C1TabItem).RootIsVisible = true;
+                                    int firstTabIndex = this.TabControl.Ranking.IndexFromRank(this._startRank + this.TabControl.PinnedItemsCount);
+                                    if (firstTabIndex != -1)
+                                    {
+                                        (this.Children[firstTabIndex] as C1TabItem).RootIsVisible = true;
+                                    }
                                 }
                                 regenerate = true;
                             }
