@@ -88,7 +88,7 @@ namespace C1.Xaml
 		/// </summary>
 		public static readonly DependencyProperty IsFocusedProperty =
 			DependencyProperty.Register("IsFocused", typeof(bool), typeof(C1TextBoxBase),
-				new PropertyMetadata(null, OnIsFocusedPropertyChanged));
+				new PropertyMetadata(false, OnIsFocusedPropertyChanged));
 
 		/// <summary>
 		/// Identifies the <see cref="CornerRadius"/> dependency property.
