@@ -51,7 +51,7 @@ namespace C1.Xaml
         public static readonly DependencyProperty LineDashArrayProperty = DependencyProperty.Register("LineDashArray", typeof(DoubleCollection), typeof(C1TreeView), new PropertyMetadata(null));
         public static readonly DependencyProperty FocusCuesVisibilityProperty = DependencyProperty.Register("FocusCuesVisibility", typeof(Visibility), typeof(C1TreeView), new PropertyMetadata(Visibility.Visible));
         public static readonly DependencyProperty DisabledCuesVisibilityProperty = DependencyProperty.Register("DisabledCuesVisibility", typeof(Visibility), typeof(C1TreeView), new PropertyMetadata(Visibility.Visible));
-        public static readonly DependencyProperty IsFocusedProperty = DependencyProperty.Register("IsFocused", typeof(bool), typeof(C1TreeView), new PropertyMetadata(null, OnIsFocusedPropertyChanged));
+        public static readonly DependencyProperty IsFocusedProperty = DependencyProperty.Register("IsFocused", typeof(bool), typeof(C1TreeView), new PropertyMetadata(false, OnIsFocusedPropertyChanged));
         public static readonly DependencyProperty ValidationDecoratorStyleProperty = DependencyProperty.Register("ValidationDecoratorStyle", typeof(Style), typeof(C1TreeView), null);
         public static readonly DependencyProperty MouseOverBrushProperty = DependencyProperty.Register("MouseOverBrush", typeof(Brush), typeof(C1TreeView), null);
         public static readonly DependencyProperty SelectedBackgroundProperty = DependencyProperty.Register("SelectedBackground", typeof(Brush), typeof(C1TreeView), null);
@@ -947,7 +947,7 @@ namespace C1.Xaml
             // The range runs from the anchor (__rangeSelectedItem) to the clicked item, whichever
             // comes first. Only items not already selected are collected as added. Items past the
             // end of the list stop the loop.
-            if (item.Index > this.__rangeSelectedItem)
+            if (_itemList.IndexOf(item) > this.__rangeSelectedItem)
             {
                 startIndex = this.__rangeSelectedItem;
                 endIndex = _itemList.IndexOf(item);
