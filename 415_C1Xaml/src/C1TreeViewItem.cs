@@ -911,12 +911,13 @@ namespace C1.Xaml
             SourcedEventArgs args = new SourcedEventArgs();
             args.Source = this;
             OnClick(args);
-            // ChangeCheckState(false) assumes the expand button part is a C1TreeViewExpandButton.
+            // ChangeCheckState(false) is called only when the expand button part is a C1TreeViewExpandButton.
             if (TreeView.ExpandOnClick)
             {
                 IsExpanded = !IsExpanded;
                 C1TreeViewExpandButton button1 = _elementExpandButton as C1TreeViewExpandButton;
-                button1.ChangeCheckState(false);
+                if (button1 != null)
+                    button1.ChangeCheckState(false);
             }
         }
 
@@ -931,7 +932,8 @@ namespace C1.Xaml
                 IsExpanded = !IsExpanded;
                 C1TreeViewExpandButton button1 = _elementExpandButton as C1TreeViewExpandButton;
 
-                button1.ChangeCheckState(false);
+                if (button1 != null)
+                    button1.ChangeCheckState(false);
             }
         }
 
