@@ -187,6 +187,12 @@ namespace C1.Xaml
             if (Math.Abs(Math.Log(_targetZoom.X / _cumulativeZoom.X, 2)) < .1 &&
                 Math.Abs(Math.Log(_targetZoom.Y / _cumulativeZoom.Y, 2)) < .1)
             {
+                if (_zoomStarted)
+                {
+                    deltaScale = new Point(_targetZoom.X / _cumulativeZoom.X, _targetZoom.Y / _cumulativeZoom.Y);
+                    _cumulativeZoom = _targetZoom;
+                    RaiseZoomDelta(_firstEventArgs, _cumulativeZoom, deltaScale, _cumulativeTranslation, new Point());
+                }
                 Complete();
             }
         }
