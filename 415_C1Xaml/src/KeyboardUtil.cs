@@ -111,10 +111,10 @@ namespace C1.Xaml
             }
             else
             {
-                // Key and platform code are packed as key * 256 + code. For example, key 2 with
-                // platform code 3 gives 515, or -515 with Shift up. Table entries must be built
-                // the same way.
-                int hash = e.Key.GetHashCode() * 256 + e.PlatformKeyCode;
+                // Table keys pack an older key number and the platform code as key * 256 + code.
+                // For example, key 2 with platform code 3 gives 515, or -515 with Shift up. The
+                // entry is found by its code, which matches the virtual key value.
+                int hash = System.Math.Abs(GetCharacterMap().Keys.FirstOrDefault(k => (System.Math.Abs(k) & 255) == (int) e.Key));
                 if (!Shift)
                 {
                     hash *= -1;
@@ -278,7 +278,7 @@ namespace C1.Xaml
           return charMap.Any(x => x.Value == c)
               ? new C1KeyEventArgs()
                 {
-                  Key = (VirtualKey) (System.Math.Abs(charMap.FirstOrDefault(x => x.Value == c).Key) >> 8)
+                  Key = (VirtualKey) (System.Math.Abs(charMap.FirstOrDefault(x => x.Value == c).Key) & 255)
                 }
               : new C1KeyEventArgs();
         }
