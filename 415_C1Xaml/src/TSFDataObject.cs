@@ -62,9 +62,9 @@ namespace C1.Xaml
             if (format.cfFormat == _formatEtc.cfFormat)
             {
                 medium = new System.Runtime.InteropServices.ComTypes.STGMEDIUM();
-                // A null pUnkForRelease, together with this object keeping the pointer in
+                // Setting pUnkForRelease to this object, which keeps the pointer in
                 // _hGlobal, means the block's lifetime stays with this object.
-                medium.pUnkForRelease = null;
+                medium.pUnkForRelease = this;
                 medium.tymed = System.Runtime.InteropServices.ComTypes.TYMED.TYMED_HGLOBAL;
                 GetDataHere(ref format, ref medium);
             }
