@@ -709,13 +709,13 @@ namespace C1.Xaml
             selectionStart = CharPositionToTextBoxPosition(selectionStart);
             selectionEnd = CharPositionToTextBoxPosition(selectionEnd);
 
-            selectionStart = Math.Min(selectionStart, selectionEnd);
             int selectionLength = Math.Abs(selectionStart - selectionEnd);
+            selectionStart = Math.Min(selectionStart, selectionEnd);
 
             // Select is called only when start or length would actually change.
             if (_textBox.SelectionStart != selectionStart || _textBox.SelectionLength != selectionLength)
             {
-                _textBox.Select(Math.Min(selectionStart, selectionEnd), Math.Abs(selectionStart - selectionEnd));
+                _textBox.Select(selectionStart, selectionLength);
             }
         }
 
