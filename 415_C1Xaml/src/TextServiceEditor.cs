@@ -530,11 +530,12 @@ namespace C1.Xaml
             _textStore.InternalLockDocument(NativeMethods.LockFlags.TS_LF_READ);
             range.GetText(_editCookie, 0, buffer, textBufferSize, out textUsed);
             // The first read is capped at TEXTBUFFERLEN characters; a full buffer means the range
-            // may be longer, so it is read again with the whole store length. The buffer is not
-            // resized here, so the second read still uses the first allocation.
+            // may be longer, so it is read again with the whole store length. The buffer is
+            // reallocated at that length for the second read.
             if (textUsed == TEXTBUFFERLEN)
             {
                 textBufferSize = textStoreTextLength;
+                buffer = new char[textBufferSize];
                 range.GetText(_editCookie, 0, buffer, textBufferSize, out textUsed);
             }
             _textStore.InternalUnlockDocument();
