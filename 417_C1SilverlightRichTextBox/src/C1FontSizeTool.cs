@@ -56,7 +56,8 @@ namespace C1.Silverlight.RichTextBox
                 double result;
 
                 // If value is String (with or without "pt") then parse the string.
-                if (double.TryParse(new string(value.ToString().ToCharArray().Where(char.IsDigit).ToArray()),
+                if (double.TryParse(new string(value.ToString().ToCharArray().Where(c => char.IsDigit(c) ||
+                    System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.IndexOf(c) >= 0).ToArray()),
                     System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture,
                     out result))
                 {
