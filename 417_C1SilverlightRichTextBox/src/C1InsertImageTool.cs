@@ -162,9 +162,12 @@ namespace C1.Silverlight.RichTextBox
                         ContentTemplate = ImageAttach.ImageTemplate
                     };
 
+                    var failed = false;
                     EventHandler<ExceptionRoutedEventArgs> imageFailed = (p, v) =>
                         {
-                            newElement.Remove();
+                            failed = true;
+                            if (newElement.Parent != null)
+                                newElement.Remove();
                             C1MessageBox.Show(string.Format(C1_Silverlight_RichTextBox_Toolbar.Insert_InsertImage_NotLoaded, dialog.Filename),
                                 C1_Silverlight_RichTextBox_Toolbar.Insert_InsertImage, C1MessageBoxIcon.Warning);
                         };
@@ -180,6 +183,7 @@ namespace C1.Silverlight.RichTextBox
 
                     // The image is decoded before the document is touched, and only then does the
                     // insertion become one undo step.
+                    if (!failed)
                     using (new Documents.DocumentHistoryGroup(this.RichTextBox.DocumentHistory))
                     {
                         this.RichTextBox.Selection.Delete(true, false);
