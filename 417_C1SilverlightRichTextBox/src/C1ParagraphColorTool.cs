@@ -32,8 +32,8 @@ namespace C1.Silverlight.RichTextBox
             // table cell.
             if (range.Start.Element is C1Run || range.End.Element is C1Run)
             {
-                // The selection touches the first or last element of its parent.
-                if (range.Start.Element.PreviousSibling == null || range.End.Element.NextSibling == null)
+                // The selection touches both the first and last element of its parent.
+                if (range.Start.Element.PreviousSibling == null && range.End.Element.NextSibling == null)
                 {
                     if (range.Cells.Count() == 1)
                     {
