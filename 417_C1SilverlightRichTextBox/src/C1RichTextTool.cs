@@ -166,19 +166,9 @@ namespace C1.Silverlight.RichTextBox
                         c.IsEnabled = !richTextBox.IsReadOnly;
                     }
                 };
-                RoutedEventHandler loadedHandler = null;
-                loadedHandler = (sender, arg) =>
-                {
-                    // The read-only handler is attached only when the editor's Loaded event fires,
-                    // and the Loaded handler is never removed, so each Loaded adds another
-                    // subscription.
-                    richTextBox.IsReadOnlyChanged += isReadOnlyChanged;
-                };
+                richTextBox.IsReadOnlyChanged += isReadOnlyChanged;
 
-                richTextBox.Loaded += loadedHandler;
-
-                // The handler is stored now, even before Loaded, so a later editor change can
-                // unsubscribe it.
+                // The handler is stored so a later editor change can unsubscribe it.
                 d.SetValue(IsReadOnlyChangedHandlerProperty, isReadOnlyChanged);
 
             }
