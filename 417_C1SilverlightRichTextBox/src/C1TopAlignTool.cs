@@ -78,7 +78,7 @@ namespace C1.WPF.RichTextBox
 		/// </summary>
 		protected override C1VerticalAlignment? UnCheckedValue
 		{
-			get { return C1VerticalAlignment.Bottom; }
+			get { return C1VerticalAlignment.Baseline; }
 		}
 	}
 }
