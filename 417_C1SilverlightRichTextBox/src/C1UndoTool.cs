@@ -23,9 +23,11 @@ namespace C1.Silverlight.RichTextBox
         {
             if (RichTextBox == null)
             {
-                // When the editor is removed this detaches from the last history; it throws if
-                // Update never saw an editor.
-                _documentHistory.HistoryChanged -= OnHistoryChanged;
+                // When the editor is removed this detaches from the last history, if any.
+                if (_documentHistory != null)
+                {
+                    _documentHistory.HistoryChanged -= OnHistoryChanged;
+                }
                 return;
             }
 
