@@ -390,7 +390,7 @@ namespace C1.Silverlight.RichTextBox
                 _toggle.IsChecked = Contains(flags, toggleProxy.Flags);
             }
 
-            var menuLists = Content as C1MenuList;
+            var menuLists = (Content is Border ? ((Border)Content).Child : Content) as C1MenuList;
             if (menuLists == null)
                 return;
 
