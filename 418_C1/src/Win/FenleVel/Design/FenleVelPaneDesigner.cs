@@ -179,11 +179,16 @@ namespace C1.Win.FenleVel.Design
 					if (iMaxPages == 0 || iMaxPages > c_reportMaxPages)
 						r.MaxPages = c_reportMaxPages;
 
-					r.Render();
-
-					// Restored after rendering so that the user's own value is what remains on the
-					// report.
-					r.MaxPages = iMaxPages;
+					try
+					{
+						r.Render();
+					}
+					finally
+					{
+						// Restored after rendering so that the user's own value is what remains on the
+						// report.
+						r.MaxPages = iMaxPages;
+					}
 
 					Control.Document = r;
 				}
@@ -196,10 +201,15 @@ namespace C1.Win.FenleVel.Design
 					if (iMaxRecords == 0 || iMaxRecords > c_rdlMaxRecords)
 						r.MaxRecords = c_rdlMaxRecords;
 
-					r.Render();
-
-					// Restored so the user's MaxRecords is not changed by the design-time cap.
-					r.MaxRecords = iMaxRecords;
+					try
+					{
+						r.Render();
+					}
+					finally
+					{
+						// Restored so the user's MaxRecords is not changed by the design-time cap.
+						r.MaxRecords = iMaxRecords;
+					}
 
 					Control.Document = r;
                 }
