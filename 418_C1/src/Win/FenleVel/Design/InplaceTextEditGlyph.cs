@@ -33,9 +33,8 @@ using C1.Util.Design;
         public override bool OnMouseDown(MouseButtons button, Point mouseLoc)
         {
             Rectangle[] areas = this.GetAreas();
-            // GetAreas may return null, and in that case this line throws instead of returning
-            // false.
-            if (areas.Length == 0)
+            // GetAreas may return null, and in that case there is nothing to edit.
+            if (areas == null || areas.Length == 0)
             {
                 return false;
             }
