@@ -109,8 +109,10 @@ namespace C1.Win.FenleVel.Design
 			m_fpicSavedActions.TypeDescriptorContext = context;
 			// NumericUpDown throws ArgumentOutOfRangeException when Value lies outside Minimum and
 			// Maximum. The designer sets Minimum to 2 and leaves Maximum at its default of 100, so
-			// a stored length of 1 or 150 fails here.
+			// the range is widened as needed to take in the stored values before they are assigned.
+			m_numMaxHistoryLength.Maximum = Math.Max(m_numMaxHistoryLength.Maximum, Control.HistoryOptions.MaxHistoryLength);
 			m_numMaxHistoryLength.Value = Control.HistoryOptions.MaxHistoryLength;
+			m_numMaxVisitedDocuments.Maximum = Math.Max(m_numMaxVisitedDocuments.Maximum, Control.HistoryOptions.MaxVisitedDocuments);
 			m_numMaxVisitedDocuments.Value = Control.HistoryOptions.MaxVisitedDocuments;
 			EnumValue_ComboInit(Control.HistoryOptions, m_cmbVisitedDocumentStorage, typeof(C1.Win.FenleVel.VisitedDocumentStorageEnum), "VisitedDocumentStorage");
 		}
