@@ -94,5 +94,26 @@ namespace NetFx.Tests
                 }
             }
         }
+
+        [Fact]
+        public void TheOutlineViewsAppearanceFormShowsExpandTreeWithoutNodes()
+        {
+            using (var surface = new DesignSurface())
+            {
+                var view = new FenleVelOutlineView();
+                IDesignerHost host = Host(surface, view);
+                view.ExpandTree = true;
+                Assert.Equal(0, view.Nodes.Count);
+                var designer = (FenleVelDesignerBase)host.GetDesigner(view);
+                using (var form = new OutlineViewAppearanceForm())
+                {
+                    form.Glyph = NewGlyph<OutlineViewGlyph>(designer);
+                    form.Show();
+                    CheckBox expand = Editors<CheckBox>(form).Single(b => b.Name == "m_chkExpandTree");
+                    Assert.True(expand.Checked);
+                    Assert.True(view.ExpandTree);
+                }
+            }
+        }
     }
 }

@@ -99,9 +99,8 @@ namespace C1.Win.FenleVel.Design
 			this.m_cpikForeColor.Value = this.Control.ForeColor;
 			this.m_cpikBackColor.Value = this.Control.BackColor;
 			this.m_cpikLineColor.Value = this.Control.LineColor;
-			// Shows whether the first node is expanded rather than reading ExpandTree; with no
-			// nodes the box is unchecked.
-			this.m_chkExpandTree.Checked = this.Control.Nodes.Count > 0 && this.Control.Nodes[0].IsExpanded;
+			// Shows the ExpandTree property itself rather than the state of any node.
+			this.m_chkExpandTree.Checked = this.Control.ExpandTree;
 			this.m_numItemHeight.Value = this.Control.ItemHeight;
 			this.m_numIndent.Value = this.Control.Indent;
 			this.m_chkShowLines.Checked = this.Control.ShowLines;
