@@ -232,7 +232,7 @@ namespace C1.Win.FenleVel.Design
 				if (Manager.GlyphUnderMouse == this && !value) Manager.GlyphUnderMouse = null;
                 Designer.SetValue("AvailablePreviewActions", value
                     ? (Control.AvailablePreviewActions | _itemInfo.PreviewAction)
-                    : (Control.AvailablePreviewActions &= ~_itemInfo.PreviewAction));
+                    : (Control.AvailablePreviewActions & ~_itemInfo.PreviewAction));
                 Manager.UpdateGlyphsPositions();
 				Manager.GlyphUnderMouse = value ? this : null;
             }
