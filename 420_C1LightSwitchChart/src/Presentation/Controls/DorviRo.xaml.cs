@@ -1137,7 +1137,7 @@ namespace C1.LightSwitch.Chart.Presentation.Controls
             // The handler is moved from the previous collection to the new one. If the new value
             // does not raise CollectionChanged, _iNotifyCollChanged becomes null, and later
             // redraws with no data passed find nothing to draw.
-            if ((_iNotifyCollChanged = newValue.Value as INotifyCollectionChanged) != null)
+            if ((_iNotifyCollChanged = (newValue != null ? newValue.Value : null) as INotifyCollectionChanged) != null)
                 _iNotifyCollChanged.CollectionChanged += new NotifyCollectionChangedEventHandler(boundCollection_CollectionChanged);
         }
 
