@@ -28,9 +28,8 @@ namespace C1.LightSwitch.Chart.Presentation.Controls
 
 			if (low is DateTime)
 			{
-				// The point's X text is used as the DateTime format string for both ends of the
-				// span.
-				var format = dp.XAsString;
+				// Both ends of the span use the general date/time format.
+				var format = "G";
 
 				return ((DateTime)low).ToString(format) + " - " + ((DateTime)high).ToString(format);
 			}
