@@ -67,6 +67,22 @@ public class DxToolkitLayoutTests
     }
 
     [Fact]
+    public void ADockSizedToItsChildrenAddsItsPadding()
+    {
+        var dock = new DxDockPanel();
+        dock.Padding.Update(2);
+        var top = Box(40, 10);
+        var left = Box(20, 30);
+        dock.AddElement(top, DxDockStyle.Top);
+        dock.AddElement(left, DxDockStyle.Left);
+        var provider = Lay(dock, 0, 0, spread: false);
+
+        Assert.Equal((0f, 0f, 44f, 44f), Ltrb(provider.RootElement));      // 2+40+2 by 2+10+30+2
+        Assert.Equal((2f, 2f, 42f, 12f), Ltrb(top));
+        Assert.Equal((2f, 12f, 22f, 42f), Ltrb(left));
+    }
+
+    [Fact]
     public void AFlowWrapsItsItemsAtTheOfferedWidth()
     {
         var flow = new DxFlowPanel { HorizontalSpacing = 5, VerticalSpacing = 5 };

@@ -292,12 +292,6 @@ namespace C1.Xaml.DxToolkit
             }
 
 
-            if (!autoW)
-                width = width + width2;
-            if (!autoH)
-                height = height + height2;
-
-
             // This rectangle is the space left inside the padding, and it shrinks as each docked
             // child takes an edge.
             var bounds = new RectF(   padL, padT, width2, height2);
@@ -357,6 +351,11 @@ namespace C1.Xaml.DxToolkit
                         break;
                 }
             }
+
+            // The panel's size is its content inside the padding. It is set after both passes,
+            // which use width and height for each child's size.
+            width = padW + width2;
+            height = padH + height2;
         }
 
         /// <summary>
