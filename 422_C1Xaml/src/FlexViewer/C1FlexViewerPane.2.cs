@@ -577,7 +577,7 @@ namespace C1.Xaml.FlexViewer
                 _emptyStatus = false;
                 // The timer and border are only touched when the bar is hidden. Further messages
                 // while it is visible just refresh the text and the timestamp.
-                if (!_statusVisible)
+                if (!_statusVisible && _statusBorder != null)
                 {
                     // The timer is created lazily on the first non-empty status and then reused.
                     // HideStatus only stops it, it never discards it.
@@ -589,8 +589,8 @@ namespace C1.Xaml.FlexViewer
                         _statusTimer.Interval = new TimeSpan(0, 0, 0, 0, 200);
                         _statusTimer.Tick += StatusTimer_Tick;
                     }
-                    // _statusBorder comes from the template. It must exist before a non-empty
-                    // StatusText is set, or this line throws.
+                    // _statusBorder comes from the template. Until it exists the bar is not
+                    // shown.
                     _statusBorder.Visibility = Visibility.Visible;
                     _statusTimer.Start();
                     _statusVisible = true;
