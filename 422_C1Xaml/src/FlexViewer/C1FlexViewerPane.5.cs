@@ -546,9 +546,9 @@ namespace C1.Xaml.FlexViewer
                     psp.MatchPages = autoScale;
                 }
 
-                // Non-continuous layout is forced to one row. Continuous layout restores the saved
-                // row count.
-                _rows = value ? _oldRows : 1;
+                // Continuous layout is forced to one row. Non-continuous layout restores the
+                // configured row count.
+                _rows = value ? 1 : PageRows;
 
                 if (!_skipAfterContinuous)
                 {
