@@ -958,10 +958,11 @@ namespace C1.Xaml.FlexViewer
             if (_hasPages && provider != null)
             {
                 int page = _pageIndex - provider.ViewMinPage;
-                if (page < 0)
+                DxElementCollection elements = ((PageGridPanel)provider.RootElement.Content).Elements;
+                if (page < 0 || page >= elements.Count)
                     return null;
 
-                PageElement element = (PageElement)((DxContentElement)((PageGridPanel)provider.RootElement.Content).Elements[page]).Content;
+                PageElement element = (PageElement)((DxContentElement)elements[page]).Content;
 
                 RectF rect;
                 if (provider.GetElementBounds(element, false, out rect))
