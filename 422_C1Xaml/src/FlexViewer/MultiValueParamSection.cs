@@ -92,9 +92,9 @@ namespace C1.Xaml.FlexViewer
                 errMsg = C1.Xaml.FlexViewer.Resources.C1_UWP_FlexViewer.EmptyNotValid;
                 return (true);
             }
-            // Splits on Environment.NewLine with empty lines kept; GetValue accepts them and they
+            // Splits on any line break with empty lines kept; GetValue accepts them and they
             // give no value.
-            var lines = s.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+            var lines = s.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
             object v;
             foreach(string line in lines)
             {
@@ -119,7 +119,7 @@ namespace C1.Xaml.FlexViewer
                 return;
             }
 
-            var lines = s.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+            var lines = s.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
             var list = new List<object>();
             object v;
             // Lines without a parsed value are dropped, so "1", "", "2" yields {1, 2}.
