@@ -1268,9 +1268,9 @@ namespace C1.Win.C1SuperTooltip
         {
             // Each image is added under its key from the ImageList. Keys that match existing
             // entries are not replaced.
-            foreach (var key in list.Images.Keys)
+            for (int i = 0; i < list.Images.Count; i++)
             {
-                Add(key, list.Images[key]);
+                Add(list.Images.Keys[i], list.Images[i]);
             }
         }
 
