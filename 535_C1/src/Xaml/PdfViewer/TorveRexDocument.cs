@@ -902,11 +902,14 @@ namespace C1.Xaml.PdfViewer
 						int pageLength = _pdfParser.Pages[j].PageText.Length;
 						// Only loaded pages have a page element to edit. A match on an unloaded
 						// page is not blanked, but its characters are still counted off.
-						if (selectionStart < pageLength && this[j].IsPageLoaded)
+						if (selectionStart < pageLength)
 						{
-							PdfPageElement pageElement = this[j].Page as PdfPageElement;
+							if (this[j].IsPageLoaded)
+							{
+								PdfPageElement pageElement = this[j].Page as PdfPageElement;
 
-							ReplaceBlackoutWordsCore(pageElement, selectionStart, selectionLength);
+								ReplaceBlackoutWordsCore(pageElement, selectionStart, selectionLength);
+							}
 							selectionLength -= pageLength - selectionStart;
 						}
 						selectionStart = Math.Max(selectionStart - pageLength, 0);
