@@ -645,9 +645,8 @@ namespace C1.Xaml.PdfViewer
                 string pageText;
                 var stringComparison = StringComparison.CurrentCultureIgnoreCase;
                 pageText = Document._pdfParser.Pages[pageindex].PageText;
-                // Blackout words are blanked only when the search text is itself one of them,
-                // compared case-sensitively.
-                if (_blackoutWords != null && _blackoutWords.Contains(_findText, new StringEqualityComparer(false)))
+                // Blackout words are blanked before the search, so no match reaches into one.
+                if (_blackoutWords != null)
                 {
                     for (int i = 0; i < _blackoutWords.Length; i++)
                     {
