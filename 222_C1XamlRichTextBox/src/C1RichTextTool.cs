@@ -154,12 +154,7 @@ namespace C1.Xaml.RichTextBox
 					}
 				};
 
-				// The read-only handler is attached only once the editor loads, and again on every
-				// Loaded, so repeated loads add duplicate handlers.
-				value.Loaded += delegate(System.Object sender, Windows.UI.Xaml.RoutedEventArgs arg)
-				{
-					value.IsReadOnlyChanged += isReadOnlyChanged;
-				};                
+				value.IsReadOnlyChanged += isReadOnlyChanged;
 
 				d.SetValue(IsReadOnlyChangedHandlerProperty, isReadOnlyChanged);
 			}
