@@ -51,8 +51,8 @@ namespace C1.Framework
             }
             set
             {
-                // Negative values are stored as 0.
-                _interval = Math.Max(0, value);
+                // Values below 1 are stored as 1, the least interval a timer takes.
+                _interval = Math.Max(1, value);
                 if ( _timer != null )
                 {
                     _timer.Interval = _interval;
