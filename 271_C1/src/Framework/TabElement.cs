@@ -102,7 +102,7 @@ namespace C1.Framework
             foreach (object t in TabArea.Children)
             {
                 TabPageElement tp = t as TabPageElement;
-                if (tp != null && !list.Contains(tp.Content))
+                if (tp != null && tp.Content != null && !list.Contains(tp.Content))
                     list.Add(tp.Content);
             }
             TabPageElement selTab = SelectedTab;
