@@ -49,8 +49,8 @@ namespace C1.Framework
         {
             TabPageElement te = (TabPageElement)base.Clone();
             // The content is cloned too, so the copy never shares an element with the source.
-            // Content must not be null here.
-            te.Content = this.Content.Clone();
+            // A page without content gets none.
+            te.Content = this.Content != null ? this.Content.Clone() : null;
             return te;
         }
     }
