@@ -53,6 +53,7 @@ namespace C1.Win.Chart
         private LineMarker _lineMarker;
         private bool _hasRibbon = false;
         private ObservableCollection<IBehavior> _behaviors;
+        private readonly List<IBehavior> _attachedBehaviors = new List<IBehavior>();
         private ICustomRenderEngine crender;
         private Timer aniTimer;
         private IContainer components = null;
@@ -1096,6 +1097,7 @@ namespace C1.Win.Chart
                         {
                             behavior.Chart = this;
                             behavior.OnAttach();
+                            _attachedBehaviors.Add(behavior);
                         }
                     }
                 }
@@ -1104,15 +1106,17 @@ namespace C1.Win.Chart
             if (e.Action == NotifyCollectionChangedAction.Remove ||
                 e.Action == NotifyCollectionChangedAction.Reset)
             {
-                if (e.OldItems != null)
+                IList oldItems = e.Action == NotifyCollectionChangedAction.Reset ? _attachedBehaviors.ToArray() : e.OldItems;
+                if (oldItems != null)
                 {
-                    foreach (Object o in e.OldItems)
+                    foreach (Object o in oldItems)
                     {
                         IBehavior behavior = o as IBehavior;
                         if (behavior != null)
                         {
                             behavior.OnDetach();
                             behavior.Chart = null;
+                            _attachedBehaviors.Remove(behavior);
                         }
                     }
                 }
@@ -1155,9 +1159,9 @@ namespace C1.Win.Chart
             bool changed = false;
             foreach (Series s in this.Series)
             {
-                if (s.AxisX != null)
+                if (s.AxisX != null && !axes.Contains(s.AxisX))
                     axes.Add(s.AxisX);
-                if (s.AxisY != null)
+                if (s.AxisY != null && !axes.Contains(s.AxisY))
                     axes.Add(s.AxisY);
             }
 
