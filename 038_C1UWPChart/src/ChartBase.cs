@@ -46,6 +46,7 @@ namespace C1.UWP.Chart
         protected int _updating;
         protected bool _dataChanged;
         private ObservableCollection<IBehavior> _behaviors = new ObservableCollection<IBehavior>();
+        private readonly List<IBehavior> _attachedBehaviors = new List<IBehavior>();
         /// <summary>
         /// Used as a marker. HandleTooltip swaps in a series-specific template while ToolTipContent
         /// still equals this string.
@@ -1012,6 +1013,7 @@ namespace C1.UWP.Chart
                         {
                             behavior.Chart = this;
                             behavior.OnAttach();
+                            _attachedBehaviors.Add(behavior);
                         }
                     }
                 }
@@ -1019,15 +1021,17 @@ namespace C1.UWP.Chart
             else if (e.Action == NotifyCollectionChangedAction.Remove ||
                      e.Action == NotifyCollectionChangedAction.Reset)
             {
-                if (e.OldItems != null)
+                var oldItems = e.Action == NotifyCollectionChangedAction.Reset ? (System.Collections.IList)_attachedBehaviors.ToArray() : e.OldItems;
+                if (oldItems != null)
                 {
-                    foreach (var item in e.OldItems)
+                    foreach (var item in oldItems)
                     {
                         var behavior = item as IBehavior;
                         if (behavior != null)
                         {
                             behavior.Chart = null;
                             behavior.OnDetach();
+                            _attachedBehaviors.Remove(behavior);
                         }
                     }
                 }

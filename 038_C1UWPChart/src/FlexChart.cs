@@ -34,6 +34,7 @@ namespace C1.UWP.Chart
 		ChartAxis _ay = new ChartAxis() { AxisType = AxisType.Y, Position = ChartPositionType.Left, MajorGrid=true, MajorTickMarks=ChartTickMarkType.None };
 		ObservableCollection<ChartSeries> _series = new ObservableCollection<ChartSeries>();
 		ObservableCollection<IChartLayer> _layers = new ObservableCollection<IChartLayer>();
+		readonly List<IChartLayer> _attachedLayers = new List<IChartLayer>();
 		ChartDataLabel _dataLabel;
 		internal Windows.UI.Xaml.Controls.Canvas _layersCanvas;
 		internal List<double> axisXM = new List<double>();
@@ -637,6 +638,7 @@ namespace C1.UWP.Chart
 						if (o != null)
 						{
 							o.Chart = this;
+							_attachedLayers.Add(o);
 							//add layer into layout
 							if (_layersCanvas != null && !(o is Annotation.IAnnotationBase))
 								_layersCanvas.Children.Add(i as Control);
@@ -647,16 +649,18 @@ namespace C1.UWP.Chart
 			else if (e.Action == NotifyCollectionChangedAction.Remove ||
 			 e.Action == NotifyCollectionChangedAction.Reset)
 			{
-				if (e.OldItems != null)
+				var oldItems = e.Action == NotifyCollectionChangedAction.Reset ? (System.Collections.IList)_attachedLayers.ToArray() : e.OldItems;
+				if (oldItems != null)
 				{
-					foreach (object i in e.OldItems)
+					foreach (object i in oldItems)
 					{
 						IChartLayer o = i as IChartLayer;
 						if (o != null)
 						{
-							// Removed layers are detached from the chart. A Reset carries no
-							// OldItems, so layers cleared that way stay attached.
+							// Removed layers are detached from the chart; a Reset carries no
+							// OldItems, so the layers attached before it are detached.
 							o.Chart = null;
+							_attachedLayers.Remove(o);
 							//remove layer from layout
 							if (_layersCanvas != null && !(o is Annotation.IAnnotationBase))
 							{
