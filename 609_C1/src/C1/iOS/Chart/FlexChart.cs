@@ -87,6 +87,7 @@ namespace C1.iOS.Chart
         private ChartAxis _ay = new ChartAxis { AxisType = AxisType.Y, Position = ChartPositionType.Left, MajorGrid = true, MajorTickMarks = ChartTickMarkType.None };
         private ObservableCollection<ChartSeries> _series = new ObservableCollection<ChartSeries>();
         private ObservableCollection<IChartLayer> _layers = new ObservableCollection<IChartLayer>();
+        private readonly List<IChartLayer> _attachedLayers = new List<IChartLayer>();
 
         private ChartRenderer _chartRenderer; 
 
@@ -420,6 +421,7 @@ namespace C1.iOS.Chart
                         if (layer != null)
                         {
                             layer.Chart = this;
+                            _attachedLayers.Add(layer);
                             // Annotation layers are not added as subviews. Other layers are added
                             // as UIViews on the transparent overlay.
                             if (_layersCanvas != null && !(layer is IAnnotationBase))
@@ -438,13 +440,15 @@ namespace C1.iOS.Chart
             else if (e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Reset)
             {
                 // Detached layers lose their chart reference and are taken off the overlay.
-                if (e.OldItems != null)
-                    foreach (var item in e.OldItems)
+                var oldItems = e.Action == NotifyCollectionChangedAction.Reset ? (System.Collections.IList)_attachedLayers.ToArray() : e.OldItems;
+                if (oldItems != null)
+                    foreach (var item in oldItems)
                     {
                         var layer = item as IChartLayer;
                         if (layer != null)
                         {
                             layer.Chart = null;
+                            _attachedLayers.Remove(layer);
                             if (_layersCanvas != null && !(layer is IAnnotationBase))
                             {
                                 (item as UIView).RemoveFromSuperview();
