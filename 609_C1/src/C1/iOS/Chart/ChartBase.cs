@@ -75,6 +75,7 @@ namespace C1.iOS.Chart
         protected float selectionDistance = 2f;
 
         private ObservableCollection<IBehavior> _behaviors = new ObservableCollection<IBehavior>();
+        private readonly List<IBehavior> _attachedBehaviors = new List<IBehavior>();
 
         private CGSize DefaultPlotSize = new CGSize(375f, 280f);
 
@@ -1149,21 +1150,24 @@ namespace C1.iOS.Chart
                         {
                             newBehavior.Chart = this;
                             newBehavior.OnAttach();
+                            _attachedBehaviors.Add(newBehavior);
                         }
                     }
                 }
             }
             else if (e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Reset)
             {
-                if (e.OldItems != null)
+                var oldItems = e.Action == NotifyCollectionChangedAction.Reset ? (System.Collections.IList)_attachedBehaviors.ToArray() : e.OldItems;
+                if (oldItems != null)
                 {
-                    foreach (var ob in e.OldItems)
+                    foreach (var ob in oldItems)
                     {
                         var oldBehavior = ob as IBehavior;
                         if (oldBehavior != null)
                         {
                             oldBehavior.Chart = null;
                             oldBehavior.OnDetach();
+                            _attachedBehaviors.Remove(oldBehavior);
                         }
                     }
                 }
