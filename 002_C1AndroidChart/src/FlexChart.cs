@@ -48,6 +48,7 @@ namespace C1.Android.Chart
         private ChartDataLabel _dataLabel;
         private ObservableCollection<ChartSeries> _series = new ObservableCollection<ChartSeries>();
         private ObservableCollection<IChartLayer> _layers = new ObservableCollection<IChartLayer>();
+        private readonly List<IChartLayer> _attachedLayers = new List<IChartLayer>();
         private ChartRenderer _chartRenderer;
         
         private FlexChartRenderCanvas canvas;
@@ -1053,6 +1054,7 @@ namespace C1.Android.Chart
                         if (l != null)
                         {
                             l.Chart = this;
+                            _attachedLayers.Add(l);
                             if (_layersCanvas != null && !(l is Annotation.IAnnotationBase))
                             {
                                 _layersCanvas.AddView(ni as View);
@@ -1063,9 +1065,10 @@ namespace C1.Android.Chart
             }
             else if (e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Reset)
             {
-                if (e.OldItems != null)
+                var oldItems = e.Action == NotifyCollectionChangedAction.Reset ? (System.Collections.IList)_attachedLayers.ToArray() : e.OldItems;
+                if (oldItems != null)
                 {
-                    foreach (var oi in e.OldItems)
+                    foreach (var oi in oldItems)
                     {
                         var l = oi as IChartLayer;
                         if (l != null)
@@ -1076,6 +1079,7 @@ namespace C1.Android.Chart
                                 _layersCanvas.RemoveView(oi as View);
                             }
                             l.Chart = null;
+                            _attachedLayers.Remove(l);
                         }
                     }
                 }
