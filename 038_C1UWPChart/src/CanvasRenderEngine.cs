@@ -232,7 +232,8 @@ namespace C1.UWP.Chart
                         var bytes = new byte[stream.Length];
                         stream.Read(bytes, 0, bytes.Length);
                         var iBuffer = bytes.AsBuffer();
-                        i.WriteAsync(iBuffer);
+                        i.WriteAsync(iBuffer).AsTask().Wait();
+                        i.Seek(0);
                         bi.SetSource(i);
                     }
                 }
