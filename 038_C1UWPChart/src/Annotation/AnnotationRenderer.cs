@@ -452,7 +452,13 @@ namespace C1.UWP.Chart.Annotation
                 end = start;
                 start = temp;
             }
-            // Vertical edges divide by zero here.
+            // A vertical edge has no slope: the tolerance is measured horizontally, within its Y range.
+            if (start.X == end.X)
+            {
+                return Math.Abs(pt.X - start.X) < minDist &&
+                    pt.Y >= Math.Min(start.Y, end.Y) &&
+                    pt.Y <= Math.Max(start.Y, end.Y);
+            }
             double slope = (start.Y - end.Y) / (start.X - end.X);
             double intercept = start.Y - slope * start.X;
             // The tolerance is measured vertically from the edge, and the click must lie within
