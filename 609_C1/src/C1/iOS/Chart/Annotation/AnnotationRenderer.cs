@@ -467,7 +467,8 @@ namespace C1.iOS.Chart.Annotation
 
         /// <summary>
         /// Checks whether the point lies within minDist of the segment, measured vertically, and
-        /// within its x range. The endpoints are swapped so start is the leftmost.
+        /// within its x range (a vertical segment: horizontally, within its y range). The
+        /// endpoints are swapped so start is the leftmost.
         /// </summary>
         private bool LineHitTest(_Point start, _Point end, _Point pt, int minDist)
         {
@@ -476,6 +477,12 @@ namespace C1.iOS.Chart.Annotation
                 var t = end;
                 end = start;
                 start = t;
+            }
+            if (start.X == end.X)
+            {
+                return System.Math.Abs(pt.X - start.X) < minDist &&
+                    pt.Y >= System.Math.Min(start.Y, end.Y) &&
+                    pt.Y <= System.Math.Max(start.Y, end.Y);
             }
             double k = (start.Y - end.Y) / (start.X - end.X);
             double b = start.Y - k * start.X;
