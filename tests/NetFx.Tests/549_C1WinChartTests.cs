@@ -247,6 +247,25 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ACustomSymbolInAStackingGroupIsPlacedAtTheTopOfItsStack()
+        {
+            var chart = NewSalesChart(ChartType.Column);
+            chart.Stacking = Stacking.Stacked;
+            chart.Series[0].StackingGroup = 0;
+            chart.Series[1].StackingGroup = 0;
+            chart.Series.Add(new Series { Name = "Budget", Binding = "Sales", StackingGroup = 1 });
+            var tops = new Dictionary<int, float>();
+            chart.Series[1].SymbolRendering += (s, e) => tops[e.Index] = e.Point.Y;
+            using (Image(chart, 400, 300))
+            {
+                // the expenses stand on the sales of their group: each symbol at the sum's height
+                Assert.Equal(3, tops.Count);
+                for (int i = 0; i < s_data.Count; i++)
+                    Assert.Equal(chart.AxisY.Convert(s_data[i].Sales + s_data[i].Expenses), tops[i], 3);
+            }
+        }
+
+        [Fact]
         public void AColumnBelowTheOriginIsFilledWithTheSeriesAltStyle()
         {
             var chart = BehindLicence<FlexChart>();

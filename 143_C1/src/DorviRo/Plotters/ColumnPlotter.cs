@@ -285,6 +285,7 @@ namespace DorviRo.Plotters
                                 }
 
                                 rect = GetStackedItemRect(ay, x0, y0, xleft, xright, si);
+                                pn = ay.Convert(pe + y0);
                             }
                             else
                             {
@@ -452,6 +453,7 @@ namespace DorviRo.Plotters
                                 }
 
                                 rect = GetStackedItemRect(ax, x0, y0, lowy, highy, si, true);
+                                pn = ax.Convert(pe + y0);
                             }
                             else
                             {
