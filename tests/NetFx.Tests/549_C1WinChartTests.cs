@@ -266,6 +266,22 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AWaterfallWithFewerIntermediateTotalLabelsThanPositionsLeavesTheRestEmpty()
+        {
+            var chart = BehindLicence<FlexChart>();
+            chart.ChartType = ChartType.Column;
+            chart.DataSource = s_data;
+            chart.BindingX = "Country";
+            chart.Series.Add(new Waterfall
+            {
+                Binding = "Sales", ShowIntermediateTotal = true,
+                IntermediateTotalPositions = new List<int> { 1, 3 }, IntermediateTotalLabels = new List<string> { "Subtotal" },
+            });
+            using (Image(chart, 400, 300))
+                Assert.Equal(new object[] { "US", "Subtotal", "Germany", "Japan", "" }, ((IChart)chart).GetXItems());
+        }
+
+        [Fact]
         public void AColumnBelowTheOriginIsFilledWithTheSeriesAltStyle()
         {
             var chart = BehindLicence<FlexChart>();

@@ -148,9 +148,9 @@ namespace DorviRo
                     for (int i = itTotalCount - 1; i >= 0; i--)
                     {
                         pos = _waterfall.IntermediateTotalPositions[i];
-                        // Labels are consumed from the end in step with positions; fewer labels
-                        // than positions throws.
-                        string itTotalLabel = labels[count];
+                        // Labels are consumed from the end in step with positions; a position
+                        // without a matching label gets an empty label.
+                        string itTotalLabel = count >= 0 && count < labels.Count ? labels[count] : string.Empty;
 
                         if (items.Count > pos)
                         {
