@@ -120,20 +120,20 @@ namespace C1.UWP.Chart
                     if (XIntermediateTotalLabels is string)
                     {
                         // A string holds comma-separated labels, and each label at index i belongs
-                        // to position i. There must be at least as many labels as positions.
+                        // to position i. A position without a label gets an empty label.
                         labelList = XIntermediateTotalLabels.ToString().Split(',').ToList();
                     }
-                    else if (XIntermediateTotalLabels is IEnumerable<string>)
+                    else if (XIntermediateTotalLabels is System.Collections.IEnumerable)
                     {
-                        foreach (var item in (XIntermediateTotalLabels as IEnumerable<string>))
+                        foreach (var item in (XIntermediateTotalLabels as System.Collections.IEnumerable))
                         {
-                            labelList.Add(item);
+                            labelList.Add(Convert.ToString(item));
                         }
                     }
                     for (int i = intermediateTotalPosCount - 1; i >= 0; i--)
                     {
                         pos = _waterfall.IntermediateTotalPositions[i];
-                        var label = labelList[labelIndex];
+                        var label = labelIndex >= 0 && labelIndex < labelList.Count ? labelList[labelIndex] : string.Empty;
                         if (items.Count > pos)
                         {
                             items.Insert(pos, label);
