@@ -120,8 +120,8 @@ namespace C1.Android.Chart
                 object obj = _waterfall.IntermediateTotalLabels;
                 if (obj != null)
                 {
-                    // Labels are taken from last to first alongside the positions. There must be
-                    // at least as many labels as positions.
+                    // Labels are taken from last to first alongside the positions. A position
+                    // without a label gets an empty label.
                     int index = totalLen - 1;
                     List<string> xItems = new List<string>();
                     if (obj is string)
@@ -130,17 +130,17 @@ namespace C1.Android.Chart
                         // labels.
                         xItems = obj.ToString().Split(',').ToList() ;
                     }
-                    else if(obj is IEnumerable<string>)
+                    else if(obj is System.Collections.IEnumerable)
                     {
-                        foreach (var item in (IEnumerable<string>)obj)
+                        foreach (var item in (System.Collections.IEnumerable)obj)
                         {
-                            xItems.Add(item);
+                            xItems.Add(Convert.ToString(item));
                         }
                     }
                     for (int i = totalLen - 1; i >= 0; i--)
                     {
                         int pos = _waterfall.IntermediateTotalPositions[i];
-                        string name = xItems[index];
+                        string name = index >= 0 && index < xItems.Count ? xItems[index] : string.Empty;
                         if (items.Count > pos)
                         {
                             items.Insert(pos, name);
