@@ -21,8 +21,8 @@ namespace C1.Android.Chart
         #region Treemap
         /// <summary>
         /// Both bindingName and childItemsPath are comma-separated, with one entry per depth. With
-        /// no childItemsPath the records are flat and are grouped by the name fields, so flat
-        /// parsing needs at least one name.
+        /// no childItemsPath the records are flat and are grouped by the name fields; with no name
+        /// the tree is empty.
         /// </summary>
         public static List<TreeItem> ParseTreeDataToHierarchical(object itemsSource, string binding, string bindingName, string childItemsPath)
         {
@@ -95,7 +95,7 @@ namespace C1.Android.Chart
                 {
                     treeItem.Value = GetValidDouble(item, binding);
                 }
-                else if (nextItems != null && nextItems.GetType().IsGenericType)
+                else if (nextItems is IEnumerable && !(nextItems is string))
                 {
                     var nextItemsCast = nextItems as IEnumerable;
                     if (nextItemsCast.GetEnumerator().MoveNext())
@@ -138,6 +138,7 @@ namespace C1.Android.Chart
         /// </summary>
         static void ParseFlatItem(List<TreeItem> items, object item, string binding, List<string> bindingName)
         {
+            if (bindingName.Count == 0) { return; }
             var updatedBindingName = Slice(bindingName);
             var bindingNameField = Shift(updatedBindingName).Trim();
             // A name that is null or not a string drops the record from this level down. Ancestors
@@ -332,7 +333,7 @@ namespace C1.Android.Chart
                     else
                         sunburstItem.Value = GetValidDouble(item, binding) * animationValue;
                 }
-                else if (nextItems != null && nextItems.GetType().IsGenericType)
+                else if (nextItems is IEnumerable && !(nextItems is string))
                 {
                     var nextItemsCast = nextItems as IEnumerable;
                     var originalNextItemsCast = nextOriginalItems as IEnumerable;

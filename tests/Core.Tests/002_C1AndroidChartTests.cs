@@ -271,6 +271,49 @@ namespace Core.Tests
             Assert.Equal(new[] { "Bergen=3", "Nice=2", "North=8", "Oslo=5", "Rome=4", "South=6" }, labels.OrderBy(t => t));
         }
 
+        public class Region
+        {
+            public string Name { get; set; }
+            public double Sales { get; set; }
+            public Region[] Cities { get; set; }
+        }
+
+        [Fact]
+        public void ANestedTreeMapFollowsChildrenHeldInAnArray()
+        {
+            var map = new C1TreeMap(Application.Context)
+            {
+                ItemsSource = new[]
+                {
+                    new Region { Name = "North", Sales = 1, Cities = new[] { new Region { Name = "Oslo", Sales = 5 }, new Region { Name = "Bergen", Sales = 3 } } },
+                    new Region { Name = "South", Sales = 1, Cities = new[] { new Region { Name = "Rome", Sales = 4 } } },
+                },
+                Binding = "Sales", BindingName = "Name,Name", ChildItemsPath = "Cities",
+            };
+            map.DataLabel.Content = "{name}={value}";
+            map.DataLabel.Position = ChartLabelPosition.Center;
+
+            var labels = LaidOutAndDrawn(map, 400, 300).Calls.Where(c => c.Method == "DrawText" && c.Text.Contains("=")).Select(c => c.Text);
+
+            Assert.Equal(new[] { "Bergen=3", "North=8", "Oslo=5", "Rome=4", "South=4" }, labels.OrderBy(t => t));
+        }
+
+        [Fact]
+        public void AFlatTreeMapWithNoNameBindingDrawsNoItems()
+        {
+            var map = new C1TreeMap(Application.Context)
+            {
+                ItemsSource = new[] { new Shop { Region = "North", City = "Oslo", Sales = 5 } },
+                Binding = "Sales",
+            };
+            map.DataLabel.Content = "{name}={value}";
+            map.DataLabel.Position = ChartLabelPosition.Center;
+
+            var labels = LaidOutAndDrawn(map, 400, 300).Calls.Where(c => c.Method == "DrawText" && c.Text.Contains("="));
+
+            Assert.Empty(labels);
+        }
+
         public class Score
         {
             public double Value { get; set; }
