@@ -1221,7 +1221,7 @@ namespace C1.Xaml
         if (this.Parent == null && Windows.UI.Xaml.Media.VisualTreeHelper.GetParent(this) == null)
         {
           //create elements
-          FrameworkElement par = placementTarget ?? this._root;
+          FrameworkElement par = placementTarget ?? this._root ?? Window.Current.Content as FrameworkElement;
           // find first panel
           Panel panel = par as Panel;
           if (panel == null)
