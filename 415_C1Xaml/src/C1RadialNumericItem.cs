@@ -73,7 +73,7 @@ namespace C1.Xaml
         /// </summary>
         public static readonly DependencyProperty SliderMarginProperty =
             DependencyProperty.Register(nameof(SliderMargin), typeof(Thickness), typeof(C1RadialNumericItem),
-                new PropertyMetadata(null, OnSliderMarginPropertyChanged));
+                new PropertyMetadata(default(Thickness), OnSliderMarginPropertyChanged));
 
         /// <summary>
         /// Identifies the <see cref="PointerStyle"/> dependency property.
