@@ -140,7 +140,7 @@ namespace C1.UWP.Core
 
         static object GetResource(string resourceKey)
         {
-            return Application.Current.Resources.ThemeDictionaries[resourceKey];
+            return Application.Current.Resources[resourceKey];
         }
 
         /// <summary>http://ja.wikipedia.org/wiki/HSV%E8%89%B2%E7%A9%BA%E9%96%93</summary>
