@@ -272,9 +272,9 @@ namespace C1.WPF
                     this.SetElementTemplate(dtt, this);
                     this.ItemTemplateSelector = itemTemplateSelector;
                 }
-                else if (!string.IsNullOrEmpty(DisplayMemberPath))
+                else if (parent != null && !string.IsNullOrEmpty(parent.DisplayMemberPath))
                 {
-                    Binding binding = new Binding(this.DisplayMemberPath);
+                    Binding binding = new Binding(parent.DisplayMemberPath);
                     this.SetBinding(HeaderProperty, binding);
                     setBinding = false;
                 }
@@ -702,10 +702,9 @@ namespace C1.WPF
         {
             foreach (object item in startPresenter.Items)
             {
-                // Containers are resolved through this presenter, not startPresenter, so nested
-                // items only resolve when this presenter's generator or the item itself supplies
-                // them.
-                C1HierarchicalPresenter mp = this.GetContainer(item);
+                // Containers are resolved through startPresenter's generator, as in ForEach and
+                // First, so they resolve at every level.
+                C1HierarchicalPresenter mp = startPresenter.GetContainer(item);
 
                 if (criteria(mp, tag))
                 {
