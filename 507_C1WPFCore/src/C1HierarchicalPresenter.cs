@@ -402,11 +402,11 @@ namespace C1.WPF.Core
                     this.SetElementTemplate(template, this);
                     this.ItemTemplateSelector = itemTemplateSelector;
                 }
-                else if (DisplayMemberPath != null && !string.IsNullOrEmpty(DisplayMemberPath))
+                else if (parent != null && !string.IsNullOrEmpty(parent.DisplayMemberPath))
                 {
                     var binding = new Binding
                     {
-                        Path = new PropertyPath(this.DisplayMemberPath)
+                        Path = new PropertyPath(parent.DisplayMemberPath)
                     };
 
                     // The binding has no source, so it resolves against the presenter's
