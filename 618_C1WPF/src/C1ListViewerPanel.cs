@@ -568,7 +568,12 @@ namespace C1.WPF
             double itemWidth;
             double itemNonScrollingLength;
 
-            var viewport = GetViewport();
+            if (Owner == null)
+            {
+                return finalSize;
+            }
+
+            var viewport = ScrollViewer != null ? GetViewport() : Rect.Empty;
 
             if (Orientation == Orientation.Vertical)
             {
@@ -998,6 +1003,11 @@ namespace C1.WPF
         /// </summary>
         private void UpdateZoom()
         {
+            if (Owner == null)
+            {
+                return;
+            }
+
             var zoom = 1.0;
             // A fixed zoom is clamped to the owner's range. OneItem and Fill use cached values
             // that their own getters clamp.
