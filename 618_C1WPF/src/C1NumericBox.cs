@@ -592,6 +592,8 @@ namespace C1.WPF
           pos += step;
         }
 
+        if (!decimalPointFound && !exponentFound)
+          scaleCommaCount = commaCount;
         bool noDecimals = _decimals == 0;
         // Grouping and an exponent cannot be combined, so grouping is dropped when there is an
         // exponent.
