@@ -522,8 +522,9 @@ namespace C1.WPF.Input
                 int charsToSkip;
                 // Custom pattern scan. Only the section before the first ';' is read, and a
                 // backslash skips the next character. Zeros and # after '.' count as decimals.
-                // Commas followed by more digit places mark grouping. Commas left before '.' or
-                // before the exponent count as thousands scaling. % and ‰ are counted.
+                // Commas followed by more digit places mark grouping. Commas left before '.', before
+                // the exponent or at the end of the number part count as thousands scaling. % and
+                // ‰ are counted.
                 for (var i = 0; i < format.Length; i += charsToSkip)
                 {
                     charsToSkip = 1;
@@ -604,6 +605,10 @@ namespace C1.WPF.Input
                     }
                 }
 
+                if (!isInDecimals && !isInEpx)
+                {
+                    numberGroupSize = commaPosition;
+                }
                 var isOnlyInteger = _decimals == 0;
                 showLeadingZero = showLeadingZero && exponentFormat == null;
 
