@@ -296,7 +296,7 @@ namespace C1.WPF
 					Range<int>[] newRanges;
 					if (range.LowerBound < shrink.LowerBound)
 					{
-						if (range.UpperBound <= shrink.LowerBound)
+						if (range.UpperBound <= shrink.UpperBound)
 						{
 							newRanges = new Range<int>[]
 							{
