@@ -1784,7 +1784,7 @@ namespace C1.WPF
 				return;
 
 			// BreadCrumb
-			if (index == Items.Count - 1 && index > 0 && changingTabItem.IsSelected)
+			if (index == Items.Count - 1 && index > 0 && changingTabItem != null && changingTabItem.IsSelected)
 			{
 				// #38490 - current focused tab item is now the previous selected
 				// one
