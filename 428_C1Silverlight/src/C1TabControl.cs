@@ -1753,7 +1753,7 @@ namespace C1.Silverlight
 			}
 			// When the last selected tab is closed, focus moves to the tab before it first, so it
 			// does not stay on the tab being closed.
-			if (index == this.Items.Count - 1 && index > 0 && tabItem.IsSelected)
+			if (index == this.Items.Count - 1 && index > 0 && tabItem != null && tabItem.IsSelected)
 			{
 				this.TabItemFromIndex(index - 1).Focus();
 			}
