@@ -989,7 +989,7 @@ namespace C1.WPF
                         C1TabItem ti = null;
                         if (tc.SelectedItem is C1TabItem) ti = tc.SelectedItem as C1TabItem;
                         else ti = tc.TabItemFromItem(tc.SelectedItem);
-                        ti.Focus();
+                        ti?.Focus();
                     }
                     tc.IsPinnedChanging = false;
                     // SelectionChanged is raised only when the selected index actually changed,
