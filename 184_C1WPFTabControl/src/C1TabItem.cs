@@ -496,7 +496,7 @@ namespace C1.WPF.TabControl
 
 						// Focus goes to the selected tab so keyboard navigation carries on from
 						// the right place after the move.
-						item1.Focus();
+						item1?.Focus();
 					}
 
 					if (newSelectedIndex != selectedIndex)
