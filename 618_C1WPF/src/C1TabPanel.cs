@@ -98,6 +98,7 @@ namespace C1.WPF
                     item.RootIsVisible = false;
                     continue;
                 }
+                item.RootIsVisible = true;
                 item.Measure(finalSize);
                 if (item.Visibility == Visibility.Visible)
                 {
@@ -482,7 +483,7 @@ namespace C1.WPF
             if (selectedIndex == -1)
                 selectedIndex = 0;
 
-            int selectedIndexRank = TabControl.Ranking.RankFromIndex(selectedIndex);
+            int selectedIndexRank = Math.Max(0, TabControl.Ranking.RankFromIndex(selectedIndex));
 
             //устанавливаем ZIndex по Rank
             switch (OverlapDirection)
