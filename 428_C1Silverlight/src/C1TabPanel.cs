@@ -89,6 +89,7 @@ namespace C1.Silverlight
                     }
                     else
                     {
+                        tab.RootIsVisible = true;
                         tab.Measure(finalSize);
                         if (tab.Visibility == Visibility.Visible)
                         {
@@ -523,7 +524,7 @@ namespace C1.Silverlight
             // With nothing selected, child 0 is treated as selected and raised to the top.
             if (selectedIndex == -1)
                 selectedIndex = 0;
-            int currentZIndex = this.TabControl.Ranking.RankFromIndex(selectedIndex);
+            int currentZIndex = Math.Max(0, this.TabControl.Ranking.RankFromIndex(selectedIndex));
             switch (this.OverlapDirection)
             {
                 case C1TabPanelOverlapDirection.Right:
