@@ -150,6 +150,8 @@ namespace C1.WPF
                         continue;
                     }
 
+                    item.RootIsVisible = true;
+
                     // Измеряем элемент
                     item.Measure(finalSize);
 
@@ -549,7 +551,7 @@ namespace C1.WPF
             // With no selection, the first child is treated as selected for stacking.
             if (selectedItemIndex == -1)
                 selectedItemIndex = 0;
-            int selectedRank = TabControl.Ranking.RankFromIndex(selectedItemIndex);
+            int selectedRank = Math.Max(0, TabControl.Ranking.RankFromIndex(selectedItemIndex));
 
             switch (this.OverlapDirection)
             {
