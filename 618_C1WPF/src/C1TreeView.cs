@@ -1654,10 +1654,10 @@ namespace C1.WPF
             int firstSelectedItem;
             int lastSelectedItem = 0;
 
-            // Index is compared against a position in the flattened item list, so the range runs
-            // from the anchor to the clicked item in either direction. For example, anchor 5 and a
-            // click on 2 select 2 through 5.
-            if (item.Index > __rangeSelectedItem)
+            // The clicked item's position in the flattened item list is compared with the anchor,
+            // so the range runs from the anchor to the clicked item in either direction. For
+            // example, anchor 5 and a click on 2 select 2 through 5.
+            if (_itemList.IndexOf(item) > __rangeSelectedItem)
             {
                 firstSelectedItem = __rangeSelectedItem;
                 lastSelectedItem = _itemList.IndexOf(item);
@@ -2193,7 +2193,7 @@ namespace C1.WPF
             if (itemFound != null)
             {
                 C1TreeViewItem parentItem = itemFound.ParentItem;
-                if (parentItem != null && parentItem.IsExpanded)
+                if (parentItem == null || parentItem.IsExpanded)
                 {
                     itemFound.IsSelected = true;
                     return true;
