@@ -1161,7 +1161,7 @@ namespace C1.Silverlight
 		{
 			int first;
 			int last = 0;
-			if (item.Index > __rangeSelectedItem)
+			if (_itemList.IndexOf(item) > __rangeSelectedItem)
 			{
 				first = __rangeSelectedItem;
 				last = _itemList.IndexOf(item);
@@ -1921,7 +1921,7 @@ namespace C1.Silverlight
 			if (control2 != null)
 			{
 				C1TreeViewItem parent = control2.ParentItem;
-				if (parent != null && parent.IsExpanded)
+				if (parent == null || parent.IsExpanded)
 				{
 					control2.IsSelected = true;
 					return true;
