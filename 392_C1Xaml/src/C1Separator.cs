@@ -55,13 +55,13 @@ namespace C1.Xaml
         /// </summary>
         public static readonly DependencyProperty IsMouseOverProperty =
             DependencyProperty.Register("IsMouseOver", typeof(bool),
-                typeof(C1Separator), new PropertyMetadata(null, OnIsMouseOverPropertyChanged));
+                typeof(C1Separator), new PropertyMetadata(false, OnIsMouseOverPropertyChanged));
 
         private bool _throwIsMouseOverChanged;
 
         internal static readonly DependencyProperty ForceMouseOverProperty =
             DependencyProperty.Register("ForceMouseOver", typeof(bool),
-                typeof(C1Separator), new PropertyMetadata(null, OnForceMouseOverPropertyChanged));
+                typeof(C1Separator), new PropertyMetadata(false, OnForceMouseOverPropertyChanged));
 
 
         protected void ChangeVisualStateCommon(bool useTransitions)
