@@ -386,7 +386,7 @@ namespace C1.Xaml
 		/// </summary>
 		public static readonly DependencyProperty IsMouseOverProperty =
 			DependencyProperty.Register("IsMouseOver", typeof(bool), typeof(C1TabItem),
-				new PropertyMetadata(null, OnIsMouseOverPropertyChanged));
+				new PropertyMetadata(false, OnIsMouseOverPropertyChanged));
 
 		private bool _throwIsMouseOverChanged;
 		/// <summary>
@@ -407,7 +407,7 @@ namespace C1.Xaml
 		}
 		internal static readonly DependencyProperty ForceMouseOverProperty =
 				DependencyProperty.Register("ForceMouseOver", typeof(bool), typeof(C1TabItem),
-					new PropertyMetadata(null, OnForceMouseOverPropertyChanged));
+					new PropertyMetadata(false, OnForceMouseOverPropertyChanged));
 		/// <summary>
 		/// Identifies the <see cref="MouseOverBrush"/> dependency property.
 		/// </summary>
