@@ -129,7 +129,7 @@ namespace C1.Xaml
                 "ForcePointerOver",
                 typeof(bool),
                 typeof(C1RadialMenuItem),
-                new PropertyMetadata(null, new PropertyChangedCallback(OnForcePointerOverPropertyChanged)));
+                new PropertyMetadata(false, new PropertyChangedCallback(OnForcePointerOverPropertyChanged)));
 
         public static readonly DependencyProperty GroupNameProperty =
             DependencyProperty.Register(
@@ -185,7 +185,7 @@ namespace C1.Xaml
                 "IsChecked",
                 typeof(bool),
                 typeof(C1RadialMenuItem),
-                new PropertyMetadata(null,
+                new PropertyMetadata(false,
                     OnIsCheckedPropertyChanged));
 
         public static readonly DependencyProperty IsHighlightedProperty =
@@ -193,7 +193,7 @@ namespace C1.Xaml
                 "IsHighlighted",
                 typeof(bool),
                 typeof(C1RadialMenuItem),
-                new PropertyMetadata(null,
+                new PropertyMetadata(false,
                     OnIsHighlightedPropertyChanged));
 
         public static readonly DependencyProperty IsPointerOverProperty =
@@ -201,7 +201,7 @@ namespace C1.Xaml
                 "IsPointerOver",
                 typeof(bool),
                 typeof(C1RadialMenuItem),
-                new PropertyMetadata(null, OnIsPointerOverPropertyChanged));
+                new PropertyMetadata(false, OnIsPointerOverPropertyChanged));
 
         public static readonly DependencyProperty TextAlignmentProperty =
             DependencyProperty.Register(
