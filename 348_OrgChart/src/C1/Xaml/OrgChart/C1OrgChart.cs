@@ -489,6 +489,10 @@ namespace C1.Xaml.OrgChart
                    // visuals.
                    ctl = (template as C1HierarchicalDataTemplate).Template.LoadContent() as FrameworkElement;
                 }
+                else if (template is HierarchicalDataTemplate)
+                {
+                   ctl = (template as HierarchicalDataTemplate).Template.LoadContent() as FrameworkElement;
+                }
                 else
                 {
                     ctl= template.LoadContent() as FrameworkElement;
@@ -712,7 +716,7 @@ namespace C1.Xaml.OrgChart
             ctl.Stroke = owner.ConnectorStroke;
             ctl.StrokeThickness = owner.ConnectorThickness;
             ctl.StrokeDashArray.Clear();
-            if (ConnectorDashArray != null)
+            if (owner.ConnectorDashArray != null)
             {
                 foreach (double item in owner.ConnectorDashArray)
                 {
