@@ -622,6 +622,8 @@ namespace C1.WPF.Schedule
                 else
                 {
                     int vIndex = 0;
+                    if (VisibleGroupItems.Count == 0)
+                        return;
                     SchedulerGroupItem firstGroupItem = VisibleGroupItems[0];
                     foreach (var gi in GroupItems)
                     {
