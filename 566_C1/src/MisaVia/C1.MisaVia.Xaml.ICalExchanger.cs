@@ -470,12 +470,12 @@ namespace C1.MisaVia
             else
             {
                 // The event has no usable pattern, only RDATEs. Each date becomes its own
-                // non-recurring appointment at the master's time of day, because the RDATEs were
-                // reduced to day values.
+                // non-recurring appointment at the RDATE's own time, or at the master's time of day
+                // when the RDATE is only a day.
                 foreach (DateTime date in ici._rdates)
                 {
                     var apt = master.CopyForPattern();
-                    apt.SetStart(date.Add(master.Start.TimeOfDay));
+                    apt.SetStart(date.TimeOfDay == TimeSpan.Zero ? date.Add(master.Start.TimeOfDay) : date);
                     apt.SetDuration(master.Duration);
                     apt.RecurrenceState = RecurrenceStateEnum.NotRecurring;
                     if (master.Reminder != null)
