@@ -140,8 +140,8 @@ namespace C1.WPF.Core
 
             // Shifts the ViewBox origin onto the control origin, so a ViewBox starting at 10,10
             // still draws from the corner.
-            offsetX -= ViewBox.Left;
-            offsetY -= ViewBox.Top;
+            offsetX -= ViewBox.Left * scale;
+            offsetY -= ViewBox.Top * scale;
 
             foreach (var nativeElement in _nativeElements)
             {
@@ -459,7 +459,7 @@ namespace C1.WPF.Core
                     Stretch = Stretch.None,
                     RenderTransform = new TransformGroup()
                     {
-                        Children = new TransformCollection() { new TranslateTransform(), new ScaleTransform() }
+                        Children = new TransformCollection() { new ScaleTransform(), new TranslateTransform() }
                     },
                     Opacity = Opacity,
                     SnapsToDevicePixels = false
