@@ -41,5 +41,19 @@ namespace NetFx.Tests
             Assert.IsType<LicenseException>(e.InnerException);
             provider.UpdateBinding();
         }
+
+        // behind the licence refusal as above: a zero blink rate means no blinking, so choosing AlwaysBlink then starts
+        // no timer (a timer with a zero interval throws)
+        [Fact]
+        public void ErrorProviderAtZeroBlinkRateTakesAlwaysBlinkWithoutATimer()
+        {
+            var provider = (C1SuperErrorProvider)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(C1SuperErrorProvider));
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => typeof(C1SuperErrorProvider).GetConstructor(Type.EmptyTypes).Invoke(provider, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            provider.BlinkRate = 250;
+            provider.BlinkRate = 0;
+            provider.BlinkStyle = ErrorBlinkStyle.AlwaysBlink;
+            Assert.Equal(ErrorBlinkStyle.NeverBlink, provider.BlinkStyle);
+        }
     }
 }

@@ -404,7 +404,7 @@ namespace C1.Win.C1SuperTooltip
 				{
 					try
 					{
-						this._errorManager = this._parentControl.BindingContext[value, this._dataMember];
+						BindingManagerBase newManager = this._parentControl.BindingContext[value, this._dataMember];
 					}
 					catch (ArgumentException)
 					{
@@ -602,6 +602,11 @@ namespace C1.Win.C1SuperTooltip
 					{
 						this._timer.Interval = value;
 					}
+					else if (this._blinkStyle == ErrorBlinkStyle.AlwaysBlink)
+					{
+						this._showIcon = true;
+						this.StartBlinking();
+					}
 				}
 			}
 		}
@@ -631,7 +636,7 @@ namespace C1.Win.C1SuperTooltip
 					// AlwaysBlink runs the timer without stopping, while leaving AlwaysBlink stops
 					// it. The other styles start the timer from CreateWindow when an error
 					// appears.
-					if (value == ErrorBlinkStyle.AlwaysBlink)
+					if (value == ErrorBlinkStyle.AlwaysBlink && this._blinkRate != 0)
 					{
 						this._showIcon = true;
 						this.StartBlinking();
