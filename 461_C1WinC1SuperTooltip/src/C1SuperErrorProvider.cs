@@ -342,12 +342,13 @@ namespace C1.Win.C1SuperTooltip
 			{
 				// This probes whether the current DataMember is valid for the new source. If the
 				// BindingContext rejects it, the member is cleared so that the rebind below does
-				// not throw. The assignment here is overwritten by Set_ErrorManager.
+				// not throw. The manager found here is not kept, so Set_ErrorManager still unwires
+				// the old one.
 				if (_parentControl != null && value != null && !string.IsNullOrEmpty(_dataMember))
 				{
 					try
 					{
-						_errorManager = _parentControl.BindingContext[value, _dataMember];
+						BindingManagerBase newManager = _parentControl.BindingContext[value, _dataMember];
 					}
 					catch (ArgumentException) { _dataMember = ""; }
 				}
@@ -516,6 +517,11 @@ namespace C1.Win.C1SuperTooltip
 					{
 						if (_timer != null && _timer.Enabled)
 							_timer.Interval = value;
+						else if (_blinkStyle == ErrorBlinkStyle.AlwaysBlink)
+						{
+							_showIcon = true;
+							StartBlinking();
+						}
 					}
 				}
 			}
@@ -543,7 +549,7 @@ namespace C1.Win.C1SuperTooltip
 					// AlwaysBlink starts the timer with no error present and keeps it running.
 					// Leaving that style stops it, and StopBlinking redraws the icons as fully
 					// shown.
-					if (value == ErrorBlinkStyle.AlwaysBlink)
+					if (value == ErrorBlinkStyle.AlwaysBlink && _blinkRate != 0)
 					{
 						_showIcon = true;
 						StartBlinking();
