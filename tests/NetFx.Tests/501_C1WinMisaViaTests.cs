@@ -366,6 +366,24 @@ namespace NetFx.Tests
             Assert.Throws<ApplicationException>(() => storage.Import(bad, FileFormatEnum.iCal));
         }
 
+        static MisaViaStorage ImportICal(params string[] lines)
+        {
+            MisaViaStorage storage = NewStorage();
+            storage.Import(new MemoryStream(Encoding.UTF8.GetBytes(string.Join("\r\n", lines) + "\r\n")), FileFormatEnum.iCal);
+            return storage;
+        }
+
+        [Fact]
+        public void ICalEventWithoutRuleTakesItsTimedRDatesAtItsOwnTime()
+        {
+            MisaViaStorage storage = ImportICal("BEGIN:VCALENDAR", "VERSION:2.0",
+                "BEGIN:VEVENT", "UID:rdate-check", "DTSTART:20300107T100000", "DTEND:20300107T103000", "RDATE:20300110T143000",
+                "SUMMARY:Check-up", "END:VEVENT", "END:VCALENDAR");
+            var starts = storage.AppointmentStorage.Appointments.Select(a => a.Start).ToList();
+            Assert.Contains(new DateTime(2030, 1, 10, 14, 30, 0), starts);
+            Assert.DoesNotContain(new DateTime(2030, 1, 10, 10, 0, 0), starts);
+        }
+
         [Fact]
         public void ReminderFiresWhenItsTimeComes()
         {

@@ -388,7 +388,7 @@ namespace C1.MisaVia
                 foreach (DateTime date in info._rdates)
                 {
                     Appointment ap = master.CloneForException();
-                    ap.SetStart(date.Add(master.Start.TimeOfDay));
+                    ap.SetStart(date.TimeOfDay == TimeSpan.Zero ? date.Add(master.Start.TimeOfDay) : date);
                     ap.SetDuration(master.Duration);
                     ap.RecurrenceState = RecurrenceStateEnum.NotRecurring;
                     if (master.Reminder != null)
