@@ -385,6 +385,22 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ICalSummerEventTakesTheDaylightOffsetOfItsTimeZone()
+        {
+            // standard time (+0100) from the last Sunday of October, daylight time (+0200) from the end of March, each
+            // repeated yearly from 1970: 10:00 on 1 July 2030 there is 08:00 UTC
+            MisaViaStorage storage = ImportICal("BEGIN:VCALENDAR", "VERSION:2.0",
+                "BEGIN:VTIMEZONE", "TZID:Summer Check Time",
+                "BEGIN:STANDARD", "DTSTART:19701025T030000", "RRULE:FREQ=YEARLY", "TZOFFSETFROM:+0200", "TZOFFSETTO:+0100", "END:STANDARD",
+                "BEGIN:DAYLIGHT", "DTSTART:19700329T020000", "RRULE:FREQ=YEARLY", "TZOFFSETFROM:+0100", "TZOFFSETTO:+0200", "END:DAYLIGHT",
+                "END:VTIMEZONE",
+                "BEGIN:VEVENT", "UID:summer-check", "DTSTART;TZID=Summer Check Time:20300701T100000",
+                "DTEND;TZID=Summer Check Time:20300701T110000", "SUMMARY:Summer", "END:VEVENT", "END:VCALENDAR");
+            Appointment app = storage.AppointmentStorage.Appointments.Single();
+            Assert.Equal(new DateTime(2030, 7, 1, 8, 0, 0, DateTimeKind.Utc).ToLocalTime(), app.Start);
+        }
+
+        [Fact]
         public void ReminderFiresWhenItsTimeComes()
         {
             MisaViaStorage storage = NewStorage();

@@ -123,10 +123,10 @@ namespace C1.MisaVia
 								if (pattern.RecurrenceType != RecurrenceTypeEnum.Yearly &&
 									pattern.RecurrenceType != RecurrenceTypeEnum.YearlyNth)
 								{
-									// After RemoveAt the next rule shifts into index i, but
-									// continue increments i, so the rule right after a removed one
-									// is not checked.
+									// After RemoveAt the next rule shifts into index i, so i is
+									// stepped back and that rule is checked next.
 									rules.RemoveAt(i);
+									i--;
 									continue;
 								}
 								// Missing rule parts are filled from DTSTART, which runs before

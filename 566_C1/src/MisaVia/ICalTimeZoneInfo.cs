@@ -173,12 +173,12 @@ namespace C1.MisaVia
 			// Reached when date is before the first known zone or after the last one; recurring
 			// rules and RDATEs are expanded to cover date before searching again.
 			GenerateZones(date, _storage.Info);
-			// Dictionary enumeration order is not guaranteed to be sorted, so this second pass
-			// relies on insertion order matching date order.
-			foreach (KeyValuePair<DateTime, HistoricalZone> kvp in _historicalZones)
+			// This second pass walks the sorted _histZoneKeys, so the starts are visited in date
+			// order.
+			foreach (DateTime key in _histZoneKeys.Items)
 			{
-				if (date >= kvp.Key)
-					validTime = kvp.Key;
+				if (date >= key)
+					validTime = key;
 				else
 					return _historicalZones[validTime];
 			}
@@ -218,12 +218,12 @@ namespace C1.MisaVia
 		/// <param name="info">Calendar info</param>
 		private void GenerateZones(DateTime date, CalendarInfo info)
 		{
-			// Count is captured first because RDATE expansion adds entries; the new ones are
-			// copies without rules or RDATEs and need no expansion.
-			int count = _historicalZones.Count;
-			for (int j = 0; j < count; j++)//generate all zones from RDates
+			// The keys are copied first because RDATE expansion inserts new ones into the sorted
+			// list; the new ones are copies without rules or RDATEs and need no expansion.
+			List<DateTime> keys = new List<DateTime>(_histZoneKeys.Items);
+			for (int j = 0; j < keys.Count; j++)//generate all zones from RDates
 			{
-				DateTime start = _histZoneKeys[j];
+				DateTime start = keys[j];
 				while (_historicalZones[start]._rdates.Count > 0)
 				{
 					DateTime _rdate = _historicalZones[start]._rdates[0];
