@@ -802,7 +802,7 @@ namespace C1.Xaml.Schedule
                 // At sub-day scales, occurrences that start outside [start, end] are dropped,
                 // because GetOccurrences can return ones that only overlap the range. The loop
                 // runs backward so RemoveAt keeps the remaining indexes valid.
-                if (VisualIntervalScale.Hours < 24) // if scale is one day selection can escape bounds
+                if (VisualIntervalScale.TotalHours < 24) // if scale is one day selection can escape bounds
                 {
                     for (int i = apsList.Count - 1; i >= 0; i--)
                     {
