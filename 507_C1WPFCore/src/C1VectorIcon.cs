@@ -82,9 +82,12 @@ namespace C1.WPF.Core
             if (_path != null)
             {
                 _path.Data = _geometry;
-                // Fill and stroke are bound, so later Foreground or StrokeBrush changes apply
-                // without another call.
-                BindingEx.SetBinding(_path, Shape.FillProperty, this, nameof(Foreground), BindingMode.Default, null, true);
+                // Fill (of a filled icon only; an open polyline gets none) and stroke are bound, so
+                // later Foreground or StrokeBrush changes apply without another call.
+                if (IsFilled)
+                    BindingEx.SetBinding(_path, Shape.FillProperty, this, nameof(Foreground), BindingMode.Default, null, true);
+                else
+                    _path.Fill = null;
                 BindingEx.SetBinding(_path, Shape.StrokeProperty, this, nameof(StrokeBrush), BindingMode.Default, null, true);
                 // Recomputed on each update because it depends on both StrokeThickness and
                 // ActualViewBox.
