@@ -140,21 +140,19 @@ namespace C1.WPF.Core
                 var g = FA * (sourceG - backgroundG) + backgroundG;
                 var b = FA * (sourceB - backgroundB) + backgroundB;
 
-                // The value built here is discarded, so execution falls through to the next check.
-                FromArgb(255, (byte)(Math.Round(r)), (byte)(Math.Round(g)), (byte)(Math.Round(b)));
+                return FromArgb(255, (byte)(Math.Round(r)), (byte)(Math.Round(g)), (byte)(Math.Round(b)));
             }
 
             if (FA < 1 && BA < 1)
             {
-                var alpha = FA * (1 - FA) * BA;
+                // "Over" compositing with a translucent result.
+                var alpha = FA + (1 - FA) * BA;
                 var mix = (1 - FA) * BA;
-                var r = FA * sourceR + mix * backgroundR;
-                var g = FA * sourceG + mix * backgroundG;
-                var b = FA * sourceB + mix * backgroundB;
+                var r = (FA * sourceR + mix * backgroundR) / alpha;
+                var g = (FA * sourceG + mix * backgroundG) / alpha;
+                var b = (FA * sourceB + mix * backgroundB) / alpha;
 
-                // The value built here is discarded as well, so the method returns the input color
-                // whenever it reaches this point.
-                FromArgb((byte)(Math.Round(alpha * 255)), (byte)(Math.Round(r)), (byte)(Math.Round(g)), (byte)(Math.Round(b)));
+                return FromArgb((byte)(Math.Round(alpha * 255)), (byte)(Math.Round(r)), (byte)(Math.Round(g)), (byte)(Math.Round(b)));
             }
 
             return color;
@@ -431,7 +429,8 @@ namespace C1.WPF.Core
                         r = (byte)int.Parse(split[0], NumberFormatInfo.InvariantInfo);
                         g = (byte)int.Parse(split[1], NumberFormatInfo.InvariantInfo);
                         b = (byte)int.Parse(split[2], NumberFormatInfo.InvariantInfo);
-                        a = (split.Length > 3 ? (byte)int.Parse(split[3], NumberFormatInfo.InvariantInfo) : (byte)255);
+                        // The optional alpha is a 0..1 fraction, as in hsl().
+                        a = (byte)((split.Length > 3 ? double.Parse(split[3], NumberFormatInfo.InvariantInfo) : 1) * 255);
                         return true;
                     }
                 }
@@ -471,8 +470,7 @@ namespace C1.WPF.Core
                             l = int.Parse(split[2], NumberFormatInfo.InvariantInfo);
                         }
 
-                        // The optional alpha is a 0..1 fraction, unlike rgb(), where alpha is
-                        // 0..255.
+                        // The optional alpha is a 0..1 fraction, as in rgb().
                         a = (byte)((split.Length > 3 ? double.Parse(split[3], NumberFormatInfo.InvariantInfo) : 1) * 255);
                         double rr, gg, bb;
                         FromHSL(h, s, l, out rr, out gg, out bb);
