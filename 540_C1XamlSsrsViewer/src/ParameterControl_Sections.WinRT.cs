@@ -340,7 +340,7 @@ namespace C1.Xaml.SsrsViewer
                 errMsg = C1_SsrsViewer.EmptyNotValid;
                 return true;
             }
-            string[] lines = txt.Split(new string [] { Environment.NewLine }, StringSplitOptions.None);
+            string[] lines = txt.Split(new string [] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
             foreach (string line in lines)
             {
                 object val;
@@ -366,7 +366,7 @@ namespace C1.Xaml.SsrsViewer
                 return;
             }
             List<object> values = new List<object>();
-            string[] lines = txt.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+            string[] lines = txt.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
             foreach (string line in lines)
             {
                 object val;
