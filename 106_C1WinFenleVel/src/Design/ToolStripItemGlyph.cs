@@ -258,7 +258,7 @@ namespace C1.Win.FenleVel.Design
                 this.Designer.SetValue("AvailablePreviewActions",
                     value ?
                     this.Control.AvailablePreviewActions | _itemInfo.PreviewAction :
-                    this.Control.AvailablePreviewActions &= ~_itemInfo.PreviewAction);
+                    this.Control.AvailablePreviewActions & ~_itemInfo.PreviewAction);
                 Manager.UpdateGlyphsPositions();
                 Manager.GlyphUnderMouse = value ? this : null;
             }
