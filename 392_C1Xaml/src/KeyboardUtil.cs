@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Windows.System;
 using Windows.UI.Core;
 using Windows.UI.Xaml;
@@ -77,9 +78,9 @@ namespace C1.Xaml
                 return null;
             }
 
-            // The virtual key is packed above the platform code. Key value 2 with platform code 5
-            // gives 2 * 0x100 + 5 = 517.
-            var key = e.Key.GetHashCode() * 0x100 + e.PlatformKeyCode;
+            // The map packs an older key number above the platform code, e.g. 0x1E41 for A. The
+            // entry is found by its low byte, the platform code, which is the virtual key value.
+            var key = System.Math.Abs(GetCharacterMap().Keys.FirstOrDefault(k => (System.Math.Abs(k) & 0xFF) == (int)e.Key));
             if (!Shift)
             {
                 // Without Shift the key is negated, e.g. 517 becomes -517, so one physical key can
@@ -241,7 +242,7 @@ namespace C1.Xaml
                 {
                     return new C1KeyEventArgs()
                     {
-                        Key = (VirtualKey)(System.Math.Abs(pair.Key) >> 8)
+                        Key = (VirtualKey)(System.Math.Abs(pair.Key) & 0xFF)
                     };
                 }
             }

@@ -172,6 +172,15 @@ public class C1XamlTests
         Assert.Null(converter.ConvertBack("", typeof(string), null, "en-US"));
         Assert.Equal("ConverterHost.Zoom392", converter.Convert(zoom, typeof(string), null, "en-US"));
     }
+
+    // The key table's reverse lookup gives the virtual key that types the character (the low byte of its entry).
+    [Fact]
+    public void KeyArgsOfACharacterNameItsVirtualKey()
+    {
+        Assert.Equal(Windows.System.VirtualKey.A, KeyboardUtil.GetKeyArgs('a').Key);
+        Assert.Equal(Windows.System.VirtualKey.Z, KeyboardUtil.GetKeyArgs('Z').Key);
+        Assert.Equal(Windows.System.VirtualKey.Space, KeyboardUtil.GetKeyArgs(' ').Key);
+    }
 }
 
 // The IME text box's text store (TextStore, what the Text Services Framework reads and edits through ITextStoreACP2),
