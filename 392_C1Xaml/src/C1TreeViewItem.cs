@@ -723,7 +723,7 @@ namespace C1.Xaml
             if (TreeView.ExpandOnClick && HasItems)
             {
                 IsExpanded = !IsExpanded;
-                (_elementExpandButton as C1TreeViewExpandButton).ChangeCheckState(false);
+                (_elementExpandButton as C1TreeViewExpandButton)?.ChangeCheckState(false);
             }
         }
 
@@ -736,7 +736,7 @@ namespace C1.Xaml
             if (!TreeView.ExpandOnClick && this.HasItems)
             {
                 IsExpanded = !IsExpanded;
-                (_elementExpandButton as C1TreeViewExpandButton).ChangeCheckState(false);
+                (_elementExpandButton as C1TreeViewExpandButton)?.ChangeCheckState(false);
             }
         }
 
