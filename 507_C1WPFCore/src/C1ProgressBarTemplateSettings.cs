@@ -138,7 +138,7 @@ namespace C1.WPF.Core
 
         private double ComputeContainerAnimationEndPosition()
         {
-            // Example: width 230 gives 230 / 2.297677 + 50.5, which is about 150.6.
+            // Example: width 230 gives 230 / 2.297677 - 50.5, which is about 49.6.
             return _progressBar.ActualWidth / 2.297677 + ComputeContainerAnimationStartPosition();
         }
 
@@ -155,7 +155,7 @@ namespace C1.WPF.Core
             {
                 return -63;
             }
-            return 50.5;
+            return -50.5;
         }
 
         private double ComputeEllipseAnimationEndPosition()
