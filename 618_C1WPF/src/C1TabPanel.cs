@@ -283,8 +283,9 @@ namespace C1.WPF
                             {
                                 // The flag is cleared during measure; setting it again stops the
                                 // next CalculatePlaces pass from breaking at this rank.
-                                int i = TabControl.Ranking.IndexFromRank(_startRank);
-                                (Children[i] as C1TabItem).RootIsVisible = true;
+                                int i = TabControl.Ranking.IndexFromRank(_startRank + TabControl.PinnedItemsCount);
+                                if (i != -1)
+                                    (Children[i] as C1TabItem).RootIsVisible = true;
                             }
                             repeat = true;
                         }
