@@ -327,8 +327,9 @@ namespace C1.WPF
                             this._startRank--;
                             if (this._startRank != -1)
                             {
-                                index = TabControl.Ranking.IndexFromRank(this._startRank);
-                                (base.Children[index] as C1TabItem).RootIsVisible = true;
+                                index = TabControl.Ranking.IndexFromRank(this._startRank + TabControl.PinnedItemsCount);
+                                if (index != -1)
+                                    (base.Children[index] as C1TabItem).RootIsVisible = true;
                             }
                             existSpare = true;
                         }
