@@ -147,7 +147,7 @@ namespace C1.Silverlight
                             (this.Orientation == Orientation.Vertical && nextLocation.Y <= finalSize.Height - safeOverlap))
             {
                 // MEASURING THE TABS WICH ARE NOT VISIBLE BUT HAVE PLACE TO MAKE THEM VISIBLE FROM RIGHT TO LEFT.
-                for (int i = this.StartRank-1 ; i >= 0; i--)
+                for (int i = this.StartRank + this.TabControl.PinnedItemsCount - 1; i >= this.TabControl.PinnedItemsCount; i--)
                 {
                     int index = this.TabControl.Ranking.IndexFromRank(i);
                     if (index != -1)
@@ -310,8 +310,9 @@ namespace C1.Silverlight
                             _startRank--;
                             if (_startRank != -1)
                             {
-                                int index2 = this.TabControl.Ranking.IndexFromRank(_startRank);
-                                (this.Children[index2] as C1TabItem).RootIsVisible = true;
+                                int index2 = this.TabControl.Ranking.IndexFromRank(_startRank + this.TabControl.PinnedItemsCount);
+                                if (index2 != -1)
+                                    (this.Children[index2] as C1TabItem).RootIsVisible = true;
                             }
 
                             redo = true;
