@@ -110,10 +110,13 @@ namespace C1.WPF
             _cumulativeZoom = new Point(_cumulativeZoom.X * scale.X, _cumulativeZoom.Y * scale.Y);
             RaiseZoomDelta(_firstEventArgs, _cumulativeZoom, scale, _cumulativeTranslation, new Point());
             // The loop ends when both axes are within 0.1 in log2, about 7 percent, of the target,
-            // so the final cumulative zoom is close to the target but not exactly on it.
+            // with a last step onto the target itself.
             if (Math.Abs(Math.Log(_targetZoom.X / _cumulativeZoom.X, 2)) < .1
                 && Math.Abs(Math.Log(_targetZoom.Y / _cumulativeZoom.Y, 2)) < .1)
             {
+                scale = new Point(_targetZoom.X / _cumulativeZoom.X, _targetZoom.Y / _cumulativeZoom.Y);
+                _cumulativeZoom = _targetZoom;
+                RaiseZoomDelta(_firstEventArgs, _cumulativeZoom, scale, _cumulativeTranslation, new Point());
                 // Completes without original arguments, so ZoomCompleted receives null as its
                 // originalArgs here.
                 Complete();
