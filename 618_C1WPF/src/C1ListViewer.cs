@@ -753,12 +753,11 @@ namespace C1.WPF
         /// <param name="completed">An action when the animation is completed.</param>
         public void BringIntoView(Rect area, bool changeZoomIfNecessary = true, Action completed = null)
         {
-            if (ScrollViewer != null)
+            if (ScrollViewer != null && Panel != null)
             {
                 var beginZoom = ActualZoom;
                 Point initialOffset;
                 var endZoom = beginZoom;
-                // Panel is assumed non-null once ScrollViewer exists.
                 var viewport = Panel.GetViewport();
                 if (changeZoomIfNecessary)
                 {
