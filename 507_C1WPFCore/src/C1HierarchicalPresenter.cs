@@ -191,11 +191,12 @@ namespace C1.WPF.Core
         /// <param name="startPresenter"></param>
         internal void ForEach(Action<C1.WPF.Core.C1HierarchicalPresenter, object> action, object tag, C1.WPF.Core.C1HierarchicalPresenter startPresenter)
         {
-            // Every item must already have a generated container. Each child is passed to the
-            // action and then descended into, so parents are visited before children.
+            // Items with no generated container are skipped. Each child is passed to the action
+            // and then descended into, so parents are visited before children.
             foreach (var item in startPresenter.Items)
             {
                 var child = startPresenter.GetContainer(item);
+                if (child == null) continue;
                 action(child, tag);
                 this.ForEach(action, tag, child);
             }
@@ -217,6 +218,7 @@ namespace C1.WPF.Core
             foreach (var item in startPresenter.Items)
             {
                 var child = startPresenter.GetContainer(item);
+                if (child == null) continue;
                 if (criteria(child, tag))
                     returnValue = child;
                 else
@@ -595,6 +597,7 @@ namespace C1.WPF.Core
             foreach (var item in startPresenter.Items)
             {
                 var child = startPresenter.GetContainer(item);
+                if (child == null) continue;
                 // Matches are collected in pre-order, and a matching child's descendants are still
                 // searched.
                 if (criteria(child, tag))
@@ -622,6 +625,7 @@ namespace C1.WPF.Core
                 foreach (var item in current.Items)
                 {
                     var child = current.GetContainer(item);
+                    if (child == null) continue;
                     returnValue = this.InitializeBranch(root, current, target, child);
                     if (returnValue)
                         break;
