@@ -135,10 +135,10 @@ namespace C1.WPF.DataFilter
 
                 if (SetField(ref _minimum, val))
                 {
-                    // SetLowerValue clamps the assigned value back up to the new Minimum.
+                    // LowerValue is raised to the new Minimum, without a time component.
                     if (LowerValue != null && val > LowerValue)
                     {
-                        LowerValue = value;
+                        LowerValue = val;
                     }
                 }
             }

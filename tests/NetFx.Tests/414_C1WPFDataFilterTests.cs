@@ -272,5 +272,24 @@ namespace NetFx.Tests
             await model.ApplyFilterAsync();
             Assert.Equal("Ann,Bob,Cid,Dan", Names(model.DataCollection));
         }
+
+        // a date range filter of the program's own, over the model's DateRangeFilterBase
+        class JoinedRange : DateRangeFilterBase
+        {
+            public JoinedRange() : base("Joined") { }
+        }
+
+        [Fact]
+        public async Task ADateRangesMinimumWithATimeOfDayKeepsItsWholeFirstDay()
+        {
+            var model = new DataFilterModel { AutoGenerateFilters = false, ItemSources = People() };
+            var joined = new JoinedRange();
+            model.Filters.Add(joined);
+            joined.UpperValue = new DateTime(2021, 12, 31);
+            joined.Minimum = new DateTime(2020, 1, 5, 12, 0, 0);
+            Assert.Equal(new DateTime(2020, 1, 5), joined.LowerValue);
+            await model.ApplyFilterAsync();
+            Assert.Equal("Ann,Bob", Names(model.DataCollection));
+        }
     }
 }
