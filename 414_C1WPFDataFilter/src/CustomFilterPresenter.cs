@@ -154,6 +154,7 @@ namespace C1.WPF.DataFilter
 			Theme?.Dispose();
 			Theme = null;
 			// Raised after the theme is released, so Disposed handlers see Theme set to null.
+			IsDisposed = true;
 			Disposed?.Invoke(this, new EventArgs());
 		}
 
