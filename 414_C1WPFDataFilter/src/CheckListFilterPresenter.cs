@@ -501,6 +501,7 @@ namespace C1.WPF.DataFilter
             Theme = null;
 
             // model
+            IsDisposed = true;
             Disposed?.Invoke(this, new EventArgs());
         }
 
