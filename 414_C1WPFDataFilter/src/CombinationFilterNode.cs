@@ -264,6 +264,7 @@ namespace C1.WPF.DataFilter
 			base.Dispose();
 			Theme?.Dispose();
 			Theme = null;
+			IsDisposed = true;
 			Disposed?.Invoke(this, new EventArgs());
 		}
 
