@@ -95,6 +95,7 @@ namespace C1.WPF.DataFilter
             // Theme is nulled after disposal so it is not used again.
             Theme?.Dispose();
             Theme = null;
+            IsDisposed = true;
             Disposed?.Invoke(this, new EventArgs());
         }
 
