@@ -138,6 +138,7 @@ namespace C1.WPF.DataFilter
 			Theme?.Dispose();
 			Theme = null;
 
+			IsDisposed = true;
 			Disposed?.Invoke(this, new EventArgs());
 		}
 
