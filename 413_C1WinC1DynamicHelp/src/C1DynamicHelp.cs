@@ -833,7 +833,7 @@ namespace C1.Win.C1DynamicHelp
 
 			// The provider is asked for its topics before the URL map is read; the returned value
 			// is not used.
-			_helpSource.Provider.GetTopics();
+			_helpSource.Provider?.GetTopics();
 			if (Provider != null)
 			{
 				Dictionary<string, HelpTopic> map = Provider.GetUrlMap();
