@@ -77,8 +77,9 @@ namespace C1.Win.C1DynamicHelp
                         AttachItem(uiElement);
                     }
                 }
-                //Used to update the url with help topic on every indexed set
-                AttachItem(value);
+                //Used to update the url with help topic on every non-null indexed set
+                if (value != null)
+                    AttachItem(value);
             }
         }
 
