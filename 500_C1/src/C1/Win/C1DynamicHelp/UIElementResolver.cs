@@ -404,7 +404,7 @@ namespace C1.Win.C1DynamicHelp
                 if (node.Parent != null) return node.Parent;
                 else return node.TreeView;
             }
-            else if (uiElement is Control) return ((Control)uiElement).Parent;
+            else if (uiElement is Control && !(uiElement is ContextMenuStrip)) return ((Control)uiElement).Parent;
             else if (uiElement is ToolStripItem) return ((ToolStripItem)uiElement).Owner;
             else if (uiElement is ToolStripButton) return ((ToolStripButton)uiElement).Owner;
             else if (uiElement is MenuStrip) return ((MenuStrip)uiElement).Parent;
@@ -536,20 +536,24 @@ namespace C1.Win.C1DynamicHelp
         /// <returns>True if the required events are bound to the uiElement, false if the element is not supported.</returns>
         private bool AddEventsForUIElement(object uiElement)
         {
-            // Each call adds one more handler, so activating the same element twice would raise
-            // its events twice. Callers guard this through MapItem.Assigned.
+            // Each call adds one more handler to a control, so activating the same control twice
+            // would raise its events twice; callers guard this through MapItem.Assigned. An item's
+            // container handler is added once, however many of its items are activated.
             bool handled = true;
             if (uiElement is TreeNode)
             {
+                ((TreeNode)uiElement).TreeView.AfterSelect -= new TreeViewEventHandler(lvi_SelectedIndexChanged);
                 ((TreeNode)uiElement).TreeView.AfterSelect += new TreeViewEventHandler(lvi_SelectedIndexChanged);
             }
             else if (uiElement is ListViewItem)
             {
+                ((ListViewItem)uiElement).ListView.ItemSelectionChanged -= new ListViewItemSelectionChangedEventHandler(lvi_SelectedIndexChanged);
                 ((ListViewItem)uiElement).ListView.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(lvi_SelectedIndexChanged);
                 handled = true;
             }
             else if (GetUIElementInfo(uiElement).Parent is ListBox)
             {
+                ((ListBox)GetUIElementInfo(uiElement).Parent).SelectedIndexChanged -= new EventHandler(lvi_SelectedIndexChanged);
                 ((ListBox)GetUIElementInfo(uiElement).Parent).SelectedIndexChanged += new EventHandler(lvi_SelectedIndexChanged);
             }
             else if (uiElement is Control)
