@@ -196,9 +196,10 @@ namespace C1.Win.C1DynamicHelp.Providers
             Uri uriResult;
             bool resultUri = Uri.TryCreate(url, UriKind.RelativeOrAbsolute, out uriResult);
 
-            // Absolute URIs are kept as they are. Only relative forms, such as
-            // "Help.chm::/doc/x.html", are rebuilt from the part after the last "::".
-            if (!resultUri || uriResult.IsAbsoluteUri)
+            // Absolute URIs with a scheme other than a help storage scheme are kept as they are;
+            // storage links such as "its:old\Help.chm::/doc/x.html" and relative forms such as
+            // "Help.chm::/doc/x.html" are rebuilt from the part after the last "::".
+            if (resultUri && uriResult.IsAbsoluteUri && !urlLower.StartsWith("its:") && !urlLower.StartsWith("ms-its:") && !urlLower.StartsWith("mk:@msitstore:"))
             {
                 return url;
             }
