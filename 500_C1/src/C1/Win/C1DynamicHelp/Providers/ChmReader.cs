@@ -50,8 +50,8 @@ namespace C1.Win.C1DynamicHelp.Providers
         #region Static Method
         /// <summary>
         /// Reads the page once with StreamReader's default decoding. If a meta tag declares a
-        /// charset, it rereads the same bytes in that encoding. Any exception, such as an unknown
-        /// charset name, gives an empty string.
+        /// charset, it rereads the same bytes in that encoding; an unknown charset name keeps the
+        /// first decoding. Any other exception gives an empty string.
         /// </summary>
         public String GetPageText(string filename)
         {
@@ -86,8 +86,10 @@ namespace C1.Win.C1DynamicHelp.Providers
 
                         if (match.Success)
                         {
+                            // An unknown charset name keeps the text decoded with the default encoding.
                             System.Text.Encoding encode;
-                            encode = System.Text.Encoding.GetEncoding(match.Value.Replace("\"", "").Replace("=", ""));
+                            try { encode = System.Text.Encoding.GetEncoding(match.Value.Replace("\"", "").Replace("=", "")); }
+                            catch (ArgumentException) { break; }
                             using (MemoryStream ms = new MemoryStream(_stream))
                             {
                                 using (StreamReader iStream = new System.IO.StreamReader(ms, encode))
