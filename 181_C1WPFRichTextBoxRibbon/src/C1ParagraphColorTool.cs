@@ -39,9 +39,9 @@ namespace C1.WPF.RichTextBox.Ribbon
             // background.
             if (range.Start.Element is C1Run || range.End.Element is C1Run)
             {
-                // Exception: if the start has no previous sibling or the end has no next sibling,
+                // Exception: if the start has no previous sibling and the end has no next sibling,
                 // and the range spans exactly one table cell, the cell is colored instead.
-                if(range.Start.Element.PreviousSibling == null || range.End.Element.NextSibling == null)
+                if(range.Start.Element.PreviousSibling == null && range.End.Element.NextSibling == null)
                 {
                     if(range.Cells.Count() == 1)
                     {
