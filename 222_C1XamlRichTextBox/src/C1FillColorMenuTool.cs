@@ -32,9 +32,9 @@ namespace C1.Xaml.RichTextBox
 		{
             if (range.Start.Element is C1Run || range.End.Element is C1Run)
             {
-                if (range.Start.Element.PreviousSibling == null || range.End.Element.NextSibling == null)
+                if (range.Start.Element.PreviousSibling == null && range.End.Element.NextSibling == null)
                 {
-                    // A run at the edge of its only cell colours the whole cell; elsewhere the
+                    // A selection reaching both edges of its only cell colours the whole cell; elsewhere the
                     // run's inline background is set.
                     if (range.Cells.Count() == 1)
                     {
