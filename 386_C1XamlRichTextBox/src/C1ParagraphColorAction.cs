@@ -10,7 +10,7 @@ namespace C1.Xaml.RichTextBox
 		{
 			if (range.Start.Element is C1Run || range.End.Element is C1Run)
 			{
-				if (range.Start.Element.PreviousSibling == null || range.End.Element.NextSibling == null)
+				if (range.Start.Element.PreviousSibling == null && range.End.Element.NextSibling == null)
 					if (range.Cells.Count() == 1)
 					{
 						range = new C1TextRange(new C1TextPointer(range.Cells.ToList()[0], 0), new C1TextPointer(range.Cells.ToList()[0], 0));
