@@ -168,8 +168,7 @@ namespace C1.ZenraFen
                     continue;
                 }
 
-                // The reference mode is always 0 here, whatever value the mode parameter has.
-                var rg = new XLRange(s, 0);
+                var rg = new XLRange(s, mode);
                 l.Add(rg);
             }
 

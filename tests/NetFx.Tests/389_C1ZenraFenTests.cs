@@ -34,6 +34,7 @@ namespace NetFx.Tests
             Assert.Equal("C5", new XLRange(4, 2).ToString());
             Assert.Equal(new XLRange(1, 2, 3, 4), new XLRange("R2C3:R4C5", XLReferenceMode.R1C1));
             Assert.Equal(2, XLRange.Create("A1 B2:C3").Length);
+            Assert.Equal(new XLRange(1, 2, 3, 4), XLRange.Create("R2C3:R4C5", XLReferenceMode.R1C1).Single());
 
             var abs = new CellReference("$B$3");
             Assert.Equal(XLReferenceType.Absolute, abs.RowRef);
