@@ -81,10 +81,9 @@ namespace C1.ZenraFen
                 return this.FontWeight >= (int)XLFontWeight.Bold;
             }
 
-            // Any assignment, even false, sets the weight to bold.
             set
             {
-                this.FontWeight = (int)XLFontWeight.Bold;
+                this.FontWeight = value ? (int)XLFontWeight.Bold : (int)XLFontWeight.Normal;
             }
         }
 
@@ -98,11 +97,9 @@ namespace C1.ZenraFen
                 return (this.Options & cfFontOptions.Posture) != 0;
             }
 
-            // Any assignment, even false, sets the posture bit; there is no path here that clears
-            // it.
             set
             {
-                this.Options |= cfFontOptions.Posture;
+                this.Options = value ? (this.Options | cfFontOptions.Posture) : (this.Options & ~cfFontOptions.Posture);
             }
         }
 
@@ -116,10 +113,9 @@ namespace C1.ZenraFen
                 return (this.Options & cfFontOptions.Cancellation) != 0;
             }
 
-            // Any assignment, even false, sets the cancellation bit.
             set
             {
-                this.Options |= cfFontOptions.Cancellation;
+                this.Options = value ? (this.Options | cfFontOptions.Cancellation) : (this.Options & ~cfFontOptions.Cancellation);
             }
         }
 

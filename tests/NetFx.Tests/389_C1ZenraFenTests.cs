@@ -92,6 +92,28 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ConditionalFont_StylesTurnOff()
+        {
+            // as a conditional format's font block is written (in its CF record) and read back
+            var font = new XLFontFormatting { Bold = true, Italic = true, Strikeout = true };
+            font.Bold = false;
+            font.Italic = false;
+            font.Strikeout = false;
+            var ms = new MemoryStream();
+            var bw = new BiffWriter(ms);
+            bw.Open(BiffCode.CF);
+            font.Save(bw);
+            bw.Close();
+
+            ms.Position = 0;
+            var br = new BiffReader(ms);
+            br.Read();
+            var back = new XLFontFormatting();
+            back.Load(br);
+            Assert.False(back.Bold || back.Italic || back.Strikeout);
+        }
+
+        [Fact]
         public void Formula_ReadAsExcelWritesIt()
         {
             Assert.Equal("40000", BiffFormula.ToString(BiffFormula.Parse(new byte[] { 0x1E, 0x40, 0x9C }, null)));   // ptgInt is unsigned
