@@ -471,6 +471,7 @@ namespace C1.ZenraFen
                 // Парсинг блипа
                 if (recordType >= 0xf018 && recordType <= 0xf117)
                 {
+                    long blipPos = br.Position;
                     bool tiff = false;
 
                     br.ReadBytes(16);
@@ -597,6 +598,10 @@ namespace C1.ZenraFen
                             }
                         }
                     }
+                    // The body read here is not skipped again below.
+                    long blipRead = br.Position - blipPos;
+                    recordSize -= (int)blipRead;
+                    recordLength -= (int)blipRead;
                 }
                 else if (recordType == 0xf007 && 36 <= recordSize && 36 <= recordLength)
                 {
