@@ -3755,7 +3755,11 @@ namespace C1.ZenraFen
                                             formula.SharedArea = area;
                                             formula.Sheet = sheet;
                                             formula.SetSharedText(value, formulaType);
-                                            sheet._sharedFormulas.Add(formula);
+                                            // Only shared formulas are numbered by si; an array formula is not listed.
+                                            if (FormulaId >= 0 || formulaType == FormulaType.Shared)
+                                            {
+                                                sheet._sharedFormulas.Add(formula);
+                                            }
                                             ca = true;
                                         }
                                         catch (Exception)
