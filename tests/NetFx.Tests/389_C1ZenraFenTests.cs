@@ -92,6 +92,16 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void Formula_ArrayErrorIsAnErrorEntry()
+        {
+            // an error in an array constant is an error entry (type 16, code 7), not text, and reads back as its text
+            byte[] data = BiffFormula.ToArray(BiffFormula.ToStack(null, "SUM({#DIV/0!})", FormulaType.Cell));
+            int values = 2 + data[0] + data[1] * 256;
+            Assert.Equal(new byte[] { 0, 0, 0, 16, 7 }, data.Skip(values).Take(5).ToArray());
+            Assert.Equal("SUM({#DIV/0!})", BiffFormula.ToString(BiffFormula.Parse(data.Skip(2).ToArray(), null, values - 2)));
+        }
+
+        [Fact]
         public void ConditionalFont_StylesTurnOff()
         {
             // as a conditional format's font block is written (in its CF record) and read back

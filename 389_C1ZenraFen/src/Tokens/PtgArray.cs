@@ -91,8 +91,10 @@ namespace C1.ZenraFen.Tokens
                         sb.Append(',');
                     }
                     var index = i * Columns + j;
-                    // A null entry, stored for empty text, appends nothing.
-                    sb.Append(_list[index]);
+                    // A null entry, stored for empty text, appends nothing; an error code is written
+                    // as its error text, as an error constant is.
+                    var value = _list[index];
+                    sb.Append(value is byte ? XLCell.GetErrorValue((byte)value).Message : value);
                 }
             }
             sb.Append("}");
@@ -119,7 +121,8 @@ namespace C1.ZenraFen.Tokens
             else if (text.Equals("NULL"))
             {
                 // Error names are kept as byte codes, which WriteValue later emits as error
-                // entries; only the exact upper-case names without '#' or '!' match.
+                // entries; here the exact upper-case names without '#' or '!' match, and the error
+                // texts further down.
                 _list.Add((byte)0);
             }
             else if (text.Equals("DIV"))
@@ -145,6 +148,11 @@ namespace C1.ZenraFen.Tokens
             else if (text.Equals("N/A"))
             {
                 _list.Add((byte)42);
+            }
+            else if (text.StartsWith("#"))
+            {
+                // An error written as ToString writes it, such as #DIV/0!.
+                _list.Add(XLCell.GetErrorCode(new Exception(text)));
             }
             else if(!String.IsNullOrEmpty(text))
             {
