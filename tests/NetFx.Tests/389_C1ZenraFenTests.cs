@@ -65,6 +65,8 @@ namespace NetFx.Tests
         // a big number in a call under a leading minus keeps its own sign: -SUM(1,40000) is -40001, not SUM(1,-40000)
         [InlineData("-SUM(1,40000)")]
         [InlineData("-40000")]
+        // a one-argument SUM (written as the sum attribute) takes one operand, not the one before it too
+        [InlineData("MAX(1,SUM(2))")]
         public void Formula_TextToRecordAndBack(string text)
         {
             byte[] data = BiffFormula.ToArray(BiffFormula.ToStack(null, text, FormulaType.Cell));

@@ -1473,7 +1473,7 @@ namespace C1.ZenraFen.Tokens
 				}
 				else if ((Options & TokenAttributes.Sum) != 0)
 				{
-					return 9;
+					return 1;
 				}
 				else if ((Options & TokenAttributes.Baxcel) != 0)
 				{
