@@ -33,8 +33,7 @@ namespace C1.Xaml.Excel
 			// with that code.
 			string code = item.UniqueCode;
 			base.InsertItem(index, item);
-			// Indexes are stored at insert time only, so inserting or removing anywhere but the
-			// end leaves later cached indexes stale.
+			ShiftIndices(index, 1);
 			if (!_cache.ContainsKey(code))
 				_cache.Add(code, index);
 		}
@@ -46,8 +45,9 @@ namespace C1.Xaml.Excel
 			if (_cache.ContainsKey(code))
 				_cache.Remove(code);
 			base.SetItem(index, item);
-			// Add throws if another item already holds the new code.
-			_cache.Add(item.UniqueCode, index);
+			// If another item already holds the new code, the earliest index is kept.
+			if (!_cache.ContainsKey(item.UniqueCode) || _cache[item.UniqueCode] > index)
+				_cache[item.UniqueCode] = index;
 		}
 
 		protected override void RemoveItem(int index)
@@ -58,12 +58,25 @@ namespace C1.Xaml.Excel
 			// different index.
 			if (_cache.ContainsKey(code))
 				_cache.Remove(code);
+			ShiftIndices(index + 1, -1);
 		}
 
 		protected override void ClearItems()
 		{
 			base.ClearItems();
 			_cache.Clear();
+		}
+
+		/// <summary>
+		/// Adds delta to every cached index at or after start.
+		/// </summary>
+		void ShiftIndices(int start, int delta)
+		{
+			foreach (string k in new List<string>(_cache.Keys))
+			{
+				if (_cache[k] >= start)
+					_cache[k] += delta;
+			}
 		}
 	}
 }
