@@ -55,12 +55,12 @@ namespace C1.ZenraFen
         {
             string uCode = item.UniqueCode;
             base.InsertItem(index, item);
+            this.ShiftIndices(index, 1);
             // Only the first index of a duplicate code is kept, so GetIndex returns the earliest
             // style with that code.
             if (!this._cache.ContainsKey(uCode))
             {
-                // Inserting in the middle does not shift cached indices, so cached indices are
-                // exact only when styles are appended at the end.
+                // Cached indices at or after the insertion point were shifted above.
                 this._cache.Add(uCode, index);
             }
         }
@@ -77,8 +77,11 @@ namespace C1.ZenraFen
             }
 
             base.SetItem(index, item);
-            // Add throws ArgumentException if another index already holds the new style's code.
-            this._cache.Add(item.UniqueCode, index);
+            // If another index already holds the new style's code, the earliest index is kept.
+            if (!this._cache.ContainsKey(item.UniqueCode) || this._cache[item.UniqueCode] > index)
+            {
+                this._cache[item.UniqueCode] = index;
+            }
         }
 
         /// <inheritdoc/>
@@ -90,10 +93,11 @@ namespace C1.ZenraFen
             base.RemoveItem(index);
             if (this._cache.ContainsKey(key))
             {
-                // Removing the key also drops a duplicate that still lives at another index, and
-                // the indices after the removed one are not shifted.
+                // Removing the key also drops a duplicate that still lives at another index.
                 this._cache.Remove(key);
             }
+
+            this.ShiftIndices(index + 1, -1);
         }
 
         /// <inheritdoc/>
@@ -101,6 +105,20 @@ namespace C1.ZenraFen
         {
             base.ClearItems();
             this._cache.Clear();
+        }
+
+        /// <summary>
+        /// Adds the delta to every cached index that is at or after the start index.
+        /// </summary>
+        private void ShiftIndices(int start, int delta)
+        {
+            foreach (string k in new List<string>(this._cache.Keys))
+            {
+                if (this._cache[k] >= start)
+                {
+                    this._cache[k] += delta;
+                }
+            }
         }
         #endregion
     }
