@@ -26,13 +26,11 @@ namespace C1.Xaml.Excel
             return -1;
         }
 
-        /// <summary>
-        /// Indexes stored in the cache are not shifted when an item is inserted before them.
-        /// </summary>
         protected override void InsertItem(int index, XLStyle item)
         {
             string code = item.UniqueCode;
             base.InsertItem(index, item);
+            ShiftIndices(index, 1);
             // When codes repeat, the first entry added keeps the cache slot.
             if (!_cache.ContainsKey(code))
                 _cache.Add(code, index);
@@ -46,8 +44,9 @@ namespace C1.Xaml.Excel
                 _cache.Remove(code);
 
             base.SetItem(index, item);
-            // Add throws if another item already holds this code.
-            _cache.Add(item.UniqueCode, index);
+            // If another item already holds this code, the earliest index is kept.
+            if (!_cache.ContainsKey(item.UniqueCode) || _cache[item.UniqueCode] > index)
+                _cache[item.UniqueCode] = index;
         }
 
         protected override void RemoveItem(int index)
@@ -56,12 +55,25 @@ namespace C1.Xaml.Excel
             base.RemoveItem(index);
             if (_cache.ContainsKey(code))
                 _cache.Remove(code);
+            ShiftIndices(index + 1, -1);
         }
 
         protected override void ClearItems()
         {
             base.ClearItems();
             _cache.Clear();
+        }
+
+        /// <summary>
+        /// Adds delta to every cached index at or after start.
+        /// </summary>
+        void ShiftIndices(int start, int delta)
+        {
+            foreach (string k in new List<string>(_cache.Keys))
+            {
+                if (_cache[k] >= start)
+                    _cache[k] += delta;
+            }
         }
     }
 }
