@@ -58,7 +58,7 @@ namespace C1.ZenraFen
 			switch (rd.RecordType)
 			{
 				case BiffFormat.DVAL:
-					// Skips 10 header bytes, which Write emits as zeros.
+					// Skips 10 header bytes, where Write emits the prompt flag and window position.
 					rd.ReadBytes(10);
 					ObjectId = rd.ReadInt32();
 					// This value is not used afterwards; Write emits Count in this position
@@ -82,10 +82,10 @@ namespace C1.ZenraFen
 			}
 			// The DVAL header must come before the DV records it counts.
 			wr.StartRecord(BiffFormat.DVAL);
-			for (int i = 0; i < 10; i++)
-			{
-				wr.Write((byte)0);
-			}
+			wr.Write((byte)(DisablePrompts ? 1 : 0));
+			wr.Write((byte)0);
+			wr.Write(XWindow);
+			wr.Write(YWindow);
 			wr.Write(ObjectId);
 			wr.Write(Count);
 			wr.CloseRecord();
