@@ -27,11 +27,10 @@ namespace C1.ZenraFen.Tokens
             if (this.Index != FuncItemType.UNKNOWN)
             {
                 FuncItem item = GetItem(this.Index);
-                // Only the first parameter class is taken, and only when the table lists at least
-                // one.
-                if (!item.IsEmpty && (item.ParamClasses != null && item.ParamClasses.Length > 0))
+                // The function's return class is used.
+                if (!item.IsEmpty)
                 {
-                    ParamClass = item.ParamClasses[0];
+                    ParamClass = item.ReturnClass;
                 }
             }
         }
