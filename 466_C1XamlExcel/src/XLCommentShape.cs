@@ -164,7 +164,8 @@ namespace C1.Xaml.Excel
         /// </summary>
         protected internal override void CreateProperties(System.Collections.IDictionary properties)
         {
-            properties.Add(BiffEscher.FILTERED_V2, 0x00020002);
+            // Hidden is 0x00020002; a visible comment has the hidden bit cleared.
+            properties.Add(BiffEscher.FILTERED_V2, Visible ? 0x00020000 : 0x00020002);
             properties.Add((ushort)575, 0x00030003);
             // In C#, + binds tighter than <<, so this evaluates as R << (24 + G) << (8 + B), not
             // as a packed RGB.
