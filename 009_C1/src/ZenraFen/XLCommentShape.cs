@@ -142,7 +142,7 @@ namespace C1.ZenraFen
                         break;
                     case 0x3BF:
                         // Only the value 131074 means hidden; any other value means visible.
-                        this.Visible = (propval == 131074) ? false : true;  //always 131074
+                        this.Visible = (propval == 131074) ? false : true;
                         break;
                     case 0x158:
                         {
@@ -165,7 +165,7 @@ namespace C1.ZenraFen
 
         protected internal override void CreateProperties(System.Collections.IDictionary properties)
         {
-            properties.Add((ushort)0x3BF, 131074);  //always 131074
+            properties.Add((ushort)0x3BF, this.Visible ? 0x20000 : 131074);  // 131074 (0x20002) when hidden; the hidden bit is cleared when Visible
             properties.Add((ushort)0x23F, 0x30003); //always 0x30003, 
             // The alpha byte is cleared, so the high byte is zero and the low three bytes are read
             // as an RGB color.
