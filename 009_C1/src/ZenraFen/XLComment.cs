@@ -171,9 +171,8 @@ namespace C1.ZenraFen
 
         internal void Save(BiffWriter bw)
         {
-            // The flags are always written as 0, so the shown state set through IsShow is not
-            // saved.
-            int flags = 0;
+            // Bit 0 of the flags marks the comment as shown, the bit the reader restores.
+            int flags = IsShow ? 0x0001 : 0;
 
             bw.Open(BiffCode.NOTE);
 
