@@ -499,9 +499,11 @@ namespace C1.Xaml.Excel
             if (_definition != null)
             {
                 item._definition = new Stack<Token>();
-                // ToArray lists the tokens from the top of the stack down, so pushing them in that
-                // order leaves the copy with its order reversed compared with the source.
-                foreach (Token token in _definition.ToArray())
+                // ToArray lists the tokens from the top of the stack down, so they are reversed
+                // before pushing to keep the copy in the source's order.
+                Token[] tokens = _definition.ToArray();
+                Array.Reverse(tokens);
+                foreach (Token token in tokens)
                 {
                     item._definition.Push(token.Clone(book));
                 }
@@ -860,8 +862,7 @@ namespace C1.Xaml.Excel
 
         /// <summary>
         /// The return value is true only when the sheet being removed is the one sheet of a range,
-        /// which means the name loses its target. The first range that lies wholly before or after
-        /// the sheet ends the loop, so later ranges are not adjusted.
+        /// which means the name loses its target.
         /// </summary>
         internal bool OnRemovingSheet(XLSheet sheet)
         {
@@ -869,12 +870,12 @@ namespace C1.Xaml.Excel
             int shIndex = _book.Sheets.IndexOf(sheet);
             foreach (XLCellRange cellRange in _cellRanges)
             {
-                if (shIndex > cellRange.SheetTo) return false;
+                if (shIndex > cellRange.SheetTo) continue;
                 if (shIndex < cellRange.SheetFrom) 
                 {
                     cellRange.SheetFrom--;
                     cellRange.SheetTo--;
-                    return false;
+                    continue;
                 }
                 if (cellRange.SheetCount == 1) return true;
                 // A range that spans the removed sheet shrinks by one at its upper end.
