@@ -189,8 +189,7 @@ namespace C1.Xaml.Excel
             if (IsExist(namedRange))
             {
                 // IsExist only reports a clash for names that are not built in, that have a sheet
-                // scope of 0 or more, and that match the scope of the first entry with the same
-                // name.
+                // scope of 0 or more, and that match the scope of any entry with the same name.
                 throw new ArgumentException(Strings.NamedRangeAlreadyInBook);
             }
             // An inserted entry always takes this collection's book, which replaces any book it
@@ -235,10 +234,11 @@ namespace C1.Xaml.Excel
             {
                 if (!namedRange.IsBuiltInName && namedRange._tabSheet >= 0)
                 {
-                    int i = IndexOf(namedRange.Name);
-                    if (i != -1)
+                    for (int i = 0; i < _list.Count; i++)
                     {
                         XLNamedRange item = _list[i];
+                        if (!item.Name.ToUpper().Equals(namedRange.Name.ToUpper()))
+                            continue;
                         if (item._tabSheet >= 0 && namedRange._tabSheet >= 0 && item._tabSheet == namedRange._tabSheet)
                         {
                             return true;
