@@ -307,15 +307,16 @@ namespace C1.Xaml.Excel
         #region Internal Clone
 
         /// <summary>
-        /// Ranges are cloned, but the active index and the selection flag are not carried over.
+        /// Ranges are cloned, with the active index and the selection flag.
         /// </summary>
         internal XLCellRangeCollection Clone(XLSheet sheet)
         {
-            XLCellRangeCollection res = new XLCellRangeCollection(sheet);
+            XLCellRangeCollection res = new XLCellRangeCollection(sheet, _useForSelect);
             foreach (XLCellRange cr in this)
             {
                 res._list.Add(cr.Clone());
             }
+            res._activeIndex = _activeIndex;
             return res;
         }
         #endregion

@@ -124,6 +124,7 @@ namespace C1.Xaml.Excel
 
             // attach collections to sheet and clone cell ranges
             sheet._merged = MergedCells.Clone(sheet);
+            sheet._selected = SelectedCells.Clone(sheet);
             // This sheet must belong to a book. Merged ranges that name this sheet's index are
             // reset to index 0 in the copy.
             int iSheet = _book.Sheets.IndexOf(this);
