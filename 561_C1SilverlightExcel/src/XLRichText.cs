@@ -445,7 +445,10 @@ namespace C1.Silverlight.Excel
                     blocks.Add(start, i + moved - start);
                 }
                 moved += sb.Length;
-                start = i + moved;
+                if (sb.Length > 0)
+                {
+                    start = i + moved;
+                }
             }
             // The last block runs from the end of the last insertion to the end of the string.
             blocks.Add(start, _rtf.Length - start);
@@ -592,15 +595,15 @@ namespace C1.Silverlight.Excel
         private bool ReadEscape(StringBuilder sb)
         {
             // This is called after the backslash has been consumed; c is the first character of
-            // the control word and is already read when the ReadTest calls run.
+            // the control word.
             char c = ReadChar();
             if (c == '\\')
             {
                 sb.Append(c);
                 return true;
             }
-            // Because c was already consumed, these tests look at the characters after it; a
-            // symbol that does not match rewinds one step at the end so the caller can handle it.
+            // The control words are tested from their first letter, so c is put back for them.
+            _position--;
             if (ReadTest("tab"))
             {
                 sb.Append('\t');
@@ -631,6 +634,7 @@ namespace C1.Silverlight.Excel
                 sb.Append('\u0092');
                 return true;
             }
+            _position++;
             if (c == '\'')
             {
                 int value;
