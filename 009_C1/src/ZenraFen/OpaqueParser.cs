@@ -358,6 +358,7 @@ namespace C1.ZenraFen
 
                 if (recType >= 0xF018 && recType <= 0xF117)
                 {
+                    long blipPos = br.Position;
                     bool cmpr = false;
                     //OfficeArt File Pictures
                     /* OfficeArtMetafile
@@ -477,6 +478,10 @@ namespace C1.ZenraFen
                             }
                         }
                     }
+                    // The body read here is not skipped again below.
+                    long blipRead = br.Position - blipPos;
+                    size -= (int)blipRead;
+                    length -= (int)blipRead;
                 }
                 else if (recType == 0xF007 && size >= 36 && length >= 36)// BStoreContainer
                 {
