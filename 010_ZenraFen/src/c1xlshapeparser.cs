@@ -434,6 +434,7 @@ internal class ShapeLoader
             if (ident >= BlipFirst
                 && ident <= BlipLast)
             {
+                long blipPos = rec.Position;
                 bool isCompressed = false;
                 rec.ReadBytes(16);
 
@@ -573,6 +574,10 @@ internal class ShapeLoader
                             ((XLPictureShape)_xlshape).LoadedImage = image;
                     }
                 }
+                // The body read here is not skipped again below.
+                long blipRead = rec.Position - blipPos;
+                length -= (int)blipRead;
+                datasize -= (int)blipRead;
             }
             else if (ident == BlipStoreEntry
                 && 36 <= length
