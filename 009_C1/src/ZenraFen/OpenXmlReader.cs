@@ -3536,7 +3536,9 @@ namespace C1.ZenraFen
 												formula.SharedArea = area;
 												formula.Sheet = sheet;
 												formula.SetSharedText(text, type);
-												sheet._sharedFormulas.Add(formula);
+												// Only shared formulas are numbered by si; an array formula is not listed.
+												if (sharedIndex >= 0 || type == FormulaType.Shared)
+													sheet._sharedFormulas.Add(formula);
 												isShared = true;
 											}
 											catch (Exception)
