@@ -531,7 +531,9 @@ namespace C1.Xaml.Excel
 											formula.SharedArea = reference;
 											formula.Sheet = sheet;
 											formula.SetSharedText(formulaText, formulaType);
-											sheet._sharedFormulas.Add(formula);
+											// Only shared formulas are numbered by si; an array formula is not listed.
+											if (sharedIndex >= 0 || formulaType == FormulaType.Shared)
+												sheet._sharedFormulas.Add(formula);
 											addFormula = true;
 										}
 										catch (Exception) { formula = null; }
