@@ -2687,7 +2687,9 @@ namespace C1.Silverlight.Excel
                                             tempFormula.SharedArea = sharedArea;
                                             tempFormula.Sheet = sheet;
                                             tempFormula.SetSharedText(temp, sharedType);
-                                            sheet._sharedFormulas.Add(tempFormula);
+                                            // Only shared formulas are numbered by si; an array formula is not listed.
+                                            if (si >= 0 || sharedType == FormulaType.Shared)
+                                                sheet._sharedFormulas.Add(tempFormula);
                                             dirty = true;
                                         }
                                         catch (Exception)
