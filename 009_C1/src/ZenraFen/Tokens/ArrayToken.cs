@@ -130,7 +130,9 @@ namespace C1.ZenraFen.Tokens
                         rtn.Append(',');
                     }
                     int index = i * Columns + j;
-                    rtn.Append(_store[index]);
+                    // An error code is written as its error text, as an error constant is.
+                    object value = _store[index];
+                    rtn.Append(value is byte ? XLCell.GetErrorValue((byte)value).Message : value);
                 }
             }
 
@@ -145,7 +147,8 @@ namespace C1.ZenraFen.Tokens
 
         /// <summary>
         /// The order of the checks matters. Boolean words come first, then anything the number
-        /// pattern matches that parses as a number, then the error names, each mapped to its error byte. Other non-empty
+        /// pattern matches that parses as a number, then the error names and the error texts (such
+        /// as #DIV/0!), each mapped to its error byte. Other non-empty
         /// text is kept as a string, and empty or null input stores null. Null text throws at
         /// ToLower.
         /// </summary>
@@ -191,6 +194,11 @@ namespace C1.ZenraFen.Tokens
             else if (text.Equals("N/A"))
             {
                 this._store.Add((byte)0x2A);
+            }
+            else if (text.StartsWith("#"))
+            {
+                // An error written as ToString writes it, such as #DIV/0!.
+                this._store.Add(XLCell.GetErrorCode(new Exception(text)));
             }
             else if (!string.IsNullOrEmpty(text))
             {
