@@ -1065,7 +1065,7 @@ namespace C1.ZenraFen.Tokens
                 }
                 if ((this._options & TokenAttributes.Sum) != 0)
                 {
-                    return 9;
+                    return 1;
                 }
                 if ((this._options & TokenAttributes.Baxcel) != 0)
                 {
