@@ -927,6 +927,8 @@ namespace C1.ZenraFen
                 sb.Append(c);
                 return true;
             }
+            // The control words are tested from their first letter, so c is put back for them.
+            _pos--;
             if (IsToken("tab"))
             {
                 sb.Append('\t');
@@ -957,6 +959,7 @@ namespace C1.ZenraFen
                 sb.Append('\x0092');
                 return true;
             }
+            _pos++;
             if (c == '\'')
             {
                 int i;
@@ -1141,7 +1144,10 @@ namespace C1.ZenraFen
                 }
 
                 offset += sb.Length;
-                lastRunPoint = start + offset;
+                if (sb.Length > 0)
+                {
+                    lastRunPoint = start + offset;
+                }
             }
             encodedStarts.Add(lastRunPoint, _rtf.Length - lastRunPoint);
 
