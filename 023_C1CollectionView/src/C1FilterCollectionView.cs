@@ -457,8 +457,8 @@ namespace C1.CollectionView
                 try
                 {
                     // Embeds the delegate's target and method directly, so the predicate runs on
-                    // the object-typed parameter.
-                    pred = Expression.Call(Expression.Constant(predicateExpression.Predicate.Target), predicateExpression.Predicate.GetMethodInfo(), param);
+                    // the object-typed parameter. A static method has no target and gets no instance.
+                    pred = Expression.Call(predicateExpression.Predicate.Target == null ? null : Expression.Constant(predicateExpression.Predicate.Target), predicateExpression.Predicate.GetMethodInfo(), param);
                 }
                 catch (InvalidOperationException)
                 {
@@ -518,7 +518,7 @@ namespace C1.CollectionView
                 // is null. A failure inside the compiled filter makes the item fail the filter.
                 MethodInfo convertMethod = typeof(Convert).GetMethod("ChangeType", new Type[] { typeof(object), typeof(Type), typeof(IFormatProvider) });
                 propertyAccess = Expression.Call(convertMethod,
-                        propertyAccess,
+                        Expression.Convert(propertyAccess, typeof(object)),
                         Expression.Constant(valueExpr.Type, typeof(Type)),
                         Expression.Constant(null, typeof(IFormatProvider)));
                 propertyAccess = Expression.Convert(propertyAccess, valueExpr.Type);
