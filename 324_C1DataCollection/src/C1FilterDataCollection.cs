@@ -623,7 +623,7 @@ namespace C1.DataCollection
                 propertyAccess =
                     Expression.Call(method,
                                     new Expression[]{
-                                    propertyAccess,
+                                    Expression.Convert(propertyAccess, typeof(object)),
                                     Expression.Constant(requestedValueExpr.Type, typeof(Type)),
                                     Expression.Constant(null, typeof(IFormatProvider))
                                     });
