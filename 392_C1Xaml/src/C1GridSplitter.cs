@@ -383,6 +383,11 @@ namespace C1.Xaml
       // capture.
       if (_resizeData != null) return false;
 
+      if (_parentGrid == null)
+      {
+        _parentGrid = this.Parent as Grid;
+      }
+
       this.InitializeData();
       if (_resizeData == null)
       {
@@ -784,6 +789,7 @@ namespace C1.Xaml
       // pointer press of its own.
       _previewGridSplitter._parentGrid = _previewGrid;
       _previewGridSplitter._lastPosition = e.GetCurrentPoint(_previewGrid).Position;
+      _previewGrid.UpdateLayout();
       _previewGridSplitter.StartDirectDragging(e);
 
       _previewGridSplitter.DraggingCompleted += new EventHandler(PreviewGridSplitter_DraggingCompleted);
@@ -962,6 +968,10 @@ namespace C1.Xaml
       if (_previewGridSplitter != null && _parentGrid != null)
       {
         _previewGridSplitter.DraggingCompleted -= new EventHandler(PreviewGridSplitter_DraggingCompleted);
+        if (_previewPopup != null)
+        {
+          _previewPopup.IsOpen = false;
+        }
         _parentGrid.Children.Remove(_previewPopupHostGrid);
       }
     }
