@@ -161,9 +161,9 @@ namespace C1.Xaml
             if ((this.Orientation == Orientation.Horizontal && nextLocation.X <= finalSize.Width - safeOverlap) ||
                 (this.Orientation == Orientation.Vertical && nextLocation.Y <= finalSize.Height - safeOverlap))
             {
-                // Ranks walked here lie below StartRank, not below StartRank plus
-                // PinnedItemsCount, so with pinned tabs this walk can revisit pinned ranks.
-                for (int rankIndex = this.StartRank - 1; rankIndex >= 0; rankIndex--)
+                // Ranks walked here are the ordinary ranks below StartRank plus PinnedItemsCount,
+                // so the pinned ranks are not revisited.
+                for (int rankIndex = this.StartRank + this.TabControl.PinnedItemsCount - 1; rankIndex >= this.TabControl.PinnedItemsCount; rankIndex--)
                 {
                     int index = this.TabControl.Ranking.IndexFromRank(rankIndex);
                     if (index != -1)
@@ -315,9 +315,12 @@ namespace C1.Xaml
                                 this._startRank--;
                                 if (this._startRank != -1)
                                 {
-                                    var tempIndex = this.TabControl.Ranking.IndexFromRank(this._startRank);
-                                    var item = this.Children[tempIndex] as C1TabItem;
-                                    item.RootIsVisible = true;
+                                    var tempIndex = this.TabControl.Ranking.IndexFromRank(this._startRank + this.TabControl.PinnedItemsCount);
+                                    if (tempIndex != -1)
+                                    {
+                                        var item = this.Children[tempIndex] as C1TabItem;
+                                        item.RootIsVisible = true;
+                                    }
                                 }
                                 repeat = true;
                             }
