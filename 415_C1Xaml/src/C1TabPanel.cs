@@ -308,6 +308,7 @@ namespace C1.Xaml
                         continue;
                     }
 
+                    pinnedItem.RootIsVisible = true;
                     pinnedItem.Measure(finalSize);
 
                     if (pinnedItem.Visibility == Visibility.Visible)
@@ -823,7 +824,7 @@ namespace C1.Xaml
                 childIndex = 0;
             }
 
-            int rankChild = this.TabControl.Ranking.RankFromIndex(childIndex);
+            int rankChild = Math.Max(0, this.TabControl.Ranking.RankFromIndex(childIndex));
 
             int currentZIndex;
             int tabIndex;
