@@ -371,7 +371,7 @@ namespace C1.Xaml
 		#endregion public static readonly DependencyProperty NavigationButtonStyleProperty
 
 		#region public static readonly DependencyProperty OffsetProperty
-		public static readonly DependencyProperty OffsetProperty = DependencyProperty.Register("Offset", typeof(Point), typeof(C1RadialMenu), new PropertyMetadata(null, new PropertyChangedCallback(OnOffsetPropertyChanged)));
+		public static readonly DependencyProperty OffsetProperty = DependencyProperty.Register("Offset", typeof(Point), typeof(C1RadialMenu), new PropertyMetadata(new Point(), new PropertyChangedCallback(OnOffsetPropertyChanged)));
 
 		public Point Offset
 		{
