@@ -188,7 +188,7 @@ namespace C1.C1Zip
 			using (MemoryStream ms = new MemoryStream(extra))
 			using (BinaryReader r = new BinaryReader(ms))
 			{
-				while (r.PeekChar() > -1)				// many headers may be present
+				while (ms.Length - ms.Position >= 4)	// many headers may be present
 				{
 					ushort headerId = r.ReadUInt16();	// ReadUInt16()
 					ushort dataSize = r.ReadUInt16();
