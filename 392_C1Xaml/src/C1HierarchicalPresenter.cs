@@ -228,11 +228,12 @@ namespace C1.Xaml
         /// <param name="startPresenter">Presenter to start iterations from.</param>
         internal void ForEach(Action<C1HierarchicalPresenter, object> action, object tag, C1HierarchicalPresenter startPresenter)
         {
-            // Depth-first, pre-order: the action runs on a node before its children. A null
-            // container from an unrealized item would fail on the recursive call.
+            // Depth-first, pre-order: the action runs on a node before its children. Items with
+            // no container (not yet realized) are skipped.
             foreach (var item in startPresenter.Items)
             {
                 var container = startPresenter.GetContainer(item);
+                if (container == null) continue;
 
                 action(container, tag);
                 ForEach(action, tag, container);
@@ -253,6 +254,7 @@ namespace C1.Xaml
             foreach (var item in startPresenter.Items)
             {
                 var container = startPresenter.GetContainer(item);
+                if (container == null) continue;
 
                 // Pre-order search; a match stops both this loop and every caller's loop, so the
                 // first match in document order is returned. Null when nothing matches.
@@ -606,6 +608,7 @@ namespace C1.Xaml
                 // Uses startPresenter's generator, like ForEach and First, so containers resolve
                 // at every level.
                 var container = startPresenter.GetContainer(item);
+                if (container == null) continue;
 
                 if (criteria(container, tag))
                     matchingItems.Add(container);
@@ -631,6 +634,7 @@ namespace C1.Xaml
                 foreach (var item in current.Items)
                 {
                     var container = current.GetContainer(item);
+                    if (container == null) continue;
 
                     // Stops at the first branch that reaches the target; nodes in branches
                     // searched before it are still relinked along the way.
