@@ -644,14 +644,14 @@ namespace C1.WPF
         }
 
         /// <summary>
-        /// Depth-first pre-order walk; a null container (not generated) makes the recursive call
-        /// throw.
+        /// Depth-first pre-order walk; items with no container (not generated) are skipped.
         /// </summary>
         internal void ForEach(Action<C1HierarchicalPresenter, object> action, object tag, C1HierarchicalPresenter startPresenter)
         {
             foreach (object item in startPresenter.Items)
             {
                 C1HierarchicalPresenter container = startPresenter.GetContainer(item);
+                if (container == null) continue;
                 action(container, tag);
                 ForEach(action, tag, container);
             }
@@ -662,6 +662,7 @@ namespace C1.WPF
             foreach (object item in startPresenter.Items)
             {
                 C1HierarchicalPresenter container = startPresenter.GetContainer(item);
+                if (container == null) continue;
 
                 // Depth-first; a node's subtree is searched before its later siblings.
                 if (criteria(container, tag))
@@ -705,6 +706,7 @@ namespace C1.WPF
                 // Containers are resolved through startPresenter's generator, as in ForEach and
                 // First, so they resolve at every level.
                 C1HierarchicalPresenter mp = startPresenter.GetContainer(item);
+                if (mp == null) continue;
 
                 if (criteria(mp, tag))
                 {
@@ -735,6 +737,7 @@ namespace C1.WPF
                 foreach (object child in current.Items)
                 {
                     C1HierarchicalPresenter c = current.GetContainer(child);
+                    if (c == null) continue;
                     found = InitializeBranch(root, current, target, c);
                     if (found)
                         break;
