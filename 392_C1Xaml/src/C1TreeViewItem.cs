@@ -1381,7 +1381,7 @@ namespace C1.Xaml
         /// Identifies the C1TreeViewItem.IsSelected dependency property.
         /// </summary>
         public static readonly DependencyProperty IsSelectedProperty =
-            DependencyProperty.Register("IsSelected", typeof(bool), typeof(C1TreeViewItem), new PropertyMetadata(null, OnIsSelectedPropertyChanged));
+            DependencyProperty.Register("IsSelected", typeof(bool), typeof(C1TreeViewItem), new PropertyMetadata(false, OnIsSelectedPropertyChanged));
 
         private static void OnIsSelectedPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -1409,7 +1409,7 @@ namespace C1.Xaml
         /// </summary>
         public static readonly DependencyProperty IsExpandedProperty =
             DependencyProperty.Register("IsExpanded", typeof(bool), typeof(C1TreeViewItem),
-                                        new PropertyMetadata(null, OnIsExpandedPropertyChanged));
+                                        new PropertyMetadata(false, OnIsExpandedPropertyChanged));
 
         private static void OnIsExpandedPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
