@@ -949,7 +949,7 @@ namespace C1.Xaml
 		/// <summary>
 		/// Identifies the <see cref="IsMouseOver"/> dependency property.
 		/// </summary>
-		public static readonly DependencyProperty IsMouseOverProperty = DependencyProperty.Register("IsMouseOver", typeof(bool), typeof(C1RangeSlider), new PropertyMetadata(null, OnIsMouseOverPropertyChanged));
+		public static readonly DependencyProperty IsMouseOverProperty = DependencyProperty.Register("IsMouseOver", typeof(bool), typeof(C1RangeSlider), new PropertyMetadata(false, OnIsMouseOverPropertyChanged));
 
 		/// <summary>
 		/// Gets whether the mouse is placed over the control.
@@ -988,7 +988,7 @@ namespace C1.Xaml
 		/// <summary>
 		/// Identifies the <see cref="ForceMouseOver"/> dependency property.
 		/// </summary>
-		internal static readonly DependencyProperty ForceMouseOverProperty = DependencyProperty.Register("ForceMouseOver", typeof(bool), typeof(C1RangeSlider), new PropertyMetadata(null, OnForceMouseOverPropertyChanged));
+		internal static readonly DependencyProperty ForceMouseOverProperty = DependencyProperty.Register("ForceMouseOver", typeof(bool), typeof(C1RangeSlider), new PropertyMetadata(false, OnForceMouseOverPropertyChanged));
 
 		/// <summary>
 		/// Gets or sets whether the control keeps its mouse over visual state.
@@ -1009,7 +1009,7 @@ namespace C1.Xaml
 		/// Identifies the <see cref="IsFocused"/> dependency property.
 		/// </summary>
 		public static readonly DependencyProperty IsFocusedProperty = 
-            DependencyProperty.Register("IsFocused", typeof(bool), typeof(C1RangeSlider), new PropertyMetadata(null, OnIsFocusedPropertyChanged));
+            DependencyProperty.Register("IsFocused", typeof(bool), typeof(C1RangeSlider), new PropertyMetadata(false, OnIsFocusedPropertyChanged));
 		/// <summary>
 		/// Gets whether the control has focus.
 		/// This dependency property indicates whether the control has focus.
