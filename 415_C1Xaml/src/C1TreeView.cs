@@ -779,7 +779,7 @@ namespace C1.Xaml
             if (item.Header is string)
                 return item.Header.ToString();
             else
-                return ConvertToString(item.Header as C1HierarchicalPresenter);
+                return ConvertToString(item);
         }
 
         /// <summary>
@@ -1817,8 +1817,8 @@ namespace C1.Xaml
 
         /// <summary>
         /// Follows the index path one level at a time through ContainerFromIndex. The match is
-        /// selected only when its parent is expanded. A top-level hit, or one under a collapsed
-        /// parent, still reports success without selecting anything.
+        /// selected when it is a top-level item or its parent is expanded. One under a collapsed
+        /// parent still reports success without selecting anything.
         /// </summary>
         private bool FindItem(List<int> indexes)
         {
@@ -1832,7 +1832,7 @@ namespace C1.Xaml
             if (cItem != null)
             {
                 C1TreeViewItem parentItem = cItem.ParentItem;
-                if (parentItem != null && parentItem.IsExpanded)
+                if (parentItem == null || parentItem.IsExpanded)
                 {
                     cItem.IsSelected = true;
                     return true;
