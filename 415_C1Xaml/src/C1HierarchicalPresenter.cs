@@ -352,9 +352,9 @@ namespace C1.Xaml
                     SetElementTemplate(template, this);
                     ItemTemplateSelector = itemTemplateSelector;
                 }
-                else if (!string.IsNullOrEmpty(DisplayMemberPath))
+                else if (parent != null && !string.IsNullOrEmpty(parent.DisplayMemberPath))
                 {
-                    Binding binding = new Binding { Path = new PropertyPath(DisplayMemberPath) };
+                    Binding binding = new Binding { Path = new PropertyPath(parent.DisplayMemberPath) };
                     SetBinding(HeaderProperty, binding);
                     useDefaultBinding = false;
                 }
