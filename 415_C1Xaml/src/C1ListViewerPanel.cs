@@ -476,7 +476,12 @@ namespace C1.Xaml
 
         protected override Size ArrangeOverride(Size finalSize)
         {
-            var viewportDimensions = GetViewport();
+            if (Owner == null)
+            {
+                return finalSize;
+            }
+
+            var viewportDimensions = ScrollViewer != null ? GetViewport() : Rect.Empty;
             double scrollingOffset; // scrolling offset direction 
             double nonScrollingOffset; // nonscrolling offset direction
             double scrollBarLength;  // scroll bar length
