@@ -833,9 +833,9 @@ namespace C1.Win.C1DynamicHelp
 
 			// The provider is asked for its topics before the URL map is read; the returned value
 			// is not used.
-			_helpSource.Provider?.GetTopics();
 			if (Provider != null)
 			{
+				Provider.GetTopics();
 				Dictionary<string, HelpTopic> map = Provider.GetUrlMap();
 				// Only an exact key in the URL map shows anything; unknown URLs are ignored
 				// silently.

@@ -967,9 +967,9 @@ namespace C1.Win.C1DynamicHelp
 
             // The topic list is loaded before the URL map is read, so the map is filled. A URL not
             // present in the map is silently ignored.
-            this.Source.GetProvider()?.GetTopics();
             if (this.Provider != null)
             {
+                this.Provider.GetTopics();
                 Dictionary<String, HelpTopic> urlMap = this.Provider.GetUrlMap();
                 if (urlMap != null && urlMap.ContainsKey(topicUrl))
                 {
