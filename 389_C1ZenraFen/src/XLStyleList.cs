@@ -55,7 +55,11 @@ namespace C1.ZenraFen
         {
             string uCode = item.UniqueCode;
             base.InsertItem(index, item);
-            this.ShiftIndices(index, 1);
+            // An append (Add) moves no cached index.
+            if (index < this.Count - 1)
+            {
+                this.ShiftIndices(index, 1);
+            }
             // Only the first index of a duplicate code is kept, so GetIndex returns the earliest
             // style with that code.
             if (!this._cache.ContainsKey(uCode))

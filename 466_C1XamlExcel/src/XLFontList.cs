@@ -33,7 +33,8 @@ namespace C1.Xaml.Excel
 			// with that code.
 			string code = item.UniqueCode;
 			base.InsertItem(index, item);
-			ShiftIndices(index, 1);
+			if (index < Count - 1)
+				ShiftIndices(index, 1);
 			if (!_cache.ContainsKey(code))
 				_cache.Add(code, index);
 		}

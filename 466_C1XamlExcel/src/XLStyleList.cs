@@ -30,7 +30,8 @@ namespace C1.Xaml.Excel
         {
             string code = item.UniqueCode;
             base.InsertItem(index, item);
-            ShiftIndices(index, 1);
+            if (index < Count - 1)
+                ShiftIndices(index, 1);
             // When codes repeat, the first entry added keeps the cache slot.
             if (!_cache.ContainsKey(code))
                 _cache.Add(code, index);
