@@ -517,7 +517,6 @@ namespace C1.Xaml
                 return finalSize;
             }
 
-            var viewport = ScrollViewer != null ? GetViewport() : Rect.Empty;
             double visibleHeight, visibleTop, visibleLeft;
             if (Orientation == Orientation.Vertical)
             {

@@ -481,7 +481,6 @@ namespace C1.Xaml
                 return finalSize;
             }
 
-            var viewportDimensions = ScrollViewer != null ? GetViewport() : Rect.Empty;
             double scrollingOffset; // scrolling offset direction 
             double nonScrollingOffset; // nonscrolling offset direction
             double scrollBarLength;  // scroll bar length
