@@ -73,10 +73,7 @@ internal class ZipDecryptionStream : Stream
 	public override int Read(byte[] buffer, int offset, int count)
 	{
 		count = baseStream.Read(buffer, offset, count);
-		for (int i = 0; i < count; i++)
-		{
-			buffer[offset + i] = DecryptByte(buffer[offset + i]);
-		}
+		DecryptBuffer(buffer, offset, count);
 		return count;
 	}
 
@@ -93,11 +90,11 @@ internal class ZipDecryptionStream : Stream
 		return CheckHeader();
 	}
 
-	internal void DecryptBuffer(byte[] buffer, int count)
+	internal void DecryptBuffer(byte[] buffer, int offset, int count)
 	{
 		for (int i = 0; i < count; i++)
 		{
-			buffer[i] = DecryptByte(buffer[i]);
+			buffer[offset + i] = DecryptByte(buffer[offset + i]);
 		}
 	}
 

@@ -329,7 +329,7 @@ namespace C1.Zip
 				if (StreamHelper.m_a(stream, data, 0, data.Length) != data.Length)
 					throw new ZipFileException(Localizer.GetString("Zip file is corrupted (entry data is truncated)."), entry.FileName);
 				if (decryptor != null)
-					decryptor.DecryptBuffer(data, data.Length);
+					decryptor.DecryptBuffer(data, 0, data.Length);
 			}
 			finally
 			{
