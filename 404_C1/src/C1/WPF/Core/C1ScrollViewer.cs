@@ -35,8 +35,6 @@ namespace C1.WPF.Core
 
         #region ** fields
 
-        private bool _isTemplateApplied = false;
-
         private ContentPresenter _contentPresenter;
         private ContentPresenter _topLeftPresenter;
         private ContentPresenter _topPresenter;
@@ -85,16 +83,6 @@ namespace C1.WPF.Core
         public C1ScrollViewer()
         {
             InitializeUI();
-        }
-
-        /// <summary>
-        /// Applies the template.
-        /// </summary>
-        public override void OnApplyTemplate()
-        {
-            // The constructor builds the children once; applying the template again keeps them.
-            base.OnApplyTemplate();
-            _isTemplateApplied = true;
         }
 
         private void InitializeUI()
@@ -221,9 +209,6 @@ namespace C1.WPF.Core
             IsManipulationEnabled = true;
         }
 
-        private void FinalizeUI()
-        {
-        }
         #endregion
 
         #region ** dependency properties
