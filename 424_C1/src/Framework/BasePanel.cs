@@ -202,6 +202,7 @@ namespace C1.Framework
                     // The free space never goes negative, so overflowing children are not moved
                     // left.
                     int d = System.Math.Max(0, (r.Width - cb.Width));
+                    int k = 0;
                     switch (align)
                     {
                         case Alignment.Far:
@@ -211,14 +212,14 @@ namespace C1.Framework
                             Children.Offset(d / 2, 0, first, count);
                             break;
                         case Alignment.Spread:
-                            // Spread leaves the first child in place and shifts the i-th by
-                            // d*i/(vis-1); for example d=30 and vis=4 gives 10, 20 and 30.
+                            // Spread leaves the first child in place and shifts the k-th visible
+                            // one by d*k/(vis-1); for example d=30 and vis=4 gives 10, 20 and 30.
                             for (int i = 1; i < count; ++i) 
                             {
                                 var child = Children[first + i];
                                 if (child.Visible)
                                 {
-                                    child.Offset(d * i / (vis - 1), 0);
+                                    child.Offset(d * ++k / (vis - 1), 0);
                                 }
                             }
                             break;
@@ -261,6 +262,7 @@ namespace C1.Framework
                     var c1 = Children[first + count - 1];
                     var cb = System.Drawing.Rectangle.Union(c0.Bounds, c1.Bounds);
                     int d = System.Math.Max(0, (r.Height - cb.Height));
+                    int k = 0;
                     switch (align)
                     {
                         case Alignment.Far:
@@ -275,7 +277,7 @@ namespace C1.Framework
                                 var child = Children[first + i];
                                 if (child.Visible)
                                 {
-                                    child.Offset(0, d * i / (vis - 1));
+                                    child.Offset(0, d * ++k / (vis - 1));
                                 }
                             }
                             break;
