@@ -138,10 +138,10 @@ namespace C1.Framework
 				}
 				if (Columns.Count > 0)
 				{
-					// The width comes from the last row's right edge, which
-					// UpdateRowColumnPositions set to the right edge of the last column.
-					Rectangle rb = Rows.Last.Bounds;
-					bounds.Width = rb.Right - bounds.X + CellSpacing;
+					// The width comes from the right edge of the last column, as placed
+					// by UpdateRowColumnPositions.
+					Rectangle rb = Columns.Last.Bounds;
+					bounds.Width = rb.Right + CellSpacing;
 				}
 				bounds = RenderStyle.Inflate(bounds);
 				SetSize(bounds.Size);
@@ -283,15 +283,15 @@ namespace C1.Framework
 
 		private void HideSpannedOver()
 		{
-			if (!_hasSpans)
-				return;
-
 			// Every cell is made visible first, so cells that an earlier span covered show again
 			// once that span is gone.
 			for (int rowIndex = 0; rowIndex < Rows.Count; rowIndex++)
 				foreach (Element child in Rows[rowIndex].Children)
 					if (child != null)
 						child.Visible = true;
+
+			if (!_hasSpans)
+				return;
 
 			for (int rowIndex = 0; rowIndex < Rows.Count; rowIndex++)
 			{
