@@ -269,10 +269,9 @@ namespace C1.Framework.Html
                     if (!inSglQuote && !inDblQuote)
                         return i;
                 }
-                else if (str[i] == '\'')
+                else if (str[i] == '\'' && !inDblQuote)
                 {
-                    // An apostrophe inside double quotes still toggles the single-quote state,
-                    // because the two flags are tracked independently.
+                    // An apostrophe inside double quotes does not toggle the single-quote state.
                     inSglQuote = !inSglQuote;
                 }
                 else if (str[i] == '"')
