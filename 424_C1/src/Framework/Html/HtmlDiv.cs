@@ -135,7 +135,8 @@ namespace C1.Framework.Html
 					// Compares the end tag after its '/' with this Tag, ignoring case ("/P"
 					// matches "p"). Only a matching end tag is consumed. A different end tag still
 					// ends this block but is left for an ancestor.
-					if (String.Compare(parser.Tag, 1, Tag, 0, Tag.Length, true) == 0)
+					if (parser.Tag.Length == Tag.Length + 1 &&
+						String.Compare(parser.Tag, 1, Tag, 0, Tag.Length, true) == 0)
 					{
 						parser.Read();
 					}
