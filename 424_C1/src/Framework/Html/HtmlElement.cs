@@ -297,7 +297,11 @@ namespace C1.Framework.Html
 					}
 					e.Style = _hotKeyStyle;
 				}
-				e.Style.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Show;
+				else
+				{
+					e.Style = e.Style.Clone();
+					e.Style.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Show;
+				}
 
 				// style children
 				if (e.HasChildren)
