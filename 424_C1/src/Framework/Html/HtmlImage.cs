@@ -135,12 +135,14 @@ namespace C1.Framework.Html
             HtmlImage _owner;
             string _src;
             string _url;
+            SynchronizationContext _context;
 
             public ThreadedLoader(HtmlImage owner, string src, string url)
             {
                 _owner = owner;
                 _src = src;
                 _url = url;
+                _context = SynchronizationContext.Current;
             }
             public void LoadImage()
             {
@@ -153,8 +155,12 @@ namespace C1.Framework.Html
             {
                 try
                 {
-                    // SetImage runs on this worker thread, not the thread that parsed the HTML.
-                    _owner.SetImage(HtmlLoader.GetImage(_url, _src, true));
+                    // SetImage is posted back to the thread that parsed the HTML when it has a context.
+                    Image img = HtmlLoader.GetImage(_url, _src, true);
+                    if (_context != null)
+                        _context.Post(delegate { _owner.SetImage(img); }, null);
+                    else
+                        _owner.SetImage(img);
                 }
                 catch (Exception)
                 {
