@@ -211,10 +211,9 @@ namespace C1.Framework
             // Invalid Base64 throws FormatException, and bytes that are not an image make
             // Image.FromStream throw.
             byte[] bits = Convert.FromBase64String(data);
-            using (System.IO.MemoryStream ms = new System.IO.MemoryStream(bits))
-            {
-                return Image.FromStream(ms);
-            }
+            // The stream stays open because the returned image reads from it for its lifetime.
+            System.IO.MemoryStream ms = new System.IO.MemoryStream(bits);
+            return Image.FromStream(ms);
         }
 
         // dictionary that remembers all resources per assembly
