@@ -1076,16 +1076,17 @@ namespace C1.Framework
 		public void Merge(Style source) { this.Copy(source, true); }
 		/// <summary>
 		/// Copies every public instance property that is readable, writable and not marked Hidden
-		/// for serialization, except Name. The brush properties are Hidden, so brushes are carried
-		/// only through the ForeColor, BorderColor and BackColor properties, which means solid
-		/// colors only. Each assignment goes through the public setter and raises StyleChanged.
+		/// for serialization, except Name and Locked. The brush properties are Hidden, so brushes
+		/// are carried only through the ForeColor, BorderColor and BackColor properties, which
+		/// means solid colors only. Each assignment goes through the public setter and raises
+		/// StyleChanged.
 		/// </summary>
 		void Copy(Style src, bool merge)
 		{
 			object[] nullArgs = new object[0];
 			foreach (PropertyInfo pi in typeof(Style).GetProperties(BindingFlags.Public | BindingFlags.Instance))
 			{
-				if (pi.Name == "Name") continue;
+				if (pi.Name == "Name" || pi.Name == "Locked") continue;
 				if (!IsSerializable(pi)) continue;
 
 				// get/check source value
@@ -1165,7 +1166,7 @@ namespace C1.Framework
 				}
 
 				// give up?
-				if (picData[offset] != 0x42 || picData[offset + 1] != 0x4D)
+				if (offset >= picData.Length - 1 || picData[offset] != 0x42 || picData[offset + 1] != 0x4D)
 					return null;
 			}
 
@@ -1502,7 +1503,10 @@ namespace C1.Framework
 				img = ImageFromByteArray(bytes);
 				if (img != null)
 				{
-					return img.Size;
+					using (img)
+					{
+						return img.Size;
+					}
 				}
 			}
 
@@ -1680,21 +1684,39 @@ namespace C1.Framework
 
 			// images
 			Image img = content as Image;
+			bool ownImage = false;
 			if (img == null)
 			{
 				byte[] bytes = content as byte[];
 				if (bytes != null)
 				{
 					img = ImageFromByteArray(bytes);
+					ownImage = true;
 				}
 			}
 			if (img != null)
 			{
 				if (!e.IsEnabled)
 				{
-					img = GetDisabledImage(img);
+					Image disabledImage = GetDisabledImage(img);
+					if (ownImage)
+					{
+						img.Dispose();
+					}
+					img = disabledImage;
+					ownImage = true;
 				}
-				RenderImage(g, img, r, this.ImageScaling, this.ImageAlignment);
+				try
+				{
+					RenderImage(g, img, r, this.ImageScaling, this.ImageAlignment);
+				}
+				finally
+				{
+					if (ownImage)
+					{
+						img.Dispose();
+					}
+				}
 				return;
 			}
 
