@@ -543,6 +543,23 @@ namespace NetFx.Tests
             Assert.True(rect.X > AnnotationHelper.GetRect(radios[0]).X);
         }
 
+        // the widget of a field under a named parent: its full name is the parent's and its own, joined by a period,
+        // and its own flags count when the parent has none
+        [Fact]
+        public void ChildFieldNameAndFlagsReadWithItsParent()
+        {
+            var parser = new PdfParser();
+            parser.Parse(new MemoryStream(HandPdf(
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Annots [5 0 R] >>",
+                "<< /FT /Tx /T (address) /Kids [5 0 R] >>",
+                "<< /Type /Annot /Subtype /Widget /Parent 4 0 R /T (street) /Ff 4096 /Rect [10 10 110 30] >>")));
+            var widget = ((PdfObject)parser.Pages[0].GetList("/Annots")[0]).Dictionary;
+            Assert.Equal("address.street", AnnotationHelper.GetFieldFullName(widget));
+            Assert.True(AnnotationHelper.ParseFfCore(AnnotationHelper.GetFf(widget), 13));    // Multiline
+        }
+
         [Fact]
         public void SimpleFontEncodingTakesItsBaseEncodingAndDifferences()
         {

@@ -44,7 +44,8 @@ namespace C1.TorveRex.Reader
 		{
 			uint flags = 0;
 			var parent = GetParent(annot);
-			// When a parent exists, only its /Ff is read; a missing value means no flags.
+			// The field's own /Ff is read first; when absent, its parent's is used; a missing
+			// value means no flags.
 			if (parent == null)
 			{
 				if (annot.ContainsKey("/Ff"))
@@ -54,7 +55,11 @@ namespace C1.TorveRex.Reader
 			}
 			else
 			{
-				if (parent.GetValue("/Ff") != null)
+				if (annot.ContainsKey("/Ff"))
+				{
+					flags = uint.Parse(annot["/Ff"].ToString());
+				}
+				else if (parent.GetValue("/Ff") != null)
 				{
 					flags = uint.Parse(parent.GetValue("/Ff").ToString());
 				}
@@ -109,9 +114,9 @@ namespace C1.TorveRex.Reader
 			if (parent != null)
 			{
 				var parentName = parent.GetValue("/T") == null ? "" : PdfEncoding.GetString(parent.GetValue("/T") as Byte[]);
-				// The parent's /T is prepended with no separator and from one level only: parent
-				// "a", child "b" gives "ab".
-				name = parentName + name;
+				// The parent's /T is prepended with a period separator and from one level only: parent
+				// "a", child "b" gives "a.b".
+				name = parentName == "" ? name : (name == "" ? parentName : parentName + "." + name);
 			}
 			return name;
 		}
