@@ -650,7 +650,7 @@ namespace C1.TorveRex.Reader
             {
                 for (int i = 0; i < unicode.Length; i++)
                 {
-                    retList.Add(new CharObjectT(bytes[i], new ushort[1] { unicode[i] }, false));
+                    retList.Add(new CharObjectT(bytes[Math.Min(i, bytes.Length - 1)], new ushort[1] { unicode[i] }, false));
                 }
                 return retList;
             }
