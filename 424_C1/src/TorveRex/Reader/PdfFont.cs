@@ -358,9 +358,10 @@ namespace C1.TorveRex.Reader
 		#region Close
 		public void Close()
 		{
-			// After Close, Encoding is null, and both a second Close and the GetCharObject paths
-			// that read Encoding will throw.
-			this.Encoding.Clear();
+			// After Close, Encoding is null, and the GetCharObject paths that read Encoding will
+			// throw.
+			if (this.Encoding != null)
+				this.Encoding.Clear();
 			this.Encoding = null;
 		}
 
@@ -408,7 +409,7 @@ namespace C1.TorveRex.Reader
 			// Nonsymbolic fonts, and MacRoman or WinAnsi encodings without Differences, map codes
 			// through glyph names and the Unicode (3,1) cmap. Otherwise a symbolic font or a
 			// missing encoding uses the raw code with the (3,0) or (1,0) cmap.
-			if ((this.FontDescriptor != null && this.IsNonsymbolic) ||
+			if ((this.FontDescriptor != null && this.IsNonsymbolic && this.Encoding != null) ||
 				 (this.Encoding != null
 				  && (this.Encoding.nameFontEncoding == "/MacRomanEncoding" || this.Encoding.nameFontEncoding == "/WinAnsiEncoding")
 				  && this.Encoding.Differences == null)) //4.3, 4.5, 4.6 
