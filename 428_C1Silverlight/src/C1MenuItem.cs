@@ -741,7 +741,7 @@ namespace C1.Silverlight
                     && contentControl.GetBindingExpression(FrameworkElement.MaxHeightProperty) == null
                     && contentControl.MaxHeight > this.SubMenuMaxHeight)
 				{
-					contentControl.Height = this.SubMenuMaxHeight;
+					contentControl.MaxHeight = this.SubMenuMaxHeight;
 				}
 			}
 		}
