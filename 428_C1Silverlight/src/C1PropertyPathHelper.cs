@@ -35,7 +35,7 @@ namespace C1.Silverlight
             ParameterExpression parameter = Expression.Parameter(typeof(object), "i");
             Expression nullCheck = Expression.Constant(true, typeof(bool));
             Expression body = MakePropertyAccess(type, Expression.Convert(parameter, type), path, ref nullCheck);
-            return Expression.Lambda<Func<object, X>>(body, parameter).Compile();
+            return Expression.Lambda<Func<object, X>>(Expression.Convert(body, typeof(X)), parameter).Compile();
         }
 
         internal static Expression MakePropertyAccess(Type type, Expression param, string propertyPath, ref Expression nullCheck)
@@ -48,10 +48,10 @@ namespace C1.Silverlight
                 // otherwise falls back to Item[string].
                 if (IsIndexedProperty(parts[i]))
                 {
-                    Expression indexed = MakeIndexPropertyAccess(type, current, parts[i], typeof(int), ref nullCheck);
+                    Expression indexed = MakeIndexPropertyAccess(current.Type, current, parts[i], typeof(int), ref nullCheck);
                     if (indexed == null)
                     {
-                        indexed = MakeIndexPropertyAccess(type, current, parts[i], typeof(string), ref nullCheck);
+                        indexed = MakeIndexPropertyAccess(current.Type, current, parts[i], typeof(string), ref nullCheck);
                     }
                     current = indexed;
                 }

@@ -152,6 +152,27 @@ public class C1XamlTests
         Assert.Throws<System.InvalidOperationException>(() => new C1CollectionView(new Person[0]).AddNew());
     }
 
+    public class Club
+    {
+        public Team Team { get; set; }
+    }
+
+    public class Team
+    {
+        public List<Person> Members { get; set; }
+    }
+
+    // A value accessor (a PropertyGroupDescription, a sort) reads its path through a compiled selector: a value-typed
+    // property comes back boxed, and an index after the first dot is looked up on that link's own type.
+    [Fact]
+    public void PropertyPathSelectorsReadValueTypesAndNestedIndexes()
+    {
+        var people = People();
+        Assert.Equal(31, C1.Silverlight.C1PropertyPathHelper.CreateSelector<object>(typeof(Person), "Age")(people[0]));
+        var club = new Club { Team = new Team { Members = people } };
+        Assert.Equal("Bob", C1.Silverlight.C1PropertyPathHelper.CreateSelector<object>(typeof(Club), "Team.Members[1].Name")(club));
+    }
+
     class ConverterHost { }
     class OtherConverterHost { }
 
