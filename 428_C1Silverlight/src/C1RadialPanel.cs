@@ -308,6 +308,12 @@ namespace C1.Silverlight
                         // Fill empty to the front.
                         FillEmptyPlaces(elements, postIndex);
 
+                        // A child without display index already in this slot moves to the end.
+                        var displaced = elements[postIndex] as FrameworkElement;
+                        var displacedItem = displaced == null ? null : displaced as C1RadialMenuItem ?? displaced.DataContext as C1RadialMenuItem;
+                        if (displaced != null && items.Contains(displaced) && (displacedItem == null || displacedItem.DisplayIndex < 0))
+                            elements.Add(displaced);
+
                         // add element into the list.
                         elements[postIndex] = element;
                         continue;
@@ -461,7 +467,7 @@ namespace C1.Silverlight
                     // direction of its angle.
                     double x = (normalizedRadius * 0.5) * Math.Cos(rad);
                     double y = (normalizedRadius * 0.5) * Math.Sin(rad);
-                    item.Arrange(new Rect(x + availableWidth * 0.5 - item.DesiredSize.Width * 0.5, y + availableHeight * 0.5 - cx, item.DesiredSize.Width, item.DesiredSize.Height));
+                    item.Arrange(new Rect(x + availableWidth * 0.5 - item.DesiredSize.Width * 0.5, y + availableHeight * 0.5 - item.DesiredSize.Height * 0.5, item.DesiredSize.Width, item.DesiredSize.Height));
                 }
 
             } //foreach
