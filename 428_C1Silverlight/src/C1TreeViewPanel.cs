@@ -97,8 +97,9 @@ namespace C1.Silverlight
         }
 
         /// <summary>
-        /// Filled once, with one default height per item present at that time; Refresh does not
-        /// reset it. MeasureOverride only checks that it is non-null and non-empty.
+        /// Filled once items exist, with one default height per item present at that time;
+        /// Refresh does not reset it. MeasureOverride only checks that it is non-null and
+        /// non-empty.
         /// </summary>
         private double[] _originalTable;
 
@@ -158,7 +159,7 @@ namespace C1.Silverlight
 
         private void InitialDefaultValue()
         {
-            if (_originalTable == null)
+            if (_originalTable == null || _originalTable.Length == 0)
             {
                 // If no default size can be found, the table stays null and virtualized measuring
                 // returns an empty size.
@@ -571,9 +572,13 @@ namespace C1.Silverlight
                         tempPanel = (item.ParentPresenter as C1TreeViewItem).Panel;
                     }
 
-                    // Requires the owner's Header to be the entry in the parent's Items, since
-                    // that is what IndexOf matches.
+                    // The parent's Items may hold data items or the containers themselves, so the
+                    // header is looked up first and the container is the fallback.
                     int index = item.ParentPresenter.Items.IndexOf(item.Header);
+                    if (index == -1)
+                    {
+                        index = item.ParentPresenter.Items.IndexOf(item);
+                    }
                     calculatedHeight = tempPanel.DefaultItemSize.Value.Height + calculatedHeight;
 
                     if (index > 0)
@@ -783,6 +788,8 @@ namespace C1.Silverlight
                     {
                         break;
                     }
+
+                    this._bringIntoViewLastIndex++;
                 }
             }
         }
