@@ -66,6 +66,10 @@ namespace C1.Silverlight
                     {
                         ci = new CultureInfo("en-us");
                     }
+                    catch (ArgumentException)
+                    {
+                        ci = new CultureInfo("en-us");
+                    }
                 }
             }
 
