@@ -127,9 +127,9 @@ namespace C1.Silverlight
                 FrameworkElement frameworkElement = Application.Current.RootVisual as FrameworkElement;
                 if (frameworkElement != null && frameworkElement.FlowDirection == FlowDirection.RightToLeft)
                 {
-                    // Only X is mirrored here, by the same rule as for points. Width and Height
-                    // are kept.
-                    intersectingRect = new Rect(frameworkElement.ActualWidth - intersectingRect.X, intersectingRect.Y, intersectingRect.Width, intersectingRect.Height);
+                    // Only the horizontal span is mirrored; the new left edge is the mirrored right
+                    // edge. Width and Height are kept.
+                    intersectingRect = new Rect(frameworkElement.ActualWidth - intersectingRect.X - intersectingRect.Width, intersectingRect.Y, intersectingRect.Width, intersectingRect.Height);
                 }
             }
 
