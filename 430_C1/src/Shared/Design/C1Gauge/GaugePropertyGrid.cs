@@ -190,8 +190,7 @@ namespace C1.Shared.Design.C1Gauge
           propDesc = parent.PropertyDescriptor;
           obj = parent.Value;
         }
-        // Without a site or change service the value is not reset at all; only the refresh below
-        // runs.
+        // Without a site or change service the value is reset with no change notifications.
         if (obj != null && this.Site != null)
         {
           IComponentChangeService service = (IComponentChangeService) this.Site.GetService(typeof (IComponentChangeService));
@@ -216,7 +215,11 @@ namespace C1.Shared.Design.C1Gauge
               service.OnComponentChanged(obj, pd, oldValue, pd.GetValue(obj));
             }
           }
+          else
+            pd.ResetValue(obj);
         }
+        else if (obj != null)
+          pd.ResetValue(obj);
         // Refreshes so the grid shows the reset value.
         this.Refresh();
       }
