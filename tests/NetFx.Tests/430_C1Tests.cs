@@ -270,6 +270,23 @@ namespace NetFx.Tests
             Assert.Equal(100, gauge.RoundValueToSnaps(300, 1), 6);
             Assert.Equal(1000, gauge.IncValueToSnaps(100, 1, 1), 6);
         }
+
+        public class Reading
+        {
+            public double Level { get; set; }
+        }
+
+        // a binding added through IBindableComponent, as the binding framework does, before the gauge's own
+        // DataBindings property was ever read
+        [Fact]
+        public void ABindingAddedThroughTheBindableInterfaceSetsTheValue()
+        {
+            var gauge = NewRadial(NewContainer());
+            var bindable = (IBindableComponent)gauge;
+            bindable.BindingContext = new System.Windows.Forms.BindingContext();
+            bindable.DataBindings.Add("Value", new Reading { Level = 30 }, "Level");
+            Assert.Equal(30, gauge.Value);
+        }
     }
 
     // the bullet graph (504_C1Win, built here): C1BulletGraph meets its licence check before it makes its gauge

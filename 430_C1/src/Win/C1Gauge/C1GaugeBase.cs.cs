@@ -1180,7 +1180,7 @@ namespace C1.Win.C1Gauge
         /// <returns>A <see cref="T:System.Windows.Forms.ControlBindingsCollection"></see> for the <see cref="T:System.Windows.Forms.ControlBindingsCollection"></see>.</returns>
         System.Windows.Forms.ControlBindingsCollection System.Windows.Forms.IBindableComponent.DataBindings
         {
-            get { return _dataBindings; }
+            get { return DataBindings; }
         }
 
         #endregion
@@ -2979,7 +2979,7 @@ namespace C1.Win.C1Gauge
             }
             set
             {
-                _innerEnabled = true;
+                _innerEnabled = value;
             }
         }
         internal CommonImage FindShape(string imageName)
