@@ -287,6 +287,31 @@ namespace NetFx.Tests
             bindable.DataBindings.Add("Value", new Reading { Level = 30 }, "Level");
             Assert.Equal(30, gauge.Value);
         }
+
+        // a metafile turned by the cap's image and turned back is the caller's again: replacing it leaves it whole
+        [Fact]
+        public void ACapImageTurnedAndTurnedBackLeavesTheCallersMetafileWholeWhenReplaced()
+        {
+            System.Drawing.Imaging.Metafile emf;
+            using (var probe = new Bitmap(1, 1))
+            using (var pg = Graphics.FromImage(probe))
+            {
+                IntPtr hdc = pg.GetHdc();
+                emf = new System.Drawing.Imaging.Metafile(hdc, new Rectangle(0, 0, 20, 10), MetafileFrameUnit.Pixel, EmfType.EmfPlusOnly);
+                pg.ReleaseHdc(hdc);
+            }
+            using (var g = Graphics.FromImage(emf))
+                g.FillRectangle(Brushes.Red, 0, 0, 20, 10);
+            var image = NewRadial(NewContainer()).Cap.CustomImage;
+            image.Image = emf;
+            image.RotateFlipType = C1GaugeRotateFlipType.Rotate90FlipNone;
+            Assert.NotSame(emf, image.InnerImage);
+            image.RotateFlipType = C1GaugeRotateFlipType.RotateNoneFlipNone;
+            Assert.Same(emf, image.InnerImage);
+            image.Image = null;
+            Assert.Equal(20, emf.Width);
+            emf.Dispose();
+        }
     }
 
     // the bullet graph (504_C1Win, built here): C1BulletGraph meets its licence check before it makes its gauge

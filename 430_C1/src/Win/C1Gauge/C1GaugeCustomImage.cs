@@ -449,7 +449,7 @@ namespace C1.Win.C1Gauge
 		private void Validate()
 		{
 			// Cleared first so a failure below does not trigger a rebuild on every later read.
-			this._hasImage = false;
+			this.Discard();
 			_readyImage = _storedImage;
 			System.Drawing.RotateFlipType rflip = System.Drawing.RotateFlipType.RotateNoneFlipNone;
 			switch (this.RotateFlipType)
