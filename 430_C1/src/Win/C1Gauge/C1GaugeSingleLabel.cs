@@ -1055,7 +1055,7 @@ namespace C1.Win.C1Gauge
 					
 					// Check whether to align the text on the other side of the pivot.
 					if ((angle == 0 && this.AllowFlip && outAngle > 90 && outAngle < 270) ||
-						(angle == 180 && (! this.AllowFlip || outAngle <= 90 || outAngle >= 270)))
+						(angle == 180 && (! this.AllowFlip || outAngle >= 90 && outAngle <= 270)))
 					{
 						outAngle = GaugeUtils.NormalizeAngle(outAngle - 180);
 					
