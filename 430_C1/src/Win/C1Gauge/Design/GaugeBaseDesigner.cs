@@ -399,9 +399,9 @@ namespace C1.Win.C1Gauge.Design
         }
 
 		/// <summary>
-		/// Returns false only when the change service throws InvalidOperationException, which is
-		/// how it refuses a change. That error is shown to the user, and other exceptions
-		/// propagate.
+		/// Returns false only when the change service throws InvalidOperationException or
+		/// CheckoutException, which is how it refuses a change. That error is shown to the user,
+		/// and other exceptions propagate.
 		/// </summary>
 		bool Changing(IComponentChangeService ccs)
 		{
@@ -413,6 +413,10 @@ namespace C1.Win.C1Gauge.Design
 				res = true;
 			}
 			catch (System.InvalidOperationException ex)
+			{
+				DisplayError(ex);
+			}
+			catch (CheckoutException ex)
 			{
 				DisplayError(ex);
 			}
