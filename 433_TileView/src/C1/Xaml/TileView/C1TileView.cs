@@ -439,7 +439,7 @@ namespace C1.Xaml.TileView
                 if (MaximizedItem != null)
                 {
                     itemsCount -= 1;
-                    double len = height / (double)itemsCount;
+                    double len = itemsCount > 0 ? height / (double)itemsCount : 0;
                     if (orientation == Orientation.Horizontal)
                         ScrollViewer.ChangeView(null, (double?)(MaximizedIndex * len), null, true);
                     else
@@ -447,9 +447,9 @@ namespace C1.Xaml.TileView
                 }
                 else if (oldMaxIndex != -1 && Columns > 0 && itemsCount > 0)
                 {
-                    // Integer division drops a partial last row. With 7 items and 3 columns, this
-                    // counts 2 rows, not 3.
-                    int rowsCount = itemsCount / Columns;
+                    // A partial last row counts as a row. With 7 items and 3 columns, this
+                    // counts 3 rows.
+                    int rowsCount = (itemsCount + Columns - 1) / Columns;
                     double len = height / (double)rowsCount;
                     if (orientation == Orientation.Horizontal)
                         ScrollViewer.ChangeView(null, (double?)((oldMaxIndex / Columns) * len), null, true);
