@@ -220,6 +220,7 @@ namespace C1.Xaml.TileView
                     CalculatedDock = Dock.Top;
                 else if (CalculatedDock == Dock.Right)
                     CalculatedDock = Dock.Bottom;
+                _lastVPH = CalculatedDock.GetOrientation() == Orientation.Vertical ? _tileView.ScrollViewer.ViewportHeight : _tileView.ScrollViewer.ViewportWidth;
             }
 
             // The scroll bar's look is bound to the owner on every measure, so it always follows
