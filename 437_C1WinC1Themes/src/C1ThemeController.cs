@@ -1056,6 +1056,12 @@ namespace C1.Win.C1Themes {
 		// aka EndInit
 		private void EndInitCore() {
 			mInitializing = false;
+			if (!IsNoneTheme(this.mTheme) && !IsDefaultTheme(this.mTheme) && this.mThemeObject == null)
+				this.mThemeObject = GetThemeByName(this.mTheme, false);
+			foreach (CVersion cv in mObjects) {
+				if (cv.ThemeObject == null && !IsNoneTheme(cv.Theme) && !IsDefaultTheme(cv.Theme))
+					cv.ThemeObject = GetThemeByName(cv.Theme, false);
+			}
 			this.ApplyThemes(true);
 		}
 

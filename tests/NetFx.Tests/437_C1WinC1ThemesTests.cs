@@ -111,6 +111,30 @@ namespace NetFx.Tests
             }
         }
 
+        // as a form's generated code does: the controller's theme is set between BeginInit and EndInit, before
+        // the theme is registered; EndInit themes the control (the controller behind its licence check, the way
+        // the other parts' tests reach their controls: the field initializers run, the check refuses)
+        [Fact]
+        public void AThemeSetBeforeItIsRegisteredIsAppliedAtEndInit()
+        {
+            var controller = (C1ThemeController)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(C1ThemeController));
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => typeof(C1ThemeController).GetConstructor(Type.EmptyTypes).Invoke(controller, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            using (var form = new Form())
+            {
+                var button = new Button { BackColor = Color.Red };
+                form.Controls.Add(button);
+                ((ISupportInitialize)controller).BeginInit();
+                controller.SetTheme(button, "RegisteredLate");
+                var ms = new MemoryStream();
+                MakeTheme("RegisteredLate").Save(ms);
+                ms.Position = 0;
+                Assert.Equal("RegisteredLate", C1ThemeController.RegisterTheme(ms));
+                ((ISupportInitialize)controller).EndInit();
+                Assert.Equal(Color.Navy.ToArgb(), button.BackColor.ToArgb());
+            }
+        }
+
         [Fact]
         public void ControllerIsRefusedWithoutALicence()
         {
