@@ -568,11 +568,11 @@ namespace C1.Win.C1Themes {
         }
 
         /// <summary>
-        /// Writes only this class's fields. Gamma correction and angle are not written by this
-        /// override.
+        /// Writes gamma correction and angle through the base class, then this class's fields.
         /// </summary>
         protected override void SerializeWrite(Serializer serializer)
         {
+            base.SerializeWrite(serializer);
             if (_startColor != _DefaultStartColor)
             {
                 serializer.WriteColorProp(SERIALIZE_STARTCOLOR_PROP, _startColor);
@@ -747,10 +747,11 @@ namespace C1.Win.C1Themes {
         }
 
         /// <summary>
-        /// Writes only the interpolation colors. Base fields are not written.
+        /// Writes the base fields, then the interpolation colors.
         /// </summary>
         protected override void SerializeWrite(Serializer serializer)
         {
+            base.SerializeWrite(serializer);
             if (_interpolationColors != null)
             {
                 serializer.WriteColorBlendProp(SERIALIZE_INTRPCOLORS_PROP, _interpolationColors);
@@ -1044,10 +1045,11 @@ namespace C1.Win.C1Themes {
         }
 
         /// <summary>
-        /// Center is not written by this override.
+        /// Center is written by the base class first.
         /// </summary>
         protected override void SerializeWrite(Serializer serializer)
         {
+            base.SerializeWrite(serializer);
             if (_centerColor != _DefaultCenterColor)
             {
                 serializer.WriteColorProp(SERIALIZE_CENTERCOLOR_PROP, _centerColor);
@@ -1209,10 +1211,11 @@ namespace C1.Win.C1Themes {
         }
 
         /// <summary>
-        /// Center is not written by this override.
+        /// Center is written by the base class first.
         /// </summary>
         protected override void SerializeWrite(Serializer serializer)
         {
+            base.SerializeWrite(serializer);
             if (_interpolationColors != null)
             {
                 serializer.WriteColorBlendProp(SERIALIZE_INTRPCOLORS_PROP, _interpolationColors);
