@@ -197,7 +197,7 @@ namespace C1.Win.C1Themes.Utils
                 return null;
             }
 
-            public override TypeInfoTable TypeTable
+            public override TypeInfoTable TypeInfoTable
             {
                 get { return _typeTable; }
             }
