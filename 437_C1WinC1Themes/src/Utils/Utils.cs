@@ -829,7 +829,7 @@ namespace C1.Win.C1Themes.Utils
                 if (!isOk)
                 {
                     // check if image encoder exists
-                    if ((ImageCodecInfo)_miFindEncoder.Invoke(imageFormat, null) == null)
+                    if (GetImageCodecInfo(imageFormat) == null)
                     {
                         // image encoder not found, save as PNG
                         image.Save(stream, ImageFormat.Png);
@@ -889,7 +889,7 @@ namespace C1.Win.C1Themes.Utils
             MemoryStream stream = null;
             try
             {
-                stream = SaveImageToStream(image, imageFormat, true);
+                stream = SaveImageToStream(image, imageFormat, keepAsMetafile);
                 return stream == null ? null : stream.ToArray();
             }
             finally
