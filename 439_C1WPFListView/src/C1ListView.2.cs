@@ -806,7 +806,9 @@ namespace C1.WPF.ListView
 				}
 			}
 
-			this.ScrollViewer.ChangeView(horizontalOffset, verticalOffset, zoom, true);
+			// Offsets above are in unzoomed panel coordinates; the scroll viewer expects them scaled
+			// by the target zoom.
+			this.ScrollViewer.ChangeView(horizontalOffset * zoom, verticalOffset * zoom, zoom, true);
 
 			// completed runs as soon as ChangeView returns, not from a scroll-completed event.
 			if (completed != null)
