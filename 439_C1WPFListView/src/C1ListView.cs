@@ -650,7 +650,7 @@ namespace C1.WPF.ListView
 		{
 			// This flag is set while the control writes SelectedItems itself, so returning here
 			// keeps that write from feeding back into the selection manager. The one internal null
-			// assignment also happens under this flag; Distinct below would reject null.
+			// assignment also happens under this flag; a null from outside selects nothing.
 			if (_updatingSelectionDP)
 				return;
 
@@ -663,7 +663,7 @@ namespace C1.WPF.ListView
 			// Each match toggles IsSelected, so a duplicate would be toggled twice. Distinct
 			// prevents that: {a, b, a} handles a and b once each. Values that match no item are
 			// skipped.
-			foreach (var item in this.SelectedItems.Distinct())
+			foreach (var item in (this.SelectedItems ?? Enumerable.Empty<object>()).Distinct())
 			{
 				var lvi = this.GetListViewItemFromModel(item);
 				if (lvi != null)
