@@ -66,11 +66,13 @@ namespace C1.WPF.ListView
         public event EventHandler Disposed;
 
         /// <summary>
-        /// Disposed is raised last, after the base and the theme are released. A second call skips
-        /// the null theme but still runs base.Dispose and raises Disposed again.
+        /// Disposed is raised last, after the base and the theme are released. A second call
+        /// returns without doing anything.
         /// </summary>
         public void Dispose()
         {
+            if (IsDisposed)
+                return;
             if (IsUIInitialized)
             {
                 IsUIInitialized = false;
@@ -78,6 +80,7 @@ namespace C1.WPF.ListView
             base.Dispose();
             Theme?.Dispose();
             Theme = null;
+            IsDisposed = true;
             Disposed?.Invoke(this, new EventArgs());
         }
 
