@@ -883,10 +883,10 @@ namespace C1.WPF.ListView
                 {
                     foreach (int index in UsedItems.Keys)
                     {
-                        if (UsedItems[index].Content.Equals(item))
+                        if (UsedItems[index] != null && UsedItems[index].Content != null && UsedItems[index].Content.Equals(item))
                             return index;
                     }
-                    var dataItem = TotalItems.FirstOrDefault(x => x.Content.Equals(item) == true);
+                    var dataItem = TotalItems.FirstOrDefault(x => x.Content != null && x.Content.Equals(item) == true);
                     if (dataItem != null)
                         return TotalItems.IndexOf(dataItem);
                 }
