@@ -211,6 +211,7 @@ namespace C1.WPF.Core
             // is still raised on every call, and its handlers see Theme as null.
             Theme?.Dispose();
             Theme = null;
+            IsDisposed = true;
             Disposed?.Invoke(this, new System.EventArgs());
         }
     }
