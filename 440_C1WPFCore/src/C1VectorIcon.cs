@@ -233,6 +233,7 @@ namespace C1.WPF.Core
             this.Theme?.Dispose();
             this.Theme = null;
 
+            this.IsDisposed = true;
             this.Disposed?.Invoke(this, new EventArgs());
         }
 
