@@ -245,7 +245,7 @@ namespace C1.Win.BeldaTor
 			}
 			set
 			{
-				if (_supplementSpacing <= 0)
+				if (value <= 0)
 					throw new ArgumentOutOfRangeException("value", Strings.BarCodeSupplementSpacingOutOfRange);
 				if (_supplementSpacing == value)
 					return;
