@@ -310,7 +310,7 @@ namespace C1.Win.BeldaTor
 						case ReadingDirection.RightToLeft:
 							Graphics.DrawLine(
 								baselineOriginX, baselineOriginY + underline.Offset,
-								baselineOriginX + underline.Width, baselineOriginY + underline.Offset,
+								baselineOriginX - underline.Width, baselineOriginY + underline.Offset,
 								foreColor, underline.Thickness, LineStyle.Solid);
 							break;
 						case ReadingDirection.TopToBottom:
@@ -352,7 +352,7 @@ namespace C1.Win.BeldaTor
 						case ReadingDirection.RightToLeft:
 							Graphics.DrawLine(
 								baselineOriginX, baselineOriginY + strikethrough.Offset,
-								baselineOriginX + strikethrough.Width, baselineOriginY + strikethrough.Offset,
+								baselineOriginX - strikethrough.Width, baselineOriginY + strikethrough.Offset,
 								foreColor, strikethrough.Thickness, LineStyle.Solid);
 							break;
 						case ReadingDirection.TopToBottom:
@@ -441,7 +441,7 @@ namespace C1.Win.BeldaTor
 			/// <summary>
 			/// A trailing hit means the caret belongs after the hit character.
 			/// </summary>
-			public int TextPosition { get { return IsTrailingHit ? (StartPosition + 1) : StartPosition; } }
+			public int TextPosition { get { return IsTrailingHit ? (StartPosition + Length) : StartPosition; } }
 		}
 
 		private class C1TextRangeComparer : IComparer<C1TextRange>
