@@ -107,7 +107,7 @@ namespace C1.Win.BeldaTor.Export
                 // PageIndex is zero-based while Range, MaxPageNumber and the section ids ("page1",
                 // "page2", ...) are one-based.
                 var pageno = (linktarg as C1LinkTargetPage).PageIndex + 1;
-                if (Range.Contains(pageno))
+                if (Range == null || Range.Contains(pageno))
                 {
                     if (!MaxPageNumber.HasValue || pageno <= MaxPageNumber.Value)
                     {
@@ -122,7 +122,7 @@ namespace C1.Win.BeldaTor.Export
                 int pageno;
                 if (int.TryParse(node.Caption, out pageno))
                 {
-                    if (Range.Contains(pageno))
+                    if (Range == null || Range.Contains(pageno))
                     {
                         if (!MaxPageNumber.HasValue || pageno <= MaxPageNumber.Value)
                         {
@@ -138,7 +138,7 @@ namespace C1.Win.BeldaTor.Export
                     if (bookmark.StartsWith("@FLXR@"))
                     {
                         if (int.TryParse(bookmark.Substring(6), out pageno)
-                            && Range.Contains(pageno))
+                            && (Range == null || Range.Contains(pageno)))
                         {
                             if (!MaxPageNumber.HasValue || pageno <= MaxPageNumber.Value)
                             {
@@ -563,7 +563,7 @@ namespace C1.Win.BeldaTor.Export
         public override bool CanExportRange(OutputRangeType rangeType)
         {
             // A page range applies only in paged mode.
-            return Paged;
+            return IsPaginated();
         }
 
         #endregion
