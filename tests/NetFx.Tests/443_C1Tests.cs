@@ -898,6 +898,20 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void APdfExportWithoutOutlinesWritesNoBookmarks()
+        {
+            InTempDir(dir =>
+            {
+                var filter = PdfExport(1, out var doc);
+                doc.Outlines.Add(new OutlineNode("Sales", new C1LinkTarget(null, "sales")));
+                filter.UseOutlines = false;
+                filter.FileName = System.IO.Path.Combine(dir, "doc.pdf");
+                filter.Export(null);
+                Assert.DoesNotContain("Sales", System.IO.File.ReadAllText(filter.OutputFiles[0], System.Text.Encoding.GetEncoding(28591)));
+            });
+        }
+
+        [Fact]
         public void APdfWithAUserPasswordIsEncryptedAndAnUnwrittenEncryptionIsRefused()
         {
             InTempDir(dir =>

@@ -206,7 +206,10 @@ namespace C1.Win.BeldaTor.Export
         internal override void ExportFinished()
         {
             //Add outlines if any and save Pdf to the main stream
-            this.AddOutlines(this.Document.Outlines);
+            if (this.UseOutlines)
+            {
+                this.AddOutlines(this.Document.Outlines);
+            }
             // Outlines are added after every page has been exported, just before the document is
             // saved to the main stream.
             this._pdf.Save(this.GetMainStream());
