@@ -846,7 +846,7 @@ namespace NetFx.Tests
             var jpeg = (C1.Win.BeldaTor.Export.RasterImageFilter)C1.Win.BeldaTor.Export.ExportProvider.JpegExportProvider.NewExporter();
             var png = (C1.Win.BeldaTor.Export.RasterImageFilter)C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.NewExporter();
             Assert.True(jpeg.IsGdiRandomAccessStreamRequired());                     // GDI+ seeks while writing JPEG
-            Assert.False(png.IsGdiRandomAccessStreamRequired());
+            Assert.True(png.IsGdiRandomAccessStreamRequired());                      // and PNG
             Assert.True(C1.Win.BeldaTor.Export.ExportProvider.PngExportProvider.CanShowOptions);
             using (var f = new C1.Win.BeldaTor.Export.RasterImageOptionsForm())
             {

@@ -45,8 +45,14 @@ namespace C1.Win.BeldaTor.Export
 #endif
 
         /// <summary>
-        /// PNG is written directly to the output stream by both paths.
+        /// GDI+ writes PNG through a seekable buffer, because its encoder needs seeking, while the
+        /// WIC path writes it directly.
         /// </summary>
+        internal override bool IsGdiRandomAccessStreamRequired()
+        {
+            return true;
+        }
+
         internal override bool IsRandomAccessStreamRequired()
         {
             return false;

@@ -269,7 +269,7 @@ namespace C1.Win.BeldaTor.Export
 
         internal virtual bool IsGdiRandomAccessStreamRequired()
         {
-            // By default GDI+ uses the same rule as WIC; JpegFilter overrides it.
+            // By default GDI+ uses the same rule as WIC; JpegFilter and PngFilter override it.
             return IsRandomAccessStreamRequired();
         }
 
