@@ -206,12 +206,6 @@ namespace C1.Win.BeldaTor.Export
                         frame.Initialize();
                         imageEncoder.WriteFrame(bitmap, frame, imageParameters);
                         bitmap.Dispose();
-                        if (target != stream)
-                        {
-                            target.Flush();
-                            target.Seek(0, SeekOrigin.Begin);
-                            ((MemoryStream)target).WriteTo(stream);
-                        }
                     }
                     finally
                     {
@@ -236,6 +230,12 @@ namespace C1.Win.BeldaTor.Export
                         if (wicStream != null)
                         {
                             wicStream.Dispose();
+                        }
+                        if (target != stream && imageEncoder != null)
+                        {
+                            target.Flush();
+                            target.Seek(0, SeekOrigin.Begin);
+                            ((MemoryStream)target).WriteTo(stream);
                         }
                         // Each page stream is disposed here, unlike the GDI+ path, which uses a
                         // using block.
