@@ -1087,13 +1087,13 @@ namespace NetFx.Tests
             return page;
         }
 
-        static C1.ElbeLio.ElbeLioDocument ExportAndRead(bool docx, bool paged, out byte[] bytes)
+        static C1.ElbeLio.ElbeLioDocument ExportAndRead(bool docx, bool paged, out byte[] bytes, C1Page page = null)
         {
             var provider = docx ? C1.Win.BeldaTor.Export.ExportProvider.DocxExportProvider : C1.Win.BeldaTor.Export.ExportProvider.RtfExportProvider;
             var filter = (C1.Win.BeldaTor.Export.RtfFilter)provider.NewExporter();
             filter.Paged = paged;
             filter.Document = new BeldaTor();
-            filter.Pages = new[] { PageWithTitleAndGrid() };
+            filter.Pages = new[] { page ?? PageWithTitleAndGrid() };
             var stream = new System.IO.MemoryStream();
             filter.Stream = stream;
             filter.Export(null);
@@ -1143,6 +1143,29 @@ namespace NetFx.Tests
             var content = System.Linq.Enumerable.ToList(copy.MainSection.Content.Cast<C1.ElbeLio.Objects.RtfObject>());
             var canvas = Assert.Single(content.OfType<C1.ElbeLio.Objects.RtfDrawingCanvas>());
             Assert.True(canvas.Shapes.Cast<object>().Count() >= 5);                   // a shape for each text at least
+        }
+
+        [Fact]
+        public void APagedRtfExportWritesAShapeOnce()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            page.PageNo = 1;
+            byte[] bytes;
+            int without = Assert.Single(ExportAndRead(false, true, out bytes, page).MainSection.Content.OfType<C1.ElbeLio.Objects.RtfDrawingCanvas>()).Shapes.Count;
+            sf.ChildFragments.Add(new RenderShapeFragment(new RenderShape { Shape = new RectangleShape() }) { Bounds = new C1.Win.Interop.Rect(0, 70, 100, 50) });
+            var canvas = Assert.Single(ExportAndRead(false, true, out bytes, page).MainSection.Content.OfType<C1.ElbeLio.Objects.RtfDrawingCanvas>());
+            Assert.Equal(without + 1, canvas.Shapes.Count);
+        }
+
+        [Fact]
+        public void AFlowingExportOfAPageOpeningWithAnEmptyAreaWritesTheText()
+        {
+            var page = PageWithParagraph(out var sf, out var pf);
+            page.PageNo = 1;
+            sf.RenderObject.Style.BackColor = System.Drawing.Color.Transparent;
+            page.Fragments.Insert(0, new RenderAreaFragment(new RenderArea()) { Bounds = new C1.Win.Interop.Rect(20, 0, 260, 20) });
+            ExportAndRead(false, false, out var bytes, page);
+            Assert.Contains("MMMM MMMM", System.Text.Encoding.ASCII.GetString(bytes));
         }
 
         [Fact]

@@ -932,7 +932,7 @@ namespace C1.Win.BeldaTor.Export
                 if (ia.KeepAspectRatio)
                 {
                     // aspectRatio is width over height, so height = width / ratio. The height
-                    // branch below divides as well.
+                    // branch below multiplies, so width = height * ratio.
                     var aspectRatio = picture.Width / picture.Height;
                     if (picture.Width > rect.Width)
                     {
@@ -942,7 +942,7 @@ namespace C1.Win.BeldaTor.Export
                     if (picture.Height > rect.Height)
                     {
                         picture.Height = (float)rect.Height;
-                        picture.Width = picture.Height / aspectRatio;
+                        picture.Width = picture.Height * aspectRatio;
                     }
                 }
                 else
@@ -1398,8 +1398,8 @@ namespace C1.Win.BeldaTor.Export
                     }
                     if (ro.Style.TextAngle != 0)
                     {
-                        // Angles near 90 and near 270 (within 10 degrees, either sign after the
-                        // modulo) both give bottom-to-top flow.
+                        // Angles near 90 give bottom-to-top flow and angles near 270 give
+                        // top-to-bottom flow (within 10 degrees, either sign after the modulo).
                         var angle = ro.Style.TextAngle % 360;
                         if (Math.Abs(angle - 90) < 10f || Math.Abs(angle + 270) < 10f)
                         {
@@ -1409,7 +1409,7 @@ namespace C1.Win.BeldaTor.Export
                         {
                             if (Math.Abs(angle - 270) < 10f || Math.Abs(angle + 90) < 10f)
                             {
-                                tbs.TextFlow = RtfTextFlow.BottomToTop;
+                                tbs.TextFlow = RtfTextFlow.TopToBottom;
                             }
                         }
                     }
@@ -2041,8 +2041,6 @@ namespace C1.Win.BeldaTor.Export
             {
                 SetFragmentShape(ds, rs, originalBounds);
                 RtfShape rtfs1 = _doc.CurrentCanvas.AddShape(ds);
-                // The shape is passed to AddShape and also added to the canvas list afterward.
-                _doc.CurrentCanvas.Shapes.Add(rtfs1);
             }
             else
             {
@@ -2391,7 +2389,7 @@ namespace C1.Win.BeldaTor.Export
                             var table = GetTable(prev);
                             if (table == null || table.Type != ElemType.Table)
                             {
-                                if (childIndex == 0)
+                                if (childIndex == 0 && parent.Parent != null)
                                 {
                                     // For the first child, a preceding sibling of the parent that
                                     // matches it and is a table also counts as the previous table.
