@@ -178,7 +178,7 @@ namespace C1.Win.BeldaTor.Export.Ssrs
 			if (_columns != null)
 				AddValue(sb, "Columns", _columns.Value.ToString());
 			if (_columnSpacing.HasValue)
-				AddValue(sb, "ColumnSpacing", _columnSpacing);
+				AddValue(sb, "ColumnSpacing", _columnSpacing.Value);
 
 
 			// The exporter's own page settings win over the source's. With neither set, no page
