@@ -548,10 +548,11 @@ namespace C1.Util.DX.Direct2D
 
         public void DrawGdiMetafile(GdiMetafile metafile) => DrawGdiMetafile(metafile, new Point2F());
 
+        /// <summary>Draws a metafile at its own coordinates (its bounds' place), shifted by an offset.</summary>
         public void DrawGdiMetafile(GdiMetafile metafile, Point2F targetOffset)
         {
             var b = metafile.GetBounds();
-            Graphics.DrawImage(metafile.Metafile, new RectangleF(targetOffset.X, targetOffset.Y, b.Width, b.Height));
+            Graphics.DrawImage(metafile.Metafile, new RectangleF(targetOffset.X + b.Left, targetOffset.Y + b.Top, b.Width, b.Height));
         }
 
         private void DrawGdiBitmap(GdiBitmap gdi, RectF dst, RectF src, float opacity, System.Drawing.Drawing2D.InterpolationMode mode)

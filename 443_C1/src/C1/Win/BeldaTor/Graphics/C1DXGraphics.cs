@@ -305,10 +305,16 @@ namespace C1.Win.BeldaTor.Util
                 RectF bounds = _metafile.GetBounds();
                 Matrix3x2 trans0 = context.Transform;
                 Matrix3x2 trans1 = trans0;
-                trans1.M31 += (float)dstRect.X;
-                trans1.M32 += (float)dstRect.Y;
-                trans1.M11 *= (float)(dstRect.Width / bounds.Width);
-                trans1.M22 *= (float)(dstRect.Height / bounds.Height);
+                float sx = (float)(dstRect.Width / bounds.Width);
+                float sy = (float)(dstRect.Height / bounds.Height);
+                float tx = (float)dstRect.X - bounds.Left * sx;
+                float ty = (float)dstRect.Y - bounds.Top * sy;
+                trans1.M11 = sx * trans0.M11;
+                trans1.M12 = sx * trans0.M12;
+                trans1.M21 = sy * trans0.M21;
+                trans1.M22 = sy * trans0.M22;
+                trans1.M31 = tx * trans0.M11 + ty * trans0.M21 + trans0.M31;
+                trans1.M32 = tx * trans0.M12 + ty * trans0.M22 + trans0.M32;
                 context.Transform = trans1;
                 context.DrawGdiMetafile(_metafile);
                 // Restores the caller's transform so later drawing is not scaled or shifted.
