@@ -680,6 +680,10 @@ namespace NetFx.Tests
             Assert.True(kPara < kSecond);
             Assert.True(kSecond > kPara);
             Assert.False(kPara > kSecond);
+            var kPage = new PageObjectKey(page);        // [3]: the page comes before its fragments and after page 2
+            Assert.True(kPage < kPara);
+            Assert.False(kPage > kPara);
+            Assert.True(kPage > new PageObjectKey(new C1Page(new BeldaTor()) { PageIndex = 2 }));
 
             // a copied page's fragments stand at the same places
             var copy = (C1Page)((ICloneableObject)page).CreateSame();
@@ -693,13 +697,13 @@ namespace NetFx.Tests
         }
 
         [Fact]
-        public void ARemovedFragmentHasNoPlaceAndAPageAnEmptyKey()
+        public void ARemovedFragmentHasNoPlaceAndNotThePagesKey()
         {
             var page = PageWithParagraph(out var sf, out var pf);
             Assert.Equal(0, ((IPageObject)pf).Index);
             sf.ChildFragments.Remove(pf);
             Assert.Equal(-1, ((IPageObject)pf).Index);
-            Assert.True(new PageObjectKey(pf) == new PageObjectKey(page));   // no parent: the empty path of a top object
+            Assert.True(new PageObjectKey(pf) != new PageObjectKey(page));   // no parent: a top object's path is its own index
             Assert.False(new PageObjectKey(sf).Equals("not a key"));
         }
 

@@ -10,10 +10,6 @@ namespace C1.Win.BeldaTor
   /// </summary>
   internal struct PageObjectKey
   {
-    /// <summary>
-    /// One shared empty array serves every top-level object, so those keys allocate nothing.
-    /// </summary>
-    private static int[] s_EmptyArray = new int[0];
     private int[] _indexes;
 
     public PageObjectKey(IPageObject pageObject)
@@ -23,8 +19,7 @@ namespace C1.Win.BeldaTor
       for (IPageObject obj = pageObject.Parent; obj != null; obj = obj.Parent)
         level++;
 
-      // A top-level object gets an empty path, so its own Index is not recorded and all top-level
-      // objects share one key.
+      // A top-level object gets a path holding only its own Index.
       if (level > 0)
       {
         _indexes = new int[level + 1];
@@ -38,7 +33,7 @@ namespace C1.Win.BeldaTor
         } while (pageObject != null);
       }
       else
-        _indexes = s_EmptyArray;
+        _indexes = new int[] { pageObject.Index };
     }
 
     public override bool Equals(object obj)
@@ -105,8 +100,8 @@ namespace C1.Win.BeldaTor
         if (left._indexes[i] < right._indexes[i])
           return false;
       }
-      // When one path is a prefix of the other, the shorter one counts as greater here.
-      return right._indexes.Length > left._indexes.Length;
+      // When one path is a prefix of the other, the longer one counts as greater here.
+      return left._indexes.Length > right._indexes.Length;
     }
 
     public static bool operator <(PageObjectKey left, PageObjectKey right)
@@ -119,8 +114,7 @@ namespace C1.Win.BeldaTor
         if (left._indexes[i] > right._indexes[i])
           return false;
       }
-      // When one path is a prefix of the other, the shorter one counts as less here, so > and <
-      // are not mirror images on such paths.
+      // When one path is a prefix of the other, the shorter one counts as less here.
       return left._indexes.Length < right._indexes.Length;
     }
   }
@@ -252,8 +246,10 @@ namespace C1.Win.BeldaTor
     /// <param name="item"><typeparamref name="TItem"/> type object to insert.</param>
     protected override void InsertItem(int index, TItem item)
     {
-      // Index is the insertion position; items already after it keep their old Index values.
+      // Index is the insertion position; items already after it are renumbered.
       base.InsertItem(index, item);
+      for (int i = index + 1; i < Count; i++)
+        this[i].Index = i;
       item.Parent = _owner;
       item.Index = index;
     }
