@@ -134,7 +134,8 @@ namespace C1.Win.BeldaTor
     /// <param name="source">An instance of <see cref="ParagraphInlineContainer"/> type to assign from.</param>
     public override void AssignFrom(object source)
     {
-      // Does not call the base, so tooltip and hyperlink are not copied for an inline container.
+      // Base copies tooltip and hyperlink before the content.
+      base.AssignFrom(source);
       ParagraphInlineContainer pic = source as ParagraphInlineContainer;
       if (pic != null)
       {
