@@ -1251,6 +1251,19 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AScaledVerticalCodeStaysInsideItsArea()
+        {
+            var options = new BarcodeOptions { BarCodeDirection = C1.BarCode.BarCodeDirection.TopToBottom };
+            options.SizeOptions.SizeMode = BarcodeSizeMode.Scale;
+            using (var bmp = DrawBarcode(options, "VERT-1", C1.BarCode.CodeType.Code_128auto, new C1.Win.Interop.Rect(10, 10, 180, 380), 400, 400))
+            {
+                // the bars are as long as the area is wide: nothing is drawn right of it
+                Assert.DoesNotContain(Enumerable.Range(200, 200).SelectMany(x => Enumerable.Range(0, 400).Select(y => bmp.GetPixel(x, y))), c => c.GetBrightness() < 0.5f);
+                Assert.Equal("VERT-1", Decode(bmp));
+            }
+        }
+
+        [Fact]
         public void BarcodeRendererWritesItsMessageWhereTheCodeDoesNotFit()
         {
             // Normal size mode: a code wider than its area is not drawn; the area shows the message in red

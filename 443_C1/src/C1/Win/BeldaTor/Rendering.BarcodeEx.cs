@@ -168,9 +168,10 @@ namespace C1.Win.BeldaTor
 									return;
 								}
 
-								// Bar-type codes stretch to the full rect height instead of
-								// scaling, so only the width can be too small.
-								metrics.Height = rect.Height;
+								// Bar-type codes stretch to the full client height (the rect's
+								// width when vertical) instead of scaling, so only the width can
+								// be too small.
+								metrics.Height = clientSize.Height;
 							}
 							else
 							{
