@@ -65,7 +65,7 @@ namespace C1.Win.BeldaTor
       int retVal = base.GetHashCode();
       // A null session ID adds nothing, so the hash falls back to the base value alone.
       if(_sessionID != null)
-        retVal ^= _sessionID.GetHashCode();
+        retVal ^= StringComparer.CurrentCultureIgnoreCase.GetHashCode(_sessionID);
       return retVal;
     }
 
