@@ -1011,7 +1011,6 @@ namespace C1.Win.BeldaTor.Util
                 switch (figureEnd)
                 {
                     case FigureEnd.Open:
-                        _path.Close();
                         _type = 0;
                         break;
                     case FigureEnd.Closed:
@@ -1194,15 +1193,22 @@ namespace C1.Win.BeldaTor.Util
             }
 
             /// <summary>
-            /// The current point is always re-added as a Bezier point, and only two points follow.
-            /// The emitted points therefore differ from a converted quadratic-to-cubic curve.
+            /// The quadratic curve is converted to a cubic Bezier; the current point is written
+            /// only at a figure start.
             /// </summary>
             public void AddQuadraticBeizer(Point p1, Point p2)
             {
+                if (_type == 0)
+                {
+                    _path.Add(_pt, _type);
+                }
+                var c1 = new Point(_pt.X + 2.0 / 3 * (p1.X - _pt.X), _pt.Y + 2.0 / 3 * (p1.Y - _pt.Y));
+                var c2 = new Point(p2.X + 2.0 / 3 * (p1.X - p2.X), p2.Y + 2.0 / 3 * (p1.Y - p2.Y));
                 _type = 3;
-                _path.Add(_pt, _type);
-                _path.Add(p1, _type);
+                _path.Add(c1, _type);
+                _path.Add(c2, _type);
                 _path.Add(p2, _type);
+                _type = 1;
                 _pt = p2;
             }
 
