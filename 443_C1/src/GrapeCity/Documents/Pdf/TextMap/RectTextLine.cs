@@ -154,7 +154,7 @@ namespace GrapeCity.Documents.Pdf.TextMap
               // this[i - 1] and this[i + 1] assume an empty char is never first or last here.
               if (FC.GEQ(x1, 0) || FC.GEQ(x1 + this[i - 1].Size, 0))
               {
-                float x2 = (xp + this[i].Size - br2.X) * sign;
+                float x2 = (xp + this[i].Size * sign - br2.X) * sign;
                 // tl starts inside this gap but overruns it, so the merge fails at once rather
                 // than trying later gaps.
                 if (FC.GEQ(x2, 0) || FC.GEQ(x2 + this[i + 1].Size, 0))
