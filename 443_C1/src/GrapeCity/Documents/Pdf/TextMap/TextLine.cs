@@ -78,7 +78,8 @@ namespace GrapeCity.Documents.Pdf.TextMap
 
                 int startCharIndex = GetCharIndexByTextIndex(textIndex);
                 // The last matched character's index, so the fragment spans both ends inclusively.
-                int endCharIndex = GetCharIndexByTextIndex(textIndex + tp.Text.Length - 1);
+                int endCharIndex = GetCharIndexByTextIndex(textIndex + tp.Text.Length);
+                endCharIndex = (endCharIndex == -1 ? Count : endCharIndex) - 1;
 
                 var bounds = GetCoords(startCharIndex, endCharIndex - startCharIndex + 1);
 
