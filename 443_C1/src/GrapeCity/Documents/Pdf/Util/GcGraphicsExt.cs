@@ -456,7 +456,7 @@ namespace GrapeCity.Documents.Pdf.Util
 
             void drawImage()
             {
-                g.DrawImage(image, imageRect, imageScale);
+                g.DrawImage(image, imageRect, imageScale ?? new ImageScale());
             }
 
             // With no image the caption is drawn alone; with no caption the image is drawn alone.
