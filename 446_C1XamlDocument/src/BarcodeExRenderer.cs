@@ -588,7 +588,7 @@ namespace C1.Xaml.Document
 
                         // This is applied only after GetBarEngineDependent has reset the size, so
                         // the composite part is scaled once to match the scaled main symbol.
-                        substrEngine.FixedModuleSize *= barScale;
+                        substrEngine.FixedModuleSize *= (float)barScale;
                         substrEngine.DrawEx(device, new Rect(offs.X, offs.Y + metrics.DependentBarcodeY, metrics.MainBarcodeWidth, metrics.DependentBarcodeHeight), _options.GS1Composite.Value);
 
                         if (metrics.CompositeCaptionHeight > 0)
@@ -639,9 +639,9 @@ namespace C1.Xaml.Document
                                         DrawErrorMessage(graphics, rect, string.Format(Strings.BarCode.AreaTooSmall, text));
                                         return;
                                     }
-                                    // rect.Height is used even when the barcode is vertical, where
-                                    // rectSize.Height would be the rotated extent.
-                                    metrics.Height = rect.Height;
+                                    // rectSize.Height is the unrotated extent, so it also holds
+                                    // when the barcode is vertical.
+                                    metrics.Height = rectSize.Height;
                                 }
                                 else
                                 {
