@@ -81,14 +81,13 @@ namespace C1.Xaml.Document
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // Uses XOR of the parts' hash codes, with null parts skipped. Equals ignores case but
-            // string.GetHashCode does not, so two locations that are equal but differ in case can
-            // hash differently.
+            // Uses XOR of the parts' hash codes, with null parts skipped. The parts are hashed
+            // ignoring case, the same way Equals compares them.
             int hash = 0;
             if (_reportPath != null)
-                hash ^= _reportPath.GetHashCode();
+                hash ^= StringComparer.OrdinalIgnoreCase.GetHashCode(_reportPath);
             if (ReportServer != null)
-                hash ^= ReportServer.GetHashCode();
+                hash ^= StringComparer.OrdinalIgnoreCase.GetHashCode(ReportServer);
             return hash;
         }
 
@@ -147,11 +146,11 @@ namespace C1.Xaml.Document
             // server.
             int hash = 0;
             if (_executionID != null)
-                hash ^= _executionID.GetHashCode();
+                hash ^= StringComparer.OrdinalIgnoreCase.GetHashCode(_executionID);
             if (_drillthroughID != null)
-                hash ^= _drillthroughID.GetHashCode();
+                hash ^= StringComparer.OrdinalIgnoreCase.GetHashCode(_drillthroughID);
             if (ReportServer != null)
-                hash ^= ReportServer.GetHashCode();
+                hash ^= StringComparer.OrdinalIgnoreCase.GetHashCode(ReportServer);
             return hash;
         }
 

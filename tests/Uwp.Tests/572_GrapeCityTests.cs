@@ -1668,6 +1668,8 @@ public class SsrsReportLocationTests
         Assert.False(a.Equals(new C1.Xaml.Document.SSRSDrillthroughReportLocation("http://srv", "e", "d")));
         Assert.True(new C1.Xaml.Document.SSRSSessionReportLocation("http://srv", "ABC")
             .Equals(new C1.Xaml.Document.SSRSSessionReportLocation("http://SRV", "abc")));
+        // equal locations hash alike, so a set finds them
+        Assert.Contains(new C1.Xaml.Document.SSRSReportLocation("http://srv", "/sales"), new HashSet<C1.Xaml.Document.BeldaTorLocation> { a });
     }
 }
 
