@@ -51,9 +51,9 @@ namespace C1.Xaml.Document
             {
                 get
                 {
-                    // A trailing hit puts the caret after the hit character, so the position is
-                    // one more than the start.
-                    return IsTrailingHit ? StartPosition + 1 : StartPosition;
+                    // A trailing hit puts the caret after the hit cluster, so the position is
+                    // the start plus the cluster length.
+                    return IsTrailingHit ? StartPosition + Length : StartPosition;
                 }
             }
         }
