@@ -150,6 +150,8 @@ namespace C1.Xaml.Document
             // A name that cannot be parsed as a URI does nothing, and no error is raised.
             if (Uri.TryCreate(FileName, UriKind.RelativeOrAbsolute, out uri))
             {
+                if (!uri.IsAbsoluteUri)
+                    uri = new Uri(System.IO.Path.GetFullPath(FileName));
                 // Blocks until the launch operation completes; its result is discarded. Command,
                 // Parameters and Directory are not used when launching.
                 Launcher.LaunchUriAsync(uri).WaitResult();
