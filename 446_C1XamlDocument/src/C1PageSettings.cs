@@ -131,11 +131,13 @@ namespace C1.Xaml.Document
 		/// <param name="source">Source.</param>
 		public void AssignFrom(C1PageSettings source)
 		{
-			// Only dimensions and margins are copied. Paper size and orientation keep this
-			// instance's values. A null source changes nothing and raises no event.
+			// Paper size, orientation, dimensions and margins are copied.
+			// A null source changes nothing and raises no event.
 			var src = source;
 			if (src != null)
 			{
+				_paperSize = src._paperSize;
+				_landscape = src._landscape;
 				_width = src._width;
 				_height = src._height;
 

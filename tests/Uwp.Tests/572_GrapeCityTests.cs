@@ -236,6 +236,16 @@ public class DocumentModelTests
         Assert.Equal("Hello", ((C1.Xaml.Document.RenderParagraphText)copy.Content[0]).Text);
     }
 
+    // Page settings in landscape are cloned with their orientation, laid out like the source.
+    [Fact]
+    public void ClonesLandscapePageSettings()
+    {
+        var settings = new C1.Xaml.Document.C1PageSettings { Landscape = true };
+        var clone = settings.Clone();
+        Assert.True(clone.Landscape);
+        Assert.True(settings.IsLayoutEqual(clone));
+    }
+
     // Measures: a unit string is parsed into a value and unit and converted through inches.
     [Fact]
     public void ParsesAndConvertsUnits()
