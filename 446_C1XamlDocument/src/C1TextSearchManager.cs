@@ -154,6 +154,10 @@ namespace C1.Xaml.Document
                 // FoundPositions do not run while this thread holds the lock.
                 if (foundChanged)
                     OnFoundPositionsChanged();
+                // A LongOperation or FoundPositionsChanged handler above that resets the search runs
+                // on this task, where CancelAsync only cancels. The scan ends here, before it reads
+                // the cleared _foundRange or keeps a match of the reset search.
+                context.CancellationToken.ThrowIfCancellationRequested();
                 // Only the first page range with matches in scan order is kept. In whole-document
                 // mode the scan goes on past it, but the result stays the first hit.
                 if ((pageRange != null) && (pageRange.Positions.Count > 0) && (foundRange == null))
@@ -373,9 +377,9 @@ namespace C1.Xaml.Document
                     ThrowException = throwException
                 };
                 task = _activity;
-                // The task gets the activity's token, so a cancel made before it starts stops it
-                // from running at all.
-                task.Task = new Task<C1FoundPosition>(InternalFindStartAsync, null, task.CancellationToken);
+                // The task always runs, so a cancel made before it starts still ends in
+                // OnFindActionCompleted, which clears _activity.
+                task.Task = new Task<C1FoundPosition>(InternalFindStartAsync, null);
                 task.Task.Start();
                 return task;
             }
@@ -471,7 +475,7 @@ namespace C1.Xaml.Document
                     ThrowException = throwException
                 };
                 task = _activity;
-                task.Task = new Task<C1FoundPosition>(InternalFindNextAsync, null, task.CancellationToken);
+                task.Task = new Task<C1FoundPosition>(InternalFindNextAsync, null);
                 task.Task.Start();
                 return task;
             }
@@ -563,7 +567,7 @@ namespace C1.Xaml.Document
                     ThrowException = throwException
                 };
                 task = _activity;
-                task.Task = new Task<C1FoundPosition>(InternalFindPreviousAsync, null, task.CancellationToken);
+                task.Task = new Task<C1FoundPosition>(InternalFindPreviousAsync, null);
                 task.Task.Start();
                 return task;
             }
@@ -603,11 +607,16 @@ namespace C1.Xaml.Document
             lock (this)
             {
                 if (_activity != null)
+                {
                     _activity.Cancel();
+                    // A handler running on the worker task cannot wait for that same task.
+                    if (_activity.Task.Id == Task.CurrentId)
+                        return;
+                }
             }
             // Returns only after the background find has reached OnFindActionCompleted, which sets
-            // _activity to null. Callers can then rely on no worker thread touching _foundRange
-            // afterwards.
+            // _activity to null. Callers on other threads can then rely on no worker thread
+            // touching _foundRange afterwards.
             while (_activity != null)
             {
             }
