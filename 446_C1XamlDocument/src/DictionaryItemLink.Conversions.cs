@@ -15,11 +15,13 @@ namespace C1.Xaml.Document
     }
 
     /// <summary>
-    /// Throws if Owner is null, since Owner.Dictionary is dereferenced without a check; a missing
+    /// Returns null if Owner or its Dictionary is null; a missing
     /// or non-image item yields null.
     /// </summary>
     protected override C1Image GetItemData()
     {
+        if (Owner == null || Owner.Dictionary == null)
+            return null;
         DictionaryImage image = Owner.Dictionary[ItemName] as DictionaryImage;
         return image != null ? image.Image : null;
     }
