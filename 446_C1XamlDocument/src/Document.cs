@@ -167,11 +167,11 @@ namespace C1.Xaml.Document
 
 		public override void AssignFrom(object source)
 		{
+			base.AssignFrom(source);
 			var src = source as RenderParagraphInlineContainer;
 			if (src != null)
 			{
-				// Unlike the other overrides, this does not call base.AssignFrom, so ToolTip and
-				// Hyperlink are not copied for inline containers; the content is deep-cloned and
+				// ToolTip and Hyperlink are copied by base.AssignFrom; the content is deep-cloned and
 				// assigned through Content so the clone gets this object as owner.
 				Content = src._content == null ? null : (RenderObject)src._content.Clone();
 			}
