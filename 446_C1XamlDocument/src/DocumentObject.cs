@@ -60,9 +60,9 @@ namespace C1.Xaml.Document
 		/// <param name="value">The type of the owner.</param>
 		protected override void SetOwner(object value)
 		{
-			// Only an IDocumentObjectOwner may own a document object; null is no such owner, so it
-			// throws here too.
-			if (!(value is IDocumentObjectOwner))
+			// Only an IDocumentObjectOwner may own a document object; null detaches it from its
+			// owner.
+			if (value != null && !(value is IDocumentObjectOwner))
 			{
 				throw new ArgumentException();
 			}

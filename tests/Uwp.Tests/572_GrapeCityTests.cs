@@ -246,6 +246,16 @@ public class DocumentModelTests
         Assert.True(settings.IsLayoutEqual(clone));
     }
 
+    // An inline container's content is replaced: the old content is detached from it (its owner set to null).
+    [Fact]
+    public void ReplacesAnInlineContainersContent()
+    {
+        var old = new C1.Xaml.Document.RenderParagraph();
+        var container = new C1.Xaml.Document.RenderParagraphInlineContainer { Content = old };
+        container.Content = new C1.Xaml.Document.RenderParagraph();
+        Assert.Null(old.Owner);
+    }
+
     // Measures: a unit string is parsed into a value and unit and converted through inches.
     [Fact]
     public void ParsesAndConvertsUnits()
