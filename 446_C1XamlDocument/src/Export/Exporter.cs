@@ -207,7 +207,7 @@ namespace C1.Xaml.Document.Export
         {
           if (_stream != null)
           {
-            _zipFile = new C1ZipFile(_stream.AsStreamForWrite());
+            _zipFile = new C1ZipFile(_stream.AsStreamForWrite(), true);
           }
           else
           {
