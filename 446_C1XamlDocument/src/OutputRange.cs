@@ -74,11 +74,11 @@ namespace C1.Xaml.Document
 
 			public int GetRange(int minPageNumber, int maxPageNumber)
 			{
-				int min = Min != int.MinValue ? Min : minPageNumber;
-				int max = Max != int.MaxValue ? Max : maxPageNumber;
+				int min = GetMin(minPageNumber);
+				int max = GetMax(maxPageNumber);
 				// Open ends take the caller's bounds, e.g. "6-" with bounds 1 and 10 gives 10 - 6
 				// + 1 = 5 pages.
-				return max - min + 1;
+				return max >= min ? max - min + 1 : 0;
 			}
 
 			/// <summary>
@@ -615,6 +615,10 @@ namespace C1.Xaml.Document
 					_rangeMax = _range._ranges[_rangeIndex].GetMax(_maxPageNumber);
 					// A new range starts at its low end going up or its high end going down.
 					_pageNumber = (_delta >= 0) ? _rangeMin : _rangeMax;
+					if (_rangeMin > _rangeMax)
+					{
+						return MoveNext();
+					}
 					return true;
 				}
 				// First call: the all-pages case makes one synthetic range from the caller's
@@ -633,9 +637,12 @@ namespace C1.Xaml.Document
 						_rangeMin = _range._ranges[_rangeIndex].GetMin(_minPageNumber);
 						_rangeMax = _range._ranges[_rangeIndex].GetMax(_maxPageNumber);
 					}
-					// The first page is returned even when the clamped range is empty (min above
-					// max); only later steps check the bounds.
+					// An empty clamped range (min above max) is skipped in favour of the next one.
 					_pageNumber = (_delta >= 0) ? _rangeMin : _rangeMax;
+					if (_rangeMin > _rangeMax)
+					{
+						return MoveNext();
+					}
 					return true;
 				}
 				return false;

@@ -256,6 +256,16 @@ public class DocumentModelTests
         Assert.Null(old.Owner);
     }
 
+    // A page range within a document's pages 1..10: 1-20 counts 10 pages, 20-30 none and lists none.
+    [Fact]
+    public void CountsTheRangesPagesWithinTheDocument()
+    {
+        Assert.Equal(10, new C1.Xaml.Document.OutputRange(1, 20).GetPageCount(1, 10));
+        var outside = new C1.Xaml.Document.OutputRange(20, 30);
+        Assert.Equal(0, outside.GetPageCount(1, 10));
+        Assert.False(outside.GetEnumerator(1, 10).MoveNext());
+    }
+
     // Measures: a unit string is parsed into a value and unit and converted through inches.
     [Fact]
     public void ParsesAndConvertsUnits()
