@@ -57,7 +57,8 @@ namespace C1.Xaml.Document
 			// Owners are detached before the items are removed, so each cleared item can be
 			// inserted into another collection afterwards.
 			foreach (var item in this)
-				item.Owner = null;
+				if (item != null)
+					item.Owner = null;
 			base.ClearItems();
 		}
 
@@ -156,7 +157,7 @@ namespace C1.Xaml.Document
 		{
 			var item = this[index];
 			base.RemoveItem(index);
-			if (_namesTable != null)
+			if ((_namesTable != null) && (item.Name != null))
 				_namesTable.Remove(item.Name);
 		}
 
@@ -169,7 +170,7 @@ namespace C1.Xaml.Document
 			CheckName(item, null, item.Name);
 			var oldItem = this[index];
 			base.SetItem(index, item);
-			if (_namesTable != null)
+			if ((_namesTable != null) && (oldItem.Name != null))
 				_namesTable.Remove(oldItem.Name);
 		}
 
