@@ -244,8 +244,7 @@ namespace C1.Xaml.Document
 
 		/// <summary>
 		/// Slots that are empty in the source are cleared and detached here; filled ones are copied
-		/// into this side's slot. That slot must already exist, because the indexer returns null
-		/// for an empty slot and AssignFrom would then throw NullReferenceException.
+		/// into this side's slot, which is created first if it is empty.
 		/// </summary>
 		public override void AssignFrom(object source)
 		{
@@ -266,7 +265,11 @@ namespace C1.Xaml.Document
 						}
 					}
 					else
+					{
+						if (_layouts[i] == null)
+							this[(PageLayoutKindEnum)i] = new PageLayout();
 						this[(PageLayoutKindEnum)i].AssignFrom(pl);
+					}
 				}
 			}
 		}

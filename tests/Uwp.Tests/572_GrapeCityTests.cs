@@ -266,6 +266,17 @@ public class DocumentModelTests
         Assert.False(outside.GetEnumerator(1, 10).MoveNext());
     }
 
+    // A section's page layouts copied into fresh ones (as a clone does): the first page's layout is copied too.
+    [Fact]
+    public void CopiesPageLayouts()
+    {
+        var layouts = new C1.Xaml.Document.PageLayouts { FirstPage = new C1.Xaml.Document.PageLayout() };
+        var copy = (C1.Xaml.Document.PageLayouts)layouts.CreateSame();
+        copy.AssignFrom(layouts);
+        Assert.NotNull(copy.FirstPage);
+        Assert.NotSame(layouts.FirstPage, copy.FirstPage);
+    }
+
     // Measures: a unit string is parsed into a value and unit and converted through inches.
     [Fact]
     public void ParsesAndConvertsUnits()
