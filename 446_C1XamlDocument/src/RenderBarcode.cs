@@ -55,6 +55,8 @@ namespace C1.Xaml.Document
 				// The source options are copied into this object's own instance, which is kept
 				// rather than replaced.
 				_options.AssignFrom(bc._options);
+				_text = bc._text;
+				_barCodeType = bc._barCodeType;
 			}
 		}
 
