@@ -38,9 +38,9 @@ namespace C1.Xaml.Document
 		/// <param name="value">The type of the owner.</param>
 		protected override void SetOwner(object value)
 		{
-			// Narrower than the DocumentObject rule: the owner must be an IRenderObjectOwner, and
+			// Narrower than the DocumentObject rule: a non-null owner must be an IRenderObjectOwner, and
 			// the base check still runs afterwards.
-			if (!(value is IRenderObjectOwner))
+			if (value != null && !(value is IRenderObjectOwner))
 			{
 				throw new ArgumentException();
 			}
@@ -102,6 +102,7 @@ namespace C1.Xaml.Document
 				_bordersSplitVertMode = rnd._bordersSplitVertMode;
 				_layoutBreak = rnd._layoutBreak;
 				_hyperlink = rnd._hyperlink == null ? null : rnd._hyperlink.Clone();
+				_bookmark = rnd._bookmark;
 			}
 		}
 
