@@ -252,6 +252,8 @@ namespace C1.Xaml.Document
 
         public override void AssignFrom(object source)
         {
+            base.AssignFrom(source);
+
             ParagraphInlineContainer target = source as ParagraphInlineContainer;
             if (target != null)
             {
