@@ -258,9 +258,9 @@ namespace C1.Xaml.Document
         protected override void CalcHitTest(HitTestInfo hti, C1TextLayout.HitTestInfo tlht)
         {
             int objectIndex, charIndex;
-            // The layout position counts from the start of the whole paragraph, so it is mapped
-            // straight to a piece, without adding FirstCharIndex.
-            GetParagraphObjectByCharIndex(tlht.StartPosition, out objectIndex, out charIndex);
+            // The layout position counts from the start of the fragment text, so FirstCharIndex
+            // is added before it is mapped to a piece.
+            GetParagraphObjectByCharIndex(FirstCharIndex + tlht.StartPosition, out objectIndex, out charIndex);
             if (objectIndex >= 0)
             {
                 var par = RenderObject.Content[objectIndex];
