@@ -106,9 +106,8 @@ namespace C1.Xaml.Document
 			}
 			else
 			{
-				// FirstCharIndex + Length is assumed to lie within the text; a longer Length would
-				// throw here.
-				return RenderObject.Text.Substring(FirstCharIndex, Length);
+				// Length is limited to the text that remains after FirstCharIndex.
+				return RenderObject.Text.Substring(FirstCharIndex, Math.Min(Length, RenderObject.Text.Length - FirstCharIndex));
 			}
 		}
 	}
