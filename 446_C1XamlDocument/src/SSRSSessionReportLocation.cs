@@ -38,11 +38,11 @@ namespace C1.Xaml.Document
             int hashcode = 0;
             if (_sessionID != null)
             {
-                hashcode ^= _sessionID.GetHashCode();
+                hashcode ^= StringComparer.CurrentCultureIgnoreCase.GetHashCode(_sessionID);
             }
             if (ReportServer != null)
             {
-                hashcode ^= ReportServer.GetHashCode();
+                hashcode ^= StringComparer.CurrentCultureIgnoreCase.GetHashCode(ReportServer);
             }
             return hashcode;
         }

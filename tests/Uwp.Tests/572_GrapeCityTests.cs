@@ -1711,6 +1711,8 @@ public class SsrsReportLocationTests
             .Equals(new C1.Xaml.Document.SSRSSessionReportLocation("http://SRV", "abc")));
         // equal locations hash alike, so a set finds them
         Assert.Contains(new C1.Xaml.Document.SSRSReportLocation("http://srv", "/sales"), new HashSet<C1.Xaml.Document.BeldaTorLocation> { a });
+        Assert.Contains(new C1.Xaml.Document.SSRSSessionReportLocation("http://SRV", "abc"),
+            new HashSet<C1.Xaml.Document.BeldaTorLocation> { new C1.Xaml.Document.SSRSSessionReportLocation("http://srv", "ABC") });
     }
 }
 
