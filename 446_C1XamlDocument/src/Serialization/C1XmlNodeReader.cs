@@ -204,8 +204,9 @@ namespace C1.Xaml.Document.Serialization
 			if (firstChildNode == null)
 				return;
 
-			_currentPos = new Pos(firstChildNode, true);
+			_currentPos = new Pos(_xmlNode, false);
 			ReadRef(v);
+			_currentPos = new Pos(firstChildNode, true);
 			v.Deserialize(this);
 		}
 
