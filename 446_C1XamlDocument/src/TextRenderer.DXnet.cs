@@ -135,6 +135,13 @@ namespace C1.Xaml.Document
                             {
                                 rect.Right += glyphRun.Advances[i];
                             }
+                            // A right-to-left run (odd bidi level) extends left of the origin.
+                            if ((glyphRun.BidiLevel & 1) != 0)
+                            {
+                                var runWidth = rect.Right - rect.Left;
+                                rect.Left -= runWidth;
+                                rect.Right -= runWidth;
+                            }
                         }
                     }
                 }
@@ -200,7 +207,7 @@ namespace C1.Xaml.Document
                             Graphics.DrawLine(baselineOriginX, baselineOriginY + underline.Offset, baselineOriginX + underline.Width, baselineOriginY + underline.Offset, foreColor, underline.Thickness, LineStyle.Solid);
                             break;
                         case ReadingDirection.RightToLeft:
-                            Graphics.DrawLine(baselineOriginX, baselineOriginY + underline.Offset, baselineOriginX + underline.Width, baselineOriginY - underline.Offset, foreColor, underline.Thickness, LineStyle.Solid);
+                            Graphics.DrawLine(baselineOriginX, baselineOriginY + underline.Offset, baselineOriginX - underline.Width, baselineOriginY + underline.Offset, foreColor, underline.Thickness, LineStyle.Solid);
                             break;
                         case ReadingDirection.TopToBottom:
                         case ReadingDirection.BottomToTop:
@@ -232,7 +239,7 @@ namespace C1.Xaml.Document
                             Graphics.DrawLine(baselineOriginX, baselineOriginY + strikethrough.Offset, baselineOriginX + strikethrough.Width, baselineOriginY + strikethrough.Offset, foreColor, strikethrough.Thickness, LineStyle.Solid);
                             break;
                         case ReadingDirection.RightToLeft:
-                            Graphics.DrawLine(baselineOriginX, baselineOriginY + strikethrough.Offset, baselineOriginX + strikethrough.Width, baselineOriginY - strikethrough.Offset, foreColor, strikethrough.Thickness, LineStyle.Solid);
+                            Graphics.DrawLine(baselineOriginX, baselineOriginY + strikethrough.Offset, baselineOriginX - strikethrough.Width, baselineOriginY + strikethrough.Offset, foreColor, strikethrough.Thickness, LineStyle.Solid);
                             break;
                         case ReadingDirection.TopToBottom:
                         case ReadingDirection.BottomToTop:
