@@ -412,10 +412,9 @@ namespace C1.Xaml.Document.Util
 					{
 						// lookup for continuous selected area (TFS #145099)
 						int startCharPos = charPos;
-						// startX is read after x has already moved past the first selected
-						// cluster. The rectangle passed to AddTextRange therefore starts one
-						// cluster width to the right of that cluster's left edge.
-						double startX = x;
+						// x has already moved past the first selected cluster, so its width is
+						// taken back to start the rectangle at that cluster's left edge.
+						double startX = x - clusterMetrics[cluster].Width;
 						// The first selected cluster is already known to be inside, so it is
 						// consumed before the scan for the rest of the selected block.
 						charPos += clusterMetrics[cluster].Length;
@@ -424,9 +423,9 @@ namespace C1.Xaml.Document.Util
 						{
 							// char is not selected
 							Windows.Foundation.Rect area = new Windows.Foundation.Rect(x, hm.Top, clusterMetrics[cluster].Width, hm.Height);
-							x += clusterMetrics[cluster].Width;
 							if (ctx.ContainsChar(area) == false)
 								break;
+							x += clusterMetrics[cluster].Width;
 
 							charPos += clusterMetrics[cluster].Length;
 							cluster++;
@@ -445,6 +444,7 @@ namespace C1.Xaml.Document.Util
 						if (charPos >= hm.Length)
 							continue;
 
+						x += clusterMetrics[cluster].Width;
 						charPos += clusterMetrics[cluster].Length;
 						cluster++;
 					}
