@@ -138,6 +138,7 @@ namespace C1.Util.DX.Direct2D
         public static DeviceContext Create(Device device, DeviceContextOptions options) => throw new PlatformNotSupportedException(NotSupported);
 
         public Factory GetFactory() => throw new PlatformNotSupportedException(NotSupported);
+        public Device GetDevice() => throw new PlatformNotSupportedException(NotSupported);
         public Image GetTarget() => Target;
         public GradientStopCollection CreateGradientStopCollection(GradientStop[] stops, int count)
             => throw new PlatformNotSupportedException(NotSupported);

@@ -690,12 +690,15 @@ namespace C1.Xaml.Document.Util
                 using (var bitmapFrameEncode = bitmapEncoder.CreateNewFrame(null))
                 {
                     bitmapFrameEncode.Initialize(null);
-                    using (var imageEncoder = ImageEncoder.Create(_imagingFactory, _device))
+                    var device = _device ?? _context.GetDevice();
+                    using (var imageEncoder = ImageEncoder.Create(_imagingFactory, device))
                     {
                         imageEncoder.WriteFrame(_targetImage, bitmapFrameEncode);
                         bitmapFrameEncode.Commit();
                         bitmapEncoder.Commit();
                     }
+                    if (device != _device)
+                        device.Dispose();
                 }
             }
 
