@@ -1098,12 +1098,12 @@ namespace C1.Xaml.Document
 				}
 				if (IsStyle(Style, "yes/no"))
 				{
-					ReturnValue = Format(Conversions.ToBoolean(Expression, culture), "yes/no", culture);
+					ReturnValue = Conversions.ToBoolean(Expression, culture) ? "Yes" : "No";
 					return true;
 				}
 				if (IsStyle(Style, "on/off"))
 				{
-					ReturnValue = Format(Conversions.ToBoolean(Expression, culture), "on/off", culture);
+					ReturnValue = Conversions.ToBoolean(Expression, culture) ? "On" : "Off";
 					return true;
 				}
 				if (IsStyle(Style, "percent"))
@@ -1133,7 +1133,7 @@ namespace C1.Xaml.Document
 				}
 				if (IsStyle(Style, "true/false"))
 				{
-					ReturnValue = Format(Conversions.ToBoolean(Expression, culture), "true/false", culture);
+					ReturnValue = Microsoft.VisualBasic.CompilerServices.Conversions.ToString(Conversions.ToBoolean(Expression, culture));
 					return true;
 				}
 				if (IsStyle(Style, "short date"))

@@ -277,6 +277,15 @@ public class DocumentModelTests
         Assert.NotSame(layouts.FirstPage, copy.FirstPage);
     }
 
+    // A value shown in the named styles "On/Off" and "True/False".
+    [Fact]
+    public void FormatsValuesInTheBooleanNamedStyles()
+    {
+        var culture = System.Globalization.CultureInfo.InvariantCulture;
+        Assert.Equal("On", C1.Xaml.Document.Utils.FormatValueTalleRen("On/Off", culture, true));
+        Assert.Equal("False", C1.Xaml.Document.Utils.FormatValueTalleRen("True/False", culture, 0));
+    }
+
     // Measures: a unit string is parsed into a value and unit and converted through inches.
     [Fact]
     public void ParsesAndConvertsUnits()
