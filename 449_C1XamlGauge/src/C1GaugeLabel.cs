@@ -29,7 +29,7 @@ namespace C1.Xaml.Gauge
 			"Interval",
 			typeof(double),
 			typeof(C1GaugeLabel),
-			new PropertyMetadata(null, OnIntervalPropertyChanged));
+			new PropertyMetadata(0.0d, OnIntervalPropertyChanged));
 
 		/// <summary>
 		/// Identifies the <see cref="Alignment"/> dependency property.
@@ -495,7 +495,7 @@ namespace C1.Xaml.Gauge
 		private static void OnFontStretchPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			var label = d as C1GaugeLabel;
-			var oldValue = (FontStretch)e.OldValue;
+			var oldValue = (FontStretch?)e.OldValue;
 			label.OnFontStretchChanged(oldValue);
 		}
 
@@ -511,7 +511,7 @@ namespace C1.Xaml.Gauge
 		private static void OnFontStylePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			var label = d as C1GaugeLabel;
-			var oldValue = (FontStyle)e.OldValue;
+			var oldValue = (FontStyle?)e.OldValue;
 			label.OnFontStyleChanged(oldValue);
 		}
 
@@ -527,7 +527,7 @@ namespace C1.Xaml.Gauge
 		private static void OnFontWeightPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			var label = d as C1GaugeLabel;
-			var oldValue = (FontWeight)e.OldValue;
+			var oldValue = (FontWeight?)e.OldValue;
 			label.OnFontWeightChanged(oldValue);
 		}
 
