@@ -891,6 +891,22 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ARowErrorSetOnASortedGridLandsOnTheRowShown()
+        {
+            using (var form = new Form())
+            {
+                var t = Fruit();
+                var grid = Bound(form, t);
+                Call(grid.Splits[0], "SortOn", 1);
+                Assert.Equal("Apple", grid.Columns[1].CellText(0));
+                grid.Splits[0].Rows[0].RowError = "too cheap";
+                Assert.Equal("too cheap", grid.Splits[0].Rows[0].RowError);
+                Assert.Equal("too cheap", t.Select("Name = 'Apple'")[0].RowError);
+                Assert.Equal("", t.Select("Name = 'Cherry'")[0].RowError);
+            }
+        }
+
+        [Fact]
         public void TheOffice2007ColorTableStartsBlueAndSwitchesItsSchemes()
         {
             // 131's Office 2007 colour tables (the ribbon look's), filled by the table's schemes

@@ -261,9 +261,9 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 					// Setting the error only takes effect when the data source is a DataTable; any
 					// other source ignores the value. The text is written only when it differs
 					// from the current one.
-					if(dataTable != null && value != dataTable.Rows[DataRowIndex].RowError)
+					if(dataTable != null && value != ((System.Data.DataRowView)m_owner.Owner.m_owner.m_currencyManager.List[DataRowIndex]).Row.RowError)
 					{
-						dataTable.Rows[DataRowIndex].RowError = value;
+						((System.Data.DataRowView)m_owner.Owner.m_owner.m_currencyManager.List[DataRowIndex]).Row.RowError = value;
 					}
 				}
 			}
