@@ -889,8 +889,14 @@ namespace C1.Win.C1TrueDBGrid
 			// The flag brackets the update so that errors in updating the current row are thrown
 			// to the caller.
 			m_throwException = true;
-			updateCurrentRow(true);
-			m_throwException = false;
+			try
+			{
+				updateCurrentRow(true);
+			}
+			finally
+			{
+				m_throwException = false;
+			}
 		}
 
 		/// <summary>
