@@ -68,7 +68,7 @@ namespace C1.Win.C1TrueDBGrid
 			{
 				return GetChild(colInd + (View.m_recordSelectorVisible ? 1 : 0));
 			}
-			else if (View.m_recordSelectorVisible && x >= 0 && x < View.m_recordSelectorWidth)
+			else if (View.m_recordSelectorVisible && p.X >= 0 && p.X < View.m_recordSelectorWidth)
 			{
 				return GetChild(0);
 			}
