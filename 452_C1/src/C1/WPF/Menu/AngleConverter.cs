@@ -33,7 +33,7 @@ namespace C1.WPF.Menu
                 {
                     // Invariant culture is tried first, so "0.5" reads the same everywhere. The
                     // second try accepts the current thread culture's format.
-                    if(!double.TryParse((string)parameter, NumberStyles.Any, CultureInfo.InvariantCulture, out x))
+                    if(!double.TryParse((string)parameter, NumberStyles.Float, CultureInfo.InvariantCulture, out x))
                     {
                         double.TryParse((string)parameter, out x);
                     }
