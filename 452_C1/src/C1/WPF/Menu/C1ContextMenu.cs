@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
+using System.Windows.Media;
 using C1.WPF.Core;
 using C1.WPF.Input;
 using C1.CodeGeneration;
@@ -95,6 +96,11 @@ namespace C1.WPF.Menu
             // Focus leaving the menu closes it, unless a Closing handler cancels. Show moves focus
             // into the menu so that this can fire.
             base.OnLostKeyboardFocus(e);
+            var newFocus = e.NewFocus as Visual;
+            if (newFocus != null && IsAncestorOf(newFocus))
+            {
+                return;
+            }
             Close();
         }
 
@@ -187,6 +193,23 @@ namespace C1.WPF.Menu
         public void Show(FrameworkElement placementTarget, 
             Point? offset = null)
         {
+            // A popup still open from an earlier Show is closed and unlinked from its target, and
+            // its border gives the menu up so that the new popup's border can hold it.
+            if (this._popup != null)
+            {
+                var previousBorder = PlacementTarget as Core.C1Border;
+                if (previousBorder != null)
+                {
+                    previousBorder.RemoveLogicalChildInternal(_popup);
+                }
+                this._popup.IsOpen = false;
+                var previousChild = this._popup.Child as C1Border;
+                if (previousChild != null)
+                {
+                    previousChild.Content = null;
+                }
+                this._popup = null;
+            }
             // Target and offset are stored before Opening so handlers can read them, and they stay
             // set even when opening is cancelled. A missing offset becomes (0, 0).
             this.PlacementTarget = placementTarget;
