@@ -336,8 +336,8 @@ namespace C1.WPF.Menu
             {
                 // If the highlighted item hosts any tab-stop control, the key is left to that
                 // control and the highlight does not move.
-                var focusableElements = HighlightedItem.GetChildren(true, true).OfType<Control>().Where(c => c.IsTabStop);
-                if (focusableElements.Any())
+                var focusableElements = HighlightedItem?.GetChildren(true, true).OfType<Control>().Where(c => c.IsTabStop);
+                if (focusableElements != null && focusableElements.Any())
                     return;
                 // With nothing highlighted, navigation starts from the first menu item.
                 var itemToHighlight = HighlightedItem?.HandleKey(e.Key) ?? MenuItems.Cast<C1MenuItem>().FirstOrDefault();
