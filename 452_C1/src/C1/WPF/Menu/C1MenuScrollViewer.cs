@@ -805,7 +805,10 @@ namespace C1.WPF.Menu
             // This is null when the template has no element named "ScrollViewer" or it is not a
             // ScrollViewer. Every scroll method then throws through EnsureIsLoaded.
             _elementScrollViewer = this.GetTemplateChild("ScrollViewer") as ScrollViewer;
-            InitializeUI();
+            if (_elementScrollViewer != null)
+            {
+                InitializeUI();
+            }
         }
         #endregion
     }
