@@ -106,10 +106,10 @@ namespace C1.WPF.Menu
 
         static C1MenuSeparator()
         {
-            // The change callbacks are empty, so setting these properties runs no code here;
+            // Only the IsIndented change callback runs code here, updating the Indented visual state;
             // Orientation takes effect only through the Visibility bindings made in InitializeUI.
             OrientationProperty = DependencyPropertyEx.Register<C1MenuSeparator, Orientation>("Orientation", Orientation.Horizontal, null, (c, o, n) => { }, false);
-            IsIndentedProperty = DependencyPropertyEx.Register<C1MenuSeparator, bool>("IsIndented", false, null, (c, o, n) => { }, false);
+            IsIndentedProperty = DependencyPropertyEx.Register<C1MenuSeparator, bool>("IsIndented", false, null, (c, o, n) => { c.ChangeVisualStateIndented(true); }, false);
             IndentBackgroundProperty = DependencyPropertyEx.Register<C1MenuSeparator, Brush>("IndentBackground", null, null, (c, o, n) => { }, false);
             // Points default style lookup at this type, so the theme's C1MenuSeparator style
             // supplies the template with the VerticalTemplate and HorizontalTemplate parts.
