@@ -204,6 +204,8 @@ namespace C1.WPF.Menu
             }
         }
 
+        private bool _isSyncingColor;
+
         private void OnBrushChanged()
         {
             // Stays transparent for a null brush, a brush that is neither solid nor gradient, or a
@@ -224,11 +226,13 @@ namespace C1.WPF.Menu
 
             Background = Brush;
 
-            // Ends the Brush to Color to Brush cycle: when OnColorChanged assigns its solid brush,
-            // this re-entry finds the color already equal and stops.
+            // A color taken from Brush is written under _isSyncingColor, so OnColorChanged
+            // leaves Brush in place.
             if (!color.Equals(this.Color))
             {
+                _isSyncingColor = true;
                 Color = color;
+                _isSyncingColor = false;
             }
 
             if (AccentBrush == null)
@@ -255,8 +259,8 @@ namespace C1.WPF.Menu
         {
             var brush = new System.Windows.Media.SolidColorBrush(Color);
             // Brushes compare by reference, so a freshly made brush never equals the current one,
-            // and Brush is replaced on every color change.
-            if (!brush.Equals(Brush))
+            // and Brush is replaced on every color change that does not come from Brush itself.
+            if (!_isSyncingColor && !brush.Equals(Brush))
             {
                 if (Brush != null)
                     Brush.Freeze();
