@@ -345,13 +345,13 @@ namespace C1.WPF.Menu
 
         /// <summary>
         /// When this runs, Offset already holds newValue. For old (10,0) and new (30,0), the point
-        /// passed on is (50,0).
+        /// passed on is the last location used, moved by (20,0).
         /// </summary>
         private void OnOffsetChanged(Point oldValue, Point newValue)
         {
             if (oldValue != newValue)
             {
-                var delta = new Point(newValue.X - oldValue.X + this.Offset.X, newValue.Y - oldValue.Y + this.Offset.Y);
+                var delta = new Point(newValue.X - oldValue.X + _offset.X, newValue.Y - oldValue.Y + _offset.Y);
                 UpdateMenuLocation(this.PlacementTarget, delta);
             }
         }
