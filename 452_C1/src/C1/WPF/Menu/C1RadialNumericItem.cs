@@ -268,15 +268,15 @@ namespace C1.WPF.Menu
                 // With explicit items, the first and last entries are taken as the range ends, and
                 // the smaller one is the minimum. Items 10, 5, 0 give _min 0 and _max 10. Entries
                 // in between are not compared.
-                if ((double)Items[0] < (double)Items[Items.Count - 1])
+                if (Convert.ToDouble(Items[0]) < Convert.ToDouble(Items[Items.Count - 1]))
                 {
-                    _min = (double)Items[0];
-                    _max = (double)Items[Items.Count - 1];
+                    _min = Convert.ToDouble(Items[0]);
+                    _max = Convert.ToDouble(Items[Items.Count - 1]);
                 }
                 else
                 {
-                    _min = (double)Items[Items.Count - 1];
-                    _max = (double)Items[0];
+                    _min = Convert.ToDouble(Items[Items.Count - 1]);
+                    _max = Convert.ToDouble(Items[0]);
                 }
             }
 
