@@ -299,7 +299,10 @@ namespace C1.WPF.Menu
             // Only the preview pointer and the tip are hidden. The committed value pointer stays
             // where it is.
             _pointer.Visibility = System.Windows.Visibility.Collapsed;
-            _elementPointerPanel.InvalidateArrange();
+            if (_elementPointerPanel != null)
+            {
+                _elementPointerPanel.InvalidateArrange();
+            }
             Menu.HideTip();
             base.OnMouseLeave(e);
         }
