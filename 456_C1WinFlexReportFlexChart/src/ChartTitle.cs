@@ -31,14 +31,14 @@ namespace C1.Win.FlexReport.FlexChart
 
         #region Ctors
         /// <summary>
-        /// Both styles take their parent font from the owning field, so owner must not be null here
-        /// or reading its Font throws.
+        /// Both styles take their parent font from the owning field; with a null owner they get no
+        /// parent font.
         /// </summary>
         internal ChartTitle(FlexChartFieldBase owner)
         {
             base.Owner = owner;
-            _style = new ChartStyle(this, owner.Font);
-            _borderStyle = new ChartStyle(this, owner.Font);
+            _style = new ChartStyle(this, owner == null ? null : owner.Font);
+            _borderStyle = new ChartStyle(this, owner == null ? null : owner.Font);
         }
         #endregion
 
@@ -212,8 +212,7 @@ namespace C1.Win.FlexReport.FlexChart
 
         public override object CreateSame()
         {
-            // The clone has no owner, so its constructor reads Font from a null owner and throws
-            // before AssignFrom can run.
+            // The clone has no owner, so its styles start without a parent font.
             return new ChartTitle(null);
         }
 

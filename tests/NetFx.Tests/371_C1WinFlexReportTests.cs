@@ -902,6 +902,18 @@ namespace NetFx.Tests.FlexReport
             Assert.True(double.IsNaN(back.AxisY.MajorUnit));
         }
 
+        // the field's title is copied as the model's objects are, through CreateSame and AssignFrom
+        [Fact]
+        public void TheFieldsTitleIsCopied()
+        {
+            var report = new BraneLia();
+            report.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(Definition(PerRecord))), "Sales");
+            var field = (FlexChartField)report.Fields["chart1"];
+            var title = (C1.Win.FlexReport.FlexChart.ChartTitle)field.Header.CreateSame();
+            title.AssignFrom(field.Header);
+            Assert.Equal("Sales", title.Content);
+        }
+
         // FlexChart refuses its licence: the page shows the refusal in the chart's place (PDF text)
         [Fact]
         public void ThePageShowsFlexChartsLicenceRefusal()
