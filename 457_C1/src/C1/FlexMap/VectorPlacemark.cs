@@ -136,11 +136,11 @@ namespace C1.FlexMap
 
 		internal override void UpdateShape(IMapDevice device, C1FlexMap map)
 		{
-			// The clip test and the screen bounds below use these original points, not the
-			// converted ones. GetBounds therefore works on the values from GetPlacemarkPoints.
+			// The clip test and the screen bounds below use the converted screen points, not the
+			// original ones. GetBounds therefore works on the values from ConvertPoints.
 			Point[] originals = MapUtils.GetPlacemarkPoints(Geometry);
 			Point[] points = MapUtils.ConvertPoints(originals, map);
-			Rect bounds = MapUtils.GetBounds(originals);
+			Rect bounds = MapUtils.GetBounds(points);
 			// Clipping runs only when the bounds are wider or taller than the clip area. Smaller
 			// sets are kept whole even if they lie partly outside.
 			if (bounds.Width > map.ActualClipBounds.Width || bounds.Height > map.ActualClipBounds.Height)
