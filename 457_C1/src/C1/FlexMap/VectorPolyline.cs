@@ -37,9 +37,9 @@ namespace C1.FlexMap
 		{
 			var original = MapUtils.GetPolylinePoints(this.Geometry);
 			_lines = ConvertPoints(original, map);
-            // Bounds come from the original, unconverted lines, including lines that ConvertPoints
-            // later drops.
-            var bounds = MapUtils.GetBounds(original.SelectMany(line => line));
+            // Bounds come from the converted lines in screen coordinates, after ConvertPoints
+            // drops the lines that cannot be drawn.
+            var bounds = MapUtils.GetBounds(_lines.SelectMany(line => line));
             if (bounds.Width > map.ActualClipBounds.Width ||
                 bounds.Height > map.ActualClipBounds.Height)
             {
