@@ -499,6 +499,7 @@ namespace C1.Win.Map
         public void EndUpdate(bool repaint)
         {
             _updating = false;
+            ResetRenderer();
             if (repaint)
             {
                 Invalidate();
@@ -1030,8 +1031,8 @@ namespace C1.Win.Map
 
         private void NotifyChanges()
         {
-            // During BeginUpdate/EndUpdate changes are not applied here; EndUpdate only
-            // invalidates and does not drop the renderer.
+            // During BeginUpdate/EndUpdate changes are not applied here; EndUpdate drops the
+            // renderer so they are picked up on the next paint.
             if (_updating) return;
 
             // Dropping the renderer makes the next paint rebuild it from the current settings; the
