@@ -119,10 +119,11 @@ namespace C1.Win.Map.Design
                     Name = Path.GetFileName(path)
                 };
                 // Enumerating here runs the lazy readers after their file streams are disposed,
-                // and null items from unsupported geometry are added as well.
+                // and null items from unsupported geometry are skipped.
                 foreach (var vector in vectors)
                 {
-                    layer.Items.Add(vector);
+                    if (vector != null)
+                        layer.Items.Add(vector);
                 }
 
                 RaiseComponentChanging(null);
