@@ -2622,7 +2622,7 @@ namespace C1.Xaml.FlexGrid
         // rebuild grid when observable collection changes (q741)
         void nccChildren_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (GetChildItemsPropertyInfo() != null)
+            if (GetChildItemsPropertyInfo() == null)
                 return;
 
             LoadRows();
@@ -5110,7 +5110,7 @@ namespace C1.Xaml.FlexGrid
             double viewHeight = pageSize.Height * _zoom;
 
             // determine whether we need to add breaks
-            bool addVerticalBreaks = scaleMode == ScaleMode.Default || scaleMode == ScaleMode.PageWidth;
+            bool addVerticalBreaks = scaleMode == ScaleMode.Default || scaleMode == ScaleMode.PageWidth || scaleMode == ScaleMode.ActualSize;
             bool addHorizontalBreaks = scaleMode == ScaleMode.ActualSize;
 
             // first compute the size of the columns/rows panels (if visible)
