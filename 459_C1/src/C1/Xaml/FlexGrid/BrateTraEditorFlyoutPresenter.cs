@@ -115,7 +115,7 @@ namespace C1.Xaml.FlexGrid
 
             if (_textBox != null)
             {
-                _textBox.Focus();
+                _textBox.Focus(FocusState.Programmatic);
                 _textBox.SelectAll();
             }
         }
@@ -124,6 +124,7 @@ namespace C1.Xaml.FlexGrid
         {
             // A selected item that is not a string sets the text to null.
             _textBox.Text = _listView.SelectedValue as string;
+            _textBox.GetBindingExpression(TextBox.TextProperty).UpdateSource();
             this.RaiseItemSelected();
         }
 
