@@ -177,6 +177,16 @@ namespace C1.Xaml.FlexGrid
 			// items and the drop-down enabled.
 			_btn.Visibility = Visibility.Collapsed;
 			_btn.PointerPressed += cb;
+			// position it where the delete button used to be
+			var old = GetTemplateChild("DeleteButton") as FrameworkElement;
+			var root = old != null ? old.Parent as Panel : null;
+			if (root != null)
+			{
+				Grid.SetRow(_btn, Grid.GetRow(old));
+				Grid.SetColumn(_btn, Grid.GetColumn(old));
+				root.Children.Remove(old);
+				root.Children.Add(_btn);
+			}
 		    UpdateButtonVisibility();
 
 		    base.OnApplyTemplate();
