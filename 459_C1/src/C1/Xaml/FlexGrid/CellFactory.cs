@@ -680,9 +680,9 @@ namespace C1.Xaml.FlexGrid
 
             // no binding: use data directly
             var b = row.DataItem != null ? col.Binding : null;
-            // A raw panel value is read only for rows without a data item. Rows with a data item
-            // use the column binding instead.
-            var value = row.DataItem != null ? null : panel[rng.Row, rng.Column];
+            // A raw panel value is read only when there is no binding. Rows with a data item
+            // and a bound column use the column binding instead.
+            var value = b != null ? null : panel[rng.Row, rng.Column];
 
             // special case for group header
             if (gr != null && gr.Group != null && value == null && grid.GetChildItemsPropertyInfo() == null && rng.Column <= grid.Columns.FirstVisibleIndex)
