@@ -78,6 +78,12 @@ namespace C1.Xaml.FlexGrid
     /// selection or just as a drop down with suggested values.</param>
     public void SetSource(ICollection values, bool exclusive)
     {
+      if (_ncc != null)
+      {
+        _ncc.CollectionChanged -= ncc_CollectionChanged;
+        _ncc = null;
+      }
+      _dct = null;
       _values = values;
       _exclusive = exclusive;
     }
