@@ -524,7 +524,7 @@ namespace C1.Xaml.TileView
 
         public static readonly DependencyProperty ContentMinimizedProperty =
             DependencyProperty.Register(nameof(ContentMinimized), typeof(object), typeof(C1TileViewItem),
-            new PropertyMetadata(string.Empty,
+            new PropertyMetadata(null,
                 new PropertyChangedCallback(OnContentMinimizedPropertyChanged)));
 
         private static void OnContentMinimizedPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
