@@ -955,7 +955,7 @@ namespace C1.Xaml.TileView
 			}
 			max.Width = global::System.Math.Min(finalSize.Width, global::System.Math.Ceiling(max.Width));
 			max.Height = global::System.Math.Min(finalSize.Height, global::System.Math.Ceiling(max.Height));
-			bool onStart = (CalculatedDock == Dock.Left || CalculatedDock == Dock.Right);
+			bool onStart = (CalculatedDock == Dock.Left || CalculatedDock == Dock.Top);
 			Rect rect = default(Rect);
 			if (DockExtensions.GetOrientation(CalculatedDock) == global::Windows.UI.Xaml.Controls.Orientation.Horizontal)
 			{
