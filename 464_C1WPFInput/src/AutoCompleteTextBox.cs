@@ -195,6 +195,11 @@ namespace C1.WPF.Input
                 // Handlers may defer; the result is read only after every deferral finishes.
                 await e.WaitDeferralsAsync();
 
+                if (text != Text)
+                {
+                    return;
+                }
+
                 try
                 {
                     // The flag makes OnTextChanged treat the handler's Text as final: it moves the
