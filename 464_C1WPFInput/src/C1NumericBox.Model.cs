@@ -116,6 +116,7 @@ namespace C1.WPF.Input
         internal bool BeginEdit(TextCompositionEventArgs inputEventArgs)
         {
             keyChar = inputEventArgs.Text;
+            GotFocus -= NumericColumn_GotFocus;
             GotFocus += NumericColumn_GotFocus;
 
             return true;
@@ -132,6 +133,7 @@ namespace C1.WPF.Input
                 GotFocus -= NumericColumn_GotFocus;
                 return;
             }
+            GotFocus -= NumericColumn_GotFocus;
             _elementText.Text = keyChar;
 
             // A lone decimal separator keeps the caret where the text box put it; any other text
