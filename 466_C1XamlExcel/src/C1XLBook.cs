@@ -1084,13 +1084,13 @@ namespace C1.Xaml.Excel
             defaultColoors.Add(Color.FromArgb(0, 255, 0, 255)); //magenta
             defaultColoors.Add(Color.FromArgb(0, 0, 255, 255)); //cyan
 
-            // When exist is true the first eight entries are compared with the base colours, so
-            // the palette must hold at least eight entries in that case.
+            // When exist is true the first eight entries are compared with the base colours. A
+            // shorter palette counts as not starting with them.
             if (exist)
             {
                 for (int i = 0; i < defaultColoors.Count; i++)
                 {
-                    if (defaultColoors[i] != palette[i])
+                    if (i >= palette.Length || defaultColoors[i] != palette[i])
                     {
                         exist = false;
                         break;

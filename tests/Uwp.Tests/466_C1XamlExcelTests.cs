@@ -137,6 +137,17 @@ public class C1XamlExcelTests
     }
 
     [Fact]
+    public void APaletteShorterThanEightColoursFollowsTheBaseColours()
+    {
+        // black and white, as the base colours begin
+        var book = NewBook();
+        var white = Color.FromArgb(0, 255, 255, 255);
+        book.Palette = new[] { Color.FromArgb(0, 0, 0, 0), white };
+        Assert.Equal(10, book.Palette.Length);
+        Assert.Equal(white, book.Palette[9]);
+    }
+
+    [Fact]
     public void LoadingSomethingThatIsNoWorkbookFails()
     {
         var book = NewBook();
