@@ -354,11 +354,11 @@ namespace C1.Xaml.Excel.Tokens
             if (sheet == null || row < 0 || delta == 0)
                 return;
             int index = Book.Sheets.IndexOf(sheet);
-            // Rows shift only on sheets inside the area's sheet span; the base check then also
-            // requires the first sheet.
+            // Rows shift only on sheets inside the area's sheet span.
             if (index < SheetIndex || index > SheetIndexLast)
                 return;
-            base.RowCorrect(sheet, row, delta);
+            if (row <= Row)
+                Row += delta;
             if (row <= _rowLast)
                 _rowLast += delta;
         }
@@ -369,7 +369,8 @@ namespace C1.Xaml.Excel.Tokens
             int index = Book.Sheets.IndexOf(sheet);
             if (index < SheetIndex || index > SheetIndexLast)
                 return;
-            base.ColumnCorrect(sheet, col, delta);
+            if (col <= Column)
+                Column += delta;
             if (col <= _colLast)
                 _colLast += delta;
         }
