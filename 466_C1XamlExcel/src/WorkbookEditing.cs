@@ -270,7 +270,7 @@ namespace C1.Xaml.Excel
 			for (int i = 0; i < base.Count; i++)
 			{
 				int delta;
-				if (base[i].SharedArea.Contains(row, col, out delta))
+				if (base[i].SharedArea.Contains(row, col, out delta) && !dictionary.ContainsKey(delta))
 				{
 					dictionary.Add(delta, i);
 				}
