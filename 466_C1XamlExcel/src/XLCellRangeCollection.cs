@@ -268,10 +268,13 @@ namespace C1.Xaml.Excel
                 }
                 foreach (XLCellRange mergedRange in intersects)
                 {
+                    int removedIndex = _list.IndexOf(mergedRange);
                     _list.Remove(mergedRange);
-                    // The insert position is moved back once per removed range, assuming they came
-                    // before it; removals after it can make the index too small.
-                    index--;
+                    // The insert position is moved back once per removed range that came before it.
+                    if (removedIndex >= 0 && removedIndex < index)
+                    {
+                        index--;
+                    }
                 }
             }
 

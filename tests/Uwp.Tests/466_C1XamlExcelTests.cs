@@ -148,6 +148,20 @@ public class C1XamlExcelTests
     }
 
     [Fact]
+    public void AMergeInsertedFirstReplacesALaterMergeItCovers()
+    {
+        var book = NewBook();
+        XLSheet sheet = book.Sheets[0];
+        sheet.MergedCells.Add(new XLCellRange(sheet, "C1:D2"));
+        sheet.MergedCells.Add(new XLCellRange(sheet, "A5:B6"));
+        sheet.MergedCells.Insert(0, new XLCellRange(sheet, "A5:C6"));
+        Assert.Equal(2, sheet.MergedCells.Count);
+        Assert.Equal(4, sheet.MergedCells[0].RowFrom);
+        Assert.Equal(2, sheet.MergedCells[0].ColumnTo);
+        Assert.Equal(0, sheet.MergedCells[1].RowFrom);
+    }
+
+    [Fact]
     public void LoadingSomethingThatIsNoWorkbookFails()
     {
         var book = NewBook();
