@@ -139,13 +139,16 @@ namespace C1.Xaml.Excel
 		}
 
 		/// <summary>
-		/// Shifts the range by delta for an insert (positive) or removal (negative) at row.
-		/// Example: rows 5 to 10, removing 2 rows at row 3 gives 3 to 8.
+		/// Shifts the range by delta for an insert (positive) or removal (negative) at row; a
+		/// removal passes the row after the removed block. Example: rows 5 to 10, removing rows 3
+		/// and 4 (row 5, delta -2) gives 3 to 8, removing rows 3 to 6 (row 7, delta -4) gives 3 to 6.
 		/// </summary>
 		internal void RowCorrect(int row, int delta)
 		{
 			if (row <= RowFirst)
 				RowFirst += delta;
+			else if (delta < 0 && row + delta < RowFirst)
+				RowFirst = row + delta; // removed rows that start before the first row
 			if (row <= RowLast)
 				RowLast += delta;
 			else if (delta < 0 && row + delta <= RowLast && RowFirst < RowLast)
