@@ -60,11 +60,12 @@ namespace C1.Xaml.Excel
             {
                 res._unknownPreFormulaInt = _unknownPreFormulaInt;
                 res._tokens = new Stack<Tokens.Token>();
-                // ToArray lists the stack from top to bottom, so pushing in that order leaves the
-                // copy reversed compared with the source.
-                foreach (var item in _tokens.ToArray())
+                // ToArray lists the stack from top to bottom, so pushing from the last item keeps
+                // the copy in the same order as the source.
+                var items = _tokens.ToArray();
+                for (int i = items.Length - 1; i >= 0; i--)
                 {
-                    res._tokens.Push(item.Clone(sheet.Book));
+                    res._tokens.Push(items[i].Clone(sheet.Book));
                 }
                 res._unknownPostFormulaByte = _unknownPostFormulaByte;
             }
