@@ -22,9 +22,13 @@ namespace C1.Xaml.Chart.Finance
 		/// </remarks>
 		public virtual FinancialChartType ChartType
         {
-            // The property is registered with a null default, so a value is only read when one has
-            // been stored.
-            get { return (FinancialChartType)GetValue(ChartTypeProperty); }
+            // The property is registered with a null default, so the enum's default is returned
+            // when no value has been stored.
+            get
+            {
+                var value = GetValue(ChartTypeProperty);
+                return value == null ? default(FinancialChartType) : (FinancialChartType)value;
+            }
             set { SetValue(ChartTypeProperty, value); }
         }
 
