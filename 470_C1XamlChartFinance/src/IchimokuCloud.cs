@@ -18,8 +18,8 @@ namespace C1.Xaml.Chart.Finance
     public class IchimokuCloud : IndicatorBase, IIchimokuCloud
     {
         /// <summary>
-        /// Leading spans are plotted this many points ahead, and GetItem adds it to every index; it
-        /// stays fixed even when LeadingPeriod or BasePeriod change.
+        /// Leading spans are plotted this many points ahead; it stays fixed even when LeadingPeriod
+        /// or BasePeriod change.
         /// </summary>
         const int _leadingShift = 26;
 
@@ -376,9 +376,8 @@ namespace C1.Xaml.Chart.Finance
         /// <returns>The item of specified data point and index.</returns>
         protected override object GetItem(int index)
         {
-            // Shifts the index by the leading offset so item lookups line up with the
-            // forward-shifted cloud points.
-            return base.GetItem(index + _leadingShift);
+            // Item lookups use the data point index directly.
+            return GetOriginalItem(index);
         }
 
         /// <summary>
