@@ -633,9 +633,9 @@ namespace C1.Silverlight.Imaging {
 		}
 
 		private void magnifierMouseHelper_MouseWheel(object sender, MouseWheelEventArgs e) {
-			// The wheel adds e.Delta itself, not ZoomIncrement, then clamps the result to the zoom
-			// range.
-			Zoom = Math.Max(ZoomMinimum, Math.Min(ZoomMaximum, Zoom + e.Delta));
+			// The wheel steps by ZoomIncrement in the direction of e.Delta, then clamps the result
+			// to the zoom range.
+			Zoom = Math.Max(ZoomMinimum, Math.Min(ZoomMaximum, Zoom + Math.Sign(e.Delta) * ZoomIncrement));
 		}
 
 		#endregion C1ImageMagnifier internals
