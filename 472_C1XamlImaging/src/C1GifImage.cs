@@ -245,7 +245,7 @@ using Windows.UI.Xaml.Media.Animation;
                 _uriSource = uriSource;
                 if (_uriSource == null)
                 {
-                    SetSource(null);
+                    InitialBitmap(new C1Bitmap());
                 }
                 else
                 {

@@ -55,6 +55,17 @@ public class C1XamlImagingTests
         Assert.False(bmp.Frames.ShowNext());
     }
 
+    // An image whose source is set back to none is emptied (a null stream was read before, in an async void, which
+    // ended the program).
+    [Fact]
+    public void ClearingTheUriSourceEmptiesTheImage()
+    {
+        var gif = new C1GifImage(new System.Uri("ms-appx:///Images/none.gif"));
+        gif.UriSource = null;
+        Assert.Null(gif.UriSource);
+        Assert.Equal(0, gif.FrameCount);
+    }
+
     // What is no GIF is refused: a stream of another format, and a GIF with a broken signature.
     [Fact]
     public void OtherDataIsRefused()
