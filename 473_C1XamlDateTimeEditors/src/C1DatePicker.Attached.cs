@@ -66,7 +66,7 @@ namespace C1.Xaml.DateTimeEditors
 		/// Identifies the <see cref="IsReadOnly"/> dependency property.
 		/// </summary>
 		public static readonly DependencyProperty IsReadOnlyProperty =
-			DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(C1DatePicker), new PropertyMetadata(null, OnIsReadOnlyPropertyChanged));
+			DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(C1DatePicker), new PropertyMetadata(false, OnIsReadOnlyPropertyChanged));
 
 		/// <summary>
 		/// Identifies the <see cref="Mask"/> dependency property.
@@ -120,7 +120,7 @@ namespace C1.Xaml.DateTimeEditors
 		/// Identifies the <see cref="IsFocused"/> dependency property.
 		/// </summary>
 		public static readonly DependencyProperty IsFocusedProperty =
-			DependencyProperty.Register("IsFocused", typeof(bool), typeof(C1DatePicker), new PropertyMetadata(null, OnIsFocusedPropertyChanged));
+			DependencyProperty.Register("IsFocused", typeof(bool), typeof(C1DatePicker), new PropertyMetadata(false, OnIsFocusedPropertyChanged));
 
 		/// <summary>
 		/// Identifies the <see cref="ValidationDecoratorStyle"/> dependency property.
@@ -286,7 +286,7 @@ namespace C1.Xaml.DateTimeEditors
 		}
 
 		/// <summary>
-		/// The metadata default is null, which is unboxed to bool in the changed handler.
+		/// The metadata default is false, which is unboxed to bool in the changed handler.
 		/// </summary>
 		public bool IsReadOnly
 		{
