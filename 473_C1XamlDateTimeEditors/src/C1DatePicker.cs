@@ -40,7 +40,7 @@ namespace C1.Xaml.DateTimeEditors
 		/// Identifies the <see cref="IsPointerOver"/> dependency property.
 		/// </summary>
 		public static readonly DependencyProperty IsPointerOverProperty =
-			DependencyProperty.Register("IsPointerOver", typeof(bool), typeof(C1DatePicker), new PropertyMetadata(null, OnIsPointerOverPropertyChanged));
+			DependencyProperty.Register("IsPointerOver", typeof(bool), typeof(C1DatePicker), new PropertyMetadata(false, OnIsPointerOverPropertyChanged));
 
 		/// <summary>
 		/// Identifies the <see cref="ForcePointerOver"/> dependency property.
