@@ -531,6 +531,27 @@ namespace NetFx.Tests
             Assert.Equal(grid.Columns[0].Left, first.Left);
         }
 
+        // A cell that a column span covered shows again once the span is removed and the grid is laid out again.
+        [Fact]
+        public void GridPanelShowsACellAgainWhenItsSpanIsRemoved()
+        {
+            var grid = new GridPanel(1, 2);
+            grid[0, 0].Element = new Element { Size = new Size(20, 10) };
+            var second = new Element { Size = new Size(20, 10) };
+            grid[0, 1].Element = second;
+            grid[0, 0].ColSpan = 2;
+            using (var bmp = new Bitmap(100, 100))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                grid.Layout(g);
+                Assert.False(second.Visible);
+                grid[0, 0].ColSpan = 1;
+                grid.SetDirty(true);
+                grid.Layout(g);
+            }
+            Assert.True(second.Visible);
+        }
+
         // Content that is neither text nor image is formatted with the style it is rendered with, also for an element
         // without a style of its own.
         [Fact]

@@ -672,12 +672,6 @@ namespace C1.Framework
         /// </summary>
         private void LayoutSpanning()
         {
-            // Skipped entirely when the last layout found no span larger than 1.
-            if (!_hasSpans)
-            {
-                return;
-            }
-
             // Restores every child before hiding again, so cells uncovered by a span change become
             // visible.
             for (int i = 0; i < Rows.Count; i++)
@@ -689,6 +683,12 @@ namespace C1.Framework
                         elt.Visible = true;
                     }
                 }
+            }
+
+            // Nothing more to hide when the last layout found no span larger than 1.
+            if (!_hasSpans)
+            {
+                return;
             }
 
             for (int row = 0; row < Rows.Count; row++)
