@@ -722,5 +722,14 @@ namespace NetFx.Tests
             html.ShowHotKeys = false;
             Assert.NotEqual(System.Drawing.Text.HotkeyPrefix.Show, html.Style.HotkeyPrefix);
         }
+
+        // A paragraph open inside a preformatted block ends at the block's end tag, which it leaves to the block, so
+        // the division after the block is not taken into it.
+        [Fact]
+        public void ParagraphInsidePreLeavesThePreEndTag()
+        {
+            var html = new C1.Framework.Html.HtmlElement(null, "<pre><p>a</pre><div>b</div>", false);
+            Assert.Equal(new[] { "pre", "div" }, System.Linq.Enumerable.Select(System.Linq.Enumerable.OfType<C1.Framework.Html.HtmlDiv>(html.Children), d => d.OriginalTag));
+        }
     }
 }

@@ -184,7 +184,8 @@ namespace C1.Framework.Html
 					// Compares the end tag without its leading character (presumably '/') to this
 					// element's tag, ignoring case. Only a matching end tag is consumed; any other
 					// end tag stops the loop and is left for an ancestor.
-					if (string.Compare(parser.Tag, 1, OriginalTag, 0, OriginalTag.Length, true) == 0)
+					if (parser.Tag.Length == OriginalTag.Length + 1 &&
+						string.Compare(parser.Tag, 1, OriginalTag, 0, OriginalTag.Length, true) == 0)
 					{
 						parser.Read();
 						break;
