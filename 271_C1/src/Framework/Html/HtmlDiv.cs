@@ -192,7 +192,8 @@ namespace C1.Framework.Html
 					// The closing tag text begins with '/', so the comparison starts at index 1
 					// and ignores case. Only a matching end tag is consumed; any other end tag is
 					// left for an outer div, but this div still stops.
-					if (String.Compare(parser.Tag, 1,
+					if (parser.Tag.Length == this.OriginalTag.Length + 1 &&
+						String.Compare(parser.Tag, 1,
 						this.OriginalTag, 0, this.OriginalTag.Length, true) == 0)
 					{
 						parser.Read();
