@@ -189,7 +189,8 @@ namespace C1.Framework.Html
 					// Compares the close tag, skipping its leading character, against this
 					// element's tag, ignoring case. Only a matching close tag is used up. A close
 					// tag for some other block also ends this one, but stays unread.
-					if (String.Compare(parser.Tag, 1, OriginalTag, 0, OriginalTag.Length, true) == 0)
+					if (parser.Tag.Length == OriginalTag.Length + 1 &&
+						String.Compare(parser.Tag, 1, OriginalTag, 0, OriginalTag.Length, true) == 0)
 					{
 						parser.Read();
 						break;
