@@ -413,12 +413,15 @@ namespace C1.Framework.Html
 		{
 			if (e != null)
 			{
-				// Elements with no style share one static style, and any existing style is changed
-				// in place. That is why the hot key setting forces a full reparse rather than
-				// being undone.
+				// Elements with no style share one static style; an existing style is cloned first,
+				// so the default style and a caller's style are left as they were.
 				if (e.Style == null)
 				{
 					e.Style = _hotKeyStyle;
+				}
+				else
+				{
+					e.Style = e.Style.Clone();
 				}
 				e.Style.HotkeyPrefix = HotkeyPrefix.Show;
 				if (e.HasChildren)
