@@ -123,12 +123,14 @@ namespace C1.Framework.Html
             private HtmlImage _owner;
             private string _src;
             private string _url;
+            private System.Threading.SynchronizationContext _context;
 
             public ThreadedLoader(HtmlImage owner, string src, string url)
             {
                 _owner = owner;
                 _src = src;
                 _url = url;
+                _context = System.Threading.SynchronizationContext.Current;
             }
             public void LoadImage()
             {
@@ -140,8 +142,12 @@ namespace C1.Framework.Html
 			{
 				try
 				{
-					// create image and display it
-					_owner.SetImage(HtmlLoader.GetImage(_url, _src, true));
+					// create image and display it, on the thread that parsed the HTML when it has a context
+					Image img = HtmlLoader.GetImage(_url, _src, true);
+					if (_context != null)
+						_context.Post(delegate { _owner.SetImage(img); }, null);
+					else
+						_owner.SetImage(img);
 				}
 				catch (System.Exception) { }
 			}
