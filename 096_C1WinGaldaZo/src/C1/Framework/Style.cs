@@ -1610,9 +1610,9 @@ namespace C1.Framework
 		/// <param name="notDefault">Copy only properties that are not equal to their default.</param>
 		private void SetPropertyValues(Style source, bool notDefault)
 		{
-			// Every public read-write property not marked Hidden is copied, including Locked,
-			// Flags and the child state styles. Setters run on this style, so copying into a
-			// locked style throws, and copying a true Locked locks it.
+			// Every public read-write property not marked Hidden is copied except Name and Locked,
+			// including Flags and the child state styles. Setters run on this style, so copying
+			// into a locked style throws; a locked source does not lock it.
 			object[] examples = new object[0];
 
 			// Iterate the child styles changing the instance's properties to match the parent's 
@@ -1620,7 +1620,7 @@ namespace C1.Framework
 			foreach (PropertyInfo property in typeof(Style).GetProperties(BindingFlags.Instance | BindingFlags.Public))
 			{
 				// Ignore items that we do not wish to persist
-				if (property.Name == "Name")
+				if (property.Name == "Name" || property.Name == "Locked")
 					continue;
 				if (!Serialize(property))
 					continue;
