@@ -1638,7 +1638,7 @@ namespace C1.Framework
 		private void Copy(Style source, bool merge)
 		{
 			object[] index = new object[0];
-			// copy properties, except for Name:
+			// copy properties, except for Name and Locked:
 			PropertyInfo[] pi = typeof(Style).GetProperties(BindingFlags.Public | BindingFlags.Instance);
 			foreach (PropertyInfo p in pi)
 			{
@@ -1646,7 +1646,7 @@ namespace C1.Framework
 				// properties. Their colour counterparts carry those values instead, so a non-solid
 				// brush is not transferred. Every property that is set raises its own
 				// StyleChanged.
-				if (p.Name == "Name" || !UsableInStyle(p))
+				if (p.Name == "Name" || p.Name == "Locked" || !UsableInStyle(p))
 					continue;
 
 				// get original value
