@@ -902,9 +902,9 @@ namespace NetFx.Tests.FlexReport
             Assert.True(double.IsNaN(back.AxisY.MajorUnit));
         }
 
-        // the field's title is copied as the model's objects are, through CreateSame and AssignFrom
+        // the field's title and axis are copied as the model's objects are, through CreateSame and AssignFrom
         [Fact]
-        public void TheFieldsTitleIsCopied()
+        public void TheFieldsTitleAndAxisAreCopied()
         {
             var report = new BraneLia();
             report.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(Definition(PerRecord))), "Sales");
@@ -912,6 +912,10 @@ namespace NetFx.Tests.FlexReport
             var title = (C1.Win.FlexReport.FlexChart.ChartTitle)field.Header.CreateSame();
             title.AssignFrom(field.Header);
             Assert.Equal("Sales", title.Content);
+            var axis = (C1.Win.FlexReport.FlexChart.Axis)field.AxisY.CreateSame();
+            axis.AssignFrom(field.AxisY);
+            Assert.Equal("Price", axis.Title);
+            Assert.Equal(40, axis.Max);
         }
 
         // FlexChart refuses its licence: the page shows the refusal in the chart's place (PDF text)

@@ -97,11 +97,12 @@ namespace C1.Xaml.FlexReport.FlexChart
             _majorGrid = GetDefMajorGrid();
             // Each of the four styles is its own instance built from the owner's font. Editing
             // one, such as the title style, never changes the axis, major grid or minor grid
-            // style. The owner is dereferenced here, so it must be non-null when this runs.
-            _style = new ChartStyle(this, owner.Font);
-            _majorGridStyle = new ChartStyle(this, owner.Font);
-            _minorGridStyle = new ChartStyle(this, owner.Font);
-            _titleStyle = new ChartStyle(this, owner.Font);
+            // style. With a null owner (a clone from CreateSame) they get no parent font.
+            var font = owner == null ? null : owner.Font;
+            _style = new ChartStyle(this, font);
+            _majorGridStyle = new ChartStyle(this, font);
+            _minorGridStyle = new ChartStyle(this, font);
+            _titleStyle = new ChartStyle(this, font);
         }
 
         #endregion
