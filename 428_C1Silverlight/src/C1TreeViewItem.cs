@@ -301,11 +301,12 @@ namespace C1.Silverlight
                     }
 
                     var container = this.Panel.ContainerFromIndex(index);
-                    measuredHeight += container.MeasureItem(availableHeight, defaultItemHeight, ref isOutofView);
-                    // The running total, not the child's own height, is subtracted on each pass,
-                    // so the remaining height falls faster than the content grows. With 100
-                    // available, default 20 and two children of 20 each: 100-40=60, then 60-60=0.
-                    availableHeight -= measuredHeight;
+                    double childHeight = container.MeasureItem(availableHeight, defaultItemHeight, ref isOutofView);
+                    measuredHeight += childHeight;
+                    // The child's own height is subtracted on each pass, so the remaining height
+                    // falls as the content grows. With 100 available and two children of 20
+                    // each: 100-20=80, then 80-20=60.
+                    availableHeight -= childHeight;
                     // Stops at the first child that overdraws the budget and reports it through
                     // isOutofView, which nested calls may also set.
                     if (availableHeight < 0)
