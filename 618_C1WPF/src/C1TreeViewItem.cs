@@ -349,12 +349,11 @@ namespace C1.WPF
             Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
           }
           C1TreeViewItem container = Panel.ContainerFromIndex(i);
-          height += container.MeasureItem(availableHeight, defaultItemHeight, ref isOutofView);
-          // availableHeight drops by the running total, not by the single child's height, so the
-          // budget shrinks faster with each child. Example: with available 100 and default 20, the
-          // first child of 20 gives height 40 and leaves 60; a second child of 20 gives height 60
-          // and leaves 0; a third gives 80 and leaves -80, which sets isOutofView.
-          availableHeight -= height;
+          double childHeight = container.MeasureItem(availableHeight, defaultItemHeight, ref isOutofView);
+          height += childHeight;
+          // availableHeight drops by the single child's height. Example: with available 100 and
+          // children of 20 each, the first leaves 80 and the second 60.
+          availableHeight -= childHeight;
           if (availableHeight < 0)
           {
             isOutofView = true;
