@@ -343,10 +343,9 @@ namespace C1.WPF
 
     /// <summary>
     /// Adds the heights of expanded children to defaultItemHeight, recursing into each child.
-    /// availableHeight is reduced by the running total, not by each child alone. For example, with
-    /// 100 available, default 20, and each child returning 20: the first child gives height 40 and
-    /// leaves 60; the second gives 60 and leaves 0; the third gives 80 and leaves -80. At that
-    /// point isOutofView is set and the loop stops.
+    /// availableHeight is reduced by each child's own height. For example, with 100 available and
+    /// each child returning 20: the first child leaves 80, the second 60, and so on; once it falls
+    /// below 0, isOutofView is set and the loop stops.
     /// </summary>
     internal double MeasureItem(double availableHeight, double defaultItemHeight, ref bool isOutofView)
     {
@@ -359,8 +358,9 @@ namespace C1.WPF
           if (Panel == null)
             Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
           C1TreeViewItem container = Panel.ContainerFromIndex(i);
-          height += container.MeasureItem(availableHeight, defaultItemHeight, ref isOutofView);
-          availableHeight = availableHeight - height;
+          double childHeight = container.MeasureItem(availableHeight, defaultItemHeight, ref isOutofView);
+          height += childHeight;
+          availableHeight = availableHeight - childHeight;
           if (availableHeight < 0)
           {
             isOutofView = true;
