@@ -44,8 +44,8 @@ namespace C1.WPF
         private Size? _firstItemDesiredSize = null;
 
         /// <summary>
-        /// Built once with one default height per item and never rebuilt here, so its length stays
-        /// at the item count from the first virtualized measure.
+        /// Built once items exist, with one default height per item, and never rebuilt here, so its
+        /// length stays at the item count from the first virtualized measure that had items.
         /// </summary>
         private double[] _originalTable = null;
 
@@ -157,7 +157,7 @@ namespace C1.WPF
         /// </summary>
         private void InitialDefaultValue()
         {
-            if (_originalTable == null)
+            if (_originalTable == null || _originalTable.Length == 0)
             {
                 // Stays null when no default size can be found, and MeasureOverride then returns
                 // an empty size.
@@ -678,9 +678,7 @@ namespace C1.WPF
                     leftLength -= temp;
                 }
 
-                // Unlike the Up case, this walk never advances the last index and reuses what the
-                // backward walk left of the budget, so it ends only through the flag or a negative
-                // budget.
+                // Unlike the Up case, this walk reuses what the backward walk left of the budget.
                 while (_bringIntoViewLastIndex < Owner.Items.Count)
                 {
                     if (_bringIntoViewLastIndex > Owner.Items.Count - 1) break;
@@ -694,6 +692,7 @@ namespace C1.WPF
                     leftLength -= temp;
 
                     if (leftLength < 0) break;
+                    _bringIntoViewLastIndex++;
                 }
             }
         }
