@@ -67,6 +67,10 @@ namespace C1.WPF
                     {
                         ci = new CultureInfo("en-us");
                     }
+                    catch (ArgumentException)
+                    {
+                        ci = new CultureInfo("en-us");
+                    }
                 }
             }
 
