@@ -462,17 +462,17 @@ namespace C1.Xaml
                 // Only the first and last items are compared, so the list is taken to be sorted in
                 // either direction. Items 10, 5, 1 give _min 1 and _max 10; middle values are not
                 // checked.
-                if ((double)base.Items[0] < (double)base.Items[base.Items.Count - 1])
+                if (Convert.ToDouble(base.Items[0]) < Convert.ToDouble(base.Items[base.Items.Count - 1]))
                 {
-                    // The (double) cast unboxes, so it throws InvalidCastException for numeric
-                    // items of other types such as int.
-                    _min = (double)base.Items[0];
-                    _max = (double)base.Items[base.Items.Count - 1];
+                    // The items are converted to double, so numeric items of other types such as
+                    // int work too.
+                    _min = Convert.ToDouble(base.Items[0]);
+                    _max = Convert.ToDouble(base.Items[base.Items.Count - 1]);
                 }
                 else
                 {
-                    _min = (double)base.Items[base.Items.Count - 1];
-                    _max = (double)base.Items[0];
+                    _min = Convert.ToDouble(base.Items[base.Items.Count - 1]);
+                    _max = Convert.ToDouble(base.Items[0]);
                 }
             }
 
