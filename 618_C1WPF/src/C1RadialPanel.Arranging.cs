@@ -164,6 +164,12 @@ namespace C1.WPF
                         // nulls.
                         FillEmptyPlaces(elements, displayIndex);
 
+                        // A child without display index already in this slot moves to the end.
+                        var displaced = elements[displayIndex] as FrameworkElement;
+                        var displacedItem = displaced == null ? null : displaced as C1RadialMenuItem ?? displaced.DataContext as C1RadialMenuItem;
+                        if (displaced != null && children.Contains(displaced) && (displacedItem == null || displacedItem.DisplayIndex < 0))
+                            elements.Add(displaced);
+
                         // A later child with the same display index replaces an earlier one in
                         // that slot.
                         elements[displayIndex] = feChild;
@@ -303,7 +309,7 @@ namespace C1.WPF
                     var y = halfSmallSize * .5 * Math.Sin(rad);
 
                     element.Arrange(new Rect(x + availableWidth * .5 - element.DesiredSize.Width * .5,
-                              y + availableHeight * .5 - centerHeight, element.DesiredSize.Width, element.DesiredSize.Height));
+                              y + availableHeight * .5 - element.DesiredSize.Height * .5, element.DesiredSize.Width, element.DesiredSize.Height));
                 }
             }
         }
