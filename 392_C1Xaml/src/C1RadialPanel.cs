@@ -271,6 +271,11 @@ namespace C1.Xaml
                     {
                         var itemPosition = item.DisplayIndex;
                         FillEmptyPlaces(elements, itemPosition);
+                        // A child without display index already in this slot moves to the end.
+                        var displaced = elements[itemPosition] as FrameworkElement;
+                        var displacedItem = displaced == null ? null : (displaced as C1RadialMenuItem) ?? (displaced.DataContext as C1RadialMenuItem);
+                        if (displaced != null && Children.Contains(displaced) && (displacedItem == null || displacedItem.DisplayIndex < 0))
+                            elements.Add(displaced);
                         elements[itemPosition] = child;
                         continue; // skip compacting layout part below, mix items in a right way
                     }
@@ -408,7 +413,7 @@ namespace C1.Xaml
                     var yChildCenter = radius * 0.5 * Math.Sin(childAngleInRadians);
                     child.Arrange(new Rect(
                       xChildCenter + availableWidth * 0.5 - child.DesiredSize.Width * 0.5,
-                      yChildCenter + availableHeight * 0.5 - yCenter,
+                      yChildCenter + availableHeight * 0.5 - child.DesiredSize.Height * 0.5,
                       child.DesiredSize.Width,
                       child.DesiredSize.Height)); // don't know but need to preserve this size :-(
                 }
