@@ -258,6 +258,11 @@ namespace C1.Xaml
                     if (displayIndex >= 0)
                     {
                         FillEmptyPlaces(sortedVisibleChildren, displayIndex);
+                        // A child without display index already in this slot moves to the end.
+                        var displaced = sortedVisibleChildren[displayIndex] as FrameworkElement;
+                        var displacedItem = displaced == null ? null : (displaced as C1RadialMenuItem) ?? (displaced.DataContext as C1RadialMenuItem);
+                        if (displaced != null && children.Contains(displaced) && (displacedItem == null || displacedItem.DisplayIndex < 0))
+                            sortedVisibleChildren.Add(displaced);
                         sortedVisibleChildren[displayIndex] = element;
                         continue;
                     }
@@ -396,7 +401,7 @@ namespace C1.Xaml
                     var xPlace = (availableWidth * 0.5) + availableRadius * 0.5 * Math.Cos(anglePlace);
                     var yPlace = (availableHeight * 0.5) + availableRadius * 0.5 * Math.Sin(anglePlace);
                     element.Arrange(new Rect(
-                        xPlace - element.DesiredSize.Width * 0.5, yPlace - yOffset0,
+                        xPlace - element.DesiredSize.Width * 0.5, yPlace - element.DesiredSize.Height * 0.5,
                         element.DesiredSize.Width, element.DesiredSize.Height));
                 }
             }
