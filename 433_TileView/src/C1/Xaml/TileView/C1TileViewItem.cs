@@ -90,7 +90,7 @@ namespace C1.Xaml.TileView
         /// </summary>
         public static readonly DependencyProperty ContentMinimizedProperty =
             DependencyProperty.Register("ContentMinimized", typeof(object), typeof(C1TileViewItem),
-            new PropertyMetadata(string.Empty, OnContentMinimizedPropertyChanged));
+            new PropertyMetadata(null, OnContentMinimizedPropertyChanged));
         /// <summary>
         /// Identifies the <see cref="ContentTemplateMaximized"/> dependency property.
         /// </summary>
