@@ -405,6 +405,7 @@ namespace C1.Xaml.TileView
 				{
 					CalculatedDock = Dock.Bottom;
 				}
+				_lastVPH = ((DockExtensions.GetOrientation(CalculatedDock) == Orientation.Horizontal) ? tileview.ScrollViewer.ViewportHeight : tileview.ScrollViewer.ViewportWidth);
 			}
 			scrollBar.SetBinding(FrameworkElement.StyleProperty, new Binding().From(tileview, x => x.ScrollBarStyle, null));
 			scrollBar.SetBinding(Control.BackgroundProperty, new Binding().From(tileview, x => x.Background, null));
