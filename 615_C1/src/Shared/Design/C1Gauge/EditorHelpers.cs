@@ -293,10 +293,14 @@ namespace C1.Shared.Design.C1Gauge
                             changeSrv.OnComponentChanged(obj, pd, oldValue, pd.GetValue(obj));
                         }
                     }
+                    else
+                        pd.ResetValue(obj);
                 }
+                else if (obj != null)
+                    pd.ResetValue(obj);
 
-                // The grid refreshes even when no site or change service exists, in which case
-                // nothing is reset.
+                // Without a site or change service the value is reset with no change
+                // notifications; the grid refreshes in every case.
                 this.Refresh();
             }
         }
