@@ -194,8 +194,8 @@ namespace C1.Shared.Design.C1Gauge
 					parentPropDecriptor = parentGridItem.PropertyDescriptor;
 					parentObject = parentGridItem.Value;
 				}
-				// Without a site or change service nothing is reset, though the grid is still
-				// refreshed.
+				// Without a site or change service the value is reset with no change
+				// notifications.
 				if (parentObject != null && this.Site != null)
 				{
 					IComponentChangeService componentChangeService = (IComponentChangeService)this.Site.GetService(typeof(IComponentChangeService));
@@ -221,7 +221,11 @@ namespace C1.Shared.Design.C1Gauge
 							componentChangeService.OnComponentChanged(parentObject, propDescriptor, oldValue, propDescriptor.GetValue(parentObject));
 						}
 					}
+					else
+						propDescriptor.ResetValue(parentObject);
 				}
+				else if (parentObject != null)
+					propDescriptor.ResetValue(parentObject);
 				// Refresh shows the reset value and any values that changed with it.
 				this.Refresh();
 			}
