@@ -369,7 +369,7 @@ namespace C1.Shared.Design.C1Gauge
 
         private void UpdateInnerImage()
         {
-            _dirty = false;
+            ReleaseInnerImage();
             // Starts as the source image itself, which is kept when a non-Bitmap needs no
             // rotation. In that case _duplicated stays false.
             _innerImage = _sourceImage;
