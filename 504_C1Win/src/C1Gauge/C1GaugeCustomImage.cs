@@ -493,7 +493,7 @@ namespace C1.Win.C1Gauge
     /// </summary>
     private void UpdateInnerImage()
     {
-      _dirty = false;
+      ReleaseInnerImage();
       _innerImage = _sourceImage;
       System.Drawing.RotateFlipType rft = System.Drawing.RotateFlipType.RotateNoneFlipNone;
       // Maps the gauge enum onto System.Drawing values. Combinations such as Rotate180FlipXY
