@@ -950,11 +950,11 @@ namespace C1.Win.C1Gauge
 					left = sfWidth2_neg;
 					angle = GaugeUtils.NormalizeAngle(angle + 90);
 					// The label is turned over by 180 degrees when AllowFlip is set and it would
-					// point down (angle between 90 and 270). With textAngl 180 the rule is
-					// reversed, so the text is only kept inverted where flipping would right it.
+					// point down (angle between 90 and 270). With textAngl 180 it is turned over
+					// unless AllowFlip is set and it already reads upright.
 					// After turning over, the radius runs downward, so top becomes +rLength and
 					// the orthogonal offset changes sign.
-					if ((textAngl == 0 && AllowFlip && angle > 90 && angle < 270) || (textAngl == 180 && (!AllowFlip || angle <= 90 || angle >= 270)))
+					if ((textAngl == 0 && AllowFlip && angle > 90 && angle < 270) || (textAngl == 180 && (!AllowFlip || angle >= 90 && angle <= 270)))
 					{
 						angle = GaugeUtils.NormalizeAngle(angle - 180);
 						if (alignment == C1GaugeAlignment.Out)
