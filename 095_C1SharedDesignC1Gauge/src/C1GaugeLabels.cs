@@ -435,7 +435,7 @@ namespace C1.Shared.Design.C1Gauge
                         // flip cancels that. Flipped, the radius lies on +y, so Out and In swap
                         // signs.
                         if ((angle == 0.0 && AllowFlip && ang1 > 90.0 && ang1 < 270.0)
-                            || (angle == 180.0 && (!AllowFlip || ang1 <= 90.0 || ang1 >= 270.0)))
+                            || (angle == 180.0 && (!AllowFlip || ang1 >= 90.0 && ang1 <= 270.0)))
                         {
                             ang1 = GaugeUtil.Mod360(ang1 - 180.0);
                             switch(alignVert)
