@@ -1081,7 +1081,7 @@ namespace C1.Shared.Design.C1Gauge
 				// down on the left half, or when 180 is asked for and no flip cancels it; every
 				// side choice is mirrored in that branch.
 				if (textAngle == 0 && AllowFlip && alpha > 90 && alpha < 270 ||
-					textAngle == 180 && (!AllowFlip || alpha <= 90 || alpha >= 270))
+					textAngle == 180 && (!AllowFlip || alpha >= 90 && alpha <= 270))
 				{
 					alpha = GaugeUtil.Mod360(alpha - 180);
 
