@@ -1186,7 +1186,7 @@ namespace C1.Win.C1Gauge
 				// the text is turned by 180 degrees. The alignments and the offset are then taken
 				// from the opposite side.
 				if (angle == 0 && this.AllowFlip && alpha > 90 && alpha < 270 ||
-				   angle == 180 && (!this.AllowFlip || alpha <= 90 || alpha >= 270)) {
+				   angle == 180 && (!this.AllowFlip || alpha >= 90 && alpha <= 270)) {
 					// mirror the inverted text
 					alpha = GaugeUtil.Mod360(alpha - 180);
 
