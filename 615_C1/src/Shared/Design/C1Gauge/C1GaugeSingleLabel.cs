@@ -1008,7 +1008,7 @@ namespace C1.Shared.Design.C1Gauge
                 // upside down. TextAngle 180 flips by default, except when AllowFlip is set and
                 // the text is already upright. Both cases then draw on the positive-y side.
                 if (((tang == 0.0) && AllowFlip && (ang > 90.0) && (ang < 270.0)) ||
-                    ((tang == 180.0) && ((!AllowFlip) || (ang <= 90.0) || (ang >= 270.0))))
+                    ((tang == 180.0) && ((!AllowFlip) || (ang >= 90.0) && (ang <= 270.0))))
                 {
                     // After the extra 180 degree turn the label sits at +radX, so the Out and In
                     // offsets and the sign of ooffset are mirrored relative to the else branch.
