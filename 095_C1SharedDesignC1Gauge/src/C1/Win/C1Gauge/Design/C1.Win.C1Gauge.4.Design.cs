@@ -386,7 +386,7 @@ namespace C1.Win.C1Gauge.Design
 		/// <summary>
 		/// Despite its name, the returned flag is true when the change is allowed, and false when
 		/// the service threw InvalidOperationException, for example because the component is
-		/// read-only.
+		/// read-only, or CheckoutException, because the file cannot be checked out.
 		/// </summary>
 		bool Changing(IComponentChangeService ccs)
 		{
@@ -399,6 +399,10 @@ namespace C1.Win.C1Gauge.Design
 			catch(InvalidOperationException ex)
 			{
 				// show error
+				DisplayError(ex);
+			}
+			catch(CheckoutException ex)
+			{
 				DisplayError(ex);
 			}
 			return canceled;
