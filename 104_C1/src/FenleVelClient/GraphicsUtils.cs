@@ -21,7 +21,7 @@ namespace C1.FenleVelClient
         {
             GetScreenDpi(out _screenDpiX, out _screenDpiY, out _realDpiX, out _realDpiY, out _realScreenDpiX, out _realScreenDpiY);
             // Looks up ImageFormat.FindEncoder by reflection; the result can be null, which
-            // FindImageCodecInfo checks for but SaveImageToStream does not.
+            // FindImageCodecInfo checks for.
             s_methodInfoImageFormatFindEncoder = typeof(ImageFormat).GetMethod("FindEncoder", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new Type[] {}, null);
             // Reflection handle for the "interpolationColorsWasSet" field of LinearGradientBrush;
             // null if that field does not exist.
@@ -230,7 +230,7 @@ namespace C1.FenleVelClient
                 {
                     // When no encoder is registered for the requested format, the image is saved
                     // as PNG, so the returned bytes may not match imageFormat.
-                    if ((ImageCodecInfo)s_methodInfoImageFormatFindEncoder.Invoke(imageFormat, null) == null)
+                    if (FindImageCodecInfo(imageFormat) == null)
                         // this is standard bug in libgdiplib (Mono 2.0/2.2(?)): ImageFormat.Jpeg value == Guid.Empty,
                         // but it exists in the encoders collection.
                         // encoder not found - save by default to PNG
