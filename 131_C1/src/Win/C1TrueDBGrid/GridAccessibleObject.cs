@@ -745,8 +745,7 @@ namespace C1.Win.C1TrueDBGrid
 				// Add one child slot when the record selector is shown, since it occupies child 0.
 				if (ci >= 0)
 					return GetChild(ci + (View.m_recordSelectorVisible ? 1 : 0));
-				// x is still in screen coordinates here, not the converted pt.
-				if (View.m_recordSelectorVisible && x >= 0 && x < View.m_recordSelectorWidth)
+				if (View.m_recordSelectorVisible && pt.X >= 0 && pt.X < View.m_recordSelectorWidth)
 					return GetChild(0);
 			}
 			else if (_row == -2)
@@ -754,7 +753,7 @@ namespace C1.Win.C1TrueDBGrid
 				int ci = View.PointInColFooter(pt);
 				if (ci >= 0)
 					return GetChild(ci + (View.m_recordSelectorVisible ? 1 : 0));
-				if (View.m_recordSelectorVisible && x >= 0 && x < View.m_recordSelectorWidth)
+				if (View.m_recordSelectorVisible && pt.X >= 0 && pt.X < View.m_recordSelectorWidth)
 					return GetChild(0);
 			}
 			else if (_row >= 0 && _row < View.m_rows.Count)
