@@ -598,7 +598,7 @@ namespace C1.Win.C1List
                 // takes child 0.
                 if (cellIndex >= 0)
                     return this.GetChild(cellIndex + (View.m_recordSelectorVisible ? 1 : 0));
-                else if(View.m_recordSelectorVisible && x >= 0 && x < View.m_recordSelectorWidth)
+                else if(View.m_recordSelectorVisible && pt.X >= 0 && pt.X < View.m_recordSelectorWidth)
                     return this.GetChild(0);                 
             }
             else if(_row == -2)
@@ -606,7 +606,7 @@ namespace C1.Win.C1List
                 int cellIndex = View.PointInColFooter(pt);
                 if (cellIndex >= 0)
                     return this.GetChild(cellIndex + (View.m_recordSelectorVisible ? 1 : 0));
-                else if(View.m_recordSelectorVisible && x >= 0 && x < View.m_recordSelectorWidth)
+                else if(View.m_recordSelectorVisible && pt.X >= 0 && pt.X < View.m_recordSelectorWidth)
                     return this.GetChild(0);
             }
             // Data rows and misses report the row itself, not a cell.
