@@ -595,7 +595,7 @@ namespace C1.Win.GaldaZoPanel
 
 		ControlBindingsCollection System.Windows.Forms.IBindableComponent.DataBindings
 		{
-			get { return this._dataBindings; }
+			get { return this.DataBindings; }
 		}
 
         /// <include file='Designers.xml' path='//Binding[@type="IBindableComponent"]'/>
