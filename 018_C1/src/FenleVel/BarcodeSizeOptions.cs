@@ -310,7 +310,7 @@ namespace C1.FenleVel
 			}
 			set
 			{
-				if (_supplementSpacing <= 0)
+				if (value <= 0)
 				{
 					throw new ArgumentOutOfRangeException("value", BarCodeStrings.SupplementSpacingOutOfRange);
 				}
