@@ -238,8 +238,7 @@ namespace C1.Xaml.Document
             }
             set
             {
-                // This check reads the current field rather than the incoming value.
-                if (_supplementSpacing <= 0d)
+                if (value <= 0d)
                 {
                     throw new ArgumentOutOfRangeException("value", Strings.BarCodeSupplementSpacingOutOfRange);
                 }
