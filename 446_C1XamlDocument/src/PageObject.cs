@@ -5,12 +5,11 @@ namespace C1.Xaml.Document
 {
     internal struct PageObjectKey
     {
-        private static int[] s_EmptyArray = new int[0];
         private int[] _indexes;
 
         /// <summary>
-        /// Builds the path of indexes from the root down to this object. Objects with no parent get
-        /// a shared empty array, so a root's own index never takes part in the key.
+        /// Builds the path of indexes from the root down to this object. An object with no parent
+        /// gets a path holding only its own index.
         /// </summary>
         public PageObjectKey(IPageObject pageObject)
         {
@@ -32,7 +31,7 @@ namespace C1.Xaml.Document
             }
             else
             {
-                _indexes = s_EmptyArray;
+                _indexes = new int[] { pageObject.Index };
             }
         }
 
