@@ -167,8 +167,8 @@ namespace C1.Xaml.Document
         public int Index
         {
             // Set by the owning collection: the insertion position while contained, -1 after
-            // removal or clear. It is assigned only for the item touched, so inserting or removing
-            // in the middle leaves the stored indexes of later siblings unchanged.
+            // removal or clear. An insert renumbers the later siblings; removing in the middle
+            // leaves their stored indexes unchanged.
             get { return _index; }
             internal set { _index = value; }
         }

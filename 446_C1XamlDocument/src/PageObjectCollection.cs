@@ -43,9 +43,10 @@ namespace C1.Xaml.Document
 
         protected override void InsertItem(int index, TItem item)
         {
-            // The item gets the index it was inserted at; siblings after it keep their old Index
-            // values.
+            // The item gets the index it was inserted at; siblings after it are renumbered.
             base.InsertItem(index, item);
+            for (int i = index + 1; i < Count; i++)
+                this[i].Index = i;
             item.Parent = _owner;
             item.Index = index;
         }
