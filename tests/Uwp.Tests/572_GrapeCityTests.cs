@@ -2206,6 +2206,20 @@ public class PdfPageTextMapTests
     }
 
     [Fact]
+    public void AFoundWordEndingInsideALigatureEndsWithIt()
+    {
+        var block = Run("office", 0, 0);
+        block.RemoveRange(1, 3);                 // "ffi" drawn as one glyph
+        block.Insert(1, new C1.Xaml.Document.Pdf.PdfRectChar { Index = 1, Length = 3, Size = 20 });
+        var map = new C1.Xaml.Document.Pdf.PdfPageTextMap();
+        map.AddTextBlock(block);
+        var found = new List<C1.Xaml.Document.Pdf.PdfFoundPosition>();
+        map.FindText(new C1.Xaml.Document.C1FindTextParams("off", false, false), found.Add);
+        var fp = Assert.Single(found);
+        Assert.Equal((0, 2), (fp.BlockRange.StartIndex, fp.BlockRange.Length));   // "o" and the ligature
+    }
+
+    [Fact]
     public void HitTestFindsTheCharacterAndItsSideOrTheNearestBlock()
     {
         var map = Page();

@@ -87,7 +87,8 @@ namespace C1.Xaml.Document.Pdf
         var firstCharIdx = GetCharIndexByTextIndex(start);
         // The last matched text position is mapped to its char so the found range covers the whole
         // match in chars.
-        var lastCharIdx = GetCharIndexByTextIndex(start + tp.Text.Length - 1);
+        var lastCharIdx = GetCharIndexByTextIndex(start + tp.Text.Length);
+        lastCharIdx = (lastCharIdx == -1 ? Count : lastCharIdx) - 1;
         var c = GetCoords(firstCharIdx, lastCharIdx - firstCharIdx + 1);
 
         var found = new PdfFoundPosition();
