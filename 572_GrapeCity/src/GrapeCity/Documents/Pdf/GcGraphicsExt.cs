@@ -457,9 +457,7 @@ namespace GrapeCity.Documents.Pdf
             var imageRect = (imageScale == null || imageScale.IgnoreBorder) ? bounds : innerBounds;
             void drawIcon()
             {
-                // DrawImage reads imageScale.Mode directly, so this path needs a non-null
-                // imageScale.
-                DrawImage(g, image, imageRect, imageScale);
+                DrawImage(g, image, imageRect, imageScale ?? new ImageScale());
             };
             C1TextLayout textLayout;
             // With no image, any relation falls back to the centred caption; with no caption, it
