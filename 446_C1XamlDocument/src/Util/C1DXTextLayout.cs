@@ -264,7 +264,7 @@ namespace C1.Xaml.Document.Util
 							break;
 						case ReadingDirection.RightToLeft:
 							Renderer.Graphics.DrawLine(baselineOriginX, baselineOriginY + strikethrough.Offset,
-								baselineOriginX + strikethrough.Width, baselineOriginY + strikethrough.Offset,
+								baselineOriginX - strikethrough.Width, baselineOriginY + strikethrough.Offset,
 								clr, strikethrough.Thickness, DashStyle.Solid);
 							break;
 						case ReadingDirection.TopToBottom:
@@ -312,7 +312,7 @@ namespace C1.Xaml.Document.Util
 							break;
 						case ReadingDirection.RightToLeft:
 							Renderer.Graphics.DrawLine(baselineOriginX, baselineOriginY + underline.Offset,
-								baselineOriginX + underline.Width, baselineOriginY + underline.Offset, clr, underline.Thickness,
+								baselineOriginX - underline.Width, baselineOriginY + underline.Offset, clr, underline.Thickness,
 								DashStyle.Solid);
 							break;
 						case ReadingDirection.TopToBottom:
