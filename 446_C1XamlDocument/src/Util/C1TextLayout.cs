@@ -78,9 +78,9 @@ namespace C1.Xaml.Document.Util
             {
                 get
                 {
-                    // A trailing hit moves the caret past the character, e.g. StartPosition 5 with
-                    // a trailing hit gives 6.
-                    return IsTrailingHit ? StartPosition + 1 : StartPosition;
+                    // A trailing hit moves the caret past the character cluster, e.g. StartPosition 5
+                    // with Length 2 and a trailing hit gives 7.
+                    return IsTrailingHit ? StartPosition + Length : StartPosition;
                 }
             }
 
