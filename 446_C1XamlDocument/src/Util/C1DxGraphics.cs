@@ -388,10 +388,12 @@ namespace C1.Xaml.Document.Util
                 var bounds = _metafile.GetBounds();
                 var oldTransform = graphics._context.Transform;
                 var newTransform = oldTransform;
-                newTransform.M31 += (float)dstRect.X * newTransform.M11;
-                newTransform.M32 += (float)dstRect.Y * newTransform.M22;
-                newTransform.M11 *= (float)(dstRect.Width / bounds.Width * _scaleFactorX);
-                newTransform.M22 *= (float)(dstRect.Height / bounds.Height * _scaleFactorY);
+                var sx = (float)(dstRect.Width / bounds.Width * _scaleFactorX);
+                var sy = (float)(dstRect.Height / bounds.Height * _scaleFactorY);
+                newTransform.M31 += ((float)dstRect.X - bounds.Left * sx) * newTransform.M11;
+                newTransform.M32 += ((float)dstRect.Y - bounds.Top * sy) * newTransform.M22;
+                newTransform.M11 *= sx;
+                newTransform.M22 *= sy;
                 graphics._context.Transform = newTransform;
                 graphics._context.DrawGdiMetafile(_metafile);
                 graphics._context.Transform = oldTransform;
