@@ -112,6 +112,26 @@ namespace NetFx.Tests
             }
         }
 
+        // a progress handler, run on the search's task, resets the search at the page with the first match: the search
+        // ends cancelled, instead of waiting for its own task or ending with a match of the search just reset
+        [Fact]
+        public void ASearchResetByItsOwnProgressHandlerEnds()
+        {
+            var source = new TwoPageSource();
+            source.Generate();
+            var search = new C1TextSearchManager(source);
+            FindActionCompletedEventArgs done = null;
+            search.FindActionCompleted += (s, e) => done = e;
+            search.LongOperation += (s, e) => search.Reset();
+            var task = search.FindStartAsync(0, false, new C1FindTextParams("Alpha", false, true), false);
+            Assert.True(task.Wait(10000));
+            Assert.True(done.Cancelled);
+            Assert.Null(done.Error);
+            Assert.Null(task.Result);
+            Assert.False(search.HasFoundPositions());
+            search.Dispose();
+        }
+
         [Fact]
         public async Task SearchingOnATaskReadsThePagesNotLoadedYet()
         {

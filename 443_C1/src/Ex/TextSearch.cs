@@ -296,6 +296,8 @@ namespace C1.Win.BeldaTor
                 scanned++;
                 if (!context.OnLongOperation((double)scanned / count, true))
                     throw new OperationCanceledException();
+                // a LongOperation handler that reset the search ran on this task, where CancelAsync only cancels: it ends here
+                context.CancellationToken.ThrowIfCancellationRequested();
                 if (found == null && r != null && r.Positions.Count > 0)
                     found = r;
                 if (found != null && !_wholeDocument)
@@ -448,7 +450,7 @@ namespace C1.Win.BeldaTor
             return context.Task;
         }
 
-        /// <summary>Stops the running search and waits for it to end.</summary>
+        /// <summary>Stops the running search and waits for it to end; on the search's own task (from its handlers) it only cancels it.</summary>
         public void CancelAsync()
         {
             var a = _activity;
@@ -457,7 +459,8 @@ namespace C1.Win.BeldaTor
             a.Cancel.Cancel();
             try
             {
-                if (a.Task != null)
+                // a handler running on the search's own task cannot wait for that task
+                if (a.Task != null && a.Task.Id != Task.CurrentId)
                     a.Task.Wait();
             }
             catch (AggregateException)
