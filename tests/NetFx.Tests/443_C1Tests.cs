@@ -413,6 +413,16 @@ namespace NetFx.Tests
             Assert.NotSame(run.Hyperlink, ((ParagraphText)copy.Content[0]).Hyperlink);
             Assert.Throws<Exception>(() => section.Paragraphs.Add(new RenderParagraph { Name = "p1" }));
         }
+
+        // an inline container's content replaced: the old content is detached from it (its owner set to null)
+        [Fact]
+        public void ReplacingAnInlineContainersContentDetachesTheOldContent()
+        {
+            var old = new RenderParagraph();
+            var container = new ParagraphInlineContainer { Content = old };
+            container.Content = new RenderParagraph();
+            Assert.Null(old.Owner);
+        }
     
 
         // the shapes drawn through GDI+ (C1GdiGraphics) onto a bitmap, as the raster and metafile exports draw pages

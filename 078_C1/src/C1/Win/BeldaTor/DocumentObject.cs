@@ -59,7 +59,7 @@ namespace C1.Win.BeldaTor
         /// <param name="value">Specifies a new owner object.</param>
         protected override void SetOwner(object value)
         {
-            if (!(value is IDocumentObjectOwner))
+            if (value != null && !(value is IDocumentObjectOwner))
             {
                 throw new System.ArgumentException();
             }
