@@ -206,6 +206,7 @@ namespace NetFx.Tests
             Assert.Same(doc, link.Document);
             link.ItemName = "missing";
             Assert.False(link.HasData);
+            Assert.False(new DictionaryImageLink(new ImageUser()) { ItemName = "logo" }.HasData);   // an owner with no dictionary yet
 
             Assert.Equal("logo1", doc.Dictionary.GetUniqueName("logo"));
             Assert.Throws<Exception>(() => doc.Dictionary.Add(new DictionaryImage("logo")));

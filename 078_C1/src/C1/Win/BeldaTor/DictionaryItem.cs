@@ -345,6 +345,10 @@ namespace C1.Win.BeldaTor
         /// <returns>Storable object in the <see cref="Dictionary"/> instance.</returns>
         protected override C1Image GetItemData()
         {
+            if (Owner == null || Owner.Dictionary == null)
+            {
+                return null;
+            }
             DictionaryImage item = Owner.Dictionary[ItemName] as DictionaryImage;
             if (item != null)
             {
