@@ -627,7 +627,9 @@ namespace C1.WPF.ListView
                 if (verticalOffset < 0) verticalOffset = currentArea.Top;
             }
             
-            this.ScrollViewer.ChangeView(horizontalOffset, verticalOffset, zoomFactor, true);
+            // The offsets are in unzoomed panel coordinates; the scroll viewer takes them scaled by
+            // the target zoom.
+            this.ScrollViewer.ChangeView(horizontalOffset * zoomFactor, verticalOffset * zoomFactor, zoomFactor, true);
             if (completed == null) return;
 
             completed();
