@@ -1335,7 +1335,9 @@ namespace C1.WPF.ListView
                 horizontalOffset = area.Left < 0 ? viewport.Left : area.Left;
                 verticalOffset = area.Top < 0 ? viewport.Top : area.Top;
             }
-            ScrollViewer.ChangeView(horizontalOffset, verticalOffset, zoom, true);
+            // The offsets are in unzoomed panel coordinates; the scroll viewer takes them scaled by
+            // the target zoom.
+            ScrollViewer.ChangeView(horizontalOffset * zoom, verticalOffset * zoom, zoom, true);
 
             if (completed != null)
                 completed.Invoke();
