@@ -306,7 +306,7 @@ namespace C1.WPF.ListView
                         SelectedIndex = -1;
                         Panel.FocusIndex = -1;
                         // The flag keeps OnSelectedItemsChanged from rebuilding the selection from
-                        // a null sequence, where Distinct would throw.
+                        // the null sequence.
                         _updatingSelectionDP = true;
                         SelectedItems = null;
                         _updatingSelectionDP = false;
@@ -1540,7 +1540,7 @@ namespace C1.WPF.ListView
             {
                 _updatingSelectionManager = true;
                 SelectionManager.ClearSelection();
-                foreach (var item in SelectedItems.Distinct())
+                foreach (var item in (SelectedItems ?? Enumerable.Empty<object>()).Distinct())
                 {
                     var listViewItem = GetListViewItemFromModel(item);
                     if (listViewItem != null)
