@@ -645,10 +645,10 @@ namespace C1.WPF.ListView
                 }
                 foreach (int key in UsedItems.Keys)
                 {
-                    if (UsedItems[key].Content.Equals(item))
+                    if (UsedItems[key].Content != null && UsedItems[key].Content.Equals(item))
                         return key;
                 }
-                var itemss = TotalItems.FirstOrDefault(x => x.Content.Equals(item));
+                var itemss = TotalItems.FirstOrDefault(x => x.Content != null && x.Content.Equals(item));
                 if (itemss != null)
                     return TotalItems.IndexOf(itemss);
 
