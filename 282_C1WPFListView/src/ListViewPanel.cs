@@ -1142,11 +1142,11 @@ namespace C1.WPF.ListView
 				}
 				foreach (var key in UsedItems.Keys)
 				{
-					if (UsedItems[key].Content.Equals(item))
+					if (UsedItems[key] != null && UsedItems[key].Content != null && UsedItems[key].Content.Equals(item))
 					{ return key; }
 				}
 
-				var matchItem = TotalItems.FirstOrDefault(x => x.Content.Equals(item));
+				var matchItem = TotalItems.FirstOrDefault(x => x.Content != null && x.Content.Equals(item));
 				if (matchItem != null)
 				{
 					return Owner.IndexOf(matchItem);
