@@ -34,7 +34,7 @@ namespace C1.WPF
                     // The invariant culture is tried first, so "-1" parses the same everywhere.
                     // The current culture is tried only if that fails. For example, 30 with "-1"
                     // gives -30.
-                    if (!double.TryParse(parameter as string, NumberStyles.Any, CultureInfo.InvariantCulture, out p))
+                    if (!double.TryParse(parameter as string, NumberStyles.Float, CultureInfo.InvariantCulture, out p))
                     {
                         // A failed parse leaves p at 0 rather than NaN, so an unparsable string
                         // makes the result 0.
