@@ -626,7 +626,7 @@ namespace C1.Xaml
                 else if (parameter is string && !string.IsNullOrEmpty((string)parameter))
                 {
                     // 'parameter' is declared as String. So, this try to parse it as double if value is passed accordingly. 
-                    if (!Double.TryParse((string)parameter, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out factor))
+                    if (!Double.TryParse((string)parameter, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out factor))
                         Double.TryParse((string)parameter, out factor);
                 }
 
