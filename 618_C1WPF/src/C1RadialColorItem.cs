@@ -49,6 +49,8 @@ namespace C1.WPF
             AccentBrush = brushColor.AccentBrush;
         }
 
+        private bool _isSyncingColor;
+
         private void OnBrushChanged(Brush oldValue)
         {
             // A gradient brush is represented by its first stop's colour. Any other brush type, or
@@ -69,11 +71,13 @@ namespace C1.WPF
 
             Background = Brush;
 
-            // Color is only written when it differs, which stops the Brush → Color → Brush round
-            // trip through OnColorChanged from repeating.
+            // A colour taken from Brush is written under _isSyncingColor, so OnColorChanged
+            // leaves Brush in place.
             if (!color.Equals(Color))
             {
+                _isSyncingColor = true;
                 Color = color;
+                _isSyncingColor = false;
             }
 
             // The accent colour is derived only while no AccentBrush is set. Once assigned, later
@@ -116,7 +120,8 @@ namespace C1.WPF
         private void OnColorChanged(Color oldValue)
         {
             SolidColorBrush solidColorBrush = new SolidColorBrush(Color);
-            if (!solidColorBrush.Equals(Brush))
+            // A color that comes from Brush itself leaves that brush in place.
+            if (!_isSyncingColor && !solidColorBrush.Equals(Brush))
             {
                 if (Brush != null)
                 {
