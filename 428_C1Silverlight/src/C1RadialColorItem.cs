@@ -97,6 +97,8 @@ namespace C1.Silverlight
 			a.OnBrushChanged(_oldB);
 		}
 
+		private bool _isSyncingColor;
+
 		private void OnBrushChanged(System.Windows.Media.Brush oldValue)
 		{
 			// Only a solid brush or the first gradient stop yields a color. Any other brush, or a
@@ -115,11 +117,13 @@ namespace C1.Silverlight
 				}
 			}
 			this.Background = this.Brush;
-			// Setting Color calls back into Brush. Skipping an unchanged color stops the two
-			// callbacks from triggering each other again.
+			// A color taken from Brush is written under _isSyncingColor, so OnColorChanged
+			// leaves Brush in place.
 			if (!color.Equals(this.Color))
 			{
+				_isSyncingColor = true;
 				this.Color = color;
+				_isSyncingColor = false;
 			}
 			
 			// The accent is derived only while none is set, so a later brush change keeps the
@@ -181,7 +185,8 @@ namespace C1.Silverlight
 		private void OnColorChanged(System.Windows.Media.Color oldValue)
 		{
 			System.Windows.Media.SolidColorBrush sb = new System.Windows.Media.SolidColorBrush(this.Color);
-			if (!sb.Equals(this.Brush))
+			// A color that comes from Brush itself leaves that brush in place.
+			if (!_isSyncingColor && !sb.Equals(this.Brush))
 			{
 				this.Brush = sb;
 			}
