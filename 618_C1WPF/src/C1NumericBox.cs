@@ -210,6 +210,7 @@ namespace C1.WPF
     internal bool BeginEdit(TextCompositionEventArgs inputEventArgs)
     {
       keyChar = inputEventArgs.Text;
+      GotFocus -= NumericColumn_GotFocus;
       GotFocus += NumericColumn_GotFocus;
       return true; // use the default value and immediately start editing.
     }
@@ -224,6 +225,7 @@ namespace C1.WPF
       }
       else
       {
+        GotFocus -= NumericColumn_GotFocus;
         _elementText.Text = keyChar; 
         
         // Check if it's not a decimal separator
