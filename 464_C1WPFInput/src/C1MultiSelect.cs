@@ -956,7 +956,7 @@ namespace C1.WPF.Input
 		{
 			if (e.OldValue != null && e.NewValue != null)
 			{
-				((ObservableCollection<object>)e.NewValue).CollectionChanged -= SelectedItems_CollectionChanged;
+				((ObservableCollection<object>)e.OldValue).CollectionChanged -= SelectedItems_CollectionChanged;
 			}
 
 			// Subscribing lets code that edits SelectedItems directly update the list and raise
