@@ -203,6 +203,9 @@ namespace C1.Android.Input
                 // Subscribers may take deferrals and fill in the suggestion asynchronously.
                 // Nothing is applied until every deferral has completed.
                 await e.WaitDeferralsAsync();
+                // Keys typed while the handlers worked are kept; the request for them follows.
+                if (text != Text)
+                    return;
                 try
                 {
                     // Assigning Text raises OnTextChanged. The flag stops that from starting

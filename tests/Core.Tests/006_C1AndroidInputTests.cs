@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Reflection;
 using Android.App;
@@ -94,6 +95,35 @@ namespace Core.Tests
 
             Assert.Equal("o", box.AutoCompleteText);
             answer();
+        }
+
+        [Fact]
+        public void TextBoxKeepsTheKeysTypedWhileAnEarlierSuggestionIsAwaited()
+        {
+            // without a context the suggestion is applied as soon as its deferral completes
+            var context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
+            try
+            {
+                var box = new C1TextBox(Application.Context);
+                Action answer = null;
+                box.AutoComplete += (s, e) =>
+                {
+                    var deferral = e.GetDeferral();
+                    if (e.Text == "Hel")
+                        answer = () => { e.AutoComplete = "lo"; deferral.Complete(); };
+                };
+                box.Text = "Hel";
+                box.EditableText.Insert(box.SelectionStart, "p");
+
+                answer();
+
+                Assert.Equal("Help", box.Text);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
         }
 
         [Fact]
