@@ -111,6 +111,8 @@ namespace C1.Blazor.Input
         await e.WaitDeferralsAsync();
 
         // after text typed check
+        if (text != Text)
+          return;
         try
         {
           // The flag is set only while the handler's text is written back, and the finally clears
