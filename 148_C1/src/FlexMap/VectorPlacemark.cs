@@ -149,7 +149,7 @@ namespace C1.FlexMap
 
 			var cpoints = MapUtils.ConvertPoints(points, map);
 
-			var gbnds = MapUtils.GetBounds(points);
+			var gbnds = MapUtils.GetBounds(cpoints);
 
 			// clip points if necessary.
 			if (gbnds.Width > map.ActualClipBounds.Width 
