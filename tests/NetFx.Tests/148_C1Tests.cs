@@ -194,6 +194,30 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void DrawnShapesKeepTheirScreenBoundsInPixels()
+        {
+            // a placemark and a line drawn by the map take their screen bounds from their points on the screen
+            var records = Read(Json);
+            var layer = new C1.Win.Map.VectorLayer();
+            layer.Items.Add(new C1.Win.Map.VectorPlacemark { Geometry = records[1].Geometry });
+            layer.Items.Add(new C1.Win.Map.VectorPolyline { Geometry = records[2].Geometry });
+            var map = NewMap(400, 300);
+            map.Zoom = 4;
+            map.Center = new GeoPoint(5, 5).Location;
+            map.Layers.Add(new VectorLayerConverter().Convert(layer, map));
+            using (var bmp = new Bitmap(400, 300))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                map.Render(new SimpleMapDevice(null, g));
+            }
+            var items = ((C1.FlexMap.VectorLayer)map.Layers[0]).Items;
+            var town = map.GeographicToScreen(new GeoPoint(5.5, 3).Location);
+            Assert.Equal(town.X, items[0].GetScreenBounds().X, 6);
+            Assert.Equal(town.Y, items[0].GetScreenBounds().Y, 6);
+            Assert.True(items[1].GetScreenBounds().Contains(map.GeographicToScreen(new GeoPoint(3, 2).Location)));
+        }
+
+        [Fact]
         public void MapLayerHoldsTheGeoJsonItemsAndProjectsThemOnTheViewport()
         {
             var map = NewMap(400, 300);

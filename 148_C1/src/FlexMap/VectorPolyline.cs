@@ -41,7 +41,7 @@ namespace C1.FlexMap
 
 			_lines = ConvertPoints(lines, map);
 
-			var ubounds = MapUtils.GetBounds(lines.SelectMany(line => line));
+			var ubounds = MapUtils.GetBounds(_lines.SelectMany(line => line));
 			// clip lines if necessary.
 			if (ubounds.Width > map.ActualClipBounds.Width
 				|| ubounds.Height > map.ActualClipBounds.Height)
