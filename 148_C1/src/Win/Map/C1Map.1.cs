@@ -1043,6 +1043,7 @@ namespace C1.Win.Map
 		public void EndUpdate(bool repaint)
 		{
 			_updating = false;
+			ResetRenderer();
 			if (repaint) Invalidate();
 		}
 
@@ -1575,9 +1576,8 @@ namespace C1.Win.Map
 
 		private void NotifyChanges()
 		{
-			// While updating, changes are ignored. EndUpdate only invalidates and does not reset
-			// the renderer, so a change made between BeginUpdate and EndUpdate reaches the
-			// renderer only through a later reset, such as EndInit.
+			// While updating, changes are ignored here. EndUpdate resets the renderer, so a change
+			// made between BeginUpdate and EndUpdate reaches it on the next paint.
 			if (_updating) return;
 			ResetRenderer();
 			Invalidate();
