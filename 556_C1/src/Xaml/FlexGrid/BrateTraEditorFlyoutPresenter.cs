@@ -126,6 +126,7 @@ namespace C1.Xaml.FlexGrid
             // Picking an item overwrites the typed text and closes the selection at once;
             // non-string items give null.
             this._textBox.Text = _listView.SelectedValue as string;
+            this._textBox.GetBindingExpression(TextBox.TextProperty).UpdateSource();
             this.RaiseItemSelected();
         }
 
