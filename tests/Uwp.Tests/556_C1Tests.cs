@@ -73,6 +73,17 @@ public class C1FlexGridTests
         Assert.Equal(new[] { 0, 1, 3, 4 }, rows.EnumerateVisibleElements(0, 5));
     }
 
+    // A column's value list given after a dictionary is the one the editor offers and shows.
+    [Fact]
+    public void ValueListReplacesAnEarlierDictionary()
+    {
+        var conv = new ColumnValueConverter(new System.Collections.Generic.Dictionary<int, string> { { 1, "One" } });
+        var list = new[] { 1, 2 };
+        conv.SetSource(list, false);
+        Assert.Same(list, conv.Values);
+        Assert.Equal(1, conv.Convert(1, typeof(object), null, null));
+    }
+
     // Selections are ranges whose anchor may lie either side: their bounds, cells, overlaps and unions.
     [Fact]
     public void RangesNormalizeIntersectAndUnite()

@@ -125,8 +125,12 @@ namespace C1.Xaml.FlexGrid
         /// <param name="exclusive">Whether the edits are only allowed with the values in the converter.</param>
         public void SetSource(ICollection values, bool exclusive)
         {
-            // This overload leaves _dct as it was, so it only takes effect on a fresh converter;
-            // once a dictionary is set, Values and Lookup keep using the map.
+            if (_ncc != null)
+            {
+                _ncc.CollectionChanged -= ncc_CollectionChanged;
+                _ncc = null;
+            }
+            _dct = null;
             _values = values;
             _exclusive = exclusive;
         }
