@@ -987,6 +987,12 @@ namespace C1.WPF.FlexGrid
         /// <param name="exclusive">Whether additional values are allowed.</param>
         public void SetSource(ICollection values, bool exclusive)
         {
+            if (_ncc != null)
+            {
+                _ncc.CollectionChanged -= ncc_CollectionChanged;
+                _ncc = null;
+            }
+            _dct = null;
             _values = values;
             _exclusive = exclusive;
         }
