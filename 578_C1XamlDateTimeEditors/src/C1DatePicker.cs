@@ -1988,7 +1988,7 @@ namespace C1.WPF.DateTimeEditors
 
         public static readonly DependencyProperty IsReadOnlyProperty =
             DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(C1DatePicker),
-            new PropertyMetadata(null, OnIsReadOnlyPropertyChanged));
+            new PropertyMetadata(false, OnIsReadOnlyPropertyChanged));
 
         public static readonly DependencyProperty MaskProperty =
             DependencyProperty.Register("Mask", typeof(string), typeof(C1DatePicker),
@@ -2021,7 +2021,7 @@ namespace C1.WPF.DateTimeEditors
 
         public static readonly DependencyProperty IsFocusedProperty =
             DependencyProperty.Register("IsFocused", typeof(bool), typeof(C1DatePicker),
-            new PropertyMetadata(null, OnIsFocusedPropertyChanged));
+            new PropertyMetadata(false, OnIsFocusedPropertyChanged));
         
         public static readonly DependencyProperty ValidationDecoratorStyleProperty =
             DependencyProperty.Register("ValidationDecoratorStyle", typeof(Style), typeof(C1DatePicker), null);
