@@ -1926,7 +1926,7 @@ namespace C1.WPF.DateTimeEditors
 
         public static readonly DependencyProperty IsPointerOverProperty =
             DependencyProperty.Register("IsPointerOver", typeof(bool), typeof(C1DatePicker),
-            new PropertyMetadata(null, OnIsPointerOverPropertyChanged));
+            new PropertyMetadata(false, OnIsPointerOverPropertyChanged));
 
         internal static readonly DependencyProperty ForcePointerOverProperty =
             DependencyProperty.Register("ForcePointerOver", typeof(bool), typeof(C1DatePicker), null);
