@@ -218,7 +218,7 @@ namespace C1.Xaml.Imaging
                 this._uriSource = uriSource;
                 if (this._uriSource == null)
                 {
-                    SetSource(null);
+                    InitialBitmap(new C1Bitmap());
                 }
                 else
                 {
