@@ -31,9 +31,9 @@ namespace C1.Xaml.Excel
         /// <param name="height">The height of pixel.</param>
         public XLCommentShape(string text, Double x, Double y, Double width, Double height)
         {
-            // The -1 sizes from the shorter constructors pass through, so Rectangle normalizes
-            // them with Math.Abs into a 1x1 box starting one unit up and left.
-            Rectangle = new Rect(x, y, width, height);
+            // The -1 sizes from the shorter constructors pass through, so the two-point Rect
+            // normalizes them into a 1x1 box starting one unit up and left.
+            Rectangle = new Rect(new Point(x, y), new Point(x + width, y + height));
             Text = text;
             Init();
         }
@@ -167,9 +167,8 @@ namespace C1.Xaml.Excel
             // Hidden is 0x00020002; a visible comment has the hidden bit cleared.
             properties.Add(BiffEscher.FILTERED_V2, Visible ? 0x00020000 : 0x00020002);
             properties.Add((ushort)575, 0x00030003);
-            // In C#, + binds tighter than <<, so this evaluates as R << (24 + G) << (8 + B), not
-            // as a packed RGB.
-            properties.Add(BiffEscher.SHADOW_COLOR, this.ShadowColor.R << 24 + this.ShadowColor.G << 8 + this.ShadowColor.B);
+            // A packed RGB with a zero high byte, as the other workbook writers store it.
+            properties.Add(BiffEscher.SHADOW_COLOR, (this.ShadowColor.R << 16) | (this.ShadowColor.G << 8) | this.ShadowColor.B);
             properties.Add((ushort)344, 00);
             base.CreateProperties(properties);
         }
