@@ -1067,9 +1067,10 @@ namespace C1.Xaml.Excel
             string delimiter = _book != null ? _book.ListSeparator : CultureInfo.CurrentCulture.TextInfo.ListSeparator;
             if (_book == null || !_book.UseDefaultCsvEncoding)
             {
+                for (int r = 0; r < Rows.Count && !useUnicode; r++)
                 for (int c = 0; c < Columns.Count; c++)
                 {
-                    string text = GetFormattedText(1, c);
+                    string text = GetFormattedText(r, c);
                     for (int i = 0; i < text.Length; i++)
                     {
                         if (text[i] > 255)
@@ -1103,9 +1104,9 @@ namespace C1.Xaml.Excel
                         sw.Write(delimiter);
                     }
                     string text = GetFormattedText(r, c);
-                    // Fields that contain the delimiter or a quote are wrapped in quotes, with
-                    // inner quotes doubled.
-                    if (text.Contains(delimiter) || text.Contains("\""))
+                    // Fields that contain the delimiter, a quote or a line break are wrapped in
+                    // quotes, with inner quotes doubled.
+                    if (text.Contains(delimiter) || text.Contains("\"") || text.Contains("\n") || text.Contains("\r"))
                     {
                         sw.Write('\"');
                         sw.Write(text.Replace("\"", "\"\""));

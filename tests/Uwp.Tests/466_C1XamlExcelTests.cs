@@ -162,6 +162,20 @@ public class C1XamlExcelTests
     }
 
     [Fact]
+    public void ACsvFieldWithALineBreakIsQuoted()
+    {
+        var book = NewBook();
+        XLSheet sheet = book.Sheets[0];
+        sheet[0, 0].Value = "one\ntwo";
+        sheet[1, 0].Value = "three";
+        var ms = new MemoryStream();
+        sheet.SaveCsv(ms);
+        ms.Position = 0;
+        string csv = new StreamReader(ms).ReadToEnd();
+        Assert.StartsWith("\"one\ntwo\"", csv);
+    }
+
+    [Fact]
     public void LoadingSomethingThatIsNoWorkbookFails()
     {
         var book = NewBook();
