@@ -1036,7 +1036,7 @@ namespace C1.ZenraFen
 			{
 				for (int item = 0; item <excelcolors.Count ; item++) 
 				{
-					if (excelcolors[item] != colors[item]) 
+					if (item >= colors.Length || excelcolors[item] != colors[item]) 
 					{
 						skipStandard = false;
 						break;
