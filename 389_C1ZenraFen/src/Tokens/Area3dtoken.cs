@@ -251,11 +251,11 @@ namespace C1.ZenraFen.Tokens
                 return;
             // Check in current range
             int ndx = Book.Sheets.IndexOf(sheet);
-            // Areas react to any sheet inside their span. The base check then limits the
-            // first-corner shift to the first sheet only.
+            // Areas react to any sheet inside their span.
             if (ndx < SheetIndex || ndx > SheetIndexLast)
                 return;
-            base.RowCorrect(sheet, row, delta);
+            if (row <= Row)
+                Row += delta;
             if (row <= _rowLast)
                 _rowLast += delta;
         }
@@ -268,7 +268,8 @@ namespace C1.ZenraFen.Tokens
             int ndx = Book.Sheets.IndexOf(sheet);
             if (ndx < SheetIndex || ndx > SheetIndexLast)
                 return;
-            base.ColumnCorrect(sheet, col, delta);
+            if (col <= Column)
+                Column += delta;
             if (col <= _colLast)
                 _colLast += delta;
         }
