@@ -195,9 +195,9 @@ namespace C1.ZenraFen.Tokens {
             if (index < this.GetSheetIndex() || index > this.GetLastSheetIndex()) {
                 return;
             }
-            // The base repeats the sheet test with the first sheet only, so in a 3-D range only
-            // the first row moves when the insert is on a later sheet.
-            base.OnRowsInserted(sheet, row, delta);
+            if (row <= this.GetFirstRow()) {
+                this.SetFirstRow(this.GetFirstRow() + delta);
+            }
             if (row <= this.lastRow) {
                 this.lastRow += delta;
             }
@@ -211,7 +211,9 @@ namespace C1.ZenraFen.Tokens {
             if (index < this.GetSheetIndex() || index > this.GetLastSheetIndex()) {
                 return;
             }
-            base.OnColumnsInserted(sheet, column, delta);
+            if (column <= this.GetFirstColumn()) {
+                this.SetFirstColumn(this.GetFirstColumn() + delta);
+            }
             // Same rule as rows: the last column moves only when the insert is at or before it.
             if (column <= this.lastColumn) {
                 this.lastColumn += delta;
