@@ -113,9 +113,11 @@ namespace C1.ZenraFen
                 int key;
                 if (base[i].SharedArea.Contains(row, col, out key))
                 {
-                    // Dictionary.Add throws if two table areas covering the cell report the same
-                    // key.
-                    dic.Add(key, i);
+                    // Only the first formula seen for each key is kept.
+                    if (!dic.ContainsKey(key))
+                    {
+                        dic.Add(key, i);
+                    }
                 }
             }
 
