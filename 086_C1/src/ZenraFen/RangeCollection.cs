@@ -173,10 +173,13 @@ namespace C1.ZenraFen
                 }
                 foreach (CellRange4 enclosed in list)
                 {
+                    int removedIndex = this.items.IndexOf(enclosed);
                     this.items.Remove(enclosed);
-                    // Each removal moves the insertion index back by one. This assumes the removed
-                    // entries came before the index, as they do with Add.
-                    index--;
+                    // The insertion index moves back once per removed entry that came before it.
+                    if (removedIndex >= 0 && removedIndex < index)
+                    {
+                        index--;
+                    }
                 }
             }
             if (this.owner is Workbook)
