@@ -81,10 +81,10 @@ namespace C1.ZenraFen
 			{
 				copy.formulaSize = this.formulaSize;
 				copy.formulaTokens = new Stack<FormulaToken>();
-				// ToArray lists the stack from top to bottom, so pushing in that order leaves the
-				// copy's stack reversed.
+				// ToArray lists the stack from top to bottom, so pushing from the last item keeps
+				// the copy in the same order as the source.
 				FormulaToken[] array = this.formulaTokens.ToArray();
-				for (int i = 0; i < array.Length; i++)
+				for (int i = array.Length - 1; i >= 0; i--)
 				{
 					FormulaToken token = array[i];
 					copy.formulaTokens.Push(token.a(sheet.Book));
