@@ -773,6 +773,7 @@ namespace C1.ZenraFen
             if (sheetIndex == _sheetFrom && sheetIndex == _sheetTo)
             {
                 if (row <= _rowFrom) _rowFrom += delta;
+                else if (delta < 0 && row + delta < _rowFrom) _rowFrom = row + delta;
                 if (row <= _rowTo)
                     _rowTo += delta;
                 else if (delta < 0 && row + delta <= _rowTo && _rowFrom < _rowTo)
