@@ -168,6 +168,7 @@ namespace C1.ZenraFen
 			// 3..8. For a negative offset that reaches back over the end, only the end moves, to the
 			// row before the deleted block: rows 3..6 with from 8 and offset -3 become 3..4.
 			if (from <= RowFirst) RowFirst += offset;
+			else if (offset < 0 && from + offset < RowFirst) RowFirst = from + offset;
 			if (from <= RowLast) RowLast += offset;
 			else if (offset < 0 && from + offset <= RowLast && RowFirst<RowLast)
 				RowLast = Math.Max(RowFirst, from + offset - 1);
