@@ -1013,9 +1013,9 @@ namespace C1.ZenraFen
 					{
 						if (c > 0) writer.Write(listSeparator);
 						string txt = GetFormattedText(r, c);
-						// Fields holding the separator or a quote are quoted, and inner quotes are
-						// doubled so LoadCsv reads them back.
-						if (txt.Contains(listSeparator) || txt.Contains("\""))
+						// Fields holding the separator, a quote or a line break are quoted, and inner
+						// quotes are doubled.
+						if (txt.Contains(listSeparator) || txt.Contains("\"") || txt.Contains("\n") || txt.Contains("\r"))
 						{
 							writer.Write('"');
 							writer.Write(txt.Replace("\"", "\"\""));
