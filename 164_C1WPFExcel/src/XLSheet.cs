@@ -878,8 +878,8 @@ namespace C1.WPF.Excel
                         }
                         string text = this.GetFormattedText(row, col);
                         
-                        // per RFC4180, escape quotes by "" and enclose the text by "" if the content contains a quote or the delimiter
-                        if (text.Contains(delimiter) || text.Contains("\""))
+                        // per RFC4180, escape quotes by "" and enclose the text by "" if the content contains a quote, the delimiter or a line break
+                        if (text.Contains(delimiter) || text.Contains("\"") || text.Contains("\n") || text.Contains("\r"))
                         {
                             writer.Write('"');
                             writer.Write(text.Replace("\"", "\"\""));
