@@ -695,7 +695,7 @@ namespace C1.ZenraFen
                     for (System.Int32 column = 0; column < this.Columns().Count(); column++) {
                         if (column > 0) writer.Write(separator);
                         System.String text = this.CellText(row, column);
-                        if (text.Contains(separator) || text.Contains("\"")) {
+                        if (text.Contains(separator) || text.Contains("\"") || text.Contains("\n") || text.Contains("\r")) {
                             writer.Write('\"');
                             writer.Write(text.Replace("\"", "\"\""));
                             writer.Write('\"');
