@@ -2581,6 +2581,11 @@ namespace C1.ZenraFen
 				{
 					if (_output.Count <= 1)
 					{
+						// The tokens taken off are put back as they were.
+						for (int i = args.Count - 1; i >= 0; i--)
+						{
+							_output.Push(args[i]);
+						}
 						return;
 					}
 					args.Add(_output.Pop());
