@@ -2309,7 +2309,12 @@ namespace C1.WPF.Excel
 				while (!(_tokens.Peek() is ConstantToken))
 				{
 					if (_tokens.Count <= 1)
+					{
+						// The tokens taken off are put back as they were.
+						for (int i = ts.Count - 1; i >= 0; i--)
+							_tokens.Push(ts[i]);
 						return;
+					}
 					ts.Add(_tokens.Pop());
 				}
 				_tokens.Push(new PercentToken(Book));
