@@ -1884,6 +1884,7 @@ namespace C1.ZenraFen
 					if (CurrentChar == ',' || CurrentChar == ';')
 					{
 						_stack.Push(new MissingArgToken(this.GetSheet()));
+						_offsets.Pop();
 						count++;
 					}
 					else
@@ -2516,6 +2517,11 @@ namespace C1.ZenraFen
 				{
 					if (_stack.Count <= 1)
 					{
+						// The tokens taken off are put back as they were.
+						for (int i = popped.Count - 1; i >= 0; i--)
+						{
+							_stack.Push(popped[i]);
+						}
 						return;
 					}
 					popped.Add(_stack.Pop());
