@@ -470,7 +470,7 @@ namespace C1.WPF
         /// <summary>
         /// The value pointer is always shown. The numeric label appears only when the value is not
         /// exactly one of the marks: with marks 0, 10, 20, a value of 15 shows "15" and a value of
-        /// 10 shows no label. Items must be doubles for the cast in foreach.
+        /// 10 shows no label. Items of any numeric type are converted to double.
         /// </summary>
         private void UpdateElements(double angle, double value)
         {
@@ -478,7 +478,7 @@ namespace C1.WPF
             C1RadialPanel.SetAngle(_valuePointer, angle);
 
             var label = true;
-            foreach (double item in Items)
+            foreach (double item in Items.Cast<object>().Select(Convert.ToDouble))
             {
                 if (item == value)
                 {
@@ -514,6 +514,7 @@ namespace C1.WPF
                 double minimum = _numericItem.MinimumInternal;
                 double maximum = _numericItem.MaximumInternal;
                 int count = Items.Count;
+                var values = Items.Cast<object>().Select(Convert.ToDouble).ToList();
 
                 // There are count marks in count equal slots, so the last mark sits one step
                 // before the end angle. For example, start 0, end 360 and 4 marks give step 90,
@@ -529,11 +530,11 @@ namespace C1.WPF
                     // The marks are assumed to be in ascending order. For marks 0, 10, 20, 30 with
                     // step 90, a value of 15 lies between 10 (90°) and 20 (180°): 90 + 5 * 90 / 10
                     // = 135.
-                    foreach (double item in Items)
+                    foreach (double item in values)
                     {
                         if (item == value)
                         {
-                            return start + Items.IndexOf(item) * step;
+                            return start + values.IndexOf(item) * step;
                         }
 
                         if (item > value)
@@ -547,8 +548,8 @@ namespace C1.WPF
                         }
                     }
 
-                    start = _numericItem.MarkStartAngle + Items.IndexOf(minimum) * step;
-                    end = _numericItem.MarkStartAngle + Items.IndexOf(maximum) * step;
+                    start = _numericItem.MarkStartAngle + values.IndexOf(minimum) * step;
+                    end = _numericItem.MarkStartAngle + values.IndexOf(maximum) * step;
 
                     return start + (value - minimum) * (end - start) / (maximum - minimum);
                 }
@@ -583,8 +584,8 @@ namespace C1.WPF
         }
 
         /// <summary>
-        /// Only marks with a generated container are used, and each container's Content must be a
-        /// double. The marks are walked in item order and their angles are assumed to rise.
+        /// Only marks with a generated container are used, and each container's Content is
+        /// converted to double. Marks are walked in item order; their angles are assumed to rise.
         /// </summary>
         private double ValueFromAngle(double angle)
         {
@@ -606,7 +607,7 @@ namespace C1.WPF
             if (children.Count == 1)
             {
                 // only one element cannot be interpolated
-                return (double)children[0].Content;
+                return Convert.ToDouble(children[0].Content);
             }
 
             while (angle > _numericItem.GaugeStartAngle + 360) angle -= 360;
@@ -624,18 +625,18 @@ namespace C1.WPF
 
                 if (childAngle == angle)
                 {
-                    return (double)children[i].Content;
+                    return Convert.ToDouble(children[i].Content);
                 }
                 else if (childAngle > angle)
                 {
                     correspondingAngleLarge = childAngle;
-                    valueLarge = (double)children[i].Content;
+                    valueLarge = Convert.ToDouble(children[i].Content);
                     break;
                 }
                 else if (childAngle < angle)
                 {
                     correspondingAngleSmall = childAngle;
-                    valueSmall = (double)children[i].Content;
+                    valueSmall = Convert.ToDouble(children[i].Content);
                 }
             }
 
