@@ -374,7 +374,7 @@ namespace C1.Xaml
             bool hideValueElement = true;
             foreach (object item in Items)
             {
-                if ((double)item == value)
+                if (Convert.ToDouble(item) == value)
                 {
                     hideValueElement = false;
                     _valueElement.Visibility = Visibility.Collapsed;
@@ -416,22 +416,22 @@ namespace C1.Xaml
             // the value, so start and end become the two marks on either side of it.
             foreach (var item in Items)
             {
-                if ((double)item == value)
+                if (Convert.ToDouble(item) == value)
                 {
                     return startAngle + (Items.IndexOf(item)) * step;
                 }
-                if ((double)item > value)
+                if (Convert.ToDouble(item) > value)
                 {
-                    end = (double)item;
+                    end = Convert.ToDouble(item);
                     break;
                 }
-                if ((double)item < value)
+                if (Convert.ToDouble(item) < value)
                 {
-                    start = (double)item;
+                    start = Convert.ToDouble(item);
                 }
             }
-            startAngle = _numericItem.MarkStartAngle + (Items.IndexOf(start)) * step;
-            endAngle = _numericItem.MarkStartAngle + (Items.IndexOf(end)) * step;
+            startAngle = _numericItem.MarkStartAngle + (Items.Select(Convert.ToDouble).ToList().IndexOf(start)) * step;
+            endAngle = _numericItem.MarkStartAngle + (Items.Select(Convert.ToDouble).ToList().IndexOf(end)) * step;
 
             // Linear interpolation between the two neighbouring marks. Example: marks 10 at 36
             // degrees and 20 at 72 degrees give value 15 an angle of 54.
@@ -469,7 +469,7 @@ namespace C1.Xaml
             if (list.Count == 0)
                 return 0;
             if (list.Count == 1)
-                return (double)list[0].Content;
+                return Convert.ToDouble(list[0].Content);
             // Shifts the angle into the range from GaugeStartAngle to GaugeStartAngle + 360, which
             // is where the marks' angles are expected to lie.
             while (angle > _numericItem.GaugeStartAngle + (double)360)
@@ -488,18 +488,18 @@ namespace C1.Xaml
                 var itemAngle = C1RadialPanel.GetAngle(list[i]);
                 if (itemAngle == angle)
                 {
-                    return (double)list[i].Content;
+                    return Convert.ToDouble(list[i].Content);
                 }
                 else if (itemAngle > angle)
                 {
                     afterAngle = itemAngle;
-                    maximum = (double)list[i].Content;
+                    maximum = Convert.ToDouble(list[i].Content);
                     break;
                 }
                 else if (itemAngle < angle)
                 {
                     beforeAngle = itemAngle;
-                    minimum = (double)list[i].Content;
+                    minimum = Convert.ToDouble(list[i].Content);
                 }
             }
             // The angle lies before the first mark. Within 2 degrees of the last mark, including
