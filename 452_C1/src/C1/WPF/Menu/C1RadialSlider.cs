@@ -413,8 +413,8 @@ namespace C1.WPF.Menu
 
         /// <summary>
         /// Shows the value pointer at angle. The value label is shown only when no item equals
-        /// value exactly, because a matching mark already displays that number. Items are unboxed
-        /// as double, so every item must be a double.
+        /// value exactly, because a matching mark already displays that number. Items of any
+        /// numeric type are converted to double.
         /// </summary>
         void UpdateElements(double angle, double value)
         {
@@ -426,7 +426,7 @@ namespace C1.WPF.Menu
             bool fInItems = true;
             foreach (var item in Items)
             {
-                if ((double)item == value)
+                if (Convert.ToDouble(item) == value)
                 {
                     fInItems = false;
                     _valueElement.Visibility = System.Windows.Visibility.Collapsed;
@@ -492,27 +492,27 @@ namespace C1.WPF.Menu
 
             foreach (var item in Items)
             {
-                if ((double)item == value)
+                if (Convert.ToDouble(item) == value)
                 {
                     return minAngle + Items.IndexOf(item) * itemAngle;
                 }
-                if ((double)item > value)
+                if (Convert.ToDouble(item) > value)
                 {
                     // item greater than value
-                    maxValue = (double)item;
+                    maxValue = Convert.ToDouble(item);
                     break;
                 }
-                else if((double)item < value)
+                else if(Convert.ToDouble(item) < value)
                 {
                     // item less than value
-                    minValue = (double)item;
+                    minValue = Convert.ToDouble(item);
                 }
             }            
 
             //update the angles.
-            minAngle = _numericItem.MarkStartAngle + Items.IndexOf(minValue) * itemAngle;
-            // Items.IndexOf compares by Equals, so the boxed double finds its matching item.
-            maxAngle = _numericItem.MarkStartAngle + Items.IndexOf(maxValue) * itemAngle;
+            minAngle = _numericItem.MarkStartAngle + Items.Cast<object>().Select(Convert.ToDouble).ToList().IndexOf(minValue) * itemAngle;
+            // The items are converted to double before the lookup, so an int item is found too.
+            maxAngle = _numericItem.MarkStartAngle + Items.Cast<object>().Select(Convert.ToDouble).ToList().IndexOf(maxValue) * itemAngle;
 
             // Example: with items 0, 10, 20 and so on, value 15 falls between index 1 at 36 and
             // index 2 at 72, giving 36 + 5 * 36 / 10 = 54.
@@ -562,7 +562,7 @@ namespace C1.WPF.Menu
             }
 
             if (containers.Count == 0) return 0;
-            if (containers.Count == 1) return (double)containers[0].Content;
+            if (containers.Count == 1) return Convert.ToDouble(containers[0].Content);
 
             // Bring the angle into the range GaugeStartAngle to GaugeStartAngle + 360. With a
             // start of 0, the -90 from AngleFromPoint becomes 270.
@@ -586,19 +586,19 @@ namespace C1.WPF.Menu
 
                 if (cAngle == angle)
                 {
-                    return (double)containers[index].Content;
+                    return Convert.ToDouble(containers[index].Content);
                 }
                 else if (cAngle > angle)
                 {
                     //jumped the first item.
                     maxAngle = cAngle;
-                    maxValue = (double)containers[index].Content;
+                    maxValue = Convert.ToDouble(containers[index].Content);
                     break;
                 }
                 else if (cAngle < angle)
                 {                                        
                     minAngle = cAngle;
-                    minValue = (double)containers[index].Content;
+                    minValue = Convert.ToDouble(containers[index].Content);
                 }
             }
 
