@@ -414,24 +414,25 @@ namespace C1.Xaml
             }
             // Items are assumed to be in ascending order. The loop stops at the first item above
             // the value, so start and end become the two marks on either side of it.
-            foreach (var item in Items)
+            var values = Items.Select(Convert.ToDouble).ToList();
+            foreach (var item in values)
             {
-                if (Convert.ToDouble(item) == value)
+                if (item == value)
                 {
-                    return startAngle + (Items.IndexOf(item)) * step;
+                    return startAngle + (values.IndexOf(item)) * step;
                 }
-                if (Convert.ToDouble(item) > value)
+                if (item > value)
                 {
-                    end = Convert.ToDouble(item);
+                    end = item;
                     break;
                 }
-                if (Convert.ToDouble(item) < value)
+                if (item < value)
                 {
-                    start = Convert.ToDouble(item);
+                    start = item;
                 }
             }
-            startAngle = _numericItem.MarkStartAngle + (Items.Select(Convert.ToDouble).ToList().IndexOf(start)) * step;
-            endAngle = _numericItem.MarkStartAngle + (Items.Select(Convert.ToDouble).ToList().IndexOf(end)) * step;
+            startAngle = _numericItem.MarkStartAngle + (values.IndexOf(start)) * step;
+            endAngle = _numericItem.MarkStartAngle + (values.IndexOf(end)) * step;
 
             // Linear interpolation between the two neighbouring marks. Example: marks 10 at 36
             // degrees and 20 at 72 degrees give value 15 an angle of 54.

@@ -490,29 +490,30 @@ namespace C1.WPF.Menu
                 return _numericItem.MarkEndAngle - itemAngle;
             }
 
-            foreach (var item in Items)
+            var values = Items.Cast<object>().Select(Convert.ToDouble).ToList();
+            foreach (var item in values)
             {
-                if (Convert.ToDouble(item) == value)
+                if (item == value)
                 {
-                    return minAngle + Items.IndexOf(item) * itemAngle;
+                    return minAngle + values.IndexOf(item) * itemAngle;
                 }
-                if (Convert.ToDouble(item) > value)
+                if (item > value)
                 {
                     // item greater than value
-                    maxValue = Convert.ToDouble(item);
+                    maxValue = item;
                     break;
                 }
-                else if(Convert.ToDouble(item) < value)
+                else if(item < value)
                 {
                     // item less than value
-                    minValue = Convert.ToDouble(item);
+                    minValue = item;
                 }
             }            
 
             //update the angles.
-            minAngle = _numericItem.MarkStartAngle + Items.Cast<object>().Select(Convert.ToDouble).ToList().IndexOf(minValue) * itemAngle;
+            minAngle = _numericItem.MarkStartAngle + values.IndexOf(minValue) * itemAngle;
             // The items are converted to double before the lookup, so an int item is found too.
-            maxAngle = _numericItem.MarkStartAngle + Items.Cast<object>().Select(Convert.ToDouble).ToList().IndexOf(maxValue) * itemAngle;
+            maxAngle = _numericItem.MarkStartAngle + values.IndexOf(maxValue) * itemAngle;
 
             // Example: with items 0, 10, 20 and so on, value 15 falls between index 1 at 36 and
             // index 2 at 72, giving 36 + 5 * 36 / 10 = 54.
