@@ -328,20 +328,13 @@ namespace C1.Xaml.Document.Graphics
             {
                 var rc = _metafile.GetBounds();
                 var oldTransform = context.Transform;
-                var m2 = oldTransform;
                 // The move-then-scale is applied before the existing transform.
                 // A metafile with zero-width or zero-height bounds divides by zero here.
                 var sx = (float)(dstRect.Width / rc.Width);
                 var sy = (float)(dstRect.Height / rc.Height);
                 var tx = (float)dstRect.X - (float)rc.Left * sx;
                 var ty = (float)dstRect.Y - (float)rc.Top * sy;
-                m2.M11 = sx * oldTransform.M11;
-                m2.M12 = sx * oldTransform.M12;
-                m2.M21 = sy * oldTransform.M21;
-                m2.M22 = sy * oldTransform.M22;
-                m2.M31 = tx * oldTransform.M11 + ty * oldTransform.M21 + oldTransform.M31;
-                m2.M32 = tx * oldTransform.M12 + ty * oldTransform.M22 + oldTransform.M32;
-                context.Transform = m2;
+                context.Transform = new Matrix3x2(sx, 0, 0, sy, tx, ty) * oldTransform;
                 context.DrawGdiMetafile(_metafile);
                 context.Transform = oldTransform;
             }

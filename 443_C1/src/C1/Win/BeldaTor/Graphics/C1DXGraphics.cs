@@ -304,18 +304,11 @@ namespace C1.Win.BeldaTor.Util
                 // gives scale 0.5 by 1 and offset 50,20.
                 RectF bounds = _metafile.GetBounds();
                 Matrix3x2 trans0 = context.Transform;
-                Matrix3x2 trans1 = trans0;
                 float sx = (float)(dstRect.Width / bounds.Width);
                 float sy = (float)(dstRect.Height / bounds.Height);
                 float tx = (float)dstRect.X - bounds.Left * sx;
                 float ty = (float)dstRect.Y - bounds.Top * sy;
-                trans1.M11 = sx * trans0.M11;
-                trans1.M12 = sx * trans0.M12;
-                trans1.M21 = sy * trans0.M21;
-                trans1.M22 = sy * trans0.M22;
-                trans1.M31 = tx * trans0.M11 + ty * trans0.M21 + trans0.M31;
-                trans1.M32 = tx * trans0.M12 + ty * trans0.M22 + trans0.M32;
-                context.Transform = trans1;
+                context.Transform = new Matrix3x2(sx, 0, 0, sy, tx, ty) * trans0;
                 context.DrawGdiMetafile(_metafile);
                 // Restores the caller's transform so later drawing is not scaled or shifted.
                 context.Transform = trans0;
