@@ -16,23 +16,16 @@ namespace C1.Xaml.Document
             int len = 0;
             for (IPageObject parent = pageObject.Parent; parent != null; parent = parent.Parent)
                 len++;
-            if (len > 0)
+            // The array holds one slot per ancestor plus the object itself. The root's index
+            // is written into slot 0 as well, so a child at index 2 of a root gives two
+            // entries, root index then 2.
+            _indexes = new int[len + 1];
+            do
             {
-                // The array holds one slot per ancestor plus the object itself. The root's index
-                // is written into slot 0 as well, so a child at index 2 of a root gives two
-                // entries, root index then 2.
-                _indexes = new int[len + 1];
-                do
-                {
-                    _indexes[len] = pageObject.Index;
-                    len--;
-                    pageObject = pageObject.Parent;
-                } while (pageObject != null);
-            }
-            else
-            {
-                _indexes = new int[] { pageObject.Index };
-            }
+                _indexes[len] = pageObject.Index;
+                len--;
+                pageObject = pageObject.Parent;
+            } while (pageObject != null);
         }
 
         public override bool Equals(object obj)

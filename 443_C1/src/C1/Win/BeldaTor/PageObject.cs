@@ -20,20 +20,15 @@ namespace C1.Win.BeldaTor
         level++;
 
       // A top-level object gets a path holding only its own Index.
-      if (level > 0)
+      _indexes = new int[level + 1];
+      do
       {
-        _indexes = new int[level + 1];
-        do
-        {
-          // Filled from the end backwards, so slot 0 holds the root's index. A child at index 2 of
-          // a root at index 5 gives [5, 2].
-          _indexes[level] = pageObject.Index;
-          level--;
-          pageObject = pageObject.Parent;
-        } while (pageObject != null);
-      }
-      else
-        _indexes = new int[] { pageObject.Index };
+        // Filled from the end backwards, so slot 0 holds the root's index. A child at index 2 of
+        // a root at index 5 gives [5, 2].
+        _indexes[level] = pageObject.Index;
+        level--;
+        pageObject = pageObject.Parent;
+      } while (pageObject != null);
     }
 
     public override bool Equals(object obj)
