@@ -166,22 +166,27 @@ namespace C1.WPF.Menu
 
                 if (this._popup != null)
                 {
-                    // Undo the logical-child link that Show made for a C1Border target before the
-                    // popup closes.
-                    var border = PlacementTarget as Core.C1Border;
-
-                    if (border != null && border != null)
-                    {
-                        border.RemoveLogicalChildInternal(_popup);
-                    }
-
-                    this._popup.IsOpen = false;
-                    // The popup is discarded, and the next Show builds a new one.
-                    this._popup = null;
+                    DiscardPopup();
                 }
                 
                 OnClosed(new EventArgs());
             }            
+        }
+
+        private void DiscardPopup()
+        {
+            // Undo the logical-child link that Show made for a C1Border target before the
+            // popup closes.
+            var border = PlacementTarget as Core.C1Border;
+
+            if (border != null && border != null)
+            {
+                border.RemoveLogicalChildInternal(_popup);
+            }
+
+            this._popup.IsOpen = false;
+            // The popup is discarded, and the next Show builds a new one.
+            this._popup = null;
         }
 
         /// <summary>
@@ -197,18 +202,12 @@ namespace C1.WPF.Menu
             // its border gives the menu up so that the new popup's border can hold it.
             if (this._popup != null)
             {
-                var previousBorder = PlacementTarget as Core.C1Border;
-                if (previousBorder != null)
-                {
-                    previousBorder.RemoveLogicalChildInternal(_popup);
-                }
-                this._popup.IsOpen = false;
                 var previousChild = this._popup.Child as C1Border;
+                DiscardPopup();
                 if (previousChild != null)
                 {
                     previousChild.Content = null;
                 }
-                this._popup = null;
             }
             // Target and offset are stored before Opening so handlers can read them, and they stay
             // set even when opening is cancelled. A missing offset becomes (0, 0).
