@@ -551,10 +551,10 @@ namespace C1.Win.C1DynamicHelp
                 ((ListViewItem)uiElement).ListView.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(lvi_SelectedIndexChanged);
                 handled = true;
             }
-            else if (GetUIElementInfo(uiElement).Parent is ListBox)
+            else if (GetUIElementInfo(uiElement).Parent is ListBox listBox)
             {
-                ((ListBox)GetUIElementInfo(uiElement).Parent).SelectedIndexChanged -= new EventHandler(lvi_SelectedIndexChanged);
-                ((ListBox)GetUIElementInfo(uiElement).Parent).SelectedIndexChanged += new EventHandler(lvi_SelectedIndexChanged);
+                listBox.SelectedIndexChanged -= new EventHandler(lvi_SelectedIndexChanged);
+                listBox.SelectedIndexChanged += new EventHandler(lvi_SelectedIndexChanged);
             }
             else if (uiElement is Control)
             {
