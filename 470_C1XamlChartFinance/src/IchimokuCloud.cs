@@ -18,12 +18,6 @@ namespace C1.Xaml.Chart.Finance
     public class IchimokuCloud : IndicatorBase, IIchimokuCloud
     {
         /// <summary>
-        /// Leading spans are plotted this many points ahead; it stays fixed even when LeadingPeriod
-        /// or BasePeriod change.
-        /// </summary>
-        const int _leadingShift = 26;
-
-        /// <summary>
         /// Identifies the <see cref="ConversionPeriod"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty ConversionPeriodProperty =
