@@ -160,7 +160,15 @@ namespace C1.Data
 				case TypeCode.Int64:
 					return new DefaultValues().LongDefault;
 				case TypeCode.Object:
-					// Object-typed columns default to DBNull rather than null.
+					if (type == typeof(Guid))
+					{
+						return Guid.Empty;
+					}
+					if (type == typeof(TimeSpan))
+					{
+						return TimeSpan.Zero;
+					}
+					// Other object-typed columns default to DBNull rather than null.
 					return Convert.DBNull;
 				case TypeCode.SByte:
 					return new DefaultValues().SByteDefault;
