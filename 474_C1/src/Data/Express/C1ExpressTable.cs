@@ -595,7 +595,7 @@ namespace C1.Data.Express
 
                 // A handler may have changed FillSort, so the table view is refreshed with the
                 // current value after the event.
-                tv.FillSort = _sort;
+                if (tv != null) tv.FillSort = _sort;
             }
 
             // restore modification state
