@@ -239,9 +239,12 @@ namespace C1.Data.Express.InternalImpl
             {
                 for (int i = 0; i < dataSchemaTable.PrimaryKey.Length; i++)
                 {
-                    // Only the key columns are refreshed. This goes through the column overload,
-                    // which resolves the table by the imported table's name.
-                    RefreshSimpleTable(schema, importer, dataSchemaTable.PrimaryKey[i]);
+                    // Only the key columns are refreshed, on the table resolved above.
+                    DataColumn keyColumn = dataSchemaTable.PrimaryKey[i];
+                    DbTableField keyField = (DbTableField)dt.Fields[keyColumn.ColumnName];
+                    if (keyField == null)
+                        keyField = new DbTableField(dt);
+                    SchemaImporter.AssignFieldProperties(keyField, keyColumn);
                 }
             }
             else
