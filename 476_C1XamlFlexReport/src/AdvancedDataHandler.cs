@@ -28,6 +28,7 @@ namespace C1.Xaml.FlexReport
 		#region ** fields
 		DataHandler m_dataHandler;
 		DataTable m_calculatedFieldsData;
+		List<int> m_calculatedRows;
 		List<int> m_bookmarks;
 		DataEnumerator m_dataEnumerator;
 		int m_currentRecordIndex;
@@ -213,6 +214,7 @@ namespace C1.Xaml.FlexReport
 				{
 					Culture = Report.ActualCulture
 				};
+				m_calculatedRows = new List<int>();
 				// A calculated field whose name is already a source field is logged and skipped;
 				// the source field wins.
 				foreach (CalculatedField c in DataSource.CalculatedFields)
@@ -297,6 +299,7 @@ namespace C1.Xaml.FlexReport
 					while (m_dataEnumerator.Position < count)
 					{
 						m_calculatedFieldsData.Add();
+						m_calculatedRows.Add(m_calculatedFieldsData.Count - 1);
 						for (int i = 0; i < newCalculatedFields.Count; i++)
 						{
 							if (expressions[i] != null)
@@ -360,6 +363,8 @@ namespace C1.Xaml.FlexReport
 				{
 					// After removal the next record shifts into the same position, so it is not
 					// advanced. Setting Position again moves the wrapped handler onto that record.
+					if (m_calculatedRows != null && m_calculatedRows.Count > m_dataEnumerator.Position)
+						m_calculatedRows.RemoveAt(m_dataEnumerator.Position);
 					m_bookmarks.RemoveAt(m_dataEnumerator.Position);
 					m_dataEnumerator.Position = Math.Min(m_dataEnumerator.Position, m_dataEnumerator.Count - 1);
 				}
@@ -552,12 +557,12 @@ namespace C1.Xaml.FlexReport
 			{
 				get
 				{
-					// Rows are indexed by record index in m_bookmarks; out of range yields null.
+					// Rows are found through the record index in m_bookmarks; out of range yields null.
 					if (_dataHandler.m_currentRecordIndex < 0 ||
-						_dataHandler.m_currentRecordIndex >= _dataHandler.m_calculatedFieldsData.Count)
+						_dataHandler.m_currentRecordIndex >= _dataHandler.m_calculatedRows.Count)
 						return null;
 
-					return _dataColumn[_dataHandler.m_currentRecordIndex];
+					return _dataColumn[_dataHandler.m_calculatedRows[_dataHandler.m_currentRecordIndex]];
 				}
 			}
 		}

@@ -176,6 +176,17 @@ public class C1XamlFlexReportDataTests
         Assert.Equal(new[] { "Chai 27", "Chang 28.5" }, EvaluateEach(report, dh, "Product & \" \" & WithTax"));
     }
 
+    // A filter that names a calculated field runs after the values are calculated; the records it keeps read their own.
+    [Fact]
+    public void FilterOnACalculatedFieldKeepsEachRecordsValue()
+    {
+        var report = NewReport(Orders());
+        report.DataSource.Filter = "WithTax > 20";
+        report.DataSource.CalculatedFields.Add(new CalculatedField("WithTax", typeof(double), "Price * 1.5"));
+        var dh = Open(report);
+        Assert.Equal(new[] { "Chai 27", "Chang 28.5", "Ikura 46.5" }, EvaluateEach(report, dh, "Product & \" \" & WithTax"));
+    }
+
     // A group collects the records whose group expression gives the same value, its nodes sorted by that value.
     [Fact]
     public void GroupsCollectRecordsByExpression()
