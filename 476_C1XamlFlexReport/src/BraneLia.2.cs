@@ -107,7 +107,7 @@ namespace C1.Xaml.FlexReport
                             _sections.PageFooter.InternalCalculateSize(false, true);
                             if (_sections.PageFooter.Visible)
                             {
-                                RenderPageHeaderFooterSection(_sections.PageFooter, _pageDesc.MarginLeft, (_pageRow.PageHeight - _pageRow.MarginBottom) - _sections.PageFooter.RenderHeight, _pageDesc.PageWidth - _pageDesc.MarginRight, pageBottomPosition);
+                                RenderPageHeaderFooterSection(_sections.PageFooter, _pageDesc.MarginLeft, (_pageRow.PageHeight - _pageRow.MarginBottom) - _sections.PageFooter.RenderHeight, _pageDesc.PageWidth - _pageDesc.MarginRight, _pageRow.PageHeight - _pageRow.MarginBottom);
                                 pageBottomPosition -= _sections.PageFooter.RenderHeight;
                             }
                         }
