@@ -382,7 +382,10 @@ namespace C1.Xaml.FlexReport
                     currentSection.PageLayouts.Default.Watermark = watermarkFragment.RenderObject;
                 }
 
-                _renderContent.Pages.Add(page);
+                if (_renderContent.Pages.Count <= 0)
+                {
+                    _renderContent.Pages.Add(page);
+                }
 
             }
 
