@@ -833,7 +833,9 @@ namespace C1.Xaml.FlexReport
                 return;
             }
 
+            _hBreaks.Clear();
             sectionBrick.HBuildBreaks(this, _hBreaks, sectionBrick.Width, 0, 0, sectionBrick.Width);
+            _hBreaks.RemoveMinAndMax(sectionBrick.Width);
             SplitPositionBase pos;
             SplitContext context = new SplitContext(this);
 
@@ -871,13 +873,13 @@ namespace C1.Xaml.FlexReport
                     }
                     // The loop ran out of breaks with no split, so i-1 is the last break within
                     // the page width; i is at least 1 because break 0 fit. If that break falls
-                    // exactly on the width, the whole brick is placed in the page row's area and
+                    // exactly on the width, the whole brick is placed between top and bottom and
                     // the loop ends.
                     if (FC.EQ(_hBreaks[i - 1].Position, maxWidth))
                     {
                         // we cannot split at this position
-                        RenderSectionBrick(sectionBrick, _pageDesc, _pageDesc.MarginLeft, _pageRow.TopPosition,
-                            _pageDesc.PageWidth - _pageDesc.MarginRight, _pageRow.EstimateBottomPosition);
+                        RenderSectionBrick(sectionBrick, _pageDesc, _pageDesc.MarginLeft, top,
+                            _pageDesc.PageWidth - _pageDesc.MarginRight, bottom);
                         break;
                     }
                 }
