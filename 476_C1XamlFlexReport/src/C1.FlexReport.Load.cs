@@ -72,6 +72,7 @@ namespace C1.Xaml.FlexReport
       {
         // The report is written synchronously. FlushAsync is then awaited before the stream is
         // disposed, so buffered bytes reach the file asynchronously.
+        stream.SetLength(0);
         Save(stream, embedImages, embedSubReports);
         await stream.FlushAsync();
       }
