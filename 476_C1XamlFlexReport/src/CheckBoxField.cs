@@ -484,10 +484,16 @@ namespace C1.Xaml.FlexReport
 #endif
 
             var measurementContext = ParentReport.MeasureContext;
-            // The same width and height limits are passed to both the check mark and the text
-            // measurement. Each of them returns a given dimension as it is.
-            GetCheckMarkSize(measurementContext, CheckState, width, height, ParentReport.RenderDocument.Dictionary, ref checkMarkSize);
-            GetTextSize(measurementContext, width, height, ref textSize, TextAngle, LineSpacing);
+            // The check mark is measured at its natural width, and when it sits beside the text,
+            // the text is measured in the width left after the mark and the spacing. Each of them
+            // returns a given dimension as it is.
+            GetCheckMarkSize(measurementContext, CheckState, null, height, ParentReport.RenderDocument.Dictionary, ref checkMarkSize);
+            double? textWidth = width;
+            if (width.HasValue && (_checkAlign == PictureAlignEnum.LeftTop || _checkAlign == PictureAlignEnum.RightTop ||
+                _checkAlign == PictureAlignEnum.LeftBottom || _checkAlign == PictureAlignEnum.RightBottom ||
+                _checkAlign == PictureAlignEnum.LeftMiddle || _checkAlign == PictureAlignEnum.RightMiddle))
+                textWidth = Math.Max(0, width.Value - Math.Min(checkMarkSize.Width, width.Value) - c_Spacing);
+            GetTextSize(measurementContext, textWidth, height, ref textSize, TextAngle, LineSpacing);
 
 #if WINFORMS
             Size retSize = C1.Win.FlexReport.Utils.ZeroSize;
