@@ -234,6 +234,10 @@ namespace C1.Xaml.FlexReport
         internal override void ClearInt()
         {
             BraneLia report = Report;
+            if (report == null)
+            {
+                return;
+            }
 
             // Walks backwards so that RemoveAt does not shift the entries still to be visited.
             for (int i = report.FieldList.Count - 1; i >= 0; --i)
