@@ -264,11 +264,10 @@ namespace C1.Xaml.FlexReport
                     csData.Series.Text = fs.Label.Value;
                     if (string.IsNullOrEmpty(csData.Series.Text))
                         csData.Series.Text = GetSeriesTextFromYExpression(fs.YExpression);
-                    // Column 0 holds the first Y value. When the series has an X expression,
-                    // column 1 holds X. Columns for the extra Y values follow.
+                    // Column 0 holds the first Y value and column 1 is the X slot, filled only when
+                    // the series has an X expression. Columns for the extra Y values follow.
                     csData.Columns.Add(new SeriesColumn());
-                    if (cExpressions.X != null)
-                        csData.Columns.Add(new SeriesColumn());
+                    csData.Columns.Add(new SeriesColumn());
                     for (int j = 1; j < cExpressions.Y.Length; ++j)
                         csData.Columns.Add(new SeriesColumn());
                     fs.CopyTo(csData.Series);
@@ -741,7 +740,10 @@ namespace C1.Xaml.FlexReport
             {
                 bool buildChartDataSource = aggregateBuilder == null && parentScopeBuilder == null;
                 foreach (var builder in dataSourceBuilders)
+                {
                     builder.Build(this, data, buildChartDataSource);
+                    buildChartDataSource = false;
+                }
             }
             return data;
         }

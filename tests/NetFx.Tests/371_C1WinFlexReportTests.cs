@@ -847,6 +847,19 @@ namespace NetFx.Tests.FlexReport
             Assert.Equal(40, chart.AxisY.Max);
         }
 
+        // a series with two Y expressions and no X expression: column 1 is the X slot, the second Y values follow it
+        [Fact]
+        public void ASeriesSecondYValuesFollowTheXSlot()
+        {
+            FlexChartField field;
+            var report = Generate("<Series><FlexChartSeries><Name>price</Name><YExpressions><Item sys=\"string\">Price</Item>" +
+                "<Item sys=\"string\">Price * 2</Item></YExpressions></FlexChartSeries></Series>", out field);
+            var chart = Assert.IsType<C1.Win.BeldaTor.FlexChart.Chart>(ChartOnPage(report.GetLoadedPage(0)).RenderObject.Chart);
+            Assert.Equal(3, chart.Series[0].Columns.Count);
+            Assert.Equal(new double[] { 2, 10, 4, 20, 7 }, chart.Series[0].Columns[0].Values);
+            Assert.Equal(new double[] { 4, 20, 8, 40, 14 }, chart.Series[0].Columns[2].Values);
+        }
+
         // category groups: one point a category (sorted), each the aggregate over its records; a trend line's values
         // are the fitted curve's samples
         [Fact]
