@@ -380,9 +380,10 @@ namespace C1.Xaml.FlexReport
 		{
 			// Only chart bricks are restyled; an error block keeps its own style. The style is
 			// built only when the cache is empty and is then shared by later bricks.
-			if (brick is FlexChartBrick && m_StyleCache.Style == null)
+			if (brick is FlexChartBrick)
 			{
-				InitStyle();
+				if (m_StyleCache.Style == null)
+					InitStyle();
 				brick.RenderObject.Style.Parents = m_StyleCache.Style;
 			}
 		}
