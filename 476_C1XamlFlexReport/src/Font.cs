@@ -51,7 +51,7 @@ namespace C1.Xaml.FlexReport
 
 		public override int GetHashCode()
 		{
-			return Name.GetHashCode() ^ (int)Style ^ (int)Size ^ GdiCharSet;
+			return StringComparer.OrdinalIgnoreCase.GetHashCode(Name) ^ (int)Style ^ (int)Size ^ GdiCharSet;
 		}
 
 		public override bool Equals(object obj)
