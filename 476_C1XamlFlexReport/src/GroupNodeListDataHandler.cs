@@ -269,11 +269,11 @@ namespace C1.Xaml.FlexReport
 			{
 				GroupNodeList gnl = (GroupNodeList)this._lists[i];
 
-				// Adds what GetLastRecord returns for every earlier sibling at each level; e.g.
-				// two earlier groups giving 3 and 4, with innermost index 2, gives bookmark 9.
+				// Adds the record count of every earlier sibling at each level; e.g. two earlier
+				// groups holding 3 and 4 records, with innermost index 2, gives bookmark 9.
 				for (int j = this._indices[i]; j-- > 0; )
 				{
-					bookmark += gnl[j].List.GetLastRecord();
+					bookmark += gnl[j].List.GetRecordCount();
 				}
 			}
 

@@ -223,6 +223,31 @@ public class C1XamlFlexReportDataTests
         Assert.Equal(18.5, Convert.ToDouble(v));
     }
 
+    // A group with subgroups numbers its records in group order, and a record's bookmark finds that record again, as the
+    // report does when it returns to a group's current record.
+    [Fact]
+    public void GroupRecordIsFoundAgainByItsBookmark()
+    {
+        var report = NewReport(Orders());
+        var dh = Open(report);
+        var sc = report.ScriptContext;
+        var nodes = dh.Group(new GroupDefList
+        {
+            new GroupDef { Source = report, GroupName = "ByCategory", Expression = "Category", Sorting = SortEnum.Ascending },
+            new GroupDef { Source = report, GroupName = "ByProduct", Expression = "Product", Sorting = SortEnum.Ascending },
+        }, sc);
+        var beverages = new GroupDataScope(report, "ByCategory", nodes.GetNode(0), dh).DataHandler;
+        var bookmarks = new List<int>();
+        for (beverages.MoveFirst(); !beverages.EOF(); beverages.MoveNext())
+            bookmarks.Add(beverages.GetBookmark());
+        Assert.Equal(new[] { 0, 1 }, bookmarks);
+
+        beverages.SetBookmark(1);
+        object v;
+        Assert.True(sc.Evaluate("Product", null, out v));
+        Assert.Equal("Chang", v);
+    }
+
     // A required parameter with no value is refused with the document library's message; a nullable one passes.
     [Fact]
     public void RequiredParameterWithoutValueIsRefused()
