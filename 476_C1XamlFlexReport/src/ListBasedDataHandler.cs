@@ -58,8 +58,8 @@ namespace C1.Xaml.FlexReport
         /// </summary>
         public override void MoveLast()
         {
-            // With no records this gives -1, which EOF treats as not at the end.
-            _position = Count - 1;
+            // With no records the position stays at zero, which is both BOF and EOF.
+            _position = Count > 0 ? Count - 1 : 0;
         }
 
         /// <summary>
