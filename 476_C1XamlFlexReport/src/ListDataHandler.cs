@@ -84,8 +84,9 @@ namespace C1.Xaml.FlexReport
 
 			for (int i = 0; i < allProperties.Length; i++)
 			{
-				// Write-only properties are skipped because a field must be readable.
-				if (allProperties[i].CanRead)
+				// Write-only properties are skipped because a field must be readable; indexed
+				// properties are skipped because they cannot be read without index arguments.
+				if (allProperties[i].CanRead && allProperties[i].GetIndexParameters().Length == 0)
 				{
 					selectedProperties.Add(allProperties[i]);
 				}
