@@ -163,9 +163,10 @@ namespace C1.Xaml.FlexReport
             int hc = 0;
 
             if (_parameterValues != null)
-                hc ^= _parameterValues.GetHashCode();
+                hc ^= _parameterValues.Count;
             if (_reportTemplate != null)
-                hc ^= _reportTemplate.GetHashCode();
+                foreach (var b in _reportTemplate)
+                    hc = unchecked(hc * 31 + b);
 
             return hc;
         }
