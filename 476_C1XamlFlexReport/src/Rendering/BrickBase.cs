@@ -98,6 +98,10 @@ namespace C1.Xaml.FlexReport.Rendering
 				}
 
 				splitPosition = size - farOffset - c_MinSplitDelta;
+				if (FC.LEQ(splitPosition, nearOffset))
+				{
+					return false;
+				}
 			}
 
 			// With a forced break and borders repeated on each piece, the break is refused when
