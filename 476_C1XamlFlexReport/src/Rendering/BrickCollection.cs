@@ -104,8 +104,9 @@ namespace C1.Xaml.FlexReport.Rendering
 
         void ICollection<BrickBase>.CopyTo(BrickBase[] array, int arrayIndex)
         {
-            // The cast fails unless the array really is a TItem array.
-            CopyTo((TItem[])array, arrayIndex);
+            // Copy element by element so any BrickBase array is accepted.
+            for (int i = 0; i < Count; i++)
+                array[arrayIndex + i] = this[i];
         }
 
         int ICollection<BrickBase>.Count
