@@ -142,7 +142,7 @@ namespace C1.Xaml.FlexReport.Rendering
 		public override void UpdateFieldBricksBounds(BrickBase thisBrick, BrickBase newBrick, SplitPositionBase sp)
 		{
 			var tb = thisBrick.RenderFragment.Bounds;
-			if (thisBrick.RenderObject.BordersSplitVertMode != BordersSplitMode.None)
+			if (thisBrick.RenderObject.BordersSplitHorzMode != BordersSplitMode.None)
 			{
 				newBrick.Bounds = new Rect(tb.X, tb.Y, sp.Position + thisBrick.RightOffset, tb.Height);
 				thisBrick.Bounds = new Rect(tb.X, tb.Y, tb.Width - sp.Position + thisBrick.LeftOffset, tb.Height);
