@@ -150,7 +150,7 @@ namespace C1.Xaml.FlexReport.Rendering
                 // split.
                 if (brick.Bottom.EQ(splitPosition))
                 {
-                    if (Children[i + 1].Height.EQ(0.0))
+                    if (i + 1 < Children.Count && Children[i + 1].Height.EQ(0.0))
                     {
                         i++;
                         if (!SkipZeroBricks(ref i))
