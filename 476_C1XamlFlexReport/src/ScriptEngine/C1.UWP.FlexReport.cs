@@ -298,6 +298,7 @@ internal abstract class ExVertStackPanelBrickBase : ContainerBrickBase {
                                 // so it's probably useless then (maybe the whole area is useless)
                                 // rollback the current brick, go above
                                 footerHeight += ch - childBrick.Y;
+                                childContentSplitPosition = childBrick.Y;
                                 index--;
                                 isInside = false;
                             }
