@@ -51,6 +51,7 @@ public class C1XamlFlexReportTests
         Assert.Equal("1,234.50", engine.Evaluate("Format(1234.5, \"#,##0.00\")"));
         Assert.Equal("CH", engine.Evaluate("UCase(Left(Product, 2))"));
         Assert.Equal(2020, engine.Evaluate("Year(#2020-05-01#)"));
+        Assert.Equal("FF", engine.Evaluate("Hex(255)"));
     }
 
     // The report's scripts (its global scripts and event scripts) declare variables, loop and define functions that

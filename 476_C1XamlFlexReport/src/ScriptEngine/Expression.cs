@@ -585,7 +585,7 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 				case TKID.HEX:
 					// The cast truncates the value; a non-numeric argument left as an object makes
 					// this cast throw.
-					return ((ulong)ParmTryDbl(0)).ToString("X");
+					return ((ulong)(double)ParmTryDbl(0)).ToString("X");
 				case TKID.HOUR:
 					return ParmDate(0).Hour;
 
