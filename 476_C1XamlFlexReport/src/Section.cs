@@ -613,6 +613,7 @@ namespace C1.Xaml.FlexReport
 				_onFormat = s._onFormat;
 				_onPrint = s._onPrint;
 				_splitBehavior = s._splitBehavior;
+				_autoHeight = s._autoHeight;
 				// A source that is not a Section gets only the base properties copied.
 				_subSections.AssignFrom(s._subSections);
 			}
