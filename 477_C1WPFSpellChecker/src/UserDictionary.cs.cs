@@ -89,6 +89,7 @@ namespace C1.WPF.SpellChecker
                 {
                     var zipStream = new C1ZStreamWriter(stream);
                     Save(zipStream);
+                    zipStream.Close();
                 }
             }
         }
