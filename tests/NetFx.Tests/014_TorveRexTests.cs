@@ -106,6 +106,21 @@ namespace NetFx.Tests
             Assert.Contains("/Type /Catalog", pdf);
         }
 
+        // a translucent 1000x1000 picture at Low quality (a budget of 490000 pixels) is scaled to 700x700, not 490x490
+        [Fact]
+        public void ImageOverTheQualityBudgetKeepsThatManyPixels()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.ImageQuality = C1.TorveRex.ImageQualityEnum.Low;
+            var bmp = new Bitmap(1000, 1000, PixelFormat.Format32bppArgb);
+            bmp.SetPixel(0, 0, Color.FromArgb(100, 11, 22, 33));
+            doc._images.Add(new PdfImage(bmp));
+            string pdf = Save(doc, out byte[] bytes);
+
+            Assert.Contains("/Width 700", Obj(pdf, 2));
+            Assert.Contains("/Height 700", Obj(pdf, 2));
+        }
+
         [Fact]
         public void ImagesUncompressedAndOpaqueAsJpeg()
         {

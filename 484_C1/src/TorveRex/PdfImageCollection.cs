@@ -59,10 +59,8 @@ namespace C1.TorveRex
 
 		internal PdfImage(byte[] data)
 		{
-			using (var ms = new MemoryStream(data))
-			{
-				_image = Image.FromStream(ms);
-			}
+			var ms = new MemoryStream(data);
+			_image = Image.FromStream(ms);
 		}
 
 		public virtual void Dispose()
@@ -365,9 +363,9 @@ namespace C1.TorveRex
 			Size dpiSize = image.Size;
 			if (dpiSize.Width > 0 && dpiSize.Height > 0 && Dpi > 0)
 			{
-				// The area ratio scales each side, so an area reduced by ratio is area × ratio²;
-				// e.g. 2000×2000 at Low gives ratio 0.1225 and 245×245.
-				ratio = ((double)Dpi) / (dpiSize.Width * dpiSize.Height);
+				// The square root of the area ratio scales each side, so the area shrinks by the
+				// area ratio; e.g. 2000×2000 at Low gives ratio 0.35 and 700×700.
+				ratio = Math.Sqrt(((double)Dpi) / (dpiSize.Width * dpiSize.Height));
 				if (ratio < 1)
 				{
 					dpiSize.Width = (int)(dpiSize.Width * ratio);
