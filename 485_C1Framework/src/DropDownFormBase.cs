@@ -374,9 +374,12 @@ namespace C1.Framework
                 width = size.Width;
                 height = size.Height;
                 UpdateDropDownLocation(ref x, ref y, ref width, ref height, rect);
-                // Alignment runs after the default placement and overwrites x and y, so the final
-                // position is decided here.
-                ApplyDropDownAlign(ref x, ref y, ref width, ref height, rect);
+                // Unless the drop-down sticks to the side border, alignment runs after the default
+                // placement and overwrites x and y, so the final position is decided here.
+                if (!DropDownOwner.StickDropDownToSideBorder)
+                {
+                    ApplyDropDownAlign(ref x, ref y, ref width, ref height, rect);
+                }
             }
 
             SetBounds(x, y, width, height);
@@ -482,9 +485,6 @@ namespace C1.Framework
             do
             {
                 dropDown.CloseFormInt(clickedElement, doPost, null);
-                // Only the clicked form reports the element and the caller's post flag. Each
-                // parent posts only when it has AlwaysPostChanges set.
-                doPost = dropDown.AlwaysPostChanges;
                 clickedElement = null;
                 dropDown = dropDown.GetParentForm() as DropDownFormBase;
                 if (dropDown == null)
@@ -492,6 +492,9 @@ namespace C1.Framework
                     break;
                 }
                 dropDown._childForm = null;
+                // Only the clicked form reports the element and the caller's post flag. Each
+                // parent posts only when it has AlwaysPostChanges set.
+                doPost = dropDown.AlwaysPostChanges;
             }
             while (!dropDown.NoHideOnItemClick);
             if (dropDown == null)
