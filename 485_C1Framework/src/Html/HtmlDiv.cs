@@ -206,7 +206,7 @@ namespace C1.Framework.Html
 				}
 			}
 			// Text directly under an h1 has its first letter made upper case. An empty text child
-			// would throw in Char.IsUpper.
+			// is left as it is.
 			if (_tag.Equals("h1"))
 			{
 				foreach (var child in Children)
@@ -215,7 +215,7 @@ namespace C1.Framework.Html
 					{
 						var tex = (TextElement)child;
 						string txt = tex.Text;
-						if ((!Char.IsUpper(txt, 0)))
+						if (!String.IsNullOrEmpty(txt) && (!Char.IsUpper(txt, 0)))
 							tex.Text = txt.Substring(0, 1).ToUpper() + txt.Substring(1);
 					}
 				}
@@ -389,7 +389,7 @@ namespace C1.Framework.Html
 						// When a p is next to another block, two thirds of a line height is added.
 						// For example, a 15px font gives 10px. The font is taken from the block
 						// below, even when that block is not an HtmlDiv.
-						return GetFont(belowDiv).Height * 2 / 3;
+						return GetFont(below).Height * 2 / 3;
 					}
 					else
 					{
