@@ -55,6 +55,7 @@ namespace C1.Framework.Html
 				string color = parser.Attributes["color"] as string;
 				if (color != null && color.Length > 0)
 				{
+					s.BackImage = null;
 					s.BackBrush = Css.ParseBrush(color);
 				}
 				var size = parser.Attributes["size"] as string;
