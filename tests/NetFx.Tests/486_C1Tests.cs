@@ -1893,6 +1893,24 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TheFloatiesTimerRunsOnWhileAnOwnedFloatieStaysAfterAnOwnerlessOneCloses()
+        {
+            using (var surface = new DesignSurface())
+            {
+                NewRibbonDesigner(surface, out var host, out var designer);
+                var type = Ribbon.GetType("C1.Util.Design.Floaties.MainFloatie", true);
+                var timer = (System.Windows.Forms.Timer)type.BaseType.BaseType.GetField("s_timer", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                using (var owned = (Form)Activator.CreateInstance(type, All, null, new object[] { designer }, null))
+                {
+                    Assert.True(timer.Enabled);
+                    // the main floatie made without an owner (as the tests above do) closes first
+                    ((Form)Activator.CreateInstance(type, All, null, new object[] { null }, null)).Dispose();
+                    Assert.True(timer.Enabled);
+                }
+            }
+        }
+
+        [Fact]
         public void RibbonAndStatusBarDesignersOfferLocalizeLastOnTheirSmartTags()
         {
             using (var surface = new DesignSurface())

@@ -73,9 +73,9 @@ namespace C1.Util.Design.Floaties
         {
             if (disposing)
             {
-                // Checked before Remove, so a count of one means this is the last registered
-                // floatie.
-                if (s_floaties.Count == 1)
+                // Checked before Remove, so a count of one that includes this floatie means it is
+                // the last registered floatie.
+                if (s_floaties.Count == 1 && s_floaties.Contains(this))
                     s_timer.Stop();
 
                 // Clears the static tracking reference so other floaties do not compare against a
