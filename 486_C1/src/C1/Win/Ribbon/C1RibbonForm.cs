@@ -133,7 +133,11 @@ namespace C1.Win.Ribbon
 			// Field names are tried first without and then with an underscore prefix, because
 			// different Windows Forms builds use either name.
 			C1RibbonForm.clientWidthField = typeof(Control).GetField("clientWidth", BindingFlags.Instance | BindingFlags.NonPublic);
+			if (C1RibbonForm.clientWidthField == null)
+				C1RibbonForm.clientWidthField = typeof(Control).GetField("_clientWidth", BindingFlags.Instance | BindingFlags.NonPublic);
 			C1RibbonForm.clientHeightField = typeof(Control).GetField("clientHeight", BindingFlags.Instance | BindingFlags.NonPublic);
+			if (C1RibbonForm.clientHeightField == null)
+				C1RibbonForm.clientHeightField = typeof(Control).GetField("_clientHeight", BindingFlags.Instance | BindingFlags.NonPublic);
 			C1RibbonForm.restoredWindowBoundsField = typeof(Form).GetField("restoredWindowBounds", BindingFlags.Instance | BindingFlags.NonPublic);
 			if (C1RibbonForm.restoredWindowBoundsField == null)
 				C1RibbonForm.restoredWindowBoundsField = typeof(Form).GetField("_restoredWindowBounds", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -4076,9 +4080,9 @@ namespace C1.Win.Ribbon
 				{
 					if (attachedStatusBar.p_g.Contains(x, y))
 					{
-						// A point over the status bar area returns HTBOTTOMLEFT, which turns that
-						// area into a resize handle.
-						hitTest = 16; // HTBOTTOMLEFT
+						// A point over the status bar area returns HTBOTTOMRIGHT (HTBOTTOMLEFT in a
+						// right-to-left layout), which turns that area into a resize handle.
+						hitTest = IsRightToLeftLayout ? 16 : 17; // HTBOTTOMLEFT : HTBOTTOMRIGHT
 					}
 				}
 			}
