@@ -146,8 +146,8 @@ namespace C1.Win.Ribbon.Design
 			{
 				PropertyDescriptor pd = TypeDescriptor.GetProperties(_component)[propertyName];
 				// Setting only on a real change avoids a redundant property change and refresh;
-				// the current value must not be null here or Equals throws.
-				if (pd != null && !pd.GetValue(_component).Equals(value))
+				// the current value may be null here.
+				if (pd != null && !object.Equals(pd.GetValue(_component), value))
 				{
 					try
 					{
