@@ -1163,7 +1163,8 @@ namespace C1.Win.Ribbon.Design
 				item.ClearCollectionsOnDesignSurface((IRibbonClientDesigner)_ribbonDesigner);
 
 			PropertyDescriptor pd = TypeDescriptor.GetProperties(group).Find("Items", false);
-			Changing(group, pd);
+			if (!Changing(group, pd))
+				return;
 			group.Items.ClearAndDisposeItemsDirect();
 			Changed(group, pd);
 
@@ -1175,7 +1176,8 @@ namespace C1.Win.Ribbon.Design
 				SmartClear(group);
 
 			PropertyDescriptor pd = TypeDescriptor.GetProperties(tab).Find("Groups", false);
-			Changing(tab, pd);
+			if (!Changing(tab, pd))
+				return;
 			tab.Groups.ClearAndDisposeGroups();
 			Changed(tab, pd);
 		}
@@ -1186,7 +1188,8 @@ namespace C1.Win.Ribbon.Design
 				SmartClear(tab);
 
 			PropertyDescriptor pd = TypeDescriptor.GetProperties(tabGroup).Find("Tabs", false);
-			Changing(tabGroup, pd);
+			if (!Changing(tabGroup, pd))
+				return;
 			tabGroup.Tabs.ClearAndDisposeTabs();
 			Changed(tabGroup, pd);
 		}
