@@ -48,13 +48,14 @@ namespace C1.Win.Ribbon.Design
 
 		#region refresh
 		/// <summary>
-		/// The flag stops the selection change from writing the same value back; setting an index
-		/// outside the list throws.
+		/// The flag stops the selection change from writing the same value back; a value outside
+		/// the list (a C1Ribbon's list is empty) leaves no item selected.
 		/// </summary>
 		protected override void RefreshControlsValues()
 		{
 			_internalChange = true;
-			cbRibbonStyle.SelectedIndex = (int)GetValue("Color");
+			int index = (int)GetValue("Color");
+			cbRibbonStyle.SelectedIndex = index < cbRibbonStyle.Items.Count ? index : -1;
 			_internalChange = false;
 		}
 
