@@ -493,7 +493,7 @@ namespace C1.Win.Ribbon
 					{
 						// The exponent is chosen so that exactly MinIntDigitCount digits stand
 						// before the point.
-						exp = scale - ff.MinIntDigitCount;
+						exp = _scale + ff.ScaleShift - ff.MinIntDigitCount;
 					}
 					String expFormat = "d" + ff.MinExpDigitCount.ToString(CultureInfo.InvariantCulture);
 					if (exp < 0)
