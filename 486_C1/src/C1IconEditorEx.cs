@@ -398,6 +398,7 @@ internal class IconSelectionView : XView
         _grid[1, 2].Element = _sizePanel;
         _sizePanel.SizeChanged += OnPresetSizeChanged;
 
+        _grid.Rows.Add();
         _editorPanel = new IconEditorPanel(serviceProvider);
         // A null icon leaves the editor empty.
         if (_initialIcon != null)
