@@ -137,8 +137,8 @@ partial class FloatieFormBase : Form
 		{
 			PropertyDescriptor prop = TypeDescriptor.GetProperties(this.component)[propName];
 			// Unchanged values are skipped, so no redundant designer change is recorded. A null
-			// current value makes Equals throw here.
-			if (prop != null && !prop.GetValue(this.component).Equals(newValue))
+			// current value is compared like any other value.
+			if (prop != null && !object.Equals(prop.GetValue(this.component), newValue))
 			{
 				try
 				{
