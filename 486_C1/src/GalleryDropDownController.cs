@@ -744,13 +744,13 @@ internal class GalleryDropDownController : DropDownContainer
 	/// <summary>
 	/// Up key. It skips the rest of the current row, then picks the item in the row above whose
 	/// Left is nearest the current one. Scanning goes leftward and stops once the distance grows.
-	/// With nothing focused, size starts at the last element. When the first element is focused and
-	/// an items panel exists, focus passes to that panel's last item.
+	/// With nothing focused, size starts at the last element. When the first element is focused, or
+	/// the list is empty, and an items panel exists, focus passes to that panel's last item.
 	/// </summary>
 	private void PreviousRow() // Up
 	{
 		int size = _itemsList.Count - 1;
-		bool focusLastItem = false;
+		bool focusLastItem = size < 0;
 		if (CurrentElement != null)
 		{
 			int index = _itemsList.IndexOf(CurrentElement) - 1;
