@@ -42,6 +42,7 @@ internal class GroupSynchronizer
     internal GroupSynchronizer(XRibbonGroup group)
       {
       groups.Add(group);
+      _icons.CollectionChanged += new NotifyCollectionChangedEventHandler(Icons_CollectionChanged);
       }
 
     /// <summary>
