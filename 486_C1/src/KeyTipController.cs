@@ -35,7 +35,7 @@ internal class KeyTipController : KeyTipControllerBase, IDisposable
 	/// <summary>
 	/// Milliseconds Alt must be held before badges appear; zero makes release show them at once.
 	/// </summary>
-	private readonly int _checkDelay = 800;
+	private int _checkDelay = 800;
 
 	private System.Windows.Forms.Form _parentMdiForm;
 
@@ -87,6 +87,7 @@ internal class KeyTipController : KeyTipControllerBase, IDisposable
 
 	public void SetDelay(int checkDelay)
 	{
+		_checkDelay = checkDelay;
 		if (_timer != null)
 		{
 			if (checkDelay > 0)
