@@ -977,7 +977,9 @@ internal class RibbonDesignBehavior : System.Windows.Forms.Design.Behavior.Behav
             }
         }
 
-        // Clearing IsPaused ends the drag for both commit and cancel.
+        // Clearing IsPaused ends the drag for both commit and cancel, and clearing IsBlocked
+        // keeps a new drag from starting until the next mouse-down.
         this.designSupport.IsPaused = false;
+        this.designSupport.IsBlocked = false;
     }
 }
