@@ -126,7 +126,7 @@ internal class GroupCursorDropTarget : RibbonGroupDesigner2
 		if (this.Group.XRibbonGroup.Overflow && items.Count > index + 1)
 		{
 			Rectangle nextBounds = items[index + 1].XRibbonElement.Bounds;
-			if (nextBounds.Right > bounds.Width && nextBounds.Right > pointX)
+			if (index >= 0 && nextBounds.Right > bounds.Width && nextBounds.Right > pointX)
 				index--;
 		}
 
