@@ -26,6 +26,7 @@ internal class SharedMenuItem : SharedDropDownItem
         menu.Text = _text;
         menu.MaxHeight = _maxHeight;
         menu.Spacing = _spacing;
+        menu.ItemSize = _size;
         menu.IsPopupMenu = _isPopupMenu;
         menu.ShowIcon = _showIcon;
         menu.ShowBorder = _showBorder;
