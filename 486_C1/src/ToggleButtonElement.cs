@@ -61,6 +61,7 @@ class ToggleButtonElement : CheckButtonElement
     public override void OnMouseLeaveHover(EventArgs e)
     {
         IsPressed = false;
+        IsHot = false;
     }
 
     public override void OnMouseMove(MouseEventArgs e)
