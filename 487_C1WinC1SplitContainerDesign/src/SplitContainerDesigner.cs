@@ -192,7 +192,11 @@ namespace C1.Win.C1SplitContainer.Design
 					// The smart-tag panel is hidden before the style changes, since the change can
 					// alter what the panel shows.
 					_designer.HideUI();
-					_sc.VisualStyle = value;
+					PropertyDescriptor pd = TypeDescriptor.GetProperties(_sc)["VisualStyle"];
+					if (pd != null)
+					{
+						pd.SetValue(_sc, value);
+					}
 				}
 			}
 
