@@ -58,6 +58,7 @@ namespace C1.Xaml.RichTextBox
 
 		public ITextRangeProvider FindText(string text, bool backward, bool ignoreCase)
 		{
+			if (_text.IndexOf(text, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal) < 0) return null;
 			return this;
 		}
 

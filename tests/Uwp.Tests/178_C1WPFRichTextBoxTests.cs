@@ -191,3 +191,16 @@ public class RtfParserTests
         Assert.Equal(0, parser.Level);
     }
 }
+
+// The text range a screen reader reads the box's text through (C1.Xaml.RichTextBox.C1RichTextBoxRangeProvider).
+public class RichTextBoxRangeProviderTests
+{
+    // A search for a word the text lacks finds nothing; one for a word it holds finds the range.
+    [Fact]
+    public void ASearchForAMissingWordFindsNothing()
+    {
+        var range = new C1.Xaml.RichTextBox.C1RichTextBoxRangeProvider("Hello world", null);
+        Assert.Null(range.FindText("moon", false, false));
+        Assert.Same(range, range.FindText("WORLD", false, true));
+    }
+}
