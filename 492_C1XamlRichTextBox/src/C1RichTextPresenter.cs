@@ -42,8 +42,9 @@ namespace C1.Xaml.RichTextBox
 
         private void OnSourceChanged(C1RichTextPresenterSource old)
         {
-            // The source keeps a back-reference to this presenter; a null Source would fail here.
-            Source.Instance = this;
+            // The source keeps a back-reference to this presenter; a null Source is skipped.
+            if (Source != null)
+                Source.Instance = this;
             InvalidateMeasure();
         }
 
@@ -183,7 +184,7 @@ namespace C1.Xaml.RichTextBox
                 var parentSlot = LayoutInformation.GetLayoutSlot(parent);
                 if (parentSlot.Height > 0 && parentSlot.Width > 0)
                 {
-                    var controlView = new Rect(parentSlot.X, parentSlot.Y, parentSlot.Width - parent.Margin.Left - parent.Margin.Right, Math.Max(parentSlot.Height - parent.Margin.Bottom - parent.Margin.Top, 0));
+                    var controlView = new Rect(parentSlot.X, parentSlot.Y, Math.Max(parentSlot.Width - parent.Margin.Left - parent.Margin.Right, 0), Math.Max(parentSlot.Height - parent.Margin.Bottom - parent.Margin.Top, 0));
                     parentSlot.Intersect(controlView);
                     // A slot that its margin-reduced view does not shrink adds no limit, so it is
                     // set to Empty and skipped.
