@@ -526,7 +526,7 @@ namespace C1.Xaml.RichTextBox
                     {
                         return new Size(0, double.PositiveInfinity);
                     }
-                    presenterSrc.AvailableSize = size;
+                    presenterSrc.AvailableSize = previousSize;
                     size = previousSize;
                 }
                 previousSize = size;
