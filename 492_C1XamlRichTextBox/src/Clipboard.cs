@@ -79,9 +79,9 @@ namespace C1.Xaml.RichTextBox
                 int parameterValue;
                 if (newLineIndex > -1 && int.TryParse(clip.Substring(index, newLineIndex - index), out parameterValue))
                 {
-                    // Offsets past the end are clamped to the last character so Substring cannot
+                    // Offsets past the end are clamped to the string length so Substring cannot
                     // overrun.
-                    return Math.Min(parameterValue, clip.Length - 1);
+                    return Math.Min(parameterValue, clip.Length);
                 }
             }
             return -1;

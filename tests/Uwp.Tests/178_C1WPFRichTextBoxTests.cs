@@ -204,3 +204,17 @@ public class RichTextBoxRangeProviderTests
         Assert.Same(range, range.FindText("WORLD", false, true));
     }
 }
+
+// The clipboard's CF_HTML reader (C1.Xaml.RichTextBox.Clipboard, 492's copy): its header offsets are read as plain text.
+public class ClipboardHtmlTests
+{
+    // A well-formed header whose EndHTML is the data's length gives the whole HTML, its last character too.
+    [Fact]
+    public void TheHtmlRunsToTheEndOffsetGiven()
+    {
+        string header = "Version:1.0\r\nStartHTML:0000000057\r\nEndHTML:{0:D10}\r\n\r\n";
+        string data = string.Format(header, 0) + "<b>x</b>";
+        data = string.Format(header, data.Length) + "<b>x</b>";
+        Assert.Equal("<b>x</b>", C1.Xaml.RichTextBox.Clipboard.GetHtmlData(data));
+    }
+}
