@@ -54,9 +54,9 @@ namespace C1.Win.Design.Protocol
         public const string TileCollectionEditor = nameof(TileCollectionEditor);
         public const string EditorToolOptionsCollectionEditor = nameof(EditorToolOptionsCollectionEditor);
         /// <summary>
-        /// The value is the nameof another constant, so this key is the same string as
-        /// EditorToolOptionsCollectionEditor and the two cannot be told apart by value.
+        /// The value is the nameof this constant, so this key differs from
+        /// EditorToolOptionsCollectionEditor and the two can be told apart by value.
         /// </summary>
-        public const string C1CheckListItemCollectionEditor = nameof(EditorToolOptionsCollectionEditor);
+        public const string C1CheckListItemCollectionEditor = nameof(C1CheckListItemCollectionEditor);
     }
 }
