@@ -31,7 +31,7 @@ namespace C1.Win.Design.Protocol.Endpoints.Calendar
 		///</summary>
 		public GetCalendarTypesResponse(int? selectedIndex, object[] items)
         {
-            this.SelectedIndex = selectedIndex ?? throw new ArgumentNullException(nameof(selectedIndex));
+            this.SelectedIndex = selectedIndex;
             this.Items = items ?? throw new ArgumentNullException(nameof(items));
         }
 
