@@ -53,7 +53,6 @@ namespace C1.WPF.OutlookBar
         }
 
         child.Measure(new Size(availableSize.Width, double.PositiveInfinity));
-        overflowHeight = Math.Max(overflowHeight, child.DesiredSize.Height);
         // An item is kept only if the items already placed, this item and the overflow strip all
         // fit the available height.
         if (availableSize.Height >=
