@@ -346,9 +346,9 @@ namespace C1.WPF.Maps
 			SizeChanged -= OnDefaultSizeChanged;
 			SizeChanged -= OnSizeChanged;
 			CleanImages();
-			// This assumes the template has been applied, because _elementRoot is used without a
-			// null check.
-			_elementRoot.Children.Clear();
+			// Before the template is applied there is no root panel to clear.
+			if (_elementRoot != null)
+				_elementRoot.Children.Clear();
 		}
 
         bool _fadeInTiles = true;
