@@ -20,7 +20,11 @@ namespace C1.Xaml.RichTextBox
         /// Gets or sets a value indicating whether the tool is checked.
         /// </summary>
         /// <returns>true if the control is checked; otherwise, false.</returns>
-        public bool IsChecked { get; set; }
+        public new bool IsChecked
+        {
+            get { return base.IsChecked == true; }
+            set { base.IsChecked = value; }
+        }
 
         /// <summary>
         /// Gets or sets a <see cref="C1RichTextBox"/> this tool is associated with.
