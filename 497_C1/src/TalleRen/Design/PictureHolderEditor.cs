@@ -13,7 +13,7 @@ namespace C1.TalleRen.Design
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 	public class PictureHolderEditor : System.Drawing.Design.UITypeEditor
 	{
-		private IWindowsFormsEditorService _edSvc;
+		private static IWindowsFormsEditorService _edSvc;
 		private static ListBox _listBox;
 
 		public PictureHolderEditor()
