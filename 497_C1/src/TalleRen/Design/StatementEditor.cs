@@ -109,6 +109,7 @@ namespace C1.TalleRen.Design
 
 				var printDoc = report._printDoc;
 				var layout = report._layout;
+				System.Drawing.Printing.Margins marginsBefore = (System.Drawing.Printing.Margins)dlg.PageSettings.Margins.Clone();
 
 				// On metric systems each margin is multiplied by 2.54 and truncated before the
 				// dialog opens, e.g. 100 becomes 254.
@@ -164,6 +165,10 @@ namespace C1.TalleRen.Design
 					{
 					    return report.Layout.Clone();
 					}
+				}
+				else
+				{
+					dlg.PageSettings.Margins = marginsBefore;
 				}
 			}
 			return value;
