@@ -148,8 +148,8 @@ namespace C1.Win.ExpressionEditor.Design
             if (_actions == null)
             {
                 _actions = new DesignerActionItemCollection();
-                _actions.Add(new DesignerActionMethodItem(this, "DataSource", "DataSource", string.Empty, DesignStrings.DataSource, true));
-                _actions.Add(new DesignerActionMethodItem(this, "DataMember", "DataMember", string.Empty, DesignStrings.DataMember, true));
+                _actions.Add(new DesignerActionPropertyItem("DataSource", "DataSource", string.Empty, DesignStrings.DataSource));
+                _actions.Add(new DesignerActionPropertyItem("DataMember", "DataMember", string.Empty, DesignStrings.DataMember));
                 // The caption comes from C1ExpressionEditorDesigner's helper, which uses the same
                 // "About {0}" format.
                 _actions.Add(new DesignerActionMethodItem(this,
