@@ -74,12 +74,12 @@ namespace C1.Win.C1DynamicHelp.Providers
                     if (arrReportSections[i].StartsWith("meta", StringComparison.InvariantCultureIgnoreCase))
                     {
                         RegexOptions options = RegexOptions.IgnoreCase | RegexOptions.CultureInvariant;
-                        // The greedy (.*) runs to the last quote in the tag. push2 then keeps the
+                        // The value runs to the next quote after an optional opening quote. push2 then keeps the
                         // text from the first '=' to that quote. For content="text/html;
                         // charset=windows-1252", push gives charset=windows-1252" and push2 gives
                         // =windows-1252". Removing quotes and '=' leaves windows-1252. For <meta
                         // charset="utf-8"> the result is utf-8.
-                        var push = new Regex("charset[\\s\\t]*=[\\s\\t]*(.*)\"", options);
+                        var push = new Regex("charset[\\s\\t]*=[\\s\\t]*\"?([^\"]*)\"", options);
                         var push2 = new Regex("=(.*)\"");
                         Match match = push.Match(arrReportSections[i]);
                         match = match.Success ? push2.Match(match.Value) : match;
