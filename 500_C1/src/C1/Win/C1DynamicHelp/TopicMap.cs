@@ -329,18 +329,17 @@ namespace C1.Win.C1DynamicHelp
                 string path = _owner.UIElementResolver.GetUIElementPath(info.UIElement);
                 if (!_dynamicItems.ContainsKey(path))
                 {
-                    base.Add(uiElement, info);
-
                     // Any item type other than Static is forced to Dynamic here.
                     info.ItemType = MapItemType.Dynamic;
+                    CheckItemForConflict(info);
+                    base[uiElement] = info;
+
                     info.Assigned = false;
                     info.IsTopLevelControl = IsUIElementTopLevelControl(info.UIElement);
 
                     _dynamicItems[path] = info;
                     _hasChanges = true;
                     OnTopicMapChanged();
-
-                    CheckItemForConflict(info);
                 }
             }
 
