@@ -385,6 +385,16 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ICalDateOnlyEventWithoutEndLastsOneDay()
+        {
+            MisaViaStorage storage = ImportICal("BEGIN:VCALENDAR", "VERSION:2.0",
+                "BEGIN:VEVENT", "UID:all-day-check", "DTSTART;VALUE=DATE:20300107", "SUMMARY:Holiday", "END:VEVENT", "END:VCALENDAR");
+            Appointment app = storage.AppointmentStorage.Appointments.Single();
+            Assert.Equal(new DateTime(2030, 1, 7), app.Start);
+            Assert.Equal(new DateTime(2030, 1, 8), app.End);
+        }
+
+        [Fact]
         public void ICalSummerEventTakesTheDaylightOffsetOfItsTimeZone()
         {
             // standard time (+0100) from the last Sunday of October, daylight time (+0200) from the end of March, each

@@ -463,7 +463,7 @@ namespace C1.MisaVia
                         else
                         {
                             //assume RFC2445 format
-                            if (parts[1].Contains("VALUE=DATE:"))
+                            if (parts[1].ToUpper().Trim() == "VALUE=DATE")
                                 allDay = true;
                             if (ICalUtils.ParseTime(parts[2].ToUpper().Trim(), parts[1], out start) == false)
                                 return false;
