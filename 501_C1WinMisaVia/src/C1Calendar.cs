@@ -767,6 +767,7 @@ namespace C1.Win.MisaVia
                             // this schedule's storage only if the drop is not cancelled. One
                             // already in this storage is edited in place.
                             bool addAppointment = app.ParentCollection != apps;
+                            var sourceCollection = app.ParentCollection;
                             if (addAppointment && app.ParentCollection != null)
                                 app.ParentCollection.Remove(app);
 
@@ -781,11 +782,13 @@ namespace C1.Win.MisaVia
 
                             // On cancel the edit is rolled back, listeners are told the
                             // appointment changed back, and the drag source sees no effect. An
-                            // appointment taken from another collection in the step above is not
-                            // put back.
+                            // appointment taken from another collection in the step above is
+                            // put back into that collection.
                             if (args.Cancel)
                             {
                                 app.CancelEdit();
+                                if (addAppointment && sourceCollection != null)
+                                    sourceCollection.Add(app);
                                 Schedule.InternalOnAppointmentChanged(this, new AppointmentEventArgs(app));
                                 drgevent.Effect = DragDropEffects.None;
                                 return;
