@@ -317,7 +317,7 @@ namespace C1.Win.MisaVia.Design
 
         bool IFloatieService.FramesMatch
         {
-            get{return _selectionService.PrimarySelection == this;}
+            get{return _selectionService.PrimarySelection == Control;}
         }
 
         Rectangle IFloatieService.SelectedBounds
