@@ -126,6 +126,7 @@ namespace C1.Win.MisaVia.Design
                             // Theme object is returned after it closes.
                             frm.ShowDialog();
 #endif
+                            svc.OnComponentChanged(schedule, null, null, null);
                         }
                         else
                         {
@@ -194,6 +195,7 @@ namespace C1.Win.MisaVia.Design
                             frm.InitCaption();
                             frm.StartPosition = FormStartPosition.WindowsDefaultLocation;
                             frm.ShowDialog();
+                            svc.OnComponentChanged(calendar, null, null, null);
                         }
                         else
                         {
