@@ -229,8 +229,8 @@ namespace C1.Win.MisaVia.Design.Forms
                     if (pd.PropertyType.Equals(typeof(System.ComponentModel.IBindingList))
                         || pd.PropertyType.GetInterface("System.ComponentModel.IBindingList", false) != null
                         || pd.PropertyType.GetInterface("System.ComponentModel.IListSource", false) != null
-                        || pd.PropertyType.GetInterface("System.ComponentModel.IList", false) != null
-                        || pd.PropertyType.GetInterface("System.ComponentModel.IEnumerable", false) != null)
+                        || pd.PropertyType.GetInterface("System.Collections.IList", false) != null
+                        || (pd.PropertyType != typeof(string) && pd.PropertyType.GetInterface("System.Collections.IEnumerable", false) != null))
                     {
                         // For a BindingSource, members whose value is null or cannot be read are
                         // skipped.
