@@ -421,9 +421,8 @@ namespace C1.Win.MisaVia.Design.Forms
         sfd.FileName = _theme.ComponentName + "_VisualStyles";
         sfd.Filter = "Xml (*.xml)|*.xml";
         sfd.FilterIndex = 0;
-        if (sfd.ShowDialog() != DialogResult.OK)
-          return;
-        SaveThemes(sfd.FileName);
+        if (sfd.ShowDialog() == DialogResult.OK)
+          SaveThemes(sfd.FileName);
       }
       Directory.SetCurrentDirectory(currentDir);
       _inDropDown = false;
@@ -441,11 +440,11 @@ namespace C1.Win.MisaVia.Design.Forms
         ofd.Title = DesignStrings.VisualStyle.Import;
         ofd.DefaultExt = "xml";
         ofd.Filter = "Xml (*.xml)|*.xml";
-        if (ofd.ShowDialog() != DialogResult.OK)
-          return;
-        LoadThemes(ofd.FileName);
+        if (ofd.ShowDialog() == DialogResult.OK)
+          LoadThemes(ofd.FileName);
       }
       Directory.SetCurrentDirectory(currentDir);
+      _inDropDown = false;
     }
 
     /// <summary>
