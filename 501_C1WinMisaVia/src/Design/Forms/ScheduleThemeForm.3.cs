@@ -189,15 +189,13 @@ namespace C1.Win.MisaVia.Design.Forms
             }
         }
         /// <summary>
-        /// Any key, not only Delete, clears the title image here.
+        /// Delete clears the title image; setting Value raises ValueChanged, which stores null in the
+        /// theme.
         /// </summary>
         private void _ipRight_KeyDown(object sender, KeyEventArgs e)
         {
-            if (CheckTheme())
-            {
-                Theme.TitleImage = null;
-                RefreshControl();
-            }
+            if (e.KeyCode == Keys.Delete)
+                _ipRight.Value = null;
         }
         #endregion
         #region chkShowButtons
