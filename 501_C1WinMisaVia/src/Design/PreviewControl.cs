@@ -89,7 +89,7 @@ namespace C1.Win.MisaVia.Design
 			if (_element.Style != null)
 			{
 				// Nothing is drawn while no style is set.
-				_element.Render(e.Graphics, e.ClipRectangle);
+				_element.Render(e.Graphics, ClientRectangle);
 			}
 		}
 
