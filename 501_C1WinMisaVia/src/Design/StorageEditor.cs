@@ -210,6 +210,7 @@ namespace C1.Win.MisaVia.Design
 			set
 			{
 				_value = value;
+				_all = false;
 				// An empty thickness is shown as four zeros.
 				if (Value.IsEmpty)
 				{
@@ -224,9 +225,10 @@ namespace C1.Win.MisaVia.Design
 					_nTop.Value = _value.Top;
 					_nBottom.Value = _value.Bottom;
 				}
-				// All is checked exactly when the four sides match, and this assignment drives
-				// _all through the CheckedChanged handler.
+				// All is checked exactly when the four sides match, and _all follows it (the
+				// CheckedChanged handler runs only when the check changes).
 				_chkAll.Checked = _nLeft.Value == _nRight.Value && _nRight.Value == _nTop.Value && _nTop.Value == _nBottom.Value;
+				_all = _chkAll.Checked;
 			}
 		}
 
