@@ -159,7 +159,7 @@ namespace C1.Win.MisaVia
 					_selectedDates.Clear();
 					_selectedDates.Add(dates[0]);
 					for (int i = 1; i < dates.Count; i++)
-						if (_selectedDates[i - 1] != dates[i]) _selectedDates.Add(dates[i]);
+						if (_selectedDates[_selectedDates.Count - 1] != dates[i]) _selectedDates.Add(dates[i]);
 				}
 				else
 				{
@@ -2869,7 +2869,7 @@ namespace C1.Win.MisaVia
 
 		internal void child_MouseWheel(object sender, MouseEventArgs e)
 		{
-			var el = GetCurrentElement(e.Location);
+			var el = GetCurrentElement(sender is Control ? ((Control)sender).PointToScreen(e.Location) : e.Location);
 			if (el is TimeRulerBase)
 				((TimeRulerBase)el).OnMouseWheel(e);
 			OnMouseWheel(GetAdjustedMouseArgs(sender, e));
