@@ -171,11 +171,13 @@ namespace C1.Win.MisaVia.Printing
 				{
 					// The selected item's Key holds the original list item, not the localized
 					// label, so the value saved matches an entry in the tag's item list.
-					tag.Value = ((ComboBoxItem)((ListBox)c).SelectedItem).Key;
+					if (((ListBox)c).SelectedItem is ComboBoxItem)
+						tag.Value = ((ComboBoxItem)((ListBox)c).SelectedItem).Key;
 				}
 				else if (c is ComboBox)
 				{
-					tag.Value = ((ComboBoxItem)((ComboBox)c).SelectedItem).Key;
+					if (((ComboBox)c).SelectedItem is ComboBoxItem)
+						tag.Value = ((ComboBoxItem)((ComboBox)c).SelectedItem).Key;
 				}
 			}
 		}
@@ -359,6 +361,7 @@ namespace C1.Win.MisaVia.Printing
 						if (listParams.Type == ListControlType.PreferListBox)
 						{
 							ListBox list = new ListBox();
+							list.DisplayMember = "Value";
 							object selected = null;
 							foreach (object item in listParams.Items)
 							{
