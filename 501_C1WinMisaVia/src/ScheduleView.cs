@@ -676,7 +676,7 @@ namespace C1.Win.MisaVia
 			base.OnMouseDown(e);
 			Element el = HitTest(e.Location);
 			if (el == null) return;
-			BaseGrid grid = _view.GetSelectedGrid(e.Location);
+			BaseGrid grid = _view.GetSelectedGrid(_view.GetLocation(e.Location));
 			if (grid != null)
 			{
 				grid.ScheduleGroup.IsSelected = true;
