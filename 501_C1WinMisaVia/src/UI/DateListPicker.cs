@@ -23,11 +23,12 @@ namespace C1.Win.MisaVia.UI
 		internal event EventHandler UserChangedCurrentDate;
 
 		/// <summary>
-		/// Stores the date without Rebuild, so the text and list are not refreshed by this call.
+		/// Stores the date and calls Rebuild, so the text and list are refreshed by this call.
 		/// </summary>
 		internal void OnUserChangedCurrentDate(DateTime date)
 		{
 			this._currentDate = date;
+			Rebuild();
 			if (this.UserChangedCurrentDate != null)
 				this.UserChangedCurrentDate(this, null);
 		}
@@ -65,9 +66,10 @@ namespace C1.Win.MisaVia.UI
 			this.ShowFocusRectangle = false;
 			this.HitTestable = true;
 			this._dropDownElement = new TextDropDownElement(this);
-			// Text is set directly here; the drop-down list stays empty until the first Rebuild.
+			// Text is set directly here; the drop-down list is filled by Rebuild once the pane exists.
 			this._dropDownElement.Text = currentDate.ToString(_format, _culture);
 			this._dropDownPane = new DateListPickerDropDownPane(this);
+			Rebuild();
 			this.Children.Add(this._dropDownElement);
 		}
 
