@@ -80,7 +80,7 @@ namespace C1.Win.MisaVia.UI
 			if (disposing)
 			{
 				if (_topForm == this)
-					_topForm = null;
+					DetachMessageFilter();
 				if (_xView != null && _xView.Element != null)
 					_xView.Element = null;
 			}
