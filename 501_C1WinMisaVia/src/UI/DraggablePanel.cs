@@ -148,9 +148,9 @@ namespace C1.Win.MisaVia.UI
 		protected virtual void StartDragging(MouseEventArgs e)
 		{
 			_host = HostControl as XView;
-			// Dragging is allowed only when the host is a ScheduleView with AllowDrag; the cast
-			// throws for any other XView.
-			if (_host == null || !((ScheduleView)_host).AllowDrag)
+			// Dragging is allowed only when the host is a ScheduleView with AllowDrag; any other
+			// XView does not start a drag.
+			if (!(_host is ScheduleView) || !((ScheduleView)_host).AllowDrag)
 				return;
 			// Host key presses are forwarded so Escape can cancel while the host has focus; every
 			// end of a drag unsubscribes again.
