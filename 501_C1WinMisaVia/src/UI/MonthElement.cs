@@ -546,13 +546,13 @@ namespace C1.Win.MisaVia.UI
             }
             for (int i = 2; i < Rows.Count; i++)
             {
-                // Rows past the end are emptied and the loop stops, so a month that needs five
+                // Every row past the end is emptied, so a month that needs five
                 // weeks leaves its remaining rows blank.
                 if (startDate.Date >= lastDay)
                 {
                     for (int j = 0; j < 8; j++)
                         this[i, j].Element = null;
-                    break;
+                    continue;
                 }
 
                 WeekNumberElement weekNumber;
