@@ -121,7 +121,7 @@ namespace C1.Win.MisaVia.UI
 		{
 			DateTime firstDate = FirstDate;
 			DateTime current = Schedule.CurrentDate;
-			int monthDiff = current.Month - FirstDate.Month;
+			int monthDiff = (current.Year - FirstDate.Year) * 12 + current.Month - FirstDate.Month;
 			// A 5-week view moves by calendar months, keeping the same day-of-month. Other week
 			// counts move by the visible day count.
 			if (Weeks == 5)
@@ -147,12 +147,12 @@ namespace C1.Win.MisaVia.UI
 			}
 
 			// make sure current date is in the month that is being displayed
-			if (current.Month - firstDate.Month > monthDiff)
+			if ((current.Year - firstDate.Year) * 12 + current.Month - firstDate.Month > monthDiff)
 				current = new DateTime(current.Year, current.Month, 1).AddDays(-1);
 
 			// If the current date ends up past the visible range, the view shifts back a week so
 			// the date stays on screen.
-			if (current > LastDate.AddDays(1))
+			if (current > _scheduleDays.GetFirstWeekDay(firstDate).AddDays(DayCount))
 			{
 				SetFirstDate(firstDate.AddDays(-7), false);
 			}
