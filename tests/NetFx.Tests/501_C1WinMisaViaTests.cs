@@ -618,6 +618,25 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void DisposingACopyOfARegisteredThemeKeepsItRegistered()
+        {
+            var type = typeof(C1.Win.MisaVia.UI.ScheduleTheme);
+            var theme = (C1.Win.MisaVia.UI.ScheduleTheme)type.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(null);
+            theme.Name = "Registry check";
+            theme.TitleText = "Registered on its first change";
+            object themes = type.GetField("_themes", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Func<object> registered = () => themes.GetType().GetProperty("Item").GetValue(themes, new object[] { "Registry check" });
+            Assert.Same(theme, registered());
+
+            var copy = (C1.Win.MisaVia.UI.ScheduleTheme)type.GetMethod("GetTheme", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(string) }, null)
+                .Invoke(null, new object[] { "Registry check" });
+            Assert.NotSame(theme, copy);
+            copy.Dispose();
+            Assert.Same(theme, registered());
+            GC.KeepAlive(theme);
+        }
+
+        [Fact]
         public void Office2016ThemeKeepsItsAccentThroughItsXmlDefinition()
         {
             var ctor = typeof(C1.Win.MisaVia.UI.ScheduleTheme).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null);

@@ -910,11 +910,13 @@ namespace C1.Win.MisaVia.UI
 		/// <param name="disposing">true to release both managed and unmanaged resources; false to release only unmanaged resources.</param>
 		protected override void Dispose(bool disposing)
 		{
-			// The theme is removed from the registry by name before its styles are released.
+			// The theme is removed from the registry, when it is the instance registered under its
+			// name, before its styles are released.
 			string name = Name;
 			lock (_themes.SyncRoot)
 			{
-				_themes.Remove(name);
+				if (_themes.Contains(name) && ReferenceEquals(_themes[name], this))
+					_themes.Remove(name);
 			}
 			_titleImage = null;
 			_timeRulerMinutesFont = null;
