@@ -46,7 +46,7 @@ namespace C1.Win.C1Gauge.BulletGraph
 
         public override BaseStyle Clone()
         {
-            BulletGraphTheme copy = new BulletGraphTheme((BulletGraphThemeProvider)ThemeProvider);
+            BulletGraphCommonStyle copy = new BulletGraphCommonStyle((BulletGraphThemeProvider)ThemeProvider);
             copy.Copy(this);
             return copy;
         }
