@@ -357,6 +357,21 @@ namespace NetFx.Tests
             Assert.Throws<LicenseException>(() => new C1BulletGraph());
         }
 
+        // A range style whose border is reset gets the default theme's border values in a border of its own: a later
+        // edit of it leaves the default theme as it was.
+        [Fact]
+        public void AResetBorderIsTheStylesOwn()
+        {
+            var bar = NewModel().Styles.Ranges.Bar;
+            var defaultBorder = bar.ThemeProvider.DefaultTheme.Ranges.Bar.Border;
+            bar.Border.Thickness = 3;
+            typeof(BulletGraphShapeStyle).GetMethod("ResetBorder", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(bar, null);
+            Assert.Equal(defaultBorder.Thickness, bar.Border.Thickness);
+
+            bar.Border.Color = Color.Red;
+            Assert.NotEqual(Color.Red, defaultBorder.Color);
+        }
+
         [Fact]
         public void ValueBarRunsFromTheOriginToTheValueInProportionAndTheTargetCrossesTheBands()
         {

@@ -803,9 +803,12 @@ namespace C1.Win.C1Gauge.BulletGraph
 		}
 		protected void ResetBorder()
 		{
-			// With no default style this sets the border to null, and later calls that reach
-			// Border.Color will fail.
-			Border = DefaultShapeStyle?.Border;
+			// The style gets its own border holding the default values, so it never shares a
+			// border object with the default theme.
+			BulletGraphBorder border = new BulletGraphBorder();
+			if (DefaultShapeStyle != null)
+				border.Copy(DefaultShapeStyle.Border);
+			Border = border;
 		}
 
 		/// <summary>
