@@ -420,11 +420,12 @@ class MonthSegment : MaskSegment
                         {
                             Context.Year = newYearVal;
                             success = true;
+                            break;
                         }
                     }
                 }
                 if (!success)
-                    Context.Day = maxDayInMonth;
+                    Context.Day = calendar.GetDaysInMonth(Context.Year, this.val);
             }
             else
             {

@@ -154,6 +154,20 @@ namespace NetFx.Tests
             }
         }
 
+        // a date pattern with the day and no year: 31 January moved to February finds no year ahead where the 31st
+        // fits, so the day is clamped to this February's last day
+        [Fact]
+        public void MovingTheMonthOfThe31stToFebruaryClampsTheDayToThatFebruary()
+        {
+            var context = new global::DateContext { DayInPattern = true, YearInPattern = false };
+            context.SetDate(new DateTime(2025, 1, 31));
+            var month = new global::MonthSegment(true, false, false) { Context = context };
+            month.Activate();
+            month.Increment();
+            month.Commit(true);
+            Assert.Equal(new DateTime(2025, 2, 28), context.CurrentDate);
+        }
+
         [Fact]
         public void AutoGenerationCanBeCancelledPerProperty()
         {
