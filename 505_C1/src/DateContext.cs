@@ -23,7 +23,7 @@ internal class DateContext
     {
         this.ApplyCulture(CultureInfo.CurrentCulture);
 
-        this.SetDate(DateTime.MinValue);
+        this.SetDate(this.CurrentCalendar.MinSupportedDateTime);
     }
 
     internal DateTime CurrentDate
