@@ -399,9 +399,9 @@ internal abstract class FilterControlBase : IDisposable, INotifyPropertyChanged,
 				item.Tag = source2.Max((object x) => GetPropertyValue(property2, x));
 				break;
 			case AggregateType.Sum:
-				// Only values boxed as double take part; an int or decimal value gives null
-				// through 'as' and Sum skips it. For example, int values 2 and 3 sum to 0.
-				item.Tag = source2.Sum((object x) => GetPropertyValue(property2, x) as double?);
+				// Numeric values of any type are converted to double; other values give null and
+				// Sum skips them.
+				item.Tag = source2.Sum((object x) => ToSummableDouble(GetPropertyValue(property2, x)));
 				break;
 			}
 		}
@@ -411,6 +411,31 @@ internal abstract class FilterControlBase : IDisposable, INotifyPropertyChanged,
 	protected virtual object GetPropertyValue(PropertyInfo property, object item)
 	{
 		return property.GetValue(item);
+	}
+
+	private static double? ToSummableDouble(object value)
+	{
+		if (value is Enum)
+		{
+			return null;
+		}
+		switch (Type.GetTypeCode(value?.GetType()))
+		{
+		case TypeCode.Byte:
+		case TypeCode.SByte:
+		case TypeCode.Int16:
+		case TypeCode.UInt16:
+		case TypeCode.Int32:
+		case TypeCode.UInt32:
+		case TypeCode.Int64:
+		case TypeCode.UInt64:
+		case TypeCode.Single:
+		case TypeCode.Double:
+		case TypeCode.Decimal:
+			return Convert.ToDouble(value);
+		default:
+			return null;
+		}
 	}
 
 	public void ExpandAll()
@@ -468,8 +493,15 @@ internal abstract class FilterControlBase : IDisposable, INotifyPropertyChanged,
 	public void ApplyFilter()
 	{
 		// Blocks until filtering completes; Task.Wait wraps any exception in an
-		// AggregateException.
-		ApplyFilterAsync().Wait();
+		// AggregateException. On the UI thread the awaited continuations are posted to this
+		// thread's message queue, so the queue is pumped while filtering runs.
+		Task task = ApplyFilterAsync();
+		while (System.Threading.SynchronizationContext.Current is System.Windows.Forms.WindowsFormsSynchronizationContext
+			&& !task.Wait(10))
+		{
+			System.Windows.Forms.Application.DoEvents();
+		}
+		task.Wait();
 	}
 
 	protected void SetFilterExpressions(List<Expression> expressions)

@@ -169,6 +169,19 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ASumSummaryAddsUpAnIntegerProperty()
+        {
+            using (var filter = NewFilter())
+            {
+                filter.DataSource = People();
+                var city = (ChecklistFilter)filter.Filters.First(f => f.PropertyName == "City");
+                city.FilterSummary.PropertyName = "Age";
+                city.FilterSummary.AggregateType = C1.DataCollection.AggregateType.Sum;
+                Assert.Equal(new object[] { 78.0, 25.0, 19.0 }, city.Items.Select(i => i.Tag));
+            }
+        }
+
+        [Fact]
         public void AutoGenerationCanBeCancelledPerProperty()
         {
             using (var filter = NewFilter())
