@@ -267,9 +267,8 @@ internal class FilterEditorThemeProvider : BaseThemeProvider
     operationNode.OperationList.ForeColor = sSelectedColors.Foreground;
     operationNode.OperationList.Hot.BackColor = Color.Transparent;
     operationNode.OperationList.Hot.BorderColor = Color.Transparent;
-    // The hovered operation list text takes the hot definition's background color, not its
-    // foreground; the property list uses the system highlight color instead.
-    operationNode.OperationList.Hot.ForeColor = sHotColors.Background;
+    // The hovered operation list text uses the system highlight color, like the property list.
+    operationNode.OperationList.Hot.ForeColor = SystemColors.Highlight;
     #endregion
 
 
