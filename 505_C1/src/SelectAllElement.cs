@@ -92,7 +92,7 @@ internal class SelectAllElement : SelectAllControl
     {
         if (e.PropertyName == "DisplayValue")
         {
-            this.Text = Item.DisplayValue;
+            _span.Text = Item.DisplayValue;
         }
         else if (e.PropertyName == "Selected")
         {
