@@ -249,9 +249,8 @@ internal class Slider : BasePanel
         tk.Height += 4;
         if (tk.Contains(e.Location))
         {
-            Style style = this.RenderStyle;
             // Converts the click to the same track coordinate that Offset uses.
-            int mx = e.X - style.Padding.Left - style.Margins.Left - this.ThumbWidth;
+            int mx = e.X - tk.X - this.ThumbWidth;
             int dx1 = Math.Abs(mx - this._lowerSlider.Offset);
             int dx2 = Math.Abs(mx - this._upperSlider.Offset);
             // On a tie, such as overlapping thumbs, the lower thumb is dragged.
