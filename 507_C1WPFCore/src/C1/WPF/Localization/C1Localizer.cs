@@ -300,9 +300,9 @@ namespace C1.WPF.Localization
                     break;
                 }
 
-                // The check is currentParent's type IsAssignableFrom targetType. A parent whose
-                // type is a base of targetType therefore also matches.
-                if (targetType != null && currentParent.GetType().IsAssignableFrom(targetType))
+                // The check is targetType IsAssignableFrom currentParent's type. A parent whose
+                // type derives from targetType therefore also matches.
+                if (targetType != null && targetType.IsAssignableFrom(currentParent.GetType()))
                 {
                     return currentParent;
                 }
