@@ -120,6 +120,11 @@ namespace C1.WPF.Core
                         // With a duration of 200 ms, a frame 50 ms after the start gives 0.25.
                         // Later frames clamp to exactly 1.
                         y = Math.Max(0, Math.Min(1, (timeStamp.Ticks - firstTimeStamp.Ticks) / (double)duration.Ticks));
+                        if (double.IsNaN(y))
+                        {
+                            // A zero duration reached exactly at the start time counts as complete.
+                            y = 1;
+                        }
                         action.Invoke(easing != null ? easing.Ease(y) : y);
                     }
                 }
