@@ -769,10 +769,11 @@ namespace C1.WPF.Core
 		}
 
 		/// <summary>
-		/// Invalidates the drawing when the padding changes.
+		/// Invalidates the measure and the drawing when the padding changes.
 		/// </summary>
 		protected override void OnPaddingChanged()
 		{
+			InvalidateMeasure();
 			this.InvalidateDrawing();
 		}
 
