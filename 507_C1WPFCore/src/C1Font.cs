@@ -30,6 +30,8 @@ namespace C1.WPF.Core
         Func<FontFamily> _getFontFamily;
         Func<FontWeight> _getFontWeight;
         Func<FontStyle> _getFontStyle;
+        Func<bool?> _getIsBold;
+        Func<bool?> _getIsItalic;
         #region ** initialize
         /// <summary>
         /// Initializes the new <see cref="C1Font"/> class.
@@ -90,8 +92,13 @@ namespace C1.WPF.Core
             {
                 var fontWeight = _getFontWeight();
                 
-                // SemiBold, Bold and ExtraBold count as bold. Other weights, such as Medium or
-                // Black, report false. This getter never returns null.
+                // For fonts made by Create, the value as given is returned, null included.
+                // Otherwise SemiBold, Bold and ExtraBold count as bold. Other weights, such as
+                // Medium or Black, report false.
+                if (_getIsBold != null)
+                {
+                    return _getIsBold();
+                }
                 return fontWeight.Equals(FontWeights.Bold) || fontWeight.Equals(FontWeights.ExtraBold) || fontWeight.Equals(FontWeights.SemiBold);
             }
         }
@@ -103,7 +110,12 @@ namespace C1.WPF.Core
         {
             get
             {
-                // Only Italic counts. Oblique reports false, and null is never returned.
+                // For fonts made by Create, the value as given is returned, null included.
+                // Otherwise only Italic counts and Oblique reports false.
+                if (_getIsItalic != null)
+                {
+                    return _getIsItalic();
+                }
                 return _getFontStyle().Equals(FontStyles.Italic);
             }
         }
@@ -185,13 +197,17 @@ namespace C1.WPF.Core
             Func<bool?> getIsItalic = null)
         {
             // Bold and italic map to Bold or Italic only for true. False and null both become
-            // Normal, so IsBold and IsItalic later read false rather than null. A new FontFamily
-            // is built from the name on every read.
+            // Normal in the weight and style, while IsBold and IsItalic report the values as
+            // given, null included. A new FontFamily is built from the name on every read.
             return new C1Font(
                 () => getFontSize?.Invoke() ?? double.NaN,
                 () => { var fontFamily = getFontFamily?.Invoke(); return fontFamily == null ? null : new FontFamily(fontFamily); },
                 () => getIsBold?.Invoke() == true ? FontWeights.Bold : FontWeights.Normal,
-                () => getIsItalic?.Invoke() == true ? FontStyles.Italic : FontStyles.Normal);
+                () => getIsItalic?.Invoke() == true ? FontStyles.Italic : FontStyles.Normal)
+            {
+                _getIsBold = () => getIsBold?.Invoke(),
+                _getIsItalic = () => getIsItalic?.Invoke()
+            };
         }
 
         /// <summary>
@@ -253,8 +269,8 @@ namespace C1.WPF.Core
                     {
                         if (font != null)
                         {
-                            // A font's IsBold never yields null, so the first non-null font in the
-                            // list always decides boldness. The same holds for italics below.
+                            // A font whose IsBold is null leaves boldness to the next font in the
+                            // list. The same holds for italics below.
                             var isBold = font.IsBold;
                             if (isBold != null)
                             {
@@ -294,6 +310,8 @@ namespace C1.WPF.Core
             _getFontFamily = null;
             _getFontWeight = null;
             _getFontStyle = null;
+            _getIsBold = null;
+            _getIsItalic = null;
         }
     }
 }
