@@ -26,6 +26,16 @@ namespace C1.WPF.Core
         /// </summary>
         public static readonly DependencyProperty ItemTemplateProperty = DependencyPropertyEx.Register<C1ItemsControl, DataTemplate>(nameof(ItemTemplate), default(DataTemplate), null, (c, o, n) =>
         {
+            if (c.ItemTemplateSelector == null)
+            {
+                for (int i = 0; i < c.Items.Count; i++)
+                {
+                    if (c.ItemContainerGenerator.ContainerFromIndex(i) is ContentControl container && container != c.Items[i])
+                    {
+                        container.ContentTemplate = c.ItemTemplate;
+                    }
+                }
+            }
         }, null, false);
 
         /// <summary>
