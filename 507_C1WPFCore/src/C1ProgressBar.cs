@@ -69,13 +69,17 @@ namespace C1.WPF.Core
             // change to IsIndeterminate made before the template is applied starts nothing.
             if (_indeterminateStoryboard != null)
             {
-                // This only starts the storyboard; for a false value no call is made here.
+                // This starts the storyboard for a true value and stops it for a false value.
                 if (IsIndeterminate)
                 {
-                    // Begin is given the control as the containing object. Each child animation
-                    // carries its own target, set by SetTarget.
-                    _indeterminateStoryboard.Begin(this);
-                }                
+                    // Begin is given the control as the containing object, as controllable so it
+                    // can be stopped. Each child animation carries its own target, set by SetTarget.
+                    _indeterminateStoryboard.Begin(this, true);
+                }
+                else
+                {
+                    _indeterminateStoryboard.Stop(this);
+                }
             }
         }
 
@@ -255,6 +259,7 @@ namespace C1.WPF.Core
                     // The property's change callback. Any change to IsIndeterminate goes through
                     // UpdateIndeterminateStoryboard.
                     c.UpdateIndeterminateStoryboard(); 
+                    c.ChangeVisualStateIndeterminate(true);
                 });
         /// <summary>Identifies the IndeterminateForeground dependency property.</summary>
         public static readonly DependencyProperty IndeterminateForegroundProperty =
