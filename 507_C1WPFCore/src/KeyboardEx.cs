@@ -54,6 +54,9 @@ namespace C1.WPF.Core
             if (!isAlphabet)
                 return default;
 
+            if (keyEvent.Key >= Key.NumPad0 && keyEvent.Key <= Key.NumPad9)
+                return (char)('0' + (keyEvent.Key - Key.NumPad0));
+
             // The converter's name for the key is used and only its first character is kept; for
             // letters this is the upper-case letter.
             var character = new KeyConverter().ConvertToString(keyEvent.Key).FirstOrDefault();
