@@ -186,7 +186,7 @@ namespace C1.WPF.Core
                             {
                                 // Starting at Length searches the entire string backward.
                                 var lastIndex = originalText.LastIndexOf(queryPart, originalText.Length, comparisonType);
-                                if (lastIndex != -1)
+                                if (lastIndex != -1 && queryPart.Length > 0)
                                     result.Add(new Tuple<string, int>(queryPart, lastIndex));
                             }
                         }
