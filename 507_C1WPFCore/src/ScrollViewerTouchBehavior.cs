@@ -236,6 +236,7 @@ namespace C1.WPF.Core
             {
                 _dragHelper.FinalizeHelper();
             }
+            _listenDragGesture = false;
 
             if (ScrollViewer != null)
             {
