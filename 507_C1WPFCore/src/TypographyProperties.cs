@@ -181,6 +181,12 @@ namespace C1.WPF.Core
                     caseConverter.ConverterParameter = originalBinding.ConverterParameter;
                     caseConverter.ConverterCulture = originalBinding.ConverterCulture;
                 }
+                else if (originalBinding.Converter is CaseConverter oldCaseConverter)
+                {
+                    caseConverter.Converter = oldCaseConverter.Converter;
+                    caseConverter.ConverterParameter = oldCaseConverter.ConverterParameter;
+                    caseConverter.ConverterCulture = oldCaseConverter.ConverterCulture;
+                }
             }
             else
             {
