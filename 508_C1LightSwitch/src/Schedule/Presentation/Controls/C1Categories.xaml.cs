@@ -71,6 +71,8 @@ namespace C1.LightSwitch.Schedule.Presentation.Controls
 				// Mappings are set before the data source so the storage reads items with the
 				// final field names.
 				_scheduler.DataStorage.CategoryStorage.DataSource = content.Value;
+				_scheduler.DataStorage.CategoryStorage.ListChanged -= new ListChangedEventHandler(CategoryStorage_ListChanged);
+				_scheduler.DataStorage.CategoryStorage.AddingNew -= new AddingNewEventHandler(CategoryStorage_AddingNew);
 				_scheduler.DataStorage.CategoryStorage.ListChanged += new ListChangedEventHandler(CategoryStorage_ListChanged);
 				_scheduler.DataStorage.CategoryStorage.AddingNew += new AddingNewEventHandler(CategoryStorage_AddingNew);
 			}
