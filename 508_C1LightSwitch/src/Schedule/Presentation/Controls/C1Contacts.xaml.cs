@@ -71,6 +71,8 @@ namespace C1.LightSwitch.Schedule.Presentation.Controls
 				// Mappings are set before the data source so the storage reads items with the
 				// final field names.
 				_scheduler.DataStorage.ContactStorage.DataSource = content.Value;
+				_scheduler.DataStorage.ContactStorage.ListChanged -= new ListChangedEventHandler(ContactStorage_ListChanged);
+				_scheduler.DataStorage.ContactStorage.AddingNew -= new AddingNewEventHandler(ContactStorage_AddingNew);
 				_scheduler.DataStorage.ContactStorage.ListChanged += new ListChangedEventHandler(ContactStorage_ListChanged);
 				_scheduler.DataStorage.ContactStorage.AddingNew += new AddingNewEventHandler(ContactStorage_AddingNew);
 			}
