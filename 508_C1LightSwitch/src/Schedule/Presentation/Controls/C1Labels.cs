@@ -61,8 +61,10 @@ namespace C1.LightSwitch.Schedule.Presentation.Controls
                 // The mappings are set before the data source is assigned, so the storage binds
                 // with the final mappings.
                 _scheduler.DataStorage.LabelStorage.DataSource = item.Value;
-                // These handlers are added on every Loaded, so a control that loads again
-                // subscribes a second time.
+                // These handlers are removed before being added on every Loaded, so a control
+                // that loads again stays subscribed only once.
+                _scheduler.DataStorage.LabelStorage.ListChanged -= this.LabelStorage_ListChanged;
+                _scheduler.DataStorage.LabelStorage.AddingNew -= this.LabelStorage_AddingNew;
                 _scheduler.DataStorage.LabelStorage.ListChanged += this.LabelStorage_ListChanged;
                 _scheduler.DataStorage.LabelStorage.AddingNew += this.LabelStorage_AddingNew;
             }
