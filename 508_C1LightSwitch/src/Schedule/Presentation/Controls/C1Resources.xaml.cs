@@ -71,6 +71,8 @@ namespace C1.LightSwitch.Schedule.Presentation.Controls
 				// Mappings are set before the data source so the storage reads items with the
 				// final field names.
 				_scheduler.DataStorage.ResourceStorage.DataSource = content.Value;
+				_scheduler.DataStorage.ResourceStorage.ListChanged -= new ListChangedEventHandler(ResourceStorage_ListChanged);
+				_scheduler.DataStorage.ResourceStorage.AddingNew -= new AddingNewEventHandler(ResourceStorage_AddingNew);
 				_scheduler.DataStorage.ResourceStorage.ListChanged += new ListChangedEventHandler(ResourceStorage_ListChanged);
 				_scheduler.DataStorage.ResourceStorage.AddingNew += new AddingNewEventHandler(ResourceStorage_AddingNew);
 			}
