@@ -39,7 +39,8 @@ namespace C1.LightSwitch.Schedule.Presentation.Controls
         void C1Status_Loaded(object sender, RoutedEventArgs e)
         {
             IContentItem item = (IContentItem)this.DataContext;
-            // If ControlAvailable has not fired yet, _scheduler is null and nothing is mapped.
+            // If ControlAvailable has not fired yet, _scheduler is null and nothing is mapped until
+            // it fires and runs this again.
             if (_scheduler != null)
             {
                 // A numeric key drives the index mapping and any other key drives the id mapping.
@@ -60,8 +61,10 @@ namespace C1.LightSwitch.Schedule.Presentation.Controls
                 _scheduler.DataStorage.StatusStorage.Mappings.TextMapping.MappingName = _textProperty ?? string.Empty;
                 // The mappings are set first, then the data source is assigned.
                 _scheduler.DataStorage.StatusStorage.DataSource = item.Value;
-                // These handlers are attached on every Loaded, so repeated loads add duplicate
-                // subscriptions.
+                // These handlers are attached on every Loaded, so any earlier subscription is
+                // removed first to avoid duplicates.
+                _scheduler.DataStorage.StatusStorage.ListChanged -= this.StatusStorage_ListChanged;
+                _scheduler.DataStorage.StatusStorage.AddingNew -= this.StatusStorage_AddingNew;
                 _scheduler.DataStorage.StatusStorage.ListChanged += this.StatusStorage_ListChanged;
                 _scheduler.DataStorage.StatusStorage.AddingNew += this.StatusStorage_AddingNew;
             }
@@ -112,6 +115,7 @@ namespace C1.LightSwitch.Schedule.Presentation.Controls
             proxy.ControlAvailable += (sender, e) =>
             {
                 this._scheduler = e.Control as C1.Silverlight.Schedule.MisaViar;
+                this.C1Status_Loaded(this, null);
             };
         }
 
