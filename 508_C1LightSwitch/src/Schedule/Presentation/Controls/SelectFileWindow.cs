@@ -59,9 +59,9 @@ namespace C1.LightSwitch.Schedule.Presentation.Controls
                     FileTextBox.Text = ofd.File.Name;
                     FileTextBox.IsReadOnly = true;
                     FileStream = ofd.File.OpenRead();
-                    // The filter list has "All" first, so index 1 is "All" and is treated as iCal.
-                    // Every other index, ".ics" included, is treated as XML.
-                    FileFormat = ofd.FilterIndex == 1 ? FileFormatEnum.iCal : FileFormatEnum.XML;
+                    // The filter list has "All" first, so index 2 is ".ics" and is treated as iCal.
+                    // Every other index is treated as XML.
+                    FileFormat = ofd.FilterIndex == 2 ? FileFormatEnum.iCal : FileFormatEnum.XML;
                     // Out of browser, the handler runs at once because no dialog window is shown.
                     if (AutomationFactory.IsAvailable)
                     {
@@ -82,7 +82,7 @@ namespace C1.LightSwitch.Schedule.Presentation.Controls
                     // The stream stays open until InvokeHandler closes it after the handler has
                     // run.
                     FileStream = sfd.OpenFile();
-                    FileFormat = sfd.FilterIndex == 1 ? FileFormatEnum.iCal : FileFormatEnum.XML;
+                    FileFormat = sfd.FilterIndex == 2 ? FileFormatEnum.iCal : FileFormatEnum.XML;
                     if (AutomationFactory.IsAvailable)
                     {
                         InvokeHandler();
