@@ -56,6 +56,11 @@ namespace C1.Xaml.Maps
                 are++;
             }
             var geoGroup = C1.Util.DX.Direct2D.GeometryGroup.Create(factory, C1.Util.DX.Direct2D.FillMode.Winding, childs);
+            // The group keeps its own references to the child geometries.
+            for (int i = 0; i < childs.Length; i++)
+            {
+                C1.Util.DX.DXUtil.Dispose(ref childs[i]);
+            }
             return geoGroup;
         }
     }
