@@ -598,7 +598,7 @@ namespace C1.Xaml.Maps
 						_elementLayers.Children.Clear();
 						foreach (IMapLayer child in _layers)
 						{
-							InitializeLayer(e.NewItems[0]);
+							InitializeLayer(child);
 							_elementLayers.Children.Add(child as UIElement);
 						}
 
