@@ -377,6 +377,21 @@ namespace C1.Xaml.Maps
             // Old tiles belong to the previous source, so the queue and all layers are discarded
             // before redrawing.
             _requestQueue.Clear();
+            _pendingRequests.Clear();
+            foreach (Layer layer in _layers)
+            {
+                if (layer.Canvas != null)
+                {
+                    layer.Canvas.Children.Clear();
+                    if (_elementRoot != null)
+                    {
+                        _elementRoot.Children.Remove(layer.Canvas);
+                    }
+                    layer.Canvas = null;
+                }
+                ClearImageContent(layer.SurfaceImageSource);
+                layer.SurfaceImageSource = null;
+            }
             _layers.Clear();
 
             Redraw();
