@@ -379,12 +379,18 @@ namespace C1.Xaml.Maps
         }
 
         /// <summary>
-        /// Rebuilds the device and swap chain after device loss. Dispose sets the disposed flag, so
-        /// CreateSizeDependentResources returns immediately and the size fields are already zero.
+        /// Rebuilds the device and swap chain after device loss. Dispose sets the disposed flag and
+        /// zeroes the size fields, so both are restored before the resources are rebuilt.
         /// </summary>
         private void OnDeviceLost()
         {
+            double width = _width;
+            double height = _height;
             Dispose();
+            _disposed = false;
+            _width = width;
+            _height = height;
+            LayoutUpdated += C1SwapChainPanel_LayoutUpdated;
             _device = null;
             _device = new C1DeviceManager();
             CreateSizeDependentResources();
