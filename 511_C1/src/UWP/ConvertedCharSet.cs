@@ -21,12 +21,12 @@ namespace C1.UWP
         }
 
         /// <summary>
-        /// This uses the reference hash while Equals compares Key, so two equal sets can hash
-        /// differently. Hash-based collections will not group them.
+        /// This hashes Key, as Equals compares Key, so two equal sets hash alike.
+        /// Hash-based collections will group them.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Key.GetHashCode();
         }
 
         public static bool operator ==(ConvertedCharSet left, ConvertedCharSet right)
@@ -275,8 +275,8 @@ namespace C1.UWP
             }
 
             /// <summary>
-            /// The clone keeps the caller's array intact. The same array is added again after being
-            /// changed in place, so both list entries end up holding the converted character.
+            /// The clone keeps the caller's array intact. Each variant is added as its own
+            /// array, so the list entries keep their own characters.
             /// </summary>
             private void AddHalfKatakana(char[] chars, List<char[]> items)
             {
@@ -284,11 +284,13 @@ namespace C1.UWP
                 items.Add(chars);
                 if (CharHelper.IsLowerKana(chars[0]))
                 {
+                    chars = (char[])chars.Clone();
                     chars[0] = CharHelper.ToUpperKana(chars[0]);
                     items.Add(chars);
                 }
                 else if (CharHelper.HasLowerKana(chars[0]))
                 {
+                    chars = (char[])chars.Clone();
                     chars[0] = CharHelper.ToLowerKana(chars[0]);
                     items.Add(chars);
                 }
