@@ -414,7 +414,7 @@ namespace C1.UWP.Input
                     }
                     else
                     {
-                        DisplayList.Add(item.ToString());
+                        DisplayList.Add(item?.ToString() ?? "");
                     }
                 }
             }
@@ -545,7 +545,7 @@ namespace C1.UWP.Input
                     {
                         SelectedValue = SelectedItem.GetPropertyValue<object>(SelectedValuePath, null, null, null);
                     }
-                    else if (SelectedValue != null)
+                    else if (SelectedValue != null && CollectionView != null)
                     {
                         // The path was set while only a value is known, so the value is looked up
                         // in reverse. The first item whose path value equals SelectedValue becomes
