@@ -120,10 +120,10 @@ namespace C1.UWP.Input
 		}
 
 		/// <summary>
-		/// Default metadata is null for a bool property, so reading before any set unboxes null.
+		/// Default metadata is false, so reading before any set returns false.
 		/// </summary>
 		public static readonly DependencyProperty IsMouseOverProperty =
-			DependencyProperty.Register("IsMouseOver", typeof(bool), typeof(C1EditableContentControl), new PropertyMetadata(null, OnIsMouseOverPropertyChanged));
+			DependencyProperty.Register("IsMouseOver", typeof(bool), typeof(C1EditableContentControl), new PropertyMetadata(false, OnIsMouseOverPropertyChanged));
 
 		private void OnIsEnabledChangedForMouseOver(object sender, DependencyPropertyChangedEventArgs e)
 		{
@@ -152,7 +152,7 @@ namespace C1.UWP.Input
 		}
 
 		internal static readonly DependencyProperty ForceMouseOverProperty =
-			DependencyProperty.Register("ForceMouseOver", typeof(bool), typeof(C1EditableContentControl), new PropertyMetadata(null, OnForceMouseOverPropertyChanged));
+			DependencyProperty.Register("ForceMouseOver", typeof(bool), typeof(C1EditableContentControl), new PropertyMetadata(false, OnForceMouseOverPropertyChanged));
 
 		private static void OnForceMouseOverPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
