@@ -523,6 +523,7 @@ namespace C1.UWP.Input
 			// apply new watermark
 			if (_elementWatermark != null)
 			{
+				_elementWatermark.Content = Watermark;
 				Control c = Watermark as Control;
 				if (c != null)
 				{
