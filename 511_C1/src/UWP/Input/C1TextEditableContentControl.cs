@@ -69,7 +69,7 @@ namespace C1.UWP.Input
         /// internal, so outside code can only read it.
         /// </summary>
         public static readonly DependencyProperty IsWatermarkedProperty = DependencyProperty.Register("IsWatermarked",
-            typeof(bool), typeof(C1TextEditableContentControl), new PropertyMetadata(null, OnIsWatermarkedPropertyChanged));
+            typeof(bool), typeof(C1TextEditableContentControl), new PropertyMetadata(false, OnIsWatermarkedPropertyChanged));
 
         public static readonly DependencyProperty FocusCuesVisibilityProperty = DependencyProperty.Register("FocusCuesVisibility",
           typeof(Visibility), typeof(C1TextEditableContentControl), new PropertyMetadata(Visibility.Visible));
