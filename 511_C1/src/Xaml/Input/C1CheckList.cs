@@ -54,7 +54,7 @@ namespace C1.Xaml.Input
         /// Identifies the <see cref="ShowSelectAll"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty ShowSelectAllProperty = DependencyProperty.Register(
-          "ShowSelectAll", typeof(bool), typeof(C1CheckList), new PropertyMetadata(null, OnShowSelectAllPropertyChanged));
+          "ShowSelectAll", typeof(bool), typeof(C1CheckList), new PropertyMetadata(false, OnShowSelectAllPropertyChanged));
 
         /// <summary>
         /// Identifies the <see cref="CaptionStyle"/> dependency property.
@@ -551,10 +551,10 @@ namespace C1.Xaml.Input
             {
                 // In Single mode the current selection is the starting point, and -1 clamps to 0.
                 // ContainerFromIndex returns null for items that are not realized, and in that
-                // case the Focus call throws.
+                // case nothing is focused and null is returned.
                 navigationItem = (C1CheckListItem)ItemContainerGenerator.ContainerFromIndex(
                   SelectionMode == Windows.UI.Xaml.Controls.SelectionMode.Single ? Math.Max(SelectedIndex, 0) : defaultNavigatedIndex);
-                navigationItem.Focus();
+                navigationItem?.Focus();
             }
             return navigationItem;
         }
