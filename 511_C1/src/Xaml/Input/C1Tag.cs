@@ -154,7 +154,7 @@ namespace C1.Xaml.Input
         /// </summary>
         static C1Tag()
         {
-            IsInEditModeProperty = DependencyProperty.Register("IsInEditMode", typeof(bool), typeof(C1Tag), new PropertyMetadata(null, OnIsInEditModePropertyChanged));
+            IsInEditModeProperty = DependencyProperty.Register("IsInEditMode", typeof(bool), typeof(C1Tag), new PropertyMetadata(false, OnIsInEditModePropertyChanged));
             IsEditableProperty = DependencyProperty.Register("IsEditable", typeof(bool), typeof(C1Tag), new PropertyMetadata(true, OnIsEditablePropertyChanged));
             IsTagEditableProperty = DependencyProperty.Register("IsTagEditable", typeof(bool), typeof(C1Tag), new PropertyMetadata(true, OnIsTagEditablePropertyChanged));
         }
