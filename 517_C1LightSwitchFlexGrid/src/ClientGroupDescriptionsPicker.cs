@@ -39,9 +39,9 @@ namespace C1.LightSwitch.FlexGrid
 
                     if (entry != null)
                     {
-                        // A null or empty property value leaves names empty; a null value would
-                        // throw in Split.
-                        this.value = (string)entry.PropertyValue.Value;
+                        // A null or empty property value leaves names empty; a null value is read
+                        // as an empty string before Split.
+                        this.value = (string)entry.PropertyValue.Value ?? string.Empty;
                         // Empty entries are dropped, so "a;;b;" yields two names, a and b.
                         this.names = this.value.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).ToList();
 
