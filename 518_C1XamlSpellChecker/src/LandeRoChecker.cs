@@ -163,9 +163,9 @@ namespace C1.Xaml.SpellChecker
 			if (Enabled)
 			{
 				string prev = null;
-				// The bound is inclusive and is measured from zero, so with start 10 and length 5
-				// only words beginning at or before position 5 are examined, not 10 to 15.
-				for (int end = start + length; start <= end; )
+				// The bound is inclusive and is measured from the caller's start, so with start 10
+				// and length 5 words beginning at or before position 15 are examined.
+				for (int end = oldstart + length; start <= end; )
 				{
 					CharRange cr = (this._customParser != null)
 						? this._customParser.GetNextWord(text, start, this.Options.Ignore, prev)
@@ -238,8 +238,7 @@ namespace C1.Xaml.SpellChecker
 		/// <param name="start">The position in the string to start spell checking.</param>
 		public CharRangeList CheckText(string text, int start)
 		{
-			// The length passed is the whole text, and because the bound counts from zero the
-			// whole text past start is covered.
+			// The length passed is the whole text, so the whole text past start is covered.
 			return CheckText(text, start, text.Length);
 		}
 		/// <summary>
@@ -355,7 +354,7 @@ namespace C1.Xaml.SpellChecker
 
 		void Dialog_Loaded(object sender, RoutedEventArgs e)
 		{
-			(sender as Control).Focus();
+			(sender as Control).Focus(FocusState.Programmatic);
 		}
 
 		/// <summary>
