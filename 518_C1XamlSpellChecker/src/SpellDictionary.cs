@@ -78,11 +78,14 @@ namespace C1.Xaml.SpellChecker
 		{
 			if (!EnsureLoaded())
 				return false;
+			DictionaryEntries entries = _entries;
+			if (entries == null)
+				return false;
 			// An empty word counts as found, which matches CheckWord treating it as correct.
 			if (string.IsNullOrEmpty(word))
 				return true;
 			//case-sentitive match first
-			if (_entries.Contains(word)) return true;
+			if (entries.Contains(word)) return true;
 
 			// then if word has anomalies
 			bool changed = false;
@@ -114,7 +117,7 @@ namespace C1.Xaml.SpellChecker
 
 			// The second lookup runs only if normalising actually changed the word, which avoids
 			// repeating the first lookup.
-			return changed && _entries.Contains(word);
+			return changed && entries.Contains(word);
 
 		}
 		/// <summary>
@@ -153,8 +156,10 @@ namespace C1.Xaml.SpellChecker
 			{
 				State = DictionaryState.Empty;
 				_entries = null;
-				_entries = new DictionaryEntries(150000);
-				State = _entries.Load(this, Password, stream);
+				DictionaryEntries entries = new DictionaryEntries(150000);
+				DictionaryState state = entries.Load(this, Password, stream);
+				_entries = entries;
+				State = state;
 				// This event is raised on a worker thread, so UI handlers must dispatch to the UI
 				// thread themselves.
 				m_spell.RefreshAllMonitors(true);
