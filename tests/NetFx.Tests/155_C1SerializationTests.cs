@@ -213,6 +213,23 @@ namespace NetFx.Tests
             var e = Assert.Throws<Exception>(() => read.Load(new MemoryStream(Encoding.ASCII.GetBytes("<C1PrintDocument/>")), BeldaTorFormatEnum.C1dx));
             Assert.Equal(C1.FenleVel.Localization.Strings.C1PrintDocument.Errors.InvalidC1DXFormat, e.Message);
         }
+
+        [Fact]
+        public void AMultiDocumentItemsLastPageNumberEndsAtTheNextRestartAfterAnItemWithoutOne()
+        {
+            var md = NewMultiDocument();
+            for (int i = 0; i < 3; i++)
+            {
+                var doc = PrintDocumentGenerationTests.NewDocument();
+                doc.Body.Children.Add(new RenderText("page " + i));
+                doc.Generate();
+                md.Items.Add(doc);
+            }
+            md.Items[2].PageNumberingChange = new PageNumberingChange(PageNumberingChangeModeEnum.Set, 1);
+            md.Generate();
+            Assert.Equal(2, md.Items[0].GetLastPageNumber());
+            Assert.Equal(1, md.Items[2].GetLastPageNumber());
+        }
     }
 }
 

@@ -172,10 +172,9 @@ namespace C1.FenleVel
         }
 
         pageNo += item.PageCount;
-        // The flag is true only right after this item is counted. Any later change in the run will
-        // clear it before a restart can be seen, so counting then goes on through the following
-        // items.
-        nextNumberingOk = (item == this);
+        // The flag becomes true once this item is counted and stays true, so the next restart
+        // after this item ends the count.
+        nextNumberingOk |= (item == this);
       }
 
       return pageNo - 1;
