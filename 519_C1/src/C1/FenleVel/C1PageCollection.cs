@@ -70,7 +70,10 @@ namespace C1.FenleVel
 
         internal int GetPageIndex(C1Page value)
         {
-			return base.OnSetThresholdPage(value);
+			for (int i = 0; i < this.Count; i++) {
+				if (this[i] == value) return i;
+			}
+			return -1;
         }
 
         internal void InsertPage(int index, C1Page value)
