@@ -502,6 +502,11 @@ namespace C1.FenleVel
 		/// </summary>
 		private static Dictionary<string, FontFamily> _fontFamilies;
 
+		/// <summary>
+		/// Collections backing the cached families; they are kept alive for the life of the process.
+		/// </summary>
+		private static List<PrivateFontCollection> _fontCollections = new List<PrivateFontCollection>();
+
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal const int SerializationVersion = 1;
 
@@ -746,7 +751,7 @@ namespace C1.FenleVel
 					return _fontFamilies[key];
 				}
 			}
-			using (PrivateFontCollection privateFontCollection = new PrivateFontCollection())
+			PrivateFontCollection privateFontCollection = new PrivateFontCollection();
 			{
 				// The buffer is pinned only for the AddMemoryFont call.
 				fixed (byte* ptr = _fontData)
@@ -757,6 +762,7 @@ namespace C1.FenleVel
 				lock (typeof(EmbeddedFont))
 				{
 					_fontFamilies.Add(key, fontFamily);
+					_fontCollections.Add(privateFontCollection);
 				}
 				return fontFamily;
 			}
