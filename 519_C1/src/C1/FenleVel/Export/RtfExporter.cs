@@ -696,7 +696,7 @@ namespace C1.FenleVel.Export
 
 			LengthAbs paddingBottom = style.GetPaddingBottom(context);
 			if (!paddingBottom.IsAuto)
-				paragraph.SpacesBefore += (float)Convert(paddingBottom.Units, paddingBottom.Value);
+				paragraph.SpacesAfter += (float)Convert(paddingBottom.Units, paddingBottom.Value);
 
 			SetStyleToRtf(paragraph, style, context);
 			// Angles within 0.5 degrees of 90 or 270 are treated as vertical text.
