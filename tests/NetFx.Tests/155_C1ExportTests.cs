@@ -119,5 +119,13 @@ namespace NetFx.Tests
                 Directory.Delete(dir, true);
             }
         }
+
+        [Fact]
+        public void TheExcelCurrencyFormatOfACultureWithTwoGroupSizesGroupsBoth()
+        {
+            var info = (System.Globalization.NumberFormatInfo)System.Globalization.CultureInfo.InvariantCulture.NumberFormat.Clone();
+            info.CurrencyGroupSizes = new[] { 3, 2 };
+            Assert.Contains("#,##,##0.00", C1.FenleVel.Export.XlsExporter.BuildCurrencyFormat(info));
+        }
     }
 }

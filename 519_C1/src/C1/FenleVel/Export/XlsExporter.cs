@@ -1222,9 +1222,8 @@ namespace C1.FenleVel.Export
                 {
                     int from = po.FirstFragment != null ? po.FirstFragment.PageIndex : CurrentPage;
                     int to = po.LastFragment != null ? po.LastFragment.PageIndex : from;
-                    // The condition is true for any object whose first fragment is on this page or
-                    // a later one.
-                    if (from >= page && page <= to)
+                    // The condition is true for any object whose fragments span this page.
+                    if (from <= page && page <= to)
                     {
                         if (po is ParagraphText)
                         {
@@ -3131,7 +3130,7 @@ namespace C1.FenleVel.Export
             {
                 if (outFormat.Length > 0)
                 {
-                    outFormat.Insert(35, i);
+                    outFormat.Insert(0, new string('#', i));
                 }
                 else
                 {
