@@ -241,6 +241,7 @@ namespace C1.FenleVel
 						// size entry i.
 						if (Marshal.ReadInt16(papers, i * 2) == paperSize)
 						{
+							paperKind = PaperKind.Custom;
 							paperWidth = Marshal.ReadInt32(sizes, i * 8);
 							paperHeight = Marshal.ReadInt32(sizes, i * 8 + 4);
 							return true;
