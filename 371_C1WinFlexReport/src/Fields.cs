@@ -216,9 +216,11 @@ namespace C1.Win.FlexReport
 		internal override void ClearInt()
 		{
 			var r = this.Report;
+			// Without a report, this does nothing.
+			if (r == null)
+				return;
 			// Walks the main list from the end so that RemoveAt does not shift fields not yet
-			// visited. This needs a report; unlike the other members, there is no null check on
-			// Report here.
+			// visited.
 			var i = r.FieldList.Count - 1;
 			while (i >= 0)
 			{
