@@ -503,9 +503,10 @@ namespace C1.Win.FlexReport
 			// Only chart bricks receive the cached style; error message bricks are left as they
 			// are. The style is built only if the cache is still empty, so a refresh never
 			// rebuilds an existing style.
-			if (brick is Reporting.FlexChartBrick && m_StyleCache.Style == null)
+			if (brick is Reporting.FlexChartBrick)
 			{
-				InitStyle();
+				if (m_StyleCache.Style == null)
+					InitStyle();
 
 				brick.RenderObject.Style.Parents = m_StyleCache.Style;
 			}
