@@ -68,9 +68,9 @@ namespace C1.Xaml.Document.Util
         public override int GetHashCode()
         {
             // Size is truncated to int before mixing, so 10.2 and 10.7 hash alike; that stays
-            // valid because equal fonts have equal sizes, and the case-sensitive name hash can
-            // only differ for names that Equals treats as different.
-            return Name.GetHashCode() ^ (int)Style ^ (int)Size ^ GdiCharSet;
+            // valid because equal fonts have equal sizes, and the name hashes ignoring case as
+            // Equals compares it.
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Name) ^ (int)Style ^ (int)Size ^ GdiCharSet;
         }
 
         /// <summary>
