@@ -491,8 +491,9 @@ namespace C1.Win.FlexReport
 				_onFormat = src._onFormat;
 				_onPrint = src._onPrint;
 				_splitBehavior = src._splitBehavior;
-				// Type, auto height and owner are not copied here; only the listed fields and the
-				// sub-sections are.
+				_autoHeight = src._autoHeight;
+				// Type and owner are not copied here; only the listed fields and the sub-sections
+				// are.
 				_subSections.AssignFrom(src._subSections);
 			}
 		}
