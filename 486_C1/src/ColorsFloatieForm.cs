@@ -25,7 +25,7 @@ class ColorsFloatieForm : FloatieFormBase
 
 	/// <summary>
 	/// Components other than C1Ribbon get seven named schemes. A C1Ribbon gets an empty list, so
-	/// setting SelectedIndex from its Color value would throw unless other items are added.
+	/// its Color value selects no item unless other items are added.
 	/// </summary>
 	public ColorsFloatieForm(Component component) : this()
 	{
@@ -45,8 +45,9 @@ class ColorsFloatieForm : FloatieFormBase
 	{
 		this.inUpdateForm = true;
 		// The property value is taken as a list position. A Color of 2 selects the third item,
-		// "Green". A value outside the item range throws.
-		this.comboBoxRibbonStyle.SelectedIndex = (int)this.GetPropertyValue("Color");
+		// "Green". A value outside the item range selects no item.
+		int index = (int)this.GetPropertyValue("Color");
+		this.comboBoxRibbonStyle.SelectedIndex = index < this.comboBoxRibbonStyle.Items.Count ? index : -1;
 		this.inUpdateForm = false;
 	}
 
