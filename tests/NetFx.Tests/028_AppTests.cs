@@ -956,6 +956,15 @@ namespace NetFx.Tests
             Assert.Equal(0, sort.Count);
         }
 
+        // a row's null value, read as a Guid or TimeSpan column's value, is the type's empty value, not DBNull
+        [Fact]
+        public void ANullGuidOrTimeSpanReadsAsItsEmptyValue()
+        {
+            var converter = new C1.Data.Design.UniversalNullValueConverter();
+            Assert.Equal(Guid.Empty, converter.ConvertTo(null, null, DBNull.Value, typeof(Guid)));
+            Assert.Equal(TimeSpan.Zero, converter.ConvertTo(null, null, DBNull.Value, typeof(TimeSpan)));
+        }
+
         [Fact]
         public void ARowsetStartedInASessionKeepsItsColumnsAndBuildsNoRulesWithoutADataSet()
         {

@@ -146,8 +146,12 @@ namespace C1.Data
 					return new DefaultValues().Int32Value;
 				case TypeCode.Int64: 
 					return new DefaultValues().Int64Value;
-				// Object-typed fields default to DBNull, not null.
+				// Guid and TimeSpan get their empty values; other object-typed fields default to DBNull, not null.
 				case TypeCode.Object: 
+					if (t == typeof(Guid))
+						return Guid.Empty;
+					if (t == typeof(TimeSpan))
+						return TimeSpan.Zero;
 					return System.Convert.DBNull;
 				case TypeCode.SByte: 
 					return new DefaultValues().SByteValue;
