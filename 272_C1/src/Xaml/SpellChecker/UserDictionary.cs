@@ -120,6 +120,7 @@ namespace C1.Xaml.SpellChecker
                     {
                         var zstm = new C1.Zip.C1ZStreamWriter(stream);
                         Save(zstm);
+                        zstm.Close();
                     }
                 }
             }).AsAsyncAction();
