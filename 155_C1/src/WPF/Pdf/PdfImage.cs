@@ -551,8 +551,8 @@ namespace C1.WPF.Pdf
         }
 
         /// <summary>
-        /// Limits width*height to a per-quality pixel budget, e.g. 4000x2000 at Default: scale 0.5
-        /// gives 2000x1000, which is half the pixels, not half of each side.
+        /// Limits width*height to a per-quality pixel budget, e.g. 4000x2000 at Default: each side is
+        /// scaled by sqrt(0.5), giving 2828x1414, which is half the pixels.
         /// </summary>
         protected static Bitmap TranslateScaleImage(Image image, ImageQualityEnum quality)
         {
@@ -576,7 +576,7 @@ namespace C1.WPF.Pdf
             Size imageSize = image.Size;
             if (imageSize.Width > 0 && imageSize.Height > 0 && maxRowColMultiply > 0)
             {
-                scale = (double)maxRowColMultiply / (imageSize.Width * imageSize.Height);
+                scale = Math.Sqrt((double)maxRowColMultiply / (imageSize.Width * imageSize.Height));
                 if (scale < 1)
                 {
                     imageSize.Width = (int)(imageSize.Width * scale);
