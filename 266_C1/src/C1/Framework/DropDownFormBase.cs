@@ -545,12 +545,12 @@ namespace C1.Framework
 			do
 			{
 				current.CloseForms(clickedElement, doPost);
-				doPost = current.AlwaysPostChanges;
 				clickedElement = null;
 				current = current.GetParentForm() as DropDownFormBase;
 				if (current == null)
 					break;
 				current._childForm = null;
+				doPost = current.AlwaysPostChanges;
 			}
 			while (!current.NoHideOnItemClick);
 
