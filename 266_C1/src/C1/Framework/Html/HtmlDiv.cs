@@ -347,7 +347,7 @@ namespace C1.Framework.Html
 						// several divs in a row
 						return 0;
 					}
-					return GetFont(db).Height * 2 / 3;
+					return GetFont(below).Height * 2 / 3;
 				}
 			}
 			if (Style != null)
