@@ -62,7 +62,10 @@ internal class HorizontalRulePanel : ColumnPanel
 			// -- COLOR
 			string o = parser.Attributes["color"] as string;
 			if (o != null && o.Length > 0)
+			{
+				linestyle.BackImage = null;
 				linestyle.BackBrush = CssStyleParser.ParseBrush(o);
+			}
 
 			// -- SIZE
 			o = parser.Attributes["size"] as string;
