@@ -64,6 +64,7 @@ namespace C1.Framework.Html
 				string s = parser.Attributes["color"] as string;
                 if (s != null && s.Length > 0)
                 {
+                    ss.BackImage = null;
                     ss.BackBrush = Css.ParseBrush(s);
                 }
 				s = parser.Attributes["size"] as string;
