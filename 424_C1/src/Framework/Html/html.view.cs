@@ -53,6 +53,7 @@ namespace C1.Framework.Html
                 string ss = parser.Attributes["color"] as string ;
                 if (ss != null && ss.Length > 0)
                 {
+                    hrStyle.BackImage = null ;
                     hrStyle.BackBrush = Css.ParseBrush(ss) ;
                 }
                 ss = parser.Attributes["size"] as string ;
