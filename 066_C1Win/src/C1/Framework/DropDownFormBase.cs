@@ -517,10 +517,13 @@ namespace C1.Framework
                 // at 144 dpi the grip scales to 15.
                 height = _sizing.Grip.CalculateNewHeight(height);
 
-                // The side-aware placement runs first, then the alignment rules override x and y,
-                // so the latter decides the final position.
+                // The side-aware placement runs first; unless the drop-down sticks to the side
+                // border, the alignment rules then override x and y and decide the final position.
                 SetBoundsAsDropDown(ref x, ref y, ref width, ref height, rect);
-                ApplyDropDownAlign(ref x, ref y, ref width, ref height, rect);
+                if (!DropDownOwner.StickDropDownToSideBorder)
+                {
+                    ApplyDropDownAlign(ref x, ref y, ref width, ref height, rect);
+                }
             }
 
             // Client-relative rectangle of the full form, reduced below to the area inside borders
@@ -647,7 +650,6 @@ namespace C1.Framework
             {
                 fromTop.HideSubForm(clickedElement, doPost, null);
 
-                doPost = fromTop.AlwaysPostChanges;
                 clickedElement = null;
                 fromTop = fromTop.GetParentForm() as DropDownFormBase;
 
@@ -655,6 +657,7 @@ namespace C1.Framework
                     break;
 
                 fromTop._innerDropDown = null;
+                doPost = fromTop.AlwaysPostChanges;
             } while (!fromTop.NoHideOnItemClick);
 
             // The whole chain was closed, so focus and active drawing go back to the host form.
