@@ -387,7 +387,7 @@ namespace C1.Framework.Html
 					{
 						// A paragraph next to another block gets two thirds of a line, measured by
 						// the lower element's font: a 15-pixel font gives 10.
-						return GetFont(db).Height * 2 / 3;
+						return GetFont(below).Height * 2 / 3;
 					}
 
 					return 0;
