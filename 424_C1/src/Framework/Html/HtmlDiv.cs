@@ -248,7 +248,7 @@ namespace C1.Framework.Html
 						return 0;
 
 					// generic
-					return Style.GetFont(tailDiv).Height * 2 / 3;
+					return Style.GetFont(below).Height * 2 / 3;
 				}
 			}
 
