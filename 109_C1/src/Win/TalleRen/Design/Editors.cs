@@ -23,7 +23,7 @@ namespace C1.Win.TalleRen.Design
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public class PictureHolderEditor : UITypeEditor
 	{
-		private IWindowsFormsEditorService _editor;
+		private static IWindowsFormsEditorService _editor;
 		/// <summary>
 		/// Shared by every editor instance; handlers are attached once, so _editor must be
 		/// refreshed per edit before the list is shown.
