@@ -131,21 +131,23 @@ internal class PrintHelper
 
 		// Page settings keep margins in hundredths of an inch, and the dialog is given metric
 		// values here. For example, a margin of 100 becomes round(254.0) = 254.
+		System.Drawing.Printing.Margins marginsBefore = (System.Drawing.Printing.Margins)this.EnsurePageSettings().Margins.Clone();
 		if(Metric)
 		{
 			// Convert margins to Metric for PageSetupDialog
 			this.EnsurePageSettings().Margins.Left = (int)System.Math.Round(this.EnsurePageSettings().Margins.Left * 2.54);
-			// The conversion writes into the cached settings, so each metric run multiplies the
-			// stored margins again.
+			// The conversion writes into the cached settings; a cancelled dialog restores the
+			// margins from before it.
 			this.EnsurePageSettings().Margins.Right = (int)System.Math.Round(this.EnsurePageSettings().Margins.Right * 2.54);
 			this.EnsurePageSettings().Margins.Bottom = (int)System.Math.Round(this.EnsurePageSettings().Margins.Bottom * 2.54);
 			this.EnsurePageSettings().Margins.Top = (int)System.Math.Round(this.EnsurePageSettings().Margins.Top * 2.54);
 		}
 
-		// The dialog edits the cached object in place, so changes stay even when the result of
-		// ShowDialog is ignored.
+		// The dialog edits the cached object in place; on cancel the margins from before the
+		// conversion are restored.
 		pgdlg.PageSettings = this.EnsurePageSettings();
-		pgdlg.ShowDialog();
+		if (pgdlg.ShowDialog() != DialogResult.OK)
+			this.EnsurePageSettings().Margins = marginsBefore;
 		pgdlg.Dispose();
 	}
 
