@@ -197,8 +197,8 @@ namespace C1.Win.ExpressionEditor.Design
 			if (this._actions == null)
 			{
 				this._actions = new DesignerActionItemCollection();
-				this._actions.Add(new DesignerActionMethodItem(this, "DataSource", "DataSource", string.Empty, DesignStrings.Description.DataSource, true));
-				this._actions.Add(new DesignerActionMethodItem(this, "DataMember", "DataMember", string.Empty, DesignStrings.Description.DataMember, true));
+				this._actions.Add(new DesignerActionPropertyItem("DataSource", "DataSource", string.Empty, DesignStrings.Description.DataSource));
+				this._actions.Add(new DesignerActionPropertyItem("DataMember", "DataMember", string.Empty, DesignStrings.Description.DataMember));
 				this._actions.Add(new DesignerActionMethodItem(this, "ShowAboutBox", C1ExpressionEditorDesigner.GetAboutVerbCaption(this._collection.GetType().Name)));
 			}
 			return this._actions;
