@@ -319,14 +319,14 @@ namespace C1.Win.C1DynamicHelp
                     // is kept and no event is raised.
                     if (_pathMap.ContainsKey(path))
                         break;
-                    base.Add(uiElement, info);
                     info.ItemType = MapItemType.Dynamic;
+                    CheckForConflicts(info);
+                    base[uiElement] = info;
                     info.Assigned = false;
                     info.IsTopLevelControl = IsTopLevel(info.UIElement);
                     _pathMap[path] = info;
                     _hasChanges = true;
                     RaiseTopicMapChangedEvent();
-                    CheckForConflicts(info);
                     break;
             }
             SubscribeToItemChangedEvent(info);

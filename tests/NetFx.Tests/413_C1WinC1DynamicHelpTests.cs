@@ -154,6 +154,25 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ADynamicItemForAStaticallyMappedElementIsRecordedAsAConflict()
+        {
+            var source = new C1HelpSource();
+            using (var form = new Form { Name = "OrderForm" })
+            {
+                var panel = new Panel { Name = "customerPanel" };
+                form.Controls.Add(panel);
+                var staticItem = new MapItem { UIElement = panel, Url = "customers.htm", ItemType = MapItemType.Static };
+                var dynamicItem = new MapItem { UIElement = panel, Url = "orders.htm", ItemType = MapItemType.Dynamic };
+                source.TopicMap.Add(panel, staticItem);
+                source.TopicMap.Add(panel, dynamicItem);
+
+                var conflict = Assert.Single(source.TopicMap.Conflicts);
+                Assert.Same(staticItem, conflict.StaticItem);
+                Assert.Same(dynamicItem, conflict.DynamicItem);
+            }
+        }
+
+        [Fact]
         public void MovingTheSelectionBetweenMappedNodesReportsEachNodeOnce()
         {
             var resolver = new UIElementResolver();
