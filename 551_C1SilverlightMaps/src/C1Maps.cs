@@ -1131,7 +1131,7 @@ namespace C1.Silverlight.Maps
 					_elementLayers.Children.Clear();
 					foreach (IMapLayer layer in _layers)
 					{
-						this.InitializeLayer(e.NewItems[0]);
+						this.InitializeLayer(layer);
 						_elementLayers.Children.Add(layer as UIElement);
 					}
 					break;
