@@ -280,6 +280,21 @@ namespace C1.Xaml.Maps
                 return;
             }
             _requestQueue.Clear();
+            _pendingRequests.Clear();
+            foreach (Layer layer in _layers)
+            {
+                if (layer.Canvas != null)
+                {
+                    layer.Canvas.Children.Clear();
+                    if (_elementRoot != null)
+                    {
+                        _elementRoot.Children.Remove(layer.Canvas);
+                    }
+                    layer.Canvas = null;
+                }
+                ClearImageContent(layer.SurfaceImageSource);
+                layer.SurfaceImageSource = null;
+            }
             _layers.Clear();
             Redraw();
         }
