@@ -421,6 +421,7 @@ namespace C1.Xaml.RichTextBox
 		internal Size GetAvailableSize(double height)
 		{
 			Size prevSize = new Size();
+			Size prevAvailable = new Size();
 			foreach (var p in _presenters)
 			{
 				var size = p.AvailableSize;
@@ -437,10 +438,11 @@ namespace C1.Xaml.RichTextBox
 					{
 						return new Size(0, double.PositiveInfinity);
 					}
-					p.AvailableSize = size;
+					p.AvailableSize = prevAvailable;
 					size = prevSize;
 				}
 				prevSize = size;
+				prevAvailable = p.AvailableSize;
 				if (height < size.Height)
 				{
 					return new Size(size.Width, size.Height - height); // remaining height
