@@ -566,6 +566,7 @@ namespace C1.WPF.RichTextBox
         {
             // Empty presenters should get the available size from the next non-empty presenter.
             Size lastSize = new Size();
+            Size lastAvailableSize = new Size();
             foreach (var presenter in _presenters)
             {
                 var availableSize = presenter.AvailableSize;
@@ -580,12 +581,13 @@ namespace C1.WPF.RichTextBox
                     {
                         return new Size(0, double.PositiveInfinity);
                     }
-                    // The empty presenter keeps its floored size, but the measuring goes on with
-                    // the size of the previous non-empty presenter.
-                    presenter.AvailableSize = availableSize;
+                    // The empty presenter takes the size of the previous non-empty presenter,
+                    // and the measuring goes on with that size.
+                    presenter.AvailableSize = lastAvailableSize;
                     availableSize = lastSize;
                 }
                 lastSize = availableSize;
+                lastAvailableSize = presenter.AvailableSize;
                 if (height < availableSize.Height)
                 {
                     return new Size(availableSize.Width, availableSize.Height - height);
