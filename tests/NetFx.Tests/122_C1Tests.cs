@@ -123,5 +123,15 @@ namespace NetFx.Tests
             Assert.Equal("file", checker.GetSuggestions("fiel", 3)[0]);
             Assert.Equal("File", checker.GetSuggestions("Fiel", 3)[0]);
         }
+
+        // A range that starts past the text's beginning is checked up to its own end.
+        [Fact]
+        public void ARangeFromAStartIsCheckedToItsEnd()
+        {
+            var checker = BehindLicence();
+            CharRangeList errors = checker.CheckText("The children looked out of the window and opened the fiel", 40, 17);
+            Assert.Equal(1, errors.Count);
+            Assert.Equal(53, errors[0].Start);
+        }
     }
 }

@@ -249,9 +249,9 @@ namespace C1.Win.LandeRoChecker
             if (Enabled)
             {
                 string prev = null;
-                // The end bound is counted from 0, not from the caller's start. The two-argument
-                // overload passes text.Length, so it scans to the end of the text.
-                int last = start + length;
+                // The end bound is counted from the caller's start. The two-argument overload
+                // passes text.Length, so it scans to the end of the text.
+                int last = sstart + length;
                 while (start < last)
                 {
                     // prev carries the text of the last word so the parser can flag a repeated
