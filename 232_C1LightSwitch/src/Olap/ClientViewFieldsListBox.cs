@@ -25,7 +25,7 @@ namespace C1.LightSwitch.Olap
             if (this.ItemsSource != null)
             {
                 IPropertyEntry entry = (IPropertyEntry)Tag;
-                value = (string)entry.PropertyValue.Value;
+                value = (string)entry.PropertyValue.Value ?? string.Empty;
                 // Empty entries are dropped, so ";A;;B" yields [A, B].
                 names = value.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).ToList();
             }
