@@ -322,6 +322,11 @@ namespace C1.MisaVia
 		/// <returns>True if is the same.</returns>
 		public override bool Equals(object obj)
 		{
+			C1Brush other = obj as C1Brush;
+			if (other != null)
+			{
+				return _style == other._style && _foreColor.ToArgb() == other._foreColor.ToArgb() && _backColor.ToArgb() == other._backColor.ToArgb();
+			}
 			return Brush.Equals(obj);
 		}
 
@@ -331,8 +336,8 @@ namespace C1.MisaVia
 		/// <returns>Hash code.</returns>
 		public override int GetHashCode()
 		{
-			// Reading Brush creates and caches the native brush if it does not exist yet.
-			return Brush.GetHashCode();
+			// The hash is built from the same settings that Equals compares.
+			return ((int)_style) ^ _foreColor.ToArgb() ^ (_backColor.ToArgb() * 31);
 		}
 
 		/// <summary>
