@@ -566,7 +566,7 @@ namespace C1.MisaVia
                         {
                             // With parameters, arr[1] holds the parameter text, such as a time
                             // zone or VALUE=DATE, and it is passed to ParseTime.
-                            if (arr[1].Contains("VALUE=DATE:"))
+                            if (arr[1].ToUpper().Trim() == "VALUE=DATE")
                             {
                                 isAlldayEvent = true;
                             }
