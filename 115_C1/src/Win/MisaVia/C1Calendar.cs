@@ -804,6 +804,7 @@ namespace C1.Win.MisaVia
 							// An appointment from another collection is removed there first and
 							// added to this schedule's storage only after the drop is confirmed.
 							bool needAdd = ( app.ParentCollection != appointments );
+							AppointmentCollection source = app.ParentCollection;
 							if( needAdd && app.ParentCollection != null )
 								app.ParentCollection.Remove( app );
 
@@ -817,6 +818,8 @@ namespace C1.Win.MisaVia
 							if( e.Cancel )
 							{
 								app.CancelEdit();
+								if( needAdd && source != null )
+									source.Add( app );
 								Schedule.InternalOnAppointmentChanged( this, new AppointmentEventArgs( app ) );
 								drgevent.Effect = DragDropEffects.None;
 								return;
