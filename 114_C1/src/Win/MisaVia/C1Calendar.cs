@@ -953,6 +953,7 @@ namespace C1.Win.MisaVia
 								// added to the schedule's storage only if the drop is not
 								// cancelled.
 								bool inserting = !object.ReferenceEquals(apt.ParentCollection, appts);
+								AppointmentCollection source = apt.ParentCollection;
 								if (inserting)
 								{
 									if (apt.ParentCollection != null)
@@ -971,6 +972,10 @@ namespace C1.Win.MisaVia
 								if (args.Cancel)
 								{
 									apt.CancelEdit();
+									if (inserting && source != null)
+									{
+										source.Add(apt);
+									}
 									Schedule.UpdateAppointmentOccurrences(this, new AppointmentEventArgs(apt));
 									drgevent.Effect = DragDropEffects.None;
 									return;
