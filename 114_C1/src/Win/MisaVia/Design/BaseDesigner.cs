@@ -268,9 +268,7 @@ namespace C1.Win.MisaVia.Design
 
         bool IFloatieAdapter.IsFloatieVisible
         {
-            // This compares the primary selection with the designer itself, not with Control, so
-            // it differs from the test in FloatieEnabled.
-            get { return _selectionService.PrimarySelection == (object)this; }
+            get { return _selectionService.PrimarySelection == Control; }
         }
 
         System.Drawing.Rectangle IFloatieAdapter.Bounds
