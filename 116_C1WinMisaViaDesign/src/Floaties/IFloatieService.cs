@@ -31,7 +31,7 @@ namespace C1.Win.MisaVia.Design
 		/// <summary>The service provider of the designer.</summary>
 		IServiceProvider Provider { get; }
 
-		/// <summary>True while the designer is itself the primary selection.</summary>
+		/// <summary>True while the designer's control is the primary selection.</summary>
 		bool FramesMatch { get; }
 
 		/// <summary>The bounds of the selected element, in the control's coordinates.</summary>
