@@ -133,6 +133,7 @@ namespace C1.Win.MisaVia.Design
                             f.InitCaption();
                             f.StartPosition = FormStartPosition.WindowsDefaultLocation;
                             f.ShowDialog();
+                            ics.OnComponentChanged(sch, null, null, null);
                         }
                         else 
                         {
@@ -199,6 +200,7 @@ namespace C1.Win.MisaVia.Design
                             f.InitCaption();
                             f.StartPosition = FormStartPosition.WindowsDefaultLocation;
                             f.ShowDialog();
+                            ics.OnComponentChanged(cal, null, null, null);
                         }
                         else
                         {
