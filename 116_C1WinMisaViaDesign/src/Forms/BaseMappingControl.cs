@@ -301,8 +301,8 @@ namespace C1.Win.MisaVia.Design.Forms
 						pd.PropertyType.Equals(typeof(IBindingList)) ||
 						pd.PropertyType.GetInterface("System.ComponentModel.IBindingList") != null ||
 						pd.PropertyType.GetInterface("System.ComponentModel.IListSource") != null ||
-						pd.PropertyType.GetInterface("System.ComponentModel.IList") != null || 
-						pd.PropertyType.GetInterface("System.ComponentModel.IEnumerable") != null
+						pd.PropertyType.GetInterface("System.Collections.IList") != null || 
+						(pd.PropertyType != typeof(string) && pd.PropertyType.GetInterface("System.Collections.IEnumerable") != null)
 						)
 					{
 						// For a BindingSource, members whose value is null or cannot be read are
