@@ -325,8 +325,8 @@ namespace C1.Win.RenvaLin.Design.Forms
 					if (pd.PropertyType.Equals(typeof(IBindingList)) ||
 						pd.PropertyType.GetInterface("System.ComponentModel.IBindingList") != null ||
 						pd.PropertyType.GetInterface("System.ComponentModel.IListSource") != null ||
-						pd.PropertyType.GetInterface("System.ComponentModel.IList") != null ||
-						pd.PropertyType.GetInterface("System.ComponentModel.IEnumerable") != null)
+						pd.PropertyType.GetInterface("System.Collections.IList") != null ||
+						(pd.PropertyType != typeof(string) && pd.PropertyType.GetInterface("System.Collections.IEnumerable") != null))
 					{
 						// For a BindingSource, a list member is offered only if its current value
 						// can be read and is not null.
