@@ -761,7 +761,7 @@ namespace C1.Win.MisaVia
 
 			// The grid under the pointer gets its group selected even when the click is not on an
 			// appointment.
-			UI.BaseGrid grid = _view.GetSelectedGrid(e.Location);
+			UI.BaseGrid grid = _view.GetSelectedGrid(_view.GetLocation(e.Location));
 
 			if (grid!=null)
 				grid.ScheduleGroup.IsSelected = true;
