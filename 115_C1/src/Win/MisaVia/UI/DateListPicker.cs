@@ -15,9 +15,10 @@ namespace C1.Win.MisaVia.UI
 
 		internal void OnUserChangedCurrentDate(DateTime date)
 		{
-			// Sets the field directly instead of going through CurrentDate, so the displayed text
-			// and drop-down list are not rebuilt here.
+			// Sets the field directly instead of going through CurrentDate, and rebuilds the
+			// displayed text and drop-down list here.
 			_currentDate = date;
+			UpdateContentElements();
 			if (UserChangedCurrentDate != null)
 				UserChangedCurrentDate(this, null);
 		}
@@ -82,6 +83,7 @@ namespace C1.Win.MisaVia.UI
 			_contentElement = new TextDropDownElement(this);
 			_contentElement.Text = currentDate.ToString(_format, _culture);
 			_dropDownPane = new DateListPickerDropDownPane(this);
+			UpdateContentElements();
 
 			Children.Add(_contentElement);
 		}
