@@ -421,7 +421,7 @@ namespace C1.Win.MisaVia.UI
             {
                 if (s_popupWindow == this)
                 {
-                    s_popupWindow = null;
+                    DetachFromMessagePump();
                 }
                 if (_popupControlHost != null && _popupControlHost.Element != null) {
                     _popupControlHost.Element = null;
@@ -1101,7 +1101,7 @@ namespace C1.Win.MisaVia.UI
             _host = HostControl as C1.Framework.XView;
 
             // validate conditions
-			if(_host == null || ((ScheduleView)_host).AllowDrag == false) {
+			if(!(_host is ScheduleView) || ((ScheduleView)_host).AllowDrag == false) {
 				return;
 			}
 
