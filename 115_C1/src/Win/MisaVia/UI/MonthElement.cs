@@ -568,15 +568,15 @@ namespace C1.Win.MisaVia.UI
             for (int row = 2; row < this.Rows.Count; row++)
             {
                 WeekNumberElement we;
-                // Rows past the end are cleared across all 8 columns, including the week number
-                // column, and the loop stops. Later rows keep whatever cells they held before.
+                // Every row past the end is cleared across all 8 columns, including the week
+                // number column.
                 if (date.Date >= dayEnd)
                 {
                     for (int i = 0; i < 8; i++)
                     {
                         this[row, i].Element = null;
                     }
-                    break;
+                    continue;
                 }
                 if (_owner.ShowWeekNumbers)
                 {
