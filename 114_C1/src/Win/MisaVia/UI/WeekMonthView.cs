@@ -129,7 +129,7 @@ namespace C1.Win.MisaVia.UI
 			DateTime cd = ScheduleControl.CurrentDate;
 			// Month distance between the current date and the view start, used after moving to
 			// detect that the current date has slipped into a later month.
-			int monthCount = cd.Month - this.HostStartDate.Month;
+			int monthCount = (cd.Year - this.HostStartDate.Year) * 12 + cd.Month - this.HostStartDate.Month;
 			// get first and current date
 			if (GetWeekCount()==5)
 			{
@@ -154,7 +154,7 @@ namespace C1.Win.MisaVia.UI
 				cd = cd.AddDays(days);
 			}
 			// check for ovverlapping of the next month
-			if (cd.Month-dstart.Month > monthCount)
+			if ((cd.Year-dstart.Year)*12 + cd.Month-dstart.Month > monthCount)
 			{
 				// Steps back to the last day of the previous month when the move carried the
 				// current date one month too far.
@@ -162,7 +162,7 @@ namespace C1.Win.MisaVia.UI
 			}
 			
 			// limit the view to cover an extra date if necessary
-			if (cd > this.LastDate.AddDays(1))
+			if (cd > WeekCalculator.GetWeekStart(dstart).AddDays(GetDayCount()))
 			{
 				SetStartDate(dstart.AddDays(-7), false);
 			}
