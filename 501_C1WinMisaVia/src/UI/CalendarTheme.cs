@@ -614,8 +614,8 @@ namespace C1.Win.MisaVia.UI
 
 		#region protected methods
 		/// <summary>
-		/// The entry is removed by name, so any registered theme that shares this name is dropped
-		/// too.
+		/// The entry is removed by name, only where it is this theme: a copy that shares the name
+		/// leaves the registered theme in place.
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
@@ -624,7 +624,8 @@ namespace C1.Win.MisaVia.UI
 			// dispose from manual calls
 			lock (_themes.SyncRoot)
 			{
-				_themes.Remove(name);
+				if (_themes.Contains(name) && ReferenceEquals(_themes[name], this))
+					_themes.Remove(name);
 			}
 			base.Dispose(disposing);
 		}
