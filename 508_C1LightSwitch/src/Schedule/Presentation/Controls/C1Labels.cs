@@ -39,7 +39,7 @@ namespace C1.LightSwitch.Schedule.Presentation.Controls
         {
             IContentItem item = (IContentItem)this.DataContext;
             // If the scheduler has not yet raised ControlAvailable, nothing is mapped and this
-            // load is skipped.
+            // load is skipped; ControlAvailable runs it again.
             if (_scheduler != null)
             {
                 // A numeric key feeds the index mapping and a non-numeric key feeds the id
@@ -115,6 +115,7 @@ namespace C1.LightSwitch.Schedule.Presentation.Controls
             proxy.ControlAvailable += (sender, e) =>
             {
                 this._scheduler = e.Control as C1.Silverlight.Schedule.MisaViar;
+                this.C1Labels_Loaded(this, null);
             };
         }
 
