@@ -43,8 +43,8 @@ namespace C1.LightSwitch.Schedule.Presentation.Controls
 		#region ** initialization
 
 		/// <summary>
-		/// Nothing is wired if the scheduler is not yet available at load, and the handlers are not
-		/// attached later.
+		/// Nothing is wired if the scheduler is not yet available at load; the handler runs again
+		/// when it becomes available.
 		/// </summary>
 		private void C1Resources_Loaded(object sender, RoutedEventArgs e)
 		{
@@ -132,7 +132,7 @@ namespace C1.LightSwitch.Schedule.Presentation.Controls
 			IContentItemProxy proxy = content.Screen.FindControl("MisaViar");
 			// The scheduler reference arrives asynchronously; it is null if the found control is
 			// not a MisaViar.
-			proxy.ControlAvailable += (sender, e) => { _scheduler = e.Control as MisaViar; };
+			proxy.ControlAvailable += (sender, e) => { _scheduler = e.Control as MisaViar; C1Resources_Loaded(this, null); };
 		}
 
 		#endregion
