@@ -24,12 +24,11 @@ namespace C1.Xaml
         }
 
         /// <summary>
-        /// The hash is per instance while equality compares Key, so equal sets can hash
-        /// differently. Do not rely on them as dictionary or hash-set keys.
+        /// The hash is of Key, as equality compares Key, so equal sets hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Key.GetHashCode();
         }
 
         public static bool operator ==(ConvertedCharSet left, ConvertedCharSet right)
