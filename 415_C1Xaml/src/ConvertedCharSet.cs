@@ -15,9 +15,8 @@ namespace C1.Xaml
         }
         public override int GetHashCode()
         {
-            // This hash is based on identity, so sets that compare equal by Key can hash
-            // differently and will not match as dictionary keys.
-            return base.GetHashCode();
+            // The hash is of Key, as equality compares Key, so equal sets hash alike.
+            return Key.GetHashCode();
         }
         public static bool operator ==(ConvertedCharSet left, ConvertedCharSet right)
         {
