@@ -470,7 +470,7 @@ namespace C1.iOS.Input
                     }
                     else
                     {
-                        DisplayList.Add(item.ToString());
+                        DisplayList.Add(item?.ToString() ?? "");
                     }
                 }
             }
@@ -621,7 +621,7 @@ namespace C1.iOS.Input
                 {
                     SelectedValue = SelectedItem.GetPropertyValue<object>(SelectedValuePath);
                 }
-                else if (SelectedValue != null)
+                else if (SelectedValue != null && CollectionView != null)
                 {
                     foreach (var item in CollectionView)
                     {

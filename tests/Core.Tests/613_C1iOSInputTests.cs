@@ -34,5 +34,15 @@ namespace Core.Tests
             field.Delegate.ShouldChangeCharacters(field, new NSRange(0, 0), "");
             Assert.Equal("###-###", field.Text);
         }
+
+        [Fact]
+        public void ComboBoxTakesANullItemAndAValuePathSetBeforeItsItems()
+        {
+            var combo = new C1.iOS.Input.C1ComboBox();
+            combo.SelectedValue = 1;
+            Assert.Null(Record.Exception(() => combo.SelectedValuePath = "Length"));
+
+            Assert.Null(Record.Exception(() => combo.ItemsSource = new[] { "a", null, "cc" }));
+        }
     }
 }
