@@ -328,6 +328,7 @@ namespace C1.Xaml
 			// part.
 			if (_elementWatermark != null)
 			{
+				_elementWatermark.Content = Watermark;
 				Control control = Watermark as Control;
 				if (control != null)
 				{
