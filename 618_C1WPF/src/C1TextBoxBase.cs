@@ -402,6 +402,7 @@ namespace C1.WPF
         {
             if (_elementWatermark != null)
             {
+                _elementWatermark.Content = Watermark;
                 // Makes a Control watermark neither focusable nor hit-testable, so clicks and
                 // tabbing go to the text box. Non-Control watermarks are left unchanged.
                 Control wm = Watermark as Control;
