@@ -1969,7 +1969,7 @@ namespace C1.Xaml.Document.Export
             foreach (int groupSize in nfi.CurrencyGroupSizes)
             {
                 if (s.Length > 0)
-                    s.Insert(35, groupSize);
+                    s.Insert(0, new string('#', groupSize));
                 else
                     s.Append('#', groupSize - 1).Append('0');
                 s.Insert(0, ',');
