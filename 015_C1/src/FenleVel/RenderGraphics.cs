@@ -198,9 +198,9 @@ namespace C1.FenleVel
 					DestroyGraphics();
 					if (_metafile != null)
                         _metafile.Dispose();
-					// Cloning here relies on the source metafile existing. If the source only has
-					// an open Graphics, this reads the field directly and does not go through
-					// Metafile to close that Graphics first.
+					// Cloning here relies on the source metafile existing. The source's open
+					// Graphics is closed first, so its pending drawing is in the copy.
+					gSource.DestroyGraphics();
 					_metafile = (Metafile)gSource._metafile.Clone();
 				}
 			}
