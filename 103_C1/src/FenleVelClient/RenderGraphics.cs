@@ -324,6 +324,7 @@ namespace C1.FenleVelClient
                     DestroyGraphics();
                     if (_metafile != null)
                         _metafile.Dispose();
+                    source2.DestroyGraphics();
                     _metafile = (Metafile) source2._metafile.Clone();
                 }
             }
