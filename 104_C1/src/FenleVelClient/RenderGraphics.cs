@@ -295,8 +295,9 @@ namespace C1.FenleVelClient
                     // Finish any pending drawing of our own before discarding our metafile.
                     Render(); 
                     if (_cont != null) _cont.Dispose();
-                    // Copies the source's _cont without finishing the source's pending Graphics
-                    // first, so drawing still open on the source is not included.
+                    // Finishes the source's pending Graphics first, so drawing still open on the
+                    // source is included in the copy.
+                    rg.Render();
                     _cont = (Metafile)rg._cont.Clone();
                 }
             }
