@@ -501,8 +501,8 @@ namespace C1.Xaml.FlexReport
 		}
 		public override void MoveLast()
 		{
-			// With no records this sets Position to -1.
-			m_dataEnumerator.Position = m_dataEnumerator.Count - 1;
+			// With no records the position stays at zero, which is both BOF and EOF.
+			m_dataEnumerator.Position = m_dataEnumerator.Count > 0 ? m_dataEnumerator.Count - 1 : 0;
 		}
 		public override void MoveNext()
 		{
