@@ -216,6 +216,7 @@ namespace C1.WPF.Core
                         }
 
                         _elements = new List<SVGShape>();
+                        _styles.Clear();
 
                         foreach (var element in rootElement.Elements())
                         {
