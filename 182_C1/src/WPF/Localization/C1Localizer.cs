@@ -320,10 +320,10 @@ namespace C1.WPF.Localization
             // parent, so elements inside a control template still reach their host.
             while ((parent = LogicalTreeHelper.GetParent(p)) != null || (p is FrameworkElement && (parent = ((FrameworkElement)p).TemplatedParent) != null))
             {
-                // The test is parent type assignable from targetType, so it stops at an ancestor
-                // whose type is targetType or one of its base types. With a null targetType the
+                // The test is targetType assignable from the parent's type, so it stops at an
+                // ancestor whose type is targetType or derives from it. With a null targetType the
                 // walk runs to the root.
-                if (targetType != null && parent.GetType().IsAssignableFrom(targetType))
+                if (targetType != null && targetType.IsAssignableFrom(parent.GetType()))
                 {
                     return parent;
                 }
