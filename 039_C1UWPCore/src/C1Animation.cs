@@ -57,6 +57,11 @@ namespace C1.UWP.Core
                     {
                         DateTime now = DateTime.Now;
                         ratio = Math.Max(0, Math.Min(1, (double)(now.Ticks - firstTimeStamp.Ticks) / duration.Ticks));
+                        if (double.IsNaN(ratio))
+                        {
+                            // A zero duration reached exactly at the start time counts as complete.
+                            ratio = 1;
+                        }
 
                         action(easing != null ? easing.Ease(ratio) : ratio);
                     }
