@@ -201,7 +201,7 @@ namespace C1.Android.Core
                             // Searching backwards from Length covers the whole string, so a match
                             // that ends at the last character is still found.
                             int foundMatchIndex = originalText.LastIndexOf(queryPart, originalText.Length, comparison);
-                            if (foundMatchIndex != -1)
+                            if (foundMatchIndex != -1 && queryPart.Length > 0)
                             {
                                 matches.Add(new Tuple<string, int>(queryPart, foundMatchIndex));
                             }
