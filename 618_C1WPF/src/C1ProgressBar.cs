@@ -229,9 +229,13 @@ namespace C1.WPF
 			{
 				if (IsIndeterminate)
 				{
-					// The storyboard is started only when IsIndeterminate is true. With false,
-					// nothing is stopped here.
-					_indeterminateStoryboard.Begin(this);
+					// The storyboard is started, as controllable, when IsIndeterminate is true, and
+					// stopped when it is false.
+					_indeterminateStoryboard.Begin(this, true);
+				}
+				else
+				{
+					_indeterminateStoryboard.Stop(this);
 				}
 			}
 		}
