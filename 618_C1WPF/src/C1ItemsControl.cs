@@ -44,7 +44,21 @@ namespace C1.WPF
             "ItemTemplate",
             typeof(DataTemplate),
             typeof(C1ItemsControl),
-            null);
+            new PropertyMetadata((d, e) =>
+            {
+                // Containers already generated take the new template, as with the base ItemTemplate.
+                var c = (C1ItemsControl)d;
+                if (c.ItemTemplateSelector == null)
+                {
+                    for (int i = 0; i < c.Items.Count; i++)
+                    {
+                        if (c.ItemContainerGenerator.ContainerFromIndex(i) is ContentControl container && container != c.Items[i])
+                        {
+                            container.ContentTemplate = c.ItemTemplate;
+                        }
+                    }
+                }
+            }));
 
         private void SetCustomDefaultValues()
         {
