@@ -79,7 +79,17 @@ namespace C1.WPF.Core
 
         private void OnItemTemplatePropertyChanged(DataTemplate oldValue, DataTemplate newValue)
         {
-
+            // Containers already generated take the new template, as with the base ItemTemplate.
+            if (ItemTemplateSelector == null)
+            {
+                for (int i = 0; i < Items.Count; i++)
+                {
+                    if (ItemContainerGenerator.ContainerFromIndex(i) is ContentControl container && container != Items[i])
+                    {
+                        container.ContentTemplate = ItemTemplate;
+                    }
+                }
+            }
         }
 
         #endregion Public properties
