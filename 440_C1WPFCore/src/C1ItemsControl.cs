@@ -127,10 +127,22 @@ namespace C1.WPF.Core
     {
         static C1ItemsControl()
         {
-            // Both properties register with empty change handlers. Nothing in this class reacts to
-            // a change; the values are read when a container is prepared or by the template.
-            // Defaults are null and a zero CornerRadius.
-            ItemTemplateProperty = DependencyPropertyEx.Register<C1ItemsControl, DataTemplate>(nameof(ItemTemplate), null, null, (c, o, n) => { });
+            // A changed ItemTemplate reaches the containers already generated, as with the base
+            // ItemTemplate; CornerRadius registers with an empty change handler and is read by the
+            // template. Defaults are null and a zero CornerRadius.
+            ItemTemplateProperty = DependencyPropertyEx.Register<C1ItemsControl, DataTemplate>(nameof(ItemTemplate), null, null, (c, o, n) =>
+            {
+                if (c.ItemTemplateSelector == null)
+                {
+                    for (int i = 0; i < c.Items.Count; i++)
+                    {
+                        if (c.ItemContainerGenerator.ContainerFromIndex(i) is ContentControl container && container != c.Items[i])
+                        {
+                            container.ContentTemplate = c.ItemTemplate;
+                        }
+                    }
+                }
+            });
             CornerRadiusProperty = DependencyPropertyEx.Register<C1ItemsControl, CornerRadius>(nameof(CornerRadius), new CornerRadius(), null, (c, o, n) => { });
 
             // Makes the control look up the default style keyed by its own type instead of
