@@ -32,6 +32,9 @@ namespace C1.UWP.Core
         private Func<FontFamily> _getFontFamily;
         private Func<FontWeight> _getFontWeight;
         private Func<FontStyle> _getFontStyle;
+        // set by Create: the bold and italic values as given, null included, so a cascade passes an unset one on
+        private Func<bool?> _getIsBold;
+        private Func<bool?> _getIsItalic;
         
         /// <summary>
         /// Create instance
@@ -59,11 +62,11 @@ namespace C1.UWP.Core
         /// <summary>
         /// Font(IsBold)
         /// </summary>
-        public bool? IsBold { get { var fontWeight = _getFontWeight(); return fontWeight.Equals(Windows.UI.Text.FontWeights.Bold) || fontWeight.Equals(Windows.UI.Text.FontWeights.ExtraBold) || fontWeight.Equals(Windows.UI.Text.FontWeights.SemiBold); } }
+        public bool? IsBold { get { if (_getIsBold != null) return _getIsBold(); var fontWeight = _getFontWeight(); return fontWeight.Equals(Windows.UI.Text.FontWeights.Bold) || fontWeight.Equals(Windows.UI.Text.FontWeights.ExtraBold) || fontWeight.Equals(Windows.UI.Text.FontWeights.SemiBold); } }
         /// <summary>
         /// Font(IsItalic)
         /// </summary>
-        public bool? IsItalic { get { return _getFontStyle() == FontStyle.Italic; } }
+        public bool? IsItalic { get { if (_getIsItalic != null) return _getIsItalic(); return _getFontStyle() == FontStyle.Italic; } }
         /// <summary>
         /// Font(FontStyle)
         /// </summary>
@@ -120,7 +123,11 @@ namespace C1.UWP.Core
                 }, 
                 () => getIsBold?.Invoke() == true ? Windows.UI.Text.FontWeights.Bold : Windows.UI.Text.FontWeights.Normal, 
                 () => getIsItalic?.Invoke() == true ? Windows.UI.Text.FontStyle.Italic : Windows.UI.Text.FontStyle.Normal             
-            );
+            )
+            {
+                _getIsBold = () => getIsBold?.Invoke(),
+                _getIsItalic = () => getIsItalic?.Invoke()
+            };
         }
 
         /// <summary>
