@@ -35,6 +35,9 @@ namespace C1.WPF.Core
         private Func<FontFamily> _getFontFamily;
         private Func<FontWeight> _getFontWeight;
         private Func<FontStyle> _getFontStyle;
+        // set by Create: the bold and italic values as given, null included
+        private Func<bool?> _getIsBold;
+        private Func<bool?> _getIsItalic;
 
         public C1Font(Func<double> getFontSize, Func<FontFamily> getFontFamily, Func<FontWeight> getFontWeight, Func<FontStyle> getFontStyle)
         {
@@ -61,18 +64,22 @@ namespace C1.WPF.Core
         {
             get
             {
+                // A font made by Create gives the value as given, so an unset one (null) lets a
+                // cascade go on to the next font.
+                if (_getIsBold != null)
+                    return _getIsBold();
+
                 var fontWeight = _getFontWeight();
 
-                // SemiBold and ExtraBold count as bold as well. Any other weight gives false,
-                // never null, so in a cascade IsBold always stops at the first non-null font.
+                // SemiBold and ExtraBold count as bold as well. Any other weight gives false.
                 return fontWeight.Equals(FontWeights.Bold) || fontWeight.Equals(FontWeights.ExtraBold) || fontWeight.Equals(FontWeights.SemiBold);
             }
         }
 
         /// <summary>
-        /// Never null either: Oblique and Normal both give false.
+        /// As given for a font made by Create; otherwise Oblique and Normal both give false.
         /// </summary>
-        public bool? IsItalic => _getFontStyle() == FontStyles.Italic;
+        public bool? IsItalic => _getIsItalic != null ? _getIsItalic() : _getFontStyle() == FontStyles.Italic;
 
         public FontStyle FontStyle => _getFontStyle();
 
@@ -85,7 +92,7 @@ namespace C1.WPF.Core
 
         /// <summary>
         /// The values are captured once, and a null size becomes NaN. For example, Create(12) gives
-        /// FontSize 12, FontFamily null and IsBold false.
+        /// FontSize 12, FontFamily null and IsBold null.
         /// </summary>
         public static C1Font Create(double? fontSize = null, string fontFamily = null, bool? isBold = null, bool? isItalic = null)
         {
@@ -109,7 +116,11 @@ namespace C1.WPF.Core
                 () => getIsBold?.Invoke() == true ? FontWeights.Bold : FontWeights.Normal,
 
                 () => getIsItalic?.Invoke() == true ? FontStyles.Italic : FontStyles.Normal
-            );
+            )
+            {
+                _getIsBold = () => getIsBold?.Invoke(),
+                _getIsItalic = () => getIsItalic?.Invoke()
+            };
         }
 
         /// <summary>
