@@ -75,6 +75,10 @@ namespace C1.WPF.Core
         {
             get
             {
+                // A font made by Create gives the value as given, so an unset one (null) lets a
+                // cascade go on to the next font.
+                if (this._getIsBold != null)
+                    return this._getIsBold();
                 var fontWeight = this._getFontWeight();
                 // Only SemiBold, Bold and ExtraBold count as bold; every other weight gives false.
                 return fontWeight.Equals(FontWeights.Bold) || fontWeight.Equals(FontWeights.ExtraBold) || fontWeight.Equals(FontWeights.SemiBold);
@@ -86,6 +90,8 @@ namespace C1.WPF.Core
         {
             get
             {
+                if (this._getIsItalic != null)
+                    return this._getIsItalic();
                 // Only Italic counts; Oblique and Normal both give false.
                 return this._getFontStyle() == FontStyles.Italic;
             }
@@ -135,7 +141,7 @@ namespace C1.WPF.Core
         {
             // A null argument becomes a null getter, so the delegate overload applies its inherit
             // defaults. A value is captured in a closure. Example: Create(12) gives FontSize 12,
-            // FontFamily null, IsBold false and IsItalic false.
+            // FontFamily null, IsBold null and IsItalic null.
             var getFontSize = fontSize == null ? default(Func<double>) : (() => fontSize.GetValueOrDefault());
             var getFontFamily = fontFamily == null ? default(Func<string>) : (() => fontFamily);
             var getIsBold = isBold == null ? default(Func<bool?>) : (() => isBold);
@@ -178,7 +184,11 @@ namespace C1.WPF.Core
             FontWeight _getFontWeight() => (getIsBold?.Invoke()).GetValueOrDefault() ? FontWeights.Bold : FontWeights.Normal;
             FontStyle _getFontStyle() => (getIsItalic?.Invoke()).GetValueOrDefault() ? FontStyles.Italic : FontStyles.Normal;
 
-            return new C1Font(_getFontSize, _getFontFamily, _getFontWeight, _getFontStyle);
+            return new C1Font(_getFontSize, _getFontFamily, _getFontWeight, _getFontStyle)
+            {
+                _getIsBold = () => getIsBold?.Invoke(),
+                _getIsItalic = () => getIsItalic?.Invoke()
+            };
         }
 
         /// <summary>
@@ -266,6 +276,8 @@ namespace C1.WPF.Core
             _getFontFamily = null;
             _getFontWeight = null;
             _getFontStyle = null;
+            _getIsBold = null;
+            _getIsItalic = null;
         }
 
         #endregion
@@ -278,6 +290,9 @@ namespace C1.WPF.Core
         private Func<FontFamily> _getFontFamily;
         private Func<FontWeight> _getFontWeight;
         private Func<FontStyle> _getFontStyle;
+        // set by Create: the bold and italic values as given, null included
+        private Func<bool?> _getIsBold;
+        private Func<bool?> _getIsItalic;
 
         #endregion
     }
