@@ -236,7 +236,16 @@ namespace C1.WPF.DataFilter
                 if (filter != null)
                     filter.Expression = expression;
             }
-            ApplyFilterAsync().Wait();
+            // on the UI thread the awaited continuations are posted to its dispatcher, which runs a frame until
+            // filtering completes
+            var task = ApplyFilterAsync();
+            if (System.Threading.SynchronizationContext.Current is System.Windows.Threading.DispatcherSynchronizationContext)
+            {
+                var frame = new System.Windows.Threading.DispatcherFrame();
+                task.ContinueWith(t => frame.Continue = false, TaskScheduler.Default);
+                System.Windows.Threading.Dispatcher.PushFrame(frame);
+            }
+            task.Wait();
         }
 
         private static string GetPropertyName(Expression expression)
