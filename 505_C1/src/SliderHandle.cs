@@ -31,7 +31,8 @@ internal class SliderHandle : Element, IToolTipElement
         // Only a left-button drag moves the thumb.
         if (this.IsPressed && (e.Button == MouseButtons.Left))
         {
-            this.Offset = (e.X - style.Padding.Left - style.Margins.Left);
+            // The mouse is in host coordinates, so the slider's own place in the host is taken off too.
+            this.Offset = (e.X - ((XView)this.HostControl).GetBounds(this.RangeSlider).X - style.Padding.Left - style.Margins.Left);
             int off = 0;
             if (!flag)
             {
