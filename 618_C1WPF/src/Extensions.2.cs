@@ -441,7 +441,8 @@ namespace C1.WPF
 
         public static Uri GetAbsoluteUri(string uriString)
         {
-            if (!uriString.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
+            if (!uriString.StartsWith("http://", StringComparison.OrdinalIgnoreCase) &&
+                !uriString.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 if (uriString.StartsWith("/"))
                 {
