@@ -19,7 +19,8 @@ namespace C1.WPF.Core
 	{
 		public static Uri GetAbsoluteUri(string uriString)
 		{
-			if (!uriString.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
+			if (!uriString.StartsWith("http://", StringComparison.OrdinalIgnoreCase) &&
+				!uriString.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
 			{
 				if (uriString.StartsWith("/"))
 				{
