@@ -314,7 +314,7 @@ namespace C1.Win.Calendar.UI
 			{
 				if (_topForm == this)
 				{
-					_topForm = null;
+					DetachMessageFilter();
 				}
 
 				if (_xView != null && _xView.Element != null)
