@@ -55,7 +55,7 @@ namespace C1.Win.C1DynamicHelp.Providers
                     if (tags[i].StartsWith("meta", StringComparison.InvariantCultureIgnoreCase))
                     {
                         RegexOptions opts = RegexOptions.IgnoreCase | RegexOptions.CultureInvariant;
-                        Regex rgxCharSet = new Regex("charset[\\s\\t]*=[\\s\\t]*(.*)\"", opts);
+                        Regex rgxCharSet = new Regex("charset[\\s\\t]*=[\\s\\t]*\"?([^\"]*)\"", opts);
                         Regex rgxValueClean = new Regex("=(.*)\"");
                         Match m = rgxCharSet.Match(tags[i]);
                         Match m2 = m.Success ? rgxValueClean.Match(m.Value) : m;
