@@ -200,8 +200,7 @@ namespace C1.FenleVel
                         _metafile.Dispose();
 					// Cloning here relies on the source metafile existing. The source's open
 					// Graphics is closed first, so its pending drawing is in the copy.
-					gSource.DestroyGraphics();
-					_metafile = (Metafile)gSource._metafile.Clone();
+					_metafile = (Metafile)gSource.Metafile.Clone();
 				}
 			}
 		}

@@ -266,8 +266,7 @@ namespace C1.FenleVel
 						_metafile.Dispose();
 					// A cloned metafile is used so that the two objects never share, or dispose,
 					// the same image.
-					g.SerializeState();
-					_metafile = (Metafile)g._metafile.Clone();
+					_metafile = (Metafile)g.MetafileSnapshot.Clone();
 				}
 			}
 		}

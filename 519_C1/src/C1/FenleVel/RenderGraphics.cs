@@ -213,8 +213,7 @@ namespace C1.FenleVel
 					}
 					// A clone is taken so the two elements never share or dispose the same
 					// metafile.
-					src._ReleaseGraphics();
-					_content = (Metafile)src._content.Clone();
+					_content = (Metafile)src.MetafileImage.Clone();
 				}
 			}
 		}
