@@ -197,6 +197,16 @@ namespace C1.Xaml.TileView
                 _firstMeasure = false;
                 this.OnItemsChanged();
             }
+            // Left and Right docking only apply beside a maximized item. Without one, they fall
+            // back to Top and Bottom.
+            if (_tileView.MaximizedItem == null)
+            {
+                if (CalculatedDock == Dock.Left)
+                    CalculatedDock = Dock.Top;
+                else if (CalculatedDock == Dock.Right)
+                    CalculatedDock = Dock.Bottom;
+            }
+
             // The viewport length along the layout axis is stored so ArrangeOverride can tell
             // whether the viewport changed after this measure.
             _lastVPH = CalculatedDock.GetOrientation() == Orientation.Vertical ? _tileView.ScrollViewer.ViewportHeight : _tileView.ScrollViewer.ViewportWidth;
@@ -210,17 +220,6 @@ namespace C1.Xaml.TileView
             {
                 availableSize.Width = _lastVPH;
                 availableSize.Height = _tileView.ScrollViewer.ViewportHeight;
-            }
-
-            // Left and Right docking only apply beside a maximized item. Without one, they fall
-            // back to Top and Bottom.
-            if (_tileView.MaximizedItem == null)
-            {
-                if (CalculatedDock == Dock.Left)
-                    CalculatedDock = Dock.Top;
-                else if (CalculatedDock == Dock.Right)
-                    CalculatedDock = Dock.Bottom;
-                _lastVPH = CalculatedDock.GetOrientation() == Orientation.Vertical ? _tileView.ScrollViewer.ViewportHeight : _tileView.ScrollViewer.ViewportWidth;
             }
 
             // The scroll bar's look is bound to the owner on every measure, so it always follows
