@@ -43,23 +43,16 @@ namespace C1.TorveRex.Reader
 		public static uint GetFf(Dictionary<string, object> annot)
 		{
 			uint flags = 0;
-			var parent = GetParent(annot);
 			// The field's own /Ff is read first; when absent, its parent's is used; a missing
 			// value means no flags.
-			if (parent == null)
+			if (annot.ContainsKey("/Ff"))
 			{
-				if (annot.ContainsKey("/Ff"))
-				{
-					flags = uint.Parse(annot["/Ff"].ToString());
-				}
+				flags = uint.Parse(annot["/Ff"].ToString());
 			}
 			else
 			{
-				if (annot.ContainsKey("/Ff"))
-				{
-					flags = uint.Parse(annot["/Ff"].ToString());
-				}
-				else if (parent.GetValue("/Ff") != null)
+				var parent = GetParent(annot);
+				if (parent != null && parent.GetValue("/Ff") != null)
 				{
 					flags = uint.Parse(parent.GetValue("/Ff").ToString());
 				}
