@@ -66,9 +66,8 @@ namespace C1.Win.MisaVia.UI
 			this.ShowFocusRectangle = false;
 			this.HitTestable = true;
 			this._dropDownElement = new TextDropDownElement(this);
-			// Text is set directly here; the drop-down list is filled by Rebuild once the pane exists.
-			this._dropDownElement.Text = currentDate.ToString(_format, _culture);
 			this._dropDownPane = new DateListPickerDropDownPane(this);
+			// Rebuild sets the text and fills the drop-down list once the pane exists.
 			Rebuild();
 			this.Children.Add(this._dropDownElement);
 		}

@@ -81,7 +81,6 @@ namespace C1.Win.MisaVia.UI
 			HitTestable = true;
 
 			_contentElement = new TextDropDownElement(this);
-			_contentElement.Text = currentDate.ToString(_format, _culture);
 			_dropDownPane = new DateListPickerDropDownPane(this);
 			UpdateContentElements();
 
