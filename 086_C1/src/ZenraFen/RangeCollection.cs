@@ -174,11 +174,14 @@ namespace C1.ZenraFen
                 foreach (CellRange4 enclosed in list)
                 {
                     int removedIndex = this.items.IndexOf(enclosed);
-                    this.items.Remove(enclosed);
-                    // The insertion index moves back once per removed entry that came before it.
-                    if (removedIndex >= 0 && removedIndex < index)
+                    if (removedIndex >= 0)
                     {
-                        index--;
+                        this.items.RemoveAt(removedIndex);
+                        // The insertion index moves back once per removed entry that came before it.
+                        if (removedIndex < index)
+                        {
+                            index--;
+                        }
                     }
                 }
             }
