@@ -380,19 +380,6 @@ namespace C1.Xaml.TileView
 				_firstMeasure = false;
 				OnItemsChanged();
 			}
-			// The viewport length across the scroll axis is saved. ArrangeOverride compares
-			// against it and measures again if it has changed since.
-			_lastVPH = ((DockExtensions.GetOrientation(CalculatedDock) == Orientation.Horizontal) ? tileview.ScrollViewer.ViewportHeight : tileview.ScrollViewer.ViewportWidth);
-			if (DockExtensions.GetOrientation(CalculatedDock) == Orientation.Horizontal)
-			{
-				availableSize.Height = _lastVPH;
-				availableSize.Width = tileview.ScrollViewer.ViewportWidth;
-			}
-			else
-			{
-				availableSize.Width = _lastVPH;
-				availableSize.Height = tileview.ScrollViewer.ViewportHeight;
-			}
 			// A grid has no side strip, so Left and Right docks are folded to Top and Bottom. This
 			// makes the layout scroll vertically.
 			if (tileview.MaximizedItem == null)
@@ -405,7 +392,19 @@ namespace C1.Xaml.TileView
 				{
 					CalculatedDock = Dock.Bottom;
 				}
-				_lastVPH = ((DockExtensions.GetOrientation(CalculatedDock) == Orientation.Horizontal) ? tileview.ScrollViewer.ViewportHeight : tileview.ScrollViewer.ViewportWidth);
+			}
+			// The viewport length across the scroll axis is saved. ArrangeOverride compares
+			// against it and measures again if it has changed since.
+			_lastVPH = ((DockExtensions.GetOrientation(CalculatedDock) == Orientation.Horizontal) ? tileview.ScrollViewer.ViewportHeight : tileview.ScrollViewer.ViewportWidth);
+			if (DockExtensions.GetOrientation(CalculatedDock) == Orientation.Horizontal)
+			{
+				availableSize.Height = _lastVPH;
+				availableSize.Width = tileview.ScrollViewer.ViewportWidth;
+			}
+			else
+			{
+				availableSize.Width = _lastVPH;
+				availableSize.Height = tileview.ScrollViewer.ViewportHeight;
 			}
 			scrollBar.SetBinding(FrameworkElement.StyleProperty, new Binding().From(tileview, x => x.ScrollBarStyle, null));
 			scrollBar.SetBinding(Control.BackgroundProperty, new Binding().From(tileview, x => x.Background, null));
