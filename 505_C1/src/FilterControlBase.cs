@@ -415,27 +415,12 @@ internal abstract class FilterControlBase : IDisposable, INotifyPropertyChanged,
 
 	private static double? ToSummableDouble(object value)
 	{
-		if (value is Enum)
+		// An enum's type code is its underlying integer's, but it is no number to add up.
+		if (value == null || value is Enum || !FilterFactoryBase.IsNumericType(value.GetType()))
 		{
 			return null;
 		}
-		switch (Type.GetTypeCode(value?.GetType()))
-		{
-		case TypeCode.Byte:
-		case TypeCode.SByte:
-		case TypeCode.Int16:
-		case TypeCode.UInt16:
-		case TypeCode.Int32:
-		case TypeCode.UInt32:
-		case TypeCode.Int64:
-		case TypeCode.UInt64:
-		case TypeCode.Single:
-		case TypeCode.Double:
-		case TypeCode.Decimal:
-			return Convert.ToDouble(value);
-		default:
-			return null;
-		}
+		return Convert.ToDouble(value);
 	}
 
 	public void ExpandAll()

@@ -73,7 +73,7 @@ internal abstract partial class FilterFactoryBase
     /// <summary>
     /// Char, Boolean and DateTime do not count as numeric here.
     /// </summary>
-    protected static bool IsNumericType(Type type)
+    protected internal static bool IsNumericType(Type type)
     {
         var typeCode = Type.GetTypeCode(type);
         switch (typeCode)
