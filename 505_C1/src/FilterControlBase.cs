@@ -478,9 +478,16 @@ internal abstract class FilterControlBase : IDisposable, INotifyPropertyChanged,
 	public void ApplyFilter()
 	{
 		// Blocks until filtering completes; Task.Wait wraps any exception in an
-		// AggregateException. On the UI thread the awaited continuations are posted to this
-		// thread's message queue, so the queue is pumped while filtering runs.
-		Task task = ApplyFilterAsync();
+		// AggregateException.
+		WaitPumpingMessages(ApplyFilterAsync());
+	}
+
+	/// <summary>
+	/// Waits for the task. On the UI thread the awaited continuations are posted to this thread's
+	/// message queue, so the queue is pumped while the task runs.
+	/// </summary>
+	internal static void WaitPumpingMessages(Task task)
+	{
 		while (System.Threading.SynchronizationContext.Current is System.Windows.Forms.WindowsFormsSynchronizationContext
 			&& !task.Wait(10))
 		{

@@ -120,15 +120,7 @@ namespace C1.Win.DataFilter
         /// <summary>
         /// Applies the conditions to the data source and waits for it.
         /// </summary>
-        public void ApplyFilter()
-        {
-            // on the UI thread the awaited continuations are posted to this thread's message queue, which is pumped
-            // while filtering runs
-            Task task = _controller.ApplyFilterAsync();
-            while (System.Threading.SynchronizationContext.Current is WindowsFormsSynchronizationContext && !task.Wait(10))
-                Application.DoEvents();
-            task.Wait();
-        }
+        public void ApplyFilter() => FilterControlBase.WaitPumpingMessages(_controller.ApplyFilterAsync());
 
         /// <summary>
         /// Applies the conditions to the data source.
