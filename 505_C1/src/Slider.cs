@@ -420,7 +420,7 @@ internal class Slider : BasePanel
         element.SetDirty(true);
     }
 
-    private Rectangle GetTickBounds()
+    internal Rectangle GetTickBounds()
     {
         Rectangle rc = ((XView)(this.HostControl)).GetBounds(this);
         Style style = this.RenderStyle;

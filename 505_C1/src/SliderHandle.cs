@@ -25,14 +25,13 @@ internal class SliderHandle : Element, IToolTipElement
 
     public override void OnMouseMove(MouseEventArgs e)
     {
-        Style style = this.RangeSlider.RenderStyle;
         bool flag = this.RightToLeft;
 
         // Only a left-button drag moves the thumb.
         if (this.IsPressed && (e.Button == MouseButtons.Left))
         {
-            // The mouse is in host coordinates, so the slider's own place in the host is taken off too.
-            this.Offset = (e.X - ((XView)this.HostControl).GetBounds(this.RangeSlider).X - style.Padding.Left - style.Margins.Left);
+            // The mouse is in host coordinates, so the track's left edge in the host is taken off, as the click does.
+            this.Offset = (e.X - this.RangeSlider.GetTickBounds().X);
             int off = 0;
             if (!flag)
             {
