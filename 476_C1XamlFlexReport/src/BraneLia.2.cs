@@ -108,7 +108,6 @@ namespace C1.Xaml.FlexReport
                             if (_sections.PageFooter.Visible)
                             {
                                 RenderPageHeaderFooterSection(_sections.PageFooter, _pageDesc.MarginLeft, (_pageRow.PageHeight - _pageRow.MarginBottom) - _sections.PageFooter.RenderHeight, _pageDesc.PageWidth - _pageDesc.MarginRight, _pageRow.PageHeight - _pageRow.MarginBottom);
-                                pageBottomPosition -= _sections.PageFooter.RenderHeight;
                             }
                         }
                     }
