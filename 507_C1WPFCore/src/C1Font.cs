@@ -90,8 +90,6 @@ namespace C1.WPF.Core
         {
             get
             {
-                var fontWeight = _getFontWeight();
-                
                 // For fonts made by Create, the value as given is returned, null included.
                 // Otherwise SemiBold, Bold and ExtraBold count as bold. Other weights, such as
                 // Medium or Black, report false.
@@ -99,6 +97,7 @@ namespace C1.WPF.Core
                 {
                     return _getIsBold();
                 }
+                var fontWeight = _getFontWeight();
                 return fontWeight.Equals(FontWeights.Bold) || fontWeight.Equals(FontWeights.ExtraBold) || fontWeight.Equals(FontWeights.SemiBold);
             }
         }
