@@ -235,28 +235,16 @@ namespace C1.Data.Express.InternalImpl
             dt.Connection = schema.Connections[0];
 
             #region Add all missing fields
-            if (primaryKeyFieldsOnly)
+            // With primaryKeyFieldsOnly only the key columns are refreshed, on the table resolved above.
+            System.Collections.IEnumerable columns = primaryKeyFieldsOnly
+                ? (System.Collections.IEnumerable)dataSchemaTable.PrimaryKey
+                : dataSchemaTable.Columns;
+            foreach (DataColumn dataSchemaColumn in columns)
             {
-                for (int i = 0; i < dataSchemaTable.PrimaryKey.Length; i++)
-                {
-                    // Only the key columns are refreshed, on the table resolved above.
-                    DataColumn keyColumn = dataSchemaTable.PrimaryKey[i];
-                    DbTableField keyField = (DbTableField)dt.Fields[keyColumn.ColumnName];
-                    if (keyField == null)
-                        keyField = new DbTableField(dt);
-                    SchemaImporter.AssignFieldProperties(keyField, keyColumn);
-                }
-            }
-            else
-            {
-                for (int i = 0; i < dataSchemaTable.Columns.Count; i++)
-                {
-                    DataColumn dataSchemaColumn = dataSchemaTable.Columns[i];
-                    DbTableField dtf = (DbTableField)dt.Fields[dataSchemaColumn.ColumnName];
-                    if (dtf == null)
-                        dtf = new DbTableField(dt);
-                    SchemaImporter.AssignFieldProperties(dtf, dataSchemaTable.Columns[i]);
-                }
+                DbTableField dtf = (DbTableField)dt.Fields[dataSchemaColumn.ColumnName];
+                if (dtf == null)
+                    dtf = new DbTableField(dt);
+                SchemaImporter.AssignFieldProperties(dtf, dataSchemaColumn);
             }
             #endregion
 
