@@ -183,14 +183,6 @@ namespace C1.Data
 				case TypeCode.UInt64:
 					return new DefaultValues().ULongDefault;
 				default:
-					if (type == typeof(Guid))
-					{
-						return Guid.Empty;
-					}
-					if (type == typeof(TimeSpan))
-					{
-						return TimeSpan.Zero;
-					}
 					return null;
 			}
 		}

@@ -167,10 +167,6 @@ namespace C1.Data
 					return new DefaultValues().UInt64Value;
 
 				default:
-					if (t == typeof(Guid))
-						return Guid.Empty;
-					if (t == typeof(TimeSpan))
-						return TimeSpan.Zero;
 					break;
 			}
 			// Only types outside these cases return null.
