@@ -2040,7 +2040,7 @@ namespace C1.Win.BeldaTor.Export
             if (ds != null)
             {
                 SetFragmentShape(ds, rs, originalBounds);
-                RtfShape rtfs1 = _doc.CurrentCanvas.AddShape(ds);
+                _doc.CurrentCanvas.AddShape(ds);
             }
             else
             {
