@@ -269,11 +269,14 @@ namespace C1.Xaml.Excel
                 foreach (XLCellRange mergedRange in intersects)
                 {
                     int removedIndex = _list.IndexOf(mergedRange);
-                    _list.Remove(mergedRange);
-                    // The insert position is moved back once per removed range that came before it.
-                    if (removedIndex >= 0 && removedIndex < index)
+                    if (removedIndex >= 0)
                     {
-                        index--;
+                        _list.RemoveAt(removedIndex);
+                        // The insert position is moved back once per removed range that came before it.
+                        if (removedIndex < index)
+                        {
+                            index--;
+                        }
                     }
                 }
             }
