@@ -261,9 +261,11 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 					// Setting the error only takes effect when the data source is a DataTable; any
 					// other source ignores the value. The text is written only when it differs
 					// from the current one.
-					if(dataTable != null && value != ((System.Data.DataRowView)m_owner.Owner.m_owner.m_currencyManager.List[DataRowIndex]).Row.RowError)
+					if(dataTable != null)
 					{
-						((System.Data.DataRowView)m_owner.Owner.m_owner.m_currencyManager.List[DataRowIndex]).Row.RowError = value;
+						System.Data.DataRow row = ((System.Data.DataRowView)m_owner.Owner.m_owner.m_currencyManager.List[DataRowIndex]).Row;
+						if(value != row.RowError)
+							row.RowError = value;
 					}
 				}
 			}
