@@ -126,14 +126,13 @@ namespace C1.WPF.Input
 
         private void NumericColumn_GotFocus(object sender, RoutedEventArgs e)
         {
-            // Focus arriving through a spinner button unhooks the handler and leaves the current
+            // The handler runs once. Focus arriving through a spinner button leaves the current
             // text alone.
+            GotFocus -= NumericColumn_GotFocus;
             if (e.OriginalSource is System.Windows.Controls.Primitives.RepeatButton)
             {
-                GotFocus -= NumericColumn_GotFocus;
                 return;
             }
-            GotFocus -= NumericColumn_GotFocus;
             _elementText.Text = keyChar;
 
             // A lone decimal separator keeps the caret where the text box put it; any other text

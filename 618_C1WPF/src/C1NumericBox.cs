@@ -217,15 +217,11 @@ namespace C1.WPF
 
     private void NumericColumn_GotFocus(object sender, RoutedEventArgs e)
     {
-      // ignore to focus value from RepeatButton
-      if(e.OriginalSource is RepeatButton)
+      GotFocus -= NumericColumn_GotFocus;
+      // ignore to focus value from RepeatButton: focus that comes from a spin button drops the
+      // pending text without applying it
+      if(!(e.OriginalSource is RepeatButton))
       {
-        // Focus that comes from a spin button drops the pending text without applying it.
-        GotFocus -= NumericColumn_GotFocus;
-      }
-      else
-      {
-        GotFocus -= NumericColumn_GotFocus;
         _elementText.Text = keyChar; 
         
         // Check if it's not a decimal separator
