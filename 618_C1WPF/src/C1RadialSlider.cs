@@ -514,7 +514,6 @@ namespace C1.WPF
                 double minimum = _numericItem.MinimumInternal;
                 double maximum = _numericItem.MaximumInternal;
                 int count = Items.Count;
-                var values = Items.Cast<object>().Select(Convert.ToDouble).ToList();
 
                 // There are count marks in count equal slots, so the last mark sits one step
                 // before the end angle. For example, start 0, end 360 and 4 marks give step 90,
@@ -530,6 +529,7 @@ namespace C1.WPF
                     // The marks are assumed to be in ascending order. For marks 0, 10, 20, 30 with
                     // step 90, a value of 15 lies between 10 (90°) and 20 (180°): 90 + 5 * 90 / 10
                     // = 135.
+                    var values = Items.Cast<object>().Select(Convert.ToDouble).ToList();
                     foreach (double item in values)
                     {
                         if (item == value)
