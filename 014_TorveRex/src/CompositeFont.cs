@@ -180,11 +180,11 @@ internal class CompositeFont : PdfFontBase
             GlyphMetrics verticalMetrics;
             ushort glyphId;
             this.GetGlyphMetrics(charCode, out cid, out glyphWidth, out verticalMetrics, out glyphId);
-            // Only a single-byte code whose CID is 32 counts as a blank. bytesCouldMeasured counts
+            // Only the single-byte code 32 counts as a blank. bytesCouldMeasured counts
             // codes, not bytes.
             if (index - lastIndex == 1)
             {
-                if (cid == 32)
+                if (charCode == 32)
                 {
                     ++bytesCouldBlank;
                 }
