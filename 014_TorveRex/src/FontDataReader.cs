@@ -248,7 +248,7 @@ internal class FontDataReader
             byte b4 = this.ReadByte();
             int integerPart = (int)b1 << 8 | (int)b2;
             int fractionPart = (int)b3 << 8 | (int)b4;
-            return integerPart / fractionPart;
+            return (float)(short)integerPart + (float)fractionPart / 65536f;
         }
         return null;
     }
