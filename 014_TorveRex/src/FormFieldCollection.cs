@@ -213,7 +213,7 @@ internal class FormFieldCollection : List<FieldWidget>
 				if (img != null)
 				{
 					PdfPushButton pb = (PdfPushButton)i.FormField;
-					if (pb._imgObj == null)
+					if (pb._imgObj == null || Document._images.IndexOf(pb._imgObj) == -1)
 					{
 						ImageResource imgObj = new ImageResource(img);
 						pb._imgRef = Document._AddImage(imgObj);
