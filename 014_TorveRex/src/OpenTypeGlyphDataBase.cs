@@ -10,6 +10,9 @@ internal abstract class OpenTypeGlyphDataBase : BinaryRecord
     private Rect _bounds;
     protected List<OpenTypePointData[]> contours;
     private GlyphOutline _gp;
+    private double _gpDesignUnit;
+    private double _gpFontSize;
+    private C1FillRule _gpFillRule;
 
     protected short ContourCount
     {
@@ -35,9 +38,12 @@ internal abstract class OpenTypeGlyphDataBase : BinaryRecord
 
     public GlyphOutline GetTransformedOutline(double designunit, double fontSize, C1FillRule fontdata)
     {
-        if (_gp == null)
+        if (_gp == null || _gpDesignUnit != designunit || _gpFontSize != fontSize || _gpFillRule != fontdata)
         {
             _gp = GlyphGeometry.CreateOutline(Contours, designunit, fontSize, fontdata);
+            _gpDesignUnit = designunit;
+            _gpFontSize = fontSize;
+            _gpFillRule = fontdata;
         }
 
         return _gp;
