@@ -146,11 +146,11 @@ internal class PdfDestination
       }
       else if (type == "/FitBH")
       {
-        destination.Top = PdfDestination.GetNumber(array, 3);
+        destination.Top = PdfDestination.GetNumber(array, 2);
       }
       else if (type == "/FitBV")
       {
-        destination.Left = PdfDestination.GetNumber(array, 3);
+        destination.Left = PdfDestination.GetNumber(array, 2);
       }
     }
     return destination;
