@@ -384,7 +384,7 @@ internal class PdfObject
             }
             if(filterList != null)
             {
-                List<object> decodeParmsList = decodeParmsValue as List<object>;
+                List<object> decodeParmsList = AsList(decodeParmsValue);
                 if (decodeParmsList == null)
                 {
                     for (int i = 0; i < filterList.Count; ++i)
