@@ -197,7 +197,7 @@ internal class RtfTextBox : RichTextBox
     // converting them to RTF in the print stream)
     static string AsciiToRtf(string text)
     {
-        if (TorveRexDocumentBase.MightBeHtml(text))
+        if (!TorveRexDocumentBase.MightBeHtml(text))
         {
             StringBuilder sb = new StringBuilder();
             bool backslash = false;
