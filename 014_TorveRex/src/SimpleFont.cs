@@ -87,12 +87,11 @@ internal abstract class SimpleFont : PdfFontBase
         }
     }
     /// <summary>
-    /// Each entry starts as the descriptor's MissingWidth, or NaN when there is none, and a NaN
-    /// entry makes any measured sum NaN.
+    /// Each entry starts as the descriptor's MissingWidth, or zero when there is none.
     /// </summary>
     protected double[] CreateDefaultWidths()
     {
-        var missingWidth = double.NaN;
+        var missingWidth = 0.0;
         if (Descriptor != null && Descriptor.MissingWidth.HasValue)
         {
             missingWidth = Descriptor.MissingWidth.Value;

@@ -32,7 +32,7 @@ internal class TrueTypeFont : SimpleFont
     }
 
     /// <summary>
-    /// Embedded TrueType metrics are not read, so a font without /Widths gets MissingWidth or NaN
+    /// Embedded TrueType metrics are not read, so a font without /Widths gets MissingWidth or zero
     /// for every code.
     /// </summary>
     protected override void InitializeWidths()

@@ -27,7 +27,7 @@ internal class Type1Font : SimpleFont
         {
             return;
         }
-        // Codes whose glyph name is not in the metrics keep the MissingWidth or NaN default.
+        // Codes whose glyph name is not in the metrics keep the MissingWidth or zero default.
         this.Widths = CreateDefaultWidths();
         SymbolTables encoding = this.Encoding;
         for (int code = 0; code < 256; ++code)

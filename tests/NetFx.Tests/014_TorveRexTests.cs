@@ -1255,14 +1255,14 @@ namespace NetFx.Tests
             Assert.Equal(250, times.Widths[' ']);
             Assert.Equal(974, Type1("/ZapfDingbats", ("/Encoding", new global::PdfObject(null, -1, -1) { Value = new System.Collections.Generic.Dictionary<string, object>
                 { { "/Differences", new System.Collections.Generic.List<object> { 33, "/a1" } } } })).Widths[33]);
-            // a code whose glyph the font lacks, and a font that is none of the 14 (names are exact), stay unknown
-            Assert.True(double.IsNaN(times.Widths[0x80]));
-            Assert.True(double.IsNaN(Type1("/Arial").Widths['A']));
-            Assert.True(double.IsNaN(Type1("/helvetica").Widths['A']));
+            // a code whose glyph the font lacks, and a font that is none of the 14 (names are exact), take MissingWidth's default 0
+            Assert.Equal(0, times.Widths[0x80]);
+            Assert.Equal(0, Type1("/Arial").Widths['A']);
+            Assert.Equal(0, Type1("/helvetica").Widths['A']);
             // the font's own /Widths win
             var own = Type1("/Helvetica", ("/FirstChar", 65), ("/LastChar", 65), ("/Widths", new System.Collections.Generic.List<object> { 500 }));
             Assert.Equal(500, own.Widths['A']);
-            Assert.True(double.IsNaN(own.Widths['B']));
+            Assert.Equal(0, own.Widths['B']);
         }
 
         [Fact]
