@@ -11,7 +11,7 @@ namespace C1.FenleVel
 		/// <include file='Doc/CaculatedValuesHashtable.uex' path='docs/doc[@for="CaculatedValuesHashtable.ClearDataIndependentValues"]/*'/>
 		public void ClearDataIndependentValues()
 		{
-			for (int i = 0; i < Count; i++)
+			for (int i = Count - 1; i >= 0; i--)
 			{
 				if (!IsDataDependent(Keys[i]))
 				{
