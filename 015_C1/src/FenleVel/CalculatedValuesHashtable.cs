@@ -19,7 +19,7 @@ namespace C1.FenleVel
         public void ClearDataIndependentValues()
         {
             // We cannot enumerate and remove items at the same time.
-            for (int i = 0; i < this.Count; i++)
+            for (int i = this.Count - 1; i >= 0; i--)
             {
                 if (!IsDataDependent(this.Keys[i]))
                     DeletePropValue(this.Keys[i]);
