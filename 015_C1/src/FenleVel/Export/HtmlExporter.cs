@@ -1136,7 +1136,7 @@ namespace C1.FenleVel.Export
                         if (rows > 1 && row > r + rows && col < c + cols)
                             return true;
                         if (cols > 1 && col > c + cols)
-                            return true;
+                            continue;
                         if (row >= r && row < r + rows && col >= c && col < c + cols)
                             return false;
                     }
@@ -1591,7 +1591,7 @@ namespace C1.FenleVel.Export
                         // rebuilt as a visible continuation cell. Its span is reduced by the rows
                         // and columns already passed. For example, a main cell at row 3 spanning 4
                         // rows, with the fragment starting at row 5, gives SpanRows 4 - 2 = 2.
-                        if (tdf && row > r)
+                        if (tdf && row > r && maincell != null)
                             if (r == 0 || rowsOrdinals[r - 1] == r - 1)
                             {
                                 ro = new RenderEmpty();
@@ -1669,7 +1669,7 @@ namespace C1.FenleVel.Export
                     if (ro != null)
                         cs.LoadStyle(ro);
 
-                    if (IsGridLines(sellaRex))
+                    if (sellaRex != null && IsGridLines(sellaRex))
                     {
                         SetGridLines(cs, sellaRex);
                     }
@@ -2332,7 +2332,7 @@ namespace C1.FenleVel.Export
         private void AddOutlineAnchor(OutlineNode oi, string id)
         {
             _sb.StartTag("a", false, false);
-            _sb.WriteStr(" name=" + Quoted("#oi" + id));
+            _sb.WriteStr(" name=" + Quoted("oi" + id));
             _sb.EndStartTag(false);
             _sb.EndTag("a", true);
         }
@@ -2351,7 +2351,7 @@ namespace C1.FenleVel.Export
             // Links point into the page file or the pages document when used from a frame, and to
             // a bare fragment otherwise.
             if (_pagePerFile)
-                mainframename = _mainframename + PageIndex.ToString("000") + _ext + mainframename;
+                mainframename = _mainframename + _doc.Pages[PageIndex].PageNo.ToString("000") + _ext + mainframename;
             else if (_linksLocation > LinksLocationsEnum.TopPage)
                 mainframename = _mainframename + _ext + mainframename;
             _so.WriteStr(" href=" + Quoted(mainframename));
@@ -3992,7 +3992,7 @@ namespace C1.FenleVel.Export
                 if (!GraphicsUtils.IsColorEmpty(style.TextColor))
                     _attrs["fontColor"] = ColorToStr(style.TextColor);
                 else if (!GraphicsUtils.IsColorEmpty(style.BackColor))
-                    _attrs["fontColor"] = ColorToStr(style.BackColor);
+                    _attrs["bgColor"] = ColorToStr(style.BackColor);
                 _attrs["lineHeight"] = "";
 
                 _attrs["textAlign"] = style.TextAlignHorz.ToString().ToLower();
