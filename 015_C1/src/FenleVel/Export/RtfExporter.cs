@@ -1560,9 +1560,9 @@ namespace C1.FenleVel.Export
 			object v;
 			if (ro.GetCalculatedValue(0, out v))
 			{
-				// A calculated value replaces the static text. Note that a value that is not a
-				// string gives null here.
-				s = v as string;
+				// A calculated value replaces the static text. A value that is not a string is
+				// converted to its text form.
+				s = Convert.ToString(v);
 			}
 
 			// One trailing newline is dropped so it does not become an extra empty line.
@@ -1712,7 +1712,7 @@ namespace C1.FenleVel.Export
 					object v;
 					if (text.GetCalculatedValue(0, out v)) 
 					{
-						s = v as string;
+						s = Convert.ToString(v);
 					}
 					else
 					{
@@ -2260,6 +2260,7 @@ namespace C1.FenleVel.Export
 											break;
 										}
 
+										if (co.Copies == null) continue;
 										foreach (RenderObject cp in co.Copies)
 										{
 											if (cp.FirstFragment.PageIndex == PageIndex)
