@@ -593,15 +593,15 @@ namespace C1.FenleVel
                         _flags |= c_flgHeight;
                     }
                     break;
-                // Setting AutoWidth or AutoHeight stores the value into the committed _width or
-                // _height while marking the auto bit. Reading AutoWidth or AutoHeight returns the
+                // Setting AutoWidth or AutoHeight stores the value into the separate _autoWidth or
+                // _autoHeight field while marking the auto bit. Reading AutoWidth or AutoHeight returns the
                 // separate auto field.
                 case RefDim.AutoWidth:
-                    _width = value;
+                    _autoWidth = value;
                     _flags |= c_flgAutoWidth;
                     break;
                 case RefDim.AutoHeight:
-                    _height = value;
+                    _autoHeight = value;
                     _flags |= c_flgAutoHeight;
                     break;
                 case RefDim.SpacingLeft:
