@@ -135,7 +135,7 @@ namespace C1.FenleVel
 					PageColumnDef def = cols[i];
 					
 					column.InternalSetBounds(new RectangleD(curLeft, m_Bounds.Top, 
-						def.Width.IsAuto ? unknownWidth : widths[i], m_Bounds.Height));
+						def.Width.AsUnit.IsAbs ? widths[i] : unknownWidth, m_Bounds.Height));
                 
 					curLeft += column.Bounds.Width + spacings[i];
 				}
