@@ -122,7 +122,7 @@ namespace C1.FenleVel
         {
             int index = FindFragmentIndex(rf);
 
-            OnInsert(Count - 1, rf);
+            OnInsert(index, rf);
             InnerList.Insert(index, rf);
             OnInsertComplete(index, rf);
 
