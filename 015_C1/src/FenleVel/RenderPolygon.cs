@@ -67,7 +67,7 @@ namespace C1.FenleVel
 			byte[] drawingTypes = new byte[points.Length];
 			for (int i = 0; i < drawingTypes.Length; i++)
 			{
-				drawingTypes[i] = (byte)PathPointType.Line;
+				drawingTypes[i] = (byte)(i == 0 ? PathPointType.Start : PathPointType.Line);
 			}
 
 			using (GraphicsPath gp = new GraphicsPath(points, drawingTypes))
