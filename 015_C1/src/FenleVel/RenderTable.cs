@@ -1382,10 +1382,10 @@ namespace C1.FenleVel
 									}
 								}
 
-								// After a merge, the remaining ranges of this original group are
-								// skipped for this block.
+								// After a merge, this piece is done and the next range of this
+								// original group is processed.
 								if (merged)
-									break;
+									continue;
 
 								Rectangle[] ranges = newGroup.Ranges;
 								Array.Resize(ref ranges, ranges.Length + 1);
@@ -1458,7 +1458,7 @@ namespace C1.FenleVel
 				Result = new RenderTable(Original.Document);
 				// Copies table-level settings and styles only; elements are not copied, because
 				// they are regenerated vector by vector below.
-				Result.AssignFrom(Original, false, false, false, true, false, false);
+				Result.AssignFrom(Original, false, false, false, true, false, false, false);
 				
 				WriteRowVectors(Rows, parentOutline);
 				// Columns and rows are only grown beyond what the written cells already imply.
