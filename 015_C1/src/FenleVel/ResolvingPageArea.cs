@@ -153,6 +153,7 @@ namespace C1.FenleVel
 						if (isAuto)
 						{
 							columns[i].Width = autoWidth;
+							occupiedWidth += autoWidth;
 							autoColumns--;
 						}
 					}
