@@ -601,9 +601,9 @@ namespace C1.FenleVel
 			// look up ColGroups
 			val = Table.ColGroups.GetPropValueNoDefTable(_col, propKey);
 			// A value found in the column groups stops the lookup, so row and row group styles are
-			// never consulted for this key, yet null is returned to the caller.
+			// never consulted for this key, and that value is returned to the caller.
 			if (val != null)
-				return null;	// must finish lookup up here
+				return val;	// must finish lookup up here
 
 			// look up UserRow
 			TableRow row = Table.Rows.FindRow(_row);
@@ -616,9 +616,9 @@ namespace C1.FenleVel
 
 			// look up RowGroups
 			val = Table.RowGroups.GetPropValueNoDefTable(_row, propKey);
-			// A value found in the row groups ends the lookup the same way, returning null.
+			// A value found in the row groups ends the lookup the same way, returning that value.
 			if (val != null)
-				return null;	// must finish lookup up here
+				return val;	// must finish lookup up here
 			return null;
 		}
 
