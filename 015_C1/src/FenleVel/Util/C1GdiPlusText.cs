@@ -2165,9 +2165,9 @@ namespace C1.FenleVel.Util
                 CharIndexes[CharIndexes.Length - 1] = charIndex;
                 Positions[Positions.Length - 1] = (float)positionFromStartOfRange;
                 FillChars[FillChars.Length - 1] = fillChar;
-                // This reflects only the fill char of the most recently added stop; Draw uses it
+                // This is set once any added stop has a fill char; Draw uses it
                 // to pick between one DrawString call and the fill-char path.
-                HasFilledTabStops = !IsEmptyFillChar(fillChar);
+                HasFilledTabStops |= !IsEmptyFillChar(fillChar);
             }
 
             #region ICloneable Members
