@@ -285,7 +285,6 @@ namespace C1.ZenraFen
                     {
                         if (cell.Hyperlink.Equals(sheet[j, i].Hyperlink))
                         {
-                            sheet[j, i].Hyperlink = null;
                             count++;
                         }
                     }
@@ -293,6 +292,10 @@ namespace C1.ZenraFen
                     if (count != colCount)
                     {
                         break;
+                    }
+                    for (int i = colIndex; i < colIndex + colCount; i++)
+                    {
+                        sheet[j, i].Hyperlink = null;
                     }
                     rowCount++;
                 }
@@ -447,7 +450,13 @@ namespace C1.ZenraFen
             {
                 if (value is float)
                 {
-                    value = Convert.ToDecimal(value);
+                    try
+                    {
+                        value = Convert.ToDecimal(value);
+                    }
+                    catch (OverflowException)
+                    {
+                    }
                 }
 
                 double number = Convert.ToDouble(value);
