@@ -131,7 +131,12 @@ namespace C1.ZenraFen
                         {
                             return null;
                         }
-                        merged.Union(cr);
+                        _list.RemoveAt(i);
+                        if (i < index)
+                        {
+                            index--;
+                        }
+                        i--;
                     }
                 }
             }
