@@ -58,9 +58,9 @@ namespace C1.C1PrintDocument.Export
 			// 0-based index becomes a 1-based, unpadded number, so "doc1.emf", "doc2.emf" and so
 			// on, and "doc10" sorts before "doc2".
 			if (pageCount == 1)
-				fileName = String.Format("{0}\\{1}{2}", Path.GetDirectoryName(OutputFileName), Path.GetFileNameWithoutExtension(OutputFileName), Path.GetExtension(OutputFileName));
+				fileName = Path.Combine(Path.GetDirectoryName(OutputFileName), String.Format("{0}{1}", Path.GetFileNameWithoutExtension(OutputFileName), Path.GetExtension(OutputFileName)));
 			else
-				fileName = String.Format("{0}\\{1}{2}{3}", Path.GetDirectoryName(OutputFileName), Path.GetFileNameWithoutExtension(OutputFileName), pageIdx +1, Path.GetExtension(OutputFileName));
+				fileName = Path.Combine(Path.GetDirectoryName(OutputFileName), String.Format("{0}{1}{2}", Path.GetFileNameWithoutExtension(OutputFileName), pageIdx +1, Path.GetExtension(OutputFileName)));
 
 			type = metafile.GetMetafileHeader().Type;
 			// Only EMF+ metafiles (dual or plus-only) are converted. Plain EMF is written
