@@ -128,15 +128,16 @@ namespace C1.C1PrintDocument.Export
 					// current output, without new divs.
 					while (Start < m_RichBox.TextLength && RecognizeCRLF(ref Start))
 						SetHtmlText("\r\n");
-					// If only the last character or less remains, the method returns without
-					// closing the open tags. Any trailing character is not written.
-					if (Start < m_RichBox.TextLength - 1)
+					// If no character remains, the method returns; the span and div are closed already.
+					if (Start < m_RichBox.TextLength)
 					{
 						m_RichBox.Select(Start, 1);
 						GetRichParagraph();
 						GetRichFont();
 						oldsubstring = m_RichBox.SelectedText;
 						Start++;
+						if (Start >= m_RichBox.TextLength)
+							break;
 					}
 					else
 						return;
