@@ -295,7 +295,7 @@ namespace C1.C1PrintDocument.Export
 			if (imageUrl.Length > 0)
 			{
 				attributes["bgImage"] = imageUrl;
-				attributes["bgRepeat"] = "no_repeat";
+				attributes["bgRepeat"] = "no-repeat";
 				if (drawel.BackgroundImageAlign != null)
 				{
 					if (drawel.BackgroundImageAlign.TileHorz && drawel.BackgroundImageAlign.TileVert)
@@ -385,9 +385,9 @@ namespace C1.C1PrintDocument.Export
 			attributes["fontFamily"] = range.Font.FontFamily.Name;
 			attributes["fontSize"] = System.Math.Round((double)(range.Font.SizeInPoints * exporter.ebi)) + "pt";
 			if (range.BackColor != Color.Transparent && range.BackColor != Color.Empty)
-				attributes["bgColor"] =  (range.BackColor.ToArgb() & 0x00FFFFFF).ToString("X6");
+				attributes["bgColor"] =  "#" + (range.BackColor.ToArgb() & 0x00FFFFFF).ToString("X6");
 			if (range.TextColor != Color.Transparent && range.TextColor != Color.Empty)
-				attributes["fontColor"] =  (range.TextColor.ToArgb() & 0x00FFFFFF).ToString("X6");
+				attributes["fontColor"] =  "#" + (range.TextColor.ToArgb() & 0x00FFFFFF).ToString("X6");
 
 			if (range.Font.Italic)
 				attributes["fontStyle"] = "italic";
@@ -979,11 +979,10 @@ namespace C1.C1PrintDocument.Export
 				hex = color.Name;
 			// A non-named colour's Name is eight hex digits in AARRGGBB order. The substring drops
 			// the alpha, so FromArgb(255,18,52,86) gives "ff123456" and then "#123456". Shorter
-			// names are left-padded with zeros to six digits.
-			if (hex.Length < 6)
-				hex = new string('0', 6 - hex.Length) + hex;
-			else
-				hex = hex.Substring(2, 6);
+			// names are left-padded with zeros to eight digits first.
+			if (hex.Length < 8)
+				hex = new string('0', 8 - hex.Length) + hex;
+			hex = hex.Substring(2, 6);
 			return "#" + hex;
 		}
 
