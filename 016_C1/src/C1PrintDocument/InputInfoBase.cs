@@ -619,7 +619,7 @@ namespace C1.C1PrintDocument
 		EditorBrowsable(EditorBrowsableState.Never),
 		DefaultValue(null),
 		]
-		public InputActions SerializedInputActions { get { return m_inputActions; } set { m_inputActions = value; m_inputActions.Ic_InputInfo = this; } }
+		public InputActions SerializedInputActions { get { return m_inputActions; } set { m_inputActions = value; m_inputActions.Ic_InputInfo = this; m_inputActions.CollectionChanged += m_inputActionsCollectionChangedHandler; } }
 
 		[
 		XmlAttribute("cr"),
