@@ -90,12 +90,13 @@ namespace C1.C1PrintDocument
                 const int defaultArrowWidthPixels = 11;
 
                 // The glyph's extra room goes along the axis it shares with the text. With
-                // TopCenter or BottomCenter it sits above or below the text, so height grows. With
-                // MiddleRight nothing is added. Every other alignment widens the width, for
+                // TopCenter or BottomCenter it sits above or below the text, so height grows.
+                // Every other alignment, MiddleRight included, widens the width, for
                 // example 6 + 11 = 17 pixels on top of the text width.
                 switch (m_CheckAlign)
                 {
                     case ContentAlignment.MiddleRight:
+                        horz += defaultArrowWidthPixels;
                         break;
 
                     case ContentAlignment.TopCenter:
