@@ -226,15 +226,14 @@ namespace C1.C1PrintDocument
 			}
 			else if ( recordType == EmfPlusRecordType.EmfExtTextOutW )
 			{ 
-				// Text-out records are looked at only while a link is open; a pending anchor
-				// waiting for text with no link open is handled by neither this branch nor the
-				// next one.
-				if ( _linkMode != HyperlinkMode.None )
+				// Text-out records are looked at while a link is open or while a pending anchor
+				// still waits for its bounds.
+				if ( ( _linkMode != HyperlinkMode.None ) || ( _anchor != null ) )
 				{
 					unsafe
 					{
 						Win32.EmfRecordData* recordData = (Win32.EmfRecordData*)data.ToPointer();
-						if ( !_processingSingleRect ) 
+						if ( ( _linkMode != HyperlinkMode.None ) && !_processingSingleRect ) 
 						{
 							_processingState.AddRect( CalcRectFromCoordinatesToControlCoordinates( recordData->destRect ) );
 						}
