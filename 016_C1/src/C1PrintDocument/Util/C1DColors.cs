@@ -77,12 +77,11 @@ namespace C1.C1PrintDocument.Util
 		}
 
 		/// <summary>
-		/// Goes through the colour name, so only the name is kept and the colour's components are
-		/// not carried across.
+		/// Sets all four sides to the given colour, keeping its components.
 		/// </summary>
 		public static implicit operator C1DColors(Color color)
 		{
-			return(new C1DColors(color.Name));
+			return(new C1DColors(color, color, color, color));
 		}
 
 		/// <summary>
