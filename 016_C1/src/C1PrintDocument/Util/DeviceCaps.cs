@@ -19,13 +19,17 @@ namespace C1.C1PrintDocument.Util
 		short funct // index of capability
 		);
 
+	// Same native function, taking the handle at its full pointer width.
+	[DllImport("gdi32.dll", EntryPoint = "GetDeviceCaps")]
+	private static extern int GetDeviceCaps(IntPtr hDc, int funct);
+
 	/// <summary>
 	/// Converts the device's printable-area offset from device pixels to hundredths of an inch.
 	/// Example: an offset of 75 pixels at 300 pixels per inch gives 75 / 300 * 100 = 25.
 	/// </summary>
 	public static void GetPhysOffset(IntPtr _hdc, out double left, out double top)
 	{
-		int hdc = (int)_hdc;
+		IntPtr hdc = _hdc;
 		double phsOffsetX = GetDeviceCaps(hdc, PHYSICALOFFSETX);
 		double phsOffsetY = GetDeviceCaps(hdc, PHYSICALOFFSETY);
 		double pxPerInchX = GetDeviceCaps(hdc, LOGPIXELSX);
