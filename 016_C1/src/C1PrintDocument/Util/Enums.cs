@@ -353,13 +353,13 @@ namespace C1.C1PrintDocument.Util
 		public static void ParseQualifiedLength (string str, out float length, out Units units)
 		{
 			// The pattern allows digits and a dot in any amount, so an empty string or "." also
-			// matches and then fails in float.Parse. Any text that does not fit the pattern yields
+			// matches and then gives a length of 0. Any text that does not fit the pattern yields
 			// 0 and None.
 			System.Text.RegularExpressions.Match
 					match = qlRegex.Match(str);
 			if (match.Success)
 			{
-				length = float.Parse(match.Groups["num"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+				float.TryParse(match.Groups["num"].ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out length);
 				if (match.Groups["unit"].Success)
 					units = UnitsFromStr(match.Groups["unit"].ToString());
 				else
