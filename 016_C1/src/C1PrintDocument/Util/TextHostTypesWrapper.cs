@@ -605,7 +605,7 @@ namespace C1.C1PrintDocument.Util
                     richEditStreamFlags = SF_RTF;
                     break;
                 case RichTextBoxStreamType.UnicodePlainText:
-                    richEditStreamFlags = 0x0005;
+                    richEditStreamFlags = SF_TEXT | 0x0010;
                     break;
                 default:
                     richEditStreamFlags = SF_TEXT;
