@@ -295,14 +295,18 @@ namespace C1.C1PrintDocument.Util
 		public virtual int MeasureHeight(Style2 style, System.Drawing.Graphics graphics, int width, string text, System.Drawing.Image image)
 		{
 			int height = 0;
+			int textWidth = width;
 
 			System.Drawing.Printing.Margins margins = (System.Drawing.Printing.Margins)style.GetAttribute("Margins");
 			height += margins.Top + margins.Bottom;
+			textWidth -= margins.Left + margins.Right;
 			margins = (System.Drawing.Printing.Margins)style.GetAttribute("Padding");
 			height += margins.Top + margins.Bottom;
+			textWidth -= margins.Left + margins.Right;
 			SolidBorder border = (SolidBorder)style.GetAttribute("Border");
 			margins = border.GetMargins();
 			height += margins.Top + margins.Bottom;
+			textWidth -= margins.Left + margins.Right;
 
 			int textHeight = 0;
 			if (text != null && text.Length > 0)
@@ -311,7 +315,13 @@ namespace C1.C1PrintDocument.Util
 				// or the wrap and trimming settings of the last style used would apply.
 				this.ApplyStringFormat(style, text);
 				System.Drawing.Font font = (Font)style.GetAttribute("Font");
-				textHeight = (int)graphics.MeasureString(text, font, width, stringFormat).Height;
+				if (image != null)
+				{
+					ImageAlignment imageAlign = (ImageAlignment)style.GetAttribute("AlignImage");
+					if (imageAlign == ImageAlignment.LeftCenter || imageAlign == ImageAlignment.LeftBottom)
+						textWidth -= image.Width + (int)style.GetAttribute("Spacing");
+				}
+				textHeight = (int)graphics.MeasureString(text, font, textWidth, stringFormat).Height;
 				height += textHeight;
 			}
 
