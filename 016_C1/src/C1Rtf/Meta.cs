@@ -287,7 +287,7 @@ namespace C1.C1Rtf
 				splited = text.Split(new char[]{'|'});
 				anchor = splited.Length > 1 ? splited[1] : string.Empty;
 				converter.AddBookmark(anchor);
-				converter.ShapeName = null;
+				converter.ShapeName = string.Empty;
 			}
 		}
 
@@ -498,7 +498,7 @@ namespace C1.C1Rtf
 					(short)(w-rightPixel-leftPixel),
 					(short)(h-bottomPixel-topPixel),
 					(short)leftPixel,
-					(short)(topPixel+bottomPixel+topPixel),
+					(short)bottomPixel,
 					(short)(w-rightPixel-leftPixel),
 					(short)(h-bottomPixel-topPixel),
 					(IntPtr)(pixels.ToInt64()+bitsOffset-8),
