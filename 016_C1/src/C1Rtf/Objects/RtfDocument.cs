@@ -237,7 +237,7 @@ namespace C1.C1Rtf.Objects
 				case "lang":
 					lcid = (int) field.Value;
 					// A new culture is looked up only when the LCID changes. An LCID unknown to
-					// the framework makes the CultureInfo constructor throw.
+					// the framework keeps the current culture.
 					if (culture == null || lcid != culture.LCID)
 					{
 						if (this.cultures.Contains(lcid))
@@ -246,8 +246,16 @@ namespace C1.C1Rtf.Objects
 						}
 						else
 						{
-							culture = new CultureInfo(lcid);
-							this.cultures.Add(lcid, culture);
+							try
+							{
+								CultureInfo newCulture = new CultureInfo(lcid);
+								this.cultures.Add(lcid, newCulture);
+								culture = newCulture;
+							}
+							catch (ArgumentException)
+							{
+								// keep the current culture when the id is not supported
+							}
 						}
 					}
 					return true;
@@ -275,11 +283,12 @@ namespace C1.C1Rtf.Objects
 					rtfColorTable = new RtfColorTable(reader);
 					this.Add(rtfColorTable);
 					return rtfColorTable;
-				// Unlike the font and colour tables, the parsed style sheet is not kept in
-				// rtfStyleSheet, so StyleSheet still returns the empty one made in InitInstance.
+				// Like the font and colour tables, the parsed style sheet is kept in
+				// rtfStyleSheet, so StyleSheet returns it.
 				case "stylesheet":
 					// style sheet
 					StyleSheet styleSheet = new StyleSheet(reader);
+					rtfStyleSheet = styleSheet;
 					this.Add(styleSheet);
 					return styleSheet;
 				case "info":
