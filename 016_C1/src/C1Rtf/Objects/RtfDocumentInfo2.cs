@@ -112,9 +112,17 @@ namespace C1.C1Rtf.Objects
 			get
 			{
 				string s = (string)GetValue("keywords", null);
-				// Throws NullReferenceException when there is no keywords entry. Splitting on
-				// spaces too can produce empty parts.
-				return s.Split(new Char[]{',',' ',';'});
+				if (s == null)
+				{
+					return new string[0];
+				}
+				// Keywords are separated by commas or semicolons; empty parts are dropped.
+				string[] parts = s.Split(new Char[]{',',';'}, StringSplitOptions.RemoveEmptyEntries);
+				for (int i = 0; i < parts.Length; i++)
+				{
+					parts[i] = parts[i].Trim();
+				}
+				return parts;
 			}
 			set
 			{
