@@ -239,7 +239,7 @@ namespace C1.C1Rtf.Objects
 
 			if (img is Metafile)
 			{
-				Add(new RtfNumericControl("wmetafile", 8));
+				Add(new RtfControlWord("emfblip"));
 				format = ImageFormat.Emf;
 			}
 			else if (img.RawFormat.Equals(ImageFormat.Jpeg))
