@@ -47,12 +47,12 @@ namespace C1.C1Rtf.Objects
 		}
 
 		/// <summary>
-		/// Only pictures may be added. Any other child, including the groups made by
-		/// CreateDestination, fails this check.
+		/// Only pictures and the groups made by CreateDestination may be added.
+		/// Any other child fails this check.
 		/// </summary>
 		protected override void ValidateItem(RtfElement item)
 		{
-			if(!(item is RtfPicture))
+			if(!(item is RtfPicture || item is RtfDestination || item is NestedGroup))
 			{
 				throw new ArgumentException("Collection for only RtfPicture objects.");
 			}
