@@ -325,8 +325,8 @@ namespace C1.C1Rtf.Objects
 		}
 		/// <summary>
 		/// Returns an existing free-form shape whose bounds exactly match the bounding box of pf,
-		/// or creates a new one. Equal bounds are the only test, so two different paths with the
-		/// same box share one shape.
+		/// or creates a new one. Equal bounds are the only test here; the caller compares the path
+		/// itself.
 		/// </summary>
 		private RtfShape FindPathShape(PointF[] pf)
 		{
@@ -374,9 +374,35 @@ namespace C1.C1Rtf.Objects
 				re[i, 0] = (int)((pointF[i].X - custom.RelLeft) * 20);
 				re[i, 1] = (int)((pointF[i].Y - custom.RelTop) * 20);
 			}
+			if (custom.Vertices != null && !SamePath(custom, re, segmentInfo))
+			{
+				RtfShape copy = CreateShape(RtfOption.NotPrimitive);
+				copy.RelLeft = custom.RelLeft;
+				copy.RelTop = custom.RelTop;
+				copy.RelRight = custom.RelRight;
+				copy.RelBottom = custom.RelBottom;
+				copy.GeoBottom = custom.RelBottom - custom.RelTop;
+				copy.GeoRight = custom.RelRight - custom.RelLeft;
+				copy.ShapePath = 4;
+				custom = copy;
+			}
 			custom.Vertices = re;
             custom.SegmentInfo = segmentInfo;
 			return custom;
+		}
+		private static bool SamePath(RtfShape s, int[,] re, int[] seg)
+		{
+			int[,] v = s.Vertices;
+			int[] si = s.SegmentInfo;
+			if (v.GetLength(0) != re.GetLength(0) || si == null || si.Length != seg.Length)
+				return false;
+			for (int i = 0; i < re.GetLength(0); i++)
+				if (v[i, 0] != re[i, 0] || v[i, 1] != re[i, 1])
+					return false;
+			for (int i = 0; i < seg.Length; i++)
+				if (si[i] != seg[i])
+					return false;
+			return true;
 		}
 		/// <summary>
 		/// Builds the segment-info array for a path. 0x4000 starts it, each vertex pair is a line
