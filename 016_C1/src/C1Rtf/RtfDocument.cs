@@ -405,7 +405,7 @@ namespace C1.C1Rtf
 		/// </summary>
 		public int AddElement(C1.C1Rtf.Objects.RtfElement element)
 		{
-			if (this.newPage)
+			if (this.newPage || this.newLine)
 			{
 				if (this.firstPage)
 				{
@@ -432,6 +432,7 @@ namespace C1.C1Rtf
 
 					this.firstPage = false;
 					this.newPage = false;
+					this.newLine = false;
 				}
 				else if (this.newPage)
 				{
@@ -445,6 +446,8 @@ namespace C1.C1Rtf
 					}
 					this.pageSizeChanged = false;
 					this.newPage = false;
+					// a page break starts a new line too
+					this.newLine = false;
 				}
 				else if (this.newLine)
 				{
@@ -476,9 +479,10 @@ namespace C1.C1Rtf
 			this.SelectFont(font);
 			this.SetBrush(brush);
 			C1.C1Rtf.Objects.RtfParagraph paragraph = new C1.C1Rtf.Objects.RtfParagraph();
+			paragraph.Alignment = alignment;
 			paragraph.Content.Add(new C1.C1Rtf.Objects.RtfNumericControl("f", this.rtf.FontTable.IndexOfItem(this.selectedFont)));
 			paragraph.Content.Add(new C1.C1Rtf.Objects.RtfNumericControl("fs", (int)font.Size * 2));
-			paragraph.Content.Add(new C1.C1Rtf.Objects.RtfNumericControl("cf", 1 + this.GetColorIndex(this.selectedBrush.Color)));
+			paragraph.Content.Add(new C1.C1Rtf.Objects.RtfNumericControl("cf", 1 + this.GetColorIndex(this.selectedBrush != null ? this.selectedBrush.Color : System.Drawing.Color.Black)));
 			paragraph.Content.ActiveItem.HasSpace = true;
 			paragraph.Content.Add(new C1.C1Rtf.Objects.TextRun(text));
 			this.AddElement(paragraph);
@@ -1112,9 +1116,9 @@ namespace C1.C1Rtf
 			// The font size is truncated to whole points before doubling into half-points. For
 			// example, 10.5pt is written as fs20.
 			current.Add(new C1.C1Rtf.Objects.RtfNumericControl("fs", (int)font.Size * 2));
-			// The colour index is offset by one because of the colour table layout. The brush must
-			// be a SolidBrush, because a null selectedBrush throws here.
-			current.Add(new C1.C1Rtf.Objects.RtfNumericControl("cf", 1 + this.GetColorIndex(this.selectedBrush.Color)));
+			// The colour index is offset by one because of the colour table layout. A null
+			// selectedBrush, left by a non-solid brush, is written as black.
+			current.Add(new C1.C1Rtf.Objects.RtfNumericControl("cf", 1 + this.GetColorIndex(this.selectedBrush != null ? this.selectedBrush.Color : System.Drawing.Color.Black)));
 			if (spacing != 0f)
 			{
 				// expnd is in quarter points, clamped to the range -7 to 56. expndtw is in
@@ -1158,7 +1162,10 @@ namespace C1.C1Rtf
 				return;
 			}
 			this.selectedShape = this.rtf.SectionProperties.CreateTextBox(rect);
-			this.selectedShape.FillColor = this.selectedBrush.Color;
+			if (this.selectedBrush != null)
+			{
+				this.selectedShape.FillColor = this.selectedBrush.Color;
+			}
 			if (paragraph.KeepLines)
 			{
 				this.selectedShape.TextFlow = C1.C1Rtf.Objects.TextFlowType.Vertical;
@@ -1169,7 +1176,7 @@ namespace C1.C1Rtf
 			this.selectedShape.TextTop = 0f;
 			this.selectedShape.TextRight = 0f;
 			this.selectedShape.TextBottom = 0f;
-			if (!paragraph.WidowControl)
+			if (paragraph.WidowControl)
 			{
 				this.selectedShape.WrapText = false;
 			}
@@ -1398,7 +1405,7 @@ namespace C1.C1Rtf
 		}
 		/// <summary>
 		/// Brushes that are not solid become null here, and later colour lookups on selectedBrush
-		/// depend on it not being null.
+		/// treat null as black or skip the colour.
 		/// </summary>
 		internal void SetBrush(System.Drawing.Brush brush)
 		{
