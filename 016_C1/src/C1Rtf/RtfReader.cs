@@ -259,6 +259,13 @@ namespace C1.C1Rtf
                         {
                             str.Append(c);
                         }
+                        // A space ends the number and the fallback character follows it; a
+                        // backslash or brace is left for the next read; any other character is
+                        // the fallback itself and is dropped.
+                        if (c == ' ')
+                            ReadChar();
+                        else if (c == '\\' || c == '{' || c == '}')
+                            Position--;
                         c = (char)Convert.ToInt16(str.ToString());
                     }
                     else if (c != '\\' && c != '{' && c != '}')
@@ -287,7 +294,7 @@ namespace C1.C1Rtf
         private void CheckBeforeRead(long count)
         {
             long pos = BaseStream.Position + count;
-            if (pos < m_startPos || pos > MaxPosition)
+            if (pos < m_startPos || pos > MaxPosition + 1)
             {
                 throw new ArgumentOutOfRangeException();
             }
