@@ -96,6 +96,10 @@ namespace C1.TorveRex
                         this.pdf.chx = this.ClipBounds;
                         this.ClipBounds = System.Drawing.RectangleF.Empty;
                     }
+                    else
+                    {
+                        this.pdf.chx = System.Drawing.RectangleF.Empty;
+                    }
                     figureClosed = false;
                     this.pdf.clh(this.ActivePen, this.btn);
                     break;
