@@ -248,7 +248,7 @@ namespace C1.Util
 						ClipBounds=RectangleF.Union(rect,ClipBounds);
 						break;
 					case 5:
-						if(ClipBounds==RectangleF.Empty)ClipBounds=rect;
+						ClipBounds=rect;
 						break;
 					}
 				}
@@ -822,7 +822,7 @@ namespace C1.Util
 			int col=reader.ReadInt32();
 			reader.ReadInt32();
 			reader.ReadInt32();
-			return CreatePen(col,TransformLength(penWidth),penStyle);
+			return CreatePen(col,TransformLength(penWidth),penStyle&ModeFifteen);
 		}
 		protected Pen CreatePen(int ColorID,float width,int PenDataFlag)
 		{
@@ -997,8 +997,9 @@ namespace C1.Util
 			point.Y=p.Y;
 			if(worldTransform!=null)
 			{
-				point.X=point.X*worldTransform[0]+point.X*worldTransform[1]+worldTransform[4];
-				point.Y=point.X*worldTransform[2]+point.Y*worldTransform[3]+worldTransform[5];
+				float wx=point.X;
+				point.X=wx*worldTransform[0]+point.Y*worldTransform[2]+worldTransform[4];
+				point.Y=wx*worldTransform[1]+point.Y*worldTransform[3]+worldTransform[5];
 			}
 			// Device units become points. At 96 dpi with a factor of 1, 96 device units give 72
 			// points.
@@ -1125,7 +1126,7 @@ namespace C1.Util
 		#endregion
 
 		#region LogFont
-		[StructLayout(LayoutKind.Sequential)]
+		[StructLayout(LayoutKind.Sequential,CharSet=System.Runtime.InteropServices.CharSet.Auto)]
 		internal class LogFont
 		{
 			internal const int FaceNameCapacity=32;
@@ -1143,9 +1144,9 @@ namespace C1.Util
 			internal Byte Quality;
 			internal Byte PitchAndFamily;
 			/// <summary>
-			/// FaceName is marshalled as an LPStr string.
+			/// FaceName is marshalled as an inline fixed-size character array.
 			/// </summary>
-			[MarshalAs(UnmanagedType.LPStr)]
+			[MarshalAs(UnmanagedType.ByValTStr,SizeConst=FaceNameCapacity)]
 			internal String FaceName;
 		}
 		#endregion
