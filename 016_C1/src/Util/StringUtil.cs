@@ -21,7 +21,7 @@ namespace C1.Util
                 }
 
                 position++;
-                return s.Substring(start, position - start - 2);
+                return s.Substring(start, position - start - 1);
             }
             else
                 return "";
@@ -50,6 +50,7 @@ namespace C1.Util
             // The returned field keeps any surrounding quotes and prefix characters as they appear
             // in the input.
             subString = s.Substring(start, position-start);
+            position++;
             return true;
         }
 
