@@ -689,9 +689,9 @@ namespace C1.ZenraFen
 			d = 0d;
 			string decimalSeparator = NumberFormatInfo.InvariantInfo.NumberDecimalSeparator;
 			string text = bkshp.DisplayText;
-			text = text.Replace(NumberFormatInfo.InvariantInfo.CurrencyGroupSeparator, "");
 			text = text.Replace(NumberFormatInfo.CurrentInfo.CurrencyGroupSeparator, "");
 			text = text.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, decimalSeparator);
+			text = text.Replace(NumberFormatInfo.InvariantInfo.CurrencyGroupSeparator, "");
 			try
 			{
 				Match match = _regNumeric.Match(text);
@@ -728,11 +728,11 @@ namespace C1.ZenraFen
 							bkshp.Text = "0.00";
 						}
 					}
-					d = Convert.ToDouble(text);
+					d = isPercent ? Convert.ToDouble(text.TrimEnd().TrimEnd('%')) / 100d : Convert.ToDouble(text);
 					return true;
 				}
 
-				string currencySymbol = NumberFormatInfo.InvariantInfo.CurrencySymbol;
+				string currencySymbol = "$";
 				text = text.Replace(NumberFormatInfo.CurrentInfo.CurrencySymbol, currencySymbol);
 				match = _regCurrency.Match(text);
 				// The currency pattern allows a leading or trailing dollar sign; text that is only
@@ -1531,9 +1531,10 @@ namespace C1.ZenraFen
 						break;
 					}
 			}
+			int edge = x;
 			if (!isAlignToTop)
 			{
-				x += iBkshpHeight;
+				edge += iBkshpHeight;
 			}
 
 
@@ -1575,7 +1576,7 @@ namespace C1.ZenraFen
 				}
 				else
 				{
-					dEvalDist = Math.Abs(iTempPos + cy - x);
+					dEvalDist = Math.Abs(iTempPos + cy - edge);
 				}
 
 
@@ -1620,9 +1621,10 @@ namespace C1.ZenraFen
 						break;
 					}
 			}
+			int edge = x;
 			if (!isAlignToLeft)
 			{
-				x += iBkshpWidth;
+				edge += iBkshpWidth;
 			}
 
 			// Now we need to determine the column that it's within		 
@@ -1678,7 +1680,7 @@ namespace C1.ZenraFen
 				}
 				else
 				{
-					dEvalDist = Math.Abs(iColmPos + cx - x);
+					dEvalDist = Math.Abs(iColmPos + cx - edge);
 				}
 
 				// Record the shortest distance
