@@ -106,7 +106,7 @@ namespace C1.ZenraFen
                 {
                     // A dollar sign in the stored text brings back currency format; other numbers
                     // use fixed-point format in the current culture.
-                    if( _text.IndexOf("$") > -1 )
+                    if( Text.IndexOf("$") > -1 )
                         fulltext = ((double)_obj1).ToString("c");
                     else 
                         fulltext = ((double)_obj1).ToString("f");
@@ -596,7 +596,7 @@ namespace C1.ZenraFen
                     return false;
             }
 
-            if (_text == null && b.Text != null)
+            if (_text == null && b.Text.Length != 0)
                 return false;
             if (_text != null)
             {
