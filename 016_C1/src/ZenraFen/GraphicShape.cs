@@ -782,8 +782,7 @@ namespace C1.ZenraFen
 			float scale = (float)encoded / 65536f;
 			if (scale == 1f) {
 				scale = 0.5f;
-			}
-			if (scale > 1f) {
+			} else if (scale > 1f) {
 				scale = 0.5f + scale / 131072f;
 			} else if (scale < 1f) {
 				scale /= 2f;
