@@ -115,7 +115,7 @@ namespace C1.ZenraFen
                         result = ReadUnicodeChars(reader, extendedLength / 2, false);
                     }
                     else
-                        result = System.Text.Encoding.ASCII.GetString(resultBytes);
+                        result = System.Text.Encoding.ASCII.GetString(resultBytes).TrimEnd('\0');
                 }
                 else if (BytesEqual(fileName, UrlMonikerGuid))
                 {
@@ -173,12 +173,12 @@ namespace C1.ZenraFen
             if (url != null)
                 link = url;
             
-            // Only the last '#' splits the address; the bookmark keeps its leading '#', so
-            // "a.xls#Sheet1!A1" gives link "a.xls" and bookmark "#Sheet1!A1".
+            // Only the last '#' splits the address; the bookmark is stored without its '#', so
+            // "a.xls#Sheet1!A1" gives link "a.xls" and bookmark "Sheet1!A1".
             int idx = link.LastIndexOf('#');
             if (idx > -1)
             {
-                bookmark = link.Substring(idx);
+                bookmark = link.Substring(idx + 1);
                 link = link.Substring(0, idx);
             }
             
@@ -229,7 +229,7 @@ namespace C1.ZenraFen
                 }
             }
 
-            if (bookmark.Length > 0)
+            if ((linkType & HyperlinkFlags.HasTextMark) == HyperlinkFlags.HasTextMark)
             {
                 writer.RB((int)(bookmark.Length + 1));
                 WriteUnicodeChars(writer, bookmark, true);
