@@ -95,11 +95,12 @@ namespace C1.ZenraFen
         public bool NearsSegment(float lx, float ty, float rx, float by, float w)
         {
             // The slope is x over y; a horizontal line divides by zero and gives infinity, so
-            // comparing two horizontal lines yields NaN and fails.
+            // two horizontal lines are matched by both slopes being infinite.
             float slope = (_endpts.X - _endpts2.X) / (_endpts.Y - _endpts2.Y);
+            float otherSlope = (rx - lx) / (by - ty);
             // Slopes must agree within a tenth of the width, and both segment ends must lie within
             // the line's box widened by the width on every side.
-            if (Math.Abs(slope - (rx - lx) / (by - ty)) <= w / 10.0f)
+            if ((float.IsInfinity(slope) && float.IsInfinity(otherSlope)) || Math.Abs(slope - otherSlope) <= w / 10.0f)
             {
                 float topmax = Math.Max(_endpts.X, _endpts2.X) + w;
                 float topmin = Math.Min(_endpts.X, _endpts2.X) - w;
