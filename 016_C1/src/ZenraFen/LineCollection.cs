@@ -118,7 +118,7 @@ namespace C1.ZenraFen
                     {
                         // A repeated line keeps the heavier weight only if the new one is over 1,
                         // and takes a new colour only if it is not black.
-                        if (w > 1.0f)
+                        if (w > 1.0f && w > _prc.Weight)
                             _prc.Weight = w;
 
                         if (color != Color.Black)
