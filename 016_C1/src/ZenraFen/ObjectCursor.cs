@@ -114,7 +114,8 @@ namespace C1.ZenraFen {
 							reader.ReadInt16();
 							int remaining = reader.ReadInt32();
 							Image image = null;
-							using (MemoryStream imageStream = new MemoryStream()) {
+							MemoryStream imageStream = new MemoryStream();
+							{
 								byte[] bytes = reader.ReadBytes((int)ms.Length - 8);
 								imageStream.Write(bytes, 0, bytes.Length);
 								remaining -= bytes.Length;
@@ -431,7 +432,7 @@ namespace C1.ZenraFen {
 									string[] parts = text.Split(new char[1]);
 									_currentShape.Url = parts[0];
 								}
-								if (linkLength > 0) {
+								if (linkLength > 0 && _currentShape != null) {
 									_currentShape.Text = HyperlinkRecord.ReadAddress(reader);
 								}
 							}
