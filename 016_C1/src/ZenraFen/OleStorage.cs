@@ -249,21 +249,18 @@ namespace C1.ZenraFen
 		public override int Read(byte[] buf, int offset, int count)
 		{
 			if (offset == 0)
-			{
-				ReadBytes(buf, count);
-				return count;
-			}
+				return ReadCount(buf, count);
 
 			// For a nonzero offset, the data goes through a temporary array of count bytes and is
 			// then copied, so buf must hold offset + count bytes.
 			byte[] buff1 = new byte[count];
 
-			ReadBytes(buff1, count);
+			int read = ReadCount(buff1, count);
 
-			for (int i = 0; i < count; i++)
+			for (int i = 0; i < read; i++)
 				buf[i + offset] = buff1[i];
 
-			return count;
+			return read;
 		}
 
 
@@ -318,10 +315,26 @@ namespace C1.ZenraFen
 		// Read bytes from stream.
 		internal void ReadBytes(byte[] buf, int count)
 		{
-			stm.Read(buf, count, IntPtr.Zero);
+			// The cached position advances by the number of bytes actually read.
+			ReadCount(buf, count);
+		}
 
-			// The cached position advances by the requested count.
-			pos += count;
+		// Read bytes from stream and return the number actually read.
+		private int ReadCount(byte[] buf, int count)
+		{
+			IntPtr pcbRead = Marshal.AllocHGlobal(sizeof(int));
+			try
+			{
+				Marshal.WriteInt32(pcbRead, 0);
+				stm.Read(buf, count, pcbRead);
+				int read = Marshal.ReadInt32(pcbRead);
+				pos += read;
+				return read;
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(pcbRead);
+			}
 		}
 
 
