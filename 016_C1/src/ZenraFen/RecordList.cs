@@ -20,9 +20,7 @@ namespace C1.ZenraFen {
 			if (b.PeekRecordType() == RecordType.Bof) {
 				while (b.RecordType != RecordType.Eof) {
 					b.ReadRecordHeader();
-					if (b.RecordType == RecordType.Eof) {
-						Add(new BiffRecord(b));
-					}
+					Add(new BiffRecord(b));
 				}
 			} else {
 				while (b.PeekRecordType() == RecordType.Continue) {
@@ -49,7 +47,9 @@ namespace C1.ZenraFen {
         /// <returns></returns>
         public override object Clone()
         {
-            return (RecordList)MemberwiseClone();
+            RecordList clone = new RecordList();
+            clone.AddRange(this);
+            return clone;
         }
     }
 }
