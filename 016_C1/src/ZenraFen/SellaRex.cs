@@ -246,16 +246,15 @@ namespace C1.ZenraFen
                 string format = this.NumberFormat;
                 short lastKey = 0;
                 foreach (short key in workbook.bcr.Keys) {
-                    lastKey = key;
+                    if (key > lastKey) lastKey = key;
                     if ((string)workbook.bcr[key] == format) {
                         this.FormatIndex = key;
                         break;
                     }
                 }
                 if (this.FormatIndex < 0) {
-                    // New custom formats get keys of 164 or more, one past the last key visited.
-                    // Keys are not sorted, so this is the last key in enumeration order, not the
-                    // largest.
+                    // New custom formats get keys of 164 or more, one past the largest key visited.
+                    // Keys are not sorted, so the largest is tracked during enumeration.
                     this.FormatIndex = (short)Math.Max(164, lastKey + 1);
                     workbook.bcr[this.FormatIndex] = format;
                 }
@@ -576,7 +575,7 @@ namespace C1.ZenraFen
                 this.BorderBits1 &= ~0x7F0000;
                 // An empty colour leaves index 0, which reads back as transparent.
                 if (!IsEmpty(value)) {
-                    this.BorderBits1 |= ((ColorToIndex(value) << 16));
+                    this.BorderBits1 |= (((ColorToIndex(value) & 0x7F) << 16));
                 }
             }
         }
@@ -590,7 +589,7 @@ namespace C1.ZenraFen
             {
                 this.BorderBits1 &= ~0x3F800000;
                 if (!IsEmpty(value)) {
-                    this.BorderBits1 |= ((ColorToIndex(value) << 23));
+                    this.BorderBits1 |= (((ColorToIndex(value) & 0x7F) << 23));
                 }
             }
         }
@@ -604,7 +603,7 @@ namespace C1.ZenraFen
             {
                 this.BorderBits2 &= ~(int)0x7F;
                 if (!IsEmpty(value)) {
-                    this.BorderBits2 |= (ushort)ColorToIndex(value);
+                    this.BorderBits2 |= (ushort)(ColorToIndex(value) & 0x7F);
                 }
             }
         }
@@ -618,7 +617,7 @@ namespace C1.ZenraFen
             {
                 this.BorderBits2 &= ~0x3F80;
                 if (!IsEmpty(value)) {
-                    this.BorderBits2 |= ((ColorToIndex(value) << 7));
+                    this.BorderBits2 |= (((ColorToIndex(value) & 0x7F) << 7));
                 }
             }
         }
@@ -651,7 +650,7 @@ namespace C1.ZenraFen
             set {
                 this.BorderBits2 &= ~0x1FC000;
                 if (!IsEmpty(value)) {
-                    this.BorderBits2 |= ((ColorToIndex(value) << 14));
+                    this.BorderBits2 |= (((ColorToIndex(value) & 0x7F) << 14));
                 }
             }
         }
@@ -757,9 +756,10 @@ namespace C1.ZenraFen
             }
             // empty format = 0
             if (format == null || format.Length == 0) {
-                // An empty format becomes the short date specifier for DateTime and stays empty
-                // for everything else.
-                return (type == typeof(DateTime)) ? "d" : string.Empty;
+                // An empty format becomes the short date specifier for DateTime, which is expanded
+                // below, and stays empty for everything else.
+                if (type != typeof(DateTime)) return string.Empty;
+                format = "d";
             }
 
             // replacements based on current culture
