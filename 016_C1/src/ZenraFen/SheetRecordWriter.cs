@@ -730,7 +730,7 @@ namespace C1.ZenraFen
 						// gives 6 bytes.
 						recordId = 2 * (currentShape.Url.Length + 1);
 						ushort urlProperty = 896;
-						if (currentShape is ImageShape && GetImageTypeCode(((ImageShape)currentShape).Image.RawFormat) == 7)
+						if (currentShape is ImageShape && ((ImageShape)currentShape).Image != null && GetImageTypeCode(((ImageShape)currentShape).Image.RawFormat) == 7)
 						{
 							urlProperty = 0x105;
 						}
@@ -985,13 +985,21 @@ namespace C1.ZenraFen
 				using (System.Drawing.Graphics graphics = Graphics.FromHwnd(IntPtr.Zero))
 				{
 					IntPtr h = graphics.GetHdc();
+					try
+					{
 					RectangleF rectangle = new RectangleF(0, 0, b.Width, b.Height);
-					Metafile metafile = new Metafile(memoryStream, h, rectangle, MetafileFrameUnit.Pixel, EmfType.EmfPlusDual);
+					using (Metafile metafile = new Metafile(memoryStream, h, rectangle, MetafileFrameUnit.Pixel, EmfType.EmfPlusDual))
+					{
 					using (Graphics g = Graphics.FromImage(metafile))
 					{
 						g.DrawImage(b, 0, 0);
 					}
+					}
+					}
+					finally
+					{
 					graphics.ReleaseHdc(h);
+					}
 					memoryStream.Flush();
 				}
 				buffer = memoryStream.ToArray();
