@@ -1257,7 +1257,7 @@ namespace C1.ZenraFen
 			}
 
 			writer.R6( RecordType.DEFCOLWIDTH );
-			writer.RB( DefaultColumnWidthRaw/RowHeightUnit );
+			writer.RC( (ushort)(DefaultColumnWidthRaw/RowHeightUnit) );
 			writer.R7();
 			writer.R6( RecordType.STANDARDWIDTH );
 			writer.RC( DefaultColumnWidthRaw );
@@ -1416,7 +1416,7 @@ namespace C1.ZenraFen
 		internal int GetRowCount(int start, int height)	// zero based - rows that fit in some space.
 		{
 			int remainder;
-			return GetRowCount(0, height, out remainder);	// 0 based.
+			return GetRowCount(start, height, out remainder);	// 0 based.
 		}
         internal int GetRowCount(int start, int height, out int remainder)
 		{
@@ -1453,7 +1453,7 @@ namespace C1.ZenraFen
 		internal int GetColumnCount(int start, int width)	// zero based - columns that fit in some space.
 		{
 			int remainder;
-			return GetColumnCount(0, width, out remainder);	// 0 based.
+			return GetColumnCount(start, width, out remainder);	// 0 based.
 		}
         internal int GetColumnCount(int start, int width, out int remainder)
 		{
