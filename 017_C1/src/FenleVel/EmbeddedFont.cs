@@ -421,9 +421,34 @@ namespace C1.FenleVel
 		/// </summary>
 		public void AddGlyphs(UnicodeRangeEnum unicodeRange)
 		{
-			UnicodeRange range = UnicodeRange.GetRangeByCode((ushort)(int)unicodeRange);
+			UnicodeRange range = GetRangeByEnum(unicodeRange);
 			AddGlyphRange(range.First, range.Last);
 			PackCodeRanges();
+		}
+
+		/// <summary>
+		/// The enum's values are not the numbers of the UnicodeRange table (Cyrillic is 9 there 8,
+		/// Bopomofo 151 there 92), so the block is found by its name, compared without spaces,
+		/// hyphens and case; three names differ from the table's.
+		/// </summary>
+		private static UnicodeRange GetRangeByEnum(UnicodeRangeEnum unicodeRange)
+		{
+			switch (unicodeRange)
+			{
+				case UnicodeRangeEnum.ChineseJapaneseAndKoreanSymbolsAndPunctuation:
+					return UnicodeRange.GetRangeByCode(0x3000);
+				case UnicodeRangeEnum.Hangul:
+					return UnicodeRange.GetRangeByCode(0xAC00);	// "Hangul Syllables"
+				case UnicodeRangeEnum.Yi:
+					return UnicodeRange.GetRangeByCode(0xA000);	// "Yi Syllables"
+			}
+			string name = unicodeRange.ToString();
+			foreach (UnicodeRange range in UnicodeRange.s_table)
+			{
+				if (string.Compare(range.Name.Replace(" ", "").Replace("-", ""), name, StringComparison.OrdinalIgnoreCase) == 0)
+					return range;
+			}
+			throw new ArgumentException();
 		}
 
 		#endregion
@@ -589,8 +614,9 @@ namespace C1.FenleVel
 						C1.FenleVel.Forms.WarningForm.ShowWarning(string.Format(
 							Strings.EmbeddedFont.Errors.DuplicateFontNameWarning,
 							embeddedFont.FontName), "Software\\VelteNor\\C1PrintDocument\\DisableDuplicateFontWarning");
+						gdiPrivateFont.RefCount++;
 					}
-					// A differing-data match returns the existing entry without increasing
+					// A differing-data match returns the existing entry and also increases
 					// RefCount.
 					return gdiPrivateFont;
 				}
