@@ -450,9 +450,9 @@ namespace C1.FenleVel
                 if (reg != null)
                 {
                     C1HyperlinkInfo.Area area = new C1HyperlinkInfo.Area(frag.PageArea.Page.Index, reg);
-                    RenderFragment rf = this;
-                    // The offset is accumulated up the chain from this fragment, not from frag, so
-                    // areas of other fragments are placed using this fragment's parent chain.
+                    RenderFragment rf = frag;
+                    // The offset is accumulated up the parent chain of frag, so each area is
+                    // placed using its own fragment's parent chain.
                     do
                     {
                         area.Region.Translate((float)(rf.Bounds.Left + rf.InnerLeft), (float)(rf.Bounds.Top + rf.InnerTop));
@@ -486,10 +486,9 @@ namespace C1.FenleVel
 			if (c1Text == null)
 				c1Text = PrepareForGetCharMethods();
 
-			// Unlike AddHyperlinkInfo, these indices are passed as absolute character indices, not
-			// made relative to _firstCharIndex.
-			int charIndex = Math.Max(hyperlinkFirstCharIndex, _firstCharIndex);
-			int charIndex2 = Math.Min(hyperlinkFirstCharIndex + hyperlinkLength, LastCharIndex);
+			// As in AddHyperlinkInfo, these indices are made relative to _firstCharIndex.
+			int charIndex = Math.Max(hyperlinkFirstCharIndex, _firstCharIndex) - _firstCharIndex;
+			int charIndex2 = Math.Min(hyperlinkFirstCharIndex + hyperlinkLength, LastCharIndex) - _firstCharIndex;
 			using (Region reg = c1Text.GetCharsRegion(charIndex, charIndex2 - charIndex))
 			{
                 // The hit test uses the region before translation to DrawInner, so pt is expected
@@ -502,8 +501,8 @@ namespace C1.FenleVel
 					{
 						if (hyperlinkFirstCharIndex >= frag.LastCharIndex || frag.FirstCharIndex >= hyperlinkFirstCharIndex + hyperlinkLength)
 							continue;
-						charIndex = Math.Max(hyperlinkFirstCharIndex, frag.FirstCharIndex);
-						charIndex2 = Math.Min(hyperlinkFirstCharIndex + hyperlinkLength, frag.LastCharIndex);
+						charIndex = Math.Max(hyperlinkFirstCharIndex, frag.FirstCharIndex) - frag.FirstCharIndex;
+						charIndex2 = Math.Min(hyperlinkFirstCharIndex + hyperlinkLength, frag.LastCharIndex) - frag.FirstCharIndex;
 						// This overload builds and measures a new C1TextBase for each overlapping
 						// fragment and disposes it itself.
 						Region reg2 = frag.GetCharRangeRegion(charIndex, charIndex2 - charIndex);
@@ -999,7 +998,7 @@ namespace C1.FenleVel
 
                         // Each content object is checked in order; the first one whose text region
                         // contains the point wins.
-                        C1HyperlinkInfo hi = CheckHyperlink(pt, o.Hyperlink, pos, charCount, ref c1Text);
+                        C1HyperlinkInfo hi = o.Hyperlink == null ? null : CheckHyperlink(pt, o.Hyperlink, pos, charCount, ref c1Text);
 						if (hi != null)
 							return hi;
 						pos += charCount;
