@@ -112,8 +112,8 @@ namespace C1.FenleVel
 		}
 
 		/// <summary>
-		/// Deep copy: children, see-also entries and occurrences are cloned recursively through
-		/// AssignFrom.
+		/// Deep copy: children and occurrences are cloned recursively through AssignFrom; see-also
+		/// entries are shared references.
 		/// </summary>
 		public IndexEntry Clone()
 		{
@@ -155,10 +155,10 @@ namespace C1.FenleVel
 			if (source._seeAlso != null)
 			{
 				this.SeeAlso.Clear();
-				// See-also entries are cloned, not shared, so the copy points at new entries
-				// rather than those in the source tree.
+				// See-also entries are shared, not cloned, so the copy points at the same entries
+				// as those in the source tree.
 				foreach (IndexEntry child in source.SeeAlso)
-					this.SeeAlso.Add(child.Clone());
+					this.SeeAlso.Add(child);
 			}
 			else
 			{
