@@ -198,14 +198,24 @@ namespace C1.FenleVel
 				_namesTable.Remove(((NamedCollectionItem)value).Name);
 		}
 		/// <summary>
-		/// The replacement item's name was already added to the table by OnSet, so only the old
-		/// item's name is removed here, once the set has succeeded.
+		/// The replacement item's name was already added to the table by OnSet, unless it equals
+		/// the old item's name, in which case the entry is pointed at the replacement; otherwise
+		/// the old item's name is removed here, once the set has succeeded.
 		/// </summary>
 		protected override void OnSetComplete(int index, object oldValue, object newValue)
 		{
 			base.OnSetComplete (index, oldValue, newValue);
 			if (_namesTable != null)
-				_namesTable.Remove(((NamedCollectionItem)oldValue).Name);
+			{
+				string oldName = ((NamedCollectionItem)oldValue).Name;
+				if (oldName == ((NamedCollectionItem)newValue).Name)
+				{
+					if (_namesTable.ContainsKey(oldName))
+						_namesTable[oldName] = newValue;
+				}
+				else
+					_namesTable.Remove(oldName);
+			}
 		}
 		/// <summary>
 		/// Runs before the item is stored, so a duplicate name throws and leaves the collection
@@ -214,7 +224,8 @@ namespace C1.FenleVel
 		protected override void OnSet(int index, object oldValue, object newValue)
 		{
 			base.OnSet (index, oldValue, newValue);
-			CheckName((NamedCollectionItem)newValue, ((NamedCollectionItem)newValue).Name);
+			if (((NamedCollectionItem)newValue).Name != ((NamedCollectionItem)oldValue).Name)
+				CheckName((NamedCollectionItem)newValue, ((NamedCollectionItem)newValue).Name);
 		}
 		/// <summary>
 		/// Runs before the item is stored, so inserting an item whose name is taken throws and
@@ -235,12 +246,22 @@ namespace C1.FenleVel
 		internal void CheckName(NamedCollectionItem item, string newName)
 		{
 			if (newName == null || newName.Length == 0)
+			{
+				ReleaseOldName(item, newName);
 				return;
+			}
 			if (_namesTable == null)
 				_namesTable = new NamesHashTable();
 			if (_namesTable.ContainsKey(newName))
 				throw new Exception(string.Format(Strings.NamedCollection.Errors.NameAlreadyExists, newName));
 			_namesTable.Add(newName, item);
+			ReleaseOldName(item, newName);
+		}
+
+		private void ReleaseOldName(NamedCollectionItem item, string newName)
+		{
+			if (_namesTable != null && !string.IsNullOrEmpty(item.Name) && item.Name != newName && _namesTable[item.Name] == item)
+				_namesTable.Remove(item.Name);
 		}
 		/// <summary>
 		/// Gets an index of the item with the specified name.
@@ -302,7 +323,7 @@ namespace C1.FenleVel
 		{
 			if (_name == newName)
 				return;
-			if (newName != null && newName.Length > 0 && _owner != null)
+			if (_owner != null)
 				_owner.CheckName(this, newName);
 			_name = newName;
 		}
