@@ -259,10 +259,18 @@ namespace C1.FenleVel
 
 			// The invariant culture makes '.' the decimal separator whatever the current culture
 			// is.
-			value = double.Parse(
+			if (!double.TryParse(
 				s.Substring(0, posUnitsString),
-				NumberFormatInfo.InvariantInfo
-				);
+				NumberStyles.Float | NumberStyles.AllowThousands,
+				NumberFormatInfo.InvariantInfo,
+				out value
+				))
+			{
+				if (throwException)
+					throw new ArgumentException(string.Format(Strings.LengthBase.Errors.ParseLengthAbsInvalidString, s));
+
+				return false;
+			}
 
 			string unitsString = s.Substring(posUnitsString);
 			
