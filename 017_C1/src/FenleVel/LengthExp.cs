@@ -446,10 +446,16 @@ namespace C1.FenleVel
                             expr.Add(EmptyArg);
 
                         op = stack.Last;
-                        while (op != StartBracket.Instance)
+                        while (op != null && op != StartBracket.Instance)
                         {
                             expr.Add(op);
                             op = stack.Pop();
+                        }
+
+                        if (op == null)
+                        {
+                            errorMessage = string.Format(Strings.LengthExpCompiler.Errors.ParameterWithoutFunction, i);
+                            return false;
                         }
 
                         stack.LastFunction.OperandExists = false;
@@ -510,7 +516,7 @@ namespace C1.FenleVel
                         op1 = GetOperation(Operations, s1);
                         if (op1 != null)
                         {
-                            // When '%' has nothing after it, or is followed by '(', the ident
+                            // When '%' has nothing after it, or is followed by ')', the ident
                             // "parent" is emitted before the operator as its base. For example,
                             // "50%" compiles to 50, parent, %.
                             if (op1 is OpPercent)
@@ -518,7 +524,7 @@ namespace C1.FenleVel
                                 while (j < s.Length && s[j] <= c_SpaceChar)
                                     j ++;
 
-                                if (j >= s.Length || s[j] == c_StartBracketChar)
+                                if (j >= s.Length || s[j] == c_EndBracketChar)
                                     expr.Add(new Ident("parent"));
                             }
 
