@@ -119,16 +119,13 @@ namespace C1.FenleVel
 						// With minDpi of zero the loop keeps the highest DPI seen; otherwise it
 						// stops at the first printer at or above minDpi, so with minDpi 600 a 600
 						// dpi printer listed before a 1200 dpi one wins.
-						if (minDpi == 0 || dpi.X >= minDpi)
+						result = pName;
+						bestPrinterDpi = dpi.X;
+						if (minDpi != 0 && dpi.X >= minDpi)
 						{
-							result = pName;
-							bestPrinterDpi = dpi.X;
-							if (minDpi != 0)
-							{
-								// just use first supported - it's werid in some configurations
-								// to use 600dpi over 1200dpi
-								break;
-							}
+							// just use first supported - it's werid in some configurations
+							// to use 600dpi over 1200dpi
+							break;
 						}
 					}
 				}
@@ -368,12 +365,19 @@ namespace C1.FenleVel
 			}
 			// walk local first on NT since local take advantage
 			string result = FindBestPrinter(GetPrinters(/* Win32.PRINTER_ENUM_LOCAL */ 2), minDpi, out bestPrinterDpi);
-			if (result != null)
+			if (result != null && bestPrinterDpi >= minDpi)
 			{
 				return result;
 			}
-			// no local printer found -> try the connections
-			return FindBestPrinter(GetPrinters(/* Win32.PRINTER_ENUM_CONNECTIONS */ 4), minDpi, out bestPrinterDpi);
+			// no local printer with desired resolution found -> try the connections
+			float connDpi;
+			string connResult = FindBestPrinter(GetPrinters(/* Win32.PRINTER_ENUM_CONNECTIONS */ 4), minDpi, out connDpi);
+			if (connResult != null && (result == null || connDpi > bestPrinterDpi))
+			{
+				bestPrinterDpi = connDpi;
+				return connResult;
+			}
+			return result;
 		}
 
 		/// <summary>
