@@ -63,10 +63,10 @@ namespace C1.FenleVel
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		protected override void DrawShape(Graphics g, Point[] points, RenderShapeBase.ShapeParams shapeParams)
 		{
-			// Every point is a plain line segment; the figure is closed only through
-			// CloseAllFigures.
+			// The first point starts the figure and every other point is a plain line segment;
+			// the figure is closed only through CloseAllFigures.
 			byte[] types = new byte[points.Length];
-			for (int i = 0; i < types.Length; i++) types[i] = (byte)PathPointType.Line;
+			for (int i = 0; i < types.Length; i++) types[i] = i == 0 ? (byte)PathPointType.Start : (byte)PathPointType.Line;
 			using (GraphicsPath path = new GraphicsPath(points, types))
 			{
 				if (Line.Closed)
