@@ -194,16 +194,17 @@ namespace C1.FenleVel.Scripting.NetScript
             CompilerResults cr = cdp.CompileAssemblyFromDom(cp, compileUnit);
 
             // Check for compilation errors
-            if (cr.Errors.Count > 0)
+            if (cr.Errors.HasErrors)
             {
-                // Get the first error.
-                StringBuilder sbErr = new StringBuilder(cr.Errors[0].ErrorText);
-
-                // Then concatenate all other errors with a new line.
-                for (int i = 1; i < cr.Errors.Count; i++)
+                // Concatenate the errors, not the warnings, with a new line.
+                StringBuilder sbErr = new StringBuilder();
+                foreach (CompilerError err in cr.Errors)
                 {
-                    sbErr.Append("\r\n");  //newline
-                    sbErr.Append(cr.Errors[i].ErrorText);
+                    if (err.IsWarning)
+                        continue;
+                    if (sbErr.Length > 0)
+                        sbErr.Append("\r\n");  //newline
+                    sbErr.Append(err.ErrorText);
                 }
 
                 errorMessage = sbErr.ToString();
@@ -1007,7 +1008,7 @@ namespace C1.FenleVel.Scripting.NetScript
             [EditorBrowsable(EditorBrowsableState.Never)]
             protected object First(string expression, string scope)
             {
-                return Utils.AsNumber(CalculateAggregate(expression, scope, AggregateCalculateModeEnum.Simple, new AggFirst(), true));
+                return CalculateAggregate(expression, scope, AggregateCalculateModeEnum.Simple, new AggFirst(), true);
             }
 
             /// <summary>
@@ -1025,7 +1026,7 @@ namespace C1.FenleVel.Scripting.NetScript
             [EditorBrowsable(EditorBrowsableState.Never)]
             protected object Last(string expression, string scope)
             {
-                return Utils.AsNumber(CalculateAggregate(expression, scope, AggregateCalculateModeEnum.Simple, new AggLast(), true));
+                return CalculateAggregate(expression, scope, AggregateCalculateModeEnum.Simple, new AggLast(), true);
             }
 
             /// <summary>
