@@ -265,7 +265,8 @@ namespace C1.FenleVel.Serialization
 		protected bool ShouldSerializeWrapMode()
 		{
 			return _brushType == typeof(LinearGradientBrush) ||
-				_brushType == typeof(PathGradientBrush);
+				_brushType == typeof(PathGradientBrush) ||
+				_brushType == typeof(TextureBrush);
 		}
 		[EditorBrowsable(EditorBrowsableState.Never), Obfuscation(Exclude = true)] 
 		protected bool ShouldSerializeCenterColor()
