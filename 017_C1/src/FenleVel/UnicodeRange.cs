@@ -500,13 +500,12 @@ namespace C1.FenleVel
 					list.Add(s_numberBy[(byte)99]);		// "CJK Compatibility"
 					list.Add(s_numberBy[(byte)102]);	// "CJK Unified Ideographs"
 					break;
-				// Unlike Chinese and Korean, this list adds no ideograph range; it includes the
-				// kana ranges and "Bopomofo".
+				// Unlike Chinese and Korean, this list also includes the kana ranges.
 				case "ja":
 				case "ja-JP":
 					list.Add(s_numberBy[(byte)90]);		// "Hiragana"
 					list.Add(s_numberBy[(byte)91]);		// "Katakana"
-					list.Add(s_numberBy[(byte)92]);		// "Bopomofo"
+					list.Add(s_numberBy[(byte)102]);	// "CJK Unified Ideographs"
 					list.Add(s_numberBy[(byte)97]);		// "Katakana Phonetic Extensions"
 					list.Add(s_numberBy[(byte)89]);		// "CJK symbols and punctuation"
 					list.Add(s_numberBy[(byte)94]);		// "CJK Miscellaneous"
