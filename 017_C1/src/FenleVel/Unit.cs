@@ -72,9 +72,8 @@ namespace C1.FenleVel {
 
 		internal bool DependsOnAuto {
 			get {
-				// Reads the field directly, not AsUnit, so a default Unit with a null field throws
-				// here.
-				return _unit.DependsOnAuto;
+				// Reads through AsUnit, so a default Unit with a null field is treated as empty.
+				return AsUnit.DependsOnAuto;
 			}
 		}
 
