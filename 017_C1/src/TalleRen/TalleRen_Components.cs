@@ -286,18 +286,19 @@ namespace C1.TalleRen
 				int recordsPerPage = RecordsPerPage;
 				while (!Cancel && !_dataSource.EOF())
 				{
+					// next page (if the current one is full); only when another record follows,
+					// so a full last page starts no blank one
+					if (n > 0 && n == recordsPerPage)
+					{
+						Layout.NewPage();
+						n = 0;
+					}
+
 					detail.Render();
 
 					// next detail record
 					n++;
 					_dataSource.MoveNext();
-
-					// next page (if the current one is full)
-					if (n == recordsPerPage)
-					{
-						Layout.NewPage();
-						n = 0;
-					}
 
 					GenerateProgressEvent();
 				}
