@@ -428,10 +428,10 @@ namespace C1.ElbeLio.Objects
                     switch (name)
                     {
                         case "Title":
-                            _title = reader.ReadContentAsString();
+                            _title = ReadElementText(reader);
                             break;
                         case "Author":
-                            _author = reader.ReadContentAsString();
+                            _author = ReadElementText(reader);
                             break;
                         case "Created":
                             RtfDateTime create = new RtfDateTime();
@@ -446,11 +446,20 @@ namespace C1.ElbeLio.Objects
                             break;
                         case "Company":
 
-                            _company = reader.ReadContentAsString();
+                            _company = ReadElementText(reader);
                             break;
                     }
                 }
             }
+        }
+
+        private static string ReadElementText(XmlReader reader)
+        {
+            if (reader.IsEmptyElement)
+                return "";
+
+            reader.Read();
+            return reader.ReadContentAsString();
         }
 
         internal override void Write(XmlWriter writer)
@@ -1542,8 +1551,8 @@ namespace C1.ElbeLio.Objects
             writer.WriteStartGroup();
             writer.WriteName("list");
 
-            // The template id is written from Id, not TemplateId, and \listid is never written.
-            writer.WriteNumber("listtemplateid", Id);
+            // The template id is written from TemplateId, and \listid from Id after the levels.
+            writer.WriteNumber("listtemplateid", TemplateId);
             // Only counts from 1 to 8 are written as \listsimple; zero, nine and anything the
             // getter clamps to those bounds fall back to \listhybrid.
             if (LevelCount > 0 && LevelCount < 9)
@@ -1555,6 +1564,8 @@ namespace C1.ElbeLio.Objects
             {
                 level.Write(writer);
             }
+
+            writer.WriteNumber("listid", Id);
 
             writer.WriteEndGroup();
         }
