@@ -227,7 +227,7 @@ namespace C1.ElbeLio.Objects
 					// from the counters; StartAt shifts only the placeholder of this item's own
 					// level. With StartAt 5 and counters {2, 3}, the first placeholder gives 2 and
 					// the second 5 + 3 - 1 = 7.
-					var offset = Math.Max(1, listLevel.StartAt - indexes.Length + index + 1);
+					var offset = index == indexes.Length - 1 ? Math.Max(1, listLevel.StartAt) : 1;
 					var number = Math.Max(1, offset + (indexes.Length > index ? indexes[index] : 1) - 1);
 					index++;
 					switch (listLevel.ListType)
