@@ -1237,6 +1237,7 @@ namespace C1.ElbeLio
 				{
 					using (XmlReader reader = XmlReader.Create(stream))
 					{
+						_relationships.Remove(fileName);
 						this.LoadRelationships(reader, fileName);
 					}
 				}
@@ -2360,7 +2361,7 @@ namespace C1.ElbeLio
 								switch (name)
 								{
 								case "w":
-									table.Indent = (float)ToDouble(reader.Value);
+									table.Indent = ToCoordinate(reader.Value);
 									break;
 								case "type":
 									if (reader.Value.Equals("auto"))
