@@ -284,13 +284,13 @@ namespace C1.FenleVel
 
 			if (_longOperation != null)
 			{
-				// Exceptions from handlers are swallowed and the operation continues. This
-				// includes the exception the Cancel setter throws outside the Generating state.
+				// Exceptions from handlers are swallowed and the operation continues. The Cancel
+				// property is set only while generating, since its setter throws otherwise.
 				try
 				{
 					LongOperationEventArgs e = new LongOperationEventArgs(complete, canCancel);
 					_longOperation(this, e);
-					if (e.Cancel)
+					if (e.Cancel && IsGenerating)
 						Cancel = true;
 					return !e.Cancel;
 				}
@@ -773,6 +773,7 @@ namespace C1.FenleVel
 			// The state must be Generating before any item runs, because the Cancel setter throws
 			// unless the state is Generating.
 			SetBusyState(BusyStateEnum.Generating);
+			_cancel = false;
 			try
 			{
 				// An item left prepared by page access is released first, so generation does not
@@ -1444,7 +1445,7 @@ namespace C1.FenleVel
 		[C1.Win.Localization.C1Category(typeof(Strings), "C1MultiDocument")]
 		[C1.Win.Localization.C1Description(typeof(Strings), "C1MultiDocument.ColorizeHyperlinks", "Indicates whether hyperlinks in the report are colorized.")]
 		[DefaultValue(null)]
-		[XmlAttribute("UseGdiPlusTextRendering")]
+		[XmlAttribute("ColorizeHyperlinks")]
 		public bool? ColorizeHyperlinks
 		{
 			get
@@ -1577,7 +1578,7 @@ namespace C1.FenleVel
 			set
 			{
 				// Only true is acted on, and only while generating. False is ignored, so _cancel
-				// is reset only by Clear.
+				// is reset only by Clear and Generate.
 				if (value)
 				{
 					// Cancelling when not generating is an error.
