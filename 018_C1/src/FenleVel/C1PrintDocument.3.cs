@@ -163,7 +163,7 @@ namespace C1.FenleVel
 			}
 			// The settings passed on come from the dialog, so the printer, copies and paper chosen
 			// by the user are used.
-			Print(dlg.PrinterSettings, dlg.PrinterSettings.DefaultPageSettings, range, showProgress);
+			Print(dlg.PrinterSettings, dlg.Document.DefaultPageSettings, range, showProgress);
 			return true;
 		}
 
