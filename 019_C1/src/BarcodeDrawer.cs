@@ -689,9 +689,9 @@ class BarcodeExRenderer
                         break;
                 }
                 _oldTransform = m_Owner._graph.Transform;
-                // Setting Transform replaces any existing Graphics transform rather than combining
-                // with it; the old transform is kept for Dispose.
-                m_Owner._graph.Transform = _transform;
+                // The rotation is combined with any existing Graphics transform; the old transform
+                // is kept for Dispose.
+                m_Owner._graph.MultiplyTransform(_transform);
             }
         }
 
@@ -730,7 +730,7 @@ class BarcodeExRenderer
         public override void DrawEllipse(C1.Win.Interop.Point center, double rx, double ry, double width)
         {
             Graphics graph = m_Owner._graph;
-            using (Pen pen = new Pen(_foreBrush))
+            using (Pen pen = new Pen(_foreBrush, (float)width))
             {
                 graph.DrawEllipse(pen, (float)center.X - (float)rx, (float)center.Y - (float)ry, (float)rx * 2f, (float)ry * 2f);
             }
