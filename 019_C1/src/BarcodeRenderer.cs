@@ -118,6 +118,7 @@ class BarcodeRenderer
         // Renders the metafile at the reference device DPI. This returns null when measuring
         // fails.
         Bitmap bitmap = new Bitmap(image);
+        image.Dispose();
         bitmap.SetResolution(graph.DpiX, graph.DpiY);
         return bitmap;
     }
