@@ -80,9 +80,9 @@ namespace C1.FendaRio.Rdl2008
 
         internal bool ShouldSerialize()
         {
-            // The axis label is not part of this check, so a container whose only changed setting
-            // is AxisLabel counts as unchanged when the whole object is considered for saving.
-            return ShouldSerializeStyle() || ShouldSerializeChartMarker() || ShouldSerializeChartDataLabel() || ShouldSerializeToolTip() || ShouldSerializeActionInfo() || ShouldSerializeCustomProperties(); // this policy is different from default
+            // The axis label is part of this check, so a container whose only changed setting
+            // is AxisLabel still counts as changed when the whole object is considered for saving.
+            return ShouldSerializeStyle() || ShouldSerializeChartMarker() || ShouldSerializeChartDataLabel() || _axisLabel != _axisLabelDefault || ShouldSerializeToolTip() || ShouldSerializeActionInfo() || ShouldSerializeCustomProperties(); // this policy is different from default
         }
 
         /// <summary>
