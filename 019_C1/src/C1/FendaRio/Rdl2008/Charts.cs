@@ -1077,7 +1077,7 @@ namespace C1.FendaRio.Rdl2008
                 // source title's position object.
                 ChartElementPosition.CopyInto(item._customPosition, ref _customPosition);
                 _toolTip = item._toolTip;
-                _actionInfo = item._actionInfo;
+                _actionInfo.AssignFrom(item._actionInfo);
                 _textOrientation = item._textOrientation;
             }
         }
