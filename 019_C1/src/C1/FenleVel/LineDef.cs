@@ -8,6 +8,7 @@ using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using System.ComponentModel;
 using System.Windows.Forms;
+using System.Runtime.InteropServices;
 
 using C1.Win;
 using C1.Util;
@@ -414,13 +415,21 @@ namespace C1.FenleVel
 			DrawGraphicsEllipse(gr, width, _color, _backColor, x, y, cx, cy);
 		}
 
+		[DllImport("gdi32.dll")]
+		private static extern int SaveDC(IntPtr hdc);
+
+		[DllImport("gdi32.dll")]
+		private static extern bool RestoreDC(IntPtr hdc, int nSavedDC);
+
 		internal void StrokeGdiPath(GraphicsUtils.GdiDc dc, float width, Color clrLine, Color clrBack, bool flat1, bool flat2)
 		{
 			if (!Utils.IsColorEmpty(clrBack))
 			{
 				IntPtr hPen2 = CreateWinPen(width, clrBack, true, true);
 				IntPtr hPenOld2 = Win32.SelectObject(dc.Dc, hPen2);
+				int savedDc = SaveDC(dc.Dc);
 				Win32.StrokePath(dc.Dc);
+				RestoreDC(dc.Dc, savedDc);
 				Win32.SelectObject(dc.Dc, hPenOld2);
 				Win32.DeleteObject(hPen2);
 			}
@@ -592,7 +601,7 @@ namespace C1.FenleVel
 				^ _width.GetHashCode()
 				^ _backColor.GetHashCode()
 				^ (int)_dashStyle
-				^ (_dashPattern == null ? 0 : _dashPattern.GetHashCode());
+				^ (_dashPattern == null ? 0 : _dashPattern.Aggregate(0, (h, f) => h * 31 + f.GetHashCode()));
 		}
 
 		public override string ToString()
