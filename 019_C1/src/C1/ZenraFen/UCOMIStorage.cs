@@ -51,7 +51,7 @@ namespace C1.ZenraFen
             int ciidExclude,
             System.IntPtr rgiidExclude,
             System.IntPtr snbExclude,
-            out UCOMIStorage stg);
+            UCOMIStorage stg);
 
         /// <summary>
         /// pstgDest is a raw pointer, so the caller marshals the destination storage itself.
