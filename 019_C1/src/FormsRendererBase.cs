@@ -404,8 +404,9 @@ internal abstract class FormsRendererBase
 		using (GdiDc metafileDc = new GdiDc(metafileGraphics, transparency: false))
 		{
 			// The text rectangle is converted with the same reverse scale as bounds so it stays in
-			// the metafile's coordinates. Only its size is reduced here; bounds itself is not
-			// moved.
+			// the metafile's coordinates. It is first made relative to bounds, because the
+			// metafile starts at the origin.
+			textBounds.Offset(-bounds.X, -bounds.Y);
 			this.DrawButtonLabel(hwnd, metafileDc, rectangle, flags, backColor, foreColor, text, font, FormsRendererBase.ScaleRectangle(textBounds, 1.0 / scale), showText, border);
 		}
 		this.PrepareButtonLabel(hwnd, gdiDc2, bounds, flags);
