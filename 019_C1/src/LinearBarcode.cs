@@ -62,6 +62,7 @@ internal abstract class LinearBarcode : DigitChecks
 		}
 		SizeF totalWidth = GetTotalWidth(text);
 		GraphicsUnit pageUnit = graphics.PageUnit;
+		System.Drawing.Drawing2D.GraphicsState graphicsState = graphics.Save();
 		// Document units (1/300 inch), so widths and heights are read in those units. The caller's
 		// unit is restored in finally.
 		graphics.PageUnit = GraphicsUnit.Document;
@@ -134,6 +135,7 @@ internal abstract class LinearBarcode : DigitChecks
 			{
 				matrix2.Dispose();
 			}
+			graphics.Restore(graphicsState);
 		}
 		return result;
 	}
