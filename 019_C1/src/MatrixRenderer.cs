@@ -22,7 +22,7 @@ internal class MatrixRenderer : SizedBarcode
 
     /// <summary>
     /// Characters that are part of the patterns table but also act as shift characters, so their
-    /// presence alone does not force the escaped encoding.
+    /// presence alone forces the escaped encoding.
     /// </summary>
     static readonly string shiftChars;
 
@@ -245,9 +245,9 @@ internal class MatrixRenderer : SizedBarcode
         bool extended = false;
         foreach (char ch in Text)
         {
-            // A literal '*' or any escapable character that is not a shift character switches the
-            // whole text to the escaped form. The && is evaluated before the ||.
-            if (ch == '*' || extendedCodes.ContainsKey(ch) && shiftChars.IndexOf(ch) == -1)
+            // A shift character, the start or stop character, or any escapable character switches
+            // the whole text to the escaped form.
+            if (shiftChars.IndexOf(ch) != -1 || extendedCodes.ContainsKey(ch))
             {
                 extended = true;
                 break;
