@@ -607,7 +607,7 @@ abstract class NativeWriter : NativeSerializer
 		}
 	}
 
-	private static readonly float[] s_identityMatrixElements = new float[6];
+	private static readonly float[] s_identityMatrixElements = new float[] { 1f, 0f, 0f, 1f, 0f, 0f };
 
 	/// <summary>
 	/// Every array is written as an Int32 count followed by its elements in index order, and null
