@@ -22,7 +22,7 @@ internal class PlanetBarcode : PostnetBarcode
                 return "NNNnn";
 
             case '2':
-                return "NNnNN";
+                return "NNnNn";
 
             case '3':
                 return "NNnnN";
