@@ -1640,7 +1640,7 @@ internal class ReportRenderer : RenderItemBase<double>
       this.tabIndices[this.tabIndices.Length - 1] = charIndex;
       this.tabOffsets[this.tabOffsets.Length - 1] = (float) offset;
       this.tabFillChars[this.tabFillChars.Length - 1] = fillChar;
-      this.hasFillCharacters = !TextLayoutBase.IsBlankChar(fillChar);
+      this.hasFillCharacters = this.hasFillCharacters || !TextLayoutBase.IsBlankChar(fillChar);
     }
 
     public ReportRenderer.TabStopList CloneList()
