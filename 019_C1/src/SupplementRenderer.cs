@@ -239,10 +239,9 @@ internal class SupplementRenderer : Gs1EncoderBase
             }
             else
             {
-                // A segment whose length equals the element's Length makes the whole parse fail
-                // and return null. This also applies to a variable-length element whose segment is
-                // empty, since its Length is 0.
-                if (element.Length == segment.Length)
+                // A fixed-length element whose segment length differs from its Length makes the
+                // whole parse fail and return null. Variable-length elements are not length-checked.
+                if (element.IsFixedLength && element.Length != segment.Length)
                 {
                     return null;
                 }
