@@ -1877,7 +1877,7 @@ internal class TabLayout : RenderItemBase<int>
 				int pos = 0;
 				for (int k = 0; k < this.SegmentLength; k++)
 				{
-					if (builder[k] != '\t')
+					if (text[base.Offset + k] != '\t')
 						list.Insert(pos++, layout.ToFontUnits(widths[start + k], fontSize));
 					else
 					{
@@ -1913,7 +1913,7 @@ internal class TabLayout : RenderItemBase<int>
 							list.Insert(pos++, layout.ToFontUnits(rest, fontSize));
 
 							// Добавить символы заполнения
-							double fillWidth = layout.FromBase(fillSize.Width);
+							double fillWidth = layout.ToFontUnits(fillSize.Width, fontSize);
 							for (int n = 0; n < fillCount; n++)
 							{
 								// Fill characters are inserted into the builder at the running
@@ -2089,9 +2089,9 @@ internal class TabLayout : RenderItemBase<int>
 				if (TabLayout.lineSpacingCorrections.TryGetValue(this.FontFamilyName, out correction))
 					base.c = base.c + Utils.Round(base.c * correction);
 				// TMPF_TRUETYPE is bit 4. TMPF_FIXED_PITCH set to 1 means the font is
-				// variable-pitch, which is why proportional is tested as equal to zero.
+				// variable-pitch, which is why proportional is tested as not equal to zero.
 				this.IsTrueType = (metrics.tmPitchAndFamily & 4) != 0;
-				this.IsProportional = (metrics.tmPitchAndFamily & 1) == 0;
+				this.IsProportional = (metrics.tmPitchAndFamily & 1) != 0;
 
 				Win32.SelectObject(layout.Hdc, oldFont);
 			}
@@ -2162,7 +2162,7 @@ internal class TabLayout : RenderItemBase<int>
 		// Получить среднюю ширину символа
 		public int ScaleAverageWidth(TabLayout layout, float dpi)
 		{
-			return Utils.Round(this.averageCharWidth * layout.CreationDpi / dpi);
+			return Utils.Round(this.averageCharWidth * dpi / layout.CreationDpi);
 		}
 
 		public bool IsTrueType
