@@ -85,7 +85,7 @@ internal class FontSerializer : SerializeContext
 
 	public override void Read(NativeReader reader, Type t, int index, ref object value)
 	{
-		value = reader.ReadString();
+		value = System.ComponentModel.TypeDescriptor.GetConverter(typeof(Font)).ConvertFromString(null, System.Globalization.CultureInfo.InvariantCulture, reader.ReadString());
 		reader.Context.SetPropValue(index, value);
 	}
 }
