@@ -186,7 +186,7 @@ internal static class TextFragmentHelper
             // The content offsets are added only when the height is not auto.
             if (!TextFragmentHelper.IsAutoHeight(Fragment))
             {
-                height += Fragment.ContentOffsets.Top - Fragment.ContentOffsets.Bottom;
+                height += Fragment.ContentOffsets.Top + Fragment.ContentOffsets.Bottom;
             }
             return height;
         }
@@ -208,7 +208,7 @@ internal static class TextFragmentHelper
             double width = layout.TextWidth;
             if (!TextFragmentHelper.IsAutoWidth(Fragment))
             {
-                width += Fragment.ContentOffsets.Left - Fragment.ContentOffsets.Right;
+                width += Fragment.ContentOffsets.Left + Fragment.ContentOffsets.Right;
             }
             return width;
         }
@@ -231,11 +231,11 @@ internal static class TextFragmentHelper
             TextHeight = layout.TextHeight;
             if (!TextFragmentHelper.IsAutoHeight(Fragment))
             {
-                TextHeight += Fragment.ContentOffsets.Top - Fragment.ContentOffsets.Bottom;
+                TextHeight += Fragment.ContentOffsets.Top + Fragment.ContentOffsets.Bottom;
             }
             if (!TextFragmentHelper.IsAutoWidth(Fragment))
             {
-                TextSize += Fragment.ContentOffsets.Left - Fragment.ContentOffsets.Right;
+                TextSize += Fragment.ContentOffsets.Left + Fragment.ContentOffsets.Right;
             }
         }
         else
