@@ -1123,11 +1123,15 @@ namespace C1.TalleRen.CustomFields
             // DPI is always positive because the setter ignores values of zero or less, and the
             // same value is used for both axes.
             this._bc.Dpi.DpiX = this._bc.Dpi.DpiY = this._dpi.ToString();
-            // Binary data is only pushed when present; a null ValueBinary does not clear a binary
-            // value set on the barcode object by an earlier render.
+            // Binary data is pushed when present; a null ValueBinary clears any binary value set
+            // on the barcode object by an earlier render so the text value is used.
             if (this._valueBinary != null)
             {
                 this._bc.ValueBinary = this._valueBinary;
+            }
+            else
+            {
+                this._bc.ValueBinary = null;
             }
 
             switch (this._type)
