@@ -143,6 +143,7 @@ namespace C1.TalleRen.CustomFields
                 // new resolution, so earlier drawing is lost when Dpi changes.
                 Dispose();
                 Size newSize = this.GetSizeInPixel(this._sizeInTwips, this._dpi, this._dpi);
+                this._bounds = new RectangleF(PointF.Empty, newSize);
                 Bitmap newBitmap = new Bitmap(newSize.Width, newSize.Height);
                 newBitmap.SetResolution(this._dpi, this._dpi);
                 this._image = newBitmap;
@@ -159,7 +160,7 @@ namespace C1.TalleRen.CustomFields
             this._dpi = dpi;
             Size intSize = this.GetSizeInPixel(this._sizeInTwips, this._dpi, this._dpi);
 
-            // Bounds are taken from the size at construction and are not recomputed when Dpi later
+            // Bounds are taken from the size at construction and are recomputed when Dpi later
             // changes.
             this._bounds = new RectangleF(PointF.Empty, intSize);
             Bitmap bmp = new Bitmap(intSize.Width, intSize.Height);
