@@ -300,18 +300,19 @@ namespace C1.TalleRen.CustomFields
 			// The border width is in twips (1440 per inch). At 96 DPI, 20 twips gives 20 / 1440 *
 			// 96 ≈ 1.33 pixels.
 			float width = _RRBorderWidth / 1440 * igr.Graphics.DpiX;  //1440 twips == 1 inch
-			// Brushes are kept between renders and rebuilt only when the colour changes. The old
-			// brush is disposed first.
+			// Brushes and the pen are kept between renders and rebuilt when missing (a transparent
+			// RR colour or style left them null) or when the colour changes. The old fore brush is
+			// disposed first.
 			if (_brFore != null && _brFore.Color != this.ForeColor)
 			{
 				_brFore.Dispose();
 				_brFore = new SolidBrush(this.ForeColor);
 			}
-			if (_br != null && _br.Color != this.BackColor)
+			if (_br == null || _br.Color != this.BackColor)
 			{
 				_br = CreateBrush();
 			}
-			if (_pen != null && (_pen.Color != this.BorderColor || _pen.Width != width))
+			if (_pen == null || _pen.Color != this.BorderColor || _pen.Width != width)
 			{
 				_pen = CreatePen(width);
 			}
