@@ -69,7 +69,7 @@ partial class DocxBodyWriter
 
         writer.WriteStartElement("pPrDefault", wordNs);
 
-        writer.WriteStartElement("rPr", wordNs);
+        writer.WriteStartElement("pPr", wordNs);
 
         writer.WriteStartElement("spacing", wordNs);
         // With lineRule auto, line is counted in 240ths of a line, so 240 is single spacing, and
@@ -79,7 +79,7 @@ partial class DocxBodyWriter
         writer.WriteAttributeString("w", "after", wordNs, "0");
         writer.WriteEndElement(); //spacing
 
-        writer.WriteEndElement(); //rPr
+        writer.WriteEndElement(); //pPr
 
         writer.WriteEndElement(); //pPrDefault
 
@@ -250,7 +250,7 @@ partial class DocxBodyWriter
             }
             if ((int)LatentStyles[i, 2] >= 0)
             {
-                writer.WriteAttributeString("w", "defUIPriority", wordNs, ((int)LatentStyles[i, 2]).ToString());
+                writer.WriteAttributeString("w", "uiPriority", wordNs, ((int)LatentStyles[i, 2]).ToString());
             }
             if (!(bool)LatentStyles[i, 3])
             {
@@ -420,8 +420,8 @@ partial class DocxBodyWriter
     }
 
     /// <summary>
-    /// Writes the settings part. Everything is fixed except characterSpacingControl, the compat
-    /// content and themeFontLang.
+    /// Writes the settings part. Everything is fixed except the compat content and
+    /// themeFontLang.
     /// </summary>
     private void WriteSettings(XmlWriter writer)
     {
@@ -451,9 +451,8 @@ partial class DocxBodyWriter
         writer.WriteEndElement(); //w:defaultTabStop
 
         writer.WriteStartElement("characterSpacingControl", wordNs);
-        // The same flag picks both this value and the compat content below, so the two always
-        // change together.
-        writer.WriteAttributeString("w", "val", wordNs, document.ShapesWord2007Compatible ? "dontCompress" : "doNotCompress");
+        // This value is the same whether or not the compatibility flag is set.
+        writer.WriteAttributeString("w", "val", wordNs, "doNotCompress");
         writer.WriteEndElement(); //w:characterSpacingControl
 
         writer.WriteStartElement("compat", wordNs);
