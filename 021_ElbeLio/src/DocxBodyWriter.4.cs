@@ -595,13 +595,13 @@ internal partial class DocxBodyWriter
 			xmlOut.WriteStartElement("r", "http://schemas.openxmlformats.org/wordprocessingml/2006/main");
 			xmlOut.WriteStartElement("rPr", "http://schemas.openxmlformats.org/wordprocessingml/2006/main");
 			this.WriteFontProperties(xmlOut, rtfParagraph.Font, null, false, false, false);
-			xmlOut.WriteEndElement();
 			if (!RtfColor.IsBlack(rtfParagraph.ForeColor))
 			{
-				xmlOut.WriteStartElement("rPr", "http://schemas.openxmlformats.org/wordprocessingml/2006/main");
-				xmlOut.WriteAttributeString("w", "color", "http://schemas.openxmlformats.org/wordprocessingml/2006/main", ToColorValue(rtfParagraph.ForeColor, Color.FromArgb(255, 0, 0, 0)));
+				xmlOut.WriteStartElement("color", "http://schemas.openxmlformats.org/wordprocessingml/2006/main");
+				xmlOut.WriteAttributeString("w", "val", "http://schemas.openxmlformats.org/wordprocessingml/2006/main", ToColorValue(rtfParagraph.ForeColor, Color.FromArgb(255, 0, 0, 0)));
 				xmlOut.WriteEndElement();
 			}
+			xmlOut.WriteEndElement();
 		}
 		else if (pageBreak is RtfLineBreak && pageBreak.Owner is RtfInnerContent && pageBreak.Owner.Owner is RtfSection)
 		{
@@ -646,7 +646,6 @@ internal partial class DocxBodyWriter
 		xmlOut.WriteStartElement("sdt", "http://schemas.openxmlformats.org/wordprocessingml/2006/main");
 		xmlOut.WriteStartElement("sdtPr", "http://schemas.openxmlformats.org/wordprocessingml/2006/main");
 		this.WriteRunProperties(xmlOut, rtfCtrl.SdtText, null, false, false, true);
-		xmlOut.WriteEndElement();
 		if (rtfCtrl.Id != 0)
 		{
 			xmlOut.WriteStartElement("id", "http://schemas.openxmlformats.org/wordprocessingml/2006/main");
@@ -665,6 +664,7 @@ internal partial class DocxBodyWriter
 		{
 			xmlOut.WriteAttributeString("w", "val", "http://schemas.openxmlformats.org/wordprocessingml/2006/main", rtfCtrl.PartUnique);
 		}
+		xmlOut.WriteEndElement();
 		xmlOut.WriteEndElement();
 		xmlOut.WriteEndElement();
 		xmlOut.WriteStartElement("sdtEndPr", "http://schemas.openxmlformats.org/wordprocessingml/2006/main");
