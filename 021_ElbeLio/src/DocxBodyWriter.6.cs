@@ -782,7 +782,7 @@ internal partial class DocxBodyWriter
                 writer.WriteAttributeString("anchor", "t");
                 writer.WriteAttributeString("anchorCtr", "0");
                 writer.WriteAttributeString("upright", "1");
-                writer.WriteStartElement((shape.FitShapeToText) ? "spAutoFit" : "noAutofit", "http://schemas.microsoft.com/office/word/2010/wordprocessingShape");
+                writer.WriteStartElement((shape.FitShapeToText) ? "spAutoFit" : "noAutofit", "http://schemas.openxmlformats.org/drawingml/2006/main");
                 writer.WriteEndElement();
             }
             writer.WriteEndElement();
