@@ -48,12 +48,14 @@ internal partial class DocxBodyWriter
 			&& border.LeftBorderWidth <= 0 && border.RightBorderWidth <= 0)
 		{
 			// Only a cell can inherit borders from its row or table, so any other object with no
-			// widths writes nothing.
-			if (cell == null)
+			// widths and no grid or diagonal lines writes nothing.
+			RtfDiagonalObject diag = border as RtfDiagonalObject;
+			if (cell == null && border.HorizontalGridWidth <= 0 && border.VerticalGridWidth <= 0
+				&& (diag == null || (diag.ForwardDiagonalWidth <= 0 && diag.BackwardDiagonalWidth <= 0)))
 				return;
 
 			// Return if row and table have no borders either
-			if (!full && cell.Row.TopBorderWidth <= 0 && cell.Row.BottomBorderWidth <= 0
+			if (cell != null && !full && cell.Row.TopBorderWidth <= 0 && cell.Row.BottomBorderWidth <= 0
 				&& cell.Row.LeftBorderWidth <= 0 && cell.Row.RightBorderWidth <= 0
 				&& cell.Table.TopBorderWidth <= 0 && cell.Table.BottomBorderWidth <= 0
 				&& cell.Table.LeftBorderWidth <= 0 && cell.Table.RightBorderWidth <= 0)
