@@ -191,23 +191,23 @@ namespace C1.CollectionView
                             OnCollectionChanging(args.EventArgs);
                             await args.WaitDeferralsAsync();
                             UnloadItems(oldStartingIndex, e.OldItems.Count);
-                            // With equal counts the slots are emptied in place. Otherwise the old
-                            // range is removed and one empty slot is inserted per new item, so 2
-                            // old and 3 new items grow Count by 1.
+                            // With equal counts the slots are overwritten in place. Otherwise the old
+                            // range is removed and one slot is inserted per new item, so 2
+                            // old and 3 new items grow Count by 1. Slots a handler did not read stay empty.
                             if (e.OldItems.Count == e.NewItems.Count)
                             {
                                 for (int i = 0; i < e.OldItems.Count; i++)
                                 {
-                                    InternalList[oldStartingIndex + i] = null;
+                                    InternalList[oldStartingIndex + i] = newItems[i];
                                 }
                             }
                             else
                             {
                                 InternalList.RemoveRange(oldStartingIndex, e.OldItems.Count);
-                                InternalList.InsertRange(oldStartingIndex, Enumerable.Range(0, e.NewItems.Count).Select(index => (T)null));
+                                InternalList.InsertRange(oldStartingIndex, newItems);
                             }
                             // Reports the items a CollectionChanging handler read. Their slots
-                            // were left empty above.
+                            // were filled above.
                             for (int i = 0; i < newItems.Count; i++)
                             {
                                 var newItem = newItems[i];
