@@ -135,6 +135,7 @@ namespace C1.CollectionView
 						// produced.
 						return this.UseCPUsInParallel
 							? this.Source.AsParallel()
+								.AsOrdered()
 								.WithExecutionMode(ParallelExecutionMode.ForceParallelism)
 								.WithMergeOptions(ParallelMergeOptions.NotBuffered)
 								.Where(filterPredicate)
@@ -510,7 +511,7 @@ namespace C1.CollectionView
 						await this._refreshSemaphore.WaitAsync();
 						try
 						{
-							// With a filter set, Replace changes nothing here.
+							// With a filter set, the old item leaves the view and the new item enters it if it passes.
 							if (_filterPredicate == null)
 							{
 								// Remove and insert, because View and Source are the same collections.
@@ -518,6 +519,31 @@ namespace C1.CollectionView
 								this.InternalList.Insert(e.NewStartingIndex, e.NewItems[0] as T);
 								// Notify that the item has been replaced.
 								this.OnCollectionChanged(e);
+							}
+							else
+							{
+								T oldItem = (T)e.OldItems[0];
+								T newItem = (T)e.NewItems[0];
+								int oldIndex = this.InternalList.IndexOf(oldItem);
+								bool showNew = this._filterPredicate(newItem);
+								if ((oldIndex >= 0) && showNew)
+								{
+									this.InternalList[oldIndex] = newItem;
+									this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, newItem, oldItem, oldIndex));
+								}
+								else if (oldIndex >= 0)
+								{
+									this.InternalList.RemoveAt(oldIndex);
+									this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, oldItem, oldIndex));
+									this.OnPropertyChanged("Count");
+								}
+								else if (showNew)
+								{
+									int index = this.Source.Take(e.NewStartingIndex).Where(this._filterPredicate).Count();
+									this.InternalList.Insert(index, newItem);
+									this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, newItem, index));
+									this.OnPropertyChanged("Count");
+								}
 							}
 						}
 						finally
