@@ -70,7 +70,8 @@ namespace C1.CollectionView
       if (!IsNullOrEmpty(groupDescriptions))
       {
         // ToList runs the deferred top-level grouping on the worker thread, not on the caller.
-        var list = await Task.Run(() => Group(Source, groupSelectors, IsPlain, UseCPUsInParallel).ToList());
+        var items = Source.ToList();
+        var list = await Task.Run(() => Group(items, groupSelectors, IsPlain, UseCPUsInParallel).ToList());
         base.InternalList = list;
       }
       else
@@ -166,7 +167,7 @@ namespace C1.CollectionView
                 foreach (var groupSelector in _groupSelectors)
                 {
                   var groupKey = groupSelector(item);
-                  var groupItem = last.OfType<GroupItem<object, object>>().FirstOrDefault(i2 => i2.Group == groupKey);
+                  var groupItem = last.OfType<GroupItem<object, object>>().FirstOrDefault(i2 => object.Equals(i2.Group, groupKey));
                   if (groupItem == null)
                   {
                     groupItem = new GroupItem<object, object>(groupKey);
@@ -174,7 +175,7 @@ namespace C1.CollectionView
                     // Only changes to the top-level list are announced from this view.
                     if (last == InternalList)
                     {
-                      OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, last.Count - 1));
+                      OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, groupItem, last.Count - 1));
                       OnPropertyChanged(nameof(InternalList.Count));
                     }
                   }
@@ -314,14 +315,14 @@ namespace C1.CollectionView
                   foreach (var groupSelector in _groupSelectors)
                   {
                     var groupKey = groupSelector(newItem);
-                    var groupItem = last.OfType<GroupItem<object, object>>().FirstOrDefault(i2 => i2.Group == groupKey);
+                    var groupItem = last.OfType<GroupItem<object, object>>().FirstOrDefault(i2 => object.Equals(i2.Group, groupKey));
                     if (groupItem == null)
                     {
                       groupItem = new GroupItem<object, object>(groupKey);
                       last.Add(groupItem);
                       if (last == InternalList)
                       {
-                        OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, newItem, last.Count - 1));
+                        OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, groupItem, last.Count - 1));
                         OnPropertyChanged(nameof(InternalList.Count));
                       }
                     }
@@ -381,7 +382,7 @@ namespace C1.CollectionView
         foreach (var groupSelector in _groupSelectors)
         {
           var groupKey = groupSelector(item);
-          var group = src.OfType<GroupItem<object, object>>().FirstOrDefault(i => i.Group == groupKey);
+          var group = src.OfType<GroupItem<object, object>>().FirstOrDefault(i => object.Equals(i.Group, groupKey));
           if (group != null)
           {
             yield return group;
