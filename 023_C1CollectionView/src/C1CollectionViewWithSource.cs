@@ -94,7 +94,7 @@ namespace C1.CollectionView
             var oldCollection = _source as INotifyCollectionChanged;
             if (oldCollection != null)
             {
-                oldCollection.CollectionChanged -= OnSourceCollectionChanged;
+                oldCollection.CollectionChanged -= OnSourceCopyChanged;
             }
 
             var newCollection = source as INotifyCollectionChanged;
@@ -103,7 +103,7 @@ namespace C1.CollectionView
             SourceNotifiesChanges = newCollection != null;
             if (newCollection != null)
             {
-                newCollection.CollectionChanged += OnSourceCollectionChanged;
+                newCollection.CollectionChanged += OnSourceCopyChanged;
             }
 
             if (source is IReadOnlyList<S>)
@@ -196,6 +196,20 @@ namespace C1.CollectionView
         #endregion
 
         #region Events
+
+        // A source held as a copy is copied again before the change is handled, in every view, so the
+        // view matches the event's indexes; a view showing the copy itself shows the new copy.
+        private void OnSourceCopyChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (!SourceIsList && sender is IEnumerable)
+            {
+                bool shared = (object)InternalList == (object)_source;
+                _source = ((IEnumerable)sender).Cast<S>().ToList();
+                if (shared)
+                    InternalList = CreateInternalList(_source);
+            }
+            OnSourceCollectionChanged(sender, e);
+        }
 
         /// <summary>
         /// Raises the <see cref="E:SourceCollectionChanged" /> event.
