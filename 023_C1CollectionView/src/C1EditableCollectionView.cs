@@ -313,7 +313,7 @@ namespace C1.CollectionView
             //then return source items that not was removed
             foreach (var sourceItem in base.GetLoadedItems())
             {
-                if (!Changes.Any(c => c.Kind == ChangeKind.Remove && c.SourceIndex == sourceItem.Index))
+                if (!Changes.Any(c => (c.Kind == ChangeKind.Remove || c.Kind == ChangeKind.Replace) && c.SourceIndex == sourceItem.Index))
                     yield return new LoadedItem<T>(GetIndex(sourceItem.Index), sourceItem.Item);
             }
         }
@@ -429,6 +429,11 @@ namespace C1.CollectionView
                                 change.Index += e.NewItems.Count;
                             }
                         };
+                        foreach (var change in Changes.Where(c => c.Kind == ChangeKind.Remove || c.Kind == ChangeKind.Replace))
+                        {
+                            if (change.SourceIndex >= e.NewStartingIndex)
+                                change.SourceIndex += e.NewItems.Count;
+                        }
 
                         var eventArgs = NotifyCollectionChangedAsyncEventArgs.Create(NotifyCollectionChangedAction.Add, e.NewItems, insertIndex);
                         OnCollectionChanged(eventArgs.EventArgs);
@@ -491,6 +496,11 @@ namespace C1.CollectionView
                             oldItemsCount -= removeCount;
                             oldItemsOffset += removeCount;
                         };
+                        foreach (var change in Changes.Where(c => c.Kind == ChangeKind.Remove || c.Kind == ChangeKind.Replace))
+                        {
+                            if (change.SourceIndex >= e.OldStartingIndex + e.OldItems.Count)
+                                change.SourceIndex -= e.OldItems.Count;
+                        }
                     }
                     finally
                     {
@@ -599,6 +609,11 @@ namespace C1.CollectionView
                         case ChangeKind.Remove:
                             await base.RemoveAsync(change.SourceIndex);
                             Changes.Remove(change);
+                            foreach (var removeOrReplaceChange in Changes.Where(c => c.Kind == ChangeKind.Remove || c.Kind == ChangeKind.Replace))
+                            {
+                                if (removeOrReplaceChange.SourceIndex > change.SourceIndex)
+                                    removeOrReplaceChange.SourceIndex -= 1;
+                            }
                             break;
                         case ChangeKind.Replace:
                             await base.ReplaceAsync(change.SourceIndex, change.Item);
