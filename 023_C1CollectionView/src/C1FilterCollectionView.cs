@@ -286,8 +286,12 @@ namespace C1.CollectionView
                             // Do as long as there are some changes in sequence of old and new elements.
                             while (changes.Count > 0)
                             {
+                                // Pairs whose old and new items are both hidden change nothing in the view.
+                                var skippedItems = changes.TakeWhile(t => !t.Item1 && !_filterPredicate(t.Item3)).ToList();
+                                changes.RemoveRange(0, skippedItems.Count);
+
                                 // Deal with sequence of added elements.
-                                var addedItems = changes.TakeWhile(t => !t.Item1).ToList();
+                                var addedItems = changes.TakeWhile(t => !t.Item1 && _filterPredicate(t.Item3)).ToList();
                                 if (addedItems.Count > 0)
                                 {
                                     var itemAdded = addedItems[0].Item3;
@@ -618,7 +622,16 @@ namespace C1.CollectionView
                         // converted to int? so both operands share a type. A value that cannot be
                         // converted throws here, which triggers the retry with forced conversion.
                         if (valueType.GetNonNullableType() != propertyAccess.Type.GetNonNullableType())
-                            value = Convert.ChangeType(value, propertyAccess.Type.GetNonNullableType(), CultureInfo.InvariantCulture);
+                        {
+                            try
+                            {
+                                value = Convert.ChangeType(value, propertyAccess.Type.GetNonNullableType(), CultureInfo.InvariantCulture);
+                            }
+                            catch (FormatException ex)
+                            {
+                                throw new InvalidOperationException(ex.Message, ex);
+                            }
+                        }
 
                         valueExpr = Expression.Convert(Expression.Constant(value), propertyAccess.Type);
                     }
