@@ -159,7 +159,7 @@ namespace C1.CollectionView
                             int removeStartingIndex = Math.Max(0, e.OldStartingIndex - minLimit),
                                 removeOffset = Math.Max(0, minLimit - e.OldStartingIndex);
 
-                            var removeCount = Math.Min(PageSize - removeStartingIndex, e.OldItems.Count);
+                            var removeCount = Math.Min(PageSize - removeStartingIndex, e.OldItems.Count - removeOffset);
 
                             var removeArgs = NotifyCollectionChangedAsyncEventArgs.Create(
                                 NotifyCollectionChangedAction.Remove,
