@@ -52,7 +52,7 @@ namespace C1.CollectionView
                     {
                         var args = NotifyCollectionChangedAsyncEventArgs.Create(
                             NotifyCollectionChangedAction.Add,
-                            new C1DelegateList<T>(e.NewItems.Count, index => Select(index, e.NewItems[index] as S)),
+                            new C1DelegateList<T>(e.NewItems.Count, index => Select(e.NewStartingIndex + index, e.NewItems[index] as S)),
                             e.NewStartingIndex);
 
                         OnCollectionChanged(args.EventArgs);
