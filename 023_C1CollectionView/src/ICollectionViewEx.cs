@@ -468,9 +468,9 @@ namespace C1.CollectionView
         /// <returns>Collection of <see cref="ILoadedItem{T}"/> elements, if any.</returns>
         public static IEnumerable<ILoadedItem<T>> GetLoadedItems<T>(this ICollectionView<T> collectionView) where T : class
         {
-            // Unlike the other helpers, there is no null-conditional before GetLoadedItems, so the
-            // view must implement ISupportAsyncLoading<T> here.
-            return (collectionView as ISupportAsyncLoading<T>).GetLoadedItems() ?? new ILoadedItem<T>[0];
+            // A view without async loading yields an empty array, so callers can enumerate the
+            // result without a null check.
+            return (collectionView as ISupportAsyncLoading<T>)?.GetLoadedItems() ?? new ILoadedItem<T>[0];
         }
         #endregion
 
