@@ -243,7 +243,12 @@ namespace C1.Data.Design
 							MessageBox.Show("Error. Schema was not saved in the component", "C1DataObjects Schema Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						}
 						else {
-							SetXMLFromOptions(schemaXML);
+							try {
+								SetXMLFromOptions(schemaXML);
+							}
+							catch (System.Exception ex) {
+								MessageBox.Show(ex.Message, "C1DataObjects Schema Designer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+							}
 						}
 						// Back to Pending so the same XML is not applied again on the next tick.
 						OptionsConnector.SetOptionsResult(OptionsConnector.Result.Pending);
