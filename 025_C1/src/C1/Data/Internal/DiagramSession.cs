@@ -641,7 +641,7 @@ namespace C1.Data.InternalImpl
 			exposedData.Merge(set);
 			rowsetSession.RestoreObjectsFromStorage(true);
 
-			// UpdateRule is set to None for the duration on relations whose DeleteRule is not
+			// DeleteRule is set to None for the duration on relations whose DeleteRule is not
 			// None; the finally block restores the saved rules.
 			ArrayList mUpdateRuleModifiedRelations = new ArrayList();
 			ArrayList mUpdateRuleNewModifiedRelations = new ArrayList();
@@ -653,8 +653,8 @@ namespace C1.Data.InternalImpl
 					continue;
 				}
 				mUpdateRuleModifiedRelations.Add(relation);
-				mUpdateRuleNewModifiedRelations.Add(relation.ChildKeyConstraint.UpdateRule);
-				relation.ChildKeyConstraint.UpdateRule = Rule.None;
+				mUpdateRuleNewModifiedRelations.Add(relation.ChildKeyConstraint.DeleteRule);
+				relation.ChildKeyConstraint.DeleteRule = Rule.None;
 			}
 			bool removeExtraRecords = false;
 
@@ -748,7 +748,7 @@ namespace C1.Data.InternalImpl
 				for (int i = 0; i < mUpdateRuleModifiedRelations.Count; i++)
 				{
 					DataRelation relation = (DataRelation)mUpdateRuleModifiedRelations[i];
-					relation.ChildKeyConstraint.UpdateRule =
+					relation.ChildKeyConstraint.DeleteRule =
 						(Rule)mUpdateRuleNewModifiedRelations[i];
 				}
 			}
@@ -998,6 +998,13 @@ namespace C1.Data.InternalImpl
 			catch
 			{
 				success = false;
+				try
+				{
+					exposedData.EnforceConstraints = reenableEnforceConstraints;
+				}
+				catch
+				{
+				}
 			}
 
 			if (success)
