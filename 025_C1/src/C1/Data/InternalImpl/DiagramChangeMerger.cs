@@ -79,7 +79,7 @@ internal class DiagramChangeMerger {
 					// Each referenced rowset is filled only once per data set; a repeated pair
 					// skips the copy.
 					if(secondaryReferences[secDTE] != serData) {
-						secondaryReferences.Add(secDTE, serData);
+						secondaryReferences[secDTE] = serData;
 					}
 					else
 						continue;
@@ -109,7 +109,7 @@ internal class DiagramChangeMerger {
 								trtrow.AcceptChanges();
 								trtrow.RowNoInRowset = secDTE.Rows.Count;
 								trtrow.IndexInDataTable = trtrow.RowNoInRowset;
-								trtrow.OriginalRowNo = target2Rows.Count;
+								trtrow.OriginalRowNo = target2Rows.Count - 1;
 								// And add it
 								secDTE.AddRowObj(trtrow);
 							}
@@ -180,8 +180,8 @@ internal class DiagramChangeMerger {
 			for(int k=0; k < irs.Count;k++) {
 				// Each slot is cleared per source row so a -1 reference leaves null in its column
 				// instead of the previous row's value.
-				rowBuf[k] = Convert.DBNull;
 				ColumnRowsetReference ir = (ColumnRowsetReference) irs[k];
+				rowBuf[ir.RowNoOrdinal] = Convert.DBNull;
 				InternalRowset referredRowset = ir.Referenced;
 				DataRowCollection targetReferredRows = referredRowset.Storage.Rows;
 				int mainRow = (int) source.Rows[i][ir.RowNoOrdinal];
@@ -481,7 +481,7 @@ internal void ApplyChanges(DataSetChanges c) {
 					// Keys are placed by position in the ordered references, so this order must
 					// match the one used in ExtractChanges.
 					if(dbRow != null)
-						row[i] = dbRow.RowNoInRowset;
+						row[view.RowNoOrdinal] = dbRow.RowNoInRowset;
 					else
 						everything = false;
 				}
