@@ -301,7 +301,7 @@ namespace C1.Data.InternalImpl
 									if (cleared.IndexOf(rsRefInfo.Referenced) == -1)
 									{
 										rsRefInfo.Referenced.Clear();
-										rowset.RowStatesHistory.Reset();
+										rsRefInfo.Referenced.RowStatesHistory.Reset();
 									}
 								}
 							}
@@ -834,7 +834,7 @@ namespace C1.Data.InternalImpl
 			exposedDataSet.Merge(exposedChanges);
 			rowsetSession.RestoreObjectsFromStorage(true);
 
-			// While rows are removed below, the update rule of every cascading relation is set to
+			// While rows are removed below, the delete rule of every cascading relation is set to
 			// None. The finally block puts each rule back by index from the parallel list.
 			ArrayList originallyConstrainedRelations = new ArrayList();
 			ArrayList originalActions = new ArrayList();
@@ -843,8 +843,8 @@ namespace C1.Data.InternalImpl
 				if (rel.ChildKeyConstraint != null && rel.ChildKeyConstraint.DeleteRule != Rule.None)
 				{
 					originallyConstrainedRelations.Add(rel);
-					originalActions.Add(rel.ChildKeyConstraint.UpdateRule);
-					rel.ChildKeyConstraint.UpdateRule = Rule.None;
+					originalActions.Add(rel.ChildKeyConstraint.DeleteRule);
+					rel.ChildKeyConstraint.DeleteRule = Rule.None;
 				}
 			}
 
@@ -928,7 +928,7 @@ namespace C1.Data.InternalImpl
 				for (int i = 0; i < originallyConstrainedRelations.Count; i++)
 				{
 					DataRelation rel = (DataRelation)originallyConstrainedRelations[i];
-					rel.ChildKeyConstraint.UpdateRule = (Rule)originalActions[i];
+					rel.ChildKeyConstraint.DeleteRule = (Rule)originalActions[i];
 				}
 			}
 
