@@ -388,7 +388,7 @@ namespace C1.Data.SchemaObjects {
 						mDefaultValue = Convert.ChangeType(mDefaultValue, mType, ci);
 					}
 				} catch {
-					if (ci == CultureInfo.InvariantCulture) {
+					if (ci == CultureInfo.InvariantCulture && ci != CultureInfo.CurrentCulture) {
 						setDefaultValue(value, CultureInfo.CurrentCulture);
 					} else {
 						mDefaultValue = null;
