@@ -426,7 +426,7 @@ namespace C1.Data.SchemaObjects
 		{
 			MemoryStream ms = new MemoryStream();
 			scm1.Save(ms);
-			MemoryStream ms1 = new MemoryStream(ms.GetBuffer());
+			MemoryStream ms1 = new MemoryStream(ms.ToArray());
 
 			Schema schm1 = Schema.Load(ms1);
 
@@ -468,7 +468,7 @@ namespace C1.Data.SchemaObjects
 			// Reload so the returned schema has back links consistent with the merged contents.
 			ms = new MemoryStream();
 			this.Save(ms);
-			ms1 = new MemoryStream(ms.GetBuffer());
+			ms1 = new MemoryStream(ms.ToArray());
 			return Schema.Load(ms1);
 		}
 
