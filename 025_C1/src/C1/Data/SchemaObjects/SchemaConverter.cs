@@ -45,9 +45,9 @@ namespace C1.Data.SchemaObjects
             sw.Write(str);
             sw.Close();
 
-            // GetBuffer can be longer than the written data, so the stream handed to Load may end
-            // with zero bytes past the text.
-            MemoryStream ms1 = new MemoryStream(ms.GetBuffer());
+            // ToArray copies only the written bytes, so the stream handed to Load ends
+            // with the text.
+            MemoryStream ms1 = new MemoryStream(ms.ToArray());
             ms.Close();
 
             Schema schema = Schema.Load(ms1);
