@@ -105,7 +105,8 @@ namespace C1.Data.SchemaObjects
 		/// <param name="obj">An object to add to the collection.</param>
 		public void Insert(int index, TableView obj)
 		{
-			// Unlike Add, Insert does not call SetDiagram on the view.
+			// Like Add, Insert calls SetDiagram on the view before inserting it.
+			((TableView)obj).SetDiagram(owner);
 			base.List.Insert(index, obj);
 			((TableView)obj).FetchIndex = index;
 			// Views after the insertion point move down by one, so their fetch indexes are raised
