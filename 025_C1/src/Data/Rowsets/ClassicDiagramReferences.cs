@@ -198,16 +198,25 @@ namespace C1.Data {
 		/// saved.
 		/// </summary>
 		internal void EndResolve() {
+			_resolving = false;
 			if(!Required || _resolveAborted || _savedRowNumbers == null)
 				return;
-			_resolving = false;
 			try {
 				EntityDataTable storage = Owner.Storage;
 				for(int i=0;i < storage.Rows.Count;i++) {
 					DataRow row = storage.Rows[i];
-					if(!row[RowNoOrdinal].Equals(_savedRowNumbers[i])) {
-						row[RowNoOrdinal] = _savedRowNumbers[i];
-						row.AcceptChanges();
+					bool deleted = row.RowState == DataRowState.Deleted;
+					if(deleted)
+						row.RejectChanges();
+					try {
+						if(!row[RowNoOrdinal].Equals(_savedRowNumbers[i])) {
+							row[RowNoOrdinal] = _savedRowNumbers[i];
+							row.AcceptChanges();
+						}
+					}
+					finally {
+						if(deleted)
+							row.Delete();
 					}
 				}
 			}
