@@ -93,8 +93,10 @@ namespace C1.Data {
 				if (selectCommand is ICloneable) {
 					_commander = ((ICloneable)selectCommand).Clone() as IDbCommand;
 					if (_commander != null) {
-						_commander.Connection = _rowsetReader.Connection.DbConnection;
-						_commander.Transaction = _rowsetReader.Connection.DbTransaction;
+						if (conn != null) {
+							_commander.Connection = conn.DbConnection;
+							_commander.Transaction = conn.DbTransaction;
+						}
 						_needParams = true;
 					}
 				}
