@@ -1136,12 +1136,14 @@ namespace C1.Data
 			C1.Data.SchemaObjects.TableView tv1 = dx.TableViews[0];
 
 			// The walk up from the first member follows the first parent of each view. It stops at
-			// a root or when it returns to the start; still having parents after the loop means a
-			// cycle.
+			// a root or when it returns to a view already walked; still having parents after the
+			// loop means a cycle.
+			ArrayList walkedViews = new ArrayList();
 			while (tv1.Parents.Count != 0)
 			{
+				walkedViews.Add(tv1);
 				tv1 = tv1.Parents[0].Parent;
-				if (tv1 == dx.TableViews[0])
+				if (tv1 == dx.TableViews[0] || walkedViews.Contains(tv1))
 				{
 					break;
 				}
