@@ -490,7 +490,7 @@ namespace C1.Data
 							// ItemDeleted on the same row collapses the entry to a Reset of the
 							// whole rowset. For example, ItemAdded followed by ItemDeleted on one
 							// rowset becomes a single Reset.
-							if ((change.ChangeType != ListChangedType.ItemChanged && change.ChangeType != ListChangedType.ItemDeleted) || ((object)existing.Row != (object)change.Row || existing.Dependents != change.Dependents))
+							if ((change.ChangeType != ListChangedType.ItemChanged && change.ChangeType != ListChangedType.ItemDeleted) || existing.ChangeType != change.ChangeType || ((object)existing.Row != (object)change.Row || existing.Dependents != change.Dependents))
 							{
 								changed = (existing.ChangeType != ListChangedType.Reset) || (existing.Dependents != RowChangeKind.XY);
 								existing.ChangeType = ListChangedType.Reset;
