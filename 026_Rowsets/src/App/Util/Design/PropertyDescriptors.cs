@@ -399,7 +399,7 @@ namespace C1.Util.Design
             }
             // A comparison pass over the parallel arrays so sortNames gets primary-first, then
             // ascending order; the collection is then sorted by that name list.
-            for (int k = count >> 1; k > 0; k--)
+            for (int k = count >> 1, p = 0; k > 0; k = k > 1 ? k - 1 : (++p < count ? 1 : 0))
             {
                 int j = 0;
                 for (int i = k; i < count; i++)
