@@ -753,10 +753,10 @@ namespace C1.Data.Design {
 		public static void AssignFieldProperties(DataColumn colDest, C1.Data.SchemaObjects.DbTableField fSource) {
 			colDest.ColumnName = fSource.DbFieldName;
 			colDest.DataType = fSource.Type;
-			// "NativeDBType" differs in case from the "NativeDbType" key read elsewhere.
-			// PropertyCollection is a case-sensitive Hashtable, so readers will not find this
+			// "NativeDbType" matches the key read elsewhere in case.
+			// PropertyCollection is a case-sensitive Hashtable, so readers find this
 			// entry.
-			colDest.ExtendedProperties.Add("NativeDBType", fSource.NativeDbType);
+			colDest.ExtendedProperties.Add("NativeDbType", fSource.NativeDbType);
 			colDest.ExtendedProperties.Add("Precision", fSource.Precision);
 			colDest.ExtendedProperties.Add("Scale", fSource.Scale);
 			colDest.ExtendedProperties.Add("Unique", fSource.Unique);
@@ -2049,8 +2049,8 @@ namespace C1.Data.Design {
 					for (int i=0; i<relationsTemp1.Count; i++) {
 						RelationInfo cTemp;
 						// Relations are keyed by their loop index, not by constraint name. The
-						// keys are unique within one call, but a second Open on the same importer
-						// would repeat "0", "1" and so on, and Hashtable.Add would throw.
+						// keys are unique within one call. A second Open on the same importer
+						// repeats "0", "1" and so on, and the later entry replaces the earlier one.
 						cTemp = new RelationInfo(i.ToString(CultureInfo.InvariantCulture));
 						string FKName = relationsTemp1[i].ToString();
 						string PKName = relationsTemp2[i].ToString();
@@ -2103,7 +2103,7 @@ namespace C1.Data.Design {
 							j++;					
 						}
 						if (cTemp.childColumnNames.Count != 0)
-							_relationConstraints.Add(cTemp.relationName, cTemp);
+							_relationConstraints[cTemp.relationName] = cTemp;
 						
 					}
 				}
@@ -2176,7 +2176,7 @@ namespace C1.Data.Design {
 					objectType = "TABLE";
 				if (objectType == "V")
 					objectType = "VIEW";
-				if (IsInfoSelected(objectType)) {
+				if ((objectType == "TABLE" && _availableTableTypes[1].IsChecked) || IsInfoSelected(objectType)) {
 					if (!(objectName == "dtproperties" && objectType == "TABLE")) {
 						if (tableNameOnly || onlyTheseTables == null || MatchesTableList(onlyTheseTables, objectName)) {
 							objectNames.Add(objectName);
