@@ -59,9 +59,9 @@ namespace C1.Data.InternalImpl
 					DiagramSession result = null;
 					lock (_nonPool)
 					{
-						// Passing false means the retry only reuses a returned session. It never
-						// creates a new one, so the PoolSize limit still holds while waiting.
-						result = GetDiagramSessionInternal(dataSet, schemaDef, false);
+						// Passing true lets the retry create a session when a slot has been freed.
+						// GetDiagramSessionInternal still enforces the PoolSize limit while waiting.
+						result = GetDiagramSessionInternal(dataSet, schemaDef, true);
 					}
 					if (result != null)
 						return result;
