@@ -363,6 +363,8 @@ namespace C1.Data.SchemaObjects {
 			// This runs after a table's fields are cleared. It mirrors EntityFieldsRemoveComplete
 			// for every field of t at once and matches by owning table instead of by field.
 			Schema schema = t.Schema;
+			if(schema == null)
+				return;
 			for(int i = 0; i < schema.Tables.Count; i++)
 			{
 				if(schema.Tables[i] is CompositeTable)
@@ -540,7 +542,7 @@ namespace C1.Data.SchemaObjects {
 								// A composite field is created only if none already exposes this
 								// view field, and only if the view field is a primary key not
 								// hidden by a relation join.
-								if (!found && IsFreePrimaryKeyField(field))
+								if (!found && field != null && IsFreePrimaryKeyField(field))
 								{
 									// The name starts from the view field's name. If that name is
 									// taken in the composite table, GetUniqueName picks an
@@ -750,7 +752,7 @@ namespace C1.Data.SchemaObjects {
 			if(de.Table != null && de.Diagram is CompositeTableDef)
 			{
 				CompositeTable t = ((CompositeTableDef)de.Diagram).CompositeTable;
-				for(int i = 0; i < de.Fields.Count; i++)
+				for(int i = 0; t != null && i < de.Fields.Count; i++)
 				{
 					if(IsFreePrimaryKeyField(de.Fields[i]))
 					{
@@ -813,12 +815,12 @@ namespace C1.Data.SchemaObjects {
 
 				// The scan restarts after each removal, so every composite field that referenced
 				// any field of the removed view is deleted.
-				bool removed = true;
+				bool removed = table != null;
 				while(removed)
 				{
 					removed = false;
-					// This loop runs even when the definition has no composite table, although the
-					// schema lookup above does check for null.
+					// This loop runs only when the definition has a composite table, as the
+					// schema lookup above also checks for null.
 					for(int i = 0; i < table.Fields.Count; i++)
 					{
 						CompositeTableField cf = ((CompositeTableField)table.Fields[i]);
@@ -1078,7 +1080,7 @@ namespace C1.Data.SchemaObjects {
 
 				// Every composite field wrapping this view is dropped, then one is recreated for
 				// each free primary key. Names may change as a result.
-				for(int i = 0; i < table.Fields.Count; )
+				for(int i = 0; table != null && i < table.Fields.Count; )
 				{
 					CompositeTableField field = (CompositeTableField)table.Fields[i];
 					if(field.TableViewField != null && field.TableViewField.TableView == de)
@@ -1089,7 +1091,7 @@ namespace C1.Data.SchemaObjects {
 					i++;
 				}
 
-				for(int i = 0; i < de.Fields.Count; i++)
+				for(int i = 0; table != null && i < de.Fields.Count; i++)
 				{
 					if(IsFreePrimaryKeyField(de.Fields[i]))
 					{
@@ -1842,12 +1844,13 @@ namespace C1.Data.SchemaObjects {
 					for(int k = 0; k < def.Schema.Relations.Count; k++)
 					{
 						Relation rel = def.Schema.Relations[k];
-						if(rel.Parent == t1 && rel.Child == t2)
+						if((rel.Parent == t1 && rel.Child == t2) || (rel.Parent == t2 && rel.Child == t1))
 						{
 							// create new view relation
 							ViewRelation vr = new ViewRelation(def, rel);
-							vr.Parent = tv;
-							vr.Child = neighb;
+							bool forward = rel.Parent == t1 && rel.Child == t2;
+							vr.Parent = forward ? tv : neighb;
+							vr.Child = forward ? neighb : tv;
 							// The name is the parent table name, " - ", then the child table name.
 							// For example, Orders and Items give "Orders - Items", adjusted
 							// through GetUniqueName if that name is already used in the diagram.
