@@ -167,7 +167,7 @@ namespace C1.Data.SchemaObjects
 			{
 				if (m_tableViewField != null && m_tableViewField.EffectiveUserReadOnly)
 					return true;
-				return base.EffectiveReadOnly;
+				return base.EffectiveUserReadOnly;
 			}
 		}
 
