@@ -145,7 +145,8 @@ namespace C1.Data.SchemaObjects
 		#endregion
 
         /// <summary>
-        /// Every insert or remove, including Clear, is reported to SchemaManager.
+        /// Every insert or remove is reported to SchemaManager. Clear is not: Schema.MergeInto
+        /// clears the connections it has moved to another schema, which still holds them.
         /// </summary>
         protected override void OnInsertComplete(int index, object value)
         {
