@@ -177,7 +177,7 @@ namespace C1.Xaml.Pdf.Reader.Font
     public override void MeasureString(byte[] str, out double width, out int charCount, out int spaceCount)
     {
       // prevIndex lets index - prevIndex give the byte length of each code, so only a one-byte
-      // code mapped to CID 32 counts as a space; a two-byte <0020> does not.
+      // code 32 counts as a space; a two-byte <0020> does not.
       int index = 0, prevIndex = 0;
       charCount = 0;
       spaceCount = 0;
@@ -186,7 +186,7 @@ namespace C1.Xaml.Pdf.Reader.Font
       while (Encoding.ReadPdfCode(str, ref index, out uint pdfCode))
       {
         GetPdfCodeInfo(pdfCode, out uint cid, out double cidWidth, out CIDVerticalMetrics cidVertMetrics, out ushort glyphId);
-        if ((index - prevIndex) == 1 && cid == 32)
+        if ((index - prevIndex) == 1 && pdfCode == 32)
           spaceCount++;
         width += cidWidth;
         charCount++;
