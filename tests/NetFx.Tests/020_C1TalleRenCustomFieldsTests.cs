@@ -22,6 +22,7 @@ namespace NetFx.Tests
                 ig.Dpi = 192;
                 Assert.Equal(new Size(192, 96), ig.Image.Size);
                 Assert.Equal(192f, ig.Image.HorizontalResolution);
+                Assert.Equal(new RectangleF(0, 0, 192, 96), ig.Bounds);
                 Assert.Equal(0, ((Bitmap)ig.Image).GetPixel(10, 10).A);
             }
         }
