@@ -496,14 +496,14 @@ namespace C1.ElbeLio
                 writer.WriteStartElement("r", _nsMain);
                 writer.WriteStartElement("rPr", _nsMain);
                 WriteFont(writer, paragraph.Font);
-                writer.WriteEndElement();
 
                 if (!RtfColor.IsBlack(paragraph.ForeColor))
                 {
-                    writer.WriteStartElement("rPr", _nsMain);
-                    writer.WriteAttributeString("w", "color", _nsMain, GetColorText(paragraph.ForeColor, Color.FromArgb(255, 0, 0, 0)));
+                    writer.WriteStartElement("color", _nsMain);
+                    writer.WriteAttributeString("w", "val", _nsMain, GetColorText(paragraph.ForeColor, Color.FromArgb(255, 0, 0, 0)));
                     writer.WriteEndElement();
                 }
+                writer.WriteEndElement();
             }
             else if (brk is RtfLineBreak && brk.Owner is RtfInnerContent && brk.Owner.Owner is RtfSection)
             {
