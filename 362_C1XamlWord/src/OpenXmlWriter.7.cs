@@ -357,7 +357,7 @@ namespace C1.ElbeLio
                     writer.WriteAttributeString("anchor", "t");
                     writer.WriteAttributeString("anchorCtr", "0");
                     writer.WriteAttributeString("upright", "1");
-                    writer.WriteStartElement(shape.IsFitShapeToText ? "spAutoFit" : "noAutofit", _nsShape2010);
+                    writer.WriteStartElement(shape.IsFitShapeToText ? "spAutoFit" : "noAutofit", _nsMainDrawing);
                     writer.WriteEndElement();
                 }
                 writer.WriteEndElement();
