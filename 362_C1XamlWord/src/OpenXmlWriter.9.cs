@@ -23,13 +23,14 @@ namespace C1.ElbeLio
 			Objects.RtfCell cell = cbo as Objects.RtfCell;
 			if (!nil) {
 				// With nil false and no edge width on the object, nothing is written for a
-				// non-cell; a cell is skipped only when its row and table also have no edge width,
-				// so an empty container is not emitted.
+				// non-cell with no grid or diagonal lines; a cell is skipped only when its row and
+				// table also have no edge width, so an empty container is not emitted.
 				if (cbo.TopBorderWidth <= 0.0f && cbo.BottomBorderWidth <= 0.0f && cbo.LeftBorderWidth <= 0.0f && cbo.RightBorderWidth <= 0.0f) {
-					if (cell == null) {
+					Objects.RtfDiagonalObject diag = cbo as Objects.RtfDiagonalObject;
+					if (cell == null && cbo.HorizontalGridWidth <= 0.0f && cbo.VerticalGridWidth <= 0.0f && (diag == null || (diag.ForwardDiagonalWidth <= 0.0f && diag.BackwardDiagonalWidth <= 0.0f))) {
 						return;
 					}
-					if (!nil) {
+					if (cell != null) {
 						if (cell.Row.TopBorderWidth <= 0.0f && cell.Row.BottomBorderWidth <= 0.0f && cell.Row.LeftBorderWidth <= 0.0f && cell.Row.RightBorderWidth <= 0.0f && cell.Table.TopBorderWidth <= 0.0f && cell.Table.BottomBorderWidth <= 0.0f && cell.Table.LeftBorderWidth <= 0.0f && cell.Table.RightBorderWidth <= 0.0f) {
 							return;
 						}
