@@ -828,6 +828,16 @@ namespace NetFx.Tests
             Assert.Equal(360.0, outline.Contours[0].StartPoint.X);
             Assert.Equal(-627.0, outline.Contours[0].StartPoint.Y);
             Assert.Equal(223.0, ((PointSegment)outline.Contours[0].Segments[0]).Point.X);
+            // the same glyph at half the size: a new outline, half as far
+            var half = glyf.GetGlyph(36).GetTransformedOutline(512, head.UnitsPerEm, C1.TorveRex.Reader.Font.Shape.C1FillRule.Nonzero);
+            Assert.Equal(new[] { 175.0, -323.5 }, new[] { half.Contours[0].StartPoint.X, half.Contours[0].StartPoint.Y });
+        }
+
+        [Fact]
+        public void DictNumberAfterByte255IsA16Dot16FixedValue()
+        {
+            Assert.Equal(1.5f, new FontDataReader(new byte[] { 0x00, 0x01, 0x80, 0x00 }).ReadDictNumber(255));
+            Assert.Equal(-2f, new FontDataReader(new byte[] { 0xFF, 0xFE, 0x00, 0x00 }).ReadDictNumber(255));
         }
 
         [Fact]
@@ -1002,7 +1012,7 @@ namespace NetFx.Tests
                 "<< /FunctionType 2 /Domain [0 1] /Range [0 1 0 1 0 1 0 1] /C0 [0 0 0 0] /C1 [0 1 1 0] /N 1 >>",
                 // run-length data: copy 2 bytes, then the end
                 "<< /Length 99 /Filter /RunLengthDecode >>\nstream\n\u0001BT\u0080\nendstream",
-                "<< /Names [(chap) [3 0 R /Fit]] >>")));
+                "<< /Names [(chap) [3 0 R /Fit] (top) [3 0 R /FitBH 50]] >>")));
             var page = Assert.Single(reader.Pages);
             Assert.Equal(270, page.Rotate);
             Assert.Equal(200, page.MediaBox.Width);
@@ -1017,6 +1027,8 @@ namespace NetFx.Tests
             var dest = PdfDestination.Resolve(reader, Encoding.ASCII.GetBytes("chap"));
             Assert.Same(page, dest.Page);
             Assert.Equal("/Fit", dest.DestinationType);
+            // /FitBH carries its top right after the type
+            Assert.Equal(50, PdfDestination.Resolve(reader, Encoding.ASCII.GetBytes("top")).Top);
             Assert.Null(PdfDestination.Resolve(reader, Encoding.ASCII.GetBytes("none")));
         }
 
