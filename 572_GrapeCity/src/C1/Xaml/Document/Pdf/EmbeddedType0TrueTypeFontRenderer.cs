@@ -80,9 +80,9 @@ namespace C1.Xaml.Document.Pdf
             CharInfo ci = GetCharInfo(pdfCode);
             mci.Text = ci.Unicode;
             mci.Width = ci.CIDWidth;
-            // Only a one-byte code whose CID is 32 counts as a space for word spacing; a CID 32
-            // read from a multi-byte code does not.
-            mci.IsSpace = ci.CID == 32 && p - p0 == 1;
+            // Only the one-byte code 32 counts as a space for word spacing, whatever its CID; a
+            // multi-byte code does not.
+            mci.IsSpace = pdfCode == 32 && p - p0 == 1;
             mci.CIDVerticalMetrics = ci.CIDVerticalMetrics;
             return true;
         }
@@ -129,7 +129,7 @@ namespace C1.Xaml.Document.Pdf
                     // The text position advances even in clip mode, so text drawn after clipped
                     // text still starts in the right place.
                     pageParser.GraphicsState.TextState.ApplyTyToTm(charInfo.CIDVerticalMetrics.W1, 1,
-                        charInfo.CID == 32 && p - p0 == 1 ? 1 : 0);
+                        c == 32 && p - p0 == 1 ? 1 : 0);
                     p0 = p;
                 }
                 // The transform is only replaced when something was drawn, so it only needs
@@ -167,7 +167,7 @@ namespace C1.Xaml.Document.Pdf
                     // gives glyph-space units; with Tc 2 and size 10 every later glyph shifts by
                     // 0.2 more.
                     offset += (float)(Tc / Tfs);
-                    if (charInfo.CID == 32 && p - p0 == 1)
+                    if (c == 32 && p - p0 == 1)
                     {
                         offset += (float)(Tw / Tfs);
                         spaceAmount++;
