@@ -4731,11 +4731,10 @@ namespace C1.FenleVel.Export
                     sb.Append(c.Name);
 
                 // A colour name in ARGB hex, such as "ff336699", loses its two alpha digits and
-                // becomes "#336699". Shorter names are left-padded with zeros to six digits.
-                if (sb.Length < 6)
-                    sb.Insert(0, new string('0', 6 - sb.Length));
-                else
-                    sb.Remove(0, 2);
+                // becomes "#336699". Shorter names are left-padded with zeros to eight digits first.
+                if (sb.Length < 8)
+                    sb.Insert(0, new string('0', 8 - sb.Length));
+                sb.Remove(0, 2);
                 sb.Insert(0, "#");
                 return sb.ToString();
             }
