@@ -160,6 +160,15 @@ namespace NetFx.Tests
             Assert.Equal(System.Drawing.GraphicsUnit.Millimeter, LengthUnit.ToGraphicsUnit(LengthUnit.Units.Mm));
         }
 
+        // an empty length is 0 in the caller's default units
+        [Fact]
+        public void AnEmptyLengthIsZero()
+        {
+            var length = new LengthInUnits("");
+            Assert.Equal(0f, length.Length);
+            Assert.Equal(LengthUnit.Units.None, length.Units);
+        }
+
         // the document info an exporter writes: shown in the info form of a class given by name, only the fields the
         // format supports editable, the edits read back
         [Fact]
