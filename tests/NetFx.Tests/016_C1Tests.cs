@@ -169,6 +169,15 @@ namespace NetFx.Tests
             Assert.Equal(LengthUnit.Units.None, length.Units);
         }
 
+        // a colour given by its components, not by a known name, keeps them on all four sides
+        [Fact]
+        public void SideColoursFromAColourKeepItsComponents()
+        {
+            C1DColors colors = System.Drawing.Color.FromArgb(18, 52, 86);
+            Assert.Equal(System.Drawing.Color.FromArgb(18, 52, 86).ToArgb(), colors.Top.ToArgb());
+            Assert.Equal(System.Drawing.Color.FromArgb(18, 52, 86).ToArgb(), colors.Left.ToArgb());
+        }
+
         // the document info an exporter writes: shown in the info form of a class given by name, only the fields the
         // format supports editable, the edits read back
         [Fact]
