@@ -909,6 +909,13 @@ namespace NetFx.Tests
             finally { System.IO.File.Delete(source); System.IO.File.Delete(written); }
         }
 
+        // a document without keywords lists none
+        [Fact]
+        public void AnRtfDocumentWithoutKeywordsListsNone()
+        {
+            Assert.Empty(new C1.C1Rtf.RtfDocument().DocumentInfo.Keywords);
+        }
+
         // the HTML export: a generated document's pages written as positioned blocks with their styles as CSS classes,
         // its image as a file beside it, and read back as XML
         [Fact]
