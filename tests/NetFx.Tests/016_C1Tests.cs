@@ -966,6 +966,13 @@ namespace NetFx.Tests
             finally { System.IO.Directory.Delete(dir, true); }
         }
 
+        // an unnamed colour is written as its six RGB digits whatever its alpha
+        [Fact]
+        public void AnHtmlColourKeepsItsRgbDigitsWhateverItsAlpha()
+        {
+            Assert.Equal("#123456", HtmlStyle.ToHtmlColor(System.Drawing.Color.FromArgb(5, 0x12, 0x34, 0x56)));
+        }
+
         // the C1D export: a generated document's drawels saved in the engine's XML form and read back; the engine asks
         // its long-operation handler while it lays the pages out
         [Fact]
