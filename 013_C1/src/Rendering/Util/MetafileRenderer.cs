@@ -1910,8 +1910,9 @@ namespace Rendering.Util
 
 			if (worldTransform != null)
 			{
-				point.X = point.X * worldTransform[0] + point.X * worldTransform[1] + worldTransform[4];
-				point.Y = point.X * worldTransform[2] + point.Y * worldTransform[3] + worldTransform[5]; 
+				float wx = point.X;
+				point.X = wx * worldTransform[0] + point.Y * worldTransform[2] + worldTransform[4];
+				point.Y = wx * worldTransform[1] + point.Y * worldTransform[3] + worldTransform[5];
 			}
 
 			point.X = point.X * 72 / resolution.X * GetScaleX();
