@@ -102,6 +102,10 @@ namespace C1.TorveRex
 						_document._boundsRect = clipBounds;
 						clipBounds = RectangleF.Empty;
 					}
+					else
+					{
+						_document._boundsRect = RectangleF.Empty;
+					}
 					_evenOddPath = false;
 					_document.FillPath(currentPen, currentBrush);
 					break;
