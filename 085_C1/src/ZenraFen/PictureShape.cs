@@ -417,7 +417,7 @@ namespace C1.ZenraFen
 			{
 				num = 0.5f;
 			}
-			if( num > 1 )
+			else if( num > 1 )
 			{
 				num = 0.5f + num / 131072;
 			}
