@@ -323,7 +323,7 @@ namespace C1.ZenraFen
             {
                 num = 0.5f;
             }
-            if (num > 1f)
+            else if (num > 1f)
             {
                 num = 0.5f + (num / 131072f);
             }
