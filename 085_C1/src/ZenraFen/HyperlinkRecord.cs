@@ -52,7 +52,7 @@ namespace C1.ZenraFen {
 						s.o ();
 						hLink = "file:///" + ReadChars (s, len / 2, false);
 					}
-					else hLink = "file:///" + System.Text.Encoding.ASCII.GetString (path);
+					else hLink = "file:///" + System.Text.Encoding.ASCII.GetString (path).TrimEnd('\0');
 				} else if (GuidEquals(streamGuid, urlMonikerGuid)) {
 					hLink = ReadChars (s, s.d() / 2, true);
 					hLink = hLink.Split ('\0')[0];
@@ -98,7 +98,7 @@ namespace C1.ZenraFen {
 
 			int separator = url.LastIndexOf('#');
 			if(separator > -1) {
-				more = url.Substring(separator);
+				more = url.Substring(separator + 1);
 				url = url.Substring(0, separator);
 			}
 
@@ -139,7 +139,7 @@ namespace C1.ZenraFen {
 					WriteChars (s, relative, false);
 				}
 			}
-			if(more.Length > 0) {
+			if((hyperFlags & HyperlinkFlags.HasLocation) == HyperlinkFlags.HasLocation) {
 				s.a(more.Length + 1);
 				WriteChars(s, more, true);
 			}
