@@ -113,7 +113,7 @@ namespace C1.ZenraFen
                     {
                         // With no extended section the path comes from the ANSI bytes, decoded as
                         // ASCII.
-                        url = "file:///" + Encoding.ASCII.GetString(ansiPath);
+                        url = "file:///" + Encoding.ASCII.GetString(ansiPath).TrimEnd('\0');
                     }
                 }
                 else if (IsGUID(guid, uRelTargetFrame))
