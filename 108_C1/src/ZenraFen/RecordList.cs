@@ -18,10 +18,7 @@ namespace C1.ZenraFen
                 while (reader.GetRecordType() != ColorIndex.b)
                 {
                     reader.ReadNextRecord();
-                    if (reader.GetRecordType() == ColorIndex.b)
-                    {
-                        base.Add(new Record(reader));
-                    }
+                    base.Add(new Record(reader));
                 }
             }
             else
@@ -50,7 +47,9 @@ namespace C1.ZenraFen
 
         public override object Clone()
         {
-            return (RecordList) base.MemberwiseClone();
+            RecordList clone = new RecordList();
+            clone.AddRange(this);
+            return clone;
         }
     }
 }
