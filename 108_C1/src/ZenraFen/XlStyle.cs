@@ -621,7 +621,7 @@ namespace C1.ZenraFen
 				borderData &= ~8323072;
 				if (!IsEmptyColor(value))
 				{
-					borderData |= ColorToIndex(value) << 16;
+					borderData |= (ColorToIndex(value) & 127) << 16;
 				}
 			}
 		}
@@ -638,7 +638,7 @@ namespace C1.ZenraFen
 				borderData &= ~1065353216;
 				if (!IsEmptyColor(value))
 				{
-					borderData |= ColorToIndex(value) << 23;
+					borderData |= (ColorToIndex(value) & 127) << 23;
 				}
 			}
 		}
@@ -654,7 +654,7 @@ namespace C1.ZenraFen
 				colorData &= ~127;
 				if (!IsEmptyColor(value))
 				{
-					colorData |= (ushort)ColorToIndex(value);
+					colorData |= (ushort)(ColorToIndex(value) & 127);
 				}
 			}
 		}
@@ -671,7 +671,7 @@ namespace C1.ZenraFen
 				colorData &= ~16256;
 				if (!IsEmptyColor(value))
 				{
-					colorData |= ColorToIndex(value) << 7;
+					colorData |= (ColorToIndex(value) & 127) << 7;
 				}
 			}
 		}
@@ -716,7 +716,7 @@ namespace C1.ZenraFen
 				colorData &= ~2080768;
 				if (!IsEmptyColor(value))
 				{
-					colorData |= ColorToIndex(value) << 14;
+					colorData |= (ColorToIndex(value) & 127) << 14;
 				}
 			}
 		}
