@@ -141,12 +141,15 @@ namespace C1.ZenraFen
                                     imageStream.Position = 0L;
                                     image = System.Drawing.Image.FromStream(imageStream);
                                 }
-                                finally
+                                catch
                                 {
+                                    // The image reads from its stream for its whole life, so the stream is closed only
+                                    // when no image was made.
                                     if (imageStream != null)
                                     {
                                         ((IDisposable) imageStream).Dispose();
                                     }
+                                    throw;
                                 }
                                 if (image != null)
                                 {
