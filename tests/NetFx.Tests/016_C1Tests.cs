@@ -178,6 +178,15 @@ namespace NetFx.Tests
             Assert.Equal(System.Drawing.Color.FromArgb(18, 52, 86).ToArgb(), colors.Left.ToArgb());
         }
 
+        // the simple field reader gives a field followed by its delimiter whole
+        [Fact]
+        public void ExtractSubStrGivesWholeFields()
+        {
+            int position = 0;
+            Assert.Equal("ab", P016_C1::C1.Util.StringUtil.ExtractSubStr("ab,cd", ref position, ','));
+            Assert.Equal("cd", P016_C1::C1.Util.StringUtil.ExtractSubStr("ab,cd", ref position, ','));
+        }
+
         // the document info an exporter writes: shown in the info form of a class given by name, only the fields the
         // format supports editable, the edits read back
         [Fact]
@@ -916,6 +925,16 @@ namespace NetFx.Tests
             Assert.Empty(new C1.C1Rtf.RtfDocument().DocumentInfo.Keywords);
         }
 
+        // RTF text with unicode escapes as the writer writes them (number, space, fallback) and in the compact form
+        // (fallback right after the number), read up to the stream's last byte
+        [Fact]
+        public void RtfTextReadsUnicodeEscapesUpToTheLastByte()
+        {
+            byte[] bytes = System.Text.Encoding.ASCII.GetBytes("A\\u1071 ?B\\u1071?C}");
+            var reader = new P016_C1::C1.C1Rtf.RtfReader(new System.IO.MemoryStream(bytes), System.Text.Encoding.ASCII);
+            Assert.Equal("A\u042FB\u042FC", reader.ReadString());
+        }
+
         // the HTML export: a generated document's pages written as positioned blocks with their styles as CSS classes,
         // its image as a file beside it, and read back as XML
         [Fact]
@@ -1492,6 +1511,30 @@ namespace NetFx.Tests
             var records = Records(WorkbookStream(DrawPage(false)));
             Assert.DoesNotContain(records, r => r.Item1 == 0x0203);                 // no NUMBER record
             Assert.Equal(7, BitConverter.ToInt32(records.Single(r => r.Item1 == 0x00FC).Item2, 4));
+        }
+
+        // a percentage is detected as a number, a hundredth of the text's
+        [Fact]
+        public void APercentageIsStoredAsANumber()
+        {
+            var book = new C1.ZenraFen.BookRenderer { DetectValueTypes = true };
+            book.AddText("25%", new System.Drawing.Font("Arial", 10), System.Drawing.Brushes.Black, new System.Drawing.RectangleF(40, 20, 100, 20));
+            book.BuildSheet();
+            var number = Records(WorkbookStream(book)).Single(r => r.Item1 == 0x0203);
+            Assert.Equal(0.25, BitConverter.ToDouble(number.Item2, 6));
+        }
+
+        // a cloned record list is a list of its own
+        [Fact]
+        public void AClonedRecordListIsIndependent()
+        {
+            var list = new P016_C1::C1.ZenraFen.RecordList();
+            list.Add("first");
+            var clone = (P016_C1::C1.ZenraFen.RecordList)list.Clone();
+            clone[0] = "changed";
+            clone.Add("second");
+            Assert.Equal(new object[] { "first" }, list.Cast<object>());
+            Assert.Equal(2, clone.Count);
         }
 
         // shared strings past one record's 8224 bytes continue in CONTINUE records, a string split there carrying
