@@ -1158,7 +1158,7 @@ namespace C1.Util
 
 			// PS_NULL sets the colour to transparent rather than setting a dash style; solid and
 			// unknown styles keep the default solid line.
-			switch (style)
+			switch (style & PS_STYLE_MASK)
 			{
 				case PS_DASH:
 					p.DashStyle = DashStyle.Dash;
@@ -1537,7 +1537,7 @@ namespace C1.Util
 			}
 		}
 
-		[StructLayout(LayoutKind.Sequential)]
+		[StructLayout(LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
 		internal class LOGFONT
 		{
 			internal const int LF_FACESIZE = 32;
@@ -1555,7 +1555,7 @@ namespace C1.Util
 			internal byte        lfClipPrecision;
 			internal byte        lfQuality;
 			internal byte        lfPitchAndFamily;
-			[MarshalAs(UnmanagedType.LPStr)]
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = LF_FACESIZE)]
 			internal string lfFaceName;
 		}
 		#endregion
