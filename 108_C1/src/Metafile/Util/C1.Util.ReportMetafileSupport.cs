@@ -1217,7 +1217,7 @@ namespace Metafile.Util
 		}
 		#endregion
 
-		[StructLayout(LayoutKind.Sequential)]
+		[StructLayout(LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
 		internal class LogFontStruct
 		{
 			internal const int FaceNameLength = 32;
@@ -1234,7 +1234,7 @@ namespace Metafile.Util
 			internal byte ClipPrecision;
 			internal byte Quality;
 			internal byte PitchAndFamily;
-			[MarshalAs(UnmanagedType.LPStr)]
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = FaceNameLength)]
 			internal string FaceName;
 		}
 
