@@ -1341,7 +1341,7 @@ namespace C1.FenleVel.Import
 		{
 			// Style "None", "Default" or a missing style produces no border, even when color and
 			// width are set.
-			if (border == null || border.Style == "None" || border.Style == "Default")
+			if (border == null || border.Style == null || border.Style == "None" || border.Style == "Default")
 				return null;
 			Color color = GetColor(border.Color, Utils.BlackColor);
 			DashStyle dashStyle = (DashStyle)GetEnum(border.Style, DashStyle.Solid,
@@ -1743,9 +1743,13 @@ namespace C1.FenleVel.Import
 
 		private void LoadTablixMember(XmlNode memberNode, TableVectorCollection vectors, ref int curPos, int curHeaderPos, int curLevel, C1.FenleVel.DataBinding.DataSet dataSet)
 		{
-			// A member element with no children produces no vector and no group.
+			// A member element with no children (a static member) takes one position but produces
+			// no group.
 			if (memberNode.ChildNodes.Count <= 0)
+			{
+				curPos++;
 				return;
+			}
 			int startPos = curPos;
 			XmlNode nodeTablixHeader = SelectSingleNode(memberNode, "TablixHeader");
 			if (nodeTablixHeader != null)
