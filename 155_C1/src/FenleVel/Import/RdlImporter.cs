@@ -1443,9 +1443,9 @@ namespace C1.FenleVel.Import
 
         private LineDef CreateBorder(Border border)
         {
-            // "None" and "Default" produce no line, so the border property is left unset rather
-            // than forced off.
-            if ((border == null) || (border.Style == "None") || (border.Style == "Default"))
+            // "None", "Default" and a missing style (the format's default, None) produce no line,
+            // so the border property is left unset rather than forced off.
+            if ((border == null) || (border.Style == null) || (border.Style == "None") || (border.Style == "Default"))
             {
                 return null;
             }
@@ -1872,9 +1872,13 @@ namespace C1.FenleVel.Import
 
         private void LoadTablixMember(XmlNode memberNode, TableVectorCollection vectors, ref int curPos, int curHeaderPos, int curLevel, DataSet dataSet)
         {
-            // Empty member elements contribute nothing: no header, no vector and no group.
+            // An empty member element (a static member) takes one position but has no header and
+            // no group.
             if (memberNode.ChildNodes.Count == 0)
+            {
+                curPos++;
                 return;
+            }
             // startPos records where this member's range begins. After the nested members are
             // loaded, curPos - startPos gives the group length.
             int startPos = curPos;
@@ -1907,9 +1911,8 @@ namespace C1.FenleVel.Import
                     // added, from startPos up to the final curPos.
                     LoadTablixMember(nestedMemberNode, vectors, ref curPos, curHeaderPos, curLevel + 1, dataSet);
                 }
-                // Nested members can all be empty elements, which return without moving curPos.
-                // The position still advances by one so that this member owns at least one vector
-                // and its group has a nonzero count.
+                // Should the nested members add no position, the position still advances by one
+                // so that this member owns at least one vector and its group has a nonzero count.
                 if (curPos == startPos)
                     curPos++;
             }
