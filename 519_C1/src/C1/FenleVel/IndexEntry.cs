@@ -332,7 +332,7 @@ namespace C1.FenleVel
 			{
 				SeeAlso.Clear();
 				foreach (IndexEntry seeAlso in source.SeeAlso)
-					SeeAlso.Add(seeAlso.Clone());
+					SeeAlso.Add(seeAlso);
 			}
 			else
 				_seeAlso = null;
