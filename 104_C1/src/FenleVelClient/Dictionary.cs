@@ -190,6 +190,9 @@ namespace C1.FenleVelClient
 			{
 				_owner.CheckName(this, newName);
 			}
+			// The old name is freed, so it can be reused and no longer finds this item.
+			if (_owner != null)
+				_owner.ReleaseName(this);
 			_name = newName;
 		}
 
@@ -379,17 +382,24 @@ namespace C1.FenleVelClient
 		protected override void OnSetComplete(int index, object oldValue, object newValue)
 		{
 			// The replaced item's name is removed; OnSet has already registered the new item's
-			// name.
+			// name, unless both have the same name, which then finds the new item.
 			base.OnSetComplete(index, oldValue, newValue);
-			if (_itemsById != null)
-				((Dictionary<string, NamedCollectionItem>)_itemsById).Remove(((NamedCollectionItem)oldValue).Name);
+			string oldName = ((NamedCollectionItem)oldValue).Name;
+			if (_itemsById != null && oldName == ((NamedCollectionItem)newValue).Name)
+			{
+				if (!string.IsNullOrEmpty(oldName))
+					_itemsById[oldName] = (NamedCollectionItem)newValue;
+			}
+			else if (_itemsById != null)
+				((Dictionary<string, NamedCollectionItem>)_itemsById).Remove(oldName);
 		}
 		protected override void OnSet(int index, object oldValue, object newValue)
 		{
 			base.OnSet(index, oldValue, newValue);
 			// Checking the name before the set completes means a duplicate name throws and the
-			// insert or set does not happen.
-			CheckName((NamedCollectionItem)newValue, ((NamedCollectionItem)newValue).Name);
+			// insert or set does not happen. A replacement with the old item's name takes it over.
+			if (((NamedCollectionItem)newValue).Name != ((NamedCollectionItem)oldValue).Name)
+				CheckName((NamedCollectionItem)newValue, ((NamedCollectionItem)newValue).Name);
 		}
 		protected override void OnInsert(int index, object value)
 		{
@@ -422,6 +432,12 @@ namespace C1.FenleVelClient
 			{
 				_itemsById.Add(newName, item);
 			}
+		}
+		internal void ReleaseName(NamedCollectionItem item)
+		{
+			NamedCollectionItem registered;
+			if (_itemsById != null && !string.IsNullOrEmpty(item.Name) && _itemsById.TryGetValue(item.Name, out registered) && registered == item)
+				_itemsById.Remove(item.Name);
 		}
 		/// <summary>
 		/// Search item in collection by it's name.
