@@ -233,7 +233,13 @@ using System.Xml.Serialization;
 			}
 
 			// Invariant culture, so a dot is always the decimal separator whatever the locale.
-			value = double.Parse(s.Substring(0, i), NumberFormatInfo.InvariantInfo);
+			if (!double.TryParse(s.Substring(0, i), NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out value))
+			{
+				if (throwException)
+					throw new ArgumentException(string.Format("LengthAbs can not be created from the [{0}].", s));
+				else
+					return false;
+			}
 			string une = s.Substring(i);
 			if (!LengthBase.UnitFromString(une, ref units))
 			{
