@@ -1497,10 +1497,15 @@ namespace C1.FenleVel
                         // This moves every operator of the finished argument to output, stopping
                         // at the function's open bracket, which stays on the stack. Afterwards the
                         // next argument starts empty.
-                        while (op != OpenParenToken.Instance2)
+                        while (op != null && op != OpenParenToken.Instance2)
                         {
                             output.Add(op);
                             op = stack.Pop();
+                        }
+                        if (op == null)
+                        {
+                            errorMessage = String.Format(Strings.LengthExpCompiler.Errors.ParameterWithoutFunction, i);
+                            return false;
                         }
                         stack.CurrentFunction.ArgPending = false;
                         stack.CurrentFunction.ArgCount++;
@@ -1565,7 +1570,7 @@ namespace C1.FenleVel
                         tmp = GetOperation(_operations, opStr);
                         if (tmp != null)
                         {
-                            // A percent with nothing after it, or followed by an open bracket,
+                            // A percent with nothing after it, or followed by a close bracket,
                             // gets the identifier "parent" emitted before it. At run time Execute
                             // resolves that identifier through TranslateIdent. For example, "50%"
                             // compiles to 50 parent %.
@@ -1573,7 +1578,7 @@ namespace C1.FenleVel
                             {
                                 for (; i < s.Length && s[i] <= ' '; i++)
                                     ;
-                                if (i >= s.Length || s[i] == '(')
+                                if (i >= s.Length || s[i] == ')')
                                     output.Add("parent");
                             }
 
