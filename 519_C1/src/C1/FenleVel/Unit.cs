@@ -193,10 +193,10 @@ namespace C1.FenleVel
         }
 
         /// <summary>
-        /// Reads the raw field rather than AsUnit, so on a default-initialized struct with no
-        /// length assigned this dereferences null.
+        /// Reads through AsUnit, so a default-initialized struct with no length assigned is
+        /// treated as empty.
         /// </summary>
-        internal bool HasPoints => _unit.DependsOnAuto;
+        internal bool HasPoints => AsUnit.DependsOnAuto;
 
         /// <summary>
         /// Returns string that represents the <see cref="Unit"/>.
