@@ -723,6 +723,14 @@ namespace NetFx.Tests
             Assert.Contains(ranges, r => r.Name == "Hiragana");
             Assert.Throws<ArgumentException>(() => C1.FenleVel.UnicodeRange.GetRangesCulture("km-KH"));
         }
+
+        [Fact]
+        public void JapaneseRangesHoldTheKanjiNotBopomofo()
+        {
+            var names = Array.ConvertAll(C1.FenleVel.UnicodeRange.GetRangesCulture("ja-JP"), r => r.Name);
+            Assert.Contains("CJK Unified Ideographs", names);
+            Assert.DoesNotContain("Bopomofo", names);
+        }
     }
 
     // the preview's zoom slider: the slider's middle is the actual size, each half scales to its own end
