@@ -733,6 +733,16 @@ namespace NetFx.Tests
         }
     }
 
+    // lengths read from their text form, and an index entry's copy
+    public class LengthAndIndexEntryTests
+    {
+        [Fact]
+        public void ANegatedReferenceParsesAsAnExpression()
+        {
+            Assert.IsType<C1.FenleVel.LengthExp>(C1.FenleVel.LengthBase.Parse("-parent.width", false));
+        }
+    }
+
     // the preview's zoom slider: the slider's middle is the actual size, each half scales to its own end
     public class ZoomSliderScaleTests
     {
