@@ -741,6 +741,15 @@ namespace NetFx.Tests
         {
             Assert.IsType<C1.FenleVel.LengthExp>(C1.FenleVel.LengthBase.Parse("-parent.width", false));
         }
+
+        [Fact]
+        public void ACloneKeepsTheSeeAlsoEntriesItPointsAt()
+        {
+            var target = new C1.FenleVel.IndexEntry("Target");
+            var entry = new C1.FenleVel.IndexEntry("Entry");
+            entry.SeeAlso.Add(target);
+            Assert.Same(target, entry.Clone().SeeAlso[0]);
+        }
     }
 
     // the preview's zoom slider: the slider's middle is the actual size, each half scales to its own end
