@@ -252,7 +252,7 @@ namespace C1.FenleVelClient.Serialization
 		}
 		protected bool ShouldSerializeWrapMode()
 		{
-			return this._type == typeof( LinearGradientBrush ) || this._type == typeof( PathGradientBrush );
+			return this._type == typeof( LinearGradientBrush ) || this._type == typeof( PathGradientBrush ) || this._type == typeof( TextureBrush );
 		}
 		protected bool ShouldSerializeCenterColor()
 		{
