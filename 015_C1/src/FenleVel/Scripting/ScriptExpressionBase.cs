@@ -97,7 +97,7 @@ namespace C1.FenleVel.Scripting
 
 			CompilerResults cr = c.CompileAssemblyFromDom(cp, compileUnit);
 
-			if (cr.Errors.Count > 0)
+			if (cr.Errors.HasErrors)
 				return null;
 
 			ScriptObjectBase scriptObject = (ScriptObjectBase) 
