@@ -123,6 +123,7 @@ namespace C1.FenleVel
 		{
 			get
 			{
+				SerializeState();
 				return _metafile;
 			}
 			set
@@ -289,8 +290,8 @@ namespace C1.FenleVel
 
 		public bool GraphicsSizeEqualToObjectSize
 		{
-			get { return GetFlag(ClassicDrawFlag); }
-			set { SetFlag(ClassicDrawFlag, value); }
+			get { return GetFlag(SecondaryFlag); }
+			set { SetFlag(SecondaryFlag, value); }
 		}
 
 		public EmfType EmfType
