@@ -100,7 +100,7 @@ namespace C1.FendaRio.Rdl2008
     internal bool ShouldSerialize()
     {
       return ShouldSerializeStyle() || ShouldSerializeChartMarker() ||
-        ShouldSerializeChartDataLabel() || ShouldSerializeToolTip() ||
+        ShouldSerializeChartDataLabel() || _axisLabel != c_DefAxisLabel || ShouldSerializeToolTip() ||
         ShouldSerializeActionInfo() || 
         ShouldSerializeCustomProperties(); // Custom properties
     }
