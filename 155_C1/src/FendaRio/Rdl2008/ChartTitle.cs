@@ -185,9 +185,7 @@ namespace C1.FendaRio.Rdl2008
 				// source or a null target.
 				ChartElementPosition.Assign(src._customPosition, ref _customPosition);
 				_toolTip = src._toolTip;
-				// This copies the reference, so after the call both titles share one ActionInfo
-				// instance, whose owner was set to the source title.
-				_actionInfo = src._actionInfo;
+				_actionInfo.AssignFrom(src._actionInfo);
 				_textOrientation = src._textOrientation;
 			}
 		}
