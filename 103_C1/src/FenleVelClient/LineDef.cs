@@ -188,7 +188,7 @@ namespace C1.FenleVelClient
         public override int GetHashCode()
         {
             return _color.GetHashCode() ^ _width.GetHashCode() ^ _backColor.GetHashCode() ^
-                (int)_dashStyle ^ (_dashPattern == null ? 0 : _dashPattern.GetHashCode());
+                (int)_dashStyle ^ (_dashPattern == null ? 0 : System.Linq.Enumerable.Aggregate(_dashPattern, 0, (h, f) => h * 31 + f.GetHashCode()));
         }
         public override string ToString()
         {
