@@ -60,7 +60,7 @@ namespace C1.ZenraFen
 
 		int CopyTo(
 			int ciidExclude, IntPtr rgiidExclude,
-			IntPtr snbExclude, out UCOMIStorage pstgDest );
+			IntPtr snbExclude, UCOMIStorage pstgDest );
 
 		int MoveElementTo(
 			[ MarshalAs(UnmanagedType.LPWStr) ] string pwcsName,
