@@ -437,7 +437,7 @@ namespace C1.Xaml.Excel
             int reserved,
             out UCOMIStorage stg);
 
-        int CopyTo(int ciidExclude, IntPtr rgiidExclude, IntPtr snbExclude, out UCOMIStorage stg);
+        int CopyTo(int ciidExclude, IntPtr rgiidExclude, IntPtr snbExclude, UCOMIStorage stg);
         int MoveElementTo(
             [MarshalAs(UnmanagedType.LPWStr)] string wcsName,
             IntPtr pstgDest,
