@@ -165,7 +165,7 @@ internal static class FragmentLayout2
          {
             layout.PrepareDocument(fragment.Document, width, 0, false, true);
             // Border offsets are added only when the text cannot flex vertically.
-            return IsVerticallyFlexible(fragment) ? layout.ContentHeight : layout.ContentHeight + (fragment.BorderOffsets.Top - fragment.BorderOffsets.Bottom);
+            return IsVerticallyFlexible(fragment) ? layout.ContentHeight : layout.ContentHeight + (fragment.BorderOffsets.Top + fragment.BorderOffsets.Bottom);
          }
       }
       return 0;
@@ -180,7 +180,7 @@ internal static class FragmentLayout2
          using (TextLayoutBase layout = textFragment.CreateTextLayout(false))
          {
             layout.PrepareDocument(fragment.Document, 0, height, true, false);
-            return IsHorizontallyFlexible(fragment) ? layout.ContentWidth : layout.ContentWidth + (fragment.BorderOffsets.Left - fragment.BorderOffsets.Right);
+            return IsHorizontallyFlexible(fragment) ? layout.ContentWidth : layout.ContentWidth + (fragment.BorderOffsets.Left + fragment.BorderOffsets.Right);
          }
       }
       return 0;
@@ -200,9 +200,9 @@ internal static class FragmentLayout2
             width = layout.ContentWidth;
             height = layout.ContentHeight;
             if (!IsVerticallyFlexible(fragment))
-               height += (fragment.BorderOffsets.Top - fragment.BorderOffsets.Bottom);
+               height += (fragment.BorderOffsets.Top + fragment.BorderOffsets.Bottom);
             if (!IsHorizontallyFlexible(fragment))
-               width += (fragment.BorderOffsets.Left - fragment.BorderOffsets.Right);
+               width += (fragment.BorderOffsets.Left + fragment.BorderOffsets.Right);
          }
       }
       else
