@@ -56,7 +56,7 @@ namespace C1.FenleVel
 		[C1OpenXmlSerialization(true, "/images")]
 		private Metafile _openXmlContent
 		{
-			get { return _content; }
+			get { _ReleaseGraphics(); return _content; }
 			set {
 				_content = value;
 			}
