@@ -94,7 +94,7 @@ namespace C1.FenleVelClient.NativeSerialization
 
 		public override void Deserialize(C1ReaderBase reader, Type type, int refId, ref object o)
 		{
-			o = reader.ReadString();
+			o = TypeDescriptor.GetConverter(typeof(Font)).ConvertFromString(null, System.Globalization.CultureInfo.InvariantCulture, reader.ReadString());
 			reader.Serializer.AddRef(refId, o);
 		}
 	}
