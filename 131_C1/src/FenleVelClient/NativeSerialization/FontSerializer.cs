@@ -43,8 +43,7 @@ namespace C1.FenleVelClient.NativeSerialization
     /// <param name="o">Object to be deserialized. May be null.</param>
     public override void Deserialize(C1ReaderBase reader, Type type, int refId, ref object o)
     {
-      // o receives the string written by Serialize as it stands, not a Font instance.
-      o = reader.ReadString();
+      o = System.ComponentModel.TypeDescriptor.GetConverter(typeof(Font)).ConvertFromString(null, System.Globalization.CultureInfo.InvariantCulture, reader.ReadString());
       reader.Serializer.AddRef(refId, o);
     }
   }
