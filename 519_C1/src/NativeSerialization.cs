@@ -97,9 +97,8 @@ internal class FontSerializer : Serializer2
 
 	public override void ReadValue(NativeReader reader, Type objectType, int objId, ref object o)
 	{
-		// The stored font string is handed back and registered as it is; no Font object is built
-		// here.
-		o = reader.ReadString();
+		o = System.ComponentModel.TypeDescriptor.GetConverter(typeof(Font)).ConvertFromString(
+			null, System.Globalization.CultureInfo.InvariantCulture, reader.ReadString());
 		reader.Owner.RegisterNewObject(objId, o);
 	}
 }
