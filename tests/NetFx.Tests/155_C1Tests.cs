@@ -102,6 +102,16 @@ namespace NetFx.Tests
             RdlSerializer().Serialize(ms, cp);
             Assert.Contains("<IntegratedSecurity>false</IntegratedSecurity>", Encoding.UTF8.GetString(ms.ToArray()));
         }
+
+        [Fact]
+        public void AnEmptyPointsAxisLabelAloneIsWritten()
+        {
+            var series = new ChartSeries();
+            series.EmptyPoints.AxisLabel = new C1.FendaRio.RdlObject("Gap");
+            var ms = new MemoryStream();
+            RdlSerializer().Serialize(ms, series);
+            Assert.Contains("<AxisLabel>Gap</AxisLabel>", Encoding.UTF8.GetString(ms.ToArray()));
+        }
     }
 
     // the report's data (C1.TalleRen): the recordset the report walks over its data source, whatever the source is
@@ -469,6 +479,25 @@ namespace NetFx.Tests
             r = Renderer(BarCodeEncoding.Supplement, "(01(2)", 3);
             Assert.False(r.TryGetSize(out size));
             Assert.Equal(BarcodeError.Tag, r.Stage);
+        }
+
+        [Fact]
+        public void ASeparatedElementOfItsFixedLengthIsRead()
+        {
+            SizeF size;
+            // the separator form of (01)12345678901231 gives the same symbols as the bracketed form
+            Assert.True(Renderer(BarCodeEncoding.Supplement, "\u00CA0112345678901231", 1).TryGetSize(out size));
+            Assert.Equal(11 * (1 + 1 + 8) + 11 + 13, size.Width);
+        }
+
+        [Fact]
+        public void AShiftCharacterInTheTextIsWrittenEscaped()
+        {
+            SizeF escaped, plain;
+            // ':' is a shift symbol: it is written as a pair, so A: takes as many symbols as ABC
+            Assert.True(Renderer(BarCodeEncoding.Matrix, "A:", 1).TryGetSize(out escaped));
+            Assert.True(Renderer(BarCodeEncoding.Matrix, "ABC", 1).TryGetSize(out plain));
+            Assert.Equal(plain.Width, escaped.Width);
         }
 
         [Fact]
