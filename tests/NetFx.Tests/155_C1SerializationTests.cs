@@ -207,6 +207,23 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AStyleFontIsReadBackAsAFont()
+        {
+            var doc = PrintDocumentGenerationTests.NewDocument();
+            var image = new RenderImage(PrintDocumentGenerationTests.Picture()) { Height = "1in" };
+            image.Style.Font = new Font(FontFamily.GenericSansSerif, 14f, FontStyle.Bold);
+            doc.Body.Children.Add(image);
+            var stream = new MemoryStream();
+            doc.Save(stream, BeldaTorFormatEnum.C1db);
+
+            var read = PrintDocumentGenerationTests.NewDocument();
+            read.Load(new MemoryStream(stream.ToArray()), BeldaTorFormatEnum.C1db);
+            Font font = read.Body.Children[0].Style.Font;
+            Assert.Equal(14f, font.SizeInPoints);
+            Assert.True(font.Bold);
+        }
+
+        [Fact]
         public void AStreamThatIsNoPackageIsRefusedAsNoC1dxDocument()
         {
             var read = PrintDocumentGenerationTests.NewDocument();
