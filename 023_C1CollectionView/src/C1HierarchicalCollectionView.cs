@@ -438,10 +438,10 @@ namespace C1.CollectionView
                         {
                             var removedCollection = e.OldItems[i] as ICollectionView<T>;
                             var addedCollection = e.NewItems[i] as ICollectionView<T>;
-                            // Every pair uses the same start, OldStartingIndex. A removal and an
+                            // Each pair starts after the new views reported before it. A removal and an
                             // add are reported in place of a single replace, because the old and
                             // new views can hold different numbers of items.
-                            var collectionIndex = InternalCollections.Take(e.OldStartingIndex).Sum(c => c.Count);
+                            var collectionIndex = InternalCollections.Take(e.OldStartingIndex + i).Sum(c => c.Count);
                             removedCollection.CollectionChanged -= OnCollectionChanged;
                             if (removedCollection.Count > 0)
                             {
