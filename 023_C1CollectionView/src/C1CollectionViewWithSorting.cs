@@ -130,9 +130,10 @@ namespace C1.CollectionView
                 {
                     // Sorting runs on a thread-pool thread. InternalList is replaced only after
                     // the sort finishes, so readers never see a half-sorted list.
+                    List<T> snapshot = Source.ToList();
                     List<T> list = await Task.Run(() =>
                     {
-                        IEnumerable<T> orderableCollection = Source;
+                        IEnumerable<T> orderableCollection = snapshot;
                         // Sorts by the last key first. Each later stable sort keeps the earlier
                         // order among equal keys, so the first description ends up primary. With
                         // keys (A, B), sorting by B then by A gives A order with B breaking ties.
@@ -206,18 +207,13 @@ namespace C1.CollectionView
                             if (!IsNullOrEmpty(_sortDescriptions))
                             {
                                 // The item goes in front of the first existing item that ranks at
-                                // or after it on every sort path. If no item matches, the source
-                                // index is kept instead of the end.
+                                // or after it in sort order. If no item matches, the item goes at
+                                // the end.
+                                insertPosition = InternalList.Count;
                                 for (var index = 0; index < InternalList.Count; index++)
                                 {
                                     var item = InternalList[index];
-                                    if (_sortDescriptions.All(sd =>
-                                    {
-                                        var addedValue = addedItem.GetPropertyValue<IComparable>(sd.SortPath);
-                                        var result = item.GetPropertyValue<IComparable>(sd.SortPath).CompareTo(addedValue);
-                                        return (result >= 0 && sd.Direction == SortDirection.Ascending)
-                                               || (result <= 0 && sd.Direction == SortDirection.Descending);
-                                    }))
+                                    if (RanksAtOrAfter(item, addedItem))
                                     {
                                         insertPosition = index;
                                         break;
@@ -293,13 +289,7 @@ namespace C1.CollectionView
                                 for (var index = 0; index < InternalList.Count; index++)
                                 {
                                     var item = InternalList[index];
-                                    if (_sortDescriptions.All(sd =>
-                                    {
-                                        var replacementValue = replacementItem.GetPropertyValue<IComparable>(sd.SortPath);
-                                        var result = item.GetPropertyValue<IComparable>(sd.SortPath).CompareTo(replacementValue);
-                                        return (result >= 0 && sd.Direction == SortDirection.Ascending)
-                                               || (result <= 0 && sd.Direction == SortDirection.Descending);
-                                    }))
+                                    if (RanksAtOrAfter(item, replacementItem))
                                     {
                                         newIndex = index;
                                         break;
@@ -372,6 +362,20 @@ namespace C1.CollectionView
         private bool IsNullOrEmpty(object[] array)
         {
             return (array == null || array.Length == 0);
+        }
+
+        // Check whether item ranks at or after other; the first sort path that differs decides.
+        private bool RanksAtOrAfter(T item, T other)
+        {
+            foreach (var sd in _sortDescriptions)
+            {
+                var result = Comparer<object>.Default.Compare(item.GetPropertyValue<IComparable>(sd.SortPath), other.GetPropertyValue<IComparable>(sd.SortPath));
+                if (result != 0)
+                {
+                    return sd.Direction == SortDirection.Ascending ? result > 0 : result < 0;
+                }
+            }
+            return true;
         }
 
         // Raise 'SortChanged'.
