@@ -352,7 +352,15 @@ namespace C1.CollectionView
                         {
                             // A Reset re-sorts Source using the current keys. With no keys, the
                             // view goes back to sharing Source.
-                            await RefreshAsync(_sortDescriptions, _sortSelectors);
+                            await _refreshSemaphore.WaitAsync();
+                            try
+                            {
+                                await RefreshAsync(_sortDescriptions, _sortSelectors);
+                            }
+                            finally
+                            {
+                                _refreshSemaphore.Release();
+                            }
                         }
                         finally
                         {
