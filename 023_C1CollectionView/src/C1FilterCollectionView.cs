@@ -364,7 +364,15 @@ namespace C1.CollectionView
                         try
                         {
                             // A source reset re-runs the current filter over the new contents.
-                            await this.RefreshAsync(_filterExpression, _filterPredicate);
+                            await _refreshSemaphore.WaitAsync();
+                            try
+                            {
+                                await this.RefreshAsync(_filterExpression, _filterPredicate);
+                            }
+                            finally
+                            {
+                                _refreshSemaphore.Release();
+                            }
                         }
                         finally
                         {
