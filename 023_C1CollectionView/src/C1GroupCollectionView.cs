@@ -233,7 +233,15 @@ namespace C1.CollectionView
                 var deferral = e.GetDeferral();
                 try
                 {
-                    await RefreshAsync(_groupDescriptions, _groupSelectors);
+                    await _refreshSemaphore.WaitAsync();
+                    try
+                    {
+                        await RefreshAsync(_groupDescriptions, _groupSelectors);
+                    }
+                    finally
+                    {
+                        _refreshSemaphore.Release();
+                    }
                 }
                 finally
                 {
@@ -356,7 +364,15 @@ namespace C1.CollectionView
                             var deferral = e.GetDeferral();
                             try
                             {
-                                await RefreshAsync(_groupDescriptions, _groupSelectors);
+                                await _refreshSemaphore.WaitAsync();
+                                try
+                                {
+                                    await RefreshAsync(_groupDescriptions, _groupSelectors);
+                                }
+                                finally
+                                {
+                                    _refreshSemaphore.Release();
+                                }
                             }
                             finally
                             {
