@@ -69,7 +69,7 @@ namespace C1.CollectionView
                     {
                         var args = NotifyCollectionChangedAsyncEventArgs.Create(
                             NotifyCollectionChangedAction.Move,
-                            new C1DelegateList<T>(e.NewItems.Count, index => Select(index, e.NewItems[index] as S)), 
+                            new C1DelegateList<T>(e.NewItems.Count, index => Select(e.NewStartingIndex + index, e.NewItems[index] as S)), 
                             e.NewStartingIndex, 
                             e.OldStartingIndex);
 
@@ -87,7 +87,7 @@ namespace C1.CollectionView
                     {
                         var args = NotifyCollectionChangedAsyncEventArgs.Create(
                             NotifyCollectionChangedAction.Remove,
-                            new C1DelegateList<T>(e.OldItems.Count, index => Select(index, e.OldItems[index] as S)),
+                            new C1DelegateList<T>(e.OldItems.Count, index => Select(e.OldStartingIndex + index, e.OldItems[index] as S)),
                             e.OldStartingIndex);
 
                         OnCollectionChanged(args.EventArgs);
@@ -104,8 +104,8 @@ namespace C1.CollectionView
                     {
                         var args = NotifyCollectionChangedAsyncEventArgs.Create(
                             NotifyCollectionChangedAction.Replace,
-                            new C1DelegateList<T>(e.NewItems.Count, index => Select(index, e.NewItems[index] as S)),
-                            new C1DelegateList<T>(e.OldItems.Count, index => Select(index, e.OldItems[index] as S)),
+                            new C1DelegateList<T>(e.NewItems.Count, index => Select(e.NewStartingIndex + index, e.NewItems[index] as S)),
+                            new C1DelegateList<T>(e.OldItems.Count, index => Select(e.OldStartingIndex + index, e.OldItems[index] as S)),
                             e.NewStartingIndex);
 
                         OnCollectionChanged(args.EventArgs);
