@@ -95,6 +95,41 @@ namespace NetFx.Tests
             Assert.Equal("Dan,Fay", Names(paged));
         }
 
+        class Batch : ObservableCollection<P>
+        {
+            public Batch(IEnumerable<P> items) : base(items) { }
+            public void RemoveRange(int index, int count)
+            {
+                var old = this.Skip(index).Take(count).ToList();
+                for (int i = 0; i < count; i++) Items.RemoveAt(index);
+                OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, old, index));
+            }
+        }
+
+        [Fact]
+        public async Task RemovingAcrossPageStartReportsOnlyPageItems()
+        {
+            var people = new Batch(Enumerable.Range(0, 7).Select(i => new P { Name = "N" + i }));
+            var paged = new C1PagedCollectionView<P>(people) { PageSize = 3 };
+            await paged.MoveToPageAsync(1);
+            var removed = new List<int>();
+            paged.CollectionChanged += (s, e) => { if (e.Action == NotifyCollectionChangedAction.Remove) removed.Add(e.OldItems.Count); };
+            // source items 2 and 3 go in one change; only item 3 was on the page
+            people.RemoveRange(2, 2);
+            Assert.Equal(new[] { 1 }, removed);
+        }
+
+        [Fact]
+        public async Task CommitsTwoPendingRemovals()
+        {
+            var people = People();
+            var view = new C1EditableCollectionView<P>(people);
+            await view.RemoveAsync(0);
+            await view.RemoveAsync(1);
+            await view.CommitChangesAsync();
+            Assert.Equal("Bob,Dan", Names(people));
+        }
+
         [Fact]
         public async Task EditsSourceAndNotifiesOnce()
         {
