@@ -64,7 +64,7 @@ namespace C1.Data.InternalImpl
                         Monitor.Enter(_allObjs);
                         try
                         {
-                            result = this.AuthenticateObtainAsDiagramSession(dataSet, schemaDef, false);
+                            result = this.AuthenticateObtainAsDiagramSession(dataSet, schemaDef, true);
                         }
                         finally
                         {
