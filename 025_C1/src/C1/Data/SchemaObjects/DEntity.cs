@@ -356,9 +356,7 @@ namespace C1.Data.SchemaObjects
 			{
 				if (m_tableViewField != null && m_tableViewField.EffectiveUserReadOnly)
 					return true;
-				// This falls back to EffectiveReadOnly, not EffectiveUserReadOnly, so any field
-				// that is effectively read-only is also reported as user read-only.
-				return base.EffectiveReadOnly;
+				return base.EffectiveUserReadOnly;
 			}
 		}
 
