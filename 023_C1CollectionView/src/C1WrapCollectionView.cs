@@ -563,6 +563,12 @@ namespace C1.CollectionView
         /// </summary>
         void OnSourceCollectionChangedInternal(object sender, NotifyCollectionChangedEventArgs e)
         {
+            // A source held as a copy is copied again in place, so Source matches the event's indexes.
+            if (!SourceIsList && sender == _originalSource && _source is List<S> copy)
+            {
+                copy.Clear();
+                copy.AddRange(_originalSource.Cast<S>());
+            }
             if (!SourceNotificationsDisabled)
                 OnSourceCollectionChanged(sender, e);
         }
