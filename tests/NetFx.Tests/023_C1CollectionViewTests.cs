@@ -58,6 +58,9 @@ namespace NetFx.Tests
             // a value of another type is converted to the property's type
             await view.FilterAsync(new FilterOperationExpression("Age", FilterOperation.LessThanOrEqual, "31"));
             Assert.Equal("Ann,Bob,Dan", Names(view));
+            // text that is no number is compared as text instead of failing
+            await view.FilterAsync(new FilterOperationExpression("Age", FilterOperation.Equal, "x25"));
+            Assert.Equal("", Names(view));
             // null compares with a nullable property
             await view.FilterAsync(new FilterOperationExpression("Score", FilterOperation.Equal, null));
             Assert.Equal("Bob", Names(view));
