@@ -2386,7 +2386,7 @@ namespace C1.Data.Design {
 								// The temp table maps the numeric constraint id to the same object
 								// for the sysreferences pass.
 								temp.Add(t.constraintId, t);
-								_relationConstraints.Add(t.relationName, t); 
+								_relationConstraints[t.relationName] = t;
 								break;
 						}
 					}
@@ -2744,7 +2744,7 @@ namespace C1.Data.Design {
 							j++;					
 						}
 						if (cTemp.childColumnNames.Count != 0)
-							_relationConstraints.Add(cTemp.relationName, cTemp);
+							_relationConstraints[cTemp.relationName] = cTemp;
 						
 					}
 				}
@@ -3011,7 +3011,7 @@ namespace C1.Data.Design {
 							j++;
 						}
 						if (cTemp.parentColumnNames.Count != 0)
-							_relationConstraints.Add(cTemp.relationName, cTemp);
+							_relationConstraints[cTemp.relationName] = cTemp;
 					}
 				}
 			}
