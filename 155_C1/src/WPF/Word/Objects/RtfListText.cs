@@ -270,7 +270,7 @@ namespace C1.WPF.Word.Objects
 					var format = string.Empty;
 					// Placeholders map to levels from the outermost; with StartAt 1 and three
 					// counters, level indexes 0..2 each start at 1, floored at 1.
-					int startAt = Math.Max(1, listLevel.StartAt - indexes.Length + index + 1);
+					int startAt = index == indexes.Length - 1 ? Math.Max(1, listLevel.StartAt) : 1;
 					int num = Math.Max(1, startAt + (indexes.Length > index ? indexes[index] : 1) - 1);
 					++index;
 					var t = listLevel.ListType;
