@@ -1118,6 +1118,7 @@ namespace C1.ElbeLio
             {
                 if (stream != null)
                 {
+                    _relationships.Remove(hfName);
                     using (var reader = XmlReader.Create(stream))
                         LoadRelationships(reader, hfName);
 
@@ -2242,7 +2243,7 @@ namespace C1.ElbeLio
                                             switch (param1)
                                             {
                                                 case "w":
-                                                    table.Indent = (float)ToDouble(reader.Value);
+                                                    table.Indent = ToCoordinate(reader.Value);
                                                     break;
                                                 case "type":
                                                     if (reader.Value.Equals("auto"))
