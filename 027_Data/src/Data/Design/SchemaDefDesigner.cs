@@ -312,7 +312,16 @@ namespace C1.Data.Design
 					if (schemaXml == null || schemaXml.Length == 0)
 						MessageBox.Show(DesignStrings.EmptySchemaReturned, DesignStrings.MessageCaption, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					else
-						UpdateSchema(schemaXml, optionsXml);
+					{
+						try
+						{
+							UpdateSchema(schemaXml, optionsXml);
+						}
+						catch (Exception ex)
+						{
+							MessageBox.Show(ex.Message, DesignStrings.MessageCaption, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+						}
+					}
 					// After a save is applied, the state goes back to Waiting so the same save is
 					// not applied again on the next tick.
 					m_SchemaUp.SetState(RemotingSession.RemotingState.Waiting);
