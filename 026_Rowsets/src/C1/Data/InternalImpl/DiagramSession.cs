@@ -866,8 +866,8 @@ namespace C1.Data.InternalImpl
 			_exposedDataSet.Merge (ds);
 			_rowsetSession.RestoreObjectsFromStorage (true);
 
-			// Update cascades are switched off here so that removing rows cannot rewrite child
-			// keys. The finally block puts the old rules back.
+			// Delete cascades are switched off here so that removing rows cannot delete child
+			// rows. The finally block puts the old rules back.
 			ArrayList reversedRelations = new ArrayList ();
 			ArrayList reversedValues = new ArrayList ();
 			foreach (DataRelation r in _exposedDataSet.Relations)
@@ -875,8 +875,8 @@ namespace C1.Data.InternalImpl
 				if (r.ChildKeyConstraint != null && r.ChildKeyConstraint.DeleteRule != Rule.None)
 				{
 					reversedRelations.Add (r);
-					reversedValues.Add (r.ChildKeyConstraint.UpdateRule);
-					r.ChildKeyConstraint.UpdateRule = Rule.None;
+					reversedValues.Add (r.ChildKeyConstraint.DeleteRule);
+					r.ChildKeyConstraint.DeleteRule = Rule.None;
 				}
 			}
 
@@ -957,7 +957,7 @@ namespace C1.Data.InternalImpl
 				for (int i=0; i < reversedRelations.Count; i++)
 				{
 					DataRelation dr = (DataRelation)reversedRelations [i];
-					dr.ChildKeyConstraint.UpdateRule = (Rule)reversedValues [i];
+					dr.ChildKeyConstraint.DeleteRule = (Rule)reversedValues [i];
 				}
 			}
 			_filled = true;
