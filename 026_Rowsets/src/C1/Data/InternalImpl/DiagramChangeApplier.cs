@@ -66,7 +66,7 @@ namespace C1.Data.InternalImpl
 
 						if (dataSets[simpleRowset] != (object)dataSet)
 						{
-							dataSets.Add(simpleRowset, dataSet);
+							dataSets[simpleRowset] = dataSet;
 
 							DataTable simpleRowsetTable = simpleRowset.GetStorage();
 							DataTable dataSetSimpleChanges = dataSet.ExposedDataSet.Tables[simpleRowsetTable.TableName];
@@ -167,8 +167,8 @@ namespace C1.Data.InternalImpl
 					bool skip = true;
 					for(int j = 0; j < ownerStack.Count; j++)
 					{
-						columns[j] = System.Convert.DBNull;
 						IndexedRowBinding link = (IndexedRowBinding)ownerStack[j];
+						columns[link.KeyColumn()] = System.Convert.DBNull;
 						RowsetBase ownerRowset = link.Target();
 						DataRowCollection ownerRows = ownerRowset.GetStorage().Rows;
 						// A surrogate key of -1 means there is no owner row, so that key column
@@ -476,7 +476,7 @@ namespace C1.Data.InternalImpl
 						for (int j = 0; j < columns.Length; j++)
 							columns[j] = DBNull.Value;
 						bool mainKeysFound = true;
-						// Key columns are filled by position i. If any main entity is not found in
+						// Each key column is filled from its link. If any main entity is not found in
 						// the local data, the row is not added.
 						for (int i = 0; i < simpleRowsets.Count; i++)
 						{
@@ -485,7 +485,7 @@ namespace C1.Data.InternalImpl
 							object[] keyValues = (object[])r.MainEntityKeys[i];
 							TableRow simpleRow = simpleTable.Rows.Find(keyValues) as TableRow;
 							if (simpleRow != null)
-								columns[i] = simpleRow.OriginalRowNo();
+								columns[simpleLink.KeyColumn()] = simpleRow.OriginalRowNo();
 							else
 								mainKeysFound = false;
 						}
