@@ -591,7 +591,7 @@ namespace C1.Data.SchemaObjects
                     // A failed invariant-culture conversion is retried once with the current
                     // culture; if that also fails the default value becomes null rather than
                     // throwing.
-                    if (info == CultureInfo.InvariantCulture)
+                    if (info == CultureInfo.InvariantCulture && info != CultureInfo.CurrentCulture)
                     {
                         // If InvariantCulture and convert failed try current culture conversion instead
                         this.SetDefaultValue(value, CultureInfo.CurrentCulture);
