@@ -700,7 +700,7 @@ namespace C1.Data.SchemaObjects
 					// A failed conversion under the invariant culture is retried once under the
 					// current culture. A failure under any other culture leaves the default null,
 					// so a value that cannot be converted is dropped without an error.
-					if (locale == System.Globalization.CultureInfo.InvariantCulture)
+					if (locale == System.Globalization.CultureInfo.InvariantCulture && locale != System.Globalization.CultureInfo.CurrentCulture)
 					{
 						// retry with current culture
 						SetDefaultValue(value, System.Globalization.CultureInfo.CurrentCulture);
