@@ -497,9 +497,8 @@ namespace C1.Data.SchemaObjects
 		{
 			MemoryStream ms = new MemoryStream();
 			scm1.Save(ms);
-			// GetBuffer can return trailing unused bytes beyond the saved length, and Load reads
-			// the whole buffer.
-			MemoryStream ms1 = new MemoryStream(ms.GetBuffer());
+			// ToArray copies only the saved bytes, so Load reads the saved schema alone.
+			MemoryStream ms1 = new MemoryStream(ms.ToArray());
 			// The merged schema is a fresh copy made through save and load, so scm1 itself is
 			// never moved or changed.
 			Schema scm = Schema.Load(ms1);
@@ -544,7 +543,7 @@ namespace C1.Data.SchemaObjects
 			// returned object is not this instance.
 			ms = new MemoryStream();
 			this.Save(ms);
-			ms1 = new MemoryStream(ms.GetBuffer());
+			ms1 = new MemoryStream(ms.ToArray());
 			scm = Schema.Load(ms1);
 			return scm;
 		}
