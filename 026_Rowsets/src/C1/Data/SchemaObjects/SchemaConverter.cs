@@ -36,9 +36,8 @@ namespace C1.Data.SchemaObjects
 			System.IO.StreamWriter sw = new System.IO.StreamWriter(ms1);
 			sw.Write(str);
 			sw.Close();
-			// GetBuffer returns the whole internal buffer, which can be longer than the bytes
-			// written.
-			System.IO.MemoryStream ms2 = new System.IO.MemoryStream(ms1.GetBuffer());
+			// ToArray copies only the bytes written.
+			System.IO.MemoryStream ms2 = new System.IO.MemoryStream(ms1.ToArray());
 			ms1.Close();
 
 			// The loaded schema is a new object; nothing is shared with any earlier instance.
