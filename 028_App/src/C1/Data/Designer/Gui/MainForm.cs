@@ -1229,10 +1229,8 @@ namespace C1.Data.Designer.Gui {
 				StreamWriter sw = new System.IO.StreamWriter(stream1);
 				sw.Write(m_schemaXml);
 				sw.Close();
-				// GetBuffer returns the whole internal buffer, which can be longer than the
-				// written length; the trailing bytes are zero and are handed to the parser along
-				// with the XML.
-				MemoryStream stream2 = new System.IO.MemoryStream(stream1.GetBuffer());
+				// ToArray copies only the written bytes, so the parser gets the XML alone.
+				MemoryStream stream2 = new System.IO.MemoryStream(stream1.ToArray());
 				stream1.Close();
 				_schemaInfo = Schema.ReadSchema(stream2, true);
 				stream2.Close();
@@ -1905,7 +1903,7 @@ namespace C1.Data.Designer.Gui {
 				// Same round trip as the startup schema: the stored string is written to a stream
 				// and parsed; a parse failure is swallowed and keeps the empty recent-connections
 				// schema created at field initialization.
-				MemoryStream stream2 = new System.IO.MemoryStream(stream1.GetBuffer());
+				MemoryStream stream2 = new System.IO.MemoryStream(stream1.ToArray());
 				stream1.Close();
 				try {
 					m_recentConnections = Schema.ReadSchema(stream2, false);
