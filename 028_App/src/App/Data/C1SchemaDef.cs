@@ -481,7 +481,7 @@ namespace C1.Data
 					StreamWriter sw = new StreamWriter(input);
 					sw.Write(_schemaXml);
 					sw.Close();
-					MemoryStream clean = new MemoryStream(input.GetBuffer());
+					MemoryStream clean = new MemoryStream(input.ToArray());
 					input.Close();
 					_schema = Schema.Load(clean);
 					clean.Close();
