@@ -679,6 +679,7 @@ namespace C1.Data.SchemaObjects
 		/// <param name="obj">The TableView to insert.</param>
 		public void Insert(int index, TableView obj)
 		{
+			obj.SetDiagram(owner);
 			this.List.Insert(index, obj);
 			// The inserted view takes the slot index, and every view after it moves up by one to
 			// keep the fetch indexes contiguous.
