@@ -509,7 +509,8 @@ namespace C1.Data.SchemaObjects
 		/// <param name="obj">TableView object to add to the collection.</param>
 		public void Insert(int index, TableView obj)
 		{
-			// Unlike Add, Insert does not call SetDiagram on the view.
+			// Like Add, Insert attaches the view to the diagram before inserting it.
+			obj.SetDiagram(m_diagram);
 			this.List.Insert((int)index, obj);
 			// Every view after the insertion point moves down one fetch slot; inserting at 1 among
 			// views with indexes 0,1,2 gives 0,new 1,2,3.
