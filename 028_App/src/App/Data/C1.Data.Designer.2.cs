@@ -122,8 +122,11 @@ namespace C1.Data
 					command = ((System.ICloneable)adapterSelectCommand).Clone() as System.Data.IDbCommand;
 					if (command != null)
 					{
-						command.Connection = context.Connection.DbConnection;
-						command.Transaction = context.Connection.DbTransaction;
+						if (connection != null)
+						{
+							command.Connection = connection.DbConnection;
+							command.Transaction = connection.DbTransaction;
+						}
 						ownsCommand = true;
 					}
 				}
