@@ -907,13 +907,15 @@ namespace C1.Data
             {
                 throw new SchemaException(ResourceStrings.NoTableViewsMessage + compositeTable.Name, compositeTable.Name, typeof(CompositeTable));
             }
-            // Walks up first parents from the first table view to find the root. Returning to the
-            // start means a cycle, which the check below reports.
+            // Walks up first parents from the first table view to find the root. Returning to a
+            // view already walked means a cycle, which the check below reports.
             TableView rootView = compositeTableDef.TableViews[0];
+            ArrayList walkedViews = new ArrayList();
             while (rootView.Parents.Count != 0)
             {
+                walkedViews.Add(rootView);
                 rootView = rootView.Parents[0].Parent;
-                if (rootView == compositeTableDef.TableViews[0])
+                if (walkedViews.Contains(rootView))
                 {
                     break;
                 }
