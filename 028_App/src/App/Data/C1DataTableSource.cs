@@ -695,10 +695,10 @@ namespace C1.Data
                                 addedTwice++;
                                 continue;
                             }
-                            // An ItemChanged or ItemDeleted for the same item and origin leaves
-                            // the existing entry as it is. Any other combination is widened to a
-                            // Reset for the whole rowset.
-                            if ((change.ChangeType != ListChangedType.ItemChanged && change.ChangeType != ListChangedType.ItemDeleted) || existing.Item != change.Item || existing.Kind != change.Kind)
+                            // A repeated ItemChanged or ItemDeleted for the same item and origin
+                            // leaves the existing entry as it is. Any other combination is widened
+                            // to a Reset for the whole rowset.
+                            if ((change.ChangeType != ListChangedType.ItemChanged && change.ChangeType != ListChangedType.ItemDeleted) || existing.ChangeType != change.ChangeType || existing.Item != change.Item || existing.Kind != change.Kind)
                             {
                                 // This reports a change only when the entry was not already a
                                 // direct Reset. Repeated Resets therefore stop the
