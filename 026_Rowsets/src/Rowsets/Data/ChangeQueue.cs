@@ -175,7 +175,7 @@ namespace C1.Data
                             // Anything other than a repeated ItemChanged or ItemDeleted of the
                             // same row in the same state is widened to Reset, which makes bound
                             // controls reload the whole list.
-                            if (change.changeType != ListChangedType.ItemChanged && change.changeType != ListChangedType.ItemDeleted || existing.item != change.item || existing.state != change.state)
+                            if (change.changeType != ListChangedType.ItemChanged && change.changeType != ListChangedType.ItemDeleted || existing.changeType != change.changeType || existing.item != change.item || existing.state != change.state)
                             {
                                 changed = existing.changeType != ListChangedType.Reset || existing.state != SortOrder.Option2;
                                 existing.changeType = ListChangedType.Reset;
