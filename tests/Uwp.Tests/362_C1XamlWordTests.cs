@@ -156,6 +156,37 @@ public class C1XamlWordTests
         Assert.Equal(3, picture.Image.PixelHeight);
     }
 
+    // DOCX: the table indent the writer puts out (tblInd of 78 twips) comes back in points.
+    [Fact]
+    public void DocxTableIndentIsReadInPoints()
+    {
+        var doc = new ElbeLioDocument();
+        var table = new RtfTable(1, 1);
+        table[0, 0].Add(new RtfParagraph());
+        doc.Add(table);
+
+        var read = SaveAndLoad(doc, FileFormat.OpenXml).MainSection.Content.List.OfType<RtfTable>().Single();
+        Assert.Equal(78 / 20f, read.Indent, 3);
+    }
+
+    // RTF: a list read with its \listtemplateid and \listid is written back with both in its \list group.
+    [Fact]
+    public void RtfListKeepsItsTemplateIdAndListId()
+    {
+        var doc = new ElbeLioDocument();
+        doc.ParseRtfText(@"{\rtf1\ansi\deff0{\fonttbl{\f0 Arial;}}{\*\listtable{\list\listtemplateid5\listsimple1" +
+            @"{\listlevel\levelnfc0\levelstartat1{\leveltext\'02\'00.;}{\levelnumbers\'01;}\fi-360\li720}\listid7}}" +
+            @"{\*\listoverridetable{\listoverride\listid7\listoverridecount0\ls1}}\pard\ls1 item\par}");
+
+        var stream = new MemoryStream();
+        doc.Save(stream, FileFormat.Rtf);
+        var rtf = Encoding.ASCII.GetString(stream.ToArray());
+        var start = rtf.IndexOf(@"\listtable");
+        var listTable = rtf.Substring(start, rtf.IndexOf(@"\listoverridetable") - start);
+        Assert.Contains(@"\listtemplateid5", listTable);
+        Assert.Contains(@"\listid7", listTable);
+    }
+
     static C1.Xaml.Imaging.C1Bitmap Bitmap(int width, int height)
     {
         var bmp = new C1.Xaml.Imaging.C1Bitmap();
