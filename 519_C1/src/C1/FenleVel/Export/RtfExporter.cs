@@ -2354,7 +2354,7 @@ namespace C1.FenleVel.Export
 														break;
 													}
 												}
-												else
+												else if (null != child.Copies)
 													foreach (RenderObject copy in child.Copies)
 														if (copy.FirstFragment.PageIndex == _page_bookmark)
 														{
