@@ -314,6 +314,7 @@ namespace C1.FenleVel
 						if (noResolved)
 						{
 							colInfos[i].Width = avgLength;
+							sumSpacing += avgLength;
 							noResolvableCols--;
 						}
 					}
