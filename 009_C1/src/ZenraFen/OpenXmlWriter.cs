@@ -4524,7 +4524,8 @@ namespace C1.ZenraFen
             {
                 // A float goes through decimal, which keeps about seven significant digits. So
                 // 0.1f is written as 0.1 instead of the widened 0.100000001490116.
-                double d = (value is float) ? Convert.ToDouble(Convert.ToDecimal(value)) : Convert.ToDouble(value);
+                // NaN, infinity and floats beyond decimal's range, which decimal cannot hold, go straight to double.
+                double d = (value is float && Math.Abs((float)value) < 7.9e28f) ? Convert.ToDouble(Convert.ToDecimal(value)) : Convert.ToDouble(value);
                 if (double.IsNaN(d))
                 {
                     v = "#N/A";
