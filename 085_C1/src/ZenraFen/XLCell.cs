@@ -245,13 +245,16 @@ namespace C1.ZenraFen
                     {
                         if (c.Hyperlink.Equals(sheet[i, j].Hyperlink))
                         {
-                            sheet[i, j].Hyperlink = null; // reset link to prevent duplication next time
                             linkHitCount++;
                         }
                     }
                     if (linkHitCount != mergeWidth)
                     {
                         break;
+                    }
+                    for (int j = colIndex; j < colIndex + mergeWidth; j++)
+                    {
+                        sheet[i, j].Hyperlink = null; // reset link to prevent duplication next time
                     }
                     mergeHeight++;
                 }
@@ -381,7 +384,13 @@ namespace C1.ZenraFen
             {
                 if (obj is float)
                 {
-                    obj = Convert.ToDecimal(obj);
+                    try
+                    {
+                        obj = Convert.ToDecimal(obj);
+                    }
+                    catch (OverflowException)
+                    {
+                    }
                 }
                 double dValue = Convert.ToDouble(obj);
 
