@@ -598,10 +598,17 @@ namespace C1.ZenraFen
                 value is long || value is ulong || value is float || value is double || value is decimal)
             {
                 // A float goes through decimal first, so its shortest decimal form converts to
-                // double. For example, 0.1f gives 0.1 instead of 0.100000001490116.
+                // double. For example, 0.1f gives 0.1 instead of 0.100000001490116. NaN, infinity
+                // and floats beyond decimal's range stay floats.
                 if (value is float)
                 {
-                    value = Convert.ToDecimal(value);
+                    try
+                    {
+                        value = Convert.ToDecimal(value);
+                    }
+                    catch (OverflowException)
+                    {
+                    }
                 }
                 double number = Convert.ToDouble(value);
                 // NaN and infinity cannot be stored as numbers, so they are written as error cells
