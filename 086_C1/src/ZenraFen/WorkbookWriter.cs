@@ -4588,7 +4588,8 @@ namespace C1.ZenraFen
 			{
                 // Floats pass through decimal so the double gets the float's shortest decimal
                 // value. For example, 0.1f becomes 0.1, not 0.100000001490116.
-                double tmpValue = value is float ? Convert.ToDouble(Convert.ToDecimal(value)) : Convert.ToDouble(value);
+                // NaN, infinity and floats beyond decimal's range, which decimal cannot hold, go straight to double.
+                double tmpValue = value is float && Math.Abs((float)value) < 7.9e28f ? Convert.ToDouble(Convert.ToDecimal(value)) : Convert.ToDouble(value);
 				// NaN is written as #N/A and infinity as #DIV/0!, because XML numbers cannot hold
 				// them.
 				if (double.IsNaN(tmpValue))
