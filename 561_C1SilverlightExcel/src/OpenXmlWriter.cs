@@ -3148,7 +3148,8 @@ namespace C1.Silverlight.Excel
             {
                 // A float goes through decimal first. Convert.ToDecimal(float) keeps about 7
                 // significant digits, so 0.1f is written as "0.1" rather than "0.100000001490116".
-                double dbl = value is float ? Convert.ToDouble(Convert.ToDecimal(value)) : Convert.ToDouble(value);
+                // NaN, infinity and floats beyond decimal's range, which decimal cannot hold, go straight to double.
+                double dbl = value is float && Math.Abs((float)value) < 7.9e28f ? Convert.ToDouble(Convert.ToDecimal(value)) : Convert.ToDouble(value);
                 // NaN is written as the error "#N/A", and either infinity as "#DIV/0!".
                 if (double.IsNaN(dbl))
                 {
