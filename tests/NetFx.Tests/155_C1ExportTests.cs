@@ -121,6 +121,34 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TheHtmlExportsOutlineLinksFindTheirAnchors()
+        {
+            var doc = PrintDocumentGenerationTests.NewDocument();
+            var text = new RenderText("Chapter");
+            doc.Body.Children.Add(text);
+            doc.Outlines.Add(new OutlineNode("Chapter", text));
+            doc.Generate();
+            var exporter = (C1.FenleVel.Export.HtmlExporter)C1.FenleVel.Export.ExportProviders.RegisteredProviders["html"].NewExporter();
+            exporter.Document = doc;
+            exporter.ShowOptions = false;
+            exporter.GenerateOutline = true;
+            exporter.LinksLocation = C1.FenleVel.Export.HtmlExporter.LinksLocationsEnum.LeftFrame;
+            string dir = TempDir();
+            try
+            {
+                Assert.True(exporter.Export(Path.Combine(dir, "doc.html")));
+                string html = string.Concat(exporter.OutputFiles.Cast<string>().Where(f => f.EndsWith(".html")).Select(File.ReadAllText));
+                var link = System.Text.RegularExpressions.Regex.Match(html, "href=\"[^\"#]*#(oi[^\"]+)\"");
+                Assert.True(link.Success, html);
+                Assert.Contains("name=\"" + link.Groups[1].Value + "\"", html);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void TheExcelCurrencyFormatOfACultureWithTwoGroupSizesGroupsBoth()
         {
             var info = (System.Globalization.NumberFormatInfo)System.Globalization.CultureInfo.InvariantCulture.NumberFormat.Clone();
