@@ -1014,6 +1014,17 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ATableCellTakesItsColumnAndRowGroupsStyles()
+        {
+            var table = new C1.FenleVel.RenderTable(NewDocument());
+            table.Cells[2, 2].Text = "x";
+            table.ColGroups[0, 2].Style.TextColor = Color.Red;
+            table.RowGroups[2, 1].Style.TextColor = Color.Blue;
+            Assert.Equal(Color.Red, table.Cells[0, 0].Style.TextColor);
+            Assert.Equal(Color.Blue, table.Cells[2, 2].Style.TextColor);
+        }
+
+        [Fact]
         public void ATableSplitsBetweenRowsOntoTheNextPageAndShadesItsFirstRow()
         {
             var doc = NewDocument();
