@@ -1069,6 +1069,21 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void PageColumnsAroundAZeroWidthColumnFitThePage()
+        {
+            var doc = NewDocument();
+            doc.PageLayout.Columns.Add(new C1.FenleVel.PageColumnDef("auto", "0.5in"));
+            doc.PageLayout.Columns.Add(new C1.FenleVel.PageColumnDef("0in", "0.5in"));
+            doc.PageLayout.Columns.Add(new C1.FenleVel.PageColumnDef("auto", "0.5in"));
+            doc.Body.Children.Add(new C1.FenleVel.RenderText("x"));
+            doc.Generate();
+
+            var body = doc.Pages[0].ResolvedPage.Body;
+            Assert.Equal(2, body.ColumnCount);
+            Assert.Equal(body.Bounds.Right, body[1].Bounds.Right, 3);
+        }
+
+        [Fact]
         public void PageHeaderAndFooterStandOnEveryPage()
         {
             var doc = NewDocument();
