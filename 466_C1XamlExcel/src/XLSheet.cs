@@ -454,7 +454,7 @@ namespace C1.Xaml.Excel
             {
                 // Convert.ToDecimal on a float keeps about 7 significant digits, so 0.1f prints as
                 // 0.1 and not 0.100000001490116.
-                if (value is Single)
+                if (value is Single && Math.Abs((float)value) < 7.9e28f)
                 {
                     value = Convert.ToDecimal(value);
                 }
