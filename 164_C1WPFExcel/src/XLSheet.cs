@@ -350,7 +350,7 @@ namespace C1.WPF.Excel
                 value is double ||
                 value is decimal)
             {
-                if (value is float)
+                if (value is float && Math.Abs((float)value) < 7.9e28f)
                 {
                     value = Convert.ToDecimal(value);
                 }
