@@ -19,21 +19,16 @@ namespace C1.C1PrintDocument.Util
 		short funct // index of capability
 		);
 
-	// Same native function, taking the handle at its full pointer width.
-	[DllImport("gdi32.dll", EntryPoint = "GetDeviceCaps")]
-	private static extern int GetDeviceCaps(IntPtr hDc, int funct);
-
 	/// <summary>
 	/// Converts the device's printable-area offset from device pixels to hundredths of an inch.
 	/// Example: an offset of 75 pixels at 300 pixels per inch gives 75 / 300 * 100 = 25.
 	/// </summary>
 	public static void GetPhysOffset(IntPtr _hdc, out double left, out double top)
 	{
-		IntPtr hdc = _hdc;
-		double phsOffsetX = GetDeviceCaps(hdc, PHYSICALOFFSETX);
-		double phsOffsetY = GetDeviceCaps(hdc, PHYSICALOFFSETY);
-		double pxPerInchX = GetDeviceCaps(hdc, LOGPIXELSX);
-		double pxPerInchY = GetDeviceCaps(hdc, LOGPIXELSY);
+		double phsOffsetX = C1.Win32.NativeMethods.GetDeviceCaps(_hdc, PHYSICALOFFSETX);
+		double phsOffsetY = C1.Win32.NativeMethods.GetDeviceCaps(_hdc, PHYSICALOFFSETY);
+		double pxPerInchX = C1.Win32.NativeMethods.GetDeviceCaps(_hdc, LOGPIXELSX);
+		double pxPerInchY = C1.Win32.NativeMethods.GetDeviceCaps(_hdc, LOGPIXELSY);
 		// The division is done in double, so fractional hundredths are kept; a device reporting
 		// zero pixels per inch yields infinity or NaN rather than an exception.
 		left = phsOffsetX / pxPerInchX * 100;
