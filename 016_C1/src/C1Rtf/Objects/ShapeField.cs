@@ -351,17 +351,21 @@ namespace C1.C1Rtf.Objects
 				if (found.ShapeType == RtfOption.NotPrimitive && found.RelLeft == minX && found.RelTop == minY && found.RelRight == maxX && found.RelBottom == maxY)
 					return found;
 			}
+			return NewPathShape(minX, minY, maxX, maxY);
+		}
+		private RtfShape NewPathShape(float l, float t, float r, float b)
+		{
 			// The geometry extent is the box size. For example, points (10,5) and (30,25) give
 			// GeoRight 20 and GeoBottom 20.
-			found = CreateShape(RtfOption.NotPrimitive);
-			found.RelLeft = minX;
-			found.RelTop = minY;
-			found.RelRight = maxX;
-			found.RelBottom = maxY;
-			found.GeoBottom = maxY - minY;
-			found.GeoRight = maxX - minX;
-			found.ShapePath = 4;
-			return found;
+			RtfShape shape = CreateShape(RtfOption.NotPrimitive);
+			shape.RelLeft = l;
+			shape.RelTop = t;
+			shape.RelRight = r;
+			shape.RelBottom = b;
+			shape.GeoBottom = b - t;
+			shape.GeoRight = r - l;
+			shape.ShapePath = 4;
+			return shape;
 		}
 		private RtfShape CreatePathShape(PointF[] pointF, int[] segmentInfo)
 		{
@@ -375,17 +379,7 @@ namespace C1.C1Rtf.Objects
 				re[i, 1] = (int)((pointF[i].Y - custom.RelTop) * 20);
 			}
 			if (custom.Vertices != null && !SamePath(custom, re, segmentInfo))
-			{
-				RtfShape copy = CreateShape(RtfOption.NotPrimitive);
-				copy.RelLeft = custom.RelLeft;
-				copy.RelTop = custom.RelTop;
-				copy.RelRight = custom.RelRight;
-				copy.RelBottom = custom.RelBottom;
-				copy.GeoBottom = custom.RelBottom - custom.RelTop;
-				copy.GeoRight = custom.RelRight - custom.RelLeft;
-				copy.ShapePath = 4;
-				custom = copy;
-			}
+				custom = NewPathShape(custom.RelLeft, custom.RelTop, custom.RelRight, custom.RelBottom);
 			custom.Vertices = re;
             custom.SegmentInfo = segmentInfo;
 			return custom;
