@@ -312,13 +312,6 @@ namespace C1.ZenraFen
 				Localizer.eok("Cannot set stream length."));
 		}
 
-		// Read bytes from stream.
-		internal void ReadBytes(byte[] buf, int count)
-		{
-			// The cached position advances by the number of bytes actually read.
-			ReadCount(buf, count);
-		}
-
 		// Read bytes from stream and return the number actually read.
 		private int ReadCount(byte[] buf, int count)
 		{
