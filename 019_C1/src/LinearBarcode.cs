@@ -61,19 +61,16 @@ internal abstract class LinearBarcode : DigitChecks
 			return false;
 		}
 		SizeF totalWidth = GetTotalWidth(text);
-		GraphicsUnit pageUnit = graphics.PageUnit;
 		System.Drawing.Drawing2D.GraphicsState graphicsState = graphics.Save();
 		// Document units (1/300 inch), so widths and heights are read in those units. The caller's
 		// unit is restored in finally.
 		graphics.PageUnit = GraphicsUnit.Document;
-		System.Drawing.Drawing2D.Matrix matrix = null;
 		System.Drawing.Drawing2D.Matrix matrix2 = null;
 		bool result;
 		try
 		{
 			if (base.BarScale != 0f)
 			{
-				matrix = graphics.Transform;
 				matrix2 = new System.Drawing.Drawing2D.Matrix();
 				float num;
 				float num2;
@@ -125,12 +122,6 @@ internal abstract class LinearBarcode : DigitChecks
 		}
 		finally
 		{
-			graphics.PageUnit = pageUnit;
-			if (matrix != null)
-			{
-				graphics.Transform = matrix;
-				matrix.Dispose();
-			}
 			if (matrix2 != null)
 			{
 				matrix2.Dispose();
