@@ -91,15 +91,8 @@ namespace C1.TorveRex
                     // While a path is recorded, ClipBounds is parked in pdf.chx and cleared, so
                     // the path's segments are not each wrapped in a ClipScope save/clip/restore.
                     // EndPath puts it back.
-                    if (this.ClipBounds != System.Drawing.RectangleF.Empty)
-                    {
-                        this.pdf.chx = this.ClipBounds;
-                        this.ClipBounds = System.Drawing.RectangleF.Empty;
-                    }
-                    else
-                    {
-                        this.pdf.chx = System.Drawing.RectangleF.Empty;
-                    }
+                    this.pdf.chx = this.ClipBounds;
+                    this.ClipBounds = System.Drawing.RectangleF.Empty;
                     figureClosed = false;
                     this.pdf.clh(this.ActivePen, this.btn);
                     break;
