@@ -95,10 +95,6 @@ namespace C1.C1PrintDocument
                 // example 6 + 11 = 17 pixels on top of the text width.
                 switch (m_CheckAlign)
                 {
-                    case ContentAlignment.MiddleRight:
-                        horz += defaultArrowWidthPixels;
-                        break;
-
                     case ContentAlignment.TopCenter:
                     case ContentAlignment.BottomCenter:
                         vert += defaultArrowWidthPixels;
