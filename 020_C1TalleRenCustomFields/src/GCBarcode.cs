@@ -1125,14 +1125,7 @@ namespace C1.TalleRen.CustomFields
             this._bc.Dpi.DpiX = this._bc.Dpi.DpiY = this._dpi.ToString();
             // Binary data is pushed when present; a null ValueBinary clears any binary value set
             // on the barcode object by an earlier render so the text value is used.
-            if (this._valueBinary != null)
-            {
-                this._bc.ValueBinary = this._valueBinary;
-            }
-            else
-            {
-                this._bc.ValueBinary = null;
-            }
+            this._bc.ValueBinary = this._valueBinary;
 
             switch (this._type)
             {
