@@ -88,8 +88,7 @@ namespace C1.FenleVel
 		{
 			get
 			{
-				DestroyGraphics();
-				return _metafile;
+				return Metafile;
 			}
 			set
 			{

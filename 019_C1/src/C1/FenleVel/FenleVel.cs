@@ -123,8 +123,7 @@ namespace C1.FenleVel
 		{
 			get
 			{
-				SerializeState();
-				return _metafile;
+				return MetafileSnapshot;
 			}
 			set
 			{

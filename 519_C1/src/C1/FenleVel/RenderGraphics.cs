@@ -56,7 +56,7 @@ namespace C1.FenleVel
 		[C1OpenXmlSerialization(true, "/images")]
 		private Metafile _openXmlContent
 		{
-			get { _ReleaseGraphics(); return _content; }
+			get { return MetafileImage; }
 			set {
 				_content = value;
 			}
