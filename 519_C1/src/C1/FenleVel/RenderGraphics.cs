@@ -197,9 +197,8 @@ namespace C1.FenleVel
 			if (src != null)
 			{
 				_emfType = src._emfType;
-				// A source that has neither a surface nor content copies as empty; otherwise
-				// src._content is cloned, so a source still drawing through an open surface must
-				// have content.
+				// A source that has neither a surface nor content copies as empty; otherwise the
+				// source's surface is closed and its finished metafile is cloned.
 				if (src._graphics == null && src._content == null)
 				{
 					Clear();
