@@ -121,7 +121,7 @@ namespace C1.Win.MisaVia.UI
 		{
 			DateTime firstDate = FirstDate;
 			DateTime current = Schedule.CurrentDate;
-			int monthDiff = (current.Year - FirstDate.Year) * 12 + current.Month - FirstDate.Month;
+			int monthDiff = RecurrencePattern.MonthsFrom(FirstDate, current);
 			// A 5-week view moves by calendar months, keeping the same day-of-month. Other week
 			// counts move by the visible day count.
 			if (Weeks == 5)
@@ -147,7 +147,7 @@ namespace C1.Win.MisaVia.UI
 			}
 
 			// make sure current date is in the month that is being displayed
-			if ((current.Year - firstDate.Year) * 12 + current.Month - firstDate.Month > monthDiff)
+			if (RecurrencePattern.MonthsFrom(firstDate, current) > monthDiff)
 				current = new DateTime(current.Year, current.Month, 1).AddDays(-1);
 
 			// If the current date ends up past the visible range, the view shifts back a week so

@@ -422,7 +422,7 @@ namespace C1.MisaVia
 			return date.Date.AddDays(-back);
 		}
 
-		static int MonthsFrom(DateTime start, DateTime date)
+		internal static int MonthsFrom(DateTime start, DateTime date)
 		{
 			return (date.Year - start.Year) * 12 + date.Month - start.Month;
 		}
