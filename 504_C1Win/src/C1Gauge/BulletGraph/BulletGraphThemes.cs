@@ -805,10 +805,7 @@ namespace C1.Win.C1Gauge.BulletGraph
 		{
 			// The style gets its own border holding the default values, so it never shares a
 			// border object with the default theme.
-			BulletGraphBorder border = new BulletGraphBorder();
-			if (DefaultShapeStyle != null)
-				border.Copy(DefaultShapeStyle.Border);
-			Border = border;
+			Border = DefaultShapeStyle != null ? (BulletGraphBorder)DefaultShapeStyle.Border.Clone() : new BulletGraphBorder();
 		}
 
 		/// <summary>
