@@ -820,6 +820,17 @@ namespace C1.Xaml.FlexReport
             }
         }
 
+        /// <summary>
+        /// Rebuilds _hBreaks from the section brick across its whole width, dropping a break at
+        /// position 0 or at the brick's width.
+        /// </summary>
+        private void RebuildHBreaks(SectionBrick sectionBrick)
+        {
+            _hBreaks.Clear();
+            sectionBrick.HBuildBreaks(this, _hBreaks, sectionBrick.Width, 0, 0, sectionBrick.Width);
+            _hBreaks.RemoveMinAndMax(sectionBrick.Width);
+        }
+
         private void RenderSectionLeftToRight(SectionBrick sectionBrick, double top,
             double bottom)
         {
@@ -833,9 +844,7 @@ namespace C1.Xaml.FlexReport
                 return;
             }
 
-            _hBreaks.Clear();
-            sectionBrick.HBuildBreaks(this, _hBreaks, sectionBrick.Width, 0, 0, sectionBrick.Width);
-            _hBreaks.RemoveMinAndMax(sectionBrick.Width);
+            RebuildHBreaks(sectionBrick);
             SplitPositionBase pos;
             SplitContext context = new SplitContext(this);
 
@@ -866,9 +875,7 @@ namespace C1.Xaml.FlexReport
                         RenderSectionBrick(brick, _pageDesc, _pageDesc.MarginLeft,
                             top, _pageDesc.PageWidth - _pageDesc.MarginRight, bottom);
                         HNewPage();
-                        _hBreaks.Clear();
-                        sectionBrick.HBuildBreaks(this, _hBreaks, sectionBrick.Width, 0, 0, sectionBrick.Width);
-                        _hBreaks.RemoveMinAndMax(sectionBrick.Width);
+                        RebuildHBreaks(sectionBrick);
                         continue;
                     }
                     // The loop ran out of breaks with no split, so i-1 is the last break within
@@ -902,9 +909,7 @@ namespace C1.Xaml.FlexReport
                     RenderSectionBrick(brick, _pageDesc, _pageDesc.MarginLeft, top,
                         _pageDesc.PageWidth - _pageDesc.MarginRight, bottom);
                     HNewPage();
-                    _hBreaks.Clear();
-                    sectionBrick.HBuildBreaks(this, _hBreaks, sectionBrick.Width, 0, 0, sectionBrick.Width);
-                    _hBreaks.RemoveMinAndMax(sectionBrick.Width);
+                    RebuildHBreaks(sectionBrick);
                 }
                 else
                 {
