@@ -93,6 +93,15 @@ namespace C1.Win.BeldaTor.Export
         }
 
         /// <summary>
+        /// Whether a one-based page number is exported: inside Range (when set) and not past
+        /// MaxPageNumber (when set).
+        /// </summary>
+        private bool IsPageExported(int pageno)
+        {
+            return (Range == null || Range.Contains(pageno)) && (!MaxPageNumber.HasValue || pageno <= MaxPageNumber.Value);
+        }
+
+        /// <summary>
         /// Adds an outline (bookmark) node and its children
         /// </summary>
         /// <param name="node">The node to add</param>
@@ -107,12 +116,9 @@ namespace C1.Win.BeldaTor.Export
                 // PageIndex is zero-based while Range, MaxPageNumber and the section ids ("page1",
                 // "page2", ...) are one-based.
                 var pageno = (linktarg as C1LinkTargetPage).PageIndex + 1;
-                if (Range == null || Range.Contains(pageno))
+                if (IsPageExported(pageno))
                 {
-                    if (!MaxPageNumber.HasValue || pageno <= MaxPageNumber.Value)
-                    {
-                        link = "page" + pageno;
-                    }
+                    link = "page" + pageno;
                 }
             }
             else if (linktarg is C1LinkTarget)
@@ -122,12 +128,9 @@ namespace C1.Win.BeldaTor.Export
                 int pageno;
                 if (int.TryParse(node.Caption, out pageno))
                 {
-                    if (Range == null || Range.Contains(pageno))
+                    if (IsPageExported(pageno))
                     {
-                        if (!MaxPageNumber.HasValue || pageno <= MaxPageNumber.Value)
-                        {
-                            link = (linktarg as C1LinkTarget).Bookmark;
-                        }
+                        link = (linktarg as C1LinkTarget).Bookmark;
                     }
                 }
                 else
@@ -138,12 +141,9 @@ namespace C1.Win.BeldaTor.Export
                     if (bookmark.StartsWith("@FLXR@"))
                     {
                         if (int.TryParse(bookmark.Substring(6), out pageno)
-                            && (Range == null || Range.Contains(pageno)))
+                            && IsPageExported(pageno))
                         {
-                            if (!MaxPageNumber.HasValue || pageno <= MaxPageNumber.Value)
-                            {
-                                link = (linktarg as C1LinkTarget).Bookmark;
-                            }
+                            link = (linktarg as C1LinkTarget).Bookmark;
                         }
                     }
                     else
