@@ -196,10 +196,12 @@ namespace C1.Shared.Design.C1Gauge
 				}
 				// Without a site or change service the value is reset with no change
 				// notifications.
-				if (parentObject != null && this.Site != null)
+				if (parentObject != null)
 				{
-					IComponentChangeService componentChangeService = (IComponentChangeService)this.Site.GetService(typeof(IComponentChangeService));
-					if (componentChangeService != null)
+					IComponentChangeService componentChangeService = this.Site == null ? null : (IComponentChangeService)this.Site.GetService(typeof(IComponentChangeService));
+					if (componentChangeService == null)
+						propDescriptor.ResetValue(parentObject);
+					else
 					{
 						// For a nested property the change is announced on the selected object
 						// through the parent property descriptor, since the nested value is not a
@@ -221,11 +223,7 @@ namespace C1.Shared.Design.C1Gauge
 							componentChangeService.OnComponentChanged(parentObject, propDescriptor, oldValue, propDescriptor.GetValue(parentObject));
 						}
 					}
-					else
-						propDescriptor.ResetValue(parentObject);
 				}
-				else if (parentObject != null)
-					propDescriptor.ResetValue(parentObject);
 				// Refresh shows the reset value and any values that changed with it.
 				this.Refresh();
 			}

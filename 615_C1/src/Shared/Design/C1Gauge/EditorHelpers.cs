@@ -268,11 +268,13 @@ namespace C1.Shared.Design.C1Gauge
                     obj = giParent.Value;
                 }
 
-                if (obj != null && this.Site != null)
+                if (obj != null)
                 {
-                    IComponentChangeService changeSrv =
+                    IComponentChangeService changeSrv = this.Site == null ? null :
                         (IComponentChangeService)this.Site.GetService(typeof(IComponentChangeService));
-                    if (changeSrv != null)
+                    if (changeSrv == null)
+                        pd.ResetValue(obj);
+                    else
                     {
                         // Nested property: the change is reported as a change to the parent
                         // property on the owning object, and old and new values are passed as
@@ -293,11 +295,7 @@ namespace C1.Shared.Design.C1Gauge
                             changeSrv.OnComponentChanged(obj, pd, oldValue, pd.GetValue(obj));
                         }
                     }
-                    else
-                        pd.ResetValue(obj);
                 }
-                else if (obj != null)
-                    pd.ResetValue(obj);
 
                 // Without a site or change service the value is reset with no change
                 // notifications; the grid refreshes in every case.
