@@ -457,7 +457,7 @@ namespace GrapeCity.Documents.Pdf
             var imageRect = (imageScale == null || imageScale.IgnoreBorder) ? bounds : innerBounds;
             void drawIcon()
             {
-                DrawImage(g, image, imageRect, imageScale ?? new ImageScale());
+                DrawImage(g, image, imageRect, imageScale ?? ImageScale.Default);
             };
             C1TextLayout textLayout;
             // With no image, any relation falls back to the centred caption; with no caption, it
