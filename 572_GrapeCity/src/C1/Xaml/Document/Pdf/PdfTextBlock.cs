@@ -85,8 +85,9 @@ namespace C1.Xaml.Document.Pdf
       {
         var start = insts[i];
         var firstCharIdx = GetCharIndexByTextIndex(start);
-        // The last matched text position is mapped to its char so the found range covers the whole
-        // match in chars.
+        // The last char of the match is the one before the first char that starts at or past the
+        // text position just after the match (Count when none does), so a last char spanning
+        // several text positions is covered whole.
         var lastCharIdx = GetCharIndexByTextIndex(start + tp.Text.Length);
         lastCharIdx = (lastCharIdx == -1 ? Count : lastCharIdx) - 1;
         var c = GetCoords(firstCharIdx, lastCharIdx - firstCharIdx + 1);
