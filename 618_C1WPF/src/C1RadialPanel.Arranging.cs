@@ -166,9 +166,12 @@ namespace C1.WPF
 
                         // A child without display index already in this slot moves to the end.
                         var displaced = elements[displayIndex] as FrameworkElement;
-                        var displacedItem = displaced == null ? null : displaced as C1RadialMenuItem ?? displaced.DataContext as C1RadialMenuItem;
-                        if (displaced != null && children.Contains(displaced) && (displacedItem == null || displacedItem.DisplayIndex < 0))
-                            elements.Add(displaced);
+                        if (displaced != null && children.Contains(displaced))
+                        {
+                            var displacedItem = displaced as C1RadialMenuItem ?? displaced.DataContext as C1RadialMenuItem;
+                            if (displacedItem == null || displacedItem.DisplayIndex < 0)
+                                elements.Add(displaced);
+                        }
 
                         // A later child with the same display index replaces an earlier one in
                         // that slot.
