@@ -750,15 +750,10 @@ namespace NetFx.Tests
             ranges = C1.FenleVel.UnicodeRange.GetRangesCulture("ja-JP");
             Assert.Equal("Basic Latin", ranges[0].Name);
             Assert.Contains(ranges, r => r.Name == "Hiragana");
-            Assert.Throws<ArgumentException>(() => C1.FenleVel.UnicodeRange.GetRangesCulture("km-KH"));
-        }
-
-        [Fact]
-        public void JapaneseRangesHoldTheKanjiNotBopomofo()
-        {
-            var names = Array.ConvertAll(C1.FenleVel.UnicodeRange.GetRangesCulture("ja-JP"), r => r.Name);
+            var names = Array.ConvertAll(ranges, r => r.Name);
             Assert.Contains("CJK Unified Ideographs", names);
             Assert.DoesNotContain("Bopomofo", names);
+            Assert.Throws<ArgumentException>(() => C1.FenleVel.UnicodeRange.GetRangesCulture("km-KH"));
         }
     }
 
