@@ -410,6 +410,18 @@ namespace C1.CollectionView
         }
 
         /// <summary>
+        /// Shifts by 'delta' the source index of each Remove/Replace change at or past source index 'from'.
+        /// </summary>
+        private void ShiftSourceIndexes(int from, int delta)
+        {
+            foreach (var change in Changes.Where(c => c.Kind == ChangeKind.Remove || c.Kind == ChangeKind.Replace))
+            {
+                if (change.SourceIndex >= from)
+                    change.SourceIndex += delta;
+            }
+        }
+
+        /// <summary>
         /// Handle source changes which are reflected in this view.
         /// </summary>
         protected override async void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -429,11 +441,7 @@ namespace C1.CollectionView
                                 change.Index += e.NewItems.Count;
                             }
                         };
-                        foreach (var change in Changes.Where(c => c.Kind == ChangeKind.Remove || c.Kind == ChangeKind.Replace))
-                        {
-                            if (change.SourceIndex >= e.NewStartingIndex)
-                                change.SourceIndex += e.NewItems.Count;
-                        }
+                        ShiftSourceIndexes(e.NewStartingIndex, e.NewItems.Count);
 
                         var eventArgs = NotifyCollectionChangedAsyncEventArgs.Create(NotifyCollectionChangedAction.Add, e.NewItems, insertIndex);
                         OnCollectionChanged(eventArgs.EventArgs);
@@ -496,11 +504,7 @@ namespace C1.CollectionView
                             oldItemsCount -= removeCount;
                             oldItemsOffset += removeCount;
                         };
-                        foreach (var change in Changes.Where(c => c.Kind == ChangeKind.Remove || c.Kind == ChangeKind.Replace))
-                        {
-                            if (change.SourceIndex >= e.OldStartingIndex + e.OldItems.Count)
-                                change.SourceIndex -= e.OldItems.Count;
-                        }
+                        ShiftSourceIndexes(e.OldStartingIndex + e.OldItems.Count, -e.OldItems.Count);
                     }
                     finally
                     {
@@ -600,11 +604,7 @@ namespace C1.CollectionView
                             Changes.Remove(change);
 
                             //insertAsync with "sourceIndex" so next Remove/Replace need adding for same indexes
-                            foreach (var removeOrReplaceChange in Changes.Where(c => c.Kind == ChangeKind.Remove || c.Kind == ChangeKind.Replace))
-                            {
-                                if (removeOrReplaceChange.SourceIndex >= sourceIndex)
-                                    removeOrReplaceChange.SourceIndex += 1;
-                            }
+                            ShiftSourceIndexes(sourceIndex, 1);
                             break;
                         case ChangeKind.Remove:
                             await base.RemoveAsync(change.SourceIndex);
