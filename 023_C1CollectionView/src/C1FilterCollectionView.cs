@@ -112,49 +112,49 @@ namespace C1.CollectionView
                 var lambda = Expression.Lambda<Func<object, bool>>(catchEmptyCollection, new ParameterExpression[] { param });
                 func = lambda.Compile();
             }
-            // Waits here, after compiling, so a slow compile does not hold the lock.
-            await _refreshSemaphore.WaitAsync();
-            try
-            {
-                await RefreshAsync(filterExpression, func);
-            }
-            finally
-            {
-                _refreshSemaphore.Release();
-            }
+            // RefreshAsync waits for the lock only now, after compiling, so a slow compile does not hold it.
+            await RefreshAsync(filterExpression, func);
         }
 
         private async Task RefreshAsync(FilterExpression filterExpression, Func<T, bool> filterPredicate)
         {
+            await _refreshSemaphore.WaitAsync();
             try
             {
-                // Raised for the whole swap and notification, including while awaiting deferrals,
-                // and cleared even if filtering throws.
-                IsUpdating = true;
+                try
+                {
+                    // Raised for the whole swap and notification, including while awaiting deferrals,
+                    // and cleared even if filtering throws.
+                    IsUpdating = true;
 
-                // Can postpone the filtering process for a while, but can't copy the collection as it might get modified.
-                base.InternalList = filterPredicate != null
-                    ? IsThreadSafe
-                        ? Source.Where(filterPredicate).ToList()
-                        : await Task.Run(() => !UseCPUsInParallel
+                    // Can postpone the filtering process for a while, but can't copy the collection as it might get modified.
+                    base.InternalList = filterPredicate != null
+                        ? IsThreadSafe
                             ? Source.Where(filterPredicate).ToList()
-                            : Source.AsParallel().Where(filterPredicate).ToList())
-                    : (IReadOnlyList<T>)Source;
-                // Stored only after the new list is built, so a failed filter leaves the previous
-                // predicate and expression in place.
-                _filterPredicate = filterPredicate;
-                _filterExpression = filterExpression;
-                var notifyEvent = NotifyCollectionChangedAsyncEventArgs.Create(NotifyCollectionChangedAction.Reset);
-                OnCollectionChanged(notifyEvent.EventArgs);
-                // Count and FilterChanged are raised only after Reset handlers have finished their
-                // deferred work.
-                await notifyEvent.WaitDeferralsAsync();
-                OnPropertyChanged("Count");
-                OnFilterChanged();
+                            : await Task.Run(() => !UseCPUsInParallel
+                                ? Source.Where(filterPredicate).ToList()
+                                : Source.AsParallel().Where(filterPredicate).ToList())
+                        : (IReadOnlyList<T>)Source;
+                    // Stored only after the new list is built, so a failed filter leaves the previous
+                    // predicate and expression in place.
+                    _filterPredicate = filterPredicate;
+                    _filterExpression = filterExpression;
+                    var notifyEvent = NotifyCollectionChangedAsyncEventArgs.Create(NotifyCollectionChangedAction.Reset);
+                    OnCollectionChanged(notifyEvent.EventArgs);
+                    // Count and FilterChanged are raised only after Reset handlers have finished their
+                    // deferred work.
+                    await notifyEvent.WaitDeferralsAsync();
+                    OnPropertyChanged("Count");
+                    OnFilterChanged();
+                }
+                finally
+                {
+                    IsUpdating = false;
+                }
             }
             finally
             {
-                IsUpdating = false;
+                _refreshSemaphore.Release();
             }
         }
 
@@ -364,15 +364,7 @@ namespace C1.CollectionView
                         try
                         {
                             // A source reset re-runs the current filter over the new contents.
-                            await _refreshSemaphore.WaitAsync();
-                            try
-                            {
-                                await this.RefreshAsync(_filterExpression, _filterPredicate);
-                            }
-                            finally
-                            {
-                                _refreshSemaphore.Release();
-                            }
+                            await this.RefreshAsync(_filterExpression, _filterPredicate);
                         }
                         finally
                         {

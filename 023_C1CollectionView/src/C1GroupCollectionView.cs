@@ -97,17 +97,7 @@ namespace C1.CollectionView
 
             Func<S, IComparable>[] groupSelectors = BuildGroupSelectors(groupDescriptions);
 
-            try
-            {
-                // The semaphore lets only one GroupAsync run at a time, so two calls cannot
-                // overwrite each other's list and selectors.
-                await _refreshSemaphore.WaitAsync();
-                await RefreshAsync(groupDescriptions, groupSelectors);
-            }
-            finally
-            {
-                _refreshSemaphore.Release();
-            }
+            await RefreshAsync(groupDescriptions, groupSelectors);
         }
 
         /// <summary>
@@ -119,22 +109,32 @@ namespace C1.CollectionView
 
         private async Task RefreshAsync(GroupDescription[] groupDescriptions, Func<S, IComparable>[] groupSelectors)
         {
-            // No descriptions means the source itself becomes the internal list. Other members use
-            // that identity to tell grouped from ungrouped.
-            if (!IsNullOrEmpty(groupDescriptions))
-                base.InternalList = await Task.Run(() => Group(this, Source, groupSelectors, IsPlain, UseCPUsInParallel).ToList());
-            else base.InternalList = Source;
-            // The descriptions and selectors are stored only after the new list is built, so
-            // events raised during the build still see the previous grouping.
-            _groupDescriptions = groupDescriptions;
-            _groupSelectors = groupSelectors;
+            // The semaphore lets only one refresh run at a time, so two calls cannot
+            // overwrite each other's list and selectors.
+            await _refreshSemaphore.WaitAsync();
+            try
+            {
+                // No descriptions means the source itself becomes the internal list. Other members use
+                // that identity to tell grouped from ungrouped.
+                if (!IsNullOrEmpty(groupDescriptions))
+                    base.InternalList = await Task.Run(() => Group(this, Source, groupSelectors, IsPlain, UseCPUsInParallel).ToList());
+                else base.InternalList = Source;
+                // The descriptions and selectors are stored only after the new list is built, so
+                // events raised during the build still see the previous grouping.
+                _groupDescriptions = groupDescriptions;
+                _groupSelectors = groupSelectors;
 
-            OnGroupChanged();
-            var args = NotifyCollectionChangedAsyncEventArgs.Create(NotifyCollectionChangedAction.Reset);
-            OnCollectionChanged(args.EventArgs);
-            // Count is raised only after every handler of the Reset event has finished.
-            await args.WaitDeferralsAsync();
-            OnPropertyChanged("Count");
+                OnGroupChanged();
+                var args = NotifyCollectionChangedAsyncEventArgs.Create(NotifyCollectionChangedAction.Reset);
+                OnCollectionChanged(args.EventArgs);
+                // Count is raised only after every handler of the Reset event has finished.
+                await args.WaitDeferralsAsync();
+                OnPropertyChanged("Count");
+            }
+            finally
+            {
+                _refreshSemaphore.Release();
+            }
         }
 
         private Func<S, IComparable>[] BuildGroupSelectors(IReadOnlyList<GroupDescription> groupDescriptions)
@@ -233,15 +233,7 @@ namespace C1.CollectionView
                 var deferral = e.GetDeferral();
                 try
                 {
-                    await _refreshSemaphore.WaitAsync();
-                    try
-                    {
-                        await RefreshAsync(_groupDescriptions, _groupSelectors);
-                    }
-                    finally
-                    {
-                        _refreshSemaphore.Release();
-                    }
+                    await RefreshAsync(_groupDescriptions, _groupSelectors);
                 }
                 finally
                 {
@@ -364,15 +356,7 @@ namespace C1.CollectionView
                             var deferral = e.GetDeferral();
                             try
                             {
-                                await _refreshSemaphore.WaitAsync();
-                                try
-                                {
-                                    await RefreshAsync(_groupDescriptions, _groupSelectors);
-                                }
-                                finally
-                                {
-                                    _refreshSemaphore.Release();
-                                }
+                                await RefreshAsync(_groupDescriptions, _groupSelectors);
                             }
                             finally
                             {

@@ -71,17 +71,7 @@ namespace C1.CollectionView
             // Selectors are built before the semaphore is taken. An invalid sort path throws here,
             // and the current sort state is left untouched.
             var sortSelectors = BuildSortSelectors(sortDescriptions);
-            try
-            {
-                // Only one sort or refresh runs at a time. A second SortAsync call waits until the
-                // earlier one has finished publishing its list.
-                await _refreshSemaphore.WaitAsync();
-                await RefreshAsync(sortDescriptions, sortSelectors);
-            }
-            finally
-            {
-                _refreshSemaphore.Release();
-            }
+            await RefreshAsync(sortDescriptions, sortSelectors);
         }
 
         /// <summary>
@@ -118,68 +108,78 @@ namespace C1.CollectionView
         /// </summary>
         private async Task RefreshAsync(SortDescription[] sortDescriptions, Func<T, object>[] sortSelectors)
         {
+            // Only one sort or refresh runs at a time. A second SortAsync call waits until the
+            // earlier one has finished publishing its list.
+            await _refreshSemaphore.WaitAsync();
             try
             {
-                IsUpdating = true;
-
-                if (!IsNullOrEmpty(sortDescriptions))
+                try
                 {
-                    base.InternalList = await Task.Run(() =>
+                    IsUpdating = true;
+
+                    if (!IsNullOrEmpty(sortDescriptions))
                     {
-                        IEnumerable<T> orderedEnumerable = Source;
-                        // Keys are applied from last to first, and each pass relies on OrderBy
-                        // being a stable sort, so the first description becomes the primary key.
-                        // For keys (Name asc, Age desc), the list is first ordered by Age
-                        // descending and then by Name, and rows with equal names keep their Age
-                        // order.
-                        for (int i = sortDescriptions.Length - 1; i >= 0; i--)
+                        base.InternalList = await Task.Run(() =>
                         {
-                            var sortDescription = sortDescriptions[i];
-                            var sortSelector = sortSelectors[i];
-                            switch (sortDescription.Direction)
+                            IEnumerable<T> orderedEnumerable = Source;
+                            // Keys are applied from last to first, and each pass relies on OrderBy
+                            // being a stable sort, so the first description becomes the primary key.
+                            // For keys (Name asc, Age desc), the list is first ordered by Age
+                            // descending and then by Name, and rows with equal names keep their Age
+                            // order.
+                            for (int i = sortDescriptions.Length - 1; i >= 0; i--)
                             {
-                                case SortDirection.Ascending:
-                                    // ToList after every pass materializes the order before the
-                                    // next key is applied. PLINQ OrderBy is not stable, so the
-                                    // parallel pass breaks ties by position, and materializing
-                                    // keeps it from being merged into a single query with the next
-                                    // one.
-                                    orderedEnumerable = UseCPUsInParallel ? orderedEnumerable.ToListSortedInParallel(sortSelector, descending: false) : orderedEnumerable.OrderBy(sortSelector).ToList();
-                                    break;
-                                default:
-                                    orderedEnumerable = UseCPUsInParallel ? orderedEnumerable.ToListSortedInParallel(sortSelector, descending: true) : orderedEnumerable.OrderByDescending(sortSelector).ToList();
-                                    break;
+                                var sortDescription = sortDescriptions[i];
+                                var sortSelector = sortSelectors[i];
+                                switch (sortDescription.Direction)
+                                {
+                                    case SortDirection.Ascending:
+                                        // ToList after every pass materializes the order before the
+                                        // next key is applied. PLINQ OrderBy is not stable, so the
+                                        // parallel pass breaks ties by position, and materializing
+                                        // keeps it from being merged into a single query with the next
+                                        // one.
+                                        orderedEnumerable = UseCPUsInParallel ? orderedEnumerable.ToListSortedInParallel(sortSelector, descending: false) : orderedEnumerable.OrderBy(sortSelector).ToList();
+                                        break;
+                                    default:
+                                        orderedEnumerable = UseCPUsInParallel ? orderedEnumerable.ToListSortedInParallel(sortSelector, descending: true) : orderedEnumerable.OrderByDescending(sortSelector).ToList();
+                                        break;
+                                }
                             }
-                        }
-                        return orderedEnumerable.ToList();
-                    });
+                            return orderedEnumerable.ToList();
+                        });
+                    }
+                    else
+                    {
+                        base.InternalList = Source;
+                    }
+
+                    // The descriptions and selectors are stored together and only after the new list
+                    // has been built, so CompareItems always pairs index i of both arrays.
+                    _sortDescriptions = sortDescriptions ?? new SortDescription[0];
+                    _sortSelectors = sortSelectors;
+
+                    // The Reset notification is raised only after the new list is in place. Waiting on
+                    // its deferrals holds back the Count and sort notifications until listeners have
+                    // finished handling it.
+                    var deferrals = NotifyCollectionChangedAsyncEventArgs.Create(
+                        NotifyCollectionChangedAction.Reset
+                    );
+                    OnCollectionChanged(deferrals.EventArgs);
+                    await deferrals.WaitDeferralsAsync();
+
+                    OnPropertyChanged("Count");
+                    OnSortChanged();
                 }
-                else
+                finally
                 {
-                    base.InternalList = Source;
+                    // IsUpdating is cleared even when sorting or a listener throws.
+                    IsUpdating = false;
                 }
-
-                // The descriptions and selectors are stored together and only after the new list
-                // has been built, so CompareItems always pairs index i of both arrays.
-                _sortDescriptions = sortDescriptions ?? new SortDescription[0];
-                _sortSelectors = sortSelectors;
-
-                // The Reset notification is raised only after the new list is in place. Waiting on
-                // its deferrals holds back the Count and sort notifications until listeners have
-                // finished handling it.
-                var deferrals = NotifyCollectionChangedAsyncEventArgs.Create(
-                    NotifyCollectionChangedAction.Reset
-                );
-                OnCollectionChanged(deferrals.EventArgs);
-                await deferrals.WaitDeferralsAsync();
-
-                OnPropertyChanged("Count");
-                OnSortChanged();
             }
             finally
             {
-                // IsUpdating is cleared even when sorting or a listener throws.
-                IsUpdating = false;
+                _refreshSemaphore.Release();
             }
         }
 
@@ -352,15 +352,7 @@ namespace C1.CollectionView
                         {
                             // A Reset re-sorts Source using the current keys. With no keys, the
                             // view goes back to sharing Source.
-                            await _refreshSemaphore.WaitAsync();
-                            try
-                            {
-                                await RefreshAsync(_sortDescriptions, _sortSelectors);
-                            }
-                            finally
-                            {
-                                _refreshSemaphore.Release();
-                            }
+                            await RefreshAsync(_sortDescriptions, _sortSelectors);
                         }
                         finally
                         {
