@@ -441,6 +441,30 @@ namespace C1.CollectionView
 			return result;
 		}
 
+		/// <summary>
+		/// Inserts a source item that passes the filter into the current content and notifies of it.
+		/// </summary>
+		private void InsertVisible(T item, int sourceIndex)
+		{
+			// Insert the item into the current content.
+			int index = sourceIndex;
+			if (this._filterPredicate != null)
+			{
+				// Calculate inserting index for the current content.
+				index =
+					this.Source.Take(sourceIndex)
+						.Where(this._filterPredicate)
+						.Count();
+			}
+			this.InternalList.Insert(index, item);
+
+			// Notify that the item has been added.
+			this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, index));
+
+			// Notify that the current count is changed.
+			this.OnPropertyChanged("Count");
+		}
+
 		#endregion private methods
 
 		#region event invokers
@@ -480,23 +504,7 @@ namespace C1.CollectionView
 							T newItem = (T)e.NewItems[0];
 							if ((this._filterPredicate == null) || (this._filterPredicate(newItem)))
 							{
-								// Insert the item into the current content.
-								int index = e.NewStartingIndex;
-								if (this._filterPredicate != null)
-								{
-									// Calculate inserting index for the current content.
-									index =
-										this.Source.Take(e.NewStartingIndex)
-											.Where(this._filterPredicate)
-											.Count();
-								}
-								this.InternalList.Insert(index, newItem);
-
-								// Notify that the item has been added.
-								this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, newItem, index));
-
-								// Notify that the current count is changed.
-								this.OnPropertyChanged("Count");
+								this.InsertVisible(newItem, e.NewStartingIndex);
 							}
 						}
 						finally
@@ -539,10 +547,7 @@ namespace C1.CollectionView
 								}
 								else if (showNew)
 								{
-									int index = this.Source.Take(e.NewStartingIndex).Where(this._filterPredicate).Count();
-									this.InternalList.Insert(index, newItem);
-									this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, newItem, index));
-									this.OnPropertyChanged("Count");
+									this.InsertVisible(newItem, e.NewStartingIndex);
 								}
 							}
 						}
