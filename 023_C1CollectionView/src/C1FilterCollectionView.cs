@@ -287,8 +287,7 @@ namespace C1.CollectionView
                             while (changes.Count > 0)
                             {
                                 // Pairs whose old and new items are both hidden change nothing in the view.
-                                var skippedItems = changes.TakeWhile(t => !t.Item1 && !_filterPredicate(t.Item3)).ToList();
-                                changes.RemoveRange(0, skippedItems.Count);
+                                changes.RemoveRange(0, changes.TakeWhile(t => !t.Item1 && !_filterPredicate(t.Item3)).Count());
 
                                 // Deal with sequence of added elements.
                                 var addedItems = changes.TakeWhile(t => !t.Item1 && _filterPredicate(t.Item3)).ToList();
