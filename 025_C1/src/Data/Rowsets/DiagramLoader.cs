@@ -1143,7 +1143,7 @@ namespace C1.Data
 			{
 				walkedViews.Add(tv1);
 				tv1 = tv1.Parents[0].Parent;
-				if (tv1 == dx.TableViews[0] || walkedViews.Contains(tv1))
+				if (walkedViews.Contains(tv1))
 				{
 					break;
 				}
