@@ -1078,31 +1078,33 @@ namespace C1.Data.SchemaObjects {
 			{
 				CompositeTable table = ((CompositeTableDef)de.Diagram).CompositeTable;
 
-				// Every composite field wrapping this view is dropped, then one is recreated for
-				// each free primary key. Names may change as a result.
-				for(int i = 0; table != null && i < table.Fields.Count; )
-				{
-					CompositeTableField field = (CompositeTableField)table.Fields[i];
-					if(field.TableViewField != null && field.TableViewField.TableView == de)
-					{
-						table.Fields.RemoveAt(i);
-						continue;
-					}
-					i++;
-				}
-
-				for(int i = 0; table != null && i < de.Fields.Count; i++)
-				{
-					if(IsFreePrimaryKeyField(de.Fields[i]))
-					{
-						CompositeTableField field = 
-							new CompositeTableField(table, Schema.GetUniqueName(table.Fields, de.Fields[i].Name + "_", de.Fields[i].Name));
-						field.TableViewField = de.Fields[i];
-					}
-				}
-
 				if(table != null)
+				{
+					// Every composite field wrapping this view is dropped, then one is recreated for
+					// each free primary key. Names may change as a result.
+					for(int i = 0; i < table.Fields.Count; )
+					{
+						CompositeTableField field = (CompositeTableField)table.Fields[i];
+						if(field.TableViewField != null && field.TableViewField.TableView == de)
+						{
+							table.Fields.RemoveAt(i);
+							continue;
+						}
+						i++;
+					}
+
+					for(int i = 0; i < de.Fields.Count; i++)
+					{
+						if(IsFreePrimaryKeyField(de.Fields[i]))
+						{
+							CompositeTableField field = 
+								new CompositeTableField(table, Schema.GetUniqueName(table.Fields, de.Fields[i].Name + "_", de.Fields[i].Name));
+							field.TableViewField = de.Fields[i];
+						}
+					}
+
 					schema = table.Schema;
+				}
 			}
 			else
 				schema = de.Diagram.Schema;
