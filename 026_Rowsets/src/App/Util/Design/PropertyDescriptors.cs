@@ -397,9 +397,21 @@ namespace C1.Util.Design
             {
                 sortNames[i] = sorted[i].Name;
             }
-            // A comparison pass over the parallel arrays so sortNames gets primary-first, then
-            // ascending order; the collection is then sorted by that name list.
-            for (int k = count >> 1, p = 0; k > 0; k = k > 1 ? k - 1 : (++p < count ? 1 : 0))
+            // Comparison passes over the parallel arrays so sortNames gets primary-first, then
+            // ascending order; the collection is then sorted by that name list. The gaps run from
+            // count / 2 down to 2, then count passes with gap 1 follow (none for fewer than two names).
+            for (int k = count >> 1; k > 1; k--)
+            {
+                Pass(k);
+            }
+            for (int p = 0; count > 1 && p < count; p++)
+            {
+                Pass(1);
+            }
+            this.flagProperties = new PropertyDescriptorCollection(sorted).Sort(sortNames);
+
+            // One pass: each item is compared with the one k places after it and swapped if out of order.
+            void Pass(int k)
             {
                 int j = 0;
                 for (int i = k; i < count; i++)
@@ -420,7 +432,6 @@ namespace C1.Util.Design
                     j++;
                 }
             }
-            this.flagProperties = new PropertyDescriptorCollection(sorted).Sort(sortNames);
         }
         /// <summary>
         /// Returns the opposite of equality: false for the same reference, or, right after a flag
