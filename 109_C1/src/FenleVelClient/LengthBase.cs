@@ -224,16 +224,9 @@ using System.Xml.Serialization;
 					i++;
 				else
 					break;
-			if (i<=0)
-			{
-				if (throwException)
-					throw new ArgumentException(string.Format("LengthAbs can not be created from the [{0}].", s));
-				else
-					return false;
-			}
 
 			// Invariant culture, so a dot is always the decimal separator whatever the locale.
-			if (!double.TryParse(s.Substring(0, i), NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out value))
+			if (i<=0 || !double.TryParse(s.Substring(0, i), NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out value))
 			{
 				if (throwException)
 					throw new ArgumentException(string.Format("LengthAbs can not be created from the [{0}].", s));
