@@ -1769,10 +1769,6 @@ namespace C1.FenleVel.Import
 			{
 				foreach (XmlNode node in memberList)
 					LoadTablixMember(node, vectors, ref curPos, curHeaderPos, curLevel + 1, dataSet);
-				// A member with children that added no vectors still has to advance the position
-				// by one. Without this the group span would be zero.
-				if (curPos == startPos)
-					curPos++;
 			}
 			else
 				curPos++;

@@ -1911,10 +1911,6 @@ namespace C1.FenleVel.Import
                     // added, from startPos up to the final curPos.
                     LoadTablixMember(nestedMemberNode, vectors, ref curPos, curHeaderPos, curLevel + 1, dataSet);
                 }
-                // Should the nested members add no position, the position still advances by one
-                // so that this member owns at least one vector and its group has a nonzero count.
-                if (curPos == startPos)
-                    curPos++;
             }
             else
                 curPos++;
