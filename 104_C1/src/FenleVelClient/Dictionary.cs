@@ -374,8 +374,9 @@ namespace C1.FenleVelClient
 			base.OnRemoveComplete(index, value);
 			if (_itemsById != null)
 			{
-				// The name is removed after the base removal has finished; if the item was renamed
-				// while in the collection, its old name in the index is not touched here.
+				// The name is removed after the base removal has finished. A rename while in the
+				// collection already freed the old name (SetName calls ReleaseName), so the current
+				// name is the one to remove.
 				_itemsById.Remove(((NamedCollectionItem)value).Name);
 			}
 		}
@@ -385,13 +386,12 @@ namespace C1.FenleVelClient
 			// name, unless both have the same name, which then finds the new item.
 			base.OnSetComplete(index, oldValue, newValue);
 			string oldName = ((NamedCollectionItem)oldValue).Name;
-			if (_itemsById != null && oldName == ((NamedCollectionItem)newValue).Name)
-			{
-				if (!string.IsNullOrEmpty(oldName))
-					_itemsById[oldName] = (NamedCollectionItem)newValue;
-			}
-			else if (_itemsById != null)
-				((Dictionary<string, NamedCollectionItem>)_itemsById).Remove(oldName);
+			if (_itemsById == null)
+				return;
+			if (oldName != ((NamedCollectionItem)newValue).Name)
+				_itemsById.Remove(oldName);
+			else if (!string.IsNullOrEmpty(oldName))
+				_itemsById[oldName] = (NamedCollectionItem)newValue;
 		}
 		protected override void OnSet(int index, object oldValue, object newValue)
 		{
