@@ -393,6 +393,8 @@ namespace C1.FenleVel
 				_seeAlsoFormat = source_Ri._seeAlsoFormat;
 				_letterSplitBehavior = source_Ri._letterSplitBehavior;
 				_entrySplitBehavior = source_Ri._entrySplitBehavior;
+				_pageRangeFormat = source_Ri._pageRangeFormat;
+				_runInDelimiter = source_Ri._runInDelimiter;
 				// When the source has no heading style, the lazy field is reset so the getter
 				// makes a fresh default style later.
 				if (source_Ri._headingStyle != null)
