@@ -52,6 +52,7 @@ namespace C1.Util
         private void Init()
         {
             _ok = true;
+            treeView.Nodes.Clear();
 
             // The values arrive with zero-bit values first, then sorted by falling bit count. A
             // composite value therefore comes before the single flags it contains, so the backward
