@@ -250,10 +250,10 @@ internal abstract class DocumentHandler : IDisposable
     try
     {
 
-      // When the pages are not yet generated, this branch takes the generated count and reserves
-      // the slots. This branch is taken only when IsPagesGenerated is false; otherwise
+      // When the pages are already generated, this branch takes the generated count and reserves
+      // the slots. This branch is taken only when IsPagesGenerated is true; otherwise
       // GeneratePages runs.
-      if (!IsPagesGenerated)
+      if (IsPagesGenerated)
       {
         // PageCount must be set before ReservePages uses FirstPageIndex and the count to place
         // this item's range.
