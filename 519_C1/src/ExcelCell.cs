@@ -595,9 +595,8 @@ internal class ExcelCell
 				return false;
 			}
 		}
-		// Other.Text never returns null, so a cell with null text only matches through this check
-		// failing.
-		if (text == null && other.Text != null)
+		// Other.Text never returns null, so null text is compared as empty text.
+		if (text == null && other.Text.Length != 0)
 		{
 			return false;
 		}
