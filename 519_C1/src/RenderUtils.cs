@@ -17,7 +17,7 @@ internal static class RenderUtils
 	/// Matches a first character that cannot start a name, or any later character that cannot
 	/// appear in one.
 	/// </summary>
-	private static Regex InvalidNameChars = new Regex("(^[^_\\p{Lu}\\p{Ll}\\p{Lo}\\p{Lt}\\p{Nl}])|([^_\\p{Lu}\\p{Ll}\\p{Lo}\\p{Lt}\\p{Nl}\\p{Mn}\\p{Mc}\\p{Nd}])", RegexOptions.Compiled | RegexOptions.Singleline);
+	private static Regex InvalidNameChars = new Regex("([\\uD800-\\uDBFF][\\uDC00-\\uDFFF])|(^[^_\\p{Lu}\\p{Ll}\\p{Lo}\\p{Lt}\\p{Nl}])|([^_\\p{Lu}\\p{Ll}\\p{Lo}\\p{Lt}\\p{Nl}\\p{Mn}\\p{Mc}\\p{Nd}])", RegexOptions.Compiled | RegexOptions.Singleline);
 
 	/// <summary>
 	/// Solid and Custom map to null, meaning no dash pattern is written.
