@@ -982,7 +982,7 @@ internal class TabbedTextRenderer : LayoutBase<int> {
             break;
           }
         case TextLayoutBase.Anchor.Middle:
-          TextLayoutBase.DistributeJustify(ref advances, bf - be * 2, bd, null, false, false);
+          TextLayoutBase.DistributeJustify(ref advances, bf, bd, null, false, false);
           if (step == 1) {
             pos = be;
           } else {
@@ -1711,8 +1711,8 @@ internal class TabbedTextRenderer : LayoutBase<int> {
     /// Вычисление пиксельной средней ширины символа шрифта.
     /// </summary>
     public int ToPixelWidth(TabbedTextRenderer gr, float dpix_doc_screen) {
-      // aveCharWidth was measured at CreationDpi. This scales it by CreationDpi / dpi.
-      return Utils.Round(aveCharWidth * gr.CreationDpi / dpix_doc_screen);
+      // aveCharWidth was measured at CreationDpi. This scales it by dpi / CreationDpi.
+      return Utils.Round(aveCharWidth * dpix_doc_screen / gr.CreationDpi);
     }
 
     public bool IsTrueType {
