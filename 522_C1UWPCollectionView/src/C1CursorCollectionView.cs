@@ -125,9 +125,14 @@ namespace C1.UWP.CollectionView
         protected override void OnCurrentChanging(System.ComponentModel.CancelEventArgs e)
         {
             // The event args passed to Windows Runtime handlers are built from e.Cancel.
-            EventRegistrationTokenTable<CurrentChangingEventHandler>
-                .GetOrCreateEventRegistrationTokenTable(ref this._currentChangingTokenTable)
-                .InvocationList?.Invoke(this, new CurrentChangingEventArgs(e.Cancel));
+            var handlers = EventRegistrationTokenTable<CurrentChangingEventHandler>
+                .GetOrCreateEventRegistrationTokenTable(ref this._currentChangingTokenTable).InvocationList;
+            if (handlers != null)
+            {
+                var args = new CurrentChangingEventArgs(true) { Cancel = e.Cancel };
+                handlers(this, args);
+                e.Cancel = args.Cancel;
+            }
         }
 
         #endregion ICollectionView abstract methods inherited from C1CollectionView
