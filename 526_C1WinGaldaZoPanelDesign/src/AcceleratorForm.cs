@@ -188,7 +188,7 @@ namespace C1.Win.GaldaZoPanel.Design
 
         private void RemoveAccelerator(DataRow dr)
         {
-            dr[TEXT] = InputUtil.RemoveAccelerator((string)dr[TEXT]);
+            dr[TEXT] = InputUtil.RemoveAccelerator(dr[TEXT] as string);
             dr[ACCELERATOR] = string.Empty;
             dr.SetColumnError(ACCELERATOR, null);
         }
@@ -331,7 +331,7 @@ namespace C1.Win.GaldaZoPanel.Design
                 PropertyDescriptor pd = TypeDescriptor.GetProperties(ic).Find(TEXT, false);
                 if (pd != null)
                 {
-                    pd.SetValue(ic, dr[TEXT]);
+                    pd.SetValue(ic, dr[TEXT] as string);
                 }
             }
 
