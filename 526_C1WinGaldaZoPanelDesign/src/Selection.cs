@@ -680,6 +680,7 @@ namespace C1.Win.GaldaZoPanel.Design
 				}
 			}
 
+			selCount = components.Count;
 			System.ComponentModel.PropertyDescriptor pd = System.ComponentModel.TypeDescriptor.GetProperties(_sh.InputPanel).Find("Items", false);
 			if (_sh.Changing(_sh.InputPanel, pd))
 			{
