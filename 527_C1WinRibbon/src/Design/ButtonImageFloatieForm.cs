@@ -312,7 +312,7 @@ namespace C1.Win.Ribbon.Design
             {
                 icon = _item.IconSet[size] as C1BitmapIcon;
             }
-            else
+            if (icon == null)
             {
                 // This new icon joins the IconSet only if the editor returns a different image.
                 icon = new C1BitmapIcon();
