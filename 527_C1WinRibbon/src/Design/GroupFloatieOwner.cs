@@ -63,7 +63,7 @@ namespace C1.Win.Ribbon.Design
                     System.Drawing.Rectangle rRight = coll[index + 1].XRibbonElement.Bounds;
                     // Example: with a content width of 100, a next item ending at 120 with a hit
                     // at x 90 moves the insertion point back by one.
-                    if (rRight.Right > rc.Width && rRight.Right > hitX) //item was hit via its incomplete image
+                    if (index >= 0 && rRight.Right > rc.Width && rRight.Right > hitX) //item was hit via its incomplete image
                         index--;
                 }
             }
