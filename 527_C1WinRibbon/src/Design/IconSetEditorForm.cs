@@ -346,10 +346,12 @@ namespace C1.Win.Ribbon.Design
 
                     newIconSet.Add(newIcon);
 
-                    // Unlike the modal editor, an icon of an existing size is not replaced here;
-                    // only sizes that are new get added.
-                    if (!currentIconSet.Any(x => x.Size == newIcon.Size))
-                        currentIconSet.Add(newIcon);
+                    // As in the modal editor, an icon of an existing size replaces it; sizes that
+                    // are new get added.
+                    var oldIcon = currentIconSet.Where(x => x.Size == newIcon.Size).FirstOrDefault() as C1Icon;
+                    if (oldIcon != null)
+                        currentIconSet.Remove(oldIcon);
+                    currentIconSet.Add(newIcon);
                 }
 
                 // Collected first and removed afterwards, since the set cannot be changed while it
