@@ -73,9 +73,9 @@ namespace C1.Win.Ribbon.Design
                 if (!_cancel)
                 {
                     string s = textBox.Text;
-                    // Assumes the property currently holds a non-null value. Writing only on a
+                    // A null property value is treated as empty text. Writing only on a
                     // real change avoids an empty change record.
-                    if (!_pd.GetValue(_component).Equals(s))
+                    if (!object.Equals(_pd.GetValue(_component) ?? string.Empty, s))
                     {
                         _pd.SetValue(_component, s);
                         changed = true;
