@@ -34,7 +34,7 @@ namespace C1.Win.Ribbon
 		/// Milliseconds Alt must stay down before the root hints appear; zero shows them on Alt
 		/// release instead.
 		/// </summary>
-		private readonly int _altKeyPressDelay = 800;
+		private int _altKeyPressDelay = 800;
 
 		public KeyTipService(IKeyTipControl keyTipControl)
 		{
@@ -78,6 +78,7 @@ namespace C1.Win.Ribbon
 
 		public void SetAltKeyPressDelay(int interval)
 		{
+			_altKeyPressDelay = interval;
 			if (_ktTimer != null)
 			{
 				if (interval > 0)
