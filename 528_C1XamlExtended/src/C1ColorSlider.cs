@@ -64,10 +64,10 @@ namespace C1.Xaml.Extended
       Point point = e.GetCurrentPoint(this).Position;
       Thumb verticalThumb = (Thumb)GetTemplateChild("VerticalThumb");
       // Example: ActualHeight 200, thumb 20, click at Y 50, Minimum 0, Maximum 100 gives 100 *
-      // (200 - 50 - 10) / 180, about 77.8. Only Maximum is scaled, so the result equals the click
-      // position only when Minimum is 0. The thumb is looked up by the name "VerticalThumb", so
+      // (200 - 50 - 10) / 180, about 77.8. The range (Maximum - Minimum) is scaled, so the result
+      // follows the click position for any Minimum. The thumb is looked up by the name "VerticalThumb", so
       // the template must provide it.
-      Value = Minimum + (Maximum * (ActualHeight - point.Y - verticalThumb.ActualHeight/2) / (ActualHeight - verticalThumb.ActualHeight));
+      Value = Minimum + ((Maximum - Minimum) * (ActualHeight - point.Y - verticalThumb.ActualHeight/2) / (ActualHeight - verticalThumb.ActualHeight));
     }
 
 
