@@ -27,7 +27,7 @@ namespace C1.Xaml.Extended
             DependencyProperty.Register("Color",
                 typeof(Color),
                 typeof(C1HexColorBox),
-                new PropertyMetadata(null, OnColorPropertyChanged));
+                new PropertyMetadata(default(Color), OnColorPropertyChanged));
 
 
         /// <summary>
