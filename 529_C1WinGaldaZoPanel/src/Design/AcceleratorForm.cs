@@ -205,7 +205,7 @@ namespace C1.Win.GaldaZoPanel.Design
         // remove an accelerator from the specified row
         private void RemoveAccelerator(DataRow dr)
         {
-            dr[TEXT] = InputUtil.RemoveAccelerator((string)dr[TEXT]);
+            dr[TEXT] = InputUtil.RemoveAccelerator((dr[TEXT] as string) ?? string.Empty);
             dr[ACCELERATOR] = string.Empty;
             dr.SetColumnError(ACCELERATOR, null);
         }
@@ -355,7 +355,7 @@ namespace C1.Win.GaldaZoPanel.Design
                     TypeDescriptor.GetProperties(component).Find(TEXT, false);
                 if (pdText != null)
                 {
-                    pdText.SetValue(component, dr[TEXT]);
+                    pdText.SetValue(component, (dr[TEXT] as string) ?? string.Empty);
                 }
             }
             // Setting DialogResult closes the dialog when it is shown modally.
