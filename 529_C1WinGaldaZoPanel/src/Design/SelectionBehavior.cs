@@ -449,7 +449,7 @@ namespace C1.Win.GaldaZoPanel.Design
 			{
                 // All selected items are removed first and the index looked up again afterwards,
                 // since removal shifts positions.
-                foreach (var co in _sh.Selection)
+                foreach (var co in selected)
 					this.GetParentCollection(co).Remove(co);
 				if (addToEnd)
 					targetIndex = parentCollection.Count;
