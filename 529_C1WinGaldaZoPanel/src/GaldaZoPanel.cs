@@ -2232,9 +2232,9 @@ namespace C1.Win.GaldaZoPanel
                 sz.Width += XInputPanel.Style.Margins.Width
                     + XInputPanel.Style.Padding.Width
                     + this.Padding.Size.Width;
-                sz.Height += XInputPanel.Style.Margins.Width
-                    + XInputPanel.Style.Padding.Width
-                    + this.Padding.Size.Width;
+                sz.Height += XInputPanel.Style.Margins.Height
+                    + XInputPanel.Style.Padding.Height
+                    + this.Padding.Size.Height;
                 width = sz.Width;
                 height = sz.Height;
             }
