@@ -20,6 +20,8 @@ namespace C1.Win.GaldaZoPanel
 
         internal virtual void PerformClick()
         {
+            if (!CanClick())
+                return;
             OnClick();
         }
 
