@@ -694,7 +694,7 @@ namespace C1.Win.GaldaZoPanel
                                 _toolTipMemberInfo = new BindingMemberInfo("");
                                 if (useDataManager)
                                 {
-                                    _manager = null;
+                                    newDataManager = null;
                                 }
                             }
                             else
@@ -1573,11 +1573,16 @@ namespace C1.Win.GaldaZoPanel
                         if (selectedValueBinding != null && selectedValueBinding.IsBinding)
                         {
                             // The cache is filled only for the WriteValue call and then cleared.
-                            // If WriteValue throws, the cache stays set and SelectedValue keeps
-                            // returning the stale value.
+                            // It is cleared even if WriteValue throws.
                             _getSelectedValueResult = val;
-                            selectedValueBinding.WriteValue();
-                            _getSelectedValueResult = null;
+                            try
+                            {
+                                selectedValueBinding.WriteValue();
+                            }
+                            finally
+                            {
+                                _getSelectedValueResult = null;
+                            }
                         }
                     }
                     RaiseSelectedValueChangedDirect();
