@@ -598,7 +598,8 @@ namespace C1.Win.GaldaZoPanel
             // Escape is taken only while a space press is pending, so it can cancel that press;
             // otherwise it goes on to the form.
             if (((keyData == Keys.Escape) || (keyData == (Keys.Shift | Keys.Escape))) &&
-                (!MenuItemMode && _buttonElement.IsPressed))
+                (!MenuItemMode && _buttonElement.IsPressed &&
+                 !(this.CheckOnClick && !this.CustomMode && _buttonElement.Pressed)))
             {
                 return true;
             }
@@ -654,7 +655,7 @@ namespace C1.Win.GaldaZoPanel
                 }
                 else if (e.KeyCode == Keys.Escape)
                 {
-                    _buttonElement.IsPressed = false;
+                    _buttonElement.IsPressed = this.CheckOnClick && !this.CustomMode && _buttonElement.Pressed;
                     e.Handled = true;
                 }
             }
