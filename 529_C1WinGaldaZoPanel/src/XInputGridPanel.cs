@@ -216,8 +216,8 @@ namespace C1.Win.GaldaZoPanel
 		private void LayoutRows()
 		{
 			var xss = _inputGridPanel.InputPanel.XStyleSet;
-			// Unlike columns, the height always comes from the Height setting, so a Height of -1
-			// is zoomed and used as the space to share out.
+			// Unlike columns, the height always comes from the Height setting; with a Height of -1
+			// there is no space to share out, so percent rows keep their measured heights.
 			int height = xss.Zoom(_inputGridPanel.Height);
 
 			//////////////////////////////////////////////////////////////////////
@@ -236,6 +236,11 @@ namespace C1.Win.GaldaZoPanel
 				{
 					totalAbsolute += _gridPanel.Rows[i].Height;
 				}
+			}
+
+			if (_inputGridPanel.Height == -1)
+			{
+				return;
 			}
 
 			height -= totalAbsolute;
