@@ -111,8 +111,8 @@ namespace C1.BarCode
 					}
 					x2 += CalcBarRatio( InnerModuleSize );
 				}
-				// The row step goes through CalcBarRatio a second time, unlike the bar height.
-				y += CalcBarRatio( yBar );
+				// The row step equals the bar height.
+				y += yBar;
 			}
 		}
 	}//class
