@@ -303,7 +303,7 @@ namespace C1.BarCode
 
 			// Strip high zero limbs so Comp's limb-count test stays right.
 			int k1 = max - 1;
-			while( ( k1 >= 0 ) && ( (int)wint.m_Vals[ k1 ] == 0 ) )
+			while( ( k1 > 0 ) && ( (int)wint.m_Vals[ k1 ] == 0 ) )
 			{
 				--k1;
 				--max;
@@ -312,8 +312,8 @@ namespace C1.BarCode
 			if( wint.m_Vals.Count != max )
 				wint.m_Vals.RemoveRange( max, wint.m_Vals.Count - max );
 
-			// The sign is the XOR of the operand signs.
-			wint.m_Signed = ( a.m_Signed != b.m_Signed );
+			// The sign is the XOR of the operand signs; a zero product stays positive.
+			wint.m_Signed = ( a.m_Signed != b.m_Signed ) && ( (int)wint.m_Vals[ max - 1 ] != 0 );
 			return wint;
 		}
 
@@ -645,9 +645,9 @@ namespace C1.BarCode
 				}
 			}
 
-			// Strip high zero limbs; a zero result ends with no limbs and prints "0".
+			// Strip high zero limbs; a zero result keeps one limb, stored as [0].
 			i = max_a - 1;
-			while( ( i >= 0 ) && ( (int)c.m_Vals[ i ] == 0 ) )
+			while( ( i > 0 ) && ( (int)c.m_Vals[ i ] == 0 ) )
 			{
 				--i;
 				--max_a;
@@ -687,7 +687,7 @@ namespace C1.BarCode
 			j = i + 1;
 
 			// Repeats while |b| < |d|, taking a trial quotient each pass.
-			while( Integer.Comp( b, d, false ) < 0 )
+			while( Integer.Comp( b, d, false ) <= 0 )
 			{
 				max_r = d.m_Vals.Count;
 
@@ -740,8 +740,9 @@ namespace C1.BarCode
 			}
 
 			Integer r1 = flg ? rem : d;
-			// Both quotient and remainder get the XOR of the signs.
-			r1.m_Signed = ( a.m_Signed != b.m_Signed );
+			// The quotient gets the XOR of the signs; the remainder takes the dividend's sign. A
+			// zero result stays positive.
+			r1.m_Signed = ( flg ? ( a.m_Signed != b.m_Signed ) : a.m_Signed ) && ( Comp( r1, new Integer( 0 ), false ) != 0 );
 
 			return r1;
 		}
