@@ -1190,11 +1190,11 @@ namespace C1.Xaml.BarCode
 					_elementCanvas.Children.Add(content);
 					if (this.AutoSize || double.IsNaN(this.Width))
 					{
-						this.Width = Math.Max(_defaultSizeValue.Width, content.ActualWidth);
+						this.Width = Math.Max(_defaultSizeValue.Width, content.DesiredSize.Width);
 					}
 					if (this.AutoSize || double.IsNaN(this.Height))
 					{
-						this.Height = Math.Max(_defaultSizeValue.Height, content.ActualHeight);
+						this.Height = Math.Max(_defaultSizeValue.Height, content.DesiredSize.Height);
 					}
 					this._elementLayoutRoot.Clip = new RectangleGeometry() { Rect = new Rect(0, 0, Width, Height) };
 				}
@@ -1496,7 +1496,7 @@ namespace C1.Xaml.BarCode
 						withAddNumber = 1;
 					}
 					var minSize = (CodeType == C1.BarCode.CodeType.None) ? _defaultSizeValue : barEngine.CalculateSize(_measureDevice, Text, _defaultSizeValue);
-					size = new Size(minSize.Width + size.Width + withAddNumber, minSize.Height + size.Height);
+					size = new Size(minSize.Width + size.Width + withAddNumber, Math.Max(minSize.Height, size.Height));
 				}
 				catch
 				{
@@ -1901,6 +1901,7 @@ namespace C1.Xaml.BarCode
 				return;
 			}
 
+			_autoBounds = null;
 			_engine.CaptionPos = this.CaptionPosition;
 			Refresh();
 		}
