@@ -104,7 +104,7 @@ namespace C1.Design
                     double d;
                     // Text that doesn't parse leaves the property unchanged, so partial input can
                     // be typed freely.
-                    if (Double.TryParse(_value, out d))
+                    if (Double.TryParse(_value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out d))
                     {
                         p.Value = new C1ZoomUnit(d);
                     }
