@@ -74,8 +74,16 @@ namespace C1.WPF.PdfViewer
       if (_mediaBox.IsEmpty)
       {
         _mediaBox = new Rect( 0, 0, 595.3, 841.9);
-        XOffset = -Util.ParseDouble(mediaBox[0]);
-        YOffset = -Util.ParseDouble(mediaBox[1]);
+        try
+        {
+          XOffset = -Util.ParseDouble(mediaBox[0]);
+          YOffset = -Util.ParseDouble(mediaBox[1]);
+        }
+        catch
+        {
+          XOffset = 0;
+          YOffset = 0;
+        }
         _cropBox = _mediaBox;
       }
       // Resolve rotation value if present
@@ -203,6 +211,7 @@ namespace C1.WPF.PdfViewer
 
     private Stack<PdfObject> fontObjects = new Stack<PdfObject>();
     private HashSet<PdfObject> _xObjectsInUse = new HashSet<PdfObject>();
+    private bool _annotsHandled;
     private object preToken;
     private object prePreToken;
     private PdfObject fontObject;
@@ -321,8 +330,9 @@ namespace C1.WPF.PdfViewer
                 }
 
                 var annotRef = PdfObject.Dereference(PdfObject.GetValue("/Annots")) as List<object>;
-                if (annotRef != null)
+                if (annotRef != null && !_annotsHandled)
                 {
+                  _annotsHandled = true;
                   foreach (object annotO in annotRef)
                   {
                     var xpdf = annotO as PdfObject;
