@@ -612,6 +612,7 @@ namespace C1.WPF.PdfViewer
       {
         var filters = value is string ? new string[] { value as string } : (IEnumerable)value;
         data = Parser.GetBufferNew(br, "EI");
+        if (data == null) { return null; }
         Dictionary<string, object> decodeParams = null;
         if (dict.TryGetValue("/DecodeParms", out value) || dict.TryGetValue("/DP", out value))
         {

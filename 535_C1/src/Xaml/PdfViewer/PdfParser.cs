@@ -621,7 +621,8 @@ namespace C1.Xaml.PdfViewer
             do
             {
                 token = GetToken(br);
-            } while (token!=endstring);
+            } while (token != null && token != endstring);
+            if (token == null) return null;
 
 
             string sb = "";
@@ -768,10 +769,15 @@ namespace C1.Xaml.PdfViewer
             while (ch > 0 && ch != '>')
             {
                 char c = ReadChar(br);
-                if (c != '\n')
+                if (!Char.IsWhiteSpace(c))
                 {
                     var s = c.ToString();
                     ch = PeekChar(br);
+                    while (ch > 0 && Char.IsWhiteSpace((char)ch))
+                    {
+                        ReadChar(br);
+                        ch = PeekChar(br);
+                    }
                     if (ch > 0 && ch != '>')
                         s += ReadChar(br);
                     else
@@ -1211,7 +1217,7 @@ namespace C1.Xaml.PdfViewer
                     md5.TransformBlock(objExt, 0, objExt.Length, objExt, 0);
                     if (rValue == 4)
                     {
-                        if (pValue == -1340 && filterValue == "/Standard")
+                        if (filterValue == "/Standard")
                         {
                             var cfdict = _encrypt.GetDictionary("/CF");
                             if (cfdict != null)
@@ -1279,8 +1285,9 @@ namespace C1.Xaml.PdfViewer
                     global::Windows.Security.Cryptography.Core.CryptographicEngine.Decrypt(
                     symetricKey, buf, iv), out array);
 
-                byte[] newData = new byte[data.Length - (int)aesProvider.BlockLength - 2];
-                Array.Copy(array, (int)aesProvider.BlockLength, newData, 0, data.Length - (int)aesProvider.BlockLength - 2);
+                int pad = array[array.Length - 1];
+                byte[] newData = new byte[array.Length - (int)aesProvider.BlockLength - pad];
+                Array.Copy(array, (int)aesProvider.BlockLength, newData, 0, newData.Length);
                 data = newData;
             }
             catch (Exception)
