@@ -353,6 +353,7 @@ namespace C1.Xaml.PdfViewer
                     // inserted across the line break.
                     this.currentCharObject = null;
                 }
+                first = false;
                 // A gap between two non-space chars gets a synthetic space char spanning the gap,
                 // so extracted text keeps the word break and the space takes its own index.
                 if (item.IsFarawayFromlastChar(this.currentCharObject) && !this.currentCharObject.IsSpaceChar && !item.IsSpaceChar)
