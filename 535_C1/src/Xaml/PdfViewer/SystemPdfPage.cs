@@ -120,7 +120,7 @@ namespace C1.Xaml.PdfViewer
     {
       var _displayInformation = Windows.Graphics.Display.DisplayInformation.GetForCurrentView();
       double factor = 1;
-      // Scales not listed keep the factor of 1.
+      // Scales not listed take their factor from the enum value, which is the percentage.
       switch (_displayInformation.ResolutionScale)
       {
         case Windows.Graphics.Display.ResolutionScale.Invalid:
@@ -141,6 +141,9 @@ namespace C1.Xaml.PdfViewer
           break;
         case Windows.Graphics.Display.ResolutionScale.Scale225Percent:
           factor = 2.25;
+          break;
+        default:
+          factor = (int)_displayInformation.ResolutionScale / 100.0;
           break;
       }
       return factor;
