@@ -785,7 +785,7 @@ namespace C1.Xaml.PdfViewer
             // Begins at the first match at or past the selection value.
             if (Document.SelectionLength > 0)
             {
-                var selectionStart = Document.SelectionLength;
+                var selectionStart = Document.SelectionStart;
                 for (int i = 0; i < _findIndexes.Count; i++)
                 {
                     if (_findIndexes[i] >= selectionStart)
