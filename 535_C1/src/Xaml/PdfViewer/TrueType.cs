@@ -45,7 +45,7 @@ namespace C1.Xaml.PdfViewer
 			// A nonsymbolic font, or a standard Mac or Win encoding with no /Differences, is
 			// mapped by glyph name through a Unicode cmap. The (3,1) cmap is tried first, then
 			// (1,0).
-			if ((FontDescriptor != null && IsNonsymbolic) || (Encoding != null && 
+			if ((FontDescriptor != null && IsNonsymbolic && Encoding != null) || (Encoding != null && 
             (Encoding.nameFontEncoding == "/MacRomanEncoding" || Encoding.nameFontEncoding == "/WinAnsiEncoding") && Encoding.Differences == null))
 			{
 				CMap cmap = null;
