@@ -57,6 +57,9 @@ namespace C1.Xaml.SsrsViewer
             // Deferring updates lets the export write freely; CompleteUpdatesAsync must follow on
             // every path or the provider app is never told the file is finished.
             CachedFileManager.DeferUpdates(file);
+            FileUpdateStatus status;
+            try
+            {
 
             // FileType includes the leading dot, so this strips it to compare with
             // DefaultExtension, which is stored without one (the picker adds the dot itself).
@@ -81,10 +84,14 @@ namespace C1.Xaml.SsrsViewer
                 }
             }
 
+            }
+            finally
+            {
             // Runs even when nothing was saved, so the deferral is always closed before the file
             // may be deleted below.
-            var status = await CachedFileManager.CompleteUpdatesAsync(file);
+            status = await CachedFileManager.CompleteUpdatesAsync(file);
             IsLoading = false;
+            }
 
             if (saved && status == FileUpdateStatus.Complete)
             {
