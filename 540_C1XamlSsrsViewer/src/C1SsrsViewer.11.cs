@@ -176,7 +176,7 @@ namespace C1.Xaml.SsrsViewer
 
                         // A link or action runs only when press and release hit the same area, so
                         // dragging off an item cancels it.
-                        if (ht.IsSameArea(hti))
+                        if (ht != null && ht.IsSameArea(hti))
                         {
                             if (ht.Hyperlink != null)
                                 await OpenLinkTarget(ht.Hyperlink.LinkTarget);
