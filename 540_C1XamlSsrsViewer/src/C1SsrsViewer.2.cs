@@ -362,9 +362,9 @@ namespace C1.Xaml.SsrsViewer
 					_parametersControl.LoadParameters(pinfo);
 
 					IReportParameter[] prms = GetReportParameters(pinfo.QueryParameters, ssrsTarget.HasOverrides ? ssrsTarget.ParameterOverrides : null);
-					// ContextLocation is stored as Base64 of UTF-8 text (see GetSsrsTarget), so it
-					// has to be decoded before it is used as the session location.
-					C1SSRSContext cc = new C1SSRSContext(ssrsTarget.Location, Encoding.UTF8.GetString(Convert.FromBase64String(ssrsTarget.ContextLocation)), prms);
+					// ContextLocation holds the session location as saved by GetSsrsTarget, so it
+					// is used as the session location directly.
+					C1SSRSContext cc = new C1SSRSContext(ssrsTarget.Location, ssrsTarget.ContextLocation, prms);
 					ApplyContext(cc);
 					UpdateTitle();
 					SetFlags(FLAG_ParametersSet, true);
