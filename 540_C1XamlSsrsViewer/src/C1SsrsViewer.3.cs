@@ -191,7 +191,7 @@ namespace C1.Xaml.SsrsViewer
             IsLoading = false;
 
             // if report format changed while loading, apply change
-            if (_pendingPaginated != Paginated)
+            if (_pendingPaginated != paginated)
             {
                 await SetPaginated(_pendingPaginated);
             }
