@@ -141,8 +141,8 @@ namespace C1.Xaml.SsrsViewer
                     // only falls back to a linear search when the section at that slot belongs to
                     // another parameter.
                     i = p.Index;
-                    BaseParamSection s = _params[i];
-                    if (s.Parameter != p)
+                    BaseParamSection s = i < _params.Count ? _params[i] : null;
+                    if (s == null || s.Parameter != p)
                     {
                         for (i = 0; i < _params.Count; ++i)
                         {
@@ -955,7 +955,7 @@ namespace C1.Xaml.SsrsViewer
                         {
                             // Dragging off text clears the selection instead of keeping the last
                             // range.
-                            if (hti.TextPosition == null)
+                            if (hti == null || hti.TextPosition == null)
                             {
                                 _selectedRange = null;
                             }
