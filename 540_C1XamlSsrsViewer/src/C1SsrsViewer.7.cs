@@ -182,7 +182,19 @@ namespace C1.Xaml.SsrsViewer
                 PdfDocument pdfDoc = null;
                 // A PDF is regenerated when the dirty flag was set or when no PDF exists yet.
                 if (SetFlags(FLAG_DirtyPdf, false) || _pdfPrintDoc == null)
-                    pdfDoc = await GeneratePdfPrintDoc();
+                {
+                    try
+                    {
+                        pdfDoc = await GeneratePdfPrintDoc();
+                    }
+                    catch (Exception)
+                    {
+                        // The PDF stays marked dirty and the request ends without a source.
+                        SetFlags(FLAG_DirtyPdf, true);
+                        deferral.Complete();
+                        return;
+                    }
+                }
 
                 if (pdfDoc != null)
                 {
