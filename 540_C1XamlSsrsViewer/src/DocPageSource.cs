@@ -207,10 +207,10 @@ namespace C1.Xaml.SsrsViewer
         {
             var deviceContext = _renderer.DeviceContext;
 
-            // Context DPI includes zoom so Direct2D rasterises text and geometry at the zoomed
-            // resolution.
+            // Context DPI stays at 96 so one unit is one surface pixel; the zoomed resolution is
+            // applied by the scale transform below.
             var dpiScale = _renderer.Dpi * _zoomFactor;
-            deviceContext.SetDpi(dpiScale, dpiScale);
+            deviceContext.SetDpi(96f, 96f);
 
             var targetBitmap = C1.Util.DX.Direct2D.Bitmap1.Create(deviceContext, dxgiSurface);
             deviceContext.SetTarget(targetBitmap);
