@@ -238,8 +238,8 @@ namespace C1.Xaml.SsrsViewer
                 Windows.Foundation.Size pdfsize = pdfPage.Size;
                 pdfRenderParams.SourceRect = new RectF(0, 0, (float)pdfsize.Width, (float)pdfsize.Height);
 
-                float destinationHeight = surfaceHeight;
-                float destinationWidth = surfaceWidth;
+                float destinationHeight = surfaceHeight * _dpi / 96;
+                float destinationWidth = surfaceWidth * _dpi / 96;
                 float aspectRatio = (float)(pdfsize.Width / pdfsize.Height);
                 Point2L destinationOrigin = Point2L.Empty;
 
@@ -249,20 +249,20 @@ namespace C1.Xaml.SsrsViewer
                 // 800 x 600 surface gets a width of about 464 and an x origin of about 168.
                 if (surfaceWidth / surfaceHeight > aspectRatio)
                 {
-                    destinationWidth = aspectRatio * surfaceHeight;
-                    destinationOrigin.X = (int)Math.Round((surfaceWidth - destinationWidth) / 2);
+                    destinationWidth = aspectRatio * destinationHeight;
+                    destinationOrigin.X = (int)Math.Round((surfaceWidth * _dpi / 96 - destinationWidth) / 2);
                 }
                 else
                 {
-                    destinationHeight = surfaceWidth / aspectRatio;
-                    destinationOrigin.Y = (int)Math.Round((surfaceHeight - destinationHeight) / 2);
+                    destinationHeight = destinationWidth / aspectRatio;
+                    destinationOrigin.Y = (int)Math.Round((surfaceHeight * _dpi / 96 - destinationHeight) / 2);
                 }
 
                 pdfRenderParams.DestinationWidth = (int)Math.Round(destinationWidth);
                 pdfRenderParams.DestinationHeight = (int)Math.Round(destinationHeight);
 
-                // The destination rectangle is computed in 96-dpi units but the surface is scaled
-                // by dpi, so at any dpi other than 96 the page covers only part of the texture.
+                // The destination rectangle is computed in physical pixels, matching the dpi-scaled
+                // surface.
                 _pdfRenderer.RenderPageToSurface(pdfPage, surface, destinationOrigin, ref pdfRenderParams);
                 previewTarget.DrawPage(desiredJobPage, surface, _dpi, _dpi);
             }
