@@ -69,6 +69,7 @@ namespace C1.Xaml.SsrsViewer
 
     public void ResetSearch()
     {
+      bool searchStarted = _searchStarted;
       // Collapses the not-found text and navigation buttons and clears the started flag before the
       // query is emptied.
       SearchTextUpdated();
@@ -77,9 +78,8 @@ namespace C1.Xaml.SsrsViewer
       _chkMatchWholeWord.IsChecked = false;
 
       var viewer = Viewer;
-      // Checks the flag before the call above clears it? No: SearchTextUpdated already set it
-      // false, so this block runs only if the flag was set again afterwards.
-      if (viewer != null && _searchStarted)
+      // Uses the flag as it was before SearchTextUpdated cleared it.
+      if (viewer != null && searchStarted)
       {
         viewer.TextSearchManager.Reset();
         viewer.SelectedRange = null;
