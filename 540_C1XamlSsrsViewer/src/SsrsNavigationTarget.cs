@@ -353,6 +353,10 @@ namespace C1.Xaml.SsrsViewer
             {
                 pageState[prefix + "SessionID"] = ContextLocation.SessionID;
             }
+            else
+            {
+                pageState.Remove(prefix + "SessionID");
+            }
             var reportLoc = Location as SSRSReportLocation;
             if (reportLoc != null)
             {
@@ -363,6 +367,7 @@ namespace C1.Xaml.SsrsViewer
                 var dReportLoc = Location as SSRSDrillthroughReportLocation;
                 if (dReportLoc != null)
                 {
+                    pageState.Remove(prefix + "ReportPath");
                     pageState[prefix + "ExecutionID"] = dReportLoc.ExecutionID;
                     pageState[prefix + "DrillthroughID"] = dReportLoc.DrillthroughID;
                 }
@@ -372,7 +377,7 @@ namespace C1.Xaml.SsrsViewer
                 pageState[prefix + "ReportTitle"] = ReportTitle;
             }
             // Default values are not written, so loading with the same prefix restores the same
-            // defaults. Stale keys from an earlier save are never removed.
+            // defaults. Stale title, page, zoom and offset keys from an earlier save are not removed.
             if (PageIndex > 0)
             {
                 pageState[prefix + "PageIndex"] = PageIndex;
