@@ -519,6 +519,7 @@ namespace C1.Xaml.SsrsViewer
                 else
                 {
                     var lb = (ListBox)_inputElements[0];
+                    var selected = _values;
                     lb.Items.Clear();
                     for (int i = 0; i < vv.Length; i++)
                     {
@@ -526,9 +527,9 @@ namespace C1.Xaml.SsrsViewer
                         var item = new ListBoxItem();
                         item.Content = val.Label;
                         item.Tag = val.Value;
-                        for (int k = 0; k < _values.Length; k++)
+                        for (int k = 0; k < selected.Length; k++)
                         {
-                            if (_values[k] == val.Value)
+                            if (selected[k] == val.Value)
                             {
                                 item.IsSelected = true;
                                 break;
@@ -536,6 +537,7 @@ namespace C1.Xaml.SsrsViewer
                         }
                         lb.Items.Add(item);
                     }
+                    _values = selected;
                 }
             }
             else
