@@ -489,6 +489,7 @@ namespace C1.Win.Design.Client.Designers.Command
         private void FillStandardCommands(CommandLinkLocalizationStrings strings)
         {
 
+            bool b = _internalChange;
             _internalChange = true;
             // File menu
             StandardCommandMenuItem fileMenu = new StandardCommandMenuItem(strings.StandardCommandItemFile, null); 
@@ -605,7 +606,7 @@ namespace C1.Win.Design.Client.Designers.Command
             _standard.Items.Add(dbPost);
             _standard.Items.Add(dbCancel);
             _standard.Items.Add(dbRefresh);
-            _internalChange = false;
+            _internalChange = b;
         }
 
         /// <summary>
@@ -631,13 +632,13 @@ namespace C1.Win.Design.Client.Designers.Command
         }
 
         /// <summary>
-        /// Chooses the starting mode. A link whose command is sited starts in "create new",
-        /// otherwise in "link to existing". Checking the radio buttons runs their handlers while
+        /// Chooses the starting mode. A link whose command is sited starts in "link to existing",
+        /// otherwise in "create new". Checking the radio buttons runs their handlers while
         /// _internalChange is still true.
         /// </summary>
         private void SetupControls()
         {
-            _radioNew.Checked = _linkCommand?.Site != null;
+            _radioNew.Checked = _linkCommand?.Site == null;
             _radioExist.Checked = !_radioNew.Checked;
             _radioStandard.Checked = false;
 
@@ -651,7 +652,7 @@ namespace C1.Win.Design.Client.Designers.Command
             // A sited command keeps its own name. Otherwise the holder suggests a fresh name for
             // the link.
             _commandName.Text = (_linkCommand?.Site != null) ? _linkCommand.Site.Name : _holder.CreateCommandName(_link.Proxy, null);
-            _commandText.Enabled = !TypeDescriptor.GetProperties(_linkCommand)["Text"].IsReadOnly;
+            _commandText.Enabled = _linkCommand == null ? !isTextReadOnly : !TypeDescriptor.GetProperties(_linkCommand)["Text"].IsReadOnly;
             _commandName.Enabled = true;
         }
 
