@@ -510,6 +510,8 @@ namespace C1.Win.Design.Client.Editors.Ribbon
                 images.Add(GetImage(_viewModel.RibbonNumericBox));//18
                 images.Add(GetImage(_viewModel.RibbonTimePicker));//19
                 images.Add(GetImage(_viewModel.RibbonContextualTabGroup));//20
+                //custom icons, in the order they were first added
+                AddNodeIcons(treeView1.Nodes);
                 //scale background images
                 ScaleBackgroundImage(btnUp, _upImage);
                 ScaleBackgroundImage(btnDown, _downImage);
@@ -518,6 +520,23 @@ namespace C1.Win.Design.Client.Editors.Ribbon
                 listBox1.DrawMode = DrawMode.OwnerDrawFixed;
                 listBox1.ItemHeight = LogicalToDeviceUnits(20);
                 listBox1.DrawMode = DrawMode.OwnerDrawVariable;
+            }
+        }
+
+        private void AddNodeIcons(TreeNodeCollection nodes)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                Image image = null;
+                if (node.Tag is RibbonTabAspect)
+                    image = ((RibbonTabAspect)node.Tag).GetSmallIcon();
+                else if (node.Tag is RibbonGroupAspect)
+                    image = ((RibbonGroupAspect)node.Tag).GetSmallIcon();
+                else if (node.Tag is RibbonItemAspect)
+                    image = ((RibbonItemAspect)node.Tag).GetSmallIcon();
+                if (image != null)
+                    imageList1.Images.Add(image, Color.Transparent);
+                AddNodeIcons(node.Nodes);
             }
         }
 
