@@ -1115,8 +1115,11 @@ namespace C1.Xaml.Calendar
                 DisplayDate = newValue;
                 // Clears the flag that Navigate(DateTime) set. While it is set, SetSelectionToDate
                 // does not reset SelectedDates to SelectedDate during the DisplayDate change. It
-                // is cleared only when the month key actually changes, so the flag can stay set
-                // after a same-month navigation.
+                // is also cleared after a same-month navigation.
+                _settingCurrentMonth = false;
+            }
+            else
+            {
                 _settingCurrentMonth = false;
             }
         }
@@ -2667,7 +2670,7 @@ namespace C1.Xaml.Calendar
             if (_endPI != null)
             {
                 var de = _endPI.GetValue(value, null);
-                end = de is DateTimeOffset ? ((DateTimeOffset)de).Date : ((DateTime)de).Date;
+                end = de is DateTimeOffset ? ((DateTimeOffset)de).DateTime : (DateTime)de;
                 // An end time at midnight on a later day is excluded. For example, a 10:00 event
                 // on the 1st ending at 00:00 on the 3rd bolds the 1st and 2nd only.
                 if (end.Date != date && end.TimeOfDay.Hours == 0)
