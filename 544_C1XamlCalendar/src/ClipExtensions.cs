@@ -58,6 +58,11 @@ namespace C1.Xaml.Calendar
             if ((bool)e.OldValue && !(bool)e.NewValue)
             {
                 element.ClearValue(UIElement.ClipProperty);
+                var frameworkElement = element as FrameworkElement;
+                if (frameworkElement != null)
+                {
+                    frameworkElement.SizeChanged -= OnElementSizeChanged;
+                }
                 return;
             }
 
@@ -65,7 +70,13 @@ namespace C1.Xaml.Calendar
             // The SizeChanged handler below rebuilds it for every later size.
             SetClip(element);
 
-            ((FrameworkElement)element).SizeChanged += (param, args) => ClipExtensions.SetClip(element);
+            ((FrameworkElement)element).SizeChanged -= OnElementSizeChanged;
+            ((FrameworkElement)element).SizeChanged += OnElementSizeChanged;
+        }
+
+        private static void OnElementSizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            ClipExtensions.SetClip((UIElement)sender);
         }
 
         /// <summary>
