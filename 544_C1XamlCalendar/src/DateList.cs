@@ -52,8 +52,8 @@ namespace C1.Xaml.Calendar
 
         internal bool IsFullWeek(DayOfWeek firstDayOfWeek)
         {
-            // An empty list passes this check, and this[0] then throws.
-            if (this.Count % 7 != 0)
+            // An empty list is not a full week.
+            if (this.Count == 0 || this.Count % 7 != 0)
             {
                 return false;
             }
