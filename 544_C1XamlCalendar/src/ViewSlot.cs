@@ -44,7 +44,7 @@ namespace C1.Xaml.Calendar
         }
 
         public static readonly DependencyProperty IsSelectedProperty =
-            DependencyProperty.Register("IsSelected", typeof(bool), typeof(DaySlot), new PropertyMetadata(false));
+            DependencyProperty.Register("IsSelected", typeof(bool), typeof(ViewSlot), new PropertyMetadata(false));
 
         /// <summary>
         /// Returns a <see cref="String"/> that represents the Month or Year property. 
