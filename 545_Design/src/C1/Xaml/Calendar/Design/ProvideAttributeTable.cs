@@ -174,10 +174,9 @@ namespace C1.Xaml.Calendar.Design
             return base.ConvertTo(context, culture, value, destinationType);
         }
 
-        internal static List<DayOfWeek> FromString(string s)
+        internal static ICollection<DayOfWeek> FromString(string s)
         {
-            // The instance is cast to List<DayOfWeek>, so WorkDays has to derive from that list.
-            var workDays = Activator.CreateInstance(workDaysType) as List<DayOfWeek>;
+            var workDays = Activator.CreateInstance(workDaysType) as ICollection<DayOfWeek>;
            
             DayOfWeekConverter converter = new DayOfWeekConverter();
             char sep = ',';
@@ -200,7 +199,7 @@ namespace C1.Xaml.Calendar.Design
         /// </summary>
         internal static string ToString(object d) 
         {
-            List<DayOfWeek> workDays = d as List<DayOfWeek>;
+            IEnumerable<DayOfWeek> workDays = d as IEnumerable<DayOfWeek>;
             char sep = ',';
             DayOfWeekConverter converter = new DayOfWeekConverter();
             CultureInfo ci = CultureInfo.InvariantCulture;
