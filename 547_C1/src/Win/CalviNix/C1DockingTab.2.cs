@@ -508,12 +508,12 @@ namespace C1.Win.CalviNix
 							rect.Width = mws;
 
 						if (i > 0)
-							rect.X = offset;
+							rect.X = rtl ? offset - rect.Width : offset;
 						else if (rtl)
 							rect.X = _tabsArea.Width - indentStart - rect.Width;
 
 						page.TabRect = rect;
-						offset = rtl ? page.TabRect.Left - rect.Width : page.TabRect.Right;
+						offset = rtl ? page.TabRect.Left : page.TabRect.Right;
 					}
 					// MissIt is cleared so the next fit starts from scratch.
 					_pages[i].MissIt = false; // so that next time the "over the space" tabs will be resized
