@@ -824,7 +824,7 @@ namespace C1.Win.CalviNix
 		}
 		private void ResetStyleProperties()
 		{
-			base.ResetBackColor();
+			ResetBackColor();
 			base.ResetForeColor();
 			Style.Panel.ResetStyle();
 			Style.Section.ResetStyle();
