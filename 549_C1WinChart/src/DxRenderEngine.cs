@@ -75,14 +75,13 @@ namespace C1.Win.Chart
         {
             float x, y;
             _d2dFactory.GetDesktopDpi(out x, out y);
-            // The desktop DPI is stored as the mean of the two axes and is used both for bitmap
-            // targets and for font sizes.
+            // The desktop DPI is stored as the mean of the two axes and is used for font sizes.
             _dpi = (x + y) / 2;
             _dwFactory = C1.Util.DX.DirectWrite.Factory.Create(C1.Util.DX.DirectWrite.FactoryType.Shared);
             _dxgiFactory = C1.Util.DX.DXGI.Factory2.Create();
 
             PixelFormat pixf = new PixelFormat(C1.Util.DX.DXGI.Format.B8G8R8A8_UNorm, AlphaMode.Ignore);
-            _bmpPropsOutput = new BitmapProperties1(pixf, _dpi, _dpi, BitmapOptions.CannotDraw | BitmapOptions.Target);
+            _bmpPropsOutput = new BitmapProperties1(pixf, 96, 96, BitmapOptions.CannotDraw | BitmapOptions.Target);
 
 
             var ci = System.Globalization.CultureInfo.CurrentUICulture;
@@ -481,9 +480,13 @@ namespace C1.Win.Chart
             // angle here turns the text anticlockwise.
             var mx = Matrix3x2.Rotation(-(float)angle, new Point2F((float)center.X, (float)center.Y));
             _d2dContext.SetTransform(ref mx);
-            // pos is the baseline-bottom corner, so the layout is moved up by its height. Unlike
-            // DrawString, this always uses the fill brush.
-            _d2dContext.DrawTextLayout(new Point2F((float)pos.X, (float)(pos.Y - size.Height)), layout, _fill);
+            // pos is the baseline-bottom corner, so the layout is moved up by its height. Like
+            // DrawString, this uses the fill brush if set, or else the stroke brush.
+            var br = _fill ?? _stroke;
+            if (br != null)
+            {
+                _d2dContext.DrawTextLayout(new Point2F((float)pos.X, (float)(pos.Y - size.Height)), layout, br);
+            }
             _d2dContext.SetTransform(ref m);    // 行列を元に戻す
             DXUtil.Dispose(ref layout);
         }
