@@ -198,6 +198,8 @@ namespace C1.Win.Chart
 			int n = xs.Count;
 			if (n < 2)
 				return;
+			if (!HasStroke)
+				return;
 
 			// Long series are drawn in chunks of 2001 points that share their end points, so the
 			// line stays continuous. For example, 4500 points give chunks 0-2000, 2000-4000 and
