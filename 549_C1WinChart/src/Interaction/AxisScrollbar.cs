@@ -407,7 +407,7 @@ namespace C1.Win.Chart.Interaction
         /// </summary>
         public virtual void Remove()
         {
-            _parentChart.AxisX.Min = _parentChart.AxisX.Max = double.NaN;
+            _parentAxis.Min = _parentAxis.Max = double.NaN;
             // Unsubscribing stops a removed scrollbar from resetting its bounds on later renders.
             _parentChart.Rendered -= ParentChart_Rendered;
             if (this.Parent != null) this.Parent.Controls.Remove(this);
