@@ -166,10 +166,13 @@ namespace C1.Win.Chart.Interaction
             // the parents is enough.
             if (form != null && form != _topForm && _chartOverlay != null)
             {
-                // Remove also disposes this component and clears the chart's marker link, and
-                // SetUpEventHandlers re-adds Rendered but does not register the marker with the
-                // chart again.
-                Remove();
+                // Only the old overlay and the handlers are torn down; this component stays alive
+                // and remains registered with the chart, and SetUpEventHandlers re-adds them.
+                _parentChart.Rendered -= ChartRenderedEvent;
+                _parentChart.Disposed -= _parentChart_Disposed;
+                RemoveEventHandlersFromParents();
+                _chartOverlay.Hide();
+                _chartOverlay.Dispose();
                 _topForm = form;
                 _chartOverlay = new ChartOverlay(this);
                 SetUpEventHandlers();
