@@ -84,7 +84,8 @@ namespace C1.Win.Chart.Interaction
         {
             // This check must match the formula in SetRangeSelectorSize, or the slider is resized
             // on every render.
-            if (Width != (int)(_parentChart.PlotRect.Width + 20 + 0.5) || Height != (int)_parentChart.PlotRect.Height)
+            if (Left != (int)_parentChart.PlotRect.Left - 10 || Top != (int)_parentChart.PlotRect.Top ||
+                Width != (int)(_parentChart.PlotRect.Width + 20 + 0.5) || Height != (int)_parentChart.PlotRect.Height)
             {
                 SetRangeSelectorSize();
             }
