@@ -281,8 +281,6 @@ namespace C1.Silverlight.Maps
 			var dX = _map.ActualWidth / 2 - center.X * factorX;
 			var dY = _map.ActualHeight / 2 - center.Y * factorX;
 
-			var toRemove = new List<UIElement>();
-
 			foreach (UIElement element in Children)
 			{
 				if (element != null)
@@ -303,7 +301,7 @@ namespace C1.Silverlight.Maps
 						point.X = point.Y = -32000;
 					}
 
-					// Remove the element if it lies outside the map bounds
+					// Hide the element if it lies outside the map bounds
 					if (longLat.X >= _map.MinLong && longLat.X <= _map.MaxLong &&
 						longLat.Y >= _map.MinLat && longLat.Y <= _map.MaxLat)
 					{
@@ -317,20 +315,9 @@ namespace C1.Silverlight.Maps
 					}
 					else
 					{
-						// Removal is collected here because Children cannot change while it is
-						// being enumerated.
-						toRemove.Add(element);
+						// Parked far off-screen so it can return once bounds or location change.
+						element.Arrange(new Rect(-32000, -32000, element.DesiredSize.Width, element.DesiredSize.Height));
 					}
-				}
-			}
-
-			// Removed elements are gone for good; later zoom or center changes do not bring them
-			// back.
-			foreach (var element in toRemove)
-			{
-				if (Children.Contains(element))
-				{
-					Children.Remove(element);
 				}
 			}
 			return finalSize;
