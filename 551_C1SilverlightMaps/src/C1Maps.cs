@@ -342,6 +342,7 @@ namespace C1.Silverlight.Maps
 					_elementLayers.Children.Add(element);
 				}
 			}
+			_layers.CollectionChanged -= new NotifyCollectionChangedEventHandler(LayersCollectionChanged);
 			_layers.CollectionChanged += new NotifyCollectionChangedEventHandler(LayersCollectionChanged);
 		}
 
@@ -905,7 +906,7 @@ namespace C1.Silverlight.Maps
 				return;
 			}
 			// Tile updates are batched across all the center and zoom changes of one frame.
-			_elementTiles.BeginUpdate();
+			if (_elementTiles != null) _elementTiles.BeginUpdate();
 			if (this.Zooming)
 			{
 				// Captured before Zoom changes, so the projected point under the zoom anchor stays
@@ -976,7 +977,7 @@ namespace C1.Silverlight.Maps
 			{
 				CompositionTarget.Rendering -= new EventHandler(OnMoveTimer);
 			}
-			_elementTiles.EndUpdate();
+			if (_elementTiles != null) _elementTiles.EndUpdate();
 		}
 
 		#endregion
@@ -1252,12 +1253,12 @@ namespace C1.Silverlight.Maps
 			// Pinch scale maps to zoom levels by base-2 logarithm: scale 2 is +1 level, scale 0.5
 			// is -1.
 			var newzoom = Math.Log(e.UniformCumulativeScale, 2);
-			_elementTiles.BeginUpdate();
+			if (_elementTiles != null) _elementTiles.BeginUpdate();
 			this.Zoom = originalZoom + newzoom;
 			// Keeps the projected point under the fingers at the same fraction of the control
 			// while the zoom changes.
 			this.Center = this.Projection.Unproject(new Point(_logicZoomPoint.X - this.ViewportWidth * (_zoomPoint.X - 0.5), _logicZoomPoint.Y - this.ViewportHeight * (_zoomPoint.Y - 0.5)));
-			_elementTiles.EndUpdate();
+			if (_elementTiles != null) _elementTiles.EndUpdate();
 			e.Handled = true;
 		}
 
@@ -1281,12 +1282,12 @@ namespace C1.Silverlight.Maps
 				{
 					result = Math.Floor(originalZoom + newzoom);
 				}
-				_elementTiles.BeginUpdate();
+				if (_elementTiles != null) _elementTiles.BeginUpdate();
 				this.Zoom = result;
 				this.Center = this.Projection.Unproject(new Point(_logicZoomPoint.X - this.ViewportWidth * (_zoomPoint.X - 0.5), _logicZoomPoint.Y - this.ViewportHeight * (_zoomPoint.Y - 0.5)));
 				// Matching TargetZoom to Zoom stops the move timer from animating elsewhere.
 				this.TargetZoom = result;
-				_elementTiles.EndUpdate();
+				if (_elementTiles != null) _elementTiles.EndUpdate();
 			}
 
 			e.Handled = true;
