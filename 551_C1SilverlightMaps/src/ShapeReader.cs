@@ -18,12 +18,12 @@ namespace C1.Silverlight.Maps
                 return new Dictionary<C1VectorItemBase, C1ShapeAttributes>();
             }
             var entryBuffer = new byte[stream.Length];
-            stream.Read(entryBuffer, 0, entryBuffer.Length);
+            ReadAll(stream, entryBuffer);
             byte[] dbfbytes = null;
             if (dbfStream != null && dbfStream.Length != 0)
             {
                 dbfbytes = new byte[dbfStream.Length];
-                dbfStream.Read(dbfbytes, 0, dbfbytes.Length);
+                ReadAll(dbfStream, dbfbytes);
             }
             return Read(entryBuffer, dbfbytes);
         }
@@ -36,6 +36,20 @@ namespace C1.Silverlight.Maps
         {
             ShapeFileReader reader = new ShapeFileReader();
             return reader.Reader(content, dbfContent);
+        }
+
+        private static void ReadAll(Stream source, byte[] buffer)
+        {
+            int offset = 0;
+            while (offset < buffer.Length)
+            {
+                int n = source.Read(buffer, offset, buffer.Length - offset);
+                if (n <= 0)
+                {
+                    break;
+                }
+                offset += n;
+            }
         }
     }
 }
