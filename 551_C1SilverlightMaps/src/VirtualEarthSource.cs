@@ -111,7 +111,14 @@ namespace C1.Silverlight.Maps
             // but completion is raised either way.
             if (e.Error == null && !string.IsNullOrEmpty(e.Result))
             {
-                this.GetResetImageryMetadata(Encoding.UTF8.GetBytes(e.Result));
+                try
+                {
+                    this.GetResetImageryMetadata(Encoding.UTF8.GetBytes(e.Result));
+                }
+                catch (Exception)
+                {
+                    this._imageryMetadataResult = null;
+                }
             }
 
             this.RaiseInitializeCompleted();
@@ -202,6 +209,7 @@ namespace C1.Silverlight.Maps
         public VirtualEarthRoadSource()
             : base(VirtualEarthRoadSource.UriFormat)
 		{
+            this.MapStyle = MapStyle.Road;
 		}
 
 		/// <summary>
@@ -211,8 +219,7 @@ namespace C1.Silverlight.Maps
         public VirtualEarthRoadSource(string key)
             : base(VirtualEarthRoadSource.UriFormat, key)
         {
-            // Only the keyed constructor sets MapStyle; it names the imagery set in the metadata
-            // request.
+            // MapStyle names the imagery set in the metadata request.
             this.MapStyle = MapStyle.Road;
         }
     }
@@ -234,6 +241,7 @@ namespace C1.Silverlight.Maps
         public VirtualEarthAerialSource()
             : base(VirtualEarthAerialSource.UriFormat)
 		{
+            this.MapStyle = MapStyle.Aerial;
 		}
 
 		/// <summary>
@@ -264,6 +272,7 @@ namespace C1.Silverlight.Maps
         public VirtualEarthHybridSource()
             : base(VirtualEarthHybridSource.UriFormat)
 		{
+            this.MapStyle = MapStyle.AerialWithLabels;
 		}
 
 		/// <summary>
