@@ -13,7 +13,8 @@ namespace C1.BarCode
         protected DrawingDeviceBase(BarCodeDirection direction, Rect bounds)
         {
             // Only the angle is kept. The scaleX worked out here is thrown away, because the
-            // transform is always built with scale 1.
+            // transform is always built with scale 1: the control hands over bounds already
+            // turned (C1BarCode.Rotate), which the rotation alone fits to the control.
             GetAngleAndScaleX(direction, bounds, out _angle, out var scaleX);
             Transform = GetTransform(bounds, _angle, 1);
         }
@@ -23,14 +24,14 @@ namespace C1.BarCode
         protected double Angle => _angle;
 
         /// <summary>
-        /// Only the rectangle's two corners are normalized into a min/max box; no rotation is
-        /// applied to them.
+        /// The rectangle's two corners are passed through the device transform and then
+        /// normalized into a min/max box.
         /// </summary>
         internal Rect RotateRectangle(Rect bounds)
         {
             var corners = new[] {
-                new Point(bounds.X, bounds.Y),
-                new Point(bounds.Right, bounds.Bottom)
+                Transform.TransformPoint(new Point(bounds.X, bounds.Y)),
+                Transform.TransformPoint(new Point(bounds.Right, bounds.Bottom))
             };
             var pmin = new Point(Math.Min(corners[0].X, corners[1].X), Math.Min(corners[0].Y, corners[1].Y));
             var pmax = new Point(Math.Max(corners[0].X, corners[1].X), Math.Max(corners[0].Y, corners[1].Y));
