@@ -174,7 +174,8 @@ namespace C1.BarCode
 			{
 				m_Value = value;
 				this._converted = false;
-				// A null value leaves the previous m_Symbol in place. _converted is still cleared.
+				// A null value clears m_Symbol. _converted is still cleared.
+				m_Symbol = null;
 				if (m_Value != null)
 				{
 					this.m_IsBinary = false;
