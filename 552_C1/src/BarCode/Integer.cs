@@ -329,9 +329,8 @@ namespace C1.BarCode
 			/* Adjustment ignored digits and set value. */
 			int k = countSum - 1;
 
-			// Leading zero limbs are removed. If the product is zero, every limb is dropped and
-			// the list ends up empty.
-			while (k >= 0 && result.m_Vals[k] == 0)
+			// Leading zero limbs are removed. If the product is zero, a single zero limb is kept.
+			while (k > 0 && result.m_Vals[k] == 0)
 			{
 				k--;
 				countSum--;
@@ -340,8 +339,8 @@ namespace C1.BarCode
 			if (result.m_Vals.Count != countSum)
 				result.m_Vals.RemoveRange(countSum, result.m_Vals.Count - countSum);
 
-			// The sign is negative when the operand signs differ, even when the product is zero.
-			result.m_Signed = !(a.m_Signed == b.m_Signed);
+			// The sign is negative when the operand signs differ and the product is not zero.
+			result.m_Signed = !(a.m_Signed == b.m_Signed) && result.m_Vals.Any(v => v != 0);
 			return result;
 		}
 
@@ -893,8 +892,8 @@ namespace C1.BarCode
 
 			i = aCount - 1;
 
-			// Zero limbs at the top are trimmed. An exact difference of zero leaves an empty list.
-			while (i >= 0 && result.m_Vals[i] == 0)
+			// Zero limbs at the top are trimmed. An exact difference of zero leaves a single zero limb.
+			while (i > 0 && result.m_Vals[i] == 0)
 			{
 				i--;
 				aCount--;
