@@ -11,10 +11,11 @@ namespace C1.BarCode
 
     public static char GetCheckDigit(string val)
     {
-      // Leading '0' characters are removed first. Because each weight depends on position from the
-      // left, this changes which digits get weight 3.
+      // Leading '0' characters are removed first. The starting weight accounts for the removed
+      // characters, so each digit keeps the weight of its original position from the left.
+      int len = val.Length;
       val = val.TrimStart(new char[1]{ '0' });
-      bool flag = true;
+      bool flag = (len - val.Length) % 2 == 0;
       int num1 = 0;
       foreach (Char ch in val)
       {
