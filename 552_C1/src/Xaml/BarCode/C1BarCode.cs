@@ -293,7 +293,16 @@ namespace C1.Xaml.BarCode
                     var dependBarcodeBounds = bounds_out[0];
 
                     RenderBarEngine(en, mainBarcodeBounds, AlignedText, true);
+                    if (_encodingException != null)
+                    {
+                        return;
+                    }
+
                     RenderBarEngine(de, dependBarcodeBounds, this.GS1CompositeOptions.Value, true);
+                    if (_encodingException != null)
+                    {
+                        return;
+                    }
 
                     if (_elementCanvas != null)
                     {
@@ -722,8 +731,8 @@ namespace C1.Xaml.BarCode
             {
                 if (string.IsNullOrEmpty(this.AlignedText))
                 {
-                    Width = width;
-                    Height = height;
+                    Width = w;
+                    Height = h;
                     return new Rect(left, top, width, height);
                 }
                 else
