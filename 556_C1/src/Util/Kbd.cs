@@ -47,16 +47,16 @@ namespace C1.Util
         public const VirtualKey NumPad9 = VirtualKey.NumberPad9;
 
         /// <summary>
-        /// Any state other than None counts as pressed, so a locked state also returns true.
+        /// Only the Down state counts as pressed, so a locked state alone returns false.
         /// </summary>
         public static bool IsShiftPressed()
         {
-            return Windows.UI.Core.CoreWindow.GetForCurrentThread().GetAsyncKeyState(VirtualKey.Shift) != Windows.UI.Core.CoreVirtualKeyStates.None;
+            return (Windows.UI.Core.CoreWindow.GetForCurrentThread().GetAsyncKeyState(VirtualKey.Shift) & Windows.UI.Core.CoreVirtualKeyStates.Down) == Windows.UI.Core.CoreVirtualKeyStates.Down;
         }
 
         public static bool IsControlPressed()
         {
-            return Windows.UI.Core.CoreWindow.GetForCurrentThread().GetAsyncKeyState(VirtualKey.Control) != Windows.UI.Core.CoreVirtualKeyStates.None;
+            return (Windows.UI.Core.CoreWindow.GetForCurrentThread().GetAsyncKeyState(VirtualKey.Control) & Windows.UI.Core.CoreVirtualKeyStates.Down) == Windows.UI.Core.CoreVirtualKeyStates.Down;
         }
 
     }
