@@ -66,9 +66,9 @@ namespace C1.Xaml.FlexGrid {
                     for (int i = 0; i < Rows.Count; i++) {
                         var groupRow = Rows[i] as GroupRow;
                         // ContainsKey on a null key throws, so a group row whose DataItem is null
-                        // would fail here. The capture loop above skips null items for this
+                        // is skipped here. The capture loop above skips null items for this
                         // reason.
-                        if (groupRow != null && _collapsedGroups.ContainsKey(groupRow.DataItem)) {
+                        if (groupRow != null && groupRow.DataItem != null && _collapsedGroups.ContainsKey(groupRow.DataItem)) {
                             groupRow.IsCollapsed = true;
                         }
                     }
