@@ -326,7 +326,7 @@ namespace C1.Xaml.FlexGrid
             {
                 // The last break is the end of the range, so the number of pages equals the number
                 // of breaks.
-                rowBreaks.Add(printRange.Row2);
+                rowBreaks.Add(printRange.BottomRow);
             }
 
             // calculate the page column breaks
