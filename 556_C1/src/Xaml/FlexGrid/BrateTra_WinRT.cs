@@ -519,9 +519,9 @@ namespace C1.Xaml.FlexGrid
 
         void nccChildren_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // Rows are reloaded only when no child-items property is set. While hierarchical
-            // binding is active, changes to child collections do not rebuild the grid.
-            if (GetChildItemsPropertyInfo() == null)
+            // Rows are reloaded only when a child-items property is set. While hierarchical
+            // binding is active, changes to child collections rebuild the grid.
+            if (GetChildItemsPropertyInfo() != null)
             {
                 LoadRows(false);
                 UpdateSelectedItems(true);
