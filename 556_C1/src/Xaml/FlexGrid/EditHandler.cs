@@ -156,7 +156,7 @@ namespace C1.Xaml.FlexGrid
             if (rowEdit != _grid.Rows[row])
             {
                 IEditableCollectionView cv = _grid.CollectionView as IEditableCollectionView;
-                if (_grid.Rows[row].DataItem != cv.CurrentAddItem)
+                if (cv == null || _grid.Rows[row].DataItem != cv.CurrentAddItem)
                 {
                     return false;
                 }
@@ -489,13 +489,11 @@ namespace C1.Xaml.FlexGrid
         }
         private bool CommitRowChanges(bool cancel)
         {
-            // Returns false only when the cell edit refuses to end; the result of the row events
-            // is ignored.
+            // Returns false when the cell edit refuses to end or the row events are canceled.
             if (!FinishEditing(cancel))
                 return false;
             // raise events
-            TriggerRowEvents(cancel);
-            return true;
+            return TriggerRowEvents(cancel);
         }
 
         private void _grid_KeyDown(object sender, KeyRoutedEventArgs e)
