@@ -638,9 +638,9 @@ namespace C1.Xaml.FlexGrid
                         _grid.Cells.Children.Remove(text);
                         if (targetRow > -1)
                         {
-                            // The final measure uses _grid.Rows and the grid's cell factory for
-                            // targetRow, which was found by scanning this panel's Rows.
-                            var size = MeasureCell(targetRow, col, double.PositiveInfinity, _grid.Rows[targetRow].ActualHeight);
+                            // The final measure uses this panel's Rows and the grid's cell factory
+                            // for targetRow, which was found by scanning this panel's Rows.
+                            var size = MeasureCell(targetRow, col, double.PositiveInfinity, Rows[targetRow].ActualHeight);
                             width = size.Width + extra;
                         }
                     }
