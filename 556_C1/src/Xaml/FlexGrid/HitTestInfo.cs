@@ -320,7 +320,7 @@ namespace C1.Xaml.FlexGrid
                         _colInternal = _col + _grid.TopLeftCells.Columns.Count;
                         _rectInternal = _panel.GetCellRect(_rowInternal, _colInternal);
                         _rectInternal.X -= _panel.Columns.GetTotalSize();
-                        _rectInternal.Y = _panel.Rows.GetTotalSize();
+                        _rectInternal.Y -= _panel.Rows.GetTotalSize();
                         // A -1 from GetItemAt is clamped to 0, so a point just past the frozen
                         // area maps to the first frozen cell.
                         _row = Math.Max(0, _row);
@@ -337,6 +337,10 @@ namespace C1.Xaml.FlexGrid
                     _rectInternal.Y += _grid.Rows.GetFrozenSize();
                     return;
                 }
+            }
+            if (_rowInternal > -1 && _colInternal > -1)
+            {
+                _rectInternal = _panel.GetCellRect(_rowInternal, _colInternal);
             }
         }
 
