@@ -597,7 +597,6 @@ namespace C1.Xaml.FlexGrid
                     return;
                 }
             }
-            else
             {
                 // get hit element
                 if (ht == null)
