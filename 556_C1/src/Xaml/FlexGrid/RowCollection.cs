@@ -74,8 +74,8 @@ namespace C1.Xaml.FlexGrid
         /// <param name="e">Details of the change.</param>
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
-            // Once dirty, the earliest dirty index is already recorded, so later changes do not
-            // overwrite it.
+            // Once dirty, later changes only move the recorded dirty index to an earlier
+            // position, never to a later one.
             if (!this.IsDirty)
             { // invalidate
                 switch (e.Action)
@@ -105,6 +105,19 @@ namespace C1.Xaml.FlexGrid
                     case NotifyCollectionChangedAction.Reset:
                         // Moves and resets make every cached index invalid.
                         DirtyIndex = -1;
+                        break;
+                }
+            }
+            else
+            { // keep the earliest dirty index
+                switch (e.Action)
+                {
+                    case NotifyCollectionChangedAction.Add:
+                    case NotifyCollectionChangedAction.Replace:
+                        DirtyIndex = Math.Min(DirtyIndex, e.NewStartingIndex);
+                        break;
+                    case NotifyCollectionChangedAction.Remove:
+                        DirtyIndex = Math.Min(DirtyIndex, e.OldStartingIndex);
                         break;
                 }
             }
