@@ -92,10 +92,12 @@ namespace C1.Xaml.FlexGrid {
                     }
                 }
                 // show new
-                for (int r = sel.Row; r <= sel.Row2; r++) {
-                    RowWithDetails rd = _grid.Rows[r] as RowWithDetails;
-                    if (rd != null) {
-                        rd.IsCollapsed = false;
+                if (sel.TopRow >= 0) {
+                    for (int r = sel.Row; r <= sel.Row2; r++) {
+                        RowWithDetails rd = _grid.Rows[r] as RowWithDetails;
+                        if (rd != null) {
+                            rd.IsCollapsed = false;
+                        }
                     }
                 }
             }
