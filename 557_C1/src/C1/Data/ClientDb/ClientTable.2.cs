@@ -99,8 +99,8 @@ namespace C1.Data.ClientDb
                 return;
 
             // The change event carries a property name only when exactly one member changed.
-            // SingleOrDefault throws when more than one name is passed.
-            _currentEntities.RaiseModifiedChange(entity, memberNames.SingleOrDefault());
+            // With several names, the change is raised without a property name.
+            _currentEntities.RaiseModifiedChange(entity, memberNames.Length == 1 ? memberNames[0] : null);
             cacheManager.NotifyModified(entity, memberNames);
         }
 
@@ -677,6 +677,8 @@ namespace C1.Data.ClientDb
 
             internal void OnEntityAdded(T entity)
             {
+                if (!PassesFilter(entity))
+                    return;
                 resultCache.AddEntity2(entity);
                 if (filterState != null && !filterState.RemoveEntityFromPages(entity))
                     ResetPages();
@@ -1476,10 +1478,10 @@ namespace C1.Data.ClientDb
             {
                 foreach (FilterGroup group in groups)
                 {
-                    // Only groups whose direct filter properties cover every changed member react
+                    // Only groups whose direct filter properties include a changed member react
                     // here. Multi-step property paths are tracked through the dependency
                     // subscriptions instead.
-                    if (group.PropertyNames.IsSupersetOf(memberNames))
+                    if (memberNames.Length == 0 || group.PropertyNames.Overlaps(memberNames))
                         group.OnEntityModified(entity);
                 }
             }
