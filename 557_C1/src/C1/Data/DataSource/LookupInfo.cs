@@ -110,7 +110,7 @@ namespace C1.Data.DataSource
         public string ValuePath
         {
             // Returns an empty string when the key is not a single property, because the factories
-            // pass SingleOrDefault of the key properties.
+            // pass null for such keys.
             get
             {
                 if (IdProperty == null)
@@ -163,9 +163,9 @@ namespace C1.Data.DataSource
             var sortPath = propertyName;
             if (displayProperty != null)
                 sortPath += "." + displayProperty.Name;
-            // SingleOrDefault yields null for a composite key, which leaves ValuePath empty; it
-            // throws only if the sequence is not single or empty.
-            return new LookupInfo(scope.CreateViewLateBound(tableGroup.DefaultTable.BaseQuery), tableGroup.DefaultTable, displayProperty, tableGroup.EntityType.KeyProperties.SingleOrDefault(), foreignKeyProperty, sortPath);
+            // A composite or empty key passes null, which leaves ValuePath empty.
+            var keyProperties = tableGroup.EntityType.KeyProperties;
+            return new LookupInfo(scope.CreateViewLateBound(tableGroup.DefaultTable.BaseQuery), tableGroup.DefaultTable, displayProperty, keyProperties.Count() == 1 ? keyProperties.First() : null, foreignKeyProperty, sortPath);
         }
 
         /// <summary>
@@ -179,7 +179,8 @@ namespace C1.Data.DataSource
             ClientEntityProperty displayProperty;
             if (!tableGroup.EntityType.TryChooseDisplayProperty(out displayProperty))
                 return null;
-            return new LookupInfo(scope.CreateViewLateBound(tableGroup.DefaultTable.BaseQuery), tableGroup.DefaultTable, displayProperty, tableGroup.EntityType.KeyProperties.SingleOrDefault(), null, null);
+            var keyProperties = tableGroup.EntityType.KeyProperties;
+            return new LookupInfo(scope.CreateViewLateBound(tableGroup.DefaultTable.BaseQuery), tableGroup.DefaultTable, displayProperty, keyProperties.Count() == 1 ? keyProperties.First() : null, null, null);
         }
 
         #endregion
