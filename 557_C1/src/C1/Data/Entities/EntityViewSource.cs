@@ -107,13 +107,13 @@ namespace C1.Data.Entities
       foreach (var propertyInfo in props)
       {
         var propertyInfo1 = propertyInfo.Descriptor as PropertyInfo;
-        // Skips members declared on EntityObject and members explicitly marked browsable;
-        // everything else, including non-PropertyInfo descriptors, is dropped.
+        // Skips members declared on EntityObject and members explicitly marked not browsable;
+        // non-PropertyInfo descriptors are dropped as well.
         if (propertyInfo1 != null
             && propertyInfo1.DeclaringType != typeof(EntityObject)
             && !(propertyInfo1.GetCustomAttributes(typeof(BrowsableAttribute), false)
             .Cast<BrowsableAttribute>()
-            .Any(attr => attr.Browsable)))
+            .Any(attr => !attr.Browsable)))
           if (propertyInfo.PropertyType.IsGenericType &&
             (propertyInfo.PropertyType.GetGenericTypeDefinition() == typeof(EntityCollection<>) ||
               propertyInfo.PropertyType.GetGenericTypeDefinition() == typeof(ObservableCollection<>)))
