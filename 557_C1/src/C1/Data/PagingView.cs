@@ -95,10 +95,13 @@ namespace C1.Data
 				return false;
 			}
 
-			// Raising PageChanging also sets IsPageChanging; it is cleared again only in OnLoaded.
+			// Raising PageChanging also sets IsPageChanging; it is cleared again in OnLoaded, or
+			// here when the store rejects the index.
 			if (!RaisePageChanging(value)) return false;
 
-			return this.Store.TrySetPageIndex(value);
+			bool moved = this.Store.TrySetPageIndex(value);
+			if (!moved) IsPageChanging = false;
+			return moved;
 		}
 
 		/// <summary>
