@@ -83,9 +83,9 @@ internal class EfRemoteQuery<T>
   }
   public IRemoteQuery<T> OrderBy<TKey>(Expression<Func<T, TKey>> keySelector, bool ascending, bool useThenBy)
   {
-    // This lambda ignores q and reads the field, which is the same object passed in as q.
-    return CreateAdapter(q => useThenBy ? (ascending ? query.ThenBy(keySelector) : query.ThenByDescending(keySelector))
-                : (ascending ? query.OrderBy(keySelector) : query.OrderByDescending(keySelector)));
+    // This lambda works on q, so it applies to whichever query is passed in.
+    return CreateAdapter(q => useThenBy ? (ascending ? q.ThenBy(keySelector) : q.ThenByDescending(keySelector))
+                : (ascending ? q.OrderBy(keySelector) : q.OrderByDescending(keySelector)));
   }
   public IRemoteQuery<T> Skip(int count)
   {
