@@ -184,7 +184,8 @@ internal class FilterExpressionBuilder
                         // applies either way.
                         case FilterOperator.StartsWith: return items != null && items.FirstOrDefault() == valueRight || strLeft.StartsWith(strRight);
                         case FilterOperator.EndsWith: return items != null && items.LastOrDefault() == valueRight || strLeft.EndsWith(strRight);
-                        case FilterOperator.Contains: return items?.Contains(valueLeft) == true || strLeft.Contains(strRight);
+                        case FilterOperator.IsContainedIn:
+                        case FilterOperator.Contains: return items?.Contains(!caseSensitive && valueRight is string ? strRight : valueRight) == true || strLeft.Contains(strRight);
                     }
                 }
                 break;
@@ -193,8 +194,8 @@ internal class FilterExpressionBuilder
                 var temp = valueLeft;
                 valueLeft = valueRight;
                 valueRight = temp;
-                // After the swap the IsContainedIn case runs the shared code below, and its switch
-                // does not handle IsContainedIn, so it returns false.
+                // After the swap the IsContainedIn case runs the shared code below, where it is
+                // handled like Contains.
                 goto case FilterOperator.StartsWith;
         }
         return false;
