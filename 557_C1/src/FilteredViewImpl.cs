@@ -78,7 +78,10 @@ internal class FilteredViewImpl<T0> : SourceViewBase<T0>
 	{
 		// Uses the current operator, inversion flag and filter value at call time, so the
 		// selection view follows later changes without being rebuilt.
-		return FilterExpressionBuilder.EvaluateFilter(this._fo, _noCase, value, FilterValue);
+		var key = _FilterKey;
+		if (key is UnfilteredMarker)
+			return true;
+		return FilterExpressionBuilder.EvaluateFilter(this._fo, _noCase, value, key);
 	}
 
 	/// <summary>
@@ -243,9 +246,14 @@ internal class FilteredViewImpl<T0> : SourceViewBase<T0>
 
 	protected override ViewImpl<T0> Clone(ViewImpl<T0> pres)
 	{
-		// The clone gets a fresh value holder, so it does not share the filter value or any
-		// binding with this view.
-		return new FilteredViewImpl<T0>(base.Source, pres, FilterExpression, _func, new FilterValueHolder());
+		// The clone gets a fresh value holder, so it does not share any binding with this view;
+		// the current filter value, operator and inversion are copied.
+		var clone = new FilteredViewImpl<T0>(base.Source, pres, FilterExpression, _func, new FilterValueHolder());
+		clone._fo = _fo;
+		clone._noCase = _noCase;
+		clone.FilterValue = FilterValue;
+		clone._BuildFilter();
+		return clone;
 	}
 
 	private class UnfilteredMarker
