@@ -92,8 +92,8 @@ class ObjectStateCollection : IObservableList, INotifyCollectionChanged, IEnumer
         _queryResult.Add(CreateWrapper(ose));
         break;
       case CollectionChangeAction.Refresh:
-        // Refresh appends all entries again without clearing, so entries already present appear
-        // twice.
+        // Refresh reloads all entries from the state manager.
+        _queryResult.Clear();
         RetrieveItems();
         break;
       case CollectionChangeAction.Remove:
