@@ -247,12 +247,12 @@ internal class VirtualView<T> : ViewCore, IEnumerable<T>
     {
         var rows = page.GetRows();
         SetBufferRange(page.Index * PageSize, rows);
-        // Returns early while any page in the tracked range still counts as loaded; only when none
-        // does is the range reset and the registry activated.
+        // Returns early while any page in the tracked range is not yet loaded; only when all are
+        // is the range reset and the registry activated.
         for (Int32 i = _minLoadedPage; i <= _maxLoadedPage; i++)
         {
             var loadedPage = GetPage(i, false);
-            if (loadedPage != null && loadedPage.IsLoaded)
+            if (loadedPage != null && !loadedPage.IsLoaded)
                 return;
         }
 
