@@ -79,9 +79,8 @@ namespace C1.Xaml.ExpressionEditor
         public C1ExpressionEditor this[String name]
         {
             get { return _editors[name]; }
-            // The setter swaps the editor without moving the ExpressionChanged handler, so the old
-            // editor stays hooked and the new one is not.
-            set { _editors[name] = value; }
+            // The setter moves the ExpressionChanged handler from the old editor to the new one.
+            set { Detach(name); _editors[name] = value; value.ExpressionChanged += OnExpressionChanged; }
         }
 
         public bool RenameColumn(String oldName, String newName)
