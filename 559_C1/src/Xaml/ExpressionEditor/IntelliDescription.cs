@@ -66,9 +66,9 @@ namespace C1.Xaml.ExpressionEditor
             ExpressionItem function = GetFunction(text, index);
             if (function != null)
             {
-                // Only the single character at index is inspected, so this count is 0 or 1 and
+                // Commas from index to the end of the text are counted, and that count
                 // selects the argument to highlight.
-                var start = text.Substring(index, 1).Count(x => x == ',');
+                var start = text.Substring(index).Count(x => x == ',');
 
                 Rect rect;
                 int hit; // Character hit
