@@ -702,6 +702,8 @@ namespace C1.Silverlight.Excel
 					}
 					break;
 				case FileFormat.OpenXml:
+				case FileFormat.OpenXmlTemplate:
+				case FileFormat.OpenXmlMacro:
 					this.LoadInternalOpenXml(stream, fillSheets);
 					break;
 			}
@@ -787,13 +789,13 @@ namespace C1.Silverlight.Excel
 			// must be rebuilt on the copy before it is used.
 			C1XLBook obj = (C1XLBook)this.MemberwiseClone();
 			// styles
-			obj._styles.Clear();
+			obj._styles = new List<XLStyle>();
 			foreach (XLStyle style in this._styles)
 			{
 				obj._styles.Add(style.Clone(obj));
 			}
 			// other collections
-			this._fonts.Clear();
+			obj._fonts = new List<XLFont>(this._fonts);
 			obj._sheets = this.Sheets.Clone(obj);
 			obj._namedRanges = this.NamedRanges.Clone(obj);
 			return obj;
