@@ -936,7 +936,7 @@ namespace C1.Silverlight.Excel
                                                 int fontId = ToInteger(reader.Value);
                                                 if (fontId >= 0 && fontId < borderFonts.Count)
                                                 {
-                                                    defaultStyle |= fontId != 0;
+                                                    defaultStyle &= fontId == 0;
                                                     style._font = borderFonts[fontId];
                                                 }
                                                 break;
@@ -963,7 +963,7 @@ namespace C1.Silverlight.Excel
                                                 break;
                                             case "borderId":
                                                 fontId = ToInteger(reader.Value);
-                                                defaultStyle |= fontId != 0;
+                                                defaultStyle &= fontId == 0;
                                                 XlsxAssert(fontId >= 0 && fontId < borderStyles.Count);
                                                 XLStyle xl = borderStyles[fontId];
                                                 style.BorderLeft = xl.BorderLeft;
@@ -1790,7 +1790,7 @@ namespace C1.Silverlight.Excel
                                     {
                                         XlsxAssert(col >= 0 && row >= 0 && cols > 0 && rows > 0);
                                         int sheetNumber = 1 + _book.Sheets.IndexOf(sheet);
-                                        Dictionary<int, String> map = _relationships["sheet" + sheetNumber.ToString()];
+                                        Dictionary<int, String> map = _relationships[String.IsNullOrEmpty(sheet.Code) ? "sheet" + sheetNumber.ToString() : sheet.Code];
                                         XlsxAssert(map != null);
                                         XlsxAssert(map.ContainsKey(relationId));
                                         for (int r = 0; r < rows; r++)
@@ -2226,7 +2226,7 @@ namespace C1.Silverlight.Excel
                                         case "r:id":
                                             int id = ToInteger(reader.Value.Substring(3));
                                             int sheetNumber = 1 + _book.Sheets.IndexOf(sheet);
-                                            Dictionary<int, String> map = _relationships["sheet" + sheetNumber.ToString()];
+                                            Dictionary<int, String> map = _relationships[String.IsNullOrEmpty(sheet.Code) ? "sheet" + sheetNumber.ToString() : sheet.Code];
                                             XlsxAssert(map != null);
                                             XlsxAssert(map.ContainsKey(id));
                                             drawingFiles.Add(Path.GetFileName(map[id]));
@@ -2417,6 +2417,7 @@ namespace C1.Silverlight.Excel
             int row = -1;
             int col = -1;
             int xf = -1;
+            Dictionary<int, BiffFormula> sharedBySi = new Dictionary<int, BiffFormula>();
             while (reader.Read())
             {
                 String nodeName = reader.Name;
@@ -2624,12 +2625,12 @@ namespace C1.Silverlight.Excel
                                     }
                                 }
                                 reader.MoveToElement();
-                                if (sharedArea == null && (si >= 0) && si < sheet._sharedFormulas.Count)
+                                if (sharedArea == null && (si >= 0) && sharedBySi.ContainsKey(si))
                                 {
                                     tempFormula = new BiffFormula(_book);
                                     tempFormula.SharedRow = row;
                                     tempFormula.SharedColumn = col;
-                                    tempFormula.Parent = sheet._sharedFormulas[si];
+                                    tempFormula.Parent = sharedBySi[si];
                                     dirty = true;
                                 }
                                 else if (sharedType == FormulaType.Table)
@@ -2690,6 +2691,10 @@ namespace C1.Silverlight.Excel
                                             // Only shared formulas are numbered by si; an array formula is not listed.
                                             if (si >= 0 || sharedType == FormulaType.Shared)
                                                 sheet._sharedFormulas.Add(tempFormula);
+                                            if (si >= 0)
+                                            {
+                                                sharedBySi[si] = tempFormula;
+                                            }
                                             dirty = true;
                                         }
                                         catch (Exception)
