@@ -527,6 +527,10 @@ namespace C1.Silverlight.Excel
                         break;
                     }
                     sb.Append(c);
+                    if (hexCount > 0 && hexCount == sb.Length)
+                    {
+                        break;
+                    }
                 }
                 else
                 {
@@ -1229,7 +1233,7 @@ namespace C1.Silverlight.Excel
                             {
                                 if (savedStyle != string.Empty)
                                 {
-                                    styles.Add(savedStyle, font);
+                                    styles.Add(savedStyle, font.Clone());
                                 }
                                 savedStyle = key;
                                 continue;
