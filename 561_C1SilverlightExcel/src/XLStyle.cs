@@ -428,7 +428,7 @@ namespace C1.Silverlight.Excel
 
         /// <summary>
         /// A positive tint mixes the color toward white by the tint fraction. A negative tint
-        /// scales all channels, including alpha, toward zero. The factor is rounded to two
+        /// scales the RGB channels toward zero and keeps alpha. The factor is rounded to two
         /// decimals. For example R=100 with tint 0.5 gives 100*0.5 + 255*0.5 = 177.5, which rounds
         /// to 178. R=100 with tint -0.25 gives 75.
         /// </summary>
@@ -469,8 +469,8 @@ namespace C1.Silverlight.Excel
                 double tintFactor;
 
                 tintFactor = Math.Round(1 + tint, 2);
-                // Alpha is scaled along with RGB, so a darkening tint also lowers opacity.
-                A = (byte)Math.Round(((double)(A)) * tintFactor);
+                // Alpha is kept as is, so a darkening tint changes only the RGB channels.
+                A = baseColor.A;
                 R = (byte)Math.Round(((double)(R)) * tintFactor);
                 G = (byte)Math.Round(((double)(G)) * tintFactor);
                 B = (byte)Math.Round(((double)(B)) * tintFactor);
