@@ -233,7 +233,7 @@ namespace C1.Xaml.InputPanel
             {
                 // Without an editable view, an item can be created only when the item type has a
                 // public parameterless constructor.
-                return _currentItemType.GetDefaultPublicCtor()!=null;
+                return CurrentItemType?.GetDefaultPublicCtor()!=null;
             }
         }
         internal int AddItem(object newItem)
