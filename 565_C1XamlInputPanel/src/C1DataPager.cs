@@ -445,6 +445,8 @@ namespace C1.Xaml.InputPanel
             // TotalCount must be set before RaisePageChanged, because the CanMove flags are
             // derived from it.
             TotalCount = count;
+            if (CurrentIndex > Math.Max(count - 1, 0))
+                CurrentIndex = Math.Max(count - 1, 0);
             RaisePageChanged();
         }
 
