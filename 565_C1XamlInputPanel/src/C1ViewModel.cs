@@ -317,7 +317,7 @@ namespace C1.Xaml.InputPanel
             // The index is read before deletion. Afterwards the same index holds the following
             // item. For example, with 5 items, removing index 2 lands on the former index 3, while
             // removing index 4 leaves Count at 4 and moves to the last item.
-            int index = _internalView.SourceList.IndexOf(currentItem);
+            int index = _internalView.CurrentPosition;
             _internalView.DeleteItem(currentItem);
             if (index <= 0)
             {
