@@ -49,7 +49,7 @@ namespace C1.Xaml.InputPanel
                 "AutoGenerate",
                 typeof(bool),
                 typeof(GaldaZoPanelPresenter),
-                new PropertyMetadata(null, (d, e) => (d as GaldaZoPanelPresenter).OnAutoGenerateChanged((bool)e.OldValue)));
+                new PropertyMetadata(false, (d, e) => (d as GaldaZoPanelPresenter).OnAutoGenerateChanged((bool)e.OldValue)));
 
         /// <summary>
         /// Identifies <see cref="CurrentItem"/> DependencyProperty.
