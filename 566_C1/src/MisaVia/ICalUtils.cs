@@ -443,9 +443,9 @@ namespace C1.MisaVia
 				sw.WriteLine("ACTION:DISPLAY");
 				sw.WriteLine("DESCRIPTION:" + app.Subject);
 			}
-			// The reminder lead time is written as a positive duration, and ParseDuration reads
+			// The reminder lead time is written as a negative duration, and ParseDuration reads
 			// back the same value because it ignores the sign.
-			sw.WriteLine("TRIGGER:" + GetDurationString(app.ReminderTimeBeforeStart));
+			sw.WriteLine("TRIGGER:" + GetDurationString(app.ReminderTimeBeforeStart.Negate()));
 			sw.WriteLine("END:VALARM");
 		}
 		internal static bool ReadAlarm(StreamReader sr, Appointment app)
