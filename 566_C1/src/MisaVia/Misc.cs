@@ -274,7 +274,7 @@ namespace C1.MisaVia
             {
                 // avoid syncing -1 index, useful for virtual storage only
                 object index = _indexMapping.GetPropertyValue(boundObject);
-                if (index != null && ((int)index) != -1)
+                if (index != null && Convert.ToInt32(index) != -1)
                 {
                     internalObject.SetIndex(Convert.ToInt32(index));
                 }
@@ -458,7 +458,7 @@ namespace C1.MisaVia
                 {
                     index = internalObject.Index;
                 }
-                else if (!index.Equals(internalObject.Index))
+                else
                 {
                     dirty = internalObject.SetOwnerIndex(Convert.ToInt32(index)) ? true : dirty;
                 }
@@ -878,12 +878,13 @@ namespace C1.MisaVia
             object value = null;
             if (this.IsMapped)
             {
-                // DataRow values are returned as is, so DBNull from a row is not replaced by the
+                // DataRow values are returned directly, with DBNull from a row replaced by the
                 // default value.
                 if (obj is DataRow)
                 {
                     var drow = (DataRow)obj;
-                    return drow[this.MappingName];
+                    value = drow[this.MappingName];
+                    return (value == null || value is DBNull) ? _defaultValue : value;
                 }
 
                 // The property found for the first bound object is cached and reused for later
