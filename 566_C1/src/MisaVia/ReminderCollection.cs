@@ -161,6 +161,11 @@ namespace C1.MisaVia
             // replacement.
             if (item.ParentAppointment.IsRecurring == false)
             {
+                Reminder displaced = this.Items[index];
+                if (!object.ReferenceEquals(displaced, item))
+                {
+                    this.DeactivateReminder(displaced);
+                }
                 base.SetItem(index, item);
             }
 		}
