@@ -208,7 +208,7 @@ namespace C1.Silverlight.Data
                 if (_defaultValue != value)
                 {
                     // value can only be null for reference types or Nullable<T>
-                    if (value != null && DataType != null && !value.GetType().IsAssignableFrom(DataType))
+                    if (value != null && DataType != null && !DataType.IsAssignableFrom(value.GetType()))
                     {
                         throw new ArgumentException("Default value is incompatible with DataType.");
                     }
