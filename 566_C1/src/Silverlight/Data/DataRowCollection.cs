@@ -51,7 +51,7 @@ namespace C1.Silverlight.Data
                 row = values[0] as DataRow;
                 if (row != null)
                 {
-                    Add(row);
+                    base.Add(row);
                     return row;
                 }
             }
@@ -63,7 +63,7 @@ namespace C1.Silverlight.Data
             {
                 row[i] = values[i];
             }
-            Add(row);
+            base.Add(row);
             return row;
         }
 
