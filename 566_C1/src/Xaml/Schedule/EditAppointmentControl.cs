@@ -548,7 +548,8 @@ namespace C1.Xaml.Schedule
                 // Ctrl+D deletes the appointment held in the Tag of the edited appointment through
                 // the owning scheduler, which is set only when the appointment belongs to a
                 // collection.
-                _scheduler.DeleteAppointment(_appointment.Tag as Appointment);
+                if (_scheduler != null)
+                    _scheduler.DeleteAppointment(_appointment.Tag as Appointment);
             }
             base.OnKeyDown(e);
         }
