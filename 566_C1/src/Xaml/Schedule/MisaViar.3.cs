@@ -470,13 +470,13 @@ namespace C1.Xaml.Schedule
         private void Appointments_AppointmentRecurrenceStateChanged(object sender, C1.MisaVia.AppointmentEventArgs e)
         {
             // The recurrence state has already switched by the time this runs. The appointment is
-            // always taken out of the intervals, and it is put back only as a Master, so it is
-            // re-laid out under its new state. The panes are refreshed only if either step
-            // reported a change.
+            // always taken out of the intervals, and it is put back only when it has become
+            // non-recurring; a master's occurrences stand in for it. The panes are refreshed only
+            // if either step reported a change.
             var app = e.Appointment;
             // app.RecurrenceState has already been changed
             bool updated = RemoveAppointmentFromIntervals(app);
-            if (app.RecurrenceState == RecurrenceStateEnum.Master)
+            if (app.RecurrenceState == RecurrenceStateEnum.NotRecurring)
             {
                 // The add runs first in the ||, so it is never skipped when the removal already
                 // returned true.
