@@ -197,15 +197,22 @@ namespace C1.Xaml.Schedule
 				// appointment or a caller-supplied list, and null means export the whole storage.
 				var appList = parameter as IList<Appointment>;
 
-				using (var fileStream = await file.OpenStreamForWriteAsync())
+				try
 				{
-					// Truncate first: a stream opened for write over an existing, longer file
-					// keeps its old tail bytes after the newly exported data.
-					fileStream.SetLength(0);
-					if (appList != null)
-						await this._dataStorage.ExportAsync(fileStream, appList, fileFormat);
-					else
-						await this._dataStorage.ExportAsync(fileStream, fileFormat);
+					using (var fileStream = await file.OpenStreamForWriteAsync())
+					{
+						// Truncate first: a stream opened for write over an existing, longer file
+						// keeps its old tail bytes after the newly exported data.
+						fileStream.SetLength(0);
+						if (appList != null)
+							await this._dataStorage.ExportAsync(fileStream, appList, fileFormat);
+						else
+							await this._dataStorage.ExportAsync(fileStream, fileFormat);
+					}
+				}
+				catch (Exception ex)
+				{
+					this.ShowErrorMessage(ex.Message);
 				}
 
 				// Let Windows know that we're finished changing the file so
