@@ -461,8 +461,7 @@ namespace C1.Xaml.Schedule
       if (index >= 0)
       {
         format = format.Replace(monthDayPattern, "*");
-        format = format.Replace("d", "");
-        format = format.Replace("D", "");
+        format = RemoveUnquotedDayLetters(format);
         format = format.Replace("*", monthDayPattern);
       }
 
@@ -471,6 +470,39 @@ namespace C1.Xaml.Schedule
 
       return NormalizeFormat(format, dateSeparator);
 
+    }
+
+    /// <summary>
+    /// Removes 'd' and 'D' characters that are outside quoted literals and escapes.
+    /// </summary>
+    private static string RemoveUnquotedDayLetters(string format)
+    {
+      var sb = new System.Text.StringBuilder();
+      char quote = '\0';
+      for (int i = 0; i < format.Length; i++)
+      {
+        var c = format[i];
+        if (quote != '\0')
+        {
+          if (c == quote)
+            quote = '\0';
+          sb.Append(c);
+        }
+        else if (c == '\\' && i + 1 < format.Length)
+        {
+          sb.Append(c).Append(format[++i]);
+        }
+        else if (c == '\'' || c == '"')
+        {
+          quote = c;
+          sb.Append(c);
+        }
+        else if (c != 'd' && c != 'D')
+        {
+          sb.Append(c);
+        }
+      }
+      return sb.ToString();
     }
 
     /// <exclude/>
@@ -536,7 +568,7 @@ namespace C1.Xaml.Schedule
       {
         // This branch builds a month-only range by removing day tokens and squeezing out leftover
         // commas and spaces.
-        format = format.Replace("d", "");
+        format = RemoveUnquotedDayLetters(format);
         format = format.Replace("日", ""); //JA
         format = format.Replace(',', ' ').Trim();
         while (format.Contains("  "))
