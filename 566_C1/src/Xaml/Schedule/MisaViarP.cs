@@ -637,9 +637,9 @@ namespace C1.Xaml.Schedule
         /// <seealso cref="NavigateToNextAppointmentCommand"/>
         public bool NavigateToAppointment(BaseObject owner, bool previous, DateTime? startTime)
         {
-            // Always true here, so the owner filter below never excludes an appointment. The owner
-            // argument is accepted but has no effect on the result.
-            bool ignoreOwner = true;
+            // True only when no owner is passed; otherwise the filter below keeps only
+            // appointments that belong to that owner.
+            bool ignoreOwner = owner == null;
             DateTime curSelTime = startTime != null ? (DateTime)startTime : SelectedDateTime;
             // The search loads data in 30-day windows and gives up after 400 days on either side
             // of the starting time.
