@@ -34,8 +34,8 @@ namespace C1.Xaml.Schedule
 			// Fifteen minutes matches the "0:15:00" DefaultValue on the property. Keep the two
 			// equal when changing either.
 			this.ReminderTimeBeforeStart = TimeSpan.FromMinutes(15);
-			// Reminders stay on for new appointments, but the dialog starts hidden; the two flags
-			// are set separately.
+			// Reminders stay on for new appointments, but the dialog starts hidden, matching
+			// DefaultValue(false); the two flags are set separately.
 			this.ShowReminderDialog = false;
 		}
 
@@ -49,7 +49,7 @@ namespace C1.Xaml.Schedule
 		/// Determines whether reminder dialog will be displayed or not.
 		/// </summary>
 		[C1Category("Behavior")]
-		[System.ComponentModel.DefaultValue(true)]
+		[System.ComponentModel.DefaultValue(false)]
 		public bool ShowReminderDialog
 		{
 			// All settings are plain auto-properties, not dependency properties, so a change
