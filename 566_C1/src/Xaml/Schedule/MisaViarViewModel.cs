@@ -160,11 +160,11 @@ namespace C1.Xaml.Schedule
 			this._processDataObjectActionHitTest = null;
 			this._lastCoverPaneActionElement = null;
 
+			this.BeginUpdate();
 			try
 			{
 				foreach(SchedulerGroupItem groupItem in this._visibleGroupItems)
 				{
-					groupItem.BeginUpdate();
 					groupItem.RebuildVisualIntervals(this.VisualStartTime, this.VisualEndTime, this.VisibleDates);
 				}
 
