@@ -60,6 +60,22 @@ namespace C1.Xaml.Schedule
     }
 
     /// <summary>
+    /// Replaces item.
+    /// </summary>
+    /// <param name="index">Index.</param>
+    /// <param name="item">NestedPropertySetter to set.</param>
+    protected override void SetItem(int index, NestedPropertySetter item)
+    {
+      NestedPropertySetter oldSetter = this[index];
+      oldSetter.TargetObject = null;
+      base.SetItem(index, item);
+      MisaViar owner = Owner as MisaViar;
+      if (owner != null)
+        owner.AddLogicalChildInternal(item);
+      item.TargetObject = Owner;
+    }
+
+    /// <summary>
     /// Removes all items.
     /// </summary>
     protected override void ClearItems()
