@@ -159,7 +159,10 @@ namespace C1.Win.Calendar
 			// The month range is computed lazily. The flag marks it stale, and the getters handed
 			// to the settings call SetupMonths on the next read.
 			_monthsChanged = true;
-			_calendarSettings.SetFirstLastMonthGetters(GetFirstMonth, GetLastMonth);
+			if (DropDownCalendar != null)
+			{
+				_calendarSettings.SetFirstLastMonthGetters(GetFirstMonth, GetLastMonth);
+			}
 		}
 		#endregion
 
