@@ -94,8 +94,15 @@ namespace C1.Win.Calendar.Design
 						return CultureInfo.CurrentCulture.Calendar;
 					}
 
-					// Row n maps to calendars[n - 1], because the "Default" row comes first.
-					return calendars[lb.SelectedIndex - 1];
+					// Other rows map to the first calendar whose type name matches the row.
+					foreach (System.Globalization.Calendar calendar in calendars)
+					{
+						if (calendar.GetType().Name == (string)lb.SelectedItem)
+						{
+							return calendar;
+						}
+					}
+					return value;
 				}
 			}
 			return value;
