@@ -430,8 +430,8 @@ namespace C1.Win.Calendar
             set
             {
                 // Default takes the current culture's first day. Any other value maps to the
-                // DayOfWeek whose number is one higher than the Day value's number.
-                this.CalendarView.FirstDayOfWeek = (DayOfWeek)(value == Day.Default ? (int)System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek : ((int)value + 1));
+                // DayOfWeek whose number is one higher than the Day value's number, modulo 7.
+                this.CalendarView.FirstDayOfWeek = (DayOfWeek)(value == Day.Default ? (int)System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek : (((int)value + 1) % 7));
             }
         }
 
@@ -792,7 +792,7 @@ namespace C1.Win.Calendar
             var dateEdit = this.OwnerControl as C1DateEdit;
             // Raised by the view when the number of shown months changes, so the owner's first and
             // last month stay current.
-            dateEdit.SetFirstLastMonth(this.FirstMonth, this.LastMonth);
+            dateEdit?.SetFirstLastMonth(this.FirstMonth, this.LastMonth);
         }
 
         private void Calendar_MouseDown(object sender, MouseEventArgs e)
