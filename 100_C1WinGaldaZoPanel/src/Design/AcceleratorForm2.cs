@@ -209,7 +209,7 @@ namespace C1.Win.GaldaZoPanel.Design
 		// clears row's accelerator
 		private void ResetAccelerator(DataRow row)
 		{
-			row[_sColText] = InputUtil.RemoveAccelerator((string)row[_sColText]);
+			row[_sColText] = InputUtil.RemoveAccelerator(row[_sColText] as string);
 			row[_sColAccel] = String.Empty;
 			row.SetColumnError(_sColAccel, null);
 		}
@@ -364,7 +364,7 @@ namespace C1.Win.GaldaZoPanel.Design
 				PropertyDescriptor pd = TypeDescriptor.GetProperties(ui).Find(_sColText, false);
 				if (pd != null)
 				{
-					pd.SetValue(ui, r[_sColText]);
+					pd.SetValue(ui, r[_sColText] as string);
 				}
 			}
 			// Setting DialogResult closes the modal dialog.
