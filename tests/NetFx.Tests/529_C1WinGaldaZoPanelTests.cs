@@ -205,6 +205,35 @@ namespace NetFx.Tests
             }
         }
 
+        private sealed class Site : ISite
+        {
+            public Site(IComponent component) { Component = component; }
+            public IComponent Component { get; private set; }
+            public IContainer Container { get { return null; } }
+            public bool DesignMode { get { return false; } }
+            public string Name { get; set; }
+            public object GetService(Type serviceType) { return null; }
+        }
+
+        [Fact]
+        public void AcceleratorForm_ClearAllAndOKTakeAnEmptiedTextCell()
+        {
+            var panel = LicensedPanel();
+            var header = new InputGroupHeader { Text = "&Name" };
+            header.Site = new Site(header);
+            panel.Items.Add(header);
+            using (var form = new C1.Win.GaldaZoPanel.Design.AcceleratorForm(panel))
+            {
+                var type = form.GetType();
+                var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                var table = (DataTable)type.GetField("_dt", flags).GetValue(form);
+                table.Rows[0]["Text"] = DBNull.Value; // the user empties the Text cell
+                type.GetMethod("_btnOK_Click", flags).Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.True(string.IsNullOrEmpty(header.Text));
+                type.GetMethod("_btnClear_Click", flags).Invoke(form, new object[] { null, EventArgs.Empty });
+            }
+        }
+
         [Fact]
         public void Binding_TextBoxShowsTheCurrentRowAndWritesEditsBack()
         {
