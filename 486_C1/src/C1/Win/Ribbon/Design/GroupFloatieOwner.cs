@@ -63,7 +63,7 @@ namespace C1.Win.Ribbon.Design
                 var rcit = item1.XRibbonElement.Bounds;
                 // In a simplified layout the next item may extend past the content width; if so
                 // the insertion index steps back one.
-                if (rcit.Right > rc.Width && rcit.Right > x)
+                if (idx >= 0 && rcit.Right > rc.Width && rcit.Right > x)
                     idx--;
             }
 
