@@ -320,9 +320,7 @@ namespace C1.Win.GaldaZoPanel
                 // determine minimum client size from inputpanel client descendant panel element...
                 Size size = this.Size;
                 size.Width += (_panel.Style.Margins.Width + _panel.Style.Padding.Width + _panel.InputPanel.Padding.Size.Width);
-                // The height adds the widths of margins and padding, not their heights, so a
-                // change here alters the vertical size of the panel.
-                size.Height += (_panel.Style.Margins.Width + _panel.Style.Padding.Width + _panel.InputPanel.Padding.Size.Width);
+                size.Height += (_panel.Style.Margins.Height + _panel.Style.Padding.Height + _panel.InputPanel.Padding.Size.Height);
                 
                 // ... and normalize parent inputpanel client size to the same size...
                 if (size != _panel.InputPanel.Size)
