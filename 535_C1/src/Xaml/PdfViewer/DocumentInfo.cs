@@ -160,9 +160,11 @@ namespace C1.Xaml.PdfViewer
 
         private DateTime? StringToDate(string strDate)
         {
-            // The date string is read from fixed offsets, skipping a two-character prefix before
-            // the year; for a value such as "D:20140315093000" this gives 2014, 03, 15, 09 and 30.
+            // The date string is read from fixed offsets, after the "D:" prefix, which may be
+            // omitted; for a value such as "D:20140315093000" this gives 2014, 03, 15, 09 and 30.
             // The fields after the year may be omitted: month and day default to 1, time to 0.
+            if (!strDate.StartsWith("D:", StringComparison.Ordinal))
+                strDate = "D:" + strDate;
             int year = int.Parse(strDate.Substring(2, 4));
             int month = ParseDateField(strDate, 6, 1);
             int day = ParseDateField(strDate, 8, 1);
