@@ -158,6 +158,9 @@ namespace C1.WPF.PdfViewer
         private DateTime? StringToDate(string strDate)
         {
             //"D:20151029100715+09'00'"
+            // The "D:" prefix may be omitted.
+            if (!strDate.StartsWith("D:", StringComparison.Ordinal))
+                strDate = "D:" + strDate;
             int yyyy = Int32.Parse(strDate.Substring(2, 4));
             int MM = ParseDateField(strDate, 6, 1);
             int dd = ParseDateField(strDate, 8, 1);
