@@ -3252,8 +3252,6 @@ namespace C1.Xaml.PdfViewer
                         element =
                             InitialImageElement(
                                 object.Equals(xObject.GetValue("/ImageMask") ?? xObject.GetValue("/IM"), "true"));
-
-                        this._gState.Canvas.Children.Add(element);
                     }
                 }
                 else if (width + height < 3000)
