@@ -288,7 +288,7 @@ namespace C1.Xaml.PdfViewer
                 // gets the same output because the input is t alone.
                 for (int x0i = 0; x0i < w + 8; x0i += 8)
                 {
-                    input[0] = t;
+                    input[0] = MinT + t * (MaxT - MinT);
 
                     // One function fills all components. With several, each writes its single
                     // output at its own index.
@@ -321,7 +321,12 @@ namespace C1.Xaml.PdfViewer
             }
 
             // Byte 3 of the first pixel is read as alpha and bytes 0 to 2 as red, green and blue.
-            // For RGB, byte 3 is the 255 written above.
+            // For RGB, byte 3 is the 255 written above. CMYK's four inks become an opaque colour.
+            if (cs == ColorSpace.CMYK)
+            {
+                int k = colorData[3];
+                return Color.FromArgb(255, (byte)(255 - Math.Min(255, colorData[0] + k)), (byte)(255 - Math.Min(255, colorData[1] + k)), (byte)(255 - Math.Min(255, colorData[2] + k)));
+            }
             return Color.FromArgb(colorData[3], colorData[0], colorData[1], colorData[2]);
         }
     }
