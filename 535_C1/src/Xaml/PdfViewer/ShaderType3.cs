@@ -371,9 +371,12 @@ namespace C1.Xaml.PdfViewer
                 colorBytes[numComponents] = 255;
             }
 
-            // CMYK takes its four component bytes and returns an opaque colour.
+            // CMYK takes its four component bytes and returns an opaque colour when a root was
+            // found, and a transparent one otherwise.
             if (ColorSpace == ColorSpace.CMYK)
             {
+                if (!foundValue)
+                    return Color.FromArgb(0, 0, 0, 0);
                 return GetCMYK(colorBytes[0], colorBytes[1], colorBytes[2], colorBytes[3]);
             }
 
