@@ -353,6 +353,8 @@ namespace C1.WPF.ReportViewer
 			}
             if(ColorSpace == ColorSpace.CMYK)
             {
+                if (!flag)
+                    return Color.FromArgb(0, 0, 0, 0);
                 return GetCMYK(array[0], array[1], array[2], array[3]);
             }
 			else
