@@ -410,8 +410,8 @@ namespace C1.WPF.Accordion
         }
 
         /// <summary>
-        /// Switching to One picks the first item that is itself a C1Expander; generated containers
-        /// are not in Items, so in that case _expanded can become null and every item is collapsed.
+        /// Switching to One keeps the open item if there is one; otherwise it picks the first
+        /// expanded container, or the first container when none is expanded.
         /// Collapsible keeps the current _expanded.
         /// </summary>
         private void OnExpandModeChanged()
@@ -420,9 +420,10 @@ namespace C1.WPF.Accordion
             {
                 _expanded = null;
             }
-            else if (ExpandMode == ExpandMode.One)
+            else if (ExpandMode == ExpandMode.One && (_expanded == null || !_expanded.IsExpanded))
             {
-                _expanded = Items.OfType<C1Expander>().FirstOrDefault() ?? Panel?.Children.OfType<C1Expander>().FirstOrDefault();
+                var children = Panel != null ? Panel.Children.OfType<C1Expander>() : Items.OfType<C1Expander>();
+                _expanded = children.FirstOrDefault(c => c.IsExpanded) ?? children.FirstOrDefault();
             }
             UpdateAccordionItemsIsExpanded();
         }
