@@ -396,13 +396,16 @@ namespace C1.WPF.Accordion
 		}
 		private void OnExpandModeChanged(ExpandMode oldValue)
 		{
-			// Switching to Any drops the single-item tracking. Switching to One picks the first
-			// item that is itself an expander, or else the first generated container in the panel.
+			// Switching to Any drops the single-item tracking. Switching to One keeps the open item;
+			// with none, it picks the first expanded container, or else the first container.
 			// Collapsible keeps the current _expanded.
 			if (ExpandMode == ExpandMode.Any)
 				_expanded = null;
-			else if (ExpandMode == ExpandMode.One)
-				_expanded = Items.OfType<C1Expander>().FirstOrDefault() ?? Panel?.Children.OfType<C1Expander>().FirstOrDefault();
+			else if (ExpandMode == ExpandMode.One && (_expanded == null || !_expanded.IsExpanded))
+			{
+				var children = Panel != null ? Panel.Children.OfType<C1Expander>() : Items.OfType<C1Expander>();
+				_expanded = children.FirstOrDefault(c => c.IsExpanded) ?? children.FirstOrDefault();
+			}
 
 			// Runs for every mode change, but the helper itself skips Any mode.
 			UpdateAccordionItemsIsExpanded();
