@@ -57,10 +57,13 @@ namespace C1.WPF.Accordion
 				_expanded = null;
 			else
 			{
-                // Entering One mode makes the first expander in Items, or else the first container
-                // in the panel, the open one. Collapsible mode keeps the current _expanded, which may be null.
-                if (this.ExpandMode == ExpandMode.One)
-                    _expanded = this.Items.OfType<C1Expander>().FirstOrDefault() ?? Panel?.Children.OfType<C1Expander>().FirstOrDefault();
+                // Entering One mode keeps the open item; with none, the first expanded container, or
+                // else the first container, is the open one. Collapsible mode keeps the current _expanded, which may be null.
+                if (this.ExpandMode == ExpandMode.One && (_expanded == null || !_expanded.IsExpanded))
+                {
+                    var children = Panel != null ? Panel.Children.OfType<C1Expander>() : this.Items.OfType<C1Expander>();
+                    _expanded = children.FirstOrDefault(c => c.IsExpanded) ?? children.FirstOrDefault();
+                }
             }
 			// Re-sync the containers so that only _expanded stays open in the One and Collapsible
 			// modes.
