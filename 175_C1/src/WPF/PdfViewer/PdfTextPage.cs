@@ -59,6 +59,7 @@ namespace C1.WPF.PdfViewer
                     lineStart = false;
                     currentCharObject = null;
                 }
+                lineStart = false;
 
                 // Inserts a synthetic space between distant non-space characters; it takes its own
                 // index so the key sequence matches the text.
