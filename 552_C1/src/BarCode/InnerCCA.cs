@@ -124,9 +124,8 @@ namespace C1.BarCode
                     bColor += CalcBarRatio(InnerModuleSize);
                 }
 
-                // The row step applies CalcBarRatio to bar_Height, which is already the result of
-                // CalcBarRatio.
-                start_Y += CalcBarRatio(bar_Height);
+                // The row step equals the bar height.
+                start_Y += bar_Height;
             }
         }
     }
