@@ -126,7 +126,7 @@ namespace C1.BarCode
 					x += CalcBarRatio(elementWidth);
 				}
 
-				baseY += CalcBarRatio(barHeight);
+				baseY += barHeight;
 			}
 		}
 	}
