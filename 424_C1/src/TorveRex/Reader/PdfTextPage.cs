@@ -47,9 +47,8 @@ namespace C1.TorveRex.Reader
 
 		public int PageStartIndex = -1;
 		/// <summary>
-		/// Only the first line break in each call starts a new line; later breaks in the same batch
-		/// stay on the current line. lastCharObject carries over between calls, so a batch can open
-		/// with a break.
+		/// Only the first char of each call can start a new line; the rest of the batch stays on
+		/// its line. lastCharObject carries over between calls, so a batch can open with a break.
 		/// </summary>
 		public void Add(IEnumerable<CharObject> charObjects)
 		{
@@ -71,6 +70,7 @@ namespace C1.TorveRex.Reader
 					isFirstTextLine = false;
 					lastCharObject = null;
 				}
+				isFirstTextLine = false;
 				// A synthetic space spanning from the previous char's top-right to this char's
 				// bottom-left fills a visual gap and takes its own index.
 				if (charObject.IsFarawayFromlastChar(lastCharObject) && !lastCharObject.IsSpaceChar && !charObject.IsSpaceChar)
