@@ -266,6 +266,40 @@ public class UwpPdfReaderTests
         Assert.Equal(new DateTime(2015, 10, 29), info.ModDate);
     }
 
+    // The "D:" prefix of a date may be left out.
+    [Fact]
+    public void ReadsDatesWithoutThePrefix()
+    {
+        using var parser = new PdfParser();
+        parser.Parse(new MemoryStream(Pdf(new object[]
+        {
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [] /Count 0 >>",
+            "<< /CreationDate (20151029100715) /ModDate (2015) >>",
+        }, "/Root 1 0 R /Info 3 0 R")));
+
+        var info = new DocumentInfo(parser.Info);
+        Assert.Equal(new DateTime(2015, 10, 29, 10, 7, 15), info.CreationDate);
+        Assert.Equal(new DateTime(2015, 1, 1), info.ModDate);
+    }
+
+    // White space between the digits of a hex string is left out, whatever its kind.
+    [Fact]
+    public void ReadsHexStringsWithSpacesBetweenDigits()
+    {
+        using var parser = new PdfParser();
+        parser.Parse(new MemoryStream(Pdf(new object[]
+        {
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [] /Count 0 >>",
+            "<< /Title <48 65 6C 6C 6F> /Author <5A 6F\r\n65 3> >>",
+        }, "/Root 1 0 R /Info 3 0 R")));
+
+        var info = new DocumentInfo(parser.Info);
+        Assert.Equal("Hello", info.Title);
+        Assert.Equal("Zoe0", info.Author);
+    }
+
     // A font descriptor may leave out /Flags: the font is made, neither symbolic nor nonsymbolic.
     [Fact]
     public void MakesAFontWhoseDescriptorHasNoFlags()
@@ -308,6 +342,22 @@ public class UwpPdfReaderTests
         var y = new double[1];
         Assert.Single(radial.Functions).calculate(new[] { 0.25 }, 0, y, 0);
         Assert.Equal(0.25, y[0], 6);
+    }
+
+    // An axial shading's end is its function at the end of /Domain, and CMYK inks become an opaque colour: full cyan
+    // is (0, 255, 255).
+    [Fact]
+    public void ShadesACmykAxialGradientOverItsDomain()
+    {
+        var axial = (ShaderType2)PdfShader.GetShader(new Dictionary<string, object>
+        {
+            ["/ShadingType"] = "2", ["/ColorSpace"] = "/DeviceCMYK", ["/Coords"] = new List<object> { "0", "0", "100", "0" },
+            ["/Domain"] = new List<object> { "0", "2" },
+            ["/Function"] = new Dictionary<string, object> { ["/FunctionType"] = "2", ["/Domain"] = new List<object> { "0", "2" },
+                ["/C0"] = new List<object> { "0", "0", "0", "0" }, ["/C1"] = new List<object> { "0.5", "0", "0", "0" }, ["/N"] = "1" },
+        });
+        var color = axial.GetColor(1.0, 1, 1);
+        Assert.Equal(new byte[] { 255, 0, 255, 255 }, new[] { color.A, color.R, color.G, color.B });
     }
 
     [Fact]
