@@ -582,7 +582,7 @@ namespace C1.Xaml.Extended
         /// Identifies the <see cref="ShowTransparentColor"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty ShowTransparentColorProperty =
-            DependencyProperty.Register("ShowTransparentColor", typeof(bool), typeof(C1BasicColorPickerPart), new PropertyMetadata(null, OnShowTransparentColorPropertyChanged));
+            DependencyProperty.Register("ShowTransparentColor", typeof(bool), typeof(C1BasicColorPickerPart), new PropertyMetadata(false, OnShowTransparentColorPropertyChanged));
 
         private static void OnShowTransparentColorPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
