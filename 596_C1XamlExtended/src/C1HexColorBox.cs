@@ -9,7 +9,7 @@ namespace C1.Xaml.Extended
 	{
 		#region static fields (3) 
 
-		public static readonly DependencyProperty ColorProperty = DependencyProperty.Register("Color", typeof(Windows.UI.Color), typeof(C1HexColorBox), new PropertyMetadata(null, OnColorPropertyChanged));
+		public static readonly DependencyProperty ColorProperty = DependencyProperty.Register("Color", typeof(Windows.UI.Color), typeof(C1HexColorBox), new PropertyMetadata(default(Windows.UI.Color), OnColorPropertyChanged));
 		public static readonly DependencyProperty ShowAlphaChannelProperty = DependencyProperty.Register("ShowAlphaChannel", typeof(bool), typeof(C1HexColorBox), new PropertyMetadata(true, OnShowAlphaChannelPropertyChanged));
 		public static readonly DependencyProperty ShowSharpPrefixProperty = DependencyProperty.Register("ShowSharpPrefix", typeof(bool), typeof(C1HexColorBox), new PropertyMetadata(false, OnShowSharpPrefixPropertyChanged));
 
