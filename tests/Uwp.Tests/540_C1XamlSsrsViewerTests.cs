@@ -40,6 +40,11 @@ public class SsrsNavigationTargetTests
         var state = new Dictionary<string, object>();
         target.SaveToPageState(state);
         Assert.Equal(new[] { "DrillthroughID", "ExecutionID", "ReportServer" }, new SortedSet<string>(state.Keys));   // defaults not written
+        // saved over a report path kept under the same prefix, the drill-through is what is read back
+        var reused = new Dictionary<string, object>();
+        SsrsNavigationTarget.DecodeFromString("SSRSReportLocation;http://srv;;/Sales/Q1;0;1;0;0;").SaveToPageState(reused);
+        target.SaveToPageState(reused);
+        Assert.IsType<SSRSDrillthroughReportLocation>(SsrsNavigationTarget.LoadFromPageState(reused).Location);
 
         Assert.Null(SsrsNavigationTarget.DecodeFromString("Other;http://srv;;x;0;1;0;0;"));    // unknown kind
         Assert.Null(SsrsNavigationTarget.DecodeFromString("SSRSReportLocation;http://srv;;x"));  // too few fields
