@@ -76,4 +76,23 @@ public class C1XamlInputPanelTests
         model.CommitEdit();
         Assert.Equal(32, ann.Age);
     }
+
+    // "Delete" on a sorted panel moves to the item shown after the removed one, not to the one after it in the list.
+    [Fact]
+    public void ViewModelRemoveMovesToNextShownItem()
+    {
+        var people = new System.Collections.ObjectModel.ObservableCollection<Person>
+        {
+            new Person { FirstName = "Ann", Age = 10 }, new Person { FirstName = "Bob", Age = 20 }, new Person { FirstName = "Cid", Age = 30 },
+        };
+        var model = new C1ViewModel();
+        model.SetSource(people);
+        model.View.SortDescriptions.Add(new C1.Xaml.SortDescription("Age", C1.Xaml.ListSortDirection.Descending));
+        model.View.MoveCurrentToFirst();
+        Assert.Equal("Cid", ((Person)model.View.CurrentItem).FirstName);
+
+        model.Remove();
+        Assert.Equal(2, people.Count);
+        Assert.Equal("Bob", ((Person)model.View.CurrentItem).FirstName);
+    }
 }
