@@ -35,17 +35,17 @@ namespace C1.UWP.Core
         public static bool IsCtrlPressed(this KeyRoutedEventArgs keyEvent)
         {
             // Reads the key state at the time of the call rather than from the event, and needs a
-            // CoreWindow on the current thread. Any state other than None counts as pressed.
-            return CoreWindow.GetForCurrentThread().GetAsyncKeyState(VirtualKey.Control) != CoreVirtualKeyStates.None;
+            // CoreWindow on the current thread. Only the Down state counts as pressed, not Locked.
+            return (CoreWindow.GetForCurrentThread().GetAsyncKeyState(VirtualKey.Control) & CoreVirtualKeyStates.Down) == CoreVirtualKeyStates.Down;
         }
         public static bool IsShiftPressed(this KeyRoutedEventArgs keyEvent)
         {
-            return CoreWindow.GetForCurrentThread().GetAsyncKeyState(VirtualKey.Shift) != CoreVirtualKeyStates.None;
+            return (CoreWindow.GetForCurrentThread().GetAsyncKeyState(VirtualKey.Shift) & CoreVirtualKeyStates.Down) == CoreVirtualKeyStates.Down;
         }
         public static bool IsAltPressed(this KeyRoutedEventArgs keyEvent)
         {
             // Menu is the Alt key.
-            return CoreWindow.GetForCurrentThread().GetAsyncKeyState(VirtualKey.Menu) != CoreVirtualKeyStates.None;
+            return (CoreWindow.GetForCurrentThread().GetAsyncKeyState(VirtualKey.Menu) & CoreVirtualKeyStates.Down) == CoreVirtualKeyStates.Down;
         }
         public static bool IsCommandPressed(this KeyRoutedEventArgs keyEvent)
         {
