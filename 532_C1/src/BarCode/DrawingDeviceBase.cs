@@ -43,6 +43,8 @@ namespace C1.BarCode
 			rotpos[ 0 ].Y = bounds.Y;
 			rotpos[ 1 ].X = bounds.Right;
 			rotpos[ 1 ].Y = bounds.Bottom;
+			rotpos[ 0 ] = Transform.TransformPoint( rotpos[ 0 ] );
+			rotpos[ 1 ] = Transform.TransformPoint( rotpos[ 1 ] );
 			Point TopLeft = new Point( System.Math.Min( rotpos[ 0 ].X, rotpos[ 1 ].X ), System.Math.Min( rotpos[ 0 ].Y, rotpos[ 1 ].Y ) );
 			Point BottomRight = new Point( System.Math.Max( rotpos[ 0 ].X, rotpos[ 1 ].X ), System.Math.Max( rotpos[ 0 ].Y, rotpos[ 1 ].Y ) );
 
