@@ -100,6 +100,24 @@ public class C1BarCodeTests
         Assert.Throws<ArgumentNullException>(() => new IsolateMeasurer(null));
     }
 
+    // The encoders' big numbers: a zero product or an exact difference is a plain zero, equal to Integer(0).
+    [Fact]
+    public void ZeroResultsEqualZero()
+    {
+        var product = new Integer(0) * new Integer(-3);
+        Assert.Equal("0", product.ToString());
+        Assert.True(product == new Integer(0));
+        Assert.True(new Integer(12345) + new Integer(-12345) == new Integer(0));
+    }
+
+    // The GS1 check digit weighs each digit by its place, leading zeros included: GTIN 0123456789012 takes 8, 0001234567890 takes 5.
+    [Fact]
+    public void CheckDigitKeepsWeightsAfterLeadingZeros()
+    {
+        Assert.Equal('8', RssExpandedOptions.GetCheckDigit("0123456789012"));
+        Assert.Equal('5', RssExpandedOptions.GetCheckDigit("0001234567890"));
+    }
+
     private sealed class RecordingDevice : IDrawingDevice
     {
         public readonly List<Rect> Rects = new List<Rect>();
