@@ -72,6 +72,19 @@ namespace NetFx.Tests
             Assert.Equal(new[] { "Ann" }, people.AsQueryable().Where(combined).Select(p => p.Name).ToArray());
             Assert.ThrowsAny<ArgumentException>(() => ItemFilters.BuildCombinedFilter(new IItemFilter<Person>[0]));
         }
+
+        // a filtered view's in-memory check: a list value holds an item (Contains), an item lies in a value list (IsContainedIn)
+        [Fact]
+        public void InMemoryListFiltersFindTheItem()
+        {
+            var list = new[] { 5, 7 };
+            Assert.True(FilterExpressionBuilder.EvaluateFilter(C1.Data.DataSource.FilterOperator.Contains, false, list, 7));
+            Assert.True(FilterExpressionBuilder.EvaluateFilter(C1.Data.DataSource.FilterOperator.IsContainedIn, false, 5, list));
+            Assert.False(FilterExpressionBuilder.EvaluateFilter(C1.Data.DataSource.FilterOperator.IsContainedIn, false, 6, list));
+            var fruits = new[] { "Apple", "Pear" };
+            Assert.True(FilterExpressionBuilder.EvaluateFilter(C1.Data.DataSource.FilterOperator.Contains, false, fruits, "Apple"));
+            Assert.True(FilterExpressionBuilder.EvaluateFilter(C1.Data.DataSource.FilterOperator.IsContainedIn, false, "PEAR", fruits));
+        }
     }
 
     public class ClientDataQueryTests
