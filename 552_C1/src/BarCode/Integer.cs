@@ -955,9 +955,9 @@ namespace C1.BarCode
 				div = Add(div, digit_add);
 			}
 			Integer result = flg ? div : mod;
-			// Both quotient and remainder get a negative sign when the operand signs differ, so
-			// the remainder's sign follows that rule rather than the dividend's sign.
-			result.m_Signed = !(a.m_Signed == b.m_Signed);
+			// The quotient gets the XOR of the signs; the remainder takes the dividend's sign. A
+			// zero result stays positive.
+			result.m_Signed = (flg ? !(a.m_Signed == b.m_Signed) : a.m_Signed) && result.m_Vals.Any(v => v != 0);
 			return result;
 		}
 
