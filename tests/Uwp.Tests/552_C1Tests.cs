@@ -110,6 +110,16 @@ public class C1BarCodeTests
         Assert.True(new Integer(12345) + new Integer(-12345) == new Integer(0));
     }
 
+    // Quotient times divisor plus remainder gives back the dividend: the remainder takes the dividend's sign.
+    [Fact]
+    public void RemainderTakesTheDividendsSign()
+    {
+        Assert.Equal("-3", (new Integer(-7) / new Integer(2)).ToString());
+        Assert.Equal("-1", (new Integer(-7) % new Integer(2)).ToString());
+        Assert.Equal("1", (new Integer(7) % new Integer(-2)).ToString());
+        Assert.Equal("0", (new Integer(6) % new Integer(-3)).ToString());
+    }
+
     // The GS1 check digit weighs each digit by its place, leading zeros included: GTIN 0123456789012 takes 8, 0001234567890 takes 5.
     [Fact]
     public void CheckDigitKeepsWeightsAfterLeadingZeros()
