@@ -467,12 +467,12 @@ namespace C1.Xaml.BarCode
                     // default. This happens when AutoSize is on or no explicit size is set.
                     if (this.AutoSize || double.IsNaN(base.Width))
                     {
-                        base.Width = Math.Max(_defaultSizeValue.Width, exRenderer.ActualWidth);
+                        base.Width = Math.Max(_defaultSizeValue.Width, exRenderer.DesiredSize.Width);
                     }
 
                     if (this.AutoSize || double.IsNaN(base.Height))
                     {
-                        base.Height = Math.Max(_defaultSizeValue.Height, exRenderer.ActualHeight);
+                        base.Height = Math.Max(_defaultSizeValue.Height, exRenderer.DesiredSize.Height);
                     }
 
                     _elementLayoutRoot.Clip = new RectangleGeometry { Rect = new Rect(0, 0, this.Width, this.Height) };
@@ -1248,6 +1248,7 @@ namespace C1.Xaml.BarCode
                 return;
             }
 
+            _autoBounds = null;
             _engine.CaptionPos = CaptionPosition;
             Refresh();
         }
