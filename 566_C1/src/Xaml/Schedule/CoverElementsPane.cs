@@ -662,10 +662,11 @@ namespace C1.Xaml.Schedule
                 }
                 ce.CoveredElements.Clear();
                 ce.AddCoveredElements(this, coveredElements);
-                // An object that no longer covers any element is dropped without a rebuild.
+                // An object that no longer covers any element is dropped and the pane is rebuilt.
                 if (ce.CoveredElements.Count == 0)
                 {
                     _dataCoverElements.Remove(dataObject);
+                    RebuildUI();
                     return;
                 }
             }
