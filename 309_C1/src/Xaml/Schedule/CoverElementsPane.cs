@@ -654,8 +654,8 @@ namespace C1.Xaml.Schedule
 			{
 				return;
 			}
-			// Lanes are cleared first so the next rebuild recomputes them; an unchanged or emptied
-			// object returns without a rebuild.
+			// Lanes are cleared first so the next rebuild recomputes them; an unchanged object
+			// returns without a rebuild.
 			_coveredElements.ClearLanes();
 			CoverElement coverElement;
 			if (_dataCoverElements.Contains(dataObject))
@@ -670,6 +670,7 @@ namespace C1.Xaml.Schedule
 				if (coverElement.CoveredElements.Count == 0)
 				{
 					_dataCoverElements.Remove(dataObject);
+					RebuildUI();
 					return;
 				}
 			}
