@@ -762,10 +762,11 @@ namespace C1.WPF.Schedule {
         element.CoveredElements.Clear();
 
         element.AddCoveredElements(this, coveredElements);
-        // An object that no longer covers anything is removed. Without a rebuild, its old chunks
-        // stay on the canvas until the next refresh.
+        // An object that no longer covers anything is removed and the pane is rebuilt, so its old
+        // chunks leave the canvas.
         if (element.CoveredElements.Count == 0) {
           _dataCoverElements.Remove(dataObject);
+          RebuildUI();
           return;
         }
       }
