@@ -74,7 +74,7 @@ namespace C1.Silverlight.Schedule
 			ActiveRemindersProperty = DependencyProperty.Register("ActiveReminders", typeof(ReadOnlyObservableCollection<Reminder>), typeof(MisaViar), null);
 
 			LargeStartTimeChangeProperty = DependencyProperty.Register("LargeStartTimeChange", 
-				typeof(TimeSpan), typeof(MisaViar), new PropertyMetadata(null));
+				typeof(TimeSpan), typeof(MisaViar), new PropertyMetadata(TimeSpan.Zero));
 			SmallStartTimeChangeProperty = DependencyProperty.Register("SmallStartTimeChange",
 				typeof(TimeSpan), typeof(MisaViar), new PropertyMetadata(TimeSpan.FromDays(7)));
 
