@@ -384,7 +384,7 @@ namespace C1.MisaVia
 			writerToICalStream.WriteLine("END:VEVENT");
 		}
 		/// <summary>
-		/// TRIGGER uses ReminderTimeBeforeStart as it stands. DESCRIPTION is written only for
+		/// TRIGGER is ReminderTimeBeforeStart negated (before the start). DESCRIPTION is written only for
 		/// display alarms.
 		/// </summary>
 		internal static void WriteAlarm(StreamWriter writerToICalStream, Appointment appointment)
@@ -399,7 +399,7 @@ namespace C1.MisaVia
 				writerToICalStream.WriteLine("ACTION:DISPLAY");
 				writerToICalStream.WriteLine("DESCRIPTION:" + appointment.Subject);
 			}
-			writerToICalStream.WriteLine("TRIGGER:" + ICalFormatter.FormatDuration(appointment.ReminderTimeBeforeStart));
+			writerToICalStream.WriteLine("TRIGGER:" + ICalFormatter.FormatDuration(appointment.ReminderTimeBeforeStart.Negate()));
 			writerToICalStream.WriteLine("END:VALARM");
 		}
 		/// <summary>
