@@ -448,14 +448,46 @@ namespace C1.Xaml.Schedule
                 headerPattern = headerPattern.Replace(monthDayPattern, "*");
                 // Day specifiers are stripped only outside the month-day part: it is swapped for a
                 // placeholder first so its own "d" survives, then restored.
-                headerPattern = headerPattern.Replace("d", "");
-                headerPattern = headerPattern.Replace("D", "");
+                headerPattern = RemoveUnquotedDayLetters(headerPattern);
                 headerPattern = headerPattern.Replace("*", monthDayPattern);
             }
 
             // The date separator is read by formatting "%/" with this culture, so the pattern's
             // leading and trailing separators and commas are trimmed for the culture in use.
             return NormalizeFormat(headerPattern, DateTime.Now.ToString("%/", dtfi));
+        }
+
+        /// <summary>
+        /// Removes 'd' and 'D' characters that are outside quoted literals and escapes.
+        /// </summary>
+        private static string RemoveUnquotedDayLetters(string format)
+        {
+            var sb = new System.Text.StringBuilder();
+            char quote = '\0';
+            for (int i = 0; i < format.Length; i++)
+            {
+                var c = format[i];
+                if (quote != '\0')
+                {
+                    if (c == quote)
+                        quote = '\0';
+                    sb.Append(c);
+                }
+                else if (c == '\\' && i + 1 < format.Length)
+                {
+                    sb.Append(c).Append(format[++i]);
+                }
+                else if (c == '\'' || c == '"')
+                {
+                    quote = c;
+                    sb.Append(c);
+                }
+                else if (c != 'd' && c != 'D')
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
         }
 
         private static string GetDateRangeString(DateTime start, DateTime end, string format, bool full, CultureInfo culture)
@@ -532,7 +564,7 @@ namespace C1.Xaml.Schedule
             else
             {
                 // Remove day placeholder
-                format = format.Replace("d", "");
+                format = RemoveUnquotedDayLetters(format);
                 // Remove day placeholder and Kanji Day
                 format = format.Replace("日", "");
                 // Commas become spaces and repeated spaces collapse, so removing the day leaves no
