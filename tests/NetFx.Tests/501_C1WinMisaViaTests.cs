@@ -359,6 +359,23 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ICalExportWritesTheReminderAsATriggerBeforeTheStart()
+        {
+            MisaViaStorage storage = NewStorage();
+            Appointment app = storage.AppointmentStorage.Appointments.Add(Monday, TimeSpan.FromMinutes(30), "Call");
+            app.ReminderTimeBeforeStart = TimeSpan.FromMinutes(15);
+            app.ReminderSet = true;
+
+            var stream = new MemoryStream();
+            storage.Export(stream, FileFormatEnum.iCal);
+            Assert.Contains("TRIGGER:-PT0H15M0S", Encoding.UTF8.GetString(stream.ToArray()));
+
+            MisaViaStorage other = NewStorage();
+            other.Import(new MemoryStream(stream.ToArray()), FileFormatEnum.iCal);
+            Assert.Equal(TimeSpan.FromMinutes(15), other.AppointmentStorage.Appointments.Single().ReminderTimeBeforeStart);
+        }
+
+        [Fact]
         public void ICalImportRefusesTextThatIsNoCalendar()
         {
             MisaViaStorage storage = NewStorage();
