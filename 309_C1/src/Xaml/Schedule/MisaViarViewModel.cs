@@ -186,11 +186,11 @@ namespace C1.Xaml.Schedule
 		{
 			_processDataObjectActionHitTest = null;
 			_lastCoverPaneActionElement = null;
+			BeginUpdate();
 			try
 			{
 				foreach (SchedulerGroupItem groupItem in _visibleGroupItems)
 				{
-					groupItem.BeginUpdate();
 					groupItem.RebuildVisualIntervals(VisualStartTime, VisualEndTime, VisibleDates);
 				}
 				foreach (var pane in _coverPanes)
