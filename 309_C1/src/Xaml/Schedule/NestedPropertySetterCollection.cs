@@ -55,6 +55,18 @@ namespace C1.Xaml.Schedule
             base.RemoveItem(index);
         }
 
+        protected override void SetItem(int index, NestedPropertySetter item)
+        {
+            this[index].TargetObject = null;
+            base.SetItem(index, item);
+            var scheduler = Owner as MisaViar;
+            if (scheduler != null)
+            {
+                scheduler.AddLogicalChildInternal(item);
+            }
+            item.TargetObject = Owner;
+        }
+
         protected override void ClearItems()
         {
             for (int i = 0; i < this.Count; i++)
