@@ -44,6 +44,21 @@ namespace C1.WPF.Schedule
             base.RemoveItem(index);
         }
 
+        protected override void SetItem(int index, NestedPropertySetter item)
+        {
+            this[index].TargetObject = null;
+
+            base.SetItem(index, item);
+
+            MisaViar misaViar = Owner as MisaViar;
+            if (misaViar != null)
+            {
+                misaViar.AddLogicalChildInternal(item);
+            }
+
+            item.TargetObject = Owner;
+        }
+
         protected override void ClearItems()
         {
             // ClearItems does not go through RemoveItem, so the targets are detached here before
