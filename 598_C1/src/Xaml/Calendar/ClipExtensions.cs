@@ -48,17 +48,25 @@ namespace C1.Xaml.Calendar
       {
         // Unsetting the flag (just clear Clip so the new value is not applied)
         element.ClearValue(UIElement.ClipProperty);
+        var frameworkElement = element as FrameworkElement;
+        if (frameworkElement != null)
+          frameworkElement.SizeChanged -= OnElementSizeChanged;
       }
       else
       {
         // Setting flag: apply new value
         SetClip(element);
         FrameworkElement element2 = (FrameworkElement)element;
-        // A new SizeChanged handler is added on every set and never removed, so setting it
-        // repeatedly stacks handlers, and they keep clipping after the flag is cleared. The cast
-        // throws for a UIElement that is not a FrameworkElement.
-        element2.SizeChanged += (a, d) => { SetClip(element); };
+        // One SizeChanged handler at most, removed when the flag is cleared. The cast throws for a
+        // UIElement that is not a FrameworkElement.
+        element2.SizeChanged -= OnElementSizeChanged;
+        element2.SizeChanged += OnElementSizeChanged;
       }
+    }
+
+    private static void OnElementSizeChanged(object sender, SizeChangedEventArgs e)
+    {
+      SetClip((UIElement)sender);
     }
 
     private static void SetClip(UIElement element)
