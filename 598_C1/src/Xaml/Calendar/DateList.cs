@@ -68,8 +68,8 @@ namespace C1.Xaml.Calendar
         {
             // Must contain 7 values
             int count = Count;
-            // Count must be a multiple of 7: 14 passes, 10 fails.
-            if (count % 7 != 0)
+            // Count must be a multiple of 7: 14 passes, 10 fails; an empty list is not a full week.
+            if (count == 0 || count % 7 != 0)
             {
                 return false;
             }
