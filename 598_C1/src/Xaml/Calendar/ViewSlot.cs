@@ -54,7 +54,7 @@ namespace C1.Xaml.Calendar
     /// The IsSelected <see cref="DependencyProperty"/>.
     /// </summary>
     public static readonly DependencyProperty IsSelectedProperty =
-          DependencyProperty.Register("IsSelected", typeof(bool), typeof(DaySlot), new PropertyMetadata(false));
+          DependencyProperty.Register("IsSelected", typeof(bool), typeof(ViewSlot), new PropertyMetadata(false));
 
     /// <summary>
     /// Gets a value indicating whether this slot is enabled.
