@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Reflection;
 using C1.Xaml.Calendar;
 using Xunit;
 
@@ -19,6 +20,19 @@ public class C1XamlCalendarTests
         Assert.Equal(new[] { new DateTime(2024, 3, 1), new DateTime(2024, 3, 3), new DateTime(2024, 3, 5) }, list);
         Assert.True(list.Contains(new DateTime(2024, 3, 3, 14, 30, 0)));
         Assert.False(list.Contains(new DateTime(2024, 3, 2)));
+    }
+
+    // No selected dates make no full week (the schedule's navigator asks this of its visible dates); seven days from
+    // the first day of the week do.
+    [Fact]
+    public void AnEmptyDateListIsNoFullWeek()
+    {
+        var isFullWeek = typeof(DateList).GetMethod("IsFullWeek", BindingFlags.Instance | BindingFlags.NonPublic);
+        Assert.False((bool)isFullWeek.Invoke(new DateList(), new object[] { DayOfWeek.Monday }));
+        var week = new DateList();
+        for (int i = 0; i < 7; i++)
+            week.Add(new DateTime(2024, 3, 4).AddDays(i));
+        Assert.True((bool)isFullWeek.Invoke(week, new object[] { DayOfWeek.Monday }));
     }
 
     // A selection made between BeginUpdate and EndUpdate (a range or a week) is told once, as a reset, when the
