@@ -149,7 +149,8 @@ namespace C1.MisaVia
                 // Rows are read by column name, so no PropertyInfo is cached for them.
                 if (obj is Silverlight.Data.DataRow)
                 {
-                    return (obj as Silverlight.Data.DataRow)[MappingName];
+                    val = (obj as Silverlight.Data.DataRow)[MappingName];
+                    return (val == null || val is DBNull) ? _defaultValue : val;
                 }
                 // The PropertyInfo is resolved once from the first object read and reused; a later
                 // object of another type makes GetValue throw, and the catch resolves it again for
