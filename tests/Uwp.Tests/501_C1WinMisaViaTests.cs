@@ -247,6 +247,18 @@ public class ScheduleObjectModelTests
         mapping.SetPropertyValue(room, "Red");
         Assert.Equal(("Bob", "Red"), (person.Name, room.Name));
     }
+
+    // A row's empty field is read as the mapping's default, as a bound object's is.
+    [Fact]
+    public void AMappingReadsAnEmptyRowFieldAsItsDefault()
+    {
+        var table = new DataTable("Appointments");
+        table.Columns.Add("Subject", typeof(string));
+        var row = table.NewRow();
+        table.Rows.Add(row);
+        var mapping = new C1.MisaVia.MappingInfo(typeof(C1.MisaVia.Appointment), "Subject", false, "") { MappingName = "Subject" };
+        Assert.Equal("", mapping.GetPropertyValue(row));
+    }
 }
 
 // The UWP schedule's controls (566_C1) need WinRT to be created; the tests reach the platform-free logic they rest
