@@ -527,7 +527,7 @@ namespace C1.Xaml.Schedule
 				backButton_Click(null, null);
 			else if (e.Key == Windows.System.VirtualKey.S && KeyboardUtil.Ctrl)
 				saveButton_Click(null, null);
-			else if (e.Key == Windows.System.VirtualKey.D && KeyboardUtil.Ctrl)
+			else if (e.Key == Windows.System.VirtualKey.D && KeyboardUtil.Ctrl && _scheduler != null)
 				_scheduler.DeleteAppointment(_appointment.Tag as Appointment);
 
 			base.OnKeyDown(e);
