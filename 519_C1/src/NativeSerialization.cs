@@ -499,8 +499,9 @@ internal class CodeRangeSerializer : Serializer2
 	/// </summary>
 	public override void ReadValue(NativeReader reader, Type objectType, int objId, ref object o)
 	{
-		// Unlike the other serializers, the result is not registered under objId.
+		// Like the other serializers, the result is registered under objId.
 		o = new CodeRange(reader.ReadUInt16(), reader.ReadUInt16());
+		reader.Owner.RegisterNewObject(objId, o);
 	}
 }
 #endregion CodeRange
