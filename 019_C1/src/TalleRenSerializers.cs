@@ -531,6 +531,7 @@ internal class CodeRangeSerializer : SerializeContext
 	public override void Read(NativeReader reader, Type t, int index, ref object value)
 	{
 		value = new CodeRange(reader.ReadUInt16(), reader.ReadUInt16());
+		reader.Context.SetPropValue(index, value);
 	}
 }
 
