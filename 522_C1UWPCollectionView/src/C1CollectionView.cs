@@ -137,12 +137,19 @@ namespace C1.UWP.CollectionView
         }
 
         /// <summary>
-        /// A new CurrentChangingEventArgs is built from the incoming Cancel flag. A cancel set by a
-        /// handler on that new object is not copied back to e.
+        /// A cancelable CurrentChangingEventArgs is built from the incoming Cancel flag, and a cancel
+        /// set by a handler is copied back to e.
         /// </summary>
         protected override void OnCurrentChanging(System.ComponentModel.CancelEventArgs e)
         {
-            EventRegistrationTokenTable<CurrentChangingEventHandler>.GetOrCreateEventRegistrationTokenTable(ref _currentChangingTable).InvocationList?.Invoke(this, new CurrentChangingEventArgs(e.Cancel));
+            var handlers = EventRegistrationTokenTable<CurrentChangingEventHandler>
+                .GetOrCreateEventRegistrationTokenTable(ref _currentChangingTable).InvocationList;
+            if (handlers != null)
+            {
+                var args = new CurrentChangingEventArgs(true) { Cancel = e.Cancel };
+                handlers(this, args);
+                e.Cancel = args.Cancel;
+            }
         }
 
         bool ICollectionView.MoveCurrentTo(object item)
