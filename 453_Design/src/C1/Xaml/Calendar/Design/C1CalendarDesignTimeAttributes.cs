@@ -180,11 +180,9 @@ namespace C1.Xaml.Calendar.Design
             return base.ConvertTo(context, culture, value, destinationType);
         }
 
-        internal static System.Collections.Generic.List<System.DayOfWeek> FromString(string s)
+        internal static System.Collections.Generic.ICollection<System.DayOfWeek> FromString(string s)
         {
-            // If the looked-up type does not derive from List<DayOfWeek>, the "as" cast yields
-            // null and the Contains call below throws.
-            System.Collections.Generic.List<System.DayOfWeek> res = Activator.CreateInstance(workDaysType) as System.Collections.Generic.List<System.DayOfWeek>;
+            System.Collections.Generic.ICollection<System.DayOfWeek> res = Activator.CreateInstance(workDaysType) as System.Collections.Generic.ICollection<System.DayOfWeek>;
             DayOfWeekConverter conv = new DayOfWeekConverter();
             const char c = ',';
             CultureInfo invariant = CultureInfo.InvariantCulture;
@@ -206,8 +204,7 @@ namespace C1.Xaml.Calendar.Design
 
         internal static string ToString(object o)
         {
-            // A value that is not a List<DayOfWeek> becomes null here and makes the loop throw.
-            System.Collections.Generic.List<System.DayOfWeek> workDays = (o as System.Collections.Generic.List<System.DayOfWeek>);
+            System.Collections.Generic.IEnumerable<System.DayOfWeek> workDays = (o as System.Collections.Generic.IEnumerable<System.DayOfWeek>);
             const char c = ',';
             DayOfWeekConverter conv = new DayOfWeekConverter();
             CultureInfo invariant = CultureInfo.InvariantCulture;
