@@ -1031,9 +1031,9 @@ namespace NetFx.Tests
         }
 
         // The server asks for the new-command dialog (Command/ShowNewCommandForm): the link's aspect opens it over the
-        // link's and the holder's aspects; it shows the link's sited command as a new command of its type, with its
+        // link's and the holder's aspects; it shows the link's sited command as linked, with its
         // name and text, lists the holder's commands and the standard ones; picking another type asks the server for
-        // its description; OK sends the link's update with the text typed, Cancel deletes the link.
+        // its description and the holder's name for it; OK sends the link's update with the text typed, Cancel deletes the link.
         [Fact]
         public void The_command_link_aspect_opens_the_new_command_dialog_which_updates_the_link()
         {
@@ -1085,7 +1085,7 @@ namespace NetFx.Tests
 
                 Assert.Equal("New Command", Show((dialog, field) =>
                 {
-                    Assert.True(((RadioButton)field("_radioNew")).Checked);
+                    Assert.True(((RadioButton)field("_radioExist")).Checked);   // a sited command starts linked
                     Assert.Equal("calviNix1", field("_commandName").Text);
                     Assert.Equal("&Open", field("_commandText").Text);
                     Assert.Equal(new[] { "calviNix1" }, ((ListBox)field("_commands")).Items.Cast<object>().Select(i => i.ToString()));
@@ -1094,11 +1094,11 @@ namespace NetFx.Tests
                     field("_commandText").Text = "&Open file";
                     ((ListBox)field("_commandType")).SelectedIndex = 1;
                     Assert.Equal("A menu of CalviNixMenu", field("_helpText").Text);
-                    Assert.Equal("calviNix1", field("_commandName").Text);     // a new command already: name and text kept
+                    Assert.Equal("?", field("_commandName").Text);     // a new command: the holder's name, the text typed kept
                     Assert.Equal("&Open file", field("_commandText").Text);
                     ((Button)field("_btnOk")).PerformClick();
                 }));
-                Assert.Equal(new object[] { ((object)link, "CalviNixMenu", "calviNix1", "&Open file", true) }, sent);
+                Assert.Equal(new object[] { ((object)link, "CalviNixMenu", "?", "&Open file", true) }, sent);
 
                 sent.Clear();
                 Show((dialog, field) => ((Button)field("_btnCancel")).PerformClick());
