@@ -322,6 +322,7 @@ namespace C1.Util
         private void Init()
         {
             _ok = true;
+            treeView.Nodes.Clear();
             _enumValues = new EnumValueDescCollection(_enumType);
             EnumTreeNode[] cachedNodes = new EnumTreeNode[_enumValues.Count];
             for (int i = 0; i < _enumValues.Count; i++)
