@@ -261,6 +261,7 @@ namespace C1.Util
 			// Starts true, and only Cancel sets it false. Closing the drop-down any other way
 			// keeps the edits.
 			_ok = true;
+			treeView.Nodes.Clear();
 
 			_enumValues = new EnumValueDescCollection(_enumType);
 
