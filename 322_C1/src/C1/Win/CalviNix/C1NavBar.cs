@@ -1015,7 +1015,7 @@ namespace C1.Win.CalviNix
 		private void ResetTheming()
 		{
 			// reset theming for the base control
-			base.ResetBackColor();
+			ResetBackColor();
 			base.ResetForeColor();
 			this.Style.Panel.ResetStyle();
 			this.Style.Section.ResetStyle();
