@@ -860,7 +860,7 @@ namespace C1.Win.Command {
 
 		private void ResetStyleProperties()
 		{
-			base.ResetBackColor();
+			ResetBackColor();
 			ResetForeColor();
 			Style.Panel.ResetStyle();
 			Style.Section.ResetStyle();
