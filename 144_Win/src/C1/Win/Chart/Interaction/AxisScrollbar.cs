@@ -530,9 +530,8 @@ namespace C1.Win.Chart.Interaction
         /// </summary>
         public virtual void Remove()
         {
-            // Only the X axis is reset to NaN, which returns it to automatic scaling, whichever
-            // axis this bar was attached to.
-            _chart.AxisX.Min = _chart.AxisX.Max = double.NaN;
+            // The bar's own axis is reset to NaN, which returns it to automatic scaling.
+            _axis.Min = _axis.Max = double.NaN;
             // Unsubscribing stops later renders from reaching a scrollbar that is no longer on the
             // chart.
             _chart.Rendered -= OnRendered;
