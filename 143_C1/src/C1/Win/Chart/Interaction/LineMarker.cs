@@ -146,11 +146,16 @@ namespace C1.Win.Chart.Interaction
             this.AddEventHandlersToParents();
 
             // Only a move to a different, non-null top form recreates the overlay; a chart
-            // detached from every form keeps its current overlay. Remove unhooks everything, and
-            // SetUpEventHandlers then hooks it all again for the new form.
+            // detached from every form keeps its current overlay. Only the old overlay and the
+            // handlers are torn down (this component stays alive), and SetUpEventHandlers then
+            // hooks it all again for the new form.
             if (topForm != null && topForm != this._topForm && this._chartOverlay != null)
             {
-                this.Remove();
+                this._parentChart.Rendered -= new EventHandler<RenderEventArgs>(this.ChartRenderedEvent);
+                this._parentChart.Disposed -= new EventHandler(this._parentChart_Disposed);
+                this.RemoveEventHandlersFromParents();
+                this._chartOverlay.Hide();
+                this._chartOverlay.Dispose();
 
                 this._topForm = topForm;
                 this._chartOverlay = new ChartOverlay(this);
