@@ -719,14 +719,14 @@ namespace C1.Xaml.Maps
             // 0.5 removes one, and 1 adds nothing.
             double delta = Math.Log((e.UniformCumulativeScale), 2);
 
-			_elementTiles.BeginUpdate();
+			if (_elementTiles != null) _elementTiles.BeginUpdate();
 			Zoom = originalZoom + delta;
 			// Recenters so the projected point first under the fingers stays at the same screen
 			// fraction.
 			Center = Projection.Unproject(
 				 new Point(_logicZoomPoint.X - ViewportWidth * (_zoomPoint.X - 0.5),
 													  _logicZoomPoint.Y - ViewportHeight * (_zoomPoint.Y - 0.5)));
-			_elementTiles.EndUpdate();
+			if (_elementTiles != null) _elementTiles.EndUpdate();
 			e.Handled = true;
 		}
 
@@ -747,13 +747,13 @@ namespace C1.Xaml.Maps
 			else
 			{
 				var newZoom = originalZoom + delta;
-				_elementTiles.BeginUpdate();
+				if (_elementTiles != null) _elementTiles.BeginUpdate();
 				Zoom = newZoom;
 				Center = Projection.Unproject(
 				   new Point(_logicZoomPoint.X - ViewportWidth * (_zoomPoint.X - 0.5),
 														_logicZoomPoint.Y - ViewportHeight * (_zoomPoint.Y - 0.5)));
 				TargetZoom = newZoom;
-				_elementTiles.EndUpdate();
+				if (_elementTiles != null) _elementTiles.EndUpdate();
 
 			}
 			e.Handled = true;
@@ -1001,7 +1001,7 @@ namespace C1.Xaml.Maps
 
 			// Batches tile refreshes so zoom and center changes in one frame trigger a single tile
 			// update. The matching EndUpdate is at the end.
-			_elementTiles.BeginUpdate();
+			if (_elementTiles != null) _elementTiles.BeginUpdate();
 
 			if (Zooming)
 			{
@@ -1066,7 +1066,7 @@ namespace C1.Xaml.Maps
 			// Held arrow keys keep the timer alive even after zoom and center have settled.
 			if (!Zooming && !Centering  && !_panLeft && !_panRight && !_panUp && !_panDown)
 				CompositionTarget.Rendering -= OnMoveTimer;
-			_elementTiles.EndUpdate();
+			if (_elementTiles != null) _elementTiles.EndUpdate();
 		}
 
 		/// <summary>
