@@ -367,8 +367,7 @@ namespace C1.Xaml.Maps
         public VirtualEarthRoadSource(string key)
             : base(UriFormat, key)
         {
-            // MapStyle is set only in keyed constructors and names the imagery requested from the
-            // metadata service.
+            // MapStyle names the imagery requested from the metadata service.
             this.MapStyle = MapStyle.Road;
         }
     }
@@ -389,6 +388,7 @@ namespace C1.Xaml.Maps
         public VirtualEarthAerialSource()
             : base(UriFormat)
         {
+            this.MapStyle = MapStyle.Aerial;
         }
 
         /// <summary>
@@ -419,7 +419,7 @@ namespace C1.Xaml.Maps
         public VirtualEarthHybridSource()
             : base(UriFormat)
         {
-
+            this.MapStyle = MapStyle.AerialWithLabels;
         }
 
         /// <summary>
