@@ -919,12 +919,12 @@ namespace C1.WPF.Excel
 		{
 			// clone manually
 			C1XLBook book = (C1XLBook)MemberwiseClone();
-			book._styles.Clear();
+			book._styles = new List<XLStyle>();
 			foreach (XLStyle style in _styles)
 			{
 				book._styles.Add(style.Clone(book));
 			}
-			_fonts.Clear();
+			book._fonts = new List<XLFont>(_fonts);
 			book._sheets = Sheets.Clone(book);
 			book._namedRanges = NamedRanges.Clone(book);
 			return book;
