@@ -692,7 +692,7 @@ namespace C1.Xaml.Excel
             {
                 c._styles.Add(s.Clone(c));
             }
-            this._fonts.Clear();
+            c._fonts = new List<XLFont>(this._fonts);
             // Sheets and named ranges are cloned with the new book as their owner, so they resolve
             // styles and fonts through the copy.
             c._sheets = this.Sheets.Clone(c);
