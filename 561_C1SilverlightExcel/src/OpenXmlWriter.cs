@@ -2019,9 +2019,9 @@ namespace C1.Silverlight.Excel
             if (!ps.OutlinesBelow || !ps.OutlinesRight)
             {
                 writer.WriteStartElement("outlinePr");
-                if (!ps.OutlinesBelow || !ps.OutlinesRight)
+                if (!ps.OutlinesBelow)
                     writer.WriteAttributeString("summaryBelow", "0");
-                if (!ps.OutlinesBelow || !ps.OutlinesRight)
+                if (!ps.OutlinesRight)
                     writer.WriteAttributeString("summaryRight", "0");
                 writer.WriteEndElement();
             }
@@ -2920,21 +2920,6 @@ namespace C1.Silverlight.Excel
                 }
             }
             if (changed) text = sb.ToString();
-
-            if (text.Length > 0)
-            {
-                string stripped = text.Replace("?", string.Empty);
-                if (text.Length == 2 * stripped.Length)
-                {
-                    sb = new StringBuilder();
-                    for (int i = 0; i < text.Length; i++)
-                    {
-                        if (i + 1 < text.Length && text[i + 1] == '?')
-                            sb.Append('\uFFFD').Append('?');
-                    }
-                    if (text.Length == sb.Length) text = sb.ToString();
-                }
-            }
 
             writer.WriteStartElement(tag);
             if (text.Length > 0)
