@@ -4287,25 +4287,6 @@ namespace C1.ZenraFen
             {
                 txt = sb.ToString();
             }
-            if (txt.Length > 0)
-            {
-                string s = txt.Replace("?", string.Empty);
-                if (txt.Length == (2 * s.Length))
-                {
-                    sb = new StringBuilder();
-                    for (int i = 0; i < txt.Length; i++)
-                    {
-                        if (((i + 1) < txt.Length) && txt[i + 1] == '?')
-                        {
-                            sb.Append('\xFFFD').Append('?');
-                        }
-                    }
-                    if (txt.Length == sb.Length)
-                    {
-                        txt = sb.ToString();
-                    }
-                }
-            }
             writer.WriteStartElement(nm);
             if (txt.Length > 0)
             {
