@@ -681,5 +681,23 @@ namespace NetFx.Tests
                 Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(center.X + 60, center.Y - 60).ToArgb());
             }
         }
+
+        [Fact]
+        public void GraphicsEngine_EmptyStrokePattern_DrawsNoListPolyline()
+        {
+            using (var bmp = new Bitmap(40, 40))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                var engine = new GraphicsRenderEngine();
+                engine.SetGraphics(g);
+                engine.SetStroke(Color.Black.ToArgb());
+                engine.SetStrokeThickness(3);
+                // An empty pattern means no stroke, for the array and the list overload alike.
+                engine.SetStrokePattern(new double[0]);
+                engine.DrawLines(new List<double> { 0, 39 }, new List<double> { 20, 20 });
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(20, 20).ToArgb());
+            }
+        }
     }
 }
