@@ -28,6 +28,8 @@ public class SsrsNavigationTargetTests
         Assert.Equal(3, state["v.PageIndex"]);
         Assert.Equal(1.5f, state["v.Zoom"]);
         Assert.Equal(text, SsrsNavigationTarget.LoadFromPageState(state, "v.").EncodeAsString());
+        SsrsNavigationTarget.DecodeFromString("SSRSReportLocation;http://srv/ReportServer;;/Sales/Q2;0;1;0;0;").SaveToPageState(state, "v.");
+        Assert.Null(SsrsNavigationTarget.LoadFromPageState(state, "v.").ContextLocation);   // no stale session s42
     }
 
     [Fact]
