@@ -86,7 +86,7 @@ namespace C1.Xaml.InputPanel
 
         public static readonly DependencyProperty CurrentIndexProperty =
             DependencyProperty.Register(nameof(CurrentIndex), typeof(int), typeof(C1DataPager),
-            new PropertyMetadata(null, OnCurrentIndexPropertyChanged));
+            new PropertyMetadata(0, OnCurrentIndexPropertyChanged));
 
         private bool _throwCurrentIndexChanged = true;
 
@@ -108,13 +108,13 @@ namespace C1.Xaml.InputPanel
 
         public static readonly DependencyProperty IsMouseOverProperty =
              DependencyProperty.Register(nameof(IsMouseOver), typeof(bool), typeof(C1DataPager),
-             new PropertyMetadata(null, OnIsMouseOverPropertyChanged));
+             new PropertyMetadata(false, OnIsMouseOverPropertyChanged));
 
         private bool _throwIsMouseOverChanged = true;
 
         internal static readonly DependencyProperty ForceMouseOverProperty =
             DependencyProperty.Register("ForceMouseOver", typeof(bool), typeof(C1DataPager),
-            new PropertyMetadata(null, OnForceMouseOverPropertyChanged));
+            new PropertyMetadata(false, OnForceMouseOverPropertyChanged));
 
         public static readonly DependencyProperty MouseOverBrushProperty =
             DependencyProperty.Register(nameof(MouseOverBrush), typeof(Brush), typeof(C1DataPager),
