@@ -255,7 +255,7 @@ namespace C1.Xaml.Extended
             nameof(IsMouseOver),
             typeof(bool),
             typeof(C1ColorPicker),
-            new PropertyMetadata(null, OnIsMouseOverPropertyChanged));
+            new PropertyMetadata(false, OnIsMouseOverPropertyChanged));
 
         public bool IsMouseOver
         {
@@ -286,7 +286,7 @@ namespace C1.Xaml.Extended
             nameof(ForceMouseOver),
             typeof(bool),
             typeof(C1ColorPicker),
-            new PropertyMetadata(null, OnForceMouseOverPropertyChanged));
+            new PropertyMetadata(false, OnForceMouseOverPropertyChanged));
 
         internal bool ForceMouseOver
         {
@@ -304,7 +304,7 @@ namespace C1.Xaml.Extended
             nameof(IsFocused),
             typeof(bool),
             typeof(C1ColorPicker),
-            new PropertyMetadata(null, OnIsFocusedPropertyChanged));
+            new PropertyMetadata(false, OnIsFocusedPropertyChanged));
 
         public bool IsFocused
         {
