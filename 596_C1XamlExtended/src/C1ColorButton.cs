@@ -150,7 +150,7 @@ namespace C1.Xaml.Extended
     /// </summary>
     public static readonly DependencyProperty IsMouseOverProperty =
       DependencyProperty.Register("IsMouseOver", typeof(bool), typeof(C1ColorButton),
-        new PropertyMetadata(null, OnIsMouseOverPropertyChanged));
+        new PropertyMetadata(false, OnIsMouseOverPropertyChanged));
     #endregion IsMouseOver
     #region Color
     /// <summary>
