@@ -185,6 +185,7 @@ namespace C1.Silverlight.Schedule
 		{
 			_processDataObjectActionHitTest = null;
 			_lastCoverPaneActionElement = null;
+			BeginUpdate();
 			try
 			{
 				// The total group is also updated when it is disabled but still holds intervals,
@@ -197,7 +198,6 @@ namespace C1.Silverlight.Schedule
 
 				foreach (SchedulerGroupItem groupItem in _visibleGroupItems)
 				{
-					groupItem.BeginUpdate();
 					groupItem.RebuildVisualIntervals(VisualStartTime, VisualEndTime, VisibleDates);
 				}
 
