@@ -84,7 +84,7 @@ namespace C1.MisaVia
 				{
 					v = internalObject.Index;
 				}
-				else if (!v.Equals(internalObject.Index))
+				else
 				{
 					dirty = internalObject.SetOwnerIndex(Convert.ToInt32(v)) || dirty;
 				}
