@@ -174,12 +174,11 @@ namespace C1.MisaVia
         {
             _idMapping.SetPropertyValue(boundObject, internalObject.Id);
             // An item not yet indexed (-1) takes the index already held by the source, so a
-            // source-assigned index survives the write-back below. The cast to int throws if the
-            // source stores another type.
+            // source-assigned index survives the write-back below.
             if (_indexMapping.IsMapped && internalObject.Index == -1)
             {
                 object val = _indexMapping.GetPropertyValue(boundObject);
-                if (val != null && ((int)val) != -1)
+                if (val != null && Convert.ToInt32(val) != -1)
                 {
                     internalObject.SetIndex(Convert.ToInt32(val));
                 }
