@@ -167,9 +167,7 @@ namespace C1.MisaVia
 			if (_intMappingIndex.IsMapped && internalObject.Index == -1)
 			{
 				object val = _intMappingIndex.GetPropertyValue(boundObject);
-				// The stored value is cast directly to int, so a boxed long or other numeric type
-				// throws here.
-				if (val != null && (int)val != -1)
+				if (val != null && Convert.ToInt32(val) != -1)
 					internalObject.SetIndex(Convert.ToInt32(val));
 			}
 			_intMappingIndex.SetPropertyValue(boundObject, internalObject.Index);
