@@ -881,7 +881,7 @@ namespace C1.Win.MisaVia
             {
                 // The month-view range drops days entirely. In the same month only the end month
                 // is printed, and in different months the year is kept only once.
-                format = format.Replace("d", "");
+                format = RemoveUnquotedDayLetters(format);
                 format = format.Replace("日", "");
                 format = format.Replace(',', ' ').Trim();
 
@@ -930,6 +930,39 @@ namespace C1.Win.MisaVia
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Removes 'd' and 'D' characters that are outside quoted literals and escapes.
+        /// </summary>
+        private static string RemoveUnquotedDayLetters(string format)
+        {
+            var sb = new System.Text.StringBuilder();
+            char quote = '\0';
+            for (int i = 0; i < format.Length; i++)
+            {
+                var c = format[i];
+                if (quote != '\0')
+                {
+                    if (c == quote)
+                        quote = '\0';
+                    sb.Append(c);
+                }
+                else if (c == '\\' && i + 1 < format.Length)
+                {
+                    sb.Append(c).Append(format[++i]);
+                }
+                else if (c == '\'' || c == '"')
+                {
+                    quote = c;
+                    sb.Append(c);
+                }
+                else if (c != 'd' && c != 'D')
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
         }
 
         //Trims redundant separators.
