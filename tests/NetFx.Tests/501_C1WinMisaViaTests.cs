@@ -673,5 +673,14 @@ namespace NetFx.Tests
             Assert.Equal(palette.TodayColor.ToArgb(), read.TodayColor.ToArgb());
             Assert.Equal(palette.AccentColor.ToArgb(), copy.CurrentPalette.ToArgb());
         }
+
+        [Fact]
+        public void MonthRangeKeepsQuotedLiteralText()
+        {
+            var range = (string)typeof(C1.Win.MisaVia.MisaVia).Assembly.GetType("C1.Win.MisaVia.InfoPanel")
+                .GetMethod("GetDateRangeString", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { new DateTime(2024, 3, 4), new DateTime(2024, 3, 20), "d' de 'MMMM' de 'yyyy", false, System.Globalization.CultureInfo.InvariantCulture });
+            Assert.Contains("March de 2024", range);
+        }
     }
 }
