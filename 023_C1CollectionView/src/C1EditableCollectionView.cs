@@ -609,11 +609,7 @@ namespace C1.CollectionView
                         case ChangeKind.Remove:
                             await base.RemoveAsync(change.SourceIndex);
                             Changes.Remove(change);
-                            foreach (var removeOrReplaceChange in Changes.Where(c => c.Kind == ChangeKind.Remove || c.Kind == ChangeKind.Replace))
-                            {
-                                if (removeOrReplaceChange.SourceIndex > change.SourceIndex)
-                                    removeOrReplaceChange.SourceIndex -= 1;
-                            }
+                            ShiftSourceIndexes(change.SourceIndex + 1, -1);
                             break;
                         case ChangeKind.Replace:
                             await base.ReplaceAsync(change.SourceIndex, change.Item);
