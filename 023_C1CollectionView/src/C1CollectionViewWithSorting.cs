@@ -209,16 +209,7 @@ namespace C1.CollectionView
                                 // The item goes in front of the first existing item that ranks at
                                 // or after it in sort order. If no item matches, the item goes at
                                 // the end.
-                                insertPosition = InternalList.Count;
-                                for (var index = 0; index < InternalList.Count; index++)
-                                {
-                                    var item = InternalList[index];
-                                    if (RanksAtOrAfter(item, addedItem))
-                                    {
-                                        insertPosition = index;
-                                        break;
-                                    }
-                                }
+                                insertPosition = FindSortedPosition(addedItem);
                             }
                             InternalList.Insert(insertPosition, addedItem);
                             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, addedItem, insertPosition));
@@ -286,15 +277,7 @@ namespace C1.CollectionView
                             if (!IsNullOrEmpty(_sortDescriptions))
                             {
                                 //apply sorting to get correct index
-                                for (var index = 0; index < InternalList.Count; index++)
-                                {
-                                    var item = InternalList[index];
-                                    if (RanksAtOrAfter(item, replacementItem))
-                                    {
-                                        newIndex = index;
-                                        break;
-                                    }
-                                }
+                                newIndex = FindSortedPosition(replacementItem);
                             }
                             else
                             {
@@ -362,6 +345,17 @@ namespace C1.CollectionView
         private bool IsNullOrEmpty(object[] array)
         {
             return (array == null || array.Length == 0);
+        }
+
+        // Index of the first item that ranks at or after 'item', else the end of the list.
+        private int FindSortedPosition(T item)
+        {
+            for (var index = 0; index < InternalList.Count; index++)
+            {
+                if (RanksAtOrAfter(InternalList[index], item))
+                    return index;
+            }
+            return InternalList.Count;
         }
 
         // Check whether item ranks at or after other; the first sort path that differs decides.
