@@ -465,6 +465,21 @@ namespace C1.CollectionView
 			this.OnPropertyChanged("Count");
 		}
 
+		/// <summary>
+		/// Removes the item at 'index' of the current content and notifies of it.
+		/// </summary>
+		private void RemoveVisibleAt(T item, int index)
+		{
+			// Remove the item from the current content.
+			this.InternalList.RemoveAt(index);
+
+			// Notify that the item has been removed.
+			this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item, index));
+
+			// Notify that the current count is changed.
+			this.OnPropertyChanged("Count");
+		}
+
 		#endregion private methods
 
 		#region event invokers
@@ -541,9 +556,7 @@ namespace C1.CollectionView
 								}
 								else if (oldIndex >= 0)
 								{
-									this.InternalList.RemoveAt(oldIndex);
-									this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, oldItem, oldIndex));
-									this.OnPropertyChanged("Count");
+									this.RemoveVisibleAt(oldItem, oldIndex);
 								}
 								else if (showNew)
 								{
@@ -573,14 +586,7 @@ namespace C1.CollectionView
 								int index = this.InternalList.IndexOf(item);
 								if (index >= 0)
 								{
-									// Remove the item from the current content.
-									this.InternalList.RemoveAt(index);
-
-									// Notify that the item has been removed.
-									this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item, index));
-
-									// Notify that the current count is changed.
-									this.OnPropertyChanged("Count");
+									this.RemoveVisibleAt(item, index);
 								}
 							}
 						}
