@@ -97,15 +97,8 @@ namespace C1.TorveRex
 				case EmfPlusRecordType.EmfBeginPath:
 					// Clip bounds are parked on the canvas while a path is being built and
 					// restored at EmfEndPath, so ClipScope does not wrap the path's parts.
-					if (clipBounds != RectangleF.Empty)
-					{
-						_document._boundsRect = clipBounds;
-						clipBounds = RectangleF.Empty;
-					}
-					else
-					{
-						_document._boundsRect = RectangleF.Empty;
-					}
+					_document._boundsRect = clipBounds;
+					clipBounds = RectangleF.Empty;
 					_evenOddPath = false;
 					_document.FillPath(currentPen, currentBrush);
 					break;
