@@ -399,12 +399,12 @@ namespace C1.Util.Design
             }
             // Comparison passes over the parallel arrays so sortNames gets primary-first, then
             // ascending order; the collection is then sorted by that name list. The gaps run from
-            // count / 2 down to 2, then count passes with gap 1 follow (none for fewer than two names).
+            // count / 2 down to 2, then count passes with gap 1 follow.
             for (int k = count >> 1; k > 1; k--)
             {
                 Pass(k);
             }
-            for (int p = 0; count > 1 && p < count; p++)
+            for (int p = 0; p < count; p++)
             {
                 Pass(1);
             }
