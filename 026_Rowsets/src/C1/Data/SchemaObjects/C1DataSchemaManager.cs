@@ -1846,11 +1846,11 @@ namespace C1.Data.SchemaObjects {
 					for(int k = 0; k < def.Schema.Relations.Count; k++)
 					{
 						Relation rel = def.Schema.Relations[k];
-						if((rel.Parent == t1 && rel.Child == t2) || (rel.Parent == t2 && rel.Child == t1))
+						bool forward = rel.Parent == t1 && rel.Child == t2;
+						if(forward || (rel.Parent == t2 && rel.Child == t1))
 						{
 							// create new view relation
 							ViewRelation vr = new ViewRelation(def, rel);
-							bool forward = rel.Parent == t1 && rel.Child == t2;
 							vr.Parent = forward ? tv : neighb;
 							vr.Child = forward ? neighb : tv;
 							// The name is the parent table name, " - ", then the child table name.
