@@ -2176,7 +2176,7 @@ namespace C1.Data.Design {
 					objectType = "TABLE";
 				if (objectType == "V")
 					objectType = "VIEW";
-				if ((objectType == "TABLE" && _availableTableTypes[1].IsChecked) || IsInfoSelected(objectType)) {
+				if (objectType == "TABLE" || IsInfoSelected(objectType)) {
 					if (!(objectName == "dtproperties" && objectType == "TABLE")) {
 						if (tableNameOnly || onlyTheseTables == null || MatchesTableList(onlyTheseTables, objectName)) {
 							objectNames.Add(objectName);
