@@ -1135,8 +1135,6 @@ namespace C1.FenleVel.Export
                     {
                         if (rows > 1 && row > r + rows && col < c + cols)
                             return true;
-                        if (cols > 1 && col > c + cols)
-                            continue;
                         if (row >= r && row < r + rows && col >= c && col < c + cols)
                             return false;
                     }
