@@ -739,7 +739,7 @@ namespace C1.ZenraFen
 				// a separator, with or without the symbol, is rejected.
 				if (match.Success && !text.Equals(decimalSeparator) && !text.Equals(currencySymbol + decimalSeparator))
 				{
-					text = text.Replace(currencySymbol, "").Replace("$", "");
+					text = text.Replace(currencySymbol, "");
 					text = text.Replace(decimalSeparator, NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
 					bkshp.Text = "currency";
 					d = Convert.ToDouble(text.Trim());
