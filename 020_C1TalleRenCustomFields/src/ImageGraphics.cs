@@ -157,16 +157,8 @@ namespace C1.TalleRen.CustomFields
         public BitmapGraphics(SizeF size, float dpi)
         {
             this._sizeInTwips = new SizeF(size);
-            this._dpi = dpi;
-            Size intSize = this.GetSizeInPixel(this._sizeInTwips, this._dpi, this._dpi);
-
-            // Bounds are taken from the size at construction and are recomputed when Dpi later
-            // changes.
-            this._bounds = new RectangleF(PointF.Empty, intSize);
-            Bitmap bmp = new Bitmap(intSize.Width, intSize.Height);
-            bmp.SetResolution(this._dpi, this._dpi);
-            this._image = bmp;
-            this._graphics = Graphics.FromImage(this._image);
+            // The Dpi setter makes the bounds, bitmap and graphics; its Dispose finds nothing yet.
+            this.Dpi = dpi;
         }
 
         public override void DisposeGraphics()
