@@ -248,18 +248,9 @@ namespace C1.FenleVel
 					break;
 			}
 
-			// Zero means no numeric character was found at the start.
-			if (posUnitsString <= 0)
-			{
-				if (throwException)
-					throw new ArgumentException(string.Format(Strings.LengthBase.Errors.ParseLengthAbsInvalidString, s));
-				
-				return false;
-			}
-
-			// The invariant culture makes '.' the decimal separator whatever the current culture
-			// is.
-			if (!double.TryParse(
+			// Zero means no numeric character was found at the start. The invariant culture makes '.'
+			// the decimal separator whatever the current culture is.
+			if (posUnitsString <= 0 || !double.TryParse(
 				s.Substring(0, posUnitsString),
 				NumberStyles.Float | NumberStyles.AllowThousands,
 				NumberFormatInfo.InvariantInfo,
