@@ -315,12 +315,9 @@ namespace C1.C1PrintDocument.Util
 				// or the wrap and trimming settings of the last style used would apply.
 				this.ApplyStringFormat(style, text);
 				System.Drawing.Font font = (Font)style.GetAttribute("Font");
+				// An image beside the text narrows it as in DrawContent; other alignments keep the width.
 				if (image != null)
-				{
-					ImageAlignment imageAlign = (ImageAlignment)style.GetAttribute("AlignImage");
-					if (imageAlign == ImageAlignment.LeftCenter || imageAlign == ImageAlignment.LeftBottom)
-						textWidth -= image.Width + (int)style.GetAttribute("Spacing");
-				}
+					textWidth = this.ReserveImageSpace(style, new Rectangle(0, 0, textWidth, 0), image).Width;
 				textHeight = (int)graphics.MeasureString(text, font, textWidth, stringFormat).Height;
 				height += textHeight;
 			}
