@@ -431,8 +431,6 @@ namespace C1.C1Rtf
 					this.pageSizeChanged = false;
 
 					this.firstPage = false;
-					this.newPage = false;
-					this.newLine = false;
 				}
 				else if (this.newPage)
 				{
@@ -445,15 +443,14 @@ namespace C1.C1Rtf
 						this.rtf.Add(new C1.C1Rtf.Objects.RtfControlWord("page"));
 					}
 					this.pageSizeChanged = false;
-					this.newPage = false;
-					// a page break starts a new line too
-					this.newLine = false;
 				}
 				else if (this.newLine)
 				{
 					this.rtf.Add(new C1.C1Rtf.Objects.RtfControlWord("line"));
-					this.newLine = false;
 				}
+				// Whichever break was written, both are done: a page break starts a new line too.
+				this.newPage = false;
+				this.newLine = false;
 				this.elementCount++;
 			}
 			return this.rtf.Add(element);
