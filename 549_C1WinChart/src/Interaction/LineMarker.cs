@@ -168,11 +168,8 @@ namespace C1.Win.Chart.Interaction
             {
                 // Only the old overlay and the handlers are torn down; this component stays alive
                 // and remains registered with the chart, and SetUpEventHandlers re-adds them.
-                _parentChart.Rendered -= ChartRenderedEvent;
                 _parentChart.Disposed -= _parentChart_Disposed;
-                RemoveEventHandlersFromParents();
-                _chartOverlay.Hide();
-                _chartOverlay.Dispose();
+                RemoveOverlay();
                 _topForm = form;
                 _chartOverlay = new ChartOverlay(this);
                 SetUpEventHandlers();
@@ -653,14 +650,19 @@ namespace C1.Win.Chart.Interaction
         /// </summary>
         public virtual void Remove()
         {
+            _parentChart.SetLineMarker(null);
+            RemoveOverlay();
+            Dispose();
+        }
+
+        private void RemoveOverlay()
+        {
             // Unsubscribes from the chart before disposing the overlay so a render during removal
             // cannot reach a disposed window.
             _parentChart.Rendered -= ChartRenderedEvent;
-            _parentChart.SetLineMarker(null);
             RemoveEventHandlersFromParents();
             _chartOverlay.Hide();
             _chartOverlay.Dispose();
-            Dispose();
         }
 
         internal Point GetActualPosition(Point pt)

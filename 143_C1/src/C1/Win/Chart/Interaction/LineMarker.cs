@@ -151,11 +151,8 @@ namespace C1.Win.Chart.Interaction
             // hooks it all again for the new form.
             if (topForm != null && topForm != this._topForm && this._chartOverlay != null)
             {
-                this._parentChart.Rendered -= new EventHandler<RenderEventArgs>(this.ChartRenderedEvent);
                 this._parentChart.Disposed -= new EventHandler(this._parentChart_Disposed);
-                this.RemoveEventHandlersFromParents();
-                this._chartOverlay.Hide();
-                this._chartOverlay.Dispose();
+                this.RemoveOverlay();
 
                 this._topForm = topForm;
                 this._chartOverlay = new ChartOverlay(this);
@@ -639,6 +636,12 @@ namespace C1.Win.Chart.Interaction
         /// </summary>
         public virtual void Remove()
         {
+            this.RemoveOverlay();
+            this.Dispose();
+        }
+
+        private void RemoveOverlay()
+        {
             // Handlers are detached before the overlay is disposed so later chart or parent events
             // do not reach it.
             this._parentChart.Rendered -= new EventHandler<RenderEventArgs>(this.ChartRenderedEvent);
@@ -647,7 +650,6 @@ namespace C1.Win.Chart.Interaction
 
             this._chartOverlay.Hide();
             this._chartOverlay.Dispose();
-            this.Dispose();
         }
     }
 }
