@@ -766,8 +766,6 @@ namespace C1.WPF.Schedule {
         // chunks leave the canvas.
         if (element.CoveredElements.Count == 0) {
           _dataCoverElements.Remove(dataObject);
-          RebuildUI();
-          return;
         }
       }
       else {

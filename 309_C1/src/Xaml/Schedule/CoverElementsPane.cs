@@ -670,8 +670,6 @@ namespace C1.Xaml.Schedule
 				if (coverElement.CoveredElements.Count == 0)
 				{
 					_dataCoverElements.Remove(dataObject);
-					RebuildUI();
-					return;
 				}
 			}
 			else

@@ -666,8 +666,6 @@ namespace C1.Xaml.Schedule
                 if (ce.CoveredElements.Count == 0)
                 {
                     _dataCoverElements.Remove(dataObject);
-                    RebuildUI();
-                    return;
                 }
             }
             else
