@@ -1113,15 +1113,11 @@ namespace C1.Xaml.Calendar
                 }
 
                 DisplayDate = newValue;
-                // Clears the flag that Navigate(DateTime) set. While it is set, SetSelectionToDate
-                // does not reset SelectedDates to SelectedDate during the DisplayDate change. It
-                // is also cleared after a same-month navigation.
-                _settingCurrentMonth = false;
             }
-            else
-            {
-                _settingCurrentMonth = false;
-            }
+            // Clears the flag that Navigate(DateTime) set. While it is set, SetSelectionToDate
+            // does not reset SelectedDates to SelectedDate during the DisplayDate change. It is
+            // cleared after a same-month navigation too.
+            _settingCurrentMonth = false;
         }
 
         /// <summary>

@@ -545,15 +545,11 @@ namespace C1.Xaml.Calendar
                 }
 
                 DisplayDate = date;
-                // The flag was set in Navigate so that SetSelectionToDate would not reset the
-                // selection while only the page changes. It is cleared after DisplayDate is
-                // assigned, and also after a same-month navigation.
-                _settingCurrentMonth = false;
             }
-            else
-            {
-                _settingCurrentMonth = false;
-            }
+            // The flag was set in Navigate so that SetSelectionToDate would not reset the
+            // selection while only the page changes. It is cleared after DisplayDate is
+            // assigned, and also after a same-month navigation.
+            _settingCurrentMonth = false;
         }
 
         /// <summary>
