@@ -24,17 +24,7 @@ namespace C1.WPF.Schedule
         {
             base.InsertItem(index, item);
 
-            MisaViar misaViar = Owner as MisaViar;
-            if (misaViar != null)
-            {
-                // Make the setter a logical child of the scheduler so that it can
-                // be found through the logical tree.
-                misaViar.AddLogicalChildInternal(item);
-            }
-
-            // Assigned after the setter joins the scheduler's logical tree, so the first Apply
-            // runs with the setter already in that tree.
-            item.TargetObject = Owner;
+            Attach(item);
         }
 
         protected override void RemoveItem(int index)
@@ -50,12 +40,22 @@ namespace C1.WPF.Schedule
 
             base.SetItem(index, item);
 
+            Attach(item);
+        }
+
+        // Called by InsertItem and SetItem once the setter is in the collection.
+        private void Attach(NestedPropertySetter item)
+        {
             MisaViar misaViar = Owner as MisaViar;
             if (misaViar != null)
             {
+                // Make the setter a logical child of the scheduler so that it can
+                // be found through the logical tree.
                 misaViar.AddLogicalChildInternal(item);
             }
 
+            // Assigned after the setter joins the scheduler's logical tree, so the first Apply
+            // runs with the setter already in that tree.
             item.TargetObject = Owner;
         }
 

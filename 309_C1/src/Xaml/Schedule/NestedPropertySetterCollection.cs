@@ -35,16 +35,7 @@ namespace C1.Xaml.Schedule
         protected override void InsertItem(int index, NestedPropertySetter item)
         {
             base.InsertItem(index, item);
-            var scheduler = Owner as MisaViar;
-            if (scheduler != null)
-            {
-                // Setters join the scheduler's logical tree, so bindings on them can resolve.
-                scheduler.AddLogicalChildInternal(item);
-            }
-
-            // The target is assigned last, after the item is already in the collection and the
-            // tree, which triggers the first apply.
-            item.TargetObject = Owner;
+            Attach(item);
         }
 
         protected override void RemoveItem(int index)
@@ -59,11 +50,21 @@ namespace C1.Xaml.Schedule
         {
             this[index].TargetObject = null;
             base.SetItem(index, item);
+            Attach(item);
+        }
+
+        // Called by InsertItem and SetItem once the setter is in the collection.
+        void Attach(NestedPropertySetter item)
+        {
             var scheduler = Owner as MisaViar;
             if (scheduler != null)
             {
+                // Setters join the scheduler's logical tree, so bindings on them can resolve.
                 scheduler.AddLogicalChildInternal(item);
             }
+
+            // The target is assigned last, after the item is already in the collection and the
+            // tree, which triggers the first apply.
             item.TargetObject = Owner;
         }
 

@@ -35,15 +35,7 @@ namespace C1.Xaml.Schedule
     protected override void InsertItem(int index, NestedPropertySetter item)
     {
       base.InsertItem(index, item);
-			// Only a MisaViar owner gets the setter as a logical child, which lets it take part
-			// in that scheduler's element tree.
-			MisaViar owner = Owner as MisaViar;
-			if (owner != null)
-				owner.AddLogicalChildInternal(item);
-
-			// The target is assigned last, after the setter has been added to the collection and
-			// to the tree, and this assignment triggers the first Apply.
-			item.TargetObject = Owner;
+      Attach(item);
     }
 
     /// <summary>
@@ -69,10 +61,21 @@ namespace C1.Xaml.Schedule
       NestedPropertySetter oldSetter = this[index];
       oldSetter.TargetObject = null;
       base.SetItem(index, item);
-      MisaViar owner = Owner as MisaViar;
-      if (owner != null)
-        owner.AddLogicalChildInternal(item);
-      item.TargetObject = Owner;
+      Attach(item);
+    }
+
+    // Called by InsertItem and SetItem once the setter is in the collection.
+    private void Attach(NestedPropertySetter item)
+    {
+			// Only a MisaViar owner gets the setter as a logical child, which lets it take part
+			// in that scheduler's element tree.
+			MisaViar owner = Owner as MisaViar;
+			if (owner != null)
+				owner.AddLogicalChildInternal(item);
+
+			// The target is assigned last, after the setter has been added to the collection and
+			// to the tree, and this assignment triggers the first Apply.
+			item.TargetObject = Owner;
     }
 
     /// <summary>
