@@ -150,13 +150,15 @@ namespace C1.MisaVia
                 if (obj is Silverlight.Data.DataRow)
                 {
                     val = (obj as Silverlight.Data.DataRow)[MappingName];
-                    return (val == null || val is DBNull) ? _defaultValue : val;
                 }
-                // The PropertyInfo is resolved once from the first object read and reused; a later
-                // object of another type makes GetValue throw, and the catch resolves it again for
-                // that object.
-                _propertyInfo = _propertyInfo ?? FindPropertyInfo(obj);
-                val = GetCachedPropertyValue(obj);
+                else
+                {
+                    // The PropertyInfo is resolved once from the first object read and reused; a
+                    // later object of another type makes GetValue throw, and the catch resolves it
+                    // again for that object.
+                    _propertyInfo = _propertyInfo ?? FindPropertyInfo(obj);
+                    val = GetCachedPropertyValue(obj);
+                }
 
                 // Null and DBNull both fall back to the default given at construction, so callers
                 // never receive DBNull from a mapped property.

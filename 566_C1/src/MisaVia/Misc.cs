@@ -274,9 +274,10 @@ namespace C1.MisaVia
             {
                 // avoid syncing -1 index, useful for virtual storage only
                 object index = _indexMapping.GetPropertyValue(boundObject);
-                if (index != null && Convert.ToInt32(index) != -1)
+                int value = index == null ? -1 : Convert.ToInt32(index);
+                if (value != -1)
                 {
-                    internalObject.SetIndex(Convert.ToInt32(index));
+                    internalObject.SetIndex(value);
                 }
             }
             // The Index write runs after that adoption, so the source keeps its own value in that
@@ -454,11 +455,7 @@ namespace C1.MisaVia
             else if (_ownerIndexMapping.IsMapped)
             {
                 object index = _ownerIndexMapping.GetPropertyValue(boundObject);
-                if (index == null)
-                {
-                    index = internalObject.Index;
-                }
-                else
+                if (index != null)
                 {
                     dirty = internalObject.SetOwnerIndex(Convert.ToInt32(index)) ? true : dirty;
                 }
@@ -878,19 +875,20 @@ namespace C1.MisaVia
             object value = null;
             if (this.IsMapped)
             {
-                // DataRow values are returned directly, with DBNull from a row replaced by the
-                // default value.
+                // DataRow values are read by column name; DBNull from a row is replaced by the
+                // default value below, as for a property.
                 if (obj is DataRow)
                 {
                     var drow = (DataRow)obj;
                     value = drow[this.MappingName];
-                    return (value == null || value is DBNull) ? _defaultValue : value;
                 }
-
-                // The property found for the first bound object is cached and reused for later
-                // ones.
-                _propertyInfo = _propertyInfo ?? FindPropertyInfo(obj);
-                value = GetCachedPropertyValue(obj);
+                else
+                {
+                    // The property found for the first bound object is cached and reused for
+                    // later ones.
+                    _propertyInfo = _propertyInfo ?? FindPropertyInfo(obj);
+                    value = GetCachedPropertyValue(obj);
+                }
 
                 // Missing values fall back to the default, so readers can cast the result without
                 // a null check.
