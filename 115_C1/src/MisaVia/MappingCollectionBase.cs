@@ -167,8 +167,9 @@ namespace C1.MisaVia
 			if (_intMappingIndex.IsMapped && internalObject.Index == -1)
 			{
 				object val = _intMappingIndex.GetPropertyValue(boundObject);
-				if (val != null && Convert.ToInt32(val) != -1)
-					internalObject.SetIndex(Convert.ToInt32(val));
+				int index = val == null ? -1 : Convert.ToInt32(val);
+				if (index != -1)
+					internalObject.SetIndex(index);
 			}
 			_intMappingIndex.SetPropertyValue(boundObject, internalObject.Index);
 		}

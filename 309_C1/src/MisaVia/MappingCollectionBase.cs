@@ -178,9 +178,10 @@ namespace C1.MisaVia
             if (_indexMapping.IsMapped && internalObject.Index == -1)
             {
                 object val = _indexMapping.GetPropertyValue(boundObject);
-                if (val != null && Convert.ToInt32(val) != -1)
+                int index = val == null ? -1 : Convert.ToInt32(val);
+                if (index != -1)
                 {
-                    internalObject.SetIndex(Convert.ToInt32(val));
+                    internalObject.SetIndex(index);
                 }
             }
             _indexMapping.SetPropertyValue(boundObject, internalObject.Index);
