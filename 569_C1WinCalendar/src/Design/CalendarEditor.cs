@@ -60,6 +60,8 @@ namespace C1.Win.Calendar.Design
 					object[] calendars = ci.OptionalCalendars;
 					// Starts at 1 because row 0 is the "Default" entry.
 					int i = 1;
+					// The calendar behind each row after "Default", in row order.
+					var listed = new System.Collections.Generic.List<System.Globalization.Calendar>();
 
 					lb.Items.Add("Default");
 					foreach (System.Globalization.Calendar calendar in calendars)
@@ -68,6 +70,7 @@ namespace C1.Win.Calendar.Design
 						if (!lb.Items.Contains(calendar.GetType().Name))
 						{
 							lb.Items.Add(calendar.GetType().Name);
+							listed.Add(calendar);
 							// Preselects the row whose type name matches the current value's
 							// string form.
 							if (calendar.GetType().Name == Convert.ToString(value))
@@ -94,15 +97,8 @@ namespace C1.Win.Calendar.Design
 						return CultureInfo.CurrentCulture.Calendar;
 					}
 
-					// Other rows map to the first calendar whose type name matches the row.
-					foreach (System.Globalization.Calendar calendar in calendars)
-					{
-						if (calendar.GetType().Name == (string)lb.SelectedItem)
-						{
-							return calendar;
-						}
-					}
-					return value;
+					// Other rows map to the first calendar of the row's type name.
+					return listed[lb.SelectedIndex - 1];
 				}
 			}
 			return value;
