@@ -163,9 +163,7 @@ namespace C1.Data.DataSource
             var sortPath = propertyName;
             if (displayProperty != null)
                 sortPath += "." + displayProperty.Name;
-            // A composite or empty key passes null, which leaves ValuePath empty.
-            var keyProperties = tableGroup.EntityType.KeyProperties;
-            return new LookupInfo(scope.CreateViewLateBound(tableGroup.DefaultTable.BaseQuery), tableGroup.DefaultTable, displayProperty, keyProperties.Count() == 1 ? keyProperties.First() : null, foreignKeyProperty, sortPath);
+            return new LookupInfo(scope.CreateViewLateBound(tableGroup.DefaultTable.BaseQuery), tableGroup.DefaultTable, displayProperty, SingleKey(tableGroup.EntityType.KeyProperties), foreignKeyProperty, sortPath);
         }
 
         /// <summary>
@@ -179,8 +177,13 @@ namespace C1.Data.DataSource
             ClientEntityProperty displayProperty;
             if (!tableGroup.EntityType.TryChooseDisplayProperty(out displayProperty))
                 return null;
-            var keyProperties = tableGroup.EntityType.KeyProperties;
-            return new LookupInfo(scope.CreateViewLateBound(tableGroup.DefaultTable.BaseQuery), tableGroup.DefaultTable, displayProperty, keyProperties.Count() == 1 ? keyProperties.First() : null, null, null);
+            return new LookupInfo(scope.CreateViewLateBound(tableGroup.DefaultTable.BaseQuery), tableGroup.DefaultTable, displayProperty, SingleKey(tableGroup.EntityType.KeyProperties), null, null);
+        }
+
+        // A composite or empty key gives null, which leaves ValuePath empty.
+        private static ClientEntityProperty SingleKey(IEnumerable<ClientEntityProperty> keyProperties)
+        {
+            return keyProperties.Count() == 1 ? keyProperties.First() : null;
         }
 
         #endregion
