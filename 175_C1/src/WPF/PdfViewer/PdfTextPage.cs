@@ -56,7 +56,6 @@ namespace C1.WPF.PdfViewer
                     lines.Add(currentLine);
 
                     currentLine = new PdfTextline(_charObjectIndex);
-                    lineStart = false;
                     currentCharObject = null;
                 }
                 lineStart = false;

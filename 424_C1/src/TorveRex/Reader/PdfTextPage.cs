@@ -67,7 +67,6 @@ namespace C1.TorveRex.Reader
 					textline.FinishLine();
 					this._lines.Add(textline);
 					textline = new PdfTextline(charIndex);
-					isFirstTextLine = false;
 					lastCharObject = null;
 				}
 				isFirstTextLine = false;

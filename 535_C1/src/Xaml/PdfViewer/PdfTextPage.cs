@@ -348,7 +348,6 @@ namespace C1.Xaml.PdfViewer
                     currentLine.FinishLine();
                     lines.Add(currentLine);
                     currentLine = new PdfTextline(_charObjectIndex);
-                    first = false;
                     // Resetting the previous char here also prevents a synthetic space from being
                     // inserted across the line break.
                     this.currentCharObject = null;
