@@ -783,7 +783,7 @@ namespace C1.Xaml.PdfViewer
                     else
                         s += "0";
                     int k;
-                    if (s != Environment.NewLine && Int32.TryParse(s, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out k))
+                    if (Int32.TryParse(s, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out k))
                         result.Add((byte)k);
                 }
                 ch = PeekChar(br);
