@@ -329,8 +329,8 @@ namespace C1.WPF.PdfViewer
                   }
                 }
 
-                var annotRef = PdfObject.Dereference(PdfObject.GetValue("/Annots")) as List<object>;
-                if (annotRef != null && !_annotsHandled)
+                var annotRef = _annotsHandled ? null : PdfObject.Dereference(PdfObject.GetValue("/Annots")) as List<object>;
+                if (annotRef != null)
                 {
                   _annotsHandled = true;
                   foreach (object annotO in annotRef)
