@@ -686,7 +686,7 @@ namespace C1.BarCode
 			// j is the limb index just below the part of b taken into _d.
 			j = i + 1;
 
-			// Repeats while |b| < |d|, taking a trial quotient each pass.
+			// Repeats while |b| <= |d|, taking a trial quotient each pass.
 			while( Integer.Comp( b, d, false ) <= 0 )
 			{
 				max_r = d.m_Vals.Count;
