@@ -217,9 +217,11 @@ namespace C1.Xaml.SsrsViewer
             // The surface is sized in physical pixels: surfaceWidth and surfaceHeight are in
             // 96-dpi units, so at 144 dpi a 400 x 300 preview needs a 600 x 450 texture. Ceiling
             // keeps a fractional size from cutting off the last row or column.
+            float pixelWidth = surfaceWidth * _dpi / 96;
+            float pixelHeight = surfaceHeight * _dpi / 96;
             Texture2DDescription desc = new Texture2DDescription(C1.Util.DX.DXGI.Format.B8G8R8A8_UNorm,
-                (int)Math.Ceiling(surfaceWidth * _dpi / 96),
-                (int)Math.Ceiling(surfaceHeight * _dpi / 96), 
+                (int)Math.Ceiling(pixelWidth),
+                (int)Math.Ceiling(pixelHeight), 
                 1, 1,
                 BindFlags.ShaderResource | BindFlags.RenderTarget, 
                 ResourceUsage.Default,
@@ -238,8 +240,8 @@ namespace C1.Xaml.SsrsViewer
                 Windows.Foundation.Size pdfsize = pdfPage.Size;
                 pdfRenderParams.SourceRect = new RectF(0, 0, (float)pdfsize.Width, (float)pdfsize.Height);
 
-                float destinationHeight = surfaceHeight * _dpi / 96;
-                float destinationWidth = surfaceWidth * _dpi / 96;
+                float destinationHeight = pixelHeight;
+                float destinationWidth = pixelWidth;
                 float aspectRatio = (float)(pdfsize.Width / pdfsize.Height);
                 Point2L destinationOrigin = Point2L.Empty;
 
@@ -250,12 +252,12 @@ namespace C1.Xaml.SsrsViewer
                 if (surfaceWidth / surfaceHeight > aspectRatio)
                 {
                     destinationWidth = aspectRatio * destinationHeight;
-                    destinationOrigin.X = (int)Math.Round((surfaceWidth * _dpi / 96 - destinationWidth) / 2);
+                    destinationOrigin.X = (int)Math.Round((pixelWidth - destinationWidth) / 2);
                 }
                 else
                 {
                     destinationHeight = destinationWidth / aspectRatio;
-                    destinationOrigin.Y = (int)Math.Round((surfaceHeight * _dpi / 96 - destinationHeight) / 2);
+                    destinationOrigin.Y = (int)Math.Round((pixelHeight - destinationHeight) / 2);
                 }
 
                 pdfRenderParams.DestinationWidth = (int)Math.Round(destinationWidth);
