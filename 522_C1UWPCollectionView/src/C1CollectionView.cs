@@ -142,14 +142,8 @@ namespace C1.UWP.CollectionView
         /// </summary>
         protected override void OnCurrentChanging(System.ComponentModel.CancelEventArgs e)
         {
-            var handlers = EventRegistrationTokenTable<CurrentChangingEventHandler>
-                .GetOrCreateEventRegistrationTokenTable(ref _currentChangingTable).InvocationList;
-            if (handlers != null)
-            {
-                var args = new CurrentChangingEventArgs(true) { Cancel = e.Cancel };
-                handlers(this, args);
-                e.Cancel = args.Cancel;
-            }
+            CurrentChangingRaiser.Raise(EventRegistrationTokenTable<CurrentChangingEventHandler>
+                .GetOrCreateEventRegistrationTokenTable(ref _currentChangingTable).InvocationList, this, e);
         }
 
         bool ICollectionView.MoveCurrentTo(object item)
@@ -318,5 +312,22 @@ namespace C1.UWP.CollectionView
         }
 
         #endregion WRC
+    }
+
+    internal static class CurrentChangingRaiser
+    {
+        /// <summary>
+        /// Calls the handlers, if any, with cancelable args built from e.Cancel, and copies a cancel
+        /// set by a handler back to e.
+        /// </summary>
+        internal static void Raise(CurrentChangingEventHandler handlers, object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            if (handlers != null)
+            {
+                var args = new CurrentChangingEventArgs(true) { Cancel = e.Cancel };
+                handlers(sender, args);
+                e.Cancel = args.Cancel;
+            }
+        }
     }
 }

@@ -125,14 +125,8 @@ namespace C1.UWP.CollectionView
         protected override void OnCurrentChanging(System.ComponentModel.CancelEventArgs e)
         {
             // The event args passed to Windows Runtime handlers are built from e.Cancel.
-            var handlers = EventRegistrationTokenTable<CurrentChangingEventHandler>
-                .GetOrCreateEventRegistrationTokenTable(ref this._currentChangingTokenTable).InvocationList;
-            if (handlers != null)
-            {
-                var args = new CurrentChangingEventArgs(true) { Cancel = e.Cancel };
-                handlers(this, args);
-                e.Cancel = args.Cancel;
-            }
+            CurrentChangingRaiser.Raise(EventRegistrationTokenTable<CurrentChangingEventHandler>
+                .GetOrCreateEventRegistrationTokenTable(ref this._currentChangingTokenTable).InvocationList, this, e);
         }
 
         #endregion ICollectionView abstract methods inherited from C1CollectionView
