@@ -60,9 +60,6 @@ namespace C1.Win.Ribbon.Design
         {
             if (DialogResult == DialogResult.OK)
             {
-                // Records the sizes kept by the dialog, so sizes absent from it can be removed
-                // afterwards.
-                var newIconSet = new List<C1Icon>();
                 var iconSet = _pd.GetValue(_item) as IconSet;
                 // With no IconSet on the item nothing is written and no change is raised.
                 if (iconSet != null)
@@ -70,38 +67,47 @@ namespace C1.Win.Ribbon.Design
                     // Changing must be raised before the set is mutated so the designer can record
                     // undo state.
                     _cs.OnComponentChanging(_item, _pd);
-
-                    foreach (var ico in _iconSetViewer.IconSet)
-                    {
-                        // Clones so the item never shares icon instances with the viewer.
-                        var newIcon = C1IconUtil.GetClone(ico.C1Icon);
-                        CheckIcon(newIcon);
-
-                        newIconSet.Add(newIcon);
-                        // Size is the identity within a set: an icon of an existing size replaces
-                        // it, e.g. a new 16x16 swaps out the old 16x16 instead of adding a second
-                        // one.
-                        var icon = iconSet.Where(x => x.Size == newIcon.Size).FirstOrDefault() as C1Icon;
-                        if (icon == null)
-                            iconSet.Add(newIcon);
-                        else
-                        {
-                            iconSet.Remove(icon);
-                            iconSet.Add(newIcon);
-                        }
-                    }
-
-                    // Materialized with ToList before removing, because removing while enumerating
-                    // the set itself would invalidate the enumeration.
-                    var deletedIconArr = iconSet.Where(x => !newIconSet.Any(i => i.Size == x.Size)).ToList();
-                    foreach (var item in deletedIconArr)
-                    {
-                        iconSet.Remove(item);
-                    }
-
-
+                    MergeIcons(iconSet, _iconSetViewer.IconSet);
                     _cs.OnComponentChanged(_item, _pd, null, null);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Merges clones of the viewer's icons into iconSet, and removes the sizes absent from
+        /// them; used by this form on OK and by the floatie on every change.
+        /// </summary>
+        internal static void MergeIcons(IconSet iconSet, IEnumerable<IconViewModel> icons)
+        {
+            // Records the sizes kept by the viewer, so sizes absent from it can be removed
+            // afterwards.
+            var newIconSet = new List<C1Icon>();
+            foreach (var ico in icons)
+            {
+                // Clones so the item never shares icon instances with the viewer.
+                var newIcon = C1IconUtil.GetClone(ico.C1Icon);
+                CheckIcon(newIcon);
+
+                newIconSet.Add(newIcon);
+                // Size is the identity within a set: an icon of an existing size replaces
+                // it, e.g. a new 16x16 swaps out the old 16x16 instead of adding a second
+                // one.
+                var icon = iconSet.Where(x => x.Size == newIcon.Size).FirstOrDefault() as C1Icon;
+                if (icon == null)
+                    iconSet.Add(newIcon);
+                else
+                {
+                    iconSet.Remove(icon);
+                    iconSet.Add(newIcon);
+                }
+            }
+
+            // Materialized with ToList before removing, because removing while enumerating
+            // the set itself would invalidate the enumeration.
+            var deletedIconArr = iconSet.Where(x => !newIconSet.Any(i => i.Size == x.Size)).ToList();
+            foreach (var item in deletedIconArr)
+            {
+                iconSet.Remove(item);
             }
         }
 
@@ -297,26 +303,6 @@ namespace C1.Win.Ribbon.Design
             panelContent.Controls.Add(_iconSetViewer);
         }
 
-        private static void CheckIcon(C1Icon newIcon)
-        {
-            var bmpIcon = newIcon as C1BitmapIcon;
-            if (bmpIcon != null)
-            {
-                if (bmpIcon.ImageList != null && bmpIcon.Source != null && bmpIcon.ImageList.ToString().Length > 0 && bmpIcon.Key != null)
-                    bmpIcon.Source = null;
-            }
-            else
-            {
-                var compositeIcon = newIcon as C1CompositeIcon;
-                if (compositeIcon == null) return;
-
-                foreach (var icon in compositeIcon.Icons)
-                {
-                    CheckIcon(icon);
-                }
-            }
-        }
-
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             base.OnFormClosed(e);
@@ -329,8 +315,6 @@ namespace C1.Win.Ribbon.Design
 
         private void IconSetViewer_IconSetChanged(object sender, EventArgs e)
         {
-            var newIconSet = new List<C1Icon>();
-
             // Reads the descriptor each time, so the current set of the item is used rather than
             // one captured earlier.
             var pd = _sh.GetDescriptor(_item, "IconSet");
@@ -338,35 +322,8 @@ namespace C1.Win.Ribbon.Design
             if (currentIconSet != null)
             {
                 _sh.ChangeService.OnComponentChanging(_item, pd);
-
-                foreach (var ico in _iconSetViewer.IconSet)
-                {
-                    var newIcon = C1IconUtil.GetClone(ico.C1Icon);
-                    CheckIcon(newIcon);
-
-                    newIconSet.Add(newIcon);
-
-                    // As in the modal editor, an icon of an existing size replaces it; sizes that
-                    // are new get added.
-                    var oldIcon = currentIconSet.Where(x => x.Size == newIcon.Size).FirstOrDefault() as C1Icon;
-                    if (oldIcon != null)
-                        currentIconSet.Remove(oldIcon);
-                    currentIconSet.Add(newIcon);
-                }
-
-                // Collected first and removed afterwards, since the set cannot be changed while it
-                // is enumerated.
-                var deletedIconArr = new List<C1Icon>();
-                foreach (var icon in currentIconSet)
-                {
-                    if (!newIconSet.Any(x => x.Size == icon.Size))
-                        deletedIconArr.Add(icon);
-                }
-                foreach (var item in deletedIconArr)
-                {
-                    currentIconSet.Remove(item);
-                }
-
+                // As in the modal editor.
+                IconSetEditorForm.MergeIcons(currentIconSet, _iconSetViewer.IconSet);
                 _sh.ChangeService.OnComponentChanged(_item, pd, null, null);
             }
         }
