@@ -469,8 +469,6 @@ namespace C1.Silverlight.Excel
                 double tintFactor;
 
                 tintFactor = Math.Round(1 + tint, 2);
-                // Alpha is kept as is, so a darkening tint changes only the RGB channels.
-                A = baseColor.A;
                 R = (byte)Math.Round(((double)(R)) * tintFactor);
                 G = (byte)Math.Round(((double)(G)) * tintFactor);
                 B = (byte)Math.Round(((double)(B)) * tintFactor);
