@@ -291,7 +291,7 @@ namespace C1.Silverlight.Excel
             {
                 using (XmlReader reader = XmlReader.Create(stream))
                 {
-                    drawingFiles = LoadSheet(reader, sheet);
+                    drawingFiles = LoadSheet(reader, sheet, sheetFileName);
                 }
             }
             foreach (String fileName in drawingFiles)
@@ -1336,7 +1336,8 @@ namespace C1.Silverlight.Excel
         /// </summary>
         /// <param name="reader">XmlTextReader</param>
         /// <param name="sheet">The sheet to fill.</param>
-        List<String> LoadSheet(XmlReader reader, XLSheet sheet)
+        /// <param name="sheetFileName">The sheet's file name, which keys its relationships.</param>
+        List<String> LoadSheet(XmlReader reader, XLSheet sheet, String sheetFileName)
         {
             XLPrintSettings currentPS = sheet.PrintSettings;
             List<String> drawingFiles = new List<string>();
@@ -1789,8 +1790,7 @@ namespace C1.Silverlight.Excel
                                     if (relationId != -1)
                                     {
                                         XlsxAssert(col >= 0 && row >= 0 && cols > 0 && rows > 0);
-                                        int sheetNumber = 1 + _book.Sheets.IndexOf(sheet);
-                                        Dictionary<int, String> map = _relationships[String.IsNullOrEmpty(sheet.Code) ? "sheet" + sheetNumber.ToString() : sheet.Code];
+                                        Dictionary<int, String> map = _relationships[sheetFileName];
                                         XlsxAssert(map != null);
                                         XlsxAssert(map.ContainsKey(relationId));
                                         for (int r = 0; r < rows; r++)
@@ -2225,8 +2225,7 @@ namespace C1.Silverlight.Excel
                                     {
                                         case "r:id":
                                             int id = ToInteger(reader.Value.Substring(3));
-                                            int sheetNumber = 1 + _book.Sheets.IndexOf(sheet);
-                                            Dictionary<int, String> map = _relationships[String.IsNullOrEmpty(sheet.Code) ? "sheet" + sheetNumber.ToString() : sheet.Code];
+                                            Dictionary<int, String> map = _relationships[sheetFileName];
                                             XlsxAssert(map != null);
                                             XlsxAssert(map.ContainsKey(id));
                                             drawingFiles.Add(Path.GetFileName(map[id]));
