@@ -360,7 +360,7 @@ namespace C1.Win.Calendar.UI
         /// Initializes a new instance of the <see cref="CalendarTheme"/> class.
         /// </summary>
         public CalendarTheme()
-            : this(null)
+            : this((CalendarThemeProvider)null)
         {
         }
         #endregion
