@@ -225,7 +225,16 @@ namespace C1.Win.Calendar.UI
 				{
 					// If bolded style is not in default state - changing of font of parent styles will not affect it.
 					// But we should use bolded font to render bolded days - so try to fix it   
-					_boldFont = new KeyValuePair<StyleFont, StyleFont>((StyleFont)GetProperty("Font"), style.Font);
+					StyleFont protoFont = style.Font;
+					if (_boldFont != null)
+					{
+						_boldFont.Value.Value.Dispose();
+						_boldFont = null;
+					}
+					if (protoFont != null)
+					{
+						_boldFont = new KeyValuePair<StyleFont, StyleFont>((Parent as DayStyle)?.Font, new StyleFont(protoFont, protoFont.Style));
+					}
 				}
 			}
 		}
