@@ -53,6 +53,7 @@ namespace C1.Win.Calendar.UI
 			get
 			{
 				var value = (Font)GetProperty("Font");
+				var source = value;
 				// An explicitly set font is returned unchanged; only an inherited font is shrunk.
 				if (!IsInitialized("Font"))
 				{
@@ -103,7 +104,7 @@ namespace C1.Win.Calendar.UI
 					// Size is reduced by FontSizeOffset, with a floor of 1: a 9pt source gives
 					// 7pt, a 2pt source gives 1pt.
 					var font = new Font(value.FontFamily, Math.Max(1, value.Size - FontSizeOffset), style);
-					_customFont = new KeyValuePair<Font, Font>(value, font);
+					_customFont = new KeyValuePair<Font, Font>(source, font);
 					return font;
 				}
 
