@@ -966,18 +966,23 @@ namespace C1.Web.UI
 				switch (reader.NodeType)
 				{
 					case XmlNodeType.Element: 
-						// Child element names are encoded type names; an unknown type falls back
-						// to object.
+						// Child element names are encoded type names, also looked up in the web
+						// control assembly; an unknown type falls back to object and the item is
+						// skipped.
 						Type type = Type.GetType(XmlConvert.DecodeName(reader.LocalName));
+						if (type == null)
+						{
+							type = typeof(Control).Assembly.GetType(XmlConvert.DecodeName(reader.LocalName));
+						}
 						if (type == null)
 						{
 							type = typeof(object);
 						}
-						object o = (Control)InnerDeserialize(reader, null, type, deserializeTypes);
+						Control o = InnerDeserialize(reader, null, type, deserializeTypes) as Control;
 
-						if (!OnAddItem(container, o))
+						if (o != null && !OnAddItem(container, o))
 						{
-							container.Add((Control)o);
+							container.Add(o);
 						}
 
 						break;
@@ -1013,11 +1018,15 @@ namespace C1.Web.UI
 				switch (reader.NodeType)
 				{
 					case XmlNodeType.Element:
-						// Item type names are resolved inside the fixed control assembly named by
-						// _assemblyName.
+						// Item type names are resolved first inside the fixed control assembly
+						// named by _assemblyName, then among framework types.
 						string name = reader.LocalName.Replace(this._namespaceURI, this._defaultControlNamespace);
 
 						Type type = Type.GetType(XmlConvert.DecodeName(name) + "," + XmlConvert.DecodeName(this._assemblyName));
+						if (type == null)
+						{
+							type = Type.GetType(XmlConvert.DecodeName(name));
+						}
 						if (type == null)
 						{
 							type = typeof(object);
