@@ -84,8 +84,8 @@ namespace C1.Web.UI.Utils
                 if (_projectItem == null)
                     return url.Replace("~/", service.RootProjectItem.PhysicalPath );
                 string s = _projectItem.PhysicalPath;
-                // A found item's path is always returned with a trailing directory separator.
-                return s.EndsWith(Path.DirectorySeparatorChar.ToString()) ? s : s + Path.DirectorySeparatorChar;
+                // A found item's physical path is returned as it is.
+                return s;
             }
             return url;
         }
@@ -317,7 +317,8 @@ namespace C1.Web.UI.Utils
 
         private static string GetHtmlForTemplate(XmlDocument xDoc)
         {
-            return xDoc.SelectSingleNode("//TemplateControl").InnerXml;
+            XmlNode templateNode = xDoc.SelectSingleNode("//TemplateControl");
+            return templateNode == null ? string.Empty : templateNode.InnerXml;
         }
         #region Consts
         /// <summary>

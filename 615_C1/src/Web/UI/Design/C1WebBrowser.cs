@@ -320,7 +320,6 @@ namespace C1.Web.UI.Design
 						ss = ss.Substring(1, ss.Length - 2);
 						// support asp.net relative path.
 						ss = C1.Web.UI.Utils.Common.ResolvePhysicalPath(control, ss);
-						ss = ss.Substring(0, ss.Length - 1);
 						if (ss != null)
 						{
 							ss = ss.Replace(" ", "%20");
