@@ -54,12 +54,22 @@ namespace C1.Web.UI.Utils.Json
 
         internal static string ConvertFromHexUnicode(string result)
         {
-            Regex reg = new Regex(@"\\[uU]([0-9A-F]{4})", RegexOptions.IgnoreCase);
+            Regex reg = new Regex(@"\\(?:\\|[uU]([0-9A-F]{4}))", RegexOptions.IgnoreCase);
 
             result = reg.Replace(result, delegate(Match match)
                 {
+                    // An escaped backslash is kept as it is.
+                    if (!match.Groups[1].Success)
+                    {
+                        return match.Value;
+                    }
                     // For example, "00e9" parses to 233, which becomes 'é'.
-                    return ((char)int.Parse(match.Groups[1].Value, NumberStyles.HexNumber)).ToString();
+                    char c = (char)int.Parse(match.Groups[1].Value, NumberStyles.HexNumber);
+                    if (c == '"' || c == '\\')
+                    {
+                        return "\\" + c;
+                    }
+                    return c.ToString();
                 });
             return result;
         }
