@@ -151,9 +151,10 @@ namespace C1.Xaml.Document
             // same bytes as Data.
             ArraySegment<byte> arraySegment;
             if (_data.TryGetBuffer(out arraySegment))
-                return new MemoryStream(arraySegment.Array, 0, arraySegment.Count, writable:false, publiclyVisible:true);
-            // When the buffer is not exposed, an empty stream is returned instead of the data.
-            return new MemoryStream();
+                return new MemoryStream(arraySegment.Array, arraySegment.Offset, arraySegment.Count, writable:false, publiclyVisible:true);
+            // When the buffer is not exposed, the data is copied into the new stream.
+            byte[] bytes = _data.ToArray();
+            return new MemoryStream(bytes, 0, bytes.Length, writable:false, publiclyVisible:true);
         }
 
         /// <summary>
