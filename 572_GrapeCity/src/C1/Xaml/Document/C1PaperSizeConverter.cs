@@ -191,11 +191,11 @@ namespace C1.Xaml.Document
             PaperSizes.Add(new Paper(C1PaperSize.Number9Envelope, new Unit(3.875, UnitTypeEnum.Inch), new Unit(8.875, UnitTypeEnum.Inch), "#9 Envelope"));
             PaperSizes.Add(new Paper(C1PaperSize.PersonalEnvelope, new Unit(3.625, UnitTypeEnum.Inch), new Unit(6.5, UnitTypeEnum.Inch), "6 3/4 Envelope"));
             PaperSizes.Add(new Paper(C1PaperSize.Prc16K, new Unit(146, UnitTypeEnum.Mm), new Unit(215, UnitTypeEnum.Mm), "People's Republic of China 16K"));
-            PaperSizes.Add(new Paper(C1PaperSize.Prc16KRotated, new Unit(146, UnitTypeEnum.Mm), new Unit(215, UnitTypeEnum.Mm), "People's Republic of China 16K Eotated"));
+            PaperSizes.Add(new Paper(C1PaperSize.Prc16KRotated, new Unit(215, UnitTypeEnum.Mm), new Unit(146, UnitTypeEnum.Mm), "People's Republic of China 16K Eotated"));
             PaperSizes.Add(new Paper(C1PaperSize.Prc32K, new Unit(97, UnitTypeEnum.Mm), new Unit(151, UnitTypeEnum.Mm), "People's Republic of China 32K"));
             PaperSizes.Add(new Paper(C1PaperSize.Prc32KBig, new Unit(97, UnitTypeEnum.Mm), new Unit(151, UnitTypeEnum.Mm), "People's Republic of China 32K Big"));
-            PaperSizes.Add(new Paper(C1PaperSize.Prc32KBigRotated, new Unit(97, UnitTypeEnum.Mm), new Unit(151, UnitTypeEnum.Mm), "People's Republic of China 32K Big"));
-            PaperSizes.Add(new Paper(C1PaperSize.Prc32KRotated, new Unit(97, UnitTypeEnum.Mm), new Unit(151, UnitTypeEnum.Mm), "People's Republic of China 32K Rotated"));
+            PaperSizes.Add(new Paper(C1PaperSize.Prc32KBigRotated, new Unit(151, UnitTypeEnum.Mm), new Unit(97, UnitTypeEnum.Mm), "People's Republic of China 32K Big"));
+            PaperSizes.Add(new Paper(C1PaperSize.Prc32KRotated, new Unit(151, UnitTypeEnum.Mm), new Unit(97, UnitTypeEnum.Mm), "People's Republic of China 32K Rotated"));
             PaperSizes.Add(new Paper(C1PaperSize.PrcEnvelopeNumber1, new Unit(102, UnitTypeEnum.Mm), new Unit(165, UnitTypeEnum.Mm), "People's Republic of China #1 Envelope"));
             PaperSizes.Add(new Paper(C1PaperSize.PrcEnvelopeNumber10, new Unit(324, UnitTypeEnum.Mm), new Unit(458, UnitTypeEnum.Mm), "People's Republic of China #10 Envelope"));
             PaperSizes.Add(new Paper(C1PaperSize.PrcEnvelopeNumber10Rotated, new Unit(458, UnitTypeEnum.Mm), new Unit(324, UnitTypeEnum.Mm), "People's Republic of China #10 Rotated Envelope"));
@@ -287,7 +287,7 @@ namespace C1.Xaml.Document
             PaperSizes.Add(new Paper(C1PaperSize.Roll30Inch, new Unit(30, UnitTypeEnum.Inch), new Unit(457.2, UnitTypeEnum.Inch), "Roll 30 inch"));
             PaperSizes.Add(new Paper(C1PaperSize.Roll36Inch, new Unit(36, UnitTypeEnum.Inch), new Unit(457.2, UnitTypeEnum.Inch), "Roll 36 inch"));
             PaperSizes.Add(new Paper(C1PaperSize.Roll54Inch, new Unit(54, UnitTypeEnum.Inch), new Unit(457.2, UnitTypeEnum.Inch), "Roll 54 inch"));
-            PaperSizes.Add(new Paper(C1PaperSize.JapanDoubleHagakiPostcardRotated, new Unit(100, UnitTypeEnum.Mm), new Unit(148, UnitTypeEnum.Mm), "Japan Double Hagaki Postcard Rotated"));
+            PaperSizes.Add(new Paper(C1PaperSize.JapanDoubleHagakiPostcardRotated, new Unit(148, UnitTypeEnum.Mm), new Unit(200, UnitTypeEnum.Mm), "Japan Double Hagaki Postcard Rotated"));
             PaperSizes.Add(new Paper(C1PaperSize.JapanLPhoto, new Unit(89, UnitTypeEnum.Mm), new Unit(130, UnitTypeEnum.Mm), "Japan L Photo"));
             PaperSizes.Add(new Paper(C1PaperSize.Japan2LPhoto, new Unit(127, UnitTypeEnum.Mm), new Unit(130, UnitTypeEnum.Mm), "Japan L Photo"));
             PaperSizes.Add(new Paper(C1PaperSize.JapanYou1Envelope, new Unit(118, UnitTypeEnum.Mm), new Unit(173, UnitTypeEnum.Mm), "You 1"));
@@ -346,10 +346,10 @@ namespace C1.Xaml.Document
             Register(C1PaperSize.ItalyEnvelope, PrintMediaSize.OtherMetricItalianEnvelope);
             Register(C1PaperSize.MonarchEnvelope, PrintMediaSize.NorthAmericaMonarchEnvelope);
             Register(C1PaperSize.PersonalEnvelope, PrintMediaSize.NorthAmericaPersonalEnvelope);
-            // US Standard Fanfold is mapped to the Windows German Standard Fanfold value, and
-            // German Standard Fanfold itself is left unregistered. That keeps the reverse lookup
-            // unique, since each Windows value may be registered only once.
-            Register(C1PaperSize.USStandardFanfold, PrintMediaSize.NorthAmericaGermanStandardFanfold);
+            // German Standard Fanfold is mapped to the Windows German Standard Fanfold value, and
+            // US Standard Fanfold is left unregistered, since it has a different size. That keeps
+            // the reverse lookup unique, since each Windows value may be registered only once.
+            Register(C1PaperSize.GermanStandardFanfold, PrintMediaSize.NorthAmericaGermanStandardFanfold);
             Register(C1PaperSize.GermanLegalFanfold, PrintMediaSize.NorthAmericaGermanLegalFanfold);
             // Register throws on any repeated key in either direction. Each catalogue size and
             // each Windows media size may appear at most once in this list.
