@@ -94,8 +94,11 @@ namespace C1.Xaml.Document
       if (DocumentSource.PageCount == 0)
       {
         CancelAsync();
-        // Written atomically because a background search may read the field concurrently.
-        Interlocked.Exchange(ref _foundRange, null);
+        // Written under the lock because a background search may read the field concurrently.
+        lock (_foundRangeSync)
+        {
+          _foundRange = null;
+        }
         OnFoundPositionsChanged();
       }
     }
@@ -431,7 +434,7 @@ namespace C1.Xaml.Document
         };
         var activity = _activity;
         // The task is started only after _activity is fully set, since the task body reads it.
-        activity.Task = new Task<C1FoundPosition>(InternalFindStartAsync, null, activity.CancellationToken);
+        activity.Task = new Task<C1FoundPosition>(InternalFindStartAsync, null);
         activity.Task.Start();
         return activity;
       }
@@ -573,7 +576,7 @@ namespace C1.Xaml.Document
           ThrowException = throwException
         };
         var activity = _activity;
-        activity.Task = new Task<C1FoundPosition>(InternalFindNextAsync, null, activity.CancellationToken);
+        activity.Task = new Task<C1FoundPosition>(InternalFindNextAsync, null);
         activity.Task.Start();
         return activity;
       }
@@ -684,7 +687,7 @@ namespace C1.Xaml.Document
           ThrowException = throwException
         };
         var activity = _activity;
-        activity.Task = new Task<C1FoundPosition>(InternalFindPreviousAsync, null, activity.CancellationToken);
+        activity.Task = new Task<C1FoundPosition>(InternalFindPreviousAsync, null);
         activity.Task.Start();
         return activity;
       }
@@ -728,18 +731,27 @@ namespace C1.Xaml.Document
     public void CancelAsync()
     {
       // Only requests cancellation; the loop below waits for the task to clear _activity.
+      FindActivity activity;
       lock (this)
       {
-        if (_activity != null)
+        activity = _activity;
+        if (activity != null)
         {
-          _activity.Cancel();
+          activity.Cancel();
         }
       }
+      // Waiting on the search's own thread would never end.
+      if (activity == null || Task.CurrentId == activity.Task.Id)
+      {
+        return;
+      }
+      var spinner = new SpinWait();
       // Busy-waits until the running task reaches OnFindActionCompleted, so after return no search
       // is touching the state.
-      while (_activity != null)
+      while (Volatile.Read(ref _activity) != null)
       {
         // Таким образом можно достичь полного прерывания всех операций
+        spinner.SpinOnce();
       }
     }
 
