@@ -371,14 +371,14 @@ namespace C1.Xaml.Document.FlexChart
         #region IStyleProvider
 
         /// <summary>
-        /// "AltStyle" yields null and "Symbol" yields the symbol style. Any other name, including
+        /// "AltStyle" yields the alternate style and "Symbol" yields the symbol style. Any other name, including
         /// null, yields the main style. Nothing is combined with the chart's style here, so Owner
         /// need not be set.
         /// </summary>
         _Style IStyleProvider.GetStyle(String name)
         {
             if (name == "AltStyle")
-                return null;
+                return AltStyle.ToStyle();
             else if (name == "Symbol")
                 return SymbolStyle.ToStyle();
             return Style.ToStyle();
