@@ -136,7 +136,7 @@ namespace C1.Xaml.Document
             // Entries are removed by the item's current name after the base removal has released
             // ownership.
             base.RemoveItem(index);
-            if(_namesTable != null)
+            if(_namesTable != null && item.Name != null)
             {
             	_namesTable.Remove(item.Name);
             }
@@ -157,7 +157,7 @@ namespace C1.Xaml.Document
             CheckName(item, null, item.Name);
             TItem item0 = this[index];
             base.SetItem(index, item);
-            if(_namesTable != null)
+            if(_namesTable != null && item0.Name != null)
             {
 	            // The old item's name is dropped only after the replacement succeeds.
 	            _namesTable.Remove(item0.Name);
@@ -180,6 +180,10 @@ namespace C1.Xaml.Document
             // Null and empty names are never stored, so any number of items may be unnamed.
             if(string.IsNullOrEmpty(newName))
             {
+                if(oldName != null && _namesTable != null)
+                {
+                    _namesTable.Remove(oldName);
+                }
                 return;
             }
             if(_namesTable == null)
