@@ -30,6 +30,7 @@ namespace C1.Xaml.Document
         public OutlineNode(string caption)
             : this()
         {
+            _caption = caption;
         }
         /// <summary>
         /// Returns new instance of OutlineNode with the same properties values as this.
