@@ -613,7 +613,7 @@ namespace C1.Xaml.Document
                     // When inverted, each range starts from its top page.
                     _pageNumber = _delta < 0 ? _rangeMax : _rangeMin;
 
-                    return true;
+                    return (_pageNumber >= _rangeMin && _pageNumber <= _rangeMax) || MoveNext();
                 }
                 if (_rangeIndex == -1)
                 {
@@ -632,13 +632,12 @@ namespace C1.Xaml.Document
                     }
                     _pageNumber = _delta < 0 ? _rangeMax : _rangeMin;
 
-                    // Fails when the clamped first range is empty (min above max), which ends the
-                    // enumeration.
+                    // Fails when the clamped first range is empty (min above max), which moves on
+                    // to the next range.
                     if (_pageNumber >= _rangeMin && _pageNumber <= _rangeMax)
                         return true;
 
-                    _rangeIndex = -2;
-                    return false;
+                    return MoveNext();
                 }
                 // Once finished, the enumerator keeps returning false until Reset.
                 return false;
