@@ -157,8 +157,11 @@ namespace C1.Xaml.Document
                     }
                     else
                     {
-                        // A non-null source layout is copied into the layout already held here. It
-                        // is not shared, so its ownership stays with the source.
+                        // A non-null source layout is copied into the layout held here, which is
+                        // created first if the slot is empty. It is not shared, so its ownership
+                        // stays with the source.
+                        if (_layouts[i] == null)
+                            this[(PageLayoutKindEnum)i] = new PageLayout();
                         this[(PageLayoutKindEnum)i].AssignFrom(layout);
                     }
                 }
