@@ -35,9 +35,9 @@ namespace C1.Xaml.Document.Pdf
             _embeddedFont = embeddedFont;
 
             _mapFontInfo = new MapFontInfo();
-            _mapFontInfo.Ascent = (_embeddedFont.Ascent / _embeddedFont.DesignUnitsPerEm) * 1000;
-            _mapFontInfo.Descent = (_embeddedFont.Descent / _embeddedFont.DesignUnitsPerEm) * 1000;
-            _mapFontInfo.SpaceWidth = (_embeddedFont.SpaceWidth / _embeddedFont.DesignUnitsPerEm) * 1000;
+            _mapFontInfo.Ascent = (_embeddedFont.Ascent * 1000) / _embeddedFont.DesignUnitsPerEm;
+            _mapFontInfo.Descent = (_embeddedFont.Descent * 1000) / _embeddedFont.DesignUnitsPerEm;
+            _mapFontInfo.SpaceWidth = (_embeddedFont.SpaceWidth * 1000) / _embeddedFont.DesignUnitsPerEm;
         }
 
         private CharInfo GetCharInfo(byte c)
@@ -61,7 +61,7 @@ namespace C1.Xaml.Document.Pdf
 
             if (double.IsNaN(charInfo.PdfCharWidth))
             {
-                charInfo.PdfCharWidth = (charInfo.GlyphMetrics.AdvanceWidth / _embeddedFont.DesignUnitsPerEm) * 1000;
+                charInfo.PdfCharWidth = ((double)charInfo.GlyphMetrics.AdvanceWidth / _embeddedFont.DesignUnitsPerEm) * 1000;
             }
             _chars.Add(c, charInfo);
             return charInfo;
