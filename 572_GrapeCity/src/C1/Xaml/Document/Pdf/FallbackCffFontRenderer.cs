@@ -88,8 +88,11 @@ namespace C1.Xaml.Document.Pdf
             if (encoding != null && encoding.ReadPdfCode(str, ref p, out pdfCode))
             {
                 ci = GetCharInfo(pdfCode, 1);
-                // This result is discarded, and it dereferences the parser, which may be null.
-                _parser.GetGlyphName((ushort)pdfCode);
+                // This result is discarded, and the parser may be null.
+                if (_parser != null)
+                {
+                    _parser.GetGlyphName((ushort)pdfCode);
+                }
             }
             else
             {
