@@ -182,7 +182,7 @@ namespace C1.Xaml.Document.Pdf
                                     RemoveAt(i);
                                     for (var j = i; j < Count; j++)
                                     {
-                                        this[j].Index = tb2.Text.Length - 1;
+                                        this[j].Index += tb2.Text.Length - 1;
                                     }
 
                                     for (var j = tb2.Count - 1; j >= 0; j--)
@@ -191,7 +191,7 @@ namespace C1.Xaml.Document.Pdf
                                         Insert(i, tb2[j]);
                                     }
 
-                                    Text = Text.Substring(0, i) + tb2.Text + Text.Substring(i + 1);
+                                    Text = Text.Substring(0, oldIndex) + tb2.Text + Text.Substring(oldIndex + 1);
 
                                     // Set new bounds
                                     isFitFound = true;
