@@ -287,7 +287,7 @@ namespace C1.Xaml.Document.Pdf
                 case Reader.PdfFontStretch.Semi_Expanded:
                     return FontStretch.SemiExpanded;
                 case Reader.PdfFontStretch.Ultra_Condensed:
-                    return FontStretch.UltraExpanded;
+                    return FontStretch.UltraCondensed;
                 case Reader.PdfFontStretch.Ultra_Expanded:
                     return FontStretch.UltraExpanded;
                 case Reader.PdfFontStretch.Normal: // Normal
