@@ -97,7 +97,7 @@ namespace C1.Xaml.Document
         public static string ParameterCanNotBeEmpty { get { return C1.Silverlight.Document.Resources.BeldaTor_Strings.ParameterCanNotBeEmpty; } }
         public static string ParameterInvalidValue { get { return C1.Silverlight.Document.Resources.BeldaTor_Strings.ParameterInvalidValue; } }
 
-        public static string HtmlFilterFileNameIsEmpty { get { return C1.Silverlight.Document.Resources.BeldaTor_DevStrings.DocumentSourceBusy; } }
+        public static string HtmlFilterFileNameIsEmpty { get { return C1.Silverlight.Document.Resources.BeldaTor_DevStrings.HtmlFilterFileNameIsEmpty; } }
 
         // dev strings:
         public static string DocumentSourceBusy { get { return C1.Silverlight.Document.Resources.BeldaTor_DevStrings.DocumentSourceBusy; } }

@@ -263,6 +263,12 @@ namespace C1.Silverlight.Document.Resources {
             }
         }
 
+        public static string HtmlFilterFileNameIsEmpty {
+            get {
+                return ResourceManager.GetString("HtmlFilterFileNameIsEmpty", resourceCulture);
+            }
+        }
+
         /// <summary>
         ///   Initializes a new instance of the <see cref="BeldaTor_DevStrings"/> class.
         /// </summary>
