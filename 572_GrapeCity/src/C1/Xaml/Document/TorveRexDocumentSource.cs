@@ -315,7 +315,8 @@ namespace C1.Xaml.Document
                 dstInfo.Title = info.Title;
                 dstInfo.Creator = info.Creator;
                 dstInfo.Subject = info.Subject;
-                dstInfo.Keywords = info.Keywords.Split(',');
+                if (info.Keywords != null)
+                    dstInfo.Keywords = info.Keywords.Split(',');
                 if (info.CreationDate.HasValue && !info.CreationDate.Value.IsString)
                 {
                     dstInfo.CreationTime = info.CreationDate.Value.DateTimeValue;
