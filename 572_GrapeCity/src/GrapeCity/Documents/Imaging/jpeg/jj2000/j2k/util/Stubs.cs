@@ -42,7 +42,15 @@ namespace GrapeCity.Documents.Imaging.jpeg.jj2000.j2k.util
 
 		public static int readFully(this Stream stream, byte[] buf, int offset, int count)
 		{
-			return stream.Read(buf, offset, count);
+			int total = 0;
+			while (total < count)
+			{
+				int n = stream.Read(buf, offset + total, count - total);
+				if (n <= 0)
+					throw new EndOfStreamException();
+				total += n;
+			}
+			return total;
 		}
 
 		public static int read(this Stream stream, byte[] buf)
