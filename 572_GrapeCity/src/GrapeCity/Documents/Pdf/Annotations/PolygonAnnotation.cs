@@ -59,9 +59,8 @@ namespace GrapeCity.Documents.Pdf.Annotations
         {
             var color = PdfUtil.GetColor(Opacity, Color);
 
-            // At least two points, a positive width and a visible colour are needed; a single
-            // vertex draws nothing.
-            if (Points == null || Points.Count <= 1 || LineWidth <= 0 || !color.IsVisible())
+            // At least two points are needed; a single vertex draws nothing.
+            if (Points == null || Points.Count <= 1)
             {
                 return;
             }
@@ -79,7 +78,13 @@ namespace GrapeCity.Documents.Pdf.Annotations
                 }
                 path.EndFigure(GrapeCity.Documents.Drawing.FigureEnd.Closed);
 
-                graphics.DrawPath(path, color, LineWidth, LineDashPattern.FromPdfDashPattern(LineWidth));
+                var fillColor = PdfUtil.GetColor(Opacity, FillColor);
+                if (fillColor.IsVisible())
+                {
+                    graphics.FillPath(path, fillColor);
+                }
+                if (LineWidth > 0 && color.IsVisible())
+                    graphics.DrawPath(path, color, LineWidth, LineDashPattern.FromPdfDashPattern(LineWidth));
             }
             graphics.SetTransform(gm);
         }
