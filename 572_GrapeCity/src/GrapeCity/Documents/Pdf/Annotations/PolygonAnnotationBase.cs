@@ -91,6 +91,7 @@ namespace GrapeCity.Documents.Pdf.Annotations
                 if (_fillColor == value)
                     return;
                 _fillColor = value;
+                OnPropertyAffectingAppearanceChanged();
             }
         }
 
