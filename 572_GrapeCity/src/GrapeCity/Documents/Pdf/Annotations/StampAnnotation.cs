@@ -69,10 +69,11 @@ namespace GrapeCity.Documents.Pdf.Annotations
       this.Border.mi_Width = 2f;
       this.Border.mi_Color = Color.BlueViolet;
       this.m_Color = this.Border.mi_Color;
+      this.Border.PropertyChanged += new PropertyChangedEventHandler(this.OnBorderPropertyChanged);
     }
 
     /// <summary>
-    /// No subscription to this handler appears in the shown code.
+    /// Subscribed to the border in the constructor.
     /// </summary>
     private void OnBorderPropertyChanged(object sender, PropertyChangedEventArgs propertyName) => this.OnPropertyAffectingAppearanceChanged();
 
