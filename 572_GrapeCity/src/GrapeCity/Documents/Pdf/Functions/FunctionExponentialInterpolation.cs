@@ -69,7 +69,7 @@ namespace GrapeCity.Documents.Pdf.Functions
 				var domain0 = _owner.Domain[0];
 				var domain1 = _owner.Domain[1];
 
-				float scale = domain0 + (inValues[0] - domain0) / (domain1 - domain0);
+				float scale = domain0 + (inValues[inValuesOffset] - domain0) / (domain1 - domain0);
 				scale = (float)Math.Pow(scale, _owner.Exponent);
 
 				for (int i = 0; i < outCount; i++)
