@@ -93,7 +93,7 @@ namespace GrapeCity.Documents.Pdf.Functions
 
 					for (int i = 0; i < count;)
 					{
-						sampleData[i] = *p;
+						sampleData[i] = (uint)((src[i * 2] << 8) | src[i * 2 + 1]);
 						++i;
 						++p;
 					}
@@ -109,7 +109,7 @@ namespace GrapeCity.Documents.Pdf.Functions
 
 					for (int i = 0; i < count;)
 					{
-						sampleData[i] = *p;
+						sampleData[i] = ((uint)src[i * 4] << 24) | ((uint)src[i * 4 + 1] << 16) | ((uint)src[i * 4 + 2] << 8) | src[i * 4 + 3];
 						++i;
 						++p;
 					}
@@ -175,7 +175,7 @@ namespace GrapeCity.Documents.Pdf.Functions
 					stride <<= 1;
 				}
 
-				float scale = 1.0f / ((1 << _owner.BitsPerSample) - 1);
+				float scale = (float)(1.0 / ((1L << _owner.BitsPerSample) - 1));
 				for (uint l = 0; l < cube; ++l)
 				{
 					float val = 0;
@@ -226,7 +226,7 @@ namespace GrapeCity.Documents.Pdf.Functions
 					nvals *= owner._size[i];
 				}
 
-				var nsamples = data.Length / (nvals * bps / 8);
+				var nsamples = (int)((long)data.Length * 8 / ((long)nvals * bps));
 				if (nsamples < outCount)
 				{
 					GcPdfDocument.ParserLog?.AddItem(new LogEntryInvalidObjectContent(owner,
