@@ -428,10 +428,10 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
 
         internal override int ColorComponentCount => 3;
         /// <summary>
-        /// This differs from ColorComponentCount, which is 3, while ReadColor still takes three
-        /// operands.
+        /// This matches ColorComponentCount, which is 3, and the three operands that ReadColor
+        /// takes.
         /// </summary>
-        internal override int OperandCount => 1;
+        internal override int OperandCount => 3;
         public override string FamilyName => "Lab";
 
         public override bool IsSame(ColorSpace other)
