@@ -227,14 +227,14 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
             var y = decode[2].Dmin + colorComponents[2]*decode[2].Coef;
             var k = decode[3].Dmin + colorComponents[3]*decode[3].Coef;
             // With a matte, the samples were premultiplied against the matte colour; this undoes
-            // it. For example, alpha 128 gives p of about 0.5, so c = matte + 0.5 * (c - matte).
-            if(matte != null)
+            // it. For example, alpha 128 gives p of about 0.5, so c = matte + (c - matte) / 0.5.
+            if(matte != null && alpha != 0)
             {
                 var p = alpha/255F;
-                c = matte[0] + p*(c-matte[0]);
-                m = matte[1] + p*(m-matte[1]);
-                y = matte[2] + p*(y-matte[2]);
-                k = matte[3] + p*(k-matte[3]);
+                c = matte[0] + (c-matte[0])/p;
+                m = matte[1] + (m-matte[1])/p;
+                y = matte[2] + (y-matte[2])/p;
+                k = matte[3] + (k-matte[3])/p;
             }
             color = ToARGB(c, m, y, k, alpha);
             return true;
