@@ -177,8 +177,8 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
         {
             var temp = decode[0].Dmin + colorComponents[0] * decode[0].Coef;
             // With a matte, the premultiplied sample is recovered before packing.
-            if (matte != null)
-                temp = matte[0] + ((float)alpha / 255 * (temp - matte[0]));
+            if (matte != null && alpha != 0)
+                temp = Math.Max(0f, matte[0] + ((temp - matte[0]) / ((float)alpha / 255)));
             color = ToARGB(temp, alpha);
             return true;
         }
