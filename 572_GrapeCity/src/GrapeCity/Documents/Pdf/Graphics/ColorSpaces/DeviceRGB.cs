@@ -140,9 +140,14 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static void ToCMYK(float r, float g, float b, out float c, out float m, out float y, out float k)
         {
-            // K is 1 minus the largest channel. For pure black K = 1, so the divisions are 0/0 and
-            // C, M and Y become NaN. For example, (1, 0.5, 0) gives K 0, C 0, M 0.5, Y 1.
+            // K is 1 minus the largest channel. For pure black K = 1, and
+            // C, M and Y are 0. For example, (1, 0.5, 0) gives K 0, C 0, M 0.5, Y 1.
             k = 1 - Math.Max(Math.Max(r, g), b);
+            if (k >= 1)
+            {
+                c = m = y = 0;
+                return;
+            }
             c = (1 - r - k) / (1 - k);
             m = (1 - g - k) / (1 - k);
             y = (1 - b - k) / (1 - k);
@@ -189,12 +194,12 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
             var cc2 = decode[2].Dmin + (colorComponents[2] * decode[2].Coef);
             // The matte un-premultiplication is applied per channel, each against its own matte
             // entry.
-            if (matte != null)
+            if (matte != null && alpha != 0)
             {
                 float alf = alpha / 255f;
-                cc0 = matte[0] + alf * (cc0 - matte[0]);
-                cc1 = matte[1] + alf * (cc1 - matte[1]);
-                cc2 = matte[2] + alf * (cc2 - matte[2]);
+                cc0 = Math.Max(0f, matte[0] + (cc0 - matte[0]) / alf);
+                cc1 = Math.Max(0f, matte[1] + (cc1 - matte[1]) / alf);
+                cc2 = Math.Max(0f, matte[2] + (cc2 - matte[2]) / alf);
             }
             color = ToARGB(cc0, cc1, cc2, alpha);
             return true;
