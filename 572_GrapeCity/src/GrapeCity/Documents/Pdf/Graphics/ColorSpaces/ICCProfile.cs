@@ -68,7 +68,7 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
             {"XYZ ", 3},
             {"Lab ", 3},
             {"Luv ", 3},
-            {"YCbr", 4},
+            {"YCbr", 3},
             {"Yxy ", 3},
             {"RGB ", 3},
             {"GRAY", 1},
