@@ -69,9 +69,9 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
 
             public override string ToString()
             {
-                // Pattern is null for Empty or an unresolved name, so this would throw in those
+                // Pattern is null for Empty or an unresolved name, so the id is left blank in those
                 // cases.
-                return string.Format("Pattern [{0} ({1})]", PatternName, Pattern.OldObjID);
+                return string.Format("Pattern [{0} ({1})]", PatternName, Pattern?.OldObjID);
             }
 
             public override bool Equals(object obj)
