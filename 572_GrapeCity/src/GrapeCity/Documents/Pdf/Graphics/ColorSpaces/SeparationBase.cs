@@ -89,10 +89,10 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
 				// Maps a raw sample into the decode range, e.g. Dmin 0 and Coef 1/255 turn sample
 				// 255 into 1.0.
 				var v = decode[i].Dmin + colorComponents[i] * decode[i].Coef;
-				// Undoes premultiplication against the matte colour: with alpha 128, matte 1 and v
-				// 0 the result is about 0.498.
-				if (matte != null)
-					v = matte[i] + ((float)alpha / 255) * (v - matte[i]);
+				// Undoes premultiplication against the matte colour: with alpha 128, matte 0 and v
+				// 0.5 the result is about 0.996.
+				if (matte != null && alpha != 0)
+					v = matte[i] + (v - matte[i]) / ((float)alpha / 255);
 				_input[i] = v;
 			}
 			return TryDecodeColor(_input, alpha, out color);
@@ -181,8 +181,14 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
 
 			public override int GetHashCode()
 			{
-				// Hashes the array reference, not its contents.
-				return ColorComponents.GetHashCode() ^ m_ColorSpace.GetHashCode();
+				// Hashes the array contents, not its reference.
+				unchecked
+				{
+					int h = m_ColorSpace.GetHashCode();
+					foreach (var f in ColorComponents)
+						h = h * 31 + f.GetHashCode();
+					return h;
+				}
 			}
 		}
 
