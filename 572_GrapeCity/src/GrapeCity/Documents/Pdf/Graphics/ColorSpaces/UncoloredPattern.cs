@@ -119,8 +119,8 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
         public override bool IsSame(ColorSpace other)
         {
             var c = other as UncoloredPattern;
-            // This calls IsSame(this, c) on the pair, not the Underlying spaces.
-            return c != null && IsSame(this, c);
+            // This compares the Underlying spaces of the pair.
+            return c != null && IsSame(Underlying, c.Underlying);
         }
 
         /// <summary>
