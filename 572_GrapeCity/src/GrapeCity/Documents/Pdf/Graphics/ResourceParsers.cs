@@ -637,6 +637,13 @@ namespace GrapeCity.Documents.Pdf.Graphics
     /// </summary>
     public void GetFonts(HashSet<Text.Font> fonts)
     {
+      GetFonts(fonts, new HashSet<ResourceDictionary>());
+    }
+
+    private void GetFonts(HashSet<Text.Font> fonts, HashSet<ResourceDictionary> visited)
+    {
+      if (!visited.Add(this))
+        return;
       foreach (var f in Fonts.Objects)
       {
         if (!fonts.Contains(f))
@@ -645,7 +652,7 @@ namespace GrapeCity.Documents.Pdf.Graphics
       foreach (var o in XObjects.Objects)
       {
         if (o is FormXObject fo && fo.ResourceDictionary != null)
-          fo.ResourceDictionary.GetFonts(fonts);
+          fo.ResourceDictionary.GetFonts(fonts, visited);
       }
     }
 
@@ -655,13 +662,20 @@ namespace GrapeCity.Documents.Pdf.Graphics
     /// </summary>
     public bool IsFontUsed(Text.Font font)
     {
+      return IsFontUsed(font, new HashSet<ResourceDictionary>());
+    }
+
+    private bool IsFontUsed(Text.Font font, HashSet<ResourceDictionary> visited)
+    {
+      if (!visited.Add(this))
+        return false;
       if (Fonts.ContainsObject(font))
         return true;
       foreach (var o in XObjects.Objects)
       {
         if (o is FormXObject fo && 
             fo.ResourceDictionary != null && 
-            fo.ResourceDictionary.IsFontUsed(font))
+            fo.ResourceDictionary.IsFontUsed(font, visited))
           return true;
       }
       return false;
