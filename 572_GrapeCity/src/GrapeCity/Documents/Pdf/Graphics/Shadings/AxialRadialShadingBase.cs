@@ -284,11 +284,11 @@ namespace GrapeCity.Documents.Pdf.Graphics.Shadings
         // separate hard edge.
         gradientStops.Add(new GradientStop(GetGradientColor(doc, cc, MinT), 0.000001f));
       }
-      for (float t = MinT + dt; t <= MaxT - dt; t += dt)
+      for (float t = MinT + dt; dt > 0 && t <= MaxT - dt; t += dt)
       {
-        // Offset is t minus MinT and is not divided by the domain width, so it matches 0..1 only
-        // when the domain is one unit wide.
-        gradientStops.Add(new GradientStop(GetGradientColor(doc, cc, t), t - MinT));
+        // Offset is t minus MinT divided by the domain width, so it falls within 0..1 for any
+        // domain.
+        gradientStops.Add(new GradientStop(GetGradientColor(doc, cc, t), (t - MinT) / (MaxT - MinT)));
       }
       if (ExtendBeyoundEndingPoint)
       {
