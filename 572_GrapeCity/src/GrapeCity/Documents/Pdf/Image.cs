@@ -225,7 +225,8 @@ namespace GrapeCity.Documents.Pdf
           {
             "CreateDate",
             "ModifyDate",
-            "MetadataDate"
+            "MetadataDate",
+            "CreatorTool"
           }
         },
         {
@@ -591,8 +592,7 @@ namespace GrapeCity.Documents.Pdf
                 // Only namespaces listed in s_KnownProps are kept, and only names not in their
                 // known set; nodes in any other namespace, such as pdfaid, pdfuaid or
                 // xmp:CreatorTool's neighbours outside the list, are not stored as user
-                // properties. Note that CreatorTool is not in the xmp set, so it is read both as a
-                // field and as a user property.
+                // properties. CreatorTool is in the xmp set, so it is read only as a field.
                 if (
                   s_KnownProps.TryGetValue(node.NamespaceURI, out n) &&
                   !n.Contains(node.LocalName))
