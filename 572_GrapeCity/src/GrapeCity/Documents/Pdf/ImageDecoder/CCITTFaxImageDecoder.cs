@@ -49,16 +49,16 @@ namespace GrapeCity.Documents.Pdf.ImageDecoder
                     int t4Options = key > 0 ? 1 : 0;
                     t4Options |= align ? 4 : 0;
                     decompressor.SetOptions(1, 3, t4Options, 0);
-                    decompressor.DecodeRaw(decodedData, encodedData, width, height);
+                    decompressor.DecodeRaw(decodedData, encodedData, columns, rows);
                     // When the first pass reports failures, a second pass with the other
                     // compression mode is tried, and its output is kept only if it fails less
                     // often.
                     if (decompressor.fails > 0)
                     {
-                        var decodedData2 = new byte[(width + 7) / 8 * height];
+                        var decodedData2 = new byte[decodedSize];
                         int fails1 = decompressor.fails;
                         decompressor.SetOptions(1, 2, t4Options, 0);
-                        decompressor.DecodeRaw(decodedData2, encodedData, width, height);
+                        decompressor.DecodeRaw(decodedData2, encodedData, columns, rows);
                         if (decompressor.fails < fails1)
                             decodedData = decodedData2;
                     }
@@ -70,7 +70,7 @@ namespace GrapeCity.Documents.Pdf.ImageDecoder
                     {
                         var decoder = new CCITTFaxDecoder(1, columns, rows);
                         decoder.setAlign(align);
-                        decoder.decodeT6(decodedData, encodedData, 0, height);
+                        decoder.decodeT6(decodedData, encodedData, 0, rows);
                     }
                     catch
                     {
@@ -82,7 +82,7 @@ namespace GrapeCity.Documents.Pdf.ImageDecoder
             {
                 var decoder = new CCITTFaxDecoder(1, columns, rows);
                 decoder.setAlign(align);
-                decoder.decodeT6(decodedData, encodedData, 0, height);
+                decoder.decodeT6(decodedData, encodedData, 0, rows);
             }
 
             // Fax data decodes white as 0; unless BlackIs1 is set, every byte is flipped so 1
