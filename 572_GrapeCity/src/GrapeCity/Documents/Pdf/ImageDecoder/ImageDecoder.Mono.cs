@@ -184,9 +184,10 @@ namespace GrapeCity.Documents.Pdf.ImageDecoder
 							{
 								uint c;
 								// A soft mask takes precedence over the image mask and the colour
-								// key, and colorComponents is not refreshed on this path.
+								// key.
 								if (softMask != null)
 								{
+									colorComponents[0] = (v & mask) == 0 ? 0 : 1;
 									colorSpace.TryDecodeColor(colorComponents, decodeArray, softMask.Matte, (uint)softMask.GetAlpha(x, y), out c);
 								}
 								else if (imageMask != null && imageMask.IsMasked(x, y))
