@@ -244,7 +244,7 @@ namespace GrapeCity.Documents.Pdf.ImageDecoder
                                         {
                                             uint resCol = res[x, y];
 
-                                            byte a = (byte) (mgbr[x, y] & 1);
+                                            byte a = (byte) ((mgbr[x, y] & 1) == 0 ? 255 : 0);
                                             resCol &= 0xffffff;
                                             resCol |= (uint) a << 24;
 
