@@ -65,6 +65,7 @@ namespace GrapeCity.Documents.Pdf.Layers
         {
           var list = new List<object?>();
           PdfWrapperUtils.ParseArray<object?>(parser, ah, list, (pp, arrObj) => ParseItem(pp, arrObj), true);
+          return list;
         }
 
         return obj;
