@@ -45,7 +45,7 @@ namespace GrapeCity.Documents.Pdf.Layers
     /// <summary>
     /// Gets the document containing the OCG.
     /// </summary>
-    public GcPdfDocument Doc => _owner.Doc;
+    public GcPdfDocument Doc => _owner?.Doc!;
 
     /// <summary>
     /// The name of the group that is used when presenting the OCG to a user.
