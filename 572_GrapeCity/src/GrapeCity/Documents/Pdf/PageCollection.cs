@@ -134,6 +134,9 @@ namespace GrapeCity.Documents.Pdf
                             }
                         }
                     }
+
+                    if (ip.Count > 0)
+                        ips.RemoveAt(ips.Count - 1);
                 }
             }
 
