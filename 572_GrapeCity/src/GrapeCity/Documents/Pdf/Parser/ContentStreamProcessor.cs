@@ -575,6 +575,7 @@ namespace GrapeCity.Documents.Pdf.Parser
             var resourceDict = m_ResourceDictionary;
             bool rdPushed = false;
             var shadingInitialMatrix = m_ShadingInitialMatrix;
+            var tillingInitialMatrix = m_TillingInitialMatrix;
             try
             {
                 m_CurrentGraphicsState.Transform = Matrix3x2.Multiply(fxo.Matrix, m_CurrentGraphicsState.Transform);
@@ -582,6 +583,7 @@ namespace GrapeCity.Documents.Pdf.Parser
                 // Shadings inside the form are placed relative to the form's space, not the
                 // page's.
                 m_ShadingInitialMatrix = m_CurrentGraphicsState.Matrix;
+                m_TillingInitialMatrix = m_CurrentGraphicsState.Matrix;
 
                 if (fxo.ResourceDictionary != null)
                 {
@@ -623,6 +625,7 @@ namespace GrapeCity.Documents.Pdf.Parser
                     m_ResourceDictionaryStack.RemoveAt(m_ResourceDictionaryStack.Count - 1);
                 }
                 m_ShadingInitialMatrix = shadingInitialMatrix;
+                m_TillingInitialMatrix = tillingInitialMatrix;
                 // Restoring the graphics state pops any clips the form pushed through
                 // ClipPathCount and brings back the outer soft mask and blend mode.
                 RestoreGraphicsState(); 
