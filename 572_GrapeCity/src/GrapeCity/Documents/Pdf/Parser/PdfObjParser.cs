@@ -209,7 +209,7 @@ namespace GrapeCity.Documents.Pdf.Parser
         else
         {
           parser.SetObjectParsing( po.ObjID, false );
-          setParsedValueMethod( checkParsedObject<TResult>( parser, po.ObjID, obj ) );
+          setParsedValueMethod( null );
           GcPdfDocument.ParserLog?.AddItem( new LogEntryInvalidValueType( pov, typeof( TBase ) ) );
         }
       }
