@@ -414,10 +414,10 @@ namespace GrapeCity.Documents.Pdf.Recognition.TextMap
         ITextParagraph ITextLine.Paragraph => Paragraph;
 
         /// <summary>
-        /// The cast goes through object and relies on the runtime type of Line to satisfy the
-        /// interface list.
+        /// The fragments are returned as a new interface-typed list built from the line's
+        /// fragments.
         /// </summary>
-        IList<ITextRunFragment> ITextLine.RunFragments => (IList<ITextRunFragment>)(object)this;
+        IList<ITextRunFragment> ITextLine.RunFragments => this.Cast<ITextRunFragment>().ToList();
 
         int IList<ITextChar>.IndexOf(ITextChar item) => throw new NotSupportedException();
         void IList<ITextChar>.Insert(int index, ITextChar item) => throw new NotSupportedException();
@@ -942,7 +942,7 @@ namespace GrapeCity.Documents.Pdf.Recognition.TextMap
 
         Page ITextMap.Page => Page;
 
-        IList<ITextParagraph> ITextMap.Paragraphs => (IList<ITextParagraph>)(object)Paragraphs;
+        IList<ITextParagraph> ITextMap.Paragraphs => Paragraphs.Cast<ITextParagraph>().ToList();
 
         IEnumerator<ITextLine> IEnumerable<ITextLine>.GetEnumerator()
         {
