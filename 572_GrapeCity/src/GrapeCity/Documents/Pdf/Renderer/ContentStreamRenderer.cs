@@ -379,7 +379,8 @@ namespace GrapeCity.Documents.Pdf.Renderer
       {
         // Any soft mask the group content set is disposed before the outer mask is put back, so
         // the native mask does not leak.
-        m_CurrentGraphicsState.SoftMaskObject?.Dispose();
+        if (m_CurrentGraphicsState.SoftMaskObject != oldSoftMaskObject)
+          m_CurrentGraphicsState.SoftMaskObject?.Dispose();
 
         m_RenderBoundsPx = oldsRenderBoundsPx;
         ActiveGraphics = oldActiveGraphics;
