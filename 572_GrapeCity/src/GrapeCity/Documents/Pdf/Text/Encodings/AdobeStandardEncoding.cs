@@ -19,7 +19,7 @@ namespace GrapeCity.Documents.Pdf.Text.Encodings
         /// </summary>
         private AdobeStandardEncoding()
         {
-            Register(0xB3, "adblgrave");    // A_d_blGrave
+            Register(0xB3, "daggerdbl");    // double dagger
 
             Register(0x64, "d");
             Register(0x65, "e");
