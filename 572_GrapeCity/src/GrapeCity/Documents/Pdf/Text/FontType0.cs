@@ -69,7 +69,7 @@ namespace GrapeCity.Documents.Pdf.Text
                 this.Encoding.Name == "Identity-V")
             {
                 //Encoding is predefined CMap
-                string registry_ordering = this.DescendantFont.CIDSystemInfo.Registry + "-" + this.DescendantFont.CIDSystemInfo.Ordering;
+                string registry_ordering = this.DescendantFont?.CIDSystemInfo.Registry + "-" + this.DescendantFont?.CIDSystemInfo.Ordering;
                 // A predefined CID-to-Unicode CMap exists only for these four character
                 // collections. Any other collection gives no Unicode.
                 if (registry_ordering != "Adobe-GB1" &&
