@@ -83,12 +83,14 @@ namespace GrapeCity.Documents.Pdf.Text
             public StandardFontRenderer(FontType1 pdfFont, StandardFonts.FontInfo fontInfo) : base(pdfFont)
             {
                 Encoding = pdfFont.Encoding;
-                // With no /Encoding entry, ZapfDingbats uses its own table and every other
-                // standard font uses WinAnsi.
+                // With no /Encoding entry, ZapfDingbats and Symbol use their own tables and every
+                // other standard font uses WinAnsi.
                 if (Encoding == null)
                 {
                     if (pdfFont.BaseFont == "ZapfDingbats")
                         Encoding = ZapfDingbatsEncoding.Instance;
+                    else if (pdfFont.BaseFont == "Symbol")
+                        Encoding = SymbolEncoding.Instance;
                     else
                         Encoding = WinAnsiEncoding.Instance;
                 }
