@@ -171,7 +171,7 @@ namespace GrapeCity.Documents.Pdf.Text
                 // through its glyph name.
                 string glyphName = FontType3.Encoding.CodeToGlyphName[(int)pdfCode];
 
-                if (FontType3.CharProcs.Items.TryGetValue(glyphName, out var glyphCS))
+                if (FontType3.CharProcs != null && FontType3.CharProcs.Items.TryGetValue(glyphName, out var glyphCS))
                 {
                     using (var csStream = glyphCS.GetStream())
                     {
@@ -312,7 +312,7 @@ namespace GrapeCity.Documents.Pdf.Text
                     if (ci.HasDoperator)
                         w0.X = ci.Wx;
                     else
-                        w0.X = ci.Width * 1000;
+                        w0.X = FontType3.Widths != null ? (float)FontType3.Widths[(byte)ci.PdfCode] : 0f;
                     PointF w1 = GrapeCity.Documents.Drawing.Extensions.Transform(FontType3.FontMatrix, w0);
 
                     w1.X += tc;
