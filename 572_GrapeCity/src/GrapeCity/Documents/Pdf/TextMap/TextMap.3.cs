@@ -455,7 +455,7 @@ namespace GrapeCity.Documents.Pdf.TextMap
                     tc.Index += ti;
                     Insert(i, tc);
                   }
-                  Text = Text.Substring(0, i) + rtl2.Text + Text.Substring(i + 1);
+                  Text = Text.Substring(0, ti) + rtl2.Text + Text.Substring(ti + 1);
                   ok = true;
                   break;
                 }
