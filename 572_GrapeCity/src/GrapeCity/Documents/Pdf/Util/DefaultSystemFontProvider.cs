@@ -130,7 +130,7 @@ namespace GrapeCity.Documents.Pdf.Util
                                     if (glyphIndex != 0)
                                     {
                                         r.SupportedCharsCount++;
-                                        if (i.PdfWidth != null)
+                                        if (i.PdfWidth != null && i.PdfWidth.Value != 0)
                                         {
                                             var fontWidth = (float)fontTables.GetGlyphWidth(glyphIndex) / font.UnitsPerEm;
                                             var delta = Math.Abs(i.PdfWidth.Value - fontWidth);
