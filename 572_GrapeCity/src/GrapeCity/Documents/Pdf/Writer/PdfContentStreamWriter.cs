@@ -77,8 +77,8 @@ namespace GrapeCity.Documents.Pdf.Writer
         public void OpClosePath()
         {
             BeginOperator();
-            // Emits the n operator, which ends the current path without filling or stroking it.
-            EndOperator(cs_n);
+            // Emits the h operator, which closes the current subpath and keeps it for painting.
+            EndOperator(cs_h);
         }
 
         public void OpSetLineWidth(float lineWidth)
@@ -215,11 +215,10 @@ namespace GrapeCity.Documents.Pdf.Writer
         {
             WriteDelim();
             // Each source byte can expand to at most four output bytes when escaped, so the buffer
-            // is sized to four times the array length, which also covers the two parentheses as
-            // long as length is less than the array length.
-            if (m_Buf.Length < value.Length * 4)
+            // is sized to four times the array length plus two bytes for the parentheses.
+            if (m_Buf.Length < value.Length * 4 + 2)
             {
-                m_Buf = new byte[value.Length * 4];
+                m_Buf = new byte[value.Length * 4 + 2];
             }
 
             int i = 0;
