@@ -46,6 +46,8 @@ namespace GrapeCity.Documents.PostScript
       // Atan2 takes y first; the radian result is turned to degrees, for example 1 1 atan gives
       // 45.
       var ang = Math.Atan2(y, x) * (180.0 / Math.PI);
+      if (ang < 0)
+        ang += 360.0;
 
       // Set overwrites the numerator slot left on top by Peek.
       ctx.Stack.Set(new PsToken((float)ang));
