@@ -38,7 +38,7 @@ namespace GrapeCity.Documents.PostScript
                 // The count is computed in long to avoid int overflow. For example, init 1, step
                 // 2, limit 6 gives (6-1)/2+1 = 3 passes: 1, 3, 5. A count of zero or less means
                 // the procedure never runs.
-                var count = ((long)limit.AsInt() - i) / s + 1;
+                var count = (long)Math.Floor(((double)limit.AsInt() - i) / s) + 1;
 
                 if (count > 0)
                 {
