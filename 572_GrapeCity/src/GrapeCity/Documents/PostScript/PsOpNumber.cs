@@ -12,7 +12,7 @@ namespace GrapeCity.Documents.PostScript
         }
 
         /// <summary>
-        /// Replaces the top operand in place; integers stay integers and reals stay reals.
+        /// Replaces the top operand in place; integers stay integers (except int.MinValue, whose magnitude becomes a real) and reals stay reals.
         /// </summary>
         public override void Execute(PsContext ctx)
         {
@@ -20,8 +20,16 @@ namespace GrapeCity.Documents.PostScript
             if (num.ObjType == PsObjectType.Integer)
             {
                 // Math.Abs on int.MinValue throws an OverflowException, since its magnitude does
-                // not fit in an int.
-                ctx.Stack.Set(new PsToken(Math.Abs(num.AsInt())));
+                // not fit in an int, so that value becomes a real.
+                int i = num.AsInt();
+                if (i == int.MinValue)
+                {
+                    ctx.Stack.Set(new PsToken(-(float)i));
+                }
+                else
+                {
+                    ctx.Stack.Set(new PsToken(Math.Abs(i)));
+                }
             }
             else if (num.Obj is PsReal r)
             {
