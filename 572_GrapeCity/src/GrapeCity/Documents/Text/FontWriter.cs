@@ -57,7 +57,7 @@ namespace GrapeCity.Documents.Text
           fileStream, null, 0L, MemoryMappedFileAccess.Read,
           HandleInheritability.None, true))
         {
-          using (var accessor = mmf.CreateViewStream(0, 0, MemoryMappedFileAccess.Read))
+          using (var accessor = mmf.CreateViewStream(0, fileStream.Length, MemoryMappedFileAccess.Read))
           {
             accessor.CopyTo(stream);
             return (int)accessor.Length;
