@@ -269,8 +269,8 @@ namespace C1.Win.C1SplitContainer
 			var maxBottom = 0;
 			foreach (Control control in Controls)
 			{
-				maxRight = Math.Max(maxRight, control.Right);
-				maxBottom = Math.Max(maxBottom, control.Bottom);
+				maxRight = Math.Max(maxRight, control.Right - AutoScrollPosition.X);
+				maxBottom = Math.Max(maxBottom, control.Bottom - AutoScrollPosition.Y);
 			}
 			ThemeScrollBars.SetScrollSize(new System.Drawing.Size(maxRight, maxBottom));
 		}
@@ -321,6 +321,8 @@ namespace C1.Win.C1SplitContainer
 			// A WParam of 1 is not a real region, so the whole window DC is used instead.
 			if (m.WParam == (System.IntPtr)1)
 			{
+				if (hdc != IntPtr.Zero)
+					Win32.ReleaseDC(m.HWnd, hdc);
 				hdc = Win32.GetWindowDC(m.HWnd);
 			}
 			return hdc;
