@@ -1267,7 +1267,8 @@ namespace C1.WPF.DateTimeEditors
         private void OnTextChanged(string oldValue)
         {
             // _typing is true only while ElementText_TextChanged copies the box text into Text. In
-            // that case the box already holds the text, so only the watermark is refreshed here.
+            // that case the box already holds the text, and the watermark is refreshed only when the
+            // typed text emptied Text.
             if (!_typing)
             {
                 if (Text != null)
@@ -1295,7 +1296,7 @@ namespace C1.WPF.DateTimeEditors
                     SetValue(SelectedDateProperty, null);
                 }
             }
-            else
+            else if (string.IsNullOrEmpty(Text))
                 SetWaterMarkText();
         }
 
