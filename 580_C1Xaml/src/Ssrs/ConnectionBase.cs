@@ -78,7 +78,7 @@ namespace C1.Xaml.Ssrs
 		internal Binding CreateBinding()
 		{
 			var result = new BasicHttpBinding();
-			result.Security.Mode = BasicHttpSecurityMode.TransportCredentialOnly;
+			result.Security.Mode = _reportServer != null && _reportServer.StartsWith("https:", StringComparison.OrdinalIgnoreCase) ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.TransportCredentialOnly;
 			switch (_connectionOptions.AuthenticationType)
 			{
 				case AuthenticationType.Basic:
