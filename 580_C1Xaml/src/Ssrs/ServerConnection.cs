@@ -93,7 +93,7 @@ namespace C1.Xaml.Ssrs
 					using (InitOperationContext(reportingService.Channel))
 					{
 						var task = reportingService.Channel.ListChildrenAsync(path, recursive);
-						task.Wait();
+						task.Wait(cancellationToken);
 						return task.Result;
 					}
 				}
