@@ -84,7 +84,8 @@ namespace C1.Web.Api.DataEngine.Models
     /// </summary>
     private static ArrayList GetFieldItems(Dictionary<string, object> view, string key)
     {
-      var fieldContent = view[key] as Dictionary<string, object>;
+      object entry;
+      var fieldContent = view.TryGetValue(key, out entry) ? entry as Dictionary<string, object> : null;
 
       return fieldContent == null ? new ArrayList() : fieldContent["items"] as ArrayList;
     }
