@@ -16,12 +16,12 @@ namespace C1.Web.Api.DataEngine.Models
     {
         public static bool HasToken(string token)
         {
-            return _tasks.ContainsKey(token);
+            lock (_lock) return _tasks.ContainsKey(token);
         }
 
         public static Task GetTask(string token)
         {
-            return HasToken(token) ? _tasks[token] : null;
+            lock (_lock) return HasToken(token) ? _tasks[token] : null;
         }
 
         /// <summary>
@@ -32,12 +32,15 @@ namespace C1.Web.Api.DataEngine.Models
         {
             var key = Guid.NewGuid().ToString();
 
-            _sources.Add(key, cancelSource);
-            _tasks.Add(key, task);
+            lock (_lock)
+            {
+                _sources.Add(key, cancelSource);
+                _tasks.Add(key, task);
 
-            Token token = new Token() { Key = key, View = view };
-            _tokens.Add(key, token);
-            return UpdateStatus(key);
+                Token token = new Token() { Key = key, View = view };
+                _tokens.Add(key, token);
+                return UpdateStatus(key);
+            }
         }
 
         /// <summary>
@@ -46,6 +49,7 @@ namespace C1.Web.Api.DataEngine.Models
         /// </summary>
         public static Token UpdateStatus(string token)
         {
+            lock (_lock)
             if (_tokens.ContainsKey(token) && _tasks.ContainsKey(token))
             {
                 var data = _tokens[token];
@@ -76,6 +80,7 @@ namespace C1.Web.Api.DataEngine.Models
 
         public static Token UpdateStatus(string token, Action<Token> updateToken)
         {
+            lock (_lock)
             if (_tokens.ContainsKey(token))
             {
                 var data = _tokens[token];
@@ -95,6 +100,8 @@ namespace C1.Web.Api.DataEngine.Models
         /// </summary>
         public static object GetResultData(string token)
         {
+            lock (_lock)
+            {
             var status = UpdateStatus(token);
             string error = null;
             object data = null;
@@ -115,18 +122,21 @@ namespace C1.Web.Api.DataEngine.Models
                     break;
             }
             return new ExecuteData() { Error = error, Data = data };
+            }
         }
 
         /// <summary>
-        /// The callback marks any stored token that has not failed as Cancelled and clears it, so
-        /// the return below happens then; only tokens already in Exception status go on to signal
-        /// the cancellation source.
+        /// The callback marks any stored token that has not failed as Cancelled, signals its
+        /// cancellation source and clears it, so the return below happens then; only tokens
+        /// already in Exception status go on to signal the cancellation source below.
         /// </summary>
         public static Token Cancel(string token)
         {
+            lock (_lock)
+            {
             var result = UpdateStatus(token, t =>
             {
-                if (t.Status != ExecutingStatus.Exception) { t.ResetStatus(); t.Status = ExecutingStatus.Cancelled; Clear(token); }
+                if (t.Status != ExecutingStatus.Exception) { t.ResetStatus(); t.Status = ExecutingStatus.Cancelled; if (_sources.ContainsKey(token) && _sources[token] != null) _sources[token].Cancel(); Clear(token); }
             });
             // This check relies on the default ExecutingStatus value differing from every status
             // the callback can set.
@@ -156,11 +166,12 @@ namespace C1.Web.Api.DataEngine.Models
             // Cleared even after a failed cancel, so the token cannot be queried afterwards.
             Clear(token);
             return result;
+            }
         }
 
         /// <summary>
-        /// Disposes before removing; tolerates a token that is only partly registered or already
-        /// gone.
+        /// Disposes before removing (a task only once it has completed); tolerates a token that is
+        /// only partly registered or already gone.
         /// </summary>
         private static void Clear(string token)
         {
@@ -174,7 +185,7 @@ namespace C1.Web.Api.DataEngine.Models
             }
             if (_tasks.ContainsKey(token))
             {
-                if (_tasks[token] != null)
+                if (_tasks[token] != null && _tasks[token].IsCompleted)
                 {
                     _tasks[token].Dispose();
                 }
@@ -258,5 +269,6 @@ namespace C1.Web.Api.DataEngine.Models
         static Dictionary<string, Task<Dictionary<object[], object[]>>> _tasks = new Dictionary<string, Task<Dictionary<object[], object[]>>>();
         static Dictionary<string, Token> _tokens = new Dictionary<string, Token>();
         static Dictionary<string, CancellationTokenSource> _sources = new Dictionary<string, CancellationTokenSource>();
+        static readonly object _lock = new object();
     }
 }
