@@ -442,9 +442,9 @@ namespace C1.Win.GaldaZo
 					else if (type == typeof (ushort))
 						newVal = (ushort)oldVal + (ushort)m_increment;
 					else if (type == typeof (uint))
-						newVal = (uint)oldVal + (uint)m_increment;
+						newVal = checked ((uint)oldVal + (uint)m_increment);
 					else if (type == typeof (ulong))
-						newVal = (ulong)oldVal + (ulong)m_increment;
+						newVal = checked ((ulong)oldVal + (ulong)m_increment);
 					else if (type == typeof (float))
 						newVal = (float)oldVal + (float)m_increment;
 				}
@@ -464,9 +464,9 @@ namespace C1.Win.GaldaZo
 					else if (type == typeof (ushort))
 						newVal = (ushort)oldVal - (ushort)m_increment;
 					else if (type == typeof (uint))
-						newVal = (uint)oldVal - (uint)m_increment;
+						newVal = checked ((uint)oldVal - (uint)m_increment);
 					else if (type == typeof (ulong))
-						newVal = (ulong)oldVal - (ulong)m_increment;
+						newVal = checked ((ulong)oldVal - (ulong)m_increment);
 					else if (type == typeof (float))
 						newVal = (float)oldVal - (float)m_increment;
 
