@@ -2065,8 +2065,8 @@ internal partial class DateTimeInputEngine
                     fmt = dtfi.UniversalSortableDateTimePattern;
                     break;
                 case 'U':
-                    // Universal time with sortable format.
-                    fmt = dtfi.UniversalSortableDateTimePattern;
+                    // Universal time with full (long date + long time) format.
+                    fmt = dtfi.FullDateTimePattern;
                     break;
                 case 'Y':
                 case 'y':
@@ -2215,10 +2215,11 @@ internal partial class DateTimeInputEngine
                     if (pos > 2) {
                         c.State = state;
                         segments.Add(c);
-                        // This separator literal gets no State; that is harmless only while its
-                        // Matches is never reached, since the literal Matches reads
-                        // State.TextSettings.
-                        segments.Add(new LiteralSegment(":"));
+                        // The separator literal needs the State too, since the literal Matches
+                        // reads State.TextSettings.
+                        c = new LiteralSegment(":");
+                        c.State = state;
+                        segments.Add(c);
                         c = new OffsetMinuteSegment();
                     }
                     state.HasOffset = true; // have time zone
