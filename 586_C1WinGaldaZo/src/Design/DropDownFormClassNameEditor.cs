@@ -343,9 +343,9 @@ namespace C1.Win.GaldaZo.Design
 
         private void CheckOneClass(object objMember, object objProj)
         {
-            // Lists only non-abstract classes derived from "Control". Classes in other projects
+            // Lists only non-abstract classes derived from "System.Windows.Forms.Control". Classes in other projects
             // must also be public.
-            if((bool)Member_IsD.Invoke(objMember, new Object[]{"Control"}) && 
+            if((bool)Member_IsD.Invoke(objMember, new Object[]{"System.Windows.Forms.Control"}) && 
                 !((bool)Member_IsA.Invoke(objMember, null)))
             {
                 if(objProj == currProject || 
