@@ -582,12 +582,12 @@ namespace C1.Win.GaldaZo
 					{
 						break;
 					}
-					value = value * 10 + Digits[j];
+					value = checked(value * 10 + Digits[j]);
 					i1--;
 				}
 				while ( i1 > 0 )
 				{
-					value *= 10;
+					value = checked(value * 10);
 					i1--;
 				}
 			}
@@ -599,12 +599,12 @@ namespace C1.Win.GaldaZo
 					{
 						break;
 					}
-					value = (value << 4) + Digits[j];
+					value = checked(value * 16 + Digits[j]);
 					i1--;
 				}
 				while ( i1 > 0 )
 				{
-					value = value << 4;
+					value = checked(value * 16);
 					i1--;
 				}
 				// A negative hex value is read as the two's-complement bit pattern of the target
