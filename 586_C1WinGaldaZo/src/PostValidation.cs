@@ -129,8 +129,8 @@ namespace C1.Win.GaldaZo
 		/// <include file='Doc/PostValidation.uex' path='docs/ShouldSerializeAllowDbNull/*' />
 		protected bool ShouldSerializeAllowDbNull()
 		{
-			// Always false, so AllowDbNull is never written by the designer serializer.
-			return false;
+			// Serialized only when it differs from the default value of true.
+			return !allowDbNull;
 		}
 
 		/// <summary>
