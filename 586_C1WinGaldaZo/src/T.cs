@@ -646,9 +646,9 @@ namespace C1.Win.GaldaZo {
 
 		internal static IntPtr PointToLParam(Point point) 
 		{
-			// Shift binds tighter than OR. A negative X sets all the high bits and corrupts Y; (3,
-			// 2) gives 0x00020003.
-			return (IntPtr)(point.X | point.Y << 16);
+			// Shift binds tighter than OR. X is masked to its low word, so a negative X leaves Y
+			// intact; (3, 2) gives 0x00020003.
+			return (IntPtr)((point.X & 0xFFFF) | point.Y << 16);
 		}
 		#endregion
 		
