@@ -213,9 +213,9 @@ namespace C1.TorveRex.Reader.Font
             // _cidrangeMapping is never sorted, so every range is scanned in stored order.
             foreach (cidrange range in _cidrangeMapping)
             {
-                if (pdfCode >= range.StartCID && pdfCode <= range.StartCID - range.Start + range.End)
+                if (pdfCode >= range.Start && pdfCode <= range.End)
                 {
-                    cid = range.Start + pdfCode - range.StartCID;
+                    cid = range.StartCID + pdfCode - range.Start;
                     return true;
                 }
             }
@@ -234,7 +234,7 @@ namespace C1.TorveRex.Reader.Font
                     break;
                 if (pdfCode <= range.End)
                 {
-                    cid = pdfCode - range.Start;
+                    cid = range.StartCID;
                     return true;
                 }
             }
