@@ -34,13 +34,21 @@ namespace C1.TorveRex
                     etn += mv;
                     int ci = etn >> 8;
 
-                    // Only the first range starting in each high byte is recorded. Rows never
-                    // reached stay 0, so a lookup on them scans from the start.
+                    // Only the first range starting in or running into each high byte is recorded.
+                    // Rows never reached stay 0, so a lookup on them scans from the start.
                     if (ci != (prv >> 8))
                     {
                         m_Address[ci, 0] = (UInt16)prv_etn;
                         m_Address[ci, 1] = (UInt16)i;
                         prv = etn;
+                    }
+
+                    int ce = (etn + eh) >> 8;
+                    if (ce != ci && ce <= 0xff)
+                    {
+                        m_Address[ce, 0] = (UInt16)prv_etn;
+                        m_Address[ce, 1] = (UInt16)i;
+                        prv = etn + eh;
                     }
 
                     etn += (eh + 1);
