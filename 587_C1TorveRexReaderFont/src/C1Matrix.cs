@@ -440,7 +440,7 @@ namespace C1.TorveRex.Reader.Font
         public C1Matrix Scale(double scaleX, double scaleY, double centerX = 0, double centerY = 0)
         {
             var scaleMatrix = new C1Matrix(scaleX, 0, 0,
-                                scaleY, centerX, centerY);
+                                scaleY, centerX - scaleX * centerX, centerY - scaleY * centerY);
 
             this = C1Matrix.AppendMatrix(scaleMatrix, this);
 
