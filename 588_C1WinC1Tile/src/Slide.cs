@@ -95,11 +95,11 @@ namespace C1.Win.C1Tile
 			// Color.Empty is the default, so an empty back color is not written and reads back
 			// through ResetBackColor.
 			if (ShouldSerializeBackColor())
-				writer.WriteAttributeString("backColor", ColorTextConverter.ToHtml(BackColor));
+				XmlAttributeHelper.GetChildValue(writer, "backColor", ColorTextConverter.ToHtml(BackColor), string.Empty);
 			if (BackColorSelector != BackColorSelector.Unbound)
-				writer.WriteAttributeString("backColorSelector", BackColorSelector.ToString());
+				XmlAttributeHelper.GetChildValue(writer, "backColorSelector", BackColorSelector.ToString(), string.Empty);
 			if (Transition != SlideTransition.PushFromBottom)
-				writer.WriteAttributeString("transition", Transition.ToString());
+				XmlAttributeHelper.GetChildValue(writer, "transition", Transition.ToString(), string.Empty);
 			
 			// Each numeric value passes its default as the last argument, matching the defaults
 			// used when reading.
