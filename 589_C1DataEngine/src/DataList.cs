@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Data;
 using System.ComponentModel;
+using System.Globalization;
 
 namespace C1.DataEngine
 {
@@ -130,6 +131,7 @@ namespace C1.DataEngine
                     {
                         retval = retval.Replace("\"", "\\\"");
                     }
+                    retval = EscapeJsonControlChars(retval);
 
                     return "\"" + retval + "\"";
                 }
@@ -138,11 +140,15 @@ namespace C1.DataEngine
                     var retval = String.Format("{0:O}", value);
                     return "\"" + retval + "\"";
                 }
+                else if (value is Boolean)
+                {
+                    return (Boolean)value ? "true" : "false";
+                }
                 else
                 {
-                    // Numbers and booleans are written with ToString, so the current culture can
-                    // give "1,5" or "True", which is not valid JSON.
-                    return value.ToString();
+                    // Numbers are written with the invariant culture.
+                    var formattable = value as IFormattable;
+                    return formattable != null ? formattable.ToString(null, CultureInfo.InvariantCulture) : value.ToString();
                 }
             }
             else
@@ -150,6 +156,19 @@ namespace C1.DataEngine
                 // Null is written as an empty string, not as null.
                 return "\"\"";
             }
+        }
+
+        static String EscapeJsonControlChars(String s)
+        {
+            var sb = new System.Text.StringBuilder(s.Length);
+            foreach (char c in s)
+            {
+                if (c < ' ')
+                    sb.Append("\\u").Append(((int)c).ToString("x4", CultureInfo.InvariantCulture));
+                else
+                    sb.Append(c);
+            }
+            return sb.ToString();
         }
 
         static void WriteJsonData(IDataList list, TextWriter writer)
