@@ -183,7 +183,7 @@ namespace C1.DataEngine
                 if (columnNames.Length > 1)
                 {
                     string tableName = columnNames[0];
-                    if (tableName != table.Table.Name)
+                    if (tableName != names[0])
                     {
                         tables.TryGetValue(columnNames[0], out dynamic t);
                         ((IDictionary<string, dynamic>)t).TryGetValue(columnNames[1], out dynamic c);
