@@ -81,9 +81,17 @@ namespace C1.LiveLinq.Listeners
 			{
 				return;
 			}
-			// Passes remove: true, so the list mapping is dropped while the listened list is
-			// found.
-			var host = GetSource(item, remove: true);
+			// Finds the list that was listened to for this source and drops its mapping.
+			object host = item;
+			if (_listMap != null)
+			{
+				var entry = _listMap.FirstOrDefault(p => ReferenceEquals(p.Value, item));
+				if (entry.Value != null)
+				{
+					host = entry.Key;
+					_listMap.Remove(host);
+				}
+			}
 			GetListener(host.GetType()).StopListening(host);
 		}
 
