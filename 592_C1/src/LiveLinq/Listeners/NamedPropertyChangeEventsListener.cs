@@ -42,9 +42,9 @@ namespace C1.LiveLinq.Listeners
 				return;
 			}
 
-			// ToDictionary throws if T has two public properties with the same name, such as
-			// overloaded indexers.
-			var ps = typeof(T).GetProperties().ToDictionary(p => p.Name);
+			// T may have two public properties with the same name, such as overloaded indexers
+			// or hidden properties; the first one found is kept.
+			var ps = typeof(T).GetProperties().GroupBy(p => p.Name).ToDictionary(g => g.Key, g => g.First());
 
 			// maps PropertyName to a list of PropertyChangedEvents names that the property can possibly rise.
 			_events = new Dictionary<PropertyInfo, PropertyChangedEvent>();
