@@ -43,10 +43,10 @@ namespace C1.LiveLinq.LiveViews.Aggregation
 				return a;
 			}
 
+			bool wasEmpty = empty;
 			empty = false;
-			// The empty flag was just cleared, so only a null accumulator makes the first value
-			// win here.
-			if (object.Equals(a, null) || empty)
+			// The first non-null value, or any value over a null accumulator, wins here.
+			if (object.Equals(a, null) || wasEmpty)
 			{
 				return x;
 			}
