@@ -168,8 +168,9 @@ namespace C1.LiveLinq.Utils.DataBinding
 
             // Walks up to the root, lowering each count. A group left with no items is taken from
             // its parent, which also drops it from the parent's index. The root is never removed.
-            for (var group = (Group)leaf; group != null; group = group.Parent)
+            for (Group group = leaf, parent; group != null; group = parent)
             {
+                parent = group.Parent;
                 group.InternalItemCount--;
 
                 if (group.InternalItems.Count == 0 && group.Parent != null)
