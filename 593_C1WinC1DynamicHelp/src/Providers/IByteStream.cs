@@ -14,7 +14,7 @@ namespace C1.Win.C1DynamicHelp.Providers
 	[Guid("0000000a-0000-0000-C000-000000000046")]
     internal interface IByteStream
     {
-        int ReadAt(long offset, out IntPtr byteBuffer, int bufferSize);
+        int ReadAt(long offset, IntPtr byteBuffer, int bufferSize);
 
         int WriteAt(long offset, IntPtr byteBuffer, int bufferSize);
 
