@@ -98,6 +98,10 @@ namespace C1.Win.TouchToolKit
 		{
 			if (bitmap != null)
 			{
+				if (previewPanel != null && previewPanel.BackgroundImage == bitmap)
+				{
+					previewPanel.BackgroundImage = null;
+				}
 				bitmap.Dispose();
 				bitmap = null;
 			}
@@ -111,6 +115,11 @@ namespace C1.Win.TouchToolKit
 						this.owner.DrawToBitmap(bitmap, this.owner.ClientRectangle);
 					}
 				}
+			}
+			if (previewPanel != null && previewPanel.Visible)
+			{
+				previewPanel.BackColor = BCColor;
+				previewPanel.BackgroundImage = bitmap;
 			}
 		}
 
