@@ -344,7 +344,7 @@ namespace C1.Win.TouchToolKit
 			C1Zoom gcZoom;
 			if (AttachedCache.TryGetValue(form, out gcZoom))
 			{
-				form.BeginInvoke(new Action<object>(o => gcZoom.Target=null));
+				form.BeginInvoke(new MethodInvoker(() => gcZoom.Target=null));
 			}
 		}
 
