@@ -121,12 +121,14 @@ namespace C1.Win.TouchToolKit
 						// component is left with no target when this throws.
 						if (C1ApplicationZoom.HasGcZoom(_form))
 						{
+							_form = null;
 							throw new InvalidOperationException(SR<Resources.Resource>.GetString("GcZoom.HasGcZoom"));
 						}
 						// A form that already contains a C1ZoomPanel cannot also be zoomed as a
 						// whole, so the two mechanisms never stack on the same controls.
 						if (CheckControlHelper.HasType(_form, typeof(C1ZoomPanel)))
 						{
+							_form = null;
 							throw new InvalidOperationException(SR<Resources.Resource>.GetString("GcZoom.HasGcZoomPanel"));
 						}
 						// Register before running the load handler, so anything reached from
