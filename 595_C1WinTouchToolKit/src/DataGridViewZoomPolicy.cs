@@ -215,7 +215,7 @@ namespace C1.Win.TouchToolKit
                 {
                     // Without the reflected members each row is unshared through Rows[] and
                     // resized one by one, which is slower on large grids.
-                    if (fFailed)
+                    if (fFailed || fThickness == null || mComputerCache == null)
                     {
                         int rowCount = dgv.Rows.Count;
                         for (int rowIndex = 0; rowIndex < rowCount; rowIndex++)
