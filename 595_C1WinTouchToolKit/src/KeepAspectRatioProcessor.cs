@@ -108,8 +108,8 @@ namespace C1.Win.TouchToolKit
                         // For a corner drag the new area is kept and reshaped to the old ratio.
                         // For example, 400x300 ratio and content 500x500: width =
                         // sqrt(250000*400/300) ≈ 577, height ≈ 433.
-                        pos.cx = (int)Math.Round(Math.Sqrt((float)(contentWidth * contentHeight * initialClientSize.Width) / (float)initialClientSize.Height), MidpointRounding.AwayFromZero) + borderWidth;
-                        pos.cy = (int)Math.Round(Math.Sqrt((float)(contentWidth * contentHeight * initialClientSize.Height) / (float)initialClientSize.Width), MidpointRounding.AwayFromZero) + borderHeight;
+                        pos.cx = (int)Math.Round(Math.Sqrt((float)((long)contentWidth * contentHeight * initialClientSize.Width) / (float)initialClientSize.Height), MidpointRounding.AwayFromZero) + borderWidth;
+                        pos.cy = (int)Math.Round(Math.Sqrt((float)((long)contentWidth * contentHeight * initialClientSize.Height) / (float)initialClientSize.Width), MidpointRounding.AwayFromZero) + borderHeight;
                     }
 
                     // Writes the changed size back into the message's WINDOWPOS so the system uses
