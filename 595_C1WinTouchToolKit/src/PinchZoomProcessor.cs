@@ -710,11 +710,11 @@ namespace C1.Win.TouchToolKit
             var newMode = GetManipulationModeCore(originalSource, true);
             if (orgMode.HasValue)
             {
-                // The rotate and scale bits of the freshly computed mode are XOR-toggled before
+                // The rotate and scale bits of the freshly computed mode are cleared before
                 // the merge. Every other bit of the fresh mode, such as translation turned on once
                 // pinching began, is ORed into the mode the gesture started with. Bits already
                 // granted at the start are therefore never removed mid-gesture.
-                newMode ^= ManipulationModes.Rotate | ManipulationModes.Scale | ManipulationModes.RotateInertia | ManipulationModes.ScaleInertia;
+                newMode &= ~(ManipulationModes.Rotate | ManipulationModes.Scale | ManipulationModes.RotateInertia | ManipulationModes.ScaleInertia);
                 return orgMode.Value | newMode;
             }
             else
