@@ -215,6 +215,7 @@ namespace C1.Win.TouchToolKit
 			if (previewPanel != null)
 			{
 				previewPanel.ImageBoundsLocationChanged -= new EventHandler<ScrollLocationChangedEventArgs>(previewPanel_ImageBoundsLocationChanged);
+				previewPanel.VisibleChanged -= new EventHandler(previewPanel_VisibleChanged);
 				previewPanel = null;
 			}
 
@@ -377,8 +378,8 @@ namespace C1.Win.TouchToolKit
 				// Alternative preview content hides all scrolling visuals.
 				if (previewPanel.UseAlternativeContent)
 				{
-					hScrollIndicator.Opacity = 0;
-					vScrollIndicator.Opacity = 0;
+					if (hScrollIndicator != null) hScrollIndicator.Opacity = 0;
+					if (vScrollIndicator != null) vScrollIndicator.Opacity = 0;
 					if (hScrollBar != null && vScrollBar != null && panel != null)
 					{
 						hScrollBar.Visible = false;
