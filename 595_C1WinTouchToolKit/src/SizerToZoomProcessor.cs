@@ -398,12 +398,12 @@ namespace C1.Win.TouchToolKit
             }
             if ((_form.MaximumSize != Size.Empty))
             {
-                if (targetBounds.Width > _form.MaximumSize.Width)
+                if (_form.MaximumSize.Width > 0 && targetBounds.Width > _form.MaximumSize.Width)
                 {
                     targetBounds.Width = _form.MaximumSize.Width;
                     widthAdjusted = true;
                 }
-                if (targetBounds.Height > _form.MaximumSize.Height)
+                if (_form.MaximumSize.Height > 0 && targetBounds.Height > _form.MaximumSize.Height)
                 {
                     targetBounds.Height = _form.MaximumSize.Height;
                     heightAdjusted = true;
