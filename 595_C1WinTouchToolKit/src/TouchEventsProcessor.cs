@@ -522,7 +522,7 @@ namespace C1.Win.TouchToolKit
 
 			// If the OriginalSource is disposed, the control may seem to be removed.
 			// We do the cancelling in the old way.
-			if (!this.provider.OriginalSource.IsDisposed && !this.provider.PointerTargetControl.IsDisposed)
+			if (!this.provider.OriginalSource.IsDisposed && (this.provider.PointerTargetControl == null || !this.provider.PointerTargetControl.IsDisposed))
 			{
 				// Clearing the targets makes FireRoutedEvent resolve from the sequence's cached
 				// pointer target again.
