@@ -1682,7 +1682,8 @@ namespace C1.UWP.Calendar
 
         var slot = item as CalendarYearSlotInfo;
 
-        await this.ChangeViewModeAsync(CalendarViewMode.Year, new DateTime(slot.Year, this.ActualDisplayDate.Month, this.ActualDisplayDate.Day),
+        await this.ChangeViewModeAsync(CalendarViewMode.Year, new DateTime(slot.Year, this.ActualDisplayDate.Month,
+                                                                           Math.Min(DateTime.DaysInMonth(slot.Year, this.ActualDisplayDate.Month), this.ActualDisplayDate.Day)),
                                        this.IsAnimated);
       }
       else if (item is CalendarHeaderSlotInfo)
