@@ -166,6 +166,7 @@ namespace C1.Win.C1List.Design
 	{
 		IWindowsFormsEditorService m_edSvc;
 		ListBox m_lbTypes;
+		bool m_picked;
 
 		public GridDataTypeEditor()
 		{
@@ -198,6 +199,7 @@ namespace C1.Win.C1List.Design
 			// Preselects the current type so closing the drop-down without a click keeps it;
 			// assumes value is a Type, and a null value maps to TypeCode.Empty.
 			m_lbTypes.SelectedItem = Type.GetTypeCode((Type)value);
+			m_picked = false;
 			// Blocks until CloseDropDown is called, which a click in the list does.
 			m_edSvc.DropDownControl(m_lbTypes);
 
@@ -206,7 +208,8 @@ namespace C1.Win.C1List.Design
 				// The text is a TypeCode name, so "System." + name yields a CLR type for names
 				// like Int32 or String; names with no such type (Empty, DBNull) give null, and the
 				// surrounding catch keeps the edit from throwing.
-				value = System.Type.GetType("System." + m_lbTypes.Text);
+				if (m_picked)
+					value = System.Type.GetType("System." + m_lbTypes.Text);
 			}
 			catch{}
 
@@ -215,6 +218,7 @@ namespace C1.Win.C1List.Design
 
 		private void lbTypes_Click(object sender, EventArgs e)
 		{
+			m_picked = true;
 			if (m_edSvc != null)
 				m_edSvc.CloseDropDown();
 		}
