@@ -456,6 +456,7 @@ namespace C1.Win.C1List.Design
 
 		private KeepStyle[] m_aKeepStyles;
 		private string m_stylesUndo = String.Empty;
+		private bool m_restored = false;
 		private C1.Win.C1List.GridStyleCollection m_styles;
 		private System.Windows.Forms.ImageList itb;
 		private System.Windows.Forms.ToolBarButton tbCategorized;
@@ -511,6 +512,13 @@ namespace C1.Win.C1List.Design
 		protected override void Dispose( bool disposing )
 		{
 			base.Dispose( disposing );
+		}
+		protected override void OnClosing(CancelEventArgs e)
+		{
+			// closing without OK restores the styles the same way Cancel does
+			if (DialogResult != DialogResult.OK && !m_restored)
+				btnClose_Click(btnCancel, EventArgs.Empty);
+			base.OnClosing(e);
 		}
 		private void InitializeComponent()
 		{
@@ -745,7 +753,7 @@ namespace C1.Win.C1List.Design
 				m_styleCurrent = m_styles[index];
 			}
 			UpdateSelection();
-			if (m_styleCurrent != null)	EnabledButtons();
+			EnabledButtons();
 		}
 
 		private void EnabledButtons()
@@ -879,6 +887,7 @@ namespace C1.Win.C1List.Design
 		{
 			if ( sender == btnCancel ) {	// CANCEL
 				DialogResult = DialogResult.Cancel;
+				m_restored = true;
 				// New styles are removed first, so a snapshot name that a new style has taken
 				// cannot be matched to the new style instead of the original.
 				ClearNewStyles();
