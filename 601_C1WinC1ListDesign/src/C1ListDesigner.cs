@@ -64,8 +64,8 @@ namespace C1.Win.C1List.Design
 			SetStatus();
 
 			_designerHost = this.GetService(typeof(IDesignerHost)) as IDesignerHost;
-			// This assumes the host service is present; adorners are built only after loading
-			// ends, when the splits exist.
+			// This assumes the host service is present; adorners are built once loading ends,
+			// when the splits exist (at once, below, when it already has).
 			_designerHost.LoadComplete += new EventHandler(_designerHost_LoadComplete);
 
 			_changeService = this.GetService(typeof(IComponentChangeService)) as IComponentChangeService;
@@ -76,6 +76,9 @@ namespace C1.Win.C1List.Design
 
 			_behaviorSvc = this.GetService(typeof(BehaviorService)) as BehaviorService;
 			_designerActionUISvc = (DesignerActionUIService)this.GetService(typeof(DesignerActionUIService));
+
+			if(!_designerHost.Loading)
+				InitializeAdorners();
 		}
 
 		/// <summary>
