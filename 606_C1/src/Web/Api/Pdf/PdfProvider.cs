@@ -98,12 +98,12 @@ namespace C1.Web.Api.Pdf
                 return null;
 
             string storageName, pdfPath;
-            // The path is split a second time, so its first segment names the storage and the
-            // remainder is the pdf path inside it.
+            // The path is split a second time into its first segment and the remainder; the whole
+            // path is used to look up the file storage.
             PathUtil.SeparatePathByFirst(path, out storageName, out pdfPath);
 
             // Get file storage.
-            IFileStorage file = Storage.GetFileStorage(storageName, args);
+            IFileStorage file = Storage.GetFileStorage(path, args);
             // A missing storage or file gives null, so the cache manager falls back to loading by
             // the full path itself.
             if (file == null || !file.Exists)
