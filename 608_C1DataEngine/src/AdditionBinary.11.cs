@@ -273,7 +273,7 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        res[i] = (double)(col1[i] + (byte)col2[i]);
+                        res[i] = (double)(col1[i] + col2[i]);
                     }
                 }
             }
@@ -281,7 +281,7 @@ namespace C1.DataEngine
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (double)(col1[i] + (byte)col2[i]);
+                    res[i] = (double)(col1[i] + col2[i]);
                 }
             }
         }
@@ -335,7 +335,7 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        res[i] = (decimal)(col1[i] + (byte)col2[i]);
+                        res[i] = (decimal)(col1[i] + col2[i]);
                     }
                 }
             }
@@ -343,7 +343,7 @@ namespace C1.DataEngine
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (decimal)(col1[i] + (byte)col2[i]);
+                    res[i] = (decimal)(col1[i] + col2[i]);
                 }
             }
         }
