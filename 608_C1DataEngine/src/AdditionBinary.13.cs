@@ -451,8 +451,8 @@ namespace C1.DataEngine
 		}
 
 		/// <summary>
-		/// In this group the decimal input is first converted to char, so the sum is done in int on
-		/// whole numbers only.
+		/// In this group, except when the result is decimal, the decimal input is first converted to
+		/// char, so the sum is done in int on whole numbers only.
 		/// </summary>
 		internal override void Op(char[] col1, decimal[] col2, long[] res, int count)
 		{
@@ -670,11 +670,11 @@ namespace C1.DataEngine
 				decimal v = _nop.NullValue.DecimalValue;
 				for (int i = 0; i < count && !_overflow; i++)
 				{
-					// The int sum converts to decimal exactly, but the fraction of col2 has
-					// already been dropped, so 'A' (65) plus 2.5m gives 67, not 67.5.
+					// col1 converts to decimal implicitly, so the fraction and sign of col2 are
+					// kept: 'A' (65) plus 2.5m gives 67.5.
 					res[i] = (check1 && v1 == col1[i] || check2 && v2 == col2[i])
 						? v
-						: (decimal)(col1[i] + (char)col2[i]);
+						: (decimal)(col1[i] + col2[i]);
 				}
 			}
 			else
@@ -682,7 +682,7 @@ namespace C1.DataEngine
 				// avoid null-check overhead - faster processing is possible
 				for (int i = 0; i < count && !_overflow; i++)
 				{
-					res[i] = (decimal)(col1[i] + (char)col2[i]);
+					res[i] = (decimal)(col1[i] + col2[i]);
 				}
 			}
 		}
