@@ -270,7 +270,7 @@ namespace C1.DataEngine
 					if ((isNull1 && val1 == col1[i]) || (isNull2 && val2 == col2[i]))
 						res[i] = null_val;
 					else
-						res[i] = col1[i] + (long)col2[i];
+						res[i] = (double)((Decimal)col1[i] + (Decimal)col2[i]);
 					i++;
 				}
 
@@ -278,7 +278,7 @@ namespace C1.DataEngine
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = col1[i] + (long)col2[i];
+					res[i] = (double)((Decimal)col1[i] + (Decimal)col2[i]);
 			}
 
 		}
@@ -298,7 +298,7 @@ namespace C1.DataEngine
 					if ((isNull1 && val1 == col1[i]) || (isNull2 && val2 == col2[i]))
 						res[i] = null_val;
 					else
-						res[i] = col1[i] + (long)col2[i];
+						res[i] = (float)((Decimal)col1[i] + (Decimal)col2[i]);
 					i++;
 				}
 
@@ -306,7 +306,7 @@ namespace C1.DataEngine
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = col1[i] + (long)col2[i];
+					res[i] = (float)((Decimal)col1[i] + (Decimal)col2[i]);
 			}
 
 		}
