@@ -428,15 +428,15 @@ namespace C1.DataEngine
                         res[i] = decimalValue;
                     }
                     else {
-                        // The decimal operand is truncated to long before the add, so its fraction
-                        // never reaches the decimal result: 1 + 2.5m gives 3m, not 3.5m.
-                        res[i] = (decimal)(col1[i] + (long)col2[i]);
+                        // The long operand converts to decimal exactly, so the fraction of the
+                        // decimal operand reaches the result: 1 + 2.5m gives 3.5m.
+                        res[i] = col1[i] + col2[i];
                     }
                 }
                 return;
             }
             for (int i = 0; i < count && !this.errorFlag; ++i) {
-                res[i] = (decimal)(col1[i] + (long)col2[i]);
+                res[i] = col1[i] + col2[i];
             }
         }
 
