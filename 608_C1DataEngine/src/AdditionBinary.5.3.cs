@@ -309,7 +309,7 @@ namespace C1.DataEngine
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (char)(col1[i] + (int)col2[i]);
         }
         /// <summary>
-        /// col2 loses its fraction before the add, so the result carries none: 1 + 2.5m stores 3.0.
+        /// The sum is formed in decimal and then converted to double, so 1 + 2.5m stores 3.5.
         /// </summary>
         internal override void Op(int[] col1, decimal[] col2, double[] res, int count)
         {
@@ -321,9 +321,9 @@ namespace C1.DataEngine
                 double val = _resultColumn.NullValue.doubleValue;
                 for (int i = 0; i < count && !_cancelled; i++)
                     if (b1 && val1 == col1[i] || b2 && val2 == col2[i]) res[i] = val;
-                    else res[i] = col1[i] + (int)col2[i];
+                    else res[i] = (double)(col1[i] + col2[i]);
             }
-            else for (int i = 0; i < count && !_cancelled; i++) res[i] = col1[i] + (int)col2[i];
+            else for (int i = 0; i < count && !_cancelled; i++) res[i] = (double)(col1[i] + col2[i]);
         }
         /// <summary>
         /// The int sum is converted to float. Above 16777216 (2^24), not every int can be
@@ -344,7 +344,7 @@ namespace C1.DataEngine
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = col1[i] + (int)col2[i];
         }
         /// <summary>
-        /// The sum is an int widened to decimal, so 1 + 2.5m stores 3.
+        /// The int is widened to decimal and the sum is formed in decimal, so 1 + 2.5m stores 3.5.
         /// </summary>
         internal override void Op(int[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -356,9 +356,9 @@ namespace C1.DataEngine
                 decimal val = _resultColumn.NullValue.decimalValue;
                 for (int i = 0; i < count && !_cancelled; i++)
                     if (b1 && val1 == col1[i] || b2 && val2 == col2[i]) res[i] = val;
-                    else res[i] = (col1[i] + (int)col2[i]);
+                    else res[i] = (col1[i] + col2[i]);
             }
-            else for (int i = 0; i < count && !_cancelled; i++) res[i] = (col1[i] + (int)col2[i]);
+            else for (int i = 0; i < count && !_cancelled; i++) res[i] = (col1[i] + col2[i]);
         }
         /// <summary>
         /// The short is widened to long and the sum is formed in long. It wraps only at long's
