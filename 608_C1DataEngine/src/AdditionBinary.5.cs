@@ -1135,8 +1135,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// Both the add and the truncation happen in int before widening. For example, 1 + 2.5m
-        /// gives 3m, not 3.5m.
+        /// The int operand widens to decimal and the add happens in decimal. For example, 1 + 2.5m
+        /// gives 3.5m.
         /// </summary>
         internal override void Op(int[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -1158,7 +1158,7 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        res[i] = (decimal)(col1[i] + (int)col2[i]);
+                        res[i] = col1[i] + col2[i];
                     }
                 }
             }
@@ -1167,7 +1167,7 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                 {
                     if (Interrupted) { break; }
-                    res[i] = (decimal)(col1[i] + (int)col2[i]);
+                    res[i] = col1[i] + col2[i];
                 }
             }
         }
