@@ -260,7 +260,7 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        res[row] = (long)(col1[row] + col2[row]);
+                        res[row] = (long)col1[row] + col2[row];
                     }
                 }
             }
@@ -268,7 +268,7 @@ namespace C1.DataEngine
             {
                 for (int row = 0; row < count && !_stop; row++)
                 {
-                    res[row] = (long)(col1[row] + col2[row]);
+                    res[row] = (long)col1[row] + col2[row];
                 }
             }
         }
@@ -465,7 +465,7 @@ namespace C1.DataEngine
                     else
                     {
                         // Every int converts to double exactly, so no rounding happens here.
-                        res[row] = (double)(col1[row] + col2[row]);
+                        res[row] = (double)col1[row] + col2[row];
                     }
                 }
             }
@@ -473,7 +473,7 @@ namespace C1.DataEngine
             {
                 for (int row = 0; row < count && !_stop; row++)
                 {
-                    res[row] = (double)(col1[row] + col2[row]);
+                    res[row] = (double)col1[row] + col2[row];
                 }
             }
         }
@@ -532,7 +532,7 @@ namespace C1.DataEngine
                     else
                     {
                         // Every int value fits in decimal exactly.
-                        res[row] = (decimal)(col1[row] + col2[row]);
+                        res[row] = (decimal)col1[row] + col2[row];
                     }
                 }
             }
@@ -540,7 +540,7 @@ namespace C1.DataEngine
             {
                 for (int row = 0; row < count && !_stop; row++)
                 {
-                    res[row] = (decimal)(col1[row] + col2[row]);
+                    res[row] = (decimal)col1[row] + col2[row];
                 }
             }
         }
