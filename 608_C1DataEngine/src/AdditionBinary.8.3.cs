@@ -1203,7 +1203,7 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        res[i] = (long)(col1[i] + (sbyte)col2[i]);
+                        res[i] = (long)(col1[i] + col2[i]);
                     }
                     i++;
                 }
@@ -1216,7 +1216,7 @@ namespace C1.DataEngine
                 {
                     return;
                 }
-                res[j] = (long)(col1[j] + (sbyte)col2[j]);
+                res[j] = (long)(col1[j] + col2[j]);
                 j++;
             }
         }
@@ -1242,7 +1242,7 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        res[i] = (int)(col1[i] + (sbyte)col2[i]);
+                        res[i] = (int)(col1[i] + col2[i]);
                     }
                     i++;
                 }
@@ -1255,7 +1255,7 @@ namespace C1.DataEngine
                 {
                     return;
                 }
-                res[j] = (int)(col1[j] + (sbyte)col2[j]);
+                res[j] = (int)(col1[j] + col2[j]);
                 j++;
             }
         }
