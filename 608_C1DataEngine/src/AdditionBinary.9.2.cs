@@ -546,8 +546,8 @@ namespace C1.DataEngine
         #region result decimal
 
         /// <summary>
-        /// The conversion to decimal happens after col2 was truncated to byte. For example, 1 +
-        /// 2.75m stores 3m, not 3.75m.
+        /// The sum is formed in decimal, so col2's fraction is kept. For example, 1 + 2.75m stores
+        /// 3.75m.
         /// </summary>
         internal override void Op(byte[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -564,13 +564,13 @@ namespace C1.DataEngine
                     if ((col1AllowNull && col1NullValue == col1[i]) || (col2AllowNull && col2NullValue == col2[i]))
                         res[i] = resNullValue;
                     else
-                        res[i] = (decimal)(col1[i] + (byte)col2[i]);
+                        res[i] = col1[i] + col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (decimal)(col1[i] + (byte)col2[i]);
+                    res[i] = col1[i] + col2[i];
             }
         }
 
