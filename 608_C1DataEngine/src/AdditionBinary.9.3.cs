@@ -114,10 +114,9 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        // The fraction of col2 is dropped before the addition, and the int sum
-                        // then widens exactly to double. For example, 1 + 2.5m stores 3.0, not
-                        // 3.5. Values of col2 outside -128..127 throw OverflowException.
-                        res[i] = col1[i] + (sbyte)col2[i];
+                        // col2 is converted to double before the addition, so its fraction is
+                        // kept. For example, 1 + 2.5m stores 3.5.
+                        res[i] = col1[i] + (double)col2[i];
                     }
                 }
             }
@@ -125,7 +124,7 @@ namespace C1.DataEngine
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = col1[i] + (sbyte)col2[i];
+                    res[i] = col1[i] + (double)col2[i];
                 }
             }
         }
@@ -148,10 +147,9 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        // As in the double overload, col2 is truncated to sbyte first, and values
-                        // outside -128..127 throw. The int sum, -256..254, is always exact in
-                        // float.
-                        res[i] = col1[i] + (sbyte)col2[i];
+                        // As in the double overload, col2 is converted to float before the
+                        // addition, so its fraction is kept within float precision.
+                        res[i] = col1[i] + (float)col2[i];
                     }
                 }
             }
@@ -159,7 +157,7 @@ namespace C1.DataEngine
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = col1[i] + (sbyte)col2[i];
+                    res[i] = col1[i] + (float)col2[i];
                 }
             }
         }
@@ -182,11 +180,9 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        // The decimal result still gets only a whole-number sum, because col2 is
-                        // truncated to sbyte before the addition: 1 + 2.5m stores 3m. A col2
-                        // outside -128..127 throws OverflowException before the cast back to
-                        // decimal.
-                        res[i] = (decimal)(col1[i] + (sbyte)col2[i]);
+                        // The sbyte widens to decimal and the addition is done in decimal, so
+                        // the fraction of col2 is kept: 1 + 2.5m stores 3.5m.
+                        res[i] = (decimal)(col1[i] + col2[i]);
                     }
                 }
             }
@@ -194,7 +190,7 @@ namespace C1.DataEngine
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (decimal)(col1[i] + (sbyte)col2[i]);
+                    res[i] = (decimal)(col1[i] + col2[i]);
                 }
             }
         }
