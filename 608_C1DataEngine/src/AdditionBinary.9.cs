@@ -1094,8 +1094,8 @@ namespace C1.DataEngine
                     {
                         unchecked
                         {
-                            // The int sum converts to decimal exactly.
-                            res[i] = (decimal)(col1[i] + (sbyte)col2[i]);
+                            // The sum is computed in decimal, so fractions are kept.
+                            res[i] = col1[i] + col2[i];
                         }
                     }
                 }
@@ -1108,7 +1108,7 @@ namespace C1.DataEngine
                         return;
                     unchecked
                     {
-                        res[i] = (decimal)(col1[i] + (sbyte)col2[i]);
+                        res[i] = col1[i] + col2[i];
                     }
                 }
             }
