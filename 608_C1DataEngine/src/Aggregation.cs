@@ -36,10 +36,9 @@ namespace C1.DataEngine
             if (_operations == null) return null;
             List<ColumnImpl> result = new List<ColumnImpl>();
 
-            if (filter != null)
+            // Force regeneration of metadata for filtered oids
+            if (filter != null && GetIndex(query) != null)
             {
-                // Force regeneration of metadata for filtered oids
-                GetIndex(query);
                 IIndex gMap = null;
                 if (_index is BaseIndex)
                 {
