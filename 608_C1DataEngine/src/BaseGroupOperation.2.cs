@@ -14,7 +14,7 @@ namespace C1.DataEngine
     /// </summary>
     [SmartAssembly.Attributes.DoNotObfuscateType]
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
-    internal class BaseGroupOperation : IOperation, ICancelable
+    internal partial class BaseGroupOperation : IOperation, ICancelable
     {
         protected string _name;
         protected ColumnImpl _resultColumn;
