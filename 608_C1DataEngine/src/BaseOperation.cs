@@ -234,7 +234,7 @@ namespace C1.DataEngine
                     typeof(ColumnImpl[]),
                     typeof(string)
                 };
-            var t = Type.GetType("DataEngine." + info.Operation);
+            var t = Type.GetType(typeof(BaseOperation).Namespace + "." + info.Operation);
             var constructorInfo = t.GetConstructor(paramTypes);
             var op = constructorInfo.Invoke(param) as IOperation;
             return op;
