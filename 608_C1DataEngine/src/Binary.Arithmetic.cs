@@ -566,14 +566,14 @@ namespace C1.DataEngine
                     if ((c1Null && v1Null == col1[i] || c2Null && v2Null == col2[i]))
                         res[i] = vRNull;
                     else
-                        res[i] = (long)(col1[i] * (char)col2[i]);
+                        res[i] = (long)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (long)(col1[i] * (char)col2[i]);
+                    res[i] = (long)(col1[i] * col2[i]);
                 }
             }
         }
@@ -592,14 +592,14 @@ namespace C1.DataEngine
                     if ((c1Null && v1Null == col1[i] || c2Null && v2Null == col2[i]))
                         res[i] = vRNull;
                     else
-                        res[i] = (int)(col1[i] * (char)col2[i]);
+                        res[i] = (int)(long)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (int)(col1[i] * (char)col2[i]);
+                    res[i] = (int)(long)(col1[i] * col2[i]);
                 }
             }
         }
@@ -618,14 +618,14 @@ namespace C1.DataEngine
                     if ((c1Null && v1Null == col1[i] || c2Null && v2Null == col2[i]))
                         res[i] = vRNull;
                     else
-                        res[i] = (short)(col1[i] * (char)col2[i]);
+                        res[i] = (short)(long)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (short)(col1[i] * (char)col2[i]);
+                    res[i] = (short)(long)(col1[i] * col2[i]);
                 }
             }
         }
@@ -644,14 +644,14 @@ namespace C1.DataEngine
                     if ((c1Null && v1Null == col1[i] || c2Null && v2Null == col2[i]))
                         res[i] = vRNull;
                     else
-                        res[i] = (sbyte)(col1[i] * (char)col2[i]);
+                        res[i] = (sbyte)(long)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (sbyte)(col1[i] * (char)col2[i]);
+                    res[i] = (sbyte)(long)(col1[i] * col2[i]);
                 }
             }
         }
@@ -670,14 +670,14 @@ namespace C1.DataEngine
                     if ((c1Null && v1Null == col1[i] || c2Null && v2Null == col2[i]))
                         res[i] = vRNull;
                     else
-                        res[i] = (byte)(col1[i] * (char)col2[i]);
+                        res[i] = (byte)(long)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (byte)(col1[i] * (char)col2[i]);
+                    res[i] = (byte)(long)(col1[i] * col2[i]);
                 }
             }
         }
@@ -696,14 +696,14 @@ namespace C1.DataEngine
                     if ((c1Null && v1Null == col1[i] || c2Null && v2Null == col2[i]))
                         res[i] = vRNull;
                     else
-                        res[i] = (char)(col1[i] * (char)col2[i]);
+                        res[i] = (char)(long)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (char)(col1[i] * (char)col2[i]);
+                    res[i] = (char)(long)(col1[i] * col2[i]);
                 }
             }
         }
@@ -722,14 +722,14 @@ namespace C1.DataEngine
                     if ((c1Null && v1Null == col1[i] || c2Null && v2Null == col2[i]))
                         res[i] = vRNull;
                     else
-                        res[i] = (double)(col1[i] * (char)col2[i]);
+                        res[i] = (double)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (double)(col1[i] * (char)col2[i]);
+                    res[i] = (double)(col1[i] * col2[i]);
                 }
             }
         }
@@ -748,14 +748,14 @@ namespace C1.DataEngine
                     if ((c1Null && v1Null == col1[i] || c2Null && v2Null == col2[i]))
                         res[i] = vRNull;
                     else
-                        res[i] = (float)(col1[i] * (char)col2[i]);
+                        res[i] = (float)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (float)(col1[i] * (char)col2[i]);
+                    res[i] = (float)(col1[i] * col2[i]);
                 }
             }
         }
@@ -774,14 +774,14 @@ namespace C1.DataEngine
                     if ((c1Null && v1Null == col1[i] || c2Null && v2Null == col2[i]))
                         res[i] = vRNull;
                     else
-                        res[i] = (decimal)(col1[i] * (char)col2[i]);
+                        res[i] = (decimal)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (decimal)(col1[i] * (char)col2[i]);
+                    res[i] = (decimal)(col1[i] * col2[i]);
                 }
             }
         }
