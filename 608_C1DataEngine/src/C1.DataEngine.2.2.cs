@@ -1039,7 +1039,7 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						res[i] = col1[i] * col2[i];
+						res[i] = (long)col1[i] * (long)col2[i];
 					}
 				}
 				return;
@@ -1050,7 +1050,7 @@ namespace C1.DataEngine
 				{
 					break;
 				}
-				res[j] = col1[j] * col2[j];
+				res[j] = (long)col1[j] * (long)col2[j];
 			}
 		}
 
@@ -1256,7 +1256,7 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						res[i] = col1[i] * col2[i];
+						res[i] = (double)col1[i] * (double)col2[i];
 					}
 				}
 				return;
@@ -1267,7 +1267,7 @@ namespace C1.DataEngine
 				{
 					break;
 				}
-				res[j] = col1[j] * col2[j];
+				res[j] = (double)col1[j] * (double)col2[j];
 			}
 		}
 
