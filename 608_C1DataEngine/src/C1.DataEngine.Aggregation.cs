@@ -39,7 +39,7 @@ namespace C1.DataEngine
             List<ColumnImpl> result = new List<ColumnImpl>();
             // With a filter, the grouping is rebuilt over only the filtered rows and handed to
             // each operation, which replaces any index set before.
-            if (filter != null)
+            if (filter != null && GetIndex(query) != null)
             {
                 GetIndex(query);
                 IIndex index = null;
