@@ -139,8 +139,8 @@ namespace C1.DataEngine
             // start of a candidate month. When both candidates are the same month, the result of
             // the test makes no difference.
             return ticks < ticksArr[toInterval[interval] - 1]
-                      ? toInterval[interval]
-                      : fromInterval[interval];
+                      ? fromInterval[interval]
+                      : toInterval[interval];
         }
 
         /// <summary>
@@ -157,8 +157,8 @@ namespace C1.DataEngine
             // When the two candidate years of an interval are equal, the comparison's result makes
             // no difference.
             return ticks < startYearTicks[intervalYear2[interval] - 1]
-                       ? intervalYear2[interval]
-                       : intervalYear1[interval];
+                       ? intervalYear1[interval]
+                       : intervalYear2[interval];
         }
 
         /// <summary>
