@@ -51,7 +51,7 @@ internal partial class CallbackOperation : OperationBase
         Type[] types = new Type[2];
         object[] args = new object[types.Length];
         var ms = new MultiColumn(Utils.GetColumns(colInfo.Meta, colInfo.OperationColumns));
-        args[0] = ms;
+        args[0] = ms.Columns;
         args[1] = colInfo.FullName;
         types[0] = typeof(ColumnImpl[]);
         types[1] = typeof(string);
