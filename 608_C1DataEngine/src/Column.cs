@@ -403,6 +403,7 @@ namespace C1.DataEngine
         private Column[] _argColumns;
         private string[] _argNames;
         private object[] _opts;
+        private string _storedOpName;
 
         [IgnoreDataMember]
         internal Op.OperationCode OpCode
@@ -418,7 +419,13 @@ namespace C1.DataEngine
         [DataMember]
         internal virtual string OpName
         {
-            get { return OpCode.ToString("g"); }
+            get
+            {
+                if (_storedOpName != null)
+                    return _storedOpName;
+                return OpCode.ToString("g");
+            }
+            private set { _storedOpName = value; }
         }
 
         [IgnoreDataMember]
@@ -491,7 +498,8 @@ namespace C1.DataEngine
         internal override void ResolveType(Workspace workspace)
         {
             base.ResolveType(workspace);
-            OpCode = (Op.OperationCode)Enum.Parse(typeof(Op.OperationCode), OpName);
+            Op.OperationCode code;
+            OpCode = Enum.TryParse(OpName, out code) ? code : Op.OperationCode.Custom;
             List<Column> columns = new List<Column>();
             foreach (string argName in ArgNames)
             {
@@ -538,7 +546,7 @@ namespace C1.DataEngine
 
         /// <summary>
         /// Custom operations are named "class-operation". The custom OpName is not an OperationCode
-        /// name, so it does not parse back in ColumnOp.ResolveType.
+        /// name, so ColumnOp.ResolveType resolves it to the Custom code.
         /// </summary>
         internal override string OpName
         {
