@@ -751,7 +751,7 @@ namespace C1.DataEngine
                 
                 _view = _mmf.CreateViewAccessor(0, capacity, MemoryMappedFileAccess.ReadWrite);
                 // copy existing column when resize is active
-                if (tmp != null) { tmp.CopyTo(this); }
+                if (tmp != null) { tmp.CopyTo(this); Remove(tmp); }
             }
             // The index is reopened against the new view.
             if (Index != null) Index.Open();
@@ -760,7 +760,6 @@ namespace C1.DataEngine
             if (currReadRefCount > 0)
             {
                 BeginWrite();
-                if (_source != null) { _source.BeginWrite(); }
 
                 // we leave non-null column locked for reading even if we re-opened
                 readRefCount = currReadRefCount;
@@ -1367,7 +1366,7 @@ namespace C1.DataEngine
             // at least one spare item.
             if(_autoResize && (offset + 1) * _itemSize >= Capacity)
             {
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             }
 
             // This addresses by sizeof(long), not _itemSize. The column's items must be 8 bytes
@@ -1549,7 +1548,7 @@ namespace C1.DataEngine
         {
             if(_autoResize && (offset + 1) * _itemSize >= Capacity)
             {
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             }
 
             int* ptr = (int*)(ptrRead + hlen + (offset * sizeof(int)));
@@ -1729,7 +1728,7 @@ namespace C1.DataEngine
         {
             if(_autoResize && (offset + 1) * _itemSize >= Capacity)
             {
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             }
 
             short* ptr = (short*)(ptrRead + hlen + (offset * sizeof(short)));
@@ -1921,7 +1920,7 @@ namespace C1.DataEngine
         {
             if(_autoResize && (offset + 1) * _itemSize >= Capacity)
             {
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             }
 
             sbyte* ptr = (sbyte*)(ptrRead + hlen + offset);
@@ -2101,7 +2100,7 @@ namespace C1.DataEngine
         {
             if(_autoResize && (offset + 1) * _itemSize >= Capacity)
             {
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             }
 
             byte* ptr = (ptrRead + hlen + offset);
@@ -2283,7 +2282,7 @@ namespace C1.DataEngine
         {
             if(_autoResize && (offset + 1) * _itemSize >= Capacity)
             {
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             }
 
             char* ptr = (char*)(ptrRead + hlen + (offset * 2));
@@ -2463,7 +2462,7 @@ namespace C1.DataEngine
         {
             if(_autoResize && (offset + 1) * _itemSize >= Capacity)
             {
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             }
 
             double* ptr = (double*)(ptrRead + hlen + (offset * 8));
@@ -2643,7 +2642,7 @@ namespace C1.DataEngine
         {
             if(_autoResize && (offset + 1) * _itemSize >= Capacity)
             {
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             }
 
             float* ptr = (float*)(ptrRead + hlen + (offset * 4));
@@ -2833,7 +2832,7 @@ namespace C1.DataEngine
         {
             if(_autoResize && (offset + 1) * _itemSize >= Capacity)
             {
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             }
 
             decimal* ptr = (decimal*)(ptrRead + hlen + (offset * 16));
@@ -2936,12 +2935,9 @@ namespace C1.DataEngine
 
             if (_autoResize && (offset + count) * _itemSize > Capacity)
             {
-                // The growth request is the number of items beyond the current capacity. For
-                // example, writing 10 items at offset 95 with capacity for 100 items asks for 5
-                // more.
-                Resize(ResizeCapacityStrategy(offset + count - Capacity/_itemSize));
+                // The growth request covers every item up to the end of the write.
+                Resize(ResizeCapacityStrategy(offset + count));
             }
-            else
             {
                 if (Type == typeof(long))
                 {
@@ -3014,6 +3010,12 @@ namespace C1.DataEngine
                     {
                         *ptr = buf[i].DecimalValue; ptr = (decimal*)((byte*)ptr + 16);
                     }
+                }
+                var dc = offset + count - _count;
+                if (dc > 0)
+                {
+                    _count += dc;
+                    _view.Write(0, _count);
                 }
                 return;
             }
