@@ -60,7 +60,7 @@ namespace C1.DataEngine
 		public static IOperation Deserialize(Metadata.ColumnInfo info)
 		{
 			object[] pars = new object[2];
-			pars[0] = new MultiColumn(Utils.GetColumns(info.Meta, info.OperationColumns));
+			pars[0] = new MultiColumn(Utils.GetColumns(info.Meta, info.OperationColumns)).Columns;
 			pars[1] = info.FullName;
 			Type[] types = new Type[pars.Length];
 			types[0] = typeof(ColumnImpl[]);
