@@ -54,7 +54,7 @@ namespace C1.DataEngine
         public static IOperation Deserialize(Metadata.ColumnInfo info)
         {
             object[] values = new object[2];
-            values[0] = new MultiColumn(Utils.GetColumns(info.Meta, info.OperationColumns));
+            values[0] = new MultiColumn(Utils.GetColumns(info.Meta, info.OperationColumns)).Columns;
             values[1] = info.FullName;
 
             Type[] types = new Type[values.Length];
