@@ -430,8 +430,7 @@ namespace C1.DataEngine
 			}
 		}
 		/// <summary>
-		/// Same as the double overload, but tpp * col2[i] is computed in float, so precision is
-		/// lower, with about 24 significant bits.
+		/// Same as the double overload; the float count is widened to double for the step.
 		/// </summary>
 		internal override void Op(long[] col1, float[] col2, long[] res, int count)
 		{
@@ -450,13 +449,13 @@ namespace C1.DataEngine
 						if ((a1 && slnk == col1[i]) || (a2 && srnk == col2[i]))
 							res[i] = snk;
 						else
-							res[i] = (long)(col1[i] + tpp * col2[i]);
+							res[i] = col1[i] + (long)(tpp * (double)col2[i]);
 					}
 				}
 				else
 				{
 					for (int i = 0; i < count && !_cancelled; i++)
-						res[i] = (long)(col1[i] + tpp * col2[i]);
+						res[i] = col1[i] + (long)(tpp * (double)col2[i]);
 				}
 			}
 			else
