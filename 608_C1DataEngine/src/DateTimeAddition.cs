@@ -358,8 +358,8 @@ namespace C1.DataEngine
             }
         }
         /// <summary>
-        /// Same operation with float counts. The sum is worked out in float, which keeps only about
-        /// 7 significant digits, so large date values round noticeably.
+        /// Same operation with float counts. The step is worked out in double and truncated, then
+        /// added to the date as a long, so the date itself keeps its full precision.
         /// </summary>
         internal override void Compute(long[] col1, float[] col2, long[] res, int count)
         {
@@ -375,12 +375,12 @@ namespace C1.DataEngine
                     for (int i = 0; i < count && !akk; i++)
                         if ((col1AllowNull && col1NullValue == col1[i]) || (col2AllowNull && col2NullValue == col2[i]))
                             res[i] = resultNull;
-                        else res[i] = (long)(col1[i] + amount * col2[i]);
+                        else res[i] = col1[i] + (long)(amount * (double)col2[i]);
                 }
                 else
                 {
                     for (int i = 0; i < count && !akk; i++)
-                        res[i] = (long)(col1[i] + amount * col2[i]);
+                        res[i] = col1[i] + (long)(amount * (double)col2[i]);
                 }
             }
             else
