@@ -82,7 +82,7 @@ namespace C1.DataEngine
                         // at MaxYearCyclePeriod, and the last date tried is kept if no weekday
                         // matched.
                         for (int i = 0; i < MaxYearCyclePeriod && !dr.DayOfWeek.Equals(date.DayOfWeek); i++)
-                            dr = dr.AddYears(1);
+                            dr = dr.AddYears(dr.Month == 2 && dr.Day == 29 ? 4 : 1);
                     }
                     else
                     {
@@ -90,8 +90,9 @@ namespace C1.DataEngine
                         // search stays within 12 steps. Without it, up to 480 steps are allowed,
                         // which also skips months that are too short for the day.
                         int iterLimit = _hasYear ? 12 : 480;
-                        for (int k = 0; k < iterLimit && !dr.DayOfWeek.Equals(date.DayOfWeek); k++)
-                            dr = dr.AddMonths(1);
+                        var start = dr;
+                        for (int k = 0; k < iterLimit && (!dr.DayOfWeek.Equals(date.DayOfWeek) || dr.Day != d); k++)
+                            dr = start.AddMonths(k + 1);
                     }
                 }
             }
@@ -208,6 +209,7 @@ namespace C1.DataEngine
                 // every part down to seven fraction digits, so nothing would be dropped.
                 _emptyFormat = !(_hasYear || _hasMonth || _hasDay || _hasDayOfWeek || _hasHour || _hasMinute || _hasSecond || _hasMillisecond)
                     || (_hasYear && _hasMonth && _hasDay && _hasHour && _hasMinute && _hasSecond && _hasMillisecond && _msLength == 6);
+                _keepSourceValue = _emptyFormat && _hasMillisecond && _msLength == 6;
             }
         }
         #endregion
