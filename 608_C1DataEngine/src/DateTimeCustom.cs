@@ -48,11 +48,16 @@ namespace C1.DataEngine
                 }
                 else if (this._hasMonth)
                 {
-                    // Day and month are fixed here, so only the year can move. The bound stops the
-                    // search where no year fits, such as 29 February.
-                    for (int i = 0; i < MaxYearCyclePeriod && tmp.DayOfWeek != date.DayOfWeek; ++i)
+                    // Day and month are fixed here, so only the year can move. Years lacking the day
+                    // are skipped, and the bound stops the search where no year fits.
+                    DateTime startYear = tmp;
+                    for (int i = 1; i <= MaxYearCyclePeriod && tmp.DayOfWeek != date.DayOfWeek; ++i)
                     {
-                        tmp = tmp.AddYears(1);
+                        DateTime next = startYear.AddYears(i);
+                        if (next.Day == startYear.Day)
+                        {
+                            tmp = next;
+                        }
                     }
                 }
                 else
@@ -60,9 +65,14 @@ namespace C1.DataEngine
                     // Day but no month: walk months. With the year fixed, twelve months are
                     // searched; otherwise up to 480 months are tried.
                     int periodMonths = this._hasYear ? 12 : 480;
-                    for (int i = 0; i < periodMonths && tmp.DayOfWeek != date.DayOfWeek; ++i)
+                    DateTime startMonth = tmp;
+                    for (int i = 1; i <= periodMonths && tmp.DayOfWeek != date.DayOfWeek; ++i)
                     {
-                        tmp = tmp.AddMonths(1);
+                        DateTime next = startMonth.AddMonths(i);
+                        if (next.Day == startMonth.Day)
+                        {
+                            tmp = next;
+                        }
                     }
                 }
             }
@@ -189,8 +199,8 @@ namespace C1.DataEngine
                 }
 
                 // A format that shows no part is treated as empty. One that shows every part down
-                // to seven fraction digits is treated as empty as well; neither path sets
-                // _keepSourceValue, so both give zeros.
+                // to seven fraction digits is treated as empty as well; the first gives zeros and
+                // the second passes the source ticks through.
                 this._emptyFormat =
                      (
                       !this._hasYear &&
@@ -212,6 +222,7 @@ namespace C1.DataEngine
                        this._hasMillisecond &&
                        this._msLength == 6
                       );
+                this._keepSourceValue = this._emptyFormat && this._hasYear;
             }
         }
 
