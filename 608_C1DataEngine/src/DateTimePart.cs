@@ -282,7 +282,7 @@ namespace C1.DataEngine
             {
                 startYearTicks[i] = (dt.Ticks);
 
-                if (i < YearNumber - 2)
+                if (i < YearNumber - 1)
                     dt = dt.AddYears(1);
 
                 isLeapYear[i] = DateTime.IsLeapYear(i + 1);
