@@ -498,13 +498,13 @@ namespace C1.DataEngine
 					{
 						if ((alwaysNull1 && value1 == col1[i]) || (alwaysNull2 && value2 == col2[i]))
 							res[i] = newNull;
-						else res[i] = unchecked((long)(col1[i] - factor * col2[i]));
+						else res[i] = unchecked((long)(col1[i] - factor * (double)col2[i]));
 					}
 				}
 				else
 				{
 					// normal operation
-					for (int i = 0; i < count && !_cancelled; i++) res[i] = unchecked((long)(col1[i] - factor * col2[i]));
+					for (int i = 0; i < count && !_cancelled; i++) res[i] = unchecked((long)(col1[i] - factor * (double)col2[i]));
 				}
 			}
 			else
