@@ -459,13 +459,13 @@ namespace C1.DataEngine
                         if ((allowNullCol1 && (nullValCol1 == col1[i])) || (allowNullCol2 && (nullValCol2 == col2[i])))
                             res[i] = nullValRes;
                         else 
-                            res[i] = (long)(col1[i] - val * col2[i]);
+                            res[i] = (long)(col1[i] - val * (double)col2[i]);
                     }
                 }
                 else
                 {
                     for (int i = 0; i < count && !IsCanceled; i++)
-                        res[i] = (long)(col1[i] - val * col2[i]);
+                        res[i] = (long)(col1[i] - val * (double)col2[i]);
                 }
             }
             else
