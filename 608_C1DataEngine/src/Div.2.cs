@@ -2201,11 +2201,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (long)values[0][i];
+                double q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (long)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (long)q;
               }
             }
           }
@@ -2213,11 +2214,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (long)values[0][i];
+              double q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (long)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (long)q;
             }
           }
         }
@@ -2241,11 +2243,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (int)values[0][i];
+                double q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (int)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (int)q;
               }
             }
           }
@@ -2253,11 +2256,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (int)values[0][i];
+              double q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (int)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (int)q;
             }
           }
         }
@@ -2281,11 +2285,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (short)values[0][i];
+                double q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (short)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (short)q;
               }
             }
           }
@@ -2293,11 +2298,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (short)values[0][i];
+              double q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (short)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (short)q;
             }
           }
         }
@@ -2321,11 +2327,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (sbyte)values[0][i];
+                double q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (sbyte)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (sbyte)q;
               }
             }
           }
@@ -2333,11 +2340,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (sbyte)values[0][i];
+              double q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (sbyte)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (sbyte)q;
             }
           }
         }
@@ -2361,11 +2369,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (byte)values[0][i];
+                double q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (byte)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (byte)q;
               }
             }
           }
@@ -2373,11 +2382,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (byte)values[0][i];
+              double q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (byte)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (byte)q;
             }
           }
         }
@@ -2401,11 +2411,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (char)(ushort)values[0][i];
+                double q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (char)(ushort)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (char)(ushort)q;
               }
             }
           }
@@ -2413,11 +2424,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (char)(ushort)values[0][i];
+              double q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (char)(ushort)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (char)(ushort)q;
             }
           }
         }
@@ -2561,11 +2573,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (long)values[0][i];
+                float q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (long)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (long)q;
               }
             }
           }
@@ -2573,11 +2586,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (long)values[0][i];
+              float q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (long)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (long)q;
             }
           }
         }
@@ -2601,11 +2615,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (int)values[0][i];
+                float q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (int)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (int)q;
               }
             }
           }
@@ -2613,11 +2628,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (int)values[0][i];
+              float q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (int)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (int)q;
             }
           }
         }
@@ -2641,11 +2657,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (short)values[0][i];
+                float q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (short)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (short)q;
               }
             }
           }
@@ -2653,11 +2670,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (short)values[0][i];
+              float q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (short)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (short)q;
             }
           }
         }
@@ -2681,11 +2699,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (sbyte)values[0][i];
+                float q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (sbyte)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (sbyte)q;
               }
             }
           }
@@ -2693,11 +2712,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (sbyte)values[0][i];
+              float q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (sbyte)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (sbyte)q;
             }
           }
         }
@@ -2721,11 +2741,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (byte)values[0][i];
+                float q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (byte)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (byte)q;
               }
             }
           }
@@ -2733,11 +2754,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (byte)values[0][i];
+              float q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (byte)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (byte)q;
             }
           }
         }
@@ -2761,11 +2783,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (char)(ushort)values[0][i];
+                float q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (char)(ushort)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (char)(ushort)q;
               }
             }
           }
@@ -2773,11 +2796,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (char)(ushort)values[0][i];
+              float q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (char)(ushort)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (char)(ushort)q;
             }
           }
         }
@@ -2921,11 +2945,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (long)values[0][i];
+                decimal q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (long)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (long)q;
               }
             }
           }
@@ -2933,11 +2958,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (long)values[0][i];
+              decimal q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (long)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (long)q;
             }
           }
         }
@@ -2961,11 +2987,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (int)values[0][i];
+                decimal q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (int)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (int)q;
               }
             }
           }
@@ -2973,11 +3000,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (int)values[0][i];
+              decimal q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (int)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (int)q;
             }
           }
         }
@@ -3001,11 +3029,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (short)values[0][i];
+                decimal q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (short)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (short)q;
               }
             }
           }
@@ -3013,11 +3042,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (short)values[0][i];
+              decimal q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (short)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (short)q;
             }
           }
         }
@@ -3041,11 +3071,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (sbyte)values[0][i];
+                decimal q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (sbyte)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (sbyte)q;
               }
             }
           }
@@ -3053,11 +3084,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (sbyte)values[0][i];
+              decimal q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (sbyte)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (sbyte)q;
             }
           }
         }
@@ -3081,11 +3113,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (byte)values[0][i];
+                decimal q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (byte)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (byte)q;
               }
             }
           }
@@ -3093,11 +3126,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (byte)values[0][i];
+              decimal q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (byte)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (byte)q;
             }
           }
         }
@@ -3121,11 +3155,12 @@ namespace C1.DataEngine
               }
               if (!nulls)
               {
-                res[i] = (char)values[0][i];
+                decimal q = values[0][i];
                 for (int j = 1; j < values.Length; ++j)
                 {
-                  res[i] /= (char)values[j][i];
+                  q /= values[j][i];
                 }
+                res[i] = (char)q;
               }
             }
           }
@@ -3133,11 +3168,12 @@ namespace C1.DataEngine
           {
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-              res[i] = (char)values[0][i];
+              decimal q = values[0][i];
               for (int j = 1; j < values.Length; ++j)
               {
-                res[i] /= (char)values[j][i];
+                q /= values[j][i];
               }
+              res[i] = (char)q;
             }
           }
         }
