@@ -490,20 +490,19 @@ namespace C1.DataEngine
 
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    // The divisor is converted to char before dividing, so both operands are
-                    // integers and the quotient drops its fraction. For example, 7 / 2.9m divides
-                    // 7 by 2 and gives 3.
-                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (Int64)(col1[i] / (char)col2[i]);
+                    // The dividend is converted to Decimal before dividing, and the cast truncates
+                    // the quotient toward zero. For example, 7 / 2.9m is about 2.41 and stores
+                    // 2.
+                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (Int64)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    // Converting the divisor to char truncates toward zero. A divisor that
-                    // converts to 0, such as 0.5m, throws DivideByZeroException. A negative
-                    // divisor, or one above 65535, throws OverflowException.
-                    res[i] = (Int64)(col1[i] / (char)col2[i]);
+                    // The division runs in Decimal arithmetic. A divisor of 0m throws
+                    // DivideByZeroException.
+                    res[i] = (Int64)(col1[i] / col2[i]);
                 }
             }
         }
@@ -520,16 +519,16 @@ namespace C1.DataEngine
 
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    // The quotient is an int with a non-negative value, at most 65535, so it fits
-                    // Int32 exactly.
-                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (Int32)(col1[i] / (char)col2[i]);
+                    // The Decimal quotient is truncated toward zero into Int32. A quotient outside
+                    // Int32's range throws OverflowException.
+                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (Int32)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (Int32)(col1[i] / (char)col2[i]);
+                    res[i] = (Int32)(col1[i] / col2[i]);
                 }
             }
         }
@@ -546,16 +545,16 @@ namespace C1.DataEngine
 
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    // The int quotient can reach 65535, which is above Int16's maximum of 32767.
-                    // This happens, for example, with a divisor of 1m.
-                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (Int16)(col1[i] / (char)col2[i]);
+                    // The quotient can exceed Int16's maximum of 32767. This happens, for
+                    // example, with 65535 and a divisor of 1m.
+                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (Int16)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (Int16)(col1[i] / (char)col2[i]);
+                    res[i] = (Int16)(col1[i] / col2[i]);
                 }
             }
         }
@@ -572,14 +571,14 @@ namespace C1.DataEngine
 
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (SByte)(col1[i] / (char)col2[i]);
+                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (SByte)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (SByte)(col1[i] / (char)col2[i]);
+                    res[i] = (SByte)(col1[i] / col2[i]);
                 }
             }
         }
@@ -598,14 +597,14 @@ namespace C1.DataEngine
                 {
                     // For a Byte result, a quotient above 255 does not fit. For example, 1000 / 2m
                     // gives 500.
-                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (Byte)(col1[i] / (char)col2[i]);
+                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (Byte)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (Byte)(col1[i] / (char)col2[i]);
+                    res[i] = (Byte)(col1[i] / col2[i]);
                 }
             }
         }
@@ -622,15 +621,16 @@ namespace C1.DataEngine
 
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    // The quotient cannot exceed the dividend, so it always fits a char.
-                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (char)(col1[i] / (char)col2[i]);
+                    // A divisor below one makes the quotient exceed the dividend, so it may not
+                    // fit a char.
+                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (char)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (char)(col1[i] / (char)col2[i]);
+                    res[i] = (char)(col1[i] / col2[i]);
                 }
             }
         }
@@ -647,16 +647,16 @@ namespace C1.DataEngine
 
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    // The fraction is already gone before the conversion to double: 7 / 2m stores
-                    // 3.0, not 3.5.
-                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (Double)(col1[i] / (char)col2[i]);
+                    // The Decimal quotient keeps its fraction before the conversion to double:
+                    // 7 / 2m stores 3.5.
+                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (Double)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (Double)(col1[i] / (char)col2[i]);
+                    res[i] = (Double)(col1[i] / col2[i]);
                 }
             }
         }
@@ -673,15 +673,15 @@ namespace C1.DataEngine
 
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    // The int quotient converts to float exactly, because it is at most 65535.
-                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (Single)(col1[i] / (char)col2[i]);
+                    // The Decimal quotient is rounded to float precision.
+                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (Single)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (Single)(col1[i] / (char)col2[i]);
+                    res[i] = (Single)(col1[i] / col2[i]);
                 }
             }
         }
@@ -698,16 +698,16 @@ namespace C1.DataEngine
 
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    // The Decimal result is also integral: 7 / 2m stores 3m. The fraction is
-                    // dropped by the char division, not by Decimal arithmetic.
-                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (Decimal)(col1[i] / (char)col2[i]);
+                    // The division runs in Decimal arithmetic, so the fraction is kept: 7 / 2m
+                    // stores 3.5m.
+                    res[i] = (col1AllowNull && nullVal1 == col1[i]) || (col2AllowNull && nullVal2 == col2[i]) ? nullRes : (Decimal)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (Decimal)(col1[i] / (char)col2[i]);
+                    res[i] = (Decimal)(col1[i] / col2[i]);
                 }
             }
         }
