@@ -10,7 +10,7 @@ namespace C1.DataEngine
 /// Result is sbyte. The null-marker and conversion rules noted here apply unchanged to every
 /// overload below.
 /// </summary>
-internal override void Combine(double[] col1, byte[] col2, sbyte[] res, int count)  
+internal override void ApplyBlock(double[] col1, byte[] col2, sbyte[] res, int count)  
     {
       if(akj)
       {
@@ -57,7 +57,7 @@ internal override void Combine(double[] col1, byte[] col2, sbyte[] res, int coun
 /// Result is byte: 510.0 / 2 = 255 fits, while 512.0 / 2 = 256 does not. -3.0 / 2 truncates to -1,
 /// which is also outside 0..255.
 /// </summary>
-internal override void Combine(double[] col1, byte[] col2, byte[] res, int count)  
+internal override void ApplyBlock(double[] col1, byte[] col2, byte[] res, int count)  
     {
       if(akj)
       {
@@ -88,7 +88,7 @@ internal override void Combine(double[] col1, byte[] col2, byte[] res, int count
 /// Result is char, reached through ushort, so the code unit is the truncated quotient: 130.0 / 2 =
 /// 65 stores 'A'. Quotients outside 0..65535 behave like the out-of-range integer cases.
 /// </summary>
-internal override void Combine(double[] col1, byte[] col2, char[] res, int count)  
+internal override void ApplyBlock(double[] col1, byte[] col2, char[] res, int count)  
     {
       if(akj)
       {
@@ -120,7 +120,7 @@ internal override void Combine(double[] col1, byte[] col2, char[] res, int count
 /// division as the only rounding. A non-marker zero divisor stores ±Infinity, or NaN when col1[i]
 /// is also 0 or NaN.
 /// </summary>
-internal override void Combine(double[] col1, byte[] col2, double[] res, int count)  
+internal override void ApplyBlock(double[] col1, byte[] col2, double[] res, int count)  
     {
       if(akj)
       {
@@ -151,7 +151,7 @@ internal override void Combine(double[] col1, byte[] col2, double[] res, int cou
 /// Result is float. Narrowing rounds to the nearest float, so 1.0 / 3 becomes 0.33333334f.
 /// Magnitudes above float's range become infinity, even in a checked context.
 /// </summary>
-internal override void Combine(double[] col1, byte[] col2, float[] res, int count)  
+internal override void ApplyBlock(double[] col1, byte[] col2, float[] res, int count)  
     {
       if(akj)
       {
@@ -182,7 +182,7 @@ internal override void Combine(double[] col1, byte[] col2, float[] res, int coun
 /// Result is decimal. The conversion keeps at most 15 significant digits, so 1.0 / 3 stores
 /// 0.333333333333333.
 /// </summary>
-internal override void Combine(double[] col1, byte[] col2, decimal[] res, int count)  
+internal override void ApplyBlock(double[] col1, byte[] col2, decimal[] res, int count)  
     {
       if(akj)
       {
@@ -217,7 +217,7 @@ internal override void Combine(double[] col1, byte[] col2, decimal[] res, int co
 /// Each char divisor counts as its code value: 100.0 / 'A' is 100 / 65 ≈ 1.54, stored as 1.
 /// Quotients beyond the long range have no long value.
 /// </summary>
-internal override void Combine(double[] col1, char[] col2, long[] res, int count)  
+internal override void ApplyBlock(double[] col1, char[] col2, long[] res, int count)  
     {
       if(akj)
       {
