@@ -195,18 +195,18 @@ namespace C1.DataEngine
 				decimal o2N2 = o2N ? operands[1].NullValue.DecimalValue : default(decimal);
 				long rN = result.NullValue.Int64Value;
 
-				// The decimal divisor is truncated toward zero to a long before dividing, so 7 /
-				// 2.9m runs as 7 / 2 and gives 3. Any divisor strictly between -1 and 1 becomes 0,
-				// and the long division then throws DivideByZeroException for that row.
+				// The division is done in decimal and the quotient is truncated toward zero to a
+				// long, so 7 / 2.9m gives 2. A zero divisor throws DivideByZeroException for that
+				// row.
 				for (int i = 0; i < count && !cancelled; i += 1)
 					if ((o1N && o1N2 == col1[i]) || (o2N && o2N2 == col2[i]))
 						res[i] = rN;
 					else
-						res[i] = col1[i] / (long)col2[i];
+						res[i] = (long)(col1[i] / col2[i]);
 			}
 			else
 				for (int i = 0; i < count && !cancelled; i += 1)
-					res[i] = col1[i] / (long)col2[i];
+					res[i] = (long)(col1[i] / col2[i]);
 		}
 
 		internal override void Compute(long[] col1, decimal[] col2, int[] res, int count)
@@ -223,11 +223,11 @@ namespace C1.DataEngine
 					if ((o1N && o1N2 == col1[i]) || (o2N && o2N2 == col2[i]))
 						res[i] = rN;
 					else
-						res[i] = (int)(col1[i] / (long)col2[i]);
+						res[i] = (int)(col1[i] / col2[i]);
 			}
 			else
 				for (int i = 0; i < count && !cancelled; i += 1)
-					res[i] = (int)(col1[i] / (long)col2[i]);
+					res[i] = (int)(col1[i] / col2[i]);
 		}
 
 		internal override void Compute(long[] col1, decimal[] col2, short[] res, int count)
@@ -244,11 +244,11 @@ namespace C1.DataEngine
 					if ((o1N && o1N2 == col1[i]) || (o2N && o2N2 == col2[i]))
 						res[i] = rN;
 					else
-						res[i] = (short)(col1[i] / (long)col2[i]);
+						res[i] = (short)(col1[i] / col2[i]);
 			}
 			else
 				for (int i = 0; i < count && !cancelled; i += 1)
-					res[i] = (short)(col1[i] / (long)col2[i]);
+					res[i] = (short)(col1[i] / col2[i]);
 		}
 
 		internal override void Compute(long[] col1, decimal[] col2, sbyte[] res, int count)
@@ -265,11 +265,11 @@ namespace C1.DataEngine
 					if ((o1N && o1N2 == col1[i]) || (o2N && o2N2 == col2[i]))
 						res[i] = rN;
 					else
-						res[i] = (sbyte)(col1[i] / (long)col2[i]);
+						res[i] = (sbyte)(col1[i] / col2[i]);
 			}
 			else
 				for (int i = 0; i < count && !cancelled; i += 1)
-					res[i] = (sbyte)(col1[i] / (long)col2[i]);
+					res[i] = (sbyte)(col1[i] / col2[i]);
 		}
 
 		internal override void Compute(long[] col1, decimal[] col2, byte[] res, int count)
@@ -286,11 +286,11 @@ namespace C1.DataEngine
 					if ((o1N && o1N2 == col1[i]) || (o2N && o2N2 == col2[i]))
 						res[i] = rN;
 					else
-						res[i] = (byte)(col1[i] / (long)col2[i]);
+						res[i] = (byte)(col1[i] / col2[i]);
 			}
 			else
 				for (int i = 0; i < count && !cancelled; i += 1)
-					res[i] = (byte)(col1[i] / (long)col2[i]);
+					res[i] = (byte)(col1[i] / col2[i]);
 		}
 
 		internal override void Compute(long[] col1, decimal[] col2, char[] res, int count)
@@ -307,16 +307,15 @@ namespace C1.DataEngine
 					if ((o1N && o1N2 == col1[i]) || (o2N && o2N2 == col2[i]))
 						res[i] = rN;
 					else
-						res[i] = (char)(col1[i] / (long)col2[i]);
+						res[i] = (char)(col1[i] / col2[i]);
 			}
 			else
 				for (int i = 0; i < count && !cancelled; i += 1)
-					res[i] = (char)(col1[i] / (long)col2[i]);
+					res[i] = (char)(col1[i] / col2[i]);
 		}
 
 		/// <summary>
-		/// The quotient is a long from integer division, so 7 / 2.9m stores 3.0 in the double
-		/// column.
+		/// The division is done in decimal, so 7 / 2.9m stores about 2.41 in the double column.
 		/// </summary>
 		internal override void Compute(long[] col1, decimal[] col2, double[] res, int count)
 		{
@@ -332,15 +331,15 @@ namespace C1.DataEngine
 					if ((o1N && o1N2 == col1[i]) || (o2N && o2N2 == col2[i]))
 						res[i] = rN;
 					else
-						res[i] = col1[i] / (long)col2[i];
+						res[i] = (double)(col1[i] / col2[i]);
 			}
 			else
 				for (int i = 0; i < count && !cancelled; i += 1)
-					res[i] = col1[i] / (long)col2[i];
+					res[i] = (double)(col1[i] / col2[i]);
 		}
 
 		/// <summary>
-		/// The truncated long quotient is converted to float, so 7 / 2.9m stores 3.0.
+		/// The decimal quotient is converted to float, so 7 / 2.9m stores about 2.41.
 		/// </summary>
 		internal override void Compute(long[] col1, decimal[] col2, float[] res, int count)
 		{
@@ -356,16 +355,16 @@ namespace C1.DataEngine
 					if ((o1N && o1N2 == col1[i]) || (o2N && o2N2 == col2[i]))
 						res[i] = rN;
 					else
-						res[i] = col1[i] / (long)col2[i];
+						res[i] = (float)(col1[i] / col2[i]);
 			}
 			else
 				for (int i = 0; i < count && !cancelled; i += 1)
-					res[i] = col1[i] / (long)col2[i];
+					res[i] = (float)(col1[i] / col2[i]);
 		}
 
 		/// <summary>
-		/// Only whole quotients reach this column, because the division is done in long before the
-		/// conversion. For example, 7 / 2.9m stores 3.
+		/// The division is done in decimal, so fractional quotients reach this column. For example,
+		/// 7 / 2.9m stores about 2.41.
 		/// </summary>
 		internal override void Compute(long[] col1, decimal[] col2, decimal[] res, int count)
 		{
@@ -381,11 +380,11 @@ namespace C1.DataEngine
 					if ((o1N && o1N2 == col1[i]) || (o2N && o2N2 == col2[i]))
 						res[i] = rN;
 					else
-						res[i] = (decimal)(col1[i] / (long)col2[i]);
+						res[i] = col1[i] / col2[i];
 			}
 			else
 				for (int i = 0; i < count && !cancelled; i += 1)
-					res[i] = (decimal)(col1[i] / (long)col2[i]);
+					res[i] = col1[i] / col2[i];
 		}
 
 		/// <summary>
