@@ -86,7 +86,8 @@ namespace C1.Xaml.Document
             if (DocumentSource.PageCount == 0)
             {
                 CancelAsync();
-                Interlocked.Exchange(ref _foundRange, null);
+                lock (_foundRangeSync)
+                    _foundRange = null;
                 OnFoundPositionsChanged();
             }
         }
@@ -617,8 +618,10 @@ namespace C1.Xaml.Document
             // Returns only after the background find has reached OnFindActionCompleted, which sets
             // _activity to null. Callers on other threads can then rely on no worker thread
             // touching _foundRange afterwards.
-            while (_activity != null)
+            var spinner = new SpinWait();
+            while (Volatile.Read(ref _activity) != null)
             {
+                spinner.SpinOnce();
             }
         }
 
