@@ -185,7 +185,11 @@ namespace C1.Xaml.Document
 		{
 			// Empty names are not indexed, so such items cannot be found by name and may repeat.
 			if (string.IsNullOrEmpty(newName))
+			{
+				if ((oldName != null) && (_namesTable != null))
+					_namesTable.Remove(oldName);
 				return;
+			}
 			if (_namesTable == null)
 				_namesTable = new Dictionary<string, TItem>();
 			if (_namesTable.ContainsKey(newName))
