@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices.WindowsRuntime;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -172,20 +173,32 @@ namespace C1.Xaml.Document.Export
             }
             else
             {
-                // The event is signalled only after the save finishes inside the dispatched
-                // lambda. If CoreExport or SaveAsync throws there, Set is never reached and
-                // WaitOne does not return.
+                // The event is signalled when the dispatched lambda finishes, whether or not it
+                // fails; an exception thrown there is rethrown on this thread.
                 ManualResetEvent coreOperationCompletedEvent = new ManualResetEvent(false);
+                Exception coreException = null;
                 try
                 {
                     var cw = Windows.ApplicationModel.Core.CoreApplication.MainView.CoreWindow;
                     cw.Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, async () =>
                     {
-                        CoreExport();
-                        await SaveAsync(GetMainStream(false));
-                        coreOperationCompletedEvent.Set();
+                        try
+                        {
+                            CoreExport();
+                            await SaveAsync(GetMainStream(false));
+                        }
+                        catch (Exception ex)
+                        {
+                            coreException = ex;
+                        }
+                        finally
+                        {
+                            coreOperationCompletedEvent.Set();
+                        }
                     }).GetAwaiter();
                     coreOperationCompletedEvent.WaitOne();
+                    if (coreException != null)
+                        ExceptionDispatchInfo.Capture(coreException).Throw();
                 }
                 finally
                 {
@@ -278,7 +291,7 @@ namespace C1.Xaml.Document.Export
                         }
                     }
                     else
-                        newRow = 0;
+                        row = newRow;
 
                     // Each skipped grid column gets one separator, so empty cells keep the columns
                     // of later values aligned.
@@ -292,9 +305,8 @@ namespace C1.Xaml.Document.Export
 
                     // Quoting follows the usual CSV rule: a field holding the separator or a
                     // double quote is wrapped in quotes, and each inner quote is doubled. For
-                    // example, a"b becomes "a""b". A field holding only a line break is not
-                    // quoted.
-                    if (text.Contains(separator) || text.Contains("\""))
+                    // example, a"b becomes "a""b". A field holding a line break is quoted too.
+                    if (text.Contains(separator) || text.Contains("\"") || text.Contains("\n") || text.Contains("\r"))
                     {
                         sw.Write('\"');
                         sw.Write(text.Replace("\"", "\"\""));
@@ -1201,7 +1213,7 @@ namespace C1.Xaml.Document.Export
                         of.Value = Convert.ToDouble(val);
                     else
                     {
-                        string s = val.ToString();
+                        string s = val != null ? val.ToString() : string.Empty;
                         // A lone decimal point matches RegexNumber but is not a number, so it is
                         // excluded before parsing with invariant rules.
                         if (!string.IsNullOrWhiteSpace(s) && RegexNumber.Match(s).Success && (!s.Equals(System.Globalization.NumberFormatInfo.InvariantInfo.NumberDecimalSeparator)))
