@@ -38,9 +38,9 @@ namespace C1.Xaml.Document.Pdf
             _mapFontInfo = new MapFontInfo();
             // Font metrics are scaled from design units to thousandths of an em, the unit PDF
             // widths use.
-            _mapFontInfo.Ascent = (m_FontInfo.Ascent / m_FontInfo.DesignUnitsPerEm) * 1000;
-            _mapFontInfo.Descent = (m_FontInfo.Descent / m_FontInfo.DesignUnitsPerEm) * 1000;
-            _mapFontInfo.SpaceWidth = (m_FontInfo.SpaceWidth / m_FontInfo.DesignUnitsPerEm) * 1000;
+            _mapFontInfo.Ascent = (m_FontInfo.Ascent * 1000) / m_FontInfo.DesignUnitsPerEm;
+            _mapFontInfo.Descent = (m_FontInfo.Descent * 1000) / m_FontInfo.DesignUnitsPerEm;
+            _mapFontInfo.SpaceWidth = (m_FontInfo.SpaceWidth * 1000) / m_FontInfo.DesignUnitsPerEm;
         }
 
         protected abstract void GetCharInfo(UInt32 pdfCode, out double pdfCharWidth, out CIDVerticalMetrics cidVerticalMetrics, out IList<int> utf32, out string utf16);
