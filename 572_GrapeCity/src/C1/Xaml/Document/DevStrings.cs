@@ -9,13 +9,9 @@ namespace C1.Xaml.Document
     /// </summary>
     internal static class DevStrings
     {
-        /// <summary>
-        /// The text returned here comes from the DocumentSourceBusy resource entry, the same entry
-        /// the next property uses.
-        /// </summary>
         public static string HtmlFilterFileNameIsEmpty
         {
-            get { return Silverlight.Document.Resources.BeldaTor_DevStrings.DocumentSourceBusy; }
+            get { return Silverlight.Document.Resources.BeldaTor_DevStrings.HtmlFilterFileNameIsEmpty; }
         }
 
         /// <summary>
