@@ -277,6 +277,17 @@ public class DocumentModelTests
         Assert.NotSame(layouts.FirstPage, copy.FirstPage);
     }
 
+    // An object whose name is cleared is no longer found by it, and another object may take the name.
+    [Fact]
+    public void AClearedNameIsFreedInItsCollection()
+    {
+        var (doc, area, para) = BuildDocument();
+        para.Name = null;
+        Assert.Null(area.Children.FindByName("Greeting"));
+        area.Children.Add(new C1.Xaml.Document.RenderParagraph { Name = "Greeting" });
+        Assert.Equal(1, area.Children.IndexOfName("Greeting"));
+    }
+
     // A value shown in the named styles "On/Off" and "True/False".
     [Fact]
     public void FormatsValuesInTheBooleanNamedStyles()
