@@ -2249,6 +2249,20 @@ public class PdfPageTextMapTests
         Assert.Equal(-1, new C1.Xaml.Document.Pdf.PdfPageTextMap().HitTest(1, 1).Pos.BlockIndex);
     }
 
+    // A run that fits the gap between two joined runs goes into it; the text after the gap is still selected whole.
+    [Fact]
+    public void ARunPlacedInTheGapKeepsTheTextAfterIt()
+    {
+        var map = new C1.Xaml.Document.Pdf.PdfPageTextMap();
+        map.AddTextBlock(Run("Hello", 0, 0));
+        map.AddTextBlock(Run("World", 60, 0));
+        map.AddTextBlock(Run("x", 50, 0));
+        Assert.Equal("HelloxWorld", map[0].Text);
+        map.GetSelection(new C1.Xaml.Document.Pdf.PdfPageTextMap.MapPos { BlockIndex = 0, CharIndex = 6 },
+            new C1.Xaml.Document.Pdf.PdfPageTextMap.MapPos { BlockIndex = 0, CharIndex = 11 }, out _, out string text);
+        Assert.Equal("World", text);
+    }
+
     [Fact]
     public void WordsAndSelectionsAcrossBlocks()
     {
