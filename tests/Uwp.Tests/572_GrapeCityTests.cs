@@ -246,6 +246,15 @@ public class DocumentModelTests
         Assert.True(settings.IsLayoutEqual(clone));
     }
 
+    // A page set to German standard fanfold takes that paper's size, 8.5 x 12 in.
+    [Fact]
+    public void TakesTheSizeOfTheChosenFanfoldPaper()
+    {
+        var settings = new C1.Xaml.Document.C1PageSettings { PaperSize = Windows.Graphics.Printing.PrintMediaSize.NorthAmericaGermanStandardFanfold };
+        Assert.Equal(8.5, settings.Width.Convert(C1.Xaml.Document.UnitTypeEnum.Inch), 6);
+        Assert.Equal(12, settings.Height.Convert(C1.Xaml.Document.UnitTypeEnum.Inch), 6);
+    }
+
     // An inline container's content is replaced: the old content is detached from it (its owner set to null).
     [Fact]
     public void ReplacesAnInlineContainersContent()
