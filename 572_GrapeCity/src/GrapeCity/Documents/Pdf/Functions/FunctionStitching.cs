@@ -88,7 +88,7 @@ namespace GrapeCity.Documents.Pdf.Functions
 
 			public void Calculate(float[] inValues, int inValuesOffset, float[] outValues, int outValuesOffset, int outCount)
 			{
-				var value = Math.Min(Math.Max(inValues[0], _owner.Domain[0]), _owner.Domain[1]);
+				var value = Math.Min(Math.Max(inValues[inValuesOffset], _owner.Domain[0]), _owner.Domain[1]);
 
 				int index = 0;
 				while (index < _owner.Bounds.Count && _owner.Bounds[index] < value)
