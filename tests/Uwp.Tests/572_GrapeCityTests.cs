@@ -645,6 +645,26 @@ public class PdfReaderTests
     }
 
     [Fact]
+    public void EvaluatesSampledFunctionsOf16And1BitsPerSample()
+    {
+        // 16-bit samples are big-endian (00FF is 255 / 65535); 1-bit samples of a two-point grid (0, then 1).
+        var bodies = new List<object>(Catalog)
+        {
+            "<< /FunctionType 0 /Domain [0 1] /Range [0 1] /Size [2] /BitsPerSample 16 /Length 4 >>\nstream\n\u0000\u00ff\u00ff\u00ff\nendstream",
+            "<< /FunctionType 0 /Domain [0 1] /Range [0 1] /Size [2] /BitsPerSample 1 /Length 1 >>\nstream\n\u0040\nendstream",
+        };
+        var doc = Load(BuildPdf("1.4", "", 0, bodies.ToArray()));
+        GrapeCity.Documents.Pdf.Functions.Function Fn(int id) =>
+            GrapeCity.Documents.Pdf.Functions.Function.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Functions.Function>(
+                doc.Parser, new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(id, 0), doc));
+
+        Assert.Equal(255f / 65535, Eval(Fn(4), 1, 0f)[0], 4);
+        Assert.Equal(1f, Eval(Fn(4), 1, 1f)[0], 4);
+        Assert.Equal(0f, Eval(Fn(5), 1, 0f)[0], 4);
+        Assert.Equal(1f, Eval(Fn(5), 1, 1f)[0], 4);
+    }
+
+    [Fact]
     public void ReadsTheLayersOfAFile()
     {
         var bodies = new List<object>
