@@ -1855,17 +1855,17 @@ public class PdfPageTests
         Assert.Equal(90, page.Rotate);
     }
 
-    static GrapeCity.Documents.Pdf.Graphics.Images.PdfImageBase LoadImage(string imageDict, byte[] data)
+    static GrapeCity.Documents.Pdf.Graphics.Images.PdfImageBase LoadImage(string imageDict, byte[] data, params object[] more)
     {
         var body = new List<byte>(Encoding.Latin1.GetBytes($"<< /Type /XObject /Subtype /Image {imageDict} /Length {data.Length} >>\nstream\n"));
         body.AddRange(data);
         body.AddRange(Encoding.Latin1.GetBytes("\nendstream"));
-        var pdf = PdfReaderTests.BuildPdf("1.7", "", 0,
+        var pdf = PdfReaderTests.BuildPdf("1.7", "", 0, new object[] {
             "<< /Type /Catalog /Pages 2 0 R >>",
             "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
             "<< /Type /Page /Parent 2 0 R /Resources << /XObject << /Im1 4 0 R >> >> /Contents 5 0 R >>",
             body.ToArray(),
-            "<< /Length 27 >>\nstream\nq 8 0 0 8 0 0 cm /Im1 Do Q\nendstream");
+            "<< /Length 27 >>\nstream\nq 8 0 0 8 0 0 cm /Im1 Do Q\nendstream" }.Concat(more).ToArray());
         var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
         doc.Load(new System.IO.MemoryStream(pdf));
         Assert.True(doc.Pages[0].ResourceDictionary.XObjects.TryGetResourceByName("Im1", out var xobj));
@@ -1887,6 +1887,18 @@ public class PdfPageTests
         Assert.InRange((int)(c >> 16 & 0xFF), 240, 255);
         Assert.InRange((int)(c >> 8 & 0xFF), 113, 143);
         Assert.InRange((int)(c & 0xFF), 0, 15);
+    }
+
+    [Fact]
+    public void UndoesASoftMasksMatteBlend()
+    {
+        // Blended at alpha 128 against a black matte, a stored 128 is white (ISO 32000-1, 11.6.5.3).
+        var image = LoadImage("/Width 1 /Height 1 /ColorSpace /DeviceRGB /BitsPerComponent 8 /SMask 6 0 R", new byte[] { 128, 128, 128 },
+            "<< /Type /XObject /Subtype /Image /Width 1 /Height 1 /ColorSpace /DeviceGray /BitsPerComponent 8 /Matte [0 0 0] /Length 1 >>\nstream\n\u0080\nendstream");
+
+        uint c = ((GrapeCity.Documents.Drawing.IImage)image).ToGcBitmap(out _)[0, 0];
+        Assert.InRange((int)(c >> 16 & 0xFF), 250, 255);
+        Assert.InRange((int)(c & 0xFF), 250, 255);
     }
 
     // An 8 x 8 image, its left half black, in Group 4 (T.6) coding, encoded through the TIFF library.
