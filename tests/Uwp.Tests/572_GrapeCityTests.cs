@@ -1958,6 +1958,19 @@ public class PdfPageTests
         // Data that is no fax coding fails.
         Assert.ThrowsAny<Exception>(() => ((GrapeCity.Documents.Drawing.IImage)LoadImage(dict, new byte[] { 0, 0, 0 })).ToGcBitmap(out _));
     }
+
+    [Fact]
+    public void DecodesAOneBitImageWithASoftMask()
+    {
+        // The fax image above, opaque through a soft mask, keeps its black left half.
+        const string dict = "/Width 8 /Height 8 /ColorSpace /DeviceGray /BitsPerComponent 1 /Filter /CCITTFaxDecode /DecodeParms << /K -1 /Columns 8 >> /SMask 6 0 R";
+        var image = LoadImage(dict, LeftHalfBlackG4(),
+            "<< /Type /XObject /Subtype /Image /Width 8 /Height 8 /ColorSpace /DeviceGray /BitsPerComponent 8 /Length 64 >>\nstream\n" + new string('\u00ff', 64) + "\nendstream");
+
+        var bmp = ((GrapeCity.Documents.Drawing.IImage)image).ToGcBitmap(out _);
+        Assert.Equal(0xFF000000u, bmp[0, 3]);
+        Assert.Equal(0xFFFFFFFFu, bmp[7, 3]);
+    }
 }
 
 // The output intent (PDF/A, PDF/X): read from a file's catalog, made from an ICC profile, or the PDF/A default over
