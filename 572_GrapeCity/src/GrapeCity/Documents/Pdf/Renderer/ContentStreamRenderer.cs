@@ -424,6 +424,7 @@ namespace GrapeCity.Documents.Pdf.Renderer
       var oldResourceDictionary = m_ResourceDictionary;
       var pushedResourceDictionary = false;
       var oldInitialShadingMatrix = m_ShadingInitialMatrix;
+      var oldInitialTillingMatrix = m_TillingInitialMatrix;
 
       fxoGroup = null;
       fxoBounds = Rectangle.Empty;
@@ -435,6 +436,7 @@ namespace GrapeCity.Documents.Pdf.Renderer
         m_CurrentGraphicsState.Transform = Matrix3x2.Multiply(fxo.Matrix, m_CurrentGraphicsState.Transform);
         m_CurrentGraphicsState.Matrix = Matrix3x2.Multiply(fxo.Matrix, m_CurrentGraphicsState.Matrix);
         m_ShadingInitialMatrix = m_CurrentGraphicsState.Matrix;
+        m_TillingInitialMatrix = m_CurrentGraphicsState.Matrix;
 
         if (fxo.ResourceDictionary != null)
         {
@@ -464,6 +466,7 @@ namespace GrapeCity.Documents.Pdf.Renderer
         if (pushedResourceDictionary)
           m_ResourceDictionaryStack.RemoveAt(m_ResourceDictionaryStack.Count - 1);
         m_ShadingInitialMatrix = oldInitialShadingMatrix;
+        m_TillingInitialMatrix = oldInitialTillingMatrix;
 
         RestoreGraphicsState();
       }
