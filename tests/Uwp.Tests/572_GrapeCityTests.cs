@@ -1830,6 +1830,24 @@ public class PdfPageTests
     }
 
     [Fact]
+    public void PagesInheritOnlyFromTheirOwnBranchOfThePageTree()
+    {
+        // The first of two sibling nodes gives its page a media box; the second's page takes the root's.
+        var pdf = PdfReaderTests.BuildPdf("1.7", "", 0,
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [3 0 R 4 0 R] /Count 2 /MediaBox [0 0 612 792] >>",
+            "<< /Type /Pages /Parent 2 0 R /Kids [5 0 R] /Count 1 /MediaBox [0 0 200 300] >>",
+            "<< /Type /Pages /Parent 2 0 R /Kids [6 0 R] /Count 1 >>",
+            "<< /Type /Page /Parent 3 0 R >>",
+            "<< /Type /Page /Parent 4 0 R >>");
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(pdf));
+
+        Assert.Equal(new System.Drawing.SizeF(200, 300), doc.Pages[0].Size);
+        Assert.Equal(new System.Drawing.SizeF(612, 792), doc.Pages[1].Size);
+    }
+
+    [Fact]
     public void StandardFontsTakeFacesWithOutlinesTheirRendererReads()
     {
         // A face without 'glyf' (URW's CFF-outlined Nimbus fonts, where installed) is passed over for the next family.
