@@ -686,6 +686,24 @@ public class PdfReaderTests
     }
 
     [Fact]
+    public void ReadsANestedListInTheLayersOrder()
+    {
+        // A sublist of the Order array (a label, then a group) is read with its group, as the top level is.
+        var bodies = new List<object>
+        {
+            "<< /Type /Catalog /Pages 2 0 R /OCProperties << /OCGs [4 0 R 5 0 R] /D << /Order [4 0 R [(Extras) 5 0 R]] >> >> >>",
+            Catalog[1], Catalog[2],
+            "<< /Type /OCG /Name (Drawing) >>",
+            "<< /Type /OCG /Name (Notes) >>",
+        };
+        var order = Load(BuildPdf("1.5", "", 0, bodies.ToArray())).OptionalContent.DefaultConfig.Order;
+
+        Assert.Equal("Drawing", ((GrapeCity.Documents.Pdf.Layers.OptionalContentGroup)order[0]).Name);
+        var sub = Assert.IsAssignableFrom<IList<object>>(order[1]);
+        Assert.Equal("Notes", Assert.IsType<GrapeCity.Documents.Pdf.Layers.OptionalContentGroup>(sub[1]).Name);
+    }
+
+    [Fact]
     public void ReadsActionsWithTheirScriptsAndFiles()
     {
         // A link's or outline's actions as a file holds them: a URI, a script kept in a compressed stream, a form
