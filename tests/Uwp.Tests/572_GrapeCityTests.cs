@@ -193,6 +193,15 @@ public class PostScriptInterpreterTests
         Assert.Equal(new object[] { 3 }, Stack(ctx));
     }
 
+    // atan gives 0..360 degrees (a point below the x axis: 270), a for loop whose limit lies before its start by less
+    // than a step runs no pass, and abs of the least integer is its magnitude as a real.
+    [Fact]
+    public void NumericOperatorsKeepTheirRanges()
+    {
+        var ctx = Run("-1 0 atan  1 2 0 { } for  -2147483648 abs");
+        Assert.Equal(new object[] { 270f, 2147483648f }, Stack(ctx));
+    }
+
     [Fact]
     public void StopAndExitEndTheirProcedures()
     {
