@@ -1990,6 +1990,29 @@ public class PdfPageTests
     }
 
     [Fact]
+    public void AppliesASmallerStencilMaskToAnImage()
+    {
+        // A 2 x 2 grey image under a 1 x 2 stencil mask (/Mask), scaled up to it: the top row is painted, the bottom
+        // row masked out.
+        string Image(string dict, byte[] data) => $"<< /Type /XObject /Subtype /Image {dict} /Length {data.Length} >>\nstream\n" +
+            Encoding.Latin1.GetString(data) + "\nendstream";
+        var pdf = PdfReaderTests.BuildPdf("1.7", "", 0,
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+            "<< /Type /Page /Parent 2 0 R /Resources << /XObject << /Im1 4 0 R >> >> /Contents 5 0 R >>",
+            Image("/Width 2 /Height 2 /ColorSpace /DeviceGray /BitsPerComponent 8 /Mask 6 0 R", new byte[] { 128, 128, 128, 128 }),
+            "<< /Length 27 >>\nstream\nq 8 0 0 8 0 0 cm /Im1 Do Q\nendstream",
+            Image("/Width 1 /Height 2 /ImageMask true /BitsPerComponent 1", new byte[] { 0x00, 0x80 }));
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(pdf));
+        Assert.True(doc.Pages[0].ResourceDictionary.XObjects.TryGetResourceByName("Im1", out var xobj));
+
+        var bmp = ((GrapeCity.Documents.Drawing.IImage)xobj).ToGcBitmap(out _);
+        Assert.Equal(0xFFu, bmp[1, 0] >> 24);
+        Assert.Equal(0u, bmp[1, 1] >> 24);
+    }
+
+    [Fact]
     public void DecodesAPagesCcittFaxImage()
     {
         // An 8 x 8 Group 4 fax image, its left half black.
