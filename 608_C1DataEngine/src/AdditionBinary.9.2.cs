@@ -480,8 +480,8 @@ namespace C1.DataEngine
         #region result double
 
         /// <summary>
-        /// The int sum converts exactly, but col2's fraction was already dropped. For example, 1 +
-        /// 2.75m stores 3.0, not 3.75.
+        /// The sum is formed in decimal, so col2's fraction is kept. For example, 1 +
+        /// 2.75m stores 3.75.
         /// </summary>
         internal override void Op(byte[] col1, decimal[] col2, double[] res, int count)
         {
@@ -498,13 +498,13 @@ namespace C1.DataEngine
                     if ((col1AllowNull && col1NullValue == col1[i]) || (col2AllowNull && col2NullValue == col2[i]))
                         res[i] = resNullValue;
                     else
-                        res[i] = col1[i] + (byte)col2[i];
+                        res[i] = (double)(col1[i] + col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = col1[i] + (byte)col2[i];
+                    res[i] = (double)(col1[i] + col2[i]);
             }
         }
 
