@@ -316,8 +316,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The result is decimal, but col2 has already been truncated to char, so 'A' + 2.9m stores
-        /// 67m, not 67.9m.
+        /// The sum is formed in decimal, so col2's fraction and sign are kept: 'A' + 2.9m stores
+        /// 67.9m.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -333,13 +333,13 @@ namespace C1.DataEngine
                     if ((col1AllowNull && (nullValueCol1 == col1[i])) || col2AllowNull && (nullValueCol2 == col2[i]))
                         res[i] = nullVal;
                     else
-                        res[i] = (decimal)(col1[i] + (char)col2[i]);
+                        res[i] = (decimal)(col1[i] + col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; ++i)
-                    res[i] = (decimal)(col1[i] + (char)col2[i]);
+                    res[i] = (decimal)(col1[i] + col2[i]);
             }
         }
 
