@@ -1023,18 +1023,17 @@ namespace C1.DataEngine
         double resNullValue = _resultColumn.NullValue.doubleValue;
         for (int i = 0; i < count && !_cancelled; i++)
         {
-          // The decimal fraction is already dropped by the time the long sum converts to double,
-          // so 1 + 0.5m stores 1.0.
+          // The sum is formed in decimal before it converts to double, so 1 + 0.5m stores 1.5.
           if ((c1AllowNull && nullvalue_0 == col1[i]) || (c2AllowNull && nullvalue_1 == col2[i]))
             res[i] = resNullValue;
           else
-            res[i] = (double)(col1[i] + (long)col2[i]);
+            res[i] = (double)(col1[i] + col2[i]);
         }
       }
       else
       {
         for (int i = 0; i < count && !_cancelled; i++)
-          res[i] = (double)(col1[i] + (long)col2[i]);
+          res[i] = (double)(col1[i] + col2[i]);
       }
     }
 
@@ -1053,13 +1052,13 @@ namespace C1.DataEngine
           if ((c1AllowNull && nullvalue_0 == col1[i]) || (c2AllowNull && nullvalue_1 == col2[i]))
             res[i] = resNullValue;
           else
-            res[i] = (float)(col1[i] + (long)col2[i]);
+            res[i] = (float)(col1[i] + col2[i]);
         }
       }
       else
       {
         for (int i = 0; i < count && !_cancelled; i++)
-          res[i] = (float)(col1[i] + (long)col2[i]);
+          res[i] = (float)(col1[i] + col2[i]);
       }
     }
 
@@ -1080,15 +1079,15 @@ namespace C1.DataEngine
           if ((c1AllowNull && nullvalue_0 == col1[i]) || (c2AllowNull && nullvalue_1 == col2[i]))
             res[i] = resNullValue;
           else
-            res[i] = (decimal)(col1[i] + (long)col2[i]);
+            res[i] = (decimal)(col1[i] + col2[i]);
         }
       }
       else
       {
-        // The add runs in long here as well, so the decimal result still loses the col2 fraction:
-        // 5 + 2.9m gives 7m.
+        // The add runs in decimal here as well, so the decimal result keeps the col2 fraction:
+        // 5 + 2.9m gives 7.9m.
         for (int i = 0; i < count && !_cancelled; i++)
-          res[i] = (decimal)(col1[i] + (long)col2[i]);
+          res[i] = (decimal)(col1[i] + col2[i]);
       }
     }
 
