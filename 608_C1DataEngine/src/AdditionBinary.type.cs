@@ -882,7 +882,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The integer sum converts to double exactly. 1 + 0.5m stores 1.0.
+        /// The sum is formed in decimal and then converted to double, so 1 + 0.5m stores 1.5.
         /// </summary>
         internal override void Op(int[] col1, decimal[] col2, double[] res, int count)
         {
@@ -899,14 +899,14 @@ namespace C1.DataEngine
                     if ((cb1 && nv1 == col1[i]) || (cb2 && nv2 == col2[i]))
                         res[i] = nvr;
                     else
-                        res[i] = col1[i] + (int)col2[i];
+                        res[i] = (double)(col1[i] + col2[i]);
                 }
 
                 return;
             }
 
             for (int i = 0; i < count && !_cancelled; i++)
-                res[i] = col1[i] + (int)col2[i];
+                res[i] = (double)(col1[i] + col2[i]);
         }
 
         /// <summary>
@@ -938,9 +938,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// Even with a decimal result, the second operand loses its fraction before the add, so 1 +
-        /// 2.5m gives 3m, not 3.5m. The add itself is int arithmetic, so in an unchecked context
-        /// 2147483647 + 1m wraps to -2147483648 before it is widened to decimal.
+        /// The int widens to decimal and the add is done in decimal, so 1 + 2.5m gives 3.5m.
         /// </summary>
         internal override void Op(int[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -957,14 +955,14 @@ namespace C1.DataEngine
                     if ((cb1 && nv1 == col1[i]) || (cb2 && nv2 == col2[i]))
                         res[i] = nvr;
                     else
-                        res[i] = (decimal)(col1[i] + (int)col2[i]);
+                        res[i] = col1[i] + col2[i];
                 }
 
                 return;
             }
 
             for (int i = 0; i < count && !_cancelled; i++)
-                res[i] = (decimal)(col1[i] + (int)col2[i]);
+                res[i] = col1[i] + col2[i];
         }
 
         /// <summary>
