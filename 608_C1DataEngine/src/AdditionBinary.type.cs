@@ -1221,9 +1221,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The short and int add happens in int before the cast to long, so a sum past the int
-        /// range wraps first. For example, 1 + 2147483647 becomes -2147483648, and the long cast
-        /// keeps that value.
+        /// The short widens to long before the add, so a sum past the int range is kept. For
+        /// example, 1 + 2147483647 gives 2147483648.
         /// </summary>
         internal override void Op(short[] col1, int[] col2, long[] res, int count)
         {
@@ -1240,14 +1239,14 @@ namespace C1.DataEngine
                     if ((cb1 && nv1 == col1[i]) || (cb2 && nv2 == col2[i]))
                         res[i] = nvr;
                     else
-                        res[i] = (long)(col1[i] + col2[i]);
+                        res[i] = (long)col1[i] + col2[i];
                 }
 
                 return;
             }
 
             for (int i = 0; i < count && !_cancelled; i++)
-                res[i] = (long)(col1[i] + col2[i]);
+                res[i] = (long)col1[i] + col2[i];
         }
 
         /// <summary>
