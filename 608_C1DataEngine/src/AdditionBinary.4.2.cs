@@ -93,8 +93,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The sum is formed as int first and only then widened, so an int overflow has already
-        /// happened. For example, 1 + int.MaxValue arrives as -2147483648.0, not 2147483648.0.
+        /// The short is widened to double before the add, so no int overflow happens. For example,
+        /// 1 + int.MaxValue arrives as 2147483648.0.
         /// </summary>
         internal override void Op(short[] col1, int[] col2, double[] res, int count)
         {
@@ -108,11 +108,11 @@ namespace C1.DataEngine
                     if ((nulls1 && null1 == col1[i]) || (nulls2 && null2 == col2[i]))
                         res[i] = nullRes;
                     else
-                        res[i] = (col1[i] + col2[i]);
+                        res[i] = ((double)col1[i] + col2[i]);
             }
             else
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (col1[i] + col2[i]);
+                    res[i] = ((double)col1[i] + col2[i]);
         }
 
         /// <summary>
@@ -140,8 +140,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The int-to-decimal conversion is exact, but the sum is still formed as int, so an int
-        /// overflow happens before the conversion.
+        /// The short is widened to decimal before the add, so no int overflow happens.
         /// </summary>
         internal override void Op(short[] col1, int[] col2, decimal[] res, int count)
         {
@@ -155,11 +154,11 @@ namespace C1.DataEngine
                     if ((nulls1 && null1 == col1[i]) || (nulls2 && null2 == col2[i]))
                         res[i] = nullRes;
                     else
-                        res[i] = (col1[i] + col2[i]);
+                        res[i] = ((decimal)col1[i] + col2[i]);
             }
             else
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (col1[i] + col2[i]);
+                    res[i] = ((decimal)col1[i] + col2[i]);
         }
 
         /// <summary>
