@@ -632,8 +632,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// char times char promotes both operands to int, so the product is formed in int and only
-        /// then widened to long. For example, 65 * 66 = 4290.
+        /// The first char is widened to long, so the product is formed in long and 65535 * 65535
+        /// does not overflow. For example, 65 * 66 = 4290.
         /// </summary>
         internal override void Op(char[] col1, char[] col2, long[] res, int count)
         {
@@ -653,13 +653,13 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    res[i] = col1[i] * col2[i];
+                    res[i] = (long)col1[i] * col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = col1[i] * col2[i];
+                    res[i] = (long)col1[i] * col2[i];
             }
         }
 
@@ -839,13 +839,13 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    res[i] = col1[i] * col2[i];
+                    res[i] = (double)col1[i] * col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = col1[i] * col2[i];
+                    res[i] = (double)col1[i] * col2[i];
             }
         }
 
