@@ -91,11 +91,8 @@ namespace C1.DataEngine
             }
         }
         /// <summary>
-        /// The decimal is cast to char before multiplying, so its fraction is dropped toward zero
-        /// and the product is formed in int, then widened to long. For example, 300 and 2.9m give
-        /// 300 * 2 = 600. A decimal that is still outside 0..65535 after truncation throws
-        /// OverflowException. Because the multiply is done in int, 65535 * 65535 does not reach the
-        /// long as 4294836225: in an unchecked context it arrives wrapped as -131071.
+        /// The product is formed in decimal, so the fraction of col2 is kept, then cut to long.
+        /// For example, 300 and 2.9m give 870.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, long[] res, int count)
         {
@@ -109,22 +106,16 @@ namespace C1.DataEngine
                 long resultNull = _resultColumn.NullValue.longValue;
                 for (int r = 0; r < count && !_cancelled; r++)
                 {
-                    // The marker test runs before the cast to char. A row holding the decimal
-                    // marker is therefore never converted, so a marker such as a negative value
-                    // cannot throw on these rows. Decimal equality compares values, so 1.0m and
-                    // 1.00m both match a marker of 1m.
+                    // Decimal equality compares values, so 1.0m and 1.00m both match a marker of 1m.
                     if ((nullCheck1 && null1 == col1[r]) || (nullCheck2 && null2 == col2[r])) res[r] = resultNull;
                     else
-                     res[r] = col1[r] * (char)col2[r];
+                     res[r] = (long)(col1[r] * col2[r]);
                 }
             }
             else
             {
-                // Without marker checks every decimal is cast to char, so each value must truncate
-                // into 0..65535 or the loop throws partway through. Rows before the throw are
-                // already written.
                 for (int r = 0; r < count && !_cancelled; r++)
-                    res[r] = col1[r] * (char)col2[r];
+                    res[r] = (long)(col1[r] * col2[r]);
             }
         }
         /// <summary>
@@ -145,15 +136,13 @@ namespace C1.DataEngine
                 {
                     if ((nullCheck1 && null1 == col1[r]) || (nullCheck2 && null2 == col2[r])) res[r] = resultNull;
                     else
-                     res[r] = col1[r] * (char)col2[r];
+                     res[r] = (int)(long)(col1[r] * col2[r]);
                 }
             }
             else
             {
-                // Every decimal is cast to char here, so any value that truncates outside 0..65535
-                // throws before the row is stored.
                 for (int r = 0; r < count && !_cancelled; r++)
-                    res[r] = col1[r] * (char)col2[r];
+                    res[r] = (int)(long)(col1[r] * col2[r]);
             }
         }
         /// <summary>
@@ -174,13 +163,13 @@ namespace C1.DataEngine
                 {
                     if ((nullCheck1 && null1 == col1[r]) || (nullCheck2 && null2 == col2[r])) res[r] = resultNull;
                     else
-                     res[r] = (short)(col1[r] * (char)col2[r]);
+                     res[r] = (short)(long)(col1[r] * col2[r]);
                 }
             }
             else
             {
                 for (int r = 0; r < count && !_cancelled; r++)
-                    res[r] = (short)(col1[r] * (char)col2[r]);
+                    res[r] = (short)(long)(col1[r] * col2[r]);
             }
         }
         /// <summary>
@@ -201,13 +190,13 @@ namespace C1.DataEngine
                 {
                     if ((nullCheck1 && null1 == col1[r]) || (nullCheck2 && null2 == col2[r])) res[r] = resultNull;
                     else
-                     res[r] = (sbyte)(col1[r] * (char)col2[r]);
+                     res[r] = (sbyte)(long)(col1[r] * col2[r]);
                 }
             }
             else
             {
                 for (int r = 0; r < count && !_cancelled; r++)
-                    res[r] = (sbyte)(col1[r] * (char)col2[r]);
+                    res[r] = (sbyte)(long)(col1[r] * col2[r]);
             }
         }
         /// <summary>
@@ -228,13 +217,13 @@ namespace C1.DataEngine
                 {
                     if ((nullCheck1 && null1 == col1[r]) || (nullCheck2 && null2 == col2[r])) res[r] = resultNull;
                     else
-                     res[r] = (byte)(col1[r] * (char)col2[r]);
+                     res[r] = (byte)(long)(col1[r] * col2[r]);
                 }
             }
             else
             {
                 for (int r = 0; r < count && !_cancelled; r++)
-                    res[r] = (byte)(col1[r] * (char)col2[r]);
+                    res[r] = (byte)(long)(col1[r] * col2[r]);
             }
         }
         /// <summary>
@@ -255,18 +244,17 @@ namespace C1.DataEngine
                 {
                     if ((nullCheck1 && null1 == col1[r]) || (nullCheck2 && null2 == col2[r])) res[r] = resultNull;
                     else
-                     res[r] = (char)(col1[r] * (char)col2[r]);
+                     res[r] = (char)(long)(col1[r] * col2[r]);
                 }
             }
             else
             {
                 for (int r = 0; r < count && !_cancelled; r++)
-                    res[r] = (char)(col1[r] * (char)col2[r]);
+                    res[r] = (char)(long)(col1[r] * col2[r]);
             }
         }
         /// <summary>
-        /// The int product converts to double exactly. The decimal's fraction is still dropped at
-        /// the char cast, so 3 and 2.5m give 6.
+        /// The product is formed in decimal and then converted to double, so 3 and 2.5m give 7.5.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, double[] res, int count)
         {
@@ -282,13 +270,13 @@ namespace C1.DataEngine
                 {
                     if ((nullCheck1 && null1 == col1[r]) || (nullCheck2 && null2 == col2[r])) res[r] = resultNull;
                     else
-                     res[r] = col1[r] * (char)col2[r];
+                     res[r] = (double)(col1[r] * col2[r]);
                 }
             }
             else
             {
                 for (int r = 0; r < count && !_cancelled; r++)
-                    res[r] = col1[r] * (char)col2[r];
+                    res[r] = (double)(col1[r] * col2[r]);
             }
         }
         /// <summary>
@@ -309,19 +297,17 @@ namespace C1.DataEngine
                 {
                     if ((nullCheck1 && null1 == col1[r]) || (nullCheck2 && null2 == col2[r])) res[r] = resultNull;
                     else
-                     res[r] = col1[r] * (char)col2[r];
+                     res[r] = (float)(col1[r] * col2[r]);
                 }
             }
             else
             {
                 for (int r = 0; r < count && !_cancelled; r++)
-                    res[r] = col1[r] * (char)col2[r];
+                    res[r] = (float)(col1[r] * col2[r]);
             }
         }
         /// <summary>
-        /// The decimal result comes from an int product, not from decimal arithmetic, so any
-        /// fraction in col2 is lost. For example, 3 and 2.5m give 6, not 7.5. Negative decimals
-        /// below -1 and values above 65535 throw OverflowException at the char cast.
+        /// The product is formed in decimal, so the fraction of col2 is kept: 3 and 2.5m give 7.5.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -337,13 +323,13 @@ namespace C1.DataEngine
                 {
                     if ((nullCheck1 && null1 == col1[r]) || (nullCheck2 && null2 == col2[r])) res[r] = resultNull;
                     else
-                        res[r] = (decimal)(col1[r] * (char)col2[r]);
+                        res[r] = col1[r] * col2[r];
                 }
             }
             else
             {
                 for (int r = 0; r < count && !_cancelled; r++)
-                    res[r] = (decimal)(col1[r] * (char)col2[r]);
+                    res[r] = col1[r] * col2[r];
             }
         }
         /// <summary>
