@@ -651,9 +651,9 @@ namespace C1.DataEngine
 
         public static IOperation Deserialize(Metadata.ColumnInfo info)
         {
-            // The operation type is resolved by name under the DataEngine namespace and must have
+            // The operation type is resolved by name under this class's namespace and must have
             // a (ColumnImpl[], string) constructor.
-            return Type.GetType("DataEngine." +
+            return Type.GetType(typeof(BaseOperation).Namespace + "." +
                 info.Operation).GetConstructor(new[] { typeof(ColumnImpl[]), typeof(string) }).
                 Invoke(new object[] { Utils.GetColumns(info.Meta, info.OperationColumns), info.FullName }) as IOperation;
         }
