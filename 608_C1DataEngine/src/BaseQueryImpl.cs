@@ -90,6 +90,7 @@ namespace C1.DataEngine
             // Calling this before anything was defined only copies all inputs and removes nothing;
             // the names passed are ignored on that first call.
             if(_columns == null){
+                if(_previous != null && _initialColumns.Count == 0) _initialColumns = new List<ColumnImpl>(_previous.Execute());
                 _columns = new List<ColumnImpl>();
                 // Compute only if nothing was defined yet
                 _columns.AddRange(_initialColumns);
