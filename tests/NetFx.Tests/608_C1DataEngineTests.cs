@@ -258,5 +258,16 @@ namespace NetFx.Tests
             Assert.Equal(typeof(double), product.Type);
             Assert.Equal(new[] { 3.0, 0.75 }, Read<double>(product, (c, v) => c.ReadArray(0, v, 2), 2));
         }
+
+        [Fact]
+        public void AnSbytePlusADecimalKeepsTheFractionAndLargeValues()
+        {
+            // any decimal input gives a decimal result; the decimal was cut to sbyte first (issue 123)
+            var meta = Folder();
+            var a = Column<sbyte>(meta, "a", c => c.WriteArray(0, new sbyte[] { 1, 2 }, 2));
+            var b = Column<decimal>(meta, "b", c => c.WriteArray(0, new[] { 2.5m, 1000m }, 2));
+            var sum = new AdditionBinary(a, b, "T.sum").Exec();
+            Assert.Equal(new[] { 3.5m, 1002m }, Read<decimal>(sum, (c, v) => c.ReadArray(0, v, 2), 2));
+        }
     }
 }
