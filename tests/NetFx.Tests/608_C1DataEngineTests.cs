@@ -269,5 +269,16 @@ namespace NetFx.Tests
             var sum = new AdditionBinary(a, b, "T.sum").Exec();
             Assert.Equal(new[] { 3.5m, 1002m }, Read<decimal>(sum, (c, v) => c.ReadArray(0, v, 2), 2));
         }
+
+        [Fact]
+        public void TwoLargeCharsMultiplyIntoALongWithoutOverflow()
+        {
+            // char x char gives a long result; the product was formed in int (issue 123)
+            var meta = Folder();
+            var a = Column<char>(meta, "a", c => c.WriteArray(0, new[] { (char)50000, 'A' }, 2));
+            var b = Column<char>(meta, "b", c => c.WriteArray(0, new[] { (char)50000, 'B' }, 2));
+            var product = new MultiplyBinary(a, b, "T.p").Exec();
+            Assert.Equal(new[] { 2500000000L, 4290L }, Read<long>(product, (c, v) => c.ReadArray(0, v, 2), 2));
+        }
     }
 }
