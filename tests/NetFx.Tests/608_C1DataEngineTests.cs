@@ -280,5 +280,16 @@ namespace NetFx.Tests
             var product = new MultiplyBinary(a, b, "T.p").Exec();
             Assert.Equal(new[] { 2500000000L, 4290L }, Read<long>(product, (c, v) => c.ReadArray(0, v, 2), 2));
         }
+
+        [Fact]
+        public void AShortPlusAnIntPastTheIntRangeIsKeptInALong()
+        {
+            // short + int gives a long result; the sum wrapped in int (issue 123)
+            var meta = Folder();
+            var a = Column<short>(meta, "a", c => c.WriteArray(0, new short[] { 1, -2 }, 2));
+            var b = Column<int>(meta, "b", c => c.WriteArray(0, new[] { int.MaxValue, int.MinValue }, 2));
+            var sum = new AdditionBinary(a, b, "T.sum").Exec();
+            Assert.Equal(new[] { 2147483648L, -2147483650L }, Read<long>(sum, (c, v) => c.ReadArray(0, v, 2), 2));
+        }
     }
 }
