@@ -291,5 +291,18 @@ namespace NetFx.Tests
             var sum = new AdditionBinary(a, b, "T.sum").Exec();
             Assert.Equal(new[] { 2147483648L, -2147483650L }, Read<long>(sum, (c, v) => c.ReadArray(0, v, 2), 2));
         }
+
+        [Fact]
+        public void MonthAndYearOfDatesAroundABoundary()
+        {
+            // the two candidates of an interval were swapped at month and year boundaries (issue 123)
+            var meta = Folder();
+            var dates = new[] { new DateTime(2021, 1, 30), new DateTime(2021, 2, 2), new DateTime(2020, 12, 31), new DateTime(2021, 1, 1) };
+            var d = Column<DateTime>(meta, "d", c => c.WriteArray(0, dates, 4));
+            var month = new DateTimePart(d, "T.m", DateTimeParts.Month).Exec();
+            var year = new DateTimePart(d, "T.y", DateTimeParts.Year).Exec();
+            Assert.Equal(new long[] { 1, 2, 12, 1 }, Read<long>(month, (c, v) => c.ReadArray(0, v, 4), 4));
+            Assert.Equal(new long[] { 2021, 2021, 2020, 2021 }, Read<long>(year, (c, v) => c.ReadArray(0, v, 4), 4));
+        }
     }
 }
