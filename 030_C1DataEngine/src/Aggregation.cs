@@ -33,7 +33,7 @@ namespace C1.DataEngine
 
 			// With a filter, the grouping is rebuilt only on the filtered rows and every operation
 			// is pointed at that new index.
-			if (filter != null)
+			if (filter != null && GetIndex(query) != null)
 			{
 				IIndex index = GetIndex(query);
 				IIndex filteredIndex = null;
