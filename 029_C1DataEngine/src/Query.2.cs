@@ -550,7 +550,7 @@ namespace C1.DataEngine
 
       // With a filter, the grouping index is rebuilt over only the filtered rows, so groups and
       // aggregates count only rows that pass.
-      if (filter != null)
+      if (filter != null && GetIndex(query) != null)
       {
         GetIndex(query);
         IIndex index = null;
