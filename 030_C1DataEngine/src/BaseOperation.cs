@@ -254,9 +254,8 @@ namespace C1.DataEngine
                 argTypes[i] = typeof(string);
             }
 
-            // The type is looked up by the name prefixed with "DataEngine.", so the stored
-            // operation name must resolve under that prefix.
-            Type type = Type.GetType("DataEngine." + info.Operation);
+            // The type is looked up by the name under this class's namespace.
+            Type type = Type.GetType(typeof(BaseOperation).Namespace + "." + info.Operation);
             ConstructorInfo c = type.GetConstructor(argTypes);
             IOperation op = (c.Invoke(objs)) as IOperation;
 
