@@ -374,9 +374,7 @@ namespace C1.DataEngine
             var ts = new Type[parms.Length];
             ts[0] = typeof(ColumnImpl[]);
             ts[1] = typeof(string);
-            // The type name is qualified only with "DataEngine.", so the lookup succeeds only for
-            // a class in that namespace; otherwise GetType returns null.
-            var tOp = System.Type.GetType("DataEngine." + info.Operation); // NOTE!!! class must be in DataEngine namespace!!!
+            var tOp = System.Type.GetType(typeof(BaseOperation).Namespace + "." + info.Operation);
             var constr = tOp.GetConstructor(ts);
             var op = constr.Invoke(parms) as IOperation;
             return op;
