@@ -765,7 +765,7 @@ namespace C1.DataEngine
                 _view = _mmf.CreateViewAccessor(0, capacity, MemoryMappedFileAccess.ReadWrite);
                 // The copy runs after the new view exists and before the lock is released, so no
                 // reader sees the empty map.
-                if (col != null) col.CopyTo(this);
+                if (col != null) { col.CopyTo(this); Remove(col); }
             }
             if (Index != null)
                 Index.Open();
@@ -775,7 +775,6 @@ namespace C1.DataEngine
             if (rrc != 0)
             {
                 BeginWrite();
-                if (_source != null) _source.BeginWrite();
                 readRefCount = rrc;
             }
         }
