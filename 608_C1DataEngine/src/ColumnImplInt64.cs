@@ -153,7 +153,7 @@ namespace C1.DataEngine
         {
             // Uses >= so the slot after the last one is always mapped.
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             Int64* ptr = (Int64*)(ptrRead + hlen) + offset;
             *ptr = value;
             var inc = offset + 1 - _count;
@@ -305,7 +305,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, Int32 value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             Int32* ptr = (Int32*)(ptrRead + hlen) + offset;
             *ptr = value;
             var inc = offset + 1 - _count;
@@ -450,7 +450,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, Int16 value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             Int16* ptr = (Int16*)(ptrRead + hlen) + offset;
             *ptr = value;
             var inc = offset + 1 - _count;
@@ -596,7 +596,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, sbyte value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             sbyte* ptr = (sbyte*)(ptrRead + hlen) + offset;
             *ptr = value;
             var inc = offset + 1 - _count;
@@ -741,7 +741,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, byte value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             byte* ptr = (byte*)(ptrRead + hlen) + offset;
             *ptr = value;
             var inc = offset + 1 - _count;
@@ -888,7 +888,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, char value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             char* ptr = (char*)(ptrRead + hlen) + offset;
             *ptr = value;
             var inc = offset + 1 - _count;
@@ -1037,7 +1037,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, Double value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             Double* ptr = (Double*)(ptrRead + hlen) + offset;
             *ptr = value;
             var inc = offset + 1 - _count;
@@ -1182,7 +1182,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, float value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             float* ptr = (float*)(ptrRead + hlen) + offset;
             *ptr = value;
             var inc = offset + 1 - _count;
@@ -1332,7 +1332,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, decimal value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             decimal* ptr = (decimal*)(ptrRead + hlen) + offset;
             *ptr = value;
             var inc = offset + 1 - _count;
@@ -1416,9 +1416,9 @@ namespace C1.DataEngine
         public unsafe void WriteAsArray(long offset, any[] buf, int count)
         {
             if (count == 0) return;
-            // Asks for growth only by the items beyond the current capacity.
+            // The growth request covers every item up to the end of the write.
             if (_autoResize && (offset + count) * _itemSize > Capacity)
-                Resize(ResizeCapacityStrategy(offset + count - (Capacity / _itemSize)));
+                Resize(ResizeCapacityStrategy(offset + count));
             if (Type == typeof(Int64))
             {
                 Int64* ptr = (Int64*)(PtrRead + offset * 8);
