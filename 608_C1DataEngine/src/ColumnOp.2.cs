@@ -101,9 +101,8 @@ namespace C1.DataEngine
 		internal override void Init(Workspace ws)
 		{
 			base.Init(ws);
-			// A custom OpName of the form "Class-name" is not an OperationCode member, so
-			// Enum.Parse throws on it.
-			OpCode = (Op.OperationCode)Enum.Parse(typeof(Op.OperationCode), OpName);
+			Op.OperationCode code;
+			OpCode = Enum.TryParse(OpName, out code) ? code : Op.OperationCode.Custom;
 			var duplicatedCols = new List<Column>();
 			foreach (string arg in ArgNames)
 			{
