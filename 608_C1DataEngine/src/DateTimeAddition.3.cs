@@ -621,10 +621,10 @@ namespace C1.DataEngine
                         }
                         else
                         {
-                            // The float count is widened in the multiply and the sum is cast to
+                            // The float count is widened to double and the step is cast to
                             // long, so the fraction of a unit survives as ticks, truncated toward
                             // zero.
-                            res[i] = (long) (col1[i] + mul * col2[i]);
+                            res[i] = col1[i] + (long) (mul * (double) col2[i]);
                         }
                     }
                 }
@@ -632,7 +632,7 @@ namespace C1.DataEngine
                 {
                     for (int i = 0; i < count && !_cancelled; i++)
                     {
-                        res[i] = (long) (col1[i] + mul * col2[i]);
+                        res[i] = col1[i] + (long) (mul * (double) col2[i]);
                     }
                 }
             }
