@@ -505,7 +505,7 @@ namespace C1.DataEngine
                         if (allowNull1 && nullValue1 == col1[index] || allowNull2 && (double)nullValue2 == (double)col2[index])
                             res[index] = nullValue3;
                         else
-                            res[index] = (long)(col1[index] - ticks * col2[index]);
+                            res[index] = col1[index] - (long)(ticks * (double)col2[index]);
                     }
                 }
                 else
@@ -514,7 +514,7 @@ namespace C1.DataEngine
                     {
                         if (_cancelled)
                             return;
-                        res[index] = (long)(col1[index] - ticks * col2[index]);
+                        res[index] = col1[index] - (long)(ticks * (double)col2[index]);
                     }
                 }
             }
