@@ -304,5 +304,16 @@ namespace NetFx.Tests
             Assert.Equal(new long[] { 1, 2, 12, 1 }, Read<long>(month, (c, v) => c.ReadArray(0, v, 4), 4));
             Assert.Equal(new long[] { 2021, 2021, 2020, 2021 }, Read<long>(year, (c, v) => c.ReadArray(0, v, 4), 4));
         }
+
+        [Fact]
+        public void ACharDividedByADecimalBelowOneIsNotADivisionByZero()
+        {
+            var meta = Folder();
+            var a = Column<char>(meta, "a", c => c.WriteArray(0, new[] { (char)7, (char)7 }, 2));
+            var b = Column<decimal>(meta, "b", c => c.WriteArray(0, new[] { 0.5m, 2.9m }, 2));
+            var q = new DivBinary(a, b, "T.q").Exec();
+            Assert.Equal(typeof(decimal), q.Type);
+            Assert.Equal(new[] { 14m, 7m / 2.9m }, Read<decimal>(q, (c, v) => c.ReadArray(0, v, 2), 2));
+        }
     }
 }
