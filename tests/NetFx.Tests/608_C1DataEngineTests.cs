@@ -315,5 +315,19 @@ namespace NetFx.Tests
             Assert.Equal(typeof(decimal), q.Type);
             Assert.Equal(new[] { 14m, 7m / 2.9m }, Read<decimal>(q, (c, v) => c.ReadArray(0, v, 2), 2));
         }
+
+        [Fact]
+        public void AFloatNumberOfDaysMovesADateByWholeDays()
+        {
+            // the date's ticks must not pass through float, which keeps only about 7 digits
+            var meta = Folder();
+            var date = new DateTime(2024, 3, 15, 10, 30, 0);
+            var a = Column<DateTime>(meta, "a", c => c.WriteArray(0, new[] { date.Ticks }, 1));
+            var b = Column<float>(meta, "b", c => c.WriteArray(0, new[] { 2f }, 1));
+            var sum = new DateTimeAddition(a, b, DateTimeOperation.Parts.Day, "T.s").Exec();
+            var diff = new DateTimeSubtract(a, b, DateTimeOperation.Parts.Day, "T.d").Exec();
+            Assert.Equal(date.AddDays(2).Ticks, Read<long>(sum, (c, v) => c.ReadArray(0, v, 1), 1)[0]);
+            Assert.Equal(date.AddDays(-2).Ticks, Read<long>(diff, (c, v) => c.ReadArray(0, v, 1), 1)[0]);
+        }
     }
 }
