@@ -329,5 +329,16 @@ namespace NetFx.Tests
             Assert.Equal(date.AddDays(2).Ticks, Read<long>(sum, (c, v) => c.ReadArray(0, v, 1), 1)[0]);
             Assert.Equal(date.AddDays(-2).Ticks, Read<long>(diff, (c, v) => c.ReadArray(0, v, 1), 1)[0]);
         }
+
+        [Fact]
+        public void AWeekdayPatternWithoutAYearKeeps29February()
+        {
+            // the pattern has no year, so a year with the source's weekday is sought for 29 February
+            var meta = Folder();
+            var date = new DateTime(2024, 2, 29);
+            var a = Column<DateTime>(meta, "a", c => c.WriteArray(0, new[] { date.Ticks }, 1));
+            var r = new DateTimeCustom(a, "T.r", "ddd dd MMM").Exec();
+            Assert.Equal(date.ToString("ddd dd MMM"), Read<string>(r, (c, v) => c.ReadArray(0, v, 1), 1)[0]);
+        }
     }
 }
