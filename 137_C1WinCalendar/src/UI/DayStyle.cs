@@ -217,10 +217,19 @@ namespace C1.Win.Calendar.UI
         {
             base.Copy(prototype);
 
-            // After copying, the cache pairs the stored font with the prototype's derived font, so
-            // the getter reuses that font instead of rebuilding it.
+            // After copying, the cache pairs the parent font with this style's own copy of the
+            // prototype's font, so the getter reuses that font instead of rebuilding it.
             if (Name == _boldedName && prototype is DayStyle prototypeDayStyle)
-                _boldedFont = new KeyValuePair<Font, Font>((Font)GetProperty("Font"), prototypeDayStyle.Font);
+            {
+                Font prototypeFont = prototypeDayStyle.Font;
+                if (_boldedFont != null)
+                {
+                    _boldedFont.Value.Value.Dispose();
+                    _boldedFont = null;
+                }
+                if (prototypeFont != null)
+                    _boldedFont = new KeyValuePair<Font, Font>((Parent as DayStyle)?.Font, new Font(prototypeFont, prototypeFont.Style));
+            }
         }
 
         /// <exclude />
