@@ -27,9 +27,16 @@ namespace C1.JsonNet
         internal static string ConvertFromHexUnicode(string result)
         {
             //maybe \u0014、\u00E9(lower format)
-            result = new Regex(@"\\[uU]([0-9A-F]{4})", RegexOptions.IgnoreCase).Replace(
+            //an escaped backslash is kept, and an escaped quote or backslash stays escaped
+            result = new Regex(@"\\(?:\\|[uU]([0-9A-F]{4}))", RegexOptions.IgnoreCase).Replace(
                    result,
-                   match => ((char)Int32.Parse(match.Groups[1].Value, NumberStyles.HexNumber)).ToString());
+                   match =>
+                   {
+                       if (!match.Groups[1].Success)
+                           return match.Value;
+                       char c = (char)Int32.Parse(match.Groups[1].Value, NumberStyles.HexNumber);
+                       return c == '"' || c == '\\' ? "\\" + c : c.ToString();
+                   });
             return result;
         }
 
