@@ -894,7 +894,10 @@ namespace C1.Framework
 			// A WParam of 1 means the whole window needs painting and there is no region, so a
 			// plain window DC is used instead.
 			if (m.WParam == (IntPtr)1)
+			{
+				ReleaseDC(ref m, hdc);
 				hdc = GetWindowDC(m.HWnd);
+			}
 
 			return hdc;
 		}
