@@ -1033,9 +1033,9 @@ namespace C1.Xaml.DateTimeEditors
 					SetValue(SelectedDateProperty, null);
 				}
 			}
-			else
+			else if (string.IsNullOrEmpty(Text))
 			{
-				// This path runs only when the typed text changed Text. It refreshes the watermark
+				// This path runs only when the typed text emptied Text. It refreshes the watermark
 				// text without switching the visual state.
 				SetWaterMarkText();
 			}
