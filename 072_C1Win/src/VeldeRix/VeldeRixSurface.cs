@@ -255,6 +255,7 @@ namespace C1.Win.VeldeRix
 			dataTable.DefaultView.AllowDelete = false;
 			
 			dataGrid1.DataSource = dataTable;
+			dataGrid1.TableStyles.Clear();
 			dataGrid1.TableStyles.Add(ts1);
 		}
 
