@@ -167,8 +167,9 @@ namespace C1.Web.Api.DataEngine.Models
 
         private static ArrayList GetFieldItems(Dictionary<string, object> view, string key)
         {
-            // A missing key throws here; a value that is not a dictionary gives an empty list.
-            Dictionary<string, object> fieldInfo = view[key] as Dictionary<string, object>;
+            // A missing key or a value that is not a dictionary gives an empty list.
+            object entry;
+            Dictionary<string, object> fieldInfo = view.TryGetValue(key, out entry) ? entry as Dictionary<string, object> : null;
             if (fieldInfo == null)
             {
                 return new ArrayList();
