@@ -224,12 +224,12 @@ namespace C1.Web.Api.DataEngine.Models
         }
 
         /// <summary>
-        /// The view must contain the key itself, or the indexer throws; a non-dictionary entry
-        /// gives an empty list.
+        /// A missing or non-dictionary entry gives an empty list.
         /// </summary>
         static private ArrayList GetFieldItems(Dictionary<string, object> view, string key)
         {
-            var field = view[key] as Dictionary<string, object>;
+            object entry;
+            var field = view.TryGetValue(key, out entry) ? entry as Dictionary<string, object> : null;
             if (field == null) return new ArrayList();
             return field["items"] as ArrayList;
         }
