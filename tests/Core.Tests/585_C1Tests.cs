@@ -118,6 +118,20 @@ namespace Core.Tests
             Assert.Equal(5.0, rows["Japan"]);
         }
 
+        // a view that names no column fields, as a client sends it, gives its rows
+        [Fact]
+        public void AViewWithoutColumnFieldsGivesItsResult()
+        {
+            AddOrders();
+            var view = JsonConvert.DeserializeObject<EngineRequest>(
+                "{\"view\":\"{\\\"rowFields\\\":{\\\"items\\\":[\\\"Country\\\"]},\\\"valueFields\\\":{\\\"items\\\":[\\\"Amount\\\"]}}\"}").View;
+            var analysis = new Analysis("orders", view);
+            Finish(analysis);
+            analysis.TryToGetResult();
+            var rows = analysis.Result.Cast<Dictionary<string, object>>().ToDictionary(r => (string)r["Country"], r => r["Amount"]);
+            Assert.Equal(17.0, rows["US"]);
+        }
+
         [Fact]
         public void AResultLongerThanTheLimitFailsTheAnalysis()
         {
