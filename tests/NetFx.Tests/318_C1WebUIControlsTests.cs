@@ -75,6 +75,15 @@ namespace NetFx.Tests
             Assert.Equal("\u00e9", JsonHelper.StringToObject("{\"a\":\"\\u00e9\"}")["a"]);
         }
 
+        // a quote written as a unicode escape, and an escaped backslash before a u, keep their meaning
+        [Fact]
+        public void JsonHelperReadsEscapedQuotesAndBackslashes()
+        {
+            Hashtable data = JsonHelper.StringToObject("{\"q\":\"a\\u0022b\",\"p\":\"C:\\\\u0041\"}");
+            Assert.Equal("a\"b", data["q"]);
+            Assert.Equal("C:\\u0041", data["p"]);
+        }
+
         static T InRequest<T>(System.Func<T> job)
         {
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
