@@ -201,7 +201,10 @@ namespace C1.Web.Api.DataEngine.Models
 
         private static ArrayList GetFieldItems(Dictionary<string, object> view, string key)
         {
-            var fieldProper = GetFieldProperties(view[key]);
+            object field;
+            if (!view.TryGetValue(key, out field))
+                return new ArrayList();
+            var fieldProper = GetFieldProperties(field);
             // Throws if the view has no "items" entry for this field.
             var items = fieldProper["items"];
             var result = new ArrayList();
