@@ -251,7 +251,7 @@ namespace C1.Font
                 var b4 = GetByte();
                 int a = b1 << 8 | b2;
                 int b = b3 << 8 | b4;
-                return a / b;
+                return (short)a + b / 65536.0;
             }
             return null;
         }
