@@ -248,7 +248,7 @@ namespace C1.Xaml.Pdf.Reader
                     break;
                 if (pdfCode <= a.End)
                 {
-                    cid = pdfCode - a.Start;
+                    cid = a.StartCID;
                     return true;
                 }
             }
