@@ -244,7 +244,7 @@ namespace C1.Win.GaldaZo
 						customFormat = dtFormat.UniversalSortableDateTimePattern;
 						break;
 					case 'U':
-						customFormat = dtFormat.UniversalSortableDateTimePattern;
+						customFormat = dtFormat.FullDateTimePattern;
 						break;
 					case 'y':
 					case 'Y':
