@@ -292,8 +292,7 @@ namespace C1.Win.GaldaZo
 						format = formatInfo.UniversalSortableDateTimePattern;
 						break;
 					case 'U':
-						// 'U' uses the same pattern as 'u'.
-						format = formatInfo.UniversalSortableDateTimePattern;
+						format = formatInfo.FullDateTimePattern;
 						break;
 					case 'y':
 					case 'Y':
