@@ -669,9 +669,9 @@ namespace C1.Win.GaldaZo
 				else if (t == typeof(ushort))
 					res = ((ushort)value) + Convert.ToUInt16(incrementValue);
 				else if (t == typeof(uint))
-					res = ((uint)value) + Convert.ToUInt32(incrementValue);
+					res = uint.MaxValue - ((uint)value) < Convert.ToUInt32(incrementValue) ? null : (object)(((uint)value) + Convert.ToUInt32(incrementValue));
 				else if (t == typeof(ulong))
-					res = ((ulong)value) + Convert.ToUInt64(incrementValue);
+					res = ulong.MaxValue - ((ulong)value) < Convert.ToUInt64(incrementValue) ? null : (object)(((ulong)value) + Convert.ToUInt64(incrementValue));
 				else if (t == typeof(float))
 					res = ((float)value) + Convert.ToSingle(incrementValue);
 			}
@@ -692,14 +692,15 @@ namespace C1.Win.GaldaZo
 				else if (t == typeof(ushort))
 					res = ((ushort)value) - Convert.ToUInt16(incrementValue);
 				else if (t == typeof(uint))
-					res = ((uint)value) - Convert.ToUInt32(incrementValue);
+					res = ((uint)value) < Convert.ToUInt32(incrementValue) ? null : (object)(((uint)value) - Convert.ToUInt32(incrementValue));
 				else if (t == typeof(ulong))
-					res = ((ulong)value) - Convert.ToUInt64(incrementValue);
+					res = ((ulong)value) < Convert.ToUInt64(incrementValue) ? null : (object)(((ulong)value) - Convert.ToUInt64(incrementValue));
 				else if (t == typeof(float))
 					res = ((float)value) - Convert.ToSingle(incrementValue);
 			}
 
-			// Null for any DataType not listed, sbyte and object included.
+			// Null for any DataType not listed, sbyte and object included, and for an unsigned step
+			// below zero or past the type's maximum.
 			return res;
 		}
 
@@ -743,9 +744,9 @@ namespace C1.Win.GaldaZo
 				else if (t == typeof(ushort))
 					newVal = ((ushort)val) + ((ushort)_increment);
 				else if (t == typeof(uint))
-					newVal = ((uint)val) + ((uint)_increment);
+					newVal = uint.MaxValue - ((uint)val) < ((uint)_increment) ? null : (object)(((uint)val) + ((uint)_increment));
 				else if (t == typeof(ulong))
-					newVal = ((ulong)val) + ((ulong)_increment);
+					newVal = ulong.MaxValue - ((ulong)val) < ((ulong)_increment) ? null : (object)(((ulong)val) + ((ulong)_increment));
 				else if (t == typeof(float))
 					newVal = ((float)val) + ((float)_increment);
 			}
@@ -766,9 +767,9 @@ namespace C1.Win.GaldaZo
 				else if (t == typeof(ushort))
 					newVal = ((ushort)val) - ((ushort)_increment);
 				else if (t == typeof(uint))
-					newVal = ((uint)val) - ((uint)_increment);
+					newVal = ((uint)val) < ((uint)_increment) ? null : (object)(((uint)val) - ((uint)_increment));
 				else if (t == typeof(ulong))
-					newVal = ((ulong)val) - ((ulong)_increment);
+					newVal = ((ulong)val) < ((ulong)_increment) ? null : (object)(((ulong)val) - ((ulong)_increment));
 				else if (t == typeof(float))
 					newVal = ((float)val) - ((float)_increment);
 			}
