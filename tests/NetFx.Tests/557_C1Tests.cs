@@ -494,6 +494,17 @@ namespace NetFx.Tests
             empty.Add(8);
             Assert.Equal(8, nullableMax.Value);
         }
+
+        // max over values all below zero is the largest of them, not the zero the empty accumulator starts at
+        [Fact]
+        public void MaxOfNegativeValuesIsTheLargestOfThem()
+        {
+            var set = new ObservableSet<int>(false);
+            var max = new ComparableMinMaxWithSelectorViewImpl<int, int>(new ViewArgument<int>(set), new Function<int, int>((Expression<Func<int, int>>)(x => x)), false);
+            set.Add(-5);
+            set.Add(-3);
+            Assert.Equal(-3, max.Value);
+        }
     }
 }
 
