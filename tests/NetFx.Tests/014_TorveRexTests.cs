@@ -840,6 +840,14 @@ namespace NetFx.Tests
             Assert.Equal(-2f, new FontDataReader(new byte[] { 0xFF, 0xFE, 0x00, 0x00 }).ReadDictNumber(255));
         }
 
+        // the embedded CFF font's dictionary reads the same 16.16 number, a zero fraction included
+        [Fact]
+        public void CffDictOperandAfterByte255IsA16Dot16FixedValue()
+        {
+            Assert.Equal(2.0, Convert.ToDouble(new C1.TorveRex.Reader.Font.FontSourceReader(new byte[] { 0x00, 0x02, 0x00, 0x00 }).GetOperand(255, true)));
+            Assert.Equal(-1.5, Convert.ToDouble(new C1.TorveRex.Reader.Font.FontSourceReader(new byte[] { 0xFF, 0xFE, 0x80, 0x00 }).GetOperand(255, true)));
+        }
+
         [Fact]
         public void FontProgramReadsItsTablesThroughTheFontFileRecords()
         {
