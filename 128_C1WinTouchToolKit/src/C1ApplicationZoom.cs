@@ -710,7 +710,7 @@ namespace C1.Win.TouchToolKit
 			{
 				// BeginInvoke defers clearing Target until the current FormClosed processing has
 				// finished, rather than detaching in the middle of the close.
-				form.BeginInvoke(new Action<object>(o =>
+				form.BeginInvoke(new MethodInvoker(() =>
 					{
 						gcZoom.Target = null;
 					}));
