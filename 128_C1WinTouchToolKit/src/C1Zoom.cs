@@ -122,6 +122,7 @@ namespace C1.Win.TouchToolKit
                         // same controls.
                         if (C1ApplicationZoom.HasGcZoom(_ownerForm))
                         {
+                            _ownerForm = null;
                             throw new InvalidOperationException(SR<Resource>.GetString("GcZoom.HasGcZoom"));
                         }
 
@@ -129,6 +130,7 @@ namespace C1.Win.TouchToolKit
                         // would try to zoom the same content.
                         if (_ownerForm.HasType(typeof(C1ZoomPanel)))
                         {
+                            _ownerForm = null;
                             throw new InvalidOperationException(SR<Resource>.GetString("GcZoom.HasGcZoomPanel"));
                         }
                         // The form is registered before attaching. That way the registry already
