@@ -102,6 +102,26 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ZoomScalesTheRowHeightsOfAGrid()
+        {
+            using (var panel = new Panel { Size = new Size(400, 300) })
+            {
+                var grid = new DataGridView { Bounds = new Rectangle(0, 0, 300, 200), AllowUserToAddRows = false };
+                grid.Columns.Add("A", "A");
+                grid.Rows.Add(3);
+                grid.Rows[1].Height = 30;
+                panel.Controls.Add(grid);
+
+                var zoom = Zoomer(panel);
+                var sizer = new SizerInfo(panel, zoom);
+                zoom.ZoomBoth(2f, sizer);
+                sizer.Terminate();
+
+                Assert.Equal(60, grid.Rows[1].Height);
+            }
+        }
+
+        [Fact]
         public void LengthsZoomBetweenFactorsAndInertiaSplitsItsDecelerationByDirection()
         {
             Assert.Equal(150, ZoomSizeHelper.Zoom(100, 1f, 1.5f));
