@@ -2330,7 +2330,7 @@ namespace C1.Xaml.Calendar
         }
 
         /// <summary>
-        /// The selection handler is detached, and the loop panel's current index is applied once.
+        /// The selection handler is reattached to the loop panel, and its current index is applied once.
         /// If the panel root does not exist yet, this waits for the next dispatch.
         /// </summary>
         private void _flipView_Loaded(object sender, RoutedEventArgs e)
@@ -2342,6 +2342,13 @@ namespace C1.Xaml.Calendar
 
             Action updateFlipView = () =>
             {
+                _loopPanel = _flipView.ItemsPanelRoot as C1LoopPanel;
+                if (_loopPanel == null)
+                {
+                    return;
+                }
+                _loopPanel.SelectionChanged += OnLoopPanelSelectionChaged;
+                OnIsAnimationEnabledChanged();
                 OnLoopPanelSelectionChaged(_loopPanel.SelectedIndex);
             };
 
