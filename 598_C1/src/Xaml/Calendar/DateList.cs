@@ -39,6 +39,7 @@ namespace C1.Xaml.Calendar
             // returns the complement of the insertion point. For example, with {1,3} and adding 2
             // it returns ~1, so the date goes in at index 1. An existing date returns without
             // raising a notification.
+            item = item.Date;
             int index = _items.BinarySearch(item);
             if (index < 0)
             {
