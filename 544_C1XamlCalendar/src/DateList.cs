@@ -28,6 +28,7 @@ namespace C1.Xaml.Calendar
         /// <param name="item">The item.</param>
         public void Add(DateTime item)
         {
+            item = item.Date;
             var index = _items.BinarySearch(item);
             if (index < 0)
             {
@@ -45,8 +46,7 @@ namespace C1.Xaml.Calendar
 
         public bool Contains(DateTime item)
         {
-            // Searches for the midnight value of item, so only stored entries without a time of
-            // day can match.
+            // Searches for the midnight value of item, the form in which Add stores each date.
             return _items.BinarySearch(item.Date) >= 0;
         }
 
