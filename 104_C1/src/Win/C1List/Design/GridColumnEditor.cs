@@ -55,6 +55,7 @@ namespace C1.Win.C1List.Design
 	{
 		IWindowsFormsEditorService _edSvc;
 		ListBox _lbTypes;
+		bool _picked;
 		public GridDataTypeEditor()
 		{
 			_lbTypes = new ListBox();
@@ -78,12 +79,14 @@ namespace C1.Win.C1List.Design
 				return value;
 			// The value must be a Type; other values make the cast throw.
 			_lbTypes.SelectedItem = Type.GetTypeCode((Type)value);
+			_picked = false;
 			_edSvc.DropDownControl(_lbTypes);
 			try {
 				// Rebuilds the type from the TypeCode name with a "System." prefix. Names such as
 				// Empty or DBNull give null or a type that does not match a data type, and the
 				// result is returned as is.
-				value = Type.GetType("System." + _lbTypes.Text); }
+				if(_picked)
+					value = Type.GetType("System." + _lbTypes.Text); }
 			catch { }
 			return value;
 		}
@@ -92,6 +95,7 @@ namespace C1.Win.C1List.Design
 		/// A click ends the drop-down, which makes DropDownControl return in EditValue.
 		/// </summary>
 		void lbTypes_Click(object sender, EventArgs e) {
+			_picked = true;
 			if(_edSvc != null)
 				_edSvc.CloseDropDown();
 		}
