@@ -459,6 +459,7 @@ namespace C1.Win.C1List.Design
 		private System.Windows.Forms.Label lblTextSample;
 		private System.Windows.Forms.ListView lvStyles;
 		private string m_stylesUndo = string.Empty;
+		private bool m_restored = false;
 		#endregion
 
 		private Hashtable _userCreatedStyles = new Hashtable();
@@ -516,6 +517,13 @@ namespace C1.Win.C1List.Design
 		protected override void Dispose(bool disposing)
 		{
 			base.Dispose(disposing);
+		}
+		protected override void OnClosing(CancelEventArgs e)
+		{
+			// closing without OK restores the styles the same way Cancel does
+			if (DialogResult != DialogResult.OK && !m_restored)
+				btnClose_Click(btnCancel, EventArgs.Empty);
+			base.OnClosing(e);
 		}
 
 		#region Windows Form Designer generated code
@@ -756,17 +764,14 @@ namespace C1.Win.C1List.Design
 				m_styleCurrent = m_styles[ii];
 			}
 			UpdateSelection();
-			if (m_styleCurrent != null)
-			{
-				EnabledButtons();
-			}
+			EnabledButtons();
 		}
 
 		private void EnabledButtons()
 		{
 			bool bEnable = true;
 			// Delete is enabled only for custom styles; Clear only while custom styles exist.
-			bEnable = !m_styleCurrent._isBuiltIn;
+			bEnable = (m_styleCurrent != null && !m_styleCurrent._isBuiltIn);
 			tbDelete.Enabled = bEnable;
 			bEnable = (m_nCustomCount > 0);
 			tbClear.Enabled = bEnable;
@@ -900,6 +905,7 @@ namespace C1.Win.C1List.Design
 			if (sender == btnCancel)
 			{
 				DialogResult = DialogResult.Cancel;
+				m_restored = true;
                 // Styles added in this session go first, so the restore loop below sees only the
                 // original set.
                 this.ClearNewStyles();
