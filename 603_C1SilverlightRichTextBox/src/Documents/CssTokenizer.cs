@@ -170,8 +170,8 @@ namespace C1.Silverlight.RichTextBox.Documents {
 			var quote = '\0';
 			StringBuilder currentCss = null;
 
-			// Characters after the last '}' are never added to a piece, so trailing text without a
-			// closing brace is left out of the parallel path.
+			// Characters after the last '}' form one last piece, so trailing text without a
+			// closing brace is kept in the parallel path.
 			for (int i = 0; i < css.Length; i++) {
 				if (flag) {
 					currentCss = new StringBuilder();
@@ -201,6 +201,10 @@ namespace C1.Silverlight.RichTextBox.Documents {
 					cssList.Add(currentCss);
 					flag = true;
 				}
+			}
+
+			if (!flag) {
+				cssList.Add(currentCss);
 			}
 
 			return cssList;
