@@ -258,6 +258,10 @@ namespace C1.WPF.RichTextBox.Documents
 					create = true;
 				}
 			}
+			if (!create)
+			{
+				result.Add(sb);
+			}
 			return result;
 		}
 		/// <summary>
