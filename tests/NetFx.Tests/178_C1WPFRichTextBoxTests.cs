@@ -81,6 +81,15 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ALargeSheetKeepsTheTextAfterItsLastRuleSet()
+        {
+            var sheet = string.Concat(Enumerable.Range(0, 400).Select(n => ".c" + n + "{width:" + n + "px}")) + " p.last";
+            var tail = CssTokenizer.Tokenize(" p.last").Where(t => t.Token != CssToken.Eof).Select(t => t.Value).ToList();
+            var all = CssTokenizer.Tokenize(sheet).Where(t => t.Token != CssToken.Eof).Select(t => t.Value).ToList();
+            Assert.Equal(tail, all.Skip(all.Count - tail.Count));
+        }
+
+        [Fact]
         public void RtfIsReadAsGroupsControlWordsAndTextWithTheCodePageOfItsEscapes()
         {
             var tokens = RtfTokens(@"{\rtf1\ansi{\fonttbl{\f0 Arial;}}\pard\b bold\b0  \'80\li-120 x\par}");
