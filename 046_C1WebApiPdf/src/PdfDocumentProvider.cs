@@ -26,11 +26,11 @@ namespace C1.Web.Api.Pdf
                 return null;
 
             string prov, objPath;
-            // The first path segment chooses the storage provider, and the rest stays in objPath,
-            // which is not used here.
+            // The path is split into its first segment and the rest; the whole path names the
+            // file in the storage.
             PathUtil.SeparatePathByFirst(path, out prov, out objPath);
             
-            IFileStorage file = Storage.GetFileStorage(prov, args);
+            IFileStorage file = Storage.GetFileStorage(path, args);
             // A missing file gives null rather than an exception, so the manager falls back to the
             // default source.
             if (file == null || !file.Exists)
