@@ -178,6 +178,11 @@ namespace NetFx.Tests
                 Assert.Empty(document.Search(0, C1.Web.Api.Document.Models.SearchScope.AllPages, new C1.Web.Api.Document.Models.SearchOptions { Text = "hello", MatchCase = true }));
                 Assert.Empty(document.Search(0, C1.Web.Api.Document.Models.SearchScope.AllPages, new C1.Web.Api.Document.Models.SearchOptions { Text = "Sec", WholeWord = true }));
             }
+            // a pdf in a subfolder of the storage is loaded too
+            Directory.CreateDirectory(Path.Combine(Folder, "sub"));
+            File.Copy(Path.Combine(Folder, "two.pdf"), Path.Combine(Folder, "sub", "two.pdf"), true);
+            using (var source = new Provider(Folder).Create("sub/two.pdf"))
+                Assert.Equal(2, source.PageCount);
         }
 
         sealed class PdfServiceAssemblies : System.Web.Http.Dispatcher.IAssembliesResolver
