@@ -176,7 +176,7 @@ namespace GrapeCity.Documents.Pdf.TextMap
                     rtl[j].Index += index;
                     Insert(i, rtl[j]);
                   }
-                  Text = Text.Substring(0, i) + rtl.Text + Text.Substring(i + 1);
+                  Text = Text.Substring(0, index) + rtl.Text + Text.Substring(index + 1);
                   found = true;
                   break;
                 }
