@@ -662,11 +662,9 @@ namespace C1.DataEngine
 			}
 		}
 		/// <summary>
-		/// The Decimal divisor is truncated toward zero to Int32 before dividing, so 2.9 divides as
-		/// 2, and 0.5 divides as 0 and throws DivideByZeroException. A divisor outside the Int32
-		/// range throws OverflowException. A col1 of Int32.MinValue over a divisor that truncates
-		/// to -1 also throws OverflowException, because 2147483648 does not fit in Int32. The same
-		/// rules hold for every Decimal-divisor overload below.
+		/// The division is done in Decimal and the quotient is converted to the result type, so
+		/// 7 / 2.9 gives about 2.41 before the conversion, and only a divisor of 0 throws
+		/// DivideByZeroException. The same rules hold for every Decimal-divisor overload below.
 		/// </summary>
 		internal override void Op(Int32[] col1, Decimal[] col2, Int64[] res, Int32 count)
 		{
@@ -685,13 +683,13 @@ namespace C1.DataEngine
 					|| (allowNull2 && (nullValue2 == col2[i])))
 						res[i] = nullValueRes;
 					else
-						res[i] = (Int64)(col1[i] / (Int32)col2[i]);
+						res[i] = (Int64)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (Int64)(col1[i] / (Int32)col2[i]);
+					res[i] = (Int64)(col1[i] / col2[i]);
 			}
 		}
 		internal override void Op(Int32[] col1, Decimal[] col2, Int32[] res, Int32 count)
@@ -709,13 +707,13 @@ namespace C1.DataEngine
 					|| (allowNull2 && (nullValue2 == col2[i])))
 						res[i] = nullValueRes;
 					else
-						res[i] = (Int32)(col1[i] / (Int32)col2[i]);
+						res[i] = (Int32)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (Int32)(col1[i] / (Int32)col2[i]);
+					res[i] = (Int32)(col1[i] / col2[i]);
 			}
 		}
 		internal override void Op(Int32[] col1, Decimal[] col2, Int16[] res, Int32 count)
@@ -733,13 +731,13 @@ namespace C1.DataEngine
 					|| (allowNull2 && (nullValue2 == col2[i])))
 						res[i] = nullValueRes;
 					else
-						res[i] = (Int16)(col1[i] / (Int32)col2[i]);
+						res[i] = (Int16)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (Int16)(col1[i] / (Int32)col2[i]);
+					res[i] = (Int16)(col1[i] / col2[i]);
 			}
 		}
 		internal override void Op(Int32[] col1, Decimal[] col2, SByte[] res, Int32 count)
@@ -757,13 +755,13 @@ namespace C1.DataEngine
 					|| (allowNull2 && (nullValue2 == col2[i])))
 						res[i] = nullValueRes;
 					else
-						res[i] = (SByte)(col1[i] / (Int32)col2[i]);
+						res[i] = (SByte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (SByte)(col1[i] / (Int32)col2[i]);
+					res[i] = (SByte)(col1[i] / col2[i]);
 			}
 		}
 		internal override void Op(Int32[] col1, Decimal[] col2, Byte[] res, Int32 count)
@@ -781,13 +779,13 @@ namespace C1.DataEngine
 					|| (allowNull2 && (nullValue2 == col2[i])))
 						res[i] = nullValueRes;
 					else
-						res[i] = (Byte)(col1[i] / (Int32)col2[i]);
+						res[i] = (Byte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (Byte)(col1[i] / (Int32)col2[i]);
+					res[i] = (Byte)(col1[i] / col2[i]);
 			}
 		}
 		internal override void Op(Int32[] col1, Decimal[] col2, Char[] res, Int32 count)
@@ -805,18 +803,17 @@ namespace C1.DataEngine
 					|| (allowNull2 && (nullValue2 == col2[i])))
 						res[i] = nullValueRes;
 					else
-						res[i] = (Char)(col1[i] / (Int32)col2[i]);
+						res[i] = (Char)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (Char)(col1[i] / (Int32)col2[i]);
+					res[i] = (Char)(col1[i] / col2[i]);
 			}
 		}
 		/// <summary>
-		/// The integer quotient is converted to Double after truncation, so 7 over a divisor of 2.5
-		/// truncated to 2 gives 3.0.
+		/// The Decimal quotient is converted to Double, so 7 over a divisor of 2.5 gives 2.8.
 		/// </summary>
 		internal override void Op(Int32[] col1, Decimal[] col2, Double[] res, Int32 count)
 		{
@@ -833,13 +830,13 @@ namespace C1.DataEngine
 					|| (allowNull2 && (nullValue2 == col2[i])))
 						res[i] = nullValueRes;
 					else
-						res[i] = (Double)(col1[i] / (Int32)col2[i]);
+						res[i] = (Double)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (Double)(col1[i] / (Int32)col2[i]);
+					res[i] = (Double)(col1[i] / col2[i]);
 			}
 		}
 		internal override void Op(Int32[] col1, Decimal[] col2, Single[] res, Int32 count)
@@ -857,13 +854,13 @@ namespace C1.DataEngine
 					|| (allowNull2 && (nullValue2 == col2[i])))
 						res[i] = nullValueRes;
 					else
-						res[i] = (Single)(col1[i] / (Int32)col2[i]);
+						res[i] = (Single)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (Single)(col1[i] / (Int32)col2[i]);
+					res[i] = (Single)(col1[i] / col2[i]);
 			}
 		}
 		internal override void Op(Int32[] col1, Decimal[] col2, Decimal[] res, Int32 count)
@@ -881,13 +878,13 @@ namespace C1.DataEngine
 					|| (allowNull2 && (nullValue2 == col2[i])))
 						res[i] = nullValueRes;
 					else
-						res[i] = (Decimal)(col1[i] / (Int32)col2[i]);
+						res[i] = (Decimal)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (Decimal)(col1[i] / (Int32)col2[i]);
+					res[i] = (Decimal)(col1[i] / col2[i]);
 			}
 		}
 		/// <summary>
