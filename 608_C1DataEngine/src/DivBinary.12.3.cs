@@ -302,10 +302,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The divisor is first converted to byte, truncating toward zero, and then both operands
-        /// divide as int. So 7 / 2.9m divides 7 by 2 and stores 3. A divisor outside 0..255 after
-        /// truncation, such as 256m or -1m, throws OverflowException. A divisor below 1, such as
-        /// 0.5m, becomes 0 and throws DivideByZeroException.
+        /// The division runs in decimal and the quotient is truncated toward zero, so 7 / 2.9m
+        /// stores 2 and 7 / 0.5m stores 14. Only a divisor of 0m throws DivideByZeroException.
         /// </summary>
         internal override void Op(Byte[] col1, Decimal[] col2, Int64[] res, int count)
         {
@@ -331,8 +329,8 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    // The int quotient widens to long without loss.
-                    res[i] = (col1[i] / (byte)col2[i]);
+                    // The decimal quotient is truncated toward zero to long.
+                    res[i] = (long)(col1[i] / col2[i]);
 
                 }
 
@@ -342,13 +340,12 @@ namespace C1.DataEngine
             //iterate over all the rows
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-                res[i] = (col1[i] / (byte)col2[i]);
+                res[i] = (long)(col1[i] / col2[i]);
             }
         }
 
         /// <summary>
-        /// Same integer path as the Int64 overload. The quotient lies in 0..255, so it fits int as
-        /// is.
+        /// Same decimal path as the Int64 overload, truncated toward zero to int.
         /// </summary>
         internal override void Op(Byte[] col1, Decimal[] col2, Int32[] res, int count)
         {
@@ -372,7 +369,7 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    res[i] = (col1[i] / (byte)col2[i]);
+                    res[i] = (int)(col1[i] / col2[i]);
 
                 }
 
@@ -382,12 +379,12 @@ namespace C1.DataEngine
             //iterate over all the rows
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-                res[i] = (col1[i] / (byte)col2[i]);
+                res[i] = (int)(col1[i] / col2[i]);
             }
         }
 
         /// <summary>
-        /// The quotient is at most 255, so the short cast keeps it unchanged.
+        /// The decimal quotient is truncated toward zero to short.
         /// </summary>
         internal override void Op(Byte[] col1, Decimal[] col2, Int16[] res, int count)
         {
@@ -411,7 +408,7 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    res[i] = (short)((col1[i] / (byte)col2[i]));
+                    res[i] = (short)((col1[i] / col2[i]));
 
                 }
 
@@ -421,7 +418,7 @@ namespace C1.DataEngine
             //iterate over all the rows
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-                res[i] = (short)((col1[i] / (byte)col2[i]));
+                res[i] = (short)((col1[i] / col2[i]));
             }
         }
 
@@ -451,7 +448,7 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    res[i] = (sbyte)((col1[i] / (byte)col2[i]));
+                    res[i] = (sbyte)((col1[i] / col2[i]));
 
                 }
 
@@ -461,12 +458,12 @@ namespace C1.DataEngine
             //iterate over all the rows
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-                res[i] = (sbyte)((col1[i] / (byte)col2[i]));
+                res[i] = (sbyte)((col1[i] / col2[i]));
             }
         }
 
         /// <summary>
-        /// The integer quotient already lies in 0..255, so the byte cast keeps it.
+        /// The decimal quotient is truncated toward zero to byte.
         /// </summary>
         internal override void Op(Byte[] col1, Decimal[] col2, Byte[] res, int count)
         {
@@ -490,7 +487,7 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    res[i] = (Byte)((col1[i] / (byte)col2[i]));
+                    res[i] = (Byte)((col1[i] / col2[i]));
 
                 }
 
@@ -500,12 +497,12 @@ namespace C1.DataEngine
             //iterate over all the rows
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-                res[i] = (Byte)((col1[i] / (byte)col2[i]));
+                res[i] = (Byte)((col1[i] / col2[i]));
             }
         }
 
         /// <summary>
-        /// Stores the integer quotient as a code unit in 0..255.
+        /// Stores the decimal quotient, truncated toward zero, as a code unit.
         /// </summary>
         internal override void Op(Byte[] col1, Decimal[] col2, Char[] res, int count)
         {
@@ -529,7 +526,7 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    res[i] = (char)((col1[i] / (byte)col2[i]));
+                    res[i] = (char)((col1[i] / col2[i]));
 
                 }
 
@@ -539,13 +536,13 @@ namespace C1.DataEngine
             //iterate over all the rows
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-                res[i] = (char)((col1[i] / (byte)col2[i]));
+                res[i] = (char)((col1[i] / col2[i]));
             }
         }
 
         /// <summary>
-        /// The division is integer division and the widening to double happens afterwards. So 7 /
-        /// 2m stores 3.0, not 3.5.
+        /// The division runs in decimal and the quotient is converted to double, so 7 / 2m stores
+        /// 3.5.
         /// </summary>
         internal override void Op(Byte[] col1, Decimal[] col2, Double[] res, int count)
         {
@@ -569,7 +566,7 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    res[i] = (col1[i] / (byte)col2[i]);
+                    res[i] = (double)(col1[i] / col2[i]);
 
                 }
 
@@ -579,13 +576,12 @@ namespace C1.DataEngine
             //iterate over all the rows
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-                res[i] = (col1[i] / (byte)col2[i]);
+                res[i] = (double)(col1[i] / col2[i]);
             }
         }
 
         /// <summary>
-        /// As with the double overload, 7 / 2m stores 3f, because the fraction is dropped before
-        /// the conversion.
+        /// As with the double overload, 7 / 2m stores 3.5f.
         /// </summary>
         internal override void Op(Byte[] col1, Decimal[] col2, Single[] res, int count)
         {
@@ -609,7 +605,7 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    res[i] = (col1[i] / (byte)col2[i]);
+                    res[i] = (float)(col1[i] / col2[i]);
 
                 }
 
@@ -619,12 +615,12 @@ namespace C1.DataEngine
             //iterate over all the rows
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-                res[i] = (col1[i] / (byte)col2[i]);
+                res[i] = (float)(col1[i] / col2[i]);
             }
         }
 
         /// <summary>
-        /// Even with a decimal result the quotient is an integer, so 7 / 2.5m stores 3m.
+        /// The division runs in decimal, so 7 / 2.5m stores 2.8m.
         /// </summary>
         internal override void Op(Byte[] col1, Decimal[] col2, Decimal[] res, int count)
         {
@@ -648,7 +644,7 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    res[i] = (decimal)((col1[i] / (byte)col2[i]));
+                    res[i] = (decimal)((col1[i] / col2[i]));
 
                 }
 
@@ -658,7 +654,7 @@ namespace C1.DataEngine
             //iterate over all the rows
             for (int i = 0; i < count && !_cancelled; ++i)
             {
-                res[i] = (decimal)((col1[i] / (byte)col2[i]));
+                res[i] = (decimal)((col1[i] / col2[i]));
             }
         }
 
