@@ -874,14 +874,14 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[i]) || (allowNull2 && nullValue2 == col2[i]))
                         res[i] = ressv;
                     else
-                        res[i] = (long)(col1[i] / (sbyte)col2[i]);
+                        res[i] = (long)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (long)(col1[i] / (sbyte)col2[i]);
+                    res[i] = (long)(col1[i] / col2[i]);
                 }
             }
         }
@@ -902,14 +902,14 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[i]) || (allowNull2 && nullValue2 == col2[i]))
                         res[i] = ressv;
                     else
-                        res[i] = (int)(col1[i] / (sbyte)col2[i]);
+                        res[i] = (int)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (int)(col1[i] / (sbyte)col2[i]);
+                    res[i] = (int)(col1[i] / col2[i]);
                 }
             }
         }
@@ -927,14 +927,14 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[i]) || (allowNull2 && nullValue2 == col2[i]))
                         res[i] = ressv;
                     else
-                        res[i] = (short)(col1[i] / (sbyte)col2[i]);
+                        res[i] = (short)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (short)(col1[i] / (sbyte)col2[i]);
+                    res[i] = (short)(col1[i] / col2[i]);
                 }
             }
         }
@@ -956,14 +956,14 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[i]) || (allowNull2 && nullValue2 == col2[i]))
                         res[i] = ressv;
                     else
-                        res[i] = (sbyte)(col1[i] / (sbyte)col2[i]);
+                        res[i] = (sbyte)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (sbyte)(col1[i] / (sbyte)col2[i]);
+                    res[i] = (sbyte)(col1[i] / col2[i]);
                 }
             }
         }
