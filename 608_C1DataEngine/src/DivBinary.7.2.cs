@@ -371,18 +371,18 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
 					// A row is a null only when the full decimal value matches the marker exactly.
-					// The divisor is then cast to sbyte before dividing, so this is integer
-					// division of two ints, and it truncates toward zero.
+					// The division then runs in decimal and the cast truncates the quotient
+					// toward zero.
 					if (c1allowNull && n1 == col1[i] || c2allowNull && n2 == col2[i])
 						res[i] = c;
 					else
-						res[i] = (long)(col1[i] / (sbyte)col2[i]);
+						res[i] = (long)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for(int i = 0; i < count && !_cancelled; i++)
-					res[i] = (long)(col1[i] / (sbyte)col2[i]);
+					res[i] = (long)(col1[i] / col2[i]);
 			}
 		}
 #endif
@@ -403,13 +403,13 @@ namespace C1.DataEngine
 					if (c1allowNull && n1 == col1[i] || c2allowNull && n2 == col2[i])
 						res[i] = c;
 					else
-						res[i] = (int)(col1[i] / (sbyte)col2[i]);
+						res[i] = (int)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for(int i = 0; i < count && !_cancelled; i++)
-					res[i] = (int)(col1[i] / (sbyte)col2[i]);
+					res[i] = (int)(col1[i] / col2[i]);
 			}
 		}
 #endif
@@ -430,13 +430,13 @@ namespace C1.DataEngine
 					if (c1allowNull && n1 == col1[i] || c2allowNull && n2 == col2[i])
 						res[i] = c;
 					else
-						res[i] = (short)(col1[i] / (sbyte)col2[i]);
+						res[i] = (short)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for(int i = 0; i < count && !_cancelled; i++)
-					res[i] = (short)(col1[i] / (sbyte)col2[i]);
+					res[i] = (short)(col1[i] / col2[i]);
 			}
 		}
 #endif
@@ -457,13 +457,13 @@ namespace C1.DataEngine
 					if (c1allowNull && n1 == col1[i] || c2allowNull && n2 == col2[i])
 						res[i] = c;
 					else
-						res[i] = (sbyte)(col1[i] / (sbyte)col2[i]);
+						res[i] = (sbyte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for(int i = 0; i < count && !_cancelled; i++)
-					res[i] = (sbyte)(col1[i] / (sbyte)col2[i]);
+					res[i] = (sbyte)(col1[i] / col2[i]);
 			}
 		}
 #endif
@@ -483,13 +483,13 @@ namespace C1.DataEngine
 					if (c1allowNull && n1 == col1[i] || c2allowNull && n2 == col2[i])
 						res[i] = c;
 					else
-						res[i] = (byte)(col1[i] / (sbyte)col2[i]);
+						res[i] = (byte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for(int i = 0; i < count && !_cancelled; i++)
-					res[i] = (byte)(col1[i] / (sbyte)col2[i]);
+					res[i] = (byte)(col1[i] / col2[i]);
 			}
 		}
 		internal override void Op(sbyte[] col1, decimal[] col2, char[] res, int count)
@@ -508,13 +508,13 @@ namespace C1.DataEngine
 					if (c1allowNull && n1 == col1[i] || c2allowNull && n2 == col2[i])
 						res[i] = c;
 					else
-						res[i] = (char)(col1[i] / (sbyte)col2[i]);
+						res[i] = (char)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for(int i = 0; i < count && !_cancelled; i++)
-					res[i] = (char)(col1[i] / (sbyte)col2[i]);
+					res[i] = (char)(col1[i] / col2[i]);
 			}
 		}
 		internal override void Op(sbyte[] col1, decimal[] col2, double[] res, int count)
@@ -533,13 +533,13 @@ namespace C1.DataEngine
 					if (c1allowNull && n1 == col1[i] || c2allowNull && n2 == col2[i])
 						res[i] = c;
 					else
-						res[i] = (double)(col1[i] / (sbyte)col2[i]);
+						res[i] = (double)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for(int i = 0; i < count && !_cancelled; i++)
-					res[i] = (double)(col1[i] / (sbyte)col2[i]);
+					res[i] = (double)(col1[i] / col2[i]);
 			}
 		}
 		internal override void Op(sbyte[] col1, decimal[] col2, float[] res, int count)
@@ -558,13 +558,13 @@ namespace C1.DataEngine
 					if (c1allowNull && n1 == col1[i] || c2allowNull && n2 == col2[i])
 						res[i] = c;
 					else
-						res[i] = (float)(col1[i] / (sbyte)col2[i]);
+						res[i] = (float)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for(int i = 0; i < count && !_cancelled; i++)
-					res[i] = (float)(col1[i] / (sbyte)col2[i]);
+					res[i] = (float)(col1[i] / col2[i]);
 			}
 		}
 		internal override void Op(sbyte[] col1, decimal[] col2, decimal[] res, int count)
@@ -583,13 +583,13 @@ namespace C1.DataEngine
 					if (c1allowNull && n1 == col1[i] || c2allowNull && n2 == col2[i])
 						res[i] = c;
 					else
-						res[i] = (decimal)(col1[i] / (sbyte)col2[i]);
+						res[i] = (decimal)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for(int i = 0; i < count && !_cancelled; i++)
-					res[i] = (decimal)(col1[i] / (sbyte)col2[i]);
+					res[i] = (decimal)(col1[i] / col2[i]);
 			}
 		}
 		/// <summary>
