@@ -372,7 +372,7 @@ namespace C1.DataEngine
 #endif
 
 		/// <summary>
-		/// Divides int by a decimal truncated to int, giving an int quotient stored as long.
+		/// Divides int by a decimal in decimal, truncating the quotient to long.
 		/// </summary>
 #if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, long[] res, int count)
@@ -391,25 +391,23 @@ namespace C1.DataEngine
 						res[i] = resultNullValue;
 						continue;
 					}
-					// The decimal divisor is truncated toward zero to int before an integer
-					// division, so 7 / 2.9m divides by 2 and gives 3. Any divisor strictly between
-					// -1 and 1 becomes 0 and throws DivideByZeroException, and one outside int
-					// range throws OverflowException.
-					res[i] = (long)( col1[i] / (int)col2[i] );
+					// The division runs in decimal and the quotient is truncated toward zero, so
+					// 7 / 2.9m gives 2. Only a divisor of 0m throws DivideByZeroException.
+					res[i] = (long)( col1[i] / col2[i] );
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					res[i] = (long)( col1[i] / (int)col2[i] );
+					res[i] = (long)( col1[i] / col2[i] );
 				}
 			}
 		}
 #endif
 
 		/// <summary>
-		/// Divides int by a decimal truncated to int into int.
+		/// Divides int by a decimal in decimal into int.
 		/// </summary>
 #if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, int[] res, int count)
@@ -428,21 +426,21 @@ namespace C1.DataEngine
 						res[i] = resultNullValue;
 						continue;
 					}
-					res[i] = (int)( col1[i] / (int)col2[i] );
+					res[i] = (int)( col1[i] / col2[i] );
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					res[i] = (int)( col1[i] / (int)col2[i] );
+					res[i] = (int)( col1[i] / col2[i] );
 				}
 			}
 		}
 #endif
 
 		/// <summary>
-		/// Divides int by a decimal truncated to int, narrowing the int quotient to short.
+		/// Divides int by a decimal in decimal, narrowing the quotient to short.
 		/// </summary>
 #if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, short[] res, int count)
@@ -461,23 +459,22 @@ namespace C1.DataEngine
 						res[i] = resultNullValue;
 						continue;
 					}
-					// In an unchecked context a quotient outside short range keeps only its low 16
-					// bits, and under checked arithmetic it throws OverflowException.
-					res[i] = (short)( col1[i] / (int)col2[i] );
+					// A quotient outside short range throws OverflowException.
+					res[i] = (short)( col1[i] / col2[i] );
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					res[i] = (short)( col1[i] / (int)col2[i] );
+					res[i] = (short)( col1[i] / col2[i] );
 				}
 			}
 		}
 #endif
 
 		/// <summary>
-		/// Divides int by a decimal truncated to int, narrowing the int quotient to sbyte.
+		/// Divides int by a decimal in decimal, narrowing the quotient to sbyte.
 		/// </summary>
 #if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, sbyte[] res, int count)
@@ -496,21 +493,21 @@ namespace C1.DataEngine
 						res[i] = resultNullValue;
 						continue;
 					}
-					res[i] = (sbyte)( col1[i] / (int)col2[i] );
+					res[i] = (sbyte)( col1[i] / col2[i] );
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					res[i] = (sbyte)( col1[i] / (int)col2[i] );
+					res[i] = (sbyte)( col1[i] / col2[i] );
 				}
 			}
 		}
 #endif
 
 		/// <summary>
-		/// Divides int by a decimal truncated to int, narrowing the int quotient to byte.
+		/// Divides int by a decimal in decimal, narrowing the quotient to byte.
 		/// </summary>
 #if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, byte[] res, int count)
@@ -529,23 +526,22 @@ namespace C1.DataEngine
 						res[i] = resultNullValue;
 						continue;
 					}
-					// In an unchecked context only the low 8 bits remain, so a quotient of 300
-					// stores 44.
-					res[i] = (byte)( col1[i] / (int)col2[i] );
+					// A quotient outside byte range, such as 300, throws OverflowException.
+					res[i] = (byte)( col1[i] / col2[i] );
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					res[i] = (byte)( col1[i] / (int)col2[i] );
+					res[i] = (byte)( col1[i] / col2[i] );
 				}
 			}
 		}
 #endif
 
 		/// <summary>
-		/// Divides int by a decimal truncated to int, storing the int quotient as a char code.
+		/// Divides int by a decimal in decimal, storing the quotient as a char code.
 		/// </summary>
 #if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, char[] res, int count)
@@ -564,21 +560,21 @@ namespace C1.DataEngine
 						res[i] = resultNullValue;
 						continue;
 					}
-					res[i] = (char)( col1[i] / (int)col2[i] );
+					res[i] = (char)( col1[i] / col2[i] );
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					res[i] = (char)( col1[i] / (int)col2[i] );
+					res[i] = (char)( col1[i] / col2[i] );
 				}
 			}
 		}
 #endif
 
 		/// <summary>
-		/// Divides int by a decimal truncated to int into double.
+		/// Divides int by a decimal in decimal into double.
 		/// </summary>
 #if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, double[] res, int count)
@@ -597,23 +593,22 @@ namespace C1.DataEngine
 						res[i] = resultNullValue;
 						continue;
 					}
-					// The quotient is an int before widening, so 7 / 2m stores 3.0, not 3.5.
-					res[i] = ( col1[i] / (int)col2[i] );
+					// The quotient is a decimal before the conversion, so 7 / 2m stores 3.5.
+					res[i] = (double)( col1[i] / col2[i] );
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					res[i] = ( col1[i] / (int)col2[i] );
+					res[i] = (double)( col1[i] / col2[i] );
 				}
 			}
 		}
 #endif
 
 		/// <summary>
-		/// Divides int by a decimal truncated to int into float. The int quotient converts
-		/// implicitly and may round above 16777216.
+		/// Divides int by a decimal in decimal into float.
 		/// </summary>
 #if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, float[] res, int count)
@@ -632,21 +627,21 @@ namespace C1.DataEngine
 						res[i] = resultNullValue;
 						continue;
 					}
-					res[i] = ( col1[i] / (int)col2[i] );
+					res[i] = (float)( col1[i] / col2[i] );
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					res[i] = ( col1[i] / (int)col2[i] );
+					res[i] = (float)( col1[i] / col2[i] );
 				}
 			}
 		}
 #endif
 
 		/// <summary>
-		/// Divides int by a decimal truncated to int into decimal.
+		/// Divides int by a decimal in decimal.
 		/// </summary>
 #if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, decimal[] res, int count)
@@ -665,15 +660,15 @@ namespace C1.DataEngine
 						res[i] = resultNullValue;
 						continue;
 					}
-					// The int quotient converts to decimal exactly, so 10 / 4m stores 2, not 2.5.
-					res[i] = (decimal)( col1[i] / (int)col2[i] );
+					// The division runs in decimal, so 10 / 4m stores 2.5.
+					res[i] = (decimal)( col1[i] / col2[i] );
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					res[i] = (decimal)( col1[i] / (int)col2[i] );
+					res[i] = (decimal)( col1[i] / col2[i] );
 				}
 			}
 		}
