@@ -83,11 +83,9 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    // The decimal divisor is truncated toward zero to a long before an integer
-                    // division, so 7 / 2.9m gives 7 / 2 = 3. Any divisor strictly between -1 and 1
-                    // truncates to 0 and the division throws DivideByZeroException. A divisor
-                    // outside the long range makes the conversion throw OverflowException.
-                    res[i] = col1[i] / (long)col2[i];
+                    // The division runs in decimal and the quotient is truncated toward zero, so
+                    // 7 / 2.9m gives 2. Only a divisor of 0m throws DivideByZeroException.
+                    res[i] = (long)(col1[i] / col2[i]);
                 }
             }
             else
@@ -95,7 +93,7 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                 {
                     if (_cancelled) break;
-                    res[i] = col1[i] / (long)col2[i];
+                    res[i] = (long)(col1[i] / col2[i]);
                 }
             }
         }
@@ -119,9 +117,9 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    // The long quotient is narrowed after the division. Without overflow checking
-                    // the high bits are dropped, so 5000000000 / 1m stores 705032704.
-                    res[i] = (int)(col1[i] / (long)col2[i]);
+                    // The decimal quotient is narrowed after the division; one out of range, such
+                    // as 5000000000 / 1m, throws OverflowException.
+                    res[i] = (int)(col1[i] / col2[i]);
                 }
             }
             else
@@ -129,7 +127,7 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                 {
                     if (_cancelled) break;
-                    res[i] = (int)(col1[i] / (long)col2[i]);
+                    res[i] = (int)(col1[i] / col2[i]);
                 }
             }
         }
@@ -153,8 +151,8 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    // Narrowing drops high bits, so a quotient of 70000 stores 4464.
-                    res[i] = (short)(col1[i] / (long)col2[i]);
+                    // A quotient out of range, such as 70000, throws OverflowException.
+                    res[i] = (short)(col1[i] / col2[i]);
                 }
             }
             else
@@ -162,7 +160,7 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                 {
                     if (_cancelled) break;
-                    res[i] = (short)(col1[i] / (long)col2[i]);
+                    res[i] = (short)(col1[i] / col2[i]);
                 }
             }
         }
@@ -186,8 +184,8 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    // Narrowing keeps the low 8 bits as signed, so a quotient of 200 stores -56.
-                    res[i] = (sbyte)(col1[i] / (long)col2[i]);
+                    // A quotient out of range, such as 200, throws OverflowException.
+                    res[i] = (sbyte)(col1[i] / col2[i]);
                 }
             }
             else
@@ -195,7 +193,7 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                 {
                     if (_cancelled) break;
-                    res[i] = (sbyte)(col1[i] / (long)col2[i]);
+                    res[i] = (sbyte)(col1[i] / col2[i]);
                 }
             }
         }
@@ -219,8 +217,8 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    // Narrowing keeps the low 8 bits, so 300 stores 44 and -1 stores 255.
-                    res[i] = (byte)(col1[i] / (long)col2[i]);
+                    // A quotient out of range, such as 300 or -1, throws OverflowException.
+                    res[i] = (byte)(col1[i] / col2[i]);
                 }
             }
             else
@@ -228,7 +226,7 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                 {
                     if (_cancelled) break;
-                    res[i] = (byte)(col1[i] / (long)col2[i]);
+                    res[i] = (byte)(col1[i] / col2[i]);
                 }
             }
         }
@@ -252,8 +250,8 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    // The quotient's low 16 bits become a UTF-16 code unit, so -1 stores 65535.
-                    res[i] = (char)(col1[i] / (long)col2[i]);
+                    // The quotient becomes a UTF-16 code unit; -1 throws OverflowException.
+                    res[i] = (char)(col1[i] / col2[i]);
                 }
             }
             else
@@ -261,7 +259,7 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                 {
                     if (_cancelled) break;
-                    res[i] = (char)(col1[i] / (long)col2[i]);
+                    res[i] = (char)(col1[i] / col2[i]);
                 }
             }
         }
@@ -285,9 +283,8 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    // The division is still integer and only the long quotient is widened, so 7 /
-                    // 2.9m stores 3.0, not about 2.41.
-                    res[i] = col1[i] / (long)col2[i];
+                    // The division runs in decimal, so 7 / 2.9m stores about 2.41.
+                    res[i] = (double)(col1[i] / col2[i]);
                 }
             }
             else
@@ -295,7 +292,7 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                 {
                     if (_cancelled) break;
-                    res[i] = col1[i] / (long)col2[i];
+                    res[i] = (double)(col1[i] / col2[i]);
                 }
             }
         }
@@ -319,9 +316,8 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    // The integer quotient is widened to float, which rounds values above 2^24:
-                    // 16777217 stores 16777216.
-                    res[i] = col1[i] / (long)col2[i];
+                    // The decimal quotient is converted to float, so 7 / 2.9m stores about 2.41.
+                    res[i] = (float)(col1[i] / col2[i]);
                 }
             }
             else
@@ -329,7 +325,7 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                 {
                     if (_cancelled) break;
-                    res[i] = col1[i] / (long)col2[i];
+                    res[i] = (float)(col1[i] / col2[i]);
                 }
             }
         }
@@ -353,9 +349,8 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    // The integer quotient converts exactly, so 7 / 2.9m stores 3m, not about
-                    // 2.41m.
-                    res[i] = (decimal)(col1[i] / (long)col2[i]);
+                    // The division runs in decimal, so 7 / 2.9m stores about 2.41m.
+                    res[i] = (decimal)(col1[i] / col2[i]);
                 }
             }
             else
@@ -363,7 +358,7 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                 {
                     if (_cancelled) break;
-                    res[i] = (decimal)(col1[i] / (long)col2[i]);
+                    res[i] = (decimal)(col1[i] / col2[i]);
                 }
             }
         }
