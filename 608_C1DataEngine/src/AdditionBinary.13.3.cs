@@ -700,8 +700,8 @@ namespace C1.DataEngine
 			}
 		}
 		/// <summary>
-		/// The integer sum converts to decimal exactly. The fraction of the original decimal is
-		/// still lost.
+		/// col1 converts to decimal implicitly, so the fraction and sign of col2 are kept: 'A' (65)
+		/// plus 2.5m gives 67.5.
 		/// </summary>
 		internal override void Op(char[] col1, decimal[] col2, decimal[] res, int count)
 		{
@@ -717,13 +717,13 @@ namespace C1.DataEngine
 					if ((n1 && nv1 == col1[i]) || (n2 && nv2 == col2[i]))
 						res[i] = nr;
 					else
-						res[i] = (decimal)(col1[i] + (char)col2[i]);
+						res[i] = (decimal)(col1[i] + col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; ++i)
-					res[i] = (decimal)(col1[i] + (char)col2[i]);
+					res[i] = (decimal)(col1[i] + col2[i]);
 			}
 		}
 		/// <summary>
