@@ -333,12 +333,9 @@ namespace C1.DataEngine
     }
 
     /// <summary>
-    /// The decimal operand is cast to sbyte before the addition. This explicit decimal conversion
-    /// drops the fraction toward zero and throws OverflowException outside -128..127, whatever the
-    /// checked context is. For example, 2.9m adds 2, -2.9m adds -2, and 200m throws, leaving the
-    /// earlier rows already written. The sum of two sbytes is an int from -256 to 254, which then
-    /// widens to long. The marker test runs first, so a row holding the decimal marker never
-    /// reaches the cast, even if that marker lies outside sbyte range.
+    /// The sbyte widens to decimal and the addition is done in decimal; the cast to long then
+    /// drops the fraction toward zero. For example, 1 + 2.9m stores 3 and 1 + 200m stores 201.
+    /// The marker test runs first, so a row holding the decimal marker is never added.
     /// </summary>
     internal override void Op(sbyte[] col1, decimal[] col2, long[] res, int count)
     {
@@ -354,12 +351,12 @@ namespace C1.DataEngine
           if ((cBind1 && v1Value == col1[i]) || (cBind2 && v2Value == col2[i]))
             res[i] = resValue;
           else
-            res[i] = col1[i] + (sbyte)col2[i];
+            res[i] = (long)(col1[i] + col2[i]);
       }
       else
       {
         for (var i = 0; i < count && !_cancelled; i++)
-          res[i] = col1[i] + (sbyte)col2[i];
+          res[i] = (long)(col1[i] + col2[i]);
       }
     }
 
@@ -377,12 +374,12 @@ namespace C1.DataEngine
           if ((cBind1 && v1Value == col1[i]) || (cBind2 && v2Value == col2[i]))
             res[i] = resValue;
           else
-            res[i] = col1[i] + (sbyte)col2[i];
+            res[i] = (int)(col1[i] + col2[i]);
       }
       else
       {
         for (var i = 0; i < count && !_cancelled; i++)
-          res[i] = col1[i] + (sbyte)col2[i];
+          res[i] = (int)(col1[i] + col2[i]);
       }
     }
 
@@ -504,12 +501,12 @@ namespace C1.DataEngine
           if ((cBind1 && v1Value == col1[i]) || (cBind2 && v2Value == col2[i]))
             res[i] = resValue;
           else
-            res[i] = col1[i] + (sbyte)col2[i];
+            res[i] = col1[i] + (double)col2[i];
       }
       else
       {
         for (var i = 0; i < count && !_cancelled; i++)
-          res[i] = col1[i] + (sbyte)col2[i];
+          res[i] = col1[i] + (double)col2[i];
       }
     }
 
@@ -527,17 +524,17 @@ namespace C1.DataEngine
           if ((cBind1 && v1Value == col1[i]) || (cBind2 && v2Value == col2[i]))
             res[i] = resValue;
           else
-            res[i] = col1[i] + (sbyte)col2[i];
+            res[i] = col1[i] + (float)col2[i];
       }
       else
       {
         for (var i = 0; i < count && !_cancelled; i++)
-          res[i] = col1[i] + (sbyte)col2[i];
+          res[i] = col1[i] + (float)col2[i];
       }
     }
 
     /// <summary>
-    /// Every sbyte-plus-sbyte sum fits decimal exactly; for example, -128 + -128m stores -256m.
+    /// The addition is done in decimal, so the fraction of col2 is kept: 1 + 2.5m stores 3.5m.
     /// </summary>
     internal override void Op(sbyte[] col1, decimal[] col2, decimal[] res, int count)
     {
@@ -553,12 +550,12 @@ namespace C1.DataEngine
           if ((cBind1 && v1Value == col1[i]) || (cBind2 && v2Value == col2[i]))
             res[i] = resValue;
           else
-            res[i] = (decimal)(col1[i] + (sbyte)col2[i]);
+            res[i] = (decimal)(col1[i] + col2[i]);
       }
       else
       {
         for (var i = 0; i < count && !_cancelled; i++)
-          res[i] = (decimal)(col1[i] + (sbyte)col2[i]);
+          res[i] = (decimal)(col1[i] + col2[i]);
       }
     }
 
