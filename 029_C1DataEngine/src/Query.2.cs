@@ -114,6 +114,7 @@ namespace C1.DataEngine
       // nothing; the names passed in are ignored.
       if (_columns == null)
       {
+        if (_previous != null && _initialColumns.Count == 0) _initialColumns = new List<ColumnImpl>(_previous.Execute());
         _columns = new List<ColumnImpl>();
         _columns.AddRange(_initialColumns);
         return;
