@@ -90,6 +90,7 @@ namespace C1.DataEngine
 			// passed in.
 			if (_columns == null)
 			{
+				if (_previous != null && _initialColumns.Count == 0) _initialColumns = new List<Column>(_previous.Execute());
 				_columns = new List<Column>();
 				_columns.AddRange(_initialColumns);
 				return;
