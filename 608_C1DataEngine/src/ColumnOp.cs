@@ -8,12 +8,15 @@ namespace C1.DataEngine
     [DataContract]
     public partial class ColumnOp : ColumnDerived
     {
+		private string _storedOpName;
+
 		[DataMember]
 		internal virtual string OpName
         {
-			// The "g" format gives the enum name, which Init turns back into the code with
-			// Enum.Parse.
-			get { return OpCode.ToString("g"); }
+			// The "g" format gives the enum name, which Init turns back into the code; a name
+			// that is no enum member, such as a custom op's "Class-name", gives Custom.
+			get { return _storedOpName ?? OpCode.ToString("g"); }
+			private set { _storedOpName = value; }
 		}
 
 		[DataMember]
@@ -61,8 +64,8 @@ namespace C1.DataEngine
         internal override void Init(Workspace ws)
 		{
 			base.Init(ws);
-			// A custom op's name has the form "Class-name", which Enum.Parse cannot parse.
-			OpCode = (Op.OperationCode)Enum.Parse(typeof(Op.OperationCode), OpName);
+			Op.OperationCode code;
+			OpCode = Enum.TryParse(OpName, out code) ? code : Op.OperationCode.Custom;
 			var cols = new List<Column>();
 			foreach (var fullName in ArgNames)
 			{
