@@ -82,8 +82,8 @@ namespace C1.DataEngine
 #endif
 
         /// <summary>
-        /// The code is stored by enum name rather than number, so Init can parse it back with
-        /// Enum.Parse.
+        /// The code is stored by enum name rather than number, so Init can parse it back; a custom
+        /// op's "Class-name" parses to Custom.
         /// </summary>
 #if REPEATED_MEMBER
         [DataMember]
@@ -175,7 +175,8 @@ namespace C1.DataEngine
         internal override void Init(Workspace ws)
         {
             base.Init(ws);
-            OpCode = (Op.OperationCode)Enum.Parse(typeof(Op.OperationCode), OpName);
+            Op.OperationCode code;
+            OpCode = Enum.TryParse(OpName, out code) ? code : Op.OperationCode.Custom;
 
             List<Column> args = new List<Column>();
             foreach (var argName in ArgNames)
