@@ -29,6 +29,9 @@ namespace C1.DataEngine
             private set
             {
                 _condCodeName = value;
+                ConditionCode code;
+                if (Enum.TryParse(value, out code))
+                    CondCode = code;
             }
         }
         private string _condCodeName;
