@@ -272,9 +272,9 @@ abstract class OperationBase : IOperation, ICancelable
     Type[] ts = new Type[inits.Length];
     ts[0] = typeof(ColumnImpl[]);
     ts[1] = typeof(string);
-    // The operation type is found by name in the DataEngine namespace and must have a
+    // The operation type is found by name in the C1.DataEngine namespace and must have a
     // (ColumnImpl[], string) constructor.
-    return Type.GetType("DataEngine." + info.Operation).GetConstructor(ts).Invoke(inits) as IOperation;
+    return Type.GetType("C1.DataEngine." + info.Operation).GetConstructor(ts).Invoke(inits) as IOperation;
   }
 
   /// <summary>
