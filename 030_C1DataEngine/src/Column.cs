@@ -760,7 +760,10 @@ namespace C1.DataEngine
             _view = _mmf.CreateViewAccessor(0, capacity, MemoryMappedFileAccess.ReadWrite);
             
             if (tmp != null)
+            {
                 tmp.CopyTo(this);
+                Remove(tmp);
+            }
 
             if (Index != null)
                 Index.Open();
@@ -1153,13 +1156,11 @@ namespace C1.DataEngine
         {
             if (count == 0)
                 return;
-            // The resize request is in items: the shortfall between the highest item written and
-            // the items that fit now. ResizeCapacityStrategy grows by at least that many, and at
-            // least doubles below 50,000,000 items. Example: Count 1000, capacity for 1000 longs,
-            // writing 500 at offset 1000 asks for 500 more, so the strategy returns 2000 items,
-            // 16000 bytes.
+            // The resize request is in items: every item up to the end of the write, which
+            // ResizeCapacityStrategy adds to Count, and it at least doubles below 50,000,000
+            // items.
             if (_autoResize && (offset + count) * _itemSize > Capacity)
-                Resize(ResizeCapacityStrategy(offset + count - Capacity / _itemSize));
+                Resize(ResizeCapacityStrategy(offset + count));
             byte* ptr = ptrRead + hlen + (offset * _itemSize);
 
             // Marshal.Copy counts elements of the buffer's type, not column items. When the
@@ -1197,7 +1198,7 @@ namespace C1.DataEngine
             // The check uses >= rather than the > of the array writes, so the file grows one item
             // early, when the written item would exactly fill the capacity.
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             long* ptr = (long*)(ptrRead + hlen + (offset * 8));
             ptr[0] = value;
             long newCount = offset + 1 - _count;
@@ -1314,7 +1315,7 @@ namespace C1.DataEngine
             if (count == 0)
                 return;
             if (_autoResize && (offset + count) * _itemSize > Capacity)
-                Resize(ResizeCapacityStrategy(offset + count - Capacity / _itemSize));
+                Resize(ResizeCapacityStrategy(offset + count));
             byte* ptr = ptrRead + hlen + (offset * _itemSize);
 
             Marshal.Copy(buf, 0, new IntPtr(ptr), count);
@@ -1340,7 +1341,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, int value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             int* ptr = (int*)(ptrRead + hlen + (offset * 4));
             ptr[0] = value;
             long newCount = offset + 1 - _count;
@@ -1458,7 +1459,7 @@ namespace C1.DataEngine
             if (count == 0)
                 return;
             if (_autoResize && (offset + count) * _itemSize > Capacity)
-                Resize(ResizeCapacityStrategy(offset + count - Capacity / _itemSize));
+                Resize(ResizeCapacityStrategy(offset + count));
             byte* ptr = ptrRead + hlen + (offset * _itemSize);
 
             Marshal.Copy(buf, 0, new IntPtr(ptr), count);
@@ -1484,7 +1485,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, short value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             short* ptr = (short*)(ptrRead + hlen + (offset * 2));
             ptr[0] = value;
             long newCount = offset + 1 - _count;
@@ -1602,7 +1603,7 @@ namespace C1.DataEngine
             if (count == 0)
                 return;
             if (_autoResize && (offset + count) * _itemSize > Capacity)
-                Resize(ResizeCapacityStrategy(offset + count - Capacity / _itemSize));
+                Resize(ResizeCapacityStrategy(offset + count));
             byte* ptr = ptrRead + hlen + (offset * _itemSize);
 
             Marshal.Copy(buf, 0, new IntPtr(ptr), count);
@@ -1630,7 +1631,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, byte value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             byte* ptr = ptrRead + hlen + offset;
             ptr[0] = value;
             long newCount = offset + 1 - _count;
@@ -1747,7 +1748,7 @@ namespace C1.DataEngine
             if (count == 0)
                 return;
             if (_autoResize && (offset + count) * _itemSize > Capacity)
-                Resize(ResizeCapacityStrategy(offset + count - Capacity / _itemSize));
+                Resize(ResizeCapacityStrategy(offset + count));
             byte* ptr = ptrRead + hlen + (offset * _itemSize);
 
             Marshal.Copy(buf, 0, new IntPtr(ptr), count);
@@ -1773,7 +1774,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, char value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             char* ptr = (char*)(ptrRead + hlen + (offset * 2));
             ptr[0] = value;
             long newCount = offset + 1 - _count;
@@ -1891,7 +1892,7 @@ namespace C1.DataEngine
             if (count == 0)
                    return;
             if (_autoResize && (offset + count) * _itemSize > Capacity)
-                Resize(ResizeCapacityStrategy(offset + count - Capacity / _itemSize));
+                Resize(ResizeCapacityStrategy(offset + count));
             byte* ptr = ptrRead + hlen + (offset * _itemSize);
 
             Marshal.Copy(buf, 0, new IntPtr(ptr), count);
@@ -1917,7 +1918,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, double value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             double* ptr = (double*)(ptrRead + hlen + (offset * 8));
             ptr[0] = value;
             long newCount = offset + 1 - _count;
@@ -2035,7 +2036,7 @@ namespace C1.DataEngine
             if (count == 0)
                 return;
             if (_autoResize && (offset + count) * _itemSize > Capacity)
-                Resize(ResizeCapacityStrategy(offset + count - Capacity / _itemSize));
+                Resize(ResizeCapacityStrategy(offset + count));
             byte* ptr = ptrRead + hlen + (offset * _itemSize);
 
             Marshal.Copy(buf, 0, new IntPtr(ptr), count);
@@ -2061,7 +2062,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, float value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             float* ptr = (float*)(ptrRead + hlen + (offset * 4));
             ptr[0] = value;
             long newCount = offset + 1 - _count;
@@ -2182,7 +2183,7 @@ namespace C1.DataEngine
             if (count == 0)
                 return;
             if (_autoResize && (offset + count) * _itemSize > Capacity)
-                Resize(ResizeCapacityStrategy(offset + count - Capacity / _itemSize));
+                Resize(ResizeCapacityStrategy(offset + count));
             // Writes go through a pointer one decimal at a time, 16 bytes each, for the same
             // reason reads do.
             decimal* ptr = (decimal*)(ptrRead + hlen + (offset * 16));
@@ -2210,7 +2211,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, decimal value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
             decimal* ptr = (decimal*)(ptrRead + hlen + (offset * 16));
             ptr[0] = value;
             long newCount = offset + 1 - _count;
@@ -2310,7 +2311,7 @@ namespace C1.DataEngine
             // mapping.
             if (_autoResize && (offset + count) * _itemSize > Capacity)
             {
-                Resize(ResizeCapacityStrategy(offset + count - Capacity / _itemSize));
+                Resize(ResizeCapacityStrategy(offset + count));
             }
             // Unlike WriteArray, this path never updates Count or the header. Callers must set
             // Count themselves after writing new rows.
