@@ -870,7 +870,10 @@ namespace C1.DataEngine
                 }
                 _view = _mmf.CreateViewAccessor(0, capacity, MemoryMappedFileAccess.ReadWrite);
                 if (tmp != null)
+                {
                     tmp.CopyTo(this);
+                    Remove(tmp);
+                }
             }
             if (Index != null)
                 Index.Open();
@@ -1401,9 +1404,9 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, long value)
         {
             // The single-item check uses >=, so growth starts when the last free slot is about to
-            // be used. The growth size comes from the current Count, not from offset.
+            // be used. The growth covers every item up to offset.
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
 
             long* p = (long*)((byte*)ptrRead + hlen + offset * 8);
 
@@ -1560,7 +1563,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, int value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
 
             int* p = (int*)((byte*)ptrRead + hlen + offset * 4);
 
@@ -1713,7 +1716,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, short value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
 
             short* p = (short*)((byte*)ptrRead + hlen + offset * 2);
             *p = value;
@@ -1871,7 +1874,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, sbyte value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
 
             sbyte* p = (sbyte*)(ptrRead + hlen + offset);
             *p = value;
@@ -2024,7 +2027,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, byte value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
 
             byte* p = ptrRead + hlen + offset;
             *p = value;
@@ -2179,7 +2182,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, char value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
 
             char* p = (char*)(ptrRead + hlen + offset * 2);
             *p = value;
@@ -2332,7 +2335,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, double value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
 
             double* p = (double*)((byte*)ptrRead + hlen + offset * 8);
             *p = value;
@@ -2486,7 +2489,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, float value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
 
             float* p = (float*)((byte*)ptrRead + hlen + offset * 4);
             *p = value;
@@ -2644,7 +2647,7 @@ namespace C1.DataEngine
         public unsafe void Write(long offset, decimal value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
-                Resize(ResizeCapacityStrategy(1));
+                Resize(ResizeCapacityStrategy(offset + 1 - _count));
 
             decimal* p = (decimal*)(ptrRead + hlen + offset * 16);
             *p = value;
@@ -2728,8 +2731,7 @@ namespace C1.DataEngine
             if (count == 0) return;
             if (_autoResize && (offset + count) * _itemSize > Capacity)
             {
-                Resize(ResizeCapacityStrategy(offset + count - Capacity / _itemSize));
-                return;
+                Resize(ResizeCapacityStrategy(offset + count));
             }
             if (Type == typeof(long))
             {
@@ -2784,6 +2786,12 @@ namespace C1.DataEngine
                 decimal* p = (decimal*)(PtrRead + offset * 16);
                 for (int i = 0; i < count; i++)
                     *p++ = buf[i].decimalValue;
+            }
+            var dc = offset + count - _count;
+            if (dc > 0)
+            {
+                _count += dc;
+                _view.Write(0, _count);
             }
         }
 #endif
