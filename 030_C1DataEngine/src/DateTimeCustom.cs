@@ -123,13 +123,19 @@ namespace C1.DataEngine
                     dt = dt.AddDays(wd > 0 ? wd : 7 + wd);                    
                 }
                 else if (_hasMonth)
-                    for (int i = 0; i < MaxYearCyclePeriod && dt.DayOfWeek != date.DayOfWeek; dt = dt.AddYears(1), i++) ;
+                {
+                    DateTime start = dt;
+                    for (int i = 1; i <= MaxYearCyclePeriod && dt.DayOfWeek != date.DayOfWeek; i++)
+                        if (start.AddYears(i).Day == start.Day) dt = start.AddYears(i);
+                }
                 else
                 {
                     // Without a year, tries up to 480 months to find a month in which this day
                     // falls on the wanted weekday.
                     int max = _hasYear? 12 : 12 * 4 * 10;
-                    for (int i = 0; i < max && dt.DayOfWeek != date.DayOfWeek; dt = dt.AddMonths(1), i++) ;
+                    DateTime start = dt;
+                    for (int i = 1; i <= max && dt.DayOfWeek != date.DayOfWeek; i++)
+                        if (start.AddMonths(i).Day == start.Day) dt = start.AddMonths(i);
                 }
             }           
             if (_hasMillisecond)
