@@ -539,9 +539,9 @@ namespace C1.DataEngine
 						}
 						else
 						{
-							// Same as the double overload. The float amount is widened to double,
-							// so its own rounding carries into the tick count.
-							res[i] = (long)(col1[i] + timeInPart * col2[i]);
+							// The float amount is widened to double for the step, which is added to
+							// the date as a long, so the date keeps its full precision.
+							res[i] = col1[i] + (long)(timeInPart * (double)col2[i]);
 						}
 					}
 				}
@@ -549,7 +549,7 @@ namespace C1.DataEngine
 				{
 					for (var i = 0; i < count; i++)
 					{
-						res[i] = (long)(col1[i] + timeInPart * col2[i]);
+						res[i] = col1[i] + (long)(timeInPart * (double)col2[i]);
 					}
 				}
 			}
