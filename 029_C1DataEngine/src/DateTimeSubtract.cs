@@ -499,14 +499,14 @@ namespace C1.DataEngine
 						if ( ( allowNull1 && c1 == col1[ i ] ) || ( allowNull2 && c2 == col2[ i ] ) )
 							res[ i ] = rn;
 						else
-							res[ i ] = ( long ) ( col1[ i ] - ticksPerPart * col2[ i ] );
+							res[ i ] = col1[ i ] - ( long ) ( ticksPerPart * ( double ) col2[ i ] );
 					}
 				}
 				else
 				{
 					for ( int i = 0; i < count; i++ )
 					{
-						res[ i ] = ( long ) ( col1[ i ] - ticksPerPart * col2[ i ] );
+						res[ i ] = col1[ i ] - ( long ) ( ticksPerPart * ( double ) col2[ i ] );
 					}
 				}
 			}
