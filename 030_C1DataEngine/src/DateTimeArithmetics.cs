@@ -194,9 +194,8 @@ namespace C1.DataEngine
 		}
 
 		/// <summary>
-		/// The float path works like the double one, but float holds only about 7 significant
-		/// digits. Date tick counts are far larger than that, so the result can land many ticks off
-		/// the exact value.
+		/// The float path works like the double one; the float count is widened to double for the
+		/// step, which is added to the date as a long, so the date keeps its full precision.
 		/// </summary>
 		internal override void Op(long[] col1, float[] col2, long[] res, int count)
 		{
@@ -204,7 +203,7 @@ namespace C1.DataEngine
 			{
 								long mul = TicksPerPart[(int)_part];
 			for (int i = 0; i < count; i++)
-				res[i] = (long)(col1[i] + mul * col2[i]);
+				res[i] = col1[i] + (long)(mul * (double)col2[i]);
 
 			}
 			else{
@@ -439,7 +438,7 @@ namespace C1.DataEngine
 			{
 				long mul = TicksPerPart[(int)_part];
 				for (int i = 0; i < count; i++)
-					res[i] = (long)(col1[i] - mul * col2[i]);
+					res[i] = col1[i] - (long)(mul * (double)col2[i]);
 			}
 			else
 			{
