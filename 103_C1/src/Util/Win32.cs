@@ -263,9 +263,9 @@ namespace C1.Util.Win
 		internal static IntPtr IntPtrFromPoint(Point pt)
 		{
 			// Packs X into the low 16 bits and Y into the high 16 bits, as mouse-message lParam
-			// does; e.g. (10, 20) gives 0x0014000A. A negative X sets the high bits and overwrites
-			// Y.
-			return (IntPtr)(pt.X | pt.Y << 16);
+			// does; e.g. (10, 20) gives 0x0014000A. X is masked to its low word, so a negative X
+			// leaves Y intact.
+			return (IntPtr)((pt.X & 0xFFFF) | pt.Y << 16);
 		}
 		
 		internal static Point PointFromIntPtr(IntPtr intPtr)
