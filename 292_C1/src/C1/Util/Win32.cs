@@ -52,7 +52,7 @@ namespace C1.Util
 		// X in the low 16 bits and Y in the high 16 bits, as a mouse message's lParam
 		internal static IntPtr IntPtrFromPoint(System.Drawing.Point pt)
 		{
-			return (IntPtr)(pt.X | pt.Y << 16);
+			return (IntPtr)((pt.X & 0xFFFF) | pt.Y << 16);
 		}
 
 		internal static int HIWORD(int n)
