@@ -300,7 +300,7 @@ namespace C1.Util
 		{
 			// Packs X into the low 16 bits and Y into the high 16 bits. For example, (3, 5) gives
 			// 0x00050003.
-			return (IntPtr)(pt.X | (pt.Y << 16 ));
+			return (IntPtr)((pt.X & 0xFFFF) | (pt.Y << 16 ));
 		}
 
 		internal static Point IntPtrToPoint( IntPtr p )
