@@ -80,8 +80,8 @@ namespace C1.Win.C1List.Design
 			SetStatus();
 
 			_designerHost = GetService( typeof( IDesignerHost ) ) as IDesignerHost;
-			// Adorners are built only once the designer has finished loading, because the splits
-			// and the services they need may not be ready during Initialize.
+			// Adorners are built once the designer has finished loading (at once, below, when it
+			// already has), because the splits and the services they need may not be ready before.
 			_designerHost.LoadComplete += new System.EventHandler(_designerHost_LoadComplete);
 			_changeService = GetService( typeof( IComponentChangeService ) ) as IComponentChangeService;
 			if( _changeService != null )
@@ -94,6 +94,9 @@ namespace C1.Win.C1List.Design
 			_selectionService = GetService (typeof (ISelectionService)) as ISelectionService;
 			_behaviorSvc = GetService( typeof( BehaviorService ) ) as BehaviorService;
 			_designerActionUISvc = GetService(typeof(DesignerActionUIService)) as DesignerActionUIService;
+
+			if( !_designerHost.Loading )
+				InitializeAdorners();
 		}
 		protected override void Dispose( bool disposing )
 		{
