@@ -78,6 +78,8 @@ namespace C1.Win.C1List
       _behaviorService = GetService(typeof(BehaviorService)) as BehaviorService;
       _designerActionUIService = GetService(typeof(DesignerActionUIService)) as DesignerActionUIService;
 
+      if (!_designerHost.Loading)
+        InitializeAdorners();
     }
 
     /// <summary>
@@ -113,7 +115,7 @@ namespace C1.Win.C1List
 
     /// <summary>
     /// Services are fetched again once loading completes, and the handler is moved so it is never
-    /// attached twice. Adorners are built only at this point.
+    /// attached twice. Adorners are built here, or in Initialize when loading has already ended.
     /// </summary>
     private void _designerHost_LoadComplete(object sender, EventArgs e)
     {
