@@ -12,6 +12,7 @@ namespace C1.Win.C1TrueDBGrid.Designer
     {
         private IWindowsFormsEditorService m_edSvc;
         private ListBox m_lbTypes;
+        private bool m_picked;
 
         public GridDataTypeEditor()
         {
@@ -45,14 +46,15 @@ namespace C1.Win.C1TrueDBGrid.Designer
 
             // This assumes value is a Type. A null value gives TypeCode.Empty.
             m_lbTypes.SelectedItem = Type.GetTypeCode((Type)value);
+            m_picked = false;
 
             m_edSvc.DropDownControl(m_lbTypes);
             try
             {
                 // The chosen name is prefixed with "System." to look it up as a type. A name with
-                // no matching type gives null, and closing the list without clicking still reads
-                // the current selection.
-                value = Type.GetType("System." + m_lbTypes.Text);
+                // no matching type gives null; closing the list without clicking keeps the value.
+                if (m_picked)
+                    value = Type.GetType("System." + m_lbTypes.Text);
             }
             catch { }
             return value;
@@ -63,6 +65,7 @@ namespace C1.Win.C1TrueDBGrid.Designer
         /// </summary>
         private void lbTypes_Click(object sender, EventArgs e)
         {
+            m_picked = true;
             if (m_edSvc != null)
                 m_edSvc.CloseDropDown();
         }
