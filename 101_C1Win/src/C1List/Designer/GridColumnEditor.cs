@@ -83,6 +83,7 @@ namespace C1.Win.C1List.Designer
 		/// </summary>
 		private System.Windows.Forms.ListBox _listBox;
 		private System.Windows.Forms.Design.IWindowsFormsEditorService _editorService;
+		private bool _picked;
 		
 		public TypeCodeEditor()
 		{
@@ -116,6 +117,7 @@ namespace C1.Win.C1List.Designer
 
 			// editor content
 			_listBox.SelectedItem = Type.GetTypeCode((Type)value);
+			_picked = false;
 			_editorService.DropDownControl(_listBox);
 
 			// return selected type 
@@ -123,7 +125,8 @@ namespace C1.Win.C1List.Designer
 				// Rebuilds the type from the "System." namespace and the selected TypeCode name. A
 				// failed lookup leaves value as it was, but GetType returning null still replaces
 				// it.
-				value = Type.GetType("System." + _listBox.Text);
+				if (_picked)
+					value = Type.GetType("System." + _listBox.Text);
 			} catch (Exception) { }
 			return (value);
 		}
@@ -131,6 +134,7 @@ namespace C1.Win.C1List.Designer
 		// end dialog on dropdown:
 		private void OnListBoxClick(System.Object sender, System.EventArgs e)
 		{
+			_picked = true;
 			if (_editorService != null)
                 _editorService.CloseDropDown();
 		}
