@@ -13,6 +13,7 @@ namespace C1.Win.C1List.Designer
 	{
 		private IWindowsFormsEditorService m_edSvc;
 		private ListBox m_lbTypes;
+		private bool m_picked;
 
 		/// <summary>
 		/// One list box is built per editor and reused on every edit.
@@ -47,6 +48,7 @@ namespace C1.Win.C1List.Designer
 				return value;
 			// drop-down the list box
 			m_lbTypes.SelectedItem = Type.GetTypeCode((System.Type)value);
+			m_picked = false;
 			// Blocks until the drop-down closes, so the selection read below is the user's final
 			// pick.
 			m_edSvc.DropDownControl(m_lbTypes);
@@ -56,7 +58,8 @@ namespace C1.Win.C1List.Designer
 				// The list shows TypeCode names, so "System." plus the name resolves to the
 				// matching framework type, e.g. Int32 gives System.Int32. Names with no such type
 				// yield null rather than the old value.
-				value = System.Type.GetType("System." + m_lbTypes.Text);
+				if (m_picked)
+					value = System.Type.GetType("System." + m_lbTypes.Text);
 			}
 			catch
 			{
@@ -72,6 +75,7 @@ namespace C1.Win.C1List.Designer
 		/// </summary>
 		private void lbTypes_Click(object sender, EventArgs e)
 		{
+			m_picked = true;
 			if (m_edSvc != null)
 				m_edSvc.CloseDropDown();
 		}
