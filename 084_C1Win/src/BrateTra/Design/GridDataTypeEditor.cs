@@ -13,6 +13,7 @@ namespace C1.Win.BrateTra.Design
 	{
 		IWindowsFormsEditorService m_edSvc = null;
 		ListBox m_lbTypes;
+		bool m_picked;
 		
 		public GridDataTypeEditor()
 		{
@@ -42,6 +43,7 @@ namespace C1.Win.BrateTra.Design
 			// The cast throws if value is null or not a Type, and it sits outside the try, so only
 			// a Type value reaches the list.
 			m_lbTypes.SelectedItem = Type.GetTypeCode((Type)value);
+			m_picked = false;
 			// Blocks until the drop-down closes, either by a click in the list or by the user
 			// dismissing it.
 			m_edSvc.DropDownControl(m_lbTypes);
@@ -49,7 +51,7 @@ namespace C1.Win.BrateTra.Design
 			{
 				// Rebuilds the type from the System namespace and the TypeCode name, so the list
 				// text must match a System type name.
-				value = Type.GetType("System." + m_lbTypes.Text);
+				if (m_picked) value = Type.GetType("System." + m_lbTypes.Text);
 			}
 			catch {}
 			return value;
@@ -57,6 +59,7 @@ namespace C1.Win.BrateTra.Design
 
 		private void lbTypes_Click(object sender, EventArgs e)
 		{
+			m_picked = true;
 			if (m_edSvc != null) m_edSvc.CloseDropDown();
 		}
 	}
