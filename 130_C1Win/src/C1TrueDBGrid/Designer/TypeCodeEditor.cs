@@ -10,6 +10,7 @@ namespace C1.Win.C1TrueDBGrid.Designer
 	{
 		private IWindowsFormsEditorService eSvc = null;
 		private ListBox lb;
+		private bool picked;
 
 		public TypeCodeEditor()
 		{
@@ -46,13 +47,15 @@ namespace C1.Win.C1TrueDBGrid.Designer
 
 			// Preselects the current type so closing without a click keeps it.
 			lb.SelectedItem = System.Type.GetTypeCode((Type)value);
+			this.picked = false;
 			this.eSvc.DropDownControl(lb);
 
 			try
 			{
 				// Maps the chosen TypeCode name to a System type; names with no such type yield
 				// null, and that null is returned.
-				value = System.Type.GetType("System." + lb.Text);
+				if (this.picked)
+					value = System.Type.GetType("System." + lb.Text);
 			}
 			catch
 			{
@@ -67,6 +70,7 @@ namespace C1.Win.C1TrueDBGrid.Designer
 		/// </summary>
 		private void lb_Click(object sender, EventArgs e)
 		{
+			this.picked = true;
 			if (this.eSvc != null)
 			{
 				//Close the listbox
