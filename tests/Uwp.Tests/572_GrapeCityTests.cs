@@ -631,6 +631,8 @@ public class PdfReaderTests
             "<< /FunctionType 0 /Domain [0 1] /Range [0 1] /Size [2] /BitsPerSample 8 /Length 5 /Filter /ASCIIHexDecode >>\nstream\n00FF>\nendstream",
             "<< /FunctionType 0 /Domain [0 1] /Range [0 1] /Size [2] /BitsPerSample 8 /Length 2 >>\nstream\n\u00ff\u0000\nendstream",
             calc.Length.ToString(),
+            "<< /FunctionType 0 /Domain [0 1] /Range [0 1] /Size [2] /BitsPerSample 16 /Length 4 >>\nstream\n\u0000\u00ff\u00ff\u00ff\nendstream",
+            "<< /FunctionType 0 /Domain [0 1] /Range [0 1] /Size [2] /BitsPerSample 1 /Length 1 >>\nstream\n\u0040\nendstream",
         };
         var doc = Load(BuildPdf("1.4", "", 0, bodies.ToArray()));
         GrapeCity.Documents.Pdf.Functions.Function Fn(int id) =>
@@ -651,26 +653,12 @@ public class PdfReaderTests
         Assert.Equal(0.5f, Eval(stitched, 1, 0.25f)[0], 2);
         Assert.Equal(0.5f, Eval(stitched, 1, 0.75f)[0], 2);
         Assert.Equal(1f, Eval(stitched, 1, 0.5f)[0], 2);
-    }
 
-    [Fact]
-    public void EvaluatesSampledFunctionsOf16And1BitsPerSample()
-    {
         // 16-bit samples are big-endian (00FF is 255 / 65535); 1-bit samples of a two-point grid (0, then 1).
-        var bodies = new List<object>(Catalog)
-        {
-            "<< /FunctionType 0 /Domain [0 1] /Range [0 1] /Size [2] /BitsPerSample 16 /Length 4 >>\nstream\n\u0000\u00ff\u00ff\u00ff\nendstream",
-            "<< /FunctionType 0 /Domain [0 1] /Range [0 1] /Size [2] /BitsPerSample 1 /Length 1 >>\nstream\n\u0040\nendstream",
-        };
-        var doc = Load(BuildPdf("1.4", "", 0, bodies.ToArray()));
-        GrapeCity.Documents.Pdf.Functions.Function Fn(int id) =>
-            GrapeCity.Documents.Pdf.Functions.Function.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Functions.Function>(
-                doc.Parser, new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(id, 0), doc));
-
-        Assert.Equal(255f / 65535, Eval(Fn(4), 1, 0f)[0], 4);
-        Assert.Equal(1f, Eval(Fn(4), 1, 1f)[0], 4);
-        Assert.Equal(0f, Eval(Fn(5), 1, 0f)[0], 4);
-        Assert.Equal(1f, Eval(Fn(5), 1, 1f)[0], 4);
+        Assert.Equal(255f / 65535, Eval(Fn(10), 1, 0f)[0], 4);
+        Assert.Equal(1f, Eval(Fn(10), 1, 1f)[0], 4);
+        Assert.Equal(0f, Eval(Fn(11), 1, 0f)[0], 4);
+        Assert.Equal(1f, Eval(Fn(11), 1, 1f)[0], 4);
     }
 
     [Fact]
@@ -1994,20 +1982,10 @@ public class PdfPageTests
     {
         // A 2 x 2 grey image under a 1 x 2 stencil mask (/Mask), scaled up to it: the top row is painted, the bottom
         // row masked out.
-        string Image(string dict, byte[] data) => $"<< /Type /XObject /Subtype /Image {dict} /Length {data.Length} >>\nstream\n" +
-            Encoding.Latin1.GetString(data) + "\nendstream";
-        var pdf = PdfReaderTests.BuildPdf("1.7", "", 0,
-            "<< /Type /Catalog /Pages 2 0 R >>",
-            "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
-            "<< /Type /Page /Parent 2 0 R /Resources << /XObject << /Im1 4 0 R >> >> /Contents 5 0 R >>",
-            Image("/Width 2 /Height 2 /ColorSpace /DeviceGray /BitsPerComponent 8 /Mask 6 0 R", new byte[] { 128, 128, 128, 128 }),
-            "<< /Length 27 >>\nstream\nq 8 0 0 8 0 0 cm /Im1 Do Q\nendstream",
-            Image("/Width 1 /Height 2 /ImageMask true /BitsPerComponent 1", new byte[] { 0x00, 0x80 }));
-        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
-        doc.Load(new System.IO.MemoryStream(pdf));
-        Assert.True(doc.Pages[0].ResourceDictionary.XObjects.TryGetResourceByName("Im1", out var xobj));
+        var image = LoadImage("/Width 2 /Height 2 /ColorSpace /DeviceGray /BitsPerComponent 8 /Mask 6 0 R", new byte[] { 128, 128, 128, 128 },
+            "<< /Type /XObject /Subtype /Image /Width 1 /Height 2 /ImageMask true /BitsPerComponent 1 /Length 2 >>\nstream\n\u0000\u0080\nendstream");
 
-        var bmp = ((GrapeCity.Documents.Drawing.IImage)xobj).ToGcBitmap(out _);
+        var bmp = ((GrapeCity.Documents.Drawing.IImage)image).ToGcBitmap(out _);
         Assert.Equal(0xFFu, bmp[1, 0] >> 24);
         Assert.Equal(0u, bmp[1, 1] >> 24);
     }
