@@ -553,7 +553,6 @@ namespace C1.DataEngine
       // aggregates count only rows that pass.
       if (filter != null && GetIndex(query) != null)
       {
-        GetIndex(query);
         IIndex index = null;
         if (_index is BaseIndex)
         {

@@ -41,7 +41,6 @@ namespace C1.DataEngine
             // each operation, which replaces any index set before.
             if (filter != null && GetIndex(query) != null)
             {
-                GetIndex(query);
                 IIndex index = null;
                 // This branch assumes the index is either a BaseIndex or a BaseIndex2; any other
                 // type fails the cast.

@@ -44,7 +44,7 @@ namespace C1.Web.UI.Localization
 		private void Init() {
 			// Keeps only the part after the last dot, for example "A.B.C1Resource" becomes
 			// "C1Resource"; a name without a dot is used whole.
-			_globalProvider = new GlobalResourceProvider(_baseName.Substring(_baseName.LastIndexOf('.') + 1).TrimStart('.'));
+			_globalProvider = new GlobalResourceProvider(_baseName.Substring(_baseName.LastIndexOf('.') + 1));
 			_embededProvider = new EmbeddedResourceProvider(_baseName, _assembly);
 		}
 

@@ -33,16 +33,12 @@ namespace C1.LiveLinq.Listeners
 			return listener;
 		}
 
-		private object GetSource(object item, bool remove = false)
+		private object GetSource(object item)
 		{
 			object rslt = item;
 			IListSource listSource;
 			if (_listMap != null && _listMap.TryGetValue(rslt, out listSource))
 			{
-				if (remove)
-				{
-					_listMap.Remove(rslt);
-				}
 				rslt = listSource;
 			}
 			return rslt;

@@ -88,14 +88,12 @@ namespace GrapeCity.Documents.Pdf.Functions
 			{
 				fixed (byte* src = data)
 				{
-					ushort* p = (ushort*)src;
 					int count = Math.Min(sampleData.Length, data.Length / sizeof(ushort));
 
 					for (int i = 0; i < count;)
 					{
 						sampleData[i] = (uint)((src[i * 2] << 8) | src[i * 2 + 1]);
 						++i;
-						++p;
 					}
 				}
 			}
@@ -104,14 +102,12 @@ namespace GrapeCity.Documents.Pdf.Functions
 			{
 				fixed (byte* src = data)
 				{
-					uint* p = (uint*)src;
 					int count = Math.Min(sampleData.Length, data.Length / sizeof(uint));
 
 					for (int i = 0; i < count;)
 					{
 						sampleData[i] = ((uint)src[i * 4] << 24) | ((uint)src[i * 4 + 1] << 16) | ((uint)src[i * 4 + 2] << 8) | src[i * 4 + 3];
 						++i;
-						++p;
 					}
 				}
 			}
