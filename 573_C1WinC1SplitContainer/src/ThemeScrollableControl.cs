@@ -316,16 +316,12 @@ namespace C1.Win.C1SplitContainer
 			// For WM_NCPAINT the WParam is the update region, or 1 when the whole frame has to be
 			// repainted.
 			IntPtr hrgn = m.WParam;
-			IntPtr hdc;
-			hdc = Win32.GetDCEx(m.HWnd, hrgn, 0xA1u);
 			// A WParam of 1 is not a real region, so the whole window DC is used instead.
 			if (m.WParam == (System.IntPtr)1)
 			{
-				if (hdc != IntPtr.Zero)
-					Win32.ReleaseDC(m.HWnd, hdc);
-				hdc = Win32.GetWindowDC(m.HWnd);
+				return Win32.GetWindowDC(m.HWnd);
 			}
-			return hdc;
+			return Win32.GetDCEx(m.HWnd, hrgn, 0xA1u);
 		}
 
         private void ReleaseHdc(ref Message m, nint hdc)

@@ -36,6 +36,7 @@ namespace C1.Win.TouchToolKit
                 // into the thickness field.
                 mComputerCache = typeof(DataGridViewRowCollection).GetMethod("InvalidateCachedRowsHeights", BindingFlags.Instance | BindingFlags.NonPublic);
                 fThickness = typeof(DataGridViewBand).GetField("thickness", BindingFlags.Instance | BindingFlags.NonPublic);
+                fFailed = mComputerCache == null || fThickness == null;
             }
             catch
             {
@@ -215,7 +216,7 @@ namespace C1.Win.TouchToolKit
                 {
                     // Without the reflected members each row is unshared through Rows[] and
                     // resized one by one, which is slower on large grids.
-                    if (fFailed || fThickness == null || mComputerCache == null)
+                    if (fFailed)
                     {
                         int rowCount = dgv.Rows.Count;
                         for (int rowIndex = 0; rowIndex < rowCount; rowIndex++)

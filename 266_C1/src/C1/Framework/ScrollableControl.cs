@@ -889,17 +889,13 @@ namespace C1.Framework
 			if (!Win32.IsWin32)
 				return IntPtr.Zero;
 			IntPtr hrgn = m.WParam;	// the update region passed with the message
-			IntPtr hdc = GetDCEx(m.HWnd, hrgn, (uint)(FlagBit1 | FlagBit32 | FlagBit128)); 
 
 			// A WParam of 1 means the whole window needs painting and there is no region, so a
 			// plain window DC is used instead.
 			if (m.WParam == (IntPtr)1)
-			{
-				ReleaseDC(ref m, hdc);
-				hdc = GetWindowDC(m.HWnd);
-			}
+				return GetWindowDC(m.HWnd);
 
-			return hdc;
+			return GetDCEx(m.HWnd, hrgn, (uint)(FlagBit1 | FlagBit32 | FlagBit128)); 
 		}
 
 		private void ReleaseDC(ref Message m, IntPtr hdc)

@@ -183,11 +183,11 @@ namespace GrapeCity.Documents.Pdf.ImageDecoder
 							for (byte mask = 0x80; mask != 0 && x < width; mask >>= 1, ++x)
 							{
 								uint c;
+								colorComponents[0] = (v & mask) == 0 ? 0 : 1;
 								// A soft mask takes precedence over the image mask and the colour
 								// key.
 								if (softMask != null)
 								{
-									colorComponents[0] = (v & mask) == 0 ? 0 : 1;
 									colorSpace.TryDecodeColor(colorComponents, decodeArray, softMask.Matte, (uint)softMask.GetAlpha(x, y), out c);
 								}
 								else if (imageMask != null && imageMask.IsMasked(x, y))
@@ -197,7 +197,6 @@ namespace GrapeCity.Documents.Pdf.ImageDecoder
 								}
 								else
 								{
-									colorComponents[0] = (v & mask) == 0 ? 0 : 1;
 									if (colorMask != null && colorMask.IsMasked(colorComponents))
 									{
 										c = maskColor;
