@@ -761,7 +761,7 @@ namespace C1.DataEngine
 						hasNull2 && (null2 == col2[i]))
 						res[i] = nulls;
 					else
-						res[i] = (long)(col1[i] / (int)col2[i]);
+						res[i] = (long)(col1[i] / col2[i]);
 				}
 			}
 			else
@@ -770,7 +770,7 @@ namespace C1.DataEngine
 				{
 					if (stopping)
 						return;
-					res[i] = (long)(col1[i] / (int)col2[i]);
+					res[i] = (long)(col1[i] / col2[i]);
 				}
 			}
 		}
@@ -793,7 +793,7 @@ namespace C1.DataEngine
 						hasNull2 && (null2 == col2[i]))
 						res[i] = nulls;
 					else
-						res[i] = (int)(col1[i] / (int)col2[i]);
+						res[i] = (int)(col1[i] / col2[i]);
 				}
 			}
 			else
@@ -802,7 +802,7 @@ namespace C1.DataEngine
 				{
 					if (stopping)
 						return;
-					res[i] = (int)(col1[i] / (int)col2[i]);
+					res[i] = (int)(col1[i] / col2[i]);
 				}
 			}
 		}
@@ -825,7 +825,7 @@ namespace C1.DataEngine
 						hasNull2 && (null2 == col2[i]))
 						res[i] = nulls;
 					else
-						res[i] = (short)(col1[i] / (int)col2[i]);
+						res[i] = (short)(col1[i] / col2[i]);
 				}
 			}
 			else
@@ -834,7 +834,7 @@ namespace C1.DataEngine
 				{
 					if (stopping)
 						return;
-					res[i] = (short)(col1[i] / (int)col2[i]);
+					res[i] = (short)(col1[i] / col2[i]);
 				}
 			}
 		}
@@ -857,7 +857,7 @@ namespace C1.DataEngine
 						hasNull2 && (null2 == col2[i]))
 						res[i] = nulls;
 					else
-						res[i] = (sbyte)(col1[i] / (int)col2[i]);
+						res[i] = (sbyte)(col1[i] / col2[i]);
 				}
 			}
 			else
@@ -866,7 +866,7 @@ namespace C1.DataEngine
 				{
 					if (stopping)
 						return;
-					res[i] = (sbyte)(col1[i] / (int)col2[i]);
+					res[i] = (sbyte)(col1[i] / col2[i]);
 				}
 			}
 		}
@@ -889,7 +889,7 @@ namespace C1.DataEngine
 						hasNull2 && (null2 == col2[i]))
 						res[i] = nulls;
 					else
-						res[i] = (byte)(col1[i] / (int)col2[i]);
+						res[i] = (byte)(col1[i] / col2[i]);
 				}
 			}
 			else
@@ -898,7 +898,7 @@ namespace C1.DataEngine
 				{
 					if (stopping)
 						return;
-					res[i] = (byte)(col1[i] / (int)col2[i]);
+					res[i] = (byte)(col1[i] / col2[i]);
 				}
 			}
 		}
@@ -921,7 +921,7 @@ namespace C1.DataEngine
 						hasNull2 && (null2 == col2[i]))
 						res[i] = nulls;
 					else
-						res[i] = (char)(col1[i] / (int)col2[i]);
+						res[i] = (char)(col1[i] / col2[i]);
 				}
 			}
 			else
@@ -930,7 +930,7 @@ namespace C1.DataEngine
 				{
 					if (stopping)
 						return;
-					res[i] = (char)(col1[i] / (int)col2[i]);
+					res[i] = (char)(col1[i] / col2[i]);
 				}
 			}
 		}
@@ -953,7 +953,7 @@ namespace C1.DataEngine
 						hasNull2 && (null2 == col2[i]))
 						res[i] = nulls;
 					else
-						res[i] = col1[i] / (int)col2[i];
+						res[i] = (double)(col1[i] / col2[i]);
 				}
 			}
 			else
@@ -962,7 +962,7 @@ namespace C1.DataEngine
 				{
 					if (stopping)
 						return;
-					res[i] = col1[i] / (int)col2[i];
+					res[i] = (double)(col1[i] / col2[i]);
 				}
 			}
 		}
@@ -985,7 +985,7 @@ namespace C1.DataEngine
 						hasNull2 && (null2 == col2[i]))
 						res[i] = nulls;
 					else
-						res[i] = col1[i] / (int)col2[i];
+						res[i] = (float)(col1[i] / col2[i]);
 				}
 			}
 			else
@@ -994,7 +994,7 @@ namespace C1.DataEngine
 				{
 					if (stopping)
 						return;
-					res[i] = col1[i] / (int)col2[i];
+					res[i] = (float)(col1[i] / col2[i]);
 				}
 			}
 		}
@@ -1017,7 +1017,7 @@ namespace C1.DataEngine
 						hasNull2 && (null2 == col2[i]))
 						res[i] = nulls;
 					else
-						res[i] = (decimal)(col1[i] / (int)col2[i]);
+						res[i] = (decimal)(col1[i] / col2[i]);
 				}
 			}
 			else
@@ -1026,7 +1026,7 @@ namespace C1.DataEngine
 				{
 					if (stopping)
 						return;
-					res[i] = (decimal)(col1[i] / (int)col2[i]);
+					res[i] = (decimal)(col1[i] / col2[i]);
 				}
 			}
 		}
