@@ -80,6 +80,7 @@ namespace C1.DataEngine
             set
             {
                 _conditions = value;
+                _conditionValues = null;
             }
         }
 
@@ -211,9 +212,9 @@ namespace C1.DataEngine
             else if (_isDateTime)
             {
                 // DateTime parameters become ticks so they compare directly with the stored long
-                // values. A parameter that is not a DateTime throws here.
+                // values. A parameter that is not a DateTime is left as it is.
                 for (int i = 0; i < _conditions.Length; i++)
-                    if (_conditions[i].IsActive && _conditions[i].Parameter != null)
+                    if (_conditions[i].IsActive && _conditions[i].Parameter is DateTime)
                         _conditions[i].Parameter = ((DateTime)_conditions[i].Parameter).Ticks;
             }
             else if (columnImpl.DisplayType == typeof(bool))
@@ -221,7 +222,7 @@ namespace C1.DataEngine
                 // Booleans are stored as bytes, so true becomes 1 and false becomes 0 to match the
                 // byte overload.
                 for (int i = 0; i < _conditions.Length; i++)
-                    if (_conditions[i].IsActive && _conditions[i].Parameter != null)
+                    if (_conditions[i].IsActive && _conditions[i].Parameter is bool)
                         _conditions[i].Parameter = (bool)_conditions[i].Parameter ? (byte)1 : (byte)0;
             }
             else if (columnImpl.DisplayType == typeof(Guid))
@@ -229,7 +230,7 @@ namespace C1.DataEngine
                 // Guids are compared through their decimal form, so the decimal overload evaluates
                 // them.
                 for (int i = 0; i < _conditions.Length; i++)
-                    if (_conditions[i].IsActive && _conditions[i].Parameter != null)
+                    if (_conditions[i].IsActive && _conditions[i].Parameter is Guid)
                         _conditions[i].Parameter = Utils.GuidToDecimal((Guid)_conditions[i].Parameter);
             }
 
@@ -376,9 +377,9 @@ namespace C1.DataEngine
                             isRight = valueDateTime >= valueCriteria && valueLong <= condLong;
                             break;
                         case ConditionOperator.WeekToDate:
-                            // DayOfWeek is 0 for Sunday, so weeks start on Sunday. The time of day
-                            // of the reference is kept in the start bound.
-                            valueCriteria = now.AddDays(-((int)now.DayOfWeek));
+                            // DayOfWeek is 0 for Sunday, so weeks start on Sunday. The start bound
+                            // is midnight of that day.
+                            valueCriteria = now.Date.AddDays(-((int)now.DayOfWeek));
                             isRight = valueDateTime >= valueCriteria && valueLong <= condLong;
                             break;
                     }
