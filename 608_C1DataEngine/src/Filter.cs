@@ -40,7 +40,7 @@ namespace C1.DataEngine
 			get
 			{
 				// The map is built once from the parameters as they are at that moment. It is
-				// rebuilt only when the number of conditions changes, so later parameter rewrites
+				// rebuilt when the number of conditions changes or Conditions is replaced, so later parameter rewrites
 				// in Exec are not reflected in it.
 				if (_conditionValues == null || _conditionValues.Count != _conditions.Length)
 				{
@@ -60,7 +60,7 @@ namespace C1.DataEngine
 		public FilterCondition[] Conditions
 		{
 			get { return _conditions; }
-			set { _conditions = value; }
+			set { _conditions = value; _conditionValues = null; }
 		}
 
 		/// <summary>
@@ -227,7 +227,7 @@ namespace C1.DataEngine
 			{
 				for (int ind = 0; ind < _conditions.Length; ind++)
 				{
-					if (_conditions[ind].IsActive && _conditions[ind].Parameter != null)
+					if (_conditions[ind].IsActive && _conditions[ind].Parameter is DateTime)
 					{
 						// Date parameters become ticks so they compare directly with the stored
 						// long values in ApplyValues.
@@ -239,7 +239,7 @@ namespace C1.DataEngine
 			{
 				for (int ind = 0; ind < _conditions.Length; ind++)
 				{
-					if (_conditions[ind].IsActive && _conditions[ind].Parameter != null)
+					if (_conditions[ind].IsActive && _conditions[ind].Parameter is bool)
 					{
 						// Bool parameters become 1 or 0 to match how the byte column stores them.
 						_conditions[ind].Parameter = ((bool)_conditions[ind].Parameter) ? (byte)1 : (byte)0;
@@ -250,7 +250,7 @@ namespace C1.DataEngine
 			{
 				for (int ind = 0; ind < _conditions.Length; ind++)
 				{
-					if (_conditions[ind].IsActive && _conditions[ind].Parameter != null)
+					if (_conditions[ind].IsActive && _conditions[ind].Parameter is Guid)
 					{
 						// Guid parameters are converted to decimal to match the decimal storage of
 						// Guid columns.
