@@ -133,7 +133,7 @@ namespace C1.DataEngine
       oids.EndRead();
       _oidsColumn.EndRead();
       rc.EndWrite();
-      if (cols != null)
+      if (cols != null && !_cancelled)
         Meta.Add(rc, "FilterOids", cols.ToArray(), string.Format("{0}, {1}", parms.OperationProperties, parms2.OperationProperties), "");
       return rc;
     }
