@@ -83,7 +83,7 @@ namespace C1.DataEngine
 					{
 						// With a filter, rows are fetched one at a time through the row-index
 						// list, so the group's values need not be contiguous in the source column.
-						accumulator = Accumulate(accumulator, (decimal*)(data + indexPtr[baseOffset + i]), 1);
+						accumulator = Accumulate(accumulator, (decimal*)(data + indexPtr[baseOffset - startOffset + i]), 1);
 					}
 				}
 				else
