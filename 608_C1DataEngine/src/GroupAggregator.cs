@@ -219,6 +219,10 @@ namespace C1.DataEngine
                         Meta.Add(_resultColumn, _name, new string[] { sourceColumn.FullName }, this.GetProperties(), this.GetSource());
                         DispatchAggregate();
                     }
+                    if (isStringColumn)
+                    {
+                        sourceData.EndRead();
+                    }
                     OperationTracker.End(this);
                     return _resultColumn;
                 }
@@ -245,6 +249,10 @@ namespace C1.DataEngine
                 // A prepared result that already holds one value per group is taken as up to date.
                 if (resultColumn != null && resultColumn.Count == resultRange.Length)
                 {
+                    if (isStringColumn)
+                    {
+                        sourceData.EndRead();
+                    }
                     OperationTracker.End(this);
                     return resultColumn;
                 }
