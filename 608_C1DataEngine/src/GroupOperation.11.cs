@@ -171,6 +171,8 @@ namespace C1.DataEngine
             ProcessWithNoGrouping();
           }
 
+          if (_isString)
+            _stringColumn.EndRead();
           Log.EndOperation(this);
           return _resultColumn;
         }
@@ -192,6 +194,8 @@ namespace C1.DataEngine
         // A stored result with one entry per group in range is returned as is.
         if (res != null && res.Count == _rangeGroups.Length)
         {
+          if (_isString)
+            _stringColumn.EndRead();
           Log.EndOperation(this);
           return res;
         }
