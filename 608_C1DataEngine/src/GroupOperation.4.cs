@@ -125,12 +125,12 @@ namespace C1.DataEngine
             _column.BeginRead();
 
             // acc variable should be set
-            _curGroupLen = _column.Count;
-            // With no groups the whole column counts as one group for the null check in
+            // With no groups the aggregated rows count as one group for the null check in
             // ResultAccumulator.
             _curGroupNullsCount = 0;
             var hasFilter = (_filterOids != null);
-            var lenGroup = hasFilter ? _filterOids.Count : (_range.EndPosition + 1);
+            var lenGroup = hasFilter ? _filterOids.Count : _range.Length;
+            _curGroupLen = lenGroup;
             if (hasFilter)
             {
                 long* pIndex = (long*) _filterOids.PtrRead;
@@ -263,10 +263,10 @@ namespace C1.DataEngine
             _column.BeginRead();
 
             // acc variable should be set
-            _curGroupLen = _column.Count;
             _curGroupNullsCount = 0;
             var hasFilter = (_filterOids != null);
-            var lenGroup = hasFilter ? _filterOids.Count : (_range.EndPosition + 1);
+            var lenGroup = hasFilter ? _filterOids.Count : _range.Length;
+            _curGroupLen = lenGroup;
             if (hasFilter)
             {
                 long* pIndex = (long*) _filterOids.PtrRead;
@@ -380,10 +380,10 @@ namespace C1.DataEngine
             _column.BeginRead();
 
             // acc variable should be set
-            _curGroupLen = _column.Count;
             _curGroupNullsCount = 0;
             var hasFilter = (_filterOids != null);
-            var lenGroup = hasFilter ? _filterOids.Count : (_range.EndPosition + 1);
+            var lenGroup = hasFilter ? _filterOids.Count : _range.Length;
+            _curGroupLen = lenGroup;
             if (hasFilter)
             {
                 long* pIndex = (long*) _filterOids.PtrRead;
@@ -496,10 +496,10 @@ namespace C1.DataEngine
             _column.BeginRead();
 
             // acc variable should be set
-            _curGroupLen = _column.Count;
             _curGroupNullsCount = 0;
             var hasFilter = (_filterOids != null);
-            var lenGroup = hasFilter ? _filterOids.Count : (_range.EndPosition + 1);
+            var lenGroup = hasFilter ? _filterOids.Count : _range.Length;
+            _curGroupLen = lenGroup;
             if (hasFilter)
             {
                 long* pIndex = (long*) _filterOids.PtrRead;
@@ -635,10 +635,10 @@ namespace C1.DataEngine
             _column.BeginRead();
 
             // acc variable should be set
-            _curGroupLen = _column.Count;
             _curGroupNullsCount = 0;
             var hasFilter = (_filterOids != null);
-            var lenGroup = hasFilter ? _filterOids.Count : (_range.EndPosition + 1);
+            var lenGroup = hasFilter ? _filterOids.Count : _range.Length;
+            _curGroupLen = lenGroup;
             if (hasFilter)
             {
                 long* pIndex = (long*) _filterOids.PtrRead;
@@ -759,10 +759,10 @@ namespace C1.DataEngine
             _column.BeginRead();
 
             // acc variable should be set
-            _curGroupLen = _column.Count;
             _curGroupNullsCount = 0;
             var hasFilter = (_filterOids != null);
-            var lenGroup = hasFilter ? _filterOids.Count : (_range.EndPosition + 1);
+            var lenGroup = hasFilter ? _filterOids.Count : _range.Length;
+            _curGroupLen = lenGroup;
             if (hasFilter)
             {
                 long* pIndex = (long*) _filterOids.PtrRead;
@@ -875,10 +875,10 @@ namespace C1.DataEngine
             _column.BeginRead();
 
             // acc variable should be set
-            _curGroupLen = _column.Count;
             _curGroupNullsCount = 0;
             var hasFilter = (_filterOids != null);
-            var lenGroup = hasFilter ? _filterOids.Count : (_range.EndPosition + 1);
+            var lenGroup = hasFilter ? _filterOids.Count : _range.Length;
+            _curGroupLen = lenGroup;
             if (hasFilter)
             {
                 long* pIndex = (long*) _filterOids.PtrRead;
