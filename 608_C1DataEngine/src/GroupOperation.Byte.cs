@@ -90,7 +90,7 @@ namespace C1.DataEngine
 					// Filtered rows are not adjacent, so each is accumulated alone with a count of
 					// 1.
 					for (int i = 0; i < _curGroupLen && !_cancelled; i++)
-						acc = Accumulate(acc, (byte*)__pData + *(long*)((long*)__pOids + (_prevGroupValue + i)), 1);
+						acc = Accumulate(acc, (byte*)__pData + *(long*)((long*)__pOids + (_prevGroupValue + i - _startGroupValue)), 1);
 					*pRes++ = ResultAccumulator(acc);
 					_prevGroupValue = *pGroup;
 					++pGroup;
