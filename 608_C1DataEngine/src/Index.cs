@@ -64,7 +64,7 @@ namespace C1.DataEngine
         /// <summary>
         /// Indexes up to count rows that are not yet indexed. The lock on this instance keeps two
         /// builds of the same index from running at once. Cancel only sets a flag, which the chunk
-        /// and merge loops check.
+        /// loops check before each chunk, so a merge that has started always completes.
         /// </summary>
         public override void Exec(long count)
         {
@@ -274,7 +274,7 @@ namespace C1.DataEngine
             long* pOidsResult = (long*)_oids.PtrRead + _values.Count + len - 1;
             // The loop ends once the write cursor meets the last unread existing entry. Any
             // existing entries still below that point are already in their final places.
-            while (pResult > pDest && (pDest >= psrc || values >= pdst) && !_cancelled)
+            while (pResult > pDest && (pDest >= psrc || values >= pdst))
             {
                 // On equal values the chunk entry is written first, so it lands after the existing
                 // one. Chunk rows are always later rows than stored ones, so equal values keep
@@ -346,7 +346,7 @@ namespace C1.DataEngine
             long* pOidsDest = (long*)_oids.PtrRead + _values.Count - 1;
             int* pResult = psrc + _values.Count + len - 1;
             long* pOidsResult = (long*)_oids.PtrRead + _values.Count + len - 1;
-            while (pResult > pDest && (pDest >= psrc || values >= pdst) && !_cancelled)
+            while (pResult > pDest && (pDest >= psrc || values >= pdst))
             {
                 if (values < pdst || (pDest >= psrc && !isString && *pDest > *values))
                 {
@@ -412,7 +412,7 @@ namespace C1.DataEngine
             long* pOidsDest = (long*)_oids.PtrRead + _values.Count - 1;
             short* pResult = psrc + _values.Count + len - 1;
             long* pOidsResult = (long*)_oids.PtrRead + _values.Count + len - 1;
-            while (pResult > pDest && (pDest >= psrc || values >= pdst) && !_cancelled)
+            while (pResult > pDest && (pDest >= psrc || values >= pdst))
             {
                 if (values < pdst || (pDest >= psrc && !isString && *pDest > *values))
                 {
@@ -478,7 +478,7 @@ namespace C1.DataEngine
             long* pOidsDest = (long*)_oids.PtrRead + _values.Count - 1;
             sbyte* pResult = psrc + _values.Count + len - 1;
             long* pOidsResult = (long*)_oids.PtrRead + _values.Count + len - 1;
-            while (pResult > pDest && (pDest >= psrc || values >= pdst) && !_cancelled)
+            while (pResult > pDest && (pDest >= psrc || values >= pdst))
             {
                 if (values < pdst || (pDest >= psrc && !isString && *pDest > *values))
                 {
@@ -544,7 +544,7 @@ namespace C1.DataEngine
             long* pOidsDest = (long*)_oids.PtrRead + _values.Count - 1;
             byte* pResult = psrc + _values.Count + len - 1;
             long* pOidsResult = (long*)_oids.PtrRead + _values.Count + len - 1;
-            while (pResult > pDest && (pDest >= psrc || values >= pdst) && !_cancelled)
+            while (pResult > pDest && (pDest >= psrc || values >= pdst))
             {
                 if (values < pdst || (pDest >= psrc && !isString && *pDest > *values))
                 {
@@ -610,7 +610,7 @@ namespace C1.DataEngine
             long* pOidsDest = (long*)_oids.PtrRead + _values.Count - 1;
             char* pResult = psrc + _values.Count + len - 1;
             long* pOidsResult = (long*)_oids.PtrRead + _values.Count + len - 1;
-            while (pResult > pDest && (pDest >= psrc || values >= pdst) && !_cancelled)
+            while (pResult > pDest && (pDest >= psrc || values >= pdst))
             {
                 if (values < pdst || (pDest >= psrc && !isString && *pDest > *values))
                 {
@@ -676,7 +676,7 @@ namespace C1.DataEngine
             long* pOidsDest = (long*)_oids.PtrRead + _values.Count - 1;
             double* pResult = psrc + _values.Count + len - 1;
             long* pOidsResult = (long*)_oids.PtrRead + _values.Count + len - 1;
-            while (pResult > pDest && (pDest >= psrc || values >= pdst) && !_cancelled)
+            while (pResult > pDest && (pDest >= psrc || values >= pdst))
             {
                 if (values < pdst || (pDest >= psrc && !isString && *pDest > *values))
                 {
@@ -742,7 +742,7 @@ namespace C1.DataEngine
             long* pOidsDest = (long*)_oids.PtrRead + _values.Count - 1;
             float* pResult = psrc + _values.Count + len - 1;
             long* pOidsResult = (long*)_oids.PtrRead + _values.Count + len - 1;
-            while (pResult > pDest && (pDest >= psrc || values >= pdst) && !_cancelled)
+            while (pResult > pDest && (pDest >= psrc || values >= pdst))
             {
                 if (values < pdst || (pDest >= psrc && !isString && *pDest > *values))
                 {
@@ -808,7 +808,7 @@ namespace C1.DataEngine
             long* pOidsDest = (long*)_oids.PtrRead + _values.Count - 1;
             decimal* pResult = psrc + _values.Count + len - 1;
             long* pOidsResult = (long*)_oids.PtrRead + _values.Count + len - 1;
-            while (pResult > pDest && (pDest >= psrc || values >= pdst) && !_cancelled)
+            while (pResult > pDest && (pDest >= psrc || values >= pdst))
             {
                 if (values < pdst || (pDest >= psrc && !isString && *pDest > *values))
                 {
@@ -996,7 +996,7 @@ namespace C1.DataEngine
             return proj;
         }
         /// <summary>
-        /// Only raises the flag. Work stops at the next check in the chunk or merge loops, and rows
+        /// Only raises the flag. Work stops at the next check in the chunk loops, and chunks
         /// merged before that check stay in the index.
         /// </summary>
         public void Cancel()
