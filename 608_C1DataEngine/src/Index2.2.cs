@@ -116,8 +116,8 @@ namespace C1.DataEngine {
 
                 //locate index column if we can
                 _baseCol = Find.BaseColumnForIndex(_column);
-                // An existing base index that has no rows cannot seed this one, so it is ignored.
-                if (_baseCol != null && _values != null && _values.Index.Count == 0)
+                // A base index seeds only the values created below, and only when it has rows.
+                if (_baseCol != null && (_values != null || _baseCol.Index.Count == 0))
                 {
                     _baseCol = null;
                 }
