@@ -178,10 +178,10 @@ namespace C1.DataEngine
                 // A base index covers a leading prefix of these columns. It lets a fresh build
                 // copy those already-sorted columns instead of sorting them again.
                 _baseCol = Find.BaseColumnForIndex(_column);
-                // The base index is used only for a fresh build. When values exist but hold zero
-                // rows, the base index is dropped and the full column-by-column sort is used
-                // instead.
-                if (_baseCol != null && _values != null && _values.Index.Count == 0)
+                // The base index seeds only the values created below, and only when it has rows.
+                // When values exist already, or the base index is empty, it is dropped and the
+                // full column-by-column sort is used instead.
+                if (_baseCol != null && (_values != null || _baseCol.Index.Count == 0))
                     _baseCol = null;
                 int baseColumns = _baseCol != null ? _baseCol.Columns.Length : 0;
                 if (_values == null)
