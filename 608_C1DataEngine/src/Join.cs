@@ -2583,6 +2583,9 @@ namespace C1.DataEngine
                     }
                     else
                     { }
+                // A null key column cleared nextFlag above; flipping it keeps skipping such rows
+                // and stops at the first row with no null key column.
+                nextFlag = !nextFlag;
                 if (nextFlag)
                 {
                     if (destPtr != null)
