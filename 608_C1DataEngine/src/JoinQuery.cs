@@ -65,6 +65,7 @@ namespace C1.DataEngine
         internal JoinQuery(object settings, Table joinBase)
             : this("", joinBase)
         {       
+            ParseSettings(settings);
         }
 
         internal JoinQuery(string name, Table joinBase)
