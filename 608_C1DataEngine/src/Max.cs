@@ -67,18 +67,18 @@ namespace C1.DataEngine
             // counts no null markers.
             if (_isString)
             {
-                // With the accumulator not initialised, the first array element becomes the start
-                // value; with count 0, acc is left as passed in. This step does not set
+                // With the accumulator not initialised, the first element of the slice becomes the
+                // start value; with count 0, acc is left as passed in. This step does not set
                 // _accInitialized, so it applies again on each call.
                 if (!_accInitialized && count > 0)
-                    acc = values[0];
+                    acc = values[offset];
                 for (int k = 0; k < count && !_cancelled; k++)
                 {
                     // acc is replaced only when the comparer returns exactly -1 for (acc, value).
                     // A comparer that signals "less" with some other negative number leaves acc
                     // unchanged.
-                    if (_comparer.Compare(acc, values[k]) == -1)
-                        acc = values[k];
+                    if (_comparer.Compare(acc, values[offset + k]) == -1)
+                        acc = values[offset + k];
                 }
             }
             else
