@@ -72,9 +72,10 @@ namespace C1.DataEngine
                 if (!_accInitialized && count > 0)
                 {
                     acc = values[offset];
+                    _accInitialized = true;
                 }
-                // The first pass compares the seeded element with itself. That compare yields 0,
-                // so it changes nothing.
+                // On the seeding call, the first pass compares the seeded element with itself.
+                // That compare yields 0, so it changes nothing.
                 for (var i = 0; i < count && !_cancelled; i++)
                 {
                     // Only a comparer result of exactly 1 replaces acc. A result of 0 keeps the
@@ -140,6 +141,7 @@ namespace C1.DataEngine
                 if (!_accInitialized && count > 0)
                 {
                     acc = *values;
+                    _accInitialized = true;
                 }
                 for (; values < p && !_cancelled; values++)
                 {
