@@ -866,7 +866,7 @@ namespace C1.DataEngine
 			}
 		}
 		/// <summary>
-		/// The integer remainder converts to decimal exactly.
+		/// The remainder is taken in decimal arithmetic, so the divisor's fraction is kept.
 		/// </summary>
 		internal override void Op(long[] col1, decimal[] col2, decimal[] res, int count)
 		{
@@ -880,12 +880,12 @@ namespace C1.DataEngine
 
 				for (int i = 0; i < count && !_cancelled; ++i)
 				{if ((allowNull0 && nullValue0 == col1[i]) || (allowNull1 && nullValue1 == col2[i])) res[i] = nullValue2;
-				else res[i] = (decimal)(col1[i] % (long)col2[i]);}
+				else res[i] = col1[i] % col2[i];}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; ++i)
-				{res[i] = (decimal)(col1[i] % (long)col2[i]);}
+				{res[i] = col1[i] % col2[i];}
 			}
 		}
 		/// <summary>
