@@ -529,8 +529,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The remainder is computed in int and converted to decimal exactly, so the decimal column
-        /// never sees a fractional part.
+        /// The int dividend is promoted to decimal and the remainder is computed in decimal, so a
+        /// fractional divisor keeps its fraction.
         /// </summary>
         internal override void Op(int[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -546,13 +546,13 @@ namespace C1.DataEngine
                     if ((allowNull1 && intNull1 == col1[i]) || (allowNull2 && decimalNull2 == col2[i]))
                         res[i] = decimalNullResult;
                     else
-                        res[i] = (decimal)(col1[i] % (int)col2[i]);
+                        res[i] = col1[i] % col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (decimal)(col1[i] % (int)col2[i]);
+                    res[i] = col1[i] % col2[i];
             }
         }
 
