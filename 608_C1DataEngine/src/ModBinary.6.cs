@@ -454,10 +454,10 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// The arithmetic is integer remainder on the truncated divisor, widened to
-						// decimal afterwards. The fractional part of col2 never reaches the
-						// result: 9 % 4.5m gives 9 % 4 = 1, not 0.
-						res[i] = col1[i] % (short)col2[i];
+						// The arithmetic is decimal remainder on the full divisor. The fractional
+						// part of col2 reaches the result: 9 % 4.5m gives 0, and 7 % 2.9m gives
+						// 1.2.
+						res[i] = col1[i] % col2[i];
 					}
 				}
 			}
@@ -465,7 +465,7 @@ namespace C1.DataEngine
 			{
 				for (int i = 0; (i < count) && !canceled; i++)
 				{
-					res[i] = col1[i] % (short)col2[i];
+					res[i] = col1[i] % col2[i];
 				}
 			}
 		}
