@@ -135,13 +135,13 @@ namespace C1.DataEngine
                         res[i] = resCol;
                         continue;
                     }
-                    res[i] = (decimal)(col1[i] % ((sbyte)col2[i]));
+                    res[i] = col1[i] % col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (decimal)(col1[i] % ((sbyte)col2[i]));
+                    res[i] = col1[i] % col2[i];
             }
         }
         internal override void Op(byte[] col1, long[] col2, long[] res, int count)
