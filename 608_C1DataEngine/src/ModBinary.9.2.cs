@@ -226,8 +226,8 @@ namespace C1.DataEngine
             }
         }
         /// <summary>
-        /// Byte-by-decimal kernels. The decimal divisor is first converted to byte and the
-        /// remainder is then taken in int arithmetic.
+        /// Byte-by-decimal kernels. The long and decimal kernels take the remainder in decimal; the
+        /// others first convert the divisor to byte and take the remainder in int arithmetic.
         /// </summary>
         internal override void Op(byte[] col1, decimal[] col2, long[] res, int count)
 				{
@@ -242,22 +242,20 @@ namespace C1.DataEngine
 
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-                // The marker test compares the decimal before it is converted, so only an exact
-                // match counts. A divisor of 7.9m does not match a marker of 7m. A marked row
-                // never reaches the conversion, so a marker outside 0..255 or equal to 0 cannot
-                // throw here.
+                // The marker test compares the decimal before any division, so only an exact
+                // match counts. A divisor of 7.9m does not match a marker of 7m. A marked row is
+                // never divided, so a marker equal to 0 cannot throw here.
                 if ((allow0 && na0 == col1[i]) || (allow1 && na1 == col2[i])) 
                     res[i] = na2;
-                else res[i] = (long)(col1[i] % (byte)col2[i]);
+                else res[i] = (long)(col1[i] % col2[i]);
 				}
             }
             else
             {
-				// With null handling off, every divisor is converted. A value outside 0..255, or
-				// one that truncates to 0, throws and ends the call; entries before it are already
-				// written.
+				// With null handling off, every divisor is used. A divisor of 0 throws and ends
+				// the call; entries before it are already written.
 				for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (long)(col1[i] % (byte)col2[i]);
+                    res[i] = (long)(col1[i] % col2[i]);
             }
         }
         internal override void Op(byte[] col1, decimal[] col2, int[] res, int count)
@@ -443,13 +441,13 @@ namespace C1.DataEngine
 				{
                 if ((allow0 && na0 == col1[i]) || (allow1 && na1 == col2[i])) 
                     res[i] = na2;
-                else res[i] = (decimal)(col1[i] % (byte)col2[i]);
+                else res[i] = col1[i] % col2[i];
 				}
             }
             else
             {
 				for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (decimal)(col1[i] % (byte)col2[i]);
+                    res[i] = col1[i] % col2[i];
             }
         }
         /// <summary>
