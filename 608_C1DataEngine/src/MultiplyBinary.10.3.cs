@@ -144,7 +144,7 @@ using SmartAssembly.Attributes;
 			}
 		}
 		/// <summary>
-		/// The result is a whole decimal for the same reason: 3 * 2.5m gives 6m.
+		/// The decimal is multiplied as it stands, so its fraction is kept: 3 * 2.5m gives 7.5m.
 		/// </summary>
 		internal override void Op(sbyte[] col1, decimal[] col2, decimal[] res, int count)
 		{
@@ -162,14 +162,14 @@ using SmartAssembly.Attributes;
 					if ((c1null && nullValue1 == col1[i]) || (c2null && nullValue2 == col2[i]))
 						res[i] = nullValueRes;
 					else
-						res[i] = (decimal)(col1[i] * (sbyte)col2[i]);
+						res[i] = (decimal)(col1[i] * col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					res[i] = (decimal)(col1[i] * (sbyte)col2[i]);
+					res[i] = (decimal)(col1[i] * col2[i]);
 				}
 			}
 		}
