@@ -627,8 +627,8 @@ namespace C1.DataEngine
 		}
 
 		/// <summary>
-		/// Both operands are char and are multiplied in int, so the product is formed in int before
-		/// widening to long.
+		/// Both operands are char. The first is widened to long before multiplying, so the product
+		/// is formed in long.
 		/// </summary>
 		internal override void Combine(char[] col1, char[] col2, long[] res, int count)
 		{
@@ -643,13 +643,13 @@ namespace C1.DataEngine
 					if (check && naVal0 == col1[i] || check2 && naVal1 == col2[i])
 						res[i] = naValO;
 					else
-						res[i] = (long)(col1[i] * col2[i]);
+						res[i] = (long)col1[i] * col2[i];
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_interrupted; i++)
-					res[i] = (long)(col1[i] * col2[i]);
+					res[i] = (long)col1[i] * col2[i];
 			}
 		}
 
@@ -784,7 +784,7 @@ namespace C1.DataEngine
 		}
 
 		/// <summary>
-		/// The product is converted to double after the int multiply.
+		/// The first operand is converted to double, so the multiply is done in double.
 		/// </summary>
 		internal override void Combine(char[] col1, char[] col2, double[] res, int count)
 		{
@@ -799,13 +799,13 @@ namespace C1.DataEngine
 					if (check && naVal0 == col1[i] || check2 && naVal1 == col2[i])
 						res[i] = naValO;
 					else
-						res[i] = (double)(col1[i] * col2[i]);
+						res[i] = (double)col1[i] * col2[i];
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_interrupted; i++)
-					res[i] = (double)(col1[i] * col2[i]);
+					res[i] = (double)col1[i] * col2[i];
 			}
 		}
 
@@ -825,18 +825,18 @@ namespace C1.DataEngine
 					if (check && naVal0 == col1[i] || check2 && naVal1 == col2[i])
 						res[i] = naValO;
 					else
-						res[i] = (float)(col1[i] * col2[i]);
+						res[i] = (float)((long)col1[i] * col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_interrupted; i++)
-					res[i] = (float)(col1[i] * col2[i]);
+					res[i] = (float)((long)col1[i] * col2[i]);
 			}
 		}
 
 		/// <summary>
-		/// The product is computed in int and then converted to decimal.
+		/// The product is computed in long and then converted to decimal.
 		/// </summary>
 		internal override void Combine(char[] col1, char[] col2, decimal[] res, int count)
 		{
@@ -851,13 +851,13 @@ namespace C1.DataEngine
 					if (check && naVal0 == col1[i] || check2 && naVal1 == col2[i])
 						res[i] = naValO;
 					else
-						res[i] = (decimal)(col1[i] * col2[i]);
+						res[i] = (decimal)((long)col1[i] * col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_interrupted; i++)
-					res[i] = (decimal)(col1[i] * col2[i]);
+					res[i] = (decimal)((long)col1[i] * col2[i]);
 			}
 		}
 
