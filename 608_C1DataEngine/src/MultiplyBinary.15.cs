@@ -520,10 +520,10 @@ namespace C1.DataEngine {
 		}
 
         /// <summary>
-        /// The decimal operand is converted to char before multiplying, so its fraction is dropped
-        /// and the product is an int of two chars. For example, 'A' (65) times 2.7m is computed as
-        /// 65 * 2 = 130. A decimal below 0 or above 65535 makes the conversion throw
-        /// OverflowException, even in an unchecked context, which ends the whole kernel.
+        /// The char is widened to decimal before multiplying, so the decimal's fraction is kept,
+        /// and the decimal product is truncated toward zero when cast to long. For example, 'A'
+        /// (65) times 2.7m is 175.5, stored as 175. A product beyond long range makes the
+        /// conversion throw OverflowException, even in an unchecked context.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, long[] res, int count)
 		{
@@ -538,23 +538,22 @@ namespace C1.DataEngine {
 				{
 					if (CancellationPending) break;
 					// The null test compares the original decimal value. A decimal null marker
-					// with a fraction is therefore still found, even though the product uses only
-					// the truncated value.
+					// with a fraction is therefore still found.
 					if (flag && x_missingVal == col1[i]  || flag2 && y_missingVal == col2[i] )
 						res[i] = _null;
                     else
-                        res[i] = (long)(col1[i] * (char)col2[i] );
+                        res[i] = (long)(col1[i] * col2[i] );
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !CancellationPending; i++)
-					res[i] = (long)(col1[i] * (char)col2[i] );
+					res[i] = (long)(col1[i] * col2[i] );
 			}
 		}
 
         /// <summary>
-        /// Same char conversion of the decimal as the long kernel: the fraction is dropped, and a
+        /// The decimal is converted to char before multiplying: the fraction is dropped, and a
         /// value outside 0..65535 throws OverflowException.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, int[] res, int count)
@@ -741,8 +740,8 @@ namespace C1.DataEngine {
 		}
 
         /// <summary>
-        /// The result is decimal, but the product is still built from truncated chars. 'A' times
-        /// 2.7m gives 130m, not 175.5m.
+        /// The char is widened to decimal, so the decimal's fraction is kept. 'A' times 2.7m
+        /// gives 175.5m.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, decimal[] res, int count)
 		{
@@ -759,13 +758,13 @@ namespace C1.DataEngine {
 					if (flag && x_missingVal == col1[i]  || flag2 && y_missingVal == col2[i] )
 						res[i] = _null;
                     else
-                        res[i] = (decimal)(col1[i] * (char)col2[i] );
+                        res[i] = (decimal)(col1[i] * col2[i] );
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !CancellationPending; i++)
-					res[i] = (decimal)(col1[i] * (char)col2[i] );
+					res[i] = (decimal)(col1[i] * col2[i] );
 			}
 		}
 
