@@ -431,13 +431,13 @@ namespace C1.DataEngine
 					if (nol && nol_val == col1[i] || nor && nor_val == col2[i])
 						res[i] = rv;
 					else
-						res[i] = (Int64)((Int32)col1[i] * (Int32)col2[i]);
+						res[i] = (Int64)((Int64)col1[i] * (Int64)col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (Int64)((Int32)col1[i] * (Int32)col2[i]);
+					res[i] = (Int64)((Int64)col1[i] * (Int64)col2[i]);
 			}
 		}
 		internal override void Op(Decimal[] col1, Int32[] col2, Int32[] res, int count)
