@@ -156,8 +156,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// int times int into long. Both operands and both markers are int. The (long) cast applies
-        /// to the finished product, so the multiplication itself runs at int width.
+        /// int times int into long. Both operands and both markers are int. col1[index] is cast to
+        /// long before multiplying, so the multiplication itself runs at long width.
         /// </summary>
         internal override void Op(int[] col1, int[] col2, long[] res, int count)
         {
@@ -174,13 +174,13 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = (long)(col1[index] * col2[index]);
+                        res[index] = (long)col1[index] * col2[index];
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = (long)(col1[index] * col2[index]);
+                    res[index] = (long)col1[index] * col2[index];
             }
         }
 
@@ -418,8 +418,8 @@ namespace C1.DataEngine
 
         /// <summary>
         /// int times short. col2[index] and nullValue2 are both promoted to int, for the
-        /// multiplication and for the marker comparison alike. The product is formed at int width
-        /// before the cast to long.
+        /// multiplication and for the marker comparison alike. col1[index] is cast to long first, so
+        /// the product is formed at long width.
         /// </summary>
         internal override void Op(int[] col1, short[] col2, long[] res, int count)
         {
@@ -438,13 +438,13 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = (long)(col1[index] * col2[index]);
+                        res[index] = (long)col1[index] * col2[index];
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = (long)(col1[index] * col2[index]);
+                    res[index] = (long)col1[index] * col2[index];
             }
         }
 
@@ -680,8 +680,8 @@ namespace C1.DataEngine
 
         /// <summary>
         /// int times sbyte. The sbyte operand and its marker are sign-extended to int. Example:
-        /// col2 = −1 multiplies as −1, not 255. The product is formed at int width before the cast
-        /// to long.
+        /// col2 = −1 multiplies as −1, not 255. col1[index] is cast to long first, so the product is
+        /// formed at long width.
         /// </summary>
         internal override void Op(int[] col1, sbyte[] col2, long[] res, int count)
         {
@@ -699,13 +699,13 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = (long)(col1[index] * col2[index]);
+                        res[index] = (long)col1[index] * col2[index];
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = (long)(col1[index] * col2[index]);
+                    res[index] = (long)col1[index] * col2[index];
             }
         }
 
@@ -938,8 +938,8 @@ namespace C1.DataEngine
 
         /// <summary>
         /// int times byte. The byte operand and its marker are zero-extended to int, so col2 is
-        /// always 0 to 255 and never negative. The product is formed at int width before the cast
-        /// to long.
+        /// always 0 to 255 and never negative. col1[index] is cast to long first, so the product is
+        /// formed at long width.
         /// </summary>
         internal override void Op(int[] col1, byte[] col2, long[] res, int count)
         {
@@ -957,13 +957,13 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = (long)(col1[index] * col2[index]);
+                        res[index] = (long)col1[index] * col2[index];
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = (long)(col1[index] * col2[index]);
+                    res[index] = (long)col1[index] * col2[index];
             }
         }
 
@@ -1196,8 +1196,8 @@ namespace C1.DataEngine
 
         /// <summary>
         /// int times char. The char operand is promoted to its unsigned code value, 0 to 65,535,
-        /// and that number is what gets multiplied. The product is formed at int width before the
-        /// cast to long.
+        /// and that number is what gets multiplied. col1[index] is cast to long first, so the
+        /// product is formed at long width.
         /// </summary>
         internal override void Op(int[] col1, char[] col2, long[] res, int count)
         {
@@ -1219,13 +1219,13 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = (long)(col1[index] * col2[index]);
+                        res[index] = (long)col1[index] * col2[index];
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = (long)(col1[index] * col2[index]);
+                    res[index] = (long)col1[index] * col2[index];
             }
         }
 
