@@ -36,21 +36,20 @@ namespace C1.DataEngine {
     /// </summary>
     internal override void Compute (decimal[] col1, int[] col2, char[] res, int count) { if (_nulls) { bool nullAware0 = _cols[0].AllowNull, nullAware1 = _cols[1].AllowNull; decimal val0 = nullAware0 ? _cols[0].NullValue._primValue : default(decimal); int val1 = nullAware1 ? _cols[1].NullValue._int : default(int); char val2 = _const.NullValue._char; for (int i=0;i<count;i++) { if (IsCancelled) return; if ((nullAware0 && val0==col1[i]) || (nullAware1 && val1==col2[i])) { res[i] = val2; } else { res[i] = (char)((int)col1[i] * col2[i]); } } } else { for (int i = 0; i < count && !IsCancelled; i++) { res[i] = (char)((int)col1[i] * col2[i]); } } } 
     /// <summary>
-    /// The product is exact only within the int range, because it is formed in int before
-    /// conversion to double. A decimal outside the int range throws OverflowException when it is
-    /// cast, before any multiplication.
+    /// The decimal is converted to double before multiplying, so its fraction is kept and the
+    /// product is formed in double precision.
     /// </summary>
-    internal override void Compute (decimal[] col1, int[] col2, double[] res, int count) { if (_nulls) { bool nullAware0 = _cols[0].AllowNull, nullAware1 = _cols[1].AllowNull; decimal val0 = nullAware0 ? _cols[0].NullValue._primValue : default(decimal); int val1 = nullAware1 ? _cols[1].NullValue._int : default(int); double val2 = _const.NullValue._double; for (int i=0;i<count;i++) { if (IsCancelled) return; if ((nullAware0 && val0==col1[i]) || (nullAware1 && val1==col2[i])) { res[i] = val2; } else { res[i] = (int)col1[i] * col2[i]; } } } else { for (int i = 0; i < count && !IsCancelled; i++) { res[i] = (int)col1[i] * col2[i]; } } } 
+    internal override void Compute (decimal[] col1, int[] col2, double[] res, int count) { if (_nulls) { bool nullAware0 = _cols[0].AllowNull, nullAware1 = _cols[1].AllowNull; decimal val0 = nullAware0 ? _cols[0].NullValue._primValue : default(decimal); int val1 = nullAware1 ? _cols[1].NullValue._int : default(int); double val2 = _const.NullValue._double; for (int i=0;i<count;i++) { if (IsCancelled) return; if ((nullAware0 && val0==col1[i]) || (nullAware1 && val1==col2[i])) { res[i] = val2; } else { res[i] = (double)col1[i] * col2[i]; } } } else { for (int i = 0; i < count && !IsCancelled; i++) { res[i] = (double)col1[i] * col2[i]; } } } 
     /// <summary>
     /// The product is formed in int and then rounded to float. Products above 2^24 can lose low
     /// digits; for example, 16777217 is stored as 16777216.
     /// </summary>
     internal override void Compute (decimal[] col1, int[] col2, float[] res, int count) { if (_nulls) { bool nullAware0 = _cols[0].AllowNull, nullAware1 = _cols[1].AllowNull; decimal val0 = nullAware0 ? _cols[0].NullValue._primValue : default(decimal); int val1 = nullAware1 ? _cols[1].NullValue._int : default(int); float val2 = _const.NullValue._float; for (int i=0;i<count;i++) { if (IsCancelled) return; if ((nullAware0 && val0==col1[i]) || (nullAware1 && val1==col2[i])) { res[i] = val2; } else { res[i] = (int)col1[i] * col2[i]; } } } else { for (int i = 0; i < count && !IsCancelled; i++) { res[i] = (int)col1[i] * col2[i]; } } } 
     /// <summary>
-    /// The fraction of the first operand is dropped before multiplying. For example, 2.5 * 4 gives
-    /// 8, not 10, and the int product wraps before it reaches decimal.
+    /// The product is formed in decimal, so the fraction of the first operand is kept. For example,
+    /// 2.5 * 4 gives 10.
     /// </summary>
-    internal override void Compute (decimal[] col1, int[] col2, decimal[] res, int count) { if (_nulls) { bool nullAware0 = _cols[0].AllowNull, nullAware1 = _cols[1].AllowNull; decimal val0 = nullAware0 ? _cols[0].NullValue._primValue : default(decimal); int val1 = nullAware1 ? _cols[1].NullValue._int : default(int); decimal val2 = _const.NullValue._primValue; for (int i=0;i<count;i++) { if (IsCancelled) return; if ((nullAware0 && val0==col1[i]) || (nullAware1 && val1==col2[i])) { res[i] = val2; } else { res[i] = (decimal)((int)col1[i] * col2[i]); } } } else { for (int i = 0; i < count && !IsCancelled; i++) { res[i] = (decimal)((int)col1[i] * col2[i]); } } } 
+    internal override void Compute (decimal[] col1, int[] col2, decimal[] res, int count) { if (_nulls) { bool nullAware0 = _cols[0].AllowNull, nullAware1 = _cols[1].AllowNull; decimal val0 = nullAware0 ? _cols[0].NullValue._primValue : default(decimal); int val1 = nullAware1 ? _cols[1].NullValue._int : default(int); decimal val2 = _const.NullValue._primValue; for (int i=0;i<count;i++) { if (IsCancelled) return; if ((nullAware0 && val0==col1[i]) || (nullAware1 && val1==col2[i])) { res[i] = val2; } else { res[i] = col1[i] * col2[i]; } } } else { for (int i = 0; i < count && !IsCancelled; i++) { res[i] = col1[i] * col2[i]; } } } 
     /// <summary>
     /// When col1 is cast to short, any fraction is dropped, and a value outside -32768..32767
     /// throws OverflowException. The short * short product is formed in int, so it always fits
