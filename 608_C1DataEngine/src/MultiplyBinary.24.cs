@@ -913,12 +913,12 @@ namespace C1.DataEngine
 					if ((a1 && b1 == col1[i]) || (a2 && b2 == col2[i]))
 						res[i] = resnull;
 					else
-						res[i] = (System.Decimal)((long)(col1[i]) * (long)col2[i]);
+						res[i] = (System.Decimal)col1[i] * col2[i];
 				}
 			}
 			else
 				for (int i = 0; i < count && !_cancelled; ++i)
-					res[i] = (System.Decimal)((long)(col1[i]) * (long)col2[i]);
+					res[i] = (System.Decimal)col1[i] * col2[i];
 		}
 		/// <summary>
 		/// The int is promoted to long, so the product is formed in long and the (long) cast
