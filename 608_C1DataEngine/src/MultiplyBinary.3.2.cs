@@ -777,17 +777,16 @@ namespace C1.DataEngine
                 decimal nullResult = _resultColumn.NullValue.decimalValue;
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    // Both operands are ints, so the product is an int (with col2 truncated toward
-                    // zero first) and converts to decimal exactly. The decimal fraction of col2
-                    // never reaches the result.
+                    // col1 is widened to decimal and the product is computed in decimal, so the
+                    // decimal fraction of col2 reaches the result.
                     if ((allowNull0 && nullValue0 == col1[i]) || (allowNull1 && nullValue1 == col2[i])) res[i] = nullResult;
-                    else res[i] = (decimal)(col1[i] * (int)col2[i]);
+                    else res[i] = col1[i] * col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (decimal)(col1[i] * (int)col2[i]);
+                    res[i] = col1[i] * col2[i];
             }
         }
 
