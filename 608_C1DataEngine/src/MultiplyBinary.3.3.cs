@@ -240,14 +240,14 @@ namespace C1.DataEngine
 					if ((allowNull1 && nullValue1 == col1[i]) || (allowNull2 && nullValue2 == col2[i]))
 						res[i] = nullValueRes;
 					else
-						res[i] = col1[i] * (long)col2[i];
+						res[i] = (double)(col1[i] * col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					res[i] = col1[i] * (long)col2[i];
+					res[i] = (double)(col1[i] * col2[i]);
 				}
 			}
 		}
@@ -266,14 +266,14 @@ namespace C1.DataEngine
 					if ((allowNull1 && nullValue1 == col1[i]) || (allowNull2 && nullValue2 == col2[i]))
 						res[i] = nullValueRes;
 					else
-						res[i] = col1[i] * (long)col2[i];
+						res[i] = (float)(col1[i] * col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					res[i] = col1[i] * (long)col2[i];
+					res[i] = (float)(col1[i] * col2[i]);
 				}
 			}
 		}
