@@ -346,14 +346,13 @@ namespace C1.DataEngine
                     if ((nullCol1 && first == col1[i]) || (nullCol2 && second == col2[i]))
                         res[i] = resNull;
                     else
-                        res[i] = col1[i] * (long)col2[i];
+                        res[i] = (double)(col1[i] * col2[i]);
             }
             else
             {
-                // The multiply runs in long after the decimal factor is truncated, then widens to
-                // double, so 3 * 1.5m stores 3.0.
+                // The multiply runs in decimal, then narrows to double, so 3 * 1.5m stores 4.5.
                 for (int i = 0; i < count && !IsCanceled; i++)
-                    res[i] = col1[i] * (long)col2[i];
+                    res[i] = (double)(col1[i] * col2[i]);
             }
 
         }
@@ -372,14 +371,14 @@ namespace C1.DataEngine
                     if ((nullCol1 && first == col1[i]) || (nullCol2 && second == col2[i]))
                         res[i] = resNull;
                     else
-                        res[i] = col1[i] * (long)col2[i];
+                        res[i] = (float)(col1[i] * col2[i]);
             }
             else
             {
-                // The long product is converted to float, which keeps about 24 bits of precision:
+                // The decimal product is converted to float, which keeps about 24 bits of precision:
                 // 16777217 is stored as 16777216.
                 for (int i = 0; i < count && !IsCanceled; i++)
-                    res[i] = col1[i] * (long)col2[i];
+                    res[i] = (float)(col1[i] * col2[i]);
             }
 
         }
@@ -398,14 +397,13 @@ namespace C1.DataEngine
                     if ((nullCol1 && first == col1[i]) || (nullCol2 && second == col2[i]))
                         res[i] = resNull;
                     else
-                        res[i] = (decimal)(col1[i] * (long)col2[i]);
+                        res[i] = col1[i] * col2[i];
             }
             else
             {
-                // The decimal factor is truncated to long first, so the result is integral even
-                // though the column is decimal: 5 * 2.9m stores 10m.
+                // The multiply runs in decimal, so the fraction is kept: 5 * 2.9m stores 14.5m.
                 for (int i = 0; i < count && !IsCanceled; i++)
-                    res[i] = (decimal)(col1[i] * (long)col2[i]);
+                    res[i] = col1[i] * col2[i];
             }
 
         }
@@ -659,15 +657,14 @@ namespace C1.DataEngine
                     if ((nullCol1 && first == col1[i]) || (nullCol2 && second == col2[i]))
                         res[i] = resNull;
                     else
-                        res[i] = col1[i] * col2[i];
+                        res[i] = (long)col1[i] * col2[i];
             }
             else
             {
-                // Both factors are int, so the product is formed and wraps in int before it is
-                // widened to long. In the default unchecked context 65536 * 65536 stores 0, not
-                // 4294967296.
+                // The first factor is widened to long, so the product does not wrap at the int
+                // range: 65536 * 65536 stores 4294967296.
                 for (int i = 0; i < count && !IsCanceled; i++)
-                    res[i] = col1[i] * col2[i];
+                    res[i] = (long)col1[i] * col2[i];
             }
 
         }
@@ -865,14 +862,14 @@ namespace C1.DataEngine
                     if ((nullCol1 && first == col1[i]) || (nullCol2 && second == col2[i]))
                         res[i] = resNull;
                     else
-                        res[i] = (decimal)(col1[i] * col2[i]);
+                        res[i] = (decimal)((long)col1[i] * col2[i]);
             }
             else
             {
-                // The int product wraps before the conversion to decimal, so 65536 * 65536 stores
-                // 0m, not 4294967296m.
+                // The product is formed in long before the conversion to decimal, so 65536 * 65536
+                // stores 4294967296m.
                 for (int i = 0; i < count && !IsCanceled; i++)
-                    res[i] = (decimal)(col1[i] * col2[i]);
+                    res[i] = (decimal)((long)col1[i] * col2[i]);
             }
 
         }
