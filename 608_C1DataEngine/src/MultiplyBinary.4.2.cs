@@ -137,7 +137,7 @@ namespace C1.DataEngine
 					if ((allowNull1 && nullValue1 == col1[i]) || (allowNull2 && nullValue2 == col2[i]))
 						res[i] = nullValue;
 					else
-						res[i] = ((double)(col1[i] * col2[i]));
+						res[i] = (double)((double)col1[i] * col2[i]);
 
 				}
 			}
@@ -145,7 +145,7 @@ namespace C1.DataEngine
 			{
 				// D217064: avoid unnecessary checks if AllowNull is false
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = ((double)(col1[i] * col2[i]));
+					res[i] = (double)((double)col1[i] * col2[i]);
 
 			}
 		}
@@ -163,7 +163,7 @@ namespace C1.DataEngine
 					if ((allowNull1 && nullValue1 == col1[i]) || (allowNull2 && nullValue2 == col2[i]))
 						res[i] = nullValue;
 					else
-						res[i] = ((float)(col1[i] * col2[i]));
+						res[i] = (float)((double)col1[i] * col2[i]);
 
 				}
 			}
@@ -171,12 +171,13 @@ namespace C1.DataEngine
 			{
 				// D217064: avoid unnecessary checks if AllowNull is false
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = ((float)(col1[i] * col2[i]));
+					res[i] = (float)((double)col1[i] * col2[i]);
 
 			}
 		}
 		/// <summary>
-		/// The int product is converted to decimal, which holds every int value exactly.
+		/// The product is computed in long, where every short-by-int product fits, and converted to
+		/// decimal, which holds every long value exactly.
 		/// </summary>
 		internal override void Op(short[] col1, int[] col2, decimal[] res, int count)
 		{
@@ -192,7 +193,7 @@ namespace C1.DataEngine
 					if ((allowNull1 && nullValue1 == col1[i]) || (allowNull2 && nullValue2 == col2[i]))
 						res[i] = nullValue;
 					else
-						res[i] = ((decimal)(col1[i] * col2[i]));
+						res[i] = (decimal)((long)col1[i] * col2[i]);
 
 				}
 			}
@@ -200,7 +201,7 @@ namespace C1.DataEngine
 			{
 				// D217064: avoid unnecessary checks if AllowNull is false
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = ((decimal)(col1[i] * col2[i]));
+					res[i] = (decimal)((long)col1[i] * col2[i]);
 
 			}
 		}
