@@ -651,8 +651,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The int product converts to double exactly. Only the decimal's fraction, dropped before
-        /// the multiply, is lost.
+        /// The product is computed in decimal, keeping the decimal's fraction, and is then
+        /// converted to double, which rounds it to double precision.
         /// </summary>
         internal override void Op(Int16[] col1, Decimal[] col2, double[] res, int count)
         {
@@ -668,13 +668,13 @@ namespace C1.DataEngine
                     if ((firstColAllowNull && firstColNull == col1[i]) || (secondColAllowNull && secondColNull == col2[i]))
                         res[i] = resultColNull;
                     else
-                        res[i] = (col1[i] * (Int16)col2[i]);
+                        res[i] = (Double)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (col1[i] * (Int16)col2[i]);
+                    res[i] = (Double)(col1[i] * col2[i]);
             }
         }
 
@@ -707,8 +707,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The int product converts to decimal exactly. Any fraction in the second column was
-        /// already dropped by the Int16 cast.
+        /// The product is computed in decimal, so any fraction in the second column is kept.
         /// </summary>
         internal override void Op(Int16[] col1, Decimal[] col2, Decimal[] res, int count)
         {
@@ -724,13 +723,13 @@ namespace C1.DataEngine
                     if ((firstColAllowNull && firstColNull == col1[i]) || (secondColAllowNull && secondColNull == col2[i]))
                         res[i] = resultColNull;
                     else
-                        res[i] = (Decimal)(col1[i] * (Int16)col2[i]);
+                        res[i] = (Decimal)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (Decimal)(col1[i] * (Int16)col2[i]);
+                    res[i] = (Decimal)(col1[i] * col2[i]);
             }
         }
 
