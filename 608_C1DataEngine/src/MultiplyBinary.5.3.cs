@@ -653,10 +653,9 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// col2 is truncated to int before the multiply, so the decimal result
-						// never carries a fraction: 3 × 2.5m stores 6, not 7.5. The int product is
-						// converted to decimal after any wrap has already happened.
-						res[i] = (decimal)(col1[i] * (int)col2[i]);
+						// col1 widens to decimal before the multiply, so the fraction of col2 is
+						// kept: 3 × 2.5m stores 7.5.
+						res[i] = col1[i] * col2[i];
 					}
 					i++;
 				}
@@ -665,7 +664,7 @@ namespace C1.DataEngine
 			{
 				for (int num3 = 0; num3 < count && !_cancelled; num3++)
 				{
-					res[num3] = (decimal)(col1[num3] * (int)col2[num3]);
+					res[num3] = col1[num3] * col2[num3];
 				}
 			}
 		}
