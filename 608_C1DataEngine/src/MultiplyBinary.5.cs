@@ -749,14 +749,14 @@ namespace C1.DataEngine
 					if ((cnull0 && c0 == col1[i]) || (cnull1 && c1 == col2[i]))
 						res[i] = cr;
 					else
-						res[i] = (double)(col1[i] * (int)col2[i]);
+						res[i] = (double)(col1[i] * col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !forceStop; i++)
 				{
-					res[i] = (double)(col1[i] * (int)col2[i]);
+					res[i] = (double)(col1[i] * col2[i]);
 				}
 			}
 		}
@@ -801,14 +801,14 @@ namespace C1.DataEngine
 					if ((cnull0 && c0 == col1[i]) || (cnull1 && c1 == col2[i]))
 						res[i] = cr;
 					else
-						res[i] = (decimal)(col1[i] * (int)col2[i]);
+						res[i] = (decimal)(col1[i] * col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !forceStop; i++)
 				{
-					res[i] = (decimal)(col1[i] * (int)col2[i]);
+					res[i] = (decimal)(col1[i] * col2[i]);
 				}
 			}
 		}
