@@ -798,12 +798,12 @@ namespace C1.DataEngine
                     if (v1Null && v1 == col1[i] || v2Null && v2 == col2[i])
                         res[i] = nv;
                     else
-                        res[i] = (long)(col1[i] * col2[i]);
+                        res[i] = (long)col1[i] * col2[i];
             }
             else
             {
                 for (var i = 0; i < count && !_cancelled; i++)
-                    res[i] = (long)(col1[i] * col2[i]);
+                    res[i] = (long)col1[i] * col2[i];
             }
         }
         /// <summary>
