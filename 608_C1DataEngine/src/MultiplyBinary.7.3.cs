@@ -652,13 +652,13 @@ namespace C1.DataEngine
 					if ((nullable1 && nullValue1 == col1[i]) || (nullable2 && nullValue2 == col2[i]))
 						res[i] = nullResult;
 					else
-						res[i] = col1[i] * (short)col2[i];
+						res[i] = (double)(col1[i] * col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = col1[i] * (short)col2[i];
+					res[i] = (double)(col1[i] * col2[i]);
 			}
 		}
 
@@ -700,13 +700,13 @@ namespace C1.DataEngine
 					if ((nullable1 && nullValue1 == col1[i]) || (nullable2 && nullValue2 == col2[i]))
 						res[i] = nullResult;
 					else
-						res[i] = col1[i] * (short)col2[i];
+						res[i] = col1[i] * col2[i];
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = col1[i] * (short)col2[i];
+					res[i] = col1[i] * col2[i];
 			}
 		}
 
