@@ -105,9 +105,9 @@ namespace C1.DataEngine
 		}
 
 		/// <summary>
-		/// col2 is cut down to short before multiplying. The conversion drops the fraction toward
-		/// zero, so 3 * 2.9m gives 6, not 8.7. A value outside −32768..32767 throws
-		/// OverflowException.
+		/// The product is computed in decimal and then converted to long. The conversion drops the
+		/// fraction toward zero, so 3 * 2.9m gives 8, not 8.7. A product outside the long range
+		/// throws OverflowException.
 		/// </summary>
 		internal override void MultiplyShortByDecimalIntoLong(short[] col1, decimal[] col2, long[] res, int count)
 		{
@@ -121,18 +121,18 @@ namespace C1.DataEngine
 				var dnv = ResultColumn.NullValue.LongValue;
 				for (int i = 0; i < count && !_RequestedStop; i++)
 				{
-					// Two shorts multiply in int, and that int is widened to long. The largest
-					// size is 32768 * 32768 = 1,073,741,824, which fits in int.
+					// The short and the decimal multiply in decimal, and that product is
+					// converted to long.
 					if (u2n1 && nc1 == col1[i] || u2n2 && nc2 == col2[i])
 						res[i] = dnv;
 					else
-						res[i] = col1[i] * (short)col2[i];
+						res[i] = (long)(col1[i] * col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_RequestedStop; i++)
-					res[i] = col1[i] * (short)col2[i];
+					res[i] = (long)(col1[i] * col2[i]);
 			}
 		}
 
@@ -276,8 +276,8 @@ namespace C1.DataEngine
 		}
 
 		/// <summary>
-		/// Even with a double result, col2's fraction is lost, because the conversion to short
-		/// comes before the multiply.
+		/// The multiply is done in decimal, so col2's fraction is kept, and the product is then
+		/// converted to double.
 		/// </summary>
 		internal override void MultiplyShortByDecimalIntoDouble(short[] col1, decimal[] col2, double[] res, int count)
 		{
@@ -293,18 +293,18 @@ namespace C1.DataEngine
 					if (u2n1 && nc1 == col1[i] || u2n2 && nc2 == col2[i])
 						res[i] = dnv;
 					else
-						res[i] = col1[i] * (short)col2[i];
+						res[i] = (double)(col1[i] * col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_RequestedStop; i++)
-					res[i] = col1[i] * (short)col2[i];
+					res[i] = (double)(col1[i] * col2[i]);
 			}
 		}
 
 		/// <summary>
-		/// The int product is converted to float. Values above 16,777,216 in size can lose their
+		/// The decimal product is converted to float. Values above 16,777,216 in size can lose their
 		/// lowest digits.
 		/// </summary>
 		internal override void MultiplyShortByDecimalIntoFloat(short[] col1, decimal[] col2, float[] res, int count)
@@ -321,19 +321,19 @@ namespace C1.DataEngine
 					if (u2n1 && nc1 == col1[i] || u2n2 && nc2 == col2[i])
 						res[i] = dnv;
 					else
-						res[i] = col1[i] * (short)col2[i];
+						res[i] = (float)(col1[i] * col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_RequestedStop; i++)
-					res[i] = col1[i] * (short)col2[i];
+					res[i] = (float)(col1[i] * col2[i]);
 			}
 		}
 
 		/// <summary>
-		/// The multiply is done in int, so its result is always a whole number. A decimal col2 of
-		/// 2.5m still gives 2 per unit of col1, not 2.5.
+		/// The multiply is done in decimal, so col2's fraction is kept. A decimal col2 of
+		/// 2.5m gives 2.5 per unit of col1.
 		/// </summary>
 		internal override void MultiplyShortByDecimalIntoDecimal(short[] col1, decimal[] col2, decimal[] res, int count)
 		{
@@ -349,13 +349,13 @@ namespace C1.DataEngine
 					if (u2n1 && nc1 == col1[i] || u2n2 && nc2 == col2[i])
 						res[i] = dnv;
 					else
-						res[i] = (decimal)(col1[i] * (short)col2[i]);
+						res[i] = (decimal)(col1[i] * col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_RequestedStop; i++)
-					res[i] = (decimal)(col1[i] * (short)col2[i]);
+					res[i] = (decimal)(col1[i] * col2[i]);
 			}
 		}
 
@@ -606,8 +606,8 @@ namespace C1.DataEngine
 		}
 
 		/// <summary>
-		/// The multiply is done in int before the result is widened to long. A product past the int
-		/// range wraps first: 100 * 30,000,000 is stored as −1,294,967,296, not 3,000,000,000.
+		/// col1 is widened to long and the multiply is done in long. A product past the int
+		/// range is kept: 100 * 30,000,000 is stored as 3,000,000,000.
 		/// </summary>
 		internal override void MultiplySByteByIntIntoLong(sbyte[] col1, int[] col2, long[] res, int count)
 		{
@@ -623,18 +623,18 @@ namespace C1.DataEngine
 					if (u2n1 && nc1 == col1[i] || u2n2 && nc2 == col2[i])
 						res[i] = dnv;
 					else
-						res[i] = col1[i] * col2[i];
+						res[i] = (long)col1[i] * col2[i];
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_RequestedStop; i++)
-					res[i] = col1[i] * col2[i];
+					res[i] = (long)col1[i] * col2[i];
 			}
 		}
 
 		/// <summary>
-		/// The int product wraps on overflow, as in the long-result version.
+		/// The int product wraps on overflow.
 		/// </summary>
 		internal override void MultiplySByteByIntIntoInt(sbyte[] col1, int[] col2, int[] res, int count)
 		{
