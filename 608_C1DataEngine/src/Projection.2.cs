@@ -140,6 +140,10 @@ namespace C1.DataEngine
                 long bulk = Math.Min(newItemsCount, 10000000);
 
                 updateProjection(_columns[0], newItemsCount, bulk);
+                // A cancelled merge leaves the result partly shifted, so it is emptied and the next
+                // Exec builds it again from the start.
+                if (_cancelled)
+                    _resultColumn.Count = 0;
             }
         }
         /// <summary>
@@ -595,7 +599,7 @@ namespace C1.DataEngine
                 }
             }
             // Count is set to the full index length even if the loop stopped early through
-            // cancellation.
+            // cancellation; updateProjection then empties the result.
             projection.Count = index.Count;
             index.EndRead();
             projection.EndWrite();
