@@ -785,7 +785,7 @@ namespace C1.DataEngine
 				{
 					*tmp_values-- = *old_tmp_values--;
 				}
-				else
+				else if (*source_id < old_items_count + newItemsCount)
 				{
 					*tmp_values-- = *(newValues + *source_id);
 
@@ -798,9 +798,9 @@ namespace C1.DataEngine
 				}
 			}
 
-			// The projection now covers every oid. Its count matches the Oids column even when the
+			// The projection now covers the old items plus the merged new items, even when the
 			// loop stopped early on the meeting pointers.
-			projection.Count = srcColumn.Count;
+			projection.Count = old_items_count + newItemsCount;
 			srcColumn.EndRead();
 			projection.EndWrite();
 		}
@@ -987,7 +987,7 @@ namespace C1.DataEngine
 				{
 					*tmp_values-- = *old_tmp_values--;
 				}
-				else
+				else if (*source_id < old_items_count + newItemsCount)
 				{
 					*tmp_values-- = *(newValues + *source_id);
 
@@ -998,7 +998,7 @@ namespace C1.DataEngine
 				}
 			}
 
-			projection.Count = srcColumn.Count;
+			projection.Count = old_items_count + newItemsCount;
 			srcColumn.EndRead();
 			projection.EndWrite();
 		}
@@ -1172,7 +1172,7 @@ namespace C1.DataEngine
 				{
 					*tmp_values-- = *old_tmp_values--;
 				}
-				else
+				else if (*source_id < old_items_count + newItemsCount)
 				{
 					*tmp_values-- = *(newValues + *source_id);
 
@@ -1183,7 +1183,7 @@ namespace C1.DataEngine
 				}
 			}
 
-			projection.Count = srcColumn.Count;
+			projection.Count = old_items_count + newItemsCount;
 			srcColumn.EndRead();
 			projection.EndWrite();
 		}
@@ -1357,7 +1357,7 @@ namespace C1.DataEngine
 				{
 					*tmp_values-- = *old_tmp_values--;
 				}
-				else
+				else if (*source_id < old_items_count + newItemsCount)
 				{
 					*tmp_values-- = *(newValues + *source_id);
 
@@ -1368,7 +1368,7 @@ namespace C1.DataEngine
 				}
 			}
 
-			projection.Count = srcColumn.Count;
+			projection.Count = old_items_count + newItemsCount;
 			srcColumn.EndRead();
 			projection.EndWrite();
 		}
@@ -1543,7 +1543,7 @@ namespace C1.DataEngine
 				{
 					*tmp_values-- = *old_tmp_values--;
 				}
-				else
+				else if (*source_id < old_items_count + newItemsCount)
 				{
 					*tmp_values-- = *(newValues + *source_id);
 
@@ -1554,7 +1554,7 @@ namespace C1.DataEngine
 				}
 			}
 
-			projection.Count = srcColumn.Count;
+			projection.Count = old_items_count + newItemsCount;
 			srcColumn.EndRead();
 			projection.EndWrite();
 		}
@@ -1728,7 +1728,7 @@ namespace C1.DataEngine
 				{
 					*tmp_values-- = *old_tmp_values--;
 				}
-				else
+				else if (*source_id < old_items_count + newItemsCount)
 				{
 					*tmp_values-- = (char)(newValues[*source_id]);
 
@@ -1739,7 +1739,7 @@ namespace C1.DataEngine
 				}
 			}
 
-			projection.Count = srcColumn.Count;
+			projection.Count = old_items_count + newItemsCount;
 			srcColumn.EndRead();
 			projection.EndWrite();
 		}
@@ -1919,7 +1919,7 @@ namespace C1.DataEngine
 				{
 					*tmp_values-- = *old_tmp_values--;
 				}
-				else
+				else if (*source_id < old_items_count + newItemsCount)
 				{
 					*tmp_values-- = *(newValues + *source_id);
 
@@ -1930,7 +1930,7 @@ namespace C1.DataEngine
 				}
 			}
 
-			projection.Count = srcColumn.Count;
+			projection.Count = old_items_count + newItemsCount;
 			srcColumn.EndRead();
 			projection.EndWrite();
 		}
@@ -2104,7 +2104,7 @@ namespace C1.DataEngine
 				{
 					*tmp_values-- = *old_tmp_values--;
 				}
-				else
+				else if (*source_id < old_items_count + newItemsCount)
 				{
 					*tmp_values-- = *(newValues + *source_id);
 
@@ -2115,7 +2115,7 @@ namespace C1.DataEngine
 				}
 			}
 
-			projection.Count = srcColumn.Count;
+			projection.Count = old_items_count + newItemsCount;
 			srcColumn.EndRead();
 			projection.EndWrite();
 		}
@@ -2289,7 +2289,7 @@ namespace C1.DataEngine
 				{
 					*tmp_values-- = *old_tmp_values--;
 				}
-				else
+				else if (*source_id < old_items_count + newItemsCount)
 				{
 					*tmp_values-- = *(newValues + *source_id);
 
@@ -2300,7 +2300,7 @@ namespace C1.DataEngine
 				}
 			}
 
-			projection.Count = srcColumn.Count;
+			projection.Count = old_items_count + newItemsCount;
 			srcColumn.EndRead();
 			projection.EndWrite();
 		}
