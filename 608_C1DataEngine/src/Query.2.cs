@@ -193,8 +193,9 @@ namespace C1.DataEngine
 
 		private void AddBaseTableColumns()
 		{
+			int index = _baseIndex;
 			foreach (var col in _baseTable.OutputColumns)
-				this.Columns.Insert(_baseIndex, new ColumnCopy(this, col.Name, col));
+				this.Columns.Insert(index++, new ColumnCopy(this, col.Name, col));
 		}
 
 		private bool HasAggregation()
