@@ -216,10 +216,11 @@ namespace C1.DataEngine
 
         private void IncludeBaseColumns()
         {
+            int index = _baseIndex;
             foreach (var col in _tableBase.ResultColumns)
             {
-                // Inserting each column at the same index reverses the base column order.
-                Columns.Insert(_baseIndex, new ColumnCopy(this, col.Name, col));
+                // Each column is inserted after the previous one, keeping the base column order.
+                Columns.Insert(index++, new ColumnCopy(this, col.Name, col));
             }
         }
 
@@ -378,8 +379,8 @@ namespace C1.DataEngine
                                         break;
                                     case ConditionCode.Wtd:
                                         // DayOfWeek counts from Sunday = 0, so the week starts on
-                                        // Sunday and keeps the time of day of val.
-                                        fromThings.Add(val.AddDays(-(int)val.DayOfWeek));
+                                        // Sunday at midnight.
+                                        fromThings.Add(val.Date.AddDays(-(int)val.DayOfWeek));
                                         break;
                                 }
                                 toThings.Add(where);
