@@ -67,6 +67,7 @@ namespace C1.DataEngine
             // Steps run in a fixed order: the range must exist before filters and operations use
             // it, and aggregation replaces the column list before Fixup reshapes what is left.
             _columns = new List<ColumnImpl>(base.Execute());
+            _projections.Clear();
             CreateRange();
             ApplyFilters();
             ExecuteOperations();
@@ -171,7 +172,7 @@ namespace C1.DataEngine
             // their result name resolved.
             if (!opCols.ContainsKey(operation) || opCols[operation] == null) return;
             UpdateProjections(opCols[operation]);
-            string[] columnNames = opCols[operation];
+            string[] columnNames = (string[])opCols[operation].Clone();
             ColumnImpl[] columns = new ColumnImpl[columnNames.Length];
             for (int i = 0; i < columnNames.Length; i++)
             {
@@ -199,7 +200,7 @@ namespace C1.DataEngine
             for (int k = 0; k < columnNames.Length; k++)
             {
                 string column = columnNames[k];
-                // Each projection is computed only once per name and then cached.
+                // Each projection is computed only once per name in an Execute and then cached.
                 if (!_projections.ContainsKey(column))
                 {
                     ColumnImpl col = Meta.Find(column, (BaseQueryImpl)null, true);
