@@ -173,13 +173,13 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// Returns TRUE if the end position is not before the start position, FALSE otherwise
+        /// Returns TRUE if the end position is before the start position, FALSE otherwise
         /// </summary>
         public bool IsEmpty
         {
             get
             {
-                return _endPosition >= _startPosition;
+                return _endPosition < _startPosition;
             }
         }
 
