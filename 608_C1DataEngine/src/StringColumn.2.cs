@@ -334,9 +334,9 @@ namespace C1.DataEngine
 				pos += data.Length;
 				*offsets = pos;
 			}
-			// Count is set to the overflow past the old count, not to the new total.
-			c = offset + count - _offsets.Count;
-			if (c > 0)
+			// Count is raised to the new total when the write extends past the old count.
+			c = offset + count;
+			if (c > _offsets.Count)
 				_offsets.Count = c;
 		}
 #endif
