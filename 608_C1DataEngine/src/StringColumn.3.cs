@@ -290,10 +290,10 @@ namespace C1.DataEngine
             }
 
             // This adds to Count the part that lies past the old end. For example, Count 10 with
-            // offset 8 and count 5 gives 3 and makes Count 3, not 13.
+            // offset 8 and count 5 gives 3 and makes Count 13.
             Int64 newCount = offset + count - _offsets.Count;
             if (newCount > 0)
-                _offsets.Count = newCount;
+                _offsets.Count += newCount;
         }
 
 
