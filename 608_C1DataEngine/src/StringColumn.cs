@@ -331,9 +331,9 @@ internal class StringColumn : ColumnImpl
             i++;
             dest++;
         }
-        // This sets Count to the number of rows past the old Count, not to the new end.
-        len = position + writeLen - Sources.Count;
-        if (len > 0)
+        // Count grows to the new end when the rows written reach past the old Count.
+        len = position + writeLen;
+        if (len > Sources.Count)
         {
             Sources.Count = len;
         }
