@@ -46,12 +46,18 @@ namespace C1.DataEngine
 			_startIndex = startIndex;
 			_length = length;
 		}
+
+		string Slice(string value)
+		{
+			if (_startIndex >= value.Length) return string.Empty;
+			return value.Substring(_startIndex, Math.Min(_length, value.Length - _startIndex));
+		}
 		#region Op
 
 		/// <summary>
 		/// For each source index, reads the string, takes the slice and appends it to the result
-		/// column. The returned index is stored in res. String.Substring throws when start + length
-		/// exceeds the string.
+		/// column. The returned index is stored in res. A slice past the end of the string is
+		/// shortened or empty.
 		/// </summary>
 		internal override unsafe void Op(long* values, long* res, long count)
 		{
@@ -70,7 +76,7 @@ namespace C1.DataEngine
 						var val = values[i];
 						string tmpValue;
 						tmpValue = _columns[0].Source.Read(val, out tmpValue);
-						tmpValue = tmpValue.Substring(_startIndex, _length);
+						tmpValue = Slice(tmpValue);
 						// Write always appends. On a unique result column it returns the index of
 						// an existing equal value instead.
 						var resVal = _resultColumn.Source.Write(_resultColumn.Source.Count, tmpValue);
@@ -85,7 +91,7 @@ namespace C1.DataEngine
 					var val = values[i];
 					string tmpValue;
 					tmpValue = _columns[0].Source.Read(val, out tmpValue);
-					tmpValue = tmpValue.Substring(_startIndex, _length);
+					tmpValue = Slice(tmpValue);
 					var resVal = _resultColumn.Source.Write(_resultColumn.Source.Count, tmpValue);
 					res[i] = resVal;
 				}
