@@ -28,6 +28,13 @@ namespace C1.DataEngine
             _length = length;
         }
 
+        private string Slice(string s)
+        {
+            if (s.Length <= _startIndex)
+                return string.Empty;
+            return s.Substring(_startIndex, Math.Min(_length, s.Length - _startIndex));
+        }
+
         /// <summary>
         /// Each values[i] is a row offset into the source column; res[i] gets the offset at which
         /// the sliced string was appended to the result column.
@@ -53,10 +60,9 @@ namespace C1.DataEngine
                         Int64 idx = values[i];
                         string s;
                         s = _columns[0].Source.Read(idx, out s);
-                        // String.Substring throws ArgumentOutOfRangeException when startIndex plus
-                        // length runs past the end of a value, so every non-null source string
-                        // must be at least that long.
-                        s = s.Substring(_startIndex, _length);
+                        // A value shorter than startIndex plus length yields only the characters
+                        // that exist past startIndex, or an empty string.
+                        s = Slice(s);
                         // Writing at Source.Count appends; with a unique result column a repeated
                         // string returns its existing offset instead.
                         Int64 rs = _resultColumn.Source.Write(_resultColumn.Source.Count, s);
@@ -73,7 +79,7 @@ namespace C1.DataEngine
                     Int64 idx = values[i];
                     string s;
                     s = _columns[0].Source.Read(idx, out s);
-                    s = s.Substring(_startIndex, _length);
+                    s = Slice(s);
                     Int64 rs = _resultColumn.Source.Write(_resultColumn.Source.Count, s);
                     res[i] = rs;
                 }
