@@ -54,9 +54,9 @@ namespace C1.DataEngine
 
                     String str;
                     sources[0].Source.Read(src, out str);
-                    // String.Substring throws when startIndex + length exceeds the length of the
-                    // value.
-                    str = str.Substring(_startIndex, _length);
+                    // The substring is clamped to the length of the value, so a value that is too
+                    // short yields a shorter or empty result.
+                    str = _startIndex >= str.Length ? "" : str.Substring(_startIndex, Math.Min(_length, str.Length - _startIndex));
                     // Each result string is appended to the result storage, and res stores the
                     // position it was written to.
                     long srcc = result.Source.Write(result.Source.Count, str);
@@ -72,7 +72,7 @@ namespace C1.DataEngine
                     String str;
                     sources[0].Source.Read(src, out str);
 
-                    str = str.Substring(_startIndex, _length);
+                    str = _startIndex >= str.Length ? "" : str.Substring(_startIndex, Math.Min(_length, str.Length - _startIndex));
 
                     long srcc = result.Source.Write(result.Source.Count, str);
                     res[i] = srcc;
