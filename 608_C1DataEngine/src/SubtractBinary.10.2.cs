@@ -281,13 +281,13 @@ namespace C1.DataEngine
                     if (column1AllowNull && checkNullNumeric1 == col1[i] || column2AllowNull && checkNullNumeric2 == col2[i])
                         res[i] = nullResult;
                     else
-                        res[i] = (decimal)(col1[i] - (char)col2[i]);
+                        res[i] = col1[i] - col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !this._cancelled; ++i)
-                    res[i] = (decimal)(col1[i] - (char)col2[i]);
+                    res[i] = col1[i] - col2[i];
             }
         }
         internal override void Op(double[] col1, long[] col2, long[] res, int count)
