@@ -616,7 +616,7 @@ namespace C1.DataEngine
 
         /// <summary>
         /// From here on, the second operand is decimal. Unlike the float and double overloads, col2
-        /// is first converted to sbyte and the subtraction is done in int.
+        /// is first converted to long and the subtraction is done in long, except for decimal output.
         /// </summary>
         internal override void Combine(sbyte[] col1, decimal[] col2, long[] res, int count)
         {
@@ -635,11 +635,11 @@ namespace C1.DataEngine
                         res[i] = num;
                         continue;
                     }
-                    // The (sbyte) conversion drops col2's fraction toward zero, so 10 - 2.9m gives
-                    // 10 - 2 = 8, not 7.1. A col2 value outside -128..127 after truncation, such
-                    // as 200m, throws OverflowException, because decimal narrowing always checks
+                    // The (long) conversion drops col2's fraction toward zero, so 10 - 2.9m gives
+                    // 10 - 2 = 8, not 7.1. A col2 value outside the long range after truncation
+                    // throws OverflowException, because decimal narrowing always checks
                     // its range. When that happens, the remaining elements are not written.
-                    res[i] = (long)(col1[i] - (sbyte)col2[i]);
+                    res[i] = (long)(col1[i] - (long)col2[i]);
                 }
             }
             else
@@ -647,8 +647,8 @@ namespace C1.DataEngine
                 for (int j = 0; j < count && !Cancelled; j++)
                 {
                     // The same conversion runs here without a null test. A decimal marker value
-                    // outside the sbyte range will throw here instead of being skipped.
-                    res[j] = (long)(col1[j] - (sbyte)col2[j]);
+                    // outside the long range will throw here instead of being skipped.
+                    res[j] = (long)(col1[j] - (long)col2[j]);
                 }
             }
         }
@@ -669,16 +669,16 @@ namespace C1.DataEngine
                         res[i] = num;
                         continue;
                     }
-                    // Both operands fit in sbyte, so their int difference lies in -255..255, and
-                    // converting it to int, short or long is always exact.
-                    res[i] = (int)(col1[i] - (sbyte)col2[i]);
+                    // The difference is computed in long and narrowed unchecked to int or short,
+                    // so only its low bits are kept.
+                    res[i] = (int)(col1[i] - (long)col2[i]);
                 }
             }
             else
             {
                 for (int j = 0; j < count && !Cancelled; j++)
                 {
-                    res[j] = (int)(col1[j] - (sbyte)col2[j]);
+                    res[j] = (int)(col1[j] - (long)col2[j]);
                 }
             }
         }
@@ -699,14 +699,14 @@ namespace C1.DataEngine
                         res[i] = num;
                         continue;
                     }
-                    res[i] = (short)(col1[i] - (sbyte)col2[i]);
+                    res[i] = (short)(col1[i] - (long)col2[i]);
                 }
             }
             else
             {
                 for (int j = 0; j < count && !Cancelled; j++)
                 {
-                    res[j] = (short)(col1[j] - (sbyte)col2[j]);
+                    res[j] = (short)(col1[j] - (long)col2[j]);
                 }
             }
         }
@@ -727,16 +727,16 @@ namespace C1.DataEngine
                         res[i] = b2;
                         continue;
                     }
-                    // The int difference can fall outside sbyte. For example, 100 - (-100) = 200
+                    // The long difference can fall outside sbyte. For example, 100 - (-100) = 200
                     // wraps to -56 in an unchecked context.
-                    res[i] = (sbyte)(col1[i] - (sbyte)col2[i]);
+                    res[i] = (sbyte)(col1[i] - (long)col2[i]);
                 }
             }
             else
             {
                 for (int j = 0; j < count && !Cancelled; j++)
                 {
-                    res[j] = (sbyte)(col1[j] - (sbyte)col2[j]);
+                    res[j] = (sbyte)(col1[j] - (long)col2[j]);
                 }
             }
         }
@@ -757,16 +757,16 @@ namespace C1.DataEngine
                         res[i] = b2;
                         continue;
                     }
-                    // A negative int difference wraps modulo 256 when stored as byte. For example,
+                    // A negative long difference wraps modulo 256 when stored as byte. For example,
                     // 3 - 5 = -2 is stored as 254.
-                    res[i] = (byte)(col1[i] - (sbyte)col2[i]);
+                    res[i] = (byte)(col1[i] - (long)col2[i]);
                 }
             }
             else
             {
                 for (int j = 0; j < count && !Cancelled; j++)
                 {
-                    res[j] = (byte)(col1[j] - (sbyte)col2[j]);
+                    res[j] = (byte)(col1[j] - (long)col2[j]);
                 }
             }
         }
@@ -789,14 +789,14 @@ namespace C1.DataEngine
                     }
                     // A negative difference wraps modulo 65536 into char. For example, -2 becomes
                     // code unit 65534.
-                    res[i] = (char)(col1[i] - (sbyte)col2[i]);
+                    res[i] = (char)(col1[i] - (long)col2[i]);
                 }
             }
             else
             {
                 for (int j = 0; j < count && !Cancelled; j++)
                 {
-                    res[j] = (char)(col1[j] - (sbyte)col2[j]);
+                    res[j] = (char)(col1[j] - (long)col2[j]);
                 }
             }
         }
@@ -817,16 +817,16 @@ namespace C1.DataEngine
                         res[i] = num;
                         continue;
                     }
-                    // The result is a whole number because col2 was truncated to sbyte first.
+                    // The result is a whole number because col2 was truncated to long first.
                     // Fractional parts of col2 never reach the output.
-                    res[i] = (double)(col1[i] - (sbyte)col2[i]);
+                    res[i] = (double)(col1[i] - (long)col2[i]);
                 }
             }
             else
             {
                 for (int j = 0; j < count && !Cancelled; j++)
                 {
-                    res[j] = (double)(col1[j] - (sbyte)col2[j]);
+                    res[j] = (double)(col1[j] - (long)col2[j]);
                 }
             }
         }
@@ -847,14 +847,14 @@ namespace C1.DataEngine
                         res[i] = num;
                         continue;
                     }
-                    res[i] = (float)(col1[i] - (sbyte)col2[i]);
+                    res[i] = (float)(col1[i] - (long)col2[i]);
                 }
             }
             else
             {
                 for (int j = 0; j < count && !Cancelled; j++)
                 {
-                    res[j] = (float)(col1[j] - (sbyte)col2[j]);
+                    res[j] = (float)(col1[j] - (long)col2[j]);
                 }
             }
         }
@@ -875,16 +875,16 @@ namespace C1.DataEngine
                         res[i] = num;
                         continue;
                     }
-                    // Even with decimal output, col2's fraction is lost by the earlier sbyte
-                    // conversion. For example, 10 - 2.5m gives 8m.
-                    res[i] = (decimal)(col1[i] - (sbyte)col2[i]);
+                    // With decimal output, col2's fraction is kept. For example, 10 - 2.5m
+                    // gives 7.5m.
+                    res[i] = (decimal)(col1[i] - col2[i]);
                 }
             }
             else
             {
                 for (int j = 0; j < count && !Cancelled; j++)
                 {
-                    res[j] = (decimal)(col1[j] - (sbyte)col2[j]);
+                    res[j] = (decimal)(col1[j] - col2[j]);
                 }
             }
         }
