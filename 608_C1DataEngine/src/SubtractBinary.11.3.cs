@@ -429,8 +429,8 @@ namespace C1.DataEngine
 		}
 
 		/// <summary>
-		/// The decimal operand is still truncated to byte first, so the result is always a whole
-		/// number. For example, 10 - 2.5 gives 8, not 7.5.
+		/// The subtraction runs in decimal, so fractional and negative operands are kept. For
+		/// example, 10 - 2.5 gives 7.5.
 		/// </summary>
 		internal override void Op(byte[] col1, decimal[] col2, decimal[] res, int count)
 		{
@@ -446,12 +446,12 @@ namespace C1.DataEngine
 					if ((b0 && val0 == col1[i]) || (b1 && val1 == col2[i]))
 						res[i] = resultNull;
 					else
-						res[i] = (decimal)(col1[i] - (byte)col2[i]);
+						res[i] = (decimal)col1[i] - col2[i];
 				}
 			}
 			else
 			{
-				for (int i = 0; i < count && !_cancelled; i++) res[i] = (decimal)(col1[i] - (byte)col2[i]);
+				for (int i = 0; i < count && !_cancelled; i++) res[i] = (decimal)col1[i] - col2[i];
 			}
 		}
 		/// <summary>
