@@ -1037,8 +1037,8 @@ namespace C1.DataEngine
         }
     
     /// <summary>
-    /// The result type is decimal, but col2's fraction is already gone when the long difference is
-    /// widened. For example, 10 - 2.9m stores 8m, not 7.1m.
+    /// The result type is decimal, and the long operand is widened to decimal before subtracting,
+    /// so col2's fraction is kept. For example, 10 - 2.9m stores 7.1m.
     /// </summary>
     internal override void Op(long[] col1, decimal[] col2, decimal[] res, int count)
     {
@@ -1055,13 +1055,13 @@ namespace C1.DataEngine
           if ((isNull1 && (nullValue1 == col1[i])) || (isNull2 && (nullValue2 == col2[i])))
             res[i] = nullValueResult;
           else
-            res[i] = (decimal)(col1[i] - (long)col2[i]);
+            res[i] = col1[i] - col2[i];
         }
       }
       else
       {
         for (int i = 0; i < count && !_cancelled; i++)
-          res[i] = (decimal)(col1[i] - (long)col2[i]);
+          res[i] = col1[i] - col2[i];
       }
         }
     
