@@ -273,10 +273,10 @@ namespace C1.DataEngine
 					if ((allowNull1 && (null1 == col1[i])) || ((allowNull2 && (null2 == col2[i]))))
 						res[i] = resNull;
 					else
-						res[i] = (long)(col1[i] - (sbyte)col2[i]);
+						res[i] = (long)(col1[i] - col2[i]);
 				}
 			}
-			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (long)(col1[i] - (sbyte)col2[i]);
+			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (long)(col1[i] - col2[i]);
 		}
 
 		internal override void Op(sbyte[] col1, decimal[] col2, int[] res, int count)
@@ -293,10 +293,10 @@ namespace C1.DataEngine
 					if ((allowNull1 && (null1 == col1[i])) || ((allowNull2 && (null2 == col2[i]))))
 						res[i] = resNull;
 					else
-						res[i] = (int)(col1[i] - (sbyte)col2[i]);
+						res[i] = (int)(long)(col1[i] - col2[i]);
 				}
 			}
-			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (int)(col1[i] - (sbyte)col2[i]);
+			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (int)(long)(col1[i] - col2[i]);
 		}
 
 		internal override void Op(sbyte[] col1, decimal[] col2, short[] res, int count)
@@ -313,10 +313,10 @@ namespace C1.DataEngine
 					if ((allowNull1 && (null1 == col1[i])) || ((allowNull2 && (null2 == col2[i]))))
 						res[i] = resNull;
 					else
-						res[i] = (short)(col1[i] - (sbyte)col2[i]);
+						res[i] = (short)(long)(col1[i] - col2[i]);
 				}
 			}
-			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (short)(col1[i] - (sbyte)col2[i]);
+			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (short)(long)(col1[i] - col2[i]);
 		}
 
 		internal override void Op(sbyte[] col1, decimal[] col2, sbyte[] res, int count)
@@ -333,10 +333,10 @@ namespace C1.DataEngine
 					if ((allowNull1 && (null1 == col1[i])) || ((allowNull2 && (null2 == col2[i]))))
 						res[i] = resNull;
 					else
-						res[i] = (sbyte)(col1[i] - (sbyte)col2[i]);
+						res[i] = (sbyte)(long)(col1[i] - col2[i]);
 				}
 			}
-			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (sbyte)(col1[i] - (sbyte)col2[i]);
+			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (sbyte)(long)(col1[i] - col2[i]);
 		}
 
 #if REPEATED_MEMBER
@@ -354,10 +354,10 @@ namespace C1.DataEngine
 					if ((allowNull1 && (null1 == col1[i])) || ((allowNull2 && (null2 == col2[i]))))
 						res[i] = resNull;
 					else
-						res[i] = (byte)(col1[i] - (sbyte)col2[i]);
+						res[i] = (byte)(long)(col1[i] - col2[i]);
 				}
 			}
-			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (byte)(col1[i] - (sbyte)col2[i]);
+			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (byte)(long)(col1[i] - col2[i]);
 		}
 #endif
 
@@ -376,10 +376,10 @@ namespace C1.DataEngine
 					if ((allowNull1 && (null1 == col1[i])) || ((allowNull2 && (null2 == col2[i]))))
 						res[i] = resNull;
 					else
-						res[i] = (char)(col1[i] - (sbyte)col2[i]);
+						res[i] = (char)(long)(col1[i] - col2[i]);
 				}
 			}
-			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (char)(col1[i] - (sbyte)col2[i]);
+			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (char)(long)(col1[i] - col2[i]);
 		}
 #endif
 
@@ -398,10 +398,10 @@ namespace C1.DataEngine
 					if ((allowNull1 && (null1 == col1[i])) || ((allowNull2 && (null2 == col2[i]))))
 						res[i] = resNull;
 					else
-						res[i] = (double)(col1[i] - (sbyte)col2[i]);
+						res[i] = (double)(col1[i] - col2[i]);
 				}
 			}
-			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (double)(col1[i] - (sbyte)col2[i]);
+			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (double)(col1[i] - col2[i]);
 		}
 #endif
 
@@ -420,10 +420,10 @@ namespace C1.DataEngine
 					if ((allowNull1 && (null1 == col1[i])) || ((allowNull2 && (null2 == col2[i]))))
 						res[i] = resNull;
 					else
-						res[i] = (float)(col1[i] - (sbyte)col2[i]);
+						res[i] = (float)(col1[i] - col2[i]);
 				}
 			}
-			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (float)(col1[i] - (sbyte)col2[i]);
+			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (float)(col1[i] - col2[i]);
 		}
 #endif
 
@@ -442,10 +442,10 @@ namespace C1.DataEngine
 					if ((allowNull1 && (null1 == col1[i])) || ((allowNull2 && (null2 == col2[i]))))
 						res[i] = resNull;
 					else
-						res[i] = (decimal)(col1[i] - (sbyte)col2[i]);
+						res[i] = (decimal)(col1[i] - col2[i]);
 				}
 			}
-			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (decimal)(col1[i] - (sbyte)col2[i]);
+			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (decimal)(col1[i] - col2[i]);
 		}
 #endif
 		#endregion
