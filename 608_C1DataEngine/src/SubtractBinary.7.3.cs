@@ -793,8 +793,7 @@ namespace C1.DataEngine
             }
         }
         /// <summary>
-        /// Although the result is decimal, col2 was already truncated to short, so 10 - 2.7m stores
-        /// 8m, not 7.3m.
+        /// short promotes to decimal, so the fraction of col2 is kept and 10 - 2.7m stores 7.3m.
         /// </summary>
         internal override void Op(short[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -812,13 +811,13 @@ namespace C1.DataEngine
                     if ((c1AllowNull && n1 == col1[i]) || (c2AllowNull && n2 == col2[i]))
                         res[i] = nr;
                     else
-                        res[i] = (decimal)(col1[i] - (short)col2[i]);
+                        res[i] = col1[i] - col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; ++i)
-                    res[i] = (decimal)(col1[i] - (short)col2[i]);
+                    res[i] = col1[i] - col2[i];
             }
         }
         /// <summary>
