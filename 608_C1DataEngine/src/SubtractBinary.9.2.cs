@@ -478,7 +478,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The int difference converts to decimal exactly.
+        /// The byte is widened to decimal and the subtraction runs in decimal, so the result is exact.
         /// </summary>
         internal override void Op(byte[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -494,13 +494,13 @@ namespace C1.DataEngine
                     if ((l && n1 == col1[i]) || (s && n2 == col2[i]))
                         res[i] = nr;
                     else
-                        res[i] = (decimal)(col1[i] - (byte)col2[i]);
+                        res[i] = col1[i] - col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (decimal)(col1[i] - (byte)col2[i]);
+                    res[i] = col1[i] - col2[i];
             }
         }
 
