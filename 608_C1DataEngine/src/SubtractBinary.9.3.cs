@@ -763,11 +763,9 @@ namespace C1.DataEngine
 		}
 
 		/// <summary>
-		/// The decimal operand is converted to sbyte before subtracting, so the arithmetic is done
-		/// in int. An explicit decimal-to-sbyte conversion truncates toward zero and throws
-		/// OverflowException outside -128..127, in checked or unchecked code alike. A value such as
-		/// 300m or -129m in col2 aborts the whole call, and rows already written stay in res. For
-		/// example, 2.9m becomes 2, so 10 - 2.9m gives 8, not 7.1.
+		/// The subtraction is done in decimal, and the difference is truncated toward zero when it
+		/// is stored. The conversion to long throws OverflowException only when the difference lies
+		/// outside the long range. For example, 10 - 2.9m = 7.1m is stored as 7.
 		/// </summary>
 		internal override void Op(sbyte[] col1, decimal[] col2, long[] res, int count)
 		{
@@ -785,17 +783,17 @@ namespace C1.DataEngine
 					if ((b1 && nv1 == col1[i]) || (b2 && nv2 == col2[i]))
 						res[i] = rr;
 					else
-						res[i] = col1[i] - (sbyte)col2[i];
+						res[i] = (long)(col1[i] - col2[i]);
 				}
 				return;
 			}
 			for (int i = 0; i < count && !_cancelled; i++)
-				res[i] = col1[i] - (sbyte)col2[i];
+				res[i] = (long)(col1[i] - col2[i]);
 		}
 
 		/// <summary>
-		/// This has the same conversion rule as the long overload: col2 values must lie in
-		/// -128..127 and are truncated, not rounded, before subtracting.
+		/// This has the same conversion rule as the long overload: the decimal difference is
+		/// truncated, not rounded, when it is stored.
 		/// </summary>
 		internal override void Op(sbyte[] col1, decimal[] col2, int[] res, int count)
 		{
@@ -811,12 +809,12 @@ namespace C1.DataEngine
 					if ((b1 && nv1 == col1[i]) || (b2 && nv2 == col2[i]))
 						res[i] = rr;
 					else
-						res[i] = col1[i] - (sbyte)col2[i];
+						res[i] = (int)(col1[i] - col2[i]);
 				}
 				return;
 			}
 			for (int i = 0; i < count && !_cancelled; i++)
-				res[i] = col1[i] - (sbyte)col2[i];
+				res[i] = (int)(col1[i] - col2[i]);
 		}
 
 		internal override void Op(sbyte[] col1, decimal[] col2, short[] res, int count)
@@ -833,17 +831,17 @@ namespace C1.DataEngine
 					if ((b1 && nv1 == col1[i]) || (b2 && nv2 == col2[i]))
 						res[i] = rr;
 					else
-						res[i] = (short)(col1[i] - (sbyte)col2[i]);
+						res[i] = (short)(long)(col1[i] - col2[i]);
 				}
 				return;
 			}
 			for (int i = 0; i < count && !_cancelled; i++)
-				res[i] = (short)(col1[i] - (sbyte)col2[i]);
+				res[i] = (short)(long)(col1[i] - col2[i]);
 		}
 
 		/// <summary>
-		/// The decimal is first converted to sbyte, which throws outside -128..127. The int
-		/// difference is then narrowed back to sbyte, which wraps in an unchecked context. For
+		/// The subtraction is done in decimal and the difference is truncated to long. The result
+		/// is then narrowed to sbyte, which wraps in an unchecked context. For
 		/// example, -100 - 100 = -200 is stored as 56.
 		/// </summary>
 		internal override void Op(sbyte[] col1, decimal[] col2, sbyte[] res, int count)
@@ -860,12 +858,12 @@ namespace C1.DataEngine
 					if ((b1 && nv1 == col1[i]) || (b2 && nv2 == col2[i]))
 						res[i] = rr;
 					else
-						res[i] = (sbyte)(col1[i] - (sbyte)col2[i]);
+						res[i] = (sbyte)(long)(col1[i] - col2[i]);
 				}
 				return;
 			}
 			for (int i = 0; i < count && !_cancelled; i++)
-				res[i] = (sbyte)(col1[i] - (sbyte)col2[i]);
+				res[i] = (sbyte)(long)(col1[i] - col2[i]);
 		}
 	}
 }
