@@ -99,14 +99,16 @@ namespace C1.DataEngine
                 if (GetColumn(i).Type == typeof(long))
                 {
                     if (i >= _bufs.Count)
-                        _bufs.Add(new long[100000]);
+                        while (i >= _bufs.Count)
+                            _bufs.Add(new long[100000]);
                     else
                         continue;
                 }
                 else if (GetColumn(i).Type == typeof(Double))
                 {
                     if (i >= _bufsd.Count)
-                        _bufsd.Add(new double[100000]);
+                        while (i >= _bufsd.Count)
+                            _bufsd.Add(new double[100000]);
                     else
                         continue;
                 }
