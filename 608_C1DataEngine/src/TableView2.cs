@@ -99,8 +99,7 @@ namespace C1.DataEngine
             if (_selectedColumns == null)
             {
                 // No Include or Exclude was made, so every parent column passes through.
-                _selectedColumns = new List<ColumnImpl>();
-                _selectedColumns.AddRange(_parentColumns);
+                return _parentColumns.ToArray();
             }
 
             return _selectedColumns.ToArray();
@@ -112,6 +111,10 @@ namespace C1.DataEngine
         /// </summary>
         public void Include(params string[] names)
         {
+            if (_parent != null)
+            {
+                _parentColumns = new List<ColumnImpl>(_parent.Resolve());
+            }
             foreach (string name in names)
             {
                 ColumnImpl column = FindByName(_parentColumns, name);
