@@ -916,7 +916,6 @@ namespace C1.DataEngine
         /// </summary>
         internal unsafe static void sort(byte*[] arrayToSort, long* ind, long low, long high, Type[] types, StringIndexComparer[] comparers)
         {
-            long U;
             long l = low;
             long h = high;
             // types, arrayToSort and comparers are indexed by the same k, so all three must have
@@ -932,23 +931,7 @@ namespace C1.DataEngine
                     {
                         // For a later key, the run is measured on the previous key column. This
                         // works only because that column has already been sorted over this range.
-                        if (k > 0)
-                        {
-                            // The run starts at l and is extended while the previous key equals
-                            // the value at row ind[l]. It is bounded by high.
-                            U = l;
-                            long* x = (long*)arrayToSort[k - 1];
-                            long* t = x + ind[U];
-                            // A string key column run is grouped using the same comparer that
-                            // sorted it, not raw key equality. This keeps the runs consistent with
-                            // the order the previous pass produced.
-                            if (comparers[k - 1] != null) while (U <= high && comparers[k - 1].Compare(*t, *(x + ind[U])) == 0) U++;
-                            else while (U <= high && *t == *(x + ind[U])) U++;
-                            // U has stopped one past the run, so stepping back makes h the last
-                            // index of the run.
-                            U--;
-                            h = U;
-                        }
+                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
                         // A run of a single row is already in order and is skipped.
                         if ((h - l) > 0) sort2((long*)arrayToSort[k], ind, l, h, comparers[k]);
                         // The next run starts right after this one. Because the loop runs only
@@ -966,15 +949,7 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0)
-                        {
-                            U = l;
-                            int* x = (int*)arrayToSort[k - 1];
-                            int* t = x + ind[U];
-                            while (U <= high && *t == *(x + ind[U])) U++;
-                            U--;
-                            h = U;
-                        }
+                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
                         if ((h - l) > 0) sort2((int*)arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
@@ -985,15 +960,7 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0)
-                        {
-                            U = l;
-                            short* x = (short*)arrayToSort[k - 1];
-                            short* t = x + ind[U];
-                            while (U <= high && *t == *(x + ind[U])) U++;
-                            U--;
-                            h = U;
-                        }
+                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
                         if ((h - l) > 0) sort2((short*)arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
@@ -1004,15 +971,7 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0)
-                        {
-                            U = l;
-                            sbyte* x = (sbyte*)arrayToSort[k - 1];
-                            sbyte* t = x + ind[U];
-                            while (U <= high && *t == *(x + ind[U])) U++;
-                            U--;
-                            h = U;
-                        }
+                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
                         if ((h - l) > 0) sort2((sbyte*)arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
@@ -1023,15 +982,7 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0)
-                        {
-                            U = l;
-                            byte* x = arrayToSort[k - 1];
-                            byte* t = x + ind[U];
-                            while (U <= high && *t == *(x + ind[U])) U++;
-                            U--;
-                            h = U;
-                        }
+                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
                         if ((h - l) > 0) sort2(arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
@@ -1042,15 +993,7 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0)
-                        {
-                            U = l;
-                            char* x = (char*)arrayToSort[k - 1];
-                            char* t = x + ind[U];
-                            while (U <= high && *t == *(x + ind[U])) U++;
-                            U--;
-                            h = U;
-                        }
+                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
                         if ((h - l) > 0) sort2((char*)arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
@@ -1062,15 +1005,7 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0)
-                        {
-                            U = l;
-                            double* x = (double*)arrayToSort[k - 1];
-                            double* t = x + ind[U];
-                            while (U <= high && *t == *(x + ind[U])) U++;
-                            U--;
-                            h = U;
-                        }
+                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
                         if ((h - l) > 0) sort2((double*)arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
@@ -1081,15 +1016,7 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0)
-                        {
-                            U = l;
-                            float* x = (float*)arrayToSort[k - 1];
-                            float* t = x + ind[U];
-                            while (U <= high && *t == *(x + ind[U])) U++;
-                            U--;
-                            h = U;
-                        }
+                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
                         if ((h - l) > 0) sort2((float*)arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
@@ -1100,21 +1027,40 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0)
-                        {
-                            U = l;
-                            decimal* x = (decimal*)arrayToSort[k - 1];
-                            decimal* t = x + ind[U];
-                            while (U <= high && *t == *(x + ind[U])) U++;
-                            U--;
-                            h = U;
-                        }
+                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
                         if ((h - l) > 0) sort2((decimal*)arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
                     continue;
                 }
             }
+        }
+
+        /// <summary>
+        /// Returns the last index of the run starting at l in which the previous key column x,
+        /// read with its own element type, keeps the value at row ind[l]. The run is bounded by
+        /// high. A string key column run is grouped using the same comparer that sorted it.
+        /// </summary>
+        private static unsafe long RunEnd(byte* x, long* ind, long l, long high, Type type, StringIndexComparer comparer)
+        {
+            long U = l;
+            if (type == typeof(long))
+            {
+                long* p = (long*)x; long t = p[ind[l]];
+                if (comparer != null) while (U <= high && comparer.Compare(t, p[ind[U]]) == 0) U++;
+                else while (U <= high && t == p[ind[U]]) U++;
+            }
+            else if (type == typeof(int)) { int* p = (int*)x; int t = p[ind[l]]; while (U <= high && t == p[ind[U]]) U++; }
+            else if (type == typeof(short)) { short* p = (short*)x; short t = p[ind[l]]; while (U <= high && t == p[ind[U]]) U++; }
+            else if (type == typeof(sbyte)) { sbyte* p = (sbyte*)x; sbyte t = p[ind[l]]; while (U <= high && t == p[ind[U]]) U++; }
+            else if (type == typeof(byte)) { byte t = x[ind[l]]; while (U <= high && t == x[ind[U]]) U++; }
+            else if (type == typeof(char)) { char* p = (char*)x; char t = p[ind[l]]; while (U <= high && t == p[ind[U]]) U++; }
+            else if (type == typeof(double)) { double* p = (double*)x; double t = p[ind[l]]; while (U <= high && t == p[ind[U]]) U++; }
+            else if (type == typeof(float)) { float* p = (float*)x; float t = p[ind[l]]; while (U <= high && t == p[ind[U]]) U++; }
+            else if (type == typeof(decimal)) { decimal* p = (decimal*)x; decimal t = p[ind[l]]; while (U <= high && t == p[ind[U]]) U++; }
+            else return l;
+            // U has stopped one past the run, so stepping back gives the last index of the run.
+            return U - 1;
         }
 
         /// <summary>
@@ -2946,8 +2892,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The decimal bounds go to FindFirst(object, ...) and FindLast, which have no decimal
-        /// overload. The object dispatch handles only the types that overload checks.
+        /// Same range search as the long overload, for a decimal column.
         /// </summary>
         internal static void FindRange(decimal startValue, decimal endValue, ColumnImpl column, out long start, out long end, long startIndex = -1, long endIndex = -1)
         {
@@ -3184,14 +3129,14 @@ namespace C1.DataEngine
                 return FindFirst((double)value, column, low, high);
             if (column.DisplayType == typeof(float))
                 return FindFirst((float)value, column, low, high);
-            // bool, DateTime and Guid call this same object overload again with the same
-            // arguments, so each of these display types recurses until the stack overflows.
+            // bool, DateTime and Guid are converted to their stored form, as ConvertToDataType
+            // does.
             if (column.DisplayType == typeof(bool))
-                return FindFirst(value, column, low, high);
+                return FindFirst(Convert.ToSByte(value), column, low, high);
             if (column.DisplayType == typeof(DateTime))
-                return FindFirst(value, column, low, high);
+                return FindFirst(Convert.ToDateTime(value).Ticks, column, low, high);
             if (column.DisplayType == typeof(Guid))
-                return FindFirst(value, column, low, high);
+                return FindFirst(GuidToDecimal(Guid.Parse(Convert.ToString(value))), column, low, high);
             if (column.DisplayType == typeof(string))
                 return FindFirst((string)value, column, low, high);
             // sbyte and decimal display types also reach this throw.
