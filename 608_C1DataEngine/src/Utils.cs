@@ -3645,7 +3645,7 @@ namespace C1.DataEngine
 
 		/// <summary>
 		/// Sorts ind by several keys in turn. Pass 0 sorts the whole range on the first key. Each
-		/// later pass walks runs of ind whose previous key is equal and sorts each run on key i, so
+		/// later pass walks runs of ind whose earlier keys are all equal and sorts each run on key i, so
 		/// the keys end up ordered lexicographically. ar[k] must point to the data of key k, typed
 		/// as types[k].
 		/// </summary>
@@ -3672,12 +3672,12 @@ namespace C1.DataEngine
 							var prev = (long*)ar[i - 1] + ind[ih];
 							if (comparers[i - 1] == null)
 							{
-								while (ih <= high && *prev == ((long*)ar[i - 1])[ind[ih]])
+								while (ih <= high && *prev == ((long*)ar[i - 1])[ind[ih]] && SameKeys(ar, ind[il], ind[ih], i - 1, types, comparers))
 									ih++;
 							}
 							else
 							{
-								while (ih <= high && comparers[i - 1].Compare(*prev, ((long*)ar[i - 1])[ind[ih]]) == 0)
+								while (ih <= high && comparers[i - 1].Compare(*prev, ((long*)ar[i - 1])[ind[ih]]) == 0 && SameKeys(ar, ind[il], ind[ih], i - 1, types, comparers))
 									ih++;
 							}
 							// ih stopped one past the run, or at high + 1, so step back to the
@@ -3704,7 +3704,7 @@ namespace C1.DataEngine
 							ih = il;
 							var prev = (int*)ar[i - 1];
 							var val = ((int*)ar[i - 1]) + ind[ih];
-							while (ih <= high && *val == prev[ind[ih]])
+							while (ih <= high && *val == prev[ind[ih]] && SameKeys(ar, ind[il], ind[ih], i - 1, types, comparers))
 								ih++;
 							ih--;
 						}
@@ -3725,7 +3725,7 @@ namespace C1.DataEngine
 							ih = il;
 							var prev = (short*)ar[i - 1];
 							var val = ((short*)ar[i - 1]) + ind[ih];
-							while (ih <= high && *val == prev[ind[ih]])
+							while (ih <= high && *val == prev[ind[ih]] && SameKeys(ar, ind[il], ind[ih], i - 1, types, comparers))
 								ih++;
 							ih--;
 						}
@@ -3746,7 +3746,7 @@ namespace C1.DataEngine
 							ih = il;
 							var prev = (sbyte*)ar[i - 1];
 							var val = ((sbyte*)ar[i - 1]) + ind[ih];
-							while (ih <= high && *val == prev[ind[ih]])
+							while (ih <= high && *val == prev[ind[ih]] && SameKeys(ar, ind[il], ind[ih], i - 1, types, comparers))
 								ih++;
 							ih--;
 						}
@@ -3767,7 +3767,7 @@ namespace C1.DataEngine
 							ih = il;
 							var prev = ar[i - 1];
 							var val = ar[i - 1] + ind[ih];
-							while (ih <= high && *val == prev[ind[ih]])
+							while (ih <= high && *val == prev[ind[ih]] && SameKeys(ar, ind[il], ind[ih], i - 1, types, comparers))
 								ih++;
 							ih--;
 						}
@@ -3788,7 +3788,7 @@ namespace C1.DataEngine
 							ih = il;
 							var prev = (char*)ar[i - 1];
 							var val = (char*)ar[i - 1] + ind[ih];
-							while (ih <= high && *val == prev[ind[ih]])
+							while (ih <= high && *val == prev[ind[ih]] && SameKeys(ar, ind[il], ind[ih], i - 1, types, comparers))
 								ih++;
 							ih--;
 						}
@@ -3808,7 +3808,7 @@ namespace C1.DataEngine
 						{
 							ih = il;
 							var prev = ((double*)ar[i - 1]) + ind[ih];
-							while (ih <= high && *prev == ((double*)ar[i - 1])[ind[ih]])
+							while (ih <= high && *prev == ((double*)ar[i - 1])[ind[ih]] && SameKeys(ar, ind[il], ind[ih], i - 1, types, comparers))
 								ih++;
 							ih--;
 						}
@@ -3829,7 +3829,7 @@ namespace C1.DataEngine
 							ih = il;
 							var prev = (float*)ar[i - 1];
 							var val = ((float*)ar[i - 1]) + ind[ih];
-							while (ih <= high && *val == prev[ind[ih]])
+							while (ih <= high && *val == prev[ind[ih]] && SameKeys(ar, ind[il], ind[ih], i - 1, types, comparers))
 								ih++;
 							ih--;
 						}
@@ -3850,7 +3850,7 @@ namespace C1.DataEngine
 							ih = il;
 							var prev = (decimal*)ar[i - 1];
 							var val = ((decimal*)ar[i - 1]) + ind[ih];
-							while (ih <= high && *val == prev[ind[ih]])
+							while (ih <= high && *val == prev[ind[ih]] && SameKeys(ar, ind[il], ind[ih], i - 1, types, comparers))
 								ih++;
 							ih--;
 						}
@@ -3863,6 +3863,38 @@ namespace C1.DataEngine
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// True when rows a and b hold equal values on keys 0 .. count-1.
+		/// </summary>
+		private static unsafe bool SameKeys(byte*[] ar, long a, long b, int count, Type[] types, TableValueComparer[] comparers)
+		{
+			for (int k = 0; k < count; k++)
+			{
+				bool same = true;
+				if (types[k] == typeof(Int64))
+					same = comparers[k] == null ? ((long*)ar[k])[a] == ((long*)ar[k])[b] : comparers[k].Compare(((long*)ar[k])[a], ((long*)ar[k])[b]) == 0;
+				else if (types[k] == typeof(Int32))
+					same = ((int*)ar[k])[a] == ((int*)ar[k])[b];
+				else if (types[k] == typeof(Int16))
+					same = ((short*)ar[k])[a] == ((short*)ar[k])[b];
+				else if (types[k] == typeof(SByte))
+					same = ((sbyte*)ar[k])[a] == ((sbyte*)ar[k])[b];
+				else if (types[k] == typeof(Byte))
+					same = ar[k][a] == ar[k][b];
+				else if (types[k] == typeof(Char))
+					same = ((char*)ar[k])[a] == ((char*)ar[k])[b];
+				else if (types[k] == typeof(Double))
+					same = ((double*)ar[k])[a] == ((double*)ar[k])[b];
+				else if (types[k] == typeof(Single))
+					same = ((float*)ar[k])[a] == ((float*)ar[k])[b];
+				else if (types[k] == typeof(Decimal))
+					same = ((decimal*)ar[k])[a] == ((decimal*)ar[k])[b];
+				if (!same)
+					return false;
+			}
+			return true;
 		}
 		#endregion
 		#endregion
