@@ -9,7 +9,7 @@ namespace C1.DataEngine
   /// <remarks>
   /// When used with null OIDs array, all values are treated as non-null and Count is equal to column.Count.
   /// </remarks>
-  public class Values
+  public partial class Values
   {
     /// <summary>
     /// Get column name.
