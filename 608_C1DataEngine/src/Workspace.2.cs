@@ -74,6 +74,7 @@ namespace C1.DataEngine
 			_meta.Autosave = AutoSave;
 			_meta.KeepFiles = KeepFiles;
 			_meta.ReuseJoins = ReuseJoins;
+			_meta.FiscalYearFirstMonth = FiscalYearFirstMonth;
 			_meta.Load();
 
 			_initialized = true;
@@ -413,6 +414,7 @@ namespace C1.DataEngine
 			CheckInit();
 
 			var query = new Query(name);
+			query.Workspace = this;
 			query.Init(settings);
 			// A query with an empty name is parsed and returned but never registered, so other
 			// queries cannot refer to it by name.
