@@ -66,6 +66,7 @@ namespace C1.DataEngine
       _meta.Autosave = AutoSave;
       _meta.KeepFiles = KeepFiles;
       _meta.ReuseJoins = ReuseJoins;
+      _meta.FiscalYearFirstMonth = FiscalYearFirstMonth;
       _meta.Load();
       _inited = true;
       OperationTracker.Path = System.IO.Path.Combine(path, "log.txt");
@@ -379,6 +380,7 @@ namespace C1.DataEngine
       CheckInit();
       DataContractJsonSerializer sz = new DataContractJsonSerializer(typeof(Workspace));
       Workspace w = sz.ReadObject(input) as Workspace;
+      w.Tables = new Dictionary<string, Table>();
       //load tables
       foreach (BaseTable t in w.BaseTables.Values)
       {
