@@ -159,9 +159,9 @@ namespace C1.iOS.Chart.Annotation
                 s = AnnotationStyle.ToStyle();
             }
 
-            // Chart is null until the annotation is added to a layer with a chart, so calling this
-            // earlier depends on the cast being allowed on null.
-            return s.Combine(((IStyleProvider)_chart).GetStyle(null));
+            // Chart is null until the annotation is added to a layer with a chart, so until then
+            // only the annotation's own style is returned.
+            return _chart == null ? s : s.Combine(((IStyleProvider)_chart).GetStyle(null));
         }
         void IStyleProvider.SetStyle(_Style style, string name)
         {
