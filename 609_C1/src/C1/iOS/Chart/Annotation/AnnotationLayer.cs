@@ -129,9 +129,9 @@ namespace C1.iOS.Chart.Annotation
         {
             if (Chart != null)
             {
-                // Only added items get the chart; items that are removed or replaced keep their
+                // Only added or replacing items get the chart; items that are removed or replaced keep their
                 // old reference. Any change triggers a redraw.
-                if (e.Action == NotifyCollectionChangedAction.Add)
+                if (e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
                 {
                     foreach (var item in e.NewItems)
                     {
