@@ -211,7 +211,11 @@ namespace C1.iOS.Chart.Annotation
             engine.DrawLine(start.X, start.Y, end.X, end.Y);
 
             if (string.IsNullOrEmpty(anno.Content))
+            {
+                SaveBufferSize(anno, new _Rect(System.Math.Min(start.X, end.X), System.Math.Min(start.Y, end.Y),
+                    System.Math.Abs(end.X - start.X), System.Math.Abs(end.Y - start.Y)), new _Point[] { start, end, new _Point(0, 0) });
                 return;
+            }
 
             var contentSize = engine.MeasureString(anno.Content);
             var contentPoint = new CGPoint((start.X + end.X) / 2, (start.Y + end.Y) / 2);
@@ -308,8 +312,8 @@ namespace C1.iOS.Chart.Annotation
                             break;
 
                         _Point pt = new _Point();
-                        // When the chart is rotated, x values go through the x axis; otherwise the
-                        // two sets are swapped, so y values go through the x axis.
+                        // xValues holds dimension 0, the Y values, and yValues dimension 1, the X values:
+                        // when the chart is rotated, the Y values go through the x axis.
                         if (_chart.IsRotated())
                         {
                             double xPoint = xValues == null ? xaxis.Convert(x) : xaxis.Convert(xValues[x]);
