@@ -346,24 +346,24 @@ namespace C1.iOS.Chart
 
         /// <summary>
         /// This copies stored initial limits and actual limits onto the axes, but only for lists
-        /// that hold exactly two entries. When rotated, the horizontal axis takes the Y lists and
-        /// the vertical axis takes the X lists, so the stored values follow the data dimension
-        /// rather than the screen direction.
+        /// that hold exactly two entries. When rotated, the horizontal axis takes the Y actual-limit
+        /// list and the vertical axis the X one, while the initial-limit lists, recorded from the
+        /// already swapped limits, go to the matching screen axis.
         /// </summary>
         private void ExchangeAxesMinAndMax(ChartAxis ax, ChartAxis ay, bool rotated, double dataXMin, double dataXMax, double dataYMin, double dataYMax)
         {
             if (rotated)
             {
                 var flexChart = (FlexChart)ax.Chart;
-                if (flexChart.AxisYInitM.Count == 2)
-                {
-                    ax._initMin = flexChart.AxisYInitM[0];
-                    ax._initMax = flexChart.AxisYInitM[1];
-                }
                 if (flexChart.AxisXInitM.Count == 2)
                 {
-                    ay._initMin = flexChart.AxisXInitM[0];
-                    ay._initMax = flexChart.AxisXInitM[1];
+                    ax._initMin = flexChart.AxisXInitM[0];
+                    ax._initMax = flexChart.AxisXInitM[1];
+                }
+                if (flexChart.AxisYInitM.Count == 2)
+                {
+                    ay._initMin = flexChart.AxisYInitM[0];
+                    ay._initMax = flexChart.AxisYInitM[1];
                 }
 
                 if (flexChart.axisYM.Count == 2)
@@ -975,6 +975,7 @@ namespace C1.iOS.Chart
             // Widened by 1 on each side, so points lying exactly on the plot edge still get
             // labels.
             var extendedPlots = new _Rect(_plotRect.Left - 1, _plotRect.Top - 1, _plotRect.Width + 2, _plotRect.Height + 2);
+            bool labelsReset = false;
             for (var i = 0; i < numSeries; ++i)
             {
                 IChartSeries ser = series[i];
@@ -1098,11 +1099,11 @@ namespace C1.iOS.Chart
                                 {
                                     if(!((ChartBase)_chartBase).IsXF && position != ChartLabelPosition.None)
                                     {
-                                        // When the stored views number as many as this series has
-                                        // areas, they are treated as left over from an earlier
-                                        // pass and removed before new ones are added.
-                                        if(_dataLabels.Count == k)
+                                        // Views left over from an earlier pass are removed once,
+                                        // before the first new view of this pass is added.
+                                        if(!labelsReset)
                                         {
+                                            labelsReset = true;
                                             foreach(UIView label in _dataLabels)
                                             {
                                                 label.RemoveFromSuperview();
