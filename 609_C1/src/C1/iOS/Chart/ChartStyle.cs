@@ -53,9 +53,9 @@ namespace C1.iOS.Chart
         {
             // A size change rebuilds FontFamily at the new size, which also raises a style refresh
             // through that property.
-            if (Math.Abs(oldValue - newValue) > double.Epsilon)
+            if (Math.Abs(oldValue - newValue) > double.Epsilon && FontFamily != null)
             {
-                FontFamily = UIFont.FromName(FontFamily.FamilyName, (nfloat)newValue);
+                FontFamily = FontFamily.WithSize((nfloat)newValue);
             }
             if (RefreshStyleProperty != null)
             {
@@ -164,10 +164,10 @@ namespace C1.iOS.Chart
 
         internal ChartStyle(_Style style)
         {
-            // The font is read only as C1Font. Any other font type makes uifont null, and the next
-            // lines would then fail.
+            // The font is read only as C1Font. Any other font type makes uifont null, and the font
+            // is then left unset.
             var uifont = style.Font as C1Font;
-            if (style.Font != null)
+            if (uifont != null)
             {
                 FontSize = uifont.FontSize;
                 FontFamily = uifont.GetUIFont();
