@@ -127,6 +127,8 @@ namespace C1.iOS.Chart
 			 if (this.renderHelper != null)
 			{
 				this.renderHelper.Dispose();
+				this.renderHelper = null;
+				this.engine = null;
  			}
 		}
 	}
