@@ -216,6 +216,7 @@ namespace C1.iOS.Chart
             {
                 // Detaching from the superview releases the render helper.
                 renderHelper.Dispose();
+                renderHelper = null;
             }
         }
 
