@@ -111,12 +111,16 @@ namespace DorviRo.Plotters
 			if (len == 0)
 				return;
 
+			int[] order = Enumerable.Range(0, len).ToArray();
 			// cannot sort without x data
 			if (yvals != null && has_y)
 			{
-				// Sorting happens in place on the series arrays. It orders the points by the array
+				// Sorting happens on copies of the series arrays. It orders the points by the array
 				// read as x (yvals here), and the other array is permuted along with it.
-				Array.Sort(yvals, xvals);
+				yvals = yvals.Take(len).ToArray();
+				Array.Sort(yvals, order);
+				double[] srcVals = xvals;
+				xvals = order.Select(k => srcVals[k]).ToArray();
 			}
 
 			// collect data
@@ -229,7 +233,7 @@ namespace DorviRo.Plotters
 							if (plotRect.Contains(yy, xx))
 							{
 								CircleArea area = new CircleArea(new _Point(yy, xx), DEFAULT_SYM_SIZE);
-								area.Tag = new ChartDataPoint(si, i, yVal, x);
+								area.Tag = new ChartDataPoint(si, order[i], yVal, x);
 								HitTester.Add(area, si);
 							}
 						}
@@ -260,7 +264,7 @@ namespace DorviRo.Plotters
 							if (plotRect.Contains(xx, yy))
 							{
 								CircleArea area = new CircleArea(new _Point(xx, yy), DEFAULT_SYM_SIZE);
-								area.Tag = new ChartDataPoint(si, i, x, yVal);
+								area.Tag = new ChartDataPoint(si, order[i], x, yVal);
 								HitTester.Add(area, si);
 							}
 						}
@@ -371,6 +375,10 @@ namespace DorviRo.Plotters
 						// if current point is NaN, add it to series list, to preserve NaN loction
 						if (double.IsNaN(pxs[ni]))
 						{
+							xseg.Clear();
+							yseg.Clear();
+							bxseg.Clear();
+							byseg.Clear();
 							xs.Add(double.NaN);
 							ys.Add(double.NaN);
 							if (stacked)
