@@ -230,11 +230,18 @@ namespace DorviRo.Plotters {
 					double y = ys[i];
 
 					var stSym = GetSymbolStyle(series, i, len);
-					// A per-point style keeps applying to later points until another per-point
-					// style replaces it.
+					// A per-point style applies to its own point; a null result keeps the series
+					// fill and stroke.
 					if (stSym != null) {
 						fill = stSym.Fill;
 						stroke = stSym.Stroke;
+					} else {
+						fill = st.Fill;
+						if (fill == null)
+							fill = _chart.GetColor(index);
+						stroke = st.Stroke;
+						if (stroke == null)
+							stroke = _chart.GenerateBorderColor(fill);
 					}
 					r0 = axisY.Convert(GetSymbolOrigin(series, zero, i, len));
 
@@ -408,6 +415,13 @@ namespace DorviRo.Plotters {
 					if (stSym != null) {
 						fill = stSym.Fill;
 						stroke = stSym.Stroke;
+					} else {
+						fill = st.Fill;
+						if (fill == null)
+							fill = _chart.GetColor(index);
+						stroke = st.Stroke;
+						if (stroke == null)
+							stroke = _chart.GenerateBorderColor(fill);
 					}
 					
 					engine.SetFill(fill);
