@@ -298,7 +298,7 @@ namespace DorviRo.Plotters {
 
 			// Values passed here are in screen coordinates when valid; invalid ones are passed
 			// through unchanged.
-			SaveElementToDraw(series, styleInEngine, isCandle, isRotated, x, y1, y2, y3, y4, w*0.5);
+			SaveElementToDraw(series, styleInEngine, isCandle, isRotated, x, y1, y2, y3, y4, 0.5 * (x1b - x0b));
 		}
 
 		void SaveElementToDraw(IChartSeries series, _Style style, bool isCandle, bool isRotated, 
