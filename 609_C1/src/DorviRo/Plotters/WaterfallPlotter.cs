@@ -52,7 +52,7 @@ namespace DorviRo.Plotters
             {
                 style = waterfall.GetStyle("Start");
             }
-            else if (waterfall.IsIntermediateTotal(i))
+            else if (waterfall.ShowIntermediateTotal && waterfall.IsIntermediateTotal(i))
             {
                 style = waterfall.GetStyle("IntermediateTotal");
             }
