@@ -105,9 +105,14 @@ namespace C1.iOS.CollectionView
                         AttachToGroupItemChanges();
                         UpdateHeaderSize();
                     }
+                    else
+                    {
+                        CollectionView = null;
+                        _groups = new List<ICollectionViewGroup<object, object>>();
+                    }
 
-                    // Also runs when the source is set to null; CollectionView keeps the old view
-                    // in that case.
+                    // Also runs when the source is set to null; CollectionView is cleared in that
+                    // case.
                     Refresh();
                 }
             }
@@ -181,10 +186,16 @@ namespace C1.iOS.CollectionView
         /// </summary>
         private async void OnRefresh(object sender, EventArgs e)
         {
-            if (CollectionView.CanRefresh())
+            try
             {
-                RefreshControl.BeginRefreshing();
-                await CollectionView.RefreshAsync();
+                if (CollectionView != null && CollectionView.CanRefresh())
+                {
+                    RefreshControl.BeginRefreshing();
+                    await CollectionView.RefreshAsync();
+                }
+            }
+            finally
+            {
                 RefreshControl.EndRefreshing();
             }
         }
