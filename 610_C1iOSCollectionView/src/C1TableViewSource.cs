@@ -85,6 +85,11 @@ namespace C1.iOS.CollectionView
           UpdateGroups();
           AttachToGroupItemChanges();
         }
+        else
+        {
+          CollectionView = null;
+          _groups = new List<ICollectionViewGroup<object, object>>();
+        }
         // Runs even when value is null, so the table is cleared and the empty message is shown.
         Refresh();
       }
@@ -169,12 +174,22 @@ namespace C1.iOS.CollectionView
 
     private async void OnRefresh(object sender, EventArgs e)
     {
-      // If the view cannot refresh, the control is left as it is and nothing is refreshed.
-      if (CollectionView.CanRefresh())
+      // If the view cannot refresh, nothing is refreshed and the control is ended at once.
+      try
       {
-        RefreshControl.BeginRefreshing();
-        await CollectionView.RefreshAsync();
-        RefreshControl.EndRefreshing();
+        if (CollectionView != null && CollectionView.CanRefresh())
+        {
+          RefreshControl.BeginRefreshing();
+          await CollectionView.RefreshAsync();
+        }
+      }
+      catch
+      {
+        // A failed refresh keeps the items already shown.
+      }
+      finally
+      {
+        RefreshControl?.EndRefreshing();
       }
     }
 
