@@ -1279,7 +1279,7 @@ namespace C1.iOS.Gauge
             // When Value is zero the Value property-changed callback can leave Pointer.Max
             // unsynced. This pushes zero through the snapping and clamping path during drawing.
             // For example, with Min 10 it moves the pointer to 10.
-            if (Value == 0)
+            if (Value == 0 && !DoubleEx.ApproximateEquals(Pointer.Max, MathEx.Between(Min, Max, Value, true)))
             {
                 OnValueChangedEvent(new GaugeValueEventArgs(Value));
             }
@@ -1327,9 +1327,9 @@ namespace C1.iOS.Gauge
             {
                 return;
             }
-            // When the animation ends, the pointer settles on Value, not Pointer.Max. The two can
+            // When the animation ends, the pointer settles on Pointer.Max, not Value. The two can
             // differ when Value was snapped or clamped.
-            _animatedPointerValue = Value;
+            _animatedPointerValue = Pointer.Max;
             _oldValue = _animatedPointerValue;
             _isLoaded = true;
         }
@@ -1370,7 +1370,7 @@ namespace C1.iOS.Gauge
             {
                 return;
             }
-            _animatedPointerValue = Value;
+            _animatedPointerValue = Pointer.Max;
             _oldValue = _animatedPointerValue;
             // Setting _isUpdated back to true stops UpdateRange from restarting the animation on
             // the next redraw.
