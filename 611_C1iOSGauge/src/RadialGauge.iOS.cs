@@ -300,12 +300,21 @@ namespace C1.iOS.Gauge
 				{
 					// Outside the arc, a touch snaps to the nearest limit only when the current
 					// value already lies within 10% of it, so a drag past the end holds there.
+					if (SweepAngle < 0 && this.Value >= this.Max - (this.Max - this.Min) * 0.1)
+					{
+						return this.Max;
+					}
 					if (this.Value <= this.Min + (this.Max - this.Min) * 0.1)
 					{
 						return this.Min;
 					}
 					return double.NaN;
 				}
+			}
+
+			if (angleFromCenter > endAngle && angleFromCenter - 360 >= startAngle)
+			{
+				angleFromCenter -= 360;
 			}
 
 			if (angleFromCenter > endAngle)
@@ -323,6 +332,10 @@ namespace C1.iOS.Gauge
 
 			// Example: start 0, end 180, touch at 45 degrees gives 0.25 of the range.
 			var relative = (angleFromCenter - startAngle) / (endAngle - startAngle);
+			if (SweepAngle < 0)
+			{
+				relative = 1 - relative;
+			}
 			var value = this.Min + relative * (this.Max - this.Min);
 
 			return MathEx.Between(this.Min, this.Max, value, true);
@@ -535,9 +548,9 @@ namespace C1.iOS.Gauge
 			this.RenderEngine.SetStrokePattern(range.BorderDashes);
 			this.RenderEngine.SetFill(ReferenceEquals(range, this.Pointer) ? this.GetPointerColor(value) : range.Color);
 
-			// Segments are drawn only when SweepAngle is positive, so a gauge with zero or
-			// negative SweepAngle shows no ranges.
-			if (this.SweepAngle > 0)
+			// Segments are drawn only when SweepAngle is non-zero, so a gauge with zero
+			// SweepAngle shows no ranges.
+			if (this.SweepAngle != 0)
 			{
 				this.RenderEngine.DrawDonutSegment(center.X, center.Y, outer, inner, start, sweep);
 			}
