@@ -510,10 +510,8 @@ namespace C1.iOS.Grid
         public override void LayoutSubviews()
         {
             base.LayoutSubviews();
-            // This uses the cell's Frame, which is in the parent's coordinates, as the spinner's
-            // frame in the cell's own coordinates. It lines up only when the cell sits at the
-            // origin.
-            _activityIndicator.Frame = Frame;
+            // The spinner fills the cell's own bounds, so it lines up wherever the cell sits.
+            _activityIndicator.Frame = Bounds;
         }
 
 
