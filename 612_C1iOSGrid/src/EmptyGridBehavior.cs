@@ -101,6 +101,11 @@ namespace C1.iOS.Grid
 
         void OnEmptyViewChanged(UIView o, UIView n)
         {
+            // Clearing EmptyView shows again a grid that it hid.
+            if (o != null && n == null && _grid != null)
+            {
+                _grid.SetAlpha(1);
+            }
             UpdateEmptyView();
         }
 
