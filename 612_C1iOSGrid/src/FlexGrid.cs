@@ -1784,6 +1784,10 @@ namespace C1.iOS.Grid
         /// <param name="header">True for row header panel.</param>
         public void AutoSizeRows(int startRow, int endRow, bool header = false)
         {
+            if ((header ? ColumnHeaderRows : Rows).Count == 0)
+            {
+                return;
+            }
             startRow = MathEx.Between(0, (header ? ColumnHeaderRows : Rows).Count - 1, startRow);
             endRow = MathEx.Between(0, (header ? ColumnHeaderRows : Rows).Count - 1, endRow);
             for (var i = startRow; i <= endRow; i++)
