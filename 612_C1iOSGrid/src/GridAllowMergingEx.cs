@@ -3,30 +3,24 @@ using C1.iOS.Core;
 namespace C1.iOS.Grid
 {
     /// <summary>
-    /// Maps a GridAllowMerging value to the kinds of cells it allows merging; each check compares
-    /// for equality, so only the listed values count.
+    /// Maps a GridAllowMerging value to the kinds of cells it allows merging; each check tests
+    /// the relevant flag, so combined values count too.
     /// </summary>
     internal static class GridAllowMergingEx
     {
         public static bool MergeCells(this GridAllowMerging allowMerging)
         {
-            return allowMerging == GridAllowMerging.Cells || allowMerging == GridAllowMerging.All;
+            return (allowMerging & GridAllowMerging.Cells) != 0;
         }
 
         public static bool MergeColumnHeaders(this GridAllowMerging allowMerging)
         {
-            return
-                allowMerging == GridAllowMerging.ColumnHeaders ||
-                allowMerging == GridAllowMerging.AllHeaders ||
-                allowMerging == GridAllowMerging.All;
+            return (allowMerging & GridAllowMerging.ColumnHeaders) != 0;
         }
 
         public static bool MergeRowHeaders(this GridAllowMerging allowMerging)
         {
-            return
-                allowMerging == GridAllowMerging.RowHeaders ||
-                allowMerging == GridAllowMerging.AllHeaders ||
-                allowMerging == GridAllowMerging.All;
+            return (allowMerging & GridAllowMerging.RowHeaders) != 0;
         }
 
         public static bool MergeTopLeftCells(this GridAllowMerging allowMerging)
