@@ -53,7 +53,10 @@ namespace C1.iOS.Grid
          // notices, so a discarded row stays free of the item's event.
          var incp = _dataItem as INotifyPropertyChanged;
          if (incp != null)
+         {
+            incp.PropertyChanged -= OnDataItemPropertyChanged;
             incp.PropertyChanged += OnDataItemPropertyChanged;
+         }
       }
 
       protected override void OnDetached()
