@@ -479,11 +479,9 @@ namespace C1.iOS.Grid
                 var checkBox = cellContent as C1CheckBox;
                 if (checkBox != null)
                 {
-                    // A null value, as in a bool? column, leaves the check box in whatever state
-                    // it had before.
+                    // A null value, as in a bool? column, shows the check box unchecked.
                     var value = this.Grid.GetCellValue(cellType, row, this);
-                    if (value is bool)
-                        checkBox.SetIsChecked((bool)value);
+                    checkBox.SetIsChecked(value is bool && (bool)value);
                     checkBox.SetAlignments(this.HorizontalAlignment, VerticalAlignmentEx.Center);
                     checkBox.Color = this.ActualForeground;
                     checkBox.IsReadOnly = this.IsReadOnly || this.Grid.IsReadOnly;
