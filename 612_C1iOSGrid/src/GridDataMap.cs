@@ -119,7 +119,7 @@ namespace C1.iOS.Grid
                 // Items are matched by their key with Equals, so the key type must match; for
                 // example, an int key does not match a long value.
                 var result = (object)ItemsSource.Cast<object>().FirstOrDefault(
-                    i => i != null && i.GetPropertyValue<object>(this.SelectedValuePath).Equals(value));
+                    i => i != null && object.Equals(i.GetPropertyValue<object>(this.SelectedValuePath), value));
                 if (result != null)
                 {
                     return result.GetPropertyValue<object>(this.DisplayMemberPath);
