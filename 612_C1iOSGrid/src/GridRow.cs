@@ -502,8 +502,11 @@ namespace C1.iOS.Grid
 
         private void OnIsVisibleChanged()
         {
-            // Layout is updated before PropertyChanged is raised; a row with no grid throws here.
-            Grid.AfterChangingRowsVisibility(IsHeader, Index, 1, IsVisible);
+            // Layout is updated before PropertyChanged is raised; a row with no grid skips the layout update.
+            if (Grid != null)
+            {
+                Grid.AfterChangingRowsVisibility(IsHeader, Index, 1, IsVisible);
+            }
             OnPropertyChanged(nameof(IsVisible));
         }
     }
