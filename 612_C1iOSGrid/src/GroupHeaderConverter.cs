@@ -10,10 +10,10 @@ namespace C1.iOS.Grid
     internal class GroupHeaderConverter : IValueConverter
     {
         /// <summary>
-        /// Only \w characters are captured as a format, so a format such as "0.00" is not matched
-        /// and that placeholder reaches string.Format unchanged.
+        /// Any characters up to the closing brace are captured as a format, so a format such as
+        /// "0.00" is matched and that placeholder is rewritten to its index.
         /// </summary>
-        static Regex regex = new Regex("{(?<name>name|value|level|count)(?<format>:\\w*)?\\}");
+        static Regex regex = new Regex("{(?<name>name|value|level|count)(?<format>:[^}]*)?\\}");
         static List<string> values = "name|value|level|count".Split('|').ToList();
 
         public GroupHeaderConverter(FlexGrid grid)
