@@ -78,9 +78,9 @@ namespace C1.iOS.Input
 			Layer.BorderColor = HeaderBorderColor.CGColor;
 			Layer.CornerRadius = 3;
 			UserInteractionEnabled = true;
-			// Each attach sets ShowCloseButton to true, overriding its registered default of
-			// false.
-			ShowCloseButton = true;
+			// Each attach shows the close button unless the user has set ShowCloseButton.
+			if (!_isShowCloseButtonSet)
+				SetValue(ShowCloseButtonProperty, true);
 			if (Header == null)
 			{
 				Header = new UITextView();
@@ -100,25 +100,25 @@ namespace C1.iOS.Input
 					// DropdownLayout.
 					DropDown = new DropDownView();
 					((DropDownView)DropDown).DropDown = this;
-					// The default flags are set after assigning, because each assignment runs a
-					// changed handler that clears them.
-					if (double.IsNaN(DropDownWidth))
-					{
-						DropDownWidth = DEFAULT_DROPDOWN_WIDTH;
-						isSetDefaultWidth = true;
-					}
-					if (double.IsNaN(DropDownHeight))
-					{
-						DropDownHeight = DEFAULT_DROPDOWNVIEW_HEIGHT;
-						isSetDefaultHeight = true;
-					}
-					else
-					{
-						// A height set before attach is kept in UserDefineDropDownHeight.
-						UserDefineDropDownHeight = DropDownHeight;
-					}
-					_dropdownRealDirection = DropDownMode;
 				}
+				// The default flags are set after assigning, because each assignment runs a
+				// changed handler that clears them.
+				if (double.IsNaN(DropDownWidth))
+				{
+					DropDownWidth = DEFAULT_DROPDOWN_WIDTH;
+					isSetDefaultWidth = true;
+				}
+				if (double.IsNaN(DropDownHeight))
+				{
+					DropDownHeight = DEFAULT_DROPDOWNVIEW_HEIGHT;
+					isSetDefaultHeight = true;
+				}
+				else if (!isSetDefaultHeight)
+				{
+					// A height set before attach is kept in UserDefineDropDownHeight.
+					UserDefineDropDownHeight = DropDownHeight;
+				}
+				_dropdownRealDirection = DropDownMode;
 				// Passing a null object subscribes to every posting of these notifications.
 				// Dispose removes both observers.
 				NSNotificationCenter.DefaultCenter.AddObserver(this, new Selector("RespondToOrientationChanged"), UIDevice.OrientationDidChangeNotification, null);
@@ -328,6 +328,7 @@ namespace C1.iOS.Input
 		/// Points reserved beside the editable header for the close button in full screen.
 		/// </summary>
 		private int _closeButtonWidth = 23;
+		private bool _isShowCloseButtonSet;
 		#endregion
 
 		#region Properties
@@ -595,7 +596,7 @@ namespace C1.iOS.Input
 		public bool ShowCloseButton
 		{
 			get { return (bool)GetValue(ShowCloseButtonProperty); }
-			set { SetValue(ShowCloseButtonProperty, value); }
+			set { SetValue(ShowCloseButtonProperty, value); _isShowCloseButtonSet = true; }
 		}
 		#endregion
 		#endregion
@@ -1655,7 +1656,8 @@ namespace C1.iOS.Input
 						}
 						// The button fills from the header's right edge to the inner border. With
 						// the numbers above, that is 200 - 1 - 161 - 9 = 29 wide.
-						Button.Frame = new CGRect(Header.Frame.Width + Header.Frame.X, borderWidth, Frame.Width - borderWidth - Header.Frame.Width - Header.Frame.X,
+						var headerFrame = IfUseEditbaleHeaderAsHeader() ? EditableHeader.Frame : Header.Frame;
+						Button.Frame = new CGRect(headerFrame.Width + headerFrame.X, borderWidth, Frame.Width - borderWidth - headerFrame.Width - headerFrame.X,
 												  Frame.Height - borderWidth * 2);
 						Button.BackgroundColor = ButtonBackgroundColor;
 						Button.SetForegroundColor(ButtonColor);
