@@ -687,6 +687,14 @@ namespace C1.iOS.Input
                 base.Placeholder = newValue;
                 MaskHandler.Placeholder = newValue;
             }
+            else if (newValue == null)
+            {
+                // A field emptied for the placeholder shows the bare mask again.
+                if (string.IsNullOrEmpty(base.Text))
+                    base.Text = initMaskedString;
+                base.Placeholder = null;
+                MaskHandler.Placeholder = null;
+            }
         }
 
         /// <summary>
