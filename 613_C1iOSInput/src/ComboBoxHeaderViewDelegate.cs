@@ -45,9 +45,8 @@ namespace C1.iOS.Input
                 };
             ResetShiftPreparation = () =>
                 {
-                    // Restores only when the mode still equals the saved one, so the assignment
-                    // does not change it.
-                    if (_preEditingMode == _comboBox.DropDownMode)
+                    // Restores the saved mode when it differs from the current one.
+                    if (_preEditingMode != _comboBox.DropDownMode)
                         _comboBox.DropDownMode = _preEditingMode;
                 };
         }
