@@ -1061,6 +1061,9 @@ namespace C1.iOS.Input
 			base.Dispose();
 			NSNotificationCenter.DefaultCenter.RemoveObserver(this, UIDevice.OrientationDidChangeNotification, null);
 			NSNotificationCenter.DefaultCenter.RemoveObserver(this, UITextField.TextDidBeginEditingNotification, null);
+			// The panel and the empty content that this control created drop their keyboard observers.
+			_dropdownLayout?.Dispose();
+			(DropDown as DropDownView)?.Dispose();
 		}
 
 		#region Control Reset Position when change the property of self

@@ -15,6 +15,8 @@ namespace C1.iOS.Input
 	class DropDownView : UIView, IDependencyObject
 	{
 		UIButton _closeButton;
+		NSObject _keyboardDidShowObserver;
+		NSObject _keyboardDidHideObserver;
 
 		#region Dependency Property
 
@@ -114,12 +116,24 @@ namespace C1.iOS.Input
 		private void InitInternals()
 		{
 			BackgroundColor = UIColor.White;
-			UIKeyboard.Notifications.ObserveDidShow((sender, args) => {
+			_keyboardDidShowObserver = UIKeyboard.Notifications.ObserveDidShow((sender, args) => {
 				CalculateDropDownSize(true, args);
 			});
-			UIKeyboard.Notifications.ObserveDidHide((sender, args) => {
+			_keyboardDidHideObserver = UIKeyboard.Notifications.ObserveDidHide((sender, args) => {
 				CalculateDropDownSize(false, args);
 			});
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				_keyboardDidShowObserver?.Dispose();
+				_keyboardDidShowObserver = null;
+				_keyboardDidHideObserver?.Dispose();
+				_keyboardDidHideObserver = null;
+			}
+			base.Dispose(disposing);
 		}
 
 		/// <summary>
@@ -148,7 +162,7 @@ namespace C1.iOS.Input
 						// The layout frame grows or shrinks by the keyboard height relative to its
 						// current height, so each show must be matched by a hide or the heights
 						// drift.
-						DropDown.DropdownLayout.Frame = new CGRect(DropDown.DropdownLayout.Frame.X, DropDown.DropdownLayout.Frame.Y, DropDown.DropdownLayout.Frame.Width, DropDown.DropdownLayout.Frame.Height + (keyboardShown ? -keyboardSize.Height : keyboardSize.Height));
+						DropDown.DropdownLayout.Frame = new CGRect(DropDown.DropdownLayout.Frame.X, DropDown.DropdownLayout.Frame.Y, DropDown.DropdownLayout.Frame.Width, DropDown.DropdownLayout.Frame.Height + (DropDown.EditableHeader == null ? (nfloat)0 : (keyboardShown ? -keyboardSize.Height : keyboardSize.Height)));
 					}
 				}
 			}
