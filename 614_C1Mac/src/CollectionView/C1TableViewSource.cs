@@ -90,6 +90,10 @@ namespace C1.Mac.CollectionView
                     UpdateGroups();
                     AttachToGroupItemChanges();
                 }
+                else
+                {
+                    CollectionView = null;
+                }
                 
                 // Regenerating columns also runs when the value is null, which leaves the table
                 // with no columns.
@@ -131,6 +135,10 @@ namespace C1.Mac.CollectionView
         public override nint GetRowCount(NSTableView tableView)
         {
             // The extra row is the spinner row; it sits at index Count and has no item behind it.
+            if (CollectionView == null)
+            {
+                return 0;
+            }
             return CollectionView.Count + (CollectionView.CanLoadMoreItems() ? 1 : 0);
         }
 
@@ -291,7 +299,7 @@ namespace C1.Mac.CollectionView
 
         private async Task LoadMoreItems()
         {
-            if (CollectionView.CanLoadMoreItems())
+            if (CollectionView != null && CollectionView.CanLoadMoreItems())
             {
                 try
                 {
@@ -387,7 +395,7 @@ namespace C1.Mac.CollectionView
             int section = _groups.IndexOf(sender as ICollectionViewGroup<object, object>);
             if (section >= 0)
             {
-                UpdateRows(section, e);
+                TableView.ReloadData();
             }
         }
 
