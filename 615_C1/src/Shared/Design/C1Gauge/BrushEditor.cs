@@ -802,7 +802,9 @@ namespace C1.Shared.Design.C1Gauge
 				rc.Height *= (float)this.ScaleY;
 
 				C1GaugeGradientDirection direction = this.Direction;
-				if (direction == C1GaugeGradientDirection.RadialInner
+				if (rc.Width <= 0 || rc.Height <= 0)
+					gbr = new SolidBrush(c);
+				else if (direction == C1GaugeGradientDirection.RadialInner
 					|| direction == C1GaugeGradientDirection.RadialOuter
 					|| direction == C1GaugeGradientDirection.CornerRay)
 					gbr = CreatePathGradientBrush(rc, c, c2, direction);
@@ -896,7 +898,8 @@ namespace C1.Shared.Design.C1Gauge
 					br.SetSigmaBellShape((float)this.Focus);
 					break;
 			}
-			br.WrapMode = _owner.Filling.WrapMode;
+			if (_owner.Filling.WrapMode != System.Drawing.Drawing2D.WrapMode.Clamp)
+				br.WrapMode = _owner.Filling.WrapMode;
 			return br;
 		}
 
