@@ -126,9 +126,9 @@ namespace C1.Shared.Design.C1Gauge
         {
             base.LoadElements(node);
 
-            // Only the Rectangle setting keeps a user-defined path. Predefined shapes rebuild
-            // theirs from Shape.
-            if (Shape == C1GaugeMarkShape.Rectangle)
+            // Only the Rectangle and Custom settings keep a user-defined path. Predefined shapes
+            // rebuild theirs from Shape.
+            if (Shape == C1GaugeMarkShape.Rectangle || Shape == C1GaugeMarkShape.Custom)
             {
                 CustomShape.Load(XmlUtil.GetSubNode(node, "customShape"));
             }
@@ -275,7 +275,7 @@ namespace C1.Shared.Design.C1Gauge
         {
             base.LoadViewElements(node);
 
-            if (Shape == C1GaugeMarkShape.Rectangle)
+            if (Shape == C1GaugeMarkShape.Rectangle || Shape == C1GaugeMarkShape.Custom)
             {
                 CustomShape.Load(XmlUtil.GetSubNode(node, "customShape"));
             }
@@ -796,9 +796,9 @@ namespace C1.Shared.Design.C1Gauge
         }
         protected bool ShouldSerializeCustomShape()
         {
-            // A custom path is saved only while Shape is Rectangle, matching the condition used on
-            // load.
-            return (Shape == C1GaugeMarkShape.Rectangle && GaugeUtil.ShouldSerializeObject(_customShape));
+            // A custom path is saved only while Shape is Rectangle or Custom, matching the
+            // condition used on load.
+            return ((Shape == C1GaugeMarkShape.Rectangle || Shape == C1GaugeMarkShape.Custom) && GaugeUtil.ShouldSerializeObject(_customShape));
         }
         protected void ResetCustomShape()
         {
@@ -1525,6 +1525,7 @@ namespace C1.Shared.Design.C1Gauge
                 {
                     return;
                 }
+                position = position * lgi.AxisLength + lgi.AxisStart;
             }
             double x = position;
 
