@@ -117,8 +117,8 @@ namespace C1.Shared.Design.C1Gauge
 			foreach (C1GaugePointer pointer in pointers)
 			{
 				OnValidate(pointer);
-				list.Add(pointer);
 				SetItemOwner(pointer);
+				list.Add(pointer);
 			}
 			_owner.Redraw(true);
 		}
@@ -194,7 +194,15 @@ namespace C1.Shared.Design.C1Gauge
 			// The old value is released first, so assigning the same pointer back into its slot
 			// passes the ownership check.
 			ClearItemOwner(oldValue);
-			SetItemOwner(newValue);
+			try
+			{
+				SetItemOwner(newValue);
+			}
+			catch
+			{
+				((C1GaugePointer)oldValue).SetOwner(_owner);
+				throw;
+			}
 			_owner.Redraw(false);
 		}
 
