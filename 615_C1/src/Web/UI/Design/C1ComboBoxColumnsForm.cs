@@ -280,10 +280,10 @@ namespace C1.Web.UI.Design
 
 			// fill model and update tree view
 			C1ComboBoxColumn c1columnDestinationItem = ((C1NodeInfo)destNode.Tag).Element as C1ComboBoxColumn;
-			// Inserting at the destination's own index puts the new column before it in the
-			// collection, while the tree node below goes after it, so model and tree order can
-			// differ after a paste.
-			this._c1ComboBox.Columns.Insert(this._c1ComboBox.Columns.IndexOf(c1columnDestinationItem), newInstance);
+			// Inserting after the destination's own index puts the new column after it in the
+			// collection, matching the tree node below, so model and tree order stay the same
+			// after a paste.
+			this._c1ComboBox.Columns.Insert(this._c1ComboBox.Columns.IndexOf(c1columnDestinationItem) + 1, newInstance);
 
 			// add new node			
 			C1NodeInfo newItemInfo = new C1NodeInfo(newInstance, this._clipboardType, newInstance.HeaderText);
