@@ -693,8 +693,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The int remainder converts to decimal exactly. The decimal divisor is still truncated to
-        /// short first.
+        /// The remainder is taken in decimal, so the divisor keeps its fraction.
         /// </summary>
         internal override void Op(short[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -709,13 +708,13 @@ namespace C1.DataEngine
                 {
                     if (c1AllowsNull && nullValue1 == col1[i] || c2AllowsNull && nullValue2 == col2[i]) res[i] = nullValueRes;
                     else
-                        res[i] = (decimal)(col1[i] % (short)col2[i]);
+                        res[i] = col1[i] % col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (decimal)(col1[i] % (short)col2[i]);
+                    res[i] = col1[i] % col2[i];
             }
         }
 
