@@ -706,9 +706,7 @@ namespace C1.DataEngine
 				{
 					if ((!allowNull || nullValue != col1[i]) && (!allowNull2 || nullValue2 != col2[i]))
 					{
-						// The remainder is computed in integers first, so the decimal result never
-						// has a fraction.
-						res[i] = (decimal)(col1[i] % (sbyte)col2[i]);
+						res[i] = col1[i] % col2[i];
 					}
 					else
 					{
@@ -720,7 +718,7 @@ namespace C1.DataEngine
 			{
 				for (int j = 0; j < count && !_cancelled; j++)
 				{
-					res[j] = (decimal)(col1[j] % (sbyte)col2[j]);
+					res[j] = col1[j] % col2[j];
 				}
 			}
 		}
