@@ -297,7 +297,7 @@ namespace C1.DataEngine
                 }
         }
         /// <summary>
-        /// The int remainder converts to decimal exactly.
+        /// The remainder is taken in decimal, so the divisor keeps its fraction.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -312,13 +312,13 @@ namespace C1.DataEngine
                     if ((isAllowNull1 && nullValue1 == col1[i]) || (isAllowNull2 && nullValue2 == col2[i]))
                         res[i] = resultNullvalue;
                     else
-                        res[i] = (decimal)(col1[i] % (char)col2[i]);
+                        res[i] = col1[i] % col2[i];
                 }
             }
             else
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (decimal)(col1[i] % (char)col2[i]);
+                    res[i] = col1[i] % col2[i];
                 }
         }
         /// <summary>
