@@ -12,8 +12,8 @@ namespace C1.DataEngine
 	partial class ModBinary : BinaryOperation
 	{
 		/// <summary>
-		/// Computes decimal % byte. The dividend is converted to byte, so the remainder is an
-		/// integer in 0..254 whatever the result type.
+		/// Computes decimal % byte. The overloads but the decimal-result one convert the dividend to
+		/// byte, so their remainder is an integer in 0..254 whatever the result type.
 		/// </summary>
 		internal override void Op(decimal[] col1, byte[] col2, byte[] res, int count)
 		{
@@ -142,23 +142,21 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
 					if ((nCol1 && v1 == col1[i]) || (nCol2 && v2 == col2[i])) { res[i] = v3; continue; }
-					// The remainder is narrowed to byte and then widened to decimal, which leaves
-					// a 0..254 value unchanged.
-					res[i] = (byte)((byte)col1[i] % col2[i]);
+					res[i] = col1[i] % col2[i];
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					res[i] = (byte)((byte)col1[i] % col2[i]);
+					res[i] = col1[i] % col2[i];
 				}
 			}
 
 		}
 		/// <summary>
-		/// Computes decimal % char. The dividend is converted to char, so the remainder is an
-		/// integer in 0..65534 before the cast to the result type.
+		/// Computes decimal % char. The overloads but the decimal-result one convert the dividend to
+		/// char, so their remainder is an integer in 0..65534 before the cast to the result type.
 		/// </summary>
 		internal override void Op(decimal[] col1, char[] col2, long[] res, int count)
 		{
@@ -375,15 +373,14 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
 					if ((nCol1 && v1 == col1[i]) || (nCol2 && v2 == col2[i])) { res[i] = v3; continue; }
-					// The char remainder widens to decimal unchanged.
-					res[i] = (char)((char)col1[i] % col2[i]);
+					res[i] = col1[i] % col2[i];
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
 				{
-					res[i] = (char)((char)col1[i] % col2[i]);
+					res[i] = col1[i] % col2[i];
 				}
 			}
 
