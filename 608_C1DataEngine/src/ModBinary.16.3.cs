@@ -306,7 +306,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// Each decimal and long overload converts col1 to long and computes the remainder in long.
+        /// The decimal and long overloads but the decimal-result one convert col1 to long and compute
+        /// the remainder in long.
         /// </summary>
         internal override void Op(decimal[] col1, long[] col2, long[] res, int count)
         {
@@ -525,18 +526,19 @@ namespace C1.DataEngine
                     if (allowNull0 && null0 == col1[x] || allowNull1 && null1 == col2[x])
                         res[x] = nullValue;
                     else
-                        res[x] = (decimal)((long)col1[x] % col2[x]);
+                        res[x] = col1[x] % col2[x];
                 }
             }
             else
             {
                 for (var x = 0;  x < count && !_cancelled; x++)
-                    res[x] = (decimal)((long)col1[x] % col2[x]);
+                    res[x] = col1[x] % col2[x];
             }
         }
 
         /// <summary>
-        /// Each decimal and int overload converts col1 to int and computes the remainder in int.
+        /// The decimal and int overloads but the decimal-result one convert col1 to int and compute the
+        /// remainder in int.
         /// </summary>
         internal override void Op(decimal[] col1, int[] col2, long[] res, int count)
         {
@@ -753,13 +755,13 @@ namespace C1.DataEngine
                     if (allowNull0 && null0 == col1[x] || allowNull1 && null1 == col2[x])
                         res[x] = nullValue;
                     else
-                        res[x] = (decimal)((int)col1[x] % col2[x]);
+                        res[x] = col1[x] % col2[x];
                 }
             }
             else
             {
                 for (var x = 0;  x < count && !_cancelled; x++)
-                    res[x] = (decimal)((int)col1[x] % col2[x]);
+                    res[x] = col1[x] % col2[x];
             }
         }
 
