@@ -68,10 +68,13 @@ namespace C1.DataEngine
             if (_isString)
             {
                 // With the accumulator not initialised, the first element of the slice becomes the
-                // start value; with count 0, acc is left as passed in. This step does not set
-                // _accInitialized, so it applies again on each call.
+                // start value; with count 0, acc is left as passed in. The group's later calls
+                // keep comparing against acc.
                 if (!_accInitialized && count > 0)
+                {
                     acc = values[offset];
+                    _accInitialized = true;
+                }
                 for (int k = 0; k < count && !_cancelled; k++)
                 {
                     // acc is replaced only when the comparer returns exactly -1 for (acc, value).
@@ -136,7 +139,10 @@ namespace C1.DataEngine
                 // Seeds from the first pointed-to element when the accumulator is not initialised;
                 // count 0 keeps acc.
                 if (!_accInitialized && count > 0)
+                {
                     acc = *values;
+                    _accInitialized = true;
+                }
 
                 for (; values < p && !_cancelled; values++)
                 {
