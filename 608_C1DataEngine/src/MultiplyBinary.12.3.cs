@@ -584,9 +584,8 @@ namespace C1.DataEngine
 
 
         /// <summary>
-        /// byte * decimal into decimal. col2 is cut to its whole part before multiplying, so the
-        /// stored value is always a whole number: 3 * 2.5m stores 6m, not 7.5m. col2 outside 0..255
-        /// throws OverflowException.
+        /// byte * decimal into decimal. The byte is widened to decimal, so col2 keeps its fraction:
+        /// 3 * 2.5m stores 7.5m.
         /// </summary>
         internal override void Op(byte[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -606,7 +605,7 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        res[i] = (decimal)(col1[i] * (byte)col2[i]);
+                        res[i] = col1[i] * col2[i];
                     }
                 }
             }
@@ -614,7 +613,7 @@ namespace C1.DataEngine
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = (decimal)(col1[i] * (byte)col2[i]);
+                    res[i] = col1[i] * col2[i];
                 }
             }
         }
