@@ -946,9 +946,8 @@ namespace C1.DataEngine
 
 
         /// <summary>
-        /// char * int into long. The product is formed in int and widened only afterwards. With
-        /// 65535 * 40000 = 2,621,400,000, which exceeds int.MaxValue, the stored value outside a
-        /// checked context is -1,673,567,296.
+        /// char * int into long. The char is widened to long first, so 65535 * 40000 gives
+        /// 2,621,400,000 although it exceeds int.MaxValue.
         /// </summary>
         internal override void Op(char[] col1, int[] col2, long[] res, int count)
         {
@@ -968,7 +967,7 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        res[i] = col1[i] * col2[i];
+                        res[i] = (long)col1[i] * col2[i];
                     }
                 }
             }
@@ -976,7 +975,7 @@ namespace C1.DataEngine
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = col1[i] * col2[i];
+                    res[i] = (long)col1[i] * col2[i];
                 }
             }
         }
