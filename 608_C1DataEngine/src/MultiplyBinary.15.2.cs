@@ -247,8 +247,7 @@ namespace C1.DataEngine
 					res[i] = (long)col1[i] * (long)col2[i];
 		}
 		/// <summary>
-		/// Every long value converts to decimal exactly, so the only rounding here is the
-		/// truncation of col1.
+		/// Every long value converts to decimal exactly, so col1 keeps its fraction.
 		/// </summary>
 		internal override void Op(decimal[] col1, long[] col2, decimal[] res, int count)
 		{
@@ -265,11 +264,11 @@ namespace C1.DataEngine
 					if ((b1 && val1 == col1[i]) || (b2 && val2 == col2[i]))
 						res[i] = val;
 					else
-						res[i] = (decimal)((long)col1[i] * (long)col2[i]);
+						res[i] = col1[i] * col2[i];
 			}
 			else
 				for (int i = 0; i < count && !this._cancelled; i++)
-					res[i] = (decimal)((long)col1[i] * (long)col2[i]);
+					res[i] = col1[i] * col2[i];
 		}
 		/// <summary>
 		/// (int) on a decimal throws OverflowException outside int's range, even though the result
@@ -472,11 +471,11 @@ namespace C1.DataEngine
 					if ((b1 && val1 == col1[i]) || (b2 && val2 == col2[i]))
 						res[i] = val;
 					else
-						res[i] = (decimal)((int)col1[i] * (int)col2[i]);
+						res[i] = col1[i] * col2[i];
 			}
 			else
 				for (int i = 0; i < count && !this._cancelled; i++)
-					res[i] = (decimal)((int)col1[i] * (int)col2[i]);
+					res[i] = col1[i] * col2[i];
 		}
 		/// <summary>
 		/// (short) on a decimal throws OverflowException outside -32768..32767. C# promotes short ×
