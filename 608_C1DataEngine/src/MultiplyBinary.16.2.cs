@@ -123,13 +123,13 @@ namespace C1.DataEngine
                     if ((b1 && nv1 == col1[i]) || (b2 && nv2 == col2[i]))
                         res[i] = nvr;
                     else
-                        res[i] = (byte)col1[i] * col2[i];
+                        res[i] = col1[i] * col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (byte)col1[i] * col2[i];
+                    res[i] = col1[i] * col2[i];
             }
         }
         
@@ -329,13 +329,13 @@ namespace C1.DataEngine
                     if ((b1 && nv1 == col1[i]) || (b2 && nv2 == col2[i]))
                         res[i] = nvr;
                     else
-                        res[i] = (char)col1[i] * col2[i];
+                        res[i] = col1[i] * col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (char)col1[i] * col2[i];
+                    res[i] = col1[i] * col2[i];
             }
         }
         
