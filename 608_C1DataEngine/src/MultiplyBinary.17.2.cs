@@ -80,9 +80,7 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// The int product converts to decimal exactly: 2.7m times 3 gives 6m, not
-						// 8.1m.
-						res[num] = (decimal)((short)col1[num] * col2[num]);
+						res[num] = col1[num] * col2[num];
 					}
 					num++;
 				}
@@ -94,7 +92,7 @@ namespace C1.DataEngine
 				{
 					break;
 				}
-				res[i] = (decimal)((short)col1[i] * col2[i]);
+				res[i] = col1[i] * col2[i];
 			}
 		}
 
@@ -399,9 +397,7 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// The decimal result holds the int product exactly. Any fraction of col1
-						// was already dropped by the sbyte conversion.
-						res[num] = (decimal)((sbyte)col1[num] * col2[num]);
+						res[num] = col1[num] * col2[num];
 					}
 					num++;
 				}
@@ -413,7 +409,7 @@ namespace C1.DataEngine
 				{
 					break;
 				}
-				res[i] = (decimal)((sbyte)col1[i] * col2[i]);
+				res[i] = col1[i] * col2[i];
 			}
 		}
 
