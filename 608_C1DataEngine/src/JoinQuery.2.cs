@@ -37,6 +37,7 @@ namespace C1.DataEngine
         internal JoinQuery(object settings, Table mainTable)
 			: this("", mainTable)
 		{
+			ParseSettings(settings);
         }
 
         internal JoinQuery(string name, Table mainTable)
