@@ -317,6 +317,34 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TheRemainderByADecimalKeepsTheDivisorsFraction()
+        {
+            // the decimal divisor was cut to a whole number first: 0.5 became 0 and threw, 2.9 became 2
+            var meta = Folder();
+            var b = Column<decimal>(meta, "b", c => c.WriteArray(0, new[] { 0.5m, 2.9m }, 2));
+            var l = Column<long>(meta, "l", c => c.WriteArray(0, new long[] { 7, 7 }, 2));
+            var i = Column<int>(meta, "i", c => c.WriteArray(0, new[] { 7, 7 }, 2));
+            var y = Column<byte>(meta, "y", c => c.WriteArray(0, new byte[] { 7, 7 }, 2));
+            foreach (var a in new[] { l, i, y })
+            {
+                var r = new ModBinary(a, b, "T.r" + a.Name).Exec();
+                Assert.Equal(typeof(decimal), r.Type);
+                Assert.Equal(new[] { 0m, 1.2m }, Read<decimal>(r, (c, v) => c.ReadArray(0, v, 2), 2));
+            }
+        }
+
+        [Fact]
+        public void TwoIntsMultiplyIntoALongWithoutOverflow()
+        {
+            // int x int gives a long result; the product was formed in int
+            var meta = Folder();
+            var a = Column<int>(meta, "a", c => c.WriteArray(0, new[] { 100000, -3 }, 2));
+            var b = Column<int>(meta, "b", c => c.WriteArray(0, new[] { 100000, 7 }, 2));
+            var product = new MultiplyBinary(a, b, "T.p").Exec();
+            Assert.Equal(new[] { 10000000000L, -21L }, Read<long>(product, (c, v) => c.ReadArray(0, v, 2), 2));
+        }
+
+        [Fact]
         public void AFloatNumberOfDaysMovesADateByWholeDays()
         {
             // the date's ticks must not pass through float, which keeps only about 7 digits
