@@ -588,7 +588,7 @@ namespace C1.DataEngine
                 // projection, so it is copied from the next old slot going backwards.
                 if (oldIndex < oldProjectionCount)
                     *pTarget-- = *target--; // write old value
-                else
+                else if (oldIndex < oldProjectionCount + newItemsCount)
                 {
                     *pTarget-- = *(newValues + oldIndex); // write new values
                     // Once the write pointer reaches the read pointer, every remaining old value
@@ -598,9 +598,9 @@ namespace C1.DataEngine
                         break;
                 }
             }
-            // Count is set to the full index length even if the loop stopped early through
-            // cancellation; updateProjection then empties the result.
-            projection.Count = index.Count;
+            // Count covers the old rows and the merged new rows even if the loop stopped early
+            // through cancellation; updateProjection then empties the result.
+            projection.Count = oldProjectionCount + newItemsCount;
             index.EndRead();
             projection.EndWrite();
         }
@@ -752,14 +752,14 @@ namespace C1.DataEngine
                 long oldIndex = *pIndex;
                 if (oldIndex < oldProjectionCount)
                     *pTarget-- = *target--; // write old value
-                else
+                else if (oldIndex < oldProjectionCount + newItemsCount)
                 {
                     *pTarget-- = *(newValues + oldIndex); // write new values
                     if (pTarget == target) // if pointers are at the same position, merging is finished
                         break;
                 }
             }
-            projection.Count = index.Count;
+            projection.Count = oldProjectionCount + newItemsCount;
             index.EndRead();
             projection.EndWrite();
         }
@@ -900,14 +900,14 @@ namespace C1.DataEngine
                 long oldIndex = *pIndex;
                 if (oldIndex < oldProjectionCount)
                     *pTarget-- = *target--; // write old value
-                else
+                else if (oldIndex < oldProjectionCount + newItemsCount)
                 {
                     *pTarget-- = *(newValues + oldIndex); // write new values
                     if (pTarget == target) // if pointers are at the same position, merging is finished
                         break;
                 }
             }
-            projection.Count = index.Count;
+            projection.Count = oldProjectionCount + newItemsCount;
             index.EndRead();
             projection.EndWrite();
         }
@@ -1048,14 +1048,14 @@ namespace C1.DataEngine
                 long oldIndex = *pIndex;
                 if (oldIndex < oldProjectionCount)
                     *pTarget-- = *target--; // write old value
-                else
+                else if (oldIndex < oldProjectionCount + newItemsCount)
                 {
                     *pTarget-- = *(newValues + oldIndex); // write new values
                     if (pTarget == target) // if pointers are at the same position, merging is finished
                         break;
                 }
             }
-            projection.Count = index.Count;
+            projection.Count = oldProjectionCount + newItemsCount;
             index.EndRead();
             projection.EndWrite();
         }
@@ -1200,14 +1200,14 @@ namespace C1.DataEngine
                 long oldIndex = *pIndex;
                 if (oldIndex < oldProjectionCount)
                     *pTarget-- = *target--; // write old value
-                else
+                else if (oldIndex < oldProjectionCount + newItemsCount)
                 {
                     *pTarget-- = *(newValues + oldIndex); // write new values
                     if (pTarget == target) // if pointers are at the same position, merging is finished
                         break;
                 }
             }
-            projection.Count = index.Count;
+            projection.Count = oldProjectionCount + newItemsCount;
             index.EndRead();
             projection.EndWrite();
         }
@@ -1353,14 +1353,14 @@ namespace C1.DataEngine
                 long oldIndex = *pIndex;
                 if (oldIndex < oldProjectionCount)
                     *pTarget-- = *target--; // write old value
-                else
+                else if (oldIndex < oldProjectionCount + newItemsCount)
                 {
                     *pTarget-- = (char)*(newValues + oldIndex); // write new values
                     if (pTarget == target) // if pointers are at the same position, merging is finished
                         break;
                 }
             }
-            projection.Count = index.Count;
+            projection.Count = oldProjectionCount + newItemsCount;
             index.EndRead();
             projection.EndWrite();
         }
@@ -1501,14 +1501,14 @@ namespace C1.DataEngine
                 long oldIndex = *pIndex;
                 if (oldIndex < oldProjectionCount)
                     *pTarget-- = *target--; // write old value
-                else
+                else if (oldIndex < oldProjectionCount + newItemsCount)
                 {
                     *pTarget-- = *(newValues + oldIndex); // write new values
                     if (pTarget == target) // if pointers are at the same position, merging is finished
                         break;
                 }
             }
-            projection.Count = index.Count;
+            projection.Count = oldProjectionCount + newItemsCount;
             index.EndRead();
             projection.EndWrite();
         }
@@ -1649,14 +1649,14 @@ namespace C1.DataEngine
                 long oldIndex = *pIndex;
                 if (oldIndex < oldProjectionCount)
                     *pTarget-- = *target--; // write old value
-                else
+                else if (oldIndex < oldProjectionCount + newItemsCount)
                 {
                     *pTarget-- = *(newValues + oldIndex); // write new values
                     if (pTarget == target) // if pointers are at the same position, merging is finished
                         break;
                 }
             }
-            projection.Count = index.Count;
+            projection.Count = oldProjectionCount + newItemsCount;
             index.EndRead();
             projection.EndWrite();
         }
@@ -1798,7 +1798,7 @@ namespace C1.DataEngine
                 long oldIndex = *pIndex;
                 if (oldIndex < oldProjectionCount)
                     *pTarget-- = *target--; // write old value
-                else
+                else if (oldIndex < oldProjectionCount + newItemsCount)
                 {
                     *pTarget-- = *(newValues + oldIndex); // write new values
                     // When the write and read pointers meet, no old value is left to shift, so the
@@ -1807,7 +1807,7 @@ namespace C1.DataEngine
                         break;
                 }
             }
-            projection.Count = index.Count;
+            projection.Count = oldProjectionCount + newItemsCount;
             index.EndRead();
             projection.EndWrite();
         }
