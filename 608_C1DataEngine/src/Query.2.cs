@@ -343,9 +343,8 @@ namespace C1.DataEngine
 										start.Add(new DateTime(d.Year, d.Month, 1));
 										break;
 									case ConditionCode.Wtd:
-										// Sunday is day 0, so weeks start on Sunday. The time of
-										// day is kept, so the start is not midnight.
-										start.Add(d.AddDays(-(int)d.DayOfWeek));
+										// Sunday is day 0, so weeks start on Sunday at midnight.
+										start.Add(d.Date.AddDays(-(int)d.DayOfWeek));
 										break;
 								}
 								end.Add(value);
