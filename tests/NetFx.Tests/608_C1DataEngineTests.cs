@@ -368,5 +368,15 @@ namespace NetFx.Tests
             var r = new DateTimeCustom(a, "T.r", "ddd dd MMM").Exec();
             Assert.Equal(date.ToString("ddd dd MMM"), Read<string>(r, (c, v) => c.ReadArray(0, v, 1), 1)[0]);
         }
+
+        [Fact]
+        public void ASubstringOfAShortValueKeepsWhatTheValueHolds()
+        {
+            // a value shorter than start + length threw and stopped the whole operation (issue 125)
+            var meta = Folder();
+            var a = Column<string>(meta, "a", c => c.WriteArray(0, new[] { "abcdef", "ab", "x" }, 3));
+            var r = new Substring(a, "T.s", 1, 3).Exec();
+            Assert.Equal(new[] { "bcd", "b", "" }, Read<string>(r, (c, v) => c.ReadArray(0, v, 3), 3));
+        }
     }
 }
