@@ -378,5 +378,22 @@ namespace NetFx.Tests
             var r = new Substring(a, "T.s", 1, 3).Exec();
             Assert.Equal(new[] { "bcd", "b", "" }, Read<string>(r, (c, v) => c.ReadArray(0, v, 3), 3));
         }
+
+        [Fact]
+        public void ARangedQueryWithAnOperationGivesTheSameResultWhenRunAgain()
+        {
+            // the first run replaced the operation's input names with their projections, and the
+            // second run projected those again (issue 125)
+            var meta = Folder();
+            var t = new TableImpl(meta, "T");
+            t.AddColumn(Column<long>(meta, "k", c => c.WriteArray(0, new long[] { 3, 1, 2 }, 3)));
+            t.AddColumn(Column<long>(meta, "v", c => c.WriteArray(0, new long[] { 30, 10, 20 }, 3)));
+            var q = new QueryImpl(t, "Q") { Range = new QueryRange("T.k", 1L, 3L) };
+            q.AddOperation(new AdditionBinary(), new[] { "T.v", "T.v" }, "s");
+            var first = Read<long>(q.Execute().Last(), (c, v) => c.ReadArray(0, v, 3), 3);
+            var second = Read<long>(q.Execute().Last(), (c, v) => c.ReadArray(0, v, 3), 3);
+            Assert.Equal(new long[] { 20, 40, 60 }, first);
+            Assert.Equal(first, second);
+        }
     }
 }
