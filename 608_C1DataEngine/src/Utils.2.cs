@@ -911,7 +911,7 @@ namespace C1.DataEngine
 
         /// <summary>
         /// Multi-key sort. The first key sorts the whole [low, high] range of ind. Each later key k
-        /// then sorts only the runs in which key k-1 is equal, which gives lexicographic order by
+        /// then sorts only the runs in which all earlier keys are equal, giving lexicographic order by
         /// key 0, then key 1, and so on. All keys are read through ind, so no column data moves.
         /// </summary>
         internal unsafe static void sort(byte*[] arrayToSort, long* ind, long low, long high, Type[] types, StringIndexComparer[] comparers)
@@ -929,9 +929,9 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        // For a later key, the run is measured on the previous key column. This
-                        // works only because that column has already been sorted over this range.
-                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
+                        // For a later key, the run is measured on the earlier key columns. This
+                        // works only because they have already been sorted over this range.
+                        if (k > 0) h = RunEnd(arrayToSort, ind, l, high, types, comparers, k);
                         // A run of a single row is already in order and is skipped.
                         if ((h - l) > 0) sort2((long*)arrayToSort[k], ind, l, h, comparers[k]);
                         // The next run starts right after this one. Because the loop runs only
@@ -949,7 +949,7 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
+                        if (k > 0) h = RunEnd(arrayToSort, ind, l, high, types, comparers, k);
                         if ((h - l) > 0) sort2((int*)arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
@@ -960,7 +960,7 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
+                        if (k > 0) h = RunEnd(arrayToSort, ind, l, high, types, comparers, k);
                         if ((h - l) > 0) sort2((short*)arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
@@ -971,7 +971,7 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
+                        if (k > 0) h = RunEnd(arrayToSort, ind, l, high, types, comparers, k);
                         if ((h - l) > 0) sort2((sbyte*)arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
@@ -982,7 +982,7 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
+                        if (k > 0) h = RunEnd(arrayToSort, ind, l, high, types, comparers, k);
                         if ((h - l) > 0) sort2(arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
@@ -993,7 +993,7 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
+                        if (k > 0) h = RunEnd(arrayToSort, ind, l, high, types, comparers, k);
                         if ((h - l) > 0) sort2((char*)arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
@@ -1005,7 +1005,7 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
+                        if (k > 0) h = RunEnd(arrayToSort, ind, l, high, types, comparers, k);
                         if ((h - l) > 0) sort2((double*)arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
@@ -1016,7 +1016,7 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
+                        if (k > 0) h = RunEnd(arrayToSort, ind, l, high, types, comparers, k);
                         if ((h - l) > 0) sort2((float*)arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
@@ -1027,13 +1027,24 @@ namespace C1.DataEngine
                 {
                     while (l < high)
                     {
-                        if (k > 0) h = RunEnd(arrayToSort[k - 1], ind, l, high, types[k - 1], comparers[k - 1]);
+                        if (k > 0) h = RunEnd(arrayToSort, ind, l, high, types, comparers, k);
                         if ((h - l) > 0) sort2((decimal*)arrayToSort[k], ind, l, h, comparers[k]);
                         l = h + 1;
                     }
                     continue;
                 }
             }
+        }
+
+        /// <summary>
+        /// Returns the last index of the run starting at l in which every key before k keeps the
+        /// value at row ind[l].
+        /// </summary>
+        private static unsafe long RunEnd(byte*[] keys, long* ind, long l, long high, Type[] types, StringIndexComparer[] comparers, int k)
+        {
+            for (int p = 0; p < k; p++)
+                high = RunEnd(keys[p], ind, l, high, types[p], comparers[p]);
+            return high;
         }
 
         /// <summary>
