@@ -44,7 +44,7 @@ namespace C1.DataEngine
                     if (_cancelled)
                         return;
                     // The marker tests run before the subtraction. A decimal null marker outside
-                    // the sbyte range therefore never reaches the throwing cast below. && binds
+                    // the long range therefore never reaches the throwing cast below. && binds
                     // tighter than ||, so each marker is compared only when its own column allows
                     // nulls. The 0 placeholders above are never compared, and a real 0 in a
                     // non-nullable column stays a value.
@@ -52,7 +52,7 @@ namespace C1.DataEngine
                         allowNull2 && nullValue2 == col2[counter])
                         res[counter] = nullResult;
                     else
-                        res[counter] = (byte)(col1[counter] - (sbyte)col2[counter]);
+                        res[counter] = (byte)(long)(col1[counter] - col2[counter]);
                 }
             }
             else
@@ -63,7 +63,7 @@ namespace C1.DataEngine
                         return;
                     // This branch has no marker test, so an out-of-range decimal in col2 throws
                     // here on any row, including one that holds col2's null marker.
-                    res[counter] = (byte)(col1[counter] - (sbyte)col2[counter]);
+                    res[counter] = (byte)(long)(col1[counter] - col2[counter]);
                 }
             }
         }
@@ -86,7 +86,7 @@ namespace C1.DataEngine
                         allowNull2 && nullValue2 == col2[counter])
                         res[counter] = nullResult;
                     else
-                        res[counter] = (char)(col1[counter] - (sbyte)col2[counter]);
+                        res[counter] = (char)(long)(col1[counter] - col2[counter]);
                 }
             }
             else
@@ -95,15 +95,13 @@ namespace C1.DataEngine
                 {
                     if (_cancelled)
                         return;
-                    res[counter] = (char)(col1[counter] - (sbyte)col2[counter]);
+                    res[counter] = (char)(long)(col1[counter] - col2[counter]);
                 }
             }
         }
 
         /// <summary>
-        /// The double holds the integer difference exactly, but the decimal's fraction is already
-        /// gone, so 5 - 2.9m stores 3.0. The difference lies within -255..255 whenever the cast
-        /// succeeds.
+        /// The difference is taken in decimal, so the fraction is kept: 5 - 2.9m stores 2.1.
         /// </summary>
         internal override void Op(sbyte[] col1, decimal[] col2, double[] res, int count)
         {
@@ -123,7 +121,7 @@ namespace C1.DataEngine
                         allowNull2 && nullValue2 == col2[counter])
                         res[counter] = nullResult;
                     else
-                        res[counter] = (double)(col1[counter] - (sbyte)col2[counter]);
+                        res[counter] = (double)(col1[counter] - col2[counter]);
                 }
             }
             else
@@ -132,14 +130,13 @@ namespace C1.DataEngine
                 {
                     if (_cancelled)
                         return;
-                    res[counter] = (double)(col1[counter] - (sbyte)col2[counter]);
+                    res[counter] = (double)(col1[counter] - col2[counter]);
                 }
             }
         }
 
         /// <summary>
-        /// The difference lies within -255..255, so every value is exact in a float. The decimal's
-        /// fraction is still dropped first.
+        /// The difference is taken in decimal and then rounded to float.
         /// </summary>
         internal override void Op(sbyte[] col1, decimal[] col2, float[] res, int count)
         {
@@ -159,7 +156,7 @@ namespace C1.DataEngine
                         allowNull2 && nullValue2 == col2[counter])
                         res[counter] = nullResult;
                     else
-                        res[counter] = (float)(col1[counter] - (sbyte)col2[counter]);
+                        res[counter] = (float)(col1[counter] - col2[counter]);
                 }
             }
             else
@@ -168,14 +165,13 @@ namespace C1.DataEngine
                 {
                     if (_cancelled)
                         return;
-                    res[counter] = (float)(col1[counter] - (sbyte)col2[counter]);
+                    res[counter] = (float)(col1[counter] - col2[counter]);
                 }
             }
         }
 
         /// <summary>
-        /// The result is always a whole number because col2 is truncated before subtracting, so 5 -
-        /// 2.9m stores 3, not 2.1.
+        /// The difference is taken in decimal, so 5 - 2.9m stores 2.1.
         /// </summary>
         internal override void Op(sbyte[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -195,7 +191,7 @@ namespace C1.DataEngine
                         allowNull2 && nullValue2 == col2[counter])
                         res[counter] = nullResult;
                     else
-                        res[counter] = (decimal)(col1[counter] - (sbyte)col2[counter]);
+                        res[counter] = (decimal)(col1[counter] - col2[counter]);
                 }
             }
             else
@@ -204,7 +200,7 @@ namespace C1.DataEngine
                 {
                     if (_cancelled)
                         return;
-                    res[counter] = (decimal)(col1[counter] - (sbyte)col2[counter]);
+                    res[counter] = (decimal)(col1[counter] - col2[counter]);
                 }
             }
         }
