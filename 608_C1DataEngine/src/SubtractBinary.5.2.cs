@@ -808,9 +808,8 @@ namespace C1.DataEngine
             }
         }
         /// <summary>
-        /// Even with a decimal result the difference is always a whole number, because col2 is cut
-        /// to short first. For example, 3 - 0.5m stores 3, not 2.5. A col2 value outside the short
-        /// range throws OverflowException.
+        /// The difference is taken in decimal, so col2's fraction is kept. For example, 3 - 0.5m
+        /// stores 2.5.
         /// </summary>
         internal override void Op(short[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -831,13 +830,13 @@ namespace C1.DataEngine
                         res[i] = nullValue;  //null
                     }
                     else
-                        res[i] = (decimal)(col1[i] - (short)col2[i]);
+                        res[i] = col1[i] - col2[i];
                 }
             }
             else
             {
                 for (int i = 0; (i < count) && !_cancelled; i++)
-                    res[i] = (decimal)(col1[i] - (short)col2[i]);
+                    res[i] = col1[i] - col2[i];
             }
         }
 
