@@ -741,12 +741,12 @@ namespace C1.DataEngine
 					if ( ((b0 && nullValue0 == col1[i])) || ((b1 && nullValue1 == col2[i])))
 						res[i] = nullResult;
 					else
-						res[i] = (decimal)(col1[i] - (int)col2[i]);
+						res[i] = col1[i] - col2[i];
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (decimal)(col1[i] - (int)col2[i]);
+					res[i] = col1[i] - col2[i];
 			}
 		}
 
