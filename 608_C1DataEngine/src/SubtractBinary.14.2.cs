@@ -284,8 +284,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// Widening long to decimal is exact, but col1's fraction was already dropped. For example,
-        /// 7.9m - 2 stores 5m, not 5.9m.
+        /// Widening long to decimal is exact, and col1's fraction is kept. For example, 7.9m - 2
+        /// stores 5.9m.
         /// </summary>
         internal override void Op(decimal[] col1, long[] col2, decimal[] res, int count)
         {
@@ -301,19 +301,20 @@ namespace C1.DataEngine
                     if ((allow1 && v1 == col1[i]) || (allow2 && v2 == col2[i]))
                         res[i] = nV;
                     else
-                        res[i] = (long)col1[i] - col2[i];
+                        res[i] = col1[i] - col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (long)col1[i] - col2[i];
+                    res[i] = col1[i] - col2[i];
             }
         }
 
         /// <summary>
-        /// Every overload for int subtrahends converts col1 to int first. That conversion truncates
-        /// toward zero and throws OverflowException outside the int range, for example 3000000000m.
+        /// Every overload for int subtrahends but the decimal-result one converts col1 to int first.
+        /// That conversion truncates toward zero and throws OverflowException outside the int range,
+        /// for example 3000000000m.
         /// The difference is formed in int arithmetic and is only then converted to the result
         /// type.
         /// </summary>
@@ -537,8 +538,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// Widening the int difference to decimal is exact. The fraction of col1 is lost earlier,
-        /// in the int conversion.
+        /// Widening int to decimal is exact, and col1's fraction is kept.
         /// </summary>
         internal override void Op(decimal[] col1, int[] col2, decimal[] res, int count)
         {
@@ -554,19 +554,20 @@ namespace C1.DataEngine
                     if ((allow1 && v1 == col1[i]) || (allow2 && v2 == col2[i]))
                         res[i] = nV;
                     else
-                        res[i] = (int)col1[i] - col2[i];
+                        res[i] = col1[i] - col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (int)col1[i] - col2[i];
+                    res[i] = col1[i] - col2[i];
             }
         }
 
         /// <summary>
-        /// Every overload for short subtrahends converts col1 to short first, which throws
-        /// OverflowException when the truncated value is outside -32768..32767, for example 40000m.
+        /// Every overload for short subtrahends but the decimal-result one converts col1 to short
+        /// first, which throws OverflowException when the truncated value is outside
+        /// -32768..32767, for example 40000m.
         /// Both shorts are promoted to int, so the difference lies in -65535..65535 and cannot wrap
         /// before it is narrowed.
         /// </summary>
@@ -795,20 +796,20 @@ namespace C1.DataEngine
                     if ((allow1 && v1 == col1[i]) || (allow2 && v2 == col2[i]))
                         res[i] = nV;
                     else
-                        res[i] = (short)col1[i] - col2[i];
+                        res[i] = col1[i] - col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (short)col1[i] - col2[i];
+                    res[i] = col1[i] - col2[i];
             }
         }
 
         /// <summary>
-        /// Every overload for sbyte subtrahends converts col1 to sbyte first. This throws
-        /// OverflowException outside -128..127, for example 128m, while 127.9m truncates to 127 and
-        /// is accepted. The difference is taken in int and lies in -255..255.
+        /// Every overload for sbyte subtrahends but the decimal-result one converts col1 to sbyte
+        /// first. This throws OverflowException outside -128..127, for example 128m, while 127.9m
+        /// truncates to 127 and is accepted. The difference is taken in int and lies in -255..255.
         /// </summary>
         internal override void Op(decimal[] col1, sbyte[] col2, long[] res, int count)
         {
@@ -1033,13 +1034,13 @@ namespace C1.DataEngine
                     if ((allow1 && v1 == col1[i]) || (allow2 && v2 == col2[i]))
                         res[i] = nV;
                     else
-                        res[i] = (sbyte)col1[i] - col2[i];
+                        res[i] = col1[i] - col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (sbyte)col1[i] - col2[i];
+                    res[i] = col1[i] - col2[i];
             }
         }
 
