@@ -2,7 +2,8 @@ namespace C1.DataEngine
 {
     /// <summary>
     /// Each Op overload writes res[x] = col1[x] - col2[x] for x from 0 to count-1. The decimal left
-    /// value is first converted to the right column's type, not the result type. So the right
+    /// value is first converted to the right column's type, not the result type, except that a
+    /// byte or char right column with a decimal result is subtracted in decimal. So the right
     /// column's type decides where fractions are dropped and which inputs throw. count must not
     /// exceed any of the three array lengths. A zero or negative count writes nothing.
     /// </summary>
@@ -162,8 +163,7 @@ namespace C1.DataEngine
 			}
 		}
 		/// <summary>
-		/// Decimal result. The left fraction is still dropped before subtracting, so 10.7m minus 3
-		/// gives 7m, not 7.7m.
+		/// Decimal result. The difference is taken in decimal, so 10.7m minus 3 gives 7.7m.
 		/// </summary>
 		internal override void Op(decimal[] col1, byte[] col2, decimal[] res, int count)
 		{
@@ -182,7 +182,7 @@ namespace C1.DataEngine
 					}
                     else
                     {
-                        res[x] = (decimal)((byte)col1[x] - col2[x]);
+                        res[x] = col1[x] - col2[x];
                     }
                 }
 			}
@@ -191,7 +191,7 @@ namespace C1.DataEngine
 						
                 for (int x = 0; x < count && !_cancelled; x++)
                 {
-										res[x] = (decimal)((byte)col1[x] - col2[x]);
+										res[x] = col1[x] - col2[x];
                 }
 			}
 		}
@@ -463,8 +463,7 @@ namespace C1.DataEngine
 			}
 		}
 		/// <summary>
-		/// Decimal result. This holds the exact integer difference of the truncated left value and
-		/// the char code.
+		/// Decimal result. This holds the exact difference of the left value and the char code.
 		/// </summary>
 		internal override void Op(decimal[] col1, char[] col2, decimal[] res, int count)
 		{
@@ -483,7 +482,7 @@ namespace C1.DataEngine
 					}
                     else
                     {
-                        res[x] = (decimal)((char)col1[x] - col2[x]);
+                        res[x] = col1[x] - col2[x];
                     }
                 }
 			}
@@ -492,7 +491,7 @@ namespace C1.DataEngine
 						
                 for (int x = 0; x < count && !_cancelled; x++)
                 {
-										res[x] = (decimal)((char)col1[x] - col2[x]);
+										res[x] = col1[x] - col2[x];
                 }
 			}
 		}
