@@ -22,6 +22,7 @@ namespace C1.DataEngine
             _autosave = true;
             _reuseJoins = true;
             _keepFiles = KeepFileType.Results;
+            _fiscalMonth = 1;
             BaseTables = new Dictionary<string, BaseTable>();
             Queries = new Dictionary<string, Query>();
             JoinQueries = new Dictionary<string, JoinQuery>();
@@ -43,6 +44,7 @@ namespace C1.DataEngine
             _meta.Autosave = AutoSave;
             _meta.KeepFiles = KeepFiles;
             _meta.ReuseJoins = ReuseJoins;
+            _meta.FiscalYearFirstMonth = FiscalYearFirstMonth;
             _meta.Load();
             _initialized = true;
 
@@ -227,6 +229,7 @@ namespace C1.DataEngine
         {
             CheckInit();
             var q = new Query(name);
+            q.Workspace = this;
             q.Init(settings);
             // Unnamed queries are built but not registered in the workspace.
             if (!string.IsNullOrEmpty(name))
