@@ -288,6 +288,7 @@ namespace C1.DataEngine
             // Deserialization does not rebuild AllTables, so it is refilled from the three typed
             // maps before each table is restored; duplicate names across maps throw.
             var ws = serializer.ReadObject(stream) as Workspace;
+            ws.AllTables = new Dictionary<string, Table>();
 
             foreach (var t in ws.BaseTables.Values)
             {
