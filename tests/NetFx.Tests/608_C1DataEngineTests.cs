@@ -271,6 +271,25 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ASubtractionWithADecimalKeepsTheFractionAndLargeValues()
+        {
+            // the decimal was cut to the other column's type before subtracting (issue 125)
+            var meta = Folder();
+            var d = Column<decimal>(meta, "d", c => c.WriteArray(0, new[] { 2.5m, -300m }, 2));
+            Func<ColumnImpl, ColumnImpl, decimal[]> minus = (a, b) =>
+                Read<decimal>(new SubtractBinary(a, b, "T." + a.Name + b.Name).Exec(), (c, v) => c.ReadArray(0, v, 2), 2);
+            var ten = new[] { 7.5m, 310m };
+            Assert.Equal(ten, minus(Column<long>(meta, "l", c => c.WriteArray(0, new long[] { 10, 10 }, 2)), d));
+            Assert.Equal(ten, minus(Column<int>(meta, "i", c => c.WriteArray(0, new[] { 10, 10 }, 2)), d));
+            Assert.Equal(ten, minus(Column<short>(meta, "s", c => c.WriteArray(0, new short[] { 10, 10 }, 2)), d));
+            Assert.Equal(ten, minus(Column<sbyte>(meta, "sb", c => c.WriteArray(0, new sbyte[] { 10, 10 }, 2)), d));
+            Assert.Equal(ten, minus(Column<byte>(meta, "b", c => c.WriteArray(0, new byte[] { 10, 10 }, 2)), d));
+            Assert.Equal(ten, minus(Column<char>(meta, "c", c => c.WriteArray(0, new[] { (char)10, (char)10 }, 2)), d));
+            Assert.Equal(new[] { -7.5m, -310m }, minus(d, Column<int>(meta, "i2", c => c.WriteArray(0, new[] { 10, 10 }, 2))));
+            Assert.Equal(new[] { -7.5m, -310m }, minus(d, Column<byte>(meta, "b2", c => c.WriteArray(0, new byte[] { 10, 10 }, 2))));
+        }
+
+        [Fact]
         public void TwoLargeCharsMultiplyIntoALongWithoutOverflow()
         {
             // char x char gives a long result; the product was formed in int (issue 123)
