@@ -86,8 +86,8 @@ namespace C1.iOS.Chart
 
         private void StartSeriesLoadAnimation(TimeSpan duration, TimeSpan startDelay, C1Easing easing)
         {
-            // The series count is captured before the animation starts. If series are added or
-            // removed while it runs, indexing by this count may not match the live list.
+            // The series count is captured before the animation starts for the stagger; series
+            // removed while it runs are skipped.
             int seriesCount = ((FlexChart)chart).Series.Count;
             double deltaDelay = 0;
             double seriesDuration = 1;
@@ -101,7 +101,7 @@ namespace C1.iOS.Chart
             StartAnimation(duration, startDelay, C1Easing.Linear, timeSequence =>
             {
                 var seriesList = ((FlexChart)chart).Series;
-                for (int i = 0; i < seriesCount; i++)
+                for (int i = 0; i < seriesCount && i < seriesList.Count; i++)
                 {
                     var delay = deltaDelay * i;
                     var animationValue = GetSubAnimationValue(delay, seriesDuration, timeSequence, easing);
