@@ -847,15 +847,15 @@ namespace C1.iOS.Chart
         /// <summary>
         /// Precedence runs from the specific style to the axis Style to the chart style: for
         /// MajorGrid, a value set in MajorGridStyle wins over the same value in Style.
-        /// MinorGridStyle and MajorGridStyle may be null and then fall back to the axis style;
-        /// TitleStyle is used without a null check.
+        /// MinorGridStyle and MajorGridStyle may be null and then fall back to the axis style; a
+        /// null TitleStyle falls back to the chart style.
         /// </summary>
         _Style IStyleProvider.GetStyle(string name)
         {
             var style = Style.ToStyle();
             if (name == "MajorGrid") return (MajorGridStyle != null ? MajorGridStyle.ToStyle().Combine(style) : style).Combine(((IStyleProvider)Chart).GetStyle());
             if (name == "MinorGrid") return (MinorGridStyle != null ? MinorGridStyle.ToStyle().Combine(style) : style).Combine(((IStyleProvider)Chart).GetStyle());
-            if (name == "Title") return TitleStyle.ToStyle().Combine(((IStyleProvider)Chart).GetStyle());
+            if (name == "Title") return TitleStyle != null ? TitleStyle.ToStyle().Combine(((IStyleProvider)Chart).GetStyle()) : ((IStyleProvider)Chart).GetStyle();
             return ChartStyle.Combine(style, ((IStyleProvider)Chart).GetStyle());
         }
 
