@@ -1214,7 +1214,7 @@ namespace C1.iOS.Chart
                 // own Content. This check runs before the fallback to tt.Content below.
                 if (string.IsNullOrEmpty(ToolTipContent))
                     return;
-                var content = tt == null || tt.Content == null ? ToolTipContent : tt.Content.ToString();
+                var content = tt == null || tt.Content == null || DEFAULT_CHART_TOOLTIP_CONTENT.Equals(tt.Content) ? ToolTipContent : tt.Content.ToString();
                 if (content == null)
                     return;
                 // extended content for some of the chart types
