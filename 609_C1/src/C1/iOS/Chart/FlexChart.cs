@@ -449,6 +449,8 @@ namespace C1.iOS.Chart
                         {
                             layer.Chart = null;
                             _attachedLayers.Remove(layer);
+                            if (ReferenceEquals(layer, _lineMarker))
+                                _lineMarker = null;
                             if (_layersCanvas != null && !(layer is IAnnotationBase))
                             {
                                 (item as UIView).RemoveFromSuperview();
