@@ -46,6 +46,22 @@ namespace Core.Tests
             Assert.Equal((double)columns[0].Bottom, (double)columns[1].Bottom, 3);
         }
 
+        private static void Tap(FlexChart chart, CGPoint pt)
+        {
+            chart.GestureRecognizers.OfType<UITapGestureRecognizer>().First().Fire(UIGestureRecognizerState.Recognized, pt);
+        }
+
+        [Fact]
+        public void ATappedColumnShowsTheChartsToolTipContent()
+        {
+            var (chart, _, ctx) = DrawColumns();
+            chart.ToolTipContent = "{y} sold";
+
+            var south = ctx.Find("FillRect").Select(o => (CGRect)o.Args[0]).Where(r => r.Width > 20).Last();
+            Tap(chart, new CGPoint(south.GetMidX(), south.GetMidY()));
+            Assert.Equal("30 sold", chart.ToolTip.Text);
+        }
+
         public class Reading
         {
             public string Name { get; set; }
