@@ -62,6 +62,21 @@ namespace Core.Tests
             Assert.Equal("30 sold", chart.ToolTip.Text);
         }
 
+        [Fact]
+        public void ClearingTheLayersDetachesTheLineMarkerAndLaterTapsStillWork()
+        {
+            var (chart, _, ctx) = DrawColumns();
+            var marker = new C1.iOS.Chart.Interaction.C1LineMarker();
+            chart.Layers.Add(marker);
+            Assert.NotNull(marker.Superview);
+
+            chart.Layers.Clear();
+            Assert.Null(marker.Superview);
+            var south = ctx.Find("FillRect").Select(o => (CGRect)o.Args[0]).Where(r => r.Width > 20).Last();
+            Tap(chart, new CGPoint(south.GetMidX(), south.GetMidY()));
+            Assert.Contains("30", chart.ToolTip.Text);
+        }
+
         public class Reading
         {
             public string Name { get; set; }
