@@ -77,6 +77,20 @@ namespace Core.Tests
             Assert.Contains("30", chart.ToolTip.Text);
         }
 
+        [Fact]
+        public void AnAxisWithoutGridTitleOrFontStylesStillDrawsItsTitle()
+        {
+            var (chart, _, _) = DrawColumns();
+            chart.AxisY.MajorGridStyle = null;
+            chart.AxisX.TitleStyle = null;
+            chart.AxisX.Title = "Region";
+            chart.AxisX.Style = new ChartStyle { FontFamily = null, FontSize = 10 };
+
+            var ctx = new CGContext();
+            chart.Render(ctx);
+            Assert.Contains("Region", ctx.Find("DrawString").Select(o => o.Args[0]?.ToString()));
+        }
+
         public class Reading
         {
             public string Name { get; set; }
