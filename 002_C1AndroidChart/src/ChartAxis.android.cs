@@ -743,6 +743,7 @@ namespace C1.Android.Chart
             }
             else if (name == "Title")
             {
+                if (TitleStyle == null) return Chart.GetStyle(null);
                 _Style baseStyle = TitleStyle.ToStyle();
                 return baseStyle.Combine(Chart.GetStyle(null));
             }
