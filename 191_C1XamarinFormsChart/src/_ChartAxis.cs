@@ -871,8 +871,8 @@ namespace C1.Xamarin.Forms.Chart
         {
             // Each element style is combined with the chart's base style from GetStyle(null) last.
             // Grid styles are combined with the axis Style first, and the title style is not. A
-            // null MinorGridStyle or MajorGridStyle falls back to the axis Style alone. Style and
-            // TitleStyle are dereferenced without a null check, so they must be non-null here.
+            // null MinorGridStyle or MajorGridStyle falls back to the axis Style alone, a null
+            // TitleStyle to the chart's style. Style is dereferenced without a null check.
             // Chart must be set and implement IStyleProvider, otherwise the cast fails.
             _Style style = Style.ToStyle();
             if (name == "MajorGrid")
@@ -887,6 +887,7 @@ namespace C1.Xamarin.Forms.Chart
             }
             else if (name == "Title")
             {
+                if (TitleStyle == null) return ((IStyleProvider)Chart).GetStyle(null);
                 _Style titleStyle = TitleStyle.ToStyle();
                 return titleStyle.Combine(((IStyleProvider)Chart).GetStyle(null));
             }
