@@ -315,7 +315,7 @@ namespace DorviRo.Plotters
 					yclose = ay.Convert(yclose);
 			}
 
-			SaveElementToDraw(series, styleInEngine, isCandle, rotated, xv, yhigh, ylow, yopen, yclose, w * 0.5);
+			SaveElementToDraw(series, styleInEngine, isCandle, rotated, xv, yhigh, ylow, yopen, yclose, 0.5 * (xRight - xLeft));
 		}
 
 		private void SaveElementToDraw(IChartSeries series, _Style style, 
