@@ -227,6 +227,7 @@ namespace DorviRo.Plotters
             {
                 defStroke = _chart.GenerateBorderColor(defFill);
             }
+            object serFill = defFill, serStroke = defStroke;
 
             int len = x.Length;
             if (y != null)
@@ -270,6 +271,11 @@ namespace DorviRo.Plotters
                     {
                         defFill = symstyle.Fill;
                         defStroke = symstyle.Stroke;
+                    }
+                    else
+                    {
+                        defFill = serFill;
+                        defStroke = serStroke;
                     }
                     
                     //get the origin if styling per item
@@ -508,6 +514,11 @@ namespace DorviRo.Plotters
                     {
                         defFill = symstyle.Fill;
                         defStroke = symstyle.Stroke;
+                    }
+                    else
+                    {
+                        defFill = serFill;
+                        defStroke = serStroke;
                     }
 
                     style.Fill = defFill;
