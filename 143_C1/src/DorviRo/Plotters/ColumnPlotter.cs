@@ -187,6 +187,8 @@ namespace DorviRo.Plotters
                 fillColor = _chart.GetColor(i);
                 fillColor = AddTransparency(fillColor);
             }
+            var serFill = fillColor;
+            var serBrd = brdColor;
             var len = xs.Length;
             if (ys != null)
                 len = Math.Min(len, ys.Length);
@@ -221,6 +223,11 @@ namespace DorviRo.Plotters
                     {
                         fillColor = symStyle.Fill;
                         brdColor = symStyle.Stroke;
+                    }
+                    else
+                    {
+                        fillColor = serFill;
+                        brdColor = serBrd;
                     }
                     orgy = ay.Convert(GetSymbolOrigin(series, origin, k, len));
                     engine.SetFill(fillColor);
@@ -393,6 +400,11 @@ namespace DorviRo.Plotters
                     {
                         fillColor = symStyle.Fill;
                         brdColor = symStyle.Stroke;
+                    }
+                    else
+                    {
+                        fillColor = serFill;
+                        brdColor = serBrd;
                     }
 
                     engine.SetFill(fillColor);
