@@ -305,7 +305,7 @@ namespace C1.Android.Gauge
                 }
             }
             // A zero Value sets no change, so it is pushed through the snapping and clamping here.
-            if (Value == 0)
+            if (Value == 0 && !DoubleEx.ApproximateEquals(_animatedTo ?? Pointer.Max, MathEx.Between(Min, Max, Value, true)))
             {
                 OnValueChangedEvent(new GaugeValueEventArgs(Value));
             }
