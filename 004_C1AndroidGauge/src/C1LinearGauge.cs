@@ -769,6 +769,11 @@ namespace C1.Android.Gauge
 					// Outside the arc, the touch snaps to Min or Max only when the current Value
 					// already lies within 10% of that end. Otherwise NaN is returned. For example,
 					// with Min 0 and Max 100, the touch snaps to Min when Value is at most 10.
+					if (SweepAngle < 0 && Value >= Max - (Max - Min) * 0.1)
+					{
+						return Max;
+					}
+
 					if (Value <= Min + (Max - Min) * 0.1)
 					{
 						return Min;
@@ -804,6 +809,10 @@ namespace C1.Android.Gauge
 			// The angle maps linearly onto Min..Max. For example, with start 0, end 180 and angle
 			// 45 on a 0..100 scale, the value is 25.
 			var percent = (angle - start) / (end - start);
+			if (SweepAngle < 0)
+			{
+				percent = 1 - percent;
+			}
 			var value = Min + percent * (Max - Min);
 			return MathEx.Between(Min, Max, value, true);
 		}
@@ -989,8 +998,8 @@ namespace C1.Android.Gauge
 			RenderEngine.SetStrokePattern(range.BorderDashes);
 			RenderEngine.SetFill(range == Pointer ? GetPointerColor(value) : range.Color);
 			// This tests the control's SweepAngle, not the sweep of this segment. With SweepAngle
-			// at 0 or below, no segment is drawn.
-			if (SweepAngle > 0)
+			// at 0, no segment is drawn.
+			if (SweepAngle != 0)
 			{
 				RenderEngine.DrawDonutSegment(center.X, center.Y, outer, inner, start, sweep, IsReversed);
 			}
