@@ -159,12 +159,12 @@ namespace C1.Win.C1Gauge
             ArrayList inner = InnerList;
 
             // The same manual add as Insert, with the hooks bypassed. If a pointer already has an
-            // owner, the add throws after it has been stored.
+            // owner, the add throws before it is stored.
             foreach (C1GaugePointer m in pointers)
             {
                 OnValidate(m);
-                inner.Add(m);
                 DoAdd(m);
+                inner.Add(m);
             }
 
             // The batch redraw here passes true, while the single-item hooks pass false.
@@ -277,7 +277,15 @@ namespace C1.Win.C1Gauge
             // The old pointer is detached first, so the same pointer can be set back into its
             // slot.
             DoRemove(oldValue);
-            DoAdd(newValue);
+            try
+            {
+                DoAdd(newValue);
+            }
+            catch
+            {
+                ((C1GaugePointer)oldValue).AttachOwner(_gauge);
+                throw;
+            }
             _gauge.InvalidateGauge(false);
         }
 
