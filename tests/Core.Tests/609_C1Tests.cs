@@ -126,6 +126,38 @@ namespace Core.Tests
             Assert.DoesNotContain("(1,0,0,1)", fills[1]);
         }
 
+        public class Point
+        {
+            public double X { get; set; }
+            public double Y { get; set; }
+        }
+
+        [Fact]
+        public void AreaPointsBoundOutOfOrderAreHitAsTheirOwnItems()
+        {
+            var root = new UIViewController();
+            var window = new UIWindow(new CGRect(0, 0, 320, 480)) { RootViewController = root };
+            window.MakeKeyAndVisible();
+            var chart = new FlexChart { BindingX = "X", ChartType = ChartType.Area, Frame = new CGRect(0, 0, 300, 200) };
+            chart.Series.Add(new ChartSeries { SeriesName = "Y", Binding = "Y" });
+            var points = new List<Point>
+            {
+                new Point { X = 4, Y = 20 }, new Point { X = 1, Y = 5 }, new Point { X = 3, Y = 15 },
+                new Point { X = 5, Y = 25 }, new Point { X = 2, Y = 10 },
+            };
+            chart.ItemsSource = points;
+            root.View.AddSubview(chart);
+            chart.LayoutIfNeeded();
+            chart.Render(new CGContext());
+
+            // the points are drawn in X order, yet a hit on each one inside the plot names the item it came from
+            foreach (var p in points.Where(p => p.X > 1 && p.X < 5))
+            {
+                var hit = chart.HitTest(chart.DataToPoint(new CGPoint(p.X, p.Y)));
+                Assert.Same(p, hit.Item);
+            }
+        }
+
         [Fact]
         public void DrawingWithoutAValidKeyPresentsTheLicenceAlertWhoseOkRefuses()
         {
