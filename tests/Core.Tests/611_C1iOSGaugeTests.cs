@@ -35,6 +35,24 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void AGaugeWhoseScaleStartsAboveZeroSettlesItsDefaultValueOnce()
+        {
+            var root = new UIViewController();
+            var window = new UIWindow(new CGRect(0, 0, 320, 480)) { RootViewController = root };
+            window.MakeKeyAndVisible();
+            var gauge = new C1LinearGauge { IsAnimated = false, Min = 10, Max = 100, Frame = new CGRect(0, 0, 300, 40) };
+            var changes = 0;
+            gauge.ValueChanged += (s, e) => changes++;
+            root.View.AddSubview(gauge);
+
+            // the value 0 is shown at Min; later draws raise no change and ask for no redraw
+            gauge.Render(new CGContext());
+            gauge.Render(new CGContext());
+            gauge.Render(new CGContext());
+            Assert.Equal(1, changes);
+        }
+
+        [Fact]
         public void DrawingWithoutAValidKeyPresentsTheLicenceAlertWhoseOkRefuses()
         {
             var (_, root, _) = DrawLinear(10);
