@@ -371,7 +371,7 @@ namespace C1.iOS.Input
         internal bool IsStringValid(string str, uint oldMaskPos, uint newMaskPos)
         {
             // the test is valid if there's no mask or an empty one
-            if (string.IsNullOrEmpty(Mask) || Mask.Length < 1 || newMaskPos >= Mask.Length)
+            if (string.IsNullOrEmpty(Mask) || Mask.Length < 1 || newMaskPos >= maskArr.Count)
             {
                 return true;
             }
@@ -440,7 +440,7 @@ namespace C1.iOS.Input
             {
                 return (uint)inputStr.Length;
             }
-            else if (maskStartPos >= Mask.Length)
+            else if (maskStartPos >= maskArr.Count)
             {
                 return 0u;
             }
@@ -592,7 +592,7 @@ namespace C1.iOS.Input
                 // A literal equal to the next input character consumes it, so already formatted
                 // text does not get doubled literals. Otherwise the literal is inserted without
                 // consuming input.
-                if (maskElement != null && chara != MASK_ELEMENT_NONE && inputStr.Length > inputStrPos && chara == inputStr.ElementAt((int)inputStrPos))
+                if (maskElement != null && chara != MASK_ELEMENT_NONE && inputStr != null && inputStr.Length > inputStrPos && chara == inputStr.ElementAt((int)inputStrPos))
                 {
                     inputStrPos++;
                 }
