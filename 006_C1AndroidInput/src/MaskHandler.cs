@@ -277,7 +277,7 @@ namespace C1.Android.Input
 
         internal bool IsStringValid(string str, uint oldMaskPos, uint newMaskPos)
         {
-            if (string.IsNullOrEmpty(Mask) || Mask.Length < 1 || newMaskPos >= Mask.Length)
+            if (string.IsNullOrEmpty(Mask) || Mask.Length < 1 || newMaskPos >= maskArr.Count)
             {
                 return true;
             }
@@ -332,7 +332,7 @@ namespace C1.Android.Input
             {
                 return (uint)inputStr.Length;
             }
-            if (maskStartPos >= Mask.Length)
+            if (maskStartPos >= maskArr.Count)
             {
                 return 0;
             }
@@ -460,7 +460,7 @@ namespace C1.Android.Input
                 // An input character equal to the fixed character at this position is consumed.
                 // This keeps already formatted text such as "12-34" from sliding one place.
                 if ((element as MaskElement) != null && chr != MASK_ELEMENT_NONE &&
-                    inputStr.Length > inputStrPos && chr == inputStr.ElementAt((int)inputStrPos))
+                    inputStr != null && inputStr.Length > inputStrPos && chr == inputStr.ElementAt((int)inputStrPos))
                 {
                     inputStrPos++;
                 }
