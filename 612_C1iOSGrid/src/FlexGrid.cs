@@ -1749,8 +1749,11 @@ namespace C1.iOS.Grid
         /// <param name="header">True for column header panel</param>
         public void AutoSizeColumns(int startCol, int endCol, bool header = false)
         {
-            // Both ends are clamped into the valid index range. An empty collection clamps to 0
-            // through Between with a -1 maximum.
+            // Both ends are clamped into the valid index range.
+            if ((header ? RowHeaderColumns : Columns).Count == 0)
+            {
+                return;
+            }
             startCol = MathEx.Between(0, (header ? RowHeaderColumns : Columns).Count - 1, startCol);
             endCol = MathEx.Between(0, (header ? RowHeaderColumns : Columns).Count - 1, endCol);
             for (var i = startCol; i <= endCol; i++)
