@@ -1379,6 +1379,10 @@ namespace C1.Xamarin.Forms.Grid
         /// </summary>
         public void AutoSizeColumns(int startCol, int endCol, bool header = false)
         {
+            if ((header ? RowHeaderColumns.Count : Columns.Count) == 0)
+            {
+                return;
+            }
             startCol = MathEx.Between(0, (header ? RowHeaderColumns.Count : Columns.Count) - 1, startCol, true);
             endCol = MathEx.Between(0, (header ? RowHeaderColumns.Count : Columns.Count) - 1, endCol, true);
             for (int c = startCol; c <= endCol; c++)
@@ -1404,6 +1408,10 @@ namespace C1.Xamarin.Forms.Grid
         /// </summary>
         public void AutoSizeRows(int startRow, int endRow, bool header = false)
         {
+            if ((header ? ColumnHeaderRows.Count : Rows.Count) == 0)
+            {
+                return;
+            }
             startRow = MathEx.Between(0, (header ? ColumnHeaderRows.Count : Rows.Count) - 1, startRow, true);
             endRow = MathEx.Between(0, (header ? ColumnHeaderRows.Count : Rows.Count) - 1, endRow, true);
             for (int c = startRow; c <= endRow; c++)
