@@ -1788,6 +1788,10 @@ namespace C1.Android.Grid
             // Indices are clamped into range, so out-of-range arguments resize the nearest column
             // rather than throwing. Setting Width to Auto asks for a re-measure. Nothing is
             // measured here.
+            if ((header ? RowHeaderColumns.Count : Columns.Count) == 0)
+            {
+                return;
+            }
             startCol = MathEx.Between(0, (header ? RowHeaderColumns.Count : Columns.Count) - 1, startCol, true);
             endCol = MathEx.Between(0, (header ? RowHeaderColumns.Count : Columns.Count) - 1, endCol, true);
             for (int i = startCol; i <= endCol; i++)
@@ -1822,6 +1826,10 @@ namespace C1.Android.Grid
         public void AutoSizeRows(int startRow, int endRow, bool header = false)
         {
             // Same clamping as AutoSizeColumns, applied to rows.
+            if ((header ? ColumnHeaderRows.Count : Rows.Count) == 0)
+            {
+                return;
+            }
             startRow = MathEx.Between(0, (header ? ColumnHeaderRows.Count : Rows.Count) - 1, startRow, true);
             endRow = MathEx.Between(0, (header ? ColumnHeaderRows.Count : Rows.Count) - 1, endRow, true);
             for (int i = startRow; i <= endRow; i++)
