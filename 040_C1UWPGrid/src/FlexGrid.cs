@@ -1577,6 +1577,10 @@ namespace C1.WPF.Grid
         {
             // The range ends are clamped into the valid column indexes, so out-of-range input
             // gives the first or last column.
+            if ((header ? RowHeaderColumns.Count : Columns.Count) == 0)
+            {
+                return;
+            }
             startCol = MathEx.Between(0, (header ? RowHeaderColumns.Count : Columns.Count) - 1, startCol, true);
             endCol = MathEx.Between(0, (header ? RowHeaderColumns.Count : Columns.Count) - 1, endCol, true);
             for (var i = startCol; i <= endCol; i++)
@@ -1612,6 +1616,10 @@ namespace C1.WPF.Grid
         {
             // The range ends are clamped the same way, so out-of-range input gives the first or
             // last row.
+            if ((header ? ColumnHeaderRows.Count : Rows.Count) == 0)
+            {
+                return;
+            }
             startRow = MathEx.Between(0, (header ? ColumnHeaderRows.Count : Rows.Count) - 1, startRow, true);
             endRow = MathEx.Between(0, (header ? ColumnHeaderRows.Count : Rows.Count) - 1, endRow, true);
             for (var i = startRow; i <= endRow; i++)
