@@ -10,21 +10,16 @@ namespace C1.Android.Grid
 	internal static class GridAllowMergingEx
 	{
 		/// <summary>
-		/// Body cells merge only for Cells and All; the header-only values leave them unmerged.
+		/// Body cells merge for any value with the Cells flag; the header-only values leave them unmerged.
 		/// </summary>
 		public static bool MergeCells(this GridAllowMerging allowMerging)
-			=> allowMerging == GridAllowMerging.Cells
-				|| allowMerging == GridAllowMerging.All;
+			=> (allowMerging & GridAllowMerging.Cells) != 0;
 
 		public static bool MergeColumnHeaders(this GridAllowMerging allowMerging)
-			=> allowMerging == GridAllowMerging.ColumnHeaders
-				|| allowMerging == GridAllowMerging.AllHeaders
-				|| allowMerging == GridAllowMerging.All;
+			=> (allowMerging & GridAllowMerging.ColumnHeaders) != 0;
 
 		public static bool MergeRowHeaders(this GridAllowMerging allowMerging)
-			=> allowMerging == GridAllowMerging.RowHeaders
-				|| allowMerging == GridAllowMerging.AllHeaders
-				|| allowMerging == GridAllowMerging.All;
+			=> (allowMerging & GridAllowMerging.RowHeaders) != 0;
 
 		/// <summary>
 		/// The top-left corner merges only when both column and row headers merge, so AllHeaders
