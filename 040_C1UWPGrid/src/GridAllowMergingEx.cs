@@ -19,9 +19,8 @@ using C1.CollectionView;
 namespace C1.UWP.Grid
 {
     /// <summary>
-    /// Maps a GridAllowMerging value to the regions it allows to merge. Each check tests for exact
-    /// enum values, so a value that combines flags matches none of these cases unless it equals one
-    /// of the listed members.
+    /// Maps a GridAllowMerging value to the regions it allows to merge. Each check tests the
+    /// relevant flag, so combined values count too.
     /// </summary>
     internal static class GridAllowMergingEx
     {
@@ -36,9 +35,9 @@ namespace C1.UWP.Grid
         /// </returns>
         public static bool MergeCells(this GridAllowMerging allowMerging)
         {
-            // All covers data cells as well as both header kinds. AllHeaders is left out here, so
-            // it never merges data cells.
-            return allowMerging == GridAllowMerging.Cells || allowMerging == GridAllowMerging.All;
+            // All covers data cells as well as both header kinds. AllHeaders lacks the Cells flag,
+            // so it never merges data cells.
+            return (allowMerging & GridAllowMerging.Cells) != 0;
         }
 
         /// <summary>
@@ -50,10 +49,8 @@ namespace C1.UWP.Grid
         /// </returns>
         public static bool MergeColumnHeaders(this GridAllowMerging allowMerging)
         {
-            // ColumnHeaders, AllHeaders and All enable this. RowHeaders and Cells do not.
-            return allowMerging == GridAllowMerging.ColumnHeaders ||
-                    allowMerging == GridAllowMerging.AllHeaders ||
-                    allowMerging == GridAllowMerging.All;
+            // Any value with the ColumnHeaders flag enables this. RowHeaders and Cells do not.
+            return (allowMerging & GridAllowMerging.ColumnHeaders) != 0;
         }
 
         /// <summary>
@@ -67,9 +64,7 @@ namespace C1.UWP.Grid
         {
             // Mirrors MergeColumnHeaders for the row side. ColumnHeaders and Cells do not enable
             // row header merging.
-            return allowMerging == GridAllowMerging.RowHeaders ||
-                    allowMerging == GridAllowMerging.AllHeaders ||
-                    allowMerging == GridAllowMerging.All;
+            return (allowMerging & GridAllowMerging.RowHeaders) != 0;
         }
 
         /// <summary>
