@@ -4,22 +4,17 @@ namespace C1.WPF.Grid
     {
         public static bool MergeCells(this GridAllowMerging allowMerging)
         {
-            // Merging settings are compared as single values, not flags.
-            return allowMerging == GridAllowMerging.Cells || allowMerging == GridAllowMerging.All;
+            return (allowMerging & GridAllowMerging.Cells) != 0;
         }
 
         public static bool MergeColumnHeaders(this GridAllowMerging allowMerging)
         {
-            return allowMerging == GridAllowMerging.ColumnHeaders ||
-                   allowMerging == GridAllowMerging.AllHeaders ||
-                   allowMerging == GridAllowMerging.All;
+            return (allowMerging & GridAllowMerging.ColumnHeaders) != 0;
         }
 
         public static bool MergeRowHeaders(this GridAllowMerging allowMerging)
         {
-            return allowMerging == GridAllowMerging.RowHeaders ||
-                   allowMerging == GridAllowMerging.AllHeaders ||
-                   allowMerging == GridAllowMerging.All;
+            return (allowMerging & GridAllowMerging.RowHeaders) != 0;
         }
 
         public static bool MergeTopLeftCells(this GridAllowMerging allowMerging)
@@ -38,7 +33,7 @@ namespace C1.WPF.Grid
         {
             // Footers merge for ColumnFooters and All; AllHeaders leaves them
             // unmerged.
-            return allowMerging == GridAllowMerging.ColumnFooters || allowMerging == GridAllowMerging.All;
+            return (allowMerging & GridAllowMerging.ColumnFooters) != 0 || (allowMerging & GridAllowMerging.All) == GridAllowMerging.All;
         }
 
         public static bool CanMergeCellType(this GridAllowMerging allowMerging, GridCellType cellType)
