@@ -8,23 +8,17 @@ namespace C1.Xamarin.Forms.Grid
 	{
 		public static bool MergeCells(this GridAllowMerging allowMerging)
 		{
-			return allowMerging == GridAllowMerging.Cells || allowMerging == GridAllowMerging.All;
+			return (allowMerging & GridAllowMerging.Cells) != 0;
 		}
 
 		public static bool MergeColumnHeaders(this GridAllowMerging allowMerging)
 		{
-			return 
-				allowMerging == GridAllowMerging.ColumnHeaders || 
-				allowMerging == GridAllowMerging.AllHeaders || 
-				allowMerging == GridAllowMerging.All;
+			return (allowMerging & GridAllowMerging.ColumnHeaders) != 0;
 		}
 
 		public static bool MergeRowHeaders(this GridAllowMerging allowMerging)
 		{
-			return
-				allowMerging == GridAllowMerging.RowHeaders ||
-				allowMerging == GridAllowMerging.AllHeaders ||
-				allowMerging == GridAllowMerging.All;
+			return (allowMerging & GridAllowMerging.RowHeaders) != 0;
 		}
 
 		/// <summary>
