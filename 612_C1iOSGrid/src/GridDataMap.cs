@@ -139,7 +139,7 @@ namespace C1.iOS.Grid
             if (value != null)
             {
                 var result = (object)ItemsSource.Cast<object>().FirstOrDefault(
-                    i => i != null && i.GetPropertyValue<object>(this.DisplayMemberPath).Equals(value));
+                    i => i != null && object.Equals(i.GetPropertyValue<object>(this.DisplayMemberPath), value));
                 if (result != null)
                 {
                     return result.GetPropertyValue<object>(SelectedValuePath);
