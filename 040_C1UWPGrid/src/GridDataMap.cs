@@ -94,7 +94,7 @@ namespace C1.WPF.Grid
                 // Each item's SelectedValuePath value is compared with Equals on the stored
                 // value's type, so a key of 1 as an int never matches an item key of 1 as a long;
                 // the first match in source order wins.
-                var item = ItemsSource.Cast<object>().FirstOrDefault(i => i != null && i.GetPropertyValue<object>(SelectedValuePath).Equals(value));
+                var item = ItemsSource.Cast<object>().FirstOrDefault(i => i != null && object.Equals(i.GetPropertyValue<object>(SelectedValuePath), value));
 
                 if (item != null)
                 {
@@ -118,7 +118,7 @@ namespace C1.WPF.Grid
             {
                 // This is the reverse lookup of GetDisplayValue, so duplicate display texts
                 // resolve to the key of the first such item.
-                var item = ItemsSource.Cast<object>().FirstOrDefault(i => i != null && i.GetPropertyValue<object>(DisplayMemberPath).Equals(value));
+                var item = ItemsSource.Cast<object>().FirstOrDefault(i => i != null && object.Equals(i.GetPropertyValue<object>(DisplayMemberPath), value));
 
                 if (item != null)
                 {
