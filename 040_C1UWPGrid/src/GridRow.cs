@@ -504,9 +504,11 @@ namespace C1.WPF.Grid
 
         private void OnIsVisibleChanged()
         {
-            // Reports a change of one row at this index, so the row must be attached to a grid
-            // when visibility changes.
-            Grid.AfterChangingRowsVisibility(IsHeader, Index, 1, IsVisible);
+            // Reports a change of one row at this index; a row with no grid skips the layout update.
+            if (Grid != null)
+            {
+                Grid.AfterChangingRowsVisibility(IsHeader, Index, 1, IsVisible);
+            }
             OnPropertyChanged(nameof(IsVisible));
         }
     }
