@@ -14,7 +14,7 @@ namespace C1.Android.Grid
         /// Only the four known placeholder names are rewritten; any other braces stay in the
         /// template and still reach string.Format.
         /// </summary>
-        static Regex regex = new Regex(@"{(?<name>name|value|level|count)(?<format>:\w*)?\}");
+        static Regex regex = new Regex(@"{(?<name>name|value|level|count)(?<format>:[^}]*)?\}");
         static List<string> values = "name|value|level|count".Split('|').ToList();
 
         public GroupHeaderConverter(FlexGrid grid)
