@@ -13,10 +13,10 @@ namespace C1.WPF.Grid
     {
         /// <summary>
         /// Each placeholder becomes a positional index, so "{count:N0}" turns into "{3:N0}". The
-        /// format part allows only word characters, so a placeholder whose format holds other
-        /// characters is left as written and goes to string.Format unchanged.
+        /// format part takes any characters up to the closing brace, so "{value:0.00}" becomes
+        /// "{1:0.00}".
         /// </summary>
-        private static Regex regex = new Regex(@"{(?<name>name|value|level|count)(?<format>:\w*)?\}");
+        private static Regex regex = new Regex(@"{(?<name>name|value|level|count)(?<format>:[^}]*)?\}");
         private static System.Collections.Generic.List<string> values =
             System.Linq.Enumerable.ToList("name|value|level|count".Split('|'));
 
