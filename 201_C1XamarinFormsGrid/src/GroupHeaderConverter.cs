@@ -42,7 +42,7 @@ namespace C1.Xamarin.Forms.Grid
             return value;
         }
 
-        static Regex regex = new Regex(@"{(?<name>name|value|level|count)(?<format>:\w*)?\}");
+        static Regex regex = new Regex(@"{(?<name>name|value|level|count)(?<format>:[^}]*)?\}");
         static List<string> values = "name|value|level|count".Split('|').ToList();
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
