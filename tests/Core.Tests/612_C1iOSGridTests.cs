@@ -225,6 +225,36 @@ namespace Core.Tests
             Assert.Equal(-1, first.Index);
         }
 
+        // A grid with no rows or columns yet sizes nothing, and does not throw.
+        [Fact]
+        public void AutoSizeOnAnEmptyGridDoesNothing()
+        {
+            var grid = new FlexGrid();
+            Assert.Null(Record.Exception(() => grid.AutoSizeRows(0, 3)));
+            Assert.Null(Record.Exception(() => grid.AutoSizeColumn(0)));
+        }
+
+        // A group header format may give a placeholder a format with a dot, as "{count:0.0}".
+        [Fact]
+        public async Task GroupHeadersTakeAFormatWithADot()
+        {
+            var (grid, _) = Show(Cities());
+            grid.GroupHeaderFormat = "{value}: {count:0.0}";
+            await grid.CollectionView.GroupAsync("Country");
+            grid.LayoutSubviews();
+            Assert.Contains("France: 2.0", Drawn(grid));
+        }
+
+        // Items whose key is null are passed over when a key is looked up.
+        [Fact]
+        public void DataMapPassesOverAnItemWithANullKey()
+        {
+            var cities = Cities();
+            cities[0].Country = null;
+            var map = new GridDataMap { ItemsSource = cities, SelectedValuePath = "Country", DisplayMemberPath = "Name" };
+            Assert.Equal("Porto", map.GetDisplayValue("Portugal"));
+        }
+
         // A second column header row added to a grid with a selection leaves the selected cells as they are.
         [Fact]
         public void AColumnHeaderRowAddedLeavesTheSelectionAlone()
