@@ -1008,13 +1008,13 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
                     if ((allowNull0 && nullValue0 == col1[i]) || (allowNull1 && nullValue1 == col2[i])) res[i] = nullResult;
-                    else res[i] = col1[i] * col2[i];
+                    else res[i] = (long)col1[i] * col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = col1[i] * col2[i];
+                    res[i] = (long)col1[i] * col2[i];
             }
         }
 
