@@ -734,13 +734,13 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
                     if ((allowNull0 && nullValue0 == col1[i]) || (allowNull1 && nullValue1 == col2[i])) res[i] = nullResult;
-                    else res[i] = col1[i] * (int)col2[i];
+                    else res[i] = (double)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = col1[i] * (int)col2[i];
+                    res[i] = (double)(col1[i] * col2[i]);
             }
         }
 
