@@ -853,8 +853,8 @@ namespace C1.DataEngine
 					res[i] = (char)(col1[i] * (long)col2[i]);
 		}
 		/// <summary>
-		/// The result column is double, but the product is still formed in long after the decimal
-		/// is cast to long. Only the finished long is widened when it is stored.
+		/// The product is formed in decimal, so the decimal's fraction is kept, and is converted to
+		/// double when it is stored.
 		/// </summary>
 		internal override void Op(long[] col1, decimal[] col2, double[] res, int count)
 		{
@@ -869,15 +869,15 @@ namespace C1.DataEngine
 					if ((a1 && b1 == col1[i]) || (a2 && b2 == col2[i]))
 						res[i] = resnull;
 					else
-						res[i] = (long)(col1[i] * (long)col2[i]);
+						res[i] = (double)(col1[i] * col2[i]);
 				}
 			}
 			else
 				for (int i = 0; i < count && !_cancelled; ++i)
-					res[i] = (long)(col1[i] * (long)col2[i]);
+					res[i] = (double)(col1[i] * col2[i]);
 		}
 		/// <summary>
-		/// The product is formed in long and converted to float only when stored. Float keeps 24
+		/// The product is formed in decimal and converted to float only when stored. Float keeps 24
 		/// bits of mantissa, so products above 2^24 may round: 16777217 * 1 stores 16777216.
 		/// </summary>
 		internal override void Op(long[] col1, decimal[] col2, float[] res, int count)
@@ -893,12 +893,12 @@ namespace C1.DataEngine
 					if ((a1 && b1 == col1[i]) || (a2 && b2 == col2[i]))
 						res[i] = resnull;
 					else
-						res[i] = (long)(col1[i] * (long)col2[i]);
+						res[i] = (float)(col1[i] * col2[i]);
 				}
 			}
 			else
 				for (int i = 0; i < count && !_cancelled; ++i)
-					res[i] = (long)(col1[i] * (long)col2[i]);
+					res[i] = (float)(col1[i] * col2[i]);
 		}
 		internal override void Op(long[] col1, decimal[] col2, System.Decimal[] res, int count)
 		{
