@@ -485,11 +485,9 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The decimal is cast to Int16 before the multiply, so its fraction is dropped toward zero
-        /// and only then multiplied. For example, 3 × 2.9 gives 3 × 2 = 6. A decimal outside
-        /// -32,768..32,767 throws OverflowException here whether or not the context is checked. The
-        /// product of two Int16 values is at most 1,073,741,824 in size, so it always fits an int
-        /// and widens to Int64 exactly.
+        /// The product is computed in decimal and then converted to Int64, which drops its fraction
+        /// toward zero. For example, 3 × 2.9 gives 8. A product outside the Int64 range throws
+        /// OverflowException here whether or not the context is checked.
         /// </summary>
         internal override void Op(Int16[] col1, Decimal[] col2, Int64[] res, int count)
         {
@@ -506,13 +504,13 @@ namespace C1.DataEngine
                     if ((firstColAllowNull && firstColNull == col1[i]) || (secondColAllowNull && secondColNull == col2[i]))
                         res[i] = resultColNull;
                     else
-                        res[i] = (Int64)(col1[i] * (Int16)col2[i]);
+                        res[i] = (Int64)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (Int64)(col1[i] * (Int16)col2[i]);
+                    res[i] = (Int64)(col1[i] * col2[i]);
             }
         }
 
@@ -679,8 +677,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// An int converts to Single with rounding above 2^24. For example, 32,767 × 32,767 =
-        /// 1,073,676,289 is stored as 1,073,676,288.
+        /// The decimal product converts to Single with rounding above 2^24. For example, 32,767 ×
+        /// 32,767 = 1,073,676,289 is stored as 1,073,676,288.
         /// </summary>
         internal override void Op(Int16[] col1, Decimal[] col2, Single[] res, int count)
         {
@@ -696,13 +694,13 @@ namespace C1.DataEngine
                     if ((firstColAllowNull && firstColNull == col1[i]) || (secondColAllowNull && secondColNull == col2[i]))
                         res[i] = resultColNull;
                     else
-                        res[i] = (col1[i] * (Int16)col2[i]);
+                        res[i] = (Single)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (col1[i] * (Int16)col2[i]);
+                    res[i] = (Single)(col1[i] * col2[i]);
             }
         }
 
@@ -982,9 +980,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The two inputs promote to int, so the multiply happens in 32 bits and only the result is
-        /// widened. For example, 100 × 30,000,000 = 3,000,000,000 exceeds int's 2,147,483,647 and
-        /// wraps to -1,294,967,296 in an unchecked context before it reaches the Int64 column.
+        /// col1 is widened to Int64 before the multiply, so the product is formed in 64 bits. For
+        /// example, 100 × 30,000,000 stores 3,000,000,000, past int's 2,147,483,647.
         /// </summary>
         internal override void Op(sbyte[] col1, Int32[] col2, Int64[] res, int count)
         {
@@ -1000,13 +997,13 @@ namespace C1.DataEngine
                     if ((firstColAllowNull && firstColNull == col1[i]) || (secondColAllowNull && secondColNull == col2[i]))
                         res[i] = resultColNull;
                     else
-                        res[i] = (Int64)(col1[i] * col2[i]);
+                        res[i] = (Int64)col1[i] * col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (Int64)(col1[i] * col2[i]);
+                    res[i] = (Int64)col1[i] * col2[i];
             }
         }
 
