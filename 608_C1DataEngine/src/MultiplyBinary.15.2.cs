@@ -4,9 +4,10 @@ namespace C1.DataEngine
 {
 	/// <summary>
 	/// Multiplies row i of col1 by row i of col2 into res[i] for rows 0 to count-1. Apart from the
-	/// float-by-decimal overload, col1 is cast to col2's element type and the product is formed in
-	/// that arithmetic before conversion to res's type. count must not exceed any array's length,
-	/// and a count of zero or less writes nothing.
+	/// float-by-decimal overload and those that keep col1's fraction (decimal by long or int into
+	/// decimal, decimal by int into double), col1 is cast to col2's element type and the product is
+	/// formed in that arithmetic before conversion to res's type. count must not exceed any array's
+	/// length, and a count of zero or less writes nothing.
 	/// </summary>
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
 #if REPEATED_MEMBER
@@ -409,7 +410,7 @@ namespace C1.DataEngine
 					res[i] = (char)((int)col1[i] * (int)col2[i]);
 		}
 		/// <summary>
-		/// Any int product converts to double exactly.
+		/// col1 is converted to double before multiplying, so its fraction is kept.
 		/// </summary>
 		internal override void Op(decimal[] col1, int[] col2, double[] res, int count)
 		{
@@ -426,11 +427,11 @@ namespace C1.DataEngine
 					if ((b1 && val1 == col1[i]) || (b2 && val2 == col2[i]))
 						res[i] = val;
 					else
-						res[i] = (int)col1[i] * (int)col2[i];
+						res[i] = (double)col1[i] * col2[i];
 			}
 			else
 				for (int i = 0; i < count && !this._cancelled; i++)
-					res[i] = (int)col1[i] * (int)col2[i];
+					res[i] = (double)col1[i] * col2[i];
 		}
 		/// <summary>
 		/// The int product converts implicitly to float. Magnitudes above 2^24 may round.
