@@ -2,9 +2,9 @@ namespace C1.DataEngine
 {
 	/// <summary>
 	/// Each Op overload multiplies col1[i] by col2[i] for every i below count and writes the
-	/// product to res[i]. The decimal operand is converted to the second column's type before
-	/// multiplying, so its fraction is lost first. All three arrays must hold at least count
-	/// elements, and a count of zero or less writes nothing.
+	/// product to res[i]. Except for short or sbyte into decimal, the decimal operand is converted
+	/// to the second column's type before multiplying, so its fraction is lost first. All three
+	/// arrays must hold at least count elements, and a count of zero or less writes nothing.
 	/// </summary>
 	[global::System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
 #if REPEATED_MEMBER
