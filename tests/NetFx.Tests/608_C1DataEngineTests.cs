@@ -301,6 +301,43 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AnIntegerTimesAFractionalDecimalKeepsTheFraction()
+        {
+            // any decimal input gives a decimal result; the decimal was cut to the other column's type first (issue 125)
+            var meta = Folder();
+            var d = Column<decimal>(meta, "d", c => c.WriteArray(0, new[] { 2.5m, -2.9m }, 2));
+            var columns = new[] {
+                Column<long>(meta, "l", c => c.WriteArray(0, new long[] { 3, 4 }, 2)),
+                Column<int>(meta, "i", c => c.WriteArray(0, new[] { 3, 4 }, 2)),
+                Column<short>(meta, "s", c => c.WriteArray(0, new short[] { 3, 4 }, 2)),
+                Column<sbyte>(meta, "sb", c => c.WriteArray(0, new sbyte[] { 3, 4 }, 2)),
+                Column<byte>(meta, "b", c => c.WriteArray(0, new byte[] { 3, 4 }, 2)),
+                Column<char>(meta, "c", c => c.WriteArray(0, new[] { (char)3, (char)4 }, 2)),
+            };
+            int n = 0;
+            foreach (var a in columns)
+                foreach (var product in new[] { new MultiplyBinary(a, d, "T.p" + n++).Exec(), new MultiplyBinary(d, a, "T.p" + n++).Exec() })
+                    Assert.Equal(new[] { 7.5m, -11.6m }, Read<decimal>(product, (c, v) => c.ReadArray(0, v, 2), 2));
+        }
+
+        [Fact]
+        public void ASmallIntegerTimesAnIntPastTheIntRangeIsKeptInALong()
+        {
+            // byte, sbyte, short or char x int gives a long result; the product was formed in int (issue 125)
+            var meta = Folder();
+            var i = Column<int>(meta, "i", c => c.WriteArray(0, new[] { 30000000, -30000000 }, 2));
+            var columns = new[] {
+                Column<short>(meta, "s", c => c.WriteArray(0, new short[] { 100, 120 }, 2)),
+                Column<sbyte>(meta, "sb", c => c.WriteArray(0, new sbyte[] { 100, 120 }, 2)),
+                Column<byte>(meta, "b", c => c.WriteArray(0, new byte[] { 100, 120 }, 2)),
+                Column<char>(meta, "c", c => c.WriteArray(0, new[] { (char)100, (char)120 }, 2)),
+            };
+            int n = 0;
+            foreach (var a in columns)
+                Assert.Equal(new[] { 3000000000L, -3600000000L }, Read<long>(new MultiplyBinary(a, i, "T.p" + n++).Exec(), (c, v) => c.ReadArray(0, v, 2), 2));
+        }
+
+        [Fact]
         public void AShortPlusAnIntPastTheIntRangeIsKeptInALong()
         {
             // short + int gives a long result; the sum wrapped in int (issue 123)
