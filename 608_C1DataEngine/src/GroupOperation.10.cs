@@ -91,8 +91,8 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
             _column.BeginRead();
 
-            // The whole column counts as one group, so its length is the column's row count.
-            _curGroupLen = _column.Count;
+            // The aggregated rows count as one group: the filtered rows or the range.
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool hasFilterArray = _filterOids != null;
@@ -250,7 +250,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
             _column.BeginRead();
 
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool hasFilterArray = _filterOids != null;
@@ -388,7 +388,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
             _column.BeginRead();
 
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool hasFilterArray = _filterOids != null;
@@ -526,7 +526,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
             _column.BeginRead();
 
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool hasFilterArray = _filterOids != null;
@@ -664,7 +664,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
             _column.BeginRead();
 
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool hasFilterArray = _filterOids != null;
@@ -802,7 +802,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
             _column.BeginRead();
 
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool hasFilterArray = _filterOids != null;
