@@ -68,8 +68,8 @@ namespace C1.DataEngine
             InitAccumulator(out accumulator);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            // The whole column counts as one group for any override that reads _curGroupLen.
-            _curGroupLen = _column.Count;
+            // The aggregated rows count as one group for any override that reads _curGroupLen.
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var hasFilter = _filterOids != null;
@@ -206,7 +206,7 @@ namespace C1.DataEngine
             InitAccumulator(out accumulator);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var hasFilter = _filterOids != null;
@@ -314,7 +314,7 @@ namespace C1.DataEngine
             InitAccumulator(out accumulator);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var hasFilter = _filterOids != null;
@@ -422,7 +422,7 @@ namespace C1.DataEngine
             InitAccumulator(out accumulator);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var hasFilter = _filterOids != null;
@@ -530,7 +530,7 @@ namespace C1.DataEngine
             InitAccumulator(out accumulator);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var hasFilter = _filterOids != null;
@@ -639,7 +639,7 @@ namespace C1.DataEngine
             InitAccumulator(out accumulator);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var hasFilter = _filterOids != null;
@@ -748,7 +748,7 @@ namespace C1.DataEngine
             InitAccumulator(out accumulator);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var hasFilter = _filterOids != null;
