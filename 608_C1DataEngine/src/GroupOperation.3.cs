@@ -83,9 +83,9 @@ namespace C1.DataEngine
 
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            // For the no-grouping case the whole column counts as one group. An all-null check in
-            // ResultAccumulator therefore compares against the full column count.
-            _curGroupLen = _column.Count;
+            // For the no-grouping case the aggregated rows count as one group. An all-null check in
+            // ResultAccumulator therefore compares against their count.
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool filter = _filterOids != null;
@@ -230,8 +230,8 @@ namespace C1.DataEngine
 
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            // The whole column is treated as one group for the all-null check.
-            _curGroupLen = _column.Count;
+            // The aggregated rows are treated as one group for the all-null check.
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool filter = _filterOids != null;
@@ -374,8 +374,8 @@ namespace C1.DataEngine
 
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            // The whole column counts as one group for the all-null check.
-            _curGroupLen = _column.Count;
+            // The aggregated rows count as one group for the all-null check.
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool filter = _filterOids != null;
@@ -494,7 +494,7 @@ namespace C1.DataEngine
 
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool filter = _filterOids != null;
@@ -612,7 +612,7 @@ namespace C1.DataEngine
 
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool filter = _filterOids != null;
@@ -729,7 +729,7 @@ namespace C1.DataEngine
 
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool filter = _filterOids != null;
@@ -846,7 +846,7 @@ namespace C1.DataEngine
 
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool filter = _filterOids != null;
