@@ -122,9 +122,9 @@ namespace C1.DataEngine
 
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            // The whole column counts as one group here. This length is what ResultAccumulator
+            // The aggregated rows count as one group here. This length is what ResultAccumulator
             // compares the null count against.
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool filtered = _filterOids != null;
@@ -287,7 +287,7 @@ namespace C1.DataEngine
 
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool filtered = _filterOids != null;
@@ -436,7 +436,7 @@ namespace C1.DataEngine
 
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool filtered = _filterOids != null;
@@ -565,7 +565,7 @@ namespace C1.DataEngine
 
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool filtered = _filterOids != null;
@@ -693,7 +693,7 @@ namespace C1.DataEngine
 
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool filtered = _filterOids != null;
@@ -821,7 +821,7 @@ namespace C1.DataEngine
 
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool filtered = _filterOids != null;
@@ -953,7 +953,7 @@ namespace C1.DataEngine
 
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             bool filtered = _filterOids != null;
