@@ -75,7 +75,7 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = _filterOids != null;
             long c = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -196,7 +196,7 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = _filterOids != null;
             long c = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -298,7 +298,7 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = _filterOids != null;
             long c = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -400,7 +400,7 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = _filterOids != null;
             long c = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -493,7 +493,7 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = _filterOids != null;
             long c = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -593,7 +593,7 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = _filterOids != null;
             long c = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -693,7 +693,7 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = _filterOids != null;
             long c = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
