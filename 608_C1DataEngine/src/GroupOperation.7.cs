@@ -21,9 +21,9 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            // The group length is the full column count. Accumulators that read _curGroupLen see
-            // the whole column as one group.
-            _curGroupLen = _column.Count;
+            // The group length is the count of aggregated rows. Accumulators that read _curGroupLen
+            // see them as one group.
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = this._filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -198,7 +198,7 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = this._filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -320,7 +320,7 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = this._filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -442,7 +442,7 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = this._filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -564,7 +564,7 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = this._filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -688,7 +688,7 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = this._filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -810,7 +810,7 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = this._filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -932,7 +932,7 @@ namespace C1.DataEngine
             InitAccumulator(out acc);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = this._filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
