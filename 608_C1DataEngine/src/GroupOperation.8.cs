@@ -29,9 +29,9 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
             _column.BeginRead();
 
-            // The group length is the full column count. ResultAccumulator compares it with the
+            // The group length is the count of aggregated rows. ResultAccumulator compares it with the
             // null count to decide whether the single result is null.
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var hasFilter = _filterOids != null;
@@ -217,7 +217,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
             _column.BeginRead();
 
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var hasFilter = _filterOids != null;
@@ -371,7 +371,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
             _column.BeginRead();
 
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var hasFilter = _filterOids != null;
@@ -499,7 +499,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
             _column.BeginRead();
 
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var hasFilter = _filterOids != null;
@@ -627,7 +627,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
             _column.BeginRead();
 
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var hasFilter = _filterOids != null;
@@ -755,7 +755,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
             _column.BeginRead();
 
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var hasFilter = _filterOids != null;
@@ -883,7 +883,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
             _column.BeginRead();
 
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var hasFilter = _filterOids != null;
