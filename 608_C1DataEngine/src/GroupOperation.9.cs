@@ -21,10 +21,10 @@ namespace C1.DataEngine
 			InitAccumulator(out accumulator);
 			_resultColumn.BeginWrite();
 			_column.BeginRead();
-			// The group length is set to the whole column so ResultAccumulator can compare it with
+			// The group length is set to the aggregated rows so ResultAccumulator can compare it with
 			// the null count. Zeroing the null count lets the Accumulate overrides add to it from
 			// a clean state.
-			_curGroupLen = _column.Count;
+			_curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
 			_curGroupNullsCount = 0;
 			bool mask = _filterOids != null;
 			// With a filter, only the rows listed in _filterOids are visited, and each entry is an
@@ -182,7 +182,7 @@ namespace C1.DataEngine
 			InitAccumulator(out accumulator);
 			_resultColumn.BeginWrite();
 			_column.BeginRead();
-			_curGroupLen = _column.Count;
+			_curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
 			_curGroupNullsCount = 0;
 			bool mask = _filterOids != null;
 			long len = mask ? _filterOids.Count : _range.EndPosition + 1;
@@ -287,7 +287,7 @@ namespace C1.DataEngine
 			InitAccumulator(out accumulator);
 			_resultColumn.BeginWrite();
 			_column.BeginRead();
-			_curGroupLen = _column.Count;
+			_curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
 			_curGroupNullsCount = 0;
 			bool mask = _filterOids != null;
 			long len = mask ? _filterOids.Count : _range.EndPosition + 1;
@@ -392,7 +392,7 @@ namespace C1.DataEngine
 			InitAccumulator(out accumulator);
 			_resultColumn.BeginWrite();
 			_column.BeginRead();
-			_curGroupLen = _column.Count;
+			_curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
 			_curGroupNullsCount = 0;
 			bool mask = _filterOids != null;
 			long len = mask ? _filterOids.Count : _range.EndPosition + 1;
@@ -516,7 +516,7 @@ namespace C1.DataEngine
 			InitAccumulator(out accumulator);
 			_resultColumn.BeginWrite();
 			_column.BeginRead();
-			_curGroupLen = _column.Count;
+			_curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
 			_curGroupNullsCount = 0;
 			bool mask = _filterOids != null;
 			long len = mask ? _filterOids.Count : _range.EndPosition + 1;
@@ -621,7 +621,7 @@ namespace C1.DataEngine
 			InitAccumulator(out accumulator);
 			_resultColumn.BeginWrite();
 			_column.BeginRead();
-			_curGroupLen = _column.Count;
+			_curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
 			_curGroupNullsCount = 0;
 			bool mask = _filterOids != null;
 			long len = mask ? _filterOids.Count : _range.EndPosition + 1;
@@ -726,7 +726,7 @@ namespace C1.DataEngine
 			InitAccumulator(out accumulator);
 			_resultColumn.BeginWrite();
 			_column.BeginRead();
-			_curGroupLen = _column.Count;
+			_curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
 			_curGroupNullsCount = 0;
 			bool mask = _filterOids != null;
 			long len = mask ? _filterOids.Count : _range.EndPosition + 1;
