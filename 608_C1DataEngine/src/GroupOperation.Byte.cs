@@ -123,9 +123,9 @@ namespace C1.DataEngine
 			InitAccumulator(out char acc);
 			_resultColumn.BeginWrite();
 			_column.BeginRead();
-			// The whole column count is used as the group length, even under a filter, for the
-			// null check in ResultAccumulator.
-			_curGroupLen = _column.Count;
+			// The count of aggregated rows is the group length, for the null check in
+			// ResultAccumulator.
+			_curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
 			_curGroupNullsCount = 0;
 			if (_filterOids != null)
 			{
