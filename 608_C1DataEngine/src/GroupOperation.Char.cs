@@ -130,9 +130,9 @@ namespace C1.DataEngine
 			InitAccumulator(out char acc);
 			_resultColumn.BeginWrite();
 			_column.BeginRead();
-			// _curGroupLen is the full column count even when a filter applies. ResultAccumulator
-			// compares the null count against it.
-			_curGroupLen = _column.Count;
+			// _curGroupLen is the count of aggregated rows. ResultAccumulator compares the null
+			// count against it.
+			_curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
 			_curGroupNullsCount = 0;
 			if (_filterOids != null)
 			{
