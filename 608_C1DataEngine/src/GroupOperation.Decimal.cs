@@ -121,9 +121,8 @@ namespace C1.DataEngine
 			InitAccumulator(out char acc);
 			_resultColumn.BeginWrite();
 			_column.BeginRead();
-			// The whole column count is used even under a filter, for the null test in
-			// ResultAccumulator.
-			_curGroupLen = _column.Count;
+			// The count of aggregated rows is used, for the null test in ResultAccumulator.
+			_curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
 			_curGroupNullsCount = 0;
 			if (_filterOids != null)
 			{
