@@ -120,9 +120,9 @@ namespace C1.DataEngine
 			InitAccumulator(out char acc);
 			_resultColumn.BeginWrite();
 			_column.BeginRead();
-			// The full column count is used as the length even when filtered. It is what
-			// ResultAccumulator compares nulls against.
-			_curGroupLen = _column.Count;
+			// The count of aggregated rows is used as the length. It is what ResultAccumulator
+			// compares nulls against.
+			_curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
 			_curGroupNullsCount = 0;
 			if (_filterOids != null)
 			{
