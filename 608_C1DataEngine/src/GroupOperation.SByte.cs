@@ -126,9 +126,9 @@ namespace C1.DataEngine
 			InitAccumulator(out char acc);
 			_resultColumn.BeginWrite();
 			_column.BeginRead();
-			// _curGroupLen is the whole column count even when filtered. ResultAccumulator tests
-			// nulls against it.
-			_curGroupLen = _column.Count;
+			// _curGroupLen is the count of aggregated rows. ResultAccumulator tests nulls against
+			// it.
+			_curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
 			_curGroupNullsCount = 0;
 			if (_filterOids != null)
 			{
