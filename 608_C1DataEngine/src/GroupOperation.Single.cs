@@ -120,9 +120,8 @@ namespace C1.DataEngine
 			InitAccumulator(out char acc);
 			_resultColumn.BeginWrite();
 			_column.BeginRead();
-			// The full column count is used even when filtered. ResultAccumulator checks nulls
-			// against it.
-			_curGroupLen = _column.Count;
+			// The count of aggregated rows is used. ResultAccumulator checks nulls against it.
+			_curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
 			_curGroupNullsCount = 0;
 			if (_filterOids != null)
 			{
