@@ -21,8 +21,8 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
             _column.BeginRead();
             // Group length and null count are reset so that an override looking at them sees the
-            // whole column as one group with no nulls counted yet.
-            _curGroupLen = _column.Count;
+            // aggregated rows as one group with no nulls counted yet.
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = _filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -199,7 +199,7 @@ namespace C1.DataEngine
             InitAccumulator(out accum);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = _filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -328,7 +328,7 @@ namespace C1.DataEngine
             InitAccumulator(out accum);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = _filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -457,7 +457,7 @@ namespace C1.DataEngine
             InitAccumulator(out accum);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = _filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -583,7 +583,7 @@ namespace C1.DataEngine
             InitAccumulator(out accum);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = _filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -711,7 +711,7 @@ namespace C1.DataEngine
             InitAccumulator(out accum);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = _filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
@@ -840,7 +840,7 @@ namespace C1.DataEngine
             InitAccumulator(out accum);
             _resultColumn.BeginWrite();
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
             bool hasFilter = _filterOids != null;
             long count = hasFilter ? _filterOids.Count : _range.EndPosition + 1;
