@@ -451,5 +451,15 @@ namespace NetFx.Tests
             Assert.Equal(new long[] { 20, 40, 60 }, first);
             Assert.Equal(first, second);
         }
+
+        [Fact]
+        public void AnAverageWithoutGroupsCountsOnlyTheRowsOfItsRange()
+        {
+            // the whole column's row count was the divisor (issue 125)
+            var meta = Folder();
+            var a = Column<long>(meta, "a", c => c.WriteArray(0, new long[] { 1, 2, 3, 4 }, 4));
+            var avg = new Avg(a, (ColumnImpl)null, "T.avg").Exec(new C1.DataEngine.Range(2, 3), null);
+            Assert.Equal(3.5, Read<double>(avg, (c, v) => c.ReadArray(0, v, 1), 1)[0]);
+        }
     }
 }
