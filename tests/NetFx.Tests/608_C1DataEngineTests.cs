@@ -461,5 +461,19 @@ namespace NetFx.Tests
             var avg = new Avg(a, (ColumnImpl)null, "T.avg").Exec(new C1.DataEngine.Range(2, 3), null);
             Assert.Equal(3.5, Read<double>(avg, (c, v) => c.ReadArray(0, v, 1), 1)[0]);
         }
+
+        [Fact]
+        public void AWeekToDateFilterStartsAtMidnightAndRunsAgain()
+        {
+            // the week began at the reference's time of day, and a second run cast the ticks back to a date (issue 125)
+            var meta = Folder();
+            var rows = new[] { new DateTime(2024, 3, 10, 8, 0, 0), new DateTime(2024, 3, 9, 23, 0, 0), new DateTime(2024, 3, 12) };
+            var d = Column<DateTime>(meta, "d", c => c.WriteArray(0, rows, 3));
+            var filter = new Filter(d) { AndConditions = true };
+            filter.Condition1.Operator = C1.DataEngine.ConditionOperator.WeekToDate;
+            filter.Condition1.Parameter = new DateTime(2024, 3, 13, 12, 0, 0);
+            Assert.Equal(new byte[] { 1, 0, 1 }, Read<byte>(filter.Exec(), (c, v) => c.ReadArray(0, v, 3), 3));
+            Assert.Equal(new byte[] { 1, 0, 1 }, Read<byte>(filter.Exec(), (c, v) => c.ReadArray(0, v, 3), 3));
+        }
     }
 }
