@@ -163,10 +163,9 @@ namespace C1.Win.C1Gauge
             foreach (C1GaugeBase m in gauges)
             {
                 OnValidate(m);
-                inner.Add(m);
-                // This can throw if the gauge is already in a container, and the gauge is left in
-                // InnerList when it does.
+                // This throws if the gauge is already in a container, before it is stored.
                 DoAdd(m);
+                inner.Add(m);
             }
 
             _gaugeContainer.Invalidate(true);
@@ -279,7 +278,15 @@ namespace C1.Win.C1Gauge
             // Unlinking before linking lets a gauge be reassigned to its own slot without hitting
             // the already-added check.
             DoRemove(oldValue);
-            DoAdd(newValue);
+            try
+            {
+                DoAdd(newValue);
+            }
+            catch
+            {
+                ((C1GaugeBase)oldValue).GaugeContainer = _gaugeContainer;
+                throw;
+            }
             _gaugeContainer.Invalidate(true);
         }
 
