@@ -158,16 +158,15 @@ namespace C1.Win.C1Gauge
         /// <param name="decorators">to add to the list.</param>
         public void AddRange(C1GaugeDecorator[] decorators)
         {
-            // Bypasses the Insert hooks. Each decorator is validated, stored, and then owned.
-            // DoAdd throws if the decorator already has an owner, and by then the decorator is
-            // already in InnerList.
+            // Bypasses the Insert hooks. Each decorator is validated, owned, and then stored.
+            // DoAdd throws if the decorator already has an owner, before it is stored.
             ArrayList inner = InnerList;
 
             foreach (C1GaugeDecorator m in decorators)
             {
                 OnValidate(m);
-                inner.Add(m);
                 DoAdd(m);
+                inner.Add(m);
             }
 
             // One full invalidation for the batch.
@@ -285,7 +284,15 @@ namespace C1.Win.C1Gauge
             // Detaching the old value first means a decorator put back into the same slot finds no
             // owner and does not throw.
             DoRemove(oldValue);
-            DoAdd(newValue);
+            try
+            {
+                DoAdd(newValue);
+            }
+            catch
+            {
+                ((C1GaugeDecorator)oldValue).SetOwner(_gauge);
+                throw;
+            }
             _gauge.InvalidateGauge(true);
         }
 
