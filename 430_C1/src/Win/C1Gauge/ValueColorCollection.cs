@@ -105,8 +105,8 @@ namespace C1.Win.C1Gauge
             foreach (C1GaugeValueColor v in items)
             {
                 OnValidate(v);
-                inner.Add(v);
                 DoAdd(v);
+                inner.Add(v);
             }
 
             _owner.SetVisible(true);
@@ -194,7 +194,15 @@ namespace C1.Win.C1Gauge
         {
             // Detaching before attaching lets the same entry be set back into its own slot.
             DoRemove(oldValue);
-            DoAdd(newValue);
+            try
+            {
+                DoAdd(newValue);
+            }
+            catch
+            {
+                ((C1GaugeValueColor)oldValue).OwnerInner = _owner;
+                throw;
+            }
             _owner.SetVisible(true);
         }
 
