@@ -101,14 +101,14 @@ namespace C1.Win.C1Gauge
         public void AddRange(C1GaugeValueImage[] items)
         {
             // Bypasses the Insert hooks and calls SetVisible once. An entry that already has an
-            // owner throws after it has been stored.
+            // owner throws before it is stored.
             ArrayList inner = InnerList;
 
             foreach (C1GaugeValueImage v in items)
             {
                 OnValidate(v);
-                inner.Add(v);
                 DoAdd(v);
+                inner.Add(v);
             }
 
             _owner.SetVisible(true);
@@ -216,7 +216,15 @@ namespace C1.Win.C1Gauge
             // The old entry is released before the new one is owned, so reassigning the same entry
             // works.
             DoRemove(oldValue);
-            DoAdd(newValue);
+            try
+            {
+                DoAdd(newValue);
+            }
+            catch
+            {
+                ((C1GaugeValueImage)oldValue).OwnerInner = _owner;
+                throw;
+            }
             _owner.SetVisible(true);
         }
 
