@@ -335,10 +335,11 @@ namespace C1.Android.Chart
         }
 
         /// <summary>
-        /// Copies the stored limits into the axis objects. When rotated, the X lists feed the Y
-        /// axis and the Y lists feed the X axis, and the user Min/Max are not consulted. When not
-        /// rotated, an explicit axis Min or Max (not NaN) takes priority over the computed limit.
-        /// The four data parameters are not read.
+        /// Copies the stored limits into the axis objects. When rotated, the X actual-limit list
+        /// feeds the Y axis and the Y one the X axis, while the initial-limit lists, recorded from
+        /// the already swapped limits, go to the matching screen axis; the user Min/Max are not
+        /// consulted. When not rotated, an explicit axis Min or Max (not NaN) takes priority over
+        /// the computed limit. The four data parameters are not read.
         /// </summary>
         private void ExchangeAxesMinAndMax(ChartAxis ax, ChartAxis ay, bool rotated,
                                            double dataXMin, double dataXMax, double dataYMin, double dataYMax)
@@ -346,15 +347,15 @@ namespace C1.Android.Chart
             if (rotated)
             {
                 FlexChart chart = (FlexChart)ax.Chart;
-                if (chart.AxisYInitM.Count == 2)
-                {
-                    ax._initMin = chart.AxisYInitM[0];
-                    ax._initMax = chart.AxisYInitM[1];
-                }
                 if (chart.AxisXInitM.Count == 2)
                 {
-                    ay._initMin = chart.AxisXInitM[0];
-                    ay._initMax = chart.AxisXInitM[1];
+                    ax._initMin = chart.AxisXInitM[0];
+                    ax._initMax = chart.AxisXInitM[1];
+                }
+                if (chart.AxisYInitM.Count == 2)
+                {
+                    ay._initMin = chart.AxisYInitM[0];
+                    ay._initMax = chart.AxisYInitM[1];
                 }
 
                 if(chart.axisYM.Count == 2)
