@@ -98,9 +98,9 @@ namespace C1.Xamarin.Forms.Chart.Annotation
         {
             if (Chart != null)
             {
-                // Only the Add action assigns chart and layer. Replace and Move still invalidate
-                // but do not wire the new items.
-                if (NotifyCollectionChangedAction.Add == e.Action)
+                // Add and Replace assign chart and layer to the new items. Move still invalidates;
+                // its items are already wired.
+                if (NotifyCollectionChangedAction.Add == e.Action || NotifyCollectionChangedAction.Replace == e.Action)
                 {
                     foreach (var item in e.NewItems)
                     {
