@@ -73,9 +73,7 @@ namespace C1.iOS.Chart.Annotation
 				s = AnnotationStyle.ToStyle();
 			}
 
-			// The chart's style is merged in here, so Chart must be assigned before any style is
-			// requested.
-			s = s.Combine(((IStyleProvider)Chart).GetStyle());
+			s = Chart == null ? s : s.Combine(((IStyleProvider)Chart).GetStyle());
 
 			// For "Content", ContentStyle is layered over the shape style already built.
 			if (name == "Content")
