@@ -172,7 +172,8 @@ namespace C1.Xamarin.Forms.Chart.Annotation
         /// <summary>
         /// The thickness-1 default is used only when AnnotationStyle is null. Otherwise it is
         /// replaced whole by the converted AnnotationStyle. The result is then combined with the
-        /// chart's style, so a chart must be attached before this is called.
+        /// chart's style once a chart is attached; until then only the annotation's own style is
+        /// returned.
         /// </summary>
         _Style IStyleProvider.GetStyle(string name)
         {
@@ -183,7 +184,7 @@ namespace C1.Xamarin.Forms.Chart.Annotation
                 style = AnnotationStyle.ToStyle();
             }
 
-            return style.Combine(((IStyleProvider)this._chart).GetStyle());
+            return this._chart == null ? style : style.Combine(((IStyleProvider)this._chart).GetStyle());
         }
 
         /// <summary>
