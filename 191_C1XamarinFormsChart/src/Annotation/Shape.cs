@@ -71,7 +71,7 @@ namespace C1.Xamarin.Forms.Chart.Annotation
                 style = AnnotationStyle.ToStyle();
             }
 
-            style = style.Combine(((IStyleProvider)Chart).GetStyle(null));
+            style = Chart == null ? style : style.Combine(((IStyleProvider)Chart).GetStyle(null));
 
             if (name == "Content")
             {
