@@ -90,9 +90,9 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
 
             _column.BeginRead();
-            // _curGroupLen is the full column count even when the filter visits fewer rows.
+            // _curGroupLen is the count of aggregated rows: the filtered rows or the range.
             // Overrides that depend on it see this value.
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var b = _filterOids != null;
@@ -234,7 +234,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
 
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var b = _filterOids != null;
@@ -355,7 +355,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
 
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var b = _filterOids != null;
@@ -475,7 +475,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
 
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var b = _filterOids != null;
@@ -595,7 +595,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
 
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var b = _filterOids != null;
@@ -715,7 +715,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
 
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var b = _filterOids != null;
@@ -835,7 +835,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
 
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var b = _filterOids != null;
@@ -957,7 +957,7 @@ namespace C1.DataEngine
             _resultColumn.BeginWrite();
 
             _column.BeginRead();
-            _curGroupLen = _column.Count;
+            _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
             _curGroupNullsCount = 0;
 
             var b = _filterOids != null;
