@@ -415,7 +415,7 @@ namespace C1.DataEngine
       _resultColumn.BeginWrite();
       _column.BeginRead();
 
-      _curGroupLen = _column.Count;
+      _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
       _curGroupNullsCount = 0;
 
       bool hasFilter = _filterOids != null;
@@ -534,7 +534,7 @@ namespace C1.DataEngine
       _resultColumn.BeginWrite();
       _column.BeginRead();
 
-      _curGroupLen = _column.Count;
+      _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
       _curGroupNullsCount = 0;
 
       bool hasFilter = _filterOids != null;
@@ -653,7 +653,7 @@ namespace C1.DataEngine
       _resultColumn.BeginWrite();
       _column.BeginRead();
 
-      _curGroupLen = _column.Count;
+      _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
       _curGroupNullsCount = 0;
 
       bool hasFilter = _filterOids != null;
@@ -772,7 +772,7 @@ namespace C1.DataEngine
       _resultColumn.BeginWrite();
       _column.BeginRead();
 
-      _curGroupLen = _column.Count;
+      _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
       _curGroupNullsCount = 0;
 
       bool hasFilter = _filterOids != null;
@@ -971,7 +971,7 @@ namespace C1.DataEngine
       _resultColumn.BeginWrite();
       _column.BeginRead();
 
-      _curGroupLen = _column.Count;
+      _curGroupLen = _filterOids != null ? _filterOids.Count : _range.Length;
       _curGroupNullsCount = 0;
 
       bool hasFilter = _filterOids != null;
