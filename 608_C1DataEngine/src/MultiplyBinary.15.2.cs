@@ -5,7 +5,7 @@ namespace C1.DataEngine
 	/// <summary>
 	/// Multiplies row i of col1 by row i of col2 into res[i] for rows 0 to count-1. Apart from the
 	/// float-by-decimal overload and those that keep col1's fraction (decimal by long or int into
-	/// decimal, decimal by int into double), col1 is cast to col2's element type and the product is
+	/// decimal or double), col1 is cast to col2's element type and the product is
 	/// formed in that arithmetic before conversion to res's type. count must not exceed any array's
 	/// length, and a count of zero or less writes nothing.
 	/// </summary>
@@ -198,8 +198,7 @@ namespace C1.DataEngine
 					res[i] = (char)((long)col1[i] * (long)col2[i]);
 		}
 		/// <summary>
-		/// The long product converts implicitly to double. Magnitudes above 2^53 may be rounded to
-		/// the nearest representable value.
+		/// col1 is converted to double before multiplying, so its fraction is kept.
 		/// </summary>
 		internal override void Op(decimal[] col1, long[] col2, double[] res, int count)
 		{
@@ -216,11 +215,11 @@ namespace C1.DataEngine
 					if ((b1 && val1 == col1[i]) || (b2 && val2 == col2[i]))
 						res[i] = val;
 					else
-						res[i] = (long)col1[i] * (long)col2[i];
+						res[i] = (double)col1[i] * col2[i];
 			}
 			else
 				for (int i = 0; i < count && !this._cancelled; i++)
-					res[i] = (long)col1[i] * (long)col2[i];
+					res[i] = (double)col1[i] * col2[i];
 		}
 		/// <summary>
 		/// The long product converts implicitly to float. Magnitudes above 2^24 may round, so
