@@ -4,10 +4,10 @@ namespace C1.DataEngine
 {
 	/// <summary>
 	/// Multiplies row i of col1 by row i of col2 into res[i] for rows 0 to count-1. Apart from the
-	/// float-by-decimal overload and those that keep col1's fraction (decimal by long or int into
-	/// decimal or double), col1 is cast to col2's element type and the product is
-	/// formed in that arithmetic before conversion to res's type. count must not exceed any array's
-	/// length, and a count of zero or less writes nothing.
+	/// float-by-decimal overload, those that keep col1's fraction (decimal by long or int into
+	/// decimal or double) and decimal by int into long (formed in long), col1 is cast to col2's
+	/// element type and the product is formed in that arithmetic before conversion to res's type.
+	/// count must not exceed any array's length, and a count of zero or less writes nothing.
 	/// </summary>
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
 #if REPEATED_MEMBER
@@ -271,9 +271,8 @@ namespace C1.DataEngine
 					res[i] = col1[i] * col2[i];
 		}
 		/// <summary>
-		/// (int) on a decimal throws OverflowException outside int's range, even though the result
-		/// column is long. The multiply runs in int, and the value is widened to long only
-		/// afterwards.
+		/// (long) on a decimal throws OverflowException outside long's range. The multiply runs in
+		/// long, so a product past int's range does not wrap.
 		/// </summary>
 		internal override void Op(decimal[] col1, int[] col2, long[] res, int count)
 		{
@@ -290,11 +289,11 @@ namespace C1.DataEngine
 					if ((b1 && val1 == col1[i]) || (b2 && val2 == col2[i]))
 						res[i] = val;
 					else
-						res[i] = (int)col1[i] * (int)col2[i];
+						res[i] = (long)col1[i] * (long)col2[i];
 			}
 			else
 				for (int i = 0; i < count && !this._cancelled; i++)
-					res[i] = (int)col1[i] * (int)col2[i];
+					res[i] = (long)col1[i] * (long)col2[i];
 		}
 		/// <summary>
 		/// Product and result are both int, so no conversion follows the multiply.
