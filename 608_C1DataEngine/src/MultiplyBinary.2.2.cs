@@ -389,7 +389,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// int times int into decimal. The int product converts to decimal exactly.
+        /// int times int into decimal. The product is formed in long, where it cannot wrap, and
+        /// converts to decimal exactly.
         /// </summary>
         internal override void Op(int[] col1, int[] col2, decimal[] res, int count)
         {
@@ -406,13 +407,13 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = (decimal)(col1[index] * col2[index]);
+                        res[index] = (decimal)((long)col1[index] * col2[index]);
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = (decimal)(col1[index] * col2[index]);
+                    res[index] = (decimal)((long)col1[index] * col2[index]);
             }
         }
 
