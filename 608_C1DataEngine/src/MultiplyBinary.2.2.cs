@@ -331,8 +331,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// int times int into double. Every int is exactly representable in double, so converting
-        /// the int product adds no rounding.
+        /// int times int into double. The product is formed in long, where it cannot wrap, and
+        /// rounds only in the conversion to double.
         /// </summary>
         internal override void Op(int[] col1, int[] col2, double[] res, int count)
         {
@@ -349,19 +349,19 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = (double)(col1[index] * col2[index]);
+                        res[index] = (double)((long)col1[index] * col2[index]);
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = (double)(col1[index] * col2[index]);
+                    res[index] = (double)((long)col1[index] * col2[index]);
             }
         }
 
         /// <summary>
-        /// int times int into float, converted implicitly. Products with magnitude above 2^24 may
-        /// round. Example: 16,777,217 is stored as 16,777,216.
+        /// int times int into float, formed in long and converted implicitly. Products with
+        /// magnitude above 2^24 may round. Example: 16,777,217 is stored as 16,777,216.
         /// </summary>
         internal override void Op(int[] col1, int[] col2, float[] res, int count)
         {
@@ -378,13 +378,13 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = col1[index] * col2[index];
+                        res[index] = (long)col1[index] * col2[index];
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = col1[index] * col2[index];
+                    res[index] = (long)col1[index] * col2[index];
             }
         }
 
@@ -595,7 +595,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// int times short into double. The int product converts to double exactly.
+        /// int times short into double. The long product converts to double exactly.
         /// </summary>
         internal override void Op(int[] col1, short[] col2, double[] res, int count)
         {
@@ -612,19 +612,19 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = (double)(col1[index] * col2[index]);
+                        res[index] = (double)((long)col1[index] * col2[index]);
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = (double)(col1[index] * col2[index]);
+                    res[index] = (double)((long)col1[index] * col2[index]);
             }
         }
 
         /// <summary>
-        /// int times short into float. The int product converts implicitly and rounds above 2^24 in
-        /// magnitude.
+        /// int times short into float. The long product converts implicitly and rounds above 2^24
+        /// in magnitude.
         /// </summary>
         internal override void Op(int[] col1, short[] col2, float[] res, int count)
         {
@@ -641,18 +641,18 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = col1[index] * col2[index];
+                        res[index] = (long)col1[index] * col2[index];
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = col1[index] * col2[index];
+                    res[index] = (long)col1[index] * col2[index];
             }
         }
 
         /// <summary>
-        /// int times short into decimal. The int product converts to decimal exactly.
+        /// int times short into decimal. The long product converts to decimal exactly.
         /// </summary>
         internal override void Op(int[] col1, short[] col2, decimal[] res, int count)
         {
@@ -669,13 +669,13 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = (decimal)(col1[index] * col2[index]);
+                        res[index] = (decimal)((long)col1[index] * col2[index]);
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = (decimal)(col1[index] * col2[index]);
+                    res[index] = (decimal)((long)col1[index] * col2[index]);
             }
         }
 
@@ -853,7 +853,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// int times sbyte into double. The conversion from the int product is exact.
+        /// int times sbyte into double. The conversion from the long product is exact.
         /// </summary>
         internal override void Op(int[] col1, sbyte[] col2, double[] res, int count)
         {
@@ -870,19 +870,19 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = (double)(col1[index] * col2[index]);
+                        res[index] = (double)((long)col1[index] * col2[index]);
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = (double)(col1[index] * col2[index]);
+                    res[index] = (double)((long)col1[index] * col2[index]);
             }
         }
 
         /// <summary>
-        /// int times sbyte into float. The conversion is implicit and rounds above 2^24 in
-        /// magnitude.
+        /// int times sbyte into float. The long product converts implicitly and rounds above 2^24
+        /// in magnitude.
         /// </summary>
         internal override void Op(int[] col1, sbyte[] col2, float[] res, int count)
         {
@@ -899,18 +899,18 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = col1[index] * col2[index];
+                        res[index] = (long)col1[index] * col2[index];
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = col1[index] * col2[index];
+                    res[index] = (long)col1[index] * col2[index];
             }
         }
 
         /// <summary>
-        /// int times sbyte into decimal. The conversion from the int product is exact.
+        /// int times sbyte into decimal. The conversion from the long product is exact.
         /// </summary>
         internal override void Op(int[] col1, sbyte[] col2, decimal[] res, int count)
         {
@@ -927,13 +927,13 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = (decimal)(col1[index] * col2[index]);
+                        res[index] = (decimal)((long)col1[index] * col2[index]);
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = (decimal)(col1[index] * col2[index]);
+                    res[index] = (decimal)((long)col1[index] * col2[index]);
             }
         }
 
@@ -1111,7 +1111,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// int times byte into double. The conversion from the int product is exact.
+        /// int times byte into double. The conversion from the long product is exact.
         /// </summary>
         internal override void Op(int[] col1, byte[] col2, double[] res, int count)
         {
@@ -1128,19 +1128,19 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = (double)(col1[index] * col2[index]);
+                        res[index] = (double)((long)col1[index] * col2[index]);
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = (double)(col1[index] * col2[index]);
+                    res[index] = (double)((long)col1[index] * col2[index]);
             }
         }
 
         /// <summary>
-        /// int times byte into float. The conversion is implicit and rounds above 2^24 in
-        /// magnitude.
+        /// int times byte into float. The long product converts implicitly and rounds above 2^24
+        /// in magnitude.
         /// </summary>
         internal override void Op(int[] col1, byte[] col2, float[] res, int count)
         {
@@ -1157,18 +1157,18 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = col1[index] * col2[index];
+                        res[index] = (long)col1[index] * col2[index];
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = col1[index] * col2[index];
+                    res[index] = (long)col1[index] * col2[index];
             }
         }
 
         /// <summary>
-        /// int times byte into decimal. The conversion from the int product is exact.
+        /// int times byte into decimal. The conversion from the long product is exact.
         /// </summary>
         internal override void Op(int[] col1, byte[] col2, decimal[] res, int count)
         {
@@ -1185,13 +1185,13 @@ namespace C1.DataEngine
                     if ((allowNull1 && nullValue1 == col1[index]) || (allowNull2 && nullValue2 == col2[index]))
                         res[index] = nullValue;
                     else
-                        res[index] = (decimal)(col1[index] * col2[index]);
+                        res[index] = (decimal)((long)col1[index] * col2[index]);
                 }
             }
             else
             {
                 for (int index = 0; index < count && !this._cancelled; ++index)
-                    res[index] = (decimal)(col1[index] * col2[index]);
+                    res[index] = (decimal)((long)col1[index] * col2[index]);
             }
         }
 
