@@ -867,7 +867,7 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        res[i] = col1[i] * col2[i];
+                        res[i] = (long)col1[i] * col2[i];
                     }
                 }
             }
@@ -875,7 +875,7 @@ namespace C1.DataEngine
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = col1[i] * col2[i];
+                    res[i] = (long)col1[i] * col2[i];
                 }
             }
         }
@@ -896,9 +896,9 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        // The int product rounds to float once it passes 2^24, just as in the
+                        // The long product rounds to float once it passes 2^24, just as in the
                         // other float overloads.
-                        res[i] = col1[i] * col2[i];
+                        res[i] = (long)col1[i] * col2[i];
                     }
                 }
             }
@@ -906,7 +906,7 @@ namespace C1.DataEngine
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = col1[i] * col2[i];
+                    res[i] = (long)col1[i] * col2[i];
                 }
             }
         }
@@ -927,8 +927,8 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        // The int product converts exactly to decimal: 3 * 'A' gives 195m.
-                        res[i] = col1[i] * col2[i];
+                        // The long product converts exactly to decimal: 3 * 'A' gives 195m.
+                        res[i] = (long)col1[i] * col2[i];
                     }
                 }
             }
@@ -936,7 +936,7 @@ namespace C1.DataEngine
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = col1[i] * col2[i];
+                    res[i] = (long)col1[i] * col2[i];
                 }
             }
         }
