@@ -819,7 +819,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The int product is converted to double.
+        /// The first char is converted to double, so the product is formed in double.
         /// </summary>
         internal override void Op(char[] col1, char[] col2, double[] res, int count)
         {
@@ -850,8 +850,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The int product is converted to float. Products above 2^24 round to the nearest
-        /// representable float.
+        /// The product is formed in long and converted to float. Products above 2^24 round to the
+        /// nearest representable float.
         /// </summary>
         internal override void Op(char[] col1, char[] col2, float[] res, int count)
         {
@@ -871,18 +871,18 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    res[i] = col1[i] * col2[i];
+                    res[i] = (long)col1[i] * col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = col1[i] * col2[i];
+                    res[i] = (long)col1[i] * col2[i];
             }
         }
 
         /// <summary>
-        /// The int product is converted to decimal.
+        /// The product is formed in long and converted to decimal.
         /// </summary>
         internal override void Op(char[] col1, char[] col2, decimal[] res, int count)
         {
@@ -902,13 +902,13 @@ namespace C1.DataEngine
                         continue;
                     }
 
-                    res[i] = (decimal) (col1[i] * col2[i]);
+                    res[i] = (decimal)((long)col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (decimal)(col1[i] * col2[i]);
+                    res[i] = (decimal)((long)col1[i] * col2[i]);
             }
         }
 
