@@ -311,9 +311,9 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The decimal divisor is cast to int before the %, so its fraction is truncated toward
-        /// zero: 7 % 2.9m becomes 7 % 2 = 1. A divisor whose magnitude is at least 2^31 throws
-        /// OverflowException on the cast.
+        /// The int dividend is promoted to decimal and the remainder is computed in decimal, so a
+        /// fractional divisor keeps its fraction: 7 % 2.9m = 1.2m, which the cast to long truncates
+        /// to 1.
         /// </summary>
         internal override void Op(int[] col1, decimal[] col2, long[] res, int count)
         {
@@ -326,26 +326,22 @@ namespace C1.DataEngine
                 long longNullResult = _resultColumn.NullValue.longValue;
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    // The null check happens before the (int) cast. A decimal marker outside the
-                    // int range is therefore never cast, and no exception is raised for that row.
                     if ((allowNull1 && intNull1 == col1[i]) || (allowNull2 && decimalNull2 == col2[i]))
                         res[i] = longNullResult;
                     else
-                        res[i] = col1[i] % (int)col2[i];
+                        res[i] = (long)(col1[i] % col2[i]);
                 }
             }
             else
             {
-                // Any divisor between -1 and 1, such as 0.5m, truncates to 0, and the int % then
-                // throws DivideByZeroException.
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = col1[i] % (int)col2[i];
+                    res[i] = (long)(col1[i] % col2[i]);
             }
         }
 
         /// <summary>
-        /// Integer % by zero throws DivideByZeroException, unlike the float overloads, which yield
-        /// NaN. int.MinValue % -1 also throws OverflowException on .NET.
+        /// Decimal % by zero throws DivideByZeroException, unlike the float overloads, which yield
+        /// NaN.
         /// </summary>
         internal override void Op(int[] col1, decimal[] col2, int[] res, int count)
         {
@@ -361,18 +357,19 @@ namespace C1.DataEngine
                     if ((allowNull1 && intNull1 == col1[i]) || (allowNull2 && decimalNull2 == col2[i]))
                         res[i] = intNullResult;
                     else
-                        res[i] = col1[i] % (int)col2[i];
+                        res[i] = (int)(col1[i] % col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = col1[i] % (int)col2[i];
+                    res[i] = (int)(col1[i] % col2[i]);
             }
         }
 
         /// <summary>
-        /// The int remainder is narrowed by truncation, so only its low 16 bits are kept.
+        /// The decimal remainder is truncated to int and then narrowed, so only its low 16 bits are
+        /// kept.
         /// </summary>
         internal override void Op(int[] col1, decimal[] col2, short[] res, int count)
         {
@@ -388,13 +385,13 @@ namespace C1.DataEngine
                     if ((allowNull1 && intNull1 == col1[i]) || (allowNull2 && decimalNull2 == col2[i]))
                         res[i] = shortNullResult;
                     else
-                        res[i] = (short)(col1[i] % (int)col2[i]);
+                        res[i] = (short)(int)(col1[i] % col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (short)(col1[i] % (int)col2[i]);
+                    res[i] = (short)(int)(col1[i] % col2[i]);
             }
         }
 
@@ -412,13 +409,13 @@ namespace C1.DataEngine
                     if ((allowNull1 && intNull1 == col1[i]) || (allowNull2 && decimalNull2 == col2[i]))
                         res[i] = sbyteNullResult;
                     else
-                        res[i] = (sbyte)(col1[i] % (int)col2[i]);
+                        res[i] = (sbyte)(int)(col1[i] % col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (sbyte)(col1[i] % (int)col2[i]);
+                    res[i] = (sbyte)(int)(col1[i] % col2[i]);
             }
         }
 
@@ -436,19 +433,19 @@ namespace C1.DataEngine
                     if ((allowNull1 && intNull1 == col1[i]) || (allowNull2 && decimalNull2 == col2[i]))
                         res[i] = byteNullResult;
                     else
-                        res[i] = (byte)(col1[i] % (int)col2[i]);
+                        res[i] = (byte)(int)(col1[i] % col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (byte)(col1[i] % (int)col2[i]);
+                    res[i] = (byte)(int)(col1[i] % col2[i]);
             }
         }
 
         /// <summary>
-        /// The int remainder is converted to char directly. A negative result wraps to a high code
-        /// unit in an unchecked context.
+        /// The decimal remainder is truncated to int and then converted to char. A negative result
+        /// wraps to a high code unit in an unchecked context.
         /// </summary>
         internal override void Op(int[] col1, decimal[] col2, char[] res, int count)
         {
@@ -464,18 +461,18 @@ namespace C1.DataEngine
                     if ((allowNull1 && intNull1 == col1[i]) || (allowNull2 && decimalNull2 == col2[i]))
                         res[i] = charNullResult;
                     else
-                        res[i] = (char)(col1[i] % (int)col2[i]);
+                        res[i] = (char)(int)(col1[i] % col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (char)(col1[i] % (int)col2[i]);
+                    res[i] = (char)(int)(col1[i] % col2[i]);
             }
         }
 
         /// <summary>
-        /// The remainder is an exact integer computed in int, then widened to double without loss.
+        /// The remainder is computed in decimal and converted to double, so its fraction is kept.
         /// </summary>
         internal override void Op(int[] col1, decimal[] col2, double[] res, int count)
         {
@@ -491,18 +488,18 @@ namespace C1.DataEngine
                     if ((allowNull1 && intNull1 == col1[i]) || (allowNull2 && decimalNull2 == col2[i]))
                         res[i] = doubleNullResult;
                     else
-                        res[i] = col1[i] % (int)col2[i];
+                        res[i] = (double)(col1[i] % col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = col1[i] % (int)col2[i];
+                    res[i] = (double)(col1[i] % col2[i]);
             }
         }
 
         /// <summary>
-        /// Converting int to float can round remainders larger than 2^24 in magnitude.
+        /// The remainder is computed in decimal; converting it to float can round it.
         /// </summary>
         internal override void Op(int[] col1, decimal[] col2, float[] res, int count)
         {
@@ -518,13 +515,13 @@ namespace C1.DataEngine
                     if ((allowNull1 && intNull1 == col1[i]) || (allowNull2 && decimalNull2 == col2[i]))
                         res[i] = floatNullResult;
                     else
-                        res[i] = col1[i] % (int)col2[i];
+                        res[i] = (float)(col1[i] % col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = col1[i] % (int)col2[i];
+                    res[i] = (float)(col1[i] % col2[i]);
             }
         }
 
