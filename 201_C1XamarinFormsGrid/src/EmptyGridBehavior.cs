@@ -82,6 +82,8 @@ namespace C1.Xamarin.Forms.Grid
 
         private void OnEmptyViewChanged(View o, View n)
         {
+            // Clearing EmptyView shows again a grid that it hid.
+            if (o != null && n == null && Grid != null) Grid.SetAlpha(1);
             UpdateEmptyView();
         }
 
