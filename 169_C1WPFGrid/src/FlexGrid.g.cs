@@ -18,7 +18,7 @@ namespace C1.WPF.Grid
         internal static double DefaultTreeIndent = 23;
         internal static System.Windows.Style DEFAULT_GROUP_ROW_STYLE = null;
         internal static readonly System.Text.RegularExpressions.Regex GROUP_HEADER_REGEX =
-            new System.Text.RegularExpressions.Regex("^([^\\{^\\}]*(?<tag>{(?<name>name|value|level|count)(?<format>:\\w*)?\\})[^\\{^\\}]*)*$");
+            new System.Text.RegularExpressions.Regex("^([^\\{^\\}]*(?<tag>{(?<name>name|value|level|count)(?<format>:[^\\}]*)?\\})[^\\{^\\}]*)*$");
 
         /// <summary>
         /// Static constructor for the class.
