@@ -67,11 +67,15 @@ namespace DorviRo.Plotters
 
             if (num == 0) return;
 
+            int[] order = Enumerable.Range(0, num).ToArray();
             if (yvalsOriginal != null && sorted)
             {
-                // Both arrays are sorted in place by category. This reorders the series' own
-                // arrays, so the point indexes in later tags refer to sorted positions.
-                Array.Sort(yvalsOriginal, xvalsOriginal);
+                // Both arrays are sorted by category on copies, so the series' own arrays keep their
+                // order and order maps a sorted position back to its point index in the tags.
+                yvalsOriginal = yvalsOriginal.Take(num).ToArray();
+                Array.Sort(yvalsOriginal, order);
+                double[] srcVals = xvalsOriginal;
+                xvalsOriginal = order.Select(k => srcVals[k]).ToArray();
             }
 
             List<double> xvals = new List<double>();
@@ -190,7 +194,7 @@ namespace DorviRo.Plotters
                             {
 
                                 CircleArea knownArea = new CircleArea(new _Point(convY, x), DEFAULT_SYM_SIZE);
-                                knownArea.Tag = new ChartDataPoint(dataSeriesIndex, index, y, xVal);
+                                knownArea.Tag = new ChartDataPoint(dataSeriesIndex, order[index], y, xVal);
                                 HitTester.Add(knownArea, dataSeriesIndex);
                             }
                         }
@@ -221,7 +225,7 @@ namespace DorviRo.Plotters
                             if (plotRect.Contains(x, convY))
                             {
                                 CircleArea knownArea = new CircleArea(new _Point(x, convY), DEFAULT_SYM_SIZE);
-                                knownArea.Tag = new ChartDataPoint(dataSeriesIndex, index, xVal, y);
+                                knownArea.Tag = new ChartDataPoint(dataSeriesIndex, order[index], xVal, y);
                                 HitTester.Add(knownArea, dataSeriesIndex);
                             }
                         }
@@ -334,6 +338,10 @@ namespace DorviRo.Plotters
                         // Then invalid region position is set to be double.NAN
                         if (double.IsNaN(xvals[index]))
                         {
+                            tmpxs.Clear();
+                            tmpys.Clear();
+                            tmpBaseXS.Clear();
+                            tmpBaseYS.Clear();
                             convx.Add(double.NaN);
                             convy.Add(double.NaN);
 
