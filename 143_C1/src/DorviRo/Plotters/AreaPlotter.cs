@@ -118,10 +118,16 @@ namespace DorviRo.Plotters
             if (len == 0)
                 return;
 
-            // Always true here, since a missing X array was replaced with zeros; sorting by X
-            // reorders Y to match.
-            if (valuesX != null)
-                Array.Sort(valuesX, values);
+            // Sorting by X happens on copies, so the series keeps its own order and order maps a
+            // sorted position back to its point index; without X the points stay as they are.
+            int[] order = Enumerable.Range(0, len).ToArray();
+            if (hasX)
+            {
+                valuesX = valuesX.Take(len).ToArray();
+                Array.Sort(valuesX, order);
+                double[] srcValues = values;
+                values = order.Select(k => srcValues[k]).ToArray();
+            }
 
             // numbers to draw take into account stacking...
             List<double> xs = new List<double>();
@@ -225,7 +231,7 @@ namespace DorviRo.Plotters
                             if (prect.Contains(x2, x1))
                             {
                                 var csym = new CircleArea(new _Point(x2, x1), DEFAULT_SYM_SIZE);
-                                csym.Tag = new DataPoint(si, index, yVal, xVal);
+                                csym.Tag = new DataPoint(si, order[index], yVal, xVal);
                                 this.HitTester.Add(csym, si);
                             }
                         }
@@ -254,7 +260,7 @@ namespace DorviRo.Plotters
                             if (prect.Contains(x1, y2))
                             {
                                 var csym = new CircleArea(new _Point(x1, y2), DEFAULT_SYM_SIZE);
-                                csym.Tag = new DataPoint(si, index, xVal, yVal);
+                                csym.Tag = new DataPoint(si, order[index], xVal, yVal);
                                 this.HitTester.Add(csym, si);
                             }
                         }
