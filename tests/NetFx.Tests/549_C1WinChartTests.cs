@@ -392,6 +392,16 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AnAreaOfMoreThanSixteenCategoriesKeepsEachPointAtItsOwnCategory()
+        {
+            var chart = NewSalesChart(ChartType.Area);
+            chart.DataSource = Enumerable.Range(0, 17).Select(i => new Sale { Country = "C" + i, Sales = i, Expenses = i }).ToList();
+            // each value stands at its own category, the second (1) too, where a hit finds it
+            using (Image(chart, 400, 300))
+                Assert.Equal(1, chart.HitTest(new Point((int)chart.AxisX.Convert(1), (int)chart.AxisY.Convert(1))).PointIndex);
+        }
+
+        [Fact]
         public void RadarDrawsItsSeriesAroundTheCentre()
         {
             var radar = BehindLicence<FlexRadar>();
