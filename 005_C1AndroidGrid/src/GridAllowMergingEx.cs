@@ -10,7 +10,8 @@ namespace C1.Android.Grid
 	internal static class GridAllowMergingEx
 	{
 		/// <summary>
-		/// Body cells merge for any value with the Cells flag; the header-only values leave them unmerged.
+		/// Body cells merge for any value with the Cells flag; the header-only values leave them
+		/// unmerged.
 		/// </summary>
 		public static bool MergeCells(this GridAllowMerging allowMerging)
 			=> (allowMerging & GridAllowMerging.Cells) != 0;

@@ -504,7 +504,8 @@ namespace C1.WPF.Grid
 
         private void OnIsVisibleChanged()
         {
-            // Reports a change of one row at this index; a row with no grid skips the layout update.
+            // Reports a change of one row at this index; a row with no grid skips the layout
+            // update.
             if (Grid != null)
             {
                 Grid.AfterChangingRowsVisibility(IsHeader, Index, 1, IsVisible);

@@ -40,8 +40,8 @@ namespace C1.DataEngine
 			get
 			{
 				// The map is built once from the parameters as they are at that moment. It is
-				// rebuilt when the number of conditions changes or Conditions is replaced, so later parameter rewrites
-				// in Exec are not reflected in it.
+				// rebuilt when the number of conditions changes or Conditions is replaced, so later
+				// parameter rewrites in Exec are not reflected in it.
 				if (_conditionValues == null || _conditionValues.Count != _conditions.Length)
 				{
 					_conditionValues = new Dictionary<FilterCondition, object>();

@@ -560,7 +560,8 @@ namespace C1.DataEngine
         /// buffer. _iIndex.Oids holds row ids in sorted order. Ids below the old projection count
         /// were projected earlier, and they appear in the same relative order as in the old
         /// projection. Ids at or above it are new rows, and their values are read directly from the
-        /// source at that id. The merge runs from the last index entry backwards. It writes into
+        /// source at that id; ids past the rows merged in this call are skipped. The merge runs
+        /// from the last index entry backwards. It writes into
         /// the tail that Resize reserved, so old values slide right before anything overwrites
         /// them. Example: an old Count of 3 and 2 new rows gives target at slot 2 and pTarget at
         /// slot 4.

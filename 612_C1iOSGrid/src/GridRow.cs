@@ -502,7 +502,8 @@ namespace C1.iOS.Grid
 
         private void OnIsVisibleChanged()
         {
-            // Layout is updated before PropertyChanged is raised; a row with no grid skips the layout update.
+            // Layout is updated before PropertyChanged is raised; a row with no grid skips the layout
+            // update.
             if (Grid != null)
             {
                 Grid.AfterChangingRowsVisibility(IsHeader, Index, 1, IsVisible);

@@ -691,7 +691,9 @@ namespace C1.iOS.Input
             {
                 // A field emptied for the placeholder shows the bare mask again.
                 if (string.IsNullOrEmpty(base.Text))
+                {
                     base.Text = initMaskedString;
+                }
                 base.Placeholder = null;
                 MaskHandler.Placeholder = null;
             }

@@ -106,7 +106,6 @@ namespace DorviRo.Plotters
             if (valuesX == null)
             {
                 hasX = false;
-                valuesX = new double[len];
             }
             else
             {
