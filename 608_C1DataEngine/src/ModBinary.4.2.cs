@@ -608,13 +608,13 @@ namespace C1.DataEngine
 					if ((o0IsNull && nv0 == col1[i]) || (o1IsNull && nv1 == col2[i]))
 						res[i] = rnv;
 					else
-						res[i] = (short)((int)col1[i] % col2[i]);
+						res[i] = (short)(int)((int)col1[i] % col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (short)((int)col1[i] % col2[i]);
+					res[i] = (short)(int)((int)col1[i] % col2[i]);
 			}
 		}
 		internal override void Op(int[] col1, decimal[] col2, sbyte[] res, int count)
@@ -631,13 +631,13 @@ namespace C1.DataEngine
 					if ((o0IsNull && nv0 == col1[i]) || (o1IsNull && nv1 == col2[i]))
 						res[i] = rnv;
 					else
-						res[i] = (sbyte)((int)col1[i] % col2[i]);
+						res[i] = (sbyte)(int)((int)col1[i] % col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (sbyte)((int)col1[i] % col2[i]);
+					res[i] = (sbyte)(int)((int)col1[i] % col2[i]);
 			}
 		}
 		internal override void Op(int[] col1, decimal[] col2, byte[] res, int count)
@@ -654,13 +654,13 @@ namespace C1.DataEngine
 					if ((o0IsNull && nv0 == col1[i]) || (o1IsNull && nv1 == col2[i]))
 						res[i] = rnv;
 					else
-						res[i] = (byte)((int)col1[i] % col2[i]);
+						res[i] = (byte)(int)((int)col1[i] % col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (byte)((int)col1[i] % col2[i]);
+					res[i] = (byte)(int)((int)col1[i] % col2[i]);
 			}
 		}
 		internal override void Op(int[] col1, decimal[] col2, char[] res, int count)
@@ -677,13 +677,13 @@ namespace C1.DataEngine
 					if ((o0IsNull && nv0 == col1[i]) || (o1IsNull && nv1 == col2[i]))
 						res[i] = rnv;
 					else
-						res[i] = (char)((int)col1[i] % col2[i]);
+						res[i] = (char)(int)((int)col1[i] % col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count && !_cancelled; i++)
-					res[i] = (char)((int)col1[i] % col2[i]);
+					res[i] = (char)(int)((int)col1[i] % col2[i]);
 			}
 		}
 		internal override void Op(int[] col1, decimal[] col2, double[] res, int count)

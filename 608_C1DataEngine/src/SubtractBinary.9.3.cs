@@ -809,12 +809,12 @@ namespace C1.DataEngine
 					if ((b1 && nv1 == col1[i]) || (b2 && nv2 == col2[i]))
 						res[i] = rr;
 					else
-						res[i] = (int)(col1[i] - col2[i]);
+						res[i] = (int)(long)(col1[i] - col2[i]);
 				}
 				return;
 			}
 			for (int i = 0; i < count && !_cancelled; i++)
-				res[i] = (int)(col1[i] - col2[i]);
+				res[i] = (int)(long)(col1[i] - col2[i]);
 		}
 
 		internal override void Op(sbyte[] col1, decimal[] col2, short[] res, int count)
