@@ -45,7 +45,7 @@ namespace Core.Tests
             gauge.ValueChanged += (s, e) => changes++;
             root.View.AddSubview(gauge);
 
-            // the value 0 is shown at Min; later draws raise no change and ask for no redraw
+            // the value 0 is shown at Min; later draws raise no change
             gauge.Render(new CGContext());
             gauge.Render(new CGContext());
             gauge.Render(new CGContext());

@@ -323,10 +323,11 @@ namespace NetFx.Tests
         [Fact]
         public void ASmallIntegerTimesAnIntPastTheIntRangeIsKeptInALong()
         {
-            // byte, sbyte, short or char x int gives a long result; the product was formed in int (issue 125)
+            // int, short, sbyte, byte or char x int gives a long result; the product was formed in int (issue 125)
             var meta = Folder();
             var i = Column<int>(meta, "i", c => c.WriteArray(0, new[] { 30000000, -30000000 }, 2));
             var columns = new[] {
+                Column<int>(meta, "i1", c => c.WriteArray(0, new[] { 100, 120 }, 2)),
                 Column<short>(meta, "s", c => c.WriteArray(0, new short[] { 100, 120 }, 2)),
                 Column<sbyte>(meta, "sb", c => c.WriteArray(0, new sbyte[] { 100, 120 }, 2)),
                 Column<byte>(meta, "b", c => c.WriteArray(0, new byte[] { 100, 120 }, 2)),
@@ -375,7 +376,7 @@ namespace NetFx.Tests
         [Fact]
         public void TheRemainderByADecimalKeepsTheDivisorsFraction()
         {
-            // the decimal divisor was cut to a whole number first: 0.5 became 0 and threw, 2.9 became 2
+            // the decimal divisor was cut to a whole number first: 0.5 became 0 and threw, 2.9 became 2 (issue 125)
             var meta = Folder();
             var b = Column<decimal>(meta, "b", c => c.WriteArray(0, new[] { 0.5m, 2.9m }, 2));
             var l = Column<long>(meta, "l", c => c.WriteArray(0, new long[] { 7, 7 }, 2));
@@ -387,17 +388,6 @@ namespace NetFx.Tests
                 Assert.Equal(typeof(decimal), r.Type);
                 Assert.Equal(new[] { 0m, 1.2m }, Read<decimal>(r, (c, v) => c.ReadArray(0, v, 2), 2));
             }
-        }
-
-        [Fact]
-        public void TwoIntsMultiplyIntoALongWithoutOverflow()
-        {
-            // int x int gives a long result; the product was formed in int
-            var meta = Folder();
-            var a = Column<int>(meta, "a", c => c.WriteArray(0, new[] { 100000, -3 }, 2));
-            var b = Column<int>(meta, "b", c => c.WriteArray(0, new[] { 100000, 7 }, 2));
-            var product = new MultiplyBinary(a, b, "T.p").Exec();
-            Assert.Equal(new[] { 10000000000L, -21L }, Read<long>(product, (c, v) => c.ReadArray(0, v, 2), 2));
         }
 
         [Fact]
