@@ -197,6 +197,7 @@ namespace DorviRo.Plotters {
 				fill = _chart.GetColor(index); //for background
 			if (stroke == null)
 				stroke = _chart.GenerateBorderColor(fill);
+			object serFill = fill, serStroke = stroke;
 			// Only indexes that exist in both the Y values and the X values are plotted.
 			int len = ys.Length; //limits column up to X or Y bounds, when Xs or Ys available!
 			if (xs != null)
@@ -236,12 +237,8 @@ namespace DorviRo.Plotters {
 						fill = stSym.Fill;
 						stroke = stSym.Stroke;
 					} else {
-						fill = st.Fill;
-						if (fill == null)
-							fill = _chart.GetColor(index);
-						stroke = st.Stroke;
-						if (stroke == null)
-							stroke = _chart.GenerateBorderColor(fill);
+						fill = serFill;
+						stroke = serStroke;
 					}
 					r0 = axisY.Convert(GetSymbolOrigin(series, zero, i, len));
 
@@ -416,12 +413,8 @@ namespace DorviRo.Plotters {
 						fill = stSym.Fill;
 						stroke = stSym.Stroke;
 					} else {
-						fill = st.Fill;
-						if (fill == null)
-							fill = _chart.GetColor(index);
-						stroke = st.Stroke;
-						if (stroke == null)
-							stroke = _chart.GenerateBorderColor(fill);
+						fill = serFill;
+						stroke = serStroke;
 					}
 					
 					engine.SetFill(fill);
