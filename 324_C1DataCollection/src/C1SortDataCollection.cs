@@ -381,7 +381,17 @@ namespace C1.DataCollection
             var deffered = e.GetDeferral();
             try
             {
-              await RefreshAsync(this._sortDescriptions, this._sortSelectors, deffered.CancellationToken);
+              // Takes the refresh semaphore as SortAsync does, so a sort that ends meanwhile is not
+              // overwritten by this refresh with the descriptions it read before.
+              await _refreshSemaphore.WaitAsync(deffered.CancellationToken);
+              try
+              {
+                await RefreshAsync(this._sortDescriptions, this._sortSelectors, deffered.CancellationToken);
+              }
+              finally
+              {
+                _refreshSemaphore.Release();
+              }
             }
             finally
             {

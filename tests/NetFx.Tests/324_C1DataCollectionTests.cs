@@ -55,6 +55,21 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public async Task SortRemovedWhileTheFilterRemovalResortsStaysRemoved()
+        {
+            // the filter's Reset re-sorts the view in the background; the sort removed meanwhile must win
+            var people = new ObservableCollection<P>(Enumerable.Range(0, 2000).Select(i => new P { Name = i.ToString("0000"), City = i % 2 == 0 ? "Oslo" : "Rome", Age = i }));
+            for (int run = 0; run < 20; run++)
+            {
+                var collection = new C1DataCollection<P>(people);
+                await collection.SortAsync("Age", SortDirection.Descending);
+                await collection.FilterAsync("City", FilterOperation.Equal, "Oslo");
+                await Task.WhenAll(collection.RemoveFilterAsync(), collection.SortAsync());
+                Assert.Equal("0000", ((P)collection[0]).Name);
+            }
+        }
+
+        [Fact]
         public async Task FilterRules()
         {
             var collection = new C1FilterDataCollection<P>(People());
