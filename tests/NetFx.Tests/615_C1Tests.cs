@@ -454,7 +454,7 @@ namespace NetFx.Tests
 				System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, new object[] { designer }, null);
 		}
 
-		// The slider's and the web schedule's designers, named by their controls, come from the design assembly; each
+		// The slider's, web schedule's and upload's designers, named by their controls, come from the design assembly; each
 		// one's smart tag offers its control's properties (the slider's without a second thumb) and sets them. The
 		// schedule storages' DataMember editor is named without its assembly: the host resolves it by its name, as a
 		// designer host that loads the design assembly does.
@@ -477,6 +477,11 @@ namespace NetFx.Tests
 				Assert.Contains("GetDialogsTemplates", list.GetSortedActionItems().OfType<DesignerActionMethodItem>().Select(i => i.MemberName));
 				TypeDescriptor.GetProperties(list)["ShowWorkTimeOnly"].SetValue(list, true);
 				Assert.True(schedule.ShowWorkTimeOnly);
+
+				var upload = new C1.Web.UI.Controls.C1Upload.C1Upload { ID = "upload1" };
+				list = ListOf(DesignerOf(host, upload), "C1.Web.UI.Design.C1UploadActionList");
+				TypeDescriptor.GetProperties(list)["ShowTooltip"].SetValue(list, true);
+				Assert.True(upload.ShowFullPathToolTip);
 
 				System.ResolveEventHandler resolve = (sender, e) =>
 					e.Name.StartsWith("C1.Web.UI.Design.") && typeof(C1.Web.UI.Design.C1CalendarDesigner).Assembly.GetType(e.Name) != null ? typeof(C1.Web.UI.Design.C1CalendarDesigner).Assembly : null;

@@ -123,6 +123,11 @@ namespace C1.Web.UI.Design
                 httpRuntimeSection.ExecutionTimeout = new TimeSpan(1, 0, 0);
                 sectionGroup.Sections.Add("httpRuntime", httpRuntimeSection);
             }
+            else if (!httpRuntimeSection.ElementInformation.IsPresent)
+            {
+                httpRuntimeSection.MaxRequestLength = 1024 * 100;
+                httpRuntimeSection.ExecutionTimeout = new TimeSpan(1, 0, 0);
+            }
 
         }
 
@@ -211,7 +216,7 @@ namespace C1.Web.UI.Design
         public bool ShowTooltip
         {
             get { return _upload.ShowFullPathToolTip; }
-            set { SetProperty("ShowTooltip", value); }
+            set { SetProperty("ShowFullPathToolTip", value); }
         }
 
         public bool ShowProgress
