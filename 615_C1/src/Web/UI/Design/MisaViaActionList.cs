@@ -216,10 +216,10 @@ namespace C1.Web.UI.Design
 					// for each dialog, add to folter
 					for ( int i = 0; i < dialogTemplateNames.Length; ++i )
 					{
-						// The project-service path writes ASCII bytes, so characters outside ASCII
-						// are lost; existing files are not checked here.
+						// The project-service path writes UTF-8 bytes; existing files are not
+						// checked here.
 						cfr.AddDocument(dialogTemplateNames[i],
-							new ASCIIEncoding().GetBytes(GetDialogResourceContent(dialogTemplateNames[i])));
+							new UTF8Encoding().GetBytes(GetDialogResourceContent(dialogTemplateNames[i])));
 					}
 				}
 				else // use the classes available from System.IO
