@@ -148,6 +148,9 @@ namespace NetFx.Tests
 				Assert.Equal(2L, items[1].Size);
 				Assert.True(actions.Copy(new[] { "~/docs/file9.txt" }, "~/docs/sub").Success);
 				Assert.True(File.Exists(Path.Combine(root, "docs", "sub", "file9.txt")));
+				// a folder is not copied into its own subfolder
+				Assert.False(actions.Copy(new[] { "~/docs" }, "~/docs/sub").Success);
+				Assert.False(Directory.Exists(Path.Combine(root, "docs", "sub", "docs")));
 				Assert.False(actions.Rename("~/docs/file10.txt", "file10.doc", false).Success);
 				Assert.True(actions.Rename("~/docs/file10.txt", "renamed.txt", false).Success);
 				Assert.True(actions.Move(new[] { "~/docs/renamed.txt" }, "~/docs/sub").Success);

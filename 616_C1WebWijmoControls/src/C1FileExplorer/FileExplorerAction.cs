@@ -267,6 +267,10 @@ namespace C1.Web.Wijmo.Controls.C1FileExplorer
 					{
 						return Error("Source and destination path must be different.");
 					}
+					if ((absoluteDesPath.TrimEnd('\\', '/') + Path.DirectorySeparatorChar).StartsWith(fullPath.TrimEnd('/') + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+					{
+						return Error("Cannot copy a folder into itself or one of its subfolders.");
+					}
 					CopyDirectory(absoluteSrcPath, Path.Combine(absoluteDesPath, GetDirectoryName(absoluteSrcPath)));
 				}
 				else
