@@ -86,12 +86,19 @@ namespace NetFx.Tests
 		{
 			var unhandled = new C1TileList { ID = "tl", DataSource = new[] { "a" } };
 			Assert.Throws<System.Web.HttpException>(() => unhandled.PageIndex = 1);
-			var list = BoundTileList(true, new List<string>());
+			var events = new List<string>();
+			var list = BoundTileList(true, events);
 			Assert.Throws<ArgumentOutOfRangeException>(() => list.PageIndex = -1);
 			Assert.Throws<ArgumentOutOfRangeException>(() => list.PageSize = 0);
 			list.PageIndexChanging += (s, e) => e.Cancel = true;
 			list.PageIndex = 2;
 			Assert.Equal(0, list.PageIndex);
+			// a vetoed filter is not applied, and Filtered is not raised
+			list.Filtering += (s, e) => e.Cancel = true;
+			list.FilterText = "Beta";
+			Render(list);
+			Assert.Equal("", list.FilterText);
+			Assert.DoesNotContain("filtered", events);
 		}
 
 		[Fact]
@@ -106,6 +113,9 @@ namespace NetFx.Tests
 			Assert.DoesNotContain("Gamma", result);
 			Assert.Contains("\"tileListOptions\":\"{", result);
 			Assert.Contains("\\\"filter\\\":\\\"Beta\\\"", result);
+			// a comma or colon in the text is kept
+			handler.RaiseCallbackEvent("{\"filter\":\"a,b:c\"}");
+			Assert.Equal("a,b:c", list.FilterText);
 		}
 
 		// The site of a control on a design surface: maps application-relative urls into a folder.

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
@@ -110,6 +111,7 @@ namespace C1.Web.Wijmo.Controls.C1TileList
 		/// change, not on every rebuild of the child controls.
 		/// </summary>
 		private bool filterTextChanged = false;
+		private string previousFilterText = "";
 		private List<C1Tile> Tiles = new List<C1Tile>();
 
 		/// <summary>
@@ -329,6 +331,10 @@ namespace C1.Web.Wijmo.Controls.C1TileList
 				// not mark the filter as changed.
 				if(GetPropertyValue("FilterText", "") != value)
 				{
+					if (!filterTextChanged)
+					{
+						previousFilterText = GetPropertyValue("FilterText", "");
+					}
 					filterTextChanged = true;
 					SetPropertyValue("FilterText", value);
 				}
@@ -576,6 +582,11 @@ namespace C1.Web.Wijmo.Controls.C1TileList
 				var args = new C1TileListFilterEventArgs(FilterText);
 
 				this.OnFiltering(args);
+				if (args.Cancel)
+				{
+					SetPropertyValue("FilterText", previousFilterText);
+					filterTextChanged = false;
+				}
 			}
 
 			if (!string.IsNullOrEmpty(FilterText))
@@ -816,17 +827,16 @@ namespace C1.Web.Wijmo.Controls.C1TileList
 		{
 			if (!string.IsNullOrEmpty(eventArgument))
 			{
-				// Reads the argument as a flat JSON object by splitting on commas and colons; a
-				// value containing either character is cut at that character. Only "filter" is
-				// recognized.
+				// Reads the argument as a flat JSON object by splitting on commas outside quotes
+				// and on the first colon of each pair. Only "filter" is recognized.
 				var str = eventArgument.TrimStart('{');
 				var json = str.TrimEnd('}');
 				var splitChar = ',';
-				var args = json.Split(splitChar);
+				var args = Regex.Split(json, splitChar + "(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
 
 				foreach (var arg in args)
 				{
-					var prop = arg.Split(':');
+					var prop = arg.Split(new[] { ':' }, 2);
 					if (prop.Length <= 1)
 						continue;
 
