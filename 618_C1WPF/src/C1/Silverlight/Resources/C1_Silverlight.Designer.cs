@@ -240,7 +240,9 @@ namespace C1.Silverlight.Resources {
                 {
                     try
                     {
-                        return _resMgrApp.GetString(name, culture);
+                        var value = _resMgrApp.GetString(name, culture);
+                        if (value != null)
+                            return value;
                     }
                     catch
                     {
