@@ -914,11 +914,13 @@ namespace C1.WPF
       {
         try
         {
-          // Only one of SelectedFile or SelectedFiles is set per browse, depending on Multiselect.
-          // After a multi-select browse SelectedFile keeps any earlier value, so OpenRead and
-          // SelectedFileName can return that older file and not the dialog's choice.
+          // A single-select browse sets SelectedFile. A multi-select browse sets SelectedFiles and
+          // clears SelectedFile, so OpenRead and SelectedFileName fall back to the dialog's choice.
           if (Multiselect)
+          {
+            SelectedFile = null;
             SelectedFiles = new ReadOnlyCollection<FileInfo>(_fileDialog.FileNames.Select(f => new FileInfo(f)).ToList());
+          }
           else
             SelectedFile = new FileInfo(_fileDialog.FileName);
         }
@@ -931,10 +933,10 @@ namespace C1.WPF
         }
 
         // This flag is set even when the FileInfo could not be built, because the dialog itself
-        // holds a selection that OpenRead can still read. No property change for HasSelectedFiles
-        // is raised here; listeners hear of it only through the SelectedFile or SelectedFiles
-        // callbacks.
+        // holds a selection that OpenRead can still read. The property change for HasSelectedFiles
+        // is raised here once the field holds its new value.
         _hasSelectedFiles = true;
+        RaisePropertyChanged("HasSelectedFiles");
         OnSelectedFilesChanged(new System.EventArgs());
       }
     }
