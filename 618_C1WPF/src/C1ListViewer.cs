@@ -690,7 +690,7 @@ namespace C1.WPF
         }
 
         /// <summary>
-        /// Ends the move animation. The completion action is cleared after running, so it runs once
+        /// Ends the move animation. The completion action is cleared before running, so it runs once
         /// per animation.
         /// </summary>
         void OnMoveAnimationCompleted(object sender, EventArgs e)
@@ -701,8 +701,9 @@ namespace C1.WPF
 
             if (_moveCompleted != null)
             {
-                _moveCompleted();
+                var completedAction = _moveCompleted;
                 _moveCompleted = null;
+                completedAction();
             }
         }
 
