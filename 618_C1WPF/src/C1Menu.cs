@@ -229,9 +229,9 @@ namespace C1.WPF
 
 		void OnIsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
 		{
-			// The cast assumes every entry in Items is a C1MenuItem; a separator or plain data
-			// item in Items throws InvalidCastException here.
-			foreach(C1MenuItem item in Items)
+			// Only generated containers that are C1MenuItem are updated; separators and
+			// containers not generated yet are skipped.
+			foreach(C1MenuItem item in MenuItems)
 			{
 				item.SetIsEnableFromMenu(this.IsEnabled);
 			}
