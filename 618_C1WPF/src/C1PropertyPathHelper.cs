@@ -32,13 +32,13 @@ namespace C1.WPF
         /// <returns>The method to get the value of a property.</returns>
         public static Func<T, X> CreateSelector<T, X>(string path)
         {
-            // nullCheck is built up by MakePropertyAccess, but the lambda compiled here only uses
-            // the access expression. A null link part-way along the path therefore throws at run
-            // time.
+            // nullCheck is built up by MakePropertyAccess and guards the access expression here.
+            // A null link part-way along the path therefore yields the default value.
             ParameterExpression param = Expression.Parameter(typeof(T), "i");
             Expression nullCheck = Expression.Constant(true, typeof(bool));
             Expression propertyPathExp = MakePropertyAccess(typeof(T), param, path, ref nullCheck);
-            return Expression.Lambda<Func<T, X>>(propertyPathExp, param).Compile();
+            Expression guarded = Expression.Condition(nullCheck, propertyPathExp, Expression.Default(propertyPathExp.Type));
+            return Expression.Lambda<Func<T, X>>(guarded, param).Compile();
         }
 
         /// <summary>
@@ -56,10 +56,12 @@ namespace C1.WPF
             // runtime type throws InvalidCastException when the selector runs.
             var cast = Expression.Convert(param, type);
             Expression propertyPathExp = MakePropertyAccess(type, cast, path, ref nullCheck);
-            // Value-type results are boxed so the body type matches the object return type.
-            var castBack = Expression.Convert(propertyPathExp, typeof(object));
+            // The result is converted so the body type matches the X return type, and nullCheck
+            // guards it as in the generic overload.
+            var castBack = Expression.Convert(propertyPathExp, typeof(X));
+            Expression guarded = Expression.Condition(nullCheck, castBack, Expression.Default(typeof(X)));
 
-            return Expression.Lambda<Func<object, X>>(castBack, param).Compile();
+            return Expression.Lambda<Func<object, X>>(guarded, param).Compile();
         }
 
         [DoNotObfuscate]

@@ -27,5 +27,23 @@ namespace NetFx.Tests
             Assert.DoesNotContain(3, set);
             Assert.Equal("[1,2,4,5,7]", set.ToString());
         }
+
+        public class Node
+        {
+            public Node Next { get; set; }
+            public string Name { get; set; }
+        }
+
+        // The selectors that read a property path: a null link part-way yields the default value, and the
+        // untyped overload returns the type it is asked for.
+        [Fact]
+        public void PropertyPathSelectorsGuardNullLinksAndReturnTheAskedType()
+        {
+            var item = new Node { Name = "a" };
+            Assert.Null(C1PropertyPathHelper.CreateSelector<Node, string>("Next.Name")(item));
+            Assert.Null(C1PropertyPathHelper.CreateSelector<string>(typeof(Node), "Next.Name")(item));
+            item.Next = new Node { Name = "b" };
+            Assert.Equal("b", C1PropertyPathHelper.CreateSelector<string>(typeof(Node), "Next.Name")(item));
+        }
     }
 }
