@@ -125,7 +125,7 @@ namespace C1.WPF
             {
                 if (Brush != null)
                 {
-                    Brush.Freeze();
+                    solidColorBrush.Freeze();
                 }
                 Brush = solidColorBrush;
             }
