@@ -306,7 +306,7 @@ namespace C1.WPF
 							// listener cancels ItemClosing, the stack is not popped-through
 							// cleanly, although Pop happens before the cancel check, so the loop
 							// still ends.
-							while (_history.Count > 0)
+							while (_history.Count > 0 && !_radialSliderIsOpen && !_colorPresenterIsOpen)
 							{
 								GoBack();
 							}
@@ -326,7 +326,7 @@ namespace C1.WPF
 					{
 						GoBack();
 					}
-					while (_history.Count > 0)
+					while (_history.Count > 0 && !_radialSliderIsOpen && !_colorPresenterIsOpen)
 					{
 						GoBack();
 					}
