@@ -1470,6 +1470,10 @@ namespace C1.WPF
         {
             // Clearing the cache makes the next SelectedItem read pick the child at the new index.
             _selectedItem = null;
+            OnIconChanged(null);
+            OnHeaderChanged(null);
+            ChangeVisualStateCommon(true);
+            UpdateCheckSign();
         }
 
         private void OnSelectedItemOptionsChanged(SelectedItemOptions oldValue)
