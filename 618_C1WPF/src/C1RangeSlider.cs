@@ -805,8 +805,8 @@ namespace C1.WPF
 					}
 				}
 
-				// mark event as handled
-				e.Handled = true;
+				// mark event as handled for range keys only
+				e.Handled = e.Key == Key.Left || e.Key == Key.Down || e.Key == Key.Right || e.Key == Key.Up || e.Key == Key.Home || e.Key == Key.End;
 			}
 		}
 		#endregion
