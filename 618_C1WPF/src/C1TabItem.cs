@@ -913,6 +913,7 @@ namespace C1.WPF
                     if (view.SortDescriptions != null && view.SortDescriptions.Count > 0)
                     {
                         ActualPinMode = PinMode.Unpinned;
+                        tc.IsPinnedChanging = false;
                         return;
                     }
                 }
