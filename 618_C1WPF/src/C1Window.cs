@@ -362,7 +362,8 @@ namespace C1.WPF
 				{
                     System.Windows.Controls.Canvas def = null;
 					// When the new canvas has no context yet, the context of the old canvas is
-					// dropped and emptied, and a new one is made for the new canvas.
+					// dropped and emptied once no window is left in it, and a new one is made for
+					// the new canvas.
 					foreach (var kvp in _contexts)
 					{
 						if (kvp.Value.Equals(oldContext))
@@ -372,7 +373,7 @@ namespace C1.WPF
 						}
 					}
 
-					if (def != null)
+					if (def != null && oldContext.WindowOrder.Count == 0)
 					{
 						_contexts.Remove(def);
 						oldContext.WindowOrder.Clear();
@@ -922,13 +923,9 @@ namespace C1.WPF
 				{
 					return;
 				}
-				// Dropping the reference on ContentRendered or Closed makes the next
-				// InitializeDefaultCanvas build a fresh canvas; existing windows keep the old one.
+				// Dropping the reference on Closed makes the next InitializeDefaultCanvas build a
+				// fresh canvas; existing windows keep the old one.
 				_loadingMainWindow.Closed += (a, b) =>
-				{
-					_defaultCanvas = null;
-				};
-				_loadingMainWindow.ContentRendered += (a, b) =>
 				{
 					_defaultCanvas = null;
 				};
