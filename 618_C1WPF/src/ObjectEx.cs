@@ -202,7 +202,8 @@ namespace C1.WPF
 					propInfo = (target as ICustomTypeDescriptor).GetProperties().Cast<PropertyDescriptor>().Where(pd => pd.Name == path).Select(pd => new CustomPropertyInfo( target.GetType(), pd)).FirstOrDefault();
 				}
 
-				propInfo.SetValue(target, value, null, converter, converterParameter, culture);
+				if (propInfo != null)
+					propInfo.SetValue(target, value, null, converter, converterParameter, culture);
 			}
 		}
 
