@@ -32,10 +32,10 @@ namespace C1.WPF
                 while (coords.Count >= 2)
                 {
                     double x;
-                    if (double.TryParse(coords[0], out x))
+                    if (double.TryParse(coords[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x))
                     {
                         double y;
-                        if (double.TryParse(coords[1], out y))
+                        if (double.TryParse(coords[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y))
                         {
                             points.Add(new System.Windows.Point(x, y));
                         }

@@ -1,11 +1,14 @@
+using System.Globalization;
 using System.Linq;
+using System.Windows;
 using C1.WPF;
 using Xunit;
 
 namespace NetFx.Tests
 {
     // C1.WPF.4 on Mono: its controls need PresentationFramework, which Mono lacks (FileNotFoundException); the
-    // ordered set that the selections (tree view, menus) keep their indexes in runs without it.
+    // ordered set that the selections (tree view, menus) keep their indexes in, the property path selectors and the
+    // point list converter run without it.
     public class C1WPFTests
     {
         [Fact]
@@ -44,6 +47,23 @@ namespace NetFx.Tests
             Assert.Null(C1PropertyPathHelper.CreateSelector<string>(typeof(Node), "Next.Name")(item));
             item.Next = new Node { Name = "b" };
             Assert.Equal("b", C1PropertyPathHelper.CreateSelector<string>(typeof(Node), "Next.Name")(item));
+        }
+
+        // Point lists in XAML use '.' for decimals whatever the user's culture.
+        [Fact]
+        public void PointArrayConverterReadsDecimalsUnderACommaCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var points = (Point[])new PointArrayTypeConverter().ConvertFrom(null, CultureInfo.InvariantCulture, "1.5 2 0.25 3");
+                Assert.Equal(new[] { new Point(1.5, 2), new Point(0.25, 3) }, points);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }
