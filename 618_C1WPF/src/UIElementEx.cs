@@ -64,12 +64,18 @@ namespace C1.WPF
                 if (!eitherOrDirection)
                 {
                     // Live view of the group's children. The count taken before the second pass
-                    // marks where the visual-side transforms begin, and only those are inverted.
+                    // marks where the visual-side transforms begin; only those are inverted, in
+                    // reverse order.
                     TransformCollection inverseChildren = finalTransformGroup.Children;
                     int traversedLength = inverseChildren.Count;
                     ProcessTransformChain(finalTransformGroup, visualChain, visualChainTransforms, visualChain.Count);
-                    for (int i = traversedLength; i < inverseChildren.Count; i++)
-                        inverseChildren[i] = (Transform)inverseChildren[i].Inverse;
+                    for (int i = traversedLength, k = inverseChildren.Count - 1; i <= k; i++, k--)
+                    {
+                        Transform front = (Transform)inverseChildren[i].Inverse;
+                        Transform back = (Transform)inverseChildren[k].Inverse;
+                        inverseChildren[i] = back;
+                        inverseChildren[k] = front;
+                    }
                 }
 
                 // flatten single-child transform groups
