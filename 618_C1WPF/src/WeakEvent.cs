@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 
 namespace C1.WPF
 {
@@ -10,6 +11,8 @@ namespace C1.WPF
     class WeakEvent<T> where T:class
     {
         private List<WeakReference> _handlers = new List<WeakReference>();
+        // Ties each delegate's lifetime to its target without keeping the target alive.
+        private ConditionalWeakTable<object, List<T>> _targets = new ConditionalWeakTable<object, List<T>>();
 
         public WeakEvent()
         {
@@ -23,6 +26,11 @@ namespace C1.WPF
         public void Add(T handler)
         {
             _handlers.Add(new WeakReference(handler));
+            var d = handler as Delegate;
+            if (d != null && d.Target != null)
+            {
+                _targets.GetOrCreateValue(d.Target).Add(handler);
+            }
         }
 
         public void Remove(T handler)
@@ -30,6 +38,12 @@ namespace C1.WPF
             // Removes the first entry whose target is this delegate instance; if none,
             // Remove(null) changes nothing.
             _handlers.Remove(_handlers.FirstOrDefault(w => w.Target == handler));
+            var d = handler as Delegate;
+            List<T> list;
+            if (d != null && d.Target != null && _targets.TryGetValue(d.Target, out list))
+            {
+                list.Remove(handler);
+            }
         }
 
         /// <summary>
