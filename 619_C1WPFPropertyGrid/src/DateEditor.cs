@@ -32,9 +32,9 @@ namespace C1.WPF.PropertyGrid
         {
             datePicker.IsEnabled = !group.IsReadOnly;
 
-            // The value is read as DateTime, so the picker never starts empty here even for a
-            // nullable property.
-            datePicker.SelectedDate = group.GetValue<DateTime>();
+            // The value is read as DateTime?, so the picker starts empty when a nullable
+            // property holds null.
+            datePicker.SelectedDate = group.GetValue<DateTime?>();
 
             // The handler reports SelectedDate, which can be null when the user clears the picker.
             SelectionChangedEventHandler changed = (s, e) => valueChanged?.Invoke(datePicker, datePicker.SelectedDate);
