@@ -27,7 +27,7 @@ namespace C1.WPF.PropertyGrid
         {
             dateTimePicker.IsEnabled = !group.IsReadOnly;
 
-            dateTimePicker.DateTime = group.GetValue<DateTime>();
+            dateTimePicker.DateTime = group.GetValue<DateTime?>();
 
             // The picker's current DateTime is reported, not a value taken from the event args.
             EventHandler<NullablePropertyChangedEventArgs<DateTime>> changed = (s, e) => valueChanged?.Invoke(dateTimePicker, dateTimePicker.DateTime);
