@@ -76,6 +76,9 @@ namespace C1.WPF.PropertyGrid
         /// </summary>
         private void UpdateValueFromUI()
         {
+            // Changes made while Value is being pushed into the parts are not UI edits.
+            if (this._isChangingValue)
+                return;
             try
             {
                 // The flag stops OnValueChanged from writing this value back into the UI parts
@@ -205,11 +208,19 @@ namespace C1.WPF.PropertyGrid
             // Value the parts already match.
             if (IsUIInitialized && !this._isChangingValue)
             {
-                _elementUnit.SelectedItem = Value.GridUnitType;
-                _elementValue.Value = Value.Value;
-                // Numeric entry is kept disabled for Auto lengths, to match the rule in
-                // OnUIUnitChanged.
-                _elementValue.IsEnabled = !Value.IsAuto;
+                try
+                {
+                    this._isChangingValue = true;
+                    _elementUnit.SelectedItem = Value.GridUnitType;
+                    _elementValue.Value = Value.Value;
+                    // Numeric entry is kept disabled for Auto lengths, to match the rule in
+                    // OnUIUnitChanged.
+                    _elementValue.IsEnabled = !Value.IsAuto;
+                }
+                finally
+                {
+                    this._isChangingValue = false;
+                }
             }
         }
 
