@@ -435,7 +435,7 @@ namespace C1.WPF.PropertyGrid
             {
                 // Only errors of type ValidationResult are returned; errors of any other type are
                 // skipped.
-                foreach (var error in notifyDataErrorInfo.GetErrors(this.MemberName).OfType<ValidationResult>())
+                foreach (var error in (notifyDataErrorInfo.GetErrors(this.MemberName) ?? Array.Empty<object>()).OfType<ValidationResult>())
                     yield return error;
             }
         }
