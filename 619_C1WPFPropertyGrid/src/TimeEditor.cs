@@ -26,7 +26,7 @@ namespace C1.WPF.PropertyGrid
         {
             timeEditor.IsEnabled = !group.IsReadOnly;
 
-            timeEditor.Value = group.GetValue<TimeSpan>();
+            timeEditor.Value = group.GetValue<TimeSpan?>();
 
             // The editor's own Value is reported rather than the event args, and it may be null.
             EventHandler<NullablePropertyChangedEventArgs<TimeSpan>> changed = (s, e) => valueChanged?.Invoke(timeEditor, timeEditor.Value);
