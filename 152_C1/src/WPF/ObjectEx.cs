@@ -253,9 +253,8 @@ namespace C1.WPF
 							select new CustomPropertyInfo(target.GetType(), pd)).FirstOrDefault();
 			}
 
-			// Unlike the getter, an unknown final name is not tolerated here: pi stays null and
-			// the call throws.
-			pi.SetValue(target, value, null, converter, converterParameter, culture);
+			if (pi != null)
+				pi.SetValue(target, value, null, converter, converterParameter, culture);
 		}
 
 		/// <summary>
