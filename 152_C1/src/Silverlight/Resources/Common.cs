@@ -102,11 +102,16 @@ namespace C1.Silverlight.Resources
 		{
 			public string GetString(string name, System.Globalization.CultureInfo culture)
 			{
-				// Host strings take priority. When the host's manager throws, the library's own
-				// strings are used instead.
+				// Host strings take priority. When the host's manager throws or lacks the key, the
+				// library's own strings are used instead.
 				if (_resMgrApp != null)
 				{
-					try { return _resMgrApp.GetString(name, culture); }
+					try
+					{
+						var value = _resMgrApp.GetString(name, culture);
+						if (value != null)
+							return value;
+					}
 					catch { }
 				}
 				return _resMgrC1.GetString(name, culture);
