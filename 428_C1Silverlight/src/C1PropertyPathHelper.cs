@@ -20,10 +20,10 @@ namespace C1.Silverlight
         {
             ParameterExpression parameter = Expression.Parameter(typeof(T), "i");
             Expression nullCheck = Expression.Constant(true, typeof(bool));
-            // The null check is built up but never joined into the body, so a null link midway
-            // throws when the selector runs.
+            // The null check built up along the path guards the body, so a null link midway
+            // yields the default value.
             Expression body = MakePropertyAccess(typeof(T), parameter, path, ref nullCheck);
-            return Expression.Lambda<Func<T, X>>(body, parameter).Compile();
+            return Expression.Lambda<Func<T, X>>(Expression.Condition(nullCheck, body, Expression.Default(body.Type)), parameter).Compile();
         }
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace C1.Silverlight
             ParameterExpression parameter = Expression.Parameter(typeof(object), "i");
             Expression nullCheck = Expression.Constant(true, typeof(bool));
             Expression body = MakePropertyAccess(type, Expression.Convert(parameter, type), path, ref nullCheck);
-            return Expression.Lambda<Func<object, X>>(Expression.Convert(body, typeof(X)), parameter).Compile();
+            return Expression.Lambda<Func<object, X>>(Expression.Condition(nullCheck, Expression.Convert(body, typeof(X)), Expression.Default(typeof(X))), parameter).Compile();
         }
 
         internal static Expression MakePropertyAccess(Type type, Expression param, string propertyPath, ref Expression nullCheck)

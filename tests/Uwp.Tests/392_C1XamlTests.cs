@@ -171,6 +171,7 @@ public class C1XamlTests
         Assert.Equal(31, C1.Silverlight.C1PropertyPathHelper.CreateSelector<object>(typeof(Person), "Age")(people[0]));
         var club = new Club { Team = new Team { Members = people } };
         Assert.Equal("Bob", C1.Silverlight.C1PropertyPathHelper.CreateSelector<object>(typeof(Club), "Team.Members[1].Name")(club));
+        Assert.Null(C1.Silverlight.C1PropertyPathHelper.CreateSelector<object>(typeof(Club), "Team.Members[1].Name")(new Club()));
     }
 
     class ConverterHost { }
