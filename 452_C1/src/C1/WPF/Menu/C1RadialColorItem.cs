@@ -263,7 +263,7 @@ namespace C1.WPF.Menu
             if (!_isSyncingColor && !brush.Equals(Brush))
             {
                 if (Brush != null)
-                    Brush.Freeze();
+                    brush.Freeze();
                 Brush = brush;
             }
             // Integer luma from 0 to 255: pure red gives 76 and white text, while yellow gives 225
