@@ -1394,10 +1394,10 @@ namespace C1.Xaml
           {
             GoBack();
           }
-          // Each GoBack pops one level. The loop ends when the history is empty or when an
-          // ItemClosing handler cancels; a cancel leaves the count unchanged, so a handler that
-          // always cancels keeps this loop spinning.
-          while (_history.Count > 0)
+          // Each GoBack pops one level. The loop ends when the history is empty, or when an
+          // ItemClosing handler cancelled the closing of the colour presenter or slider above,
+          // which GoBack would otherwise retry without end.
+          while (_history.Count > 0 && _elementRadialSlider.Opacity == 0 && _elementColorPresenter.Opacity == 0)
           {
             GoBack();
           }
