@@ -843,7 +843,7 @@ namespace C1.WPF.Menu
 
                 // IsCollapsed is already true here, so every close storyboard run by GoBack skips
                 // to its fill. SetCurrentItem also takes its immediate, unanimated branch.
-                while (_history.Count > 0)
+                while (_history.Count > 0 && !_radialSliderIsOpen && !_colorPresenterIsOpen)
                 {
                     this.GoBack();
                 }
