@@ -226,7 +226,7 @@ namespace C1.WPF
                         }
                         // If an ItemClosing handler cancels, GoBack leaves the history as it is;
                         // because the stack is popped before that event, the loop still ends.
-                        while (_history.Count > 0)
+                        while (_history.Count > 0 && !_radialSliderIsOpen && !_colorPresenterIsOpen)
                         {
                             GoBack();
                         }
