@@ -775,6 +775,10 @@ namespace C1.Xaml
             // Clearing the cache makes the next read of SelectedItem resolve the child at the new
             // index.
             _selectedItem = null;
+            OnIconChanged(null);
+            OnHeaderChanged(null);
+            ChangeVisualStateCommon(true);
+            UpdateCheckSign();
         }
 
         private void OnSelectedItemOptionsChanged(SelectedItemOptions oldValue)
