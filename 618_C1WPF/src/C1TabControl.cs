@@ -677,10 +677,10 @@ namespace C1.WPF
 
 			//Temporary store the binding applied on tabItem to restore it later
 			//so that the 'content' part of the binding system can be rebuilt
-			Binding itemBinding = null;
+			BindingBase itemBinding = null;
 			if (tabItem.ReadLocalValue(ContentControl.ContentProperty) is BindingExpressionBase)
 			{
-				itemBinding = ((BindingExpression)tabItem.ReadLocalValue(ContentControl.ContentProperty)).ParentBinding;
+				itemBinding = ((BindingExpressionBase)tabItem.ReadLocalValue(ContentControl.ContentProperty)).ParentBindingBase;
 			}
 
 			base.PrepareContainerForItemOverride(element, item);
@@ -1553,7 +1553,9 @@ namespace C1.WPF
 		{
 			if (SelectedItem != null)
 			{
-				TabItemFromItem(SelectedItem).KeyBoardNavigate(e);
+				C1TabItem selectedTabItem = TabItemFromItem(SelectedItem);
+				if (selectedTabItem != null)
+					selectedTabItem.KeyBoardNavigate(e);
 			}
 		}
 
@@ -1788,7 +1790,9 @@ namespace C1.WPF
 			{
 				// #38490 - current focused tab item is now the previous selected
 				// one
-				TabItemFromIndex(index - 1).Focus();
+				C1TabItem previousTabItem = TabItemFromIndex(index - 1);
+				if (previousTabItem != null)
+					previousTabItem.Focus();
 			}
 
 			UpdateCloseButtons(); // Close button may be switched based on Items.Count
@@ -1986,10 +1990,12 @@ namespace C1.WPF
 		{
 			if (_elementTabPanel == null)
 				return;
-			// The cast assumes every panel child is a C1TabItem; any other child throws here.
-			foreach (C1TabItem item in _elementTabPanel.Children)
+			// Panel children that are not C1TabItem, such as a splitter, are skipped.
+			foreach (object child in _elementTabPanel.Children)
 			{
-				SetItemStyle(item);
+				C1TabItem item = child as C1TabItem;
+				if (item != null)
+					SetItemStyle(item);
 			}			
 		}
 		
