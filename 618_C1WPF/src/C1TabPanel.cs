@@ -65,12 +65,12 @@ namespace C1.WPF
             set
             {
                 // Out-of-range values and repeats are ignored. Both fields move together so the
-                // next arrange starts from the new rank.
+                // next measure and arrange start from the new rank.
                 if (_startRank != value && value >= 0 && value < TabControl.Items.Count)
                 {
                     _startRank = value;
                     _measureStartRank = value;
-                    InvalidateArrange();
+                    InvalidateMeasure();
                 }
             }
         }
