@@ -57,7 +57,7 @@ namespace C1.Xaml
         /// <summary>
         /// Rank offset, counted after the pinned tabs, of the first scrolled tab. Values that are
         /// negative, out of range or unchanged are ignored, so a set never throws and never
-        /// triggers a redundant arrange.
+        /// triggers a redundant measure.
         /// </summary>
         internal int StartRank
         {
@@ -71,7 +71,7 @@ namespace C1.Xaml
                 {
                     _startRank = value;
                     _measureStartRank = value;
-                    InvalidateArrange();
+                    InvalidateMeasure();
                 }
             }
         }
