@@ -271,7 +271,7 @@ namespace C1.Xaml
                 {
                     this._startRank = value;
                     this._measureStartRank = value;
-                    this.InvalidateArrange();
+                    this.InvalidateMeasure();
                 }
             }
         }
