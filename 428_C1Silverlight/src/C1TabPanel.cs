@@ -57,7 +57,7 @@ namespace C1.Silverlight
                 {
                     _startRank = value;
                     _measureStartRank = value;
-                    this.InvalidateArrange();
+                    this.InvalidateMeasure();
                 }
             }
         }
