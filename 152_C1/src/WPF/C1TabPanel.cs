@@ -107,7 +107,7 @@ namespace C1.WPF
                     // Both ranks move together so the next measure and arrange begin from the same
                     // tab.
                     this._measureStartRank = value;
-                    this.InvalidateArrange();
+                    this.InvalidateMeasure();
                 }
             }
         }
