@@ -677,7 +677,7 @@ namespace C1.WPF.TabControl
                 return;
             if (ItemContainerStyle == null)
                 return;
-            foreach (C1TabItem item in _elementTabPanel.Children)
+            foreach (C1TabItem item in _elementTabPanel.Children.OfType<C1TabItem>())
             {
                 object value = item.ReadLocalValue(FrameworkElement.StyleProperty);
                 if (value == DependencyProperty.UnsetValue || value == oldValue)
@@ -1162,9 +1162,9 @@ namespace C1.WPF.TabControl
             {
                 if (index > 0)
                 {
-                    if (tabItem.IsSelected)
+                    if (tabItem != null && tabItem.IsSelected)
                     {
-                        TabItemFromIndex(index - 1).Focus();
+                        TabItemFromIndex(index - 1)?.Focus();
                     }
                 }
             }
@@ -1350,12 +1350,12 @@ namespace C1.WPF.TabControl
                 tabItem.SetValue(FrameworkElement.StyleProperty, ItemContainerStyle);
             }
 
-            Binding itemBinding = null;
+            BindingBase itemBinding = null;
             // A binding on Content is saved before the base preparation and set again after it, so
             // a tab whose Content is bound keeps that binding.
             if (tabItem.ReadLocalValue(ContentControl.ContentProperty) is BindingExpressionBase)
             {
-                itemBinding = ((BindingExpression)tabItem.ReadLocalValue(ContentControl.ContentProperty)).ParentBinding;
+                itemBinding = ((BindingExpressionBase)tabItem.ReadLocalValue(ContentControl.ContentProperty)).ParentBindingBase;
             }
 
             base.PrepareContainerForItemOverride(element, item);
