@@ -1145,7 +1145,7 @@ namespace C1.Xaml
         {
             if (_elementTabPanel == null)
                 return;
-            foreach (C1TabItem tabItem in _elementTabPanel.Children)
+            foreach (C1TabItem tabItem in _elementTabPanel.Children.OfType<C1TabItem>())
                 SetItemStyle(tabItem);
         }
 
@@ -1315,7 +1315,11 @@ namespace C1.Xaml
         private void _elementTabStripDropDown_KeyDown(object sender, Windows.UI.Xaml.Input.KeyRoutedEventArgs e)
         {
             if (SelectedItem != null)
-                TabItemFromItem(SelectedItem).KeyBoardNavigate(e);
+            {
+                var selectedTabItem = TabItemFromItem(SelectedItem);
+                if (selectedTabItem != null)
+                    selectedTabItem.KeyBoardNavigate(e);
+            }
         }
 
         private void _elementSelectedItemContent_SizeChanged(object sender, SizeChangedEventArgs e)
@@ -1553,7 +1557,11 @@ namespace C1.Xaml
             if (item != null && !item.CanUserClose)
                 return;
             if (index == Items.Count - 1 && index > 0 && item != null && item.IsSelected)
-                TabItemFromIndex(index - 1).Focus();
+            {
+                var previousItem = TabItemFromIndex(index - 1);
+                if (previousItem != null)
+                    previousItem.Focus();
+            }
             UpdateCloseButtons();
 
             var e = new CancelSourceEventArgs(){ Cancel = false, Source = item };
