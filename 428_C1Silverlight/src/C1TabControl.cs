@@ -1425,7 +1425,9 @@ namespace C1.Silverlight
 		{
 			if (SelectedItem != null)
 			{
-				TabItemFromItem(SelectedItem).KeyBoardNavigate(e);
+				C1TabItem selectedTabItem = TabItemFromItem(SelectedItem);
+				if (selectedTabItem != null)
+					selectedTabItem.KeyBoardNavigate(e);
 			}
 		}
 
@@ -1755,7 +1757,9 @@ namespace C1.Silverlight
 			// does not stay on the tab being closed.
 			if (index == this.Items.Count - 1 && index > 0 && tabItem != null && tabItem.IsSelected)
 			{
-				this.TabItemFromIndex(index - 1).Focus();
+				C1TabItem previousTabItem = this.TabItemFromIndex(index - 1);
+				if (previousTabItem != null)
+					previousTabItem.Focus();
 			}
 			UpdateCloseButtons();
 			CancelSourceEventArgs e = new CancelSourceEventArgs()
@@ -1934,8 +1938,9 @@ namespace C1.Silverlight
 			}
 			foreach (UIElement element in _elementTabPanel.Children)
 			{
-				C1TabItem tabItem = (C1TabItem)element;
-				SetItemStyle(tabItem);
+				C1TabItem tabItem = element as C1TabItem;
+				if (tabItem != null)
+					SetItemStyle(tabItem);
 			}
 		}
 
