@@ -75,11 +75,14 @@ namespace C1.WPF
 					var transforms = transformGroup.Children;
 					int count = transforms.Count;
 					ProcessTransformChain(transformGroup, parentChain2, nonStandardTransforms2, parentChain2.Count);
-					for (int i = count; i < transforms.Count; i++)
+					for (int i = count, k = transforms.Count - 1; i <= k; i++, k--)
 					{
-						// The second leg maps visual up to the common ancestor; inverting it maps
-						// ancestor coordinates down into visual space.
-						transforms[i] = (Transform)transforms[i].Inverse;
+						// The second leg maps visual up to the common ancestor; inverting it, in
+						// reverse order, maps ancestor coordinates down into visual space.
+						Transform front = (Transform)transforms[i].Inverse;
+						Transform back = (Transform)transforms[k].Inverse;
+						transforms[i] = back;
+						transforms[k] = front;
 					}
 				}
 
