@@ -218,8 +218,9 @@ namespace C1.WPF
 
 		/// <summary>
 		/// When all three bounds are set, Items is regenerated. For example, Minimum 0, Maximum 10
-		/// and Interval 2.5 give 0, 2.5, 5, 7.5 and 10. Otherwise the range is taken from
-		/// user-supplied items in either order. For example, 50, 20, 10 gives _min 10 and _max 50.
+		/// and Interval 2.5 give 0, 2.5, 5, 7.5 and 10. Otherwise the bounds that Minimum and Maximum
+		/// leave unset are taken from user-supplied items in either order. For example, 50, 20, 10
+		/// gives _min 10 and _max 50.
 		/// An Interval of zero or less adds no items.
 		/// </summary>
 		private void UpdateItems()
@@ -243,13 +244,13 @@ namespace C1.WPF
 				double first = Convert.ToDouble(this.Items[0]), last = Convert.ToDouble(this.Items[this.Items.Count - 1]);
 				if (first < last)
 				{
-					this._min = first;
-					this._max = last;
+					if (double.IsNaN(this.Minimum)) this._min = first;
+					if (double.IsNaN(this.Maximum)) this._max = last;
 				}
 				else
 				{
-					this._min = last;
-					this._max = first;
+					if (double.IsNaN(this.Minimum)) this._min = last;
+					if (double.IsNaN(this.Maximum)) this._max = first;
 				}
 			}
 
