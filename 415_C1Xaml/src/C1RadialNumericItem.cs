@@ -438,7 +438,7 @@ namespace C1.Xaml
 
         /// <summary>
         /// Generates marks when Minimum, Maximum and a positive Interval are all set, else derives
-        /// the range from the existing Items.
+        /// the ends that Minimum and Maximum leave unset from the existing Items.
         /// </summary>
         private void UpdateItems()
         {
@@ -466,13 +466,13 @@ namespace C1.Xaml
                 {
                     // The items are converted to double, so numeric items of other types such as
                     // int work too.
-                    _min = Convert.ToDouble(base.Items[0]);
-                    _max = Convert.ToDouble(base.Items[base.Items.Count - 1]);
+                    if (double.IsNaN(Minimum)) _min = Convert.ToDouble(base.Items[0]);
+                    if (double.IsNaN(Maximum)) _max = Convert.ToDouble(base.Items[base.Items.Count - 1]);
                 }
                 else
                 {
-                    _min = Convert.ToDouble(base.Items[base.Items.Count - 1]);
-                    _max = Convert.ToDouble(base.Items[0]);
+                    if (double.IsNaN(Minimum)) _min = Convert.ToDouble(base.Items[base.Items.Count - 1]);
+                    if (double.IsNaN(Maximum)) _max = Convert.ToDouble(base.Items[0]);
                 }
             }
 
