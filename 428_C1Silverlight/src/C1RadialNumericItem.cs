@@ -263,8 +263,9 @@ namespace C1.Silverlight
 
         /// <summary>
         /// There are two modes. When Minimum, Maximum and Interval are all set, the items are
-        /// regenerated from them. Otherwise a non-empty custom list sets _min and _max from its
-        /// first and last entries. An empty list leaves the range as it was.
+        /// regenerated from them. Otherwise a non-empty custom list sets _min and _max, where
+        /// Minimum and Maximum are unset, from its first and last entries. An empty list leaves the
+        /// range as it was.
         /// </summary>
         private void UpdateItems()
         {
@@ -293,13 +294,13 @@ namespace C1.Silverlight
                 // are converted to double, so any numeric type works here.
                 if (Convert.ToDouble(Items[0]) < Convert.ToDouble(Items[Items.Count - 1]))
                 {
-                    _min = Convert.ToDouble(Items[0]);
-				    _max = Convert.ToDouble(Items[Items.Count - 1]);
+                    if (double.IsNaN(Minimum)) _min = Convert.ToDouble(Items[0]);
+				    if (double.IsNaN(Maximum)) _max = Convert.ToDouble(Items[Items.Count - 1]);
                 }
                 else
                 {
-                    _min = Convert.ToDouble(Items[Items.Count - 1]);
-                    _max = Convert.ToDouble(Items[0]);
+                    if (double.IsNaN(Minimum)) _min = Convert.ToDouble(Items[Items.Count - 1]);
+                    if (double.IsNaN(Maximum)) _max = Convert.ToDouble(Items[0]);
                 }
             }
 
