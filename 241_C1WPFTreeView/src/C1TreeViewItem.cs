@@ -1637,8 +1637,9 @@ namespace C1.WPF.TreeView
 
                     var presenter = Panel.ContainerFromIndex(i);
 
-                    height += presenter.MeasureItem(availableHeight, defaultItemHeight, ref isOutofView);
-                    availableHeight -= height;
+                    double childHeight = presenter.MeasureItem(availableHeight, defaultItemHeight, ref isOutofView);
+                    height += childHeight;
+                    availableHeight -= childHeight;
 
                     if (availableHeight < 0)
                     {
