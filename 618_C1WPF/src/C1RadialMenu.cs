@@ -305,7 +305,8 @@ namespace C1.WPF
 							// Unwinding the history returns CurrentItem to the root menu. If a
 							// listener cancels ItemClosing, the stack is not popped-through
 							// cleanly, although Pop happens before the cancel check, so the loop
-							// still ends.
+							// still ends; it stops while a presenter whose closing was cancelled
+							// stays open, which GoBack would otherwise retry without end.
 							while (_history.Count > 0 && !_radialSliderIsOpen && !_colorPresenterIsOpen)
 							{
 								GoBack();
