@@ -225,7 +225,8 @@ namespace C1.WPF
                             GoBack();
                         }
                         // If an ItemClosing handler cancels, GoBack leaves the history as it is;
-                        // because the stack is popped before that event, the loop still ends.
+                        // because the stack is popped before that event, the loop still ends. It
+                        // stops while a presenter whose closing was cancelled stays open.
                         while (_history.Count > 0 && !_radialSliderIsOpen && !_colorPresenterIsOpen)
                         {
                             GoBack();
