@@ -1038,40 +1038,14 @@ namespace C1.DataEngine
 
         /// <summary>
         /// Returns the last index of the run starting at l in which every key before k keeps the
-        /// value at row ind[l].
+        /// value at row ind[l]. The run is bounded by high.
         /// </summary>
         private static unsafe long RunEnd(byte*[] keys, long* ind, long l, long high, Type[] types, StringIndexComparer[] comparers, int k)
         {
-            for (int p = 0; p < k; p++)
-                high = RunEnd(keys[p], ind, l, high, types[p], comparers[p]);
-            return high;
-        }
-
-        /// <summary>
-        /// Returns the last index of the run starting at l in which the previous key column x,
-        /// read with its own element type, keeps the value at row ind[l]. The run is bounded by
-        /// high. A string key column run is grouped using the same comparer that sorted it.
-        /// </summary>
-        private static unsafe long RunEnd(byte* x, long* ind, long l, long high, Type type, StringIndexComparer comparer)
-        {
-            long U = l;
-            if (type == typeof(long))
-            {
-                long* p = (long*)x; long t = p[ind[l]];
-                if (comparer != null) while (U <= high && comparer.Compare(t, p[ind[U]]) == 0) U++;
-                else while (U <= high && t == p[ind[U]]) U++;
-            }
-            else if (type == typeof(int)) { int* p = (int*)x; int t = p[ind[l]]; while (U <= high && t == p[ind[U]]) U++; }
-            else if (type == typeof(short)) { short* p = (short*)x; short t = p[ind[l]]; while (U <= high && t == p[ind[U]]) U++; }
-            else if (type == typeof(sbyte)) { sbyte* p = (sbyte*)x; sbyte t = p[ind[l]]; while (U <= high && t == p[ind[U]]) U++; }
-            else if (type == typeof(byte)) { byte t = x[ind[l]]; while (U <= high && t == x[ind[U]]) U++; }
-            else if (type == typeof(char)) { char* p = (char*)x; char t = p[ind[l]]; while (U <= high && t == p[ind[U]]) U++; }
-            else if (type == typeof(double)) { double* p = (double*)x; double t = p[ind[l]]; while (U <= high && t == p[ind[U]]) U++; }
-            else if (type == typeof(float)) { float* p = (float*)x; float t = p[ind[l]]; while (U <= high && t == p[ind[U]]) U++; }
-            else if (type == typeof(decimal)) { decimal* p = (decimal*)x; decimal t = p[ind[l]]; while (U <= high && t == p[ind[U]]) U++; }
-            else return l;
-            // U has stopped one past the run, so stepping back gives the last index of the run.
-            return U - 1;
+            long h = l;
+            while (h < high && SameKeys(keys, ind[l], ind[h + 1], k, types, comparers))
+                h++;
+            return h;
         }
 
         /// <summary>

@@ -3866,9 +3866,10 @@ namespace C1.DataEngine
 		}
 
 		/// <summary>
-		/// True when rows a and b hold equal values on keys 0 .. count-1.
+		/// True when rows a and b hold equal values on keys 0 .. count-1; a long key with a comparer
+		/// is compared through it.
 		/// </summary>
-		private static unsafe bool SameKeys(byte*[] ar, long a, long b, int count, Type[] types, TableValueComparer[] comparers)
+		private static unsafe bool SameKeys(byte*[] ar, long a, long b, int count, Type[] types, Comparer<long>[] comparers)
 		{
 			for (int k = 0; k < count; k++)
 			{
