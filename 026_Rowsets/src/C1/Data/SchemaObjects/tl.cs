@@ -87,6 +87,8 @@ namespace C1.Data.SchemaObjects
 			_addAsForTableAlias = false;
 			_defaultInInsertValues = false;
 			_identityColumnLastValueSelect = "";
+			_alwaysEscapeNames = false;
+			_identityColumnRetrieveMode = IdentityColumnRetrieveModeEnum.AfterInsertCommand;
 		}
 
 		internal Schema Schema

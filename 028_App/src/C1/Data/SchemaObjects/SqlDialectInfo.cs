@@ -46,7 +46,6 @@ namespace C1.Data.SchemaObjects {
 
 		/// <summary>
 		/// Clears the user-changed flag and sends no dialect-change notification.
-		/// IdentityColumnRetrieveMode and AlwaysEscapeNames are left as they are.
 		/// </summary>
 		internal void ResetToDefaults() {
 			_bChangedByUser = false;
@@ -55,6 +54,8 @@ namespace C1.Data.SchemaObjects {
 			_bAddAsToTableAlias = false;
 			_bDefaultInInsertValues = false;
 			_sIdentityColumnLastValueSelect = "";
+			_bAlwaysEscapeNames = false;
+			_eIdentityColumnRetrieveMode = IdentityColumnRetrieveModeEnum.AfterInsertCommand;
 		}
 
 		/// <summary>
