@@ -150,7 +150,10 @@ namespace C1.Util.Xml.Serialization
 				XmlQualifiedName[] qNames = namespaceMgr.ToArray();
 				for (int i = 0; i < qNames.Length; i++)
 				{
-					writer.WriteAttributeString("xmlns", qNames[i].Name.Remove(0, 6), null, qNames[i].Namespace);
+					string prefix = qNames[i].Name;
+					if (prefix.StartsWith("xmlns:"))
+						prefix = prefix.Substring(6);
+					writer.WriteAttributeString("xmlns", prefix, null, qNames[i].Namespace);
 				}
 			}
 		}
@@ -267,7 +270,7 @@ namespace C1.Util.Xml.Serialization
 			}
 			foreach (PropertyInfo pi in pis)
 			{
-				if (pi.CanRead && (pi.CanWrite ||
+				if (pi.CanRead && pi.GetIndexParameters().Length == 0 && (pi.CanWrite ||
 					    (!pi.PropertyType.IsArray && pi.PropertyType.GetInterface("ICollection") != null)) &&
 						pi.GetCustomAttributes(typeof(XmlAttributeAttribute), true).Length == 0)
 				{
@@ -397,6 +400,13 @@ namespace C1.Util.Xml.Serialization
 					this.SerializeClassProperties(writer, o);
 					writer.WriteEndElement();
 				}
+			}
+			else if (visibility == DesignerSerializationVisibility.Content && !(o is ICollection))
+			{
+				writer.WriteStartElement(name, @namespace);
+				this.WriteNamespaces(writer, namespaceMgr);
+				this.SerializeClassProperties(writer, o);
+				writer.WriteEndElement();
 			}
 			else if (visibility == DesignerSerializationVisibility.Content &&
 				((ICollection)o).Count > 0)
@@ -573,8 +583,8 @@ namespace C1.Util.Xml.Serialization
 						else
 						{
 							// skip not supported/unknown xml elements
-							int depth = 1;
-							while (reader.Read())
+							int depth = reader.IsEmptyElement ? 0 : 1;
+							while (depth > 0 && reader.Read())
 							{
 								switch (reader.NodeType)
 								{
