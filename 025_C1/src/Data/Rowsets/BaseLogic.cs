@@ -247,6 +247,11 @@ namespace C1.Data
                 this.schemaDef.UnregisterComponent(this);
             }
             this.schemaDef = null;
+            if (this.schemaOwner != null)
+            {
+                this.schemaOwner.UnregisterComponent(this);
+            }
+            this.schemaOwner = null;
             base.Dispose(disposing);
         }
 

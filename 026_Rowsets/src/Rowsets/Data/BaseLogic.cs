@@ -30,6 +30,9 @@ namespace C1.Data
 			if (schemaDef != null)
 				schemaDef.UnregisterComponent(this);
 			schemaDef = null;
+			if (schemaComponent != null)
+				schemaComponent.UnregisterComponent(this);
+			schemaComponent = null;
 			base.Dispose(disposing);
 		}
 

@@ -85,6 +85,11 @@ namespace C1.Data
                 this.schemaDef.RemoveComponent(this);
             }
             this.schemaDef = null;
+            if (this.schemaComponent != null)
+            {
+                this.schemaComponent.RemoveComponent(this);
+            }
+            this.schemaComponent = null;
             base.Dispose(disposing);
         }
 
