@@ -548,7 +548,7 @@ namespace C1.Data {
 						pos += keyword.Length;
 						pos = IdentifierHelper.SkipWhitespace(expression, pos);
 						string relation = "";
-						if (expression[pos] == '(') {
+						if (pos < expression.Length && expression[pos] == '(') {
 							pos++;
 							pos = IdentifierHelper.SkipWhitespace(expression, pos);
 							relation = IdentifierHelper.ReadArgumentList(expression, ref pos);
@@ -556,7 +556,7 @@ namespace C1.Data {
 							// A missing ")" or an empty relation name means this is not a
 							// qualifier. Rewinding to the keyword start lets the word be read as
 							// an ordinary column name.
-							if (expression[pos] != ')' || relation.Length == 0) {
+							if (pos >= expression.Length || expression[pos] != ')' || relation.Length == 0) {
 								pos = keywordStart;
 								depth = 0;
 								break;
@@ -575,7 +575,7 @@ namespace C1.Data {
 						relations = grown;
 						// A qualifier with no dot after it is abandoned the same way, so "Child"
 						// alone can still name a column.
-						if (expression[pos] != '.') {
+						if (pos >= expression.Length || expression[pos] != '.') {
 							pos = keywordStart;
 							depth = 0;
 							break;
@@ -978,12 +978,14 @@ namespace C1.Data {
 			case ValueKind.Option9:
 				if (!column.HasValue(row, DataRowVersionEnum.Current)) {
 					term.Value = Convert.DBNull;
+					return;
 				}
 				term.Value = column.GetValueAt(row, true, DataRowVersionEnum.Current, true, true);
 				return;
 			case ValueKind.Option11:
 				if (!column.HasValue(row, DataRowVersionEnum.Original)) {
 					term.Value = Convert.DBNull;
+					return;
 				}
 				term.Value = column.GetValueAt(row, true, DataRowVersionEnum.Original, false, true);
 				return;
