@@ -186,6 +186,7 @@ namespace C1.Data
 		[C1Description("C1DataRow.Delete", "Deletes the row.")]
 		public void Delete()
 		{
+			// DataItem.ReloadRow runs the delete action (DeleteEdit), as IList.RemoveAt does.
 			item.ReloadRow();
 		}
 
@@ -321,6 +322,7 @@ namespace C1.Data
 		[C1Description("C1DataRow.Refresh", "Refreshes field values in the row.")]
 		public void Refresh()
 		{
+			// DataItem.DeleteRow runs the recalculating action (RowsetView), not a delete.
 			this.item.DeleteRow();
 		}
 
@@ -574,6 +576,10 @@ namespace C1.Data
 		[C1Description("C1DataRow.Item", "Gets or sets the data stored in the row in one of the fields.")]
 		public object this[int fieldIndex] 
 		{
+			get 
+			{
+				return item[fieldIndex];
+			}
 			set 
 			{
 				item[fieldIndex] = value;
