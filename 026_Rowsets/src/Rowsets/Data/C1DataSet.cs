@@ -457,8 +457,9 @@ namespace C1.Data
 						if (iv != null)
 							iv.Reload();
 						context1.GetCurrencyManager().Refresh();
-						iv.FireChangeNotification(
-							ListChangedType.Reset, -1);
+						if (iv != null)
+							iv.FireChangeNotification(
+								ListChangedType.Reset, -1);
 					}
 				}
 			}
@@ -1044,8 +1045,7 @@ namespace C1.Data
 				IDictionaryEnumerator en = ds.ExtendedProperties.GetEnumerator();
 				while (en.MoveNext())
 				{
-					// Keys already present in ExtendedProperties make Add throw.
-					m_extended_props_collection.Add(en.Key, en.Value);
+					m_extended_props_collection[en.Key] = en.Value;
 				}
 
 				m_diag_session.ExposedDataSet.ReadXml(reader, XmlReadMode.DiffGram);
@@ -2480,6 +2480,7 @@ namespace C1.Data
 			}
 			set
 			{
+				// AreEqual answers true when the new value is to be stored (PropertyDescriptors.cs).
 				if (m_collection_validator.AreEqual(m_notification_mode_flags, value))
 				{
 					m_notification_mode_flags = value;
@@ -2836,7 +2837,8 @@ namespace C1.Data
 					channel_sink_props1["password"] = m_credentials.Password;
 					channel_sink_props1["domain"] = m_credentials.Domain;
 				}
-				m_tmp_rds.ApplyProxyConfig(rds);
+				if (m_tmp_rds != null)
+					m_tmp_rds.ApplyProxyConfig(rds);
 				return rds;
 			}
 		}

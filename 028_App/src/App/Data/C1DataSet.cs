@@ -2749,7 +2749,8 @@ namespace C1.Data
 					d["domain"] = _netCreds.Domain;
 				}
 
-				_remoteService.ConfigureProxy(idc);
+				if (_remoteService != null)
+					_remoteService.ConfigureProxy(idc);
 
 				return idc;
 
