@@ -113,8 +113,8 @@ namespace C1.Data
 		}
 
 		/// <summary>
-		/// Unlike the before-event, this returns the incoming status even when handlers are
-		/// attached, and Continue when none are; a status set by a handler is discarded.
+		/// This returns the status left by handlers when any are attached, and Continue when
+		/// none are.
 		/// </summary>
 		internal DataSetEventStatusEnum RaiseAfterGenerateSql(TableView tableView, FilterConditions filter, DataSetEventStatusEnum status, ref object command, ref string sql, string clauseFields, string clauseFrom, string clauseWhere, string clauseOrderBy)
 		{
@@ -126,7 +126,7 @@ namespace C1.Data
 				this.AfterGenerateSql(tableView, eh);
 				command = eh.Command;
 				sql = eh.Sql;
-				return status;
+				return eh.Status;
 			}
 			return DataSetEventStatusEnum.Continue;
 		}
