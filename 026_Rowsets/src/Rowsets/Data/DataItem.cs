@@ -1259,7 +1259,7 @@ namespace C1.Data
 						}
 					}
 				}
-				return DataRowStateEnum.Unchanged;
+				return RowEnumConverter.ToRowStateEnum(s);
 			}
 		}
 

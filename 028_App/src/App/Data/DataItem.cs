@@ -455,8 +455,7 @@ namespace C1.Data {
 					return DataRowStateEnum.Detached;
 				}
 				// With child links, the row counts as Modified when any linked child is Added or
-				// Modified; otherwise it reports Unchanged even if its own storage row is
-				// Modified.
+				// Modified; otherwise it reports its own storage row's state.
 				if (rowset.GetChildLinks().Count == 0) {
 					return DataRowEnumConverter.DataRowStateToEnum(state);
 				}
@@ -469,7 +468,7 @@ namespace C1.Data {
 						}
 					}
 				}
-				return DataRowStateEnum.Unchanged;
+				return DataRowEnumConverter.DataRowStateToEnum(state);
 			}
 		}
 
