@@ -547,7 +547,7 @@ namespace C1.Data
 					StreamWriter sw = new StreamWriter(ms);
 					sw.Write(schemaXml);
 					sw.Close();
-					MemoryStream ms1 = new MemoryStream(ms.GetBuffer());
+					MemoryStream ms1 = new MemoryStream(ms.ToArray());
 					ms.Close();
 					schema = C1.Data.SchemaObjects.Schema.Load(ms1);
 					ms1.Close();
