@@ -36,9 +36,9 @@ internal class ExpressionValue
     {
         // A null input is stored as DBNull, which every operation below uses as its empty marker.
         this.value = (newValue == null ? System.Convert.DBNull : newValue);
-        // Conversion and flag setting happen only when the type differs from the stored valueType.
-        // Assigning the same type again stores newValue without converting it.
-        if(this.valueType != type)
+        // Conversion and flag setting happen whenever a type is given, so assigning the same type
+        // again still converts newValue to the stored valueType.
+        if(type != null)
         {
             switch(type.FullName)
             {
