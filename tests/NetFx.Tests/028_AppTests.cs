@@ -89,6 +89,10 @@ namespace NetFx.Tests
             Assert.Equal("Order_Details", C1.Data.IdentifierHelper.ToIdentifier("Order Details"));
             Assert.Equal("x", C1.Data.IdentifierHelper.ToIdentifier(" x"));
             Assert.Equal("table", C1.Data.IdentifierHelper.ToIdentifier("#"));
+            // an argument list whose ")" ends the expression is read up to it
+            int pos = 1;
+            Assert.Equal("(a", C1.Data.IdentifierHelper.ReadArgumentList("f(a)", ref pos));
+            Assert.Equal(3, pos);
             Assert.True(new object[] { null, DBNull.Value, "" }.All(DbValueHelper.IsNullOrEmptyValue));
             Assert.False(DbValueHelper.IsNullOrEmptyValue(0));
         }

@@ -152,7 +152,7 @@ namespace C1.Data
 			// pos should point at the opening parenthesis. The result starts at pos, so it
 			// includes that parenthesis, and pos is left on the matching ')'. When no match is
 			// found the result is empty and pos is unchanged.
-			for (int i = pos+1; i < expression.Length-1; i++) 
+			for (int i = pos+1; i < expression.Length; i++) 
 			{
 				// if found open brackets, increase counter (for inner brackets)
 				if (expression[i] == '(') 
