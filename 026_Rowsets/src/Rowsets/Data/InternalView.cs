@@ -496,17 +496,16 @@ namespace C1.Data {
 		/// </summary>
 		public void Refresh(bool defer) {
 			// A deferred refresh is queued on the session's current change context when there is
-			// one; with no context it does nothing at all.
+			// one; with no context it refreshes at once.
 			if (defer) {
 				ChangeContext ce = m_rowset.GetSession().GetChangeContext();
 				if (ce != null) {
 					ce.CurrentQueue().RegisterView(this);
 					return;
 				}
-			} else {
-				ResetRows();
-				FireChangeNotification(ListChangedType.Reset, -1);
 			}
+			ResetRows();
+			FireChangeNotification(ListChangedType.Reset, -1);
 		}
 
 		void IRowCollection.SetSuspended(bool defer) {
@@ -670,6 +669,7 @@ namespace C1.Data {
 				((DataItem) m_rows[i]).AddProxyRow(this, i);
 			}
 			if (m_deletedRows != null) {
+				m_deletedRows.Clear();
 				foreach (StorageDataRow row in m_rowset.GetStorageTable().Rows) {
 					if (row.RowState == System.Data.DataRowState.Deleted) {
 						C1DataRow dataRow = m_table.CreateRow();

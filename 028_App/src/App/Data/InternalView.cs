@@ -536,19 +536,16 @@ namespace C1.Data
 			if (defer)
 			{
 				// With an open update session the refresh is queued in the current scope,
-				// otherwise nothing happens when defer is true; without a session the method
-				// returns without refreshing.
+				// otherwise the view is refreshed at once.
 				UpdateSession session = rowset.GetSession().GetCurrentScope();
 				if (session != null)
 				{
 					session.CurrentScope.AddSubscriber(this);
 					return;
 				}
-			} else
-			{
-				ResetRows();
-				FireChangeNotification (System.ComponentModel.ListChangedType.Reset, -1);
 			}
+			ResetRows();
+			FireChangeNotification (System.ComponentModel.ListChangedType.Reset, -1);
 		}
 		/// <summary>
 		/// A column this view shows was written outside an edit: the view is refreshed, deferred
@@ -724,6 +721,7 @@ namespace C1.Data
 			// the third section of the index space, after rows and addedRows.
 			if (this.deletedRows != null)
 			{
+				this.deletedRows.Clear();
 				foreach (TableRow row in rowset.GetStorage().Rows)
 					if (row.RowState == System.Data.DataRowState.Deleted)
 					{
