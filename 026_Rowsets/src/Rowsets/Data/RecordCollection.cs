@@ -96,14 +96,13 @@ namespace C1.Data
 			for (int i = 0; i < fields.Length; i++)
 			{
 				RelationField rc = FindRelation(fields[i], link);
-				if (rc != null) ac++;
-				rca[i] = rc;
+				if (rc != null) rca[ac++] = rc;
 			}
-			if (rca.Length == 0) return null;
-			if (rca.Length < fields.Length)
+			if (ac == 0) return null;
+			if (ac < fields.Length)
 			{
-				RelationField[] rca2 = new RelationField[rca.Length];
-				Array.Copy(rca2, rca, rca.Length);
+				RelationField[] rca2 = new RelationField[ac];
+				Array.Copy(rca, rca2, ac);
 				rca = rca2;
 			}
 			return rca;
