@@ -130,6 +130,8 @@ namespace C1.Data
       if (this._schemaDef != null)
         return this._schemaDef.Schema;
 
+      lock (remoteSchemaCache)
+      {
       this._schemaDef = remoteSchemaCache[schemaClassName] as C1SchemaDef;
       if (this._schemaDef != null)
         return this._schemaDef.Schema;
@@ -144,6 +146,7 @@ namespace C1.Data
 
       remoteSchemaCache.Add(schemaClassName, this._schemaDef);
       return this._schemaDef.Schema;
+      }
     }
 
     internal DiagramSession OpenSession(string schemaClassName, string dataSetDefName)

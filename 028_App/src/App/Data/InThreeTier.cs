@@ -307,6 +307,7 @@ namespace C1.Data {
 			if (this.rSchema != null) {
 				return this.rSchema.Schema;
 			}
+			lock (RemoteSession.Schemas) {
 			this.rSchema=RemoteSession.Schemas[schemaClassName] as C1SchemaDef;
 			if (this.rSchema != null) {
 				return this.rSchema.Schema;
@@ -323,6 +324,7 @@ namespace C1.Data {
 
 			RemoteSession.Schemas.Add (schemaClassName,rSchema);
 			return rSchema.Schema;
+			}
 		}
 		internal DiagramSession GetDiagramSession (string schemaClassName, string dataSetDefName) {
 			if (diagramSession != null) {
