@@ -100,7 +100,7 @@ namespace C1.Data
 			this.Session = session;
 			if(this.Session != null) this.Session.Register(this);
 			Fields.FlushItems();
-			if(Session.DataSet != null && Session.DataSet.IsClient)
+			if(Session != null && Session.DataSet != null && Session.DataSet.IsClient)
 			{
 				if(Schema.ConstraintsRecordLevel != null)
 				{
@@ -127,7 +127,7 @@ namespace C1.Data
 				CreateStorageTable(storageDataSet);
 			}
 			C1.Data.SchemaObjects.TableView view = Schema as C1.Data.SchemaObjects.TableView;
-			if(Session.DataSet != null && view != null && view.EffectiveVirtualSegmentSize != 0)
+			if(Session != null && Session.DataSet != null && view != null && view.EffectiveVirtualSegmentSize != 0)
 			{
 				this.DiagramTracker = new VirtualRowSource(session.DataSet.DiagramSession, this);
 			}
