@@ -455,14 +455,20 @@ namespace C1.Data
         {
             get
             {
-                // The internal view is read as it is, without loading metadata. Writes always go
-                // to dataView, not the internal view.
+                // The internal view is read as it is, without loading metadata. Writes go to the
+                // internal view when one exists, and to dataView otherwise.
                 if (internalView != null)
                     return internalView[index];
                 EnsureMetadata(true);
                 return dataView[index];
             }
-            set { dataView[index] = value; }
+            set
+            {
+                if (internalView != null)
+                    internalView[index] = value;
+                else
+                    dataView[index] = value;
+            }
         }
 
         int IList.Add(object value)
@@ -740,16 +746,25 @@ namespace C1.Data
         private void moveTimer_Tick(object sender, EventArgs e)
         {
             if (moveTimer == null) return;
-            // The timer is a one-shot: it is stopped on its first tick and disposed in the finally
-            // block.
+            // The timer is a one-shot: it is stopped on its first tick and disposed before the
+            // tick handler returns.
             moveTimer.Enabled = false;
 
             if (CurrencyManager == null)
+            {
+                moveTimer.Dispose();
+                moveTimer = null;
                 return;
+            }
             C1DataTable dataTable = DataTable;
             // The target is checked against the current row count, because rows may change between
             // scheduling the move and this tick.
-            if (dataTable == null || moveRowNum < 0 || moveRowNum >= dataTable.Rows.Count) return;
+            if (dataTable == null || moveRowNum < 0 || moveRowNum >= dataTable.Rows.Count)
+            {
+                moveTimer.Dispose();
+                moveTimer = null;
+                return;
+            }
             // InternalChange is raised around the position set, so the position handling in the
             // base class treats it as a change this component made itself.
             InternalChange++;

@@ -512,7 +512,10 @@ namespace C1.Data
 			}
 			set
 			{
-				this.dataAccessObject[index] = value;
+				if(this.InternalAdditionalView != null)
+					this.InternalAdditionalView[index] = value;
+				else
+					this.dataAccessObject[index] = value;
 			}
 		}
 
