@@ -200,7 +200,7 @@ namespace C1.Data.SchemaObjects
 				}
 			}
 			// Any parse failure, including an unknown name, yields -1.
-			try{return (int)Enum.Parse(fNativeTypeEnumType, nativeName, true);}
+			try{InitClrAccess(); return (int)Enum.Parse(fNativeTypeEnumType, nativeName, true);}
 			catch { return -1; }
 		}
 
