@@ -186,6 +186,7 @@ namespace C1.Data.SchemaObjects
 		{
 			// For example, "number" matches the NUMBER row case-insensitively and "Decimal" is
 			// parsed. "VARCHAR2" is not listed and is parsed as given.
+			InitClrAccess();
 			string nativeName = internalTypeName;
 			for (int i = 0; i < OracleToDbTypeMapping.GetLength(0); i++)
 			{
