@@ -524,7 +524,7 @@ namespace C1.Data {
                             }
                             // The suffix goes up until the alias differs from all earlier aliases,
                             // so a third "Orders" becomes Orders_2 when Orders_1 is already taken.
-                            currTable.Alias = baseName + "_" + counter.ToString(CultureInfo.InvariantCulture);
+                            currTable.Alias = wasQuoted ? LeftNameQuotationMark + baseName + "_" + counter.ToString(CultureInfo.InvariantCulture) + RightNameQuotationMark : baseName + "_" + counter.ToString(CultureInfo.InvariantCulture);
                             // restore the quoted base name
                             if (wasQuoted) {
                                 baseName = LeftNameQuotationMark + baseName + RightNameQuotationMark;

@@ -572,7 +572,7 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 					{
 						alias = alias.Substring(1, alias.Length - 2);
 					}
-					current.SetAlias(alias + "_" + suffix.ToString(CultureInfo.InvariantCulture));
+					current.SetAlias(quoted ? LeftQuote + alias + "_" + suffix.ToString(CultureInfo.InvariantCulture) + RightQuote : alias + "_" + suffix.ToString(CultureInfo.InvariantCulture));
 					if (quoted)
 					{
 						alias = LeftQuote + alias + RightQuote;
