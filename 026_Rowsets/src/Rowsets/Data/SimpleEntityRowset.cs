@@ -373,9 +373,9 @@ namespace C1.Data
                         nextChildSet.Add(child);
                     }
                 }
-                // This recursion runs even when nextChildSet is empty. It stops only at a rowset
-                // that has no row listeners.
-                SekectChildRowsWithPrivatePk(resultSet, nextChildSet, nextParentSet);
+                // The recursion runs only when this level found child rows.
+                if (nextChildSet.Count > 0)
+                    SekectChildRowsWithPrivatePk(resultSet, nextChildSet, nextParentSet);
             }
         }        
     }

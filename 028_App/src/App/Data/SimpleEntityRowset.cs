@@ -83,7 +83,8 @@ namespace C1.Data
                         subRows.Add(subrow);
                     }
                 }
-                BuildSubRows(allSubRows, subRows, childEntity);
+                if (subRows.Count > 0)
+                    BuildSubRows(allSubRows, subRows, childEntity);
             }
         }
     }
