@@ -966,7 +966,7 @@ namespace C1.Data
 				int pos = segment.FindPosition(values, ref eqSegmentCond);
 				if (pos >= 0)
 				{
-					if (foundSegment == null || (pos < currentPos && (!eofCond || eqSegmentCond)))
+					if (foundSegment == null || (eqSegmentCond && !eofCond) || (pos < currentPos && (!eofCond || eqSegmentCond)))
 					{
 						foundSegment = segment;
 						currentPos = pos;
@@ -1014,6 +1014,21 @@ namespace C1.Data
 
 					if (newSegment.RowCount != 0)
 						LoadSegment(newSegment);
+					if (virtConsolidate && tableView.DataAccessMode == DataAccessModeEnum.VirtualAutomatic && loadedSegments != null)
+					{
+						DataSetSynchronizer headSegment = newSegment.IsReadOnly ? newSegment : FetchSegment(new VirtualFetchInfo(tableView.Name, GetVirtualSegmentSize(), new KeyValue(true, false, tableElementDef), tableFilter));
+						if (headSegment.RowCount != 0)
+						{
+							loadedSegments.Add(headSegment);
+							this.loadSegments = new Thread(new ThreadStart(LoadSegments));
+							this.loadSegments.IsBackground = true;
+							this.loadSegments.Start();
+							this.asyncLoadStartDelayTimer = new Timer();
+							this.asyncLoadStartDelayTimer.Tick += new EventHandler(this.loadSegmentsStartTimer_Tick);
+							this.asyncLoadStartDelayTimer.Interval = 3000;
+							this.asyncLoadStartDelayTimer.Enabled = true;
+						}
+					}
 					tableElementDef.GetItems().a(SortOrder.Option1, ListChangedType.Reset, -1);
 				}
 				finally
@@ -1296,8 +1311,9 @@ namespace C1.Data
 					KeyValue lastRowValues = segment.GetRow(segment.RowCount - 1);
 
 					// A segment qualifies only if its first key lies between the chain tail's
-					// first and last keys inclusive, so it overlaps or touches the tail.
-					if (firstRowValues.CompareTo(firstRowId) >= 0 && firstRowValues.CompareTo(lastRowId) <= 0) // on boundaries
+					// first and last keys inclusive, so it overlaps or touches the tail, and its
+					// last key lies beyond the tail's.
+					if (firstRowValues.CompareTo(firstRowId) >= 0 && firstRowValues.CompareTo(lastRowId) <= 0 && lastRowValues.CompareTo(lastRowId) > 0) // on boundaries
 					{
 						if (preferedLastRowValues == (KeyValue)null || lastRowValues.CompareTo(preferedLastRowValues) > 0)
 						{
@@ -1333,6 +1349,8 @@ namespace C1.Data
 				{
 					EliminateGaps();
 
+					if (loadedSegments == null || loadedSegments.Count == 0)
+						return;
 					DataSetSynchronizer lastLoadedSegment = (DataSetSynchronizer)loadedSegments[loadedSegments.Count - 1];
 					if (!lastLoadedSegment.IsPartial)
 						return;

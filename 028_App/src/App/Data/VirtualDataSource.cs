@@ -1009,7 +1009,7 @@ namespace C1.Data
 				{
 					// Prefers the closest segment, and once an exact hit is found, only exact hits
 					// replace it. Negative distances mean the key is outside the segment.
-					if (bestSegment == null || (distance < bestDistance && (!exact || segmentExact)))
+					if (bestSegment == null || (segmentExact && !exact) || (distance < bestDistance && (!exact || segmentExact)))
 					{
 						bestSegment = segment;
 						bestDistance = distance;
@@ -1055,6 +1055,21 @@ namespace C1.Data
 					if (segment.RowCount != 0)
 					{
 						ActivateSegment(segment);
+					}
+					if (IsConsolidating() && tableView.DataAccessMode == C1.Data.SchemaObjects.DataAccessModeEnum.VirtualAutomatic && segmentChain != null)
+					{
+						VirtualSegment firstSegment = segment.IsPartial ? segment : FetchSegment(new VirtualFetchInfo(tableView.Name, GetSegmentSize(), new KeyValue(true, false, rowset), sortExpression));
+						if (firstSegment.RowCount != 0)
+						{
+							segmentChain.Add(firstSegment);
+							backgroundThread = new System.Threading.Thread(new System.Threading.ThreadStart(BackgroundLoadLoop));
+							backgroundThread.IsBackground = true;
+							backgroundThread.Start();
+							consolidateTimer = new System.Windows.Forms.Timer();
+							consolidateTimer.Tick += new System.EventHandler(OnConsolidateTimerTick);
+							consolidateTimer.Interval = 3000;
+							consolidateTimer.Enabled = true;
+						}
 					}
 					rowset.GetItems().RaiseListChanged(ChangeOrigin.a, System.ComponentModel.ListChangedType.Reset, -1);
 				}
@@ -1302,8 +1317,8 @@ namespace C1.Data
 
 		/// <summary>
 		/// Extends the chain greedily. A segment is appended when its first key lies inside the
-		/// last chained segment's key range, and among such segments the one reaching furthest is
-		/// chosen. The chain therefore covers a contiguous key range from the first segment.
+		/// last chained segment's key range and its last key lies beyond it, and among such segments
+		/// the one reaching furthest is chosen. The chain therefore covers a contiguous key range from the first segment.
 		/// </summary>
 		private void ChainSegments()
 		{
@@ -1327,7 +1342,7 @@ namespace C1.Data
 					{
 						KeyValue segmentFirstKey = segment.GetRow(0);
 						KeyValue segmentLastKey = segment.GetRow(segment.RowCount - 1);
-						if (segmentFirstKey.CompareTo(firstKey) >= 0 && segmentFirstKey.CompareTo(lastKey) <= 0)
+						if (segmentFirstKey.CompareTo(firstKey) >= 0 && segmentFirstKey.CompareTo(lastKey) <= 0 && segmentLastKey.CompareTo(lastKey) > 0)
 						{
 							if (nextLastKey == null || segmentLastKey.CompareTo(nextLastKey) > 0)
 							{
@@ -1362,6 +1377,10 @@ namespace C1.Data
 				try
 				{
 					ChainSegments();
+					if (segmentChain == null || segmentChain.Count == 0)
+					{
+						return;
+					}
 					VirtualSegment lastSegment = (VirtualSegment)segmentChain[segmentChain.Count - 1];
 					if (!lastSegment.IsReadOnly)
 					{
