@@ -100,7 +100,7 @@ namespace C1.Data
 				for (int i = 0; i < otherRows.Length; i++)
 				{
 					StorageDataRow other = (StorageDataRow)otherRows[i];
-					ret[i] = other.GetPrimaryIndex();
+					ret[i] = other.IsLive() ? other.GetPrimaryIndex() : -1;
 				}
 				return ret;
 			}
@@ -283,6 +283,7 @@ namespace C1.Data
 			// Find searches on the sort column, the parent key column, for the primary index of
 			// the parent.
 			int viewIndex = this.parentView.Find(parentIndex);
+			if (viewIndex < 0) return -1;
 			StorageDataRow viewRow = (StorageDataRow)this.parentView[viewIndex].Row;
 			return viewRow.GetPrimaryIndex();
 		}
@@ -337,6 +338,7 @@ namespace C1.Data
 					continue;
 				}
 				int viewIndex = this.parentView.Find(otherIndex);
+				if (viewIndex < 0) { result[i] = -1; continue; }
 				StorageDataRow viewRow = (StorageDataRow)this.parentView[viewIndex].Row;
 				result[i] = viewRow.GetPrimaryIndex();
 			}
@@ -426,16 +428,16 @@ namespace C1.Data
 			// Custom relations hold no stored keys to copy.
 			if (this.isCustom) return;
 
-			int parentKey = (int)parent.StorageRow[parentKeyColumn];
-			int childKey = (int)child.StorageRow[childKeyColumn];
+			int parentKey = parentKeyColumn == -1 ? 0 : (int)parent.StorageRow[parentKeyColumn];
+			int childKey = childKeyColumn == -1 ? 0 : (int)child.StorageRow[childKeyColumn];
 			// If either row has no link there is nothing to copy.
 			if (parentKey < 0 || childKey < 0) return;
 
 			RowsetTable parentTable = (RowsetTable)(inverted ? dataRelation.ChildTable : dataRelation.ParentTable);
 			RowsetTable childTable = (RowsetTable)(inverted ? dataRelation.ParentTable : dataRelation.ChildTable);
 
-			StorageDataRow parentRow = parentTable.GetRowset().GetStorageRow(parentKey);
-			StorageDataRow childRow = childTable.GetRowset().GetStorageRow(childKey);
+			StorageDataRow parentRow = parentKeyColumn == -1 ? (StorageDataRow)parent.StorageRow : parentTable.GetRowset().GetStorageRow(parentKey);
+			StorageDataRow childRow = childKeyColumn == -1 ? (StorageDataRow)child.StorageRow : childTable.GetRowset().GetStorageRow(childKey);
 			// The timestamp is updated before the values are written, which is the reverse of the
 			// order used in SimpleRelation2.
 			childTable.GetRowset().UpdateTimestamp();
