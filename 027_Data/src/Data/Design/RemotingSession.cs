@@ -221,7 +221,7 @@ namespace C1.Data.Design
             System.Runtime.InteropServices.Marshal.FreeBSTR(name);
             view = MapViewOfFile(_extraInfoMapping, 983071, 0, 0, 0);
             IntPtr extraText = System.Runtime.InteropServices.Marshal.StringToBSTR(extraInformation);
-            lstrcpy(view, extraText);
+            lstrcpyn(view, extraText, ExtraInfoMappingSize / 2);
             System.Runtime.InteropServices.Marshal.FreeBSTR(extraText);
             UnmapViewOfFile(view);
             return true;

@@ -237,14 +237,14 @@ namespace C1.Data.Design
             UnmapViewOfFile(pView);
 
             str = Marshal.StringToBSTR(ExtraInfoFromDesignerKey());
-            // Reuses the size derived from the schema. lstrcpy has no bound, so extraInfo plus its
-            // terminator must fit within that many bytes.
+            // Reuses the size derived from the schema; lstrcpyn copies at most size / 2 - 1
+            // characters and the terminator.
             hMapFile = CreateFileMapping(unchecked((uint)(-1)), 0, 4, 0, size,//PAGE_READWRITE
                 str);
             Marshal.FreeBSTR(str);
             pView = MapViewOfFile(hMapFile, 0xF001F, 0, 0, 0);//FILE_MAP_ALL_ACCESS
             strXml = Marshal.StringToBSTR(extraInfo);
-            lstrcpy(pView, strXml);
+            lstrcpyn(pView, strXml, (int)(size / 2));
             Marshal.FreeBSTR(strXml);
             UnmapViewOfFile(pView);
         }
