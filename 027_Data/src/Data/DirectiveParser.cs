@@ -154,7 +154,7 @@ stepAhead:
 			if (text == null || text.Length == 0) return "";
 			string sub = text.Substring(index);
 			int deep = 0;
-			for(int i = index+1; i < text.Length - 1; i++)
+			for(int i = index+1; i < text.Length; i++)
 			{
 				if (text[i] == '(') 
 					deep ++;

@@ -145,8 +145,8 @@ namespace C1.Data
 			int depth = 0;
 			// Scans from just after pos, which is expected to point at "(". The returned text
 			// includes the opening "(" but not the matching ")", and pos is left on ")". If no ")"
-			// is found before the last character, the result is empty and pos is unchanged.
-			for (int i = pos + 1; i < text.Length - 1; i++)
+			// is found, the result is empty and pos is unchanged.
+			for (int i = pos + 1; i < text.Length; i++)
 			{
 				if (text[i] == '(')
 				{
