@@ -178,7 +178,8 @@ namespace C1.Data.Express.Designers
 						UITypeEditor editor = null; 
 						// If the editor type cannot be resolved or is not a UITypeEditor, control
 						// falls through to the drop-down list.
-						editor = Activator.CreateInstance(Type.GetType(ea.EditorTypeName, false)) as UITypeEditor;
+						Type editorType = Type.GetType(ea.EditorTypeName, false);
+						editor = editorType == null ? null : Activator.CreateInstance(editorType) as UITypeEditor;
 						if (editor != null)
 						{
 							return editor.EditValue(newContext, provider, value);
