@@ -656,7 +656,20 @@ namespace C1.Data.Express.Designers
         int idx = table.CompositeTableDef.TableViews.IndexOf( tv );  
         if ( idx > -1 )
           table.CompositeTableDef.TableViews.RemoveAt(idx);
+        RemoveViewRelations( tv );
         n.Remove();
+      }
+    }
+    /// <summary>
+    /// Removes every view relation that has the given view as its parent or child.
+    /// </summary>
+    private void RemoveViewRelations( TableView tv )
+    {
+      for( int i=table.CompositeTableDef.ViewRelations.Count-1; i>=0; i-- )
+      {
+        ViewRelation rel = table.CompositeTableDef.ViewRelations[i];
+        if( rel.Parent == tv || rel.Child == tv )
+          table.CompositeTableDef.ViewRelations.RemoveAt( i );
       }
     }
 
@@ -833,6 +846,7 @@ namespace C1.Data.Express.Designers
       DeleteNode( treeTables.SelectedNode );
       treeTables.SelectedNode.Remove();
       table.CompositeTableDef.TableViews.RemoveAt( table.CompositeTableDef.TableViews.IndexOf( tv ) );
+      RemoveViewRelations( tv );
 
       if( treeTables.SelectedNode == null )
       {
