@@ -815,6 +815,8 @@ namespace C1.Data
 			if(this.positionTimerForBinding == null)
 				return;
 			this.positionTimerForBinding.Enabled = false;
+			this.positionTimerForBinding.Dispose();
+			this.positionTimerForBinding = null;
 			if(this.CurrencyManager == null)
 				return;
 			C1DataTable ct = this.DataTable;
@@ -833,8 +835,6 @@ namespace C1.Data
 			finally
 			{
 				this.InternalChange--;
-				this.positionTimerForBinding.Dispose();
-				this.positionTimerForBinding = null;
 			}
 		}
 
@@ -1140,12 +1140,12 @@ namespace C1.Data
 			BeforeFieldChange(changedRow.DataTable, fea);
 			newValue = fea.NewValue;
 		}
-		internal void RaiseAfterFieldChange(C1DataRow changedRow, int columnIndex, object oldValue, object newValue)
+		internal void RaiseAfterFieldChange(C1DataRow changedRow, int columnIndex, object newValue, object oldValue)
 		{
 			if(this.AfterFieldChange == null)
 				return;
 			FieldChangeEventArgs fea = new FieldChangeEventArgs(changedRow.DataTable, changedRow,
-				changedRow.DataTable.Fields[columnIndex], oldValue, newValue);
+				changedRow.DataTable.Fields[columnIndex], newValue, oldValue);
 			this.AfterFieldChange(changedRow.DataTable, fea);
 		}
 		internal void RaiseAfterChanges(C1DataRow changedRow)
