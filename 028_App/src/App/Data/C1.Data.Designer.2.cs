@@ -353,7 +353,7 @@ namespace C1.Data
 
 		/// <summary>
 		/// The after-command handler runs before the reader is closed, so it can still inspect the
-		/// reader. The command is always disposed here, including an adapter command used directly
+		/// reader. The command is disposed here, except an adapter command used directly
 		/// without a clone.
 		/// </summary>
 		internal override void Reset()
@@ -374,7 +374,12 @@ namespace C1.Data
 
 			if (command != null)
 			{
-				command.Dispose();
+				SO.DbTable dbTable = context.TableView.Table as SO.DbTable;
+				if (ownsCommand || dbTable == null || dbTable.DataAdapter == null ||
+					!object.ReferenceEquals(command, dbTable.DataAdapter.SelectCommand))
+				{
+					command.Dispose();
+				}
 				command = null;
 			}
 			executed = false;
