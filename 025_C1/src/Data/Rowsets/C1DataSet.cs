@@ -1027,9 +1027,7 @@ namespace C1.Data {
 
 				foreach ( DictionaryEntry d in metadataExtendedProperties.ExtendedProperties )
 				{
-					// Keys are added, not replaced. Reading into an instance whose
-					// ExtendedProperties already hold one of the saved keys throws.
-					this._properties.Add( d.Key, d.Value );
+					this._properties[ d.Key ] = d.Value;
 				}
 
 				this._diagramSession.ExposedDataSet.ReadXml( reader, XmlReadMode.DiffGram );

@@ -771,7 +771,8 @@ namespace C1.Data
 							ds.Rebind();
 
 						cm.GetCurrencyManager().Refresh();
-						ds.FireChangeNotification(ListChangedType.Reset, -1);
+						if (ds != null)
+							ds.FireChangeNotification(ListChangedType.Reset, -1);
 					}
 				}
 			}
@@ -1307,7 +1308,7 @@ namespace C1.Data
 
 				IDictionaryEnumerator ie = d.ExtendedProperties.GetEnumerator();
 				while (ie.MoveNext())
-					_ecExtendedProperties.Add(ie.Key, ie.Value);
+					_ecExtendedProperties[ie.Key] = ie.Value;
 
 				_diagramSession.ExposedDataSet.ReadXml(reader, XmlReadMode.DiffGram);
 				_diagramSession.InternalDataSet.ReadXml(reader, XmlReadMode.DiffGram);
@@ -2443,6 +2444,7 @@ namespace C1.Data
 			}
 			set
 			{
+				// AreEqual answers true when the new value is to be stored (FlagsPropertyInfo.cs).
 				if (_notificationModeValidator.AreEqual(_notificationMode, value))
 				{
 					_notificationMode = value;
