@@ -106,8 +106,8 @@ namespace C1.Data {
 		}
 
 		/// <summary>
-		/// Unlike the before event, the status passed in is returned whatever a handler sets on the
-		/// arguments, and Continue is returned when no handler is attached.
+		/// The status a handler sets on the arguments is returned, and Continue is returned when
+		/// no handler is attached.
 		/// </summary>
 		internal DataSetEventStatusEnum RaiseAfterGenerateSql(C1.Data.SchemaObjects.TableView tableView, FilterConditions filter, DataSetEventStatusEnum status, ref object command, ref string sql, string clauseFields, string clauseFrom, string clauseWhere, string clauseOrderBy)
 		{
@@ -117,8 +117,8 @@ namespace C1.Data {
 				AfterGenerateSql(tableView, args);
 				command = args.Command;
 				sql = args.Sql;
-				// The status the handler sets on args is not read here.
-				return status;
+				// The status the handler sets on args is returned.
+				return args.Status;
 			}
 			return DataSetEventStatusEnum.Continue;
 		}
