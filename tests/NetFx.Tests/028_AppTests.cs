@@ -1043,6 +1043,16 @@ namespace NetFx.Tests
             Assert.Equal(new[] { 0, 2 }, lines.GetItems().Cast<DataItem>().Select(i => (int)i.StorageRow[lineKey]));
         }
 
+        [Fact]
+        public void AFieldEditIsWrittenToItsRow()
+        {
+            var rowset = StartedRowset("Orders", new C1.Data.InternalImpl.RowsetSession(null, new DataSet(), new DataSet()), new DataSet(), out _);
+            rowset.AddRow(new object[] { 1, -1 }, true);
+            var item = (DataItem)rowset.GetItems()[0];
+            item.SetValue(0, 5);
+            Assert.Equal(5, (int)item.StorageRow["Id"]);
+        }
+
         // A diagram session (no data set) whose exposed data set holds one started rowset, rows Id 1..3 loaded.
         static C1.Data.InternalImpl.DiagramSession SessionWithOrders(out SimpleEntityRowset orders, out int extra)
         {

@@ -1256,6 +1256,8 @@ namespace C1.Data
                 }
             }
             this.AddChildAction(this.TargetRowset, this.Target, this.RowIndex, ChangeReason.Validate, true, true);
+            this.AddChildAction(this.TargetRowset, this.Target, this.RowIndex, ChangeReason.Apply, true, true);
+            this.AddChildAction(this.TargetRowset, this.Target, this.RowIndex, ChangeReason.Commit, true, true);
         }
 
         /// <summary>
