@@ -1137,6 +1137,18 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AutoincrementingTheBuildTakesAShortOrMissingFileVersion()
+        {
+            var options = new DataLibraryOptions { IncludeVersion = true, AutoincrementBuild = true };
+            options.VersionInfo["AssemblyFileVersion"] = "1.2";
+            options.IncrementAssemblyRevision();
+            Assert.Equal("1.2.0.0", options.VersionInfo["AssemblyFileVersion"]);
+            options.VersionInfo.Remove("AssemblyFileVersion");
+            options.IncrementAssemblyRevision();
+            Assert.Null(options.VersionInfo["AssemblyFileVersion"]);
+        }
+
+        [Fact]
         public void UnboundReaderReadsTheTableForwardAndClosingDisposesIt()
         {
             var table = new DataTable();

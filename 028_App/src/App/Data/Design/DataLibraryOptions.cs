@@ -154,12 +154,12 @@ namespace C1.Data.Design
 
         internal void IncrementAssemblyRevision()
         {
-            if (AutoincrementBuild && _includeVersion)
+            if (AutoincrementBuild && _includeVersion && _versionInfo["AssemblyFileVersion"] != null)
             {
                 Version v = new Version(_versionInfo["AssemblyFileVersion"].ToString());
                 int Revision = v.Revision;
                 Revision++;
-                Version vv = new Version(v.Major, v.Minor, v.Build, Revision);
+                Version vv = new Version(v.Major, v.Minor, Math.Max(v.Build, 0), Revision);
                 _versionInfo["AssemblyFileVersion"] = vv.ToString();
             }
         }
