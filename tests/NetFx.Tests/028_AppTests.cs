@@ -663,6 +663,24 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void CancellingTheDataLinkDialogKeepsTheConnectionString()
+        {
+            using (var form = new MainForm())
+            {
+                var view = Field<ConnectionsListCtrl>(form, "_connectionsListCtrl");
+                Run(view, "menuAddOleDbConnection_Click", null, EventArgs.Empty);
+                var conn = MainForm.SchemaInfo.Connections.Cast<Connection>().Single();
+                Run(view, "EditProperty", null, EventArgs.Empty);
+                var editor = (ConnectionDesignerCtrl)form.FindDesignerTab(conn);
+                Field<TextBox>(editor, "textConnString").Text = "Data Source=x.mdb";
+                // The data link dialog's stand-in answers as cancelled.
+                Run(editor, "btnEditConnString_Click", null, EventArgs.Empty);
+                Assert.Equal("Data Source=x.mdb", Field<TextBox>(editor, "textConnString").Text);
+                Assert.Equal("Data Source=x.mdb", conn.ConnectionString);
+            }
+        }
+
+        [Fact]
         public void DatabaseTablesViewConnectsThroughTheCustomConnection()
         {
             // The connect dialog is answered OK once; any other dialog (the About box, an error) is noted and closed, the top one first.

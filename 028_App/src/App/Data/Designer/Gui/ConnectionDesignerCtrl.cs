@@ -304,9 +304,10 @@ namespace C1.Data.Designer.Gui
 				strConn = C1.Data.SchemaObjects.Connection.InitConnectionStringBeforeEditing(prevValue, connType);
 			}
             cnn.ConnectionString = strConn;
+            bool edited;
             try
             {
-                dsl.PromptEdit(ref objConn);
+                edited = dsl.PromptEdit(ref objConn);
             }
             catch
             {
@@ -314,8 +315,11 @@ namespace C1.Data.Designer.Gui
 				// OLE DB string.
 				strConn = connection.GetInitialOleDbConnectionString;
 				cnn.ConnectionString = strConn;
-				dsl.PromptEdit(ref objConn);
+				edited = dsl.PromptEdit(ref objConn);
             }
+
+            if (!edited)
+                return;
 
             strConn = cnn.ConnectionString;
 
