@@ -72,11 +72,20 @@ namespace C1.Data
 				}
 
 				rows = new int[targetRows.Length];
+				int validCount = 0;
 				for (int index = 0; index < targetRows.Length; index++)
 				{
 					var targetRow = targetRows[index];
 					var itemRow = (TableRow) targetRow;
-					rows[index] = itemRow.OriginalRowNo();
+					if (itemRow.IsAttached())
+					{
+						rows[validCount++] = itemRow.OriginalRowNo();
+					}
+				}
+
+				if (validCount != rows.Length)
+				{
+					Array.Resize(ref rows, validCount);
 				}
 
 				return rows;
