@@ -77,6 +77,8 @@ namespace C1.Data {
 	public class RemoteDataService:MarshalByRefObject {
 		#region ** private
 		static bool configured;
+		[ThreadStatic]
+		static string updateMsg;
 
 		#endregion
 
@@ -172,7 +174,11 @@ namespace C1.Data {
 			}
 			dynamicConnections.Dynamic=true;
 
+			updateMsg=null;
 			DataSet ret=rSession.UpdateDataSet(dataSetDefName,changesDataSet,ref errorMsg,dynamicConnections,extendedProperties);
+			if (updateMsg != null && updateMsg.Length > 0) {
+				errorMsg=updateMsg;
+			}
 			return ret;
 		}
 		public virtual void Fill(C1DataSet dataSet,FilterConditions filterConditions,
@@ -187,6 +193,7 @@ namespace C1.Data {
 			try {
 				string msg="";
 				impl.ApplyUpdates (dynamicConnections,ref msg, beginTransaction);
+				updateMsg=msg;
 			}
 			finally {
 				impl.ResetUpdaters();
