@@ -110,23 +110,45 @@ namespace C1.Data
 
         internal void EndRebuild()
         {
-            // Returns early when there are no captured keys. Each key that changed is written and
-            // accepted, so it does not show up as a pending edit.
+            // Returns early when there are no captured keys. Each key that changed is written, and
+            // accepted on rows with no other pending edits, so it does not show up as a pending edit.
+            this.rebuilding = false;
             if (!this.AllowsDirectEdit() || this.rebuildSkipped || this.rebuildKeys == null)
             {
                 return;
             }
-            this.rebuilding = false;
             try
             {
                 RowsetTable table = this.Source().GetStorage();
                 for (int i = 0; i < table.Rows.Count; i++)
                 {
                     DataRow row = table.Rows[i];
+                    if (row.RowState == DataRowState.Deleted)
+                    {
+                        // A deleted row is restored to write its key and then deleted again.
+                        if (!row[this.KeyColumn(), DataRowVersion.Original].Equals(this.rebuildKeys[i]))
+                        {
+                            row.RejectChanges();
+                            try
+                            {
+                                row[this.KeyColumn()] = this.rebuildKeys[i];
+                                row.AcceptChanges();
+                            }
+                            finally
+                            {
+                                row.Delete();
+                            }
+                        }
+                        continue;
+                    }
                     if (!row[this.KeyColumn()].Equals(this.rebuildKeys[i]))
                     {
+                        bool unchanged = row.RowState == DataRowState.Unchanged;
                         row[this.KeyColumn()] = this.rebuildKeys[i];
-                        row.AcceptChanges();
+                        if (unchanged)
+                        {
+                            row.AcceptChanges();
+                        }
                     }
                 }
             }
