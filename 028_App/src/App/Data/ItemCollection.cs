@@ -128,7 +128,7 @@ namespace C1.Data
 				inverseRelations[iIndex] = relation;
 			}
 
-			if (inverseRelations.Length == 0)
+			if (nCount == 0)
 			{
 				return null;
 			}
