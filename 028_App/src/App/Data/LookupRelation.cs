@@ -117,6 +117,10 @@ namespace C1.Data
 			// Finds the parent row whose key column equals the related row number; Find returns -1
 			// when nothing matches, which the indexer will not accept.
 			int viewIndex = parentView.Find(targetRowNo);
+			if (viewIndex < 0)
+			{
+				return -1;
+			}
 			TableRow parentRow = (TableRow) parentView[viewIndex].Row;
 			return parentRow.OriginalRowNo();
 		}
@@ -189,8 +193,7 @@ namespace C1.Data
 					else
 					{
 						int viewIndex = parentView.Find(relatedRowNo);
-						TableRow viewRow = (TableRow) parentView[viewIndex].Row;
-						result[index] = viewRow.OriginalRowNo();
+						result[index] = viewIndex < 0 ? -1 : ((TableRow) parentView[viewIndex].Row).OriginalRowNo();
 					}
 				}
 			}
@@ -308,18 +311,18 @@ namespace C1.Data
 			// Custom relations hold no copyable keys, so nothing is copied.
 			if (! isCustom)
 			{
-				int sourceKeyRowNo = (int) source.StorageRow[parentKeyColumn];
-				int targetKeyRowNo = (int) target.StorageRow[this.childKeyColumn];
-				// Both rows must link to key-table rows; a negative link on either side skips the
-				// copy.
-				if (sourceKeyRowNo < 0 || targetKeyRowNo < 0)
+				int sourceKeyRowNo = parentKeyColumn == -1 ? -1 : (int) source.StorageRow[parentKeyColumn];
+				int targetKeyRowNo = this.childKeyColumn == -1 ? -1 : (int) target.StorageRow[this.childKeyColumn];
+				// Rows with a key column must link to key-table rows; a negative link on either side
+				// skips the copy.
+				if ((parentKeyColumn != -1 && sourceKeyRowNo < 0) || (this.childKeyColumn != -1 && targetKeyRowNo < 0))
 				{
 					return;
 				}
 				RowsetTable sourceTable = (inverted ? (RowsetTable) relation.ChildTable : (RowsetTable) relation.ParentTable);
 				RowsetTable targetTable = (inverted ? (RowsetTable) relation.ParentTable : (RowsetTable) relation.ChildTable);
-				TableRow sourceRow = sourceTable.Owner().GetStorageRow(sourceKeyRowNo);
-				var targetRow = targetTable.Owner().GetStorageRow(targetKeyRowNo);
+				TableRow sourceRow = parentKeyColumn == -1 ? (TableRow) source.StorageRow : sourceTable.Owner().GetStorageRow(sourceKeyRowNo);
+				var targetRow = this.childKeyColumn == -1 ? (TableRow) target.StorageRow : targetTable.Owner().GetStorageRow(targetKeyRowNo);
 				// The timestamp is set on the target rowset before any key value is written.
 				targetTable.Owner().MarkTimestamp();
 				for (int index = 0; index < relation.ParentColumns.Length; index++)
