@@ -452,13 +452,13 @@ namespace C1.Data
 			bool addedStatus = (row.RowState == DataRowState.Added);
 			foreach (FieldWriter updField in columnBindings)
 			{
-				// A modified row selects only the fields that need refreshing after an insert. An
-				// added row selects only the fields refreshed after an update. Any other row
+				// A modified row selects only the fields refreshed after an update. An added row
+				// selects only the fields that need refreshing after an insert. Any other row
 				// selects every field. No selected field produces a column list with nothing in
 				// it.
-				if (!updatedStatus || updField.NeedsRefreshAfterInsert(row))
+				if (!updatedStatus || updField.ShouldRefreshAfterUpdate(row))
 				{
-					if (!addedStatus || updField.ShouldRefreshAfterUpdate(row))
+					if (!addedStatus || updField.NeedsRefreshAfterInsert(row))
 					{
 						if (valuesThatCanBeReturnedCount++ > 0)
 						{
