@@ -213,7 +213,7 @@ namespace C1.Data
                     entity.RemoveItemAt(index);
                     for (int n = index; n < entity.GetItems().Count; n++)
                     {
-                        entity.SetRowNo(n, n - 1);
+                        entity.SetRowNo(n, n);
                     }
                     for (ParentRelationBinding parent = this.FindParentBinding(); parent != null; parent = parent.FindParentBinding())
                     {
