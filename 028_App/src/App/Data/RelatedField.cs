@@ -129,7 +129,7 @@ namespace C1.Data
             {
                 // The item's own text is used first; only when it is empty is the bound target row
                 // consulted.
-                String text = this.targetField.GetBaseStringValue(item);
+                String text = this.GetBaseStringValue(item);
                 if (!DbValueHelper.IsNullOrEmptyValue(text))
                 {
                     return text;
