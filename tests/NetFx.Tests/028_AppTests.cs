@@ -1167,6 +1167,17 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TheClipboardNamesTheTypeOfWhatItHolds()
+        {
+            var clipboard = new SchemaClipboard();
+            Assert.Null(clipboard.StoredDataType);
+            clipboard.CopyEntityFields(new System.Collections.ArrayList { new DbTableField(new DbTable(new Schema())) { Name = "Id", DataType = "System.Int32" } });
+            Assert.Equal(typeof(DbTableField), clipboard.StoredDataType);
+            clipboard.CopyDataTables(new System.Collections.ArrayList { new DataTable("Orders") });
+            Assert.Equal(typeof(DataSet), clipboard.StoredDataType);
+        }
+
+        [Fact]
         public void UnboundReaderReadsTheTableForwardAndClosingDisposesIt()
         {
             var table = new DataTable();

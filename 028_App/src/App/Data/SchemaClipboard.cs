@@ -957,7 +957,7 @@ namespace C1.Data
 				}
 				if (diagramEntitiesFieldsCollection.Count > 0)
 				{
-					return diagramEntitiesFieldsCollection.GetType();
+					return diagramEntitiesFieldsCollection[0].GetType();
 				}
 				if (relationshipsCollection.Count > 0)
 				{
@@ -971,15 +971,18 @@ namespace C1.Data
 				{
 					return diagramEntityFieldsCollection[0].GetType();
 				}
-				// diagramElementCollection is never null after Init, so this branch is always
-				// reached when the earlier stores are empty, and the data-table case below never
-				// runs.
-				if (diagramElementCollection != null)
+				if (diagramCollection.Count > 0)
+				{
+					return diagramCollection[0].GetType();
+				}
+				// diagramElementCollection is never null after Init, so its content is checked
+				// instead, leaving the data-table case below reachable.
+				if (diagramElementCollection.TableViews.Count > 0)
 				{
 					return diagramElementCollection.GetType();
 				}
-				//Should never get to this point
-				if (entityCollection != null)
+				//Data tables copied
+				if (entityCollection.Tables.Count > 0)
 				{
 					return entityCollection.GetType();
 				}

@@ -503,7 +503,9 @@ namespace C1.Data.Designer.Gui
 		private void treeEntities_DragEnter(object sender, System.Windows.Forms.DragEventArgs e)
 		{
 			// A dragged table is refused, so a table cannot be dropped back onto the table list.
-			if(MainForm.SchemaDesigner.TableClipboard().StoredDataType.IsSubclassOf(typeof(Table)))
+			// An empty clipboard stores no type.
+			Type storedType = MainForm.SchemaDesigner.TableClipboard().StoredDataType;
+			if(storedType != null && storedType.IsSubclassOf(typeof(Table)))
 				e.Effect = DragDropEffects.None;
 			else
 			{
