@@ -98,6 +98,14 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AFreshOracleConnectionKnowsTheProvidersTypeNames()
+        {
+            // the first call on a new connection loads the provider's types itself
+            Assert.Equal((int)Enum.Parse(Type.GetType("System.Data.OracleClient.OracleType, System.Data.OracleClient, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089"), "Number"),
+                new C1MSOracleConnection().GetNativeDBTypeFromInternalType("Number"));
+        }
+
+        [Fact]
         public void ASavedSchemaWithACustomSqliteConnectionLoadsAndItsDataSetIsRefused()
         {
             string db = SqliteDb("028_AppLibrary"), path = Path.ChangeExtension(db, ".xml");

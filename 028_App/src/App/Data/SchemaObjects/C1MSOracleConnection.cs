@@ -194,6 +194,7 @@ namespace C1.Data.SchemaObjects
             }
             try
             {
+                this.checkReflectionClasses();
                 return (int)Enum.Parse(this._nativeDBTypeEnum, typeName, true);
             }
             catch
