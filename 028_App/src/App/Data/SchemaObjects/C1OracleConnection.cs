@@ -198,7 +198,7 @@ namespace C1.Data.SchemaObjects
             }
             try
             {
-                return (int)Enum.Parse(this._nativeDBTypeEnum, typeName, true);
+                return (int)Enum.Parse(this.NativeDBTypeEnum, typeName, true);
             }
             catch
             {
