@@ -1186,6 +1186,13 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ASqlServerConnectionIsDescribedByItsServerAndDatabase()
+        {
+            var connection = new C1SqlServerConnection { ConnectionString = "Data Source=SRV1;Database=Sales" };
+            Assert.Equal("SQL Server:SRV1.Sales", connection.ConnectionStringDesc);
+        }
+
+        [Fact]
         public void UnboundReaderReadsTheTableForwardAndClosingDisposesIt()
         {
             var table = new DataTable();

@@ -208,9 +208,8 @@ namespace C1.Data.SchemaObjects
 				currCon.ConnectionString = ConnectionString;
 				SqlConnection	currSqlCon = currCon as SqlConnection;
 				if (currSqlCon == null) return ConnectionString;
-				// WorkstationId falls back to the local machine name when the string omits it,
-				// e.g. "SQL Server:WS1.Sales".
-				String			ret = "SQL Server:" + currSqlCon.WorkstationId + "." + currSqlCon.Database;
+				// DataSource names the target server, e.g. "SQL Server:SRV1.Sales".
+				String			ret = "SQL Server:" + currSqlCon.DataSource + "." + currSqlCon.Database;
 				// -----------
 				currCon.Dispose();
 				return ret;

@@ -171,9 +171,9 @@ namespace C1.Data.SchemaObjects
                 if ( conn == null )
                     return ConnectionString;
 
-                // WorkstationId falls back to the machine name when the string has no Workstation
-                // ID. For example, "Database=Sales" on host PC1 gives "SQL Server:PC1.Sales".
-                string retStr = "SQL Server:" + conn.WorkstationId + "." + conn.Database;
+                // DataSource names the target server. For example,
+                // "Data Source=SRV1;Database=Sales" gives "SQL Server:SRV1.Sales".
+                string retStr = "SQL Server:" + conn.DataSource + "." + conn.Database;
                 con.Dispose();
                 return retStr;
             }
