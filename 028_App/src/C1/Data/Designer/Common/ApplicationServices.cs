@@ -245,6 +245,8 @@ namespace C1.Data.Designer.Common
 			RegistryKey subKey = _key.CreateSubKey(sectionName);
 			if(subKey != null)
 			{
+				foreach(string valueName in subKey.GetValueNames())
+					subKey.DeleteValue(valueName, false);
 				for(int i=0; i<_mruPaths.Count; i++)
 				{
 					subKey.SetValue(i.ToString(CultureInfo.InvariantCulture), _mruPaths[i]);
