@@ -82,7 +82,7 @@ namespace C1.Data.Designer
 
 					// Choosing the EditField entry opens the connection dialog and then shows the
 					// list again. Cancelling the dialog leaves value unchanged.
-					if (listEntities.SelectedObject.Equals(EntityItemSpecialValues.EditField))
+					if (object.Equals(listEntities.SelectedObject, EntityItemSpecialValues.EditField))
 					{
 						// The diagram-altering flag is set only while the dialog and the second
 						// list are open.
