@@ -76,7 +76,7 @@ namespace C1.Data.Designer
 
 					// The EditTable entry opens the connection dialog first. If the user cancels,
 					// the original value is returned.
-					if (listEntities.SelectedObject.Equals(EntityItemSpecialValues.EditTable))
+					if (object.Equals(listEntities.SelectedObject, EntityItemSpecialValues.EditTable))
 					{
 						MainForm.SchemaDesigner.SetUpdating(true);
 						DBConnectForm dbForm = new DBConnectForm();
