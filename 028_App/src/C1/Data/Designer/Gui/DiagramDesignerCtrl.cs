@@ -665,6 +665,8 @@ namespace C1.Data.Designer.Gui
 		public void RefreshEntities()
 		{
 			object selected = propertyGrid.SelectedObject;
+			for (int i = designPanel.Controls.Count - 1; i >= 0; i--)
+				designPanel.Controls[i].Dispose();
 			designPanel.Controls.Clear();
 
 			if (dgTheDiagram == null && bDiagramMode)
