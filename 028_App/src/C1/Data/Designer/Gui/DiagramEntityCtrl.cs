@@ -587,8 +587,8 @@ namespace C1.Data.Designer.Gui
 			ListBox fieldsList = this.complex_entity_mode ? this.listFields2
 				: this.listFields;
 
-			// Taken before the entity check; a field not in the list gives -1, which would make
-			// the indexed assignment below throw if the entity still owns the field.
+			// Taken before the entity check; a field not in the list gives -1 and is then
+			// appended if the entity still owns the field.
 			int oldIndex = fieldsList.Items.IndexOf(selectField);
 			bool refresh = false;
 
@@ -608,7 +608,9 @@ namespace C1.Data.Designer.Gui
 				
 			if(refresh)
 			{
-				fieldsList.Items[oldIndex] = selectField;
+				if(oldIndex < 0)
+					oldIndex = fieldsList.Items.Add(selectField);
+				else fieldsList.Items[oldIndex] = selectField;
 				if(this.complex_entity_mode)
 				{
 					bool bHiddenField = C1DataSchemaManager.IsHiddenRelatedField((TableViewField)selectField);
@@ -652,7 +654,7 @@ namespace C1.Data.Designer.Gui
 			}
 			else
 			{
-				this.listFields.Items.Remove(selectField);
+				fieldsList.Items.Remove(selectField);
 			}
 
 			this.disableRefresh = false;
