@@ -358,9 +358,14 @@ namespace C1.Data.Designer.Gui
 			_ctrl1 = curControl;
 			_ctrl2 = ctrlClient;
 
-			if ( height > -1)
+			if ( ((dockAlign == DockStyle.Left) || (dockAlign == DockStyle.Right)) && (width > -1) )
 			{
-				// The ratio comes from the height even in a left/right split.
+				// In a left/right split the ratio comes from the width.
+				_splitterPosition = (double)width/(double)this.ClientSize.Width;
+			}
+			else if ( height > -1)
+			{
+				// Otherwise the ratio comes from the height.
 				_splitterPosition = (double)height/(double)this.ClientSize.Height;
 			}
 			else
