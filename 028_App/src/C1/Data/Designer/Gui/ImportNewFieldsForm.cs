@@ -470,6 +470,16 @@ namespace C1.Data.Designer.Gui
 							break;
 						}
 					}
+					// Every key column must exist on its table or be selected for import, or the
+					// joins could not be built.
+					for (int k = 0; k < rItem.childColumnNames.Count && relationExists == false; k++)
+					{
+						if (!IsRelationFieldAvailable(childObj, (string)rItem.parentColumnNames[k]) ||
+							!IsRelationFieldAvailable(parentObj, (string)rItem.childColumnNames[k]))
+						{
+							relationExists = true;
+						}
+					}
 					if (relationExists == false)
 					{
 						TreeNode relNode = this.importRelationsControl.LeftView.Nodes.Add(rItem.parentTableName + " - " + rItem.childTableName);
@@ -588,6 +598,24 @@ namespace C1.Data.Designer.Gui
 					}
 				}
 			}
+		}
+
+		private bool IsRelationFieldAvailable(DbTable table, string fieldName)
+		{
+			if (C1DataSchemaManager.GetDBTableField(table, fieldName) != null)
+				return true;
+			for (int i = 0; i < importFieldsControl.RightView.Nodes.Count; i++)
+			{
+				TreeNode tblNode = importFieldsControl.RightView.Nodes[i];
+				if (tblNode.Tag != table)
+					continue;
+				for (int j = 0; j < tblNode.Nodes.Count; j++)
+				{
+					if (string.Compare(tblNode.Nodes[j].Text, fieldName, true, CultureInfo.InvariantCulture) == 0)
+						return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>
