@@ -719,14 +719,14 @@ namespace C1.Data.Designer.Gui
 			infoView.AllowNew = false;
 			infoView.AllowDelete = false;
 			versionGrid.DataSource = infoView;
-			// This assumes the stored AssemblyFileVersion string has four parts. With fewer parts,
-			// Version returns -1 for Build or Revision, which is below the spinners' default
+			// The stored AssemblyFileVersion string may have fewer than four parts. Version then
+			// returns -1 for Build or Revision, which is shown as 0, the spinners' default
 			// minimum.
 			System.Version ver = new System.Version(opts.VersionInfo["AssemblyFileVersion"].ToString());
 			majorVersion.Value = ver.Major;
 			minorVersion.Value = ver.Minor;
-			buildNumber.Value = ver.Build;
-			revisionNumber.Value = ver.Revision;
+			buildNumber.Value = Math.Max(ver.Build, 0);
+			revisionNumber.Value = Math.Max(ver.Revision, 0);
 			textPath.Text = opts.FullPathName;
 			// This snapshot must be taken after all the values are loaded, so that OnOkClick
 			// compares against the state the user started from.
@@ -747,8 +747,8 @@ namespace C1.Data.Designer.Gui
 			if(!MainForm.Instance.Remoting) return;
 			if(checkRecreate.Checked)
 			{
-				FileInfo fi = new FileInfo(textPath.Text);
-				if(!fi.Directory.Exists)
+				FileInfo fi = textPath.Text.Trim().Length > 0 ? new FileInfo(textPath.Text) : null;
+				if(fi == null || !fi.Directory.Exists)
 				{
 					MessageBox.Show(Consts.strFolderNotFound, Consts.strCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					// Setting DialogResult to None keeps the dialog open. The options below are
