@@ -290,7 +290,7 @@ namespace C1.Data.Designer.Gui
 		internal void RefreshDesigner(object schemaObject, bool full)
 		{
 			SchemaItemDesignerBaseCtrl schemaItemDesignerBaseCtrl = this.GetDesigner(schemaObject);
-			if (schemaItemDesignerBaseCtrl != null && !full)
+			if (schemaItemDesignerBaseCtrl != null)
 			{
 				schemaItemDesignerBaseCtrl.RefreshObjectInfo(full);
 			}
