@@ -119,7 +119,7 @@ namespace C1.Data.SchemaObjects {
 			set { this.selectCommandType = value; SchemaManager.NotifyDirty( this.Schema );}
 		}
 
-		[EditorBrowsable(EditorBrowsableState.Never), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false)]
+		[EditorBrowsable(EditorBrowsableState.Never), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false), XmlIgnore]
     public System.Data.IDbDataAdapter DataAdapter {
       get { return this.dataAdapter; }
       set { this.dataAdapter = value; }
