@@ -17,7 +17,7 @@ namespace C1.Data.SchemaObjects
 		private bool overridable;
 		private bool enforceConstraints = true;
 		private ReferentialIntegrityRuleEnum deleteCascadeRule = ReferentialIntegrityRuleEnum.None;
-		private ReferentialIntegrityRuleEnum updateCascadeRule;
+		private ReferentialIntegrityRuleEnum updateCascadeRule = ReferentialIntegrityRuleEnum.Cascade;
 		private bool updateCascadeServer = true;
 
 		#endregion
@@ -99,8 +99,8 @@ namespace C1.Data.SchemaObjects
 		}
 
 		/// <summary>
-		/// The attribute default is Cascade but the field starts at its enum default, so a new
-		/// relation may be saved with a value that differs from the declared default.
+		/// The field starts at Cascade, matching the attribute default, so a value omitted when
+		/// saving comes back as Cascade on load.
 		/// </summary>
 		[LocalizedCategory("Update"), XmlAttribute, DefaultValue(ReferentialIntegrityRuleEnum.Cascade), 
 		LocalizedDescription("SimpleRelation.UpdateCascadeRule", "Gets or sets a value specifying the action applied to child rows when their parent key is modified.")]
