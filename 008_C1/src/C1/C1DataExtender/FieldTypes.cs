@@ -340,7 +340,7 @@ namespace C1.C1DataExtender
 		{
 			// For an enum, GetTypeCode returns the code of its underlying type, so an int-based
 			// enum maps to Int32. Guid, TimeSpan and byte[] report TypeCode.Object and reach the
-			// default branch; only Guid is singled out there. A null type gives TypeCode.Empty and
+			// default branch; Guid and byte[] are singled out there. A null type gives TypeCode.Empty and
 			// maps to DbType.Object.
 			switch(System.Type.GetTypeCode(stdType)) 
 			{
@@ -377,6 +377,8 @@ namespace C1.C1DataExtender
 				default:
 					if (stdType == typeof(Guid))
 						return DbType.Guid;
+					else if (stdType == typeof(byte[]))
+						return DbType.Binary;
 					else
 						return DbType.Object;					
 			}

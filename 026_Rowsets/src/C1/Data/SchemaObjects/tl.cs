@@ -802,10 +802,12 @@ namespace C1.Data.SchemaObjects
 					return DbType.String;
 				default:
 					// Guid has no TypeCode of its own (it reports Object), so it has to be
-					// recognized by direct comparison. byte[], TimeSpan and DBNull also fall
+					// recognized by direct comparison, as is byte[]. TimeSpan and DBNull fall
 					// through to DbType.Object.
 					if (stdType == typeof(System.Guid))
 						return DbType.Guid;
+					if (stdType == typeof(byte[]))
+						return DbType.Binary;
 					return DbType.Object;
 			}
 		}

@@ -380,6 +380,8 @@ namespace C1.Data.SchemaObjects {
 			}
 			if (stdType == typeof(Guid))
 				return DbType.Guid;
+			if (stdType == typeof(byte[]))
+				return DbType.Binary;
 			return DbType.Object;
 		}
 
