@@ -780,11 +780,14 @@ namespace C1.Data.SchemaObjects
 					return;
 				if (value > this.Diagram.TableViews.Count-1)
 					return;
-				// Builds the views in fetch order 0, 1, 2 and so on. The loop assumes every index
-				// from 0 to Count-1 is held by exactly one view.
+				// Builds the views in fetch order 0, 1, 2 and so on, up to the highest index in use;
+				// views left out (unset, duplicate or skipped indexes) follow in diagram order.
 				ArrayList a = new ArrayList();
 				int idx = -1;
-				while (a.Count < this.Diagram.TableViews.Count)
+				int maxIdx = -1;
+				for (int i=0; i < this.Diagram.TableViews.Count; i++)
+					maxIdx = Math.Max(maxIdx, this.Diagram.TableViews[i].InternalFetchIndex);
+				while (a.Count < this.Diagram.TableViews.Count && idx < maxIdx)
 				{
 					idx++;
 					for (int i=0; i < this.Diagram.TableViews.Count; i++)
@@ -795,6 +798,11 @@ namespace C1.Data.SchemaObjects
 							break;
 						}
 					}
+				}
+				for (int i=0; i < this.Diagram.TableViews.Count; i++)
+				{
+					if (!a.Contains(this.Diagram.TableViews[i]))
+						a.Add(this.Diagram.TableViews[i]);
 				}
 				// Swaps positions with the view that currently holds the target index. For
 				// example, with A=0, B=1 and C=2, setting C to 0 gives A index 2 and C index 0.

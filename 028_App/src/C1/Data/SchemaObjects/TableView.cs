@@ -826,12 +826,18 @@ namespace C1.Data.SchemaObjects
         if (value < 0) return;
         if (value > (Diagram.TableViews.Count - 1)) return;
 
-        // Collects the views ordered by fetch index 0, 1, 2 and so on. This loop only ends if the
-        // indexes cover every value from 0 to Count-1 exactly once.
+        // Collects the views ordered by fetch index 0, 1, 2 and so on, up to the highest index in
+        // use; views left out (unset, duplicate or skipped indexes) follow in diagram order.
         System.Collections.ArrayList al = new System.Collections.ArrayList();
         int i = -1;
         int j;
-        while (al.Count < Diagram.TableViews.Count)
+        int maxIndex = -1;
+        for (j = 0; j < Diagram.TableViews.Count; j++)
+        {
+          if (Diagram.TableViews[j].InternalFetchIndex > maxIndex)
+            maxIndex = Diagram.TableViews[j].InternalFetchIndex;
+        }
+        while (al.Count < Diagram.TableViews.Count && i < maxIndex)
         {
           i++;
           for (j = 0; j < Diagram.TableViews.Count; j++)
@@ -842,6 +848,11 @@ namespace C1.Data.SchemaObjects
               break;
             }
           }
+        }
+        for (j = 0; j < Diagram.TableViews.Count; j++)
+        {
+          if (!al.Contains(Diagram.TableViews[j]))
+            al.Add(Diagram.TableViews[j]);
         }
         // Swaps positions with the view currently at the requested index: if this view is at 3 and
         // 1 is requested, the view at 1 moves to 3.
