@@ -131,7 +131,10 @@ namespace C1.Util.Xml.Serialization
 				XmlQualifiedName[] array = namespaces.ToArray();
 				for (int i = 0; i < array.Length; i++)
 				{
-					writer.WriteAttributeString("xmlns", array[i].Name.Remove(0, 6), null, array[i].Namespace);
+					string prefix = array[i].Name;
+					if (prefix.StartsWith("xmlns:"))
+						prefix = prefix.Substring(6);
+					writer.WriteAttributeString("xmlns", prefix, null, array[i].Namespace);
 				}
 			}
 		}
@@ -256,7 +259,7 @@ namespace C1.Util.Xml.Serialization
 
 			foreach (PropertyInfo property in properties)
 			{
-				if (property.CanRead && (property.CanWrite || (!property.PropertyType.IsArray && property.PropertyType.GetInterface("ICollection") != null)))
+				if (property.CanRead && property.GetIndexParameters().Length == 0 && (property.CanWrite || (!property.PropertyType.IsArray && property.PropertyType.GetInterface("ICollection") != null)))
 				{
 					object[] attributes = property.GetCustomAttributes(typeof(XmlAttributeAttribute), true);
 
@@ -383,7 +386,14 @@ namespace C1.Util.Xml.Serialization
 	       
 			else if (visibility == DesignerSerializationVisibility.Content)
 			{
-				if (((ICollection)o).Count > 0)
+				if (!(o is ICollection))
+				{
+					writer.WriteStartElement(element, elementNamespace);
+					SerializeSlim(writer, namespaces);
+					SerializeMembers(writer,  o);
+					writer.WriteEndElement();
+				}
+				else if (((ICollection)o).Count > 0)
 				{
 					writer.WriteStartElement(element, elementNamespace);
 					SerializeSlim(writer, namespaces);
@@ -558,8 +568,8 @@ namespace C1.Util.Xml.Serialization
 						else // skip 
 						{
 	            		
-							int depth = 1;
-							while (reader.Read())
+							int depth = reader.IsEmptyElement ? 0 : 1;
+							while (depth > 0 && reader.Read())
 							{
 								switch (reader.NodeType)
 								{
