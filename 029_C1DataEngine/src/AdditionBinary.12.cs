@@ -565,7 +565,7 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        res[i] = (decimal)(col1[i] + (char)col2[i]);
+                        res[i] = (decimal)(col1[i] + col2[i]);
                     }
                 }
             }
@@ -573,7 +573,7 @@ namespace C1.DataEngine
             {
                 for (int i = 0; i < count; i++)
                 {
-                    res[i] = (decimal)(col1[i] + (char)col2[i]);
+                    res[i] = (decimal)(col1[i] + col2[i]);
                 }
             }
         }
