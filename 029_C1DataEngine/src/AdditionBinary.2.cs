@@ -1104,9 +1104,9 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// col2 is truncated to long first and the long sum then widens to double:
-						// 5 + 2.9m stores 7.0, and sums beyond 2^53 lose low digits.
-						res[i] = (col1[i] + (long)col2[i]);
+						// The sum is formed in decimal and then converted to double: 5 + 2.9m
+						// stores 7.9, and sums beyond 2^53 lose low digits.
+						res[i] = (double)(col1[i] + col2[i]);
 					}
 				}
 			}
@@ -1114,7 +1114,7 @@ namespace C1.DataEngine
 			{
 				for (int i = 0; i < count; i++)
 				{
-					res[i] = col1[i] + (long)col2[i];
+					res[i] = (double)(col1[i] + col2[i]);
 				}
 			}
 		}
@@ -1135,9 +1135,9 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// Same truncation of col2; the long sum then widens to float, which is
-						// exact only up to 2^24 (16,777,216).
-						res[i] = col1[i] + (long)col2[i];
+						// The sum is formed in decimal and then rounded to float, which is
+						// exact for whole numbers only up to 2^24 (16,777,216).
+						res[i] = (float)(col1[i] + col2[i]);
 					}
 				}
 			}
@@ -1145,7 +1145,7 @@ namespace C1.DataEngine
 			{
 				for (int i = 0; i < count; i++)
 				{
-					res[i] = col1[i] + (long)col2[i];
+					res[i] = (float)(col1[i] + col2[i]);
 				}
 			}
 		}
@@ -1166,9 +1166,9 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// The fraction of col2 is dropped before the add, so this decimal result
-						// is always whole: 5 + 2.9m stores 7m, not 7.9m.
-						res[i] = (decimal)(col1[i] + (long)col2[i]);
+						// The long is widened to decimal and the fraction of col2 is kept:
+						// 5 + 2.9m stores 7.9m.
+						res[i] = col1[i] + col2[i];
 					}
 				}
 			}
@@ -1176,7 +1176,7 @@ namespace C1.DataEngine
 			{
 				for (int i = 0; i < count; i++)
 				{
-					res[i] = (decimal)(col1[i] + (long)col2[i]);
+					res[i] = col1[i] + col2[i];
 				}
 			}
 		}
