@@ -197,7 +197,7 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						res[i] = (long)(col1[i] + col2[i]);
+						res[i] = (long)col1[i] + col2[i];
 					}
 				}
 			}
@@ -205,7 +205,7 @@ namespace C1.DataEngine
 			{
 				for (int j = 0; j < count; j++)
 				{
-					res[j] = (long)(col1[j] + col2[j]);
+					res[j] = (long)col1[j] + col2[j];
 				}
 			}
 		}
@@ -391,7 +391,7 @@ namespace C1.DataEngine
 		}
 
 		/// <summary>
-		/// An int sum converts to double exactly, since every int lies within double's 2^53 exact
+		/// Both ints convert to double exactly, and their sum lies within double's 2^53 exact
 		/// range.
 		/// </summary>
 		internal override void Op(int[] col1, int[] col2, double[] res, int count)
@@ -413,7 +413,7 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						res[i] = (double)(col1[i] + col2[i]);
+						res[i] = (double)col1[i] + col2[i];
 					}
 				}
 			}
@@ -421,7 +421,7 @@ namespace C1.DataEngine
 			{
 				for (int j = 0; j < count; j++)
 				{
-					res[j] = (double)(col1[j] + col2[j]);
+					res[j] = (double)col1[j] + col2[j];
 				}
 			}
 		}
@@ -484,7 +484,7 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						res[i] = (decimal)(col1[i] + col2[i]);
+						res[i] = (decimal)col1[i] + col2[i];
 					}
 				}
 			}
@@ -492,7 +492,7 @@ namespace C1.DataEngine
 			{
 				for (int j = 0; j < count; j++)
 				{
-					res[j] = (decimal)(col1[j] + col2[j]);
+					res[j] = (decimal)col1[j] + col2[j];
 				}
 			}
 		}

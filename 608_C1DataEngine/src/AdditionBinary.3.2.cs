@@ -185,14 +185,14 @@ namespace C1.DataEngine
                     if ((nc1 && b1 == col1[i]) || (nc2 && b2 == col2[i]))
                         res[i] = nx;
                     else
-                        res[i] = col1[i] + col2[i];
+                        res[i] = (long)col1[i] + col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = col1[i] + col2[i];
+                    res[i] = (long)col1[i] + col2[i];
                 }
             }
         }
@@ -353,8 +353,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// int sum into double. Every int value is exactly representable in double, so the
-        /// conversion itself never rounds.
+        /// int sum into double. col1 is widened to double before the addition, so a sum past the
+        /// int range does not wrap; every such sum is exactly representable in double.
         /// </summary>
         internal override void Op(int[] col1, int[] col2, double[] res, int count)
         {
@@ -372,14 +372,14 @@ namespace C1.DataEngine
                     if ((nc1 && b1 == col1[i]) || (nc2 && b2 == col2[i]))
                         res[i] = nx;
                     else
-                        res[i] = col1[i] + col2[i];
+                        res[i] = (double)col1[i] + col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = col1[i] + col2[i];
+                    res[i] = (double)col1[i] + col2[i];
                 }
             }
         }
@@ -416,7 +416,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// int sum into decimal; the conversion from int is exact.
+        /// int sum into decimal; col1 is widened to decimal first, so the sum does not wrap.
         /// </summary>
         internal override void Op(int[] col1, int[] col2, decimal[] res, int count)
         {
@@ -434,14 +434,14 @@ namespace C1.DataEngine
                     if ((nc1 && b1 == col1[i]) || (nc2 && b2 == col2[i]))
                         res[i] = nx;
                     else
-                        res[i] = col1[i] + col2[i];
+                        res[i] = (decimal)col1[i] + col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
-                    res[i] = col1[i] + col2[i];
+                    res[i] = (decimal)col1[i] + col2[i];
                 }
             }
         }

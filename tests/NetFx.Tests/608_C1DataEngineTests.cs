@@ -347,6 +347,9 @@ namespace NetFx.Tests
             var b = Column<int>(meta, "b", c => c.WriteArray(0, new[] { int.MaxValue, int.MinValue }, 2));
             var sum = new AdditionBinary(a, b, "T.sum").Exec();
             Assert.Equal(new[] { 2147483648L, -2147483650L }, Read<long>(sum, (c, v) => c.ReadArray(0, v, 2), 2));
+            // int + int likewise (issue 129)
+            var i = Column<int>(meta, "i", c => c.WriteArray(0, new[] { 1, -2 }, 2));
+            Assert.Equal(new[] { 2147483648L, -2147483650L }, Read<long>(new AdditionBinary(i, b, "T.sum2").Exec(), (c, v) => c.ReadArray(0, v, 2), 2));
         }
 
         [Fact]
