@@ -456,13 +456,13 @@ namespace C1.DataEngine
 				for (int ii = 0; ii < count; ii++)
 				{
 					if ((fAllowNull1 && (a == col1[ii])) || (fAllowNull2 && (b == col2[ii]))) 	res[ii] = aResV;
-					else																		res[ii] = col1[ii] + (short)col2[ii];       
+					else																		res[ii] = (long)(col1[ii] + col2[ii]);       
 				}
 			}
 			else
 			{
 				for (int ii = 0; ii < count; ii++)
-					res[ii] = col1[ii] + (short)col2[ii];
+					res[ii] = (long)(col1[ii] + col2[ii]);
 			}
 		}
 
@@ -478,13 +478,13 @@ namespace C1.DataEngine
 				for (int ii = 0; ii < count; ii++)
 				{
 					if ((fAllowNull1 && (a == col1[ii])) || (fAllowNull2 && (b == col2[ii]))) 	res[ii] = aResV;
-					else																		res[ii] = col1[ii] + (short)col2[ii];       
+					else																		res[ii] = (int)(col1[ii] + col2[ii]);       
 				}
 			}
 			else
 			{
 				for (int ii = 0; ii < count; ii++)
-					res[ii] = col1[ii] + (short)col2[ii];
+					res[ii] = (int)(col1[ii] + col2[ii]);
 			}
 		}
 
@@ -588,13 +588,13 @@ namespace C1.DataEngine
 				for (int ii = 0; ii < count; ii++)
 				{
 					if ((fAllowNull1 && (a == col1[ii])) || (fAllowNull2 && (b == col2[ii]))) 	res[ii] = aResV;
-					else																		res[ii] = col1[ii] + (short)col2[ii];       
+					else																		res[ii] = (double)(col1[ii] + col2[ii]);       
 				}
 			}
 			else
 			{
 				for (int ii = 0; ii < count; ii++)
-					res[ii] = col1[ii] + (short)col2[ii];
+					res[ii] = (double)(col1[ii] + col2[ii]);
 			}
 		}
 
@@ -610,13 +610,13 @@ namespace C1.DataEngine
 				for (int ii = 0; ii < count; ii++)
 				{
 					if ((fAllowNull1 && (a == col1[ii])) || (fAllowNull2 && (b == col2[ii]))) 	res[ii] = aResV;
-					else																		res[ii] = col1[ii] + (short)col2[ii];       
+					else																		res[ii] = (float)(col1[ii] + col2[ii]);       
 				}
 			}
 			else
 			{
 				for (int ii = 0; ii < count; ii++)
-					res[ii] = col1[ii] + (short)col2[ii];
+					res[ii] = (float)(col1[ii] + col2[ii]);
 			}
 		}
 
@@ -632,13 +632,13 @@ namespace C1.DataEngine
 				for (int ii = 0; ii < count; ii++)
 				{
 					if ((fAllowNull1 && (a == col1[ii])) || (fAllowNull2 && (b == col2[ii]))) 	res[ii] = aResV;
-					else																		res[ii] = col1[ii] + (short)col2[ii];       
+					else																		res[ii] = col1[ii] + col2[ii];       
 				}
 			}
 			else
 			{
 				for (int ii = 0; ii < count; ii++)
-					res[ii] = col1[ii] + (short)col2[ii];
+					res[ii] = col1[ii] + col2[ii];
 			}
 		}
 

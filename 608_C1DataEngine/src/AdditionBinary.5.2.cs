@@ -510,10 +510,8 @@ namespace C1.DataEngine
 
 
         /// <summary>
-        /// Each decimal is converted to short before adding. The fraction is dropped toward zero,
-        /// so 10 + 2.9m gives 12. A decimal outside -32768..32767 throws OverflowException whether
-        /// or not the context is checked. The two shorts add as int in -65536..65534, so a long
-        /// result never wraps.
+        /// The sum is taken in decimal and then truncated toward zero, so 10 + 2.9m gives 12. A sum
+        /// outside the long range throws OverflowException whether or not the context is checked.
         /// </summary>
         internal override void Op(short[] col1, decimal[] col2, long[] res, int count)
         {
@@ -534,20 +532,20 @@ namespace C1.DataEngine
                     if ((ac1 && null1 == col1[i]) || (ac2 && null2 == col2[i]))
                         res[i] = resultNull;
                     else
-                        res[i] =  col1[i]  +  (short)col2[i] ;
+                        res[i] =  (long)(col1[i] + col2[i]);
                 }
             }
             else
             {  
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] =  col1[i]  +   (short)col2[i] ;
+                    res[i] =  (long)(col1[i] + col2[i]);
             }
         }
 
 
         /// <summary>
-        /// Both operands are whole shorts and their int sum always fits int. Only the truncation of
-        /// the decimal and its overflow throw apply.
+        /// The sum is taken in decimal and then truncated toward zero; a sum outside the int range
+        /// throws OverflowException.
         /// </summary>
         internal override void Op(short[] col1, decimal[] col2, int[] res, int count)
         {
@@ -564,13 +562,13 @@ namespace C1.DataEngine
                     if ((ac1 && null1 == col1[i]) || (ac2 && null2 == col2[i]))
                         res[i] = resultNull;
                     else
-                        res[i] =  col1[i]  +  (short)col2[i] ;
+                        res[i] =  (int)(col1[i] + col2[i]);
                 }
             }
             else
             {  
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] =  col1[i]  +   (short)col2[i] ;
+                    res[i] =  (int)(col1[i] + col2[i]);
             }
         }
 
@@ -691,8 +689,8 @@ namespace C1.DataEngine
 
 
         /// <summary>
-        /// The whole-number int sum converts to double exactly. The only loss is the fraction
-        /// dropped from col2.
+        /// The sum is taken in decimal, so the fraction of col2 is kept, and then converted to
+        /// double.
         /// </summary>
         internal override void Op(short[] col1, decimal[] col2, double[] res, int count)
         {
@@ -709,19 +707,19 @@ namespace C1.DataEngine
                     if ((ac1 && null1 == col1[i]) || (ac2 && null2 == col2[i]))
                         res[i] = resultNull;
                     else
-                        res[i] =  col1[i]  +  (short)col2[i] ;
+                        res[i] =  (double)(col1[i] + col2[i]);
                 }
             }
             else
             {  
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] =  col1[i]  +   (short)col2[i] ;
+                    res[i] =  (double)(col1[i] + col2[i]);
             }
         }
 
 
         /// <summary>
-        /// The int sum lies within 2^24 in magnitude, so float holds it exactly.
+        /// The sum is taken in decimal, so the fraction of col2 is kept, and then rounded to float.
         /// </summary>
         internal override void Op(short[] col1, decimal[] col2, float[] res, int count)
         {
@@ -738,20 +736,19 @@ namespace C1.DataEngine
                     if ((ac1 && null1 == col1[i]) || (ac2 && null2 == col2[i]))
                         res[i] = resultNull;
                     else
-                        res[i] =  col1[i]  +  (short)col2[i] ;
+                        res[i] =  (float)(col1[i] + col2[i]);
                 }
             }
             else
             {  
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] =  col1[i]  +   (short)col2[i] ;
+                    res[i] =  (float)(col1[i] + col2[i]);
             }
         }
 
 
         /// <summary>
-        /// The result is always a whole number, because the fraction of col2 is dropped before the
-        /// add: 1 + 0.5m gives 1.
+        /// The sum is taken in decimal, so the fraction of col2 is kept: 1 + 0.5m gives 1.5.
         /// </summary>
         internal override void Op(short[] col1, decimal[] col2, decimal[] res, int count)
         {
@@ -768,13 +765,13 @@ namespace C1.DataEngine
                     if ((ac1 && null1 == col1[i]) || (ac2 && null2 == col2[i]))
                         res[i] = resultNull;
                     else
-                        res[i] = (decimal)(col1[i] + (short)col2[i] );
+                        res[i] = (decimal)(col1[i] + col2[i]);
                 }
             }
             else
             {  
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] =  (decimal)(col1[i]  +   (short)col2[i] );
+                    res[i] =  (decimal)(col1[i] + col2[i]);
             }
         }
 

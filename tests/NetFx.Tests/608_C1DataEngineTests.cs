@@ -268,6 +268,9 @@ namespace NetFx.Tests
             var b = Column<decimal>(meta, "b", c => c.WriteArray(0, new[] { 2.5m, 1000m }, 2));
             var sum = new AdditionBinary(a, b, "T.sum").Exec();
             Assert.Equal(new[] { 3.5m, 1002m }, Read<decimal>(sum, (c, v) => c.ReadArray(0, v, 2), 2));
+            // a short with a decimal likewise: the decimal was cut to short (issue 129)
+            var s = Column<short>(meta, "s", c => c.WriteArray(0, new short[] { 1, 2 }, 2));
+            Assert.Equal(new[] { 3.5m, 1002m }, Read<decimal>(new AdditionBinary(s, b, "T.sum2").Exec(), (c, v) => c.ReadArray(0, v, 2), 2));
         }
 
         [Fact]
