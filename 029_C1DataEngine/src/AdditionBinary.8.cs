@@ -493,16 +493,15 @@ namespace C1.DataEngine
 				for (int i = 0; i < count; i++)
 				{
 					if ((nullcheck1 && nullvalue1 == col1[i]) || (nullcheck2 && nullvalue2 == col2[i])) { res[i] = resnullvalue; continue; }
-					// Both operands are integers once the decimal is cast to sbyte, so the sum is
-					// a whole number before it is widened to double. For example, 3 + 2.75m stores
-					// 5.0, not 5.75.
-					res[i] = col1[i] + (sbyte)col2[i];
+					// The sum is computed in decimal and then converted to double. For example,
+					// 3 + 2.75m stores 5.75.
+					res[i] = (double)(col1[i] + col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count; i++)
-					res[i] = col1[i] + (sbyte)col2[i];
+					res[i] = (double)(col1[i] + col2[i]);
 			}
 		}
 
@@ -517,8 +516,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count; i++)
 				{
 					if ((nullcheck1 && nullvalue1 == col1[i]) || (nullcheck2 && nullvalue2 == col2[i])) { res[i] = resnullvalue; continue; }
-					// As in the double overload, the fraction of the decimal is lost before the
-					// addition. For example, -1 + 0.5m stores -1f, because 0.5m becomes 0.
+					// The fraction of the decimal is lost before the addition. For example,
+					// -1 + 0.5m stores -1f, because 0.5m becomes 0.
 					res[i] = col1[i] + (sbyte)col2[i];
 				}
 			}
@@ -540,16 +539,15 @@ namespace C1.DataEngine
 				for (int i = 0; i < count; i++)
 				{
 					if ((nullcheck1 && nullvalue1 == col1[i]) || (nullcheck2 && nullvalue2 == col2[i])) { res[i] = resnullvalue; continue; }
-					// The result type is decimal, but the decimal operand is still cut to sbyte
-					// first. So 1 + 2.5m stores 3m, and a value such as 300m throws instead of
-					// being added.
-					res[i] = (decimal)(col1[i] + (sbyte)col2[i]);
+					// The sum is computed in decimal, so 1 + 2.5m stores 3.5m, and a value such
+					// as 300m is added in full.
+					res[i] = col1[i] + col2[i];
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count; i++)
-					res[i] = (decimal)(col1[i] + (sbyte)col2[i]);
+					res[i] = col1[i] + col2[i];
 			}
 		}
 
