@@ -664,13 +664,13 @@ namespace C1.DataEngine
 					if ((allowNulls0 && nullValue0 == col1[i]) || (allowNulls1 && nullValue1 == col2[i]))
 						res[i] = nullValue;
 					else
-						res[i] = (col1[i] - (short)col2[i]);
+						res[i] = (double)(col1[i] - col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count; i++)
-					res[i] = (col1[i] - (short)col2[i]);
+					res[i] = (double)(col1[i] - col2[i]);
 			}
 		}
 		internal override void Op(short[] col1, decimal[] col2, float[] res, int count)
@@ -714,13 +714,13 @@ namespace C1.DataEngine
 					if ((allowNulls0 && nullValue0 == col1[i]) || (allowNulls1 && nullValue1 == col2[i]))
 						res[i] = nullValue;
 					else
-						res[i] = (decimal)(col1[i] - (short)col2[i]);
+						res[i] = (decimal)(col1[i] - col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count; i++)
-					res[i] = (decimal)(col1[i] - (short)col2[i]);
+					res[i] = (decimal)(col1[i] - col2[i]);
 			}
 		}
 		internal override void Op(sbyte[] col1, long[] col2, long[] res, int count)

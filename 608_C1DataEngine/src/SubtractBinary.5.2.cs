@@ -744,8 +744,8 @@ namespace C1.DataEngine
             }
         }
         /// <summary>
-        /// The double result is always a whole number, because col2 loses its fraction before the
-        /// subtraction. For example, 7 - 1.75m stores 6.0.
+        /// The subtraction is done in decimal and the difference becomes double, so col2 keeps its
+        /// fraction. For example, 7 - 1.75m stores 5.25.
         /// </summary>
         internal override void Op(short[] col1, decimal[] col2, double[] res, int count)
         {
@@ -766,13 +766,13 @@ namespace C1.DataEngine
                         res[i] = nullValue;  //null
                     }
                     else
-                        res[i] = col1[i] - (short)col2[i];
+                        res[i] = (double)(col1[i] - col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; (i < count) && !_cancelled; i++)
-                    res[i] = col1[i] - (short)col2[i];
+                    res[i] = (double)(col1[i] - col2[i]);
             }
         }
         /// <summary>
