@@ -135,6 +135,8 @@ namespace NetFx.Tests
             view.ApplySort(total, System.ComponentModel.ListSortDirection.Ascending);
             Assert.Equal(new[] { "South", "North", "East", "" },
                 view.Cast<DataRowView>().Select(r => r["Region"] as string ?? "").ToArray());
+            // a view made over a pivot that already holds rows lists them (issue 129)
+            Assert.Equal(4, ((System.Collections.ICollection)new C1FlexPivotDataView(fp)).Count);
         }
 
         // The OLAP side: the pivot's cube fields (a hierarchy on the rows, measures on the values) make the MDX

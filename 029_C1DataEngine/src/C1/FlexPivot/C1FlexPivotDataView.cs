@@ -14,7 +14,7 @@ namespace C1.FlexPivot
     {
         private C1FlexPivotEngine _fp;
         private DataView _view;
-        private List<DataRowView> _drv = new List<DataRowView>();
+        private List<DataRowView> _drv;
         private PropertyDescriptor _sortProp;
         private ListSortDirection _sortDir;
 
