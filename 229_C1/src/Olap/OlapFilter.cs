@@ -63,8 +63,6 @@ namespace C1.Olap
         }
         void _cond_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Clone replaces _cond1 and _cond2 without hooking these handlers, so a clone reports
-            // condition changes as "Condition2" at most.
             OnPropertyChanged(sender == Condition1 ? "Condition1" : "Condition2");
         }
 
@@ -131,6 +129,8 @@ namespace C1.Olap
             // filter unchanged.
             f._cond1 = new FilterCondition(f, Condition1);
             f._cond2 = new FilterCondition(f, Condition2);
+            f._cond1.PropertyChanged += new PropertyChangedEventHandler(f._cond_PropertyChanged);
+            f._cond2.PropertyChanged += new PropertyChangedEventHandler(f._cond_PropertyChanged);
             f.AndConditions = AndConditions;
             // ShowValues returns a fresh array, so the clone gets its own set; Values is shared by
             // reference.

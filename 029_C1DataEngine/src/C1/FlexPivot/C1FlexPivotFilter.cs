@@ -152,6 +152,8 @@ namespace C1.FlexPivot
             // conditions.
             f._cond1 = new FilterCondition(f, Condition1);
             f._cond2 = new FilterCondition(f, Condition2);
+            f._cond1.PropertyChanged += f._cond_PropertyChanged;
+            f._cond2.PropertyChanged += f._cond_PropertyChanged;
             f.AndConditions = AndConditions;
             f.ShowValues = ShowValues;
             // Values is passed by reference, so both filters see the same list.

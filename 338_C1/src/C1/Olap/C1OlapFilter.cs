@@ -107,10 +107,11 @@ namespace C1.Olap
         internal C1OlapFilter Clone()
         {
             var filter = new C1OlapFilter(Field);
-            // The copies take Condition1 and Condition2 by value but get no PropertyChanged
-            // handler, so later edits to the clone's conditions do not raise events on the clone.
+            // The copies take Condition1 and Condition2 by value.
             filter._condition1 = new FilterCondition(filter, Condition1);
             filter._condition2 = new FilterCondition(filter, Condition2);
+            filter._condition1.PropertyChanged += new PropertyChangedEventHandler(filter._condition_PropertyChanged);
+            filter._condition2.PropertyChanged += new PropertyChangedEventHandler(filter._condition_PropertyChanged);
             filter.AndConditions = AndConditions;
             // ShowValues is rebuilt into a new set, so clone and original do not share the list;
             // Values is shared by reference.
