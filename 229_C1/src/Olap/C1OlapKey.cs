@@ -100,7 +100,7 @@ namespace C1.Olap
             }
             // get format for the value
             var fld = _fields[index];
-            if (fld.Type.IsEnum)
+            if (fld.Type.IsEnum && item != null)
             {
                 // An enum value that is not a defined member gives null, not text.
                 return Enum.GetName(fld.Type, item);

@@ -106,7 +106,7 @@ namespace C1.FlexPivot
 				return string.Empty;
 			}
 			C1FlexPivotField field = _fields[index];
-			if (field.Type.IsEnum)
+			if (field.Type.IsEnum && item != null)
 			{
 				return Enum.GetName(field.Type, item);
 			}
@@ -240,8 +240,8 @@ namespace C1.FlexPivot
 							// e.g. "12.5%" becomes "12.5".
 							if (format.StartsWith("p", StringComparison.OrdinalIgnoreCase))
 							{
-								item1f = item1f.Substring(0, item1f.Length - 1);
-								item2f = item2f.Substring(0, item2f.Length - 1);
+								item1f = item1f.Substring(0, Math.Max(0, item1f.Length - 1));
+								item2f = item2f.Substring(0, Math.Max(0, item2f.Length - 1));
 							}
 							// When either text fails to parse both sides fall back to text
 							// comparison, so the two items always have the same type.
