@@ -90,6 +90,16 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ATextParameterFiltersANumberFieldByValue()
+        {
+            // a double compared with a string threw and counted as equal, so no row passed (issue 129)
+            var fp = Pivot(Sales());
+            fp.ValueFields["Amount"].Filter.Condition1.Operator = C1.FlexPivot.ConditionOperator.GreaterThan;
+            fp.ValueFields["Amount"].Filter.Condition1.Parameter = "6";
+            Assert.Equal(17.0, Cell(fp, "", "Amount:0;{total}"));
+        }
+
+        [Fact]
         public void TheTableFollowsItsSource()
         {
             var t = Sales();

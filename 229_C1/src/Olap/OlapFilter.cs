@@ -740,9 +740,15 @@ namespace C1.Olap
             }
             catch (Exception)
             {
-                // Comparisons of mismatched types that throw count as equal, so Equals passes and
-                // GreaterThan fails.
-                return 0;
+                // When the types cannot be compared directly, compare as numbers if both sides
+                // convert to double, else compare their text.
+                double d1, d2;
+                if (double.TryParse(Convert.ToString(v1, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out d1) &&
+                    double.TryParse(Convert.ToString(v2, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out d2))
+                {
+                    return d1.CompareTo(d2);
+                }
+                return string.Compare(Convert.ToString(v1), Convert.ToString(v2), strCmp);
             }
         }
         #endregion

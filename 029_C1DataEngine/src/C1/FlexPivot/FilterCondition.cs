@@ -179,8 +179,15 @@ namespace C1.FlexPivot
             }
             catch (Exception)
             {
-                // A comparison that throws yields 0, which the operators treat as equal.
-                return 0;
+                // When the types cannot be compared directly, compare as numbers if both sides
+                // convert to double, else compare their text.
+                double d1, d2;
+                if (double.TryParse(Convert.ToString(v1, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out d1) &&
+                    double.TryParse(Convert.ToString(v2, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out d2))
+                {
+                    return d1.CompareTo(d2);
+                }
+                return string.Compare(v1.ToString(), v2.ToString(), strCmp);
             }
         }
 
