@@ -165,7 +165,7 @@ namespace C1.DataEngine
         {
             // Allows "null + col" to start a new collection, so a column list can be built from an
             // empty variable.
-            if (cols == null) cols = new Columns();
+            if ((object)cols == null) cols = new Columns();
             cols.ColumnList.Add(col);
             return cols;
         }
