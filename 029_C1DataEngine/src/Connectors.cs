@@ -17,6 +17,8 @@ namespace C1.DataEngine
             this.workspace = workspace;
             this.connection = connection;
             this.command = command;
+            if (command != null)
+                command.Connection = connection;
         }
 
         public DbCommand Command

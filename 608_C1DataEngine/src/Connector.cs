@@ -76,6 +76,8 @@ namespace C1.DataEngine
             this.workspace = workspace;
             this.connection = connection;
             this.command = command;
+            if (command != null && command.Connection == null)
+                command.Connection = connection;
         }
 
         /// <summary>
