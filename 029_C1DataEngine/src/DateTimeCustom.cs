@@ -21,7 +21,7 @@ namespace C1.DataEngine
 		/// The negative tail keeps "ddd" and "dddd" from counting as a day; each token must not
 		/// follow a single backslash, since "\d" is a literal, while "\\d" still matches.
 		/// </summary>
-		static readonly Regex regexDay = new Regex(@"([^\\]|\\{2}|^)d{1,2}([^d]|$)");
+		static readonly Regex regexDay = new Regex(@"([^\\d]|\\{2}|^)d{1,2}([^d]|$)");
 		static readonly Regex regexDayOfWeek = new Regex(@"([^\\]|\\{2}|^)d{3,4}");
 		static readonly Regex regexHour = new Regex(@"([^\\]|\\{2}|^)h{1,2}", RegexOptions.IgnoreCase);
 		static readonly Regex regexMinute = new Regex(@"([^\\]|\\{2}|^)m{1,2}");
@@ -79,7 +79,8 @@ namespace C1.DataEngine
 					// Without a month, only the day number is fixed, so months are stepped; the
 					// bound stops the loop when no month in the range has that weekday.
 					int maxMonthIterations = _hasYear ? 12 : 480; // max 1 year or 40 years is allowed
-					for (int i = 0; i < maxMonthIterations && res.DayOfWeek != date.DayOfWeek; res = res.AddMonths(1), i++);
+					var start = res;
+					for (int i = 0; i < maxMonthIterations && (res.DayOfWeek != date.DayOfWeek || res.Day != day); i++, res = start.AddMonths(i));
 				}
 			}
 			if (_hasMillisecond) {

@@ -8,7 +8,7 @@ namespace C1.DataEngine
         private static System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex("(.*,\\s)?formatParam:\\s(.*)$");
         private static System.Text.RegularExpressions.Regex regexYear = new System.Text.RegularExpressions.Regex(@"([^\\]|\\{2}|^)y");
         private static System.Text.RegularExpressions.Regex regexMonth = new System.Text.RegularExpressions.Regex(@"([^\\]|\\{2}|^)M");
-        private static System.Text.RegularExpressions.Regex regexDay = new System.Text.RegularExpressions.Regex(@"([^\\]|\\{2}|^)d{1,2}([^d]|$)");
+        private static System.Text.RegularExpressions.Regex regexDay = new System.Text.RegularExpressions.Regex(@"([^\\d]|\\{2}|^)d{1,2}([^d]|$)");
         private static System.Text.RegularExpressions.Regex regexDayOfWeek = new System.Text.RegularExpressions.Regex(@"([^\\]|\\{2}|^)d{3,4}");
         private static System.Text.RegularExpressions.Regex regexHour = new System.Text.RegularExpressions.Regex(@"([^\\]|\\{2}|^)h{1,2}", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
         private static System.Text.RegularExpressions.Regex regexMinute = new System.Text.RegularExpressions.Regex(@"([^\\]|\\{2}|^)m{1,2}");
