@@ -453,7 +453,7 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						res[idx] = (long)(int)(col1[idx] / (byte)col2[idx]);
+						res[idx] = (long)(col1[idx] / col2[idx]);
 					}
 				}
 			}
@@ -461,7 +461,7 @@ namespace C1.DataEngine
 			{
 				for (int idx = 0; idx < count; idx++)
 				{
-					res[idx] = (long)(int)(col1[idx] / (byte)col2[idx]);
+					res[idx] = (long)(col1[idx] / col2[idx]);
 				}
 			}
 		}
@@ -573,7 +573,7 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						res[idx] = (byte)(col1[idx] / (byte)col2[idx]);
+						res[idx] = (byte)(col1[idx] / col2[idx]);
 					}
 				}
 			}
@@ -581,7 +581,7 @@ namespace C1.DataEngine
 			{
 				for (int idx = 0; idx < count; idx++)
 				{
-					res[idx] = (byte)(col1[idx] / (byte)col2[idx]);
+					res[idx] = (byte)(col1[idx] / col2[idx]);
 				}
 			}
 		}
@@ -633,7 +633,7 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						res[idx] = col1[idx] / (byte)col2[idx];
+						res[idx] = (double)(col1[idx] / col2[idx]);
 					}
 				}
 			}
@@ -641,7 +641,7 @@ namespace C1.DataEngine
 			{
 				for (int idx = 0; idx < count; idx++)
 				{
-					res[idx] = col1[idx] / (byte)col2[idx];
+					res[idx] = (double)(col1[idx] / col2[idx]);
 				}
 			}
 		}
@@ -693,7 +693,7 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						res[idx] = (decimal)(col1[idx] / (byte)col2[idx]);
+						res[idx] = (decimal)(col1[idx] / col2[idx]);
 					}
 				}
 			}
@@ -701,7 +701,7 @@ namespace C1.DataEngine
 			{
 				for (int idx = 0; idx < count; idx++)
 				{
-					res[idx] = (decimal)(col1[idx] / (byte)col2[idx]);
+					res[idx] = (decimal)(col1[idx] / col2[idx]);
 				}
 			}
 		}
