@@ -626,8 +626,9 @@ namespace C1.DataEngine
             }
         }
         /// <summary>
-        /// The short/decimal overloads truncate each divisor to short and divide as integers.
-        /// Decimal arithmetic is never used.
+        /// The short/decimal long-result overload divides in decimal and truncates the quotient, and
+        /// the decimal-result overload divides in decimal. The other short/decimal overloads truncate
+        /// each divisor to short and divide as integers.
         /// </summary>
         internal override void Op(short[] col1, decimal[] col2, long[] res, int count)
         {
@@ -649,13 +650,12 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        // The divisor is truncated to short before dividing, so the fraction is
-                        // dropped twice: 7 / 2.9m becomes 7 / 2, which is 3. A non-null divisor
-                        // between -1 and 1, such as 0.5m, becomes 0 and throws
-                        // DivideByZeroException. A divisor outside the short range throws
-                        // OverflowException, because decimal-to-integer conversions check their
-                        // range in any context.
-                        res[i] = col1[i] / (short)col2[i];
+                        // Division is done in decimal and the quotient is truncated toward zero:
+                        // 7 / 2.9m stores 2, and 1 / 0.5m stores 2. A zero divisor that is not
+                        // the null marker throws DivideByZeroException. A quotient outside the
+                        // long range throws OverflowException, because decimal-to-integer
+                        // conversions check their range in any context.
+                        res[i] = (long)(col1[i] / col2[i]);
                     }
                 }
             }
@@ -663,7 +663,7 @@ namespace C1.DataEngine
             {
                 for (int i = 0; i < count; ++i)
                 {
-                    res[i] = col1[i] / (short)col2[i];
+                    res[i] = (long)(col1[i] / col2[i]);
                 }
             }
         }
@@ -899,9 +899,8 @@ namespace C1.DataEngine
                     }
                     else
                     {
-                        // The decimal cast applies to the already truncated int quotient, so 7 /
-                        // 2m stores 3m. No decimal division takes place.
-                        res[i] = (decimal)(col1[i] / (short)col2[i]);
+                        // Division is done in decimal, so 7 / 2m stores 3.5m.
+                        res[i] = (decimal)(col1[i] / col2[i]);
                     }
                 }
             }
@@ -909,7 +908,7 @@ namespace C1.DataEngine
             {
                 for (int i = 0; i < count; ++i)
                 {
-                    res[i] = (decimal)(col1[i] / (short)col2[i]);
+                    res[i] = (decimal)(col1[i] / col2[i]);
                 }
             }
         }

@@ -450,11 +450,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The decimal divisor is converted to short before dividing, so this is integer division.
-        /// First the divisor drops its fraction, then the quotient truncates: 7 and 2.9m become 7 /
-        /// 2, which is 3. Any divisor strictly between -1 and 1 becomes 0 and throws
-        /// DivideByZeroException. A divisor outside -32768 to 32767 throws OverflowException on the
-        /// conversion.
+        /// The division is done in decimal and the quotient truncates toward zero: 7 and 2.9m
+        /// give 2, 1 and 0.5m give 2. A zero divisor throws DivideByZeroException.
         /// </summary>
         internal override void Op(short[] col1, decimal[] col2, long[] res, int count) // short/decimal
         {
@@ -470,19 +467,19 @@ namespace C1.DataEngine
                     // The null test compares the untruncated decimal with the marker. Decimal
                     // equality ignores scale, so 1.0m matches a marker of 1.00m.
                     if ((nullAllowed1 && value1 == (col1[i])) || (nullAllowed2 && value2 == (col2[i]))) res[i] = resNull;
-                    else res[i] = (long)(col1[i] / (short)(col2[i]));
+                    else res[i] = (long)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (long)(col1[i] / (short)(col2[i]));
+                    res[i] = (long)(col1[i] / col2[i]);
             }
         }
 
         /// <summary>
-        /// The integer quotient is stored in int. The same divisor truncation and exceptions apply
-        /// as in the long overload above.
+        /// The divisor is truncated to short and the integer quotient is stored in int. A divisor
+        /// strictly between -1 and 1 becomes 0 and throws DivideByZeroException.
         /// </summary>
         internal override void Op(short[] col1, decimal[] col2, int[] res, int count) // short/decimal
         {
@@ -663,8 +660,8 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// A decimal result still holds the integral quotient of the short division: 7 and 2.5m
-        /// store 3, because the divisor is truncated to 2.
+        /// The division is done in decimal, so the divisor keeps its fraction: 7 and 2.5m store
+        /// 2.8.
         /// </summary>
         internal override void Op(short[] col1, decimal[] col2, decimal[] res, int count) // short/decimal
         {
@@ -678,13 +675,13 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++)
                 {
                     if ((nullAllowed1 && value1 == (col1[i])) || (nullAllowed2 && value2 == (col2[i]))) res[i] = resNull;
-                    else res[i] = (decimal)(col1[i] / (short)(col2[i]));
+                    else res[i] = (decimal)(col1[i] / col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count && !_cancelled; i++)
-                    res[i] = (decimal)(col1[i] / (short)(col2[i]));
+                    res[i] = (decimal)(col1[i] / col2[i]);
             }
         }
 

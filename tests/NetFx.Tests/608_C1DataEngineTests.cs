@@ -389,6 +389,9 @@ namespace NetFx.Tests
             var q = new DivBinary(a, b, "T.q").Exec();
             Assert.Equal(typeof(decimal), q.Type);
             Assert.Equal(new[] { 14m, 7m / 2.9m }, Read<decimal>(q, (c, v) => c.ReadArray(0, v, 2), 2));
+            // a short divided by a decimal likewise: the divisor was cut to short (issue 129)
+            var s = Column<short>(meta, "s", c => c.WriteArray(0, new short[] { 7, 7 }, 2));
+            Assert.Equal(new[] { 14m, 7m / 2.9m }, Read<decimal>(new DivBinary(s, b, "T.q2").Exec(), (c, v) => c.ReadArray(0, v, 2), 2));
         }
 
         [Fact]
