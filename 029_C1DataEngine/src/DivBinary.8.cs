@@ -442,13 +442,13 @@ namespace C1.DataEngine
 					if ((n1 && v1 == col1[i]) || (n2 && v2 == col2[i]))
 						res[i] = vr;
 					else
-						res[i] = (Int64)(col1[i] / (SByte)(col2[i]));
+						res[i] = (Int64)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count; i++)
-					res[i] = (Int64)(col1[i] / (SByte)(col2[i]));
+					res[i] = (Int64)(col1[i] / col2[i]);
 			}
 		}
 
@@ -466,13 +466,13 @@ namespace C1.DataEngine
 					if ((n1 && v1 == col1[i]) || (n2 && v2 == col2[i]))
 						res[i] = vr;
 					else
-						res[i] = (Int32)(col1[i] / (SByte)(col2[i]));
+						res[i] = (Int32)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count; i++)
-					res[i] = (Int32)(col1[i] / (SByte)(col2[i]));
+					res[i] = (Int32)(col1[i] / col2[i]);
 			}
 		}
 
@@ -490,13 +490,13 @@ namespace C1.DataEngine
 					if ((n1 && v1 == col1[i]) || (n2 && v2 == col2[i]))
 						res[i] = vr;
 					else
-						res[i] = (Int16)(col1[i] / (SByte)(col2[i]));
+						res[i] = (Int16)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count; i++)
-					res[i] = (Int16)(col1[i] / (SByte)(col2[i]));
+					res[i] = (Int16)(col1[i] / col2[i]);
 			}
 		}
 
@@ -514,13 +514,13 @@ namespace C1.DataEngine
 					if ((n1 && v1 == col1[i]) || (n2 && v2 == col2[i]))
 						res[i] = vr;
 					else
-						res[i] = (SByte)(col1[i] / (SByte)(col2[i]));
+						res[i] = (SByte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count; i++)
-					res[i] = (SByte)(col1[i] / (SByte)(col2[i]));
+					res[i] = (SByte)(col1[i] / col2[i]);
 			}
 		}
 
@@ -538,13 +538,13 @@ namespace C1.DataEngine
 					if ((n1 && v1 == col1[i]) || (n2 && v2 == col2[i]))
 						res[i] = vr;
 					else
-						res[i] = (Byte)(col1[i] / (SByte)(col2[i]));
+						res[i] = (Byte)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count; i++)
-					res[i] = (Byte)(col1[i] / (SByte)(col2[i]));
+					res[i] = (Byte)(col1[i] / col2[i]);
 			}
 		}
 
@@ -562,13 +562,13 @@ namespace C1.DataEngine
 					if ((n1 && v1 == col1[i]) || (n2 && v2 == col2[i]))
 						res[i] = vr;
 					else
-						res[i] = (Char)(col1[i] / (SByte)(col2[i]));
+						res[i] = (Char)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count; i++)
-					res[i] = (Char)(col1[i] / (SByte)(col2[i]));
+					res[i] = (Char)(col1[i] / col2[i]);
 			}
 		}
 
@@ -586,13 +586,13 @@ namespace C1.DataEngine
 					if ((n1 && v1 == col1[i]) || (n2 && v2 == col2[i]))
 						res[i] = vr;
 					else
-						res[i] = (Double)(col1[i] / (SByte)(col2[i]));
+						res[i] = (Double)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count; i++)
-					res[i] = (Double)(col1[i] / (SByte)(col2[i]));
+					res[i] = (Double)(col1[i] / col2[i]);
 			}
 		}
 
@@ -610,13 +610,13 @@ namespace C1.DataEngine
 					if ((n1 && v1 == col1[i]) || (n2 && v2 == col2[i]))
 						res[i] = vr;
 					else
-						res[i] = (Single)(col1[i] / (SByte)(col2[i]));
+						res[i] = (Single)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count; i++)
-					res[i] = (Single)(col1[i] / (SByte)(col2[i]));
+					res[i] = (Single)(col1[i] / col2[i]);
 			}
 		}
 
@@ -634,13 +634,13 @@ namespace C1.DataEngine
 					if ((n1 && v1 == col1[i]) || (n2 && v2 == col2[i]))
 						res[i] = vr;
 					else
-						res[i] = (Decimal)(col1[i] / (SByte)(col2[i]));
+						res[i] = (Decimal)(col1[i] / col2[i]);
 				}
 			}
 			else
 			{
 				for (int i = 0; i < count; i++)
-					res[i] = (Decimal)(col1[i] / (SByte)(col2[i]));
+					res[i] = (Decimal)(col1[i] / col2[i]);
 			}
 		}
 
