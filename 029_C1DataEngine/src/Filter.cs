@@ -33,8 +33,7 @@ namespace C1.DataEngine
 		{
 			get
 			{
-				// The cache is rebuilt when the Conditions setter changes the array length; a
-				// same-length replacement keeps stale entries.
+				// The cache is rebuilt after the Conditions setter replaces the array.
 				if (this._conditionValues == null || this._conditionValues.Count != this._conditions.Length)
 				{
 					this._conditionValues = new Dictionary<FilterCondition, object>();
@@ -52,7 +51,7 @@ namespace C1.DataEngine
 		public FilterCondition[] Conditions
 		{
 			get { return this._conditions; }
-			set { this._conditions = value; }
+			set { this._conditions = value; this._conditionValues = null; }
 		}
 
 		public FilterCondition Condition1
