@@ -1723,7 +1723,7 @@ namespace C1.DataEngine
                         continueFirst = false;
                     }
                 }
-                else if (cmp == -1)
+                else if (cmp < 0)
                 {
                     // skip and move outer sequence
                     i++;
@@ -2577,7 +2577,7 @@ namespace C1.DataEngine
                     *(resInner + (*(oidsOuter + i++))) = *(oidsInner + j);
                     continue;
                 }
-                if (cmp == -1)
+                if (cmp < 0)
                 {
                     // if lt skip and move outer sequence
                     *(resInner + (*(oidsOuter + i++))) = -1;
@@ -2724,6 +2724,9 @@ namespace C1.DataEngine
                         }
                     }
                 }
+                // A null key cleared the flag; flipping it keeps skipping such rows and stops at
+                // the first row with no null key.
+                continueAssigning = !continueAssigning;
                 if (continueAssigning)
                 {
                     // Only the outer side passes a destination. Its stepped-over rows then get -1
@@ -2949,10 +2952,10 @@ namespace C1.DataEngine
                         {
                             firstPos = innerPos;
                         }
-                        // At the last row of the loaded inner chunk the outer side advances
+                        // At the last row of the inner column the outer side advances
                         // instead of the inner one, and continueFirst lets the next equal outer
                         // row rewind to firstPos.
-                        if (innerLocalPos == innerLocalCount - 1)
+                        if (innerPos == innerVals.Count - 1)
                         {
                             outerLocalPos++;
                             outerOidsPos++;
@@ -3165,8 +3168,8 @@ namespace C1.DataEngine
                         {
                             firstPos = innerPos;
                         }
-                        // At the last row of the loaded inner chunk, the outer side advances.
-                        if (innerLocalPos == innerLocalCount - 1)
+                        // At the last row of the inner column, the outer side advances.
+                        if (innerPos == innerVals.Count - 1)
                         {
                             outerLocalPos++;
                             outerOidsPos++;
@@ -3372,7 +3375,7 @@ namespace C1.DataEngine
                             firstPos = innerPos;
                         }
                         // At the last row of the inner chunk, advance outer.
-                        if (innerLocalPos == innerLocalCount - 1)
+                        if (innerPos == innerVals.Count - 1)
                         {
                             outerLocalPos++;
                             outerOidsPos++;
@@ -3577,7 +3580,7 @@ namespace C1.DataEngine
                             firstPos = innerPos;
                         }
                         // At the last row of the inner chunk, advance outer.
-                        if (innerLocalPos == innerLocalCount - 1)
+                        if (innerPos == innerVals.Count - 1)
                         {
                             outerLocalPos++;
                             outerOidsPos++;
@@ -3781,7 +3784,7 @@ namespace C1.DataEngine
                             firstPos = innerPos;
                         }
                         // At the last row of the inner chunk, advance outer.
-                        if (innerLocalPos == innerLocalCount - 1)
+                        if (innerPos == innerVals.Count - 1)
                         {
                             outerLocalPos++;
                             outerOidsPos++;
@@ -3985,7 +3988,7 @@ namespace C1.DataEngine
                             firstPos = innerPos;
                         }
                         // At the last row of the inner chunk, advance outer.
-                        if (innerLocalPos == innerLocalCount - 1)
+                        if (innerPos == innerVals.Count - 1)
                         {
                             outerLocalPos++;
                             outerOidsPos++;
@@ -4190,7 +4193,7 @@ namespace C1.DataEngine
                             firstPos = innerPos;
                         }
                         // At the last row of the inner chunk, advance outer.
-                        if (innerLocalPos == innerLocalCount - 1)
+                        if (innerPos == innerVals.Count - 1)
                         {
                             outerLocalPos++;
                             outerOidsPos++;
@@ -4394,7 +4397,7 @@ namespace C1.DataEngine
                             firstPos = innerPos;
                         }
                         // At the last row of the inner chunk, advance outer.
-                        if (innerLocalPos == innerLocalCount - 1)
+                        if (innerPos == innerVals.Count - 1)
                         {
                             outerLocalPos++;
                             outerOidsPos++;
@@ -4598,7 +4601,7 @@ namespace C1.DataEngine
                             firstPos = innerPos;
                         }
                         // At the last row of the inner chunk, advance outer.
-                        if (innerLocalPos == innerLocalCount - 1)
+                        if (innerPos == innerVals.Count - 1)
                         {
                             outerLocalPos++;
                             outerOidsPos++;
@@ -4808,7 +4811,7 @@ namespace C1.DataEngine
                             firstPos = innerPos;
                         }
                         // At the last row of the inner chunk, advance outer.
-                        if (innerLocalPos == innerLocalCount - 1)
+                        if (innerPos == innerVals.Count - 1)
                         {
                             outerLocalPos++;
                             outerOidsPos++;

@@ -1689,7 +1689,7 @@ namespace C1.DataEngine
                         nextFlag = false;
                     }
                 }
-                else if (cmp == -1)
+                else if (cmp < 0)
                 {
                     outerIndex++;
                     nextFlag = true;
@@ -2459,7 +2459,7 @@ namespace C1.DataEngine
                     { }
                 if (cmp == 0)
                     innerResultOidsPtr[outerOidsPtr[outerIndex++]] = innerOidsPtr[innerIndex];
-                else if (cmp == -1)
+                else if (cmp < 0)
                     innerResultOidsPtr[outerOidsPtr[outerIndex++]] = NullOid;
                 else
                     innerIndex++;
@@ -2778,7 +2778,7 @@ namespace C1.DataEngine
                             // because a rewind may reach back across a window boundary.
                             innerFirstIndex = iv_pos;
                         }
-                        if (innerIdx == innerCount - 1)
+                        if (iv_pos == innerVals.Count - 1)
                         {
                             outerIdx++;
                             outerOidsIdx++;
@@ -2953,7 +2953,7 @@ namespace C1.DataEngine
                         {
                             innerFirstIndex = iv_pos;
                         }
-                        if (innerIdx == innerCount - 1)
+                        if (iv_pos == innerVals.Count - 1)
                         {
                             outerIdx++;
                             outerOidsIdx++;
@@ -3127,7 +3127,7 @@ namespace C1.DataEngine
                         {
                             innerFirstIndex = iv_pos;
                         }
-                        if (innerIdx == innerCount - 1)
+                        if (iv_pos == innerVals.Count - 1)
                         {
                             outerIdx++;
                             outerOidsIdx++;
@@ -3301,7 +3301,7 @@ namespace C1.DataEngine
                         {
                             innerFirstIndex = iv_pos;
                         }
-                        if (innerIdx == innerCount - 1)
+                        if (iv_pos == innerVals.Count - 1)
                         {
                             outerIdx++;
                             outerOidsIdx++;
@@ -3475,7 +3475,7 @@ namespace C1.DataEngine
                         {
                             innerFirstIndex = iv_pos;
                         }
-                        if (innerIdx == innerCount - 1)
+                        if (iv_pos == innerVals.Count - 1)
                         {
                             outerIdx++;
                             outerOidsIdx++;
@@ -3649,7 +3649,7 @@ namespace C1.DataEngine
                         {
                             innerFirstIndex = iv_pos;
                         }
-                        if (innerIdx == innerCount - 1)
+                        if (iv_pos == innerVals.Count - 1)
                         {
                             outerIdx++;
                             outerOidsIdx++;
@@ -3822,7 +3822,7 @@ namespace C1.DataEngine
                         {
                             innerFirstIndex = iv_pos;
                         }
-                        if (innerIdx == innerCount - 1)
+                        if (iv_pos == innerVals.Count - 1)
                         {
                             outerIdx++;
                             outerOidsIdx++;
@@ -3995,7 +3995,7 @@ namespace C1.DataEngine
                         {
                             innerFirstIndex = iv_pos;
                         }
-                        if (innerIdx == innerCount - 1)
+                        if (iv_pos == innerVals.Count - 1)
                         {
                             outerIdx++;
                             outerOidsIdx++;
@@ -4168,7 +4168,7 @@ namespace C1.DataEngine
                         {
                             innerFirstIndex = iv_pos;
                         }
-                        if (innerIdx == innerCount - 1)
+                        if (iv_pos == innerVals.Count - 1)
                         {
                             outerIdx++;
                             outerOidsIdx++;
@@ -4353,7 +4353,7 @@ namespace C1.DataEngine
                         {
                             innerFirstIndex = iv_pos;
                         }
-                        if (innerIdx == innerCount - 1)
+                        if (iv_pos == innerVals.Count - 1)
                         {
                             outerIdx++;
                             outerOidsIdx++;
