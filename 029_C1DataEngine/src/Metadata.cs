@@ -237,10 +237,10 @@ namespace C1.DataEngine
                     else
                     {
                         // The existing entry already stands for a different live derivation under
-                        // this name, so the new result gets a generated name but shares the
-                        // existing entry's file instead of overwriting its metadata.
+                        // this name, so the new result gets a generated name and its own file
+                        // instead of overwriting the existing entry's metadata.
                         info = AddVirtual(ColumnImpl.GenerateName(), parent,
-                            _info[index].Filename, operation, operationColumns,
+                            null, operation, operationColumns,
                             operationProperties, displayType, source);
                     }
                 }
@@ -375,7 +375,7 @@ namespace C1.DataEngine
         {
             if (x == null && y == null)
                 return true;
-            if (x == null || x.Length < y.Length)
+            if (x == null || y == null || x.Length < y.Length)
                 return false;
             for (int i = 0; i < y.Length; i++)
             {
@@ -623,9 +623,8 @@ namespace C1.DataEngine
                 // remove all meta information
                 for (int i = _info.Count - 1; i >= 0 ; i--)
                 {
-                    // This uses a case-sensitive match on the parent, while the live-object pass
-                    // above ignores case.
-                    if (_info[i].Parent == table)
+                    // This ignores case on the parent, like the live-object pass above.
+                    if (string.Compare(_info[i].Parent, table, true) == 0)
                         _info.RemoveAt(i);
                 }
             }

@@ -242,7 +242,7 @@ namespace C1.DataEngine
           (stringCompare(_info[index].Operation, operation, true) != 0 || 
             !equalArray(_info[index].OperationColumns, operationColumns)) && FindByFullname(_info[index].FullName) != null)
         {
-          newInfo = AddVirtual(ColumnImpl.GenerateName(), parent, _info[index].Filename, operation, operationColumns, operationProperties, displayType, source); 
+          newInfo = AddVirtual(ColumnImpl.GenerateName(), parent, null, operation, operationColumns, operationProperties, displayType, source); 
         }
         else newInfo = _info[index].Update(newInfo);
       }
@@ -336,13 +336,13 @@ namespace C1.DataEngine
     }
 
     /// <summary>
-    /// True when y is a prefix of x, for example {"a","b","c"} against {"a","b"}. When x is not
-    /// null, y must not be null.
+    /// True when y is a prefix of x, for example {"a","b","c"} against {"a","b"}. False when x is
+    /// not null and y is null.
     /// </summary>
     static bool subArray(string[] x, string[] y)
     {
       if ((x == null) && (y == null)) return true;
-      if ((x == null) || (x.Length < y.Length)) return false;
+      if ((x == null) || (y == null) || (x.Length < y.Length)) return false;
       for (int n = 0; n < y.Length; n++)
       {
         if (x[n] != y[n])
@@ -562,9 +562,8 @@ namespace C1.DataEngine
         }
         for (int n = _info.Count - 1; n >= 0; n--)
         {
-          // This catalogue cleanup compares the parent case-sensitively, unlike the
-          // case-insensitive match against live columns above.
-          if (_info[n].Parent == table)
+          // The parent is matched ignoring case, like the live columns above.
+          if (stringCompare(_info[n].Parent, table, true) == 0)
           {
             _info.RemoveAt(n);
             Changed = true;
