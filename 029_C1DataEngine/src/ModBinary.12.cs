@@ -291,7 +291,7 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						res[i] = col1[i] % (char)col2[i];
+						res[i] = (Int64) (col1[i] % col2[i]);
 					}
 				}
 			}
@@ -299,7 +299,7 @@ namespace C1.DataEngine
 			{
 				for (int i = 0; i < count; i++)
 				{
-					res[i] = col1[i] % (char)col2[i];
+					res[i] = (Int64) (col1[i] % col2[i]);
 				}
 			}
 		}

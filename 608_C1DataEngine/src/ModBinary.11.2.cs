@@ -84,11 +84,9 @@ namespace C1.DataEngine
                 }
         }
         /// <summary>
-        /// The decimal divisor is cast to char before dividing. That cast truncates toward zero, so
-        /// 7.9M becomes 7 and 'A' (65) gives 65 % 7 = 2. A divisor below 0 or above 65535 throws
-        /// OverflowException. A divisor between 0 and 1 truncates to 0, and the integer remainder
-        /// then throws DivideByZeroException. Either exception stops the loop with earlier rows
-        /// already written.
+        /// The remainder is taken in decimal and then truncated toward zero, so 'A' (65) and 7.9M
+        /// give 65 % 7.9 = 1.8, stored as 1. A zero divisor throws DivideByZeroException, which
+        /// stops the loop with earlier rows already written.
         /// </summary>
         internal override void Op(char[] col1, decimal[] col2, long[] res, int count)
         {
@@ -105,7 +103,7 @@ namespace C1.DataEngine
                     if ((isAllowNull1 && nullValue1 == col1[i]) || (isAllowNull2 && nullValue2 == col2[i]))
                         res[i] = resultNullvalue;
                     else
-                        res[i] = col1[i] % (char)col2[i];
+                        res[i] = (long)(col1[i] % col2[i]);
                 }
             }
             else
@@ -113,7 +111,7 @@ namespace C1.DataEngine
                 {
                     // This path has no null guard, so the truncation and exception rules above
                     // apply to every row, including rows holding a column's null marker.
-                    res[i] = col1[i] % (char)col2[i];
+                    res[i] = (long)(col1[i] % col2[i]);
                 }
         }
         /// <summary>
