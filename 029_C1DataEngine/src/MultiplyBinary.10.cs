@@ -508,13 +508,13 @@ namespace C1.DataEngine
 						res[i] = resultNull;
 					}
 					else
-					{res[i] = (decimal)(col1[i] * (byte)col2[i]);}}return;
+					{res[i] = (decimal)(col1[i] * col2[i]);}}return;
 			}
 			for(int i = 0; i < count; i++)
 			{
-				// The decimal operand has already lost its fraction through the byte cast, so the
-				// result is always a whole number. For example, 3 * 2.5m gives 6, not 7.5.
-				res[i] = (decimal)(col1[i] * (byte)col2[i]);
+				// The byte operand is widened to decimal, so the decimal operand keeps its
+				// fraction. For example, 3 * 2.5m gives 7.5.
+				res[i] = (decimal)(col1[i] * col2[i]);
 			}
 		}
 		
