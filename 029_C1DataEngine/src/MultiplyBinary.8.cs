@@ -968,9 +968,9 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// The product is formed as an int from two sbyte values, so it is exact
-						// (at most 128 * 128 = 16384) before it is widened to decimal.
-						res[i] = (decimal)(col1[i] * (sbyte)col2[i]);
+						// The sbyte is widened to decimal, so the product keeps the fraction of the
+						// decimal operand.
+						res[i] = (decimal)(col1[i] * col2[i]);
 					}
 				}
 			}
@@ -978,7 +978,7 @@ namespace C1.DataEngine
 			{
 				for(int i=0; i<count; i++)
 				{
-					res[i] = (decimal)(col1[i] * (sbyte)col2[i]);
+					res[i] = (decimal)(col1[i] * col2[i]);
 				}
 			}
 		}
@@ -1346,8 +1346,8 @@ namespace C1.DataEngine
 		#region Byte * Long
 
 		/// <summary>
-		/// Multiplies a byte column by an int column. The product is computed in int arithmetic, so
-		/// it can wrap even when the result type is long.
+		/// Multiplies a byte column by an int column. The product is computed in long arithmetic when
+		/// the result type is long, so it does not wrap.
 		/// </summary>
 		internal override void Op(byte[] col1, int[] col2, long[] res, int count)
 		{
@@ -1369,10 +1369,9 @@ namespace C1.DataEngine
 					}
 					else
 					{
-						// The byte is promoted to int and the product is an int, so it can wrap
-						// before being widened. For example, 255 * int.MaxValue wraps to a
-						// negative int, and that value is what gets stored.
-						res[i] = (long)(col1[i] * col2[i]);
+						// The byte is widened to long before multiplying, so the product cannot
+						// wrap. For example, 255 * int.MaxValue is stored exactly.
+						res[i] = (long)col1[i] * col2[i];
 					}
 				}
 			}
@@ -1380,7 +1379,7 @@ namespace C1.DataEngine
 			{
 				for(int i=0; i<count; i++)
 				{
-					res[i] = (long)(col1[i] * col2[i]);
+					res[i] = (long)col1[i] * col2[i];
 				}
 			}
 		}
