@@ -154,8 +154,9 @@ namespace C1.DataEngine
         // Add base table columns when Columns string is not provided
         private void AddBaseTableColumns()
         {
+            var index = _baseIndex;
             foreach (Column col in _baseTable.OutputColumns)
-                Columns.Insert(_baseIndex, new ColumnCopy(this, col.Name, col));
+                Columns.Insert(index++, new ColumnCopy(this, col.Name, col));
         }
 
         // Determine if Columns collection contains operatins that aggregate data
