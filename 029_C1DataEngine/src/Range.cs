@@ -136,7 +136,7 @@ namespace C1.DataEngine
 #if REPEATED_MEMBER
 		public bool IsEmpty
 		{
-			get { return _endPosition >= _startPosition; }
+			get { return _endPosition < _startPosition; }
 		}
 #endif
 

@@ -153,14 +153,14 @@ namespace C1.DataEngine {
 #endif
 
 		/// <summary>
-		/// This is true when end &gt;= start, that is when the span holds at least one row.
+		/// This is true when end &lt; start, that is when the span holds no row.
 		/// </summary>
 #if REPEATED_MEMBER
 		public bool IsEmpty
 		{
 			get
 			{
-				return _endPosition >= _startPosition ;
+				return _endPosition < _startPosition ;
 			}
 		}
 #endif
