@@ -276,7 +276,7 @@ namespace C1.DataEngine
 
         /// <summary>
         /// Reads rows through an index column. An index equal to the filter's null value yields
-        /// null, and that entry's index is not consumed from poids.
+        /// null, and that entry's index is still consumed from poids.
         /// </summary>
 #if REPEATED_MEMBER
         public override unsafe void ReadArray(ColumnImpl filterOids, long offset, string[] buf, int count)
@@ -304,10 +304,10 @@ namespace C1.DataEngine
                 {
                     long* poff = (long*)(_offsets.PtrRead + *poids * 8);
                     long i1 = *poids == 0 ? 0 : *(poff - 1);
-                    poids++;
                     buf[i] = new string(p + i1, 0, (int)(*poff - i1));
 
                 }
+                poids++;
             }
         }
 #endif
@@ -363,8 +363,8 @@ namespace C1.DataEngine
                 poff++;
             }
 
-            long count2 = offset + count - _offsets.Count;
-            if (count2 > 0)
+            long count2 = offset + count;
+            if (count2 > _offsets.Count)
                 _offsets.Count = count2;
         }
 #endif
@@ -409,7 +409,7 @@ namespace C1.DataEngine
 
         /// <summary>
         /// Copies the rows listed in oids into a new string column, in chunks of 100000. An index
-        /// of -1 becomes null.
+        /// of -1 becomes an empty string.
         /// </summary>
 #if REPEATED_MEMBER
         public ColumnImpl GetFilteredColumn(ColumnImpl oids, string resultName)
@@ -431,6 +431,7 @@ namespace C1.DataEngine
                 for (int j = 0; j < count; j++)
                 {
                     Read(ids[j], out buf[j]);
+                    if (buf[j] == null) buf[j] = string.Empty;
                 }
                 result.WriteArray(i, buf, count);
                 i += count;

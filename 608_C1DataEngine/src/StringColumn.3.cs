@@ -346,7 +346,10 @@ namespace C1.DataEngine
                 int sz = (int)Math.Min(100000L, oids.Count - offset);
                 oids.ReadArray(offset, oidArr, sz);
                 for (int i = 0; i < sz; i++)
+                {
                     Read(oidArr[i], out resArr[i]);
+                    if (resArr[i] == null) resArr[i] = string.Empty;
+                }
                 res.WriteArray(offset, resArr, sz);
                 offset += sz;
             }
