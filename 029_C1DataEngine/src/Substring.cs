@@ -36,8 +36,8 @@ namespace C1.DataEngine
 
         /// <summary>
         /// Each non-null input row appends one new string to the result, and res receives that row
-        /// index. String.Substring throws when startIndex plus length runs past the end of the
-        /// input text.
+        /// index. When startIndex plus length runs past the end of the input text, the slice is
+        /// cut short at the end of the text.
         /// </summary>
         internal unsafe override void Op(long* values, long* res, long count)
         {
@@ -57,7 +57,7 @@ namespace C1.DataEngine
                         long val = values[i];
                         string sval;
                         sval = _columns[0].Source.Read(val, out sval);
-                        sval = sval.Substring(_startIndex, _length);
+                        sval = sval.Length <= _startIndex ? "" : sval.Substring(_startIndex, Math.Min(_length, sval.Length - _startIndex));
                         long outVal = _resultColumn.Source.Write(_resultColumn.Source.Count, sval);
                         res[i] = outVal;
                     }
@@ -70,7 +70,7 @@ namespace C1.DataEngine
                     long val = values[i];
                     string sval;
                     sval = _columns[0].Source.Read(val, out sval);
-                    sval = sval.Substring(_startIndex, _length);
+                    sval = sval.Length <= _startIndex ? "" : sval.Substring(_startIndex, Math.Min(_length, sval.Length - _startIndex));
                     long outVal = _resultColumn.Source.Write(_resultColumn.Source.Count, sval);
                     res[i] = outVal;
                 }
