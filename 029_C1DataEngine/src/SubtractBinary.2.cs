@@ -765,16 +765,16 @@ namespace C1.DataEngine
                         res[i] = resNullValue;
                         continue;
                     }
-                    // The subtraction is done in long and only the result becomes double: 10 - 2.7
-                    // stores 8.0. Above 2^53 the double is the nearest representable value.
-                    res[i] = col1[i] - (long)col2[i];
+                    // The subtraction is done in decimal and only the result becomes double:
+                    // 10 - 2.7 stores 7.3. The double is the nearest representable value.
+                    res[i] = (double)(col1[i] - col2[i]);
                 }
             }
             else
             {
                 for (int i = 0; i < count; i++)
                 {
-                    res[i] = col1[i] - (long)col2[i];
+                    res[i] = (double)(col1[i] - col2[i]);
                 }
             }
         }
@@ -831,17 +831,16 @@ namespace C1.DataEngine
                         res[i] = resNullValue;
                         continue;
                     }
-                    // The result is decimal, but col2's fraction is already gone before the
-                    // conversion: 10 - 2.7 stores 8, not 7.3. Converting the long difference to
-                    // decimal is exact.
-                    res[i] = (decimal)(col1[i] - (long)col2[i]);
+                    // The subtraction is done in decimal, so col2's fraction is kept: 10 - 2.7
+                    // stores 7.3. Converting col1 to decimal is exact.
+                    res[i] = col1[i] - col2[i];
                 }
             }
             else
             {
                 for (int i = 0; i < count; i++)
                 {
-                    res[i] = (decimal)(col1[i] - (long)col2[i]);
+                    res[i] = col1[i] - col2[i];
                 }
             }
         }

@@ -983,8 +983,8 @@ namespace C1.DataEngine
         }
     
     /// <summary>
-    /// The subtraction runs in long after col2 is truncated, so the double result holds a whole
-    /// number. For example, 10 - 2.9m stores 8.0.
+    /// The subtraction runs in decimal, so col2 keeps its fraction before the difference becomes
+    /// double. For example, 10 - 2.9m stores 7.1.
     /// </summary>
     internal override void Op(long[] col1, decimal[] col2, double[] res, int count)
     {
@@ -1001,13 +1001,13 @@ namespace C1.DataEngine
           if ((isNull1 && (nullValue1 == col1[i])) || (isNull2 && (nullValue2 == col2[i])))
             res[i] = nullValueResult;
           else
-            res[i] = col1[i] - (long)col2[i];
+            res[i] = (double)(col1[i] - col2[i]);
         }
       }
       else
       {
         for (int i = 0; i < count && !_cancelled; i++)
-          res[i] = col1[i] - (long)col2[i];
+          res[i] = (double)(col1[i] - col2[i]);
       }
         }
     
