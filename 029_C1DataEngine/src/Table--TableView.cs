@@ -128,7 +128,7 @@ namespace C1.DataEngine {
 
 				stm.Seek (fieldOffset, SeekOrigin.Begin);
 				stm.Read (buffer, bufferoffset, length);
-				return (Math.Min (stm.Length - fieldOffset, length - bufferoffset)); // actual count returned
+				return (Math.Min (stm.Length - fieldOffset, length)); // actual count returned
 			}
 		}
 
@@ -152,8 +152,9 @@ namespace C1.DataEngine {
 			if (buffer == null) return v.Length;
 
 			StringBuilder stm = new StringBuilder (v);
-			stm.CopyTo ((int) fieldoffset, buffer, bufferoffset, length);
-			return (Math.Min (v.Length - fieldoffset, length - bufferoffset)); // actual number returned
+			int count = (int) Math.Min (v.Length - fieldoffset, length);
+			stm.CopyTo ((int) fieldoffset, buffer, bufferoffset, count);
+			return count; // actual number returned
 		}
 
 		IDataReader IDataRecord.GetData (int i) {
