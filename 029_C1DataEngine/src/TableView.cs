@@ -167,10 +167,10 @@ namespace C1.DataEngine
 
         int IList.IndexOf(object value)
         {
-            // When descending, the scan walks the same raw rows the descending enumerator visits.
+            // When descending, the indexer maps each view position to its raw row.
             if (sortDescending)
             {
-                for (var i = (int)Table.Count - 1; i >= Table.Count - GetViewCount(); i--)
+                for (var i = 0; i < GetViewCount(); i++)
                 {
                     if (((IList)this)[i].Equals(value))
                         return i;
@@ -287,8 +287,8 @@ namespace C1.DataEngine
 
         void IBindingList.RemoveSort()
         {
-            _sorts = new ListSortDescriptionCollection();
             sortDescending = false;
+            ((IBindingListView)this).ApplySort(new ListSortDescriptionCollection());
         }
         #endregion
         #region ITypedList interface
