@@ -2604,7 +2604,7 @@ namespace C1.DataEngine
         /// <summary>
         /// Multi-key sort over the shared row index array ind, with inclusive bounds. Key 0 sorts
         /// the whole range [low, high]. Each later key k only reorders runs of rows that are equal
-        /// on key k-1, so the order from earlier keys is kept. Example: keys (A,2),(B,1),(A,1)
+        /// on keys 0 through k-1, so the order from earlier keys is kept. Example: keys (A,2),(B,1),(A,1)
         /// become (A,1),(A,2),(B,1). ar[k] and types[k] must describe the same column, and
         /// comparers must have at least types.Length entries.
         /// </summary>
@@ -2623,18 +2623,9 @@ namespace C1.DataEngine
                         if (k > 0)
                         {
                             j = i;
-                            long* prev = (long*)ar[k - 1];
-                            long* ir = prev + ind[j];
-                            // String keys are stored as ids, so equality must go through the
+                            // String keys are stored as ids, so SameKeys compares them through the
                             // comparer and not through the raw id value.
-                            if (comparers[k - 1] != null)
-                            {
-                                while (++j <= high && comparers[k - 1].Compare(*ir, prev[ind[j]]) == 0) ;
-                            }
-                            else
-                            {
-                                while (++j <= high && *ir == prev[ind[j]]) ;
-                            }
+                            while (++j <= high && SameKeys(ar, ind[i], ind[j], k, types, comparers)) ;
                             // The scan stops one past the last row equal to the run's first row,
                             // so j steps back to the run's inclusive end.
                             j--;
@@ -2651,9 +2642,7 @@ namespace C1.DataEngine
                         if (k > 0)
                         {
                             j = i;
-                            int* prev = (int*)ar[k - 1];
-                            int* ir = prev + ind[j];
-                            while (j <= high && *ir == prev[ind[j]]) j++;
+                            while (j <= high && SameKeys(ar, ind[i], ind[j], k, types, comparers)) j++;
                             j--;
                         }
                         if (j - i > 0) sort2((int*)ar[k], ind, i, j, comparers[k]);
@@ -2667,9 +2656,7 @@ namespace C1.DataEngine
                         if (k > 0)
                         {
                             j = i;
-                            short* prev = (short*)ar[k - 1];
-                            short* ir = prev + ind[j];
-                            while (j <= high && *ir == prev[ind[j]]) j++;
+                            while (j <= high && SameKeys(ar, ind[i], ind[j], k, types, comparers)) j++;
                             j--;
                         }
                         if (j - i > 0) sort2((short*)ar[k], ind, i, j, comparers[k]);
@@ -2683,9 +2670,7 @@ namespace C1.DataEngine
                         if (k > 0)
                         {
                             j = i;
-                            sbyte* prev = (sbyte*)ar[k - 1];
-                            sbyte* ir = prev + ind[j];
-                            while (j <= high && *ir == prev[ind[j]]) j++;
+                            while (j <= high && SameKeys(ar, ind[i], ind[j], k, types, comparers)) j++;
                             j--;
                         }
                         if (j - i > 0) sort2((sbyte*)ar[k], ind, i, j, comparers[k]);
@@ -2699,9 +2684,7 @@ namespace C1.DataEngine
                         if (k > 0)
                         {
                             j = i;
-                            byte* prev = ar[k - 1];
-                            byte* ir = prev + ind[j];
-                            while (j <= high && *ir == prev[ind[j]]) j++;
+                            while (j <= high && SameKeys(ar, ind[i], ind[j], k, types, comparers)) j++;
                             j--;
                         }
                         if (j - i > 0) sort2(ar[k], ind, i, j, comparers[k]);
@@ -2715,9 +2698,7 @@ namespace C1.DataEngine
                         if (k > 0)
                         {
                             j = i;
-                            char* prev = (char*)ar[k - 1];
-                            char* ir = prev + ind[j];
-                            while (j <= high && *ir == prev[ind[j]]) j++;
+                            while (j <= high && SameKeys(ar, ind[i], ind[j], k, types, comparers)) j++;
                             j--;
                         }
                         if (j - i > 0) sort2((char*)ar[k], ind, i, j, comparers[k]);
@@ -2731,9 +2712,7 @@ namespace C1.DataEngine
                         if (k > 0)
                         {
                             j = i;
-                            double* prev = (double*)ar[k - 1];
-                            double* ir = prev + ind[j];
-                            while (j <= high && *ir == prev[ind[j]]) j++;
+                            while (j <= high && SameKeys(ar, ind[i], ind[j], k, types, comparers)) j++;
                             j--;
                         }
                         if (j - i > 0) sort2((double*)ar[k], ind, i, j, comparers[k]);
@@ -2747,9 +2726,7 @@ namespace C1.DataEngine
                         if (k > 0)
                         {
                             j = i;
-                            float* prev = (float*)ar[k - 1];
-                            float* ir = prev + ind[j];
-                            while (j <= high && *ir == prev[ind[j]]) j++;
+                            while (j <= high && SameKeys(ar, ind[i], ind[j], k, types, comparers)) j++;
                             j--;
                         }
                         if (j - i > 0) sort2((float*)ar[k], ind, i, j, comparers[k]);
@@ -2763,9 +2740,7 @@ namespace C1.DataEngine
                         if (k > 0)
                         {
                             j = i;
-                            decimal* prev = (decimal*)ar[k - 1];
-                            decimal* ir = prev + ind[j];
-                            while (j <= high && *ir == prev[ind[j]]) j++;
+                            while (j <= high && SameKeys(ar, ind[i], ind[j], k, types, comparers)) j++;
                             j--;
                         }
                         if (j - i > 0) sort2((decimal*)ar[k], ind, i, j, comparers[k]);
@@ -2773,6 +2748,31 @@ namespace C1.DataEngine
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// True when rows a and b are equal on every key before k, each read with its own type.
+        /// String keys are stored as ids, so their equality goes through the comparer.
+        /// </summary>
+        private unsafe static bool SameKeys(byte*[] ar, long a, long b, int k, Type[] types, StringIndexComparer[] comparers)
+        {
+            for (int p = 0; p < k; p++)
+            {
+                if (types[p] == typeof(long))
+                {
+                    long* v = (long*)ar[p];
+                    if (comparers[p] != null ? comparers[p].Compare(v[a], v[b]) != 0 : v[a] != v[b]) return false;
+                }
+                else if (types[p] == typeof(int)) { if (((int*)ar[p])[a] != ((int*)ar[p])[b]) return false; }
+                else if (types[p] == typeof(short)) { if (((short*)ar[p])[a] != ((short*)ar[p])[b]) return false; }
+                else if (types[p] == typeof(sbyte)) { if (((sbyte*)ar[p])[a] != ((sbyte*)ar[p])[b]) return false; }
+                else if (types[p] == typeof(byte)) { if (ar[p][a] != ar[p][b]) return false; }
+                else if (types[p] == typeof(char)) { if (((char*)ar[p])[a] != ((char*)ar[p])[b]) return false; }
+                else if (types[p] == typeof(double)) { if (((double*)ar[p])[a] != ((double*)ar[p])[b]) return false; }
+                else if (types[p] == typeof(float)) { if (((float*)ar[p])[a] != ((float*)ar[p])[b]) return false; }
+                else if (types[p] == typeof(decimal)) { if (((decimal*)ar[p])[a] != ((decimal*)ar[p])[b]) return false; }
+            }
+            return true;
         }
         #endregion
 
