@@ -984,7 +984,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// The result is decimal but still integral: 5 times 2.9m stores 10m, not 14.5m.
+        /// The multiply is done in decimal, so fractions are kept: 5 times 2.9m stores 14.5m.
         /// </summary>
         internal override void Op(int[] col1, Decimal[] col2, Decimal[] res, Int32 count)
         {
@@ -1001,14 +1001,14 @@ namespace C1.DataEngine
                      (col2NullAllowed && nll2 == col2[i]))
                         res[i] = resNullVal;
                     else
-                        res[i] = (Decimal)(col1[i] * (Int32)col2[i]);
+                        res[i] = (Decimal)(col1[i] * col2[i]);
                 }
             }
             else
             {
                 for (Int32 i = 0; i < count; ++i)
                 {
-                    res[i] = (Decimal)(col1[i] * (Int32)col2[i]);
+                    res[i] = (Decimal)(col1[i] * col2[i]);
                 }
             }
         }
