@@ -15,6 +15,8 @@ namespace C1.DataEngine
         {
             this.connection = connection;
             this.command = command;
+            if (command != null)
+                command.Connection = connection;
         }
 
         /// <summary>
