@@ -1552,10 +1552,9 @@ namespace C1.DataEngine
 						if (u2 == -1)
 							u2 = p2;
 
-						// At the last element of the inner block the outer side moves instead.
-						// This mirrors the end-of-column rule of the pointer merge, but applies at
-						// block boundaries.
-						if (i2 == (blockLength2 - 1)) {
+						// At the last element of the inner column the outer side moves instead,
+						// as in the pointer merge.
+						if (p2 == (innerVals.Count - 1)) {
 							i1++;
 							// j1 and j2 advance together with i1 and i2 even before the oids are
 							// loaded, and the load then resets them to 0.
@@ -2563,7 +2562,7 @@ namespace C1.DataEngine
 						if (u2 == -1)
 							u2 = p2;
 
-						if (i2 == (blockLength2 - 1)) {
+						if (p2 == (innerVals.Count - 1)) {
 							i1++;
 							j1++;
 							p1++;

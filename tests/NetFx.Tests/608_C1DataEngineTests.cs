@@ -464,6 +464,18 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AStringJoinPairsARunOfEqualValuesAcrossTheReadWindow()
+        {
+            // at the last row of a 100000-row read window the outer row moved on, so the inner
+            // rows of the same value in the next window were never paired (issue 129)
+            var meta = Folder();
+            var inner = Enumerable.Repeat("0", 99999).Concat(new[] { "a", "a" }).ToArray();
+            var o = Column<string>(meta, "o", c => c.WriteArray(0, new[] { "a" }, 1));
+            var i = Column<string>(meta, "i", c => c.WriteArray(0, inner, inner.Length));
+            Assert.Equal(2, Join.InnerJoin(o, i)[1].Count);
+        }
+
+        [Fact]
         public void AnAverageWithoutGroupsCountsOnlyTheRowsOfItsRange()
         {
             // the whole column's row count was the divisor (issue 125)
