@@ -399,8 +399,7 @@ namespace C1.DataEngine
 
         /// <summary>
         /// Registers a record that points at an existing storage file, usually one owned by another
-        /// column. Unlike Add it neither locks _info nor checks whether an existing record can be
-        /// extended.
+        /// column. Unlike Add it does not check whether an existing record can be extended.
         /// </summary>
         public static ColumnInfo AddVirtual(string name, string parent, string filename, string operation, string[] operationColumns, string operationProperties, string displayType, string source)
         {
@@ -411,15 +410,18 @@ namespace C1.DataEngine
 
             var info = new ColumnInfo(name, parent, filename, operation, operationColumns, operationProperties, displayType, source);
 
-            var index = FindInfo(info.FullName, operation, operationColumns);
-            if (index == -1)
+            lock (_info)
             {
-                _info.Add(info);
-            }
-            else
-            {
-                // Update Metadata
-                info = _info[index].Update(info);
+                var index = FindInfo(info.FullName, operation, operationColumns);
+                if (index == -1)
+                {
+                    _info.Add(info);
+                }
+                else
+                {
+                    // Update Metadata
+                    info = _info[index].Update(info);
+                }
             }
 
             return info;
@@ -499,7 +501,7 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// True when y is a prefix of x, e.g. {"A","B","C"} against {"A","B"}. Throws when x is not
+        /// True when y is a prefix of x, e.g. {"A","B","C"} against {"A","B"}. False when x is not
         /// null and y is null.
         /// </summary>
         static bool subArray(string[] x, string[] y)
@@ -507,7 +509,7 @@ namespace C1.DataEngine
             if (x == null && y == null)
                 return true;
 
-            if (x == null || x.Length < y.Length)
+            if (x == null || y == null || x.Length < y.Length)
                 return false;
 
             for (int i = 0; i < y.Length; i++)
