@@ -27,7 +27,8 @@ namespace C1.DataEngine
                         throw new Sys.Exception();
                 }
             }
-            // The result type comes from Op.GetType, which returns long for any argument types.
+            // The result type comes from Op.GetType: long, or the argument's type for Avg, Max,
+            // Min and First over a floating-point or text column.
             Type = op.GetType(paramColumns.Select(x => x.Type).ToArray());
             OpCode = op.OpCode;
             Args = paramColumns;

@@ -122,11 +122,15 @@ namespace C1.DataEngine
         }
 
         /// <summary>
-        /// Always long, whatever the argument types, so sums and counts of int columns come out as
-        /// long.
+        /// Long, so sums and counts of int columns come out as long; Avg, Max, Min and First keep
+        /// the type of a floating-point or text argument.
         /// </summary>
         internal Sys.Type GetType(params Sys.Type[] paramTypes)
         {
+            if ((OpCode == OperationCode.Avg || OpCode == OperationCode.Max || OpCode == OperationCode.Min || OpCode == OperationCode.First)
+                && paramTypes != null && paramTypes.Length > 0
+                && (paramTypes[0] == typeof(double) || paramTypes[0] == typeof(float) || paramTypes[0] == typeof(decimal) || paramTypes[0] == typeof(string)))
+                return paramTypes[0];
             return typeof(long);
         }
 
