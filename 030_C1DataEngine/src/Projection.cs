@@ -557,6 +557,9 @@ internal class Projection : UnaryOperation
         while (oidPtr != firstOidPtr)
         {
             long newOid = *(--oidPtr);
+            // Oids past this batch are not in the projection yet and are skipped.
+            if (newOid >= oldCount + newItemsCount)
+                continue;
             // newValues is the source column's base pointer, so the oid indexes it directly as an
             // absolute row number and not as a batch position.
             if (newOid >= oldCount)
@@ -572,9 +575,9 @@ internal class Projection : UnaryOperation
                 *(newValuePtr--) = *(oldValuePtr--);
         }
 
-        // The count is taken from the index rather than oldCount plus the batch size, so the
-        // projection always ends up as long as the index's oid list.
-        projection.Count = srcOids.Count;
+        // The count grows by exactly the batch size, so rows past this batch stay outside the
+        // projection.
+        projection.Count = oldCount + newItemsCount;
         srcOids.EndRead(true);
         projection.EndWrite(true);
     }
@@ -698,6 +701,8 @@ internal class Projection : UnaryOperation
         while (oidPtr != firstOidPtr)
         {
             long newOid = *(--oidPtr);
+            if (newOid >= oldCount + newItemsCount)
+                continue;
             if (newOid >= oldCount)
             {
                 *(newValuePtr--) = newValues[newOid];
@@ -708,7 +713,7 @@ internal class Projection : UnaryOperation
                 *(newValuePtr--) = *(oldValuePtr--);
         }
 
-        projection.Count = srcOids.Count;
+        projection.Count = oldCount + newItemsCount;
         srcOids.EndRead(true);
         projection.EndWrite(true);
     }
@@ -823,6 +828,8 @@ internal class Projection : UnaryOperation
         while (oidPtr != firstOidPtr)
         {
             long newOid = *(--oidPtr);
+            if (newOid >= oldCount + newItemsCount)
+                continue;
             if (newOid >= oldCount)
             {
                 *(newValuePtr--) = newValues[newOid];
@@ -833,7 +840,7 @@ internal class Projection : UnaryOperation
                 *(newValuePtr--) = *(oldValuePtr--);
         }
 
-        projection.Count = srcOids.Count;
+        projection.Count = oldCount + newItemsCount;
         srcOids.EndRead(true);
         projection.EndWrite(true);
     }
@@ -949,6 +956,8 @@ internal class Projection : UnaryOperation
         while (oidPtr != firstOidPtr)
         {
             long newOid = *(--oidPtr);
+            if (newOid >= oldCount + newItemsCount)
+                continue;
             if (newOid >= oldCount)
             {
                 *(newValuePtr--) = newValues[newOid];
@@ -959,7 +968,7 @@ internal class Projection : UnaryOperation
                 *(newValuePtr--) = *(oldValuePtr--);
         }
 
-        projection.Count = srcOids.Count;
+        projection.Count = oldCount + newItemsCount;
         srcOids.EndRead(true);
         projection.EndWrite(true);
     }
@@ -1074,6 +1083,8 @@ internal class Projection : UnaryOperation
         while (oidPtr != firstOidPtr)
         {
             long newOid = *(--oidPtr);
+            if (newOid >= oldCount + newItemsCount)
+                continue;
             if (newOid >= oldCount)
             {
                 *(newValuePtr--) = newValues[newOid];
@@ -1084,7 +1095,7 @@ internal class Projection : UnaryOperation
                 *(newValuePtr--) = *(oldValuePtr--);
         }
 
-        projection.Count = srcOids.Count;
+        projection.Count = oldCount + newItemsCount;
         srcOids.EndRead(true);
         projection.EndWrite(true);
     }
@@ -1199,6 +1210,8 @@ internal class Projection : UnaryOperation
         while (oidPtr != firstOidPtr)
         {
             long newOid = *(--oidPtr);
+            if (newOid >= oldCount + newItemsCount)
+                continue;
             if (newOid >= oldCount)
             {
                 *(newValuePtr--) = newValues[newOid];
@@ -1209,7 +1222,7 @@ internal class Projection : UnaryOperation
                 *(newValuePtr--) = *(oldValuePtr--);
         }
 
-        projection.Count = srcOids.Count;
+        projection.Count = oldCount + newItemsCount;
         srcOids.EndRead(true);
         projection.EndWrite(true);
     }
@@ -1324,6 +1337,8 @@ internal class Projection : UnaryOperation
         while (oidPtr != firstOidPtr)
         {
             long newOid = *(--oidPtr);
+            if (newOid >= oldCount + newItemsCount)
+                continue;
             if (newOid >= oldCount)
             {
                 *(newValuePtr--) = newValues[newOid];
@@ -1334,7 +1349,7 @@ internal class Projection : UnaryOperation
                 *(newValuePtr--) = *(oldValuePtr--);
         }
 
-        projection.Count = srcOids.Count;
+        projection.Count = oldCount + newItemsCount;
         srcOids.EndRead(true);
         projection.EndWrite(true);
     }
@@ -1450,6 +1465,8 @@ internal class Projection : UnaryOperation
         while (oidPtr != firstOidPtr)
         {
             long newOid = *(--oidPtr);
+            if (newOid >= oldCount + newItemsCount)
+                continue;
             if (newOid >= oldCount)
             {
                 *(newValuePtr--) = newValues[newOid];
@@ -1460,7 +1477,7 @@ internal class Projection : UnaryOperation
                 *(newValuePtr--) = *(oldValuePtr--);
         }
 
-        projection.Count = srcOids.Count;
+        projection.Count = oldCount + newItemsCount;
         srcOids.EndRead(true);
         projection.EndWrite(true);
     }
