@@ -475,6 +475,8 @@ namespace C1.DataEngine
 
 			colOtherClusteredInner.EndRead();
 			_colBorders.EndRead();
+			for (int i = 0; i < placedCols.Count; i++)
+				placedCols[i].EndWrite();
 
 			resultColumns.AddRange(placedCols);
 			return resultColumns;
