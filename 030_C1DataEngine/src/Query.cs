@@ -111,7 +111,7 @@ namespace C1.DataEngine
 		{
 			// The null guard does not cover the ResultColumnName access below, which still
 			// dereferences operation.
-			string[] colNames = operation == null ? new string[0] : operation.ColumnNames;
+			string[] colNames = operation == null || operation.ColumnNames == null ? new string[0] : operation.ColumnNames;
 			for (int i = 0; i < colNames.Length; i++)
 				colNames[i] = Metadata.Find(colNames[i], operation is Filter2 ? Previous : (BaseQuery)this).FullName;
 			operation.ResultColumnName = ResolveColumn(operation.ResultColumnName, Name);
