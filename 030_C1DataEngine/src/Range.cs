@@ -125,7 +125,7 @@ namespace C1.DataEngine
         {
             get 
             {
-                return EndPosition >= StartPosition;
+                return EndPosition < StartPosition;
             }
         }
 
