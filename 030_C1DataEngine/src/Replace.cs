@@ -61,8 +61,8 @@ namespace C1.DataEngine
 				string val;
 				val = _columns[0].Source.Read(valPos, out val);
 
-				// An empty old value makes string.Replace throw.
-				val = val.Replace(_oldValue, _newValue);
+				// An empty old value would make string.Replace throw, so the value is kept.
+				if (!String.IsNullOrEmpty(_oldValue)) val = val.Replace(_oldValue, _newValue);
 
 				long resPos = _resultColumn.Source.Write(_resultColumn.Source.Count, val);
 				res[i] = resPos;

@@ -178,8 +178,8 @@ namespace C1.DataEngine
 						var val = values[i];
 						string tmpValue;
 						tmpValue = _columns[0].Source.Read(val, out tmpValue);
-						// String.Replace throws when the old value is null or empty.
-						tmpValue = tmpValue.Replace(_oldValue, _newValue);
+						// String.Replace throws when the old value is null or empty, so such a value is kept.
+						if (!String.IsNullOrEmpty(_oldValue)) tmpValue = tmpValue.Replace(_oldValue, _newValue);
 						var resVal = _resultColumn.Source.Write(_resultColumn.Source.Count, tmpValue);
 						res[i] = resVal;
 					}
@@ -192,7 +192,7 @@ namespace C1.DataEngine
 					var val = values[i];
 					string tmpValue;
 					tmpValue = _columns[0].Source.Read(val, out tmpValue);
-					tmpValue = tmpValue.Replace(_oldValue, _newValue);
+					if (!String.IsNullOrEmpty(_oldValue)) tmpValue = tmpValue.Replace(_oldValue, _newValue);
 					var resVal = _resultColumn.Source.Write(_resultColumn.Source.Count, tmpValue);
 					res[i] = resVal;
 				}

@@ -447,6 +447,16 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AReplaceOfAnEmptyTextKeepsTheValues()
+        {
+            // string.Replace threw on the empty old value and stopped the whole operation
+            var meta = Folder();
+            var a = Column<string>(meta, "a", c => c.WriteArray(0, new[] { "ab", "c" }, 2));
+            var r = new Replace(a, "T.r", "", "x").Exec();
+            Assert.Equal(new[] { "ab", "c" }, Read<string>(r, (c, v) => c.ReadArray(0, v, 2), 2));
+        }
+
+        [Fact]
         public void ARangedQueryWithAnOperationGivesTheSameResultWhenRunAgain()
         {
             // the first run replaced the operation's input names with their projections, and the
