@@ -364,7 +364,7 @@ namespace C1.DataEngine
 			var oldLen = offset + count - this._offsets.Count;
 			if (oldLen > 0)
 			{
-				_offsets.Count = oldLen;
+				_offsets.Count = offset + count;
 			}
 		}
 
