@@ -64,8 +64,8 @@ namespace C1.DataEngine
 				string val;
 				val = _columns[0].Source.Read(valPos, out val);
 
-				// Throws when the start index plus the length goes past the end of a value.
-				val = val.Substring(_startIndex, _length);
+				// Clamps to the end of a value; a null value or a start index past the end gives an empty result.
+				val = val == null || _startIndex >= val.Length ? "" : val.Substring(_startIndex, Math.Min(_length, val.Length - _startIndex));
 
 				// Always appends, so the result rows follow the order of values.
 				long resPos = _resultColumn.Source.Write(_resultColumn.Source.Count, val);
