@@ -127,15 +127,15 @@ namespace C1.DataEngine
 			{
 				GetColumn(i).BeginWrite();
 
-				// Buffers are indexed by column position, but the long and double lists grow
-				// separately, so mixed column types give mismatched indexes.
-				if (GetColumn(i).Type == typeof(long) && i >= _bufs.Count)
+				// Buffers are indexed by column position; both lists grow with every column so
+				// indexes match, and the slot of the other type stays empty.
+				if (i >= _bufs.Count)
 				{
-					_bufs.Add(new long[100000]);
+					_bufs.Add(GetColumn(i).Type == typeof(long) ? new long[100000] : null);
 				}
-				else if (GetColumn(i).Type == typeof(double) && i >= _bufsd.Count)
+				if (i >= _bufsd.Count)
 				{
-					_bufsd.Add(new double[100000]);
+					_bufsd.Add(GetColumn(i).Type == typeof(double) ? new double[100000] : null);
 				}
 			}
 
