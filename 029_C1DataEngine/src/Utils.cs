@@ -2110,7 +2110,7 @@ namespace C1.DataEngine
 
                 // Uses the source column's culture and case flag, so the order here must match the
                 // order the column was sorted with.
-                if (string.Compare(x, value, strColumn.CaseSensitive, strColumn.Culture) < 0)
+                if (string.Compare(x, value, !strColumn.CaseSensitive, strColumn.Culture) < 0)
                 {
                     low = mid + 1;
                 }
@@ -2132,7 +2132,7 @@ namespace C1.DataEngine
                 string x;
                 x = column.Read(mid, out x);
 
-                if (string.Compare(x, value, strColumn.CaseSensitive, strColumn.Culture) <= 0)
+                if (string.Compare(x, value, !strColumn.CaseSensitive, strColumn.Culture) <= 0)
                 {
                     low = mid + 1;
                 }

@@ -347,6 +347,8 @@ namespace C1.DataEngine
                 return FindFirst((double)value, column, low, high);
             if (column.DisplayType == typeof(float))
                 return FindFirst((float)value, column, low, high);
+            if (column.DisplayType == typeof(decimal))
+                return FindFirst((decimal)value, column, low, high);
             if (column.DisplayType == typeof(bool))
                 return FindFirst((bool)value, column, low, high);
             if (column.DisplayType == typeof(DateTime))
@@ -1406,6 +1408,20 @@ namespace C1.DataEngine
             column.EndRead(true);
         }
 
+        private static long FindFirst(decimal value, Column column, long low, long high)
+        {
+            while (low <= high)
+            {
+                var m = (low + high) / 2;
+                decimal mv;
+                column.Read(m, out mv);
+                if (mv < value)
+                    low = m + 1;
+                else high = m - 1;
+            }
+            return low;
+        }
+
         internal static void FindRange(string startValue, string endValue, Column column, out long start, out long end,
             long startIndex = -1, long endIndex = -1)
         {
@@ -1429,7 +1445,7 @@ namespace C1.DataEngine
                 var m = (low + high) / 2;
                 string mv;
                 column.Read(m, out mv);
-                var c = string.Compare(mv, value, strings.CaseSensitive, strings.Culture);
+                var c = string.Compare(mv, value, !strings.CaseSensitive, strings.Culture);
                 if (c < 0)
                     low = m + 1;
                 else high = m - 1;
@@ -1445,7 +1461,7 @@ namespace C1.DataEngine
                 var m = (low + high) / 2;
                 string mv;
                 column.Read(m, out mv);
-                var c = string.Compare(mv, value, strings.CaseSensitive, strings.Culture);
+                var c = string.Compare(mv, value, !strings.CaseSensitive, strings.Culture);
                 if (c <= 0)
                     low = m + 1;
                 else high = m - 1;

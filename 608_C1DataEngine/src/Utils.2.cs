@@ -3114,6 +3114,8 @@ namespace C1.DataEngine
                 return FindFirst((double)value, column, low, high);
             if (column.DisplayType == typeof(float))
                 return FindFirst((float)value, column, low, high);
+            if (column.DisplayType == typeof(decimal))
+                return FindFirst((decimal)value, column, low, high);
             // bool, DateTime and Guid are converted to their stored form, as ConvertToDataType
             // does.
             if (column.DisplayType == typeof(bool))
@@ -3124,7 +3126,7 @@ namespace C1.DataEngine
                 return FindFirst(GuidToDecimal(Guid.Parse(Convert.ToString(value))), column, low, high);
             if (column.DisplayType == typeof(string))
                 return FindFirst((string)value, column, low, high);
-            // sbyte and decimal display types also reach this throw.
+            // An sbyte display type also reaches this throw.
             throw new Exception("Internal error: Unsupported type");
         }
 

@@ -486,6 +486,17 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ASearchOnADecimalColumnFindsTheValue()
+        {
+            // the decimal display type had no branch and threw "Unsupported type" (issue 129)
+            var meta = Folder();
+            var d = Column<decimal>(meta, "d", c => c.WriteArray(0, new[] { 1m, 2.5m, 4m }, 3));
+            d.BeginRead();
+            Assert.Equal(1L, C1.DataEngine.Utils.FindFirst((object)2.5m, d, 0, 2));
+            d.EndRead();
+        }
+
+        [Fact]
         public void AnAverageWithoutGroupsCountsOnlyTheRowsOfItsRange()
         {
             // the whole column's row count was the divisor (issue 125)
